@@ -1,0 +1,112 @@
+using System;
+using System.Data;
+using genericfunctions;
+
+namespace DAL;
+
+public class DALDormantAcc : DalDispose
+{
+	private Model.modUser CurrUserObj;
+
+	private Ldcommon.ldclasslibrary objLd = null;
+
+	private string strError = string.Empty;
+
+	public DALDormantAcc(Model.modUser CurrUser)
+	{
+		CurrUserObj = CurrUser;
+		objLd = new Ldcommon.ldclasslibrary();
+		string empty = DBConnection.Initconnection(CurrUserObj, objLd, "");
+	}
+
+	/// <summary>
+	/// tcDormantAccfile is filled only for the two "Marked" options and stays empty otherwise. It
+	/// names the XML file that UpdateDormantAcc later saves from.
+	/// </summary>
+	public DataTable getDormantaccountdetails(DateTime ldTranDate, int tnTotaldays, int tnIncludepreviousyear, string OptionType, out string tcDormantAccfile, bool tldormant, int tnIncludeInstclient)
+	{
+		DataTable dataTable = new DataTable();
+		tcDormantAccfile = string.Empty;
+		try
+		{
+			using dalvezo.rel rel = new dalvezo.rel();
+			using genfunction genfunction = new genfunction();
+			if (OptionType == "Marked Dormant Clients")
+			{
+				dataTable = rel.Clientmarkdormant(ldTranDate, objLd, tnTotaldays, tldormant, tnIncludeInstclient);
+				strError = objLd.gcErrormessage;
+				if (ErrorHelper.HasError(strError, out strError))
+				{
+					throw new Exception(strError);
+				}
+				// Columns are renamed only if present, so a result without them passes through
+				// unchanged instead of throwing.
+				if (dataTable.Columns.Contains("Entity Code"))
+				{
+					dataTable.Columns["Entity Code"].ColumnName = "Party Code";
+				}
+				if (dataTable.Columns.Contains("Entity Status"))
+				{
+					dataTable.Columns["Entity Status"].ColumnName = "Client Status";
+				}
+				tcDormantAccfile = bllBase.getFileName();
+				// The marked rows are written to a file so a later UpdateDormantAcc call can save
+				// the same selection.
+				XmlFileWriter.DataTableToXml(dataTable, tcDormantAccfile, true);
+			}
+			else if (OptionType == "Marked InActive Clients")
+			{
+				dataTable = genfunction.getIncomedtexprydetails(ldTranDate, 0, objLd, 1, string.Empty, 1, string.Empty, 1, string.Empty, tnTotaldays, tnIncludepreviousyear);
+				strError = objLd.gcErrormessage;
+				if (ErrorHelper.HasError(strError, out strError))
+				{
+					throw new Exception(strError);
+				}
+				tcDormantAccfile = bllBase.getFileName();
+				XmlFileWriter.DataTableToXml(dataTable, tcDormantAccfile, true);
+			}
+			else
+			{
+				// Any OptionType not matched above lands here. This is the only branch that logs
+				// option use.
+				int tnEntirefirm = 1;
+				string tcFilteredFirm = "AND L.sFirm = '0' ";
+				new dalLDClassLibrary(CurrUserObj).OptionHistory("Level Report", tcFilteredFirm, 1543, "D", "", "", 0, blnEntireoption: true, 1);
+				dataTable = genfunction.getDormantaccountdetails(ldTranDate, tnEntirefirm, objLd, 1, string.Empty, 1, string.Empty, 1, string.Empty, tnTotaldays, tnIncludepreviousyear);
+				strError = objLd.gcErrormessage;
+				if (ErrorHelper.HasError(strError, out strError))
+				{
+					throw new Exception(strError);
+				}
+			}
+			return dataTable;
+		}
+		finally
+		{
+			DBConnection.Kill(objLd);
+		}
+	}
+
+	/// <summary>
+	/// tcDormantAccfile is expected to be the file produced by getDormantaccountdetails.
+	/// </summary>
+	public string UpdateDormantAcc(string tcDormantAccfile, bool tldormant, string tcRemark)
+	{
+		string text = string.Empty;
+		try
+		{
+			using dalvezo.rel rel = new dalvezo.rel();
+			text = rel.Clientmarkdormantsave(tcDormantAccfile, objLd, tldormant, tcRemark);
+			string text2 = objLd.gcErrormessage;
+			if (ErrorHelper.HasError(text2))
+			{
+				throw new Exception(text2);
+			}
+			return text;
+		}
+		finally
+		{
+			DBConnection.Kill(objLd);
+		}
+	}
+}

@@ -1,0 +1,384 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Data;
+using System.Threading.Tasks;
+using static Ldcommon;
+using System.Data.SqlClient;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System.Diagnostics;
+
+
+namespace DAL
+{
+    /// <summary>
+    /// Runs the excise and GST tax-payable queries and the GST exports for one user. Every public
+    /// call ends by killing the shared library connection.
+    /// </summary>
+    public class DALExciseTaxPayable : DalDispose
+    {
+        Ldcommon.ldclasslibrary objclassLibrary = null;
+        /// <summary>
+        /// Constructor
+        /// </summary>
+        /// <param name="currUser"></param>
+        public DALExciseTaxPayable(Model.modUser currUser)
+        {
+            CurrUserObj = currUser;
+            objclassLibrary = new Ldcommon.ldclasslibrary();
+            // The connection is initialised once per instance, with the current user and the
+            // shared library object.
+            string lcErrormsg = this.DBConnection.Initconnection(CurrUserObj, objclassLibrary, "");
+        }
+        /// <summary>
+        /// Gets/Set user object structure
+        /// </summary>
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        public Model.modUser CurrUserObj { get; set; }
+        public DataTable getGSTTaxExport(int tnAngleSelection, string lcXMLFileName, out string lcOutFileName, string tcJvXmlfile, string tcB2cxmlfile, out string tcB2coutputfile)
+        {
+            // Both out file names are set first, so they hold "" on every exit path, including a
+            // swallowed error.
+            tcB2coutputfile = lcOutFileName = "";
+            System.Data.DataTable lcOutTable = new DataTable();
+            try
+            {
+                GST.gstTax lobjgstTax = new GST.gstTax();
+                // Angles 15 and 16 produce the QR-code export. All other angles run the tax return
+                // export with the JV and B2C files.
+                if (tnAngleSelection == 15 || tnAngleSelection == 16)
+                {
+                    bool result = lobjgstTax.GstQrcodeexport(objclassLibrary, bllBase.getDownloadPath() + lcXMLFileName,
+                         out lcOutFileName, bllBase.getDownloadPath(), tnAngleSelection, out tcB2coutputfile);
+                }
+                else
+                {
+                    // Every input file name is prefixed with the download path. The output folder
+                    // is that same path.
+                    lobjgstTax.Gsttaxexport(objclassLibrary, bllBase.getDownloadPath() + lcXMLFileName, out lcOutFileName, bllBase.getDownloadPath(), tnAngleSelection, bllBase.getDownloadPath() + tcJvXmlfile, bllBase.getDownloadPath() + tcB2cxmlfile, out tcB2coutputfile);
+                }
+                string lcErrorMessage = objclassLibrary.gcErrormessage;
+                // The export reports failure through the library's error message rather than by
+                // throwing, so the message is turned into an exception here.
+                if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
+                // The returned table is always empty. Results are delivered only through the
+                // output file names.
+                return lcOutTable;
+            }
+            catch (Exception err)
+            {
+                string lcerrMsg = string.Empty;
+                // The error is rethrown with the text from ErrorHelper only when HasError reports
+                // one. Otherwise it is swallowed and the empty table is returned.
+                if (ErrorHelper.HasError(err.Message, out lcerrMsg))
+                {
+                    throw new Exception(lcerrMsg);
+                }
+                else return lcOutTable;
+            }
+            finally
+            {
+                // The library connection opened in the constructor is killed at the end of each
+                // public call, whether it succeeds or fails.
+                DBConnection.Kill(objclassLibrary);
+            }
+        }
+
+        public DataTable getExciseTaxPayable(int tnAngleselection, DateTime ldStartDate, DateTime ldEndDate, int lnEntireExchange, string lcExchange,
+                                            string lcMainstring, string lcSubstring, int lnEntireZone, string lcZone, int lnEntireBranch,
+                                            string lcBranch, int lnEntireRegion, string lcRegion)
+        {
+            System.Data.DataTable lcOutTable = new DataTable();
+            try
+            {
+                // Angle 2 records an option history entry before the query runs.
+                if (tnAngleselection == 2)
+                {
+                    dalLDClassLibrary dalLDCLL = new dalLDClassLibrary(CurrUserObj);
+                    dalLDCLL.OptionHistory("V",  "GST TAX PAYABLE", 2855,
+                                                                    "Client", "", "", 0,true,1);
+
+                }
+
+                GST.gstTax lobjgstTax = new GST.gstTax();
+                // An empty string is passed in the client position, so the query is not limited to
+                // one client.
+                lcOutTable = lobjgstTax.Excisetaxpayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, tnAngleselection, lcMainstring, lcSubstring,
+                                                lnEntireZone, lcZone, lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", objclassLibrary);
+                string lcErrorMessage = objclassLibrary.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrorMessage))
+                throw new Exception(lcErrorMessage);
+                return lcOutTable;
+            }
+            catch (Exception err)
+            {
+                string lcerrMsg = string.Empty;
+                if (ErrorHelper.HasError(err.Message, out lcerrMsg))
+                {
+                    throw new Exception(lcerrMsg);
+                }
+                else return lcOutTable;
+            }
+            finally
+            {
+                DBConnection.Kill(objclassLibrary);
+            }
+        }
+
+        private DataTable GstTaxPayable(int tnExchange, string tcSegment, DateTime tdStartDate, DateTime tdEndDate, int tnAngleSelection,
+                                    string tcMainstring, string tcSubstring, int tnEntireZone, string tcZone, int tnEntireRegion,
+                                    string tcRegion, int tnEntireBranch, string tcBranch, string tcBclient, int tnFinancePosting)
+        {
+            try
+            {
+                dalLDClassLibrary lobjdalClstext = new dalLDClassLibrary(CurrUserObj);
+                DataTable gstoutdtl = lobjdalClstext.Gsttaxpayable(tnExchange, tcSegment, tdStartDate,
+                                                    tdEndDate, tnAngleSelection, tcMainstring,
+                                                    tcSubstring, tnEntireZone, tcZone, tnEntireRegion,
+                                                    tcRegion, tnEntireBranch, tcBranch, tcBclient
+                                                    , tnFinancePosting);
+                return gstoutdtl;
+            }
+            catch (Exception ex)
+            {
+                // The error is written to the "DB_File" log before it is rethrown, because the
+                // parallel caller only sees the aggregated message.
+                DALHelper.FileWrite("DB_File", ex.Message);
+                // Only the message is carried forward, so the "No Data Found" text in the caller's
+                // check still matches.
+                throw new Exception(ex.Message);
+            }
+        }
+        public DataTable getGSTTaxPayable(int tnAngleselection, DateTime ldStartDate, DateTime ldEndDate, int lnEntireExchange, string lcExchange,
+                                string lcMainstring, string lcSubstring, int lnEntireZone, string lcZone, int lnEntireBranch, string lcBranch,
+                                 int lnEntireRegion, string lcRegion, int tnFinancePosting, out DataTable dtExtraGst,
+                                out DataTable dtRevCre, out DataTable dtClientDet, out DataTable dtIGSTDet, out DataTable dtJVIncome, out DataTable dtHeaderJv,
+                                out DataTable dtCrBreakup, out DataTable dtInvRevJV, out DataTable dtInvRevHeaderJv, out DataTable dtCanInv, out DataTable dtB2cDtl,
+                                out DataTable dtFinQR, out DataTable dtContQR, out DataTable dtGSTDetSeg)
+        {
+            // Every out table is created before any work, so callers receive a non-null, possibly
+            // empty, table for queries that were not requested.
+            DataTable lcOutTable = new DataTable();
+            dtExtraGst = new DataTable();
+            dtRevCre = new DataTable();
+            dtClientDet = new DataTable();
+            dtIGSTDet = new DataTable();
+            dtJVIncome = new DataTable();
+            dtHeaderJv = new DataTable();
+            dtCrBreakup = new DataTable();
+            dtInvRevJV = new DataTable();
+            dtInvRevHeaderJv = new DataTable();
+            dtCanInv = new DataTable();
+            dtB2cDtl = new DataTable();
+            dtFinQR = new DataTable();
+            dtContQR = new DataTable();
+            dtGSTDetSeg = new DataTable();
+            DataTable dtCompGstTemp = new DataTable();
+            DataTable dtRecCreGstTemp = new DataTable();
+            DataTable dtClintGstTemp = new DataTable();
+            DataTable dtInterQr = new DataTable();
+            DataTable dtintraQr = new DataTable();
+            DataTable dtcpregcoll = new DataTable();
+            DataTable dthdrb2cigst = new DataTable();
+            DataTable dthirecoll = new DataTable();
+            DataTable dthitcpregcoll = new DataTable();
+            DataTable dthdrb2cigslab = new DataTable();
+            DataTable dtjvincomecureng = new DataTable();
+            DataTable dtjvincomestudy = new DataTable();
+            DataTable dtclntdet = new DataTable();
+            DataTable dtGSTSEgregate = new DataTable();
+            string lcErrorMessage = string.Empty;
+            List<Task> taskList = new List<Task>();
+            int lnAngleSeltemp = tnAngleselection;
+            try
+            {
+                string mainstr = string.Empty;
+                // Option queries run only when the main string starts with "subeleref_ewb". The
+                // string is then moved into mainstr and the queries get an empty main string. Any
+                // other value leaves mainstr empty, so none of the Contains checks below match.
+                if (lcMainstring.StartsWith("subeleref_ewb"))
+                {
+                                mainstr = lcMainstring;
+                                lcMainstring = string.Empty;
+                }
+                int lnCount = 0;
+                brokerage.brokqry lobjbrokqry = new brokerage.brokqry();
+                // For angle 1 the main result is queried only when the gstr1 option is present.
+                // Otherwise an empty table is returned.
+                if (tnAngleselection == 1 && mainstr.Contains("subele_intelligate_gstr1"))
+                {
+                    // lnCount is boxed as task state when the task starts, so later increments do
+                    // not change it. The lambda never reads the state.
+                    taskList.Add(Task.Factory.StartNew(state => lcOutTable = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, tnAngleselection, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                }
+                lnCount = lnCount + 1;
+                // Angle 1 and angle 2 both write lcOutTable. At most one of them runs, because
+                // tnAngleselection takes one value per call.
+                if (tnAngleselection == 2)
+                    taskList.Add(Task.Factory.StartNew(state => lcOutTable = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, tnAngleselection, lcMainstring,
+                   lcSubstring, lnEntireZone, lcZone,
+                   lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                lnCount = lnCount + 1;
+                // Angle 2 runs only the main query and none of the option queries.
+                if (tnAngleselection != 2)
+                {
+                    if (mainstr.Contains("subele_intelligate_gstr2b"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dtCompGstTemp = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 3, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subele_intelligate_gstr2a"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dtRecCreGstTemp = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 4, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    // mainstr is non-empty only when it starts with "subeleref_ewb", so this query
+                    // runs whenever any option query runs.
+                    if (mainstr.Contains("subeleref_ewb"))
+                    {
+                        lnAngleSeltemp = 5;
+                        // Angle 35 is passed through as is. Every other angle sends 5 to the
+                        // client query.
+                        if (tnAngleselection == 35) lnAngleSeltemp = tnAngleselection;
+                        taskList.Add(Task.Factory.StartNew(state => dtClintGstTemp = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, lnAngleSeltemp, lcMainstring,
+                              lcSubstring, lnEntireZone, lcZone,
+                              lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_intfinqr"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dtjvincomestudy = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 15, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_intcontqr"))
+                    {
+                        // The licence value picks query angle 17. Any other value picks 16.
+                        int lnQrAngle = CurrUserObj.lcLicVal == "LICENCE_VALUE" ? 17 : 16;
+                        taskList.Add(Task.Factory.StartNew(state => dtclntdet = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, lnQrAngle, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_gstenhanced"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dtInterQr = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 6, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_file"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dtintraQr = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 7, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                        taskList.Add(Task.Factory.StartNew(state => dtcpregcoll = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 8, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_invrevjv"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dthirecoll = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 11, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                        taskList.Add(Task.Factory.StartNew(state => dthitcpregcoll = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 12, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_pendingeinvcon"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dthdrb2cigslab = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 13, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_noeinv"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dthdrb2cigst = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 9, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subeleref_gsrtb2cgroup"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dtjvincomecureng = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 14, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                    if (mainstr.Contains("subele_gstdetailedsep"))
+                    {
+                        taskList.Add(Task.Factory.StartNew(state => dtGSTSEgregate = GstTaxPayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, 18, lcMainstring,
+                          lcSubstring, lnEntireZone, lcZone,
+                          lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", tnFinancePosting), lnCount));
+                        lnCount = lnCount + 1;
+                    }
+                }
+                try
+                {
+                    // The tasks write to locals captured by their lambdas. The locals are read
+                    // only after this wait, so every task has finished by the time they are used.
+                    Task.WaitAll(taskList.ToArray());
+                }
+                catch (AggregateException ex)
+                {
+                    string errors = string.Empty;
+                    foreach (Exception innerException in ex.InnerExceptions)
+                    {
+                        // All inner exceptions are joined into one message, each with its stack
+                        // trace. This lets the "No Data Found" check see every failure.
+                        errors = errors + innerException.Message + "\n" + innerException.StackTrace;
+                    }
+                    // If any collected message contains "No Data Found", every task error is
+                    // dropped. Tables from failed tasks then keep the empty DataTable they were
+                    // created with.
+                    if (!errors.Contains("No Data Found")) throw (new Exception(errors));
+                }
+                // After the parallel queries, the library's own error message is checked as well.
+                // A failure recorded there is raised even if no task threw.
+                lcErrorMessage = objclassLibrary.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
+                // Each out table takes the result of one query angle: dtExtraGst 3, dtRevCre 4,
+                // dtClientDet 5 or 35, dtIGSTDet 6, dtJVIncome 7, dtHeaderJv 8, dtCrBreakup 9,
+                // dtInvRevJV 11, dtInvRevHeaderJv 12, dtCanInv 13, dtB2cDtl 14, dtFinQR 15,
+                // dtContQR 16 or 17, dtGSTDetSeg 18. Keep these pairs in step with the task that
+                // fills each local.
+                dtExtraGst = dtCompGstTemp;
+                dtRevCre = dtRecCreGstTemp;
+                dtClientDet = dtClintGstTemp;
+                dtIGSTDet = dtInterQr;
+                dtJVIncome = dtintraQr;
+                dtHeaderJv = dtcpregcoll;
+                dtCrBreakup = dthdrb2cigst;
+                dtInvRevJV = dthirecoll;
+                dtInvRevHeaderJv = dthitcpregcoll;
+                dtCanInv = dthdrb2cigslab;
+                dtB2cDtl = dtjvincomecureng;
+                dtFinQR = dtjvincomestudy;
+                dtContQR = dtclntdet;
+                dtGSTDetSeg = dtGSTSEgregate;
+                return lcOutTable;
+            }
+            catch (Exception err)
+            {
+                DALHelper.FileWrite("DB_File", err.Message);
+                throw new Exception(err.Message);
+            }
+            finally
+            {
+                DBConnection.Kill(objclassLibrary);
+            }
+        }
+    }
+}

@@ -1,0 +1,142 @@
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System;
+using System.Data;
+using System.Data.Common;
+using LD.Model;
+using Ldcommon;
+
+namespace DAL
+{
+    public class dalActualDematData : DalDispose
+    {
+        
+
+        private Database gDbase;
+        [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private Model.modUser gUserObj;
+        private string gError;
+
+
+        private ldclasslibrary ld = null;
+        public dalActualDematData(Model.modUser vCurrUserObj)
+        {
+            CurrUserObj = vCurrUserObj;
+            gDbase = DBHelper.GetDatabase(CurrUserObj);
+            ld = new ldclasslibrary();
+            string vConerror = DBConnection.Initconnection(this.CurrUserObj, ld, "");
+           
+        }
+
+        public Model.modUser CurrUserObj
+        {
+            get
+            {
+                return gUserObj;
+            }
+            set
+            {
+                gUserObj = value;
+            }
+        }
+
+        public DataSet GetActualDematData(long tnLastserialno, string tcSlipbookxmlfile, string tcDpid, string tcDepository, int tnOptionselected, string tcExchangecode, DateTime tdExecutiondate, int tnEntireserialno, long tnStartserial, long tnEndserial, string tcParentbroker, string tcOperation, int tnReinitialize, int tnClubisin, string tcOrderby, double tnMarketvalue)
+        {
+            DataSet lDsResult = null;
+
+            try
+            {
+                int lnFormId = 324;
+                string lcEuser = strEncryptFunction(-50694);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("Dematinstinsertion", lcEuser, lnFormId, "", "", "", 0, true, 1);
+
+                AldeRia.ldclasslibrary lLdClassLibrary = new AldeRia.ldclasslibrary();
+
+                DataTable lDtslipbook = lLdClassLibrary.getslipbook(1, 0, "", "", "", ld);
+
+                gError = ld.gcErrormessage;
+
+                if (ErrorHelper.HasError(gError))
+                {
+                    throw new Exception(gError);
+                }
+
+                lDtslipbook.TableName = "Slipbookxml";
+                string lcSlipbookPath = string.Format(strEncryptFunction(2304047) + System.Guid.NewGuid().ToString() + strEncryptFunction(42975), bllBase.getDownloadPath());
+
+                lDtslipbook.WriteXml(lcSlipbookPath, XmlWriteMode.WriteSchema);
+
+                dematInstructions.deminst lObjdeminst = new dematInstructions.deminst();
+                int lnTotQty = 0;
+
+                lDsResult = lObjdeminst.DematInstruction(ld, tnLastserialno, lcSlipbookPath, tcDpid, tcDepository, 2, tcExchangecode, tdExecutiondate.Date, tnEntireserialno, tnStartserial, tnEndserial, "", tcOperation, tnReinitialize, tnClubisin, tcOrderby, tnMarketvalue, lnTotQty);
+
+                gError = ld.gcErrormessage;
+
+                if (ErrorHelper.HasError(gError))
+                    throw new Exception(gError);
+
+                return lDsResult;
+            }
+            finally
+            {
+                DBConnection.Kill(ld);
+            }
+        }
+
+        public DataSet GetLastSlipNumber(string Depository, string SlipBookNumber, string Exchange)
+        {
+            DataSet dsGetLastSlipNumber = new DataSet();
+            DbCommand gDbCommand = null;
+
+            string strSql = string.Empty;
+
+            try
+            {
+
+                strSql = strEncryptFunction(2304143);
+                strSql = strSql + strEncryptFunction(2304291) + Depository + strEncryptFunction(2304336) +
+                    Exchange + strEncryptFunction(56711);
+                strSql = strSql + strEncryptFunction(2304425);
+
+                gDbCommand = gDbase.GetSqlStringCommand(strSql);
+                DBHelper.AddCursor(ref gDbCommand, "cur_output"); 
+                dsGetLastSlipNumber = gDbase.ExecuteDataSet(gDbCommand);
+            }
+            finally
+            {
+                if (gDbCommand != null)
+                    gDbCommand.Dispose();
+            }
+
+            return dsGetLastSlipNumber;
+        }
+        public DataSet GetClientCode(string Exchange)
+        {
+            DataSet dsGetLastSlipNumber = new DataSet();
+            DbCommand gDbCommand = null;
+
+            string strSql = string.Empty;
+
+            try
+            {
+
+                strSql = strEncryptFunction(2304538);
+                strSql = strSql + strEncryptFunction(2304684) + CurrUserObj.FirmNumber + strEncryptFunction(2304733) +
+                    Exchange + strEncryptFunction(65411);
+                strSql = strSql + strEncryptFunction(2301472) + CurrUserObj.FinancialYear + strEncryptFunction(56711);
+                gDbCommand = gDbase.GetSqlStringCommand(strSql);
+                DBHelper.AddCursor(ref gDbCommand, "cur_output");
+                dsGetLastSlipNumber = gDbase.ExecuteDataSet(gDbCommand);
+            }
+            finally
+            {
+                if (gDbCommand != null)
+                    gDbCommand.Dispose();
+            }
+
+            return dsGetLastSlipNumber;
+        }
+
+
+    }
+}

@@ -1,0 +1,88 @@
+using Model;
+using System;
+using System.Data;
+using System.Diagnostics;
+using Bankreco;
+using Ldcommon;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+
+namespace DAL
+{
+    public class dalBankRecoStatement : DalDispose
+    {
+        private Database database;
+        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        private modUser rCurrUserObj;
+        private string errorMessage;
+        ldclasslibrary myClass = null;
+
+        public dalBankRecoStatement(modUser vCurrUserObj)
+        {
+            myClass = new ldclasslibrary();
+            CurrUserObj = vCurrUserObj;
+            DBConnection.Initconnection(CurrUserObj, myClass);
+        }
+        private modUser CurrUserObj
+        {
+            get
+            {
+                return this.rCurrUserObj;
+            }
+            set
+            {
+                this.rCurrUserObj = value;
+            }
+        }
+
+        public DataSet Bankreco(int tnDatasessionid, int tnAngleselection,
+                                string tcDbfalias, string tcBackend, string tcBankcode,
+                                DateTime tdOpendate, int tnRecomade, string tcCashbankfilter,
+                                string tcBankfilter,  string PreFinancialYear = "", int tnUsevaluedate = 1)
+        {
+            DataSet loDataset = null;
+            bkreco myBllClass = new bkreco();
+            try
+            {
+                // Keep the current year so it can be put back once the report has run.
+                string CurentFinancilaYear = CurrUserObj.FinancialYear;
+                // Switch only for a non-blank year that differs from the current one. Otherwise
+                // the connection opened in the constructor is used.
+                if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
+                {
+                    string DClabCode = CurrUserObj.DataString;
+
+                    // The year must be set on the user before reinitialising, so the connection
+                    // targets that year's database.
+                    CurrUserObj.FinancialYear = PreFinancialYear;
+                    string loErrormsg = DBConnection.Initconnection(CurrUserObj, myClass);
+                }
+
+                // Bank code " B01 " gives "BankCode=B01OPTION AS OF DATE=" followed by the date in
+                // the current culture's format.
+                string pOptionStr = "BankCode=" + tcBankcode.Trim() + "OPTION AS OF DATE=" + tdOpendate.ToString();
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("BANK RECONCILIATION STATEMENT", pOptionStr, 1193, "", "", "", 0, true, 1);
+                loDataset = myBllClass.Bankreco(tnDatasessionid, tnAngleselection,
+                                                          tcDbfalias, tcBackend, tcBankcode,
+                                                          tdOpendate, tnRecomade, tcCashbankfilter,
+                                                          tcBankfilter, myClass, tnUsevaluedate);
+
+                myClass.gcFinancialyear = CurentFinancilaYear;
+                CurrUserObj.FinancialYear = CurentFinancilaYear;
+                // Errors from the report layer come back as a message, not an exception. They are
+                // raised only after the year is restored.
+                errorMessage = myClass.gcErrormessage;
+                if (ErrorHelper.HasError(errorMessage))
+                    throw new Exception(errorMessage);
+
+                return loDataset;
+            }
+            finally
+            {
+                // Runs on every path, so the connection is killed even when the report fails.
+                DBConnection.Kill(myClass);
+                myBllClass.Dispose();
+                myBllClass = null;
+            }
+        }
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System.Data.Common;
+using System.Data;
+using Model;
+using BLL;
+using DataAccess;
+
+namespace DAL
+{
+    public partial class dalClientInformation
+    {
+        /// <summary>
+        /// Loads one client's exchange-specific settings through the PRC_GETCLIENTMASTER procedure
+        /// and maps each returned row to an OtherDetailsSC. The list has one entry per row. No rows
+        /// gives an empty list.
+        /// </summary>
+        public List<Model.OtherDetailsSC> GetOtherclientInformation(Int64 nEntityId, Int16 nExchange, int CMBSEFlag, int BSECMFOEntityId,int BSECMSEntityId)
+        {
+            Database oDb;
+            DataSet oDs;
+            DbCommand oCmd;
+            int nError;
+            string cError;
+            // Created before the try so that both the catch and the normal path have a list to
+            // return.
+            List<Model.OtherDetailsSC> oClientInfo = new List<OtherDetailsSC>();
+            try
+            {
+                oDb = CommonFunctions.GetDatabase();
+
+                oCmd = oDb.GetStoredProcCommand("SPRODUCTION.PKG_EXCHANGEFILEDETAILS.PRC_GETCLIENTMASTER");
+
+                oDb.AddInParameter(oCmd, "PNENTITYNO", System.Data.DbType.Decimal, nEntityId);
+                oDb.AddInParameter(oCmd, "PNEXCHANGE", System.Data.DbType.Int16, nExchange);
+                // The extra entity list is sent only when both related ids are positive. If either
+                // is zero or negative, the parameter is left out entirely and the procedure
+                // receives only PNENTITYNO.
+                if (BSECMFOEntityId > 0 && BSECMSEntityId > 0)
+                {
+                    // The order is the main entity, then the FO entity, then the S entity. The int
+                    // ids widen to long, so a value such as 1234 is sent as 1234L.
+                    long[] entityIDArr = { nEntityId, BSECMFOEntityId, BSECMSEntityId };
+                    oDb.AddInParameter(oCmd, "PNENTITYNO_IN", System.Data.DbType.Object, entityIDArr);
+                }
+
+                // PNFLAG is added after the optional array, so the parameter order differs between
+                // the two calls.
+                oDb.AddInParameter(oCmd, "PNFLAG", System.Data.DbType.Int16, CMBSEFlag);
+                oDb.AddOutParameter(oCmd, "PRSCLIENTINFO", System.Data.DbType.Object, 240000);
+                oDb.AddOutParameter(oCmd, "PNERRORNO", System.Data.DbType.Int32, 1000);
+                oDb.AddOutParameter(oCmd, "PCERRDESC", System.Data.DbType.String, 1000);
+
+                // The output parameters below hold values only after this call has run, so they
+                // must be read after it and not before.
+                oDs = oDb.ExecuteDataSet(oCmd);
+
+                #region Client
+                nError = bllBase.Int32(oDb.GetParameterValue(oCmd, "PNERRORNO"));
+                cError = bllBase.String(oDb.GetParameterValue(oCmd, "PCERRDESC"));
+
+                // Only the first result table is mapped. If no table comes back, this indexer
+                // throws and the catch returns an empty list.
+                DataTable dtClient = oDs.Tables[0];
+                // The list is replaced only once ToList has finished. A failing row therefore
+                // never leaves a partly built list behind.
+                oClientInfo = dtClient.AsEnumerable().Select(drClient => new Model.OtherDetailsSC
+                {
+                    Nnbfcpaymentratio = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199438)]),
+                    Cnbfcfinancialpickup = bllBase.String(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199473)]),
+                    Ntotalsanctionedlimit = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199514)]),
+                    Nlimitpendingperscrip = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199557)]),
+                    Cprintcontract = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199600), dtClient, drClient),
+                    Cprintbill = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2197095), dtClient, drClient),
+                    Cowntradingac = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199629), dtClient, drClient),
+                    Cinstitutionclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199656), dtClient, drClient),
+                    Cfiiclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199693), dtClient, drClient),
+                    Cwarehousingclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199714), dtClient, drClient),
+                    Nchargeextraspanmargin = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199751), dtClient, drClient),
+                    Cchargecarryforward = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199796), dtClient, drClient),
+                    Nchargemtmmargin = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199835), dtClient, drClient),
+                    Nstorenetratein4Digit = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199868), dtClient, drClient),
+                    Ntradingmember = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199911)]),
+                    Cposttomarginaccount = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199940), dtClient, drClient),
+                    Cenableexchmarginrules = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199981), dtClient, drClient),
+                    Ccashperratio = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200026)]),
+                    Cclientmapinid = bllBase.String(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200057)]),
+                    Nconsolidate = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2197399)]),
+                    Nignoreofflineactivity = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200086), dtClient, drClient),
+                    Nsebimtfallowed = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200131), dtClient, drClient),
+                    Nleinapplicable = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200162), dtClient, drClient),
+                    Nbtstclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200193), dtClient, drClient),
+                    Nnbfctransfer = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200216), dtClient, drClient),
+                    Narbitageclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200243), dtClient, drClient),
+                    Cmaintainportfolio = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200274), dtClient, drClient),
+                    Neconfirmation = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200311), dtClient, drClient),
+                    Ninternettradingclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200340), dtClient, drClient),
+                    Nlasclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200385), dtClient, drClient),
+                    Cclientpaycategory = bllBase.String(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200406)]),
+                    Nclientriskprofile = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200443)]),
+                    Cftpdir = bllBase.String(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200480)]),
+                    NInternetsoftware = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200495)]),
+                    Nriclient = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200530), dtClient, drClient),
+                    NEFEFlag = ce6b2fe7623fd61aaca5f2066d2648792(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200551), dtClient, drClient),
+                    NEntityIdNo = bllBase.Int64(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2200568)])
+                }).ToList();
+
+                #endregion Client
+                return oClientInfo;
+            }
+            catch (Exception oEx)
+            {
+                // Every exception ends here. Because the assignment above happens only after a
+                // full mapping, this always returns the empty list created at the start, and the
+                // caller cannot tell a failure from a client with no rows.
+                return oClientInfo;
+            }
+            finally
+            {
+                // Runs on both the return and the exception path. It only clears local references
+                // and does not dispose the command or the data set.
+                oDb = null;
+                oDs = null;
+                oCmd = null;
+            }
+
+        }
+    }
+}

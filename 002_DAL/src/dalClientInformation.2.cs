@@ -1,0 +1,860 @@
+using System;
+using System.Data;
+using System.Text;
+
+namespace DAL
+{
+
+    
+    public partial class dalClientInformation
+    {
+        /// <summary>
+        /// Every reader in this class follows one pattern. It creates a fresh clsClientInformation,
+        /// passes the arguments and cb4c2e49d99991bd941af79c0ce3d649d to it, then reads
+        /// cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage and throws if the helper flags it. No
+        /// state carries over between calls on the clsClientInformation, because each call gets a
+        /// new one. BillingDetails filters by client code and branch code.
+        /// </summary>
+        public DataTable BillingDetails(string ccliencode, string cbranchcode)
+        {
+            DataTable objBillingDetails = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            // The returned table is never inspected. If no error is flagged, the caller gets
+            // whatever this call produced, including an empty table.
+            objBillingDetails = objclsClientInformation.getbillingdetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+            // The message is read only after the call returns, so it belongs to that call.
+            // c4c6654ee609396e2b18ba649fc1f5a48 is an instance field that every method here
+            // overwrites, so it holds only the most recent message on this instance.
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            // HasErrorNoDet alone decides whether the message counts as a failure. A message it
+            // does not flag is dropped, and the table is returned as if nothing happened.
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                // The exception carries only the message text, with no inner exception and no
+                // distinct type. Callers can tell these failures apart only by the text, and must
+                // catch the base Exception.
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objBillingDetails;
+
+        }
+        /// <summary>
+        /// Commodity items are looked up by client code alone, with no branch code, unlike
+        /// BillingDetails.
+        /// </summary>
+        public DataTable Commodityitemdet(string cClientcode)
+        {
+            DataTable objCommoDetails = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objCommoDetails = objclsClientInformation.getCommodityItemdet(cClientcode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objCommoDetails;
+
+        }
+
+        /// <summary>
+        /// The remissier readers take an internal code besides the client and branch codes. All
+        /// three go to the helper in the order client, branch, internal code, ahead of
+        /// cb4c2e49d99991bd941af79c0ce3d649d.
+        /// </summary>
+        public DataTable RemissierDetails(string ccliencode, string cbranchcode, string cInternalCode)
+        {
+            DataTable objRemissierDetails = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objRemissierDetails = objclsClientInformation.getremissierdetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objRemissierDetails;
+
+        }
+        /// <summary>
+        /// Same three inputs, in the same order, as RemissierDetails, sent to a separate helper
+        /// method.
+        /// </summary>
+        public DataTable RemissierExchDetails(string ccliencode, string cbranchcode, string cInternalCode)
+        {
+            DataTable objRemissierExchDetails = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objRemissierExchDetails = objclsClientInformation.getremissierexchdetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objRemissierExchDetails;
+
+        }
+        /// <summary>
+        /// Same three inputs, in the same order, as RemissierDetails, sent to getremissier1details.
+        /// </summary>
+        public DataTable Remissier1Details(string ccliencode, string cbranchcode, string cInternalCode)
+        {
+            DataTable objRemissier1Details = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objRemissier1Details = objclsClientInformation.getremissier1details(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objRemissier1Details;
+
+        }
+        /// <summary>
+        /// Segment activation uses the same three-part key as the remissier readers.
+        /// </summary>
+        public DataTable SegmentActivationDetails(string ccliencode, string cbranchcode, string cInternalCode)
+        {
+            DataTable objSegmentActivationDetails = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objSegmentActivationDetails = objclsClientInformation.getsegmentactivatedetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSegmentActivationDetails;
+
+        }
+        /// <summary>
+        /// Product activation uses the same three-part key as segment activation, through its own
+        /// helper method.
+        /// </summary>
+        public DataTable ProductActicaionDetails(string ccliencode, string cbranchcode, string cInternalCode)
+        {
+            DataTable objProductActivationDetails = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objProductActivationDetails = objclsClientInformation.getproductactivatedetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objProductActivationDetails;
+
+        }
+        /// <summary>
+        /// Takes the same two inputs as BillingDetails: client code and branch code, with no
+        /// internal code.
+        /// </summary>
+        public DataTable ExtraDetails(string ccliencode, string cbranchcode)
+        {
+            DataTable objExtraDetails = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objExtraDetails = objclsClientInformation.getextradetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objExtraDetails;
+
+        }
+
+
+        /// <summary>
+        /// From here the master readers take no filter, so the helper decides the whole content of
+        /// each list.
+        /// </summary>
+        public DataTable BranchMasterDetail()
+        {
+            DataTable objBranchMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objBranchMasterDetail = objclsClientInformation.getbranchmaster(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objBranchMasterDetail;
+
+        }
+        public DataTable UccCategoryDetail()
+        {
+            DataTable objUccCategoryDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objUccCategoryDetail = objclsClientInformation.getUccCategory(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objUccCategoryDetail;
+
+        }
+        public DataTable UccSubCategoryDetail()
+        {
+            DataTable objUccSubCategoryDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objUccSubCategoryDetail = objclsClientInformation.getUccSubCategory(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objUccSubCategoryDetail;
+
+        }
+        /// <summary>
+        /// The family master is filtered by branch code.
+        /// </summary>
+        public DataTable FamilyMasterDetail(string cbranchcode)
+        {
+            DataTable objFamilyMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            // Here cb4c2e49d99991bd941af79c0ce3d649d comes first and the branch code second, the
+            // reverse of the client readers above. Keep this order when editing the call.
+            objFamilyMasterDetail = objclsClientInformation.getfamilymaster(cb4c2e49d99991bd941af79c0ce3d649d,cbranchcode);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objFamilyMasterDetail;
+
+        }
+
+        public DataTable BankMasterDetail()
+        {
+            DataTable objBankMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objBankMasterDetail = objclsClientInformation.getBankMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objBankMasterDetail;
+
+        }
+        public DataTable DpMasterDetail()
+        {
+            DataTable objDpMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objDpMasterDetail = objclsClientInformation.getDPMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objDpMasterDetail;
+
+        }
+        public DataTable POAIDMasterDetail()
+        {
+            DataTable objPOAIDMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objPOAIDMasterDetail = objclsClientInformation.getPOAIDMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objPOAIDMasterDetail;
+
+        }
+        public DataTable ExchangeMasterDetail()
+        {
+            DataTable objExchangeMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objExchangeMasterDetail = objclsClientInformation.getExchangeMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objExchangeMasterDetail;
+
+        }
+        /// <summary>
+        /// Unfiltered, like the other master readers. The local name differs, but the error
+        /// handling is the same.
+        /// </summary>
+        public DataTable getLabelidentifier()
+        {
+            DataTable lblId = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            lblId = objclsClientInformation.getLabelIdentifier(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return lblId;
+
+        }
+
+        public DataTable ProductMasterDetail()
+        {
+            DataTable objProductMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objProductMasterDetail = objclsClientInformation.getProductMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objProductMasterDetail;
+
+        }
+        /// <summary>
+        /// This reader takes no arguments, and its error check differs from every other method in
+        /// the class.
+        /// </summary>
+        public DataTable ClientDetail()
+        {
+            DataTable objClientlDetail = new DataTable();
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objClientlDetail = objclsClientInformation.getClientDetail(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            // This is the only method here that checks with HasError rather than HasErrorNoDet.
+            // Switching it to match the rest would change which messages reach the caller as
+            // exceptions.
+            if (Helper.ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objClientlDetail;
+        }
+
+        /// <summary>
+        /// Reader names and helper names do not line up here. BrokerageDetail calls
+        /// getJobbingBrokMast, while BrokMastDetail calls getBrokMast. Trace a list by the helper
+        /// it calls, not by the method name.
+        /// </summary>
+        public DataTable BrokerageDetail()
+        {
+            DataTable objBrokerageDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objBrokerageDetail = objclsClientInformation.getJobbingBrokMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objBrokerageDetail;
+
+        }
+
+        public DataTable BrokMastDetail()
+        {
+            DataTable objBrokMastDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objBrokMastDetail = objclsClientInformation.getBrokMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objBrokMastDetail;
+
+        }
+
+        /// <summary>
+        /// SpanShortFallDetail reads through getSpanShortMast.
+        /// </summary>
+        public DataTable SpanShortFallDetail()
+        {
+            DataTable objSpanShortFallDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objSpanShortFallDetail = objclsClientInformation.getSpanShortMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSpanShortFallDetail;
+
+        }
+        public DataTable DeliveryMastDetail()
+        {
+            DataTable objDeliveryMastDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objDeliveryMastDetail = objclsClientInformation.getDeliveryMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objDeliveryMastDetail;
+
+        }
+
+        /// <summary>
+        /// CarryFwdBrokMastDetail reads through getCarryForwardMast.
+        /// </summary>
+        public DataTable CarryFwdBrokMastDetail()
+        {
+            DataTable objCarryFwdBrokMastDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objCarryFwdBrokMastDetail = objclsClientInformation.getCarryForwardMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objCarryFwdBrokMastDetail;
+
+        }
+
+        public DataTable TurnMastDetail()
+        {
+            DataTable objTurnMastDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objTurnMastDetail = objclsClientInformation.getTurnMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objTurnMastDetail;
+
+        }
+        /// <summary>
+        /// ChargesMasterDetail calls getExtraChargesMast, not a method named after charges master.
+        /// SpanChargeMasterDetail below calls getSpanChargesMast.
+        /// </summary>
+        public DataTable ChargesMasterDetail()
+        {
+            DataTable objChargesMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objChargesMasterDetail = objclsClientInformation.getExtraChargesMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objChargesMasterDetail;
+
+        }
+        public DataTable SpanChargeMasterDetail()
+        {
+            DataTable objSpanChargeMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objSpanChargeMasterDetail = objclsClientInformation.getSpanChargesMast(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSpanChargeMasterDetail;
+
+        }
+        /// <summary>
+        /// The SMS message list comes from getSmsMessageLookup.
+        /// </summary>
+        public DataTable SmsMessageDetail()
+        {
+            DataTable objSmsMessageDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objSmsMessageDetail = objclsClientInformation.getSmsMessageLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSmsMessageDetail;
+
+        }
+        public DataTable SegmentMasterDetail()
+        {
+            DataTable objSegmentMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objSegmentMasterDetail = objclsClientInformation.getSegmentMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSegmentMasterDetail;
+
+        }
+        /// <summary>
+        /// Unlike every other reader, this one builds its own SQL and runs it through
+        /// cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable, with no clsClientInformation involved.
+        /// It filters on both firm number and financial year.
+        /// </summary>
+        public DataTable GetSetupParameters(string vFirmNumber, string vFinancialYear)
+        {
+            DataTable objSetupParaDetail = new DataTable();
+            StringBuilder cSqlStr = new StringBuilder();
+
+            // The columns come back under the aliases surcharge and cess_rate, so callers see
+            // surcharge, not tds_surcharge. Changing an alias changes the column name in the
+            // result table.
+            cSqlStr.Append(" select tds_surcharge as surcharge, cess_rate as cess_rate from cms_master");
+
+            // The clause starts with a space because the previous append ends at cms_master with
+            // none. Without it the table name and "where" would run together.
+            cSqlStr.AppendFormat(" where firm_number='{0}' and clientfyear='{1}'", (vFirmNumber ?? string.Empty).Replace("'", "''"), (vFinancialYear ?? string.Empty).Replace("'", "''"));
+
+            // The finished text is run as one statement. The error check that follows is the same
+            // as in the other readers.
+            objSetupParaDetail = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(cSqlStr.ToString());
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSetupParaDetail;
+
+        }
+        /// <summary>
+        /// The PAN exemption list is unfiltered and comes from getPanExempt.
+        /// </summary>
+        public DataTable PanExemptDetail()
+        {
+            DataTable objPanExemptDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objPanExemptDetail = objclsClientInformation.getPanExempt(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objPanExemptDetail;
+
+        }
+        public DataTable ResidenceStatusDetail()
+        {
+            DataTable objResidenceStatusDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objResidenceStatusDetail = objclsClientInformation.getResidenceStatus(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objResidenceStatusDetail;
+
+        }
+        /// <summary>
+        /// The KRA lookups from here each call their own helper and carry no filter.
+        /// </summary>
+        public DataTable KraNriProofDetail()
+        {
+            DataTable objKraNriProofDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraNriProofDetail = objclsClientInformation.getKraNriProof(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraNriProofDetail;
+
+        }
+        public DataTable NationilitylookupDetail()
+        {
+            DataTable objNationalityDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objNationalityDetail = objclsClientInformation.getNationilitylookup(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objNationalityDetail;
+
+        }
+        public DataTable KraIDProofDetail()
+        {
+            DataTable objKraIDProofDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraIDProofDetail = objclsClientInformation.getKraIDProof(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraIDProofDetail;
+
+        }
+        public DataTable FatcaIDProofDetail()
+        {
+            DataTable objFatcaIDProofDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objFatcaIDProofDetail = objclsClientInformation.getFatcaIDProof(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objFatcaIDProofDetail;
+
+        }
+        public DataTable KraOccupationDetail()
+        {
+            DataTable objKraOccupationDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraOccupationDetail = objclsClientInformation.getKraOccupation(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraOccupationDetail;
+
+        }
+        public DataTable KraPepStatusDetail()
+        {
+            DataTable objKraPepStatus = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraPepStatus = objclsClientInformation.getKraPepStatus(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraPepStatus;
+
+        }
+        public DataTable KraDocSubmissionDetail()
+        {
+            DataTable objKraDocSubmission = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraDocSubmission = objclsClientInformation.getKraDocSubmission(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraDocSubmission;
+
+        }
+        public DataTable KraCompanyStatusDetail()
+        {
+            DataTable objKraCompanyStatus = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraCompanyStatus = objclsClientInformation.getKraCompanyStatus(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraCompanyStatus;
+
+        }
+        public DataTable KraPanRelationDetail()
+        {
+            DataTable objKraPanRelationShip = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraPanRelationShip = objclsClientInformation.getKraPanRelationShip(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraPanRelationShip;
+
+        }
+        public DataTable KraAddressProofDetail()
+        {
+            DataTable objKraAddressProof = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objKraAddressProof = objclsClientInformation.getKraAddressProof(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objKraAddressProof;
+
+        }
+        /// <summary>
+        /// The country list comes from getCountryLookup, which is separate from the KRA country
+        /// list below.
+        /// </summary>
+        public DataTable CountryLookupDetail()
+        {
+            DataTable objCountryLookup = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objCountryLookup = objclsClientInformation.getCountryLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objCountryLookup;
+
+        }
+
+        /// <summary>
+        /// The KRA country list comes from getKraCountryLookup. It is fetched independently of
+        /// CountryLookupDetail, so the two lists need not match.
+        /// </summary>
+        public DataTable CountryKraLookupDetail()
+        {
+            DataTable objCountryLookup = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objCountryLookup = objclsClientInformation.getKraCountryLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objCountryLookup;
+
+        }
+        /// <summary>
+        /// The state list comes from getStateLookup, which is separate from the KRA state list
+        /// below.
+        /// </summary>
+        public DataTable StateLookupDetail()
+        {
+            DataTable objStateLookup = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objStateLookup = objclsClientInformation.getStateLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objStateLookup;
+
+        }
+        /// <summary>
+        /// The KRA state list comes from getKraStateLookup, independent of StateLookupDetail.
+        /// </summary>
+        public DataTable KraStateLookupDetail()
+        {
+            DataTable objStateLookup = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objStateLookup = objclsClientInformation.getKraStateLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objStateLookup;
+
+        }
+        /// <summary>
+        /// ChkCondition is passed to getCityLookup unchanged, as the first argument. Nothing here
+        /// checks or limits its value.
+        /// </summary>
+        public DataTable CityLookupDetail(int ChkCondition)
+        {
+            DataTable objCityLookup = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            
+            objCityLookup = objclsClientInformation.getCityLookup(ChkCondition, cb4c2e49d99991bd941af79c0ce3d649d);
+            
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objCityLookup;
+
+        }
+
+        /// <summary>
+        /// Filtered by cdpcode, which is passed ahead of cb4c2e49d99991bd941af79c0ce3d649d like the
+        /// client readers.
+        /// </summary>
+        public DataTable BenMasterDetail(string cdpcode)
+        {
+            DataTable objBenMasterDetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objBenMasterDetail = objclsClientInformation.getBenMaster(cdpcode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objBenMasterDetail;
+
+        }
+        /// <summary>
+        /// Sub-broker codes are filtered by branch code, which is passed ahead of
+        /// cb4c2e49d99991bd941af79c0ce3d649d.
+        /// </summary>
+        public DataTable SubBrokerCodeDetail(string cBranchcode)
+        {
+            DataTable objSubBrokerCodedetail = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            objSubBrokerCodedetail = objclsClientInformation.getSubBrokerCode(cBranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSubBrokerCodedetail;
+
+        }
+        public DataTable SubFamilyGroupDetail(string cbranchcode)
+        {
+            DataTable objSubFamilyGroup = new DataTable();
+
+            clsClientInformation objclsClientInformation = new clsClientInformation();
+            // Like getfamilymaster, this call takes cb4c2e49d99991bd941af79c0ce3d649d first and
+            // the branch code second. Do not align it with SubBrokerCodeDetail's order.
+            objSubFamilyGroup = objclsClientInformation.getSubFamilyGroup(cb4c2e49d99991bd941af79c0ce3d649d,cbranchcode);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            {
+                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+            }
+            return objSubFamilyGroup;
+
+        }
+    }
+
+
+
+}

@@ -1,0 +1,899 @@
+using System;
+using System.Data;
+using Model;
+
+namespace DAL
+{
+    public partial class dalClientInformation : DalDispose
+    {
+        /// <summary>
+        /// Returns the KRA state lookup table. This and the methods that follow share one shape:
+        /// call clsClientInformation, copy gcErrormessage from cb4c2e49d99991bd941af79c0ce3d649d
+        /// into c4c6654ee609396e2b18ba649fc1f5a48, throw if it reports an error, and call Kill in
+        /// finally.
+        /// </summary>
+        public DataTable KraStateLookupDetail()
+        {
+            // The result is declared outside try so the return inside try can hand it back after
+            // finally has run.
+            DataTable dtKraStateLookupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // The table built above is only a placeholder. The method returns whatever this
+                // call assigns, not the empty table.
+                dtKraStateLookupData = loClientInformation.getKraStateLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                // A message that passes this test is rethrown as a plain Exception carrying only
+                // the text. No inner exception is attached, so callers can only inspect the
+                // message.
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtKraStateLookupData;
+            }
+            finally
+            {
+                // Kill sits in finally, so it runs whether the method returns or throws, including
+                // when the lookup call itself throws. The error text is read inside try, before
+                // this point, so the message is captured before Kill runs.
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// ChkCondition is passed through unchanged. How its value filters the cities is decided by
+        /// getCityLookup.
+        /// </summary>
+        public DataTable CityLookupDetail(int ChkCondition)
+        {
+            DataTable dtCityLookupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // The error text must be read after this call. A message left over from an earlier
+                // call would otherwise be tested instead.
+                dtCityLookupData = loClientInformation.getCityLookup(ChkCondition, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtCityLookupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns beneficiary master rows for cdpcode. The code is passed as given, with no
+        /// trimming or case change.
+        /// </summary>
+        public DataTable BenMasterDetail(string cdpcode)
+        {
+            DataTable dtBenMasterData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtBenMasterData = loClientInformation.getBenMaster(cdpcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtBenMasterData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns sub-broker codes for cBranchcode. The branch code is passed through unchanged.
+        /// </summary>
+        public DataTable SubBrokerCodeDetail(string cBranchcode)
+        {
+            DataTable dtSubBrokerCodeData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtSubBrokerCodeData = loClientInformation.getSubBrokerCode(cBranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtSubBrokerCodeData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns sub-family groups for the branch.
+        /// </summary>
+        public DataTable SubFamilyGroupDetail(string cbranchcode)
+        {
+            DataTable dtSubFamilyGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // Argument order differs from most calls here: cb4c2e49d99991bd941af79c0ce3d649d
+                // comes before the branch code.
+                dtSubFamilyGroupData = loClientInformation.getSubFamilyGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtSubFamilyGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns dealer groups for the branch. The local keeps the sub-family name, but the data
+        /// comes from getDealerGroup.
+        /// </summary>
+        public DataTable DealerGroupDetail(string cbranchcode)
+        {
+            DataTable dtSubFamilyGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // Here too cb4c2e49d99991bd941af79c0ce3d649d is passed before the branch code.
+                dtSubFamilyGroupData = loClientInformation.getDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtSubFamilyGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns real family groups for the branch.
+        /// </summary>
+        public DataTable RealFamilyGroupDetail(string cbranchcode)
+        {
+            DataTable dtSubFamilyGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // Here too cb4c2e49d99991bd941af79c0ce3d649d is passed before the branch code.
+                dtSubFamilyGroupData = loClientInformation.getRealFamilyGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtSubFamilyGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Fetches the Team Dealer Lookup
+        /// </summary>
+        public DataTable TeamLeaderGroupDetail()
+        {
+            DataTable dtTeamDealerGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // The method is named for team leaders, but it calls getTeamDealerGroup. Search
+                // for that name when tracing the data.
+                dtTeamDealerGroupData = loClientInformation.getTeamDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtTeamDealerGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the source-of-wealth lookup list.
+        /// </summary>
+        public DataTable SourceWealthDetails()
+        {
+            DataTable dtSourceWealthData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtSourceWealthData = loClientInformation.getSourceWealthLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtSourceWealthData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the tax exemption code lookup list.
+        /// </summary>
+        public DataTable TaxExemptionDetails()
+        {
+            DataTable dtTaxExemptionData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtTaxExemptionData = loClientInformation.getTaxExemptionCodeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtTaxExemptionData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the introducer group list.
+        /// </summary>
+        public DataTable IntroducerGroupDetail()
+        {
+
+            DataTable dtIntroducerGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtIntroducerGroupData = loClientInformation.getIntroducerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtIntroducerGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the relationship group list.
+        /// </summary>
+        public DataTable RelationshipGroupDetail()
+        {
+
+            DataTable dtRelationshipGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtRelationshipGroupData = loClientInformation.getRelationshipGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtRelationshipGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the POA category list.
+        /// </summary>
+        public DataTable PoacategoryGroupDetail()
+        {
+            DataTable dtPoacategoryGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtPoacategoryGroupData = loClientInformation.getPoaCategoryGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtPoacategoryGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the investor group list.
+        /// </summary>
+        public DataTable InvestorGroupDetail()
+        {
+            DataTable dtInvestorGroupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtInvestorGroupData = loClientInformation.getInvestorGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtInvestorGroupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the reference master list.
+        /// </summary>
+        public DataTable GetReferenceMasterDetail()
+        {
+            DataTable dtReferenceMasterData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtReferenceMasterData = loClientInformation.getReferenceMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtReferenceMasterData;
+
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the risk profile master list.
+        /// </summary>
+        public DataTable GetRiskProfileMaster()
+        {
+            DataTable dtRiskProfileMaster = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtRiskProfileMaster = loClientInformation.getRiskProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtRiskProfileMaster;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the AML profile master list.
+        /// </summary>
+        public DataTable GetAmlProfileMaster()
+        {
+            DataTable dtAmlProfileMaster = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtAmlProfileMaster = loClientInformation.getAmlProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtAmlProfileMaster;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the clispctemplatemast table. The method name matches the name on
+        /// clsClientInformation.
+        /// </summary>
+        public DataTable Getclispctemplatemast()
+        {
+            DataTable dtclispctemplateMaster = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtclispctemplateMaster = loClientInformation.Getclispctemplatemast(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtclispctemplateMaster;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the nominee authorisation mode list.
+        /// </summary>
+        public DataTable GetNomineeauthmode()
+        {
+            DataTable dtNomineeauthmodeMaster = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtNomineeauthmodeMaster = loClientInformation.GetNomineeauthmode(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtNomineeauthmodeMaster;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns commodity sub-categories. The local is named for an income master, but the call
+        /// is getSubCategoryCommodity.
+        /// </summary>
+        public DataTable GetSubCategoryCommodity()
+        {
+            DataTable dtIncomeCommodityMaster = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtIncomeCommodityMaster = loClientInformation.getSubCategoryCommodity(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtIncomeCommodityMaster;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the income grid master list.
+        /// </summary>
+        public DataTable GetIncomeGridMaster()
+        {
+            DataTable dtIncomeGridMaster = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtIncomeGridMaster = loClientInformation.getIncomeGridMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtIncomeGridMaster;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns demat rows for ClientCode, using the DP details passed in listDpDetails. Both
+        /// are forwarded unchanged.
+        /// </summary>
+        public DataTable getDematDetails(string ClientCode, DPDetailsSC listDpDetails)
+        {
+            // This starts as null, but it is assigned before any path can return it.
+            DataTable dtDemat = null;
+            try
+            {
+                dtDemat = new DataTable();
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtDemat = loClientInformation.getDematDetails(ClientCode, listDpDetails, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtDemat;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns rows matching ClientCode and TerminalCode. The row count is what the caller
+        /// reads as the duplicate result, and no count is checked here.
+        /// </summary>
+        public DataTable getDuplicateCode(string ClientCode, string TerminalCode)
+        {
+            DataTable dtDuplicate = null;
+            try
+            {
+                dtDuplicate = new DataTable();
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // Both codes are passed as given. Unlike the tax ID check, no case normalisation
+                // is applied.
+                dtDuplicate = loClientInformation.CheckDuplicateCode(ClientCode, TerminalCode, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                // The duplicate checks and InternalCode test the message with
+                // ErrorHelper.HasError, while the lookup methods use ErrorHelper.HasErrorNoDet.
+                // Swapping one for the other changes which messages count as a failure, so keep
+                // each method on the helper it already uses.
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtDuplicate;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        /// <summary>
+        /// Checks whether the tax ID is already registered. Returned rows indicate a match.
+        /// </summary>
+        public DataTable CheckDuplicatePanCard(string PanCardNo)
+        {
+            DataTable dtDuplicate = null;
+            try
+            {
+                dtDuplicate = new DataTable();
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // The number is upper-cased before the lookup, so "abcde1234f" and "ABCDE1234F"
+                // are checked as the same value. A null PanCardNo throws NullReferenceException
+                // here, before any lookup runs, and Kill in the finally block still runs.
+                dtDuplicate = loClientInformation.CheckDuplicatePanCard(PanCardNo.ToUpper(), cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtDuplicate;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Checks whether the mobile number is already registered. The value is forwarded exactly
+        /// as typed, so spacing or prefixes are not removed here.
+        /// </summary>
+        public DataTable CheckDuplicateMobileNo(string vMobileNo)
+        {
+            DataTable dtDuplicate = null;
+            try
+            {
+                dtDuplicate = new DataTable();
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtDuplicate = loClientInformation.CheckDuplicateMobile(vMobileNo, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtDuplicate;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable CheckDuplicateEmailID(string vEmailID)
+        {
+            DataTable dtDuplicate = null;
+            try
+            {
+                dtDuplicate = new DataTable();
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtDuplicate = loClientInformation.CheckDuplicateEmail(vEmailID, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtDuplicate;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Fetches the internal code for clientcode under the given UserAction. It returns a string
+        /// rather than a table.
+        /// </summary>
+        public string InternalCode(string UserAction, string clientcode)
+        {
+            string vInternalCode = string.Empty;
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // Unlike the other members of this class, this call takes
+                // cb4c2e49d99991bd941af79c0ce3d649d first and the two strings after it.
+                vInternalCode = loClientInformation.GetInternalCode(cb4c2e49d99991bd941af79c0ce3d649d, UserAction, clientcode);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                // Blank results become null. "" or "   " returns null, while "C001" returns "C001"
+                // unchanged. Callers must test for null, not for an empty string.
+                return string.IsNullOrWhiteSpace(vInternalCode) ? null : vInternalCode;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns FATCA rows for the client and branch.
+        /// </summary>
+        public DataTable FatcaDetails(string ccliencode, string cbranchcode)
+        {
+            DataSet dsFatacData = new DataSet();
+            DataTable dtFatacData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtFatacData = loClientInformation.getFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtFatacData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Same inputs as FatcaDetails, but it reads getFatcadetailsI. Keep the two apart when
+        /// changing either.
+        /// </summary>
+        public DataTable FatcaDetailsI(string ccliencode, string cbranchcode)
+        {
+            DataSet dsFatacData = new DataSet();
+            DataTable dtFatacData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtFatacData = loClientInformation.getFatcadetailsI(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtFatacData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns FATCA rows for the second holder of the client.
+        /// </summary>
+        public DataTable SecondHolderFatcaDetails(string ccliencode, string cbranchcode)
+        {
+            DataSet ds = new DataSet();
+            DataTable dt = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dt = loClientInformation.getSecondHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dt;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns FATCA rows for the third holder of the client.
+        /// </summary>
+        public DataTable ThirdHolderFatcaDetails(string ccliencode, string cbranchcode)
+        {
+            DataSet ds = new DataSet();
+            DataTable dt = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dt = loClientInformation.getThirdHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dt;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the local ISIC lookup list.
+        /// </summary>
+        public DataTable ISICLocalDetails()
+        {
+            DataTable dtISICLocalLookupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtISICLocalLookupData = loClientInformation.getLocalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtISICLocalLookupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the global ISIC lookup list.
+        /// </summary>
+        public DataTable ISICGlobalDetails()
+        {
+            DataTable dtISICGlobalLookupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtISICGlobalLookupData = loClientInformation.getGlobalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtISICGlobalLookupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns FATCA rows for a non-individual client.
+        /// </summary>
+        public DataTable NonIndFatcaDetails(string ccliencode, string cbranchcode)
+        {
+            DataSet dsFatacData = new DataSet();
+            DataTable dtFatacData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtFatacData = loClientInformation.getNonIndFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtFatacData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the holder type lookup list.
+        /// </summary>
+        public DataTable HolderTypeLooupDetail()
+        {
+            DataTable dtHolderTypeLookupData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtHolderTypeLookupData = loClientInformation.getHolderTypeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtHolderTypeLookupData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns central KYC rows for the client and branch.
+        /// </summary>
+        public DataTable CentralKycDetail(string ccliencode, string cbranchcode)
+        {
+            DataSet dsCentralData = new DataSet();
+            DataTable dtCentralData = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtCentralData = loClientInformation.getCentralKycDetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtCentralData;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Returns the default DP rows. No user argument is passed, so any per-user choice is made
+        /// inside GetUserDefaultDP.
+        /// </summary>
+        public DataTable GetUserDefaultDP()
+        {
+            DataTable dtUserDefaultDP = new DataTable();
+            try
+            {
+                clsClientInformation loClientInformation = new clsClientInformation();
+                dtUserDefaultDP = loClientInformation.GetUserDefaultDP(cb4c2e49d99991bd941af79c0ce3d649d);
+                // We should check Error!!
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtUserDefaultDP;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Checks the subscription code. This uses the same HasError test as the duplicate checks
+        /// rather than HasErrorNoDet.
+        /// </summary>
+        public DataTable CheckSubScripCode(string SubScriptionCode)
+        {
+            DataTable dtDuplicate = null;
+            try
+            {
+                dtDuplicate = new DataTable();
+                clsClientInformation loClientInformation = new clsClientInformation();
+                // SubScriptionCode is forwarded unchanged. A null value reaches
+                // CheckSubScriptionCode without being caught here.
+                dtDuplicate = loClientInformation.CheckSubScriptionCode(SubScriptionCode, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtDuplicate;
+            }
+            finally
+            {
+                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+
+    }
+}

@@ -1,0 +1,383 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using LDDBDriver.DataBase;
+using Ldcommon;
+using Model;
+using DAL;
+namespace DAL
+{
+     public partial class dalConsolidatedScripBrokerage
+    {
+         /// <summary>
+         /// database serves the command-based queries. ldDataAccess serves the browse methods.
+         /// </summary>
+         Database database = LDDBDriver.DataBase.DBFactory.ClassDbObject();
+         ldclasslibrary ldDataAccess = new ldclasslibrary();
+        
+        //Method for Getting/Browse Consolidated Scrip Brokerage Device Brokerage Details
+        public DataSet GetConsolidatedScripDeliveryDeviceBrokView(int? vRecordnumber, Boolean AllRecords, Boolean SearchRecord, String lcOownCode, out int vCount, out double vMaxBrok)
+        {
+            ldclasslibrary ldConnection = new ldclasslibrary();
+            DBConnection.Initconnection(CurrUserObj, ldConnection, "");
+            DataSet result = new DataSet();
+            DataTable dttemp = new DataTable();
+            DataTable dtOutCount = new DataTable();
+            DbCommand dbCmd = null;
+            string query = String.Empty;
+            // Out parameters must be set on every path. They stay 0 whenever the count and maximum
+            // brokerage are not fetched.
+            vCount = 0; vMaxBrok = 0;
+            try
+            {
+                // Count and maximum brokerage are fetched only for a paged first browse: no record
+                // number and not all records.
+                if (vRecordnumber == null && AllRecords != true)
+                {
+                    query = " SELECT COUNT(*) FROM TBL_CSC_BRKG_SETTLE WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D'";
+                    dtOutCount = new dalLDClassLibrary(CurrUserObj).LD_DataTable(query, true);
+                    // An empty count result leaves vCount at 0.
+                    if (dtOutCount.Rows.Count > 0)
+                        vCount = Convert.ToInt32((dtOutCount.Rows[0][0]));
+
+                    DataSet dtTemp = new dalBrokerageSharing(CurrUserObj).GetBrokerageSharingOtherDetails();
+                    // No brokerage sharing row leaves vMaxBrok at 0.
+                    if (dtTemp.Tables[0].Rows.Count > 0)
+                        vMaxBrok = Convert.ToDouble(dtTemp.Tables[0].Rows[0][0]);
+
+                }
+
+                query = " SELECT ROWID ";
+                query = query + ", CSC_SETTLE_NUMBER ";   
+                query = query + ", CSC_SETTLE_TYPE ";    
+                query = query + ", CSC_SETTLE_DT , CSC_SETTLE_STAFF ";
+                if (vRecordnumber == null)
+                {
+                    // RANK gives tied settle numbers the same rank, so rn = 1 keeps every row that
+                    // shares the highest CSC_SETTLE_NUMBER. For example, numbers 7, 7 and 5 leave
+                    // two rows.
+                    query = query + " FROM ( SELECT  RANK() OVER (  order by csc_settle_number desc) AS rn  , ROWID  , CSC_SETTLE_NUMBER  , CSC_SETTLE_TYPE  , CSC_SETTLE_DT  , CSC_SETTLE_STAFF  FROM TBL_CSC_BRKG_SETTLE WHERE firm_number = " + CurrUserObj.FirmNumber + "  AND app_status <> 'D' ";
+                    query = query + " ) WHERE rn = 1 ";
+                    if (AllRecords != true)
+                    {                        
+                        // The rownum cap is applied after the rank filter and only when not all
+                        // records are requested.
+                        query = query + "  AND rownum <= " + BytesWorkArea.Milaria.BrowseRecordCount();
+                    }
+                }
+                else
+                {
+                    if (SearchRecord)
+                    {
+                        query = query + " FROM TBL_CSC_BRKG_SETTLE WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D' ";                        
+                        // Doubling single quotes keeps the code inside the string literal.
+                        query = query + " AND CSC_SETTLE_NUMBER = '" + lcOownCode?.Replace("'", "''") + "'";
+                    }
+                    else
+                    {
+                        query = query + " FROM TBL_CSC_BRKG_SETTLE WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D' ";
+                        query = query + " ) WHERE  n =  " + vRecordnumber + " ";                        
+                    }
+                }
+                
+                dbCmd = database.GetSqlStringCommand(query);
+                DBHelper.AddCursor(ref dbCmd, LDDBDriver.DataBase.DBHelper.gcResultsParam);
+                DBHelper.AddCursor(ref dbCmd, LDDBDriver.DataBase.DBHelper.gcResultsErrorsParam);
+                result = database.ExecuteDataSet(dbCmd);
+                // The second table is added only when the main query returned rows, so callers
+                // must check that Tables[1] exists.
+                if (result.Tables[0].Rows.Count > 0)
+                {
+                    // Interest counts only when CSC_CL_INWARD is '1'; otherwise it is 0.
+                    query = "  SELECT DECODE(CSC_CL_INWARD ,'1',CSC_CL_INTEREST, 0) AS VCL_INTEREST ";
+                    query = query + "  , CSC_CL_TAX ";
+                    query = query + "  , CSC_CL_OUTWARD  ";
+                    query = query + "  , CSC_PST_TAX  ";
+                    query = query + "  , CSC_SERVICE_TAX  ";
+                    query = query + "  , CSC_NSE_TAX  ";
+                    query = query + "  , CSC_OTHER_CHARGE  ";
+                    query = query + "  , CSC_RSE_FEES  ";
+                    query = query + "  , CSC_NSE_FEES  ";
+                    query = query + "  , CSC_ADVANCE_PAY  ";
+                    // DECODE(x,'1',x,0) returns the flag itself, so VCL_INWARD is 1 when
+                    // CSC_CL_INWARD is '1' and 0 otherwise. It is a flag value, not an amount.
+                    query = query + "  , DECODE(CSC_CL_INWARD ,'1',CSC_CL_INWARD, 0) AS VCL_INWARD  ";
+                    query = query + "  , CSC_CL_PENALTY  ";
+                    query = query + "  , CSC_CL_OUTWARD  ";
+                    query = query + " FROM  TBL_CSC_BRKG_SETTLE WHERE firm_number = " + CurrUserObj.FirmNumber + " ";
+                    // Details come from the first main row's ROWID only. When the rank ties, the
+                    // other tied rows get no detail table.
+                    query = query + " and ROWID = '" + result.Tables[0].Rows[0][0]?.ToString() + "' ";
+                    query = query + " ORDER BY CSC_SETTLE_STAFF";
+                    dttemp = new dalLDClassLibrary(CurrUserObj).LD_DataTable(query, true);
+                    result.Tables.Add(dttemp);
+                }
+
+            }  
+            finally
+            {
+                // The command is disposed whether or not execution throws.
+                if (dbCmd != null)
+                    dbCmd.Dispose();
+            }                
+            
+            return result;
+
+        }
+
+       // Method for Getting/Browse other details related to Consolidated Scrip Borkerage
+        public DataSet GetConsolidatedScripBrkOtherDetails()
+        {
+            DataSet result = new DataSet();
+            DbCommand dbCmd = null;
+            string query = string.Empty;
+            string[] errorMSG = new string[1];
+            try
+            {
+                errorMSG[0] = "SELECT  '' FROM  TBL_FIRM_PARAMETERS WHERE firm_number = " + CurrUserObj.FirmNumber + "";
+                query += DBHelper.QueryCreator(errorMSG);
+                
+                dbCmd = database.GetSqlStringCommand(query);
+                // Only the errors cursor is bound here. No results cursor is added.
+                DBHelper.AddCursor(ref dbCmd, LDDBDriver.DataBase.DBHelper.gcResultsErrorsParam);
+                result = database.ExecuteDataSet(dbCmd);
+
+            }
+            finally
+            {
+                if (dbCmd != null)
+                    dbCmd.Dispose();
+            }
+
+            return result;
+        }
+
+        // Method for Getting/Browse Consolidated Scrip Borkerage             
+        public DataTable GetConsolidatedScripBrkBrowse(string tcMainstring, string tcSubString, ref string p_Error)
+        {
+            DataTable dttemp = null;
+            string query = string.Empty;
+            try
+            {
+                // tcMainstring must not be null and is expected as "from~to". Without a '~' the
+                // split has one element and arrayMain[1] is out of range. If either part is blank,
+                // the date filter is dropped.
+                if (tcMainstring.Trim() != string.Empty)
+                {
+                    string[] arrayMain = tcMainstring.Split('~');
+                    if (arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
+                    {
+                        // Single quotes are doubled so each date stays inside its quoted literal.
+                        tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
+                    }
+                    else
+                    {
+                        tcMainstring = string.Empty;
+                    }
+                }
+                if (tcSubString.Trim() != string.Empty)
+                {
+                    // Only the buy and sell tab constants map to settle types 'E' and 'D'. Any
+                    // other value clears the type filter.
+                    if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkBuy)
+                    {
+                        tcSubString = " CSC_SETTLE_TYPE = 'E' ";
+                    }
+                    else if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkSell)
+                    {
+                        tcSubString = " CSC_SETTLE_TYPE = 'D' ";
+                    }
+                    else
+                    {
+                        tcSubString = string.Empty;
+                    }
+                }
+
+
+                // Net amount is the sum of all charges minus advance pay, plus the inward flag.
+                // For example, interest 10, tax 2, outward 3, other taxes, fees and penalty 0,
+                // advance pay 4 and inward flag 1 give 10+2+3-4+1 = 12.
+                query = " SELECT rownum n,  t1.*, t2.VCL_INTEREST + t2.CSC_CL_TAX + t2.CSC_CL_OUTWARD + t2.CSC_PST_TAX + t2.CSC_SERVICE_TAX + t2.CSC_NSE_TAX + t2.CSC_OTHER_CHARGE + t2.CSC_RSE_FEES + t2.CSC_NSE_FEES - t2.CSC_ADVANCE_PAY + ";
+                query = query + " t2.VCL_INWARD + t2.CSC_CL_PENALTY AS CL_NET_LE_AMOUNT  ";
+                query = query + " FROM ( SELECT  ROWID, CSC_SETTLE_NUMBER ";
+                query = query + " , CSC_SETTLE_TYPE ";
+                query = query + " , CSC_SETTLE_DT ";
+                query = query + " , CSC_SETTLE_STAFF  FROM TBL_CSC_BRKG_SETTLE ";
+                query = query + " WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D'";
+                query = query + " )t1 ";
+                query = query + " , ( SELECT ROWID AS ROWID1, DECODE(CSC_CL_INWARD ,'1',CSC_CL_INTEREST, 0) AS VCL_INTEREST ";
+                query = query + " , CSC_CL_TAX ";
+                query = query + " , CSC_CL_OUTWARD  ";
+                query = query + " , CSC_PST_TAX  ";
+                query = query + " , CSC_SERVICE_TAX  ";
+                query = query + " , CSC_NSE_TAX  ";
+                query = query + " , CSC_OTHER_CHARGE  ";
+                query = query + " , CSC_RSE_FEES  ";
+                query = query + " , CSC_NSE_FEES  ";
+                query = query + " , CSC_ADVANCE_PAY  ";
+                query = query + " , DECODE(CSC_CL_INWARD ,'1',CSC_CL_INWARD, 0) AS VCL_INWARD  ";
+                query = query + " , CSC_CL_PENALTY  ";
+                query = query + " FROM TBL_CSC_BRKG_SETTLE  ";
+                query = query + " )t2  ";
+                // t1 and t2 read the same table, and joining on ROWID pairs each settlement row
+                // with its own charge columns.
+                query = query + " WHERE t1.ROWID = t2.ROWID1 ";
+                query = query + " " + tcMainstring + " ";
+                query = query + " " + tcSubString + " ";
+
+                dttemp = ldDataAccess.Ld_Datatable(query);
+                // Ld_Datatable reports failure through gcErrormessage rather than by throwing.
+                // p_Error is a ref parameter, so the caller still sees the message when the
+                // exception below is thrown.
+                p_Error = ldDataAccess.gcErrormessage;
+                if (LDDBDriver.DataBase.ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
+                return dttemp;
+            }
+            finally
+            {
+                // This runs on success and on failure. ldDataAccess is a field, so every browse
+                // call on this instance kills the same object.
+                DBConnection.Kill(ldDataAccess);
+            }
+        }
+
+        public DataTable GetConsolidatedScripDeviceBrkBrowse(string tcMainstring, string tcSubString, ref string p_Error)
+        {
+            DataTable dttemp = null;
+            string query = string.Empty;
+            try
+            {
+                if (tcMainstring.Trim() != string.Empty)
+                {
+                    string[] arrayMain = tcMainstring.Split('~');
+                    if (arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
+                    {
+                        tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
+                    }
+                    else
+                    {
+                        tcMainstring = string.Empty;
+                    }
+                }
+                if (tcSubString.Trim() != string.Empty)
+                {
+                    if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkBuy)
+                    {
+                        tcSubString = " CSC_SETTLE_TYPE = 'E' ";
+                    }
+                    else if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkSell)
+                    {
+                        tcSubString = " CSC_SETTLE_TYPE = 'D' ";
+                    }
+                    else
+                    {
+                        tcSubString = string.Empty;
+                    }
+                }
+
+
+                // Device net amount adds only interest, other charge and the inward flag. For
+                // example, interest 10, other charge 5 and flag 1 give 16.
+                query = " SELECT rownum n,  t1.*, t2.VCL_INTEREST  + t2.CSC_OTHER_CHARGE  + t2.VCL_INWARD ";
+                query = query + "AS CL_NET_LE_AMOUNT ";
+                query = query + " FROM ( SELECT  ROWID, CSC_SETTLE_NUMBER ";
+                query = query + " , CSC_SETTLE_TYPE ";
+                query = query + " , CSC_SETTLE_DT ";
+                query = query + " , CSC_SETTLE_STAFF  FROM TBL_CSC_BRKG_SETTLE ";
+                query = query + " WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D'";
+                query = query + " )t1  ";
+                query = query + "        , ( SELECT ROWID AS ROWID1  ";
+                query = query + " , DECODE(CSC_CL_INWARD ,'1',CSC_CL_INTEREST, 0) AS VCL_INTEREST ";
+                query = query + " , DECODE(CSC_CL_INWARD ,'1',CSC_CL_INWARD, 0) AS VCL_INWARD ";
+                query = query + "  , CSC_OTHER_CHARGE  ";
+                query = query + " FROM TBL_CSC_BRKG_SETTLE  ";
+                query = query + " )t2 ";
+                query = query + " WHERE t1.ROWID = t2.ROWID1 ";
+                query = query + " " + tcMainstring + " ";
+                query = query + " " + tcSubString + " ";
+
+
+                dttemp = ldDataAccess.Ld_Datatable(query);
+                p_Error = ldDataAccess.gcErrormessage;
+                if (LDDBDriver.DataBase.ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
+                return dttemp;
+            }
+            finally
+            {
+                DBConnection.Kill(ldDataAccess);
+            }
+        }
+
+        public DataTable GetConsolidatedScripDeliveryBrkBrowse(string tcMainstring, string tcSubString, ref string p_Error)
+        {
+            DataTable dttemp = null;
+            string query = string.Empty;
+            try
+            {
+                if (tcMainstring.Trim() != string.Empty)
+                {
+                    string[] arrayMain = tcMainstring.Split('~');
+                    if (arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
+                    {
+                        tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
+                    }
+                    else
+                    {
+                        tcMainstring = string.Empty;
+                    }
+                }
+                if (tcSubString.Trim() != string.Empty)
+                {
+                    if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkBuy)
+                    {
+                        tcSubString = " CSC_SETTLE_TYPE = 'E' ";
+                    }
+                    else if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkSell)
+                    {
+                        tcSubString = " CSC_SETTLE_TYPE = 'D' ";
+                    }
+                    else
+                    {
+                        tcSubString = string.Empty;
+                    }
+                }
+
+                // Delivery net amount adds only tax, outward and penalty.
+                query = " SELECT rownum n,  t1.*, ";
+                query = query + " t2.CSC_CL_TAX + t2.CSC_CL_OUTWARD + t2.CSC_CL_PENALTY ";
+                query = query + " AS CL_NET_LE_AMOUNT ";
+                query = query + " FROM ( SELECT  ROWID, CSC_SETTLE_NUMBER ";
+                query = query + " , CSC_SETTLE_TYPE ";
+                query = query + " , CSC_SETTLE_DT ";
+                query = query + " , CSC_SETTLE_STAFF  FROM TBL_CSC_BRKG_SETTLE ";
+                query = query + " WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D'";
+                query = query + " )t1  ";
+                query = query + "        , ( SELECT ROWID AS ROWID1  ";
+                query = query + " , CSC_CL_TAX ";
+                query = query + " , CSC_CL_OUTWARD ";
+                query = query + " , CSC_CL_PENALTY ";
+                query = query + " FROM TBL_CSC_BRKG_SETTLE  ";
+                query = query + " )t2 ";
+                query = query + " WHERE t1.ROWID = t2.ROWID1 ";
+                query = query + " " + tcMainstring + " ";
+                query = query + " " + tcSubString + " ";
+
+
+                dttemp = ldDataAccess.Ld_Datatable(query);
+                p_Error = ldDataAccess.gcErrormessage;
+                if (LDDBDriver.DataBase.ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
+                return dttemp;
+            }
+            finally
+            {
+                DBConnection.Kill(ldDataAccess);
+            }
+        }
+
+        /// <summary>
+        /// Every query takes its firm filter from this user's FirmNumber.
+        /// </summary>
+        private Model.modUser CurrUserObj { get; set; }
+	}
+}

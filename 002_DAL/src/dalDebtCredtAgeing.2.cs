@@ -1,0 +1,168 @@
+using System;
+using System.Linq;
+using System.Data;
+using System.Xml.Serialization;
+using System.Web.Hosting;
+
+using Oracle.ManagedDataAccess.Client;
+using Ldcommon;
+using AldeRia;
+using Model;
+using BLL;
+using Ageing;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System.Data.SqlClient;
+
+namespace DAL
+{
+    /// <summary>
+    /// Data access for the debtor and creditor ageing report. The constructor opens the connection
+    /// on moLdLibrary, and both methods below use that same connection.
+    /// </summary>
+    public class dalDebtCredtAgeing : DalDispose
+    {
+        private Ldcommon.ldclasslibrary moLdLibrary = null;
+
+        Microsoft.Practices.EnterpriseLibrary.Data.Database moDatabase;
+        [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        private modUser moCurrUserObj;
+        public modUser CurrUserObj
+        {
+            get { return this.moCurrUserObj; }
+            set { this.moCurrUserObj = value; }
+        }
+        public dalDebtCredtAgeing(modUser vCurrUserObj)
+        {
+            //constructor for the class variables initiailising
+            CurrUserObj = vCurrUserObj;
+            moDatabase = DBHelper.GetDatabase(CurrUserObj);
+            moLdLibrary = new Ldcommon.ldclasslibrary();
+            string lcErrorMessage = DBConnection.Initconnection(CurrUserObj, moLdLibrary, "");
+        }
+
+        public DataTable getDebtCredtAnalysis(int tnDatasessionid, DateTime tdTransactiondate, string tcDatacriteria, int tnTotaldays1, int tnTotaldays2, int tnTotaldays3, string tcDbfalias, int tnAngleselection, double tnAmount, string tcBackend, int tnIgnorefirmnumber, string tcMainstring, string tcSubstring, int tnTotaldays4, int tnTotaldays5, int tnTotaldays6, int tnTotaldays7, int tnTotaldays8, int tnTotaldays9, int tnTotaldays10, int tnTotaldays11, int tnTotaldays12, DateTime tdMarketDate, DateTime tdPoadate, int tnAgeingasperLD, string tcFirmfilter, string tcActiveClients, ref string p_Error, out string lcXmlFileName, out string tcSebiageingdate, int tnIncludepreviousyear)
+        {
+            DataTable loCommandresult = new DataTable();
+            lcXmlFileName = string.Empty;
+            AldeRia.ldclasslibrary lbLogheaderid = new AldeRia.ldclasslibrary();
+            Ageingdetails lbobjAgeing = new Ageingdetails();
+
+            try
+            {
+                string lcActivityCode = string.Empty;
+                lcActivityCode = "DBT_CRDT_AGEING_RPT";
+                dalLDClassLibrary objdal = new dalLDClassLibrary(CurrUserObj);
+
+                // The access is recorded in option history before the report runs, so the entry is
+                // written even when the report then fails.
+                objdal.OptionHistory("Debt_Credt Ageing", lcActivityCode, 2125, "User Access", "", "", 0, true, 1);
+
+                loCommandresult = lbobjAgeing.Debtcredageing(tnDatasessionid, tdTransactiondate, tcDatacriteria, tnTotaldays1,
+                                tnTotaldays2, tnTotaldays3, tcDbfalias, tnAngleselection, tnAmount, tcBackend, tnIgnorefirmnumber,
+                                tcMainstring, tcSubstring, tnTotaldays4, tnTotaldays5, tnTotaldays6, tnTotaldays7, tnTotaldays8,
+                                tnTotaldays9, tnTotaldays10, tnTotaldays11, tnTotaldays12, tnAgeingasperLD, tcFirmfilter,
+                                this.moLdLibrary,
+                                out tcSebiageingdate,
+                                tnIncludepreviousyear);
+
+                // Debtcredageing reports failures through moLdLibrary.gcErrormessage instead of
+                // throwing, so the message is checked here and raised as an exception.
+                p_Error = moLdLibrary.gcErrormessage;
+                if (ErrorHelper.HasError(p_Error))
+                    throw new Exception(p_Error);
+
+                // An empty result counts as an error, so no XML file is written and lcXmlFileName
+                // stays empty.
+                if (loCommandresult.Rows.Count <= 0)
+                    throw new Exception("No data found...!");
+
+                // A GUID in the name keeps concurrent requests from overwriting each other's files
+                // in the shared download folder. Only this name, without path or extension, goes
+                // back to the caller.
+                string lcuniqueGuid = "clientsfile_" + Guid.NewGuid().ToString();
+
+                string lcXmlPath = bllBase.getDownloadPath();
+                // WriteXml needs a non-empty table name. Writing the schema lets ReadXml restore
+                // the column types.
+                loCommandresult.TableName = "BoltonClientsfile";
+
+                loCommandresult.WriteXml(lcXmlPath + lcuniqueGuid + ".xml", XmlWriteMode.WriteSchema);
+
+                lcXmlFileName = lcuniqueGuid;
+
+                return loCommandresult;
+            }
+            catch (Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+            finally
+            {
+                // Runs on success and on failure, so the connection is released on every path.
+                DBConnection.Kill(moLdLibrary);
+            }
+        }
+
+        /// <summary>
+        /// p_Str holds ids separated by "##~##". The loop stops at Length - 2, so the last segment
+        /// is skipped and a trailing separator is expected. For example, "12##~##15##~##" splits
+        /// into "12", "15", "" and updates 12 and 15. All updates share one transaction.
+        /// </summary>
+        public string DebtCrdtSave(string p_Str, ref string p_Error)
+        {
+            string lcAgeingOption = "ASPX";
+            string lcActual_Firmnumber = string.Empty;
+            string lcsql = string.Empty;
+
+            string offDb = CurrUserObj.DataString;
+            string offUser = CurrUserObj.UserName;
+            string offPass = CurrUserObj.Password;
+            string lcActivityCode = "DBT_CRDT_AGEING_RPT_Save";
+
+            dalLDClassLibrary objdal = new dalLDClassLibrary(CurrUserObj);
+
+            objdal.OptionHistory("Debt_Credt Ageing", lcActivityCode, 2125, "User Access", "", "", 0, true, 1);
+
+            OracleTransaction tran = null;
+            tran = moLdLibrary.gcConn.BeginTransaction();
+            OracleCommand cmd = moLdLibrary.gcConn.CreateCommand();
+            cmd.CommandType = CommandType.Text;
+            cmd.Transaction = tran;
+            // This makes ":id" bind by its name.
+            cmd.BindByName = true;
+
+            try
+            {
+                string[] parameter;
+
+                parameter = p_Str.Split((new string[] { "##~##" }), StringSplitOptions.None);
+
+                for (int i = 0; i <= parameter.Length - 2; i++)
+                {
+                    lcsql = "Update dbo.Debtcred_instrument set actionname = 'Y' Where firmnumber = '" + CurrUserObj.FirmNumber + "'";
+                    lcsql = lcsql + " and id = :id ";
+
+                    cmd.CommandText = lcsql;
+                    // The command is reused for every id, so the previous iteration's parameter is
+                    // removed first.
+                    cmd.Parameters.Clear();
+                    cmd.Parameters.Add(new OracleParameter("id", parameter[i]));
+                    int lnres = cmd.ExecuteNonQuery();
+
+                    // This is set only when at least one id is processed. With no ids, p_Error
+                    // comes back as the caller passed it.
+                    p_Error = "OK";
+                }
+                tran.Commit();
+                cmd.Dispose();
+                cmd = null;
+            }
+            catch (Exception ex)
+            {
+                // Failures are returned through p_Error and the return value, not thrown.
+                p_Error = ex.Message;
+            }
+            return p_Error;
+        }
+    }
+}

@@ -1,0 +1,239 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using LDCommon;
+using Model;
+using boltonweb;
+
+namespace DAL {
+    public class dalFTDealerMasterExport : DalDispose {
+        Ldcommon.ldclasslibrary lcDbcon = null;
+        Model.modUser puser = null;
+        Database db = null;
+        DbCommand lcDBCmd = null;
+        AldeRia.ldclasslibrary leddcon = null;
+
+        public dalFTDealerMasterExport(Model.modUser currUser) {
+            lcDbcon = new Ldcommon.ldclasslibrary();
+            puser = currUser;
+            // The returned message is not checked, so a failed connection shows up only when an
+            // export later uses lcDbcon.
+            string strmsg = DBConnection.Initconnection(currUser, lcDbcon,"");
+        }
+		public string Dirpath() 
+		{
+			return "FTCDSLDIR";
+        }
+        private Model.GetDirPath PopulateDirPath(DataTable pDt1) 
+		{
+			GetDirPath pup = new GetDirPath();
+			// Reads the first cell of the first row, so pDt1 must hold at least one row and column
+			// or this throws.
+			pup.DirPath = pDt1.Rows[0][0].ToString();
+			return pup;
+        }
+
+		public DataTable getFTDetails(int tnEntireclients, string tcClientcode, int tnIgnoreInternetclients, int tnTimeselection, DateTime tdStartdate, DateTime tdEnddate, string tcFilepath, string tcFilename, out DataTable tblFTDelMast, DateTime tdTodaydate, int tnExportactiveclients, int tnMapclientacrossdealers, string tcExportdatafor, string tcFirmfilter, int tnCntDealermapping, int tnIgnoreprovider, int tnDealerHomapping, string OptionTyp, int tnOnlyFileexport, out string tcClientmasterfile,out string tcBankmasterfile, string tcVersionnumber, int tnOnlymodified, int tncodefilter)
+		{
+			DataTable tblFTCust = new DataTable();
+			tblFTDelMast = new DataTable();
+			tcClientmasterfile = string.Empty;
+			tcBankmasterfile = string.Empty;
+			try
+			{
+				// Any OptionTyp other than FTCL or Bolt, including TLabs, is logged as the demat
+				// export even though TLabs runs its own exporter below.
+				string tcOptiondesc = OptionTyp.Equals("FTCL") ? "Money Maker Client Export" : OptionTyp.Equals("Bolt") ? "Bolt Client Export" : "FT demat Client Export";
+				dalLDClassLibrary dalalderia = new dalLDClassLibrary(puser);
+				// History is written before the export runs, so a failed or empty export is still
+				// recorded; the option number must match the description chosen above (FTCL 2523,
+				// Bolt 2497, anything else 1414).
+				dalalderia.OptionHistory(ModuleSegment.Settings.ToString(), tcOptiondesc, OptionTyp.Equals("FTCL") ? 2523 : OptionTyp.Equals("Bolt") ? 2497 : 1414, ModuleSegment.Export.ToString(), "", "", 0, true, 1);
+				// Segment 1 is passed to every dealer-mapping exporter in this method.
+				int lnSegment = 1;
+                string tcErrormsg = string.Empty;
+				if (OptionTyp.Equals("FTCL"))
+				{
+					melnorio.moneyctclexport money = new melnorio.moneyctclexport();
+                    tblFTCust = money.dealermapping(lnSegment, tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate,
+											   tcFilepath, tcFilename, lcDbcon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
+											   tnMapclientacrossdealers, tcExportdatafor,tcFirmfilter, tnCntDealermapping);
+					tcErrormsg = lcDbcon.gcErrormessage;
+				}
+				else if (OptionTyp.Equals("TLabs"))
+				{
+					tradelabs.tradelabs_frontend tradelabs = new tradelabs.tradelabs_frontend();
+					// TLabs fills the client and bank master file names instead of tblFTDelMast,
+					// which stays the empty table created above.
+					tblFTCust = tradelabs.Clientexportenabled(bllBase.getDownloadPath(),
+							lcDbcon, tnEntireclients, tcClientcode, tnExportactiveclients, tcFirmfilter,out tcClientmasterfile, out tcBankmasterfile,
+							tcVersionnumber,tnTimeselection,tdStartdate,tdEnddate,tnOnlymodified, tncodefilter,tnIgnoreprovider);
+					tcErrormsg = lcDbcon.gcErrormessage;
+					tradelabs.Dispose();
+					tradelabs = null;
+				}
+				else if (OptionTyp.Equals("Bolt"))
+				{
+					boltfreectcl bolt = new boltfreectcl();
+					tblFTCust = bolt.dealermapping(lnSegment, tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate,
+											   tcFilepath, tcFilename, lcDbcon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
+											   tnMapclientacrossdealers, tcExportdatafor, tcFirmfilter, tnCntDealermapping,tnIgnoreprovider);
+					tcErrormsg = lcDbcon.gcErrormessage;
+					bolt.Dispose();
+					bolt = null;
+				}
+				else
+				{				
+					Veldevio.clientdetail ftm = new Veldevio.clientdetail();
+					tblFTCust = ftm.dealermapping(lnSegment, tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate,
+											   tcFilepath, tcFilename, lcDbcon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
+											   tnMapclientacrossdealers, tcExportdatafor, tcFirmfilter, tnCntDealermapping,tnDealerHomapping, tnOnlyFileexport);
+					tcErrormsg = lcDbcon.gcErrormessage;
+					ftm.Dispose();
+					ftm = null;
+				}
+				// The exporters report failure through lcDbcon.gcErrormessage rather than by
+				// throwing, so this check must follow the export call and come before the
+				// empty-result check.
+				if (ErrorHelper.HasError(tcErrormsg)) throw new Exception(tcErrormsg);
+				// A file-only export may legitimately return no rows, so the empty check applies
+				// only when tnOnlyFileexport is 0.
+				if (tnOnlyFileexport == 0)
+				{
+					if ((tblFTCust == null) || (!(tblFTCust.Rows.Count > 0))) throw new Exception(Information.NoRecordsFound);
+				}
+				return tblFTCust;
+			}
+			catch(Exception e)
+			{
+				// Drops the first three characters of every caught message, including the
+				// NoRecordsFound text thrown above, so messages must carry a three-character
+				// prefix or real text is cut; a message shorter than three characters makes
+				// Substring throw ArgumentOutOfRangeException and the original error is lost.
+				throw new Exception(e.Message.Substring(3).ToString());
+			}
+			finally
+			{
+				// Runs on success and failure alike, so this instance's connection is finished
+				// after one export call; a second call on the same object reuses the killed
+				// lcDbcon.
+				DBConnection.Kill(lcDbcon);
+			}
+		}
+		
+		//--Intellect Integration
+		public DataTable IntellectClientexport(ClientDealerMappingParamSC mMappingParamSC, out DataTable tblFilename)
+		{
+			DataTable dt = new DataTable();
+			try
+			{
+				string tcOptiondesc = string.Empty;				
+				int tnoption = 0;
+				// These checks are independent ifs, so an unmatched COPTION leaves the description
+				// empty and option 0, yet history is still written and the client export in the
+				// final else runs.
+				if(mMappingParamSC.COPTION.Equals(OptionType.ClientMaster.ToString()))
+				{
+					tcOptiondesc = Information.ClientmasterExportDesc;
+					tnoption = 2576;
+				}
+				if (mMappingParamSC.COPTION.Equals(OptionType.BranchMaster.ToString()))
+				{
+					tcOptiondesc = Information.BranchmasterExportdesc;
+					tnoption = 2577;
+				}
+				if (mMappingParamSC.COPTION.Equals(OptionType.ClientBankMaster.ToString()))
+				{
+					tcOptiondesc = Information.ClientBankAccountExportdesc;
+					tnoption = 2578;
+				}
+				if (mMappingParamSC.COPTION.Equals(OptionType.DepositoryMaster.ToString()))
+				{
+					tcOptiondesc = Information.DepositoryAccountExportdesc;
+					tnoption = 2992;
+				}
+
+				dalLDClassLibrary dalalderia = new dalLDClassLibrary(puser);
+				dalalderia.OptionHistory(ModuleSegment.Settings.ToString(), tcOptiondesc, tnoption, ExportType.Export.ToString(), "", "", 0, true, 1);
+				Intellect.Intellectfilexport intellect = new Intellect.Intellectfilexport();
+				if(mMappingParamSC.COPTION.Equals(OptionType.BranchMaster.ToString()))
+                    dt = intellect.Branchcreation(mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1,lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER);
+				else if (mMappingParamSC.COPTION.Equals(OptionType.ClientBankMaster.ToString()))
+					dt = intellect.Clientbankcreation(mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1, lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER);
+				else if (mMappingParamSC.COPTION.Equals(OptionType.DepositoryMaster.ToString()))
+					dt = intellect.Clientdpidcreation(mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1, lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER);
+				else
+					dt = intellect.Clientexport(1, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tnIgnoreinternetclients, mMappingParamSC.NIGNOREFIRM,
+				mMappingParamSC.NENTIREDATE, mMappingParamSC.tcExportcriteria, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.CFILEPATH,
+				mMappingParamSC.FileName1, lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CVERSIONNUMBER,
+				mMappingParamSC.NENTIREDEALER,"");
+				string tcErrormsg = lcDbcon.gcErrormessage;
+				if (ErrorHelper.HasError(tcErrormsg)) throw new Exception(tcErrormsg);
+				// Unlike getFTDetails, dt is not null-checked here, so an exporter returning null
+				// surfaces as a NullReferenceException whose message is then cut by the catch
+				// below.
+				if (!(dt.Rows.Count > 0)) throw new Exception(Information.NoRecordsFound);
+
+				return dt;
+			}
+			catch (Exception e)
+			{
+				// Same three-character prefix rule as in getFTDetails applies to every message
+				// caught here.
+				throw new Exception(e.Message.Substring(3).ToString());
+			}
+			finally
+			{
+				DBConnection.Kill(lcDbcon);
+            }
+		}
+		public DataTable Dpidmapping(ClientDealerMappingParamSC mMappingParamSC, out DataTable tblfilename)
+		{
+			// There is no catch here, so exceptions reach the caller with their full message,
+			// unlike the two methods above.
+			try
+			{
+				// RiskPis is logged with option 3073 under ExportType.Export; every other option
+				// is logged as the DP id mapping with option 2526 and the exchange.
+				if (mMappingParamSC.COPTION == OptionType.RiskPis.ToString())
+					new dalLDClassLibrary(puser).OptionHistory(ModuleSegment.Settings.ToString(), Information.RiskpisExportedsc, 3073
+						, ExportType.Export.ToString(), "", "", 0, true, 1);
+				else
+					new dalLDClassLibrary(puser).OptionHistory(ModuleSegment.Settings.ToString(), Information.Dpidmappingdesc, 2526
+						, ModuleSegment.Export.ToString(), mMappingParamSC.cExchange, "", 0, true, 1);
+				DataTable dt = new DataTable();
+				// Overwritten in both branches below; only the value read after the export call is
+				// checked.
+				string errmsg = lcDbcon.gcErrormessage;
+				if(mMappingParamSC.COPTION == OptionType.RiskPis.ToString())
+                {
+					riskdetails.riskinfo pis = new riskdetails.riskinfo();
+					dt = pis.NriPisUpload(mMappingParamSC.dTransactionDate, mMappingParamSC.tnIgnoreInActiveClient, mMappingParamSC.CFILEPATH
+					, mMappingParamSC.CFIRMFILTER, lcDbcon, out tblfilename);
+					errmsg = lcDbcon.gcErrormessage;
+					pis.Dispose();
+					pis = null;
+				}
+                else
+                {
+					melnorio.moneyctclexport dpid = new melnorio.moneyctclexport();
+					dt = dpid.Dpidmapping(mMappingParamSC.dTransactionDate, mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1, lcDbcon,
+					out tblfilename, mMappingParamSC.CFIRMFILTER);
+					errmsg = lcDbcon.gcErrormessage;
+					dpid.Dispose();
+					dpid = null;
+				}
+				if (ErrorHelper.HasError(errmsg)) throw new Exception(errmsg);
+				// A null result and an empty table are reported the same way, as no records found.
+				if (dt == null) throw new Exception(Information.NoRecordsFound);
+				if (!(dt.Rows.Count > 0)) throw new Exception(Information.NoRecordsFound);
+				return dt;
+			}
+			finally
+			{
+				DBConnection.Kill(lcDbcon);
+            }
+		}
+	}
+}

@@ -1,0 +1,392 @@
+using System;
+using System.Linq;
+using System.Data;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System.Data.Common;
+
+using Model;
+using Ldcommon;
+
+
+namespace DAL
+{
+    public class dalFTPositionExport : DalDispose
+    {
+        private string _ErrorMsg;
+        private Ldcommon.ldclasslibrary _vlib= null;
+        private Model.modUser _currUser =null;
+        public dalFTPositionExport(Model.modUser currUser)
+        {
+            _vlib = new Ldcommon.ldclasslibrary();
+            _currUser = currUser;
+            DBConnection.Initconnection(currUser,  _vlib);
+        }
+
+        public DataSet FtMTFPosition(string OptionName,  string tcFilepath, string tcFilename,  int tnProductclassification,  DateTime tdTransactiondate,  string tcVersioncontrol,
+                                            int tnIgnoreprovider,  int tnIpaddress,  int tnVarmargin,  int tnHasindicator,  string tcExchangecode,  string tcBooktypecode,  string tcExchangeoperation,
+                                             int tnDealermaster,  int tnDealerfrontcode,   int tnLowestdealer, int tnUsecommonscripmaster ,int tnPartialSquareOff)
+        {
+            #region Variable Declaration
+
+            DataSet dt = new DataSet();
+            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Veldevio.clientdetail oCommon = new Veldevio.clientdetail();
+
+            #endregion
+
+            try
+            {
+
+                #region Call
+
+                string auditNarration = string.Empty;
+                int auditNo=0;
+
+                // An OptionName matching neither branch still writes a history entry, with an
+                // empty narration and number 0, and returns an empty DataSet.
+                if (OptionName == "FtMTFPosition")
+                {                   
+                    // tdTransactiondate is passed at both date positions the component takes.
+                    dt = oCommon.Ftmtfposition(1,tcFilepath,tcFilename,_vlib, tnProductclassification, tdTransactiondate, tcVersioncontrol,"", vlibs,tnIgnoreprovider,tdTransactiondate,
+                        tnIpaddress,tnVarmargin,tnHasindicator,tcExchangecode,tcBooktypecode,tcExchangeoperation,tnDealermaster,tnDealerfrontcode,tnLowestdealer, tnUsecommonscripmaster,tnPartialSquareOff);
+                    auditNarration = "FT MTF Position";
+                    auditNo = 2706;
+                }
+                else if (OptionName == "FtFurtherMTFPosition")
+                {
+                    brilarix.brilarix rupeeServices = new brilarix.brilarix();
+
+                    // tnPartialSquareOff reaches only the FT component. The further MTF path does
+                    // not take it.
+                    dt = rupeeServices.Brilarixmtfposition(1, tcFilepath, tcFilename, _vlib, tnProductclassification, tdTransactiondate, tcVersioncontrol, "", vlibs, tnIgnoreprovider, tdTransactiondate,
+                        tnIpaddress, tnVarmargin, tnHasindicator, tcExchangecode, tcBooktypecode, tcExchangeoperation, tnDealermaster, tnDealerfrontcode, tnLowestdealer, tnUsecommonscripmaster);
+                    auditNarration = "FT Further MTF Position";
+                    auditNo = 3006;
+                }
+                #endregion
+
+                #region Final result
+
+                // Vendor components report failure through _vlib.gcErrormessage instead of
+                // throwing. The check comes before the history entry, so a failed export is never
+                // recorded.
+                _ErrorMsg = _vlib.gcErrormessage;
+                if (ErrorHelper.HasError(_ErrorMsg))
+                    throw new Exception(_ErrorMsg);
+                
+                 dalLDClassLibrary dalObj = new dalLDClassLibrary(_currUser);
+                 dalObj.OptionHistory("doa", auditNarration, auditNo, "F", "", "", 0,true, 1);
+
+                return dt;
+                #endregion
+
+            }
+            finally
+            {
+                #region Distroy
+                // This runs on success and on failure, so the connection is closed before the
+                // vendor objects are disposed.
+                DBConnection.Kill(_vlib);
+                oCommon.Dispose();
+                oCommon = null;
+                vlibs.Dispose();
+                vlibs = null;
+                #endregion
+            }
+        }
+
+        public DataSet SEBIMTFPosition(Int32 tnOptionselected, Int32 tnEntireclients, string tcClientcode, string tcFilepath, string tcFilename,
+            int tnProductclassification, string tcOptionwriterexposure, string tcExchangecode, DateTime tdTransactiondate, string tcOperation,
+            string tcExportdatafor, Int32 tnDealermaster, Int32 tnDealerfrontendcode, Int32 tnDealerexchangeselection, string tcVersioncontrol,
+            int tnLowestDealer, int tnIgnoreprovider,string OptionName,out string tcHaircutfile, out string tcCompanyhaircutfile, out string tcMFcompanyhaircutfile,out string tcIsinhaircutfile,bool IsISINHaircut,out string tcSpecialproductfile
+
+            )
+
+
+        {
+            #region Variable Declaration
+
+            DataSet dt = new DataSet();
+            DataTable dtHair = new DataTable();
+            DataTable dtcp = new DataTable();
+            DataTable dtMFcp = new DataTable();
+            DataTable dtIsin = new DataTable();
+
+            // Out parameters are cleared up front so every branch leaves them assigned. A branch
+            // fills only the file names its export produces.
+            tcHaircutfile = string.Empty;
+            tcCompanyhaircutfile = string.Empty;
+            tcMFcompanyhaircutfile = string.Empty;
+            tcIsinhaircutfile = string.Empty;
+            tcSpecialproductfile = string.Empty;
+
+            Prisavex.Dravano voAsian = new Prisavex.Dravano();
+            nowprideren.now_prideren_ctclexport voNowprideren = new nowprideren.now_prideren_ctclexport();
+            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Veldevio.clientdetail oFTCommon = new Veldevio.clientdetail();
+            Greek.Greek_ctclexport voGreek = new Greek.Greek_ctclexport();
+            riskdetails.riskinfo oriskdetails = new riskdetails.riskinfo();
+
+            #endregion
+
+            try
+            {
+
+                #region Call
+
+                string auditNarration = string.Empty;
+                int auditNo=0;
+
+                if (OptionName == "SEBIMTFPosition")
+                {
+                    dt = voAsian.Sebimtfposition(1, tcFilepath, tcFilename, _vlib, tnProductclassification, tdTransactiondate,
+                                                tcExchangecode, tcOperation,"", tcVersioncontrol,"",vlibs);
+
+                    // The check comes before the audit step, so a failed export writes no history
+                    // entry.
+                    if(ErrorHelper.HasError(_vlib.gcErrormessage))
+                        throw new Exception(_vlib.gcErrormessage);
+                    
+                    auditNarration = "SEBI MTF Position";
+                    auditNo = 2684;
+
+                }
+                else if(OptionName == "NowpriderenMTFPosition")
+                {
+                    bool usedLocate=true;
+                    dt = voNowprideren.Nowomnemtfposition(1, tcFilepath, tcFilename,_vlib, tnProductclassification, tdTransactiondate,
+                                             tcExchangecode, tcOperation, "", tcVersioncontrol,"",vlibs,usedLocate,tnIgnoreprovider);
+                    if (ErrorHelper.HasError(_vlib.gcErrormessage))
+                        throw new Exception(_vlib.gcErrormessage);
+                    auditNarration = "Now Prideren MTF Position";
+                    auditNo = 2690;
+                }
+                else if (OptionName == "HAIRCUTISIN")
+                {
+                    // The ISIN haircut file name comes back in tcHaircutfile here, not in
+                    // tcIsinhaircutfile.
+                    dtHair = voGreek.IsinHaircut(tcFilepath, _vlib, out tcHaircutfile, tcVersioncontrol, tdTransactiondate);
+                
+                    if (ErrorHelper.HasError(_vlib.gcErrormessage))
+                        throw new Exception(_vlib.gcErrormessage);
+
+                    dtHair.TableName = "HairCut";
+                    dt.Tables.Add(dtHair);
+                    auditNarration = "FTP MTF ISIN HairCut";
+                    auditNo = 3066;
+                }
+                else if (OptionName == "HAIRCUT_CP")
+                {
+                    // This fills both tcHaircutfile and tcCompanyhaircutfile from one call.
+                    dtHair = oFTCommon.CompanyMtfHaircut(tcFilepath, _vlib, tcOperation,  out tcHaircutfile,  tcVersioncontrol, tdTransactiondate, out tcCompanyhaircutfile);
+
+                    if (ErrorHelper.HasError(_vlib.gcErrormessage))
+                        throw new Exception(_vlib.gcErrormessage);
+
+                    dtHair.TableName = "CompanyHairCut";
+                    dt.Tables.Add(dtHair);
+                    auditNarration = "FTP MTF CompanyHairCut";
+                    auditNo = 3068;
+                }
+
+                else if (OptionName == "NOWPRIDERENHAIRCUTINITIALMARGIN")
+                {
+                    bool usedLocate = true;
+                    // IsISINHaircut picks one of two sets: the three haircut, company and MF
+                    // company haircut files, or the ISIN haircut file alone.
+                    if(!IsISINHaircut)
+                    {
+
+                        dtHair = voNowprideren.Haircut(tcFilepath, _vlib, tcOperation, out tcHaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
+                        _ErrorMsg = _vlib.gcErrormessage;
+                        // Error text containing 200002 does not stop the run. This file is skipped
+                        // with an empty table, and the connection on _vlib is reopened so the next
+                        // export can still run.
+                        if (_ErrorMsg.Contains("200002"))
+                        {
+                            dtHair = new DataTable();
+                            DBConnection.Initconnection(_currUser, _vlib);
+                        }
+                        else if (ErrorHelper.HasError(_ErrorMsg))
+                            throw new Exception(_ErrorMsg);
+                        dtHair.TableName = "HairCut";
+                        // Only non-empty tables are added, so the returned DataSet can hold none,
+                        // some or all of the haircut tables.
+                        if (dtHair != null && dtHair.Rows.Count > 0)
+                            dt.Tables.Add(dtHair);
+                        // The connection is reopened before the company haircut export even when
+                        // the previous step did not hit 200002.
+                        var d = DBConnection.Initconnection(_currUser, _vlib);
+
+
+                        dtcp = voNowprideren.CompanyHaircut(tcFilepath, _vlib, tcOperation, out tcCompanyhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
+                        _ErrorMsg = _vlib.gcErrormessage;
+                        if (_ErrorMsg.Contains("200002"))
+                        {
+                            dtcp = new DataTable();
+                            DBConnection.Initconnection(_currUser, _vlib);
+                        }
+                        else if (ErrorHelper.HasError(_ErrorMsg))
+                            throw new Exception(_ErrorMsg);
+                        dtcp.TableName = "CompanyHaircut";
+                        if (dtcp != null && dtcp.Rows.Count > 0)
+                            dt.Tables.Add(dtcp);
+                        var e = DBConnection.Initconnection(_currUser, _vlib);
+                        dtMFcp = voNowprideren.CompanyMtfHaircut(tcFilepath, _vlib, tcOperation, out tcMFcompanyhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate, out tcSpecialproductfile);
+                        _ErrorMsg = _vlib.gcErrormessage;
+                        if (_ErrorMsg.Contains("200002"))
+                        {
+                            dtMFcp = new DataTable();
+                            DBConnection.Initconnection(_currUser, _vlib);
+
+                        }
+                        else if (ErrorHelper.HasError(_ErrorMsg))
+                            throw new Exception(_ErrorMsg);
+                        dtMFcp.TableName = "CompanyHairCut";
+                        if (dtMFcp != null && dtMFcp.Rows.Count > 0)
+                            dt.Tables.Add(dtMFcp);
+                    }
+                    else
+                    {
+
+                        dtIsin = voNowprideren.IsinHaircut(tcFilepath, _vlib, out tcIsinhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
+                        _ErrorMsg = _vlib.gcErrormessage;
+
+
+                        if (_ErrorMsg.Contains("200002"))
+                        {
+                            dtIsin = new DataTable();
+                            DBConnection.Initconnection(_currUser, _vlib);
+
+                        }
+                        else if (ErrorHelper.HasError(_ErrorMsg))
+                            throw new Exception(_ErrorMsg);
+                        dtIsin.TableName = "IsinHaircut";
+                        if (dtIsin != null && dtIsin.Rows.Count > 0)
+                            dt.Tables.Add(dtIsin);
+                    }
+
+                }
+
+                #endregion
+
+                #region Final result
+
+                // This reads the error text left by the last vendor call, which is the only
+                // remaining check for the two nowprideren haircut branches.
+                _ErrorMsg = _vlib.gcErrormessage;
+                if (ErrorHelper.HasError(_ErrorMsg))
+                    throw new Exception(_ErrorMsg);
+
+                // The NOWPRIDERENHAIRCUTINITIALMARGIN branch sets no narration or number, so its
+                // history entry gets an empty narration and 0. An unmatched OptionName does the
+                // same and returns an empty DataSet.
+                dalLDClassLibrary dalObj = new dalLDClassLibrary(_currUser);
+                dalObj.OptionHistory("doa", auditNarration, auditNo, "F", "", "", 0, true, 1);
+
+                return dt;
+                #endregion
+            }
+            catch (Exception e)
+            {
+                throw e;
+            }
+
+            finally
+            {
+                #region Distroy
+                DBConnection.Kill(_vlib);
+                voAsian.Dispose();
+                voAsian = null;
+                voNowprideren.Dispose();
+                voNowprideren = null;
+                vlibs.Dispose();
+                vlibs = null;
+                oFTCommon.Dispose();
+                oFTCommon = null;
+                voGreek.Dispose();
+                voGreek = null;
+                oriskdetails.Dispose();
+                oriskdetails = null;
+
+                DisposeDataTable(ref dtcp);
+                DisposeDataTable(ref dtMFcp);
+                DisposeDataTable(ref dtIsin);
+                #endregion
+            }
+        }
+
+
+
+        /// <summary>
+        /// Unlike the other exports, this method writes no history entry.
+        /// </summary>
+        public DataSet Ftderivativesposition(Int32 tnOptionselected, Int32 tnEntireclients, string tcClientcode, string tcFilepath, string tcFilename,
+                                            int tnProductclassification, string tcOptionwriterexposure, string tcExchangecode, DateTime tdTransactiondate, string tcOperation,
+                                            string tcExportdatafor, Int32 tnDealermaster, Int32 tnDealerfrontendcode, Int32 tnDealerexchangeselection, string tcVersioncontrol,
+                                            int tnLowestDealer, int tnIgnoreprovider, int tnCommoninternetdealer, int tnGlobalnetaverage, DateTime tdRbirefdate, int tnNsesymbol, int tnBSEStkCode)
+        {
+
+            #region Variable Declaration
+
+            DataSet dt = new DataSet();
+            Prisavex.Dravano voAsian = new Prisavex.Dravano();
+            Veldevio.clientdetail oCommon = new Veldevio.clientdetail();
+            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+
+
+            #endregion
+
+            try
+            {
+
+                #region Call
+
+                // The DORBELOR and ASIAN paths take no dealer, provider, netting, RBI reference
+                // date, NSE symbol or BSE code arguments, so those parameters affect only the FT
+                // path.
+                if (tcVersioncontrol == "DORBELOR" || tcVersioncontrol =="ASIAN")
+                {
+                    dt = voAsian.Asianderivativesposition(tnOptionselected, tnEntireclients, tcClientcode, tcFilepath, tcFilename,
+                                                            _vlib, tnProductclassification, tcOptionwriterexposure, tcExchangecode, tdTransactiondate, tcOperation,
+                                                            tcExportdatafor, tcVersioncontrol,"",vlibs);
+                }
+                else
+                {
+                    dt = oCommon.Ftderivativesposition(tnOptionselected, tnEntireclients, tcClientcode, tcFilepath, tcFilename,
+                        _vlib, tnProductclassification, tcOptionwriterexposure, tcExchangecode, tdTransactiondate, tcOperation,
+                        tcExportdatafor, tnDealermaster, tnDealerfrontendcode, tnDealerexchangeselection, tcVersioncontrol, 
+                        "",tnLowestDealer, vlibs, tnIgnoreprovider, tnCommoninternetdealer, tnGlobalnetaverage, tdRbirefdate, tnNsesymbol, tnBSEStkCode);
+                }
+
+
+
+                #endregion
+
+                #region Final result
+
+                // An error from either path throws before the DataSet is returned.
+                _ErrorMsg = _vlib.gcErrormessage;
+                if (ErrorHelper.HasError(_ErrorMsg))
+                    throw new Exception(_ErrorMsg);
+
+                return dt;
+                #endregion
+
+            }
+            finally
+            {
+                #region Distroy
+                // The connection is killed even when the export throws.
+                DBConnection.Kill(_vlib);
+                oCommon.Dispose();
+                oCommon = null;
+                voAsian.Dispose();
+                voAsian = null;
+                vlibs.Dispose();
+                vlibs = null;
+                #endregion
+            }
+        }
+    }
+}

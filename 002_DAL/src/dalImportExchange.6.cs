@@ -1,0 +1,324 @@
+using System;
+using System.Linq;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using System.Data;
+using System.Data.SqlClient;
+using System.Data.Common;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using DataHelper;
+using LdCDSLSLDll;
+
+namespace DAL
+{
+    public partial class dalImportExchange
+    {
+        /// <summary>
+        /// Routes the import to one stored procedure chosen by tcOperation, then tnMutualFund, then
+        /// tcOperationType and tcFileType. Returns "Y" on success or the database error text with
+        /// the Oracle code part cut off.
+        /// </summary>
+        public string SettleMastImport(string tcExchCode, string tcOperation, int tnMutualFund, string tcFileType, string tcOperationType, string tcFileName, string tcmainfilename, GetDirPath tcOutputlocation)
+        {
+            string msg = string.Empty;
+            int opertype = 0;
+
+            dalLDClassLibrary dalobj = new dalLDClassLibrary(CurrUserObj);
+            // Logged before the database is opened, so the attempt is recorded even when the
+            // import fails.
+            dalobj.OptionHistory("cdslsimport", "SettleMastFileimpbtn_Click()", 2341, "", "", "", 0, true);
+
+            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DbCommand DBcomm = null;
+            try
+            {
+                // These operation checks come before tnMutualFund, so scmutdel, scmutpos and
+                // scmutdelo ignore the mutual-fund flag.
+                if (tcOperation == "scmutdel" || tcOperation == "scmutpos")
+                {
+                    DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertfortransctionfile");
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILETYPE", DbType.String, tcFileType);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATIONTYPE", DbType.String, tcOperationType);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                    int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                }
+                else if (tcOperation == "scmutdelo")
+                {
+                    // This procedure takes no file type or operation type, unlike the scmutdel and
+                    // scmutpos one.
+                    DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertfortransctionfileo");
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                    int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                }
+                else
+                {
+                    // Under the mutual-fund flag, every operation other than DPTRX goes to the
+                    // BODT procedure.
+                    if (tnMutualFund == 1)
+                    {
+                        if (tcOperation == "DPTRX")
+                        {
+                            DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforfilebkc1");
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                            int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                        }
+                        else
+                        {
+                            DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforbodtfilebkc");
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                            int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                        }
+                    }
+                    else
+                    {
+                        if (tcOperation == "GSTMAST")
+                        {
+                            DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastimport_gstmast");
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                            int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                        }
+                        else if (tcOperation == "DPTRX")
+                        {
+                            // Any operation type other than CM, FO or UCC keeps the default of 0,
+                            // so it is sent to the procedure the same as CM.
+                            if (tcOperationType == "CM")
+                                opertype = 0;
+                            else if (tcOperationType == "FO")
+                                opertype = 1;
+                            else if (tcOperationType == "UCC")
+                                opertype = 2;
+                            if (tcFileType == "ZBI")
+                            {
+                                DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforfiledptrximportzbi");
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TNOPERATIONTYPE", DbType.Int32, opertype);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                                int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                            }
+                            else
+                            {
+                                DBcomm = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("cdslsp_settlemastinsertforfiledptrximport");
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFIRMNUMBER", DbType.String, CurrUserObj.FirmNumber);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFINYEAR", DbType.String, CurrUserObj.FinancialYear);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCEXCHCODE", DbType.String, tcExchCode);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCOPERATION", DbType.String, tcOperation);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TNOPERATIONTYPE", DbType.Int32, opertype);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCFILENAME", DbType.String, tcFileName);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCMAINFILENAME", DbType.String, tcmainfilename);
+                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(DBcomm, "@TCDIRPATH", DbType.String, tcOutputlocation.DirPath);
+                                int output = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(DBcomm);
+                            }
+                        }
+                    }
+                }
+                // Reached also when the operation matches no branch; in that case no procedure
+                // runs and the caller still gets "Y".
+                msg = "Y";
+            }
+            catch (Exception ex)
+            {
+                msg = ex.Message;
+                if (msg.Contains("ORA-"))
+                {
+                    // Only the text before the first "ORA-" is kept, so a message that starts with
+                    // "ORA-" comes back as an empty string rather than "Y".
+                    string[] getmessage = msg.Split(new string[] { "ORA-" }, StringSplitOptions.None);
+                    msg = getmessage[0].Replace("ORA-20000:", "");
+                }
+            }
+            finally
+            {
+                //Clean up resources (if not null) 
+                if (DBcomm != null) DBcomm.Dispose();
+            }
+            return msg;
+        }
+
+        /// <summary>
+        /// Imports an exposure-margin file inside a transaction on the shared connection and
+        /// returns the resulting margin data. Success or failure text is reported through
+        /// item.ErrorFlag, where "Y" means success.
+        /// </summary>
+        public DataTable ImpExposureMargin(ExchSpanMarginSC item, string Path, DateTime tdTransactionDate)
+        {
+            string cxSpanfile = "SPANSET.xml";
+            string lcstr = string.Empty;
+            string ExpMarimportProcedure = string.Empty;
+            DataTable dt = new DataTable();
+            string lcfilename = string.Empty;
+            OracleTransaction myTrans = default(OracleTransaction);
+            try
+            {
+                // The transaction is opened before the upload and file cleanup so that a failure
+                // anywhere below can be rolled back in the outer catch.
+                myTrans = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+
+                using (OracleCommand OraCmd = new OracleCommand())
+                {
+                    string _msg = "Import Exposure Margin dtd=" + tdTransactionDate.ToString("dd-MM-yyyy");
+                    _msg += "  TransactionDate ";
+                    dalLDClassLibrary dalobj = new dalLDClassLibrary(CurrUserObj);
+                    dalobj.OptionHistory("cdslsimport",
+                        _msg, 2442, "", item.EXCHCODE, cxSpanfile, 0, true);
+
+                    string lcstrinioradb = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                    // CDSLBSEX and CDSLNSEX skip the upload and cleanup; for them lcfilename stays
+                    // empty.
+                    if (item.EXCHCODE != "CDSLBSEX" && item.EXCHCODE != "CDSLNSEX")
+                    {
+                        lcfilename = System.IO.Path.GetFileName(Path);
+
+                        // The upload reports failure through gcErrormessage instead of throwing,
+                        // so the message is checked right after and turned into an exception.
+                        ftpservertransfer.WebRequestput.Serverfileupload("", Path, lcfilename, cb4c2e49d99991bd941af79c0ce3d649d);
+                        c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                        if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                        {
+                            throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                        }
+                        OraCmd.Connection = cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                        OraCmd.CommandType = CommandType.Text;
+                        // Deletes any SPANSET.xml already in the Oracle directory before the
+                        // import, so a file from an earlier run is not left in place.
+                        OraCmd.CommandText = "BEGIN IF file_attr_.exists ('" + cxSpanfile + "', '" + cb4c2e49d99991bd941af79c0ce3d649d.gcOracledmpdir + "') THEN UTL_FILE.FREMOVE ('" + cb4c2e49d99991bd941af79c0ce3d649d.gcOracledmpdir + "', '" + cxSpanfile + "'); END IF; END;";
+                        OraCmd.ArrayBindCount = 1;
+                        OraCmd.BindByName = true;
+                        int output1 = OraCmd.ExecuteNonQuery();
+                        // The same command object is reused for the stored procedure below, so the
+                        // array binding, name binding and command type set for the block are reset
+                        // here.
+                        OraCmd.Parameters.Clear();
+                        OraCmd.ArrayBindCount = 0;
+                        OraCmd.BindByName = false;
+                        OraCmd.CommandType = CommandType.StoredProcedure;
+                    }
+                    if (item.EXCHCODE == "MVMMARGIN")
+                    {
+                        try
+                        {
+                            if (item.EXCHCODE == "MVMMARGIN")
+                            {
+                                ExpMarimportProcedure = "CDSLSP_exposuremarginexchange_MVM";
+                                OracleParameter p_FirmNumber = new OracleParameter("@pcfirmnumber", OracleDbType.Char);
+                                OraCmd.Parameters.Add(p_FirmNumber).Value = cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber;
+                                OracleParameter p_EXCHANGECODE = new OracleParameter("@pcexchangecode", OracleDbType.Char);
+                                OraCmd.Parameters.Add(p_EXCHANGECODE).Value = item.EXCHCODE;
+                                OracleParameter p_FT_USER_ID = new OracleParameter("@PC_FT_USER_ID", OracleDbType.Char);
+                                // The span file name is passed in the FT user id parameter.
+                                OraCmd.Parameters.Add(p_FT_USER_ID).Value = cxSpanfile;
+                                // File name and path are bound as fixed-size Char parameters of
+                                // 100.
+                                OracleParameter lcFilename = new OracleParameter("@pcfilename", OracleDbType.Char, 100);
+                                OraCmd.Parameters.Add(lcFilename).Value = lcfilename;
+                                OracleParameter lcPath = new OracleParameter("@pcpath", OracleDbType.Char, 100);
+                                OraCmd.Parameters.Add(lcPath).Value = cb4c2e49d99991bd941af79c0ce3d649d.gcOracledmpdir;
+                            }
+                            OraCmd.CommandText = ExpMarimportProcedure;
+                            int recaffected = OraCmd.ExecuteNonQuery();
+
+
+                            lcstr = "";
+
+                            // Reads the horizon rows for the current firm only; the firm number is
+                            // bound, not concatenated.
+                            lcstr += " Select horizonid,oscode,nval1,nval2 FROM Exposuremarginhoriszon where firmnumber=:firmnumber";
+
+                            OracleDataAdapter horizonAdapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcstr, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                            horizonAdapter.SelectCommand.Parameters.Add("firmnumber", OracleDbType.Varchar2).Value = cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber;
+                            // The adapter is stored on the shared connection object so it stays
+                            // reachable after this method.
+                            cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter = horizonAdapter;
+                            // Fill appends rows to dt, which starts empty, so dt holds only these
+                            // horizon rows on this path.
+                            int cnt = cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter.Fill(dt);
+
+
+                            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                            if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                            {
+                                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                            }
+                            item.ErrorFlag = "Y";
+                        }
+                        catch (Exception exp)
+                        {
+                            item.ErrorFlag = exp.Message;
+                        }
+                        // Failures in the block above are caught into item.ErrorFlag and do not
+                        // propagate, so this commit runs whether the procedure and horizon read
+                        // succeeded or not.
+                        myTrans.Commit();
+                    }
+                    else
+                    {
+                        spanmargin.exchangemargin oe = new spanmargin.exchangemargin();
+                        // This path fills dt through the ref argument and signals failure by a
+                        // false result with the reason in gcErrormessage, which is read straight
+                        // after the call.
+                        bool bPass = oe.ImportMvmmargin(cb4c2e49d99991bd941af79c0ce3d649d, item.EXCHCODE, cxSpanfile, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), ref dt);
+                        string GetErr = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                        if (bPass == true)
+                        {
+                            item.ErrorFlag = "Y";
+                        }
+                        else
+                        {
+                            item.ErrorFlag = GetErr;
+                        }
+                    }
+
+                }
+            }
+            catch (Exception ex)
+            {
+                if (myTrans != null)
+                {
+                    myTrans.Rollback();
+                }
+                // The transaction is rolled back first; the error is then rethrown as a plain
+                // Exception carrying only the message, and only when ErrorHelper reports one,
+                // otherwise the table is returned as it stands.
+                if (ErrorHelper.HasError(ex.Message))
+                {
+                    throw new Exception(ex.Message);
+                }
+            }
+            return dt;
+        }
+    }
+}

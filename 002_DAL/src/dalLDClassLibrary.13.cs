@@ -1,0 +1,549 @@
+using System;
+using System.Data;
+using System.Data.Common;
+using System.Linq;
+using System.Text;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using BLL;
+
+using System.ServiceModel;
+using Ldmasters;
+using Ldcommon;
+using Model;
+
+using System.IO;
+using System.Data.SqlTypes;
+
+using System.Security.Policy;
+
+
+using System.Data.SqlClient;
+using Oracle.ManagedDataAccess.Client;
+using DataAccessLayer;
+
+using LDClass;
+using System.Web.UI;
+
+
+namespace DAL
+{
+    #region " Classlibrary routine interface DAL class "
+
+    public partial class dalLDClassLibrary : DalDispose
+    {
+        #region "Select Calls"
+
+
+        public DataTable GetCtclipgroup(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtret = null;
+            try
+            {
+                Ldmasters.ldclasslibrary loClass = new Ldmasters.ldclasslibrary();
+                dtret = loClass.getCtclipgroup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+
+        // This function download  server file from FTP
+        public void Serverfiledownload(string tcSourcefile, string tcFilename, string tcFilepath, string tcWritefilename)
+        {
+            if (!string.IsNullOrWhiteSpace(tcFilename))
+            {
+                ftpservertransfer.WebRequestput.Serverfiledownload(tcSourcefile, tcFilename, tcFilepath, tcWritefilename, cb4c2e49d99991bd941af79c0ce3d649d);
+                string lcErrormsg1 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(lcErrormsg1))
+                    throw new Exception(lcErrormsg1);
+            }
+        }
+
+        public string ServerfiledownloadReturn(string tcSourcefile, string tcFilename, string tcFilepath, string tcWritefilename)
+        {
+            ftpservertransfer.WebRequestput.Serverfiledownload(tcSourcefile, tcFilename, tcFilepath, tcWritefilename, cb4c2e49d99991bd941af79c0ce3d649d);
+            return cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+        }
+
+        // This function uploads a file to the server
+        public void Serverfileupload(string tcSourcePathfile)
+        {
+            try
+            {
+                if (System.IO.File.Exists(tcSourcePathfile))
+                {
+
+                    string tcSourcefilename = Path.GetFileName(tcSourcePathfile);
+
+                    ftpservertransfer.WebRequestput.Serverfileupload("", tcSourcePathfile, tcSourcefilename, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                    string lcUploaderror = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    bllBase.WriteLog("File-Name", tcSourcefilename + " : Error Message : " + lcUploaderror, "FILEUPLOAD");
+
+                    //is there an error?
+                    if (ErrorHelper.HasError(lcUploaderror))
+                        throw new Exception(lcUploaderror);
+                }
+                else
+                    throw new Exception("Sourcefile Does not exist");
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+        }
+
+        public DataTable getAcctlookup(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtret = null;
+
+            try
+            {
+
+
+                AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+                LdTableLookup.Ldclasslibrary lobj = new LdTableLookup.Ldclasslibrary();
+
+
+                dtret = lobj.getAcctlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable getSectorlookup(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrderCriteria, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtret = null;
+
+            try
+            {
+                LdTableLookup.Ldclasslibrary loClass = new LdTableLookup.Ldclasslibrary();
+                dtret = loClass.getSectorlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcOrderCriteria, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable getAnalystmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrderCriteria, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtret = null;
+            try
+            {
+                Ldmasters.ldclasslibrary loClass = new Ldmasters.ldclasslibrary();
+                dtret = loClass.getAnalystmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrderCriteria, tcMainstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetFamilySegmentActivation(int tnDatasessionid, int tnAngleselection, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtret = null;
+
+            try
+            {
+                AldeRia.ldclasslibrary loClass = new AldeRia.ldclasslibrary();
+                dtret = loClass.getfamilysegactivate(tnDatasessionid, tnAngleselection, tcBackend, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+
+
+        public DataTable getSeriesmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend)
+        {
+            DataTable dtret = null;
+
+            try
+            {
+                string tcCriteria = cb4c2e49d99991bd941af79c0ce3d649d.Loginoperatorfilter("Seriesmaster.COMPANYCODE", "", 1, true);
+                string tcString = string.Empty;
+
+                tcString += " SELECT COLUMNDISPLAY.*,SERIESTAG AS FIXED";
+                tcString += " FROM SERIESMASTER SERIESMASTER WITH(NOLOCK) ";
+                tcString += " LEFT JOIN COLUMNDISPLAY COLUMNDISPLAY WITH(NOLOCK) ON PRIMARYKEYVALUE = SERIESMASTER.SERIESCODE ";
+                tcString += " LEFT JOIN COMPANY COMPANY WITH(NOLOCK) ON COMPANY.ID = SERIESMASTER.COMPANYCODE ";
+                tcString += " WHERE SERIESTAG IS NOT NULL ";
+                if (tcCriteria.ToUpper().Contains("SQL"))
+                {
+                    tcCriteria = tcCriteria.Replace("Seriesmaster.COMPANYCODE", "company.id");
+                    tcString += " AND COMPANY.ID IS NOT NULL ";
+                    tcString += " AND SERIESMASTER.SERIESCODE IS NOT NULL ";
+                    tcString += " AND SERIESMASTER.COMPANYCODE IS NOT NULL ";
+                }
+                else if (tcCriteria.ToUpper().Contains("FOX"))
+                {
+                    tcString += " AND TRIM(COMPANY.CBSCODE) <> '' ";
+                    tcString += " AND SERIESMASTER.SERIESCODE IS NOT NULL ";
+                    tcString += " AND SERIESMASTER.COMPANYCODE IS NOT NULL ";
+                }
+                else if (tcCriteria.ToUpper().Contains("MAINTUSER"))
+                {
+                    tcString += " AND TRIM(COMPANY.CBSCODE) <> '' ";
+                    tcString += " AND SERIESMASTER.SERIESCODE IS NOT NULL ";
+                    tcString += " AND SERIESMASTER.COMPANYCODE IS NOT NULL ";
+                }
+
+                tcString = tcString + " AND SERIESMASTER.FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                tcString = tcString + " AND SERIESMASTER.FINYEAR = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Substring(0, 4) + "'" + tcMainstring + tcCriteria;
+                tcString += " ORDER BY SERIESTAG;";
+
+                dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable getClientSecurity(int tnDatasessionid, int tnOperationtype, string tcCallingprogram, int tnAngleselection, string tcfieldname, bool tlJustdownload, int tnSeclevel, string tcAdditionalfilter)
+        {
+            DataTable dtRetun = new DataTable();
+            try
+            {
+                dtRetun = cb4c2e49d99991bd941af79c0ce3d649d.ClientSecurity(new DataTable(), tnDatasessionid, tnOperationtype, tcCallingprogram, tnAngleselection, tcfieldname, tlJustdownload, tnSeclevel, tcAdditionalfilter);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtRetun;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetExchangeSecurityCode(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string nBackend)
+        {
+            DataTable dtret = null;
+
+            try
+            {
+                AldeRia.ldclasslibrary lddal = new AldeRia.ldclasslibrary();
+                dtret = lddal.getExchangesecuritycode(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, nBackend, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetInstrument(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string nBackend)
+        {
+            DataTable dtret = null;
+            try
+            {
+                Ldmasters.ldclasslibrary loClass = new Ldmasters.ldclasslibrary();
+                dtret = loClass.getInstrument(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, "instrumentcode", cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataSet GetExchangeDetails(int tnDatasessionid, int tnAngleselection)
+        {
+            DataSet dsRetun = null;
+            AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+            try
+            {
+                dsRetun = AldeRia.getExchangemaster(tnDatasessionid, tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dsRetun;
+            }
+            finally
+            {
+                ((BllDisposable)AldeRia).Dispose();
+                AldeRia = null;
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable getExchangeparameter(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcDbfalias, string tcExchangecode, string tcOperation)
+        {
+            DataTable dtret = null;
+            try
+            {
+                AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+                dtret = AldeRia.getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable getExchangeparameterchkmkr(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcDbfalias, string tcExchangecode, string tcOperation)
+        {
+            DataTable dtret = null;
+            try
+            {
+                AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+                dtret = AldeRia.getExchangeparameterchkmkr(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetNarrationDetails(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend)
+        {
+            DataTable dtret = null;
+            try
+            {
+                string maincriteria = string.Empty;
+                maincriteria += " SELECT DISTINCT TAGNAME NAME,FINYEAR,DATABASE,WEBNARRATION,ACCBALANCENARRATION,SIGNEDBYME ";
+                maincriteria += " ,TOMM_SIGN1PATH,TOMM_SIGN2PATH,PREFIXSIGNEDTOMM,PREFIXSIGNEDBYME,LDANGELTAG ";
+                maincriteria += " FROM NARRATIONMASTER WITH(NOLOCK) ";
+                maincriteria = maincriteria + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(maincriteria);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        //Pledge Details
+
+        public DataTable GetPledgeeDetails(string tcMainstring, string tcstring)
+        {
+            DataTable dtret = null;
+            try
+            {
+                if (tcMainstring == "BD" || tcMainstring == "BDALL")
+                {
+                    string tcString = string.Empty;
+                    tcString += " SELECT DISTINCT BOID ,TRIM(HOLDERNAME) || ' -' || TRIM(HOLDERNAME2)||' -' ||TRIM(HOLDERNAME3)  AS HOLDERNAME, ";
+                    tcString += " LOPNAME AS PLEDGEENAME,PLEDGEEBOID AS  BOID1,TRIM(MODE) MODE1 ,TRIM(APPTYPE) APPTYPE FROM PLEDGEINSTRUCTION  WITH(NOLOCK) ";
+                    tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND PLEDGEEBOID NOT LIKE 'IN304966%%' AND PLEDGEEBOID NOT LIKE 'IN3002064%' AND PLEDGEEBOID NOT LIKE 'IN30001632%' AND PLEDGEEBOID NOT LIKE 'IN300039354%' AND PLEDGEEBOID NOT LIKE 'IN303028%' AND PLEDGEEBOID NOT LIKE 'IN301558%'   ORDER BY HOLDERNAME  ASC ";
+
+                    dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                }
+                else if (tcMainstring == "CD")
+                {
+                    string tcString = string.Empty;
+                    tcString += " SELECT DISTINCT BOID ,TRIM(HOLDERNAME) || ' -' || TRIM(HOLDERNAME2)||' -' ||TRIM(HOLDERNAME3)  AS HOLDERNAME, ";
+                    tcString += " LOPNAME AS PLEDGERNAME , PLEDGEEBOID AS BOID1 ,TRIM(MODE) MODE , TRIM(APPTYPE) APPTYPE FROM PLEDGEINSTRUCTION  WITH(NOLOCK) ";
+                    tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND ( SUBSTRING(PLEDGEEBOID,1,8) ='IN304966' OR SUBSTRING(PLEDGEEBOID,1,9) ='IN3002064' OR SUBSTRING(PLEDGEEBOID,1,10) ='IN30001632' OR SUBSTRING(PLEDGEEBOID,1,11) ='IN300039354'  OR SUBSTRING(PLEDGEEBOID,1,8) ='IN303028' OR SUBSTRING(PLEDGEEBOID,1,8) ='IN301558')   ORDER BY HOLDERNAME  ASC ";
+
+                    dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                }
+                else
+                {
+                    string tcString = string.Empty;
+                    tcString = " SELECT DISTINCT TRIM(BOID) BOID   ,TRIM(HOLDERNAME) || '-'||TRIM(HOLDERNAME2)||'-'||TRIM(HOLDERNAME3)    AS HOLDERNAME,LOPNAME , TRIM(LOPID) AS BOID1, TRIM(MODE) MODE, TRIM(APPTYPE) APPTYPE FROM PLEDGE ";
+                    tcString = tcString + " WHERE FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "'";
+                    if (string.IsNullOrWhiteSpace(tcstring) == false)
+                        tcString = tcString + tcstring;
+                    if (tcMainstring != "6666")
+                    {
+                        if (string.IsNullOrWhiteSpace(tcMainstring) == false)
+                            tcString = tcString + tcMainstring;
+                    }
+                    tcString = tcString + " ORDER BY HOLDERNAME  ASC ";
+                    dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+                }
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetDpdetails(string tcMainstring, string tcstring)
+        {
+            DataSet dsRetun = null;
+            StringBuilder sbSqlQuery = new StringBuilder();
+            try
+            {
+                if (tcMainstring == "ED")
+                {
+                    string[] dpString = tcstring.Split(new string[] { "," }, StringSplitOptions.None);
+
+                    string dpId = EscapeSqlValue(dpString[0]);
+                    string boId = EscapeSqlValue(dpString[1]);
+
+                    sbSqlQuery.AppendLine("SELECT *");
+                    sbSqlQuery.AppendLine("FROM DPDETAILS WITH(NOLOCK)");
+                    sbSqlQuery.AppendLine("WHERE TRIM(CURDPACCTITEM) = ''");
+                    sbSqlQuery.AppendLine("AND SUBSTRING(CST, 1,");
+                    sbSqlQuery.AppendLine("CASE WHEN 9 < LENGTH(RTRIM(CST)) - 8");
+                    sbSqlQuery.AppendLine("THEN 9");
+                    sbSqlQuery.AppendLine("ELSE LENGTH(RTRIM(CST)) - 8");
+                    sbSqlQuery.AppendLine("END) =");
+                    sbSqlQuery.AppendLine(string.Format("'{2}' AND RIGHT(RTRIM(CST), LENGTH('{1}')) = '{1}' AND FIRMNUMBER = '{0}'", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber, boId, dpId));
+                }
+                else
+                {
+                    sbSqlQuery.AppendLine("SELECT * FROM DPDETAILS WITH(NOLOCK)");
+                    sbSqlQuery.AppendLine(string.Format("WHERE FIRMNUMBER = '{0}' ", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber));
+                }
+
+                DbCommand dbCommandWrapper = null;
+                dbCommandWrapper = currentDatabase.GetSqlStringCommand(Convert.ToString(sbSqlQuery));
+                dsRetun = currentDatabase.ExecuteDataSet(dbCommandWrapper);
+                dbCommandWrapper.Dispose();
+            }
+            catch(OracleException ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+            return dsRetun.Tables[0];
+        }
+
+        public DataTable getLastChequeNo(string ClientCode,string SeriesTag)
+        {
+            DataTable dtret = null;
+            try
+            {
+                dtret = new DataTable();
+                string tcString = string.Empty;
+
+
+                tcString += " SELECT CHEQUENUMBER FROM BANKHEADER WITH(NOLOCK) ";
+                tcString += " WHERE MEMORANDUMTYPE = 'BP' ";
+                tcString += " AND CHEQUENUMBER IS NOT NULL ";
+                tcString = tcString + " AND FIRMNUMBER = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "' AND CLIENTCODE='" + EscapeSqlValue(ClientCode) + "' AND SERIESTAG ='" + EscapeSqlValue(SeriesTag) + "' AND FINYEAR = '" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Substring(0, 4) + "'";
+
+
+
+                dtret = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(tcString);
+              
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring, string tcBackend,string tcPreFinYear="")
+        {
+            DataTable dtret = null;
+            try
+            {
+
+                string lcFinyear = c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear; 
+                if (!string.IsNullOrWhiteSpace(tcPreFinYear) && tcPreFinYear!= c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear)
+                {
+                    c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear = tcPreFinYear;
+                    DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                }
+                dtret = new DataTable();
+                AldeRia.ldclasslibrary loClass = new AldeRia.ldclasslibrary();
+                  
+                dtret = loClass.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
+                cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear = lcFinyear;
+                c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear = lcFinyear;
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                //is there an error?
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtret;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        private static string EscapeSqlValue(string tcValue)
+        {
+            return tcValue == null ? null : tcValue.Replace("'", "''");
+        }
+        #endregion
+    }
+
+
+
+    #endregion
+
+}

@@ -1,0 +1,434 @@
+namespace DAL
+{
+    using BLL;
+    using DevExpress.Mvvm.Native;
+    using Intellect.DAL.Data;
+    using LD.DAL.Common;
+    using LD.Model.Common;
+    using Alderia;
+    using AldeRia;
+    using Alderiapms;
+    using Ldcommon;
+    using Ldmasters;
+    using Microsoft.Practices.EnterpriseLibrary.Data;
+    using Oracle.ManagedDataAccess.Client;
+    using System;
+    using System.Collections.Generic;
+    using System.Configuration;
+    using System.Data;
+    using System.Data.Common;
+    using System.IO;
+    using System.Linq;
+    using System.Runtime.InteropServices.ComTypes;
+    using Model;
+
+    public partial class dalLDClassLibrary : DalDispose
+    {
+        public DataTable GetBranchMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend)
+        {
+            DataTable table = null;
+            AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+            try
+            {
+                table = new DataTable();
+                table = library.getBranchmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend, this.cb4c2e49d99991bd941af79c0ce3d649d);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+                return table;
+            }
+            finally
+            {
+                library.Dispose();
+                library = null;
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetProductMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable table = null;
+            Ldmasters.ldclasslibrary library = new Ldmasters.ldclasslibrary();
+            try
+            {
+                table = new DataTable();
+                table = library.getProductmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, this.cb4c2e49d99991bd941af79c0ce3d649d);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+                return table;
+            }
+            finally
+            {
+                library.Dispose();
+                library = null;
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable getsetupparameters(int tnDatasessionid, int tnAngleselection)
+        {
+            DataTable table = null;
+            try
+            {
+                table = this.cb4c2e49d99991bd941af79c0ce3d649d.getsetupparameters(tnDatasessionid, tnAngleselection);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+                return table;
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public string LastTradedDate(DateTime date, int NoofDays)
+        {
+            DataTable table = null;
+
+            try
+            {
+                string LcSqlStr = Intellect.GlobalCA.GCBaseFunctions.Ld_Declare + "LcLastTradedDate _Char(8) ; exec LdLastTradedDate '" + Convert.ToString(this.c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber).Replace("'", "''") + "','" + date.ToString(Intellect.GlobalCA.GCBaseFunctions.DateFormat) + "'," + $"{NoofDays},LcLastTradedDate output";
+                LcSqlStr += " ;select LcLastTradedDate from dual";
+                table = this.cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(LcSqlStr);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + ODBCError.LdErrorQuery()));
+                }
+                return table.Rows[0][0].ToString();
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        public DataTable getBenMaster(int tnAngleselection = 1)
+        {
+
+            DataTable table = new DataTable();
+            try
+            {
+                AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+                table = library.getBenmaster(tnAngleselection, 0, "1", "", "", "", cb4c2e49d99991bd941af79c0ce3d649d);
+                string errorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(errorMessage))
+                {
+                    throw new Exception(errorMessage);
+                }
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+            return table;
+        }
+
+        public DataTable getClientBankDetails(int tnAngleselection, int tnDatasessionid, string tcDbfAlias, string tcMainString, string tcSubString)
+        {
+            DataTable table = null;
+            try
+            {
+                AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+                table = library.getClientbankdetails(tnAngleselection, tnDatasessionid, tcDbfAlias, tcMainString, tcSubString, this.cb4c2e49d99991bd941af79c0ce3d649d);
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+                return table;
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public bool ConfigAppSetting(string Params)
+        {
+            if (ConfigurationManager.AppSettings[Params] == null || string.IsNullOrWhiteSpace(ConfigurationManager.AppSettings[Params]))
+                return true;
+            else
+                return false;
+        }
+
+        public string CallCdslExport(List<string> Params)
+        {
+            if(ConfigAppSetting("PShareApiPrtFolder") || ConfigAppSetting("PShareApiUserName") || ConfigAppSetting("PShareApiPassword") || ConfigAppSetting("PShareApiDataString"))
+            throw new Exception("Please configure initconnect.xml with path of export details as <add key=\"PShareApiPrtFolder\" value=\"\"/> <add key=\"PShareApiUserName\" value=\"\"/> <add key=\"PShareApiPassword\" value=\"\"/> <add key=\"PShareApiDataString\" value=\"\"/>");
+
+            string lspFilename = string.Empty;
+            OracleTransaction oraTransaction = null;
+
+            try
+            {
+                string strdtdownloaddate = string.Empty;
+                int Seq = 1;
+                string Query = string.Empty;
+
+                Query = DBHelper.QueryCreator("begin Ld_ImportROI(:CUR1,:CUR2); end; ", ":POA_COMPANY_KEY_DIR " + Params[5]);
+
+                modUser up = new modUser();
+                up.UserName = bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiUserName");
+                up.Password = bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiPassword");
+                up.DataString = bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiDataString");
+
+
+                Database database = DBConnection.GetDatabase(up);
+                DbCommand SqlCmd = null;
+                SqlCmd = database.GetSqlStringCommand(Query);
+                DBHelper.AddCursor(ref SqlCmd, "CUR1");
+                DBHelper.AddCursor(ref SqlCmd, "CUR2");
+
+                DataSet ds = database.ExecuteDataSet(SqlCmd);
+
+                if (ds != null && ds.Tables[0]!=null && ds.Tables[0].Rows.Count>0)
+                    strdtdownloaddate = ds.Tables[0].Rows[0][0].ToString();
+                if (ds != null && ds.Tables[1] != null && ds.Tables[1].Rows.Count > 0)
+                    Seq = Convert.ToInt16(ds.Tables[1].Rows[0][0].ToString());
+
+                if (File.Exists(Params[1]))
+                {
+                    File.Copy(Params[1], Path.Combine(bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "PShareApiPrtFolder"), Path.GetFileName(Params[1])));
+                    Params[1] = Path.GetFileName(Params[1]);
+                }
+
+                SqlCmd = database.GetStoredProcCommand("Ld_RoiExcel_Sp");
+                database.AddOutParameter(SqlCmd, "GcErrorMessage", DbType.AnsiString, 5000);
+                database.AddOutParameter(SqlCmd, "Seqno", DbType.Int32, 5000);
+                database.AddInParameter(SqlCmd, "Seq", DbType.Int16, Seq);
+                database.AddInParameter(SqlCmd, "Path", DbType.String, string.Empty);
+                database.AddInParameter(SqlCmd, "Filename", DbType.String, Params[3]);
+                database.AddInParameter(SqlCmd, "File_Name", DbType.String, Params[1]);
+                database.AddInParameter(SqlCmd, "Usercode", DbType.String, c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
+                database.AddInParameter(SqlCmd, "Dtdownloaddate", DbType.String, DateTime.Today.ToString("dd/MM/yyyy"));
+                database.AddInParameter(SqlCmd, "Exportdate", DbType.String, DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"));
+                database.AddInParameter(SqlCmd, "lspFilename", DbType.String, strdtdownloaddate);
+                database.AddInParameter(SqlCmd, "seqno", DbType.Int16, Convert.ToInt16(Params[2]));
+                database.AddInParameter(SqlCmd, "lsp_status", DbType.String, "");
+                database.AddInParameter(SqlCmd, "lsp_desc", DbType.String, "");
+                database.AddInParameter(SqlCmd, "lsn_remarks_no", DbType.Int16, 0);
+                database.AddInParameter(SqlCmd, "sRes", DbType.String, Params[4]);
+                database.AddInParameter(SqlCmd, "lspRemarks", DbType.String, "");
+                database.AddInParameter(SqlCmd, "lsn_reject_remarks_no", DbType.Int16, 0);
+                database.AddInParameter(SqlCmd, "lspRejectRemarks", DbType.String, "");
+
+                OracleParameter p1 = ((OracleCommand)SqlCmd).Parameters.Add("Err1", OracleDbType.RefCursor, ParameterDirection.Output);
+                OracleParameter p2 = ((OracleCommand)SqlCmd).Parameters.Add("Err2", OracleDbType.RefCursor, ParameterDirection.Output);
+                ds = database.ExecuteDataSet(SqlCmd);
+                lspFilename = Convert.ToString(database.GetParameterValue(SqlCmd, "GcErrorMessage"));
+                int Seqno = Convert.ToInt32(database.GetParameterValue(SqlCmd, "Seqno"));
+                if (Seqno < 1)
+                    throw new Exception(lspFilename);
+
+            }
+            catch (Exception ex)
+            {
+                bllBase.FileWrite(@"D:\CDSLExportError.txt", ex.Message + Environment.NewLine + ex.StackTrace);
+                if (oraTransaction != null && oraTransaction.Connection != null)
+                    oraTransaction.Rollback();
+                string error = string.Empty;
+                if (ErrorHelper.HasError(ex.Message, out error))
+                    throw new Exception(error);
+                else
+                    throw new Exception(ex.Message);
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+            return "";
+        }
+        public string NextTradedDate(DateTime date, int NoofDays)
+        {
+            DataTable table = null;
+            try
+            {
+                table = this.cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(Intellect.GlobalCA.GCBaseFunctions.Ld_Declare + "LcNextTradedDate _Char(8);exec LdNextTradedDate('" + date.ToString(Intellect.GlobalCA.GCBaseFunctions.DateFormat) + "'," + $"{NoofDays},LcNextTradedDate output");
+                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + ODBCError.LdErrorQuery()));
+                }
+                return table.Rows[0][0].ToString();
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public int UpdateRecord(string lcSql)
+        {
+            try
+            {
+                Database databse = DBHelper.GetDatabase(this.c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                DbCommand SqlCmd = databse.GetSqlStringCommand(lcSql);
+                return databse.ExecuteNonQuery(SqlCmd);
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public int OraExecute(string lcSqlstring)
+        {
+            int Result = 0;
+            try
+            {
+                OracleTransaction oraTransaction = null;
+                oraTransaction = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                OracleCommand cmd = new OracleCommand();
+                cmd = new OracleCommand();
+                cmd.CommandType = System.Data.CommandType.Text;
+                cmd.Connection = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                cmd.Transaction = oraTransaction;
+                cmd.CommandText = lcSqlstring;
+                Result = cmd.ExecuteNonQuery();
+                oraTransaction.Commit();
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+            return Result;
+        }
+
+        private void OraExecute()
+        {
+            try
+            {
+                OracleTransaction oraTransaction = null;
+                oraTransaction = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                OracleCommand cmd = new OracleCommand();
+                cmd = new OracleCommand();
+                (cmd).CommandType = System.Data.CommandType.Text;
+                cmd.Connection = this.cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                cmd.Transaction = oraTransaction;
+                (cmd).CommandText = "BEGIN ";
+                (cmd).CommandText += "Ld_Updatedeleteposting(:lctemp3,:lsperror); ";
+                cmd.Parameters.Add("lctemp3", "abc");
+                OracleParameter lsperror = cmd.Parameters.Add("lsperror", "COMMIT;END;");
+                int Result = (cmd).ExecuteNonQuery();
+
+                oraTransaction.Commit();
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public string[] RolesCheck(string AddRole, string EditRole, string DeleteRole)
+        {
+
+            string Sqlstr = string.Empty;
+            DataTable dt = new DataTable();
+            string[] st = new string[3] { "/roleError", "/roleError", "/roleError" };
+            dalLDClassLibrary libraryDAL = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+            try
+            {
+                if (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "10010" || c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "10010_CLOUD")
+                {
+                    Sqlstr += "Begin";
+                    Sqlstr += " Declare";
+
+                    Sqlstr += " TMPLCCODE Varchar(25);";
+                    Sqlstr += " BEGIN";
+
+                    Sqlstr += $"	EXEC Ld_Checkviewallbuttons('{Convert.ToString(AddRole).Replace("'", "''")}','{Convert.ToString(EditRole).Replace("'", "''")}','{Convert.ToString(DeleteRole).Replace("'", "''")}','{Convert.ToString(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName).Replace("'", "''")}','',TMPLCCODE);";
+                    Sqlstr += " End;";
+                    Sqlstr += " COMMIT;";
+                    Sqlstr += " End;";
+                    Sqlstr += " select user_new,p=void_flag from LIV_UMas where(void_flag = '*' or void_flag = 'P') and  user_new = '*' and User_Code = '*'";
+                    dt = libraryDAL.LD_DataTable(Sqlstr, true);
+                    if (dt != null && dt.Rows.Count > 0)
+                    {
+                        dt.TableName = "PermissionTable";
+                        dt.WriteXml(bllBase.getDownloadPath() + "PermissionTable.xml");
+                        foreach (DataRow dataRow in dt.Rows)
+                        {
+                            if (dataRow[0].ToString() == "Y" || dataRow["p"].ToString().Trim() == "Y" || dataRow["p"].ToString().Trim() == "I")
+                            {
+                                st[0] = "";
+                                st[1] = "";
+                                st[2] = "";
+                            }
+                            if (dataRow[0].ToString() == AddRole)
+                                st[0] = "";
+                            if (dataRow[0].ToString() == EditRole)
+                                st[1] = "";
+                            if (dataRow[0].ToString() == DeleteRole)
+                                st[2] = "";
+                        }
+                    }
+                    else
+                    {
+                        writeProgresFile("Query result is empty");
+                    }
+                }
+                else
+                {
+                    Sqlstr = string.Format("select user_new,p=void_flag from LIV_UMas where(void_flag = '*' or void_flag = 'P') and  user_new = '*' and User_Code in ('*','{0}','{1}','{2}')", Convert.ToString(AddRole).Replace("'", "''"), Convert.ToString(EditRole).Replace("'", "''"), Convert.ToString(DeleteRole).Replace("'", "''"));
+                    dt = libraryDAL.LD_DataTable(Sqlstr, true);
+                    foreach (DataRow dataRow in dt.Rows)
+                    {
+                        if (dataRow[0].ToString() == "Y")
+                        {
+                            st[0] = "";
+                            st[1] = "";
+                            st[2] = "";
+                        }
+                        if (dataRow[0].ToString() == AddRole)
+                            st[0] = "";
+                        if (dataRow[0].ToString() == EditRole)
+                            st[1] = "";
+                        if (dataRow[0].ToString() == DeleteRole)
+                            st[2] = "";
+                    }
+                }
+                return st;
+            }
+            catch (Exception)
+            {
+                throw;
+            }
+            finally
+            {
+                libraryDAL.Dispose();
+                libraryDAL = null;
+            }
+        }
+
+        public void writeProgresFile(string line)
+        {
+            string fileName = bllBase.getFileName() + "_CheckViewAll.txt";
+            string strPath = bllBase.getDownloadPath() + fileName.ToString().Trim();
+            StreamWriter sw = new StreamWriter(strPath, true);
+            try
+            {
+                sw.WriteLine(line);
+            }
+            finally
+            {
+                if (sw != null) ((IDisposable)sw).Dispose();
+            }
+        }
+
+    }
+}

@@ -1,0 +1,455 @@
+using System;
+using System.Linq;
+using System.Data;
+using mastheadvalues;
+using Model;
+using System.IO;
+using initconnect;
+using masterconnect;
+using initvariable;
+
+using commondatafunctions;
+using System.Data.Common;
+using Oracle.ManagedDataAccess.Client;
+
+
+
+namespace DAL
+{
+    public partial class dalLDClassLibrary
+    {
+        private void addEntryInLoginHistory()
+        {
+            try
+            {
+
+                OracleTransaction myTransaction = null;
+                myTransaction = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                OracleCommand myCommand = new OracleCommand();
+                myCommand = new OracleCommand();
+                myCommand.CommandType = CommandType.Text;
+                myCommand.Connection = cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                myCommand.Transaction = myTransaction;
+
+
+                myCommand.CommandText = "INSERT INTO  ACCLOG (UNQINDEX, USERNAME, TSESSION, LOGINDT, IPADRESS, USERDESKTOP, SYNCDT, IPADDRESSDATE) ";
+
+                myCommand.CommandText += " values((SELECT NVL(MAX(UNQINDEX),0)+1 FROM ACCLOG), :USER_NAME ,:TSESSION , SYSDATE, :IPADDRESS ,  'WebLogin' , '' , sysdate)";
+                OracleParameter username_param = myCommand.Parameters.Add("USER_NAME", (object)"<user-name>");
+                OracleParameter tsession_param = myCommand.Parameters.Add("TSESSION", (object)"<session>");
+
+                int rowsAffected = myCommand.ExecuteNonQuery();
+
+                myTransaction.Commit();
+
+            }
+            catch (Exception) { }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        private static string EscapeSqlLiteral(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+
+
+       public string[] RolesCheck(string AddRole, string EditRole, string DeleteRole)
+       {
+           string strSQL = string.Empty;
+           System.Data.DataTable dtblrole = new System.Data.DataTable();
+           string[] _rArray = new string[] { "", "", ""};
+           if (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "0" || c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "00")
+           {
+               strSQL += "SELECT GCUser, ";
+               strSQL += "Min(State) AS STATE ";
+               strSQL += "FROM users WHERE gckey = 'LDIFT' ";
+               strSQL = strSQL + "AND gcuser IN ('" + EscapeSqlLiteral(AddRole) + "','" + EscapeSqlLiteral(EditRole) + "','" + EscapeSqlLiteral(DeleteRole) + "') ";
+               strSQL += "GROUP BY GCUser ";
+               strSQL += "UNION ALL ";
+               strSQL += "SELECT GCUser, ";
+               strSQL += "Min(State) AS STATE ";
+               strSQL += "FROM Users ";
+               strSQL += "WHERE GCkey = 'LDGRPIFT' ";
+               strSQL += "AND Gcuser In (SELECT GCGroup From UserGroup WHERE GCkey = 'LDGRPIFT') ";
+               strSQL = strSQL + "AND gcuser IN ('" + EscapeSqlLiteral(AddRole) + "','" + EscapeSqlLiteral(EditRole) + "','" + EscapeSqlLiteral(DeleteRole) + "') ";
+               strSQL += "GROUP BY GCUser ";
+               strSQL += "UNION ALL ";
+               strSQL += "SELECT GCUser, Min(Decode(AddRole,'Y','Y','N')) AS STATE ";
+               strSQL += "FROM WFLaunchChecker ";
+               strSQL += "WHERE GCKey = 'LDIFT' ";
+               strSQL += "GROUP BY GCUser";
+               dtblrole = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
+               if (dtblrole != null && dtblrole.Rows.Count > 0)
+               {
+                   dtblrole.TableName = "RolesCheck";
+                   dtblrole.WriteXml(bllBase.getDownloadPath() + "RolesCheck.xml");
+                   foreach (DataRow drde in dtblrole.Rows)
+                   {
+
+                       if (drde[0].ToString() == "0" || drde["STATE"].ToString().Trim() == "N" || drde["STATE"].ToString().Trim() == "")
+                       {
+                           _rArray = new string[] { "FALSE", "FALSE", "FALSE"};
+                       }
+            
+                       if (drde[0].ToString() == AddRole) 
+                           _rArray[0] = "FALSE";
+                       if (drde[0].ToString() == EditRole) 
+                           _rArray[1] = "FALSE";
+                       if (drde[0].ToString() == DeleteRole)
+                           _rArray[2] = "FALSE";
+
+                   }
+               }
+               else
+               {
+                   this.writeProgresFile("No roles found");
+               }
+           }
+           else
+           {
+               strSQL = string.Format("SELECT Min(State) AS STATE FROM Users WHERE GCkey = 'LDIFT' And GCuser IN ('{0}','{1}','{2}')", EscapeSqlLiteral(AddRole), EscapeSqlLiteral(EditRole), EscapeSqlLiteral(DeleteRole));
+               dtblrole = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
+               foreach (DataRow drde in dtblrole.Rows)
+               {
+
+                   if (drde[0].ToString() == "0")
+                   {
+                       _rArray = new string[] { "FALSE", "FALSE", "FALSE"};
+                   }
+            
+                   if (drde[0].ToString() == AddRole) 
+                       _rArray[0] = "FALSE";
+                   if (drde[0].ToString() == EditRole) 
+                       _rArray[1] = "FALSE";
+                   if (drde[0].ToString() == DeleteRole)
+                       _rArray[2] = "FALSE";
+
+               }
+           }
+           this.writeProgresFile(strSQL);
+           this.writeProgresFile(_rArray[0] + " " + _rArray[1] + " " + _rArray[2]);
+           return _rArray;
+
+       }
+
+       public void writeProgresFile(string line)
+       {
+           string log_filename = "Log_" + bllBase.getFileName() + ".txt";
+           string path = bllBase.getDownloadPath()+log_filename.ToString().Trim();
+
+           using (System.IO.StreamWriter sw = new System.IO.StreamWriter(path, true))
+           {
+               sw.WriteLine(line);
+           }
+          
+       }
+
+
+     
+        public DataTable LD_DataTable(string vQuery,bool KillSession=true)
+        {
+
+            DataTable dt = null;
+            try
+            {
+                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(vQuery);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dt;
+            }
+            finally
+            {
+                if(KillSession)
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+
+
+        public DataTable Personalbalance(string tcClientcode, int tnAngleselection)
+        {
+            DataTable dtbl = null;
+
+            try
+            {
+                dtbl = new DataTable();
+                AldeRia.ldclasslibrary _objectConn = new AldeRia.ldclasslibrary();
+                financialsummary.finadetails _objectfinadetails = new financialsummary.finadetails();
+                dtbl = _objectfinadetails.Personalbalance(tcClientcode, tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtbl;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+        public DataTable GetRegionmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtbl = null;
+
+            try
+            {
+                dtbl = new DataTable();
+                Ldmasters.ldclasslibrary _objectConn = new Ldmasters.ldclasslibrary();
+                dtbl = _objectConn.getRegionmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtbl;
+            }
+
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+        public DataTable GetZonalMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtbl = null;
+
+            try
+            {
+                dtbl = new DataTable();
+                Ldmasters.ldclasslibrary _objectConn = new Ldmasters.ldclasslibrary();
+                dtbl = _objectConn.getZonalmaster(tnAngleselection,tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtbl;
+            }
+
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+
+        public int getCommodityFlag()
+        {
+            DataTable dtbl = null;
+
+            try
+            {
+                int Commodity = 0;
+                dtbl = new DataTable();
+                string qry = "Select AddOns.ALLOW_COMMODITYSERVICES(U.GCUser, FR.FINANCIALYEAR, U.GCFIRMNO) FROM Users U INNER JOIN FRMPARTY FR ON U.GCFIRMNO = FR.GCFirmno";
+                qry += " WHERE U.GCUser='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
+                qry += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear);
+                qry += "' AND U.GCFIRMNO='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
+                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(qry);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (dtbl != null && dtbl.Rows.Count > 0)
+                    Commodity = Convert.ToInt32(dtbl.Rows[0][0]);
+                return Commodity;
+            }
+
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+        /// <summary>used to get the financial years</summary>
+        public DataTable getFinancialyearlist(string tcFirmfilter)
+        {
+            DataTable dtTable = new DataTable();
+            string strSQL = string.Empty;
+            try
+            {
+                string strFirmfilter = string.Empty; 
+
+                if (!string.IsNullOrEmpty(tcFirmfilter))
+                {
+                    strFirmfilter = " AND G.GCFIRMNO IN('" + EscapeSqlLiteral(tcFirmfilter).Replace(",", "','") + "')";
+                }
+
+                strSQL = "SELECT F.GCFirmno, F.GCName AS Firmname FROM dual LEFT OUTER JOIN ";
+                strSQL += "(SELECT  G.GCFIRMNO, G.GCName ";
+                strSQL += "FROM Users U ";
+                strSQL += "INNER JOIN FRMPARTY FR ";
+                strSQL += "ON U.GCFIRMNO = FR.GCFirmno ";
+                strSQL += "AND U.GCEnteredBy = FR.GCEnteredBy ";
+                strSQL += "AND '20' || SUBSTR(U.GCfinyear, 3) = FR.financialyear ";
+                strSQL += "AND U.GCFIRMNO = FR.GCFirmno ";
+                strSQL += "AND U.state = 1  ";
+                strSQL += "AND FR.state = 1 ";
+                strSQL += "INNER JOIN GROUPS G ";
+                strSQL += "ON U.GCFIRMNO = G.GCFirmno  ";
+                strSQL += "AND U.GCEnteredBy = G.GCEnteredBy  ";
+                strSQL += "AND G.state = 1 ";
+                strSQL += "AND U.GCKEY = 'LDIFT' ";
+                strSQL += "LEFT OUTER JOIN UserGroup UG ON U.GCFirmno = UG.Firmnumber ";
+                strSQL += "AND U.GCFinYEAR = UG.FinancialYear ";
+                strSQL += "AND U.GCUser = UG.GCUser ";
+                strSQL += "WHERE U.GCUser ='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName) + "'";
+                strSQL += strFirmfilter;
+                strSQL += "AND (Case WHEN Mailflag IS NULL THEN 'true' WHEN Mailflag IS NOT NULL THEN Mailflag END) = 'false'";
+                strSQL += "Union all ";
+                strSQL += "Select '00', GCCompanyName As Firmname from LocalDesk) F ON 'a' = 'a' ";
+
+                cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", strSQL);
+                dtTable = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
+                cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.Rows.Count.ToString());
+
+                if (dtTable != null && dtTable.Rows.Count > 0)
+                {
+                    //Log
+                    cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Min(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));
+                    cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Max(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));
+                }
+              
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtTable;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+
+        public DataTable GetFirmMaster(string AddCond = "")
+        {
+            DataTable dtbl = null;
+
+            try
+            {
+                dtbl = new DataTable();
+                string strSQL = "SELECT GF.GCFirmno,";
+                strSQL += " GF.GCName AS Firmname";
+                strSQL += " FROM Users U";
+                strSQL += " INNER JOIN FRMPARTY FR";
+                strSQL += " ON U.GCFIRMNO = FR.GCFirmno";
+                strSQL += " AND U.GCEnteredBy = FR.GCEnteredBy";
+                strSQL += " AND '20' || SUBSTR(U.GCfinyear, 3) = FR.financialyear";
+                strSQL += " AND U.GCFIRMNO = FR.GCFirmno";
+                strSQL += " AND U.state = 1 ";
+                strSQL += "AND FR.state = 1";
+                strSQL += " INNER JOIN GROUPS GF";
+                strSQL += " ON U.GCFIRMNO = GF.GCFirmno ";
+                strSQL += " AND U.GCEnteredBy = GF.GCEnteredBy  ";
+                strSQL += " AND GF.state = 1";
+                strSQL += " AND U.GCKEY = 'LDIFT'";
+                strSQL += " WHERE U.GCUser='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName);
+                strSQL += "' AND FR.FINANCIALYEAR='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear) + "'" + AddCond;
+                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                cb4c2e49d99991bd941af79c0ce3d649d.WriteToErrorLog(cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage, "", "GetFirmMaster", cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber, cb4c2e49d99991bd941af79c0ce3d649d.gcUserid, "");
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtbl;
+            }
+
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+
+        public DataTable GetFirmBank(string AddCond = "")
+        {
+            DataTable dtbl = null;
+
+            try
+            {
+                dtbl = new DataTable();
+                string strSQL = string.Empty;
+                strSQL += "Select mas.GCParty as Bankname,mas.GCMqualifier as BankAccNo,Mas.GCMTags as Ifsccode,Gsetup.GCSettingValue AS BankIndex,";
+                strSQL += "Case WHEN Gsetup.GCSettingValue=0 then 'true' ELSE 'false' END AS Enabled ";
+                strSQL += "From custmast Mas ";
+                strSQL = strSQL + "Left Outer Join FrmSetup Gsetup On Gsetup.GCFirmNo = '" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "' And Gsetup.GCSettingName='ODINDEX' ";
+                strSQL += "Where Mas.Islocaldesk = 'v' ";
+                strSQL += cb4c2e49d99991bd941af79c0ce3d649d.Loginoperatorfilter("Mas.", "Mas.", 1, true).Replace("ISLIVE", "MAMLIVE");
+                strSQL += AddCond;
+                strSQL += "Order by Mas.GcParty ";
+                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtbl;
+            }
+
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+
+        public DataTable getAccountlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring)
+        {
+            DataTable dtbl = null;
+            try
+            {
+                AldeRia.ldclasslibrary _objectConn = new AldeRia.ldclasslibrary();
+                dtbl = _objectConn.getAccountlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtbl;
+            }
+
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+
+        public DataTable getSourceBankMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, int tnOrder)
+        {
+            DataTable dtbl = null;
+            try
+            {
+                string strSQL = string.Empty;
+                strSQL += " SELECT GCParty AS BankName,GCMqualifier AS BankAccNo, GCMTags AS IfscCode, ROWNUM AS BankIndex,";
+                strSQL += " CASE WHEN ISLIVE = 'T' THEN 'true' ELSE 'false' END AS Enabled FROM (";
+                strSQL += tcMainstring ;
+                dtbl = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return dtbl;
+            }
+
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+
+
+
+
+
+    }
+}

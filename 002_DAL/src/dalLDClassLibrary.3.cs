@@ -1,0 +1,431 @@
+using System;
+using System.Data;
+using System.Linq;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
+using System.ServiceModel;
+using System.ServiceModel.Web;
+using System.Data.OleDb;
+
+using LDRakshakDll;
+using Ldcommon;
+using Model;
+using LdInstance;
+
+namespace DAL
+{
+    public partial class dalLDClassLibrary
+    {
+        public DataTable getBankmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, int tnOrder)
+        {
+            DataTable ldt_Bankmaster = null;
+
+            try
+            {
+                string lcSql = string.Empty;
+                // bankcode is the code, three spaces and the short name, cut or padded to exactly
+                // 40 characters. For example, "SBI" and "STATE BANK" give "SBI   STATE BANK"
+                // followed by 24 spaces.
+                lcSql = lcSql + "select bank, rpad(substr((rtrim(bankcode)||'   '||rtrim(shortname)),1,40),40,' ') bankcode";
+                // Bank masters are one table per firm, named with the firm number as suffix. Rows
+                // where deactivate is NULL also fail the != 1 test in Oracle and are left out.
+                lcSql = lcSql + " from bankmast" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + " where deactivate!=1";
+                ldt_Bankmaster = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(lcSql);
+                // The library reports failure through gcErrormessage instead of throwing, so the
+                // text must be read and raised here. Every reader below follows the same pattern.
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+                return ldt_Bankmaster;
+            }
+            finally
+            {
+
+                // The connection is killed on success and on failure alike.
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        public DataTable GetFamilyMaster(int tnDatasessionid, int tnAngleselection, string tcBackend)
+        {
+            DataTable ldt_Familymaster = null;
+            try
+            {
+                Ldmasters.ldclasslibrary Familymaster = new Ldmasters.ldclasslibrary();
+
+                ldt_Familymaster = Familymaster.getFamilymaster(tnDatasessionid, tnAngleselection, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+                return ldt_Familymaster;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetSubfamily(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, int tnSortorder)
+        {
+            DataTable ldt_Subfamily = null;
+            try
+            {
+                Ldmasters.ldclasslibrary Subfamily = new Ldmasters.ldclasslibrary();
+
+                ldt_Subfamily = Subfamily.getSubfamily(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+                return ldt_Subfamily;
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+
+
+        public DataTable GetTeamLeaderMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable ldt_Teamleadermaster = null;
+
+            try
+            {
+                Ldmasters.ldclasslibrary Teamleadermaster = new Ldmasters.ldclasslibrary();
+
+                ldt_Teamleadermaster = Teamleadermaster.getTeamleadermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+                return ldt_Teamleadermaster;
+
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        public DataTable GetIntroducerMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable ldt_Introduermaster = null;
+
+            try
+            {
+                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+
+                ldt_Introduermaster = Introduermaster.getIntroducermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+                return ldt_Introduermaster;
+
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        public DataTable GetRelationshipMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable ldt_Introduermaster = null;
+
+            try
+            {
+                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+
+                ldt_Introduermaster = Introduermaster.getRelationshipmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+                return ldt_Introduermaster;
+
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        public DataTable GetDealerMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, int tnSortorder)
+        {
+            DataTable ldt_Dealermaster = null;
+            try
+            {
+                Ldmasters.ldclasslibrary Dealermaster = new Ldmasters.ldclasslibrary();
+
+                ldt_Dealermaster = Dealermaster.getDealermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+                return ldt_Dealermaster;
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+
+        }
+        public double showcash(string tcOperator, string tcCashbankcode)
+        {
+            try
+            {
+                fundssecuritiesflush.fundssecurities Fund = new fundssecuritiesflush.fundssecurities();
+                cashbankdetails.cashbank loCashbank = new cashbankdetails.cashbank();
+                // The balance comes from the cash and bank module for the given operator and code,
+                // using this object's connection.
+                double lB = loCashbank.showcash(tcOperator, tcCashbankcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+                return lB;
+                
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        public DataTable GetFTBrokerageExport(DateTime tdStartdate, DateTime tdEnddate, out string lcBrokerageOutputFilename, int tnProducttype)
+        {
+            DataTable ldt_BrokerageExport = null;
+           
+            try
+            {
+                // Option number and menu name identify this screen in the usage history.
+                int lnOption = 2381;
+                string lcMenuName = "XS_VELDEVIOGENERATE";
+                dalLDClassLibrary instance = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                // Usage is logged on its own instance, built from the same settings, before the
+                // export starts.
+                instance.OptionHistory("XS_VELDEVIOGENERATE", lcMenuName, lnOption, " ", "", "", 0, true);
+                // A new Random per call is seeded from the clock. Two calls close together can
+                // therefore draw the same number and the same file name.
+                Random loRandom = new Random();
+                // Next() is non-negative, so names look like "_FTLedgerExportReport_1234567.xls".
+                // The final name is returned through lcBrokerageOutputFilename.
+                string lcfilename = "_FTLedgerExportReport_" + loRandom.Next().ToString() + ".xls";
+                string loPath = bllBase.getDownloadPath();
+
+                Veldevio.clientdetail FTBrokerage = new Veldevio.clientdetail();
+                ldt_BrokerageExport = FTBrokerage.ftBrokerageexport(tdStartdate, tdEnddate, loPath, out lcBrokerageOutputFilename, lcfilename, tnProducttype, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+
+                return ldt_BrokerageExport;
+
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        // Clientsettlement Settlement master reading
+        public DataTable getSettlementmaster(int tnDatasessionid, int tnAngleselection, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, bool Message = true)
+        {
+            DataTable ldt_Settlementmaster = null;
+            try
+            {
+                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+
+                ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
+                                                                                                           tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                // With Message false an error from the read is not raised and the table is
+                // returned as is.
+                if (Message ? ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) : false) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+
+                return ldt_Settlementmaster;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Same read as getSettlementmaster, but a failure never reaches the caller. It gets an
+        /// empty table if the fetch threw, or the fetched table if only the error check failed.
+        /// </summary>
+        public DataTable getSettlementmasterwithoutexception(int tnDatasessionid, int tnAngleselection, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, bool Message = true)
+        {
+            DataTable ldt_Settlementmaster = new DataTable();
+            try
+            {
+                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+
+                ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
+                                                                                                           tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                // The double negation reduces to Message && HasError, so with Message false the
+                // error text is ignored.
+                if (!(!Message ? true : !ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+                return ldt_Settlementmaster;
+            }
+            catch (Exception)
+            {
+                return ldt_Settlementmaster;
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Reads settlements of OtherFirmNumber by pointing the shared settings at that firm and
+        /// reopening the connection for it.
+        /// </summary>
+        public DataTable getOtherFirmSettlementmaster(int tnDatasessionid, int tnAngleselection, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, string OtherFirmNumber, bool Message = true)
+        {
+            DataTable ldt_Settlementmaster = null;
+            try
+            {
+                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                string lcBamasterFirmnumber = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
+                // FirmNumber must be swapped before Initconnection so the new connection is built
+                // for the other firm.
+                c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = OtherFirmNumber;
+                string lsErrormsg = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, string.Empty);
+
+                ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
+                                                                                                          tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+                // The original firm is put back before the error check, so the throw below leaves
+                // the caller's firm in place.
+                c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = lcBamasterFirmnumber;
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if ((Message ? ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) : false)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+
+                return ldt_Settlementmaster;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        public DataTable getBillprefix(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable ldt_Billprefix = null;
+            try
+            {
+
+                Ldmasters.ldclasslibrary obj = new Ldmasters.ldclasslibrary();
+                ldt_Billprefix = obj.getBillprefix(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+
+                return ldt_Billprefix;
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Builds the OR-chained filter text from gaSubbranchclient, skipping blank codes. For
+        /// codes "A" and "B" the result is 'A') or subbranchclient in ('B') or subbranchclient in (
+        /// and an empty list gives an empty string.
+        /// </summary>
+        public string GetAccountCode()
+        {
+            try
+            {
+                string lcString = "";
+
+                foreach (string lcCode in cb4c2e49d99991bd941af79c0ce3d649d.gaSubbranchclient)
+                {
+                    if (lcCode.Trim() != "") lcString = lcString + lcCode.Trim() + "','";
+                }
+                // Each trimmed code is followed by ',' so the Replace turns every separator into
+                // the join text, including the one after the last code.
+                lcString = "'" + lcString.Replace ("','","') or subbranchclient in ('")  + "'";
+                // Drops the '' that a trailing separator or an empty list leaves behind.
+                lcString = lcString.Replace("''", "");
+                return lcString;
+                
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Writes one usage row. There is no column list, so the values must stay in the column
+        /// order of OPTIONHISTORY.
+        /// </summary>
+        public void OptionHistory(string MenuName, int AspUniqId, string Resolution = " ")
+        {
+            try
+            {
+                // SYSDATE and USER are filled by Oracle at insert time, not by the application
+                // server.
+                string lcSql = "Insert into OPTIONHISTORY values (SYSDATE,USER,";
+                object loDB = lcSql;
+                // Every text value has single quotes doubled so it stays inside its SQL literal.
+                // Null firm, menu, IP and resolution are written as empty text, which Oracle
+                // stores as NULL.
+                lcSql = loDB + "'" + (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "").Replace("'", "''") + "','" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName.ToUpper().Replace("'", "''") + "','','" + (MenuName ?? "").Replace("'", "''") + "'," + AspUniqId + "," + "'" + (cb4c2e49d99991bd941af79c0ce3d649d.gcLoginipaddress ?? "").Replace("'", "''") + "','" + (Resolution ?? "").Replace("'", "''") + "','')";
+                // The insert goes through the query helper. The returned table is not used, and
+                // any failure shows up only in gcErrormessage.
+                DataTable ldt_Optionhistory = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(lcSql);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+    }
+
+
+
+}

@@ -1,0 +1,33 @@
+#region  System Imports
+
+
+#endregion
+
+#region Project Imports
+
+using Cp.DatabaseHelper;
+using Ldcommon;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using Model;
+
+#endregion
+
+namespace DAL
+{
+	public partial class dalNSEBooktypetransfer : DalDispose
+	{
+		Database Dataprovider;
+		ldclasslibrary objcommon = null;
+		modUser objuser = null;
+
+		public dalNSEBooktypetransfer(modUser currUser)
+		{
+			// Created first because Initconnection below is passed this instance.
+			objcommon = new ldclasslibrary();
+			objuser = currUser;
+			// Reads objuser, so it must stay after the assignment above.
+			Dataprovider = DBHelper.GetDatabase(objuser);
+			DBConnection.Initconnection(currUser, objcommon, "");
+		}
+	}
+}

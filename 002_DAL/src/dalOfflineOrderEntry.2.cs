@@ -1,0 +1,225 @@
+using Ldcommon;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Data.Common;
+
+namespace DAL
+{
+    public class dalOfflineOrderEntry : DalDispose
+    {
+        private Microsoft.Practices.EnterpriseLibrary.Data.Database currDatabase;
+        private Model.modUser currUserObj;
+        private string gcErrormessage;
+        
+        Ldcommon.ldclasslibrary loldclasslibrary = null;
+        public dalOfflineOrderEntry(Model.modUser vCurrUserObj)
+        {
+            currUserObj = vCurrUserObj;
+            loldclasslibrary = new Ldcommon.ldclasslibrary();
+            currDatabase = DBHelper.GetDatabase(currUserObj);
+            string lcErrormessage = DBConnection.Initconnection(currUserObj, loldclasslibrary, "");
+        }
+        private modUser CurrUserObj
+        {
+            get { return currUserObj; }
+            set { currUserObj = value; }
+        }
+       
+
+        public DataTable Closingmarketrate(int a, bool b, int c)
+        {
+            DataTable ldt = new DataTable();
+            try
+            {
+                ldt = loldclasslibrary.Closingmarketrate(0, true, 0);
+                string fgfg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529263);
+                int vg = 81;
+                dalLDClassLibrary oDalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
+                oDalLDClassLibrary.OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058), fgfg, vg, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                gcErrormessage = loldclasslibrary.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
+                if (ldt == null || ldt.Rows.Count <= 0)
+                    throw new Exception(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529346));
+                return ldt;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+                  DBConnection.Kill(loldclasslibrary);
+            }
+        }
+
+        public DataTable CompanyForExchange_Booktype(string tcExchangecode, string tcBooktypecode, int tnFullstkcode, string tcDbfalias, int tnIndexorder, int tnDatasessionid, string tcMainstring, int tnAngleselection)
+        {
+            DataTable ldt = new DataTable();
+            try
+            {
+                ldt = loldclasslibrary.CompanyForExchange_Booktype(tcExchangecode, tcBooktypecode, tnFullstkcode, tcDbfalias, tnIndexorder, tnDatasessionid, tcMainstring, tnAngleselection);
+                gcErrormessage = loldclasslibrary.gcErrormessage;
+                string fgfg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529367);
+                int vg = 81;
+                dalLDClassLibrary oDalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
+                oDalLDClassLibrary.OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058), fgfg, vg, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
+                if (ldt == null || ldt.Rows.Count <= 0)
+                    throw new Exception(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(521834));
+                return ldt;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+               
+                DBConnection.Kill(loldclasslibrary);
+            }
+        }
+        
+        public DataTable GetRefreshData(DateTime previousdate)
+        {
+            
+            string myConnection = string.Empty;
+            string lcQuery = string.Empty;
+            myConnection = DBHelper.GetMyconn(CurrUserObj);
+            OracleConnection myconn = new OracleConnection(myConnection);
+            myconn.Open();
+            OracleTransaction transaction = null;
+            DataSet mySet = new DataSet();
+            try
+            {
+                DataTable mdt = new DataTable();
+
+                transaction = myconn.BeginTransaction();
+                OracleCommand myCommand = myconn.CreateCommand();
+                lcQuery = string.Empty;
+
+                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529438);
+                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529722);
+                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530014);
+                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530290) + CurrUserObj.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714);
+                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530518) + previousdate.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530589) + CurrUserObj.FirmNumber +
+                    A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530646) + CurrUserObj.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(56015);
+                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530705);
+
+                loldclasslibrary.moDataadapter = new OracleDataAdapter(lcQuery, myconn);
+                int myFillResult = loldclasslibrary.moDataadapter.Fill(mdt);
+                string llogfgfg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530917);
+                int vgvgvg = 81;
+                dalLDClassLibrary odallog = new dalLDClassLibrary(CurrUserObj);
+                odallog.OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058), llogfgfg, vgvgvg, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+
+
+                return mdt;
+                 
+
+            }
+            catch(Exception e)
+            {
+                throw new Exception(e.Message);
+            }
+            finally
+            {
+                lcQuery = string.Empty;
+                mySet = null;
+                
+                 DBConnection.Kill(loldclasslibrary);
+            }
+        }
+
+        public string SaveOfflineEntry(Model.ModOfflineOrderEntry formParam, List<Model.ModOfflineOrderEntryGrid> gridParam)
+        {
+            string resultText = string.Empty;
+            string myConnection = string.Empty;
+            string lcQuery = string.Empty;
+            myConnection = DBHelper.GetMyconn(CurrUserObj);
+            OracleConnection myconn = new OracleConnection(myConnection);
+            myconn.Open();
+            OracleTransaction transaction = null;
+            DataSet mySet = new DataSet();
+            try
+            {
+                
+
+                transaction = myconn.BeginTransaction();
+                OracleCommand myCommand = myconn.CreateCommand();
+                
+                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530976);
+                myCommand.CommandText = lcQuery;
+                int count =Convert.ToInt32(myCommand.ExecuteScalar());
+                if (count == 0) 
+                    count = 1;
+
+                lcQuery = string.Empty;
+                myCommand.CommandType = CommandType.Text;
+                myCommand.Transaction = transaction;
+                myCommand.Connection = myconn;
+                foreach (Model.ModOfflineOrderEntryGrid item in gridParam)
+                {
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531083);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531142) + formParam
+                        .TransactionDate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531191)
+                        + CurrUserObj.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531252);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + item.ScriptCode + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531308)
+                        + item.clientCode + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531351) + formParam.Exchcode + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531388);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + formParam.BookType + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531421)
+                        + formParam.Settlement.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531456) + item.BS + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531497);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(408510) + item.Quantity.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531528)
+                        + formParam.BatchNumber.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531563) + count.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531592);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + item.Price.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531629)
+                        + item.OT + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531658);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + CurrUserObj.UserName + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531695)
+                        + formParam.PreviousTransactionDtae.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531748);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531845);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531854);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532000);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532037);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532076);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532169);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532258);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532343);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532438);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532519);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532610);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532709);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532754);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532779);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533083);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533355);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533380);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533712);
+                    myCommand.CommandText = lcQuery;
+                    int abc = myCommand.ExecuteNonQuery();
+                    count++;
+                    lcQuery = string.Empty;
+                }
+
+                transaction.Commit();
+                myCommand.Dispose();
+                myCommand = null;
+                resultText = "Order is saved Sucessfully";
+                
+            }
+            catch (Exception e)
+            {
+                transaction.Rollback();
+                if (e.Message.StartsWith("ORA-01400"))
+                {
+                    throw new Exception("Please fill all mandatory field(s)");
+                }
+                throw new Exception(e.Message);
+            }
+            return resultText;
+        }
+        
+    }
+}

@@ -1,0 +1,7 @@
+namespace graph
+{
+    public partial class Graphdetails 
+    {
+        
+    }
+}

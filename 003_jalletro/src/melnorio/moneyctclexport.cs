@@ -1,0 +1,22 @@
+using Oracle.ManagedDataAccess.Client; // ADO.NET Managed Provider for Oracle
+using System.Windows.Forms;
+using initConnect;
+using Chilkat;
+
+namespace melnorio
+{
+    public partial class moneyctclexport
+    {
+
+        /// <summary>
+        /// Does no setup, so creating an instance opens no Oracle connection.
+        /// </summary>
+        public moneyctclexport()
+        {
+
+        }
+
+
+    }
+
+}

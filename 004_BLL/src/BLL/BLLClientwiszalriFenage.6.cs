@@ -1,0 +1,40 @@
+using DocumentFormat.OpenXml;
+using DocumentFormat.OpenXml.Packaging;
+using DocumentFormat.OpenXml.Spreadsheet;
+using Model;
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+
+namespace BLL
+{
+    /// <summary>
+    /// ClientwiszalriFenage Reports class
+    /// </summary>
+    public partial class BLLClientwiszalriFenage : BllDisposable
+    {
+        #region Report Functions 
+
+        /// <summary>
+        /// Builds one getClientBrokerage per DataRow, tolerating optional columns so that report
+        /// queries returning different column sets can share this mapping.
+        /// </summary>
+        private List<getClientBrokerage> ConvtDtToClientwisebrokList(DataTable dt)
+        {
+            // Rows are projected in their DataTable order, and ToList materialises them at once,
+            // so the returned list does not depend on later changes to dt. An empty table yields
+            // an empty list; a null dt throws before any row is read.
+            return (from DataRow row in dt.Rows
+                    select new getClientBrokerage
+                    {
+                        AccountCode = dt.Columns.Contains(AppSpecificFields.gcCode) ? bllBase.StringWithoutTrim(row[AppSpecificFields.gcCode], true) : "", AccountName = (dt.Columns.Contains(AppSpecificFields.gcName) ? bllBase.StringWithoutTrim(row[AppSpecificFields.gcName], true) : ""), NorBrok = dt.Columns.Contains(AppSpecificFields.gcNorbrok) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcNorbrok]), 2) : 0, Nnorrefund = dt.Columns.Contains(AppSpecificFields.gcNnorrefund) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcNnorrefund]), 2) : 0, DelBrok = dt.Columns.Contains(AppSpecificFields.gcDelbrok) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcDelbrok]), 2) : 0, Ndelrefund = dt.Columns.Contains(AppSpecificFields.gcNdelrefund) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcNdelrefund]), 2) : 0, FutBrok = dt.Columns.Contains(AppSpecificFields.gcFutBrok) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcFutBrok]), 2) : 0, Nfutrefund = dt.Columns.Contains(AppSpecificFields.gcNfutrefund) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcNfutrefund]), 2) : 0, OptBrok = dt.Columns.Contains(AppSpecificFields.gcOptBrok) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcOptBrok]), 2) : 0, Noptrefund = dt.Columns.Contains(AppSpecificFields.gcNOptrefund) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcNOptrefund]), 2) : 0, Brokerage = dt.Columns.Contains(AppSpecificFields.gcBrokerage) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcBrokerage]), 2) : 0, Refund = dt.Columns.Contains(AppSpecificFields.gcRefund) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcRefund]), 2) : 0, BalanceBrok = dt.Columns.Contains(AppSpecificFields.gcBalanceBrok) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcBalanceBrok]), 2) : 0, InclTax = dt.Columns.Contains(AppSpecificFields.gcInclTax) ? FormatNumber(bllBase.Double(row[AppSpecificFields.gcInclTax]), 2) : 0, FamilyCode = bllBase.String(row[AppSpecificFields.gcFamilyCode], true), SubCode = bllBase.String(row[AppSpecificFields.gcSubCode], true), SubFamily = bllBase.String(row[AppSpecificFields.gcSubFamily], true), CtermCode = bllBase.String(row[AppSpecificFields.gcCTERM_CODE], true), CDealerCode = bllBase.String(row[AppSpecificFields.gcC_DEALER_CODE], true), Teamleadercode = bllBase.String(row[AppSpecificFields.gcTeamleadercode], true), IntroCode = bllBase.String(row[AppSpecificFields.gcIntroCode], true), RelationshipCode = bllBase.String(row[AppSpecificFields.gcRelationshipCode], true), BranchCode = bllBase.String(row[AppSpecificFields.gcBranchCode], true), RegionCode = dt.Columns.Contains(AppSpecificFields.gcRegionCode) ? bllBase.String(row[AppSpecificFields.gcRegionCode], true) : "", RegionName = dt.Columns.Contains(AppSpecificFields.gcRegionName) ? bllBase.String(row[AppSpecificFields.gcRegionName], true) : "", ZonalCode = dt.Columns.Contains(AppSpecificFields.gcZonalCode) ? bllBase.String(row[AppSpecificFields.gcZonalCode], true) : "", ZonalName = dt.Columns.Contains(AppSpecificFields.gcZonalName) ? bllBase.String(row[AppSpecificFields.gcZonalName], true) : "", BranchName = dt.Columns.Contains(AppSpecificFields.gcBranchName) ? bllBase.String(row[AppSpecificFields.gcBranchName], true) : "", CexchLevel = dt.Columns.Contains(AppSpecificFields.gcCexchange_Level) ? bllBase.String(row[AppSpecificFields.gcCexchange_Level], true) : "", Cfamilyname = dt.Columns.Contains(AppSpecificFields.gcCFamilyname) ? bllBase.String(row[AppSpecificFields.gcCFamilyname], true) : "", Csubfamilyname = dt.Columns.Contains(AppSpecificFields.gcCSubFamilyName) ? bllBase.String(row[AppSpecificFields.gcCSubFamilyName], true) : "", Cdealername = dt.Columns.Contains(AppSpecificFields.gcCdealername) ? bllBase.String(row[AppSpecificFields.gcCdealername], true) : "", Cteamleadername = dt.Columns.Contains(AppSpecificFields.gcCTeamLeadername) ? bllBase.String(row[AppSpecificFields.gcCTeamLeadername], true) : "", Cintroducername = dt.Columns.Contains(AppSpecificFields.gcCIntroducername) ? bllBase.String(row[AppSpecificFields.gcCIntroducername], true) : "", Crelationshipname = dt.Columns.Contains(AppSpecificFields.gcCRelationshipmanagername) ? bllBase.String(row[AppSpecificFields.gcCRelationshipmanagername], true) : "", Cnationalheadcode = dt.Columns.Contains(AppSpecificFields.gcCNationalheadcode) ? bllBase.String(row[AppSpecificFields.gcCNationalheadcode], true) : "", Cnationalheadname = dt.Columns.Contains(AppSpecificFields.gcCNationalheadname) ? bllBase.String(row[AppSpecificFields.gcCNationalheadname], true) : "", Cregionalheadcode = dt.Columns.Contains(AppSpecificFields.gcCRegionalheadcode) ? bllBase.String(row[AppSpecificFields.gcCRegionalheadcode], true) : "", Cregionalheadname = dt.Columns.Contains(AppSpecificFields.gcCRegionalheadname) ? bllBase.String(row[AppSpecificFields.gcCRegionalheadname], true) : "", Cregionalmanagercode = dt.Columns.Contains(AppSpecificFields.gcCRegionalmanagercode) ? bllBase.String(row[AppSpecificFields.gcCRegionalmanagercode], true) : "", Cregionalmanagername = dt.Columns.Contains(AppSpecificFields.gcCRegionalmanagername) ? bllBase.String(row[AppSpecificFields.gcCRegionalmanagername], true) : "", Careamanagercode = dt.Columns.Contains(AppSpecificFields.gcCAreamanagercode) ? bllBase.String(row[AppSpecificFields.gcCAreamanagercode], true) : "", Careamanagername = dt.Columns.Contains(AppSpecificFields.gcCAreamanagername) ? bllBase.String(row[AppSpecificFields.gcCAreamanagername], true) : "", Cbranchmanagercode = dt.Columns.Contains(AppSpecificFields.gcCBranchmanagercode) ? bllBase.String(row[AppSpecificFields.gcCBranchmanagercode], true) : "", Cbranchmanagername = dt.Columns.Contains(AppSpecificFields.gcCBranchmanagername) ? bllBase.String(row[AppSpecificFields.gcCBranchmanagername], true) : "", Cclusterheadcode = dt.Columns.Contains(AppSpecificFields.gcCClusterheadcode) ? bllBase.String(row[AppSpecificFields.gcCClusterheadcode], true) : "", Cclusterheadname = dt.Columns.Contains(AppSpecificFields.gcCClusterheadname) ? bllBase.String(row[AppSpecificFields.gcCClusterheadname], true) : "", Cteammanagercode = dt.Columns.Contains(AppSpecificFields.gcCTeammanagercode) ? bllBase.String(row[AppSpecificFields.gcCTeammanagercode], true) : "", Cteammanagername = dt.Columns.Contains(AppSpecificFields.gcCTeammanagername) ? bllBase.String(row[AppSpecificFields.gcCTeammanagername], true) : "",
+                        nGrossBrokrank = dt.Columns.Contains(AppSpecificFields.gcnGrosBrokrank) ? bllBase.Int64(row[AppSpecificFields.gcnGrosBrokrank]) : 0,
+                        nNetBrokrank = dt.Columns.Contains(AppSpecificFields.gcnNetBrokrank) ? bllBase.Int64(row[AppSpecificFields.gcnNetBrokrank]) : 0,
+                        CLOCATIONCODE = dt.Columns.Contains(AppSpecificFields.gcCLOCATIONCODE) ? bllBase.String(row[AppSpecificFields.gcCLOCATIONCODE], true) : "",
+
+                    }).ToList();
+        }
+        #endregion Report Functions
+    }
+}

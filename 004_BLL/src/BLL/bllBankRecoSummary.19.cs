@@ -1,0 +1,390 @@
+using CommonFun;
+using Model;
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using System.Web;
+using static CommonFun.PublicFunction;
+
+namespace BLL
+{
+    public partial class bllBankRecoSummary : BllDisposable
+    {
+        /// <summary>
+        /// Retrieves a list of BankrecoSummarySC objects based on the specified date, date type, and branch type.
+        /// </summary>
+        /// <remarks>This method fetches data from an underlying data source and transforms it into a list
+        /// of BankrecoSummarySC objects. The data is filtered based on the provided date and date type, and the branch
+        /// type determines the scope of the query.</remarks>
+        /// <param name="DateValue">The date to filter the data by. This date will be used to determine the range of the dataset based on the
+        /// <paramref name="DateType"/>.</param>
+        /// <param name="DateType">Specifies the type of date to use for filtering the data. This affects how the date range is calculated.</param>
+        /// <param name="BranchType">Specifies the branch type to filter the data. This determines the scope of the query.</param>
+        /// <returns>A list of BankrecoSummarySC objects that match the specified criteria. If no data is available, the list will
+        /// be empty.</returns>
+        public List<BankrecoSummarySC> GetList(DateTime DateValue, DateTypeEnum DateType, BranchTypeEnum BranchType)
+        {
+            // ds is assigned only through the GetData call below. It is read only after the error
+            // check passes.
+            DataSet ds;
+            // er is filled by GetData through its out parameter, so it needs no initial value
+            // here.
+            CommonFun.ErrorInfo er;
+            // A new data-access object is created on every call, so calls share no state through
+            // it. It is not disposed here.
+            dalBankRecoSummary da = new dalBankRecoSummary();
+            // GetData reports failure through er rather than by throwing, which is why er is
+            // checked before ds is touched. DateValue, DateType and BranchType are passed through
+            // unchanged. Any range or scope derived from them is worked out by the data layer, not
+            // here.
+            ds = da.GetData(DateValue, DateType, BranchType, out er);
+            // On failure the method returns null, not an empty list, and the error is kept in the
+            // instance's ErrorInfo. Callers must test for null, or check ErrorInfo, before
+            // iterating. ErrorInfo is assigned only on this path. A successful call here does not
+            // clear an error left by an earlier call on the same instance.
+            if (er.IsError)
+            {
+                // Storing er on the instance lets callers that only see the null return read the
+                // reason afterwards.
+                ErrorInfo = er;
+                // Returning before ds is used matters because ds may not hold a usable table when
+                // an error was reported.
+                return null;
+            }
+            // Only the first table of the DataSet is mapped, and any further tables are ignored.
+            // The data layer must return at least one table when er.IsError is false, or this
+            // indexer throws. A first table with no rows is fine: the projection then yields an
+            // empty list, not null.
+            DataTable dt = ds.Tables[0];
+            IEnumerable<BankrecoSummarySC> cust = dt.AsEnumerable().Select(r => new BankrecoSummarySC
+            {
+                NSRNO = dt.Columns.Contains("NSRNO") ? bllBase.Int32(r["NSRNO"]) : 0,
+                BRCODE = BLLConverter.GetString(r, "BRCODE"),
+                FIBSACCT = BLLConverter.GetString(r, "FIBSACCT"),
+                dTranDate = DateValue,
+                CACNUMBER = dt.Columns.Contains("CACNUMBER") ? bllBase.String(r["CACNUMBER"], true) : "",
+                CBANKCODE = dt.Columns.Contains("CBANKCODE") ? bllBase.String(r["CBANKCODE"], true) : "",
+                CBANKNAME = dt.Columns.Contains("CBANKNAME") ? bllBase.String(r["CBANKNAME"], true) : "",
+                CPRODTYPE = BLLConverter.GetString(r, "CPRODTYPE"),
+                NOURBALANCE = dt.Columns.Contains("NOURBALANCE") ? bllBase.Double(r["NOURBALANCE"]) : 0,
+                NPAYENTRYCOUNT = dt.Columns.Contains("NPAYENTRYCOUNT") ? bllBase.Double(r["NPAYENTRYCOUNT"]) : 0,
+                NPAYAMOUNT = dt.Columns.Contains("NPAYAMOUNT") ? bllBase.Double(r["NPAYAMOUNT"]) : 0,
+                NRECENTRYCOUNT = dt.Columns.Contains("NRECENTRYCOUNT") ? bllBase.Double(r["NRECENTRYCOUNT"]) : 0,
+                NRECAMOUNT = dt.Columns.Contains("NRECAMOUNT") ? bllBase.Double(r["NRECAMOUNT"]) : 0,
+                NDIRECTDEPOSITCOUNT = dt.Columns.Contains("NDIRECTDEPOSITCOUNT") ? bllBase.Double(r["NDIRECTDEPOSITCOUNT"]) : 0,
+                NDIRECTDEPOSITAMOUNT = dt.Columns.Contains("NDIRECTDEPOSITAMOUNT") ? bllBase.Double(r["NDIRECTDEPOSITAMOUNT"]) : 0,
+                NFUTDIRECTDEPOSITCOUNT = dt.Columns.Contains("NFUTDIRECTDEPOSITCOUNT") ? bllBase.Double(r["NFUTDIRECTDEPOSITCOUNT"]) : 0,
+                NFUTDIRECTDEPOSITAMOUNT = dt.Columns.Contains("NFUTDIRECTDEPOSITAMOUNT") ? bllBase.Double(r["NFUTDIRECTDEPOSITAMOUNT"]) : 0,
+                NDIRECTPAYCOUNT = dt.Columns.Contains("NDIRECTPAYCOUNT") ? bllBase.Double(r["NDIRECTPAYCOUNT"]) : 0,
+                NDIRECTPAYAMOUNT = dt.Columns.Contains("NDIRECTPAYAMOUNT") ? bllBase.Double(r["NDIRECTPAYAMOUNT"]) : 0,
+                NTOTALENTRIES = dt.Columns.Contains("NTOTALENTRIES") ? bllBase.Double(r["NTOTALENTRIES"]) : 0,
+                NTOTALBALANCE = dt.Columns.Contains("NTOTALBALANCE") ? bllBase.Double(r["NTOTALBALANCE"]) : 0,
+                NSTOCKWITHCM = BLLConverter.GetDouble(r, "NSTOCKWITHCM"),
+                NCLTOTALBALANCE = dt.Columns.Contains("NCLTOTALBALANCE") ? bllBase.Double(r["NCLTOTALBALANCE"]) : 0,
+                NCREDITORS = dt.Columns.Contains("NCREDITORS") ? bllBase.Double(r["NCREDITORS"]) : 0,
+                NEXCHDEPOSIT = dt.Columns.Contains("NEXCHDEPOSIT") ? bllBase.Double(r["NEXCHDEPOSIT"]) : 0,
+                NMARGINUSED = dt.Columns.Contains("NMARGINUSED") ? bllBase.Double(r["NMARGINUSED"]) : 0,
+                NUNUSEDCOLL = dt.Columns.Contains("NUNUSEDCOLL") ? bllBase.Double(r["NUNUSEDCOLL"]) : 0,
+                NDIFF = dt.Columns.Contains("NDIFF") ? bllBase.Double(r["NDIFF"]) : 0,
+                TBLSUMDEBTORS = dt.Columns.Contains("TBLSUMDEBTORS") ? bllBase.Double(r["TBLSUMDEBTORS"]) : 0,
+                NFUNDUSED = dt.Columns.Contains("NFUNDUSED") ? bllBase.Double(r["NFUNDUSED"]) : 0,
+                NEXCESSFUNDUSED = dt.Columns.Contains("NEXCESSFUNDUSED") ? bllBase.Double(r["NEXCESSFUNDUSED"]) : 0,
+                NMTMVALUE = dt.Columns.Contains("NMTMVALUE") ? bllBase.Double(r["NMTMVALUE"]) : 0,
+                NEXASSIGN = BLLConverter.GetDouble(r, "NEXASSIGN"),
+                NUTILIZED = BLLConverter.GetDouble(r, "NUTILIZED"),
+                NCASHREPLEDGEBENEFIT = BLLConverter.GetDouble(r, "NCASHREPLEDGEBENEFIT"),
+                NCASHMARGINBENEFIT = BLLConverter.GetDouble(r, "NCASHMARGINBENEFIT"),
+                NORIGINALFOMARGIN = BLLConverter.GetDouble(r, "NORIGINALFOMARGIN"),
+                NORIGINALCASHMARGIN = BLLConverter.GetDouble(r, "NORIGINALCASHMARGIN"),
+                NFOREPLEDGEBENEFIT = BLLConverter.GetDouble(r, "NFOREPLEDGEBENEFIT"),
+                OOWNCODE = dt.Columns.Contains("CLIENTCODE") ? BLLConverter.GetString(r, "CLIENTCODE") : string.Empty,
+                CCLIENTNAME = dt.Columns.Contains("CLIENTNAME") ? BLLConverter.GetString(r, "CLIENTNAME") : string.Empty,
+                CBRANCHCODE = dt.Columns.Contains("BRANCHCODE") ? BLLConverter.GetString(r, "BRANCHCODE") : string.Empty,
+                CFAMILY = dt.Columns.Contains("FAMILY") ? BLLConverter.GetString(r, "FAMILY") : BLLConverter.GetString(r, "CFAMILYCODE"),
+                CSUBCODE = dt.Columns.Contains("SUBCODE") ? BLLConverter.GetString(r, "SUBCODE") : BLLConverter.GetString(r, "CSUBFAMILYCODE"),
+                CTERMCODE = dt.Columns.Contains("TERMCODE") ? BLLConverter.GetString(r, "TERMCODE") : string.Empty,
+                CSUBFAMILY = dt.Columns.Contains("SUBFAMILY") ? BLLConverter.GetString(r, "SUBFAMILY") : BLLConverter.GetString(r, "CSUBFAMILYNAME"),
+                CDEALERCODE = dt.Columns.Contains("DEALERCODE") ? BLLConverter.GetString(r, "DEALERCODE") : BLLConverter.GetString(r, "CDEALERNAME"),
+                CTEAMLEADER = dt.Columns.Contains("TEAMLEADER") ? BLLConverter.GetString(r, "TEAMLEADER") : string.Empty,
+                CINTRODUCERCODE = dt.Columns.Contains("INTRODUCERCODE") ? BLLConverter.GetString(r, "INTRODUCERCODE") : string.Empty,
+                CRELATIONSHIPCODE = dt.Columns.Contains("RELATIONSHIPCODE") ? BLLConverter.GetString(r, "RELATIONSHIPCODE") : string.Empty,
+                CFAMILYNAME = dt.Columns.Contains("FAMILYNAME") ? BLLConverter.GetString(r, "FAMILYNAME") : string.Empty,
+                CSUBFAMILYNAME = dt.Columns.Contains("SUBFAMILYNAME") ? BLLConverter.GetString(r, "SUBFAMILYNAME") : string.Empty,
+                CDEALERNAME = dt.Columns.Contains("DEALERNAME") ? BLLConverter.GetString(r, "DEALERNAME") : string.Empty,
+                CTEAMLEADERNAME = dt.Columns.Contains("TEAMLEADERNAME") ? BLLConverter.GetString(r, "TEAMLEADERNAME") : string.Empty,
+                CINTRODUCERNAME = dt.Columns.Contains("INTRODUCERNAME") ? BLLConverter.GetString(r, "INTRODUCERNAME") : string.Empty,
+                CRELATIONSHIPNAME = dt.Columns.Contains("RELATIONSHIPNAME") ? BLLConverter.GetString(r, "RELATIONSHIPNAME") : string.Empty,
+                CNATIONALHEADCODE = dt.Columns.Contains("NATIONALHEADCODE") ? BLLConverter.GetString(r, "NATIONALHEADCODE") : string.Empty,
+                CNATIONALHEADNAME = dt.Columns.Contains("NATIONALHEADNAME") ? BLLConverter.GetString(r, "NATIONALHEADNAME") : string.Empty,
+                CREGIONALHEADCODE = dt.Columns.Contains("REGIONALHEADCODE") ? BLLConverter.GetString(r, "REGIONALHEADCODE") : string.Empty,
+                CREGIONALHEADNAME = dt.Columns.Contains("REGIONALHEADNAME") ? BLLConverter.GetString(r, "REGIONALHEADNAME") : string.Empty,
+                CREGIONALMANAGERCODE = dt.Columns.Contains("REGIONALMANAGERCODE") ? BLLConverter.GetString(r, "REGIONALMANAGERCODE") : string.Empty,
+                CREGIONALMANAGERNAME = dt.Columns.Contains("REGIONALMANAGERNAME") ? BLLConverter.GetString(r, "REGIONALMANAGERNAME") : string.Empty,
+                CAREAMANAGERCODE = dt.Columns.Contains("AREAMANAGERCODE") ? BLLConverter.GetString(r, "AREAMANAGERCODE") : string.Empty,
+                CAREAMANAGERNAME = dt.Columns.Contains("AREAMANAGERNAME") ? BLLConverter.GetString(r, "AREAMANAGERNAME") : string.Empty,
+                CBRANCHMANAGERCODE = dt.Columns.Contains("BRANCHMANAGERCODE") ? BLLConverter.GetString(r, "BRANCHMANAGERCODE") : string.Empty,
+                CBRANCHMANAGERNAME = dt.Columns.Contains("BRANCHMANAGERNAME") ? BLLConverter.GetString(r, "BRANCHMANAGERNAME") : string.Empty,
+                CCLUSTERHEADCODE = dt.Columns.Contains("CLUSTERHEADCODE") ? BLLConverter.GetString(r, "CLUSTERHEADCODE") : string.Empty,
+                CCLUSTERHEADNAME = dt.Columns.Contains("CLUSTERHEADNAME") ? BLLConverter.GetString(r, "CLUSTERHEADNAME") : string.Empty,
+                CTEAMMANAGERCODE = dt.Columns.Contains("TEAMMANAGERCODE") ? BLLConverter.GetString(r, "TEAMMANAGERCODE") : string.Empty,
+                CTEAMMANAGERNAME = dt.Columns.Contains("TEAMMANAGERNAME") ? BLLConverter.GetString(r, "TEAMMANAGERNAME") : string.Empty,
+                NONLYLEDGER = dt.Columns.Contains("NONLYLEDGER") ? BLLConverter.GetDouble(r, "NONLYLEDGER") : 0,
+                NONLYFDR = dt.Columns.Contains("NONLYFDR") ? BLLConverter.GetDouble(r, "NONLYFDR") : 0,
+                NLEDBALANCE = dt.Columns.Contains("NLEDBALANCE") ? BLLConverter.GetDouble(r, "NLEDBALANCE") : 0,
+                NCASHMARGINUSED = dt.Columns.Contains("NCASHMARGINUSED") ? BLLConverter.GetDouble(r, "NCASHMARGINUSED") : 0,
+                NFOMARGINUSED = dt.Columns.Contains("NFOMARGINUSED") ? BLLConverter.GetDouble(r, "NFOMARGINUSED") : 0,
+                NFOMARGINBENEFIT = BLLConverter.GetDouble(r, "NFOMARGINBENEFIT"),
+                CCLIENTCODE = dt.Columns.Contains("CCLIENTCODE") ? BLLConverter.GetString(r, "CCLIENTCODE") : string.Empty,
+                NLEDGERBALANCE = dt.Columns.Contains("NLEDGERBALANCE") ? BLLConverter.GetDouble(r, "NLEDGERBALANCE") : 0,
+                NOPENINGUNCLEAR = BLLConverter.GetDouble(r, "NOPENINGUNCLEAR"),
+                NPAYNOTCLEAR = dt.Columns.Contains("NPAYNOTCLEAR") ? BLLConverter.GetDouble(r, "NPAYNOTCLEAR") : 0,
+                NRECNOTCLEAR = dt.Columns.Contains("NRECNOTCLEAR") ? BLLConverter.GetDouble(r, "NRECNOTCLEAR") : 0,
+                NDIRECTDEPOSIT = dt.Columns.Contains("NDIRECTDEPOSIT") ? BLLConverter.GetDouble(r, "NDIRECTDEPOSIT") : 0,
+                NFUTURECREDIT = dt.Columns.Contains("NFUTURECREDIT") ? BLLConverter.GetDouble(r, "NFUTURECREDIT") : 0,
+                NDIRECTPAYMENT = dt.Columns.Contains("NDIRECTPAYMENT") ? BLLConverter.GetDouble(r, "NDIRECTPAYMENT") : 0,
+                NMINMARGINUSED = BLLConverter.GetDouble(r, "NMINMARGINUSED"),
+                CPANNUMBER = dt.Columns.Contains("CPANNUMBER") ? BLLConverter.GetString(r, "CPANNUMBER") : string.Empty,
+                NMCXPAY = dt.Columns.Contains("NMCXPAY") ? BLLConverter.GetDouble(r, "NMCXPAY") : 0,
+                NMCXREC = dt.Columns.Contains("NMCXREC") ? BLLConverter.GetDouble(r, "NMCXREC") : 0,
+                NNCDEXPAY = dt.Columns.Contains("NNCDEXPAY") ? BLLConverter.GetDouble(r, "NNCDEXPAY") : 0,
+                NNCDEXREC = dt.Columns.Contains("NNCDEXREC") ? BLLConverter.GetDouble(r, "NNCDEXREC") : 0,
+                NNETPAY = dt.Columns.Contains("NNETPAY") ? BLLConverter.GetDouble(r, "NNETPAY") : 0,
+                NNETREC = dt.Columns.Contains("NNETREC") ? BLLConverter.GetDouble(r, "NNETREC") : 0,
+                NNMCEPAY = dt.Columns.Contains("NNMCEPAY") ? BLLConverter.GetDouble(r, "NNMCEPAY") : 0,
+                NNMCEREC = dt.Columns.Contains("NNMCEREC") ? BLLConverter.GetDouble(r, "NNMCEREC") : 0,
+                NEXCHCMDEPOSIT = dt.Columns.Contains("NEXCHCMDEPOSIT") ? BLLConverter.GetDouble(r, "NEXCHCMDEPOSIT") : 0,
+                NEXCHTMDEPOSIT = dt.Columns.Contains("NEXCHTMDEPOSIT") ? BLLConverter.GetDouble(r, "NEXCHTMDEPOSIT") : 0,
+                NDEBTORS = dt.Columns.Contains("NDEBTORS") ? BLLConverter.GetDouble(r, "NDEBTORS") : 0,
+                NEXCHCMSTOCKVALE = dt.Columns.Contains("NEXCHCMSTOCKVALE") ? BLLConverter.GetDouble(r, "NEXCHCMSTOCKVALE") : 0,
+                NEXCHTMSTOCKVALE = dt.Columns.Contains("NEXCHTMSTOCKVALE") ? BLLConverter.GetDouble(r, "NEXCHTMSTOCKVALE") : 0,
+                NEXCHCOVERBGAMT = dt.Columns.Contains("NEXCHCOVERBGAMT") ? BLLConverter.GetDouble(r, "NEXCHCOVERBGAMT") : 0,
+                NFOOWNMARGINUSED = dt.Columns.Contains("NFOOWNMARGINUSED") ? BLLConverter.GetDouble(r, "NFOOWNMARGINUSED") : 0,
+                NFOCLIENTMARGINUSED = dt.Columns.Contains("NFOCLIENTMARGINUSED") ? BLLConverter.GetDouble(r, "NFOCLIENTMARGINUSED") : 0,
+                NEXCHCMUNUSED = dt.Columns.Contains("NEXCHCMUNUSED") ? BLLConverter.GetDouble(r, "NEXCHCMUNUSED") : 0,
+                NEXCHTMUNUSED = dt.Columns.Contains("NEXCHTMUNUSED") ? BLLConverter.GetDouble(r, "NEXCHTMUNUSED") : 0,
+                CEMAILADDRESS = dt.Columns.Contains("EMAILADDRESS") ? BLLConverter.GetString(r, "EMAILADDRESS") : "",
+                CMOBILE = dt.Columns.Contains("MOBILE") ? BLLConverter.GetString(r, "MOBILE") : "",
+                NBSEBALANCE = dt.Columns.Contains("NBSEBALANCE") ? BLLConverter.GetDouble(r, "NBSEBALANCE") : 0,
+                NISINCOUNT = dt.Columns.Contains("NISINCOUNT") ? BLLConverter.GetDouble(r, "NISINCOUNT") : 0,
+                NBENSTOCK = dt.Columns.Contains("NBENSTOCK") ? BLLConverter.GetDouble(r, "NBENSTOCK") : 0,
+                NPLEDGEQTY = dt.Columns.Contains("NPLEDGEQTY") ? BLLConverter.GetDouble(r, "NPLEDGEQTY") : 0,
+                NPLEDGEAMT = dt.Columns.Contains("NPLEDGEAMT") ? BLLConverter.GetDouble(r, "NPLEDGEAMT") : 0,
+                DLASTSETTLEDT = dt.Columns.Contains("DLASTSETTLEDT") ? BLLConverter.GetString(r, "DLASTSETTLEDT") : string.Empty,
+                NCOVERBGAMOUNT = dt.Columns.Contains("NCOVERBGAMOUNT") ? BLLConverter.GetDouble(r, "NCOVERBGAMOUNT") : 0,
+                NDIFF1 = dt.Columns.Contains("NDIFF1") ? BLLConverter.GetDouble(r, "NDIFF1") : 0,
+                NPROSTOCKVALUE = dt.Columns.Contains("NPROSTOCKVALUE") ? BLLConverter.GetDouble(r, "NPROSTOCKVALUE") : 0,
+                NCOLLVALUE = dt.Columns.Contains("NCOLLVALUE") ? BLLConverter.GetDouble(r, "NCOLLVALUE") : 0,
+                NESTVALUE = dt.Columns.Contains("NESTVALUE") ? BLLConverter.GetDouble(r, "NESTVALUE") : 0,
+                CBOOKTYPE = dt.Columns.Contains("BOOKTYPE") ? BLLConverter.GetString(r, "BOOKTYPE") : "",
+                CBRANCHNAME = dt.Columns.Contains("BRANCHNAME") ? BLLConverter.GetString(r, "BRANCHNAME") : "",
+                CCOLLATERALREMARKS = dt.Columns.Contains("COLLATERALREMARKS") ? BLLConverter.GetString(r, "COLLATERALREMARKS") : "",
+                CEXCHCODE = dt.Columns.Contains("EXCHCODE") ? BLLConverter.GetString(r, "EXCHCODE") : "",
+                CFAMILYCODE = dt.Columns.Contains("FAMILYCODE") ? BLLConverter.GetString(r, "FAMILYCODE") : "",
+                CINSTNUMBER = dt.Columns.Contains("INSTNUMBER") ? BLLConverter.GetString(r, "INSTNUMBER") : "",
+                CINSTRUMENTTYPE = dt.Columns.Contains("INSTRUMENTTYPE") ? BLLConverter.GetString(r, "INSTRUMENTTYPE") : "",
+                CISSUEBANK = dt.Columns.Contains("ISSUEBANK") ? BLLConverter.GetString(r, "ISSUEBANK") : "",
+                CREGIONCODE = dt.Columns.Contains("REGIONCODE") ? BLLConverter.GetString(r, "REGIONCODE") : "",
+                CREGIONNAME = dt.Columns.Contains("REGIONNAME") ? BLLConverter.GetString(r, "REGIONNAME") : "",
+                CZONALCODE = dt.Columns.Contains("ZONALCODE") ? BLLConverter.GetString(r, "ZONALCODE") : "",
+                CZONALNAME = dt.Columns.Contains("ZONALNAME") ? BLLConverter.GetString(r, "ZONALNAME") : "",
+                DCOLRECDATE = dt.Columns.Contains("COLRECDATE") ? BLLConverter.GetDateTime(r, "COLRECDATE") : DateTime.Now,
+                DEXPIRYDATE = dt.Columns.Contains("EXPIRYDATE") ? BLLConverter.GetDateTime(r, "EXPIRYDATE") : DateTime.Now,
+                DINSTDATE = dt.Columns.Contains("INSTDATE") ? BLLConverter.GetDateTime(r, "INSTDATE") : DateTime.Now,
+                CSCRIPCODE = dt.Columns.Contains("SCRIPCODE") ? BLLConverter.GetString(r, "SCRIPCODE") : "",
+                NMTMVALUE1 = dt.Columns.Contains("NMTMVALUE") ?
+                                BLLConverter.GetDouble(r, "NMTMVALUE") :
+                                dt.Columns.Contains("MTMVALUE") ?
+                                    BLLConverter.GetDouble(r, "MTMVALUE") :
+                                    0, // Default to 0 if neither column exists
+                NVALLAN = dt.Columns.Contains("VALUE") ? BLLConverter.GetDouble(r, "VALUE") : 0,
+                NEXASVALUE = dt.Columns.Contains("EXASVALUE") ? BLLConverter.GetDouble(r, "EXASVALUE") : 0,
+                NFOCLIENTMARGIN = dt.Columns.Contains("FOCLIENTMARGIN") ? BLLConverter.GetDouble(r, "FOCLIENTMARGIN") : 0,
+                NCOMMBENSTOCK = dt.Columns.Contains("COMMBENSTOCK") ? BLLConverter.GetDouble(r, "COMMBENSTOCK") : 0,
+                NCOMMISINCOUNT = dt.Columns.Contains("COMMISINCOUNT") ? BLLConverter.GetDouble(r, "COMMISINCOUNT") : 0,
+                NPLEDGEISINCOUNT = dt.Columns.Contains("PLEDGEISINCOUNT") ? BLLConverter.GetDouble(r, "PLEDGEISINCOUNT") : 0,
+                NUNRECONCILEDPAYMENTS = dt.Columns.Contains("UNRECONCILEDPAYMENTS") ? BLLConverter.GetDouble(r, "UNRECONCILEDPAYMENTS") : 0,
+                NUNRECONCILEDRECEIPTS = dt.Columns.Contains("UNRECONCILEDRECEIPTS") ? BLLConverter.GetDouble(r, "UNRECONCILEDRECEIPTS") : 0,
+                NMTMLOSS = dt.Columns.Contains("MTMLOSS") ? BLLConverter.GetDouble(r, "MTMLOSS") : 0,
+                CSTATUS = dt.Columns.Contains("STATUS") ? BLLConverter.GetString(r, "STATUS") : "",
+                NBSECASH = dt.Columns.Contains("BSECASH") ? BLLConverter.GetDouble(r, "BSECASH") : 0,
+                NBSECURRFO = dt.Columns.Contains("BSECURRFO") ? BLLConverter.GetDouble(r, "BSECURRFO") : 0,
+                NBSECURROP = dt.Columns.Contains("BSECURROP") ? BLLConverter.GetDouble(r, "BSECURROP") : 0,
+                NBSEFO = dt.Columns.Contains("BSEFO") ? BLLConverter.GetDouble(r, "BSEFO") : 0,
+                NBSEOP = dt.Columns.Contains("BSEOP") ? BLLConverter.GetDouble(r, "BSEOP") : 0,
+                NCASHTOTAL = dt.Columns.Contains("CASHTOTAL") ? BLLConverter.GetDouble(r, "CASHTOTAL") : 0,
+                NCOMMTOTAL = dt.Columns.Contains("COMMTOTAL") ? BLLConverter.GetDouble(r, "COMMTOTAL") : 0,
+                NCURRENTDAY = dt.Columns.Contains("CURRENTDAY") ? BLLConverter.GetDouble(r, "CURRENTDAY") : 0,
+                NCURRTOTAL = dt.Columns.Contains("CURRTOTAL") ? BLLConverter.GetDouble(r, "CURRTOTAL") : 0,
+                NICEXCOMMFO = dt.Columns.Contains("ICEXCOMMFO") ? BLLConverter.GetDouble(r, "ICEXCOMMFO") : 0,
+                NICEXCOMMOP = dt.Columns.Contains("ICEXCOMMOP") ? BLLConverter.GetDouble(r, "ICEXCOMMOP") : 0,
+                NMCXCOMMFO = dt.Columns.Contains("MCXCOMMFO") ? BLLConverter.GetDouble(r, "MCXCOMMFO") : 0,
+                NMCXCOMMOP = dt.Columns.Contains("MCXCOMMOP") ? BLLConverter.GetDouble(r, "MCXCOMMOP") : 0,
+                NMCXCURRFO = dt.Columns.Contains("MCXCURRFO") ? BLLConverter.GetDouble(r, "MCXCURRFO") : 0,
+                NMCXCURROP = dt.Columns.Contains("MCXCURROP") ? BLLConverter.GetDouble(r, "MCXCURROP") : 0,
+                NNCDXCOMMFO = dt.Columns.Contains("NCDXCOMMFO") ? BLLConverter.GetDouble(r, "NCDXCOMMFO") : 0,
+                NNCDXCOMMOP = dt.Columns.Contains("NCDXCOMMOP") ? BLLConverter.GetDouble(r, "NCDXCOMMOP") : 0,
+                NNMCECOMMFO = dt.Columns.Contains("NMCECOMMFO") ? BLLConverter.GetDouble(r, "NMCECOMMFO") : 0,
+                NNMCECOMMOP = dt.Columns.Contains("NMCECOMMOP") ? BLLConverter.GetDouble(r, "NMCECOMMOP") : 0,
+                NNOOFDAYS = dt.Columns.Contains("NOOFDAYS") ? BLLConverter.GetDouble(r, "NOOFDAYS") : 0,
+                NNSECASH = dt.Columns.Contains("NSECASH") ? BLLConverter.GetDouble(r, "NSECASH") : 0,
+                NNSECURRFO = dt.Columns.Contains("NSECURRFO") ? BLLConverter.GetDouble(r, "NSECURRFO") : 0,
+                NNSECURROP = dt.Columns.Contains("NSECURROP") ? BLLConverter.GetDouble(r, "NSECURROP") : 0,
+                NNSEFO = dt.Columns.Contains("NSEFO") ? BLLConverter.GetDouble(r, "NSEFO") : 0,
+                NNSEOP = dt.Columns.Contains("NSEOP") ? BLLConverter.GetDouble(r, "NSEOP") : 0,
+                NTOTALRECORDS = dt.Columns.Contains("TOTALRECORDS") ? BLLConverter.GetDouble(r, "TOTALRECORDS") : 0,
+                CSEGMENT = dt.Columns.Contains("SEGMENT") ? BLLConverter.GetString(r, "SEGMENT") : "",
+                NDELTOTALRECORDS = dt.Columns.Contains("DELTOTALRECORDS") ? BLLConverter.GetDouble(r, "DELTOTALRECORDS") : 0,
+                NDELIVERYTURNOVER = dt.Columns.Contains("DELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "DELIVERYTURNOVER") : 0,
+                NPREVDELTOTALRECORDS = dt.Columns.Contains("PREVDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVDELTOTALRECORDS") : 0,
+                NPREVDELIVERYTURNOVER = dt.Columns.Contains("PREVDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "PREVDELIVERYTURNOVER") : 0,
+                NCUMDELIVERYTURNOVER = dt.Columns.Contains("CUMDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "CUMDELIVERYTURNOVER") : 0,
+                NJOBTOTALRECORDS = dt.Columns.Contains("JOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "JOBTOTALRECORDS") : 0,
+                NJOBBINGTURNOVER = dt.Columns.Contains("JOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "JOBBINGTURNOVER") : 0,
+                NPREVJOBTOTALRECORDS = dt.Columns.Contains("PREVJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVJOBTOTALRECORDS") : 0,
+                NPREVJOBBINGTURNOVER = dt.Columns.Contains("PREVJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "PREVJOBBINGTURNOVER") : 0,
+                NCUMJOBBINGTURNOVER = dt.Columns.Contains("CUMJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "CUMJOBBINGTURNOVER") : 0,
+                NTODAYBROKERAGE = dt.Columns.Contains("TODAYBROKERAGE") ? BLLConverter.GetDouble(r, "TODAYBROKERAGE") : 0,
+                NPREVBROKERAGE = dt.Columns.Contains("PREVBROKERAGE") ? BLLConverter.GetDouble(r, "PREVBROKERAGE") : 0,
+                NCUMBROKERAGE = dt.Columns.Contains("CUMBROKERAGE") ? BLLConverter.GetDouble(r, "CUMBROKERAGE") : 0,
+                NTODAYSUBBROKERAGE = dt.Columns.Contains("TODAYSUBBROKERAGE") ? BLLConverter.GetDouble(r, "TODAYSUBBROKERAGE") : 0,
+                NPREVSUBBROKERAGE = dt.Columns.Contains("PREVSUBBROKERAGE") ? BLLConverter.GetDouble(r, "PREVSUBBROKERAGE") : 0,
+                NSUBBROKERAGE = dt.Columns.Contains("SUBBROKERAGE") ? BLLConverter.GetDouble(r, "SUBBROKERAGE") : 0,
+                NTODAYSUBPER = dt.Columns.Contains("TODAYSUBPER") ? BLLConverter.GetDouble(r, "TODAYSUBPER") : 0,
+                NSUBPER = dt.Columns.Contains("SUBPER") ? BLLConverter.GetDouble(r, "SUBPER") : 0,
+                NTODAYPIEPER = dt.Columns.Contains("TODAYPIEPER") ? BLLConverter.GetDouble(r, "TODAYPIEPER") : 0,
+                NPIEPER = dt.Columns.Contains("PIEPER") ? BLLConverter.GetDouble(r, "PIEPER") : 0,
+                NTODAYPERCRORE = dt.Columns.Contains("TODAYPERCRORE") ? BLLConverter.GetDouble(r, "TODAYPERCRORE") : 0,
+                NPERCRORE = dt.Columns.Contains("PERCRORE") ? BLLConverter.GetDouble(r, "PERCRORE") : 0,
+                NTOTALTURNOVER = dt.Columns.Contains("TOTALTURNOVER") ? BLLConverter.GetDouble(r, "TOTALTURNOVER") : 0,
+                NPREVTOTALTURNOVER = dt.Columns.Contains("PREVTOTALTURNOVER") ? BLLConverter.GetDouble(r, "PREVTOTALTURNOVER") : 0,
+                NCIMTOTALTURNOVER = dt.Columns.Contains("CIMTOTALTURNOVER") ? BLLConverter.GetDouble(r, "CIMTOTALTURNOVER") : 0,
+                NPREVMONTHDELTOTALRECORDS = dt.Columns.Contains("PREVMONTHDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVMONTHDELTOTALRECORDS") : 0,
+                NPREVMONTHDELIVERYTURNOVER = dt.Columns.Contains("PREVMONTHDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "PREVMONTHDELIVERYTURNOVER") : 0,
+                NPREVPREVMONTHDELTOTALRECORDS = dt.Columns.Contains("PREVPREVMONTHDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVPREVMONTHDELTOTALRECORDS") : 0,
+                NPREVPREVMONTHDELIVERYTURNOVER = dt.Columns.Contains("PREVPREVMONTHDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "PREVPREVMONTHDELIVERYTURNOVER") : 0,
+                NPREVMONTHCUMDELIVERYTURNOVER = dt.Columns.Contains("PREVMONTHCUMDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "PREVMONTHCUMDELIVERYTURNOVER") : 0,
+                NPREVMONTHJOBTOTALRECORDS = dt.Columns.Contains("PREVMONTHJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVMONTHJOBTOTALRECORDS") : 0,
+                NPREVMONTHJOBBINGTURNOVER = dt.Columns.Contains("PREVMONTHJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "PREVMONTHJOBBINGTURNOVER") : 0,
+                NPREVPREVMONTHJOBTOTALRECORDS = dt.Columns.Contains("PREVPREVMONTHJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVPREVMONTHJOBTOTALRECORDS") : 0,
+                NPREVPREVMONTHJOBBINGTURNOVER = dt.Columns.Contains("PREVPREVMONTHJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "PREVPREVMONTHJOBBINGTURNOVER") : 0,
+                NPREVMONTHCUMJOBBINGTURNOVER = dt.Columns.Contains("PREVMONTHCUMJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "PREVMONTHCUMJOBBINGTURNOVER") : 0,
+                NPREVMONTHTODAYBROKERAGE = dt.Columns.Contains("PREVMONTHTODAYBROKERAGE") ? BLLConverter.GetDouble(r, "PREVMONTHTODAYBROKERAGE") : 0,
+                NPREVPREVMONTHBROKERAGE = dt.Columns.Contains("PREVPREVMONTHBROKERAGE") ? BLLConverter.GetDouble(r, "PREVPREVMONTHBROKERAGE") : 0,
+                NPREVMONTHCUMBROKERAGE = dt.Columns.Contains("PREVMONTHCUMBROKERAGE") ? BLLConverter.GetDouble(r, "PREVMONTHCUMBROKERAGE") : 0,
+                NPREVMONTHTODAYSUBBROKERAGE = dt.Columns.Contains("PREVMONTHTODAYSUBBROKERAGE") ? BLLConverter.GetDouble(r, "PREVMONTHTODAYSUBBROKERAGE") : 0,
+                NPREVPREVMONTHSUBBROKERAGE = dt.Columns.Contains("PREVPREVMONTHSUBBROKERAGE") ? BLLConverter.GetDouble(r, "PREVPREVMONTHSUBBROKERAGE") : 0,
+                NPREVMONTHSUBBROKERAGE = dt.Columns.Contains("PREVMONTHSUBBROKERAGE") ? BLLConverter.GetDouble(r, "PREVMONTHSUBBROKERAGE") : 0,
+                NPREVMONTHTOTALTURNOVER = dt.Columns.Contains("PREVMONTHTOTALTURNOVER") ? BLLConverter.GetDouble(r, "PREVMONTHTOTALTURNOVER") : 0,
+                NPREVPREVMONTHTOTALTURNOVER = dt.Columns.Contains("PREVPREVMONTHTOTALTURNOVER") ? BLLConverter.GetDouble(r, "PREVPREVMONTHTOTALTURNOVER") : 0,
+                NPREVMONTHCUMTOTALTURNOVER = dt.Columns.Contains("PREVMONTHCUMTOTALTURNOVER") ? BLLConverter.GetDouble(r, "PREVMONTHCUMTOTALTURNOVER") : 0,
+                NPREVMONTHTODAYSUBPER = dt.Columns.Contains("PREVMONTHTODAYSUBPER") ? BLLConverter.GetDouble(r, "PREVMONTHTODAYSUBPER") : 0,
+                NPREVMONTHSUBPER = dt.Columns.Contains("PREVMONTHSUBPER") ? BLLConverter.GetDouble(r, "PREVMONTHSUBPER") : 0,
+                NPREVMONTHTODAYPIEPER = dt.Columns.Contains("PREVMONTHTODAYPIEPER") ? BLLConverter.GetDouble(r, "PREVMONTHTODAYPIEPER") : 0,
+                NPREVMONTHPIEPER = dt.Columns.Contains("PREVMONTHPIEPER") ? BLLConverter.GetDouble(r, "PREVMONTHPIEPER") : 0,
+                NPREVMONTHTODAYPERCRORE = dt.Columns.Contains("PREVMONTHTODAYPERCRORE") ? BLLConverter.GetDouble(r, "PREVMONTHTODAYPERCRORE") : 0,
+                NPREVMONTHPERCRORE = dt.Columns.Contains("PREVMONTHPERCRORE") ? BLLConverter.GetDouble(r, "PREVMONTHPERCRORE") : 0,
+                NPREVYEARDELTOTALRECORDS = dt.Columns.Contains("PREVYEARDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVYEARDELTOTALRECORDS") : 0,
+                NPREVYEARDELIVERYTURNOVER = dt.Columns.Contains("PREVYEARDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "PREVYEARDELIVERYTURNOVER") : 0,
+                NPREVPREVYEARDELTOTALRECORDS = dt.Columns.Contains("PREVPREVYEARDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVPREVYEARDELTOTALRECORDS") : 0,
+                NPREVPREVYEARDELIVERYTURNOVER = dt.Columns.Contains("PREVPREVYEARDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "PREVPREVYEARDELIVERYTURNOVER") : 0,
+                NPREVYEARCUMDELIVERYTURNOVER = dt.Columns.Contains("PREVYEARCUMDELIVERYTURNOVER") ? BLLConverter.GetDouble(r, "PREVYEARCUMDELIVERYTURNOVER") : 0,
+                NPREVYEARJOBTOTALRECORDS = dt.Columns.Contains("PREVYEARJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVYEARJOBTOTALRECORDS") : 0,
+                NPREVYEARJOBBINGTURNOVER = dt.Columns.Contains("PREVYEARJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "PREVYEARJOBBINGTURNOVER") : 0,
+                NPREVPREVYEARJOBTOTALRECORDS = dt.Columns.Contains("PREVPREVYEARJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVPREVYEARJOBTOTALRECORDS") : 0,
+                NPREVPREVYEARJOBBINGTURNOVER = dt.Columns.Contains("PREVPREVYEARJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "PREVPREVYEARJOBBINGTURNOVER") : 0,
+                NPREVYEARCUMJOBBINGTURNOVER = dt.Columns.Contains("PREVYEARCUMJOBBINGTURNOVER") ? BLLConverter.GetDouble(r, "PREVYEARCUMJOBBINGTURNOVER") : 0,
+                NPREVYEARTODAYBROKERAGE = dt.Columns.Contains("PREVYEARTODAYBROKERAGE") ? BLLConverter.GetDouble(r, "PREVYEARTODAYBROKERAGE") : 0,
+                NPREVPREVYEARBROKERAGE = dt.Columns.Contains("PREVPREVYEARBROKERAGE") ? BLLConverter.GetDouble(r, "PREVPREVYEARBROKERAGE") : 0,
+                NPREVYEARCUMBROKERAGE = dt.Columns.Contains("PREVYEARCUMBROKERAGE") ? BLLConverter.GetDouble(r, "PREVYEARCUMBROKERAGE") : 0,
+                NPREVYEARTODAYSUBBROKERAGE = dt.Columns.Contains("PREVYEARTODAYSUBBROKERAGE") ? BLLConverter.GetDouble(r, "PREVYEARTODAYSUBBROKERAGE") : 0,
+                NPREVPREVYEARSUBBROKERAGE = dt.Columns.Contains("PREVPREVYEARSUBBROKERAGE") ? BLLConverter.GetDouble(r, "PREVPREVYEARSUBBROKERAGE") : 0,
+                NPREVYEARSUBBROKERAGE = dt.Columns.Contains("PREVYEARSUBBROKERAGE") ? BLLConverter.GetDouble(r, "PREVYEARSUBBROKERAGE") : 0,
+                NPREVYEARTOTALTURNOVER = dt.Columns.Contains("PREVYEARTOTALTURNOVER") ? BLLConverter.GetDouble(r, "PREVYEARTOTALTURNOVER") : 0,
+                NPREVPREVYEARTOTALTURNOVER = dt.Columns.Contains("PREVPREVYEARTOTALTURNOVER") ? BLLConverter.GetDouble(r, "PREVPREVYEARTOTALTURNOVER") : 0,
+                NPREVYEARCUMTOTALTURNOVER = dt.Columns.Contains("PREVYEARCUMTOTALTURNOVER") ? BLLConverter.GetDouble(r, "PREVYEARCUMTOTALTURNOVER") : 0,
+                NPREVYEARTODAYSUBPER = dt.Columns.Contains("PREVYEARTODAYSUBPER") ? BLLConverter.GetDouble(r, "PREVYEARTODAYSUBPER") : 0,
+                NPREVYEARSUBPER = dt.Columns.Contains("PREVYEARSUBPER") ? BLLConverter.GetDouble(r, "PREVYEARSUBPER") : 0,
+                NPREVYEARTODAYPIEPER = dt.Columns.Contains("PREVYEARTODAYPIEPER") ? BLLConverter.GetDouble(r, "PREVYEARTODAYPIEPER") : 0,
+                NPREVYEARPIEPER = dt.Columns.Contains("PREVYEARPIEPER") ? BLLConverter.GetDouble(r, "PREVYEARPIEPER") : 0,
+                NPREVYEARTODAYPERCRORE = dt.Columns.Contains("PREVYEARTODAYPERCRORE") ? BLLConverter.GetDouble(r, "PREVYEARTODAYPERCRORE") : 0,
+                NPREVYEARPERCRORE = dt.Columns.Contains("PREVYEARPERCRORE") ? BLLConverter.GetDouble(r, "PREVYEARPERCRORE") : 0,
+                NCUMDELTOTALRECORDS = dt.Columns.Contains("CUMDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "CUMDELTOTALRECORDS") : 0,
+                NCUMJOBTOTALRECORDS = dt.Columns.Contains("CUMJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "CUMJOBTOTALRECORDS") : 0,
+                NCUMTOTALRECORDS = dt.Columns.Contains("CUMTOTALRECORDS") ? BLLConverter.GetDouble(r, "CUMTOTALRECORDS") : 0,
+                NPREVMONTHCUMDELTOTALRECORDS = dt.Columns.Contains("PREVMONTHCUMDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVMONTHCUMDELTOTALRECORDS") : 0,
+                NPREVMONTHCUMJOBTOTALRECORDS = dt.Columns.Contains("PREVMONTHCUMJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVMONTHCUMJOBTOTALRECORDS") : 0,
+                NPREVMONTHCUMTOTALRECORDS = dt.Columns.Contains("PREVMONTHCUMTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVMONTHCUMTOTALRECORDS") : 0,
+                NPREVYEARCUMDELTOTALRECORDS = dt.Columns.Contains("PREVYEARCUMDELTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVYEARCUMDELTOTALRECORDS") : 0,
+                NPREVYEARCUMJOBTOTALRECORDS = dt.Columns.Contains("PREVYEARCUMJOBTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVYEARCUMJOBTOTALRECORDS") : 0,
+                NPREVYEARCUMTOTALRECORDS = dt.Columns.Contains("PREVYEARCUMTOTALRECORDS") ? BLLConverter.GetDouble(r, "PREVYEARCUMTOTALRECORDS") : 0,
+                NCASHCURMONTHDAYS = dt.Columns.Contains("CASHCURMONTHDAYS") ? BLLConverter.GetDouble(r, "CASHCURMONTHDAYS") : 0,
+                NCASHPREVMONTHDAYS = dt.Columns.Contains("CASHPREVMONTHDAYS") ? BLLConverter.GetDouble(r, "CASHPREVMONTHDAYS") : 0,
+                NFOCURMONTHDAYS = dt.Columns.Contains("FOCURMONTHDAYS") ? BLLConverter.GetDouble(r, "FOCURMONTHDAYS") : 0,
+                NFOPREVMONTHDAYS = dt.Columns.Contains("FOPREVMONTHDAYS") ? BLLConverter.GetDouble(r, "FOPREVMONTHDAYS") : 0,
+                NCASHPREVYEARDAYS = dt.Columns.Contains("CASHPREVYEARDAYS") ? BLLConverter.GetDouble(r, "CASHPREVYEARDAYS") : 0,
+                NFOPREVYEARDAYS = dt.Columns.Contains("FOPREVYEARDAYS") ? BLLConverter.GetDouble(r, "FOPREVYEARDAYS") : 0,
+                NCUMDELTOTALCLIENTS = dt.Columns.Contains("CUMDELTOTALCLIENTS") ? BLLConverter.GetDouble(r, "CUMDELTOTALCLIENTS") : 0,
+                NCUMJOBTOTALCLIENTS = dt.Columns.Contains("CUMJOBTOTALCLIENTS") ? BLLConverter.GetDouble(r, "CUMJOBTOTALCLIENTS") : 0,
+                NPREVMONTHCUMDELTOTALCLIENTS = dt.Columns.Contains("PREVMONTHCUMDELTOTALCLIENTS") ? BLLConverter.GetDouble(r, "PREVMONTHCUMDELTOTALCLIENTS") : 0,
+                NPREVMONTHCUMJOBTOTALCLIENTS = dt.Columns.Contains("PREVMONTHCUMJOBTOTALCLIENTS") ? BLLConverter.GetDouble(r, "PREVMONTHCUMJOBTOTALCLIENTS") : 0,
+                NPREVYEARCUMDELTOTALCLIENTS = dt.Columns.Contains("PREVYEARCUMDELTOTALCLIENTS") ? BLLConverter.GetDouble(r, "PREVYEARCUMDELTOTALCLIENTS") : 0,
+                NPREVYEARCUMJOBTOTALCLIENTS = dt.Columns.Contains("PREVYEARCUMJOBTOTALCLIENTS") ? BLLConverter.GetDouble(r, "PREVYEARCUMJOBTOTALCLIENTS") : 0,
+                NBSECOMMFO = dt.Columns.Contains("BSECOMMFO") ? BLLConverter.GetDouble(r, "BSECOMMFO") : 0,
+                NBSECOMMOP = dt.Columns.Contains("BSECOMMOP") ? BLLConverter.GetDouble(r, "BSECOMMOP") : 0,
+                NNSECOMMFO = dt.Columns.Contains("NSECOMMFO") ? BLLConverter.GetDouble(r, "NSECOMMFO") : 0,
+                NNSECOMMOP = dt.Columns.Contains("NSECOMMOP") ? BLLConverter.GetDouble(r, "NSECOMMOP") : 0,
+                NCASHWITHCCCM = BLLConverter.GetDouble(r, "NCASHWITHCCCM"),
+                NOTHCOLLWITHCCCM = BLLConverter.GetDouble(r, "NOTHCOLLWITHCCCM"),
+                NCASHSEGMENT = BLLConverter.GetDouble(r, "NCASHSEGMENT"),
+                NCOLLSEGMENT = BLLConverter.GetDouble(r, "NCOLLSEGMENT"),
+                NLEDBALAVAILABLE = BLLConverter.GetDouble(r, "NLEDBALAVAILABLE"),
+                NMARGIN = BLLConverter.GetDouble(r, "NMARGIN"),
+                NTOTALSTOCKCOLL = BLLConverter.GetDouble(r, "NTOTALSTOCKCOLL"),
+                NSEGMENTCOLL = BLLConverter.GetDouble(r, "NSEGMENTCOLL"),
+                NSTOCKCOLLBENIFIT = BLLConverter.GetDouble(r, "NSTOCKCOLLBENIFIT"),
+                NFUNDTOTRF = BLLConverter.GetDouble(r, "NFUNDTOTRF"),
+                NRUNTRF = BLLConverter.GetDouble(r, "NRUNTRF"),
+                NFUNDTOWITHDRAW = BLLConverter.GetDouble(r, "NFUNDTOWITHDRAW"),
+                CCMCCCODE = BLLConverter.GetString(r, "CCMCCCODE"),
+                NCLEARBALANCE = BLLConverter.GetDouble(r, "NCLEARBALANCE"),
+                NEPIAMOUNT = BLLConverter.GetDouble(r, "NEPIAMOUNT"),
+                NFDRBGWITHCCCM = BLLConverter.GetDouble(r, "NFDRBGWITHCCCM"),
+                NFUNDRETIANED = BLLConverter.GetDouble(r, "NFUNDRETIANED"),
+                NSTOCKCOLL = BLLConverter.GetDouble(r, "NSTOCKCOLL"),
+                NSTOCKRETAINEDWITHTM = BLLConverter.GetDouble(r, "NSTOCKRETAINEDWITHTM"),
+                NSORTORD = BLLConverter.GetDouble(r, "NSORTORD"),
+                NSUMMARGIN = BLLConverter.GetDouble(r, "NSUMMARGIN"),
+                NRUNMARGIN = BLLConverter.GetDouble(r, "NRUNMARGIN"),
+                NMAXSEGMENT = BLLConverter.GetDouble(r, "NMAXSEGMENT"),
+                NSTOCKALLOCATED = BLLConverter.GetDouble(r, "NSTOCKALLOCATED"),
+                NFUNDALLOCATED = BLLConverter.GetDouble(r, "NFUNDALLOCATED"),
+                CINSTRUMENTNUMBER = BLLConverter.GetString(r, "CINSTRUMENTNUMBER"),
+                CTYPEOFINSTRUMENT = BLLConverter.GetString(r, "CTYPEOFINSTRUMENT"),
+                CREMARKS = BLLConverter.GetString(r, "CREMARKS"),
+                DISSUEDATE = BLLConverter.GetDateTime(r, "DISSUEDATE"),
+                NCOLVALUE = BLLConverter.GetDouble(r, "NCOLVALUE"),
+                NFUNSTOWITHDRAW = BLLConverter.GetDouble(r, "NFUNSTOWITHDRAW"),
+                NCLEARFUNDRETIANED = BLLConverter.GetDouble(r, "NCLEARFUNDRETIANED"),
+                NLEDBALANCERETAINED = BLLConverter.GetDouble(r, "NLEDBALANCERETAINED"),
+                NPICKCLEARCREDITRETIANED = BLLConverter.GetDouble(r, "NPICKCLEARCREDITRETIANED"),
+                NSTOCKNONCASHALLOCATED = BLLConverter.GetDouble(r, "NSTOCKNONCASHALLOCATED"),
+                NUNSTOCKALLOCATED = BLLConverter.GetDouble(r, "NUNSTOCKALLOCATED"),
+                NCLEARFUNDALLOCATED = BLLConverter.GetDouble(r, "NCLEARFUNDALLOCATED"),
+                NLEDBALFUNDALLOCATED = BLLConverter.GetDouble(r, "NLEDBALFUNDALLOCATED"),
+                NPICKCLEARFUNDALLOCATED = BLLConverter.GetDouble(r, "NPICKCLEARFUNDALLOCATED"),
+                NTOTALFDBG = BLLConverter.GetDouble(r, "NTOTALFDBG"),
+                NFINALFUNDS = BLLConverter.GetDouble(r, "NFINALFUNDS"),
+                NRUNFINAL = BLLConverter.GetDouble(r, "NRUNFINAL"),
+                NCLIENTFDBG = BLLConverter.GetDouble(r, "NCLIENTFDBG"),
+            });
+            // ToList forces the deferred Select above. All row conversion, including the
+            // DateTime.Now defaults, happens during this call. Materialising here also stops later
+            // changes to dt from affecting the returned records. The list keeps the row order of
+            // the first table, so any ordering, such as by NSORTORD, must come from the data
+            // source.
+            return cust.ToList<BankrecoSummarySC>();
+        }
+    }
+}

@@ -1,0 +1,25 @@
+using DAL;
+using BLL.Utilities;
+using System.Data;
+
+using Microsoft.Win32;
+using BLL.Resources;
+using LD.Model;
+
+namespace BLL
+{
+    public partial class bllCashSegmentCumulative: DummyBllDisposable
+    {
+        /// <summary>
+        /// Each call returns a new table with no columns or rows, so callers must handle empty
+        /// results.
+        /// </summary>
+        public DataTable GetAllBySegmentCumulativeId(long cashSegmentCumulativeId)
+        {
+            DataTable oDt = new DataTable();
+
+            
+            return oDt;
+        }
+    }
+}

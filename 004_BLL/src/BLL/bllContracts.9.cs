@@ -1,0 +1,700 @@
+using Model;
+using System;
+using System.Data;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using DAL;
+
+namespace BLL
+{
+    /// <summary>
+    /// Represents the business logic layer for handling contracts.
+    /// </summary>
+    public partial class bllContracts : BllDisposable
+    {
+        /// <summary>
+        /// Builds the charge adjustment text based on the provided parameters.
+        /// </summary>
+        /// <param name="nettobrokeragevalue">The net brokerage value.</param>
+        /// <param name="nbrokeragegstvalue">The brokerage GST value.</param>
+        /// <param name="ncgstvalue">The CGST value.</param>
+        /// <param name="nigstvalue">The IGST value.</param>
+        /// <param name="nsgstvalue">The SGST value.</param>
+        /// <param name="nntcvalue">The NTC value.</param>
+        /// <param name="nittvalue">The ITT value.</param>
+        /// <param name="ndpchargesvalue">The DP charges value.</param>
+        /// <param name="nsttvalue">The STT value.</param>
+        /// <param name="tsegmentcode">The segment code.</param>
+        /// <returns>A string representing the adjustment details.</returns>
+        string BuildAdjustmentText(double nettobrokeragevalue, double nbrokeragegstvalue, double ncgstvalue,
+            double nigstvalue, double nsgstvalue, double nntcvalue, double nittvalue, double ndpchargesvalue, double nsttvalue, string tsegmentcode)
+        {
+            string cdetails = string.Empty;
+            string cDetails1 = string.Empty;
+            string cexchange = string.Empty;
+
+            // The exchange text is filled in only for the derivative and CDX segments. Other
+            // segments pass an empty string into every format.
+            if (tsegmentcode == Currency.Derivative || tsegmentcode == Currency.CDX)
+                cexchange = Currency.Exchange;
+            // Zero charges are left out entirely. Every non-zero charge is written as an absolute
+            // value, so refunds and debits look the same.
+            if (ndpchargesvalue != 0)
+                cDetails1 += string.Format(Currency.DPChargesDetails, cexchange, Math.Abs(ndpchargesvalue));
+            if (nettobrokeragevalue != 0)
+                cdetails += string.Format(Currency.Brokerage, cexchange, Math.Abs(nettobrokeragevalue));
+            if (nbrokeragegstvalue != 0)
+                cdetails += string.Format(Currency.BrokerageGST, cexchange, Math.Abs(nbrokeragegstvalue));
+            if (ncgstvalue != 0)
+                cdetails += string.Format(Currency.CGST, cexchange, Math.Abs(ncgstvalue));
+            if (nigstvalue != 0)
+                cdetails += string.Format(Currency.IGST, cexchange, Math.Abs(nigstvalue));
+            if (nsgstvalue != 0)
+                cdetails += string.Format(Currency.SGST, cexchange, Math.Abs(nsgstvalue));
+            if (nntcvalue != 0)
+                cdetails += string.Format(Currency.NSETRANSACTIONCHARGES, cexchange, Math.Abs(nntcvalue));
+            if (nittvalue != 0)
+                cdetails += string.Format(Currency.SebiChargesDetails, cexchange, Math.Abs(nittvalue));
+            if (nsttvalue != 0)
+                cdetails += string.Format(Currency.STTDetails, cexchange, Math.Abs(nsttvalue));
+
+
+            // When only DP charges are present, the totals format still wraps an empty detail
+            // string. When neither block has content, the result is empty.
+            if ((!string.IsNullOrWhiteSpace(cdetails) || !string.IsNullOrWhiteSpace(cDetails1)))
+                return (!string.IsNullOrWhiteSpace(cDetails1) ? cDetails1 + Currency.LineFive + Currency.LineFive : "") + string.Format(Currency.A_Total, cdetails);
+            else
+                return "";
+        }
+
+        /// <summary>
+        /// Returns an empty string when the value is "00", otherwise the value itself.
+        /// </summary>
+        /// <param name="ccadd1">The value to check.</param>
+        /// <returns>The value or an empty string.</returns>
+        string ZeroToEmpty(string ccadd1)
+        {
+            // Only the exact string "00" is blanked. "0", " 00" and null are returned as they are.
+            if (ccadd1 == "00") return string.Empty; else return ccadd1;
+        }
+
+        /// <summary>
+        /// Appends a suffix to the value based on the firm number and voucher type code.
+        /// </summary>
+        /// <param name="VVchtypecode">The voucher type code.</param>
+        /// <param name="tdtvalue">The value.</param>
+        /// <returns>The value with the suffix, if any.</returns>
+        string AppendFirmSuffix(string VVchtypecode, string tdtvalue)
+        {
+            // Only these firms, plus the configured suffix firm, get a voucher-type suffix. For
+            // every other firm, or any other voucher code, the value is returned unchanged.
+            if (CurrUserObj.FirmNumber == "18" || CurrUserObj.FirmNumber == "12" || CurrUserObj.FirmNumber == "28" || CurrUserObj.FirmNumber == Currency.SuffixFirmNumber)
+            {
+                if (VVchtypecode == Currency.DEB)
+                    return tdtvalue + Currency.SELL;
+                if (VVchtypecode == Currency.CRA)
+                    return tdtvalue + Currency.BUY;
+                if (VVchtypecode == Currency.INS)
+                    return tdtvalue + Currency.Nill;
+            }
+            return tdtvalue;
+        }
+
+        /// <summary>
+        /// Resolves the label based on the voucher type code and firm number.
+        /// </summary>
+        /// <param name="VVchtypecode">The voucher type code.</param>
+        /// <param name="cDefault">The value returned when no rule applies.</param>
+        /// <param name="nsvalue">The flag value.</param>
+        /// <returns>The resolved label.</returns>
+        string ResolveLabel(string VVchtypecode, string cDefault, string nsvalue)
+        {
+            // For firm "31", a Y flag gives the challan label whatever the voucher type. That
+            // check must stay first, or the voucher-code branches would override it.
+            if (CurrUserObj.FirmNumber == "31" && nsvalue == Currency.Y)
+                return Currency.Challan;
+            else if (VVchtypecode == Currency.DEB)
+                return Currency.Yes;
+            else if (VVchtypecode == Currency.CRA)
+                return Currency.CRA;
+            else if (VVchtypecode == Currency.INS)
+                return Currency.INS;
+            else
+                return cDefault;
+        }
+
+        /// <summary>
+        /// Retrieves the index of the specified client code.
+        /// </summary>
+        /// <param name="ClientCode">The client code to retrieve the index for.</param>
+        /// <returns>The index of the specified client code.</returns>
+        int GetKeyIndex(string ClientCode)
+        {
+            // Only a key equal to the immediately previous one counts as a repeat, so rows must
+            // arrive grouped by client code. A code that comes back after another code is treated
+            // as new.
+            if (ClientCode == lastKey) return distinctKeyCount; else
+            {
+                // For a new key, distinctKeyCount is raised, and the value of initialStep before
+                // its increment is returned. A repeat returns distinctKeyCount, not that earlier
+                // step value.
+                lastKey = ClientCode;
+                distinctKeyCount++;
+                return initialStep++;
+            }
+        }
+        /// <summary>
+        /// Replaces the "some lines removed" notice with its short form.
+        /// </summary>
+        /// <param name="ccl">The string to be converted.</param>
+        /// <returns>The converted string.</returns>
+        string NormalizeValue(string ccl)
+        {
+            // Trim is used only for the comparison; unmatched values are returned with their
+            // original spacing. A null value throws.
+            if (ccl.Trim() == Currency.Somelinesremovedkindlytak) return Currency.Somelinesremoved; else return ccl;
+        }
+
+        /// <summary>
+        /// Joins the provided parts into a multi-line text.
+        /// </summary>
+        /// <param name="ClientType">The client type.</param>
+        /// <param name="cRecord">The data row containing client information.</param>
+        /// <param name="cDocument">The document name.</param>
+        /// <param name="tcaddress">The parts to join.</param>
+        /// <returns>The formatted text.</returns>
+        string BuildMultilineText(string ClientType, DataRow cRecord, string cDocument, params string[] tcaddress)
+        {
+            string lAddress = string.Empty;
+            bool lblSpace = false;
+            // The compact layout applies only to non-NRI clients where any one of the three PAN
+            // flags is Y. Every other case uses the standard separators.
+            if (BLLConverter.GetInt16(cRecord, Currency.NRISWITCH) == 0)
+                if (BLLConverter.GetString(cRecord, Currency.CLIPAN) == Currency.Y || BLLConverter.GetString(cRecord, Currency.DCLIPAN) == Currency.Y || BLLConverter.GetString(cRecord, Currency.TCLIPAN) == Currency.Y)
+                    lblSpace = true;
+                else
+                    lblSpace = false;
+            else
+                lblSpace = false;
+
+            for (int i = 0; i < tcaddress.Length; i++)
+            {
+                // A separator is added only when text has already been collected and the current
+                // part is non-blank. Blank parts are therefore skipped without leaving empty lines
+                // or double commas, and any null or blank part is appended as it is.
+                if (!string.IsNullOrWhiteSpace(lAddress) && !string.IsNullOrWhiteSpace(tcaddress[i]))
+                {
+                    // For firm "09", parts 0 to 4 go on separate lines. The first non-blank part
+                    // at index 5 or later is appended and returned at once, so all parts after it
+                    // are dropped.
+                    if (CurrUserObj.FirmNumber == "09")
+                    {
+                        lAddress += (i <= 4 ? Environment.NewLine : "");
+                        if (i >= 5)
+                            return lAddress += tcaddress[i];
+                    }
+                    else if (lblSpace && cDocument == Currency.DerivativesDigitalContractPrint)
+                    {
+                        // In the digital derivatives print with the compact layout, parts after
+                        // index 4 share a line, joined by commas. This happens only when more than
+                        // five parts are passed; otherwise each part starts a new line.
+                        if (i > 4 && tcaddress.Length > 5)
+                            lAddress += ", ";
+                        else
+                            lAddress += Environment.NewLine;
+                    }
+                    else
+                    {
+                        // In the default layout, parts are paired on lines by index parity. For
+                        // example, parts a, b, c and d give "a, b" followed by "c, d" on the next
+                        // line. Skipped blanks do not shift this parity.
+                        if (i % 2 == 0)
+                            lAddress += Environment.NewLine;
+                        else
+                            lAddress += ", ";
+                    }
+                }
+                // For firm "13", the first part always ends with its own line break, even when
+                // later parts are blank.
+                if (CurrUserObj.FirmNumber == "13" && i == 0)
+                    lAddress += tcaddress[i] + Environment.NewLine;
+                else
+                    lAddress += tcaddress[i];
+            }
+            return lAddress;
+        }
+
+        /// <summary>
+        /// Joins five lines with line breaks.
+        /// </summary>
+        /// <param name="cLine1">The first line.</param>
+        /// <param name="cLine2">The second line.</param>
+        /// <param name="cLine3">The third line.</param>
+        /// <param name="cLine4">The fourth line.</param>
+        /// <param name="cLine5">The fifth line.</param>
+        /// <returns>The joined text.</returns>
+        string JoinWithNewlines(string cLine1, string cLine2, string cLine3, string cLine4, string cLine5)
+        {
+            string lText = string.Empty;
+            // Null lines become empty lines, so the result always has exactly five lines.
+            lText = cLine1 + Environment.NewLine + cLine2 + Environment.NewLine + cLine3 + Environment.NewLine + cLine4 + Environment.NewLine + cLine5;
+            return lText;
+        }
+
+        /// <summary>
+        /// Generates a contract for the specified data.
+        /// </summary>
+        /// <param name="tcExchangecode">The exchange code.</param>
+        /// <param name="tcBooktypecode">The book type code.</param>
+        /// <param name="tcGroupName">The group name.</param>
+        /// <param name="tnSettlement">The settlement type.</param>
+        /// <param name="tcClientfilter">The client filter.</param>
+        /// <param name="tdTransactiondate">The transaction date.</param>
+        /// <param name="tnPrintbouncedcontract">Indicates whether to print bounced contracts.</param>
+        /// <param name="tnOnlyfailures">Indicates whether to include only failures.</param>
+        /// <param name="tnAnglselection">The angle selection.</param>
+        /// <param name="tlContbillcombine">Indicates whether to combine contract bills.</param>
+        /// <param name="tcExchangeOperation">The exchange operation.</param>
+        /// <param name="tcScripfilter">The script filter.</param>
+        /// <param name="tnSortorder">The sort order.</param>
+        /// <param name="tnEntirecontract">Indicates whether to include the entire contract.</param>
+        /// <param name="tnStartcontractno">The start contract number.</param>
+        /// <param name="tnEndcontractno">The end contract number.</param>
+        /// <param name="tnIgnoresubbroker">Indicates whether to ignore sub-brokers.</param>
+        /// <param name="tnIgnoreeconfirm">Indicates whether to ignore e-confirmations.</param>
+        /// <param name="tnIgnoreFamily">Indicates whether to ignore family.</param>
+        /// <param name="tcCliinstfilter">The client institution filter.</param>
+        /// <param name="tcStartClientCode">The start client code.</param>
+        /// <param name="tcEndClientCode">The end client code.</param>
+        /// <param name="dataset">The generated contract dataset.</param>
+        /// <param name="vXmlFileName">The XML file name.</param>
+        public void derivativesDigitalContract(string tcExchangecode, string tcBooktypecode, string tcGroupName, int tnSettlement, string tcClientfilter, DateTime tdTransactiondate, int tnPrintbouncedcontract, int tnOnlyfailures, int tnAnglselection, bool tlContbillcombine,
+                string tcExchangeOperation, string tcScripfilter, int tnSortorder, int tnEntirecontract, double tnStartcontractno, double tnEndcontractno, int tnIgnoresubbroker, int tnIgnoreeconfirm, int tnIgnoreFamily, string tcCliinstfilter, string tcStartClientCode, string tcEndClientCode,
+                out DataSet dataset, out string vXmlFileName)
+        {
+            // The data-layer call takes two extra fixed arguments, true and null, that this
+            // method's callers cannot change.
+            dataset = new dalContracts(CurrUserObj).derivativescontract
+                    (tcExchangecode, tcBooktypecode, tcGroupName, tnSettlement, tcClientfilter, tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures,
+                tnAnglselection, tlContbillcombine, tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno, tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter, tcStartClientCode, tcEndClientCode,
+                out vXmlFileName, true, null);
+        }
+
+        /// <summary>
+        /// Retrieves the client filter based on various criteria and returns a ZipFile object.
+        /// </summary>
+        /// <param name="tcClientfilter">The client filter.</param>
+        /// <param name="tdTransactiondate">The transaction date.</param>
+        /// <param name="tnPrintbouncedcontract">Whether to print bounced contracts.</param>
+        /// <param name="tnOnlyfailures">Whether to include only failures.</param>
+        /// <param name="tnAnglselection">The angle selection.</param>
+        /// <param name="tnEntirecontract">Whether to include the entire contract.</param>
+        /// <param name="tnStartcontractno">The start contract number.</param>
+        /// <param name="tnEndcontractno">The end contract number.</param>
+        /// <param name="tcContractselfilter">The contract filter.</param>
+        /// <param name="tnIgnoresubbroker">Whether to ignore sub-brokers.</param>
+        /// <param name="tnIgnoreeconfirm">Whether to ignore e-confirmations.</param>
+        /// <param name="tnIgnoreFamily">Whether to ignore family.</param>
+        /// <param name="tcCashClientFilter">The cash client filter.</param>
+        /// <param name="tcFutureClientFilter">The future client filter.</param>
+        /// <param name="tcDigitalClientFilter">The digital client filter.</param>
+        /// <param name="tcNameFilter">The name filter.</param>
+        /// <returns>A ZipFile object containing the client filter.</returns>
+        public clsZipFile Contclifilter(string tcClientfilter, DateTime tdTransactiondate, int tnPrintbouncedcontract, int tnOnlyfailures, int tnAnglselection, int tnEntirecontract, double tnStartcontractno, double tnEndcontractno, string tcContractselfilter,
+                    int tnIgnoresubbroker, int tnIgnoreeconfirm, int tnIgnoreFamily, string tcCashClientFilter, string tcFutureClientFilter, string tcDigitalClientFilter, string tcNameFilter)
+        {
+            List<ListContainer> aListContainers = new List<ListContainer>();
+            dalContracts objdal = new dalContracts(CurrUserObj);
+
+            DataTable oDS = objdal.Contclifilter(tcClientfilter, tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker,
+                tnIgnoreeconfirm, tnIgnoreFamily, tcCashClientFilter, tcFutureClientFilter, tcDigitalClientFilter, tcNameFilter);
+
+            // The parallel, ordered fill keeps the rows in the order the data layer returned them.
+            List<getContractClientMaster> lPernr = FillContractClientMasterListSC(oDS);
+
+            // The client list is serialised and compressed as the single entry of the container
+            // list.
+            aListContainers = Compressor.AddCollection(new byte[][] {
+                    Compressor.ExeByte(lPernr, "")
+                });
+
+            // The table and data object are released before compression, since only the built list
+            // is needed from here on.
+            DisposeDataTable(ref oDS);
+            objdal.Dispose();
+            objdal = null;
+
+            return Compressor.Execute(aListContainers, true, false, "");
+        }
+
+        /// <summary>
+        /// Fills the contract client master list with data from the specified DataTable.
+        /// </summary>
+        /// <param name="vDataTable">The DataTable containing the data.</param>
+        /// <returns>The contract client master list.</returns>
+        public static List<Model.getContractClientMaster> FillContractClientMasterListSC(System.Data.DataTable vDataTable)
+        {
+            List<Model.getContractClientMaster> lOut = null;
+            // The empty finally block does not catch anything, so conversion errors reach the
+            // caller. A null table throws before any rows are read.
+            try
+            {
+                // AsOrdered keeps the output in row order despite the parallel conversion. Callers
+                // that rely on the data layer's sort order depend on this.
+                lOut = vDataTable.Rows.AsParallel().AsOrdered().
+                    Cast<System.Data.DataRow>().
+                    Select(t => new Model.getContractClientMaster(
+                            BLLConverter.GetInt64(t, "PERNR")
+                            , BLLConverter.GetString(t, "BRANCH")
+                            , BLLConverter.GetString(t, "CL_TYPE")
+                            , BLLConverter.GetString(t, "FROM_ADD_1")
+                            , BLLConverter.GetString(t, "FROM_ADD_2")
+                            , BLLConverter.GetString(t, "FROM_ADD_3")
+                            , BLLConverter.GetString(t, "FROM_ADD_4")
+                            , BLLConverter.GetString(t, "FROM_ADD_5")
+                            , BLLConverter.GetString(t, "FROM_PIN_CODE")
+                            , BLLConverter.GetString(t, "CTXT")
+                            , BLLConverter.GetButye(t, "TRADING_RIGHTS")
+                            , BLLConverter.GetString(t, "CLIENT2")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD1")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD2")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD3")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD4")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD5")
+                            , BLLConverter.GetString(t, "CLIENT2_PIN_CODE")
+                            , BLLConverter.GetString(t, "DEMAT")
+                            , BLLConverter.GetString(t, "DEMAT_ADD1")
+                            , BLLConverter.GetString(t, "DEMAT_ADD2")
+                            , BLLConverter.GetString(t, "DEMAT_ADD3")
+                            , BLLConverter.GetString(t, "DEMAT_ADD4")
+                            , BLLConverter.GetString(t, "DEMAT_ADD5")
+                            , BLLConverter.GetString(t, "DEMAT_PIN_CODE")
+                            , BLLConverter.GetString(t, "CLIPAN")
+                            , BLLConverter.GetString(t, "EMPCODE")
+                            , BLLConverter.GetString(t, "CL_ECON_GRP")
+                            , BLLConverter.GetString(t, "CLICKCODE")
+                            , BLLConverter.GetString(t, "CLIENT1_ACCESS")
+                            , BLLConverter.GetString(t, "CLIENT1_EMAIL")
+                            , BLLConverter.GetBool(t, "ECONFIRM_MODE")
+                            , BLLConverter.GetString(t, "SEBI")
+                            , BLLConverter.GetString(t, "INST_CODE_")
+                            , BLLConverter.GetString(t, "COD_REGION")
+                            , BLLConverter.GetString(t, "CONTFILENAME")
+                            , BLLConverter.GetInt16(t, "CONTFILECHECKSUM"))).
+                ToList();
+            }
+            finally { }
+            return lOut;
+        }
+
+        /// <summary>
+        /// Fills the Contract Annexure SC list with data from the provided DataTable.
+        /// </summary>
+        /// <param name="vDataTable">The DataTable containing the data.</param>
+        /// <returns>The filled Contract Annexure SC list.</returns>
+        public static List<Model.MainReport.CpmmonContractAnnexure> FillContractAnnexureSC(System.Data.DataTable vDataTable)
+        {
+            List<Model.MainReport.CpmmonContractAnnexure> lOut = null;
+            try
+            {
+                // Row order is kept in the same way as in the client master fill. Each column maps
+                // by name to the matching constructor position, so the argument order must follow
+                // the model's constructor.
+                lOut = vDataTable.Rows.AsParallel().AsOrdered().
+                    Cast<System.Data.DataRow>().
+                    Select(t => new Model.MainReport.CpmmonContractAnnexure(BLLConverter.GetString(t, "FAMILY_GROUP_CODE")
+                            , BLLConverter.GetString(t, "INC_TYPE")
+                            , BLLConverter.GetDecimal(t, "INT")
+                            , BLLConverter.GetDecimal(t, "INT_RATE")
+                            , BLLConverter.GetDecimal(t, "INT_GST_RATE")
+                            , BLLConverter.GetDecimal(t, "INT_GST")
+                            , BLLConverter.GetString(t, "NO_OF_DAYS")
+                            , BLLConverter.GetDecimal(t, "CLEARING_CHARGES")
+                            , BLLConverter.GetDecimal(t, "CLEAR_GST_RATE")
+                            , BLLConverter.GetDecimal(t, "CLEAR_GST")
+                            , BLLConverter.GetDecimal(t, "CDPDPCHARGES")
+                            , BLLConverter.GetDecimal(t, "CDPDP_GST_RATE")
+                            , BLLConverter.GetDecimal(t, "CDPDPCHARGES_GST")
+                            , BLLConverter.GetDecimal(t, "SEBISTAMPDUTY")
+                            , BLLConverter.GetDecimal(t, "SEBISTAMPDUTY_GST_RATE")
+                            , BLLConverter.GetDecimal(t, "SEBISTAMPDUTYCHARGE")
+                            , BLLConverter.GetDecimal(t, "STT")
+                            , BLLConverter.GetDecimal(t, "STT_GST_RATE")
+                            , BLLConverter.GetDecimal(t, "STTCGST")
+                            , BLLConverter.GetDecimal(t, "QTY_SQ_OFF_CHARGE")
+                            , BLLConverter.GetDecimal(t, "QTY_SQ_OFF_CHARGE_GST_RATE")
+                            , BLLConverter.GetDecimal(t, "QTY_SQ_OFF_GST")
+                            , BLLConverter.GetDecimal(t, "INT_AMT")
+                            , BLLConverter.GetDecimal(t, "INT_RATE_AMT")
+                            , BLLConverter.GetDecimal(t, "INT_GST_RATE_AMT")
+                            , BLLConverter.GetDecimal(t, "INT_GST_AMT")
+                            , BLLConverter.GetDecimal(t, "CLAER_CHARGES_AMT")
+                            , BLLConverter.GetDecimal(t, "CLEAR_GST_RATE_AMT")
+                            , BLLConverter.GetDecimal(t, "CLEAR_GST_AMT")
+                            , BLLConverter.GetDecimal(t, "CDPDPCHARGES_AMT")
+                            , BLLConverter.GetDecimal(t, "CDPDP_GST_RATE_AMT")
+                            , BLLConverter.GetDecimal(t, "CDPDPCHARGES_GST_AMT")
+                            , BLLConverter.GetDecimal(t, "SEMIINTEGRATEDGSTRATE_AMT")
+                            , BLLConverter.GetDecimal(t, "CGST_AMT")
+                            , BLLConverter.GetDecimal(t, "IGST_AMT")
+                            , BLLConverter.GetDecimal(t, "SGST_AMT")
+                            , BLLConverter.GetDecimal(t, "SEBISTAMPDUTYCHARGE_AMT")
+                            , BLLConverter.GetDecimal(t, "SEBISTAMPDUTY_GST_RATE_AMT")
+                            , BLLConverter.GetDecimal(t, "SEBISTAMPDUTY_GST_AMT")
+                            , BLLConverter.GetDecimal(t, "STT_AMT")
+                            , BLLConverter.GetDecimal(t, "STT_GST_RATE_AMT")
+                            , BLLConverter.GetDecimal(t, "STT_GST_AMT")
+                            , BLLConverter.GetDecimal(t, "QTY_SQ_OFF_CHARGE_AMT")
+                            , BLLConverter.GetDecimal(t, "QTY_SQ_OFF_CHARGE_GST_RATE_AMT")
+                            , BLLConverter.GetDecimal(t, "QTY_SQ_OFF_GST_AMT")
+                            , BLLConverter.GetDecimal(t, "INCOME_GST_RATE")
+                            , BLLConverter.GetDecimal(t, "INCOME_GST_RATE_AMT")
+                            )).
+                ToList();
+            }
+            finally { }
+            return lOut;
+        }
+
+        /// <summary>
+        /// Fills the contract client master list with data from the specified DataTable.
+        /// </summary>
+        /// <param name="vDataTable">The DataTable containing the data.</param>
+        /// <returns>The contract client master list.</returns>
+        public static List<Model.getContractClientMaster> FillContractClientMaster(System.Data.DataTable vDataTable)
+        {
+            List<Model.getContractClientMaster> lOut = null;
+            try
+            {
+                // This is the sequential version of FillContractClientMasterListSC and builds the
+                // same fields in the same positions.
+                lOut = vDataTable.Rows.Cast<System.Data.DataRow>().
+                    Select(t => new Model.getContractClientMaster(
+                            BLLConverter.GetInt64(t, "PERNR")
+                            , BLLConverter.GetString(t, "BRANCH")
+                            , BLLConverter.GetString(t, "CL_TYPE")
+                            , BLLConverter.GetString(t, "FROM_ADD_1")
+                            , BLLConverter.GetString(t, "FROM_ADD_2")
+                            , BLLConverter.GetString(t, "FROM_ADD_3")
+                            , BLLConverter.GetString(t, "FROM_ADD_4")
+                            , BLLConverter.GetString(t, "FROM_ADD_5")
+                            , BLLConverter.GetString(t, "FROM_PIN_CODE")
+                            , BLLConverter.GetString(t, "CTXT")
+                            , BLLConverter.GetButye(t, "TRADING_RIGHTS")
+                            , BLLConverter.GetString(t, "CLIENT2")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD1")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD2")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD3")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD4")
+                            , BLLConverter.GetString(t, "CLIENT2_ADD5")
+                            , BLLConverter.GetString(t, "CLIENT2_PIN_CODE")
+                            , BLLConverter.GetString(t, "DEMAT")
+                            , BLLConverter.GetString(t, "DEMAT_ADD1")
+                            , BLLConverter.GetString(t, "DEMAT_ADD2")
+                            , BLLConverter.GetString(t, "DEMAT_ADD3")
+                            , BLLConverter.GetString(t, "DEMAT_ADD4")
+                            , BLLConverter.GetString(t, "DEMAT_ADD5")
+                            , BLLConverter.GetString(t, "DEMAT_PIN_CODE")
+                            , BLLConverter.GetString(t, "CLIPAN")
+                            , BLLConverter.GetString(t, "EMPCODE")
+                            , BLLConverter.GetString(t, "CL_ECON_GRP")
+                            , BLLConverter.GetString(t, "CLICKCODE")
+                            , BLLConverter.GetString(t, "CLIENT1_ACCESS")
+                            , BLLConverter.GetString(t, "CLIENT1_EMAIL")
+                            , BLLConverter.GetBool(t, "ECONFIRM_MODE")
+                            , BLLConverter.GetString(t, "SEBI")
+                            , BLLConverter.GetString(t, "INST_CODE_")
+                            , BLLConverter.GetString(t, "COD_REGION")
+                            , BLLConverter.GetString(t, "CONTFILENAME")
+                            , BLLConverter.GetInt16(t, "CONTFILECHECKSUM"))).
+                ToList();
+            }
+            finally { }
+            return lOut;
+        }
+
+        /// <summary>
+        /// Retrieves the contract logo based on the provided parameters.
+        /// </summary>
+        /// <param name="lcFirmNumber">The firm number.</param>
+        /// <param name="lcFinancialYear">The financial year.</param>
+        /// <param name="loCompanyDetails">The company details.</param>
+        /// <returns>A MemoryStream containing the contract logo.</returns>
+        public MemoryStream GetContractLogo(string lcFirmNumber, string lcFinancialYear, out string loCompanyDetails)
+        {
+            string lcLocation = string.Empty;
+            loCompanyDetails = "";
+            DataTable oDS = null;
+            bllCommon objcommon = new bllCommon();
+
+            try
+            {
+                // The company details come straight from the data layer. They keep their empty
+                // default only if the call throws before assigning them.
+                oDS = new dalContracts(CurrUserObj).GetContractLogo(lcFirmNumber, lcFinancialYear, out loCompanyDetails);
+
+                if (oDS != null && oDS.Rows.Count > 0)
+                {
+                    // Only the first row's logo is used. A DBNull or non-byte value becomes null
+                    // through the as cast, so no logo is returned for it.
+                    var arrImage = oDS.Rows[0]["clientlogo"] as byte[];
+                    if (arrImage != null && arrImage.Length > 0)
+                    {
+                        MemoryStream memoryStream = new MemoryStream();
+                        // After the write, the stream position is at the end. A reader must seek
+                        // to the start before reading, and the caller owns and disposes the
+                        // stream.
+                        memoryStream.Write(arrImage, 0, arrImage.Length);
+                        return memoryStream;
+                    }
+                }
+                return null;
+            }
+            catch (Exception) { return null; }
+        }
+
+        /// <summary>
+        /// Calculates the difference between the amount rounded to whole units and the amount.
+        /// </summary>
+        /// <param name="d">The input amount.</param>
+        /// <returns>The roundoff difference as a string.</returns>
+        public string ROUNDOFFDIFFERENCE(double d)
+        {
+            // The amount is first fixed to two decimals through a format and parse round trip, so
+            // the difference is taken from the printed value and not from raw floating-point
+            // noise. If the parse fails, the value stays 0 and the result is empty.
+            double lq = 0;
+            double.TryParse(string.Format("{0:0.00}", d), out lq);
+            // Halves round away from zero. For example, 10.456 is fixed to 10.46, rounds to 10,
+            // and the difference is -0.46, shown as "-0.46". A value of 10.50 gives "0.50".
+            double lw = Math.Round(lq, MidpointRounding.AwayFromZero) - lq;
+            // Whole amounts give an empty string rather than "0.00", so nothing is printed for
+            // them.
+            if (lw != 0)
+            {
+                return string.Format("{0:0.00}", lw);
+            }
+            else
+                return "";
+        }
+
+        /// <summary>
+        /// Calculates the difference between the rounded value of a given number and the original number,
+        /// or zero when rounding does not apply.
+        /// </summary>
+        /// <param name="d">The number to be rounded.</param>
+        /// <returns>The difference between the rounded value and the original number.</returns>
+        public double NROUNDOFFDIFFERENCE(double d, string cRoundoffnetamount, string cInstitute, string cWarehousing, string cFII)
+        {
+            // Net-amount rounding is skipped when the flag is "1" or the client is an institution,
+            // warehousing or FII client. The difference is then 0, so callers can always add the
+            // result.
+            if (cRoundoffnetamount == "1" || cInstitute == Currency.Y || cWarehousing == Currency.Y || cFII == Currency.Y)
+                return 0;
+
+            double lq = 0;
+            double.TryParse(string.Format("{0:0.00}", d), out lq);
+            // This is the same two-decimal, away-from-zero rule as ROUNDOFFDIFFERENCE, but the
+            // result is returned as a number. For example, 99.995 is fixed to 100.00 and gives 0.
+            double lw = Math.Round(lq, MidpointRounding.AwayFromZero) - lq;
+            if (lw != 0)
+            {
+                return lw;
+            }
+            else
+                return 0;
+        }
+
+        /// <summary>
+        /// Converts a number to its equivalent in words.
+        /// </summary>
+        /// <param name="d">The number to convert.</param>
+        /// <returns>The number in words.</returns>
+        public string GetNoInWords(double d, string cRoundoffnetamount, string cInstitute, string cWarehousing, string cFII)
+        {
+            // The rounding adjustment is added before the sign is dropped, so the words always
+            // describe the absolute rounded amount, and no credit or debit sense survives into the
+            // text.
+            d += NROUNDOFFDIFFERENCE(d, cRoundoffnetamount, cInstitute, cWarehousing, cFII);
+            d = Math.Abs(d);
+            String lcRetVal = "";
+            String lcCrDr, lcContractCharges, lcStampduty, lcserviceCharges, lcclearingCharge, lcsebitTax, lcserviceTax, lcPaise;
+
+
+            // The whole-rupee part is truncated toward zero and written as a fixed 13-digit
+            // string, then cut into the groups 2, 2, 2, 2, 2, 1 and 2 digits. For example,
+            // 12345.67 becomes "0000000012345", giving groups "00", "00", "00", "00", "12", "3"
+            // and "45". Only the last three groups are non-zero there.
+            string cCRDRValue = ((long)d).ToString();
+            // Amounts with more than 13 whole digits keep only their last 13, so the leading
+            // digits are silently dropped from the words.
+            if (cCRDRValue.Length > 13)
+            {
+                cCRDRValue = cCRDRValue.Substring(cCRDRValue.Length - 13, 13);
+            }
+            if (cCRDRValue.Length < 13)
+                cCRDRValue = cCRDRValue.PadLeft(13, '0');
+
+            // The variable names do not describe the digit groups they hold; each one is just a
+            // fixed slice of the padded string, read from left to right.
+            lcCrDr = cCRDRValue.Substring(0, 2);
+            lcContractCharges = cCRDRValue.Substring(2, 2);
+            lcStampduty = cCRDRValue.Substring(4, 2);
+            lcserviceCharges = cCRDRValue.Substring(6, 2);
+            lcclearingCharge = cCRDRValue.Substring(8, 2);
+            lcsebitTax = cCRDRValue.Substring(10, 1);
+            lcserviceTax = cCRDRValue.Substring(11, 2);
+
+            // Paise come from the two-decimal formatting, so they are already rounded to two
+            // places; 5.678 gives "68". Any amount whose default string has no decimal point gives
+            // "00".
+            if (d.ToString().Contains("."))
+                lcPaise = string.Format("{0:0.00}", d).Substring(string.Format("{0:0.00}", d).IndexOf('.') + 1);
+            else
+                lcPaise = "00";
+
+            if (lcPaise.Length > 2)
+                lcPaise = lcPaise.Substring(0, 2);
+            // Each slice is at most two digits, so it always fits in Int16. A group of zero adds
+            // nothing, not even its unit label.
+            int lii = System.Convert.ToInt16(lcCrDr);
+
+            // Both branches of the conditional pick the same label, so singular and plural wording
+            // do not differ here.
+            if (lii > 0)
+                lcRetVal = GetDigitInWords(lii) + (lii > 1 ? Currency.crores : Currency.crores);
+            lii = System.Convert.ToInt16(lcContractCharges);
+            if (lii > 0)
+                lcRetVal = lcRetVal + GetDigitInWords(lii) + (lii > 1 ? Currency.lakhs : Currency.lakhs);
+
+            lii = System.Convert.ToInt16(lcStampduty);
+            if (lii > 0)
+                lcRetVal = lcRetVal + GetDigitInWords(lii) + (lii > 1 ? Currency.thousands : Currency.thousands);
+            lii = System.Convert.ToInt16(lcserviceCharges);
+            if (lii > 0)
+                lcRetVal = lcRetVal + GetDigitInWords(lii) + (lii > 1 ? Currency.hundreds : Currency.hundreds);
+            lii = System.Convert.ToInt16(lcclearingCharge);
+            if (lii > 0)
+                lcRetVal = lcRetVal + GetDigitInWords(lii) + (lii > 1 ? Currency.Millions : Currency.Millions);
+            lii = System.Convert.ToInt16(lcsebitTax);
+            if (lii > 0)
+                lcRetVal = lcRetVal + GetDigitInWords(lii) + (lii > 1 ? Currency.Crore : Currency.Crore);
+            lii = System.Convert.ToInt16(lcserviceTax);
+            // The last group gets a comma instead of a unit label.
+            if (lii > 0)
+                lcRetVal = lcRetVal + GetDigitInWords(lii) + ", ";
+
+            lii = System.Convert.ToInt16(lcPaise);
+            // Paise are written only when non-zero, between the rupee words and the closing text.
+            if (lii > 0)
+                lcRetVal = lcRetVal + Currency.@Dot + GetDigitInWords(lii) + (lii > 0 ? Currency.paise : Currency.paise);
+
+            // The closing text is appended unconditionally, so an amount of zero gives only that
+            // closing text.
+            lcRetVal += Currency.onlyeight;
+
+            return lcRetVal;
+        }
+    }
+}

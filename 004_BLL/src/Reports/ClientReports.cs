@@ -1,0 +1,233 @@
+using Microsoft.VisualBasic.CompilerServices;
+using System;
+using System.Collections;
+using System.Data;
+using System.Diagnostics;
+using System.Drawing.Printing;
+using System.Windows.Forms;
+
+namespace Reports
+{
+    internal class ClientReports
+    {
+        public class ClientReportPrinter : DosPrinting
+        {
+            [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+            private Model.modUser currUserObj;
+
+            private double tnTotdrLC;
+
+            private double tnTotdrFC;
+
+            private double tnTotdrEQ;
+
+            private double tnTotcrLC;
+
+            private double tnTotcrFC;
+
+            private double tnTotcrEQ;
+
+            private double tnTotbaLC;
+
+            private double tnTotbaFC;
+
+            private double tnTotbaEQ;
+
+            private int lnLinecode;
+
+            public ClientReportPrinter(Model.modUser user) : base()
+            {
+                CurrUserObj = user;
+            }
+
+            private Model.modUser CurrUserObj
+            {
+                get
+                {
+                    return this.currUserObj;
+                }
+                set
+                {
+                    this.currUserObj = value;
+                }
+            }
+
+            public void PrintReport(DataTable dt, string tcReportname, string tcRun, string tcPreparer)
+            {
+                this.GetRundate(this.CurrUserObj);
+                this.GetOptionSelect(false, "");
+                string text = string.Empty;
+                // Each pass prints one full copy. The line and page counters restart at the top of
+                // each copy, but the running totals do not.
+                for (int i = 0; i <= this.tnTotcopies - 1; i++)
+                {
+                    this.lnPlineno = 0;
+                    this.lnPageno = 1;
+                    this.tnPageskip = 0;
+                    // tnPageskip was set to 0 on the line before, so this branch never runs here.
+                    if (this.tnPageskip == 1)
+                    {
+                        this.lnPlineno = 0;
+                        this.lnPageno = 1;
+                    }
+
+                    this.PrintHeader(tcReportname, tcRun, tcPreparer);
+                    IEnumerator enumerator = dt.Rows.GetEnumerator();
+                    while (enumerator.MoveNext())
+                    {
+                        DataRow dataRow = (DataRow) enumerator.Current;
+                        // The page breaks after 62 printed rows. The footer resets lnPlineno to 0,
+                        // so this count restarts on every page, and the header is printed before
+                        // the next row.
+                        if (this.lnPlineno >= 62)
+                        {
+                            this.PrintFooter();
+                            this.lnPageno++;
+                            this.PrintHeader(tcReportname, tcRun, tcPreparer);
+                        }
+
+                        // This always assigns the empty string declared before the copy loop, on
+                        // every row.
+                        this.tcClientcode = text;
+                        // Each row is laid out in fixed-width columns. Every value is trimmed,
+                        // padded and then cut to exact width, so a long value is truncated, never
+                        // widening the line. Columns: account 10, product 20, debit amounts
+                        // 12/12/12, credit 13/12/12, balances 14 each. A value whose text is
+                        // exactly "0.00" prints as blanks. For example, 1234.5 prints as
+                        // "1,234.50" right-aligned in 12 characters.
+                        string str = this.lcCpi12 + this.lcCondensemode + Convert.ToString(dataRow["hous_acc_no"]).Trim().PadRight(10)
+                            .Substring(0, 10) + Convert.ToString(dataRow["prod_code"]).Trim().PadRight(20)
+                            .Substring(0, 20) + Convert.ToString(dataRow["drLC"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["drLC"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(dataRow["drFC"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["drFC"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(dataRow["drEQ"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["drEQ"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(dataRow["crLC"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["crLC"]))).Trim().PadLeft(13)
+                            .Substring(0, 13) + Convert.ToString(dataRow["crFC"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["crFC"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(dataRow["crEQ"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["crEQ"]))).Trim().PadLeft(12)
+                            .Substring(0, 12) + Convert.ToString(dataRow["baLC"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["baLC"]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(dataRow[StringTable.Get(1485304)].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow[StringTable.Get(1485304)]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(dataRow[StringTable.Get(1485323)].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow[StringTable.Get(1485323)]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(dataRow["baFC"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["baFC"]))).Trim().PadLeft(14)
+                            .Substring(0, 14) + Convert.ToString(dataRow["baEQ"].ToString().Equals("0.00")
+                                ? ""
+                                : Convert.ToString(string.Format("{0:N2}", dataRow["baEQ"]))).Trim().PadLeft(14)
+                            .Substring(0, 14);
+                        str += FreeTextFont.AcASUnderlined;
+                        this.tnTotdrLC += (!string.IsNullOrEmpty(dataRow["drLC"].ToString())
+                            ? Convert.ToDouble(dataRow["drLC"])
+                            : 0.0);
+                        this.tnTotdrFC += (!string.IsNullOrEmpty(dataRow["drFC"].ToString())
+                            ? Convert.ToDouble(dataRow["drFC"])
+                            : 0.0);
+                        this.tnTotdrEQ += (!string.IsNullOrEmpty(dataRow["drEQ"].ToString())
+                            ? Convert.ToDouble(dataRow["drEQ"])
+                            : 0.0);
+                        this.tnTotcrLC += (!string.IsNullOrEmpty(dataRow["crLC"].ToString())
+                            ? Convert.ToDouble(dataRow["crLC"])
+                            : 0.0);
+                        this.tnTotcrFC += (!string.IsNullOrEmpty(dataRow["crFC"].ToString())
+                            ? Convert.ToDouble(dataRow["crFC"])
+                            : 0.0);
+                        this.tnTotcrEQ += (!string.IsNullOrEmpty(dataRow["crEQ"].ToString())
+                            ? Convert.ToDouble(dataRow["crEQ"])
+                            : 0.0);
+                        this.tnTotbaLC += (!string.IsNullOrEmpty(dataRow["baLC"].ToString())
+                            ? Convert.ToDouble(dataRow["baLC"])
+                            : 0.0);
+                        this.tnTotbaFC += (!string.IsNullOrEmpty(dataRow["baFC"].ToString())
+                            ? Convert.ToDouble(dataRow["baFC"])
+                            : 0.0);
+                        this.tnTotbaEQ += (!string.IsNullOrEmpty(dataRow["baEQ"].ToString())
+                            ? Convert.ToDouble(dataRow["baEQ"])
+                            : 0.0);
+                        // The underline attribute appended above is part of every row string, not
+                        // only the last one.
+                        this.WritetoFile(this.lnSameLine, str);
+                        this.lnPlineno++;
+                    }
+                }
+
+                // The closing rule and the return to normal font come once, after all copies. No
+                // footer with totals is printed for the last page, so totals after the final page
+                // break never appear.
+                this.WritetoFile(1, new string('-', 175) + FreeTextFont.Normal);
+                this.SW.Flush();
+                // Closing the writer ends the output. A second call to PrintReport on the same
+                // instance would need a fresh stream from the base class.
+                this.SW.Close();
+            }
+
+            private void PrintHeader(string tcReportname, string tcRun, string tcPreparer)
+            {
+                this.gcSetUpRunDate = true;
+                this.gcSetUpRunTime = true;
+                // The report number and heading are set again on each page because GetHeading is
+                // given fresh values every time it is called.
+                this.lcReportNo = "4-006-00";
+                this.lcReportnumber = "Report Number ............. " + this.lcReportNo + this.lcCpi12 + this.lcCondensemode;
+                this.lcReportHeading = "SUMMARISED ROLLOVER COMPARISON GENERAL LEDGER BALANCES REPORT";
+                this.lcDataHeading = "";
+                this.lcDateFrom = "                        Rollover Run: " + tcReportname + "  Dates: " + tcRun + "  Current Period: " + tcPreparer;
+                // The width of 175 matches the dashed rules printed by PrintReport and
+                // PrintFooter.
+                this.GetHeading(this.lcReportnumber, this.lcReportHeading, this.lcDataHeading, this.lcDateFrom, 175, true, true, false, false);
+            }
+
+            private void PrintFooter()
+            {
+                // The totals line uses its own column offsets rather than the row widths. The
+                // first total is padded to 45, which covers the 10+20 key columns plus the first
+                // amount. The 42 before the foreign-currency balance total skips the two middle
+                // balance columns, which have no totals.
+                this.lcPrintLine = Convert.ToString(string.Format("{0:N2}", this.tnTotdrLC)).PadLeft(45);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotdrFC)).PadLeft(12);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotdrEQ)).PadLeft(12);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotcrLC)).PadLeft(13);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotcrFC)).PadLeft(12);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotcrEQ)).PadLeft(13);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotbaLC)).PadLeft(13);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotbaFC)).PadLeft(42);
+                this.lcPrintLine += Convert.ToString(string.Format("{0:N2}", this.tnTotbaEQ)).PadLeft(13);
+                this.WritetoFile(1, new string('-', 175));
+                this.lnPlineno++;
+                this.WritetoFile(1, this.lcPrintLine);
+                int num = this.lnPlineno;
+                this.lnPlineno = num + 1;
+                this.WritetoFile(1, new string('-', 175));
+                num = this.lnPlineno;
+                this.lnPlineno = num + 1;
+                // Only the six debit and credit totals are cleared here, so the three balance
+                // totals keep growing across pages and copies.
+                this.tnTotdrLC = 0.0;
+                this.tnTotdrFC = 0.0;
+                this.tnTotdrEQ = 0.0;
+                this.tnTotcrLC = 0.0;
+                this.tnTotcrFC = 0.0;
+                this.tnTotcrEQ = 0.0;
+                this.lcPrintLine = string.Empty;
+                // Resetting to 0 here is what makes the 62-row limit apply per page.
+                this.lnPlineno = 0;
+                this.GetPageBreak(this.lcPrintLine, this.lnLinecode, true);
+            }
+        }
+    }
+}

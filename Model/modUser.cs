@@ -1,0 +1,85 @@
+namespace Model
+{
+    /// <summary>
+    /// The signed-in user and his connection details, handed to every DAL and BLL object:
+    /// the firm and financial year the data is read for, the database login, and the firm's
+    /// and user's settings that reports and screens read.
+    /// </summary>
+    public class modUser
+    {
+        /// <summary>Module code the role check of the software behaviour screen asks for.</summary>
+        public static string ModuleCode_SoftwareBehaviour { get; set; }
+
+        // Connection and session
+        public string FirmNumber { get; set; }
+        public string FinancialYear { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+        public string DataString { get; set; }
+        public string BranchID { get; set; }
+        public string cLoginComputer { get; set; }
+        public string lcLicVal { get; set; }
+        public bool OleClass { get; set; }
+        public bool myCondition { get; set; }
+        public string dLicencedt { get; set; }
+        public string DirectoryPath { get; set; }
+        public string LocalMacIp { get; set; }
+        public string IpAddress { get; set; }
+        public string MachineName { get; set; }
+        public string GuiSessionId { get; set; }
+        public string ProcessID { get; set; }
+        public string Accessdate { get; set; }
+        public string accyus5Name { get; set; }
+        public string COMDBNAME { get; set; }
+        public string COMDBSCHEMA { get; set; }
+        public AppSchema appSchema { get; set; }
+
+        // The user
+        public int Userid { get; set; }
+        public string UserId { get; set; }
+        public string UserID { get; set; }
+        public string LoginId { get; set; }
+        public string LoginID { get; set; }
+        public string LoginName { get; set; }
+        public string LogId { get; set; }
+        public string LogName { get; set; }
+        public string UserCode { get; set; }
+        public string cUserName { get; set; }
+        public string uid { get; set; }
+        public string UserGroup { get; set; }
+        public string UserRole { get; set; }
+        public string UserType { get; set; }
+        public string Level { get; set; }
+        public string COPERATOR { get; set; }
+        public string SCompanyCode { get; set; }
+        public string ClientCode { get; set; }
+        public int Commodity { get; set; }
+        public bool IsNsdlAuthoriseUser { get; set; }
+        public bool IgnoreDecimal { get; set; }
+
+        // Branches the user may see
+        public string branch_code { get; set; }
+        public string LoginBranchCode { get; set; }
+        public string TradeAllow { get; set; }
+        public string BranchCodeList { get; set; }
+        public string BranchFilter { get; set; }
+
+        // The firm
+        public string FirmNo { get; set; }
+        public string BrkNumber { get; set; }
+        public string CompanyName { get; set; }
+        public string CompanyShortName { get; set; }
+        public string ActiveFirmName { get; set; }
+        public string CompanyAddress1 { get; set; }
+        public string CompanyAddress2 { get; set; }
+        public string CompanyWebsite { get; set; }
+        public string Country { get; set; }
+        public string PANNumber { get; set; }
+        public string CINNumber { get; set; }
+        public string ComplianceOfficer { get; set; }
+        public string ComplianceEmail { get; set; }
+        public string CompliancePhone { get; set; }
+        public string FromEmailAddress { get; set; }
+        public string FromEmailDisplayName { get; set; }
+    }
+}

@@ -19,7 +19,7 @@ namespace DAL
     /// Extension and static helpers over Enterprise Library Database objects bound to the Oracle
     /// managed provider.
     /// </summary>
-    public static class DBHelper
+    public static partial class DBHelper
     {
         #region Database Operation
 

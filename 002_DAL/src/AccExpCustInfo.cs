@@ -6,13 +6,11 @@ namespace DAL
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Model;
     using Ldcommon;
-    using Secur;
     using genericfunctions;
     using brokerage;
-    using beneficiaryholding;
     #endregion
 
-    public class dalBeneficiarydetails
+    public partial class dalBeneficiarydetails
     {
 
         #region ... Private data ...
@@ -146,7 +144,7 @@ namespace DAL
         #endregion
 
     }
-    public class dalBranchwiseExpense
+    public partial class dalBranchwiseExpense
     {
 
         #region ... Private data ...

@@ -16,7 +16,7 @@ using System.ServiceModel;
 
 namespace DAL
 {
-    public class DALActualsettlementReport : DAL.DalDispose 
+    public partial class DALActualsettlementReport : DAL.DalDispose 
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database DatabaseObj;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -8,7 +8,7 @@ using System.Linq;
 
 namespace DAL
 {
-   public class DALActualsettlementReport
+   public partial class DALActualsettlementReport
     {
         private Database _database;
         private Model.modUser _CurrUserObj;

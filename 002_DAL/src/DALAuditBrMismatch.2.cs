@@ -1,8 +1,6 @@
 #region NameSpaces
 using System;
 using System.Data;
-using BLL;
-using financialstatement;
 using Ldcommon;
 using Auditreports;
 using Model;

@@ -4,7 +4,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Auditreports;
-using BLL;
 
 namespace DAL
 {

@@ -7,9 +7,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using DAL;
 using System.Data.Common;
-using BSEDAL;
-using BSEDAL.Dataservice;
-using Utility;
 using static Utility.solrelin;
 
 
@@ -19,7 +16,7 @@ namespace DAL
     /// Runs the bank reconciliation statement for one user. It can switch to an earlier financial
     /// year for the duration of the call.
     /// </summary>
-    public class dalBankRecoStatement
+    public partial class dalBankRecoStatement
     {
         Database db;
         string result;

@@ -6,9 +6,6 @@ using System.Web.Security;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System.Data.Common;
-using BSEDAL;
-using BSEDAL.Dataservice;
-using Utility;
 using static Utility.solrelin;
 
 

@@ -12,7 +12,7 @@ namespace DAL
     /// _ldClass reports failure through _ldClass.gcErrormessage rather than by throwing, so each
     /// call is followed by a read of that field.
     /// </summary>
-    public class dalBillSummary : DalDispose
+    public partial class dalBillSummary : DalDispose
     {
         private Model.modUser _currUser = null;
 

@@ -8,7 +8,7 @@ namespace DAL
     /// public method writes an option-history entry first, so the entry exists even when the call
     /// later throws.
     /// </summary>
-    public class dalBillSummary
+    public partial class dalBillSummary
     {
         private string gcErrormessage = string.Empty;
         /// <summary>

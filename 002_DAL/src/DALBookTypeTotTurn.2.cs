@@ -6,7 +6,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Diagnostics; 
 
 using Model;
-using evlalia;
 using Ldcommon;
 
 #endregion
@@ -15,7 +14,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class DALBookTypeTotTurn : DalDispose
+    public partial class DALBookTypeTotTurn : DalDispose
     {
 
         #region "Global Variables"

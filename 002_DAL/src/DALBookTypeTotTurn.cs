@@ -7,7 +7,7 @@ namespace DAL
     /// <summary>
     /// To get Book wise report details
     /// </summary>
-    public class DALBookTypeTotTurn
+    public partial class DALBookTypeTotTurn
     {
         private Model.modUser _currUser;
         /// <summary>

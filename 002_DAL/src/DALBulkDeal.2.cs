@@ -4,7 +4,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 
-using Ldoracle;
 #endregion
 
 namespace DAL
@@ -13,7 +12,7 @@ namespace DAL
     /// Data access for bulk-deal export and listing. It opens the engine connection at construction
     /// and closes it after each method, so each instance serves one call.
     /// </summary>
-    public class DALBulkDeal : DalDispose
+    public partial class DALBulkDeal : DalDispose
     {
         #region Contructor
         private Model.modUser CurrUserObj;

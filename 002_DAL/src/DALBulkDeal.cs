@@ -1,12 +1,7 @@
 using System;
 using Ldcommon;
-using LDCommon;
-using LDExceptions;
-using LDModel;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using DBTypes;
-using DataConnection;
 using System.Data;
 using Model;
 
@@ -15,7 +10,7 @@ namespace DAL
     /// <summary>
     /// Bulk-deal export and detail listing over the library connection opened in the constructor.
     /// </summary>
-    public class DALBulkDeal
+    public partial class DALBulkDeal
     {
         #region Variables
         

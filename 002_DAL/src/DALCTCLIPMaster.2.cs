@@ -6,7 +6,7 @@ using Model;
 
 namespace DAL
 {
-    public class DALCTCLIPMaster : DalDispose
+    public partial class DALCTCLIPMaster : DalDispose
     {
 
         private Model.modUser _currUser;

@@ -10,7 +10,7 @@ namespace DAL
     /// Query text, command and result set are instance fields, so an instance must not serve
     /// overlapping calls. Each call also starts from what the previous one left in them.
     /// </summary>
-    public class DALCTCLIPMaster
+    public partial class DALCTCLIPMaster
     {
         private  modUser _CurrentUser;
         private Database Db;

@@ -7,7 +7,7 @@ using Ldcommon; using Model; using genericfunctions;
 
 namespace DAL
 {   
-    public class DALCTCLTerminalBrok : DalDispose
+    public partial class DALCTCLTerminalBrok : DalDispose
     {
         #region " Private Class Level Variables across this class part "
         private Microsoft.Practices.EnterpriseLibrary.Data.Database database;

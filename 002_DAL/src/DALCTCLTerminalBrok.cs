@@ -14,7 +14,7 @@ namespace DAL
     /// Each instance holds one ldcomm connection state for its user. The fetch methods kill that
     /// connection in their finally blocks, whether they return or fail.
     /// </summary>
-    public class DALCTCLTerminalBrok
+    public partial class DALCTCLTerminalBrok
     {
         Database dbPE_ELTALIO;
         string lcErrorMessage, lcOptionName;

@@ -4,7 +4,7 @@ using genericfunctions;
 
 namespace DAL;
 
-public class DALCliNonUsingSw : DalDispose
+public partial class DALCliNonUsingSw : DalDispose
 {
 	public Model.modUser CurrUserObj { get; set; }
 

@@ -3,7 +3,6 @@ using System.Data;
 using Model;
 using Ldcommon = LDRakshakDll.LDCommon;
 
-using customized.adminview;
 using genericfunctions;
 
 namespace DAL
@@ -12,7 +11,7 @@ namespace DAL
     /// Fetches clients not using the software, filtered by branch, zone and region. The constructor
     /// opens the connection in lcLdclass, and the fetch closes it in its finally block.
     /// </summary>
-    public class DALCliNonUsingSw
+    public partial class DALCliNonUsingSw
     {
         Model.modUser _CurrUserObj;
         Ldcommon.ldclasslibrary lcLdclass = null;

@@ -14,7 +14,7 @@ namespace DAL
     /// Client brokerage slab detail report; parameters come bundled in one search criteria object
     /// and are passed through unchanged.
     /// </summary>
-    public class DALClientBrokerageSlabDetail : DalDispose
+    public partial class DALClientBrokerageSlabDetail : DalDispose
     {
         private ldclasslibrary ld = null;
         private modUser currUser = null;

@@ -5,12 +5,10 @@ using System.Data.SqlTypes;
 using System.Data.Common;
 using System.Diagnostics;
 using System.Transactions;
-using ldquerypurpose;
 using System.IO;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using BLL;
 
 using Model;
 
@@ -21,7 +19,7 @@ namespace DAL
     /// is set up only in the constructor, and every public method calls DBConnection.Kill in its
     /// finally block, so a second call on the same instance runs after that Kill.
     /// </summary>
-    public class DALClientDematConf : DalDispose
+    public partial class DALClientDematConf : DalDispose
     {
         Database Db;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -1,10 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using WELVAVEX.Windows.BLL;
-using WELVAVEX.Windows.Model;
-using WELVAVEX.WINDOWS.KeyValues;
-using WELVAVEX.WINDOWS.BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 
@@ -15,7 +11,7 @@ namespace DAL
    /// opened in the constructor, turns a reported error message into an exception, and kills that
    /// connection in finally.
    /// </summary>
-   public class DALClientDematConf
+   public partial class DALClientDematConf
     {
        #region "Database object"
         Database MyDb;

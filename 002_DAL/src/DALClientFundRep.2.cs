@@ -17,7 +17,7 @@ namespace DAL
     //Created On  : 13 Nov 2019
     //Description : DAL functions
     //--------------------------------------------------------
-    public class DALClientFundRep : DalDispose
+    public partial class DALClientFundRep : DalDispose
     {
         #region Fields
         //For Database

@@ -14,7 +14,7 @@ namespace DAL
     /// Reads and builds the client fund report data for the current user's firm and financial year,
     /// and writes report lines to files.
     /// </summary>
-    public class DALClientFundRep
+    public partial class DALClientFundRep
     {
         Database moDatabase;
         DbCommand moDBCommand = null;

@@ -5,29 +5,19 @@ using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldclasslib = Ldcommon.ldclasslibrary;
-using AldeRia;
-using ErrorHandling;
-using bllhelper;
 using System.IO;
-using DAL.Helpers;
-using SwitchRules;
 using Model;
-using xlsExport;
 using FTPWebTransfer = ftpservertransfer.WebRequestput;
-using LD.AddonDLL;
-using BLL;
 using System.Reflection;
 using AldeRiaDLL = AldeRia.ldclasslibrary;
-using AldeRia.ClientLetters;
 using System.Transactions;
-using LDUtility;
 namespace DAL
 {
     /// <summary>
     /// Wraps the funds-and-securities library calls for one user. All methods share one ldlibrary,
     /// so they are not meant to run concurrently on the same instance.
     /// </summary>
-    public class DALClientLedger : DalDispose
+    public partial class DALClientLedger : DalDispose
     {
         /// <summary>
         /// Shared by several methods to hold the last gcErrormessage read, so its value only

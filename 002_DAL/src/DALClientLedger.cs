@@ -1,5 +1,4 @@
 using Ldcommon;
-using Ldcommon.Helpers;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;
@@ -23,7 +22,7 @@ namespace DAL
     /// findemexport, BradeLinfindemexport, clientlist and InsertClientTransfer do not call
     /// Initconnection; they use whatever connection state myclasslib holds.
     /// </summary>
-    public class DALClientLedger
+    public partial class DALClientLedger
     {
         string mErrormsg;
         public static Database currentDatabase { get; set; }

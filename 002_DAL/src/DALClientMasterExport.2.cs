@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Data.SqlClient;
-using BLL;
 
 using static BLL.ErrorHelper;
 
@@ -16,7 +15,7 @@ namespace DAL
     /// Clientexport and dealer2fapsw pass it to DBConnection.Kill in finally. The other export
     /// methods leave it alone, so they can be chained on the same instance.
     /// </summary>
-    public class DALClientMasterExport : DalDispose
+    public partial class DALClientMasterExport : DalDispose
     {
         private string lcError = null;
         private Ldcommon.ldclasslibrary llbDatabase = null;

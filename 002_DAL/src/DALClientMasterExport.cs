@@ -11,7 +11,7 @@ namespace DAL
     /// the current user. Only Clientexport and dealer2fapsw pass it to DBConnection.Kill. The other
     /// methods leave it open for later calls on the same instance.
     /// </summary>
-    public class DALClientMasterExport
+    public partial class DALClientMasterExport
     {
         string mErr;
         Ldcommon.ldclasslibrary Ldcommon = null;

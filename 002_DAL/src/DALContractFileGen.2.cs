@@ -7,7 +7,7 @@ using Model;
 
 namespace DAL
 {
-    public class DALContractFileGen : DalDispose
+    public partial class DALContractFileGen : DalDispose
     {
         private Database db;
         private modUser m_CurrUserObj;

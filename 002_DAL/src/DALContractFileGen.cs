@@ -16,7 +16,7 @@ namespace DAL
     /// firm. DSobj, cmdTmp and cFillText are shared fields, so each call overwrites what the
     /// previous call left.
     /// </summary>
-    public class DALContractFileGen
+    public partial class DALContractFileGen
     {
         Database oDB;
         Model.modUser CurrUserObj;

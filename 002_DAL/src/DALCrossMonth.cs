@@ -15,7 +15,7 @@ namespace DAL
     /// query through an external component, turns a non-empty gcErrormessage into an exception,
     /// writes an option-history entry and throws when no rows come back.
     /// </summary>
-    public class DALCrossMonth
+    public partial class DALCrossMonth
     {
         Database gDatabase;
         string errormessage;

@@ -17,7 +17,7 @@ namespace DAL
     /// Fetches clients that defaulted on a trade date and tags listed clients as defaulters. Each
     /// method logs its menu action before touching data.
     /// </summary>
-    public class DALDefaulterTag:DalDispose
+    public partial class DALDefaulterTag:DalDispose
     {
         private Database GlobDatabase;
         string errorMessage;

@@ -14,7 +14,7 @@ namespace DAL
    /// Per-user access to the defaulter list. Each public call writes an activity history entry
    /// under module 2385 before it touches data.
    /// </summary>
-   public class DALDefaulterTag
+   public partial class DALDefaulterTag
    {
        private Database _db;
        private string _err;

@@ -6,24 +6,7 @@ using System.Data.SqlClient;
 using Ldcommon;
 using Model;
 using System.Data.OleDb;
-using Exportclnt;
-using Empexpjb;
-using Ldconflict;
 using Sydalia;
-using jbemp;
-using ciricser;
-using Defexport;
-using MessageHandling;
-using ldmasad;
-using ldbills;
-using importservice;
-using cldocanc;
-using babpdel;
-using fissaveexp;
-using ftpupdown;
-using fileexport;
-using workingdays;
-using SFTcomm;
 
 
 

@@ -14,7 +14,7 @@ namespace DAL
     /// Deletes bank reconciliation entries by firm, own code, transaction type and date range, and
     /// returns "N" on success or the exception message on failure.
     /// </summary>
-    public class DALDeleteBankRecoDet : DalDispose    
+    public partial class DALDeleteBankRecoDet : DalDispose    
     {
             Database ldGstDB;
             [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -14,7 +14,7 @@ namespace DAL
     /// For Deleting Bank Reco Details  
     /// </summary>
 
-    public class DALDeleteBankRecoDet
+    public partial class DALDeleteBankRecoDet
     {
         #region variable declaration
         Database gDatabase;

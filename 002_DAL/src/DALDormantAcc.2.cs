@@ -4,7 +4,7 @@ using genericfunctions;
 
 namespace DAL;
 
-public class DALDormantAcc : DalDispose
+public partial class DALDormantAcc : DalDispose
 {
 	private Model.modUser CurrUserObj;
 

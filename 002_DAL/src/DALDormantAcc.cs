@@ -4,10 +4,8 @@ using System.IO;
 using Model;
 using Ldcommon = LDRakshakDll.LDCommon;
 
-using customized.adminview;
 using dalvezo;
 using genericfunctions;
-using LDRakshakDll.LDCommon;
 
 namespace DAL
 {
@@ -15,7 +13,7 @@ namespace DAL
     /// Lists dormant accounts and marks clients dormant. The constructor opens the connection in
     /// lcLdclass, and each public method closes it in its finally block.
     /// </summary>
-    public class DALDormantAcc
+    public partial class DALDormantAcc
     {
         Model.modUser _CurrUserObj;
         Ldcommon.ldclasslibrary lcLdclass = null;

@@ -7,7 +7,7 @@ using Ldcommon; using Model;
 
 namespace DAL
 {
-    public class DALDuplicateEntryReports : DalDispose
+    public partial class DALDuplicateEntryReports : DalDispose
     {
         #region " Private Class Level Variables across this class part "
         private Ldcommon.ldclasslibrary ldLibrary = null;

@@ -6,12 +6,7 @@ using System.Data.SqlClient;
 using Ldcommon;
 using Model;
 using System.Data.OleDb;
-using Ldconflict;
 using Sydalia;
-using ciricser;
-using AldeRia;
-using varified;
-using duplicatedetails;
 
 
 
@@ -21,7 +16,7 @@ namespace DAL
     /// Duplicate e-mail and mobile reports, plus register and file exports. Every method reopens
     /// the ldcomm connection and kills it in finally.
     /// </summary>
-    public class DALDuplicateEntryReports
+    public partial class DALDuplicateEntryReports
     {
         Ldcommon.ldclasslibrary ldcomm = null;
         Model.modUser currUser = null;

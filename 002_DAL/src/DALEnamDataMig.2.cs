@@ -15,7 +15,7 @@ namespace DAL
     ///// <summary>
     ///// Used to Process the Enam Data Migration
     ///// </summary>
-    public class DALEnamDataMig:DalDispose
+    public partial class DALEnamDataMig:DalDispose
     {
         #region properties
 

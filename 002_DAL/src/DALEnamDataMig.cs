@@ -1,9 +1,6 @@
 using System;
 using System.Data;
 using Ldcommon;
-using LDCommon;
-using LDCommon.ProductConfig;
-using Enam;
 using Model;
 
 namespace DAL
@@ -12,7 +9,7 @@ namespace DAL
     /// Each instance opens its connection in the constructor, and getEnamDetails closes it on every
     /// path.
     /// </summary>
-    public class DALEnamDataMig
+    public partial class DALEnamDataMig
     {
         #region Declaration
 

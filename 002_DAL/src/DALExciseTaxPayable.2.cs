@@ -15,7 +15,7 @@ namespace DAL
     /// Runs the excise and GST tax-payable queries and the GST exports for one user. Every public
     /// call ends by killing the shared library connection.
     /// </summary>
-    public class DALExciseTaxPayable : DalDispose
+    public partial class DALExciseTaxPayable : DalDispose
     {
         Ldcommon.ldclasslibrary objclassLibrary = null;
         /// <summary>

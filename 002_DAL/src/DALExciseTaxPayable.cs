@@ -2,7 +2,6 @@ using System;
 using System.Linq;
 using System.Data;
 using Ldcommon;
-using DALLib;
 using Model;
 using DAL;
 using System.Data.Common;
@@ -14,7 +13,7 @@ namespace DAL
     /// Each public method hands mobjldcommanclass to a broker call, reads gcErrormessage
     /// afterwards, and ends with DBConnection.Kill in its finally block.
     /// </summary>
-    public class DALExciseTaxPayable
+    public partial class DALExciseTaxPayable
     {
 
         #region "Global Variables"

@@ -8,8 +8,6 @@ using System.Data.OleDb;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Model.Admin;
-using DAL.Admin;
-using common;
 using Ldcommon;
 
 

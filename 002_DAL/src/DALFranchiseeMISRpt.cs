@@ -1,7 +1,4 @@
-using All_In_One;
 using Ldcommon;
-using LDRakshak;
-using evlalia;
 using System;
 using System.Security.Cryptography;
 using Model;

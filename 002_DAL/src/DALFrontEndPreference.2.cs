@@ -1,6 +1,3 @@
-using ftpservertransfer;
-using Alderia.DAL;
-using AldeRia.DAL;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
@@ -8,7 +5,6 @@ using System.Runtime.InteropServices;
 using System.ServiceModel;
 using System.Reflection;
 using System;
-using Common;
 
 namespace DAL
 {

@@ -6,8 +6,6 @@ using System.Text.RegularExpressions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Ldcommon;
-using initconnect;
-using ftpservertransfer;
 using Oracle.ManagedDataAccess.Client;
 
 namespace DAL

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 
 namespace DAL
 {
-    public class DALFtOdinMarginUpload : DalDispose
+    public partial class DALFtOdinMarginUpload : DalDispose
     {
        
         public void Tradelabsdirectdeposit(string tcFirmfilter, string tcFilepath, out DataTable tblFilename, Ldcommon.ldclasslibrary loLdcommon, string tcMarginfile, string tcDirectdepositfile, string tcFormulatype, DateTime tdTransactiondate, double tnOssalespercent)

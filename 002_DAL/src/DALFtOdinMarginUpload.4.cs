@@ -5,7 +5,6 @@ using System.Data.OleDb;
 using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
-using AldeRia;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using LD.Model;
 using System.Text.RegularExpressions;
 using System.Reflection;
 

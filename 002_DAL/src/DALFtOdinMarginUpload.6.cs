@@ -16,7 +16,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace DAL
 {
-    public class DALFtOdinMarginUpload:DalDispose
+    public partial class DALFtOdinMarginUpload:DalDispose
     {
         public DataTable CqAcceptexport(string tcFirmFilter, ldclasslibrary loldclasslibrary)
         {

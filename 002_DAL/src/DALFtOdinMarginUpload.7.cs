@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using System.IO;
 namespace DAL
 {
-    public class DALFtOdinMarginUpload : DalDispose
+    public partial class DALFtOdinMarginUpload : DalDispose
     {
         /// <summary>
         /// Writes one line per qualifying row as code,limit,0,availablebalance, then closes the

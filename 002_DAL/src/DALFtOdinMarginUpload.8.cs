@@ -14,7 +14,7 @@ using System.Net.Mail;
 
 namespace DAL
 {
-    public class DALFtOdinMarginUpload : DalDispose
+    public partial class DALFtOdinMarginUpload : DalDispose
     {
         public void Itmsfilewrite(Ldcommon.ldclasslibrary loLdcommon, DataTable tblItms, StreamWriter tnDirectFilepointer, StreamWriter tnMultiFilepointer, StreamWriter tnItmsAgeingFilepointer, StreamWriter tnGlobalDirectFilepointer, StreamWriter tnGlobalMultiFilepointer, StreamWriter tnGlobalItmsAgeingFilepointer, double tnAgeingamount, int tnIpaddressfile, DateTime tdTransactiondate)
         {

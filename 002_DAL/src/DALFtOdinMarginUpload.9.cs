@@ -7,7 +7,6 @@ using Oracle.ManagedDataAccess.Client;
 using Oracle.ManagedDataAccess.Types;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using LD.Model;
 
 #endregion
 

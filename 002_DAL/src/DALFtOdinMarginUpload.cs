@@ -14,7 +14,7 @@ namespace DAL
     /// <summary>
     /// Clas for Import / Export Prideren Files
     /// </summary>
-    public class DALFtOdinMarginUpload : DalDispose
+    public partial class DALFtOdinMarginUpload : DalDispose
     {
         public void Priderendirectdeposit(string tcFirmfilter, string tcFilepath, out DataTable tblFilename, ldclasslibrary loLdcommon, string tcMarginfile,string  tcDirectdepositfile,string tcFormulatype,DateTime tdTransactiondate)
         {

@@ -1,4 +1,3 @@
-using AldeRia;
 
 using System;
 using System.Data;
@@ -10,7 +9,7 @@ namespace DAL
     /// Every public method calls DBConnection.Kill in its finally block, so a second call on the
     /// same instance runs after that Kill on the ldclasslibrary the constructor set up.
     /// </summary>
-    public class DALGetBrokerage : DalDispose
+    public partial class DALGetBrokerage : DalDispose
     {
         private string gcErrormessage;
         private Ldcommon.ldclasslibrary ldclasslibrary = null;

@@ -3,13 +3,9 @@ using System.Linq;
 using System.Data.Common;
 using System.Data;
 using System.Data.Sql;
-using Ldaliron;
-using initconnect;
-using customized;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using Ldcommon;
-using AldeRia;
 using Jaltemex;
 
 namespace DAL
@@ -18,7 +14,7 @@ namespace DAL
   /// Runs the brokerage report queries for one user, turns the library's error text into exceptions
   /// and records each successful run in the option history.
   /// </summary>
-  public  class DALGetBrokerage
+  public  partial class DALGetBrokerage
     {
       private string lcErrormessage = "";
       private Model.modUser currUserObj;

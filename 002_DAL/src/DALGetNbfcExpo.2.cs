@@ -1,9 +1,7 @@
 using Model;
-using Nbfccontrolsheet;
 using System;
 using System.Data;
 using DAL.DBConnection;
-using ErrorHelper;
 using Model.DTO;
 using System.Diagnostics;
 
@@ -13,7 +11,7 @@ namespace DAL
     /// Single scrip exposure for lending firms, filtered by zone, region and branch within a date
     /// range.
     /// </summary>
-    public class DALGetNbfcExpo : DalDispose
+    public partial class DALGetNbfcExpo : DalDispose
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser CurrUserObj;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using Ldcommon;
 using Derposprofitloss;
-using Nbfccontrolsheet;
 namespace DAL
 {
     /// <summary>
@@ -11,7 +10,7 @@ namespace DAL
     /// connection opened in the constructor, and turns backend errors and empty results into
     /// exceptions.
     /// </summary>
-    public class DALGetNbfcExpo
+    public partial class DALGetNbfcExpo
     {
         #region Initialization
         string gcErrormessage;

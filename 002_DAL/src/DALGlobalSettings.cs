@@ -8,7 +8,6 @@ using System.ServiceModel;
 
 using oledb = System.Data.OleDb;
 using odp = Oracle.ManagedDataAccess.Client;
-using LDDataBaseHelper;
 
 using System.Data.OleDb;
 

@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace DAL
 {
-    public static class DALHelper
+    public static partial class DALHelper
     {
         /// <summary>
         /// The reader is only valid while the delegate runs; it must not be kept afterwards.

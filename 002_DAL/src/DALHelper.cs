@@ -15,7 +15,7 @@ namespace DAL
     /// A helper class for DataAccessLayer that serves as a wrapper around the EnterpriseLibrary Core Data Access Modules
     /// </summary>
     /// <cite>DALHelper</cite>
-    public static class DALHelper
+    public static partial class DALHelper
     {
         /// <summary>
         /// A Delegate that gets a Database Reader as the argument, and does some operations

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using BLL;
 using System.Data;
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
@@ -12,7 +11,7 @@ namespace DAL
     /// the option name. The connection opened here is killed when CopytoServer ends, whether the
     /// load succeeds or fails.
     /// </summary>
-    public class dalImportDPCDetails : DalDispose
+    public partial class dalImportDPCDetails : DalDispose
     {
         private Ldcommon.ldclasslibrary objLDClassLib = null;
         private Model.modUser vcurrUserObj = null;

@@ -10,16 +10,9 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 
 using Model;
-using Dataaccess;
 
-using Genercommon;
-using initconnect;
 
 using Ldcommon;
-using ftpservertransfer;
-using Globalconstants;
-using ldRakshak;
-using FTApiCall;
 namespace DAL
 {
     public partial class dalBasketBreakup

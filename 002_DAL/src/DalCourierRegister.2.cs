@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Ldcommon;
-using LdDal;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 
@@ -12,7 +11,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalCourierRegister : DalDispose
+    public partial class dalCourierRegister : DalDispose
     {
         private Database _database;
         private ldclasslibrary _mLdLib = null;

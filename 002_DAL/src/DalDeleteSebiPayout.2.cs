@@ -5,16 +5,14 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Ldcommon;
-using ftpservertransfer;
 using genericfunctions;
 using Oracle.ManagedDataAccess.Client;
-using BLL;
 using Model;
 using System.IO;
 
 namespace DAL
 {
-  public  class DalDeleteSebiPayout:DalDispose
+  public  partial class DalDeleteSebiPayout:DalDispose
     {
         private Database gLdDatabase;
         private modUser mUserObj;

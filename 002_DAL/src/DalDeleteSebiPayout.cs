@@ -14,13 +14,12 @@ using Prisavex;
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Data.Sql;
 using Oracle.ManagedDataAccess.Client;
-using Ldfunctions;
 namespace DAL
 {
     /// <summary>
     ///  This class handles all the requets related to sebi payout
     /// </summary>
-    public class DalDeleteSebiPayout
+    public partial class DalDeleteSebiPayout
     {
         #region Class Level Fields
 

@@ -4,9 +4,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using BLL;
 using Ldcommon;
-using LdDal;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 

@@ -11,14 +11,13 @@ using System.Data.Common;
 using MySql.Data.MySqlClient;
 using MySql.Data.Types;
 using Model;
-using financialstatement;
 using crossmonth;
 using Inspection;
 using System.IO;
 
 namespace DAL
 {
-    public class dalFinanceScreen : DalDispose
+    public partial class dalFinanceScreen : DalDispose
     {
         Database DB;
         private Model.modUser _CurrentUser { get; set; }

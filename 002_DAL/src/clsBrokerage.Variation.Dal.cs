@@ -1,7 +1,6 @@
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using StringHelper;
 using System.Text;
 using Model;
 using System;
@@ -18,7 +17,7 @@ namespace DAL
     /// Writes brokerage variations through Oracle stored procedures, using the connection held in
     /// objconn for the current user.
     /// </summary>
-    public class dalBrokerageVariation
+    public partial class dalBrokerageVariation
     {
         private Database Database_Renamed;
         private Model.modUser objBuss;

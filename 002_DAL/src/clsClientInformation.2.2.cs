@@ -11,7 +11,7 @@ namespace DAL
     /// Looks up a client's depository and bank details. Each method reports its outcome through
     /// gcErrormessage on the shared ldclasslibrary instance.
     /// </summary>
-    public class clsClientInformation : DalDispose
+    public partial class clsClientInformation : DalDispose
     {
         /// <summary>
         /// Returns null when the connection is not open, when a 32-bit process runs on a 64-bit OS,

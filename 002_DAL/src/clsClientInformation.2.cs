@@ -19,7 +19,7 @@ namespace DAL
     * Description  : This function will fetch the client Contract Noe to 
     * apply for the futures
     ****************************************************************/
-    public class clsClientInformation
+    public partial class clsClientInformation
     {
         /// <summary>
         /// Returns the DPSEG bank and depository rows for one client within the session's firm

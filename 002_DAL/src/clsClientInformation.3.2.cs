@@ -15,7 +15,7 @@ namespace DAL
     /// Reads institution details and defaults over the shared Oracle connection held by
     /// ldclasslibrary. It returns null on any failure.
     /// </summary>
-    public class clsClientInformation : DalDispose
+    public partial class clsClientInformation : DalDispose
     {
         /// <summary>
         /// Get Contract Institution

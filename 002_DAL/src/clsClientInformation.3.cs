@@ -12,7 +12,7 @@ namespace DAL
     /// Holds no state of its own. The connection, firm, financial year, user, adapter and message
     /// all come from the ldclasslibrary passed to each method.
     /// </summary>
-    public class clsClientInformation
+    public partial class clsClientInformation
     {
 
         public DataTable getInstitutionParameter(string tcClientCode,string tcbranchcode, ldclasslibrary loldclasslibrary)

@@ -12,7 +12,7 @@ using System.Reflection;
 
 namespace DAL
 {
-    public class clsClientInformation : DalDispose
+    public partial class clsClientInformation : DalDispose
     {
       
 

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using initconnect;
 using Ldcommon;
 
 namespace DAL

@@ -13,7 +13,7 @@ namespace DAL
     /// ldclasslibrary. gcErrormessage holds either the failure text or the fetched row count, and
     /// moDataadapter is replaced on each call.
     /// </summary>
-    public class clsClientInformation : DalDispose
+    public partial class clsClientInformation : DalDispose
     {
         #region getCommodityItemdet
 

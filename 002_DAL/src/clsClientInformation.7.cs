@@ -15,7 +15,7 @@ namespace DAL
    /// Data access for client master details. Both methods report through the shared
    /// loldclasslibrary object (connection, firm number, user id, message) rather than by throwing.
    /// </summary>
-   public class clsClientInformation
+   public partial class clsClientInformation
     {
         /// <summary>
         /// Returns the client row(s) for cInternalCode within loldclasslibrary.gcFirmnumber:

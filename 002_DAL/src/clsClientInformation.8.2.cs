@@ -1,4 +1,3 @@
-using LDAskUser;
 using System;
 using System.Data;
 using Ldcommon;
@@ -7,7 +6,6 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using System.Text;
-using LogicalComponens;
 
 namespace DAL
 {

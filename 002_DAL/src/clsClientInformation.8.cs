@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace DAL
 {
-    public class clsClientInformation
+    public partial class clsClientInformation
     {
         /// <summary>
         /// Returns null when the connection is closed, when running 32-bit on a 64-bit OS, when

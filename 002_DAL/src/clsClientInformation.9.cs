@@ -16,7 +16,7 @@ namespace DAL
     /// gcErrormessage. On success gcErrormessage holds a row count, not an error, so callers must
     /// test the returned table for null rather than test the message.
     /// </summary>
-    public class clsClientInformation
+    public partial class clsClientInformation
     {
         /// <summary>
         /// Returns CODE and DESCRIPTION for KRA identity proofs, 12 rows, so a successful call

@@ -3,11 +3,9 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using Ldadmin;
 
 using Model;
 
-using ftpservertransfer;
 
 namespace DAL
 {
@@ -17,7 +15,7 @@ namespace DAL
     /// server, then downloads that file. The constructor opens the connection that
     /// GetEffectiveLedgerBal releases in its finally block.
     /// </summary>
-    public class dalEffLedgerBal
+    public partial class dalEffLedgerBal
     {
         string gcErrormessage;
         Ldcommon.ldclasslibrary objldClassLibrary = null;

@@ -4,8 +4,6 @@ using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
-using LdAdo;
-using LD;
 
 namespace DAL
 {
@@ -14,7 +12,7 @@ namespace DAL
     /// reports its outcome through gcErrormessage on the passed library object, and callers read it
     /// when null comes back.
     /// </summary>
-    public class clsClientInformation : DalDispose
+    public partial class clsClientInformation : DalDispose
     {
       
 

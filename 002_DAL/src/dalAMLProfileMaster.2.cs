@@ -7,7 +7,6 @@ using System.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Ldcommon;
-using RTGS_BL.Helper;
 
 namespace DAL
 {
@@ -15,7 +14,7 @@ namespace DAL
     /// Reads and saves AML profile limits. Every query and the save are scoped to the current
     /// user's firm number.
     /// </summary>
-    public class dalAMLProfileMaster : DalDispose
+    public partial class dalAMLProfileMaster : DalDispose
     {
         private Database vCom;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -13,7 +13,7 @@ namespace DAL
     /// Description of the dalAMLProfileMaster. 
     /// </summary> 
     //*********************************************************** 
-    public class dalAMLProfileMaster
+    public partial class dalAMLProfileMaster
     {
         
         /// <summary>

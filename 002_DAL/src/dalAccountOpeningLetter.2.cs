@@ -2,14 +2,13 @@ using System;
 using System.Data;
 using Ldcommon;
 using Model;
-using Openingletter;
 namespace DAL
 {
 	/// <summary>
 	/// Builds account opening letters and client lists, writing an audit history entry for each
 	/// letter run.
 	/// </summary>
-	public class dalAccountOpeningLetter : DalDispose
+	public partial class dalAccountOpeningLetter : DalDispose
 	{
 		private readonly Microsoft.Practices.EnterpriseLibrary.Data.Database dbase;
 		string errMsg;

@@ -8,7 +8,6 @@ using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
 using Ldcommon;
-using Openingletter;
 
 namespace DAL
 {
@@ -16,7 +15,7 @@ namespace DAL
     /// Data access for account-opening letters and client lists. Each instance opens its connection
     /// for the given user in the constructor.
     /// </summary>
-    public class dalAccountOpeningLetter
+    public partial class dalAccountOpeningLetter
     {
         private Database LDdatabase = null;
         private string errormsg;

@@ -1,20 +1,15 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using BLL;
 using DAL;
 using Ldcommon;
-using DAL.Schemas;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Ld.Instrumentation;
 using Model.DependencyInjection;
-using ftpservertransfer;
-using Formula;
 
 namespace DAL
 {
-    public class dalAccuredBrok : DalDispose
+    public partial class dalAccuredBrok : DalDispose
     {
         #region Private Variables
 

@@ -12,7 +12,7 @@ namespace DAL
   /// <summary>
   /// Exports the comparison of accrued and realised brokerage.
   /// </summary>
-  public  class dalAccuredBrok
+  public  partial class dalAccuredBrok
     {
         #region Private Values
         private Database LdCommandObj;        

@@ -2,12 +2,11 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
 using System.Data.Common;
-using LD.Model;
 using Ldcommon;
 
 namespace DAL
 {
-    public class dalActualDematData : DalDispose
+    public partial class dalActualDematData : DalDispose
     {
         
 

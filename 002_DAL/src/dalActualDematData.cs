@@ -14,7 +14,7 @@ namespace DAL
     /// GetActualDematData kills pL in its finally block and only the constructor sets pL up, so use
     /// a new instance for each such call.
     /// </summary>
-    public class dalActualDematData
+    public partial class dalActualDematData
     {
         Database loDB;
         string lcErrormessage;

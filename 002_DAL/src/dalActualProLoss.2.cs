@@ -9,7 +9,7 @@ namespace DAL
     /// Report data access. The constructor opens a connection through objInitConnect. Every report
     /// method kills that connection in its finally block, so each report call needs a new instance.
     /// </summary>
-    public class dalActualProLoss : DAL.DalDispose
+    public partial class dalActualProLoss : DAL.DalDispose
     {
         #region "Table Scheme Details"
         private string mstrError;

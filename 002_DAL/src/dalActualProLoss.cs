@@ -8,7 +8,7 @@ namespace DAL
     /// Each instance opens one connection in its constructor, and every report method kills it in
     /// its finally block. An instance therefore serves only one report call.
     /// </summary>
-    public class dalActualProLoss
+    public partial class dalActualProLoss
     {
         private string lcMessage;
         private string lcLogErrorMessage;

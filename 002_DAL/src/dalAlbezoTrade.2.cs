@@ -6,9 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using System.Text.RegularExpressions;
-using BLL;
 using DAL;
-using AldeRia;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -19,7 +17,7 @@ namespace DAL
    /// Back-office data access for one user. glcc is set up once in the constructor and reused by
    /// every method, and most methods pass it to DBConnection.Kill before returning.
    /// </summary>
-   public class dalAlbezoTrade : DalDispose
+   public partial class dalAlbezoTrade : DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database gcDBase;
         string gcErrormessage;

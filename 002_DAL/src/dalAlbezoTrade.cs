@@ -10,16 +10,12 @@ using Oracle.ManagedDataAccess.Types;
 using System.Text.RegularExpressions;
 using Model;
 using Ldcommon;
-using Globalstatements;
 using Shortage;
-using globalreports;
-using financialstatement;
-using Albezo;
 
 
 namespace DAL
 {
-    public class dalAlbezoTrade
+    public partial class dalAlbezoTrade
     {
         private Database loDatabase;
         private string lcErrormsg;

@@ -6,7 +6,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
 {
-	public class dalAnalystMaster : DalDispose
+	public partial class dalAnalystMaster : DalDispose
 	{
 		#region Declarations 
         private Microsoft.Practices.EnterpriseLibrary.Data.Database _Database;

@@ -14,7 +14,7 @@ namespace DAL
     /// One instance serves one user. The constructor fixes both the database used for queries and
     /// the clsLD connection used for transactions from that user.
     /// </summary>
-    public class dalAnalystMaster
+    public partial class dalAnalystMaster
     { 
         Database database;
 

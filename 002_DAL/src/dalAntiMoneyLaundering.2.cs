@@ -14,7 +14,7 @@ namespace DAL
     /// Runs the anti-money-laundering register for one transaction date and records the run in the
     /// audit history.
     /// </summary>
-    public class dalAntiMoneyLaundering : DalDispose
+    public partial class dalAntiMoneyLaundering : DalDispose
     {
         private ldclasslibrary ld = null;
         private modUser currUser = null;

@@ -9,7 +9,7 @@ namespace DAL
 	/// <summary>
     /// This class is used to get anti money laundering data on account of transactions
     /// </summary>
-    public class dalAntiMoneyLaundering
+    public partial class dalAntiMoneyLaundering
     {
 
         #region Private variables

@@ -5,12 +5,8 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 using Model;
-using Enum;
-using Resources;
 
 using System.ServiceModel;
-using CMW.Common.Utilities;
-using CommonFront.Shared.Utilities;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using DAL;
@@ -20,7 +16,7 @@ namespace DAL
     /// <summary>
     /// Dal class for Firm
     /// </summary>
-    public class dalAppendInformation : DalDispose
+    public partial class dalAppendInformation : DalDispose
     {
         /// <summary>
         /// Two access paths are kept: the ldclasslibrary connection for creating firms and for

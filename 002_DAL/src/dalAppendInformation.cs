@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using System.Text;
-using FirmOperation;
 using Model;
 
 using Oracle.ManagedDataAccess.Client;
@@ -16,7 +15,7 @@ namespace DAL
     /// Data access for member firms on behalf of one user. The user and the connection state in Obj
     /// are fixed by the constructor and shared by every method.
     /// </summary>
-    public class dalAppendInformation
+    public partial class dalAppendInformation
     {
         private Database database;
         private string strMessage;

@@ -7,7 +7,7 @@ namespace DAL
 	/// <summary>
 	/// Summary description for dalArbitrage.
 	/// </summary>
-	public class dalArbitrageInterest
+	public partial class dalArbitrageInterest
 	{
 		private string gcErrormessage;
 		/// <summary>
@@ -103,7 +103,7 @@ namespace DAL
 	    /// <summary>
     /// This class is used to get bill vs financial data discrepancy check
     /// </summary>
-    public class dalBillFinancialDataCheck
+    public partial class dalBillFinancialDataCheck
     {
         /// <summary>
         /// variable to store error message
@@ -177,7 +177,7 @@ namespace DAL
     /// <summary>
     /// This class is used to get Client(s) Brokerage Slab Detail.
     /// </summary>
-    public class DALClientBrokerageSlabDetail
+    public partial class DALClientBrokerageSlabDetail
     {
         /// <summary>
         /// Ldcommon.ldclasslibrary objLdclasslibrary will be used to store the connection 

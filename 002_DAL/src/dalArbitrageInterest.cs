@@ -13,7 +13,7 @@ namespace DAL
     /// Management reports for arbitrage interest and institutional turnover brokerage; each call
     /// logs an audit history entry before running.
     /// </summary>
-    public class dalArbitrageInterest : DalDispose
+    public partial class dalArbitrageInterest : DalDispose
     {
         string lcErrorMessage;
         private ldclasslibrary ld = null;

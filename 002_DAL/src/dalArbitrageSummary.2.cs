@@ -4,7 +4,6 @@ using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
-using Arbitrage;
 
 namespace DAL
 {

@@ -2,8 +2,6 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Data;
-using EntityDAL;
-using ORM.Core;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;

@@ -4,7 +4,6 @@ using Ldcommon;
 using Auditreports;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using initconnect;
 using Model;
 namespace DAL
 {

@@ -11,7 +11,7 @@ namespace DAL
     /// Data access for three audit reports. Each call logs an access-history entry, runs the
     /// report, raises any error the report library left behind, then closes the connection.
     /// </summary>
-    public class dalAuditBranchMaster : DalDispose
+    public partial class dalAuditBranchMaster : DalDispose
     {
         #region Private members
         private Microsoft.Practices.EnterpriseLibrary.Data.Database lDatabaseServer;

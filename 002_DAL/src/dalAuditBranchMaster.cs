@@ -14,7 +14,7 @@ namespace DAL
     /// <summary>
     /// Fetches audit reports. Each request is recorded in option history before its report runs.
     /// </summary>
-    public class dalAuditBranchMaster
+    public partial class dalAuditBranchMaster
     {
         //Variables
         Database objdb;

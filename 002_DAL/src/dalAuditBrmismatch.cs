@@ -3,7 +3,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 using Model;
-using initconnect;
 using Auditreports;
 using LD = DAL.dalLDClassLibrary;
 

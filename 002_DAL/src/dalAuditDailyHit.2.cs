@@ -4,7 +4,6 @@ using System;
 using System.Data;
 using System.Text;
 using Ldcommon;
-using BLL;
 using Auditreports;
 using Model;
 using System.Data.Common;

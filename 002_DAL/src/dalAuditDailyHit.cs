@@ -7,7 +7,6 @@ namespace DAL
     using System.Text;
     using Ldcommon;
     using Model;
-    using initconnect;
     using Auditreports;
     using LD = DAL.dalLDClassLibrary;
 

@@ -2,7 +2,7 @@ using System;
 using System.Data;
 namespace DAL
 {
-    public class dalAutoBeneficiary : DalDispose
+    public partial class dalAutoBeneficiary : DalDispose
     {
         
         #region Private Variables

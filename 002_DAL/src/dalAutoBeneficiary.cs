@@ -7,13 +7,11 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 
 using Ldcommon;
-using Ldmasters;
 using Autobeneficiary;
-using AldeRia;
 
 namespace DAL
 {
-	public class dalAutoBeneficiary
+	public partial class dalAutoBeneficiary
 	{
 		private string gcErrormessage;
 		

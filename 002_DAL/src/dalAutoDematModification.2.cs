@@ -9,7 +9,7 @@ namespace DAL {
 /// Data access for the demat modification option. Each public method releases the loCommon
 /// connection in its finally block before returning or throwing.
 /// </summary>
-public class dalAutoDematModification : DalDispose {
+public partial class dalAutoDematModification : DalDispose {
     #region Constructor and Private variables
 
     private Database lcDB;

@@ -1,4 +1,3 @@
-using AldeRia;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;
@@ -14,7 +13,7 @@ namespace DAL
     /// oLdClassPitch, which reports failure in gcErrormessage instead of throwing, so each method
     /// reads that message right after the call.
     /// </summary>
-    public class dalAutoDematModification
+    public partial class dalAutoDematModification
     {
         private Database database;
         private modUser currUserObj;

@@ -1,6 +1,5 @@
 using System.Data;
 using Model;
-using ldbackofficeclass;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 

@@ -9,7 +9,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalBankMaster : DalDispose
+    public partial class dalBankMaster : DalDispose
     {
         Database objData;
      

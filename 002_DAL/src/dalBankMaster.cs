@@ -10,7 +10,7 @@ using Ldcommon;
 
 namespace DAL
 {
-  public class dalBankMaster
+  public partial class dalBankMaster
  {
 
         #region Global Variable declaration;

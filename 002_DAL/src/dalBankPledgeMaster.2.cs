@@ -12,7 +12,7 @@ namespace DAL
     /// <summary>
     /// Reads and writes bank pledgee masters and their scrip lists for the current user's firm.
     /// </summary>
-    public class dalBankPledgeMaster : DalDispose
+    public partial class dalBankPledgeMaster : DalDispose
     {
         private Database qDataBase = null;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Model.modUser _CurrUserObj;

@@ -15,7 +15,7 @@ namespace DAL
     /// Reads and writes pledgee banks and their accepted scrips in per-firm tables. Each public
     /// read or save first writes an OptionHistory entry with the matching package call text.
     /// </summary>
-    public class dalBankPledgeMaster
+    public partial class dalBankPledgeMaster
     {
         private Database _database;
         Model.modUser _CurrUserObj = null;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Ldadmin;
 
 
 using Model;

@@ -8,7 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class dalBankRecoStatement : DalDispose
+    public partial class dalBankRecoStatement : DalDispose
     {
         private Database database;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -1,6 +1,3 @@
-using BLL;
-using AldeRia;
-using AldeRia.genericfunction;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -7,9 +7,7 @@ namespace DAL
     using System.Diagnostics;
     using System.Text.RegularExpressions;
     using System.Reflection;
-    using Ldplus.DBConnection;
     using Ldcommon;
-    using AldeRia;
     using System.IO;
     using Oracle.ManagedDataAccess.Client;
 

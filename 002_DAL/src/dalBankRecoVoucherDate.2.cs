@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 
 namespace DAL
 {
-    public class dalBankRecoVoucherDate : DalDispose
+    public partial class dalBankRecoVoucherDate : DalDispose
     {
         private Database dbAldeRia = null;
         private modUser currUser = null;

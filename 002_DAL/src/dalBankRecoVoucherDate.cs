@@ -6,7 +6,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalBankRecoVoucherDate
+    public partial class dalBankRecoVoucherDate
     {
         private Database Mdatabase = null;
         private modUser _objCurrUser = null;

@@ -4,11 +4,8 @@ using System.Data.Common;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
-using Arbitrage;
-using AldeRia;
 using Shortage;
 using genericfunctions;
-using Titan;
 
 namespace DAL
 {
@@ -16,7 +13,7 @@ namespace DAL
 	/// Class Name : dalBasketBreakup
 	/// Purpose    : To get Basket Breakup
 	/// </summary>
-	public class dalBasketBreakup : DalDispose
+	public partial class dalBasketBreakup : DalDispose
 	{
 		Database moDatabase = null;
 		Ldcommon.ldclasslibrary moLdclass = null;

@@ -2,11 +2,10 @@ using System;
 using DAL;
 using System.Data;
 using System.Data.Common;
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 namespace DAL
 {
-	public class dalBenToClient : DalDispose
+	public partial class dalBenToClient : DalDispose
 	{
 		private string mMsg;
 		private Database database;

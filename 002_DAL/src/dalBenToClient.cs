@@ -8,12 +8,10 @@ using Model;
 
 using Ldcommon;
 using beneficiarytoclient;
-using AldeRia;
-using Ldmasters;
 
 namespace DAL
 {
-	public class dalBenToClient
+	public partial class dalBenToClient
 	{
 		private string gcErrormessage;
 		private Database goDatabase;

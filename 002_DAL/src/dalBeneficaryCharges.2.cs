@@ -5,15 +5,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Text;
-using BLL;
 using Ldcommon;
-using AldeRia;
 using dalvezo;
 using Model;
 using contract;
-using Bradelin;
 using cashandjournal;
-using ftpservertransfer;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 
@@ -23,7 +19,7 @@ namespace DAL
     /// Each public method closes the shared ldClass connection in its finally block. Any method
     /// that runs a query afterwards calls Initconnection again first.
     /// </summary>
-    public class dalBeneficaryCharges : DalDispose
+    public partial class dalBeneficaryCharges : DalDispose
     {
 
         private Database db = null;

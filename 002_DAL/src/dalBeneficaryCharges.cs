@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using Bel.Common;
 using System.Data;
 using System.Data.Common;
 using System.IO;
@@ -10,7 +9,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalBeneficaryCharges
+    public partial class dalBeneficaryCharges
     {
         #region Variable Declarations
         private Microsoft.Practices.EnterpriseLibrary.Data.Database objLdccLibDB;

@@ -1,4 +1,3 @@
-using BLL;
 using System;
 using System.Data;
 using System.Data.Common;
@@ -16,7 +15,7 @@ namespace DAL
    /// Each instance owns one library object whose connection the constructor initialises. The
    /// report and instruction methods kill that connection in finally, on success and failure alike.
    /// </summary>
-   public class dalBeneficiaryHolding : DalDispose
+   public partial class dalBeneficiaryHolding : DalDispose
    { 
 
        private Database loDatabase;

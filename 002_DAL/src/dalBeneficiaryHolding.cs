@@ -1,31 +1,15 @@
 #region Directives
 using System;
 using System.Data;
-using LDQuery;
 using System.Data.SqlClient;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using DBConnect;
-using dbConnect;
-using LDQRY;
-using AldeRia;
 using Inspection;
 using dematInstructions;
 using System.Data.SqlTypes;
-using LdCDSLSLDll;
-using ftp;
-using ldapplication;
 using System.Security.Cryptography.X509Certificates;
-using CryptoAPI;
-using NSDLnsdlxmls;
-using notifyEmailMessage;
-using LdOnlineCSL;
-using schema_hosttocompany_txn_req;
-using schema_update_txn_request;
 using Microsoft.VisualBasic;
-using bdpCDSL;
-using LDRakshakDll;
 #endregion
 namespace DAL
 {
@@ -33,7 +17,7 @@ namespace DAL
     /// Fetches holdings and stock ageing, builds the daily holding and zero-balance files, and
     /// prepares transfer instructions. Each operation logs to history through dalLDClassLibrary.
     /// </summary>
-    public class dalBeneficiaryHolding
+    public partial class dalBeneficiaryHolding
     {
         #region Globle Variable
         Database loDatabase;

@@ -1,6 +1,3 @@
-using dboperations;
-using LDcommon;
-using Ldmasters;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;
@@ -16,7 +13,7 @@ namespace DAL
     /// Reads branch and beneficiary-account mappings for the current user's firm and stores new
     /// mappings.
     /// </summary>
-    public class dalBeneficiaryIDMap : DalDispose
+    public partial class dalBeneficiaryIDMap : DalDispose
     {
         Database _FirmDB;
 

@@ -10,7 +10,7 @@ namespace DAL
     /// <summary>
     /// Maps branch beneficiary accounts of the user's firm to depository participant IDs and codes.
     /// </summary>
-    public class dalBeneficiaryIDMap
+    public partial class dalBeneficiaryIDMap
     {
 
         private Database objDB;

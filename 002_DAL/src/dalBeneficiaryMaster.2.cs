@@ -6,7 +6,7 @@ namespace DAL
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Model;
 
-    public class dalBeneficiaryMaster : DalDispose
+    public partial class dalBeneficiaryMaster : DalDispose
     {
         private Database db;
         private Model.modUser currUserObj;

@@ -8,7 +8,7 @@ using System.Web.Security;
 
 namespace DAL
 {
-    public class dalBeneficiaryMaster
+    public partial class dalBeneficiaryMaster
     {
         #region Declaration Section
         private Database lcDatabaseObj;

@@ -6,14 +6,8 @@ using System.Text;
 using System.Diagnostics;
 using Model;
 using Ldcommon;
-using DBHelper;
-using ErrorHelper;
-using BLL;
 using DAL.DBConnection;
-using Ldmasters;
-using Stkgainloss;
 using DAL.DALHelper;
-using Stockacrosscategories;
 
 namespace DAL
 {

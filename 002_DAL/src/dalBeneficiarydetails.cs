@@ -11,7 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 namespace DAL
 {
     /// <summary>Data Access Layer corresponding to poatransaction module</summary>
-    public class dalBeneficiarydetails : DalDispose
+    public partial class dalBeneficiarydetails : DalDispose
     {
         private Database ddbLoginDb;
         private modUser mvarCurrUserObj;

@@ -1,6 +1,4 @@
 using Ldcommon;
-using AldeRia;
-using Ldmasters;
 using CorporateBenefits;
 using Oracle.ManagedDataAccess.Client;
 using System;
@@ -16,7 +14,7 @@ using System.Text.RegularExpressions;
 
 namespace DAL
 {
-    public class dalBeneficiarydivallocation : DalDispose
+    public partial class dalBeneficiarydivallocation : DalDispose
     {
         #region "Declaration Part"
 

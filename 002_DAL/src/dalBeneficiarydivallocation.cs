@@ -9,7 +9,7 @@ using System.Globalization;
 
 namespace DAL
 {
-	public class dalBeneficiarydivallocation
+	public partial class dalBeneficiarydivallocation
 	{
 		private Database dbObj;
 		private string gcErrorMessage;

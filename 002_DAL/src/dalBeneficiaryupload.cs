@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
-using AldeRia;
 using Ldcommon;
 
 namespace DAL

@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using Ldmasters;
-using Symphony.DAL;
 
 namespace DAL
 {
@@ -14,7 +12,7 @@ namespace DAL
     /// holds one user, one Database and one clsInitLibrary, all set up only in the constructor and
     /// reused by every method.
     /// </summary>
-    public class dalBenificiaryToPool : DalDispose
+    public partial class dalBenificiaryToPool : DalDispose
     {
         private Database database = null;
         private Model.modUser vmCurrUserObj;

@@ -7,12 +7,9 @@ using System.Data.Common;
 using Model;
 using System.Runtime.InteropServices;
 using System.Data.OleDb;
-using Ldorders;
-using CustomerCashMargin;
-using Ldmasters;
 namespace DAL
 {
-    public class dalBenificiaryToPool
+    public partial class dalBenificiaryToPool
     {
         private Database dbconn;
         private string errorMsg;

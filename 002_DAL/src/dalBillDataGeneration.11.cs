@@ -9,7 +9,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalBillDataGeneration : DalDispose
+    public partial class dalBillDataGeneration : DalDispose
     {
         #region "Declaration"
         Database DBEnterprise;

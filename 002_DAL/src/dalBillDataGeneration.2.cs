@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using LD.Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 

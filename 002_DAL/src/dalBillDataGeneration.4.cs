@@ -6,7 +6,6 @@ using System.Data.Common;
 using Model;
 using System.Data.SqlClient;
 using System.Resources;
-using AldeRia;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 

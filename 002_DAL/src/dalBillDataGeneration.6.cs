@@ -4,12 +4,8 @@ using System.Data;
 using System.Data.Common;
 using Model;
 using System.Data.SqlClient;
-using initConnect;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using LdCDSLSLDll;
-using LDRakshakDll;
-using BLL.ALMBlock;
 namespace DAL
 {
     public partial class dalBillDataGeneration

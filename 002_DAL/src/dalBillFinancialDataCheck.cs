@@ -1,4 +1,3 @@
-using billplusfinanceplustran;
 using DAL;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -12,7 +11,7 @@ namespace DAL
     /// <summary>
     /// Checks bill data against financial data over a date range and logs the run under option 572.
     /// </summary>
-    public class dalBillFinancialDataCheck : DalDispose
+    public partial class dalBillFinancialDataCheck : DalDispose
     {
         string lcErrorMessage;
         private ldclasslibrary ld = null;

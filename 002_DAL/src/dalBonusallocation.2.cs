@@ -1,6 +1,5 @@
 namespace DAL
 {
-    using BLL;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Ldcommon;
     using Model;
@@ -18,7 +17,7 @@ namespace DAL
     using System.Reflection.Emit;
 
 
-    public class dalBonusallocation : DalDispose
+    public partial class dalBonusallocation : DalDispose
     {
         private Database _database;
         modUser _Mod_User;

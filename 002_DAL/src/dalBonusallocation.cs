@@ -16,7 +16,7 @@ namespace DAL
     // ***********************************
 
 
-    public class dalBonusallocation
+    public partial class dalBonusallocation
     {
         private Database db;
         private String gcErrormessage;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Model;
-using AldeRia;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 

@@ -7,9 +7,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
 using Model;
 using Ldcommon;
-using BLL;
 using DAL;
-using AldeRia;
 
 namespace DAL
 {

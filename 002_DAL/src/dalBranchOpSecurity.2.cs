@@ -10,11 +10,10 @@ using System.Data.SqlTypes;
 using System.ServiceModel;
 using System.IO;
 using Oracle.ManagedDataAccess.Client;
-using ftpservertransfer;
 
 namespace DAL
 {
-    public class dalBranchOpSecurity : DalDispose
+    public partial class dalBranchOpSecurity : DalDispose
     {
         private Database db;
         private string _sErrMsg;

@@ -15,7 +15,7 @@ namespace DAL
     /// currUser.FirmNumber and pass exceptions to the caller. The save methods return "Passed" on
     /// success or the exception message on failure.
     /// </summary>
-    public class dalBranchOpSecurity
+    public partial class dalBranchOpSecurity
     {
         private Database _objDatabase;
         private string lcQuery;

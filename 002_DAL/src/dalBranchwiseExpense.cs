@@ -10,7 +10,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class dalBranchwiseExpense : DalDispose
+    public partial class dalBranchwiseExpense : DalDispose
     {
         private modUser mvarCurrUserObj;
         private string mvarErrorm;

@@ -12,7 +12,7 @@ namespace DAL
     /// Data access for the partner API: client code lookup, statement strings and contract files.
     /// Each public method releases the constructor's connection in its finally block.
     /// </summary>
-    public class dalBritevanApi
+    public partial class dalBritevanApi
     {
         #region Private variables
 

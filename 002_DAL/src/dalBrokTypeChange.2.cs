@@ -8,10 +8,9 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
-using BLL;
 namespace DAL
 {
-    public class dalBrokTypeChange : DalDispose
+    public partial class dalBrokTypeChange : DalDispose
     {
         #region "Variable Declaration Block"
 

@@ -1,6 +1,6 @@
 namespace DAL
 {
-    public class dalBrokTypeChange
+    public partial class dalBrokTypeChange
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database db = null;
         private System.DateTime dtCurDate;

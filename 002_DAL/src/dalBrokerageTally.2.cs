@@ -4,17 +4,13 @@ using System.Data;
 using Model;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using AldeRia;
-using Contract;
 using System.Data.SqlClient;
 using System.Linq;
 using System.CodeDom;
 using MySql.Data.MySqlClient;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
-using LdCdsl;
 using System.ServiceModel;
-using Ftapicall;
 using System.Web.UI;
 
 namespace DAL
@@ -24,7 +20,7 @@ namespace DAL
     /// opened by the constructor is released after the first public call on an instance.
     /// getExchObligationData opens a fresh connection for each exchange instead.
     /// </summary>
-    public class dalBrokerageTally : DalDispose
+    public partial class dalBrokerageTally : DalDispose
     {
         #region "Fields"
         private Database Gcmd;

@@ -5,7 +5,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System.Data.Common;
 
-using Obligation;
 using Intersettle;
 
 namespace DAL
@@ -14,7 +13,7 @@ namespace DAL
     /// Holds one library connection context per instance; the constructor opens it and every public
     /// method kills it in its finally block, whether the call succeeds or throws.
     /// </summary>
-    public class dalBrokerageTally
+    public partial class dalBrokerageTally
     {
         private Database db;
         Model.modUser _CurrUserObj;

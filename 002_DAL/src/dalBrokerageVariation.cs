@@ -15,7 +15,7 @@ namespace DAL
    /// Data access for saving brokerage and extra-charge code changes. The constructor opens the
    /// connection that both save methods use.
    /// </summary>
-   public class dalBrokerageVariation : DalDispose
+   public partial class dalBrokerageVariation : DalDispose
     {
         Database Db;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

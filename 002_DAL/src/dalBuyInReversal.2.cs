@@ -1,4 +1,3 @@
-using LDQuery;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
@@ -16,7 +15,7 @@ namespace DAL
     /// Data access for buy-in reversals of short deliveries; each public call logs to option
     /// history, then calls the library, then kills the shared connection.
     /// </summary>
-    public class dalBuyInReversal : DalDispose
+    public partial class dalBuyInReversal : DalDispose
     {
 
         #region Declaration

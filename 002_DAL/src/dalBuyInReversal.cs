@@ -13,7 +13,7 @@ using System.Text.RegularExpressions;
 
 namespace DAL
 {
-    public class dalBuyInReversal
+    public partial class dalBuyInReversal
     {
         #region Private Member Declaration  
         private Database _objDB = null;

@@ -18,7 +18,7 @@ namespace DAL
     /// Lists and saves ELTALIO terminal registrations in the CAPITAL segment, writing an audit entry
     /// for each action.
     /// </summary>
-    public class dalCTCLterminal : DalDispose
+    public partial class dalCTCLterminal : DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database moDatabase;
         private modUser CurrUserObj { get; set; }

@@ -13,7 +13,7 @@ namespace DAL
     /// procedure, builds the active-terminal listing query, and writes each action to the audit
     /// history.
     /// </summary>
-    public class dalCTCLterminal
+    public partial class dalCTCLterminal
     {
         private Database db;
         private string logfilename;

@@ -3,14 +3,13 @@ using System;
 using System.Data;
 using Model;
 
-using Ldconfiguration;
 using System.ServiceModel.Channels;
 using System.Data.Common;
 using System.Data.OleDb;
 
 namespace DAL
 {
-    public class dalCarryForwardBrokerage : DalDispose
+    public partial class dalCarryForwardBrokerage : DalDispose
     {
         private Database _currDB;
         Ldcommon.ldclasslibrary ldclib = null;

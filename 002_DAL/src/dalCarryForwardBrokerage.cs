@@ -7,7 +7,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalCarryForwardBrokerage
+    public partial class dalCarryForwardBrokerage
     {
         #region "Constructor"
 

@@ -3,14 +3,13 @@ using Model;
 using System.Data.Common;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using AldeRia;
 
 namespace DAL
 {
     /// <summary>
     /// Data Access Logic class for Cash Bank Checker Maker
     /// </summary>
-    public class dalCashBankChkrMaker : DalDispose
+    public partial class dalCashBankChkrMaker : DalDispose
     {
         #region Declarations
 

@@ -10,7 +10,7 @@ namespace DAL
     /// Fetches the cash/bank maker-checker report. It can also fetch it for an earlier financial
     /// year and then restore the current one.
     /// </summary>
-    public class dalCashBankChkrMaker
+    public partial class dalCashBankChkrMaker
     {
         private Database db;
         private string errstr;

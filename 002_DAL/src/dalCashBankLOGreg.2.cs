@@ -4,14 +4,13 @@ using Model;
 using System.Data.Common;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using AldeRia;
 
 namespace DAL
 {
     /// <summary>
     /// Data Access Logic class for Cash Bank LO-GReg
     /// </summary>
-    public class dalCashBankLOGreg : DalDispose
+    public partial class dalCashBankLOGreg : DalDispose
     {
         #region Declarations
 

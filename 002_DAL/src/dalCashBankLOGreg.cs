@@ -3,17 +3,15 @@ using Model;
 using System;
 using System.Data;
 using System.Data.Common;
-using AldeRia;
 using Ldcommon;
 using cashandjournal;
-using ftpservertransfer;
 namespace DAL
 {
     /// <summary>
     /// Data access for the logistic cash/bank register, bank-reconciliation update statements,
     /// receipt imports and file uploads.
     /// </summary>
-    public class dalCashBankLOGreg
+    public partial class dalCashBankLOGreg
     {
         #region Member variables
         private Database db;

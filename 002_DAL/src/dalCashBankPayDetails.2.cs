@@ -1,6 +1,4 @@
 #region List of NameSpace
-using JournalEntry;
-using AldeRia.DAL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 using cashandjournal;
@@ -9,18 +7,15 @@ using Oracle.ManagedDataAccess.Types;
 using System;
 using System.Collections.Generic;
 using System.Data;
-using initconnect;
 using System.Data.Common;
 using System.Runtime.InteropServices;
-using Ldclass;
 using System.IO;
 using Ldcommon;
-using Bll;
 using System.Linq;
 #endregion
 namespace DAL
 {
-    public class dalCashBankPayDetails : DalDispose
+    public partial class dalCashBankPayDetails : DalDispose
     {
         #region Global variable
         Database database;

@@ -12,7 +12,7 @@ namespace DAL
     /// This saves cash, bank and journal vouchers through stored procedures. Each call logs and
     /// records usage history for the current user's firm.
     /// </summary>
-    public class dalCashBankPayDetails
+    public partial class dalCashBankPayDetails
     {
         #region Variable Declaration
 

@@ -5,7 +5,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class dalCashBankRegi: DalDispose
+    public partial class dalCashBankRegi: DalDispose
     {
         private Database mdatabase;
         private Model.modUser oCurrUserLocal;

@@ -3,11 +3,8 @@ using Model;
 using System;
 using System.Data;
 using System.Data.Common;
-using AldeRia;
 using Ldcommon;
 using cashandjournal;
-using cashbankdetails;
-using ftpservertransfer;
 using System.Collections.Generic;
 
 
@@ -19,7 +16,7 @@ namespace DAL
     /// Data access for the cash/bank register and its summary. It also has the same reconciliation
     /// statement builders and upload as the logistic register.
     /// </summary>
-    public class dalCashBankRegi
+    public partial class dalCashBankRegi
     {
         #region Member variables
         private Database db;

@@ -5,7 +5,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class dalCashBankStatement : DalDispose
+    public partial class dalCashBankStatement : DalDispose
     {
         private Database mdatabase;
         private Model.modUser oCurrUserLocal;

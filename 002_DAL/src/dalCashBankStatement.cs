@@ -9,7 +9,7 @@ using Bankreco;
 
 namespace DAL
 {
-    public class dalCashBankStatement
+    public partial class dalCashBankStatement
     {
         private Database mDb;
         private string mcErrormsg;

@@ -14,11 +14,10 @@ using System.Diagnostics;
 using Model;
 using System.Data.OleDb;
 using DAL;
-using AldeRia;
 
 namespace DAL
 {
-    public class dalCashCollaterals: DalDispose
+    public partial class dalCashCollaterals: DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database db;
         public dalCashCollaterals(Model.modUser vCurrUserObj)

@@ -1,19 +1,16 @@
-using DALRakshak.customized;
-using DALRakshak.fsClass;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
 using System.Data.SqlClient;
 using Model;
 using System.Web;
-using LDClassLibrary;
 
 namespace DAL
 {
     /// <summary>
     /// dalCashCollaterals
     /// </summary>
-    public class dalCashCollaterals
+    public partial class dalCashCollaterals
     {
         #region "Declaration"
         Database database;

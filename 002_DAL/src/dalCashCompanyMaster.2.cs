@@ -1,7 +1,6 @@
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using BLLReport;
 using scripbookactivation;
 using System;
 using System.Data;
@@ -12,7 +11,7 @@ using System.IO;
 
 namespace DAL
 {
-    public class dalCashCompanyMaster : DalDispose
+    public partial class dalCashCompanyMaster : DalDispose
     {
         private Database mobjLDrfdb;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -7,7 +7,7 @@ using System.IO;
 
 namespace DAL
 {
-    public class dalCashCompanyMaster
+    public partial class dalCashCompanyMaster
     {
         //Create database object of excution database
         //as well as current user object

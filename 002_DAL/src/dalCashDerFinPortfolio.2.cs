@@ -1,16 +1,13 @@
 using System;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using BLL;
 using Model;
 using System.Data.Common;
-using ldCommon;
-using cnb_libCommand;
 using commonregister;
 
 namespace DAL
 {
-    public class dalCashDerFinPortfolio : DalDispose
+    public partial class dalCashDerFinPortfolio : DalDispose
     {
         private Database _database;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
 using Model;
-using Ldmasters;
 using Ldcommon;
-using globalreports;
 using System.IO;
 
 
@@ -13,7 +11,7 @@ namespace DAL
     /// Builds client lists and the cash and derivative financial portfolio through globaldetails,
     /// sharing one connection object opened in the constructor.
     /// </summary>
-    public class dalCashDerFinPortfolio
+    public partial class dalCashDerFinPortfolio
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database db;
         Ldcommon.ldclasslibrary objAldeRia = null;

@@ -5,9 +5,7 @@ using System.Data.Common;
 using System.Linq;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Ldoracle;
 
-using BLL;
 #endregion
 
 namespace DAL

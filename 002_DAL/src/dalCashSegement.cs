@@ -1,9 +1,4 @@
-using CustomFields;
-using LDCommon;
 using Ldcommon;
-using LDExceptions;
-using LDModel;
-using LDSettlementjv;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;

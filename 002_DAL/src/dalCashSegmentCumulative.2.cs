@@ -5,9 +5,7 @@ using System.Data.OleDb;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using BLL;
 using Model;
-using BSE.Ref;
 
 using DAL;
 using System.Diagnostics;
@@ -21,7 +19,7 @@ namespace DAL
     /// menu history. Its finally block disposes the engines and passes objLDCommon to
     /// DBConnection.Kill.
     /// </summary>
-    public class dalCashSegmentCumulative : DalDispose
+    public partial class dalCashSegmentCumulative : DalDispose
     {
         Database _Db;
 

@@ -6,11 +6,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data;
 using Sydalia;
-using schilcustomization;
 using Model;
-using globalreports;
-using bllAccount;
-using StockBrokingMiddleground.DataSets;
 namespace DAL
 {
     /// <summary>
@@ -19,7 +15,7 @@ namespace DAL
     /// errors back from it. Most methods end the session in a finally block, so one instance serves
     /// one report call.
     /// </summary>
-    public class dalCashSegmentCumulative
+    public partial class dalCashSegmentCumulative
     {
         /// <summary>
         /// Database handle resolved for the current user. The report methods here go through the

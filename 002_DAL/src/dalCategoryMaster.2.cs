@@ -9,7 +9,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalCategoryMaster : DalDispose
+    public partial class dalCategoryMaster : DalDispose
     {
         private Database _objDatabase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

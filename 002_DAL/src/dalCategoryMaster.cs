@@ -10,7 +10,7 @@ namespace DAL
     /// Builds lookup query text, writes approving-person mappings and cheque-return rules inside
     /// transactions, and runs the category stored procedure, all scoped to the current user's firm.
     /// </summary>
-    public class dalCategoryMaster
+    public partial class dalCategoryMaster
     {
         Model.modUser mvarCurrUserObj;
         /// <summary>

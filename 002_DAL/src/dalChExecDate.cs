@@ -6,8 +6,6 @@ using System.Linq;
 using System.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Velnonor;
-using Common;
 
 namespace DAL
 {
@@ -16,7 +14,7 @@ namespace DAL
     /// Intersettle.HoldandIntersettle. The action is logged first, then the error message is
     /// checked.
     /// </summary>
-    public class dalChExecDate
+    public partial class dalChExecDate
     {
         private Database database;
         private modUser currUserObj;

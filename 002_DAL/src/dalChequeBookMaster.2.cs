@@ -9,7 +9,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class dalChequeBookMaster : DalDispose
+    public partial class dalChequeBookMaster : DalDispose
     {
         Database db;
 

@@ -12,7 +12,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalChequeBookMaster
+    public partial class dalChequeBookMaster
     {
         private Database objDatabase;
         private modUser mvarCurrUserObj;

@@ -5,7 +5,6 @@ using System.Reflection;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using spanmargin;
 using paymentrelease;
 using jalletro;
 using Inspection;
@@ -17,7 +16,7 @@ namespace DAL
     /// DBConnection.Kill in its finally block, whether or not the call failed. Results are held in
     /// the shared _SourceData field, which each call overwrites.
     /// </summary>
-    public class dalChequesDishonour : DalDispose
+    public partial class dalChequesDishonour : DalDispose
     {
 
         Model.modUser _CurrUserObj;

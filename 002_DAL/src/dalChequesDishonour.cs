@@ -1,18 +1,12 @@
 #region
 using Ldcommon;
 using System;
-using FundReportModels;
-using FundReports.Repositories;
-using FundReports.Models;
 using Model;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data.OleDb;
-using DatabaseUtility;
 using System.Linq;
-using LD.Model;
-using _System;
 
 
 
@@ -25,7 +19,7 @@ namespace DAL
     /// report component with the shared _objLib, and turns a non-empty _objLib.gcErrormessage into
     /// an exception.
     /// </summary>
-    public class dalChequesDishonour
+    public partial class dalChequesDishonour
     {
         #region Variables
 

@@ -16,7 +16,7 @@ namespace DAL
 	/// Data access for cheque-return memos. The constructor opens the connection held in
 	/// _objldclass, and each of the three data methods kills it in its finally block.
 	/// </summary>
-	public class dalChqRetDetails : DalDispose
+	public partial class dalChqRetDetails : DalDispose
 	{
 		Database database;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -13,7 +13,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
 {
-    public class dalChqRetDetails
+    public partial class dalChqRetDetails
     {
         Database dbTrnasaction;
         private string ErrorInfo;

@@ -8,11 +8,7 @@ using System.Text;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Symphony;
-using BLL;
 using scripbookactivation;
-using AldeRia;
-using rmsfee;
 
 namespace DAL
 {
@@ -20,7 +16,7 @@ namespace DAL
     /// Data access for market-rate, margin and fee file imports. Each public method works through a
     /// list of file records and reports each result in that record's CRESPONSEMSG.
     /// </summary>
-    public class dalClMktRateImp : DalDispose
+    public partial class dalClMktRateImp : DalDispose
     {
         Database currDatabase;
         string lcModuleName;

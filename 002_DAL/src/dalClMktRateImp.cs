@@ -6,9 +6,7 @@ using Model;
 using System.Data;
 using System.Data.OleDb;
 using System.Data.Common;
-using LDRakshakDll;
 using Ldcommon;
-using weblogin;
 using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
@@ -17,7 +15,7 @@ namespace DAL
     /// Importing Exchange RMSCSV file.
     /// Importing Havala Rate file
     /// </summary>
-    public class dalClMktRateImp
+    public partial class dalClMktRateImp
     {
         #region declaration
         private Microsoft.Practices.EnterpriseLibrary.Data.Database db;

@@ -10,7 +10,7 @@ namespace DAL
     /// Data access for client commodity items, the online payment gateway settings and bank codes.
     /// Every call runs against the database chosen for the user given to the constructor.
     /// </summary>
-    public class dalClientCommodityItemModification
+    public partial class dalClientCommodityItemModification
     {
         private Database db;
         private Model.modUser _CurrUserObj;

@@ -3,7 +3,6 @@ using System.Data;
 using Model;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Ldmasters;
 using Ldcommon;
 
 namespace DAL
@@ -12,7 +11,7 @@ namespace DAL
     /// Data access for client commodity settings and per-firm payment gateway preferences. Every
     /// query runs against the database chosen for the user given to the constructor.
     /// </summary>
-    public class dalClientCommodityItemModification
+    public partial class dalClientCommodityItemModification
     {
         private Database db;
         string errorMessage;

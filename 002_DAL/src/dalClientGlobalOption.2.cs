@@ -5,7 +5,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class dalClientGlobalOption : DalDispose
+    public partial class dalClientGlobalOption : DalDispose
     {
         private Database database;
         private Model.modUser currUser;

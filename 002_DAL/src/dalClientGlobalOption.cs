@@ -1,4 +1,3 @@
-using AldeRia.dal;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
@@ -14,7 +13,7 @@ namespace DAL
     /// Saves the client-wide global options through a stored procedure and reports the outcome as
     /// text instead of throwing.
     /// </summary>
-    public class dalClientGlobalOption
+    public partial class dalClientGlobalOption
     {
         private Database DataBaseObj;
         private string errMsg;

@@ -3,7 +3,7 @@ using System.Data;
 
 namespace DAL
 {
-	public class dalClientIdModification : DalDispose
+	public partial class dalClientIdModification : DalDispose
 	{
 		private Ldcommon.ldclasslibrary ldLibrary = null;
 

@@ -12,7 +12,7 @@ namespace DAL
     /// finally block, even when it throws, so a later call on the same instance runs after that
     /// Kill.
     /// </summary>
-    public class dalClientIdModification
+    public partial class dalClientIdModification
     {
         Ldcommon.ldclasslibrary gobjldcommon = null;
         Model.modUser objCurruser = null;

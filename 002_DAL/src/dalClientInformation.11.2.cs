@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Windows;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.ServiceModel;
-using AldeRia.dal;
 using System.Runtime.Serialization.Formatters.Binary;
 using MySql.Data.MySqlClient;
 using Oracle.ManagedDataAccess.Client;          

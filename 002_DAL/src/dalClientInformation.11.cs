@@ -5,8 +5,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data;
 using Model;
-using BLL;
-using DataAccess;
 
 namespace DAL
 {

@@ -1,12 +1,9 @@
-using AldeRia;
 using System;
 using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using NSE;
-using BSE;
 using Model;
 using System.Data.SqlClient;
  

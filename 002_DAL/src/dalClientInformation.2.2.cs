@@ -2,11 +2,9 @@ using System;
 using System.Linq;
 using System.Text;
 using System.Data;
-using LDMFI;
 using Microsoft.VisualBasic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
-using LDApp;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace DAL

@@ -11,7 +11,7 @@ using System.ServiceModel;
 
 namespace DAL
 {
-    public class dalClientMasterBrokerage : DalDispose
+    public partial class dalClientMasterBrokerage : DalDispose
     {
         Database mobjDB;
 

@@ -16,7 +16,7 @@ namespace DAL
     /// Reads client brokerage charge setups and code masters, and saves amended brokerage rates,
     /// for the firm of the current user.
     /// </summary>
-    public class dalClientMasterBrokerage
+    public partial class dalClientMasterBrokerage
     {
         private Database gcDB;
         private string gcconnetionstring;

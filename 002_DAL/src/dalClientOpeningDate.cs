@@ -5,7 +5,6 @@ using Model;
 using Ldcommon = LDRakshakDll.LDCommon;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using customized.adminview;
 using System.ServiceModel;
 using System.Collections.Generic;
 
@@ -16,7 +15,7 @@ namespace DAL
     /// messages. The constructor opens the connection held in lcLdclass. Each fetch method passes
     /// lcLdclass to DBConnection.Kill in its finally block, whether it succeeds or throws.
     /// </summary>
-    public class dalClientOpeningDate
+    public partial class dalClientOpeningDate
     {
         private Model.modUser _CurrUserObj;
         private Ldcommon.ldclasslibrary lcLdclass = null;

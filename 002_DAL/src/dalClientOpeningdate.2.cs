@@ -6,14 +6,12 @@ using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using u = genericfunctions.genfunction;
 using Model;
-using Symphony.Core;
-using DSE;
 using Sydalia;
 using System.ServiceModel;
 
 namespace DAL
 {
-    public class dalClientOpeningDate : DalDispose
+    public partial class dalClientOpeningDate : DalDispose
     {
         #region"Private Variables"
         private Model.modUser CurrUserObj { get; set; }

@@ -1,4 +1,3 @@
-using BLL;
 using Ldcommon;
 using Model;
 using System;

@@ -15,7 +15,7 @@ namespace DAL
     /// Implements the <see cref="DAL.DalDispose"/>
     /// </summary>
     /// <seealso cref="DAL.DalDispose"/>
-    public class dalClientRiskTemplate : DalDispose
+    public partial class dalClientRiskTemplate : DalDispose
     {
         /// <summary>
         /// The current database

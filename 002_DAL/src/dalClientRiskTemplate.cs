@@ -15,7 +15,7 @@ namespace DAL
     /// queries use loCommon.gcConn, while the simple reads use the Enterprise Library
     /// currentDatabase.
     /// </summary>
-    public class dalClientRiskTemplate
+    public partial class dalClientRiskTemplate
     {
         private ldclasslibrary loCommon = null;
         private modUser loUser = null;

@@ -5,20 +5,13 @@ using Ldcommon;
 using System.Data;
 using Model;
 using System.Data.SqlClient;
-using BLL;
-using DAL.Schemas;
-using Solvemex.Ld2.Brokerage;
 using System.Data.Common;
-using ftpservertransfer;
-using LDRakshakDll;
 using Model.DependencyInjection;
-using Formula;
-using Ld.Instrumentation;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-	public class dalClientScripAdditionalMargin : DalDispose
+	public partial class dalClientScripAdditionalMargin : DalDispose
 	{
 		#region Private variables
 		private Database mdatabase;

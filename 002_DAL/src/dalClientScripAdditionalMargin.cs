@@ -10,7 +10,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Ldcommon;
 using System.IO;
-using ftpservertransfer;
 
 namespace DAL
 {
@@ -18,7 +17,7 @@ namespace DAL
     /// Data access for client extra margin. Queries are built as text, so every value placed inside
     /// quotes goes through EscapeSqlText first.
     /// </summary>
-    public class dalClientScripAdditionalMargin
+    public partial class dalClientScripAdditionalMargin
     {
         #region private Values
         /// <summary>

@@ -9,7 +9,7 @@ using System.Diagnostics;
 
 namespace DAL
 {
-    public class dalClientScripBrokerage : DalDispose
+    public partial class dalClientScripBrokerage : DalDispose
     {
         #region  Object Private Variables  
 

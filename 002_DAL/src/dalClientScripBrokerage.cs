@@ -8,7 +8,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalClientScripBrokerage
+    public partial class dalClientScripBrokerage
     {
         private modUser CurrUserObj { get; set; }
         Database MyDB;

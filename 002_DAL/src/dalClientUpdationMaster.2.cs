@@ -20,7 +20,7 @@ namespace DAL
     /// server-side master bulk loads. Most methods close the connection in their finally block
     /// through DBConnection.Kill.
     /// </summary>
-    public class dalClientUpdationMaster : DalDispose
+    public partial class dalClientUpdationMaster : DalDispose
     {
         #region Private Variables
         private Database _driver;

@@ -7,14 +7,13 @@ using System.Text;
 using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using Model;
-using ILODic;
 namespace DAL
 {
     /// <summary>
     /// Data access for customer bulk updates. The constructor opens the connection through
     /// DBConnection.Initconnection, and CopyToServer ends it with DBConnection.Kill on every path.
     /// </summary>
-    public class dalClientUpdationMaster
+    public partial class dalClientUpdationMaster
     {
         #region Declarations
         Ldcommon.ldclasslibrary LdDAL = null;

@@ -4,7 +4,6 @@ using System.Data;
 
 using Ldcommon;
 using Model;
-using BLL;
 using dalvezo;
 
 namespace DAL

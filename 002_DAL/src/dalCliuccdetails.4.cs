@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using Model;
 using System.Data.OleDb;
-using DataAccessEngine;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL

@@ -3,8 +3,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
 using Model;
-using AldeRia.Dal;
-using LD.Utility;
 using System.Web;
 
 namespace DAL

@@ -14,7 +14,7 @@ namespace DAL
     /// Reads the cash-management bank rows for the current user's firm, and writes them inside an
     /// Oracle transaction on the connection held by _ldLib.
     /// </summary>
-    public class dalCmsBank
+    public partial class dalCmsBank
     {
         private Database cmGLDatabase;
         private string strSql;

@@ -14,7 +14,7 @@ namespace DAL
     /// <summary>
     /// Data access methods for CMS bank details
     /// </summary>
-    public class dalCmsBank : DalDispose
+    public partial class dalCmsBank : DalDispose
     {
         private readonly Database database;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -13,7 +13,7 @@ namespace DAL
     /// <summary>
     /// Class of dalCodeChange
     /// </summary>
-    public class dalCodeChange : DalDispose
+    public partial class dalCodeChange : DalDispose
     {
         /// <summary>
         /// Local variable of the Database

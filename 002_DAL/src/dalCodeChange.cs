@@ -11,12 +11,10 @@ namespace DAL
 
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Model;
-    using OracleInternal;
-    using OracleInternal.Service;
     using Oracle.ManagedDataAccess.Types;
     using Oracle.ManagedDataAccess.Client;
 
-    public class dalCodeChange
+    public partial class dalCodeChange
     {
         private Database _ifDB;
         private DateTime gdTransDate;

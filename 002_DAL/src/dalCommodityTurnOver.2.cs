@@ -13,7 +13,7 @@ using MySql.Data.MySqlClient;
 
 namespace DAL
 {
-    public class dalCommodityTurnOver : DalDispose
+    public partial class dalCommodityTurnOver : DalDispose
     {
         private Database _DataBase;
         private Model.modUser _currUserObj;

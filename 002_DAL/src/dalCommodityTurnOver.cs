@@ -3,11 +3,10 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Alderia;
 
 namespace DAL
 {
-    public class dalCommodityTurnOver
+    public partial class dalCommodityTurnOver
     {
         Database dbObj;
         private modUser mCurrUserObj;

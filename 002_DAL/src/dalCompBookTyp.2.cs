@@ -11,13 +11,11 @@ using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using Ldcommon;
-using Ldmasters;
 using Model;
-using BLL;
 
 namespace DAL
 {
-public class dalCompBookTyp : DalDispose
+public partial class dalCompBookTyp : DalDispose
 {
     Database myDatabase;
     private Model.modUser _currComp;

@@ -14,7 +14,7 @@ using Model;
 using Ldcommon;
 namespace DAL
 {
-    public class dalCompBookTyp
+    public partial class dalCompBookTyp
     {
         Microsoft.Practices.EnterpriseLibrary.Data.Database objLDDB;
         string lcErrormessage;

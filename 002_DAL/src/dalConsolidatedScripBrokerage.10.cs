@@ -1,9 +1,6 @@
 using System;
-using LD.Model;
 using System.Data;
 using System.Data.Common;
-using ConnectDAL;
-using LogUtility;
 
 namespace DAL
 {

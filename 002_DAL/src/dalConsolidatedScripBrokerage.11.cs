@@ -1,7 +1,6 @@
 using System.Data.Common;
 using System.Diagnostics;
 using Model;
-using Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 namespace DAL
 {

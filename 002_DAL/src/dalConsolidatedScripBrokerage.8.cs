@@ -12,7 +12,6 @@ using EA = Model.clsMsajag;
 using LDA = Model.clsAldeRia;
 using DAL;
 using gFun = BusLogic.modGeneralFunctions;
-using BL;
 using LDRP = Model.clsLDREPORT;
 using GEN = BusLogic.GenericFunction;
 

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using Utility;
-using DataAccess.LDParameterAssignment;
 
 namespace DAL
 {

@@ -8,7 +8,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalConsolidatedScripBrokerage
+    public partial class dalConsolidatedScripBrokerage
     {
         private Database cDatabase;
         private Model.modUser cvCurrUserObj;

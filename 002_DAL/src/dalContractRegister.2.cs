@@ -10,8 +10,6 @@ using Model;
 using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
 using riskdetails;
-using BLL;
-using BLL.LDInfra;
 using Ldcommon;
 namespace DAL
 {
@@ -21,7 +19,7 @@ namespace DAL
     /// DBConnection.Kill in a finally block. Only the constructor and SaveSebiMTFshortfall call
     /// DBConnection.Initconnection.
     /// </summary>
-    public class dalContractRegister : DalDispose
+    public partial class dalContractRegister : DalDispose
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private Model.modUser CurrUserObj;

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Oracle.ManagedDataAccess.Client;
-using ForTrade.Classes;
 using Model;
-using DAL.UsesAccounting;
 using System.Data.OleDb;
 using System.Globalization;
 
@@ -17,7 +15,7 @@ namespace DAL
 	/// passing oApp to DBConnection.Kill. Only the constructor calls Initconnection, so use a new
 	/// instance per operation.
 	/// </summary>
-	public class dalContractRegister
+	public partial class dalContractRegister
 	{
 		private Model.modUser CurrUserObj{ get; set;}
 		string tcErrormessage;

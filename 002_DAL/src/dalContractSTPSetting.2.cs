@@ -11,7 +11,7 @@ namespace DAL
     /// Data access for per-client contract note and STP settings. Every query is limited to the
     /// current user's firm number and the operator filter from Loginoperatorfilter.
     /// </summary>
-    public class dalContractSTPSetting : DalDispose
+    public partial class dalContractSTPSetting : DalDispose
     {
         Database _dbENTLib;
         modUser CurrUserObj { get; set; }

@@ -13,7 +13,7 @@ namespace DAL
     /// Data access for a client's contract STP settings; reads are limited to the current user's
     /// firm and the logged-in operator's clients.
     /// </summary>
-    public class dalContractSTPSetting
+    public partial class dalContractSTPSetting
     {
 
         #region "Private Variable Declaration"

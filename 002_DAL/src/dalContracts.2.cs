@@ -5,12 +5,11 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using BLL;
 using Model;
 
 namespace DAL
 {
-    public class dalContracts : DalDispose
+    public partial class dalContracts : DalDispose
     {
         string gcErrormessage;
         Ldcommon.ldclasslibrary Currdbcon = null;

@@ -15,7 +15,7 @@ namespace DAL
     /// constructor opens a connection into LDCOM, and most public methods end by passing LDCOM to
     /// DBConnection.Kill in a finally block, whatever the outcome.
     /// </summary>
-    public class dalContracts
+    public partial class dalContracts
     {
         private string errormsg = String.Empty;
         private Ldcommon.ldclasslibrary LDCOM = null;

@@ -1,12 +1,8 @@
 #region "System Defined NameSpace"
 using System;
-using Alderia;
-using alderia;
-using Customized.LD;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using DLayer;
 using Microsoft.VisualBasic;
 #endregion
 #region "User Defined NameSpace"

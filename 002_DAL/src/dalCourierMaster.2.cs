@@ -11,7 +11,7 @@ namespace DAL
     /// <summary>
     /// dalCourierMaster contains all the data function regarding Courier.
     /// </summary>
-    public class dalCourierMaster: DalDispose
+    public partial class dalCourierMaster: DalDispose
     {
         #region Private Property
         //Resource Declartion

@@ -1,12 +1,8 @@
 #region "System Defined NameSpace"
 using System;
-using Alderia;
-using alderia;
-using Customized.LD;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using DLayer;
 using Microsoft.VisualBasic;
 using Ldcommon;
 #endregion
@@ -18,7 +14,7 @@ namespace DAL
     /// <summary>
     /// Purpose: To deal with Courier Master Functions
     /// </summary>
-    public class dalCourierMaster
+    public partial class dalCourierMaster
     {
         // User Defined Connection String
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbAldeRia;

@@ -8,7 +8,7 @@ using System.Data.Common;
 
 namespace DAL
 {
-    public class dalCourierRegister
+    public partial class dalCourierRegister
     {
         private readonly Database _Db;
 

@@ -6,7 +6,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using static brokerage.bllBrokerageBill;
 using Ldcommon;
-using Ldcommon_v1;
 
 namespace DAL
 {
@@ -14,7 +13,7 @@ namespace DAL
     /// Exports bank credit files through stored procedures, then fetches the produced file into the
     /// download path.
     /// </summary>
-    public class dalCreditDetails:DalDispose
+    public partial class dalCreditDetails:DalDispose
     {
         private Model.modUser _currUser = null;
         Database gcDB = null;

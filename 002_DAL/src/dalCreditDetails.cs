@@ -4,13 +4,11 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Ldcommon;
-using FaultTolerance;
 using System.IO;
-using ftpservertransfer;
 
 namespace DAL
 {
-    public class dalCreditDetails
+    public partial class dalCreditDetails
     {
         private Model.modUser cUserInfo_SC = null;
         private Database gvAldeRia = null;

@@ -3,10 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
 using Model;
-using LDCommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Rakshak;
-using DBConnection;
 using Microsoft.VisualBasic;
 
 namespace DAL
@@ -16,7 +13,7 @@ namespace DAL
     /// contract component. Each public method writes an activity history entry before doing its
     /// work.
     /// </summary>
-    public class dalCustodialMarkUnmark
+    public partial class dalCustodialMarkUnmark
     {
         #region Object declarations
        

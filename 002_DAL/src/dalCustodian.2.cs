@@ -2,9 +2,7 @@ using System;
 using System.Linq;
 using System.Data.Common;
 using System.Diagnostics;
-using AldeRia.Utility;
 using System.Data;
-using Landano_Dal;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using Model;
@@ -13,7 +11,7 @@ using Microsoft.VisualBasic;
 
 namespace DAL
 {
-    public class dalCustodian: DalDispose
+    public partial class dalCustodian: DalDispose
     {
         private Database dbExecuteSqlQuery;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Model.modUser mCurrUserObj;

@@ -10,7 +10,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalCustodian
+    public partial class dalCustodian
     {
         #region Variables
         private Database DataBaseOracle;

@@ -8,7 +8,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalCustodianDVPTradeBreakup : DalDispose
+    public partial class dalCustodianDVPTradeBreakup : DalDispose
     {
         private Database db;
         private ldclasslibrary ldclasslibraryObj = null;

@@ -3,17 +3,14 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
 using Model;
-using LDCommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Rakshak;
-using DBConnection;
 
 namespace DAL
 {
     /// <summary>
     /// Runs the custodian DVP trade breakup through the SP_CUSTODIAN_ADMIN stored procedure.
     /// </summary>
-    public class dalCustodianDVPTradeBreakup
+    public partial class dalCustodianDVPTradeBreakup
     {
         #region Object declarations
        

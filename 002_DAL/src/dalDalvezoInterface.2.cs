@@ -1,8 +1,6 @@
 using System;
 using System.Data.Common;
 using System.Data;
-using alderia;
-using LDSQL;
 using System.ServiceModel;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -4,9 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
 using System.Web;
-using AldeRia;
-using RetData;
-using CommonHelper;
 
 namespace DAL
 {

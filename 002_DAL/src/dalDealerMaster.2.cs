@@ -8,7 +8,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalDealerMaster : DalDispose
+    public partial class dalDealerMaster : DalDispose
     {
         private Database moDatabase = null;
 

@@ -10,7 +10,7 @@ using Ldcommon;
 
 namespace DAL
 {
-   public class dalDealerMaster
+   public partial class dalDealerMaster
     {
         private Database DBObj;
         private modUser _CurrUserObj;

@@ -13,7 +13,7 @@ using System.Diagnostics;
 
 namespace DAL
 {
-    public class dalDebarredEntity : DalDispose
+    public partial class dalDebarredEntity : DalDispose
     {
 
         private Database mDb;

@@ -7,7 +7,7 @@ using Model.Paramaters;
 
 namespace DAL
 {
-    public class dalDebarredEntity
+    public partial class dalDebarredEntity
     {
         #region [Variables]
         private Database _objDb;

@@ -1,15 +1,13 @@
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Operation.LDInitConnect.BLL;
 using System;
 using System.Data;
 
-using CommonLibrary;
 
 namespace DAL
 {
 
-    public class dalDebitCreditNote : DalDispose
+    public partial class dalDebitCreditNote : DalDispose
     {
         // Declarations
 

@@ -5,14 +5,11 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using cashandjournal;
-using AldeRia;
-using cashdersttcalc;
 using Ldcommon;
-using Velvoro;
 using jalletro;
 namespace DAL
 {
-    public class dalDebitCreditNote
+    public partial class dalDebitCreditNote
     {
         Database _DataBase;
         Ldcommon.ldclasslibrary _ClassLib = null;

@@ -6,9 +6,7 @@ using System.Web.Hosting;
 
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using AldeRia;
 using Model;
-using BLL;
 using Ageing;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
@@ -19,7 +17,7 @@ namespace DAL
     /// Data access for the debtor and creditor ageing report. The constructor opens the connection
     /// on moLdLibrary, and both methods below use that same connection.
     /// </summary>
-    public class dalDebtCredtAgeing : DalDispose
+    public partial class dalDebtCredtAgeing : DalDispose
     {
         private Ldcommon.ldclasslibrary moLdLibrary = null;
 

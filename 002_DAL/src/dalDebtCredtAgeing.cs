@@ -2,15 +2,12 @@ using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Web;
-using ErrorUtility;
-using BLL;
 using Model;
 using Ageing;
-using LDRakshakDLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 namespace DAL
 {
-    public class dalDebtCredtAgeing
+    public partial class dalDebtCredtAgeing
     {
         private Database Database;
         private modUser _CurrUserObj;

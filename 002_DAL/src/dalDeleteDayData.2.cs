@@ -6,7 +6,7 @@ using A;
 
 namespace DAL
 {
-    public class dalDeleteDayData : DalDispose
+    public partial class dalDeleteDayData : DalDispose
     {
         private Database DB;
 

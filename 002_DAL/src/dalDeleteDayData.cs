@@ -6,7 +6,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Data.SqlClient;
 using Ldcommon;
-using Ldmasters;
 
 namespace DAL
 {
@@ -14,7 +13,7 @@ namespace DAL
     /// Lists and deletes a day's trading data for a firm, writing an option history entry before
     /// each action.
     /// </summary>
-    public class dalDeleteDayData
+    public partial class dalDeleteDayData
     {
         #region Declaration
 

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Diagnostics;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Web;
-using lockunlockdetails;
 using Model;
 using Ldcommon;
 

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using dal;
 using Model;
 
 namespace DAL

@@ -1,6 +1,5 @@
 namespace DAL
 {
-    using AldeRia;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Model;
     using System;
@@ -8,7 +7,7 @@ namespace DAL
     using System.Data.Common;
     using System.Diagnostics;
 
-    public class dalDeliveryBrokerage : DalDispose
+    public partial class dalDeliveryBrokerage : DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbVW;
 

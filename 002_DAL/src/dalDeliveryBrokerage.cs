@@ -11,7 +11,7 @@ namespace DAL
     /// Reads and changes add-on delivery brokerage rates, general and per device, always scoped to
     /// the current user's firm number.
     /// </summary>
-    public class dalDeliveryBrokerage
+    public partial class dalDeliveryBrokerage
     {
         private Database db = null;
         private Model.modUser pCurrUserObj;

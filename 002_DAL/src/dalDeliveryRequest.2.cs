@@ -13,7 +13,7 @@ namespace DAL
     /// <summary>
     /// class for LD Desktop Delivery Request
     /// </summary>
-    public class dalDeliveryRequest : DalDispose
+    public partial class dalDeliveryRequest : DalDispose
     {
         Database database;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

@@ -14,7 +14,7 @@ namespace DAL
     /// Per-user access to delivery requests and depository accounts. Every public method ends by
     /// calling DBConnection.Kill on _ld.
     /// </summary>
-    public class dalDeliveryRequest
+    public partial class dalDeliveryRequest
     {
 
         private Database _db;

@@ -8,7 +8,6 @@ using Oracle.ManagedDataAccess.Client;
 using Model;
 using Ldcommon;
 using genericfunctions;
-using ftpservertransfer;
 using DAL;
 using DematInsertion;
 namespace DAL
@@ -19,7 +18,7 @@ namespace DAL
     /// \brief Fetches Client Master details correspondig to Demat Master,
     /// includes funcitions relating receivigand processing demat payout, payin uploads.
     /// </summary>
-    public class dalDematDetails:DalDispose
+    public partial class dalDematDetails:DalDispose
     {
             #region "Private Variable"
          

@@ -8,7 +8,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalDematDetails
+    public partial class dalDematDetails
     {
         private modUser CurrUser;
         private Ldcommon.ldclasslibrary gobjCommon = new Ldcommon.ldclasslibrary();

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Manualdemat;
-using AldeRia;
 using Ldcommon;
 using System.Text;
 using Microsoft.Practices.EnterpriseLibrary.Data;

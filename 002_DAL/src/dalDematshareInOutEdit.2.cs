@@ -17,7 +17,7 @@ namespace DAL
     /// Loads, zooms into and saves demat share in/out edits. Each public method calls
     /// DBConnection.Kill and disposes its dematdetails helper on every exit, including throws.
     /// </summary>
-    public class dalDematshareInOutEdit : DalDispose
+    public partial class dalDematshareInOutEdit : DalDispose
     {
         #region Variables
 

@@ -3,7 +3,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System.Data.Common;
-using AldeRia;
 using System.Data.SqlClient;
 
 
@@ -13,7 +12,7 @@ namespace DAL
     /// Loads and saves client-wise demat share in/out edits through Manualdemat.dematdetails.
     /// Errors come back through oLdClassPitch.gcErrormessage.
     /// </summary>
-    public class dalDematshareInOutEdit
+    public partial class dalDematshareInOutEdit
     {
         private Database database;
         private modUser currUserObj;

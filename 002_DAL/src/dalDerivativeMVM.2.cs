@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using Ldcommon;
-using Ledgerdayuihelper;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;

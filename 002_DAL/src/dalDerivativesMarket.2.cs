@@ -1,4 +1,3 @@
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;
@@ -7,7 +6,7 @@ using System.Data;
 
 namespace DAL
 {
-    public class dalDerivativesMarket : DalDispose
+    public partial class dalDerivativesMarket : DalDispose
     {
         Database dDB;
 

@@ -12,7 +12,7 @@ using Oracle.ManagedDataAccess.Client;
 #endregion
 namespace DAL
 {
-    public class dalDerivativesMarket
+    public partial class dalDerivativesMarket
     {
         Database db;
         #region Constructor Logic

@@ -19,7 +19,7 @@ namespace DAL
     /// constructor opens the connection on moLdLibrary, which each query method releases in its
     /// finally block. This means an instance serves one query.
     /// </summary>
-    public class dalDigitalContract : DalDispose
+    public partial class dalDigitalContract : DalDispose
     {
         private ldclasslibrary moLdLibrary = null;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -11,7 +11,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
 {
-    public class dalDigitalContract
+    public partial class dalDigitalContract
     {
         ldclasslibrary objclslib = null;
         public OracleDataAdapter moDataadapter = new OracleDataAdapter();

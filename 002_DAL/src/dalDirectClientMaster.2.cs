@@ -4,7 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data;
 using Ldcommon;
-using Ledgerdayuihelper;
 using Model;
 
 

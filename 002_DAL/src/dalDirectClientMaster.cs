@@ -5,10 +5,7 @@ using System.Data.SqlClient;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Linq.Expressions;
-using Ldbeta;
 using Ldcommon;
-using LDCommonDll;
-using Ldbeta.Classes;
 
 
 

@@ -17,7 +17,7 @@ namespace DAL
 	/// ''' Data Access Logic Component For dirct payout
 	///
 	///
-	public class dalDirectPayout : DalDispose
+	public partial class dalDirectPayout : DalDispose
 	{
 
 		private Database db;

@@ -12,7 +12,7 @@ namespace DAL
     /// DBConnection.Kill on it. Each routine reports failure through gcErrormessage, which is
     /// rethrown as an Exception.
     /// </summary>
-    public class dalDirectPayout
+    public partial class dalDirectPayout
     {
         Database loDb;
         Model.modUser mUser;

@@ -4,8 +4,6 @@ using System.Data.Common;
 using System.Diagnostics;
 using DAL;
 using Ldcommon;
-using Ldmasters;
-using ldsetup;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;

@@ -1,26 +1,21 @@
 using System;
 using System.Linq;
 using Ldcommon;
-using Ldmasters;
 using Model;
 using System.Data.SqlTypes;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data;
-using dboperations;
-using dbutilities;
 using DematInsertion;
-using LDcommon;
 using Oracle.ManagedDataAccess.Client;
-using AldeRia;
 namespace DAL
 {
     /// <summary>
     /// Converts depository instruction files for a settlement using the firm database taken in the
     /// constructor.
     /// </summary>
-    public class dalDpc9fileconversion : DalDispose
+    public partial class dalDpc9fileconversion : DalDispose
     {
         Database _dbFirmDB;
         string _strErrorMessage;

@@ -5,8 +5,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using Ldmasters;
-using customized;
 
 
 
@@ -16,7 +14,7 @@ namespace DAL
     /// Runs depository settlement file conversion through LdAccess. Both public methods call
     /// DBConnection.Kill on LdAccess in finally, on success and on failure.
     /// </summary>
-    public class dalDpc9fileconversion
+    public partial class dalDpc9fileconversion
     {
         #region "Declaration"
         private Database objDB;

@@ -15,7 +15,7 @@ namespace DAL
     /// database and the oLDConnect session to that user, and the save method uploads through that
     /// same session and closes it.
     /// </summary>
-    public class dalELTALIOTemplateMaster : DalDispose
+    public partial class dalELTALIOTemplateMaster : DalDispose
     {
         Database db;
         string lcErrString;

@@ -1,13 +1,12 @@
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
-using BLL;
 using Model;
 using System;
 using System.Text;
 namespace DAL
 {
-    public class dalELTALIOTemplateMaster
+    public partial class dalELTALIOTemplateMaster
     {
        
         Database dbMoneywareXPress;

@@ -14,7 +14,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalEarlyPayIn : DalDispose
+    public partial class dalEarlyPayIn : DalDispose
     {
         #region Variable
 

@@ -12,7 +12,7 @@ namespace DAL
     /// Builds and exports early pay-in instructions. Only getEarlyPayInExport kills pL, so an
     /// instance that has exported cannot be used again.
     /// </summary>
-    public class dalEarlyPayIn
+    public partial class dalEarlyPayIn
     {
         Database loDB;
         string lcErrormessage;

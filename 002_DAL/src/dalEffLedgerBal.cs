@@ -1,13 +1,11 @@
-using LD.Model;
 using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using AldeRia.dal;
 
 namespace DAL
 {
-   public class dalEffLedgerBal:DalDispose
+   public partial class dalEffLedgerBal:DalDispose
     {
         private String lcErrorMessage;
         Ldcommon.ldclasslibrary oLdMisc = null;

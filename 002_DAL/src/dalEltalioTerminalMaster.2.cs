@@ -3,7 +3,6 @@ using Microsoft.Practices.EnterpriseLibrary;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
-using AldeRia_BusinessAccess.BALOL;
 using Model;
 using System.Data.SqlClient;
 
@@ -11,7 +10,7 @@ using System.Data.SqlClient;
 
 namespace DAL
 {
-    public class dalEltalioTerminalMaster : DalDispose
+    public partial class dalEltalioTerminalMaster : DalDispose
     {
 
         Database ldDatabase;

@@ -9,7 +9,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalEltalioTerminalMaster
+    public partial class dalEltalioTerminalMaster
     {
         private Database cpDBConfig;
         private modUser cModUser;

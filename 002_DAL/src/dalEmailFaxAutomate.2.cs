@@ -5,8 +5,6 @@ using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 using A;
-using ldclassLibraryServer;
-using ftpservertransfer;
 using Model;
 
 namespace DAL

@@ -5,12 +5,7 @@ using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 
-using BIZLogic;
-using alderia;
 using Model;
-using ftpservertransfer;
-using LDCommonDll;
-using Ldbeta.Classes;
 
 namespace DAL
 {

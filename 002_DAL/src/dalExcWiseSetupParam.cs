@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Ld.Addons.V1;
 
 namespace DAL
 {

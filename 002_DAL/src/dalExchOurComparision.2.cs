@@ -4,7 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Model;
 using System.Text;
-using BLL;
 
 
 namespace DAL

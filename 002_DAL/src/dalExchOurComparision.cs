@@ -5,12 +5,8 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Ldcommon;
 using Model;
-using AldeRia;
-using exchange_our_comparision;
 using System.Web;
 using System.Text;
-using getlogin;
-using initconnect;
 
 namespace DAL
 {

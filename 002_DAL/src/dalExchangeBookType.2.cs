@@ -12,7 +12,7 @@ namespace DAL
     /// Reads and writes exchange book type mappings for the current user's firm. The database is
     /// chosen from that user when the object is built.
     /// </summary>
-    public class dalExchangeBookType: DalDispose
+    public partial class dalExchangeBookType: DalDispose
     {
         #region Declarations
         private Database DBurd;

@@ -8,7 +8,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalExchangeBookType
+    public partial class dalExchangeBookType
     {
         private Database objDatabase;
         private modUser _CurrUserObj = null;

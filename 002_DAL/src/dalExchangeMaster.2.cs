@@ -8,7 +8,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalExchangeMaster : DalDispose
+    public partial class dalExchangeMaster : DalDispose
     {
         Database db1;
         public dalExchangeMaster(modUser vCurrUserObj)

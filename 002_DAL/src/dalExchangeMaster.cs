@@ -7,7 +7,7 @@ using System.Linq;
 
 namespace DAL
 {
-    public class dalExchangeMaster
+    public partial class dalExchangeMaster
     {
         private Database cDB;
         private modUser CurrUserObj;

@@ -7,7 +7,7 @@ using System.Data.Common;
 
 namespace DAL
 {
-    public class dalExchangeParameterCkrMkr : DalDispose
+    public partial class dalExchangeParameterCkrMkr : DalDispose
     {
         private Database Database;
 

@@ -6,7 +6,7 @@ using Model;
 
 namespace DAL
 {
-    public class dalExchangeParameterCkrMkr
+    public partial class dalExchangeParameterCkrMkr
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database _database;
         private modUser _CurrUserObj;

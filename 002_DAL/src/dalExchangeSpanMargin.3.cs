@@ -3,14 +3,13 @@ namespace DAL
     using System;
     using System.Data;
     using Model;
-    using BLL;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using System.Data.Common;
 
     /// <summary>
     /// dalExchangeSpanMargin class allows get the details for Exchangespanmargin form
     /// </summary>
-    public class dalExchangeSpanMargin : DalDispose
+    public partial class dalExchangeSpanMargin : DalDispose
     {
         #region Variables Declaration
         /// <summary>

@@ -15,7 +15,7 @@ namespace DAL
     /// Initconnection, while each wrapper kills the connection in its finally block, so use a fresh
     /// instance for each call.
     /// </summary>
-    public class dalExchangeSpanMargin
+    public partial class dalExchangeSpanMargin
     {
         private Database database;
         private Model.modUser m_CurrUserObj;

@@ -5,9 +5,6 @@ namespace DAL
     using System.Data;
     using System.Reflection;
     using System.Text;
-    using BLL;
-    using DatabaseLayer;
-    using LDApplicationBlocks.DataLib;
     using Ldcommon;
     using Model;
     using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -15,7 +12,7 @@ namespace DAL
     using global::Pritalixbank;
     using DAL = global::DAL;
 
-    public class dalExportToPMS : DAL.DalDispose
+    public partial class dalExportToPMS : DAL.DalDispose
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         Model.modUser CurrUserObj_PrivateMemberVariable = null;

@@ -5,8 +5,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Model;
 using Ldcommon;
-using Pritalixbank;
-using ftpservertransfer;
 
 
 
@@ -16,7 +14,7 @@ namespace DAL
     /// Runs the export procedures, reads back bank response files, uploads files, and reads and
     /// updates borrowed-fund rows, all scoped to the current user's firm.
     /// </summary>
-    public class dalExportToPMS
+    public partial class dalExportToPMS
     {
         private Database moDatabase;
         private ldclasslibrary lclass = null;

@@ -1,10 +1,7 @@
 using System;
 using System.Data;
-using DataLibrary;
 using DAL;
-using BDal;
 using System.Data.OleDb;
-using BLL;
 using Model;
 using System.Data.SqlClient;
 

@@ -5,9 +5,6 @@ using melnorio;
 using Ldcommon;//ldcommon.ldclassLibrary
 using brilarix;
 using nowprideren;
-using Cumballa;
-using Greek;
-using symphony;
 namespace DAL
 {
     public partial class dalFTDealerMasterExport : DalDispose

@@ -1,8 +1,6 @@
-using LDCommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
-using LDCommon.Enums;
 using Model;
 namespace DAL
 {

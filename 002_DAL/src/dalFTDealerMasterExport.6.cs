@@ -1,13 +1,11 @@
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using MODUtility;
 using Model;
 using System;
 using System.Data;
 using System.Linq;
 using System.Web;
 using System.Web.UI;
-using Utilities;
 
 namespace DAL
 {

@@ -2,12 +2,11 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using LDCommon;
 using Model;
 using boltonweb;
 
 namespace DAL {
-    public class dalFTDealerMasterExport : DalDispose {
+    public partial class dalFTDealerMasterExport : DalDispose {
         Ldcommon.ldclasslibrary lcDbcon = null;
         Model.modUser puser = null;
         Database db = null;

@@ -14,7 +14,7 @@ namespace DAL
     /// turns a reported error or an empty result into an exception. opAsianClient is the exception
     /// to this: it returns a message instead.
     /// </summary>
-    public class dalFTDealerMasterExport
+    public partial class dalFTDealerMasterExport
     {
         ldclasslibrary oLdCommon = null;
         modUser mCurrUser = null;

@@ -10,7 +10,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalFTPositionExport : DalDispose
+    public partial class dalFTPositionExport : DalDispose
     {
         private string _ErrorMsg;
         private Ldcommon.ldclasslibrary _vlib= null;

@@ -1,14 +1,9 @@
 using System;
-using AldeRia;
-using LDRakshak;
-using LDRakshakDll;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
 using Ldcommon;
-using LD.Model;
 using Ageing;
-using AgeingViolation;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Net.Mail;
@@ -20,7 +15,6 @@ using System.Security.Cryptography;
 using System.ServiceModel.Syndication;
 using System.Web.Compilation;
 using System.Web.UI;
-using customized;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.Devices;
 
@@ -31,7 +25,7 @@ namespace DAL
     /// method kills the connection in lc when it finishes, so an instance serves one call; create a
     /// new one for each export.
     /// </summary>
-    public class dalFTPositionExport
+    public partial class dalFTPositionExport
     {
         private string gcErrorMessage;
         private ldclasslibrary lc = null;

@@ -7,11 +7,9 @@ using System.Data.Common;
 using System.Data.SqlTypes;
 
 using Ldcommon;
-using ftpservertransfer;
 
 
 using Model;
-using ModelHelpers;
 
 using Oracle.ManagedDataAccess.Client;
 
@@ -21,7 +19,7 @@ namespace DAL
     /// Runs the position-file procedures for the current user's firm, downloads the files they
     /// produce into the download path, and appends each step to progress.log.
     /// </summary>
-    public class dalFTPositionFileExport : DalDispose
+    public partial class dalFTPositionFileExport : DalDispose
     {
 
         #region "Constructor"

@@ -9,9 +9,7 @@ using System.Web.UI.HtmlControls;
 using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using Oracle.ManagedDataAccess.Client;
-using AldeRia.DAL;
 using Model;
-using ftpservertransfer;
 
 
 namespace DAL
@@ -21,7 +19,7 @@ namespace DAL
     /// downloads the files it produced and returns the debit summary. The constructor prepares
     /// odcbo, and the export method hands it to DBConnection.Kill when it ends.
     /// </summary>
-    public class dalFTPositionFileExport
+    public partial class dalFTPositionFileExport
     {
         #region "Variables and Properties"
 

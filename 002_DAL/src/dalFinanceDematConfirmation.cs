@@ -1,7 +1,6 @@
 using System;
 using Model;
 using Ldcommon;
-using financialstatement;
 using System.Data;
 using commonregister;
 using System.Data.Common;

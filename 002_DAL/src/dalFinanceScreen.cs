@@ -11,7 +11,7 @@ namespace DAL
     /// <summary>
     /// Data access for the financial statement screens.
     /// </summary>
-    public class dalFinanceScreen
+    public partial class dalFinanceScreen
     {
         #region [Private Property Declaration - Start]
         Microsoft.Practices.EnterpriseLibrary.Data.Database db;

@@ -3,9 +3,6 @@ using System.Data;
 using System.Data.Common;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using DBHelper;
-using BLL;
-using ErrorHelper;
 using Ldcommon;
 using DAL.DBConnection;
 using Derposprofitloss;
@@ -16,7 +13,7 @@ namespace DAL
     /// Derivative margin summary and risk-limit file generation. Both methods log under report
     /// option 299 using the shared description text.
     /// </summary>
-    public class dalFirmIntialMarginExposureCalculation : DalDispose
+    public partial class dalFirmIntialMarginExposureCalculation : DalDispose
     {
         private Database db;
         private string gcResult;

@@ -4,7 +4,6 @@ using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Derposprofitloss;
-using AldeRia;
 
 namespace DAL
 {
@@ -13,7 +12,7 @@ namespace DAL
     /// </summary>
     /// 
     
-    public class dalFirmIntialMarginExposureCalculation
+    public partial class dalFirmIntialMarginExposureCalculation
     {
         #region declaration
         private Database dbInst;

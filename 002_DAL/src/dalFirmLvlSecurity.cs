@@ -3,10 +3,7 @@ using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using Model;
-using masterclass;
-using AldeRia;
 using System.IO;
-using ftpservertransfer;
 using clientdashboard;
 
 namespace DAL

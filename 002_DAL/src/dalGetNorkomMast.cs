@@ -1,5 +1,4 @@
 using Ldcommon;
-using AldeRia.DAL;
 using Model;
 using System;
 using System.Data;
@@ -10,7 +9,7 @@ namespace DAL
     /// Fetches the master list through Sydalia.utinew and records an option-history entry. The
     /// constructor prepares odcbo, and the method passes it to DBConnection.Kill.
     /// </summary>
-    public class dalgetNorkomMast
+    public partial class dalgetNorkomMast
     {
         #region Variables and Properties
         private Model.modUser oCurrentUser;

@@ -12,7 +12,6 @@ using System.Data.SqlClient;
 
 using System.Linq;
 using Model;
-using InitCon;
 using Ldcommon;
 using DAL;
 namespace DAL

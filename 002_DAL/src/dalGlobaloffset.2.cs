@@ -9,7 +9,7 @@ using System.Data.Common;
 
 namespace DAL
 {
-    public class dalGlobaloffset : DalDispose
+    public partial class dalGlobaloffset : DalDispose
     {
 
         #region "Global Variables"

@@ -12,7 +12,7 @@ namespace DAL
     /// <summary>
     /// LD.DAL layer class to execute database calls related to Global Offset screen
     /// </summary>
-    public class dalGlobaloffset
+    public partial class dalGlobaloffset
     {
 
         /// <summary>

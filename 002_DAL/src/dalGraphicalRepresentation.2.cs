@@ -6,9 +6,6 @@ using System.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Model.Admin;
-using DAL.Admin;
-using common;
-using DAL.Data;
 using Ldcommon;
 
 namespace DAL

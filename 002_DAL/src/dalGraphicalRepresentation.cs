@@ -1,8 +1,6 @@
-using All_In_One;
 using System;
 using System.Security.Cryptography;
 using Ldcommon;
-using LDRakshak;
 using Model;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;

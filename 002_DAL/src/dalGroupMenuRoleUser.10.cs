@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Ldcommon;
-using DAL.Auth;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 

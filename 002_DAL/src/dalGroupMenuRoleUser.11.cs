@@ -11,7 +11,7 @@ namespace DAL
     /// <summary>
     /// Class for Group Menu Role User
     /// </summary>
-    public class dalGroupMenuRoleUser : DalDispose
+    public partial class dalGroupMenuRoleUser : DalDispose
     {
         private ldclasslibrary ldlib;
 

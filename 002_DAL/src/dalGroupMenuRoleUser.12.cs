@@ -2,7 +2,6 @@
 using System;
 using Model;
 #endregion
-using DAL.DataAccess;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
@@ -11,7 +10,7 @@ namespace DAL
     /// Builds query text for user administration and returns it without running it. UserReportQuiry
     /// also writes an audit history entry each time it is called.
     /// </summary>
-    public class dalGroupMenuRoleUser : DalDispose
+    public partial class dalGroupMenuRoleUser : DalDispose
     {
         private Database db{get;set;}
         private modUser _CurrUserObj;

@@ -1,7 +1,6 @@
 using System;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using LD;
 using Model;
 
 namespace DAL

@@ -7,7 +7,7 @@ using System.Data.Common;
 
 namespace DAL
 {
-    public class dalGroupMenuRoleUser
+    public partial class dalGroupMenuRoleUser
     {
         Model.modUser CurrUserObj { get; set; }
 

@@ -1,5 +1,3 @@
-using AldeRia.dal;
-using LD.Model;
 using System;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -1,9 +1,7 @@
 using System;
 using System.Data.SqlClient;
-using LDRakshakDll;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using initconnect;
 
 using Model;
 

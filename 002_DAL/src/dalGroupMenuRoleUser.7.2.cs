@@ -12,7 +12,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using Oracle.ManagedDataAccess.Types;
 
-using LD.Model;
 
 #endregion UsingDirectives
 

@@ -1,4 +1,3 @@
-using AldeRia;
 using Model;
 using System;
 using System.Collections.Generic;

@@ -13,14 +13,8 @@ using System.Data.SqlClient;
 using System.Data.Common;
 using Microsoft.VisualBasic;
 
-using DLL_SITEMAP;
-using DLL_LOGGER;
-using DLL_CUSTOMIZED;
-using DLL_SETTINGS;
-using DLL_MAIL;
 using static DAL.dalLDClassLibrary;
 
-using DLL_ERRORLOGGER;
 
 namespace DAL
 {

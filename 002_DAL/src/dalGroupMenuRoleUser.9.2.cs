@@ -6,9 +6,6 @@ using System.Security.Cryptography;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
-using LDRakshakDll;
-using DataServer.Logger;
-using CommonClass;
 
 namespace DAL
 {

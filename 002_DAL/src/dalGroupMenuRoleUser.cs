@@ -1,4 +1,3 @@
-using Alderia.dal;
 using System;
 using System.Data;
 using System.Data.Common;

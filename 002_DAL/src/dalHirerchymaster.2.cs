@@ -14,7 +14,6 @@ namespace DAL
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Oracle.ManagedDataAccess.Client;
 
-    using AldeRia;
 
     using Model;
 
@@ -23,7 +22,7 @@ namespace DAL
     /// <summary>
     /// Summary description for DalHirerchymaster
     /// </summary>
-    public class dalHirerchymaster : DalDispose
+    public partial class dalHirerchymaster : DalDispose
     {
         private Database gcDB;
         private modUser CurrUserObj { get; set; }

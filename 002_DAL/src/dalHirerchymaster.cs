@@ -6,11 +6,10 @@ using System.ServiceModel;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
-using AldeRia;
 
 namespace DAL
 {
-    public class dalHirerchymaster
+    public partial class dalHirerchymaster
     {
         #region Declarations
 

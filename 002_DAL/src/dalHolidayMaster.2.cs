@@ -10,8 +10,6 @@ using Model;
 
 using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
-using DAL.LDCommon;
-using DAL.Constants;
 
 namespace DAL
 {

@@ -12,7 +12,7 @@ namespace DAL
     /// Reads and updates transfer lookup settings through the Enterprise Library database built for
     /// the current user. Both methods log under menu 2210.
     /// </summary>
-    public class dalIBTlookup : DalDispose
+    public partial class dalIBTlookup : DalDispose
     {
         #region properties
 

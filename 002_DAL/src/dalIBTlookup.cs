@@ -1,7 +1,4 @@
 using Ldcommon;
-using LDCommon;
-using LDCommon.ProductConfig;
-using LDCommon.ProductConfig.Extension;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;
@@ -9,7 +6,7 @@ using System.Data;
 
 namespace DAL
 {
-  public class dalIBTlookup
+  public partial class dalIBTlookup
   {
     private Model.modUser _currUserObj;
     private Database _database;

@@ -3,7 +3,6 @@ using System;
 using System.Data;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using DAL.DALQueryHelper;
 using Ldcommon;
 using Model;
 #endregion Namespace References

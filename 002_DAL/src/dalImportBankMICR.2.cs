@@ -11,7 +11,7 @@ namespace DAL
     /// Uploads a bank MICR code file to the server and loads its codes through a database
     /// procedure.
     /// </summary>
-    public class dalImportBankMICR : DalDispose
+    public partial class dalImportBankMICR : DalDispose
         {
         #region Variable Declaration ...
         private Database _db = null;

@@ -3,7 +3,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using Model;
-using ILODic;
 
 
 namespace DAL
@@ -11,7 +10,7 @@ namespace DAL
  /// <summary>
  /// Imports bank MICR codes from an uploaded file through usp_update_bankmicrimporter.
  /// </summary>
- public   class dalImportBankMICR
+ public   partial class dalImportBankMICR
     {
         #region Declarations
      Database db;

@@ -5,7 +5,6 @@ using Oracle.ManagedDataAccess.Client;
 using Oracle.ManagedDataAccess.Types;
 using Oracle.ManagedDataAccess;
 using System.Data.OleDb;
-using ftpservertransfer;
 using Model;
 using Ldcommon;
 
@@ -16,7 +15,7 @@ namespace DAL
     /// runs it in a transaction on the connection opened by the constructor. DBConnection.Kill runs
     /// when CopytoServer finishes, so each instance serves one call.
     /// </summary>
-    public class dalImportDPCDetails
+    public partial class dalImportDPCDetails
     {
         ldclasslibrary loLdCommon = null;
         modUser mloUser = null;

@@ -4,14 +4,8 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 using System.Linq;
-using BLL;
-using Contract;
-using Ldclassadvancelib;
 using Ldcommon;
 using Model;
-using Audit;
-using bl_Trail;
-using Trail;
 using Oracle.ManagedDataAccess.Client;
 
 namespace DAL

@@ -9,7 +9,6 @@ using Oracle.ManagedDataAccess.Client;
 using System.Collections.Generic;
 using System.Linq;
 using System.Diagnostics.Tracing;
-using BLL;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.IO;
@@ -26,7 +25,7 @@ namespace DAL
     /// execution date. The shared helper reports failures through loLdcommon.gcErrormessage, and
     /// this class turns those into exceptions.
     /// </summary>
-    public class dalChExecDate : DalDispose
+    public partial class dalChExecDate : DalDispose
     {
         #region Variables
 

@@ -13,7 +13,7 @@ namespace DAL
     /// This class is used for maintaining the 
     /// Operations done on the Client Master
     /// </summary>
-    public class dalclientdpidmaster : DalDispose
+    public partial class dalclientdpidmaster : DalDispose
     {
         private Database _objBase;
         private modUser _CurrUserObj;

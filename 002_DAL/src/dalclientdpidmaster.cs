@@ -10,7 +10,7 @@ using System.Security.Cryptography;
 
 namespace DAL
 {
-    public class dalclientdpidmaster
+    public partial class dalclientdpidmaster
     {
         Database m_AldeRiaDB;
         string strqry;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Model;
-using LDAPP;
 
 
 namespace DAL

@@ -4,15 +4,11 @@ using System.Linq;
 using Model;
 using Ldcommon;
 using System.Diagnostics;
-using AldeRia;
-using BusinessLogic;
-using Turnoverdetails;
 using crossmonth;
-using Extra;
 
 namespace DAL
 {
-    public class DALCrossMonth:DalDispose
+    public partial class DALCrossMonth:DalDispose
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Model.modUser _currUserObj;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Web;
 using Model;
-using edelweiss;
 
 namespace DAL
 {

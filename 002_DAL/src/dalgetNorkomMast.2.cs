@@ -12,7 +12,7 @@ namespace DAL
     /// Fetches master data through one getNorkom call. The constructor sets up the connection and
     /// the call kills it afterwards, so each instance serves one fetch.
     /// </summary>
-    public class dalgetNorkomMast : DalDispose
+    public partial class dalgetNorkomMast : DalDispose
     {
         private string mcErrormessage = string.Empty;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

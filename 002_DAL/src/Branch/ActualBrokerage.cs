@@ -1,5 +1,4 @@
 using DAL;
-using LD.Model;
 using Ldcommon;
 using System.Data;
 

@@ -15,7 +15,7 @@ namespace DAL.SystemSupport
     /// Opens a financial year through a stored procedure and checks whether a year already has a
     /// row in FINANCIAL_ADMIN.
     /// </summary>
-    public class dalCreateNewFinancialYear : DalDispose
+    public partial class dalCreateNewFinancialYear : DalDispose
     {
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser gcUserObj;

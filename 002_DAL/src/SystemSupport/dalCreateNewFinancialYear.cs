@@ -8,7 +8,7 @@ namespace DAL.SystemSupport
     /// Opens a new financial year through a stored procedure and checks whether a year already
     /// exists. Every public method ends by killing the connection held by the library object.
     /// </summary>
-    public class dalCreateNewFinancialYear
+    public partial class dalCreateNewFinancialYear
     {
 
         private string errorMessage;

@@ -10,7 +10,6 @@ using Model;
 using Model.DayToDay.Demat_Stock_Transfer;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using Poatoobligation;
 
 namespace DAL.DayToDay.Demat_Stock_Transfer
 {
@@ -19,7 +18,7 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
     /// failure through objLD.gcErrormessage instead of throwing, so each method reads that message
     /// afterwards and turns it into an exception.
     /// </summary>
-    public class dalCustodialTradesPOARequest
+    public partial class dalCustodialTradesPOARequest
     {
         #region private local variables
 

@@ -9,7 +9,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 using Model;
 using DAL;
-using Poatoobligation;
 using Oracle.ManagedDataAccess.Client;
 using Model.DayToDay.Demat_Stock_Transfer;
 
@@ -19,7 +18,7 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
     /// Each public method closes the shared connection in finally. Methods that do not reopen it
     /// rely on it still being open from the constructor.
     /// </summary>
-    public class dalCustodialTradesPOARequest : DalDispose
+    public partial class dalCustodialTradesPOARequest : DalDispose
     {
         Database _database;
         Model.modUser currUserObj;

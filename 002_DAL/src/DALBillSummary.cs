@@ -19,13 +19,6 @@ namespace DAL
         private System.Data.Common.DbCommand cmd = null;
         private Microsoft.Practices.EnterpriseLibrary.Data.Database Db;
         private Model.modUser gCurrUser = null;
-        public dalBillSummary(Model.modUser currUser)
-        {
-            oGenutils = new Ldcommon.ldclasslibrary();
-            gCurrUser = currUser;
-            // The returned message is discarded, so a connection failure is not raised here.
-            string Errmsg = DBConnection.Initconnection(currUser, oGenutils, "");
-        }
 
         public System.Data.DataTable Billsummary(string tcBackend, int tnDatasessionid, string tcDbfalias,
             int tnIncludejv, int tnAngleselection, string tcBillsumfilter, string tcLedgersumfilter,

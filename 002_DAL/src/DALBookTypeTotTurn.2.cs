@@ -30,52 +30,13 @@ namespace DAL
 
         #region "CONSTRUCTOR"
 
-            public DALBookTypeTotTurn(modUser User)
-            {
-                CurrUser = User;
-                DBConnection.Initconnection(CurrUser, oLDClassLibrary, "");
-                edb = DBHelper.GetDatabase(CurrUser);
-            }
         #endregion
 
         #region "Private Properties and Methods"
 
-            private modUser CurrUser
-            {
-                get { return Muser; }
-                set { Muser = value; }
-            }
 
         #endregion
 
-            public DataTable getExchForBooktype()
-            {
-
-                DataSet loDatatable = new DataSet();
-                string passQuery = string.Empty;
-                try
-                {
-                    // dbCmd is a field shared across calls, so it is cleared first and the finally
-                    // block disposes only this call's command.
-                    dbCmd = null;
-                    passQuery += KeyConnectStrings.query_data_1;
-                    passQuery += KeyConnectStrings.query_data_2;
-                    passQuery += KeyConnectStrings.query_data_3;
-                    passQuery += KeyConnectStrings.query_data_4 + CurrUser.FirmNumber + KeyConnectStrings.query_data_5;
-                    dbCmd = edb.GetSqlStringCommand(passQuery);
-                    loDatatable = edb.ExecuteDataSet(dbCmd);
-
-                }
-                finally
-                {
-                    DBConnection.Kill(oLDClassLibrary);
-                    DBCmdDispose(ref dbCmd);
-
-                }
-                // This is reached only when the query succeeded, and the exchange list is the
-                // first table of the result set.
-                return loDatatable.Tables[0];
-            }
 
 
             public DataTable getBooktypeTurn(String tcExchBooktypeFilter, Int32 tnEntiredate, DateTime tdStartdate, DateTime tdEnddate

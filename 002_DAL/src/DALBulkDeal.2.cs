@@ -15,15 +15,8 @@ namespace DAL
     public partial class DALBulkDeal : DalDispose
     {
         #region Contructor
-        private Model.modUser CurrUserObj;
         private Ldcommon.ldclasslibrary _objLd = null;
         private string gcErrormsg = string.Empty;
-        public DALBulkDeal(Model.modUser CurrUser)
-        {
-            CurrUserObj = CurrUser;
-            _objLd = new Ldcommon.ldclasslibrary();
-            string cfgauser = DBConnection.Initconnection(CurrUserObj, _objLd, "");
-        }
         #endregion
 
         #region Methods For Bullk Deal Export
@@ -54,31 +47,6 @@ namespace DAL
         }
 
 
-        /// <summary>
-        /// Note the argument order: the angle selection goes second to the engine, not last as it
-        /// is here.
-        /// </summary>
-        public DataTable getBulkdealdetails(string lcCashSettFilter, double lnBulkPerc, string lcMainString, string lcSubstring, int lnAngleSelection)
-        {
-            DataTable dtRetTable = new DataTable();
-            genericfunctions.genfunction gf = new genericfunctions.genfunction();
-            try
-            {
-                dtRetTable = gf.getBulkdealdetails(lcCashSettFilter, lnAngleSelection, lnBulkPerc, lcMainString, lcSubstring, _objLd);
-
-                gcErrormsg = _objLd.gcErrormessage;
-                if (ErrorHelper.HasError(gcErrormsg, out gcErrormsg)) throw new Exception(gcErrormsg);
-                return dtRetTable;
-            }
-            finally
-            {
-                // The connection is killed even on success, so calling this method again on the
-                // same instance finds no open connection.
-                DBConnection.Kill(_objLd);
-                gf.Dispose();
-                gf = null;
-            }
-        }
 
         #endregion
     }

@@ -6,18 +6,11 @@ namespace DAL;
 
 public partial class DALCliNonUsingSw : DalDispose
 {
-	public Model.modUser CurrUserObj { get; set; }
 
 	private Ldcommon.ldclasslibrary objLd = null;
 
 	private string strError = string.Empty;
 
-	public DALCliNonUsingSw(Model.modUser CurrUser)
-	{
-		CurrUserObj = CurrUser;
-		objLd = new Ldcommon.ldclasslibrary();
-		string empty = DBConnection.Initconnection(CurrUserObj, objLd, "");
-	}
 
 	public DataTable getClientLevelnonusage(int lnEntireBranch, string lcBranchFilter, int lnEntireZone, string lcZoneFilter, int lnEntireRegion, string lcRegionFilter, int lnEntireDate, DateTime tdStartDate, DateTime tdEndDate, string tcOptionType)
 	{

@@ -78,10 +78,6 @@ namespace DAL
         /// </summary>
         private static long GetDpTransNo(DPDetailsSC item) => item.Ndptransno;
 
-        /// <summary>
-        /// Sort key that lets the default bank row be told apart from the rest.
-        /// </summary>
-        private static bool IsDefaultBank(BankDetailsSC item) => item.Cdefault;
 
         /// <summary>
         /// Secondary sort key for bank rows, by transaction number.

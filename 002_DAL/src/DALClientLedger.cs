@@ -25,121 +25,16 @@ namespace DAL
     public partial class DALClientLedger
     {
         string mErrormsg;
-        public static Database currentDatabase { get; set; }
         ldclasslibrary myclasslib = null;
         modUser mUserProps = null;
         DataTable table = new DataTable();
 
         public System.Timers.Timer timer = new System.Timers.Timer(200);
 
-        /// <summary>
-        /// The constructor opens the connection on myclasslib. UpdateFileName and the methods that
-        /// do not reinitialise depend on that connection.
-        /// </summary>
-        public DALClientLedger( modUser currUser)
-        {
-           
-            myclasslib = new ldclasslibrary();
-            mUserProps = currUser;
-            string connection = DBConnection.Initconnection(currUser, myclasslib);
-        }
 
-        /// <summary>
-        /// Stamps each listed client's transaction rows for this batch with its generated
-        /// ledger-letter file name and adds LED_CREATED to the process status.
-        /// </summary>
-        public void UpdateFileName(List<ClientLedgerLetter> mClientLedgerLetter,DateTime dtTransactionDate, Int32 nbatchnumber)
-        {
-            OracleTransaction oTrn = null;
-
-            try
-            {
-                myclasslib.WriteToErrorLog("Method:" + System.Reflection.MethodBase.GetCurrentMethod().Name, "", myclasslib.gcErrormessage, myclasslib.gcFirmnumber, myclasslib.gcUserid + myclasslib.gcLoginipaddress, "");
-
-                OracleCommand oComm = myclasslib.gcConn.CreateCommand();
-                oTrn = myclasslib.gcConn.BeginTransaction();
-                oComm.CommandType = CommandType.Text;
-                oComm.Transaction = oTrn;
-                List<string> ClientCodes = mClientLedgerLetter.Select(x => x.ClientCode).ToList();
-                List<string> FileNames = mClientLedgerLetter.Select(x => x.cFileName).ToList();
-
-                oComm.CommandText = "update "+ AldeRia.AldeRiaTable.gcfindemtransactionmaster;
-                // Firm number and batch number are fixed into the statement text, so every array
-                // row updates the same firm and batch. Only the client code and the file name vary
-                // between executions.
-                oComm.CommandText= oComm.CommandText + " set cmt_proccesfilestatus=case when nvl(cmt_proccesfilestatus,'')='' then 'LED_CREATED' else cmt_proccesfilestatus ||',LED_CREATED' end , cmt_filename = :cFileName "
-                                 + " where cmt_firm_number = "+mUserProps.FirmNumber+" and cmt_batch_number="+ nbatchnumber + " and cmt_client_code= :ClientCode";
-                oComm.CommandType = CommandType.Text;
-                // With BindByName set, :cFileName and :ClientCode are matched by name, so the
-                // order of the Parameters.Add calls below need not follow their order in the SQL
-                // text.
-                oComm.BindByName = true;
-                // Array binding runs this update once per list entry in a single round trip,
-                // pairing the i-th client code with the i-th file name. Both arrays are projected
-                // from the same list, so they always have equal length and matching order. An
-                // empty list gives a count of zero.
-                oComm.ArrayBindCount = Convert.ToInt32(mClientLedgerLetter.Count);
-                                              
-
-                OracleParameter prmClientCode = new OracleParameter("ClientCode", OracleDbType.Char, 10);
-                OracleParameter prmFileName = new OracleParameter("cFileName", OracleDbType.Char, 80);
-
-                prmClientCode.Value = ClientCodes.ToArray();
-                prmFileName.Value = FileNames.ToArray();
-               
-                oComm.Parameters.Clear();
-                oComm.Parameters.Add(prmFileName);
-                oComm.Parameters.Add(prmClientCode);
-                int result = oComm.ExecuteNonQuery();
-
-
-                // One commit covers every array row, so file names are stamped for all clients in
-                // the list, or rolled back for all of them if the execution throws.
-                oTrn.Commit();
-
-
-            }
-            catch (Exception e)
-            {
-
-                myclasslib.gcErrormessage = "Errors while Updating PdfFile Name!!!!" + e.Message + Environment.NewLine+ "Methodname:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "Errorline:" + e.StackTrace;
-                if (oTrn != null)
-                {
-                    oTrn.Rollback();
-                }
-                if (myclasslib.gcConn.State == ConnectionState.Open)
-                {
-                    myclasslib.gcConn.Close();
-                }
-                myclasslib.WriteToErrorLog("Method:" + System.Reflection.MethodBase.GetCurrentMethod().Name, e.StackTrace, myclasslib.gcErrormessage, myclasslib.gcFirmnumber, myclasslib.gcUserid + myclasslib.gcLoginipaddress, "");
-                // Callers receive only the message text. The stack trace and the method name are
-                // kept only in the error log written just above.
-                throw new Exception(e.Message);
-            }
-                 
-        }
        
       
 
-        /// <summary>
-        /// Returns the number of records processed so far and reports the total through
-        /// TotalRecords. Every poll also calls Kill on the shared library object.
-        /// </summary>
-        public double FinDemExportProgress(out double TotalRecords)
-        {
-            double abc;
-            TotalRecords = myclasslib.gnTotalrecords;
-            try
-            {
-                abc = myclasslib.gnRecordsover;                
-            }
-            finally
-            {
-                DBConnection.Kill(myclasslib);
-                
-            }
-            return abc;
-        }
 
         public DataTable fundsecflushout(int tnDatasessionid , string tcBackend , string tcMainstring , string tcSubstring , string tcLedgerFilter, 
         DateTime tdTodaydate , int tnAngleselection , string tcClientFilter , string tcCollateralFilter , string tcDbfalias , int tnScripvarmargin , 
@@ -296,34 +191,6 @@ namespace DAL
             catch (Exception e)
             {
                 throw new Exception(e.Message);
-            }
-            finally
-            {
-                DBConnection.Kill(myclasslib);
-            }
-        }
-        public string lastchequeno(string tcAccounttype , string tcCashbankcode , string tcSeriescode , int tnVoucherno)
-        {
-            try
-            {
-                string lastchequeno = "";
-                fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
-                lastchequeno = file.lastchequeno(tcAccounttype,tcCashbankcode,tcSeriescode,tnVoucherno, myclasslib);
-
-                mErrormsg = myclasslib.gcErrormessage;
-                if (ErrorHelper.HasError(mErrormsg))
-                {
-                    throw new Exception(mErrormsg);
-                }
-
-                // "NoCheques" is the library's marker for no cheque found, and it is replaced with
-                // display text. Any other value is returned unchanged.
-                if (lastchequeno == "NoCheques")
-                {
-                    lastchequeno = "Nocheques issued";
-                }
-
-                return lastchequeno;
             }
             finally
             {
@@ -519,76 +386,6 @@ namespace DAL
         }
 
 
-        /// <summary>
-        /// Uploads a client transfer file and then calls cmd_deletefiles for the same file name and
-        /// output location under the user's firm and financial year.
-        /// </summary>
-        public string InsertClientTransfer(string filePath, string fileName,GetDirPath tcOutputlocation, string tcExchange, string tcSettlement, DateTime tdTransactionDate
-            ,int tnUniqueMenuID)
-        {
-            string abc = string.Empty;
-            try
-            {
-                string insertString = string.Empty;
-                string strCreateDirPath = string.Empty;
-                string clientTransferPath = bllBase.getDownloadPath();
-                DataTable dt = new DataTable();
-
-                // The upload runs before any database work. If it reports an error through
-                // gcErrormessage, the method throws and cmd_deletefiles is never called.
-                ftpservertransfer.WebRequestput.Serverfileupload(
-                   "", filePath + fileName, fileName, myclasslib);
-
-                mErrormsg = myclasslib.gcErrormessage;
-
-                if (ErrorHelper.HasError(mErrormsg))
-                {
-                    throw new Exception(mErrormsg);
-                }
-
-                strCreateDirPath = tcOutputlocation.DirPath;
-
-                OracleCommand sqlCommand = myclasslib.gcConn.CreateCommand();
-                OracleTransaction oTrn = null;
-                oTrn = myclasslib.gcConn.BeginTransaction();
-
-                insertString = "cmd_deletefiles";
-                sqlCommand.CommandText = insertString;
-                // BindByName is left at its default here, so the stored procedure parameters bind
-                // by position. The four Add calls must keep the order of the procedure's
-                // arguments.
-                sqlCommand.CommandType = CommandType.StoredProcedure;
-                sqlCommand.Transaction = oTrn;
-                OracleParameter prmFirmNumber = new OracleParameter("tnFirm_number", OracleDbType.Char,10);
-                sqlCommand.Parameters.Add(prmFirmNumber).Value = mUserProps.FirmNumber;
-
-                // The financial year is bound as a fixed 9-character value.
-                OracleParameter prmFinancialyear = new OracleParameter("tcFinancialyear", OracleDbType.Char,9);
-                sqlCommand.Parameters.Add(prmFinancialyear).Value = mUserProps.FinancialYear;
-
-                OracleParameter prmFname = new OracleParameter("tcFilenames", OracleDbType.Char,100);
-                sqlCommand.Parameters.Add(prmFname).Value = fileName;
-
-                OracleParameter prmLocation = new OracleParameter("tcFtpLocation", OracleDbType.Char,100);
-                sqlCommand.Parameters.Add(prmLocation).Value = tcOutputlocation.DirPath;
-
-
-                int roweffected = sqlCommand.ExecuteNonQuery();
-
-                // Callers receive this exact string on success, spelling included.
-                abc = "Sucess";
-                return abc;
-            }
-            catch (Exception e)
-            {
-                throw new Exception(e.Message.ToString());
-            }
-            finally
-            {
-                DBConnection.Kill(myclasslib);
-            }
-
-        }
 
 
 

@@ -6,18 +6,11 @@ namespace DAL;
 
 public partial class DALDormantAcc : DalDispose
 {
-	private Model.modUser CurrUserObj;
 
 	private Ldcommon.ldclasslibrary objLd = null;
 
 	private string strError = string.Empty;
 
-	public DALDormantAcc(Model.modUser CurrUser)
-	{
-		CurrUserObj = CurrUser;
-		objLd = new Ldcommon.ldclasslibrary();
-		string empty = DBConnection.Initconnection(CurrUserObj, objLd, "");
-	}
 
 	/// <summary>
 	/// tcDormantAccfile is filled only for the two "Marked" options and stays empty otherwise. It

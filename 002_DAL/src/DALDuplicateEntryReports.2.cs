@@ -15,110 +15,15 @@ namespace DAL
         #endregion
 
         #region " Constructor"
-        public DALDuplicateEntryReports(Model.modUser currUser)
-        {
-            ldLibrary = new Ldcommon.ldclasslibrary();
-
-            //Set the current user as it is a pass through here
-            currentUser = currUser;
-
-            #region " IMPRTANT DATABASE CONNECTION FOR NEW DLL - DONT DELETE THIS CODE - AND DO NOT INVOKE DefaultCotor() - That will overwrite the Connection string and debug code will not work"
-            string error = DBConnection.Initconnection(currUser, ldLibrary, "");
-            #endregion
-        }
         #endregion
 
         #region "getDuplicateEmail"
-        public System.Data.DataTable getDuplicateEmail(string tcFirmfilter, int tnEntireFirm)
-        {
-            System.Data.DataTable ldtbl = new System.Data.DataTable();
-            duplicatedetails.duplicate duplicate = new duplicatedetails.duplicate();
-            try
-            {
-                string lcstr = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3892899);
-                new dalLDClassLibrary(currentUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2020949), lcstr, 2080, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
-                string error = DBConnection.Initconnection(currentUser, ldLibrary, "");
-                ldtbl = duplicate.getDuplicateemail(tcFirmfilter, tnEntireFirm, ldLibrary);
-
-                error = ldLibrary.gcErrormessage;
-                if (ErrorHelper.HasError(error))
-                {
-                    throw new Exception(error);
-                }
-            }
-            catch (Exception e)
-            {
-                throw new Exception(e.Message);
-            }
-            finally
-            {
-                DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)duplicate).Dispose();
-                duplicate = null;
-            }
-            return ldtbl;
-        }
         #endregion
 
         #region "getDuplicateMobile"
-        public System.Data.DataTable getDuplicateMobile(string tcFirmfilter, int tnEntireFirm)
-        {
-            System.Data.DataTable ldtbl = new System.Data.DataTable();
-            duplicatedetails.duplicate duplicate = new duplicatedetails.duplicate();
-            try
-            {
-                string lcstr = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3893024);
-                new dalLDClassLibrary(currentUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3893151), lcstr, 2079, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
-                string error = DBConnection.Initconnection(currentUser, ldLibrary, "");
-                ldtbl = duplicate.getDuplicatemobile(tcFirmfilter, tnEntireFirm, ldLibrary);
-
-                error = ldLibrary.gcErrormessage;
-                if (ErrorHelper.HasError(error))
-                {
-                    throw new Exception(error);
-                }
-            }
-            catch (Exception e)
-            {
-                throw new Exception(e.Message);
-            }
-            finally
-            {
-                DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)duplicate).Dispose();
-                duplicate = null;
-            }
-            return ldtbl;
-        }
         #endregion
         
         #region "getHRRTReport"
-        public System.Data.DataTable getHRRTReport(DateTime tdStartdate, DateTime tdEnddate)
-        {
-            System.Data.DataTable ldtbl = new System.Data.DataTable();
-            Sydalia.utinew utinew = new Sydalia.utinew();
-            try
-            {
-                string lcstr = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3893172) + tdStartdate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(343843) + tdEnddate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(343891);
-                new dalLDClassLibrary(currentUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2020949), lcstr, 2548, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
-                string error = DBConnection.Initconnection(currentUser, ldLibrary, "");
-                ldtbl = utinew.getHrrtRegister(ldLibrary, tdStartdate, tdEnddate);
-
-                error = ldLibrary.gcErrormessage;
-                if (ErrorHelper.HasError(error)) throw new Exception(error);
-            }
-            catch (Exception e)
-            {
-                throw new Exception(e.Message);
-            }
-            finally
-            {
-                DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)utinew).Dispose();
-                utinew = null;
-            }
-            return ldtbl;
-        }
         #endregion
 
         #region "getAFLFileExport"

@@ -77,34 +77,6 @@ namespace DAL
             return ReturnValue;
         }
 
-        /// <summary>
-        /// Uses the same return contract as Execute_GCashRoundoff: the success constant or the
-        /// exception message.
-        /// </summary>
-        public string Execute_GlobalBill(BillDataGenerationEntity objBillDataGenerationEntity)
-        {
-            string ReturnValue = null;
-            DbCommand LdDbCommand = null;
-
-            try
-            {
-                LdDbCommand = LdGcashDbSchema.GetStoredProcCommand("codednarr1.F_CB_GENERATE_GLOBAL_BILL");
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "pBillDate", DbType.DateTime, objBillDataGenerationEntity.FromDate);
-                Int32 rowsAffected = LdGcashDbSchema.ExecuteNonQuery(LdDbCommand);
-                ReturnValue = Main_Constants.Success_Status;
-            }
-            catch (Exception exg)
-            {
-                ReturnValue = exg.Message;
-            }
-            finally
-            {
-                if (LdDbCommand != null) { LdDbCommand.Dispose(); }
-            }
-            return ReturnValue;
-        }
 
         public string Execute_cashordforabml(BillDataGenerationEntity objBillDataGenerationEntity, int nOrderbrokacrosstran)
         {

@@ -106,27 +106,5 @@ namespace DAL
                 }
             }
 
-        /// <summary>
-        /// Nothing is caught here, so database errors reach the caller. The code is returned and
-        /// also set in ProductCode.
-        /// </summary>
-        public string getSetupParameter(ldclasslibrary loldclasslibrary, out string ProductCode)
-        {
-            string cqueryh = string.Empty;
-            DataTable dt = new DataTable();
-            ProductCode = string.Empty;
-            cqueryh = @"select product_code from sbsetup where firmnumber = :firmnumber"
-                      + @" and financialyear = :financialyear";
-            OracleCommand locmd = new OracleCommand(cqueryh, loldclasslibrary.gcConn);
-            locmd.BindByName = true;
-            locmd.Parameters.Add(new OracleParameter("firmnumber", loldclasslibrary.gcFirmnumber));
-            locmd.Parameters.Add(new OracleParameter("financialyear", loldclasslibrary.gcFinancialyear));
-            loldclasslibrary.moDataadapter = new OracleDataAdapter(locmd);
-            int n = loldclasslibrary.moDataadapter.Fill(dt);
-            // Only the first row is read. A null product_code gives an empty string, not "FO".
-            if (dt.Rows.Count > 0) ProductCode = dt.Rows[0][0].ToString();
-            else ProductCode = "FO";
-            return ProductCode;
-        }
     }
 }

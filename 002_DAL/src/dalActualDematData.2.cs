@@ -17,26 +17,7 @@ namespace DAL
 
 
         private ldclasslibrary ld = null;
-        public dalActualDematData(Model.modUser vCurrUserObj)
-        {
-            CurrUserObj = vCurrUserObj;
-            gDbase = DBHelper.GetDatabase(CurrUserObj);
-            ld = new ldclasslibrary();
-            string vConerror = DBConnection.Initconnection(this.CurrUserObj, ld, "");
-           
-        }
 
-        public Model.modUser CurrUserObj
-        {
-            get
-            {
-                return gUserObj;
-            }
-            set
-            {
-                gUserObj = value;
-            }
-        }
 
         public DataSet GetActualDematData(long tnLastserialno, string tcSlipbookxmlfile, string tcDpid, string tcDepository, int tnOptionselected, string tcExchangecode, DateTime tdExecutiondate, int tnEntireserialno, long tnStartserial, long tnEndserial, string tcParentbroker, string tcOperation, int tnReinitialize, int tnClubisin, string tcOrderby, double tnMarketvalue)
         {
@@ -82,59 +63,6 @@ namespace DAL
             }
         }
 
-        public DataSet GetLastSlipNumber(string Depository, string SlipBookNumber, string Exchange)
-        {
-            DataSet dsGetLastSlipNumber = new DataSet();
-            DbCommand gDbCommand = null;
-
-            string strSql = string.Empty;
-
-            try
-            {
-
-                strSql = strEncryptFunction(2304143);
-                strSql = strSql + strEncryptFunction(2304291) + Depository + strEncryptFunction(2304336) +
-                    Exchange + strEncryptFunction(56711);
-                strSql = strSql + strEncryptFunction(2304425);
-
-                gDbCommand = gDbase.GetSqlStringCommand(strSql);
-                DBHelper.AddCursor(ref gDbCommand, "cur_output"); 
-                dsGetLastSlipNumber = gDbase.ExecuteDataSet(gDbCommand);
-            }
-            finally
-            {
-                if (gDbCommand != null)
-                    gDbCommand.Dispose();
-            }
-
-            return dsGetLastSlipNumber;
-        }
-        public DataSet GetClientCode(string Exchange)
-        {
-            DataSet dsGetLastSlipNumber = new DataSet();
-            DbCommand gDbCommand = null;
-
-            string strSql = string.Empty;
-
-            try
-            {
-
-                strSql = strEncryptFunction(2304538);
-                strSql = strSql + strEncryptFunction(2304684) + CurrUserObj.FirmNumber + strEncryptFunction(2304733) +
-                    Exchange + strEncryptFunction(65411);
-                strSql = strSql + strEncryptFunction(2301472) + CurrUserObj.FinancialYear + strEncryptFunction(56711);
-                gDbCommand = gDbase.GetSqlStringCommand(strSql);
-                DBHelper.AddCursor(ref gDbCommand, "cur_output");
-                dsGetLastSlipNumber = gDbase.ExecuteDataSet(gDbCommand);
-            }
-            finally
-            {
-                if (gDbCommand != null)
-                    gDbCommand.Dispose();
-            }
-
-            return dsGetLastSlipNumber;
-        }
 
 
     }

@@ -14,13 +14,6 @@ namespace DAL
           
         #endregion
 
-        public dalAutoBeneficiary(Model.modUser currUser)
-        {
-            vDC = new Ldcommon.ldclasslibrary();
-            vUser = currUser;
-            string vConnectionString = DBConnection.Initconnection(currUser, vDC, "");
-
-        }
 
         public DataTable Autobentransfer(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, int tnAngleselection, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, int tnPoaAccounttransfer, out string vXmlFileName, int tnSipformula, string tcBranchxmlfile,int tnHoldLasclient,int tnTransfermodeclearance,int tnPledgetransfer,bool tlIgnoreOtpMtfstatus,int tnCuspaPledgetransfer,int tnSMSMAil, DateTime tdVardate)
         {

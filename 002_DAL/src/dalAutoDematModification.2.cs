@@ -15,18 +15,7 @@ public partial class dalAutoDematModification : DalDispose {
     private Database lcDB;
     private Ldcommon.ldclasslibrary loCommon = null;
     private DbCommand loCmd = null;
-    private Model.modUser CurrUserObj { get; set; }
 
-    /// <summary>
-    /// The connection is set up once here on loCommon, and every method below runs its work through
-    /// it.
-    /// </summary>
-    public dalAutoDematModification(Model.modUser vCurrUserObj) {
-        loCommon = new Ldcommon.ldclasslibrary();
-        CurrUserObj = vCurrUserObj;
-        string lcErrText = DBConnection.Initconnection(CurrUserObj, loCommon, "");
-        lcDB = DBHelper.GetDatabase(CurrUserObj);
-    }
 
     #endregion
 
@@ -40,105 +29,8 @@ public partial class dalAutoDematModification : DalDispose {
 
     #region Load functions
 
-    public DataTable getClientlisttable(int clientcodeAngle,
-        int tnDatasessionid,
-        string tcDbfalias,
-        string tcOrdercriteria,
-        string tcCashstring,
-        string tcFostring,
-        string tcBackend,
-        string tcMainString="") {
 
-        string lcTableName = ClassLibrary11.Resources.Mt967;
-        short lnOptId = 834;
-        dalLDClassLibrary fLDL = new dalLDClassLibrary(CurrUserObj);
-        // The history entry is written before the fetch, so it is recorded even when the fetch
-        // fails.
-        fLDL.OptionHistory(ClassLibrary11.Resources.M001772998, lcTableName, lnOptId, ClassLibrary11.Resources.M000018632, "", "", 0, true, 1);
-        Manualdemat.dematdetails loHandle = new Manualdemat.dematdetails();
 
-        DataTable lcReturn = new DataTable();
-        try {
-            string lcErrText = string.Empty;
-            lcReturn = loHandle.getClientlisttable(clientcodeAngle, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcCashstring, tcFostring, tcBackend, loCommon, tcMainString);
-            lcErrText = loCommon.gcErrormessage;
-            // Failures in the demat handler are reported through loCommon.gcErrormessage rather
-            // than thrown, so the message is checked after the call and turned into an exception
-            // here.
-            if (ErrorHelper.HasError(lcErrText)) { throw new Exception(lcErrText); }
-            return lcReturn;
-        } finally {
-            // Runs whether the fetch succeeds or throws, so the connection held by loCommon is
-            // released on every call.
-            DBConnection.Kill(loCommon);
-            loHandle.Dispose();
-            loHandle = null;
-        }
-    }
-
-    public DataTable getDemattradesforedit(
-                                           int tnAngleselection,
-                                           string tcDematsettlementfilter,
-                                           DateTime tdStartdate,
-                                           DateTime tdEnddate,
-                                           string tcClientfilter,
-                                           string tcScripfilter,
-                                           string tcMethod,
-                                           string tcTrantype,
-                                           string tcDepository) {
-        Manualdemat.dematdetails loHandle = new Manualdemat.dematdetails();
-        try {
-            // The history text carries the start date, client filter and scrip filter. The end
-            // date and the other filters are not logged.
-            string tcHistoryString = ClassLibrary11.Resources.M001775312 + tdStartdate.ToString(ClassLibrary11.Resources.M000008742) + ClassLibrary11.Resources.M001775456 + tcClientfilter + ClassLibrary11.Resources.M001775489 + tcScripfilter;
-            short lnOptId = 834;
-            dalLDClassLibrary fLDL = new dalLDClassLibrary(CurrUserObj);
-            fLDL.OptionHistory(ClassLibrary11.Resources.M001772998, tcHistoryString, lnOptId, ClassLibrary11.Resources.M000018632, "", "", 0, true, 1);
-            var tcErrMessage = string.Empty;
-            var tcResult = new DataTable();
-            tcResult = loHandle.getDemattradesforedit(tnAngleselection, tcDematsettlementfilter, loCommon, tdStartdate, tdEnddate, tcClientfilter, tcScripfilter, tcMethod, tcTrantype, tcDepository);
-            tcErrMessage = loCommon.gcErrormessage;
-            if (ErrorHelper.HasError(tcErrMessage)) { throw new Exception(tcErrMessage); }
-            return tcResult;
-        } catch (Exception e) {
-            // Only the message text is kept, minus its first three characters. A message shorter
-            // than three characters makes Substring itself throw ArgumentOutOfRangeException.
-            throw new Exception(e.Message.Substring(3).ToString());
-        } finally {
-            DBConnection.Kill(loCommon);
-            loHandle.Dispose();
-            loHandle = null;
-        }
-    }
-
-    public string setClienttradesforbrtrf(string tcTradexmlfile, string tcDematOptionType, string tcDematTransactionType, DateTime tdTransactionDate,
-                                          string tcClientCode, string tcScripCode) {
-
-        Manualdemat.dematdetails loHandle = new Manualdemat.dematdetails();
-        try {
-            string tcHistoryString = ClassLibrary11.Resources.M001775616 + tdTransactionDate.ToString(ClassLibrary11.Resources.M000008742) + ClassLibrary11.Resources.M001775800 + tcClientCode + ClassLibrary11.Resources.M001775829 + tcScripCode;
-            short lnOptId = 834;
-            dalLDClassLibrary fLDL = new dalLDClassLibrary(CurrUserObj);
-            fLDL.OptionHistory(ClassLibrary11.Resources.M001772998, tcHistoryString, lnOptId, ClassLibrary11.Resources.M000018632, "", "", 0, true, 1);
-            var tcErrMessage = string.Empty;
-            string lcFilePath = bllBase.getDownloadPath();
-            // The folder and file name are joined by plain concatenation with no separator added.
-            // The folder alone is passed again as a separate argument.
-            var tcResult = loHandle.setDemattradesforEdit(lcFilePath + tcTradexmlfile, tcDematOptionType, tcDematTransactionType, lcFilePath, loCommon);
-            tcErrMessage = loCommon.gcErrormessage;
-            // If the error text starts with this three-character code, the apply result is
-            // returned in its place. Any other error text is returned to the caller, not thrown.
-            // Text under three characters makes Substring throw.
-            if (tcErrMessage.Substring(0, 3).Equals(ClassLibrary11.Resources.M000011853)) { tcErrMessage = tcResult.ToString(); }
-            return tcErrMessage;
-        } catch (Exception e) {
-            throw new Exception(e.Message);
-        } finally {
-            DBConnection.Kill(loCommon);
-            loHandle.Dispose();
-            loHandle = null;
-        }
-    }
     #endregion
 
     #region FML
@@ -198,48 +90,7 @@ public partial class dalAutoDematModification : DalDispose {
         return loDatatable;
     }
 
-    public DataTable getDirectCodeDetails(string tcClientCode, string tcDirectCode) {
-        string lcErrText = string.Empty;
-        DataTable loDatatable = new DataTable();
 
-        string lcSqlString = string.Empty;
-        try {
-            lcSqlString = ClassLibrary11.Resources.M005444454;
-            lcSqlString += ClassLibrary11.Resources.M001779520;
-            lcSqlString += ClassLibrary11.Resources.M001779609;
-            lcSqlString += ClassLibrary11.Resources.M001779690;
-
-            lcSqlString += ClassLibrary11.Resources.M001779735 + SqlEscape(tcClientCode) + ClassLibrary11.Resources.M000129683;
-            lcSqlString += ClassLibrary11.Resources.M001779853 + SqlEscape(tcDirectCode) + ClassLibrary11.Resources.M000129683;
-            lcSqlString += ClassLibrary11.Resources.M001779927 + CurrUserObj.FirmNumber + ClassLibrary11.Resources.M000129683;
-
-            loDatatable = loCommon.Ld_Datatable(lcSqlString);
-            lcErrText = loCommon.gcErrormessage;
-            if (ErrorHelper.HasError(lcErrText)) { throw new Exception(lcErrText); }
-        } finally { DBConnection.Kill(loCommon); }
-        return loDatatable;
-    }
-
-    public DataTable getClientDetails(string tcClientCode) {
-        string lcErrText = string.Empty;
-        DataTable loDatatable = new DataTable();
-
-        string lcSqlString = string.Empty;
-        try {
-            lcSqlString = ClassLibrary11.Resources.M001780000;
-            lcSqlString += ClassLibrary11.Resources.M001780156;
-
-            lcSqlString += ClassLibrary11.Resources.M001780205 + SqlEscape(tcClientCode) + ClassLibrary11.Resources.M000024217;
-            lcSqlString += ClassLibrary11.Resources.M001780262 + CurrUserObj.FirmNumber + ClassLibrary11.Resources.M000129683;
-
-            // The login-operator filter text is appended last, after the firm condition.
-            lcSqlString += loCommon.Loginoperatorfilter(ClassLibrary11.Resources.M006015, ClassLibrary11.Resources.M001780348, 1, true);
-            loDatatable = loCommon.Ld_Datatable(lcSqlString);
-            lcErrText = loCommon.gcErrormessage;
-            if (ErrorHelper.HasError(lcErrText)) { throw new Exception(lcErrText); }
-        } finally { DBConnection.Kill(loCommon); }
-        return loDatatable;
-    }
     #endregion FML
 }
 

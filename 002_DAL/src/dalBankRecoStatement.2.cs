@@ -16,23 +16,6 @@ namespace DAL
         private string errorMessage;
         ldclasslibrary myClass = null;
 
-        public dalBankRecoStatement(modUser vCurrUserObj)
-        {
-            myClass = new ldclasslibrary();
-            CurrUserObj = vCurrUserObj;
-            DBConnection.Initconnection(CurrUserObj, myClass);
-        }
-        private modUser CurrUserObj
-        {
-            get
-            {
-                return this.rCurrUserObj;
-            }
-            set
-            {
-                this.rCurrUserObj = value;
-            }
-        }
 
         public DataSet Bankreco(int tnDatasessionid, int tnAngleselection,
                                 string tcDbfalias, string tcBackend, string tcBankcode,

@@ -19,15 +19,6 @@ namespace DAL
 		Ldcommon.ldclasslibrary moLdclass = null;
 		Model.modUser _CurrUserObj = null;
 
-		public dalBasketBreakup(Model.modUser vCurrUserObj)
-		{
-			_CurrUserObj = vCurrUserObj;
-			moLdclass = new Ldcommon.ldclasslibrary();
-			moDatabase = DBHelper.GetDatabase(_CurrUserObj);
-
-
-			var lcerrmsg = DBConnection.Initconnection(_CurrUserObj, moLdclass);
-		}
 		public string getBasketBreakup(string tcFilename, string tcPerFileName, string strExchange, string tcBookType, string tcBooktypeCode, Int32 tcSettlement, DateTime tdTransactionDate, string tcClientCode, Model.GetDirPath tcOutputlocation, string tcinstfilebasket, Int32 tnClearingmethod)
 		{
 			string vcReturnVals = string.Empty;
@@ -148,55 +139,6 @@ namespace DAL
 				DBConnection.Kill(moLdclass);
 			}
 			return sRetMsg;
-		}
-		public DataTable ArbitrageCloseOut(string ExchCode, string BookCode, int Settlement, DateTime CloseDate, DateTime OpeningDate, int tnLTD)
-		{
-			DataTable ldtbl = null;
-			DateTime vCurrdate = System.DateTime.Now;
-			Arbitrage.Arbit lobj = new Arbitrage.Arbit();
-			try
-			{
-				ldtbl = lobj.Arbitragecloseout(0, ExchCode, 0, BookCode, Settlement, Settlement, Convert.ToDateTime(CloseDate), Convert.ToDateTime(OpeningDate), (decimal)0, 1, "", "N", "", 1, Convert.ToDateTime(vCurrdate), "", moLdclass, new AldeRia.ldclasslibrary(), Settlement, Convert.ToDateTime(CloseDate));
-				string lcErrorMessage = moLdclass.gcErrormessage;
-				if (ErrorHelper.HasError(lcErrorMessage))
-				{
-					throw new Exception(lcErrorMessage);
-				}
-				var ControllerName = "Arbitrage CloseOut";
-				new dalLDClassLibrary(_CurrUserObj).OptionHistory("78", ControllerName, 2358, "Arbitrage CloseOut", "", "", 0.0, true, OptionCalled: 1);
-				return ldtbl;
-			}
-			finally
-			{
-				DBConnection.Kill(moLdclass);
-				lobj.Dispose();
-				lobj = null;
-			}
-		}
-		public DataTable ShortageTradeFile(string FilterString, string FilePath, DateTime AuctionDate, int IncludeShort)
-		{
-			DataTable t = null;
-			DataTable dt1 = null;
-			string lcerrmsg = string.Empty;
-			try
-			{
-				var ControllerName = "Shortage TradeFile";
-				new dalLDClassLibrary(_CurrUserObj).OptionHistory("78", ControllerName, 2473, "Shortage TradeFile", "", "", 0.0, true, OptionCalled: 1);
-				Shortage.Shortdelivery lobj = new Shortage.Shortdelivery();
-				dt1 = lobj.ShortageTradefile(0, "", "", FilePath, FilterString, moLdclass, new AldeRia.ldclasslibrary(), out t, IncludeShort, AuctionDate);
-				lcerrmsg = moLdclass.gcErrormessage;
-				if (!lcerrmsg.Contains("File Not Found") && ErrorHelper.HasError(lcerrmsg))
-				{
-					throw new Exception(lcerrmsg);
-
-				}
-
-				return t;
-			}
-			finally
-			{
-				DBConnection.Kill(moLdclass);
-			}
 		}
 
 		public string GetHavalaCopy(string tcOpration, string tcFilename, string tcFileType, string tcExchange, string tcBookType, string tcBooktypeCode, Int32 tcSettlement, double tnPurchaseMArgin, double tnSaleMargin, string lcmainfilename, DateTime tdTranDate, Model.GetDirPath tcOutputlocation, int tnCommonFileFormat)
@@ -448,108 +390,7 @@ namespace DAL
 			}
 			return sRetMsg;
 		}
-		public string GetProductStockMovement(string tcExchange, string tcBooktypeCode, Int32 tcSettlement, Model.GetDirPath tcOutputlocation)
-		{
-			string sRetMsg = string.Empty;
-			DbCommand oCmd = null;
-			try
-			{
-				string filename = string.Empty, HavalaProc = string.Empty;
-				String _ErrorMesg = string.Empty;
-				OracleTransaction vcTransaction = null;
-				var downloadpath = bllBase.getDownloadPath();
-				var ControllerName = "Product Stock Movement";
-				new dalLDClassLibrary(_CurrUserObj).OptionHistory("78", ControllerName, 22430, "Product Stock Movement", "", "", 0.0, true, OptionCalled: 1);
-				var lcerrmsg = DBConnection.Initconnection(_CurrUserObj, moLdclass);
-				vcTransaction = moLdclass.gcConn.BeginTransaction();
-				oCmd = moDatabase.GetStoredProcCommand("usp_InsertProductStockMovement");
-				moDatabase.AddInParameter(oCmd, "tcFirm", DbType.String, _CurrUserObj.FirmNumber);
-				moDatabase.AddInParameter(oCmd, "tcFinYear", DbType.String, _CurrUserObj.FinancialYear);
-				moDatabase.AddInParameter(oCmd, "tcExchange", DbType.String, tcExchange);
-				moDatabase.AddInParameter(oCmd, "tcSeg", DbType.String, tcBooktypeCode);
-				moDatabase.AddInParameter(oCmd, "tcSett", DbType.Decimal, tcSettlement);
-				var vnitemp = moDatabase.ExecuteNonQuery(oCmd);
-				sRetMsg = "";
-				vcTransaction.Commit();
-				if (ErrorHelper.HasError(lcerrmsg))
-				{
-					throw new Exception(lcerrmsg);
-				}
-				vcTransaction.Dispose();
-				oCmd.Dispose();
-			}
-			catch (Exception ex)
-			{
-				sRetMsg = ex.Message;
-			}
-			finally
-			{
-				if (oCmd != null)
-					oCmd.Dispose();
-			}
-			return sRetMsg;
-		}
 		//To Get the No Delivery Details
-		public string GetNoDeliveryDetails(string tcFilename, DateTime tdTransDate, string tcExchange, string tcBookCode, string tcBookType, Int32 tcSettlement, string lcmainfilename, Model.GetDirPath tcOutputlocation)
-		{
-			string sRetMsg = string.Empty;
-			String lcerrmsg = string.Empty;
-			string cCRYear = string.Empty;
-			String _ErrorMesg = string.Empty;
-			OracleTransaction vcTransaction = null;
-			var downloadpath = bllBase.getDownloadPath();
-			var ControllerName = "NO Delivery Details";
-			new dalLDClassLibrary(_CurrUserObj).OptionHistory("54", ControllerName, 2424, "NO Delivery Details", "", "", 0.0, true, OptionCalled: 1);
-			tcFilename = System.IO.Path.GetFileName(tcFilename);
-			ftpservertransfer.WebRequestput.Serverfileupload("", downloadpath + tcFilename, tcFilename, moLdclass);
-			var lcerrmsg1 = moLdclass.gcErrormessage;
-			if (ErrorHelper.HasError(lcerrmsg1))
-				throw new Exception(lcerrmsg1);
-			string lcOutputPath = tcOutputlocation.DirPath;
-			var oCmd = moLdclass.gcConn.CreateCommand();
-			try
-			{
-				vcTransaction = moLdclass.gcConn.BeginTransaction();
-				if (tcExchange == "NSE-FS")
-				{
-					cCRYear = "uspGetTctmNoDelivery";
-				}
-				else
-				{
-					cCRYear = "uspgettctmnodeliverynormal";
-				}
-				oCmd.CommandText = cCRYear;
-				oCmd.CommandType = CommandType.StoredProcedure;
-				oCmd.Transaction = vcTransaction;
-				var param = oCmd.Parameters.Add(new OracleParameter("tcFirm", OracleDbType.Varchar2, _CurrUserObj.FirmNumber, System.Data.ParameterDirection.Input));
-				oCmd.Parameters.Add(new OracleParameter("tcFinYear", OracleDbType.Varchar2, _CurrUserObj.FinancialYear, System.Data.ParameterDirection.Input));
-				var param4 = oCmd.Parameters.Add(new OracleParameter("tcExchange", OracleDbType.Varchar2, tcExchange, System.Data.ParameterDirection.Input));
-				var param5 = oCmd.Parameters.Add(new OracleParameter("tcBookType", OracleDbType.Varchar2, tcBookType, System.Data.ParameterDirection.Input));
-				oCmd.Parameters.Add(new OracleParameter("tcbookcode", OracleDbType.Varchar2, tcBookCode, System.Data.ParameterDirection.Input));
-				var param7 = oCmd.Parameters.Add(new OracleParameter("tcSettlement", OracleDbType.Decimal, tcSettlement, System.Data.ParameterDirection.Input));
-				var param8 = oCmd.Parameters.Add(new OracleParameter("tdTransDate", OracleDbType.Date, Convert.ToDateTime(tdTransDate.ToString("yyyy-MM-dd")), System.Data.ParameterDirection.Input));
-				var param9 = oCmd.Parameters.Add(new OracleParameter("tcFilename", OracleDbType.Varchar2, tcFilename, System.Data.ParameterDirection.Input));
-				var param10 = oCmd.Parameters.Add(new OracleParameter("tcMainIfsFilename", OracleDbType.Varchar2, lcmainfilename, System.Data.ParameterDirection.Input));
-				oCmd.Parameters.Add(new OracleParameter("tcFoldername", OracleDbType.Varchar2, lcOutputPath, System.Data.ParameterDirection.Input));
-				var vnitemp = oCmd.ExecuteNonQuery();
-				sRetMsg = "Exported to a File Path : ";
-				vcTransaction.Commit();
-				if (ErrorHelper.HasError(lcerrmsg1))
-					throw new Exception(lcerrmsg1);
-
-				vcTransaction.Dispose();
-				oCmd.Dispose();
-			}
-			catch (Exception ex)
-			{
-				sRetMsg = ex.Message;
-			}
-			finally
-			{
-				DBConnection.Kill(moLdclass);
-			}
-			return sRetMsg;
-		}
 
 		public DataTable IllquidScrip(DateTime tdStartDate, DateTime tdEndDate, string OptionName)
 		{
@@ -605,49 +446,5 @@ namespace DAL
 			return ldt;
 		}
 
-		public DataTable GetAuditMFNotionalDetails(DateTime tdStartDate, DateTime tdEndDate)
-		{
-			DataTable ldt = new DataTable();
-			string lcErrormsg = string.Empty;
-			string lcerrmsg = string.Empty;
-			string Strsql = String.Empty;
-
-
-			if (moLdclass.gcConn.State != ConnectionState.Open)
-			{
-				moLdclass.gcErrormessage = "Server Connection Problem";
-				return null;
-			}
-			try
-			{
-				Strsql = "select * from (select n.ssettle_no,n.settle_type,n.susertext01 ShortCode,n.smartketid MarketAlias,s.short_desc Exchange,d.long_desc BookType,n.scltcode Party,n.sisin ISIN,n.sscripcd ScripSymbol,scripname SeriesDemat,case when n.qty>0 then 'BUY' else 'SELL' end  BUY_SELL, n.qty Qty,n.QTY ACTQTY,n.umarketprice Price,n.qty*n.umarketprice NotionalValue, u.short_name BooktypeCode,'' DbName,n.sbrokcode BrokerCode,n.susercode UserCode,n.dlastupdate LastUpdateTime,n.dentry_dt EntryDate,n.suserid CreatedBy,'N' AUCType, '' ForClientCode, '' SourceCode,n.startdate FromDate,n.enddate ToDate,n.upermarketprice BuyBrokrage,n.upermarketprice SellBrokrage,n.umarketprice BuyStt,n.umarketprice SellStt,n.njobnumber RefJobNumber,n.sarbitragerefcode ArbitrageRefCode, u.short_desc as  AltBookType, n.dtransactiondate TransDate From Itrade_Settlements n   inner join settlemen u on u.settcat=n.settle_type and u.settApp=4 and u.firmno=n.sfirmno and u.finyear=n.vtyp and u.lno=n.settle_no inner join Schedule  d  on d.firmno=n.sfirmno and d.finyear=n.vtyp and d.scheduletype='BKT' and d.ShortCode=n.settle_type inner join Schedule  s   on s.firmno=n.sfirmno and s.finyear=n.vtyp and s.scheduletype='EXC' and s.ShortCode=n.smartketid Left Join (Select Firmno,Finyear,Scripcd,deliveryfromdate,deliverytodate,scripname from scrip group by Firmno,Finyear,Scripcd,deliveryfromdate,deliverytodate,scripname) x on x.firmno=n.sfirmno and x.finyear=n.vtyp and  n.sscripcd=x.scripcd and x.scripname like  n.settle_type||'%'  and n.dTransactionDate>=x.deliveryfromdate and n.dTransactionDate<=x.deliverytodate Where trim(n.srtradetype)||'' ='' and n.susercode='IMP' and n.qty>0 and  n.sTransactionType=''";
-				Strsql += " Union all";
-				Strsql += " Select n.ssettle_no,n.settle_type,n.susertext01 ShortCode,n.smartketid MarketAlias,s.short_desc Exchange,d.long_desc BookType,n.scltcode Party,n.sisin ISIN,n.sscripcd ScripSymbol,scripname SeriesDemat, case when n.qty>0 then 'BUY' else 'SELL' end  BUY_SELL, n.qty Qty,n.QTY ACTQTY,n.umarketprice Price,(-1)* ( n.qty*n.umarketprice) NotionalValue, u.short_name BooktypeCode,'' DbName,n.sbrokcode BrokerCode,n.susercode UserCode,null LastUpdateTime,n.dentry_dt EntryDate,n.suserid CreatedBy,'N' AUCType,n.susercode ForClientCode,case when n.sTransactionType='COMM' then 'COMMODITY' else 'EQUITY' End SourceCode,n.startdate FromDate,n.enddate ToDate,n.upermarketprice BuyBrokrage,n.upermarketprice SellBrokrage,n.umarketprice BuyStt,n.umarketprice SellStt,n.njobnumber RefJobNumber,n.sarbitragerefcode ArbitrageRefCode, u.short_desc as AltBookType, n.dtransactiondate TransDate  From itrade_settlements n inner join settlemen u on u.settcat=n.settle_type and u.settApp=4 and u.firmno=n.sfirmno and u.finyear=n.vtyp and u.lno=n.settle_no inner join Schedule  d  on d.firmno=n.sfirmno and d.finyear=n.vtyp and d.scheduletype='BKT' and d.ShortCode=n.settle_type inner join Schedule  s   on s.firmno=n.sfirmno and s.finyear=n.vtyp and s.scheduletype='EXC' and s.ShortCode=n.smartketid Left Join (Select Firmno,Finyear,Scripcd,deliveryfromdate,deliverytodate,scripname from scrip group by Firmno,Finyear,Scripcd,deliveryfromdate,deliverytodate,scripname) x on x.firmno=n.sfirmno and x.finyear=n.vtyp and  n.sscripcd=x.scripcd and x.scripname like  n.settle_type||'%'  and n.dTransactionDate>=x.deliveryfromdate and n.dTransactionDate<=x.deliverytodate Where trim(n.srtradetype)||'' ='' and susercode<>'IMP'  and n.sTransactiontype='' and  n.qty>0";
-				Strsql += ") t Where 1=1";
-				Strsql = Strsql + " and t.TransDate>=:tdStartDate";
-				Strsql = Strsql + " and t.TransDate<=:tdEndDate";
-				Strsql += " order by t.TransDate";
-
-				OracleDataAdapter loDataAdapter = new OracleDataAdapter(Strsql, moLdclass.gcConn);
-				loDataAdapter.SelectCommand.Parameters.Add(new OracleParameter("tdStartDate", OracleDbType.Date, tdStartDate.Date, System.Data.ParameterDirection.Input));
-				loDataAdapter.SelectCommand.Parameters.Add(new OracleParameter("tdEndDate", OracleDbType.Date, tdEndDate.Date, System.Data.ParameterDirection.Input));
-				moLdclass.moDataadapter = loDataAdapter;
-				var dt = moLdclass.moDataadapter.Fill(ldt);
-				moLdclass.gcErrormessage = "Selected rows :" + ldt.Rows.Count;
-				lcErrormsg = moLdclass.gcErrormessage;
-				if (ErrorHelper.HasError(lcErrormsg))
-					throw new Exception(lcErrormsg);
-			}
-			catch (Exception ex)
-			{
-				lcerrmsg = ex.Message;
-				return null;
-			}
-			finally
-			{
-				DBConnection.Kill(moLdclass);
-			}
-			return ldt;
-		}
 	}
 }

@@ -19,13 +19,6 @@ namespace DAL
 		Ldcommon.ldclasslibrary goLdclasslibrary = null;
 		private modUser myUser = null;
 		
-		public dalBenToClient(modUser currUser)
-		{
-			goLdclasslibrary = new Ldcommon.ldclasslibrary();
-			myUser = currUser;
-			string stringout = DBConnection.Initconnection(currUser, goLdclasslibrary, "");
-			goDatabase = DBHelper.GetDatabase(myUser);
-		}
 
 		public DataSet beneficiarytoclient(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, 
 			int tnSettlement, int tnAngleselection, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, 
@@ -219,39 +212,5 @@ namespace DAL
 			}
 		}
 		
-		public DataTable chkCusaaccount(DateTime tdTransferdate, string tcCusaidfilter)
-		{
-			DataTable dtbl = new DataTable();
-			try
-			{
-				string lcSql = A.S833;
-				lcSql = lcSql + A.S834;
-				lcSql = lcSql + A.S835;
-				lcSql = lcSql + A.S836;
-				lcSql = lcSql + A.S837;
-				lcSql = lcSql + A.S838;
-				lcSql = lcSql + A.S839;
-				lcSql = lcSql + A.S840;
-				lcSql = lcSql + A.S841;
-				lcSql = lcSql + A.S842 + goLdclasslibrary.gcFirmnumber + A.S297;
-				lcSql = lcSql + A.S843;
-				lcSql = lcSql + A.S844;
-				lcSql = lcSql + A.S845 + tdTransferdate.ToString(A.S82) + A.S846;
-				lcSql = lcSql + tcCusaidfilter;
-				DbCommand voCommand = null;
-				DataSet vods = null;
-				goDatabase = DBHelper.GetDatabase(myUser);
-				voCommand = goDatabase.GetSqlStringCommand(lcSql);
-				DBHelper.AddCursor(ref voCommand, A.S176);
-				vods = goDatabase.ExecuteDataSet(voCommand);
-				dtbl = vods.Tables[0];
-				if (dtbl.Rows.Count > 0)
-					throw new Exception(A.S847 + tdTransferdate);
-			}
-			finally
-			{
-			}
-			return dtbl;
-		}
 	}
 }

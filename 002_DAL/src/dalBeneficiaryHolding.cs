@@ -20,7 +20,6 @@ namespace DAL
     public partial class dalBeneficiaryHolding
     {
         #region Globle Variable
-        Database loDatabase;
         string lcErrormessage;
         int lnErrorLine;
         Model.modUser oCurrUserObj;
@@ -29,23 +28,9 @@ namespace DAL
         string lcHistoryComments = string.Empty;
         #endregion
         #region Constructor
-        public dalBeneficiaryHolding(modUser vCurrUserObj)
-        {
-            CurrUserObj = vCurrUserObj;
-            loDatabase = DBHelper.GetDatabase(CurrUserObj);
-            ldclassLib = new Ldcommon.ldclasslibrary();
-            // The connection is opened only here, while most methods close it in their finally
-            // block. A later call on the same instance therefore runs after DBConnection.Kill.
-            string lcError = DBConnection.Initconnection(CurrUserObj, ldclassLib, "");//Code for connection initialization
-        }
         #endregion
         #region Properties
 
-        public modUser CurrUserObj
-        {
-            get { return oCurrUserObj; }
-            set { oCurrUserObj = value; }
-        }
 
         #endregion
 
@@ -84,32 +69,6 @@ namespace DAL
         }
 
 
-        /// <summary>
-        /// Mirrors GetBeneficiaryholding but returns ageing data keyed on the holding date.
-        /// </summary>
-        public DataTable getStockAgeing(int tnEntireexchange, string tcExchange, DateTime tdHoldingdate, string tcBeneficiaryfilter, int tnEntirebranch, string tcBranchfilter, int tnEntireregion, string tcRegionfilter, int tnEntirezone, string tcZonefilter,DateTime tdMarketdate)
-        {
-            DataTable loDatatable = null;
-            try
-            {
-                lcHistoryMethodName = "Holding Date: " + tdHoldingdate.ToString("yyyy-MM-dd") + "#";
-                lcHistoryComments = "getStockAgeing";
-                lnErrorLine = 1625;
-
-                beneficiaryholding.benholding benholdingobj = new beneficiaryholding.benholding();
-                loDatatable = benholdingobj.getStockAgeing(0, tnEntireexchange, tcExchange, tdHoldingdate, ldclassLib, tcBeneficiaryfilter, tnEntirebranch, tcBranchfilter, tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter,tdMarketdate);
-                lcErrormessage = ldclassLib.gcErrormessage;
-                if (ErrorHelper.HasError(lcErrormessage))
-                {
-                    throw new Exception(lcErrormessage);
-                }
-                return loDatatable;
-            }
-            finally
-            {
-                DBConnection.Kill(ldclassLib);
-            }
-        }
         #endregion
 
         #region getbenaccount
@@ -262,136 +221,9 @@ namespace DAL
         }
         #endregion
 
-        /// <summary>
-        /// Returns query text for the caller to run and executes nothing itself. The login operator
-        /// filter is appended last, so its output must start with a connector that can follow the
-        /// WHERE clause.
-        /// </summary>
-        public string getNCDClientBen()
-        {
-            int lnRecordCode = 2101;
-            string lcOperationName = "getNCDClientBen";
-
-            dalLDClassLibrary ldObj = new dalLDClassLibrary(CurrUserObj);
-            //Code for History Maintance
-            ldObj.OptionHistory("LDdal.dal", lcOperationName, lnRecordCode, "", "", "", 0, true);
-
-            string getbenneficiaryFilterByProduverNCDClient = @"select 
-        DISTINCT firmnumber || '-'|| del_code productvertype
-        from del_con_New WHERE firmnumber = '" + CurrUserObj.FirmNumber + "' And del_code||firmnumber = '" + CurrUserObj.FirmNumber + "' And firmnumber = '" + CurrUserObj.FirmNumber + "' " + ldclassLib.Loginoperatorfilter("del_code", "firmnumber", 1, true);
-
-            return getbenneficiaryFilterByProduverNCDClient;
-        }
         #region ********************  POA TO NBFC TRANSFERS  *****************
 
-        /// <summary>
-        /// For Clearing + Trading member,Clearing Member and Trading Member
-        /// login, POA to NBFC Transfers to NBFC Login
-        /// This method is for Operation from Form
-        /// Operation 1 : Introduced For Bento
-        /// </summary>
-        /// <param name="tcDpid"></param>
-        /// <param name="tcDepository"></param>
-        /// <param name="tdExecutiondate"></param>
-        /// <param name="tnEntireserialno"></param>
-        /// <param name="tnStartserial"></param>
-        /// <param name="tnEndserial"></param>
-        /// <param name="tcTransfertype"></param>
-        /// <param name="tcInstructiontype"></param>
-        /// <param name="tcExchangecode"></param>
-        /// <param name="tlInterdepository"></param>
-        /// <param name="tcOperation"></param>
-        /// <param name="OptionType"></param>
-        /// <param name="tnReinitialize"></param>
-        /// <returns></returns>
-        public DataSet GetPoaToNbfcInstruction(string tcDpid, string tcDepository, DateTime tdExecutiondate, int tnEntireserialno, long tnStartserial, long tnEndserial, string tcTransfertype, string tcInstructiontype, string tcExchangecode, bool tlInterdepository, string tcOperation, string OptionType, int tnReinitialize)
-        {
-            DataSet loDataSet = new DataSet();
-            try
-            {
-                Ldmasters.ldclasslibrary slipobj = new Ldmasters.ldclasslibrary();
-                deminst demInstobj = new deminst();
-
-                // The comparison is case-sensitive. A null OptionType throws
-                // NullReferenceException before any history is written.
-                if (OptionType.Equals("BENTO") || OptionType.Equals("REENTERQTY"))
-                {
-                    string lcHistoryTransferDesc = string.Empty;
-                    int lnRecordCode;
-                    // Only the history description and record code differ between BENTO and
-                    // REENTERQTY. Both use the same instruction call.
-                    if (OptionType.Equals("BENTO"))
-                    {
-                        lcHistoryTransferDesc = "getBentoForFormOperation";
-                        lnRecordCode = 870;
-                    }
-                    else
-                    {
-                        lcHistoryTransferDesc = "reenterGetBentoForFormOperation";
-                        lnRecordCode = 912;
-                    }
-                    dalLDClassLibrary ldObj = new dalLDClassLibrary(CurrUserObj);
-                    //Code for History Maintance
-                    ldObj.OptionHistory("Bento.dal", lcHistoryTransferDesc, lnRecordCode, "", "", "", 0, true);
-                    // .Date drops the time of day, so any execution time on the same day gives the
-                    // same instructions.
-                    loDataSet = demInstobj.BentoclientInstruction(ldclassLib, slipobj, tcDpid, tcDepository, tcExchangecode, tdExecutiondate.Date, tlInterdepository, "False", tcOperation, new AldeRia.ldclasslibrary(), tnReinitialize, tnEntireserialno, tnStartserial, tnEndserial);
-                    lcErrormessage = ldclassLib.gcErrormessage;
-                    if (ErrorHelper.HasError(lcErrormessage))
-                    {
-                        throw new Exception(lcErrormessage);
-                    }
-                }
-                else
-                {
-                    string lcHistoryTransferDesc = "getPoaToNbfcForFormOperation";
-                    int lnRecordCode = 1440;
-                    dalLDClassLibrary ldObj = new dalLDClassLibrary(CurrUserObj);
-                    //Code for History Maintance
-                    ldObj.OptionHistory("Bento.dal", lcHistoryTransferDesc, lnRecordCode, "", "", "", 0, true);
-                    DataTable loManualexport = null;
-                    DataTable loInstructionexport = null;
-
-                    // Any OptionType other than BENTO or REENTERQTY always clubs by ISIN and uses
-                    // no exchange filter.
-                    int tnClubisin = 1;
-                    int tnEntireexchange = 0;
-
-                    //Code for getNbfcpoaslipbook
-                    loInstructionexport = slipobj.getNbfcpoaslipbook(tnClubisin, tnEntireexchange, "TRANTYPE='02' ", "", "", "False", ldclassLib);
-                    lcErrormessage = ldclassLib.gcErrormessage;
-                    if (ErrorHelper.HasError(lcErrormessage))
-                    {
-                        throw new Exception(lcErrormessage);
-                    }
-                    // Convert.ToInt16 throws OverflowException for serials outside -32768 to
-                    // 32767, even though the parameters are long.
-                    loManualexport = demInstobj.PoatoNbfcInstruction(ldclassLib, tcDpid, tcDepository, tdExecutiondate.Date, tnEntireserialno, (int)Convert.ToInt16(tnStartserial), (int)Convert.ToInt16(tnEndserial), tcTransfertype, tcInstructiontype, new AldeRia.ldclasslibrary(), tnReinitialize);
-                    lcErrormessage = ldclassLib.gcErrormessage;
-                    if (ErrorHelper.HasError(lcErrormessage))
-                    {
-                        throw new Exception(lcErrormessage);
-                    }
-                    loDataSet.Tables.Add(loManualexport.Copy());
-                    loDataSet.Tables.Add(loInstructionexport.Copy());
-
-                    // The names are assigned by index, so they depend on the slip table being
-                    // added before the instruction table.
-                    loDataSet.Tables[0].TableName = "Sliptable";
-                    loDataSet.Tables[1].TableName = "Instructiontable";
-                    // This third table, Tables[2], is a fresh copy that keeps the source table's
-                    // own name, not "Instructiontable", so it is reached by index.
-                    loDataSet.Tables.Add(loInstructionexport.Copy());
-
-
-                }
-                return loDataSet;
-            }
-            finally
-            {
-                DBConnection.Kill(ldclassLib);
-            }
-        } /* GetPoaToNbfcInstruction */
+ /* GetPoaToNbfcInstruction */
 
 
 
@@ -400,98 +232,9 @@ namespace DAL
         /// </summary>
         /// <returns></returns>
 
-        public DataTable getPOAtoNBFCExport(string tcCertificatesubject, string tcDpcode, int tnDirectexport, string tcFilepath, string tcBentopoolXmlfile, DateTime tdExecutiondate, int tnEdpmversion, int tnSpeedeexport, int tnPrefixformat, string tcTransferreasoncode, string tcTransferreason, int tnPhysicaltransfer,string tcDepository, string tcTransfercriteria, string tcInstructiontype,int tnFreezerecords)
-        {
-            DataTable loExport = new DataTable();
-            try
-            {
+ /* getPOAtoNBFCExport */
 
-                // The export is logged under the same description and record code as the form
-                // operation in GetPoaToNbfcInstruction.
-                string lcHistoryTransferDesc = "getPoaToNbfcForFormOperation";
-                int lnRecordCode = 1440;
-                dalLDClassLibrary ldObj = new dalLDClassLibrary(CurrUserObj);
-                //Code for History Maintance
-                ldObj.OptionHistory("Bento.dal", lcHistoryTransferDesc, lnRecordCode, "", "", "", 0, true);
-                // The export here always requests a real file, never a pseudo one.
-                int tnPseudoExportFile = 0;
-                deminst demins = new deminst();
-
-                loExport = demins.Export("False", tcCertificatesubject, tcDpcode, tnDirectexport, tnPseudoExportFile, tcFilepath, tcBentopoolXmlfile, tdExecutiondate, tnEdpmversion, ldclassLib, tnSpeedeexport, new AldeRia.ldclasslibrary(), tnPrefixformat, tcTransferreasoncode, tcTransferreason, tnPhysicaltransfer,tcDepository,tcTransfercriteria,tcInstructiontype,tnFreezerecords);
-                lcErrormessage = ldclassLib.gcErrormessage;
-                
-                if (ErrorHelper.HasError(lcErrormessage))
-                {
-                    throw new Exception(lcErrormessage);
-                }
-
-                return loExport;
-            }
-            finally
-            {
-                DBConnection.Kill(ldclassLib);
-            }
-        } /* getPOAtoNBFCExport */
-
-        /// <summary>
-        /// For Clearing + Trading member,Clearing Member and Trading Member
-        /// login, POA to NBFC Transfers to NBFC Login
-        /// This method is when Auto Uploaded from FTP site for Bento OR Reenter from Gui
-        /// This method is for Operation
-        /// Operation 1 : Introduced For Bento
-        /// </summary>
-        /// <param name="tcSlipbookxmlfile"></param>
-        /// <param name="tcInstructionxmlfile"></param>
-        /// <param name="tcDpid"></param>
-        /// <param name="tcDepository"></param>
-        /// <param name="tcExchangecode"></param>
-        /// <param name="tdExecutiondate"></param>
-        /// <param name="tlInterdepository"></param>
-        /// <param name="tcParentbroker"></param>
-        /// <param name="tcOperation"></param>
-        /// <param name="tnReinitialize"></param>
-        /// <returns></returns>
-        public DataSet BentoclientInstructionadd(string tcSlipbookxmlfile, string tcInstructionxmlfile, string tcDpid, string tcDepository, string tcExchangecode, DateTime tdExecutiondate, bool tlInterdepository,  string tcParentbroker, string tcOperation, int tnReinitialize, int tnClubisin, string tcOrderby, int tnEntireserial, long tnStartserialnumber, long tnEndserialnumber, string OptionType)
-        {
-            DataSet loDataSet = new DataSet();
-            string lcHistoryTransferDesc = string.Empty;
-            int lnRecordCode = 0;
-            try
-            {
-                Ldmasters.ldclasslibrary ldclassobj = new Ldmasters.ldclasslibrary();
-                deminst demInstobj = new deminst();
-                // For any other OptionType the method returns an empty DataSet and writes no
-                // history entry.
-                if (OptionType.Equals("BENTO") || OptionType.Equals("REENTERQTY"))
-                {
-                    if (OptionType.Equals("BENTO"))
-                    {
-                        lcHistoryTransferDesc = "getBentoFromFTPForOperation";
-                        lnRecordCode = 870;
-                    }
-                    else
-                    {
-                        lcHistoryTransferDesc = "reenterGetBentoAddForOperation";
-                        lnRecordCode = 912;
-                    }
-                    dalLDClassLibrary ldObj = new dalLDClassLibrary(CurrUserObj);
-                    //Code for History Maintance
-                    ldObj.OptionHistory("Bento.dal", lcHistoryTransferDesc, lnRecordCode, "", "", "", 0, true);
-
-                    loDataSet = demInstobj.BentoclientInstructionadd(ldclassLib, ldclassobj, tcSlipbookxmlfile, tcInstructionxmlfile, tcDpid, tcDepository, tcExchangecode, tdExecutiondate, tlInterdepository, tcParentbroker, "False", tcOperation, tnReinitialize, tnClubisin, tcOrderby, tnEntireserial, tnStartserialnumber, tnEndserialnumber);
-                    lcErrormessage = ldclassLib.gcErrormessage;
-                    if (ErrorHelper.HasError(lcErrormessage))
-                    {
-                        throw new Exception(lcErrormessage);
-                    }
-                }
-                return loDataSet;
-            }
-            finally
-            {
-                DBConnection.Kill(ldclassLib);
-            }
-        }/* BentoclientInstructionadd */
+/* BentoclientInstructionadd */
         #endregion
         #endregion
     /* Class BeneficiaryHolding */

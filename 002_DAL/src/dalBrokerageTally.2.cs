@@ -24,63 +24,11 @@ namespace DAL
     {
         #region "Fields"
         private Database Gcmd;
-        private Model.modUser _CurrentUser;
         Ldcommon.ldclasslibrary oLDClassLibrary = null;
         #endregion
         #region "Constructor"
-        public dalBrokerageTally(Model.modUser vCurrUserObj)
-        {
-            _CurrentUser = vCurrUserObj;
-            oLDClassLibrary = new Ldcommon.ldclasslibrary();
-            string initconn = DAL.DBConnection.Initconnection(_CurrentUser, oLDClassLibrary);
-        }
 
-        public DataTable Autobooktypetransfer(int tnAngleSelection, string tcMainDematsettlementfilter, string tcCashsettlementfilter, string tcNodelsettlementfilter, string tcPhysicalsettlementfilter, string tcDematsettlementfilter, string tcExCashSettlementfilter, DateTime tdTransactionDate)
-        {
-            DataTable loCursor;
-            try
-            {
-                // The run is logged before any work, so it is recorded even when processing fails.
-                new dalLDClassLibrary(_CurrentUser).OptionHistory("970", "PARAS Transaction Date : " + tdTransactionDate.ToString("dd/MM/yyyy"), 1116, "NA");
 
-                loCursor = new DataTable();
-                //Initialize ValueTypes 
-                var nProcess = 0;
-                //Create COM Object
-
-                AldeRia.ldclasslibrary ldClassLibrary = new AldeRia.ldclasslibrary();
-                Intersettle.HoldandIntersettle HoldandIntersettle = new Intersettle.HoldandIntersettle();
-                loCursor = HoldandIntersettle.Autobooktypetransfer(nProcess, tcMainDematsettlementfilter, tnAngleSelection, oLDClassLibrary, tcCashsettlementfilter, tcNodelsettlementfilter, tcPhysicalsettlementfilter, tcDematsettlementfilter, tcExCashSettlementfilter);
-                // The processing library reports failures through gcErrormessage rather than by
-                // throwing, so this is checked after every library call.
-                string errMessage = oLDClassLibrary.gcErrormessage;
-                if ((ErrorHelper.HasError(errMessage))) { throw new Exception(errMessage); }
-
-                return loCursor;
-            }
-            finally { DAL.DBConnection.Kill(oLDClassLibrary); }
-        }
-
-        public string SaveAutobooktypetransfer(string tcDelFilename, string tcToBeDelFilename, DateTime tdExecutionDate, DateTime tdDoExecutionDate, DateTime tdTransactionDate)
-        {
-            try
-            {
-                string lcStrMessage = "PARAS:" + "Transaction Date : " + tdTransactionDate.ToString("dd/MM/yyyy") + ", ADD Delivery From Date  : " + tdExecutionDate.ToString("dd/MM/yyyy");
-                new dalLDClassLibrary(_CurrentUser).OptionHistory("1177", lcStrMessage, 1116, "NA");
-
-                string result = string.Empty;
-                //Create COM Object
-
-                AldeRia.ldclasslibrary ldClassLibrary = new AldeRia.ldclasslibrary();
-                Intersettle.HoldandIntersettle HoldandIntersettle = new Intersettle.HoldandIntersettle();
-                result = HoldandIntersettle.SaveAutobooktypetransfer(oLDClassLibrary, tcDelFilename, tcToBeDelFilename, tdExecutionDate, tdDoExecutionDate);
-                string errMessage = oLDClassLibrary.gcErrormessage;
-                if ((ErrorHelper.HasError(errMessage))) { throw new Exception(errMessage); }
-
-                return result;
-            }
-            finally { DAL.DBConnection.Kill(oLDClassLibrary); }
-        }
         #region Vallan Tally
 
         /// <summary>
@@ -121,37 +69,6 @@ namespace DAL
             return lcMainSubBrokerSubFilter;
         }
 
-        public DataTable VallanTally(DateTime tdTransactiondate, string tcBillfilter, string tcLedgerfilter, string tcBranchfilter, int tnAngleselection, string tcCashfilter, string tcFofilter, int tnIncludecustodian)
-        {
-            DataTable loCursor;
-            try
-            {
-                string lcParatclfilter = ParasRegister(tcBillfilter, "TCL.", "MAIN1");
-                string lcParaacmastfilter = ParasRegister(tcBillfilter, "TCL.", "MAIN2");
-                string lcParacltbrokfilter = ParasRegister(tcBillfilter, "TCL.", "MAIN3");
-                string lcParaacctbrokfilter = ParasRegister(tcBillfilter, "TCL.", "MAIN4");
-                if (tnAngleselection == 22)
-                {
-                    // The IIF pattern must be replaced first, because it contains "A.BRANCH_CD="
-                    // and would no longer match after that later replacement. The blank test also
-                    // changes from '' to ' '.
-                    lcParaacctbrokfilter = lcParaacctbrokfilter.Replace("IIF(A.BRANCH_CD='','ALL',A.BRANCH_CD)", "IIF(A.TCL_BRANCH_CD=' ','ALL',A.TCL_BRANCH_CD)").Replace("A.BRANCH_CD IN", "A.TCL_BRANCH_CD IN").Replace("A.BRANCH_CD=", "A.TCL_BRANCH_CD=");
-                }
-                // A null branch filter throws here. A blank one is logged as ALL.
-                new dalLDClassLibrary(_CurrentUser).OptionHistory("1094", "PARAS Branch : " + (string.IsNullOrWhiteSpace(tcBranchfilter.Trim()) ? "ALL" : tcBranchfilter.Trim()) + ", Transaction Date : " + tdTransactiondate.ToString("dd/MM/yyyy"), 347, "NA");
-                loCursor = new DataTable();
-                //Create COM Object
-                AldeRia.ldclasslibrary ldClassLibrary = new AldeRia.ldclasslibrary();
-                genericfunctions.genfunction VallanTally = new genericfunctions.genfunction();
-                // The MAIN4 filter is passed only for angles 2 and 22; any other angle gets an
-                // empty string.
-                loCursor = VallanTally.VallanTally(tdTransactiondate, tcBillfilter, tcLedgerfilter, tcBranchfilter, oLDClassLibrary, tnAngleselection, tcCashfilter, tcFofilter, lcParatclfilter, lcParaacmastfilter, lcParacltbrokfilter, (tnAngleselection == 2 || tnAngleselection == 22) ? lcParaacctbrokfilter : "", tnIncludecustodian);
-                string errMessage = oLDClassLibrary.gcErrormessage;
-                if ((ErrorHelper.HasError(errMessage))) { throw new Exception(errMessage); }
-                return loCursor;
-            }
-            finally { DAL.DBConnection.Kill(oLDClassLibrary); }
-        }
 
         #endregion
 

@@ -13,16 +13,7 @@ namespace DAL
     {
         private Database _currDB;
         Ldcommon.ldclasslibrary ldclib = null;
-        public dalCarryForwardBrokerage(modUser vCurrUserObj)
-        {
 
-            ldclib = new Ldcommon.ldclasslibrary();
-            CurrUserObj = vCurrUserObj;
-            _currDB = DBHelper.GetDatabase(CurrUserObj);
-            string Chkconnection = DBConnection.Initconnection(CurrUserObj, ldclib, "");
-        }
-
-        modUser CurrUserObj { get; set; }
 
         public DataSet GetCarryForwardBrokerageView(int? vRecordnumber, bool AllRecords, out int Count, bool SearchRecord, string lcOownCode)
         {
@@ -98,115 +89,8 @@ namespace DAL
         }
 
 
-        public DataSet GetCarryForwardBrokerageOtherDetails()
-        {
-
-            DataSet dsLookup = new DataSet();
-            DbCommand objCommand = null;
-
-            String lcQuery = string.Empty;
-
-            try
-            {
-                string[] myQuery = new string[] { "select ab_rollover_brokerage.st_orgt_recno,markrm4uy_accounting.is_financial_year from ab_rollover_brokerage, markrm4uy_accounting where ab_rollover_brokerage.ST_ORGT_RECNO = markrm4uy_accounting.IS_ORGT_RECNO and ab_rollover_brokerage.ST_ORGT_RECNO = '" + CurrUserObj.FirmNumber + "'" };
-                lcQuery += DBHelper.QueryCreator(myQuery);
-
-                objCommand = _currDB.GetSqlStringCommand(lcQuery);
-                DBHelper.AddCursor(ref objCommand, "odbcursor");
-                dsLookup = _currDB.ExecuteDataSet(objCommand);
-            }
-            finally
-            {
-                if (objCommand != null) objCommand.Dispose();
-            }
-            return dsLookup;
-        }
-
-        public DataTable GetCarryForwardBrokerageBrowse(string tcMainstring, string tcSubString, ref string p_Error)
-        {
-            DataTable dtCarryForwardBrowse = null;
-            String lcQuery = string.Empty;
-            try
-            {
-
-                if (tcMainstring.Trim() != string.Empty)
-                {
-                    String[] TextArr = tcMainstring.Split(new string[] { ",'" }, StringSplitOptions.None);
-
-                    if (TextArr[0].Trim() != string.Empty && TextArr[1].Trim() != string.Empty)
-                    {
-                        tcMainstring = "NVL(AB_CARRYFORWARD_BROKERAGE.IC_BROK_CODE,' ')||' - '||AB_CARRYFORWARD_BROKERAGE.IC_BROK_NAME >= '" + TextArr[0] + "' AND NVL(AB_CARRYFORWARD_BROKERAGE.IC_BROK_CODE,' ')||' - '||AB_CARRYFORWARD_BROKERAGE.IC_BROK_NAME <= '" + TextArr[1] + "'";
-                    }
-                }
-
-                lcQuery = Resources.Resource.QryGetCarryForwardBrokerageBrowse_Col;
-                lcQuery = lcQuery + Resources.Resource.QryGetCarryForwardBrokerageBrowse_FrmTbl;
-                lcQuery = lcQuery + Resources.Resource.QryGetCarryForwardBrokerageBrowse_WhrCndtn;
-                lcQuery = lcQuery + CurrUserObj.FirmNumber;
-                lcQuery = lcQuery + Resources.Resource.SubString_Fourth;
-                lcQuery = lcQuery + Resources.Resource.AndString;
-                lcQuery = lcQuery + " " + tcMainstring + " ";
-                lcQuery = lcQuery + Resources.Resource.QryGetCarryForwardBrokerageBrowse_OrderBy;
-
-                dtCarryForwardBrowse = ldclib.Ld_Datatable(lcQuery);
-                p_Error = ldclib.gcErrormessage;
-                if (ErrorHelper.HasError(p_Error))
-                    throw new System.Exception(p_Error);
-                return dtCarryForwardBrowse;
-            }
-            finally
-            {
-                DBConnection.Kill(ldclib);
-            }
-        }
-
-        public string GetCarryForwardBrokerageUpdate(CarryForwardBrokerageParam vCarryForwardBrokerageParam, string UserAction)
-        {
 
 
-            string Status = null;
-            DbCommand objCommand = null;
-            try
-            {
-
-                if (UserAction == ModuleConstants.StrEdit || UserAction == Ldconfiguration.Constants.ConstUserActionDelete || UserAction == Ldconfiguration.Constants.ConstUserActionAdd)
-                {
-
-
-                    String lcVoucherDesc = "Brok Code-" + vCarryForwardBrokerageParam.icbrokcode + "   User Action -" + (UserAction == ModuleConstants.StrEdit ? Ldconfiguration.Constants.ConstUserActionUpdate : UserAction == Ldconfiguration.Constants.ConstUserActionDelete ? Ldconfiguration.Constants.ConstUserActionDelete : Ldconfiguration.Constants.ConstUserActionCreate) + "  ";
-
-                    new dalLDClassLibrary(CurrUserObj).OptionHistory("AB_CARRYFORWARD_BROKERAGE", lcVoucherDesc, 23, Ldconfiguration.Constants.ConstOptMenuCarryForwardBrok, "", "", 0, true, 1);
-
-                    objCommand = _currDB.GetStoredProcCommand("USP_CARRYFORWARD_BROKERAGE");
-                    _currDB.AddInParameter(objCommand, "@V_ICFIRMNUMBER", DbType.String, vCarryForwardBrokerageParam.icfirmnumber);
-                    _currDB.AddInParameter(objCommand, "@V_ICFINANCIALYEAR", DbType.String, vCarryForwardBrokerageParam.icfinancialyear);
-                    _currDB.AddInParameter(objCommand, "@V_ICUSERACTION", DbType.String, vCarryForwardBrokerageParam.icuseraction);
-                    _currDB.AddInParameter(objCommand, "@V_ICBROKCODE", DbType.String, vCarryForwardBrokerageParam.icbrokcode.Trim());
-                    _currDB.AddInParameter(objCommand, "@V_ICBROKNAME", DbType.String, vCarryForwardBrokerageParam.icbrokname);
-                    _currDB.AddInParameter(objCommand, "@V_ICBROKDEFAULT", DbType.String, vCarryForwardBrokerageParam.icbrokdefault);
-                    _currDB.AddInParameter(objCommand, "@V_INCONTRACTBROK", DbType.String, vCarryForwardBrokerageParam.incontractbrok);
-                    _currDB.AddInParameter(objCommand, "@V_ICBROKDETAIL", DbType.String, vCarryForwardBrokerageParam.icbrokdetail);
-
-                }
-
-
-                int liRowAffected = _currDB.ExecuteNonQuery(objCommand);
-                Status = Ldconfiguration.Constants.ConstScuess;           
-
-                return Status;
-            }
-            catch (Exception exp)
-            {
-                Status = exp.Message;
-
-            }
-
-            finally
-            {
-                if (objCommand != null) objCommand.Dispose();
-            }
-            return Status;
-        }
 
     }
 }

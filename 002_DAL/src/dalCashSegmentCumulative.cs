@@ -39,20 +39,7 @@ namespace DAL
         string vcSecondaryText = string.Empty;
 
         int vnShowno = 0;
-        public dalCashSegmentCumulative(Model.modUser vCurrUserObj)
-        {
-            // Must be set before GetDatabase and Initconnection, which both take the user.
-            _CurrentUser = vCurrUserObj;
-            //initialise connection
-            _Database = DBHelper.GetDatabase(_CurrentUser);
-            iLdcommonresult = new Ldcommon.ldclasslibrary() ;
-            // Opens the session into iLdcommonresult. Every method reads it afterwards, so this
-            // has to run before any report call.
-            var vDBMessage = DBConnection.Initconnection(_CurrentUser, iLdcommonresult, "");
-
-        }
             #region Private Properties
-        private Model.modUser _CurrentUser { get; set; }
         #endregion
 
         #region Methods
@@ -427,41 +414,6 @@ namespace DAL
 
         }
 
-        /// <summary>
-        /// Financial summary from Actprlo. It shares the one-shot session rule: the finally block
-        /// ends the session after this call.
-        /// </summary>
-        public DataTable getFinancialsummary(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, string tcFirmfilter, int tnAngleselection, string tcMainstring, string tcSubstring, string tcExchangecode, string tcStartclientname, string tcEndclientname)
-        {
-            // Declare return value.
-            DataTable DataTable = null;
-            try
-            {
-                //Creating an instance of Actualprofitloss class.
-                Actualprofitloss.Actprlo o_Actprlo = new Actualprofitloss.Actprlo();
-
-
-                Ldmasters.ldclasslibrary oLdmasterclasslibrary = new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary o_Addon = new AldeRia.ldclasslibrary();
-                //calling the method.
-
-                DataTable = o_Actprlo.getFinancialsummary(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcMainstring, tcSubstring, tcExchangecode, tcFirmfilter, iLdcommonresult, oLdmasterclasslibrary, o_Addon, tcStartclientname, tcEndclientname);
-                //checking for errors.
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                // Library errors arrive only through gcErrormessage and are rethrown here.
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-                return DataTable;
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-
-        }
 
         /// <summary>
         /// Get Cash Segment Cost Basis Net out report
@@ -800,157 +752,9 @@ namespace DAL
         #endregion
 
         #region Get Client List
-        /// <summary>
-        /// Client list. Angles 5020 and 20 record option history before the list is fetched, so
-        /// their entry is kept even if the fetch fails.
-        /// </summary>
-        public DataTable getClientList(int _Angleselection, string _Ordercriteria, string _MainString, string _tcFirmFilter)
-        {
-            DataTable _Datatable = null;
-            try
-            {
-                // Show number is the first element of NEWA, 181 here and 226 for angle 20. The
-                // other elements are unused.
-                if (_Angleselection == 5020)
-                {
-                    int[] NEWA = { 181, 0, 0, 0, 0 };
-                    String NEWAProgram_activity_name = LDResources.ulibnorms;
-                    dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-                    oLDClassLibrary.OptionHistory(CommonConstants.USYSTEM_GENERIC, NEWAProgram_activity_name, NEWA[0], LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                }
-                if (_Angleselection == 20)
-                {
-                    int[] NEWA = { 226, 0, 0, 0, 0 };
-                    String NEWAProgram_activity_name = LDResources.urgdservicetaxallexport;
-                    dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-                    oLDClassLibrary.OptionHistory(CommonConstants.USYSTEM_GENERIC, NEWAProgram_activity_name, NEWA[0], LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                }
-                //Creating an instance of globalreports class.
-                globaldetails o_global = new globaldetails();
-
-                //Calling the method.
-                _Datatable = o_global.getClientlisttable(_Angleselection, 0, CommonConstants.Wildcard + CommonConstants.Semicolon, _Ordercriteria, _MainString, String.Empty, CommonConstants.UCASHLINE, iLdcommonresult, _tcFirmFilter);
-
-                //checking for errors.
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                // Errors are checked after the fetch only. History already recorded above is not
-                // rolled back.
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-
-
-                return _Datatable;
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
 
         #region Get Jobbing Delivery (Actual PL)
-        /// <summary>
-        /// Actual profit and loss for jobbing and delivery. The trailing client name and code range
-        /// parameters default to null and are passed through as given.
-        /// </summary>
-        public DataTable getJobbingDelivery(int tnAngleselection, int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement, int tnEndsettlement, DateTime tdStartdate, DateTime tdEnddate, string tcClientfilter, int tnFirmselection, string tcFirmFilter, string OptType, string tcStartclientname = null, string tcEndclientname = null, string tcStartclientcode = null, string tcEndclientcode = null)
-        {
-            DataTable Datatable = null;
-            try
-            {
-                // DateTime.MinValue is always passed as the additional range from this method.
-                DateTime tdAdditionalrange = DateTime.MinValue;
-                // The detailed jobbing-delivery option forces angle 5, whatever the caller passed.
-                // The label below still keys on the option.
-                if (OptType == CustomResources.uoJobbingdeliveryAO)
-                {
-                    tnAngleselection = 5;
-                }
-                Actualprofitloss.Actprlo o_Actprlo = new Actualprofitloss.Actprlo();
-                // Only these five options fetch data. Any other option skips the library call and
-                // returns null, after logging empty labels with show number 0.
-                if (OptType == CustomResources.uoJobbing || OptType == CustomResources.uocrdrnotePL || OptType == CustomResources.uocrdrnotePL1 || OptType == CustomResources.uoJobbingdelivery || OptType == CustomResources.uoJobbingdeliveryAO)
-                {
-
-                    Datatable = o_Actprlo.Actualprofitloss(tnAngleselection, tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndsettlement, tdStartdate, tdEnddate, iLdcommonresult, tcClientfilter, tnFirmselection, tcFirmFilter, tcStartclientname, tcEndclientname, tcStartclientcode, tcEndclientcode, tdAdditionalrange);
-                }
-                //checking for errors.
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                // The error check runs even when no fetch was made, reading whatever the session
-                // already holds.
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-
-                string vcPrimaryText = string.Empty;
-                string vcSecondaryText = string.Empty;
-                int vnShowno = 0;
-
-                if (OptType == CustomResources.uoJobbing)
-                {
-                    vcPrimaryText = LDResources.UOLD_ACTUALPVO;
-                    vcSecondaryText = LDResources.uoldjobbingallexport;
-                    vnShowno = 1122;
-                }
-                else if (OptType == CustomResources.uocrdrnotePL)
-                {
-                    vcPrimaryText = LDResources.urgdpayoutall;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 251;
-                }
-                else if (OptType == CustomResources.uocrdrnotePL1)
-                {
-                    vcPrimaryText = LDResources.uotransactionallrecord;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 253;
-                }
-                else if (OptType == CustomResources.uoJobbingdelivery)
-                {
-                    vcPrimaryText = LDResources.UOLD_CASH_JOBBING_DELIVERY;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 1375;
-                }
-                else if (OptType == CustomResources.uoJobbingdeliveryAO)
-                {
-                    vcPrimaryText = LDResources.UOLD_CASH_JOBBING_DETAILED;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 290;
-                }
-
-                // First comma-separated exchange and book type only. Null gives empty.
-                string tempExchangecode = string.Empty;
-                string[] tempArrayExchangecode;
-
-                if (tcExchangecode != null)
-                {
-                    tempArrayExchangecode = tcExchangecode.Split(',');
-                    tempExchangecode = tempArrayExchangecode[0];
-                }
-
-                string tempBooktypecode = string.Empty;
-                string[] tempArrayBooktypecode;
-
-                if (tcBooktypecode != null)
-                {
-                    tempArrayBooktypecode = tcBooktypecode.Split(',');
-                    tempBooktypecode = tempArrayBooktypecode[0];
-                }
-                dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-                oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, String.Empty, tempExchangecode, tempBooktypecode, 0, true);
-
-                return Datatable;
-
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
 
         #region Get Bill Summary
@@ -1104,90 +908,9 @@ namespace DAL
         }
         #endregion
         #region Get Der_Bill_Break_Up
-        /// <summary>
-        /// Derivatives bill break-up. The turnover label and show number 1006 are recorded before
-        /// the fetch.
-        /// </summary>
-        public DataTable getDerBillBreakup(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement,
-                                           int tnEndSettlement, DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid,
-                                           string tcBackend, string tcMainstring, string tcSubstring, int tnIgnoreexchange, string tchavingfilter,
-                                           string tcTransactiontype, Boolean tlIgnorebroughtforward, string tcClientfilter,
-                                           int tnIgnoreExtra, int tnMarkethistory, System.DateTime tdMarketdate, string tcFirmfilter, string tcProductfilter, string tcScripfilter, int tnExcludeOptionsbf)
-        {
-            DataTable DataTable = null;
-            try
-            {
-                globaldetails o_global = new globaldetails();
-                Ldcommon.ldclasslibrary LdComnewa = new Ldcommon.ldclasslibrary();
-                AldeRia.ldclasslibrary oLdAdd = new AldeRia.ldclasslibrary();
-                dalLDClassLibrary oLDClassLibrary;
-
-                vcPrimaryText = LDResources.UOLDFOTURNOVERREPPORT;
-                vcSecondaryText = LDResources.uoldcashallexport;
-                vnShowno = 1006;
-                // The caller's angle is always overridden with 1.
-                tnAngleselection = 1;//To get Gross Amount details
-                oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-
-                oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-
-                // tnExcludeOptionsbf is passed through unchanged as the last argument.
-                DataTable = o_global.Futuresnotionalplincl(
-                                       tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement,
-                                       tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid,
-                                       tcBackend, tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                       tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra,
-                                       tnMarkethistory, tdMarketdate, tcFirmfilter, iLdcommonresult, tcProductfilter, tcScripfilter, oLdAdd, tnExcludeOptionsbf);
-
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-                // A null or row-less result gives "NO_PORT_DATA", after the library error check.
-                if ((DataTable == null || DataTable.Rows.Count <= 0))
-                {
-                    throw new Exception("NO_PORT_DATA");
-                }
-
-                return DataTable;
-
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
 
         #region AccountAddress
-        /// <summary>
-        /// Get Account Address
-        /// </summary>
-        /// <param name="tcMainstring"></param>
-        /// <param name="tcAccountFilter"></param>
-        /// <returns></returns>
-        public DataTable getAccountaddress(string tcMainstring, string tcAccountFilter)
-        {
-            try
-            {
-                Ldmasters.ldclasslibrary o_ldmasters = new Ldmasters.ldclasslibrary();
-                // Both leading 1 arguments and the empty string are fixed from this method. Only
-                // the main string and account filter vary.
-                DataTable _Datatable = o_ldmasters.getAccountaddress(1, tcMainstring, string.Empty, 1, iLdcommonresult, tcAccountFilter);
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-                return _Datatable;
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
         /// <summary>
         /// Portfolio export from the given global XML file. OptionType must not be null, because

@@ -20,19 +20,6 @@ namespace DAL
         private modUser currUserObj;
         Ldcommon.ldclasslibrary oLdClassPitch = null;
         DataTable dtTbl = null;
-        public dalChExecDate(modUser vCurrUserObj)
-        {
-            oLdClassPitch = new Ldcommon.ldclasslibrary();
-            CurrUserObj = vCurrUserObj;
-            string tcMessage = "";
-            tcMessage = DBConnection.Initconnection(CurrUserObj, oLdClassPitch, tcMessage);
-            database = DBHelper.GetDatabase(CurrUserObj);
-        }
-        private modUser CurrUserObj
-        {
-            get { return currUserObj; }
-            set { currUserObj = value; }
-        }        
 
         public DataTable GetChangeExecdateDet(string tcDepository, string tcExchangecode, int tnEntireserialno, long tnStartserialno, long tnEndserialno, DateTime tdOldExecutiondate, int tnOnlybentoclient,  int tnPledgeinstruction)
         {

@@ -9,71 +9,8 @@ namespace DAL
 
 		private Model.modUser currentUser = null;
 
-		public dalClientIdModification(Model.modUser currUser)
-		{
-			this.ldLibrary = new Ldcommon.ldclasslibrary();
-			this.currentUser = currUser;
-			string text = DBConnection.Initconnection(currUser, this.ldLibrary, "");
-		}
 
-		/// <summary>
-		/// Runs a client-code change for one trading date, first logging it in the option history
-		/// and then saving the result table. The connection is always released, even on failure.
-		/// </summary>
-		public DataTable Clientcodechange(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, string tcBooktype, string tcExchangeOperation, string tcOddlotbooktypecode, string tcOddlotBooktype, int tnOddlotSettlement, int tnIgnoreInstitution, int tnFamilyinstmovement)
-		{
-			DataTable result;
-			try
-			{
-				// The history entry is written before the change runs, so a run that fails
-				// afterwards still leaves its entry.
-				new dalLDClassLibrary(this.currentUser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4506588) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2353, StringPool.Store.Get(13356), "", "", 0, true, 1);
-				contract.exchangecontract exchangecontract = new contract.exchangecontract();
-				DataTable dataTable = new DataTable();
-				dataTable = exchangecontract.Clientcodechange(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreInstitution, tnFamilyinstmovement);
 
-				// The library reports failure through gcErrormessage rather than by throwing, so
-				// it must be checked after every call, or an error would pass as a normal result.
-				if (ErrorHelper.HasError(this.ldLibrary.gcErrormessage))
-				{
-					throw new Exception(this.ldLibrary.gcErrormessage);
-				}
-				// The Guid in the file name keeps each saved result table from overwriting an
-				// earlier one.
-				DALHelper.DataTableToXml(string.Format(StringPool.Store.Get(4506720), Guid.NewGuid().ToString()), dataTable);
-				result = dataTable;
-			}
-			finally
-			{
-				DBConnection.Kill(this.ldLibrary);
-			}
-			return result;
-		}
-
-		/// <summary>
-		/// Exports client-code change files. Unlike the other entry points it writes no option
-		/// history entry.
-		/// </summary>
-		public DataTable Clientcodechangeexport(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, string tcFilepath, string tcBooktype, string tcExchangeOperation, out string tcClientcodeFiletoimport, string tcOddlotbooktypecode, string tcOddlotBooktype, int tnOddlotSettlement, int tnIgnoreInstitution, int tnFamilyinstmovement, string tcClichnXmlfile)
-		{
-			DataTable result;
-			try
-			{
-				contract.exchangecontract exchangecontract = new contract.exchangecontract();
-				DataTable dataTable = exchangecontract.Clientcodechangeexport(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcFilepath, tcBooktype, tcExchangeOperation, out tcClientcodeFiletoimport, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreInstitution, tnFamilyinstmovement, tcClichnXmlfile);
-				if (ErrorHelper.HasError(this.ldLibrary.gcErrormessage))
-				{
-					throw new Exception(this.ldLibrary.gcErrormessage);
-				}
-				DALHelper.DataTableToXml(string.Format(StringPool.Store.Get(4506751), Guid.NewGuid().ToString()), dataTable);
-				result = dataTable;
-			}
-			finally
-			{
-				DBConnection.Kill(this.ldLibrary);
-			}
-			return result;
-		}
 
 		/// <summary>
 		/// Processes counterparty, options or other deal files, depending on the form type and the

@@ -23,22 +23,6 @@ namespace DAL
 
         ldclasslibrary mo_LDClass = null;
 
-        /// <summary>
-        /// Constructor for Initiliazing Connection with Login User Settings
-        /// </summary>
-        /// <param name="vCurrUserObj">CurrentUser Obj</param>
-        public dalCmsBank(modUser vCurrUserObj)
-        {
-            this.CurrUserObj = vCurrUserObj;
-            mo_LDClass = new ldclasslibrary();
-            database = DBHelper.GetDatabase(this.CurrUserObj);
-            string tc = DBConnection.Initconnection(this.CurrUserObj, mo_LDClass, string.Empty);
-        }
-        private modUser CurrUserObj
-        {
-            get { return mCurrUserObj; }
-            set { mCurrUserObj = value; }
-        }
 
         /// <summary>
         /// Getter Method For CMS Banker Details
@@ -809,59 +793,6 @@ namespace DAL
                     myTransaction.Rollback();
                 }
 
-            }
-            finally
-            {
-                if (DbExecuteCommand != null)
-                    DbExecuteCommand.Dispose();
-            }
-            return lcRetvalue;
-        }
-        /// <summary>
-        /// Introducer Master Details Saving Methods
-        /// </summary>
-        /// <param name="vIntroducerParam">Introducer Data</param>
-        /// <param name="UserAction">Edit / Save / Delete</param>
-        /// <returns>Saved Successfully / Not Saved</returns>
-        public string SetIntroducerMaster(FullIntroducerMaster vIntroducerParam, string UserAction)
-        {
-            string lcRetvalue = null;
-            DbCommand DbExecuteCommand = null;
-            var vtAction = "Use Action:" + vIntroducerParam.CCODE + "//" + UserAction;
-            int i = 1539;
-            new dalLDClassLibrary(CurrUserObj).OptionHistory("CMSCREATION", vtAction, i, "OvernightProcess", "", "", 0, true, 1);
-            try
-            {
-                if (UserAction == "AddMode" || UserAction == "EditMode")
-                {
-                    DbExecuteCommand = database.GetStoredProcCommand("USP_SAVEINTRODUCERMASTER");
-                    database.AddInParameter(DbExecuteCommand, "PCFIRMNO", DbType.String, vIntroducerParam.CFIRMNUMBER);
-                    database.AddInParameter(DbExecuteCommand, "PCFINYEAR", DbType.String, vIntroducerParam.CFINANCIALYEAR);
-                    database.AddInParameter(DbExecuteCommand, "PCCODE", DbType.String, vIntroducerParam.CCODE);
-                    database.AddInParameter(DbExecuteCommand, "PCNAME", DbType.String, vIntroducerParam.CNAME);
-                    database.AddInParameter(DbExecuteCommand, "PCADDR1", DbType.String, vIntroducerParam.CADDRESS1);
-                    database.AddInParameter(DbExecuteCommand, "PCADDR2", DbType.String, vIntroducerParam.CADDRESS2);
-                    database.AddInParameter(DbExecuteCommand, "PCADDR3", DbType.String, vIntroducerParam.CADDRESS3);
-                    database.AddInParameter(DbExecuteCommand, "PCCITY", DbType.String, vIntroducerParam.CCITY);
-                    database.AddInParameter(DbExecuteCommand, "PCPIN", DbType.String, vIntroducerParam.NPINCODE);
-                    database.AddInParameter(DbExecuteCommand, "PCSTATE", DbType.String, vIntroducerParam.CSTATE);
-                    database.AddInParameter(DbExecuteCommand, "PCCOUNTRY", DbType.String, vIntroducerParam.CCOUNTRY);
-                    database.AddInParameter(DbExecuteCommand, "PCACTION", DbType.String, UserAction.Substring(0, 1));
-                }
-                else if (UserAction == "DeleteRecord")
-                {
-                    DbExecuteCommand = database.GetStoredProcCommand("USP_DELETEINTRODUCERMASTER");
-                    database.AddInParameter(DbExecuteCommand, "PCFIRMNO", DbType.String, vIntroducerParam.CFIRMNUMBER);
-                    database.AddInParameter(DbExecuteCommand, "PCFINYEAR", DbType.String, vIntroducerParam.CFINANCIALYEAR);
-                    database.AddInParameter(DbExecuteCommand, "PCCODE", DbType.String, vIntroducerParam.CCODE);
-                }
-
-                int Count = database.ExecuteNonQuery(DbExecuteCommand);
-                lcRetvalue = "The Record(s) has been " + UserAction + " Successfully";
-            }
-            catch (Exception ex)
-            {
-                lcRetvalue = ex.Message;
             }
             finally
             {

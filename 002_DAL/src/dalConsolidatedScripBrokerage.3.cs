@@ -11,7 +11,6 @@ namespace DAL
     public partial class dalConsolidatedScripBrokerage
     {
         Database DB;
-        private Model.modUser CurrUserObj { get; set; }
 
         private static string EscapeSql(string value)
         {

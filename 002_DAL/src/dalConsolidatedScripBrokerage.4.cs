@@ -126,120 +126,8 @@ namespace DAL
         }
 
        // Method for Getting/Browse other details related to Consolidated Scrip Borkerage
-        public DataSet GetConsolidatedScripBrkOtherDetails()
-        {
-            DataSet result = new DataSet();
-            DbCommand dbCmd = null;
-            string query = string.Empty;
-            string[] errorMSG = new string[1];
-            try
-            {
-                errorMSG[0] = "SELECT  '' FROM  TBL_FIRM_PARAMETERS WHERE firm_number = " + CurrUserObj.FirmNumber + "";
-                query += DBHelper.QueryCreator(errorMSG);
-                
-                dbCmd = database.GetSqlStringCommand(query);
-                // Only the errors cursor is bound here. No results cursor is added.
-                DBHelper.AddCursor(ref dbCmd, LDDBDriver.DataBase.DBHelper.gcResultsErrorsParam);
-                result = database.ExecuteDataSet(dbCmd);
-
-            }
-            finally
-            {
-                if (dbCmd != null)
-                    dbCmd.Dispose();
-            }
-
-            return result;
-        }
 
         // Method for Getting/Browse Consolidated Scrip Borkerage             
-        public DataTable GetConsolidatedScripBrkBrowse(string tcMainstring, string tcSubString, ref string p_Error)
-        {
-            DataTable dttemp = null;
-            string query = string.Empty;
-            try
-            {
-                // tcMainstring must not be null and is expected as "from~to". Without a '~' the
-                // split has one element and arrayMain[1] is out of range. If either part is blank,
-                // the date filter is dropped.
-                if (tcMainstring.Trim() != string.Empty)
-                {
-                    string[] arrayMain = tcMainstring.Split('~');
-                    if (arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
-                    {
-                        // Single quotes are doubled so each date stays inside its quoted literal.
-                        tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
-                    }
-                    else
-                    {
-                        tcMainstring = string.Empty;
-                    }
-                }
-                if (tcSubString.Trim() != string.Empty)
-                {
-                    // Only the buy and sell tab constants map to settle types 'E' and 'D'. Any
-                    // other value clears the type filter.
-                    if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkBuy)
-                    {
-                        tcSubString = " CSC_SETTLE_TYPE = 'E' ";
-                    }
-                    else if (tcSubString.Trim() == TabConstants.ConsolidatedScripBrkSell)
-                    {
-                        tcSubString = " CSC_SETTLE_TYPE = 'D' ";
-                    }
-                    else
-                    {
-                        tcSubString = string.Empty;
-                    }
-                }
-
-
-                // Net amount is the sum of all charges minus advance pay, plus the inward flag.
-                // For example, interest 10, tax 2, outward 3, other taxes, fees and penalty 0,
-                // advance pay 4 and inward flag 1 give 10+2+3-4+1 = 12.
-                query = " SELECT rownum n,  t1.*, t2.VCL_INTEREST + t2.CSC_CL_TAX + t2.CSC_CL_OUTWARD + t2.CSC_PST_TAX + t2.CSC_SERVICE_TAX + t2.CSC_NSE_TAX + t2.CSC_OTHER_CHARGE + t2.CSC_RSE_FEES + t2.CSC_NSE_FEES - t2.CSC_ADVANCE_PAY + ";
-                query = query + " t2.VCL_INWARD + t2.CSC_CL_PENALTY AS CL_NET_LE_AMOUNT  ";
-                query = query + " FROM ( SELECT  ROWID, CSC_SETTLE_NUMBER ";
-                query = query + " , CSC_SETTLE_TYPE ";
-                query = query + " , CSC_SETTLE_DT ";
-                query = query + " , CSC_SETTLE_STAFF  FROM TBL_CSC_BRKG_SETTLE ";
-                query = query + " WHERE firm_number = " + CurrUserObj.FirmNumber + " AND app_status <> 'D'";
-                query = query + " )t1 ";
-                query = query + " , ( SELECT ROWID AS ROWID1, DECODE(CSC_CL_INWARD ,'1',CSC_CL_INTEREST, 0) AS VCL_INTEREST ";
-                query = query + " , CSC_CL_TAX ";
-                query = query + " , CSC_CL_OUTWARD  ";
-                query = query + " , CSC_PST_TAX  ";
-                query = query + " , CSC_SERVICE_TAX  ";
-                query = query + " , CSC_NSE_TAX  ";
-                query = query + " , CSC_OTHER_CHARGE  ";
-                query = query + " , CSC_RSE_FEES  ";
-                query = query + " , CSC_NSE_FEES  ";
-                query = query + " , CSC_ADVANCE_PAY  ";
-                query = query + " , DECODE(CSC_CL_INWARD ,'1',CSC_CL_INWARD, 0) AS VCL_INWARD  ";
-                query = query + " , CSC_CL_PENALTY  ";
-                query = query + " FROM TBL_CSC_BRKG_SETTLE  ";
-                query = query + " )t2  ";
-                // t1 and t2 read the same table, and joining on ROWID pairs each settlement row
-                // with its own charge columns.
-                query = query + " WHERE t1.ROWID = t2.ROWID1 ";
-                query = query + " " + tcMainstring + " ";
-                query = query + " " + tcSubString + " ";
-
-                dttemp = ldDataAccess.Ld_Datatable(query);
-                // Ld_Datatable reports failure through gcErrormessage rather than by throwing.
-                // p_Error is a ref parameter, so the caller still sees the message when the
-                // exception below is thrown.
-                p_Error = ldDataAccess.gcErrormessage;
-                if (LDDBDriver.DataBase.ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
-                return dttemp;
-            }
-            finally
-            {
-                // This runs on success and on failure. ldDataAccess is a field, so every browse
-                // call on this instance kills the same object.
-                DBConnection.Kill(ldDataAccess);
-            }
-        }
 
         public DataTable GetConsolidatedScripDeviceBrkBrowse(string tcMainstring, string tcSubString, ref string p_Error)
         {
@@ -374,9 +262,5 @@ namespace DAL
             }
         }
 
-        /// <summary>
-        /// Every query takes its firm filter from this user's FirmNumber.
-        /// </summary>
-        private Model.modUser CurrUserObj { get; set; }
 	}
 }

@@ -8,7 +8,6 @@ namespace DAL
 {
     public partial class dalConsolidatedScripBrokerage
     {
-        modUser CurrUserObj { get; set; }
         Database db;
         ldclasslibrary _Ldc;
         public DataTable GetConsolidatedScripDeliveryDeviceBrkBrowse(string tcMainstring, string tcSubString, ref string p_Error)

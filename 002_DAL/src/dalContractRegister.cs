@@ -17,16 +17,9 @@ namespace DAL
 	/// </summary>
 	public partial class dalContractRegister
 	{
-		private Model.modUser CurrUserObj{ get; set;}
 		string tcErrormessage;
 		Ldcommon.ldclasslibrary oApp = null;
 
-		public dalContractRegister(Model.modUser vCurrUserObj){
-
-			oApp = new Ldcommon.ldclasslibrary();
-			CurrUserObj = vCurrUserObj;
-			string lError = DBConnection.Initconnection(CurrUserObj, oApp, "");                      
-		}
 
 		#region AldeRia Related code
 
@@ -70,62 +63,10 @@ namespace DAL
 			}
 		}
 
-        public DataTable getbrokdatecompare(Int32 tnEntireexchange, string tcExchangecode, Int32 tnEntirebooktype, string tcBooktypecode, Int32 tnStartsettlement, Int32 tnEndsettlement, DateTime tdStartdate, DateTime tdEnddate, DateTime tdPrevstartdate, DateTime tdPrevenddate, Int32 tnIgnorefirmnumber, Int32 tnAngleselection, Int32 tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcSaudatype, string tcMethodofdisplay, Int32 tnDeductSubbrokerage, Int32 tnPreviousyear, string tcFirmFilter)
-        {
-            DataTable dtrec = new DataTable();
-
-            try
-            {
-                string tcOption = "Start Date " + tdStartdate.ToString("dd/MM/yyyy") + "   End Date " + tdEnddate.ToString("dd/MM/yyyy")
-               + "   Prev Start Date " + tdPrevstartdate.ToString("dd/MM/yyyy") + "   Prev End Date " + tdPrevenddate.ToString("dd/MM/yyyy");
-
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("Rangewise Brok Date Compare",tcOption, 1931, "Window", "", "", 0 /*Enabletrace*/, true);
-
-                brokerage.brokqry objbroker = new brokerage.brokqry();
-
-                // The empty string after tnDatasessionid fills a routine parameter this method
-                // does not expose. New AldeRia and Ldmasters library objects are created on each
-                // call.
-                dtrec = objbroker.getbrokdatecompare(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndsettlement, tdStartdate, tdEnddate, tdPrevstartdate, tdPrevenddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, "", tcDbfalias, tcMainstring, tcSubstring, tcSaudatype, tcMethodofdisplay, tnDeductSubbrokerage, tnPreviousyear, oApp, tcFirmFilter, new AldeRia.ldclasslibrary(),new Ldmasters.ldclasslibrary());
-
-                tcErrormessage = oApp.gcErrormessage;
-
-                if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
-
-
-                return dtrec;
-            }
-            finally
-            {
-                DBConnection.Kill(oApp);
-            }
-        }
 
 		#endregion
 
 
-        public DataTable Nbfcctrl(Int32 tnClearbalance, Int32 tnClearstocks, string tcFirmFilter, string tcPoaFirmnumber, DateTime tdPoadate, DateTime tdFinancedate, DateTime tdMarketdate,Int32 tnTransfermodeclearance)
-        {
-            DataTable dtrec = new DataTable();
-            try
-            {
-                string Contracttype = "financedate" + tdFinancedate.ToString("dd/MM/yyyy") + "marketdate" + tdMarketdate.ToString("dd/MM/yyyy") + "POAdate" + tdPoadate.ToString("dd/MM/yyyy");
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("SEBIMTF & NBFC Control Sheet", Contracttype, 1780, "Window", "", "", 0 /*Enabletrace*/, true);
-
-
-                Nbfccontrolsheet.Nbfc ctrl = new Nbfccontrolsheet.Nbfc();
-                  // The current clock time, time of day included, fills the slot after
-                  // tcFirmFilter, so callers cannot choose it.
-                  dtrec =ctrl.Nbfcctrl(tnClearbalance, tnClearstocks, tcFirmFilter, DateTime.Now, tcPoaFirmnumber, tdPoadate, tdFinancedate, tdMarketdate, oApp, tnTransfermodeclearance,"");
-                tcErrormessage = oApp.gcErrormessage;
-                if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
-                return dtrec;
-            }
-            finally
-            {
-                DBConnection.Kill(oApp);
-            }
-        }
 
 
         public DataTable Sebimtfctrl(int tnClearbalance,DateTime tdVardate, DateTime dtTodaydate, DateTime tdFinancedate, DateTime tdMarketdate, int tnSebimtfProductcode, int tnClearstocks,double tnManualvalfactor,double tnRiskpercentage,int tnTransfermodeclearance,double tnRetainionper,Int32 tnRetentiononvar,int tnFundedstockatcost,int tnIncludePoastock, int tnIgnoreELM,int tnAngleSelection,int tnPledgeenabled)
@@ -151,51 +92,7 @@ namespace DAL
             }
         }
 
-        public DataTable SEBIMTF_Malphodo(DateTime tdTransactionDate,DateTime tdMarketdate, string tcFileName)
-        {
-            DataTable dtrec = new DataTable();
-            try
-            {
-                string Contracttype = "Transactiondate" + tdTransactionDate.ToString("dd/MM/yyyy")+"marketdate "+tdMarketdate.ToString("dd/MM/yyyy");
 
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("SEBIMTF & NBFC Control Sheet", Contracttype, 2656, "Window", "", "", 0 /*Enabletrace*/, true);
-
-                Nbfccontrolsheet.Nbfc ctrl = new Nbfccontrolsheet.Nbfc();
-                dtrec = ctrl.Malphodo(tdTransactionDate, oApp,tdMarketdate, tcFileName);
-
-                tcErrormessage = oApp.gcErrormessage;
-                if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
-            }
-            finally
-            {
-                DBConnection.Kill(oApp);
-            }
-            // Reached only when no error was raised. The table is returned after the connection
-            // has been passed to Kill.
-            return dtrec;
-        }
-
-        public DataTable SEBIMTF_MalphodoExport(string tcFileName,string tcFilePath)
-        {
-            DataTable dtrec = new DataTable();
-            try
-            {
-                string Contracttype = "Malpho Details" ;
-
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("SEBIMTF & NBFC Control Sheet", Contracttype, 2656, "Window", "", "", 0 /*Enabletrace*/, true);
-
-                Nbfccontrolsheet.Nbfc ctrl = new Nbfccontrolsheet.Nbfc();
-                dtrec = ctrl.Malphodoexport(oApp, tcFileName, tcFilePath);
-
-                tcErrormessage = oApp.gcErrormessage;
-                if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
-            }
-            finally
-            {
-                DBConnection.Kill(oApp);
-            }
-            return dtrec;
-        }
         
         public DataTable getJvdetaforreversalfin(string tcXmlfile, string tcFilepath, DateTime tdTransactiondate, string tcSeriescode, string tcSeriestag, 
             string tcExchcode,string tcNarrationline1,string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcDebitac, int tnSebimtfproduct, out string tcOutputfile)
@@ -409,53 +306,7 @@ namespace DAL
             return tcError;
         }
 
-        public DataTable Dematreversal(int tnAngleselection, int tnDatasessionid,string tcMainstring, string tcSubstring, string tcInternalfilter, string tcDematsettlementfilter, string tcInternalcode, DateTime tdSettleTrDate, DateTime tdDematTrDate, DateTime tdPurcTrDate)
-        {
-            DataTable dtrec = new DataTable();
-            try
-            {
-                string tcOption = "Settlement Transaction Date" + tdSettleTrDate.ToString("dd/MM/yyyy") + "  Demat Transaction Date" + tdDematTrDate.ToString("dd/MM/yyyy") + "  Purchase Transaction Date" + tdPurcTrDate.ToString("dd/MM/yyyy");
-                // The first argument is empty and code 1272 is shared with SaveDematreversal, so
-                // only the option text tells their runs apart.
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("", tcOption, 1272, "Window", "", "", 0 /*Enabletrace*/, true);
-                
-                Shortage.Shortdelivery shortage = new Shortage.Shortdelivery();
-                dtrec = shortage.Dematreversal(tnAngleselection, tnDatasessionid, "", tcMainstring, tcSubstring, tcInternalfilter,tcDematsettlementfilter,oApp, new AldeRia.ldclasslibrary(), tcInternalcode);
 
-                tcErrormessage = oApp.gcErrormessage;
-                if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
-                return dtrec;
-            }
-            finally
-            {
-                DBConnection.Kill(oApp);
-            }
-        }
-
-        public string SaveDematreversal(string tcXmlFilename, DateTime tdTransactiondate, string tcInternalcode,string tcRevExchange,string tcReverseBooktype,string tnRevSettlement)
-        {
-            String tcError = string.Empty;
-            try
-            {
-                // Some labels are joined without a separator. For example, booktype XX and
-                // settlement 12 log "...Reverse Booktype CodeXXReverse Settlement Number12".
-                string tcOption = "Transaction Date" + tdTransactiondate.ToString("dd/MM/yyyy") + "  Reverse Exchange Code" + tcRevExchange + " " + "Reverse Booktype Code" + tcReverseBooktype + "" + "Reverse Settlement Number" + tnRevSettlement;
-                // This call passes an empty string where the other methods pass "Window".
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("", tcOption, 1272, "", "", "", 0 /*Enabletrace*/, true);
-
-                Shortage.Shortdelivery shortage = new Shortage.Shortdelivery();
-                // The routine's own return text is passed back unchanged when gcErrormessage shows
-                // no error.
-                tcError = shortage.SaveDematreversal(oApp, tcXmlFilename, tdTransactiondate, tcInternalcode, new AldeRia.ldclasslibrary(), tcRevExchange, tcReverseBooktype, tnRevSettlement);
-                tcErrormessage = oApp.gcErrormessage;
-                if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
-                return tcError;
-            }
-            finally
-            {
-                DBConnection.Kill(oApp);
-            }
-        }
 
         public DataTable Provisionalauctiondr(Int32 tnDratleastavg, string tcInternalsettlementfilter, string tcCashsettlementfilter, Int32 tnMarkuppercentage, DateTime tdTransactiondate, Int32 tnApplystdrate, Int32 tnInternalshortage)
         {
@@ -499,137 +350,5 @@ namespace DAL
             }
         }
 
-        public string SaveContractCancel(List<ModContractRegSC> _List, string tcReversalbooktype, Int32 tnRevStockexchange, DateTime tdReversalDate)
-        {
-           
-            OracleTransaction ltran = null;
-            ltran = oApp.gcConn.BeginTransaction();
-            OracleCommand cmd = oApp.gcConn.CreateCommand();
-            cmd.Transaction = ltran;
-            // Name binding matters here: :NCOMPANYCODE comes first in the WHERE clause, but its
-            // parameter is added last.
-            cmd.BindByName = true;
-            cmd.CommandType = CommandType.Text;
-            String tcError = string.Empty;
-
-            try
-            {
-                
-                string tcOption = "Contract Cancellation - Reversal Date"+ tdReversalDate.ToString("dd/MM/yyyy") + "  Reversal Booktype Code" + tcReversalbooktype;
-
-                new dalLDClassLibrary(CurrUserObj).OptionHistory("Contract Register", tcOption, 1732, "Window", "", "", 0 /*Enabletrace*/, true);
-
-                string tcsql = string.Empty;
-                // The update is keyed on eight columns. An item that matches no row changes
-                // nothing and raises no error, and the commit still happens.
-                tcsql += "update DELTRANS Set NCONTRACTACKNOWLEDGE=:NCONTRACTACKNOWLEDGE,";
-                tcsql += " NCANCELLED=:NCANCELLED,";
-                tcsql += " DACKNOWLEDGEMENTDATE=:DACKNOWLEDGEMENTDATE,";
-                tcsql += " CREASONFORREJECTION=:CREASONFORREJECTION,";
-                tcsql += " CDIPDISNUMBER=:CDIPDISNUMBER,";
-                tcsql += " DDIPDISDATE=:DDIPDISDATE,";
-                // The update time comes from the database clock, not the application server.
-                tcsql += " DUPDTIME=SYSDATE ";
-                tcsql += " WHERE NCOMPANYCODE=:NCOMPANYCODE ";
-                tcsql += " AND CEXCHCODE=:CEXCHCODE";
-                tcsql += " and CBOOKTYPECODE=:CBOOKTYPECODE";
-                tcsql += " and nvallan=:NVALLAN";
-                tcsql += " and cclientcode=:CCLIENTCODE";
-                tcsql += " and ninstitutionalmarker=:NINSTITUTIONALMARKER";
-                tcsql += " and cscripcode=:CSCRIPCODE";
-                tcsql += " and ncontract=:NCONTRACT";
-
-                cmd.CommandText = tcsql;
-
-                // Every parameter array below must hold this many elements, one per list item in
-                // list order. Item i's values together form row i of the update.
-                cmd.ArrayBindCount = Convert.ToInt32(_List.Select(c =>c.CCLIENTCODE).Count());
-
-                OracleParameter contractacknowledge = new OracleParameter("NCONTRACTACKNOWLEDGE",OracleDbType.NChar,1,ParameterDirection.Input);
-                cmd.Parameters.Add(contractacknowledge);      
-                contractacknowledge.Value = _List.Select(c => c.NCONTRACTACKNOWLEDGE).ToArray();
-
-                OracleParameter Cncancelled = new OracleParameter("NCANCELLED", OracleDbType.Int32, 1, ParameterDirection.Input);
-                cmd.Parameters.Add(Cncancelled);
-                Cncancelled.Value = _List.Select(c => c.NCANCELLED).ToArray();
-
-                OracleParameter DACKNOWLEDGEMENTDATE = new OracleParameter("DACKNOWLEDGEMENTDATE", OracleDbType.Date, ParameterDirection.Input);
-                cmd.Parameters.Add(DACKNOWLEDGEMENTDATE);
-                DACKNOWLEDGEMENTDATE.Value = _List.Select(c => c.DACKNOWLEDGEMENTDATE).ToArray();
-
-                OracleParameter CREASONFORREJECTION = new OracleParameter("CREASONFORREJECTION", OracleDbType.Char, 200, ParameterDirection.Input);
-                cmd.Parameters.Add(CREASONFORREJECTION);
-                CREASONFORREJECTION.Value = _List.Select(c => c.CREASONFORREJECTION).ToArray();
-
-                OracleParameter CDIPDISNUMBER = new OracleParameter("CDIPDISNUMBER", OracleDbType.Char, 10, ParameterDirection.Input);
-                    cmd.Parameters.Add(CDIPDISNUMBER);
-                CDIPDISNUMBER.Value = _List.Select(c =>c.CDIPDISNUMBER).ToArray();
-
-                OracleParameter DDIPDISDATE = new OracleParameter("DDIPDISDATE", OracleDbType.Date, ParameterDirection.Input);
-                    cmd.Parameters.Add(DDIPDISDATE);
-                DDIPDISDATE.Value = _List.Select(c =>c.DDIPDISDATE).ToArray();
-
-                    OracleParameter excode = new OracleParameter("CEXCHCODE", OracleDbType.Char, 4, ParameterDirection.Input);
-                        cmd.Parameters.Add(excode);
-                excode.Value = _List.Select(c =>c.CEXCHCODE).ToArray();
-
-                    OracleParameter booktypecode = new OracleParameter("CBOOKTYPECODE", OracleDbType.Char, 2, ParameterDirection.Input);
-                        cmd.Parameters.Add(booktypecode);
-                booktypecode.Value = _List.Select(c => c.CBOOKTYPECODE).ToArray();
-
-                    OracleParameter nvallan = new OracleParameter("NVALLAN", OracleDbType.Int32, 7, ParameterDirection.Input);
-                        cmd.Parameters.Add(nvallan);
-                nvallan.Value = _List.Select(c =>c.NVALLAN).ToArray();
-
-                    OracleParameter ccliencode = new OracleParameter("CCLIENTCODE", OracleDbType.Char, 10, ParameterDirection.Input);
-                    cmd.Parameters.Add(ccliencode);
-                ccliencode.Value = _List.Select(c =>c.CCLIENTCODE).ToArray();
-
-            OracleParameter ninstitutionalmarker = new OracleParameter("NINSTITUTIONALMARKER", OracleDbType.Int32, 1, ParameterDirection.Input);
-            cmd.Parameters.Add(ninstitutionalmarker);
-            ninstitutionalmarker.Value = _List.Select(c => c.NINSTITUTIONALMARKER).ToArray();
-
-            OracleParameter cscripcode = new OracleParameter("CSCRIPCODE", OracleDbType.Char, 10, ParameterDirection.Input);
-            cmd.Parameters.Add(cscripcode);
-            cscripcode.Value = _List.Select(c =>c.CSCRIPCODE).ToArray();
-
-            OracleParameter ncontract = new OracleParameter("NCONTRACT", OracleDbType.Int32, 10, ParameterDirection.Input);
-            cmd.Parameters.Add(ncontract);
-            ncontract.Value = _List.Select(c =>c.NCONTRACT).ToArray();
-
-            OracleParameter companycode = new OracleParameter("NCOMPANYCODE", OracleDbType.Varchar2, ParameterDirection.Input);
-            cmd.Parameters.Add(companycode);
-            // The company code comes from CurrUserObj.FirmNumber. It is repeated once per item
-            // because array binding needs a full array even for a constant.
-            companycode.Value = _List.Select(c => Convert.ToString(CurrUserObj.FirmNumber)).ToArray();
- 
-            // One round trip runs the update once per list item. lresult is the total number of
-            // rows changed across all items.
-            int lresult = cmd.ExecuteNonQuery();
-
-                ltran.Commit();//COMMIT
-                cmd.Dispose();
-                cmd = null;
-                ltran = null;
-                tcError = ErrorHelper.NoError;
-            }
-            catch (Exception ex)
-            {
-                // Rolls back every row of the update together.
-                ltran.Rollback();
-                tcError = "Error:" + ex.Message;
-                if (ex.Message.StartsWith(ErrorHelper.ORACONSTRAINT))
-                {
-                    throw new Exception(ErrorHelper.ORAUNIQUECONSTRAINTERRORMSG);
-                }
-                else
-                { throw new Exception(ex.Message); }
-            }
-            finally
-            {
-                DBConnection.Kill(oApp);
-            }
-            return tcError;
-        }
     }
 }

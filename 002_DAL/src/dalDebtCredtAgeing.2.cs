@@ -24,19 +24,6 @@ namespace DAL
         Microsoft.Practices.EnterpriseLibrary.Data.Database moDatabase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private modUser moCurrUserObj;
-        public modUser CurrUserObj
-        {
-            get { return this.moCurrUserObj; }
-            set { this.moCurrUserObj = value; }
-        }
-        public dalDebtCredtAgeing(modUser vCurrUserObj)
-        {
-            //constructor for the class variables initiailising
-            CurrUserObj = vCurrUserObj;
-            moDatabase = DBHelper.GetDatabase(CurrUserObj);
-            moLdLibrary = new Ldcommon.ldclasslibrary();
-            string lcErrorMessage = DBConnection.Initconnection(CurrUserObj, moLdLibrary, "");
-        }
 
         public DataTable getDebtCredtAnalysis(int tnDatasessionid, DateTime tdTransactiondate, string tcDatacriteria, int tnTotaldays1, int tnTotaldays2, int tnTotaldays3, string tcDbfalias, int tnAngleselection, double tnAmount, string tcBackend, int tnIgnorefirmnumber, string tcMainstring, string tcSubstring, int tnTotaldays4, int tnTotaldays5, int tnTotaldays6, int tnTotaldays7, int tnTotaldays8, int tnTotaldays9, int tnTotaldays10, int tnTotaldays11, int tnTotaldays12, DateTime tdMarketDate, DateTime tdPoadate, int tnAgeingasperLD, string tcFirmfilter, string tcActiveClients, ref string p_Error, out string lcXmlFileName, out string tcSebiageingdate, int tnIncludepreviousyear)
         {
@@ -101,66 +88,5 @@ namespace DAL
             }
         }
 
-        /// <summary>
-        /// p_Str holds ids separated by "##~##". The loop stops at Length - 2, so the last segment
-        /// is skipped and a trailing separator is expected. For example, "12##~##15##~##" splits
-        /// into "12", "15", "" and updates 12 and 15. All updates share one transaction.
-        /// </summary>
-        public string DebtCrdtSave(string p_Str, ref string p_Error)
-        {
-            string lcAgeingOption = "ASPX";
-            string lcActual_Firmnumber = string.Empty;
-            string lcsql = string.Empty;
-
-            string offDb = CurrUserObj.DataString;
-            string offUser = CurrUserObj.UserName;
-            string offPass = CurrUserObj.Password;
-            string lcActivityCode = "DBT_CRDT_AGEING_RPT_Save";
-
-            dalLDClassLibrary objdal = new dalLDClassLibrary(CurrUserObj);
-
-            objdal.OptionHistory("Debt_Credt Ageing", lcActivityCode, 2125, "User Access", "", "", 0, true, 1);
-
-            OracleTransaction tran = null;
-            tran = moLdLibrary.gcConn.BeginTransaction();
-            OracleCommand cmd = moLdLibrary.gcConn.CreateCommand();
-            cmd.CommandType = CommandType.Text;
-            cmd.Transaction = tran;
-            // This makes ":id" bind by its name.
-            cmd.BindByName = true;
-
-            try
-            {
-                string[] parameter;
-
-                parameter = p_Str.Split((new string[] { "##~##" }), StringSplitOptions.None);
-
-                for (int i = 0; i <= parameter.Length - 2; i++)
-                {
-                    lcsql = "Update dbo.Debtcred_instrument set actionname = 'Y' Where firmnumber = '" + CurrUserObj.FirmNumber + "'";
-                    lcsql = lcsql + " and id = :id ";
-
-                    cmd.CommandText = lcsql;
-                    // The command is reused for every id, so the previous iteration's parameter is
-                    // removed first.
-                    cmd.Parameters.Clear();
-                    cmd.Parameters.Add(new OracleParameter("id", parameter[i]));
-                    int lnres = cmd.ExecuteNonQuery();
-
-                    // This is set only when at least one id is processed. With no ids, p_Error
-                    // comes back as the caller passed it.
-                    p_Error = "OK";
-                }
-                tran.Commit();
-                cmd.Dispose();
-                cmd = null;
-            }
-            catch (Exception ex)
-            {
-                // Failures are returned through p_Error and the return value, not thrown.
-                p_Error = ex.Message;
-            }
-            return p_Error;
-        }
     }
 }

@@ -29,29 +29,8 @@ namespace DAL
 
 		private string errmsg = string.Empty;
 
-		public dalDirectPayout(modUser vCurrUserObj)
-		{
-			CurrUserObj = vCurrUserObj;
-			db = DBHelper.GetDatabase(CurrUserObj);
-			objInit = new Ldcommon.ldclasslibrary();
-			DBConnection.Initconnection(CurrUserObj, objInit, "");
-		}
 
-		public new modUser CurrUserObj { get; set; }
 
-		public string SaveDirectpayoutd(string xmlfile, Model.modDirectPayoutparam param)
-		{
-			bllBase.WriteLog("MTF-file-uplaod", xmlfile + Constants.vbTab + Convert.ToDateTime(param.Sharedt) + Constants.vbTab + Convert.ToDateTime(param.Execdt) + Constants.vbTab + param.passDematEntries + Constants.vbTab + param.tnNewformat, "log");
-			errmsg = string.Empty;
-			new dalLDClassLibrary(CurrUserObj).OptionHistory("MTF-file-uplaod", "", 2347, "", "", "", 0, true, 1);
-
-			string ret = Sp.SaveDirectpayout(objInit, xmlfile, Convert.ToDateTime(param.Sharedt), Convert.ToDateTime(param.Execdt), (int)param.passDematEntries, param.tnNewformat);
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return ret;
-		}
 
 		public DataTable ExportDirectpayout(Model.modDirectPayoutparam param, string path, out DataTable DtFile, int tnNewformat, DateTime tdTransactiondate)
 		{
@@ -109,56 +88,8 @@ namespace DAL
 
 		}
 
-		public DataSet getAutobenformula(string tcXmlFile, string BrchXmlFile, Model.modDirectPayoutparam param)
-		{
-			errmsg = string.Empty;
-			DataSet data = Sp.Autobenformula(1, 1, Convert.ToDateTime(param.Trasdt), Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), Convert.ToInt32(param.igramt), param.tcDematfilter, "NONE", 1, param.tnClearbalance, param.tnIgnorefirmnumber, param.tcFirmfilter, param.tnIncludefobal, "", objInit, param.tcDematfilter, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDouble(param.haircut), param.tnIgnorevalfactor, tcXmlFile, (int)param.tnIgnorePartialdelivery, param.tnPoaEffectivedate, param.tdPoaEffectivedate, param.tnIgnoreBencredit, param.tdPoadate, param.tnAddPurchasehaircut, param.tnIgnoreOspurchases, param.tnOssalesper, param.tnIgnorePoaamount, param.tdSpandate, param.tnTransfermodeclearance, param.tnAdditionalfinper, param.tnAdditionalspanper, param.tnIgnoreSebimtf, param.tnPoaAccounttransfer, param.tnIncludecashmargin, param.tnOnlycuspabenefit, param.tnLowestvarfirst);
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return data;
-		}
-
-		public DataTable ExportNotionalDemat(Model.modDirectPayoutparam param, string path, out DataTable DtFile)
-		{
-			errmsg = string.Empty;
-
-			DateTime TrasDt = Convert.ToDateTime(param.Trasdt);
-
-			string TheRequest = "Export Data of Notional Demat Transfer File for Transaction Date" + TrasDt.ToString("dd-MMM-yyyy") + " from Caseshiller UI.";
-
-			new dalLDClassLibrary(CurrUserObj).OptionHistory("Notional_Demat", TheRequest, 22505, "Export", param.SelectedBseEXchItem.EXCHCODE.ToString(), param.SelectedBseEXchItem.GROUPCODE.ToString(), param.SelectedBseEXchItem.VALLAN, true, 1);
-
-			Shortage.Shortdelivery objshortdelivery = new Shortage.Shortdelivery();
-			DataTable data = objshortdelivery.Notionaldematfile(1, 1, "NONE", "", "", "", param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objInit, param.tcSettlementfilter, addtional, out DtFile, path, Convert.ToDateTime(param.Trasdt));
-
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return data;
-		}
-
-		public DataTable ExportELTALIO(string tcExchange, string tcOperation, int tnchkSuccessflag)
-		{
-			DataTable data = new DataTable();
 
 
-			string TheRequest = "Export ELTALIO";
-			new dalLDClassLibrary(CurrUserObj).OptionHistory("Export ELTALIO", TheRequest, 12542, "Export", tcExchange.ToString(), "", 0, true, 1);
-
-			string path = bllBase.getDownloadPath();
-			genericfunctions.genfunction fnx = new genericfunctions.genfunction();
-			data = fnx.EltalioExport(objInit, tcExchange, tcOperation, tnchkSuccessflag, path);
-
-
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return data;
-		}
 
 		public DataTable ExportDirectNewpayout(Ldcommon.ldclasslibrary loLdcommon, string tcCashsettlementfilter, string tcFilepath, out DataTable tblDisplay, DateTime tdTransactiondate, int tnUseCommonscripmaster, int tnOnlyMtfposition, int tnOnlyCuspaPosition)
 		{

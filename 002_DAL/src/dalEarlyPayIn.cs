@@ -19,17 +19,9 @@ namespace DAL
 
         #region CurrUserObj
         Model.modUser _currUserObj;
-        public Model.modUser CurrUserObj { get { return _currUserObj; } set { _currUserObj = value; } }
         #endregion
 
         Ldcommon.ldclasslibrary pL = null;
-        public dalEarlyPayIn(modUser vCurrUserObj)
-        {
-            CurrUserObj = vCurrUserObj;
-            loDB = DBHelper.GetDatabase(CurrUserObj);
-            pL = new Ldcommon.ldclasslibrary();
-            string error = DBConnection.Initconnection(CurrUserObj, pL, "");
-        }
 
         /// <summary>
         /// The history entry is written first, then instructions are built from a fresh slip book

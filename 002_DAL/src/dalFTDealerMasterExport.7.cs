@@ -9,21 +9,9 @@ namespace DAL {
     public partial class dalFTDealerMasterExport : DalDispose {
         Ldcommon.ldclasslibrary lcDbcon = null;
         Model.modUser puser = null;
-        Database db = null;
         DbCommand lcDBCmd = null;
         AldeRia.ldclasslibrary leddcon = null;
 
-        public dalFTDealerMasterExport(Model.modUser currUser) {
-            lcDbcon = new Ldcommon.ldclasslibrary();
-            puser = currUser;
-            // The returned message is not checked, so a failed connection shows up only when an
-            // export later uses lcDbcon.
-            string strmsg = DBConnection.Initconnection(currUser, lcDbcon,"");
-        }
-		public string Dirpath() 
-		{
-			return "FTCDSLDIR";
-        }
         private Model.GetDirPath PopulateDirPath(DataTable pDt1) 
 		{
 			GetDirPath pup = new GetDirPath();
@@ -122,117 +110,5 @@ namespace DAL {
 		}
 		
 		//--Intellect Integration
-		public DataTable IntellectClientexport(ClientDealerMappingParamSC mMappingParamSC, out DataTable tblFilename)
-		{
-			DataTable dt = new DataTable();
-			try
-			{
-				string tcOptiondesc = string.Empty;				
-				int tnoption = 0;
-				// These checks are independent ifs, so an unmatched COPTION leaves the description
-				// empty and option 0, yet history is still written and the client export in the
-				// final else runs.
-				if(mMappingParamSC.COPTION.Equals(OptionType.ClientMaster.ToString()))
-				{
-					tcOptiondesc = Information.ClientmasterExportDesc;
-					tnoption = 2576;
-				}
-				if (mMappingParamSC.COPTION.Equals(OptionType.BranchMaster.ToString()))
-				{
-					tcOptiondesc = Information.BranchmasterExportdesc;
-					tnoption = 2577;
-				}
-				if (mMappingParamSC.COPTION.Equals(OptionType.ClientBankMaster.ToString()))
-				{
-					tcOptiondesc = Information.ClientBankAccountExportdesc;
-					tnoption = 2578;
-				}
-				if (mMappingParamSC.COPTION.Equals(OptionType.DepositoryMaster.ToString()))
-				{
-					tcOptiondesc = Information.DepositoryAccountExportdesc;
-					tnoption = 2992;
-				}
-
-				dalLDClassLibrary dalalderia = new dalLDClassLibrary(puser);
-				dalalderia.OptionHistory(ModuleSegment.Settings.ToString(), tcOptiondesc, tnoption, ExportType.Export.ToString(), "", "", 0, true, 1);
-				Intellect.Intellectfilexport intellect = new Intellect.Intellectfilexport();
-				if(mMappingParamSC.COPTION.Equals(OptionType.BranchMaster.ToString()))
-                    dt = intellect.Branchcreation(mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1,lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER);
-				else if (mMappingParamSC.COPTION.Equals(OptionType.ClientBankMaster.ToString()))
-					dt = intellect.Clientbankcreation(mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1, lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER);
-				else if (mMappingParamSC.COPTION.Equals(OptionType.DepositoryMaster.ToString()))
-					dt = intellect.Clientdpidcreation(mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1, lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER);
-				else
-					dt = intellect.Clientexport(1, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.tnIgnoreinternetclients, mMappingParamSC.NIGNOREFIRM,
-				mMappingParamSC.NENTIREDATE, mMappingParamSC.tcExportcriteria, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.CFILEPATH,
-				mMappingParamSC.FileName1, lcDbcon, out tblFilename, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CVERSIONNUMBER,
-				mMappingParamSC.NENTIREDEALER,"");
-				string tcErrormsg = lcDbcon.gcErrormessage;
-				if (ErrorHelper.HasError(tcErrormsg)) throw new Exception(tcErrormsg);
-				// Unlike getFTDetails, dt is not null-checked here, so an exporter returning null
-				// surfaces as a NullReferenceException whose message is then cut by the catch
-				// below.
-				if (!(dt.Rows.Count > 0)) throw new Exception(Information.NoRecordsFound);
-
-				return dt;
-			}
-			catch (Exception e)
-			{
-				// Same three-character prefix rule as in getFTDetails applies to every message
-				// caught here.
-				throw new Exception(e.Message.Substring(3).ToString());
-			}
-			finally
-			{
-				DBConnection.Kill(lcDbcon);
-            }
-		}
-		public DataTable Dpidmapping(ClientDealerMappingParamSC mMappingParamSC, out DataTable tblfilename)
-		{
-			// There is no catch here, so exceptions reach the caller with their full message,
-			// unlike the two methods above.
-			try
-			{
-				// RiskPis is logged with option 3073 under ExportType.Export; every other option
-				// is logged as the DP id mapping with option 2526 and the exchange.
-				if (mMappingParamSC.COPTION == OptionType.RiskPis.ToString())
-					new dalLDClassLibrary(puser).OptionHistory(ModuleSegment.Settings.ToString(), Information.RiskpisExportedsc, 3073
-						, ExportType.Export.ToString(), "", "", 0, true, 1);
-				else
-					new dalLDClassLibrary(puser).OptionHistory(ModuleSegment.Settings.ToString(), Information.Dpidmappingdesc, 2526
-						, ModuleSegment.Export.ToString(), mMappingParamSC.cExchange, "", 0, true, 1);
-				DataTable dt = new DataTable();
-				// Overwritten in both branches below; only the value read after the export call is
-				// checked.
-				string errmsg = lcDbcon.gcErrormessage;
-				if(mMappingParamSC.COPTION == OptionType.RiskPis.ToString())
-                {
-					riskdetails.riskinfo pis = new riskdetails.riskinfo();
-					dt = pis.NriPisUpload(mMappingParamSC.dTransactionDate, mMappingParamSC.tnIgnoreInActiveClient, mMappingParamSC.CFILEPATH
-					, mMappingParamSC.CFIRMFILTER, lcDbcon, out tblfilename);
-					errmsg = lcDbcon.gcErrormessage;
-					pis.Dispose();
-					pis = null;
-				}
-                else
-                {
-					melnorio.moneyctclexport dpid = new melnorio.moneyctclexport();
-					dt = dpid.Dpidmapping(mMappingParamSC.dTransactionDate, mMappingParamSC.CFILEPATH, mMappingParamSC.FileName1, lcDbcon,
-					out tblfilename, mMappingParamSC.CFIRMFILTER);
-					errmsg = lcDbcon.gcErrormessage;
-					dpid.Dispose();
-					dpid = null;
-				}
-				if (ErrorHelper.HasError(errmsg)) throw new Exception(errmsg);
-				// A null result and an empty table are reported the same way, as no records found.
-				if (dt == null) throw new Exception(Information.NoRecordsFound);
-				if (!(dt.Rows.Count > 0)) throw new Exception(Information.NoRecordsFound);
-				return dt;
-			}
-			finally
-			{
-				DBConnection.Kill(lcDbcon);
-            }
-		}
 	}
 }

@@ -15,12 +15,6 @@ namespace DAL
         private string _ErrorMsg;
         private Ldcommon.ldclasslibrary _vlib= null;
         private Model.modUser _currUser =null;
-        public dalFTPositionExport(Model.modUser currUser)
-        {
-            _vlib = new Ldcommon.ldclasslibrary();
-            _currUser = currUser;
-            DBConnection.Initconnection(currUser,  _vlib);
-        }
 
         public DataSet FtMTFPosition(string OptionName,  string tcFilepath, string tcFilename,  int tnProductclassification,  DateTime tdTransactiondate,  string tcVersioncontrol,
                                             int tnIgnoreprovider,  int tnIpaddress,  int tnVarmargin,  int tnHasindicator,  string tcExchangecode,  string tcBooktypecode,  string tcExchangeoperation,

@@ -410,34 +410,5 @@ namespace DAL
             return str;
         }
 
-        public string GetUserLoginDetails()
-        {
-            string str = null;
-            database = DBHelper.GetDatabase(CurrUserObj);
-            DbCommand com = null;
-            try
-            {
-                com = database.GetStoredProcCommand("PROC_USERDETAIL_LOGIN");
-
-                database.AddOutParameter(com, "cTables", DbType.String, 200);
-                database.AddInParameter(com, "CUSERID", DbType.String, CurrUserObj.UserName);
-                database.AddInParameter(com, "LcDataFile", DbType.String, CurrUserObj.FirmNumber);
-
-                database.ExecuteNonQuery(com);
-                str = Convert.ToString
-                    (database.GetParameterValue(com, "cTables"));
-            }
-            catch (Exception ex)
-            {
-                str = ex.Message;
-            }
-            finally
-            {
-                if (com != null)
-                    com.Dispose();
-            }
-            return str;
-
-        }
     }
 }

@@ -9,7 +9,6 @@ namespace DAL
 {
     public partial class dalGroupMenuRoleUser
     {
-        Model.modUser CurrUserObj { get; set; }
 
         int OptionId;
         string sPrgName, sParam;

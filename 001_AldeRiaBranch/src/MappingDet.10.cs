@@ -7,7 +7,7 @@ namespace AldeRia.Branch
     /// Accepts only rows that exactly match one known update-report name; any other row is appended
     /// to a log file in the download folder.
     /// </summary>
-    public class MappingDet
+    public partial class MappingDet
     {
         private Boolean FilterAndLogLine (string row)
         {

@@ -6,7 +6,7 @@ namespace AldeRia.Branch
     /// Checks mapping field names against fixed lists and records names that are not listed in
     /// MakeField.txt under the download folder.
     /// </summary>
-    public class MappingDet
+    public partial class MappingDet
     {
         /// <summary>
         /// Returns true for a listed name. For any other name it appends the name to MakeField.txt

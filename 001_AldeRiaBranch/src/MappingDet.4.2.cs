@@ -1,12 +1,9 @@
 using System;
 using System.Linq;
 using System.Windows.Forms;
-using dbconn;
 using System.IO;
 using System.Net.Mail;
 using System.Linq;
-using conversion;
-using ValueTrack;
 using Embedded;
 
 namespace AldeRia.Branch

@@ -5,7 +5,7 @@ using Embedded;
 
 namespace AldeRia.Branch
 {
-    public class MappingDet
+    public partial class MappingDet
     {
         /// <summary>
         /// Returns true when strVal equals an entry of either list, false otherwise. strVal must

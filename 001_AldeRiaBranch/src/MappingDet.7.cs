@@ -1,6 +1,7 @@
 #region usings
 using System;
 using System.IO;
+using Embedded;
 #endregion
 
 namespace AldeRia.Branch

@@ -4,7 +4,7 @@ using System.Linq;
 
 namespace AldeRia.Branch
 {
-    public class MappingDet
+    public partial class MappingDet
     {
         /// <summary>
         /// Returns true when the code is accepted. Rejected codes are written to the log before

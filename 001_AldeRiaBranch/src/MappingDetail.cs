@@ -1,5 +1,3 @@
-using LD.BLL;
-using AldeRia.Config;
 using System.IO;
 
 namespace AldeRia.Branch

@@ -72,5 +72,16 @@ namespace AldeRia.Branch
         private bool CheckCompanyVitiValleys(string BranchList) { return false; }
         private bool CheckCompanySolvozoAuto(string BranchList) { return false; }
         private bool CheckCompanyMarineCraft(string BranchList) { return false; }
+
+        // The relation and family mappings that the login checks instead of SecurityCheck when the
+        // company uses sub-code maps. Their licence data is not part of the source: both refuse.
+        public bool SecurityCheckRelation(string BranchList, string Firmnumber, string DBname, string CompanyName, string lcDate) { return false; }
+        public bool SecurityCheckFamily(string BranchList, string Firmnumber, string DBname, string CompanyName, string lcDate) { return false; }
+
+        // Stand-in for the request to the licence server, which can't be had: it always refuses.
+        public string Dzkuybneg(string code, int n1, double n2, string request, bool renew)
+        {
+            throw new System.Exception("Licence server refused the request.");
+        }
     }
 }

@@ -3,9 +3,7 @@ using System.Reflection;
 using System.Data;
 using System.Text.RegularExpressions;
 using System.Linq;
-using CommonFunc;
 using Ldcommon;
-using global::Chilkat;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 

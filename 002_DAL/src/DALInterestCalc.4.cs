@@ -10,7 +10,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class DALInterestCalc : DalDispose
+    public partial class DALInterestCalc : DalDispose
     {
         #region Collections of Instance Variables
         public modUser currUserObj;

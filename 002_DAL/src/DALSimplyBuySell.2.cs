@@ -11,7 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class DALSimplyBuySell : DalDispose
+    public partial class DALSimplyBuySell : DalDispose
     {
         [SuppressMessage("Microsoft.Performance", "CA1823")]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

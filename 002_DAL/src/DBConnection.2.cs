@@ -8,7 +8,7 @@ using bll;
 
 namespace DAL
 {
-    public sealed class DBConnection
+    public sealed partial class DBConnection
     {
         public DBConnection()
         {

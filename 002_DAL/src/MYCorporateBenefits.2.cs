@@ -11,7 +11,7 @@ using Vx;
 
 namespace DAL
 {
-    public class MYCorporateBenefits
+    public partial class MYCorporateBenefits
     {
         public MYCorporateBenefits()
         {

@@ -11,7 +11,7 @@ using System.Text.RegularExpressions;
 
 namespace DAL
 {
-	public class dalImportExchange:DalDispose
+	public partial class dalImportExchange:DalDispose
 	{
 		/// <summary>
 		/// Builds the unpledge instruction files and the feedback files for the approved records of

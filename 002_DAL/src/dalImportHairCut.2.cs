@@ -13,7 +13,7 @@ namespace DAL
     /// Uploads exchange files to the server, runs pkg_external_file_process procedures against the
     /// user's firm and financial year, and fetches the resulting files back.
     /// </summary>
-    public class dalImportHairCut : DalDispose
+    public partial class dalImportHairCut : DalDispose
     {
 
 

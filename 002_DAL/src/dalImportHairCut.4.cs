@@ -7,7 +7,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalImportHairCut : DalDispose
+    public partial class dalImportHairCut : DalDispose
     {
         Database db;
         ldclasslibrary vobjldclasslibrary = null;

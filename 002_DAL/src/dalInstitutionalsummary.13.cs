@@ -15,7 +15,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalInstitutionalsummary : DAL.DalDispose
+    public partial class dalInstitutionalsummary : DAL.DalDispose
     {
         /// <summary>
         /// Checks the request, then builds one of two query shapes and returns the matching rows.

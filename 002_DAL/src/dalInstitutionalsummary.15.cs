@@ -13,7 +13,7 @@ namespace DAL
     /// Data access for the institutional summary. Each instance sets up its connection through its
     /// own ldclasslibrary for the given user.
     /// </summary>
-    public class dalInstitutionalsummary : DalDispose
+    public partial class dalInstitutionalsummary : DalDispose
     {
         private Database objDatabase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

@@ -13,7 +13,7 @@ using Microsoft.VisualBasic;
 using System.Reflection;
 namespace DAL
 {
-    public class dalLDClassLibrary : DalDispose
+    public partial class dalLDClassLibrary : DalDispose
     {
         /// <summary>
         /// Uploads tcSourcefile as tcFilename to the firm's configured server and then, when

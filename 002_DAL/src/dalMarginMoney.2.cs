@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 namespace DAL
 {
-    public class dalMarginMoney
+    public partial class dalMarginMoney
     {
         public System.Data.DataTable getExchangeparameter(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcDbfalias, string tcExchangecode, string tcOperation, Ldcommon.ldclasslibrary loLdcommon)
         {

@@ -17,7 +17,7 @@ namespace DAL
 	///  <summary>
     /// To Fetch   Global Marginmoney Report
 	///  </summary>
-    public class dalMarginMoney : DalDispose
+    public partial class dalMarginMoney : DalDispose
     {
         private string gcConnectstring;
         private Ldcommon.ldclasslibrary loLdlibrary= null;

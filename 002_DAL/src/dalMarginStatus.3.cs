@@ -8,7 +8,7 @@ namespace DAL
     
     
     /// <summary> AldeRia data access classes</summary>
-    public class dalMarginStatus:DalDispose
+    public partial class dalMarginStatus:DalDispose
     {
         
         /// <summary>Margin Requirement List</summary>

@@ -5,7 +5,7 @@ using System.Linq;
 
 namespace DAL
 {
-    public class dalMarginStatus : DalDispose
+    public partial class dalMarginStatus : DalDispose
     {
         string gcErrormsg;
 

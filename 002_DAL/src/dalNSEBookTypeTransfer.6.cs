@@ -8,7 +8,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
 {
-    public class dalNSEBooktypetransfer : DalDispose
+    public partial class dalNSEBooktypetransfer : DalDispose
     {
         Microsoft.Practices.EnterpriseLibrary.Data.Database database;
         Ldcommon.ldclasslibrary loLdCommon;

@@ -10,7 +10,7 @@ namespace DAL
     /// procedure and fetches the files it names. All work runs on the shared connection held in
     /// lcLDCommon.
     /// </summary>
-    public class dalNSEBooktypetransfer : DalDispose
+    public partial class dalNSEBooktypetransfer : DalDispose
     {
         private Ldcommon.ldclasslibrary lcLDCommon;
         private modUser loUser;

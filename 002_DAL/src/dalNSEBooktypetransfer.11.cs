@@ -14,7 +14,7 @@ namespace DAL
     /// Data access for the exchange tax-ID status check, using the shared connection held in
     /// mObjldClass.
     /// </summary>
-    public class dalNSEBooktypetransfer : DalDispose
+    public partial class dalNSEBooktypetransfer : DalDispose
     {
         ldclasslibrary mObjldClass;
         modUser mObjmodUser;

@@ -11,7 +11,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
 {
-    public class dalNSEBooktypetransfer : DalDispose
+    public partial class dalNSEBooktypetransfer : DalDispose
     {
         /// <summary>
         /// Returns "SUCCESS" when the work commits. It returns null when it fails, and

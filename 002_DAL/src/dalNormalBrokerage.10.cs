@@ -21,7 +21,7 @@ namespace DAL
     /// <summary>
     /// Normal brokerage Class
     /// </summary>
-    public class dalNormalBrokerage : DalDispose
+    public partial class dalNormalBrokerage : DalDispose
     {
 
         /// <summary>

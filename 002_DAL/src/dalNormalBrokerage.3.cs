@@ -8,7 +8,7 @@ namespace DAL
     /// <summary>
     /// Summary description for dalNormalBrokerage.
     /// </summary>
-    public class dalNormalBrokerage : DalDispose
+    public partial class dalNormalBrokerage : DalDispose
     {
         /// <summary>
         /// GetSourceNormalDeliveryDeviczalriFenageBrowse

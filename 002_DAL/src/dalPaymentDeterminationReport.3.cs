@@ -13,7 +13,7 @@ namespace DAL
     /// Data access for payment determination. Every public call ends the database connection when
     /// it returns.
     /// </summary>
-    public class dalPaymentDeterminationReport: DalDispose
+    public partial class dalPaymentDeterminationReport: DalDispose
     {
         
         /// <summary>

@@ -13,7 +13,7 @@ namespace DAL
     /// Opens the connection once in the constructor. Each public method then ends by passing it to
     /// Kill.
     /// </summary>
-    public class dalPaymentDeterminationReport
+    public partial class dalPaymentDeterminationReport
     {
         #region Decelaration
         string gcErrormessage = "";

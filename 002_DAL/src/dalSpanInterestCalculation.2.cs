@@ -16,7 +16,7 @@ namespace DAL
     /// <summary>
     /// Data access for span interest journal export.
     /// </summary>
-    public class dalSpanInterestCalculation : DalDispose
+    public partial class dalSpanInterestCalculation : DalDispose
     {
         #region cESRClass 233
 

@@ -18,7 +18,7 @@ namespace DAL
     /// failure, with the reason in loLdcommon.gcErrormessage. The connection is always disposed on
     /// exit, so the caller must open a new one before the next database call.
     /// </summary>
-    public class dalSpanInterestCalculation : DalDispose
+    public partial class dalSpanInterestCalculation : DalDispose
     {
         public System.Data.DataTable Interestcalculation_gst(DateTime tdStartdate, DateTime tdEnddate, Ldcommon.ldclasslibrary loLdcommon, int tnDatasessionid, string tcFilepath,
             string tcSeriescode, string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3,

@@ -13,7 +13,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DAL
 {
-    public class dalUccRegrestartion : DalDispose
+    public partial class dalUccRegrestartion : DalDispose
     {
         private Database moDB;
         private ldclasslibrary moProc;

@@ -18,7 +18,7 @@ namespace DAL
     /// text. The methods taking an ldclasslibrary run SQL on its open gcConn and report failure by
     /// setting gcErrormessage and returning null.
     /// </summary>
-    public class dalUnpledgeRequest
+    public partial class dalUnpledgeRequest
     {
         #region Private Variables
         /// <summary>

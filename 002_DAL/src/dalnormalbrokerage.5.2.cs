@@ -11,7 +11,7 @@ namespace DAL
     /// delivery-trade order sources, one procedure call per filled slot. It relies on DB and
     /// CurrUserObj from the base class being set before any method is called.
     /// </summary>
-    public class dalNormalBrokerage : DalDispose
+    public partial class dalNormalBrokerage : DalDispose
     {
         /// <summary>
         /// Builds the lookup for an existing BROKSETA row of one order source, scheme code and

@@ -14,7 +14,7 @@ namespace DAL
     /// reports through gcErrormessage on the passed library object and returns null when it has
     /// nothing to give.
     /// </summary>
-    public class ldbackofficeclass : DalDispose
+    public partial class ldbackofficeclass : DalDispose
     {
     public ldbackofficeclass()
         { }

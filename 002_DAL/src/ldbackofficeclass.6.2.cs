@@ -11,7 +11,7 @@ namespace DAL
     /// Option risk queries against TBLRISKREPORT for one client of the firm in gcFirmnumber. Each
     /// method returns a filled table, or null with the reason left in gcErrormessage.
     /// </summary>
-    public class ldbackofficeclass : DalDispose
+    public partial class ldbackofficeclass : DalDispose
     {
         /// <summary>
         /// Rows with the volumes and portfolio value of each position. Returns null when the

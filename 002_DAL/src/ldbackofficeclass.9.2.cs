@@ -7,7 +7,7 @@ namespace DAL
 /// Reads general option data for one client. Each method reports status through gcErrormessage and
 /// returns null on every failure path.
 /// </summary>
-public class ldbackofficeclass : DalDispose
+public partial class ldbackofficeclass : DalDispose
 {
 public System.Data.DataTable getGenOptionVIGridII(string tcClientCode, Ldcommon.ldclasslibrary loldclasslibrary)
 {

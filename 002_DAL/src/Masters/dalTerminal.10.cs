@@ -9,7 +9,7 @@ using Model;
 using Ldcommon;
 namespace DAL.Masters
 {
-    public class dalTerminal : DalDispose
+    public partial class dalTerminal : DalDispose
     {
         private Database db;
         dalLDClassLibrary clslibdal = null;

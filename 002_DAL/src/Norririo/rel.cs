@@ -11,7 +11,7 @@ using Ldcommon;
 
 namespace Norririo
 {
-    public class rel
+    public partial class rel
     {
         public rel()
         {

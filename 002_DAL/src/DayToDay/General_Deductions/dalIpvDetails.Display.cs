@@ -14,7 +14,7 @@ using Model.BulkBoid.Import;
 
 namespace DAL.DayToDay.General_Deductions
 {
-    public class dalIpvDetails
+    public partial class dalIpvDetails
     {
         #region Members
 

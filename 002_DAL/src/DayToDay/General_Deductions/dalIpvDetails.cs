@@ -9,7 +9,7 @@ using Model.DayToDay.General_Deductions;
 
 namespace DAL.DayToDay.General_Deductions
 {
-    public class dalIpvDetails : DalDispose
+    public partial class dalIpvDetails : DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbMainConn;
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbLDCCM;

@@ -203,7 +203,7 @@ namespace DAL
                     vobjLogs.OptionHistory("BranchExpenses", "Date:" + tdStartdate.ToString("dd/MM/yyyy") + "-" + tdEnddate.ToString("dd/MM/yyyy"), 1510);
 
                     vDtReturn = new DataTable();
-                    AldeRia.ldclasslibrary vobjClass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary vobjClass = new Ldcommon.ldclasslibrary();
                     genfunction vobjgengltax = new genfunction();
                     string mcFinancialyear = CurrUserObj.FinancialYear;
                     if (!string.IsNullOrWhiteSpace(PreFinancialYear) && (PreFinancialYear != CurrUserObj.FinancialYear))

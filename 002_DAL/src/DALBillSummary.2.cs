@@ -37,7 +37,7 @@ namespace DAL
         {
             DataTable tblBillsummary = new DataTable();
 
-            AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 // With tnClearbalance non-zero this gives

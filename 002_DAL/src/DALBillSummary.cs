@@ -25,7 +25,7 @@ namespace DAL
             System.DateTime tdLedgerdate, int tnClearbalance, System.DateTime tdTransactiondate)
         {
             DataTable dtbillsummary = new DataTable();
-            AldeRia.ldclasslibrary lddal = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lddal = new Ldcommon.ldclasslibrary();
             // This string is only written to the option history and is never run. The date takes
             // the current culture's DateTime.ToString format. The clearbalance clause is added
             // only when tnClearbalance is 0.

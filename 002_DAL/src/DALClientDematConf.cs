@@ -154,7 +154,7 @@ namespace DAL
            try
            {
                DataTable dtReturn = new DataTable();
-               AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+               Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                // tdEnddate fills two argument positions and tdStartdate one. All other values
                // except tcMainstring, _ldclass and tnEconfirmFlag are fixed.
                dtReturn = obj.beneficiaryholding(0, 8, "", "", tdEnddate, "", "", "", 1, "", tcMainstring, 0, "", tdEnddate, tdStartdate, _ldclass, tnEconfirmFlag);

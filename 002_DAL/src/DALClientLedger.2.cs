@@ -9,7 +9,7 @@ using System.IO;
 using Model;
 using FTPWebTransfer = ftpservertransfer.WebRequestput;
 using System.Reflection;
-using AldeRiaDLL = AldeRia.ldclasslibrary;
+using AldeRiaDLL = Ldcommon.ldclasslibrary;
 using System.Transactions;
 namespace DAL
 {
@@ -491,7 +491,7 @@ namespace DAL
                 tcStkFilename = string.Empty;
                 tcMarFilename = string.Empty;
 
-                AldeRia.ldclasslibrary objLdclassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdclassLibrary = new Ldcommon.ldclasslibrary();
 
                 if (isBradeLin)
                 {
@@ -570,7 +570,7 @@ namespace DAL
             {
 
                 DataSet Bradelindmatransctioncsv = new DataSet();
-                AldeRia.ldclasslibrary objLdclassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdclassLibrary = new Ldcommon.ldclasslibrary();
 
                 lcExceptmessage = ldlibrary.gcErrormessage;
 
@@ -621,7 +621,7 @@ namespace DAL
             fundssecuritiesflush.fundssecurities objFlush = new fundssecuritiesflush.fundssecurities();
             // A second library instance is passed to the list call alongside ldlibrary. It is
             // disposed in the finally block.
-            AldeRia.ldclasslibrary objLdlibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdlibrary = new Ldcommon.ldclasslibrary();
             try
             {
                 DataTable ldtbClientlist = null;
@@ -668,7 +668,7 @@ namespace DAL
         public DataSet qfomailmergeclientlist(string tcDataCriteria, DateTime tdtodayDate, short tnConsideralldone, int tnBatchnumber, int tnProcessall, string tcClientfilter, string tcStartCode, string tcEndCode, string tcMasterfilter)
         {
             fundssecuritiesflush.fundssecurities objFlush = new fundssecuritiesflush.fundssecurities();
-            AldeRia.ldclasslibrary objLdlibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdlibrary = new Ldcommon.ldclasslibrary();
             try
             {
                 DataSet ldtbClientlist = null;

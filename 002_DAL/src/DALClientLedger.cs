@@ -238,7 +238,7 @@ namespace DAL
                 // value. The other path returns with an empty file name.
                 finFileName = string.Empty;
 
-                AldeRia.ldclasslibrary ldApicall = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldApicall = new Ldcommon.ldclasslibrary();
 
                 if (isBradeLin)
                 {
@@ -300,7 +300,7 @@ namespace DAL
                 DataSet ds = new DataSet();
 
                 fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
-                AldeRia.ldclasslibrary ldApicall = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldApicall = new Ldcommon.ldclasslibrary();
 
                 ds = file.BradeLinfindemexport(tdStartdate, myclasslib, tcFilepath, tcXmlFile, tcBenholdingxmlfile, tcExchangecode,
                     tcFinfilename,  tdVoucherdate ,  tdTodaydate ,  tdPoadate ,  tdMarketdate , 
@@ -371,7 +371,7 @@ namespace DAL
             {
                 DataSet ds = null;
                 fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
-                AldeRia.ldclasslibrary LdCd = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary LdCd = new Ldcommon.ldclasslibrary();
                 ds = file.clientlist(myclasslib, tcDataCriteria, tdtodayDate, tnConsideralldone, LdCd, tnBatchnumber);
 
                 mErrormsg = myclasslib.gcErrormessage;

@@ -99,7 +99,7 @@ namespace DAL
         {
             // This separate library object goes to the call as well, but only the shared
             // oClsLdclasslibrary's error message is checked afterwards.
-            AldeRia.ldclasslibrary loClasslib = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loClasslib = new Ldcommon.ldclasslibrary();
 
             //Event History
             string tcParam = "";

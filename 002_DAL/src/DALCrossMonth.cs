@@ -55,7 +55,7 @@ namespace DAL
                     bool_product_filter = 0;
                     product_filter = tcProductFilter;
                 }
-                AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
                 Turnoverdetails.Turnover toverdetails = new Turnoverdetails.Turnover();
                 // OptType is matched with ordinal, case-sensitive Equals, so it must be exactly
                 // DAILY, WEEKLY, MONTHLY or CALENDAR.

@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.ServiceModel;
 using Oracle.ManagedDataAccess.Client;
 using Model;
-using Model.SearialiseClass;
 
 
 namespace DAL

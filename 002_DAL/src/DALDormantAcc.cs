@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO;
 using Model;
-using Ldcommon = LDRakshakDll.LDCommon;
 
 using dalvezo;
 using genericfunctions;

@@ -44,7 +44,7 @@ namespace DAL
                 string cnstr = DBConnection.Initconnection(this.currUser, ldcomm);
                  
 
-                AldeRia.ldclasslibrary addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary addon = new Ldcommon.ldclasslibrary();
                 duplicatedetails.duplicate dup = new duplicatedetails.duplicate();
                 // Library errors come back in ldcomm.gcErrormessage, not as exceptions, and are
                 // raised on the next line.
@@ -76,7 +76,7 @@ namespace DAL
                 new dalLDClassLibrary(currUser).OptionHistory("Komets", strquery, 2079, "", "", "", 0, true);
 
                 string cnstr = DBConnection.Initconnection(this.currUser, ldcomm);
-                AldeRia.ldclasslibrary addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary addon = new Ldcommon.ldclasslibrary();
                 duplicatedetails.duplicate dup = new duplicatedetails.duplicate();
                 ad = dup.getDuplicatemobile(tcFirmfilter, tnEntireFirm, ldcomm);
                 cnstr = ldcomm.gcErrormessage;

@@ -7,7 +7,6 @@ using System.Data.OleDb;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Model.Admin;
 using Ldcommon;
 
 
@@ -20,7 +19,7 @@ namespace DAL
     /// option history, fetches a table through evlalia.nb using the shared castro object, and
     /// writes the result to an XML file before returning it.
     /// </summary>
-    public class DALFranchiseeMISRpt : alderia.DAL.DalDispose
+    public class DALFranchiseeMISRpt : DAL.DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database datap;
         private string lcErrormessage;

@@ -56,7 +56,7 @@ namespace DAL
 
               objDataTable = objbrokqry.getSubbrokerGrossRefundcompare(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement,
                  tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone,
-                 tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, tcFirmFilter, objldclasslibrary, new AldeRia.ldclasslibrary(), tnEntireproduct,
+                 tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, tcFirmFilter, objldclasslibrary, new Ldcommon.ldclasslibrary(), tnEntireproduct,
                  tcProductfilter, tcStartclientname, tcEndclientname);
               // Errors surface only through gcErrormessage, so this check must follow the query
               // and precede the history write.
@@ -105,7 +105,7 @@ namespace DAL
               var objbrokqry = new brokerage.brokqry();
               // A separate AldeRia library is passed to the detail, gross refund and customization
               // queries. Error text is still read only from objldclasslibrary.
-              AldeRia.ldclasslibrary ldclasslibrary = new AldeRia.ldclasslibrary();
+              Ldcommon.ldclasslibrary ldclasslibrary = new Ldcommon.ldclasslibrary();
               if (OptionType == "1")
               {
                   objDataTable = objbrokqry.Levelbrok(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary);
@@ -270,7 +270,7 @@ namespace DAL
               objDataTable1 = new DataTable();
 
               string lcWhereClause1 = string.Empty;
-              var objldlibrary1 = new AldeRia.ldclasslibrary();
+              var objldlibrary1 = new Ldcommon.ldclasslibrary();
               // The result table replaces the empty one created above. Failure is reported only
               // through gcErrormessage, which is checked next.
               objDataTable1 = objldlibrary1.getcompanylisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, objldclasslibrary);

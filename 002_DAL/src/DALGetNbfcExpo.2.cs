@@ -1,8 +1,7 @@
 using Model;
 using System;
 using System.Data;
-using DAL.DBConnection;
-using Model.DTO;
+using static DAL.DBConnection;
 using System.Diagnostics;
 
 namespace DAL

@@ -49,7 +49,7 @@ namespace DAL
                 string tcHistory = "[1892870]" + tdStartdate.ToString("yyyyMMdd") + "[560210]" + tdEnddate.ToString("yyyyMMdd") + "[558890]";
                 string lcMenu = "FO NBFC Single Scrip Exposure";
                 int lnModuleOption = 1857;
-                AldeRia.dalLDClassLibrary pobjAddon = new AldeRia.dalLDClassLibrary(CurrUserObj);
+                DAL.dalLDClassLibrary pobjAddon = new DAL.dalLDClassLibrary(CurrUserObj);
                 pobjAddon.OptionHistory(lcMenu, tcHistory, lnModuleOption, "FO", "", "", 0, true);
 
                 dtbl = new DataTable();

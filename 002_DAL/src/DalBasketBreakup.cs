@@ -208,7 +208,7 @@ namespace DAL
                 var lcPreListdel = new Arbitrage.Arbit();
                 {
                     dtResult = lcPreListdel.Arbitragecloseout(0, ExchCode, 0, BookCode, Settlement, Settlement, Convert.ToDateTime(CloseDate), Convert.ToDateTime(OpeningDate), 0, 1, string.Empty, 
-                        p204v2CloseOutBeforeUpload, string.Empty, 1, Convert.ToDateTime(dtMessageDate), string.Empty, lcLdClassLib, new AldeRia.ldclasslibrary(), Settlement,Convert.ToDateTime(CloseDate)); 
+                        p204v2CloseOutBeforeUpload, string.Empty, 1, Convert.ToDateTime(dtMessageDate), string.Empty, lcLdClassLib, new Ldcommon.ldclasslibrary(), Settlement,Convert.ToDateTime(CloseDate)); 
                     
                 }
                 string lcMsg = lcLdClassLib.gcErrormessage;
@@ -254,7 +254,7 @@ namespace DAL
 
                 var lcShortobj = new Shortage.Shortdelivery();
                 TradeDetail = lcShortobj.ShortageTradefile(0, string.Empty, string.Empty,FilePath  , FilterString, lcLdClassLib, 
-                    new AldeRia.ldclasslibrary(), out  dtResult, IncludeShort, AuctionDate);
+                    new Ldcommon.ldclasslibrary(), out  dtResult, IncludeShort, AuctionDate);
 
                 lcErrorMessage = lcLdClassLib.gcErrormessage;
 

@@ -801,7 +801,7 @@ namespace DAL
             {
 
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("General segment", "Asian Bank " + dtTransactiondate.ToString("dd-MMM-yy") + "- Fund transfer file export", 1328, "EXP", "", "", 0, true, 1);
-                ldataset = prisavexbll.AsianRepyExport(lib, new AldeRia.ldclasslibrary(), tcFiletouse, tnchkClientbocode, tcFilepath, tcPySeriescode, tcPySeriestag, tcReSeriescode, tcReSeriestag, tcJvSeriescode, tcJvSeriestag, dtTransactiondate, tcExchange, tnPurpose);
+                ldataset = prisavexbll.AsianRepyExport(lib, new Ldcommon.ldclasslibrary(), tcFiletouse, tnchkClientbocode, tcFilepath, tcPySeriescode, tcPySeriestag, tcReSeriescode, tcReSeriestag, tcJvSeriescode, tcJvSeriestag, dtTransactiondate, tcExchange, tnPurpose);
                 lcmessage = lib.gcErrormessage;
                 if (ErrorHelper.HasError(lcmessage))
                 {

@@ -53,7 +53,7 @@ namespace DAL
                 string rdtpEnd = tdEnddate.ToString("dd/MM/yyyy");
                 dt = run.Financedigitalclifilter(_mLdLib, tcClientFilter, tnSortorder, tdStartdate, tdEnddate,
                     tnOnlyclients, tnAngleselection, tcClientnamefilter, tcDigitalprovider, tcFilepath,
-                    new AldeRia.ldclasslibrary(),
+                    new Ldcommon.ldclasslibrary(),
                     tnParticularExchange, tcExchangeCode, tnMergeclientmargin, tnPrintacctwithouttran,
                     tnIgnoreinactiveclient
                 );

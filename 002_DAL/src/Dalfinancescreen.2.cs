@@ -37,7 +37,7 @@ namespace DAL
             Inspection.Inspectionofbooksofaccounts external = new Inspection.Inspectionofbooksofaccounts();
             try
             {
-                ldtDigitaldetails = external.Financedigitalclifilter(ObjLDClass, tcClientFilter, tnSortorder, tdStartdate, tdEnddate, tnAngleselection, tcClientnamefilter, tcDigitalprovider, bllBase.getDownloadPath(), new AldeRia.ldclasslibrary(), tlDigital, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
+                ldtDigitaldetails = external.Financedigitalclifilter(ObjLDClass, tcClientFilter, tnSortorder, tdStartdate, tdEnddate, tnAngleselection, tcClientnamefilter, tcDigitalprovider, bllBase.getDownloadPath(), new Ldcommon.ldclasslibrary(), tlDigital, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
 
                 string retstring = (string)ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(retstring))
@@ -55,7 +55,7 @@ namespace DAL
         public string getFinStatmntDatFiles(Model.FinanceFilterCriteria objFinanceFilterCriteria, Model.FinancialGridFilter objFinanceGridCriteria, string ReportLocation, int tnPrintacctwithouttran, string DigitalFileName = "")
         {
             financialstatement.financestmt external = new financialstatement.financestmt();
-            AldeRia.ldclasslibrary ObjAldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary ObjAldeRia = new Ldcommon.ldclasslibrary();
             string DigitalErr = string.Empty;
             int llRetVar = 0;
             string lcStatement = string.Empty; Int32 lnDbFiles = 0;
@@ -356,7 +356,7 @@ namespace DAL
                 }
 
                 Ldcommon.ldclasslibrary ObjLDCommon = new Ldcommon.ldclasslibrary();
-                AldeRia.ldclasslibrary ObjAldeRiaClass = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ObjAldeRiaClass = new Ldcommon.ldclasslibrary();
                 if (tcProductfilter == "10007")
                 {
                     dtGetView = objGetSub.getWeeklyledger(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, "", "", tnVirtualLedger, tnEPN80, tnIncludemarginacc, tnIncludereverseepi, tnImportedfile, bllBase.getDownloadPathPath(tcImportedfile));
@@ -445,7 +445,7 @@ namespace DAL
                     contclicodefilter = System.Text.RegularExpressions.Regex.Replace(tcClientCodeFilter, @"^[^A-Z]", "");
                     contclicodefilter = "/*n3||i*> AND /*n4||v*> Like'" + contclicodefilter.Replace("*", "%").Replace("'", "''") + "'";
                 }
-                ldtDigitaldetails = downloadexternal.Financedigitalclifilter(ObjLDClass, contclicodefilter, 0, tdStartDate, tdEndDate, 1, "", "", "", new AldeRia.ldclasslibrary(), true, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPath() + tcImportedfile);
+                ldtDigitaldetails = downloadexternal.Financedigitalclifilter(ObjLDClass, contclicodefilter, 0, tdStartDate, tdEndDate, 1, "", "", "", new Ldcommon.ldclasslibrary(), true, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, tnIncludeinstitution, tnImportedfile, bllBase.getDownloadPath() + tcImportedfile);
 
                 string retstring = (string)ObjLDClass.gcErrormessage;
                 if (ErrorHelper.HasError(retstring))
@@ -474,7 +474,7 @@ namespace DAL
             DataTable clLedger = new DataTable();
             DataTable clStock = new DataTable();
             DataSet dsGetView = new DataSet();
-            AldeRia.ldclasslibrary ObjAldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary ObjAldeRia = new Ldcommon.ldclasslibrary();
             Inspection.Inspectionofbooksofaccounts external = new Inspection.Inspectionofbooksofaccounts();
             try
             {

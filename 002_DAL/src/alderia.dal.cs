@@ -42,7 +42,7 @@ namespace DAL
             {
                 string lcError = String.Empty;
                 DataTable loRes = new DataTable();
-                AldeRia.ldclasslibrary objld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objld = new Ldcommon.ldclasslibrary();
                 int lnMarketlotfile = 0;
                 string lcLocationPath = String.Empty;
                 lcLocationPath = bllBase.getDownloadPath();

@@ -5,7 +5,6 @@ using DAL;
 using Ldcommon;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Model.DependencyInjection;
 
 namespace DAL
 {

@@ -29,7 +29,7 @@ namespace DAL
                 string lcEuser = strEncryptFunction(-50694);
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Dematinstinsertion", lcEuser, lnFormId, "", "", "", 0, true, 1);
 
-                AldeRia.ldclasslibrary lLdClassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lLdClassLibrary = new Ldcommon.ldclasslibrary();
 
                 DataTable lDtslipbook = lLdClassLibrary.getslipbook(1, 0, "", "", "", ld);
 

@@ -51,7 +51,7 @@ namespace DAL
                 // even when the rest fails.
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("", StrLog, processId, "", "", "", 0, true);
 
-                AldeRia.ldclasslibrary L1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
                 DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", pL);
                 lcErrormessage = pL.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))

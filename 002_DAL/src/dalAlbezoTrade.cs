@@ -168,7 +168,7 @@ namespace DAL
                     tcClientfilter = tcClientfilter + " and Account.branchcode='" + EscapeSql(Convert.ToString(ldt.Rows[0]["branchcode"])) + "'";
                 }
                 Shortage.Shortdelivery globalstmt = new Shortage.Shortdelivery();
-                AldeRia.ldclasslibrary Log = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary Log = new Ldcommon.ldclasslibrary();
                 int tnConsumerdelivery = (tnProductgroup == 1 ? 0 : 1);
                 lbDt = globalstmt.NetFinaldelivery(tnAngleselection, tcFirmFilter, tdStartdate, tnConsumerdelivery, tcClientfilter, tcScripfilter, lodrillClass, tnLoginfirm, _ProductFilter, Log, tnOnlymismatch);
                 string lcErrormessage = lodrillClass.gcErrormessage;
@@ -204,7 +204,7 @@ namespace DAL
                     tcClientfilter = tcClientfilter + " and Account.branchcode='" + EscapeSql(Convert.ToString(ldt.Rows[0]["branchcode"])) + "'";
                 }
                 globalreports.globaldetails globalstmt = new globalreports.globaldetails();
-                AldeRia.ldclasslibrary Log = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary Log = new Ldcommon.ldclasslibrary();
 
                 int exchange_status = 0; int book_status = 0;
                 if (string.IsNullOrWhiteSpace(tcExchange))//tcExchange -> "" or null

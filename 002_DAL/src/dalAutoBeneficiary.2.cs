@@ -37,7 +37,7 @@ namespace DAL
                     rset = _oAutobendemat.CuspaSmsemail(tnDisplaycm, tcFilter, vDC);
                 }
                 else
-                    rset = _oAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, vDC, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new AldeRia.ldclasslibrary(), tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer,PlegFilter, tlIgnoreOtpMtfstatus,tnCuspaPledgetransfer,tdVardate);
+                    rset = _oAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, vDC, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(), tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer,PlegFilter, tlIgnoreOtpMtfstatus,tnCuspaPledgetransfer,tdVardate);
                 vErrorMessage = vDC.gcErrormessage;
                 if (ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
@@ -58,7 +58,7 @@ namespace DAL
 
         public DataSet Autobenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, string tcXmlFile, int tnIgnorePartialdelivery, int tnPoaEffectivedate, DateTime tdPoaEffectivedate, double tnHaircut, int tnIgnorevalfactor, int StockValue, DateTime tdPoadate, int tnAddPurchasehaircut, int tnIgnoreOspurchases, double tnOssalesper, double tnIgnorePoaamount, DateTime tdSpandate, int tnTransfermodeclearance, double tnAdditionalfinper, double tnAdditionalspanper, int tnIgnoreSebiMTF, int tnPoaaccounttransfer, int tnIncludecashmargin, int tnOnlycuspabenefit, int tnLowestvarfirst)
         {
-            AldeRia.ldclasslibrary dc = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary dc = new Ldcommon.ldclasslibrary();
             Autobeneficiary.Autobendemat _oAutobendemat = new Autobeneficiary.Autobendemat();
             try
             {

@@ -41,7 +41,7 @@ namespace DAL
 				dtbl = voAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, 
 					tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, 
 					tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter,
-					goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new AldeRia.ldclasslibrary(),
+					goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(),
 					tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer);
 				gcErrormessage = goLdclasslibrary.gcErrormessage;
 
@@ -77,7 +77,7 @@ namespace DAL
 			{
 				
 				DataSet dsds = new DataSet();
-				AldeRia.ldclasslibrary goldclass = new AldeRia.ldclasslibrary();
+				Ldcommon.ldclasslibrary goldclass = new Ldcommon.ldclasslibrary();
 				Autobendemat voAutobendemat = new Autobendemat();
 				tcDematsettlementfilter = tcDematdetails;
 				dsds = voAutobendemat.Autobenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate,

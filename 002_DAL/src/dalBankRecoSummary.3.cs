@@ -17,7 +17,7 @@ namespace DAL
 
         private Ldcommon.ldclasslibrary ldLibrary = null;
 
-        private AldeRia.ldclasslibrary addonLibrary = new AldeRia.ldclasslibrary();
+        private Ldcommon.ldclasslibrary addonLibrary = new Ldcommon.ldclasslibrary();
 
         private int nCounter1 = 0;
 

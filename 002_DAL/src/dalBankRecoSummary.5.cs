@@ -20,7 +20,7 @@ namespace DAL
         /// On any failure it returns null, sets gcErrormessage, and rolls back anything already
         /// written.
         /// </summary>
-        public String SaveSlbmRollover(Ldcommon.ldclasslibrary loLdcommon, string tcXmlFilename, DateTime tdReversalDate, DateTime tdPayoutdate, int tnSettlement, AldeRia.ldclasslibrary loAldeRia)
+        public String SaveSlbmRollover(Ldcommon.ldclasslibrary loLdcommon, string tcXmlFilename, DateTime tdReversalDate, DateTime tdPayoutdate, int tnSettlement, Ldcommon.ldclasslibrary loAldeRia)
         {
 
             OracleTransaction myTransaction = null;

@@ -31,7 +31,7 @@ namespace DAL
 				DataSet dstemp = new DataSet();
 				beneficiarytoclient.bentoclient beneficiariesclient = new beneficiarytoclient.bentoclient();
 
-				AldeRia.ldclasslibrary obalderia = new AldeRia.ldclasslibrary();
+				Ldcommon.ldclasslibrary obalderia = new Ldcommon.ldclasslibrary();
 				Ldmasters.ldclasslibrary obLdmaster = new Ldmasters.ldclasslibrary();
 
 				string temp= tcBendetails;
@@ -148,7 +148,7 @@ namespace DAL
 				dstemp = ds.Autobenmarginformula(tcBackend, tnDatasessionid, tcDbfalias, tnHaircut, tdStartdate, tnlosspercentage, tnProfitpercentage, tnExcludevb, tnAngleselection, tdCashpayindate, tdFopayindate, tcMainstring, tcSubstring, tlCategoryclient, tnIgnorespan, tnClearbalance, tnOssalesper, tnClearStocks, tcFirmFilter, tcExchangeFilter, tcDatacriteria, tcFirmnumber, tnBalancemargin, tnProductgroup, mClassLibrary, tnLoginfirm, tcSeries, tnClitypeusd, tnProdtypeusd, tnBdrcodeusd, tnClicatusd, tnChargeInterest, tnCreditInterest, tdIntstartdate, tdIntenddate,
 					tnExcludefo, tnSetoff, tcExchangecode, tnChargeabove, tnIncludemargin, tdCommoditydate, tcComFirmnumber, tnSchemeper, tnDelayedpaycharges, tnDpcharges, tdDpstartdate, tdDpenddate, tnBentopoolcharge, tnIntercharge, tnOffmarket, tdMarketdate, tnInpercentage, tnBothside, tnPerscriponlyonce, tcDematfilter, tnIgnoremaxlogic,
 					tnExcludepoa, tcXmlFile, tcReqXmlfile, tlRequested, tnSpanchargecode, tnFuturereceipt, tnExcludeSuspendedscrip, tdSpandate, tnIgnorePoabenefitflag, tnTransfermodeclearance, tnIgnorecusaaccount, tnage, tnIgnorePOAValuation, tnDeducttodayqty, tdPoadate, tnIgnoreFundedstocks, tnExcludeSebimtfledgerbalance, tnFastmethod, tnIntradaymargin, tnMembernetMargin,
-					new AldeRia.ldclasslibrary(), tnPoaAccounttransfer, tnIgnorePoaamount, tnIgnoreamount, tnIgnorePartialdelivery, tnAdditionalfinper,tninterestnetmethod,
+					new Ldcommon.ldclasslibrary(), tnPoaAccounttransfer, tnIgnorePoaamount, tnIgnoreamount, tnIgnorePartialdelivery, tnAdditionalfinper,tninterestnetmethod,
 					tnIgnoreCashVarmargin, tnInterest5050mtf);
 				mMsg = mClassLibrary.gcErrormessage;
 				if (ErrorHelper.HasError(mMsg))
@@ -199,7 +199,7 @@ namespace DAL
 					tnExcludepoa, tcXmlFile, tcReqXmlfile, tlRequested, tnSpanchargecode, tnFuturereceipt, tnExcludeSuspendedscrip,
 					tdSpandate, tnIgnorePoabenefitflag, tnTransfermodeclearance, tnIgnorecusaaccount, tnage, tnIgnorePOAValuation,
 					tnDeducttodayqty, tdPoadate, tnIgnoreFundedstocks, tnExcludeSebimtfledgerbalance, tnFastmethod, tnIntradaymargin,
-					tnMembernetMargin, new AldeRia.ldclasslibrary(), tnPoaAccounttransfer, tnIgnorePoaamount, tnIgnoreamount, tnIgnorePartialdelivery, tnAdditionalfinper,tninterestnetmethod,
+					tnMembernetMargin, new Ldcommon.ldclasslibrary(), tnPoaAccounttransfer, tnIgnorePoaamount, tnIgnoreamount, tnIgnorePartialdelivery, tnAdditionalfinper,tninterestnetmethod,
 					tnIgnoreCashVarmargin, tnInterest5050mtf);
 				mMsg = mClassLibrary.gcErrormessage;
 				if (ErrorHelper.HasError(mMsg))

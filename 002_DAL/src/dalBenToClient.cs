@@ -33,7 +33,7 @@ namespace DAL
 			{
 				DataSet dsds = new DataSet();
 				bentoclient voBentoclient = new bentoclient();
-				AldeRia.ldclasslibrary lodcls = new AldeRia.ldclasslibrary();
+				Ldcommon.ldclasslibrary lodcls = new Ldcommon.ldclasslibrary();
 				Ldmasters.ldclasslibrary goMasterscls = new Ldmasters.ldclasslibrary();
 				string lcBendetails = tcBendetails.Replace(A.S825, A.S826).Replace(A.S827, A.S828);
 				

@@ -66,7 +66,7 @@ namespace DAL
             DataSet rs = new DataSet();
             try
             {
-                AldeRia.ldclasslibrary ldAdd = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldAdd = new Ldcommon.ldclasslibrary();
                 rs = ldAdd.getExchangemaster(tnDatasessionID, tnAngleSelection, ldClass);
                 // The ldclasslibrary calls report failure through gcErrormessage, not exceptions,
                 // so the message is checked straight after each call.

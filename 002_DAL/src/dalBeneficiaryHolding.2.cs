@@ -431,9 +431,9 @@ namespace DAL
 
                bool llIncludeexport = false;
                if (llIncludeexport)
-                   lcResult = benfileexport(loLdcommon, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new AldeRia.ldclasslibrary(), tnOldformat, out tcCmExportFile);
+                   lcResult = benfileexport(loLdcommon, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), tnOldformat, out tcCmExportFile);
                else
-                   lcResult = loBenholding.benfileexport(loLdcommon, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new AldeRia.ldclasslibrary(), tnOldformat, out tcCmExportFile, out tcClearExportfile);
+                   lcResult = loBenholding.benfileexport(loLdcommon, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), tnOldformat, out tcCmExportFile, out tcClearExportfile);
                lcErrormessageread = loLdcommon.gcErrormessage;
                if (ErrorHelper.HasError(lcErrormessageread) == true)
                {
@@ -449,7 +449,7 @@ namespace DAL
                    // This reads the merged zero-holding table that getbenaccount writes as
                    // "merged_" plus its file name. lcZeroFileName must therefore be the same base
                    // name that was passed to getbenaccount for this run.
-                   lcResult = loBenholding.benzerofileexport(loLdcommon, tcFilepath, bllBase.getDownloadPath() + "merged_" + lcZeroFileName + ".xml" , dtstartdate, out tcZeroexporfile, tcOperation, tcExchangecode, new AldeRia.ldclasslibrary());                               
+                   lcResult = loBenholding.benzerofileexport(loLdcommon, tcFilepath, bllBase.getDownloadPath() + "merged_" + lcZeroFileName + ".xml" , dtstartdate, out tcZeroexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary());                               
 
                lcErrormessageread = loLdcommon.gcErrormessage;
                if (ErrorHelper.HasError(lcErrormessageread) == true)
@@ -554,7 +554,7 @@ namespace DAL
 
                     // The execution date is passed without its time part.
                     loRetsettings = objDematinstruction.BentoclientInstruction(loLdcommon, objMaster, tcDpid, tcDepository, tcExchangecode,
-                        tdExecutiondate.Date, tlInterdepository, "D", tcOperation, new AldeRia.ldclasslibrary(), tnReinitialize, tnEntireserialno, tnStartserial, tnEndserial);
+                        tdExecutiondate.Date, tlInterdepository, "D", tcOperation, new Ldcommon.ldclasslibrary(), tnReinitialize, tnEntireserialno, tnStartserial, tnEndserial);
 
                     lcErrormessageread = loLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormessageread) == true)
@@ -587,7 +587,7 @@ namespace DAL
                     // instruction is built.
                     loOutputTable = objDematinstruction.PoatoNbfcInstruction(loLdcommon, tcDpid, tcDepository, tdExecutiondate.Date, tnEntireserialno,
                          (int)Convert.ToInt16(tnStartserial), (int)Convert.ToInt16(tnEndserial), tcTransfertype, tcInstructiontype, 
-                         new AldeRia.ldclasslibrary(),tnReinitialize);
+                         new Ldcommon.ldclasslibrary(),tnReinitialize);
 
                     lcErrormessageread = loLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormessageread) == true)
@@ -635,7 +635,7 @@ namespace DAL
 
                dematInstructions.deminst objDematinstruction = new dematInstructions.deminst();
                loResult = objDematinstruction.Export("D", tcCertificatesubject, tcDpcode, tnDirectexport, tnExportversion, tcFilepath,
-                                                tcBentopoolXmlfile, tdExecutiondate, tnEdpmversion, loLdcommon, tnSpeedeexport, new AldeRia.ldclasslibrary(), tnPrefixformat,
+                                                tcBentopoolXmlfile, tdExecutiondate, tnEdpmversion, loLdcommon, tnSpeedeexport, new Ldcommon.ldclasslibrary(), tnPrefixformat,
                                                 tcTransferreasoncode, tcTransferreason, tnPhysicaltransfer, tcDepository, tcTransfercriteria, tcInstructiontype, tnFreezerecords);
 
                lcErrormessageread = loLdcommon.gcErrormessage;
@@ -730,7 +730,7 @@ namespace DAL
         string tcFilepath, string tcXmlfilename,
         DateTime tdTransactiondate,      
         out string tcExportfile, string tcOperation, string tcExchangecode,
-        AldeRia.ldclasslibrary loAldeRia, int tnOldformat, out string tcCmExportFile)
+        Ldcommon.ldclasslibrary loAldeRia, int tnOldformat, out string tcCmExportFile)
        {
            tcExportfile = null;
            tcCmExportFile = null;

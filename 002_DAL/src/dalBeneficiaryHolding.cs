@@ -191,9 +191,9 @@ namespace DAL
                 
                 // code for Inspectionofbooksofaccounts function
                 loInspectionObj = new Inspectionofbooksofaccounts();
-                // A new AldeRia.ldclasslibrary is passed on each call, so no state from an earlier
+                // A new Ldcommon.ldclasslibrary is passed on each call, so no state from an earlier
                 // export is shared through it.
-                lcReturn = loInspectionObj.benfileexport(ldclassLib, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new AldeRia.ldclasslibrary(), tnOldformat, out tcCmExportFile);
+                lcReturn = loInspectionObj.benfileexport(ldclassLib, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), tnOldformat, out tcCmExportFile);
                 lcErrormessage = ldclassLib.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
@@ -201,7 +201,7 @@ namespace DAL
                 }
 
                 //Export Zero Balance Files
-                lcReturn = loInspectionObj.benzerofileexport(ldclassLib, tcFilepath, bllBase.getDownloadPath() + "Excel1/" + lcZeroFileName + ".txt", dtstartdate, out tcZeroexporfile, tcOperation, tcExchangecode, new AldeRia.ldclasslibrary());
+                lcReturn = loInspectionObj.benzerofileexport(ldclassLib, tcFilepath, bllBase.getDownloadPath() + "Excel1/" + lcZeroFileName + ".txt", dtstartdate, out tcZeroexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary());
                 lcErrormessage = ldclassLib.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {

@@ -6,8 +6,8 @@ using System.Text;
 using System.Diagnostics;
 using Model;
 using Ldcommon;
-using DAL.DBConnection;
-using DAL.DALHelper;
+using static DAL.DBConnection;
+using static DAL.DALHelper;
 
 namespace DAL
 {
@@ -127,7 +127,7 @@ namespace DAL
         {
             DataTable dtResult = new DataTable();
             stkacross oStkAcross = new stkacross();
-            AldeRia.ldclasslibrary oAldeRiaLib = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary oAldeRiaLib = new Ldcommon.ldclasslibrary();
             Ldmasters.ldclasslibrary oldmasterlib = new Ldmasters.ldclasslibrary();
             try
             {

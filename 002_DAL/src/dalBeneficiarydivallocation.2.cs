@@ -42,7 +42,7 @@ namespace DAL
 
         public DataTable getBooktype()
         {
-            AldeRia.ldclasslibrary lobj_alderialibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lobj_alderialibrary = new Ldcommon.ldclasslibrary();
             DataTable DT = lobj_alderialibrary.getbooktypelookup(0, 0, "", "", "", "", 0, lobj_ldclasslibrary);
             return DT;
         }
@@ -52,7 +52,7 @@ namespace DAL
             try
             {
                 DataTable DT = new DataTable();
-                AldeRia.ldclasslibrary lobj_alderialibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_alderialibrary = new Ldcommon.ldclasslibrary();
                 DT = lobj_alderialibrary.getcompanylisttable(12, 0, "", "Firmnumber", "Firmname", "", lobj_ldclasslibrary);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
@@ -314,7 +314,7 @@ namespace DAL
             try
             {
                 tnDatasessionid = 0;
-                AldeRia.ldclasslibrary lobj_ldadoncommonlibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldadoncommonlibrary = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary lobj_ldcommonlibrary = new Ldmasters.ldclasslibrary();
                 DividendAllocation objcorp = new DividendAllocation();
                 if (IsCommonFile == 1)
@@ -355,7 +355,7 @@ namespace DAL
                 dalLDClassLibrary dalClassLib = new dalLDClassLibrary(CurrUserObj);
                 dalClassLib.OptionHistory("ENTRY", lcErrorInToken, 2678, "", "", "", 0, true, 1);
                 DividendAllocation objcorp = new DividendAllocation();
-                isIPOAllocSave = (string)objcorp.SaveIpoallocation(lobj_ldclasslibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tcXmlFile, tdTransactiondt, new AldeRia.ldclasslibrary(), tnMarketrate);
+                isIPOAllocSave = (string)objcorp.SaveIpoallocation(lobj_ldclasslibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tcXmlFile, tdTransactiondt, new Ldcommon.ldclasslibrary(), tnMarketrate);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
                 {

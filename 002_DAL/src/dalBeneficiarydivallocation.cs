@@ -43,7 +43,7 @@ namespace DAL
             try
             {
                 tnDatasessionid = 0;
-                AldeRia.ldclasslibrary loAlderialibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAlderialibrary = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary loLdmasterslibrary = new Ldmasters.ldclasslibrary();
                 CorporateBenefits.DividendAllocation loDivAllocation = new CorporateBenefits.DividendAllocation();
                 if (IsNsdl)

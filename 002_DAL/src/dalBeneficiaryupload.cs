@@ -140,7 +140,7 @@ namespace DAL
                 string lcTranscode = "";
                 int lnRetlen = 0;
                 DematInsertion.DematInsert objprogram = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary objalderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objalderia = new Ldcommon.ldclasslibrary();
 
                 dtProcessval = objprogram.Benupload(lnBenproduct, tcExchcode, tcBooktypecode, tcSourcefile, Objcomm, lcTranscode, lnRetlen, tcNewfilename, tcOutputpath, objalderia, tcMainfilename);
 
@@ -178,7 +178,7 @@ namespace DAL
 
 
                 DematInsertion.DematInsert objbenclientmap = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary objalderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objalderia = new Ldcommon.ldclasslibrary();
 
                 Result = objbenclientmap.bentocliinsert(tcExchcode, tcBooktypecode, Objcomm, tcFilepath, tcXmlFile, tcBenID, tcBendpcode, tnBenproductcode, TRETVAL, lctranscode, objalderia);
 

@@ -141,7 +141,7 @@ namespace DAL
             try
             {
                 bentopooltransfer.bentopoolinst clsbeninst = new bentopooltransfer.bentopoolinst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary obsettle = new Ldmasters.ldclasslibrary();
 
                 // Both dates are cut to midnight with .Date. The backend name passed on is always
@@ -425,7 +425,7 @@ namespace DAL
             try
             {
                 bentopooltransfer.bentopoolinst clsbeninst = new bentopooltransfer.bentopoolinst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 DataTable loDt = new DataTable();
                 // ".xml" is always appended, so callers pass the NSE file name without an
                 // extension; "nse" becomes "nse.xml".
@@ -500,7 +500,7 @@ namespace DAL
             {
                 DataSet loDs = new DataSet();
                 dematInstructions.deminst clsbeninst = new dematInstructions.deminst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
 
                 tcCashsettlementfilter = bllBase.ClearExchConvert(tcCashsettlementfilter, "'11'");
 
@@ -542,7 +542,7 @@ namespace DAL
             try
             {
                 dematInstructions.deminst clsbeninst = new dematInstructions.deminst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 DataTable loDt = new DataTable();
                 String sTransDate = "Transaction From " + tdTransDate.ToString("dd/MM/yyyy") + " to ";
                 dalLDClassLibrary objldLibrary = new dalLDClassLibrary(CurrUserObj);

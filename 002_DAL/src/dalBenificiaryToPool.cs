@@ -30,7 +30,7 @@ namespace DAL
             {
 
                 bentopooltransfer.bentopoolinst oInst = new bentopooltransfer.bentopoolinst();
-                AldeRia.ldclasslibrary lAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lAddon = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary lMaster = new Ldmasters.ldclasslibrary();
                 tblDataSet = oInst.Bentopoolinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter, tcDematsettlementfilter, tdHoldingupto, tcDpid,
                     tnProductpickup, tnNotionalentries, tcDepository, tcFilepath, tdTransactiondate.Date, tcTransfercritieria, CurrUserObj.FirmNumber, tdExecutiondate.Date,
@@ -63,7 +63,7 @@ namespace DAL
             try
             {
                 bentopooltransfer.bentopoolinst oInst = new bentopooltransfer.bentopoolinst();
-                AldeRia.ldclasslibrary LilRakshak = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary LilRakshak = new Ldcommon.ldclasslibrary();
                 DataTable tblBentopoolExport = new DataTable();
                 tcNseXmlfile = tcNseXmlfile + ".xml";
                 tblBentopoolExport = oInst.Export(CurrUserObj.FirmNumber, tcCertificatesubject, tcDpcode, tnDirectexport, tndatasessionid, tcFilepath, tcBseXmlfile, tcBentopoolXmlfile,

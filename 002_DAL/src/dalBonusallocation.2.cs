@@ -40,7 +40,7 @@ namespace DAL
 
         public DataTable getBooktype()
         {
-            AldeRia.ldclasslibrary _alderia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _alderia = new Ldcommon.ldclasslibrary();
             DataTable dtTable = new DataTable();
 
             try
@@ -67,7 +67,7 @@ namespace DAL
             try
             {
                 DataTable _dtTable = new DataTable();
-                AldeRia.ldclasslibrary _alderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary _alderia = new Ldcommon.ldclasslibrary();
                 _dtTable = _alderia.getcompanylisttable(tnAngleSelection, 0, "", "", "", "", _ldclass);
                 _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage)) { throw new Exception(_ErrorMessage); }
@@ -159,10 +159,10 @@ namespace DAL
                     if ((tlPoastock && tlOnlyPOA))
                     {
                         string strFilter = "and pa.scripcode='" + tcscripcode + "' ";
-                        _rDataTable = _Obj.geteachtranprofitloss(1, "", 1, "", 1, 99999999, tdStartdate, tdUptodt, 0, 11, 0, "Z", tcscripcode, strFilter, "", _ldclass, "", new AldeRia.ldclasslibrary(), 0, tdUptodt, false, "", 1, "", 0);
+                        _rDataTable = _Obj.geteachtranprofitloss(1, "", 1, "", 1, 99999999, tdStartdate, tdUptodt, 0, 11, 0, "Z", tcscripcode, strFilter, "", _ldclass, "", new Ldcommon.ldclasslibrary(), 0, tdUptodt, false, "", 1, "", 0);
                         XmlFileWriter.DataTableToXml(_rDataTable, "Splitshares.xml", true);
                     }
-                    else { _rDataTable = lobjCorporate.getSplitshares(_ldclass, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new AldeRia.ldclasslibrary(), tnAvoidfraction, tlPoastock, tlOnlyPOA); }
+                    else { _rDataTable = lobjCorporate.getSplitshares(_ldclass, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tnAvoidfraction, tlPoastock, tlOnlyPOA); }
                 }
                 else
                 {
@@ -172,7 +172,7 @@ namespace DAL
 
                         if (tlRightsOption && !string.IsNullOrWhiteSpace(tcRightsFilename))
                             tcRightsFilename = bllBase.getDownloadPath() + Path.GetFileName(tcRightsFilename);
-                        _rDataTable = lobjCorporate.getBonusallocation(_ldclass, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new AldeRia.ldclasslibrary(), tlPoastock, tnPoolaccount, tdStartdate, tdEnddate, tlOnlyPOA, tnAngleselection, tlOnlyPool, tlRightsOption, tcRightsFilename, tcCombineoption, tnIncludeT1os);
+                        _rDataTable = lobjCorporate.getBonusallocation(_ldclass, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tlPoastock, tnPoolaccount, tdStartdate, tdEnddate, tlOnlyPOA, tnAngleselection, tlOnlyPool, tlRightsOption, tcRightsFilename, tcCombineoption, tnIncludeT1os);
                     }
                     else
                     {
@@ -210,21 +210,21 @@ namespace DAL
                     {
                         Isincode = _CorporateBenefits.SaveSplitshares(_ldclass, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdUpdate,
                             tdDematdate, tcTranBooktypecode, tcNewScripcode, tcNewScripname, tcNewIsincode, tcFilepath, tcXmlFile, tlPOAStock, tlOnlypoa,
-                            new AldeRia.ldclasslibrary(), tcPOABooktypecode, tnStartratio, tnEndratio, tnAvoidfraction, tdTransactiondate, tnOpenSettlement,
+                            new Ldcommon.ldclasslibrary(), tcPOABooktypecode, tnStartratio, tnEndratio, tnAvoidfraction, tdTransactiondate, tnOpenSettlement,
                             tdPOADate, tcFundedstockExch, tcFundedstockBooktype, tnFundedstockVallan);
                     }
                     else
                     {
                         Isincode = _CorporateBenefits.SaveSplitsharesforCusa(_ldclass, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode,
                             tdTransactiondate, tdDematdate, tcTranBooktypecode, tcNewScripcode, tcNewScripname, tcNewIsincode, tcFilepath, tcXmlFile,
-                            tlPOAStock, tlOnlypoa, new AldeRia.ldclasslibrary(), tcPOABooktypecode, tnFundedstock, tcFundedstockExch,
+                            tlPOAStock, tlOnlypoa, new Ldcommon.ldclasslibrary(), tcPOABooktypecode, tnFundedstock, tcFundedstockExch,
                             tcFundedstockBooktype, tnFundedstockVallan, tcClearexchcode, tcClearbooktypecode, tnClearSettlement);
                     }
                 }
                 else
                 {
                     Isincode = _CorporateBenefits.SaveBonusallocation(_ldclass, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdDematdate,
-                        tcTranBooktypecode, tcFilepath, tcXmlFile, tnBonusRate, tlAllocateasperqty, new AldeRia.ldclasslibrary(),
+                        tcTranBooktypecode, tcFilepath, tcXmlFile, tnBonusRate, tlAllocateasperqty, new Ldcommon.ldclasslibrary(),
                         tlPOAStock, strOption == "BENEFITS" ? true : false, tlOnlypoa, tcPOABooktypecode, tcClearexchcode, tcClearbooktypecode, tnClearSettlement,
                         tdEntrydate, tnFundedstock, tcFundedstockExch, tcFundedstockBooktype, tnFundedstockVallan);
                 }
@@ -256,12 +256,12 @@ namespace DAL
                 if (tlPoastock == true && tlOnlyPOA == true)
                 {
                     string strFilter = "and pa.scripcode='" + tcScripcode + "' ";
-                    rDataTable = _Obj.geteachtranprofitloss(1, "", 1, "", 1, 99999999, tdUptodt, tdUptodt, 0, 11, 0, "Z", tcScripcode, strFilter, "", _ldclass, "", new AldeRia.ldclasslibrary(), 0, tdUptodt, false, "", 1, "", 0);
+                    rDataTable = _Obj.geteachtranprofitloss(1, "", 1, "", 1, 99999999, tdUptodt, tdUptodt, 0, 11, 0, "Z", tcScripcode, strFilter, "", _ldclass, "", new Ldcommon.ldclasslibrary(), 0, tdUptodt, false, "", 1, "", 0);
                     XmlFileWriter.DataTableToXml(rDataTable, "dstab_Demerger.xml", true);
                 }
                 else
                 {
-                    rDataTable = _CorporateBenefits.getScripdemerger(_ldclass, 0, tcScripcode, tcExchange, tcBooktypecode, tnSettlement, tdUptodt, tlMaincompanyclosure, tcxmlFilename, new AldeRia.ldclasslibrary(), tlPoastock, tlOnlyPOA);
+                    rDataTable = _CorporateBenefits.getScripdemerger(_ldclass, 0, tcScripcode, tcExchange, tcBooktypecode, tnSettlement, tdUptodt, tlMaincompanyclosure, tcxmlFilename, new Ldcommon.ldclasslibrary(), tlPoastock, tlOnlyPOA);
                 }
                 _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
@@ -306,13 +306,13 @@ namespace DAL
                 if (tlPoastock == true || tlOnlyPoastock == true)
                 {
                     strResult = _CorporateBenefits.SaveScripdemerge(_ldclass, tdUpdate, tcExchcode, tcBooktypecode, tcTranBooktypecode, tnSettlement, tcScripcode, tcFilepath, tcDemergefile,
-                            tnMaincompanyclose, new AldeRia.ldclasslibrary(), tcPOABooktypecode, tlPoastock, tdEntrydate, tcNewscripfile, tcscripname, strPoachoice, tlOnlyPoastock,
+                            tnMaincompanyclose, new Ldcommon.ldclasslibrary(), tcPOABooktypecode, tlPoastock, tdEntrydate, tcNewscripfile, tcscripname, strPoachoice, tlOnlyPoastock,
                             tnOpensettlement, tdPOADate, tnAvoidfraction);
                 }
                 else
                 {
                     strResult = _CorporateBenefits.SaveScripdemergeforCUSA(_ldclass, tdUpdate, tcExchcode, tcBooktypecode, tcTranBooktypecode, tnSettlement, tcScripcode, tcFilepath, tcDemergefile,
-                            tnMaincompanyclose, new AldeRia.ldclasslibrary(), tcPOABooktypecode, strPoachoice);
+                            tnMaincompanyclose, new Ldcommon.ldclasslibrary(), tcPOABooktypecode, strPoachoice);
                 }
                 _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
@@ -333,7 +333,7 @@ namespace DAL
             {
                 DataTable _dtTable = new DataTable();
                 CorporateBenefits.DividendAllocation _CorporateBenefits = new CorporateBenefits.DividendAllocation();
-                _dtTable = _CorporateBenefits.getLiquidbeesallocation(_ldclass, 0, tcScripcode, tcExchnage, tcBooktypecode, tnSettlement, tdUptodate, tcXmlFilename, new AldeRia.ldclasslibrary());
+                _dtTable = _CorporateBenefits.getLiquidbeesallocation(_ldclass, 0, tcScripcode, tcExchnage, tcBooktypecode, tnSettlement, tdUptodate, tcXmlFilename, new Ldcommon.ldclasslibrary());
                 _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
                 {
@@ -353,7 +353,7 @@ namespace DAL
             {
                 string strResult = string.Empty;
                 CorporateBenefits.DividendAllocation _CorporateBenefits = new CorporateBenefits.DividendAllocation();
-                strResult = _CorporateBenefits.SaveLiquidbeesallocation(_ldclass, tcExchcode, tcTranBooktypecode, tnSettlement, tcScripcode, tcxmlfilename, tcFilepath, tcTranBooktypecode, tdUpdate, new AldeRia.ldclasslibrary(), tcClearexchcode, tcClearbooktypecode, tnClearSettlement);
+                strResult = _CorporateBenefits.SaveLiquidbeesallocation(_ldclass, tcExchcode, tcTranBooktypecode, tnSettlement, tcScripcode, tcxmlfilename, tcFilepath, tcTranBooktypecode, tdUpdate, new Ldcommon.ldclasslibrary(), tcClearexchcode, tcClearbooktypecode, tnClearSettlement);
                 _ErrorMessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
                 {

@@ -76,11 +76,11 @@ namespace DAL
                 // calculation.
                 if (strOption == "SPLITS")
                 {
-                    dtDividendallocation = loDividendallocation.getSplitshares(ldclibrary, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new AldeRia.ldclasslibrary(), tnAvoidfraction, tlPoastock, tlOnlyPOA);
+                    dtDividendallocation = loDividendallocation.getSplitshares(ldclibrary, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tnAvoidfraction, tlPoastock, tlOnlyPOA);
                 }
                 else if (!tblAllocatebyqty)
                 {
-                    dtDividendallocation = loDividendallocation.getBonusallocation(ldclibrary, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new AldeRia.ldclasslibrary(), tlPoastock, tnPoolaccount, tdStartdate, tdEnddate, tlOnlyPOA, tnAngleselection);
+                    dtDividendallocation = loDividendallocation.getBonusallocation(ldclibrary, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tlPoastock, tnPoolaccount, tdStartdate, tdEnddate, tlOnlyPOA, tnAngleselection);
                 }
                 else
                 {
@@ -133,13 +133,13 @@ namespace DAL
                 // branch.
                 if (strOption == "SPLITS")
                 {
-                    lctranno = loBonsAlloc.SaveSplitshares(ldclibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdTransactiondate, tdDematdate, tcTranBooktypecode, tcNewScripcode, tcNewScripname, tcNewIsincode, tcFilepath, tcXmlFile, tlPOAStock, tlOnlypoa, new AldeRia.ldclasslibrary(), tcPOABooktypecode);
+                    lctranno = loBonsAlloc.SaveSplitshares(ldclibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdTransactiondate, tdDematdate, tcTranBooktypecode, tcNewScripcode, tcNewScripname, tcNewIsincode, tcFilepath, tcXmlFile, tlPOAStock, tlOnlypoa, new Ldcommon.ldclasslibrary(), tcPOABooktypecode);
                 }
                 else
                 {
                     // tnBonusRate, the quantity flag, the clearing exchange, book type and
                     // settlement, and the entry date reach only the bonus save.
-                    lctranno = loBonsAlloc.SaveBonusallocation(ldclibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdDematdate, tcTranBooktypecode, tcFilepath, tcXmlFile, tnBonusRate, tlAllocateasperqty, new AldeRia.ldclasslibrary(), tlPOAStock, strOption == "SECURITIES TAKEN BY DEPOSITORY" ? true : false, tlOnlypoa, tcPOABooktypecode, tcClearexchcode, tcClearbooktypecode, tnClearSettlement, tdEntrydate);
+                    lctranno = loBonsAlloc.SaveBonusallocation(ldclibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdDematdate, tcTranBooktypecode, tcFilepath, tcXmlFile, tnBonusRate, tlAllocateasperqty, new Ldcommon.ldclasslibrary(), tlPOAStock, strOption == "SECURITIES TAKEN BY DEPOSITORY" ? true : false, tlOnlypoa, tcPOABooktypecode, tcClearexchcode, tcClearbooktypecode, tnClearSettlement, tdEntrydate);
                 }
 
                 gcErrormessage = ldclibrary.gcErrormessage;
@@ -199,7 +199,7 @@ namespace DAL
                 }
 
                 CorporateBenefits.DividendAllocation loBonsAlloc = new CorporateBenefits.DividendAllocation();
-                tcTran_no = loBonsAlloc.SaveScripdemerge(ldclibrary, tdUpdate, tcExchcode, tcBooktypecode, tcTranBooktypecode, tnSettlement, tcScripcode, tcFilepath, tcDemergefile, tnMaincompanyclose, new AldeRia.ldclasslibrary(), tcPOABooktypecode, tlPoastock, tdEntrydate, tcNewscripfile, lcFromEachTran, lcFilepath);
+                tcTran_no = loBonsAlloc.SaveScripdemerge(ldclibrary, tdUpdate, tcExchcode, tcBooktypecode, tcTranBooktypecode, tnSettlement, tcScripcode, tcFilepath, tcDemergefile, tnMaincompanyclose, new Ldcommon.ldclasslibrary(), tcPOABooktypecode, tlPoastock, tdEntrydate, tcNewscripfile, lcFromEachTran, lcFilepath);
                 gcErrormessage = ldclibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                 {

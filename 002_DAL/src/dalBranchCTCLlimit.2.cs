@@ -41,7 +41,7 @@ namespace DAL
             try
             {
                 DataTable dt = new DataTable();
-                AldeRia.ldclasslibrary clsobject = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary clsobject = new Ldcommon.ldclasslibrary();
                 dt = clsobject.getBranchlimit(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, ClsLdComm);
 
                 lcResult = ClsLdComm.gcErrormessage;

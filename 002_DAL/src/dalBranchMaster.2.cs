@@ -118,7 +118,7 @@ namespace DAL
             try
             {
                 DataTable dt = new DataTable();
-                AldeRia.ldclasslibrary objLD = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLD = new Ldcommon.ldclasslibrary();
                 // The connection is opened on the shared objLddl instance and killed in finally
                 // after every call, including failed ones.
                 DBConnection.Initconnection(this.CurrUserObj, objLddl);

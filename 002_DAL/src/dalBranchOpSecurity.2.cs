@@ -75,7 +75,7 @@ namespace DAL
             try
             {
                 string lcErrMsg = DBConnection.Initconnection(m_currUser, oldclasslibrary);
-                AldeRia.ldclasslibrary ldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclasslibrary = new Ldcommon.ldclasslibrary();
                 dsTemp = ldclasslibrary.Branchsecurity(tcFirmnumber, "", oldclasslibrary);
                 lcErrMsg = oldclasslibrary.gcErrormessage;
                 if (dsTemp == null)

@@ -162,9 +162,9 @@ namespace DAL
             try
             {
                 Bradelin.Ab objAb = new Bradelin.Ab();
-                // A new AldeRia.ldclasslibrary is passed on each call, while errors are still read
+                // A new Ldcommon.ldclasslibrary is passed on each call, while errors are still read
                 // from clsObj.
-                string lcResult = objAb.getGlobalCashfostatement(tcClientcode, clsObj, tdStartdate, tdEnddate, tcFilepath,new AldeRia.ldclasslibrary ());
+                string lcResult = objAb.getGlobalCashfostatement(tcClientcode, clsObj, tdStartdate, tdEnddate, tcFilepath,new Ldcommon.ldclasslibrary ());
                 gcErrMsg = clsObj.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrMsg))
                 {

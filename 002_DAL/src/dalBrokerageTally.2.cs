@@ -103,7 +103,7 @@ namespace DAL
             string lcWapOperation = string.Empty;
             try
             {
-                AldeRia.ldclasslibrary ldClassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldClassLibrary = new Ldcommon.ldclasslibrary();
                 Obligation.Exchangeobligation Exchangeobligation = new Obligation.Exchangeobligation();
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("1094", "PARAS. NSEFO Obligation Start Date : " + tdStartDate.ToString("dd/MM/yyyy") + ", End Date : " + tdEndDate.ToString("dd/MM/yyyy"), 2336, "NA");
                 for (int Index = 0; Index <= (loExchange.Count) - 1; Index++)

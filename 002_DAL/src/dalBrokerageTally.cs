@@ -54,7 +54,7 @@ namespace DAL
                 dtReturn = new DataTable();
                 int angleselection = 0;
 
-                AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
                 HoldandIntersettle ldvallan = new HoldandIntersettle();
                 // The first argument is always 0 here; the caller's angle selection goes in the
                 // third position.
@@ -82,7 +82,7 @@ namespace DAL
 
                 string sResult = string.Empty;
               
-                AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
                 HoldandIntersettle ldvallan = new HoldandIntersettle();
                 sResult = ldvallan.SaveAutobooktypetransfer(ldcommon, tcDelFilename, tcToBeDelFilename, tdExecutionDate, tdDoExecutionDate);
                 string optrf = ldcommon.gcErrormessage;
@@ -163,7 +163,7 @@ namespace DAL
 
                 dtReturn = new DataTable();
 
-                AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
 
                 genericfunctions.genfunction ldvallan = new genericfunctions.genfunction();
                 // The SE filter is passed only for angle selections 2 and 22; every other
@@ -194,7 +194,7 @@ namespace DAL
 
             try
             {
-                AldeRia.ldclasslibrary ldint = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldint = new Ldcommon.ldclasslibrary();
                 Exchangeobligation ldexchg = new Exchangeobligation();
 
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("ZZ", "ObligationData All Exchanges: " + tdStartDate.ToString("dd/MMM/yyyy") + "-" + tdEndDate.ToString("dd/MMM/yyyy"), 2336, "0", "", "", 0, true);

@@ -56,7 +56,7 @@ namespace DAL
             optionhistory.OptionHistory(" TradingTicket Generation", loglcode, 1145, "FetchButton", "", "", 0, true);
 
             DataTable loTable = null;
-            AldeRia.ldclasslibrary loaldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loaldeRia = new Ldcommon.ldclasslibrary();
 
             Shortage.Shortdelivery objfunctionality = new Shortage.Shortdelivery();
             loTable = objfunctionality.Buyreversal(angleselection, 0, string.Empty, string.Empty, string.Empty,
@@ -89,7 +89,7 @@ namespace DAL
             string strret = string.Empty;
             string _strErrorDescription = string.Empty;
 
-            AldeRia.ldclasslibrary loaldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loaldeRia = new Ldcommon.ldclasslibrary();
 
             Shortage.Shortdelivery objfunctionality = new Shortage.Shortdelivery();
             // The reversal date is passed with its time part cut to midnight.
@@ -108,7 +108,7 @@ namespace DAL
         /// closes the shared connection on every path except when the connection was never open.
         /// </summary>
         public string SaveBuyreversal(Ldcommon.ldclasslibrary loldclasslibrary, string tcXmlFilename, DateTime tdReversalDate,
-                                         string tcBuyBooktypecode, AldeRia.ldclasslibrary loaldeRia)
+                                         string tcBuyBooktypecode, Ldcommon.ldclasslibrary loaldeRia)
         {
             Oracle.ManagedDataAccess.Client.OracleTransaction orcltransaction = null;
             Oracle.ManagedDataAccess.Client.OracleCommand orclcommand = loldclasslibrary.gcConn.CreateCommand();

@@ -105,7 +105,7 @@ namespace DAL
 
             sqlwhere = "SELECT FRM_CMCONSTFLAG,FRM_BULKCHQ_AUTO,FRM_BULKCHKLR_AUTO FROM MFSS_FIRM  where firm_number=  '" + SqlEscape(CurrUserObj.FirmNumber) + "'";
 
-            dt = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(sqlwhere, true);
+            dt = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(sqlwhere, true);
             if (dt != null && dt.Rows.Count > 0)
             {
                 // The firm-level flags make a voucher maker-checker ("M") when the column for its
@@ -121,7 +121,7 @@ namespace DAL
             sqlwhere = "SELECT FUS_CMCONSTFLAG,FUS_BULKCHQ_AUTO,FUS_BULKCHKLR_AUTO FROM MFSS_FMUSER where firm_number=  '" + SqlEscape(CurrUserObj.FirmNumber) + "'";
             sqlwhere = sqlwhere + " AND FUS_USERID ='" + SqlEscape(CurrUserObj.UserName) + "'";
 
-            dt = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(sqlwhere, true);
+            dt = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(sqlwhere, true);
             // A user row replaces the firm result for BR and CR only. JV vouchers keep the
             // firm-level value.
             if (dt != null && dt.Rows.Count > 0 && iccashbankvouchernumber.Substring(0, 2) == "BR")
@@ -143,7 +143,7 @@ namespace DAL
             try
             {
                 var tcHistoryTag = "Exchange Receivable/Payable Conversion";
-                AldeRia.DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj);
+                DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new DAL.dalLDClassLibrary(CurrUserObj);
                 // The history entry is written before the conversion runs, so a failed conversion
                 // is still logged.
                 ObjdalLDClassLibraryy.OptionHistory("LDAO05", tcHistoryTag, 2956, "User Log", "", "", 0, true, 1);
@@ -207,7 +207,7 @@ namespace DAL
                                 // segment is "12345".
                                 VoucherSQL = VoucherSQL + SqlEscape(CurrUserObj.FinancialYear) + "$" + SqlEscape(SourVC.Substring(2, 5)) + "$" + SqlEscape(SourVC.Substring(0, 2)) + "$";
 
-                                DataTable dtRVC = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(VoucherSQL, true);
+                                DataTable dtRVC = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(VoucherSQL, true);
                                 if (dtRVC != null && dtRVC.Rows.Count > 0)
                                 {
                                     // The new number keeps the first seven characters and appends
@@ -353,7 +353,7 @@ namespace DAL
                 }
                 if (!string.IsNullOrWhiteSpace(HistrotyTag) && vCashBankParam != null && !string.IsNullOrWhiteSpace(vCashBankParam.iccashbankvouchernumber))
                     HistrotyTag = HistrotyTag + "-" + vCashBankParam.iccashbankvouchernumber;
-                AldeRia.DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj);
+                DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new DAL.dalLDClassLibrary(CurrUserObj);
                 ObjdalLDClassLibraryy.OptionHistory("LDA052", HistrotyTag, SequenceNumber, "User Log", "", "", 0, true, 1);
 
 
@@ -399,7 +399,7 @@ namespace DAL
                     string fullPath = string.Format("{0}{1}", bllBase.getDownloadPath(), tcFileName);
                     string lcIncomedetail = vJournalParam.icjournaldetail.Replace("$~$", "#$#");
                     System.IO.File.WriteAllText(fullPath, lcIncomedetail);
-                    AldeRia.DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj);
+                    DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new DAL.dalLDClassLibrary(CurrUserObj);
                     ObjdalLDClassLibraryy.Serverfileupload(fullPath);
                     // ADD puts the checker flag and a literal 'S' before the income and SAC code.
                     // MOD puts the stored entry-passed value there instead. "~NAME~" is written
@@ -445,7 +445,7 @@ namespace DAL
                                 var VoucherSQL = "SELECT max(CBN_CASHBANKVOUCHERNO) CBN_CASHBANKVOUCHERNO FROM MF_CASHBANK where CBN_FIRMNUMBER='" + SqlEscape(CurrUserObj.FirmNumber) + "$";
                                 VoucherSQL = VoucherSQL + SqlEscape(CurrUserObj.FinancialYear) + "$" + SqlEscape(tcVocuher.Substring(2, 5)) + "$" + SqlEscape(tcVocuher.Substring(0, 2)) + "$";
 
-                                DataTable dtRVC = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(VoucherSQL, true);
+                                DataTable dtRVC = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(VoucherSQL, true);
                                 if (dtRVC != null && dtRVC.Rows.Count > 0)
                                 {
                                     var tcTarVC = string.Format("{0}{1}", tcVocuher.Substring(0, 7), dtRVC.Rows[0][0].ToString().PadLeft(7, '0'));
@@ -483,7 +483,7 @@ namespace DAL
                         HistrotyTag = "JNV005" + (vJournalParam.icuseraction == "ADD" ? "A" : (vJournalParam.icuseraction == "MOD" ? "M" : "D")) + "-" + vJournalParam.icjournalvoucher;
                         SequenceNumber = 2765;
                     }
-                    AldeRia.DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj);
+                    DAL.dalLDClassLibrary ObjdalLDClassLibraryy = new DAL.dalLDClassLibrary(CurrUserObj);
                     ObjdalLDClassLibraryy.OptionHistory("LDA052", HistrotyTag, SequenceNumber, "User Log", "", "", 0, true, 1);
                 }
 
@@ -521,7 +521,7 @@ namespace DAL
             var VoucherSQL = "SELECT max(CBN_CASHBANKVOUCHERNO) CBN_CASHBANKVOUCHERNO FROM MF_CASHBANK where CBN_FIRMNUMBER='" + SqlEscape(CurrUserObj.FirmNumber) + "$";
             VoucherSQL = VoucherSQL + SqlEscape(CurrUserObj.FinancialYear) + "$" + SqlEscape(tcVocuher.Substring(2, 5)) + "$" + SqlEscape(tcVocuher.Substring(0, 2)) + "$";
 
-            DataTable dtRVC = new AldeRia.DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(VoucherSQL, true);
+            DataTable dtRVC = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(VoucherSQL, true);
             if (dtRVC != null && dtRVC.Rows.Count > 0)
             {
                 var tcTarVC = string.Format("{0}{1}", tcVocuher.Substring(0, 7), dtRVC.Rows[0][0].ToString().PadLeft(7, '0'));

@@ -46,7 +46,7 @@ namespace DAL
         {
             DataSet DataynNumVal = null;
             try {
-            AldeRia.ldclasslibrary objaddonlibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objaddonlibrary = new Ldcommon.ldclasslibrary();
             cashjournal objldclasslibrary = new cashjournal();
             string tempFinancialYear = CurrUserObj.FinancialYear;
             // CurrUserObj is the caller's object, so the changed year is visible to it until

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Model = AldeRia.Model;
-using ErrorHelper = Ldcommon.ErrorHelpers;
 
 using Bankreco;
 

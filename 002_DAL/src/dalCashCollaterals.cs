@@ -75,7 +75,7 @@ namespace DAL
                     actionperformed = "Receivals Collaterals Queried For :  " + tcCollateralstatus;
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("Cash Collaterals", actionperformed, typeofrec, "", "", "", 0, true);
                 }
-                AldeRia.ldclasslibrary AIAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary AIAddon = new Ldcommon.ldclasslibrary();
                 dtCashCollaterals = AIAddon.getCollateraldetails(tdAngleselection, "", "", tcCollateralstatus.Trim(), EntireDates, tdStartdate, tdEnddate, aIAddon);
 
                 // The error comes from the constructor's instance, the one passed as the last

@@ -57,7 +57,7 @@ namespace DAL
             schilcustomization.dalderia schilobj = new schilcustomization.dalderia();
             globalreports.globaldetails bll = new globalreports.globaldetails();
 
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
 
             Sydalia.utinew utilobj = new Sydalia.utinew();
             try
@@ -236,7 +236,7 @@ namespace DAL
             DataTable returnData = null;
             Actualprofitloss.Actprlo _ActualProfitloss = new Actualprofitloss.Actprlo();
             Ldmasters.ldclasslibrary _ldmasters = new Ldmasters.ldclasslibrary();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 returnData = _ActualProfitloss.getFinancialsummary( tdStartdate,  tdEnddate,  tnIgnorefirmnumber,  tnAngleselection,  tcMainstring,  tcSubstring,  tcExchangecode,  tcFirmfilter,
@@ -272,7 +272,7 @@ namespace DAL
         {
             DataTable returnData = null;
             costbasis.globalcostbasis bll = new costbasis.globalcostbasis();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 bool tlontrade = false;
@@ -367,7 +367,7 @@ namespace DAL
         {
             DataTable returnData = null;
             costbasis.globalcostbasis bll = new costbasis.globalcostbasis();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 bool tlontrade = false;
@@ -460,7 +460,7 @@ namespace DAL
         {
             DataTable returnData = null;
             globaltransaction.globtran _ObjUn = new globaltransaction.globtran();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 // Pending trades are never requested on this path.
@@ -653,7 +653,7 @@ namespace DAL
                             string tcBooktypecode, int tnStartvallan, int tnEndvallan, string MainString, DateTime tdStartDate, DateTime tdEndDate,
                             string OptionType, int nAccessFrom = 1)
         {
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 DataTable SeriesData;
@@ -711,7 +711,7 @@ namespace DAL
         {
             DataTable returnData = null;
             portfolioposition.portpos bll = new portfolioposition.portpos();
-            AldeRia.ldclasslibrary _AldeRia=new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia=new Ldcommon.ldclasslibrary();
             try
             {
                 // REP_131 passes an empty string in the engine's client-filter slot and
@@ -761,7 +761,7 @@ namespace DAL
             DataTable returnData = null;
             portfolioposition.portpos _ObjPos = new portfolioposition.portpos();
             Ldcommon.ldclasslibrary _LDCommon = new Ldcommon.ldclasslibrary();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 gcErrormessage = "BILL SUMMARY WITH BROKERAGE";
@@ -966,7 +966,7 @@ namespace DAL
         {
             DataTable returnData = null;
             Realglobalreports.Realglobaldetails bll = new Realglobalreports.Realglobaldetails();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 bool tlontrade = false;

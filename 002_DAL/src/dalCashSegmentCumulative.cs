@@ -90,7 +90,7 @@ namespace DAL
                 utinew o_global = new utinew();
                 schil o_schil = new schil();
                 globaldetails o_newglobal = new globaldetails();
-                AldeRia.ldclasslibrary o_Addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary o_Addon = new Ldcommon.ldclasslibrary();
 
                 bool isGroupByScrip = false;
                 // Scrip grouping is on only when both the client filter and the scrip filter are
@@ -452,7 +452,7 @@ namespace DAL
             {
                 //Creating an instance of globalreports class.
                 globaldetails o_globaldetails = new globaldetails();
-                AldeRia.ldclasslibrary o_AldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary o_AldeRia = new Ldcommon.ldclasslibrary();
                 // Passed as false, so the library never receives a specific-scrip request from
                 // this method.
                 Boolean IsSpecificScrip = false;
@@ -626,7 +626,7 @@ namespace DAL
             {
                 //Creating an instance of globalreports class.
                 globaldetails o_global = new globaldetails();
-                AldeRia.ldclasslibrary oLdAdd = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary oLdAdd = new Ldcommon.ldclasslibrary();
                 // Always false from this method.
                 Boolean CashTransactionType = false;
 
@@ -798,7 +798,7 @@ namespace DAL
                 }
             }
 
-            AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
             DataTable _DTResult = new DataTable();
             int angleSelection = 0;
 
@@ -841,7 +841,7 @@ namespace DAL
             {
                 //Creating an instance of globalreports class.
                 globaldetails o_global = new globaldetails();
-                AldeRia.ldclasslibrary o_Addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary o_Addon = new Ldcommon.ldclasslibrary();
                 // The option-wise call passes the client filter in a later slot and leaves the
                 // earlier client slot empty. The other branch does the reverse. Keep each filter
                 // in its own branch's position when editing.

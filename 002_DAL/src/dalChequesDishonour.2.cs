@@ -445,9 +445,9 @@ namespace DAL
                 // Otherwise the client export fills tcSebiExchfile and tcPledgeexportfile and
                 // leaves tcCDSLExpfile empty.
                 if (string.IsNullOrWhiteSpace(tcExchangecode) && string.IsNullOrWhiteSpace(tcOperation))
-                    _ExpPsrc = obj.SebiBankPledge_unpledge_export(tdTransactiondate, _UserObj, tcFilepath, tcFilepath + tcFilename, out tcSebiExchfile, new AldeRia.ldclasslibrary(), out tcCDSLExpfile);
+                    _ExpPsrc = obj.SebiBankPledge_unpledge_export(tdTransactiondate, _UserObj, tcFilepath, tcFilepath + tcFilename, out tcSebiExchfile, new Ldcommon.ldclasslibrary(), out tcCDSLExpfile);
                 else
-                    _ExpPsrc = obj.SebiClientPledgeexport(tdTransactiondate, _UserObj, tcFilepath, tcFilepath + tcFilename, tcExchangecode, tcOperation, out tcSebiExchfile, out tcPledgeexportfile, new AldeRia.ldclasslibrary());
+                    _ExpPsrc = obj.SebiClientPledgeexport(tdTransactiondate, _UserObj, tcFilepath, tcFilepath + tcFilename, tcExchangecode, tcOperation, out tcSebiExchfile, out tcPledgeexportfile, new Ldcommon.ldclasslibrary());
 
                 _ErrorMessage = _UserObj.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))

@@ -152,7 +152,7 @@ namespace DAL
                 DataTable tblExchRmsImport1 = new DataTable();
                 tblExchRmsImport = new DataTable();
                 tblRmsLevied = new DataTable();
-                AldeRia.ldclasslibrary objldadon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldadon = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary objLdMaster = new Ldmasters.ldclasslibrary();
                 DbCommand cmd = null;
                 
@@ -429,7 +429,7 @@ namespace DAL
                             tblExchRmsImport1 = new DataTable();
                             // No upload on this path; the local copy in the backup folder is read.
                             tblExchRmsImport1 = objscripclo.Rbiratemaster(tcPostingsno, tcExchange, lcbooktypecode, tempval.NSettlement, lcFrmDate,
-                            objLDcls, PathInFolder(lcdbpath, tcFileName), new AldeRia.ldclasslibrary(), objLdMaster, tcOperation);
+                            objLDcls, PathInFolder(lcdbpath, tcFileName), new Ldcommon.ldclasslibrary(), objLdMaster, tcOperation);
                             objscripclo.Dispose();
                             objscripclo = null;
                             lcModuleName = objLDcls.gcErrormessage;

@@ -26,7 +26,7 @@ namespace DAL
         {
             objldclasslibrary = new ldclasslibrary();
             CurrUserObj = vCurrUserObj;
-            DataBaseObj = AldeRia.dal.DBHelper.GetDatabase(CurrUserObj);
+            DataBaseObj = DAL.DBHelper.GetDatabase(CurrUserObj);
 
         }
 

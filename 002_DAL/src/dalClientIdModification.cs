@@ -51,7 +51,7 @@ namespace DAL
                 loexchangecontract = new contract.exchangecontract();
                 ldt = new DataTable();
                 ldt = loexchangecontract.Clientcodechange	(tnDatasessionid, tcExchangecode , tcBooktypecode ,tnSettlement ,gobjldcommon, tdTransactiondate ,tcBooktype  
-                                                                ,tcExchangeOperation ,tcOddlotbooktypecode  ,tcOddlotBooktype  ,tnOddlotSettlement ,new AldeRia.ldclasslibrary()
+                                                                ,tcExchangeOperation ,tcOddlotbooktypecode  ,tcOddlotBooktype  ,tnOddlotSettlement ,new Ldcommon.ldclasslibrary()
                                                                 ,new Ldmasters.ldclasslibrary()
                                                                 ,tnIgnoreInstitution, tnFamilyinstmovement);
 
@@ -103,7 +103,7 @@ namespace DAL
                                                                 , tcFilepath
                                                                 , tcBooktype
                                                                 , tcExchangeOperation, out tcClientcodeFiletoimport, tcOddlotbooktypecode, tcOddlotBooktype
-                                                                , tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary()
+                                                                , tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary()
                                                                 , tnIgnoreInstitution, tnFamilyinstmovement, tcClichnXmlfile);
                                                                 
                 if (ErrorHelper.HasError(gobjldcommon.gcErrormessage))
@@ -170,7 +170,7 @@ namespace DAL
                                                     , tcOddlotbooktypecode
                                                     , tcOddlotBooktype
                                                     , tnOddlotSettlement
-                                                    , new AldeRia.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
                                                     , new Ldmasters.ldclasslibrary()
                                                     , tcFilepath
                                                     , ref tcClientcodeFiletoimport);
@@ -188,7 +188,7 @@ namespace DAL
                                                     , tcOddlotbooktypecode
                                                     , tcOddlotBooktype
                                                     , tnOddlotSettlement
-                                                    , new AldeRia.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
                                                     , new Ldmasters.ldclasslibrary()
                                                     , tcFilepath
                                                     , ref tcClientcodeFiletoimport);

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Model;
-using Ldcommon = LDRakshakDll.LDCommon;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.ServiceModel;

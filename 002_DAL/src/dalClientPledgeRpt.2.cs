@@ -113,7 +113,7 @@ namespace DAL
         {
             // This library object is passed alongside oldcommon; the error check below reads only
             // oldcommon.
-            var ldcommon = new AldeRia.ldclasslibrary();
+            var ldcommon = new Ldcommon.ldclasslibrary();
             var lcpar = "Transaction Date " + " Client Code From Client Filter" + "FUTDAT";
 
             // History is written before the try block, so a run is logged even if the report call

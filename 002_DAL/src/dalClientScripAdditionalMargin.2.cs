@@ -6,7 +6,6 @@ using System.Data;
 using Model;
 using System.Data.SqlClient;
 using System.Data.Common;
-using Model.DependencyInjection;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL

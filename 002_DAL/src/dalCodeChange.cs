@@ -871,7 +871,7 @@ namespace DAL
             int lnSelectOption = 8;
             String lcWhere = string.Empty;
             DataTable DtResult = new DataTable();
-            AldeRia.ldclasslibrary objAddonLibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objAddonLibrary = new Ldcommon.ldclasslibrary();
             int tnRangeCnt = 0;
             string tcRangeString = "";
             string tcAccSign = "";

@@ -948,7 +948,7 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Demat Reversal", "PR From " + tdSettleTrDate.ToString("dd/MM/yyyy") + " Demat Settlement From " + tdDematTrDate.ToString("dd/MM/yyyy") + " PR" + tdPurcTrDate.ToString("dd/MM/yyyy"), 1272, "Processed", "", "", 0, true, 1);
                 // A new AldeRia library object is created for each call, and an empty string is
                 // passed in the third position.
-                loDt = loShorttage.Dematreversal(tnAngleselection, tnDatasessionid, string.Empty, tcMainstring, tcSubstring, tcInternalfilter, tcDematsettlementfilter, VaCLass, new AldeRia.ldclasslibrary(), tcInternalcode);
+                loDt = loShorttage.Dematreversal(tnAngleselection, tnDatasessionid, string.Empty, tcMainstring, tcSubstring, tcInternalfilter, tcDematsettlementfilter, VaCLass, new Ldcommon.ldclasslibrary(), tcInternalcode);
                 lcErrormessage = VaCLass.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
@@ -976,7 +976,7 @@ namespace DAL
             try
             {
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Demat Reversal", "Transaction date " + tdTransactiondate.ToString("dd/MM/yyyy") + "  Rev Exch " + tcRevExchange + " Rev Book" + tcReverseBooktype + " Rev Sett" + tnRevSettlement, 1272, "", "", "", 0, true, 1);
-                lcErrormessage = loShorttage.SaveDematreversal(VaCLass, tcXmlFilename, tdTransactiondate, tcInternalcode, new AldeRia.ldclasslibrary(), tcRevExchange, tcReverseBooktype, tnRevSettlement);
+                lcErrormessage = loShorttage.SaveDematreversal(VaCLass, tcXmlFilename, tdTransactiondate, tcInternalcode, new Ldcommon.ldclasslibrary(), tcRevExchange, tcReverseBooktype, tnRevSettlement);
                 // this. is needed because the local variable of the same name holds the return
                 // value.
                 this.lcErrormessage = VaCLass.gcErrormessage;
@@ -1013,7 +1013,7 @@ namespace DAL
                 else
                 {
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("Demat Reversal", "As on  " + tdTransactiondate.ToString("dd/MM/yyyy"), 1148, "Processed", "", "", 0, true, 1);
-                    ldt = loShorttage.Provisionalauctiondr(1, 0, string.Empty, string.Empty, string.Empty, tnDratleastavg, tcInternalsettlementfilter, tcCashsettlementfilter, VaCLass, new AldeRia.ldclasslibrary(), tnMarkuppercentage, tdTransactiondate, tnApplystdrate, tnInternalshortage);
+                    ldt = loShorttage.Provisionalauctiondr(1, 0, string.Empty, string.Empty, string.Empty, tnDratleastavg, tcInternalsettlementfilter, tcCashsettlementfilter, VaCLass, new Ldcommon.ldclasslibrary(), tnMarkuppercentage, tdTransactiondate, tnApplystdrate, tnInternalshortage);
                 }
 
                 lcErrormessage = VaCLass.gcErrormessage;

@@ -318,7 +318,7 @@ namespace DAL
                 Shortage.Shortdelivery shortage = new Shortage.Shortdelivery();
                 // The leading arguments are fixed here (1, 0 and three empty strings), so callers
                 // cannot set them.
-                dtrec = shortage.Provisionalauctiondr(1, 0, "", string.Empty, string.Empty, tnDratleastavg, tcInternalsettlementfilter, tcCashsettlementfilter,oApp, new AldeRia.ldclasslibrary(),tnMarkuppercentage,tdTransactiondate, tnApplystdrate, tnInternalshortage);
+                dtrec = shortage.Provisionalauctiondr(1, 0, "", string.Empty, string.Empty, tnDratleastavg, tcInternalsettlementfilter, tcCashsettlementfilter,oApp, new Ldcommon.ldclasslibrary(),tnMarkuppercentage,tdTransactiondate, tnApplystdrate, tnInternalshortage);
 
                 tcErrormessage = oApp.gcErrormessage;
                 if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }

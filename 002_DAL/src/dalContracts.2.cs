@@ -31,7 +31,7 @@ namespace DAL
                                             string tcCliinstfilter, string tcStartClientCode,string tcEndClientCode, out string vXmlFileName, bool MessageBox = true, DataTable Settle = null)
         {
             contract.exchangecontract objcont = new contract.exchangecontract();
-            AldeRia.ldclasslibrary objcred = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objcred = new Ldcommon.ldclasslibrary();
             DataSet ds = new DataSet();
             vXmlFileName = string.Empty;
 
@@ -248,7 +248,7 @@ namespace DAL
                 Alderiadigitalclient = dalobj.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker, contcutoff, selsubtype, tnGlobalcontract, tnIgnoreinstitution, tnSegment, tnOnlyQrcodeclients, tnOnlycommodityclients);
 
@@ -314,7 +314,7 @@ namespace DAL
 
                 bllBase.FileWrite("Contdigitalclifilter", "Contractdate=" + tdTransactiondate.ToString() + "|tnAngleselection:" + tnAngleselection.ToString() + "|tnDatasessionid:" + tnDatasessionid.ToString() + "|tcClientfilter:" + tcClientfilter
                               + "|tcClientnamefilter:" + tcClientnamefilter + "|tcDigitalprovider:" + tcDigitalprovider + "|tcFilepath:" + tcFilepath
-                              + "|tnPrintonlybounced:" + tnPrintonlybounced.ToString() + "|tnPrintonlyFailures:" + tnPrintonlyFailures.ToString() + "|objled:" + new AldeRia.ldclasslibrary() + "|tcCashsettlementfilter:" + tcCashsettlementfilter
+                              + "|tnPrintonlybounced:" + tnPrintonlybounced.ToString() + "|tnPrintonlyFailures:" + tnPrintonlyFailures.ToString() + "|objled:" + new Ldcommon.ldclasslibrary() + "|tcCashsettlementfilter:" + tcCashsettlementfilter
                               + "|tcFosettlementfilter:" + tcFosettlementfilter + "|tnIgnoreeconfirm:" + tnIgnoreeconfirm.ToString() + "|tnIgnoreFamily:" + tnIgnoreFamily.ToString() + "|tnMergecontract:" + tnMergecontract.ToString() + "|tnEntirecontract:" + tnEntirecontract.ToString()
                               + "|tnStartcontractno:" + tnStartcontractno.ToString() + "|tnEndcontractno:" + tnEndcontractno.ToString() + "|tcContractselfilter:" + tcContractselfilter + "|tnIgnoresubbroker:" + tnIgnoresubbroker.ToString()
                               + "|contcutoff:" + contcutoff
@@ -323,7 +323,7 @@ namespace DAL
                 Alderiadigitalclient = dalobj.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker, contcutoff, selsubtype, tnGlobalcontract, tnIgnoreinstitution, tnSegment, tnOnlyQrcodeclients, tnOnlycommodityclients);
 
@@ -390,7 +390,7 @@ namespace DAL
                 Alderiadigitalclient = dalobj.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker, contcutoff, selsubtype, tnGlobalcontract, tnIgnoreinstitution, tnSegment, tnOnlyQrcodeclients, tnOnlycommodityclients);
                 gcErrormessage = Currdbcon.gcErrormessage;
@@ -428,7 +428,7 @@ namespace DAL
                 Alderiadigitalclient = globdobj.Globaldigitalclientfilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tnIgnoreeconfirm, tnIgnoreFamily, tnOnlyQrcodeclients);
+                                                               new Ldcommon.ldclasslibrary(), tnIgnoreeconfirm, tnIgnoreFamily, tnOnlyQrcodeclients);
 
                 gcErrormessage = Currdbcon.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
@@ -478,7 +478,7 @@ namespace DAL
                  Alderiadigitalclient = obttp.Confdigitalclientfilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker);
 
@@ -639,7 +639,7 @@ namespace DAL
                                                       tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine,
                                                       tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno,
                                                       tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter,
-                                                      new AldeRia.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnPrintsummary, tnOnlycommodityclients);
+                                                      new Ldcommon.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnPrintsummary, tnOnlycommodityclients);
                         }
                         else
                         {
@@ -659,7 +659,7 @@ namespace DAL
                                                       tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine,
                                                       tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno,
                                                       tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter,
-                                                      new AldeRia.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnClearingmethod, tnPrintsummary);
+                                                      new Ldcommon.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnClearingmethod, tnPrintsummary);
                         }
                     }
                 }
@@ -669,7 +669,7 @@ namespace DAL
                                                       tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine,
                                                       tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno,
                                                       tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter,
-                                                      new AldeRia.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo);
+                                                      new Ldcommon.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo);
                 }
                 
                 gcErrormessage = Currdbcon.gcErrormessage;

@@ -142,7 +142,7 @@ namespace DAL
                 contract.exchangecontract dalpg = new contract.exchangecontract();
                 vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
+                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno,
                     tcContractselfilter, tnIgnoresubbroker, tcFromToClient, tcToClient, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
@@ -207,7 +207,7 @@ namespace DAL
                     tcDigitalprovider = "ASBA Payment Details";
                 vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
+                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter,
                     tnIgnoresubbroker, tcFromToClientPltaform, tcToClientPltaform, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
@@ -285,7 +285,7 @@ namespace DAL
                 contract.exchangecontract dalpg = new contract.exchangecontract();
                 vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
+                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter,
                     tnIgnoresubbroker, tcFromToClient, tcToClient, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
@@ -429,7 +429,7 @@ namespace DAL
                                             tnIgnoresubbroker,
                                             tnIgnoreeconfirm,
                                             tnIgnoreFamily,
-                        tcCliinstfilter, new AldeRia.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
+                        tcCliinstfilter, new Ldcommon.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
                             tcStartClientCode, tcEndClientCode,
                             tcFromToClientSetMaster, tcToClientSetMaster, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp);
 
@@ -458,7 +458,7 @@ namespace DAL
                      tnIgnoresubbroker,
                      tnIgnoreeconfirm,
                      tnIgnoreFamily,
-                     tcCliinstfilter, new AldeRia.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
+                     tcCliinstfilter, new Ldcommon.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
                                tcStartClientCode, tcEndClientCode,
                                tcFromToClientSetMaster, tcToClientSetMaster, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo);
                 errormsg = LDCOM.gcErrormessage;

@@ -13,13 +13,13 @@ namespace DAL
 
         private Database objDatabase = null;
         private Ldcommon.ldclasslibrary objCommonMethod = null;
-        private AldeRia.ldclasslibrary objAldeRiaClass = null;
+        private Ldcommon.ldclasslibrary objAldeRiaClass = null;
         private modUser currUserObj = null;
 
         public dalDebitCreditNote(modUser vCurrUserObj)
         {
             objCommonMethod = new Ldcommon.ldclasslibrary();
-            objAldeRiaClass = new AldeRia.ldclasslibrary();
+            objAldeRiaClass = new Ldcommon.ldclasslibrary();
             this.currUserObj = vCurrUserObj;
             objDatabase = DBHelper.GetDatabase(currUserObj);
             string lcErrorMessage = DBConnection.Initconnection(currUserObj, objCommonMethod, "");

@@ -13,7 +13,7 @@ namespace DAL
     {
         Database _DataBase;
         Ldcommon.ldclasslibrary _ClassLib = null;
-        AldeRia.ldclasslibrary _ClassAddLib = null;
+        Ldcommon.ldclasslibrary _ClassAddLib = null;
         Model.modUser _ModUser = null;
 
 

@@ -29,7 +29,7 @@ namespace DAL
         {
             DataTable loCommandresult = new DataTable();
             lcXmlFileName = string.Empty;
-            AldeRia.ldclasslibrary lbLogheaderid = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lbLogheaderid = new Ldcommon.ldclasslibrary();
             Ageingdetails lbobjAgeing = new Ageingdetails();
 
             try

@@ -62,7 +62,7 @@ namespace DAL
 
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Debit and Credit Ledger Balance Ageing file", optEntryDate, 2125, "P", "", "", 0, true);
 
-                AldeRia.ldclasslibrary addonLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary addonLibrary = new Ldcommon.ldclasslibrary();
 
                 Ageingdetails ageingdetails = new Ageingdetails();
 

@@ -71,7 +71,7 @@ namespace DAL
                 string historyMessage = "   Firm Filter getting started.....";
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("Delivery Shortages", historyMessage, programId, "Reported", "", "", 0, true, 1);
 
-                AldeRia.ldclasslibrary ld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ld = new Ldcommon.ldclasslibrary();
 
                 Shortage.Shortdelivery Shortage = new Shortage.Shortdelivery();
                 loTable = Shortage.Shortagedeliveries(tnAngleselection, tnDatasessionid, tcBackend, tcMainstring

@@ -86,7 +86,7 @@ namespace DAL
 
             try
             {
-                AldeRia.ldclasslibrary objLdLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdLibrary = new Ldcommon.ldclasslibrary();
                 Shortdelivery lobjdtl = new Shortdelivery();
 
                 tblRetTable = lobjdtl.Shortagedeliveries(tnAngleselection, 

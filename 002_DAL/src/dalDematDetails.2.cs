@@ -98,7 +98,7 @@ namespace DAL
                     DematInsert objDematInsert = new DematInsert();
                     loPayoutupload = objDematInsert.DirectPayoutupload(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                         tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter,
-                        loLdcommon, tcDematdetails, tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(),
+                        loLdcommon, tcDematdetails, tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(),
                         tcExchangecode, tcBooktypecode,
                         tnSettlement, tcDepository, tdLedgerupto,
                         tcNodeliverysettlementfilter,
@@ -149,7 +149,7 @@ namespace DAL
                         tcExchangecode, tcBooktypecode,
                         tnSettlement, tcDepository, tdTransactiondate,
                         tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear,
-                        new AldeRia.ldclasslibrary(),
+                        new Ldcommon.ldclasslibrary(),
                         tdPayoutdate, tlDirectupload);
                         }
                         else if (tcDematdetails == "PI")
@@ -161,7 +161,7 @@ namespace DAL
                         tcExchangecode, tcBooktypecode,
                         tnSettlement, tcDepository, tdTransactiondate,
                         tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear,
-                        new AldeRia.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, lcSettlementnofilter, 
+                        new Ldcommon.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, lcSettlementnofilter, 
                         tnBlockrecord);
                         }
 
@@ -276,7 +276,7 @@ namespace DAL
                     logFile(tnDatasessionid.ToString() + "|" + tcCashsettlementfilter + "|" + tcPhysicalsettlementfilter + "|"
                         + tcDematsettlementfilter + "|" + tcPayinpayoutsettlementfilter + "|" + tcExCashsettlementfilter + "|"
                         + tcSource + "|" + loLdcommon?.ToString() + "|" + tcDematdetails + "|" + tcFilename + "|"
-                        + tcFileDirectory + "|" + new AldeRia.ldclasslibrary().ToString() + "|" + tcExchangecode + "|"
+                        + tcFileDirectory + "|" + new Ldcommon.ldclasslibrary().ToString() + "|" + tcExchangecode + "|"
                         + tcBooktypecode + "|" + tnSettlement.ToString() + "|" + tcDepository + "|"
                         + tdLedgerupto.ToString() + "|" + tdTransactiondate.ToString() + "|" + tdTransactionplus2date.ToString() + "|"
                         + tdBuyindate.ToString() + "|" + tcPayoutallocation + "|" + tcNodeliverysettlementfilter + "|"
@@ -312,7 +312,7 @@ namespace DAL
                              tcPhysicalsettlementfilter,
                             tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter,
                             tcSource, loLdcommon, tcDematdetails, tcFilename, tcFileDirectory,
-                            new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode,
+                            new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode,
                             tnSettlement, tcDepository, tdLedgerupto,
                             tdTransactiondate, tdTransactionplus2date, tdBuyindate,
                             tcPayoutallocation, tcNodeliverysettlementfilter,
@@ -324,7 +324,7 @@ namespace DAL
                              tcPhysicalsettlementfilter,
                             tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter,
                             tcSource, loLdcommon, tcDematdetails, tcFilename, tcFileDirectory,
-                            new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode,
+                            new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode,
                             tnSettlement, tcDepository, tdLedgerupto,
                             tdTransactiondate, tdTransactionplus2date, tdBuyindate,
                             tcPayoutallocation, tcNodeliverysettlementfilter,

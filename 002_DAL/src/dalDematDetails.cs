@@ -43,7 +43,7 @@ namespace DAL
                     DematInsert objPrev = new DematInsert();
                     gdtSource = objPrev.DirectPayoutupload(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                         tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, gobjCommon, tcDematdetails,
-                        tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement,
+                        tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement,
                         tcDepository, tdLedgerupto, tcNodeliverysettlementfilter, tcExchangeOperation, tnNextSettlement, tnSettlementtype,
                         tcMainFilename,tdTransactiondate, bllBase.getDownloadPath());
 
@@ -78,7 +78,7 @@ namespace DAL
 
                 if (tcDematdetails == "Payout")
                 {
-                    gdtSource = objPrev.SavePayoutupload(tnDatasessionid, tcSource, gobjCommon, tcFileDirectory, tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdTransactiondate, tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear, new AldeRia.ldclasslibrary(), tdPayoutdate,tlDirectupload);
+                    gdtSource = objPrev.SavePayoutupload(tnDatasessionid, tcSource, gobjCommon, tcFileDirectory, tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdTransactiondate, tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear, new Ldcommon.ldclasslibrary(), tdPayoutdate,tlDirectupload);
 
 
                 }
@@ -89,7 +89,7 @@ namespace DAL
 
                     gdtSource = objPrev.SavePayinupload(tnDatasessionid, tcSource, gobjCommon, tcFileDirectory, tcExchangecode,
                      tcBooktypecode, tnSettlement, tcDepository, tdTransactiondate, tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear,
-                     new AldeRia.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, tcPayoutXmlfile);
+                     new Ldcommon.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, tcPayoutXmlfile);
                 }                                
 
                 if (tcBooktypecode == "99" && (gobjCommon.gcErrormessage ?? string.Empty).StartsWith("BL", StringComparison.Ordinal))
@@ -168,7 +168,7 @@ namespace DAL
 
                 string lcParameterlog = string.Join(", ", new object[] { tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                     tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, tcSource, gobjCommon, tcDematdetails,
-                    tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository,
+                    tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository,
                     tdLedgerupto, tdTransactiondate, tdTransactionplus2date, tdBuyindate, tcPayoutallocation, tcNodeliverysettlementfilter,
                     tnTilldateholding, tdHoldingupto, tnNextsalesdeliveryfirst, tnGrossPayin, tnSettlementtype, tcIgnorePayinpayoutsettlementfilter,
                     tnDp57enabled, tnMultidp, tcOddlotBooktypecode, tnOddlotSettlement });
@@ -207,7 +207,7 @@ namespace DAL
 
                     ds = objPrev.Payoutupload(tnDatasessionid, tcCashsettlementfilter,
                         tcPhysicalsettlementfilter, tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, tcSource, gobjCommon, tcDematdetails,
-                        tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
+                        tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
                         tdTransactionplus2date, tdBuyindate, tcPayoutallocation, tcNodeliverysettlementfilter, tnNextsalesdeliveryfirst, tnSettlementtype
                         , tcMainFilename
                         , bllBase.getDownloadPath());
@@ -216,7 +216,7 @@ namespace DAL
                 {
                     ds = objPrev.Payinupload(tnDatasessionid, tcCashsettlementfilter,
                         tcPhysicalsettlementfilter, tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, tcSource, gobjCommon, tcDematdetails,
-                        tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
+                        tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
                         tdTransactionplus2date, tdBuyindate, tcPayoutallocation, tcNodeliverysettlementfilter, tnTilldateholding, tdHoldingupto, tnNextsalesdeliveryfirst, tnGrossPayin,
                         tnSettlementtype, tcIgnorePayinpayoutsettlementfilter, tnDp57enabled, tnMultidp, tcOddlotBooktypecode, tnOddlotSettlement, tnAdjustPledgeqty, tdPledgedate, tcMainFilename,
                         bllBase.getDownloadPath(), tcPhysicalsettlementfilter2);

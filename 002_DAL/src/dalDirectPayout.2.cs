@@ -23,7 +23,7 @@ namespace DAL
 		private Database db;
 
 		private Ldcommon.ldclasslibrary objInit = null;
-		private AldeRia.ldclasslibrary addtional = new AldeRia.ldclasslibrary();
+		private Ldcommon.ldclasslibrary addtional = new Ldcommon.ldclasslibrary();
 
 		directpayout.directpayout Sp = new directpayout.directpayout();
 

@@ -22,7 +22,7 @@ namespace DAL
         /// Field initializers run before the constructor body, so these objects exist before
         /// Initconnection is called.
         /// </summary>
-        AldeRia.ldclasslibrary gobjalderia = new AldeRia.ldclasslibrary();
+        Ldcommon.ldclasslibrary gobjalderia = new Ldcommon.ldclasslibrary();
         directpayout.directpayout gobjdirectpayout =new directpayout.directpayout();
         String lcErrmsg = string.Empty;
 

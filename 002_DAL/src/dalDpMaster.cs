@@ -5,7 +5,6 @@ using System.Data;
 using Ldcommon;
 using System.Data.Common;
 using Model;
-using Model.Masters;
 using Model.Paramaters;
 using DAL;
 namespace DAL

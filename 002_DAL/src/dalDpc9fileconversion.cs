@@ -111,7 +111,7 @@ namespace DAL
                  dt = new DataTable();
 
                 DematInsertion.DematInsert Dematobj = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary Ldmaster = new Ldmasters.ldclasslibrary();
                 string tcDestpath = bllBase.getDownloadPath();
                 string dp9Folder = tcDestpath + @"\Reports\DP9\";

@@ -64,7 +64,7 @@ namespace DAL
 
             DataSet lods = new DataSet();
             string lcSqlstatement = string.Empty;
-            AldeRia.ldclasslibrary loAldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loAldeRia = new Ldcommon.ldclasslibrary();
             DataTable ldt1 = loAldeRia.getslipbook(1, 0, "", "", "", loLdcommon);
 
             errorMessage = loLdcommon.gcErrormessage;
@@ -100,7 +100,7 @@ namespace DAL
                 dalLDClassLibrary dal = new dalLDClassLibrary(CurrUserObj);
                 dal.OptionHistory(StringTable.Get(474208), ProcessName, 1118, StringTable.Get(13356), "", "", 0, true, 1);
 
-                AldeRia.ldclasslibrary loAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAldeRia = new Ldcommon.ldclasslibrary();
 
                 bllBase.FileWrite(StringTable.Get(4193210), tnActualpayin.ToString() + StringTable.Get(4193237) + DateTime.Now.ToString());
                 dematInstructions.deminst det = new dematInstructions.deminst();

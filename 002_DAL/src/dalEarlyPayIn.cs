@@ -36,7 +36,7 @@ namespace DAL
 
             DataSet loCommand = new DataSet();
             String lcSlipbookxmlfileFullPath = string.Empty;
-            AldeRia.ldclasslibrary L1 = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
             DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", pL);
             // When ErrorHelper.HasError reports the text getslipbook left in pL, the run stops
             // before any file is written.
@@ -73,7 +73,7 @@ namespace DAL
                 String lcStr = "Option Clicked (procid : " + "1118" + ")" + "|| Parameters : '" + tdExecutiondate.ToString("dd-MMM-yyyy") + "'|| Early Pay In";
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("", lcStr, Convert.ToInt32(1118), "", "", "", 0, true);
 
-                AldeRia.ldclasslibrary L1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
                 Ldcommon.ldclasslibrary loLd = new Ldcommon.ldclasslibrary();
                 dematInstructions.deminst loDeminst = new dematInstructions.deminst();
                 // loLd is a fresh library object. pL carries the connection from the constructor

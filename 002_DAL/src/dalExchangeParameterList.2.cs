@@ -48,9 +48,9 @@ namespace DAL
                 // name. The audit runs before the command is built, so if it throws, the procedure
                 // never runs and only the error text comes back.
                 if (vExchangeParameterList.naspuniqueid == 2048)
-                    new dalLDClassLibrary(CurrUserObj).OptionHistory("AldeRia.Dal.dalExchangeParameter.SetExchangeParameter", "''", vExchangeParameterList.naspuniqueid, "", "", "", 0, true, 1);
+                    new dalLDClassLibrary(CurrUserObj).OptionHistory("DAL.dalExchangeParameter.SetExchangeParameter", "''", vExchangeParameterList.naspuniqueid, "", "", "", 0, true, 1);
                 else
-                    new dalLDClassLibrary(CurrUserObj).OptionHistory("AldeRia.Dal.dalExchangeParameter.SetExchangeParameter", strDetails, iOptionFeatures, "", "", "", 0, true, 1);
+                    new dalLDClassLibrary(CurrUserObj).OptionHistory("DAL.dalExchangeParameter.SetExchangeParameter", strDetails, iOptionFeatures, "", "", "", 0, true, 1);
 
                 // The names added below must match the stored procedure's parameter names.
                 // Renaming one here without changing the procedure breaks the call at execution

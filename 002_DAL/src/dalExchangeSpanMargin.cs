@@ -73,7 +73,7 @@ namespace DAL
                                                               out tblCollateralused,
                                                               out tblSpantobelevied,
                                                               tnMcxcurpremium,
-                                                              new alderia.ldclasslibrary(),
+                                                              new Ldcommon.ldclasslibrary(),
                                                               new ldmasters.ldclasslibrary(),
                                                               tnIncludemtmmargin,
                                                               tcExchmarginfile2,
@@ -131,7 +131,7 @@ namespace DAL
                                                               tnDatasessionid,
                                                               tnApplyreversemargin,
                                                               out tblSpantobelevied,
-                                                              new alderia.ldclasslibrary(),
+                                                              new Ldcommon.ldclasslibrary(),
                                                               new ldmasters.ldclasslibrary(),
                                                               tcMainFilename);
                 errorMessage = dalExchangeSpanMarginObj.gcErrormessage;
@@ -161,7 +161,7 @@ namespace DAL
                 DataTable tblOddlotconversion = new DataTable();
                 DematInsert objoladdo = new DematInsert();
                 // The exchange name is always passed as "BSE", whatever tcExchangecode holds.
-                tblOddlotconversion = objoladdo.OddLotconversion(0, tcExchangecode, tcBooktypecode, tnSettlement, dalExchangeSpanMarginObj, tcOddlotfile, tdStartdate, tdEnddate, tcFilepath, "BSE", tcBooktype, tcCdslbook, new alderia.ldclasslibrary(), new ldmasters.ldclasslibrary(), tcExchangeOperation);
+                tblOddlotconversion = objoladdo.OddLotconversion(0, tcExchangecode, tcBooktypecode, tnSettlement, dalExchangeSpanMarginObj, tcOddlotfile, tdStartdate, tdEnddate, tcFilepath, "BSE", tcBooktype, tcCdslbook, new Ldcommon.ldclasslibrary(), new ldmasters.ldclasslibrary(), tcExchangeOperation);
 
                 errorMessage = dalExchangeSpanMarginObj.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
@@ -185,7 +185,7 @@ namespace DAL
             {
                 string bRetVal = string.Empty;
                 DematInsert objoddlotcon = new DematInsert();
-                bRetVal = objoddlotcon.SaveOddlotconversion(dalExchangeSpanMarginObj, tcOddlotfile, tcExchangecode, tcBooktypecode, tnSettlement, tcFilepath, new alderia.ldclasslibrary(), out tcExportOddlotFile, tdTransactiondate);
+                bRetVal = objoddlotcon.SaveOddlotconversion(dalExchangeSpanMarginObj, tcOddlotfile, tcExchangecode, tcBooktypecode, tnSettlement, tcFilepath, new Ldcommon.ldclasslibrary(), out tcExportOddlotFile, tdTransactiondate);
                 errorMessage = dalExchangeSpanMarginObj.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
                 {
@@ -210,7 +210,7 @@ namespace DAL
                 scripbookactivation.scripbookactive objscrpact = new scripbookactivation.scripbookactive();
                 // The out table tblFilename is filled by the library, alongside the returned
                 // variable-margin table.
-                tblValvarmargin = objscrpact.FrrNowVarmargin(0, tdIlliquiddate, dalExchangeSpanMarginObj, tcScripmasterfile, new alderia.ldclasslibrary(), new ldmasters.ldclasslibrary(), tcBsebhavcopycsvfile, tcExchangegsmfile, out tblFilename, DWpath);
+                tblValvarmargin = objscrpact.FrrNowVarmargin(0, tdIlliquiddate, dalExchangeSpanMarginObj, tcScripmasterfile, new Ldcommon.ldclasslibrary(), new ldmasters.ldclasslibrary(), tcBsebhavcopycsvfile, tcExchangegsmfile, out tblFilename, DWpath);
 
 
                 errorMessage = dalExchangeSpanMarginObj.gcErrormessage;

@@ -9,7 +9,6 @@ namespace DAL
     using Model;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Oracle.ManagedDataAccess.Client;
-    using global::Pritalixbank;
     using DAL = global::DAL;
 
     public partial class dalExportToPMS : DAL.DalDispose

@@ -10,7 +10,7 @@ namespace DAL {
         Ldcommon.ldclasslibrary lcDbcon = null;
         Model.modUser puser = null;
         DbCommand lcDBCmd = null;
-        AldeRia.ldclasslibrary leddcon = null;
+        Ldcommon.ldclasslibrary leddcon = null;
 
         private Model.GetDirPath PopulateDirPath(DataTable pDt1) 
 		{

@@ -24,7 +24,7 @@ namespace DAL
         /// </summary>
         Database db = null;
         DbCommand dbCmd = null;
-        AldeRia.ldclasslibrary alderia = null;
+        Ldcommon.ldclasslibrary alderia = null;
         public dalFTDealerMasterExport( modUser currUser)
         {
             // oLdCommon is shared by every export call on this instance. It carries the connection

@@ -23,7 +23,7 @@ namespace DAL
             #region Variable Declaration
 
             DataSet dt = new DataSet();
-            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary vlibs = new Ldcommon.ldclasslibrary();
             Veldevio.clientdetail oCommon = new Veldevio.clientdetail();
 
             #endregion
@@ -116,7 +116,7 @@ namespace DAL
 
             Prisavex.Dravano voAsian = new Prisavex.Dravano();
             nowprideren.now_prideren_ctclexport voNowprideren = new nowprideren.now_prideren_ctclexport();
-            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary vlibs = new Ldcommon.ldclasslibrary();
             Veldevio.clientdetail oFTCommon = new Veldevio.clientdetail();
             Greek.Greek_ctclexport voGreek = new Greek.Greek_ctclexport();
             riskdetails.riskinfo oriskdetails = new riskdetails.riskinfo();
@@ -326,7 +326,7 @@ namespace DAL
             DataSet dt = new DataSet();
             Prisavex.Dravano voAsian = new Prisavex.Dravano();
             Veldevio.clientdetail oCommon = new Veldevio.clientdetail();
-            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary vlibs = new Ldcommon.ldclasslibrary();
 
 
             #endregion

@@ -33,7 +33,7 @@ namespace DAL {
                 DataTable vReturndt = new DataTable();
                 financestmt dbobj = new financestmt();
                 string PrmStDate = tdEnddate.ToString("dd/MM/yyyy");
-                vReturndt = dbobj.Financedigitalclifilter(vObjldLib, tcClientFilter, tnSortorder, tdStartdate, tdEnddate, tnOnlyclients, tnAngleselection, tcClientnamefilter, tcDigitalprovider, tcFilepath, new AldeRia.ldclasslibrary(), tnParticularExchange, tcExchangeCode,tnMergeclientmargin,tnPrintacctwithouttran,tnIgnoreinactiveclient);
+                vReturndt = dbobj.Financedigitalclifilter(vObjldLib, tcClientFilter, tnSortorder, tdStartdate, tdEnddate, tnOnlyclients, tnAngleselection, tcClientnamefilter, tcDigitalprovider, tcFilepath, new Ldcommon.ldclasslibrary(), tnParticularExchange, tcExchangeCode,tnMergeclientmargin,tnPrintacctwithouttran,tnIgnoreinactiveclient);
 
                 lcErrorMessage = vObjldLib.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage))

@@ -4,7 +4,7 @@ using System.Data.Common;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using DAL.DBConnection;
+using static DAL.DBConnection;
 using Derposprofitloss;
 
 namespace DAL

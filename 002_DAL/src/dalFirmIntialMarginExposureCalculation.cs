@@ -47,14 +47,14 @@ namespace DAL
             // tokens.
             string lcHistory = "[1893131]" + tdTransactiondate.ToString("yyyyMMdd") + "[542512]";                                             
             short lnModuleOption = 299;
-            AldeRia.dalLDClassLibrary pobjAddon = new AldeRia.dalLDClassLibrary(mCurrUserObj);
+            DAL.dalLDClassLibrary pobjAddon = new DAL.dalLDClassLibrary(mCurrUserObj);
             pobjAddon.OptionHistory("FO NBFC Single Scrip Exposure", lcHistory, lnModuleOption, "FO", "", "", 0, true);
 
             Derposprofitloss.derivatives pobjderivatives = new Derposprofitloss.derivatives();
 
             // A fresh AldeRia library object goes to the backend alongside the Ldcommon one, but
             // errors are read only from the Ldcommon one.
-            AldeRia.ldclasslibrary pobjldclasslibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary pobjldclasslibrary = new Ldcommon.ldclasslibrary();
 
             DataTable roDataset = pobjderivatives.derpossummary(tnDatasessionid,tcExchangecode, tcBooktypecode, tnVallan, tdTransactiondate, tcDbfalias, tnAngleselection, tcBackend, tnOnlyfofa, tdFinancedate, tnExcludebillspan, tlFamily, tnOnlyviolation, tnViolationamount, tcOrderdataby, tnIgnoresubbroker, tnClienttrades, tnFoStocks, tnMarginstock, pobldclasslibrary, tcSettlementfilter, pobjldclasslibrary, tnIlliquidpickup, tdIlliquiddate, tnAllSms, tnCorporateCollateralfactor, tnPickupltp, tdMarketdate);
             gcErrormessage = pobldclasslibrary.gcErrormessage;
@@ -70,12 +70,12 @@ namespace DAL
             // This history entry carries no parameter values.
             string lcHistory = "[1893329]";
             short lnModuleOption = 299;
-            AldeRia.dalLDClassLibrary pobjAddon = new AldeRia.dalLDClassLibrary(mCurrUserObj);
+            DAL.dalLDClassLibrary pobjAddon = new DAL.dalLDClassLibrary(mCurrUserObj);
             pobjAddon.OptionHistory("FO NBFC Single Scrip Exposure", lcHistory, lnModuleOption, "FO", "", "", 0, true);
 
             Derposprofitloss.derivatives pobjderivatives = new Derposprofitloss.derivatives();
            
-            AldeRia.ldclasslibrary pobjldclasslibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary pobjldclasslibrary = new Ldcommon.ldclasslibrary();
 
             DataTable dt = pobjderivatives.OmnenowRisklimitfile(tcFilepath, pobldclasslibrary, tcDeposxmlfile, tcVersionnumber, tlPriderenfile, tcExchangeoperation, tnIgnoreProvider, out tcRiskfile);
             gcErrormessage = pobldclasslibrary.gcErrormessage;

@@ -88,7 +88,7 @@ namespace DAL
             try
             {
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("FirmRights", "Bse NSE Csv File Data Downloading for " + tcCalledFor + " Calling AldeRia ", 672, "IEN", "", "", 0, true);
-                AldeRia.ldclasslibrary ldaDll = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldaDll = new Ldcommon.ldclasslibrary();
                 
                 ldtFirmRights = ldaDll.getFirmrights(tnAngleselection, tcOperator, cldDll);
                 gcErrormessage = cldDll.gcErrormessage;

@@ -107,7 +107,7 @@ namespace DAL
              try
              {
                  new dalLDClassLibrary(this.CurrUserObj).OptionHistory("FrmLvlSec()", "Firm rights data for " + tcCalledFor + " call ", 672, "GetData");
-                 AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+                 Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
                  ldt = alderia.getFirmrights(tnAngleselection, tcOperator, LdlibraryObj);
 
 

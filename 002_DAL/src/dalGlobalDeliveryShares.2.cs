@@ -70,7 +70,7 @@ namespace DAL
         {
             DataTable rsdematcursor = null;
 
-            AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
             Shortdelivery objGlobalshort = new Shortdelivery();
 
             try

@@ -111,7 +111,7 @@ namespace DAL
                 DataTable vDataTable = null;
                 // A fresh AldeRia library object is created for each call and passed alongside
                 // ldcommon.
-                AldeRia.ldclasslibrary _ld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary _ld = new Ldcommon.ldclasslibrary();
                 Shortage.Shortdelivery _Shortage = new Shortage.Shortdelivery();
                 vDataTable = _Shortage.Shortagedeliveries(tnAngleselection, tnDatasessionid, tcBackend, tcMainstring, tcSubstring,
                                                           tnOnlymismatch, tcShortagecriteria, tcExchangecode, tcBooktypecode, tnStartsettlement, tcNodelfilter,

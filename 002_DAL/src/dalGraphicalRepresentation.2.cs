@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Model.Admin;
 using Ldcommon;
 
 namespace DAL
@@ -13,7 +12,7 @@ namespace DAL
     /// <summary>
     /// Data access for the firm-wise turnover plus brokerage chart.
     /// </summary>
-    public class dalGraphicalRepresentation : alderia.DAL.DalDispose
+    public class dalGraphicalRepresentation : DAL.DalDispose
     {
         private Model.modUser CurrUserObj { get; set; }
         private string lcErrormessage;

@@ -22,7 +22,7 @@ namespace DAL
             c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2162;
             // Logging happens before the query is built, so every call writes one history entry
             // whether or not the query is later used.
-            new AldeRia.dal.dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, StringTable.Get(13356), "", "", 0, true, 1);
+            new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, StringTable.Get(13356), "", "", 0, true, 1);
 
 
             #region Org and GroupUsers History Query

@@ -829,7 +829,7 @@ namespace DAL
 
         public DataTable GetStateGstAccDet(string tcSubstring)
         {
-            AldeRia.ldclasslibrary objLibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLibrary = new Ldcommon.ldclasslibrary();
             DataTable dt = new DataTable();
             dt = objLibrary.getClientlisttable(3, 0, "STATE", "STATE.CSTATE,STATE.CSTATECODE", "", tcSubstring, "Select", this.pobjlibrary);
 

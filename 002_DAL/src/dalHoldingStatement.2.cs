@@ -72,7 +72,7 @@ namespace DAL
                     // library instance.
                     int tnreporttype = 1;
                     Poatoobligation.poainstructions objPoaobj = new Poatoobligation.poainstructions();
-                    dt = objPoaobj.Poastocksreco(tdStartdate, tnreporttype, objLDClassLib, new AldeRia.ldclasslibrary(), tnIncludenotionalentries);
+                    dt = objPoaobj.Poastocksreco(tdStartdate, tnreporttype, objLDClassLib, new Ldcommon.ldclasslibrary(), tnIncludenotionalentries);
                     objPoaobj.Dispose();
                     objPoaobj = null;
                 }

@@ -6,7 +6,6 @@ using System;
 using System.Windows;
 using System.Data;
 using System.Diagnostics;
-using Model.SystemSupport;
 using Ldcommon;
 
 namespace DAL.SystemSupport

@@ -1,0 +1,78 @@
+using System;
+
+namespace Model
+{
+    /// <summary>BankandDpOtherDetailsSC: the values DAL and BLL set and read on it.</summary>
+    public class BankandDpOtherDetailsSC
+    {
+        public string Ninterestrate { get; set; }
+        public string Ngraceperiod { get; set; }
+        public string Ncreditinterest { get; set; }
+        public string Ndrcostmin { get; set; }
+        public string Ndrcostminpercent { get; set; }
+        public string Ncrcostmin { get; set; }
+        public string Ncrcostminpercent { get; set; }
+        public string Nholdingcost { get; set; }
+        public string Npledgecostmin { get; set; }
+        public string Npledgecostminpercent { get; set; }
+        public string Nunpledgecostmin { get; set; }
+        public string Nunpledgecostminpercent { get; set; }
+        public string Cpayoutstatus { get; set; }
+        public string Cinterestfrequency { get; set; }
+        public string Cmsbank { get; set; }
+        public string PriorityGrade { get; set; }
+        public string Ninterexchangeiv { get; set; }
+        public string cchequprintname { get; set; }
+        public string Nsdpid { get; set; }
+        public string lcNsdlPoaDpcode { get; set; }
+        public string Csdpid { get; set; }
+        public string lcCdslPoaDpcode { get; set; }
+        public string NBankInvestClient { get; set; }
+        public string CHrtClient { get; set; }
+        public string nFointerestrate { get; set; }
+        public string nCurinterestrate { get; set; }
+        public string NCahmargin { get; set; }
+        public string NPledgebenefit { get; set; }
+        public string NEpibenefit { get; set; }
+        public string nBenefitpercentage { get; set; }
+        public string cNsdlddpiDpId { get; set; }
+        public string cNsdlddpiDpcode { get; set; }
+        public string cCdslddpiDpId { get; set; }
+        public string cCdslddpiDpcode { get; set; }
+        public string AuthorizedPerson { get; set; }
+        public string DRFCheque { get; set; }
+        public string Retail { get; set; }
+        public string FinInstitution { get; set; }
+        public string PMSReg { get; set; }
+        public string PMSRegNo { get; set; }
+        public string PMSRegDt { get; set; }
+        public string MFReg { get; set; }
+        public string MFRegNo { get; set; }
+        public string MFRegDt { get; set; }
+        public string FIIReg { get; set; }
+        public string FIIRegNo { get; set; }
+        public string FIIRegDt { get; set; }
+        public string MarginShortfall { get; set; }
+        public string TradingLimit { get; set; }
+        public string ObligationRelease { get; set; }
+        public string MarginType { get; set; }
+        public string SubscriptionType { get; set; }
+        public string PAN { get; set; }
+        public string BranchMICR { get; set; }
+        public string BranchCode { get; set; }
+        public string CustodianBankCode { get; set; }
+        public string CustodianBranchCode { get; set; }
+        public string CustodianAccNo { get; set; }
+        public string CustodianIFSC { get; set; }
+        public string BusinessType { get; set; }
+        public string FIICategory { get; set; }
+        public string FIIDate { get; set; }
+        public string AccRemarks { get; set; }
+        public string AccountSource { get; set; }
+        public string AutoPoolAccount { get; set; }
+        public string AutoPoolConstant { get; set; }
+        public string AutoPoolAccno { get; set; }
+        public string AutoPoolNclCustCode { get; set; }
+        public string DefSettlementSeg { get; set; }
+    }
+}

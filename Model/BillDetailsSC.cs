@@ -1,0 +1,96 @@
+using System;
+
+namespace Model
+{
+    /// <summary>BillDetailsSC: the values DAL and BLL set and read on it.</summary>
+    public class BillDetailsSC
+    {
+        public string Ccontractdelivery { get; set; }
+        public string Cbilldelivery { get; set; }
+        public string Csharesdelivery { get; set; }
+        public string Cprintbill { get; set; }
+        public string Cscripwisebill { get; set; }
+        public string Cconsolidatebill { get; set; }
+        public string Cchargecfmargininbill { get; set; }
+        public string Cshowmarginseperately { get; set; }
+        public string Cshowbadlaseperately { get; set; }
+        public string Cchargedailymargininbill { get; set; }
+        public string Cchargevolmargininbill { get; set; }
+        public string Ninterexchangeiv { get; set; }
+        public string Nconsolidate { get; set; }
+        public string Ccashmarginac { get; set; }
+        public string Nvarpercentage { get; set; }
+        public string Nturnoverlimit { get; set; }
+        public string Nturnovertimes { get; set; }
+        public string Nturnovermargin { get; set; }
+        public string Nmarktomarket { get; set; }
+        public string Nnetexposure { get; set; }
+        public string Nnetmargin { get; set; }
+        public string Nnetworth { get; set; }
+        public string Cfinancialmargin { get; set; }
+        public string Cauthorizationtype { get; set; }
+        public string Dauthorizationdate { get; set; }
+        public string Cstatus { get; set; }
+        public string CPoacategoryname { get; set; }
+        public string CPoacategorycode { get; set; }
+        public string CSubscriptionCode { get; set; }
+        public string cMobileFamilyrelan { get; set; }
+        public string cMobileAOP { get; set; }
+        public string cEmailFamilyreln { get; set; }
+        public string cEmailAOP { get; set; }
+        public string cNamemobrel { get; set; }
+        public string cNameEmailrel { get; set; }
+        public string cmobrelpan { get; set; }
+        public string cemailrelpan { get; set; }
+        public string Maskedmobrelpan { get; set; }
+        public string Maskedemailrelpan { get; set; }
+        public int Id { get; set; }
+        public int UploadedID { get; set; }
+        public string ClientCode { get; set; }
+        public string ClientName { get; set; }
+        public DateTime FromDate { get; set; }
+        public DateTime ToDate { get; set; }
+        public DateTime BillDate { get; set; }
+        public string sbtc_flag { get; set; }
+        public string sub_broker_id { get; set; }
+        public string other_sub_broker_id { get; set; }
+        public string billfilename { get; set; }
+        public string filePassword { get; set; }
+        public string validationdesc { get; set; }
+        public string raisedinvoiceof { get; set; }
+        public string invoiceno { get; set; }
+        public string invoicedate { get; set; }
+        public string invoicefullno { get; set; }
+        public string invoicefooter { get; set; }
+        public string invoiceheader { get; set; }
+        public string invoiceperiod { get; set; }
+        public string invoicebreakup { get; set; }
+        public string insufunds { get; set; }
+        public string shortdelivery { get; set; }
+        public string bigwhitedelivery { get; set; }
+        public string holdingvalue { get; set; }
+        public string DayLedgerAmount { get; set; }
+        public string tradingmessage { get; set; }
+        public string pdffilename { get; set; }
+        public int isExpMailSent { get; set; }
+        public int isemailsent { get; set; }
+        public string isprocessed { get; set; }
+        public string varno { get; set; }
+        public string amountpayableother { get; set; }
+        public string leviesgstonbrok { get; set; }
+        public string markettype { get; set; }
+        public string amountpayabletousother { get; set; }
+        public string drcr { get; set; }
+        public string NBFCEMAIL { get; set; }
+        public string AUTOEMAILSEND { get; set; }
+        public string ISBOUNCED { get; set; }
+        public bool IsConsolidated { get; set; }
+        public bool IsFileCreated { get; set; }
+        public bool IsPassword { get; set; }
+        public string RMID { get; set; }
+        public string RMDEALERCODE { get; set; }
+        public string IsKBATSegment { get; set; }
+        public string IsLDAttached { get; set; }
+        public string IsToHTML { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace Model
+{
+    /// <summary>FullIntroducerMaster: the values DAL and BLL set and read on it.</summary>
+    public class FullIntroducerMaster
+    {
+        public string CCODE { get; set; }
+        public string CNAME { get; set; }
+        public string CFIRMNUMBER { get; set; }
+        public string CFINANCIALYEAR { get; set; }
+        public string CADDRESS1 { get; set; }
+        public string CADDRESS2 { get; set; }
+        public string CADDRESS3 { get; set; }
+        public string CCITY { get; set; }
+        public string NPINCODE { get; set; }
+        public string CSTATE { get; set; }
+        public string CCOUNTRY { get; set; }
+        public string CMOBILE { get; set; }
+        public string CEMAILADD { get; set; }
+        public string NROWNUMBER { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace Model
+{
+    /// <summary>GetDirPath: the values DAL and BLL set and read on it.</summary>
+    public class GetDirPath
+    {
+        public string DirPath { get; set; }
+    }
+}

@@ -1,0 +1,21 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ModClMktBkpTyp: the values DAL and BLL set and read on it.</summary>
+    public class ModClMktBkpTyp
+    {
+        public string CEXCHANGE { get; set; }
+        public string CBOOKTYPE { get; set; }
+        public string CBOOKTYPECODE { get; set; }
+        public string COPERATION { get; set; }
+        public string CSEGMENTPERMITTED { get; set; }
+        public bool NSelect { get; set; }
+        public string CFILENAME { get; set; }
+        public string CFILETYPE { get; set; }
+        public string DTRANDATE { get; set; }
+        public bool NCOMMONFILEFORMAT { get; set; }
+        public string DENDDATE { get; set; }
+        public string NSettlement { get; set; }
+    }
+}

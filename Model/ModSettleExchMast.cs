@@ -1,0 +1,25 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ModSettleExchMast: the values DAL and BLL set and read on it.</summary>
+    public class ModSettleExchMast
+    {
+        public string CBOOKTYPECODE { get; set; }
+        public string CEXCHANGE { get; set; }
+        public string COPERATION { get; set; }
+        public string CBOOKTYPE { get; set; }
+        public string NSETTLEMENTNO { get; set; }
+        public string CFILENAME { get; set; }
+        public string tcMainFile { get; set; }
+        public string CFILETYPE { get; set; }
+        public string MemberCode { get; set; }
+        public string MemberName { get; set; }
+        public string CSEGMENTPERMITTED { get; set; }
+        public string CRESPONSEMSG { get; set; }
+        public string DTRANDATE { get; set; }
+        public string cMainmember { get; set; }
+        public bool NSelect { get; set; }
+        public string PAYOUT_DATE_S { get; set; }
+    }
+}

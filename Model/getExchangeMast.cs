@@ -1,0 +1,24 @@
+using System;
+
+namespace Model
+{
+    /// <summary>getExchangeMast: the values DAL and BLL set and read on it.</summary>
+    public class getExchangeMast
+    {
+        public string CODE { get; set; }
+        public string EXCHANGE { get; set; }
+        public string OPERATION { get; set; }
+        public string CODETYPE { get; set; }
+        public string WAPOPERATION { get; set; }
+        public string CSEGMENTPERMITTED { get; set; }
+        public string icuact { get; set; }
+        public string NPREFERENCE { get; set; }
+        public string NMARGINPREFERENCE { get; set; }
+        public string NFTEXCHANGECODE { get; set; }
+        public string NFTAPIEXCHANGECODE { get; set; }
+        public string iCCMCCCODE { get; set; }
+        public string cmembershipcode { get; set; }
+        public string cfuturesclearingcode { get; set; }
+        public string NROWNUMBER { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+using System;
+
+namespace Model
+{
+    /// <summary>modChqRetDetailsparam: the values DAL and BLL set and read on it.</summary>
+    public class modChqRetDetailsparam
+    {
+        public int SelecnStatus { get; set; }
+        public string FromDate { get; set; }
+        public string ToDate { get; set; }
+    }
+}

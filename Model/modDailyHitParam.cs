@@ -1,0 +1,16 @@
+using System;
+
+namespace Model
+{
+    /// <summary>modDailyHitParam: the values DAL and BLL set and read on it.</summary>
+    public class modDailyHitParam
+    {
+        public int tnEntiremenu { get; set; }
+        public string tcMenuoption { get; set; }
+        public bool tnEntireoperator { get; set; }
+        public string tcOperatorname { get; set; }
+        public string tdDailstarthitdate { get; set; }
+        public string tdDailendhitdate { get; set; }
+        public string tcFiredfrom { get; set; }
+    }
+}

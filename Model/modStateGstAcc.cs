@@ -1,0 +1,18 @@
+using System;
+
+namespace Model
+{
+    /// <summary>modStateGstAcc: the values DAL and BLL set and read on it.</summary>
+    public class modStateGstAcc
+    {
+        public string CCOMMODITYITEM { get; set; }
+        public string CEXCHANGECODE { get; set; }
+        public string cFirmnumber { get; set; }
+        public int nFinancialyear { get; set; }
+        public string cAccCode { get; set; }
+        public string cState { get; set; }
+        public int nAccType { get; set; }
+        public int cAccType { get; set; }
+        public string NROWNUMBER { get; set; }
+    }
+}

@@ -9,10 +9,9 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 namespace DAL
 {
-    public class dalTransactionBook : DalDispose
+    public partial class dalTransactionBook : DalDispose
     {
         //--Oracle Data Access--
-        public OracleDataAdapter moDataadapter;
         /// <summary>
         /// Writes the quarterly holdings report: one file named by the exchange option, then a
         /// second "bsefno" file that is written for every option. Returns false with

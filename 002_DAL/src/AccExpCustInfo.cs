@@ -94,7 +94,7 @@ namespace DAL
             }
         }
     }
-    public class dalPoolDetails
+    public partial class dalPoolDetails
     {
 
         #region ... Private data ...
@@ -105,42 +105,12 @@ namespace DAL
         #endregion
 
         #region ... Constructors/Destructors ...
-        public dalPoolDetails(modUser vCurrUserObj)
-        {
-            //SET VALUE FOR OBJECT LEVEL VARIABLE
-            this.CurrUserObj = vCurrUserObj;
-            gDb = DBHelper.GetDatabase(CurrUserObj);
-            mClassObj = new ldclasslibrary();
-            string vIniconnectErrorMessage = DBConnection.Initconnection(CurrUserObj, mClassObj);
-        }
 
         #endregion
         #region ... Properties ...
-        public modUser CurrUserObj
-        {
-            get { return this.mCurrUserObj; }
-            set
-            { this.mCurrUserObj = value; }
-        }
         #endregion
 
         #region ... Routine to Get Pool Details...
-        public DataTable getpooldetails(PoolDetailsparam param)
-        {
-            ///***Code for Arclog History
-            string vcLogmessage = "Date:" + param.Startdate.ToString("dd/MM/yyyy") + "-" + param.Enddate.ToString("dd/MM/yyyy");
-            int vnLogsrno = 863;
-            dalLDClassLibrary vobjLogs = new dalLDClassLibrary(CurrUserObj);
-            vobjLogs.OptionHistory("PoolTransaction_View", vcLogmessage, vnLogsrno, param.cExchangecode);
-
-            string vcErrormessage = string.Empty;
-            DataTable dtreturn = new DataTable();
-            benholding objpool = new benholding();
-            dtreturn = objpool.getPooltransaction(1, (int)param.nEntireexchange, param.cExchangecode, param.cTransactiontype, param.Startdate, param.Enddate, mClassObj, param.cDepository, (int)param.nIncludedirectpayout, param.cScripfilter, param.cClientfilter, (int)param.nEntirebranch, param.cBranchfilter, (int)param.nEntireregion, param.cRegionfilter, (int)param.nEntirezone, param.cZonefilter);
-            vcErrormessage = mClassObj.gcErrormessage;
-            if (ErrorHelper.HasError(vcErrormessage)) throw new Exception(vcErrormessage);
-            return dtreturn;
-        }
         #endregion
 
     }

@@ -15,67 +15,16 @@ namespace DAL
     /// Runs bank reconciliation summaries, client fund and asset reports, daily analyses and
     /// exports. Each public method ends by killing the connection set up in the constructor.
     /// </summary>
-    public class dalBankRecoSummary
+    public partial class dalBankRecoSummary
     {
         #region Object Declaration
         string result;
         modUser objUser;
         Ldcommon.ldclasslibrary objLdlibrary = null;
         #endregion
-        public dalBankRecoSummary(Model.modUser vCurrUserObj)
-        {
-            #region Object Initiation
-            objLdlibrary = new Ldcommon.ldclasslibrary();
-            #endregion
-            this.CurrUserObj = vCurrUserObj;
-            // Apart from the ODBAD year switch, nothing else calls Initconnection, so the
-            // connection is not reopened between calls on one instance.
-            var str = DBConnection.Initconnection(this.CurrUserObj, objLdlibrary);
-        }
 
 
-        private modUser CurrUserObj
-        {
-            get { return objUser; }
-            set { objUser = value; }
-        }
 
-        /// <summary>
-        /// Export Commodity client funds
-        /// </summary>
-        public DataTable ExportCommodityclientfunds(string tcXmlfilename, DateTime tdTransactiondate, string tcExchangecode)
-        {
-            // Exports commodity client funds for one reporting date into the download folder and
-            // returns the table the export filled.
-            try
-            {
-                // Passed by ref, so the export may replace this table. The method returns whatever
-                // it holds afterwards.
-                DataTable po_table_aRecords = new DataTable();
-
-                string action = "Reporting Date:" + tdTransactiondate.ToString("dd-MM-yyyy");
-
-                // History is logged before the export runs, so a failed export still leaves a
-                // Start entry.
-                new dalLDClassLibrary(this.CurrUserObj).OptionHistory("EBFP", action, 2665, "Start", "", "", 0);
-
-                jalletro.Sebienreport objSebienrep = new jalletro.Sebienreport();
-                string str = objSebienrep.ExportCommodityclientfunds(objLdlibrary, bllBase.getDownloadPath(), tcXmlfilename,
-                         tdTransactiondate, ref po_table_aRecords, tcExchangecode);
-                // The export reports failure through gcErrormessage instead of throwing. A message
-                // found there is rethrown as an Exception.
-                result = objLdlibrary.gcErrormessage;
-                if (ErrorHelper.HasError(result))
-                {
-                    throw new Exception(result);
-                }
-                return po_table_aRecords;
-            }
-            finally
-            {
-                DBConnection.Kill(objLdlibrary);
-            }
-        }
 
 
         /// <summary>

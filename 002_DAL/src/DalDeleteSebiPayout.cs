@@ -11,7 +11,6 @@ using Model;
 using System.IO;
 using Prisavex;
 
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Data.Sql;
 using Oracle.ManagedDataAccess.Client;
 namespace DAL

@@ -8,8 +8,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 using System.Data;
 using System.Data.Common;
-using MySql.Data.MySqlClient;
-using MySql.Data.Types;
 using Model;
 using crossmonth;
 using Inspection;

@@ -9,7 +9,7 @@ namespace DAL
     /// through that message rather than by throwing, so the check must come right after the module
     /// call.
     /// </summary>
-    public class dalBankRecoSummary : DalDispose
+    public partial class dalBankRecoSummary : DalDispose
     {
         private Model.modUser currUserObj;
 

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using System.Data.OleDb;
 using System.IO;
-using MySql.Data.MySqlClient;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.VisualBasic;
 using Microsoft.Practices.EnterpriseLibrary.Data;

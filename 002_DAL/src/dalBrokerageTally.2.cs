@@ -7,7 +7,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using System.CodeDom;
-using MySql.Data.MySqlClient;
 using System.Threading.Tasks;
 using System.Collections.Concurrent;
 using System.ServiceModel;

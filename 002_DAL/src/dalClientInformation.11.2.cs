@@ -7,7 +7,6 @@ using System.Windows;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.ServiceModel;
 using System.Runtime.Serialization.Formatters.Binary;
-using MySql.Data.MySqlClient;
 using Oracle.ManagedDataAccess.Client;          
 
 #endregion

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using Microsoft.VisualBasic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using Microsoft.VisualBasic.CompilerServices;
 
 namespace DAL

@@ -9,7 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.NetworkInformation;
 using Ldcommon;
 using System.ServiceModel.Channels;
-using MySql.Data.MySqlClient;
 
 namespace DAL
 {

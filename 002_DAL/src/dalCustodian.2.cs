@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Diagnostics;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using Model;
 using Microsoft.VisualBasic;
 

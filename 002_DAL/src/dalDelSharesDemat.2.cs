@@ -4,7 +4,6 @@ using System.Data.SqlClient;
 using Model;
 using Ldcommon;
 using DAL;
-using MySql.Data.MySqlClient;
 
 namespace DAL
 {

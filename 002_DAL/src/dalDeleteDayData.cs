@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.Data.SqlClient;
 using Ldcommon;
 

@@ -315,39 +315,11 @@ namespace DAL
     /// <summary>
     /// Saves a physical share inward/outward entry using its own ldclasslibrary.
     /// </summary>
-    public class dalInsertShareIOdetails
+    public partial class dalInsertShareIOdetails
     {
         ldclasslibrary LdCls = null;
         string xError = string.Empty;
 
-        public dalInsertShareIOdetails(Model.modUser vCurrUserObj)
-        {
-            CurrUserObj = vCurrUserObj;
-            LdCls = new ldclasslibrary();
-            string xResult = DBConnection.Initconnection(CurrUserObj, LdCls, "");
-        }
 
-        public Model.modUser CurrUserObj
-        {
-            get;
-            set;
-        }
-        public string SaveInsertPhysical(string xmlfile, Model.modInsertShareIOdetailsparam param)
-        {
-
-            DematInsertion.DematInsert DI = new DematInsertion.DematInsert();
-            // Blank broker codes are replaced with G_BROKER_CODE_BLANK, and the share date is
-            // passed without its time part.
-            string resultValue = DI.Savephysicalshareinout(LdCls, xmlfile, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN,
-                param.Sharedt.Date, param.Code, param.SecondCode,
-                param.ThirdCode, string.IsNullOrWhiteSpace(param.BrokCode) ? Constants.G_BROKER_CODE_BLANK : param.BrokCode,
-                string.IsNullOrWhiteSpace(param.BrokCode2) ? Constants.G_BROKER_CODE_BLANK : param.BrokCode2, Convert.ToDouble(param.Qty), Convert.ToInt32(param.BnkCd), param.TransType, "N");
-            xError = LdCls.gcErrormessage;
-            if (ErrorHelper.HasError(xError))
-                throw new Exception(xError);
-
-            return resultValue;
-            
-        }
     }
 }

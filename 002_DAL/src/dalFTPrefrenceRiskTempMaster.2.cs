@@ -10,7 +10,6 @@ using System.Data.Common;
 using System.Data.OleDb;
 using Model;
 
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 
 

@@ -9,7 +9,7 @@ namespace DAL
    /// Saves physical share inward/outward entries through DematInsert on the connection opened in
    /// the constructor.
    /// </summary>
-   public class dalInsertShareIOdetails:DalDispose
+   public partial class dalInsertShareIOdetails:DalDispose
     {
         private Model.modUser _CurrUserObj;
         private ldclasslibrary _LdLibrary = null;

@@ -10,7 +10,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public class dalPoolDetails : DalDispose
+    public partial class dalPoolDetails : DalDispose
     {
         private modUser mvarCurrUserObj;
         private Database ddbLoginDb;

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using HO;
-using AldeRia;
 namespace DAL
 {
    /// <summary>

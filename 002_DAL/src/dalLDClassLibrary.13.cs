@@ -4,10 +4,8 @@ using System.Data.Common;
 using System.Linq;
 using System.Text;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using BLL;
 
 using System.ServiceModel;
-using Ldmasters;
 using Ldcommon;
 using Model;
 
@@ -19,9 +17,7 @@ using System.Security.Policy;
 
 using System.Data.SqlClient;
 using Oracle.ManagedDataAccess.Client;
-using DataAccessLayer;
 
-using LDClass;
 using System.Web.UI;
 
 
@@ -108,7 +104,7 @@ namespace DAL
             {
 
 
-                AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
                 LdTableLookup.Ldclasslibrary lobj = new LdTableLookup.Ldclasslibrary();
 
 
@@ -171,7 +167,7 @@ namespace DAL
 
             try
             {
-                AldeRia.ldclasslibrary loClass = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getfamilysegactivate(tnDatasessionid, tnAngleselection, tcBackend, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
@@ -262,7 +258,7 @@ namespace DAL
 
             try
             {
-                AldeRia.ldclasslibrary lddal = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lddal = new Ldcommon.ldclasslibrary();
                 dtret = lddal.getExchangesecuritycode(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, nBackend, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
@@ -298,7 +294,7 @@ namespace DAL
         public DataSet GetExchangeDetails(int tnDatasessionid, int tnAngleselection)
         {
             DataSet dsRetun = null;
-            AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 dsRetun = AldeRia.getExchangemaster(tnDatasessionid, tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d);
@@ -321,7 +317,7 @@ namespace DAL
             DataTable dtret = null;
             try
             {
-                AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
                 dtret = AldeRia.getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
@@ -340,7 +336,7 @@ namespace DAL
             DataTable dtret = null;
             try
             {
-                AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
                 dtret = AldeRia.getExchangeparameterchkmkr(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
@@ -517,7 +513,7 @@ namespace DAL
                     DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, "");
                 }
                 dtret = new DataTable();
-                AldeRia.ldclasslibrary loClass = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                   
                 dtret = loClass.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
                 cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear = lcFinyear;

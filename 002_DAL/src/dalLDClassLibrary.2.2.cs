@@ -1,15 +1,6 @@
 namespace DAL
 {
-    using BLL;
-    using DevExpress.Mvvm.Native;
-    using Intellect.DAL.Data;
-    using LD.DAL.Common;
-    using LD.Model.Common;
-    using Alderia;
-    using AldeRia;
-    using Alderiapms;
     using Ldcommon;
-    using Ldmasters;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Oracle.ManagedDataAccess.Client;
     using System;
@@ -27,7 +18,7 @@ namespace DAL
         public DataTable GetBranchMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend)
         {
             DataTable table = null;
-            AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
             try
             {
                 table = new DataTable();
@@ -116,7 +107,7 @@ namespace DAL
             DataTable table = new DataTable();
             try
             {
-                AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
                 table = library.getBenmaster(tnAngleselection, 0, "1", "", "", "", cb4c2e49d99991bd941af79c0ce3d649d);
                 string errorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
@@ -136,7 +127,7 @@ namespace DAL
             DataTable table = null;
             try
             {
-                AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
                 table = library.getClientbankdetails(tnAngleselection, tnDatasessionid, tcDbfAlias, tcMainString, tcSubString, this.cb4c2e49d99991bd941af79c0ce3d649d);
                 this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))

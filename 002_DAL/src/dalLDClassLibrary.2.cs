@@ -1,14 +1,9 @@
 using System;
 using System.Linq;
 using System.Data;
-using mastheadvalues;
 using Model;
 using System.IO;
-using initconnect;
-using masterconnect;
-using initvariable;
 
-using commondatafunctions;
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
 
@@ -56,96 +51,7 @@ namespace DAL
         }
 
 
-       public string[] RolesCheck(string AddRole, string EditRole, string DeleteRole)
-       {
-           string strSQL = string.Empty;
-           System.Data.DataTable dtblrole = new System.Data.DataTable();
-           string[] _rArray = new string[] { "", "", ""};
-           if (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "0" || c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber == "00")
-           {
-               strSQL += "SELECT GCUser, ";
-               strSQL += "Min(State) AS STATE ";
-               strSQL += "FROM users WHERE gckey = 'LDIFT' ";
-               strSQL = strSQL + "AND gcuser IN ('" + EscapeSqlLiteral(AddRole) + "','" + EscapeSqlLiteral(EditRole) + "','" + EscapeSqlLiteral(DeleteRole) + "') ";
-               strSQL += "GROUP BY GCUser ";
-               strSQL += "UNION ALL ";
-               strSQL += "SELECT GCUser, ";
-               strSQL += "Min(State) AS STATE ";
-               strSQL += "FROM Users ";
-               strSQL += "WHERE GCkey = 'LDGRPIFT' ";
-               strSQL += "AND Gcuser In (SELECT GCGroup From UserGroup WHERE GCkey = 'LDGRPIFT') ";
-               strSQL = strSQL + "AND gcuser IN ('" + EscapeSqlLiteral(AddRole) + "','" + EscapeSqlLiteral(EditRole) + "','" + EscapeSqlLiteral(DeleteRole) + "') ";
-               strSQL += "GROUP BY GCUser ";
-               strSQL += "UNION ALL ";
-               strSQL += "SELECT GCUser, Min(Decode(AddRole,'Y','Y','N')) AS STATE ";
-               strSQL += "FROM WFLaunchChecker ";
-               strSQL += "WHERE GCKey = 'LDIFT' ";
-               strSQL += "GROUP BY GCUser";
-               dtblrole = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
-               if (dtblrole != null && dtblrole.Rows.Count > 0)
-               {
-                   dtblrole.TableName = "RolesCheck";
-                   dtblrole.WriteXml(bllBase.getDownloadPath() + "RolesCheck.xml");
-                   foreach (DataRow drde in dtblrole.Rows)
-                   {
 
-                       if (drde[0].ToString() == "0" || drde["STATE"].ToString().Trim() == "N" || drde["STATE"].ToString().Trim() == "")
-                       {
-                           _rArray = new string[] { "FALSE", "FALSE", "FALSE"};
-                       }
-            
-                       if (drde[0].ToString() == AddRole) 
-                           _rArray[0] = "FALSE";
-                       if (drde[0].ToString() == EditRole) 
-                           _rArray[1] = "FALSE";
-                       if (drde[0].ToString() == DeleteRole)
-                           _rArray[2] = "FALSE";
-
-                   }
-               }
-               else
-               {
-                   this.writeProgresFile("No roles found");
-               }
-           }
-           else
-           {
-               strSQL = string.Format("SELECT Min(State) AS STATE FROM Users WHERE GCkey = 'LDIFT' And GCuser IN ('{0}','{1}','{2}')", EscapeSqlLiteral(AddRole), EscapeSqlLiteral(EditRole), EscapeSqlLiteral(DeleteRole));
-               dtblrole = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
-               foreach (DataRow drde in dtblrole.Rows)
-               {
-
-                   if (drde[0].ToString() == "0")
-                   {
-                       _rArray = new string[] { "FALSE", "FALSE", "FALSE"};
-                   }
-            
-                   if (drde[0].ToString() == AddRole) 
-                       _rArray[0] = "FALSE";
-                   if (drde[0].ToString() == EditRole) 
-                       _rArray[1] = "FALSE";
-                   if (drde[0].ToString() == DeleteRole)
-                       _rArray[2] = "FALSE";
-
-               }
-           }
-           this.writeProgresFile(strSQL);
-           this.writeProgresFile(_rArray[0] + " " + _rArray[1] + " " + _rArray[2]);
-           return _rArray;
-
-       }
-
-       public void writeProgresFile(string line)
-       {
-           string log_filename = "Log_" + bllBase.getFileName() + ".txt";
-           string path = bllBase.getDownloadPath()+log_filename.ToString().Trim();
-
-           using (System.IO.StreamWriter sw = new System.IO.StreamWriter(path, true))
-           {
-               sw.WriteLine(line);
-           }
-          
-       }
 
 
      
@@ -177,7 +83,7 @@ namespace DAL
             try
             {
                 dtbl = new DataTable();
-                AldeRia.ldclasslibrary _objectConn = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 financialsummary.finadetails _objectfinadetails = new financialsummary.finadetails();
                 dtbl = _objectfinadetails.Personalbalance(tcClientcode, tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
@@ -407,7 +313,7 @@ namespace DAL
             DataTable dtbl = null;
             try
             {
-                AldeRia.ldclasslibrary _objectConn = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 dtbl = _objectConn.getAccountlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))

@@ -4,15 +4,11 @@ using System.Linq;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.ServiceModel;
-using System.ServiceModel.Web;
 using System.Data.OleDb;
 
-using LDRakshakDll;
 using Ldcommon;
 using Model;
-using LdInstance;
 
 namespace DAL
 {

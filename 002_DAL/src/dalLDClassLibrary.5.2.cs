@@ -1,22 +1,12 @@
 using System;
 using System.Data;
-using alderia.Ftp;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
-using SEBIEnhanceWidget.DAL;
 
 namespace DAL
 {
     public partial class dalLDClassLibrary : DalDispose
     {
-        /// <summary>
-        /// Doubles single quotes so a value can sit inside a quoted SQL literal, e.g. O'Neil
-        /// becomes O''Neil. Null comes back as null.
-        /// </summary>
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
         /// <summary>
         /// Replaces the stored layout bytes for one layout name and report code. Returns a user

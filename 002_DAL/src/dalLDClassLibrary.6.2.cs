@@ -2,7 +2,6 @@ using System;
 using Oracle.ManagedDataAccess.Client;
 using System.Data.SqlClient;
 using System.Data.Common;
-using ProcessError;
 
 namespace DAL
 {

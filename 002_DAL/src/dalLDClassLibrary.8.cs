@@ -1,16 +1,13 @@
-using AldeRia.Model;
 using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
 using System.Linq;
-using AldeRiaLibrary;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
 using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using System.Security.Cryptography;
-using Symphony.Model;
 using System.Data.SqlTypes;
 
 namespace DAL

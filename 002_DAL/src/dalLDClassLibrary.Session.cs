@@ -1,0 +1,105 @@
+using Ldcommon;
+using Model;
+
+namespace DAL
+{
+    /// <summary>
+    /// The state every piece of dalLDClassLibrary reads: the user it works for, the session
+    /// library object that holds the open connection, and the last error text. Each instance is
+    /// made for one call: the constructor opens the user's session, and the method called
+    /// closes it (DBConnection.Kill) when it ends.
+    /// </summary>
+    public partial class dalLDClassLibrary : DalDispose
+    {
+        private modUser c8d82dc5e96f52d45aaaf5c7a133f39ac;
+        private ldclasslibrary cb4c2e49d99991bd941af79c0ce3d649d;
+        private string c4c6654ee609396e2b18ba649fc1f5a48 = string.Empty;
+
+        public dalLDClassLibrary(modUser vCurrUserObj)
+        {
+            c8d82dc5e96f52d45aaaf5c7a133f39ac = vCurrUserObj;
+            cb4c2e49d99991bd941af79c0ce3d649d = new ldclasslibrary();
+            DBConnection.Initconnection(vCurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, "");
+        }
+
+        /// <summary>
+        /// The value of one application setting from sysAppWebConfig (key matched ignoring case),
+        /// or "" when no row has it; the same lookup BLL's bllAppWebConfig makes.
+        /// </summary>
+        public string getWebConfigColl(string _param)
+        {
+            string vRetResult = string.Empty;
+            try
+            {
+                System.Data.DataTable _dataTable = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable("SELECT c_key, c_value , nSoftwareType FROM sysAppWebConfig WITH(NOLOCK) WHERE Upper(c_key) = '" + _param.ToUpper().Replace("'", "''") + "'");
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new System.Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (_dataTable != null && _dataTable.Rows.Count > 0)
+                    vRetResult = System.Convert.ToString(_dataTable.Rows[0]["c_value"]);
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+            return vRetResult;
+        }
+
+        /// <summary>
+        /// Writes one entry of the user's activity to OPTIONHISTORY, as the three-argument
+        /// overload does: the firm and user, the main menu, the option and its number, the login
+        /// address and the operation. With KillSession the session is closed afterwards.
+        /// </summary>
+        public void OptionHistory(string MainMenu, string MenuName, int nAspUniqueid, string OperationType = "V", string Exchange = "", string Booktypecode = "", int Settlement = 0, bool KillSession = true, int nAccessFrom = 1)
+        {
+            try
+            {
+                using (Oracle.ManagedDataAccess.Client.OracleCommand loCmd = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand())
+                {
+                    loCmd.CommandText = "Insert into OPTIONHISTORY values (SYSDATE,USER,:firm,:usr,:mainmenu,:menu,:aspid,:ip,:operation,'')";
+                    loCmd.BindByName = true;
+                    loCmd.Parameters.Add("firm", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "");
+                    loCmd.Parameters.Add("usr", (c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName ?? "").ToUpper());
+                    loCmd.Parameters.Add("mainmenu", MainMenu ?? "");
+                    loCmd.Parameters.Add("menu", MenuName ?? "");
+                    loCmd.Parameters.Add("aspid", nAspUniqueid);
+                    loCmd.Parameters.Add("ip", cb4c2e49d99991bd941af79c0ce3d649d.gcLoginipaddress ?? "");
+                    loCmd.Parameters.Add("operation", OperationType ?? "");
+                    loCmd.ExecuteNonQuery();
+                }
+            }
+            finally
+            {
+                if (KillSession)
+                    DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>The user, under the names some pieces read it by.</summary>
+        private modUser gobjUser
+        {
+            get { return c8d82dc5e96f52d45aaaf5c7a133f39ac; }
+        }
+
+        private modUser moUser
+        {
+            get { return c8d82dc5e96f52d45aaaf5c7a133f39ac; }
+        }
+
+        private modUser oUser
+        {
+            get { return c8d82dc5e96f52d45aaaf5c7a133f39ac; }
+        }
+
+        /// <summary>The session library object, under the names some pieces read it by.</summary>
+        private ldclasslibrary loConn
+        {
+            get { return cb4c2e49d99991bd941af79c0ce3d649d; }
+        }
+
+        private ldclasslibrary cLD
+        {
+            get { return cb4c2e49d99991bd941af79c0ce3d649d; }
+        }
+    }
+}

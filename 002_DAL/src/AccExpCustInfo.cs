@@ -14,10 +14,10 @@ namespace DAL
     {
 
         #region ... Private data ...
-        private Database gDb;
+        private Database ddbLoginDb;
         private string gErrormessage;
         private modUser mCurrUserObj;
-        private ldclasslibrary mClassObj = null;
+        private ldclasslibrary objCurrentDbConnectivity = null;
         #endregion
 
         #region ... Constructors/Destructors ...
@@ -25,10 +25,10 @@ namespace DAL
         {
             //SET VALUE FOR OBJECT LEVEL VARIABLE
             this.CurrUserObj = vCurrUserObj;
-            gDb = DBHelper.GetDatabase(CurrUserObj);
+            ddbLoginDb = DBHelper.GetDatabase(CurrUserObj);
 
-            mClassObj = new ldclasslibrary();
-            string vIniconnectErrorMessage = DBConnection.Initconnection(CurrUserObj, mClassObj);
+            objCurrentDbConnectivity = new ldclasslibrary();
+            string vIniconnectErrorMessage = DBConnection.Initconnection(CurrUserObj, objCurrentDbConnectivity);
         }
 
         #endregion
@@ -51,12 +51,12 @@ namespace DAL
                                         
                 }
                 dematconfirmation.dematconf vObjDematPoa = new dematconfirmation.dematconf();
-                vDtComplist = vObjDematPoa.getClientlisttable(vnOption, 0, "", "VALI", vcClientfilter, "", "", mClassObj);
-                gErrormessage = mClassObj.gcErrormessage;
+                vDtComplist = vObjDematPoa.getClientlisttable(vnOption, 0, "", "VALI", vcClientfilter, "", "", objCurrentDbConnectivity);
+                gErrormessage = objCurrentDbConnectivity.gcErrormessage;
                 if (ErrorHelper.HasError(gErrormessage)) throw new Exception(gErrormessage);
                 return vDtComplist;
             }
-            finally { DBConnection.Kill(mClassObj); }
+            finally { DBConnection.Kill(objCurrentDbConnectivity); }
 
         }
         public DataTable GetBeneficiarydet(int tnEntireexchange, string tcExchange, DateTime tdStartdate, DateTime tdEnddate, string tcBeneficiaryfilter, int tnInclDirectpayout, string tcUploadTrantype, string tcScripfilter, string tcClientfilter, int tnEntirebranch, string tcBranchfilter, int tnEntireregion, string tcRegionfilter, int tnEntirezone, string tcZonefilter, string tcOptionType, DateTime tdMarketdate,int tnIncludenotionalentries)
@@ -74,7 +74,7 @@ namespace DAL
                     vLogsrno = 1962;
                     dalLDClassLibrary vobjLogs = new dalLDClassLibrary(CurrUserObj);
                     vobjLogs.OptionHistory("PersonalPOATransaction_View", vcLogmessage, vLogsrno);
-                    vResultset = vObjBenHolding.getPersonalPoatransaction(1, tnEntireexchange, tcExchange, tdStartdate, tdEnddate, mClassObj, tcBeneficiaryfilter, tcScripfilter, tcClientfilter, tnEntirebranch, tcBranchfilter, tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter);
+                    vResultset = vObjBenHolding.getPersonalPoatransaction(1, tnEntireexchange, tcExchange, tdStartdate, tdEnddate, objCurrentDbConnectivity, tcBeneficiaryfilter, tcScripfilter, tcClientfilter, tnEntirebranch, tcBranchfilter, tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter);
                 }
                 else
                 {
@@ -82,15 +82,15 @@ namespace DAL
                     vLogsrno = 865;
                     dalLDClassLibrary vobjLogs = new dalLDClassLibrary(CurrUserObj);
                     vobjLogs.OptionHistory("DematBenTransaction_View", vcLogmessage, vLogsrno);
-                    vResultset = vObjBenHolding.getDematbentransaction(0, tnEntireexchange, tcExchange, tdStartdate, tdEnddate, mClassObj, tcBeneficiaryfilter, tnInclDirectpayout, tcUploadTrantype, tcScripfilter, tcClientfilter, tnEntirebranch, tcBranchfilter, tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter, tdMarketdate,tnIncludenotionalentries);
+                    vResultset = vObjBenHolding.getDematbentransaction(0, tnEntireexchange, tcExchange, tdStartdate, tdEnddate, objCurrentDbConnectivity, tcBeneficiaryfilter, tnInclDirectpayout, tcUploadTrantype, tcScripfilter, tcClientfilter, tnEntirebranch, tcBranchfilter, tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter, tdMarketdate,tnIncludenotionalentries);
                 }
-                gErrormessage = mClassObj.gcErrormessage;
+                gErrormessage = objCurrentDbConnectivity.gcErrormessage;
                 if (ErrorHelper.HasError(gErrormessage)) throw new Exception(gErrormessage);
                 return vResultset;
             }
             finally
             {
-                DBConnection.Kill(mClassObj);
+                DBConnection.Kill(objCurrentDbConnectivity);
             }
         }
     }
@@ -98,10 +98,8 @@ namespace DAL
     {
 
         #region ... Private data ...
-        private Database gDb;
         private string gErrormessage;
         private modUser mCurrUserObj;
-        private ldclasslibrary mClassObj = null;
         #endregion
 
         #region ... Constructors/Destructors ...
@@ -120,15 +118,15 @@ namespace DAL
         #region ... Private data ...
         private string gErrormessage;
         private modUser mCurrUserObj;
-        private ldclasslibrary mClassObj = null;
+        private ldclasslibrary objCurrentDbConnectivity = null;
         #endregion
 
         #region ... Constructors/Destructors ...
         public dalBranchwiseExpense(modUser vCurrUserObj)
         {
-            mClassObj = new ldclasslibrary();
+            objCurrentDbConnectivity = new ldclasslibrary();
             CurrUserObj = vCurrUserObj;
-            string mIniconnectErrorMessage = DBConnection.Initconnection(CurrUserObj, mClassObj);
+            string mIniconnectErrorMessage = DBConnection.Initconnection(CurrUserObj, objCurrentDbConnectivity);
         }
         #endregion
 
@@ -150,20 +148,20 @@ namespace DAL
                 if (tcoptnname == "Turnover")
                 {
                     brokqry vobjgltax = new brokqry();
-                    vDtReturn = vobjgltax.getTurnoverbreakup(tdStartdate, tdEnddate, mClassObj, tnAngleselection);
+                    vDtReturn = vobjgltax.getTurnoverbreakup(tdStartdate, tdEnddate, objCurrentDbConnectivity, tnAngleselection);
                     XmlFileWriter.DataTableToXml(vDtReturn, "AnglesGltble", true);
 
-                    gErrormessage = mClassObj.gcErrormessage;
+                    gErrormessage = objCurrentDbConnectivity.gcErrormessage;
                     if (gErrormessage.ToLower().Contains("invalid object name")) throw new Exception(AppMessages.cLdTableNoTransactionData);
                     if (ErrorHelper.HasError(gErrormessage)) throw new Exception(gErrormessage);
                 }
                 else if (tcoptnname == "CommissionAndDelivery")
                 {
                     brokqry vobjgltax = new brokqry();
-                    vDtReturn = vobjgltax.getCommdelturnover(tdStartdate, tdEnddate, mClassObj, tnAngleselection);
+                    vDtReturn = vobjgltax.getCommdelturnover(tdStartdate, tdEnddate, objCurrentDbConnectivity, tnAngleselection);
                     XmlFileWriter.DataTableToXml(vDtReturn, "AnglesGltble", true);
 
-                    gErrormessage = mClassObj.gcErrormessage;
+                    gErrormessage = objCurrentDbConnectivity.gcErrormessage;
                     if (gErrormessage.ToLower().Contains("invalid object name")) throw new Exception(AppMessages.cLdTableNoTransactionData);
                     if (ErrorHelper.HasError(gErrormessage)) throw new Exception(gErrormessage);
                 }
@@ -180,12 +178,12 @@ namespace DAL
                     {
                         string vCdataString = CurrUserObj.DataString;
                         CurrUserObj.FinancialYear = PreFinancialYear;
-                        DBConnection.Initconnection(CurrUserObj, mClassObj);
+                        DBConnection.Initconnection(CurrUserObj, objCurrentDbConnectivity);
                     }
-                    vDtReturn = vobjgengltax.getBranchexpense(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcFirmfilter, mClassObj);
-                    mClassObj.gcFinancialyear = mcFinancialyear;
+                    vDtReturn = vobjgengltax.getBranchexpense(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcFirmfilter, objCurrentDbConnectivity);
+                    objCurrentDbConnectivity.gcFinancialyear = mcFinancialyear;
                     CurrUserObj.FinancialYear = mcFinancialyear;
-                    gErrormessage = mClassObj.gcErrormessage;
+                    gErrormessage = objCurrentDbConnectivity.gcErrormessage;
                     if (ErrorHelper.HasError(gErrormessage)) throw new Exception(gErrormessage);
                     if (vDtReturn.Rows.Count <= 0) throw new Exception(AppMessages.cErrMsgList);
                 }
@@ -193,7 +191,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(mClassObj);
+                DBConnection.Kill(objCurrentDbConnectivity);
             }
         }
 
@@ -208,8 +206,8 @@ namespace DAL
                 string vcLogmessage = "Date:" + tdStartdate.ToString("dd/MM/yyyy") + "-" + tdEnddate.ToString("dd/MM/yyyy") + "|Option:" + "|Group:" + tcGroupcode;
                 vobjLogs.OptionHistory(mLogOption, vcLogmessage, 2612);
                 Lmscust.Lms vobjgltax = new Lmscust.Lms();
-                vDsReturn = vobjgltax.getJournalacctbifur(tdStartdate, tdEnddate, tnIgnorefirmnumber, 1, 0, "|", string.Empty, tcMainstring, string.Empty, tcFirmfilter, mClassObj, tcGroupcode);
-                gErrormessage = mClassObj.gcErrormessage;
+                vDsReturn = vobjgltax.getJournalacctbifur(tdStartdate, tdEnddate, tnIgnorefirmnumber, 1, 0, "|", string.Empty, tcMainstring, string.Empty, tcFirmfilter, objCurrentDbConnectivity, tcGroupcode);
+                gErrormessage = objCurrentDbConnectivity.gcErrormessage;
                 if (gErrormessage.ToLower().Contains("invalid object name"))
                 {
                     throw new Exception(AppMessages.cLdTableNoTransactionData);
@@ -220,7 +218,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(mClassObj);
+                DBConnection.Kill(objCurrentDbConnectivity);
             }
         }
         #endregion

@@ -18,8 +18,6 @@ namespace DAL
 {
     public partial class DALActualsettlementReport : DAL.DalDispose 
     {
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database DatabaseObj;
-        private Ldcommon.ldclasslibrary vAppconn = null;
 
 
 

@@ -20,7 +20,6 @@ namespace DAL
         #region Object Declaration
         string result;
         modUser objUser;
-        Ldcommon.ldclasslibrary objLdlibrary = null;
         #endregion
 
 
@@ -64,9 +63,9 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BANC", action, 2753, "Start", "", "", 0);
 
                     // Both bounds are cut to midnight with .Date before the call.
-                    po_table_aRecords = new Inspection.Inspectionofbooksofaccounts().Feesplusturnpluscharge(tdRecouptodate.Date, tdBentopoolenddate.Date, this.objLdlibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection, tcOtherchargecode, tcClearingcode, tcTurnovercode, tcExchangefilter);
+                    po_table_aRecords = new Inspection.Inspectionofbooksofaccounts().Feesplusturnpluscharge(tdRecouptodate.Date, tdBentopoolenddate.Date, this.ldLibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection, tcOtherchargecode, tcClearingcode, tcTurnovercode, tcExchangefilter);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
                 }
@@ -84,7 +83,7 @@ namespace DAL
                     {
                         var l_cDataString_local = this.CurrUserObj.DataString;
                         this.CurrUserObj.FinancialYear = PreFinancialYear;
-                        DBConnection.Initconnection(this.CurrUserObj, objLdlibrary);
+                        DBConnection.Initconnection(this.CurrUserObj, ldLibrary);
                     }
                     #endregion
 
@@ -92,17 +91,17 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BANC", action, 1675, "Start", "", "", 0);
 
                     Bankreco.bkreco objbankreco = new Bankreco.bkreco();
-                    po_table_aRecords = objbankreco.Bankrecosum(tdRecouptodate, tnRecomade, objLdlibrary);
+                    po_table_aRecords = objbankreco.Bankrecosum(tdRecouptodate, tnRecomade, ldLibrary);
 
                     // Both year copies are restored before the error check, so an error reported
                     // through gcErrormessage still leaves the current year in place.
-                    objLdlibrary.gcFinancialyear = l_cfinyear;
+                    ldLibrary.gcFinancialyear = l_cfinyear;
 
                     #region Prefinyear
                     this.CurrUserObj.FinancialYear = l_cfinyear;
                     #endregion
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
                 }
@@ -111,9 +110,9 @@ namespace DAL
                 {
 
                     // This option writes no option history entry.
-                    po_table_aRecords = new Inspection.Inspectionofbooksofaccounts().bankbalancesummary(objLdlibrary, tdRecouptodate);
+                    po_table_aRecords = new Inspection.Inspectionofbooksofaccounts().bankbalancesummary(ldLibrary, tdRecouptodate);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
                 }
@@ -126,25 +125,25 @@ namespace DAL
                     jalletro.Sebienreport objrep = new jalletro.Sebienreport();
                     if (tcOptiontyp.Equals("ODSFM"))
                     {
-                        po_table_aRecords = objrep.FundsforMarginpurpose(tdRecouptodate, tnRecomade, objLdlibrary, tnAngleselection, tnIncludebenmarginaccount, tnReconciledbalanceonly, tnIncludemarginaccount, tnInExAsVal, tnExcludecustodian, tnMg13varfile);
+                        po_table_aRecords = objrep.FundsforMarginpurpose(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludebenmarginaccount, tnReconciledbalanceonly, tnIncludemarginaccount, tnInExAsVal, tnExcludecustodian, tnMg13varfile);
                         action = "Open Upto Date:" + tdRecouptodate.ToString("dd-MM-yyyy");
                         actioncode = 2624;
                     }
                     else if (tcOptiontyp.Equals("ODSFPr"))
                     {
-                        po_table_aRecords = objrep.FundsforProppurpose(tdRecouptodate, tnRecomade, objLdlibrary, tnAngleselection, tnIncludebenmarginaccount, tnInExAsVal, tnIncludemarginaccount, tnExcludecustodian, tnMg13varfile);
+                        po_table_aRecords = objrep.FundsforProppurpose(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludebenmarginaccount, tnInExAsVal, tnIncludemarginaccount, tnExcludecustodian, tnMg13varfile);
                         action = "VaR as on:" + tdRecouptodate.ToString("dd-MM-yyyy");
                         actioncode = 2634;
                     }
 
                     else if (tcOptiontyp.Equals("ODSFO"))
                     {
-                        po_table_aRecords = objrep.FundsforOwnpurpose(tdRecouptodate, tnRecomade, objLdlibrary, tnAngleselection, tnIncludebenmarginaccount, tnInExAsVal, tnExcludecustodian);
+                        po_table_aRecords = objrep.FundsforOwnpurpose(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludebenmarginaccount, tnInExAsVal, tnExcludecustodian);
                         action = "Total Pledge as on:" + tdRecouptodate.ToString("dd-MM-yyyy");
                         actioncode = 2623;
                     }
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
 
@@ -162,9 +161,9 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BANC", action, 2627, "Start", "", "", 0);
 
                     jalletro.Sebienreport objsebienreport = new jalletro.Sebienreport();
-                    po_table_aRecords = objsebienreport.JalletroLedgerbalance(tdRecouptodate, tnRecomade, objLdlibrary, tnAngleselection, tnIncludemarginaccount, tnReconciledbalanceonly);
+                    po_table_aRecords = objsebienreport.JalletroLedgerbalance(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludemarginaccount, tnReconciledbalanceonly);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
                 }
@@ -174,9 +173,9 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BANC", action, 2692, "Start", "", "", 0);
 
                     jalletro.Sebienreport objsebienreport = new jalletro.Sebienreport();
-                    po_table_aRecords = objsebienreport.DebtorCreditorLedgerbalance(tdRecouptodate, objLdlibrary, tnAngleselection, tnIncludemarginaccount, tnExcludebill);
+                    po_table_aRecords = objsebienreport.DebtorCreditorLedgerbalance(tdRecouptodate, ldLibrary, tnAngleselection, tnIncludemarginaccount, tnExcludebill);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
                 }
@@ -187,9 +186,9 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BANC", action, 2632, "Start", "", "", 0);
 
                     jalletro.Sebienreport objsebienreport = new jalletro.Sebienreport();
-                    po_table_aRecords = objsebienreport.BseClientAssets(tdRecouptodate, objLdlibrary, tnRecomade, tnIncludemarginaccount, tnReconciledbalanceonly, tnInExAsVal, tnIncludebenmarginaccount, tnAngleselection, tnExcludecustodian, tnExcludePro, tnMg13varfile);
+                    po_table_aRecords = objsebienreport.BseClientAssets(tdRecouptodate, ldLibrary, tnRecomade, tnIncludemarginaccount, tnReconciledbalanceonly, tnInExAsVal, tnIncludebenmarginaccount, tnAngleselection, tnExcludecustodian, tnExcludePro, tnMg13varfile);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
 
@@ -200,10 +199,10 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BANC", action, 2633, "Start", "", "", 0);
 
                     jalletro.Sebienreport objsebienreport = new jalletro.Sebienreport();
-                    po_table_aRecords = objsebienreport.BseClientFunds(tdRecouptodate, objLdlibrary, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount, tdMarketdate, tcOperation, tnRecomade, tnInExAsVal, tcReportingexchangecode
+                    po_table_aRecords = objsebienreport.BseClientFunds(tdRecouptodate, ldLibrary, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount, tdMarketdate, tcOperation, tnRecomade, tnInExAsVal, tcReportingexchangecode
                   , tcReportingexchangesegment, tnIncludebentopoolstk, tdBentopoolstartdate, tdBentopoolenddate, tnIncludecashcollateral, tnIncludeInstclient, tnDaytodaypledge, tcCommodityfirmnumber);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
 
@@ -216,11 +215,11 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BANC", action, 2665, "Start", "", "", 0);
 
                     jalletro.Sebienreport objsebienreport = new jalletro.Sebienreport();
-                    po_table_aRecords = objsebienreport.CommodityClientFunds(tdRecouptodate, objLdlibrary, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount, tdMarketdate, tcOperation, tnRecomade, tnInExAsVal, tcReportingexchangecode
+                    po_table_aRecords = objsebienreport.CommodityClientFunds(tdRecouptodate, ldLibrary, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount, tdMarketdate, tcOperation, tnRecomade, tnInExAsVal, tcReportingexchangecode
                         , tnIncludecashcollateral, tnExcludecustodian, tnIncludebentopoolstk, tdBentopoolstartdate, tdBentopoolenddate);
 
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
 
@@ -239,9 +238,9 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("INFO", action, 2724, "Start", "", "", 0);
 
                     bitools.Bitools objBitool = new bitools.Bitools();
-                    po_table_aRecords = objBitool.DailynoofUniqaccounts(tdRecouptodate, tdMarketdate, objLdlibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection);
+                    po_table_aRecords = objBitool.DailynoofUniqaccounts(tdRecouptodate, tdMarketdate, ldLibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
 
@@ -256,9 +255,9 @@ namespace DAL
                     new dalLDClassLibrary(this.CurrUserObj).OptionHistory("INFO", action, 2722, "Start", "", "", 0);
 
                     bitools.Bitools objBitool = new bitools.Bitools();
-                    po_table_aRecords = objBitool.DailynoofUniqaccounts(tdRecouptodate, tdMarketdate, objLdlibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection);
+                    po_table_aRecords = objBitool.DailynoofUniqaccounts(tdRecouptodate, tdMarketdate, ldLibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
 
@@ -270,9 +269,9 @@ namespace DAL
                 {
 
                     // All three dates are cut to midnight before the call.
-                    po_table_aRecords = new bitools.Bitools().DailyAnalysis(tdRecouptodate.Date, tdBentopoolenddate.Date, tdMarketdate.Date, objLdlibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection);
+                    po_table_aRecords = new bitools.Bitools().DailyAnalysis(tdRecouptodate.Date, tdBentopoolenddate.Date, tdMarketdate.Date, ldLibrary, tnIncludebenmarginaccount, tcReportingexchangecode, tnAngleselection);
 
-                    result = objLdlibrary.gcErrormessage;
+                    result = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(result))
                         throw new Exception(result);
                     // History is written after the error check, so only a successful analysis is
@@ -304,7 +303,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(objLdlibrary);
+                DBConnection.Kill(ldLibrary);
             }
         }
 
@@ -326,8 +325,8 @@ namespace DAL
                 // Folder and file name are joined by plain concatenation with no separator added.
                 // The download path must already end in one for the file to land inside that
                 // folder.
-                returnFileName = objInspect.ExportBank(objLdlibrary, outputFolder, outputFolder + tcFilename, out tcExpfile, out tcExportfile, tdTransactiondate);
-                result = objLdlibrary.gcErrormessage;
+                returnFileName = objInspect.ExportBank(ldLibrary, outputFolder, outputFolder + tcFilename, out tcExpfile, out tcExportfile, tdTransactiondate);
+                result = ldLibrary.gcErrormessage;
                 // Failure arrives through gcErrormessage, not as an exception from ExportBank, and
                 // is rethrown here.
                 if (ErrorHelper.HasError(result))
@@ -339,7 +338,7 @@ namespace DAL
             finally
             {
                 // Runs on success and on throw, closing the connection opened in the constructor.
-                DBConnection.Kill(objLdlibrary);
+                DBConnection.Kill(ldLibrary);
             }
         }
 

@@ -15,10 +15,8 @@ namespace DAL
         /// Shared by every call on this instance. The libraries report failure through its
         /// gcErrormessage rather than by throwing, and each call overwrites the previous message.
         /// </summary>
-        private Ldcommon.ldclasslibrary oGenutils = null;
         private System.Data.Common.DbCommand cmd = null;
         private Microsoft.Practices.EnterpriseLibrary.Data.Database Db;
-        private Model.modUser gCurrUser = null;
 
         public System.Data.DataTable Billsummary(string tcBackend, int tnDatasessionid, string tcDbfalias,
             int tnIncludejv, int tnAngleselection, string tcBillsumfilter, string tcLedgersumfilter,
@@ -31,9 +29,9 @@ namespace DAL
             // only when tnClearbalance is 0.
             String oprStr = "select * from accountmaster where accountdate <= N" + tdLedgerdate + "N " + (tnClearbalance == 0 ? "and clearbalance = 0 " : "");
             oprStr += "order by accountdate ";
-            new dalLDClassLibrary(gCurrUser).OptionHistory("Sebimtf", oprStr, 160);
-            dtbillsummary = lddal.Billsummary(tcBackend, tnDatasessionid, tcDbfalias, tnIncludejv, tnAngleselection, tcBillsumfilter, tcLedgersumfilter, tdLedgerdate, oGenutils, tnClearbalance, tdTransactiondate);
-            gcErrormessage = oGenutils.gcErrormessage;
+            new dalLDClassLibrary(_currUser).OptionHistory("Sebimtf", oprStr, 160);
+            dtbillsummary = lddal.Billsummary(tcBackend, tnDatasessionid, tcDbfalias, tnIncludejv, tnAngleselection, tcBillsumfilter, tcLedgersumfilter, tdLedgerdate, _ldClass, tnClearbalance, tdTransactiondate);
+            gcErrormessage = _ldClass.gcErrormessage;
             // A library failure becomes an exception here. Otherwise the table is returned even
             // when it is empty.
             if (ErrorHelper.HasError(gcErrormessage))
@@ -51,13 +49,13 @@ namespace DAL
         {
             DataSet dsSebimtfsqoff = new DataSet();
             string oprstr = "Sauda transfer";
-            new dalLDClassLibrary(gCurrUser).OptionHistory("Sebimtf", oprstr, 1457);
+            new dalLDClassLibrary(_currUser).OptionHistory("Sebimtf", oprstr, 1457);
             dradebex.Transactiontransfer objsebimtf = new dradebex.Transactiontransfer();
-            dsSebimtfsqoff = objsebimtf.Sebimtfrefreshformula(oGenutils, tnProductcode, tcProducttype, tdTransactiondate, tdPreviousdate, tdBankpreviousdate, tnClearBalance, tdFinancedate, tnIncludefo,
+            dsSebimtfsqoff = objsebimtf.Sebimtfrefreshformula(_ldClass, tnProductcode, tcProducttype, tdTransactiondate, tdPreviousdate, tdBankpreviousdate, tnClearBalance, tdFinancedate, tnIncludefo,
                    tnApplyelmonNormalstk, tdVardate, tnIncludenormalstk, tnIncludemarginac, tdSqoffdate,
                    tcExchangecode, tcBooktypecode, tnSettlement, tcSqExchangecode, tcSqbooktypcode, tnSqsettlement, tdGlobalstartdate,
                    tdFundedstockdate, tdSpandate, tnIncludemarginbenstocks, tdPoadate, tnIncludenoneligible, tnFundedstockatcost, tnMarksebimtffirst, tnSebimtfinbothexchng);
-            gcErrormessage = oGenutils.gcErrormessage;
+            gcErrormessage = _ldClass.gcErrormessage;
             if (ErrorHelper.HasError(gcErrormessage))
             {
                 throw new Exception(gcErrormessage);
@@ -76,10 +74,10 @@ namespace DAL
 
             string oprstr = "Sauda Other Transfer";
             // Same history code as the other transfer operations; Billsummary uses 160.
-            new dalLDClassLibrary(gCurrUser).OptionHistory("Sebimtf", oprstr, 1457);
+            new dalLDClassLibrary(_currUser).OptionHistory("Sebimtf", oprstr, 1457);
             
-            DataTable dtSqoffpositions = objsebimtf.SebimtfSqoffposition(oGenutils, tnProductcode, tcProducttype, tcExchangecode, tcBooktypecode, tnSettlement, tcSqExchangecode, tcSqbooktypcode, tnSqsettlement,tnIgnoremargincheck,tnSebimtfinboth);
-            gcErrormessage = oGenutils.gcErrormessage;
+            DataTable dtSqoffpositions = objsebimtf.SebimtfSqoffposition(_ldClass, tnProductcode, tcProducttype, tcExchangecode, tcBooktypecode, tnSettlement, tcSqExchangecode, tcSqbooktypcode, tnSqsettlement,tnIgnoremargincheck,tnSebimtfinboth);
+            gcErrormessage = _ldClass.gcErrormessage;
             if (ErrorHelper.HasError(gcErrormessage))
             {
                 throw new Exception(gcErrormessage);
@@ -106,7 +104,7 @@ namespace DAL
             tblSebimtfultil = new DataTable();
             tcJournalfile = string.Empty;
             string oprstr = "SA SQOFF";
-            new dalLDClassLibrary(gCurrUser).OptionHistory("Sebimtf", oprstr, 1457);
+            new dalLDClassLibrary(_currUser).OptionHistory("Sebimtf", oprstr, 1457);
             dradebex.Transactiontransfer objsebimtf = new dradebex.Transactiontransfer();
             tblTradedisplay = new DataTable();
             DataTable dtSqoffpositions = new DataTable();
@@ -117,8 +115,8 @@ namespace DAL
             // tnSaveNormalTrade is true. With neither, two empty tables are returned.
             if (tnIgnoreIntradayTrades == 0)
             {
-                    dtSqoffpositions = objsebimtf.SaveSebimtfsqoffposition(oGenutils, tcExchangecode, tcBooktypecode, tnSettlement, tcSqExchangecode, tcSqbooktypcode, tnSqsettlement, tnProductcode, tdTransactiondate, tnIgnoremargincheck,tnSebimtfinbothexchng);
-                    gcErrormessage = oGenutils.gcErrormessage;
+                    dtSqoffpositions = objsebimtf.SaveSebimtfsqoffposition(_ldClass, tcExchangecode, tcBooktypecode, tnSettlement, tcSqExchangecode, tcSqbooktypcode, tnSqsettlement, tnProductcode, tdTransactiondate, tnIgnoremargincheck,tnSebimtfinbothexchng);
+                    gcErrormessage = _ldClass.gcErrormessage;
                     // A message starting with "NM" skips both the error check and the empty-result
                     // check. The method then carries on with whatever table came back.
                     if (gcErrormessage.Substring(0, 2) != "NM")
@@ -132,23 +130,23 @@ namespace DAL
             else if (tnSaveNormalTrade)
             {
                 // The connection is initialised again before each of the two update calls.
-                string Errmsg = DBConnection.Initconnection(gCurrUser, oGenutils, "");
-                string tcerrmsg = objsebimtf.UpdateSebimtfsaletransfer(oGenutils, tnProductcode, tcProducttype, tdTransactiondate, tcCashsettlementfilter, ref tblTradedisplay,tnSqoffsebimtffirst,tnSebimtfinbothexchng);
-                gcErrormessage = oGenutils.gcErrormessage;
+                string Errmsg = DBConnection.Initconnection(_currUser, _ldClass, "");
+                string tcerrmsg = objsebimtf.UpdateSebimtfsaletransfer(_ldClass, tnProductcode, tcProducttype, tdTransactiondate, tcCashsettlementfilter, ref tblTradedisplay,tnSqoffsebimtffirst,tnSebimtfinbothexchng);
+                gcErrormessage = _ldClass.gcErrormessage;
                 // An "NM" message from the sale step is not raised, and the buy step still runs.
                 if (gcErrormessage.Substring(0, 2)!="NM")
                 {
                     if (ErrorHelper.HasError(gcErrormessage))
                         throw new Exception(gcErrormessage);
                 }
-                string Errmsg2 = DBConnection.Initconnection(gCurrUser, oGenutils, "");
-                objdt = objsebimtf.UpdateSebimtfbuytransfer(oGenutils, tnProductcode, tcProducttype, tdTransactiondate, tdPreviousdate, tdBankpreviousdate, tnClearBalance, tdFinancedate, tnIncludefo,
+                string Errmsg2 = DBConnection.Initconnection(_currUser, _ldClass, "");
+                objdt = objsebimtf.UpdateSebimtfbuytransfer(_ldClass, tnProductcode, tcProducttype, tdTransactiondate, tdPreviousdate, tdBankpreviousdate, tnClearBalance, tdFinancedate, tnIncludefo,
                      tnApplyelmonNormalstk, tdVardate, tnIncludenormalstk, tnIncludemarginac, tdSqoffdate,
                      tcExchangecode, tcBooktypecode, tnSettlement, tcSqExchangecode, tcSqbooktypcode, tnSqsettlement, tdGlobalstartdate,
                      tdFundedstockdate, tdSpandate, tnIncludemarginbenstocks, tdPoadate, tcSebimtfMainxmlfile
                      , out tblSebimtfmaster, tnStopfurthertransfer, out tblSebimtfultil, tnIncludenoneligible, tcVoucherseries, tdVoucherdate, tcNarration1, tcNarration2, tcNarration3
            , tcNarration4, out tcJournalfile, bllBase.getDownloadPath(),tnIgnoremargincheck, tcSeriestag, tcOffsettaccount, tnFundedstockatcost, tnSebimtfinbothexchng);
-                gcErrormessage = oGenutils.gcErrormessage;
+                gcErrormessage = _ldClass.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
             }

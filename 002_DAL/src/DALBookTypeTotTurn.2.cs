@@ -24,7 +24,6 @@ namespace DAL
             ldclasslibrary oLDClassLibrary = new ldclasslibrary();
             private String lcErrormessage = string.Empty;
             private DbCommand dbCmd = null;
-            private Database edb = null;
         #endregion
 
 

@@ -15,7 +15,6 @@ namespace DAL
     public partial class DALBulkDeal : DalDispose
     {
         #region Contructor
-        private Ldcommon.ldclasslibrary _objLd = null;
         private string gcErrormsg = string.Empty;
         #endregion
 
@@ -30,9 +29,9 @@ namespace DAL
             genericfunctions.genfunction gf = new genericfunctions.genfunction();
             try
             {
-                lcfilename = gf.BulkExport(tcXmlFileName, _objLd, tcFilePath, ldTranDate);
+                lcfilename = gf.BulkExport(tcXmlFileName, po_loClsLib, tcFilePath, ldTranDate);
 
-                gcErrormsg = _objLd.gcErrormessage;
+                gcErrormsg = po_loClsLib.gcErrormessage;
                 // This overload hands back the message through its out parameter, which replaces
                 // gcErrormsg before the throw.
                 if (ErrorHelper.HasError(gcErrormsg, out gcErrormsg)) throw new Exception(gcErrormsg);
@@ -40,7 +39,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(_objLd);
+                DBConnection.Kill(po_loClsLib);
                 gf.Dispose();
                 gf = null;
             }

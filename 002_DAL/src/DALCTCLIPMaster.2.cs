@@ -9,8 +9,6 @@ namespace DAL
     public partial class DALCTCLIPMaster : DalDispose
     {
 
-        private Model.modUser _currUser;
-        Database _db;
         DbCommand _cmd = null;
         DataSet objDs = null;
         string tcsqlstring = string.Empty;

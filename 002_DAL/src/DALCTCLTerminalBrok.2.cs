@@ -10,13 +10,10 @@ namespace DAL
     public partial class DALCTCLTerminalBrok : DalDispose
     {
         #region " Private Class Level Variables across this class part "
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database database;
         private string errorMessage;
         private string optionName;
         private string optionDetail;
         private int optionCode;
-        private Ldcommon.ldclasslibrary ldLibrary = null;
-        private Model.modUser currentUser = null;
         #endregion
 
         #region " Constructor"

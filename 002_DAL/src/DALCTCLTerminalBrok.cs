@@ -25,7 +25,7 @@ namespace DAL
 
 
         /// <summary>
-        /// Prepares the database used for parameterised queries. It also opens the ldcomm
+        /// Prepares the dbPE_ELTALIO used for parameterised queries. It also opens the ldcomm
         /// connection that the library calls and SaveChangePymtReqStatus rely on.
         /// </summary>
         public DALCTCLTerminalBrok(Model.modUser currUser)

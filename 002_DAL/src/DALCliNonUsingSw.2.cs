@@ -7,7 +7,6 @@ namespace DAL;
 public partial class DALCliNonUsingSw : DalDispose
 {
 
-	private Ldcommon.ldclasslibrary objLd = null;
 
 	private string strError = string.Empty;
 
@@ -31,10 +30,10 @@ public partial class DALCliNonUsingSw : DalDispose
 		try
 		{
 			using genfunction genfunction = new genfunction();
-			dataTable = ((!(tcOptionType == "O")) ? genfunction.getClientLevelnonusage(1, objLd, lnEntireBranch, lcBranchFilter, lnEntireRegion, lcRegionFilter, lnEntireZone, lcZoneFilter) : genfunction.getPaymentstopdetails(tdStartDate, tdEndDate, 1, objLd));
+			dataTable = ((!(tcOptionType == "O")) ? genfunction.getClientLevelnonusage(1, lcLdclass, lnEntireBranch, lcBranchFilter, lnEntireRegion, lcRegionFilter, lnEntireZone, lcZoneFilter) : genfunction.getPaymentstopdetails(tdStartDate, tdEndDate, 1, lcLdclass));
 			// The library signals failure through gcErrormessage rather than by throwing, so it
 			// must be checked after every call.
-			strError = objLd.gcErrormessage;
+			strError = lcLdclass.gcErrormessage;
 			if (ErrorHelper.HasError(strError))
 			{
 				throw new Exception(strError);
@@ -45,7 +44,7 @@ public partial class DALCliNonUsingSw : DalDispose
 		{
 			// This runs on success and on throw, so every call ends by closing the connection
 			// opened in the constructor.
-			DBConnection.Kill(objLd);
+			DBConnection.Kill(lcLdclass);
 		}
 	}
 }

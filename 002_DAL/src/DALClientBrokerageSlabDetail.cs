@@ -16,8 +16,6 @@ namespace DAL
     /// </summary>
     public partial class DALClientBrokerageSlabDetail : DalDispose
     {
-        private ldclasslibrary ld = null;
-        private modUser currUser = null;
 
 
     }

@@ -23,7 +23,6 @@ namespace DAL
     {
         Database Db;
         string _errormessage;
-        Ldcommon.ldclasslibrary _gloledcommclass = null;
 
 
     }

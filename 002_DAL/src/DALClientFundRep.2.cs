@@ -24,12 +24,10 @@ namespace DAL
         /// <summary>
         /// Database
         /// </summary>
-        private Database moDBEngine;
 
         /// <summary>
-        /// mUser
+        /// moUser
         /// </summary>
-        private modUser mUser;
 
         /// <summary>
         /// mCommand -- Command
@@ -41,7 +39,6 @@ namespace DAL
         /// </summary>
         private DataSet mData = new DataSet();
 
-        private ldclasslibrary Oledb = null;
 
         #endregion
 

@@ -26,7 +26,6 @@ namespace DAL
     {
         string mErrormsg;
         ldclasslibrary myclasslib = null;
-        modUser mUserProps = null;
         DataTable table = new DataTable();
 
         public System.Timers.Timer timer = new System.Timers.Timer(200);
@@ -49,14 +48,14 @@ namespace DAL
             try
             {
                 DataTable table = new DataTable();
-                string connection = DBConnection.Initconnection(mUserProps, myclasslib);   // [open] database connection
+                string connection = DBConnection.Initconnection(pUser, myclasslib);   // [open] database connection
                 fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
                 // The financial year comes from the logged-in user, not from a parameter.
                 // Dalclifundsecflushout takes it from its caller instead.
                 table = file.fundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter,
                 tdTodaydate , tnAngleselection , tcClientFilter , tcCollateralFilter , tcDbfalias , tnScripvarmargin , 
                 tnClearbalance , tnEntireexchange , tdMarketdate , tdPoadate , tdMaxdate , tnIgnoreIlliquid , 
-                tnCloseout , tnAdditionalmargin , tcDatacriteria ,mUserProps.FinancialYear, tnChargeInterest , tnCreditInterest , tdIntstartdate,
+                tnCloseout , tnAdditionalmargin , tcDatacriteria ,pUser.FinancialYear, tnChargeInterest , tnCreditInterest , tdIntstartdate,
                 tdIntenddate , tnIncludemargin , tnExcludefo , tnSetoff ,tcExchangecode ,myclasslib ,interestAbove, tnIgnoreHaircut,
                tnClearstocks, tnCollateraladd, tnStocktimes, tnEntirebank, tcBankcode,tnIgnorespanmaster,tnIgnoreInstitution,
                tnIngoreInactiveClient, tnConsideralldone, tnProcessall, tnIncludeTurnover, tdIlliquiddate, tnIgnoresebimtfclient,
@@ -96,12 +95,12 @@ namespace DAL
             try
             {
                 DataSet tab = new DataSet();
-                string connection = DBConnection.Initconnection(mUserProps, myclasslib);   // [open] database connection
+                string connection = DBConnection.Initconnection(pUser, myclasslib);   // [open] database connection
                 fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
                 tab = file.fundsecannexure(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter,
                 tdTodaydate, tnAngleselection, tcClientFilter, tcCollateralFilter, tcDbfalias, tnScripvarmargin,
                 tnClearbalance, tnEntireexchange, tdMarketdate, tdPoadate, tdMaxdate, tnIgnoreIlliquid,
-                tnCloseout, tnAdditionalmargin, tcDatacriteria, mUserProps.FinancialYear, tnChargeInterest, tnCreditInterest, tdIntstartdate,
+                tnCloseout, tnAdditionalmargin, tcDatacriteria, pUser.FinancialYear, tnChargeInterest, tnCreditInterest, tdIntstartdate,
                 tdIntenddate, tnIncludemargin, tnExcludefo, tnSetoff, tcExchangecode, myclasslib, interestAbove, tnIgnoreHaircut,
                 tnConsideralldone, tdPayindate, tnApplyhaircuttorelstock, tnBatchnumber, tdIlliquiddate, tnIgnoreSebimtfproduct,
                 tnIgnoreAdhoc);
@@ -135,7 +134,7 @@ namespace DAL
             {
                 DataSet ds = new DataSet();
                 DataTable dt = new DataTable();
-                string connection = DBConnection.Initconnection(mUserProps, myclasslib);   // [open] database connection
+                string connection = DBConnection.Initconnection(pUser, myclasslib);   // [open] database connection
                 fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
 
                 // Timestamps written before and after the statement call go to a fixed log file
@@ -175,7 +174,7 @@ namespace DAL
             {
                 DataSet ds = new DataSet();
                 DataTable dt = new DataTable();
-                string connection = DBConnection.Initconnection(mUserProps, myclasslib);   // [open] database connection
+                string connection = DBConnection.Initconnection(pUser, myclasslib);   // [open] database connection
                 fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
 
                 dt = file.demattransaction(myclasslib, tcDatacriteria, tdTodaydate, tdVoucherDate,tnConsiderallsettle, tnBatchnumber, tnIgnoreSebimtfproduct);
@@ -337,7 +336,7 @@ namespace DAL
             try
             {
                 DataSet table = new DataSet();
-                string connection = DBConnection.Initconnection(mUserProps, myclasslib);   // [open] database connection
+                string connection = DBConnection.Initconnection(pUser, myclasslib);   // [open] database connection
                 fundssecuritiesflush.fundssecurities file = new fundssecuritiesflush.fundssecurities();
                 table = file.clifundsecflushout(tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcLedgerFilter,
                 tdTodaydate, tnAngleselection, tcClientFilter, tcCollateralFilter, tcDbfalias, tnScripvarmargin,

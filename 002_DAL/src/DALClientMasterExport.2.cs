@@ -18,12 +18,12 @@ namespace DAL
     public partial class DALClientMasterExport : DalDispose
     {
         private string lcError = null;
-        private Ldcommon.ldclasslibrary llbDatabase = null;
+        private llbDatabase.ldclasslibrary llbDatabase = null;
         private Model.modUser LUser = null;
 
         public DALClientMasterExport(Model.modUser currUser)
         {
-            llbDatabase = new Ldcommon.ldclasslibrary();
+            llbDatabase = new llbDatabase.ldclasslibrary();
             LUser = currUser;
             string lcConnstring = DBConnection.Initconnection(currUser, llbDatabase, "");
         }

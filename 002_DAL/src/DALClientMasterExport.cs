@@ -7,15 +7,13 @@ using Model;
 namespace DAL
 {
     /// <summary>
-    /// Wraps the client master export routines. The constructor opens a connection in Ldcommon for
+    /// Wraps the client master export routines. The constructor opens a connection in llbDatabase for
     /// the current user. Only Clientexport and dealer2fapsw pass it to DBConnection.Kill. The other
     /// methods leave it open for later calls on the same instance.
     /// </summary>
     public partial class DALClientMasterExport
     {
         string mErr;
-        Ldcommon.ldclasslibrary Ldcommon = null;
-        Model.modUser CurrUserObj = null;
 
         /// <summary>
         /// Passes the open connection to FTApiCallCls along with three values read from web config
@@ -24,7 +22,7 @@ namespace DAL
         public DataTable ClientMasterExp(System.Data.DataTable dt)
         {
             FTApiCall.FTApiCallCls ObjFt = new FTApiCall.FTApiCallCls();
-            ObjFt.loConnection = Ldcommon.gcConn;
+            ObjFt.loConnection = llbDatabase.gcConn;
             return ObjFt.ClientMasterExp(bllBase.WebConfigVal(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136761)), bllBase.WebConfigVal(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136780)), bllBase.WebConfigVal(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136807)), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136824), dt);
         }
 

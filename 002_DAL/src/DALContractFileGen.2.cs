@@ -9,7 +9,6 @@ namespace DAL
 {
     public partial class DALContractFileGen : DalDispose
     {
-        private Database db;
         private modUser m_CurrUserObj;
 
         DataSet ds = null;
@@ -17,7 +16,6 @@ namespace DAL
         DbCommand dbcmd = null;
         string strQry = null;
 
-        ldclasslibrary ldfunc = null;
 
         //Constructor initialised with currently logged UserObj
 

@@ -19,9 +19,6 @@ namespace DAL
     /// </summary>
     public partial class DALDefaulterTag:DalDispose
     {
-        private Database GlobDatabase;
         string errorMessage;
-        private ldclasslibrary objclsMember = null;
-        private modUser objCurrUser = null;
     }
 }

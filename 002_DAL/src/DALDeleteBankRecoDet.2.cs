@@ -15,12 +15,10 @@ namespace DAL
     /// </summary>
     public partial class DALDeleteBankRecoDet : DalDispose    
     {
-            Database ldGstDB;
             [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
             private modUser m_CurrUserObj;
             string lcErr = string.Empty;
             DbCommand Ldcmd = null;
-            Ldcommon.ldclasslibrary oldcommon = null;
             string Ldsql = null;
 
 

@@ -7,7 +7,6 @@ namespace DAL;
 public partial class DALDormantAcc : DalDispose
 {
 
-	private Ldcommon.ldclasslibrary objLd = null;
 
 	private string strError = string.Empty;
 
@@ -26,8 +25,8 @@ public partial class DALDormantAcc : DalDispose
 			using genfunction genfunction = new genfunction();
 			if (OptionType == "Marked Dormant Clients")
 			{
-				dataTable = rel.Clientmarkdormant(ldTranDate, objLd, tnTotaldays, tldormant, tnIncludeInstclient);
-				strError = objLd.gcErrormessage;
+				dataTable = rel.Clientmarkdormant(ldTranDate, lcLdclass, tnTotaldays, tldormant, tnIncludeInstclient);
+				strError = lcLdclass.gcErrormessage;
 				if (ErrorHelper.HasError(strError, out strError))
 				{
 					throw new Exception(strError);
@@ -49,8 +48,8 @@ public partial class DALDormantAcc : DalDispose
 			}
 			else if (OptionType == "Marked InActive Clients")
 			{
-				dataTable = genfunction.getIncomedtexprydetails(ldTranDate, 0, objLd, 1, string.Empty, 1, string.Empty, 1, string.Empty, tnTotaldays, tnIncludepreviousyear);
-				strError = objLd.gcErrormessage;
+				dataTable = genfunction.getIncomedtexprydetails(ldTranDate, 0, lcLdclass, 1, string.Empty, 1, string.Empty, 1, string.Empty, tnTotaldays, tnIncludepreviousyear);
+				strError = lcLdclass.gcErrormessage;
 				if (ErrorHelper.HasError(strError, out strError))
 				{
 					throw new Exception(strError);
@@ -65,8 +64,8 @@ public partial class DALDormantAcc : DalDispose
 				int tnEntirefirm = 1;
 				string tcFilteredFirm = "AND L.sFirm = '0' ";
 				new dalLDClassLibrary(CurrUserObj).OptionHistory("Level Report", tcFilteredFirm, 1543, "D", "", "", 0, blnEntireoption: true, 1);
-				dataTable = genfunction.getDormantaccountdetails(ldTranDate, tnEntirefirm, objLd, 1, string.Empty, 1, string.Empty, 1, string.Empty, tnTotaldays, tnIncludepreviousyear);
-				strError = objLd.gcErrormessage;
+				dataTable = genfunction.getDormantaccountdetails(ldTranDate, tnEntirefirm, lcLdclass, 1, string.Empty, 1, string.Empty, 1, string.Empty, tnTotaldays, tnIncludepreviousyear);
+				strError = lcLdclass.gcErrormessage;
 				if (ErrorHelper.HasError(strError, out strError))
 				{
 					throw new Exception(strError);
@@ -76,7 +75,7 @@ public partial class DALDormantAcc : DalDispose
 		}
 		finally
 		{
-			DBConnection.Kill(objLd);
+			DBConnection.Kill(lcLdclass);
 		}
 	}
 
@@ -89,8 +88,8 @@ public partial class DALDormantAcc : DalDispose
 		try
 		{
 			using dalvezo.rel rel = new dalvezo.rel();
-			text = rel.Clientmarkdormantsave(tcDormantAccfile, objLd, tldormant, tcRemark);
-			string text2 = objLd.gcErrormessage;
+			text = rel.Clientmarkdormantsave(tcDormantAccfile, lcLdclass, tldormant, tcRemark);
+			string text2 = lcLdclass.gcErrormessage;
 			if (ErrorHelper.HasError(text2))
 			{
 				throw new Exception(text2);
@@ -99,7 +98,7 @@ public partial class DALDormantAcc : DalDispose
 		}
 		finally
 		{
-			DBConnection.Kill(objLd);
+			DBConnection.Kill(lcLdclass);
 		}
 	}
 }

@@ -10,8 +10,6 @@ namespace DAL
     public partial class DALDuplicateEntryReports : DalDispose
     {
         #region " Private Class Level Variables across this class part "
-        private Ldcommon.ldclasslibrary ldLibrary = null;
-        private Model.modUser currentUser = null;
         #endregion
 
         #region " Constructor"
@@ -34,11 +32,11 @@ namespace DAL
             try
             {
                 string lcstr = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3893277) + tdTransactionDate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3893376) + tcSegmenttype + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(343891);
-                new dalLDClassLibrary(currentUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2020949), lcstr, 2554, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
-                string error = DBConnection.Initconnection(currentUser, ldLibrary, "");
-                ldtbl = Dravano.getHrrtLienfile(ldLibrary, tdTransactionDate, tdFinancialDate, tcFilepath, out tcOutputfile, tcSegmenttype, tnIgnoresuffix);
+                new dalLDClassLibrary(currUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2020949), lcstr, 2554, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                string error = DBConnection.Initconnection(currUser, ldcomm, "");
+                ldtbl = Dravano.getHrrtLienfile(ldcomm, tdTransactionDate, tdFinancialDate, tcFilepath, out tcOutputfile, tcSegmenttype, tnIgnoresuffix);
 
-                error = ldLibrary.gcErrormessage;
+                error = ldcomm.gcErrormessage;
                 if (ErrorHelper.HasError(error))
                 {
                     throw new Exception(error);
@@ -50,7 +48,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldLibrary);
+                DBConnection.Kill(ldcomm);
                 ((BLL.BllDisposable)Dravano).Dispose();
                 Dravano = null;
             }
@@ -65,10 +63,10 @@ namespace DAL
             nowprideren.now_prideren_ctclexport now_prideren_ctclexport = new nowprideren.now_prideren_ctclexport();
             try
             {
-                string error = DBConnection.Initconnection(currentUser, ldLibrary, "");
-                ldtbl = now_prideren_ctclexport.getHrrtLienfile(ldLibrary, tdTransactionDate, tdFinancialDate, tcFilepath, out tcOutputfile, tcSegmenttype, tnIgnoresuffix);
+                string error = DBConnection.Initconnection(currUser, ldcomm, "");
+                ldtbl = now_prideren_ctclexport.getHrrtLienfile(ldcomm, tdTransactionDate, tdFinancialDate, tcFilepath, out tcOutputfile, tcSegmenttype, tnIgnoresuffix);
 
-                error = ldLibrary.gcErrormessage;
+                error = ldcomm.gcErrormessage;
                 if (ErrorHelper.HasError(error)) throw new Exception(error);
             }
             catch (Exception e)
@@ -77,7 +75,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldLibrary);
+                DBConnection.Kill(ldcomm);
                 ((BLL.BllDisposable)now_prideren_ctclexport).Dispose();
                 now_prideren_ctclexport = null;
             }

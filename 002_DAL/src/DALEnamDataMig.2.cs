@@ -22,7 +22,6 @@ namespace DAL
 
         #endregion properties
 
-        private ldclasslibrary clsMemObj = null;
         private string errorMessage = string.Empty;
 
 

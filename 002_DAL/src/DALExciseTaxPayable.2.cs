@@ -16,7 +16,6 @@ namespace DAL
     /// </summary>
     public partial class DALExciseTaxPayable : DalDispose
     {
-        Ldcommon.ldclasslibrary objclassLibrary = null;
 
 
         private DataTable GstTaxPayable(int tnExchange, string tcSegment, DateTime tdStartDate, DateTime tdEndDate, int tnAngleSelection,
@@ -241,7 +240,7 @@ namespace DAL
                 }
                 // After the parallel queries, the library's own error message is checked as well.
                 // A failure recorded there is raised even if no task threw.
-                lcErrorMessage = objclassLibrary.gcErrormessage;
+                lcErrorMessage = mobjldcommanclass.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
                 // Each out table takes the result of one query angle: dtExtraGst 3, dtRevCre 4,
                 // dtClientDet 5 or 35, dtIGSTDet 6, dtJVIncome 7, dtHeaderJv 8, dtCrBreakup 9,
@@ -271,7 +270,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(objclassLibrary);
+                DBConnection.Kill(mobjldcommanclass);
             }
         }
     }

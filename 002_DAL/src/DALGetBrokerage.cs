@@ -105,7 +105,7 @@ namespace DAL
               var objbrokqry = new brokerage.brokqry();
               // A separate AldeRia library is passed to the detail, gross refund and customization
               // queries. Error text is still read only from objldclasslibrary.
-              Ldcommon.ldclasslibrary ldclasslibrary = new Ldcommon.ldclasslibrary();
+              Ldcommon.ldclasslibrary objldclasslibrary = new Ldcommon.ldclasslibrary();
               if (OptionType == "1")
               {
                   objDataTable = objbrokqry.Levelbrok(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary);
@@ -115,7 +115,7 @@ namespace DAL
                   // Options 2, 3, 4, 5, 7 and J all pass 0 here, so they run the same detail
                   // query. They differ only in the history text and option number recorded below.
                   int lOptionType = 0;
-                  objDataTable = objbrokqry.getBrokeragedetail(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary, ldclasslibrary, tnEntireproduct, tcProductfilter, lOptionType, "");
+                  objDataTable = objbrokqry.getBrokeragedetail(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary, objldclasslibrary, tnEntireproduct, tcProductfilter, lOptionType, "");
               }
               else if (OptionType == "8" || OptionType == "9")
               {
@@ -135,14 +135,14 @@ namespace DAL
               {
                   // The client name range is passed empty here, unlike in
                   // getSubbrokerGrossRefundcompare.
-                  objDataTable = objbrokqry.getSubbrokerGrossRefundcompare(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary, ldclasslibrary, tnEntireproduct, tcProductfilter, "", "");
+                  objDataTable = objbrokqry.getSubbrokerGrossRefundcompare(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary, objldclasslibrary, tnEntireproduct, tcProductfilter, "", "");
               }
               else if (OptionType == "B")
               {
                   // Option B runs the Jaltemex customization query instead of brokqry, using the
                   // same filters.
                   var JaltemexObj = new Jaltemexcustomization();
-                  objDataTable = JaltemexObj.getBrokeragedetail(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary, ldclasslibrary, tnEntireproduct, tcProductfilter);
+                  objDataTable = JaltemexObj.getBrokeragedetail(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring, tcTransactiontype, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchfilter, lcFirmFilter, objldclasslibrary, objldclasslibrary, tnEntireproduct, tcProductfilter);
               }
               // The query methods report failure through gcErrormessage instead of throwing.
               // Checking it before OptionHistory keeps failed runs out of the history.

@@ -13,6 +13,5 @@ namespace DAL
     public partial class DALGetNbfcExpo : DalDispose
     {
         private string gcResult;
-        private Ldcommon.ldclasslibrary oldcommon_dal = null; 
     }
 }

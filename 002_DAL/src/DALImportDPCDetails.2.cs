@@ -13,8 +13,6 @@ namespace DAL
     /// </summary>
     public partial class dalImportDPCDetails : DalDispose
     {
-        private Ldcommon.ldclasslibrary objLDClassLib = null;
-        private Model.modUser vcurrUserObj = null;
 
         private Model.GetDirPath FillDirPath(DataTable DirPath)
         {

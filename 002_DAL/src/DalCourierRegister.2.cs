@@ -13,9 +13,6 @@ namespace DAL
 {
     public partial class dalCourierRegister : DalDispose
     {
-        private Database _database;
-        private ldclasslibrary _mLdLib = null;
-        private modUser _mCurrUser = null;
 
 
 

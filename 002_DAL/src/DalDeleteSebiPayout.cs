@@ -24,12 +24,10 @@ namespace DAL
 
         /// <summary>
         /// All methods share these fields, including cmdinscredebitrecord and the connection held
-        /// in moLDclsLlibrary, so one instance should run one method at a time.
+        /// in lib, so one instance should run one method at a time.
         /// </summary>
-        private Database oDatabase;
         private string vErrMsg;
         private Model.modUser mCurrUserObj = null;
-        Ldcommon.ldclasslibrary moLDclsLlibrary = null;
         private DbCommand cmdinscredebitrecord = null;
         string strSql = string.Empty;
         private string strSQLObj = string.Empty;

@@ -15,13 +15,11 @@ namespace DAL
 
     /// <summary>
     /// Writes brokerage variations through Oracle stored procedures, using the connection held in
-    /// objconn for the current user.
+    /// LD for the current user.
     /// </summary>
     public partial class dalBrokerageVariation
     {
-        private Database Database_Renamed;
         private Model.modUser objBuss;
-        ldclasslibrary objconn = null;
         string sError = string.Empty;
 
 

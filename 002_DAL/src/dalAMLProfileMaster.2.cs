@@ -16,10 +16,8 @@ namespace DAL
     /// </summary>
     public partial class dalAMLProfileMaster : DalDispose
     {
-        private Database vCom;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private Model.modUser mcurruserobj;
-        ldclasslibrary vLd = null;
 
 
 

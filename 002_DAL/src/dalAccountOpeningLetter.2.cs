@@ -10,10 +10,7 @@ namespace DAL
 	/// </summary>
 	public partial class dalAccountOpeningLetter : DalDispose
 	{
-		private readonly Microsoft.Practices.EnterpriseLibrary.Data.Database dbase;
 		string errMsg;
-		ldclasslibrary ld = null;
-		private modUser user = null;
 
 	}
 }

@@ -13,7 +13,7 @@ namespace DAL
 {
     /// <summary>
     /// Data access for account-opening letters and client lists. Each instance opens its connection
-    /// for the given user in the constructor.
+    /// for the given currUser in the constructor.
     /// </summary>
     public partial class dalAccountOpeningLetter
     {

@@ -12,11 +12,9 @@ namespace DAL
     {
         #region Private Variables
 
-        private Database mdatabase;
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         Model.modUser mUserObj;
-        ldclasslibrary gLd = null;
 
         #endregion
 

@@ -10,13 +10,11 @@ namespace DAL
     {
         
 
-        private Database gDbase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private Model.modUser gUserObj;
         private string gError;
 
 
-        private ldclasslibrary ld = null;
 
 
         public DataSet GetActualDematData(long tnLastserialno, string tcSlipbookxmlfile, string tcDpid, string tcDepository, int tnOptionselected, string tcExchangecode, DateTime tdExecutiondate, int tnEntireserialno, long tnStartserial, long tnEndserial, string tcParentbroker, string tcOperation, int tnReinitialize, int tnClubisin, string tcOrderby, double tnMarketvalue)
@@ -31,9 +29,9 @@ namespace DAL
 
                 Ldcommon.ldclasslibrary lLdClassLibrary = new Ldcommon.ldclasslibrary();
 
-                DataTable lDtslipbook = lLdClassLibrary.getslipbook(1, 0, "", "", "", ld);
+                DataTable lDtslipbook = lLdClassLibrary.getslipbook(1, 0, "", "", "", pL);
 
-                gError = ld.gcErrormessage;
+                gError = pL.gcErrormessage;
 
                 if (ErrorHelper.HasError(gError))
                 {
@@ -48,9 +46,9 @@ namespace DAL
                 dematInstructions.deminst lObjdeminst = new dematInstructions.deminst();
                 int lnTotQty = 0;
 
-                lDsResult = lObjdeminst.DematInstruction(ld, tnLastserialno, lcSlipbookPath, tcDpid, tcDepository, 2, tcExchangecode, tdExecutiondate.Date, tnEntireserialno, tnStartserial, tnEndserial, "", tcOperation, tnReinitialize, tnClubisin, tcOrderby, tnMarketvalue, lnTotQty);
+                lDsResult = lObjdeminst.DematInstruction(pL, tnLastserialno, lcSlipbookPath, tcDpid, tcDepository, 2, tcExchangecode, tdExecutiondate.Date, tnEntireserialno, tnStartserial, tnEndserial, "", tcOperation, tnReinitialize, tnClubisin, tcOrderby, tnMarketvalue, lnTotQty);
 
-                gError = ld.gcErrormessage;
+                gError = pL.gcErrormessage;
 
                 if (ErrorHelper.HasError(gError))
                     throw new Exception(gError);
@@ -59,7 +57,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ld);
+                DBConnection.Kill(pL);
             }
         }
 

@@ -6,7 +6,7 @@ using Oracle.ManagedDataAccess.Client;
 namespace DAL
 {
     /// <summary>
-    /// Report data access. The constructor opens a connection through objInitConnect. Every report
+    /// Report data access. The constructor opens a connection through objLDClassLibrary. Every report
     /// method kills that connection in its finally block, so each report call needs a new instance.
     /// </summary>
     public partial class dalActualProLoss : DAL.DalDispose
@@ -14,9 +14,6 @@ namespace DAL
         #region "Table Scheme Details"
         private string mstrError;
         private string mstrSQLQuery;
-        Ldcommon.ldclasslibrary objInitConnect = null;
-        Database _db = null;
-        private Model.modUser _currUser = null;
         #endregion
 
         #region " Constructors & Destructors "

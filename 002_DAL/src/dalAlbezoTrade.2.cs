@@ -14,17 +14,14 @@ using Oracle.ManagedDataAccess.Client;
 namespace DAL
 {
    /// <summary>
-   /// Back-office data access for one user. glcc is set up once in the constructor and reused by
+   /// Back-office data access for one user. lodrillClass is set up once in the constructor and reused by
    /// every method, and most methods pass it to DBConnection.Kill before returning.
    /// </summary>
    public partial class dalAlbezoTrade : DalDispose
     {
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database gcDBase;
         string gcErrormessage;
 
-        private Ldcommon.ldclasslibrary glcc = null;
 
-        modUser guser = null;
 
 
         /// <summary>

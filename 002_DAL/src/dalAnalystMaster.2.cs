@@ -9,11 +9,9 @@ namespace DAL
 	public partial class dalAnalystMaster : DalDispose
 	{
 		#region Declarations 
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database _Database;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Model.modUser _CurrUserObj;
 
-        Ldcommon.ldclasslibrary _objLibrary = null;
         #endregion
 
         #region Constructor

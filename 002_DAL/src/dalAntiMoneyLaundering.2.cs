@@ -16,8 +16,6 @@ namespace DAL
     /// </summary>
     public partial class dalAntiMoneyLaundering : DalDispose
     {
-        private ldclasslibrary ld = null;
-        private modUser currUser = null;
 
 
     }

@@ -31,14 +31,14 @@ namespace DAL
         /// <summary>
         /// This constructor will use the user detail to fetch the anti money laundering from DB
         /// </summary>
-        /// <param name="currUser"></param>
-        public dalAntiMoneyLaundering(Model.modUser currUser)
+        /// <param name="m_objCurrUser"></param>
+        public dalAntiMoneyLaundering(Model.modUser m_objCurrUser)
         {
             // The constructor opens the connection once. Each method opens it again itself,
             // because its finally block kills it after every call.
             objLdclasslibrary = new Ldcommon.ldclasslibrary();
-            m_objCurrUser = currUser;
-            DBConnection.Initconnection(currUser, objLdclasslibrary);
+            m_objCurrUser = m_objCurrUser;
+            DBConnection.Initconnection(m_objCurrUser, objLdclasslibrary);
         } 
 
         #endregion Constructor

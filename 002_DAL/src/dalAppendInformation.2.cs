@@ -22,11 +22,9 @@ namespace DAL
         /// Two access paths are kept: the ldclasslibrary connection for creating firms and for
         /// logos, and the Enterprise Library Database for SaveFirmList.
         /// </summary>
-        private ldclasslibrary objLDClassLibrary;
         private DbCommand objDbCommand = null;
         #region -------- CREATE VARIABLE --------------
 
-        Database objLDMamager = default(Database);
         private string ErrorMsg = null;
 
         #endregion

@@ -19,18 +19,18 @@ namespace DAL
 		/// </summary>
 		private Model.modUser m_objCurrUser = null;
 		/// <summary>
-		/// Constructor Arguement currUser should be type of Model.modUser 
+		/// Constructor Arguement m_objCurrUser should be type of Model.modUser 
 		/// </summary>
-		/// <param name="currUser">
-		/// currUser User logged in system.
+		/// <param name="m_objCurrUser">
+		/// m_objCurrUser User logged in system.
 		/// </param>
-		public dalArbitrageInterest(Model.modUser currUser)
+		public dalArbitrageInterest(Model.modUser m_objCurrUser)
 		{
 			// The connection is initialised only here, while each method kills it in finally. Use
 			// a new instance for each call.
 			objLdclasslibrary = new Ldcommon.ldclasslibrary();
-			m_objCurrUser = currUser;
-			DBConnection.Initconnection(currUser,objLdclasslibrary);
+			m_objCurrUser = m_objCurrUser;
+			DBConnection.Initconnection(m_objCurrUser,objLdclasslibrary);
 		}
 		/// <summary>
 		/// Gets arbitrage interest for the period. The history entry is written before the fetch,
@@ -122,12 +122,12 @@ namespace DAL
         /// <summary>
         /// This constructor will use the user detail to fetch bill vs financial data discrepancy
         /// </summary>
-        /// <param name="currUser"></param>
-        public dalBillFinancialDataCheck(Model.modUser currUser)
+        /// <param name="m_objCurrUser"></param>
+        public dalBillFinancialDataCheck(Model.modUser m_objCurrUser)
         {
             objLdclasslibrary = new Ldcommon.ldclasslibrary();
-            m_objCurrUser = currUser;
-            DBConnection.Initconnection(currUser, objLdclasslibrary);
+            m_objCurrUser = m_objCurrUser;
+            DBConnection.Initconnection(m_objCurrUser, objLdclasslibrary);
         }
 
         /// <summary>
@@ -192,12 +192,12 @@ namespace DAL
         /// <summary>
         /// This constructor will use the user detail to fetch the brokerage detail
         /// </summary>
-        /// <param name="currUser"></param>
-        public DALClientBrokerageSlabDetail(Model.modUser currUser)
+        /// <param name="m_objCurrUser"></param>
+        public DALClientBrokerageSlabDetail(Model.modUser m_objCurrUser)
         {
             objLdclasslibrary = new Ldcommon.ldclasslibrary();
-            m_objCurrUser = currUser;
-            DBConnection.Initconnection(currUser, objLdclasslibrary);
+            m_objCurrUser = m_objCurrUser;
+            DBConnection.Initconnection(m_objCurrUser, objLdclasslibrary);
         }
 
         /// <summary>

@@ -16,8 +16,6 @@ namespace DAL
     public partial class dalArbitrageInterest : DalDispose
     {
         string lcErrorMessage;
-        private ldclasslibrary ld = null;
-        private modUser currUser = null;
 
 
 

@@ -16,8 +16,6 @@ namespace DAL
         #region Private members
         private Microsoft.Practices.EnterpriseLibrary.Data.Database lDatabaseServer;
         private string gcErrormessage;
-        private ldclasslibrary vVBTroubleShootObj = null;
-        private modUser trnUser = null;
         private string gcModuleName = string.Empty;
         private string gcProgramName = string.Empty;
         private int gnModCode = 0;

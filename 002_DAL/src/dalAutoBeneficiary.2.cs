@@ -8,8 +8,6 @@ namespace DAL
         #region Private Variables
 
                 string vErrorMessage;
-        Ldcommon.ldclasslibrary vDC = null;
-        Model.modUser vUser = null;
 
           
         #endregion
@@ -21,7 +19,7 @@ namespace DAL
             directpayout.directpayout _dirpayout = new directpayout.directpayout();
             try
             {
-                dalLDClassLibrary dalldclass = new dalLDClassLibrary(vUser);
+                dalLDClassLibrary dalldclass = new dalLDClassLibrary(myUser);
                 dalldclass.OptionHistory("P", "Auto Beneficiary Transfer -Formula", 854, "", "", "", 0, true, 1);
 
                 DataTable rset = new DataTable();
@@ -34,11 +32,11 @@ namespace DAL
                     int tnDisplaycm = 1;
 
                     string tcFilter = tcDematsettlementfilter;
-                    rset = _oAutobendemat.CuspaSmsemail(tnDisplaycm, tcFilter, vDC);
+                    rset = _oAutobendemat.CuspaSmsemail(tnDisplaycm, tcFilter, goLdclasslibrary);
                 }
                 else
-                    rset = _oAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, vDC, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(), tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer,PlegFilter, tlIgnoreOtpMtfstatus,tnCuspaPledgetransfer,tdVardate);
-                vErrorMessage = vDC.gcErrormessage;
+                    rset = _oAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(), tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer,PlegFilter, tlIgnoreOtpMtfstatus,tnCuspaPledgetransfer,tdVardate);
+                vErrorMessage = goLdclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
 
@@ -50,7 +48,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(vDC);
+                DBConnection.Kill(goLdclasslibrary);
                 _oAutobendemat.Dispose();
                 _oAutobendemat = null;
             }
@@ -64,9 +62,9 @@ namespace DAL
             {
                 DataSet rset = new DataSet();
                 tcDematsettlementfilter = tcDematdetails;
-                rset = _oAutobendemat.Autobenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, vDC, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, dc, tnHaircut, tnIgnorevalfactor, tcXmlFile, tnIgnorePartialdelivery, tnPoaEffectivedate, tdPoaEffectivedate, StockValue, tdPoadate, tnAddPurchasehaircut, tnIgnoreOspurchases, tnOssalesper, tnIgnorePoaamount, tdSpandate, tnTransfermodeclearance, tnAdditionalfinper, tnAdditionalspanper, tnIgnoreSebiMTF, tnPoaaccounttransfer, tnIncludecashmargin, tnOnlycuspabenefit, tnLowestvarfirst);
+                rset = _oAutobendemat.Autobenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, dc, tnHaircut, tnIgnorevalfactor, tcXmlFile, tnIgnorePartialdelivery, tnPoaEffectivedate, tdPoaEffectivedate, StockValue, tdPoadate, tnAddPurchasehaircut, tnIgnoreOspurchases, tnOssalesper, tnIgnorePoaamount, tdSpandate, tnTransfermodeclearance, tnAdditionalfinper, tnAdditionalspanper, tnIgnoreSebiMTF, tnPoaaccounttransfer, tnIncludecashmargin, tnOnlycuspabenefit, tnLowestvarfirst);
 
-                vErrorMessage = vDC.gcErrormessage;
+                vErrorMessage = goLdclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
 
@@ -76,7 +74,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(vDC);
+                DBConnection.Kill(goLdclasslibrary);
                 _oAutobendemat.Dispose();
                 _oAutobendemat = null;
                 dc.Dispose();
@@ -89,18 +87,18 @@ namespace DAL
             Autobeneficiary.Autobendemat _oAutobendemat = new Autobeneficiary.Autobendemat();
             try
             {
-                dalLDClassLibrary dalldclass = new dalLDClassLibrary(vUser);
+                dalLDClassLibrary dalldclass = new dalLDClassLibrary(myUser);
                 dalldclass.OptionHistory("P", "Auto Beneficiary Transfer", 854, "", "", "", 0, true, 1);
                 ExchBooktypeFilter = ExchBooktypeFilter.Replace("ld.csegmentcode", "ld.segmentcode");
-                string vMessage = _oAutobendemat.SaveAutobentransfer(vDC, tcXmlFilename, tdTransactiondate, ExchBooktypeFilter, tnPledgetransfer, tcEntrydoneat, vUser.cLoginComputer, tnPoaaccounttransfer, tnCuspaPledgetransfer);
-                vErrorMessage = vDC.gcErrormessage;
+                string vMessage = _oAutobendemat.SaveAutobentransfer(goLdclasslibrary, tcXmlFilename, tdTransactiondate, ExchBooktypeFilter, tnPledgetransfer, tcEntrydoneat, myUser.cLoginComputer, tnPoaaccounttransfer, tnCuspaPledgetransfer);
+                vErrorMessage = goLdclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
                 return vMessage;
             }
             finally
             {
-                DBConnection.Kill(vDC);
+                DBConnection.Kill(goLdclasslibrary);
                 _oAutobendemat.Dispose();
                 _oAutobendemat = null;
             }

@@ -6,14 +6,12 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 namespace DAL {
 
 /// <summary>
-/// Data access for the demat modification option. Each public method releases the loCommon
+/// Data access for the demat modification option. Each public method releases the oLdClassPitch
 /// connection in its finally block before returning or throwing.
 /// </summary>
 public partial class dalAutoDematModification : DalDispose {
     #region Constructor and Private variables
 
-    private Database lcDB;
-    private Ldcommon.ldclasslibrary loCommon = null;
     private DbCommand loCmd = null;
 
 
@@ -83,10 +81,10 @@ public partial class dalAutoDematModification : DalDispose {
                 lcSqlString += ClassLibrary11.Resources.M001779124;
                 lcSqlString += ClassLibrary11.Resources.M001779255;
             }
-            loDatatable = loCommon.Ld_Datatable(lcSqlString);
-            lcErrText = loCommon.gcErrormessage;
+            loDatatable = oLdClassPitch.Ld_Datatable(lcSqlString);
+            lcErrText = oLdClassPitch.gcErrormessage;
             if (ErrorHelper.HasError(lcErrText)) { throw new Exception(lcErrText); }
-        } finally { DBConnection.Kill(loCommon); }
+        } finally { DBConnection.Kill(oLdClassPitch); }
         return loDatatable;
     }
 

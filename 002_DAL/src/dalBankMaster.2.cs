@@ -11,12 +11,10 @@ namespace DAL
 {
     public partial class dalBankMaster : DalDispose
     {
-        Database objData;
      
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private modUser CUserObj;
-        ldclasslibrary Ldclass = null;
       
 
         #region Class Constructor
@@ -44,32 +42,32 @@ namespace DAL
                 dalld.OptionHistory(Literal.BANKSETUP, UserActiontolog, 1593, "", "", "", 0, true, 1);
                 if ((UserAction == Literal.ADD))
                 {
-                    objSQLCommand = objData.GetStoredProcCommand("USP_INS_REFAUTOPREFIXES");
-                    objData.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
-                    objData.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
-                    objData.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
-                    objData.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, (object)Fibsacct);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, (object)Address1);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, (object)Address2);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, (object)Address3);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, (object)City);
+                    objSQLCommand = dbObject.GetStoredProcCommand("USP_INS_REFAUTOPREFIXES");
+                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, (object)Fibsacct);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, (object)Address1);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, (object)Address2);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, (object)Address3);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, (object)City);
 
-                    objData.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, (object)Pincode);
-                    objData.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, (object)AccountNoLength);
-                    objData.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, (object)RTGSBankName);
-                    objData.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, (object)PaymentMode);
-                    objData.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, (object)CODINBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, (object)Pincode);
+                    dbObject.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, (object)AccountNoLength);
+                    dbObject.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, (object)RTGSBankName);
+                    dbObject.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, (object)PaymentMode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, (object)CODINBANKCODE);
 
-                    objData.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, (object)NMAPPING);
-                    objData.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, (object)CLIENCODE);
-                    objData.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, (object)NDUALMAPPING);
-                    objData.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, (object)NATOMBANK);
-                    objData.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, (object)CATOMBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, (object)NMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, (object)CLIENCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, (object)NDUALMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, (object)NATOMBANK);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, (object)CATOMBANKCODE);
 
-                    objData.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, (object)CCOMMONIFSCCODE);
-                    objData.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, (object)CALPHACC);
-                    objData.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, (object)CASBABANK);
-                    objData.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, (object)nrtgsamount);
+                    dbObject.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, (object)CCOMMONIFSCCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, (object)CALPHACC);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, (object)CASBABANK);
+                    dbObject.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, (object)nrtgsamount);
 
 
 
@@ -77,44 +75,44 @@ namespace DAL
                 else if (UserAction == Literal.EDIT)
                 {
 
-                    objSQLCommand = objData.GetStoredProcCommand("USP_UPD_REFAUTOPREFIXES");
-                    objData.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
-                    objData.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
-                    objData.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
-                    objData.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, (object)Fibsacct);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, (object)Address1);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, (object)Address2);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, (object)Address3);
-                    objData.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, (object)City);
+                    objSQLCommand = dbObject.GetStoredProcCommand("USP_UPD_REFAUTOPREFIXES");
+                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, (object)Fibsacct);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, (object)Address1);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, (object)Address2);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, (object)Address3);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, (object)City);
 
-                    objData.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, (object)Pincode);
-                    objData.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, (object)AccountNoLength);
-                    objData.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, (object)RTGSBankName);
-                    objData.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, (object)PaymentMode);
-                    objData.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, (object)CODINBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, (object)Pincode);
+                    dbObject.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, (object)AccountNoLength);
+                    dbObject.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, (object)RTGSBankName);
+                    dbObject.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, (object)PaymentMode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, (object)CODINBANKCODE);
 
-                    objData.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, (object)NMAPPING);
-                    objData.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, (object)CLIENCODE);
-                    objData.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, (object)NDUALMAPPING);
-                    objData.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, (object)NATOMBANK);
-                    objData.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, (object)CATOMBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, (object)NMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, (object)CLIENCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, (object)NDUALMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, (object)NATOMBANK);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, (object)CATOMBANKCODE);
 
-                    objData.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, (object)CCOMMONIFSCCODE);
-                    objData.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, (object)CALPHACC);
-                    objData.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, (object)CASBABANK);
-                    objData.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, (object)nrtgsamount);
+                    dbObject.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, (object)CCOMMONIFSCCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, (object)CALPHACC);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, (object)CASBABANK);
+                    dbObject.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, (object)nrtgsamount);
                 }
 
                 else
                 {
-                    objSQLCommand = objData.GetStoredProcCommand("USP_DEL_REFAUTOPREFIXES");
+                    objSQLCommand = dbObject.GetStoredProcCommand("USP_DEL_REFAUTOPREFIXES");
 
-                    objData.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
-                    objData.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
-                    objData.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
                 }
 
-                int rowsAffected = objData.ExecuteNonQuery(objSQLCommand);
+                int rowsAffected = dbObject.ExecuteNonQuery(objSQLCommand);
             }
             catch (Exception E)
             {

@@ -14,8 +14,6 @@ namespace DAL
     /// </summary>
     public partial class dalBankPledgeMaster : DalDispose
     {
-        private Database qDataBase = null;
-        private Ldcommon.ldclasslibrary qLdcommon = null;
 
 
 

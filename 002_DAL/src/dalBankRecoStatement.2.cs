@@ -14,7 +14,6 @@ namespace DAL
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser rCurrUserObj;
         private string errorMessage;
-        ldclasslibrary myClass = null;
 
 
         public DataSet Bankreco(int tnDatasessionid, int tnAngleselection,
@@ -37,7 +36,7 @@ namespace DAL
                     // The year must be set on the user before reinitialising, so the connection
                     // targets that year's database.
                     CurrUserObj.FinancialYear = PreFinancialYear;
-                    string loErrormsg = DBConnection.Initconnection(CurrUserObj, myClass);
+                    string loErrormsg = DBConnection.Initconnection(CurrUserObj, objLdlibrary);
                 }
 
                 // Bank code " B01 " gives "BankCode=B01OPTION AS OF DATE=" followed by the date in
@@ -47,13 +46,13 @@ namespace DAL
                 loDataset = myBllClass.Bankreco(tnDatasessionid, tnAngleselection,
                                                           tcDbfalias, tcBackend, tcBankcode,
                                                           tdOpendate, tnRecomade, tcCashbankfilter,
-                                                          tcBankfilter, myClass, tnUsevaluedate);
+                                                          tcBankfilter, objLdlibrary, tnUsevaluedate);
 
-                myClass.gcFinancialyear = CurentFinancilaYear;
+                objLdlibrary.gcFinancialyear = CurentFinancilaYear;
                 CurrUserObj.FinancialYear = CurentFinancilaYear;
                 // Errors from the report layer come back as a message, not an exception. They are
                 // raised only after the year is restored.
-                errorMessage = myClass.gcErrormessage;
+                errorMessage = objLdlibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
                     throw new Exception(errorMessage);
 
@@ -62,7 +61,7 @@ namespace DAL
             finally
             {
                 // Runs on every path, so the connection is killed even when the report fails.
-                DBConnection.Kill(myClass);
+                DBConnection.Kill(objLdlibrary);
                 myBllClass.Dispose();
                 myBllClass = null;
             }

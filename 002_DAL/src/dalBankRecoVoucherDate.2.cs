@@ -8,8 +8,6 @@ namespace DAL
 {
     public partial class dalBankRecoVoucherDate : DalDispose
     {
-        private Database dbAldeRia = null;
-        private modUser currUser = null;
         private System.Data.Common.DbCommand dbcmd = null;
     }
 }

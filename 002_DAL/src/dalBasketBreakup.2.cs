@@ -15,9 +15,6 @@ namespace DAL
 	/// </summary>
 	public partial class dalBasketBreakup : DalDispose
 	{
-		Database moDatabase = null;
-		Ldcommon.ldclasslibrary moLdclass = null;
-		Model.modUser _CurrUserObj = null;
 
 		public string getBasketBreakup(string tcFilename, string tcPerFileName, string strExchange, string tcBookType, string tcBooktypeCode, Int32 tcSettlement, DateTime tdTransactionDate, string tcClientCode, Model.GetDirPath tcOutputlocation, string tcinstfilebasket, Int32 tnClearingmethod)
 		{
@@ -32,14 +29,14 @@ namespace DAL
 			string downloadpath;
 			downloadpath = bllBase.getDownloadPath();
 			var ControllerName = "Book Basket";
-			new dalLDClassLibrary(_CurrUserObj).OptionHistory("54", ControllerName, 21908, "Book Basket", "", "", 0.0, true, OptionCalled: 1);
-			lcerrmsg = DBConnection.Initconnection(_CurrUserObj, moLdclass);
+			new dalLDClassLibrary(lcCurrUserObj).OptionHistory("54", ControllerName, 21908, "Book Basket", "", "", 0.0, true, OptionCalled: 1);
+			lcerrmsg = DBConnection.Initconnection(lcCurrUserObj, lcLdClassLib);
 			if (tcinstfilebasket == "Upload")
 			{
 				if (!String.IsNullOrWhiteSpace(tcPerFileName))
 				{
-					ftpservertransfer.WebRequestput.Serverfileupload("", downloadpath + System.IO.Path.GetFileName(tcPerFileName), System.IO.Path.GetFileName(tcPerFileName), moLdclass);
-					lcerrmsg = moLdclass.gcErrormessage;
+					ftpservertransfer.WebRequestput.Serverfileupload("", downloadpath + System.IO.Path.GetFileName(tcPerFileName), System.IO.Path.GetFileName(tcPerFileName), lcLdClassLib);
+					lcerrmsg = lcLdClassLib.gcErrormessage;
 					if (ErrorHelper.HasError(lcerrmsg))
 						throw new Exception(lcerrmsg);
 				}
@@ -47,11 +44,11 @@ namespace DAL
 			string lcOutputPath = tcOutputlocation.DirPath;
 			try
 			{
-				vcTransaction = moLdclass.gcConn.BeginTransaction();
+				vcTransaction = lcLdClassLib.gcConn.BeginTransaction();
 				OracleCommand vcSqlCommand = new OracleCommand();
 				vcSqlCommand.Parameters.Clear();
 				vcSqlCommand.CommandType = CommandType.StoredProcedure;
-				vcSqlCommand.Connection = moLdclass.gcConn;
+				vcSqlCommand.Connection = lcLdClassLib.gcConn;
 				vcSqlCommand.Transaction = vcTransaction;
 				if (tcinstfilebasket == "Upload")
 				{
@@ -63,8 +60,8 @@ namespace DAL
 					vcSqlCommand.Parameters.Clear();
 					vcSqlCommand.CommandType = CommandType.StoredProcedure;
 					vcSqlCommand.CommandText = "Uspgetbasketbreakupdtl";
-					vcSqlCommand.Parameters.Add(new OracleParameter("tcFirm", OracleDbType.Char)).Value = _CurrUserObj.FirmNumber;
-					vcSqlCommand.Parameters.Add(new OracleParameter("tcFinYear", OracleDbType.Char)).Value = _CurrUserObj.FinancialYear;
+					vcSqlCommand.Parameters.Add(new OracleParameter("tcFirm", OracleDbType.Char)).Value = lcCurrUserObj.FirmNumber;
+					vcSqlCommand.Parameters.Add(new OracleParameter("tcFinYear", OracleDbType.Char)).Value = lcCurrUserObj.FinancialYear;
 					vcSqlCommand.Parameters.Add(new OracleParameter("tcExchange", OracleDbType.Char)).Value = strExchange;
 					vcSqlCommand.Parameters.Add(new OracleParameter("tcBookType", OracleDbType.Char)).Value = tcBookType;
 					vcSqlCommand.Parameters.Add(new OracleParameter("tcBooktypeCode", OracleDbType.Char)).Value = tcBooktypeCode;
@@ -76,54 +73,54 @@ namespace DAL
 				}
 				else
 				{
-					oCmd = moDatabase.GetStoredProcCommand("USPGETBASKETBREAKUPDTL");
-					moDatabase.AddInParameter(oCmd, "tcFirm", DbType.String, _CurrUserObj.FirmNumber);
-					moDatabase.AddInParameter(oCmd, "tcFinYear", DbType.String, _CurrUserObj.FinancialYear);
-					moDatabase.AddInParameter(oCmd, "tcExchange", DbType.String, strExchange);
-					moDatabase.AddInParameter(oCmd, "tcBookType", DbType.String, tcBookType);
-					moDatabase.AddInParameter(oCmd, "tcBooktypeCode", DbType.String, tcBooktypeCode);
-					moDatabase.AddInParameter(oCmd, "tcSettNo", DbType.Decimal, tcSettlement);
-					moDatabase.AddInParameter(oCmd, "tcTodate", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("yyyy-MM-dd")));
-					moDatabase.AddInParameter(oCmd, "tcClientCode", DbType.String, tcClientCode);
-					moDatabase.AddInParameter(oCmd, "tcFilename", DbType.String, tcPerFileName);
-					moDatabase.AddInParameter(oCmd, "tcOutfilename", DbType.String, lcguid);
-					moDatabase.AddInParameter(oCmd, "tcFoldername", DbType.String, lcOutputPath);
-					var vnRetVal = moDatabase.ExecuteNonQuery(oCmd);
+					oCmd = gcDataBase.GetStoredProcCommand("USPGETBASKETBREAKUPDTL");
+					gcDataBase.AddInParameter(oCmd, "tcFirm", DbType.String, lcCurrUserObj.FirmNumber);
+					gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, lcCurrUserObj.FinancialYear);
+					gcDataBase.AddInParameter(oCmd, "tcExchange", DbType.String, strExchange);
+					gcDataBase.AddInParameter(oCmd, "tcBookType", DbType.String, tcBookType);
+					gcDataBase.AddInParameter(oCmd, "tcBooktypeCode", DbType.String, tcBooktypeCode);
+					gcDataBase.AddInParameter(oCmd, "tcSettNo", DbType.Decimal, tcSettlement);
+					gcDataBase.AddInParameter(oCmd, "tcTodate", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("yyyy-MM-dd")));
+					gcDataBase.AddInParameter(oCmd, "tcClientCode", DbType.String, tcClientCode);
+					gcDataBase.AddInParameter(oCmd, "tcFilename", DbType.String, tcPerFileName);
+					gcDataBase.AddInParameter(oCmd, "tcOutfilename", DbType.String, lcguid);
+					gcDataBase.AddInParameter(oCmd, "tcFoldername", DbType.String, lcOutputPath);
+					var vnRetVal = gcDataBase.ExecuteNonQuery(oCmd);
 					sRetMsg = "";
 
 					vcTransaction.Commit();
 					vcTransaction.Dispose();
 					oCmd.Dispose();
-					vcTransaction = moLdclass.gcConn.BeginTransaction();
+					vcTransaction = lcLdClassLib.gcConn.BeginTransaction();
 					vcSqlCommand = new OracleCommand();
 					vcSqlCommand.Parameters.Clear();
 					vcSqlCommand.CommandType = CommandType.StoredProcedure;
-					vcSqlCommand.Connection = moLdclass.gcConn;
+					vcSqlCommand.Connection = lcLdClassLib.gcConn;
 					vcSqlCommand.Transaction = vcTransaction;
-					oCmd = moDatabase.GetStoredProcCommand("uspsecurecommoditydata");
-					moDatabase.AddInParameter(oCmd, "tcFilename", DbType.String, tcFilename);
-					moDatabase.AddInParameter(oCmd, "tcFoldername", DbType.String, lcOutputPath);
-					moDatabase.ExecuteNonQuery(oCmd);
+					oCmd = gcDataBase.GetStoredProcCommand("uspsecurecommoditydata");
+					gcDataBase.AddInParameter(oCmd, "tcFilename", DbType.String, tcFilename);
+					gcDataBase.AddInParameter(oCmd, "tcFoldername", DbType.String, lcOutputPath);
+					gcDataBase.ExecuteNonQuery(oCmd);
 					sRetMsg = "";
 					vcTransaction.Commit();
 					vcTransaction.Dispose();
 					oCmd.Dispose();
-					vcTransaction = moLdclass.gcConn.BeginTransaction();
+					vcTransaction = lcLdClassLib.gcConn.BeginTransaction();
 					vcSqlCommand = new OracleCommand();
 					vcSqlCommand.Parameters.Clear();
 					vcSqlCommand.CommandType = CommandType.StoredProcedure;
-					vcSqlCommand.Connection = moLdclass.gcConn;
+					vcSqlCommand.Connection = lcLdClassLib.gcConn;
 					vcSqlCommand.Transaction = vcTransaction;
-					oCmd = moDatabase.GetStoredProcCommand("usppasstradesintoscbasketbreakup");
-					moDatabase.AddInParameter(oCmd, "tcFirm", DbType.String, _CurrUserObj.FirmNumber);
-					moDatabase.AddInParameter(oCmd, "tcFinYear", DbType.String, _CurrUserObj.FinancialYear);
-					moDatabase.AddInParameter(oCmd, "tcFinYear", DbType.String, strExchange);
-					moDatabase.AddInParameter(oCmd, "tcBookType", DbType.String, tcBookType);
-					moDatabase.AddInParameter(oCmd, "tcBooktypeCode", DbType.String, tcBooktypeCode);
-					moDatabase.AddInParameter(oCmd, "tcSettNo", DbType.Decimal, tcSettlement);
-					moDatabase.AddInParameter(oCmd, "tcTodate", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("yyyy-MM-dd")));
-					moDatabase.AddInParameter(oCmd, "tcClientCode", DbType.String, tcClientCode);
-					vnRetVal = moDatabase.ExecuteNonQuery(oCmd);
+					oCmd = gcDataBase.GetStoredProcCommand("usppasstradesintoscbasketbreakup");
+					gcDataBase.AddInParameter(oCmd, "tcFirm", DbType.String, lcCurrUserObj.FirmNumber);
+					gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, lcCurrUserObj.FinancialYear);
+					gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, strExchange);
+					gcDataBase.AddInParameter(oCmd, "tcBookType", DbType.String, tcBookType);
+					gcDataBase.AddInParameter(oCmd, "tcBooktypeCode", DbType.String, tcBooktypeCode);
+					gcDataBase.AddInParameter(oCmd, "tcSettNo", DbType.Decimal, tcSettlement);
+					gcDataBase.AddInParameter(oCmd, "tcTodate", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("yyyy-MM-dd")));
+					gcDataBase.AddInParameter(oCmd, "tcClientCode", DbType.String, tcClientCode);
+					vnRetVal = gcDataBase.ExecuteNonQuery(oCmd);
 				}
 				if (ErrorHelper.HasError(lcerrmsg))
 					throw new Exception(lcerrmsg);
@@ -136,7 +133,7 @@ namespace DAL
 			{
 				if (oCmd != null)
 					oCmd.Dispose();
-				DBConnection.Kill(moLdclass);
+				DBConnection.Kill(lcLdClassLib);
 			}
 			return sRetMsg;
 		}
@@ -154,18 +151,18 @@ namespace DAL
 			OracleParameter tcMarginER = null;
 			OracleParameter tcMarginSR = null;
 			var ControllerName = "Havala Copy";
-			new dalLDClassLibrary(_CurrUserObj).OptionHistory("77", ControllerName, 2406, "Havala Copy", "", "", 0.0, true, OptionCalled: 1);
-			lcerrmsg = DBConnection.Initconnection(_CurrUserObj, moLdclass);
+			new dalLDClassLibrary(lcCurrUserObj).OptionHistory("77", ControllerName, 2406, "Havala Copy", "", "", 0.0, true, OptionCalled: 1);
+			lcerrmsg = DBConnection.Initconnection(lcCurrUserObj, lcLdClassLib);
 			tcFilename = System.IO.Path.GetFileName(tcFilename);
-			ftpservertransfer.WebRequestput.Serverfileupload("", downloadpath + tcFilename, tcFilename, moLdclass);
+			ftpservertransfer.WebRequestput.Serverfileupload("", downloadpath + tcFilename, tcFilename, lcLdClassLib);
 			bllBase.FileWrite("uploadfilename", tcFilename);
-			lcerrmsg = moLdclass.gcErrormessage;
+			lcerrmsg = lcLdClassLib.gcErrormessage;
 			if (ErrorHelper.HasError(lcerrmsg))
 				throw new Exception(lcerrmsg);
 			string lcOutputPath = tcOutputlocation.DirPath;
 			try
 			{
-				vcTransaction = moLdclass.gcConn.BeginTransaction();
+				vcTransaction = lcLdClassLib.gcConn.BeginTransaction();
 				if (tcFileType == "CSV" && tcOpration != "N")
 					throw new Exception("CSV File not Supported");
 				if (tcOpration == "N")
@@ -218,30 +215,30 @@ namespace DAL
 					throw new Exception("Procedure Name is Invalid");
 				else
 				{
-					oCmd = moDatabase.GetStoredProcCommand(cCRYear);
-					moDatabase.AddInParameter(oCmd, "tcFirm", DbType.String, _CurrUserObj.FirmNumber);
+					oCmd = gcDataBase.GetStoredProcCommand(cCRYear);
+					gcDataBase.AddInParameter(oCmd, "tcFirm", DbType.String, lcCurrUserObj.FirmNumber);
 					if (cCRYear != "Uspgettctmcrnormalcsv" && cCRYear != "Uspgetcomplexspcrcspcr" && cCRYear != "Uspgettctmcrnormaltxt")
 					{
-						moDatabase.AddInParameter(oCmd, "tcFinYear", DbType.String, _CurrUserObj.FinancialYear);
+						gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, lcCurrUserObj.FinancialYear);
 					}
 
-					moDatabase.AddInParameter(oCmd, "tcexchange", DbType.String, tcExchange);
+					gcDataBase.AddInParameter(oCmd, "tcexchange", DbType.String, tcExchange);
 					if (cCRYear == "USPGETTCCR")
 					{
-						moDatabase.AddInParameter(oCmd, "tcOpr", DbType.String, tcOpration);
+						gcDataBase.AddInParameter(oCmd, "tcOpr", DbType.String, tcOpration);
 					}
 
-					moDatabase.AddInParameter(oCmd, "tcSeg", DbType.String, tcBooktypeCode);
-					moDatabase.AddInParameter(oCmd, "tcBookType", DbType.String, tcBookType);
+					gcDataBase.AddInParameter(oCmd, "tcSeg", DbType.String, tcBooktypeCode);
+					gcDataBase.AddInParameter(oCmd, "tcBookType", DbType.String, tcBookType);
 					if (cCRYear != "Uspgetnominee")
-						moDatabase.AddInParameter(oCmd, "tcSett", DbType.Decimal, tcSettlement);
+						gcDataBase.AddInParameter(oCmd, "tcSett", DbType.Decimal, tcSettlement);
 				
-					moDatabase.AddInParameter(oCmd, "tcTodate", DbType.Date, tdTranDate.Date);
-					moDatabase.AddInParameter(oCmd, "tcFilename", DbType.String, tcFilename);
-					moDatabase.AddInParameter(oCmd, "tcMainInsfileName", DbType.String, lcmainfilename);
-					moDatabase.AddInParameter(oCmd, "tcFolderName", DbType.String, lcOutputPath);
-					moDatabase.AddInParameter(oCmd, "tnoption", DbType.Decimal, tnCommonFileFormat);
-					var vnitemp = moDatabase.ExecuteNonQuery(oCmd);
+					gcDataBase.AddInParameter(oCmd, "tcTodate", DbType.Date, tdTranDate.Date);
+					gcDataBase.AddInParameter(oCmd, "tcFilename", DbType.String, tcFilename);
+					gcDataBase.AddInParameter(oCmd, "tcMainInsfileName", DbType.String, lcmainfilename);
+					gcDataBase.AddInParameter(oCmd, "tcFolderName", DbType.String, lcOutputPath);
+					gcDataBase.AddInParameter(oCmd, "tnoption", DbType.Decimal, tnCommonFileFormat);
+					var vnitemp = gcDataBase.ExecuteNonQuery(oCmd);
 					sRetMsg = "";
 
 					vcTransaction.Commit();
@@ -259,14 +256,14 @@ namespace DAL
 			{
 				if (oCmd != null)
 					oCmd.Dispose();
-				DBConnection.Kill(moLdclass);
+				DBConnection.Kill(lcLdClassLib);
 			}
 			return sRetMsg;
 		}
 		private void ServerFileUpload(string downloadPath, string fileName)
 		{
-			ftpservertransfer.WebRequestput.Serverfileupload("", downloadPath + fileName, fileName, moLdclass);
-			var lcerrmsg = moLdclass.gcErrormessage;
+			ftpservertransfer.WebRequestput.Serverfileupload("", downloadPath + fileName, fileName, lcLdClassLib);
+			var lcerrmsg = lcLdClassLib.gcErrormessage;
 			if (ErrorHelper.HasError(lcerrmsg))
 				throw new Exception(lcerrmsg);
 		}
@@ -282,8 +279,8 @@ namespace DAL
 			OracleTransaction vcTransaction = null;
 			var downloadpath = bllBase.getDownloadPath();
 			var ControllerName = "Commodity Delivery";
-			new dalLDClassLibrary(_CurrUserObj).OptionHistory("54", ControllerName, 2407, "Commodity Delivery", "", "", 0.0, true, OptionCalled: 1);
-			lcerrmsg = DBConnection.Initconnection(_CurrUserObj, moLdclass);
+			new dalLDClassLibrary(lcCurrUserObj).OptionHistory("54", ControllerName, 2407, "Commodity Delivery", "", "", 0.0, true, OptionCalled: 1);
+			lcerrmsg = DBConnection.Initconnection(lcCurrUserObj, lcLdClassLib);
 			tcSO3Filename = System.IO.Path.GetFileName(tcSO3Filename);
 			tcSO3Filename1 = System.IO.Path.GetFileName(tcSO3Filename1);
 			tcSO3Filename2 = System.IO.Path.GetFileName(tcSO3Filename2);
@@ -307,60 +304,60 @@ namespace DAL
 			string lcOutputPath = tcOutputlocation.DirPath;
 			try
 			{
-				vcTransaction = moLdclass.gcConn.BeginTransaction();
+				vcTransaction = lcLdClassLib.gcConn.BeginTransaction();
 				OracleCommand vcSqlCommand = new OracleCommand();
 				vcSqlCommand.Parameters.Clear();
 				vcSqlCommand.CommandType = CommandType.StoredProcedure;
-				vcSqlCommand.Connection = moLdclass.gcConn;
+				vcSqlCommand.Connection = lcLdClassLib.gcConn;
 				vcSqlCommand.Transaction = vcTransaction;
 				if (tcOpration.Trim() == "U")
 				{
 					cCRYear = "USPGETCOMMDELIVERY";
-					oCmd = moDatabase.GetStoredProcCommand(cCRYear);
-					moDatabase.AddInParameter(oCmd, "tcFirm", DbType.String, _CurrUserObj.FirmNumber);
-					moDatabase.AddInParameter(oCmd, "tcFinYear", DbType.String, _CurrUserObj.FinancialYear);
-					moDatabase.AddInParameter(oCmd, "tcExchange", DbType.String, tcExchange);
-					moDatabase.AddInParameter(oCmd, "tcSeg", DbType.String, tcBooktypeCode);
-					moDatabase.AddInParameter(oCmd, "tcSett", DbType.Decimal, tcSettlement);
-					moDatabase.AddInParameter(oCmd, "tcSo3filename", DbType.String, tcSO3Filename);
-					moDatabase.AddInParameter(oCmd, "tcFilename", DbType.String, tcDeliveryFileName);
-					moDatabase.AddInParameter(oCmd, "tcMainInsfileName", DbType.String, tcmainfilename);
-					moDatabase.AddInParameter(oCmd, "tcFolderName", DbType.String, lcOutputPath);
-					moDatabase.AddInParameter(oCmd, "lcSO3Filename1", DbType.String, tcSO3Filename1);
-					moDatabase.AddInParameter(oCmd, "tcSO3Filename2", DbType.String, tcSO3Filename2);
-					moDatabase.AddInParameter(oCmd, "tcSO3Filename3", DbType.String, tcSO3Filename3);
-					var vnitemp = moDatabase.ExecuteNonQuery(oCmd);
+					oCmd = gcDataBase.GetStoredProcCommand(cCRYear);
+					gcDataBase.AddInParameter(oCmd, "tcFirm", DbType.String, lcCurrUserObj.FirmNumber);
+					gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, lcCurrUserObj.FinancialYear);
+					gcDataBase.AddInParameter(oCmd, "tcExchange", DbType.String, tcExchange);
+					gcDataBase.AddInParameter(oCmd, "tcSeg", DbType.String, tcBooktypeCode);
+					gcDataBase.AddInParameter(oCmd, "tcSett", DbType.Decimal, tcSettlement);
+					gcDataBase.AddInParameter(oCmd, "tcSo3filename", DbType.String, tcSO3Filename);
+					gcDataBase.AddInParameter(oCmd, "tcFilename", DbType.String, tcDeliveryFileName);
+					gcDataBase.AddInParameter(oCmd, "tcMainInsfileName", DbType.String, tcmainfilename);
+					gcDataBase.AddInParameter(oCmd, "tcFolderName", DbType.String, lcOutputPath);
+					gcDataBase.AddInParameter(oCmd, "lcSO3Filename1", DbType.String, tcSO3Filename1);
+					gcDataBase.AddInParameter(oCmd, "tcSO3Filename2", DbType.String, tcSO3Filename2);
+					gcDataBase.AddInParameter(oCmd, "tcSO3Filename3", DbType.String, tcSO3Filename3);
+					var vnitemp = gcDataBase.ExecuteNonQuery(oCmd);
 					sRetMsg = "Upload";
 
 				}
 				else if (tcOpration.Trim().Equals("Commodity Processing"))
 				{
 					cCRYear = "uspGettradefilecommodity";
-					oCmd = moDatabase.GetStoredProcCommand(cCRYear);
-					moDatabase.AddInParameter(oCmd, "tcFirm", DbType.String, _CurrUserObj.FirmNumber);
-					moDatabase.AddInParameter(oCmd, "tcFinYear", DbType.String, _CurrUserObj.FinancialYear);
-					moDatabase.AddInParameter(oCmd, "tcExchange", DbType.String, tcExchange);
-					moDatabase.AddInParameter(oCmd, "tcSeg", DbType.String, tcBooktypeCode);
-					moDatabase.AddInParameter(oCmd, "tcSett", DbType.Decimal, tcSettlement);
-					moDatabase.AddInParameter(oCmd, "tcFilename", DbType.String, tcDeliveryFileName);
-					moDatabase.AddInParameter(oCmd, "tcMainInsfileName", DbType.String, tcmainfilename);
-					moDatabase.AddInParameter(oCmd, "tcFolderName", DbType.String, lcOutputPath);
-					moDatabase.AddInParameter(oCmd, "tdTransdate", DbType.Date, ldTransactiondate);
-					moDatabase.AddOutParameter(oCmd, "tcOutFilename", DbType.AnsiString, 2000);
-					moDatabase.AddOutParameter(oCmd, "tnErrorCount", DbType.Int32, 500);
-					moDatabase.AddOutParameter(oCmd, "tcErrorFilename", DbType.AnsiString, 2000);
-					var vnitemp = moDatabase.ExecuteNonQuery(oCmd);
-					var tcOutFilename = Convert.ToString(moDatabase.GetParameterValue(oCmd, "tcOutFilename"));
-					var tnErrorCount = Convert.ToInt32(moDatabase.GetParameterValue(oCmd, "tnErrorCount"));
-					var tcErrorFilename = Convert.ToString(moDatabase.GetParameterValue(oCmd, "tcErrorFilename"));
+					oCmd = gcDataBase.GetStoredProcCommand(cCRYear);
+					gcDataBase.AddInParameter(oCmd, "tcFirm", DbType.String, lcCurrUserObj.FirmNumber);
+					gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, lcCurrUserObj.FinancialYear);
+					gcDataBase.AddInParameter(oCmd, "tcExchange", DbType.String, tcExchange);
+					gcDataBase.AddInParameter(oCmd, "tcSeg", DbType.String, tcBooktypeCode);
+					gcDataBase.AddInParameter(oCmd, "tcSett", DbType.Decimal, tcSettlement);
+					gcDataBase.AddInParameter(oCmd, "tcFilename", DbType.String, tcDeliveryFileName);
+					gcDataBase.AddInParameter(oCmd, "tcMainInsfileName", DbType.String, tcmainfilename);
+					gcDataBase.AddInParameter(oCmd, "tcFolderName", DbType.String, lcOutputPath);
+					gcDataBase.AddInParameter(oCmd, "tdTransdate", DbType.Date, ldTransactiondate);
+					gcDataBase.AddOutParameter(oCmd, "tcOutFilename", DbType.AnsiString, 2000);
+					gcDataBase.AddOutParameter(oCmd, "tnErrorCount", DbType.Int32, 500);
+					gcDataBase.AddOutParameter(oCmd, "tcErrorFilename", DbType.AnsiString, 2000);
+					var vnitemp = gcDataBase.ExecuteNonQuery(oCmd);
+					var tcOutFilename = Convert.ToString(gcDataBase.GetParameterValue(oCmd, "tcOutFilename"));
+					var tnErrorCount = Convert.ToInt32(gcDataBase.GetParameterValue(oCmd, "tnErrorCount"));
+					var tcErrorFilename = Convert.ToString(gcDataBase.GetParameterValue(oCmd, "tcErrorFilename"));
 					if (!String.IsNullOrWhiteSpace(tcOutFilename))
 					{
-						ftpservertransfer.WebRequestput.Serverfiledownload("", tcOutFilename, "", bllBase.getDownloadPath() + tcOutFilename, moLdclass);
-						lcerrmsg = moLdclass.gcErrormessage;
+						ftpservertransfer.WebRequestput.Serverfiledownload("", tcOutFilename, "", bllBase.getDownloadPath() + tcOutFilename, lcLdClassLib);
+						lcerrmsg = lcLdClassLib.gcErrormessage;
 						if (!String.IsNullOrWhiteSpace(lcerrmsg) && lcerrmsg.Substring(0, 2) == "NO")
 						{
-							ftpservertransfer.WebRequestput.Serverfiledownload("", tcErrorFilename, "", bllBase.getDownloadPath() + tcErrorFilename, moLdclass);
-							lcerrmsg = moLdclass.gcErrormessage;
+							ftpservertransfer.WebRequestput.Serverfiledownload("", tcErrorFilename, "", bllBase.getDownloadPath() + tcErrorFilename, lcLdClassLib);
+							lcerrmsg = lcLdClassLib.gcErrormessage;
 							if (ErrorHelper.HasError(lcerrmsg))
 								throw new Exception(lcerrmsg);
 						}
@@ -410,13 +407,13 @@ namespace DAL
 					{
 						string[] _Splitreport = OptionName.Split('|');
 						string lcTitanPath = bllBase.getDownloadPath() + _Splitreport[1] + ".xls";
-						_Titansap.Titansapexport(bllBase.getDownloadPath(), ref ldt, Reportname, moLdclass, lcTitanPath, tdEndDate);
+						_Titansap.Titansapexport(bllBase.getDownloadPath(), ref ldt, Reportname, lcLdClassLib, lcTitanPath, tdEndDate);
 					}
 					else
 					{
-						ldt = _Titansap.getFinancialstatement(tdStartDate, tdEndDate, moLdclass, 0);
+						ldt = _Titansap.getFinancialstatement(tdStartDate, tdEndDate, lcLdClassLib, 0);
 					}
-					lcerrmsg1 = moLdclass.gcErrormessage;
+					lcerrmsg1 = lcLdClassLib.gcErrormessage;
 					ControllerName = "Download/Export";
 					OptionCalled = 2945;
 					if (ErrorHelper.HasError(lcerrmsg1))
@@ -425,12 +422,12 @@ namespace DAL
 				else
 				{
 					genericfunctions.genfunction _gefunction = new genericfunctions.genfunction();
-					ldt = _gefunction.IllquidScrip(tdStartDate, tdEndDate, moLdclass);
-					lcerrmsg1 = moLdclass.gcErrormessage;
+					ldt = _gefunction.IllquidScrip(tdStartDate, tdEndDate, lcLdClassLib);
+					lcerrmsg1 = lcLdClassLib.gcErrormessage;
 					if (ErrorHelper.HasError(lcerrmsg1))
 						throw new Exception(lcerrmsg1);
 				}
-				new dalLDClassLibrary(_CurrUserObj).OptionHistory("39", ControllerName, OptionCalled, "Download/Export", "", "", 0.0, true, OptionCalled: 1);
+				new dalLDClassLibrary(lcCurrUserObj).OptionHistory("39", ControllerName, OptionCalled, "Download/Export", "", "", 0.0, true, OptionCalled: 1);
 			}
 			catch (Exception ex)
 			{
@@ -439,7 +436,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(moLdclass);
+				DBConnection.Kill(lcLdClassLib);
 				_Titansap.Dispose();
 				_Titansap = null;
 			}

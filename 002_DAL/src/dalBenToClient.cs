@@ -14,10 +14,7 @@ namespace DAL
 	public partial class dalBenToClient
 	{
 		private string gcErrormessage;
-		private Database goDatabase;
 		
-		Ldcommon.ldclasslibrary goLdclasslibrary = null;
-		private modUser myUser = null;
 		
 
 		public DataSet beneficiarytoclient(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, 
@@ -45,7 +42,7 @@ namespace DAL
 					dsds = voBentoclient.Pledgetoclient(tnDatasessionid, tnAngleselection, tdEffectivedate.Date, 
 						tdFinupto.Date, tnIgnoreamount, tnHaircut, tdTransferdate.Date, tdPayoutdate.Date, tdTodaydate.Date, 
 						tdHoldingupto.Date, tdExecutiondate.Date, tcBackend, tnDisplayledgerbalances, tnClearbalance, 
-						tnIgnorefirmnumber, tnIncludefobal, tcBranchFilter, tnProcessrequest, goLdclasslibrary, tcDpid, 
+						tnIgnorefirmnumber, tnIncludefobal, tcBranchFilter, tnProcessrequest, mClassLibrary, tcDpid, 
 						tcBencolldetails, tcGrossdetails, tnIncludemargin, tcFirmfilter, tnMarformula, lodcls, goMasterscls, 
 						tdPledgedate, tnTransfermodeclearance, tcBenidxmlfile, tnDonotSquareoff, tnShortageAcoss);
 				
@@ -54,12 +51,12 @@ namespace DAL
 						tnAngleselection, tdEffectivedate.Date, tdFinupto.Date, tnIgnoreamount, tnHaircut, tdTransferdate.Date,
 						tdPayoutdate.Date, tdTodaydate.Date, tdHoldingupto.Date, tdExecutiondate.Date, tcBendetails, tcBackend, 
 						tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tnIncludefobal, tcBranchFilter, tcStatus,
-						tnProcessrequest, goLdclasslibrary, tcDematdetails, tcDpid, tcBencolldetails, tcGrossdetails, tnIncludemargin, 
+						tnProcessrequest, mClassLibrary, tcDematdetails, tcDpid, tcBencolldetails, tcGrossdetails, tnIncludemargin, 
 						tcFirmfilter, tnMarformula, lodcls, goMasterscls, tnIsincheck, tdPledgedate, tnTransfermodeclearance, tcBenidxmlfile,
 						tnDonotSquareoff, tnShortageAcoss);
 				}
 				
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -73,7 +70,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 
 		}
@@ -103,14 +100,14 @@ namespace DAL
 					tnlosspercentage, tnProfitpercentage, tnExcludevb, tnAngleselection, tdCashpayindate, tdFopayindate, 
 					tcMainstring, tcSubstring, tlCategoryclient, tnIgnorespan, tnClearbalance, tnOssalesper, tnClearStocks,
 					tcFirmFilter, tcExchangeFilter, tcDatacriteria, tcFirmnumber, tnBalancemargin, tnProductgroup, 
-					goLdclasslibrary, tnLoginfirm, tcSeries, tnClitypeusd, tnProdtypeusd, tnBdrcodeusd, tnClicatusd, tnChargeInterest,
+					mClassLibrary, tnLoginfirm, tcSeries, tnClitypeusd, tnProdtypeusd, tnBdrcodeusd, tnClicatusd, tnChargeInterest,
 					tnCreditInterest, tdIntstartdate, tdIntenddate, tnExcludefo, tnSetoff, tcExchangecode, tnChargeabove,
 					tnIncludemargin, tdCommoditydate, tcComFirmnumber, tnSchemeper, tnDelayedpaycharges, tnDpcharges, tdDpstartdate,
 					tdDpenddate, tnBentopoolcharge, tnIntercharge, tnOffmarket, tdMarketdate, tnInpercentage, tnBothside, 
 					tnPerscriponlyonce, tcDematfilter, tnIgnoremaxlogic, tnExcludepoa, tcXmlFile, tcReqXmlfile, tlRequested,
 					tnSpanchargecode, tnFuturereceipt, tnExcludeSuspendedscrip, tdSpandate, tnIgnorePoabenefitflag, tnTransfermodeclearance,
 					tnIgnorecusaaccount, tnage, tnIgnorePOAValuation, tnDeducttodayqty);
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -124,7 +121,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 		}
 
@@ -139,25 +136,25 @@ namespace DAL
 			try
 			{
 				int lnLoginfirm = 1;
-				if(myUser.FirmNumber == "000000" || tnCusaccount) {
+				if(argCurrUser.FirmNumber == "000000" || tnCusaccount) {
 					lnLoginfirm = 50;
 				}
 				DataSet dsds = new DataSet();
 				bentoclient voBentoclient = new bentoclient();
 				if (lcOptionName == A.S829)
 				{
-					dsds = voBentoclient.Pledgetoclientbreakup(goLdclasslibrary, tcXmlFile);
+					dsds = voBentoclient.Pledgetoclientbreakup(mClassLibrary, tcXmlFile);
 				}
 				else
 				{
 					dsds = voBentoclient.bentocliformula(tdFinupto, tnIncludefobal, tdEffectivedate, tnIgnorefirmnumber, tnProductselection,
-						tnProductcode, tnClearbalance, tdHoldingupto, tnHaircut, tdPoadate, tdPayoutdate, goLdclasslibrary, tcFilepath, 
+						tnProductcode, tnClearbalance, tdHoldingupto, tnHaircut, tdPoadate, tdPayoutdate, mClassLibrary, tcFilepath, 
 						 tcXmlFile, tcReqXmlfile, tcDematdetails, tnIgnorevalfactor, tnIgnoreamount, tnStockholddr, tcFirmFilter, 
 						tlRequested, lnLoginfirm, tnExcludeMutualfund, tnPoaEffectivedate, tdPoaEffectivedate, tnIncludemargin, 
 						tnIncludecollateral, tnAddPurchasehaircut, tnExcludespanfortimes, tnOnlyFinance, tnIgnorepursales, tnValfactorfirst,
                         tnTransfermodeclearance, tdSpandate);
 				}
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -171,7 +168,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 		}
 
@@ -186,18 +183,18 @@ namespace DAL
 				bentoclient voBentoclient = new bentoclient();
 				if (tcOption == A.S830)
                 {
-					voBentoclient.SavePledgetoclient(tcXmlFile, tcReqXmlfile, goLdclasslibrary, tdExecutiondate, myUser.cLoginComputer);
+					voBentoclient.SavePledgetoclient(tcXmlFile, tcReqXmlfile, mClassLibrary, tdExecutiondate, argCurrUser.cLoginComputer);
 					lcvouchno = A.S831;
 				}
                 else
                 {
 					lcvouchno	= voBentoclient.bentocliinsert(tcExchcode, tcBooktypecode, tnSettlement, tdExecutiondate, 
-					tcReasonfortransfer, tdTransferdate, goLdclasslibrary, tcFilepath, tcXmlFile, tcClientxmlfile,
+					tcReasonfortransfer, tdTransferdate, mClassLibrary, tcFilepath, tcXmlFile, tcClientxmlfile,
 					tcAdditionalfile, out tblExtra, tcReqXmlfile);
 					lcvouchno = A.S832;
 				}
 				
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -208,7 +205,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 		}
 		

@@ -12,10 +12,8 @@ namespace DAL
     public partial class dalBeneficaryCharges
     {
         #region Variable Declarations
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database objLdccLibDB;
         private Model.modUser _currUserObj;
 
-        private Ldcommon.ldclasslibrary lasLDLibrary = null;
         #endregion
 
         #region Constructors
@@ -39,33 +37,33 @@ namespace DAL
                 string fy = CurrUserObj.FinancialYear;
                 string vcFileName = Path.GetFileName(tcOutputfile);
 
-                string lcErrorMessage = DBConnection.Initconnection(CurrUserObj, lasLDLibrary);
-                ftpservertransfer.WebRequestput.Serverfileupload("", tcOutputfile, vcFileName, lasLDLibrary);
-                lcErrorMessage = lasLDLibrary.gcErrormessage;
+                string lcErrorMessage = DBConnection.Initconnection(CurrUserObj, ldClass);
+                ftpservertransfer.WebRequestput.Serverfileupload("", tcOutputfile, vcFileName, ldClass);
+                lcErrorMessage = ldClass.gcErrormessage;
 
-                objLdccLibDB = DBConnection.GetDatabase(CurrUserObj);
+                db = DBConnection.GetDatabase(CurrUserObj);
 
                 if (OptionType == "DP")
                 {
 
-                    cmd = objLdccLibDB.GetStoredProcCommand("sps_exportworldspantoapollobeneficiarycharges");
-                    objLdccLibDB.AddInParameter(cmd, "amode", DbType.String, CurrUserObj.FirmNumber.Trim());
-                    objLdccLibDB.AddInParameter(cmd, "financialyear", DbType.String, fy);
-                    objLdccLibDB.AddInParameter(cmd, "_mfilen", DbType.String, vcFileName);
-                    objLdccLibDB.AddInParameter(cmd, "fullfilname", DbType.String, tcOutputfile);
-                    objLdccLibDB.AddInParameter(cmd, "path1", DbType.String, tcOutputlocation.DirPath);
-                    objLdccLibDB.AddInParameter(cmd, "Onlylines", DbType.Int32, 0);
-                    objLdccLibDB.ExecuteNonQuery(cmd);
+                    cmd = db.GetStoredProcCommand("sps_exportworldspantoapollobeneficiarycharges");
+                    db.AddInParameter(cmd, "amode", DbType.String, CurrUserObj.FirmNumber.Trim());
+                    db.AddInParameter(cmd, "financialyear", DbType.String, fy);
+                    db.AddInParameter(cmd, "_mfilen", DbType.String, vcFileName);
+                    db.AddInParameter(cmd, "fullfilname", DbType.String, tcOutputfile);
+                    db.AddInParameter(cmd, "path1", DbType.String, tcOutputlocation.DirPath);
+                    db.AddInParameter(cmd, "Onlylines", DbType.Int32, 0);
+                    db.ExecuteNonQuery(cmd);
                     _mResult = "ON";
                     return _mResult;
                 }
                 else if (OptionType == "SelfPosting")
                 {
-                    cmd = objLdccLibDB.GetStoredProcCommand("sps_exportworldspantoapollojv");
-                    objLdccLibDB.AddInParameter(cmd, "_mfilen", DbType.String, vcFileName);
-                    objLdccLibDB.AddInParameter(cmd, "amode", DbType.String, CurrUserObj.FirmNumber.Trim());
-                    objLdccLibDB.AddOutParameter(cmd, "OutPara", DbType.AnsiString, 500);
-                    objLdccLibDB.ExecuteNonQuery(cmd);
+                    cmd = db.GetStoredProcCommand("sps_exportworldspantoapollojv");
+                    db.AddInParameter(cmd, "_mfilen", DbType.String, vcFileName);
+                    db.AddInParameter(cmd, "amode", DbType.String, CurrUserObj.FirmNumber.Trim());
+                    db.AddOutParameter(cmd, "OutPara", DbType.AnsiString, 500);
+                    db.ExecuteNonQuery(cmd);
                     _mResult = "ON";
                     return _mResult;
                 }
@@ -88,16 +86,16 @@ namespace DAL
         {
             StringBuilder stbOutputLine = new StringBuilder();
             DataTable dtSettlement = new DataTable();
-            string gcErrorMessage = lasLDLibrary.gcErrormessage;
+            string gcErrorMessage = ldClass.gcErrormessage;
             try
             {
                 stbOutputLine.Append(Resources.ResourceHelper.NameOf(DAL.Resources.DalCommonSQLSanganak.Key_SPS_LDCCLIB_REGCHARECTER1));
                 stbOutputLine.Append(Resources.ResourceHelper.NameOf(DAL.Resources.DalCommonSQLSanganak.Key_SPS_LDCCLIB_CASHJOURNAL_IND_GENTEXT));
                 stbOutputLine.Append(Resources.ResourceHelper.NameOf(DAL.Resources.DalCommonSQLSanganak.Key_SPS_LDCCLIB_OrderbyKey));
 
-                DBConnection.Initconnection(CurrUserObj, lasLDLibrary);
+                DBConnection.Initconnection(CurrUserObj, ldClass);
                 dtSettlement = new dalLDClassLibrary(CurrUserObj).LD_DataTable(stbOutputLine.ToString());
-                gcErrorMessage = lasLDLibrary.gcErrormessage;
+                gcErrorMessage = ldClass.gcErrormessage;
 
                 if (ErrorHelper.HasError(gcErrorMessage))
                     throw new Exception(gcErrorMessage);
@@ -107,9 +105,9 @@ namespace DAL
 
                     stbOutputLine.Clear();
                     stbOutputLine.Append(Resources.ResourceHelper.NameOf(DAL.Resources.DalCommonSQLSanganak.Key_SPS_LDCCLIB_CASH_JOURNAL_REG_GENTEXT));
-                    string lcErrorMessage=DBConnection.Initconnection(CurrUserObj, lasLDLibrary);
+                    string lcErrorMessage=DBConnection.Initconnection(CurrUserObj, ldClass);
                     DataTable dtCashJournal = new dalLDClassLibrary(CurrUserObj).LD_DataTable(stbOutputLine.ToString());
-                    gcErrorMessage = lasLDLibrary.gcErrormessage;
+                    gcErrorMessage = ldClass.gcErrormessage;
                     if (ErrorHelper.HasError(gcErrorMessage))
                         throw new Exception(gcErrorMessage);
                 }
@@ -119,7 +117,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(lasLDLibrary);
+                DBConnection.Kill(ldClass);
             }
         }
 

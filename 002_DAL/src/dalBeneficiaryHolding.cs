@@ -23,7 +23,6 @@ namespace DAL
         string lcErrormessage;
         int lnErrorLine;
         Model.modUser oCurrUserObj;
-        Ldcommon.ldclasslibrary ldclassLib = null;
         string lcHistoryMethodName = string.Empty;
         string lcHistoryComments = string.Empty;
         #endregion
@@ -51,11 +50,11 @@ namespace DAL
                 beneficiaryholding.benholding benholdingobj = new beneficiaryholding.benholding();
                 // The leading 0 is a fixed argument. Filters apply only according to the matching
                 // "Entire" flags passed through.
-                loDatatable = benholdingobj.getDematholding(0, tnEntireexchange, tcExchange, tdTransactiondate, ldclassLib, tcBeneficiaryfilter, tnEntirebranch, tcBranchfilter, tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter,tdMarketdate);
+                loDatatable = benholdingobj.getDematholding(0, tnEntireexchange, tcExchange, tdTransactiondate, loLdcommon, tcBeneficiaryfilter, tnEntirebranch, tcBranchfilter, tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter,tdMarketdate);
                 // The library reports failure through gcErrormessage rather than by throwing. It
                 // is checked right after each call so that a failure stops the sequence before the
                 // next step runs.
-                lcErrormessage = ldclassLib.gcErrormessage;
+                lcErrormessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
@@ -64,7 +63,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldclassLib);
+                DBConnection.Kill(loLdcommon);
             }
         }
 
@@ -97,8 +96,8 @@ namespace DAL
                 {
                     loDatatable = new DataTable();
                     DateTime transdate = tdStartdate.AddDays(i);
-                    loDatatable = loInspectionofbooksofaccounts.benholding(ldclassLib, transdate, tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount, tnNewFormat, tcExchangecode, tcEndDate);
-                    lcErrormessage = ldclassLib.gcErrormessage;
+                    loDatatable = loInspectionofbooksofaccounts.benholding(loLdcommon, transdate, tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount, tnNewFormat, tcExchangecode, tcEndDate);
+                    lcErrormessage = loLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormessage))
                     {
                         throw new Exception(lcErrormessage);
@@ -115,8 +114,8 @@ namespace DAL
                         dr["Serial"] = Convert.ToString(++lnSerial);
                     }
 
-                    DataTable loDatatablezero = loInspectionofbooksofaccounts.benholdingzero(ldclassLib, transdate, tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount);
-                    lcErrormessage = ldclassLib.gcErrormessage;
+                    DataTable loDatatablezero = loInspectionofbooksofaccounts.benholdingzero(loLdcommon, transdate, tnPledgetminus1, tcExchangeOperation, tnIncludeOwnPoaccount);
+                    lcErrormessage = loLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormessage))
                     {
                         throw new Exception(lcErrormessage);
@@ -165,7 +164,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldclassLib);
+                DBConnection.Kill(loLdcommon);
             }
         }
         #endregion
@@ -193,16 +192,16 @@ namespace DAL
                 loInspectionObj = new Inspectionofbooksofaccounts();
                 // A new Ldcommon.ldclasslibrary is passed on each call, so no state from an earlier
                 // export is shared through it.
-                lcReturn = loInspectionObj.benfileexport(ldclassLib, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), tnOldformat, out tcCmExportFile);
-                lcErrormessage = ldclassLib.gcErrormessage;
+                lcReturn = loInspectionObj.benfileexport(loLdcommon, tcFilepath, tcxmlfilename, dtstartdate, out tcexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), tnOldformat, out tcCmExportFile);
+                lcErrormessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
                 }
 
                 //Export Zero Balance Files
-                lcReturn = loInspectionObj.benzerofileexport(ldclassLib, tcFilepath, bllBase.getDownloadPath() + "Excel1/" + lcZeroFileName + ".txt", dtstartdate, out tcZeroexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary());
-                lcErrormessage = ldclassLib.gcErrormessage;
+                lcReturn = loInspectionObj.benzerofileexport(loLdcommon, tcFilepath, bllBase.getDownloadPath() + "Excel1/" + lcZeroFileName + ".txt", dtstartdate, out tcZeroexporfile, tcOperation, tcExchangecode, new Ldcommon.ldclasslibrary());
+                lcErrormessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
@@ -211,7 +210,7 @@ namespace DAL
             }
             catch (Exception)
             {
-                lcErrormessage = ldclassLib.gcErrormessage;
+                lcErrormessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);

@@ -15,7 +15,6 @@ namespace DAL
     /// </summary>
     public partial class dalBeneficiaryIDMap : DalDispose
     {
-        Database _FirmDB;
 
        
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
@@ -23,7 +22,6 @@ namespace DAL
         private Model.modUser _CurrUserObj;
 
 
-        Ldcommon.ldclasslibrary _LDClasslibrary = null;
 
 
 

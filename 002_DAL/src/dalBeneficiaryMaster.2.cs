@@ -8,7 +8,6 @@ namespace DAL
 
     public partial class dalBeneficiaryMaster : DalDispose
     {
-        private Database db;
         private Model.modUser currUserObj;
 
 

@@ -13,11 +13,9 @@ namespace DAL
     /// <summary>Data Access Layer corresponding to poatransaction module</summary>
     public partial class dalBeneficiarydetails : DalDispose
     {
-        private Database ddbLoginDb;
         private modUser mvarCurrUserObj;
         private string mvarErrorm;
 
-        private ldclasslibrary objCurrentDbConnectivity = null;
 
         #region GetDbSection
 

@@ -11,10 +11,8 @@ namespace DAL
 {
 	public partial class dalBeneficiarydivallocation
 	{
-		private Database dbObj;
 		private string gcErrorMessage;
 		private modUser _CurrUserObj;
-		private Ldcommon.ldclasslibrary objLdclasslibrary = null;
 
 
 
@@ -47,10 +45,10 @@ namespace DAL
                 Ldmasters.ldclasslibrary loLdmasterslibrary = new Ldmasters.ldclasslibrary();
                 CorporateBenefits.DividendAllocation loDivAllocation = new CorporateBenefits.DividendAllocation();
                 if (IsNsdl)
-                    dtallocation = loDivAllocation.IpoNsdlbenfileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, objLdclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "N", tcBooktype, tcExchangeOperation, loAlderialibrary, loLdmasterslibrary); 
+                    dtallocation = loDivAllocation.IpoNsdlbenfileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, lobj_ldclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "N", tcBooktype, tcExchangeOperation, loAlderialibrary, loLdmasterslibrary); 
                 else 
-                    dtallocation = loDivAllocation.IpoCdsldp29fileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, objLdclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "N", tcBooktype, tcExchangeOperation, loAlderialibrary, loLdmasterslibrary);
-                gcErrorMessage = objLdclasslibrary.gcErrormessage;
+                    dtallocation = loDivAllocation.IpoCdsldp29fileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, lobj_ldclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "N", tcBooktype, tcExchangeOperation, loAlderialibrary, loLdmasterslibrary);
+                gcErrorMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrorMessage))
                 {
                     throw new Exception(gcErrorMessage);
@@ -68,7 +66,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(objLdclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
 
             return dtallocation;
@@ -90,8 +88,8 @@ namespace DAL
             try
             {
                 CorporateBenefits.DividendAllocation loPoaDividendAllocation = new CorporateBenefits.DividendAllocation();
-                lcXmlFile = loPoaDividendAllocation.SavePoaDivAllocation(objLdclasslibrary, tdRecorddate, tcXmlfile);
-                gcErrorMessage = objLdclasslibrary.gcErrormessage;
+                lcXmlFile = loPoaDividendAllocation.SavePoaDivAllocation(lobj_ldclasslibrary, tdRecorddate, tcXmlfile);
+                gcErrorMessage = lobj_ldclasslibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(gcErrorMessage))
                 {
@@ -109,7 +107,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(objLdclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
 
         }

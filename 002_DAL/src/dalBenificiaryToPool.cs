@@ -11,10 +11,8 @@ namespace DAL
 {
     public partial class dalBenificiaryToPool
     {
-        private Database dbconn;
         private string errorMsg;
         private Model.modUser currUserObj;
-        Ldcommon.ldclasslibrary ldflibrary = null;
         private List<Model.GetBeneficiaryToPool> lsBenToPoolList = new List<Model.GetBeneficiaryToPool>();
         private static string EscapeSqlValue(string value)
         {
@@ -34,9 +32,9 @@ namespace DAL
                 Ldmasters.ldclasslibrary lMaster = new Ldmasters.ldclasslibrary();
                 tblDataSet = oInst.Bentopoolinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter, tcDematsettlementfilter, tdHoldingupto, tcDpid,
                     tnProductpickup, tnNotionalentries, tcDepository, tcFilepath, tdTransactiondate.Date, tcTransfercritieria, CurrUserObj.FirmNumber, tdExecutiondate.Date,
-                     ldflibrary, ClientCategory, lAddon, lMaster, out tblInstruction, tnIgnoreSpanclient, tnOfferforbuy, tcScripcode, tcExchangecode, tcBooktypecode, tnSettlement,tnIgnorePledgeqty,tdPledgedate, tnCusaaccount);
+                     clsInitLibrary, ClientCategory, lAddon, lMaster, out tblInstruction, tnIgnoreSpanclient, tnOfferforbuy, tcScripcode, tcExchangecode, tcBooktypecode, tnSettlement,tnIgnorePledgeqty,tdPledgedate, tnCusaaccount);
                 DALHelper.DataSetToXml(@"\bentopooltransfer\beneficiarypool.xml", tblDataSet);
-                errorMsg = ldflibrary.gcErrormessage;
+                errorMsg = clsInitLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMsg))
                 {
                     throw new Exception(errorMsg);
@@ -50,7 +48,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldflibrary);
+                DBConnection.Kill(clsInitLibrary);
             }
         }
 
@@ -67,9 +65,9 @@ namespace DAL
                 DataTable tblBentopoolExport = new DataTable();
                 tcNseXmlfile = tcNseXmlfile + ".xml";
                 tblBentopoolExport = oInst.Export(CurrUserObj.FirmNumber, tcCertificatesubject, tcDpcode, tnDirectexport, tndatasessionid, tcFilepath, tcBseXmlfile, tcBentopoolXmlfile,
-                    tdExecutiondate.Date, tcOperation, tcTransfercriteria, tnEdpmversion, ldflibrary, tnSpeedeexport, LilRakshak, tnPrefixformat, tcTransferreasoncode,
+                    tdExecutiondate.Date, tcOperation, tcTransfercriteria, tnEdpmversion, clsInitLibrary, tnSpeedeexport, LilRakshak, tnPrefixformat, tcTransferreasoncode,
                     tcTransferreason, tnPhysicaltransfer, tnOfferforbuy, tnCusaaccount, tcNseXmlfile, tnEasiformat);
-                errorMsg = ldflibrary.gcErrormessage;
+                errorMsg = clsInitLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(errorMsg))
                     throw new Exception(errorMsg);
                 if (tblBentopoolExport == null || tblBentopoolExport.Rows.Count == 0)
@@ -78,7 +76,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldflibrary);
+                DBConnection.Kill(clsInitLibrary);
             }
         }
         /*End of Delivery Position*/

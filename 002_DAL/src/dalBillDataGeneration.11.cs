@@ -12,8 +12,6 @@ namespace DAL
     public partial class dalBillDataGeneration : DalDispose
     {
         #region "Declaration"
-        Database DBEnterprise;
-        private Ldcommon.ldclasslibrary objLDCommon = null;
         #endregion
 
         #region "Constructor"

@@ -14,8 +14,6 @@ namespace DAL
     public partial class dalBillFinancialDataCheck : DalDispose
     {
         string lcErrorMessage;
-        private ldclasslibrary ld = null;
-        private modUser currUser = null;
 
 
     }

@@ -18,7 +18,6 @@ namespace DAL
 
     public partial class dalBonusallocation
     {
-        private Database db;
         private String gcErrormessage;
         private Model.modUser moUserObj;
         /// <summary>
@@ -26,7 +25,6 @@ namespace DAL
         /// this instance. Every query here is scoped to its gcFirmnumber, and every allocation call
         /// reports errors through it.
         /// </summary>
-        Ldcommon.ldclasslibrary ldclibrary = null;
 
 
 
@@ -76,11 +74,11 @@ namespace DAL
                 // calculation.
                 if (strOption == "SPLITS")
                 {
-                    dtDividendallocation = loDividendallocation.getSplitshares(ldclibrary, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tnAvoidfraction, tlPoastock, tlOnlyPOA);
+                    dtDividendallocation = loDividendallocation.getSplitshares(_ldclass, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tnAvoidfraction, tlPoastock, tlOnlyPOA);
                 }
                 else if (!tblAllocatebyqty)
                 {
-                    dtDividendallocation = loDividendallocation.getBonusallocation(ldclibrary, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tlPoastock, tnPoolaccount, tdStartdate, tdEnddate, tlOnlyPOA, tnAngleselection);
+                    dtDividendallocation = loDividendallocation.getBonusallocation(_ldclass, 0, tcExchange, tcBooktypecode, tnSettlement, tcscripcode, tnStartratio, tnEndration, tdUptodt, tcxmlFilename, new Ldcommon.ldclasslibrary(), tlPoastock, tnPoolaccount, tdStartdate, tdEnddate, tlOnlyPOA, tnAngleselection);
                 }
                 else
                 {
@@ -90,13 +88,13 @@ namespace DAL
                     // not passed.
                     CorporateBenefits.DividendAllocation loBnsallocation = new CorporateBenefits.DividendAllocation();
 
-                    dtDividendallocation = loBnsallocation.getBeneficiaryDivAllocation(ldclibrary, tcscripcode, tdUptodt, Convert.ToDouble(tnStartratio), 0, tcxmlFilename, tblAllocatebyqty, tnAngleselection);
+                    dtDividendallocation = loBnsallocation.getBeneficiaryDivAllocation(_ldclass, tcscripcode, tdUptodt, Convert.ToDouble(tnStartratio), 0, tcxmlFilename, tblAllocatebyqty, tnAngleselection);
                 }
 
-                // The called library reports failure by setting gcErrormessage on ldclibrary. The
+                // The called library reports failure by setting gcErrormessage on _ldclass. The
                 // message is read after the call and raised as an exception so it reaches the
                 // caller.
-                gcErrormessage = ldclibrary.gcErrormessage;
+                gcErrormessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                 {
                     throw new Exception(gcErrormessage);
@@ -108,7 +106,7 @@ namespace DAL
             {
                 // Kill runs in finally, so it happens both on success and when the error check
                 // throws.
-                DBConnection.Kill(ldclibrary);
+                DBConnection.Kill(_ldclass);
             }
         }
         #endregion GET REGULAR BONUSALLOCATION
@@ -133,16 +131,16 @@ namespace DAL
                 // branch.
                 if (strOption == "SPLITS")
                 {
-                    lctranno = loBonsAlloc.SaveSplitshares(ldclibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdTransactiondate, tdDematdate, tcTranBooktypecode, tcNewScripcode, tcNewScripname, tcNewIsincode, tcFilepath, tcXmlFile, tlPOAStock, tlOnlypoa, new Ldcommon.ldclasslibrary(), tcPOABooktypecode);
+                    lctranno = loBonsAlloc.SaveSplitshares(_ldclass, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdTransactiondate, tdDematdate, tcTranBooktypecode, tcNewScripcode, tcNewScripname, tcNewIsincode, tcFilepath, tcXmlFile, tlPOAStock, tlOnlypoa, new Ldcommon.ldclasslibrary(), tcPOABooktypecode);
                 }
                 else
                 {
                     // tnBonusRate, the quantity flag, the clearing exchange, book type and
                     // settlement, and the entry date reach only the bonus save.
-                    lctranno = loBonsAlloc.SaveBonusallocation(ldclibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdDematdate, tcTranBooktypecode, tcFilepath, tcXmlFile, tnBonusRate, tlAllocateasperqty, new Ldcommon.ldclasslibrary(), tlPOAStock, strOption == "SECURITIES TAKEN BY DEPOSITORY" ? true : false, tlOnlypoa, tcPOABooktypecode, tcClearexchcode, tcClearbooktypecode, tnClearSettlement, tdEntrydate);
+                    lctranno = loBonsAlloc.SaveBonusallocation(_ldclass, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tdDematdate, tcTranBooktypecode, tcFilepath, tcXmlFile, tnBonusRate, tlAllocateasperqty, new Ldcommon.ldclasslibrary(), tlPOAStock, strOption == "SECURITIES TAKEN BY DEPOSITORY" ? true : false, tlOnlypoa, tcPOABooktypecode, tcClearexchcode, tcClearbooktypecode, tnClearSettlement, tdEntrydate);
                 }
 
-                gcErrormessage = ldclibrary.gcErrormessage;
+                gcErrormessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                 {
                     throw new Exception(gcErrormessage);
@@ -152,7 +150,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldclibrary);
+                DBConnection.Kill(_ldclass);
             }
         }
 
@@ -175,19 +173,19 @@ namespace DAL
                 // export path reaches SaveScripdemerge as lcFromEachTran. When there are none,
                 // lcFromEachTran is null, and geteachTran has already set gcErrormessage and
                 // closed the connection.
-                string lcFromEachTran = geteachTran(tcScripcode, ldclibrary, tdUpdate);
+                string lcFromEachTran = geteachTran(tcScripcode, _ldclass, tdUpdate);
                 string lc_scripsql = string.Empty;
                 DataTable loDtscrip = new DataTable();
                 lc_scripsql = " Select *  " +
                          " from Eqmastter es, Scriptable sc , userfirms where  " +
                          " es.scripcode=sc.scripcode and sc.F_Companycode = userfirms.companycode  " +
-                         " and sc.scripcode='" + EscapeSqlValue(tcScripcode) + "' and userfirms.firmnumber=" + ldclibrary.gcFirmnumber + @" ";
+                         " and sc.scripcode='" + EscapeSqlValue(tcScripcode) + "' and userfirms.firmnumber=" + _ldclass.gcFirmnumber + @" ";
 
                 // If geteachTran closed gcConn, Fill opens the connection for this query and
                 // closes it again, because a DataAdapter restores the connection state it found.
                 // The adapter is stored on the shared library object, replacing any earlier one.
-                ldclibrary.moDataadapter = new OracleDataAdapter(lc_scripsql, ldclibrary.gcConn);
-                ldclibrary.moDataadapter.Fill(loDtscrip);
+                _ldclass.moDataadapter = new OracleDataAdapter(lc_scripsql, _ldclass.gcConn);
+                _ldclass.moDataadapter.Fill(loDtscrip);
                 string lcFilepath = string.Empty;
                 // FILEPATH is read from the first matching row only. When the scrip is not found,
                 // lcFilepath stays empty and is still passed to the save.
@@ -199,8 +197,8 @@ namespace DAL
                 }
 
                 CorporateBenefits.DividendAllocation loBonsAlloc = new CorporateBenefits.DividendAllocation();
-                tcTran_no = loBonsAlloc.SaveScripdemerge(ldclibrary, tdUpdate, tcExchcode, tcBooktypecode, tcTranBooktypecode, tnSettlement, tcScripcode, tcFilepath, tcDemergefile, tnMaincompanyclose, new Ldcommon.ldclasslibrary(), tcPOABooktypecode, tlPoastock, tdEntrydate, tcNewscripfile, lcFromEachTran, lcFilepath);
-                gcErrormessage = ldclibrary.gcErrormessage;
+                tcTran_no = loBonsAlloc.SaveScripdemerge(_ldclass, tdUpdate, tcExchcode, tcBooktypecode, tcTranBooktypecode, tnSettlement, tcScripcode, tcFilepath, tcDemergefile, tnMaincompanyclose, new Ldcommon.ldclasslibrary(), tcPOABooktypecode, tlPoastock, tdEntrydate, tcNewscripfile, lcFromEachTran, lcFilepath);
+                gcErrormessage = _ldclass.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                 {
                     throw new Exception(gcErrormessage);
@@ -209,7 +207,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldclibrary);
+                DBConnection.Kill(_ldclass);
             }
         }
 

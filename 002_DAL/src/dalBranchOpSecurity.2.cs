@@ -20,12 +20,12 @@ namespace DAL
         ldclasslibrary oldclasslibrary = null;
         private modUser m_currUser = null;
         #region Constructor
-        public dalBranchOpSecurity(modUser currUser)
+        public dalBranchOpSecurity(modUser m_currUser)
         {
             oldclasslibrary = new ldclasslibrary();
-            m_currUser = currUser;
+            m_currUser = m_currUser;
             db = DBHelper.GetDatabase(m_currUser);
-            string connectionString = DBConnection.Initconnection(currUser, oldclasslibrary);
+            string connectionString = DBConnection.Initconnection(m_currUser, oldclasslibrary);
         }
         #endregion
 

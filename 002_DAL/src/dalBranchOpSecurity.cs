@@ -12,16 +12,13 @@ namespace DAL
 {
     /// <summary>
     /// Data access for branch and operator security. Read methods scope their rows to
-    /// currUser.FirmNumber and pass exceptions to the caller. The save methods return "Passed" on
+    /// m_currUser.FirmNumber and pass exceptions to the caller. The save methods return "Passed" on
     /// success or the exception message on failure.
     /// </summary>
     public partial class dalBranchOpSecurity
     {
-        private Database _objDatabase;
         private string lcQuery;
-        private Ldcommon.ldclasslibrary objClass = null;
         //common parameter
-        private modUser currUser = null;
 
 
      /// <summary>
@@ -53,7 +50,7 @@ namespace DAL
               string scompName = "BranchOpSecurity";
               // Even this read records an option-history entry, so each call to load the machine
               // list is logged.
-              new dalLDClassLibrary(this.currUser).OptionHistory(scompName, sProcToRun, 849, "optionchange", "", "", 0, true);
+              new dalLDClassLibrary(this.m_currUser).OptionHistory(scompName, sProcToRun, 849, "optionchange", "", "", 0, true);
 
 
              lcquery = "select cfirmnumber,cmachinename,pasted,notes,logincreatedby,cbiosvendor,cbiosversion,ebatch_id,"
@@ -63,7 +60,7 @@ namespace DAL
               + "cnetworkcarddescription,vpnlogin,cvpnlogin,last_conn,tbiosdate,cdrompresent,dealer,drivecapacity,family,"
               + "introducer,largediskspace,lddiet,logicaldrivecapacity,memorysize,osbuild,ostype,osversion,processorspeed,"
               + "relationshipcode,subfamily,subho,teamleader,form_user,standardversion"
-              + " from ldmobile WHERE ( entire_branch<> 'YES' or entire_branch is null) and CFIRMNUMBER='" + QuoteSql(currUser.FirmNumber) + "'";
+              + " from ldmobile WHERE ( entire_branch<> 'YES' or entire_branch is null) and CFIRMNUMBER='" + QuoteSql(m_currUser.FirmNumber) + "'";
              lcquery = lcquery + " and logincreatedby='" + QuoteSql(lcOperator) + "'";
 
              
@@ -71,12 +68,12 @@ namespace DAL
              oPara[0] = lcquery;
 
              lcquery = DBHelper.QueryCreator(oPara);
-             vObjCommand = _objDatabase.GetSqlStringCommand(lcquery);
+             vObjCommand = db.GetSqlStringCommand(lcquery);
 
              if (DBHelper.CommandObject != "")
                  DBHelper.AddCursor(ref vObjCommand, DBHelper.CommandObject);
 
-             loDsResult = _objDatabase.ExecuteDataSet(vObjCommand);
+             loDsResult = db.ExecuteDataSet(vObjCommand);
          }
          finally
          {
@@ -141,17 +138,17 @@ namespace DAL
          string tcBrokString)
      {
 		string lcResult = null;
-       _objDatabase = DBHelper.GetDatabase(this.currUser);
+       db = DBHelper.GetDatabase(this.m_currUser);
        DbCommand objCommand = null;
        // The caller's tcLogincreatedby is always replaced with the signed-in user's name, both in
        // the log and in SP_LOGINCREATEDBY.
-       tcLogincreatedby = currUser.UserName;
+       tcLogincreatedby = m_currUser.UserName;
 
        try
        {
            string sProcToRun = "LDadmLogApps";
            string scompName = "BranchOpSecurity";
-           new dalLDClassLibrary(this.currUser).OptionHistory(scompName, sProcToRun, 849, "optionchange", "", "", 0, true);
+           new dalLDClassLibrary(this.m_currUser).OptionHistory(scompName, sProcToRun, 849, "optionchange", "", "", 0, true);
            // The file is opened in append mode under the application base directory and created if
            // it is absent, so every call adds another block of lines. The log is written before
            // the procedure runs, so calls that later fail still leave an entry. If the file cannot
@@ -180,27 +177,27 @@ namespace DAL
            }
            // Parameter names must match those declared by PRCSAVEUSERCONFIGURE. Values are bound
            // as parameters, so QuoteSql is not used here.
-           objCommand = _objDatabase.GetStoredProcCommand("PRCSAVEUSERCONFIGURE");
-           // The firm sent to the procedure is tcFirmFilter, not currUser.FirmNumber. Only the
+           objCommand = db.GetStoredProcCommand("PRCSAVEUSERCONFIGURE");
+           // The firm sent to the procedure is tcFirmFilter, not m_currUser.FirmNumber. Only the
            // parameters added below reach the procedure.
-           _objDatabase.AddInParameter(objCommand, "SP_FIRMNUMBER", DbType.String, tcFirmFilter);
-           _objDatabase.AddInParameter(objCommand, "SP_OPERATOR", DbType.String, tcOperator);
-           _objDatabase.AddInParameter(objCommand, "SP_ACCOUNTCODEPREFIX", DbType.String, tcAccountcodeprefix);
-           _objDatabase.AddInParameter(objCommand, "SP_ALLOWLDLOGIN", DbType.Int32, tnAllowldlogin);
-           _objDatabase.AddInParameter(objCommand, "SP_COMPUTERNAME", DbType.String, tcComputername);
-           _objDatabase.AddInParameter(objCommand, "SP_FILEEXTENSION", DbType.String, tcFileextension);
-           _objDatabase.AddInParameter(objCommand, "SP_IPADDRESS", DbType.String, tcIpaddress);
-           _objDatabase.AddInParameter(objCommand, "SP_IPFILTER", DbType.Int32, tnIpfilter);
-           _objDatabase.AddInParameter(objCommand, "SP_LOGINCREATEDBY", DbType.String, tcLogincreatedby);
-           _objDatabase.AddInParameter(objCommand, "SP_MACADDRESS", DbType.String, tcMacaddress);
-           _objDatabase.AddInParameter(objCommand, "SP_VPNLOGIN", DbType.Int32, tnVpnLogin);
-           _objDatabase.AddInParameter(objCommand, "SP_CVPNLOGIN", DbType.String, tcVpnLogin);
-           _objDatabase.AddInParameter(objCommand, "SP_STANDARDVERSION", DbType.Int32, tnStandardversion);
-           _objDatabase.AddInParameter(objCommand, "SP_SOFTWARE_TYPE", DbType.String, tcSoftwareType);
-           _objDatabase.AddInParameter(objCommand, "SP_STRING", DbType.String, tcString);
-           _objDatabase.AddInParameter(objCommand, "SP_BROKSTRING", DbType.String, tcBrokString);
-           _objDatabase.AddInParameter(objCommand, "SP_SUBHO", DbType.Int32, tnSubho);
-           int lcresult = _objDatabase.ExecuteNonQuery(objCommand);
+           db.AddInParameter(objCommand, "SP_FIRMNUMBER", DbType.String, tcFirmFilter);
+           db.AddInParameter(objCommand, "SP_OPERATOR", DbType.String, tcOperator);
+           db.AddInParameter(objCommand, "SP_ACCOUNTCODEPREFIX", DbType.String, tcAccountcodeprefix);
+           db.AddInParameter(objCommand, "SP_ALLOWLDLOGIN", DbType.Int32, tnAllowldlogin);
+           db.AddInParameter(objCommand, "SP_COMPUTERNAME", DbType.String, tcComputername);
+           db.AddInParameter(objCommand, "SP_FILEEXTENSION", DbType.String, tcFileextension);
+           db.AddInParameter(objCommand, "SP_IPADDRESS", DbType.String, tcIpaddress);
+           db.AddInParameter(objCommand, "SP_IPFILTER", DbType.Int32, tnIpfilter);
+           db.AddInParameter(objCommand, "SP_LOGINCREATEDBY", DbType.String, tcLogincreatedby);
+           db.AddInParameter(objCommand, "SP_MACADDRESS", DbType.String, tcMacaddress);
+           db.AddInParameter(objCommand, "SP_VPNLOGIN", DbType.Int32, tnVpnLogin);
+           db.AddInParameter(objCommand, "SP_CVPNLOGIN", DbType.String, tcVpnLogin);
+           db.AddInParameter(objCommand, "SP_STANDARDVERSION", DbType.Int32, tnStandardversion);
+           db.AddInParameter(objCommand, "SP_SOFTWARE_TYPE", DbType.String, tcSoftwareType);
+           db.AddInParameter(objCommand, "SP_STRING", DbType.String, tcString);
+           db.AddInParameter(objCommand, "SP_BROKSTRING", DbType.String, tcBrokString);
+           db.AddInParameter(objCommand, "SP_SUBHO", DbType.Int32, tnSubho);
+           int lcresult = db.ExecuteNonQuery(objCommand);
            lcResult = "Passed";
        }
        catch (Exception ex)

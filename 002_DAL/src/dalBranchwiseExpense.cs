@@ -15,7 +15,6 @@ namespace DAL
         private modUser mvarCurrUserObj;
         private string mvarErrorm;
 
-        private ldclasslibrary objCurrentDbConnectivity = null;
 
         #region Created Objects
 

@@ -12,7 +12,6 @@ namespace DAL
     {
 
         private string _gcErrormessage = null;
-        Ldcommon.ldclasslibrary objProc = null;
 
 
         #region AB Financial Information

@@ -14,13 +14,10 @@ namespace DAL
     {
         #region "Variable Declaration Block"
 
-        private Database _mdDatabase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private modUser _mcCurrUserObj;
-        private DateTime _mdToday;
         private string cErr;
         string lcErrMsg = string.Empty;
-        private ldclasslibrary cldc = null;
         private string StrQry = string.Empty;
         private DataTable dt = new DataTable();
         DbCommand cmd = null;

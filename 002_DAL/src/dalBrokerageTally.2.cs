@@ -23,7 +23,6 @@ namespace DAL
     {
         #region "Fields"
         private Database Gcmd;
-        Ldcommon.ldclasslibrary oLDClassLibrary = null;
         #endregion
         #region "Constructor"
 
@@ -82,12 +81,12 @@ namespace DAL
             {
                 Obligation.Exchangeobligation Exchangeobligation = new Obligation.Exchangeobligation();
                 DataTable Futuresobligation = new DataTable();
-                Futuresobligation = Exchangeobligation.Futuresobligation(lcExch, tdStartDate, tdEndDate, oLDClassLibrary, lcExchOperation, tnAngleSelection);
-                string errMessage = oLDClassLibrary.gcErrormessage;
+                Futuresobligation = Exchangeobligation.Futuresobligation(lcExch, tdStartDate, tdEndDate, ldcommon, lcExchOperation, tnAngleSelection);
+                string errMessage = ldcommon.gcErrormessage;
                 if ((ErrorHelper.HasError(errMessage))) { throw new Exception(errMessage); }
                 return Futuresobligation;
             }
-            finally { DAL.DBConnection.Kill(oLDClassLibrary); }
+            finally { DAL.DBConnection.Kill(ldcommon); }
         }
 
         public DataSet getExchObligationData(List<string> loExchange, List<string> loSegmentPermitted, List<string> loExchangeOperation, DateTime tdStartDate, DateTime tdEndDate, int tnIncludeCustodian, out DataSet ResultdataSet_2, int tnTransactiontype,List<string> WapOperation = null)
@@ -107,7 +106,7 @@ namespace DAL
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("1094", "PARAS. NSEFO Obligation Start Date : " + tdStartDate.ToString("dd/MM/yyyy") + ", End Date : " + tdEndDate.ToString("dd/MM/yyyy"), 2336, "NA");
                 for (int Index = 0; Index <= (loExchange.Count) - 1; Index++)
                 {
-                    string initconn = DAL.DBConnection.Initconnection(_CurrentUser, oLDClassLibrary);
+                    string initconn = DAL.DBConnection.Initconnection(_CurrentUser, ldcommon);
                     // These are reset for every exchange so that an exchange that fills nothing
                     // does not add the previous exchange's table again.
                     ResultdataSet_1 = new DataTable();
@@ -180,8 +179,8 @@ namespace DAL
                         if (lcExchangeOperation == "FO" && lcWapOperation == "run")
                         {
                          //Fill Obligation / NSE_FO/ MCX_FO
-                            ResultdataSet_1 = Exchangeobligation.bsemfobligation(lcExchange, tdStartDate, tdEndDate, oLDClassLibrary);
-                            string errMessage = oLDClassLibrary.gcErrormessage;
+                            ResultdataSet_1 = Exchangeobligation.bsemfobligation(lcExchange, tdStartDate, tdEndDate, ldcommon);
+                            string errMessage = ldcommon.gcErrormessage;
                             if ((ErrorHelper.HasError(errMessage))) throw new Exception(errMessage);
 
 
@@ -189,8 +188,8 @@ namespace DAL
                         else if (lcExchangeOperation == "FO")
                         {
                             //Fill Obligation / NSE_FO/ MCX_FO
-                            ResultdataSet_1 = Exchangeobligation.Bseobligation(lcExchange, tdStartDate, tdEndDate, oLDClassLibrary);
-                            string errMessage = oLDClassLibrary.gcErrormessage;
+                            ResultdataSet_1 = Exchangeobligation.Bseobligation(lcExchange, tdStartDate, tdEndDate, ldcommon);
+                            string errMessage = ldcommon.gcErrormessage;
                             if ((ErrorHelper.HasError(errMessage))) throw new Exception(errMessage);
 
 
@@ -198,8 +197,8 @@ namespace DAL
                         }
                         else if (lcExchangeOperation == "CM")
                         {
-                            ResultdataSet_1 = Exchangeobligation.Nseobligation(lcExchange, tdStartDate, tdEndDate, oLDClassLibrary, tnIncludeCustodian,tnTransactiontype);
-                            string errMessage = oLDClassLibrary.gcErrormessage;
+                            ResultdataSet_1 = Exchangeobligation.Nseobligation(lcExchange, tdStartDate, tdEndDate, ldcommon, tnIncludeCustodian,tnTransactiontype);
+                            string errMessage = ldcommon.gcErrormessage;
                             if ((ErrorHelper.HasError(errMessage))) throw new Exception(errMessage);
 
                         }
@@ -223,7 +222,7 @@ namespace DAL
                 }
                 return dataSet;
             }
-            finally { DAL.DBConnection.Kill(oLDClassLibrary); }
+            finally { DAL.DBConnection.Kill(ldcommon); }
         }
         #endregion
     }

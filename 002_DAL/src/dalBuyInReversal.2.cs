@@ -20,10 +20,8 @@ namespace DAL
 
         #region Declaration
 
-        private Database dbLD;
 
         string strMessage;
-        Ldcommon.ldclasslibrary ObjLdctlib = null;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Model.modUser _CurrUserObj;
 

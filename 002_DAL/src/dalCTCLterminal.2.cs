@@ -20,9 +20,7 @@ namespace DAL
     /// </summary>
     public partial class dalCTCLterminal : DalDispose
     {
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database moDatabase;
         string gcSqlString;
-        Ldcommon.ldclasslibrary loldclasslibrary = null;
 
 
 

@@ -11,8 +11,6 @@ namespace DAL
 {
     public partial class dalCarryForwardBrokerage : DalDispose
     {
-        private Database _currDB;
-        Ldcommon.ldclasslibrary ldclib = null;
 
 
 

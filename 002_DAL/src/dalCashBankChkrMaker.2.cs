@@ -14,7 +14,6 @@ namespace DAL
         #region Declarations
 
         private string lcResultString;
-        Ldcommon.ldclasslibrary theSystemdatalibrary = null;
 
         #endregion Declarations
 

@@ -15,7 +15,6 @@ namespace DAL
     {
         #region Member variables
         private string errstr;
-        Ldcommon.ldclasslibrary objldclass = null;
         #endregion
 
         #region constructor

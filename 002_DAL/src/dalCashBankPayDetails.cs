@@ -16,9 +16,7 @@ namespace DAL
     {
         #region Variable Declaration
 
-        private Database _ldDatabase;
         private Model.modUser _currUserObj;
-        Ldcommon.ldclasslibrary objLdCommon = null;
        
         #endregion
 

@@ -10,7 +10,6 @@ namespace DAL
         private Database mdatabase;
         private Model.modUser oCurrUserLocal;
         private String lcErrmsg;
-        private ldclasslibrary oEmpLibObj = null;
        
 
 

@@ -19,11 +19,9 @@ namespace DAL
 {
     public partial class dalCashCollaterals: DalDispose
     {
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database db;
 
         private Model.modUser secCurrUserObj;
         private string psErrGen;
-        private Ldcommon.ldclasslibrary dbLdCommon = null;
 
     }
 }

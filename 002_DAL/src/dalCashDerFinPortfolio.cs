@@ -13,8 +13,6 @@ namespace DAL
     /// </summary>
     public partial class dalCashDerFinPortfolio
     {
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database db;
-        Ldcommon.ldclasslibrary objAldeRia = null;
 
 
 

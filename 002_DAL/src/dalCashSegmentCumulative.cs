@@ -21,12 +21,10 @@ namespace DAL
         /// Database handle resolved for the current user. The report methods here go through the
         /// library session instead.
         /// </summary>
-        Microsoft.Practices.EnterpriseLibrary.Data.Database _Database;
         /// <summary>
         /// Session and error carrier shared with every library call. Libraries report failures
         /// through its gcErrormessage rather than by throwing.
         /// </summary>
-        Ldcommon.ldclasslibrary iLdcommonresult = null;
 
         /// <summary>
         /// Option-history labels shared by getCashSegmentCumulative, getPortfolioposition and
@@ -125,7 +123,7 @@ namespace DAL
                                                 tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                 tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                                 tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
+                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
                         }
                         else
                         {
@@ -134,7 +132,7 @@ namespace DAL
                                                 tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                 tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                                 tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
+                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
                         }
                     }
                     else if (OptionType == CustomResources.UCASHCUMULATIVEMULTIMARKET)
@@ -146,7 +144,7 @@ namespace DAL
                             tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                             tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                             tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                            tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
+                            tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
                             );
                     }
                     else if (OptionType == CustomResources.UCASHCUMULATIVEBSENSE || OptionType == CustomResources.UCASHCUMULATIVEBSENSECM)
@@ -168,7 +166,7 @@ namespace DAL
                                                     tnEntireExchange, tcEXchangeCode, tnEntirebooktype,
                                                     tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                     tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
-                                                    tcClientfilter, tcSubstring, tchavingfilter, iLdcommonresult, tcFirmFilter, o_Addon, tnMarkethistory, tdMarketdate, isGroupByScrip, tcProductfilter, 0);
+                                                    tcClientfilter, tcSubstring, tchavingfilter, objLDCommon, tcFirmFilter, o_Addon, tnMarkethistory, tdMarketdate, isGroupByScrip, tcProductfilter, 0);
                         }
                         else
                         {
@@ -177,7 +175,7 @@ namespace DAL
                                                     tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                     tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                                     tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                                    tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
+                                                    tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
                                                     );
                         }
                         // Both BSE/NSE paths write the result to Portfoliodetails.xml, even when
@@ -192,12 +190,12 @@ namespace DAL
                                         tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                         tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                         tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                        tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
+                                        tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
                                         );
                     }
 
                 //========Individual Reports Code Ends Here=========
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                string vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 // Checked after the library call so a library failure surfaces as an exception
                 // with its own message. The finally block still ends the session.
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
@@ -408,7 +406,7 @@ namespace DAL
             finally
             {
                 // Runs on every exit, including the error throw above.
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
 
 
@@ -462,7 +460,7 @@ namespace DAL
                     tnEntireExchange, tcEXchangeCode, tnEntirebooktype,
                     tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                     tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
-                    tcClientfilter, tcSubstring, tchavingfilter, iLdcommonresult, tcFirmFilter, o_AldeRia, tnMarkethistory, tdMarketdate, IsSpecificScrip, tcProductfilter, tnShowpendingtrades);
+                    tcClientfilter, tcSubstring, tchavingfilter, objLDCommon, tcFirmFilter, o_AldeRia, tnMarkethistory, tdMarketdate, IsSpecificScrip, tcProductfilter, tnShowpendingtrades);
 
                 string vcLogFile = "c:/tlog/costbasis.txt";
                 // Holds 21 placeholders, {0} to {20}, for the 21 arguments below. Adding an
@@ -475,7 +473,7 @@ namespace DAL
                     tcClientfilter, tcSubstring, tchavingfilter, tcFirmFilter, tnMarkethistory, tdMarketdate,
                     IsSpecificScrip, tcProductfilter, tnShowpendingtrades));
 
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                var vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
                 {
                     throw new Exception(vcNEWAErrormessage);
@@ -584,7 +582,7 @@ namespace DAL
             {
                 // Ends the session after the report, even when angle 1002 skipped the history
                 // entry.
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
         }
         #endregion
@@ -652,10 +650,10 @@ namespace DAL
                         tlIgnorebroughtforward,
                         tcClientfilter,
                         tcFirmFilter,
-                        iLdcommonresult,
+                        objLDCommon,
                         tcProductfilter, tcScripFilter, oLdAdd, CashTransactionType
                         );
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                var vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
                 {
                     throw new Exception(vcNEWAErrormessage);
@@ -746,7 +744,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
         }
         #endregion
@@ -815,9 +813,9 @@ namespace DAL
             // The DataTable created above is replaced by the library result.
             _DTResult = AldeRia.getBillsummaryInformation(tnEntireexchange, tcExchangecode, tnEntirebooktype,
                                                        tcBooktypecode, tnStartvallan, tnEndvallan, angleSelection,
-                                                        0, CommonConstants.UCASHLINE, String.Empty, MainString, iLdcommonresult, tdStartDate, tdEndDate);
+                                                        0, CommonConstants.UCASHLINE, String.Empty, MainString, objLDCommon, tdStartDate, tdEndDate);
             // Rethrows the library error. History recorded above stays recorded.
-            var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+            var vcNEWAErrormessage = objLDCommon.gcErrormessage;
             if (ErrorHelper.HasError(vcNEWAErrormessage))
             {
                 throw new Exception(vcNEWAErrormessage);
@@ -861,7 +859,7 @@ namespace DAL
                     vnShowno = 1006;
                     dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
                     oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, string.Empty, tnMarkethistory, tdMarketdate, tcFirmfilter, iLdcommonresult, o_Addon, tcClientfilter, string.Empty, string.Empty, string.Empty, string.Empty);
+                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, string.Empty, tnMarkethistory, tdMarketdate, tcFirmfilter, objLDCommon, o_Addon, tcClientfilter, string.Empty, string.Empty, string.Empty, string.Empty);
 
                 }
                 else
@@ -880,10 +878,10 @@ namespace DAL
                     vnShowno = 889;
                     dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
                     oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, tcClientfilter, tnMarkethistory, tdMarketdate, tcFirmfilter, iLdcommonresult, o_Addon, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, tcClientfilter, tnMarkethistory, tdMarketdate, tcFirmfilter, objLDCommon, o_Addon, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
 
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                var vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
                 {
                     throw new Exception(vcNEWAErrormessage);
@@ -902,7 +900,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
 
         }
@@ -934,20 +932,20 @@ namespace DAL
                     // BSE/NSE with charges uses the front-end export, matching the
                     // ftfrontendportfolio fetch in getCashSegmentCumulative.
                     if (OptionType == CustomResources.UCASHCUMULATIVEBSENSECM)
-                        portfolioDetailTable = o_schil.ftfrontendPortfolioexport(iLdcommonresult, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
+                        portfolioDetailTable = o_schil.ftfrontendPortfolioexport(objLDCommon, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
                     else
-                        portfolioDetailTable = o_schil.Portfolioexport(iLdcommonresult, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
+                        portfolioDetailTable = o_schil.Portfolioexport(objLDCommon, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
                 }
                 else
                 {
                     utinew o_utinew = new utinew();
-                    portfolioDetailTable = o_utinew.Globalposaddition(tcGlobalxmlfile, iLdcommonresult);
+                    portfolioDetailTable = o_utinew.Globalposaddition(tcGlobalxmlfile, objLDCommon);
                 }
 
 
                 // Checked after either export path. A library error is thrown before the table is
                 // returned, and the finally block still ends the session.
-                lcErrormessage = iLdcommonresult.gcErrormessage;
+                lcErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
@@ -955,7 +953,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
             // Reached only when no error was thrown. The session is already ended at this point.
             return portfolioDetailTable;

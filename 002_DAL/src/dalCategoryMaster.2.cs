@@ -11,11 +11,9 @@ namespace DAL
 {
     public partial class dalCategoryMaster : DalDispose
     {
-        private Database _objDatabase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private Model.modUser _CurrUserObj;
         private string vMessage;
-        Ldcommon.ldclasslibrary objClass = null;
 
 
     }

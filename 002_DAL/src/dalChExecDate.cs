@@ -16,9 +16,7 @@ namespace DAL
     /// </summary>
     public partial class dalChExecDate
     {
-        private Database database;
         private modUser currUserObj;
-        Ldcommon.ldclasslibrary oLdClassPitch = null;
         DataTable dtTbl = null;
 
         public DataTable GetChangeExecdateDet(string tcDepository, string tcExchangecode, int tnEntireserialno, long tnStartserialno, long tnEndserialno, DateTime tdOldExecutiondate, int tnOnlybentoclient,  int tnPledgeinstruction)
@@ -49,14 +47,14 @@ namespace DAL
                     
 
                     dtTbl = hold.ChangeInprocessstatus(llHoldandinter, tcDepository,  tnEntireserialno, tnStartserialno, tnEndserialno,
-                     tdOldExecutiondate, oLdClassPitch, tnPledgeinstruction);
+                     tdOldExecutiondate, loLdcommon, tnPledgeinstruction);
 
                 else
 
                     dtTbl = hold.Changeexecutiondate(llHoldandinter, tcDepository, tcExchangecode,  tnEntireserialno, tnStartserialno, tnEndserialno,
-                     tdOldExecutiondate, oLdClassPitch, tnOnlybentoclient, tnPledgeinstruction);
+                     tdOldExecutiondate, loLdcommon, tnOnlybentoclient, tnPledgeinstruction);
 
-                string lcErrorMessage = oLdClassPitch.gcErrormessage;
+                string lcErrorMessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage))
                     throw new Exception(lcErrorMessage);
                 // A null table is returned as is. An empty one is reported as "No Records Found!"
@@ -96,14 +94,14 @@ namespace DAL
                 }
                 Intersettle.HoldandIntersettle hold = new Intersettle.HoldandIntersettle();
                 if (tcOptionType == "HLD")
-                    llRetValue = hold.Changeinprocessstatusadd( oLdClassPitch, tcInstructionxmlfile, tnPledgeinstruction);
+                    llRetValue = hold.Changeinprocessstatusadd( loLdcommon, tcInstructionxmlfile, tnPledgeinstruction);
 
                 else
-                    llRetValue = hold.Changeexecutionadd( oLdClassPitch, tcInstructionxmlfile, tdNewExecutiondate, tnPledgeinstruction);
+                    llRetValue = hold.Changeexecutionadd( loLdcommon, tcInstructionxmlfile, tdNewExecutiondate, tnPledgeinstruction);
 
                 // The message is checked even when the call returned true, so a reported error
                 // always wins over the return value.
-                string lcErrorMessage = oLdClassPitch.gcErrormessage;
+                string lcErrorMessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage))
                     throw new Exception(lcErrorMessage);
                

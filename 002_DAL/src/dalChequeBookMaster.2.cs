@@ -11,11 +11,9 @@ namespace DAL
 {
     public partial class dalChequeBookMaster : DalDispose
     {
-        Database db;
 
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		private Model.modUser _CurrUserObj;
-        private  ldclasslibrary ldObj = null;
 
 
 

@@ -16,7 +16,7 @@ namespace DAL
 {
     /// <summary>
     /// Each public method follows the same order. It records an option history entry, calls a
-    /// report component with the shared _objLib, and turns a non-empty _objLib.gcErrormessage into
+    /// report component with the shared _UserObj, and turns a non-empty _UserObj.gcErrormessage into
     /// an exception.
     /// </summary>
     public partial class dalChequesDishonour
@@ -25,7 +25,6 @@ namespace DAL
 
         Database _db = null;
 
-        ldclasslibrary _objLib = null;
         string gcErrorMessage = string.Empty;
         DataTable _dtBase = new DataTable();
 
@@ -90,11 +89,11 @@ namespace DAL
                 }
 
                 chequeprint.Cqprint _oCheque = new chequeprint.Cqprint();
-                _dtBase = _oCheque.Chequedishonour(_objLib, tdStartDate, tdEndDate, tcClientcode);
+                _dtBase = _oCheque.Chequedishonour(_UserObj, tdStartDate, tdEndDate, tcClientcode);
 
                 // The components report failure through gcErrormessage rather than by throwing, so
                 // this check is the only point where an error surfaces to the caller.
-                gcErrorMessage = _objLib.gcErrormessage;
+                gcErrorMessage = _UserObj.gcErrormessage;
 
                 if (ErrorHelper.HasError(gcErrorMessage))
                 {
@@ -105,7 +104,7 @@ namespace DAL
             {
                 // This runs whether the call returned or threw, including when the error check
                 // above throws.
-                DBConnection.Kill(_objLib);
+                DBConnection.Kill(_UserObj);
             }
 
             return _dtBase;
@@ -170,7 +169,7 @@ namespace DAL
                             AND SEGMENT = 'M'";
 
                 sqlstr += @" AND tpconsider = 1";
-                sqlstr = sqlstr + @" AND ( EFFFROMDT <= TO_DATE ('" + _objLib.gcFirmnumber + "','dd/MM/yyyy'))";
+                sqlstr = sqlstr + @" AND ( EFFFROMDT <= TO_DATE ('" + _UserObj.gcFirmnumber + "','dd/MM/yyyy'))";
 
                 _db = DBHelper.GetDatabase(CurrUserObj);
                 cmdSelectLoanledger = _db.GetSqlStringCommand(sqlstr);
@@ -239,9 +238,9 @@ namespace DAL
 
 
 
-                _dtBase = _objshare.ExchangeSpandebit(tdStartDate, tdEndDate, tncChkSeg, _objLib, tcExchane);
+                _dtBase = _objshare.ExchangeSpandebit(tdStartDate, tdEndDate, tncChkSeg, _UserObj, tcExchane);
 
-                gcErrorMessage = _objLib.gcErrormessage;
+                gcErrorMessage = _UserObj.gcErrormessage;
 
                 if (ErrorHelper.HasError(gcErrorMessage))
                 {
@@ -251,7 +250,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(_objLib);
+                DBConnection.Kill(_UserObj);
             }
 
             return _dtBase;

@@ -14,16 +14,14 @@ namespace DAL
 {
 	/// <summary>
 	/// Data access for cheque-return memos. The constructor opens the connection held in
-	/// _objldclass, and each of the three data methods kills it in its finally block.
+	/// chqRet, and each of the three data methods kills it in its finally block.
 	/// </summary>
 	public partial class dalChqRetDetails : DalDispose
 	{
-		Database database;
 		[DebuggerBrowsable(DebuggerBrowsableState.Never)]
 		private Model.modUser _CurruserObj;
 		string _errormsg;
 
-        ldclasslibrary _objldclass = null;
 
 
 

@@ -160,7 +160,7 @@ namespace DAL
 
                 #region
                 // For every state except "RMS", at least one RmsDetail row with rms_cd AR or AS
-                // and book_cd P or H must exist, matched on firmcd against the user's UserName.
+                // and book_cd P or H must exist, matched on firmcd against the ptModUser's UserName.
                 // With none, the whole call throws before any record gets a status.
                 if (lcCalledState != "RMS")
                 {

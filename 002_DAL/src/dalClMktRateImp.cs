@@ -18,20 +18,17 @@ namespace DAL
     public partial class dalClMktRateImp
     {
         #region declaration
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database db;
         private string tcErrmsg;
         /// <summary>
         /// This is shared by every method. Its gcErrormessage carries the last error from the
         /// connection and upload helpers.
         /// </summary>
-        private ldclasslibrary lib = null;
-        private modUser user = null;
         private string _lcRetStr = string.Empty;
         private DbCommand dbcmdMkt = null;
         #endregion
 
         /// <summary>
-        /// Returns the distinct exchange codes that have a FORWARD row in CSYSTEM for the user's
+        /// Returns the distinct exchange codes that have a FORWARD row in CSYSTEM for the ptModUser's
         /// firm, sorted by code. Errors propagate to the caller, since there is no catch.
         /// </summary>
         public DataSet GetExchGroupCode()
@@ -46,20 +43,20 @@ namespace DAL
                 stringBuilder.Append(" from CSYSTEM where CMODE = 'FORWARD' ");
                 // Single quotes in the firm number are doubled so the value stays inside its
                 // literal. A null firm number becomes an empty literal.
-                stringBuilder.Append(string.Format(" AND CSYSTEM.CFIRMID ='{0}' ", (user.FirmNumber ?? string.Empty).Replace("'", "''")));
+                stringBuilder.Append(string.Format(" AND CSYSTEM.CFIRMID ='{0}' ", (ptModUser.FirmNumber ?? string.Empty).Replace("'", "''")));
                 stringBuilder.Append(" ORDER BY CSYSTEM.CEXCHCODE ");
-                dbcmdGetRMSApproved = db.GetSqlStringCommand(stringBuilder.ToString());
+                dbcmdGetRMSApproved = currDatabase.GetSqlStringCommand(stringBuilder.ToString());
 
-                // Any connection error left in lib by the constructor stops the call here, before
+                // Any connection error left in objLDcls by the constructor stops the call here, before
                 // the query runs.
-                tcErrmsg = lib.gcErrormessage;
+                tcErrmsg = objLDcls.gcErrormessage;
                 if (ErrorHelper.HasError(tcErrmsg))
                 {
                     throw new Exception(tcErrmsg);
                 }
                 DBHelper.AddCursor(ref dbcmdGetRMSApproved, "p_result");
 
-                ds = db.ExecuteDataSet(dbcmdGetRMSApproved);
+                ds = currDatabase.ExecuteDataSet(dbcmdGetRMSApproved);
 
                 return ds;
             }

@@ -14,7 +14,6 @@ namespace DAL
     {
         private string _vUserRights;
 
-        Ldmasters.ldclasslibrary dalLDmaster = null;
 
 
 

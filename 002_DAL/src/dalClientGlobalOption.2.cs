@@ -7,9 +7,7 @@ namespace DAL
 {
     public partial class dalClientGlobalOption : DalDispose
     {
-        private Database database;
         private Model.modUser currUser;
-        private Ldcommon.ldclasslibrary classLibrary = null;
 
 
 

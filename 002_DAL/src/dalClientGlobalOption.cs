@@ -19,7 +19,7 @@ namespace DAL
         private string errMsg;
         private modUser currUserObj;
         /// <summary>
-        /// The database is resolved from the given user, so each instance works against that user's
+        /// The DataBaseObj is resolved from the given user, so each instance works against that user's
         /// connection.
         /// </summary>
         ldclasslibrary objldclasslibrary = null; public dalClientGlobalOption(Model.modUser vCurrUserObj)

@@ -5,9 +5,7 @@ namespace DAL
 {
 	public partial class dalClientIdModification : DalDispose
 	{
-		private Ldcommon.ldclasslibrary ldLibrary = null;
 
-		private Model.modUser currentUser = null;
 
 
 
@@ -30,19 +28,19 @@ namespace DAL
 				// FtOptions uses 3011, and every other form falls through to 2356.
 				if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 0)
 				{
-					new dalLDClassLibrary(this.currentUser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4506788) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2355, StringPool.Store.Get(13356), "", "", 0, true, 1);
+					new dalLDClassLibrary(this.objCurruser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4506788) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2355, StringPool.Store.Get(13356), "", "", 0, true, 1);
 				}
 				else if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1)
 				{
-					new dalLDClassLibrary(this.currentUser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4506895) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2355, StringPool.Store.Get(13356), "", "", 0, true, 1);
+					new dalLDClassLibrary(this.objCurruser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4506895) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2355, StringPool.Store.Get(13356), "", "", 0, true, 1);
 				}
 				else if (_FormTypeName == Model.FormTypeName.FtOptions)
 				{
-					new dalLDClassLibrary(this.currentUser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4507020) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 3011, StringPool.Store.Get(13356), "", "", 0, true, 1);
+					new dalLDClassLibrary(this.objCurruser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4507020) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 3011, StringPool.Store.Get(13356), "", "", 0, true, 1);
 				}
 				else
 				{
-					new dalLDClassLibrary(this.currentUser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4507145) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2356, StringPool.Store.Get(13356), "", "", 0, true, 1);
+					new dalLDClassLibrary(this.objCurruser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4507145) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2356, StringPool.Store.Get(13356), "", "", 0, true, 1);
 				}
 				DataTable dataTable = new DataTable();
 				tcClientcodeFiletoimport = string.Empty;
@@ -50,34 +48,34 @@ namespace DAL
 				// any other form log history and then return an empty table.
 				if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 0)
 				{
-					dataTable = exchangeexport.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
+					dataTable = exchangeexport.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
 				}
 				else if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1 && !lbFocalling)
 				{
-					dataTable = exchangeexport.Cpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement);
+					dataTable = exchangeexport.Cpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement);
 				}
 				else if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1 && lbFocalling)
 				{
-					dataTable = exchangeexport.FoCpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport);
+					dataTable = exchangeexport.FoCpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport);
 				}
 				else if (_FormTypeName == Model.FormTypeName.OtrDealsForm)
 				{
-					dataTable = exchangeexport.Otrdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
+					dataTable = exchangeexport.Otrdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
 				}
 				// An error reported for a form that loaded nothing is still caught here, because
 				// only gcErrormessage is checked.
-				if (ErrorHelper.HasError(this.ldLibrary.gcErrormessage))
+				if (ErrorHelper.HasError(this.gobjldcommon.gcErrormessage))
 				{
 					// In mismatch mode the error is handed back so the caller can show it. No
 					// result table is saved in that case.
 					if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1)
 					{
-						lcError = this.ldLibrary.gcErrormessage;
+						lcError = this.gobjldcommon.gcErrormessage;
 						result = null;
 					}
 					else
 					{
-						throw new Exception(this.ldLibrary.gcErrormessage);
+						throw new Exception(this.gobjldcommon.gcErrormessage);
 					}
 				}
 				else
@@ -88,7 +86,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(this.ldLibrary);
+				DBConnection.Kill(this.gobjldcommon);
 				exchangeexport.Dispose();
 				exchangeexport = null;
 			}
@@ -108,17 +106,17 @@ namespace DAL
 				lcError = "";
 				if (_FormTypeName == Model.FormTypeName.FtOptions)
 				{
-					new dalLDClassLibrary(this.currentUser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4507020) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 3011, StringPool.Store.Get(13356), "", "", 0, true, 1);
+					new dalLDClassLibrary(this.objCurruser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4507020) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 3011, StringPool.Store.Get(13356), "", "", 0, true, 1);
 				}
 				DataTable dataTable = new DataTable();
 				tcCSVFilePath = string.Empty;
 				// tblFileName is set to an empty table before the call, so the caller never gets
 				// null from this method, even though the library may replace it through ref.
 				tblFileName = new DataTable();
-				dataTable = exchangeexport.Dvpdeals(tnDatasessionid, this.ldLibrary, tdTransactiondate, tcExchangeOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tblFileName, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement);
-				if (ErrorHelper.HasError(this.ldLibrary.gcErrormessage))
+				dataTable = exchangeexport.Dvpdeals(tnDatasessionid, this.gobjldcommon, tdTransactiondate, tcExchangeOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tblFileName, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement);
+				if (ErrorHelper.HasError(this.gobjldcommon.gcErrormessage))
 				{
-					throw new Exception(this.ldLibrary.gcErrormessage);
+					throw new Exception(this.gobjldcommon.gcErrormessage);
 				}
 				// The CSV path comes from the first cell of the first row. If no rows come back,
 				// the path stays empty instead of failing.
@@ -131,7 +129,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(this.ldLibrary);
+				DBConnection.Kill(this.gobjldcommon);
 				exchangeexport.Dispose();
 				exchangeexport = null;
 			}

@@ -14,7 +14,6 @@ namespace DAL
         /// getClientList, release the connection in a finally block. The detail readers, from
         /// ClientInformation on, leave it open.
         /// </summary>
-        private Database DBIntitializeLibObj;
         /// <summary>
         /// Holds only the message from the most recent call. Each method overwrites it and checks
         /// it at once, so nothing carries over between calls.
@@ -25,7 +24,6 @@ namespace DAL
         /// clsClientInformation reports failures through its gcErrormessage instead of throwing, so
         /// each call is followed by a read of that message.
         /// </summary>
-        private ldclasslibrary oldcommondal = null;
 
 
 
@@ -36,8 +34,8 @@ namespace DAL
         {
             DataTable myDataTable = new DataTable();
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            myDataTable = objclsClientInformation.getDpDetails(ccliencode, cbranchcode, cInternalCode, oldcommondal);
-            lcErrorMsg = oldcommondal.gcErrormessage;
+            myDataTable = objclsClientInformation.getDpDetails(ccliencode, cbranchcode, cInternalCode, _oLD);
+            lcErrorMsg = _oLD.gcErrormessage;
             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                 throw new Exception(lcErrorMsg);
             return myDataTable;

@@ -13,10 +13,8 @@ namespace DAL
 {
     public partial class dalClientMasterBrokerage : DalDispose
     {
-        Database mobjDB;
 
         string strOraConnNew;
-        Ldcommon.ldclasslibrary objLDclass = null;
         #region Constructor
         #endregion
         #region Properties
@@ -48,9 +46,9 @@ namespace DAL
                 strCmdText = strCmdText + "AND cmm_client_acc_stat.sfirmno = '" + CurrUserObj.FirmNumber + "' ";
                 strCmdText = strCmdText + "AND cmm_client_acc_stat.scl_cd = :tcClientcode ";
 
-                cmd = mobjDB.GetSqlStringCommand(strCmdText);
-                mobjDB.AddInParameter(cmd, "tcClientcode", DbType.String, tcClientcode);
-                DataSet dsStatus = mobjDB.ExecuteDataSet(cmd);
+                cmd = gcDB.GetSqlStringCommand(strCmdText);
+                gcDB.AddInParameter(cmd, "tcClientcode", DbType.String, tcClientcode);
+                DataSet dsStatus = gcDB.ExecuteDataSet(cmd);
 
                 if (dsStatus.Tables[0].Rows.Count > 0)
                     clientAccountDetailDT = dsStatus.Tables[0];

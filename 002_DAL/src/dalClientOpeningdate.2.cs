@@ -14,8 +14,6 @@ namespace DAL
     public partial class dalClientOpeningDate : DalDispose
     {
         #region"Private Variables"
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database DBObject;
-        private Ldcommon.ldclasslibrary oLDcomm = null;
         /// <summary>
         /// This field is shared by all methods of the instance, so each call overwrites the table
         /// from the previous call.
@@ -44,11 +42,11 @@ namespace DAL
             {
                 if (OptionName == "BTSTMarg")
                 {
-                    dt = oGlobalmarginObj.Btstcalc(oLDcomm, tdStartDate, tdEndDate, tnOnlyTdaybalance);
+                    dt = oGlobalmarginObj.Btstcalc(lcLdclass, tdStartDate, tdEndDate, tnOnlyTdaybalance);
                 }
                 else if (OptionName == "PayoutRegisterRpt")
                 {
-                    dt = oRegister.getPayoutregister(1, oLDcomm, tdStartDate);
+                    dt = oRegister.getPayoutregister(1, lcLdclass, tdStartDate);
                     XmlFileWriter.DataTableToXml(dt, "PayoutRegisterRpt");
                 }
                 else if (OptionName == "BTSTasiyainter")
@@ -57,8 +55,8 @@ namespace DAL
                     // The same name is used for the XML file and, with ".xlsx", for the Excel file
                     // in the download folder.
                     string filename = "BtstAsiatic" + bllBase.getFileName();
-                    dt = oGlobalmarginObj.Btstcalc(oLDcomm, tdStartDate, tdEndDate, tnOnlyTdaybalance);
-                    MyErrormsg = oLDcomm.gcErrormessage;
+                    dt = oGlobalmarginObj.Btstcalc(lcLdclass, tdStartDate, tdEndDate, tnOnlyTdaybalance);
+                    MyErrormsg = lcLdclass.gcErrormessage;
                     // The error is checked here as well, so the XML and Excel export never runs
                     // after a failed calculation.
                     if (ErrorHelper.HasError(MyErrormsg))
@@ -69,8 +67,8 @@ namespace DAL
                         XmlFileWriter.DataTableToXml(dt, filename);
                         // The connection is initialised again before the export, in the same way
                         // as in the constructor.
-                        DBConnection.Initconnection(CurrUserObj, oLDcomm, "");
-                        oGlobalmarginObj.Asianbtstexport(bllBase.getDownloadPath(), ref dt, oLDcomm, bllBase.getDownloadPath() + filename + ".xlsx", tdStartDate, EXPDATE);
+                        DBConnection.Initconnection(CurrUserObj, lcLdclass, "");
+                        oGlobalmarginObj.Asianbtstexport(bllBase.getDownloadPath(), ref dt, lcLdclass, bllBase.getDownloadPath() + filename + ".xlsx", tdStartDate, EXPDATE);
                     }
                 }
                 else
@@ -97,7 +95,7 @@ namespace DAL
 
                 // Checked once for all branches, because the library calls report failure through
                 // gcErrormessage instead of throwing.
-                MyErrormsg = oLDcomm.gcErrormessage;
+                MyErrormsg = lcLdclass.gcErrormessage;
                 if (ErrorHelper.HasError(MyErrormsg))
                     throw new FaultException(MyErrormsg);
                 // An empty or missing table is returned as null rather than as an empty table, so
@@ -109,7 +107,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(oLDcomm);
+                DBConnection.Kill(lcLdclass);
                 oGlobalmarginObj.Dispose();
                 oGlobalmarginObj = null;
                 oRegister.Dispose(); oRegister = null;
@@ -135,10 +133,10 @@ namespace DAL
                 obal.OptionHistory(cDesc, cMethodInfo, nKey, CurrUserObj.LogId, "", "", 0);
 
                 lodtTable = oGenObj.DormantSuspensionDetails(DormantSuspensionDetailParam.NENTIREOPDATE, DormantSuspensionDetailParam.NENTIRECLSTATUS, DormantSuspensionDetailParam.DOPENINGFROM,
-                                                             DormantSuspensionDetailParam.DOPENINGTO, DormantSuspensionDetailParam.DCLIENTSTATUSFROM, DormantSuspensionDetailParam.DCLIENTSTATUSTO, oLDcomm);
+                                                             DormantSuspensionDetailParam.DOPENINGTO, DormantSuspensionDetailParam.DCLIENTSTATUSFROM, DormantSuspensionDetailParam.DCLIENTSTATUSTO, lcLdclass);
 
 
-                MyErrormsg = oLDcomm.gcErrormessage;
+                MyErrormsg = lcLdclass.gcErrormessage;
                 if (ErrorHelper.HasError(MyErrormsg))
                     throw new FaultException(MyErrormsg);
 
@@ -149,7 +147,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(oLDcomm);
+                DBConnection.Kill(lcLdclass);
                 oGenObj.Dispose();
                 oGenObj = null;
             }

@@ -12,13 +12,11 @@ namespace DAL
 {
     /// <summary>
     /// Data access for client risk templates and their client assignments. Writes and the two grid
-    /// queries use loCommon.gcConn, while the simple reads use the Enterprise Library
+    /// queries use ldcon.gcConn, while the simple reads use the Enterprise Library
     /// currentDatabase.
     /// </summary>
     public partial class dalClientRiskTemplate
     {
-        private ldclasslibrary loCommon = null;
-        private modUser loUser = null;
 
 
         #region client risk template setup - browse

@@ -13,10 +13,7 @@ namespace DAL
 	public partial class dalClientScripAdditionalMargin : DalDispose
 	{
 		#region Private variables
-		private Database mdatabase;
         private string mcxmlString;
-		ldclasslibrary gLd = null;
-		private Model.modUser lcUser=null;
 		private DbCommand dbCommand = null;
         #endregion
 

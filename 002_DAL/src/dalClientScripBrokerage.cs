@@ -10,10 +10,8 @@ namespace DAL
 {
     public partial class dalClientScripBrokerage
     {
-        Database MyDB;
 
 
-        Ldcommon.ldclasslibrary lib = null;
      
           
 
@@ -107,11 +105,11 @@ namespace DAL
 
                 }
                 //********Query Run for View cursor************
-                cmdselect = MyDB.GetSqlStringCommand(lcQuery);
+                cmdselect = db.GetSqlStringCommand(lcQuery);
                 DBHelper.AddCursor(ref cmdselect, "OutCursor1");
                 DBHelper.AddCursor(ref cmdselect, "OutCursor2");
 
-                MyDataSet = MyDB.ExecuteDataSet(cmdselect);
+                MyDataSet = db.ExecuteDataSet(cmdselect);
 
                 if (MyDataSet.Tables[0].Rows.Count > 0)
                 {
@@ -155,17 +153,17 @@ namespace DAL
                     int lnManualnumber = 17;
                     new dalLDClassLibrary(CurrUserObj).OptionHistory(lccalledfrom, lcinparameter, lnManualnumber, "User Defined", "", "", 0, true);
 
-                    cmInsert = MyDB.GetStoredProcCommand("ioproup03");
-                    MyDB.AddInParameter(cmInsert, "varsicfirmnumber", System.Data.DbType.String, vClientScripBrokerageParam.icfirmnumber);
-                    MyDB.AddInParameter(cmInsert, "varsicfinancialyear", System.Data.DbType.String, vClientScripBrokerageParam.icfinancialyear);
-                    MyDB.AddInParameter(cmInsert, "varsicuseraction", System.Data.DbType.String, vClientScripBrokerageParam.icuseraction);
-                    MyDB.AddInParameter(cmInsert, "varsiccode", System.Data.DbType.String, vClientScripBrokerageParam.icclientcode);
-                    MyDB.AddInParameter(cmInsert, "varsicscripcode", System.Data.DbType.String, vClientScripBrokerageParam.icscripcode);
-                    MyDB.AddInParameter(cmInsert, "varsicdescription", System.Data.DbType.String, vClientScripBrokerageParam.icdescription);
-                    MyDB.AddInParameter(cmInsert, "varsicbrokdetail", System.Data.DbType.String, vClientScripBrokerageParam.icbrokdetail);
+                    cmInsert = db.GetStoredProcCommand("ioproup03");
+                    db.AddInParameter(cmInsert, "varsicfirmnumber", System.Data.DbType.String, vClientScripBrokerageParam.icfirmnumber);
+                    db.AddInParameter(cmInsert, "varsicfinancialyear", System.Data.DbType.String, vClientScripBrokerageParam.icfinancialyear);
+                    db.AddInParameter(cmInsert, "varsicuseraction", System.Data.DbType.String, vClientScripBrokerageParam.icuseraction);
+                    db.AddInParameter(cmInsert, "varsiccode", System.Data.DbType.String, vClientScripBrokerageParam.icclientcode);
+                    db.AddInParameter(cmInsert, "varsicscripcode", System.Data.DbType.String, vClientScripBrokerageParam.icscripcode);
+                    db.AddInParameter(cmInsert, "varsicdescription", System.Data.DbType.String, vClientScripBrokerageParam.icdescription);
+                    db.AddInParameter(cmInsert, "varsicbrokdetail", System.Data.DbType.String, vClientScripBrokerageParam.icbrokdetail);
                    
                 }
-                int liRowAffected = MyDB.ExecuteNonQuery(cmInsert);
+                int liRowAffected = db.ExecuteNonQuery(cmInsert);
                 lcErrorMsg = "" ;
 
                 return lcErrorMsg;

@@ -16,8 +16,6 @@ namespace DAL
     public partial class dalClientUpdationMaster
     {
         #region Declarations
-        Ldcommon.ldclasslibrary LdDAL = null;
-        Model.modUser currUser1 = null;
         DbCommand db1singlefile = null;
         #endregion Declarations
 
@@ -55,19 +53,19 @@ namespace DAL
             try
             {
 
-                dalLDClassLibrary _DataAccessInstance = new dalLDClassLibrary(currUser1);
+                dalLDClassLibrary _DataAccessInstance = new dalLDClassLibrary(muser);
                 _DataAccessInstance.OptionHistory(tcFileName, "CUSTOMER UPLOAD" + tcBulkUpdateOption + "", 1690, "X", "", "", 0, true);
-                odbTran = LdDAL.gcConn.BeginTransaction();
+                odbTran = ld.gcConn.BeginTransaction();
                 // An empty or whitespace source folder falls back to the download path.
                 if (string.IsNullOrWhiteSpace(tcSourcefile))
                     tcSourcefile = bllBase.getDownloadPath();
 
-                ftpservertransfer.WebRequestput.Serverfileupload("", tcSourcefile + tcFileName, tcFileName, LdDAL);
+                ftpservertransfer.WebRequestput.Serverfileupload("", tcSourcefile + tcFileName, tcFileName, ld);
 
 
                 // The upload reports failure through gcErrormessage rather than throwing, so it is
                 // turned into an exception here.
-                lcErrormessage = LdDAL.gcErrormessage;
+                lcErrormessage = ld.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
@@ -140,11 +138,11 @@ namespace DAL
 
 
 
-                OracleCommand lODbCommand = LdDAL.gcConn.CreateCommand();
+                OracleCommand lODbCommand = ld.gcConn.CreateCommand();
                 lODbCommand.CommandText = lcStoreProcedure;
                 lODbCommand.CommandType = CommandType.StoredProcedure;
                 lODbCommand.Transaction = odbTran;
-                lODbCommand.Connection = LdDAL.gcConn;
+                lODbCommand.Connection = ld.gcConn;
 
                 // 0 for "Update Financial Information" and 1 for every other option. It is bound
                 // only when the procedure is usp_update_financialinfo.
@@ -153,10 +151,10 @@ namespace DAL
 
                 //Variable Declaration For Storeprocedure
                 OracleParameter parameter = new OracleParameter("p_franchsied_code", OracleDbType.Char, 10);
-                lODbCommand.Parameters.Add(parameter).Value = currUser1.FirmNumber;
+                lODbCommand.Parameters.Add(parameter).Value = muser.FirmNumber;
 
                 OracleParameter parameter1 = new OracleParameter("p_financial_year", OracleDbType.Char, 9);
-                lODbCommand.Parameters.Add(parameter1).Value = currUser1.FinancialYear;
+                lODbCommand.Parameters.Add(parameter1).Value = muser.FinancialYear;
 
                 OracleParameter parameter2 = new OracleParameter("p_filename", OracleDbType.Char, 100);
                 lODbCommand.Parameters.Add(parameter2).Value = tcFileName;
@@ -193,9 +191,9 @@ namespace DAL
                 lcsql.Append(" 'X' AS tv_term,");
                 lcsql.Append(" 'X' AS tv_acco");
                 lcsql.Append(" FROM VU_GETTABLEVALUE5");
-                LdDAL.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcsql.ToString(), LdDAL.gcConn);
-                LdDAL.moDataadapter.Fill(dtTable);
-                lcErrormessage = LdDAL.gcErrormessage;
+                ld.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcsql.ToString(), ld.gcConn);
+                ld.moDataadapter.Fill(dtTable);
+                lcErrormessage = ld.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                     throw new Exception(lcErrormessage);
 
@@ -221,7 +219,7 @@ namespace DAL
             {
                 // Runs on success and failure alike, so the connection opened by the constructor
                 // does not outlive this call.
-                DBConnection.Kill(LdDAL);
+                DBConnection.Kill(ld);
 
             }
         #endregion

@@ -16,12 +16,10 @@ namespace DAL
     /// </summary>
     public partial class dalCmsBank : DalDispose
     {
-        private readonly Database database;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser mCurrUserObj;
         private string lcErrorString;
 
-        ldclasslibrary mo_LDClass = null;
 
 
         /// <summary>
@@ -167,10 +165,10 @@ namespace DAL
                     Sb.Append("DDOCUMENTDT,DOCUMENTDESCRIPTION,DOCUMENTPATH,C.CCATEGORY,A.CDOCFOR CDOCFORID,A.RECORDNUMBER,LAPPROVEDDOCUMENT,LAPPROVEKYD FROM LDINSTCLDOCUMENT A");
                     Sb.Append(" LEFT OUTER JOIN LDINSTCLMST  B ON A.CFINANCIALYEAR=B.CFINANCIALYEAR AND A.CFIRMNUMBER=B.CFIRMNUMBER AND A.COWNERCODE=B.COWNCODE");
                     Sb.Append(" LEFT OUTER JOIN LDKYDDOCUMENT  C ON A.CDOCFOR=C.IDOCUMENTTYPE  ");
-                    Sb.Append(" WHERE A.CFIRMNUMBER='" + mo_LDClass.gcFirmnumber + "'");
+                    Sb.Append(" WHERE A.CFIRMNUMBER='" + _ldLib.gcFirmnumber + "'");
                     Sb.Append(" ORDER BY DDOCUMENTDT DESC");
-                    mo_LDClass.moDataadapter = new OracleDataAdapter(Sb.ToString(), mo_LDClass.gcConn);
-                    int i = mo_LDClass.moDataadapter.Fill(MmDt1);
+                    _ldLib.moDataadapter = new OracleDataAdapter(Sb.ToString(), _ldLib.gcConn);
+                    int i = _ldLib.moDataadapter.Fill(MmDt1);
                     Res.Tables.Add(MmDt1.Copy());
                 }
                 else if (tcOptionName == "LDCMSIDEASVAL")
@@ -181,9 +179,9 @@ namespace DAL
                     Sb.Append(" A.CBUYSELL,A.CIDEATYPE,A.DIDEARECOMMENDDATE,A.DIDEAVALIDUPTODATE,A.CENTEREDBY,B.CCATEGORY FROM LDCMSIDEARESEARCHMST  A ");
                     Sb.Append(" LEFT OUTER JOIN LDKYDDOCUMENT  B ON A.IDOCUMENTTYPE=B.IDOCUMENTTYPE  ");
                     Sb.Append(" ORDER BY A.DIDEARECOMMENDDATE DESC");
-                    Sb.Append(" WHERE A.CFIRMNUMBER='" + mo_LDClass.gcFirmnumber + "' AND A.NCMSTYPE=2");
-                    mo_LDClass.moDataadapter = new OracleDataAdapter(Sb.ToString(), mo_LDClass.gcConn);
-                    int i = mo_LDClass.moDataadapter.Fill(MmDt1);
+                    Sb.Append(" WHERE A.CFIRMNUMBER='" + _ldLib.gcFirmnumber + "' AND A.NCMSTYPE=2");
+                    _ldLib.moDataadapter = new OracleDataAdapter(Sb.ToString(), _ldLib.gcConn);
+                    int i = _ldLib.moDataadapter.Fill(MmDt1);
                     Res.Tables.Add(MmDt1.Copy());
                 }
                 else if (tcOptionName == "LDSBT")
@@ -191,7 +189,7 @@ namespace DAL
 
                     DataTable dtnse = new DataTable();
                     genericfunctions.genfunction gf = new genericfunctions.genfunction();
-                    dtnse = gf.getTradingcalldetails(mo_LDClass);
+                    dtnse = gf.getTradingcalldetails(_ldLib);
                     if (dtnse != null) Res.Tables.Add(dtnse.Copy());
 
                 }
@@ -203,9 +201,9 @@ namespace DAL
                     Sb.Append(" A.NRETURNPER,A.CREMARK,A.CREVIEWTYPE, A.CBUYSELL,A.CIDEATYPE,A.DIDEARECOMMENDDATE,A.DIDEAVALIDUPTODATE,A.CENTEREDBY,B.CCATEGORY FROM LDCMSOPTPLANNERMST  A ");
                     Sb.Append(" LEFT OUTER JOIN LDKYDDOCUMENT  B ON A.IDOCUMENTTYPE=B.IDOCUMENTTYPE  ");
                     Sb.Append(" ORDER BY A.DIDEARECOMMENDDATE DESC");
-                    Sb.Append(" WHERE A.CFIRMNUMBER='" + mo_LDClass.gcFirmnumber + "' AND A.NCMSTYPE=2");
-                    mo_LDClass.moDataadapter = new OracleDataAdapter(Sb.ToString(), mo_LDClass.gcConn);
-                    int i = mo_LDClass.moDataadapter.Fill(MmDt1);
+                    Sb.Append(" WHERE A.CFIRMNUMBER='" + _ldLib.gcFirmnumber + "' AND A.NCMSTYPE=2");
+                    _ldLib.moDataadapter = new OracleDataAdapter(Sb.ToString(), _ldLib.gcConn);
+                    int i = _ldLib.moDataadapter.Fill(MmDt1);
                     Res.Tables.Add(MmDt1.Copy());
                 }
                 else
@@ -268,10 +266,10 @@ namespace DAL
 
                 if (tcOptionName != "LDINSTCLDOCUMENT" && tcOptionName != "LDSBT" && tcOptionName != "LDCMSIDEASVAL" && tcOptionName != "LDCMSPLAN")
                 {
-                    DbCommand = database.GetSqlStringCommand(tcSQLSelect);
+                    DbCommand = cmGLDatabase.GetSqlStringCommand(tcSQLSelect);
                     DBHelper.AddCursor(ref DbCommand, "@pcOption");
                     DBHelper.AddCursor(ref DbCommand, "@pcFinancialYear");
-                    Res = database.ExecuteDataSet(DbCommand);
+                    Res = cmGLDatabase.ExecuteDataSet(DbCommand);
                 }
             }
             catch (Exception ex)
@@ -304,8 +302,8 @@ namespace DAL
             string Idno = string.Empty;
 
             OracleTransaction myTransaction = null;
-            myTransaction = mo_LDClass.gcConn.BeginTransaction();
-            OracleCommand myCommand = mo_LDClass.gcConn.CreateCommand();
+            myTransaction = _ldLib.gcConn.BeginTransaction();
+            OracleCommand myCommand = _ldLib.gcConn.CreateCommand();
             myCommand.CommandType = CommandType.Text;
 
             myCommand.Transaction = myTransaction;

@@ -18,7 +18,6 @@ namespace DAL
         /// <summary>
         /// Local variable of the Database
         /// </summary>
-        Database mDatabase;
         /// <summary>
         /// Model user variable
         /// </summary>
@@ -26,7 +25,6 @@ namespace DAL
         /// <summary>
         /// Current date
         /// </summary>
-        DateTime mstrdate;
         /// <summary>
         /// Exception variable
         /// </summary>
@@ -34,7 +32,6 @@ namespace DAL
         /// <summary>
         /// Class library object holding the connection
         /// </summary>
-        private Ldcommon.ldclasslibrary mobjLDclass = null;
         /// <summary>
         /// Result of the last operation
         /// </summary>
@@ -88,10 +85,10 @@ namespace DAL
                     clientCodeList.Add(clientCodes[i].COLDCLIENTCODE);
                 }
             }
-            comm = mobjLDclass.gcConn.CreateCommand();
+            comm = objldclasslibrary.gcConn.CreateCommand();
             trans = null;
             comm.CommandType = CommandType.Text;
-            trans = mobjLDclass.gcConn.BeginTransaction();
+            trans = objldclasslibrary.gcConn.BeginTransaction();
             comm.Transaction = trans;
             lcClientCode = new OracleParameter("lcclientcode", OracleDbType.Char, 10, ParameterDirection.Input);
             lcSQL = "INSERT INTO path.tblcodechange (cclicode) VALUES (:lcclientcode)";
@@ -120,8 +117,8 @@ namespace DAL
                 lcSQL = "SELECT b.CCLICODE AS CNEWCLICODE, b.CACNAME AS CEXISTACNAME FROM path.tblcodechange a INNER JOIN LDMAST.TBLCLIENT b ON a.CCLICODE = b.CCLICODE";
                 lcSQL = lcSQL + " WHERE b.NFIRMNUMBER = " + CurrUserObj.FirmNumber + " ORDER BY b.CCLICODE";
             }
-            mobjLDclass.moDataadapter = new OracleDataAdapter(lcSQL, mobjLDclass.gcConn);
-            mobjLDclass.moDataadapter.Fill(dtDetails);
+            objldclasslibrary.moDataadapter = new OracleDataAdapter(lcSQL, objldclasslibrary.gcConn);
+            objldclasslibrary.moDataadapter.Fill(dtDetails);
             return dtDetails;
         }
 

@@ -14,9 +14,7 @@ namespace DAL
 {
     public partial class dalCommodityTurnOver : DalDispose
     {
-        private Database _DataBase;
         private Model.modUser _currUserObj;
-         Ldcommon.ldclasslibrary Ld = null;
        
 
 

@@ -17,10 +17,8 @@ namespace DAL
 {
 public partial class dalCompBookTyp : DalDispose
 {
-    Database myDatabase;
     private Model.modUser _currComp;
     string gcErrormessage;
-    Ldcommon.ldclasslibrary ldcommon = null;
 
 
 }

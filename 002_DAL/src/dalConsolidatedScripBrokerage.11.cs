@@ -6,13 +6,11 @@ namespace DAL
 {
     public partial class dalConsolidatedScripBrokerage
     {
-        private Database mvarDB;
         /// <summary>
         /// Keeps the user object out of debugger variable windows.
         /// </summary>
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         Model.modUser mCurrUserObj;
-        Ldcommon.ldclasslibrary ldclasslibraryobj = null;
 
         #region  Constructor
         #endregion  Constructor

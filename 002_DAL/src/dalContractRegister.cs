@@ -11,14 +11,13 @@ namespace DAL
 {
 	/// <summary>
 	/// Each public method logs the option run through OptionHistory and calls a library routine
-	/// with oApp. It then turns an error in oApp.gcErrormessage into an exception and ends by
-	/// passing oApp to DBConnection.Kill. Only the constructor calls Initconnection, so use a new
+	/// with VaCLass. It then turns an error in VaCLass.gcErrormessage into an exception and ends by
+	/// passing VaCLass to DBConnection.Kill. Only the constructor calls Initconnection, so use a new
 	/// instance per operation.
 	/// </summary>
 	public partial class dalContractRegister
 	{
 		string tcErrormessage;
-		Ldcommon.ldclasslibrary oApp = null;
 
 
 		#region AldeRia Related code
@@ -39,19 +38,19 @@ namespace DAL
 					Contracttype = "From " + tdStartdate.ToString("dd/MM/yyyy") + " To " + tdEnddate.ToString("dd/MM/yyyy");
 					new dalLDClassLibrary(CurrUserObj).OptionHistory("ContractRegister", Contracttype, 1708, "Window", "", "", 0 /*Enabletrace*/, true);
 					contract.exchangecontract contractObj = new contract.exchangecontract();
-					dtrec = contractObj.Contractregister(oApp, tdStartdate, tdEnddate);
+					dtrec = contractObj.Contractregister(VaCLass, tdStartdate, tdEnddate);
 				}
 				else if(tcOptiontyp.Equals("Contract Cancellation"))
 				{
 					Contracttype = "Cancelled Contracts Rangewise From " + tdStartdate.ToString("dd/MM/yyyy") + " To " + tdEnddate.ToString("dd/MM/yyyy");
 					new dalLDClassLibrary(CurrUserObj).OptionHistory("ContractRegister", Contracttype, 1732, "Window", "", "", 0 /*Enabletrace*/, true);
 					contract.exchangecontract contractObj = new contract.exchangecontract();
-					dtrec = contractObj.Contractcancellation(oApp, tdStartdate, tdEnddate);
+					dtrec = contractObj.Contractcancellation(VaCLass, tdStartdate, tdEnddate);
 				}
 
-                // A failure recorded in oApp.gcErrormessage is turned into an exception here. The
-                // finally block still releases oApp.
-                tcErrormessage = oApp.gcErrormessage;
+                // A failure recorded in VaCLass.gcErrormessage is turned into an exception here. The
+                // finally block still releases VaCLass.
+                tcErrormessage = VaCLass.gcErrormessage;
 
 				if (ErrorHelper.HasError (tcErrormessage)) { throw new Exception (tcErrormessage); }
 
@@ -59,7 +58,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(oApp);
+				DBConnection.Kill(VaCLass);
 			}
 		}
 
@@ -80,15 +79,15 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("SEBIMTF & NBFC Control Sheet", Contracttype, 2656, "Window", "", "", 0 /*Enabletrace*/, true);
                 
                 Nbfccontrolsheet.Nbfc ctrl = new Nbfccontrolsheet.Nbfc();
-                dtrec = ctrl.Sebimtfctrl(tnClearbalance,tdVardate, dtTodaydate, tdFinancedate, tdMarketdate, oApp, tnSebimtfProductcode, tnClearstocks, tnManualvalfactor, tnRiskpercentage, tnTransfermodeclearance,tnRetainionper,tnRetentiononvar,tnFundedstockatcost,tnIncludePoastock,tnIgnoreELM,tnAngleSelection,tnPledgeenabled);
+                dtrec = ctrl.Sebimtfctrl(tnClearbalance,tdVardate, dtTodaydate, tdFinancedate, tdMarketdate, VaCLass, tnSebimtfProductcode, tnClearstocks, tnManualvalfactor, tnRiskpercentage, tnTransfermodeclearance,tnRetainionper,tnRetentiononvar,tnFundedstockatcost,tnIncludePoastock,tnIgnoreELM,tnAngleSelection,tnPledgeenabled);
 
-                tcErrormessage = oApp.gcErrormessage;
+                tcErrormessage = VaCLass.gcErrormessage;
                 if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
                 return dtrec;
             }
             finally
             {
-                DBConnection.Kill(oApp);
+                DBConnection.Kill(VaCLass);
             }
         }
 
@@ -107,15 +106,15 @@ namespace DAL
                 sebimtf.Sebimtfdetails sebimtfobj = new sebimtf.Sebimtfdetails();
                 // tcOutputfile holds whatever the routine assigns. On an error it never reaches
                 // the caller, because the method throws.
-                dtrec = sebimtfobj.jvforreversalfinance(oApp, tcXmlfile, tcFilepath, 0, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcDebitac, tnSebimtfproduct, out tcOutputfile,"",mOapp);
+                dtrec = sebimtfobj.jvforreversalfinance(VaCLass, tcXmlfile, tcFilepath, 0, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcDebitac, tnSebimtfproduct, out tcOutputfile,"",mOapp);
 
-                tcErrormessage = oApp.gcErrormessage;
+                tcErrormessage = VaCLass.gcErrormessage;
                 if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
                 return dtrec;
             }
             finally
             {
-                DBConnection.Kill(oApp);
+                DBConnection.Kill(VaCLass);
             }
         }
 
@@ -128,15 +127,15 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("SEBIMTF & NBFC Control Sheet", Contracttype, 2656, "Window", "", "", 0 /*Enabletrace*/, true);
                 
                 Nbfccontrolsheet.Nbfc ctrl = new Nbfccontrolsheet.Nbfc();
-                dtrec = ctrl.Sebimtfctrlbreakup(tnClearbalance, tdVardate, dtTodaydate, tdFinancedate, tdMarketdate, oApp, tnSebimtfProductcode, tnClearstocks, tnManualvalfactor,tnFundedstockatcost,tnIncludePoastock,tnIgnoreELM,tnPledgeenabled);
+                dtrec = ctrl.Sebimtfctrlbreakup(tnClearbalance, tdVardate, dtTodaydate, tdFinancedate, tdMarketdate, VaCLass, tnSebimtfProductcode, tnClearstocks, tnManualvalfactor,tnFundedstockatcost,tnIncludePoastock,tnIgnoreELM,tnPledgeenabled);
 
-                tcErrormessage = oApp.gcErrormessage;
+                tcErrormessage = VaCLass.gcErrormessage;
                 if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
                 return dtrec;
             }
             finally
             {
-                DBConnection.Kill(oApp);
+                DBConnection.Kill(VaCLass);
             }
         }
 
@@ -149,8 +148,8 @@ namespace DAL
             DateTime dtSysdate = DateTime.ParseExact(System.DateTime.Now.ToString("dd/MMM/yyyy"), "dd/MMM/yyyy", new System.Globalization.CultureInfo("en-GB"));
             // The transaction and command are created before the try, so ltran is set whenever the
             // catch runs. Both inserts commit or roll back together.
-            ltran = oApp.gcConn.BeginTransaction();
-            OracleCommand cmd = oApp.gcConn.CreateCommand();
+            ltran = VaCLass.gcConn.BeginTransaction();
+            OracleCommand cmd = VaCLass.gcConn.CreateCommand();
             cmd.Transaction = ltran;
             // Name binding is required here. :Pccustomercode appears twice in each insert, and the
             // parameters are added in an order unrelated to the placeholders, so positional
@@ -237,7 +236,7 @@ namespace DAL
                     PnMarker.Value = lstmarker.ToArray();
                     // Even a constant must be bound as an array of ArrayBindCount elements, so the
                     // firm number is repeated, e.g. three copies for three clients.
-                    Pcfirmnumber.Value = Enumerable.Repeat(Convert.ToString(oApp.gcFirmnumber), lstclientcode.Count).ToArray();
+                    Pcfirmnumber.Value = Enumerable.Repeat(Convert.ToString(VaCLass.gcFirmnumber), lstclientcode.Count).ToArray();
                     OracleParameter ncIdentitysp = cmd.Parameters.Add(Pccustomercode);
                     cmd.Parameters.Add(Pnshortage);
                     OracleParameter ladwufmark = cmd.Parameters.Add(PnMarker);
@@ -269,7 +268,7 @@ namespace DAL
                     cmd.ArrayBindCount = Convert.ToInt32(lstclientcode1.Count);
                     Pccustomercode.Value = lstclientcode1.ToArray();
                     Pnshortage.Value = lstPoaShortage.ToArray();
-                    Pcfirmnumber.Value = Enumerable.Repeat(Convert.ToString(oApp.gcFirmnumber), lstclientcode1.Count).ToArray();
+                    Pcfirmnumber.Value = Enumerable.Repeat(Convert.ToString(VaCLass.gcFirmnumber), lstclientcode1.Count).ToArray();
                     OracleParameter ncIdentitysp1 = cmd.Parameters.Add(Pccustomercode);
                     cmd.Parameters.Add(Pnshortage);
                     cmd.Parameters.Add(Pcfirmnumber);
@@ -299,7 +298,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(oApp);
+                DBConnection.Kill(VaCLass);
             }
             // Reached only after a successful commit, so the value returned is always
             // ErrorHelper.NoError. Failures surface as exceptions.
@@ -318,15 +317,15 @@ namespace DAL
                 Shortage.Shortdelivery shortage = new Shortage.Shortdelivery();
                 // The leading arguments are fixed here (1, 0 and three empty strings), so callers
                 // cannot set them.
-                dtrec = shortage.Provisionalauctiondr(1, 0, "", string.Empty, string.Empty, tnDratleastavg, tcInternalsettlementfilter, tcCashsettlementfilter,oApp, new Ldcommon.ldclasslibrary(),tnMarkuppercentage,tdTransactiondate, tnApplystdrate, tnInternalshortage);
+                dtrec = shortage.Provisionalauctiondr(1, 0, "", string.Empty, string.Empty, tnDratleastavg, tcInternalsettlementfilter, tcCashsettlementfilter,VaCLass, new Ldcommon.ldclasslibrary(),tnMarkuppercentage,tdTransactiondate, tnApplystdrate, tnInternalshortage);
 
-                tcErrormessage = oApp.gcErrormessage;
+                tcErrormessage = VaCLass.gcErrormessage;
                 if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
                 return dtrec;
             }
             finally
             {
-                DBConnection.Kill(oApp);
+                DBConnection.Kill(VaCLass);
             }
         }
 
@@ -339,14 +338,14 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("", tcOption, 1148, "Window", "", "", 0 /*Enabletrace*/, true);
 
                 Shortage.Shortdelivery shortage = new Shortage.Shortdelivery();
-                tcError = shortage.SaveProvauctiondr(oApp, tcXmlFilename, tcReversalbooktype,tnRevStockexchange,tdReversalDate,tdTransactiondate);
-                tcErrormessage = oApp.gcErrormessage;
+                tcError = shortage.SaveProvauctiondr(VaCLass, tcXmlFilename, tcReversalbooktype,tnRevStockexchange,tdReversalDate,tdTransactiondate);
+                tcErrormessage = VaCLass.gcErrormessage;
                 if (ErrorHelper.HasError(tcErrormessage)) { throw new Exception(tcErrormessage); }
                 return tcError;
             }
             finally
             {
-                DBConnection.Kill(oApp);
+                DBConnection.Kill(VaCLass);
             }
         }
 

@@ -13,8 +13,6 @@ namespace DAL
     /// </summary>
     public partial class dalContractSTPSetting : DalDispose
     {
-        Database _dbENTLib;
         string _firmnumber;
-        private ldclasslibrary _ldcommon = null;
     }
 }

@@ -12,14 +12,12 @@ namespace DAL
 {
     /// <summary>
     /// Data access for contract notes and the digital contract files built from them. The
-    /// constructor opens a connection into LDCOM, and most public methods end by passing LDCOM to
+    /// constructor opens a connection into Currdbcon, and most public methods end by passing Currdbcon to
     /// DBConnection.Kill in a finally block, whatever the outcome.
     /// </summary>
     public partial class dalContracts
     {
         private string errormsg = String.Empty;
-        private Ldcommon.ldclasslibrary LDCOM = null;
-        private modUser _CurrUser = null;
 
 
 
@@ -118,7 +116,7 @@ namespace DAL
 
         {
             // Returns the digital contract rows without writing a file. With MessageFlag false, an
-            // error reported in LDCOM.gcErrormessage is not thrown.
+            // error reported in Currdbcon.gcErrormessage is not thrown.
             try
             {
                 DataTable vContdigitalclifilter = new DataTable();
@@ -140,13 +138,13 @@ namespace DAL
                 }
 
                 contract.exchangecontract dalpg = new contract.exchangecontract();
-                vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
+                vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
                     tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno,
                     tcContractselfilter, tnIgnoresubbroker, tcFromToClient, tcToClient, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
-                errormsg = LDCOM.gcErrormessage;
+                errormsg = Currdbcon.gcErrormessage;
                 if (MessageFlag && ErrorHelper.HasError(errormsg))
                 {
                     throw new System.Exception(errormsg);
@@ -155,7 +153,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(LDCOM);
+                DBConnection.Kill(Currdbcon);
             }
 
         }
@@ -205,13 +203,13 @@ namespace DAL
                 // provider values pass through unchanged.
                 if (tcDigitalprovider == "ASBA")
                     tcDigitalprovider = "ASBA Payment Details";
-                vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
+                vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
                     tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter,
                     tnIgnoresubbroker, tcFromToClientPltaform, tcToClientPltaform, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
-                errormsg = LDCOM.gcErrormessage;
+                errormsg = Currdbcon.gcErrormessage;
                 // This check has no suppress flag, so any reported error always throws before a
                 // file is written.
                 if (ErrorHelper.HasError(errormsg))
@@ -234,7 +232,7 @@ namespace DAL
                     // For this firm number the name depends only on the transaction date, and
                     // DigitalFileName is ignored. A second run for the same date deletes and
                     // rewrites the same file.
-                    if (_CurrUser.FirmNumber == "333333")
+                    if (CurrUser.FirmNumber == "333333")
                         FileName = ReportLocation + "\\" + "DigiDetails_" + tdTransactiondate.ToString("dd-MM-yyyy") + ".dat";
                     else
                     {
@@ -254,7 +252,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(LDCOM);
+                DBConnection.Kill(Currdbcon);
             }
 
         }
@@ -283,13 +281,13 @@ namespace DAL
                 }
 
                 contract.exchangecontract dalpg = new contract.exchangecontract();
-                vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
+                vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
                     tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter,
                     tnIgnoresubbroker, tcFromToClient, tcToClient, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
-                errormsg = LDCOM.gcErrormessage;
+                errormsg = Currdbcon.gcErrormessage;
                 if (ShowMsg)
                     if (ErrorHelper.HasError(errormsg))
                         throw new System.Exception(errormsg);
@@ -298,7 +296,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(LDCOM);
+                DBConnection.Kill(Currdbcon);
             }
 
         }
@@ -388,7 +386,7 @@ namespace DAL
                     OptionLog = "NSEDEREQPROCESS";
                     lnReptOptions_pk = 983;
                 }
-                new dalLDClassLibrary(_CurrUser).OptionHistory(lcOptiontype: OptionLog, lcOptionname: OptionType, lnReptoptions_pk: lnReptOptions_pk, lcReportno: "319");
+                new dalLDClassLibrary(CurrUser).OptionHistory(lcOptiontype: OptionLog, lcOptionname: OptionType, lnReptoptions_pk: lnReptOptions_pk, lcReportno: "319");
                 // When there is no instrument filter and both range ends contain "/" but differ,
                 // the start code becomes the client filter and both range ends are cleared.
                 if (string.IsNullOrWhiteSpace(tcCliinstfilter) && tcStartClientCode.Contains("/") && tcEndClientCode.Contains("/")
@@ -400,13 +398,13 @@ namespace DAL
 
                 // Angle selection 51 is switched to 57 only when the user's licence value equals
                 // this fixed string.
-                if (tnAnglselection == 51 && _CurrUser.lcLicVal == "53440f1995f59c0d58912a26a86b311c08f930945c7d3341b9b79b2a80a3fd66")
+                if (tnAnglselection == 51 && CurrUser.lcLicVal == "53440f1995f59c0d58912a26a86b311c08f930945c7d3341b9b79b2a80a3fd66")
                     tnAnglselection = 57;
                 // Only the GST path receives the buy/sell indicator, segment and clear-corp flag.
                 // The other path ignores those arguments.
                 if (tnGSTContract == 1)
                 {
-                    vMergeContract = dalpg.Mergecontract_gst(LDCOM, tcCashsettlementfilter,
+                    vMergeContract = dalpg.Mergecontract_gst(Currdbcon, tcCashsettlementfilter,
                                             tcFosettlementfilter,
                                             tcSettlementfilter,
                                             tcLedgerfilter,
@@ -435,7 +433,7 @@ namespace DAL
 
                 }
                 else
-                    vMergeContract =  dalpg.Mergecontract(LDCOM, tcCashsettlementfilter,
+                    vMergeContract =  dalpg.Mergecontract(Currdbcon, tcCashsettlementfilter,
                      tcFosettlementfilter,
                      tcSettlementfilter,
                      tcLedgerfilter,
@@ -461,9 +459,9 @@ namespace DAL
                      tcCliinstfilter, new Ldcommon.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
                                tcStartClientCode, tcEndClientCode,
                                tcFromToClientSetMaster, tcToClientSetMaster, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo);
-                errormsg = LDCOM.gcErrormessage;
+                errormsg = Currdbcon.gcErrormessage;
                 string vError = String.Empty;
-                // With MessageFlag false, an error reported in LDCOM.gcErrormessage is not thrown.
+                // With MessageFlag false, an error reported in Currdbcon.gcErrormessage is not thrown.
                 if (MessageFlag)
                     if (ErrorHelper.HasError(errormsg, out vError))
                         throw new System.Exception(vError);
@@ -471,7 +469,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(LDCOM);
+                DBConnection.Kill(Currdbcon);
             }
 
         }

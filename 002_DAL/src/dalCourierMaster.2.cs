@@ -15,12 +15,10 @@ namespace DAL
     {
         #region Private Property
         //Resource Declartion
-        Database _db;
 
 
         private string CFirmNumber;
 
-        ldclasslibrary _ObjLib = null;
         #endregion
 
         #region constructors

@@ -15,10 +15,8 @@ namespace DAL
     /// </summary>
     public partial class dalCreditDetails:DalDispose
     {
-        private Model.modUser _currUser = null;
         Database gcDB = null;
         DbCommand  oraCmd = null;
-        private ldclasslibrary gcldclasslibrary = null;
 
         /// <summary>
         /// Reads the first cell of the first row. A table with no rows throws here.

@@ -15,11 +15,9 @@ namespace DAL
     {
 
         //*****Declaring Variables
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database dbLdDatabase;
 		[System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
 		private Model.modUser mCurrUserObj;
 		private string mDBSlip;
-		ldclasslibrary uobjldclasslibrary = null;
 
 
 

@@ -12,10 +12,8 @@ namespace DAL
 {
     public partial class dalCustodian: DalDispose
     {
-        private Database dbExecuteSqlQuery;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)] private Model.modUser mCurrUserObj;
         private string mQueryString;
-        Ldcommon.ldclasslibrary vgldc = null;
 
 
     }

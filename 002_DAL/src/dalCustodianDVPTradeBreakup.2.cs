@@ -10,7 +10,6 @@ namespace DAL
 {
     public partial class dalCustodianDVPTradeBreakup : DalDispose
     {
-        private ldclasslibrary ldclasslibraryObj = null;
 
 
         #region

@@ -10,10 +10,8 @@ namespace DAL
 {
     public partial class dalDealerMaster : DalDispose
     {
-        private Database moDatabase = null;
 
 
-        ldclasslibrary mLLibrary = null;
 
 
 

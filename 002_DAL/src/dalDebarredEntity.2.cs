@@ -16,7 +16,6 @@ namespace DAL
     public partial class dalDebarredEntity : DalDispose
     {
 
-        private Database mDb;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser mymodUser;

@@ -11,10 +11,8 @@ namespace DAL
 {
     public partial class dalDebitCreditNote
     {
-        Database _DataBase;
         Ldcommon.ldclasslibrary _ClassLib = null;
         Ldcommon.ldclasslibrary _ClassAddLib = null;
-        Model.modUser _ModUser = null;
 
 
         public DataTable getJournalVoucher(int tnAngleSelection,string tcMainString,string tcSubString,DateTime tdStartdate,DateTime tdEnddate)
@@ -28,7 +26,7 @@ namespace DAL
                 lcHistoryType = "Debit / Credit Note";
                 lnOptionsel = 495;
 
-                new DAL.dalLDClassLibrary(_ModUser).OptionHistory(lcHistoryType, lcOPtionHistory, lnOptionsel, "Opened", "", "", 0);
+                new DAL.dalLDClassLibrary(currUserObj).OptionHistory(lcHistoryType, lcOPtionHistory, lnOptionsel, "Opened", "", "", 0);
 
 
                 string lcMasterSlave = "M";
@@ -45,7 +43,7 @@ namespace DAL
                 int lnSubReceive=0, lnSubPay=0;
 
 
-                string lcFirmnumber = _ModUser.FirmNumber;
+                string lcFirmnumber = currUserObj.FirmNumber;
 
 
                 

@@ -15,13 +15,11 @@ namespace DAL
 {
     /// <summary>
     /// Data access for the debtor and creditor ageing report. The constructor opens the connection
-    /// on moLdLibrary, and both methods below use that same connection.
+    /// on ldlibAddon, and both methods below use that same connection.
     /// </summary>
     public partial class dalDebtCredtAgeing : DalDispose
     {
-        private Ldcommon.ldclasslibrary moLdLibrary = null;
 
-        Microsoft.Practices.EnterpriseLibrary.Data.Database moDatabase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private modUser moCurrUserObj;
 
@@ -46,13 +44,13 @@ namespace DAL
                                 tnTotaldays2, tnTotaldays3, tcDbfalias, tnAngleselection, tnAmount, tcBackend, tnIgnorefirmnumber,
                                 tcMainstring, tcSubstring, tnTotaldays4, tnTotaldays5, tnTotaldays6, tnTotaldays7, tnTotaldays8,
                                 tnTotaldays9, tnTotaldays10, tnTotaldays11, tnTotaldays12, tnAgeingasperLD, tcFirmfilter,
-                                this.moLdLibrary,
+                                this.ldlibAddon,
                                 out tcSebiageingdate,
                                 tnIncludepreviousyear);
 
-                // Debtcredageing reports failures through moLdLibrary.gcErrormessage instead of
+                // Debtcredageing reports failures through ldlibAddon.gcErrormessage instead of
                 // throwing, so the message is checked here and raised as an exception.
-                p_Error = moLdLibrary.gcErrormessage;
+                p_Error = ldlibAddon.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                     throw new Exception(p_Error);
 
@@ -84,7 +82,7 @@ namespace DAL
             finally
             {
                 // Runs on success and on failure, so the connection is released on every path.
-                DBConnection.Kill(moLdLibrary);
+                DBConnection.Kill(ldlibAddon);
             }
         }
 

@@ -8,7 +8,6 @@ namespace DAL
 {
     public partial class dalDeleteDayData : DalDispose
     {
-        private Database DB;
 
 
 

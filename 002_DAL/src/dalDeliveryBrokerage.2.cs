@@ -9,11 +9,9 @@ namespace DAL
 
     public partial class dalDeliveryBrokerage : DalDispose
     {
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database dbVW;
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Model.modUser m_CurrUserObj;
-        private Ldcommon.ldclasslibrary oLDClassLibrary = null;
 
 
 

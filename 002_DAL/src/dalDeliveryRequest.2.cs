@@ -16,7 +16,6 @@ namespace DAL
     public partial class dalDeliveryRequest : DalDispose
     {
         Database database;
-        private ldclasslibrary ldcl = null;
 
 
 

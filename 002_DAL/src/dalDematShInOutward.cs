@@ -16,19 +16,19 @@ namespace DAL
     {
         Database db = null;
         Model.modUser CurrUserObj = null;
-        ldclasslibrary LdCls = null;
+        ldclasslibrary _LdLibrary = null;
         DbCommand scmd = null;
 
         /// <summary>
-        /// The connection is set up once here on LdCls. The methods that call DBConnection.Kill in
+        /// The connection is set up once here on _LdLibrary. The methods that call DBConnection.Kill in
         /// a finally block act on this same object.
         /// </summary>
         public dalDematShInOutward(Model.modUser vCurrUserObj)
         {
-            LdCls = new ldclasslibrary();
+            _LdLibrary = new ldclasslibrary();
 
             CurrUserObj = vCurrUserObj;
-            string xResult = DBConnection.Initconnection(CurrUserObj, LdCls, "");
+            string xResult = DBConnection.Initconnection(CurrUserObj, _LdLibrary, "");
             db = DBHelper.GetDatabase(CurrUserObj);
         }
 
@@ -52,9 +52,9 @@ namespace DAL
 
          // A blank or whitespace FO string falls back to the cash string, so the library always
          // gets both values.
-         dtClntlist = dmd.getClientlisttable(clientcodeAngle, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcCashstring, string.IsNullOrWhiteSpace(tcFostring) ? tcCashstring : tcFostring, tcBackend, LdCls,tcMainString);
+         dtClntlist = dmd.getClientlisttable(clientcodeAngle, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcCashstring, string.IsNullOrWhiteSpace(tcFostring) ? tcCashstring : tcFostring, tcBackend, _LdLibrary,tcMainString);
 
-         xResult = LdCls.gcErrormessage;
+         xResult = _LdLibrary.gcErrormessage;
 
          if (ErrorHelper.HasError(xResult))
          {
@@ -85,14 +85,14 @@ namespace DAL
 
                 if (Option.Equals(AppLogConstants.OPTION_DEMAT_IN))
                 {
-                    dtTrades = dmd.getDemattradesfordelete(tnAngleselection, tcDematsettlementfilter, LdCls, tdStartdate, tdEnddate, tcClientfilter, tcScripfilter, tcMethod, tcTrantype, tcDepository);
+                    dtTrades = dmd.getDemattradesfordelete(tnAngleselection, tcDematsettlementfilter, _LdLibrary, tdStartdate, tdEnddate, tcClientfilter, tcScripfilter, tcMethod, tcTrantype, tcDepository);
                     programString = AppLogConstants.OPTION_MANUAL_DEMAT_IN;
                     programString = programString + ":FromDt=" + tdStartdate.ToString(AppLogConstants.DATE_FORMAT) + (!string.IsNullOrWhiteSpace(tcClientfilter) ? ";ClStr=" + tcClientfilter : "") + (string.IsNullOrWhiteSpace(tcScripfilter) ? "" : ";ScripFilter=" + tcScripfilter);
                     optionId = 815;
                 }
                 else
                 {
-                   dtTrades = dmd.getPooltoPoolTransfer(tnAngleselection, tcDematsettlementfilter, LdCls, tdStartdate, tdEnddate, tcClientfilter, tcScripfilter);
+                   dtTrades = dmd.getPooltoPoolTransfer(tnAngleselection, tcDematsettlementfilter, _LdLibrary, tdStartdate, tdEnddate, tcClientfilter, tcScripfilter);
 
                      // If Option matches neither of these, the history entry is written with empty
                      // text and option id 0.
@@ -117,7 +117,7 @@ namespace DAL
                   
                     logHist.OptionHistory(LogConstants.G_PROGRAMNAME, programString, optionId, LogConstants.G_APPLICATIONNAME, "", "", 0, true);
 
-                  xResult = LdCls.gcErrormessage;
+                  xResult = _LdLibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(xResult))
                 {
@@ -128,7 +128,7 @@ namespace DAL
             }
             finally {
                 // This runs on every exit, including the throws above.
-                DBConnection.Kill(LdCls);
+                DBConnection.Kill(_LdLibrary);
             }
         }    
 
@@ -141,7 +141,7 @@ namespace DAL
             string retValue = string.Empty;
             Manualdemat.dematdetails dmd = new Manualdemat.dematdetails();
 
-            retValue = dmd.SavePooltoPooltransfer(LdCls, tcXmlFilename, tdExecutiondate);
+            retValue = dmd.SavePooltoPooltransfer(_LdLibrary, tcXmlFilename, tdExecutiondate);
 			
 				     string programString = string.Empty;
 				     int optionId=0;
@@ -165,7 +165,7 @@ namespace DAL
 				 dalLDClassLibrary logHist=new dalLDClassLibrary(CurrUserObj);
 				  logHist.OptionHistory(LogConstants.G_PROGRAMNAME, programString, optionId, LogConstants.G_APPLICATIONNAME, "", "", 0, true);
             
-            string errmsg = LdCls.gcErrormessage;
+            string errmsg = _LdLibrary.gcErrormessage;
             if (ErrorHelper.HasError(errmsg))
                 throw new Exception(errmsg);
             
@@ -197,7 +197,7 @@ namespace DAL
                   dalLDClassLibrary dalLdcl=new dalLDClassLibrary(CurrUserObj);
                  DataTable dtLDRequestClears = dalLdcl.LD_DataTable(sbQry.ToString(), true);
 
-                xResult = LdCls.gcErrormessage;
+                xResult = _LdLibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(xResult))
                 {
@@ -218,7 +218,7 @@ namespace DAL
 
                 // The download path and file name are joined directly with no separator added. The
                 // path must therefore end with one.
-                bool bResult = clsdmd.setDemattradesfordelete(temp+tcTradexmlfile, LdCls);
+                bool bResult = clsdmd.setDemattradesfordelete(temp+tcTradexmlfile, _LdLibrary);
 				
                 String programString = AppLogConstants.OPTION_MANUAL_DEMAT_IN + ":TrDt=" + tdTransactionDate.ToString(AppLogConstants.DATE_FORMAT) + (!string.IsNullOrWhiteSpace(tcClientCode) ? ";ClStr=" + tcClientCode : "") + (!string.IsNullOrWhiteSpace(tcScripCode) ? ";ScCd=" + tcScripCode : "");
                 short optionId=89;
@@ -226,7 +226,7 @@ namespace DAL
                 dalLDClassLibrary logHist=new dalLDClassLibrary(CurrUserObj);
 				logHist.OptionHistory(LogConstants.G_PROGRAMNAME, programString, optionId, LogConstants.G_APPLICATIONNAME, "", "", 0, true);
                 
-                xResult = LdCls.gcErrormessage;
+                xResult = _LdLibrary.gcErrormessage;
                 
                 // "NONE" marks no error, and then the deletion result is returned as "True" or
                 // "False". Otherwise the library's error text is returned rather than thrown, so
@@ -238,7 +238,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(LdCls);
+                DBConnection.Kill(_LdLibrary);
             }
         }
 
@@ -261,8 +261,8 @@ namespace DAL
                 dalLDClassLibrary logHist=new dalLDClassLibrary(CurrUserObj);
 				logHist.OptionHistory(LogConstants.G_PROGRAMNAME, programString, optionId, LogConstants.G_APPLICATIONNAME, "", "", 0, true);
 				
-				dt = clsdmd.getPhysicalsharesfordelete(option, tcPhysicalsettlementfilter, LdCls, tdStartdate, tdEnddate, tcClientfilter, tcScripfilter);
-                xResult = LdCls.gcErrormessage;
+				dt = clsdmd.getPhysicalsharesfordelete(option, tcPhysicalsettlementfilter, _LdLibrary, tdStartdate, tdEnddate, tcClientfilter, tcScripfilter);
+                xResult = _LdLibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(xResult))
                 {
@@ -299,8 +299,8 @@ namespace DAL
 
                 dematdetails clsdmd = new dematdetails();
 
-                bResult = clsdmd.setPhysicaltradesfordelete(tcTradexmlfile, LdCls);
-                string retValue = LdCls.gcErrormessage;
+                bResult = clsdmd.setPhysicaltradesfordelete(tcTradexmlfile, _LdLibrary);
+                string retValue = _LdLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(retValue))
                     throw new Exception(retValue);
 
@@ -317,7 +317,6 @@ namespace DAL
     /// </summary>
     public partial class dalInsertShareIOdetails
     {
-        ldclasslibrary LdCls = null;
         string xError = string.Empty;
 
 

@@ -21,12 +21,10 @@ namespace DAL
     {
         #region Variables
 
-        private Database gdbDatabase;
         #endregion
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser pCurrUserObj;
-        Ldcommon.ldclasslibrary loLdcommon = null;
 
         #region Constructor
 

@@ -14,10 +14,8 @@ namespace DAL
 {
     public partial class dalDerivativesMarket
     {
-        Database db;
         #region Constructor Logic
         Model.modUser pCurrUserObj;
-        Ldcommon.ldclasslibrary _objLDExcutable = null;
         #endregion
 
         #region User Information
@@ -82,58 +80,58 @@ namespace DAL
                     }
 
 
-                    cmd = db.GetStoredProcCommand("UPS_TEMP_INSERT_DERIVATIVEMARKET");
+                    cmd = dDB.GetStoredProcCommand("UPS_TEMP_INSERT_DERIVATIVEMARKET");
 
-                    db.AddInParameter(cmd, "FIRMCODE", DbType.String, CurrUserObj.FirmNumber);
-                    db.AddInParameter(cmd, "UPDATE_MODE", DbType.String, lcCompAccNo);
+                    dDB.AddInParameter(cmd, "FIRMCODE", DbType.String, CurrUserObj.FirmNumber);
+                    dDB.AddInParameter(cmd, "UPDATE_MODE", DbType.String, lcCompAccNo);
                     if (UserAction == "0")
-                        db.AddInParameter(cmd, "CODE", DbType.String, "ZA"+ ScripCodeDt.Rows[0]["SCRIP_CODE"]);
+                        dDB.AddInParameter(cmd, "CODE", DbType.String, "ZA"+ ScripCodeDt.Rows[0]["SCRIP_CODE"]);
                     else if(UserAction == "1" || UserAction == "2")
-                        db.AddInParameter(cmd, "CODE", DbType.String, icinternalcode);
-                    db.AddInParameter(cmd, "SCRIPNAME", DbType.String, icscripname);
-                    db.AddInParameter(cmd, "SCRIPCODE", DbType.String, icscripcode);
-                    db.AddInParameter(cmd, "NODELIVERY", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "BID_PRICE_FREEZE", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "OFFER_PRICE_FREEZE", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "QTY_FREEZE", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "CO_LEVEL", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "CO_LEVEL_SC", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "CO_LEVEL_TC", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "DEMAT", DbType.String, string.IsNullOrEmpty(icdemat) ? "" : icdemat);
-                    db.AddInParameter(cmd, "CA_LEVY", DbType.String, "");
-                    db.AddInParameter(cmd, "INSTRUMENTTYPE", DbType.String, string.IsNullOrEmpty(icinstrutype) ? "" : icinstrutype);
-                    db.AddInParameter(cmd, "SECACTYPE", DbType.String, "EQUITY");
-                    db.AddInParameter(cmd, "MINBROKERAGE", DbType.Int32, inmultiplier);
-                    db.AddInParameter(cmd, "EXPIRYDATE", DbType.DateTime, idexpirydate.Date);
-                    db.AddInParameter(cmd, "INFOPERIOD", DbType.Int32, infoperiod);
-                    db.AddInParameter(cmd, "CASHSEARCHCODE", DbType.String, string.IsNullOrEmpty(iccashsearchcode) ? "" : iccashsearchcode);
-                    db.AddInParameter(cmd, "BOOK_CLOSURE", DbType.Int32, 0);
-                    db.AddInParameter(cmd, "BASEUNIT", DbType.Int32, inbaseunit == 0 ? 1 : inbaseunit);
-                    db.AddInParameter(cmd, "UNITOFMEASUREMENT", DbType.String, string.IsNullOrEmpty(icunitofmeasurement) ? "NOS" : icunitofmeasurement);
-                    db.AddInParameter(cmd, "UNITOFTRADING", DbType.String, string.IsNullOrEmpty(icunitoftrading) ? "NOS" : icunitoftrading);
-                    db.AddInParameter(cmd, "TRADEABLELOT", DbType.Int64, intradeablelot == 0 ? 1 : intradeablelot);
-                    db.AddInParameter(cmd, "PRICENUMERATOR", DbType.Double, inpricenumerator == 0 ? 1 : inpricenumerator);
-                    db.AddInParameter(cmd, "PRICEDENOMINATOR", DbType.Double, inpricedenominator == 0 ? 1 : inpricedenominator);
-                    db.AddInParameter(cmd, "GENERALNUMERATOR", DbType.Double, inGeneralnumerator == 0 ? 1 : inGeneralnumerator);
-                    db.AddInParameter(cmd, "GENERALDENOMINATOR", DbType.Double, inGeneraldenominator == 0 ? 1 : inGeneraldenominator);
-                    db.AddInParameter(cmd, "CODE_BLOOMBERG", DbType.String, string.IsNullOrEmpty(icBloombergcode) ? "" : icBloombergcode);
-                    db.AddInParameter(cmd, "CODE_CUSIP", DbType.String, string.IsNullOrEmpty(icCusipcode) ? "" : icCusipcode);
-                    db.AddInParameter(cmd, "CODE_SEEDOL", DbType.String, string.IsNullOrEmpty(icSeedolcode) ? "" : icSeedolcode);
-                    db.AddInParameter(cmd, "CODE_REUTERS", DbType.String, string.IsNullOrEmpty(icReuterscode) ? "" : icReuterscode);
-                    db.AddInParameter(cmd, "COMMODITYT2T", DbType.Int32, inCommodityT2T);
-                    db.AddInParameter(cmd, "EXCHANGESTOCKDETAILS", DbType.String, icExchstockdetail);
-                    db.AddInParameter(cmd, "EXCLUDESTT", DbType.String, string.IsNullOrEmpty(icExcludeSTT) ? "" : icExcludeSTT);
-                    db.AddInParameter(cmd, "RMS", DbType.Int32, inRmsFee);
-                    db.AddInParameter(cmd, "AGRICOMMODITY", DbType.Int32, inagricommodity);
-                    db.AddInParameter(cmd, "ECG", DbType.String, string.IsNullOrEmpty(icnowcommoditygroup) ? "" : icnowcommoditygroup);
-                    db.AddInParameter(cmd, "FINANCIAL_YEAR", DbType.String, AccountYear);
-                    db.AddInParameter(cmd, "PHYSICAL", DbType.Int32, inphysical);
-                    db.AddInParameter(cmd, "CSCM_SHORT_NAME", DbType.String, icshortscripname);
-                    db.AddInParameter(cmd, "CSCM_MKT_EXCHANGE_TOKEN", DbType.String, icexchangetoken);
-                    db.AddInParameter(cmd, "PIC_CD", DbType.String, icclearingcode);
+                        dDB.AddInParameter(cmd, "CODE", DbType.String, icinternalcode);
+                    dDB.AddInParameter(cmd, "SCRIPNAME", DbType.String, icscripname);
+                    dDB.AddInParameter(cmd, "SCRIPCODE", DbType.String, icscripcode);
+                    dDB.AddInParameter(cmd, "NODELIVERY", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "BID_PRICE_FREEZE", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "OFFER_PRICE_FREEZE", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "QTY_FREEZE", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "CO_LEVEL", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "CO_LEVEL_SC", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "CO_LEVEL_TC", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "DEMAT", DbType.String, string.IsNullOrEmpty(icdemat) ? "" : icdemat);
+                    dDB.AddInParameter(cmd, "CA_LEVY", DbType.String, "");
+                    dDB.AddInParameter(cmd, "INSTRUMENTTYPE", DbType.String, string.IsNullOrEmpty(icinstrutype) ? "" : icinstrutype);
+                    dDB.AddInParameter(cmd, "SECACTYPE", DbType.String, "EQUITY");
+                    dDB.AddInParameter(cmd, "MINBROKERAGE", DbType.Int32, inmultiplier);
+                    dDB.AddInParameter(cmd, "EXPIRYDATE", DbType.DateTime, idexpirydate.Date);
+                    dDB.AddInParameter(cmd, "INFOPERIOD", DbType.Int32, infoperiod);
+                    dDB.AddInParameter(cmd, "CASHSEARCHCODE", DbType.String, string.IsNullOrEmpty(iccashsearchcode) ? "" : iccashsearchcode);
+                    dDB.AddInParameter(cmd, "BOOK_CLOSURE", DbType.Int32, 0);
+                    dDB.AddInParameter(cmd, "BASEUNIT", DbType.Int32, inbaseunit == 0 ? 1 : inbaseunit);
+                    dDB.AddInParameter(cmd, "UNITOFMEASUREMENT", DbType.String, string.IsNullOrEmpty(icunitofmeasurement) ? "NOS" : icunitofmeasurement);
+                    dDB.AddInParameter(cmd, "UNITOFTRADING", DbType.String, string.IsNullOrEmpty(icunitoftrading) ? "NOS" : icunitoftrading);
+                    dDB.AddInParameter(cmd, "TRADEABLELOT", DbType.Int64, intradeablelot == 0 ? 1 : intradeablelot);
+                    dDB.AddInParameter(cmd, "PRICENUMERATOR", DbType.Double, inpricenumerator == 0 ? 1 : inpricenumerator);
+                    dDB.AddInParameter(cmd, "PRICEDENOMINATOR", DbType.Double, inpricedenominator == 0 ? 1 : inpricedenominator);
+                    dDB.AddInParameter(cmd, "GENERALNUMERATOR", DbType.Double, inGeneralnumerator == 0 ? 1 : inGeneralnumerator);
+                    dDB.AddInParameter(cmd, "GENERALDENOMINATOR", DbType.Double, inGeneraldenominator == 0 ? 1 : inGeneraldenominator);
+                    dDB.AddInParameter(cmd, "CODE_BLOOMBERG", DbType.String, string.IsNullOrEmpty(icBloombergcode) ? "" : icBloombergcode);
+                    dDB.AddInParameter(cmd, "CODE_CUSIP", DbType.String, string.IsNullOrEmpty(icCusipcode) ? "" : icCusipcode);
+                    dDB.AddInParameter(cmd, "CODE_SEEDOL", DbType.String, string.IsNullOrEmpty(icSeedolcode) ? "" : icSeedolcode);
+                    dDB.AddInParameter(cmd, "CODE_REUTERS", DbType.String, string.IsNullOrEmpty(icReuterscode) ? "" : icReuterscode);
+                    dDB.AddInParameter(cmd, "COMMODITYT2T", DbType.Int32, inCommodityT2T);
+                    dDB.AddInParameter(cmd, "EXCHANGESTOCKDETAILS", DbType.String, icExchstockdetail);
+                    dDB.AddInParameter(cmd, "EXCLUDESTT", DbType.String, string.IsNullOrEmpty(icExcludeSTT) ? "" : icExcludeSTT);
+                    dDB.AddInParameter(cmd, "RMS", DbType.Int32, inRmsFee);
+                    dDB.AddInParameter(cmd, "AGRICOMMODITY", DbType.Int32, inagricommodity);
+                    dDB.AddInParameter(cmd, "ECG", DbType.String, string.IsNullOrEmpty(icnowcommoditygroup) ? "" : icnowcommoditygroup);
+                    dDB.AddInParameter(cmd, "FINANCIAL_YEAR", DbType.String, AccountYear);
+                    dDB.AddInParameter(cmd, "PHYSICAL", DbType.Int32, inphysical);
+                    dDB.AddInParameter(cmd, "CSCM_SHORT_NAME", DbType.String, icshortscripname);
+                    dDB.AddInParameter(cmd, "CSCM_MKT_EXCHANGE_TOKEN", DbType.String, icexchangetoken);
+                    dDB.AddInParameter(cmd, "PIC_CD", DbType.String, icclearingcode);
 
 
-                    db.ExecuteNonQuery(cmd);
+                    dDB.ExecuteNonQuery(cmd);
                 }
                 catch (Exception ex)
                 {

@@ -13,7 +13,6 @@ namespace DAL
 {
     public partial class dalDigitalContract
     {
-        ldclasslibrary objclslib = null;
 
 
         public DataTable getDigitalContract(string Clientcode, DateTime StartDate, DateTime EndDate)
@@ -48,9 +47,9 @@ namespace DAL
                 lcStr.Append(" AND DLVRY_COMPANY_CODE = HOLD_FIRM_NO(+) AND DLVRY_SETT_NO = HOLD_SETT_NO(+) AND DLVRY_SLIP_SR_NO = HOLD_SLIP_NO(+) AND DLVRY_CL_TYPE = HOLD_CL_TYPE(+) AND DLVRY_PARTY_CODE = HOLD_PARTY_CODE(+)");
                 lcStr.Append(" ORDER BY SETT_DATE, CONTRACTNO, SLIPNO ");
 
-                DataTable mdtRecord = objclslib.Ld_Datatable(lcStr.ToString());
+                DataTable mdtRecord = moLdLibrary.Ld_Datatable(lcStr.ToString());
 
-                string lcErrorList = objclslib.gcErrormessage;
+                string lcErrorList = moLdLibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(lcErrorList))
                 {
@@ -61,7 +60,7 @@ namespace DAL
             finally
             {
                 // Kill runs whether the query succeeds or throws.
-                DBConnection.Kill(objclslib);
+                DBConnection.Kill(moLdLibrary);
             }
         }
 
@@ -93,12 +92,12 @@ namespace DAL
                 lcStr.Append(" AND DLVRY_PARTY_CODE = CL_CODE(+)");
                 // The operator and branch filter text goes between the WHERE conditions and GROUP
                 // BY.
-                lcStr.Append(objclslib.Loginoperatorfilter("CL_OPERATOR", "BRANCH_CODE", 1, true));
+                lcStr.Append(moLdLibrary.Loginoperatorfilter("CL_OPERATOR", "BRANCH_CODE", 1, true));
                 // This yields one row per client and financial year.
                 lcStr.Append(" GROUP BY CL_CODE, CL_NAME , FINYEAR ORDER BY CL_CODE ");
 
-                DataTable mdtRecord = objclslib.Ld_Datatable(lcStr.ToString());
-                string lcErrorList = objclslib.gcErrormessage;
+                DataTable mdtRecord = moLdLibrary.Ld_Datatable(lcStr.ToString());
+                string lcErrorList = moLdLibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(lcErrorList))
                 {
@@ -109,7 +108,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(objclslib);
+                DBConnection.Kill(moLdLibrary);
             }
         }
 

@@ -20,9 +20,7 @@ namespace DAL
 	public partial class dalDirectPayout : DalDispose
 	{
 
-		private Database db;
 
-		private Ldcommon.ldclasslibrary objInit = null;
 		private Ldcommon.ldclasslibrary addtional = new Ldcommon.ldclasslibrary();
 
 		directpayout.directpayout Sp = new directpayout.directpayout();
@@ -42,14 +40,14 @@ namespace DAL
 
 			bool isWindows = false;
 			if (isWindows)
-				data = this.ExportDirectNewpayout(objInit, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
+				data = this.ExportDirectNewpayout(gobjldcommon, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
 
 			if (tnNewformat == 1)
-				data = Sp.ExportDirectNewpayout(objInit, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
+				data = Sp.ExportDirectNewpayout(gobjldcommon, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
 			else
-				data = Sp.ExportDirectpayout(objInit, param.tcCashSettlementfilterExport, path, out DtFile);
+				data = Sp.ExportDirectpayout(gobjldcommon, param.tcCashSettlementfilterExport, path, out DtFile);
 
-			errmsg = objInit.gcErrormessage;
+			errmsg = gobjldcommon.gcErrormessage;
 			if (ErrorHelper.HasError(errmsg))
 				throw new Exception(errmsg);
 
@@ -73,14 +71,14 @@ namespace DAL
 			param.tcOtpfilter = param.tcSettlementfilter.Replace("and Z.COnfirmed ='P'", "and Z.IsOtpverified <> 'V'").Replace("avail_ledbal_3", "AvailableLedgerBalance").Replace("CdsContractnote", "CdsContractnoteIsotpverified").Replace("CdsContractnote", "CdsContractnoteIsotpverified");
 			if (param.tnSMSemailsend == 1)
 			{
-				data = Sp.CuspaSmsemail(1, param.tcCashSettlementfilterExport, objInit, Convert.ToDateTime(param.FromDate));
+				data = Sp.CuspaSmsemail(1, param.tcCashSettlementfilterExport, gobjldcommon, Convert.ToDateTime(param.FromDate));
 			}
 			else
 			{
-				data = Sp.Payouttransfer(1, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, 1, Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), param.tcDematfilter, "NONE", param.tnIgnorefirmnumber, param.tcFirmfilter, "", objInit, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails, param.tnGrosspayout, param.tcDepository, (int)param.tnPoaTransfer, BrchXmlFile, param.tnAcrossexchange, param.tnNewformat, param.tcOtpfilter, param.tlIgnoreOtpMtfstatus, param.tnIgnoreNriaccount, param.tnDisplayledgerbalance);
+				data = Sp.Payouttransfer(1, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, 1, Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), param.tcDematfilter, "NONE", param.tnIgnorefirmnumber, param.tcFirmfilter, "", gobjldcommon, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails, param.tnGrosspayout, param.tcDepository, (int)param.tnPoaTransfer, BrchXmlFile, param.tnAcrossexchange, param.tnNewformat, param.tcOtpfilter, param.tlIgnoreOtpMtfstatus, param.tnIgnoreNriaccount, param.tnDisplayledgerbalance);
 			}
 
-			errmsg = objInit.gcErrormessage;
+			errmsg = gobjldcommon.gcErrormessage;
 			if (ErrorHelper.HasError(errmsg))
 				throw new Exception(errmsg);
 

@@ -17,10 +17,7 @@ namespace DAL
     /// </summary>
     public partial class dalDpc9fileconversion : DalDispose
     {
-        Database _dbFirmDB;
         string _strErrorMessage;
-        Ldcommon.ldclasslibrary _LDClasslibrary = null;
-        Model.modUser _modUser = null;
 
 
         /// <summary>

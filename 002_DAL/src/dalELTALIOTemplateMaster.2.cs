@@ -12,15 +12,12 @@ namespace DAL
 {
     /// <summary>
     /// Reads and saves the charge, tax and margin templates for one user. The constructor binds the
-    /// database and the oLDConnect session to that user, and the save method uploads through that
+    /// database and the objLDClassLibrary session to that user, and the save method uploads through that
     /// same session and closes it.
     /// </summary>
     public partial class dalELTALIOTemplateMaster : DalDispose
     {
-        Database db;
         string lcErrString;
-        Ldcommon.ldclasslibrary oLDConnect = null;
-        Model.modUser moduser = null;
         DbCommand cmd = null;
 
 

@@ -9,19 +9,17 @@ using System.Web.Security;
 namespace DAL
 {
     /// <summary>
-    /// Builds and exports early pay-in instructions. Only getEarlyPayInExport kills pL, so an
+    /// Builds and exports early pay-in instructions. Only getEarlyPayInExport kills loLdcommon, so an
     /// instance that has exported cannot be used again.
     /// </summary>
     public partial class dalEarlyPayIn
     {
-        Database loDB;
         string lcErrormessage;
 
         #region CurrUserObj
         Model.modUser _currUserObj;
         #endregion
 
-        Ldcommon.ldclasslibrary pL = null;
 
         /// <summary>
         /// The history entry is written first, then instructions are built from a fresh slip book
@@ -37,10 +35,10 @@ namespace DAL
             DataSet loCommand = new DataSet();
             String lcSlipbookxmlfileFullPath = string.Empty;
             Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
-            DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", pL);
-            // When ErrorHelper.HasError reports the text getslipbook left in pL, the run stops
+            DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", loLdcommon);
+            // When ErrorHelper.HasError reports the text getslipbook left in loLdcommon, the run stops
             // before any file is written.
-            lcErrormessage = pL.gcErrormessage;
+            lcErrormessage = loLdcommon.gcErrormessage;
             if (ErrorHelper.HasError(lcErrormessage))
             {
                 throw new Exception(lcErrormessage);
@@ -55,8 +53,8 @@ namespace DAL
 
                     // ClearExchConvert gets a different second argument for the cash and ex-cash
                     // filters, so keep each argument with its own filter.
-                    loCommand = loDeminst.EarlyPayininstruction(pL, tnLastserialno, lcSlipbookxmlfileFullPath, tcDpid, tcDepository, tnOptionselected, tcExchangecode, tdExecutiondate, tnEntireserialno, tnStartserial, tnEndserial, bllBase.ClearExchConvert(tcCashsettlementfilter, "2"), bllBase.ClearExchConvert(tcExcashsettlementfilter, "3"), tcOperation, tnReinitialize, tnClubisin, tcOrderby, tcDematsettlementfilter);
-                lcErrormessage = pL.gcErrormessage;
+                    loCommand = loDeminst.EarlyPayininstruction(loLdcommon, tnLastserialno, lcSlipbookxmlfileFullPath, tcDpid, tcDepository, tnOptionselected, tcExchangecode, tdExecutiondate, tnEntireserialno, tnStartserial, tnEndserial, bllBase.ClearExchConvert(tcCashsettlementfilter, "2"), bllBase.ClearExchConvert(tcExcashsettlementfilter, "3"), tcOperation, tnReinitialize, tnClubisin, tcOrderby, tcDematsettlementfilter);
+                lcErrormessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
@@ -76,10 +74,10 @@ namespace DAL
                 Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
                 Ldcommon.ldclasslibrary loLd = new Ldcommon.ldclasslibrary();
                 dematInstructions.deminst loDeminst = new dematInstructions.deminst();
-                // loLd is a fresh library object. pL carries the connection from the constructor
+                // loLd is a fresh library object. loLdcommon carries the connection from the constructor
                 // and the error text read below.
-                DataTable loDt = loDeminst.ExportEarlyPayin(pL, L1, loLd, tcFilepath, tcXmlFile, tcDpCode, tnSpeedeformat, tnActualpayin, tnDirectexport, tdExecutiondate, tnNsdledpm, tcDepository, tnTransnet);
-                lcErrormessage = pL.gcErrormessage;
+                DataTable loDt = loDeminst.ExportEarlyPayin(loLdcommon, L1, loLd, tcFilepath, tcXmlFile, tcDpCode, tnSpeedeformat, tnActualpayin, tnDirectexport, tdExecutiondate, tnNsdledpm, tcDepository, tnTransnet);
+                lcErrormessage = loLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage)) { 
                        throw new Exception(lcErrormessage);
                 }
@@ -87,8 +85,8 @@ namespace DAL
             }
             finally
             {
-                // Kills pL on success and on failure.
-                DBConnection.Kill(pL);
+                // Kills loLdcommon on success and on failure.
+                DBConnection.Kill(loLdcommon);
             }
         }
 

@@ -8,9 +8,6 @@ namespace DAL
    public partial class dalEffLedgerBal:DalDispose
     {
         private String lcErrorMessage;
-        Ldcommon.ldclasslibrary oLdMisc = null;
-        Database loDB = null;
-        modUser loGlbdefuser = null;
         DbCommand loCmd = null;
         GetDirPath getfilepath(DataTable dt)
         {

@@ -13,8 +13,6 @@ namespace DAL
     public partial class dalEltalioTerminalMaster : DalDispose
     {
 
-        Database ldDatabase;
-        Ldcommon.ldclasslibrary ldcomobj = null;
 
         private Model.modUser _CurrUserObj;
 
@@ -53,8 +51,8 @@ namespace DAL
             tcDealercode = EscapeSql(tcDealercode);
             try
             {
-                oTran = ldcomobj.gcConn.BeginTransaction();
-                Oracle.ManagedDataAccess.Client.OracleCommand oCmd = ldcomobj.gcConn.CreateCommand();
+                oTran = objLdCommon.gcConn.BeginTransaction();
+                Oracle.ManagedDataAccess.Client.OracleCommand oCmd = objLdCommon.gcConn.CreateCommand();
                 oCmd.Transaction = oTran;
                 oCmd.BindByName = true;
                 oCmd.CommandType = System.Data.CommandType.Text;
@@ -418,7 +416,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldcomobj);
+                DBConnection.Kill(objLdCommon);
 
             }
 

@@ -15,7 +15,6 @@ namespace DAL
     public partial class dalExchangeBookType: DalDispose
     {
         #region Declarations
-        private Database DBurd;
 
 
         #endregion
@@ -35,11 +34,11 @@ namespace DAL
             // AddInParameter gets the bare name. For example, "pFirmNumber" becomes "@pFirmNumber"
             // on MySQL and ":pFirmNumber" on Oracle. Any other provider gets the library's
             // BuildParameterName result.
-            if (DBurd.DbProviderFactory is MySql.Data.MySqlClient.MySqlClientFactory)
+            if (objDatabase.DbProviderFactory is MySql.Data.MySqlClient.MySqlClientFactory)
                 return "@" + name;
-            if (DBurd.DbProviderFactory is Oracle.ManagedDataAccess.Client.OracleClientFactory)
+            if (objDatabase.DbProviderFactory is Oracle.ManagedDataAccess.Client.OracleClientFactory)
                 return ":" + name;
-            return DBurd.BuildParameterName(name);
+            return objDatabase.BuildParameterName(name);
         }
         #endregion
     }

@@ -9,7 +9,6 @@ namespace DAL
 {
     public partial class dalExchangeMaster
     {
-        private Database cDB;
         
 
 

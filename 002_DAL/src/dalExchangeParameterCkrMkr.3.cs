@@ -9,7 +9,6 @@ namespace DAL
 {
     public partial class dalExchangeParameterCkrMkr : DalDispose
     {
-        private Database Database;
 
 
 

@@ -25,7 +25,6 @@ namespace DAL
         /// <summary>
         /// Store the object of class ldclasslibrary
         /// </summary>
-        private Ldcommon.ldclasslibrary mclsldclasslibrary = null;
 
         /// <summary>
         /// Initialize variable used to hold error messages
@@ -69,16 +68,16 @@ namespace DAL
                     // The peak import takes no scrip variable margin, benefit credit, pledge,
                     // 50/50, MCX margin file or ASM arguments, so those switches have no effect on
                     // this path.
-                    lPeakmargin = mvarbllspanmargin.ImportPeakexchangemargin(mclsldclasslibrary, tcExchangecode, tcBooktypecode, tnVallan, tcExchangeOperation, tdTransactiondate, tcExchmarginfile, tnDatasessionid, tnExtramargin, tnApplyreversemargin, out tblSpantobelevied, tnMcxcurpremium, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIncludemtmmargin, tcExchmarginfile2, tcSpecialfile, tcMainFilename, tcMainfilename2, tcMainSpecialfile, tnNewformat, tcMg17File, tcMainMg17Filename, tnPeakformat, tnExtramvmmargin, tnCommonFileformat, out tblCollateralbreakup);
+                    lPeakmargin = mvarbllspanmargin.ImportPeakexchangemargin(dalExchangeSpanMarginObj, tcExchangecode, tcBooktypecode, tnVallan, tcExchangeOperation, tdTransactiondate, tcExchmarginfile, tnDatasessionid, tnExtramargin, tnApplyreversemargin, out tblSpantobelevied, tnMcxcurpremium, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIncludemtmmargin, tcExchmarginfile2, tcSpecialfile, tcMainFilename, tcMainfilename2, tcMainSpecialfile, tnNewformat, tcMg17File, tcMainMg17Filename, tnPeakformat, tnExtramvmmargin, tnCommonFileformat, out tblCollateralbreakup);
                 }
                 else
                 {
-                    lPeakmargin = mvarbllspanmargin.Importspanexchangemargin(mclsldclasslibrary, tcExchangecode, tcBooktypecode, tnVallan, tcExchangeOperation, tdTransactiondate, tcExchmarginfile, tnDatasessionid, tnExtramargin, tnApplyreversemargin, tnScripvarmargin, tnBenmargincredit, out tblCollateralused, out tblSpantobelevied, tnMcxcurpremium, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIncludemtmmargin, tcExchmarginfile2, tcSpecialfile, tnIgnoreSebimtfstock, tcMainFilename, tcMainfilename2, tcMainSpecialfile, tnNewformat, tcMg17File, tcMainMg17Filename, tnOnlyApprovedScrips, tnPeakformat, tnExchangepledgestocks, tn5050logic, tnExtramvmmargin, tnCommonFileformat, out tblCollateralbreakup, tnMcxMrgfile, tcMainASMFilename, tcASMFile, tnIncludeownaccount);
+                    lPeakmargin = mvarbllspanmargin.Importspanexchangemargin(dalExchangeSpanMarginObj, tcExchangecode, tcBooktypecode, tnVallan, tcExchangeOperation, tdTransactiondate, tcExchmarginfile, tnDatasessionid, tnExtramargin, tnApplyreversemargin, tnScripvarmargin, tnBenmargincredit, out tblCollateralused, out tblSpantobelevied, tnMcxcurpremium, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIncludemtmmargin, tcExchmarginfile2, tcSpecialfile, tnIgnoreSebimtfstock, tcMainFilename, tcMainfilename2, tcMainSpecialfile, tnNewformat, tcMg17File, tcMainMg17Filename, tnOnlyApprovedScrips, tnPeakformat, tnExchangepledgestocks, tn5050logic, tnExtramvmmargin, tnCommonFileformat, out tblCollateralbreakup, tnMcxMrgfile, tcMainASMFilename, tcASMFile, tnIncludeownaccount);
                 }
                 // The library reports failure through its error message field rather than by
                 // throwing. That field is read here, before the library is killed in the finally
                 // block.
-                mvarErrormessage = mclsldclasslibrary.gcErrormessage;
+                mvarErrormessage = dalExchangeSpanMarginObj.gcErrormessage;
                 bllBase.FileWrite(SearchKeyWord.MARGINTABLE, "Importspanexchangemargin : tcExchangecode : " + tcExchangecode + "," + tcBooktypecode + "," + tnVallan + "," + tcExchangeOperation + "," + tdTransactiondate + "," + tcExchmarginfile + "," + tnDatasessionid + "," + tnExtramargin + "," + tnApplyreversemargin + "," + tnScripvarmargin + "," + tnBenmargincredit + "," + tnMcxcurpremium + "," + tnIncludemtmmargin + "," + tcExchmarginfile2 + "," + tcSpecialfile + "," + tnIgnoreSebimtfstock + "," + tcMainFilename + "," + tcMainfilename2 + "," + tcMainSpecialfile + "," + tnNewformat + "," + tcMg17File + "," + tcMainMg17Filename + "," + tnOnlyApprovedScrips + "," + tnPeakformat + "," + tnExchangepledgestocks + "," + tn5050logic + "outmsg : " + mvarErrormessage + "out : " + lPeakmargin + "," + tcASMFile);
 
                 if (ErrorHelper.HasError(mvarErrormessage))
@@ -97,7 +96,7 @@ namespace DAL
             {
                 // This runs on success and on failure, so the library connection is always
                 // released. The object must therefore not be reused after any call that kills it.
-                DBConnection.Kill(mclsldclasslibrary);
+                DBConnection.Kill(dalExchangeSpanMarginObj);
                 mvarbllspanmargin.Dispose();
                 mvarbllspanmargin = null;
             }

@@ -15,7 +15,5 @@ namespace DAL
     {
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         Model.modUser CurrUserObj_PrivateMemberVariable = null;
-        private Database mobjDatabase = null;
-        private ldclasslibrary objLDCM = null;
     }
 }

@@ -7,8 +7,6 @@ using boltonweb;
 
 namespace DAL {
     public partial class dalFTDealerMasterExport : DalDispose {
-        Ldcommon.ldclasslibrary lcDbcon = null;
-        Model.modUser puser = null;
         DbCommand lcDBCmd = null;
         Ldcommon.ldclasslibrary leddcon = null;
 
@@ -32,7 +30,7 @@ namespace DAL {
 				// Any OptionTyp other than FTCL or Bolt, including TLabs, is logged as the demat
 				// export even though TLabs runs its own exporter below.
 				string tcOptiondesc = OptionTyp.Equals("FTCL") ? "Money Maker Client Export" : OptionTyp.Equals("Bolt") ? "Bolt Client Export" : "FT demat Client Export";
-				dalLDClassLibrary dalalderia = new dalLDClassLibrary(puser);
+				dalLDClassLibrary dalalderia = new dalLDClassLibrary(mCurrUser);
 				// History is written before the export runs, so a failed or empty export is still
 				// recorded; the option number must match the description chosen above (FTCL 2523,
 				// Bolt 2497, anything else 1414).
@@ -44,9 +42,9 @@ namespace DAL {
 				{
 					melnorio.moneyctclexport money = new melnorio.moneyctclexport();
                     tblFTCust = money.dealermapping(lnSegment, tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate,
-											   tcFilepath, tcFilename, lcDbcon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
+											   tcFilepath, tcFilename, oLdCommon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
 											   tnMapclientacrossdealers, tcExportdatafor,tcFirmfilter, tnCntDealermapping);
-					tcErrormsg = lcDbcon.gcErrormessage;
+					tcErrormsg = oLdCommon.gcErrormessage;
 				}
 				else if (OptionTyp.Equals("TLabs"))
 				{
@@ -54,9 +52,9 @@ namespace DAL {
 					// TLabs fills the client and bank master file names instead of tblFTDelMast,
 					// which stays the empty table created above.
 					tblFTCust = tradelabs.Clientexportenabled(bllBase.getDownloadPath(),
-							lcDbcon, tnEntireclients, tcClientcode, tnExportactiveclients, tcFirmfilter,out tcClientmasterfile, out tcBankmasterfile,
+							oLdCommon, tnEntireclients, tcClientcode, tnExportactiveclients, tcFirmfilter,out tcClientmasterfile, out tcBankmasterfile,
 							tcVersionnumber,tnTimeselection,tdStartdate,tdEnddate,tnOnlymodified, tncodefilter,tnIgnoreprovider);
-					tcErrormsg = lcDbcon.gcErrormessage;
+					tcErrormsg = oLdCommon.gcErrormessage;
 					tradelabs.Dispose();
 					tradelabs = null;
 				}
@@ -64,9 +62,9 @@ namespace DAL {
 				{
 					boltfreectcl bolt = new boltfreectcl();
 					tblFTCust = bolt.dealermapping(lnSegment, tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate,
-											   tcFilepath, tcFilename, lcDbcon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
+											   tcFilepath, tcFilename, oLdCommon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
 											   tnMapclientacrossdealers, tcExportdatafor, tcFirmfilter, tnCntDealermapping,tnIgnoreprovider);
-					tcErrormsg = lcDbcon.gcErrormessage;
+					tcErrormsg = oLdCommon.gcErrormessage;
 					bolt.Dispose();
 					bolt = null;
 				}
@@ -74,13 +72,13 @@ namespace DAL {
 				{				
 					Veldevio.clientdetail ftm = new Veldevio.clientdetail();
 					tblFTCust = ftm.dealermapping(lnSegment, tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate,
-											   tcFilepath, tcFilename, lcDbcon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
+											   tcFilepath, tcFilename, oLdCommon, out tblFTDelMast, tdTodaydate, tnExportactiveclients,
 											   tnMapclientacrossdealers, tcExportdatafor, tcFirmfilter, tnCntDealermapping,tnDealerHomapping, tnOnlyFileexport);
-					tcErrormsg = lcDbcon.gcErrormessage;
+					tcErrormsg = oLdCommon.gcErrormessage;
 					ftm.Dispose();
 					ftm = null;
 				}
-				// The exporters report failure through lcDbcon.gcErrormessage rather than by
+				// The exporters report failure through oLdCommon.gcErrormessage rather than by
 				// throwing, so this check must follow the export call and come before the
 				// empty-result check.
 				if (ErrorHelper.HasError(tcErrormsg)) throw new Exception(tcErrormsg);
@@ -104,8 +102,8 @@ namespace DAL {
 			{
 				// Runs on success and failure alike, so this instance's connection is finished
 				// after one export call; a second call on the same object reuses the killed
-				// lcDbcon.
-				DBConnection.Kill(lcDbcon);
+				// oLdCommon.
+				DBConnection.Kill(oLdCommon);
 			}
 		}
 		

@@ -13,8 +13,6 @@ namespace DAL
     public partial class dalFTPositionExport : DalDispose
     {
         private string _ErrorMsg;
-        private Ldcommon.ldclasslibrary _vlib= null;
-        private Model.modUser _currUser =null;
 
         public DataSet FtMTFPosition(string OptionName,  string tcFilepath, string tcFilename,  int tnProductclassification,  DateTime tdTransactiondate,  string tcVersioncontrol,
                                             int tnIgnoreprovider,  int tnIpaddress,  int tnVarmargin,  int tnHasindicator,  string tcExchangecode,  string tcBooktypecode,  string tcExchangeoperation,
@@ -41,7 +39,7 @@ namespace DAL
                 if (OptionName == "FtMTFPosition")
                 {                   
                     // tdTransactiondate is passed at both date positions the component takes.
-                    dt = oCommon.Ftmtfposition(1,tcFilepath,tcFilename,_vlib, tnProductclassification, tdTransactiondate, tcVersioncontrol,"", vlibs,tnIgnoreprovider,tdTransactiondate,
+                    dt = oCommon.Ftmtfposition(1,tcFilepath,tcFilename,lc, tnProductclassification, tdTransactiondate, tcVersioncontrol,"", vlibs,tnIgnoreprovider,tdTransactiondate,
                         tnIpaddress,tnVarmargin,tnHasindicator,tcExchangecode,tcBooktypecode,tcExchangeoperation,tnDealermaster,tnDealerfrontcode,tnLowestdealer, tnUsecommonscripmaster,tnPartialSquareOff);
                     auditNarration = "FT MTF Position";
                     auditNo = 2706;
@@ -52,7 +50,7 @@ namespace DAL
 
                     // tnPartialSquareOff reaches only the FT component. The further MTF path does
                     // not take it.
-                    dt = rupeeServices.Brilarixmtfposition(1, tcFilepath, tcFilename, _vlib, tnProductclassification, tdTransactiondate, tcVersioncontrol, "", vlibs, tnIgnoreprovider, tdTransactiondate,
+                    dt = rupeeServices.Brilarixmtfposition(1, tcFilepath, tcFilename, lc, tnProductclassification, tdTransactiondate, tcVersioncontrol, "", vlibs, tnIgnoreprovider, tdTransactiondate,
                         tnIpaddress, tnVarmargin, tnHasindicator, tcExchangecode, tcBooktypecode, tcExchangeoperation, tnDealermaster, tnDealerfrontcode, tnLowestdealer, tnUsecommonscripmaster);
                     auditNarration = "FT Further MTF Position";
                     auditNo = 3006;
@@ -61,14 +59,14 @@ namespace DAL
 
                 #region Final result
 
-                // Vendor components report failure through _vlib.gcErrormessage instead of
+                // Vendor components report failure through lc.gcErrormessage instead of
                 // throwing. The check comes before the history entry, so a failed export is never
                 // recorded.
-                _ErrorMsg = _vlib.gcErrormessage;
+                _ErrorMsg = lc.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMsg))
                     throw new Exception(_ErrorMsg);
                 
-                 dalLDClassLibrary dalObj = new dalLDClassLibrary(_currUser);
+                 dalLDClassLibrary dalObj = new dalLDClassLibrary(currUser);
                  dalObj.OptionHistory("doa", auditNarration, auditNo, "F", "", "", 0,true, 1);
 
                 return dt;
@@ -80,7 +78,7 @@ namespace DAL
                 #region Distroy
                 // This runs on success and on failure, so the connection is closed before the
                 // vendor objects are disposed.
-                DBConnection.Kill(_vlib);
+                DBConnection.Kill(lc);
                 oCommon.Dispose();
                 oCommon = null;
                 vlibs.Dispose();
@@ -133,13 +131,13 @@ namespace DAL
 
                 if (OptionName == "SEBIMTFPosition")
                 {
-                    dt = voAsian.Sebimtfposition(1, tcFilepath, tcFilename, _vlib, tnProductclassification, tdTransactiondate,
+                    dt = voAsian.Sebimtfposition(1, tcFilepath, tcFilename, lc, tnProductclassification, tdTransactiondate,
                                                 tcExchangecode, tcOperation,"", tcVersioncontrol,"",vlibs);
 
                     // The check comes before the audit step, so a failed export writes no history
                     // entry.
-                    if(ErrorHelper.HasError(_vlib.gcErrormessage))
-                        throw new Exception(_vlib.gcErrormessage);
+                    if(ErrorHelper.HasError(lc.gcErrormessage))
+                        throw new Exception(lc.gcErrormessage);
                     
                     auditNarration = "SEBI MTF Position";
                     auditNo = 2684;
@@ -148,10 +146,10 @@ namespace DAL
                 else if(OptionName == "NowpriderenMTFPosition")
                 {
                     bool usedLocate=true;
-                    dt = voNowprideren.Nowomnemtfposition(1, tcFilepath, tcFilename,_vlib, tnProductclassification, tdTransactiondate,
+                    dt = voNowprideren.Nowomnemtfposition(1, tcFilepath, tcFilename,lc, tnProductclassification, tdTransactiondate,
                                              tcExchangecode, tcOperation, "", tcVersioncontrol,"",vlibs,usedLocate,tnIgnoreprovider);
-                    if (ErrorHelper.HasError(_vlib.gcErrormessage))
-                        throw new Exception(_vlib.gcErrormessage);
+                    if (ErrorHelper.HasError(lc.gcErrormessage))
+                        throw new Exception(lc.gcErrormessage);
                     auditNarration = "Now Prideren MTF Position";
                     auditNo = 2690;
                 }
@@ -159,10 +157,10 @@ namespace DAL
                 {
                     // The ISIN haircut file name comes back in tcHaircutfile here, not in
                     // tcIsinhaircutfile.
-                    dtHair = voGreek.IsinHaircut(tcFilepath, _vlib, out tcHaircutfile, tcVersioncontrol, tdTransactiondate);
+                    dtHair = voGreek.IsinHaircut(tcFilepath, lc, out tcHaircutfile, tcVersioncontrol, tdTransactiondate);
                 
-                    if (ErrorHelper.HasError(_vlib.gcErrormessage))
-                        throw new Exception(_vlib.gcErrormessage);
+                    if (ErrorHelper.HasError(lc.gcErrormessage))
+                        throw new Exception(lc.gcErrormessage);
 
                     dtHair.TableName = "HairCut";
                     dt.Tables.Add(dtHair);
@@ -172,10 +170,10 @@ namespace DAL
                 else if (OptionName == "HAIRCUT_CP")
                 {
                     // This fills both tcHaircutfile and tcCompanyhaircutfile from one call.
-                    dtHair = oFTCommon.CompanyMtfHaircut(tcFilepath, _vlib, tcOperation,  out tcHaircutfile,  tcVersioncontrol, tdTransactiondate, out tcCompanyhaircutfile);
+                    dtHair = oFTCommon.CompanyMtfHaircut(tcFilepath, lc, tcOperation,  out tcHaircutfile,  tcVersioncontrol, tdTransactiondate, out tcCompanyhaircutfile);
 
-                    if (ErrorHelper.HasError(_vlib.gcErrormessage))
-                        throw new Exception(_vlib.gcErrormessage);
+                    if (ErrorHelper.HasError(lc.gcErrormessage))
+                        throw new Exception(lc.gcErrormessage);
 
                     dtHair.TableName = "CompanyHairCut";
                     dt.Tables.Add(dtHair);
@@ -191,15 +189,15 @@ namespace DAL
                     if(!IsISINHaircut)
                     {
 
-                        dtHair = voNowprideren.Haircut(tcFilepath, _vlib, tcOperation, out tcHaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
-                        _ErrorMsg = _vlib.gcErrormessage;
+                        dtHair = voNowprideren.Haircut(tcFilepath, lc, tcOperation, out tcHaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
+                        _ErrorMsg = lc.gcErrormessage;
                         // Error text containing 200002 does not stop the run. This file is skipped
-                        // with an empty table, and the connection on _vlib is reopened so the next
+                        // with an empty table, and the connection on lc is reopened so the next
                         // export can still run.
                         if (_ErrorMsg.Contains("200002"))
                         {
                             dtHair = new DataTable();
-                            DBConnection.Initconnection(_currUser, _vlib);
+                            DBConnection.Initconnection(currUser, lc);
                         }
                         else if (ErrorHelper.HasError(_ErrorMsg))
                             throw new Exception(_ErrorMsg);
@@ -210,28 +208,28 @@ namespace DAL
                             dt.Tables.Add(dtHair);
                         // The connection is reopened before the company haircut export even when
                         // the previous step did not hit 200002.
-                        var d = DBConnection.Initconnection(_currUser, _vlib);
+                        var d = DBConnection.Initconnection(currUser, lc);
 
 
-                        dtcp = voNowprideren.CompanyHaircut(tcFilepath, _vlib, tcOperation, out tcCompanyhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
-                        _ErrorMsg = _vlib.gcErrormessage;
+                        dtcp = voNowprideren.CompanyHaircut(tcFilepath, lc, tcOperation, out tcCompanyhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
+                        _ErrorMsg = lc.gcErrormessage;
                         if (_ErrorMsg.Contains("200002"))
                         {
                             dtcp = new DataTable();
-                            DBConnection.Initconnection(_currUser, _vlib);
+                            DBConnection.Initconnection(currUser, lc);
                         }
                         else if (ErrorHelper.HasError(_ErrorMsg))
                             throw new Exception(_ErrorMsg);
                         dtcp.TableName = "CompanyHaircut";
                         if (dtcp != null && dtcp.Rows.Count > 0)
                             dt.Tables.Add(dtcp);
-                        var e = DBConnection.Initconnection(_currUser, _vlib);
-                        dtMFcp = voNowprideren.CompanyMtfHaircut(tcFilepath, _vlib, tcOperation, out tcMFcompanyhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate, out tcSpecialproductfile);
-                        _ErrorMsg = _vlib.gcErrormessage;
+                        var e = DBConnection.Initconnection(currUser, lc);
+                        dtMFcp = voNowprideren.CompanyMtfHaircut(tcFilepath, lc, tcOperation, out tcMFcompanyhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate, out tcSpecialproductfile);
+                        _ErrorMsg = lc.gcErrormessage;
                         if (_ErrorMsg.Contains("200002"))
                         {
                             dtMFcp = new DataTable();
-                            DBConnection.Initconnection(_currUser, _vlib);
+                            DBConnection.Initconnection(currUser, lc);
 
                         }
                         else if (ErrorHelper.HasError(_ErrorMsg))
@@ -243,14 +241,14 @@ namespace DAL
                     else
                     {
 
-                        dtIsin = voNowprideren.IsinHaircut(tcFilepath, _vlib, out tcIsinhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
-                        _ErrorMsg = _vlib.gcErrormessage;
+                        dtIsin = voNowprideren.IsinHaircut(tcFilepath, lc, out tcIsinhaircutfile, tcVersioncontrol, usedLocate, tdTransactiondate);
+                        _ErrorMsg = lc.gcErrormessage;
 
 
                         if (_ErrorMsg.Contains("200002"))
                         {
                             dtIsin = new DataTable();
-                            DBConnection.Initconnection(_currUser, _vlib);
+                            DBConnection.Initconnection(currUser, lc);
 
                         }
                         else if (ErrorHelper.HasError(_ErrorMsg))
@@ -268,14 +266,14 @@ namespace DAL
 
                 // This reads the error text left by the last vendor call, which is the only
                 // remaining check for the two nowprideren haircut branches.
-                _ErrorMsg = _vlib.gcErrormessage;
+                _ErrorMsg = lc.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMsg))
                     throw new Exception(_ErrorMsg);
 
                 // The NOWPRIDERENHAIRCUTINITIALMARGIN branch sets no narration or number, so its
                 // history entry gets an empty narration and 0. An unmatched OptionName does the
                 // same and returns an empty DataSet.
-                dalLDClassLibrary dalObj = new dalLDClassLibrary(_currUser);
+                dalLDClassLibrary dalObj = new dalLDClassLibrary(currUser);
                 dalObj.OptionHistory("doa", auditNarration, auditNo, "F", "", "", 0, true, 1);
 
                 return dt;
@@ -289,7 +287,7 @@ namespace DAL
             finally
             {
                 #region Distroy
-                DBConnection.Kill(_vlib);
+                DBConnection.Kill(lc);
                 voAsian.Dispose();
                 voAsian = null;
                 voNowprideren.Dispose();
@@ -342,13 +340,13 @@ namespace DAL
                 if (tcVersioncontrol == "DORBELOR" || tcVersioncontrol =="ASIAN")
                 {
                     dt = voAsian.Asianderivativesposition(tnOptionselected, tnEntireclients, tcClientcode, tcFilepath, tcFilename,
-                                                            _vlib, tnProductclassification, tcOptionwriterexposure, tcExchangecode, tdTransactiondate, tcOperation,
+                                                            lc, tnProductclassification, tcOptionwriterexposure, tcExchangecode, tdTransactiondate, tcOperation,
                                                             tcExportdatafor, tcVersioncontrol,"",vlibs);
                 }
                 else
                 {
                     dt = oCommon.Ftderivativesposition(tnOptionselected, tnEntireclients, tcClientcode, tcFilepath, tcFilename,
-                        _vlib, tnProductclassification, tcOptionwriterexposure, tcExchangecode, tdTransactiondate, tcOperation,
+                        lc, tnProductclassification, tcOptionwriterexposure, tcExchangecode, tdTransactiondate, tcOperation,
                         tcExportdatafor, tnDealermaster, tnDealerfrontendcode, tnDealerexchangeselection, tcVersioncontrol, 
                         "",tnLowestDealer, vlibs, tnIgnoreprovider, tnCommoninternetdealer, tnGlobalnetaverage, tdRbirefdate, tnNsesymbol, tnBSEStkCode);
                 }
@@ -360,7 +358,7 @@ namespace DAL
                 #region Final result
 
                 // An error from either path throws before the DataSet is returned.
-                _ErrorMsg = _vlib.gcErrormessage;
+                _ErrorMsg = lc.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMsg))
                     throw new Exception(_ErrorMsg);
 
@@ -372,7 +370,7 @@ namespace DAL
             {
                 #region Distroy
                 // The connection is killed even when the export throws.
-                DBConnection.Kill(_vlib);
+                DBConnection.Kill(lc);
                 oCommon.Dispose();
                 oCommon = null;
                 voAsian.Dispose();

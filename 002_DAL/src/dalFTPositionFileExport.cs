@@ -17,14 +17,12 @@ namespace DAL
     /// <summary>
     /// Runs the FT position export for one user. It fills pricing data, runs the export procedure,
     /// downloads the files it produced and returns the debit summary. The constructor prepares
-    /// odcbo, and the export method hands it to DBConnection.Kill when it ends.
+    /// moLdclasslibraryObj, and the export method hands it to DBConnection.Kill when it ends.
     /// </summary>
     public partial class dalFTPositionFileExport
     {
         #region "Variables and Properties"
 
-        private Model.modUser oCurrentUser = null;
-        private Ldcommon.ldclasslibrary odcbo = null;
 
         #endregion
 

@@ -14,11 +14,9 @@ namespace DAL
     public partial class dalFinanceScreen
     {
         #region [Private Property Declaration - Start]
-        Microsoft.Practices.EnterpriseLibrary.Data.Database db;
 
         Model.modUser _CurrentUser1;
 
-        Ldcommon.ldclasslibrary gpobject = null;
         #endregion [Private Property Declaration - Close]
 
        
@@ -47,17 +45,17 @@ namespace DAL
             {
                 string ldstring = _CurrentUser.DataString;
                 _CurrentUser.FinancialYear = PreFinancialYear;
-                string msg = DBConnection.Initconnection(_CurrentUser, gpobject, "");
+                string msg = DBConnection.Initconnection(_CurrentUser, ObjLDClass, "");
             }
 
             Inspection.Inspectionofbooksofaccounts objInspection = new Inspection.Inspectionofbooksofaccounts();
-            DataTable dt = objInspection.getInspectionledger(gpobject, tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, tcProductfilter);
+            DataTable dt = objInspection.getInspectionledger(ObjLDClass, tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, tcProductfilter);
 
 
-            gpobject.gcFinancialyear = lcoldfinyear;
+            ObjLDClass.gcFinancialyear = lcoldfinyear;
             _CurrentUser.FinancialYear = lcoldfinyear;
 
-            string error = gpobject.gcErrormessage;
+            string error = ObjLDClass.gcErrormessage;
 
             if (ErrorHelper.HasError(error))
                 throw new Exception(error);

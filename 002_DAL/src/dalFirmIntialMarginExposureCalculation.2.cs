@@ -17,8 +17,6 @@ namespace DAL
     {
         private Database db;
         private string gcResult;
-        private ldclasslibrary oldcommon_dal = null;
-        private Model.modUser _CurrUserObj = null;
         private String gcSqlStateMent = String.Empty;
         private DbCommand dbCommand = null;
 

@@ -13,10 +13,7 @@ namespace DAL
     {
 
         #region "Global Variables"
-        private Database ldDatabase;
         private string LccommandText;
-        Ldcommon.ldclasslibrary _objldcommon = null;
-        private Model.modUser _modUser = null;
         #endregion
 
 

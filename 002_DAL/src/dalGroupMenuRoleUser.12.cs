@@ -12,11 +12,9 @@ namespace DAL
     /// </summary>
     public partial class dalGroupMenuRoleUser : DalDispose
     {
-        private Database db{get;set;}
         private modUser _CurrUserObj;
         string strSql;
         int iAppId;
-        Ldcommon.ldclasslibrary ldcomm = null;
         string DStatus = string.Empty;
         string QueryCriteria = string.Empty;
 

@@ -24,11 +24,9 @@ namespace DAL
     /// </summary>
     public partial class dalHirerchymaster : DalDispose
     {
-        private Database gcDB;
         private string lcErrmess;
 
         //--- Class object created From LdCommon DLL.
-        Ldcommon.ldclasslibrary gPropobjLDLib = null;
         #region Class Constructor
 
         #endregion

@@ -19,8 +19,6 @@ namespace DAL
 
         #endregion properties
 
-        private Database GlobDatabase;
-        ldclasslibrary objclsMember = null;
      
 
     }

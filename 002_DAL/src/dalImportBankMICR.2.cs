@@ -14,9 +14,6 @@ namespace DAL
     public partial class dalImportBankMICR : DalDispose
         {
         #region Variable Declaration ...
-        private Database _db = null;
-        private Ldcommon.ldclasslibrary _ldcommon = null;
-        private Model.modUser _globalParameters = null;
         #endregion
         #region Constructor
 

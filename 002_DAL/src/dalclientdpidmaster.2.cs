@@ -15,7 +15,6 @@ namespace DAL
     /// </summary>
     public partial class dalclientdpidmaster : DalDispose
     {
-        private Database _objBase;
         private modUser _CurrUserObj;
         private string _clientMsg;
 
@@ -23,7 +22,6 @@ namespace DAL
          /// GetClientDPID and GetDPMasterGrid declare a local of the same name, so they work with a
          /// fresh instance rather than this field.
          /// </summary>
-         Ldcommon.ldclasslibrary objCommonClass = null;
         #region [Constructors]
         #endregion
         #region [User defined method and properties]

@@ -13,9 +13,7 @@ namespace DAL
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Model.modUser _currUserObj;
 
-        private Microsoft.Practices.EnterpriseLibrary.Data.Database _resDB;
         private string _resErrorMsg = "";
-        Ldcommon.ldclasslibrary clsDBConnection;
 
 
 

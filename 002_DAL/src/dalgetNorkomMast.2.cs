@@ -19,7 +19,6 @@ namespace DAL
         private Model.modUser _CurrUserObj;
 
         #region "Constructor"
-        private Ldcommon.ldclasslibrary moLdclasslibraryObj = null;
 
 
         #endregion

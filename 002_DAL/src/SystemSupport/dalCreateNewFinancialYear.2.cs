@@ -19,7 +19,6 @@ namespace DAL.SystemSupport
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser gcUserObj;
         private string gcErrormessage;
-        private ldclasslibrary _ld_Class = null;
 
 
 

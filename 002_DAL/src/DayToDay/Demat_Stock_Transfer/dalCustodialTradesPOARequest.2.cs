@@ -20,10 +20,8 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
     /// </summary>
     public partial class dalCustodialTradesPOARequest : DalDispose
     {
-        Database _database;
         Model.modUser currUserObj;
         string _errormsg;
-        ldclasslibrary ldclassLibraryObj = null;
 
 
         // To Get List of Companies
@@ -74,8 +72,8 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
 
             // GetServerTime kills the connection in its finally block, so it must be reopened here
             // before the instruction query.
-            if (ldclassLibraryObj.gcConn.State == ConnectionState.Closed)
-                DBConnection.Initconnection(CurrUserObj, ldclassLibraryObj, "");
+            if (objLD.gcConn.State == ConnectionState.Closed)
+                DBConnection.Initconnection(CurrUserObj, objLD, "");
 
             DataTable dtInstructions = new DataTable();
             try
@@ -84,11 +82,11 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
                 // Only CstlPOAReq goes to the buy query, with pledge stocks; every other option
                 // goes to the sell query, with the exchange code.
                 if (OptionName == Option.CstlPOAReq)
-                    dtInstructions = objPoainstructions.Offerforbuymarketinstruction(dPOADate, cScripfilter, ldclassLibraryObj, tdFinancedate, tnIncludePledgestocks);
+                    dtInstructions = objPoainstructions.Offerforbuymarketinstruction(dPOADate, cScripfilter, objLD, tdFinancedate, tnIncludePledgestocks);
                 else
-                    dtInstructions = objPoainstructions.Offerforsellmarketinstruction(dPOADate, cScripfilter, ldclassLibraryObj, vExchangeCode);
+                    dtInstructions = objPoainstructions.Offerforsellmarketinstruction(dPOADate, cScripfilter, objLD, vExchangeCode);
 
-                _errormsg = ldclassLibraryObj.gcErrormessage;
+                _errormsg = objLD.gcErrormessage;
 
                 if (ErrorHelper.HasError(_errormsg))
                 {
@@ -97,7 +95,7 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
             }
             finally
             {
-                DBConnection.Kill(ldclassLibraryObj);
+                DBConnection.Kill(objLD);
             }
 
             return dtInstructions;

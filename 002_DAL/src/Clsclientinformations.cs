@@ -9,7 +9,6 @@ using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using System.Data.OleDb;
-using DevExpress.Mvvm.Native;
 
 namespace DAL
 {

@@ -1,13 +1,12 @@
 using System;
 using System.Data;
-using System.Data.OracleClient;
+using Oracle.ManagedDataAccess.Client;
 using System.Web;
 using System.Web.Security;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using DAL;
 using System.Data.Common;
-using static Utility.solrelin;
 
 
 namespace DAL

@@ -1,12 +1,11 @@
 using System;
 using System.Data;
-using System.Data.OracleClient;
+using Oracle.ManagedDataAccess.Client;
 using System.Web;
 using System.Web.Security;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System.Data.Common;
-using static Utility.solrelin;
 
 
 namespace DAL

@@ -247,7 +247,7 @@ namespace DAL
                     tcXmlFile, tcSeriescode, tcSeriestag, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcCashbankcode, tcExchangecode,
                     tnCqddno, tdTodaydate, tdPoadate, tdMarketDate, tcDatacriteria, tnClearstocks, tnCollateralAdd,
                     tnApplyhaircut, ldApicall, new Ldcommon.ldclasslibrary(), out finFileName, tnLowestratefirst, true, tcPayxmlfile, tcPaytrfxmlfile,
-                    tnConsideralldone, tnScripvarmargin, tnRtgsgeneratechequeno, tnIgnoreinactive, tcCliTransferfile , new Ldmasters.ldclasslibrary(),
+                    tnConsideralldone, tnScripvarmargin, tnRtgsgeneratechequeno, tnIgnoreinactive, tcCliTransferfile , new Ldcommon.ldclasslibrary(),
                     tdIlliquiddate , tnIgnoreSebimtfproduct , tnPledgeignore , tdPledgedate, tnUppersideqty, tnTransfertodefault,tnExcludeFutureoffmarket,tnIgnorecusaaccount);
                 }
                 else
@@ -257,7 +257,7 @@ namespace DAL
                                                 tnCqddno, tdTodaydate, tdPoadate, tdMarketDate, tcDatacriteria, tnClearstocks, tnCollateralAdd,
                                                 tnApplyhaircut, ldApicall, tnLowestratefirst, tlAutoBankpickup, tcPayxmlfile, tcPaytrfxmlfile,
                                                 tnConsideralldone, tnScripvarmargin, tnRtgsgeneratechequeno, tnIgnoreinactive, tnBatchnumber, tcCliTransferfile,
-                                                new Ldmasters.ldclasslibrary(), tdIlliquiddate, tnIgnoreSebimtfproduct, tnPledgeignore, tdPledgedate, out mmderrormessage, tnExcludeFutureoffmarket, tnUppersideqty, tnTransfertodefault
+                                                new Ldcommon.ldclasslibrary(), tdIlliquiddate, tnIgnoreSebimtfproduct, tnPledgeignore, tdPledgedate, out mmderrormessage, tnExcludeFutureoffmarket, tnUppersideqty, tnTransfertodefault
                                                 ,tnIgnorecusaaccount);
                 }
                 System.IO.File.AppendAllText(String.Format(bllBase.getDownloadPath() + "Logfile.txt"), "Findemexportend1 time" + myclasslib.gcErrormessage + DateTime.Today.ToLongTimeString() + Environment.NewLine + Environment.NewLine);

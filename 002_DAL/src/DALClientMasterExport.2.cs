@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Data.SqlClient;
 
-using static BLL.ErrorHelper;
 
 
 namespace DAL
@@ -18,7 +17,7 @@ namespace DAL
     public partial class DALClientMasterExport : DalDispose
     {
         private string lcError = null;
-        private llbDatabase.ldclasslibrary llbDatabase = null;
+        private Ldcommon.ldclasslibrary llbDatabase = null;
         private Model.modUser LUser = null;
 
         public DALClientMasterExport(Model.modUser currUser)

@@ -20,7 +20,7 @@ namespace DAL
         /// gcErrormessage on any failure. Every failure path closes the shared connection, so the
         /// caller must reopen it before further database work.
         /// </summary>
-        public bool Paytoreleasesave(string tcPayxmlfile, Ldcommon.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, Ldcommon.ldclasslibrary loLdcommon, string tcPayformulaxmlfile, string tcPaytrfxmlfile, string tcFilepath, string tcExchangecode, DateTime tdVoucherdate, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, out string tcPaymentexportfile, int tnRtgsgeneratechequeno, int tnUsecommonsequence, int tnPurpose)
+        public bool Paytoreleasesave(string tcPayxmlfile, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, Ldcommon.ldclasslibrary loLdcommon, string tcPayformulaxmlfile, string tcPaytrfxmlfile, string tcFilepath, string tcExchangecode, DateTime tdVoucherdate, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, out string tcPaymentexportfile, int tnRtgsgeneratechequeno, int tnUsecommonsequence, int tnPurpose)
         {
             string lcOraquery = string.Empty;
             tcPaymentexportfile = null;

@@ -32,7 +32,7 @@ namespace DAL
 				beneficiarytoclient.bentoclient beneficiariesclient = new beneficiarytoclient.bentoclient();
 
 				Ldcommon.ldclasslibrary obalderia = new Ldcommon.ldclasslibrary();
-				Ldmasters.ldclasslibrary obLdmaster = new Ldmasters.ldclasslibrary();
+				Ldcommon.ldclasslibrary obLdmaster = new Ldcommon.ldclasslibrary();
 
 				string temp= tcBendetails;
 				temp=temp.Replace("\n","").Replace("\r"," ");

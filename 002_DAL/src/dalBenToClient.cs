@@ -31,7 +31,7 @@ namespace DAL
 				DataSet dsds = new DataSet();
 				bentoclient voBentoclient = new bentoclient();
 				Ldcommon.ldclasslibrary lodcls = new Ldcommon.ldclasslibrary();
-				Ldmasters.ldclasslibrary goMasterscls = new Ldmasters.ldclasslibrary();
+				Ldcommon.ldclasslibrary goMasterscls = new Ldcommon.ldclasslibrary();
 				string lcBendetails = tcBendetails.Replace(A.S825, A.S826).Replace(A.S827, A.S828);
 				
 			    if(tnAngleselection == 50) {

@@ -534,7 +534,7 @@ namespace DAL
 				int tncheckcount = 0;
 				string lcOperation = string.Empty;
                int lcOptionid = 0;
-               Ldmasters.ldclasslibrary objMaster = new Ldmasters.ldclasslibrary();
+               Ldcommon.ldclasslibrary objMaster = new Ldcommon.ldclasslibrary();
                 dematInstructions.deminst objDematinstruction = new dematInstructions.deminst();
 
                 if (OptionType.Equals("I") || OptionType.Equals("IC"))
@@ -672,7 +672,7 @@ namespace DAL
            Int32 lcOptionid = 0;
            try
            {
-               Ldmasters.ldclasslibrary objMaster = new Ldmasters.ldclasslibrary();
+               Ldcommon.ldclasslibrary objMaster = new Ldcommon.ldclasslibrary();
                dematInstructions.deminst objDematinstruction = new dematInstructions.deminst();
 
                #region Log

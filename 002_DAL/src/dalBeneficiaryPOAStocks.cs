@@ -128,7 +128,7 @@ namespace DAL
             DataTable dtResult = new DataTable();
             stkacross oStkAcross = new stkacross();
             Ldcommon.ldclasslibrary oAldeRiaLib = new Ldcommon.ldclasslibrary();
-            Ldmasters.ldclasslibrary oldmasterlib = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary oldmasterlib = new Ldcommon.ldclasslibrary();
             try
             {
                 // Report id 1695 with option "ALL" is written to the option history before any

@@ -315,7 +315,7 @@ namespace DAL
             {
                 tnDatasessionid = 0;
                 Ldcommon.ldclasslibrary lobj_ldadoncommonlibrary = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary lobj_ldcommonlibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldcommonlibrary = new Ldcommon.ldclasslibrary();
                 DividendAllocation objcorp = new DividendAllocation();
                 if (IsCommonFile == 1)
                     DT = objcorp.IpoCommonfileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, lobj_ldclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "Backend", tcBooktype, tcExchangeOperation, lobj_ldadoncommonlibrary, lobj_ldcommonlibrary);
@@ -384,7 +384,7 @@ namespace DAL
         {
             try
             {
-                Ldmasters.ldclasslibrary lobj_ldcommonlibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldcommonlibrary = new Ldcommon.ldclasslibrary();
                 DataTable DT = new DataTable();
 
                 DividendAllocation objcorp = new DividendAllocation();
@@ -435,7 +435,7 @@ namespace DAL
         }
 
 
-        public DataTable getPoaDivAllocation(Ldcommon.ldclasslibrary loLdcommon, string tcScripcode, DateTime tdRecorddate, double tnRatepershare, DateTime tdEnddate, bool tlScripfileimport, string tcScripxmlfile, Ldmasters.ldclasslibrary loLdmasters)
+        public DataTable getPoaDivAllocation(Ldcommon.ldclasslibrary loLdcommon, string tcScripcode, DateTime tdRecorddate, double tnRatepershare, DateTime tdEnddate, bool tlScripfileimport, string tcScripxmlfile, Ldcommon.ldclasslibrary loLdmasters)
         {
             string lcquery = string.Empty;
 

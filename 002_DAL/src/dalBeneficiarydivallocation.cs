@@ -42,7 +42,7 @@ namespace DAL
             {
                 tnDatasessionid = 0;
                 Ldcommon.ldclasslibrary loAlderialibrary = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary loLdmasterslibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loLdmasterslibrary = new Ldcommon.ldclasslibrary();
                 CorporateBenefits.DividendAllocation loDivAllocation = new CorporateBenefits.DividendAllocation();
                 if (IsNsdl)
                     dtallocation = loDivAllocation.IpoNsdlbenfileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, lobj_ldclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "N", tcBooktype, tcExchangeOperation, loAlderialibrary, loLdmasterslibrary); 

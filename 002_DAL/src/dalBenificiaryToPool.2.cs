@@ -142,7 +142,7 @@ namespace DAL
             {
                 bentopooltransfer.bentopoolinst clsbeninst = new bentopooltransfer.bentopoolinst();
                 Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary obsettle = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary obsettle = new Ldcommon.ldclasslibrary();
 
                 // Both dates are cut to midnight with .Date. The backend name passed on is always
                 // ORACLE, whatever the caller sends.
@@ -570,7 +570,7 @@ namespace DAL
         public DataTable getDepositoryForDelPos()
         {
             DataTable loddt = new DataTable();
-            Ldmasters.ldclasslibrary obj = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
             // This method checks gcErrormessage but does not call Kill afterwards, unlike the
             // other library calls in this class.
             loddt = obj.getdpmaster(1, 0, "", "", "", "ORACLE", clsInitLibrary);

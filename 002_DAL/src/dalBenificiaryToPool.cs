@@ -29,7 +29,7 @@ namespace DAL
 
                 bentopooltransfer.bentopoolinst oInst = new bentopooltransfer.bentopoolinst();
                 Ldcommon.ldclasslibrary lAddon = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary lMaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lMaster = new Ldcommon.ldclasslibrary();
                 tblDataSet = oInst.Bentopoolinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter, tcDematsettlementfilter, tdHoldingupto, tcDpid,
                     tnProductpickup, tnNotionalentries, tcDepository, tcFilepath, tdTransactiondate.Date, tcTransfercritieria, CurrUserObj.FirmNumber, tdExecutiondate.Date,
                      clsInitLibrary, ClientCategory, lAddon, lMaster, out tblInstruction, tnIgnoreSpanclient, tnOfferforbuy, tcScripcode, tcExchangecode, tcBooktypecode, tnSettlement,tnIgnorePledgeqty,tdPledgedate, tnCusaaccount);

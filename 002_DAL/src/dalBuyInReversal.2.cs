@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics;
 using System.Windows.Forms;
-using static DAL.OMS.DatabaseAccess;
-using static DAL.DALConstants;
 using Model;
 
 

@@ -235,7 +235,7 @@ namespace DAL
         {
             DataTable returnData = null;
             Actualprofitloss.Actprlo _ActualProfitloss = new Actualprofitloss.Actprlo();
-            Ldmasters.ldclasslibrary _ldmasters = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary _ldmasters = new Ldcommon.ldclasslibrary();
             Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
@@ -802,7 +802,7 @@ namespace DAL
         /// </summary>
         public DataTable getAccountaddress(string tcMainstring, string tcAccountFilter)
         {
-            Ldmasters.ldclasslibrary _ObjMasters = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary _ObjMasters = new Ldcommon.ldclasslibrary();
 
             try
             {

@@ -153,7 +153,7 @@ namespace DAL
                 tblExchRmsImport = new DataTable();
                 tblRmsLevied = new DataTable();
                 Ldcommon.ldclasslibrary objldadon = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary objLdMaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdMaster = new Ldcommon.ldclasslibrary();
                 DbCommand cmd = null;
                 
                 string lcdbpath = System.AppDomain.CurrentDomain.BaseDirectory.ToString() + "DbPath\\ClientMasterBackup\\";

@@ -16,11 +16,11 @@ namespace DAL
         private Database db;
         string errorMessage;
         modUser _CurrUserObj;
-        Ldmasters.ldclasslibrary objAldeRia = null;
+        Ldcommon.ldclasslibrary objAldeRia = null;
         //Constructors start here
         public dalClientCommodityItemModification(modUser vCurrUserObj)
         {
-            objAldeRia = new Ldmasters.ldclasslibrary();
+            objAldeRia = new Ldcommon.ldclasslibrary();
             CurrUserObj = vCurrUserObj;
             db = DBHelper.GetDatabase(CurrUserObj);
         }
@@ -49,7 +49,7 @@ namespace DAL
             string Sql = string.Empty;
             string nextClientCode = string.Empty;
             string ActionDate = string.Empty;
-            Ldmasters.ldclasslibrary objAldeRia = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 // An out parameter must be assigned before a normal return. It is set first, so no
@@ -120,7 +120,7 @@ namespace DAL
             string nextClientCode = string.Empty;
             string ActionDate = string.Empty;
             string cPracticalFirm = "MK2";
-            Ldmasters.ldclasslibrary objAldeRia = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 Sql = "SELECT CFIRMNUMBER,CMERCHANTID,NTRANSACTIONAMT,CLOGINID,CPASSWORD,CPRODUCTID,CCURRENCY,CCHANNELID,CSIGNATURE_REQUEST,CSIGNATURE_RESPONSE,";
@@ -222,7 +222,7 @@ namespace DAL
             string Sql = string.Empty;
             string nextClientCode = string.Empty;
             string ActionDate = string.Empty;
-            Ldmasters.ldclasslibrary objAldeRia = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 objcmd = db.GetSqlStringCommand(Sql);

@@ -48,19 +48,19 @@ namespace DAL
 				// any other form log history and then return an empty table.
 				if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 0)
 				{
-					dataTable = exchangeexport.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
+					dataTable = exchangeexport.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
 				}
 				else if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1 && !lbFocalling)
 				{
-					dataTable = exchangeexport.Cpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement);
+					dataTable = exchangeexport.Cpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement);
 				}
 				else if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1 && lbFocalling)
 				{
-					dataTable = exchangeexport.FoCpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport);
+					dataTable = exchangeexport.FoCpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport);
 				}
 				else if (_FormTypeName == Model.FormTypeName.OtrDealsForm)
 				{
-					dataTable = exchangeexport.Otrdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
+					dataTable = exchangeexport.Otrdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.gobjldcommon, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
 				}
 				// An error reported for a form that loaded nothing is still caught here, because
 				// only gcErrormessage is checked.
@@ -113,7 +113,7 @@ namespace DAL
 				// tblFileName is set to an empty table before the call, so the caller never gets
 				// null from this method, even though the library may replace it through ref.
 				tblFileName = new DataTable();
-				dataTable = exchangeexport.Dvpdeals(tnDatasessionid, this.gobjldcommon, tdTransactiondate, tcExchangeOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tblFileName, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement);
+				dataTable = exchangeexport.Dvpdeals(tnDatasessionid, this.gobjldcommon, tdTransactiondate, tcExchangeOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcFilepath, ref tblFileName, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement);
 				if (ErrorHelper.HasError(this.gobjldcommon.gcErrormessage))
 				{
 					throw new Exception(this.gobjldcommon.gcErrormessage);

@@ -52,7 +52,7 @@ namespace DAL
                 ldt = new DataTable();
                 ldt = loexchangecontract.Clientcodechange	(tnDatasessionid, tcExchangecode , tcBooktypecode ,tnSettlement ,gobjldcommon, tdTransactiondate ,tcBooktype  
                                                                 ,tcExchangeOperation ,tcOddlotbooktypecode  ,tcOddlotBooktype  ,tnOddlotSettlement ,new Ldcommon.ldclasslibrary()
-                                                                ,new Ldmasters.ldclasslibrary()
+                                                                ,new Ldcommon.ldclasslibrary()
                                                                 ,tnIgnoreInstitution, tnFamilyinstmovement);
 
 
@@ -103,7 +103,7 @@ namespace DAL
                                                                 , tcFilepath
                                                                 , tcBooktype
                                                                 , tcExchangeOperation, out tcClientcodeFiletoimport, tcOddlotbooktypecode, tcOddlotBooktype
-                                                                , tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary()
+                                                                , tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary()
                                                                 , tnIgnoreInstitution, tnFamilyinstmovement, tcClichnXmlfile);
                                                                 
                 if (ErrorHelper.HasError(gobjldcommon.gcErrormessage))
@@ -171,7 +171,7 @@ namespace DAL
                                                     , tcOddlotBooktype
                                                     , tnOddlotSettlement
                                                     , new Ldcommon.ldclasslibrary()
-                                                    , new Ldmasters.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
                                                     , tcFilepath
                                                     , ref tcClientcodeFiletoimport);
                 else if (_FormTypeName == Model.FormTypeName.frmOtherDeals)
@@ -189,7 +189,7 @@ namespace DAL
                                                     , tcOddlotBooktype
                                                     , tnOddlotSettlement
                                                     , new Ldcommon.ldclasslibrary()
-                                                    , new Ldmasters.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
                                                     , tcFilepath
                                                     , ref tcClientcodeFiletoimport);
                                       

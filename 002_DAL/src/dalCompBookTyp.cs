@@ -195,7 +195,7 @@ namespace DAL
                 DataTable objdatatable = new DataTable();
 
                 string tcFilter = String.Empty;
-                Ldmasters.ldclasslibrary objldmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldmaster = new Ldcommon.ldclasslibrary();
                 objdatatable = objldmaster.getCouriermaster(tnAngleselection, tnDatasessionid, tcFilter, tcOrdercriteria, tcMainstring, Objldclass);
                 string optionDesc = "COURIER MSTR MAINTENANCE";
 

@@ -2,18 +2,7 @@ using System;
 using System.Data;
 
 using Model;
-using TP = Model.clsTransPlusPos;
-using CM = Model.clsCmSegTable;
-using LC = Model.clsLdCmbills;
-using SC = Model.clsSclRecord;
-using cMC = Model.clsMasterClient;
-using LDHISTORYLOG = Model.clsLdHistorylog;
-using EA = Model.clsMsajag;
-using LDA = Model.clsAldeRia;
 using DAL;
-using gFun = BusLogic.modGeneralFunctions;
-using LDRP = Model.clsLDREPORT;
-using GEN = BusLogic.GenericFunction;
 
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;

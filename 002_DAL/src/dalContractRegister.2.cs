@@ -563,7 +563,7 @@ namespace DAL
         {
             DataTable ldt = new DataTable();
             tcOutputfile = string.Empty;
-            Ldmasters.ldclasslibrary loLdmasterClass = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary loLdmasterClass = new Ldcommon.ldclasslibrary();
             sebimtf.Sebimtfdetails loSebimtf = new sebimtf.Sebimtfdetails();
             try
             {

@@ -101,7 +101,7 @@ namespace DAL
             {
                 // Unlike the other methods, this one writes no option history. A fresh Ldmasters
                 // library object is passed to the routine.
-                Ldmasters.ldclasslibrary mOapp = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary mOapp = new Ldcommon.ldclasslibrary();
 
                 sebimtf.Sebimtfdetails sebimtfobj = new sebimtf.Sebimtfdetails();
                 // tcOutputfile holds whatever the routine assigns. On an error it never reaches

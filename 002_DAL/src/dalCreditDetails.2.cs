@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.IO;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using static brokerage.bllBrokerageBill;
 using Ldcommon;
 
 namespace DAL

@@ -13,14 +13,14 @@ namespace DAL
     {
         private Database Ldb;
         private modUser _CurrUserObj;
-        Velmera.branomex objlibrary = null;
+        Ldcommon.ldclasslibrary objlibrary = null;
 
         public dalDerivativeMVM(modUser vCurrUserObj)
         {
             CurrUserObj = vCurrUserObj;
             // The database is chosen from the user passed in.
             Ldb = DBHelper.GetDatabase(CurrUserObj);
-            objlibrary = new Velmera.branomex();
+            objlibrary = new Ldcommon.ldclasslibrary();
             string msg = initconnect.DBConnection.Initconnection(CurrUserObj, objlibrary, "");
         }
         /// <summary>

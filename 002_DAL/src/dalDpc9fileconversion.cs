@@ -112,7 +112,7 @@ namespace DAL
 
                 DematInsertion.DematInsert Dematobj = new DematInsertion.DematInsert();
                 Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary Ldmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Ldmaster = new Ldcommon.ldclasslibrary();
                 string tcDestpath = bllBase.getDownloadPath();
                 string dp9Folder = tcDestpath + @"\Reports\DP9\";
                 string dp9Path = dp9Folder + tcDp9file;

@@ -1,4 +1,5 @@
 using System;
+using Model;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -6,7 +6,6 @@ using spanmargin = SpanMargin;
 using scripbookactivation = ScripBookActivate;
 using DematInsertion;
 using ldmasters = Ldmasters;
-using alderia = AldeRia;
 
 namespace DAL
 {
@@ -74,7 +73,7 @@ namespace DAL
                                                               out tblSpantobelevied,
                                                               tnMcxcurpremium,
                                                               new Ldcommon.ldclasslibrary(),
-                                                              new ldmasters.ldclasslibrary(),
+                                                              new Ldcommon.ldclasslibrary(),
                                                               tnIncludemtmmargin,
                                                               tcExchmarginfile2,
                                                               tcSpecialfile,
@@ -132,7 +131,7 @@ namespace DAL
                                                               tnApplyreversemargin,
                                                               out tblSpantobelevied,
                                                               new Ldcommon.ldclasslibrary(),
-                                                              new ldmasters.ldclasslibrary(),
+                                                              new Ldcommon.ldclasslibrary(),
                                                               tcMainFilename);
                 errorMessage = dalExchangeSpanMarginObj.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
@@ -161,7 +160,7 @@ namespace DAL
                 DataTable tblOddlotconversion = new DataTable();
                 DematInsert objoladdo = new DematInsert();
                 // The exchange name is always passed as "BSE", whatever tcExchangecode holds.
-                tblOddlotconversion = objoladdo.OddLotconversion(0, tcExchangecode, tcBooktypecode, tnSettlement, dalExchangeSpanMarginObj, tcOddlotfile, tdStartdate, tdEnddate, tcFilepath, "BSE", tcBooktype, tcCdslbook, new Ldcommon.ldclasslibrary(), new ldmasters.ldclasslibrary(), tcExchangeOperation);
+                tblOddlotconversion = objoladdo.OddLotconversion(0, tcExchangecode, tcBooktypecode, tnSettlement, dalExchangeSpanMarginObj, tcOddlotfile, tdStartdate, tdEnddate, tcFilepath, "BSE", tcBooktype, tcCdslbook, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcExchangeOperation);
 
                 errorMessage = dalExchangeSpanMarginObj.gcErrormessage;
                 if (ErrorHelper.HasError(errorMessage))
@@ -210,7 +209,7 @@ namespace DAL
                 scripbookactivation.scripbookactive objscrpact = new scripbookactivation.scripbookactive();
                 // The out table tblFilename is filled by the library, alongside the returned
                 // variable-margin table.
-                tblValvarmargin = objscrpact.FrrNowVarmargin(0, tdIlliquiddate, dalExchangeSpanMarginObj, tcScripmasterfile, new Ldcommon.ldclasslibrary(), new ldmasters.ldclasslibrary(), tcBsebhavcopycsvfile, tcExchangegsmfile, out tblFilename, DWpath);
+                tblValvarmargin = objscrpact.FrrNowVarmargin(0, tdIlliquiddate, dalExchangeSpanMarginObj, tcScripmasterfile, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcBsebhavcopycsvfile, tcExchangegsmfile, out tblFilename, DWpath);
 
 
                 errorMessage = dalExchangeSpanMarginObj.gcErrormessage;

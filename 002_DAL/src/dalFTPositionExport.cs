@@ -1,4 +1,5 @@
 using System;
+using Model;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
@@ -7,9 +8,7 @@ using Ageing;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Net.Mail;
-using Microsoft.Practices.EnterpriseLibrary.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using ChilkatSip;
 using Oracle.ManagedDataAccess.Client;
 using System.Security.Cryptography;
 using System.ServiceModel.Syndication;

@@ -173,7 +173,7 @@ namespace DAL
             {
 
                 ldt_ret = new DataTable();
-                Ldmasters.ldclasslibrary lcmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lcmaster = new Ldcommon.ldclasslibrary();
                 ldt_ret = lcmaster.getProductmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, loCommon);
                 lcErrormessage = loCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))

@@ -1,4 +1,5 @@
 using DAL;
+using Model;
 using Ldcommon;
 using System.Data;
 

@@ -7,7 +7,6 @@ using System.Globalization;
 using System.Xml.XPath;
 using System.Data.OleDb;
 using Model;
-using Model.DayToDay.Demat_Stock_Transfer;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 

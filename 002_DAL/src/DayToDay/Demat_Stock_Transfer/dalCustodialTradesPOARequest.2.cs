@@ -10,7 +10,6 @@ using Ldcommon;
 using Model;
 using DAL;
 using Oracle.ManagedDataAccess.Client;
-using Model.DayToDay.Demat_Stock_Transfer;
 
 namespace DAL.DayToDay.Demat_Stock_Transfer
 {

@@ -9,7 +9,7 @@ namespace DAL
     /// <summary>
     /// Business Process Insert Stock Transfer
     /// </summary>
-    public partial class dalInsertStockTransfer : DalDispose
+    public class dalInsertStockTransfer : DalDispose
     {
         Database db;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

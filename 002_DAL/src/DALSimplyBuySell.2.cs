@@ -11,7 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
-    public partial class DALSimplyBuySell : DalDispose
+    public class DALSimplyBuySell : DalDispose
     {
         [SuppressMessage("Microsoft.Performance", "CA1823")]
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]

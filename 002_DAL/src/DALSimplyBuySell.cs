@@ -21,7 +21,7 @@ namespace DAL
     /// Data access for SimplyBuySell trade data. Each action is logged through OptionHistory before
     /// it runs.
     /// </summary>
-    public partial class DALSimplyBuySell
+    public class DALSimplyBuySell
     {
         Database database;
         Model.modUser CurrUserObj { get; set; }

@@ -16,7 +16,7 @@ namespace DAL
     /// mappings, company details and one-time passwords. Each method resolves its database from the
     /// user given to the constructor, except single sign-on, which builds its own user.
     /// </summary>
-    public partial class dalUserConfig : DalDispose
+    public class dalUserConfig : DalDispose
     {
         //Declaring Variable
         private Database database;

@@ -8,7 +8,7 @@ using bll;
 
 namespace DAL
 {
-    public sealed partial class DBConnection
+    public sealed class DBConnection
     {
         public DBConnection()
         {

@@ -13,7 +13,7 @@ using Ldcommon;
 
 namespace DAL
 {
-	public sealed partial class DBConnection
+	public sealed class DBConnection
 	{
 		public DBConnection()
 		{

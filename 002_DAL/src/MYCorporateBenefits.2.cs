@@ -11,7 +11,7 @@ using Vx;
 
 namespace DAL
 {
-    public partial class MYCorporateBenefits
+    public class MYCorporateBenefits
     {
         public MYCorporateBenefits()
         {

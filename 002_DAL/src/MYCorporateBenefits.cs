@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 using DAL;
 namespace DAL
 {
-    public partial class MYCorporateBenefits
+    public class MYCorporateBenefits
     {
         public MYCorporateBenefits() { }
         /// <summary>

@@ -21,7 +21,7 @@ namespace DAL
     /// Data access for manual stock transfers. All calls share the connection and error message
     /// held by loldclasslibrary, so one instance serves one sequence of calls.
     /// </summary>
-    public partial class dalInsertStockTransfer
+    public class dalInsertStockTransfer
     {
         /// <summary>
         /// Declarations

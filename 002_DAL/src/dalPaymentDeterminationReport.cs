@@ -13,7 +13,7 @@ namespace DAL
     /// Opens the connection once in the constructor. Each public method then ends by passing it to
     /// Kill.
     /// </summary>
-    public partial class dalPaymentDeterminationReport
+    public class dalPaymentDeterminationReport
     {
         #region Decelaration
         string gcErrormessage = "";

@@ -14,7 +14,7 @@ namespace DAL
   /// Data access for pledge and unpledge screens; every method uses the one connection object set
   /// up for the user given to the constructor.
   /// </summary>
-  public partial class dalUnpledgeRequest : DalDispose
+  public class dalUnpledgeRequest : DalDispose
     {
         Database cObjDatabase;
         /// <summary>

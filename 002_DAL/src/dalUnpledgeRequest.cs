@@ -18,7 +18,7 @@ namespace DAL
     /// text. The methods taking an ldclasslibrary run SQL on its open gcConn and report failure by
     /// setting gcErrormessage and returning null.
     /// </summary>
-    public partial class dalUnpledgeRequest
+    public class dalUnpledgeRequest
     {
         #region Private Variables
         /// <summary>

@@ -11,7 +11,7 @@ namespace Norririo
     /// Data access for the margin report. The class holds no fields, so one instance can serve any
     /// number of calls.
     /// </summary>
-    public partial class rel
+    public class rel
     {
         public rel() { }
 

@@ -11,7 +11,7 @@ using Ldcommon;
 
 namespace Norririo
 {
-    public partial class rel
+    public class rel
     {
         public rel()
         {

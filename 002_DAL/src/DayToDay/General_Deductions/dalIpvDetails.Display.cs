@@ -14,7 +14,7 @@ using Model.BulkBoid.Import;
 
 namespace DAL.DayToDay.General_Deductions
 {
-    public partial class dalIpvDetails
+    public class dalIpvDetails
     {
         #region Members
 

@@ -9,7 +9,7 @@ using Model.DayToDay.General_Deductions;
 
 namespace DAL.DayToDay.General_Deductions
 {
-    public partial class dalIpvDetails : DalDispose
+    public class dalIpvDetails : DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbMainConn;
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbLDCCM;

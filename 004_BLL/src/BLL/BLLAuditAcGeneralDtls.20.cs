@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using Model;
-using AldeRia.dal;
 
 namespace BLL
 {

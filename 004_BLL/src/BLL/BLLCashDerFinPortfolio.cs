@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using Model;
 using AldeRia.Branch;
-using LDLicence;
 
 namespace BLL
 {

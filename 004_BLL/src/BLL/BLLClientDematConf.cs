@@ -1,5 +1,4 @@
 using DAL;
-using LD.ServerZip;
 using Model;
 using System;
 using System.Collections.Generic;
@@ -11,7 +10,6 @@ using System.Data.SqlClient;
 using System.Data.SqlTypes;
 using System.IO;
 using BLL;
-using LD;
 
 namespace BLL
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Text;
-using AldeRia.dal;
 namespace BLL
 {
     public partial class BLLClientLedger : BllDisposable

@@ -2,7 +2,6 @@ using Model;
 using System;
 using System.Data;
 using BLL.Common;
-using BLL.NSEDownloads;
 
 namespace BLL
 {

@@ -1,5 +1,4 @@
 using BLL;
-using DLL;
 using System;
 using System.Data;
 using static BLL.BLLClientLedger;

@@ -1,8 +1,6 @@
 using System;
 using System.Data;
 using Model;
-using DataManager;
-using LedgerColumns = LDDAL.DALClientLedger;
 
 namespace BLL
 {

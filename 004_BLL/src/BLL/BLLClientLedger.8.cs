@@ -1,5 +1,3 @@
-using AldeRia.LoginCont;
-using AldeRia.Settingscs;
 using Model;
 using System;
 using System.Data;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using DAL;
-using Common;
 using System.Net.NetworkInformation;
 
 namespace BLL

@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
-using DALAddon;
 using System.Data.OleDb;
 using System.Windows.Forms;
 using System.IO;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using DAL;
-using MASTER.Model;
 using Model;
 
 namespace BLL;

@@ -6,14 +6,8 @@ using System.Threading;
 using DAL;
 using BLL;
 using System.Windows.Forms;
-using TalviZa;
 using Model;
-using switchnse_api.LicenceCheck;
-using BLLSave;
-using AldeRia.Condition;
 using Model.DTO;
-using dal;
-using bll;
 
 namespace BLL
 {

@@ -1,4 +1,3 @@
-using BLL.ParityReport;
 using DAL.RiskReport;
 using Model;
 using Model.Response.RiskReport;

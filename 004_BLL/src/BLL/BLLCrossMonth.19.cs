@@ -7,7 +7,6 @@ using System.Collections;
 using DAL;
 using System.Runtime.ExceptionServices;
 using System.Net.NetworkInformation;
-using niso8583;
 using System.Data.OleDb;
 using System.Data.Common;
 using System.Security.Policy;

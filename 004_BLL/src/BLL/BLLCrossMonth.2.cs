@@ -1,8 +1,6 @@
 #region USING
 
 using DAL;
-using LDLicence;
-using LDMetaData;
 using Model;
 using System;
 using System.Collections.Generic;

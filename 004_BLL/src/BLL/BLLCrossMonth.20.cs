@@ -1,7 +1,3 @@
-using BLL.General;
-using BLL.Member;
-using BLL._dal;
-using DatabaseHelper;
 using Model;
 using Model.DocFileMaster;
 using Newtonsoft.Json;

@@ -1,13 +1,7 @@
 using System.Data;
 using DAL;
 using System.Data.SqlClient;
-using AldeRia.dal.DAL;
 using Model;
-using BLL.ViewModel;
-using BLL.ViewModel.Risks;
-using BLL.ViewModel.LanbeRexAddonData;
-using BLL.ViewModel.Common;
-using LogERS;
 
 namespace BLL
 {

@@ -4,7 +4,6 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using Model;
-using DUtility;
 
 namespace BLL
 { 

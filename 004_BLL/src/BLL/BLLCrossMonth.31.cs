@@ -1,7 +1,6 @@
 using System.Data;
 using DAL;
 using AldeRia.BLL;
-using LDGlobal;
 
 namespace BLL
 {

@@ -1,12 +1,6 @@
 using BLL;
-using LD.Common.Models;
-using LD.Core;
-using LD.DAL;
-using LD.Model;
 
 
-using AldeRia.dal.Repositories;
-using AldeRia.Models;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Linq.Expressions;

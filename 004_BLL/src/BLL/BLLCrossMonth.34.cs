@@ -8,17 +8,13 @@ using DAL.AldeRia;
 using Model;
 using Model.AldeRia;
 using System.Security.Cryptography;
-using BLL.ProceedFileBLL;
 using System.Net.Mail;
 using System.Windows.Forms;
 using System.Net.Sockets;
 using Model.ProceedFileitems;
-using LD.Model.FormTemplate.TemplateControlItems;
 using System.Xml.XPath;
 using Model.DataStructure.ChartBase;
-using LD.Model.ProceedFileitems;
 using Enum = System.Enum;
-using AldeRia.BLL.AldeRia;
 
 namespace BLL
 {

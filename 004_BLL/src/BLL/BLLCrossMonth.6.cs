@@ -1,8 +1,5 @@
 using System.Data;
 using System.Data.SqlClient;
-using LD.Model;
-using AldeRia.dal;
-using FileInfo = AldeRia.dal.FileInfo;
 
 namespace BLL
 {

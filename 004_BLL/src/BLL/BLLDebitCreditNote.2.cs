@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using Utility;
 namespace BLL
 {
     public partial class BLLDebitCreditNote : BllDisposable

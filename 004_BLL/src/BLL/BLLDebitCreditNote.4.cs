@@ -10,9 +10,6 @@ using System.Net.Mail;
 using Microsoft.VisualBasic;
 using Model;
 using System.Net.Mime;
-using LDLicence;
-using OpenPop;
-using BLL.BLLAddon;
 
 namespace BLL
 {

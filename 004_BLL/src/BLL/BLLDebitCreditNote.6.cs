@@ -1,7 +1,4 @@
-using LD;
 using AldeRia.bll;
-using AldeRia.dal.DALClass;
-using LDDynamicPro;
 using Model;
 using System;
 using System.Data;

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using SharedData;
 using Model;
-using Reports.DeliveryCheckReports;
 using Serialization;
 using DAL;
 

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using Model;
 using System.Text;
-using Library.SC.Services;
 namespace BLL
 {
     /// <summary>

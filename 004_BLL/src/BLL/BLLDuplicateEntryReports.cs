@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 
-using Metadata;
 using Model;
 using DAL;
 using System.Data.SqlClient;

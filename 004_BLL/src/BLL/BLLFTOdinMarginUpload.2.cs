@@ -1,4 +1,3 @@
-using DataAccess;
 using Model;
 using System;
 using System.Collections.Generic;

@@ -1,7 +1,6 @@
 #region Using Directives
 using System;
 using System.Data;
-using LD;
 using Model;
 #endregion
 namespace BLL

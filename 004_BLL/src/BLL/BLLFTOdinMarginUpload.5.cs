@@ -1,7 +1,5 @@
 using DAL;
-using LD;
 
-using Dos.ORM;
 using Newtonsoft.Json;
 using System.Data;
 

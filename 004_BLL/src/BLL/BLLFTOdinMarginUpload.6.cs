@@ -3,11 +3,8 @@ using System.Linq;
 using System.Data;
 using System.Data.OleDb;
 using Reports;
-using BLL.Branch;
-using CMBSReport.User.dal;
 using DAL.Branch;
 using DAL;
-using AldeRia.Dal;
 
 namespace BLL
 {

@@ -1,7 +1,3 @@
-using FedIn.Models;
-using Fss.log;
-using LD.Model;
-using LMS_LIGHT;
 using Model;
 using System;
 using System.Data;

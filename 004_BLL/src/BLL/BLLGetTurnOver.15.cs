@@ -1,8 +1,6 @@
 using System;
 using System.Data;
-using AldeRia.DAL;
 using Model;
-using NSE_API;
 using System.Linq;
 
 namespace BLL

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using BLL;
-using AldeRia.dal;
 using Model;
 
 namespace BLL

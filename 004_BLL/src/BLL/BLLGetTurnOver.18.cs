@@ -1,11 +1,3 @@
-using DevExpress.Office.Utils;
-using AldeRia.BoardLottingBLL;
-using AldeRia.BranchBLL;
-using AldeRia.DAL;
-using AldeRia.DematBLL;
-using AldeRia.DemateBLL;
-using AldeRia.DemateDAL;
-using AldeRia.FundsBLL;
 using Model;
 using System;
 using System.Collections.Generic;

@@ -4,16 +4,11 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using TSL;
-using TSL.Data;
-using TSL.Enum;
-using TSL.ND.OLE;
 using System.IO.Compression;
 using System.Windows.Forms;
 using DAL;
 using BLL;
 using System.Xml.Linq;
-using HTTPRequest;
 using Model;
 
 namespace BLL

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 
 using Model;
 using DAL;
-using Utility;
 using Reports;
 
 namespace BLL

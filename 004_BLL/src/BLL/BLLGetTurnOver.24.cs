@@ -1,4 +1,3 @@
-using AldeRia.DAL;
 using System;
 using System.Data;
 using System.Data.SqlClient;

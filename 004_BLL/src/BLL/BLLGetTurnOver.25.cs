@@ -1,4 +1,3 @@
-using AldeRia.dal;
 using System;
 using System.Linq;
 using System.Data;

@@ -5,7 +5,6 @@ using System.Data;
 using DAL;
 using Model;
 using System.Linq;
-using LogicBase;
 using System.Text;
 
 

@@ -1,11 +1,7 @@
 using AldeRia;
-using DALGetTurnOver;
 using System.Data.SqlClient;
 using System.Data;
-using LD.Model;
-using LD.Common;
 using BLL;
-using dal;
 using Reports;
 
 namespace BLL

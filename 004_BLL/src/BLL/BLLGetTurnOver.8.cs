@@ -1,13 +1,8 @@
 using System;
 using System.Linq;
-using AldeRia.utilities;
-using AldeRia.dal.Data;
 using System.Windows.Forms;
 using System.Data;
 using Model;
-using AldeRia.dal;
-using dbops;
-using LDLicence;
 namespace BLL
 {
     public partial class BLLGetTurnOver : BllDisposable

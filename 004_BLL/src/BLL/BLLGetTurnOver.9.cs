@@ -1,5 +1,3 @@
-using AldeRia.dal;
-using Model = LD.Model;
 using System.Data;
 using System.Data.SqlTypes;
 

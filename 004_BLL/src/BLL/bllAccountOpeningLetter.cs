@@ -16,7 +16,6 @@ using System.Web.Configuration;
 using System.Web;
 using System.Drawing;
 using BLL.DosReports;
-using Common;
 namespace BLL
 {
     public class bllAccountOpeningLetter : BllDisposable

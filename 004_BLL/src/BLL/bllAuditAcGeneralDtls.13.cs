@@ -1,7 +1,5 @@
 using System.Data;
 using System.Data.SqlClient;
-using NSE_API;
-using AldeRia.dal;
 
 namespace BLL
 {

@@ -1,8 +1,6 @@
 using System;
 using System.Linq;
 using System.Data;
-using AldeRia.commonvar;
-using AldeRia.locale.b;
 
 namespace BLL
 {

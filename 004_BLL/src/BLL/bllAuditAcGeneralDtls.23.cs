@@ -2,14 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using PrjClsMain;
-using Dal;
 using System.Data.SqlClient;
 using Model;
 using System.Windows;
-using Dal.DataOperations;
 using System.Windows.Forms;
-using DevExpress.XtraPrinting;
 
 namespace BLL
 {

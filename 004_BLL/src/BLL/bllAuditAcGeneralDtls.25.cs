@@ -3,10 +3,8 @@ using System.Collections;
 using System.Data;
 using System.Security.Cryptography;
 using System.Collections.Generic;
-using final;
 using System.Linq;
 using System.Runtime.Remoting.Messaging;
-using DevExpress.XtraRichEdit.Model;
 namespace BLL
 {
     public partial class bllAuditAcGeneralDtls:BllDisposable

@@ -1,5 +1,4 @@
 using BLL;
-using dal;
 using Model;
 using System;
 using System.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using Model;
-using AldeRia.dal;
 
 namespace BLL {
     public partial class bllAuditAcGeneralDtls : BllDisposable {

@@ -7,7 +7,6 @@ using System.Data.OleDb;
 using System.Xml.Serialization;
 using System.Security.Cryptography;
 using Microsoft.VisualBasic;
-using dal;
 using Model;
 namespace BLL
 {

@@ -5,8 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Xml.Serialization;
 using Microsoft.VisualBasic;
-using dal;
-using dalSqlHelper;
 using System.Collections.Generic;
 using Model;
 

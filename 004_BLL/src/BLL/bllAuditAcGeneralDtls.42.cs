@@ -1,4 +1,3 @@
-using DLL_Display;
 using Model;
 using System;
 using System.Data;

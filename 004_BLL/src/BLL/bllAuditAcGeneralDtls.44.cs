@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using First2Plus;
 
 namespace BLL
 {

@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using D = DAL;
-using Shared;
-using LiveData;
 
 namespace BLL
 {

@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using DAL;
 using Model;
-using DosBankreco;
-using BLL.LinqCompiler;
 using System.Collections.Generic;
 using System.Linq;
 

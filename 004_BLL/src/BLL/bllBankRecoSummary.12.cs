@@ -1,5 +1,4 @@
 using Model;
-using niso8583;
 using System;
 using System.Data;
 

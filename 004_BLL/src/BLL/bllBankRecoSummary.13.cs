@@ -1,9 +1,7 @@
 using System.Data;
 using Model;
 using DAL;
-using LicenceProvider;
 using System.Data;
-using DbManager;
 using BLL;
 namespace BLL
 {

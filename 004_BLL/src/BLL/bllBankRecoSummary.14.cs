@@ -1,10 +1,7 @@
 using System.Data;
 using System.Web;
-using LD.Core.Services;
 using Microsoft.VisualBasic;
-using LD.Core.Data;
 using Model;
-using LDLicence;
 using BLL;
 namespace BLL
 {

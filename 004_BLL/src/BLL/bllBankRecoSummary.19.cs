@@ -1,4 +1,3 @@
-using CommonFun;
 using Model;
 using System;
 using System.Collections;
@@ -6,7 +5,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Web;
-using static CommonFun.PublicFunction;
 
 namespace BLL
 {

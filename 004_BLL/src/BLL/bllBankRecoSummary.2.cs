@@ -17,9 +17,6 @@ using System.Collections.Concurrent;
 using System.Runtime.CompilerServices;
 using System.Runtime.ConstrainedExecution;
 using System.Runtime.Remoting.Contexts;
-using OpenPop.Pop3;
-using OpenPop.POP3.Exceptions;
-using OpenPop.Mime;
 using System.Diagnostics;
 using System.Linq.Expressions;
 using System.Transactions;
@@ -38,14 +35,7 @@ using System.Net.Http;
 using System.ServiceModel;
 using System.Net.Http.Headers;
 using System.Diagnostics.Eventing;
-using LDCommon;
-using LDGlobal;
-using LDGlobal.APIServices.Model;
-using LDLogging;
 using ICSharpCode.SharpZipLib.Zip;
-using Mg13;
-using NSE_API;
-using Serialisation;
 
 namespace BLL
 {

@@ -8,7 +8,6 @@ using System.Data.SqlClient;
 using Model;
 using System.ServiceModel;
 using System.Security.Cryptography;
-using CommonFunctions;
 
 namespace BLL
 {

@@ -9,7 +9,6 @@ using System.IO;
 using static Model.clsCommon;
 using static Model.clsDateTime;
 using Microsoft.VisualBasic;
-using Backoffice.BLL;
 using Reports;
 
 namespace BLL

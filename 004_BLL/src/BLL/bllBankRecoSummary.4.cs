@@ -10,7 +10,6 @@ using System.Web.SessionState;
 using DAL;
 using Model;
 using System.Web.UI;
-using LDLicence;
 using Newtonsoft.Json;
 namespace BLL
 {

@@ -35,7 +35,6 @@ using Model.BankReco;
 using System.Runtime.CompilerServices;
 using static BLL.bllPOAPayin;
 using DAL.Segment;
-using BLL.Segment;
 using AldeRia.BLL;
 
 namespace BLL

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Text;
 using Model;
-using NSE_API;
 namespace BLL
 {
     public partial class bllBenToClient : BllDisposable

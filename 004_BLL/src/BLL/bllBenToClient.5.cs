@@ -1,6 +1,4 @@
-using CommonBLL;
 using DAL;
-using AldeRia.Branch.Platform;
 using Microsoft.VisualBasic;
 using Model;
 using System;

@@ -2,13 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using Model;
-using dal;
-using Common;
 using System.Linq;
 using System.ServiceModel;
 using System.ServiceModel.MsmqIntegration;
 using System.Threading.Tasks;
-using niso8583;
 using AldeRia.Branch;
 namespace BLL
 {

@@ -1,7 +1,4 @@
 using Model;
-using BLLLog;
-using LDHelper;
-using LDLicence;
 using System;
 using System.IO;
 using System.Net;
@@ -11,7 +8,6 @@ using System.Text;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using System.Text.RegularExpressions;
-using niso8583;
 using System.Net.Security;
 using Newtonsoft.Json;
 using System.Security.Cryptography.X509Certificates;

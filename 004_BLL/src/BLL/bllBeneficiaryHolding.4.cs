@@ -19,9 +19,7 @@ using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 using System.Net.Mime;
 using System.Net.Http.Headers;
-using LDLicence;
 using System.Globalization;
-using LD.Model;
 using System.Security.Cryptography;
 using System.Net.Http;
 

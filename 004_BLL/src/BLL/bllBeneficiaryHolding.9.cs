@@ -1,4 +1,3 @@
-using LD.Framework.DataAccess;
 using Microsoft.VisualBasic;
 using System;
 using System.IO;

@@ -1,4 +1,3 @@
-using ISO8583G;
 
 namespace BLL
 {

@@ -5,7 +5,6 @@ using System.Linq;
 using Microsoft.VisualBasic;
 using System.Globalization;
 using Model;
-using BLL.DosReports.dosBeneficiaryDetails;
 using DAL;
 using System.Diagnostics.Eventing.Reader;
 

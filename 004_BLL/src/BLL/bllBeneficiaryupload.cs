@@ -1,4 +1,3 @@
-using BLL.DALFunctions;
 using DAL;
 using Model;
 using Model.AppCode;

@@ -7,10 +7,8 @@ using System.Windows.Forms;
 using Model;
 using DAL;
 using System.Diagnostics;
-using ManageTable;
 using System.IO;
 using System.Globalization;
-using ADCLibRary;
 namespace BLL
 {
     public class bllBillDataGeneration : BllDisposable

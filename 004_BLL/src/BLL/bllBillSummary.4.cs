@@ -1,4 +1,3 @@
-using WELVAVEX.Model;
 using Reports;
 using System;
 using System.Data;

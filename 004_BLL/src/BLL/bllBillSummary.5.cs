@@ -5,7 +5,6 @@ using System.Linq;
 using DAL;
 using Model;
 using System.IO;
-using NSE_API;
 
 namespace BLL
 {

@@ -1,7 +1,3 @@
-using DALGTZ;
-using GTConfig;
-using GTReference;
-using LD.Model;
 using System.ComponentModel;
 using System.IO;
 

@@ -1,4 +1,3 @@
-using LD.ClassLibraries;
 using System;
 using System.Collections.Generic;
 using System.Data;

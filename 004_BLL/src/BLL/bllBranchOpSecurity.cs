@@ -5,7 +5,6 @@ using System.Linq;
 using System.Security.Cryptography;
 using Newtonsoft.Json;
 using Model;
-using LDLicence;
 using Serialization;
 using DAL;
 using System.Xml.Serialization;

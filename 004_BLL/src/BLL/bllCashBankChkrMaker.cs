@@ -1,5 +1,4 @@
 using DAL;
-using DosCashBankMakerChecker;
 using Model;
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using DAL;
-using LD_Utility;
 using Model;
 using System.Collections.Generic;
 using System;

@@ -10,7 +10,6 @@ using System.Text;
 
 using Model;
 using DAL;
-using SharedDataExtensions;
 
 
 

@@ -7,11 +7,8 @@ using System.Linq;
 using DAL;
 using System.Windows.Forms;
 using Model;
-using LD.Model;
-using SerializationObject;
 using Microsoft.VisualBasic.FileIO;
 using Microsoft.VisualBasic;
-using EprocUtility;
 using SearchOption = System.IO.SearchOption;
 
 namespace BLL

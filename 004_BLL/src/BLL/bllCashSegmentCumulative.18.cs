@@ -1,10 +1,7 @@
 using DAL;
-using BLL.Utilities;
 using System.Data;
 
 using Microsoft.Win32;
-using BLL.Resources;
-using LD.Model;
 
 namespace BLL
 {

@@ -1,11 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using LDLicence.Client;
-using LDLicence.Module;
-using LDLicence.Util;
 using Model;
-using BLL.BLLRoot;
 using System.Linq;
 
 namespace BLL

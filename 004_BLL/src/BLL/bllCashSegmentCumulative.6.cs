@@ -1,16 +1,9 @@
-using CSBL;
-using JobBilling;
-using JobBilling.BLL;
-using NSE;
-using NSE.BLL;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Security.Permissions;
-using LD.DAL;
-using LD.Model;
 using DAL;
 
 namespace BLL

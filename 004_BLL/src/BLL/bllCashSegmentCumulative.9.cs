@@ -1,4 +1,3 @@
-using DosShortLongTermCapitalGains;
 
 namespace BLL
 {
@@ -6,8 +5,6 @@ namespace BLL
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
-    using BLL.DosReports.CashSegmentCostBasis;
-    using DosShortLongTermCapitalSumm;
     using DAL;
     using Model = global::Model;
 

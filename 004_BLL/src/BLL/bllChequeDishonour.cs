@@ -8,7 +8,6 @@ using System.Data;
 using System.IO;
 using System.Xml;
 using System.Configuration;
-using BLLInterestCalculation;
 using System.Net.Mail;
 using System.Net.Configuration;
 using System.Web.Configuration;

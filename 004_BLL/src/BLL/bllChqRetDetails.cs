@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Model;
 using DAL;
-using LDLicence;
 using System.Data;
 using System.Text.RegularExpressions;
 

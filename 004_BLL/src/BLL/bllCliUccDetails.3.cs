@@ -1,12 +1,7 @@
-using LD_Library;
 using System;
-using MarketDatafeeds;
-using MarketDatafeeds.Model;
 using Model;
 using Model.Systematic;
 using Model.SysModels;
-using NSE_API;
-using NSE_API.Model;
 using System.Collections.Generic;
 using System.Data;
 
@@ -16,18 +11,14 @@ using System;
 using Model.CommonClasses;
 using System.Collections.Generic;
 using System.Data;
-using BSE_KYC.Models;
 using AldeRia.Branch;
 
 using Model.Reports;
-using BSE_KYC;
 using System.Linq;
 using System.Data.SqlClient;
 
-using static OpenPop.Mime.Header.ContentDispositionHeaderValue;
 using System.Windows.Forms;
 
-using LDLicence.Model;
 
 using System.Net.Http;
 using System.Net.Security;
@@ -36,13 +27,10 @@ using Model.Broking;
 using System.IO.Compression;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
-using BSE_API.BSE_REF;
 using Model.BSE;
-using AldeRia.SMS_Email;
 using System.ServiceModel;
 using Newtonsoft.Json.Linq;
 
-using GoogleADMin_Lib;
 
 using static BLL.GenericExtensions;
 using System;

@@ -1,5 +1,4 @@
 using DAL;
-using DA.Utility;
 using Model;
 using System;
 using System.Data;

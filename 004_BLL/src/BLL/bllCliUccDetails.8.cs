@@ -1,4 +1,3 @@
-using AldeRia.Validations;
 using System;
 using System.Data;
 using DAL;

@@ -3,13 +3,6 @@ using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
-using WELVAVEX.Model;
-using WELVAVEX.Model.PMS;
-using WELVAVEX.Model.PMSCompSettings;
-using WELVAVEX.Model.UCC;
-using AldeRia.dal.CliUprn;
-using AldeRia.dal.ConBank;
-using AldeRia.dal.UCC;
 using Model;
 using Model.Banking;
 using Model.Master;
@@ -26,17 +19,9 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using System.Xml.Schema;
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
-using WELVAVEX.Model.Product;
-using WELVAVEX.Model.Master;
-using WELVAVEX.dal.ProductMaster;
-using WELVAVEX.dal.Master;
 using System.Windows.Forms;
 using System.Data.SqlClient;
 using static System.Net.WebRequestMethods;
-using A = BLL.AppSetting;
-using NSE_API.NSE_Model;
-using WELVAVEX.Model.PMS.AdoClass;
-using NSE_API;
 
 namespace BLL
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using CDSLWEB;
 using System.Data;
 using DAL;
 using static Model.Variables;

@@ -13,8 +13,6 @@ using System.Windows.Forms;
 
 using System.Net.NetworkInformation;
 using AldeRia.bll;
-using AldeRia.Branch.API;
-using AldeRia.Branch.eMailer;
 using System.Net.Sockets;
 using Newtonsoft.Json;
 using System.ServiceModel.Configuration;

@@ -1,12 +1,6 @@
 using BLL;
 using DAL;
-using LockSpan;
-using LockSpan_SB_;
 using Model;
-using NISE_JsonMessage;
-using NISE_JsonMessage.ClassJsonMessage;
-using NISE_JsonMessage.HoldingSummary;
-using NISE_JsonMessage.QueryObject;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,11 +1,7 @@
-using BusinessObjectGeneration;
 using DAL;
 using DAL.Backoffice;
 using DAL.Common;
-using Lib;
-using ListStringDAL;
 using Model;
-using NISEUserAccReference;
 using System;
 using System.Data;
 using System.Linq;

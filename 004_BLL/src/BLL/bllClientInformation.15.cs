@@ -1,6 +1,3 @@
-using LD.Model;
-using LD.Utility;
-using AldeRia.dal;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Microsoft.VisualBasic;

@@ -3,7 +3,6 @@ using System.Data;
 using Model;
 using DAL;
 using System.Security.Principal;
-using BLL.Core;
 
 namespace BLL
 {

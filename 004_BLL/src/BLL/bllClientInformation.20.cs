@@ -1,4 +1,3 @@
-using AldeRia.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;

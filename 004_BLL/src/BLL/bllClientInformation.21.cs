@@ -1,5 +1,3 @@
-using BLL.BLLLienMark;
-using BLL.TfisBOI;
 using System;
 using System.Data;
 using Model;

@@ -1,18 +1,11 @@
-using LD.Model;
 using System;
 using System.Data;
 using System.Linq;
 using System.Text;
-using TalviZa;
 using System.CodeDom;
 using System.Data.SqlClient;
 using System.Security.Cryptography;
-using AldeRia.Branch.Common;
-using AldeRia.Branch.Model;
-using AldeRia.DAL;
 using BLL;
-using AldeRia.DAL.MDAL;
-using AldeRia.DAL.API;
 
 namespace BLL
 {

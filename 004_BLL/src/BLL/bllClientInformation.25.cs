@@ -1,5 +1,3 @@
-using DataObject;
-using LD;
 using Model;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using Dal;
 using Model;
 using System;
 using System.Data;

@@ -1,4 +1,3 @@
-using BLL.Services_Trading;
 using Model;
 using Model.Services_Reports;
 using Model.Services_Trading;

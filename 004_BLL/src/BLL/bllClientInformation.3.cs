@@ -1,8 +1,6 @@
 using DAL;
 using Model;
 using Model.Erro;
-using AldeRia.Enums;
-using NSE_API;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

@@ -1,6 +1,3 @@
-using DevExpress.XtraRichEdit.Layout.Engine;
-using LD.DB.dal;
-using LD.LOS.Service;
 using Newtonsoft.Json;
 using System;
 using System.Data;

@@ -3,7 +3,6 @@ using Model;
 using System;
 using System.Data;
 using System.Linq;
-using iTextSharp.text.pdf.qrcode;
 using System.Drawing.Printing;
 using System.CodeDom;
 using DocumentFormat.OpenXml.Office2010.Excel;

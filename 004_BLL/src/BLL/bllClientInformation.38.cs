@@ -1,9 +1,3 @@
-using AldeRia.CustomClasses;
-using AldeRia.DAL.DALS;
-using LDLicence;
-using ModelClass;
-using NSE_API;
-using OpenPop.Common.Logging;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -1,13 +1,8 @@
-using BONO;
-using BONO.IDGeneration;
 using Model;
-using SecurityClient;
-using SendEmail;
 using DAL;
 using System;
 using System.Data;
 using System.Linq;
-using Utilities;
 
 namespace BLL
 {

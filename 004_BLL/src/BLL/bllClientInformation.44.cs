@@ -1,4 +1,3 @@
-using LDAdmin.dal;
 using System;
 using System.Linq;
 using System.Data;

@@ -4,8 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Threading.Tasks;
-using OFS.ERPBOSEF;
-using OFS.ERPBOSEF.DBMasterCoreTableAdapters;
 using System.Data.SqlClient;
 
 namespace BLL

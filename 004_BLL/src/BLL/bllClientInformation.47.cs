@@ -1,4 +1,3 @@
-using BLL.Keys;
 using System;
 using Model;
 using System.Data;

@@ -1,7 +1,3 @@
-using LD.Context;
-using LD.Model;
-using LD.Model.Extend.VAM;
-using AldeRia.dal;
 using System;
 using System.Data;
 using System.Linq;

@@ -7,7 +7,6 @@ using System.Linq;
 using System.IO;
 #endregion
 #region Addon
-using LDHelper;
 using Model;
 using System.Net;
 using System.Net.Mail;

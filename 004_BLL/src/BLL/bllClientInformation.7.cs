@@ -3,7 +3,6 @@ using System.Linq;
 using System.Web;
 using System.Data;
 using System.Data.SqlClient;
-using Utility;
 using Model;
 using AldeRia;
 

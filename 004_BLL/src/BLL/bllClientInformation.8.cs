@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using System.Collections.Generic;
 using Model;
-using BLL.Task;
 using DAL;
 
 namespace BLL

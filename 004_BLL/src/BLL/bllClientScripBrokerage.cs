@@ -3,8 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Web;
 using DAL;
-using OfflineImplementation;
-using NSE_Derivatives;
 using System.Data;
 using System.IO;
 using Model;

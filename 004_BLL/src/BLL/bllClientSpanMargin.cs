@@ -6,10 +6,7 @@ using System.Data;
 using System.Collections.Generic;
 using Model;
 using DAL;
-using BLL.DosReports.Qwery;
-using Server;
 using System.Web;
-using BLL.DosReports.QweryData.ClientWiseDetails.SpanMarginDOSPrint;
 using System.Web.Management;
 
 

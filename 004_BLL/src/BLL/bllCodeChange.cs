@@ -6,7 +6,6 @@ using System.Data;
 using Model;
 using DAL;
 
-using LDLicence;
 
 namespace BLL
 {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using Model;
 using DAL;
-using DosCommodityTurnOver;
 namespace BLL
 {
     public class bllCommodityTurnOver : BllDisposable

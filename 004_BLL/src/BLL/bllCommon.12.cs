@@ -4,8 +4,6 @@ using System.Linq;
 using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Collections.Concurrent;
-using DevExpress.XtraRichEdit.Commands;
-using DevExpress.XtraPrinting.Native;
 using System.Net.Http;
 
 namespace BLL

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows;
-using DevExpress.XtraRichEdit.Layout;
 using Microsoft.VisualBasic;
 using Model;
-using ExcelHandler;
 using System.IO;
 using System.Xml.Serialization;
 namespace BLL

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Reflection;
 using System.Web;
 using System.Web.Hosting;
-using Common;
 using Model;
 using System.Web.Configuration;
 using System.Net.Mail;

@@ -5,15 +5,11 @@ using System.Linq;
 using System.Security;
 using System.Text;
 using System.Windows.Forms;
-using BLL.Common_Functions;
-using BLL.Common_Functions.Compnay_Admin;
 using DAL;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Microsoft.VisualBasic;
 using Model;
-using niso8583;
-using NSE_API;
 
 namespace BLL;
 

@@ -1,9 +1,7 @@
 using DocumentFormat.OpenXml.Drawing;
-using LD;
 using AldeRia;
 using Model;
 using Newtonsoft.Json;
-using NSE_API;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -12,7 +10,6 @@ using System.Security.Cryptography;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using static LD.WI_Enu;
 using static Model.Cls_UCC;
 
 namespace BLL

@@ -5,7 +5,6 @@ namespace BLL
     using System.Data;
     using System.Linq;
     using System.Diagnostics;
-    using LDMessage;
 
     /// <summary>
     /// Business-layer entry for consolidated brokerage screens. Every public method logs option use

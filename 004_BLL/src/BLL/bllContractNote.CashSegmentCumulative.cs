@@ -1,5 +1,4 @@
 using BLL;
-using niso8583;
 using System;
 using System.Collections.Generic;
 using System.Data;

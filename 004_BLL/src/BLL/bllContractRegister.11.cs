@@ -1,8 +1,6 @@
 using System;
 using System.Windows;
 using System.Windows.Forms;
-using DataAccessObject;
-using DevExpress.XtraRichEdit;
 using System.Data;
 using Model;
 

@@ -1,7 +1,4 @@
 using DAL;
-using DevExpress.XtraRichEdit.Import.OpenXml;
-using DevExpress.XtraRichEdit.Model;
-using LDLicence.GateKeeper;
 using Model;
 using Model.FO;
 using System;

@@ -1,11 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
-using Dal.DataResponse;
-using Dal;
 using Model;
 using System.Data;
-using DataRequest;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Windows.Forms;

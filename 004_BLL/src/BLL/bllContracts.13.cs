@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using AldeRia.bll;
-using LDLicence;
-using LDLicence.Reply;
 using Model;
 using Strings = Reports.StringTable;
 

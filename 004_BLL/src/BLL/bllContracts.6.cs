@@ -10,7 +10,6 @@ namespace BLL
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
-    using AldeRia.dal;
     #endregion Using...
 
 

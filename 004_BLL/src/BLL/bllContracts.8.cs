@@ -1,5 +1,4 @@
 using Model;
-using LDLicence;
 using Reports;
 using System;
 using System.Linq;

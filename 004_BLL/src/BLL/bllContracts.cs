@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.SqlClient;
 using DAL;
-using LDLicence;
 using Model;
 using System.Diagnostics;
 using Model.MainReport;

@@ -1,5 +1,3 @@
-using DevExpress.XtraRichEdit.Utils;
-using AldeRia.BranchClasses;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -12,7 +10,6 @@ using System.Net.Sockets;
 using System.Security.AccessControl;
 using System.Security.Policy;
 using System.Text;
-using static AldeRia.BranchClasses.Model;
 
 namespace BLL
 {

@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using System.Collections.Generic;
 using System.IO.Compression;
-using DataAccessLayer;
 using DAL;
 using Model;
-using A = ShaCrypts;
 using System.Linq;
 
 

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Model;
 using System.Data.OleDb;
-using niso8583;
 using System.DirectoryServices;
 using System.Data.Common;
 using System.ServiceModel;

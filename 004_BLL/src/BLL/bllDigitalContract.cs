@@ -2,7 +2,6 @@ using Model;
 using System;
 using System.Linq;
 using System.IO;
-using BLL.Resources;
 using System.Collections.Generic;
 using System.Data;
 

@@ -14,7 +14,6 @@ using System.ServiceModel.Channels;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using System.Security.Cryptography;
-using OpenPop.Pop3;
 
 namespace BLL
 {

@@ -4,10 +4,8 @@ using BLL;
 using DAL;
 using System.Data.SqlClient;
 using System.Linq;
-using DataAccessLayer;
 
 using Model;
-using BLL.Standard_Library;
 using Newtonsoft.Json;
 namespace BLL
 {

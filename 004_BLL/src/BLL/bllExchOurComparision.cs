@@ -1,5 +1,4 @@
 using DAL;
-using LDLogger;
 using Model;
 using System;
 using System.Collections.Generic;

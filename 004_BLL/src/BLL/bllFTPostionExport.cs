@@ -5,7 +5,6 @@ using System.Linq;
 using System.Threading;
 using Model;
 using DAL;
-using LD_Common;
 using AldeRia.Branch;
 namespace BLL
 {

@@ -9,10 +9,8 @@ using System.Runtime.Versioning;
 using System.Windows.Forms;
 using BLL;
 using AldeRia.BLL;
-using LDLicence;
 using Model;
 using Reports;
-using Validate=LDLicence.Validate;
 
 namespace BLL
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using Compression;
 using System.Threading.Tasks;
 using System.Windows.Forms;
 using System.IO;

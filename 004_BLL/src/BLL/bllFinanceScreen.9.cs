@@ -1,15 +1,9 @@
 #region USING
 using Reports;
-using DevExpress.XtraPrinting;
-using DevExpress.XtraReports.UI;
 using DocumentFormat.OpenXml.Presentation;
 using iTextSharp.text.pdf;
-using AldeRia.Commodity.BLL;
-using AldeRia.Invoice.BLL;
 using Microsoft.VisualBasic;
 using Model;
-using NSE_API;
-using niso8583;
 using System;
 using System.Collections.Generic;
 using System.Data;

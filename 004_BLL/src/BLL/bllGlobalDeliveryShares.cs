@@ -6,7 +6,6 @@ using System.Data;
 using System.Linq;
 using BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports;
 
-using BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports.GlobalDeliveryDosPrint;
 
 namespace BLL
 {

@@ -1,0 +1,10 @@
+namespace Model
+{
+    public class BenIDList
+    {
+        public string BenDPCode { get; set; }
+        public string BenDPId { get; set; }
+        public string Depositoryname { get; set; }
+        public string Productcode { get; set; }
+    }
+}

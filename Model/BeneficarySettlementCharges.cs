@@ -1,0 +1,9 @@
+namespace Model
+{
+    public class BeneficarySettlementCharges
+    {
+        public double NGLOBALBENTOPOOLCHG { get; set; }
+        public double NOFFMARKETCHG { get; set; }
+        public double NINTSETTLECHG { get; set; }
+    }
+}

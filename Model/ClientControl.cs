@@ -1,0 +1,75 @@
+namespace Model
+{
+    public class ClientControl
+    {
+        public string CMOBILE { get; set; }
+        public string CSENDSMS { get; set; }
+        public string CSMSMESSAGE { get; set; }
+        public string ClientCode { get; set; }
+        public string ClientName { get; set; }
+        public string CLASCLIENT { get; set; }
+        public double NPRODUCTCODE { get; set; }
+        public string TermCode { get; set; }
+        public string BrCode { get; set; }
+        public string Family { get; set; }
+        public string SubCode { get; set; }
+        public string SubFamily { get; set; }
+        public string Dealer { get; set; }
+        public string TeamLeader { get; set; }
+        public string Introducer { get; set; }
+        public string Relationship { get; set; }
+        public double FirstDrCr { get; set; }
+        public double SecondDrCr { get; set; }
+        public double ThirdDrCr { get; set; }
+        public double FourthDrCr { get; set; }
+        public double FifthDrCr { get; set; }
+        public double SixDrCr { get; set; }
+        public double OtherDrCr { get; set; }
+        public double FinalAmount { get; set; }
+        public double UnRealizedAmount { get; set; }
+        public double MarginBalance { get; set; }
+        public double BenAmount { get; set; }
+        public double BenStkAmount { get; set; }
+        public double CollateralsAmount { get; set; }
+        public double NettoDelRec { get; set; }
+        public double ToDeliver { get; set; }
+        public double ToReceive { get; set; }
+        public double SpanReq { get; set; }
+        public double OverallDrCr { get; set; }
+        public double PoaValue { get; set; }
+        public double OverspanDrCr { get; set; }
+        public double TillUnreconciled { get; set; }
+        public double NMFNOTIONAL { get; set; }
+        public string Cfamilyname { get; set; }
+        public string Csubfamilyname { get; set; }
+        public string Cteamleadername { get; set; }
+        public string Cintroducername { get; set; }
+        public string Crelationshipname { get; set; }
+        public string Cdealername { get; set; }
+        public string Cnationalheadcode { get; set; }
+        public string Cnationalheadname { get; set; }
+        public string Cregionalheadcode { get; set; }
+        public string Cregionalheadname { get; set; }
+        public string Cregionalmanagercode { get; set; }
+        public string Cregionalmanagername { get; set; }
+        public string Careamanagercode { get; set; }
+        public string Careamanagername { get; set; }
+        public string Cbranchmanagercode { get; set; }
+        public string Cbranchmanagername { get; set; }
+        public string Cclusterheadcode { get; set; }
+        public string Cclusterheadname { get; set; }
+        public string Cteammanagercode { get; set; }
+        public string Cteammanagername { get; set; }
+        public string cStatus { get; set; }
+        public string cLocationcode { get; set; }
+        public double nPoabvalue { get; set; }
+        public double nFreePoavalue { get; set; }
+        public double nFreePoabvalue { get; set; }
+        public double nAccruedInterest { get; set; }
+        public double nFinalamountplusmargin { get; set; }
+        public double nMtfFinalamount { get; set; }
+        public double nNormalFinalamount { get; set; }
+        public double nOverallFulldrcr { get; set; }
+        public double nOverFullspandrcr { get; set; }
+    }
+}

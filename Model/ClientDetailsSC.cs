@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class ClientDetailsSC
+    {
+        public string CXmlData { get; set; }
+    }
+}

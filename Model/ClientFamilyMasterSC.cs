@@ -1,0 +1,9 @@
+namespace Model
+{
+    public class ClientFamilyMasterSC
+    {
+        public string Familycode { get; set; }
+        public string Familyname { get; set; }
+        public string cBranchcode { get; set; }
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+
+namespace Model
+{
+    public class ClientOpeningDateSC
+    {
+        public string CMOBILE { get; set; }
+        public string CSENDSMS { get; set; }
+        public string CSMSMESSAGE { get; set; }
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public string CTERMINALCODE { get; set; }
+        public string CSTATUS { get; set; }
+        public string CDPCODE { get; set; }
+        public string CDPID { get; set; }
+        public string CCLIENTEMAILID { get; set; }
+        public string CPAN { get; set; }
+        public DateTime DOPENINGDATE { get; set; }
+        public string CDEALERCODE { get; set; }
+        public string CFAMILYCODE { get; set; }
+        public string CINTRODUCERCODE { get; set; }
+        public string CRELATIONSHIPCODE { get; set; }
+        public string CSUBCODE { get; set; }
+        public string CSUBFAMILY { get; set; }
+        public string CTEAMLEADER { get; set; }
+        public string CBRANCHNAME { get; set; }
+        public string CROCODE { get; set; }
+        public string CRONAME { get; set; }
+        public string CZOCODE { get; set; }
+        public string CZONAME { get; set; }
+        public double NVALUE { get; set; }
+        public string CINDICATOR { get; set; }
+        public DateTime DDATEOFBIRTH { get; set; }
+        public string Cfamilyname { get; set; }
+        public string Csubfamilyname { get; set; }
+        public string Cdealername { get; set; }
+        public string Cteamleadername { get; set; }
+        public string Cintroducername { get; set; }
+        public string Crelationshipname { get; set; }
+        public string Cnationalheadcode { get; set; }
+        public string Cnationalheadname { get; set; }
+        public string Cregionalheadcode { get; set; }
+        public string Cregionalheadname { get; set; }
+        public string Cregionalmanagercode { get; set; }
+        public string Cregionalmanagername { get; set; }
+        public string Careamanagercode { get; set; }
+        public string Careamanagername { get; set; }
+        public string Cbranchmanagercode { get; set; }
+        public string Cbranchmanagername { get; set; }
+        public string Cclusterheadcode { get; set; }
+        public string Cclusterheadname { get; set; }
+        public string Cteammanagercode { get; set; }
+        public string Cteammanagername { get; set; }
+    }
+}

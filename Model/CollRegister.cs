@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class CollRegister
+    {
+        public double Difference { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class DPSplitMasterDetailSC
+    {
+        public string DpCode { get; set; }
+        public string DpName { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class DelInactiveClients
+    {
+        public string lcFirmNum { get; set; }
+        public bool NSelect { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class DpInternalCode
+    {
+        public string Internalcode { get; set; }
+    }
+}

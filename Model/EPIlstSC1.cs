@@ -1,0 +1,96 @@
+using System;
+
+namespace Model
+{
+    public class EPIlstSC1
+    {
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CTERMCODE { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public string CSCRIPCODE { get; set; }
+        public string CSCRIPNAME { get; set; }
+        public string CMEMBERCODE { get; set; }
+        public string CSTKCODE { get; set; }
+        public double NFINALBILLAMOUNT { get; set; }
+        public double NEDITABLEAMOUNT { get; set; }
+        public string Fin_year { get; set; }
+        public string chln_no { get; set; }
+        public string SystemGenerated { get; set; }
+        public string trade_no { get; set; }
+        public DateTime? trade_date { get; set; }
+        public string account_code { get; set; }
+        public int? book_type { get; set; }
+        public string talChlnNo { get; set; }
+        public string SttlNoCustomrised { get; set; }
+        public decimal? Subsamountincstt { get; set; }
+        public decimal? Subsbroker_comm { get; set; }
+        public decimal? Subsbackdiff_amt { get; set; }
+        public decimal? Subsser_tax { get; set; }
+        public decimal? Subsedcess { get; set; }
+        public decimal? Subshedcess { get; set; }
+        public decimal? Subssbctax { get; set; }
+        public decimal? Subsservice_tax_lc { get; set; }
+        public decimal? Subsstt_charge { get; set; }
+        public decimal? Subscha_ser_tax { get; set; }
+        public decimal? Subsstax_on_mf { get; set; }
+        public decimal? Subsservice_tax_value { get; set; }
+        public decimal? Substrdelva { get; set; }
+        public decimal? Subsbrokper { get; set; }
+        public string Subsbroker { get; set; }
+        public decimal? Subsscheme_net_brok_amt { get; set; }
+        public decimal? Subsinctax { get; set; }
+        public decimal? Subsser_chrg { get; set; }
+        public decimal? Subsins_chrg { get; set; }
+        public string Substransactions { get; set; }
+        public string Subsscrip_cd { get; set; }
+        public decimal? Subspartytrd_val { get; set; }
+        public decimal? Subsstampduty_Amt { get; set; }
+        public decimal? Subssec_pay_stax { get; set; }
+        public decimal? Subscommi { get; set; }
+        public decimal? Subscommscbrokage { get; set; }
+        public decimal? Subsarbit { get; set; }
+        public decimal? Subsarbchrg { get; set; }
+        public string Subsattached_data { get; set; }
+        public string Subspterminal { get; set; }
+        public string Subspcm { get; set; }
+        public int? Subsstatus { get; set; }
+        public int? Subsa4ymt { get; set; }
+        public string Subsinc_exc { get; set; }
+        public string Subsintoscheme { get; set; }
+        public string Subspdtclient { get; set; }
+        public string Subsbatchid { get; set; }
+        public string Substransidpanno { get; set; }
+        public int? Subsnoofdays { get; set; }
+        public decimal? Subsdelchrg { get; set; }
+        public decimal? Substsrnstt { get; set; }
+        public string loman { get; set; }
+        public string trsort { get; set; }
+        public decimal rolchrgs { get; set; }
+        public string institution_id { get; set; }
+        public string institution_name { get; set; }
+        public string trader_id { get; set; }
+        public string exposure_time { get; set; }
+        public string dummy1 { get; set; }
+        public string dummy2 { get; set; }
+        public string dummy3 { get; set; }
+        public decimal? A1priceMax { get; set; }
+        public string A2quantity { get; set; }
+        public string channelcode { get; set; }
+        public string customcode { get; set; }
+        public string locationcode { get; set; }
+        public string productcode { get; set; }
+        public string tbrokapp { get; set; }
+        public string TRSort { get; set; }
+        public string ecsriggedid { get; set; }
+        public string extTradeNo { get; set; }
+        public string DPType { get; set; }
+        public string DPId { get; set; }
+        public string ClientId { get; set; }
+        public string tMkt { get; set; }
+        public string oTime { get; set; }
+        public string Dummy9107 { get; set; }
+        public string Dummy5 { get; set; }
+        public string Dummy6 { get; set; }
+    }
+}

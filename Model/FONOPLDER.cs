@@ -1,0 +1,71 @@
+namespace Model
+{
+    public class FONOPLDER
+    {
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public string CDEALERCODE { get; set; }
+        public string CFAMILYCODE { get; set; }
+        public string CSUBCODE { get; set; }
+        public string CTEAMLEADERCODE { get; set; }
+        public string CINTRODUCERCODE { get; set; }
+        public string CLASCLIENT { get; set; }
+        public string CINTERNETTRADINGCLIENT { get; set; }
+        public string CCLIENTPAYCATEGORY { get; set; }
+        public string CENABLEEXCHANGEMARGINRULES { get; set; }
+        public double NCASHPERCENTAGE { get; set; }
+        public double? NTOTCASH { get; set; }
+        public double? NCOLLAT1 { get; set; }
+        public double? NCOLLAT2 { get; set; }
+        public double? NPERSONALPOA { get; set; }
+        public double? NSPANMAR { get; set; }
+        public double? NMTMLOSS { get; set; }
+        public double? NETFIG { get; set; }
+        public double? NFINPOSDR { get; set; }
+        public double? NFINPOSCR { get; set; }
+        public double? NACTUALSPANMAR { get; set; }
+        public double? NCASHSHORT { get; set; }
+        public double? NCOLLSHORT { get; set; }
+        public double? NTOTALMAR { get; set; }
+        public double? NMARVIOLAT { get; set; }
+        public double? NFCOLLCASH { get; set; }
+        public double? NFNETRECPAY { get; set; }
+        public string CMOBILE { get; set; }
+        public double? NMCXSPANACTUAL { get; set; }
+        public double? NNCDXSPANACTUAL { get; set; }
+        public double? NMCXCURSPANACTUAL { get; set; }
+        public double? NNSECURSPANACTUAL { get; set; }
+        public double? NNSESPANACTUAL { get; set; }
+        public double? NOTHERSPANACTUAL { get; set; }
+        public string CSENDSMS { get; set; }
+        public string CINDICATOR { get; set; }
+        public double? NVALUE { get; set; }
+        public string CSMSMESSAGE { get; set; }
+        public string Cbranchname { get; set; }
+        public string Cfamilyname { get; set; }
+        public string Csubfamilyname { get; set; }
+        public string Cteamleadername { get; set; }
+        public string Cintroducername { get; set; }
+        public string Crelationshipname { get; set; }
+        public string Cdealername { get; set; }
+        public string Cnationalheadcode { get; set; }
+        public string Cnationalheadname { get; set; }
+        public string Cregionalheadcode { get; set; }
+        public string Cregionalheadname { get; set; }
+        public string Cregionalmanagercode { get; set; }
+        public string Cregionalmanagername { get; set; }
+        public string Careamanagercode { get; set; }
+        public string Careamanagername { get; set; }
+        public string Cbranchmanagercode { get; set; }
+        public string Cbranchmanagername { get; set; }
+        public string Cclusterheadcode { get; set; }
+        public string Cclusterheadname { get; set; }
+        public string Cteammanagercode { get; set; }
+        public string Cteammanagername { get; set; }
+        public string Crocode { get; set; }
+        public string Czocode { get; set; }
+        public string Croname { get; set; }
+        public string Czoname { get; set; }
+    }
+}

@@ -1,0 +1,72 @@
+namespace Model
+{
+    public class FTPositionFileExport
+    {
+        public string CBRANCHCODE { get; set; }
+        public string CCTCLBRANCHCODE { get; set; }
+        public string CCTCLIPADDRESS { get; set; }
+        public string CTERMCODE { get; set; }
+        public string CINTERNETTRADINGCLIENT { get; set; }
+        public string CLASCLIENT { get; set; }
+        public string CINTERNETSOFTWARE { get; set; }
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CSCRIPCODE { get; set; }
+        public string CSCRIPNAME { get; set; }
+        public double NMAXPOSITIONLIMIT { get; set; }
+        public string CSCHEMETYPE { get; set; }
+        public double NOPENING { get; set; }
+        public double NPURCHQTY { get; set; }
+        public double NDELIVERED { get; set; }
+        public double NSOLDQTY { get; set; }
+        public int NINACTIVE { get; set; }
+        public string CINACTIVE { get; set; }
+        public double NRECEIVED { get; set; }
+        public double NTODELIVER { get; set; }
+        public double NTORECEIVE { get; set; }
+        public double NTODELVALUE { get; set; }
+        public double NTORECVALUE { get; set; }
+        public double NBENSTOCKS { get; set; }
+        public double NCUSABENSTOCKS { get; set; }
+        public double NPOASTOCK { get; set; }
+        public double NNETSTOCKS { get; set; }
+        public double NMARKETRATE { get; set; }
+        public double NMARKETVALUE { get; set; }
+        public double NMARGINQTY { get; set; }
+        public double NSEPCUSASTOCKS { get; set; }
+        public double NPICKEDCUSAQTY { get; set; }
+        public double NPICKEDNORMALQTY { get; set; }
+        public double NPICKEDPOAQTY { get; set; }
+        public string CSTATUS { get; set; }
+        public double NPICKEDMARGINQTY { get; set; }
+        public string CBSECODE { get; set; }
+        public string CISINCODE { get; set; }
+        public string CNSESERIES { get; set; }
+        public string CNSESYMBOL { get; set; }
+        public double NOSSTOCKAVG { get; set; }
+        public string CUCCCLIENTCATEGORY { get; set; }
+        public double NTDAYSTOCK { get; set; }
+        public int NAGE { get; set; }
+        public string CBRANCHCODE1 { get; set; }
+        public string CCLIENTDPID { get; set; }
+        public string CCTCLDEALERCODE { get; set; }
+        public string CDEALERCODE { get; set; }
+        public string CFAMILY { get; set; }
+        public string CINTRODUCERCODE { get; set; }
+        public string CPOASTOCKCATEGORY { get; set; }
+        public string CPRODTYPE { get; set; }
+        public string CPRODUCTDESCRIPTION { get; set; }
+        public string CRELATIONSHIPCODE { get; set; }
+        public string CSUBFAMILY { get; set; }
+        public string CTEAMLEADER { get; set; }
+        public double NBALPOAQTY { get; set; }
+        public double NGROSSSTOCKS { get; set; }
+        public double NMAXPOABENEFIT { get; set; }
+        public double NMUTUALFUND { get; set; }
+        public double NNRICLIENT { get; set; }
+        public double NPRODUCTCODE { get; set; }
+        public double NVALFACTOR { get; set; }
+        public double NVALPOASTOCK { get; set; }
+        public string XUSERDEFINED30 { get; set; }
+    }
+}

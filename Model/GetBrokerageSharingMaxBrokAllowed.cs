@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetBrokerageSharingMaxBrokAllowed
+    {
+        public double MAXBROKALLOWED { get; set; }
+    }
+}

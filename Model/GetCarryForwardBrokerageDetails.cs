@@ -1,0 +1,12 @@
+namespace Model
+{
+    public class GetCarryForwardBrokerageDetails
+    {
+        public string BROKCODE { get; set; }
+        public double STARTS { get; set; }
+        public double ENDRS { get; set; }
+        public double BROKRATE { get; set; }
+        public string BROKRS { get; set; }
+        public string ROWID { get; set; }
+    }
+}

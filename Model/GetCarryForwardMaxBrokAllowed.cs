@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetCarryForwardMaxBrokAllowed
+    {
+        public double MAXBROKALLOWED { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetClientScripMaxBrokAllowed
+    {
+        public double MAXBROKALLOWED { get; set; }
+    }
+}

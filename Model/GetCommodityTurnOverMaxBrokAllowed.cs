@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetCommodityTurnOverMaxBrokAllowed
+    {
+        public double MAXBROKALLOWED { get; set; }
+    }
+}

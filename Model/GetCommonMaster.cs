@@ -1,0 +1,13 @@
+namespace Model
+{
+    public class GetCommonMaster
+    {
+        public string CSELECT { get; set; }
+        public string CCODE { get; set; }
+        public string CBRANCHNAME { get; set; }
+        public string CLOCATIONCODE { get; set; }
+        public string NLOCCODE { get; set; }
+        public string CREGIONCODE { get; set; }
+        public string CZONALCODE { get; set; }
+    }
+}

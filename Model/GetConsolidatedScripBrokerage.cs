@@ -1,0 +1,71 @@
+namespace Model
+{
+    public class GetConsolidatedScripBrokerage
+    {
+        public string BROKCODE { get; set; }
+        public string BROKNAME { get; set; }
+        public string BROKNAME1 { get; set; }
+        public string BROKNAME2 { get; set; }
+        public string BROKNAME3 { get; set; }
+        public string BROKNAME4 { get; set; }
+        public string BROKNAME5 { get; set; }
+        public string BROKNAME6 { get; set; }
+        public string BROKNAME11 { get; set; }
+        public string BROKNAME22 { get; set; }
+        public string BROKNAME33 { get; set; }
+        public string BROKNAME44 { get; set; }
+        public string BROKNAME55 { get; set; }
+        public string BROKNAME66 { get; set; }
+        public string CDEVICE { get; set; }
+        public string CDEVICE2 { get; set; }
+        public string CDEVICE3 { get; set; }
+        public string CDEVICE4 { get; set; }
+        public string CDEVICE5 { get; set; }
+        public string CDEVICE6 { get; set; }
+        public string CDEVICE22 { get; set; }
+        public string CDEVICE33 { get; set; }
+        public string CDEVICE44 { get; set; }
+        public string CDEVICE55 { get; set; }
+        public string CDEVICE66 { get; set; }
+        public double MINBROK { get; set; }
+        public double MINBROK1 { get; set; }
+        public double MINBROK2 { get; set; }
+        public double MINBROK3 { get; set; }
+        public double MINBROK4 { get; set; }
+        public double MINBROK5 { get; set; }
+        public double MINBROK6 { get; set; }
+        public double MINBROK11 { get; set; }
+        public double MINBROK22 { get; set; }
+        public double MINBROK33 { get; set; }
+        public double MINBROK44 { get; set; }
+        public double MINBROK55 { get; set; }
+        public double MINBROK66 { get; set; }
+        public string BROKDEFAULT { get; set; }
+        public string BROKDEFAULT1 { get; set; }
+        public string BROKDEFAULT2 { get; set; }
+        public string BROKDEFAULT3 { get; set; }
+        public string BROKDEFAULT4 { get; set; }
+        public string BROKDEFAULT5 { get; set; }
+        public string BROKDEFAULT6 { get; set; }
+        public string BROKDEFAULT11 { get; set; }
+        public string BROKDEFAULT22 { get; set; }
+        public string BROKDEFAULT33 { get; set; }
+        public string BROKDEFAULT44 { get; set; }
+        public string BROKDEFAULT55 { get; set; }
+        public string BROKDEFAULT66 { get; set; }
+        public int NBROKDEFAULT { get; set; }
+        public int NBROKDEFAULT1 { get; set; }
+        public int NBROKDEFAULT2 { get; set; }
+        public int NBROKDEFAULT3 { get; set; }
+        public int NBROKDEFAULT4 { get; set; }
+        public int NBROKDEFAULT5 { get; set; }
+        public int NBROKDEFAULT6 { get; set; }
+        public int NBROKDEFAULT11 { get; set; }
+        public int NBROKDEFAULT22 { get; set; }
+        public int NBROKDEFAULT33 { get; set; }
+        public int NBROKDEFAULT44 { get; set; }
+        public int NBROKDEFAULT55 { get; set; }
+        public int NBROKDEFAULT66 { get; set; }
+        public int NROWNUMBER { get; set; }
+    }
+}

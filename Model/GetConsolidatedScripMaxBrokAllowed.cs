@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetConsolidatedScripMaxBrokAllowed
+    {
+        public double MAXBROKALLOWED { get; set; }
+    }
+}

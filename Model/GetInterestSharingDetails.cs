@@ -1,0 +1,14 @@
+namespace Model
+{
+    public class GetInterestSharingDetails
+    {
+        public string BROKCODE { get; set; }
+        public double STARTS { get; set; }
+        public double ENDRS { get; set; }
+        public double BROKRATE { get; set; }
+        public string BROKRS { get; set; }
+        public double DBROKRATE { get; set; }
+        public string DBROKRS { get; set; }
+        public string ROWID { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetLastNo
+    {
+        public string NLASTSERIESNO { get; set; }
+    }
+}

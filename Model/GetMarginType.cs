@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class GetMarginType
+    {
+        public string MarginType { get; set; }
+        public string MarginChar { get; set; }
+    }
+}

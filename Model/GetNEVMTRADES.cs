@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetNEVMTRADES
+    {
+        public string CBRANCHCODE { get; set; }
+    }
+}

@@ -1,0 +1,10 @@
+namespace Model
+{
+    public class GetSectorLookup
+    {
+        public string NSECTOR { get; set; }
+        public string CSECTOR { get; set; }
+        public string SectorValue { get; set; }
+        public string SectorDepName { get; set; }
+    }
+}

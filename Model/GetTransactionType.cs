@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetTransactionType
+    {
+        public string TrType { get; set; }
+    }
+}

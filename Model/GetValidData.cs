@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetValidData
+    {
+        public int NCOUNT { get; set; }
+    }
+}

@@ -1,0 +1,51 @@
+namespace Model
+{
+    public class Ieuser
+    {
+        public string CFIRMNUMBER { get; set; }
+        public string COPERATOR { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public string CALLOWLDLOGIN { get; set; }
+        public string CIPCHECK { get; set; }
+        public string CIPADDRESS { get; set; }
+        public string CACCOUNTCODEPREFIX { get; set; }
+        public string CFILEEXTENSION { get; set; }
+        public string CCOMPUTERNAME { get; set; }
+        public string CDNSSERVERIPADDRESS { get; set; }
+        public string CMACADDRESS { get; set; }
+        public string CVPNLOGIN { get; set; }
+        public string CLOGINCREATEDBY { get; set; }
+        public string NPROCESSID { get; set; }
+        public string CFLOPPYDRIVENO { get; set; }
+        public string NPROCESSORSPEED { get; set; }
+        public string CNETWORKCARDDESCRIPTION { get; set; }
+        public string NLARGEDISKSPACE { get; set; }
+        public string NMEMORYSIZE { get; set; }
+        public string NOSTYPE { get; set; }
+        public string NOSVERSION { get; set; }
+        public string NOSBUILD { get; set; }
+        public string NSUBHO { get; set; }
+        public string NDRIVECAPACITY { get; set; }
+        public string NLOGICALDRIVECAPACITY { get; set; }
+        public string NCDROMPRESENT { get; set; }
+        public string CBIOSVERSION { get; set; }
+        public string CBIOSVENDOR { get; set; }
+        public string DBIOSDATE { get; set; }
+        public string CMOTHERBOARDMANUFACTURER { get; set; }
+        public string CMAINBOARDNAME { get; set; }
+        public string CMAINBOARDVERSION { get; set; }
+        public string CMAINBOARDSERIALNO { get; set; }
+        public string NLDDIET { get; set; }
+        public string NFAMILY { get; set; }
+        public string NSUBFAMILY { get; set; }
+        public string NDEALER { get; set; }
+        public string NTEAMLEADER { get; set; }
+        public string NINTRODUCER { get; set; }
+        public string NRELATIONSHIPCODE { get; set; }
+        public string cMobile { get; set; }
+        public string cEmail { get; set; }
+        public string cemailpdf { get; set; }
+        public string cwhatsapppdf { get; set; }
+        public string nDealeraccesscontrol { get; set; }
+    }
+}

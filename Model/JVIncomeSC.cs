@@ -1,0 +1,70 @@
+using System;
+
+namespace Model
+{
+    public class JVIncomeSC
+    {
+        public string TRDATE { get; set; }
+        public string NPROFEE { get; set; }
+        public string NOTHERCHARGES { get; set; }
+        public string NBROKERAGE { get; set; }
+        public string NSERVICETAX { get; set; }
+        public string NBROKAMTT { get; set; }
+        public string NEXCHTXN { get; set; }
+        public string NSLFEE { get; set; }
+        public string NSTAMPDUTY { get; set; }
+        public string NSTAXAPPLICABLE { get; set; }
+        public string NSTAXPAYABLE { get; set; }
+        public string NCHGEXCISEPAYABLE { get; set; }
+        public string NKKEXCISEPAYABLE { get; set; }
+        public string NCHGKKEXCISEPAYABLE { get; set; }
+        public string NSTAXONOTHERS { get; set; }
+        public string NSTT { get; set; }
+        public string NCHGSTAXPAYABLE { get; set; }
+        public string NINVOICENUMBER { get; set; }
+        public string CACCOUNTCODE { get; set; }
+        public string CACCOUNTNAME { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public DateTime DINVOICEDATE { get; set; }
+        public string CCLIENTSTATE { get; set; }
+        public string CCLIENTGSTNO { get; set; }
+        public double CINCOMECODE1 { get; set; }
+        public double CINCOMECODE2 { get; set; }
+        public double CINCOMECODE3 { get; set; }
+        public double CINCOMECODE4 { get; set; }
+        public double CINCOMECODE5 { get; set; }
+        public double CINCOMECODE6 { get; set; }
+        public double CINCOMECODE7 { get; set; }
+        public double CINCOMECODE8 { get; set; }
+        public double CINCOMECODE9 { get; set; }
+        public double CINCOMECODE10 { get; set; }
+        public double CINCOMECODE11 { get; set; }
+        public double CINCOMECODE12 { get; set; }
+        public double CINCOMECODE13 { get; set; }
+        public double CINCOMECODE14 { get; set; }
+        public double CINCOMECODE15 { get; set; }
+        public double CINCOMECODE16 { get; set; }
+        public double CINCOMECODE17 { get; set; }
+        public double CINCOMECODE18 { get; set; }
+        public double CINCOMECODE19 { get; set; }
+        public double CINCOMECODE20 { get; set; }
+        public double cIncomecode21 { get; set; }
+        public double cIncomecode22 { get; set; }
+        public double cIncomecode23 { get; set; }
+        public double cIncomecode24 { get; set; }
+        public double cIncomecode25 { get; set; }
+        public double cIncomecode26 { get; set; }
+        public double cIncomecode27 { get; set; }
+        public double cIncomecode28 { get; set; }
+        public double cIncomecode29 { get; set; }
+        public double cIncomecode30 { get; set; }
+        public double cIncomecode31 { get; set; }
+        public double NINCOMEAMOUNT { get; set; }
+        public double NCGSTAMOUNT { get; set; }
+        public double NSGSTAMOUNT { get; set; }
+        public double NIGSTAMOUNT { get; set; }
+        public double NUGSTAMOUNT { get; set; }
+        public long nRevInvoicenumber { get; set; }
+        public string cJvtype { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+
+namespace Model
+{
+    public class JVNumberEntry
+    {
+        public string JVNumber { get; set; }
+        public DateTime JVDate { get; set; }
+        public int Number { get; set; }
+    }
+}

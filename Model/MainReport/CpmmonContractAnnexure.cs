@@ -1,0 +1,6 @@
+namespace Model.MainReport
+{
+    public class CpmmonContractAnnexure
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class MarginFunding
+    {
+        public string CCLIENTCODE { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Model
+{
+    public class NSDLMasterDetailSC
+    {
+        public string Nsdpcode { get; set; }
+        public string Nsdpid { get; set; }
+        public string NSDPIDCODE { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class PDFStatus
+    {
+        public string FileName { get; set; }
+    }
+}

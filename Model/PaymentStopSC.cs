@@ -1,0 +1,46 @@
+using System;
+
+namespace Model
+{
+    public class PaymentStopSC
+    {
+        public DateTime DTRANSACTIONDATE { get; set; }
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CBRCODE { get; set; }
+        public string CFAMILYCODE { get; set; }
+        public string CDEALERCODE { get; set; }
+        public string CTEAMLEADER { get; set; }
+        public string CINTRODUCERCODE { get; set; }
+        public string CRELATIONSHIPCODE { get; set; }
+        public string CSUBFAMILY { get; set; }
+        public string CTERMINALCODE { get; set; }
+        public string CBRANCHNAME { get; set; }
+        public string CROCODE { get; set; }
+        public string CRONAME { get; set; }
+        public string CZOCODE { get; set; }
+        public string CZONAME { get; set; }
+        public string CFAMILYNAME { get; set; }
+        public string CSUBFAMILYNAME { get; set; }
+        public string CDEALERNAME { get; set; }
+        public string CTEAMLEADERNAME { get; set; }
+        public string CINTRODUCERNAME { get; set; }
+        public string CRELATIONSHIPNAME { get; set; }
+        public string CNATIONALHEADCODE { get; set; }
+        public string CNATIONALHEADNAME { get; set; }
+        public string CREGIONALHEADCODE { get; set; }
+        public string CREGIONALHEADNAME { get; set; }
+        public string CREGIONALMANAGERCODE { get; set; }
+        public string CREGIONALMANAGERNAME { get; set; }
+        public string CAREAMANAGERCODE { get; set; }
+        public string CAREAMANAGERNAME { get; set; }
+        public string CBRANCHMANAGERCODE { get; set; }
+        public string CBRANCHMANAGERNAME { get; set; }
+        public string CCLUSTERHEADCODE { get; set; }
+        public string CCLUSTERHEADNAME { get; set; }
+        public string CTEAMMANAGERCODE { get; set; }
+        public string CTEAMMANAGERNAME { get; set; }
+        public double NPRODUCTCODE { get; set; }
+        public double NAMOUNTTOBESTOPPED { get; set; }
+    }
+}

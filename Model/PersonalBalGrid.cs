@@ -1,0 +1,73 @@
+namespace Model
+{
+    public class PersonalBalGrid
+    {
+        public string Str1 { get; set; }
+        public string Str2 { get; set; }
+        public string Dbl1 { get; set; }
+        public int Dbl2 { get; set; }
+        public string Exchseg { get; set; }
+        public string Cpcode { get; set; }
+        public string Clienttype { get; set; }
+        public string Dpid { get; set; }
+        public string Accountcode { get; set; }
+        public string Accname { get; set; }
+        public double Opbal { get; set; }
+        public double Tranamt { get; set; }
+        public double Clbal { get; set; }
+        public string Description { get; set; }
+        public int Hold { get; set; }
+        public int Repledge { get; set; }
+        public string branchcode { get; set; }
+        public string OpBalYear { get; set; }
+        public string OpBalMonth { get; set; }
+        public string OpBaldate { get; set; }
+        public string OpBalAccyear { get; set; }
+        public string storetime { get; set; }
+        public string storehour { get; set; }
+        public string wrkflwstatcode { get; set; }
+        public string wrkflwstatcodeDiff { get; set; }
+        public string treasurycode { get; set; }
+        public string postdated { get; set; }
+        public string chequeclg { get; set; }
+        public string isnewcust { get; set; }
+        public string recovery { get; set; }
+        public string recovery1 { get; set; }
+        public string recovery2 { get; set; }
+        public string accclosyear { get; set; }
+        public string accstatus { get; set; }
+        public string bhv { get; set; }
+        public string gl_accgroup { get; set; }
+        public string balduejul { get; set; }
+        public string balduejun { get; set; }
+        public string balduemay { get; set; }
+        public string balduenov { get; set; }
+        public string ssbtransseqno { get; set; }
+        public string custcurrency { get; set; }
+        public string refno { get; set; }
+        public string paymentreg { get; set; }
+        public string appcustcateg { get; set; }
+        public string mggcategory { get; set; }
+        public string appkycrisk { get; set; }
+        public string bhvsegment { get; set; }
+        public string instno { get; set; }
+        public string selfcategory { get; set; }
+        public string bankjointgroup { get; set; }
+        public string db1 { get; set; }
+        public string db2 { get; set; }
+        public string db3 { get; set; }
+        public string db4 { get; set; }
+        public string issuingbranch { get; set; }
+        public string acccreateyear { get; set; }
+        public string acccreatemon { get; set; }
+        public string monthlyloantyp { get; set; }
+        public string highdebit { get; set; }
+        public string highcredit { get; set; }
+        public string debitcount { get; set; }
+        public string creditcount { get; set; }
+        public string dl_acccode { get; set; }
+        public string reagionno { get; set; }
+        public string balcat { get; set; }
+        public string Str3 { get; set; }
+    }
+}

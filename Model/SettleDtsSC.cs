@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class SettleDtsSC
+    {
+        public int Settlement { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class SoftwareType
+    {
+        public string STR1 { get; set; }
+    }
+}

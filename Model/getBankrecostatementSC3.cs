@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class getBankrecostatementSC3
+    {
+        public string FINCLOSE { get; set; }
+    }
+}

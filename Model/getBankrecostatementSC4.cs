@@ -1,0 +1,19 @@
+using System;
+
+namespace Model
+{
+    public class getBankrecostatementSC4
+    {
+        public DateTime? TRANDATE { get; set; }
+        public string DTRANDATE { get; set; }
+        public string CPARTICULARS { get; set; }
+        public string CCHEQUENO { get; set; }
+        public string NENTRYNUMBER { get; set; }
+        public string NDEBITAMOUNT { get; set; }
+        public string CDEPOSITBRANCH { get; set; }
+        public string DVALUEDATE { get; set; }
+        public string NCREDITAMOUNT { get; set; }
+        public string VALUEDATE { get; set; }
+        public string CUTRNUMBER { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class getInvestorGroupSC
+    {
+        public string CInvestorcode { get; set; }
+        public string CInvestorname { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class getPOACategorySC
+    {
+        public string CPoacategorycode { get; set; }
+        public string CPoacategoryname { get; set; }
+    }
+}

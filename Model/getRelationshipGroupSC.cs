@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class getRelationshipGroupSC
+    {
+        public string CRelationshipcode { get; set; }
+        public string CRelationshipname { get; set; }
+    }
+}

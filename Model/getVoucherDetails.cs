@@ -1,0 +1,93 @@
+using System;
+
+namespace Model
+{
+    public class getVoucherDetails
+    {
+        public string CVOUCHERNUMBER { get; set; }
+        public string CACCOUNTCODE { get; set; }
+        public string CACCOUNTNAME { get; set; }
+        public string CACCOUNTTYPE { get; set; }
+        public DateTime DVOUCHERDATE { get; set; }
+        public string CBANKCODE { get; set; }
+        public string CBANKNAME { get; set; }
+        public string CCHEQUENUMBER { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public double NTOTALVOUCHERAMT { get; set; }
+        public double NVOUCHERDR { get; set; }
+        public double NVOUCHERCR { get; set; }
+        public string CVOUCHERINDICATOR { get; set; }
+        public string CDESCRIPTION1 { get; set; }
+        public string CDESCRIPTION2 { get; set; }
+        public string CDESCRIPTION3 { get; set; }
+        public string CDESCRIPTION4 { get; set; }
+        public string CRECEIPTCHQNO { get; set; }
+        public double NVOUCHERORDER { get; set; }
+        public double NCASHBANKTYPE { get; set; }
+        public string CENTRYCREATEDBY { get; set; }
+        public string CLASTMODIFIEDBY { get; set; }
+        public double vAmount { get; set; }
+        public string Cwcode { get; set; }
+        public string Vdate { get; set; }
+        public string accountcode { get; set; }
+        public string accountname { get; set; }
+        public string VoucherType { get; set; }
+        public string cReferenceno { get; set; }
+        public string VoucherNumber { get; set; }
+        public string BillNumber { get; set; }
+        public string Crdr { get; set; }
+        public string cClientcode { get; set; }
+        public string egstid { get; set; }
+        public string cBankname { get; set; }
+        public string cBankbranchname { get; set; }
+        public string cChequeno { get; set; }
+        public string dChequedate { get; set; }
+        public double totamt { get; set; }
+        public string VoucherDesc { get; set; }
+        public string entrydate { get; set; }
+        public string TimeOfEntry { get; set; }
+        public string cSairef { get; set; }
+        public string cClInvoiceNo { get; set; }
+        public string cClInvoiceDt { get; set; }
+        public string cInvoiceNo { get; set; }
+        public string InvoiceDate { get; set; }
+        public double nTds { get; set; }
+        public double nServiceTax { get; set; }
+        public double nVat { get; set; }
+        public string cAudit { get; set; }
+        public double nRcm { get; set; }
+        public string BillDate { get; set; }
+        public string cOwnAccountName { get; set; }
+        public string cCompanyAddress { get; set; }
+        public string cDescription { get; set; }
+        public double nTaxableValue { get; set; }
+        public double nNonTaxableValue { get; set; }
+        public double nSgstTax { get; set; }
+        public double nCgstTax { get; set; }
+        public double nIgstTax { get; set; }
+        public string cAccount_address { get; set; }
+        public string ledgergstin { get; set; }
+        public double invoicevalue { get; set; }
+        public double nTotaltax { get; set; }
+        public string cPlaceofsupply { get; set; }
+        public string cItemcode { get; set; }
+        public string cItemname { get; set; }
+        public string cTin_no { get; set; }
+        public string cGstin { get; set; }
+        public string dDecRegdate { get; set; }
+        public string ownGstin { get; set; }
+        public string duedate { get; set; }
+        public string cContraAcscode { get; set; }
+        public string cContraAcName { get; set; }
+        public string cDepartment { get; set; }
+        public string ownPan { get; set; }
+        public string cPan { get; set; }
+        public string cIdentityyNum { get; set; }
+        public double nTds_edu_cess { get; set; }
+        public double nTds_hdu_cess { get; set; }
+        public string cTax_group_code { get; set; }
+        public string cItem_division { get; set; }
+        public string cItem_brand { get; set; }
+        public string desccode { get; set; }
+    }
+}

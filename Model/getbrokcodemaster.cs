@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class getbrokcodemaster
+    {
+        public string BrokCode { get; set; }
+        public string BrokName { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Model
+{
+    public class lstCliBrokBook
+    {
+        public string OOWNCODE { get; set; }
+        public string CEXCHANGE { get; set; }
+        public string CBOOKTYPE { get; set; }
+        public double NJOBBPERCENT { get; set; }
+        public double NJOBBMIN { get; set; }
+        public double nlotbrok { get; set; }
+        public double nfarlotbrok { get; set; }
+    }
+}

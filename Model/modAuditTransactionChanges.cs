@@ -1,0 +1,90 @@
+using System;
+
+namespace Model
+{
+    public class modAuditTransactionChanges
+    {
+        public string CEXCHCODE { get; set; }
+        public string CBOOKTYPE { get; set; }
+        public string CBOOKTYPECODE { get; set; }
+        public int NVALLAN { get; set; }
+        public DateTime DSAUDADATE { get; set; }
+        public string CSCRIPCODE { get; set; }
+        public string CSCRIPNAME { get; set; }
+        public double NSTRIKEPRICE { get; set; }
+        public string COPTIONTYPE { get; set; }
+        public string CORDERNUMBER { get; set; }
+        public string CORDERTIME { get; set; }
+        public string CTRADENUMBER { get; set; }
+        public string CTRADETIME { get; set; }
+        public int NOLDMARKETRATE { get; set; }
+        public int NNEWMARKETRATE { get; set; }
+        public string COLDCLIENTCODE { get; set; }
+        public string CNEWCLIENTCODE { get; set; }
+        public string COLDCLIENTNAME { get; set; }
+        public string CNEWCLIENTNAME { get; set; }
+        public int NOLDQUANTITY { get; set; }
+        public double NNEWQUANTITY { get; set; }
+        public double NOLDNETRATE { get; set; }
+        public double NNEWNETRATE { get; set; }
+        public double NOLDSUBBROKRATE { get; set; }
+        public double NNEWSUBBROKRATE { get; set; }
+        public double NOLDSUBBROKRATE1 { get; set; }
+        public double NNEWSUBBROKRATE1 { get; set; }
+        public double NOLDSUBBROKRATE2 { get; set; }
+        public double NNEWSUBBROKRATE2 { get; set; }
+        public double NOLDSUBBROKRATE3 { get; set; }
+        public double NNEWSUBBROKRATE3 { get; set; }
+        public double NOLDBROKPERCONTRACT { get; set; }
+        public double NNEWBROKPERCONTRACT { get; set; }
+        public double NOLDPRODUCTCODE { get; set; }
+        public double NNEWPRODUCTCODE { get; set; }
+        public double NOLDINSTITUTIONALMARKER { get; set; }
+        public double NNEWINSTITUTIONALMARKER { get; set; }
+        public string COLDSQOFFEXCHANGE { get; set; }
+        public string CNEWSQOFFEXCHANGE { get; set; }
+        public string COLDCLEAREXCHCODE { get; set; }
+        public string CNEWCLEAREXCHCODE { get; set; }
+        public string COLDCLEARBOOKTYPECODE { get; set; }
+        public string CNEWCLEARBOOKTYPECODE { get; set; }
+        public double NOLDCLEARVALLAN { get; set; }
+        public double NNEWCLEARVALLAN { get; set; }
+        public string COLDSPECIALIND { get; set; }
+        public string CNEWSPECIALIND { get; set; }
+        public string COLDSAUDATYPE { get; set; }
+        public string CNEWSAUDATYPE { get; set; }
+        public string COLDSTERMINAL { get; set; }
+        public string CNEWSTERMINAL { get; set; }
+        public double NOLDDELQTY { get; set; }
+        public double NNEWDELQTY { get; set; }
+        public double NOLDORIGNALNO { get; set; }
+        public double NNEWORIGNALNO { get; set; }
+        public double NOLDDECREMENT { get; set; }
+        public double NNEWDECREMENT { get; set; }
+        public double NOLDHAVALA_RATE { get; set; }
+        public double NNEWHAVALA_RATE { get; set; }
+        public double NOLDOLDRATE { get; set; }
+        public double NNEWOLDRATE { get; set; }
+        public string COLDBRCODE { get; set; }
+        public string CNEWBRCODE { get; set; }
+        public string COLDBLOCKIDENTIFIER { get; set; }
+        public string CNEWBLOCKIDENTIFIER { get; set; }
+        public DateTime DOLDSLBMEXPIRYDATE { get; set; }
+        public DateTime DNEWSLBMEXPIRYDATE { get; set; }
+        public double NOLDIGNORESAUDA { get; set; }
+        public double NNEWIGNORESAUDA { get; set; }
+        public double NOLDSEBIMTFOPENAMT { get; set; }
+        public double NNEWSEBIMTFOPENAMT { get; set; }
+        public double NOLDSLBMROLLOVER { get; set; }
+        public double NNEWSLBMROLLOVER { get; set; }
+        public string COLDPARENTBROKER { get; set; }
+        public string CNEWPARENTBROKER { get; set; }
+        public double NOLDSUBPRODUCTCODE { get; set; }
+        public double NNEWSUBPRODUCTCODE { get; set; }
+        public string CMODULE { get; set; }
+        public string CINTERNALACTION { get; set; }
+        public DateTime DMODDATE { get; set; }
+        public string CLASTMODIFIEDBY { get; set; }
+        public string CMACHINEIP { get; set; }
+    }
+}

@@ -1,0 +1,73 @@
+namespace Model
+{
+    public class modDashClInfo
+    {
+        public string CBRANCHCODE { get; set; }
+        public string CBRANCHNAME { get; set; }
+        public string CBRANCHADDRESS1 { get; set; }
+        public string CBRANCHADDRESS2 { get; set; }
+        public string CBRANCHADDRESS3 { get; set; }
+        public string CBRANCHTELEPHONE1 { get; set; }
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CADDRESS1 { get; set; }
+        public string CADDRESS2 { get; set; }
+        public string CADDRESS3 { get; set; }
+        public string CCITY { get; set; }
+        public string CSTATE { get; set; }
+        public string CCOUNTRY { get; set; }
+        public int NPINCODE { get; set; }
+        public string CCORRADDRESS1 { get; set; }
+        public string CCORRADDRESS2 { get; set; }
+        public string CCORRADDRESS3 { get; set; }
+        public string CCORRCITY { get; set; }
+        public string CCORRSTATE { get; set; }
+        public string CCORRCOUNTRY { get; set; }
+        public int NCORRPINCODE { get; set; }
+        public string CSTDNO { get; set; }
+        public string CTELEPHONE1 { get; set; }
+        public string CTELEPHONE2 { get; set; }
+        public string CTELEPHONE3 { get; set; }
+        public string CFAXNO { get; set; }
+        public string CMOBILENO { get; set; }
+        public string CPANGIR { get; set; }
+        public string CGENDER { get; set; }
+        public string CEMAILID { get; set; }
+        public string CEMAILCC { get; set; }
+        public string DOPENINGDATE { get; set; }
+        public string DDATEOFBIRTH { get; set; }
+        public int NNORMALDPCRATE { get; set; }
+        public string CCLIENTSTATUS { get; set; }
+        public string CRUNNINGACCTAUTHORIZE { get; set; }
+        public string DAUTHORIZATIONDATE { get; set; }
+        public string CINTERNETTRADINGCLIENT { get; set; }
+        public string CDEALERCODE { get; set; }
+        public string CDEALERNAME { get; set; }
+        public string CDEALERMOBILENO { get; set; }
+        public string CEMAIL { get; set; }
+        public string CRELATIONSHIPCODE { get; set; }
+        public string CRELATIONSHIPNAME { get; set; }
+        public string CRELATIONSHIPMOBILENO { get; set; }
+        public string CECONFIRMATION { get; set; }
+        public string CUNIQUEIDENTIFICATION { get; set; }
+        public string CNAMEASPERPAN { get; set; }
+        public string NSEBI10000RETAIN { get; set; }
+        public bool CINTERNETTRADINGCLIENT1 { get; set; }
+        public int NINTERNETSOFTWARE { get; set; }
+        public bool NIBTDIET { get; set; }
+        public bool NIBTMOBILE { get; set; }
+        public bool NIBTWEBPORTAL { get; set; }
+        public bool NIBTABLET { get; set; }
+        public bool NIBTDOTNET { get; set; }
+        public bool NIBTDOTNETLITE { get; set; }
+        public bool NIBTDOTPLUS { get; set; }
+        public bool NIBTLBS { get; set; }
+        public bool NIBTDOTNETAPP { get; set; }
+        public bool NIBTMOBILEEX { get; set; }
+        public bool NIBTDOTNETHT { get; set; }
+        public bool NIBTDOTNETHTTAB { get; set; }
+        public bool NIBTDOTNETHTMOB { get; set; }
+        public bool NWAVEMOBILE { get; set; }
+        public bool NWAVETABLET { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Model
+{
+    public class modDashclDp
+    {
+        public string CDPCODE { get; set; }
+        public string CDPID { get; set; }
+        public string CPOWEROFATTORNEY { get; set; }
+        public string CLDDEFAULT { get; set; }
+        public string CFIRMBENIFICIARY { get; set; }
+        public string CRESTRICTOUTGOING { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Model
+{
+    public class modReportBase
+    {
+        public string CPRODUCTFILTER { get; set; }
+        public int nAngleselection { get; set; }
+        public string cClientcode { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class tblChqDetails
+    {
+        public string CCHEQUE { get; set; }
+    }
+}

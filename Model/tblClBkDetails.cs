@@ -1,0 +1,9 @@
+namespace Model
+{
+    public class tblClBkDetails
+    {
+        public string CBANKCODE { get; set; }
+        public string CBANKACNUMBER { get; set; }
+        public string CBANKNAME { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+namespace Model
+{
+    public class tblFTPos
+    {
+        public string cScripcode { get; set; }
+        public string cScripname { get; set; }
+        public string cDescription { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class tblFirmBehaviour
+    {
+        public int NCHECKDUPLICATERECEIPTCHEQUE { get; set; }
+        public int NTHIRDPARTYCHEQUE { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class tblLockDate
+    {
+        public string LOCKDATE { get; set; }
+    }
+}

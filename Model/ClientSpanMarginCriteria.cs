@@ -1,0 +1,17 @@
+namespace Model
+{
+    public class ClientSpanMarginCriteria
+    {
+        public string FormType { get; set; }
+        public int PageSkipPerClient { get; set; }
+        public string TransactionDate { get; set; }
+        public string tcStartclientcode { get; set; }
+        public string tcEndclientcode { get; set; }
+        public string tcStartclientname { get; set; }
+        public string tcEndclientname { get; set; }
+        public string ClientAngleSelection { get; set; }
+        public string FileName { get; set; }
+        public string NoOfCopies { get; set; }
+        public string ReportType { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class ComboBoxData
+    {
+        public string DisplayMember { get; set; }
+        public string CValueMember { get; set; }
+    }
+}

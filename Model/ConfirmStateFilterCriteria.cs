@@ -1,0 +1,13 @@
+namespace Model
+{
+    public class ConfirmStateFilterCriteria
+    {
+        public int OSDetails { get; set; }
+        public string FileName { get; set; }
+        public string NoOfCopies { get; set; }
+        public string SendOptionTo { get; set; }
+        public string TransactionDate { get; set; }
+        public int ExchTurn { get; set; }
+        public int PageSkipPerClient { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class DpLookup
+    {
+        public string Depository { get; set; }
+    }
+}

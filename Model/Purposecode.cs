@@ -1,0 +1,11 @@
+namespace Model
+{
+    public class Purposecode
+    {
+        public string NCODE { get; set; }
+        public string CPURPOSE { get; set; }
+        public string PurCode { get; set; }
+        public string PurDesc { get; set; }
+        public string PurOrder { get; set; }
+    }
+}

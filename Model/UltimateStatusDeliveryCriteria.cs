@@ -1,0 +1,20 @@
+using System;
+
+namespace Model
+{
+    public class UltimateStatusDeliveryCriteria
+    {
+        public string FormType { get; set; }
+        public string FileName { get; set; }
+        public string NoOfCopies { get; set; }
+        public DateTime POADate { get; set; }
+        public int OpCriteria { get; set; }
+        public string ReportType { get; set; }
+        public int AngleSelection { get; set; }
+        public string FirmNumber { get; set; }
+        public int CurrentFirm { get; set; }
+        public string ProductCode { get; set; }
+        public int Onlymismatch { get; set; }
+        public int PageSkipPerClient { get; set; }
+    }
+}

@@ -1,0 +1,96 @@
+using System;
+
+namespace Model
+{
+    public class dealerpsw
+    {
+        public string cAccountid { get; set; }
+        public string cPannumber { get; set; }
+        public DateTime dDateofbirth { get; set; }
+        public string clientcode { get; set; }
+        public string cComment { get; set; }
+        public string Csegment { get; set; }
+        public string cName { get; set; }
+        public string cUCCPanno { get; set; }
+        public string cPanMatched { get; set; }
+        public string Ucccategory { get; set; }
+        public string CUccAddress { get; set; }
+        public string cAddress { get; set; }
+        public string cAddressmatched { get; set; }
+        public string nPincode { get; set; }
+        public string nUccPincode { get; set; }
+        public string nPincodeMatched { get; set; }
+        public string CMobile { get; set; }
+        public string CUccMobile { get; set; }
+        public string CMobileMatched { get; set; }
+        public string cEmail { get; set; }
+        public string cUccEmail { get; set; }
+        public string cEmailMatched { get; set; }
+        public string nGrossRange { get; set; }
+        public string nUccGrossRange { get; set; }
+        public string nGrossRangeMatched { get; set; }
+        public string cClientStatus { get; set; }
+        public string cUccClientStatus { get; set; }
+        public string cClientStatusMatched { get; set; }
+        public string nTelIsd { get; set; }
+        public string nUccTelIsd { get; set; }
+        public string nTelIsdMatched { get; set; }
+        public string cTelStd { get; set; }
+        public string cUccTelStd { get; set; }
+        public string cTelStdMatched { get; set; }
+        public string cTelNo { get; set; }
+        public string cUccTelNo { get; set; }
+        public string cTelNoMatched { get; set; }
+        public string nOffcIsd { get; set; }
+        public string nUccOffcIsd { get; set; }
+        public string nOffcIsdMatched { get; set; }
+        public string cOffcStd { get; set; }
+        public string cUccOffcStd { get; set; }
+        public string cOffcStdMatched { get; set; }
+        public string cTelOfc { get; set; }
+        public string cUccTelOfc { get; set; }
+        public string cTelOfcMatched { get; set; }
+        public string dCreateDate { get; set; }
+        public string dUccCreateDate { get; set; }
+        public string dCreateDateMatched { get; set; }
+        public string cCpCode { get; set; }
+        public string cCpUccCode { get; set; }
+        public string cCpCodeMatched { get; set; }
+        public string cCpName { get; set; }
+        public string cCpUccName { get; set; }
+        public string cCpNameMatched { get; set; }
+        public string cCpPan { get; set; }
+        public string cCpUccPan { get; set; }
+        public string cCpPanMatched { get; set; }
+        public string cCpEmail { get; set; }
+        public string cCpUccEmail { get; set; }
+        public string cCpEmailMatched { get; set; }
+        public string cCpisdcode { get; set; }
+        public string cCpUccisdcode { get; set; }
+        public string cCpisdcodeMatched { get; set; }
+        public string cCpStdcode { get; set; }
+        public string cCpUccStdcode { get; set; }
+        public string cCpStdcodeMatched { get; set; }
+        public string cCpMobile { get; set; }
+        public string cCpUccMobile { get; set; }
+        public string cCpMobileMatched { get; set; }
+        public string cCpTel1 { get; set; }
+        public string cCpUccTel1 { get; set; }
+        public string cCpTel1Matched { get; set; }
+        public string cCpAddress { get; set; }
+        public string cCpUccAddress { get; set; }
+        public string cCpAddressMatched { get; set; }
+        public string cCpCity { get; set; }
+        public string cCpUccCity { get; set; }
+        public string cCpCityMatched { get; set; }
+        public string cCpSate { get; set; }
+        public string cCpUccSate { get; set; }
+        public string cCpSateMatched { get; set; }
+        public string cCpCountry { get; set; }
+        public string cCpUccCountry { get; set; }
+        public string cCpCountryMatched { get; set; }
+        public string cCpStateother { get; set; }
+        public string cCpUccStateother { get; set; }
+        public string cCpStateotherMatched { get; set; }
+    }
+}

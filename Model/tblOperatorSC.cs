@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class tblOperatorSC
+    {
+        public string COPERATOR { get; set; }
+    }
+}

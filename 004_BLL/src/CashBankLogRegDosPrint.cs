@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
-using AldeRia.dal;
 using Model;
 
 public class CashBankLogRegDosPrint

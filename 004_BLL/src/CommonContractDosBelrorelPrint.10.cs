@@ -1,6 +1,3 @@
-using LD.Model;
-using AldeRia.dal;
-using Log;
 using System;
 using System.Linq;
 

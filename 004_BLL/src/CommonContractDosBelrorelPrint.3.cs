@@ -1,4 +1,3 @@
-using LD.Model;
 using AldeRia.bll;
 using System.Collections.Generic;
 using System.Data;

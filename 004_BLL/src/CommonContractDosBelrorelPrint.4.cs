@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using System.Linq;
 using System.Data;
 using System.Globalization;
-using Model.CommonObject;
 using Model;
 using Model.MainReport;
 using Reports;

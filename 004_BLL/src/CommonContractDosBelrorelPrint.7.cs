@@ -1,11 +1,9 @@
 using System;
 using System.Linq;
-using AldeRia.DataSets;
 using Model.MainReport;
 using System.Data;
 using System.ComponentModel.Design;
 using Microsoft.VisualBasic.Devices;
-using LD.Model;
 using Model;
 
 public partial class CommonContractDosBelrorelPrint

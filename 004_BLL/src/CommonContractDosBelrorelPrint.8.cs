@@ -1,7 +1,5 @@
 using iTextSharp.text.pdf;
-using Model.LDM.Printing;
 using Model.MainReport;
-using Model.MetaData;
 using System;
 using System.Data;
 using System.Drawing.Printing;

@@ -1,4 +1,3 @@
-using DPF;
 using Model;
 using Model.MainReport;
 using Reports;

@@ -9,13 +9,6 @@ using System.Diagnostics;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using Model;
-using AldeRia.dal;
-using Model.strrptViewerProd;
-using Model.Branch;
-using Model.Loan;
-using EquMgmUI.strcoll;
-using EquMgmUI.Properties;
-using EquMgmUI;
 using System.Runtime.Remoting.Messaging;
 using Reports;
 

@@ -1,6 +1,4 @@
-using LD.Model;
 using System.Data;
-using AldeRia.dal;
 using Newtonsoft.Json;
 using Reports;
 

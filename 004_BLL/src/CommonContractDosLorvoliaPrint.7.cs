@@ -1,5 +1,3 @@
-using LD.Model.MainReport;
-using LD.Model.Models;
 using System;
 using System.Linq;
 

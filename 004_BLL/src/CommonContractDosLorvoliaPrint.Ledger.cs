@@ -1,5 +1,3 @@
-using BLL.Models;
-using BLL.Other;
 using Model;
 using System;
 using System.Data;

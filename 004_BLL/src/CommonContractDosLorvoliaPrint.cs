@@ -1,10 +1,6 @@
 using Reports;
 using System;
 using System.Collections.Generic;
-using LD.Model;
-using LD.Model.MainReport;
-using AldeRia.DAL;
-using AldeRia.DAL.Procedures.NSE_JSE_API;
 
 public partial class CommonContractDosLorvoliaPrint
 {

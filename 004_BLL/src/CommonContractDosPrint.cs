@@ -4,11 +4,9 @@ using System.Data;
 using System.Text;
 using Model;
 using System.Data.SqlClient;
-using LDLibrary;
 using System.Windows.Forms;
 using LD = LDLibrary.LDFunctions;
 using Model.MainReport;
-using AldeRia.dal;
 using Reports;
 using static AldeRia.BLL.DynamicCapitalizedAddonVehicle1;
 

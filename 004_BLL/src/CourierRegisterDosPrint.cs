@@ -1,5 +1,3 @@
-using LD.Model;
-using AldeRia.dal;
 using System;
 using System.Data;
 using System.Globalization;

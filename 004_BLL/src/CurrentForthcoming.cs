@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Data;
-using AldeRia.dal;
 using Model;
 
 public class CurrentForthcoming

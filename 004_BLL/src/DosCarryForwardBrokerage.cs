@@ -1,4 +1,3 @@
-using AldeRia.Model;
 using Model;
 using System;
 using System.Data;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using LORVILOR.Branch;
 using Model;
 using Microsoft.VisualBasic;
 using BLL;

@@ -1,4 +1,3 @@
-using LD.Model;
 using System;
 using System.Data;
 using System.Globalization;

@@ -1,8 +1,6 @@
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using AldeRia.BLL;
-using AldeRia.BLL.LedgerPenomCal;
-using AldeRia.dal;
 using System;
 using System.Data;
 using System.Diagnostics;

@@ -1,10 +1,4 @@
 using AldeRia.bll;
-using AldeRia.dal;
-using AldeRia.Model;
-using AldeRia.LedgerPrint;
-using AldeRia.Settlement;
-using AldeRia.Sqlmodel;
-using AldeRia.Stockdata;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Globalization;
 
-using AldeRia.dal;
 using Model;
 
 public class DosShortLongTermCapitalGains

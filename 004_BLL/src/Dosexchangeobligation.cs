@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.OleDb;
 
-using Doj.Dal.BLL;
 using System.Reflection.Emit;
 using System.Data.SqlClient;
 using DocumentFormat.OpenXml.Vml;

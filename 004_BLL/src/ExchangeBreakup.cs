@@ -2,7 +2,6 @@ using Model;
 using System;
 using System.Data;
 using System.Linq;
-using AldeRia.dal;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Diagnostics;

@@ -5,7 +5,6 @@ using System.Data;
 using Microsoft.VisualBasic; 
 
 using Model;
-using dal;
 using Reports;
 
 

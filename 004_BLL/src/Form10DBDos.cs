@@ -2,10 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using AldeRia.Branch.Banking;
-using AldeRia.DAL;
-using LD.Model;
 using System.Data.SqlClient;
-using LD.Model.Addon;
 using System.Data;
 
 

@@ -6,9 +6,6 @@ using System.IO;
 using BLL;
 using Model;
 using Model.MainReport;
-using Model.Master;
-using Model.Report;
-using Model.ViewModel;
 using Reports;
 
 public partial class CommonContractDosPrint

@@ -6,51 +6,12 @@ using System.Data;
 using System.Web;
 
 
-using LD.BLL;
-using LD.BLL.Branch;
-using LD.BLL.SystemManagement;
-using LD.BLL.EBusiness;
-using LD.BLL.BankMasters;
-using LD.BLL.RealTimeTransactionSetupMaster;
-using LD.BLL.EBusiness.FileLogDesc;
-using LD.BLL.Login;
-using LD.BLL.MasterRecords.ReportForm_T_24_Reports.SG_Reports;
-using LD.BLL.Exchange;
-using LD.BLL.MasterRecords;
-using LD.BLL.Exchange.ConfigurationFunction;
-using LD.BLL.TransferMasters;
-using LD.BLL.TransferMasters.BranchTransfer;
-using LD.BLL.MasterRecords.Transaction;
-using LD.BLL.MasterRecords.CIAMasters;
-using LD.BLL.TellerTran;
-using LD.BLL.ForeignExchange.ForeignExchnage_BLL;
-using LD.BLL.ForeignExchange.IntegratedLinkService;
-using LD.BLL.LTSReport;
-using LD.BLL.InvestmentManagementSystem;
-using LD.BLL.EFTLoan;
-using LD.BLL.PublicDepository;
-using LD.BLL.MasterRecords.NIBSSApplication;
-using LD.BLL.WorkFlow;
-using LD.BLL.CurrencyComection.EFT;
-using LD.BLL.LegalVehicle;
-using LD.BLL.DepositManagement;
-using LD.BLL.LendingMasters.LoanCollateralManagement;
-using LD.BLL.EFTManagement.EFTTransaction;
-using LD.BLL.Exchange_NEW;
-using LD.BLL.BranchTransactionModule;
 using Model;
 using Model.MainReport;
-using LD.BLL.TransferMasters.DebitAdvice;
-using User_SessionManager.SessionManagement;
-using LD.BLL.FireAndSafetyRegulation;
 using System.Windows.Forms;
 
-using IFramework;
 using AldeRia;
-using LD.BLL.MasterRecords.Product;
-using LD.BLL.BLLCommon;
 
-using LD.BLL.MasterRecords.GeneralMasters;
 using DevExpress.DataProcessing;
 using Reports;
 

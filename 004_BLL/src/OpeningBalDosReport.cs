@@ -1,4 +1,3 @@
-using AldeRia.dal;
 using Model;
 using System;
 using System.Data;

@@ -1,5 +1,3 @@
-using AldeRia.dal;
-using AldeRia.dal.STT;
 using Model;
 using System;
 using System.Collections.Generic;

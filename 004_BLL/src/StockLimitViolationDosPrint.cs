@@ -1,8 +1,6 @@
 using System;
 using System.Data;
-using AldeRia.bll.BillsManagement;
 using System.Web;
-using AldeRia.bll.PharmacySupervisor;
 using System.Globalization;
 
 public class StockLimitViolationDosPrint

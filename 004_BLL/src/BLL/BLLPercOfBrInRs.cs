@@ -2,7 +2,6 @@ using System;
 using DAL;
 using Model;
 using System.Collections.Generic;
-using Compression;
 using Newtonsoft.Json;
 using SevenZip;
 using NSE_API;

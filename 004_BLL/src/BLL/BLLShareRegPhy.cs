@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using DAL;
 using Model;
-using DataSetReport;
-using BLL.GeneralFunction;
 using System.Linq;
 using System;
 using System.Data;

@@ -5,7 +5,6 @@ using System;
 using System.Dynamic;
 using System.Linq;
 using System.Text;
-using AldeRia.dal;
 
 namespace BLL
 {

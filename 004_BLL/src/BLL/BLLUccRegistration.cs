@@ -13,8 +13,6 @@ using System.Net;
 using System.Security.Cryptography;
 using System.Net.Http;
 using Newtonsoft.Json;
-using BLL.BLLSchemeExposureLimit;
-using BLLAdvisorySMS;
 
 namespace BLL
 {

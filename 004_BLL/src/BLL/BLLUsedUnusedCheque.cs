@@ -5,7 +5,6 @@ using System.Linq;
 using System.Web;
 using Model;
 using DAL;
-using Data;
 using System.IO.Compression;
 
 

@@ -1,4 +1,3 @@
-using AldeRia.BLL.Settlement.DeskReports;
 using Model;
 using System;
 using System.Collections.Generic;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using DAL;
 using System.Data;
-using ML;
 using Reports;
 
 namespace BLL

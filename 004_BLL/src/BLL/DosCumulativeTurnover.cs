@@ -1,6 +1,3 @@
-using BLL.Branch;
-using BLL.NSE;
-using DAL.DB;
 using Model;
 using Newtonsoft.Json;
 using System;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data.SqlClient;
 using System.Data.Sql;
 using System.Data;
-using dal;
 using Model;
 using System.Web;
 using System.DirectoryServices;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using System.Windows;
-using DAL.SpParams;
 namespace BLL
 {
     class dosMVMMargin

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using Utilities.Objects;
 using Model;
 using System.Security.Cryptography;
 
@@ -13,16 +12,12 @@ using System.Drawing.Printing;
 
 
 
-using Utilities.DbQuery;
 using System.Net.NetworkInformation;
 using System.Security.AccessControl;
 using System.Net.Mail;
 using Microsoft.VisualBasic;
-using Model.UserDataSC;
 using System.ServiceModel;
 using niso8583;
-using Utilities.Radix32;
-using Utilities.DataMessage;
 using System.Xml.Serialization;
 using DocumentFormat.OpenXml.Drawing.Charts;
 

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Reports;
 using Model;
-using ConfigReader;
 using System.Web;
 using System.Windows.Forms;
 using System.Security.Cryptography;

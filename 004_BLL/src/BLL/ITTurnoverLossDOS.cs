@@ -1,4 +1,3 @@
-using Customization;
 using Model;
 using Reports;
 using System;

@@ -1,7 +1,5 @@
 using System;
 using System.Linq;
-using WELVAVEX.Model;
-using WELVAVEX;
 using SD = System.Drawing;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Wordprocessing;

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Linq.Expressions;
 using ICSharpCode.SharpZipLib.Core;
 using ICSharpCode.SharpZipLib.Zip;
-using nainterfacedeals;
 using BLL;
 using DAL;
 using Model;

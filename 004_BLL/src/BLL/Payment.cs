@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.IO.Ports;
 using System.Windows;
-using PRinterPrNT;
 
 namespace BLL
 {

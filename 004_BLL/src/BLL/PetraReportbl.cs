@@ -1,5 +1,4 @@
 using BLL.Mailing;
-using LD.Common.DemandPromise;
 using Model;
 using System;
 using System.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Model;
 using System.Globalization;
-using BLL.Branch;
 
 namespace BLL
 {

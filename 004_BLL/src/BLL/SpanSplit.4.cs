@@ -2,9 +2,7 @@ using System;
 using System.Xml;
 using System.Diagnostics;
 using System.Data.SqlClient;
-using SCE;
 using DAL;
-using LD.Model;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 

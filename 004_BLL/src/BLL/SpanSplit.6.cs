@@ -4,7 +4,6 @@ using System.Xml;
 using System.Diagnostics;
 using System.Runtime;
 using System.Runtime.CompilerServices;
-using LDDAL;
 using Model;
 using DAL;
 using System.Runtime.Serialization.Formatters;

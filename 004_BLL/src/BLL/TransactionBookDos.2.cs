@@ -1,7 +1,5 @@
 namespace BLL
 {
-    using BLL.PropertySetting;
-    using AldeRia.Model;
     using System;
 
     public partial class TransactionBookDos : DosPrinting

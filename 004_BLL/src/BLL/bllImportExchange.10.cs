@@ -2,7 +2,6 @@ using DAL;
 using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
-using LD.Model;
 using Microsoft.VisualBasic;
 using System;
 using System.Collections.Generic;

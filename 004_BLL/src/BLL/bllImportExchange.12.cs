@@ -1,16 +1,7 @@
 using System;
 using System.Data;
-using ExceptionHandling;
-using zenlaVio;
-using zenlaVio.Common.Entity;
-using zenlaVio.Common.Entity.AutoMapper;
-using zenlaVio.Common.Util;
-using zenlaVio.Common.Util.AutoMapper;
-using ValraRix.SystemFacade;
-using ValraRix.VIW;
 using Model;
 using BLL.Common;
-using ValraRix.BSFacade;
 
 namespace BLL
 {

@@ -1,7 +1,5 @@
-using Compress;
 using DAL;
 using AldeRia.BLL;
-using AldeRia.Common;
 using Model;
 using System;
 using System.Collections.Generic;

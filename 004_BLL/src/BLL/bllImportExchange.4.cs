@@ -8,7 +8,6 @@ using System.Text;
 using DAL;
 using Model;
 using System.Data.SqlClient;
-using clsCodeReUse;
 using niso8583;
 using niso8583.Util;
 using DocumentFormat.OpenXml.Spreadsheet;

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using niso8583.Messages;
 using System.Linq.Expressions;
-using util;
 using DAL;
 using Model;
 

@@ -5,7 +5,6 @@ using System.IO;
 using System.Linq;
 using System.Web;
 using Model;
-using Serializer;
 using System.DirectoryServices;
 
 namespace BLL

@@ -1,13 +1,9 @@
-using AldeRia.dal;
-using AldeRia.Model;
-using AldeRia.Utilities;
 using NSE_API.model;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Data;
 using System.Linq;
-using AldeRia.dal.vo;
 
 
 namespace BLL

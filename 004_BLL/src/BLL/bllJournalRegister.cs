@@ -7,9 +7,7 @@ using System.Data;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using Helper;
 using Microsoft.VisualBasic;
-using OfflinePDReport;
 
 namespace BLL
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Data.OleDb;
-using Utility;
 
 namespace BLL
 {

@@ -10,7 +10,6 @@ using System.ComponentModel;
 using System.Data.Common;
 using System.Xml;
 
-using Engines.Span;
 using DAL;
 
 namespace BLL

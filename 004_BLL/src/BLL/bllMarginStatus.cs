@@ -8,7 +8,6 @@ using Microsoft.Win32;
 using Model;
 using System.Reflection;
 using System.Threading.Tasks;
-using DosMarginDeclaration;
 using DAL;
 namespace BLL
 {

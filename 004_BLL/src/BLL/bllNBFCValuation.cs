@@ -1,4 +1,3 @@
-using BLL.Helper;
 using DAL;
 using Model;
 using Serialization;

@@ -8,7 +8,6 @@ using DAL;
 using Serialization;
 using System.IO;
 using System.Data.SqlClient;
-using TalviZa;
 using System.Security.Cryptography;
 
 namespace BLL

@@ -7,11 +7,8 @@ using System.Data.SqlClient;
 using System.Transactions;
 using DAL;
 using Model;
-using lib;
 using System.Net.Http;
 using System.IO;
-using LD;
-using CDSL;
 
 #endregion
 

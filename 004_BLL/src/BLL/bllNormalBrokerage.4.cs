@@ -1,4 +1,3 @@
-using BLL.dal;
 using Microsoft.VisualBasic;
 using Model;
 using System;

@@ -1,4 +1,3 @@
-using BLL.Class;
 using DAL;
 using Model;
 using System;

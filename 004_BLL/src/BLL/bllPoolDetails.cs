@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using Model;
 using DAL;
 using BLL.DosReports;
-using BLL.DosReports.dosBeneficiaryDetails;
 
 namespace BLL
 {

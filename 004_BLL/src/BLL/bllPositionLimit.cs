@@ -7,7 +7,6 @@ using DAL;
 using Model;
 using System.Data.Common;
 using System.IO;
-using UtilityLib;
 
 namespace BLL
 {

@@ -1,4 +1,3 @@
-using ldom;
 using Model;
 using System;
 using System.Collections.Generic;

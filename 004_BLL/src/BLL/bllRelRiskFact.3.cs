@@ -1,11 +1,7 @@
-using AddonModel;
-using BLL.Model;
-using LD_ClientModel;
 using Model;
 using Reports;
 using System;
 using System.Data;
-using TDAL;
 namespace BLL
 {
     public partial class bllRelRiskFact : BllDisposable

@@ -9,7 +9,6 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.Cryptography;
 using System.DirectoryServices;
 using System.Xml.Serialization;
-using BLL.Branch;
 using Microsoft.VisualBasic;
 using System.Linq;
 using System.Net.Http;
@@ -19,9 +18,7 @@ using System.Web;
 using System.ServiceModel.Channels;
 using System.Net.NetworkInformation;
 using DataTable = System.Data.DataTable;
-using LD_Logging;
 using System.CodeDom.Compiler;
-using LDClass;
 
 namespace BLL
 {

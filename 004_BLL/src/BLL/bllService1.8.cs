@@ -8,7 +8,6 @@ using Model;
 using System.Net;
 using System.IO;
 using DAL;
-using LD.Common;
 using System.IO.Pipes;
 using Microsoft.VisualBasic.CompilerServices;
 

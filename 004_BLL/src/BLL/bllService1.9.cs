@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 
-using BLL.DAL;
 using System.DirectoryServices;
 using System.Security.Principal;
 using System.Web;

@@ -6,7 +6,6 @@ using System.Data;
 using DAL;
 using Model;
 using Microsoft.VisualBasic;
-using Utility;
 using System.Data.SqlClient;
 using System.IO;
 

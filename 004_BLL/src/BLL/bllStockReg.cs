@@ -4,11 +4,9 @@ using System.Data;
 using System.Linq;
 using Model;
 using System.IO;
-using BLL.Reports;
 using BLL.DosReports;
 using BLL.Report.Helper;
 using static DAL.dalLDClassLibrary;
-using BLL.Reports.ReportHelper;
 using DAL;
 
 namespace BLL

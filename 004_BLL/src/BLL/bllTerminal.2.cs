@@ -5,10 +5,8 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;
-using RmsTrade;
 using Newtonsoft.Json;
 using System.IO;
-using Utility;
 
 namespace BLL
 {

@@ -1,4 +1,3 @@
-using DataAccesLayer;
 using LDLicence.Auth;
 using Model;
 using System;

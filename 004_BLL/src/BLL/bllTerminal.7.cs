@@ -1,4 +1,3 @@
-using LD.ClassLibraries;
 using System;
 using System.Data;
 using System.Data.SqlClient;

@@ -1,14 +1,12 @@
 using System;
 using System.Data;
 using System.ComponentModel;
-using BLL.param;
 using DAL;
 using System.Collections.Generic;
 using System.Text;
 using System.IO;
 using System.Linq;
 using Model;
-using CNS;
 using Reports;
 using AldeRia.Branch.dal;
 using AldeRia.Branch.bll;

@@ -1,7 +1,3 @@
-using DL;
-using LD;
-using LD.Controller;
-using LD.Model;
 using System;
 using System.Data;
 using System.Linq;

@@ -1,5 +1,4 @@
 using System;
-using dal;
 using System.Data.SqlClient;
 using System.Web;
 using DocumentFormat.OpenXml.Office2010.Drawing;

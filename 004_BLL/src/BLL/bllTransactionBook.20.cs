@@ -1,4 +1,3 @@
-using bllGeneral;
 using Model;
 using System;
 using System.ComponentModel;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using System.Text;
-using dal;
 using Model;
 using System.Data.SqlClient;
 using Newtonsoft.Json;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using AldeRia;
 using Model;
-using dal;
 using System.Linq;
 
 namespace BLL

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using System.Threading;
-using XmlFileOperation;
 
 namespace BLL
 {

@@ -4,7 +4,6 @@ namespace BLL
     using System.Collections.Generic;
     using System.Data;
     using System.Linq;
-    using AddonCls;
     using Model;
 
     public partial class bllTransactionBook : BllDisposable

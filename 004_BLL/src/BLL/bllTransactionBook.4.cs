@@ -1,7 +1,3 @@
-using AldeRia.involedge;
-using AldeRia.NSEClientwrapper;
-using AldeRia.nsestmregistration;
-using pscusttagging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

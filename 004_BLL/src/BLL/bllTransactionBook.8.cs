@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Text;
 using Model.Login;
-using DAL.Login;
 using Model;
 using DAL;
 

@@ -7,8 +7,6 @@ using Microsoft.VisualBasic;
 using DAL;
 using Model;
 using System.Threading;
-using Commons;
-using LongDescription;
 namespace BLL
 {
 	/// <summary>

@@ -3,10 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Runtime.CompilerServices;
-using ean;
-using LD_STP;
 using Model;
-using SPCOMMON;
 
 namespace BLL
 {

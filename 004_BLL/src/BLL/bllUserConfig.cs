@@ -7,7 +7,6 @@ using Model;
 using Model.Login;
 using System.IO;
 using System.Data.SqlClient;
-using Model.OLTransaction;
 using LDLicence;
 using System.DirectoryServices;
 using System.Diagnostics;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BLL.Masters;
 using DAL;
 using Model;
 using Newtonsoft.Json;

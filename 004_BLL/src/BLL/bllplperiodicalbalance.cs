@@ -1,6 +1,5 @@
 using DAL;
 using Model;
-using PLPeriodicalBalanceDosPrint;
 using Reports;
 using System;
 using System.Collections.Generic;

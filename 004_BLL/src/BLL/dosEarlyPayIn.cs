@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Model;
 using DAL;
-using Reports.Branch;
 using System.Data;
 
 namespace BLL

@@ -6,14 +6,9 @@ using Model;
 using DAL;
 using niso;
 using System.ServiceModel;
-using LD.Helper;
 using DevExpress.RichEdit.Export.Rtf;
-using LD.RTFExport;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
-using BLL.Branch;
-using AldeRia.Helper;
-using AldeRia.Serialize;
 
 namespace BLL
 {

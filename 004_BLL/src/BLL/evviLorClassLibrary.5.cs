@@ -4,17 +4,12 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Model;
-using uCPanel.Models;
 using System.Text;
 using System.Text.RegularExpressions;
-using Smrpt.Helper;
 using System.Security;
 using System.Web.Configuration;
 using Response = uCPanel.Models.Response;
-using DataAccess;
 using System.IO.Compression;
-using uCPanel.Models.Enum;
-using CareerCentral.Common;
 using System.Transactions;
 
 namespace BLL

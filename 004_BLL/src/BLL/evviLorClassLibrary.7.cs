@@ -2,8 +2,6 @@ using System;
 using System.Data;
 using System.Text;
 
-using dal;
-using DalHelpers;
 using Model;
 using System.Security.Permissions;
 using System.Data.SqlClient;

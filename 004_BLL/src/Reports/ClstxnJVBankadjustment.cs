@@ -1,6 +1,5 @@
 using ClsLicence;
 using ClsLicence.bll;
-using AldeRia.dal.account;
 using LDLicence;
 using System;
 using System.Data;

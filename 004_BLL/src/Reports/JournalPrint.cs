@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using AldeRia.Model;
 using AldeRia.BLL;
 using System.Globalization;
 using AldeRia.Branch;

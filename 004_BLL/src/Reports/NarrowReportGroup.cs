@@ -1,5 +1,3 @@
-using WELVAVEX.bll;
-using WELVAVEX.Model;
 using System;
 using System.Data;
 

@@ -1,6 +1,5 @@
 using System.Data;
 using System.Windows.Forms;
-using AldeRia.Model.MainReport;
 using Reports;
 
 namespace AldeRia.BLL

@@ -5,7 +5,6 @@ using System.Globalization;
 using System.Windows.Forms;
 using DocumentFormat.OpenXml;
 using iTextSharp.text.pdf;
-using AldeRia.dal;
 using Model;
 using NSE_API;
 using DataTable = System.Data.DataTable;

@@ -1,5 +1,3 @@
-using AldeRia.dal;
-using AldeRia.Model;
 using System;
 using System.Collections.Generic;
 using System.Data;

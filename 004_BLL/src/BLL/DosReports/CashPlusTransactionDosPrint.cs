@@ -1,5 +1,3 @@
-using DataLib;
-using AldeRia.DAL;
 using Reports;
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,3 @@
-using DataLogicLayer.FactoryClasses;
 using Model;
 using System;
 

@@ -1,11 +1,7 @@
 using Model;
-using DAL.Segment.Client_and_Transaction;
-using BLL.Segment;
-using BLL.DosReports.BO;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Utility;
 namespace BLL.DosReports
 {
     public partial class CashSegmentDosPrint : BllDisposable

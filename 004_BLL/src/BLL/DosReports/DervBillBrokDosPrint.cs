@@ -5,7 +5,6 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using Model;
-using DAL.DOSdbo;
 using BLL.DosReports;
 
 namespace BLL.DosReports

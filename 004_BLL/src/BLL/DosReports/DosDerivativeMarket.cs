@@ -5,7 +5,6 @@ using BLL;
 using DAL;
 using System.Data;
 using System.Linq;
-using DAL.DALBase;
 
 namespace BLL.DosReports
 {

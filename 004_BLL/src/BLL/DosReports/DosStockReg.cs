@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Linq;
 using Model;
-using BLL.Helper;
 
 namespace BLL.DosReports
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using LD.Model;
 namespace BLL.DosReports
 {
     public class DuplicateIDDosPrinting : BllDisposable

@@ -8,13 +8,10 @@ using System.IO;
 using SolvoRa.bll.Helper;
 using System.Text;
 using System.Web.Configuration;
-using LdAdmin_BLL.DataFactory;
 using System.Windows.Forms;
 using System.Web;
 using AldeRia.bll;
 using System.Drawing.Drawing2D;
-using LD.Model;
-using LD.BLL;
 using Model;
 namespace BLL.Mailing
 {

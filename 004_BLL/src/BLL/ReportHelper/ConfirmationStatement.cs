@@ -1,5 +1,3 @@
-using Amolib;
-using LD;
 using System.Data;
 using System.ServiceModel;
 using System.ServiceModel.Channels;

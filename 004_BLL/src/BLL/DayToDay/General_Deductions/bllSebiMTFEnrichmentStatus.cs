@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using BLL.DayToDay.Company_Action;
 using DAL.DayToDay.General_Deductions;
 using Model;
 

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using DAL.SpParams;
 using System.Windows;
 
 namespace BLL.DosReports.GeneralMaster

@@ -2,9 +2,7 @@ using System.Collections.Generic;
 using System;
 using System.Linq;
 using Model;
-using DAL.SpParams;
 using System.Data;
-using DAL.DALBase;
 
 namespace BLL.DosReports.MainReports
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using DAL.SystemSupport.ExportData;
 using Model;
 using Model.SystemSupport.ExportData;
 

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
-using LD.Model;
 using Texts = Reports.StringTable;
 using ExtensionMethods;
 

@@ -4,18 +4,10 @@ using System.Data;
 using System.Linq;
 using DAL;
 using Model;
-using BLL.BLLGridPaging;
 using System.Data.Common;
-using StatutoryReports;
 using BLL;
-using BLL.Ledger;
 using NSE._Models;
-using BLL.Clients;
 using System.Windows.Forms;
-using StatutoryReports.DAL;
-using BLL.SMS;
-using BLL.DosReports.QweryData.ClientWiseDetails.Report.ForBunty;
-using BLL.BLLException;
 using DevExpress.RichEdit.Model;
 
 namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports

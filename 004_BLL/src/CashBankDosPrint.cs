@@ -5,7 +5,6 @@ using System.Data;
 using System.Windows.Forms;
 using Model;
 using Microsoft.VisualBasic;
-using OpenPop.Mime.Header;
 using System.Security.Policy;
 using System.CodeDom.Compiler;
 

@@ -3,8 +3,6 @@ using DAL;
 using Model;
 using System.Collections.Generic;
 using Newtonsoft.Json;
-using SevenZip;
-using NSE_API;
 using System.Data;
 using System.Linq;
 namespace BLL

@@ -17,7 +17,6 @@ using System.Security.AccessControl;
 using System.Net.Mail;
 using Microsoft.VisualBasic;
 using System.ServiceModel;
-using niso8583;
 using System.Xml.Serialization;
 using DocumentFormat.OpenXml.Drawing.Charts;
 

@@ -8,8 +8,6 @@ using System.Text;
 using DAL;
 using Model;
 using System.Data.SqlClient;
-using niso8583;
-using niso8583.Util;
 using DocumentFormat.OpenXml.Spreadsheet;
 namespace BLL
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using niso8583.Messages;
 using System.Linq.Expressions;
 using DAL;
 using Model;

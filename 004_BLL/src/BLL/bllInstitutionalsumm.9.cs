@@ -1,3 +1,4 @@
+using NSE_API;
 using NSE_API.model;
 using System;
 using System.Collections.Generic;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Data;
 using A = Addons.Properties;
 using Model;
-using niso8583;
 using System.Data.SqlClient;
 using System.IO;
 using DAL;

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using Model;
-using NSE_API;
 
 namespace BLL
 {

@@ -4,7 +4,6 @@ using System.Data;
 using DAL;
 using Model;
 using Newtonsoft.Json;
-using niso8583;
 using System.Linq;
 using System.IO;
 using Newtonsoft.Json.Converters;

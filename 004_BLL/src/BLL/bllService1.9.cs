@@ -13,14 +13,12 @@ using System.Data.SqlClient;
 using System.Security.Cryptography;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using NSE_API;
 using System.ServiceModel.Security;
 
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 
 using System.Web.Script.Serialization;
-using niso8583;
 
 
 namespace BLL

@@ -9,7 +9,6 @@ using iTextSharp.tool.xml;
 using System.Net.Mail;
 using System.Net.Mime;
 using DevExpress.PivotGrid.PivotTable;
-using niso8583;
 using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using System.Windows;

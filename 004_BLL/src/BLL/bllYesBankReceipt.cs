@@ -1,6 +1,5 @@
 using DAL;
 using Model;
-using NSE_API;
 using Serialization;
 using System;
 using System.Collections.Generic;

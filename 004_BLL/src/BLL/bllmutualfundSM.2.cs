@@ -1,5 +1,4 @@
 using Model;
-using OpenPop.Common.Logging;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

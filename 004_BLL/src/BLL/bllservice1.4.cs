@@ -6,7 +6,6 @@ using System.Linq;
 using System.Net;
 using DAL;
 using Model;
-using ISO8583;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Runtime;

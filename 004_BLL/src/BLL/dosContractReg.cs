@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using LDLicence;
 using Model;
-using NSE_API;
 
 namespace BLL
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using Model;
 using DAL;
-using niso;
 using System.ServiceModel;
 using DevExpress.RichEdit.Export.Rtf;
 using Newtonsoft.Json;

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using DocumentFormat.OpenXml;
 using iTextSharp.text.pdf;
 using Model;
-using NSE_API;
 using DataTable = System.Data.DataTable;
 
 namespace AldeRia.bll

@@ -6,7 +6,6 @@ using DAL;
 using Model;
 using System.Data.Common;
 using BLL;
-using NSE._Models;
 using System.Windows.Forms;
 using DevExpress.RichEdit.Model;
 

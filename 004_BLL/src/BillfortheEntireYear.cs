@@ -2,7 +2,6 @@ using System;
 using LD;
 using System.IO;
 using Model;
-using NS_DosPrinting;
 using DAL;
 using System.Data;
 using System.Collections.Generic;

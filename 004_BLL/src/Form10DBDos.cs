@@ -19,7 +19,7 @@ public class Form10DBDos
     /// Text-mode ledger printer for the securities transaction tax paid by each client. It relies
     /// on the paging and file output of DosPrinting.
     /// </summary>
-    public class Ledger : BLL.Print.DosPrinting
+    public class Ledger : DosPrinting
     {
         modUser CurrUserObj { get; set; }
         string lcOldClientCode = string.Empty;

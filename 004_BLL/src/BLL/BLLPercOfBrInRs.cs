@@ -2,10 +2,7 @@ using System;
 using DAL;
 using Model;
 using System.Collections.Generic;
-using Compression;
 using Newtonsoft.Json;
-using SevenZip;
-using NSE_API;
 using System.Data;
 using System.Linq;
 namespace BLL

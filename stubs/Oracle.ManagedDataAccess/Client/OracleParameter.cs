@@ -7,7 +7,7 @@ using System.Data.Common;
 
 namespace Oracle.ManagedDataAccess.Client
 {
-    public sealed class OracleParameter : DbParameter, ICloneable
+    public sealed class OracleParameter : DbParameter, ICloneable, IDisposable
     {
         private OracleDbType _oracleDbType = OracleDbType.Varchar2;
         private string _name = "";
@@ -106,6 +106,8 @@ namespace Oracle.ManagedDataAccess.Client
             copy.SourceVersion = SourceVersion;
             return copy;
         }
+
+        public void Dispose() { }
 
         public override string ToString() { return _name; }
     }

@@ -244,7 +244,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = null;
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
@@ -277,7 +277,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = new DataTable();
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
@@ -309,7 +309,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = null;
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
                 string lcBamasterFirmnumber = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
                 // FirmNumber must be swapped before Initconnection so the new connection is built
                 // for the other firm.

@@ -3,9 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
-using niso8583.Messages;
 using System.Linq.Expressions;
-using util;
 using DAL;
 using Model;
 

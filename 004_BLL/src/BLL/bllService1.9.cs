@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 
-using BLL.DAL;
 using System.DirectoryServices;
 using System.Security.Principal;
 using System.Web;
@@ -14,14 +13,12 @@ using System.Data.SqlClient;
 using System.Security.Cryptography;
 using System.ServiceModel;
 using System.ServiceModel.Description;
-using NSE_API;
 using System.ServiceModel.Security;
 
 using iTextSharp.text.pdf;
 using iTextSharp.text;
 
 using System.Web.Script.Serialization;
-using niso8583;
 
 
 namespace BLL

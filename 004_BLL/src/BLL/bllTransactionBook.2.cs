@@ -1,5 +1,4 @@
 using System;
-using dal;
 using System.Data.SqlClient;
 using System.Web;
 using DocumentFormat.OpenXml.Office2010.Drawing;
@@ -10,7 +9,6 @@ using iTextSharp.tool.xml;
 using System.Net.Mail;
 using System.Net.Mime;
 using DevExpress.PivotGrid.PivotTable;
-using niso8583;
 using System.Windows.Forms;
 using DevExpress.XtraPrinting;
 using System.Windows;

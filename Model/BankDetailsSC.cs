@@ -47,5 +47,6 @@ namespace Model
         public string IPAddress { get; set; }
         public string IssuingMobNo { get; set; }
         public string IssuingMpin { get; set; }
+        public string Cdelbankflag { get; set; }
     }
 }

@@ -16,5 +16,6 @@ namespace Model
         public string cClientname { get; set; }
         public string cScripcode { get; set; }
         public string cScripname { get; set; }
+        public string cRemark { get; set; }
     }
 }

@@ -13,5 +13,10 @@ namespace Model
         public string cemailsmssendon { get; set; }
         public string JobRemarks { get; set; }
         public string Status { get; set; }
+        public string Exchange { get; set; }
+        public string FileName { get; set; }
+        public DateTime StartDate { get; set; }
+        public string StartTime { get; set; }
+        public string jobFor { get; set; }
     }
 }

@@ -24,5 +24,6 @@ namespace Model
         public string cOptionalName { get; set; }
         public string nRowNumber { get; set; }
         public string cOption { get; set; }
+        public string cUserAction { get; set; }
     }
 }

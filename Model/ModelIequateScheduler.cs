@@ -19,5 +19,27 @@ namespace Model
         public string IDOWNLOAD_PATH_BSE { get; set; }
         public string IDOWNLOAD_PATH_NCDX { get; set; }
         public string IDOWNLOAD_PATH_MCX { get; set; }
+        public string JobName { get; set; }
+        public string url { get; set; }
+        public string jobtype { get; set; }
+        public string JobStartTime { get; set; }
+        public string JobInterval { get; set; }
+        public DateTime JobStartDate { get; set; }
+        public DateTime mcJobEndDateTime { get; set; }
+        public string JobParamFileName { get; set; }
+        public string jobParam { get; set; }
+        public int IsRunJob { get; set; }
+        public string FTPLocation { get; set; }
+        public string FTPUserName { get; set; }
+        public string FTPPassword { get; set; }
+        public string OptionName { get; set; }
+        public string csmtpid { get; set; }
+        public string cfromemailid { get; set; }
+        public string ctoemailid { get; set; }
+        public string cmobileno { get; set; }
+        public string cemailsmssendon { get; set; }
+        public DateTime JobEndDate { get; set; }
+        public string JobEndTime { get; set; }
+        public string jobFor { get; set; }
     }
 }

@@ -13,5 +13,6 @@ namespace Model
         public string CSERIES { get; set; }
         public string CISINCODE { get; set; }
         public string NNAVVALUE { get; set; }
+        public string CUSERACTION { get; set; }
     }
 }

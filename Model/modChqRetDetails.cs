@@ -34,5 +34,14 @@ namespace Model
         public string CREMARK2 { get; set; }
         public string CRECEIPTSTATUS { get; set; }
         public string CUSERNAME { get; set; }
+        public string CFIRSTMESSAGE { get; set; }
+        public string CSECONDMESSAGE { get; set; }
+        public string CTHIRDMESSAGE { get; set; }
+        public string CFINALMESSAGE { get; set; }
+        public string FirstSelected { get; set; }
+        public string SecondSelected { get; set; }
+        public string ThirdSelected { get; set; }
+        public string FinalSelected { get; set; }
+        public string CMACHINEIP { get; set; }
     }
 }

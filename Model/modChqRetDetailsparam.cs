@@ -8,5 +8,10 @@ namespace Model
         public int SelecnStatus { get; set; }
         public string FromDate { get; set; }
         public string ToDate { get; set; }
+        public string UserState { get; set; }
+        public bool CheckedValue { get; set; }
+        public string tnPreviousyear { get; set; }
+        public int IndexSlcd { get; set; }
+        public string AllFilter { get; set; }
     }
 }

@@ -14,5 +14,7 @@ namespace Model
         public int nAccType { get; set; }
         public int cAccType { get; set; }
         public string NROWNUMBER { get; set; }
+        public string tcOptionName { get; set; }
+        public string cUserAction { get; set; }
     }
 }

@@ -22,16 +22,16 @@ namespace DAL
             loResponse = new DataTable();
             try
             {
-				dalLDClassLibrary Obj = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+				dalLDClassLibrary Obj = new dalLDClassLibrary(vCurrUser);
                 Obj.OptionHistory("dalImportHairCut.CopytoServer", "Import Haircut -- Option Executed.", 2070, "", "", "", 0, true, 1);
                 string SqlOutputparam = string.Empty;
                 string SqlNumber = string.Empty;
                 string goProcWithparam = string.Empty;
                 string outputfilename = string.Empty;
                 var DownaloadPath = bllBase.getDownloadPath();
-                ftpservertransfer.WebRequestput.Serverfileupload("", DownaloadPath + tcFilename, tcFilename, cc704921e3c6cb74ea7b0a34816a828f4);
+                ftpservertransfer.WebRequestput.Serverfileupload("", DownaloadPath + tcFilename, tcFilename, vobjldclasslibrary);
 
-                string lcErrorMessage = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                string lcErrorMessage = vobjldclasslibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
 
@@ -62,21 +62,21 @@ namespace DAL
                 // If no branch above matched, SqlNumber stays empty. That happens for an exchange
                 // other than BSE/NSE/MCX, or for MCX with tnmutualver not 1. The command then has
                 // no procedure name and fails when it runs.
-                OracleCommand lOraCmd = cc704921e3c6cb74ea7b0a34816a828f4.gcConn.CreateCommand();
+                OracleCommand lOraCmd = vobjldclasslibrary.gcConn.CreateCommand();
                 lOraCmd.CommandText = SqlNumber;
                 lOraCmd.CommandType = CommandType.StoredProcedure;
 
                 if (tnISINimport == 1)
                 {
-                    lOraCmd.Parameters.Add(new OracleParameter("inFirmnumber", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
+                    lOraCmd.Parameters.Add(new OracleParameter("inFirmnumber", OracleDbType.Char)).Value = vCurrUser.FirmNumber;
                     lOraCmd.Parameters.Add(new OracleParameter("innCPScripFileName", OracleDbType.Char)).Value = tcFilename;
                     lOraCmd.Parameters.Add(new OracleParameter("inlcCPOutputPath", OracleDbType.Char)).Value = tcOutputlocation.DirPath;
                     lOraCmd.Parameters.Add(new OracleParameter("inupdatehaircut", OracleDbType.Char)).Value = tcupdatehaircut;
                 }
                 else
                 {
-                    lOraCmd.Parameters.Add(new OracleParameter("firmnumber", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
-                    lOraCmd.Parameters.Add(new OracleParameter("f_year", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear;
+                    lOraCmd.Parameters.Add(new OracleParameter("firmnumber", OracleDbType.Char)).Value = vCurrUser.FirmNumber;
+                    lOraCmd.Parameters.Add(new OracleParameter("f_year", OracleDbType.Char)).Value = vCurrUser.FinancialYear;
                     // The TZ procedure takes no exchange, main file name or transaction date.
                     // These parameters are added only for the scrip imports, and each added
                     // parameter must match a procedure argument.
@@ -144,14 +144,14 @@ namespace DAL
                     {
                         // The result file is fetched first. Its status decides whether the
                         // line-number file is fetched too.
-                        lcErrorMessage = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).ServerfiledownloadReturn("", outputfilename, "", bllBase.getDownloadPath() + outputfilename);
+                        lcErrorMessage = new dalLDClassLibrary(vCurrUser).ServerfiledownloadReturn("", outputfilename, "", bllBase.getDownloadPath() + outputfilename);
                         // Substring(0, 2) needs at least two characters in the message. Only a
                         // status starting with "00" counts as success; on any other status the
                         // output name is blanked, so the caller gets "Output__<n>_<linefile>".
                         if (!string.IsNullOrWhiteSpace(lcErrorMessage) && lcErrorMessage.Substring(0, 2) == "00")
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", stlinenumber, "", bllBase.getDownloadPath() + stlinenumber, cc704921e3c6cb74ea7b0a34816a828f4);
-                            lcErrorMessage = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", stlinenumber, "", bllBase.getDownloadPath() + stlinenumber, vobjldclasslibrary);
+                            lcErrorMessage = vobjldclasslibrary.gcErrormessage;
 
                             if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
 
@@ -162,7 +162,7 @@ namespace DAL
                         }
                         // Cleared so a download status left on the shared connection object is not
                         // read as an error by a later step.
-                        cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage = "";
+                        vobjldclasslibrary.gcErrormessage = "";
                     }
                     goProcWithparam = "Output" + "_" + outputfilename + "_" + errfilename.ToString() + "_" + stlinenumber;
                 }
@@ -207,11 +207,11 @@ namespace DAL
                     string stlinenumber = System.Convert.ToString(outLinenumber.Value).Trim();
                     if (!string.IsNullOrWhiteSpace(outputfilename1))
                     {
-                        lcErrorMessage = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).ServerfiledownloadReturn("", outputfilename1, "", bllBase.getDownloadPath() + outputfilename1);
+                        lcErrorMessage = new dalLDClassLibrary(vCurrUser).ServerfiledownloadReturn("", outputfilename1, "", bllBase.getDownloadPath() + outputfilename1);
                         if (!string.IsNullOrWhiteSpace(lcErrorMessage) && lcErrorMessage.Substring(0, 2) == "00")
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", stlinenumber, "", bllBase.getDownloadPath() + stlinenumber, cc704921e3c6cb74ea7b0a34816a828f4);
-                            lcErrorMessage = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", stlinenumber, "", bllBase.getDownloadPath() + stlinenumber, vobjldclasslibrary);
+                            lcErrorMessage = vobjldclasslibrary.gcErrormessage;
 
                             if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
 
@@ -220,7 +220,7 @@ namespace DAL
                         {
                             outputfilename1 = "";
                         }
-                        cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage = "";
+                        vobjldclasslibrary.gcErrormessage = "";
 
 
                     }
@@ -254,8 +254,8 @@ namespace DAL
             finally
             {
                 // Runs on every path, including the early returns and throws above, so the
-                // connection held in cc704921e3c6cb74ea7b0a34816a828f4 is always released.
-                DBConnection.Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                // connection held in vobjldclasslibrary is always released.
+                DBConnection.Kill(vobjldclasslibrary);
             }
         }
         #endregion
@@ -282,7 +282,7 @@ namespace DAL
                 string lcOption = "Snap Short Span Margin -- Option Executed.";
                 int lnLogNumber = 2920;
 
-                dalLDClassLibrary Obj = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                dalLDClassLibrary Obj = new dalLDClassLibrary(vCurrUser);
                 Obj.OptionHistory(lcOption, lcremote, lnLogNumber, "", "", "", 0, true, 1);
 
                 string SqlNumber = string.Empty;
@@ -292,16 +292,16 @@ namespace DAL
                 // Opens the connection here, before the upload, which uses the same object to
                 // report its status. CopytoServer makes no such call and relies on it already
                 // being open.
-                string lcErrorMessage = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cc704921e3c6cb74ea7b0a34816a828f4, "");
+                string lcErrorMessage = DBConnection.Initconnection(vCurrUser, vobjldclasslibrary, "");
 
-                ftpservertransfer.WebRequestput.Serverfileupload("", DownaloadPath + tcFilename, tcFilename, cc704921e3c6cb74ea7b0a34816a828f4);
+                ftpservertransfer.WebRequestput.Serverfileupload("", DownaloadPath + tcFilename, tcFilename, vobjldclasslibrary);
 
-                lcErrorMessage = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                lcErrorMessage = vobjldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
 
                 SqlProcedure = tcOutputlocation.DirPath;
 
-                OracleCommand lOraCmd = cc704921e3c6cb74ea7b0a34816a828f4.gcConn.CreateCommand();
+                OracleCommand lOraCmd = vobjldclasslibrary.gcConn.CreateCommand();
 
                 SqlNumber = "p_copytoserver_to_impsnapexp";
                 lOraCmd.CommandText = SqlNumber;
@@ -310,8 +310,8 @@ namespace DAL
                 // The same file name is sent as both the scrip file and the main file.
                 lOraCmd.Parameters.Add(new OracleParameter("lc_mainfilename", OracleDbType.Char)).Value = tcFilename;
                 lOraCmd.Parameters.Add(new OracleParameter("lc_outputlocation", OracleDbType.Char)).Value = tcOutputlocation.DirPath;
-                lOraCmd.Parameters.Add(new OracleParameter("firmnumber", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
-                lOraCmd.Parameters.Add(new OracleParameter("f_year", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear;
+                lOraCmd.Parameters.Add(new OracleParameter("firmnumber", OracleDbType.Char)).Value = vCurrUser.FirmNumber;
+                lOraCmd.Parameters.Add(new OracleParameter("f_year", OracleDbType.Char)).Value = vCurrUser.FinancialYear;
                 lOraCmd.Parameters.Add(new OracleParameter("exchange_name", OracleDbType.Char)).Value = tcExchange;
                 // tnSpanShot is an Int64 bound as Int32, so it must fit in the Int32 range.
                 lOraCmd.Parameters.Add(new OracleParameter("TnSpansnapshot", OracleDbType.Int32)).Value = tnSpanShot;
@@ -354,17 +354,17 @@ namespace DAL
                 if (!string.IsNullOrWhiteSpace(OutputFile))
                 {
 
-                    ftpservertransfer.WebRequestput.Serverfiledownload("", OutputFile, "", bllBase.getDownloadPath() + OutputFile, cc704921e3c6cb74ea7b0a34816a828f4);
-                    lcErrorMessage = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                    ftpservertransfer.WebRequestput.Serverfiledownload("", OutputFile, "", bllBase.getDownloadPath() + OutputFile, vobjldclasslibrary);
+                    lcErrorMessage = vobjldclasslibrary.gcErrormessage;
 
                     // Substring(0, 2) needs at least two characters, so a one-character message
                     // throws here. Only a message starting with "00" goes on to fetch the
                     // line-number file; any other result clears OutputFile.
                     if (!string.IsNullOrWhiteSpace(lcErrorMessage) && lcErrorMessage.Substring(0, 2) == ("00"))
                     {
-                        ftpservertransfer.WebRequestput.Serverfiledownload("", stlinenumber, "", bllBase.getDownloadPath() + stlinenumber, cc704921e3c6cb74ea7b0a34816a828f4);
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", stlinenumber, "", bllBase.getDownloadPath() + stlinenumber, vobjldclasslibrary);
 
-                        lcErrorMessage = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                        lcErrorMessage = vobjldclasslibrary.gcErrormessage;
 
                         if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
                     }

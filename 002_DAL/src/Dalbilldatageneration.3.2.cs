@@ -53,16 +53,16 @@ namespace DAL
                 // the procedure succeeds.
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("STPROC-F_CB_GENERATE_ROUNDOFF", "codednarr1.F_CB_GENERATE_ROUNDOFF api " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.FromDate.Date + " 1 start", 292, "", "", "", 0, true, 1);
 
-                LdDbCommand = LdGcashDbSchema.GetStoredProcCommand("codednarr1.F_CB_GENERATE_ROUNDOFF");
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "pExchange", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                LdDbCommand = mvarDB.GetStoredProcCommand("codednarr1.F_CB_GENERATE_ROUNDOFF");
+                mvarDB.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                mvarDB.AddInParameter(LdDbCommand, "pExchange", DbType.String, objBillDataGenerationEntity.ExchangeName);
                 // The time part is removed, so every call for a day passes midnight.
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "pBillDate", DbType.DateTime, objBillDataGenerationEntity.FromDate.Date);
+                mvarDB.AddInParameter(LdDbCommand, "pBillDate", DbType.DateTime, objBillDataGenerationEntity.FromDate.Date);
                 // 0 is passed for pRegenerate on every call.
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "pRegenerate", DbType.Int32, 0);
+                mvarDB.AddInParameter(LdDbCommand, "pRegenerate", DbType.Int32, 0);
 
-                Int32 rowsAffected = LdGcashDbSchema.ExecuteNonQuery(LdDbCommand);
+                Int32 rowsAffected = mvarDB.ExecuteNonQuery(LdDbCommand);
                 ReturnValue = Main_Constants.Success_Status;
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("STPROC-F_CB_GENERATE_ROUNDOFF", "codednarr1.F_CB_GENERATE_ROUNDOFF api " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.FromDate.Date + " 1 end", 292, "", "", "", 0, true, 1);
             }
@@ -98,29 +98,29 @@ namespace DAL
                 // cross prerequisite when requested. Each is its own ExecuteNonQuery with no
                 // shared transaction here, so a later failure leaves the earlier calls' effects in
                 // place.
-                LdDbCommand = LdGcashDbSchema.GetStoredProcCommand("codednarr1.f_cash_ord_for_PRIDERA_PlusNORBrok");
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_BookType", DbType.String, objBillDataGenerationEntity.BookType);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_SegmentId", DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2));
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Settls_Number", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_SettlesMismatch", DbType.Int32, pSettlesMismatch);
+                LdDbCommand = mvarDB.GetStoredProcCommand("codednarr1.f_cash_ord_for_PRIDERA_PlusNORBrok");
+                mvarDB.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                mvarDB.AddInParameter(LdDbCommand, "p_EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(LdDbCommand, "p_BookType", DbType.String, objBillDataGenerationEntity.BookType);
+                mvarDB.AddInParameter(LdDbCommand, "p_SegmentId", DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2));
+                mvarDB.AddInParameter(LdDbCommand, "p_Settls_Number", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                mvarDB.AddInParameter(LdDbCommand, "p_SettlesMismatch", DbType.Int32, pSettlesMismatch);
 
-                Int32 rowsAffected = LdGcashDbSchema.ExecuteNonQuery(LdDbCommand);
+                Int32 rowsAffected = mvarDB.ExecuteNonQuery(LdDbCommand);
                 ReturnValue = Main_Constants.Success_Status;
 
-                LdclasslibraryObj.WriteToErrorLog("p_Exchange_Firm_Id " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode.PadRight(2) + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + pSettlesMismatch.ToString(), "", "", "", "", "");
+                objLDUtility.WriteToErrorLog("p_Exchange_Firm_Id " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode.PadRight(2) + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + pSettlesMismatch.ToString(), "", "", "", "", "");
 
-                LdDbCommand = LdGcashDbSchema.GetStoredProcCommand("codednarr1.f_cash_ord_for_PRIDERA_NORBrok");
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_BookType", DbType.String, objBillDataGenerationEntity.BookType);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_SegmentId", DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2));
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Settls_Number", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                LdGcashDbSchema.AddInParameter(LdDbCommand, "p_SettlesMismatch", DbType.Int32, pSettlesMismatch);
-                rowsAffected = LdGcashDbSchema.ExecuteNonQuery(LdDbCommand);
+                LdDbCommand = mvarDB.GetStoredProcCommand("codednarr1.f_cash_ord_for_PRIDERA_NORBrok");
+                mvarDB.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                mvarDB.AddInParameter(LdDbCommand, "p_EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(LdDbCommand, "p_BookType", DbType.String, objBillDataGenerationEntity.BookType);
+                mvarDB.AddInParameter(LdDbCommand, "p_SegmentId", DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2));
+                mvarDB.AddInParameter(LdDbCommand, "p_Settls_Number", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                mvarDB.AddInParameter(LdDbCommand, "p_SettlesMismatch", DbType.Int32, pSettlesMismatch);
+                rowsAffected = mvarDB.ExecuteNonQuery(LdDbCommand);
                 ReturnValue = Main_Constants.Success_Status;
 
                 // The cross-transaction prerequisite runs only when the caller passes exactly 1.
@@ -128,15 +128,15 @@ namespace DAL
                 {
                     bllBase.FileWrite(Main_Constants.TestDB_DataAccessLayer, "PreReq SegmentId " + objBillDataGenerationEntity.GroupCode + " " + DateTime.Now.ToString());
 
-                    LdDbCommand = LdGcashDbSchema.GetStoredProcCommand("codednarr1.F_Gen_Order_Broker_Cross_PreReq");
-                    LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
-                    LdGcashDbSchema.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                    LdGcashDbSchema.AddInParameter(LdDbCommand, "p_EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    LdGcashDbSchema.AddInParameter(LdDbCommand, "p_BookType", DbType.String, objBillDataGenerationEntity.BookType);
-                    LdGcashDbSchema.AddInParameter(LdDbCommand, "p_SegmentId", DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2));
-                    LdGcashDbSchema.AddInParameter(LdDbCommand, "p_Settls_Number", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    LdGcashDbSchema.AddInParameter(LdDbCommand, "p_SettlesMismatch", DbType.Int32, pSettlesMismatch);
-                    rowsAffected = LdGcashDbSchema.ExecuteNonQuery(LdDbCommand);
+                    LdDbCommand = mvarDB.GetStoredProcCommand("codednarr1.F_Gen_Order_Broker_Cross_PreReq");
+                    mvarDB.AddInParameter(LdDbCommand, "p_Exchange_Firm_Id", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(LdDbCommand, "p_FinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(LdDbCommand, "p_EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(LdDbCommand, "p_BookType", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(LdDbCommand, "p_SegmentId", DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2));
+                    mvarDB.AddInParameter(LdDbCommand, "p_Settls_Number", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(LdDbCommand, "p_SettlesMismatch", DbType.Int32, pSettlesMismatch);
+                    rowsAffected = mvarDB.ExecuteNonQuery(LdDbCommand);
                     ReturnValue = Main_Constants.Success_Status;
                 }
 
@@ -146,7 +146,7 @@ namespace DAL
                 // The exception message becomes the return value, and the log keeps the stack
                 // trace for diagnosis.
                 ReturnValue = exg.Message;
-                LdclasslibraryObj.WriteToErrorLog("p_Exchange_Firm_Id " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + exg.Message + " " + exg.StackTrace, "", "", "", "", "");
+                objLDUtility.WriteToErrorLog("p_Exchange_Firm_Id " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + exg.Message + " " + exg.StackTrace, "", "", "", "", "");
             }
             finally
             {
@@ -174,17 +174,17 @@ namespace DAL
 
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("STPROC-F_CB_GENERATE_ROUNDOFF", "codednarr1.f_cash_ord_for_PRIDERA_PlusNORBrok api " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + pSettlesMismatch.ToString() + " api start", 292, "", "", "", 0, true, 1);
 
-                DBConnection.Initconnection(_CurrentUser, LdclasslibraryObj, "");
-                OracleCommand LdDbCommandNew = LdclasslibraryObj.gcConn.CreateCommand();
+                DBConnection.Initconnection(_CurrentUser, objLDUtility, "");
+                OracleCommand LdDbCommandNew = objLDUtility.gcConn.CreateCommand();
 
                 OracleTransaction Mytransaction = null;
                 // The procedure runs inside an explicit transaction on the shared gcConn. Its work
                 // persists only once Commit below succeeds.
-                Mytransaction = LdclasslibraryObj.gcConn.BeginTransaction();
+                Mytransaction = objLDUtility.gcConn.BeginTransaction();
                 LdDbCommandNew.Transaction = Mytransaction;
 
                 LdDbCommandNew.CommandType = CommandType.StoredProcedure;
-                LdDbCommandNew.Connection = LdclasslibraryObj.gcConn;
+                LdDbCommandNew.Connection = objLDUtility.gcConn;
                 LdDbCommandNew.Transaction = Mytransaction;
                 LdDbCommandNew.ArrayBindCount = 0;
                 // With BindByName false, ODP.NET binds parameters by position, so these Add calls
@@ -209,7 +209,7 @@ namespace DAL
 
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("STPROC-F_CB_GENERATE_ROUNDOFF", "codednarr1.f_cash_ord_for_PRIDERA_PlusNORBrok api " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + pSettlesMismatch.ToString() + " api end", 292, "", "", "", 0, true, 1);
 
-                LdclasslibraryObj.WriteToErrorLog("p_Exchange_Firm_Id " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode.PadRight(2) + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + pSettlesMismatch.ToString(), "", "", "", "", "");
+                objLDUtility.WriteToErrorLog("p_Exchange_Firm_Id " + objBillDataGenerationEntity.ExchangeName + " " + objBillDataGenerationEntity.GroupCode.PadRight(2) + " " + objBillDataGenerationEntity.Settlement.ToString() + " " + pSettlesMismatch.ToString(), "", "", "", "", "");
             }
             catch (Exception exg)
             {

@@ -44,13 +44,13 @@ namespace DAL
                     obj.OptionHistory("SummaryReport", lcLogtext, 3096, "", "", "", 0, true, 1);
                     
                     Todeliverequalbenstock.todeleqben ldtodeeq = new Todeliverequalbenstock.todeleqben();
-                    lodttemp = ldtodeeq.SlbmLetter(1, cb4c2e49d99991bd941af79c0ce3d649d, tcOperation, tdRecouptodate.Date);
+                    lodttemp = ldtodeeq.SlbmLetter(1, ldLibrary, tcOperation, tdRecouptodate.Date);
                     ldtodeeq.Dispose();
                     ldtodeeq = null;
                     // Builders report failure through gcErrormessage on the connection object
                     // rather than by throwing. Each branch copies that text into the class field
                     // and raises it as an exception.
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                         throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 }
@@ -66,11 +66,11 @@ namespace DAL
                     Inspection.Inspectionofbooksofaccounts ldinspec = new Inspection.Inspectionofbooksofaccounts();
                     // Both dates are truncated to midnight with .Date, so any time part the caller
                     // supplies does not affect the range.
-                    lodttemp = ldinspec.Feesplusturnpluscharge(tdRecouptodate.Date, tdBentopoolenddate.Date, cb4c2e49d99991bd941af79c0ce3d649d, tnIncludebenmarginaccount,
+                    lodttemp = ldinspec.Feesplusturnpluscharge(tdRecouptodate.Date, tdBentopoolenddate.Date, ldLibrary, tnIncludebenmarginaccount,
                                                                tcReportingexchangecode, tnAngleselection, tcOtherchargecode, tcClearingcode, tcTurnovercode, tcExchangefilter);
                     ldinspec.Dispose();
                     ldinspec = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                         throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 }
@@ -84,22 +84,22 @@ namespace DAL
                         // the connection so the reconciliation reads that year's books. Only done
                         // when the year is given and differs from the current one.
                         CurrUserObj.FinancialYear = PreFinancialYear; 
-                        string gcErrCode = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                        string gcErrCode = DBConnection.Initconnection(CurrUserObj, ldLibrary, "");
                     }
                     string lcLogtext = "OnDate~" + tdRecouptodate.ToString(LdCom.csDatePattern);
                     DAL.dalLDClassLibrary obj = new DAL.dalLDClassLibrary(CurrUserObj);
                     obj.OptionHistory(LdCom.BankReco, lcLogtext, 1675, "", "", "", 0, true, 1);
                     Bankreco.bkreco ldbkreco = new Bankreco.bkreco();
-                    lodttemp=ldbkreco.Bankrecosum(tdRecouptodate,tnRecomade, cb4c2e49d99991bd941af79c0ce3d649d, tnUsevaluedate);
+                    lodttemp=ldbkreco.Bankrecosum(tdRecouptodate,tnRecomade, ldLibrary, tnUsevaluedate);
                     ldbkreco.Dispose();
                     ldbkreco = null; 
                     // Restores the financial year on both the connection object and the user
                     // object before the error check, so a failed run does not leave the session
                     // pointed at the prior year. If the reconciliation call throws instead of
                     // setting an error message, this line is not reached.
-                    cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear = lcFinancialYear;
+                    ldLibrary.gcFinancialyear = lcFinancialYear;
                     CurrUserObj.FinancialYear = lcFinancialYear;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
 						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 				}
@@ -110,10 +110,10 @@ namespace DAL
                     DAL.dalLDClassLibrary obj = new DAL.dalLDClassLibrary(CurrUserObj);
                     obj.OptionHistory("SummaryReport", lcLogtext, 2870, "", "", "", 0, true, 1);
                     Inspection.Inspectionofbooksofaccounts ldinspec = new Inspection.Inspectionofbooksofaccounts();
-					lodttemp =ldinspec.bankbalancesummary(cb4c2e49d99991bd941af79c0ce3d649d,tdRecouptodate);
+					lodttemp =ldinspec.bankbalancesummary(ldLibrary,tdRecouptodate);
                     ldinspec.Dispose();
                     ldinspec = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
 						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 				}
@@ -129,7 +129,7 @@ namespace DAL
                     jalletro.Sebienreport lsebienRepor = new jalletro.Sebienreport();
                     if (tcOptiontyp.Equals(Reports.SebienEnhancedsummary))
                     {
-                        lodttemp = lsebienRepor.FundsforMarginpurpose(tdRecouptodate, tnRecomade, cb4c2e49d99991bd941af79c0ce3d649d, tnAngleselection, tnIncludebenmarginaccount, 
+                        lodttemp = lsebienRepor.FundsforMarginpurpose(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludebenmarginaccount, 
                                                                       tnReconciledbalanceonly,tnIncludemarginaccount, tnInExAsVal, tnExcludecustodian,tnMg13varfile, tnGrossDebtorsCreditors, tnIncludeccpledgestocks);
                         lsebienRepor.Dispose();
                         lsebienRepor = null;
@@ -138,7 +138,7 @@ namespace DAL
                     }
                     else if (tcOptiontyp.Equals(Reports.Jalletro))
                     {
-                        lodttemp = lsebienRepor.FundsforProppurpose(tdRecouptodate, tnRecomade, cb4c2e49d99991bd941af79c0ce3d649d, tnAngleselection, tnIncludebenmarginaccount,
+                        lodttemp = lsebienRepor.FundsforProppurpose(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludebenmarginaccount,
                                                                       tnInExAsVal, tnIncludemarginaccount,tnExcludecustodian,tnMg13varfile);
                         lsebienRepor.Dispose();
                         lsebienRepor = null;
@@ -147,14 +147,14 @@ namespace DAL
                     }
                     else if (tcOptiontyp.Equals(Reports.Sebienwithsummary))
                     {
-                        lodttemp = lsebienRepor.FundsforOwnpurpose(tdRecouptodate, tnRecomade, cb4c2e49d99991bd941af79c0ce3d649d, tnAngleselection, tnIncludebenmarginaccount, tnInExAsVal, 
+                        lodttemp = lsebienRepor.FundsforOwnpurpose(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludebenmarginaccount, tnInExAsVal, 
                                                                    tnExcludecustodian, tnGrossDebtorsCreditors, tnUsevaluedate);
                         lsebienRepor.Dispose();
                         lsebienRepor = null;
                         lcReportingfileextn = "Forownpurpose~" + tdRecouptodate.ToString(LdCom.csDatePattern);
                         lnOptionid = 2623;
                     }
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
 						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                     DAL.dalLDClassLibrary obj = new DAL.dalLDClassLibrary(CurrUserObj);
@@ -168,11 +168,11 @@ namespace DAL
                     obj.OptionHistory("SummaryReport", lcReportingfileextn, 2627, "", "", "", 0, true, 1);
                     
                     jalletro.Sebienreport ldsebienRepor = new jalletro.Sebienreport();
-                    lodttemp = ldsebienRepor.JalletroLedgerbalance(tdRecouptodate, tnRecomade, cb4c2e49d99991bd941af79c0ce3d649d, tnAngleselection, tnIncludemarginaccount,
+                    lodttemp = ldsebienRepor.JalletroLedgerbalance(tdRecouptodate, tnRecomade, ldLibrary, tnAngleselection, tnIncludemarginaccount,
                                                                        tnReconciledbalanceonly);
                     ldsebienRepor.Dispose();
                     ldsebienRepor = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                         throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 }
@@ -183,10 +183,10 @@ namespace DAL
                     obj.OptionHistory("SummaryReport", lcReportingfileextn, 2692, "", "", "", 0, true, 1);
                     
                     jalletro.Sebienreport ldsebienRepor = new jalletro.Sebienreport();
-                    lodttemp = ldsebienRepor.DebtorCreditorLedgerbalance(tdRecouptodate, cb4c2e49d99991bd941af79c0ce3d649d, tnAngleselection, tnIncludemarginaccount, tnExcludebill);
+                    lodttemp = ldsebienRepor.DebtorCreditorLedgerbalance(tdRecouptodate, ldLibrary, tnAngleselection, tnIncludemarginaccount, tnExcludebill);
                     ldsebienRepor.Dispose();
                     ldsebienRepor = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                         throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 }
@@ -207,12 +207,12 @@ namespace DAL
 					DAL.dalLDClassLibrary obj = new DAL.dalLDClassLibrary(CurrUserObj);
 					obj.OptionHistory(lcOptionname,lcReportingfileextn,lnOptionid,"","","",0,true,1);
                     jalletro.Sebienreport lsebienRepor = new jalletro.Sebienreport();
-                    lodttemp = lsebienRepor.BseClientAssets(tdRecouptodate, cb4c2e49d99991bd941af79c0ce3d649d, tnRecomade, tnIncludemarginaccount, tnReconciledbalanceonly,
+                    lodttemp = lsebienRepor.BseClientAssets(tdRecouptodate, ldLibrary, tnRecomade, tnIncludemarginaccount, tnReconciledbalanceonly,
                                                             tnInExAsVal, tnIncludebenmarginaccount, tnAngleselection, tnExcludecustodian,
                                                             tnExcludePro, tnMg13varfile, tnGrossDebtorsCreditors, tnIncludeccpledgestocks, tnUsevaluedate, tnIncludefdbg);
                     lsebienRepor.Dispose();
                     lsebienRepor = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
 						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 			
@@ -224,13 +224,13 @@ namespace DAL
 					obj.OptionHistory("SummaryReport",lcReportingfileextn,2633,"","","",0,true,1);
 					
 					jalletro.Sebienreport lsebienRepor = new jalletro.Sebienreport();
-					lodttemp=lsebienRepor.BseClientFunds(tdRecouptodate,cb4c2e49d99991bd941af79c0ce3d649d,tnIncludemarginaccount,tnReconciledbalanceonly,tnIncludebenmarginaccount,
+					lodttemp=lsebienRepor.BseClientFunds(tdRecouptodate,ldLibrary,tnIncludemarginaccount,tnReconciledbalanceonly,tnIncludebenmarginaccount,
 						tdMarketdate,tcOperation ,tnRecomade ,tnInExAsVal ,tcReportingexchangecode , tcReportingexchangesegment ,
 						tnIncludebentopoolstk, tdBentopoolstartdate , tdBentopoolenddate , 
 						tnIncludecashcollateral, tnIncludeInstclient, tnDaytodaypledge , tcCommodityfirmnumber );
 					lsebienRepor.Dispose();
 					lsebienRepor=null;
-					c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+					c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
 						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 				}
@@ -241,13 +241,13 @@ namespace DAL
                     obj.OptionHistory("SummaryReport", lcReportingfileextn, 2665, "", "", "", 0, true, 1);
                     
                     jalletro.Sebienreport lsebienRepor = new jalletro.Sebienreport();
-                    lodttemp = lsebienRepor.CommodityClientFunds(tdRecouptodate, cb4c2e49d99991bd941af79c0ce3d649d, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount,
+                    lodttemp = lsebienRepor.CommodityClientFunds(tdRecouptodate, ldLibrary, tnIncludemarginaccount, tnReconciledbalanceonly, tnIncludebenmarginaccount,
                                                                  tdMarketdate, tcOperation, tnRecomade, tnInExAsVal, tcReportingexchangecode,
                                                                  tnIncludecashcollateral, tnExcludecustodian, tnIncludebentopoolstk, tdBentopoolstartdate,
                                                                  tdBentopoolenddate, tnOnlyUccRegistered);
                     lsebienRepor.Dispose();
                     lsebienRepor = null; 
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
 						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 					// After a successful run, the commodity client funds table is also written as
@@ -265,11 +265,11 @@ namespace DAL
 					// Unique accounts and unique clients call the same DailynoofUniqaccounts
 					// builder with the same arguments. Only the logged option id differs between
 					// them.
-					lodttemp=lobitools.DailynoofUniqaccounts(tdRecouptodate,tdMarketdate,cb4c2e49d99991bd941af79c0ce3d649d,tnIncludebenmarginaccount,
+					lodttemp=lobitools.DailynoofUniqaccounts(tdRecouptodate,tdMarketdate,ldLibrary,tnIncludebenmarginaccount,
 						tcReportingexchangecode,tnAngleselection);
                     // Here the error text is read before Dispose, unlike most branches, which read
                     // it after Dispose.
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					lobitools.Dispose();
 					lobitools = null;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
@@ -288,9 +288,9 @@ namespace DAL
                     obj.OptionHistory(Reports.Sebienenhanced, lcReportingfileextn, 2722, "", "", "", 0, true, 1);
                     bitools.Bitools lobitools = new bitools.Bitools();
 					
-					lodttemp=lobitools.DailynoofUniqaccounts(tdRecouptodate,tdMarketdate,cb4c2e49d99991bd941af79c0ce3d649d,tnIncludebenmarginaccount,
+					lodttemp=lobitools.DailynoofUniqaccounts(tdRecouptodate,tdMarketdate,ldLibrary,tnIncludebenmarginaccount,
 						tcReportingexchangecode,tnAngleselection);
-                     c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                     c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					lobitools.Dispose();
 					lobitools = null;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
@@ -304,8 +304,8 @@ namespace DAL
                     // tdBentopoolenddate is passed as the second date of the analysis range. All
                     // three dates are truncated to midnight with .Date.
                     lodttemp = lobitools.DailyAnalysis(tdRecouptodate.Date, tdBentopoolenddate.Date,tdMarketdate.Date,
-						 cb4c2e49d99991bd941af79c0ce3d649d,tnIncludebenmarginaccount ,  tcReportingexchangecode , tnAngleselection);
-					c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+						 ldLibrary,tnIncludebenmarginaccount ,  tcReportingexchangecode , tnAngleselection);
+					c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					lobitools.Dispose();
 					lobitools = null;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
@@ -330,10 +330,10 @@ namespace DAL
 				}
 				else if (tcOptiontyp.Equals(Reports.ExchangeTurnover))
 				{  bitools.Bitools lobitools = new bitools.Bitools();
-					lodttemp=lobitools.Exchangeturnover(tdRecouptodate.Date, tdBentopoolenddate.Date,cb4c2e49d99991bd941af79c0ce3d649d,tnAngleselection);
+					lodttemp=lobitools.Exchangeturnover(tdRecouptodate.Date, tdBentopoolenddate.Date,ldLibrary,tnAngleselection);
 					lobitools.Dispose();
 					lobitools =null;
-					c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+					c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
 						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 					string lcLogtext=string.Empty;
@@ -357,7 +357,7 @@ namespace DAL
 				// Always closes the shared connection, whether a branch returned, threw, or no
 				// branch matched. The builders receive this connection object and read their error
 				// text from it, so it must stay open until every error message has been read.
-				DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+				DBConnection.Kill(ldLibrary);
 			}
 		}
 	#endregion 

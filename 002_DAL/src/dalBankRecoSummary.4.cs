@@ -39,7 +39,7 @@ namespace DAL
 
                     // Only the save path returns its message directly. The other branches read
                     // gcErrormessage from the shared library object afterwards.
-                    lcerrmsg = bllcommon.Collateralallocationsave(tcXmlfile, tdtrans.Date, cb4c2e49d99991bd941af79c0ce3d649d, 1);
+                    lcerrmsg = bllcommon.Collateralallocationsave(tcXmlfile, tdtrans.Date, ldLibrary, 1);
 
                 }
                 else if (tcOption == Convert.ToString(clientutility.Option.CLIENT_SEGREGATION) || tcOption == Convert.ToString(clientutility.Option.BODCOLLACOMMON))
@@ -52,13 +52,13 @@ namespace DAL
                     if (tcOption == Convert.ToString(clientutility.Option.BODCOLLACOMMON))
                     {
                         bllBase.FileWrite("DONE", "COMMONSEGREGATIONALLOCATION Started:-" + DateTime.Now.ToString());
-                        dsFinalData = bllcommon.BodCommonSegregationallocation(tdtrans.Date, 1, cb4c2e49d99991bd941af79c0ce3d649d, tnIgnoreRemisser, tnIncludemarginacc, dtmkt.Date, dtEPI.Date, tnUseAgreementnumber, tnAllocationasperCCFile, tnBodallocation, tnAutoPropFundAloc, tnAdditionalpercentage, tnNewFormat, tdStartsett, tdEndsett, tnIncludeMtfcashcollateral, tnEpibenefitpercentage, tdSpan, tnPickNMaskMargin, 0, tnUseBodmargin, tnIncludeunclearcheque, tnFuturecreditpercentage);
+                        dsFinalData = bllcommon.BodCommonSegregationallocation(tdtrans.Date, 1, ldLibrary, tnIgnoreRemisser, tnIncludemarginacc, dtmkt.Date, dtEPI.Date, tnUseAgreementnumber, tnAllocationasperCCFile, tnBodallocation, tnAutoPropFundAloc, tnAdditionalpercentage, tnNewFormat, tdStartsett, tdEndsett, tnIncludeMtfcashcollateral, tnEpibenefitpercentage, tdSpan, tnPickNMaskMargin, 0, tnUseBodmargin, tnIncludeunclearcheque, tnFuturecreditpercentage);
                     }
                     else
                     {
                         
                         bllBase.FileWrite("DONE", "COMMONSEGREGATIONALLOCATION Started:-" + DateTime.Now.ToString());
-                        dsFinalData = bllcommon.CommonSegregationallocation(tdtrans.Date, 1, cb4c2e49d99991bd941af79c0ce3d649d, tnIgnoreRemisser, tnIncludemarginacc, dtmkt.Date, dtEPI.Date, tnUseAgreementnumber, tnAllocationasperCCFile, tnBodallocation, tnAutoPropFundAloc, tnAdditionalpercentage, tnNewFormat, tdStartsett, tdEndsett, tnIncludeMtfcashcollateral, tdSpan, tnEpn80, tnTransfermodeclearance, tnMTFcashcallalloc, tnOnlyAllocation, tnOnlySegregation, tnUseBodmargin, tnIncludeMTFcashmargin, tnAutoabsallocate, tnViewOnlySegregation, bllBase.getDownloadPath(), tnFastExportMethod, tnPeakMtfcashcoll, tn5050logic, tnTimebasedsegregation, tcCutofftime, dtCutoff.Date, tnLedbalasAllocation, tdVardate);
+                        dsFinalData = bllcommon.CommonSegregationallocation(tdtrans.Date, 1, ldLibrary, tnIgnoreRemisser, tnIncludemarginacc, dtmkt.Date, dtEPI.Date, tnUseAgreementnumber, tnAllocationasperCCFile, tnBodallocation, tnAutoPropFundAloc, tnAdditionalpercentage, tnNewFormat, tdStartsett, tdEndsett, tnIncludeMtfcashcollateral, tdSpan, tnEpn80, tnTransfermodeclearance, tnMTFcashcallalloc, tnOnlyAllocation, tnOnlySegregation, tnUseBodmargin, tnIncludeMTFcashmargin, tnAutoabsallocate, tnViewOnlySegregation, bllBase.getDownloadPath(), tnFastExportMethod, tnPeakMtfcashcoll, tn5050logic, tnTimebasedsegregation, tcCutofftime, dtCutoff.Date, tnLedbalasAllocation, tdVardate);
                     }
 
                 }
@@ -66,9 +66,9 @@ namespace DAL
                 {
                     // Receipts are read before the error check, so a failing call can still return
                     // a table.
-                    DataTable tblReceipt = bllcommon.Intradayallocation_receipt(tdtrans.Date, cb4c2e49d99991bd941af79c0ce3d649d, tnIgnoreRemisser, tnIncludemarginacc, dtEPI.Date);
+                    DataTable tblReceipt = bllcommon.Intradayallocation_receipt(tdtrans.Date, ldLibrary, tnIgnoreRemisser, tnIncludemarginacc, dtEPI.Date);
 
-                    lcerrmsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    lcerrmsg = ldLibrary.gcErrormessage;
                     // If a shortage fund file is in the download folder, its rows are merged into
                     // the receipt table before the error check. This means a file left over from
                     // an earlier run is picked up again.
@@ -85,7 +85,7 @@ namespace DAL
 
                 // Reads the error again after any branch, because the save path's own message is
                 // overwritten here by the library's current message.
-                lcerrmsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                lcerrmsg = ldLibrary.gcErrormessage;
                 // The end history entry is written even when an error is about to be thrown below,
                 // so a failed run still gets an end record.
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("BANKRECOSUMMARY", lcTransObj + clsGlobal.TRANSOBJECTERRORENDTIME + tdtrans, Convert.ToInt32(clsGlobal.OptionCodeEnum.MARGINALLOCSEG), "Option clicked:", string.Empty, string.Empty, 0, true, 1);
@@ -104,7 +104,7 @@ namespace DAL
             {
                 // Always kills the shared connection and disposes the business object, even after
                 // a throw. The caller must set up the connection again before the next call.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(ldLibrary);
                 if (bllcommon != null) bllcommon.Dispose();
                 bllcommon = null;
             }
@@ -162,13 +162,13 @@ namespace DAL
                     };
                     tme.Start();
 
-                    bool IsetransbarExport = bllcommon.Clientfundexport(tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d, bllBase.getDownloadPath(), tcXmlFileName, ref tblData, tnNewformat, tnFastmethod, tblClifundfastexp, tnTimebasedsegregation);
+                    bool IsetransbarExport = bllcommon.Clientfundexport(tdTransactiondate, ldLibrary, bllBase.getDownloadPath(), tcXmlFileName, ref tblData, tnNewformat, tnFastmethod, tblClifundfastexp, tnTimebasedsegregation);
                     // Appends the exchange percentages that the export computed, separated by
                     // tabs, to a fixed local log file.
                     bllBase.WriteSinglelineLog("ClientSegAll" + lcFileExtName, bllcommon.gnNCLPercentage + "\t" + bllcommon.gnICLPercentage + "\t" + bllcommon.gnMCXPercentage + "\t" + bllcommon.gnNCDXPercentage + "\t" + bllcommon.gnCMFOPercentage, @"C:\Temp\ClientSegAll.txt");
                     tme.Stop();
 
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
 
                     // Errors other than "cannot process" and "invalid folder" abort the export.
                     if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -179,7 +179,7 @@ namespace DAL
                         tblData.TableName = "tblErrToexport";
                         // Reinitialises the connection after a "cannot process" or "invalid
                         // folder" result, so that the segregation step below can still use it.
-                        var conn = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d);
+                        var conn = DBConnection.Initconnection(CurrUserObj, ldLibrary);
                     }
                     if (tblData != null && tblData.Rows.Count > 0) dsComSegData.Tables.Add(tblData);
                 }
@@ -190,19 +190,19 @@ namespace DAL
                     // Segregation always starts from a new library object and connection, so an
                     // error message left over from the client fund export does not carry into this
                     // step.
-                    cb4c2e49d99991bd941af79c0ce3d649d = new Ldcommon.ldclasslibrary();
-                    var conn = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d);
+                    ldLibrary = new Ldcommon.ldclasslibrary();
+                    var conn = DBConnection.Initconnection(CurrUserObj, ldLibrary);
                     tcfinalsegall = bllBase.getDownloadPath() + tcfinalsegall + ".xml";
                     if (tcoptiontype == Convert.ToString(clientutility.Option.BODCOLLACOMMON))
                     {
-                        bool IsetransbarExport = bllcommon.bod_Segregationexport(tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d, bllBase.getDownloadPath(), tcfinalsegall, ref tblSegData);
+                        bool IsetransbarExport = bllcommon.bod_Segregationexport(tdTransactiondate, ldLibrary, bllBase.getDownloadPath(), tcfinalsegall, ref tblSegData);
                     }
                     else
                     {
-                        bllcommon.Segregationexport(tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d, bllBase.getDownloadPath(), tcfinalsegall, ref tblSegData);
+                        bllcommon.Segregationexport(tdTransactiondate, ldLibrary, bllBase.getDownloadPath(), tcfinalsegall, ref tblSegData);
                     }
 
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                     // Only "cannot process" is turned into an error table here. "Invalid folder"
                     // is left to the final check.
@@ -211,7 +211,7 @@ namespace DAL
                         tblSegData = new DataTable();
 
                         tblSegData.TableName = "tblErrToexport";
-                        DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d);
+                        DBConnection.Initconnection(CurrUserObj, ldLibrary);
                     }
                     if (tblSegData != null && tblSegData.Rows.Count > 0) dsComSegData.Tables.Add(tblSegData);
                 }
@@ -227,7 +227,7 @@ namespace DAL
             finally
             {
                 // There is no catch block, so cleanup runs and the exception propagates unchanged.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(ldLibrary);
                 bllcommon.Dispose();
                 bllcommon = null;
             }

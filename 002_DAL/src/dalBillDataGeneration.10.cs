@@ -52,98 +52,98 @@ namespace DAL
                     // are added. The procedure name and these parameters must change together, or
                     // the call will not match the procedure's parameter list.
                     if (_CurrentUser.lcLicVal == "50514102")
-                        dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("spGenerateCommonContNumbersTestForGeneration");
+                        dbCommand = mvarDB.GetStoredProcCommand("spGenerateCommonContNumbersTestForGeneration");
                     else
-                        dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("spGenerateCommonContNumbers");
+                        dbCommand = mvarDB.GetStoredProcCommand("spGenerateCommonContNumbers");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.FIRMNO, DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.FINANCIALYEAR, DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.EXCDESC, DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.GROUP, DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.SETTLEMENTNO, DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.FIRMNO, DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.FINANCIALYEAR, DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.EXCDESC, DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.GROUP, DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.SETTLEMENTNO, DbType.Int32, objBillDataGenerationEntity.Settlement);
                     // Only group "C" passes TransactionDate; every other group passes FromDate.
                     // The same rule is repeated in the DR branch, so the two must be kept in step.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.TRANSACTIONDATE, DbType.Date, objBillDataGenerationEntity.GroupCode == "C" ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.DISCLOSEPROFITTRADE, DbType.Int16, lclCon);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.REPDATE, DbType.String, MarketID);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.TRANTABLE, DbType.String, BrokTable);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.TRANSACTIONDATE, DbType.Date, objBillDataGenerationEntity.GroupCode == "C" ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.DISCLOSEPROFITTRADE, DbType.Int16, lclCon);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.REPDATE, DbType.String, MarketID);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.TRANTABLE, DbType.String, BrokTable);
                     // gPosB is an Int32 sent as DbType.String here but as DbType.Int32 in the
                     // other two branches.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.SUBPOSTING, DbType.String, gPosB);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.DEFAULTSUBBROKER, DbType.String, sDepository);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.BROKERACROSSSUBBROKERSORT, DbType.String, sAutoSTT);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.SCRIPWISEBROK, DbType.Int32, chkrms);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "chkSTTTime", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "dGstAmount", DbType.String, dGstAmount);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "dScripWiseBrok", DbType.Int32, dScripWiseBrok);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.SUBPOSTING, DbType.String, gPosB);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.DEFAULTSUBBROKER, DbType.String, sDepository);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.BROKERACROSSSUBBROKERSORT, DbType.String, sAutoSTT);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.SCRIPWISEBROK, DbType.Int32, chkrms);
+                    mvarDB.AddInParameter(dbCommand, "chkSTTTime", DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, "dGstAmount", DbType.String, dGstAmount);
+                    mvarDB.AddInParameter(dbCommand, "dScripWiseBrok", DbType.Int32, dScripWiseBrok);
                     if (_CurrentUser.lcLicVal != "50514102")
                     {
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "TypeOfUser", DbType.Int32, 1);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "UserType", DbType.Int32, 0);
+                        mvarDB.AddInParameter(dbCommand, "TypeOfUser", DbType.Int32, 1);
+                        mvarDB.AddInParameter(dbCommand, "UserType", DbType.Int32, 0);
                     }
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.SERVICETAXTYPE, DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.FROMDEPOSITORYWD, DbType.String, "");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.ITTDSSETTINGS, DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.TODEPOSITORYWD, DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.SERVICETAXTYPE, DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.FROMDEPOSITORYWD, DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.ITTDSSETTINGS, DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.TODEPOSITORYWD, DbType.String, "");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "sTodepository", DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, "sTodepository", DbType.String, "");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FadvertpastYear", DbType.Int32, 0);
+                    mvarDB.AddInParameter(dbCommand, "FadvertpastYear", DbType.Int32, 0);
                     // FROMDEPOSITORYWD is added a second time here, after once above, so the
                     // command carries that name twice; both values are empty strings.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.FROMDEPOSITORYWD, DbType.String, "");
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.FROMDEPOSITORYWD, DbType.String, "");
                     if (_CurrentUser.lcLicVal != "50514102")
                     {
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "sAllowDaysOthSebiDis", DbType.Int32, 0);
-                        c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "sExportPath", DbType.String, "");
+                        mvarDB.AddInParameter(dbCommand, "sAllowDaysOthSebiDis", DbType.Int32, 0);
+                        mvarDB.AddInParameter(dbCommand, "sExportPath", DbType.String, "");
                     }
 
                     // The return value is not checked; Message becomes "Y" whenever the procedure
                     // runs without throwing, whatever number of rows it reports.
-                    int result = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    int result = mvarDB.ExecuteNonQuery(dbCommand);
                     Message = "Y";
                 } 
                 else if (objBillDataGenerationEntity.GroupCode != "D" & objBillDataGenerationEntity.GroupCode != "F" & objBillDataGenerationEntity.GroupCode != "U" & objBillDataGenerationEntity.GroupCode != "V")
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("spGenerateContractNumberDR");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.FIRMNO, DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.FINANCIALYEAR, DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.EXCDESC, DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.GROUP, DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.SETTLEMENTNO, DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.TRANSACTIONDATE, DbType.DateTime, objBillDataGenerationEntity.GroupCode == "C" ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.DISCLOSEPROFITTRADE, DbType.Int32, lclCon);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.REPDATE, DbType.String, MarketID);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.TRANTABLE, DbType.String, BrokTable);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.SUBPOSTING, DbType.Int32, gPosB);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.DEFAULTSUBBROKER, DbType.String, sDepository);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.BROKERACROSSSUBBROKERSORT, DbType.String, sAutoSTT);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "dScripWiseBrok", DbType.Int32, dScripWiseBrok);
-                    int cm = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    dbCommand = mvarDB.GetStoredProcCommand("spGenerateContractNumberDR");
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.FIRMNO, DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.FINANCIALYEAR, DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.EXCDESC, DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.GROUP, DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.SETTLEMENTNO, DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.TRANSACTIONDATE, DbType.DateTime, objBillDataGenerationEntity.GroupCode == "C" ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.DISCLOSEPROFITTRADE, DbType.Int32, lclCon);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.REPDATE, DbType.String, MarketID);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.TRANTABLE, DbType.String, BrokTable);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.SUBPOSTING, DbType.Int32, gPosB);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.DEFAULTSUBBROKER, DbType.String, sDepository);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.BROKERACROSSSUBBROKERSORT, DbType.String, sAutoSTT);
+                    mvarDB.AddInParameter(dbCommand, "dScripWiseBrok", DbType.Int32, dScripWiseBrok);
+                    int cm = mvarDB.ExecuteNonQuery(dbCommand);
                     Message = "Y";   
                 }
                 else
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("spGenerateCntNos");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmfirmno, DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmfinancialyear, DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmexchange, DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmsegment, DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmsettno, DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmFromdate, DbType.DateTime, objBillDataGenerationEntity.FromDate);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.DISCLOSEPROFITTRADE, DbType.Int32, lclCon);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.REPDATE, DbType.String, MarketID);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.BROKTABLE, DbType.String, BrokTable);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.SUBPOSTING, DbType.Int32, gPosB);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.DEFSUBBROKER, DbType.String, sDepository);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.AUTOSTT, DbType.String, sAutoSTT);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.SCRIPWISEBROK, DbType.Int32, chkrms);
+                    dbCommand = mvarDB.GetStoredProcCommand("spGenerateCntNos");
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmfirmno, DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmfinancialyear, DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmexchange, DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmsegment, DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmsettno, DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.parmFromdate, DbType.DateTime, objBillDataGenerationEntity.FromDate);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.DISCLOSEPROFITTRADE, DbType.Int32, lclCon);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.REPDATE, DbType.String, MarketID);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.BROKTABLE, DbType.String, BrokTable);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.SUBPOSTING, DbType.Int32, gPosB);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.DEFSUBBROKER, DbType.String, sDepository);
+                    mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.AUTOSTT, DbType.String, sAutoSTT);
+                    mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.SCRIPWISEBROK, DbType.Int32, chkrms);
                     // This branch sends lclCon as chkSTTTime, while the common branch sends a
                     // literal 0; lclCon is 0 as well, so both send the same value.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "chkSTTTime", DbType.Int32, lclCon);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "dGstAmount", DbType.String, dGstAmount);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "dScripWiseBrok", DbType.Int32, dScripWiseBrok);
-                    int result = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    mvarDB.AddInParameter(dbCommand, "chkSTTTime", DbType.Int32, lclCon);
+                    mvarDB.AddInParameter(dbCommand, "dGstAmount", DbType.String, dGstAmount);
+                    mvarDB.AddInParameter(dbCommand, "dScripWiseBrok", DbType.Int32, dScripWiseBrok);
+                    int result = mvarDB.ExecuteNonQuery(dbCommand);
                     Message = "Y";
                 }
                 bllBase.FileWrite("BillGeneration.txt", "Excuted end Time Of spGenerateContractNo- " + objBillDataGenerationEntity.ExchangeName + " "
@@ -183,12 +183,12 @@ namespace DAL
 
             try
             {
-                dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("spExecuteIntraDayBill");
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, ENTITYCONTROL.FIRMNO, DbType.String, _CurrentUser.FirmNumber);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.EXCDESC, DbType.String, objBillDataGenerationEntity.ExchangeName);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.GROUP, DbType.String, objBillDataGenerationEntity.GroupCode);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, BILLGENERATIONENTITY.SETTLEMENTNO, DbType.Int32, objBillDataGenerationEntity.Settlement);
-                c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                dbCommand = mvarDB.GetStoredProcCommand("spExecuteIntraDayBill");
+                mvarDB.AddInParameter(dbCommand, ENTITYCONTROL.FIRMNO, DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.EXCDESC, DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.GROUP, DbType.String, objBillDataGenerationEntity.GroupCode);
+                mvarDB.AddInParameter(dbCommand, BILLGENERATIONENTITY.SETTLEMENTNO, DbType.Int32, objBillDataGenerationEntity.Settlement);
+                mvarDB.ExecuteNonQuery(dbCommand);
                 Message = "Y";
                 // The log line is written only after a successful run. Unlike
                 // Execute_ContractNumber, failures are not logged and only the message is

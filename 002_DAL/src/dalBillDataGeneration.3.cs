@@ -93,52 +93,52 @@ namespace DAL
 
                         // The V2 procedure takes only the ten common parameters. The broker
                         // account, broker code and rate-code parameters are not sent on this path.
-                        oCmd = ServerConnection.GetStoredProcCommand("Sproc_F_BillData_Generate_Term2_BSE_NSE_SQlV2");
-                        ServerConnection.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
-                        ServerConnection.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                        ServerConnection.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                        ServerConnection.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
-                        ServerConnection.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
-                        ServerConnection.AddInParameter(oCmd, "pnSettlement", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                        ServerConnection.AddInParameter(oCmd, "pdFromDate", DbType.DateTime, objBillDataGenerationEntity.FromDate);
+                        oCmd = mvarDB.GetStoredProcCommand("Sproc_F_BillData_Generate_Term2_BSE_NSE_SQlV2");
+                        mvarDB.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
+                        mvarDB.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                        mvarDB.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                        mvarDB.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
+                        mvarDB.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
+                        mvarDB.AddInParameter(oCmd, "pnSettlement", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                        mvarDB.AddInParameter(oCmd, "pdFromDate", DbType.DateTime, objBillDataGenerationEntity.FromDate);
                         // The boolean pre-check flag is sent as an Int32, 1 or 0, not as a bit.
-                        ServerConnection.AddInParameter(oCmd, "pOptionPreCheck", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                        ServerConnection.AddInParameter(oCmd, "pRebateRateCode", DbType.Int32, pctratecode1);
-                        ServerConnection.AddInParameter(oCmd, "pMinLotSize", DbType.Int32, minLotSize1);
+                        mvarDB.AddInParameter(oCmd, "pOptionPreCheck", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                        mvarDB.AddInParameter(oCmd, "pRebateRateCode", DbType.Int32, pctratecode1);
+                        mvarDB.AddInParameter(oCmd, "pMinLotSize", DbType.Int32, minLotSize1);
                         // The affected-row count is ignored. Success is reported whenever the call
                         // returns without throwing, even if no rows were written.
-                        int i1 = ServerConnection.ExecuteNonQuery(oCmd);
+                        int i1 = mvarDB.ExecuteNonQuery(oCmd);
                         ReturnMsg = "Data generated Successfully..";
                     }
                     else
                     {
                         // This call has the same parameters as the V3 call for G15, G13, G75 and
                         // G113, minus pbsBrokerCode2 and pcBrokerAC3.
-                        oCmd = ServerConnection.GetStoredProcCommand("Sproc_F_BillData_Generate_Term2_BSE_NSE_SQlV3");
-                        ServerConnection.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
-                        ServerConnection.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                        ServerConnection.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                        ServerConnection.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
-                        ServerConnection.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
-                        ServerConnection.AddInParameter(oCmd, "pnSettlement", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                        ServerConnection.AddInParameter(oCmd, "pdFromDate", DbType.DateTime, objBillDataGenerationEntity.FromDate);
-                        ServerConnection.AddInParameter(oCmd, "pOptionPreCheck", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                        ServerConnection.AddInParameter(oCmd, "pRebateRateCode", DbType.Int32, pctratecode1);
-                        ServerConnection.AddInParameter(oCmd, "pMinLotSize", DbType.Int32, minLotSize1);
-                        ServerConnection.AddInParameter(oCmd, "pBankBrokerCodeVal", DbType.Int32, jv1sbrokervalue);
-                        ServerConnection.AddInParameter(oCmd, "pSTRateCode", DbType.Int32, pctSBracRateCode);
-                        ServerConnection.AddInParameter(oCmd, "pcBrokerAC", DbType.String, prodBrkAccNew1);
-                        ServerConnection.AddInParameter(oCmd, "pcBrokerNewAC", DbType.String, bankBrkAccNew1);
-                        ServerConnection.AddInParameter(oCmd, "pbsBrokerCode", DbType.Int32, sb1BrkercodeVal);
-                        ServerConnection.AddInParameter(oCmd, "pcBrokerAC1", DbType.String, sbBrkAccNew);
-                        ServerConnection.AddInParameter(oCmd, "pcBrokerNewAC1", DbType.String, sb2BrkAccNew);
-                        ServerConnection.AddInParameter(oCmd, "pbsBrokerCode1", DbType.Int32, sb1Brokervalue);
-                        ServerConnection.AddInParameter(oCmd, "pcBrokerAC2", DbType.String, sb1BrkAccNew);
-                        ServerConnection.AddInParameter(oCmd, "pcBrokerNewAC2", DbType.String, sb1NewBrkAccNew);
-                        ServerConnection.AddInParameter(oCmd, "pSTipL", DbType.Int32, SBEdiRateCode);
+                        oCmd = mvarDB.GetStoredProcCommand("Sproc_F_BillData_Generate_Term2_BSE_NSE_SQlV3");
+                        mvarDB.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
+                        mvarDB.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                        mvarDB.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                        mvarDB.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
+                        mvarDB.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
+                        mvarDB.AddInParameter(oCmd, "pnSettlement", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                        mvarDB.AddInParameter(oCmd, "pdFromDate", DbType.DateTime, objBillDataGenerationEntity.FromDate);
+                        mvarDB.AddInParameter(oCmd, "pOptionPreCheck", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                        mvarDB.AddInParameter(oCmd, "pRebateRateCode", DbType.Int32, pctratecode1);
+                        mvarDB.AddInParameter(oCmd, "pMinLotSize", DbType.Int32, minLotSize1);
+                        mvarDB.AddInParameter(oCmd, "pBankBrokerCodeVal", DbType.Int32, jv1sbrokervalue);
+                        mvarDB.AddInParameter(oCmd, "pSTRateCode", DbType.Int32, pctSBracRateCode);
+                        mvarDB.AddInParameter(oCmd, "pcBrokerAC", DbType.String, prodBrkAccNew1);
+                        mvarDB.AddInParameter(oCmd, "pcBrokerNewAC", DbType.String, bankBrkAccNew1);
+                        mvarDB.AddInParameter(oCmd, "pbsBrokerCode", DbType.Int32, sb1BrkercodeVal);
+                        mvarDB.AddInParameter(oCmd, "pcBrokerAC1", DbType.String, sbBrkAccNew);
+                        mvarDB.AddInParameter(oCmd, "pcBrokerNewAC1", DbType.String, sb2BrkAccNew);
+                        mvarDB.AddInParameter(oCmd, "pbsBrokerCode1", DbType.Int32, sb1Brokervalue);
+                        mvarDB.AddInParameter(oCmd, "pcBrokerAC2", DbType.String, sb1BrkAccNew);
+                        mvarDB.AddInParameter(oCmd, "pcBrokerNewAC2", DbType.String, sb1NewBrkAccNew);
+                        mvarDB.AddInParameter(oCmd, "pSTipL", DbType.Int32, SBEdiRateCode);
                         // pReptVoucher is always 0 from this method.
-                        ServerConnection.AddInParameter(oCmd, "pReptVoucher", DbType.Int32, 0);
-                        int i1 = ServerConnection.ExecuteNonQuery(oCmd);
+                        mvarDB.AddInParameter(oCmd, "pReptVoucher", DbType.Int32, 0);
+                        int i1 = mvarDB.ExecuteNonQuery(oCmd);
                         ReturnMsg = "Data generated Successfully..";
                     }
                 }
@@ -146,33 +146,33 @@ namespace DAL
                 {
                     // These four groups always use V3, whatever RunSepformut is. Only this path
                     // adds pbsBrokerCode2, taken from sb1EdiRatecode, and pcBrokerAC3.
-                    oCmd = ServerConnection.GetStoredProcCommand("Sproc_F_BillData_Generate_Term2_BSE_NSE_SQlV3");
-                    ServerConnection.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
-                    ServerConnection.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                    ServerConnection.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    ServerConnection.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
-                    ServerConnection.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    ServerConnection.AddInParameter(oCmd, "pnSettlement", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    ServerConnection.AddInParameter(oCmd, "pdFromDate", DbType.DateTime, objBillDataGenerationEntity.FromDate);
-                    ServerConnection.AddInParameter(oCmd, "pOptionPreCheck", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                    ServerConnection.AddInParameter(oCmd, "pRebateRateCode", DbType.Int32, pctratecode1);
-                    ServerConnection.AddInParameter(oCmd, "pMinLotSize", DbType.Int32, minLotSize1);
-                    ServerConnection.AddInParameter(oCmd, "pBankBrokerCodeVal", DbType.Int32, jv1sbrokervalue);
-                    ServerConnection.AddInParameter(oCmd, "pSTRateCode", DbType.Int32, pctSBracRateCode);
-                    ServerConnection.AddInParameter(oCmd, "pcBrokerAC", DbType.String, prodBrkAccNew1);
-                    ServerConnection.AddInParameter(oCmd, "pcBrokerNewAC", DbType.String, bankBrkAccNew1);
-                    ServerConnection.AddInParameter(oCmd, "pbsBrokerCode", DbType.Int32, sb1BrkercodeVal);
-                    ServerConnection.AddInParameter(oCmd, "pcBrokerAC1", DbType.String, sbBrkAccNew);
-                    ServerConnection.AddInParameter(oCmd, "pcBrokerNewAC1", DbType.String, sb2BrkAccNew);
-                    ServerConnection.AddInParameter(oCmd, "pbsBrokerCode1", DbType.Int32, sb1Brokervalue);
-                    ServerConnection.AddInParameter(oCmd, "pcBrokerAC2", DbType.String, sb1BrkAccNew);
-                    ServerConnection.AddInParameter(oCmd, "pcBrokerNewAC2", DbType.String, sb1NewBrkAccNew);
-                    ServerConnection.AddInParameter(oCmd, "pbsBrokerCode2", DbType.Int32, sb1EdiRatecode);
-                    ServerConnection.AddInParameter(oCmd, "pcBrokerAC3", DbType.String, sb3BrkAccNew);
-                    ServerConnection.AddInParameter(oCmd, "pSTipL", DbType.Int32, SBEdiRateCode);
-                    ServerConnection.AddInParameter(oCmd, "pReptVoucher", DbType.Int32, 0);
+                    oCmd = mvarDB.GetStoredProcCommand("Sproc_F_BillData_Generate_Term2_BSE_NSE_SQlV3");
+                    mvarDB.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(oCmd, "pnSettlement", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(oCmd, "pdFromDate", DbType.DateTime, objBillDataGenerationEntity.FromDate);
+                    mvarDB.AddInParameter(oCmd, "pOptionPreCheck", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    mvarDB.AddInParameter(oCmd, "pRebateRateCode", DbType.Int32, pctratecode1);
+                    mvarDB.AddInParameter(oCmd, "pMinLotSize", DbType.Int32, minLotSize1);
+                    mvarDB.AddInParameter(oCmd, "pBankBrokerCodeVal", DbType.Int32, jv1sbrokervalue);
+                    mvarDB.AddInParameter(oCmd, "pSTRateCode", DbType.Int32, pctSBracRateCode);
+                    mvarDB.AddInParameter(oCmd, "pcBrokerAC", DbType.String, prodBrkAccNew1);
+                    mvarDB.AddInParameter(oCmd, "pcBrokerNewAC", DbType.String, bankBrkAccNew1);
+                    mvarDB.AddInParameter(oCmd, "pbsBrokerCode", DbType.Int32, sb1BrkercodeVal);
+                    mvarDB.AddInParameter(oCmd, "pcBrokerAC1", DbType.String, sbBrkAccNew);
+                    mvarDB.AddInParameter(oCmd, "pcBrokerNewAC1", DbType.String, sb2BrkAccNew);
+                    mvarDB.AddInParameter(oCmd, "pbsBrokerCode1", DbType.Int32, sb1Brokervalue);
+                    mvarDB.AddInParameter(oCmd, "pcBrokerAC2", DbType.String, sb1BrkAccNew);
+                    mvarDB.AddInParameter(oCmd, "pcBrokerNewAC2", DbType.String, sb1NewBrkAccNew);
+                    mvarDB.AddInParameter(oCmd, "pbsBrokerCode2", DbType.Int32, sb1EdiRatecode);
+                    mvarDB.AddInParameter(oCmd, "pcBrokerAC3", DbType.String, sb3BrkAccNew);
+                    mvarDB.AddInParameter(oCmd, "pSTipL", DbType.Int32, SBEdiRateCode);
+                    mvarDB.AddInParameter(oCmd, "pReptVoucher", DbType.Int32, 0);
 
-                    int i1 = ServerConnection.ExecuteNonQuery(oCmd);
+                    int i1 = mvarDB.ExecuteNonQuery(oCmd);
                     ReturnMsg = "Data generated Successfully..";
                 }
             }
@@ -201,22 +201,22 @@ namespace DAL
             string ReturnMsg = null; DbCommand oCmd = null;
             try
             {
-                oCmd = ServerConnection.GetStoredProcCommand("Sproc_F_UpdateSubscription");
-                ServerConnection.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
-                ServerConnection.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
-                ServerConnection.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                ServerConnection.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
-                ServerConnection.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
-                ServerConnection.AddInParameter(oCmd, "pcSeriesCode", DbType.String, objBillDataGenerationEntity.SeriesCode);
-                ServerConnection.AddInParameter(oCmd, "pcTCodeSubscription", DbType.String, objBillDataGenerationEntity.SubscriptionCode);
-                ServerConnection.AddInParameter(oCmd, "pcNARRATION1", DbType.String, objBillDataGenerationEntity.SubNARRATION1);
-                ServerConnection.AddInParameter(oCmd, "pcNARRATION2", DbType.String, objBillDataGenerationEntity.SubNARRATION2);
-                ServerConnection.AddInParameter(oCmd, "pcNARRATION3", DbType.String, objBillDataGenerationEntity.SubNARRATION3);
-                ServerConnection.AddInParameter(oCmd, "pcNARRATION4", DbType.String, objBillDataGenerationEntity.SubNARRATION4);
+                oCmd = mvarDB.GetStoredProcCommand("Sproc_F_UpdateSubscription");
+                mvarDB.AddInParameter(oCmd, "pcFirmNumber", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(oCmd, "pcFinancialYear", DbType.String, _CurrentUser.FinancialYear);
+                mvarDB.AddInParameter(oCmd, "pcExchangeName", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(oCmd, "pcBookType", DbType.String, objBillDataGenerationEntity.BookType);
+                mvarDB.AddInParameter(oCmd, "pcGroupCode", DbType.String, objBillDataGenerationEntity.GroupCode);
+                mvarDB.AddInParameter(oCmd, "pcSeriesCode", DbType.String, objBillDataGenerationEntity.SeriesCode);
+                mvarDB.AddInParameter(oCmd, "pcTCodeSubscription", DbType.String, objBillDataGenerationEntity.SubscriptionCode);
+                mvarDB.AddInParameter(oCmd, "pcNARRATION1", DbType.String, objBillDataGenerationEntity.SubNARRATION1);
+                mvarDB.AddInParameter(oCmd, "pcNARRATION2", DbType.String, objBillDataGenerationEntity.SubNARRATION2);
+                mvarDB.AddInParameter(oCmd, "pcNARRATION3", DbType.String, objBillDataGenerationEntity.SubNARRATION3);
+                mvarDB.AddInParameter(oCmd, "pcNARRATION4", DbType.String, objBillDataGenerationEntity.SubNARRATION4);
                 // This is sent as DbType.Date, so the time of day in SubscriptionDate is dropped.
                 // pdFromDate above goes out as DateTime with its time kept.
-                ServerConnection.AddInParameter(oCmd, "pdSubsDate", DbType.Date, objBillDataGenerationEntity.SubscriptionDate);
-                int i1 = ServerConnection.ExecuteNonQuery(oCmd);
+                mvarDB.AddInParameter(oCmd, "pdSubsDate", DbType.Date, objBillDataGenerationEntity.SubscriptionDate);
+                int i1 = mvarDB.ExecuteNonQuery(oCmd);
                 // The success text is the same as for bill generation, so callers cannot tell
                 // which operation produced it.
                 ReturnMsg = "Data generated Successfully..";

@@ -25,38 +25,38 @@ namespace DAL
                 // comparisons, which has no effect here because they have no side effects.
                 if (objBillDataGenerationEntity.GroupCode != "TYP01" & objBillDataGenerationEntity.GroupCode != "TYP05" & objBillDataGenerationEntity.GroupCode != "EQ0020" & objBillDataGenerationEntity.GroupCode != "TYP10")
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessRiskParamReport");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessRiskParamReport");
 
                     // Firm and financial year come from the current user, not from the entity.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
                     // The boolean is passed as 1 or 0 because the parameter is declared as Int32.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    mvarDB.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
 
                     // The affected-row count is not inspected, so completing without an exception
                     // counts as success.
-                    int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    int value = mvarDB.ExecuteNonQuery(dbCommand);
                     returnMsg = "S";
                 }
                 else
                 {
                     // Takes the same seven parameters as the report procedure; keep both lists in
                     // step when adding one.
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessRiskUDF_User");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessRiskUDF_User");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
 
-                    int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    int value = mvarDB.ExecuteNonQuery(dbCommand);
                     returnMsg = "S";
                 }
             }
@@ -88,7 +88,7 @@ namespace DAL
                 // the UDF procedures in the other methods, go to the plain procedure.
                 if (objBillDataGenerationEntity.GroupCode == "TYP01")
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessMinimumParam01Report");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessMinimumParam01Report");
 
                     // The history entry is written before the procedure runs, so it is recorded
                     // even when the procedure later fails. If writing it throws, the procedure is
@@ -97,18 +97,18 @@ namespace DAL
                 }
                 else
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessMinimumParam01");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessMinimumParam01");
 
                     new dalLDClassLibrary(_CurrentUser).OptionHistory(Model.HistoryModuleName.BillProcessMiniParam01, "Process. Exch:" + objBillDataGenerationEntity.ExchangeName + " GrpCode: " + objBillDataGenerationEntity.GroupCode + " GrpCode: " + objBillDataGenerationEntity.Settlement.ToString() + " Date:", 292, "NSE", "", "", 0, true, 1);
                 }
 
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
                 // BILLDATE takes TransactionDate only for group EQ0020 and FromDate for every
                 // other group, TYP01 included. For example, EQ0020 sends TransactionDate and TYP05
                 // sends FromDate.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BILLDATE", DbType.Date, (objBillDataGenerationEntity.GroupCode == "EQ0020") ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
+                mvarDB.AddInParameter(dbCommand, "BILLDATE", DbType.Date, (objBillDataGenerationEntity.GroupCode == "EQ0020") ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
 
-                int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                int value = mvarDB.ExecuteNonQuery(dbCommand);
             }
             catch (Exception ex)
             {
@@ -132,21 +132,21 @@ namespace DAL
             {
                 if (objBillDataGenerationEntity.GroupCode == "TYP01")
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("LD_PROCESS_MINIMUM_PARAM_01_SR");
+                    dbCommand = mvarDB.GetStoredProcCommand("LD_PROCESS_MINIMUM_PARAM_01_SR");
 
                     new dalLDClassLibrary(_CurrentUser).OptionHistory(Model.HistoryModuleName.BillProcessMiniParam01, "Process. Exch:" + objBillDataGenerationEntity.ExchangeName + " GrpCode: " + objBillDataGenerationEntity.GroupCode + " GrpCode: " + objBillDataGenerationEntity.Settlement.ToString() + " Date:", 292, "NSE", "", "", 0, true, 1);
                 }
                 else
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("LD_PROCESS_MINIMUM_PARAM_01");
+                    dbCommand = mvarDB.GetStoredProcCommand("LD_PROCESS_MINIMUM_PARAM_01");
 
                     new dalLDClassLibrary(_CurrentUser).OptionHistory(Model.HistoryModuleName.BillProcessMiniParam01, "Process. Exch:" + objBillDataGenerationEntity.ExchangeName + " GrpCode: " + objBillDataGenerationEntity.GroupCode + " GrpCode: " + objBillDataGenerationEntity.Settlement.ToString() + " Date:", 292, "NSE", "", "", 0, true, 1);
                 }
 
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BILLDATE", DbType.Date, (objBillDataGenerationEntity.GroupCode == "EQ0020") ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
+                mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(dbCommand, "BILLDATE", DbType.Date, (objBillDataGenerationEntity.GroupCode == "EQ0020") ? objBillDataGenerationEntity.TransactionDate : objBillDataGenerationEntity.FromDate);
 
-                int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                int value = mvarDB.ExecuteNonQuery(dbCommand);
             }
             catch (Exception ex)
             {
@@ -170,34 +170,34 @@ namespace DAL
             {
                 if (objBillDataGenerationEntity.GroupCode != "TYP01" & objBillDataGenerationEntity.GroupCode != "TYP05" & objBillDataGenerationEntity.GroupCode != "EQ0020" & objBillDataGenerationEntity.GroupCode != "TYP10")
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessOneSideBrokReport");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessOneSideBrokReport");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                    int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    int value = mvarDB.ExecuteNonQuery(dbCommand);
                     returnMsg = "S";
                 }
                 else
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessOneSideBrokUDF");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessOneSideBrokUDF");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
                     // IS_INCLUDES_BROK_SLAB is fed from IncludeBF. The report procedure above
                     // takes no such parameter.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_INCLUDES_BROK_SLAB", DbType.Int32, objBillDataGenerationEntity.IncludeBF ? 1 : 0);
+                    mvarDB.AddInParameter(dbCommand, "IS_INCLUDES_BROK_SLAB", DbType.Int32, objBillDataGenerationEntity.IncludeBF ? 1 : 0);
 
-                    int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    int value = mvarDB.ExecuteNonQuery(dbCommand);
                     returnMsg = "S";
                 }
             }
@@ -223,34 +223,34 @@ namespace DAL
             {
                 if (objBillDataGenerationEntity.GroupCode != "TYP01" & objBillDataGenerationEntity.GroupCode != "TYP05" & objBillDataGenerationEntity.GroupCode != "EQ0020" & objBillDataGenerationEntity.GroupCode != "TYP10")
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessBrokProssingFees");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessBrokProssingFees");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
                     // ChgOrderBrokProsFees goes to both procedures, unlike the slab flag in
                     // Execute_OneSideBrok.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_INCLUDES_CHG_ORDER", DbType.Int32, objBillDataGenerationEntity.ChgOrderBrokProsFees ? 1 : 0);
-                    int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    mvarDB.AddInParameter(dbCommand, "IS_INCLUDES_CHG_ORDER", DbType.Int32, objBillDataGenerationEntity.ChgOrderBrokProsFees ? 1 : 0);
+                    int value = mvarDB.ExecuteNonQuery(dbCommand);
                     returnMsg = "S";
                 }
                 else
                 {
-                    dbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("ld_ProcessBrokProssingFeesUDF");
+                    dbCommand = mvarDB.GetStoredProcCommand("ld_ProcessBrokProssingFeesUDF");
 
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCommand, "IS_INCLUDES_CHG_ORDER", DbType.Int32, objBillDataGenerationEntity.ChgOrderBrokProsFees ? 1 : 0);
-                    int value = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCommand);
+                    mvarDB.AddInParameter(dbCommand, "FIRMNO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(dbCommand, "FINYEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(dbCommand, "EXCHANGE", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(dbCommand, "BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(dbCommand, "GROUPCODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(dbCommand, "SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(dbCommand, "IS_OPTION_PRE_CHECK", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                    mvarDB.AddInParameter(dbCommand, "IS_INCLUDES_CHG_ORDER", DbType.Int32, objBillDataGenerationEntity.ChgOrderBrokProsFees ? 1 : 0);
+                    int value = mvarDB.ExecuteNonQuery(dbCommand);
                     returnMsg = "S";
                 }
             }

@@ -39,16 +39,16 @@ namespace DAL
 						 || objBillDataGenerationEntity.GroupCode == "" || objBillDataGenerationEntity.GroupCode == BillingConstants.GroupONST
 						 || objBillDataGenerationEntity.GroupCode == BillingConstants.AllGroupsCode)
 					{
-						objCommand = objSqlHelper.GetStoredProcCommand(BillingDBConstants.spBillData_ProcessBillData);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
-						int intRes = objSqlHelper.ExecuteNonQuery(objCommand);
+						objCommand = mvarDB.GetStoredProcCommand(BillingDBConstants.spBillData_ProcessBillData);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
+						int intRes = mvarDB.ExecuteNonQuery(objCommand);
 						strResult = "1";
 						LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData,
 							BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData);
@@ -57,15 +57,15 @@ namespace DAL
 						|| objBillDataGenerationEntity.GroupCode == BillingConstants.GroupCode_MC
 						|| objBillDataGenerationEntity.GroupCode == BillingConstants.GroupCode_CS)
 					{
-						objCommand = objSqlHelper.GetStoredProcCommand(BillingDBConstants.StoreProcProcessBillData_ES_MC_CS);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-						int intRes = objSqlHelper.ExecuteNonQuery(objCommand);
+						objCommand = mvarDB.GetStoredProcCommand(BillingDBConstants.StoreProcProcessBillData_ES_MC_CS);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+						int intRes = mvarDB.ExecuteNonQuery(objCommand);
 						strResult = "1";
 						LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS,
 							BillingDBConstants.StoreProcProcessBillData_ES_MC_CS, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS);
@@ -85,19 +85,19 @@ namespace DAL
 							// new-guidelines parameter still goes in as 0.
 							intProcessMode = (objBillDataGenerationEntity.NewGuidLines == true) ? 1 : 0;
 						}
-						objCommand = objSqlHelper.GetStoredProcCommand(BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
+						objCommand = mvarDB.GetStoredProcCommand(BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
 						// PadRight(2, ' ') widens a one-character code to two, so "P" becomes "P
 						// ". Codes of two or more characters pass unchanged.
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2, ' '));
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityProcessMode, DbType.Int32, intProcessMode);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-						objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
-						int intRes = objSqlHelper.ExecuteNonQuery(objCommand);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2, ' '));
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityProcessMode, DbType.Int32, intProcessMode);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
+						int intRes = mvarDB.ExecuteNonQuery(objCommand);
 						strResult = "1";
 						LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM,
 							BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
@@ -109,17 +109,17 @@ namespace DAL
 					|| objBillDataGenerationEntity.ExchangeOperation == BillingConstants.ExchDeleteProcessData)
 				{
 					//Delete Process Data
-					objCommand = objSqlHelper.GetStoredProcCommand(BillingDBConstants.spBillData_Delete_Process_Data);
+					objCommand = mvarDB.GetStoredProcCommand(BillingDBConstants.spBillData_Delete_Process_Data);
 					// Both delete operations share one procedure, which takes no process-mode or
 					// new-guidelines parameter.
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-					int intRes = objSqlHelper.ExecuteNonQuery(objCommand);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
 					LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_Delete_Process_Data, BillingDBConstants.spBillData_Delete_Process_Data,
 						BillingDBConstants.spBillData_Delete_Process_Data, BillingDBConstants.spBillData_Delete_Process_Data, BillingDBConstants.spBillData_Delete_Process_Data);
@@ -135,17 +135,17 @@ namespace DAL
 					intProcessMode = ((objBillDataGenerationEntity.ExchangeOperation == BillingConstants.ExchUpdate && objBillDataGenerationEntity.GroupCode.Trim() == BillingConstants.GroupCode_PA)
 						|| objBillDataGenerationEntity.ExchangeOperation == BillingConstants.ExchUpdateProcessData) ? 0 : 1;
 
-					objCommand = objSqlHelper.GetStoredProcCommand(BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2, ' '));
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityProcessMode, DbType.Int32, intProcessMode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
-					int intRes = objSqlHelper.ExecuteNonQuery(objCommand);
+					objCommand = mvarDB.GetStoredProcCommand(BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode.PadRight(2, ' '));
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityProcessMode, DbType.Int32, intProcessMode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
+					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
 					LogHandle.WriteToSqlLog(BillingConstants.DebugportProcessBillData, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM,
 						BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
@@ -154,16 +154,16 @@ namespace DAL
 					|| objBillDataGenerationEntity.GroupCode == "" || objBillDataGenerationEntity.GroupCode == BillingConstants.GroupONST
 					|| objBillDataGenerationEntity.GroupCode == BillingConstants.AllGroupsCode)
 				{
-					objCommand = objSqlHelper.GetStoredProcCommand(BillingDBConstants.spBillData_ProcessBillData);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-					int intRes = objSqlHelper.ExecuteNonQuery(objCommand);
+					objCommand = mvarDB.GetStoredProcCommand(BillingDBConstants.spBillData_ProcessBillData);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
 					LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData,
 						BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData);
@@ -174,17 +174,17 @@ namespace DAL
 					// Groups not matched by any branch above always run with process mode 0.
 					intProcessMode = 0;
 
-					objCommand = objSqlHelper.GetStoredProcCommand(BillingDBConstants.spUpdateProcessBillData);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityProcessMode, DbType.Int32, intProcessMode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
-					objSqlHelper.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
-					int intRes = objSqlHelper.ExecuteNonQuery(objCommand);
+					objCommand = mvarDB.GetStoredProcCommand(BillingDBConstants.spUpdateProcessBillData);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFirmNumber, DbType.String, this._CurrentUser.FirmNumber);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityFinYear, DbType.String, this._CurrentUser.FinancialYear);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityExchangeName, DbType.String, objBillDataGenerationEntity.ExchangeName);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityBookType, DbType.String, objBillDataGenerationEntity.BookType);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityGroupCode, DbType.String, objBillDataGenerationEntity.GroupCode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntitySettlement, DbType.Int32, objBillDataGenerationEntity.Settlement);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityProcessMode, DbType.Int32, intProcessMode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
+					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
+					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
 					LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spUpdateProcessBillData, BillingDBConstants.spUpdateProcessBillData,
 						BillingDBConstants.spUpdateProcessBillData, BillingDBConstants.spUpdateProcessBillData, BillingDBConstants.spUpdateProcessBillData);

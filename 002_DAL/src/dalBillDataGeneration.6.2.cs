@@ -31,35 +31,35 @@ namespace DAL
                 // has no side effect here.
                 if (objBillDataGenerationEntity.ExchangeOperation == "NSC" | objBillDataGenerationEntity.ExchangeOperation == "VSE")
                 {
-                    objDbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("PROC_BROKERAGECHARGECALNSX");
+                    objDbCommand = mvarDB.GetStoredProcCommand("PROC_BROKERAGECHARGECALNSX");
                     strSPUpdate = "PROC_BROKERAGECHARGECALNSX";
                 }
                 else if (objBillDataGenerationEntity.ExchangeOperation == "BSE" | objBillDataGenerationEntity.ExchangeOperation == "NSX" | objBillDataGenerationEntity.ExchangeOperation == "INX" | objBillDataGenerationEntity.ExchangeOperation == "NSEFO" | objBillDataGenerationEntity.ExchangeOperation == "nsefo" | objBillDataGenerationEntity.ExchangeOperation == "NSX0")
                 {
-                    objDbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("pack_brokeragecalaculation.PROC_BROKERAGECHARGECALNSREG");
+                    objDbCommand = mvarDB.GetStoredProcCommand("pack_brokeragecalaculation.PROC_BROKERAGECHARGECALNSREG");
                     strSPUpdate = "pack_brokeragecalaculation.PROC_BROKERAGECHARGECALNSREG";
                 }
                 else
                 {
-                    objDbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("pack_brokeragecalaculation.PROC_BROKERAGECHARGECALNSX");
+                    objDbCommand = mvarDB.GetStoredProcCommand("pack_brokeragecalaculation.PROC_BROKERAGECHARGECALNSX");
                     strSPUpdate = "pack_brokeragecalaculation.PROC_BROKERAGECHARGECALNSX";
                 }
                 // Firm and financial year always come from the logged-in user, not from the
                 // entity, so the entity cannot redirect a run to another firm or year.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                mvarDB.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
+                mvarDB.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
+                mvarDB.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
+                mvarDB.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
                 // The procedure takes this switch as an integer, so the boolean is sent as 1 or 0.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_PROCDELSEPRECE_I", DbType.Int32, objBillDataGenerationEntity.DelBrokIgnoreScripSeperate ? 1 : 0);
+                mvarDB.AddInParameter(objDbCommand, "P_PROCDELSEPRECE_I", DbType.Int32, objBillDataGenerationEntity.DelBrokIgnoreScripSeperate ? 1 : 0);
                 // Only the procedure chosen in the final else branch takes P_PROCINCCONDR. This
                 // literal must match the name set there character for character, or the parameter
                 // is silently left off.
                 if (strSPUpdate == "pack_brokeragecalaculation.PROC_BROKERAGECHARGECALNSX")
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_PROCINCCONDR", DbType.String, "");
-                c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(objDbCommand);
+                    mvarDB.AddInParameter(objDbCommand, "P_PROCINCCONDR", DbType.String, "");
+                mvarDB.ExecuteNonQuery(objDbCommand);
                 // This runs only after the procedure has completed. If logging throws, the catch
                 // replaces the result with the log's error message even though the database work
                 // is already done.
@@ -91,16 +91,16 @@ namespace DAL
             DbCommand objDbCommand = null ;
             try
             {
-                objDbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("Pack_DelInst_NEW.PROC_PRE_DELIVERYMSH_ALL");
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLDBF_I", DbType.Int32, objBillDataGenerationEntity.IncludeBF ? 1 : 0);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "PP_NOPRECHECK_I", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
-                var recordsAffected = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(objDbCommand);
+                objDbCommand = mvarDB.GetStoredProcCommand("Pack_DelInst_NEW.PROC_PRE_DELIVERYMSH_ALL");
+                mvarDB.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
+                mvarDB.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
+                mvarDB.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
+                mvarDB.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                mvarDB.AddInParameter(objDbCommand, "P_INCLDBF_I", DbType.Int32, objBillDataGenerationEntity.IncludeBF ? 1 : 0);
+                mvarDB.AddInParameter(objDbCommand, "PP_NOPRECHECK_I", DbType.Int32, objBillDataGenerationEntity.OptionPreCheck ? 1 : 0);
+                var recordsAffected = mvarDB.ExecuteNonQuery(objDbCommand);
                 _Status = "S";
             }
             catch (Exception ex)
@@ -133,49 +133,49 @@ namespace DAL
                 // other code. The test is case-sensitive, so "h" also lands here.
                 if (objBillDataGenerationEntity.GroupCode != "H" | objBillDataGenerationEntity.GroupCode == "HA" | objBillDataGenerationEntity.GroupCode == "CS" | objBillDataGenerationEntity.GroupCode == "HF")
                 {
-                    objDbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("PACK_MINIMUMBROKERAGECHARGECAL_POA.PROC_BROKRSPLIT_MINIMUMB_NSE");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "MINBROKGENERIC_I", DbType.Int32, objBillDataGenerationEntity.MinBrokScripLevel ? 1 : 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "CHARGEMINPROSFEEA_I", DbType.Int32, objBillDataGenerationEntity.ChargeMinProsFees ? 1 : 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_NSEBSERULEIND_I", DbType.Int32, objBillDataGenerationEntity.IgnoreSEBIRule ? 1 : 0);
-                    var recordsAffected = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(objDbCommand);
+                    objDbCommand = mvarDB.GetStoredProcCommand("PACK_MINIMUMBROKERAGECHARGECAL_POA.PROC_BROKRSPLIT_MINIMUMB_NSE");
+                    mvarDB.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(objDbCommand, "MINBROKGENERIC_I", DbType.Int32, objBillDataGenerationEntity.MinBrokScripLevel ? 1 : 0);
+                    mvarDB.AddInParameter(objDbCommand, "CHARGEMINPROSFEEA_I", DbType.Int32, objBillDataGenerationEntity.ChargeMinProsFees ? 1 : 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_NSEBSERULEIND_I", DbType.Int32, objBillDataGenerationEntity.IgnoreSEBIRule ? 1 : 0);
+                    var recordsAffected = mvarDB.ExecuteNonQuery(objDbCommand);
                     _Status = "S";
                 }
                 else
                 {
-                    objDbCommand = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand("PACK_BROKERAGECHARGECALNSCLNSX.PROC_BROKERAGECHARGECALMINBROK");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    objDbCommand = mvarDB.GetStoredProcCommand("PACK_BROKERAGECHARGECALNSCLNSX.PROC_BROKERAGECHARGECALMINBROK");
+                    mvarDB.AddInParameter(objDbCommand, "FIRMNO_I", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(objDbCommand, "FINYEAR_I", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(objDbCommand, "EXCHNAME_I", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(objDbCommand, "BOOKTYPE_I", DbType.String, objBillDataGenerationEntity.BookType);
+                    mvarDB.AddInParameter(objDbCommand, "GROUPCODED_I", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(objDbCommand, "SETTLEMENTNO_I", DbType.Int32, objBillDataGenerationEntity.Settlement);
                     // This procedure gets fixed switches rather than the entity's
                     // MinBrokScripLevel, ChargeMinProsFees and IgnoreSEBIRule flags. Those three
                     // reach the database only on the other branch, though all of them are written
                     // to the log above.
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEGST_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEDGCHGS_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDECSTCHGS_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEOTHCHGS_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEGSTAUTOM_I", DbType.String, "N");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "p_ReCalcGSTAuto_I", DbType.String, "N");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEDGSTAUTOM_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDECSTAUTOM_I", DbType.String, "N");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEOTHAUTOM_I", DbType.String, "N");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEGSTSALEAUTOM_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEGSTPURCHAUTOM_I", DbType.String, "N");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEDGSTSALEAUTOM_I", DbType.String, "N");
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDGSTFORDEL_I", DbType.Int32, -1);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDEROUNDOFF_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "P_INCLUDZALRIFENAGE_I", DbType.Int32, 0);
-                    c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(objDbCommand, "V_INDICATOR_I", DbType.String, "");
-                    var recordsAffected = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(objDbCommand);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEGST_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEDGCHGS_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDECSTCHGS_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEOTHCHGS_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEGSTAUTOM_I", DbType.String, "N");
+                    mvarDB.AddInParameter(objDbCommand, "p_ReCalcGSTAuto_I", DbType.String, "N");
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEDGSTAUTOM_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDECSTAUTOM_I", DbType.String, "N");
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEOTHAUTOM_I", DbType.String, "N");
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEGSTSALEAUTOM_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEGSTPURCHAUTOM_I", DbType.String, "N");
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEDGSTSALEAUTOM_I", DbType.String, "N");
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDGSTFORDEL_I", DbType.Int32, -1);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDEROUNDOFF_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "P_INCLUDZALRIFENAGE_I", DbType.Int32, 0);
+                    mvarDB.AddInParameter(objDbCommand, "V_INDICATOR_I", DbType.String, "");
+                    var recordsAffected = mvarDB.ExecuteNonQuery(objDbCommand);
                     _Status = "S";
                 }
             }

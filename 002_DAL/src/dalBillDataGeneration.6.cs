@@ -25,29 +25,29 @@ namespace DAL
                 // group the method returns null.
                 if (objBillDataGenerationEntity.GroupCode == GlobalVariable._GroupNSEFO || objBillDataGenerationEntity.GroupCode == GlobalVariable._GroupNSEDEFO)
                 {
-                    cmdStoredProc = _DbBase.GetStoredProcCommand("P_UF_PROCESS_PI_STTWARRANT_DATA");
-                    _DbBase.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_FROM_DATE", DbType.Date, objBillDataGenerationEntity.FromDate);
+                    cmdStoredProc = mvarDB.GetStoredProcCommand("P_UF_PROCESS_PI_STTWARRANT_DATA");
+                    mvarDB.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_FROM_DATE", DbType.Date, objBillDataGenerationEntity.FromDate);
 
-                    int retValPIF = _DbBase.ExecuteNonQuery(cmdStoredProc);
+                    int retValPIF = mvarDB.ExecuteNonQuery(cmdStoredProc);
                     // Success text is appended once per procedure, so a full run returns
                     // DatabaseSuccess repeated twice, not a single DatabaseSuccess.
                     retVal = _CurrentUser.DatabaseSuccess;
 
                     // If the first procedure throws, this second one never runs and the caller
                     // gets the exception message instead.
-                    cmdStoredProc = _DbBase.GetStoredProcCommand("P_UF_PROCESS_PBS_EXPSDELDIFF_DATA");
-                    _DbBase.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                    _DbBase.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                    cmdStoredProc = mvarDB.GetStoredProcCommand("P_UF_PROCESS_PBS_EXPSDELDIFF_DATA");
+                    mvarDB.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                    mvarDB.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
 
-                    int retValMBF = _DbBase.ExecuteNonQuery(cmdStoredProc);
+                    int retValMBF = mvarDB.ExecuteNonQuery(cmdStoredProc);
                     retVal += _CurrentUser.DatabaseSuccess;
                 }
             }
@@ -101,51 +101,51 @@ namespace DAL
                     // else.
                     if (objBillDataGenerationEntity.GroupCode != GlobalVariable._GroupNSECAS && objBillDataGenerationEntity.GroupCode != GlobalVariable._GroupNSEFO && objBillDataGenerationEntity.GroupCode != GlobalVariable._GroupBSECM && objBillDataGenerationEntity.GroupCode != GlobalVariable._GroupBSEFO && objBillDataGenerationEntity.GroupCode != GlobalVariable._GroupNSECM)
                     {
-                        cmdStoredProc = _DbBase.GetStoredProcCommand("P_UF_GEN_PBS_COMM_BILL");
-                        _DbBase.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BROK_PREFIX_SERIES", DbType.String, PrefixSeriesOld);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BILL_DRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BILL_CRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
+                        cmdStoredProc = mvarDB.GetStoredProcCommand("P_UF_GEN_PBS_COMM_BILL");
+                        mvarDB.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BROK_PREFIX_SERIES", DbType.String, PrefixSeriesOld);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BILL_DRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BILL_CRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
 
-                        int retValMBF = _DbBase.ExecuteNonQuery(cmdStoredProc);
+                        int retValMBF = mvarDB.ExecuteNonQuery(cmdStoredProc);
                         retVal = _CurrentUser.DatabaseSuccess;
                     }
                     else if (objBillDataGenerationEntity.GroupCode == GlobalVariable._GroupBSECM)
                     {
 
-                        cmdStoredProc = _DbBase.GetStoredProcCommand("P_UF_GEN_PBS_COMM_BILLTEMP"); 
-                        _DbBase.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BROK_PREFIX_SERIES", DbType.String, PrefixSeriesOld);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BILL_DRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BILL_CRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
+                        cmdStoredProc = mvarDB.GetStoredProcCommand("P_UF_GEN_PBS_COMM_BILLTEMP"); 
+                        mvarDB.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BROK_PREFIX_SERIES", DbType.String, PrefixSeriesOld);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BILL_DRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BILL_CRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
 
-                        int retValMBF = _DbBase.ExecuteNonQuery(cmdStoredProc);
+                        int retValMBF = mvarDB.ExecuteNonQuery(cmdStoredProc);
                         retVal = _CurrentUser.DatabaseSuccess;
                     }
                     else
                     {
-                        cmdStoredProc = _DbBase.GetStoredProcCommand("P_UF_GEN_PBS_COMM_BILLTEST");
-                        _DbBase.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BROK_PREFIX_SERIES", DbType.String, PrefixSeriesOld);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BILL_DRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
-                        _DbBase.AddInParameter(cmdStoredProc, "P_BILL_CRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
+                        cmdStoredProc = mvarDB.GetStoredProcCommand("P_UF_GEN_PBS_COMM_BILLTEST");
+                        mvarDB.AddInParameter(cmdStoredProc, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_FIN_YEAR", DbType.String, _CurrentUser.FinancialYear);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BOOKTYPE", DbType.String, objBillDataGenerationEntity.BookType);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BROK_PREFIX_SERIES", DbType.String, PrefixSeriesOld);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BILL_DRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
+                        mvarDB.AddInParameter(cmdStoredProc, "P_BILL_CRPOST_DATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
 
-                        int retValMBF = _DbBase.ExecuteNonQuery(cmdStoredProc);
+                        int retValMBF = mvarDB.ExecuteNonQuery(cmdStoredProc);
                         retVal = _CurrentUser.DatabaseSuccess;
                     }
 
@@ -187,15 +187,15 @@ namespace DAL
                 sqlInsertString += " WHERE BROKER_COMPANY_CODE = :P_FIRM_NO AND BROKER_EXCHANGENAME=:P_EXCHANGE_NAME AND BROKER_GROUPCODE=:P_GROUP_CODE ";
                 sqlInsertString += " AND BROKER_SETTLEMENT=:P_SETTLEMENT";
 
-                cmdSQL = _DbBase.GetSqlStringCommand(sqlInsertString);
-                _DbBase.AddInParameter(cmdSQL, "P_BILLDATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
-                _DbBase.AddInParameter(cmdSQL, "P_PROCESSDATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
-                _DbBase.AddInParameter(cmdSQL, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
-                _DbBase.AddInParameter(cmdSQL, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
-                _DbBase.AddInParameter(cmdSQL, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
-                _DbBase.AddInParameter(cmdSQL, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
+                cmdSQL = mvarDB.GetSqlStringCommand(sqlInsertString);
+                mvarDB.AddInParameter(cmdSQL, "P_BILLDATE", DbType.Date, objBillDataGenerationEntity.BillDrPostingDate);
+                mvarDB.AddInParameter(cmdSQL, "P_PROCESSDATE", DbType.Date, objBillDataGenerationEntity.BillCrPostingDate);
+                mvarDB.AddInParameter(cmdSQL, "P_FIRM_NO", DbType.String, _CurrentUser.FirmNumber);
+                mvarDB.AddInParameter(cmdSQL, "P_EXCHANGE_NAME", DbType.String, objBillDataGenerationEntity.ExchangeName);
+                mvarDB.AddInParameter(cmdSQL, "P_GROUP_CODE", DbType.String, objBillDataGenerationEntity.GroupCode);
+                mvarDB.AddInParameter(cmdSQL, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
                     
-                int result1 = _DbBase.ExecuteNonQuery(cmdSQL);
+                int result1 = mvarDB.ExecuteNonQuery(cmdSQL);
                 // Success is reported even when no row matched, because the affected-row count is
                 // not checked.
                 result = _CurrentUser.DatabaseSuccess;
@@ -222,14 +222,14 @@ namespace DAL
             string result = null;
             // The command and transaction use the shared gcConn connection, which must already be
             // open before BeginTransaction is called.
-            OracleCommand cmdOracle = _DbLDClassLibrary.gcConn.CreateCommand();
+            OracleCommand cmdOracle = objLDUtility.gcConn.CreateCommand();
             OracleTransaction oraTran = null;
             // The transaction starts outside the try, so a failure to begin it reaches the caller
             // as an exception rather than as a returned message.
-            oraTran = _DbLDClassLibrary.gcConn.BeginTransaction();
+            oraTran = objLDUtility.gcConn.BeginTransaction();
             cmdOracle.Transaction = oraTran;
             cmdOracle.CommandType = CommandType.StoredProcedure;
-            cmdOracle.Connection = _DbLDClassLibrary.gcConn;
+            cmdOracle.Connection = objLDUtility.gcConn;
             cmdOracle.Transaction = oraTran;
             cmdOracle.ArrayBindCount = 0;
             // Parameters bind by position, not by name, so the order of the Parameters.Add calls

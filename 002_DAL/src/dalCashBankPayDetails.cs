@@ -62,11 +62,11 @@ namespace DAL
         private void AddVoucherNostoXml(ref JournalParam vJournalParam)
         {
             string tcoldvoucher = vJournalParam.icjournalvoucher;
-            string tcselectcheck = "select jvmaintnumber from jvmaint where FIRMNUMBER = " + CurrUserObj.FirmNumber;
-            tcselectcheck = tcselectcheck + " and FINANCIALYEAR = '" + SqlText(CurrUserObj.FinancialYear) + "' and jvmaintnumber = substr('";
+            string tcselectcheck = "select jvmaintnumber from jvmaint where FIRMNUMBER = " + _CurrUserObj.FirmNumber;
+            tcselectcheck = tcselectcheck + " and FINANCIALYEAR = '" + SqlText(_CurrUserObj.FinancialYear) + "' and jvmaintnumber = substr('";
             tcselectcheck = tcselectcheck + SqlText(tcoldvoucher.Substring(2, 5)) + "',0,length('" + SqlText(tcoldvoucher.Substring(0, 2)) + "')) and bjvgrp='" + SqlText(tcoldvoucher.Substring(0, 2)) + "'";
 
-            DataTable tdrrecord = new dalLDClassLibrary(CurrUserObj).LD_DataTable(tcselectcheck, true);
+            DataTable tdrrecord = new dalLDClassLibrary(_CurrUserObj).LD_DataTable(tcselectcheck, true);
 
             if (tdrrecord != null && tdrrecord.Rows.Count > 0)
             {

@@ -94,8 +94,8 @@ namespace DAL
                 mdt_BranchMaster = new DataTable();
 
                 clsobj = new clsClientInformation();
-                mdt_BranchMaster = clsobj.getNomineeRelationshipLookup( cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                mdt_BranchMaster = clsobj.getNomineeRelationshipLookup( _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -104,7 +104,7 @@ namespace DAL
             }
             finally
             {
-                Kill( cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill( _oLD);
             }
         }
         #endregion

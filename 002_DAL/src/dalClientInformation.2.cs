@@ -10,8 +10,8 @@ namespace DAL
     {
         /// <summary>
         /// Every reader in this class follows one pattern. It creates a fresh clsClientInformation,
-        /// passes the arguments and cb4c2e49d99991bd941af79c0ce3d649d to it, then reads
-        /// cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage and throws if the helper flags it. No
+        /// passes the arguments and _oLD to it, then reads
+        /// _oLD.gcErrormessage and throws if the helper flags it. No
         /// state carries over between calls on the clsClientInformation, because each call gets a
         /// new one. BillingDetails filters by client code and branch code.
         /// </summary>
@@ -22,11 +22,11 @@ namespace DAL
             clsClientInformation objclsClientInformation = new clsClientInformation();
             // The returned table is never inspected. If no error is flagged, the caller gets
             // whatever this call produced, including an empty table.
-            objBillingDetails = objclsClientInformation.getbillingdetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+            objBillingDetails = objclsClientInformation.getbillingdetails(ccliencode, cbranchcode, _oLD);
             // The message is read only after the call returns, so it belongs to that call.
             // c4c6654ee609396e2b18ba649fc1f5a48 is an instance field that every method here
             // overwrites, so it holds only the most recent message on this instance.
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             // HasErrorNoDet alone decides whether the message counts as a failure. A message it
             // does not flag is dropped, and the table is returned as if nothing happened.
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
@@ -48,8 +48,8 @@ namespace DAL
             DataTable objCommoDetails = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objCommoDetails = objclsClientInformation.getCommodityItemdet(cClientcode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objCommoDetails = objclsClientInformation.getCommodityItemdet(cClientcode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -61,15 +61,15 @@ namespace DAL
         /// <summary>
         /// The remissier readers take an internal code besides the client and branch codes. All
         /// three go to the helper in the order client, branch, internal code, ahead of
-        /// cb4c2e49d99991bd941af79c0ce3d649d.
+        /// _oLD.
         /// </summary>
         public DataTable RemissierDetails(string ccliencode, string cbranchcode, string cInternalCode)
         {
             DataTable objRemissierDetails = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objRemissierDetails = objclsClientInformation.getremissierdetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objRemissierDetails = objclsClientInformation.getremissierdetails(ccliencode, cbranchcode, cInternalCode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -86,8 +86,8 @@ namespace DAL
             DataTable objRemissierExchDetails = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objRemissierExchDetails = objclsClientInformation.getremissierexchdetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objRemissierExchDetails = objclsClientInformation.getremissierexchdetails(ccliencode, cbranchcode, cInternalCode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -103,8 +103,8 @@ namespace DAL
             DataTable objRemissier1Details = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objRemissier1Details = objclsClientInformation.getremissier1details(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objRemissier1Details = objclsClientInformation.getremissier1details(ccliencode, cbranchcode, cInternalCode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -120,8 +120,8 @@ namespace DAL
             DataTable objSegmentActivationDetails = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objSegmentActivationDetails = objclsClientInformation.getsegmentactivatedetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSegmentActivationDetails = objclsClientInformation.getsegmentactivatedetails(ccliencode, cbranchcode, cInternalCode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -138,8 +138,8 @@ namespace DAL
             DataTable objProductActivationDetails = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objProductActivationDetails = objclsClientInformation.getproductactivatedetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objProductActivationDetails = objclsClientInformation.getproductactivatedetails(ccliencode, cbranchcode, cInternalCode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -156,8 +156,8 @@ namespace DAL
             DataTable objExtraDetails = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objExtraDetails = objclsClientInformation.getextradetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objExtraDetails = objclsClientInformation.getextradetails(ccliencode, cbranchcode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -176,8 +176,8 @@ namespace DAL
             DataTable objBranchMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objBranchMasterDetail = objclsClientInformation.getbranchmaster(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objBranchMasterDetail = objclsClientInformation.getbranchmaster(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -190,8 +190,8 @@ namespace DAL
             DataTable objUccCategoryDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objUccCategoryDetail = objclsClientInformation.getUccCategory(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objUccCategoryDetail = objclsClientInformation.getUccCategory(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -204,8 +204,8 @@ namespace DAL
             DataTable objUccSubCategoryDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objUccSubCategoryDetail = objclsClientInformation.getUccSubCategory(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objUccSubCategoryDetail = objclsClientInformation.getUccSubCategory(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -221,10 +221,10 @@ namespace DAL
             DataTable objFamilyMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            // Here cb4c2e49d99991bd941af79c0ce3d649d comes first and the branch code second, the
+            // Here _oLD comes first and the branch code second, the
             // reverse of the client readers above. Keep this order when editing the call.
-            objFamilyMasterDetail = objclsClientInformation.getfamilymaster(cb4c2e49d99991bd941af79c0ce3d649d,cbranchcode);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objFamilyMasterDetail = objclsClientInformation.getfamilymaster(_oLD,cbranchcode);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -238,8 +238,8 @@ namespace DAL
             DataTable objBankMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objBankMasterDetail = objclsClientInformation.getBankMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objBankMasterDetail = objclsClientInformation.getBankMaster(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -252,8 +252,8 @@ namespace DAL
             DataTable objDpMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objDpMasterDetail = objclsClientInformation.getDPMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objDpMasterDetail = objclsClientInformation.getDPMaster(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -266,8 +266,8 @@ namespace DAL
             DataTable objPOAIDMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objPOAIDMasterDetail = objclsClientInformation.getPOAIDMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objPOAIDMasterDetail = objclsClientInformation.getPOAIDMaster(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -280,8 +280,8 @@ namespace DAL
             DataTable objExchangeMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objExchangeMasterDetail = objclsClientInformation.getExchangeMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objExchangeMasterDetail = objclsClientInformation.getExchangeMaster(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -298,8 +298,8 @@ namespace DAL
             DataTable lblId = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            lblId = objclsClientInformation.getLabelIdentifier(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            lblId = objclsClientInformation.getLabelIdentifier(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -313,8 +313,8 @@ namespace DAL
             DataTable objProductMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objProductMasterDetail = objclsClientInformation.getProductMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objProductMasterDetail = objclsClientInformation.getProductMaster(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -330,8 +330,8 @@ namespace DAL
         {
             DataTable objClientlDetail = new DataTable();
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objClientlDetail = objclsClientInformation.getClientDetail(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objClientlDetail = objclsClientInformation.getClientDetail(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             // This is the only method here that checks with HasError rather than HasErrorNoDet.
             // Switching it to match the rest would change which messages reach the caller as
             // exceptions.
@@ -352,8 +352,8 @@ namespace DAL
             DataTable objBrokerageDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objBrokerageDetail = objclsClientInformation.getJobbingBrokMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objBrokerageDetail = objclsClientInformation.getJobbingBrokMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -367,8 +367,8 @@ namespace DAL
             DataTable objBrokMastDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objBrokMastDetail = objclsClientInformation.getBrokMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objBrokMastDetail = objclsClientInformation.getBrokMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -385,8 +385,8 @@ namespace DAL
             DataTable objSpanShortFallDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objSpanShortFallDetail = objclsClientInformation.getSpanShortMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSpanShortFallDetail = objclsClientInformation.getSpanShortMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -399,8 +399,8 @@ namespace DAL
             DataTable objDeliveryMastDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objDeliveryMastDetail = objclsClientInformation.getDeliveryMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objDeliveryMastDetail = objclsClientInformation.getDeliveryMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -417,8 +417,8 @@ namespace DAL
             DataTable objCarryFwdBrokMastDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objCarryFwdBrokMastDetail = objclsClientInformation.getCarryForwardMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objCarryFwdBrokMastDetail = objclsClientInformation.getCarryForwardMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -432,8 +432,8 @@ namespace DAL
             DataTable objTurnMastDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objTurnMastDetail = objclsClientInformation.getTurnMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objTurnMastDetail = objclsClientInformation.getTurnMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -450,8 +450,8 @@ namespace DAL
             DataTable objChargesMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objChargesMasterDetail = objclsClientInformation.getExtraChargesMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objChargesMasterDetail = objclsClientInformation.getExtraChargesMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -464,8 +464,8 @@ namespace DAL
             DataTable objSpanChargeMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objSpanChargeMasterDetail = objclsClientInformation.getSpanChargesMast(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSpanChargeMasterDetail = objclsClientInformation.getSpanChargesMast(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -481,8 +481,8 @@ namespace DAL
             DataTable objSmsMessageDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objSmsMessageDetail = objclsClientInformation.getSmsMessageLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSmsMessageDetail = objclsClientInformation.getSmsMessageLookup(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -495,8 +495,8 @@ namespace DAL
             DataTable objSegmentMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objSegmentMasterDetail = objclsClientInformation.getSegmentMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSegmentMasterDetail = objclsClientInformation.getSegmentMaster(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -506,7 +506,7 @@ namespace DAL
         }
         /// <summary>
         /// Unlike every other reader, this one builds its own SQL and runs it through
-        /// cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable, with no clsClientInformation involved.
+        /// _oLD.Ld_Datatable, with no clsClientInformation involved.
         /// It filters on both firm number and financial year.
         /// </summary>
         public DataTable GetSetupParameters(string vFirmNumber, string vFinancialYear)
@@ -525,8 +525,8 @@ namespace DAL
 
             // The finished text is run as one statement. The error check that follows is the same
             // as in the other readers.
-            objSetupParaDetail = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(cSqlStr.ToString());
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSetupParaDetail = _oLD.Ld_Datatable(cSqlStr.ToString());
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -542,8 +542,8 @@ namespace DAL
             DataTable objPanExemptDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objPanExemptDetail = objclsClientInformation.getPanExempt(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objPanExemptDetail = objclsClientInformation.getPanExempt(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -556,8 +556,8 @@ namespace DAL
             DataTable objResidenceStatusDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objResidenceStatusDetail = objclsClientInformation.getResidenceStatus(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objResidenceStatusDetail = objclsClientInformation.getResidenceStatus(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -573,8 +573,8 @@ namespace DAL
             DataTable objKraNriProofDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraNriProofDetail = objclsClientInformation.getKraNriProof(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraNriProofDetail = objclsClientInformation.getKraNriProof(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -587,8 +587,8 @@ namespace DAL
             DataTable objNationalityDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objNationalityDetail = objclsClientInformation.getNationilitylookup(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objNationalityDetail = objclsClientInformation.getNationilitylookup(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -601,8 +601,8 @@ namespace DAL
             DataTable objKraIDProofDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraIDProofDetail = objclsClientInformation.getKraIDProof(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraIDProofDetail = objclsClientInformation.getKraIDProof(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -615,8 +615,8 @@ namespace DAL
             DataTable objFatcaIDProofDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objFatcaIDProofDetail = objclsClientInformation.getFatcaIDProof(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objFatcaIDProofDetail = objclsClientInformation.getFatcaIDProof(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -629,8 +629,8 @@ namespace DAL
             DataTable objKraOccupationDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraOccupationDetail = objclsClientInformation.getKraOccupation(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraOccupationDetail = objclsClientInformation.getKraOccupation(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -643,8 +643,8 @@ namespace DAL
             DataTable objKraPepStatus = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraPepStatus = objclsClientInformation.getKraPepStatus(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraPepStatus = objclsClientInformation.getKraPepStatus(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -657,8 +657,8 @@ namespace DAL
             DataTable objKraDocSubmission = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraDocSubmission = objclsClientInformation.getKraDocSubmission(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraDocSubmission = objclsClientInformation.getKraDocSubmission(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -671,8 +671,8 @@ namespace DAL
             DataTable objKraCompanyStatus = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraCompanyStatus = objclsClientInformation.getKraCompanyStatus(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraCompanyStatus = objclsClientInformation.getKraCompanyStatus(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -685,8 +685,8 @@ namespace DAL
             DataTable objKraPanRelationShip = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraPanRelationShip = objclsClientInformation.getKraPanRelationShip(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraPanRelationShip = objclsClientInformation.getKraPanRelationShip(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -699,8 +699,8 @@ namespace DAL
             DataTable objKraAddressProof = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objKraAddressProof = objclsClientInformation.getKraAddressProof(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objKraAddressProof = objclsClientInformation.getKraAddressProof(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -717,8 +717,8 @@ namespace DAL
             DataTable objCountryLookup = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objCountryLookup = objclsClientInformation.getCountryLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objCountryLookup = objclsClientInformation.getCountryLookup(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -736,8 +736,8 @@ namespace DAL
             DataTable objCountryLookup = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objCountryLookup = objclsClientInformation.getKraCountryLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objCountryLookup = objclsClientInformation.getKraCountryLookup(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -754,8 +754,8 @@ namespace DAL
             DataTable objStateLookup = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objStateLookup = objclsClientInformation.getStateLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objStateLookup = objclsClientInformation.getStateLookup(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -771,8 +771,8 @@ namespace DAL
             DataTable objStateLookup = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objStateLookup = objclsClientInformation.getKraStateLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objStateLookup = objclsClientInformation.getKraStateLookup(_oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -790,9 +790,9 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             
-            objCityLookup = objclsClientInformation.getCityLookup(ChkCondition, cb4c2e49d99991bd941af79c0ce3d649d);
+            objCityLookup = objclsClientInformation.getCityLookup(ChkCondition, _oLD);
             
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -802,7 +802,7 @@ namespace DAL
         }
 
         /// <summary>
-        /// Filtered by cdpcode, which is passed ahead of cb4c2e49d99991bd941af79c0ce3d649d like the
+        /// Filtered by cdpcode, which is passed ahead of _oLD like the
         /// client readers.
         /// </summary>
         public DataTable BenMasterDetail(string cdpcode)
@@ -810,8 +810,8 @@ namespace DAL
             DataTable objBenMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objBenMasterDetail = objclsClientInformation.getBenMaster(cdpcode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objBenMasterDetail = objclsClientInformation.getBenMaster(cdpcode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -821,15 +821,15 @@ namespace DAL
         }
         /// <summary>
         /// Sub-broker codes are filtered by branch code, which is passed ahead of
-        /// cb4c2e49d99991bd941af79c0ce3d649d.
+        /// _oLD.
         /// </summary>
         public DataTable SubBrokerCodeDetail(string cBranchcode)
         {
             DataTable objSubBrokerCodedetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objSubBrokerCodedetail = objclsClientInformation.getSubBrokerCode(cBranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSubBrokerCodedetail = objclsClientInformation.getSubBrokerCode(cBranchcode, _oLD);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -842,10 +842,10 @@ namespace DAL
             DataTable objSubFamilyGroup = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            // Like getfamilymaster, this call takes cb4c2e49d99991bd941af79c0ce3d649d first and
+            // Like getfamilymaster, this call takes _oLD first and
             // the branch code second. Do not align it with SubBrokerCodeDetail's order.
-            objSubFamilyGroup = objclsClientInformation.getSubFamilyGroup(cb4c2e49d99991bd941af79c0ce3d649d,cbranchcode);
-            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            objSubFamilyGroup = objclsClientInformation.getSubFamilyGroup(_oLD,cbranchcode);
+            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
             if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
             {
                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);

@@ -21,17 +21,17 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                // Here too cb4c2e49d99991bd941af79c0ce3d649d is passed before the branch code.
-                dtSubFamilyGroupData = loClientInformation.getDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
+                // Here too _oLD is passed before the branch code.
+                dtSubFamilyGroupData = loClientInformation.getDealerGroup(_oLD, cbranchcode);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtSubFamilyGroupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -44,17 +44,17 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                // Here too cb4c2e49d99991bd941af79c0ce3d649d is passed before the branch code.
-                dtSubFamilyGroupData = loClientInformation.getRealFamilyGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
+                // Here too _oLD is passed before the branch code.
+                dtSubFamilyGroupData = loClientInformation.getRealFamilyGroup(_oLD, cbranchcode);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtSubFamilyGroupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -69,16 +69,16 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 // The method is named for team leaders, but it calls getTeamDealerGroup. Search
                 // for that name when tracing the data.
-                dtTeamDealerGroupData = loClientInformation.getTeamDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtTeamDealerGroupData = loClientInformation.getTeamDealerGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtTeamDealerGroupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -91,16 +91,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtSourceWealthData = loClientInformation.getSourceWealthLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtSourceWealthData = loClientInformation.getSourceWealthLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtSourceWealthData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -113,16 +113,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtTaxExemptionData = loClientInformation.getTaxExemptionCodeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtTaxExemptionData = loClientInformation.getTaxExemptionCodeLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtTaxExemptionData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -136,16 +136,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtIntroducerGroupData = loClientInformation.getIntroducerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtIntroducerGroupData = loClientInformation.getIntroducerGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtIntroducerGroupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -159,16 +159,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtRelationshipGroupData = loClientInformation.getRelationshipGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtRelationshipGroupData = loClientInformation.getRelationshipGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtRelationshipGroupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -181,16 +181,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtPoacategoryGroupData = loClientInformation.getPoaCategoryGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtPoacategoryGroupData = loClientInformation.getPoaCategoryGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtPoacategoryGroupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -203,16 +203,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtInvestorGroupData = loClientInformation.getInvestorGroup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtInvestorGroupData = loClientInformation.getInvestorGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtInvestorGroupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -225,9 +225,9 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtReferenceMasterData = loClientInformation.getReferenceMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtReferenceMasterData = loClientInformation.getReferenceMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtReferenceMasterData;
@@ -235,7 +235,7 @@ namespace DAL
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -248,16 +248,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtRiskProfileMaster = loClientInformation.getRiskProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtRiskProfileMaster = loClientInformation.getRiskProfileMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtRiskProfileMaster;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -270,16 +270,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtAmlProfileMaster = loClientInformation.getAmlProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtAmlProfileMaster = loClientInformation.getAmlProfileMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtAmlProfileMaster;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -293,16 +293,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtclispctemplateMaster = loClientInformation.Getclispctemplatemast(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtclispctemplateMaster = loClientInformation.Getclispctemplatemast(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtclispctemplateMaster;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -315,16 +315,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtNomineeauthmodeMaster = loClientInformation.GetNomineeauthmode(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtNomineeauthmodeMaster = loClientInformation.GetNomineeauthmode(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtNomineeauthmodeMaster;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -338,16 +338,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtIncomeCommodityMaster = loClientInformation.getSubCategoryCommodity(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtIncomeCommodityMaster = loClientInformation.getSubCategoryCommodity(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtIncomeCommodityMaster;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -360,16 +360,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtIncomeGridMaster = loClientInformation.getIncomeGridMaster(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtIncomeGridMaster = loClientInformation.getIncomeGridMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtIncomeGridMaster;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -385,16 +385,16 @@ namespace DAL
             {
                 dtDemat = new DataTable();
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtDemat = loClientInformation.getDematDetails(ClientCode, listDpDetails, cb4c2e49d99991bd941af79c0ce3d649d);
+                dtDemat = loClientInformation.getDematDetails(ClientCode, listDpDetails, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtDemat;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -411,8 +411,8 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 // Both codes are passed as given. Unlike the tax ID check, no case normalisation
                 // is applied.
-                dtDuplicate = loClientInformation.CheckDuplicateCode(ClientCode, TerminalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtDuplicate = loClientInformation.CheckDuplicateCode(ClientCode, TerminalCode, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 // The duplicate checks and InternalCode test the message with
                 // ErrorHelper.HasError, while the lookup methods use ErrorHelper.HasErrorNoDet.
                 // Swapping one for the other changes which messages count as a failure, so keep
@@ -423,7 +423,7 @@ namespace DAL
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
         /// <summary>
@@ -439,15 +439,15 @@ namespace DAL
                 // The number is upper-cased before the lookup, so "abcde1234f" and "ABCDE1234F"
                 // are checked as the same value. A null PanCardNo throws NullReferenceException
                 // here, before any lookup runs, and Kill in the finally block still runs.
-                dtDuplicate = loClientInformation.CheckDuplicatePanCard(PanCardNo.ToUpper(), cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtDuplicate = loClientInformation.CheckDuplicatePanCard(PanCardNo.ToUpper(), _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtDuplicate;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -462,15 +462,15 @@ namespace DAL
             {
                 dtDuplicate = new DataTable();
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtDuplicate = loClientInformation.CheckDuplicateMobile(vMobileNo, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtDuplicate = loClientInformation.CheckDuplicateMobile(vMobileNo, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtDuplicate;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -481,15 +481,15 @@ namespace DAL
             {
                 dtDuplicate = new DataTable();
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtDuplicate = loClientInformation.CheckDuplicateEmail(vEmailID, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtDuplicate = loClientInformation.CheckDuplicateEmail(vEmailID, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtDuplicate;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -504,9 +504,9 @@ namespace DAL
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
                 // Unlike the other members of this class, this call takes
-                // cb4c2e49d99991bd941af79c0ce3d649d first and the two strings after it.
-                vInternalCode = loClientInformation.GetInternalCode(cb4c2e49d99991bd941af79c0ce3d649d, UserAction, clientcode);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                // _oLD first and the two strings after it.
+                vInternalCode = loClientInformation.GetInternalCode(_oLD, UserAction, clientcode);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 // Blank results become null. "" or "   " returns null, while "C001" returns "C001"
@@ -515,7 +515,7 @@ namespace DAL
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -529,16 +529,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtFatacData = loClientInformation.getFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                dtFatacData = loClientInformation.getFatcadetails(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtFatacData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -553,16 +553,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtFatacData = loClientInformation.getFatcadetailsI(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                dtFatacData = loClientInformation.getFatcadetailsI(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtFatacData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -576,15 +576,15 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dt = loClientInformation.getSecondHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dt = loClientInformation.getSecondHolderFatcadetails(ccliencode, cbranchcode, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dt;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -598,15 +598,15 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dt = loClientInformation.getThirdHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dt = loClientInformation.getThirdHolderFatcadetails(ccliencode, cbranchcode, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dt;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -619,16 +619,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtISICLocalLookupData = loClientInformation.getLocalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtISICLocalLookupData = loClientInformation.getLocalISICLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtISICLocalLookupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -641,16 +641,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtISICGlobalLookupData = loClientInformation.getGlobalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtISICGlobalLookupData = loClientInformation.getGlobalISICLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtISICGlobalLookupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -664,16 +664,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtFatacData = loClientInformation.getNonIndFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                dtFatacData = loClientInformation.getNonIndFatcadetails(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtFatacData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -686,16 +686,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtHolderTypeLookupData = loClientInformation.getHolderTypeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtHolderTypeLookupData = loClientInformation.getHolderTypeLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtHolderTypeLookupData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -709,16 +709,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtCentralData = loClientInformation.getCentralKycDetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
+                dtCentralData = loClientInformation.getCentralKycDetails(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtCentralData;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -732,16 +732,16 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtUserDefaultDP = loClientInformation.GetUserDefaultDP(cb4c2e49d99991bd941af79c0ce3d649d);
+                dtUserDefaultDP = loClientInformation.GetUserDefaultDP(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtUserDefaultDP;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 
@@ -758,15 +758,15 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 // SubScriptionCode is forwarded unchanged. A null value reaches
                 // CheckSubScriptionCode without being caught here.
-                dtDuplicate = loClientInformation.CheckSubScriptionCode(SubScriptionCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtDuplicate = loClientInformation.CheckSubScriptionCode(SubScriptionCode, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtDuplicate;
             }
             finally
             {
-                Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                Kill(_oLD);
             }
         }
 

@@ -127,11 +127,11 @@ namespace DAL
                         lineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("LINE_MARKER", 0) + 6));
                     }
                 }
-                cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage = "ERROR_TEXT" + ex.Message + Environment.NewLine + "METHOD_TEXT" + MethodBase.GetCurrentMethod().Name + "LINE_TEXT" + lineNumber.ToString();
+                _oLD.gcErrormessage = "ERROR_TEXT" + ex.Message + Environment.NewLine + "METHOD_TEXT" + MethodBase.GetCurrentMethod().Name + "LINE_TEXT" + lineNumber.ToString();
                 // Errors are logged and not rethrown, so the caller gets no exception. It finds
                 // the passed connection closed.
                 Connection.Close();
-                cb4c2e49d99991bd941af79c0ce3d649d.WriteToErrorLog(cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage, "", "InsertImage", cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber, cb4c2e49d99991bd941af79c0ce3d649d.gcUserid, "");
+                _oLD.WriteToErrorLog(_oLD.gcErrormessage, "", "InsertImage", _oLD.gcFirmnumber, _oLD.gcUserid, "");
             }
         }
 
@@ -147,10 +147,10 @@ namespace DAL
             DataTable dest = new DataTable();
             stroracle = "Select ifsc_code From bankac Where ";
             stroracle = stroracle + " ifsc_code = :IFSC_CODE and exch_internalcd = :EXCH_INTERNALCD";
-            cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter = new OracleDataAdapter(stroracle, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
-            cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("IFSC_CODE", IfscCode));
-            cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("EXCH_INTERNALCD", cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber));
-            cb4c2e49d99991bd941af79c0ce3d649d.moDataadapter.Fill(dest);
+            _oLD.moDataadapter = new OracleDataAdapter(stroracle, _oLD.gcConn);
+            _oLD.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("IFSC_CODE", IfscCode));
+            _oLD.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("EXCH_INTERNALCD", _oLD.gcFirmnumber));
+            _oLD.moDataadapter.Fill(dest);
 
             if ((dest != null) && (dest.Rows.Count > 0))
                 lcIfsccode = dest.Rows[0][0].ToString();
@@ -220,48 +220,48 @@ namespace DAL
                 // The history entry is written before the procedure runs, so a failure in the
                 // procedure call does not skip it.
                 dalld.OptionHistory(psScrCode, lsDetails, auddet, "", "", "", 0, true, 1);
-                dbcmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("INSUPR_CLUSERDEFINED");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "EXCH_INTERNALCD", DbType.String, CurrUserObj.FirmNumber);
+                dbcmd = _objDb.GetStoredProcCommand("INSUPR_CLUSERDEFINED");
+                _objDb.AddInParameter(dbcmd, "EXCH_INTERNALCD", DbType.String, CurrUserObj.FirmNumber);
                 // Only the first four characters of FinancialYear are sent. A value shorter than
                 // four characters throws here, and the catch turns that into the returned message.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "FINANCIALYEAR", DbType.String, CurrUserObj.FinancialYear.Substring(0, 4));
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "CLTCODE", DbType.String, tcClientcode);
+                _objDb.AddInParameter(dbcmd, "FINANCIALYEAR", DbType.String, CurrUserObj.FinancialYear.Substring(0, 4));
+                _objDb.AddInParameter(dbcmd, "CLTCODE", DbType.String, tcClientcode);
                 // A null or empty flag is sent as "N". A whitespace-only value is not empty and is
                 // passed through as it is.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE1", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine1) ? mUserdefined.Userdefine1 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE2", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine2) ? mUserdefined.Userdefine2 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE3", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine3) ? mUserdefined.Userdefine3 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE4", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine4) ? mUserdefined.Userdefine4 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE5", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine5) ? mUserdefined.Userdefine5 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE6", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine6) ? mUserdefined.Userdefine6 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE7", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine7) ? mUserdefined.Userdefine7 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE8", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine8) ? mUserdefined.Userdefine8 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE9", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine9) ? mUserdefined.Userdefine9 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE10", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine10) ? mUserdefined.Userdefine10 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE11", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine11) ? mUserdefined.Userdefine11 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE12", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine12) ? mUserdefined.Userdefine12 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE13", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine13) ? mUserdefined.Userdefine13 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE14", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine14) ? mUserdefined.Userdefine14 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE15", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine15) ? mUserdefined.Userdefine15 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE16", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine16) ? mUserdefined.Userdefine16 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE17", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine17) ? mUserdefined.Userdefine17 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE18", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine18) ? mUserdefined.Userdefine18 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE19", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine19) ? mUserdefined.Userdefine19 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE20", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine20) ? mUserdefined.Userdefine20 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE21", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine21) ? mUserdefined.Userdefine21 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE22", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine22) ? mUserdefined.Userdefine22 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE23", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine23) ? mUserdefined.Userdefine23 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE24", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine24) ? mUserdefined.Userdefine24 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE25", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine25) ? mUserdefined.Userdefine25 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE26", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine26) ? mUserdefined.Userdefine26 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE27", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine27) ? mUserdefined.Userdefine27 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE28", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine28) ? mUserdefined.Userdefine28 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE29", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine29) ? mUserdefined.Userdefine29 : "N");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "USERDEFINE30", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine30) ? mUserdefined.Userdefine30 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE1", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine1) ? mUserdefined.Userdefine1 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE2", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine2) ? mUserdefined.Userdefine2 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE3", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine3) ? mUserdefined.Userdefine3 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE4", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine4) ? mUserdefined.Userdefine4 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE5", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine5) ? mUserdefined.Userdefine5 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE6", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine6) ? mUserdefined.Userdefine6 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE7", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine7) ? mUserdefined.Userdefine7 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE8", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine8) ? mUserdefined.Userdefine8 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE9", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine9) ? mUserdefined.Userdefine9 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE10", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine10) ? mUserdefined.Userdefine10 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE11", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine11) ? mUserdefined.Userdefine11 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE12", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine12) ? mUserdefined.Userdefine12 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE13", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine13) ? mUserdefined.Userdefine13 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE14", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine14) ? mUserdefined.Userdefine14 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE15", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine15) ? mUserdefined.Userdefine15 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE16", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine16) ? mUserdefined.Userdefine16 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE17", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine17) ? mUserdefined.Userdefine17 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE18", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine18) ? mUserdefined.Userdefine18 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE19", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine19) ? mUserdefined.Userdefine19 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE20", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine20) ? mUserdefined.Userdefine20 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE21", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine21) ? mUserdefined.Userdefine21 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE22", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine22) ? mUserdefined.Userdefine22 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE23", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine23) ? mUserdefined.Userdefine23 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE24", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine24) ? mUserdefined.Userdefine24 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE25", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine25) ? mUserdefined.Userdefine25 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE26", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine26) ? mUserdefined.Userdefine26 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE27", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine27) ? mUserdefined.Userdefine27 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE28", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine28) ? mUserdefined.Userdefine28 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE29", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine29) ? mUserdefined.Userdefine29 : "N");
+                _objDb.AddInParameter(dbcmd, "USERDEFINE30", DbType.String, !string.IsNullOrEmpty(mUserdefined.Userdefine30) ? mUserdefined.Userdefine30 : "N");
                 // The note is passed as given, with no default, unlike the flags.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbcmd, "CLNOTE", DbType.String, mUserdefined.clnote);
+                _objDb.AddInParameter(dbcmd, "CLNOTE", DbType.String, mUserdefined.clnote);
 
-                c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(dbcmd);
+                _objDb.ExecuteNonQuery(dbcmd);
                 returnValue = "done";
             }
             catch (Exception ex)

@@ -20,8 +20,8 @@ namespace DAL
             {
                 dtResult = new DataTable();
                 clsClientInformation objClientInformation = new clsClientInformation();
-                dtResult = objClientInformation.CheckVolBrokCode(mValue, vCheckFor, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtResult = objClientInformation.CheckVolBrokCode(mValue, vCheckFor, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 // This method checks with HasError, while the other lookups in this class use
                 // HasErrorNoDet.
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
@@ -34,7 +34,7 @@ namespace DAL
             {
                 // Runs on both the return and the throw, so the helper is released once per call
                 // either way.
-                this.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                this.Kill(_oLD);
             }
         }
 
@@ -47,15 +47,15 @@ namespace DAL
             try
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
-                dtResult = objClientInformation.getNomineeProofID(cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtResult = objClientInformation.getNomineeProofID(_oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtResult;
             }
             finally
             {
-                this.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                this.Kill(_oLD);
             }
         }
         public DataTable KRAStatusDetail()
@@ -64,15 +64,15 @@ namespace DAL
             try
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
-                dtResult = objClientInformation.getKRAStatus(cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtResult = objClientInformation.getKRAStatus(_oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtResult;
             }
             finally
             {
-                this.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                this.Kill(_oLD);
             }
         }
 
@@ -106,8 +106,8 @@ namespace DAL
             try
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
-                dtResult = objClientInformation.getSecondminornomineedetail(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtResult = objClientInformation.getSecondminornomineedetail(ccliencode, cbranchcode, cInternalCode, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -117,7 +117,7 @@ namespace DAL
             }
             finally
             {
-                this.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                this.Kill(_oLD);
             }
         }
         /// <summary>
@@ -129,8 +129,8 @@ namespace DAL
             try
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
-                dtResult = objClientInformation.getThirdminornomineedetail(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtResult = objClientInformation.getThirdminornomineedetail(ccliencode, cbranchcode, cInternalCode, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                 {
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
@@ -140,7 +140,7 @@ namespace DAL
             }
             finally
             {
-                this.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                this.Kill(_oLD);
             }
         }
 
@@ -153,15 +153,15 @@ namespace DAL
             try
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
-                dtGuardian = objClientInformation.GetClientGuardianDetails(ccliencode, cbranchcode, cInternalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                dtGuardian = objClientInformation.GetClientGuardianDetails(ccliencode, cbranchcode, cInternalCode, _oLD);
+                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtGuardian;
             }
             finally
             {
-                this.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                this.Kill(_oLD);
             }
         }
     }

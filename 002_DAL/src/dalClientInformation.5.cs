@@ -172,8 +172,8 @@ namespace DAL
             // There is no WHERE clause, so every verification code and its description is
             // returned.
             StringBuilder csql1 = csql.Append("Select VERIFICATION_CODE,VERIFICATION_AUTHENTICATION_CODE,VERIFICATION_DESC FROM S_VERIFICATION_CODEDESC_MAST ");
-            dt = cLdObj.Ld_Datatable(csql.ToString());
-            gcErrormessage = cLdObj.gcErrormessage;
+            dt = _oLD.Ld_Datatable(csql.ToString());
+            gcErrormessage = _oLD.gcErrormessage;
             // Ld_Datatable reports failure through gcErrormessage instead of throwing. The message
             // is copied to this object and raised here, so callers see the failure as an
             // exception.

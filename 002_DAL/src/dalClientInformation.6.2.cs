@@ -16,7 +16,7 @@ namespace DAL
 	{
 		/// <summary>
 		/// Returns a status message, the validation reason from ORA-20001, or null after an
-		/// unexpected error, in which case the detail is in loclsOracleConnection.gcErrormessage.
+		/// unexpected error, in which case the detail is in _oLD.gcErrormessage.
 		/// "C" inserts new clients; any other value backs up the batch and runs the loaders.
 		/// </summary>
 		public string importKsClient(string tcBatchnumber, out DataTable loResponse, string tcCrudstatus, string tcIgnorevalidation)
@@ -28,10 +28,10 @@ namespace DAL
 			OracleTransaction transaction = null;
 			// The transaction starts outside the try, so a failure here is not caught or logged by
 			// this method and skips the finally block.
-			transaction = loclsOracleConnection.gcConn.BeginTransaction();
+			transaction = _oLD.gcConn.BeginTransaction();
 			OracleCommand sqlcmd;
 			sqlcmd = new OracleCommand();
-			sqlcmd.Connection = loclsOracleConnection.gcConn;
+			sqlcmd.Connection = _oLD.gcConn;
 			// Every loader flag starts at "Y", and only an explicit "N" counts as a failure. A
 			// flag that no task assigns stays "Y".
 			string lcaddresslink = "Y";
@@ -78,7 +78,7 @@ namespace DAL
 						sqlcmd.CommandType = CommandType.StoredProcedure;
 						sqlcmd.Transaction = transaction;
 						sqlcmd.Parameters.Clear();
-						sqlcmd.Parameters.Add(param3).Value = loclsOracleConnection.gcFirmnumber;
+						sqlcmd.Parameters.Add(param3).Value = _oLD.gcFirmnumber;
 						sqlcmd.Parameters.Add(param21).Value = tcBatchnumber;
 						sqlcmd.Parameters.Add(param22).Value = tcIgnorevalidation;
 						SaveToLocalLogFile(tcBatchnumber + " KS CLIENT INSERTION PROCEDURE ini start time " + DateTime.Now);
@@ -113,29 +113,29 @@ namespace DAL
 						// "Data Upload Failure", so any returned row means failure.
 						lcsql = "Select 'Data Upload Failure' as status, 'Reason :' || COLUMN_VALUE as reason from table(select botables.FN_SPLITSTRING(:batchnumber,'~') from dual)";
 
-						loclsOracleConnection.moDataadapter = new OracleDataAdapter(lcsql.ToString(), loclsOracleConnection.gcConn);
-						loclsOracleConnection.moDataadapter.SelectCommand.Parameters.Add("batchnumber", tcBatchnumber);
-						loclsOracleConnection.moDataadapter.Fill(loResponse);
+						_oLD.moDataadapter = new OracleDataAdapter(lcsql.ToString(), _oLD.gcConn);
+						_oLD.moDataadapter.SelectCommand.Parameters.Add("batchnumber", tcBatchnumber);
+						_oLD.moDataadapter.Fill(loResponse);
 						SaveToLocalLogFile(tcBatchnumber + " KS SELECT ERROR TABLE DATA end time");
 						DataRow[] result = loResponse.Select("status = 'Data Upload Failure'");
 						if (result.Length > 0)
 						{
 							// The connection is closed before the throw below, so the catch only
 							// returns the message.
-							lcErrormsg = loclsOracleConnection.gcErrormessage = "Data Upload Failure";
-							if (loclsOracleConnection.gcConn.State == ConnectionState.Open)
+							lcErrormsg = _oLD.gcErrormessage = "Data Upload Failure";
+							if (_oLD.gcConn.State == ConnectionState.Open)
 							{
-								loclsOracleConnection.gcConn.Close();
+								_oLD.gcConn.Close();
 							}
 						}
-						mcErrormessage = loclsOracleConnection.gcErrormessage;
+						mcErrormessage = _oLD.gcErrormessage;
 						if (ErrorHelper.HasError(mcErrormessage))
 							throw new Exception(mcErrormessage);
 						SaveToLocalLogFile(tcBatchnumber + " KS CLIENT CLEAN ERROR TABLE end time");
 					}
 					catch (Exception ex)
 					{
-						mcErrormessage = loclsOracleConnection.gcErrormessage;
+						mcErrormessage = _oLD.gcErrormessage;
 						// Returning here skips the final return, so the caller gets gcErrormessage
 						// instead of lcErrormsg.
 						lltransaction = false;
@@ -148,10 +148,10 @@ namespace DAL
 					if (lltransaction)
 					{
 						OracleCommand sqlcmdbackup = new OracleCommand();
-						sqlcmdbackup.Connection = loclsOracleConnection.gcConn;
+						sqlcmdbackup.Connection = _oLD.gcConn;
 						sqlcmdbackup.CommandType = CommandType.StoredProcedure;
 						sqlcmdbackup.Transaction = transaction;
-						param3.Value = loclsOracleConnection.gcFirmnumber;
+						param3.Value = _oLD.gcFirmnumber;
 						// A batch number that is not numeric throws a FormatException here, which
 						// the outer catch turns into a null return.
 						param21.Value = Convert.ToInt64(tcBatchnumber);
@@ -235,7 +235,7 @@ namespace DAL
 							OracleTransaction loTransaction3 = null;
 							OracleTransaction loTransaction4 = null;
 							OracleTransaction loTransaction5 = null;
-							lcconnectionstring = "Data Source=" + CurrUserObj.DataString + ";User Id=" + loclsOracleConnection.gcUserid + ";Password=" + loclsOracleConnection.gcPassword + ";";
+							lcconnectionstring = "Data Source=" + CurrUserObj.DataString + ";User Id=" + _oLD.gcUserid + ";Password=" + _oLD.gcPassword + ";";
 							OracleConnection loConnection1 = new OracleConnection(lcconnectionstring);
 							OracleConnection loConnection2 = new OracleConnection(lcconnectionstring);
 							OracleConnection loConnection3 = new OracleConnection(lcconnectionstring);
@@ -274,9 +274,9 @@ namespace DAL
 							{
 								// A new transaction is needed because the one from line 28 has
 								// already been committed.
-								transaction = loclsOracleConnection.gcConn.BeginTransaction();
+								transaction = _oLD.gcConn.BeginTransaction();
 								OracleCommand sqlcmdpost = new OracleCommand();
-								sqlcmdpost.Connection = loclsOracleConnection.gcConn;
+								sqlcmdpost.Connection = _oLD.gcConn;
 								sqlcmdpost.Transaction = transaction;
 								sqlcmdpost.CommandType = CommandType.StoredProcedure;
 								sqlcmdpost.CommandText = @"MASTERINITIALIZATION.PRC_KS_POST_CLIENT";
@@ -320,19 +320,19 @@ namespace DAL
 
 				// The "iRISK!-e~" prefix is part of the message written to gcErrormessage, where
 				// the caller looks for it after the null return.
-				loclsOracleConnection.gcErrormessage = "iRISK!-e~Error : " + ex.Message + System.Environment.NewLine + "Source : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line No. : " + lineNumber.ToString();
-				if (loclsOracleConnection.gcConn.State == System.Data.ConnectionState.Open)
+				_oLD.gcErrormessage = "iRISK!-e~Error : " + ex.Message + System.Environment.NewLine + "Source : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line No. : " + lineNumber.ToString();
+				if (_oLD.gcConn.State == System.Data.ConnectionState.Open)
 				{
-					loclsOracleConnection.gcConn.Close();
+					_oLD.gcConn.Close();
 				}
-				loclsOracleConnection.WriteToErrorLog("Import KS Client", ex.StackTrace, loclsOracleConnection.gcErrormessage, loclsOracleConnection.gcFirmnumber, loclsOracleConnection.gcUserid + loclsOracleConnection.gcLoginipaddress, lcsql);
-				// Null tells the caller to read loclsOracleConnection.gcErrormessage.
+				_oLD.WriteToErrorLog("Import KS Client", ex.StackTrace, _oLD.gcErrormessage, _oLD.gcFirmnumber, _oLD.gcUserid + _oLD.gcLoginipaddress, lcsql);
+				// Null tells the caller to read _oLD.gcErrormessage.
 				return null;
 			}
 			finally
 			{
 				// Runs on every exit, including the early returns inside the inner catches.
-				Kill(loclsOracleConnection);
+				Kill(_oLD);
 			}
 
 			return lcErrormsg;

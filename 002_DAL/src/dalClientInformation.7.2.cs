@@ -27,10 +27,10 @@ namespace DAL
 
             // Runs outside the try, so a failure to start the transaction on the shared connection
             // goes straight to the caller with no log entry.
-            Trans = ClsLib.gcConn.BeginTransaction();
+            Trans = _oLD.gcConn.BeginTransaction();
 
             Oracle.ManagedDataAccess.Client.OracleCommand Cmd = new Oracle.ManagedDataAccess.Client.OracleCommand();
-            Cmd.Connection = ClsLib.gcConn;
+            Cmd.Connection = _oLD.gcConn;
             Oracle.ManagedDataAccess.Client.OracleParameter Prm = null;
 
             // varible 
@@ -51,7 +51,7 @@ namespace DAL
                     Cmd.CommandType = CommandType.StoredProcedure;
                     Cmd.Transaction = Trans;
                     Cmd.Parameters.Clear();
-                    Cmd.Parameters.Add(cgcfirmnumber).Value = ClsLib.gcFirmnumber;
+                    Cmd.Parameters.Add(cgcfirmnumber).Value = _oLD.gcFirmnumber;
                     Cmd.Parameters.Add(cinsertbatchnumber).Value = tcBatchnumber;
                     CreateLogFile("importinstclientbankdpdetails commencing at " + DateTime.Now.ToString());
                     int i = Cmd.ExecuteNonQuery();
@@ -84,10 +84,10 @@ namespace DAL
 
                         // Starts only after the import commit, giving the bank push its own commit
                         // or failure, apart from the import and the DP push.
-                        Transoci1 = ClsLib.gcConn.BeginTransaction();
+                        Transoci1 = _oLD.gcConn.BeginTransaction();
 
                         Oracle.ManagedDataAccess.Client.OracleCommand Cmdoci1 = new Oracle.ManagedDataAccess.Client.OracleCommand();
-                        Cmdoci1.Connection = ClsLib.gcConn;
+                        Cmdoci1.Connection = _oLD.gcConn;
                         Cmdoci1.Transaction = Transoci1;
                         Cmdoci1.CommandType = CommandType.StoredProcedure;
 
@@ -132,10 +132,10 @@ namespace DAL
 
                         // Runs after the bank push has committed, so a DP failure leaves the bank
                         // data in place.
-                        Transoci2 = ClsLib.gcConn.BeginTransaction();
+                        Transoci2 = _oLD.gcConn.BeginTransaction();
 
                         Oracle.ManagedDataAccess.Client.OracleCommand Cmdoci2 = new Oracle.ManagedDataAccess.Client.OracleCommand();
-                        Cmdoci2.Connection = ClsLib.gcConn;
+                        Cmdoci2.Connection = _oLD.gcConn;
                         Cmdoci2.Transaction = Transoci2;
                         Cmdoci2.CommandType = CommandType.StoredProcedure;
 
@@ -186,26 +186,26 @@ namespace DAL
                     }
                 }
 
-                ClsLib.gcErrormessage = "Error Info :" + ex.Message
+                _oLD.gcErrormessage = "Error Info :" + ex.Message
                     + System.Environment.NewLine + "File Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line No :" + tnLinNumber.ToString();
 
                 // Closes the shared connection on any unexpected failure, so later calls that use
-                // ClsLib.gcConn will find it closed.
-                if (ClsLib.gcConn.State == ConnectionState.Open)
-                    ClsLib.gcConn.Close();
+                // _oLD.gcConn will find it closed.
+                if (_oLD.gcConn.State == ConnectionState.Open)
+                    _oLD.gcConn.Close();
 
-                errormsg = ClsLib.gcErrormessage;
+                errormsg = _oLD.gcErrormessage;
                 // When HasError reports the message, a new exception carrying only that text is
                 // thrown, and the error-log write and null return below are skipped.
                 if (ErrorHelper.HasError(errormsg)) { throw new Exception(errormsg); }
 
-                ClsLib.WriteToErrorLog("importClientBankDPDetails", ex.StackTrace, ClsLib.gcErrormessage, ClsLib.gcFirmnumber, ClsLib.gcUserid + ClsLib.gcLoginipaddress, ErrorMessage);
+                _oLD.WriteToErrorLog("importClientBankDPDetails", ex.StackTrace, _oLD.gcErrormessage, _oLD.gcFirmnumber, _oLD.gcUserid + _oLD.gcLoginipaddress, ErrorMessage);
                 return null;
             }
             finally
             {
                 // Runs on every exit path, including the early step-name returns and a rethrow.
-                Kill(ClsLib);
+                Kill(_oLD);
             }
         }
 

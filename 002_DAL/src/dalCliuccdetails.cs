@@ -144,10 +144,10 @@ WHERE CSINCENO IS NOT NULL AND AUTHORISE IN (0,3) and
                     sSQL = sSQL + @" AND CCGRPCODE ='" + (ccliencode ?? string.Empty).Replace("'", "''") + "'";
                 }
                 #endregion
-                dbSq = db.GetSqlStringCommand(sSQL);
+                dbSq = dBase.GetSqlStringCommand(sSQL);
                 DBHelper.AddCursor(ref dbSq, "REFCURSOR");
 
-                dsTmpRecord = db.ExecuteDataSet(dbSq);
+                dsTmpRecord = dBase.ExecuteDataSet(dbSq);
 
                 string sMsg = @"Excution Query No 1382 for " + (ccliencode == "ALL" ? "All Clients" : "Single Client");
                 short iClientcount = 1382;

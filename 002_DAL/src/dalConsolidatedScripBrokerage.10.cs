@@ -89,23 +89,23 @@ namespace DAL
                         // Each block builds a new command into the same variable, so only the last
                         // command created is disposed in the finally block. The earlier ones are
                         // left to collection.
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam1.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam1.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam1.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam1.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam1.icbrokname.Trim());
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam1.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam1.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam1.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam1.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam1.icbrokname.Trim());
                         // The minimum total brokerage is sent as a string, so the procedure does
                         // the conversion. A value that cannot be converted fails there and its
                         // message is returned.
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam1.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam1.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam1.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam1.icbrokdefault.Trim());
                         // The detail is passed untrimmed, unlike code, name and default, so any
                         // surrounding whitespace reaches the procedure.
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam1.icbrokdetail);
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam1.icbrokdetail);
                         // The row count is not checked. A procedure that affects no rows still
                         // leads to the success message.
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     // Device-wise sets are looked up by code, device and firm, so each device
                     // keeps its own row and its own Add/Modify reconciliation.
@@ -135,17 +135,17 @@ namespace DAL
 
                         // Sets 3, 5, 11, 33 and 55 all go to the same device-wise procedure. They
                         // differ only in the device they carry, and each runs as a separate call.
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam3.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam3.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam3.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam3.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam3.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam3.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam3.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam3.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam3.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam3.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam3.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam3.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam3.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam3.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam3.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam3.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam3.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam3.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     // Blocks run in a fixed order, and each procedure call commits on its own. If
                     // a later set fails, the sets already written stay saved, and the caller gets
@@ -171,17 +171,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam5.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam5.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam5.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam5.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam5.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam5.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam5.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam5.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam5.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam5.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam5.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam5.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam5.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam5.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam5.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam5.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam5.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam5.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vConsScripParam11.icbrokcode) && !string.IsNullOrWhiteSpace(vConsScripParam11.icbrokname) && !string.IsNullOrWhiteSpace(vConsScripParam11.icbrokdetail))
                     {
@@ -204,17 +204,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam11.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam11.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam11.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam11.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam11.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam11.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam11.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam11.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam11.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam11.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam11.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam11.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam11.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam11.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam11.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam11.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam11.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam11.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokcode) && !string.IsNullOrWhiteSpace(vConsScripParam33.icbrokname) && !string.IsNullOrWhiteSpace(vConsScripParam33.icbrokdetail))
                     {
@@ -237,17 +237,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam33.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam33.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam33.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam33.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam33.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam33.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam33.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam33.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam33.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam33.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam33.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam33.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam33.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam33.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam33.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam33.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam33.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam33.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokcode) && !string.IsNullOrWhiteSpace(vConsScripParam55.icbrokname) && !string.IsNullOrWhiteSpace(vConsScripParam55.icbrokdetail))
                     {
@@ -270,17 +270,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam55.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam55.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam55.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam55.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam55.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam55.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam55.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam55.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam55.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam55.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam55.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam55.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam55.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam55.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam55.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam55.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam55.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam55.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     // The percentage set uses the same lookup as the standard set, by code and
                     // firm without a device. As a result, its Add/Modify reconciliation counts
@@ -309,16 +309,16 @@ namespace DAL
 
                         // The percentage procedure takes the same parameters as the standard one
                         // and no device.
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Percentage");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam2.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam2.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam2.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam2.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam2.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam2.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam2.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam2.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Percentage");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam2.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam2.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam2.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam2.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam2.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam2.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam2.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam2.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     // Sets 4, 6, 22, 44 and 66 are the device-wise percentage variant. Each is
                     // looked up per device, like the device-wise sets.
@@ -345,17 +345,17 @@ namespace DAL
 
                         // The device-wise percentage procedure takes the same parameters as the
                         // device-wise one, including the trimmed device.
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam4.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam4.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam4.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam4.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam4.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam4.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam4.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam4.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam4.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam4.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam4.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam4.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam4.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam4.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam4.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam4.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam4.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam4.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace( vConsScripParam6.icbrokcode) &&  !string.IsNullOrWhiteSpace( vConsScripParam6.icbrokname) && !string.IsNullOrWhiteSpace( vConsScripParam6.icbrokdetail))
                     {
@@ -378,17 +378,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam6.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam6.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam6.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam6.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam6.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam6.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam6.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam6.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam6.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam6.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam6.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam6.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam6.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam6.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam6.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam6.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam6.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam6.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vConsScripParam22.icbrokcode) && !string.IsNullOrWhiteSpace(vConsScripParam22.icbrokname) && !string.IsNullOrWhiteSpace(vConsScripParam22.icbrokdetail))
                     {
@@ -411,17 +411,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam22.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam22.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam22.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam22.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam22.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam22.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam22.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam22.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam22.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam22.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam22.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam22.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam22.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam22.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam22.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam22.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam22.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam22.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokcode) && !string.IsNullOrWhiteSpace(vConsScripParam44.icbrokname) && !string.IsNullOrWhiteSpace(vConsScripParam44.icbrokdetail))
                     {
@@ -444,17 +444,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam44.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam44.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam44.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam44.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam44.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam44.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam44.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam44.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam44.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam44.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam44.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam44.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam44.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam44.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam44.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam44.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam44.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam44.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokcode) && !string.IsNullOrWhiteSpace(vConsScripParam66.icbrokname) && !string.IsNullOrWhiteSpace(vConsScripParam66.icbrokdetail))
                     {
@@ -477,17 +477,17 @@ namespace DAL
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
                         XmlFileWriter.FileWrite("consscripbrokerage.txt", "");
 
-                        cmd = BusinessObject.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
-                        BusinessObject.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam66.icfirmnumber);
-                        BusinessObject.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam66.icfinancialyear);
-                        BusinessObject.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam66.icuseraction);
-                        BusinessObject.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam66.icbrokcode.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam66.icdevice.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam66.icbrokname.Trim());
-                        BusinessObject.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam66.inmintotalbrok);
-                        BusinessObject.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam66.icbrokdefault.Trim());
-                        BusinessObject.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam66.icbrokdetail);
-                        int lnRowCount = BusinessObject.ExecuteNonQuery(cmd);
+                        cmd = cDatabase.GetStoredProcCommand("USP_ConsScripBrokerage_Devicewise_Percentage");
+                        cDatabase.AddInParameter(cmd, "@firmnumber", DbType.String, vConsScripParam66.icfirmnumber);
+                        cDatabase.AddInParameter(cmd, "@financialyear", DbType.String, vConsScripParam66.icfinancialyear);
+                        cDatabase.AddInParameter(cmd, "@useraction", DbType.String, vConsScripParam66.icuseraction);
+                        cDatabase.AddInParameter(cmd, "@icbrokcode", DbType.String, vConsScripParam66.icbrokcode.Trim());
+                        cDatabase.AddInParameter(cmd, "@icdevice", DbType.String, vConsScripParam66.icdevice.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokname", DbType.String, vConsScripParam66.icbrokname.Trim());
+                        cDatabase.AddInParameter(cmd, "@inmintotalbrok", DbType.String, vConsScripParam66.inmintotalbrok);
+                        cDatabase.AddInParameter(cmd, "@icbrokdefault", DbType.String, vConsScripParam66.icbrokdefault.Trim());
+                        cDatabase.AddInParameter(cmd, "@icbrokdetail", DbType.String, vConsScripParam66.icbrokdetail);
+                        int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     // The same message is returned for Add, Modify and Refresh. It is also
                     // returned when every set was skipped, as long as the broker code was present.

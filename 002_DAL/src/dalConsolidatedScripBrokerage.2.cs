@@ -92,7 +92,7 @@ namespace DAL
 
                 // A new command is built for each query, and it is this command that receives the
                 // cursor parameters below.
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 string lcMethod = MethodInfo.GetCurrentMethod().Name;
                 // The call is logged once, under this method's own name, before any settings query
                 // runs.
@@ -104,7 +104,7 @@ namespace DAL
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
 
 
-                dsEqSumData = DALDb.ExecuteDataSet(sqlComm);
+                dsEqSumData = cDatabase.ExecuteDataSet(sqlComm);
 
                 // Both branches build the same delivery-settings query, so the second table is
                 // added whichever way the check goes.
@@ -155,11 +155,11 @@ namespace DAL
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND RECORDNO=" + vRecordnumber + "";
                 }
 
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
 
-                dsEqDetailData = DALDb.ExecuteDataSet(sqlComm);
+                dsEqDetailData = cDatabase.ExecuteDataSet(sqlComm);
 
                 // The record number for the delivery query is taken from the summary lookup in
                 // dsEqSumData, not from this detail lookup.
@@ -241,10 +241,10 @@ namespace DAL
                     }
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND RECORDNO=" + vRecordnumber + "";
                 }
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsDetailSummaryData = DALDb.ExecuteDataSet(sqlComm);
+                dsDetailSummaryData = cDatabase.ExecuteDataSet(sqlComm);
                 // The name is set before the delivery table is added, so DetSum always names the
                 // clearer table at index 0.
                 dsDetailSummaryData.Tables[0].TableName = "DetSum";
@@ -284,10 +284,10 @@ namespace DAL
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND PARTICULAR='DELIVERYSETTING' AND RECORDNO=" + vRecordnumber + "";
                 }
 
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsCombindData = DALDb.ExecuteDataSet(sqlComm);
+                dsCombindData = cDatabase.ExecuteDataSet(sqlComm);
 
                 QuerySelect = "";
                 QuerySelect = "SELECT ISNULL(DETAILEDONECOMBIND,0) DETAILEDONECOMBIND,EQDETAILEDDPID,EQDETAILEDCLID,ISNULL(DELIVERYPELARJ,0) DELIVERYPELARJ,";
@@ -345,10 +345,10 @@ namespace DAL
                     }
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND RECORDNO=" + vRecordnumber + "";
                 }
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsEqSumDataOwn = DALDb.ExecuteDataSet(sqlComm);
+                dsEqSumDataOwn = cDatabase.ExecuteDataSet(sqlComm);
                 // This section's clearer table is named before the delivery table is appended as
                 // index 1.
                 dsEqSumDataOwn.Tables[0].TableName = "OwnSum";
@@ -388,10 +388,10 @@ namespace DAL
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND PARTICULAR='DELIVERYSETTING' AND RECORDNO=" + vRecordnumber + "";
                 }
 
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsEqDetailDataOwn = DALDb.ExecuteDataSet(sqlComm);
+                dsEqDetailDataOwn = cDatabase.ExecuteDataSet(sqlComm);
 
                 QuerySelect = "";
                 QuerySelect = "SELECT ISNULL(DETAILEDONECOMBIND,0) DETAILEDONECOMBIND,EQDETAILEDDPID,EQDETAILEDCLID,ISNULL(DELIVERYPELARJ,0) DELIVERYPELARJ,";
@@ -446,10 +446,10 @@ namespace DAL
                     }
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND RECORDNO=" + vRecordnumber + "";
                 }
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsDetailSummaryDataOwn = DALDb.ExecuteDataSet(sqlComm);
+                dsDetailSummaryDataOwn = cDatabase.ExecuteDataSet(sqlComm);
                 // OwnDetSum must be index 0 before the delivery table joins as OwnDetSumDel.
                 dsDetailSummaryDataOwn.Tables[0].TableName = "OwnDetSum";
 
@@ -478,10 +478,10 @@ namespace DAL
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND PARTICULAR='DELIVERYSETTING' AND RECORDNO=" + vRecordnumber + "";
                 }
 
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsCombindDataOwn = DALDb.ExecuteDataSet(sqlComm);
+                dsCombindDataOwn = cDatabase.ExecuteDataSet(sqlComm);
 
                 QuerySelect = "";
                 QuerySelect = "SELECT ISNULL(DETAILEDONECOMBIND,0) DETAILEDONECOMBIND,EQDETAILEDDPID,EQDETAILEDCLID,ISNULL(DELIVERYPELARJ,0) DELIVERYPELARJ,";
@@ -535,10 +535,10 @@ namespace DAL
                     }
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND RECORDNO=" + vRecordnumber + "";
                 }
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsEqSumDataCbp = DALDb.ExecuteDataSet(sqlComm);
+                dsEqSumDataCbp = cDatabase.ExecuteDataSet(sqlComm);
                 // The clearer table is named before the delivery table is added, so the Cbp
                 // prefixes line up with the indices used in the final assembly.
                 dsEqSumDataCbp.Tables[0].TableName = "CbpSum";
@@ -570,10 +570,10 @@ namespace DAL
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND PARTICULAR='DELIVERYSETTING' AND RECORDNO=" + vRecordnumber + "";
                 }
 
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsEqDetailDataCbp = DALDb.ExecuteDataSet(sqlComm);
+                dsEqDetailDataCbp = cDatabase.ExecuteDataSet(sqlComm);
 
                 QuerySelect = "";
                 QuerySelect = "SELECT ISNULL(DETAILEDONECOMBIND,0) DETAILEDONECOMBIND,EQDETAILEDDPID,EQDETAILEDCLID,ISNULL(DELIVERYPELARJ,0) DELIVERYPELARJ,";
@@ -626,10 +626,10 @@ namespace DAL
                     }
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND RECORDNO=" + vRecordnumber + "";
                 }
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsDetailSummaryDataCbp = DALDb.ExecuteDataSet(sqlComm);
+                dsDetailSummaryDataCbp = cDatabase.ExecuteDataSet(sqlComm);
                 // CbpDetSum is index 0; the delivery table follows as CbpDetSumDel.
                 dsDetailSummaryDataCbp.Tables[0].TableName = "CbpDetSum";
 
@@ -658,10 +658,10 @@ namespace DAL
                     else QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + " AND PARTICULAR='DELIVERYSETTING' AND RECORDNO=" + vRecordnumber + "";
                 }
 
-                sqlComm = DALDb.GetSqlStringCommand(QuerySelect);
+                sqlComm = cDatabase.GetSqlStringCommand(QuerySelect);
                 DBHelper.AddCursor(ref sqlComm, "Cur0");
                 DBHelper.AddCursor(ref sqlComm, "Cur1");
-                dsCombindDataCbp = DALDb.ExecuteDataSet(sqlComm);
+                dsCombindDataCbp = cDatabase.ExecuteDataSet(sqlComm);
 
                 QuerySelect = "";
                 QuerySelect = "SELECT ISNULL(DETAILEDONECOMBIND,0) DETAILEDONECOMBIND,EQDETAILEDDPID,EQDETAILEDCLID,ISNULL(DELIVERYPELARJ,0) DELIVERYPELARJ,";

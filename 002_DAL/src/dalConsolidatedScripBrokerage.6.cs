@@ -61,8 +61,8 @@ namespace DAL
                 lcQry += " " + tcSubString + " ";
 
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip";
@@ -132,10 +132,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip2";
@@ -185,10 +185,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip3";
@@ -250,10 +250,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip4";
@@ -315,10 +315,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip5";
@@ -380,10 +380,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip6";
@@ -437,10 +437,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip7";
@@ -508,10 +508,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip8";
@@ -563,10 +563,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip9";
@@ -618,10 +618,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip10";
@@ -673,10 +673,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip11";
@@ -728,10 +728,10 @@ namespace DAL
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, dblayer, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                 {
-                    dtConsolidatedScrip = dblayer.Ld_Datatable(lcQry);
-                    p_Error = dblayer.gcErrormessage;
+                    dtConsolidatedScrip = objldclasslibrary.Ld_Datatable(lcQry);
+                    p_Error = objldclasslibrary.gcErrormessage;
                     if (ErrorHelper.HasError(p_Error))
                         throw new Exception(p_Error);
                     dtConsolidatedScrip.TableName = "ConsolidatedScrip12";
@@ -745,7 +745,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(dblayer);
+                DBConnection.Kill(objldclasslibrary);
             }
         }
     }

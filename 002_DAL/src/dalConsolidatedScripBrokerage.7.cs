@@ -64,21 +64,21 @@ namespace DAL
                             vConsScripParam1.icuseraction = "UPDATE";
 
                         // Parameter names must match those declared by intconsbrok_proc.
-                        dbCmd = con1.GetStoredProcCommand("intconsbrok_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam1.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam1.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam1.icuseraction);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconsbrok_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam1.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam1.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam1.icuseraction);
                         // Only the broker code is trimmed. Name, detail and the other values are
                         // sent exactly as received.
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam1.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam1.icbrokname);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam1.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam1.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam1.icbrokdetail);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam1.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam1.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam1.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam1.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam1.icbrokdetail);
                         // The return count is not checked, so a call that affects no rows still
                         // counts as saved. Each slot executes on its own. If a later slot throws,
                         // nothing here undoes the slots already saved.
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
 
                     }
 
@@ -93,16 +93,16 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam11.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconsbrok_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam11.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam11.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam11.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam11.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam11.icbrokname);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam11.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam11.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam11.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconsbrok_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam11.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam11.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam11.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam11.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam11.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam11.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam11.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam11.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     // From here on every slot goes to the branch procedure. Each still runs the
@@ -117,20 +117,20 @@ namespace DAL
                             vConsScripParam2.icuseraction = "UPDATE";
 
                         // Parameter names must match those declared by intconbrokbranch_proc.
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam2.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam2.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam2.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam2.icbrokcode.Trim()));
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam2.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam2.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam2.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam2.icbrokcode.Trim()));
                         // The branch procedure also needs the device, which is trimmed here. A
                         // null icdevice throws, and the catch turns that into the generic error
                         // message.
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam2.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam2.icbrokname);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam2.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam2.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam2.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam2.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam2.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam2.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam2.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam2.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     // The remaining branch slots repeat the same pattern and run strictly in
@@ -144,17 +144,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam22.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam22.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam22.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam22.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam22.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam22.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam22.icbrokname);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam22.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam22.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam22.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam22.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam22.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam22.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam22.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam22.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam22.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam22.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam22.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam22.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokdetail)))
@@ -166,17 +166,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam3.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam3.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam3.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam3.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam3.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam3.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam3.icbrokname);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam3.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam3.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam3.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam3.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam3.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam3.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam3.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam3.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam3.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam3.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam3.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam3.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokdetail)))
@@ -188,17 +188,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam33.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam33.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam33.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam33.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam33.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam33.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam33.icbrokname);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam33.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam33.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam33.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam33.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam33.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam33.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam33.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam33.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam33.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam33.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam33.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam33.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokdetail)))
@@ -210,17 +210,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam4.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam4.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam4.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam4.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam4.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam4.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam4.icbrokname);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam4.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam4.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam4.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam4.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam4.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam4.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam4.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam4.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam4.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam4.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam4.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam4.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokdetail)))
@@ -232,17 +232,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam44.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam44.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam44.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam44.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam44.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam44.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam44.icbrokname);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam44.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam44.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam44.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam44.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam44.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam44.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam44.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam44.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam44.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam44.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam44.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam44.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokdetail)))
@@ -254,17 +254,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam5.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam5.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam5.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam5.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam5.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam5.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam5.icbrokname);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam5.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam5.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam5.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam5.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam5.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam5.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam5.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam5.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam5.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam5.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam5.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam5.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokdetail)))
@@ -276,17 +276,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam55.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam55.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam55.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam55.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam55.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam55.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam55.icbrokname);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam55.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam55.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam55.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam55.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam55.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam55.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam55.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam55.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam55.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam55.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam55.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam55.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokdetail)))
@@ -298,17 +298,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam6.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam6.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam6.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam6.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam6.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam6.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam6.icbrokname);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam6.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam6.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam6.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam6.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam6.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam6.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam6.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam6.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam6.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam6.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam6.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam6.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokdetail)))
@@ -320,17 +320,17 @@ namespace DAL
                         if (dt1 != null && dt1.Rows.Count == 1 && UserAction == "Add")
                             vConsScripParam66.icuseraction = "UPDATE";
 
-                        dbCmd = con1.GetStoredProcCommand("intconbrokbranch_proc");
-                        con1.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam66.icfirmnumber);
-                        con1.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam66.icfinancialyear);
-                        con1.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam66.icuseraction);
-                        con1.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam66.icbrokcode.Trim()));
-                        con1.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam66.icdevice.Trim()));
-                        con1.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam66.icbrokname);
-                        con1.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam66.icbrokdefault);
-                        con1.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam66.inmintotalbrok);
-                        con1.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam66.icbrokdetail);
-                        int vretsave = con1.ExecuteNonQuery(dbCmd);
+                        dbCmd = cDatabase.GetStoredProcCommand("intconbrokbranch_proc");
+                        cDatabase.AddInParameter(dbCmd, "icfirmnumber", DbType.String, vConsScripParam66.icfirmnumber);
+                        cDatabase.AddInParameter(dbCmd, "icfinancialyear", DbType.String, vConsScripParam66.icfinancialyear);
+                        cDatabase.AddInParameter(dbCmd, "icuseraction", DbType.String, vConsScripParam66.icuseraction);
+                        cDatabase.AddInParameter(dbCmd, "icbrokcode", DbType.String, (vConsScripParam66.icbrokcode.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icdevice", DbType.String, (vConsScripParam66.icdevice.Trim()));
+                        cDatabase.AddInParameter(dbCmd, "icbrokname", DbType.String, vConsScripParam66.icbrokname);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdefault", DbType.String, vConsScripParam66.icbrokdefault);
+                        cDatabase.AddInParameter(dbCmd, "inmintotalbrok", DbType.String, vConsScripParam66.inmintotalbrok);
+                        cDatabase.AddInParameter(dbCmd, "icbrokdetail", DbType.String, vConsScripParam66.icbrokdetail);
+                        int vretsave = cDatabase.ExecuteNonQuery(dbCmd);
                     }
                     // This exact spelling is what is returned on success, so callers comparing
                     // against it must use the same text.

@@ -101,7 +101,7 @@ namespace DAL
                     }
                 }
 
-                dbCmd = dbAdapter.GetSqlStringCommand(lcStrSql);
+                dbCmd = cDatabase.GetSqlStringCommand(lcStrSql);
 
                 lcStrSql = dbq(82,2880536);
 
@@ -110,7 +110,7 @@ namespace DAL
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                vRetValue = dbAdapter.ExecuteDataSet(dbCmd);
+                vRetValue = cDatabase.ExecuteDataSet(dbCmd);
 
                 vRetValue.Tables[0].TableName = dbq(82,2917407);
 
@@ -165,12 +165,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2921479) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                vRetValue_Brok = dbAdapter.ExecuteDataSet(dbCmd);
+                vRetValue_Brok = cDatabase.ExecuteDataSet(dbCmd);
 
                 vRetValue_Brok.Tables[0].TableName = dbq(82,2921602);
 
@@ -226,12 +226,12 @@ namespace DAL
                     }
                 }
 
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                vRetValue_BrokBBC = dbAdapter.ExecuteDataSet(dbCmd);
+                vRetValue_BrokBBC = cDatabase.ExecuteDataSet(dbCmd);
 
                 vRetValue_BrokBBC.Tables[0].TableName = dbq(82,2925028);
 
@@ -290,12 +290,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2921479) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                vRetValue_FExpDuty = dbAdapter.ExecuteDataSet(dbCmd);
+                vRetValue_FExpDuty = cDatabase.ExecuteDataSet(dbCmd);
 
                 vRetValue_FExpDuty.Tables[0].TableName = dbq(82,2925971);
 
@@ -353,12 +353,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2921479) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_FExp = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_FExp = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_FExp.Tables[0].TableName = dbq(82,2926541);
 
@@ -416,12 +416,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2921479) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_FExpAmt = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_FExpAmt = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_FExpAmt.Tables[0].TableName = dbq(82,2927105);
 
@@ -472,12 +472,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2928538) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_ETaxSTTAddTo = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_ETaxSTTAddTo = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_ETaxSTTAddTo.Tables[0].TableName = dbq(82,2928665);
 
@@ -546,12 +546,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2933766) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_ETaxSTTSupTo = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_ETaxSTTSupTo = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_ETaxSTTSupTo.Tables[0].TableName = dbq(82,2933900);
 
@@ -607,12 +607,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2933766) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_ETaxSTTAdd = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_ETaxSTTAdd = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_ETaxSTTAdd.Tables[0].TableName = dbq(82,2938109);
 
@@ -672,12 +672,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2933766) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_ETaxSTTSup = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_ETaxSTTSup = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_ETaxSTTSup.Tables[0].TableName = dbq(82,2938935);
 
@@ -737,12 +737,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2933766) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_ETaxAdd = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_ETaxAdd = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_ETaxAdd.Tables[0].TableName = dbq(82,2939518);
 
@@ -802,12 +802,12 @@ namespace DAL
                         lcSqlQry = lcSqlQry + dbq(82,2933766) + vRecordnumber.ToString() + dbq(82,10546);
                     }
                 }
-                dbCmd = dbAdapter.GetSqlStringCommand(lcSqlQry);
+                dbCmd = cDatabase.GetSqlStringCommand(lcSqlQry);
 
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360888));
                 DBHelper.AddCursor(ref dbCmd, dbq(82,360901));
 
-                VRetValue_ETaxSup = dbAdapter.ExecuteDataSet(dbCmd);
+                VRetValue_ETaxSup = cDatabase.ExecuteDataSet(dbCmd);
 
                 VRetValue_ETaxSup.Tables[0].TableName = dbq(82,2940097);
 

@@ -39,8 +39,8 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -96,9 +96,9 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -135,9 +135,9 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -190,10 +190,10 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -252,10 +252,10 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -308,9 +308,9 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -361,9 +361,9 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -419,9 +419,9 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -463,9 +463,9 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -520,10 +520,10 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -578,9 +578,9 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcMainstring + " ";
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -635,10 +635,10 @@ namespace DAL
                 lsqlQuery = lsqlQuery + " " + tcSubString + " ";
 
 
-                DBConnection.Initconnection(CurrUserObj, cmnDataManager, "");
+                DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                dt = cmnDataManager.Ld_Datatable(lsqlQuery);
-                p_Error = cmnDataManager.gcErrormessage;
+                dt = objldclasslibrary.Ld_Datatable(lsqlQuery);
+                p_Error = objldclasslibrary.gcErrormessage;
 
                 /// ‘Check For Error And Throw
 
@@ -659,7 +659,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cmnDataManager);
+                DBConnection.Kill(objldclasslibrary);
             }
 
         }

@@ -38,7 +38,7 @@ namespace DAL
             string QueryString;
 
             //to avoid multiple entries in log file
-            if (tcBrowExcel != ConstVariable.span)
+            if (tcBrowExcel != CurrUserObj.span)
             {
                 int LogType = 31;
                 string CompleteString = "STRING1 = " + tcBrowExcel + " STRING2 =";
@@ -69,8 +69,8 @@ namespace DAL
                 QueryString += " (SELECT SETTORROWID FROM SETTLEMENTORDER WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' and SETTORROWNUM = '" + RecordNum;
 
             sqlCommand = dDB.GetSqlStringCommand(QueryString);
-            DBHelper.AddCursor(ref sqlCommand, ConstVariable.DataBaseCursor);
-            DBHelper.AddCursor(ref sqlCommand, ConstVariable.exemptjournal);
+            DBHelper.AddCursor(ref sqlCommand, CurrUserObj.DataBaseCursor);
+            DBHelper.AddCursor(ref sqlCommand, CurrUserObj.exemptjournal);
             dtDeris = dDB.ExecuteDataSet(sqlCommand);
             if (sqlCommand != null) sqlCommand.Dispose();
             return dtDeris;
@@ -108,7 +108,7 @@ namespace DAL
 
             QueryString = QueryString + "  ORDER BY Scripname";
             sqlCommand = dDB.GetSqlStringCommand(QueryString);
-            DBHelper.AddCursor(ref sqlCommand, ConstVariable.DataBaseCursor);
+            DBHelper.AddCursor(ref sqlCommand, CurrUserObj.DataBaseCursor);
             DeriSea = dDB.ExecuteDataSet(sqlCommand);
             if (sqlCommand != null) sqlCommand.Dispose();
             return DeriSea;
@@ -139,7 +139,7 @@ namespace DAL
             {
                 scripbookactivation.scripbookactive scripBook = new scripbookactivation.scripbookactive();
                 outcurtable = scripBook.getScripexbooktype(tcScripCode, 0, objclass);
-                outcurtable.TableName = ConstVariable.Table;
+                outcurtable.TableName = CurrUserObj.Table;
                 scripBook.Dispose();
                 scripBook = null;
 
@@ -165,7 +165,7 @@ namespace DAL
                                  FROM DERSCRIP,SCRIPCLIENT,CLIENT1,SETTLEMENTORDER WHERE DERSCRIP.SCRIPCODE = SCRIPCLIENT.SCRIPCODE AND SCRIPCLIENT.CLICODE = CLIENT1.CLICODE AND
                                  CLIENT1.SETTORSTLMNT = SETTLEMENTORDER.SETTORROWID AND Firmnumber = '" + CurrUserObj.FirmNumber + @"' AND DERSCRIP.SCRIPCODE = '" + ("" + comp.CODE).Replace("'", "''") + "'";
                 sqlCommand = dDB.GetSqlStringCommand(QueryString);
-                DBHelper.AddCursor(ref sqlCommand, ConstVariable.exemptjournal);
+                DBHelper.AddCursor(ref sqlCommand, CurrUserObj.exemptjournal);
                 dtExgLod = dDB.ExecuteDataSet(sqlCommand);
             }
             finally
@@ -184,7 +184,7 @@ namespace DAL
             {
                 QueryString = @"SELECT max(scripcode)+1 scripcode FROM DERSCRIP order by scripcode desc";
                 sqlCommand = dDB.GetSqlStringCommand(QueryString);
-                DBHelper.AddCursor(ref sqlCommand, ConstVariable.exemptjournal);
+                DBHelper.AddCursor(ref sqlCommand, CurrUserObj.exemptjournal);
                 dt = dDB.ExecuteDataSet(sqlCommand);
             }
             finally
@@ -240,31 +240,31 @@ namespace DAL
             DataSet lc_cursor3 = new DataSet();
             try
             {
-                if (icBloombergcode == "" || icBloombergcode == null) icBloombergcode = ConstVariable.span;
-                if (icCusipcode == "" || icCusipcode == null) icCusipcode = ConstVariable.span;
-                if (icSeedolcode == "" || icSeedolcode == null) icSeedolcode = ConstVariable.span;
-                if (icReuterscode == "" || icReuterscode == null) icReuterscode = ConstVariable.span;
+                if (icBloombergcode == "" || icBloombergcode == null) icBloombergcode = CurrUserObj.span;
+                if (icCusipcode == "" || icCusipcode == null) icCusipcode = CurrUserObj.span;
+                if (icSeedolcode == "" || icSeedolcode == null) icSeedolcode = CurrUserObj.span;
+                if (icReuterscode == "" || icReuterscode == null) icReuterscode = CurrUserObj.span;
 
                 string lcoption = UserAction.Substring(0, 1);
                 string bookfik = CurrUserObj.FinancialYear;
-                if (UserAction == ConstVariable.ActionDelete)
+                if (UserAction == CurrUserObj.ActionDelete)
                 {
                     string QueryStrings = "select * from compbooktypsc where scripcode='" + icscripcode + "'";
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("DerivativeGrid", QueryStrings, 31, "", "", "", 0, true, 1);
                 }
-                else if (UserAction == ConstVariable.ActionAdd)
+                else if (UserAction == CurrUserObj.ActionAdd)
                 {
                     string QueryStrings = "select * from compbooktypsc where scripcode='" + icscripcode + "' and internalcode is null";
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("DerivativeGrid", QueryStrings, 31, "", "", "", 0, true, 1);
                 }
-                else if (UserAction == ConstVariable.ActionEdit)
+                else if (UserAction == CurrUserObj.ActionEdit)
                 {
                     string QueryStrings = "select * from compbooktypsc where scripcode='" + icscripcode + "' and internalcode = '' or internalcode is null";
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("DerivativeGrid", QueryStrings, 31, "", "", "", 0, true, 1);
                 }
 
                 // for firmwise book insert
-                if (UserAction.Equals(ConstVariable.ActionDelete) && dt != null)
+                if (UserAction.Equals(CurrUserObj.ActionDelete) && dt != null)
                 {
 
 
@@ -277,7 +277,7 @@ namespace DAL
                     }
                     XmlFileWriter.ListToXml(obj, vFileName);
                 }
-                if (UserAction.Equals(ConstVariable.ActionAdd) && !string.IsNullOrWhiteSpace(vFileName))
+                if (UserAction.Equals(CurrUserObj.ActionAdd) && !string.IsNullOrWhiteSpace(vFileName))
                 {
                     foreach (var item in obj)
                     {
@@ -289,55 +289,55 @@ namespace DAL
                     XmlFileWriter.ListToXml(obj, vFileName);
                 }
 
-                sqlCommand = dDB.GetStoredProcCommand(ConstVariable.BillContractAddSP);
-                dDB.AddInParameter(sqlCommand, ConstVariable.FirmNumber, DbType.String, CurrUserObj.FirmNumber);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Option, DbType.String, lcoption);
-                if (UserAction == ConstVariable.ActionDelete)
-                    dDB.AddInParameter(sqlCommand, ConstVariable.Internalcode, DbType.String, "WFIRM" + dt.Rows[0]["Keycode"]?.ToString());
-                else if (UserAction == ConstVariable.ActionAdd || UserAction == ConstVariable.ActionEdit)
-                    dDB.AddInParameter(sqlCommand, ConstVariable.Internalcode, DbType.String, icinternalcode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.scripname, DbType.String, icscripname);
-                dDB.AddInParameter(sqlCommand, ConstVariable.scripcode, DbType.String, icscripcode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.NetSaudaPurchaseValue, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.NetSaudaSellValue, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.OpBalValue, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.ClBalValue, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Purssaleamt, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Purssaleamtsl, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Purssaleamtcd, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Demat, DbType.String, string.IsNullOrEmpty(icdemat) ? "E" : icdemat);
-                dDB.AddInParameter(sqlCommand, ConstVariable.CUSTODIANCODE, DbType.String, ConstVariable.span);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Instrutype, DbType.String, string.IsNullOrEmpty(icinstrutype) ? ConstVariable.span : icinstrutype);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Subinstrutype, DbType.String, ConstVariable.spaceLiteral);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Multiplier, DbType.Int32, inmultiplier);
-                dDB.AddInParameter(sqlCommand, ConstVariable.scripexpirydate, DbType.DateTime, idexpirydate.Date);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Infoperiod, DbType.Int32, infoperiod);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Cashsearchcode, DbType.String, string.IsNullOrEmpty(iccashsearchcode) ? ConstVariable.span : iccashsearchcode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Phyexpirydate, DbType.Int32, 0);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Baseunit, DbType.Int32, inbaseunit == 0 ? 1 : inbaseunit);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Unitofmeasurement, DbType.String, string.IsNullOrEmpty(icunitofmeasurement) ? "CONT" : icunitofmeasurement);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Unitoftrading, DbType.String, string.IsNullOrEmpty(icunitoftrading) ? "CONT" : icunitoftrading);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Tradeablelot, DbType.Int64, intradeablelot == 0 ? 1 : intradeablelot);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Pricenumerator, DbType.Double, inpricenumerator == 0 ? 1 : inpricenumerator);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Pricedenominator, DbType.Double, inpricedenominator == 0 ? 1 : inpricedenominator);
-                dDB.AddInParameter(sqlCommand, ConstVariable.GENERALNUMERATOR, DbType.Double, inGeneralnumerator == 0 ? 1 : inGeneralnumerator);
-                dDB.AddInParameter(sqlCommand, ConstVariable.GENERALDENOMINATOR, DbType.Double, inGeneraldenominator == 0 ? 1 : inGeneraldenominator);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Bloombergcode, DbType.String, string.IsNullOrEmpty(icBloombergcode) ? ConstVariable.span : icBloombergcode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Cusipcode, DbType.String, string.IsNullOrEmpty(icCusipcode) ? ConstVariable.span : icCusipcode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Seedolcode, DbType.String, string.IsNullOrEmpty(icSeedolcode) ? ConstVariable.span : icSeedolcode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Reuterscode, DbType.String, string.IsNullOrEmpty(icReuterscode) ? ConstVariable.span : icReuterscode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.CommodityT2T, DbType.Int32, inCommodityT2T);
-                dDB.AddInParameter(sqlCommand, ConstVariable.Exchstockdetail, DbType.String, icExchstockdetail);
-                dDB.AddInParameter(sqlCommand, ConstVariable.ExcludeSTT, DbType.String, string.IsNullOrEmpty(icExcludeSTT) ? ConstVariable.spaceLiteral : icExcludeSTT);
-                dDB.AddInParameter(sqlCommand, ConstVariable.RMSFEE, DbType.Int32, inRmsFee);
-                dDB.AddInParameter(sqlCommand, ConstVariable.AgriCommodity, DbType.Int32, inagricommodity);
-                dDB.AddInParameter(sqlCommand, ConstVariable.NowCommodityGrp, DbType.String, string.IsNullOrEmpty(icnowcommoditygroup) ? ConstVariable.span : icnowcommoditygroup);
-                dDB.AddInParameter(sqlCommand, ConstVariable.BookFik, DbType.String, bookfik);
-                dDB.AddInParameter(sqlCommand, ConstVariable.physical, DbType.Int32, inphysical);
-                dDB.AddInParameter(sqlCommand, ConstVariable.shortscripname, DbType.String, icshortscripname);
-                dDB.AddInParameter(sqlCommand, ConstVariable.exchangetoken, DbType.String, icexchangetoken);
-                dDB.AddInParameter(sqlCommand, ConstVariable.clearingcode, DbType.String, icclearingcode);
-                dDB.AddInParameter(sqlCommand, ConstVariable.BSEFTRADINGCODE, DbType.String, icbseftradingcode);
+                sqlCommand = dDB.GetStoredProcCommand(CurrUserObj.BillContractAddSP);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.FirmNumber, DbType.String, CurrUserObj.FirmNumber);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Option, DbType.String, lcoption);
+                if (UserAction == CurrUserObj.ActionDelete)
+                    dDB.AddInParameter(sqlCommand, CurrUserObj.Internalcode, DbType.String, "WFIRM" + dt.Rows[0]["Keycode"]?.ToString());
+                else if (UserAction == CurrUserObj.ActionAdd || UserAction == CurrUserObj.ActionEdit)
+                    dDB.AddInParameter(sqlCommand, CurrUserObj.Internalcode, DbType.String, icinternalcode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.scripname, DbType.String, icscripname);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.scripcode, DbType.String, icscripcode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.NetSaudaPurchaseValue, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.NetSaudaSellValue, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.OpBalValue, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.ClBalValue, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Purssaleamt, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Purssaleamtsl, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Purssaleamtcd, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Demat, DbType.String, string.IsNullOrEmpty(icdemat) ? "E" : icdemat);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.CUSTODIANCODE, DbType.String, CurrUserObj.span);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Instrutype, DbType.String, string.IsNullOrEmpty(icinstrutype) ? CurrUserObj.span : icinstrutype);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Subinstrutype, DbType.String, CurrUserObj.spaceLiteral);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Multiplier, DbType.Int32, inmultiplier);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.scripexpirydate, DbType.DateTime, idexpirydate.Date);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Infoperiod, DbType.Int32, infoperiod);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Cashsearchcode, DbType.String, string.IsNullOrEmpty(iccashsearchcode) ? CurrUserObj.span : iccashsearchcode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Phyexpirydate, DbType.Int32, 0);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Baseunit, DbType.Int32, inbaseunit == 0 ? 1 : inbaseunit);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Unitofmeasurement, DbType.String, string.IsNullOrEmpty(icunitofmeasurement) ? "CONT" : icunitofmeasurement);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Unitoftrading, DbType.String, string.IsNullOrEmpty(icunitoftrading) ? "CONT" : icunitoftrading);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Tradeablelot, DbType.Int64, intradeablelot == 0 ? 1 : intradeablelot);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Pricenumerator, DbType.Double, inpricenumerator == 0 ? 1 : inpricenumerator);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Pricedenominator, DbType.Double, inpricedenominator == 0 ? 1 : inpricedenominator);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.GENERALNUMERATOR, DbType.Double, inGeneralnumerator == 0 ? 1 : inGeneralnumerator);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.GENERALDENOMINATOR, DbType.Double, inGeneraldenominator == 0 ? 1 : inGeneraldenominator);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Bloombergcode, DbType.String, string.IsNullOrEmpty(icBloombergcode) ? CurrUserObj.span : icBloombergcode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Cusipcode, DbType.String, string.IsNullOrEmpty(icCusipcode) ? CurrUserObj.span : icCusipcode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Seedolcode, DbType.String, string.IsNullOrEmpty(icSeedolcode) ? CurrUserObj.span : icSeedolcode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Reuterscode, DbType.String, string.IsNullOrEmpty(icReuterscode) ? CurrUserObj.span : icReuterscode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.CommodityT2T, DbType.Int32, inCommodityT2T);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.Exchstockdetail, DbType.String, icExchstockdetail);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.ExcludeSTT, DbType.String, string.IsNullOrEmpty(icExcludeSTT) ? CurrUserObj.spaceLiteral : icExcludeSTT);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.RMSFEE, DbType.Int32, inRmsFee);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.AgriCommodity, DbType.Int32, inagricommodity);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.NowCommodityGrp, DbType.String, string.IsNullOrEmpty(icnowcommoditygroup) ? CurrUserObj.span : icnowcommoditygroup);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.BookFik, DbType.String, bookfik);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.physical, DbType.Int32, inphysical);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.shortscripname, DbType.String, icshortscripname);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.exchangetoken, DbType.String, icexchangetoken);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.clearingcode, DbType.String, icclearingcode);
+                dDB.AddInParameter(sqlCommand, CurrUserObj.BSEFTRADINGCODE, DbType.String, icbseftradingcode);
                 int i = dDB.ExecuteNonQuery(sqlCommand);
                 if (!string.IsNullOrWhiteSpace(vFileName)) lcRetval = new dalCompBookTyp(CurrUserObj).Scripexbooktypeadd(icscripcode, bllBase.getDownloadPath() + vFileName + "");
             }
@@ -366,7 +366,7 @@ namespace DAL
                                  CLIENT1.SETTORSTLMNT = SETTLEMENTORDER.SETTORROWID AND Firmnumber = '" + CurrUserObj.FirmNumber + "' AND DERSCRIP.SCRIPCODE = :SCRIPCODE";
             sqlCommand = dDB.GetSqlStringCommand(QueryString);
             dDB.AddInParameter(sqlCommand, "SCRIPCODE", DbType.String, lcMainString);
-            DBHelper.AddCursor(ref sqlCommand, ConstVariable.DataBaseCursor);
+            DBHelper.AddCursor(ref sqlCommand, CurrUserObj.DataBaseCursor);
             DetailsNSEBSEFONLY = dDB.ExecuteDataSet(sqlCommand);
             if (sqlCommand != null) sqlCommand.Dispose();
             return DetailsNSEBSEFONLY;
@@ -407,7 +407,7 @@ namespace DAL
 
                 lcQryString = lcQryString + " ORDER BY scripname";
                 sqlCommand = dDB.GetSqlStringCommand(lcQryString);
-                DBHelper.AddCursor(ref sqlCommand, ConstVariable.DataBaseCursor);
+                DBHelper.AddCursor(ref sqlCommand, CurrUserObj.DataBaseCursor);
                 outputtable = dDB.ExecuteDataSet(sqlCommand);
             }
             finally
@@ -432,7 +432,7 @@ namespace DAL
                                  CLIENT1.SETTORSTLMNT = SETTLEMENTORDER.SETTORROWID AND Firmnumber = '" + CurrUserObj.FirmNumber + "' AND " + str;
                 str = string.Empty;
                 sqlCommand = dDB.GetSqlStringCommand(QueryString);
-                DBHelper.AddCursor(ref sqlCommand, ConstVariable.DataBaseCursor);
+                DBHelper.AddCursor(ref sqlCommand, CurrUserObj.DataBaseCursor);
                 Derivatedetailprint = dDB.ExecuteDataSet(sqlCommand);
             }
             finally

@@ -13,7 +13,7 @@ namespace DAL
         /// Runs one vendor export chosen by COPTION and returns its rows; cOutDealerFile and
         /// tblExportFile are filled only by the branches that pass them on, otherwise they stay
         /// empty. Throws when the export reports an error or returns no rows, and the connection
-        /// held by myComm is always killed on exit.
+        /// held by oLdCommon is always killed on exit.
         /// </summary>
         public DataTable GetDealerclmapping(ClientDealerMappingParamSC mMappingParamSC, out string cOutDealerFile, out DataTable tblExportFile)
         {
@@ -33,10 +33,10 @@ namespace DAL
                     #region Nowprideren ELTALIO Export
                     nowprideren.now_prideren_ctclexport mBll = new nowprideren.now_prideren_ctclexport();
                     // PRIDERENFILE and cProductClassification are passed only on this path.
-                    tblRecord = mBll.Financialposition(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CCLIENTFILTER, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.PRIDERENFILE, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, mMappingParamSC.cProductClassification, true, mMappingParamSC.tnIgnoreprovider);
-                    // Each branch copies the error text from myComm right after its export
+                    tblRecord = mBll.Financialposition(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CCLIENTFILTER, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.PRIDERENFILE, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, mMappingParamSC.cProductClassification, true, mMappingParamSC.tnIgnoreprovider);
+                    // Each branch copies the error text from oLdCommon right after its export
                     // returns, before the exporter is disposed.
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBll.Dispose();
                     mBll = null;
                     #endregion Nowprideren ELTALIO Export
@@ -107,8 +107,8 @@ namespace DAL
                         brilarix.brilarix mBlNEW = new brilarix.brilarix();
                         // Only this export fills tblExportFile; cOutDealerFile is not passed and
                         // stays empty for this option.
-                        tblRecord = mBlNEW.Financialposition(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnLoginfirm, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, MaxAboveage, mMappingParamSC.SystemDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnHaircut, MAXtnMktinactive, mMappingParamSC.tnOnlyledgerbalance, mMappingParamSC.tdPoadate, mMappingParamSC.tnAboveage, mMappingParamSC.tnIncludenonpoastock, mMappingParamSC.tnIgnorecusaaccount, mMappingParamSC.tnTransfermodeclearance, mMappingParamSC.tnSegmentwisefile, out tblExportFile, mMappingParamSC.nClientCustId, mMappingParamSC.tnInclMarginAC, mMappingParamSC.tnInclOSSales, mMappingParamSC.tnAdjustMTFPos, mMappingParamSC.tnNRIproductwise, mMappingParamSC.tnIgnoreSuffix, mMappingParamSC.tnProductseperatefile);
-                        cErrorMessage = myComm.gcErrormessage;
+                        tblRecord = mBlNEW.Financialposition(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnLoginfirm, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, MaxAboveage, mMappingParamSC.SystemDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnHaircut, MAXtnMktinactive, mMappingParamSC.tnOnlyledgerbalance, mMappingParamSC.tdPoadate, mMappingParamSC.tnAboveage, mMappingParamSC.tnIncludenonpoastock, mMappingParamSC.tnIgnorecusaaccount, mMappingParamSC.tnTransfermodeclearance, mMappingParamSC.tnSegmentwisefile, out tblExportFile, mMappingParamSC.nClientCustId, mMappingParamSC.tnInclMarginAC, mMappingParamSC.tnInclOSSales, mMappingParamSC.tnAdjustMTFPos, mMappingParamSC.tnNRIproductwise, mMappingParamSC.tnIgnoreSuffix, mMappingParamSC.tnProductseperatefile);
+                        cErrorMessage = oLdCommon.gcErrormessage;
                         mBlNEW.Dispose();
                         mBlNEW = null;
 
@@ -119,8 +119,8 @@ namespace DAL
                         melnorio.moneyctclexport mBl = new melnorio.moneyctclexport();
                         // This call passes nSebiProduct unchanged, without the empty-string rule
                         // used for MaxAboveage in the other option.
-                        tblRecord = mBl.Financialposition(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnLoginfirm, mMappingParamSC.tnHaircut, 0, mMappingParamSC.tnIncludeearlycredit);
-                        cErrorMessage = myComm.gcErrormessage;
+                        tblRecord = mBl.Financialposition(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnLoginfirm, mMappingParamSC.tnHaircut, 0, mMappingParamSC.tnIncludeearlycredit);
+                        cErrorMessage = oLdCommon.gcErrormessage;
                         mBl.Dispose();
                         mBl = null;
                     }
@@ -131,8 +131,8 @@ namespace DAL
                     #region spapiexport
                     // Unlike most branches, this one records no option history.
                     brilarix.brilarix mBl = new brilarix.brilarix();
-                    tblRecord = mBl.Clientexchangeenabled(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER, out cOutDealerFile, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.tnTimeselection, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.tnOnlymodified, mMappingParamSC.tnProductwisefile, mMappingParamSC.tnIgnoreSuffix);
-                    cErrorMessage = myComm.gcErrormessage;
+                    tblRecord = mBl.Clientexchangeenabled(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, mMappingParamSC.CVERSIONNUMBER, out cOutDealerFile, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.tnTimeselection, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.tnOnlymodified, mMappingParamSC.tnProductwisefile, mMappingParamSC.tnIgnoreSuffix);
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBl.Dispose();
                     mBl = null;
                     #endregion spapiexport
@@ -146,8 +146,8 @@ namespace DAL
                     boltonweb.boltfreectcl mBol = new boltonweb.boltfreectcl();
                     // Adds the POA, age and ledger-plus-pledge options that the other
                     // financial-position exports do not take.
-                    tblRecord = mBol.Financialposition(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnLoginfirm, mMappingParamSC.tnHaircut, 0, mMappingParamSC.tnOnlyledgerbalance, mMappingParamSC.tdPoadate, mMappingParamSC.tnAboveage, mMappingParamSC.tnIncludenonpoastock, mMappingParamSC.tnIgnorecusaaccount, mMappingParamSC.tnLedgerpluspledgeplusearly);
-                    cErrorMessage = myComm.gcErrormessage;
+                    tblRecord = mBol.Financialposition(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnLoginfirm, mMappingParamSC.tnHaircut, 0, mMappingParamSC.tnOnlyledgerbalance, mMappingParamSC.tdPoadate, mMappingParamSC.tnAboveage, mMappingParamSC.tnIncludenonpoastock, mMappingParamSC.tnIgnorecusaaccount, mMappingParamSC.tnLedgerpluspledgeplusearly);
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol.Dispose();
                     mBol = null;
                     #endregion bolton Master Export
@@ -158,8 +158,8 @@ namespace DAL
                     mDalCS.OptionHistory("STR_10549", "STR_2108382", 2580, "STR_13356", "", "", 0, true, 1);
                     #region intellect Export
                     Intellect.Intellectfilexport mBol1 = new Intellect.Intellectfilexport();
-                    tblRecord = mBol1.Financialposition(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnLoginfirm, mMappingParamSC.tnHaircut, 0);
-                    cErrorMessage = myComm.gcErrormessage;
+                    tblRecord = mBol1.Financialposition(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.dTransactionDate, mMappingParamSC.tnExcludeSuspendedscrip, mMappingParamSC.tnLoginfirm, mMappingParamSC.tnHaircut, 0);
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol1.Dispose();
                     mBol1 = null;
                     #endregion intellect Master Export
@@ -170,8 +170,8 @@ namespace DAL
                     mDalCS.OptionHistory("STR_10549", "STR_2108563", 1751, "STR_13356", "", "", 0, true, 1);
                     #region DTCCEltalio
                     nowprideren.now_prideren_ctclexport mBol2 = new nowprideren.now_prideren_ctclexport();
-                    tblRecord = mBol2.Financialposition(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider);
-                    cErrorMessage = myComm.gcErrormessage;
+                    tblRecord = mBol2.Financialposition(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true, mMappingParamSC.nExportClearBalance, mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true, mMappingParamSC.tnIgnoreprovider);
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol2.Dispose();
                     mBol2 = null;
                     #endregion DTCCEltalio
@@ -185,11 +185,11 @@ namespace DAL
 
                     #region Symphony
                     symphony.symphony mBol3 = new symphony.symphony();
-                    tblRecord = mBol3.Financialposition(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                    tblRecord = mBol3.Financialposition(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                    mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, mMappingParamSC.nExportClearBalance,
                    mMappingParamSC.DENDDATE, mMappingParamSC.cExchange, mMappingParamSC.nSebiProductFlag, Convert.ToString(mMappingParamSC.nSebiProduct), true,
                    mMappingParamSC.tnIgnoreprovider);
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol3.Dispose();
                     mBol3 = null;
                     #endregion Symphony
@@ -202,10 +202,10 @@ namespace DAL
                     #region NowpriderenHolding
                     nowprideren.now_prideren_ctclexport mBol4 = new nowprideren.now_prideren_ctclexport();
                     // Holdings export; it is the only branch that uses NCODEFILTER.
-                    tblRecord = mBol4.InvBoholding(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                    tblRecord = mBol4.InvBoholding(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                       mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true,
                       mMappingParamSC.DENDDATE, mMappingParamSC.NCODEFILTER, mMappingParamSC.tnIgnoreprovider);
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol4.Dispose();
                     mBol4 = null;
                     #endregion NowpriderenHolding
@@ -217,10 +217,10 @@ namespace DAL
 
                     #region NOWOMNESCommodityFinance
                     nowprideren.now_prideren_ctclexport mBol5 = new nowprideren.now_prideren_ctclexport();
-                    tblRecord = mBol5.CommodityFinance(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
+                    tblRecord = mBol5.CommodityFinance(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE,
                    mMappingParamSC.NACTIVECLIENT, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true,
                    mMappingParamSC.tnIgnoreprovider);
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol5.Dispose();
                     mBol5 = null;
                     #endregion NOWOMNESCommodityFinance
@@ -231,10 +231,10 @@ namespace DAL
                     nowprideren.now_prideren_ctclexport mBol6 = new nowprideren.now_prideren_ctclexport();
                     // The last argument picks the report mode: STR_2109136 passes 1, STR_2109163
                     // passes 2.
-                    tblRecord = mBol6.RMSlimitscombinedlimits(mMappingParamSC.CFILEPATH, myComm, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true,
+                    tblRecord = mBol6.RMSlimitscombinedlimits(mMappingParamSC.CFILEPATH, oLdCommon, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true,
                       mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.NBRANCHID, mMappingParamSC.NUSERDEFINED8,
                       mMappingParamSC.COPTION == "STR_2109136" ? 1 : 2);
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol6.Dispose();
                     mBol6 = null;
                     #endregion Nowomnçesys Margin Report
@@ -245,9 +245,9 @@ namespace DAL
                     nowprideren.now_prideren_ctclexport mBol7 = new nowprideren.now_prideren_ctclexport();
                     // Inside this branch COPTION is always STR_2109226, so the last argument is
                     // always 1.
-                    tblRecord = mBol7.Investorbranchchange(mMappingParamSC.CFILEPATH, myComm, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true,
+                    tblRecord = mBol7.Investorbranchchange(mMappingParamSC.CFILEPATH, oLdCommon, mMappingParamSC.CFIRMFILTER, out cOutDealerFile, mMappingParamSC.CVERSIONNUMBER, true,
                       mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE, mMappingParamSC.DENDDATE, mMappingParamSC.COPTION == "STR_2109226" ? 1 : 0);
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol7.Dispose();
                     mBol7 = null;
                     #endregion NowpriderenInvestorBranch
@@ -261,10 +261,10 @@ namespace DAL
                     mDalCS.OptionHistory("STR_10549", "STR_2109323", 3005, "STR_13356", "", "", 0, true, 1);
                     // The exporter is created before the history entry is written, unlike the
                     // other branches, where the history entry is written first.
-                    tblRecord = mDealerBol.Dealerclmapping(myComm, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE,
+                    tblRecord = mDealerBol.Dealerclmapping(oLdCommon, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE,
                         mMappingParamSC.DENDDATE, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.NENTIREDEALER, mMappingParamSC.CVERSIONNUMBER, out cOutDealerFile, mMappingParamSC.tnIgnoreprovider
                         );
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mDealerBol.Dispose();
                     mDealerBol = null;
 
@@ -286,25 +286,25 @@ namespace DAL
                     // nClientCategory 1) or STR_2109648; STR_2109621 with any other category falls
                     // through to Dealerclmapping.
                     if (mMappingParamSC.COPTION == "STR_2109621" && mMappingParamSC.nClientCategory.Equals(1) || mMappingParamSC.COPTION == "STR_2109648")
-                        tblRecord = mBol2.ClientDealermapping(myComm, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE,
+                        tblRecord = mBol2.ClientDealermapping(oLdCommon, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE,
                             mMappingParamSC.DENDDATE, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.NENTIREDEALER, mMappingParamSC.CVERSIONNUMBER, out cOutDealerFile, bIsDealerPanExport, mMappingParamSC.tnIgnoreprovider,
                             mMappingParamSC.NDEALERUSERID, mMappingParamSC.NMODIFIEDDATA, mMappingParamSC.tnDealerexchangeselection, mMappingParamSC.tnMapClientstoHo, mMappingParamSC.tnUserDealerfrontcode
                             );
                     else
-                        tblRecord = mBol2.Dealerclmapping(myComm, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE,
+                        tblRecord = mBol2.Dealerclmapping(oLdCommon, mMappingParamSC.CFILEPATH, mMappingParamSC.NENTIREFIRM, mMappingParamSC.CFIRMFILTER, mMappingParamSC.NENTIREDATE, mMappingParamSC.DSTARTDATE,
                        mMappingParamSC.DENDDATE, mMappingParamSC.NENTIRECLIENT, mMappingParamSC.CSTARTDEALERCODE, mMappingParamSC.NACTIVECLIENT, mMappingParamSC.NENTIREDEALER, mMappingParamSC.CVERSIONNUMBER, out cOutDealerFile, bIsDealerPanExport, mMappingParamSC.tnIgnoreprovider, mMappingParamSC.tnUserDealerfrontcode
                        );
 
-                    cErrorMessage = myComm.gcErrormessage;
+                    cErrorMessage = oLdCommon.gcErrormessage;
                     mBol2.Dispose();
                     mBol2 = null;
                     #endregion DTCCEltalio
                 }
 
-                // myComm is read again after the export branch ran, so an error set on it late
+                // oLdCommon is read again after the export branch ran, so an error set on it late
                 // still overrides whatever the branch copied into cErrorMessage.
-                if (myComm != null && !string.IsNullOrWhiteSpace(myComm.gcErrormessage))
-                    cErrorMessage = myComm.gcErrormessage;
+                if (oLdCommon != null && !string.IsNullOrWhiteSpace(oLdCommon.gcErrormessage))
+                    cErrorMessage = oLdCommon.gcErrormessage;
 
                 // The error check comes before the empty-result check, so a failed export reports
                 // its own message rather than "No Record Found....".
@@ -329,10 +329,10 @@ namespace DAL
 
             finally
             {
-                // Runs on success and on failure, so myComm must not be used after this method
+                // Runs on success and on failure, so oLdCommon must not be used after this method
                 // returns; each call gets its connection closed here whether or not the export
                 // threw.
-                DBConnection.Kill(myComm);
+                DBConnection.Kill(oLdCommon);
             }
         }
     }

@@ -34,7 +34,7 @@ namespace DAL
             {
 
                 string errStr = String.Empty;
-                string strFirmNumber = CurrentInfo.FirmNumber;
+                string strFirmNumber = CurrUserObj.FirmNumber;
 
                 // An option name that matches no case leaves dt as an empty table, not null, and
                 // still reaches the error check.

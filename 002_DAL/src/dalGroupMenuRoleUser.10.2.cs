@@ -25,8 +25,8 @@ namespace DAL
             OracleTransaction tran = null;
 
 
-            tran = ldCls.gcConn.BeginTransaction();
-            OracleCommand com = ldCls.gcConn.CreateCommand();
+            tran = objclass.gcConn.BeginTransaction();
+            OracleCommand com = objclass.gcConn.CreateCommand();
             com.CommandType = CommandType.Text;
             com.Transaction = tran;
             com.BindByName = true;
@@ -112,7 +112,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldCls);
+                DBConnection.Kill(objclass);
             }
             return str;
 
@@ -133,8 +133,8 @@ namespace DAL
             OracleTransaction tran = null;
 
 
-            tran = ldCls.gcConn.BeginTransaction();
-            OracleCommand com = ldCls.gcConn.CreateCommand();
+            tran = objclass.gcConn.BeginTransaction();
+            OracleCommand com = objclass.gcConn.CreateCommand();
             com.CommandType = CommandType.Text;
             com.Transaction = tran;
             com.BindByName = true;
@@ -249,7 +249,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldCls);
+                DBConnection.Kill(objclass);
             }
             return str;
 
@@ -373,7 +373,7 @@ namespace DAL
             finally
             {
                 writeProgresFile("dalGroupMenuRoleUser-Fin");
-                DBConnection.Kill(ldCls);
+                DBConnection.Kill(objclass);
                 writeProgresFile("dalGroupMenuRoleUser-Fin-1");
             }
 

@@ -16,20 +16,20 @@ namespace DAL
         public string GetUserLoginDetails()
         {
             string strReturn = null;
-            c4a0177da92d6da3df93c3550f5ceb15f = DAL.DBHelper.GetDatabase(CurrUserObj);
+            DataBaseObj = DAL.DBHelper.GetDatabase(CurrUserObj);
             DbCommand cmd = null;
             try
             {
-                cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand(Ldcommon.StoreProcedureNames.proc_CheckSecurityLevel.ToUpper());
+                cmd = DataBaseObj.GetStoredProcCommand(Ldcommon.StoreProcedureNames.proc_CheckSecurityLevel.ToUpper());
                 // The output value is read back under this same upper-cased name, so both uses
                 // must stay in step. It holds at most 200 characters.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddOutParameter(cmd, Ldcommon.Constants.strReturn.ToUpper(), DbType.String, 200);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, Ldcommon.Constants.s_User_Name.ToUpper(), DbType.String, this.CurrUserObj.UserName);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, Ldcommon.Constants.s_FirmName.ToUpper(), DbType.String, this.CurrUserObj.FirmNumber);
+                DataBaseObj.AddOutParameter(cmd, Ldcommon.Constants.strReturn.ToUpper(), DbType.String, 200);
+                DataBaseObj.AddInParameter(cmd, Ldcommon.Constants.s_User_Name.ToUpper(), DbType.String, this.CurrUserObj.UserName);
+                DataBaseObj.AddInParameter(cmd, Ldcommon.Constants.s_FirmName.ToUpper(), DbType.String, this.CurrUserObj.FirmNumber);
 
-                c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                DataBaseObj.ExecuteNonQuery(cmd);
                 // A null or DBNull output converts to an empty string.
-                strReturn = Convert.ToString(c4a0177da92d6da3df93c3550f5ceb15f.GetParameterValue(cmd, Ldcommon.Constants.strReturn.ToUpper()));
+                strReturn = Convert.ToString(DataBaseObj.GetParameterValue(cmd, Ldcommon.Constants.strReturn.ToUpper()));
             }
             catch (Exception ex)
             {
@@ -50,7 +50,7 @@ namespace DAL
                 string strReturn = string.Empty;
 
                 string strSQL = "SELECT PRO_MESSAGE_TEXT FROM LD.LD_USER_PROGRESS WHERE PRO_FUNCTRL = 'DISCLAIMER' ";
-                Oracle.ManagedDataAccess.Client.OracleCommand cmd = new Oracle.ManagedDataAccess.Client.OracleCommand(strSQL, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
+                Oracle.ManagedDataAccess.Client.OracleCommand cmd = new Oracle.ManagedDataAccess.Client.OracleCommand(strSQL, objclass.gcConn);
                 // Up to 8192 characters of the CLOB are fetched with the row, so short disclaimers
                 // need no further round trip.
                 cmd.InitialLOBFetchSize = 8192;
@@ -62,7 +62,7 @@ namespace DAL
                 string Message = oclobSQL.Value;
 
 
-                cb4c2e49d99991bd941af79c0ce3d649d.gcConn.Close();
+                objclass.gcConn.Close();
                 cmd.Dispose();
                 dr.Dispose();
                 oclobSQL.Dispose();
@@ -101,8 +101,8 @@ namespace DAL
             string lcPassword = CurrUserObj.Password;
 
             OracleTransaction myTransaction = null;
-            myTransaction = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
-            OracleCommand odaDataAdapterWW = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+            myTransaction = objclass.gcConn.BeginTransaction();
+            OracleCommand odaDataAdapterWW = objclass.gcConn.CreateCommand();
             odaDataAdapterWW.CommandType = CommandType.Text;
             odaDataAdapterWW.Transaction = myTransaction;
             // BindByName makes :Sender and :MessageText bind by name; ODP.NET otherwise binds
@@ -144,7 +144,7 @@ namespace DAL
             finally
             {
                 // The connection is killed whether the insert committed or rolled back.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(objclass);
             }
 
             return returnValue;

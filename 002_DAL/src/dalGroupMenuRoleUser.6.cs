@@ -24,9 +24,9 @@ namespace DAL
             OracleTransaction dbTransaction = null;
             // Every statement in this method runs in this one transaction on the shared
             // connection.
-            dbTransaction = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+            dbTransaction = objclass.gcConn.BeginTransaction();
 
-            OracleCommand dbCommand = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+            OracleCommand dbCommand = objclass.gcConn.CreateCommand();
             dbCommand.CommandType = CommandType.Text;
             dbCommand.Transaction = dbTransaction;
             // Binding by name lets the parameters be added in any order and lets the one

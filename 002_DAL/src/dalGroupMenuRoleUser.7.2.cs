@@ -37,9 +37,9 @@ namespace DAL
 
             OracleTransaction localTransaction = null;
 
-            localTransaction = dbConnection.gcConn.BeginTransaction();
+            localTransaction = objclass.gcConn.BeginTransaction();
 
-            OracleCommand cmd = dbConnection.gcConn.CreateCommand();
+            OracleCommand cmd = objclass.gcConn.CreateCommand();
             cmd.CommandType = CommandType.Text;
             cmd.Transaction = localTransaction;
             cmd.BindByName = true;
@@ -149,11 +149,11 @@ namespace DAL
                         outMessage = outMessage + "   WHERE B.Usergroup = :p_parentgroupid AND B.viewright > 0 )   ";
                         outMessage += "   ORDER BY A.menuorder; END;   ";
 
-                        cCmd = database.GetSqlStringCommand(outMessage);
+                        cCmd = DataBaseObj.GetSqlStringCommand(outMessage);
                         DBHelper.AddCursor(ref cCmd, "p_cursor");
-                        database.AddInParameter(cCmd, "p_groupid", DbType.String, lcGroupID);
-                        database.AddInParameter(cCmd, "p_parentgroupid", DbType.String, lcGroupID);
-                        DataSet dsMenu = database.ExecuteDataSet(cCmd);
+                        DataBaseObj.AddInParameter(cCmd, "p_groupid", DbType.String, lcGroupID);
+                        DataBaseObj.AddInParameter(cCmd, "p_parentgroupid", DbType.String, lcGroupID);
+                        DataSet dsMenu = DataBaseObj.ExecuteDataSet(cCmd);
                         DataTable dtMenu = dsMenu.Tables[0];
 
                         List<string> lcMenuID = new List<string>();
@@ -387,7 +387,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(dbConnection);
+                DBConnection.Kill(objclass);
             }
             return outStatus;
         }

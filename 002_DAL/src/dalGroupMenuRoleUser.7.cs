@@ -22,8 +22,8 @@ namespace DAL
             string strUserName = CurrUserObj.UserName;
             string strUserPwd = CurrUserObj.Password;
             OracleTransaction tans = null;            
-            tans = cSVR.gcConn.BeginTransaction();
-            OracleCommand sqlComm = cSVR.gcConn.CreateCommand();
+            tans = objclass.gcConn.BeginTransaction();
+            OracleCommand sqlComm = objclass.gcConn.CreateCommand();
             sqlComm.CommandType = CommandType.Text;
             sqlComm.Transaction = tans;
             sqlComm.BindByName = true;
@@ -454,7 +454,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cSVR);
+                DBConnection.Kill(objclass);
             }
             return strReturn;
         }

@@ -38,8 +38,8 @@ namespace DAL
             OracleTransaction myTx = null;
             // The transaction is attached to the command, and BindByName matches parameters by
             // name, so the order they are added in does not matter.
-            myTx = thisObj.gcConn.BeginTransaction();
-            OracleCommand mycomm = thisObj.gcConn.CreateCommand();
+            myTx = objclass.gcConn.BeginTransaction();
+            OracleCommand mycomm = objclass.gcConn.CreateCommand();
             mycomm.CommandType = CommandType.Text;
             mycomm.Transaction = myTx;
             mycomm.BindByName = true;
@@ -78,7 +78,7 @@ namespace DAL
                 myTx.Commit();
                 writeProgresFile("Approval Update Completed");
 
-                myTx = thisObj.gcConn.BeginTransaction();
+                myTx = objclass.gcConn.BeginTransaction();
 
                 int n = 0;
                 Dictionary<string, string> lcMyStr = new Dictionary<string, string>();
@@ -157,9 +157,9 @@ namespace DAL
                         lcSql = lcSql + "GROUP BY GROUP_MENUS.GROUP_ID,USER_MASTER.USER_NAME,USER_MASTER.USER_ID ";
                         lcSql = lcSql + "ORDER BY USER_MASTER.USER_ID ";
                         writeProgresFile(lcSql + "\nRead Group Users");
-                        comm = thisDatabase.GetSqlStringCommand(lcSql);
+                        comm = DataBaseObj.GetSqlStringCommand(lcSql);
                         DBHelper.AddCursor(ref comm, "RESULT SET");
-                        DataSet myDs = thisDatabase.ExecuteDataSet(comm);
+                        DataSet myDs = DataBaseObj.ExecuteDataSet(comm);
                         var myDt = myDs.Tables[0];
                         writeProgresFile("Iterate Rows");
                         if (myDt.Rows.Count > 0)
@@ -189,9 +189,9 @@ namespace DAL
                             lcSql = lcSql + "AND group_id=" + ToSqlLiteral(kvp.Key);
 
                             writeProgresFile(lcSql + "\nRead Users");
-                            comm = thisDatabase.GetSqlStringCommand(lcSql);
+                            comm = DataBaseObj.GetSqlStringCommand(lcSql);
                             DBHelper.AddCursor(ref comm, "RESULT SET");
-                            DataSet myDsUpd = thisDatabase.ExecuteDataSet(comm);
+                            DataSet myDsUpd = DataBaseObj.ExecuteDataSet(comm);
                             var myDtUpd2 = myDsUpd.Tables[0];
                             writeProgresFile("Insert to  Master Directly");
                             if (myDtUpd2.Rows.Count > 0)
@@ -254,7 +254,7 @@ namespace DAL
                                     // transaction is started. A failure on a later user keeps the
                                     // earlier ones.
                                     myTx.Commit();
-                                    myTx = thisObj.gcConn.BeginTransaction();
+                                    myTx = objclass.gcConn.BeginTransaction();
                                     writeProgresFile("Execute Query Completed");
 
                                     string lcUserIDs = string.Empty;
@@ -374,7 +374,7 @@ namespace DAL
             finally
             {
                 // Runs on success and on error alike.
-                DBConnection.Kill(thisObj);
+                DBConnection.Kill(objclass);
             }
 
             return lcResult;

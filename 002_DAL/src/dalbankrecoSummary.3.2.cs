@@ -44,20 +44,20 @@ namespace DAL
                     // name. cEight fills DtFile instead and returns an empty string.
                     if (tcoptiontype == cls_strumentalvalue.cSix)
 
-                        lcFileName = lobjgenfun.getResearchdetdownload(__DbComman, cscripcode, tccircularid, tcFilename);
+                        lcFileName = lobjgenfun.getResearchdetdownload(ldLibrary, cscripcode, tccircularid, tcFilename);
 
                     else if (tcoptiontype == cls_strumentalvalue.cSeven)
 
-                        lcFileName = lobjgenfun.getTradingcalldetdownload(__DbComman, cscripcode, tccircularid, tcFilename);
+                        lcFileName = lobjgenfun.getTradingcalldetdownload(ldLibrary, cscripcode, tccircularid, tcFilename);
 
                     else if (tcoptiontype == cls_strumentalvalue.cEight)
 
-                        DtFile = Lobj.ExportSCSIBank(__DbComman, lcPath, lcPath + Path.GetFileName(tcFilename), tdTransactiondate);
+                        DtFile = Lobj.ExportSCSIBank(ldLibrary, lcPath, lcPath + Path.GetFileName(tcFilename), tdTransactiondate);
 
                     else
 
 
-                        lcFileName = lobjgenfun.getCirculardownload(__DbComman, tccircularid, tcFilename, tcDocpath);
+                        lcFileName = lobjgenfun.getCirculardownload(ldLibrary, tccircularid, tcFilename, tcDocpath);
                     ((BllDisposable)Lobj).Dispose();
                     Lobj = null;
 
@@ -72,7 +72,7 @@ namespace DAL
 
                     Inspection.Inspectionofbooksofaccounts Lobj = new Inspection.Inspectionofbooksofaccounts();
 
-                    DtFile = Lobj.ExportBank(__DbComman, lcPath, lcPath + Path.GetFileName(tcFilename), tdTransactiondate);
+                    DtFile = Lobj.ExportBank(ldLibrary, lcPath, lcPath + Path.GetFileName(tcFilename), tdTransactiondate);
                     ((BllDisposable)Lobj).Dispose();
                     Lobj = null;
 
@@ -80,7 +80,7 @@ namespace DAL
 
                 // The helpers report failure through gcErrormessage rather than by throwing, so it
                 // is checked after each call.
-                lcErrormsg = __DbComman.gcErrormessage;
+                lcErrormsg = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormsg))
                 {
                     throw new Exception(lcErrormsg);
@@ -89,7 +89,7 @@ namespace DAL
             finally
             {
                 // The connection is released on both success and failure paths.
-                DBConnection.Kill(__DbComman);
+                DBConnection.Kill(ldLibrary);
             }
 
             return lcFileName;
@@ -107,9 +107,9 @@ namespace DAL
             try
             {
 
-                lbresult = Lobj.UpdateBankAccountBalance(tcFileName, tcExchangecode, tdRecorddate, __DbComman);
+                lbresult = Lobj.UpdateBankAccountBalance(tcFileName, tcExchangecode, tdRecorddate, ldLibrary);
 
-                lcErrormsg = __DbComman.gcErrormessage;
+                lcErrormsg = ldLibrary.gcErrormessage;
                 // When the helper reports cOk, the return value becomes the result flag as text,
                 // "True" or "False". Otherwise the error message itself is returned.
                 if (lcErrormsg.Equals(cls_button.cOk))
@@ -125,7 +125,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(__DbComman);
+                DBConnection.Kill(ldLibrary);
                 ((BllDisposable)Lobj).Dispose();
                 Lobj = null;
             }
@@ -146,11 +146,11 @@ namespace DAL
                 bool Isfrommenu = false;
 
                 if (Isfrommenu)
-                    Filecount = SaveSlbmRollover(__DbComman, tcFile, Reversaldt, payoutdt, settlement, this.lodelc);
+                    Filecount = SaveSlbmRollover(ldLibrary, tcFile, Reversaldt, payoutdt, settlement, this.lodelc);
                 else
-                    Filecount = Lobj.SaveSlbmRollover(__DbComman, tcFile, Reversaldt, payoutdt, settlement, this.lodelc);
+                    Filecount = Lobj.SaveSlbmRollover(ldLibrary, tcFile, Reversaldt, payoutdt, settlement, this.lodelc);
 
-                lcErrormsg = __DbComman.gcErrormessage;
+                lcErrormsg = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormsg))
                 {
                     throw new Exception(lcErrormsg);
@@ -166,7 +166,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(__DbComman);
+                DBConnection.Kill(ldLibrary);
                 ((BllDisposable)Lobj).Dispose();
                 Lobj = null;
             }
@@ -183,8 +183,8 @@ namespace DAL
             {
                 string sReceipttime = "Update  Ldcontract.tjv관리내역 set Tsreporting1=1 where Tscode =:TSCODE and Tssirano = :TSSIRANO";
 
-                OracleCommand command = __DbComman.gcConn.CreateCommand();
-                transaction = __DbComman.gcConn.BeginTransaction();
+                OracleCommand command = ldLibrary.gcConn.CreateCommand();
+                transaction = ldLibrary.gcConn.BeginTransaction();
                 command.Transaction = transaction;
 
                 command.Parameters.Clear();
@@ -206,9 +206,9 @@ namespace DAL
                 int response = command.ExecuteNonQuery();
                 transaction.Commit();
 
-                if (__DbComman.gcConn.State == ConnectionState.Open)
+                if (ldLibrary.gcConn.State == ConnectionState.Open)
                 {
-                    __DbComman.gcConn.Close();
+                    ldLibrary.gcConn.Close();
                 }
             }
             catch (Exception ex)
@@ -230,7 +230,7 @@ namespace DAL
             string sQuery;
             tblclcode = new DataTable();
 
-            OracleCommand command = __DbComman.gcConn.CreateCommand();
+            OracleCommand command = ldLibrary.gcConn.CreateCommand();
             try
             {
                 if (tcclselect == "LOCK")
@@ -249,7 +249,7 @@ namespace DAL
                     if (tcSelection == "CLCODE")
                         sQuery = "UPDATE LDCONTRACT.LDOTP SET LOGIN_UNBLOCK = 'LOCK' WHERE CLCODE =:TSCODE"; else sQuery = "UPDATE LDCONTRACT.LDOTP SET LOGIN_UNBLOCK = 'LOCK' WHERE REFERENCE_NO = :TSCODE";
 
-                    transaction = __DbComman.gcConn.BeginTransaction();
+                    transaction = ldLibrary.gcConn.BeginTransaction();
                     command.Transaction = transaction;
                     command.CommandType = CommandType.Text;
                     command.CommandText = sQuery;
@@ -299,15 +299,15 @@ namespace DAL
                     }
 
                     command.CommandText = sQuery;
-                    __DbComman.moDataadapter = new OracleDataAdapter(sQuery, __DbComman.gcConn);
-                    int response3 = __DbComman.moDataadapter.Fill(tblclcode);
+                    ldLibrary.moDataadapter = new OracleDataAdapter(sQuery, ldLibrary.gcConn);
+                    int response3 = ldLibrary.moDataadapter.Fill(tblclcode);
                     command.Dispose();
                     command = null;
                     transaction.Commit();
                     transaction = null;
-                    if (__DbComman.gcConn.State == ConnectionState.Open)
+                    if (ldLibrary.gcConn.State == ConnectionState.Open)
                     {
-                        __DbComman.gcConn.Close();
+                        ldLibrary.gcConn.Close();
                     }
                 }
                 else
@@ -318,17 +318,17 @@ namespace DAL
                     else
                         sQuery = "SELECT * FROM LDCONTRACT.LDOTP WHERE REFERENCE_NO = :TSCODE";
                     command.CommandText = sQuery;
-                    __DbComman.moDataadapter = new OracleDataAdapter(sQuery, __DbComman.gcConn);
+                    ldLibrary.moDataadapter = new OracleDataAdapter(sQuery, ldLibrary.gcConn);
                     // The lookup always pads to 10 characters, whichever column is selected, and
                     // the update below runs only if this lookup returns at least one row.
-                    __DbComman.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("TSCODE", OracleDbType.Char, lcClientcode.PadRight(10, ' '), ParameterDirection.Input));
-                    __DbComman.moDataadapter.Fill(tblclcode);
+                    ldLibrary.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("TSCODE", OracleDbType.Char, lcClientcode.PadRight(10, ' '), ParameterDirection.Input));
+                    ldLibrary.moDataadapter.Fill(tblclcode);
                     if (tblclcode.Rows.Count > 0)
                     {
                         sQuery = string.Empty;
                         if (tcSelection == "CLCODE")
                             sQuery = "UPDATE LDCONTRACT.LDOTP SET LOGIN_UNBLOCK = 'UNLOCK',unlocked_by='Host' WHERE CLCODE = :TSCODE"; else sQuery = "UPDATE LDCONTRACT.LDOTP SET LOGIN_UNBLOCK = 'UNLOCK',unlocked_by='Host' WHERE REFERENCE_NO = :TSCODE";
-                        transaction = __DbComman.gcConn.BeginTransaction();
+                        transaction = ldLibrary.gcConn.BeginTransaction();
                         command.Transaction = transaction;
                         command.CommandType = CommandType.Text;
                         command.CommandText = sQuery;
@@ -340,9 +340,9 @@ namespace DAL
                         command.Parameters.Add(new OracleParameter("TSCODE", OracleDbType.Char, lcClientcode.PadRight(tcSelection == "CLCODE" ? 10 : 30, ' '), ParameterDirection.Input));
                         int response1 = command.ExecuteNonQuery();
                         transaction.Commit();
-                        if (__DbComman.gcConn.State == ConnectionState.Open)
+                        if (ldLibrary.gcConn.State == ConnectionState.Open)
                         {
-                            __DbComman.gcConn.Close();
+                            ldLibrary.gcConn.Close();
                         }
                         response = "Selected " + tcSelection + " details Updated Successfully";
                     }
@@ -376,8 +376,8 @@ namespace DAL
                 string sQuery;
                 sQuery = "UPDATE LDCONTRACT.LDOTP SET DEL_FLAG = 'N' WHERE CLCODE =:TSCODE";
 
-                OracleCommand command = __DbComman.gcConn.CreateCommand();
-                transaction = __DbComman.gcConn.BeginTransaction();
+                OracleCommand command = ldLibrary.gcConn.CreateCommand();
+                transaction = ldLibrary.gcConn.BeginTransaction();
                 command.Transaction = transaction;
 
                 command.Parameters.Clear();
@@ -412,17 +412,17 @@ namespace DAL
                 // One named bind variable is added per client, such as :CL0, :CL1 and :CL2 for
                 // three clients. With no clients, the IN list becomes NULL, so no rows match.
                 sQuery += "WHERE CLCODE IN (" + (lcBindNames.Count > 0 ? string.Join(",", lcBindNames) : "NULL") + ")";
-                __DbComman.moDataadapter = new OracleDataAdapter(sQuery, __DbComman.gcConn);
+                ldLibrary.moDataadapter = new OracleDataAdapter(sQuery, ldLibrary.gcConn);
                 for (int i = 0; i < lclstclcode.Count; i++)
                 {
-                    __DbComman.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("CL" + i, lclstclcode[i]));
+                    ldLibrary.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("CL" + i, lclstclcode[i]));
                 }
-                int response3 = __DbComman.moDataadapter.Fill(tbltemp);
+                int response3 = ldLibrary.moDataadapter.Fill(tbltemp);
 
 
-                if (__DbComman.gcConn.State == ConnectionState.Open)
+                if (ldLibrary.gcConn.State == ConnectionState.Open)
                 {
-                    __DbComman.gcConn.Close();
+                    ldLibrary.gcConn.Close();
                 }
 
                 return tbltemp;
@@ -451,9 +451,9 @@ namespace DAL
             try
             {
 
-                lcFileName = lobj.SaveELTALIOApi(__DbComman, tdTransactiondate, tcReceipttime);
+                lcFileName = lobj.SaveELTALIOApi(ldLibrary, tdTransactiondate, tcReceipttime);
 
-                lcErrormsg = __DbComman.gcErrormessage;
+                lcErrormsg = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormsg))
                 {
                     throw new Exception(lcErrormsg);
@@ -468,7 +468,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(__DbComman);
+                DBConnection.Kill(ldLibrary);
                 ((BllDisposable)lobj).Dispose();
                 lobj = null;
             }
@@ -486,9 +486,9 @@ namespace DAL
 
                 // The export is written to the download folder with ".txt" appended, and the file
                 // is uploaded to the server only after the error check passes.
-                lcFileName = Lobj.bodepiexport(__DbComman, bllBase.getDownloadPath(), bllBase.getDownloadPath() + Path.GetFileName(tcFileName + ".txt"));
+                lcFileName = Lobj.bodepiexport(ldLibrary, bllBase.getDownloadPath(), bllBase.getDownloadPath() + Path.GetFileName(tcFileName + ".txt"));
 
-                lcErrormsg = __DbComman.gcErrormessage;
+                lcErrormsg = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormsg))
                 {
                     throw new Exception(lcErrormsg);
@@ -506,7 +506,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(__DbComman);
+                DBConnection.Kill(ldLibrary);
                 ((BllDisposable)Lobj).Dispose();
                 Lobj = null;
             }

@@ -13,6 +13,11 @@ namespace DAL
 {
     public partial class dalLDClassLibrary
     {
+        private static string EscapeSqlLiteral(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+
         private void addEntryInLoginHistory()
         {
             try

@@ -1,4 +1,3 @@
-#line 1 "Cqprint.cs"
 using System;
 using System.Collections.Generic;
 using System.Linq;

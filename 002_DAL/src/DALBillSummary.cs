@@ -8,7 +8,7 @@ namespace DAL
     /// public method writes an option-history entry first, so the entry exists even when the call
     /// later throws.
     /// </summary>
-    public class dalBillSummary
+    public partial class dalBillSummary
     {
         private string gcErrormessage = string.Empty;
         /// <summary>
@@ -19,20 +19,13 @@ namespace DAL
         private System.Data.Common.DbCommand cmd = null;
         private Microsoft.Practices.EnterpriseLibrary.Data.Database Db;
         private Model.modUser gCurrUser = null;
-        public dalBillSummary(Model.modUser currUser)
-        {
-            oGenutils = new Ldcommon.ldclasslibrary();
-            gCurrUser = currUser;
-            // The returned message is discarded, so a connection failure is not raised here.
-            string Errmsg = DBConnection.Initconnection(currUser, oGenutils, "");
-        }
 
         public System.Data.DataTable Billsummary(string tcBackend, int tnDatasessionid, string tcDbfalias,
             int tnIncludejv, int tnAngleselection, string tcBillsumfilter, string tcLedgersumfilter,
             System.DateTime tdLedgerdate, int tnClearbalance, System.DateTime tdTransactiondate)
         {
             DataTable dtbillsummary = new DataTable();
-            AldeRia.ldclasslibrary lddal = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lddal = new Ldcommon.ldclasslibrary();
             // This string is only written to the option history and is never run. The date takes
             // the current culture's DateTime.ToString format. The clearbalance clause is added
             // only when tnClearbalance is 0.

@@ -1,10 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using WELVAVEX.Windows.BLL;
-using WELVAVEX.Windows.Model;
-using WELVAVEX.WINDOWS.KeyValues;
-using WELVAVEX.WINDOWS.BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 
@@ -15,7 +11,7 @@ namespace DAL
    /// opened in the constructor, turns a reported error message into an exception, and kills that
    /// connection in finally.
    /// </summary>
-   public class DALClientDematConf
+   public partial class DALClientDematConf
     {
        #region "Database object"
         Database MyDb;
@@ -158,7 +154,7 @@ namespace DAL
            try
            {
                DataTable dtReturn = new DataTable();
-               AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+               Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                // tdEnddate fills two argument positions and tdStartdate one. All other values
                // except tcMainstring, _ldclass and tnEconfirmFlag are fixed.
                dtReturn = obj.beneficiaryholding(0, 8, "", "", tdEnddate, "", "", "", 1, "", tcMainstring, 0, "", tdEnddate, tdStartdate, _ldclass, tnEconfirmFlag);

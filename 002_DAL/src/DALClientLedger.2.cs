@@ -5,29 +5,19 @@ using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldclasslib = Ldcommon.ldclasslibrary;
-using AldeRia;
-using ErrorHandling;
-using bllhelper;
 using System.IO;
-using DAL.Helpers;
-using SwitchRules;
 using Model;
-using xlsExport;
 using FTPWebTransfer = ftpservertransfer.WebRequestput;
-using LD.AddonDLL;
-using BLL;
 using System.Reflection;
-using AldeRiaDLL = AldeRia.ldclasslibrary;
-using AldeRia.ClientLetters;
+using AldeRiaDLL = Ldcommon.ldclasslibrary;
 using System.Transactions;
-using LDUtility;
 namespace DAL
 {
     /// <summary>
     /// Wraps the funds-and-securities library calls for one user. All methods share one ldlibrary,
     /// so they are not meant to run concurrently on the same instance.
     /// </summary>
-    public class DALClientLedger : DalDispose
+    public partial class DALClientLedger : DalDispose
     {
         /// <summary>
         /// Shared by several methods to hold the last gcErrormessage read, so its value only
@@ -501,7 +491,7 @@ namespace DAL
                 tcStkFilename = string.Empty;
                 tcMarFilename = string.Empty;
 
-                AldeRia.ldclasslibrary objLdclassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdclassLibrary = new Ldcommon.ldclasslibrary();
 
                 if (isBradeLin)
                 {
@@ -580,7 +570,7 @@ namespace DAL
             {
 
                 DataSet Bradelindmatransctioncsv = new DataSet();
-                AldeRia.ldclasslibrary objLdclassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdclassLibrary = new Ldcommon.ldclasslibrary();
 
                 lcExceptmessage = ldlibrary.gcErrormessage;
 
@@ -631,7 +621,7 @@ namespace DAL
             fundssecuritiesflush.fundssecurities objFlush = new fundssecuritiesflush.fundssecurities();
             // A second library instance is passed to the list call alongside ldlibrary. It is
             // disposed in the finally block.
-            AldeRia.ldclasslibrary objLdlibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdlibrary = new Ldcommon.ldclasslibrary();
             try
             {
                 DataTable ldtbClientlist = null;
@@ -678,7 +668,7 @@ namespace DAL
         public DataSet qfomailmergeclientlist(string tcDataCriteria, DateTime tdtodayDate, short tnConsideralldone, int tnBatchnumber, int tnProcessall, string tcClientfilter, string tcStartCode, string tcEndCode, string tcMasterfilter)
         {
             fundssecuritiesflush.fundssecurities objFlush = new fundssecuritiesflush.fundssecurities();
-            AldeRia.ldclasslibrary objLdlibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdlibrary = new Ldcommon.ldclasslibrary();
             try
             {
                 DataSet ldtbClientlist = null;

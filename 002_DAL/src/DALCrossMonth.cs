@@ -15,7 +15,7 @@ namespace DAL
     /// query through an external component, turns a non-empty gcErrormessage into an exception,
     /// writes an option-history entry and throws when no rows come back.
     /// </summary>
-    public class DALCrossMonth
+    public partial class DALCrossMonth
     {
         Database gDatabase;
         string errormessage;
@@ -55,7 +55,7 @@ namespace DAL
                     bool_product_filter = 0;
                     product_filter = tcProductFilter;
                 }
-                AldeRia.ldclasslibrary library = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
                 Turnoverdetails.Turnover toverdetails = new Turnoverdetails.Turnover();
                 // OptType is matched with ordinal, case-sensitive Equals, so it must be exactly
                 // DAILY, WEEKLY, MONTHLY or CALENDAR.

@@ -6,12 +6,7 @@ using System.Data.SqlClient;
 using Ldcommon;
 using Model;
 using System.Data.OleDb;
-using Ldconflict;
 using Sydalia;
-using ciricser;
-using AldeRia;
-using varified;
-using duplicatedetails;
 
 
 
@@ -21,7 +16,7 @@ namespace DAL
     /// Duplicate e-mail and mobile reports, plus register and file exports. Every method reopens
     /// the ldcomm connection and kills it in finally.
     /// </summary>
-    public class DALDuplicateEntryReports
+    public partial class DALDuplicateEntryReports
     {
         Ldcommon.ldclasslibrary ldcomm = null;
         Model.modUser currUser = null;
@@ -49,7 +44,7 @@ namespace DAL
                 string cnstr = DBConnection.Initconnection(this.currUser, ldcomm);
                  
 
-                AldeRia.ldclasslibrary addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary addon = new Ldcommon.ldclasslibrary();
                 duplicatedetails.duplicate dup = new duplicatedetails.duplicate();
                 // Library errors come back in ldcomm.gcErrormessage, not as exceptions, and are
                 // raised on the next line.
@@ -81,7 +76,7 @@ namespace DAL
                 new dalLDClassLibrary(currUser).OptionHistory("Komets", strquery, 2079, "", "", "", 0, true);
 
                 string cnstr = DBConnection.Initconnection(this.currUser, ldcomm);
-                AldeRia.ldclasslibrary addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary addon = new Ldcommon.ldclasslibrary();
                 duplicatedetails.duplicate dup = new duplicatedetails.duplicate();
                 ad = dup.getDuplicatemobile(tcFirmfilter, tnEntireFirm, ldcomm);
                 cnstr = ldcomm.gcErrormessage;

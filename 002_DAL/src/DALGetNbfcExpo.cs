@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using Ldcommon;
 using Derposprofitloss;
-using Nbfccontrolsheet;
 namespace DAL
 {
     /// <summary>
@@ -11,7 +10,7 @@ namespace DAL
     /// connection opened in the constructor, and turns backend errors and empty results into
     /// exceptions.
     /// </summary>
-    public class DALGetNbfcExpo
+    public partial class DALGetNbfcExpo
     {
         #region Initialization
         string gcErrormessage;
@@ -50,7 +49,7 @@ namespace DAL
                 string tcHistory = "[1892870]" + tdStartdate.ToString("yyyyMMdd") + "[560210]" + tdEnddate.ToString("yyyyMMdd") + "[558890]";
                 string lcMenu = "FO NBFC Single Scrip Exposure";
                 int lnModuleOption = 1857;
-                AldeRia.dalLDClassLibrary pobjAddon = new AldeRia.dalLDClassLibrary(CurrUserObj);
+                DAL.dalLDClassLibrary pobjAddon = new DAL.dalLDClassLibrary(CurrUserObj);
                 pobjAddon.OptionHistory(lcMenu, tcHistory, lnModuleOption, "FO", "", "", 0, true);
 
                 dtbl = new DataTable();

@@ -10,16 +10,9 @@ using System.Data.SqlClient;
 using System.Data.OleDb;
 
 using Model;
-using Dataaccess;
 
-using Genercommon;
-using initconnect;
 
 using Ldcommon;
-using ftpservertransfer;
-using Globalconstants;
-using ldRakshak;
-using FTApiCall;
 namespace DAL
 {
     public partial class dalBasketBreakup
@@ -215,7 +208,7 @@ namespace DAL
                 var lcPreListdel = new Arbitrage.Arbit();
                 {
                     dtResult = lcPreListdel.Arbitragecloseout(0, ExchCode, 0, BookCode, Settlement, Settlement, Convert.ToDateTime(CloseDate), Convert.ToDateTime(OpeningDate), 0, 1, string.Empty, 
-                        p204v2CloseOutBeforeUpload, string.Empty, 1, Convert.ToDateTime(dtMessageDate), string.Empty, lcLdClassLib, new AldeRia.ldclasslibrary(), Settlement,Convert.ToDateTime(CloseDate)); 
+                        p204v2CloseOutBeforeUpload, string.Empty, 1, Convert.ToDateTime(dtMessageDate), string.Empty, lcLdClassLib, new Ldcommon.ldclasslibrary(), Settlement,Convert.ToDateTime(CloseDate)); 
                     
                 }
                 string lcMsg = lcLdClassLib.gcErrormessage;
@@ -261,7 +254,7 @@ namespace DAL
 
                 var lcShortobj = new Shortage.Shortdelivery();
                 TradeDetail = lcShortobj.ShortageTradefile(0, string.Empty, string.Empty,FilePath  , FilterString, lcLdClassLib, 
-                    new AldeRia.ldclasslibrary(), out  dtResult, IncludeShort, AuctionDate);
+                    new Ldcommon.ldclasslibrary(), out  dtResult, IncludeShort, AuctionDate);
 
                 lcErrorMessage = lcLdClassLib.gcErrormessage;
 

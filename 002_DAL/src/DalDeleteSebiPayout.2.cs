@@ -5,16 +5,14 @@ using System.Data;
 using System.Data.Common;
 using System.Linq;
 using Ldcommon;
-using ftpservertransfer;
 using genericfunctions;
 using Oracle.ManagedDataAccess.Client;
-using BLL;
 using Model;
 using System.IO;
 
 namespace DAL
 {
-  public  class DalDeleteSebiPayout:DalDispose
+  public  partial class DalDeleteSebiPayout:DalDispose
     {
         private Database gLdDatabase;
         private modUser mUserObj;
@@ -803,7 +801,7 @@ namespace DAL
             {
 
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("General segment", "Asian Bank " + dtTransactiondate.ToString("dd-MMM-yy") + "- Fund transfer file export", 1328, "EXP", "", "", 0, true, 1);
-                ldataset = prisavexbll.AsianRepyExport(lib, new AldeRia.ldclasslibrary(), tcFiletouse, tnchkClientbocode, tcFilepath, tcPySeriescode, tcPySeriestag, tcReSeriescode, tcReSeriestag, tcJvSeriescode, tcJvSeriestag, dtTransactiondate, tcExchange, tnPurpose);
+                ldataset = prisavexbll.AsianRepyExport(lib, new Ldcommon.ldclasslibrary(), tcFiletouse, tnchkClientbocode, tcFilepath, tcPySeriescode, tcPySeriestag, tcReSeriescode, tcReSeriestag, tcJvSeriescode, tcJvSeriestag, dtTransactiondate, tcExchange, tnPurpose);
                 lcmessage = lib.gcErrormessage;
                 if (ErrorHelper.HasError(lcmessage))
                 {

@@ -4,9 +4,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using BLL;
 using Ldcommon;
-using LdDal;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 
@@ -55,7 +53,7 @@ namespace DAL
                 string rdtpEnd = tdEnddate.ToString("dd/MM/yyyy");
                 dt = run.Financedigitalclifilter(_mLdLib, tcClientFilter, tnSortorder, tdStartdate, tdEnddate,
                     tnOnlyclients, tnAngleselection, tcClientnamefilter, tcDigitalprovider, tcFilepath,
-                    new AldeRia.ldclasslibrary(),
+                    new Ldcommon.ldclasslibrary(),
                     tnParticularExchange, tcExchangeCode, tnMergeclientmargin, tnPrintacctwithouttran,
                     tnIgnoreinactiveclient
                 );

@@ -11,7 +11,7 @@ namespace DAL
     /// Looks up a client's depository and bank details. Each method reports its outcome through
     /// gcErrormessage on the shared ldclasslibrary instance.
     /// </summary>
-    public class clsClientInformation : DalDispose
+    public partial class clsClientInformation : DalDispose
     {
         /// <summary>
         /// Returns null when the connection is not open, when a 32-bit process runs on a 64-bit OS,
@@ -147,93 +147,5 @@ namespace DAL
         }
 
 
-        /// <summary>
-        /// Returns the bank account rows for a client within the current firm. Nulls and
-        /// gcErrormessage follow the same rules as getDpDetails, including closing the connection
-        /// when no row matches.
-        /// </summary>
-        public DataTable getBankDpOtherDetails(string tcClientCode,string tcbranchcode, ldclasslibrary loldclasslibrary)
-        {
-            if (loldclasslibrary.gcConn.State != ConnectionState.Open)
-            {
-                loldclasslibrary.gcErrormessage = "Connection Not Open";
-                return null;
-            }
-            if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
-            {
-                loldclasslibrary.gcErrormessage = "Application is running on 32 bit version.. Build 64 bit version";
-                if (loldclasslibrary.gcConn.State == ConnectionState.Open)
-                {
-                    loldclasslibrary.gcConn.Close();
-                }
-                return null;
-            }
-            string mcSql = string.Empty;
-
-            StringBuilder loderr = new StringBuilder();
-
-            DataSet ds = new DataSet();
-            DataTable dt = new DataTable();
-            try
-            {
-                loderr.Append(" SELECT A.CLICODE, A.BANKNAME, A.BANKSHORTNAME,A.BANKACNO,A.MICRNO, ");
-                loderr.Append(" A.IFSNO, A.BANKBRANCH, A.BANKBRANCHDESC, A.BANKADD1, A.BANKADD2,A.BANKADD3 ,  ");
-                loderr.Append(" A.BANKCITY,B.BSRDESC1, A.BANKPIN, A.BANKPHONE1, A.BANKPHONE2, A.BANKPHONE3,  ");
-                // 'O' and 'SA' map to SAVINGS. Every other value, including null, maps to CURRENT
-                // because a null IN test is not true.
-                loderr.Append(" A.CATEGORY, C.CATEGORYDESC,  A.COUNTRY,D.COUNTRYNAME, A.TITLEOFACNO,A.OTHERBANKACTYPE ,(CASE WHEN A.OTHERBANKACTYPE IN ('O', 'SA') THEN 'SAVINGS' ELSE 'CURRENT' END )BANKACTYPE, A.FAXPHONE,A.RECEIVECREDIT ");
-                loderr.Append(" FROM FSVERBANK A,VW_BSRCODE B,CATEGORYMAST C,COUNTRYMAST D ");
-                loderr.Append(" WHERE A.BANKBSRCODE = B.ACTUALCODE(+) ");
-                loderr.Append(" AND B.FIELDNAME='BSRCODE'  AND  B.FLAG='A' ");
-                // The (+) outer joins keep a bank row whose category or country has no master
-                // entry. The description column then comes back null.
-                loderr.Append(" and A.CATEGORY=C.CATEGORY(+) AND A.COUNTRY=D.COUNTRYCODE(+) AND A.CLICODE = :clientcode ");
-                loderr.Append(" AND A.FIRM_ID = :firmid ");
-
-                OracleCommand loCommand = new OracleCommand(loderr.ToString(), loldclasslibrary.gcConn);
-                loCommand.BindByName = true;
-                loCommand.Parameters.Add("clientcode", OracleDbType.Char).Value = (object)tcClientCode ?? DBNull.Value;
-                loCommand.Parameters.Add("firmid", OracleDbType.Char).Value = (object)loldclasslibrary.gcFirmnumber ?? DBNull.Value;
-
-                loldclasslibrary.moDataadapter = new OracleDataAdapter(loCommand);
-                int xx = loldclasslibrary.moDataadapter.Fill(dt);
-                ds.Tables.Add(dt);
-
-                if (dt.Rows.Count == 0)
-                {
-                    if (loldclasslibrary.gcConn.State == ConnectionState.Open)
-                    {
-                        loldclasslibrary.gcConn.Close();
-                    }
-
-                    loldclasslibrary.gcErrormessage = "RecordSet has zero records";
-                    return null;
-                }
-                else
-                {
-                    loldclasslibrary.gcErrormessage = "NO Of records ->" + dt.Rows.Count.ToString();
-
-                }
-
-                return dt;
-            }
-            catch (Exception ex)
-            {
-                int error_code = 0;
-                if ((System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line")))
-                {
-                    if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
-                    {
-                        error_code = Convert.ToInt32((ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6)));
-                    }
-                }
-                loldclasslibrary.gcErrormessage = "Error Message: " + ex.Message + Environment.NewLine + "Error Occur in Function: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " and Line :" + error_code.ToString();
-                
-                loldclasslibrary.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid, loderr.ToString());
-
-                return null;
-            }
-
-        }
     }
 }

@@ -19,7 +19,7 @@ namespace DAL
     * Description  : This function will fetch the client Contract Noe to 
     * apply for the futures
     ****************************************************************/
-    public class clsClientInformation
+    public partial class clsClientInformation
     {
         /// <summary>
         /// Returns the DPSEG bank and depository rows for one client within the session's firm
@@ -128,87 +128,6 @@ namespace DAL
                 loldclasslibrary.gcErrormessage = "ERROR : " + rs.Message + Environment.NewLine + "in function:" + System.Reflection.MethodBase.GetCurrentMethod().Name + " at Line: " + lnlinenumber;
                 // The logged SQL holds the placeholders (:ClientCode, :Firmnumber), not the bound
                 // values.
-                loldclasslibrary.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, rs.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid, lcsqlstrs.ToString());
-
-                return null;
-            }
-        }
-        /// <summary>
-        /// Returns the broker, exchange segment and futures contract rows for one institute, chosen
-        /// by cInternalCode and the session's firm. It follows the same null-return and
-        /// gcErrormessage rules as getBankDpOtherDetails.
-        /// </summary>
-        public DataTable getContractInstitution(String tcClientCode,
-           String tcbranchcode,string cInternalCode, ldclasslibrary loldclasslibrary)
-        {
-            
-            String lcErrlocn;
-            StringBuilder lcsqlstrs;
-            DataSet dschk;
-            DataTable dttable;
-            int i;
-            if (loldclasslibrary.gcConn.State != ConnectionState.Open)
-            {
-                loldclasslibrary.gcErrormessage = "Connection Already Closed";
-                return null;
-            }
-            
-                if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
-                {
-                loldclasslibrary.gcErrormessage = "Application Run time Problem";
-                    if (loldclasslibrary.gcConn.State == ConnectionState.Open)
-                        loldclasslibrary.gcConn.Close();
-                    return null;
-                }
-            
-            lcErrlocn = string.Empty;
-            lcsqlstrs = new System.Text.StringBuilder();
-            dschk = new DataSet();
-            dttable = new DataTable();
-            try
-            {
-                lcsqlstrs.Append("select 	a.IDL_BROKEID,");
-                lcsqlstrs.Append("a.COMPANY_CODE, b.EXCH_SEG_TYPE, E.FO_CONTRACT_NUMBER, E.FO_CONTRACT_EXPIRY_DATE ");
-                lcsqlstrs.Append("from  idl_broke a, VW_LM_EXCHSEG b, CMBP_MASTER c,");
-                lcsqlstrs.Append("INSTITUTE e,");
-                lcsqlstrs.Append("CONTRACT_MASTER g ");
-                // This is an inner join, so an institute whose FO_CONTRACT_NUMBER has no
-                // CONTRACT_MASTER row yields no rows.
-                lcsqlstrs.Append("where g.CONTRACT_ID = e.FO_CONTRACT_NUMBER ");
-                lcsqlstrs.Append("and e.INTERNAL_CODE = :InternalCode ");
-                lcsqlstrs.Append("and a.COMPANY_CODE = :Firmnumber");
-                OracleCommand locommand = new OracleCommand(lcsqlstrs.ToString(), loldclasslibrary.gcConn);
-                locommand.BindByName = true;
-                locommand.Parameters.Add(new OracleParameter("InternalCode", (object)cInternalCode ?? DBNull.Value));
-                locommand.Parameters.Add(new OracleParameter("Firmnumber", (object)loldclasslibrary.gcFirmnumber ?? DBNull.Value));
-                loldclasslibrary.moDataadapter = new OracleDataAdapter(locommand);
-                i = loldclasslibrary.moDataadapter.Fill(dttable);
-                dschk.Tables.Add(dttable);
-
-
-                // As above, an empty result closes the shared connection for later calls.
-                if (dttable.Rows.Count == 0)
-                {
-                    if (loldclasslibrary.gcConn.State == ConnectionState.Open)
-                        loldclasslibrary.gcConn.Close();
-                    loldclasslibrary.gcErrormessage = "No Records Found";
-                    return null;
-                }
-                loldclasslibrary.gcErrormessage = "Total Records Found: " + dttable.Rows.Count;
-                return dttable;
-            }
-            catch (System.Exception rs)
-            {
-
-                int lnlinenumber = 0;
-                if (System.Text.RegularExpressions.Regex.IsMatch(rs.StackTrace, "line"))
-                {
-                    if (System.Text.RegularExpressions.Regex.Match(rs.StackTrace, "line").Index > 0)
-                    {
-                        lnlinenumber = Convert.ToInt32(rs.StackTrace.Substring(rs.StackTrace.IndexOf("line", 0) + 6));
-                    }
-                }
-                loldclasslibrary.gcErrormessage = "ERROR : " + rs.Message + Environment.NewLine + "in function:" + System.Reflection.MethodBase.GetCurrentMethod().Name + " at Line: " + lnlinenumber;
                 loldclasslibrary.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, rs.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid, lcsqlstrs.ToString());
 
                 return null;

@@ -15,7 +15,7 @@ namespace DAL
     /// Reads institution details and defaults over the shared Oracle connection held by
     /// ldclasslibrary. It returns null on any failure.
     /// </summary>
-    public class clsClientInformation : DalDispose
+    public partial class clsClientInformation : DalDispose
     {
         /// <summary>
         /// Get Contract Institution
@@ -118,79 +118,6 @@ namespace DAL
             }
         }
 
-        /// <summary>
-        /// Get Data Based on CLient Code and Branch Code
-        /// </summary>
-        /// <param name="tcClientCode">Client Code</param>
-        /// <param name="tcbranchcode">Branch Code</param>
-        /// <param name="loldclasslibrary">Project Library</param>
-        /// <returns>Return Data Table </returns>
-        public DataTable getInstitutionParameter(string tcClientCode, string tcbranchcode, ldclasslibrary loldclasslibrary)
-        {
-            //Check Connection State
-            if (loldclasslibrary.gcConn.State != ConnectionState.Open)
-            {
-                loldclasslibrary.gcErrormessage = "003-Error !! Connection Not Found !!<Flow-Desk>";
-                return null;
-            }
-            else if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
-            {
-                loldclasslibrary.gcErrormessage = "003-Error !! Only 64 Bit Process Allowed<Flow-Desk>"; //Error Message
-                if (loldclasslibrary.gcConn.State == ConnectionState.Open) loldclasslibrary.gcConn.Close();//Close Connection
-                return null;
-            }
-            string cStatementName = string.Empty;
-            StringBuilder lcSqlstr = new StringBuilder();
-            DataSet dsData = new DataSet();
-            DataTable dt = new DataTable();
-            try
-            {
-                //Select Data
-                lcSqlstr.Append("SELECT a.language_code as institution_language_code, (SELECT g.jurisdiction_code FROM tab_default_parameter g WHERE a.default_code = g.default_code AND rownum < 2) ");
-                lcSqlstr.Append("AS institution_jurisdiction_code, (SELECT g.segment_product_code FROM tab_default_parameter g WHERE a.default_code = g.default_code AND rownum < 2) ");
-                lcSqlstr.Append("as institution_segment_product_code,(SELECT g.currency_code FROM tab_default_parameter g WHERE a.default_code = g.default_code AND rownum < 2) ");
-                lcSqlstr.Append("AS institution_currency_code,(SELECT g.mar_formula_code FROM tab_default_parameter g WHERE a.default_code = g.default_code AND rownum < 2) ");
-                lcSqlstr.Append("AS institution_mar_formula_code,a.timezone_code as institution_timezone_code,a.main_branch_code as institution_main_branch_code, ");
-                lcSqlstr.Append("(SELECT g.password_format_code FROM tab_default_parameter g WHERE a.default_code = g.default_code AND rownum < 2) AS institution_password_format_code, ");
-                lcSqlstr.Append("a.rates_reference_code as institution_rates_reference_code,(SELECT g.holiday_calendar_code FROM tab_default_parameter g WHERE a.default_code = g.default_code AND rownum < 2) ");
-                lcSqlstr.Append("AS institution_holiday_calendar_code ");
-                lcSqlstr.Append("FROM Tab_institution A, Tab_default_parameter B WHERE A.default_code = B.default_code ");
-                lcSqlstr.Append("AND A.firm_number=:firm_number ");
-                lcSqlstr.Append("AND A.client_code=:client_code ");
-                // The branch code argument is matched against the institution's default_code.
-                lcSqlstr.Append("AND A.default_code =:branch_code ");
-                OracleDataAdapter loDataadapter = new OracleDataAdapter(lcSqlstr.ToString(), loldclasslibrary.gcConn);
-                loDataadapter.SelectCommand.BindByName = true;
-                loDataadapter.SelectCommand.Parameters.Add(new OracleParameter("firm_number", ToDbValue(loldclasslibrary.gcFirmnumber)));
-                loDataadapter.SelectCommand.Parameters.Add(new OracleParameter("client_code", ToDbValue(tcClientCode)));
-                loDataadapter.SelectCommand.Parameters.Add(new OracleParameter("branch_code", ToDbValue(tcbranchcode)));
-                loldclasslibrary.moDataadapter = loDataadapter;
-                int lnRowCount = loldclasslibrary.moDataadapter.Fill(dt);
-                dsData.Tables.Add(dt);
-                if (dt.Rows.Count == 0)
-                {
-                    if (loldclasslibrary.gcConn.State == ConnectionState.Open) loldclasslibrary.gcConn.Close();
-                    loldclasslibrary.gcErrormessage = "002-Error !! No Records Found !!<Flow-Desk>";
-                    return null;
-                }
-                loldclasslibrary.gcErrormessage = "001-" + dt.Rows.Count.ToString();
-                return dt;
-            }
-            catch (Exception exc)
-            {
-                int lnErrline = 0;
-                if (Regex.IsMatch(exc.StackTrace, @":line (\d+)$"))
-                {
-                    if (Regex.Match(exc.StackTrace, @":line (\d+)$").Index > 0)
-                    {
-                        lnErrline = Convert.ToInt32(exc.StackTrace.Substring(exc.StackTrace.IndexOf(@":line", 0) + 6));
-                    }
-                }
-                loldclasslibrary.gcErrormessage = "004-Error !! " + exc.Message + "" + Environment.NewLine + "Method :" + MethodBase.GetCurrentMethod().Name + " Line :" + lnErrline.ToString(); //Error Message
-                loldclasslibrary.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, exc.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid, lcSqlstr.ToString()); // Updating Error Log
-                return null;
-            }
-        }
 
         /// <summary>
         /// Convert a value to a bind value, empty text is bound as null

@@ -14,7 +14,7 @@ namespace DAL
     /// GetActualDematData kills pL in its finally block and only the constructor sets pL up, so use
     /// a new instance for each such call.
     /// </summary>
-    public class dalActualDematData
+    public partial class dalActualDematData
     {
         Database loDB;
         string lcErrormessage;
@@ -51,7 +51,7 @@ namespace DAL
                 // even when the rest fails.
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("", StrLog, processId, "", "", "", 0, true);
 
-                AldeRia.ldclasslibrary L1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
                 DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", pL);
                 lcErrormessage = pL.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))

@@ -7,13 +7,11 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 
 using Ldcommon;
-using Ldmasters;
 using Autobeneficiary;
-using AldeRia;
 
 namespace DAL
 {
-	public class dalAutoBeneficiary
+	public partial class dalAutoBeneficiary
 	{
 		private string gcErrormessage;
 		
@@ -43,7 +41,7 @@ namespace DAL
 				dtbl = voAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, 
 					tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, 
 					tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter,
-					goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new AldeRia.ldclasslibrary(),
+					goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(),
 					tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer);
 				gcErrormessage = goLdclasslibrary.gcErrormessage;
 
@@ -79,7 +77,7 @@ namespace DAL
 			{
 				
 				DataSet dsds = new DataSet();
-				AldeRia.ldclasslibrary goldclass = new AldeRia.ldclasslibrary();
+				Ldcommon.ldclasslibrary goldclass = new Ldcommon.ldclasslibrary();
 				Autobendemat voAutobendemat = new Autobendemat();
 				tcDematsettlementfilter = tcDematdetails;
 				dsds = voAutobendemat.Autobenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate,

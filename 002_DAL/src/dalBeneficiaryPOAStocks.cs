@@ -6,14 +6,8 @@ using System.Text;
 using System.Diagnostics;
 using Model;
 using Ldcommon;
-using DBHelper;
-using ErrorHelper;
-using BLL;
-using DAL.DBConnection;
-using Ldmasters;
-using Stkgainloss;
-using DAL.DALHelper;
-using Stockacrosscategories;
+using static DAL.DBConnection;
+using static DAL.DALHelper;
 
 namespace DAL
 {
@@ -133,7 +127,7 @@ namespace DAL
         {
             DataTable dtResult = new DataTable();
             stkacross oStkAcross = new stkacross();
-            AldeRia.ldclasslibrary oAldeRiaLib = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary oAldeRiaLib = new Ldcommon.ldclasslibrary();
             Ldmasters.ldclasslibrary oldmasterlib = new Ldmasters.ldclasslibrary();
             try
             {

@@ -6,7 +6,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
 using System.Data.OleDb;
-using AldeRia;
 using Ldcommon;
 
 namespace DAL
@@ -141,7 +140,7 @@ namespace DAL
                 string lcTranscode = "";
                 int lnRetlen = 0;
                 DematInsertion.DematInsert objprogram = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary objalderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objalderia = new Ldcommon.ldclasslibrary();
 
                 dtProcessval = objprogram.Benupload(lnBenproduct, tcExchcode, tcBooktypecode, tcSourcefile, Objcomm, lcTranscode, lnRetlen, tcNewfilename, tcOutputpath, objalderia, tcMainfilename);
 
@@ -179,7 +178,7 @@ namespace DAL
 
 
                 DematInsertion.DematInsert objbenclientmap = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary objalderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objalderia = new Ldcommon.ldclasslibrary();
 
                 Result = objbenclientmap.bentocliinsert(tcExchcode, tcBooktypecode, Objcomm, tcFilepath, tcXmlFile, tcBenID, tcBendpcode, tnBenproductcode, TRETVAL, lctranscode, objalderia);
 

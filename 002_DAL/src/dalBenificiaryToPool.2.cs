@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using Ldmasters;
-using Symphony.DAL;
 
 namespace DAL
 {
@@ -14,7 +12,7 @@ namespace DAL
     /// holds one user, one Database and one clsInitLibrary, all set up only in the constructor and
     /// reused by every method.
     /// </summary>
-    public class dalBenificiaryToPool : DalDispose
+    public partial class dalBenificiaryToPool : DalDispose
     {
         private Database database = null;
         private Model.modUser vmCurrUserObj;
@@ -143,7 +141,7 @@ namespace DAL
             try
             {
                 bentopooltransfer.bentopoolinst clsbeninst = new bentopooltransfer.bentopoolinst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary obsettle = new Ldmasters.ldclasslibrary();
 
                 // Both dates are cut to midnight with .Date. The backend name passed on is always
@@ -427,7 +425,7 @@ namespace DAL
             try
             {
                 bentopooltransfer.bentopoolinst clsbeninst = new bentopooltransfer.bentopoolinst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 DataTable loDt = new DataTable();
                 // ".xml" is always appended, so callers pass the NSE file name without an
                 // extension; "nse" becomes "nse.xml".
@@ -502,7 +500,7 @@ namespace DAL
             {
                 DataSet loDs = new DataSet();
                 dematInstructions.deminst clsbeninst = new dematInstructions.deminst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
 
                 tcCashsettlementfilter = bllBase.ClearExchConvert(tcCashsettlementfilter, "'11'");
 
@@ -544,7 +542,7 @@ namespace DAL
             try
             {
                 dematInstructions.deminst clsbeninst = new dematInstructions.deminst();
-                AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 DataTable loDt = new DataTable();
                 String sTransDate = "Transaction From " + tdTransDate.ToString("dd/MM/yyyy") + " to ";
                 dalLDClassLibrary objldLibrary = new dalLDClassLibrary(CurrUserObj);

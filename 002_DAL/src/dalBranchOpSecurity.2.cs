@@ -10,11 +10,10 @@ using System.Data.SqlTypes;
 using System.ServiceModel;
 using System.IO;
 using Oracle.ManagedDataAccess.Client;
-using ftpservertransfer;
 
 namespace DAL
 {
-    public class dalBranchOpSecurity : DalDispose
+    public partial class dalBranchOpSecurity : DalDispose
     {
         private Database db;
         private string _sErrMsg;
@@ -76,7 +75,7 @@ namespace DAL
             try
             {
                 string lcErrMsg = DBConnection.Initconnection(m_currUser, oldclasslibrary);
-                AldeRia.ldclasslibrary ldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclasslibrary = new Ldcommon.ldclasslibrary();
                 dsTemp = ldclasslibrary.Branchsecurity(tcFirmnumber, "", oldclasslibrary);
                 lcErrMsg = oldclasslibrary.gcErrormessage;
                 if (dsTemp == null)

@@ -5,7 +5,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System.Data.Common;
 
-using Obligation;
 using Intersettle;
 
 namespace DAL
@@ -14,7 +13,7 @@ namespace DAL
     /// Holds one library connection context per instance; the constructor opens it and every public
     /// method kills it in its finally block, whether the call succeeds or throws.
     /// </summary>
-    public class dalBrokerageTally
+    public partial class dalBrokerageTally
     {
         private Database db;
         Model.modUser _CurrUserObj;
@@ -55,7 +54,7 @@ namespace DAL
                 dtReturn = new DataTable();
                 int angleselection = 0;
 
-                AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
                 HoldandIntersettle ldvallan = new HoldandIntersettle();
                 // The first argument is always 0 here; the caller's angle selection goes in the
                 // third position.
@@ -83,7 +82,7 @@ namespace DAL
 
                 string sResult = string.Empty;
               
-                AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
                 HoldandIntersettle ldvallan = new HoldandIntersettle();
                 sResult = ldvallan.SaveAutobooktypetransfer(ldcommon, tcDelFilename, tcToBeDelFilename, tdExecutionDate, tdDoExecutionDate);
                 string optrf = ldcommon.gcErrormessage;
@@ -164,7 +163,7 @@ namespace DAL
 
                 dtReturn = new DataTable();
 
-                AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
 
                 genericfunctions.genfunction ldvallan = new genericfunctions.genfunction();
                 // The SE filter is passed only for angle selections 2 and 22; every other
@@ -195,7 +194,7 @@ namespace DAL
 
             try
             {
-                AldeRia.ldclasslibrary ldint = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldint = new Ldcommon.ldclasslibrary();
                 Exchangeobligation ldexchg = new Exchangeobligation();
 
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("ZZ", "ObligationData All Exchanges: " + tdStartDate.ToString("dd/MMM/yyyy") + "-" + tdEndDate.ToString("dd/MMM/yyyy"), 2336, "0", "", "", 0, true);

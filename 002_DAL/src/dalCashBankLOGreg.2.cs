@@ -4,14 +4,13 @@ using Model;
 using System.Data.Common;
 using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using AldeRia;
 
 namespace DAL
 {
     /// <summary>
     /// Data Access Logic class for Cash Bank LO-GReg
     /// </summary>
-    public class dalCashBankLOGreg : DalDispose
+    public partial class dalCashBankLOGreg : DalDispose
     {
         #region Declarations
 
@@ -73,7 +72,7 @@ namespace DAL
                                                         string tcRegionfilter, string PreFinancialYear = "")
         {
             DataSet loDstable = null;
-            AldeRia.ldclasslibrary vLdclasslibrary = new ldclasslibrary();
+            Ldcommon.ldclasslibrary vLdclasslibrary = new ldclasslibrary();
             cashandjournal.cashjournal vcashbankloGreg = new cashandjournal.cashjournal();
             try
             {

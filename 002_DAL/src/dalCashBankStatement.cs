@@ -2,14 +2,12 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Model = AldeRia.Model;
-using ErrorHelper = Ldcommon.ErrorHelpers;
 
 using Bankreco;
 
 namespace DAL
 {
-    public class dalCashBankStatement
+    public partial class dalCashBankStatement
     {
         private Database mDb;
         private string mcErrormsg;

@@ -1,19 +1,16 @@
-using DALRakshak.customized;
-using DALRakshak.fsClass;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
 using System.Data.SqlClient;
 using Model;
 using System.Web;
-using LDClassLibrary;
 
 namespace DAL
 {
     /// <summary>
     /// dalCashCollaterals
     /// </summary>
-    public class dalCashCollaterals
+    public partial class dalCashCollaterals
     {
         #region "Declaration"
         Database database;
@@ -78,7 +75,7 @@ namespace DAL
                     actionperformed = "Receivals Collaterals Queried For :  " + tcCollateralstatus;
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("Cash Collaterals", actionperformed, typeofrec, "", "", "", 0, true);
                 }
-                AldeRia.ldclasslibrary AIAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary AIAddon = new Ldcommon.ldclasslibrary();
                 dtCashCollaterals = AIAddon.getCollateraldetails(tdAngleselection, "", "", tcCollateralstatus.Trim(), EntireDates, tdStartdate, tdEnddate, aIAddon);
 
                 // The error comes from the constructor's instance, the one passed as the last

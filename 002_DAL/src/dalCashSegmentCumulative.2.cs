@@ -5,9 +5,7 @@ using System.Data.OleDb;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using BLL;
 using Model;
-using BSE.Ref;
 
 using DAL;
 using System.Diagnostics;
@@ -21,7 +19,7 @@ namespace DAL
     /// menu history. Its finally block disposes the engines and passes objLDCommon to
     /// DBConnection.Kill.
     /// </summary>
-    public class dalCashSegmentCumulative : DalDispose
+    public partial class dalCashSegmentCumulative : DalDispose
     {
         Database _Db;
 
@@ -59,7 +57,7 @@ namespace DAL
             schilcustomization.dalderia schilobj = new schilcustomization.dalderia();
             globalreports.globaldetails bll = new globalreports.globaldetails();
 
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
 
             Sydalia.utinew utilobj = new Sydalia.utinew();
             try
@@ -238,7 +236,7 @@ namespace DAL
             DataTable returnData = null;
             Actualprofitloss.Actprlo _ActualProfitloss = new Actualprofitloss.Actprlo();
             Ldmasters.ldclasslibrary _ldmasters = new Ldmasters.ldclasslibrary();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 returnData = _ActualProfitloss.getFinancialsummary( tdStartdate,  tdEnddate,  tnIgnorefirmnumber,  tnAngleselection,  tcMainstring,  tcSubstring,  tcExchangecode,  tcFirmfilter,
@@ -274,7 +272,7 @@ namespace DAL
         {
             DataTable returnData = null;
             costbasis.globalcostbasis bll = new costbasis.globalcostbasis();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 bool tlontrade = false;
@@ -369,7 +367,7 @@ namespace DAL
         {
             DataTable returnData = null;
             costbasis.globalcostbasis bll = new costbasis.globalcostbasis();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 bool tlontrade = false;
@@ -462,7 +460,7 @@ namespace DAL
         {
             DataTable returnData = null;
             globaltransaction.globtran _ObjUn = new globaltransaction.globtran();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 // Pending trades are never requested on this path.
@@ -655,7 +653,7 @@ namespace DAL
                             string tcBooktypecode, int tnStartvallan, int tnEndvallan, string MainString, DateTime tdStartDate, DateTime tdEndDate,
                             string OptionType, int nAccessFrom = 1)
         {
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 DataTable SeriesData;
@@ -713,7 +711,7 @@ namespace DAL
         {
             DataTable returnData = null;
             portfolioposition.portpos bll = new portfolioposition.portpos();
-            AldeRia.ldclasslibrary _AldeRia=new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia=new Ldcommon.ldclasslibrary();
             try
             {
                 // REP_131 passes an empty string in the engine's client-filter slot and
@@ -763,7 +761,7 @@ namespace DAL
             DataTable returnData = null;
             portfolioposition.portpos _ObjPos = new portfolioposition.portpos();
             Ldcommon.ldclasslibrary _LDCommon = new Ldcommon.ldclasslibrary();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 gcErrormessage = "BILL SUMMARY WITH BROKERAGE";
@@ -968,7 +966,7 @@ namespace DAL
         {
             DataTable returnData = null;
             Realglobalreports.Realglobaldetails bll = new Realglobalreports.Realglobaldetails();
-            AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 bool tlontrade = false;

@@ -6,8 +6,6 @@ using System.Linq;
 using System.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Velnonor;
-using Common;
 
 namespace DAL
 {
@@ -16,25 +14,12 @@ namespace DAL
     /// Intersettle.HoldandIntersettle. The action is logged first, then the error message is
     /// checked.
     /// </summary>
-    public class dalChExecDate
+    public partial class dalChExecDate
     {
         private Database database;
         private modUser currUserObj;
         Ldcommon.ldclasslibrary oLdClassPitch = null;
         DataTable dtTbl = null;
-        public dalChExecDate(modUser vCurrUserObj)
-        {
-            oLdClassPitch = new Ldcommon.ldclasslibrary();
-            CurrUserObj = vCurrUserObj;
-            string tcMessage = "";
-            tcMessage = DBConnection.Initconnection(CurrUserObj, oLdClassPitch, tcMessage);
-            database = DBHelper.GetDatabase(CurrUserObj);
-        }
-        private modUser CurrUserObj
-        {
-            get { return currUserObj; }
-            set { currUserObj = value; }
-        }        
 
         public DataTable GetChangeExecdateDet(string tcDepository, string tcExchangecode, int tnEntireserialno, long tnStartserialno, long tnEndserialno, DateTime tdOldExecutiondate, int tnOnlybentoclient,  int tnPledgeinstruction)
         {

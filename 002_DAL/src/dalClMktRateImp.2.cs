@@ -8,11 +8,7 @@ using System.Text;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Symphony;
-using BLL;
 using scripbookactivation;
-using AldeRia;
-using rmsfee;
 
 namespace DAL
 {
@@ -20,7 +16,7 @@ namespace DAL
     /// Data access for market-rate, margin and fee file imports. Each public method works through a
     /// list of file records and reports each result in that record's CRESPONSEMSG.
     /// </summary>
-    public class dalClMktRateImp : DalDispose
+    public partial class dalClMktRateImp : DalDispose
     {
         Database currDatabase;
         string lcModuleName;
@@ -156,7 +152,7 @@ namespace DAL
                 DataTable tblExchRmsImport1 = new DataTable();
                 tblExchRmsImport = new DataTable();
                 tblRmsLevied = new DataTable();
-                AldeRia.ldclasslibrary objldadon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldadon = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary objLdMaster = new Ldmasters.ldclasslibrary();
                 DbCommand cmd = null;
                 
@@ -433,7 +429,7 @@ namespace DAL
                             tblExchRmsImport1 = new DataTable();
                             // No upload on this path; the local copy in the backup folder is read.
                             tblExchRmsImport1 = objscripclo.Rbiratemaster(tcPostingsno, tcExchange, lcbooktypecode, tempval.NSettlement, lcFrmDate,
-                            objLDcls, PathInFolder(lcdbpath, tcFileName), new AldeRia.ldclasslibrary(), objLdMaster, tcOperation);
+                            objLDcls, PathInFolder(lcdbpath, tcFileName), new Ldcommon.ldclasslibrary(), objLdMaster, tcOperation);
                             objscripclo.Dispose();
                             objscripclo = null;
                             lcModuleName = objLDcls.gcErrormessage;

@@ -3,77 +3,14 @@ using System.Data;
 
 namespace DAL
 {
-	public class dalClientIdModification : DalDispose
+	public partial class dalClientIdModification : DalDispose
 	{
 		private Ldcommon.ldclasslibrary ldLibrary = null;
 
 		private Model.modUser currentUser = null;
 
-		public dalClientIdModification(Model.modUser currUser)
-		{
-			this.ldLibrary = new Ldcommon.ldclasslibrary();
-			this.currentUser = currUser;
-			string text = DBConnection.Initconnection(currUser, this.ldLibrary, "");
-		}
 
-		/// <summary>
-		/// Runs a client-code change for one trading date, first logging it in the option history
-		/// and then saving the result table. The connection is always released, even on failure.
-		/// </summary>
-		public DataTable Clientcodechange(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, string tcBooktype, string tcExchangeOperation, string tcOddlotbooktypecode, string tcOddlotBooktype, int tnOddlotSettlement, int tnIgnoreInstitution, int tnFamilyinstmovement)
-		{
-			DataTable result;
-			try
-			{
-				// The history entry is written before the change runs, so a run that fails
-				// afterwards still leaves its entry.
-				new dalLDClassLibrary(this.currentUser).OptionHistory(StringPool.Store.Get(1415026), StringPool.Store.Get(4506588) + tdTransactiondate.ToString(StringPool.Store.Get(290632)) + StringPool.Store.Get(2453875), 2353, StringPool.Store.Get(13356), "", "", 0, true, 1);
-				contract.exchangecontract exchangecontract = new contract.exchangecontract();
-				DataTable dataTable = new DataTable();
-				dataTable = exchangecontract.Clientcodechange(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreInstitution, tnFamilyinstmovement);
 
-				// The library reports failure through gcErrormessage rather than by throwing, so
-				// it must be checked after every call, or an error would pass as a normal result.
-				if (ErrorHelper.HasError(this.ldLibrary.gcErrormessage))
-				{
-					throw new Exception(this.ldLibrary.gcErrormessage);
-				}
-				// The Guid in the file name keeps each saved result table from overwriting an
-				// earlier one.
-				DALHelper.DataTableToXml(string.Format(StringPool.Store.Get(4506720), Guid.NewGuid().ToString()), dataTable);
-				result = dataTable;
-			}
-			finally
-			{
-				DBConnection.Kill(this.ldLibrary);
-			}
-			return result;
-		}
-
-		/// <summary>
-		/// Exports client-code change files. Unlike the other entry points it writes no option
-		/// history entry.
-		/// </summary>
-		public DataTable Clientcodechangeexport(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, string tcFilepath, string tcBooktype, string tcExchangeOperation, out string tcClientcodeFiletoimport, string tcOddlotbooktypecode, string tcOddlotBooktype, int tnOddlotSettlement, int tnIgnoreInstitution, int tnFamilyinstmovement, string tcClichnXmlfile)
-		{
-			DataTable result;
-			try
-			{
-				contract.exchangecontract exchangecontract = new contract.exchangecontract();
-				DataTable dataTable = exchangecontract.Clientcodechangeexport(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcFilepath, tcBooktype, tcExchangeOperation, out tcClientcodeFiletoimport, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreInstitution, tnFamilyinstmovement, tcClichnXmlfile);
-				if (ErrorHelper.HasError(this.ldLibrary.gcErrormessage))
-				{
-					throw new Exception(this.ldLibrary.gcErrormessage);
-				}
-				DALHelper.DataTableToXml(string.Format(StringPool.Store.Get(4506751), Guid.NewGuid().ToString()), dataTable);
-				result = dataTable;
-			}
-			finally
-			{
-				DBConnection.Kill(this.ldLibrary);
-			}
-			return result;
-		}
 
 		/// <summary>
 		/// Processes counterparty, options or other deal files, depending on the form type and the
@@ -113,19 +50,19 @@ namespace DAL
 				// any other form log history and then return an empty table.
 				if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 0)
 				{
-					dataTable = exchangeexport.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
+					dataTable = exchangeexport.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
 				}
 				else if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1 && !lbFocalling)
 				{
-					dataTable = exchangeexport.Cpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement);
+					dataTable = exchangeexport.Cpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement);
 				}
 				else if (_FormTypeName == Model.FormTypeName.EltalioImportForm && tnCPMismatch == 1 && lbFocalling)
 				{
-					dataTable = exchangeexport.FoCpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport);
+					dataTable = exchangeexport.FoCpdeals_mismatch(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport);
 				}
 				else if (_FormTypeName == Model.FormTypeName.OtrDealsForm)
 				{
-					dataTable = exchangeexport.Otrdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
+					dataTable = exchangeexport.Otrdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, this.ldLibrary, tdTransactiondate, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tcClientcodeFiletoimport, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnClearingmethod);
 				}
 				// An error reported for a form that loaded nothing is still caught here, because
 				// only gcErrormessage is checked.
@@ -178,7 +115,7 @@ namespace DAL
 				// tblFileName is set to an empty table before the call, so the caller never gets
 				// null from this method, even though the library may replace it through ref.
 				tblFileName = new DataTable();
-				dataTable = exchangeexport.Dvpdeals(tnDatasessionid, this.ldLibrary, tdTransactiondate, tcExchangeOperation, tcExchangecode, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tblFileName, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement);
+				dataTable = exchangeexport.Dvpdeals(tnDatasessionid, this.ldLibrary, tdTransactiondate, tcExchangeOperation, tcExchangecode, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcFilepath, ref tblFileName, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement);
 				if (ErrorHelper.HasError(this.ldLibrary.gcErrormessage))
 				{
 					throw new Exception(this.ldLibrary.gcErrormessage);

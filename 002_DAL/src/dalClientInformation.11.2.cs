@@ -6,9 +6,7 @@ using System.Windows.Forms;
 using System.Windows;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.ServiceModel;
-using AldeRia.dal;
 using System.Runtime.Serialization.Formatters.Binary;
-using MySql.Data.MySqlClient;
 using Oracle.ManagedDataAccess.Client;          
 
 #endregion

@@ -6,17 +6,14 @@ using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using u = genericfunctions.genfunction;
 using Model;
-using Symphony.Core;
-using DSE;
 using Sydalia;
 using System.ServiceModel;
 
 namespace DAL
 {
-    public class dalClientOpeningDate : DalDispose
+    public partial class dalClientOpeningDate : DalDispose
     {
         #region"Private Variables"
-        private Model.modUser CurrUserObj { get; set; }
         private Microsoft.Practices.EnterpriseLibrary.Data.Database DBObject;
         private Ldcommon.ldclasslibrary oLDcomm = null;
         /// <summary>
@@ -28,75 +25,8 @@ namespace DAL
         #endregion
 
         #region"Constructor"
-        public dalClientOpeningDate(modUser vCurrUserObj)
-        {
-            
-            oLDcomm = new Ldcommon.ldclasslibrary();
-            CurrUserObj = vCurrUserObj;
-            DBObject = DBHelper.GetDatabase(CurrUserObj);
-            // Opens the oLDcomm connection that the library calls in this class run on.
-            string lResult = DBConnection.Initconnection(CurrUserObj,oLDcomm,"");
-        }
         #endregion
-        /// <summary>
-        /// This method will get Client Opening Date
-        /// </summary>
-        public DataTable GetClientOpeningDate(DateTime tdStartDate, DateTime tdEndDate,string tcStatus)
-        {
-            genericfunctions.genfunction oGenObj = new genericfunctions.genfunction();
-            try
-            {
-                string cMethodInfo = "Param: Startdate-" + tdStartDate.ToString("dd/MMM/yyyy") + ",EndDate-" + tdEndDate.ToString("dd/MMM/yyyy") +",Status:";
-                string cDesc = "Get Client Opening Date";
-                int nKey = 996;
-                dalLDClassLibrary obal = new dalLDClassLibrary(CurrUserObj);
-                obal.OptionHistory(cDesc, cMethodInfo, nKey, CurrUserObj.LogId, "", "", 0);
 
-                oDSet = oGenObj.Clientopening(tdStartDate, tdEndDate, tcStatus, oLDcomm);
-                // The library call signals failure only through gcErrormessage, so it must be read
-                // immediately after the call, before oLDcomm is used again.
-                MyErrormsg = oLDcomm.gcErrormessage;
-                if (ErrorHelper.HasError(MyErrormsg))
-                    throw new Exception(MyErrormsg);
-                return oDSet;
-            }
-            finally
-            {
-                // Runs on every exit, including exceptions, and closes the connection that the
-                // constructor opened through Initconnection.
-                DBConnection.Kill(oLDcomm);
-                oGenObj.Dispose();
-                oGenObj = null;
-            }
-        }
-
-        public DataTable GetProbablespanDetails(DateTime tdStartDate, DateTime tdEndDate)
-        {
-            spanmargin.exchangemargin oGenObj = new spanmargin.exchangemargin();
-            try
-            {
-                string cMethodInfo = "Param: Startdate-" + tdStartDate.ToString("dd/MMM/yyyy") + ",EndDate-" + tdEndDate.ToString("dd/MMM/yyyy");
-                string cDesc = "Get Client Opening Date";
-                int nKey = 564;
-                dalLDClassLibrary obal = new dalLDClassLibrary(CurrUserObj);
-                obal.OptionHistory(cDesc, cMethodInfo, nKey, CurrUserObj.LogId, "", "", 0);
-
-                oDSet = oGenObj.ProbableSpanmargin(tdStartDate, tdEndDate, 1, oLDcomm);
-                MyErrormsg = oLDcomm.gcErrormessage;
-                if (ErrorHelper.HasError(MyErrormsg))
-                    throw new Exception(MyErrormsg);
-                // Unlike GetNavDetails, no rows is treated as an error here, not as an empty
-                // result.
-                if (oDSet.Rows.Count == 0) throw new Exception("No records found.");
-                return oDSet;
-            }
-            finally
-            {
-                DBConnection.Kill(oLDcomm);
-                oGenObj.Dispose();
-                oGenObj = null;
-            }
-        }
 
         /// <summary>
         /// OptionName selects the report. Any name other than the three checked falls through to
@@ -186,233 +116,10 @@ namespace DAL
             }
         }
 
-        /// <summary>
-        /// Saves NAV rates in bulk in one transaction. It never throws: it returns either the
-        /// success text or the exception message, so callers must compare the returned text.
-        /// </summary>
-        public string InsertNavDetails(List<NAVRateUpdateSC> lstNav)
-        {
-            string lcErrstr = string.Empty;
-            string lcSql = string.Empty;
-            string lcConn = string.Empty;
-
-
-            lcConn = DBHelper.GetMyconn(CurrUserObj);
-            Oracle.ManagedDataAccess.Client.OracleConnection oConnection = new Oracle.ManagedDataAccess.Client.OracleConnection(lcConn);
-            Oracle.ManagedDataAccess.Client.OracleTransaction sTran = null;
-            oConnection.Open();
-
-
-            Oracle.ManagedDataAccess.Client.OracleCommand lsqlCmd = new Oracle.ManagedDataAccess.Client.OracleCommand();
-            lsqlCmd.Connection = oConnection;
-            try
-            {
-
-                List<string> CEXCHCODEParam = new List<string>();
-                List<string> CSTKCODEParam = new List<string>();
-                List<string> CSYMBOLParam = new List<string>();
-                List<DateTime> DNAVDATEParam = new List<DateTime>();
-                List<Double> NNAVVALUEParam = new List<Double>();
-                List<string> CSERIESParam = new List<string>();
-                List<string> CISINCODEParam = new List<string>();
-
-                string lcAction = string.Empty;
-                // The action comes from the first entry only and is applied to every entry, so a
-                // list must not mix "A" and "E". An empty list fails here, and the caught message
-                // is returned as the result string.
-                if (lstNav[0].CUSERACTION == "A") lcAction = "Add"; else lcAction = "Modify";
-
-                dalLDClassLibrary obal = new dalLDClassLibrary(CurrUserObj);
-                obal.OptionHistory("Light Margin", "tdStartDate-" + lcAction, 2637, CurrUserObj.LogId, "", "", 0);
-                sTran = oLDcomm.gcConn.BeginTransaction();
-                lsqlCmd.Transaction = sTran;
-                // All seven lists are filled in the same pass, so index i refers to the same NAV
-                // entry in every array.
-                foreach (var oEntryObj in lstNav)
-                {
-                    CEXCHCODEParam.Add(oEntryObj.CEXCHCODE);
-                    CSTKCODEParam.Add(oEntryObj.CSTKCODE);
-                    CSYMBOLParam.Add(oEntryObj.CSYMBOL);
-                    DNAVDATEParam.Add(oEntryObj.DNAVDATE);
-                    CSERIESParam.Add(oEntryObj.CSERIES);
-                    NNAVVALUEParam.Add(oEntryObj.NNAVVALUE);
-                    CISINCODEParam.Add(oEntryObj.CISINCODE);
-                }
-
-                // "A" inserts new NAVRATE rows. "E" only restamps the user and date on rows
-                // matching exchange, stock, series and ISIN; it does not write the NAV value.
-                if (lstNav[0].CUSERACTION == "A")
-                {
-
-                    lsqlCmd.CommandText = "INSERT INTO " + CurrUserObj.FirmNumber + ".NAVRATE(CEXCHCODE,CSTKCODE,CSYMBOL,DNAVDATE,CSERIES,NNAVVALUE,CINSERTUSER,DINSERTDATE,CISINCODE) ";
-                    lsqlCmd.CommandText = lsqlCmd.CommandText + "VALUES(?,?,?,?,?,?,'" + CurrUserObj.LogId + "',";
-                    // Sysdate + 330 minutes - 05:30 is a net offset of zero, because 330 minutes
-                    // is 5 hours 30 minutes. The stored DINSERTDATE therefore equals Sysdate.
-                    lsqlCmd.CommandText = lsqlCmd.CommandText + "Sysdate+ INTERVAL '330' MINUTE - INTERVAL '05:30' HOUR_TO_MINUTE,?)";
-
-                }
-                else if (lstNav[0].CUSERACTION == "E")
-                {
-                    lsqlCmd.CommandText = "update " + CurrUserObj.FirmNumber + ".NAVRATE set CINSERTUSER='" + CurrUserObj.LogId + "',";
-                    lsqlCmd.CommandText = lsqlCmd.CommandText + "DINSERTDATE=Sysdate+ INTERVAL '330' MINUTE - INTERVAL '05:30' HOUR_TO_MINUTE ";
-                    lsqlCmd.CommandText = lsqlCmd.CommandText + "Where CEXCHCODE = ? and CSTKCODE =? and CSERIES=? and CISINCODE =?";
-                }
-
-                lsqlCmd.CommandType = CommandType.Text;
-                lsqlCmd.BindByName = true;
-                // With ArrayBindCount set, one ExecuteNonQuery sends every list entry as its own
-                // row. Each parameter value must be an array of exactly this length. For example,
-                // 3 NAV entries give arrays of 3 and affect up to 3 rows in one round trip.
-                lsqlCmd.ArrayBindCount = Convert.ToInt32(CISINCODEParam.Count); // For Array Concept
-
-                Oracle.ManagedDataAccess.Client.OracleParameter oparam;
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter("", Oracle.ManagedDataAccess.Client.OracleDbType.Char);
-                oparam.Value = CEXCHCODEParam.ToArray();
-                lsqlCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter("", Oracle.ManagedDataAccess.Client.OracleDbType.Char);
-                oparam.Value = CSTKCODEParam.ToArray();
-                lsqlCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter("CSYMBOL", Oracle.ManagedDataAccess.Client.OracleDbType.Char);
-                oparam.Value = CSYMBOLParam.ToArray();
-                lsqlCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter("CSERIES", Oracle.ManagedDataAccess.Client.OracleDbType.Char);
-                oparam.Value = CSERIESParam.ToArray();
-                lsqlCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter("", Oracle.ManagedDataAccess.Client.OracleDbType.Date);
-                oparam.Value = DNAVDATEParam.ToArray();
-                lsqlCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter("", Oracle.ManagedDataAccess.Client.OracleDbType.Char);
-                oparam.Value = CISINCODEParam.ToArray();
-                lsqlCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter("", Oracle.ManagedDataAccess.Client.OracleDbType.NChar);
-                oparam.Value = NNAVVALUEParam.ToArray();
-                lsqlCmd.Parameters.Add(oparam);
-
-                int r = lsqlCmd.ExecuteNonQuery();
-
-                sTran.Commit();
-                lcErrstr = "Record updated successfully!!";
-
-            }
-            catch (Exception ex)
-            {
-                lcErrstr = ex.Message.ToString();
-
-                oConnection.Close();
-            }
-            finally
-            {
-                DBConnection.Kill(oLDcomm);
-                OraTranDispose(ref sTran);
-                CmdDispose(ref lsqlCmd);
-
-            }
-            return lcErrstr;
-
-        }
    
 
-        public DataTable GetRMClientDetails(string tcStatus)
-        {
-            genericfunctions.genfunction oGenObj = new genericfunctions.genfunction();
-            try
-            {
-                string cMethodInfo = "GetRMClientDetails";
-                string cDesc = "GetRMClientDetails";
-                int nKey = 2773;
-                dalLDClassLibrary obal = new dalLDClassLibrary(CurrUserObj);
-                obal.OptionHistory(cDesc, cMethodInfo, nKey, CurrUserObj.LogId, "", "", 0);
-
-                oDSet = oGenObj.Rmmessagerequest(tcStatus, oLDcomm);
-                MyErrormsg = oLDcomm.gcErrormessage;
-                if (ErrorHelper.HasError(MyErrormsg))
-                    throw new Exception(MyErrormsg);
-                // A null table and an empty table both raise "No records found."
-                if (oDSet == null || oDSet.Rows.Count == 0) throw new Exception("No records found.");
-                return oDSet;
-            }
-            finally
-            {
-                DBConnection.Kill(oLDcomm);
-                oGenObj.Dispose();
-                oGenObj = null;
-            }
-        }
 
 
-        /// <summary>
-        /// Stores the relationship manager's reply text and image against one token. The item is
-        /// returned unchanged, and a token that matches no row updates nothing without raising an
-        /// error.
-        /// </summary>
-        public RMClientResponse UpdateRecord(RMClientResponse item)
-        {
-            DbCommand cmd = null;
-            string lqry1 = string.Empty;
-
-            try
-            {
-                string cMethodInfo = "Update RM Status for Token number-";
-                string cDesc = "GetRMClientDetails";
-                int nKey = 2773;
-                dalLDClassLibrary obal = new dalLDClassLibrary(CurrUserObj);
-                obal.OptionHistory(cDesc, cMethodInfo, nKey, CurrUserObj.LogId, "", "", 0);
-
-                Oracle.ManagedDataAccess.Client.OracleCommand omyCmd=null;
-                Oracle.ManagedDataAccess.Client.OracleConnection conn = new Oracle.ManagedDataAccess.Client.OracleConnection();
-
-                string sqlCmd = "";
-                sqlCmd = "Update "+ CurrUserObj.FirmNumber   + ".BILLREALISE set CRETURNMESSAGE=? , PRETURNIMAGE=? where NTOKENNUMBER=?";
-
-                omyCmd = new Oracle.ManagedDataAccess.Client.OracleCommand(sqlCmd, oLDcomm.gcConn);
-
-                Oracle.ManagedDataAccess.Client.OracleParameter oparam = null;
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter();
-                oparam.OracleDbType = Oracle.ManagedDataAccess.Client.OracleDbType.Varchar2;
-                oparam.ParameterName = "CRETURNMESSAGE";
-                oparam.Value = item.CRETURNMESSAGE;
-                
-                // BindByName is left at its default here, so parameters bind by position. They
-                // must be added in the order of the ? marks: message, image, token.
-                oparam = omyCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter();
-                oparam.OracleDbType = Oracle.ManagedDataAccess.Client.OracleDbType.Blob;
-                oparam.ParameterName = "PRETURNIMAGE";
-                oparam.Value =item.PRETURNIMAGE ;
-                
-                omyCmd.Parameters.Add(oparam);
-
-                oparam = new Oracle.ManagedDataAccess.Client.OracleParameter();
-                oparam.ParameterName = "NTOKENNUMBER";
-                oparam.Value = item.NTOKENNUMBER;
-
-                omyCmd.Parameters.Add(oparam);
-
-                int affectedRows = omyCmd.ExecuteNonQuery();
-                
-            }
-            catch (Exception ex)
-            {
-                throw new Exception(ex.Message);
-            }
-            finally
-            {
-                DBConnection.Kill(oLDcomm);
-                DBCmdDispose(ref cmd);
-               
-
-            }
-            return item ;
-        }
 
         public DataTable getDormantSuspensionDetail(Model.DormantSuspensionDetail DormantSuspensionDetailParam)
         {

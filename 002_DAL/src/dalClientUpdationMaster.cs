@@ -7,14 +7,13 @@ using System.Text;
 using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using Model;
-using ILODic;
 namespace DAL
 {
     /// <summary>
     /// Data access for customer bulk updates. The constructor opens the connection through
     /// DBConnection.Initconnection, and CopyToServer ends it with DBConnection.Kill on every path.
     /// </summary>
-    public class dalClientUpdationMaster
+    public partial class dalClientUpdationMaster
     {
         #region Declarations
         Ldcommon.ldclasslibrary LdDAL = null;
@@ -22,16 +21,6 @@ namespace DAL
         DbCommand db1singlefile = null;
         #endregion Declarations
 
-        public dalClientUpdationMaster(Model.modUser currUser)
-        {
-            LdDAL = new Ldcommon.ldclasslibrary();
-            currUser1 = currUser;
-            DBConnection.Initconnection(currUser, LdDAL, "");
-        }
-        public string Dirpath()
-        {
-            return RENVARIX.OutPutPath;
-        }
         /// <summary>
         /// Reads only the first cell of the first row. An empty table throws here.
         /// </summary>
@@ -43,156 +32,6 @@ namespace DAL
 
         }
         #region UpdateHRTflag
-        /// <summary>
-        /// Sets HRTflag to 'Y' for each username in lcline and writes history in one transaction.
-        /// Returns "X" on success, otherwise the exception message.
-        /// </summary>
-        public string UpdateHRTflag(string[] lcline)
-        {
-            string result = string.Empty;
-            string returnMsg = string.Empty;
-            DataTable dtTable = new DataTable();
-            OracleCommand oCmd = LdDAL.gcConn.CreateCommand();
-            OracleTransaction odbTran = null;
-
-            try
-            {
-                try
-                {
-                    List<string> lstClientid = new List<string>();
-                    dalLDClassLibrary _DataAccessInstance = new dalLDClassLibrary(currUser1);
-                    // The option history is written before any lookup, so it is recorded even when
-                    // a later step fails.
-                    _DataAccessInstance.OptionHistory("HRTFLAG_UPDATE", "CUSTOMER UPLOAD HRT FLAG UPDATE", 2550, "X", "", "", 0, true);
-
-                    // Element 0 is never read. With one element or an empty array the loop does
-                    // not run and the list stays empty.
-                    for (int ln_i = 1; ln_i <= lcline.Count() - 1; ln_i++)
-                    {
-                        // The same table is reused on every pass. Clearing it keeps Rows[0]
-                        // pointing at the current username's row.
-                        dtTable.Clear();
-                        string lcSQL = "select clientid from lD_client_master where username = :p_username";
-                        OracleDataAdapter loAdapter = new OracleDataAdapter(lcSQL, LdDAL.gcConn);
-                        // ODP.NET binds by position unless BindByName is set, and the query uses a
-                        // named :p_username.
-                        loAdapter.SelectCommand.BindByName = true;
-                        loAdapter.SelectCommand.Parameters.Add(new OracleParameter("p_username", OracleDbType.Varchar2)).Value = lcline[ln_i];
-                        LdDAL.moDataadapter = loAdapter;
-                        LdDAL.moDataadapter.Fill(dtTable);
-
-                        // A username with no row throws here, before the transaction starts, so
-                        // the catch only returns the message.
-                        string lcClientid = Convert.ToString(dtTable.Rows[0]["clientid"]);
-                        char[] chars = { ',' };
-                        // Only the text before the first comma is used as the client id.
-                        string[] Account = lcClientid.Split(chars);
-                        int numLength;
-                        numLength = Convert.ToString(Account[0]).Length;
-                        // Ids starting with "IN" lose their last character, e.g. "IN12345678"
-                        // becomes "IN1234567". An id shorter than two characters makes Substring
-                        // throw.
-                        if (Convert.ToString(Account[0]).Substring(0, 2) == "IN")
-                            lstClientid.Add(Convert.ToString(Account[0]).Substring(0, numLength - 1));
-                        else
-                            lstClientid.Add(Convert.ToString(Account[0]));
-                    }
-
-                    OracleParameter parameter = new OracleParameter("p_client_code_hrt", OracleDbType.Char);
-                    OracleParameter parameterFirm = new OracleParameter("p_firm_number", OracleDbType.Varchar2);
-                    // The firm number is repeated once per client so both bound arrays match
-                    // ArrayBindCount.
-                    string[] lstFirmNumber = Enumerable.Repeat(Convert.ToString(LdDAL.gcFirmnumber), lstClientid.Count).ToArray();
-                    // The transaction opens only after every lookup succeeds, so a failed lookup
-                    // changes no rows.
-                    odbTran = LdDAL.gcConn.BeginTransaction();
-                    oCmd.Transaction = odbTran;
-
-                    // client master flag
-                    oCmd.CommandText = "UPDATE lD_client_master SET HRTflag = 'Y'";
-                    oCmd.CommandText += " WHERE clientid = :p_client_code_hrt";
-                    oCmd.CommandText = oCmd.CommandText + " AND franchise_code = :p_firm_number";
-                    oCmd.CommandText += " AND nvl(HRTflag,'X') <> 'Y'";
-                    oCmd.CommandType = CommandType.Text;
-                    oCmd.BindByName = true;
-                    // With array binding each statement runs once per element, pairing clientid[i]
-                    // with firm[i].
-                    oCmd.ArrayBindCount = lstClientid.Count();
-                    // The same two parameter objects are reused for every statement, so the
-                    // collection is cleared first.
-                    oCmd.Parameters.Clear();
-                    oCmd.Parameters.Add(parameter).Value = lstClientid.ToArray();
-                    oCmd.Parameters.Add(parameterFirm).Value = lstFirmNumber;
-                    // The nvl test skips rows already flagged, including a NULL flag treated as
-                    // 'X'.
-                    int ln_cnt = oCmd.ExecuteNonQuery();
-
-                    // contact details flag
-                    oCmd.CommandText = "UPDATE lD_client_contact SET HRTflag = 'Y'";
-                    oCmd.CommandText += " WHERE clientid = :p_client_code_hrt";
-                    oCmd.CommandText = oCmd.CommandText + " AND franchise_code = :p_firm_number";
-                    oCmd.CommandText += " AND nvl(HRTflag,'X') <> 'Y'";
-                    oCmd.CommandType = CommandType.Text;
-                    oCmd.BindByName = true;
-                    oCmd.ArrayBindCount = lstClientid.Count();
-                    oCmd.Parameters.Clear();
-                    oCmd.Parameters.Add(parameter).Value = lstClientid.ToArray();
-                    oCmd.Parameters.Add(parameterFirm).Value = lstFirmNumber;
-                    int ln_cnt2 = oCmd.ExecuteNonQuery();
-
-                    // flag history
-                    oCmd.CommandText = "INSERT INTO lD_hrtflag_history";
-                    oCmd.CommandText += " (clientid, franchise_code, HRTflag, updated_on)";
-                    oCmd.CommandText = oCmd.CommandText + " SELECT clientid, franchise_code, 'Y', SYSDATE FROM lD_client_master WHERE franchise_code = :p_firm_number";
-                    oCmd.CommandText += " AND clientid = :p_client_code_hrt";
-                    // For each client and firm, at most one 'Y' history row is added per calendar
-                    // day by this statement.
-                    oCmd.CommandText += " AND NOT EXISTS (SELECT 1 FROM lD_hrtflag_history h";
-                    oCmd.CommandText += " WHERE h.clientid = lD_client_master.clientid";
-                    oCmd.CommandText += " AND h.franchise_code = lD_client_master.franchise_code";
-                    oCmd.CommandText += " AND h.HRTflag = 'Y'";
-                    oCmd.CommandText += " AND TRUNC(h.updated_on) = TRUNC(SYSDATE))";
-                    oCmd.CommandText += "";
-                    oCmd.CommandType = CommandType.Text;
-                    oCmd.BindByName = true;
-                    oCmd.ArrayBindCount = lstClientid.Count();
-                    oCmd.Parameters.Clear();
-                    oCmd.Parameters.Add(parameter).Value = lstClientid.ToArray();
-                    oCmd.Parameters.Add(parameterFirm).Value = lstFirmNumber;
-                    int ln_cnt3 = oCmd.ExecuteNonQuery();
-
-                    // pending list
-                    oCmd.CommandText = "DELETE FROM lD_hrtflag_pending";
-                    oCmd.CommandText += " WHERE clientid = :p_client_code_hrt";
-                    oCmd.CommandText = oCmd.CommandText + " AND franchise_code = :p_firm_number";
-                    oCmd.CommandText += " AND nvl(HRTflag,'X') <> 'Y'";
-                    oCmd.CommandType = CommandType.Text;
-                    oCmd.BindByName = true;
-                    oCmd.ArrayBindCount = lstClientid.Count();
-                    oCmd.Parameters.Clear();
-                    oCmd.Parameters.Add(parameter).Value = lstClientid.ToArray();
-                    oCmd.Parameters.Add(parameterFirm).Value = lstFirmNumber;
-                    int ln_cnt4 = oCmd.ExecuteNonQuery();
-
-                    // The two flag updates, the history insert and the pending delete all commit
-                    // or roll back together.
-                    odbTran.Commit();
-                    oCmd.Dispose();
-                    returnMsg = "X";
-                }
-                catch (Exception ex)
-                {
-                    returnMsg = ex.Message;
-                    if (odbTran != null)
-                        odbTran.Rollback();
-                }
-            }
-            finally
-            {
-                if (db1singlefile != null) db1singlefile.Dispose();
-            }
-            return returnMsg;
-        }
         #endregion
         #region CopyToServer
 

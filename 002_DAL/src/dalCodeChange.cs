@@ -11,12 +11,10 @@ namespace DAL
 
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Model;
-    using OracleInternal;
-    using OracleInternal.Service;
     using Oracle.ManagedDataAccess.Types;
     using Oracle.ManagedDataAccess.Client;
 
-    public class dalCodeChange
+    public partial class dalCodeChange
     {
         private Database _ifDB;
         private DateTime gdTransDate;
@@ -873,7 +871,7 @@ namespace DAL
             int lnSelectOption = 8;
             String lcWhere = string.Empty;
             DataTable DtResult = new DataTable();
-            AldeRia.ldclasslibrary objAddonLibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objAddonLibrary = new Ldcommon.ldclasslibrary();
             int tnRangeCnt = 0;
             string tcRangeString = "";
             string tcAccSign = "";

@@ -5,12 +5,11 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using BLL;
 using Model;
 
 namespace DAL
 {
-    public class dalContracts : DalDispose
+    public partial class dalContracts : DalDispose
     {
         string gcErrormessage;
         Ldcommon.ldclasslibrary Currdbcon = null;
@@ -32,7 +31,7 @@ namespace DAL
                                             string tcCliinstfilter, string tcStartClientCode,string tcEndClientCode, out string vXmlFileName, bool MessageBox = true, DataTable Settle = null)
         {
             contract.exchangecontract objcont = new contract.exchangecontract();
-            AldeRia.ldclasslibrary objcred = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objcred = new Ldcommon.ldclasslibrary();
             DataSet ds = new DataSet();
             vXmlFileName = string.Empty;
 
@@ -249,7 +248,7 @@ namespace DAL
                 Alderiadigitalclient = dalobj.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker, contcutoff, selsubtype, tnGlobalcontract, tnIgnoreinstitution, tnSegment, tnOnlyQrcodeclients, tnOnlycommodityclients);
 
@@ -315,7 +314,7 @@ namespace DAL
 
                 bllBase.FileWrite("Contdigitalclifilter", "Contractdate=" + tdTransactiondate.ToString() + "|tnAngleselection:" + tnAngleselection.ToString() + "|tnDatasessionid:" + tnDatasessionid.ToString() + "|tcClientfilter:" + tcClientfilter
                               + "|tcClientnamefilter:" + tcClientnamefilter + "|tcDigitalprovider:" + tcDigitalprovider + "|tcFilepath:" + tcFilepath
-                              + "|tnPrintonlybounced:" + tnPrintonlybounced.ToString() + "|tnPrintonlyFailures:" + tnPrintonlyFailures.ToString() + "|objled:" + new AldeRia.ldclasslibrary() + "|tcCashsettlementfilter:" + tcCashsettlementfilter
+                              + "|tnPrintonlybounced:" + tnPrintonlybounced.ToString() + "|tnPrintonlyFailures:" + tnPrintonlyFailures.ToString() + "|objled:" + new Ldcommon.ldclasslibrary() + "|tcCashsettlementfilter:" + tcCashsettlementfilter
                               + "|tcFosettlementfilter:" + tcFosettlementfilter + "|tnIgnoreeconfirm:" + tnIgnoreeconfirm.ToString() + "|tnIgnoreFamily:" + tnIgnoreFamily.ToString() + "|tnMergecontract:" + tnMergecontract.ToString() + "|tnEntirecontract:" + tnEntirecontract.ToString()
                               + "|tnStartcontractno:" + tnStartcontractno.ToString() + "|tnEndcontractno:" + tnEndcontractno.ToString() + "|tcContractselfilter:" + tcContractselfilter + "|tnIgnoresubbroker:" + tnIgnoresubbroker.ToString()
                               + "|contcutoff:" + contcutoff
@@ -324,7 +323,7 @@ namespace DAL
                 Alderiadigitalclient = dalobj.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker, contcutoff, selsubtype, tnGlobalcontract, tnIgnoreinstitution, tnSegment, tnOnlyQrcodeclients, tnOnlycommodityclients);
 
@@ -391,7 +390,7 @@ namespace DAL
                 Alderiadigitalclient = dalobj.Contdigitalclifilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker, contcutoff, selsubtype, tnGlobalcontract, tnIgnoreinstitution, tnSegment, tnOnlyQrcodeclients, tnOnlycommodityclients);
                 gcErrormessage = Currdbcon.gcErrormessage;
@@ -429,7 +428,7 @@ namespace DAL
                 Alderiadigitalclient = globdobj.Globaldigitalclientfilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tnIgnoreeconfirm, tnIgnoreFamily, tnOnlyQrcodeclients);
+                                                               new Ldcommon.ldclasslibrary(), tnIgnoreeconfirm, tnIgnoreFamily, tnOnlyQrcodeclients);
 
                 gcErrormessage = Currdbcon.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
@@ -479,7 +478,7 @@ namespace DAL
                  Alderiadigitalclient = obttp.Confdigitalclientfilter(tdTransactiondate, Currdbcon, tnAngleselection, tnDatasessionid,
                                                                tcClientfilter, tcClientnamefilter,
                                                                tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures,
-                                                               new AldeRia.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
+                                                               new Ldcommon.ldclasslibrary(), tcCashsettlementfilter, tcFosettlementfilter,
                                                                tnIgnoreeconfirm, tnIgnoreFamily, tnMergecontract, tnEntirecontract,
                                                                tnStartcontractno, tnEndcontractno, tcContractselfilter, tnIgnoresubbroker);
 
@@ -640,7 +639,7 @@ namespace DAL
                                                       tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine,
                                                       tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno,
                                                       tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter,
-                                                      new AldeRia.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnPrintsummary, tnOnlycommodityclients);
+                                                      new Ldcommon.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnPrintsummary, tnOnlycommodityclients);
                         }
                         else
                         {
@@ -660,7 +659,7 @@ namespace DAL
                                                       tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine,
                                                       tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno,
                                                       tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter,
-                                                      new AldeRia.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnClearingmethod, tnPrintsummary);
+                                                      new Ldcommon.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp, tnExcludeGstclients, tnOnlyQrcodeclients, selsubtype, tlYearendcontract, tdStartdate, tdEnddate, tnClubbedmastersettings, tcStartclientname, tcEndclientname, tnFastMethode, tnClearingmethod, tnPrintsummary);
                         }
                     }
                 }
@@ -670,7 +669,7 @@ namespace DAL
                                                       tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine,
                                                       tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno,
                                                       tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter,
-                                                      new AldeRia.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo);
+                                                      new Ldcommon.ldclasslibrary(), contcutoff, tnIgnoreinstitution, tcStartClientCode, tcEndClientCode, bSettlementfilter, sSettlementfilter, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo);
                 }
                 
                 gcErrormessage = Currdbcon.gcErrormessage;

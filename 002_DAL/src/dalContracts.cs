@@ -15,156 +15,13 @@ namespace DAL
     /// constructor opens a connection into LDCOM, and most public methods end by passing LDCOM to
     /// DBConnection.Kill in a finally block, whatever the outcome.
     /// </summary>
-    public class dalContracts
+    public partial class dalContracts
     {
         private string errormsg = String.Empty;
         private Ldcommon.ldclasslibrary LDCOM = null;
         private modUser _CurrUser = null;
-        public dalContracts(Model.modUser currUser)
-        {
-            LDCOM = new Ldcommon.ldclasslibrary();
-            _CurrUser = currUser;
-            string ErrorMsg = DBConnection.Initconnection(currUser, LDCOM);
-        }
 
-        /// <summary>
-        /// Builds the derivatives contract note data set. tcGroupName goes into the XML file name
-        /// only and is not passed to the query. tcCliinstfilter is passed only on the
-        /// non-negotiated path.
-        /// </summary>
-        public DataSet derivativescontract(string tcExchangecode, string tcBooktypecode, string tcGroupName, int tnSettlement, string tcClientfilter, DateTime tdTransactiondate,
-                                 int tnPrintbouncedcontract, int tnOnlyfailures, int tnAnglselection, bool tlContbillcombine, string tcExchangeOperation, string tcScripfilter, int tnSortorder,
-                                 int tnEntirecontract, double tnStartcontractno, double tnEndcontractno, int tnIgnoresubbroker, int tnIgnoreeconfirm, int tnIgnoreFamily, string tcCliinstfilter, 
-                                 string tcStartClientCode, string tcEndClientCode, out string vXmlFileName,bool MessageBox = true, DataTable Settle = null)
-        {
-            try
-            {
-                DataSet vContracts_derivatives = new DataSet();
-                vXmlFileName = String.Empty;
-                contract.exchangecontract dal = new contract.exchangecontract();
-                AldeRia.ldclasslibrary aldeRia = new AldeRia.ldclasslibrary();
-                // NEGOTIATED books go through derivativescontract. Every other book type goes
-                // through cashcontract.
-                if(tcBooktypecode == "NEGOTIATED")
-                { 
-                                vContracts_derivatives = dal.derivativescontract(LDCOM, tcExchangecode, tcBooktypecode, 
-                                tnSettlement, tcClientfilter, tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, 
-                                tlContbillcombine, tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno, tnEndcontractno, 
-                                tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, aldeRia, 
-                                tcStartClientCode, tcEndClientCode);
-                }
-                else
-                {
-                    // Exercise, assignment and explicit long trade books always run with angle
-                    // selection 1, whatever the caller passed.
-                    if (tcBooktypecode == "EXERCISE" | tcBooktypecode == "ASSIGNMENT" | tcBooktypecode == "EXPLICITLONGTRADE")
-                        tnAnglselection = 1;
 
-                    vContracts_derivatives = dal.cashcontract(LDCOM, tcExchangecode, tcBooktypecode,
-                               tnSettlement, tcClientfilter, tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection,
-                               tlContbillcombine, tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno, tnEndcontractno,
-                               tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter, aldeRia, 
-                               tcStartClientCode, tcEndClientCode);
-                }
-                errormsg = LDCOM.gcErrormessage;
-                string vError = String.Empty;
-                // With MessageBox false, an error reported in LDCOM.gcErrormessage is not thrown,
-                // and the data set is returned as it came back.
-                if (MessageBox)
-                    if (ErrorHelper.HasError(errormsg, out vError))
-                        throw new System.Exception(vError);
-                if (errormsg.Substring(0, 3) == "ERR")
-                {
-                    // Copy() is required here because a DataTable can belong to only one DataSet.
-                    // The same applies to Settle below.
-                    DataSet FirmDetails = new dalContracts(_CurrUser).GetFirmDetails();
-                    vContracts_derivatives.Tables.Add(FirmDetails.Tables[0].Copy());
-                    if(Settle!= null)
-                        vContracts_derivatives.Tables.Add(Settle.Copy());
-                    // The download path is the format argument and is used as a prefix with no
-                    // separator added. For example, exchange "NSE", group "A" and settlement 12
-                    // give "<path>DerivativesContract_NSE_A_12_<guid>.xml". The guid keeps names
-                    // unique across runs. A null exchange code or group name throws at Trim.
-                    vXmlFileName = String.Format(@"{0}DerivativesContract_" + tcExchangecode.Trim() + "_" 
-                                    + tcGroupName.Trim() + "_" + tnSettlement.ToString().Trim() + "_" + Guid.NewGuid().ToString() + ".xml",bllBase.getDownloadPath());
-                    // The schema is written with the data, so the file can be read back into a
-                    // typed DataSet.
-                    vContracts_derivatives.WriteXml(vXmlFileName, XmlWriteMode.WriteSchema);
-                }
-                return vContracts_derivatives;
-            }
-            finally
-            {
-                DBConnection.Kill(LDCOM);
-            }
-
-        }
-
-        /// <summary>
-        /// Writes one quoted, comma-separated line per row, followed by an optional copy into
-        /// tcFilePath. CopyToDataTable throws when the source has no rows, so the caller must pass
-        /// a non-empty table.
-        /// </summary>
-        public void GlobalDigitalDatFile(DataTable dataTable,
-                                    string FileName,
-                                    string tcFilePath = "")
-        {
-    
-               DataTable dt = dataTable.AsEnumerable().
-    Select(row => row).
-    Distinct().CopyToDataTable();
-               string contractString = string.Empty;
-               // Lines are appended one at a time, so any existing file must be removed first.
-               // Otherwise a rerun would add to the old content.
-               if (File.Exists(FileName))
-               {
-            File.Delete(FileName);
-               }
-               for (int i = 0; i <= dt.Rows.Count - 1; i++)
-               {
-                   // Keep the column order as it is. expirydate, billpoints and exchangetonumber
-                   // are written unquoted, every other field is quoted, and every line ends with a
-                   // trailing comma. tcFilePath is prefixed to seebifromnumber here, and this
-                   // layout includes orderno.
-                   contractString = '"' + dt.Rows[i]["RECORDCODE"].ToString().Trim() + '"' + ","
-                   + '"' + dt.Rows[i]["dpid"].ToString().Trim() + '"' + ","
-                   + '"' + dt.Rows[i]["brokercode"].ToString().Trim() + '"' + ","
-                    + '"' + dt.Rows[i]["exchangecode"].ToString().Trim() + '"' + ","
-                   + '"' + dt.Rows[i]["symbol"].ToString().Trim() + '"' + ","
-                   + bllBase.DateTime(dt.Rows[i]["expirydate"]).ToString("ddMMyyyy") + ","
-                   + '"' + dt.Rows[i]["quantity"].ToString().Trim() + '"' + ","
-                   + '"' + dt.Rows[i]["price"].ToString().Trim() + '"' + ","
-                   + dt.Rows[i]["billpoints"].ToString().Trim() + ","
-                   + '"' + dt.Rows[i]["seebitonumber"].ToString().Trim() + '"' + ","
-                   + '"' + tcFilePath.Trim() + dt.Rows[i]["seebifromnumber"].ToString().Trim() + '"' + ','
-                   + '"' + dt.Rows[i]["servicetax"].ToString().Trim() + '"' + ","
-                   + '"' + dt.Rows[i]["sebiturnover"].ToString().Trim() + '"' + ","
-                   + '"' + dt.Rows[i]["stampduty"].ToString().Trim() + '"' + ','
-                    + '"'+ dt.Rows[i]["exchangefromnumber"].ToString().Trim() +'"'  + ','
-                    + dt.Rows[i]["exchangetonumber"].ToString().Trim() + ','
-                    + '"'+ dt.Rows[i]["othercharges"].ToString().Trim() +'"'  + ','
-                    + '"'+ dt.Rows[i]["clientcode"].ToString().Trim() +'"'  + ','
-                    + '"'+ dt.Rows[i]["orderno"].ToString().Trim() +'"'  + ','
-                    + '"'+ dt.Rows[i]["traderepresentative"].ToString().Trim() +'"' + ',';
-
-                #region DATFILE GENERATION
-                // The writer is opened in append mode for each row, so the lines accumulate in row
-                // order.
-                using (StreamWriter file = new StreamWriter(FileName, true))
-                {
-                    file.WriteLine(contractString);
-                }
-                #endregion
-            }      
-               if (!string.IsNullOrWhiteSpace(tcFilePath))
-               {
-                   // A copy that already exists under tcFilePath is kept. The overwrite flag never
-                   // comes into play, because the copy only runs when the target is absent.
-                   if (!string.IsNullOrWhiteSpace(tcFilePath) && !File.Exists(tcFilePath + Path.GetFileName(FileName)))
-                       File.Copy(FileName, tcFilePath + Path.GetFileName(FileName), true);
-               }
-                    
-        }
 
         /// <summary>
         /// Writes the digital contract detail file. When the table is null or has no rows, nothing
@@ -285,7 +142,7 @@ namespace DAL
                 contract.exchangecontract dalpg = new contract.exchangecontract();
                 vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
+                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno,
                     tcContractselfilter, tnIgnoresubbroker, tcFromToClient, tcToClient, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
@@ -350,7 +207,7 @@ namespace DAL
                     tcDigitalprovider = "ASBA Payment Details";
                 vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
+                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter,
                     tnIgnoresubbroker, tcFromToClientPltaform, tcToClientPltaform, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
@@ -428,7 +285,7 @@ namespace DAL
                 contract.exchangecontract dalpg = new contract.exchangecontract();
                 vContdigitalclifilter = dalpg.Contdigitalclifilter(tdTransactiondate, LDCOM, tnAngleselection,
                     tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
+                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new Ldcommon.ldclasslibrary(),
                     tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
                     tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter,
                     tnIgnoresubbroker, tcFromToClient, tcToClient, tnGlobalcontract, tnIgnoreinstitution, tnSegment);
@@ -445,110 +302,7 @@ namespace DAL
             }
 
         }
-        /// <summary>
-        /// Global digital variant. The provider is fixed to "Globaldigital", and the session id and
-        /// all bounce, failure, confirmation, family and sub-broker flags are forced to 0.
-        /// </summary>
-        public string Globaldigitalclientfilter(DateTime tdTransactiondate, int tnAngleselection,
-                                         string tcClientfilter, string tcClientnamefilter, string tcFilepath, string ReportLocation = "")
-        {
-            try
-            {
-                DataTable vContdigitalclifilter = new DataTable();
-                int tnDatasessionid = 0;
-                string tcDigitalprovider = "Globaldigital";
-                int tnPrintonlybounced = 0;
-                int tnPrintonlyFailures = 0;
-                int tnIgnoreeconfirm = 0;
-                int tnIgnoreFamily = 0;
-                int tnIgnoresubbroker = 0;
 
-                globalreports.globaldetails dalpg = new globalreports.globaldetails();
-                vContdigitalclifilter = dalpg.Globaldigitalclientfilter(tdTransactiondate, LDCOM, tnAngleselection,
-                    tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
-                    tnIgnoreeconfirm, tnIgnoreFamily, tnIgnoresubbroker);
-                errormsg = LDCOM.gcErrormessage;
-                // Errors here are appended to a text file in the download path instead of thrown.
-                // The .dat file is still written from whatever rows came back.
-                if (ErrorHelper.HasError(errormsg))
-                {
-                    System.IO.File.AppendAllText(bllBase.getDownloadPath() + "\\error_generatedigitalfilter.txt", errormsg);
-                }
-                string FileName = bllBase.getDownloadPath() + @"\" + Guid.NewGuid().ToString() + ".dat";
-                if (!string.IsNullOrWhiteSpace(ReportLocation))
-                {
-                    if (!Directory.Exists(ReportLocation))
-                    {
-                        DirectoryInfo di = Directory.CreateDirectory(ReportLocation);
-                    }
-                    // As in Contdigitalclifilter, this firm number gets one file per transaction
-                    // date, and every other firm gets a guid-named file.
-                    if (_CurrUser.FirmNumber == "333333")
-                        FileName = ReportLocation + "\\" + "DigiDetails_" + tdTransactiondate.ToString("dd-MM-yyyy") + ".dat";
-                    else
-                        FileName = ReportLocation + "\\" + "DigiDetails_" + Guid.NewGuid().ToString() + ".dat";
-                }
-                // tcFilepath is passed as the download prefix, so seebitonumber values that lack
-                // it get it prepended. A copy of the file is also placed there when none exists.
-                DigitalDatFile(vContdigitalclifilter, FileName, tcFilepath, "");
-                return FileName;
-
-            }
-
-            finally
-            {
-                DBConnection.Kill(LDCOM);
-            }
-        }
-
-        ///<summary>
-        ///This method is used to return the Client Wise Digital Contract
-        ///</summary>
-        public string confdigitalclientfilter(DateTime tdTransactiondate, int tnAngleselection, int tnDatasessionid, string tcClientfilter,
-                     string tcClientnamefilter, string tcDigitalprovider, string tcFilepath, int tnPrintonlybounced, int tnPrintonlyFailures,
-                     string tcCashsettlementfilter, string tcFosettlementfilter, int tnIgnoreeconfirm, int tnIgnoreFamily, int tnMergecontract,
-                     int tnEntirecontract, double tnStartcontractno, double tnEndcontractno, string tcContractselfilter, int tnIgnoresubbroker,
-                     string ReportLocation = "",string tcDownLoadFilePath="" )
-        {
-            try
-            {
-                DataTable vConfDigitalDetails = new DataTable();
-                tranpluspos.tranposplus dalpg = new tranpluspos.tranposplus();
-                vConfDigitalDetails = dalpg.Confdigitalclientfilter(tdTransactiondate, LDCOM, tnAngleselection,
-                    tnDatasessionid, tcClientfilter, tcClientnamefilter, tcDigitalprovider,
-                    tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, new AldeRia.ldclasslibrary(),
-                    tcCashsettlementfilter, tcFosettlementfilter, tnIgnoreeconfirm, tnIgnoreFamily,
-                    tnMergecontract, tnEntirecontract, tnStartcontractno, tnEndcontractno,
-                    tcContractselfilter, tnIgnoresubbroker);
-                errormsg = LDCOM.gcErrormessage;
-                if (ErrorHelper.HasError(errormsg))
-                {
-                    System.IO.File.AppendAllText(bllBase.getDownloadPath() + "\\error_generatedigitalfilter.txt", errormsg);
-                }
-                string FileName = bllBase.getDownloadPath() + @"\" + Guid.NewGuid().ToString() + ".dat";
-                if (!string.IsNullOrWhiteSpace(ReportLocation))
-                {
-                    if (!Directory.Exists(ReportLocation))
-                        Directory.CreateDirectory(ReportLocation);
-
-                    if (_CurrUser.FirmNumber == "333333")
-                        FileName = ReportLocation + "\\" + "DigiDetails_" + tdTransactiondate.ToString("dd-MM-yyyy") + ".dat";
-                    else
-                        FileName = ReportLocation + "\\" + "DigiDetails_" + Guid.NewGuid().ToString() + ".dat";
-                }
-                // DigitalDatFile is only called when rows exist. With no rows the returned path
-                // names a file this call did not create.
-                if(vConfDigitalDetails != null && vConfDigitalDetails.Rows.Count > 0)
-                 DigitalDatFile(vConfDigitalDetails, FileName, tcDownLoadFilePath,"");
-                return FileName;
-            }
-            finally
-            {
-                DBConnection.Kill(LDCOM);
-            }
-
-        }
 
         /// <summary>
         /// Builds the merged contract data set. It records an option-history entry first, so the
@@ -675,7 +429,7 @@ namespace DAL
                                             tnIgnoresubbroker,
                                             tnIgnoreeconfirm,
                                             tnIgnoreFamily,
-                        tcCliinstfilter, new AldeRia.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
+                        tcCliinstfilter, new Ldcommon.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
                             tcStartClientCode, tcEndClientCode,
                             tcFromToClientSetMaster, tcToClientSetMaster, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo, tcBuysellindicator, tnSegment, tnEnableclearcorp);
 
@@ -704,7 +458,7 @@ namespace DAL
                      tnIgnoresubbroker,
                      tnIgnoreeconfirm,
                      tnIgnoreFamily,
-                     tcCliinstfilter, new AldeRia.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
+                     tcCliinstfilter, new Ldcommon.ldclasslibrary(), tcFromToClientPltaform, tnIgnoreinstitution,
                                tcStartClientCode, tcEndClientCode,
                                tcFromToClientSetMaster, tcToClientSetMaster, tblasttradedt, tnGlobalcontract, tcDeliverystatus, tnPrintatHo);
                 errormsg = LDCOM.gcErrormessage;
@@ -722,29 +476,6 @@ namespace DAL
 
         }
 
-        ///<summary>
-        ///This method is used to return the FirmDetails
-        ///</summary>
-        public DataSet GetFirmDetails()
-        {
-            string Query = String.Empty;
-            DataSet vFirmDetails = null;
-            try
-            {
-                Query = string.Format(" SELECT fm.* FROM FIRMMASTER fm WHERE fm.firmnumber = {0} AND"
-                          + " fm.FINANCIALYEAR = {1} ", SqlLiteral(_CurrUser.FirmNumber), SqlLiteral(_CurrUser.FinancialYear));
-                Database dbCon = DBConnection.GetDatabase(_CurrUser);
-                DbCommand dbConCommand = dbCon.GetSqlStringCommand(Query);
-                vFirmDetails = dbCon.ExecuteDataSet(dbConCommand);
-            }
-            catch (Exception)
-            {
-            }
-            finally
-            {
-            }
-            return vFirmDetails;
-        }
 
         /// <summary>
         /// Quotes a value as an SQL string literal and doubles embedded single quotes. For example,
@@ -755,113 +486,6 @@ namespace DAL
             return "'" + (Convert.ToString(value) ?? string.Empty).Replace("'", "''") + "'";
         }
 
-        /// <summary>
-        /// Lists the clients that have contracts. It never returns an empty table: zero rows throw
-        /// "No Rows Found". It does not release LDCOM.
-        /// </summary>
-        public DataTable Contclifilter(string tcClientfilter, DateTime tdTransactiondate, int tnPrintbouncedcontract, int tnOnlyfailures, int tnAnglselection
-            , int  tnEntirecontract, double tnStartcontractno, double tnEndcontractno, string tcContractselfilter, int tnIgnoresubbroker, int tnIgnoreeconfirm
-            , int tnIgnoreFamily, string tcCashClientFilter, string tcFutureClientFilter, string tcDigitalClientFilter, string tcNameFilter)
-        {
-            DataTable Contractcli = new DataTable();
-            contract.exchangecontract dalpg = new contract.exchangecontract();
-            // A BETWEENCLIENTCODE range in the client filter also replaces the name filter.
-            if (tcClientfilter.Contains("BETWEENCLIENTCODE"))
-                tcNameFilter = tcClientfilter;
-            Contractcli = dalpg.Contclifilter(LDCOM, tcClientfilter, tdTransactiondate, tnPrintbouncedcontract, 
-                tnOnlyfailures, tnAnglselection, tnEntirecontract, tnStartcontractno, tnEndcontractno, tcContractselfilter,
-                tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCashClientFilter, tcFutureClientFilter, tcDigitalClientFilter, tcNameFilter);
-            errormsg = LDCOM.gcErrormessage;
-            // The "no input data" message is turned into an ordinary "No rows found" error. It
-            // still throws.
-            errormsg = errormsg.Trim() == "Cannot find input data for process" ? "No rows found" : errormsg;
-            if (ErrorHelper.HasError(errormsg))
-                throw new System.Exception(errormsg);
-            if (Contractcli.Rows.Count <= 0)
-                throw new System.Exception("No Rows Found");
-            return Contractcli;
-        }
-        /// <summary>
-        /// Builds one "Key&amp;@&amp;Value" row per firm heading, plus the user name and financial
-        /// year. The rows are written to XML under "FirmNameForPrints_CONTRACT", and the first
-        /// row's text is returned.
-        /// </summary>
-        public String GetContractInformation(string lcFirmNumber, string lcFinancialYear)
-        {
-            string strLogoPath = string.Empty;
-            string lcFirm = SqlLiteral(lcFirmNumber);
-            string lcYear = SqlLiteral(lcFinancialYear);
-            // In PostgreSQL, || with a null yields null, so each null subheading is replaced by a
-            // single space. This keeps every row present with a value. Each branch repeats the
-            // firm and year match, so no matching firm means no rows at all.
-            string Query = "select 'FirmName&@&'|| fm.FIRMNAME    FIRMNAME    from firmmaster fm where fm.FIRMNUMBER =  " + lcFirm +
-                  "	and	fm.FINANCIALYEAR = " + lcYear + " UNION ALL " +
-                  "	select       'FirmSubHeading1&@&'|| case when Fm.FIRMSUBHEADING1 is null then ' ' else fm.FIRMSUBHEADING1 end  SUBHEADING1    from firmmaster fm where fm.FIRMNUMBER =   " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear + " UNION ALL " +
-                  "		select 'FirmSubHeading2&@&'|| case when Fm.FIRMSUBHEADING2 is null then ' ' else fm.FIRMSUBHEADING2 end   SUBHEADING2    from firmmaster fm where fm.FIRMNUMBER = " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear + " UNION ALL " +
-                  "		select 'FirmSubHeading3&@&'|| case when Fm.FIRMSUBHEADING3 is null then ' ' else fm.FIRMSUBHEADING3 end   SUBHEADING3    from firmmaster fm where fm.FIRMNUMBER = " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear + "  UNION ALL " +
-                  "		select  'FirmSubHeading4&@&'|| case when Fm.FIRMSUBHEADING4 is null then ' ' else fm.FIRMSUBHEADING4 end    SUBHEADING4    from firmmaster fm where fm.FIRMNUMBER = " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear + " UNION ALL " +
-                  "		select  'FirmSubHeading5&@&'|| case when Fm.FIRMSUBHEADING5 is null then ' ' else fm.FIRMSUBHEADING5 end    SUBHEADING5    from firmmaster fm where fm.FIRMNUMBER = " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear + " UNION ALL " +
-                  "		select  'FirmSubHeading6&@&'|| case when Fm.FIRMSUBHEADING6 is null then ' ' else fm.FIRMSUBHEADING6 end    SUBHEADING6    from firmmaster fm where fm.FIRMNUMBER = " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear + " UNION ALL " +
-                  "		select  'UserName&@&'|| " + SqlLiteral(_CurrUser.UserName) + "    UpdatedBy    from firmmaster fm where fm.FIRMNUMBER = " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear + "  UNION ALL" +
-                  "		select  'FinancialYear&@&'|| " + SqlLiteral(_CurrUser.FinancialYear) + "    FinancialYear    from firmmaster fm where fm.FIRMNUMBER = " + lcFirm +
-                  "			and	fm.FINANCIALYEAR = " + lcYear;
-
-            DataTable DT_CompanyDetails = new dalLDClassLibrary(_CurrUser).LD_DataTable(Query, true);
-            errormsg = LDCOM.gcErrormessage;
-            if (ErrorHelper.HasError(errormsg))
-                throw new System.Exception(errormsg);
-            // Returns only the first row's text, for example "FirmName&@&<firm name>". When there
-            // are no rows it returns an empty string.
-            if (DT_CompanyDetails != null && DT_CompanyDetails.Rows.Count > 0)
-            {
-                strLogoPath = DT_CompanyDetails.Rows[0][0].ToString();
-            }
-            else
-            {
-                strLogoPath = "";
-            }
-            DALHelper.DataTableToXml("FirmNameForPrints_CONTRACT", DT_CompanyDetails);
-            return strLogoPath;
-
-        }
-        /// <summary>
-        /// Returns the firm's logo row and passes the heading text back through loCompanyDetails,
-        /// with a "FirmLogoPath&amp;@&amp;" entry appended.
-        /// </summary>
-        public DataTable GetContractLogo(String lcFirmNumber, string lcFinancialYear, out string loCompanyDetails)
-        {
-            loCompanyDetails = GetContractInformation(lcFirmNumber, lcFinancialYear);
-            // This query matches on firm number only, not financial year, and the first row is
-            // used. A null logo is returned as the text 'no logo'.
-            string Query = "select coalesce(fm.firmlogo,'no logo')::text as firmlogo    from firmmaster fm where fm.FIRMNUMBER = " + SqlLiteral(lcFirmNumber);
-            // The connection is opened again before this query.
-            string StConString = DBConnection.Initconnection(_CurrUser, LDCOM);
-            DataTable DT_CompanyLogo = new dalLDClassLibrary(_CurrUser).LD_DataTable(Query, true);
-            errormsg = LDCOM.gcErrormessage;
-            if (ErrorHelper.HasError(errormsg))
-                throw new System.Exception(errormsg);
-            if (DT_CompanyLogo != null && DT_CompanyLogo.Rows.Count > 0)
-            {
-                // The logo entry starts on a new line with a leading space: "\n
-                // FirmLogoPath&@&<value>".
-                loCompanyDetails += "\n FirmLogoPath&@&" + System.Convert.ToString(DT_CompanyLogo.Rows[0]["firmlogo"]);
-                return DT_CompanyLogo;
-            }
-            else
-            {
-                // With no logo row this returns null, but loCompanyDetails still holds the heading
-                // text.
-                return null;
-            }
-
-        }
     }
 
 

@@ -1,27 +1,25 @@
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Operation.LDInitConnect.BLL;
 using System;
 using System.Data;
 
-using CommonLibrary;
 
 namespace DAL
 {
 
-    public class dalDebitCreditNote : DalDispose
+    public partial class dalDebitCreditNote : DalDispose
     {
         // Declarations
 
         private Database objDatabase = null;
         private Ldcommon.ldclasslibrary objCommonMethod = null;
-        private AldeRia.ldclasslibrary objAldeRiaClass = null;
+        private Ldcommon.ldclasslibrary objAldeRiaClass = null;
         private modUser currUserObj = null;
 
         public dalDebitCreditNote(modUser vCurrUserObj)
         {
             objCommonMethod = new Ldcommon.ldclasslibrary();
-            objAldeRiaClass = new AldeRia.ldclasslibrary();
+            objAldeRiaClass = new Ldcommon.ldclasslibrary();
             this.currUserObj = vCurrUserObj;
             objDatabase = DBHelper.GetDatabase(currUserObj);
             string lcErrorMessage = DBConnection.Initconnection(currUserObj, objCommonMethod, "");

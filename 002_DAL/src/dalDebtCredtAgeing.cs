@@ -2,15 +2,12 @@ using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Web;
-using ErrorUtility;
-using BLL;
 using Model;
 using Ageing;
-using LDRakshakDLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 namespace DAL
 {
-    public class dalDebtCredtAgeing
+    public partial class dalDebtCredtAgeing
     {
         private Database Database;
         private modUser _CurrUserObj;
@@ -65,7 +62,7 @@ namespace DAL
 
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Debit and Credit Ledger Balance Ageing file", optEntryDate, 2125, "P", "", "", 0, true);
 
-                AldeRia.ldclasslibrary addonLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary addonLibrary = new Ldcommon.ldclasslibrary();
 
                 Ageingdetails ageingdetails = new Ageingdetails();
 

@@ -4,8 +4,6 @@ using System.Data.SqlClient;
 using Model;
 using Ldcommon;
 using DAL;
-using BLL;
-using MySql.Data.MySqlClient;
 
 namespace DAL
 {
@@ -72,7 +70,7 @@ namespace DAL
                 string historyMessage = "   Firm Filter getting started.....";
                 new dalLDClassLibrary(_CurrentUser).OptionHistory("Delivery Shortages", historyMessage, programId, "Reported", "", "", 0, true, 1);
 
-                AldeRia.ldclasslibrary ld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ld = new Ldcommon.ldclasslibrary();
 
                 Shortage.Shortdelivery Shortage = new Shortage.Shortdelivery();
                 loTable = Shortage.Shortagedeliveries(tnAngleselection, tnDatasessionid, tcBackend, tcMainstring

@@ -8,7 +8,6 @@ using Oracle.ManagedDataAccess.Client;
 using Model;
 using Ldcommon;
 using genericfunctions;
-using ftpservertransfer;
 using DAL;
 using DematInsertion;
 namespace DAL
@@ -19,7 +18,7 @@ namespace DAL
     /// \brief Fetches Client Master details correspondig to Demat Master,
     /// includes funcitions relating receivigand processing demat payout, payin uploads.
     /// </summary>
-    public class dalDematDetails:DalDispose
+    public partial class dalDematDetails:DalDispose
     {
             #region "Private Variable"
          
@@ -99,7 +98,7 @@ namespace DAL
                     DematInsert objDematInsert = new DematInsert();
                     loPayoutupload = objDematInsert.DirectPayoutupload(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                         tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter,
-                        loLdcommon, tcDematdetails, tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(),
+                        loLdcommon, tcDematdetails, tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(),
                         tcExchangecode, tcBooktypecode,
                         tnSettlement, tcDepository, tdLedgerupto,
                         tcNodeliverysettlementfilter,
@@ -150,7 +149,7 @@ namespace DAL
                         tcExchangecode, tcBooktypecode,
                         tnSettlement, tcDepository, tdTransactiondate,
                         tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear,
-                        new AldeRia.ldclasslibrary(),
+                        new Ldcommon.ldclasslibrary(),
                         tdPayoutdate, tlDirectupload);
                         }
                         else if (tcDematdetails == "PI")
@@ -162,7 +161,7 @@ namespace DAL
                         tcExchangecode, tcBooktypecode,
                         tnSettlement, tcDepository, tdTransactiondate,
                         tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear,
-                        new AldeRia.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, lcSettlementnofilter, 
+                        new Ldcommon.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, lcSettlementnofilter, 
                         tnBlockrecord);
                         }
 
@@ -277,7 +276,7 @@ namespace DAL
                     logFile(tnDatasessionid.ToString() + "|" + tcCashsettlementfilter + "|" + tcPhysicalsettlementfilter + "|"
                         + tcDematsettlementfilter + "|" + tcPayinpayoutsettlementfilter + "|" + tcExCashsettlementfilter + "|"
                         + tcSource + "|" + loLdcommon?.ToString() + "|" + tcDematdetails + "|" + tcFilename + "|"
-                        + tcFileDirectory + "|" + new AldeRia.ldclasslibrary().ToString() + "|" + tcExchangecode + "|"
+                        + tcFileDirectory + "|" + new Ldcommon.ldclasslibrary().ToString() + "|" + tcExchangecode + "|"
                         + tcBooktypecode + "|" + tnSettlement.ToString() + "|" + tcDepository + "|"
                         + tdLedgerupto.ToString() + "|" + tdTransactiondate.ToString() + "|" + tdTransactionplus2date.ToString() + "|"
                         + tdBuyindate.ToString() + "|" + tcPayoutallocation + "|" + tcNodeliverysettlementfilter + "|"
@@ -313,7 +312,7 @@ namespace DAL
                              tcPhysicalsettlementfilter,
                             tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter,
                             tcSource, loLdcommon, tcDematdetails, tcFilename, tcFileDirectory,
-                            new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode,
+                            new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode,
                             tnSettlement, tcDepository, tdLedgerupto,
                             tdTransactiondate, tdTransactionplus2date, tdBuyindate,
                             tcPayoutallocation, tcNodeliverysettlementfilter,
@@ -325,7 +324,7 @@ namespace DAL
                              tcPhysicalsettlementfilter,
                             tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter,
                             tcSource, loLdcommon, tcDematdetails, tcFilename, tcFileDirectory,
-                            new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode,
+                            new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode,
                             tnSettlement, tcDepository, tdLedgerupto,
                             tdTransactiondate, tdTransactionplus2date, tdBuyindate,
                             tcPayoutallocation, tcNodeliverysettlementfilter,

@@ -12,7 +12,7 @@ namespace DAL
     /// DBConnection.Kill on it. Each routine reports failure through gcErrormessage, which is
     /// rethrown as an Exception.
     /// </summary>
-    public class dalDirectPayout
+    public partial class dalDirectPayout
     {
         Database loDb;
         Model.modUser mUser;
@@ -22,7 +22,7 @@ namespace DAL
         /// Field initializers run before the constructor body, so these objects exist before
         /// Initconnection is called.
         /// </summary>
-        AldeRia.ldclasslibrary gobjalderia = new AldeRia.ldclasslibrary();
+        Ldcommon.ldclasslibrary gobjalderia = new Ldcommon.ldclasslibrary();
         directpayout.directpayout gobjdirectpayout =new directpayout.directpayout();
         String lcErrmsg = string.Empty;
 

@@ -5,8 +5,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.IO;
-using Ldmasters;
-using customized;
 
 
 
@@ -16,7 +14,7 @@ namespace DAL
     /// Runs depository settlement file conversion through LdAccess. Both public methods call
     /// DBConnection.Kill on LdAccess in finally, on success and on failure.
     /// </summary>
-    public class dalDpc9fileconversion
+    public partial class dalDpc9fileconversion
     {
         #region "Declaration"
         private Database objDB;
@@ -113,7 +111,7 @@ namespace DAL
                  dt = new DataTable();
 
                 DematInsertion.DematInsert Dematobj = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary Ldmaster = new Ldmasters.ldclasslibrary();
                 string tcDestpath = bllBase.getDownloadPath();
                 string dp9Folder = tcDestpath + @"\Reports\DP9\";

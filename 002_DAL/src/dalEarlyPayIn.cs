@@ -12,24 +12,16 @@ namespace DAL
     /// Builds and exports early pay-in instructions. Only getEarlyPayInExport kills pL, so an
     /// instance that has exported cannot be used again.
     /// </summary>
-    public class dalEarlyPayIn
+    public partial class dalEarlyPayIn
     {
         Database loDB;
         string lcErrormessage;
 
         #region CurrUserObj
         Model.modUser _currUserObj;
-        public Model.modUser CurrUserObj { get { return _currUserObj; } set { _currUserObj = value; } }
         #endregion
 
         Ldcommon.ldclasslibrary pL = null;
-        public dalEarlyPayIn(modUser vCurrUserObj)
-        {
-            CurrUserObj = vCurrUserObj;
-            loDB = DBHelper.GetDatabase(CurrUserObj);
-            pL = new Ldcommon.ldclasslibrary();
-            string error = DBConnection.Initconnection(CurrUserObj, pL, "");
-        }
 
         /// <summary>
         /// The history entry is written first, then instructions are built from a fresh slip book
@@ -44,7 +36,7 @@ namespace DAL
 
             DataSet loCommand = new DataSet();
             String lcSlipbookxmlfileFullPath = string.Empty;
-            AldeRia.ldclasslibrary L1 = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
             DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", pL);
             // When ErrorHelper.HasError reports the text getslipbook left in pL, the run stops
             // before any file is written.
@@ -81,7 +73,7 @@ namespace DAL
                 String lcStr = "Option Clicked (procid : " + "1118" + ")" + "|| Parameters : '" + tdExecutiondate.ToString("dd-MMM-yyyy") + "'|| Early Pay In";
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("", lcStr, Convert.ToInt32(1118), "", "", "", 0, true);
 
-                AldeRia.ldclasslibrary L1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
                 Ldcommon.ldclasslibrary loLd = new Ldcommon.ldclasslibrary();
                 dematInstructions.deminst loDeminst = new dematInstructions.deminst();
                 // loLd is a fresh library object. pL carries the connection from the constructor

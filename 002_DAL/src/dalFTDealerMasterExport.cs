@@ -14,7 +14,7 @@ namespace DAL
     /// turns a reported error or an empty result into an exception. opAsianClient is the exception
     /// to this: it returns a message instead.
     /// </summary>
-    public class dalFTDealerMasterExport
+    public partial class dalFTDealerMasterExport
     {
         ldclasslibrary oLdCommon = null;
         modUser mCurrUser = null;
@@ -24,7 +24,7 @@ namespace DAL
         /// </summary>
         Database db = null;
         DbCommand dbCmd = null;
-        AldeRia.ldclasslibrary alderia = null;
+        Ldcommon.ldclasslibrary alderia = null;
         public dalFTDealerMasterExport( modUser currUser)
         {
             // oLdCommon is shared by every export call on this instance. It carries the connection

@@ -10,17 +10,11 @@ using Ldcommon;
 
 namespace DAL
 {
-    public class dalFTPositionExport : DalDispose
+    public partial class dalFTPositionExport : DalDispose
     {
         private string _ErrorMsg;
         private Ldcommon.ldclasslibrary _vlib= null;
         private Model.modUser _currUser =null;
-        public dalFTPositionExport(Model.modUser currUser)
-        {
-            _vlib = new Ldcommon.ldclasslibrary();
-            _currUser = currUser;
-            DBConnection.Initconnection(currUser,  _vlib);
-        }
 
         public DataSet FtMTFPosition(string OptionName,  string tcFilepath, string tcFilename,  int tnProductclassification,  DateTime tdTransactiondate,  string tcVersioncontrol,
                                             int tnIgnoreprovider,  int tnIpaddress,  int tnVarmargin,  int tnHasindicator,  string tcExchangecode,  string tcBooktypecode,  string tcExchangeoperation,
@@ -29,7 +23,7 @@ namespace DAL
             #region Variable Declaration
 
             DataSet dt = new DataSet();
-            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary vlibs = new Ldcommon.ldclasslibrary();
             Veldevio.clientdetail oCommon = new Veldevio.clientdetail();
 
             #endregion
@@ -122,7 +116,7 @@ namespace DAL
 
             Prisavex.Dravano voAsian = new Prisavex.Dravano();
             nowprideren.now_prideren_ctclexport voNowprideren = new nowprideren.now_prideren_ctclexport();
-            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary vlibs = new Ldcommon.ldclasslibrary();
             Veldevio.clientdetail oFTCommon = new Veldevio.clientdetail();
             Greek.Greek_ctclexport voGreek = new Greek.Greek_ctclexport();
             riskdetails.riskinfo oriskdetails = new riskdetails.riskinfo();
@@ -332,7 +326,7 @@ namespace DAL
             DataSet dt = new DataSet();
             Prisavex.Dravano voAsian = new Prisavex.Dravano();
             Veldevio.clientdetail oCommon = new Veldevio.clientdetail();
-            AldeRia.ldclasslibrary vlibs = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary vlibs = new Ldcommon.ldclasslibrary();
 
 
             #endregion

@@ -1,14 +1,9 @@
 using System;
-using AldeRia;
-using LDRakshak;
-using LDRakshakDll;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
 using Ldcommon;
-using LD.Model;
 using Ageing;
-using AgeingViolation;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Net.Mail;
@@ -20,7 +15,6 @@ using System.Security.Cryptography;
 using System.ServiceModel.Syndication;
 using System.Web.Compilation;
 using System.Web.UI;
-using customized;
 using Microsoft.VisualBasic;
 using Microsoft.VisualBasic.Devices;
 
@@ -31,7 +25,7 @@ namespace DAL
     /// method kills the connection in lc when it finishes, so an instance serves one call; create a
     /// new one for each export.
     /// </summary>
-    public class dalFTPositionExport
+    public partial class dalFTPositionExport
     {
         private string gcErrorMessage;
         private ldclasslibrary lc = null;
@@ -61,7 +55,7 @@ namespace DAL
             try
             {
                 //initializing new security API object
-                AldeRia.ldclasslibrary lc1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
                 customized.Veldevio.clientdetail ccustomized = new customized.Veldevio.clientdetail();
                 string lcHistory = string.Empty;
                 int historyflag = 0;
@@ -121,7 +115,7 @@ namespace DAL
                 Prisavex.Dravano cAsian = new Prisavex.Dravano();
                 nowprideren.now_prideren_ctclexport cNow_prideren = new nowprideren.now_prideren_ctclexport();
                 //initializing new security API object
-                AldeRia.ldclasslibrary lc1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
                 customized.Veldevio.clientdetail ccustomized = new customized.Veldevio.clientdetail();
                 string lcHistory = string.Empty;
                 int historyflag = 0;
@@ -177,7 +171,7 @@ namespace DAL
             {
                 Prisavex.Dravano cAsian = new Prisavex.Dravano();
                 customized.Veldevio.clientdetail cCustomized = new customized.Veldevio.clientdetail();
-                AldeRia.ldclasslibrary lc1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
                 // "ASIAN" and "ASIAN_VERSION_CODE" both select the Asian exporter, and every other
                 // value goes to the customised one. The two take different argument lists.
                 if (tcVersioncontrol == "ASIAN" || tcVersioncontrol == "ASIAN_VERSION_CODE")

@@ -7,9 +7,8 @@ using System.Data.Common;
 
 namespace DAL
 {
-    public class dalGroupMenuRoleUser
+    public partial class dalGroupMenuRoleUser
     {
-        Model.modUser CurrUserObj { get; set; }
 
         int OptionId;
         string sPrgName, sParam;

@@ -6,11 +6,10 @@ using System.ServiceModel;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
-using AldeRia;
 
 namespace DAL
 {
-    public class dalHirerchymaster
+    public partial class dalHirerchymaster
     {
         #region Declarations
 
@@ -830,7 +829,7 @@ namespace DAL
 
         public DataTable GetStateGstAccDet(string tcSubstring)
         {
-            AldeRia.ldclasslibrary objLibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLibrary = new Ldcommon.ldclasslibrary();
             DataTable dt = new DataTable();
             dt = objLibrary.getClientlisttable(3, 0, "STATE", "STATE.CSTATE,STATE.CSTATECODE", "", tcSubstring, "Select", this.pobjlibrary);
 

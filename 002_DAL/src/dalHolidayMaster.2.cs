@@ -8,10 +8,7 @@ using System.Data.Common;
 using System.Data.OleDb;
 using Model;
 
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
-using DAL.LDCommon;
-using DAL.Constants;
 
 namespace DAL
 {

@@ -6,13 +6,11 @@ using System.Reflection;
 using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
-using InitConnect;
-using Chilkat;
 
 
 namespace Ageing
 {
-   public class  Ageingdetails
+   public partial class Ageingdetails
     {
         //*-------------------------------------------------------------------------*
         //* GENERATE DEBTOR/CREDITOR AGEING ANALYSIS

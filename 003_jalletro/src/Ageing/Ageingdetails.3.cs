@@ -10,7 +10,7 @@ namespace Ageing
     ///  This class is used To Get the Ageing Details
     /// </summary>
     ///
-    public class Ageingdetails
+    public partial class Ageingdetails
     {
         #region function_Malphodo
         /// <summary>

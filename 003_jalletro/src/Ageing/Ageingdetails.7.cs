@@ -8,7 +8,7 @@ using System.Diagnostics;
 using System.Text.RegularExpressions;
 namespace Ageing
 {
-    public class Ageingdetails
+    public partial class Ageingdetails
     {
         #region sebiblocknewpurchase_oldAgeing
         /// <summary>

@@ -10,7 +10,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace Ageing
 {
-    public class Ageingdetails
+    public partial class Ageingdetails
     {
         public DataTable AgeViolation(ldclasslibrary loLdcommon, int tnAboveage)
         {

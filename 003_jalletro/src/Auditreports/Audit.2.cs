@@ -9,7 +9,7 @@ using System.Collections.Generic;
 using Ldcommon;
 namespace Auditreports
 {
-    public class Audit
+    public partial class Audit
     {
         public bool AuditBranchmismatchsave(string tcBranchXmlfile, ldclasslibrary loLdcommon)
         {

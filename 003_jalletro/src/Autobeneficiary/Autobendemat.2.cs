@@ -11,14 +11,14 @@ using Autobeneficiary;
 #endregion
 namespace Autobeneficiary
 {
-    public class Autobendemat
+    public partial class Autobendemat
     {
         /// <summary>
         /// Returns a DataSet holding the sorted item list with deliverable filled in, followed by
         /// the balance rows. Every failure returns null with the reason in gcErrormessage, and an
         /// open connection is closed before every return.
         /// </summary>
-        public System.Data.DataSet Autobenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, Ldcommon.ldclasslibrary loLdcommon, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, AldeRia.ldclasslibrary loAldeRia, double tnHaircut, int tnIgnorevalfactor, string tcXmlFile, int tnIgnorePartialdelivery, int tnPoaEffectivedate, DateTime tdPoaEffectivedate, int tnIgnoreBencredit, DateTime tdPoadate, int tnAddPurchasehaircut, int tnIgnoreOspurchases, double tnOssalesper, double tnIgnorePoaamount, DateTime tdSpandate, int tnTransfermodeclearance, double tnAdditionalfinper, double tnAdditionalspanper, int tnIgnoreSebimtf, int tnPoaAccounttransfer)
+        public System.Data.DataSet Autobenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, Ldcommon.ldclasslibrary loLdcommon, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, Ldcommon.ldclasslibrary loAldeRia, double tnHaircut, int tnIgnorevalfactor, string tcXmlFile, int tnIgnorePartialdelivery, int tnPoaEffectivedate, DateTime tdPoaEffectivedate, int tnIgnoreBencredit, DateTime tdPoadate, int tnAddPurchasehaircut, int tnIgnoreOspurchases, double tnOssalesper, double tnIgnorePoaamount, DateTime tdSpandate, int tnTransfermodeclearance, double tnAdditionalfinper, double tnAdditionalspanper, int tnIgnoreSebimtf, int tnPoaAccounttransfer)
         {
             // A 32-bit process on a 64-bit system is refused, and on a 32-bit system the check is
             // skipped.

@@ -6,10 +6,10 @@ using Oracle.ManagedDataAccess.Client;
 namespace Autobeneficiary
 
 {
-    public class Autobendemat
+    public partial class Autobendemat
     {
         public DataTable Autobentransfer(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, int tnAngleselection, System.DateTime tdEffectivedate, System.DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter,string tcBackend,short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal,string tcBranchFilter
-            ,Ldcommon.ldclasslibrary loLdcommon,string tcDematdetails,int tnIncludemargin,string tcCashsettlementfilter,AldeRia.ldclasslibrary loAldeRia,int tnPoaAccounttransfer,int tnSipformula,string tcBranchxmlfile,int tnHoldLasclient,int tnTransfermodeclearance, int tnPledgetransfer,string tcOtpfilter)
+            ,Ldcommon.ldclasslibrary loLdcommon,string tcDematdetails,int tnIncludemargin,string tcCashsettlementfilter,Ldcommon.ldclasslibrary loAldeRia,int tnPoaAccounttransfer,int tnSipformula,string tcBranchxmlfile,int tnHoldLasclient,int tnTransfermodeclearance, int tnPledgetransfer,string tcOtpfilter)
         {
             if (Environment.Is64BitOperatingSystem)
             {

@@ -6,7 +6,6 @@ using System.Data.SqlClient;
 using System.Text.RegularExpressions;
 using System.Reflection;
 using System.IO;
-using Chilkat;
 using Oracle.ManagedDataAccess.Client;
 using System.Net.Mail;
 

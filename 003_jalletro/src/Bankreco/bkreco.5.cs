@@ -13,7 +13,7 @@ namespace Bankreco
     /// Reconciles one bank's statement against the ledger in a single pass. All state is local
     /// apart from the shared connection, error message and data adapter held on loLdcommon.
     /// </summary>
-    public class bkreco
+    public partial class bkreco
     {
         /// <summary>
         /// Returns true only when every check passes and the updates are committed. On any false

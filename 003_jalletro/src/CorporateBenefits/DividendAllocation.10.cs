@@ -11,13 +11,13 @@ using System.Security.Cryptography.X509Certificates;
 
 namespace CorporateBenefits
 {
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
         
         public DataTable IpoCdsldp29fileconversion(int tnDatasessionid,string tcExchangecode,string tcBooktypecode,int tnSettlement
             , Ldcommon.ldclasslibrary loLdcommon, string tcDp29file, DateTime tdTransactiondate,string tcFilepath
-            , string tcBackend, string tcBooktype,string tcExchangeOperation,AldeRia.ldclasslibrary loAldeRia
-            , Ldmasters.ldclasslibrary loLdmasters)
+            , string tcBackend, string tcBooktype,string tcExchangeOperation,Ldcommon.ldclasslibrary loAldeRia
+            , Ldcommon.ldclasslibrary loLdmasters)
         {
             // A 32-bit process on a 64-bit OS is refused. A 32-bit OS passes this check.
             if(Environment.Is64BitOperatingSystem==true)

@@ -14,7 +14,7 @@ namespace CorporateBenefits
     /// DEMATDPOSITION. Every failure path sets gcErrormessage, closes the shared connection and
     /// returns null.
     /// </summary>
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
 		#region IpoNsdlbenfileconversion Method
 		/// <summary>
@@ -23,7 +23,7 @@ namespace CorporateBenefits
 		/// </summary>
 		public System.Data.DataTable IpoNsdlbenfileconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement,
 			Ldcommon.ldclasslibrary loLdcommon, string tcNsdlbenfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcExchangeOperation, 
-			AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters)
+			Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters)
 		{
 			//<Method>
 			/*

@@ -8,13 +8,12 @@ using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text.RegularExpressions;
 using System.IO;
-using setupdriver;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 
 namespace CorporateBenefits
 {
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
         #region SaveIpoallocation
         /// <summary>
@@ -24,7 +23,7 @@ namespace CorporateBenefits
         /// </summary>
         public string SaveIpoallocation(Ldcommon.ldclasslibrary loldclasslibrary,
             string tcExchcode, string tcBooktypecode, int tnSettlement, string tcScripcode, string tcXmlFile,
-            DateTime tdTransactiondt, AldeRia.ldclasslibrary loAlderia, double tnMarketrate)
+            DateTime tdTransactiondt, Ldcommon.ldclasslibrary loAlderia, double tnMarketrate)
         {
             System.Data.DataTable mydatatable = new System.Data.DataTable();
             OracleCommand loDatacommand = loldclasslibrary.gcConn.CreateCommand();

@@ -7,11 +7,10 @@ using System.Text.RegularExpressions;
 using Microsoft.VisualBasic;
 using System.Linq;
 using Oracle.ManagedDataAccess.Types;
-using ChilkatDotNet4;
 
 namespace CorporateBenefits
 {
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
         public DataTable getBeneficiaryDivAllocation(ldclasslibrary loldclasslibrary, string tcScripcode, DateTime tdTransactiondate, double tnRatepershare, int tnDebitqtyforDiv,string tcXmlFilename, bool tlAllocateasperqty,int tnAngleselection)
         {

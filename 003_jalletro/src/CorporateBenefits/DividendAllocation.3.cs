@@ -7,7 +7,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace CorporateBenefits
 {
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
         /// <summary>
         /// Returns null with gcErrormessage set on any failure. After the open check, the

@@ -11,7 +11,7 @@ using System.Data.Common;
 
 namespace CorporateBenefits
 {
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
         /// <summary>
         /// Doubles every single quote so the value can sit inside a quoted SQL literal, and turns
@@ -30,7 +30,7 @@ namespace CorporateBenefits
         /// callers must reopen it before further use.
         /// </summary>
         public DataTable getBonusallocation(Ldcommon.ldclasslibrary loldclasslibrary, int tnDatasessionid, string tcExchange, string tcBooktypecode,
-            int tnSettlement, string tcScripcode, int tnStartratio, int tnEndratio, DateTime tdUptodt, string tcXmlFilename, AldeRia.ldclasslibrary loAlderia, 
+            int tnSettlement, string tcScripcode, int tnStartratio, int tnEndratio, DateTime tdUptodt, string tcXmlFilename, Ldcommon.ldclasslibrary loAlderia, 
             bool tlPoastock, int tnPoolaccount, DateTime tdStartdate, DateTime tdEnddate, bool tlOnlyPOA,int tnAngleselection)
         {
             DataTable oDt = new DataTable();

@@ -7,11 +7,11 @@ using System.IO;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.VisualBasic;
 using System.Text.RegularExpressions;
-using AldeRia;
+using Ldcommon;
 
 namespace CorporateBenefits
 {
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
         #region[REGION TO UPLOAD CONSOLIDATION XML]
         /// <summary>
@@ -20,7 +20,7 @@ namespace CorporateBenefits
         /// </summary>
         public DataTable getLiquidbeesallocation(Ldcommon.ldclasslibrary loldclasslibrary, int tnDatasessionid, string tcScripcode,
                                                  string tcExchange,  string tcBooktypecode, int tnSettlement, DateTime tdUptodt,
-                                                 string tcXmlFilename, AldeRia.ldclasslibrary loAlderia)
+                                                 string tcXmlFilename, Ldcommon.ldclasslibrary loAlderia)
         {
             DataTable loQtybalance = new DataTable();
             DataTable loSourceXml = new DataTable();

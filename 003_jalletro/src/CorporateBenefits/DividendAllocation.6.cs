@@ -12,7 +12,7 @@ namespace CorporateBenefits
     public partial class DividendAllocation
     {
         public string SaveLiquidbeesallocation(Ldcommon.ldclasslibrary loldclasslibrary, string tcExchcode, string tcBooktypecode, int tnSettlement, string tcScripcode, string tcXmlFile, string tcFilepath, string tcTranBooktypecode, DateTime tdTransactiondt,
-                                               AldeRia.ldclasslibrary loAlderia, string tcClearexchcode, string tcClearbooktypecode, int tnClearSettlement)
+                                               Ldcommon.ldclasslibrary loAlderia, string tcClearexchcode, string tcClearbooktypecode, int tnClearSettlement)
         {
             StreamWriter loStreamWriter = null;
             DataTable loSharedata = new DataTable();

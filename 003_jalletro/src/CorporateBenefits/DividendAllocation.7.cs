@@ -16,7 +16,7 @@ namespace CorporateBenefits
         /// Every early return closes the shared connection, so the caller must reopen it before the
         /// next call.
         /// </summary>
-        public string SaveBonusallocation(Ldcommon.ldclasslibrary loldclasslibrary, string tcExchcode, string tcBooktypecode, int tnSettlement, string tcScripcode, DateTime tdTransactiondt, string tcTranBooktypecode, string tcFilepath, string tcXmlFile, double tnRatepershare, bool tlAllocateasperqty, AldeRia.ldclasslibrary loAlderia, bool tlPOAStock, bool lbBonusalloc, bool tlOnlyPoa, string tcPOABooktypecode, string tcClearexchcode, string tcClearbooktypecode, int tnClearSettlement, DateTime tdEntrydate)
+        public string SaveBonusallocation(Ldcommon.ldclasslibrary loldclasslibrary, string tcExchcode, string tcBooktypecode, int tnSettlement, string tcScripcode, DateTime tdTransactiondt, string tcTranBooktypecode, string tcFilepath, string tcXmlFile, double tnRatepershare, bool tlAllocateasperqty, Ldcommon.ldclasslibrary loAlderia, bool tlPOAStock, bool lbBonusalloc, bool tlOnlyPoa, string tcPOABooktypecode, string tcClearexchcode, string tcClearbooktypecode, int tnClearSettlement, DateTime tdEntrydate)
         {
             System.IO.StreamWriter loFs = null;
             DataTable loDttemp = new DataTable();

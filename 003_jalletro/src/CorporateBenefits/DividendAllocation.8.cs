@@ -1,6 +1,4 @@
-using CorporateBenefits.Helpers;
 using Ldcommon;
-using AldeRia;
 using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
@@ -11,14 +9,14 @@ using System.Linq;
 
 namespace CorporateBenefits
 {
-    public class DividendAllocation
+    public partial class DividendAllocation
     {
         /// <summary>
         /// Returns the allocation rows, or null on any failure, with the reason in gcErrormessage.
         /// Every path after the first check closes the shared connection, so the caller must reopen
         /// it before the next call.
         /// </summary>
-        public DataTable getSplitshares(Ldcommon.ldclasslibrary loldclasslibrary, int tnDatasessionid, string tcExchange, string tcBooktypecode, int tnSettlement, string tcScripcode, int tnStartratio, int tnEndratio, DateTime tdUptodt, string tcXmlFilename, AldeRia.ldclasslibrary loAlderia, int tnAvoidfraction, bool tlPoastock, bool tlOnlyPOA)
+        public DataTable getSplitshares(Ldcommon.ldclasslibrary loldclasslibrary, int tnDatasessionid, string tcExchange, string tcBooktypecode, int tnSettlement, string tcScripcode, int tnStartratio, int tnEndratio, DateTime tdUptodt, string tcXmlFilename, Ldcommon.ldclasslibrary loAlderia, int tnAvoidfraction, bool tlPoastock, bool tlOnlyPOA)
         {
             string lcSqlstatement = string.Empty;
 

@@ -3,10 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using System.IO;
 using System.Data;
-using InitConnect;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
-using Chilkat;
 
 namespace CorporateBenefits
 {
@@ -17,7 +15,7 @@ namespace CorporateBenefits
         /// with the data committed and the CSV copied to the server. On any failure it returns
         /// null, puts the reason in gcErrormessage and closes the connection.
         /// </summary>
-        public String SaveScripdemerge(ldclasslibrary loldclasslibrary, DateTime tdUptodate, String tcExchange, String tcBooktypecode, String tcTrnfBooktypecode, int tnSettlement, String tcScripcode, String tcFilepath, string tcDemergefile, int tnMaincompanyclose, AldeRia.ldclasslibrary loAlderia, String tcPOABooktypecode, Boolean tlPoastock, DateTime tdEntrydate,string tcNewscripfile,string tcSaudaFile,string tcIsincode)
+        public String SaveScripdemerge(ldclasslibrary loldclasslibrary, DateTime tdUptodate, String tcExchange, String tcBooktypecode, String tcTrnfBooktypecode, int tnSettlement, String tcScripcode, String tcFilepath, string tcDemergefile, int tnMaincompanyclose, Ldcommon.ldclasslibrary loAlderia, String tcPOABooktypecode, Boolean tlPoastock, DateTime tdEntrydate,string tcNewscripfile,string tcSaudaFile,string tcIsincode)
         {
             var log = (StreamWriter)null;
             DataTable demergefile = new DataTable();

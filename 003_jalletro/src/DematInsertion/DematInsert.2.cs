@@ -7,10 +7,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using A;
 using Ldcommon;
-using AldeRia;
-using Ldmasters;
 using Oracle.ManagedDataAccess.Client;
 
 #endregion
@@ -19,7 +16,7 @@ namespace DematInsertion
 {
     public partial class DematInsert
     {
-        public DataTable Notionalpooltopoolconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcRcbdlfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcDepository, string tcExchangeOperation, out string tcFiletoimport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, DateTime tdExecutiondate, string tcSlipbookxmlfile, string tcFiletype, out DataTable tblNotpltopl)
+        public DataTable Notionalpooltopoolconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcRcbdlfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcDepository, string tcExchangeOperation, out string tcFiletoimport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, DateTime tdExecutiondate, string tcSlipbookxmlfile, string tcFiletype, out DataTable tblNotpltopl)
         {
             tblNotpltopl = null;
             tcFiletoimport = null;

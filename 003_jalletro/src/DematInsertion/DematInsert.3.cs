@@ -1,7 +1,6 @@
 namespace DematInsertion
 {
     using Ldcommon;
-    using AldeRia;
     using Oracle.ManagedDataAccess.Client;
     using System;
     using System.Data;
@@ -14,7 +13,7 @@ namespace DematInsertion
         /// closes the shared connection if it is open. Each file it creates is added as a new row
         /// to tblFilename.
         /// </summary>
-        public string ExportDematNotional(Ldcommon.ldclasslibrary loldclasslibrary ,  AldeRia.ldclasslibrary loAldeRia, string tcFilepath, string tcDpc9XmlFile, System.DateTime tdExecutiondate, int tnDirectexport, int tnTransnet , int tnSettlementPocket , string tcDepository , string tcOperation , string tcExchangecode , int tnSettlement , string tcGroupCode , string tcDpCode , out DataTable tblFilename)
+        public string ExportDematNotional(Ldcommon.ldclasslibrary loldclasslibrary ,  Ldcommon.ldclasslibrary loAldeRia, string tcFilepath, string tcDpc9XmlFile, System.DateTime tdExecutiondate, int tnDirectexport, int tnTransnet , int tnSettlementPocket , string tcDepository , string tcOperation , string tcExchangecode , int tnSettlement , string tcGroupCode , string tcDpCode , out DataTable tblFilename)
         {
             // One writer is shared by every branch, so the catch can close whichever file is open.
             StreamWriter loStream = null;

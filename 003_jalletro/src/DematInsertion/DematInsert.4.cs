@@ -18,7 +18,7 @@ namespace DematInsertion
         /// </summary>
         public DataTable SavePayoutupload(int tnDatasessionid, string tcSource, ldclasslibrary loLdcommon,
         string tcFileDirectory, string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcDepository, DateTime tdTransactiondate,
-        string tcPayoutxmlfile, string tcFilepath, int tnHoldalwaysclear, AldeRia.ldclasslibrary loAldeRia, DateTime tdPayoutdate, bool tlDirectupload)
+        string tcPayoutxmlfile, string tcFilepath, int tnHoldalwaysclear, Ldcommon.ldclasslibrary loAldeRia, DateTime tdPayoutdate, bool tlDirectupload)
         {
             //Check If Operating Sytem is 64 Bit
             if (Environment.Is64BitOperatingSystem == true)

@@ -12,7 +12,7 @@ using System.Security.Cryptography;
 
 namespace DematInsertion
 {
-    public class DematInsert
+    public partial class DematInsert
     {
         /// <summary>
         /// Registers an uploaded depository payout file for one settlement and returns the client
@@ -21,7 +21,7 @@ namespace DematInsertion
         /// on a 64-bit OS, and "30~" success with a row count. Every return path closes gcConn when
         /// it is open, so the caller must open it again before the next call.
         /// </summary>
-        public DataTable DirectPayoutupload(Int32 tnDatasessionid, string tcCashsettlementfilter, string tcPhysicalsettlementfilter, string tcDematsettlementfilter, string tcPayinpayoutsettlementfilter, string tcExCashsettlementfilter, Ldcommon.ldclasslibrary loLdcommon, string tcDematdetails, string tcFilename, string tcFileDirectory, AldeRia.ldclasslibrary loAldeRia, string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcDepository, DateTime tdLedgerupto, string tcNodeliverysettlementfilter, string tcExchangeOperation, int tnNextSettlement, int tnSettlementtype, string tcMainFilename, DateTime tdTransactiondate, string tcFilelocation)
+        public DataTable DirectPayoutupload(Int32 tnDatasessionid, string tcCashsettlementfilter, string tcPhysicalsettlementfilter, string tcDematsettlementfilter, string tcPayinpayoutsettlementfilter, string tcExCashsettlementfilter, Ldcommon.ldclasslibrary loLdcommon, string tcDematdetails, string tcFilename, string tcFileDirectory, Ldcommon.ldclasslibrary loAldeRia, string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcDepository, DateTime tdLedgerupto, string tcNodeliverysettlementfilter, string tcExchangeOperation, int tnNextSettlement, int tnSettlementtype, string tcMainFilename, DateTime tdTransactiondate, string tcFilelocation)
         {
             if (Environment.Is64BitOperatingSystem == true)
             {

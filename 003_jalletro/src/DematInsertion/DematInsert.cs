@@ -4,7 +4,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace DematInsertion
 {
-    public class DematInsert
+    public partial class DematInsert
     {
         public DematInsert()
         {
@@ -16,7 +16,7 @@ namespace DematInsertion
         /// count. On any failure it returns null, sets a coded message in gcErrormessage, and
         /// closes the shared connection.
         /// </summary>
-        public DataTable Benupload( int tnDatasessionid, string tcExchangecode, string tcBooktypecode, string tcSource, Ldcommon.ldclasslibrary loLdcommon, string tcDematdetails, int tnIncludemargin, string tcFilename,string tcFileDirectory, AldeRia.ldclasslibrary loAldeRia,string tcMainfilename)
+        public DataTable Benupload( int tnDatasessionid, string tcExchangecode, string tcBooktypecode, string tcSource, Ldcommon.ldclasslibrary loLdcommon, string tcDematdetails, int tnIncludemargin, string tcFilename,string tcFileDirectory, Ldcommon.ldclasslibrary loAldeRia,string tcMainfilename)
         {
             // A 64-bit OS running this as a 32-bit process is refused before any database work,
             // and the shared connection is closed.

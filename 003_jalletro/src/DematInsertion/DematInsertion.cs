@@ -8,7 +8,6 @@ using System.Data;
 
 using Ldcommon;
 
-using Ldmasters;
 
 using Oracle.ManagedDataAccess.Client;
 
@@ -22,7 +21,7 @@ namespace DematInsertion
     public partial class DematInsert
     {
 
-        public DataTable dematprnconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcPrnfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcExchangeOperation, out string tcCdslFiletoimport, out string tcNsdlFiletoImport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, string tcFiletype, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, DateTime tdPayoutdate)
+        public DataTable dematprnconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcPrnfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcExchangeOperation, out string tcCdslFiletoimport, out string tcNsdlFiletoImport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, string tcFiletype, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, DateTime tdPayoutdate)
         {
             #region beginning
 

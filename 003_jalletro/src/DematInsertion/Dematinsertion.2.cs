@@ -19,7 +19,7 @@ namespace DematInsertion
         /// rows, or null with gcErrormessage set otherwise. On every exit path that returns, the
         /// connection is closed if it was open.
         /// </summary>
-        public DataTable SavePayinupload(int tnDatasessionid, string tcSource, Ldcommon.ldclasslibrary loLdcommon, string tcFileDirectory, string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcDepository, DateTime tdTransactiondate,string tcPayinxmlfile,string tcFilepath,int tnHoldalwaysclear, AldeRia.ldclasslibrary loAldeRia,DateTime tdPayoutdate,DateTime tdDeliveryoutdate,string tcBentopooldelete)
+        public DataTable SavePayinupload(int tnDatasessionid, string tcSource, Ldcommon.ldclasslibrary loLdcommon, string tcFileDirectory, string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcDepository, DateTime tdTransactiondate,string tcPayinxmlfile,string tcFilepath,int tnHoldalwaysclear, Ldcommon.ldclasslibrary loAldeRia,DateTime tdPayoutdate,DateTime tdDeliveryoutdate,string tcBentopooldelete)
         {
             // A 32-bit process on a 64-bit OS is refused before any work is done, and the
             // connection is closed first so the caller does not keep it open.

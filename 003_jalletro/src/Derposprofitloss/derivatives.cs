@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Ldcommon;
-using AldeRia;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using System.Reflection;
@@ -11,7 +10,7 @@ namespace Derposprofitloss
 {
     public class derivatives
     {
-        public DataTable derpossummary(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnVallan, DateTime tdTransactiondate, string tcDbfalias, int tnAngleselection, string tcBackend, int tnOnlyfofa, DateTime tdFinancedate, int tnExcludebillspan, bool tlFamily, int tnOnlyviolation, double tnViolationamount, string tcOrderdataby, int tnIgnoresubbroker, int tnClienttrades, int tnFoStocks, int tnMarginstock, Ldcommon.ldclasslibrary loLdcommon, string tcSettlementfilter, AldeRia.ldclasslibrary loAldeRia, int tnIlliquidpickup, DateTime tdIlliquiddate, int tnAllSms, int tnCorppickup, int tnPickupltp, DateTime tdMarketdate)
+        public DataTable derpossummary(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnVallan, DateTime tdTransactiondate, string tcDbfalias, int tnAngleselection, string tcBackend, int tnOnlyfofa, DateTime tdFinancedate, int tnExcludebillspan, bool tlFamily, int tnOnlyviolation, double tnViolationamount, string tcOrderdataby, int tnIgnoresubbroker, int tnClienttrades, int tnFoStocks, int tnMarginstock, Ldcommon.ldclasslibrary loLdcommon, string tcSettlementfilter, Ldcommon.ldclasslibrary loAldeRia, int tnIlliquidpickup, DateTime tdIlliquiddate, int tnAllSms, int tnCorppickup, int tnPickupltp, DateTime tdMarketdate)
         {
             DataTable loDatatable = new DataTable();
             DataTable loSettlementmaster = new DataTable();

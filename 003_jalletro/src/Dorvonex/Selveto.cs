@@ -9,7 +9,6 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
 using Ldcommon;
-using GlobalTaxwin;
 using Oracle.ManagedDataAccess.Client;
 
 namespace Dorvonex

@@ -1,4 +1,3 @@
-using ADDONAPIOPERATIONS;
 using System;
 using System.Data;
 using System.IO;
@@ -6,9 +5,9 @@ using System.Linq;
 using System.Text.RegularExpressions;
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
-        public string benfileexport(Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlfilename, DateTime tdTransactiondate, out string tcExportfile, string tcOperation, string tcExchangecode, AldeRia.ldclasslibrary loAldeRia, int tnOldformat, out string tcCmExportFile)
+        public string benfileexport(Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlfilename, DateTime tdTransactiondate, out string tcExportfile, string tcOperation, string tcExchangecode, Ldcommon.ldclasslibrary loAldeRia, int tnOldformat, out string tcCmExportFile)
         {
             tcExportfile = null;
             tcCmExportFile = null;

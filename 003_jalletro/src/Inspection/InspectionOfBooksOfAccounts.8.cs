@@ -3,13 +3,12 @@ using System.Data;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Reflection;
-using Chilkat;
 using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
         /// <summary>
         /// Writes the tax-return export for the current firm and financial year from the rows in
@@ -17,7 +16,7 @@ namespace Inspection
         /// failure it returns null, leaves tcExportfile null, puts the reason in gcErrormessage,
         /// and closes the connection unless that connection was never open.
         /// </summary>
-        public string benzerofileexport(Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlfilename, DateTime tdTransactiondate, out string tcExportfile, string tcOperation, string tcExchangecode, AldeRia.ldclasslibrary loAldeRia)
+        public string benzerofileexport(Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlfilename, DateTime tdTransactiondate, out string tcExportfile, string tcOperation, string tcExchangecode, Ldcommon.ldclasslibrary loAldeRia)
         {
             tcExportfile = null;
             DataTable loXmldatatable = new DataTable();

@@ -8,7 +8,7 @@ using System.IO;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
 
         /// <summary>

@@ -9,7 +9,7 @@ using System.Resources;
         /// <summary>
         /// This class is defined for reduction in the size of the ldsoapservice file
         /// </summary>
-        public class Inspectionofbooksofaccounts
+        public partial class Inspectionofbooksofaccounts
         {
             /// <summary>
             /// Returns one table per call: detail rows for upfront stock trades, then a service-tax

@@ -12,7 +12,7 @@ namespace Inspection
     /// Builds one Oracle query that lists active borrowers, closed borrowers and groups for an
     /// inspection, each row tagged 'Borrower' or 'Group'.
     /// </summary>
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
 
         /// <summary>

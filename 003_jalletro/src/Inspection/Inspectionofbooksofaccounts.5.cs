@@ -5,12 +5,11 @@ using Oracle.ManagedDataAccess.Client;
 using Oracle.ManagedDataAccess.Types;
 using System.Data;
 using System.Data.Common;
-using Chilkat;
 using System.Text.RegularExpressions;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
         /// <summary>
         /// Returns null on any failure, with gcErrormessage set, so callers must check for null. An

@@ -16,7 +16,7 @@ namespace Inspection
     /// and error text go back through loLdcommon.gcErrormessage, and the method returns null on
     /// every failure path.
     /// </summary>
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
         /// <summary>
         /// Both dates are inclusive bounds. A row is kept only when both its document date and its

@@ -12,12 +12,12 @@ namespace Inspection
     /// balances at the end date. Every branch is limited by the same client list or client-code
     /// range.
     /// </summary>
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
         /// <summary>
         /// Get register of securities
         /// </summary>
-        /// <param name="loLdcommon">LdCommon.ldclasslibrary class</param>
+        /// <param name="loLdcommon">Ldcommon.ldclasslibrary class</param>
         /// <param name="tdStartDate">StartDate</param>
         /// <param name="tdEndDate">EndDate</param>
         /// <param name="tcStartclientcode">StartClientCode</param>

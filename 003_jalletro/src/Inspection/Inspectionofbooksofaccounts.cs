@@ -8,7 +8,7 @@ using Microsoft.VisualBasic;
 
 namespace Inspection
 {
-    public class Inspectionofbooksofaccounts
+    public partial class Inspectionofbooksofaccounts
     {
 
         public System.Data.DataTable getInternetTradingvolume(int tnEntiredates,

@@ -1,4 +1,3 @@
-using VBCommon;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.VisualBasic;
 

@@ -3,11 +3,11 @@ using System.IO;
 using System.Data;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using alderia;
+using Ldcommon;
 
 namespace Intellect
 {
-    public class Intellectfilexport
+    public partial class Intellectfilexport
     {
 		/* Procedure:	Intellect_Stockfile
 			Remark:		This program will generate a text file with Intellect format.

@@ -8,7 +8,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace Intersettle
 {
-    public class HoldandIntersettle
+    public partial class HoldandIntersettle
     {
         /// <summary>
         /// Returns true only after commit; on false the reason is in gcErrormessage. Every exit

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Xml;
-using initconnect;
 using Oracle.ManagedDataAccess.Client;
 
 namespace Intersettle

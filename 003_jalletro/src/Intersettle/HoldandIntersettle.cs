@@ -16,7 +16,7 @@ using System.Diagnostics;
 
 
 namespace Intersettle {
-    public class HoldandIntersettle
+    public partial class HoldandIntersettle
     {
         #region gf_change_inprocessstatus
 

@@ -15,7 +15,7 @@ namespace Intersettle
     /// Moves market prices for pledged assets from the instruction XML into the pledge tables,
     /// inside one transaction on the shared connection.
     /// </summary>
-    public class HoldandIntersettle
+    public partial class HoldandIntersettle
     {
         /// <summary>
         /// Returns true only after a commit. On every false return gcErrormessage holds the reason,

@@ -7,11 +7,10 @@ using System.Net.Security;
 using System.Reflection;
 using System.Security.Cryptography.X509Certificates;
 using System.Text.RegularExpressions;
-using Chilkat;
 using System.Diagnostics;
 namespace Prisavex
 {
-    public class Dravano
+    public partial class Dravano
     {
         /// <summary>
         /// Converts a pipe-separated bank file into voucher import files. It returns a DataSet with
@@ -19,7 +18,7 @@ namespace Prisavex
         /// as table 1. It returns null on any failure, with loLdcommon.gcErrormessage set, and
         /// closes the connection on most of those paths.
         /// </summary>
-        public System.Data.DataSet AsianRepyExport(Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia,
+        public System.Data.DataSet AsianRepyExport(Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia,
                                            string tcFiletouse, int tnchkClientbocode,
                                            string tcFilepath, string tcPySeriescode, string tcPySeriestag,
                                            string tcReSeriescode, string tcReSeriestag, string tcJvSeriescode, string tcJvSeriestag,

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace Prisavex
 {
-    public class Dravano
+    public partial class Dravano
     {
         /// <summary>
         /// Exports one day's open derivative positions to a CSV and returns a DataSet holding three
@@ -17,7 +17,7 @@ namespace Prisavex
         /// </summary>
         public DataSet Asianderivativesposition(Int32 tnOptionselected, Int32 tnEntireclients, String tcClientcode,String tcFilepath,String tcFilename,
             Ldcommon.ldclasslibrary loLdcommon,Int32 tnProductclassification,String tcOptionwriterexposure,String tcExchangecode,
-            DateTime tdTransactiondate,String tcOperation,String tcExportdatafor,String tcVersioncontrol,String tcBackend,AldeRia.ldclasslibrary loAldeRia)
+            DateTime tdTransactiondate,String tcOperation,String tcExportdatafor,String tcVersioncontrol,String tcBackend,Ldcommon.ldclasslibrary loAldeRia)
         {
 
             if (loLdcommon.gcConn.State != ConnectionState.Open)

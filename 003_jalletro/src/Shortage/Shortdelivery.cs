@@ -11,7 +11,7 @@ namespace Shortage
 {
     public class Shortdelivery
     {
-        public DataTable PledgebreakExport(string tcXmlFileName, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdTransactiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, AldeRia.ldclasslibrary loAldeRia, int tnAngleselection, string tcMachineIP, string tcBooktypecode, int tnVallan, int tnAddbacktopoa, DateTime tdExecutiondate)
+        public DataTable PledgebreakExport(string tcXmlFileName, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdTransactiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, Ldcommon.ldclasslibrary loAldeRia, int tnAngleselection, string tcMachineIP, string tcBooktypecode, int tnVallan, int tnAddbacktopoa, DateTime tdExecutiondate)
         {
             if (loLdcommon.gcConn.State != ConnectionState.Open)
             {

@@ -5,7 +5,6 @@ using System.Data;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using Ftclasslib;
 
 namespace Veldevio
 {  

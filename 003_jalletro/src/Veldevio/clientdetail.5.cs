@@ -8,7 +8,7 @@ using Ldcommon;
 
 namespace Veldevio
 {
-    public class clientdetail
+    public partial class clientdetail
     {
         /// <summary>
         /// Builds one comma-separated file per dealer code from matching client rows. Every exit

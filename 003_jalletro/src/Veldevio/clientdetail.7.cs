@@ -10,10 +10,10 @@ using Microsoft.VisualBasic;
 
 namespace Veldevio
 {
-  public  class clientdetail
+  public  partial class clientdetail
     {
         public DataSet Ftmtfposition(int tnOptionselected, string tcFilepath, string tcFilename, Ldcommon.ldclasslibrary loLdcommon,
-            int tnProductcode, DateTime tdTransactiondate, string tcVersioncontrol, string tcBackend, AldeRia.ldclasslibrary loAldeRia,
+            int tnProductcode, DateTime tdTransactiondate, string tcVersioncontrol, string tcBackend, Ldcommon.ldclasslibrary loAldeRia,
             int tnIgnoreprovider, DateTime tdMarketdate, int tnIpaddress, int tnVarmargin, int tnHasindicator, string tcExchangecode, string tcBooktypecode,
             string tcExchangeoperation,int tnDealermaster,int tnDealerfrontcode)
         {

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Diagnostics;
 using System.Data;
 using System.Text.RegularExpressions;
-using initconnect;
 using Ldcommon;
 
 namespace Veldevio

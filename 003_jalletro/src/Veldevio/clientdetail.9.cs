@@ -10,7 +10,7 @@ using System.Text.RegularExpressions;
 
 namespace Veldevio
 {
-    public class clientdetail
+    public partial class clientdetail
     {
         public DataTable OfflinetoOnline(
             int tnEntireclients,

@@ -17,7 +17,7 @@ namespace beneficiarytoclient
                                      , string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, short tnIncludefobal
                                      , string tcBranchFilter, short tnProcessrequest, Ldcommon.ldclasslibrary loLdcommon
                                      , string tcDpid, string tcBencolldetails, string tcGrossdetails, int tnIncludemargin
-                                     , string tcFirmfilter, int tnMarformula, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, DateTime tdPledgedate
+                                     , string tcFirmfilter, int tnMarformula, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, DateTime tdPledgedate
                                      , int tnTransfermodeclearance, string tcBenidxmlfile, int tnDonotSquareoff, int tnShortageacrossproduct)
 
         {

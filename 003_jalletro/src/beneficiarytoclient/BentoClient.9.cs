@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace beneficiarytoclient
 {
-    public class bentoclient
+    public partial class bentoclient
     {
         /// <summary>
         /// Builds the entity and holder tables for a pledge transfer. It returns a DataSet with

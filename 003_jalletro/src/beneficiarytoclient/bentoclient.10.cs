@@ -13,7 +13,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace beneficiarytoclient
 {
-    public class bentoclient
+    public partial class bentoclient
     {
         /// <summary>
         /// Loads the saved holdings list and the client's pledged securities, and marks the list

@@ -1,6 +1,3 @@
-using Ldadmin;
-using Ldaccesstoken;
-using Ldlogwriter;
 using System;
 using System.Linq;
 
@@ -24,7 +21,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace beneficiarytoclient
 {
-    public class bentoclient
+    public partial class bentoclient
     {
         public DataSet Stockrelease(DateTime tdTransactiondate, string tcClientcode,
  Ldcommon.ldclasslibrary loLdcommon,

@@ -10,12 +10,11 @@ using System.Security.Cryptography;
 using System.Text.RegularExpressions;
 #region References
 
-using Chilkat;
 using System.IO;
 #endregion
 namespace beneficiarytoclient
 {
-   public class bentoclient
+   public partial class bentoclient
     {
         /// <summary>
         /// Builds the beneficiary-to-client breakup data set from an XML file. On success it

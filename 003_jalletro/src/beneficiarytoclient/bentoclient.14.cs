@@ -14,7 +14,7 @@ namespace beneficiarytoclient
     /// optional requisition rows into PHYREQUISITION, all inside one transaction on the caller's
     /// connection.
     /// </summary>
-    public class bentoclient
+    public partial class bentoclient
     {
         
         /// <summary>

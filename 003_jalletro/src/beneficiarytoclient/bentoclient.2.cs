@@ -9,13 +9,13 @@ using System.Collections.Generic;
 using System.Linq;
 
 namespace beneficiarytoclient {
-    public class bentoclient {
+    public partial class bentoclient {
         public DataSet beneficiarytoclient(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement,
             int tnAngleselection, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, int tnHaircut, DateTime tdTransferdate,
             DateTime tdPayoutdate, DateTime tdTodaydate, DateTime tdHoldingupto, DateTime tdExecutiondate, string tcBendetails, string tcBackend,
             Int16 tnDisplayledgerbalances, Int16 tnClearbalance, Int16 tnIgnorefirmnumber, Int16 tnIncludefobal, string tcBranchFilter, string tcStatus,
             Int16 tnProcessrequest, Ldcommon.ldclasslibrary loLdcommon, string tcDematdetails, string tcDpid, string tcBencolldetails, string tcGrossdetails,
-            int tnIncludemargin, string tcFirmfilter, int tnMarformula, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, int tnIsincheck,
+            int tnIncludemargin, string tcFirmfilter, int tnMarformula, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, int tnIsincheck,
             DateTime tdPledgedate, int tnTransfermodeclearance, string tcBenidxmlfile, int tnDonotSquareoff, int tnShortageacrossproduct) {
 
             if (Environment.Is64BitOperatingSystem) {

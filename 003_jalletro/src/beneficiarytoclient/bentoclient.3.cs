@@ -9,7 +9,7 @@ using Ldcommon;
 
 namespace beneficiarytoclient
 {
-    public class bentoclient
+    public partial class bentoclient
     {
         /// <summary>
         /// Builds the beneficiary report. Returns BENEFICIARY_DETAILS (the first XML file with

@@ -9,7 +9,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace beneficiarytoclient
 {
-    public class bentoclient
+    public partial class bentoclient
     {
         /// <summary>
         /// Allocates each security's risk limit across the end-of-day holding rows, in sort order,

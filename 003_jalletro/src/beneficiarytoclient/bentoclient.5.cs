@@ -6,9 +6,9 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace beneficiarytoclient
 {
-    public class bentoclient
+    public partial class bentoclient
     {
-        public DataTable BentoBentransfer(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcNodelfilter, string tcPhysicalfilter, string tcDematfilter, Ldcommon.ldclasslibrary loLdcommon, string tcSettlementfilter, AldeRia.ldclasslibrary loAldeRia, DateTime tdHoldingdate, DateTime tdPayoutdate, DateTime tdPoadate, int tnIncludeExpectpayout, string tcBeneficiaryfromfilter, int tnNbfceligiblescrips, string tcStatusfilter, string tcBentransfertofilter, int tnProductshortage, int tnNormalTransfer, string tcBranchxmlfile, DateTime tdTransactiondate, int tnSebimtfshortage, int tnSebimtfcredit, DateTime tdFinupto, int tnSebimtfdisapprovedscrips, int tnIgnoreelm, DateTime tdMarketdate, DateTime tdVardate, DateTime tdPledgedate, int tnDonotSquareoff)
+        public DataTable BentoBentransfer(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcNodelfilter, string tcPhysicalfilter, string tcDematfilter, Ldcommon.ldclasslibrary loLdcommon, string tcSettlementfilter, Ldcommon.ldclasslibrary loAldeRia, DateTime tdHoldingdate, DateTime tdPayoutdate, DateTime tdPoadate, int tnIncludeExpectpayout, string tcBeneficiaryfromfilter, int tnNbfceligiblescrips, string tcStatusfilter, string tcBentransfertofilter, int tnProductshortage, int tnNormalTransfer, string tcBranchxmlfile, DateTime tdTransactiondate, int tnSebimtfshortage, int tnSebimtfcredit, DateTime tdFinupto, int tnSebimtfdisapprovedscrips, int tnIgnoreelm, DateTime tdMarketdate, DateTime tdVardate, DateTime tdPledgedate, int tnDonotSquareoff)
         {
             string lcSqlstring = null;
             try

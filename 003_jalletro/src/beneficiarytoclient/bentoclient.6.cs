@@ -10,7 +10,7 @@ namespace beneficiarytoclient
 	using System.Data.SqlClient;
 	using System.Reflection;
 	using System.Text.RegularExpressions;
-	public class bentoclient
+	public partial class bentoclient
 	{
 		/// <summary>
 		/// Returns the spreadsheet rows with n_portion and n_bportion filled in, or null on any

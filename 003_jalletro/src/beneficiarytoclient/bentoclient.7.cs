@@ -11,7 +11,7 @@ using Microsoft.VisualBasic;
 
 namespace beneficiarytoclient
 {
-    public class bentoclient
+    public partial class bentoclient
     {
         public DataTable getClientmtfstockmovement(System.DateTime tdStartdate, System.DateTime tdEnddate, int tnAngleselection, Ldcommon.ldclasslibrary loLdcommon, string tcClientfilter)
         {

@@ -15,7 +15,7 @@ namespace bentopooltransfer
     /// Writes depository transfer instruction files from pooled holdings and returns the list of
     /// files it created.
     /// </summary>
-    public class bentopoolinst
+    public partial class bentopoolinst
     {
 
         /// <summary>
@@ -25,7 +25,7 @@ namespace bentopooltransfer
         /// updates committed before a failure stay committed, so a failed run still uses up batch
         /// numbers.
         /// </summary>
-        public DataTable Nsdlexport(string tcBackend, DataTable tblbentopool, DateTime tdExecutiondate, int tnDirectexport, string tcTransfercriteria, string tcFilepath, string tcDpcode, int tnEdpmversion, Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia, int tnPrefixformat, string tcReasoncode, string tcOtherreason, int tnPhysicaltransfer, int tnOfferforbuy)
+        public DataTable Nsdlexport(string tcBackend, DataTable tblbentopool, DateTime tdExecutiondate, int tnDirectexport, string tcTransfercriteria, string tcFilepath, string tcDpcode, int tnEdpmversion, Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia, int tnPrefixformat, string tcReasoncode, string tcOtherreason, int tnPhysicaltransfer, int tnOfferforbuy)
         {
             DataTable fileimports = new DataTable();
 

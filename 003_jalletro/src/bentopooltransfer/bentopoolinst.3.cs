@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.IO;
 using Oracle.ManagedDataAccess.Client;
-using initconnect;
 using Ldcommon;
 
 namespace bentopooltransfer
@@ -14,7 +13,7 @@ namespace bentopooltransfer
     /// null when the criteria code is not 01, 02 or 03 or when any step throws; gcErrormessage then
     /// holds the reason.
     /// </summary>
-    public class bentopoolinst
+    public partial class bentopoolinst
     {
         /// <summary>
         /// tcTransfercriteria picks the record layout: 01 and 03 use two different debit layouts,

@@ -14,7 +14,7 @@ namespace bentopooltransfer
     /// Builds share transfer upload files from a table of holder rows, one security (ISIN) per
     /// file.
     /// </summary>
-    public class bentopoolinst
+    public partial class bentopoolinst
     {
         /// <summary>
         /// Writes one upload file per security in the BULK or BENTOLIST layout chosen by

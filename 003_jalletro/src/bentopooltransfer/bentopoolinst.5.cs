@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using Initconnect;
 using System.IO;
 using System.Text.RegularExpressions;
 using Ldcommon;
@@ -13,7 +12,7 @@ namespace bentopooltransfer
    /// layout depends on tcTransfercriteria: INT, INC or IN7. Returns a table holding the written
    /// file name, or null on any failure; the failure detail is left in gcErrormessage.
    /// </summary>
-   public class bentopoolinst
+   public partial class bentopoolinst
     {
         //tblbentopool--For bento pool transfer 
        public DataTable cdslinternaldpexport(string tcBackend, DataTable tblbentopool, DateTime tdExecutiondate, int tnDirectexport, string tcTransfercriteria,

@@ -9,7 +9,7 @@ namespace bentopooltransfer
     /// consecutive run of rows sharing TRADEID and trnsctn_type. It returns a table listing the
     /// files, or null after any exception.
     /// </summary>
-    public class bentopoolinst
+    public partial class bentopoolinst
     {
         /// <summary>
         /// tcTransfercriteria picks the layout: "1" gives BP_ files, "2" gives CM_ files, "3" gives

@@ -18,7 +18,7 @@ namespace bentopooltransfer
         /// </summary>
         public DataTable speedecusaexport(string tcBackend, DataTable tblbentopool, DateTime tdExecutiondate,
             Int32 tnDirectexport, String tcTransfercriteria, string tcFilepath, string tcDpcode, Ldcommon.ldclasslibrary loLdcommon
-            , AldeRia.ldclasslibrary loAldeRia, int tnOfferforbuy)
+            , Ldcommon.ldclasslibrary loAldeRia, int tnOfferforbuy)
         {
             DataTable tblArr = new DataTable();
             StreamWriter txtWriter = null;

@@ -5,7 +5,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace bentopooltransfer
 {
-    public class bentopoolinst
+    public partial class bentopoolinst
     {
         public DataTable Stockcdsl(string tcBackend, DataTable tblbentopool, DateTime tdExecutiondate, int tnDirectexport, string tcTransfercriteria, string tcFilepath, string tcDpcode, Ldcommon.ldclasslibrary loldclasslibrary)
         {

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace bentopooltransfer
 {
-    public class bentopoolinst
+    public partial class bentopoolinst
     {
 
         #region Pool Export to Medicom

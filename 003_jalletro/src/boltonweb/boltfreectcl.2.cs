@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace boltonweb
 {
-    public class boltfreectcl
+    public partial class boltfreectcl
     {
         public DataTable dealermapping(int tnOptionselected, int tnEntireclients, string tcClientcode, int tnIgnoreInternetclients, int tnTimeselection, DateTime tdStartdate, DateTime tdEnddate, string tcFilepath, string tcFilename, Ldcommon.ldclasslibrary loldclasslibrary, out System.Data.DataTable tblFilename, System.DateTime tdTodaydate, int tnExportactiveclients, int tnMapclientacrossdealers, string tcExportdatafor, string tcFirmfilter, int tnCntDealermapping, int tnIgnoreprovider)
         {

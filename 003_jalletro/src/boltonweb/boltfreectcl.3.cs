@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 
 namespace boltonweb
 {
-    public class boltfreectcl
+    public partial class boltfreectcl
     {
         #region "Positions"
         public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient, string tcClientlike, int tnOnlyactiveclient

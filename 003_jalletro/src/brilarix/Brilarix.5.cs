@@ -2,18 +2,15 @@ using System;
 using System.IO;
 using System.Reflection;
 using System.Data;
-using alderia;
-using initconnect;
 using System.Data.OleDb;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Types;
 using System.Data.SqlClient;
-using ChilkatAldeRia;
 namespace brilarix
 {
-    public class brilarix
+    public partial class brilarix
     {
 
         public DataTable Bankmapping(int tnEntireclients, string tcClientcode, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon, out DataTable tblFilename, string tcFirmfilter, int tnIncludedormant)

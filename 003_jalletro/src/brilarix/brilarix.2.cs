@@ -28,7 +28,7 @@ namespace brilarix
 	///     15. tnProductcode       : int       -> Product selection (1 or other)
 	///     16. tcProductfilter     : string    -> Not used currently
 	/// </remarks>
-	public class brilarix
+	public partial class brilarix
 	{
 		public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient, string tcClientlike, int tnOnlyactiveclient, string tcFirmFilter, out string tcFinancialfile, string tcVersionnumber,
 			int tnClearbalance, DateTime tdFinancialupto, bool tlGeneratefile, int tnIgnoreprovider, DateTime tdStartdate, int tnLoginfirm, string tcExchangecode, int tnProductcode, string tcProductfilter)

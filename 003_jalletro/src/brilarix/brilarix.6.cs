@@ -11,7 +11,7 @@ using Ldcommon;
 
 namespace brilarix
 {
-    public class brilarix
+    public partial class brilarix
     {
         /// <summary>
         /// Builds the partner CSV from live and deleted policies of the selected firms and returns

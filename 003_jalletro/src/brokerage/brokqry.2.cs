@@ -12,7 +12,7 @@ namespace brokerage
 	public partial class brokqry
 	{
 
-		public DataTable getBrokeragedetail(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement, int tnEndSettlement, DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring, string tcTransactiontype, int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, string tcFirmFilter, Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia, int tnEntireproduct, string tcProductfilter, int tnIncludeotherincome, string tcFinalfilter)
+		public DataTable getBrokeragedetail(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement, int tnEndSettlement, DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring, string tcTransactiontype, int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, int tnEntirebranch, string tcBranchfilter, string tcFirmFilter, Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia, int tnEntireproduct, string tcProductfilter, int tnIncludeotherincome, string tcFinalfilter)
 		{
 			string lcSqlstr=string.Empty;
 			string lcBooktype, lcExchange, lcSettlement, lcMsfirmnumber, lcFincaldatefilter;

@@ -6,14 +6,13 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
 using Ldcommon;
-using initconnect;
 using System.IO;
 using Microsoft.VisualBasic.CompilerServices;
 using System.Data.OleDb;
 
 namespace brokerage
 {
-    public class brokqry
+    public partial class brokqry
     {
 
         public DataTable Gsttaxexport(ldclasslibrary loLdcommon, string tcXmlfile, out string tcOutputfile, string tcFilepath, int tnAngleselection, string tcJvXmlfile, string tcB2cxmlfile, out string tcB2coutputfile)

@@ -9,7 +9,7 @@ namespace brokerage
     /// <summary>
     /// The class holds the state-wise GST journal voucher export for the cash segment.
     /// </summary>
-    public class brokqry
+    public partial class brokqry
     {
         /// <summary>
         /// The method returns the state table on success and null on any failure, with the reason

@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace brokerage
 {
-    public class brokqry
+    public partial class brokqry
     {
         /// <summary>
         /// Loads commission and delivery turnover rows for the firm in gcFirmnumber from two open

@@ -8,7 +8,6 @@ using System.Net.NetworkInformation;
 using System.Net.Mail;
 using System.IO.Compression;
 using System.Text.RegularExpressions;
-using cExtype;
 
 namespace brokerage
 {

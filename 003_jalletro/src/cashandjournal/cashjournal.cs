@@ -10,7 +10,6 @@ using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.VisualBasic;
 
-using Chilkat;
 namespace cashandjournal
 {
     public partial class cashjournal

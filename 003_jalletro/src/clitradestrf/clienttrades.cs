@@ -6,7 +6,6 @@ namespace clitradestrf
     using System.Data.SqlTypes;
     using System.Data.SqlClient;
     using Ldcommon;
-    using initconnect;
     using Oracle.ManagedDataAccess.Client;
     using Oracle.ManagedDataAccess.Types;
     using System.Reflection;

@@ -7,7 +7,7 @@ namespace commonregister
     using Oracle.ManagedDataAccess.Client;
 
 
-    public class Register
+    public partial class Register
     {
 
 

@@ -10,7 +10,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace commonregister
 {
-    public class Register
+    public partial class Register
     {
         /// <summary>
         /// Returns the pledge register rows, or null when the connection is not open, the process

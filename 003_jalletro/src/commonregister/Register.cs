@@ -5,13 +5,11 @@ using System.Text.RegularExpressions;
 using System.Diagnostics;
 using System.Reflection;
 using Ldcommon;
-using GeneralFunction;
-using Chilkat;
 using Oracle.ManagedDataAccess.Client;
 
 namespace commonregister
 {
-    public class Register
+    public partial class Register
     {
         private static string BindText(OracleCommand toCmd, object toValue)
         {

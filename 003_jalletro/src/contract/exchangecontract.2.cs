@@ -15,7 +15,7 @@ namespace contract
             string tcBillchargesfilter, string tcClientfilter, string tcExchangefilter, DateTime tdTransactiondate,
             int tnPrintbouncedcontract, int tnOnlyfailures, int tnAngleselection, bool tlContbillcombine,
              string tcExchangeOperation, string tcScripfilter, int tnSortorder, int tnEntirecontract, double tnStartcontractno,
-            double tnEndcontractno, int tnIgnoresubbroker, int tnIgnoreeconfirm, int tnIgnoreFamily, string tcCliinstfilter, AldeRia.ldclasslibrary loAldeRia, string tcInclFilter,
+            double tnEndcontractno, int tnIgnoresubbroker, int tnIgnoreeconfirm, int tnIgnoreFamily, string tcCliinstfilter, Ldcommon.ldclasslibrary loAldeRia, string tcInclFilter,
             int tnIgnoreinstitution, string tcStartclientcode, string tcEndclientcode, int tnGlobalcontract, string tcBuysellindicator,
             int tnEnableclearcorp)
         {

@@ -9,7 +9,6 @@ using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using System.Reflection; // for get current method name
 using Ldcommon;
-using Ldddlproperties;
 
 
 

@@ -7,7 +7,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace crossmonth
 {
-    public class crmth
+    public partial class crmth
     {
         public DataTable getdelayaedchargescrossmonth(int tnEntireexchange, String tcExchangecode, DateTime tdStartdate,
             DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcDbfalias,

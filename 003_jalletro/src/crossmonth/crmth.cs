@@ -1,6 +1,3 @@
-using LawsonAP;
-using LawsonPO;
-using LaDBConn;
 using System.Data.SqlClient;
 using Microsoft.VisualBasic;
 

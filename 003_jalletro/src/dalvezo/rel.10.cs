@@ -10,7 +10,7 @@ namespace dalvezo
 	/// Builds the dormant/reactivation client query for one firm and runs it on the caller's shared
 	/// connection.
 	/// </summary>
-	public class rel
+	public partial class rel
 	{
 		/// <summary>
 		/// Returns the matching clients, or null on any failure. Every exception is caught, so

@@ -10,7 +10,7 @@ using System.Reflection;
 using Oracle.ManagedDataAccess.Client;
 namespace dalvezo
 {
-    public class rel
+    public partial class rel
     {
         
         /// <summary>
@@ -18,7 +18,7 @@ namespace dalvezo
         /// firm and branch or staff filters. Returns null on any failure, with the reason in
         /// gcErrormessage.
         /// </summary>
-        public DataTable Commodity_Outsourcestaticsummary_newformat_gst(DateTime tdTransactiondate, System.DateTime tdTranlessdate, Ldcommon.ldclasslibrary loLdcommon, int tnDatasessionid, AldeRia.ldclasslibrary loAldeRia)
+        public DataTable Commodity_Outsourcestaticsummary_newformat_gst(DateTime tdTransactiondate, System.DateTime tdTranlessdate, Ldcommon.ldclasslibrary loLdcommon, int tnDatasessionid, Ldcommon.ldclasslibrary loAldeRia)
         {
             string lcSql = string.Empty;
 

@@ -8,7 +8,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace dalvezo
 {
-	public class rel
+	public partial class rel
 	{
         /// <summary>
         /// Computes span and margin interest per client for the date range and returns one row per

@@ -8,7 +8,7 @@ namespace dalvezo
     using System.Text;
     using System.Text.RegularExpressions;
 
-    public class rel
+    public partial class rel
     {
 
         public DataTable Savedpcharges(

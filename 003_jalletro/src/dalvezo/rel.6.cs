@@ -18,7 +18,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace dalvezo
 {
-    public class rel
+    public partial class rel
     {
 
         /// <summary>
@@ -27,7 +27,7 @@ namespace dalvezo
         /// returns null, with gcErrormessage set, on any failure.
         /// </summary>
         public System.Data.DataTable Yesbankadd(string tcYesbankXmlfile, Ldcommon.ldclasslibrary loLdcommon
-                                  , AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters
+                                  , Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters
                                   , DateTime tdVoucherdate, string tcSeriescode, string tcSeriestag
                                   , string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4
                                   , string tcCashbankcode, string tcExchangecode

@@ -9,7 +9,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace dalvezo
 {
-    public class rel
+    public partial class rel
     {
         /// <summary>
         /// Returns one row per payment in the file, or null on any failure, with the reason left in

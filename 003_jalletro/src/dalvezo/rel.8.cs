@@ -6,18 +6,15 @@ using System.Windows.Forms;
 using System.Data.OleDb;
 using System.Data.Common;
 using System.Text.RegularExpressions;
-using Ldmasters;
-using Ldtransaction;
 using Ldcommon;
-using AldeRia;
 using System.IO;
 using Oracle.ManagedDataAccess.Client;
 namespace dalvezo
 {
-	public class rel
+	public partial class rel
     {
         public System.Data.DataTable AtomExportbankadd(string tcYesbankXmlfile,
-         Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, string tdVoucherdate, string tcSeriescode, string tcSeriestag, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcCashbankcode, string tcExchangecode, string tcFilepath, DateTime tdshortdate, out string tcFilename , int tnPurpose)
+         Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, string tdVoucherdate, string tcSeriescode, string tcSeriestag, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcCashbankcode, string tcExchangecode, string tcFilepath, DateTime tdshortdate, out string tcFilename , int tnPurpose)
         {
 
             tcFilename = null;

@@ -4,14 +4,12 @@ using System.Data;
 using System.Reflection;
 using Oracle.ManagedDataAccess.Client;
 using System.IO;
-using initconnect;
-using Chilkat;
 
 //Reconsilation Utility
 
 namespace dalvezo
 {
-    public class rel
+    public partial class rel
     {
 
         /// <summary>

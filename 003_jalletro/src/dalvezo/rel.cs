@@ -3,9 +3,7 @@ using System.Data;
 using System.Data.Odbc;
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
-using AldeRia;
 using Ldcommon;
-using initconnect;
 namespace dalvezo
 {
     public partial class rel
@@ -16,7 +14,7 @@ namespace dalvezo
         /// and gcErrormessage then holds the reason. tnBounceContract 0 selects the normal query
         /// and any other value selects the bounced query.
         /// </summary>
-        public DataTable CommodityOutsourcestaticwithnewformat_gst(DateTime tdTransactiondate, DateTime tdTranlessdate, Ldcommon.ldclasslibrary loLdcommon, int tnDatasessionid, string tcImportClientList, AldeRia.ldclasslibrary loAldeRia, int tnBounceContract)
+        public DataTable CommodityOutsourcestaticwithnewformat_gst(DateTime tdTransactiondate, DateTime tdTranlessdate, Ldcommon.ldclasslibrary loLdcommon, int tnDatasessionid, string tcImportClientList, Ldcommon.ldclasslibrary loAldeRia, int tnBounceContract)
         {
          	string lcSql = string.Empty;
             string loFirmbranch = null;

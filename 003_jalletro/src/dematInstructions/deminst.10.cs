@@ -7,7 +7,7 @@ using System.Data;
 using System.IO;
 namespace dematInstructions
 {
-    public class deminst
+    public partial class deminst
     {
         /// <summary>
         /// Writes one fixed-width file per run of consecutive delivery rows that share
@@ -16,7 +16,7 @@ namespace dematInstructions
         /// file created, in creation order. On failure it returns null, leaves the reason in
         /// gcErrormessage (prefixed "E~" where set here) and closes the connection if it is open.
         /// </summary>
-        public DataTable ExportDeliveryPosition(Ldcommon.ldclasslibrary loldclasslibrary, AldeRia.ldclasslibrary loAldeRia, string tcFilepath, string tcDelPosXmlFile, string tcDpCode, int tnSpeedeformat, int tnDirectexport, DateTime tdExecutiondate, int tnNsdledpm, string tcDepository, int tnTransnet)
+        public DataTable ExportDeliveryPosition(Ldcommon.ldclasslibrary loldclasslibrary, Ldcommon.ldclasslibrary loAldeRia, string tcFilepath, string tcDelPosXmlFile, string tcDpCode, int tnSpeedeformat, int tnDirectexport, DateTime tdExecutiondate, int tnNsdledpm, string tcDepository, int tnTransnet)
         {
             // The table is filled from the gcFrontoffice0 query so that it carries a "filename"
             // column. Every file path created below is appended to it as a new row.

@@ -6,7 +6,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace dematInstructions
 {
-    public class deminst
+    public partial class deminst
     {
         public DataTable UnPledgeInstruction(ldclasslibrary loldclasslibrary, int tnEntireserial, int tnStartserialno, int tnEndserialno, DateTime tdExecutiondate)
         {

@@ -10,10 +10,8 @@ using System.Security.Cryptography;
 using Microsoft.VisualBasic;
 
 using Ldcommon;
-using Ldmasters;
 
 
-using ln4allppm;
 
 using Oracle.ManagedDataAccess.Client;
 
@@ -28,7 +26,7 @@ namespace dematInstructions
         /// failure, with the reason in loLdcommon.gcErrormessage. The connection is closed on every
         /// exit path, so callers must reopen it before the next call.
         /// </summary>
-        public DataSet BentoclientInstructionadd(Ldcommon.ldclasslibrary loLdcommon, Ldmasters.ldclasslibrary loLdmasters, string tcSlipbookxmlfile, string tcInstructionxmlfile,
+        public DataSet BentoclientInstructionadd(Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loLdmasters, string tcSlipbookxmlfile, string tcInstructionxmlfile,
                                           string tcDpid, string tcDepository, string tcExchangecode, DateTime tdExecutiondate, bool tlInterdepository, string tcParentbroker,
                                           string tcBackend, string tcOperation, int tnReinitialize, int tnClubisin, string tcOrderby, int tnEntireserial,
                                           Int64 tnStartserialnumber, Int64 tnEndserialnumber)

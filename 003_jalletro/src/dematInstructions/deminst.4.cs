@@ -13,7 +13,7 @@ using System.Diagnostics;
 
 namespace dematInstructions
 {
-    public class deminst
+    public partial class deminst
     {
         
         /// <summary>
@@ -21,7 +21,7 @@ namespace dematInstructions
         /// in gcErrormessage. Slip book and instruction updates that were already committed stay in
         /// place even when a later step returns null.
         /// </summary>
-        public DataTable PoatoNbfcInstruction(ldclasslibrary loLdcommon, string tcDpid, string tcDepository, DateTime tdExecutiondate, int tnEntireserialno, int tnStartserial, int tnEndserial, string tcTransfertype, string tcInstructiontype, AldeRia.ldclasslibrary loAldeRia, int tnReinitialize)
+        public DataTable PoatoNbfcInstruction(ldclasslibrary loLdcommon, string tcDpid, string tcDepository, DateTime tdExecutiondate, int tnEntireserialno, int tnStartserial, int tnEndserial, string tcTransfertype, string tcInstructiontype, Ldcommon.ldclasslibrary loAldeRia, int tnReinitialize)
         {
             string lcSql = string.Empty;
             DataTable dt = new DataTable();

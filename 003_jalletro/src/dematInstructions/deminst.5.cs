@@ -1,10 +1,8 @@
 using System;
 using System.Linq;
 using System.Web;
-using Database;
 using System.Data;
 using System.IO;
-using ldBackOfficev10;
 using Oracle.ManagedDataAccess.Client;
 using System.Reflection;
 using System.Text;

@@ -6,7 +6,7 @@ using System.IO;
 
 namespace dematInstructions
 {
-    public class deminst
+    public partial class deminst
     {
 
         public DataTable cdslInterdepositoryexport(string tcBackend, DataTable tblPoatonbfcben, DateTime tdExecutiondate, int tnDirectexport, string tcTransfercriteria,string tcFilepath, string tcDpcode, Ldcommon.ldclasslibrary loLdcommon,int tnPrefixformat, string tcTransferreasoncode,string tcTransferreason, int tnPhysicaltransfer)

@@ -11,10 +11,9 @@ using System.IO;
 using System.Security.Permissions;
 using Microsoft.VisualBasic.CompilerServices;
 using Oracle.ManagedDataAccess.Client;
-using initconnect;
 namespace dematInstructions
 {
-    public class deminst
+    public partial class deminst
     {
         public DataTable cdslInterinternaldpexport(string tcBackend, DataTable tblPoatonbfcben, DateTime tdExecutiondate, int tnDirectexport, string tcTransfercriteria, string tcFilepath, string tcDpcode, Ldcommon.ldclasslibrary loLdcommon)
         {

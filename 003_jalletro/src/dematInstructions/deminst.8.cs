@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 
 namespace dematInstructions
 {
-    public class deminst
+    public partial class deminst
     {
         /// <summary>
         /// This function generates pledge instruction file for exporting pledge instructions
@@ -30,7 +30,7 @@ namespace dematInstructions
         /// <returns></returns>
         public DataTable cdslpledge(string tcBackend, DataTable tblPoatonbfcben, DateTime tdExecutiondate,
            string tcFilepath, string tcDpcode, Ldcommon.ldclasslibrary loLdcommon, int tnDirectexport,
-           AldeRia.ldclasslibrary loAldeRia)
+           Ldcommon.ldclasslibrary loAldeRia)
         {
             DataTable lblexecute = new DataTable();
             StreamWriter loOutput = null;

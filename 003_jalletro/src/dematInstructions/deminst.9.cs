@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
-using Ldapp.forms;
 
 namespace dematInstructions
 {
@@ -16,7 +15,7 @@ namespace dematInstructions
         /// gcErrormessage and closes the shared connection. Several blocks below can each add
         /// files, so a single call may return paths from more than one format.
         /// </summary>
-        public DataTable ExportEarlyPayin(Ldcommon.ldclasslibrary loLdcommon,AldeRia.ldclasslibrary loAldeRia, String tcFilepath,
+        public DataTable ExportEarlyPayin(Ldcommon.ldclasslibrary loLdcommon,Ldcommon.ldclasslibrary loAldeRia, String tcFilepath,
             String tcDelPosXmlFile, String tcDpid, int tnSpeedeformat,int tnActualpayin, int tnDirectexport,DateTime tdExecutiondate, int tnNsdledpm,string tcDepository,int tnTransnet
            , DateTime tdPreviousexecutiondate)
         {

@@ -1,4 +1,3 @@
-using initconnect;
 
 namespace dematInstructions
 {

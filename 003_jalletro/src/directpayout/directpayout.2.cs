@@ -8,9 +8,9 @@ using System.Text.RegularExpressions;
 
 namespace directpayout
 {
-    public class directpayout
+    public partial class directpayout
     {
-        public DataSet Autobenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, ldclasslibrary loLdcommon, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, AldeRia.ldclasslibrary loAldeRia, double tnHaircut, double tnIgnorevalfactor, string tcXmlFile, int tnIgnorePartialdelivery, string tcBranchxmlfile,int tnTransfermodeclearance)
+        public DataSet Autobenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, ldclasslibrary loLdcommon, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, Ldcommon.ldclasslibrary loAldeRia, double tnHaircut, double tnIgnorevalfactor, string tcXmlFile, int tnIgnorePartialdelivery, string tcBranchxmlfile,int tnTransfermodeclearance)
         {
             if (Environment.Is64BitOperatingSystem == true)
             {

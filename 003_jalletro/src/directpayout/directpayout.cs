@@ -1,5 +1,4 @@
 using System.Data.SqlClient;
-using OracleInternal.ServiceObjects;
 using Oracle.ManagedDataAccess.Client;
 
 namespace directpayout

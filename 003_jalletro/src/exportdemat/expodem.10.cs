@@ -9,14 +9,14 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace exportdemat
 {
-    public class expodem
+    public partial class expodem
     {
         /// <summary>
         /// Builds the upload files for one pledgor DP and execution date. Returns a table of the
         /// created file paths with the instruction rows through tblOutExportpledge, or null with
         /// gcErrormessage set. Every early return closes the shared connection.
         /// </summary>
-        public DataTable NsdlPledgeExport(int tnEntireseries, Int64 tnStartserialno, Int64 tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate ,int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, AldeRia.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge)
+        public DataTable NsdlPledgeExport(int tnEntireseries, Int64 tnStartserialno, Int64 tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate ,int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, Ldcommon.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge)
         {
             string lctmpfolder = string.Empty, lcSql, tmpfileloc, lcSlipexchange = string.Empty;
             StreamWriter sw = null;

@@ -8,8 +8,6 @@ using System.Web.UI.WebControls;
 using System.Web.Security;
 using System.Collections.Generic;
 using System.IO;
-using ChilkatExt;
-using Chilkat;
 
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
@@ -40,7 +38,7 @@ namespace exportdemat
         /// </summary>
         public DataTable NsdlUnPledgeExport(int tnEntireseries, long tnStartserialno, long tnEndserialno,
             int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate,
-            int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, AldeRia.ldclasslibrary loAldeRia, string tcPledgordpid,
+            int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, Ldcommon.ldclasslibrary loAldeRia, string tcPledgordpid,
             out DataTable tblOutExportpledge)
         {
 

@@ -26,7 +26,7 @@ namespace exportdemat
         /// <param name="tcBackend">Backend</param>
         /// <param name="tcPledgordpid">BO/DP id or Address...</param>
         /// <param name="tblOutExportpledge">Exported Pledge Serialno</param>
-        public DataTable SpeedePledgeExport(int tnEntireseries, Int64 tnStartserialno, Int64 tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, AldeRia.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge, string tcPoaid)
+        public DataTable SpeedePledgeExport(int tnEntireseries, Int64 tnStartserialno, Int64 tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, Ldcommon.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge, string tcPoaid)
         {
             string tcReference = string.Empty;
             StreamWriter Pledgecorp = null;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.IO;
-using Initconnect.InitializeConnection;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
@@ -19,7 +18,7 @@ namespace exportdemat
         /// success it returns the selected slips and a table listing the file paths that were
         /// written.
         /// </summary>
-        public DataSet boiexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid, int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia, int tnDirectexport, int tnNsdledpm, int tnSettlementPocket)
+        public DataSet boiexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid, int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia, int tnDirectexport, int tnNsdledpm, int tnSettlementPocket)
         {
             string lcSqlStatement;
             string lcLog;

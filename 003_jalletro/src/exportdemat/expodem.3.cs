@@ -14,7 +14,7 @@ namespace exportdemat
         /// that has rows. Returns a DataSet holding the fetched source rows and a table of the file
         /// names written. Returns null on any failure, with the reason left in gcErrormessage.
         /// </summary>
-        public DataSet cenexport(int tnEntireseries,long tnStartserialno, long tnEndserialno, int tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder,string tcBackend,string tcDpid, int tnClubbentransfer,string tcFilepath,Velmera.branomex loVelmera, AldeRia.branomex loAldeRia,int tnDirectexport, int tnNsdledpm,int tnSettlementPocket)
+        public DataSet cenexport(int tnEntireseries,long tnStartserialno, long tnEndserialno, int tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder,string tcBackend,string tcDpid, int tnClubbentransfer,string tcFilepath,Ldcommon.ldclasslibrary loVelmera, Ldcommon.ldclasslibrary loAldeRia,int tnDirectexport, int tnNsdledpm,int tnSettlementPocket)
         {
 
             DataSet ds = new DataSet();

@@ -20,7 +20,7 @@ namespace exportdemat
 		/// It returns null on any early failure or exception, and gcErrormessage then holds the
 		/// reason.
 		/// </summary>
-		public DataSet iciciexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet,DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid, int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia, int tnDirectexport, int tnNsdledpm, int tnSettlementPocket)
+		public DataSet iciciexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet,DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid, int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia, int tnDirectexport, int tnNsdledpm, int tnSettlementPocket)
 		{
             DataSet loDataset = new DataSet();
 

@@ -38,7 +38,7 @@ namespace exportdemat
                              int tnClubbentransfer,
                              string tcFilepath,
                              Ldcommon.ldclasslibrary loLdcommon,
-                             AldeRia.ldclasslibrary loAldeRia,
+                             Ldcommon.ldclasslibrary loAldeRia,
                              int tnDirectexport,
                              int tnNsdledpm,
                              int tnSettlementPocket)

@@ -5,21 +5,19 @@ using System.Reflection;
 using System.Text.RegularExpressions;
 using System.IO;
 using Oracle.ManagedDataAccess.Client;
-using initconnect;
 using Ldcommon;
 using System.Data.Common;
-using AldeRia;
 
 namespace exportdemat
 {
-    public class expodem
+    public partial class expodem
     {
         private static string SqlText(string tcValue)
         {
             return (tcValue ?? string.Empty).Replace("'", "''");
         }
 
-        public DataSet mangalexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid,int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia, int tnDirectexport, int tnSettlementPocket)
+        public DataSet mangalexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid,int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia, int tnDirectexport, int tnSettlementPocket)
         {
             DataSet loDs = new DataSet();
             DataTable loDt = null;

@@ -8,7 +8,7 @@ using System.Text.RegularExpressions;
 namespace exportdemat
 {
 
-    public class expodem
+    public partial class expodem
     {
 
         /// <summary>
@@ -17,7 +17,7 @@ namespace exportdemat
         /// row per file written, and passes the exported rows out through tblOutExportpledge. On
         /// any failure it returns null, sets gcErrormessage and closes the shared connection.
         /// </summary>
-        public DataTable CdslPledgeExport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, AldeRia.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge)
+        public DataTable CdslPledgeExport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, Ldcommon.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge)
         {
             StreamWriter loFilewriter = null;
             OracleCommand loOracmd = loLdcommon.gcConn.CreateCommand();

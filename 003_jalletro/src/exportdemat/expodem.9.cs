@@ -10,7 +10,7 @@ namespace exportdemat
 {
     public partial class expodem
     {
-        public DataTable CdslUnPledgeExport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, AldeRia.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge)
+        public DataTable CdslUnPledgeExport(int tnEntireseries, long tnStartserialno, long tnEndserialno, int tnTransnet, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdExecutiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, Ldcommon.ldclasslibrary loAldeRia, string tcPledgordpid, out DataTable tblOutExportpledge)
         {
             string remoteFilePath = string.Empty;
             StreamWriter sw = null;

@@ -13,7 +13,7 @@ namespace exportdemat
     /// Builds the depository delivery-instruction files for one settlement from the EXCH_ACK
     /// records on the firm connection.
     /// </summary>
-    public class expodem
+    public partial class expodem
     {
 
         /// <summary>
@@ -24,7 +24,7 @@ namespace exportdemat
         /// step fails or no file is produced.
         /// </summary>
         [SuppressMessage("Microsoft.Maintainability", "CA1502:AvoidExcessiveComplexity")]
-        public DataSet ifcicdslexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, Int32 tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid, int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia, Int32 tnDirectexport, int tnNsdledpm, int tnSettlementPocket)
+        public DataSet ifcicdslexport(int tnEntireseries, long tnStartserialno, long tnEndserialno, Int32 tnTransnet, DateTime tdExecutiondate, string tcExchangecode, string tcExchangeoperation, int tnClubisin, string tcBooktypecode, int tnVallan, string tcDepository, DateTime tdTodaydate, string tcSortorder, string tcBackend, string tcDpid, int tnClubbentransfer, string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia, Int32 tnDirectexport, int tnNsdledpm, int tnSettlementPocket)
         {
             DataSet loDataset = new DataSet();
             DataTable loDatatable = null;

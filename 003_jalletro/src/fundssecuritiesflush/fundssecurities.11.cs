@@ -5,7 +5,7 @@ using Ldcommon;
 
 namespace fundssecuritiesflush
 {
-    public class fundssecurities
+    public partial class fundssecurities
     {
         /// <summary>
         /// Returns one row per client category plus a 'J-6-TOTAL' row, or null on failure with the

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace fundssecuritiesflush
 {
-    public class fundssecurities
+    public partial class fundssecurities
     {
         #region clifundsecflushout
         public DataSet clifundsecflushout(int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcLedgerFilter, DateTime tdTodaydate, int tnAngleselection, string tcClientFilter, string tcCollateralFilter, string tcDbfalias, int tnScripvarmargin, int tnClearbalance, int tnEntireexchange, DateTime tdMarketdate, DateTime tdPoadate,

@@ -7,14 +7,12 @@ using System.Reflection;
 using Oracle.ManagedDataAccess.Client;
 using Oracle.ManagedDataAccess.Types;
 using Ldcommon;
-using Chilkat;
 using System.Data.Odbc;
-using Initconnect;
 using System.Data.Common;
 
 namespace fundssecuritiesflush
 {
-    public class fundssecurities
+    public partial class fundssecurities
     {
         /// <summary>
         /// Returns the combined rows, or null with gcErrormessage set. Every exit path closes

@@ -5,7 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using Microsoft.VisualBasic;
 using Oracle.ManagedDataAccess.Client;
-using AldeRia;
+using Ldcommon;
 
 namespace fundssecuritiesflush
 {
@@ -17,7 +17,7 @@ namespace fundssecuritiesflush
         /// on any failure with the reason left in gcErrormessage. Most early failure paths close
         /// the shared connection before returning.
         /// </summary>
-        public DataSet BritevanBirlafindemexport(DateTime tdStartdate, Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlFile, string tcBenholdingxmlfile, string tcExchangecode, string tcFinfilename, DateTime tdVoucherdate, DateTime tdTodaydate, DateTime tdPoadate, DateTime tdMarketdate, string tcDatacriteria, int tnClearstocks, int tnCollateraladd, int tnApplyhaircut, AldeRia.ldclasslibrary loAldeRia, int tnConsideralldone, int tnScripvarmargin, int tnBatchnumber, DateTime tdIlliquiddate, int tnIgnoreSebimtfproduct, int tnPledgeignore, DateTime tdPledgedate, int tnExcludeFutureoffmarket, int tnIgnorecusastocks)
+        public DataSet BritevanBirlafindemexport(DateTime tdStartdate, Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlFile, string tcBenholdingxmlfile, string tcExchangecode, string tcFinfilename, DateTime tdVoucherdate, DateTime tdTodaydate, DateTime tdPoadate, DateTime tdMarketdate, string tcDatacriteria, int tnClearstocks, int tnCollateraladd, int tnApplyhaircut, Ldcommon.ldclasslibrary loAldeRia, int tnConsideralldone, int tnScripvarmargin, int tnBatchnumber, DateTime tdIlliquiddate, int tnIgnoreSebimtfproduct, int tnPledgeignore, DateTime tdPledgedate, int tnExcludeFutureoffmarket, int tnIgnorecusastocks)
         {
 
             string lcSqlstring = string.Empty;

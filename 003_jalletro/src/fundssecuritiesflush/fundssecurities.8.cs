@@ -4,7 +4,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace fundssecuritiesflush
 {
-    public class fundssecurities
+    public partial class fundssecurities
     {
         /// <summary>
         /// Returns null on every failure or empty result, with the reason left in gcErrormessage.

@@ -10,7 +10,7 @@ namespace fundssecuritiesflush
     /// Builds the security holding report. The public method returns null on any failure and puts
     /// the reason in gcErrormessage.
     /// </summary>
-    public class fundssecurities
+    public partial class fundssecurities
     {
         //-------------------------------------------------------------------------------------------------------------
         //Purpose : to get data for security holding report                            

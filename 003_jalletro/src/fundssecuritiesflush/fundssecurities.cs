@@ -1,4 +1,3 @@
-using Initconnect;
 using Oracle.ManagedDataAccess.Client;
 using System.Data.Odbc;
 using System.Data;

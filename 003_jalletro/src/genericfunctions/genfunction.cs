@@ -31,7 +31,7 @@ namespace genericfunctions
                                               string tcExchangecode, string tcBooktypecode, int tnVallan, string tcInternalcode,
                                               string tcReversalbooktypecode, int tnReversevallan, string tcProvisionalbooktypecode, int tnProvVallan,
                                               string tcAuctionbooktypecode, int tnAucvallan, string tcClosebooktypecode, int tnClosevallan,
-                                              DateTime tdMarketdate, ldclasslibrary loLdcommon, AldeRia.ldclasslibrary loAldeRia,
+                                              DateTime tdMarketdate, ldclasslibrary loLdcommon, Ldcommon.ldclasslibrary loAldeRia,
                                               DateTime tdTransactiondate, string tcFilePath, out string tcExportfile, string tcOperation,
                                               int tnReconciliation, DateTime tdPayoutdate, int tnAuctionExch)
         {

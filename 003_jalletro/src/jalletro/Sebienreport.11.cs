@@ -10,7 +10,7 @@ namespace jalletro
             int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring,
             int tnIgnoreexchange, string tchavingfilter, string tcTransactiontype, Boolean tlIgnorebroughtforward,
             string tcClientfilter, int tnIgnoreExtra, int tnMarkethistory, DateTime tdMarketdate, string tcFirmfilter,
-            Ldcommon.ldclasslibrary loLdcommon, string tcProductfilter, string tcScripfilter, AldeRia.ldclasslibrary loAldeRia,
+            Ldcommon.ldclasslibrary loLdcommon, string tcProductfilter, string tcScripfilter, Ldcommon.ldclasslibrary loAldeRia,
             int tnNonemailclientonly, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname,
             string tcMainfilter, string tcDigitalprovider, string tcFilepath)
 

@@ -6,7 +6,7 @@ using Ldcommon;
 
 namespace jalletro
 {
-    public class Sebienreport
+    public partial class Sebienreport
     {
         /// <summary>
         /// Returns the report rows, or null when the connection is not open, when a 32-bit process

@@ -10,7 +10,7 @@ namespace jalletro
 	/// <summary>
 	/// Sebienreport
 	/// </summary>
-	public class Sebienreport
+	public partial class Sebienreport
 	{
 		/// <summary>
 		/// Returns the cash-equivalent rows for the firm in loLdcommon.gcFirmnumber, or null on any

@@ -3,13 +3,12 @@ using System.IO;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
-using initconnect;
-using alderia;
+using Ldcommon;
 using Microsoft.VisualBasic;
 
 namespace jalletro
 {
-    public class Sebienreport
+    public partial class Sebienreport
     {
 
         public string ExportCommodityclientfunds(Ldcommon.ldclasslibrary loLdcommon, string tcFilepath,string tcXmlfilename, DateTime tdTransactiondate,out DataTable tblFilename,string tcExchangecode)

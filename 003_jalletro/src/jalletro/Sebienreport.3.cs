@@ -11,13 +11,13 @@ namespace jalletro
     /// <summary>
     /// class for reports 
     /// </summary>
-    public class Sebienreport
+    public partial class Sebienreport
     {
         /// <summary>
         /// Export Bank Pledge Unpledge for SEBI Enchanced Reporting
         /// </summary>
         public System.Data.DataTable SebiBankPledge_unpledge_export(DateTime tdTransactiondate,Ldcommon.ldclasslibrary loLdcommon, string tcFilepath,string tcFilename 
-            , out string  tcExportfile, AldeRia.ldclasslibrary loAldeRia, out string tcCdslexportfile)
+            , out string  tcExportfile, Ldcommon.ldclasslibrary loAldeRia, out string tcCdslexportfile)
         {
             string lcSql=string.Empty;
             System.IO.StreamWriter loSw = null;

@@ -13,14 +13,14 @@ using System.Xml;
 
 namespace jalletro
 {
-    public class Sebienreport
+    public partial class Sebienreport
     {
         /// <summary>
         /// Writes the margin detail file and then the pledge import file to the chosen folder. It
         /// returns the parsed input table on success and null on any failure, with the reason in
         /// gcErrormessage. Every exit path closes gcConn.
         /// </summary>
-        public DataTable SebiClientPledgeexport(DateTime tdTransactiondate, Ldcommon.ldclasslibrary loLdcommon, string tcFilepath,string tcFilename,string tcExchangecode,string tcOperation,out string tcExportfile,out string tcPledgeexportfile, AldeRia.ldclasslibrary loAldeRia)
+        public DataTable SebiClientPledgeexport(DateTime tdTransactiondate, Ldcommon.ldclasslibrary loLdcommon, string tcFilepath,string tcFilename,string tcExchangecode,string tcOperation,out string tcExportfile,out string tcPledgeexportfile, Ldcommon.ldclasslibrary loAldeRia)
         {
             string lcsqlstring = string.Empty;
             StreamWriter loStreamWriter = null;

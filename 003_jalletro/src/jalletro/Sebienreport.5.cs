@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.OleDb;
-using alderia;
 using Ldcommon;
 using System.Reflection;
 using Oracle.ManagedDataAccess.Client;
@@ -19,7 +18,7 @@ namespace jalletro
     /// This class is used for esb reports 
     /// </summary>
 
-    public class Sebienreport
+    public partial class Sebienreport
     {
         public DataTable BseClientFunds(DateTime tdTransactiondate,
         Ldcommon.ldclasslibrary loLdcommon, int tnIncludemarginaccount,

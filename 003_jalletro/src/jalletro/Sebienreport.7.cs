@@ -1,6 +1,6 @@
 namespace jalletro
 {
-    public class Sebienreport
+    public partial class Sebienreport
     {
         public System.Data.DataTable FundsforProppurpose(System.DateTime tdTransactiondate, int tnRecomade, Ldcommon.ldclasslibrary loLdcommon, int tnAngleselection, int tnImportedBankbalance, int tnExcludepro, int tnIncludecashmargin, int tnExcludecustodian, int tnMg13varfile)
         {

@@ -9,7 +9,7 @@ namespace jalletro
 {
     public partial class Sebienreport
     {
-        public DataTable Sebipledgedigitalclifilter(DateTime tdTransactiondate, Ldcommon.ldclasslibrary loLdcommon, int tnIncludemarginaccount, int tnReconciledbalanceonly, int tnIncludebenmarginaccount, DateTime tdMarketdate, string tcClientfilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcDigitalprovider, string tcFilepath, AldeRia.ldclasslibrary loAldeRia, DateTime tdSpandate, int tnRecomade, int tnIgnoreeconfirm, int tnDaytodaypledge, DateTime tdBentopoolstartdate, DateTime tdBentopoolenddate, int tnSegmentactivation, string tcOperation, DateTime tdFuturedate, int tnEntireClientDetails, int tnExcludesebiexceptional, int tnFutureflag, DateTime tdHoldingdate, int tnIncludebentopoolstk)
+        public DataTable Sebipledgedigitalclifilter(DateTime tdTransactiondate, Ldcommon.ldclasslibrary loLdcommon, int tnIncludemarginaccount, int tnReconciledbalanceonly, int tnIncludebenmarginaccount, DateTime tdMarketdate, string tcClientfilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcDigitalprovider, string tcFilepath, Ldcommon.ldclasslibrary loAldeRia, DateTime tdSpandate, int tnRecomade, int tnIgnoreeconfirm, int tnDaytodaypledge, DateTime tdBentopoolstartdate, DateTime tdBentopoolenddate, int tnSegmentactivation, string tcOperation, DateTime tdFuturedate, int tnEntireClientDetails, int tnExcludesebiexceptional, int tnFutureflag, DateTime tdHoldingdate, int tnIncludebentopoolstk)
         {
             string lcSql = null;
             DataTable loTbl;

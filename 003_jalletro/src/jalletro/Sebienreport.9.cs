@@ -10,7 +10,7 @@ namespace jalletro
 {
    
    
-    public class Sebienreport
+    public partial class Sebienreport
     {
         /// <summary>
         /// Builds one Oracle query from the arguments and returns the filled table, or null with

@@ -8,7 +8,7 @@ namespace jalletro
     /// <summary>
     /// Declares only a parameterless constructor, so instances carry no state.
     /// </summary>
-    public class Sebienreport
+    public partial class Sebienreport
     {
         public Sebienreport()
         {

@@ -1,4 +1,3 @@
-using initconnect;
 using Oracle.ManagedDataAccess.Client;
 
 namespace marginstatement {

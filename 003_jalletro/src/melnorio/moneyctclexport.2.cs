@@ -6,7 +6,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace melnorio
 {
-    public class moneyctclexport
+    public partial class moneyctclexport
     {
         public void Melnorio_Stockfile(string tcFirmfilter, DateTime tdPoadate, string tcFilepath, int tnVarmargin, String tcVersioncontrol, out DataTable tblFilename, out DataTable tblErrorlog, int tnDeducttodayqty, int tnIpaddress, out DataTable tblStockdetails, int tnLoginFirm, int tnActiveclients, Ldcommon.ldclasslibrary loLdcommon, String tcFirstoperation, int tnProductcontrol, out DataTable tblFinance, String tcIsinHoldfile, Int32 tnEntireStockbenefit)
         {

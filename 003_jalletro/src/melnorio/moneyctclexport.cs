@@ -1,7 +1,5 @@
 using Oracle.ManagedDataAccess.Client; // ADO.NET Managed Provider for Oracle
 using System.Windows.Forms;
-using initConnect;
-using Chilkat;
 
 namespace melnorio
 {

@@ -9,7 +9,7 @@ using System.Text.RegularExpressions;
 
 namespace nowprideren
 {
-    public class now_prideren_ctclexport
+    public partial class now_prideren_ctclexport
     {
         /// <summary>
         /// Writes passcodes changed between tdStartdate and tdEnddate for the user's firm to a

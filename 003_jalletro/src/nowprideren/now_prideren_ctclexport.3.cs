@@ -13,13 +13,13 @@ namespace nowprideren
     /// is nothing to export, and the reason is then in loLdcommon.gcErrormessage. The shared
     /// connection is closed on every exit except the very first check.
     /// </summary>
-    public class now_prideren_ctclexport
+    public partial class now_prideren_ctclexport
     {
         #region "MTF"
 
         public DataSet Nowomnemtfposition(int tnOptionselected, string tcFilepath, string tcFilename, Ldcommon.ldclasslibrary loLdcommon,
             int tnProductcode, DateTime tdTransactiondate, string tcExchangecode, string tcOperation, string tcExportdatafor, string tcVersioncontrol, string tcBackend
-            , AldeRia.ldclasslibrary loAldeRia, Boolean tlPriderenfile, int tnIgnoreprovider)
+            , Ldcommon.ldclasslibrary loAldeRia, Boolean tlPriderenfile, int tnIgnoreprovider)
 
         {
             // Nothing is opened or closed on this path. The caller's connection must already be

@@ -13,7 +13,7 @@ namespace nowprideren
     /// Builds the dated risk-limit CSV from the back-office tables and records it in the file
     /// statistics.
     /// </summary>
-    public class now_prideren_ctclexport
+    public partial class now_prideren_ctclexport
     {
         /// <summary>
         /// Returns the fetched rows on success. On any failure it returns null and sets

@@ -13,7 +13,7 @@ using System.Data.OleDb;
 
 namespace nowprideren
 {
-    public class now_prideren_ctclexport
+    public partial class now_prideren_ctclexport
     {
 
         public DataTable getHrrtLienfile(Ldcommon.ldclasslibrary loLdcommon, DateTime tdTodaydate, DateTime tdFinancedate, string tcFilepath, out string tcOutputfile, string tcSegmenttype)

@@ -2,7 +2,7 @@ using System;
 
 namespace nowprideren
 {
-    public class now_prideren_ctclexport
+    public partial class now_prideren_ctclexport
     {
         /// <summary>
         /// Writes the exposure-limit export and returns the rows read. On failure it returns null,

@@ -2,7 +2,7 @@ using System;
 
 namespace nowprideren
 {
-    public class now_prideren_ctclexport
+    public partial class now_prideren_ctclexport
     {
         public System.Data.DataTable Investorbranchchange(string tcFilepath, Ldcommon.ldclasslibrary loLdcommon, string tcFirmfilter, out string tcProductfile, string tcVersionnumber, bool tlPriderenfile, int tnTimeselection, System.DateTime tdStartdate, System.DateTime tdEnddate, int tnInvestorclient)
         {

@@ -7,7 +7,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace nowprideren
 {
-	public class now_prideren_ctclexport
+	public partial class now_prideren_ctclexport
 	{
 		/// <summary>
 		/// Builds the client-segment product export for the current firm and writes it to a new

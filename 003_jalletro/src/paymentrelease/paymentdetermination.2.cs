@@ -15,14 +15,14 @@ namespace paymentrelease
     /// shared connection and sets gcErrormessage, so callers read the outcome from gcErrormessage
     /// rather than from the return value alone.
     /// </summary>
-    public class paymentdetermination
+    public partial class paymentdetermination
     {
         /// <summary>
         /// Returns the CHQPRINTFILE counter rows with one extra row whose cyearformat1 holds the
         /// written file path, or null on any failure, with gcErrormessage explaining why. The
         /// connection is closed before every return.
         /// </summary>
-        public System.Data.DataTable Payautosave(DateTime tdVoucherdate, DateTime tdStartdate, Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlFile, string tcSeriescode, string tcSeriestag, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcCashbankcode, string tcExchangecode, int tnCqddno, Boolean tlAutoBankpickup, string tcPaytrfxmlfile, string tcPayxmlfile, int tnRtgsgeneratechequeno, string tcCliTransferfile,Ldmasters.ldclasslibrary loLdmasters,int tnProducbreakup,int tnPaymentpurpose)
+        public System.Data.DataTable Payautosave(DateTime tdVoucherdate, DateTime tdStartdate, Ldcommon.ldclasslibrary loLdcommon, string tcFilepath, string tcXmlFile, string tcSeriescode, string tcSeriestag, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcCashbankcode, string tcExchangecode, int tnCqddno, Boolean tlAutoBankpickup, string tcPaytrfxmlfile, string tcPayxmlfile, int tnRtgsgeneratechequeno, string tcCliTransferfile,Ldcommon.ldclasslibrary loLdmasters,int tnProducbreakup,int tnPaymentpurpose)
         {
             string lcCommandtext = string.Empty;
             // One command object is reused for the array-bound updates below. Its text, parameters

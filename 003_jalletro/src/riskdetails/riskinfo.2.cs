@@ -15,7 +15,7 @@ namespace riskdetails
         /// failure it returns false, leaves tcPaymentexportfile null and puts the reason in
         /// gcErrormessage.
         /// </summary>
-        public bool Paytoreleasesave(string tcPayxmlfile, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, Ldcommon.ldclasslibrary loLdcommon, string tcPayformulaxmlfile, string tcPaytrfxmlfile, string tcFilepath, string tcExchangecode, DateTime tdVoucherdate, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, out string tcPaymentexportfile, int tnRtgsgeneratechequeno, int tnUsecommonsequence ,int tnPurpose)
+        public bool Paytoreleasesave(string tcPayxmlfile, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, Ldcommon.ldclasslibrary loLdcommon, string tcPayformulaxmlfile, string tcPaytrfxmlfile, string tcFilepath, string tcExchangecode, DateTime tdVoucherdate, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, out string tcPaymentexportfile, int tnRtgsgeneratechequeno, int tnUsecommonsequence ,int tnPurpose)
         {
             string lcSqlstatement = string.Empty;
             tcPaymentexportfile = null;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Ldcommon;
 using System.Data.SqlClient;
-using Initconnect;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
 using Microsoft.VisualBasic;

@@ -7,7 +7,6 @@ using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
-using Chilkat;
 using System.Reflection;
 using System.Net.NetworkInformation;
 using System.Security.Cryptography.X509Certificates;

@@ -15,7 +15,7 @@ namespace scripbookactivation
     /// caller's connection and closes it on every failure path, so callers must reopen it before
     /// any further database work.
     /// </summary>
-    public class scripbookactive
+    public partial class scripbookactive
     {
 
         /// <summary>

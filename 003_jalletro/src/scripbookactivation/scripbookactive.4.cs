@@ -7,21 +7,19 @@ using System.Linq;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using InitConnect;
 using System.Diagnostics;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using Ldmasters;
 using System.Net.Mail;
 using System.Net.Mime;
 using System.Security.Cryptography;
 
 namespace scripbookactivation
 {
-    public class scripbookactive
+    public partial class scripbookactive
     {
-        public DataTable Indiainxscripmaster(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcScripmasterfile, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters)
+        public DataTable Indiainxscripmaster(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcScripmasterfile, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters)
         {
             if (Environment.Is64BitOperatingSystem)
             {

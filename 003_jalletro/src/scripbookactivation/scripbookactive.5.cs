@@ -13,7 +13,7 @@ using System.Diagnostics;
 namespace scripbookactivation
 {
 
-    public class scripbookactive {
+    public partial class scripbookactive {
         public DataTable Updatecompanyphysicalflag(string tcFilename, Ldcommon.ldclasslibrary loLdcommon, string tcMainFilename)
         {
             string lcErrormessage = string.Empty;

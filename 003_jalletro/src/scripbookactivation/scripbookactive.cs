@@ -8,7 +8,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace scripbookactivation
 {
-    public class scripbookactive
+    public partial class scripbookactive
     {
         /// <summary>
         /// Imports every record in the XML file at tcScripxmlfile into the book detail,

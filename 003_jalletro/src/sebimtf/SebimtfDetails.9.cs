@@ -11,7 +11,7 @@ namespace sebimtf
     /// <summary>
     /// Builds margin-trading-finance reversal vouchers from an XML input file.
     /// </summary>
-    public class Sebimtfdetails
+    public partial class Sebimtfdetails
     {
         /// <summary>
         /// Returns one row per voucher line, or null on any failure with the reason in
@@ -20,7 +20,7 @@ namespace sebimtf
         /// table and to a pipe-delimited file whose path comes back in tcOutputfile, and gcConn is
         /// closed on return.
         /// </summary>
-        public DataTable jvforreversalfinance(Ldcommon.ldclasslibrary loLdcommon, string tcXmlfile, string tcFilepath, int tnDatasessionid, DateTime tdTransactiondate, string tcSeriescode, string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcDebitac, int tnSebimtfproduct, out string tcOutputfile, string tcBackend, Ldmasters.ldclasslibrary loLdmasters)
+        public DataTable jvforreversalfinance(Ldcommon.ldclasslibrary loLdcommon, string tcXmlfile, string tcFilepath, int tnDatasessionid, DateTime tdTransactiondate, string tcSeriescode, string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcDebitac, int tnSebimtfproduct, out string tcOutputfile, string tcBackend, Ldcommon.ldclasslibrary loLdmasters)
         {
             string lcSqlstr = string.Empty;
             tcOutputfile = null;

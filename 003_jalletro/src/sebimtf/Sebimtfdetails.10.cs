@@ -6,7 +6,6 @@ using OracleClient = Oracle.ManagedDataAccess.Client;
 using System.Security.Cryptography;
 using System.Security.Cryptography.X509Certificates;
 using System.Security;
-using Chilkat;
 using System.Reflection;
 
 namespace sebimtf

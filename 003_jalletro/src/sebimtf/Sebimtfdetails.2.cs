@@ -34,7 +34,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace sebimtf
 {
-	public class Sebimtfdetails
+	public partial class Sebimtfdetails
 	{
 		private static string SqlText(string tcValue)
 		{

@@ -7,7 +7,7 @@ using System.Reflection;
 
 namespace sebimtf
 {
-    public class Sebimtfdetails
+    public partial class Sebimtfdetails
     {
         /// <summary>
         /// Doubles every single quote so a value can sit between single quotes in the SQL text,

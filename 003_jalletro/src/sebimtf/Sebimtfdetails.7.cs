@@ -5,12 +5,10 @@ using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using System.Text.RegularExpressions;
 using System.Reflection;
-using Chilkat;
-using initconnect;
 
 namespace sebimtf
 {
-    public class Sebimtfdetails
+    public partial class Sebimtfdetails
     {
         public DataTable Sebimtfdigitalclifilter(DateTime tdTransactiondate, Ldcommon.ldclasslibrary loLdcommon, int tnAngleselection, int tnDatasessionid, string tcClientfilter, string tcClientnamefilter, string tcDigitalprovider, string tcFilepath, int tnPrintonlybounced, int tnPrintonlyFailures, string tcMainstring, string tcSubstring)
         {

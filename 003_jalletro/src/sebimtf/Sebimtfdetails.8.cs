@@ -8,7 +8,7 @@ using Microsoft.VisualBasic;
 
 namespace sebimtf
 {
-    public class Sebimtfdetails
+    public partial class Sebimtfdetails
     {
 
         /// <summary>

@@ -5,14 +5,13 @@ using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using System.IO;
-using AldeRia;
 using System.Reflection;
 using Microsoft.VisualBasic;
 using System.Text.RegularExpressions;
 
 namespace sebimtf
 {
-    public class Sebimtfdetails
+    public partial class Sebimtfdetails
     {
 
         /// <summary>
@@ -23,7 +22,7 @@ namespace sebimtf
         /// </summary>
         public DataTable Sebimtfexport(Ldcommon.ldclasslibrary loLdcommon, int tnProductcode, string tcProducttype, DateTime tdTransactiondate,
                                                             string tcOperation, string tcLenderxmlfile, string tcSebimtfxmlfile, double tnTotalfundsrequired,
-                                                            string tcBuyExchangecode, string tcBuyBooktypecode, int tnBuySettlement, string tcFilepath, AldeRia.ldclasslibrary loAldeRia, DateTime tdMarketdate,
+                                                            string tcBuyExchangecode, string tcBuyBooktypecode, int tnBuySettlement, string tcFilepath, Ldcommon.ldclasslibrary loAldeRia, DateTime tdMarketdate,
                                                             int tnApplyelmrate, int tnNewformat, DateTime tdFinancedate, out DataTable tblCollatexport,
                                                             out DataTable tblFinexport, out DataTable tblFdrcollatexport, DateTime tdFinanceplusdate)
 

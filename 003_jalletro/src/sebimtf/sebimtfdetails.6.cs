@@ -6,7 +6,7 @@ using System.Text.RegularExpressions;
 
 namespace sebimtf
 {
-    public class Sebimtfdetails
+    public partial class Sebimtfdetails
     {
         public System.Data.DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring, string tcBackend, Ldcommon.ldclasslibrary loLdcommon, string tcFirmFilter, int tnEconfirmflag, int tnPrintonlybounced, int tnPrintonlyFailures, string tcClientfilter, string tcClientnamefilter, DateTime tdTransactiondate)
         {

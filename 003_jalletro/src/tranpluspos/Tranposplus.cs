@@ -6,12 +6,12 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace tranpluspos
 {
-    public class tranposplus
+    public partial class tranposplus
     {
         public DataTable Confdigitalclientfilter(DateTime tdTransactiondate, Ldcommon.ldclasslibrary loLdcommon,
             int tnAngleselection, int tnDatasessionid, string tcClientfilter, string tcClientnamefilter,
             string tcDigitalprovider, string tcFilepath, int tnPrintonlybounced,
-            int tnPrintonlyFailures, AldeRia.ldclasslibrary loAldeRia, string tcCashsettlementfilter,
+            int tnPrintonlyFailures, Ldcommon.ldclasslibrary loAldeRia, string tcCashsettlementfilter,
             string tcFosettlementfilter, int tnIgnoreeconfirm,
             int tnIgnoreFamily, int tnMergecontract, int tnEntirecontract, double tnStartcontractno,
             double tnEndcontractno, string tcContractselfilter, int tnIgnoresubbroker)

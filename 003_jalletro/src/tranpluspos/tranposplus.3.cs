@@ -6,19 +6,18 @@ using System.Data.Odbc;
 using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using TrexInitconnect;
 
 
 namespace tranpluspos
 {
-    public class tranposplus
+    public partial class tranposplus
     {
         /// <summary>
         /// Returns false with gcErrormessage set on every failure. It closes the shared connection
         /// on every exit path, success included, so the caller must reopen it before using it
         /// again. tblFinalexistpos stays null unless the method returns true.
         /// </summary>
-        public bool AutoStrikemodification(Ldcommon.ldclasslibrary loLdcommon, DateTime tdTransactiondate, string tcAdjustedpositionfile, AldeRia.ldclasslibrary loAldeRia,string tcSymbol, string tcExchangecode, string tcBooktypecode, int tnSettlement,out DataTable tblFinalexistpos)
+        public bool AutoStrikemodification(Ldcommon.ldclasslibrary loLdcommon, DateTime tdTransactiondate, string tcAdjustedpositionfile, Ldcommon.ldclasslibrary loAldeRia,string tcSymbol, string tcExchangecode, string tcBooktypecode, int tnSettlement,out DataTable tblFinalexistpos)
         {
 
                 

@@ -5,7 +5,7 @@ using System.IO;
 
 namespace tranpluspos
 {
-    public class tranposplus
+    public partial class tranposplus
     {
         /// <summary>
         /// Reads open positions for one exchange, book and settlement and writes closeout text

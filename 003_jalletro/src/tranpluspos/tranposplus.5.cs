@@ -3,7 +3,6 @@ using System.Data;
 using Oracle.ManagedDataAccess.Client;
 
 using System.Reflection;
-using ldInitConnect.ldInitConnect;
 using System.Text.RegularExpressions;
 
 

@@ -15,7 +15,7 @@ namespace tranpluspos
     /// the firm's tally table, with every batch inside one transaction. On success it returns the
     /// parsed rows; on any failure it returns null and leaves the reason in gcErrormessage.
     /// </summary>
-    public class tranposplus
+    public partial class tranposplus
     {
         /// <summary>
         /// Custom Save method aginst Lottery Transactions

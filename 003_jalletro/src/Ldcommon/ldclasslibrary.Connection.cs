@@ -97,7 +97,7 @@ namespace Ldcommon
 		/// Returns "" when recorded, else the message (also left in gcErrormessage).
 		/// </summary>
 		public string setUserImportFilesstat(DateTime tdExecutiondate, string tcImporttype, string tcFilename, string tcExchangecode,
-			string tcReference, int tnStatus, int tnTotalrecords, int tnImportedrecords, long tnFilesize, DateTime tdFiletime,
+			string tcReference, int tnStatus, long tnTotalrecords, long tnImportedrecords, long tnFilesize, DateTime tdFiletime,
 			int tnSettlement = 0, int tnOption = 0)
 		{
 			try

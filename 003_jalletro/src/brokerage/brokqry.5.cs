@@ -63,7 +63,7 @@ namespace brokerage
                         lnSubho = 0;
                         for (lnSubho = 0; lnSubho <= loLdcommon.gaSubbranchho.Length - 1; lnSubho++)
                         {
-                            lcBranchid = lcBranchid + " '" + SqlText(loLdcommon.gaSubbranchho[lnSubho]) + "'";
+                            lcBranchid = lcBranchid + " '" + SqlLiteral(loLdcommon.gaSubbranchho[lnSubho]) + "'";
 
                             // The separator depends on the next entry, so a blank entry ends the
                             // list at that point.
@@ -99,38 +99,38 @@ namespace brokerage
                                 // flag set, so it falls back to the family code prefix.
                                 if (loLdcommon.gnFamilyfilter == 1)
                                 {
-                                    lcDealerSubbq = lcDealerSubbq + " substr(a.familycode,1,4) = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " substr(a.familycode,1,4) = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
                                 else if (loLdcommon.gnSubFamilyfilter == 1)
                                 {
-                                    lcDealerSubbq = lcDealerSubbq + " a.subfamilycode = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " a.subfamilycode = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
                                 else if (loLdcommon.gnDealerfilter == 1)
                                 {
-                                    lcDealerSubbq = lcDealerSubbq + " a.dealercode = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " a.dealercode = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
                                 else if (loLdcommon.gnCurDealerfilter == 1)
                                 {
-                                    lcDealerSubbq = lcDealerSubbq + " a.curdealercode = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " a.curdealercode = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
                                 else if (loLdcommon.gnCrossdealerfilter == 1)
                                 {
                                     // This branch emits two conditions joined by "or" for each
                                     // code.
-                                    lcDealerSubbq = lcDealerSubbq + " a.dealercode = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) +
-                                                "' or substr(a.cltcode,1,4) = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " a.dealercode = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) +
+                                                "' or substr(a.cltcode,1,4) = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
                                 else if (loLdcommon.gnTeamleaderfilter == 1)
                                 {
-                                    lcDealerSubbq = lcDealerSubbq + " a.teamleadercode = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " a.teamleadercode = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
                                 else if (loLdcommon.gnIntroducerfilter == 1)
                                 {
-                                    lcDealerSubbq = lcDealerSubbq + " draberen_pkg_commlrpt.fgetIntroduceur(a.firmnumber,a.cltcode) = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " draberen_pkg_commlrpt.fgetIntroduceur(a.firmnumber,a.cltcode) = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
                                 else
                                 {
-                                    lcDealerSubbq = lcDealerSubbq + " substr(a.familycode, 1, 4) = '" + SqlText(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
+                                    lcDealerSubbq = lcDealerSubbq + " substr(a.familycode, 1, 4) = '" + SqlLiteral(loLdcommon.gaSubbranchcode[lnSubho]) + "'";
                                 }
 
                                 if (lnSubho + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
@@ -151,7 +151,7 @@ namespace brokerage
                     }
                     else
                     {
-                        lcBranchid = " and a.BRANCHID = '" + SqlText(loLdcommon.gcBranchcode) + "'";
+                        lcBranchid = " and a.BRANCHID = '" + SqlLiteral(loLdcommon.gcBranchcode) + "'";
                     }
 
                 }
@@ -174,7 +174,7 @@ namespace brokerage
                 // with no account master row are dropped.
                 cSqlcmd += " from DRABEREN_DELTURNOVER_V1 a left join tawdata on (dststax=tawdata.taw)";
                 cSqlcmd += " , ACCTMASTERFORCAST a3, ACCTTYPE z";
-                cSqlcmd = cSqlcmd + " where a.FIRMNumber = '" + SqlText(loLdcommon.gcFirmnumber) + "'";
+                cSqlcmd = cSqlcmd + " where a.FIRMNumber = '" + SqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 cSqlcmd = cSqlcmd + " and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE " + lcBranchid.Replace(" and ( ", " and (a.BRANCHID in (");
                 cSqlcmd += " and a.TRADEDATE is not null ";
                 // Only the date part is sent, so each bound is midnight of that day.
@@ -197,7 +197,7 @@ namespace brokerage
                 cSqlcmd += " a.nav,a.NAVCODE,trxqty*ROUND (nav,10) as NAVAMT, tawdata.itaw, a.dststax as vatrate";
                 cSqlcmd += " from DRABEREN_DELTURNOVER_v a left join tawdata on (dststax=tawdata.taw)";
                 cSqlcmd += " , acctmasterforcast a3, ACCTTYPE z";
-                cSqlcmd = cSqlcmd + " where a.FIRMNUMBER = '" + SqlText(loLdcommon.gcFirmnumber) + "'";
+                cSqlcmd = cSqlcmd + " where a.FIRMNUMBER = '" + SqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 cSqlcmd = cSqlcmd + " and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE " + lcBranchid.Replace(" and ( ", " and ( a.BRANCHID in ( ");
                 cSqlcmd += " and TRADEDATE is not null ";
                 cSqlcmd = cSqlcmd + " and a.TRADEDATE >= to_date('" + tdStartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') ";
@@ -233,11 +233,11 @@ namespace brokerage
                 // Any "-R" in the stock code is removed before the match against the stock master.
                 cSqlcmd += " left join DRABEREN_CDS_STOCKMASTER19980001 n on (a.firmnumber = n.firmnumber and replace(a.stkcode,'-R') = n.stkcode)";
                 cSqlcmd += " , acctmasterforcast a3, ACCTTYPE z";
-                cSqlcmd = cSqlcmd + " where a.firmnumber = '" + SqlText(loLdcommon.gcFirmnumber) + "'";
+                cSqlcmd = cSqlcmd + " where a.firmnumber = '" + SqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 cSqlcmd = cSqlcmd + " and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE" + lcDealerSubbq + " ";
                 // Drops closed trades whose stock code is missing from the firm's stock master.
                 cSqlcmd += " and a.stkcode in (select m.stkcode from DRABEREN_CDS_STOCKMASTER19980001 m";
-                cSqlcmd = cSqlcmd + " where m.firmnumber = '" + SqlText(loLdcommon.gcFirmnumber) + "'";
+                cSqlcmd = cSqlcmd + " where m.firmnumber = '" + SqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 cSqlcmd += " )";
                 cSqlcmd += " and a.ENTRYTYPE is not null";
                 cSqlcmd += " and a.STKCODE is not null";
@@ -287,7 +287,7 @@ namespace brokerage
         /// Doubles single quotes so a value cannot end its SQL literal. Null is returned as null,
         /// and string concatenation turns that into an empty literal.
         /// </summary>
-        private static string SqlText(string tcValue)
+        private static string SqlLiteral(string tcValue)
         {
             return tcValue == null ? tcValue : tcValue.Replace("'", "''");
         }

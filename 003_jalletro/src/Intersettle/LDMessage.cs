@@ -1,0 +1,14 @@
+namespace Intersettle
+{
+	/// <summary>
+	/// Hidden strings: the texts this class looks up are not part of the source, so every member
+	/// holds no text and returns the empty string.
+	/// </summary>
+	public static class LDMessage
+	{
+		public static class LDGetMessage
+		{
+			public static string GetMessage(long tnNumber) { return ""; }
+		}
+	}
+}

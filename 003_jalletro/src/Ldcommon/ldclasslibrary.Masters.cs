@@ -102,8 +102,12 @@ namespace Ldcommon
 			return loTable;
 		}
 
-		public DataTable getExchangemaster(int tnDatasessionid, int tnAngleselection, ldclasslibrary loLdcommon)
-		{ return Masterlookup(loLdcommon, "exchangemaster"); }
+		public DataSet getExchangemaster(int tnDatasessionid, int tnAngleselection, ldclasslibrary loLdcommon)
+		{
+			DataSet loSet = new DataSet();
+			loSet.Tables.Add(Masterlookup(loLdcommon, "exchangemaster"));
+			return loSet;
+		}
 
 		public DataTable getExchangesecuritycode(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend, ldclasslibrary loLdcommon)
 		{ return Masterlookup(loLdcommon, "exchangesecuritycode", tcMainstring, tcSubstring); }

@@ -1,0 +1,14 @@
+namespace Inspection
+{
+	/// <summary>
+	/// Hidden strings: the texts this class looks up are not part of the source, so every member
+	/// holds no text and returns the empty string.
+	/// </summary>
+	public static class Properties
+	{
+		public static class Resources
+		{
+			public static string resDataSourcemissing { get { return ""; } }
+		}
+	}
+}

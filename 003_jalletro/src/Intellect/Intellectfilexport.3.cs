@@ -21,7 +21,7 @@ namespace Intellect
             tblFinance = new System.Data.DataTable();
             if (loLdcommon.gcConn.State != ConnectionState.Open)
             {
-                loLdcommon.gcErrormessage = global::alderia.Resource.getMessage(1);
+                loLdcommon.gcErrormessage = Resource.getMessage(1);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
@@ -34,7 +34,7 @@ namespace Intellect
             {
                 if (Environment.Is64BitProcess == false)
                 {
-                    loLdcommon.gcErrormessage = global::alderia.Resource.getMessage(205);
+                    loLdcommon.gcErrormessage = Resource.getMessage(205);
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
                         loLdcommon.gcConn.Close();

@@ -822,7 +822,7 @@ namespace Manualdemat
 							insCom.Parameters.Add(oCompanyclass).Value = Enumerable.Repeat(lcCompanyclass, Alongmismatched_entryno.Count).ToArray();
 
 							insCom.ArrayBindCount = Alongmismatched_entryno.Count();
-							int ltretval2 = insCom.ExecuteNonQuery();
+							ltretval2 = insCom.ExecuteNonQuery();
 							TBisError = true;
 						}
 
@@ -946,7 +946,7 @@ namespace Manualdemat
 							insCom.Parameters.Add(oCompanyclass).Value = Enumerable.Repeat(lcCompanyclass, Alongmismatched_entryno.Count).ToArray();
 
 							insCom.ArrayBindCount = Alongmismatched_entryno.Count() ;
-							int ltretval2 = insCom.ExecuteNonQuery();
+							ltretval2 = insCom.ExecuteNonQuery();
 							TBisError = true;
 						}
 
@@ -1012,7 +1012,7 @@ namespace Manualdemat
 							insCom.Parameters.Add(oCompanyclass).Value = Enumerable.Repeat(lcCompanyclass, Alongmismatched_entryno.Count).ToArray();
 
 							insCom.ArrayBindCount = Alongmismatched_entryno.Count() ;
-							int ltretval2 = insCom.ExecuteNonQuery();
+							ltretval2 = insCom.ExecuteNonQuery();
 							TBisError = true;
 						}
 

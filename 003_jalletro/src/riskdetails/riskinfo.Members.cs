@@ -1,7 +1,12 @@
+using System.Data;
+
 namespace riskdetails
 {
     public partial class riskinfo
     {
+        /// <summary>The last table a report of this class filled.</summary>
+        public DataTable gcdatatable;
+
         /// <summary>
         /// Fills a bank's payment narration legend: each placeholder (ldClientbankname,
         /// ldBankacctno, ldIfsccode, ldTokennumber, ldChequenumber, ldClientcode) is replaced by the

@@ -1,0 +1,11 @@
+namespace brokerage
+{
+	/// <summary>
+	/// Hidden strings: the texts this class looks up are not part of the source, so every member
+	/// holds no text and returns the empty string.
+	/// </summary>
+	public static class SqlText
+	{
+		public static string Get(long tnNumber) { return ""; }
+	}
+}

@@ -5,7 +5,6 @@ using System.Linq;
 using System.Text;
 using System.Data.SqlClient;
 
-using static BLL.ErrorHelper;
 
 
 namespace DAL
@@ -23,7 +22,7 @@ namespace DAL
 
         public DALClientMasterExport(Model.modUser currUser)
         {
-            llbDatabase = new Ldcommon.ldclasslibrary();
+            llbDatabase = new llbDatabase.ldclasslibrary();
             LUser = currUser;
             string lcConnstring = DBConnection.Initconnection(currUser, llbDatabase, "");
         }

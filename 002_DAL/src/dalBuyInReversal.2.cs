@@ -4,8 +4,6 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics;
 using System.Windows.Forms;
-using static DAL.OMS.DatabaseAccess;
-using static DAL.DALConstants;
 using Model;
 
 
@@ -20,10 +18,8 @@ namespace DAL
 
         #region Declaration
 
-        private Database dbLD;
 
         string strMessage;
-        Ldcommon.ldclasslibrary ObjLdctlib = null;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private Model.modUser _CurrUserObj;
 

@@ -153,14 +153,14 @@ namespace DAL
                 tblExchRmsImport = new DataTable();
                 tblRmsLevied = new DataTable();
                 Ldcommon.ldclasslibrary objldadon = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary objLdMaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdMaster = new Ldcommon.ldclasslibrary();
                 DbCommand cmd = null;
                 
                 string lcdbpath = System.AppDomain.CurrentDomain.BaseDirectory.ToString() + "DbPath\\ClientMasterBackup\\";
 
                 #region
                 // For every state except "RMS", at least one RmsDetail row with rms_cd AR or AS
-                // and book_cd P or H must exist, matched on firmcd against the user's UserName.
+                // and book_cd P or H must exist, matched on firmcd against the ptModUser's UserName.
                 // With none, the whole call throws before any record gets a status.
                 if (lcCalledState != "RMS")
                 {

@@ -1,4 +1,5 @@
 using System;
+using Model;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
@@ -8,9 +9,6 @@ namespace DAL
    public partial class dalEffLedgerBal:DalDispose
     {
         private String lcErrorMessage;
-        Ldcommon.ldclasslibrary oLdMisc = null;
-        Database loDB = null;
-        modUser loGlbdefuser = null;
         DbCommand loCmd = null;
         GetDirPath getfilepath(DataTable dt)
         {

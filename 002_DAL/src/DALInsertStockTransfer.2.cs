@@ -1,6 +1,5 @@
 namespace DAL
 {
-    using BLL;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
     using Model;

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.IO;
 using Model;
-using BLL;
 
 namespace DAL
 {

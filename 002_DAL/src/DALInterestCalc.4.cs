@@ -3,8 +3,6 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using BusinessLogic;
-using DataLogic;
 using Ldcommon;
 
 

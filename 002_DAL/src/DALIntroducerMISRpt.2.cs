@@ -8,7 +8,6 @@ using nb = evlalia;
 using nm = NorenApi;
 using MSP = Microsoft.Practices.EnterpriseLibrary.Data;
 using CJS = LD.Model.CashJournalSearch;
-using NorenApi;
 
 namespace DAL
 {

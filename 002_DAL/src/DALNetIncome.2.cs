@@ -4,7 +4,6 @@ using System.Data.Common;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using evlalia;
 
 
 namespace DAL

@@ -6,10 +6,7 @@ namespace DAL
     using System.Diagnostics;
     using System.Reflection;
     using System.Text.RegularExpressions;
-    using BLL;
     using chequeprint;
-    using DAL.Utilities;
-    using DAL.Utilities62;
     using Ldcommon;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Model;
@@ -29,7 +26,7 @@ namespace DAL
         {
             this.CurrUserObj = currUser;
             this.moInitClass = new ldclasslibrary();
-            string str = BLL.DBConnection.Initconnection(this.CurrUserObj, this.moInitClass, "");
+            string str = DBConnection.Initconnection(this.CurrUserObj, this.moInitClass, "");
             this.moFirmdatabase = DAL.Utilities62.DBHelper.GetDatabase(this.CurrUserObj);
         }
 
@@ -56,7 +53,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
                 print.Dispose();
                 print = null;
             }
@@ -79,7 +76,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
                 print.Dispose();
                 print = null;
             }
@@ -124,7 +121,7 @@ namespace DAL
             {
                 print.Dispose();
                 print = null;
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
             }
             return table;
         }
@@ -177,7 +174,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
                 if (this.moExecCommand != null)
                 {
                     this.moExecCommand.Dispose();
@@ -286,7 +283,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
                 print.Dispose();
                 print = null;
             }
@@ -310,7 +307,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
                 print.Dispose();
                 print = null;
             }
@@ -325,7 +322,7 @@ namespace DAL
             {
                 string lcChequedetails = "About to go into method :SetPaymentBatchReInitilizaion of Vb class : Chequeprint.CqPrint for Reinitialization of Batchnumber " + Convert.ToString(tnBatch) + " ";
                 new dalLDClassLibrary(this.CurrUserObj).OptionHistory("PaymentBatchReinit", lcChequedetails, 0x213, "Payment Cheque Details", "", "", 0, true, 1);
-                bool blnResult = print.ReinitBatch(this.moInitClass, BLL.bllBase.getDownloadPath() + tcXmlfilename + ".xml");
+                bool blnResult = print.ReinitBatch(this.moInitClass, bllBase.getDownloadPath() + tcXmlfilename + ".xml");
                 this.mcErrormsgout = this.moInitClass.gcErrormessage;
                 if (ErrorHelper.HasError(this.mcErrormsgout))
                 {
@@ -342,7 +339,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
                 print.Dispose();
                 print = null;
             }
@@ -375,7 +372,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(this.moInitClass);
+                DBConnection.Kill(this.moInitClass);
             }
             return data;
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ftpservertransfer;
 using System.Data;
 using System.IO;
 using System.Text.RegularExpressions;

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Diagnostics;
-using fundssecuritiesflush;
 using genericfunctions;
 using Inspection;
 using Ldcommon;

@@ -3,9 +3,7 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using ftpservertransfer;
 using A;
-using Ldmasters;
 
 namespace DAL
 {

@@ -1,15 +1,12 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
-using BLL;
 using Model;
 using Ldcommon;
-using ExceptionHandling;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using DAL;
 using Oracle.ManagedDataAccess.Client;
 using System.Data.Common;
-using Stampcharges;
 namespace DAL
 {
     /// <summary>

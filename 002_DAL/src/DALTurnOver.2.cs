@@ -2,15 +2,10 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Ldcommon;
-using ErrorProvider;
-using User;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using BLL;
-using initconnect;
 using DAL;
 using Oracle.ManagedDataAccess.Client;
 using brokerage;
-using AldeRia;
 using clientdashboard;
 
 namespace DAL
@@ -360,9 +355,9 @@ namespace DAL
                 // and disposes both query objects. The explicit casts throw InvalidCastException
                 // unless both objects derive from BLL.BllDisposable.
                 DBConnection.Kill(objErrRep);
-                ((BLL.BllDisposable)Dal).Dispose();
+                ((DalDispose)Dal).Dispose();
                 Dal = null;
-                ((BLL.BllDisposable)BrokDal).Dispose();
+                ((DalDispose)BrokDal).Dispose();
                 BrokDal = null;
             }
         }
@@ -437,7 +432,7 @@ namespace DAL
                 // Runs on success and on every throw, closing the connection tied to objErrRep and
                 // disposing the query object.
                 DBConnection.Kill(objErrRep);
-                ((BLL.BllDisposable)Dal).Dispose();
+                ((DalDispose)Dal).Dispose();
                 Dal = null;
             }
         }

@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Data.Odbc;
 using System.Linq;
 using System.Text;
-using LD.Model;
 using Oracle.ManagedDataAccess.Client;
 
 //NameSpace

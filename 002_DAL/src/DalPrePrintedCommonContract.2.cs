@@ -7,7 +7,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Data;
 using System.Globalization;
-using Utility;
 using System.Security.Cryptography;
 using Model;
 

@@ -11,7 +11,6 @@ using System.Web.UI;
 using System.Web.UI.WebControls;
 using Z.Utility;
 using Model;
-using BLL;
 using alderia.Common;
 using Oracle.ManagedDataAccess.Client;
 using System.Data.Common;
@@ -73,7 +72,7 @@ namespace DAL
 
             // A null tcOutputlocation throws here, before anything is uploaded.
             string tcOutputlocationt = tcOutputlocation.DirPath;
-            string ftpLocation = AldeRia.BLL.bllBase.getDownloadPath();
+            string ftpLocation = AldeRia.bllBase.getDownloadPath();
 
             // The file goes to the server before any procedure runs. The remote name is
             // ftpLocation and the file name joined by plain concatenation, so any separator must

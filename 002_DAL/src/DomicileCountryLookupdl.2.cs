@@ -3,14 +3,8 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Diagnostics;
 using System.Text;
-using dboperations;
 using Model;
-using Ldmasters;
-using LDcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
-using AldeRia;
-using Bdatahazard;
 
 namespace DAL
 {

@@ -1,6 +1,4 @@
-using CTL;
 using Ldcommon;
-using Ldcommon.Ldcommonnamespace;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using DAL;
 using System;

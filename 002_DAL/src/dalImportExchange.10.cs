@@ -6,8 +6,6 @@ using System.Data;
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
 using Oracle.ManagedDataAccess.Types;
-using BLL;
-using Exportdemat;
 namespace DAL
 {
     public partial class dalImportExchange : DalDispose

@@ -3,9 +3,7 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Model;
-using Model.Common;
 using Ldcommon;
-using AldeRia;
 
 namespace DAL
 {

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
-using LD.Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Model;
-using ftpservertransfer;
 using Oracle.ManagedDataAccess.Client;
 
 namespace DAL

@@ -1,15 +1,10 @@
-using AldeRia.DAO;
 using Ldcommon;
-using ldexport;
-using LdExcel;
-using ldsqlparams;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;
 using System.Data;
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
-using ftpservertransfer;
 using Microsoft.Win32;
 using System.Data.OleDb;
 using System.Security.Cryptography;

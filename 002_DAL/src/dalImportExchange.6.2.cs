@@ -5,13 +5,7 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
-using Bfs.Utilities;
 using Model;
-using Model.Security;
-using Model.MF;
-using Model.BackOffice;
-using Csv;
-using ftpservertransfer;
 using System.ServiceModel.Syndication;
 using System.Web;
 

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using System.IO;
 
-using ftpservertransfer;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using Model;

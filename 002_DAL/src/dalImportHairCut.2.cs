@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using Model;
  using Oracle.ManagedDataAccess.Client;
- using bllnsemis;
 using System.Collections.Generic;
 
 

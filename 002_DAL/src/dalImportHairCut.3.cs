@@ -4,11 +4,8 @@ using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
 using Oracle.ManagedDataAccess.Types;
 using Ldcommon;
-using AldeRia;
 
-using ftpservertransfer;
 using Model;
-using BLL;
 namespace DAL
 {
     public partial class dalImportHairCut : DalDispose

@@ -3,11 +3,7 @@ using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using BLL;
-using spanmargin;
 using Ldcommon;
-using AldeRia;
-using Ldmasters;
 
 namespace DAL
 {

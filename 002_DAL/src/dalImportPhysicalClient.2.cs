@@ -4,7 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.IO;
 using Model;
-using BLL;
 using DAL;
 using Veldevio;
 

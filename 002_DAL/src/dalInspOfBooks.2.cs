@@ -3,14 +3,9 @@ using System.Data;
 
 using Ldcommon;
 using Model;
-using AldeRia;
-using BLL;
-using AldeRia;
 using Inspection;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using DataAccess;
-using DataAccess.Layers;
 
 
 namespace DAL

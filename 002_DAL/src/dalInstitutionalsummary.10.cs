@@ -5,13 +5,10 @@ using System.Linq;
 using System.Xml.Serialization;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using MySql.Data.MySqlClient;
-using AldeRia;
 using DAL;
 using Model;
 using Ldclasslibrary = Ldcommon.ldclasslibrary;
 using Ldcommon;
-using LDRakshak;
-using BLL;
 using System.ServiceModel;
 namespace DAL
 {

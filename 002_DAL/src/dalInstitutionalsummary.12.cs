@@ -5,7 +5,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 using System.Data.SqlClient;
 using System.Data.Common;
-using DBConnection;
 using InstTradeTransfer;
 #endregion
 namespace DAL

@@ -6,11 +6,8 @@ using System.Data;
 using Ldcommon;
 using System.IO;
 using Model;
-using Ldadmin.DAL;
 
-using InstBalanceSheet;
 using System.Data.SqlClient;
-using BLL;
 using InstTradeTransfer;
 
 namespace DAL

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using ftpservertransfer;
 using Ldcommon;
 using Model;
 using Oracle.ManagedDataAccess.Client;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using AldeRiaDAL;
 using Ldcommon;
 using InstTradeTransfer;
 using Model;

@@ -9,19 +9,8 @@ using System.Security.Cryptography.X509Certificates;
 using System.Security.AccessControl;
 using System.Security.Principal;
 
-using DeSymphony.DMClasses;
-using DeSymphony.DMClasses.Interfaces;
-using Symphony.DETransfer;
-using LDCommon;
 using Ldcommon;
 using Model;
-using DataModification;
-using newgen.operations;
-using LdCDSLSLDll;
-using LDRakshakDll;
-using FTApiCall;
-using DAL.fos;
-using DAL.shortage;
 
 
 namespace DAL

@@ -8,7 +8,6 @@ using System.Transactions;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using BLL;
 
 using Model;
 
@@ -107,7 +106,7 @@ namespace DAL
                 dt.TableName = "slipbook";
                 // The slip book reaches the library as a file. It is written with its schema to a
                 // GUID-named XML in the download folder, so parallel requests never share a file.
-                string lcfile = string.Format(@"{0}\" + Guid.NewGuid().ToString() + ".xml", BLL.bllBase.getDownloadPath());
+                string lcfile = string.Format(@"{0}\" + Guid.NewGuid().ToString() + ".xml", bllBase.getDownloadPath());
                 dt.WriteXml(lcfile, XmlWriteMode.WriteSchema);
                 dematInstructions.deminst gloldeminst = new dematInstructions.deminst();
                 int tnFirstExchangeOfProduct = 0;

@@ -1,5 +1,3 @@
-using LDQuery;
-using LDSetting;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;

@@ -1,4 +1,3 @@
-using DALLib;
 using Ldcommon;
 using Microsoft.Win32;
 using Model;

@@ -2,11 +2,7 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.OleDb;
-using ErrHandlerCS;
 using Ldcommon;
-using ldcommoncls;
-using crossmonthclass;
-using BLL;
 using Model;
 using lienexport;
 
@@ -155,7 +151,7 @@ namespace DAL
                 // Both the connection and the lien object are released even when the export
                 // throws.
                 DBConnection.Kill(gobjNldcommon);
-                ((BllDisposable)robjlien).Dispose();
+                ((DalDispose)robjlien).Dispose();
                 robjlien = null;
             }
         }

@@ -3,7 +3,6 @@ using System.Linq;
 using Ldcommon;
 using Model;
 using System.Data;
-using SymphonyErrorLog;
 using Microsoft.Practices.EnterpriseLibrary;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;

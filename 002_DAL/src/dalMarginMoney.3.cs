@@ -7,9 +7,6 @@ using System.Data.Common;
 using System.Xml.Serialization;
 using System.Globalization;
 using Model = WELVAVEX.Model;
-using Ldmasters;
-using AldeRia;
-using globalmarginreporting;
 #endregion
 
 namespace DAL

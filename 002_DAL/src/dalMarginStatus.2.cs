@@ -1,7 +1,6 @@
 using DAL;
 using marginstatement;
 using Ldcommon;
-using AldeRia;
 using Model;
 using System;
 using System.IO;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using LD.Model;
 using DAL;
 using Ldcommon;
 

@@ -6,7 +6,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 
 using Model;
-using Ldadmin;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 

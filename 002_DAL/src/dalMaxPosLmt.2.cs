@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using Ldcommon;
 using Model;
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL

@@ -2,10 +2,8 @@ using System;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
-using AldeRia;
 using Ldcommon;
 using Model;
-using portexport;
 using System.Data.OleDb;
 
 

@@ -4,7 +4,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Linq;
-using ftp;
 using System.Data.Common;
 
 namespace DAL

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Diagnostics;
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using beneficiarytoclient;
@@ -113,7 +112,7 @@ namespace DAL
 			{
 				// The pledge object is disposed even on failure, through its BllDisposable base.
 				DBConnection.Kill(objclsLdClasslib);
-				((BllDisposable)pledge).Dispose();
+				((DalDispose)pledge).Dispose();
 				pledge = null;
 			}
 			return dataTable;
@@ -176,7 +175,7 @@ namespace DAL
 			finally
 			{
 				DBConnection.Kill(objclsLdClasslib);
-				((BllDisposable)pledge).Dispose();
+				((DalDispose)pledge).Dispose();
 				pledge = null;
 			}
 			return lcErrormessage;

@@ -5,7 +5,6 @@
 
 #region Project Imports
 
-using Cp.DatabaseHelper;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using System.Data.SqlClient;
-using AldeRia;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 

@@ -1,4 +1,3 @@
-using LDQuery;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using Database = Microsoft.Practices.EnterpriseLibrary.Data.Database;

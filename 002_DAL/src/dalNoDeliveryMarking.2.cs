@@ -8,7 +8,6 @@ using System.Text;
 using global::Model;
 using global::Oracle.ManagedDataAccess.Client;
 using DAL;
-using AldeRia;
 
 namespace DAL
 {

@@ -1,4 +1,3 @@
-using AldeRia.dal;
 using System;
 using System.Data;
 using System.Diagnostics;
@@ -8,11 +7,6 @@ using System.Reflection;
 using System.Runtime.CompilerServices;
 using System.Text;
 using System.Text.RegularExpressions;
-using Lddll;
-using Ldmodel;
-using LDModel;
-using LDModel.ContractNote;
-using LDSession;
 using Microsoft.Win32;
 using Oracle.ManagedDataAccess.Client;
 

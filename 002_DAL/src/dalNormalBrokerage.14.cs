@@ -6,13 +6,10 @@ using Ldcommon;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using LdFinCLib;
 using static LDReportLib.DAxProperty;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Data.Common;
-using LdLibCSharp;
-using Ldfincdotnet;
 
 namespace DAL
 {

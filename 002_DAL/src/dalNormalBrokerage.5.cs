@@ -3,7 +3,6 @@ using System.Data.SqlTypes;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Model;
-using CommonReports;
 using System.Diagnostics;
 using Oracle.ManagedDataAccess.Client;
 

@@ -5,10 +5,7 @@ using System.Data.SqlTypes;
 using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using AldeRia.BOL.Utility;
-using AldeRia.Util;
 
-using LD.Model;
 
 using DAL;
 

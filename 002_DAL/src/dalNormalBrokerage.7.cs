@@ -4,19 +4,10 @@ using System.Linq;
 using System.Security.Principal;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 using System.Data.Common;
-using SyrenorEnums;
-using CommonAction;
-using InitCommon;
-using DalHelper;
 using Model;
-using alderia.ClassLibrary;
 using Ldcommon;
-using LDCommonenum;
-using Syrenor.ExceptionHandling;
-using DalLDClassLibrary;
 using static Ldcommon.ErrorHelper;
 
 

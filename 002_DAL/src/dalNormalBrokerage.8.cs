@@ -4,8 +4,6 @@ using System;
 using System.Linq;
 using System.Data;
 
-using Ldrms;
-using errorlog;
 using Ldcommon;
 using Model;
 using System.Data.Common;

@@ -1,9 +1,6 @@
-using LD;
 using System;
 using System.Data;
 using System.Data.SqlClient;
-using fixBilateral;
-using Galvetro;
 
 namespace DAL
 {

@@ -7,12 +7,10 @@ using System.Data.Common;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
-using BLL;
 using Model;
 using System.Collections.Generic;
 using DematInsertion;
 using dematInstructions;
-using Ldmasters;
 
 namespace DAL
 {

@@ -2,10 +2,8 @@ using System;
 using System.Data.Common;
 using Model;
 using Microsoft.VisualBasic;
-using BLL;
 using DAL;
 using Ldcommon;
-using AldeRia;
 using System.Data;
 namespace DAL
 {

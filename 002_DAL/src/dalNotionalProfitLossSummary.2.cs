@@ -4,8 +4,6 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Model;
-using Enum;
-using AldeRia.DAL;
 
 #endregion
 

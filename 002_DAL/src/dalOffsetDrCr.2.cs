@@ -4,7 +4,6 @@ using System.Data;
 using Ldcommon;
 using A = dictionaryencryption.dictionaryencryption;
 using DAL;
-using BLL;
 using Model;
 using DBHelper = Microsoft.Practices.EnterpriseLibrary.Data.DatabaseFactory;
 using db = DAL.DBAccBase;
@@ -345,7 +344,7 @@ namespace DAL
             }
             finally
             {
-                ((BllDisposable)l_objactive).Dispose();
+                ((DalDispose)l_objactive).Dispose();
                 // The reference is cleared after disposal so the object is not reused.
                 l_objactive = null;
                 if (dbComm != null) dbComm.Dispose();

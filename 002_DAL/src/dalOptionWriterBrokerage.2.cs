@@ -1,6 +1,5 @@
 #region NameSpace
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using initConnect;
 using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Collections.Generic;

@@ -8,8 +8,6 @@ using nb = evlalia;
 using nm = NorenApi;
 using MSP = Microsoft.Practices.EnterpriseLibrary.Data;
 using CJS = LD.Model.CashJournalSearch;
-using NorenApi;
-using StandardBoltDAL;
 
 namespace DAL
 {

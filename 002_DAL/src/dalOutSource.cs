@@ -4,8 +4,6 @@ using System.Data.Common;
 using System.Data.OleDb;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using BLL;
-using CommonLib;
 using Ldcommon;
 
 namespace DAL
@@ -194,7 +192,7 @@ namespace DAL
             finally
             {
                DBConnection.Kill(ldLB);
-                ((BLL.BllDisposable)objOutSource).Dispose();                
+                ((DalDispose)objOutSource).Dispose();                
                 objOutSource = null;
             }
             return ObjResult1;
@@ -274,7 +272,7 @@ namespace DAL
             finally
             { 
                 DBConnection.Kill(ldLB);
-                ((BLL.BllDisposable)objOutSource).Dispose();
+                ((DalDispose)objOutSource).Dispose();
                 objOutSource = null;
                
             }           

@@ -2,14 +2,11 @@ using System;
 using System.Data;
 using System.Linq;
 using Model;
-using BLL;
 using System.ServiceModel;
 using System.Security.Cryptography;
 using System.Data.OleDb;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
-using RuleVerification;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Data.SqlClient;
 using Oracle.ManagedDataAccess.Types;
 

@@ -2,13 +2,9 @@ using System;
 using System.Linq;
 using System.Data;
 using System.Data.Common;
-using Poatoobligation;
 using Model;
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using LD.dal;
 using System.Net.Mail;
-using LDCommon;
 using System.Web;
 
 namespace DAL

@@ -1,8 +1,5 @@
 using System;
 using System.Data;
-using CODE;
-using BLL;
-using LDMaster.Class;
 using Model;
 using Ldcommon;
 

@@ -4,7 +4,6 @@ using Oracle.ManagedDataAccess.Client;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using BLL;
 using System.Text.RegularExpressions;
 using Model;
 using System.Reflection;

@@ -7,7 +7,6 @@ using System.Transactions;
 
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
-using BLL;
 
 using Model;
 
@@ -70,7 +69,7 @@ namespace DAL
                         dt.TableName = "slipbook";
                         // A GUID name in the download folder keeps concurrent payout runs from
                         // writing to the same file.
-                        string lcfile = string.Format(@"{0}\" + Guid.NewGuid().ToString() + ".xml", BLL.bllBase.getDownloadPath());
+                        string lcfile = string.Format(@"{0}\" + Guid.NewGuid().ToString() + ".xml", bllBase.getDownloadPath());
                         dt.WriteXml(lcfile, XmlWriteMode.WriteSchema);
                 dematInstructions.deminst gloldeminst = new dematInstructions.deminst();
                 _dtds = gloldeminst.DematInstruction(_gloledcommclass, tnLastserialno, lcfile, tcDpid, tcDepository, 3, tcExchangecode, tdExecutiondate, tnEntireserialno, tnStartserial, tnEndserial, "", tcOperation, tnReinitialize, tnClubisin, tcOrderby, tnMarketvalue, tnClienttype);

@@ -5,16 +5,10 @@ using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using dradebex;
-using Poatoobligation;
 using ErrorHelper = ldCommon.ErrorHelper;
 using Ldcommon;
 using genericfunctions;
-using Globals;
-using Ldclasslibrary;
 using Model;
-using SGLBLBase;
-using ftpservertransfer;
-using globalmarginreporting;
 
 
 namespace DAL

@@ -3,18 +3,12 @@ using System.Data;
 using System.Data.Common;
 using System.Collections.Generic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using AldeRia.BLL;
-using AldeRia.BLL.Class;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
 using Ldcommon;
 using System.IO;
-using EonsBaseClass;
-using LD.Model;
-using NLogger;
 using System.Reflection;
 using System.Linq;
-using LD.ExceptionHandling;
 
 namespace DAL
 {

@@ -6,8 +6,6 @@ using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using DAL;
 using Ldcommon;
-using Ldmasters;
-using ldsetup;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using ldclasslibrary = Ldcommon.ldclasslibrary;

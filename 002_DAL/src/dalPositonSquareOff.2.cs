@@ -5,8 +5,6 @@ using System.Data;
 using System.Collections.Generic;
 using System.Data.SqlClient;
 using Model;
-using Enum;
-using AldeRia.DAL;
 
 #endregion
 

@@ -1,4 +1,3 @@
-using DAL.Reports;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;

@@ -5,7 +5,6 @@ using System.Web;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Ldcommon;
-using RTGS_BL.Helper;
 
 namespace DAL
 {

@@ -1,12 +1,9 @@
 using System;
 using System.Data;
 using System.Linq;
-using DbMapping;
-using DataBase;
 using Model;
 using System.Net.Sockets;
 using System.IO;
-using LDRakshakDll.Apex.LDRakshak.Dll;
 using System.Reflection;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;

@@ -8,9 +8,6 @@ using System.Diagnostics;
 using Model;
 using Ldcommon;
 using DAL;
-using Symphony;
-using Ldcommon_v1;
-using LDResources;
 
 namespace DAL
 {

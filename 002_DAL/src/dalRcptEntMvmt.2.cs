@@ -2,7 +2,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
 using Ldcommon;
-using schilcustomization;
 
 namespace DAL
 {

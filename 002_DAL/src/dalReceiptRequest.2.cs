@@ -5,8 +5,6 @@ using System.Data.Common;
 using System.IO;
 using System.Linq;
 using System.Text;
-using BLL;
-using LD.Common;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;

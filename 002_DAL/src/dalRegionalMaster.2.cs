@@ -1,7 +1,6 @@
 using System;
 using Model;
 using System.Data;
-using Ldmasters;
 using Ldcommon;
 using System.Data.SqlClient;
 using System.Data.Common;

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using AldeRia;
 using Ldcommon;
 using Model;
 using Intellect;

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using AldeRia;
 
 namespace DAL
 {

@@ -2,7 +2,6 @@ using System.Data;
 using Ldcommon;
 using System;
 using Model;
-using DALLib;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 

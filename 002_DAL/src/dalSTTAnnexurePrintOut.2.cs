@@ -1,4 +1,3 @@
-using BLL;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -8,11 +7,7 @@ using cashandjournal;
 using System.ServiceModel;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
-using DataAccessLayer;
 using System.Data.OleDb;
-using RuleVerification;
-using ClosedXML.Excel;
-using ICSharpCode.SharpZipLib.Zip;
 using System.Security.Cryptography;
 using System.Data.SqlClient;
 

@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.Linq;
 using Model;
 using System.Data.OleDb;
-using LDCommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Types;
 using Oracle.ManagedDataAccess.Client;

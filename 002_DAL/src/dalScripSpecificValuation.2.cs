@@ -1,4 +1,3 @@
-using BLL;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
@@ -9,7 +8,6 @@ using System.Data.Common;
 using System.Diagnostics;
 using System.ServiceModel;
 using System.Text;
-using ftpservertransfer;
 namespace DAL
 {
     public class dalScripSpecificValuation : DalDispose

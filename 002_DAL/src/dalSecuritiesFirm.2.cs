@@ -2,16 +2,10 @@ using System;
 using System.Data;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using DBHelper;
 using DAL;
 using System.Collections.Generic;
 using System.Data.Common;
-using BLL;
-using ErrorHelper;
-using LD.Model.DTO;
 using DAL.DBConnection;
-using initmargin;
-using dematinstructions;
 using Ldcommon;
 
 namespace DAL

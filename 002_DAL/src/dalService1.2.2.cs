@@ -6,11 +6,6 @@ using System.IO;
 using System.Web;
 using System.Web.UI;
 using System.IO.Ports;
-using BLL.CommonClass;
-using BLL;
-using BLL.Print;
-using BLL.GetDatasetValues;
-using JsonOutput;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Linq;
 

@@ -4,7 +4,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
 using System.Text.RegularExpressions;
-using DAL.Base;
 using Model;
 
 namespace DAL

@@ -6,9 +6,7 @@ using System.Data.Common;
 using System.Diagnostics;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using BLL;
 using Ldcommon;
-using AldeRia;
 using Shortage;
 
 #endregion Using Directives

@@ -8,10 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using System.Data.Common;
 using Model;
-using BLL;
 using Shortage;
-using ProbableShortage;
-using AldeRia;
 
 
 namespace DAL

@@ -3,7 +3,6 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using AldeRia;
 
 namespace DAL
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Linq;
 using Oracle.ManagedDataAccess.Client;
-using Microsoft.Practices.EnterpriseLibrary.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 using System.Data.Common;

@@ -4,7 +4,6 @@ using System.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using System.Text;
-using LD;
 using Oracle.ManagedDataAccess.Client;
 using System.Linq;
 

@@ -4,7 +4,6 @@ using System.IO;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using stkacross = Stockacrosscategories.stkacross;
-using BLL;
 using DAL;
 namespace DAL
 {

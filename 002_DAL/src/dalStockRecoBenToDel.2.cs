@@ -7,7 +7,6 @@ using System.ServiceModel;
 
 using Ldcommon;
 
-using BoltonWeb.Web;
 
 
 

@@ -1,11 +1,9 @@
 using System;
 using System.Data;
-using WELVAVEX.Common;
 using System.Data.SqlClient;
 using Model;
 using System.Text.RegularExpressions;
 using System.Data.Common;
-using Model.BizLogic;
 using Microsoft.VisualBasic;
 using ErrorHelper = WELVAVEX.Common.LDCommonHelpers.ErrorHelper;
 using DBConnection = WELVAVEX.Common.LDCommonHelpers.DBConnection;

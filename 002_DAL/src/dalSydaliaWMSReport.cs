@@ -13,7 +13,6 @@ using Oracle.ManagedDataAccess.Client;
 using DAL;
 using Model;
 using Ldcommon;
-using Ftp;
 using System.Reflection;
 namespace DAL
 {

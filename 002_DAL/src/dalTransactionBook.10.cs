@@ -3,17 +3,12 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using BLL;
-using cashdersttcalc;
 using commonregister;
 using contract;
 using genericfunctions;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using rmsfee;
 using dradebex;
-using spanmargin;
-using Stampcharges;
 using Sydalia;
 using System.IO;
 using Ldcommon;

@@ -6,7 +6,6 @@ using Ldcommon;
 using Model;
 using System.Web.UI.WebControls;
 using System.IO;
-using BLL;
 using System.Data.SqlClient;
 using System.Linq;
 

@@ -1,4 +1,3 @@
-using BLL;
 using DAL;
 using System;
 using System.Data;

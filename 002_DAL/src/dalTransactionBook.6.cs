@@ -6,9 +6,6 @@ using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Model;
 using System.Data.Common;
-using Ladybird.Utility.DBUtility;
-using Ladybird.Utility.Log;
-using Ladybird.Utility.Formatting;
 
 namespace DAL
 {

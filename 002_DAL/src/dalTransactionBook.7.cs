@@ -1,4 +1,3 @@
-using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using System;
@@ -9,7 +8,6 @@ using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using cashandjournal;
-using commonsegregaton;
 namespace DAL
 {
     public partial class dalTransactionBook : DalDispose

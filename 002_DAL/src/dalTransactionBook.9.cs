@@ -4,7 +4,6 @@ using System.Reflection;
 using System.IO;
 using System.Data;
 
-using BLL;
 using Ldcommon;
 namespace DAL
 {

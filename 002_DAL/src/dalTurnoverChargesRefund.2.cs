@@ -1,13 +1,10 @@
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
-using BLL;
 using Model;
-using DMInterface;
 using System.IO;
 using System.Data.Common;
 using System.Text;
-using alderia;
 using System.Linq;
 using System.Text.RegularExpressions;
 using System.Reflection;

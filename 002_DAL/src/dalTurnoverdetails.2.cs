@@ -2,12 +2,10 @@ using System;
 using System.Data;
 using System.Data.SqlClient;
 using Model;
-using BLL;
 using Ldcommon;
 using DAL;
 using System.Collections.Generic;
 using System.IO;
-using AldeRia;
 using Turnover=Turnoverdetails.Turnover;
 using BillFinance = billplusfinance.billfinance;
 

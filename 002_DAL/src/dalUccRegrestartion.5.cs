@@ -8,7 +8,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 
 using Model;
-using ftpservertransfer;
 using MySql.Data.MySqlClient;
 
 

@@ -5,8 +5,6 @@ namespace DAL
     using System;
     using System.Linq;
     using System.Data;
-    using StrXconV9;
-    using Ucc;
     #endregion NameSpace
 
     public partial class dalUccRegrestartion : DalDispose

@@ -7,7 +7,6 @@ using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using Ldcommon;
-using SqlAccess;
 using Oracle.ManagedDataAccess.Client;
 
 

@@ -3,9 +3,7 @@ using System.Text;
 using Model;
 using System.Data;
 using DAL;
-using Ldmasters;
 using Ldcommon;
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL

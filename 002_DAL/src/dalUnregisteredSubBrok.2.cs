@@ -1,13 +1,9 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using BLL;
-using DataAccess;
 using Microsoft.VisualBasic;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Modules.MemCache;
-using BusinessLogicLayer;
 using System.Diagnostics;
 
 namespace DAL
@@ -37,7 +33,7 @@ namespace DAL
             CurrUserObj = vCurrUserObj;
             objConnection = new Ldcommon.ldclasslibrary();
             objldmaster = new Ldmasters.ldclasslibrary();
-            string returnvalue = BLL.DBConnection.Initconnection(CurrUserObj, objConnection, "");
+            string returnvalue = DBConnection.Initconnection(CurrUserObj, objConnection, "");
             objDB = DBHelper.GetDatabase(CurrUserObj);
         }
 
@@ -194,7 +190,7 @@ namespace DAL
                 }
 
                 // Runs whether the query succeeds or throws.
-                BLL.DBConnection.Kill(objConnection);
+                DBConnection.Kill(objConnection);
             }
 
 
@@ -235,7 +231,7 @@ namespace DAL
             }
             finally
             {
-                BLL.DBConnection.Kill(objConnection);
+                DBConnection.Kill(objConnection);
 
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using System.Data;
 using System.Data.Common;
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 

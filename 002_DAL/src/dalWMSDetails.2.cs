@@ -2,10 +2,8 @@ using System;
 using System.Data;
 using System.Linq;
 using Oracle.ManagedDataAccess.Client;
-using LDCommon;
 using System.Text.RegularExpressions;
 using System.IO;
-using Stt.LDCha.Common;
 using System.Reflection;
 using Sydalia;
 

@@ -7,10 +7,8 @@ using System.Diagnostics;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using Model;
-using AlveTra.LDConstant;
 using DAL.Common;
 using System.IO;
-using ExceptionHandling;
 
 namespace DAL
 {

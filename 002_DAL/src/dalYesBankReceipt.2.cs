@@ -1,6 +1,5 @@
 namespace DAL
 {
-    using BLL;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
     using Model;
@@ -11,7 +10,6 @@ namespace DAL
     using Oracle.ManagedDataAccess.Client;
     using System.Data.Common;
     using Ldcommon;
-    using AldeRia;
     using dalvezo;
     /// <summary>
     /// Business Process For yesbank functionality

@@ -1,4 +1,3 @@
-using BLL;
 using Model;
 using System;
 using System.Data;

@@ -1,13 +1,7 @@
 using System;
 using System.Data;
 using Ldcommon;
-using ExcelInterfaces;
 using Model;
-using ER.Domain.Masters;
-using ER.Domain.Exception;
-using ER.Domain.DTO;
-using StringConstants;
-using BLL;
 using System.IO;
 
 namespace DAL

@@ -4,14 +4,9 @@ namespace DAL
 	using System.Data;
 	using System.Data.Common;
 	using System.IO;
-    using BLL;
     using Model;
 	using Microsoft.VisualBasic;
 	using Microsoft.Practices.EnterpriseLibrary.Data;
-	using LdCommon;
-	using AldeRia;
-	using AppConfiguration;
-	using Sebi;
     using System.Data.OleDb;
     using Oracle.ManagedDataAccess.Client;
 

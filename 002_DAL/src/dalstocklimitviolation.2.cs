@@ -1,13 +1,10 @@
 using System;
 using System.Data;
 using System.Diagnostics;
-using BLL;
 using Model;
-using ErrorHelper;
 using Ldcommon;
 using DAL.DBConnection;
 using System.Globalization;
-using Nbfccontrolsheet;
 
 namespace DAL
 {

@@ -1,9 +1,7 @@
 using System;
 using System.Data;
-using Velnevia.IDA.DataAccess;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
-using Ldbackoffice;
 
 namespace DAL
 {

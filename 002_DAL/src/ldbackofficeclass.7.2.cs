@@ -7,7 +7,6 @@ using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using A;
-using LD.Model;
 
 namespace DAL;
 

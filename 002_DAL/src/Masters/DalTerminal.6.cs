@@ -9,7 +9,6 @@ using Ldcommon;
 using System.IO;
 using System.Web;
 
-using AldeRia.DAL;
 
 namespace DAL.Masters
 {

@@ -2,7 +2,6 @@ using System;
 using Oracle.ManagedDataAccess.Client;
 using System.Data;
 using System.IO;
-using FTApiCall;
 namespace DAL.Masters
 {
     public partial class dalTerminal : DalDispose

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data ;
 using DAL ;
-using LD ;
 using Oracle.ManagedDataAccess.Client;
 using System.IO;
 using System.Linq;

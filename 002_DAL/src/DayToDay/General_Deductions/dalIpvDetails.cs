@@ -4,8 +4,6 @@ using System.Data.Common;
 using System.Text;
 using Ldcommon;
 using Model;
-using Model.Encryption;
-using Model.DayToDay.General_Deductions;
 
 namespace DAL.DayToDay.General_Deductions
 {

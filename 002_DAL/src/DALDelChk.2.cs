@@ -53,7 +53,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)delbkchk).Dispose();
+                ((DalDispose)delbkchk).Dispose();
                 delbkchk = null;
             }
             return ldtbl;

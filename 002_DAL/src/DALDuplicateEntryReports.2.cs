@@ -49,7 +49,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldcomm);
-                ((BLL.BllDisposable)Dravano).Dispose();
+                ((DalDispose)Dravano).Dispose();
                 Dravano = null;
             }
             return ldtbl;
@@ -76,7 +76,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldcomm);
-                ((BLL.BllDisposable)now_prideren_ctclexport).Dispose();
+                ((DalDispose)now_prideren_ctclexport).Dispose();
                 now_prideren_ctclexport = null;
             }
             return ldtbl;

@@ -35,7 +35,7 @@ namespace DAL
             // The connection string returned here is not kept. Each report method calls
             // Initconnection again, because the finally block of an earlier call kills castro's
             // connection.
-            string lcconnectionstring = initconnect.DBConnection.Initconnection(currUser, castro,"");
+            string lcconnectionstring = DBConnection.Initconnection(currUser, castro,"");
         }
         #region Robrok
         /// <summary>
@@ -55,7 +55,7 @@ namespace DAL
                 new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
                 // This reconnect is required. A previous call's finally block may have killed the
                 // connection that the constructor opened.
-                string lcconnectionstring = initconnect.DBConnection.Initconnection(CurrUserObj, castro, "");                
+                string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");                
 
                 lrdatatable = lPSCMbroker.Robrokmth(tcFirmfilter, tdStartdate, tdEnddate, tcBranchFilter, tcProductFilter, castro,
                      tnInclstkprice);
@@ -88,7 +88,7 @@ namespace DAL
             {
                 // The finally block runs on both success and failure. It releases the connection
                 // and disposes the report object even when logging or the XML write fails.
-                initconnect.DBConnection.Kill(castro);
+                DBConnection.Kill(castro);
                 lPSCMbroker.Dispose();
                 lPSCMbroker = null;
             }
@@ -112,7 +112,7 @@ namespace DAL
                 // This is logged under the same "Robrokmth" key as the monthly brokerage report,
                 // and only the text tells the two apart.
                 new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
-                string lcconnectionstring = initconnect.DBConnection.Initconnection(CurrUserObj, castro, "");               
+                string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");               
                 lrdatatable = lPSCMbroker.Fambrokmth(tcFirmfilter, tdStartdate, tdEnddate, tcBranchFilter, tcProductFilter,
                     tnFirstbrok, tnSecondbrok, tnThirdbrok, tnFourthbrok, tnFifthbrok, tnSixthbrok, castro);
 
@@ -129,7 +129,7 @@ namespace DAL
             }
             finally
             {
-                initconnect.DBConnection.Kill(castro);
+                DBConnection.Kill(castro);
                 lPSCMbroker.Dispose();
                 lPSCMbroker = null;
             }
@@ -151,7 +151,7 @@ namespace DAL
                 string logstr = "Crossmonth(" + tdStartdate.ToString("dd-MM-yyyy") + " to " + tdEnddate.ToString("dd-MM-yyyy") + ")";
                 new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
 
-                string lcconnectionstring = initconnect.DBConnection.Initconnection(CurrUserObj, castro, "");
+                string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");
                 lrdatatable = lPSCMbroker.getFamilycrossmonth(tcFirmfilter, tdStartdate, tdEnddate, tcBranchFilter,
                 tcProductFilter, castro, tnInclstkprice);
                 lcErrormessage = castro.gcErrormessage;
@@ -172,7 +172,7 @@ namespace DAL
             }
             finally
             {
-                initconnect.DBConnection.Kill(castro);
+                DBConnection.Kill(castro);
                 lPSCMbroker.Dispose();
                 lPSCMbroker = null;
             }
@@ -195,7 +195,7 @@ namespace DAL
             {
                 string logstr = "Monthly Break up Broker(" + tdStartdate.ToString("dd-MM-yyyy") + " to " + tdEnddate.ToString("dd-MM-yyyy") + ")";
                 new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Tberokage", logstr, 2069, "insert", "", "", 0, true, 1);
-                string lcconnectionstring = initconnect.DBConnection.Initconnection(CurrUserObj, castro, "");
+                string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");
                 lrdatatable = lPSCMbroker.Fambreakupbrokmth(tcFirmfilter, tdStartdate, tdEnddate, tcBranchFilter, tcProductFilter,
                     tnFirstbrok, tnSecondbrok, tnThirdbrok, tnFourthbrok, tnFifthbrok, tnSixthbrok, castro);
                 lcErrormessage = castro.gcErrormessage;
@@ -211,7 +211,7 @@ namespace DAL
             }
             finally
             {
-                initconnect.DBConnection.Kill(castro);
+                DBConnection.Kill(castro);
                 lPSCMbroker.Dispose();
                 lPSCMbroker = null;
             }

@@ -54,7 +54,7 @@ namespace DAL
             DataTable dtResult = null;
             try
             {
-                string strFirmNumber = initconnect.DBConnection.Initconnection(this.moduser, this.oLdclslib, "");
+                string strFirmNumber = DBConnection.Initconnection(this.moduser, this.oLdclslib, "");
 
                 string strSQL = STQueryMst.FrontEnd.getInstrumentTempCodeQuery;
                 dtResult = this.oLdclslib.Ld_Datatable(strSQL);
@@ -517,7 +517,7 @@ namespace DAL
         /// </summary>
         public string InsertPreferenceDetails(string filePath, string fileName, GetDirPath tcOutputlocation)
         {
-            string strFirmNumber = initconnect.DBConnection.Initconnection(this.moduser, this.oLdclslib, "");
+            string strFirmNumber = DBConnection.Initconnection(this.moduser, this.oLdclslib, "");
             ftpservertransfer.WebRequestput.Serverfileupload("", string.Format(@"{0}\{1}", filePath, fileName), fileName, oLdclslib);
             errormessage = oLdclslib.gcErrormessage;
             // An upload failure throws a plain Exception before the try, so no FaultException

@@ -17,7 +17,7 @@ namespace DAL
         {
             modelUserObj = currUser;
             lcConnectionObject = new Ldcommon.ldclasslibrary();
-            string cErrMsg = initconnect.DBConnection.Initconnection(modelUserObj, lcConnectionObject);
+            string cErrMsg = DBConnection.Initconnection(modelUserObj, lcConnectionObject);
 
         }
         public DataTable getAuditBranch()

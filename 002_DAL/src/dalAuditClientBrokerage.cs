@@ -22,7 +22,7 @@ namespace DAL
             CurrentMFDB = DBHelper.GetDatabase(CurrUserObj);
 
             lcConnectionObject = new Ldcommon.ldclasslibrary();
-            string cErrMsg = initconnect.DBConnection.Initconnection(CurrUserObj, lcConnectionObject);
+            string cErrMsg = DBConnection.Initconnection(CurrUserObj, lcConnectionObject);
         }
 
         public modUser CurrUserObj

@@ -25,7 +25,7 @@ namespace DAL
         {
             lcConnectionObject = new Ldcommon.ldclasslibrary();
             _currUser = currUser;
-            string cErrMsg = initconnect.DBConnection.Initconnection(currUser, lcConnectionObject);
+            string cErrMsg = DBConnection.Initconnection(currUser, lcConnectionObject);
         }
 
         /// <summary>

@@ -75,7 +75,7 @@ namespace DAL
                 // The connection is killed before the module is disposed, and this happens on both
                 // the success path and the throw path.
                 DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)sebienreport).Dispose();
+                ((DalDispose)sebienreport).Dispose();
                 sebienreport = null;
             }
         }
@@ -99,7 +99,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)todeleqben).Dispose();
+                ((DalDispose)todeleqben).Dispose();
                 todeleqben = null;
             }
         }
@@ -126,7 +126,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)commonexseg).Dispose();
+                ((DalDispose)commonexseg).Dispose();
                 commonexseg = null;
             }
         }
@@ -150,7 +150,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)kotakaddon).Dispose();
+                ((DalDispose)kotakaddon).Dispose();
                 kotakaddon = null;
             }
         }
@@ -231,7 +231,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BLL.BllDisposable)utinew).Dispose();
+                ((DalDispose)utinew).Dispose();
                 utinew = null;
             }
         }

@@ -162,7 +162,7 @@ namespace DAL
                 DBConnection.Kill(oAldeRia_dal);
                 if (oStkAcross != null)
                 {
-                    ((BllDisposable)oStkAcross).Dispose();
+                    ((DalDispose)oStkAcross).Dispose();
                     oStkAcross = null;
                 }
             }

@@ -33,7 +33,7 @@ namespace DAL
         {
             lobj_ldclasslibrary = new Ldcommon.ldclasslibrary();
             CurrUserObj = vCurrUserObj;
-            string isDBConn = Ldcommon.DBConnection.Initconnection(CurrUserObj, lobj_ldclasslibrary, "");
+            string isDBConn = DBConnection.Initconnection(CurrUserObj, lobj_ldclasslibrary, "");
             dbORAFC = Ldcommon.DBHelper.GetDatabase(CurrUserObj);
         }
         #endregion
@@ -63,7 +63,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
         }
 
@@ -219,7 +219,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
         }
 
@@ -241,7 +241,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
         }
         public DataTable GetLastseries(string tcSeriescode)
@@ -298,7 +298,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
 
         }
@@ -339,7 +339,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
             return DT;
         }
@@ -371,7 +371,7 @@ namespace DAL
 
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
             return isIPOAllocSave;
         }
@@ -429,7 +429,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
 
         }

@@ -38,7 +38,7 @@ namespace DAL
             DbCommand cmdObj = null;
 
             ldclasslibrary lookinObj = new ldclasslibrary();
-            string Output = Ldcommon.DBConnection.Initconnection(CurrUserObj, lookinObj, "");
+            string Output = DBConnection.Initconnection(CurrUserObj, lookinObj, "");
             string conditionstring = string.Empty;
             string cmdstring = lookinObj.Loginoperatorfilter("own_master", "own_brcode", 1, true);
             try
@@ -170,7 +170,7 @@ namespace DAL
         {
             DataTable ldgldtable = null;
             ldclasslibrary lookinObj = new ldclasslibrary();
-            string Output = Ldcommon.DBConnection.Initconnection(CurrUserObj, lookinObj, "");
+            string Output = DBConnection.Initconnection(CurrUserObj, lookinObj, "");
             string conditionstring = string.Empty;
             string Errormessage = string.Empty;
             
@@ -223,7 +223,7 @@ namespace DAL
 		public string Loginoperatorfilter(string tcTableName, string tcBrCode, int tnSoftwareType, bool llAndCondition)
         {
             ldclasslibrary lookinObj = new ldclasslibrary();
-            string Output = Ldcommon.DBConnection.Initconnection(CurrUserObj, lookinObj, "");
+            string Output = DBConnection.Initconnection(CurrUserObj, lookinObj, "");
             string Loginoperatorfilter = lookinObj.Loginoperatorfilter(tcTableName, tcBrCode, tnSoftwareType, llAndCondition);
             return Loginoperatorfilter;
         }

@@ -21,7 +21,7 @@ namespace DAL
             // The database is chosen from the user passed in.
             Ldb = DBHelper.GetDatabase(CurrUserObj);
             objlibrary = new Ldcommon.ldclasslibrary();
-            string msg = initconnect.DBConnection.Initconnection(CurrUserObj, objlibrary, "");
+            string msg = DBConnection.Initconnection(CurrUserObj, objlibrary, "");
         }
         /// <summary>
         /// Ldb was picked from the user given to the constructor. Replacing the user here changes

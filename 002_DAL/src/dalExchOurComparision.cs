@@ -30,7 +30,7 @@ namespace DAL
 		{
 			_ldl = new Ldcommon.ldclasslibrary();
 			_CurrUserObj = currUser;
-			string loginReturnCode = initconnect.DBConnection.Initconnection(currUser, _ldl);
+			string loginReturnCode = DBConnection.Initconnection(currUser, _ldl);
 
             db = DBHelper.GetDatabase(_CurrUserObj);
         }
@@ -59,7 +59,7 @@ namespace DAL
             }
             finally
             {
-                initconnect.DBConnection.Kill(_ldl);
+                DBConnection.Kill(_ldl);
             }
         }
 
@@ -108,7 +108,7 @@ namespace DAL
             }
             finally
             {
-                initconnect.DBConnection.Kill(_ldl);
+                DBConnection.Kill(_ldl);
             }
 
         }

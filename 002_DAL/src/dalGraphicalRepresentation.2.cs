@@ -28,7 +28,7 @@ namespace DAL
             // The constructor opens the connection that getFirmTurnplusbrok uses. No reconnect
             // happens before the query, and the finally block kills the connection, so a second
             // call on the same instance runs on a killed connection.
-            string lcconnectionstring = initconnect.DBConnection.Initconnection(CurrUserObj, castro,""); 
+            string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro,""); 
         }
 
         #endregion constructor
@@ -77,7 +77,7 @@ namespace DAL
             }
             finally
             {
-                initconnect.DBConnection.Kill(castro);
+                DBConnection.Kill(castro);
                 lP_NseTurnover.Dispose();
                 lP_NseTurnover = null;
             }      

@@ -58,7 +58,7 @@ namespace DAL
 
 
                         lcFileName = lobjgenfun.getCirculardownload(ldLibrary, tccircularid, tcFilename, tcDocpath);
-                    ((BllDisposable)Lobj).Dispose();
+                    ((DalDispose)Lobj).Dispose();
                     Lobj = null;
 
                 }
@@ -73,7 +73,7 @@ namespace DAL
                     Inspection.Inspectionofbooksofaccounts Lobj = new Inspection.Inspectionofbooksofaccounts();
 
                     DtFile = Lobj.ExportBank(ldLibrary, lcPath, lcPath + Path.GetFileName(tcFilename), tdTransactiondate);
-                    ((BllDisposable)Lobj).Dispose();
+                    ((DalDispose)Lobj).Dispose();
                     Lobj = null;
 
                 }
@@ -126,7 +126,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BllDisposable)Lobj).Dispose();
+                ((DalDispose)Lobj).Dispose();
                 Lobj = null;
             }
         }
@@ -167,7 +167,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BllDisposable)Lobj).Dispose();
+                ((DalDispose)Lobj).Dispose();
                 Lobj = null;
             }
         }
@@ -469,7 +469,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BllDisposable)lobj).Dispose();
+                ((DalDispose)lobj).Dispose();
                 lobj = null;
             }
         }
@@ -507,7 +507,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((BllDisposable)Lobj).Dispose();
+                ((DalDispose)Lobj).Dispose();
                 Lobj = null;
             }
 

@@ -17,7 +17,7 @@ namespace DAL
             Ldcommon.ldclasslibrary ldcommonDll = new Ldcommon.ldclasslibrary();
             // This runs before the try, so a failure while connecting is not rewrapped by the
             // catch below.
-            Ldcommon.DBConnection.Initconnection(CurrUserObj, ldcommonDll, "");
+            DBConnection.Initconnection(CurrUserObj, ldcommonDll, "");
             try
             {
                 // Count is set before any query runs, which meets the out-parameter rule on every

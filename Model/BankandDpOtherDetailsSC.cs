@@ -5,18 +5,18 @@ namespace Model
     /// <summary>BankandDpOtherDetailsSC: the values DAL and BLL set and read on it.</summary>
     public class BankandDpOtherDetailsSC
     {
-        public string Ninterestrate { get; set; }
-        public string Ngraceperiod { get; set; }
-        public string Ncreditinterest { get; set; }
-        public string Ndrcostmin { get; set; }
-        public string Ndrcostminpercent { get; set; }
-        public string Ncrcostmin { get; set; }
-        public string Ncrcostminpercent { get; set; }
-        public string Nholdingcost { get; set; }
-        public string Npledgecostmin { get; set; }
-        public string Npledgecostminpercent { get; set; }
-        public string Nunpledgecostmin { get; set; }
-        public string Nunpledgecostminpercent { get; set; }
+        public double Ninterestrate { get; set; }
+        public double Ngraceperiod { get; set; }
+        public double Ncreditinterest { get; set; }
+        public double Ndrcostmin { get; set; }
+        public double Ndrcostminpercent { get; set; }
+        public double Ncrcostmin { get; set; }
+        public double Ncrcostminpercent { get; set; }
+        public double Nholdingcost { get; set; }
+        public double Npledgecostmin { get; set; }
+        public double Npledgecostminpercent { get; set; }
+        public double Nunpledgecostmin { get; set; }
+        public double Nunpledgecostminpercent { get; set; }
         public string Cpayoutstatus { get; set; }
         public string Cinterestfrequency { get; set; }
         public string Cmsbank { get; set; }

@@ -19,17 +19,17 @@ namespace Model
         public string Ninterexchangeiv { get; set; }
         public string Nconsolidate { get; set; }
         public string Ccashmarginac { get; set; }
-        public string Nvarpercentage { get; set; }
-        public string Nturnoverlimit { get; set; }
-        public string Nturnovertimes { get; set; }
-        public string Nturnovermargin { get; set; }
-        public string Nmarktomarket { get; set; }
-        public string Nnetexposure { get; set; }
-        public string Nnetmargin { get; set; }
-        public string Nnetworth { get; set; }
+        public int Nvarpercentage { get; set; }
+        public int Nturnoverlimit { get; set; }
+        public int Nturnovertimes { get; set; }
+        public int Nturnovermargin { get; set; }
+        public int Nmarktomarket { get; set; }
+        public int Nnetexposure { get; set; }
+        public int Nnetmargin { get; set; }
+        public int Nnetworth { get; set; }
         public string Cfinancialmargin { get; set; }
         public string Cauthorizationtype { get; set; }
-        public string Dauthorizationdate { get; set; }
+        public DateTime Dauthorizationdate { get; set; }
         public string Cstatus { get; set; }
         public string CPoacategoryname { get; set; }
         public string CPoacategorycode { get; set; }

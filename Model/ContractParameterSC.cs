@@ -32,8 +32,8 @@ namespace Model
         public string Csbaseorfloor { get; set; }
         public string Csdbaseorfloor { get; set; }
         public string Csdobaseorfloor { get; set; }
-        public string NPlanBasedVal { get; set; }
-        public string NINTRAZEROBROK { get; set; }
+        public int NPlanBasedVal { get; set; }
+        public int NINTRAZEROBROK { get; set; }
         public string NORDMINPER { get; set; }
         public string AssetDescription { get; set; }
         public string WeightUnit { get; set; }

@@ -12,7 +12,7 @@ namespace Model
         public string Line5 { get; set; }
         public string Cbsecustodian { get; set; }
         public string Cnsecustodian { get; set; }
-        public string Parentscheme { get; set; }
+        public int Parentscheme { get; set; }
         public string Backofficecode { get; set; }
         public string Ctaxesallinclusive { get; set; }
         public string Cbankcode { get; set; }
@@ -28,12 +28,12 @@ namespace Model
         public string Comgeoacronym { get; set; }
         public string Stptradebreakup { get; set; }
         public string Sebiregistration { get; set; }
-        public string Nmarginalclient { get; set; }
-        public string Nomegoclient { get; set; }
+        public int Nmarginalclient { get; set; }
+        public int Nomegoclient { get; set; }
         public string CFundManagerCode { get; set; }
         public string CDomicile { get; set; }
         public string COutputflag { get; set; }
-        public string nTdsonbrokerage { get; set; }
+        public int nTdsonbrokerage { get; set; }
         public string InstPageBreak { get; set; }
         public string nShowinclgstval { get; set; }
         public string nShowinclstampval { get; set; }

@@ -8,9 +8,9 @@ namespace Model
         public string Centitycode { get; set; }
         public string Centitydesc { get; set; }
         public string Capplicationnumber { get; set; }
-        public string Dtstatement { get; set; }
-        public string Dapplicationdate { get; set; }
-        public string dtbusinessdt { get; set; }
+        public DateTime Dtstatement { get; set; }
+        public DateTime Dapplicationdate { get; set; }
+        public DateTime dtbusinessdt { get; set; }
         public string Cpancopyenclosed { get; set; }
         public string Cpanexempted { get; set; }
         public string Cpanexemptcode { get; set; }
@@ -34,9 +34,9 @@ namespace Model
         public string Cperaddressproofcode { get; set; }
         public string Cperproofdesc { get; set; }
         public string Cpfraddressproofrefid { get; set; }
-        public string Dpfraddressproofdate { get; set; }
-        public string Daddressproofdate { get; set; }
-        public string Dpfraddressproofdate1 { get; set; }
+        public DateTime Dpfraddressproofdate { get; set; }
+        public DateTime Daddressproofdate { get; set; }
+        public DateTime Dpfraddressproofdate1 { get; set; }
         public string Cdocsubmissioncode { get; set; }
         public string Personivp { get; set; }
         public string Ivppersondesig { get; set; }

@@ -27,7 +27,7 @@ namespace Model
         public DateTime JobStartDate { get; set; }
         public DateTime mcJobEndDateTime { get; set; }
         public string JobParamFileName { get; set; }
-        public string jobParam { get; set; }
+        public byte[] jobParam { get; set; }
         public int IsRunJob { get; set; }
         public string FTPLocation { get; set; }
         public string FTPUserName { get; set; }

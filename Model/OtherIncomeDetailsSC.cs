@@ -8,7 +8,7 @@ namespace Model
         public string Cyear { get; set; }
         public decimal Nincome { get; set; }
         public decimal Nnetworth { get; set; }
-        public string Namlprofile { get; set; }
+        public int Namlprofile { get; set; }
         public DateTime Dtnetworth { get; set; }
         public string Dtincome { get; set; }
         public int Id { get; set; }

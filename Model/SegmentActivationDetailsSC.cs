@@ -8,9 +8,9 @@ namespace Model
         public string Cexchcode { get; set; }
         public string Csegmentactivation { get; set; }
         public string Cflag { get; set; }
-        public string Dtagreementdate { get; set; }
+        public DateTime Dtagreementdate { get; set; }
         public string Creasonforactivation { get; set; }
-        public string Dtclosuredate { get; set; }
+        public DateTime Dtclosuredate { get; set; }
         public string dUCCRegddate { get; set; }
         public string dPanValidationdate { get; set; }
         public string cPanstatus { get; set; }

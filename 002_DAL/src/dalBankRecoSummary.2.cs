@@ -50,9 +50,9 @@ namespace DAL
                     // Builders report failure through gcErrormessage on the connection object
                     // rather than by throwing. Each branch copies that text into the class field
                     // and raises it as an exception.
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                        throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+                    if (ErrorHelper.HasError(errorMessage))
+                        throw new Exception(errorMessage);
                 }
                 else if (tcOptiontyp.Equals("FeesTurnChg"))
                 {
@@ -70,9 +70,9 @@ namespace DAL
                                                                tcReportingexchangecode, tnAngleselection, tcOtherchargecode, tcClearingcode, tcTurnovercode, tcExchangefilter);
                     ldinspec.Dispose();
                     ldinspec = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                        throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+                    if (ErrorHelper.HasError(errorMessage))
+                        throw new Exception(errorMessage);
                 }
 
                 else if (tcOptiontyp.Equals(Reports.BankRecosummary))
@@ -99,9 +99,9 @@ namespace DAL
                     // setting an error message, this line is not reached.
                     ldLibrary.gcFinancialyear = lcFinancialYear;
                     CurrUserObj.FinancialYear = lcFinancialYear;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
 				}
 				
                 else if (tcOptiontyp.Equals(Reports.BankBalanceSummary))
@@ -113,9 +113,9 @@ namespace DAL
 					lodttemp =ldinspec.bankbalancesummary(ldLibrary,tdRecouptodate);
                     ldinspec.Dispose();
                     ldinspec = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
 				}
                 else if (tcOptiontyp.Equals(Reports.SebienEnhancedsummary)
 					||tcOptiontyp.Equals(Reports.Jalletro)
@@ -154,9 +154,9 @@ namespace DAL
                         lcReportingfileextn = "Forownpurpose~" + tdRecouptodate.ToString(LdCom.csDatePattern);
                         lnOptionid = 2623;
                     }
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-					 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+					 if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
                     DAL.dalLDClassLibrary obj = new DAL.dalLDClassLibrary(CurrUserObj);
 
                     obj.OptionHistory("SummaryReport", lcReportingfileextn, lnOptionid, "", "", "", 0, true, 1);
@@ -172,9 +172,9 @@ namespace DAL
                                                                        tnReconciledbalanceonly);
                     ldsebienRepor.Dispose();
                     ldsebienRepor = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                        throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+                    if (ErrorHelper.HasError(errorMessage))
+                        throw new Exception(errorMessage);
                 }
                 else if (tcOptiontyp.Equals(Reports.DebtorCreditorLedgerbalance))
                 {
@@ -186,9 +186,9 @@ namespace DAL
                     lodttemp = ldsebienRepor.DebtorCreditorLedgerbalance(tdRecouptodate, ldLibrary, tnAngleselection, tnIncludemarginaccount, tnExcludebill);
                     ldsebienRepor.Dispose();
                     ldsebienRepor = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                        throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+                    if (ErrorHelper.HasError(errorMessage))
+                        throw new Exception(errorMessage);
                 }
 				else if (tcOptiontyp.Equals(Reports.BseClientassets)||tcOptiontyp.Equals(Reports.Subclientassets))
 				{
@@ -212,9 +212,9 @@ namespace DAL
                                                             tnExcludePro, tnMg13varfile, tnGrossDebtorsCreditors, tnIncludeccpledgestocks, tnUsevaluedate, tnIncludefdbg);
                     lsebienRepor.Dispose();
                     lsebienRepor = null;
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
 			
 			}
 				else if (tcOptiontyp.Equals(Reports.BseClientfunds))
@@ -230,9 +230,9 @@ namespace DAL
 						tnIncludecashcollateral, tnIncludeInstclient, tnDaytodaypledge , tcCommodityfirmnumber );
 					lsebienRepor.Dispose();
 					lsebienRepor=null;
-					c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+					errorMessage = ldLibrary.gcErrormessage;
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
 				}
 				else if (tcOptiontyp.Equals(Reports.KscbClientfunds))
 				{ 
@@ -247,9 +247,9 @@ namespace DAL
                                                                  tdBentopoolenddate, tnOnlyUccRegistered);
                     lsebienRepor.Dispose();
                     lsebienRepor = null; 
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
 					// After a successful run, the commodity client funds table is also written as
 					// XML. The path is tcOperation followed by a backslash and the file name
 					// returned by bllBase.getFileName().
@@ -269,11 +269,11 @@ namespace DAL
 						tcReportingexchangecode,tnAngleselection);
                     // Here the error text is read before Dispose, unlike most branches, which read
                     // it after Dispose.
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
+                    errorMessage = ldLibrary.gcErrormessage;
 					lobitools.Dispose();
 					lobitools = null;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
                     // The table name carries the angle selection, for example "SummarySplit~2"
                     // when tnAngleselection is 2. The null check covers a builder that returns no
                     // table.
@@ -290,11 +290,11 @@ namespace DAL
 					
 					lodttemp=lobitools.DailynoofUniqaccounts(tdRecouptodate,tdMarketdate,ldLibrary,tnIncludebenmarginaccount,
 						tcReportingexchangecode,tnAngleselection);
-                     c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
+                     errorMessage = ldLibrary.gcErrormessage;
 					lobitools.Dispose();
 					lobitools = null;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
                     if (lodttemp != null)
                         lodttemp.TableName = "SummarySplit~" + System.Convert.ToString(tnAngleselection);
 				}
@@ -305,11 +305,11 @@ namespace DAL
                     // three dates are truncated to midnight with .Date.
                     lodttemp = lobitools.DailyAnalysis(tdRecouptodate.Date, tdBentopoolenddate.Date,tdMarketdate.Date,
 						 ldLibrary,tnIncludebenmarginaccount ,  tcReportingexchangecode , tnAngleselection);
-					c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
+					errorMessage = ldLibrary.gcErrormessage;
 					lobitools.Dispose();
 					lobitools = null;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
 					string lcLogtext=string.Empty;
                     int lnOptid = 0;
                     // Both daily analysis options run the same builder. They differ only in the
@@ -333,9 +333,9 @@ namespace DAL
 					lodttemp=lobitools.Exchangeturnover(tdRecouptodate.Date, tdBentopoolenddate.Date,ldLibrary,tnAngleselection);
 					lobitools.Dispose();
 					lobitools =null;
-					c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-					if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-						throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+					errorMessage = ldLibrary.gcErrormessage;
+					if (ErrorHelper.HasError(errorMessage))
+						throw new Exception(errorMessage);
 					string lcLogtext=string.Empty;
 					int lnOptid=0;
                     // The log text records both ends of the turnover range as
@@ -348,8 +348,8 @@ namespace DAL
 
 				// Repeats the error check for any branch that set the message without throwing.
 				// For an unmatched option, this checks whatever message the field already held.
-				if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-					throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+				if (ErrorHelper.HasError(errorMessage))
+					throw new Exception(errorMessage);
 				return lodttemp;
 			}
 			finally

@@ -168,11 +168,11 @@ namespace DAL
                     bllBase.WriteSinglelineLog("ClientSegAll" + lcFileExtName, bllcommon.gnNCLPercentage + "\t" + bllcommon.gnICLPercentage + "\t" + bllcommon.gnMCXPercentage + "\t" + bllcommon.gnNCDXPercentage + "\t" + bllcommon.gnCMFOPercentage, @"C:\Temp\ClientSegAll.txt");
                     tme.Stop();
 
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
+                    errorMessage = ldLibrary.gcErrormessage;
 
                     // Errors other than "cannot process" and "invalid folder" abort the export.
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
-                    if (c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) || c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER)))
+                    if (ErrorHelper.HasError(errorMessage) && !errorMessage.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) && !errorMessage.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(errorMessage);
+                    if (errorMessage.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) || errorMessage.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER)))
                     {
                         tblData = new DataTable();
 
@@ -202,11 +202,11 @@ namespace DAL
                         bllcommon.Segregationexport(tdTransactiondate, ldLibrary, bllBase.getDownloadPath(), tcfinalsegall, ref tblSegData);
                     }
 
-                    c4c6654ee609396e2b18ba649fc1f5a48 = ldLibrary.gcErrormessage;
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    errorMessage = ldLibrary.gcErrormessage;
+                    if (ErrorHelper.HasError(errorMessage) && !errorMessage.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)) && !errorMessage.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(errorMessage);
                     // Only "cannot process" is turned into an error table here. "Invalid folder"
                     // is left to the final check.
-                    if (c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)))
+                    if (errorMessage.Contains(string.Format("{0}", clsGlobal.CANNOTPROCESS)))
                     {
                         tblSegData = new DataTable();
 
@@ -220,7 +220,7 @@ namespace DAL
                 // Final check: any remaining error other than "invalid folder" is thrown,
                 // including a "cannot process" that was already turned into an error table. An
                 // "invalid folder" result returns whatever tables were collected.
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) && !c4c6654ee609396e2b18ba649fc1f5a48.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(errorMessage) && !errorMessage.Contains(string.Format("{0}", clsGlobal.INVALIDFOLDER))) throw new Exception(errorMessage);
 
                 return dsComSegData;
             }

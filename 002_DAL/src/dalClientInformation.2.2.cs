@@ -95,10 +95,10 @@ namespace DAL
 
                 clsobj = new clsClientInformation();
                 mdt_BranchMaster = clsobj.getNomineeRelationshipLookup( _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrorMsg);
                 }
                 return mdt_BranchMaster;
             }

@@ -24,17 +24,17 @@ namespace DAL
             // whatever this call produced, including an empty table.
             objBillingDetails = objclsClientInformation.getbillingdetails(ccliencode, cbranchcode, _oLD);
             // The message is read only after the call returns, so it belongs to that call.
-            // c4c6654ee609396e2b18ba649fc1f5a48 is an instance field that every method here
+            // lcErrorMsg is an instance field that every method here
             // overwrites, so it holds only the most recent message on this instance.
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
+            lcErrorMsg = _oLD.gcErrormessage;
             // HasErrorNoDet alone decides whether the message counts as a failure. A message it
             // does not flag is dropped, and the table is returned as if nothing happened.
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
                 // The exception carries only the message text, with no inner exception and no
                 // distinct type. Callers can tell these failures apart only by the text, and must
                 // catch the base Exception.
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objBillingDetails;
 
@@ -49,10 +49,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objCommoDetails = objclsClientInformation.getCommodityItemdet(cClientcode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objCommoDetails;
 
@@ -69,10 +69,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objRemissierDetails = objclsClientInformation.getremissierdetails(ccliencode, cbranchcode, cInternalCode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objRemissierDetails;
 
@@ -87,10 +87,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objRemissierExchDetails = objclsClientInformation.getremissierexchdetails(ccliencode, cbranchcode, cInternalCode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objRemissierExchDetails;
 
@@ -104,10 +104,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objRemissier1Details = objclsClientInformation.getremissier1details(ccliencode, cbranchcode, cInternalCode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objRemissier1Details;
 
@@ -121,10 +121,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objSegmentActivationDetails = objclsClientInformation.getsegmentactivatedetails(ccliencode, cbranchcode, cInternalCode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSegmentActivationDetails;
 
@@ -139,10 +139,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objProductActivationDetails = objclsClientInformation.getproductactivatedetails(ccliencode, cbranchcode, cInternalCode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objProductActivationDetails;
 
@@ -157,10 +157,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objExtraDetails = objclsClientInformation.getextradetails(ccliencode, cbranchcode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objExtraDetails;
 
@@ -177,10 +177,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objBranchMasterDetail = objclsClientInformation.getbranchmaster(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objBranchMasterDetail;
 
@@ -191,10 +191,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objUccCategoryDetail = objclsClientInformation.getUccCategory(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objUccCategoryDetail;
 
@@ -205,10 +205,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objUccSubCategoryDetail = objclsClientInformation.getUccSubCategory(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objUccSubCategoryDetail;
 
@@ -224,10 +224,10 @@ namespace DAL
             // Here _oLD comes first and the branch code second, the
             // reverse of the client readers above. Keep this order when editing the call.
             objFamilyMasterDetail = objclsClientInformation.getfamilymaster(_oLD,cbranchcode);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objFamilyMasterDetail;
 
@@ -239,10 +239,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objBankMasterDetail = objclsClientInformation.getBankMaster(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objBankMasterDetail;
 
@@ -253,10 +253,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objDpMasterDetail = objclsClientInformation.getDPMaster(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objDpMasterDetail;
 
@@ -267,10 +267,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objPOAIDMasterDetail = objclsClientInformation.getPOAIDMaster(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objPOAIDMasterDetail;
 
@@ -281,10 +281,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objExchangeMasterDetail = objclsClientInformation.getExchangeMaster(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objExchangeMasterDetail;
 
@@ -299,10 +299,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             lblId = objclsClientInformation.getLabelIdentifier(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return lblId;
 
@@ -314,10 +314,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objProductMasterDetail = objclsClientInformation.getProductMaster(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objProductMasterDetail;
 
@@ -331,13 +331,13 @@ namespace DAL
             DataTable objClientlDetail = new DataTable();
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objClientlDetail = objclsClientInformation.getClientDetail(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
+            lcErrorMsg = _oLD.gcErrormessage;
             // This is the only method here that checks with HasError rather than HasErrorNoDet.
             // Switching it to match the rest would change which messages reach the caller as
             // exceptions.
-            if (Helper.ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+            if (ErrorHelper.HasError(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objClientlDetail;
         }
@@ -353,10 +353,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objBrokerageDetail = objclsClientInformation.getJobbingBrokMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objBrokerageDetail;
 
@@ -368,10 +368,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objBrokMastDetail = objclsClientInformation.getBrokMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objBrokMastDetail;
 
@@ -386,10 +386,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objSpanShortFallDetail = objclsClientInformation.getSpanShortMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSpanShortFallDetail;
 
@@ -400,10 +400,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objDeliveryMastDetail = objclsClientInformation.getDeliveryMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objDeliveryMastDetail;
 
@@ -418,10 +418,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objCarryFwdBrokMastDetail = objclsClientInformation.getCarryForwardMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objCarryFwdBrokMastDetail;
 
@@ -433,10 +433,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objTurnMastDetail = objclsClientInformation.getTurnMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objTurnMastDetail;
 
@@ -451,10 +451,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objChargesMasterDetail = objclsClientInformation.getExtraChargesMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objChargesMasterDetail;
 
@@ -465,10 +465,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objSpanChargeMasterDetail = objclsClientInformation.getSpanChargesMast(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSpanChargeMasterDetail;
 
@@ -482,10 +482,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objSmsMessageDetail = objclsClientInformation.getSmsMessageLookup(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSmsMessageDetail;
 
@@ -496,10 +496,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objSegmentMasterDetail = objclsClientInformation.getSegmentMaster(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSegmentMasterDetail;
 
@@ -526,10 +526,10 @@ namespace DAL
             // The finished text is run as one statement. The error check that follows is the same
             // as in the other readers.
             objSetupParaDetail = _oLD.Ld_Datatable(cSqlStr.ToString());
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSetupParaDetail;
 
@@ -543,10 +543,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objPanExemptDetail = objclsClientInformation.getPanExempt(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objPanExemptDetail;
 
@@ -557,10 +557,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objResidenceStatusDetail = objclsClientInformation.getResidenceStatus(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objResidenceStatusDetail;
 
@@ -574,10 +574,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraNriProofDetail = objclsClientInformation.getKraNriProof(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraNriProofDetail;
 
@@ -588,10 +588,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objNationalityDetail = objclsClientInformation.getNationilitylookup(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objNationalityDetail;
 
@@ -602,10 +602,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraIDProofDetail = objclsClientInformation.getKraIDProof(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraIDProofDetail;
 
@@ -616,10 +616,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objFatcaIDProofDetail = objclsClientInformation.getFatcaIDProof(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objFatcaIDProofDetail;
 
@@ -630,10 +630,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraOccupationDetail = objclsClientInformation.getKraOccupation(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraOccupationDetail;
 
@@ -644,10 +644,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraPepStatus = objclsClientInformation.getKraPepStatus(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraPepStatus;
 
@@ -658,10 +658,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraDocSubmission = objclsClientInformation.getKraDocSubmission(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraDocSubmission;
 
@@ -672,10 +672,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraCompanyStatus = objclsClientInformation.getKraCompanyStatus(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraCompanyStatus;
 
@@ -686,10 +686,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraPanRelationShip = objclsClientInformation.getKraPanRelationShip(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraPanRelationShip;
 
@@ -700,10 +700,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objKraAddressProof = objclsClientInformation.getKraAddressProof(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objKraAddressProof;
 
@@ -718,10 +718,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objCountryLookup = objclsClientInformation.getCountryLookup(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objCountryLookup;
 
@@ -737,10 +737,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objCountryLookup = objclsClientInformation.getKraCountryLookup(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objCountryLookup;
 
@@ -755,10 +755,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objStateLookup = objclsClientInformation.getStateLookup(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objStateLookup;
 
@@ -772,10 +772,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objStateLookup = objclsClientInformation.getKraStateLookup(_oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objStateLookup;
 
@@ -792,10 +792,10 @@ namespace DAL
             
             objCityLookup = objclsClientInformation.getCityLookup(ChkCondition, _oLD);
             
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objCityLookup;
 
@@ -811,10 +811,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objBenMasterDetail = objclsClientInformation.getBenMaster(cdpcode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objBenMasterDetail;
 
@@ -829,10 +829,10 @@ namespace DAL
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objSubBrokerCodedetail = objclsClientInformation.getSubBrokerCode(cBranchcode, _oLD);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSubBrokerCodedetail;
 
@@ -845,10 +845,10 @@ namespace DAL
             // Like getfamilymaster, this call takes _oLD first and
             // the branch code second. Do not align it with SubBrokerCodeDetail's order.
             objSubFamilyGroup = objclsClientInformation.getSubFamilyGroup(_oLD,cbranchcode);
-            c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-            if (Helper.ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+            lcErrorMsg = _oLD.gcErrormessage;
+            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
-                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                throw new Exception(lcErrorMsg);
             }
             return objSubFamilyGroup;
 

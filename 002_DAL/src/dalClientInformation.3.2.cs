@@ -24,9 +24,9 @@ namespace DAL
                 // Here too _oLD is passed before the branch code.
                 dtSubFamilyGroupData = loClientInformation.getDealerGroup(_oLD, cbranchcode);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtSubFamilyGroupData;
             }
             finally
@@ -47,9 +47,9 @@ namespace DAL
                 // Here too _oLD is passed before the branch code.
                 dtSubFamilyGroupData = loClientInformation.getRealFamilyGroup(_oLD, cbranchcode);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtSubFamilyGroupData;
             }
             finally
@@ -71,9 +71,9 @@ namespace DAL
                 // for that name when tracing the data.
                 dtTeamDealerGroupData = loClientInformation.getTeamDealerGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtTeamDealerGroupData;
             }
             finally
@@ -93,9 +93,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtSourceWealthData = loClientInformation.getSourceWealthLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtSourceWealthData;
             }
             finally
@@ -115,9 +115,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtTaxExemptionData = loClientInformation.getTaxExemptionCodeLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtTaxExemptionData;
             }
             finally
@@ -138,9 +138,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtIntroducerGroupData = loClientInformation.getIntroducerGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtIntroducerGroupData;
             }
             finally
@@ -161,9 +161,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtRelationshipGroupData = loClientInformation.getRelationshipGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtRelationshipGroupData;
             }
             finally
@@ -183,9 +183,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtPoacategoryGroupData = loClientInformation.getPoaCategoryGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtPoacategoryGroupData;
             }
             finally
@@ -205,9 +205,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtInvestorGroupData = loClientInformation.getInvestorGroup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtInvestorGroupData;
             }
             finally
@@ -227,9 +227,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtReferenceMasterData = loClientInformation.getReferenceMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtReferenceMasterData;
 
             }
@@ -250,9 +250,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtRiskProfileMaster = loClientInformation.getRiskProfileMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtRiskProfileMaster;
             }
             finally
@@ -272,9 +272,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtAmlProfileMaster = loClientInformation.getAmlProfileMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtAmlProfileMaster;
             }
             finally
@@ -295,9 +295,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtclispctemplateMaster = loClientInformation.Getclispctemplatemast(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtclispctemplateMaster;
             }
             finally
@@ -317,9 +317,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtNomineeauthmodeMaster = loClientInformation.GetNomineeauthmode(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtNomineeauthmodeMaster;
             }
             finally
@@ -340,9 +340,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtIncomeCommodityMaster = loClientInformation.getSubCategoryCommodity(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtIncomeCommodityMaster;
             }
             finally
@@ -362,9 +362,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtIncomeGridMaster = loClientInformation.getIncomeGridMaster(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtIncomeGridMaster;
             }
             finally
@@ -387,9 +387,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtDemat = loClientInformation.getDematDetails(ClientCode, listDpDetails, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtDemat;
             }
             finally
@@ -412,13 +412,13 @@ namespace DAL
                 // Both codes are passed as given. Unlike the tax ID check, no case normalisation
                 // is applied.
                 dtDuplicate = loClientInformation.CheckDuplicateCode(ClientCode, TerminalCode, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
+                lcErrorMsg = _oLD.gcErrormessage;
                 // The duplicate checks and InternalCode test the message with
                 // ErrorHelper.HasError, while the lookup methods use ErrorHelper.HasErrorNoDet.
                 // Swapping one for the other changes which messages count as a failure, so keep
                 // each method on the helper it already uses.
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtDuplicate;
             }
             finally
@@ -440,9 +440,9 @@ namespace DAL
                 // are checked as the same value. A null PanCardNo throws NullReferenceException
                 // here, before any lookup runs, and Kill in the finally block still runs.
                 dtDuplicate = loClientInformation.CheckDuplicatePanCard(PanCardNo.ToUpper(), _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtDuplicate;
             }
             finally
@@ -463,9 +463,9 @@ namespace DAL
                 dtDuplicate = new DataTable();
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtDuplicate = loClientInformation.CheckDuplicateMobile(vMobileNo, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtDuplicate;
             }
             finally
@@ -482,9 +482,9 @@ namespace DAL
                 dtDuplicate = new DataTable();
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtDuplicate = loClientInformation.CheckDuplicateEmail(vEmailID, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtDuplicate;
             }
             finally
@@ -506,9 +506,9 @@ namespace DAL
                 // Unlike the other members of this class, this call takes
                 // _oLD first and the two strings after it.
                 vInternalCode = loClientInformation.GetInternalCode(_oLD, UserAction, clientcode);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 // Blank results become null. "" or "   " returns null, while "C001" returns "C001"
                 // unchanged. Callers must test for null, not for an empty string.
                 return string.IsNullOrWhiteSpace(vInternalCode) ? null : vInternalCode;
@@ -531,9 +531,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtFatacData = loClientInformation.getFatcadetails(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtFatacData;
             }
             finally
@@ -555,9 +555,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtFatacData = loClientInformation.getFatcadetailsI(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtFatacData;
             }
             finally
@@ -577,9 +577,9 @@ namespace DAL
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dt = loClientInformation.getSecondHolderFatcadetails(ccliencode, cbranchcode, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dt;
             }
             finally
@@ -599,9 +599,9 @@ namespace DAL
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dt = loClientInformation.getThirdHolderFatcadetails(ccliencode, cbranchcode, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dt;
             }
             finally
@@ -621,9 +621,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtISICLocalLookupData = loClientInformation.getLocalISICLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtISICLocalLookupData;
             }
             finally
@@ -643,9 +643,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtISICGlobalLookupData = loClientInformation.getGlobalISICLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtISICGlobalLookupData;
             }
             finally
@@ -666,9 +666,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtFatacData = loClientInformation.getNonIndFatcadetails(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtFatacData;
             }
             finally
@@ -688,9 +688,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtHolderTypeLookupData = loClientInformation.getHolderTypeLookup(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtHolderTypeLookupData;
             }
             finally
@@ -711,9 +711,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtCentralData = loClientInformation.getCentralKycDetails(ccliencode, cbranchcode, _oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtCentralData;
             }
             finally
@@ -734,9 +734,9 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 dtUserDefaultDP = loClientInformation.GetUserDefaultDP(_oLD);
                 // We should check Error!!
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtUserDefaultDP;
             }
             finally
@@ -759,9 +759,9 @@ namespace DAL
                 // SubScriptionCode is forwarded unchanged. A null value reaches
                 // CheckSubScriptionCode without being caught here.
                 dtDuplicate = loClientInformation.CheckSubScriptionCode(SubScriptionCode, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtDuplicate;
             }
             finally

@@ -11,7 +11,7 @@ namespace DAL
          /// <summary>
          /// Every method in this class follows the same steps. It builds a fresh
          /// clsClientInformation, passes it cb4c2e49d99991bd941af79c0ce3d649d, then copies that
-         /// object's gcErrormessage into c4c6654ee609396e2b18ba649fc1f5a48. It throws a plain
+         /// object's gcErrormessage into lcErrorMsg. It throws a plain
          /// Exception carrying that text, so callers cannot tell failures apart by exception type.
          /// The branch code is passed through unchanged.
          /// </summary>
@@ -21,14 +21,14 @@ namespace DAL
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
              // The message is copied on every call, success or failure, so
-             // c4c6654ee609396e2b18ba649fc1f5a48 only ever reflects the most recent call made
+             // lcErrorMsg only ever reflects the most recent call made
              // through this instance.
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
              // Lookup and detail methods test with HasErrorNoDet, while the duplicate checks and
              // InternalCode test with HasError. Keep each method's own check when copying this
              // pattern.
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          /// <summary>
@@ -40,9 +40,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getRealFamilyGroup(cb4c2e49d99991bd941af79c0ce3d649d, cbranchcode);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable TeamLeaderGroupDetail()
@@ -50,9 +50,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getTeamDealerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable SourceWealthDetails()
@@ -60,9 +60,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getSourceWealthLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable TaxExemptionDetails()
@@ -70,9 +70,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getTaxExemptionCodeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable IntroducerGroupDetail()
@@ -80,9 +80,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getIntroducerGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable RelationshipGroupDetail()
@@ -90,9 +90,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getRelationshipGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable PoacategoryGroupDetail()
@@ -100,9 +100,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getPoaCategoryGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable InvestorGroupDetail()
@@ -110,9 +110,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getInvestorGroup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable GetReferenceMasterDetail()
@@ -120,9 +120,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getReferenceMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable GetRiskProfileMaster()
@@ -130,9 +130,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getRiskProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable GetAmlProfileMaster()
@@ -140,9 +140,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getAmlProfileMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable GetSubCategoryCommodity()
@@ -150,9 +150,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getSubCategoryCommodity(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable GetIncomeGridMaster()
@@ -160,9 +160,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getIncomeGridMaster(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
 
@@ -180,9 +180,9 @@ namespace DAL
                 // Here the shared object is the last argument, after the client code and DP
                 // details. The lookup calls take it first.
                 dt = objClientInfo.getDematDetails(ClientCode, listDpDetails,cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dt;
              }
              finally
@@ -204,11 +204,11 @@ namespace DAL
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
                  dt = objClientInfo.CheckDuplicateCode(ClientCode, TerminalCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                  // This uses HasError rather than HasErrorNoDet, so it can react to a different
                  // set of messages than the lookups do.
-                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                 if (ErrorHelper.HasError(lcErrorMsg))
+                     throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
@@ -231,9 +231,9 @@ namespace DAL
                  // the same value. A null PanCardNo throws NullReferenceException here, inside the
                  // try, so the Kill in finally still runs.
                  dt = objClientInfo.CheckDuplicatePanCard(PanCardNo.ToUpper(), cb4c2e49d99991bd941af79c0ce3d649d);
-                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 if (ErrorHelper.HasError(lcErrorMsg))
+                     throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
@@ -253,9 +253,9 @@ namespace DAL
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
                  dt = objClientInfo.CheckDuplicateMobile(vMobileNo, cb4c2e49d99991bd941af79c0ce3d649d);
-                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 if (ErrorHelper.HasError(lcErrorMsg))
+                     throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
@@ -271,9 +271,9 @@ namespace DAL
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
                  dt = objClientInfo.CheckDuplicateEmail(vEmailID, cb4c2e49d99991bd941af79c0ce3d649d);
-                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 if (ErrorHelper.HasError(lcErrorMsg))
+                     throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally
@@ -292,11 +292,11 @@ namespace DAL
              // Here the shared object comes first, followed by the user action and the client
              // code, in that order.
              dt = objClientInfo.GetInternalCode(cb4c2e49d99991bd941af79c0ce3d649d, UserAction, clientcode);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
              // The error test runs before the empty-result test. A failed call throws rather than
              // returning null.
-             if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             if (ErrorHelper.HasError(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              // IsNullOrWhiteSpace folds null, "" and "   " into one result. For example, "   "
              // returns null, not "   ".
              if (string.IsNullOrWhiteSpace(dt))
@@ -315,9 +315,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable FatcaDetailsI(string ccliencode, string cbranchcode)
@@ -326,9 +326,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getFatcadetailsI(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          /// <summary>
@@ -341,9 +341,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getSecondHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          /// <summary>
@@ -356,9 +356,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getThirdHolderFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable ISICLocalDetails()
@@ -366,9 +366,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getLocalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable ISICGlobalDetails()
@@ -376,9 +376,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getGlobalISICLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable NonIndFatcaDetails(string ccliencode, string cbranchcode)
@@ -387,9 +387,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getNonIndFatcadetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable HolderTypeLooupDetail()
@@ -397,9 +397,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getHolderTypeLookup(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          public DataTable CentralKycDetail(string ccliencode, string cbranchcode)
@@ -408,9 +408,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.getCentralKycDetails(ccliencode, cbranchcode, cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          /// <summary>
@@ -422,9 +422,9 @@ namespace DAL
              DataTable dt = new DataTable();
              clsClientInformation objClientInfo = new clsClientInformation();
              dt = objClientInfo.GetUserDefaultDP(cb4c2e49d99991bd941af79c0ce3d649d);
-             c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-             if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                 throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+             lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                 throw new Exception(lcErrorMsg);
              return dt;
          }
          /// <summary>
@@ -439,9 +439,9 @@ namespace DAL
                  dt = new DataTable();
                  clsClientInformation objClientInfo = new clsClientInformation();
                  dt = objClientInfo.CheckSubScriptionCode(SubScriptionCode, cb4c2e49d99991bd941af79c0ce3d649d);
-                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                 lcErrorMsg = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                 if (ErrorHelper.HasError(lcErrorMsg))
+                     throw new Exception(lcErrorMsg);
                  return dt;
              }
              finally

@@ -21,12 +21,12 @@ namespace DAL
                 dtResult = new DataTable();
                 clsClientInformation objClientInformation = new clsClientInformation();
                 dtResult = objClientInformation.CheckVolBrokCode(mValue, vCheckFor, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
+                lcErrorMsg = _oLD.gcErrormessage;
                 // This method checks with HasError, while the other lookups in this class use
                 // HasErrorNoDet.
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(lcErrorMsg))
                 {
-                    throw new System.Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new System.Exception(lcErrorMsg);
                 }
                 return dtResult;
             }
@@ -48,9 +48,9 @@ namespace DAL
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
                 dtResult = objClientInformation.getNomineeProofID(_oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtResult;
             }
             finally
@@ -65,9 +65,9 @@ namespace DAL
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
                 dtResult = objClientInformation.getKRAStatus(_oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtResult;
             }
             finally
@@ -107,10 +107,10 @@ namespace DAL
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
                 dtResult = objClientInformation.getSecondminornomineedetail(ccliencode, cbranchcode, cInternalCode, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrorMsg);
                 }
 
                 return dtResult;
@@ -130,10 +130,10 @@ namespace DAL
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
                 dtResult = objClientInformation.getThirdminornomineedetail(ccliencode, cbranchcode, cInternalCode, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrorMsg);
                 }
 
                 return dtResult;
@@ -154,9 +154,9 @@ namespace DAL
             {
                 clsClientInformation objClientInformation = new clsClientInformation();
                 dtGuardian = objClientInformation.GetClientGuardianDetails(ccliencode, cbranchcode, cInternalCode, _oLD);
-                c4c6654ee609396e2b18ba649fc1f5a48 = _oLD.gcErrormessage;
-                if (ErrorHelper.HasErrorNoDet(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrorMsg = _oLD.gcErrormessage;
+                if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+                    throw new Exception(lcErrorMsg);
                 return dtGuardian;
             }
             finally

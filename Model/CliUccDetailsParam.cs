@@ -14,53 +14,53 @@ namespace Model
         public string icucccategory { get; set; }
         public string icpassportno { get; set; }
         public string icpassportplace { get; set; }
-        public string icpassportdt { get; set; }
-        public string icpassportexpdt { get; set; }
+        public DateTime icpassportdt { get; set; }
+        public DateTime icpassportexpdt { get; set; }
         public string icvoterid { get; set; }
         public string icvoterplace { get; set; }
-        public string icvoterdt { get; set; }
+        public DateTime icvoterdt { get; set; }
         public string icregno { get; set; }
         public string icregplace { get; set; }
-        public string icregdt { get; set; }
+        public DateTime icregdt { get; set; }
         public string icregauth { get; set; }
         public string iclicenseno { get; set; }
         public string iclicenseplace { get; set; }
-        public string iclicensedt { get; set; }
-        public string iclicenseexpdt { get; set; }
+        public DateTime iclicensedt { get; set; }
+        public DateTime iclicenseexpdt { get; set; }
         public string icrationcardno { get; set; }
         public string icrationplace { get; set; }
-        public string icrationdt { get; set; }
+        public DateTime icrationdt { get; set; }
         public string icfname { get; set; }
         public string icmname { get; set; }
         public string iclname { get; set; }
         public string icuccclientname { get; set; }
         public string icucccontactperson { get; set; }
-        public string icuccdtdob { get; set; }
+        public DateTime icuccdtdob { get; set; }
         public string icleaseno { get; set; }
         public string icleaseplace { get; set; }
-        public string icleasedate { get; set; }
+        public DateTime icleasedate { get; set; }
         public string icresiagreement { get; set; }
         public string icresiagplace { get; set; }
-        public string icresiagdt { get; set; }
+        public DateTime icresiagdt { get; set; }
         public string icgasprovider { get; set; }
         public string icgasbill { get; set; }
-        public string icgasbilldt { get; set; }
+        public DateTime icgasbilldt { get; set; }
         public string icinscname { get; set; }
         public string icinspolicy { get; set; }
-        public string icinspolicydt { get; set; }
+        public DateTime icinspolicydt { get; set; }
         public string ictelprovider { get; set; }
         public string ictelbill { get; set; }
-        public string ictelbilldt { get; set; }
+        public DateTime ictelbilldt { get; set; }
         public string icelecprovider { get; set; }
         public string icelecbill { get; set; }
-        public string icelecbilldt { get; set; }
+        public DateTime icelecbilldt { get; set; }
         public string icsocbillmaint { get; set; }
         public string icsocname { get; set; }
-        public string icsocbilldt { get; set; }
+        public DateTime icsocbilldt { get; set; }
         public string icEntitycode { get; set; }
         public string icApplicationnumber { get; set; }
-        public string icBusinessdate { get; set; }
-        public string icApplicationdate { get; set; }
+        public DateTime icBusinessdate { get; set; }
+        public DateTime icApplicationdate { get; set; }
         public string icPancopyenclosed { get; set; }
         public string icPanExemptidProof { get; set; }
         public string icPanexempted { get; set; }
@@ -72,13 +72,13 @@ namespace Model
         public string icResidentstatuscode { get; set; }
         public string icNRIproofcode { get; set; }
         public string icAddressproof { get; set; }
-        public string icAddressproofdate { get; set; }
+        public DateTime icAddressproofdate { get; set; }
         public string icAddressproofrefcode { get; set; }
         public string icCorrAddressproof { get; set; }
-        public string icCorrAddressproofdate { get; set; }
+        public DateTime icCorrAddressproofdate { get; set; }
         public string icCorrAddressproofrefcode { get; set; }
         public string icFatherhusbandname { get; set; }
-        public string icBankstatementdate { get; set; }
+        public DateTime icBankstatementdate { get; set; }
         public string icDocsubmissioncode { get; set; }
         public string icOccupationcode { get; set; }
         public string icOtheroccupation { get; set; }
@@ -93,7 +93,7 @@ namespace Model
         public string icMasterPancode { get; set; }
         public string icMasterpanrelationship { get; set; }
         public string icdocipvcode { get; set; }
-        public string icdocipvdate { get; set; }
+        public DateTime icdocipvdate { get; set; }
         public string icMaritalstatus { get; set; }
         public string icDataSource { get; set; }
         public string icAddressTypeCode { get; set; }
@@ -154,7 +154,7 @@ namespace Model
         public string TaxPayReason2Desc { get; set; }
         public string TaxPayReason3Desc { get; set; }
         public string TaxPayReason4Desc { get; set; }
-        public string dtcrsdeclaration { get; set; }
+        public DateTime dtcrsdeclaration { get; set; }
         public string icSHDataSource { get; set; }
         public string icSHAddressTypeCode { get; set; }
         public string icSHTaxResi1 { get; set; }
@@ -212,7 +212,7 @@ namespace Model
         public string TaxPayReason2SHDesc { get; set; }
         public string TaxPayReason3SHDesc { get; set; }
         public string TaxPayReason4SHDesc { get; set; }
-        public string dtSHcrsdeclaration { get; set; }
+        public DateTime dtSHcrsdeclaration { get; set; }
         public string InTHUSResident { get; set; }
         public string InTHPerResident { get; set; }
         public string InTHUSCitizen { get; set; }
@@ -224,7 +224,7 @@ namespace Model
         public string TaxPayReason2THDesc { get; set; }
         public string TaxPayReason3THDesc { get; set; }
         public string TaxPayReason4THDesc { get; set; }
-        public string dtTHcrsdeclaration { get; set; }
+        public DateTime dtTHcrsdeclaration { get; set; }
         public string cCoutryofRegistration { get; set; }
         public string cNonIndFFIflag { get; set; }
         public string cNonIndFIICategory { get; set; }
@@ -251,7 +251,7 @@ namespace Model
         public string cRiskCategoryCode { get; set; }
         public string cKycVerificationBranch { get; set; }
         public string cKycVerificationEmpCode { get; set; }
-        public string dtdeclaration { get; set; }
+        public DateTime dtdeclaration { get; set; }
         public string cDeclarationPlace { get; set; }
         public string cMothersMaidenName { get; set; }
         public string CresdstatuscodeFH { get; set; }

@@ -7,7 +7,7 @@ namespace Model
     {
         public string CombineDP { get; set; }
         public int TokenNo { get; set; }
-        public string TransactionDate { get; set; }
+        public DateTime TransactionDate { get; set; }
         public string ClientCode { get; set; }
         public string ScripCode { get; set; }
         public int AvailableQty { get; set; }

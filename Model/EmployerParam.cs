@@ -17,8 +17,8 @@ namespace Model
         public string icemailaddcc { get; set; }
         public string icemailaddbcc { get; set; }
         public string instatus { get; set; }
-        public string icdateofjoining { get; set; }
-        public string icdateofresignation { get; set; }
+        public DateTime icdateofjoining { get; set; }
+        public DateTime icdateofresignation { get; set; }
         public string CREMARK { get; set; }
         public string icfirmnumber { get; set; }
         public string icfinancialyear { get; set; }

@@ -22,7 +22,7 @@ namespace Model
         public int NPRODUCTCODE { get; set; }
         public int inignoreinactiveclient { get; set; }
         public string ClientCode { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
+        public DateTime DTRANSACTIONDATE { get; set; }
         public double NBLOCKAMOUNT { get; set; }
     }
 }

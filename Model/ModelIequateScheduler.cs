@@ -22,7 +22,7 @@ namespace Model
         public string JobName { get; set; }
         public string url { get; set; }
         public string jobtype { get; set; }
-        public string JobStartTime { get; set; }
+        public DateTime JobStartTime { get; set; }
         public string JobInterval { get; set; }
         public DateTime JobStartDate { get; set; }
         public DateTime mcJobEndDateTime { get; set; }
@@ -39,7 +39,7 @@ namespace Model
         public string cmobileno { get; set; }
         public string cemailsmssendon { get; set; }
         public DateTime JobEndDate { get; set; }
-        public string JobEndTime { get; set; }
+        public DateTime JobEndTime { get; set; }
         public string jobFor { get; set; }
     }
 }

@@ -46,7 +46,7 @@ namespace DAL
            // The read reports failure through gcErrormessage rather than by throwing, so it is
            // checked here.
            _err = _ld.gcErrormessage;
-           if (Ldcommon.ErrorHelper.HasError(_err))
+           if (ErrorHelper.HasError(_err))
                throw new Exception(_err);
            return dtdefaulter;          
        }

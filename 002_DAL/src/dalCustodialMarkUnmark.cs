@@ -28,11 +28,11 @@ namespace DAL
         public dalCustodialMarkUnmark(modUser vCurrUserObj)
         {
             CurrUserObj = vCurrUserObj;
-            db = LDCommon.DBHelper.GetDatabase(CurrUserObj);
+            db = DBHelper.GetDatabase(CurrUserObj);
             ld = new Ldcommon.ldclasslibrary();
             // The connection is initialised on ld, which both methods pass to the contract calls
             // and then read gcErrormessage from.
-            string msg = LDCommon.DBConnection.Initconnection(CurrUserObj, ld, "");
+            string msg = DBConnection.Initconnection(CurrUserObj, ld, "");
         }
         #endregion
                

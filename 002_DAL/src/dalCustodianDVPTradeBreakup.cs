@@ -25,8 +25,8 @@ namespace DAL
         {
             CurrUserObj = vCurrUserObj;
             ld = new Ldcommon.ldclasslibrary();
-            db = LDCommon.DBHelper.GetDatabase(CurrUserObj);
-            string msg = LDCommon.DBConnection.Initconnection(CurrUserObj, ld, "");
+            db = DBHelper.GetDatabase(CurrUserObj);
+            string msg = DBConnection.Initconnection(CurrUserObj, ld, "");
         }
         #endregion
 

@@ -48,9 +48,10 @@ namespace DAL
         /// <summary>
         /// Writes one entry of the user's activity to OPTIONHISTORY, as the three-argument
         /// overload does: the firm and user, the main menu, the option and its number, the login
-        /// address and the operation. With KillSession the session is closed afterwards.
+        /// address and the operation; returns the rows written. With blnEntireoption (the caller's
+        /// KillSession) the session is closed afterwards.
         /// </summary>
-        public void OptionHistory(string MainMenu, string MenuName, int nAspUniqueid, string OperationType = "V", string Exchange = "", string Booktypecode = "", int Settlement = 0, bool KillSession = true, int nAccessFrom = 1)
+        public int OptionHistory(string MainMenu, string MenuName, int nAspUniqueid, string OperationType = "V", string Exchange = "", string Booktypecode = "", double Settlement = 0, bool blnEntireoption = true, int OptionCalled = 1)
         {
             try
             {
@@ -65,12 +66,12 @@ namespace DAL
                     loCmd.Parameters.Add("aspid", nAspUniqueid);
                     loCmd.Parameters.Add("ip", cb4c2e49d99991bd941af79c0ce3d649d.gcLoginipaddress ?? "");
                     loCmd.Parameters.Add("operation", OperationType ?? "");
-                    loCmd.ExecuteNonQuery();
+                    return loCmd.ExecuteNonQuery();
                 }
             }
             finally
             {
-                if (KillSession)
+                if (blnEntireoption)
                     DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
         }

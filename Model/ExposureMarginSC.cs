@@ -1,0 +1,20 @@
+namespace Model
+{
+    /// <summary>ExposureMarginSC: the values the BLL sets and reads on it.</summary>
+    public class ExposureMarginSC
+    {
+        public string SettCat { get; set; }
+        public string Title { get; set; }
+        public string ISIN { get; set; }
+        public string Unique_Scrip_Name { get; set; }
+        public string Exposure_Margin { get; set; }
+        public string NSRNO { get; set; }
+        public string CSYMBOL { get; set; }
+        public string NMARKPOSITION { get; set; }
+        public string NCLIPOSITION { get; set; }
+        public string NFIIPOSITION { get; set; }
+        public string CRECORDFOUND { get; set; }
+        public string Exchange { get; set; }
+        public string NMVMMARGIN { get; set; }
+    }
+}

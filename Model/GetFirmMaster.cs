@@ -1,0 +1,19 @@
+using System;
+
+namespace Model
+{
+    /// <summary>GetFirmMaster: the values the BLL sets and reads on it.</summary>
+    public class GetFirmMaster
+    {
+        public string CUSERFIRMCODE { get; set; }
+        public string CFIRMNAME { get; set; }
+        public int NCOMMODITY { get; set; }
+        public string CSHORTNAME { get; set; }
+        public string NNBFCFIRM { get; set; }
+        public string cFirmnumber { get; set; }
+        public string FirmName { get; set; }
+        public string FirmId { get; set; }
+        public string Sebino { get; set; }
+        public DateTime NSEFOLastOrderTime { get; set; }
+    }
+}

@@ -1,0 +1,105 @@
+using System;
+
+namespace Model
+{
+    /// <summary>GetSoftwareBehaviour: the values the BLL sets and reads on it.</summary>
+    public class GetSoftwareBehaviour
+    {
+        public string PanCompulsory { get; set; }
+        public string ThirdPartyCheque { get; set; }
+        public string CheckDuplicateReceiptCheque { get; set; }
+        public string CurrencyMinimum { get; set; }
+        public string DerivativesMinimum { get; set; }
+        public string IncDecMarketRate { get; set; }
+        public string IncDecBrokerage { get; set; }
+        public string IncDecNetrate { get; set; }
+        public string HtmlPassword { get; set; }
+        public string TurnBrokMinimum { get; set; }
+        public string UsePanAsPassword { get; set; }
+        public string InstitutionRateUpdate { get; set; }
+        public string DisAllowCashInstrate { get; set; }
+        public string DisAllowFoInstrate { get; set; }
+        public string FlashZeroBrokerage { get; set; }
+        public string BseAutoCustodian { get; set; }
+        public string RunTurnForInstitution { get; set; }
+        public string ClientExternalInterface { get; set; }
+        public string RestrictAcctAccess { get; set; }
+        public string ChkMakerReceiptAtho { get; set; }
+        public string ChkMakerPaymentAtho { get; set; }
+        public string StateStampCharges { get; set; }
+        public string GraceOnRunning { get; set; }
+        public string MaxBrokAllowed { get; set; }
+        public string CheckerAllowDelete { get; set; }
+        public string DratLeastAvg { get; set; }
+        public string ProMarkUp { get; set; }
+        public string IncludeBF { get; set; }
+        public string PanConfirmation { get; set; }
+        public string InclGlobBrok { get; set; }
+        public string FoAllowNegative { get; set; }
+        public string GenerateClientCode { get; set; }
+        public string FinanceDrColorIndicator { get; set; }
+        public string FinanceCrColorIndicator { get; set; }
+        public string PanCategoryWise { get; set; }
+        public string PrintReceiptVoucher { get; set; }
+        public string PrintPaymentVoucher { get; set; }
+        public string PrintJournalVoucher { get; set; }
+        public string ChkMakerJournalAtho { get; set; }
+        public string ExchangeLogoOptional { get; set; }
+        public string GenerateFamilyCode { get; set; }
+        public string HostName { get; set; }
+        public string LoginUser { get; set; }
+        public string LoginPassword { get; set; }
+        public string PortNumber { get; set; }
+        public string SplitSpanMVM { get; set; }
+        public string IgnorePostingOfCharges { get; set; }
+        public string IgnoreFirmName { get; set; }
+        public string KycNumberOfDays { get; set; }
+        public string CCMCheckerMaker { get; set; }
+        public string DaysBeforeValidity { get; set; }
+        public string RunSepForMut { get; set; }
+        public string SMTPServer { get; set; }
+        public string SMTPLoginName { get; set; }
+        public string SMTPLoginPassword { get; set; }
+        public string SMTPPortNumber { get; set; }
+        public string UnrealizedCredit { get; set; }
+        public string ContractAutoSequenceNumber { get; set; }
+        public string UseInLDFTPTransfer { get; set; }
+        public string GlobalBenToPoolChg { get; set; }
+        public string OFFMarketChg { get; set; }
+        public string IntSettleChg { get; set; }
+        public string PANVerifAddr { get; set; }
+        public string GlobalProductCharge { get; set; }
+        public string nJvsegment { get; set; }
+        public string nAllowOtherIncomeinmis { get; set; }
+        public string HostName1 { get; set; }
+        public string LoginUser1 { get; set; }
+        public string LoginPassword1 { get; set; }
+        public string PortNumber1 { get; set; }
+        public string nTplus2ageing { get; set; }
+        public string nTdspercentage { get; set; }
+        public DateTime dClientValidCutoffdate { get; set; }
+        public string nCclposting { get; set; }
+        public string nSPLCLICustodian { get; set; }
+        public string Cqrcodeprovider { get; set; }
+        public string nMultiDPOTP { get; set; }
+        public string NMFSTTDISPLAY { get; set; }
+        public string NGLOBALSUBPOSTING { get; set; }
+        public string NRUNLOTFORINSTITUTION { get; set; }
+        public string NCOOMCLRCCCASHFO { get; set; }
+        public string NSAMEONLINEINTRABROK { get; set; }
+        public string NPROFEEONSUBBROK { get; set; }
+        public string NPRODUCTMTFPLEDGE { get; set; }
+        public string NDAYDUPLICATEUTRNO { get; set; }
+        public string NINTERESTSUBBROK { get; set; }
+        public string NONETOONEJV { get; set; }
+        public string NINSTSHORTCODEFIELD { get; set; }
+        public string NFASTPAYMENTIMPORT { get; set; }
+        public string NIGNOREBROKONZERORATE { get; set; }
+        public string NBILLTRIGGERDISABLE { get; set; }
+        public string NPROCFEEACROSS { get; set; }
+        public string NIGNOREZEROFINPOSTING { get; set; }
+        public string NORDERBROKACROSSTRAN { get; set; }
+        public string NDPCASPERCCVALUATION { get; set; }
+        public string NONESIDETIMEWISE { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Model
+{
+    /// <summary>GetTerminalBrokerageDetails: the values the BLL sets and reads on it.</summary>
+    public class GetTerminalBrokerageDetails
+    {
+        public string BROKCODE { get; set; }
+        public double STARTS { get; set; }
+        public double ENDRS { get; set; }
+        public double BROKRATE { get; set; }
+        public string BROKRS { get; set; }
+        public string ROWID { get; set; }
+    }
+}

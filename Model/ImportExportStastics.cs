@@ -1,0 +1,8 @@
+namespace Model
+{
+    /// <summary>ImportExportStastics: the values the BLL sets and reads on it.</summary>
+    public class ImportExportStastics
+    {
+
+    }
+}

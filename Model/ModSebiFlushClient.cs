@@ -1,0 +1,36 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ModSebiFlushClient: the values the BLL sets and reads on it.</summary>
+    public class ModSebiFlushClient
+    {
+        public DateTime dTransactiondate { get; set; }
+        public short nBatchNumber { get; set; }
+        public string cClientcode { get; set; }
+        public string cClientname { get; set; }
+        public string cBranchcode { get; set; }
+        public string cFamilycode { get; set; }
+        public string cDealercode { get; set; }
+        public string cIntroducercode { get; set; }
+        public string cTermcode { get; set; }
+        public string cSubfamily { get; set; }
+        public string cRelationshipcode { get; set; }
+        public double nFinancialbalance { get; set; }
+        public double nCollateral { get; set; }
+        public double nSecuritybalance { get; set; }
+        public double nTotalbalance { get; set; }
+        public double nDematmargin { get; set; }
+        public double nOsbalance { get; set; }
+        public double nStockpayin { get; set; }
+        public double nTurnover { get; set; }
+        public double nFundretention { get; set; }
+        public double nFundsettle { get; set; }
+        public double nSecuritiessettle { get; set; }
+        public double nInterestamount { get; set; }
+        public double nCurfinbalance { get; set; }
+        public string cbouncestatus { get; set; }
+        public string cremarks { get; set; }
+        public string cFileName { get; set; }
+    }
+}

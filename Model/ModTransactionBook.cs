@@ -1,0 +1,8 @@
+namespace Model
+{
+    /// <summary>ModTransactionBook: the values the BLL sets and reads on it.</summary>
+    public class ModTransactionBook
+    {
+
+    }
+}

@@ -1,0 +1,15 @@
+namespace Model
+{
+    /// <summary>PLPeriodicalBalanceSC: the values the BLL sets and reads on it.</summary>
+    public class PLPeriodicalBalanceSC
+    {
+        public string CACCOUNTCODE { get; set; }
+        public string CACCOUNTNAME { get; set; }
+        public double NNETFIGURE { get; set; }
+        public double NFINALFIGURE { get; set; }
+        public double NPREVNETFIGURE { get; set; }
+        public double NPREVFINALFIGURE { get; set; }
+        public double NVARIANCE { get; set; }
+        public double NROWINDICATOR { get; set; }
+    }
+}

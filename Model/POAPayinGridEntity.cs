@@ -1,0 +1,85 @@
+namespace Model
+{
+    /// <summary>POAPayinGridEntity: the values the BLL sets and reads on it.</summary>
+    public class POAPayinGridEntity
+    {
+        public string CCLIENTCODE { get; set; }
+        public string CSCRIPCODE { get; set; }
+        public string CEXCHCODE { get; set; }
+        public string CEXCHANGEID { get; set; }
+        public string CBOOKTYPECODE { get; set; }
+        public string CBOOKTYPE { get; set; }
+        public double NVALLAN { get; set; }
+        public string CCLEARINGCODE { get; set; }
+        public string cCdslbookoperation { get; set; }
+        public string cCdslExchoperation { get; set; }
+        public string cDdpiflag { get; set; }
+        public string CCDSLBOOKTYPECODE { get; set; }
+        public string CNSDLBOOKTYPECODE { get; set; }
+        public string cNsdldpcode { get; set; }
+        public string CNSDLCLEARINGID { get; set; }
+        public string COPERATION { get; set; }
+        public string CDPCODE { get; set; }
+        public string CDPID { get; set; }
+        public string CISINCODE { get; set; }
+        public string CDPMARKETTYPE { get; set; }
+        public double NBENTOTALHOLDING { get; set; }
+        public double NBENALLOCATEQTY { get; set; }
+        public int NCDSLUSN1 { get; set; }
+        public double NCDSLUSN { get; set; }
+        public string CSCRIPNAME { get; set; }
+        public double NMARKETRATE { get; set; }
+        public double NBASEUNIT { get; set; }
+        public string CTERMCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CNSDLCMBPID { get; set; }
+        public string CCDSLDPID { get; set; }
+        public string CMEMBERCODE { get; set; }
+        public string CEARLYPAYINNO { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public double NDELQTY { get; set; }
+        public double NMISMATCHQTY { get; set; }
+        public double NTOTALSHORTAGE { get; set; }
+        public double NSTKAVAILABLE { get; set; }
+        public double NSTKPICKUP { get; set; }
+        public string CSENDSMS { get; set; }
+        public string CUEXCHANGEID { get; set; }
+        public string CINDICATOR { get; set; }
+        public double NVALUE { get; set; }
+        public string CMOBILE { get; set; }
+        public string CSMSMESSAGE { get; set; }
+        public string CCDSLPRINCIPAL { get; set; }
+        public string CPOADPCODE { get; set; }
+        public string CPOADPID { get; set; }
+        public string NSERIALNO { get; set; }
+        public long INSERIALNO { get; set; }
+        public string CCDSLCLEARINGMEMBERID { get; set; }
+        public string CNSDLCLIENTID { get; set; }
+        public string CSLBMEARLYPAYINACCNUMBER { get; set; }
+        public string CCDSLDPCODE { get; set; }
+        public double NFINBALANCE { get; set; }
+        public double NOFFERFORBUY { get; set; }
+        public double NSTOCKVALUE { get; set; }
+        public double NSTOCKRUNNINGVALUE { get; set; }
+        public double NBLOCKPERCENTAGE { get; set; }
+        public string cPannumber { get; set; }
+        public double NBUYBACKRATE { get; set; }
+        public double NEARLYPAYINQTY { get; set; }
+        public string CSYMBOL { get; set; }
+        public string CSERIES { get; set; }
+        public string COTHERCMBPID { get; set; }
+        public string CBROKEREASIDPID { get; set; }
+        public string CSLBMCMBPID { get; set; }
+        public string Status { get; set; }
+        public double nTotalstkpickup { get; set; }
+        public string cUdfExchangeid { get; set; }
+        public string cUdfClearingcode { get; set; }
+        public string cUdfMarkettype { get; set; }
+        public string cNsdlbookoperation { get; set; }
+        public double nSpicepoa { get; set; }
+        public double nSpicenonpoa { get; set; }
+        public double nRank { get; set; }
+        public string cstkcode { get; set; }
+        public string CMARKETTYPE { get; set; }
+    }
+}

@@ -1,0 +1,13 @@
+namespace Model
+{
+    /// <summary>RegdofficeDetails: the values the BLL sets and reads on it.</summary>
+    public class RegdofficeDetails
+    {
+        public string CADDRESS { get; set; }
+        public string CAUTHORIZEDPERSON { get; set; }
+        public string CDESIGNATION { get; set; }
+        public string CLEASEDRENTEDOROWNED { get; set; }
+        public double NNOOFTERMINALS { get; set; }
+        public double NBRTURNOVER { get; set; }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Model
+{
+    /// <summary>UnMarkBankReconData: the values the BLL sets and reads on it.</summary>
+    public class UnMarkBankReconData
+    {
+        public string ErrorFlag { get; set; }
+        public string ExchangeCode { get; set; }
+        public string OPERATION { get; set; }
+        public string FileImport { get; set; }
+        public string Reason { get; set; }
+    }
+}

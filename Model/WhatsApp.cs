@@ -1,0 +1,10 @@
+namespace Model
+{
+    /// <summary>WhatsApp: the values the BLL sets and reads on it.</summary>
+    public class WhatsApp
+    {
+        public string SNO { get; set; }
+        public string ProviderNo { get; set; }
+        public string Contact { get; set; }
+    }
+}

@@ -1,0 +1,11 @@
+namespace Model
+{
+    /// <summary>modIntialMargStatPosition: the values the BLL sets and reads on it.</summary>
+    public class modIntialMargStatPosition
+    {
+        public string cClientcode { get; set; }
+        public string cDescription { get; set; }
+        public string cExchange { get; set; }
+        public string nAmount { get; set; }
+    }
+}

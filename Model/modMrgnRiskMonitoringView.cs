@@ -1,0 +1,86 @@
+namespace Model
+{
+    /// <summary>modMrgnRiskMonitoringView: the values the BLL sets and reads on it.</summary>
+    public class modMrgnRiskMonitoringView
+    {
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string BRCODE { get; set; }
+        public string CTERMCODE { get; set; }
+        public string CSTATUS { get; set; }
+        public short NINTERNETSOFTWARE { get; set; }
+        public double NLEDBAL { get; set; }
+        public double NUNREALIZEDBAL { get; set; }
+        public double NBENSTOCKS { get; set; }
+        public double NBENBSTOCKS { get; set; }
+        public double NPOASTOCKS { get; set; }
+        public double NFREEPOASTOCKS { get; set; }
+        public double NPOABSTOCKS { get; set; }
+        public double NFREEPOABSTOCKS { get; set; }
+        public double NMFBSTOCKS { get; set; }
+        public double NMFPOASTOCKS { get; set; }
+        public double NMFPOABSTOCKS { get; set; }
+        public double NFDEXPOSURE { get; set; }
+        public double NCASHMARGIN { get; set; }
+        public double NBILLMARGIN { get; set; }
+        public double NFONOTIONAL { get; set; }
+        public double NFOEXPOSURE { get; set; }
+        public double NOSSALES { get; set; }
+        public double NTILLDATEBAL { get; set; }
+        public double NOPTPROLOSS { get; set; }
+        public double NADHOCCHARGES { get; set; }
+        public double NINTEREST { get; set; }
+        public string CSEBIMTFCLIENT { get; set; }
+        public double NCUSASTOCKS { get; set; }
+        public double NCUSABSTOCKS { get; set; }
+        public double NEARLYCREDIT { get; set; }
+        public double NTODAYDRCR { get; set; }
+        public double NOPTEXPOSURE { get; set; }
+        public double NSEBIMTFFUNDEDSTOCK { get; set; }
+        public double NFUTBILLDRCR { get; set; }
+        public double NSIMPLEFINBALANCE { get; set; }
+        public double NFUNDEDMARKETVALUE { get; set; }
+        public double NNONMFPOASTOCKS { get; set; }
+        public double NNONMFPOABSTOCKS { get; set; }
+        public double NPOASCRIPVALVALUE { get; set; }
+        public double NMAXPOSSTOCKVALLIMIT { get; set; }
+        public double NMTFVARMARGIN { get; set; }
+        public double NMTFSCRIPVARMARGIN { get; set; }
+        public double NMTFPOAVALVALUE { get; set; }
+        public double NMAXMTFPOAVALVALUE { get; set; }
+        public double NMAXNONMTFPOAVALVALUE { get; set; }
+        public double NNONMTFPOAVALVALUE { get; set; }
+        public double NNONMFPOASCRIPSTOCKS { get; set; }
+        public double NMTFLEDGERBALANCE { get; set; }
+        public double NNORMALLEDGERBALANCE { get; set; }
+        public double NNONMTFPOASCRIPVALVALUE { get; set; }
+        public double NLEDBALNONMTF { get; set; }
+        public double NKSNETMARBPAYOUT { get; set; }
+        public double NKSNETMARAPAYOUT { get; set; }
+        public double NFINALKSNETMAR { get; set; }
+        public double NCASH2EXTRA { get; set; }
+        public double NMTFLOSSFIGURE { get; set; }
+        public string CLOCATIONCODE { get; set; }
+        public double NEXCHKSNETMAR { get; set; }
+        public double NMAXPOSSTOCKLIMIT { get; set; }
+        public double NMAXPOSBHCUTLIMIT { get; set; }
+        public double NMFNOTIONAL { get; set; }
+        public string CCTCLBRANCHCODE { get; set; }
+        public short NNRICLIENT { get; set; }
+        public double NPROFITLOSSFIGURE { get; set; }
+        public double NODINMTF { get; set; }
+        public double NODINMTM { get; set; }
+        public double NSEBIMTFNETLEDGER { get; set; }
+        public double NNEOLIMIT { get; set; }
+        public double NNEOOTHERS { get; set; }
+        public double NGREEKMTM { get; set; }
+        public double NNEONROLIMIT { get; set; }
+        public double NNEONRILIMIT { get; set; }
+        public double NODINNRILIMIT { get; set; }
+        public double NFULLVALUEPER { get; set; }
+        public double NKSMARGINPER { get; set; }
+        public double NKSEXMARGINPER { get; set; }
+        public double NTOTALASSET { get; set; }
+        public string cReferredby { get; set; }
+    }
+}

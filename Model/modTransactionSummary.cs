@@ -1,0 +1,104 @@
+using System;
+
+namespace Model
+{
+    /// <summary>modTransactionSummary: the values the BLL sets and reads on it.</summary>
+    public class modTransactionSummary
+    {
+        public string CEXCHCODE { get; set; }
+        public string CBOOKTYPECODE { get; set; }
+        public string CBOOKTYPE { get; set; }
+        public double NSETTLEMENT { get; set; }
+        public DateTime DTRANSACTIONDATE { get; set; }
+        public double NPRODUCTCODE { get; set; }
+        public double NINSTITUTIONALMARKER { get; set; }
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CFAMILYCODE { get; set; }
+        public string CBRANCHCODE { get; set; }
+        public string CTERMCODE { get; set; }
+        public string CDEALERCODE { get; set; }
+        public string CTEAMLEADER { get; set; }
+        public string CINTRODUCERCODE { get; set; }
+        public string CRELATIONSHIPCODE { get; set; }
+        public string CSUBFAMILY { get; set; }
+        public string CCONTRACT { get; set; }
+        public string CSTATE { get; set; }
+        public string CCONTRACTNUMBER { get; set; }
+        public double NPURCHQTY { get; set; }
+        public double NPURCHVALUE { get; set; }
+        public double NSALESQTY { get; set; }
+        public double NSALESVALUE { get; set; }
+        public double NBROKERAGE { get; set; }
+        public double NSTAMPCHARGES { get; set; }
+        public double NTURNOVERTAX { get; set; }
+        public double NSERVICETAX { get; set; }
+        public double NOTHERTAX { get; set; }
+        public double NOTHERCHARGES { get; set; }
+        public double NTOTALRECORDS { get; set; }
+        public double NNETVALUE { get; set; }
+        public double NCESS { get; set; }
+        public double NINCLSTAMPTAX { get; set; }
+        public double NINCLTURNTAX { get; set; }
+        public double NINCLUDESTT { get; set; }
+        public double NINCLCESS { get; set; }
+        public double NINCLUDESERVICETAX { get; set; }
+        public double NKKCESS { get; set; }
+        public double NEXBROKTAX { get; set; }
+        public string Cfamilyname { get; set; }
+        public string Csubfamilyname { get; set; }
+        public string Cdealername { get; set; }
+        public string Cteamleadername { get; set; }
+        public string Cintroducername { get; set; }
+        public string Crelationshipname { get; set; }
+        public string Cnationalheadcode { get; set; }
+        public string Cnationalheadname { get; set; }
+        public string Cregionalheadcode { get; set; }
+        public string Cregionalheadname { get; set; }
+        public string Cregionalmanagercode { get; set; }
+        public string Cregionalmanagername { get; set; }
+        public string Careamanagercode { get; set; }
+        public string Careamanagername { get; set; }
+        public string Cbranchmanagercode { get; set; }
+        public string Cbranchmanagername { get; set; }
+        public string Cclusterheadcode { get; set; }
+        public string Cclusterheadname { get; set; }
+        public string Cteammanagercode { get; set; }
+        public string Cteammanagername { get; set; }
+        public string CScripCode { get; set; }
+        public string CScripName { get; set; }
+        public string InstType { get; set; }
+        public DateTime DExpiryDate { get; set; }
+        public double NCGST { get; set; }
+        public double NSGST { get; set; }
+        public double NIGST { get; set; }
+        public double NUGST { get; set; }
+        public double NINCLCGST { get; set; }
+        public double NINCLSGST { get; set; }
+        public double NINCLIGST { get; set; }
+        public double NINCLUGST { get; set; }
+        public double NCGSTPERCENT { get; set; }
+        public double NSGSTPERCENT { get; set; }
+        public double NIGSTPERCENT { get; set; }
+        public double NUGSTPERCENT { get; set; }
+        public double NINCLUDEOTHERS { get; set; }
+        public string CINVOICENUMBER { get; set; }
+        public string cisincode { get; set; }
+        public string CfHCKYCRESPONSEREFNO { get; set; }
+        public string COPTIONTYPE { get; set; }
+        public double NSTRIKEPRICE { get; set; }
+        public double NINCLOTHER { get; set; }
+        public double NINCLKKCESS { get; set; }
+        public double NCGSTTAX { get; set; }
+        public double NSGSTTAX { get; set; }
+        public double NIGSTTAX { get; set; }
+        public double NUGSTTAX { get; set; }
+        public double NINCLCGSTTAX { get; set; }
+        public double NINCLSGSTTAX { get; set; }
+        public double NINCLIGSTTAX { get; set; }
+        public double NINCLUGSTTAX { get; set; }
+        public string cBsecode { get; set; }
+        public string cNseSymbol { get; set; }
+        public string cNseseries { get; set; }
+    }
+}

@@ -6,18 +6,10 @@ namespace DAL;
 
 public partial class DALCliNonUsingSw : DalDispose
 {
-	public Model.modUser CurrUserObj { get; set; }
 
-	private Ldcommon.ldclasslibrary objLd = null;
 
 	private string strError = string.Empty;
 
-	public DALCliNonUsingSw(Model.modUser CurrUser)
-	{
-		CurrUserObj = CurrUser;
-		objLd = new Ldcommon.ldclasslibrary();
-		string empty = DBConnection.Initconnection(CurrUserObj, objLd, "");
-	}
 
 	public DataTable getClientLevelnonusage(int lnEntireBranch, string lcBranchFilter, int lnEntireZone, string lcZoneFilter, int lnEntireRegion, string lcRegionFilter, int lnEntireDate, DateTime tdStartDate, DateTime tdEndDate, string tcOptionType)
 	{
@@ -38,10 +30,10 @@ public partial class DALCliNonUsingSw : DalDispose
 		try
 		{
 			using genfunction genfunction = new genfunction();
-			dataTable = ((!(tcOptionType == "O")) ? genfunction.getClientLevelnonusage(1, objLd, lnEntireBranch, lcBranchFilter, lnEntireRegion, lcRegionFilter, lnEntireZone, lcZoneFilter) : genfunction.getPaymentstopdetails(tdStartDate, tdEndDate, 1, objLd));
+			dataTable = ((!(tcOptionType == "O")) ? genfunction.getClientLevelnonusage(1, lcLdclass, lnEntireBranch, lcBranchFilter, lnEntireRegion, lcRegionFilter, lnEntireZone, lcZoneFilter) : genfunction.getPaymentstopdetails(tdStartDate, tdEndDate, 1, lcLdclass));
 			// The library signals failure through gcErrormessage rather than by throwing, so it
 			// must be checked after every call.
-			strError = objLd.gcErrormessage;
+			strError = lcLdclass.gcErrormessage;
 			if (ErrorHelper.HasError(strError))
 			{
 				throw new Exception(strError);
@@ -52,7 +44,7 @@ public partial class DALCliNonUsingSw : DalDispose
 		{
 			// This runs on success and on throw, so every call ends by closing the connection
 			// opened in the constructor.
-			DBConnection.Kill(objLd);
+			DBConnection.Kill(lcLdclass);
 		}
 	}
 }

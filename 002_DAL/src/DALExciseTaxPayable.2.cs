@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Data;
 using System.Threading.Tasks;
-using static Ldcommon;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Diagnostics;
@@ -17,113 +16,7 @@ namespace DAL
     /// </summary>
     public partial class DALExciseTaxPayable : DalDispose
     {
-        Ldcommon.ldclasslibrary objclassLibrary = null;
-        /// <summary>
-        /// Constructor
-        /// </summary>
-        /// <param name="currUser"></param>
-        public DALExciseTaxPayable(Model.modUser currUser)
-        {
-            CurrUserObj = currUser;
-            objclassLibrary = new Ldcommon.ldclasslibrary();
-            // The connection is initialised once per instance, with the current user and the
-            // shared library object.
-            string lcErrormsg = this.DBConnection.Initconnection(CurrUserObj, objclassLibrary, "");
-        }
-        /// <summary>
-        /// Gets/Set user object structure
-        /// </summary>
-        [DebuggerBrowsable(DebuggerBrowsableState.Never)]
-        public Model.modUser CurrUserObj { get; set; }
-        public DataTable getGSTTaxExport(int tnAngleSelection, string lcXMLFileName, out string lcOutFileName, string tcJvXmlfile, string tcB2cxmlfile, out string tcB2coutputfile)
-        {
-            // Both out file names are set first, so they hold "" on every exit path, including a
-            // swallowed error.
-            tcB2coutputfile = lcOutFileName = "";
-            System.Data.DataTable lcOutTable = new DataTable();
-            try
-            {
-                GST.gstTax lobjgstTax = new GST.gstTax();
-                // Angles 15 and 16 produce the QR-code export. All other angles run the tax return
-                // export with the JV and B2C files.
-                if (tnAngleSelection == 15 || tnAngleSelection == 16)
-                {
-                    bool result = lobjgstTax.GstQrcodeexport(objclassLibrary, bllBase.getDownloadPath() + lcXMLFileName,
-                         out lcOutFileName, bllBase.getDownloadPath(), tnAngleSelection, out tcB2coutputfile);
-                }
-                else
-                {
-                    // Every input file name is prefixed with the download path. The output folder
-                    // is that same path.
-                    lobjgstTax.Gsttaxexport(objclassLibrary, bllBase.getDownloadPath() + lcXMLFileName, out lcOutFileName, bllBase.getDownloadPath(), tnAngleSelection, bllBase.getDownloadPath() + tcJvXmlfile, bllBase.getDownloadPath() + tcB2cxmlfile, out tcB2coutputfile);
-                }
-                string lcErrorMessage = objclassLibrary.gcErrormessage;
-                // The export reports failure through the library's error message rather than by
-                // throwing, so the message is turned into an exception here.
-                if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
-                // The returned table is always empty. Results are delivered only through the
-                // output file names.
-                return lcOutTable;
-            }
-            catch (Exception err)
-            {
-                string lcerrMsg = string.Empty;
-                // The error is rethrown with the text from ErrorHelper only when HasError reports
-                // one. Otherwise it is swallowed and the empty table is returned.
-                if (ErrorHelper.HasError(err.Message, out lcerrMsg))
-                {
-                    throw new Exception(lcerrMsg);
-                }
-                else return lcOutTable;
-            }
-            finally
-            {
-                // The library connection opened in the constructor is killed at the end of each
-                // public call, whether it succeeds or fails.
-                DBConnection.Kill(objclassLibrary);
-            }
-        }
 
-        public DataTable getExciseTaxPayable(int tnAngleselection, DateTime ldStartDate, DateTime ldEndDate, int lnEntireExchange, string lcExchange,
-                                            string lcMainstring, string lcSubstring, int lnEntireZone, string lcZone, int lnEntireBranch,
-                                            string lcBranch, int lnEntireRegion, string lcRegion)
-        {
-            System.Data.DataTable lcOutTable = new DataTable();
-            try
-            {
-                // Angle 2 records an option history entry before the query runs.
-                if (tnAngleselection == 2)
-                {
-                    dalLDClassLibrary dalLDCLL = new dalLDClassLibrary(CurrUserObj);
-                    dalLDCLL.OptionHistory("V",  "GST TAX PAYABLE", 2855,
-                                                                    "Client", "", "", 0,true,1);
-
-                }
-
-                GST.gstTax lobjgstTax = new GST.gstTax();
-                // An empty string is passed in the client position, so the query is not limited to
-                // one client.
-                lcOutTable = lobjgstTax.Excisetaxpayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, tnAngleselection, lcMainstring, lcSubstring,
-                                                lnEntireZone, lcZone, lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", objclassLibrary);
-                string lcErrorMessage = objclassLibrary.gcErrormessage;
-                if (ErrorHelper.HasError(lcErrorMessage))
-                throw new Exception(lcErrorMessage);
-                return lcOutTable;
-            }
-            catch (Exception err)
-            {
-                string lcerrMsg = string.Empty;
-                if (ErrorHelper.HasError(err.Message, out lcerrMsg))
-                {
-                    throw new Exception(lcerrMsg);
-                }
-                else return lcOutTable;
-            }
-            finally
-            {
-                DBConnection.Kill(objclassLibrary);
-            }
-        }
 
         private DataTable GstTaxPayable(int tnExchange, string tcSegment, DateTime tdStartDate, DateTime tdEndDate, int tnAngleSelection,
                                     string tcMainstring, string tcSubstring, int tnEntireZone, string tcZone, int tnEntireRegion,
@@ -347,7 +240,7 @@ namespace DAL
                 }
                 // After the parallel queries, the library's own error message is checked as well.
                 // A failure recorded there is raised even if no task threw.
-                lcErrorMessage = objclassLibrary.gcErrormessage;
+                lcErrorMessage = mobjldcommanclass.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMessage)) throw new Exception(lcErrorMessage);
                 // Each out table takes the result of one query angle: dtExtraGst 3, dtRevCre 4,
                 // dtClientDet 5 or 35, dtIGSTDet 6, dtJVIncome 7, dtHeaderJv 8, dtCrBreakup 9,
@@ -377,7 +270,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(objclassLibrary);
+                DBConnection.Kill(mobjldcommanclass);
             }
         }
     }

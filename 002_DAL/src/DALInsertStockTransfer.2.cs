@@ -1,6 +1,5 @@
 namespace DAL
 {
-    using BLL;
     using Microsoft.Practices.EnterpriseLibrary.Data;
     using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
     using Model;
@@ -9,7 +8,7 @@ namespace DAL
     /// <summary>
     /// Business Process Insert Stock Transfer
     /// </summary>
-    public partial class dalInsertStockTransfer : DalDispose
+    public class dalInsertStockTransfer : DalDispose
     {
         Database db;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]

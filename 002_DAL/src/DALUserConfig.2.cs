@@ -5,7 +5,6 @@ using System.Data.Common;
 using System.Data.Odbc;
 using System.Linq;
 using System.Text;
-using LD.Model;
 using Oracle.ManagedDataAccess.Client;
 
 //NameSpace
@@ -16,7 +15,7 @@ namespace DAL
     /// mappings, company details and one-time passwords. Each method resolves its database from the
     /// user given to the constructor, except single sign-on, which builds its own user.
     /// </summary>
-    public partial class dalUserConfig : DalDispose
+    public class dalUserConfig : DalDispose
     {
         //Declaring Variable
         private Database database;

@@ -8,19 +8,10 @@ namespace DAL
         #region Private Variables
 
                 string vErrorMessage;
-        Ldcommon.ldclasslibrary vDC = null;
-        Model.modUser vUser = null;
 
           
         #endregion
 
-        public dalAutoBeneficiary(Model.modUser currUser)
-        {
-            vDC = new Ldcommon.ldclasslibrary();
-            vUser = currUser;
-            string vConnectionString = DBConnection.Initconnection(currUser, vDC, "");
-
-        }
 
         public DataTable Autobentransfer(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, int tnAngleselection, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, int tnPoaAccounttransfer, out string vXmlFileName, int tnSipformula, string tcBranchxmlfile,int tnHoldLasclient,int tnTransfermodeclearance,int tnPledgetransfer,bool tlIgnoreOtpMtfstatus,int tnCuspaPledgetransfer,int tnSMSMAil, DateTime tdVardate)
         {
@@ -28,7 +19,7 @@ namespace DAL
             directpayout.directpayout _dirpayout = new directpayout.directpayout();
             try
             {
-                dalLDClassLibrary dalldclass = new dalLDClassLibrary(vUser);
+                dalLDClassLibrary dalldclass = new dalLDClassLibrary(myUser);
                 dalldclass.OptionHistory("P", "Auto Beneficiary Transfer -Formula", 854, "", "", "", 0, true, 1);
 
                 DataTable rset = new DataTable();
@@ -41,11 +32,11 @@ namespace DAL
                     int tnDisplaycm = 1;
 
                     string tcFilter = tcDematsettlementfilter;
-                    rset = _oAutobendemat.CuspaSmsemail(tnDisplaycm, tcFilter, vDC);
+                    rset = _oAutobendemat.CuspaSmsemail(tnDisplaycm, tcFilter, goLdclasslibrary);
                 }
                 else
-                    rset = _oAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, vDC, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new AldeRia.ldclasslibrary(), tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer,PlegFilter, tlIgnoreOtpMtfstatus,tnCuspaPledgetransfer,tdVardate);
-                vErrorMessage = vDC.gcErrormessage;
+                    rset = _oAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(), tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer,PlegFilter, tlIgnoreOtpMtfstatus,tnCuspaPledgetransfer,tdVardate);
+                vErrorMessage = goLdclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
 
@@ -57,7 +48,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(vDC);
+                DBConnection.Kill(goLdclasslibrary);
                 _oAutobendemat.Dispose();
                 _oAutobendemat = null;
             }
@@ -65,15 +56,15 @@ namespace DAL
 
         public DataSet Autobenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, string tcXmlFile, int tnIgnorePartialdelivery, int tnPoaEffectivedate, DateTime tdPoaEffectivedate, double tnHaircut, int tnIgnorevalfactor, int StockValue, DateTime tdPoadate, int tnAddPurchasehaircut, int tnIgnoreOspurchases, double tnOssalesper, double tnIgnorePoaamount, DateTime tdSpandate, int tnTransfermodeclearance, double tnAdditionalfinper, double tnAdditionalspanper, int tnIgnoreSebiMTF, int tnPoaaccounttransfer, int tnIncludecashmargin, int tnOnlycuspabenefit, int tnLowestvarfirst)
         {
-            AldeRia.ldclasslibrary dc = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary dc = new Ldcommon.ldclasslibrary();
             Autobeneficiary.Autobendemat _oAutobendemat = new Autobeneficiary.Autobendemat();
             try
             {
                 DataSet rset = new DataSet();
                 tcDematsettlementfilter = tcDematdetails;
-                rset = _oAutobendemat.Autobenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, vDC, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, dc, tnHaircut, tnIgnorevalfactor, tcXmlFile, tnIgnorePartialdelivery, tnPoaEffectivedate, tdPoaEffectivedate, StockValue, tdPoadate, tnAddPurchasehaircut, tnIgnoreOspurchases, tnOssalesper, tnIgnorePoaamount, tdSpandate, tnTransfermodeclearance, tnAdditionalfinper, tnAdditionalspanper, tnIgnoreSebiMTF, tnPoaaccounttransfer, tnIncludecashmargin, tnOnlycuspabenefit, tnLowestvarfirst);
+                rset = _oAutobendemat.Autobenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, dc, tnHaircut, tnIgnorevalfactor, tcXmlFile, tnIgnorePartialdelivery, tnPoaEffectivedate, tdPoaEffectivedate, StockValue, tdPoadate, tnAddPurchasehaircut, tnIgnoreOspurchases, tnOssalesper, tnIgnorePoaamount, tdSpandate, tnTransfermodeclearance, tnAdditionalfinper, tnAdditionalspanper, tnIgnoreSebiMTF, tnPoaaccounttransfer, tnIncludecashmargin, tnOnlycuspabenefit, tnLowestvarfirst);
 
-                vErrorMessage = vDC.gcErrormessage;
+                vErrorMessage = goLdclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
 
@@ -83,7 +74,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(vDC);
+                DBConnection.Kill(goLdclasslibrary);
                 _oAutobendemat.Dispose();
                 _oAutobendemat = null;
                 dc.Dispose();
@@ -96,18 +87,18 @@ namespace DAL
             Autobeneficiary.Autobendemat _oAutobendemat = new Autobeneficiary.Autobendemat();
             try
             {
-                dalLDClassLibrary dalldclass = new dalLDClassLibrary(vUser);
+                dalLDClassLibrary dalldclass = new dalLDClassLibrary(myUser);
                 dalldclass.OptionHistory("P", "Auto Beneficiary Transfer", 854, "", "", "", 0, true, 1);
                 ExchBooktypeFilter = ExchBooktypeFilter.Replace("ld.csegmentcode", "ld.segmentcode");
-                string vMessage = _oAutobendemat.SaveAutobentransfer(vDC, tcXmlFilename, tdTransactiondate, ExchBooktypeFilter, tnPledgetransfer, tcEntrydoneat, vUser.cLoginComputer, tnPoaaccounttransfer, tnCuspaPledgetransfer);
-                vErrorMessage = vDC.gcErrormessage;
+                string vMessage = _oAutobendemat.SaveAutobentransfer(goLdclasslibrary, tcXmlFilename, tdTransactiondate, ExchBooktypeFilter, tnPledgetransfer, tcEntrydoneat, myUser.cLoginComputer, tnPoaaccounttransfer, tnCuspaPledgetransfer);
+                vErrorMessage = goLdclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
                 return vMessage;
             }
             finally
             {
-                DBConnection.Kill(vDC);
+                DBConnection.Kill(goLdclasslibrary);
                 _oAutobendemat.Dispose();
                 _oAutobendemat = null;
             }

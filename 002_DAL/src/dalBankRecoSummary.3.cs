@@ -9,7 +9,7 @@ namespace DAL
     /// through that message rather than by throwing, so the check must come right after the module
     /// call.
     /// </summary>
-    public class dalBankRecoSummary : DalDispose
+    public partial class dalBankRecoSummary : DalDispose
     {
         private Model.modUser currUserObj;
 
@@ -17,7 +17,7 @@ namespace DAL
 
         private Ldcommon.ldclasslibrary ldLibrary = null;
 
-        private AldeRia.ldclasslibrary addonLibrary = new AldeRia.ldclasslibrary();
+        private Ldcommon.ldclasslibrary addonLibrary = new Ldcommon.ldclasslibrary();
 
         private int nCounter1 = 0;
 

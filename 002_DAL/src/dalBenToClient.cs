@@ -14,18 +14,8 @@ namespace DAL
 	public partial class dalBenToClient
 	{
 		private string gcErrormessage;
-		private Database goDatabase;
 		
-		Ldcommon.ldclasslibrary goLdclasslibrary = null;
-		private modUser myUser = null;
 		
-		public dalBenToClient(modUser currUser)
-		{
-			goLdclasslibrary = new Ldcommon.ldclasslibrary();
-			myUser = currUser;
-			string stringout = DBConnection.Initconnection(currUser, goLdclasslibrary, "");
-			goDatabase = DBHelper.GetDatabase(myUser);
-		}
 
 		public DataSet beneficiarytoclient(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, 
 			int tnSettlement, int tnAngleselection, DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, 
@@ -40,8 +30,8 @@ namespace DAL
 			{
 				DataSet dsds = new DataSet();
 				bentoclient voBentoclient = new bentoclient();
-				AldeRia.ldclasslibrary lodcls = new AldeRia.ldclasslibrary();
-				Ldmasters.ldclasslibrary goMasterscls = new Ldmasters.ldclasslibrary();
+				Ldcommon.ldclasslibrary lodcls = new Ldcommon.ldclasslibrary();
+				Ldcommon.ldclasslibrary goMasterscls = new Ldcommon.ldclasslibrary();
 				string lcBendetails = tcBendetails.Replace(A.S825, A.S826).Replace(A.S827, A.S828);
 				
 			    if(tnAngleselection == 50) {
@@ -52,7 +42,7 @@ namespace DAL
 					dsds = voBentoclient.Pledgetoclient(tnDatasessionid, tnAngleselection, tdEffectivedate.Date, 
 						tdFinupto.Date, tnIgnoreamount, tnHaircut, tdTransferdate.Date, tdPayoutdate.Date, tdTodaydate.Date, 
 						tdHoldingupto.Date, tdExecutiondate.Date, tcBackend, tnDisplayledgerbalances, tnClearbalance, 
-						tnIgnorefirmnumber, tnIncludefobal, tcBranchFilter, tnProcessrequest, goLdclasslibrary, tcDpid, 
+						tnIgnorefirmnumber, tnIncludefobal, tcBranchFilter, tnProcessrequest, mClassLibrary, tcDpid, 
 						tcBencolldetails, tcGrossdetails, tnIncludemargin, tcFirmfilter, tnMarformula, lodcls, goMasterscls, 
 						tdPledgedate, tnTransfermodeclearance, tcBenidxmlfile, tnDonotSquareoff, tnShortageAcoss);
 				
@@ -61,12 +51,12 @@ namespace DAL
 						tnAngleselection, tdEffectivedate.Date, tdFinupto.Date, tnIgnoreamount, tnHaircut, tdTransferdate.Date,
 						tdPayoutdate.Date, tdTodaydate.Date, tdHoldingupto.Date, tdExecutiondate.Date, tcBendetails, tcBackend, 
 						tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tnIncludefobal, tcBranchFilter, tcStatus,
-						tnProcessrequest, goLdclasslibrary, tcDematdetails, tcDpid, tcBencolldetails, tcGrossdetails, tnIncludemargin, 
+						tnProcessrequest, mClassLibrary, tcDematdetails, tcDpid, tcBencolldetails, tcGrossdetails, tnIncludemargin, 
 						tcFirmfilter, tnMarformula, lodcls, goMasterscls, tnIsincheck, tdPledgedate, tnTransfermodeclearance, tcBenidxmlfile,
 						tnDonotSquareoff, tnShortageAcoss);
 				}
 				
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -80,7 +70,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 
 		}
@@ -110,14 +100,14 @@ namespace DAL
 					tnlosspercentage, tnProfitpercentage, tnExcludevb, tnAngleselection, tdCashpayindate, tdFopayindate, 
 					tcMainstring, tcSubstring, tlCategoryclient, tnIgnorespan, tnClearbalance, tnOssalesper, tnClearStocks,
 					tcFirmFilter, tcExchangeFilter, tcDatacriteria, tcFirmnumber, tnBalancemargin, tnProductgroup, 
-					goLdclasslibrary, tnLoginfirm, tcSeries, tnClitypeusd, tnProdtypeusd, tnBdrcodeusd, tnClicatusd, tnChargeInterest,
+					mClassLibrary, tnLoginfirm, tcSeries, tnClitypeusd, tnProdtypeusd, tnBdrcodeusd, tnClicatusd, tnChargeInterest,
 					tnCreditInterest, tdIntstartdate, tdIntenddate, tnExcludefo, tnSetoff, tcExchangecode, tnChargeabove,
 					tnIncludemargin, tdCommoditydate, tcComFirmnumber, tnSchemeper, tnDelayedpaycharges, tnDpcharges, tdDpstartdate,
 					tdDpenddate, tnBentopoolcharge, tnIntercharge, tnOffmarket, tdMarketdate, tnInpercentage, tnBothside, 
 					tnPerscriponlyonce, tcDematfilter, tnIgnoremaxlogic, tnExcludepoa, tcXmlFile, tcReqXmlfile, tlRequested,
 					tnSpanchargecode, tnFuturereceipt, tnExcludeSuspendedscrip, tdSpandate, tnIgnorePoabenefitflag, tnTransfermodeclearance,
 					tnIgnorecusaaccount, tnage, tnIgnorePOAValuation, tnDeducttodayqty);
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -131,7 +121,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 		}
 
@@ -146,25 +136,25 @@ namespace DAL
 			try
 			{
 				int lnLoginfirm = 1;
-				if(myUser.FirmNumber == "000000" || tnCusaccount) {
+				if(argCurrUser.FirmNumber == "000000" || tnCusaccount) {
 					lnLoginfirm = 50;
 				}
 				DataSet dsds = new DataSet();
 				bentoclient voBentoclient = new bentoclient();
 				if (lcOptionName == A.S829)
 				{
-					dsds = voBentoclient.Pledgetoclientbreakup(goLdclasslibrary, tcXmlFile);
+					dsds = voBentoclient.Pledgetoclientbreakup(mClassLibrary, tcXmlFile);
 				}
 				else
 				{
 					dsds = voBentoclient.bentocliformula(tdFinupto, tnIncludefobal, tdEffectivedate, tnIgnorefirmnumber, tnProductselection,
-						tnProductcode, tnClearbalance, tdHoldingupto, tnHaircut, tdPoadate, tdPayoutdate, goLdclasslibrary, tcFilepath, 
+						tnProductcode, tnClearbalance, tdHoldingupto, tnHaircut, tdPoadate, tdPayoutdate, mClassLibrary, tcFilepath, 
 						 tcXmlFile, tcReqXmlfile, tcDematdetails, tnIgnorevalfactor, tnIgnoreamount, tnStockholddr, tcFirmFilter, 
 						tlRequested, lnLoginfirm, tnExcludeMutualfund, tnPoaEffectivedate, tdPoaEffectivedate, tnIncludemargin, 
 						tnIncludecollateral, tnAddPurchasehaircut, tnExcludespanfortimes, tnOnlyFinance, tnIgnorepursales, tnValfactorfirst,
                         tnTransfermodeclearance, tdSpandate);
 				}
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -178,7 +168,7 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 		}
 
@@ -193,18 +183,18 @@ namespace DAL
 				bentoclient voBentoclient = new bentoclient();
 				if (tcOption == A.S830)
                 {
-					voBentoclient.SavePledgetoclient(tcXmlFile, tcReqXmlfile, goLdclasslibrary, tdExecutiondate, myUser.cLoginComputer);
+					voBentoclient.SavePledgetoclient(tcXmlFile, tcReqXmlfile, mClassLibrary, tdExecutiondate, argCurrUser.cLoginComputer);
 					lcvouchno = A.S831;
 				}
                 else
                 {
 					lcvouchno	= voBentoclient.bentocliinsert(tcExchcode, tcBooktypecode, tnSettlement, tdExecutiondate, 
-					tcReasonfortransfer, tdTransferdate, goLdclasslibrary, tcFilepath, tcXmlFile, tcClientxmlfile,
+					tcReasonfortransfer, tdTransferdate, mClassLibrary, tcFilepath, tcXmlFile, tcClientxmlfile,
 					tcAdditionalfile, out tblExtra, tcReqXmlfile);
 					lcvouchno = A.S832;
 				}
 				
-				gcErrormessage = goLdclasslibrary.gcErrormessage;
+				gcErrormessage = mClassLibrary.gcErrormessage;
 
 				if (ErrorHelper.HasError(gcErrormessage))
 				{
@@ -215,43 +205,9 @@ namespace DAL
 			}
 			finally
 			{
-				DBConnection.Kill(goLdclasslibrary);
+				DBConnection.Kill(mClassLibrary);
 			}
 		}
 		
-		public DataTable chkCusaaccount(DateTime tdTransferdate, string tcCusaidfilter)
-		{
-			DataTable dtbl = new DataTable();
-			try
-			{
-				string lcSql = A.S833;
-				lcSql = lcSql + A.S834;
-				lcSql = lcSql + A.S835;
-				lcSql = lcSql + A.S836;
-				lcSql = lcSql + A.S837;
-				lcSql = lcSql + A.S838;
-				lcSql = lcSql + A.S839;
-				lcSql = lcSql + A.S840;
-				lcSql = lcSql + A.S841;
-				lcSql = lcSql + A.S842 + goLdclasslibrary.gcFirmnumber + A.S297;
-				lcSql = lcSql + A.S843;
-				lcSql = lcSql + A.S844;
-				lcSql = lcSql + A.S845 + tdTransferdate.ToString(A.S82) + A.S846;
-				lcSql = lcSql + tcCusaidfilter;
-				DbCommand voCommand = null;
-				DataSet vods = null;
-				goDatabase = DBHelper.GetDatabase(myUser);
-				voCommand = goDatabase.GetSqlStringCommand(lcSql);
-				DBHelper.AddCursor(ref voCommand, A.S176);
-				vods = goDatabase.ExecuteDataSet(voCommand);
-				dtbl = vods.Tables[0];
-				if (dtbl.Rows.Count > 0)
-					throw new Exception(A.S847 + tdTransferdate);
-			}
-			finally
-			{
-			}
-			return dtbl;
-		}
 	}
 }

@@ -6,8 +6,8 @@ using System.Text;
 using System.Diagnostics;
 using Model;
 using Ldcommon;
-using DAL.DBConnection;
-using DAL.DALHelper;
+using static DAL.DBConnection;
+using static DAL.DALHelper;
 
 namespace DAL
 {
@@ -127,8 +127,8 @@ namespace DAL
         {
             DataTable dtResult = new DataTable();
             stkacross oStkAcross = new stkacross();
-            AldeRia.ldclasslibrary oAldeRiaLib = new AldeRia.ldclasslibrary();
-            Ldmasters.ldclasslibrary oldmasterlib = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary oAldeRiaLib = new Ldcommon.ldclasslibrary();
+            Ldcommon.ldclasslibrary oldmasterlib = new Ldcommon.ldclasslibrary();
             try
             {
                 // Report id 1695 with option "ALL" is written to the option history before any

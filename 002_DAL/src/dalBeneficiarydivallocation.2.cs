@@ -42,7 +42,7 @@ namespace DAL
 
         public DataTable getBooktype()
         {
-            AldeRia.ldclasslibrary lobj_alderialibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lobj_alderialibrary = new Ldcommon.ldclasslibrary();
             DataTable DT = lobj_alderialibrary.getbooktypelookup(0, 0, "", "", "", "", 0, lobj_ldclasslibrary);
             return DT;
         }
@@ -52,7 +52,7 @@ namespace DAL
             try
             {
                 DataTable DT = new DataTable();
-                AldeRia.ldclasslibrary lobj_alderialibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_alderialibrary = new Ldcommon.ldclasslibrary();
                 DT = lobj_alderialibrary.getcompanylisttable(12, 0, "", "Firmnumber", "Firmname", "", lobj_ldclasslibrary);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
@@ -314,8 +314,8 @@ namespace DAL
             try
             {
                 tnDatasessionid = 0;
-                AldeRia.ldclasslibrary lobj_ldadoncommonlibrary = new AldeRia.ldclasslibrary();
-                Ldmasters.ldclasslibrary lobj_ldcommonlibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldadoncommonlibrary = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldcommonlibrary = new Ldcommon.ldclasslibrary();
                 DividendAllocation objcorp = new DividendAllocation();
                 if (IsCommonFile == 1)
                     DT = objcorp.IpoCommonfileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, lobj_ldclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "Backend", tcBooktype, tcExchangeOperation, lobj_ldadoncommonlibrary, lobj_ldcommonlibrary);
@@ -355,7 +355,7 @@ namespace DAL
                 dalLDClassLibrary dalClassLib = new dalLDClassLibrary(CurrUserObj);
                 dalClassLib.OptionHistory("ENTRY", lcErrorInToken, 2678, "", "", "", 0, true, 1);
                 DividendAllocation objcorp = new DividendAllocation();
-                isIPOAllocSave = (string)objcorp.SaveIpoallocation(lobj_ldclasslibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tcXmlFile, tdTransactiondt, new AldeRia.ldclasslibrary(), tnMarketrate);
+                isIPOAllocSave = (string)objcorp.SaveIpoallocation(lobj_ldclasslibrary, tcExchcode, tcBooktypecode, tnSettlement, tcScripcode, tcXmlFile, tdTransactiondt, new Ldcommon.ldclasslibrary(), tnMarketrate);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
                 {
@@ -384,7 +384,7 @@ namespace DAL
         {
             try
             {
-                Ldmasters.ldclasslibrary lobj_ldcommonlibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldcommonlibrary = new Ldcommon.ldclasslibrary();
                 DataTable DT = new DataTable();
 
                 DividendAllocation objcorp = new DividendAllocation();
@@ -435,7 +435,7 @@ namespace DAL
         }
 
 
-        public DataTable getPoaDivAllocation(Ldcommon.ldclasslibrary loLdcommon, string tcScripcode, DateTime tdRecorddate, double tnRatepershare, DateTime tdEnddate, bool tlScripfileimport, string tcScripxmlfile, Ldmasters.ldclasslibrary loLdmasters)
+        public DataTable getPoaDivAllocation(Ldcommon.ldclasslibrary loLdcommon, string tcScripcode, DateTime tdRecorddate, double tnRatepershare, DateTime tdEnddate, bool tlScripfileimport, string tcScripxmlfile, Ldcommon.ldclasslibrary loLdmasters)
         {
             string lcquery = string.Empty;
 

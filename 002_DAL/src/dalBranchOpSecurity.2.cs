@@ -20,12 +20,12 @@ namespace DAL
         ldclasslibrary oldclasslibrary = null;
         private modUser m_currUser = null;
         #region Constructor
-        public dalBranchOpSecurity(modUser currUser)
+        public dalBranchOpSecurity(modUser m_currUser)
         {
             oldclasslibrary = new ldclasslibrary();
-            m_currUser = currUser;
+            m_currUser = m_currUser;
             db = DBHelper.GetDatabase(m_currUser);
-            string connectionString = DBConnection.Initconnection(currUser, oldclasslibrary);
+            string connectionString = DBConnection.Initconnection(m_currUser, oldclasslibrary);
         }
         #endregion
 
@@ -75,7 +75,7 @@ namespace DAL
             try
             {
                 string lcErrMsg = DBConnection.Initconnection(m_currUser, oldclasslibrary);
-                AldeRia.ldclasslibrary ldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclasslibrary = new Ldcommon.ldclasslibrary();
                 dsTemp = ldclasslibrary.Branchsecurity(tcFirmnumber, "", oldclasslibrary);
                 lcErrMsg = oldclasslibrary.gcErrormessage;
                 if (dsTemp == null)

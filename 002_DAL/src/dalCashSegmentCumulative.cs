@@ -21,12 +21,10 @@ namespace DAL
         /// Database handle resolved for the current user. The report methods here go through the
         /// library session instead.
         /// </summary>
-        Microsoft.Practices.EnterpriseLibrary.Data.Database _Database;
         /// <summary>
         /// Session and error carrier shared with every library call. Libraries report failures
         /// through its gcErrormessage rather than by throwing.
         /// </summary>
-        Ldcommon.ldclasslibrary iLdcommonresult = null;
 
         /// <summary>
         /// Option-history labels shared by getCashSegmentCumulative, getPortfolioposition and
@@ -39,20 +37,7 @@ namespace DAL
         string vcSecondaryText = string.Empty;
 
         int vnShowno = 0;
-        public dalCashSegmentCumulative(Model.modUser vCurrUserObj)
-        {
-            // Must be set before GetDatabase and Initconnection, which both take the user.
-            _CurrentUser = vCurrUserObj;
-            //initialise connection
-            _Database = DBHelper.GetDatabase(_CurrentUser);
-            iLdcommonresult = new Ldcommon.ldclasslibrary() ;
-            // Opens the session into iLdcommonresult. Every method reads it afterwards, so this
-            // has to run before any report call.
-            var vDBMessage = DBConnection.Initconnection(_CurrentUser, iLdcommonresult, "");
-
-        }
             #region Private Properties
-        private Model.modUser _CurrentUser { get; set; }
         #endregion
 
         #region Methods
@@ -103,7 +88,7 @@ namespace DAL
                 utinew o_global = new utinew();
                 schil o_schil = new schil();
                 globaldetails o_newglobal = new globaldetails();
-                AldeRia.ldclasslibrary o_Addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary o_Addon = new Ldcommon.ldclasslibrary();
 
                 bool isGroupByScrip = false;
                 // Scrip grouping is on only when both the client filter and the scrip filter are
@@ -138,7 +123,7 @@ namespace DAL
                                                 tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                 tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                                 tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
+                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
                         }
                         else
                         {
@@ -147,7 +132,7 @@ namespace DAL
                                                 tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                 tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                                 tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
+                                                tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip);
                         }
                     }
                     else if (OptionType == CustomResources.UCASHCUMULATIVEMULTIMARKET)
@@ -159,7 +144,7 @@ namespace DAL
                             tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                             tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                             tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                            tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
+                            tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
                             );
                     }
                     else if (OptionType == CustomResources.UCASHCUMULATIVEBSENSE || OptionType == CustomResources.UCASHCUMULATIVEBSENSECM)
@@ -181,7 +166,7 @@ namespace DAL
                                                     tnEntireExchange, tcEXchangeCode, tnEntirebooktype,
                                                     tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                     tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
-                                                    tcClientfilter, tcSubstring, tchavingfilter, iLdcommonresult, tcFirmFilter, o_Addon, tnMarkethistory, tdMarketdate, isGroupByScrip, tcProductfilter, 0);
+                                                    tcClientfilter, tcSubstring, tchavingfilter, objLDCommon, tcFirmFilter, o_Addon, tnMarkethistory, tdMarketdate, isGroupByScrip, tcProductfilter, 0);
                         }
                         else
                         {
@@ -190,7 +175,7 @@ namespace DAL
                                                     tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                                     tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                                     tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                                    tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
+                                                    tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
                                                     );
                         }
                         // Both BSE/NSE paths write the result to Portfoliodetails.xml, even when
@@ -205,12 +190,12 @@ namespace DAL
                                         tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                                         tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
                                         tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                        tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, iLdcommonresult, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
+                                        tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcFirmFilter, objLDCommon, tcProductfilter, tcScripFilter, o_Addon, isGroupByScrip
                                         );
                     }
 
                 //========Individual Reports Code Ends Here=========
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                string vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 // Checked after the library call so a library failure surfaces as an exception
                 // with its own message. The finally block still ends the session.
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
@@ -421,47 +406,12 @@ namespace DAL
             finally
             {
                 // Runs on every exit, including the error throw above.
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
 
 
         }
 
-        /// <summary>
-        /// Financial summary from Actprlo. It shares the one-shot session rule: the finally block
-        /// ends the session after this call.
-        /// </summary>
-        public DataTable getFinancialsummary(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, string tcFirmfilter, int tnAngleselection, string tcMainstring, string tcSubstring, string tcExchangecode, string tcStartclientname, string tcEndclientname)
-        {
-            // Declare return value.
-            DataTable DataTable = null;
-            try
-            {
-                //Creating an instance of Actualprofitloss class.
-                Actualprofitloss.Actprlo o_Actprlo = new Actualprofitloss.Actprlo();
-
-
-                Ldmasters.ldclasslibrary oLdmasterclasslibrary = new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary o_Addon = new AldeRia.ldclasslibrary();
-                //calling the method.
-
-                DataTable = o_Actprlo.getFinancialsummary(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcMainstring, tcSubstring, tcExchangecode, tcFirmfilter, iLdcommonresult, oLdmasterclasslibrary, o_Addon, tcStartclientname, tcEndclientname);
-                //checking for errors.
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                // Library errors arrive only through gcErrormessage and are rethrown here.
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-                return DataTable;
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-
-        }
 
         /// <summary>
         /// Get Cash Segment Cost Basis Net out report
@@ -500,7 +450,7 @@ namespace DAL
             {
                 //Creating an instance of globalreports class.
                 globaldetails o_globaldetails = new globaldetails();
-                AldeRia.ldclasslibrary o_AldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary o_AldeRia = new Ldcommon.ldclasslibrary();
                 // Passed as false, so the library never receives a specific-scrip request from
                 // this method.
                 Boolean IsSpecificScrip = false;
@@ -510,7 +460,7 @@ namespace DAL
                     tnEntireExchange, tcEXchangeCode, tnEntirebooktype,
                     tcBooktypeCode, tnStartsettlement, tnEndsettlement, tdStartdate,
                     tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend,
-                    tcClientfilter, tcSubstring, tchavingfilter, iLdcommonresult, tcFirmFilter, o_AldeRia, tnMarkethistory, tdMarketdate, IsSpecificScrip, tcProductfilter, tnShowpendingtrades);
+                    tcClientfilter, tcSubstring, tchavingfilter, objLDCommon, tcFirmFilter, o_AldeRia, tnMarkethistory, tdMarketdate, IsSpecificScrip, tcProductfilter, tnShowpendingtrades);
 
                 string vcLogFile = "c:/tlog/costbasis.txt";
                 // Holds 21 placeholders, {0} to {20}, for the 21 arguments below. Adding an
@@ -523,7 +473,7 @@ namespace DAL
                     tcClientfilter, tcSubstring, tchavingfilter, tcFirmFilter, tnMarkethistory, tdMarketdate,
                     IsSpecificScrip, tcProductfilter, tnShowpendingtrades));
 
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                var vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
                 {
                     throw new Exception(vcNEWAErrormessage);
@@ -632,7 +582,7 @@ namespace DAL
             {
                 // Ends the session after the report, even when angle 1002 skipped the history
                 // entry.
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
         }
         #endregion
@@ -674,7 +624,7 @@ namespace DAL
             {
                 //Creating an instance of globalreports class.
                 globaldetails o_global = new globaldetails();
-                AldeRia.ldclasslibrary oLdAdd = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary oLdAdd = new Ldcommon.ldclasslibrary();
                 // Always false from this method.
                 Boolean CashTransactionType = false;
 
@@ -700,10 +650,10 @@ namespace DAL
                         tlIgnorebroughtforward,
                         tcClientfilter,
                         tcFirmFilter,
-                        iLdcommonresult,
+                        objLDCommon,
                         tcProductfilter, tcScripFilter, oLdAdd, CashTransactionType
                         );
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                var vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
                 {
                     throw new Exception(vcNEWAErrormessage);
@@ -794,163 +744,15 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
         }
         #endregion
 
         #region Get Client List
-        /// <summary>
-        /// Client list. Angles 5020 and 20 record option history before the list is fetched, so
-        /// their entry is kept even if the fetch fails.
-        /// </summary>
-        public DataTable getClientList(int _Angleselection, string _Ordercriteria, string _MainString, string _tcFirmFilter)
-        {
-            DataTable _Datatable = null;
-            try
-            {
-                // Show number is the first element of NEWA, 181 here and 226 for angle 20. The
-                // other elements are unused.
-                if (_Angleselection == 5020)
-                {
-                    int[] NEWA = { 181, 0, 0, 0, 0 };
-                    String NEWAProgram_activity_name = LDResources.ulibnorms;
-                    dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-                    oLDClassLibrary.OptionHistory(CommonConstants.USYSTEM_GENERIC, NEWAProgram_activity_name, NEWA[0], LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                }
-                if (_Angleselection == 20)
-                {
-                    int[] NEWA = { 226, 0, 0, 0, 0 };
-                    String NEWAProgram_activity_name = LDResources.urgdservicetaxallexport;
-                    dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-                    oLDClassLibrary.OptionHistory(CommonConstants.USYSTEM_GENERIC, NEWAProgram_activity_name, NEWA[0], LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                }
-                //Creating an instance of globalreports class.
-                globaldetails o_global = new globaldetails();
-
-                //Calling the method.
-                _Datatable = o_global.getClientlisttable(_Angleselection, 0, CommonConstants.Wildcard + CommonConstants.Semicolon, _Ordercriteria, _MainString, String.Empty, CommonConstants.UCASHLINE, iLdcommonresult, _tcFirmFilter);
-
-                //checking for errors.
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                // Errors are checked after the fetch only. History already recorded above is not
-                // rolled back.
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-
-
-                return _Datatable;
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
 
         #region Get Jobbing Delivery (Actual PL)
-        /// <summary>
-        /// Actual profit and loss for jobbing and delivery. The trailing client name and code range
-        /// parameters default to null and are passed through as given.
-        /// </summary>
-        public DataTable getJobbingDelivery(int tnAngleselection, int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement, int tnEndsettlement, DateTime tdStartdate, DateTime tdEnddate, string tcClientfilter, int tnFirmselection, string tcFirmFilter, string OptType, string tcStartclientname = null, string tcEndclientname = null, string tcStartclientcode = null, string tcEndclientcode = null)
-        {
-            DataTable Datatable = null;
-            try
-            {
-                // DateTime.MinValue is always passed as the additional range from this method.
-                DateTime tdAdditionalrange = DateTime.MinValue;
-                // The detailed jobbing-delivery option forces angle 5, whatever the caller passed.
-                // The label below still keys on the option.
-                if (OptType == CustomResources.uoJobbingdeliveryAO)
-                {
-                    tnAngleselection = 5;
-                }
-                Actualprofitloss.Actprlo o_Actprlo = new Actualprofitloss.Actprlo();
-                // Only these five options fetch data. Any other option skips the library call and
-                // returns null, after logging empty labels with show number 0.
-                if (OptType == CustomResources.uoJobbing || OptType == CustomResources.uocrdrnotePL || OptType == CustomResources.uocrdrnotePL1 || OptType == CustomResources.uoJobbingdelivery || OptType == CustomResources.uoJobbingdeliveryAO)
-                {
-
-                    Datatable = o_Actprlo.Actualprofitloss(tnAngleselection, tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndsettlement, tdStartdate, tdEnddate, iLdcommonresult, tcClientfilter, tnFirmselection, tcFirmFilter, tcStartclientname, tcEndclientname, tcStartclientcode, tcEndclientcode, tdAdditionalrange);
-                }
-                //checking for errors.
-                string vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                // The error check runs even when no fetch was made, reading whatever the session
-                // already holds.
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-
-                string vcPrimaryText = string.Empty;
-                string vcSecondaryText = string.Empty;
-                int vnShowno = 0;
-
-                if (OptType == CustomResources.uoJobbing)
-                {
-                    vcPrimaryText = LDResources.UOLD_ACTUALPVO;
-                    vcSecondaryText = LDResources.uoldjobbingallexport;
-                    vnShowno = 1122;
-                }
-                else if (OptType == CustomResources.uocrdrnotePL)
-                {
-                    vcPrimaryText = LDResources.urgdpayoutall;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 251;
-                }
-                else if (OptType == CustomResources.uocrdrnotePL1)
-                {
-                    vcPrimaryText = LDResources.uotransactionallrecord;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 253;
-                }
-                else if (OptType == CustomResources.uoJobbingdelivery)
-                {
-                    vcPrimaryText = LDResources.UOLD_CASH_JOBBING_DELIVERY;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 1375;
-                }
-                else if (OptType == CustomResources.uoJobbingdeliveryAO)
-                {
-                    vcPrimaryText = LDResources.UOLD_CASH_JOBBING_DETAILED;
-                    vcSecondaryText = CommonConstants.USYSTEM_GENERIC;
-                    vnShowno = 290;
-                }
-
-                // First comma-separated exchange and book type only. Null gives empty.
-                string tempExchangecode = string.Empty;
-                string[] tempArrayExchangecode;
-
-                if (tcExchangecode != null)
-                {
-                    tempArrayExchangecode = tcExchangecode.Split(',');
-                    tempExchangecode = tempArrayExchangecode[0];
-                }
-
-                string tempBooktypecode = string.Empty;
-                string[] tempArrayBooktypecode;
-
-                if (tcBooktypecode != null)
-                {
-                    tempArrayBooktypecode = tcBooktypecode.Split(',');
-                    tempBooktypecode = tempArrayBooktypecode[0];
-                }
-                dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-                oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, String.Empty, tempExchangecode, tempBooktypecode, 0, true);
-
-                return Datatable;
-
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
 
         #region Get Bill Summary
@@ -994,7 +796,7 @@ namespace DAL
                 }
             }
 
-            AldeRia.ldclasslibrary AldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
             DataTable _DTResult = new DataTable();
             int angleSelection = 0;
 
@@ -1011,9 +813,9 @@ namespace DAL
             // The DataTable created above is replaced by the library result.
             _DTResult = AldeRia.getBillsummaryInformation(tnEntireexchange, tcExchangecode, tnEntirebooktype,
                                                        tcBooktypecode, tnStartvallan, tnEndvallan, angleSelection,
-                                                        0, CommonConstants.UCASHLINE, String.Empty, MainString, iLdcommonresult, tdStartDate, tdEndDate);
+                                                        0, CommonConstants.UCASHLINE, String.Empty, MainString, objLDCommon, tdStartDate, tdEndDate);
             // Rethrows the library error. History recorded above stays recorded.
-            var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+            var vcNEWAErrormessage = objLDCommon.gcErrormessage;
             if (ErrorHelper.HasError(vcNEWAErrormessage))
             {
                 throw new Exception(vcNEWAErrormessage);
@@ -1037,7 +839,7 @@ namespace DAL
             {
                 //Creating an instance of globalreports class.
                 globaldetails o_global = new globaldetails();
-                AldeRia.ldclasslibrary o_Addon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary o_Addon = new Ldcommon.ldclasslibrary();
                 // The option-wise call passes the client filter in a later slot and leaves the
                 // earlier client slot empty. The other branch does the reverse. Keep each filter
                 // in its own branch's position when editing.
@@ -1057,7 +859,7 @@ namespace DAL
                     vnShowno = 1006;
                     dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
                     oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, string.Empty, tnMarkethistory, tdMarketdate, tcFirmfilter, iLdcommonresult, o_Addon, tcClientfilter, string.Empty, string.Empty, string.Empty, string.Empty);
+                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, string.Empty, tnMarkethistory, tdMarketdate, tcFirmfilter, objLDCommon, o_Addon, tcClientfilter, string.Empty, string.Empty, string.Empty, string.Empty);
 
                 }
                 else
@@ -1076,10 +878,10 @@ namespace DAL
                     vnShowno = 889;
                     dalLDClassLibrary oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
                     oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, tcClientfilter, tnMarkethistory, tdMarketdate, tcFirmfilter, iLdcommonresult, o_Addon, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
+                    DataTable = o_global.Portfolioposition(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tcBackend, tcMainstring, tcSubstring, tcClientfilter, tnMarkethistory, tdMarketdate, tcFirmfilter, objLDCommon, o_Addon, string.Empty, string.Empty, string.Empty, string.Empty, string.Empty);
                 }
 
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
+                var vcNEWAErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(vcNEWAErrormessage))
                 {
                     throw new Exception(vcNEWAErrormessage);
@@ -1098,96 +900,15 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
 
         }
         #endregion
         #region Get Der_Bill_Break_Up
-        /// <summary>
-        /// Derivatives bill break-up. The turnover label and show number 1006 are recorded before
-        /// the fetch.
-        /// </summary>
-        public DataTable getDerBillBreakup(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement,
-                                           int tnEndSettlement, DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid,
-                                           string tcBackend, string tcMainstring, string tcSubstring, int tnIgnoreexchange, string tchavingfilter,
-                                           string tcTransactiontype, Boolean tlIgnorebroughtforward, string tcClientfilter,
-                                           int tnIgnoreExtra, int tnMarkethistory, System.DateTime tdMarketdate, string tcFirmfilter, string tcProductfilter, string tcScripfilter, int tnExcludeOptionsbf)
-        {
-            DataTable DataTable = null;
-            try
-            {
-                globaldetails o_global = new globaldetails();
-                Ldcommon.ldclasslibrary LdComnewa = new Ldcommon.ldclasslibrary();
-                AldeRia.ldclasslibrary oLdAdd = new AldeRia.ldclasslibrary();
-                dalLDClassLibrary oLDClassLibrary;
-
-                vcPrimaryText = LDResources.UOLDFOTURNOVERREPPORT;
-                vcSecondaryText = LDResources.uoldcashallexport;
-                vnShowno = 1006;
-                // The caller's angle is always overridden with 1.
-                tnAngleselection = 1;//To get Gross Amount details
-                oLDClassLibrary = new dalLDClassLibrary(_CurrentUser);
-
-                oLDClassLibrary.OptionHistory(vcSecondaryText, vcPrimaryText, vnShowno, LDErrorCodes.NoPath, String.Empty, String.Empty, 0, true);
-
-                // tnExcludeOptionsbf is passed through unchanged as the last argument.
-                DataTable = o_global.Futuresnotionalplincl(
-                                       tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement,
-                                       tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid,
-                                       tcBackend, tcMainstring, tcSubstring, tnIgnoreexchange, tchavingfilter,
-                                       tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra,
-                                       tnMarkethistory, tdMarketdate, tcFirmfilter, iLdcommonresult, tcProductfilter, tcScripfilter, oLdAdd, tnExcludeOptionsbf);
-
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-
-                // A null or row-less result gives "NO_PORT_DATA", after the library error check.
-                if ((DataTable == null || DataTable.Rows.Count <= 0))
-                {
-                    throw new Exception("NO_PORT_DATA");
-                }
-
-                return DataTable;
-
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
 
         #region AccountAddress
-        /// <summary>
-        /// Get Account Address
-        /// </summary>
-        /// <param name="tcMainstring"></param>
-        /// <param name="tcAccountFilter"></param>
-        /// <returns></returns>
-        public DataTable getAccountaddress(string tcMainstring, string tcAccountFilter)
-        {
-            try
-            {
-                Ldmasters.ldclasslibrary o_ldmasters = new Ldmasters.ldclasslibrary();
-                // Both leading 1 arguments and the empty string are fixed from this method. Only
-                // the main string and account filter vary.
-                DataTable _Datatable = o_ldmasters.getAccountaddress(1, tcMainstring, string.Empty, 1, iLdcommonresult, tcAccountFilter);
-                var vcNEWAErrormessage = iLdcommonresult.gcErrormessage;
-                if (ErrorHelper.HasError(vcNEWAErrormessage))
-                {
-                    throw new Exception(vcNEWAErrormessage);
-                }
-                return _Datatable;
-            }
-            finally
-            {
-                DBConnection.Kill(iLdcommonresult);
-            }
-        }
         #endregion
         /// <summary>
         /// Portfolio export from the given global XML file. OptionType must not be null, because
@@ -1211,20 +932,20 @@ namespace DAL
                     // BSE/NSE with charges uses the front-end export, matching the
                     // ftfrontendportfolio fetch in getCashSegmentCumulative.
                     if (OptionType == CustomResources.UCASHCUMULATIVEBSENSECM)
-                        portfolioDetailTable = o_schil.ftfrontendPortfolioexport(iLdcommonresult, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
+                        portfolioDetailTable = o_schil.ftfrontendPortfolioexport(objLDCommon, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
                     else
-                        portfolioDetailTable = o_schil.Portfolioexport(iLdcommonresult, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
+                        portfolioDetailTable = o_schil.Portfolioexport(objLDCommon, tcGlobalxmlfile, out tcOutputfile, bllBase.getDownloadPath());
                 }
                 else
                 {
                     utinew o_utinew = new utinew();
-                    portfolioDetailTable = o_utinew.Globalposaddition(tcGlobalxmlfile, iLdcommonresult);
+                    portfolioDetailTable = o_utinew.Globalposaddition(tcGlobalxmlfile, objLDCommon);
                 }
 
 
                 // Checked after either export path. A library error is thrown before the table is
                 // returned, and the finally block still ends the session.
-                lcErrormessage = iLdcommonresult.gcErrormessage;
+                lcErrormessage = objLDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
@@ -1232,7 +953,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(iLdcommonresult);
+                DBConnection.Kill(objLDCommon);
             }
             // Reached only when no error was thrown. The session is already ended at this point.
             return portfolioDetailTable;

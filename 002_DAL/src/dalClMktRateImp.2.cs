@@ -152,15 +152,15 @@ namespace DAL
                 DataTable tblExchRmsImport1 = new DataTable();
                 tblExchRmsImport = new DataTable();
                 tblRmsLevied = new DataTable();
-                AldeRia.ldclasslibrary objldadon = new AldeRia.ldclasslibrary();
-                Ldmasters.ldclasslibrary objLdMaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldadon = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary objLdMaster = new Ldcommon.ldclasslibrary();
                 DbCommand cmd = null;
                 
                 string lcdbpath = System.AppDomain.CurrentDomain.BaseDirectory.ToString() + "DbPath\\ClientMasterBackup\\";
 
                 #region
                 // For every state except "RMS", at least one RmsDetail row with rms_cd AR or AS
-                // and book_cd P or H must exist, matched on firmcd against the user's UserName.
+                // and book_cd P or H must exist, matched on firmcd against the ptModUser's UserName.
                 // With none, the whole call throws before any record gets a status.
                 if (lcCalledState != "RMS")
                 {
@@ -429,7 +429,7 @@ namespace DAL
                             tblExchRmsImport1 = new DataTable();
                             // No upload on this path; the local copy in the backup folder is read.
                             tblExchRmsImport1 = objscripclo.Rbiratemaster(tcPostingsno, tcExchange, lcbooktypecode, tempval.NSettlement, lcFrmDate,
-                            objLDcls, PathInFolder(lcdbpath, tcFileName), new AldeRia.ldclasslibrary(), objLdMaster, tcOperation);
+                            objLDcls, PathInFolder(lcdbpath, tcFileName), new Ldcommon.ldclasslibrary(), objLdMaster, tcOperation);
                             objscripclo.Dispose();
                             objscripclo = null;
                             lcModuleName = objLDcls.gcErrormessage;

@@ -19,14 +19,14 @@ namespace DAL
         private string errMsg;
         private modUser currUserObj;
         /// <summary>
-        /// The database is resolved from the given user, so each instance works against that user's
+        /// The DataBaseObj is resolved from the given user, so each instance works against that user's
         /// connection.
         /// </summary>
         ldclasslibrary objldclasslibrary = null; public dalClientGlobalOption(Model.modUser vCurrUserObj)
         {
             objldclasslibrary = new ldclasslibrary();
             CurrUserObj = vCurrUserObj;
-            DataBaseObj = AldeRia.dal.DBHelper.GetDatabase(CurrUserObj);
+            DataBaseObj = DAL.DBHelper.GetDatabase(CurrUserObj);
 
         }
 

@@ -51,8 +51,8 @@ namespace DAL
                 loexchangecontract = new contract.exchangecontract();
                 ldt = new DataTable();
                 ldt = loexchangecontract.Clientcodechange	(tnDatasessionid, tcExchangecode , tcBooktypecode ,tnSettlement ,gobjldcommon, tdTransactiondate ,tcBooktype  
-                                                                ,tcExchangeOperation ,tcOddlotbooktypecode  ,tcOddlotBooktype  ,tnOddlotSettlement ,new AldeRia.ldclasslibrary()
-                                                                ,new Ldmasters.ldclasslibrary()
+                                                                ,tcExchangeOperation ,tcOddlotbooktypecode  ,tcOddlotBooktype  ,tnOddlotSettlement ,new Ldcommon.ldclasslibrary()
+                                                                ,new Ldcommon.ldclasslibrary()
                                                                 ,tnIgnoreInstitution, tnFamilyinstmovement);
 
 
@@ -103,7 +103,7 @@ namespace DAL
                                                                 , tcFilepath
                                                                 , tcBooktype
                                                                 , tcExchangeOperation, out tcClientcodeFiletoimport, tcOddlotbooktypecode, tcOddlotBooktype
-                                                                , tnOddlotSettlement, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary()
+                                                                , tnOddlotSettlement, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary()
                                                                 , tnIgnoreInstitution, tnFamilyinstmovement, tcClichnXmlfile);
                                                                 
                 if (ErrorHelper.HasError(gobjldcommon.gcErrormessage))
@@ -170,8 +170,8 @@ namespace DAL
                                                     , tcOddlotbooktypecode
                                                     , tcOddlotBooktype
                                                     , tnOddlotSettlement
-                                                    , new AldeRia.ldclasslibrary()
-                                                    , new Ldmasters.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
                                                     , tcFilepath
                                                     , ref tcClientcodeFiletoimport);
                 else if (_FormTypeName == Model.FormTypeName.frmOtherDeals)
@@ -188,8 +188,8 @@ namespace DAL
                                                     , tcOddlotbooktypecode
                                                     , tcOddlotBooktype
                                                     , tnOddlotSettlement
-                                                    , new AldeRia.ldclasslibrary()
-                                                    , new Ldmasters.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
+                                                    , new Ldcommon.ldclasslibrary()
                                                     , tcFilepath
                                                     , ref tcClientcodeFiletoimport);
                                       

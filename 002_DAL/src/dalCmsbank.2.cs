@@ -16,29 +16,11 @@ namespace DAL
     /// </summary>
     public partial class dalCmsBank : DalDispose
     {
-        private readonly Database database;
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
         private modUser mCurrUserObj;
         private string lcErrorString;
 
-        ldclasslibrary mo_LDClass = null;
 
-        /// <summary>
-        /// Constructor for Initiliazing Connection with Login User Settings
-        /// </summary>
-        /// <param name="vCurrUserObj">CurrentUser Obj</param>
-        public dalCmsBank(modUser vCurrUserObj)
-        {
-            this.CurrUserObj = vCurrUserObj;
-            mo_LDClass = new ldclasslibrary();
-            database = DBHelper.GetDatabase(this.CurrUserObj);
-            string tc = DBConnection.Initconnection(this.CurrUserObj, mo_LDClass, string.Empty);
-        }
-        private modUser CurrUserObj
-        {
-            get { return mCurrUserObj; }
-            set { mCurrUserObj = value; }
-        }
 
         /// <summary>
         /// Getter Method For CMS Banker Details
@@ -183,10 +165,10 @@ namespace DAL
                     Sb.Append("DDOCUMENTDT,DOCUMENTDESCRIPTION,DOCUMENTPATH,C.CCATEGORY,A.CDOCFOR CDOCFORID,A.RECORDNUMBER,LAPPROVEDDOCUMENT,LAPPROVEKYD FROM LDINSTCLDOCUMENT A");
                     Sb.Append(" LEFT OUTER JOIN LDINSTCLMST  B ON A.CFINANCIALYEAR=B.CFINANCIALYEAR AND A.CFIRMNUMBER=B.CFIRMNUMBER AND A.COWNERCODE=B.COWNCODE");
                     Sb.Append(" LEFT OUTER JOIN LDKYDDOCUMENT  C ON A.CDOCFOR=C.IDOCUMENTTYPE  ");
-                    Sb.Append(" WHERE A.CFIRMNUMBER='" + mo_LDClass.gcFirmnumber + "'");
+                    Sb.Append(" WHERE A.CFIRMNUMBER='" + _ldLib.gcFirmnumber + "'");
                     Sb.Append(" ORDER BY DDOCUMENTDT DESC");
-                    mo_LDClass.moDataadapter = new OracleDataAdapter(Sb.ToString(), mo_LDClass.gcConn);
-                    int i = mo_LDClass.moDataadapter.Fill(MmDt1);
+                    _ldLib.moDataadapter = new OracleDataAdapter(Sb.ToString(), _ldLib.gcConn);
+                    int i = _ldLib.moDataadapter.Fill(MmDt1);
                     Res.Tables.Add(MmDt1.Copy());
                 }
                 else if (tcOptionName == "LDCMSIDEASVAL")
@@ -197,9 +179,9 @@ namespace DAL
                     Sb.Append(" A.CBUYSELL,A.CIDEATYPE,A.DIDEARECOMMENDDATE,A.DIDEAVALIDUPTODATE,A.CENTEREDBY,B.CCATEGORY FROM LDCMSIDEARESEARCHMST  A ");
                     Sb.Append(" LEFT OUTER JOIN LDKYDDOCUMENT  B ON A.IDOCUMENTTYPE=B.IDOCUMENTTYPE  ");
                     Sb.Append(" ORDER BY A.DIDEARECOMMENDDATE DESC");
-                    Sb.Append(" WHERE A.CFIRMNUMBER='" + mo_LDClass.gcFirmnumber + "' AND A.NCMSTYPE=2");
-                    mo_LDClass.moDataadapter = new OracleDataAdapter(Sb.ToString(), mo_LDClass.gcConn);
-                    int i = mo_LDClass.moDataadapter.Fill(MmDt1);
+                    Sb.Append(" WHERE A.CFIRMNUMBER='" + _ldLib.gcFirmnumber + "' AND A.NCMSTYPE=2");
+                    _ldLib.moDataadapter = new OracleDataAdapter(Sb.ToString(), _ldLib.gcConn);
+                    int i = _ldLib.moDataadapter.Fill(MmDt1);
                     Res.Tables.Add(MmDt1.Copy());
                 }
                 else if (tcOptionName == "LDSBT")
@@ -207,7 +189,7 @@ namespace DAL
 
                     DataTable dtnse = new DataTable();
                     genericfunctions.genfunction gf = new genericfunctions.genfunction();
-                    dtnse = gf.getTradingcalldetails(mo_LDClass);
+                    dtnse = gf.getTradingcalldetails(_ldLib);
                     if (dtnse != null) Res.Tables.Add(dtnse.Copy());
 
                 }
@@ -219,9 +201,9 @@ namespace DAL
                     Sb.Append(" A.NRETURNPER,A.CREMARK,A.CREVIEWTYPE, A.CBUYSELL,A.CIDEATYPE,A.DIDEARECOMMENDDATE,A.DIDEAVALIDUPTODATE,A.CENTEREDBY,B.CCATEGORY FROM LDCMSOPTPLANNERMST  A ");
                     Sb.Append(" LEFT OUTER JOIN LDKYDDOCUMENT  B ON A.IDOCUMENTTYPE=B.IDOCUMENTTYPE  ");
                     Sb.Append(" ORDER BY A.DIDEARECOMMENDDATE DESC");
-                    Sb.Append(" WHERE A.CFIRMNUMBER='" + mo_LDClass.gcFirmnumber + "' AND A.NCMSTYPE=2");
-                    mo_LDClass.moDataadapter = new OracleDataAdapter(Sb.ToString(), mo_LDClass.gcConn);
-                    int i = mo_LDClass.moDataadapter.Fill(MmDt1);
+                    Sb.Append(" WHERE A.CFIRMNUMBER='" + _ldLib.gcFirmnumber + "' AND A.NCMSTYPE=2");
+                    _ldLib.moDataadapter = new OracleDataAdapter(Sb.ToString(), _ldLib.gcConn);
+                    int i = _ldLib.moDataadapter.Fill(MmDt1);
                     Res.Tables.Add(MmDt1.Copy());
                 }
                 else
@@ -284,10 +266,10 @@ namespace DAL
 
                 if (tcOptionName != "LDINSTCLDOCUMENT" && tcOptionName != "LDSBT" && tcOptionName != "LDCMSIDEASVAL" && tcOptionName != "LDCMSPLAN")
                 {
-                    DbCommand = database.GetSqlStringCommand(tcSQLSelect);
+                    DbCommand = cmGLDatabase.GetSqlStringCommand(tcSQLSelect);
                     DBHelper.AddCursor(ref DbCommand, "@pcOption");
                     DBHelper.AddCursor(ref DbCommand, "@pcFinancialYear");
-                    Res = database.ExecuteDataSet(DbCommand);
+                    Res = cmGLDatabase.ExecuteDataSet(DbCommand);
                 }
             }
             catch (Exception ex)
@@ -320,8 +302,8 @@ namespace DAL
             string Idno = string.Empty;
 
             OracleTransaction myTransaction = null;
-            myTransaction = mo_LDClass.gcConn.BeginTransaction();
-            OracleCommand myCommand = mo_LDClass.gcConn.CreateCommand();
+            myTransaction = _ldLib.gcConn.BeginTransaction();
+            OracleCommand myCommand = _ldLib.gcConn.CreateCommand();
             myCommand.CommandType = CommandType.Text;
 
             myCommand.Transaction = myTransaction;
@@ -809,59 +791,6 @@ namespace DAL
                     myTransaction.Rollback();
                 }
 
-            }
-            finally
-            {
-                if (DbExecuteCommand != null)
-                    DbExecuteCommand.Dispose();
-            }
-            return lcRetvalue;
-        }
-        /// <summary>
-        /// Introducer Master Details Saving Methods
-        /// </summary>
-        /// <param name="vIntroducerParam">Introducer Data</param>
-        /// <param name="UserAction">Edit / Save / Delete</param>
-        /// <returns>Saved Successfully / Not Saved</returns>
-        public string SetIntroducerMaster(FullIntroducerMaster vIntroducerParam, string UserAction)
-        {
-            string lcRetvalue = null;
-            DbCommand DbExecuteCommand = null;
-            var vtAction = "Use Action:" + vIntroducerParam.CCODE + "//" + UserAction;
-            int i = 1539;
-            new dalLDClassLibrary(CurrUserObj).OptionHistory("CMSCREATION", vtAction, i, "OvernightProcess", "", "", 0, true, 1);
-            try
-            {
-                if (UserAction == "AddMode" || UserAction == "EditMode")
-                {
-                    DbExecuteCommand = database.GetStoredProcCommand("USP_SAVEINTRODUCERMASTER");
-                    database.AddInParameter(DbExecuteCommand, "PCFIRMNO", DbType.String, vIntroducerParam.CFIRMNUMBER);
-                    database.AddInParameter(DbExecuteCommand, "PCFINYEAR", DbType.String, vIntroducerParam.CFINANCIALYEAR);
-                    database.AddInParameter(DbExecuteCommand, "PCCODE", DbType.String, vIntroducerParam.CCODE);
-                    database.AddInParameter(DbExecuteCommand, "PCNAME", DbType.String, vIntroducerParam.CNAME);
-                    database.AddInParameter(DbExecuteCommand, "PCADDR1", DbType.String, vIntroducerParam.CADDRESS1);
-                    database.AddInParameter(DbExecuteCommand, "PCADDR2", DbType.String, vIntroducerParam.CADDRESS2);
-                    database.AddInParameter(DbExecuteCommand, "PCADDR3", DbType.String, vIntroducerParam.CADDRESS3);
-                    database.AddInParameter(DbExecuteCommand, "PCCITY", DbType.String, vIntroducerParam.CCITY);
-                    database.AddInParameter(DbExecuteCommand, "PCPIN", DbType.String, vIntroducerParam.NPINCODE);
-                    database.AddInParameter(DbExecuteCommand, "PCSTATE", DbType.String, vIntroducerParam.CSTATE);
-                    database.AddInParameter(DbExecuteCommand, "PCCOUNTRY", DbType.String, vIntroducerParam.CCOUNTRY);
-                    database.AddInParameter(DbExecuteCommand, "PCACTION", DbType.String, UserAction.Substring(0, 1));
-                }
-                else if (UserAction == "DeleteRecord")
-                {
-                    DbExecuteCommand = database.GetStoredProcCommand("USP_DELETEINTRODUCERMASTER");
-                    database.AddInParameter(DbExecuteCommand, "PCFIRMNO", DbType.String, vIntroducerParam.CFIRMNUMBER);
-                    database.AddInParameter(DbExecuteCommand, "PCFINYEAR", DbType.String, vIntroducerParam.CFINANCIALYEAR);
-                    database.AddInParameter(DbExecuteCommand, "PCCODE", DbType.String, vIntroducerParam.CCODE);
-                }
-
-                int Count = database.ExecuteNonQuery(DbExecuteCommand);
-                lcRetvalue = "The Record(s) has been " + UserAction + " Successfully";
-            }
-            catch (Exception ex)
-            {
-                lcRetvalue = ex.Message;
             }
             finally
             {

@@ -15,34 +15,19 @@ namespace DAL
 {
     /// <summary>
     /// Data access for the debtor and creditor ageing report. The constructor opens the connection
-    /// on moLdLibrary, and both methods below use that same connection.
+    /// on ldlibAddon, and both methods below use that same connection.
     /// </summary>
     public partial class dalDebtCredtAgeing : DalDispose
     {
-        private Ldcommon.ldclasslibrary moLdLibrary = null;
 
-        Microsoft.Practices.EnterpriseLibrary.Data.Database moDatabase;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private modUser moCurrUserObj;
-        public modUser CurrUserObj
-        {
-            get { return this.moCurrUserObj; }
-            set { this.moCurrUserObj = value; }
-        }
-        public dalDebtCredtAgeing(modUser vCurrUserObj)
-        {
-            //constructor for the class variables initiailising
-            CurrUserObj = vCurrUserObj;
-            moDatabase = DBHelper.GetDatabase(CurrUserObj);
-            moLdLibrary = new Ldcommon.ldclasslibrary();
-            string lcErrorMessage = DBConnection.Initconnection(CurrUserObj, moLdLibrary, "");
-        }
 
         public DataTable getDebtCredtAnalysis(int tnDatasessionid, DateTime tdTransactiondate, string tcDatacriteria, int tnTotaldays1, int tnTotaldays2, int tnTotaldays3, string tcDbfalias, int tnAngleselection, double tnAmount, string tcBackend, int tnIgnorefirmnumber, string tcMainstring, string tcSubstring, int tnTotaldays4, int tnTotaldays5, int tnTotaldays6, int tnTotaldays7, int tnTotaldays8, int tnTotaldays9, int tnTotaldays10, int tnTotaldays11, int tnTotaldays12, DateTime tdMarketDate, DateTime tdPoadate, int tnAgeingasperLD, string tcFirmfilter, string tcActiveClients, ref string p_Error, out string lcXmlFileName, out string tcSebiageingdate, int tnIncludepreviousyear)
         {
             DataTable loCommandresult = new DataTable();
             lcXmlFileName = string.Empty;
-            AldeRia.ldclasslibrary lbLogheaderid = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lbLogheaderid = new Ldcommon.ldclasslibrary();
             Ageingdetails lbobjAgeing = new Ageingdetails();
 
             try
@@ -59,13 +44,13 @@ namespace DAL
                                 tnTotaldays2, tnTotaldays3, tcDbfalias, tnAngleselection, tnAmount, tcBackend, tnIgnorefirmnumber,
                                 tcMainstring, tcSubstring, tnTotaldays4, tnTotaldays5, tnTotaldays6, tnTotaldays7, tnTotaldays8,
                                 tnTotaldays9, tnTotaldays10, tnTotaldays11, tnTotaldays12, tnAgeingasperLD, tcFirmfilter,
-                                this.moLdLibrary,
+                                this.ldlibAddon,
                                 out tcSebiageingdate,
                                 tnIncludepreviousyear);
 
-                // Debtcredageing reports failures through moLdLibrary.gcErrormessage instead of
+                // Debtcredageing reports failures through ldlibAddon.gcErrormessage instead of
                 // throwing, so the message is checked here and raised as an exception.
-                p_Error = moLdLibrary.gcErrormessage;
+                p_Error = ldlibAddon.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                     throw new Exception(p_Error);
 
@@ -97,70 +82,9 @@ namespace DAL
             finally
             {
                 // Runs on success and on failure, so the connection is released on every path.
-                DBConnection.Kill(moLdLibrary);
+                DBConnection.Kill(ldlibAddon);
             }
         }
 
-        /// <summary>
-        /// p_Str holds ids separated by "##~##". The loop stops at Length - 2, so the last segment
-        /// is skipped and a trailing separator is expected. For example, "12##~##15##~##" splits
-        /// into "12", "15", "" and updates 12 and 15. All updates share one transaction.
-        /// </summary>
-        public string DebtCrdtSave(string p_Str, ref string p_Error)
-        {
-            string lcAgeingOption = "ASPX";
-            string lcActual_Firmnumber = string.Empty;
-            string lcsql = string.Empty;
-
-            string offDb = CurrUserObj.DataString;
-            string offUser = CurrUserObj.UserName;
-            string offPass = CurrUserObj.Password;
-            string lcActivityCode = "DBT_CRDT_AGEING_RPT_Save";
-
-            dalLDClassLibrary objdal = new dalLDClassLibrary(CurrUserObj);
-
-            objdal.OptionHistory("Debt_Credt Ageing", lcActivityCode, 2125, "User Access", "", "", 0, true, 1);
-
-            OracleTransaction tran = null;
-            tran = moLdLibrary.gcConn.BeginTransaction();
-            OracleCommand cmd = moLdLibrary.gcConn.CreateCommand();
-            cmd.CommandType = CommandType.Text;
-            cmd.Transaction = tran;
-            // This makes ":id" bind by its name.
-            cmd.BindByName = true;
-
-            try
-            {
-                string[] parameter;
-
-                parameter = p_Str.Split((new string[] { "##~##" }), StringSplitOptions.None);
-
-                for (int i = 0; i <= parameter.Length - 2; i++)
-                {
-                    lcsql = "Update dbo.Debtcred_instrument set actionname = 'Y' Where firmnumber = '" + CurrUserObj.FirmNumber + "'";
-                    lcsql = lcsql + " and id = :id ";
-
-                    cmd.CommandText = lcsql;
-                    // The command is reused for every id, so the previous iteration's parameter is
-                    // removed first.
-                    cmd.Parameters.Clear();
-                    cmd.Parameters.Add(new OracleParameter("id", parameter[i]));
-                    int lnres = cmd.ExecuteNonQuery();
-
-                    // This is set only when at least one id is processed. With no ids, p_Error
-                    // comes back as the caller passed it.
-                    p_Error = "OK";
-                }
-                tran.Commit();
-                cmd.Dispose();
-                cmd = null;
-            }
-            catch (Exception ex)
-            {
-                // Failures are returned through p_Error and the return value, not thrown.
-                p_Error = ex.Message;
-            }
-            return p_Error;
-        }
     }
 }

@@ -10,38 +10,10 @@ namespace DAL
 {
     public partial class dalDematDetails
     {
-        private modUser CurrUser;
         private Ldcommon.ldclasslibrary gobjCommon = new Ldcommon.ldclasslibrary();
         private string gcErrormsg = string.Empty;
 
-        public dalDematDetails(modUser User)
-        {
-            this.CurrUser = User;
-            DBConnection.Initconnection(this.CurrUser, this.gobjCommon, "");
-        }
 
-        public DataTable getClientmasterdetails(string tcExchangecode, string tcClientcode, int tnProductcode, string tcDepository, DateTime tdLedgerupto, string tcInternalcode)
-        {
-            try
-            {
-                DematInsert objPrev = new DematInsert();
-                DataTable gdtClientMaster = objPrev.getClientmasterdetails(tcExchangecode, tcClientcode, tnProductcode, gobjCommon, tcDepository, tdLedgerupto, tcInternalcode);
-                gcErrormsg = gobjCommon.gcErrormessage;
-
-                if (ErrorHelper.HasError(gcErrormsg))
-                {
-                    throw new Exception(gcErrormsg);
-                }
-                else
-                {
-                    return gdtClientMaster;
-                }
-            }
-            finally
-            {
-                DBConnection.Kill(gobjCommon);
-            }
-        }
 
         public DataTable DirectPayoutupload(int tnDatasessionid, string tcCashsettlementfilter, string tcPhysicalsettlementfilter,
             string tcDematsettlementfilter, string tcPayinpayoutsettlementfilter, string tcExCashsettlementfilter,
@@ -71,7 +43,7 @@ namespace DAL
                     DematInsert objPrev = new DematInsert();
                     gdtSource = objPrev.DirectPayoutupload(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                         tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, gobjCommon, tcDematdetails,
-                        tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement,
+                        tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement,
                         tcDepository, tdLedgerupto, tcNodeliverysettlementfilter, tcExchangeOperation, tnNextSettlement, tnSettlementtype,
                         tcMainFilename,tdTransactiondate, bllBase.getDownloadPath());
 
@@ -106,7 +78,7 @@ namespace DAL
 
                 if (tcDematdetails == "Payout")
                 {
-                    gdtSource = objPrev.SavePayoutupload(tnDatasessionid, tcSource, gobjCommon, tcFileDirectory, tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdTransactiondate, tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear, new AldeRia.ldclasslibrary(), tdPayoutdate,tlDirectupload);
+                    gdtSource = objPrev.SavePayoutupload(tnDatasessionid, tcSource, gobjCommon, tcFileDirectory, tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdTransactiondate, tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear, new Ldcommon.ldclasslibrary(), tdPayoutdate,tlDirectupload);
 
 
                 }
@@ -117,7 +89,7 @@ namespace DAL
 
                     gdtSource = objPrev.SavePayinupload(tnDatasessionid, tcSource, gobjCommon, tcFileDirectory, tcExchangecode,
                      tcBooktypecode, tnSettlement, tcDepository, tdTransactiondate, tcPayoutxmlfile, tcFilepath, tnHoldalwaysclear,
-                     new AldeRia.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, tcPayoutXmlfile);
+                     new Ldcommon.ldclasslibrary(), tdPayoutdate, tdDeliveryoutdate, tcPayoutXmlfile);
                 }                                
 
                 if (tcBooktypecode == "99" && (gobjCommon.gcErrormessage ?? string.Empty).StartsWith("BL", StringComparison.Ordinal))
@@ -170,27 +142,6 @@ namespace DAL
 
         }
         
-        public DataTable getClientlisttable(string tcMainfilter)
-        {
-            try
-            {
-                DematInsert objprect = new DematInsert();
-                DataTable dt = objprect.getClientlisttable(1, 0, "WEB", gobjCommon, tcMainfilter);
-                gcErrormsg = gobjCommon.gcErrormessage;
-                if (ErrorHelper.HasError(gcErrormsg))
-                {
-                    throw new Exception(gcErrormsg);
-                }
-                else
-                {
-                    return dt;
-                }
-            }
-            finally
-            {
-                DBConnection.Kill(gobjCommon);
-            }
-        }
 
         public DataSet Payoutupload(int tnDatasessionid, string tcCashsettlementfilter, string tcPhysicalsettlementfilter,
           string tcDematsettlementfilter, string tcPayinpayoutsettlementfilter, string tcExCashsettlementfilter, string tcSource, string tcDematdetails, string tcFilename,
@@ -217,7 +168,7 @@ namespace DAL
 
                 string lcParameterlog = string.Join(", ", new object[] { tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                     tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, tcSource, gobjCommon, tcDematdetails,
-                    tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository,
+                    tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository,
                     tdLedgerupto, tdTransactiondate, tdTransactionplus2date, tdBuyindate, tcPayoutallocation, tcNodeliverysettlementfilter,
                     tnTilldateholding, tdHoldingupto, tnNextsalesdeliveryfirst, tnGrossPayin, tnSettlementtype, tcIgnorePayinpayoutsettlementfilter,
                     tnDp57enabled, tnMultidp, tcOddlotBooktypecode, tnOddlotSettlement });
@@ -256,7 +207,7 @@ namespace DAL
 
                     ds = objPrev.Payoutupload(tnDatasessionid, tcCashsettlementfilter,
                         tcPhysicalsettlementfilter, tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, tcSource, gobjCommon, tcDematdetails,
-                        tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
+                        tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
                         tdTransactionplus2date, tdBuyindate, tcPayoutallocation, tcNodeliverysettlementfilter, tnNextsalesdeliveryfirst, tnSettlementtype
                         , tcMainFilename
                         , bllBase.getDownloadPath());
@@ -265,7 +216,7 @@ namespace DAL
                 {
                     ds = objPrev.Payinupload(tnDatasessionid, tcCashsettlementfilter,
                         tcPhysicalsettlementfilter, tcDematsettlementfilter, tcPayinpayoutsettlementfilter, tcExCashsettlementfilter, tcSource, gobjCommon, tcDematdetails,
-                        tcFilename, tcFileDirectory, new AldeRia.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
+                        tcFilename, tcFileDirectory, new Ldcommon.ldclasslibrary(), tcExchangecode, tcBooktypecode, tnSettlement, tcDepository, tdLedgerupto, tdTransactiondate,
                         tdTransactionplus2date, tdBuyindate, tcPayoutallocation, tcNodeliverysettlementfilter, tnTilldateholding, tdHoldingupto, tnNextsalesdeliveryfirst, tnGrossPayin,
                         tnSettlementtype, tcIgnorePayinpayoutsettlementfilter, tnDp57enabled, tnMultidp, tcOddlotBooktypecode, tnOddlotSettlement, tnAdjustPledgeqty, tdPledgedate, tcMainFilename,
                         bllBase.getDownloadPath(), tcPhysicalsettlementfilter2);
@@ -295,186 +246,6 @@ namespace DAL
 
 
 
-        public string CallDematDetails(string tcFilename, ModSettleExchMast Settle, string ccboSource, string ccboInstruction,
-            bool DeleteDP89, string tcDematsettlementfilter, string tcmainfilename, string tcOutputlocation)
-        {
-            string Statusmessage = "Files Loaded Successfully";
-            try
-            {
-
-                    OracleParameter Firmcode, Financialyear, Exchange, BookType, BookTypecode, Settlementno;
-                    OracleParameter GeneratedFilename, Output;
-                    OracleTransaction otransaction = null;
-
-
-                    //Check if its an Inward or Outward Instrcution
-                    int irun_mode;
-
-                    if (ccboInstruction == "Payout") { irun_mode = 1; } else { irun_mode = 0; }
-
-                    int Return1s = 0;
-                    int Return1e = 0;
-                    string gcSql, lcFilename = string.Empty;
-                    string lcPath = AppDomain.CurrentDomain.BaseDirectory.ToString() + @"\DOWNLOAD\";
-                    DataTable gdtSource = new DataTable();
-
-
-                    otransaction = gobjCommon.gcConn.BeginTransaction();
-
-                    OracleCommand objcmd = new OracleCommand();
-                    objcmd.Parameters.Clear();
-                    objcmd.CommandType = CommandType.StoredProcedure;
-                    objcmd.Connection = gobjCommon.gcConn;
-                    objcmd.Transaction = otransaction;
-
-                    string lcCode = string.Empty;
-
-                    if ((Settle.CBOOKTYPECODE == "44" || Settle.CBOOKTYPECODE == "49" || Settle.CBOOKTYPECODE == "51" || Settle.CBOOKTYPECODE == "41" ||
-                        Settle.CBOOKTYPECODE == "02" || Settle.CBOOKTYPECODE == "03" || Settle.CBOOKTYPECODE == "04" || Settle.CBOOKTYPECODE == "05" ||
-                        Settle.CBOOKTYPECODE == "06" || Settle.CBOOKTYPECODE == "07" || Settle.CBOOKTYPECODE == "08" || Settle.CBOOKTYPECODE == "46")
-                        && ccboSource != "HOLDING" && ccboSource != "OTHRP" && ccboSource != "PHYSICAL")
-                    {
-
-                        ftpservertransfer.WebRequestput.Serverfileupload(string.Empty, (bllBase.getDownloadPath() + tcFilename), tcFilename, this.gobjCommon);
-                        gcErrormsg = gobjCommon.gcErrormessage;
-                        if (ErrorHelper.HasError(gcErrormsg))
-                        {
-                            throw new Exception(gcErrormsg);
-                        }
-
-                        DataTable gdtOperation = new DataTable();
-                        using (OracleCommand opcmd = gobjCommon.gcConn.CreateCommand())
-                        {
-                            opcmd.BindByName = true;
-                            opcmd.CommandText = "SELECT COPERATION,CBOOKTYPE FROM EXCSEGMENTMAST WHERE CEXCHANGE = :pc_exchange AND CBOOKTYPECODE = :pc_booktypecode ";
-                            opcmd.Parameters.Add("pc_exchange", OracleDbType.Char).Value = Settle.CEXCHANGE;
-                            opcmd.Parameters.Add("pc_booktypecode", OracleDbType.Char).Value = Settle.CBOOKTYPECODE;
-                            using (OracleDataAdapter opadapter = new OracleDataAdapter(opcmd))
-                            {
-                                opadapter.Fill(gdtOperation);
-                            }
-                        }
-                        if (gdtOperation != null && gdtOperation.Rows.Count > 0)
-                        {
-                            Settle.COPERATION = gdtOperation.Rows[0][0].ToString().Trim(); ;
-                            Settle.CBOOKTYPE = gdtOperation.Rows[0][1].ToString().Trim();
-                        }
-
-                        if (Settle.COPERATION == "DEMAT")
-                        {
-                            lcCode = "jobs.nmq.dplink_payout_holding";
-
-                        }
-                        else
-                        {
-                            if (ccboInstruction == "Payout") { lcCode = "jobs.nmq.dplink_physicaldelivery"; } else { lcCode = "jobs.nmq.dplink_payout"; }
-
-                        }
-
-
-                        objcmd.CommandText = lcCode;
-                        Firmcode = new OracleParameter("pc_firmcode", OracleDbType.Char, 10);
-                        objcmd.Parameters.Add(Firmcode).Value = CurrUser.FirmNumber;
-
-                        Financialyear = new OracleParameter("pc_financialyear", OracleDbType.Char, 10);
-                        objcmd.Parameters.Add(Financialyear).Value = CurrUser.FinancialYear;
-
-                        Exchange = new OracleParameter("pc_exchange", OracleDbType.Char, 4);
-                        objcmd.Parameters.Add(Exchange).Value = Settle.CEXCHANGE;
-
-                        BookType = new OracleParameter("pc_booktype", OracleDbType.Char, 30);
-                        objcmd.Parameters.Add(BookType).Value = Settle.CBOOKTYPE;
-
-                        BookTypecode = new OracleParameter("pc_booktypecode", OracleDbType.Char, 2);
-                        objcmd.Parameters.Add(BookTypecode).Value = Settle.CBOOKTYPECODE;
-
-                        Settlementno = new OracleParameter("pn_settlementno", OracleDbType.Int32);
-                        objcmd.Parameters.Add(Settlementno).Value = Settle.NSETTLEMENTNO;
-
-                        GeneratedFilename = new OracleParameter("pc_generatedfilename", OracleDbType.Char, 100);
-                        objcmd.Parameters.Add(GeneratedFilename).Value = tcFilename;
-
-                        OracleParameter OInformationsource = new OracleParameter("pc_informationsource", OracleDbType.Char, 500);
-                        objcmd.Parameters.Add(OInformationsource).Value = tcmainfilename;
-
-
-
-
-                        OracleParameter OOUTPUTLOCATION = new OracleParameter("pc_outputlocation", OracleDbType.Char, 100);
-                        objcmd.Parameters.Add(OOUTPUTLOCATION).Value = tcOutputlocation;
-                     
-                        if (lcCode == "jobs.nmq.dplink_payout_holding")
-                        {
-                            Output = new OracleParameter("pc_runmode", OracleDbType.Int16);
-                            objcmd.Parameters.Add(Output).Value = irun_mode;
-
-                        }
-
-
-                        objcmd.ExecuteNonQuery();
-
-                        if (ccboInstruction == "Payout")
-                        {
-                            Statusmessage = "Instruction File Created";
-                        }
-                        else
-                        {
-                            Statusmessage = "Files Loaded Successfully";
-                        }
-
-
-
-
-                    }
-                    else
-                    {
-                        if (ccboInstruction == "Payin" && ccboSource == "SLIP" && DeleteDP89)
-                        {
-                            Return1e = 5;
-                            Return1s = -5;
-                            gcSql = "DELETE FROM DPBAJAJSTATUS WHERE FIRMCODE = :pc_firmcode ";
-                            gcSql += tcDematsettlementfilter;
-                            gcSql += " AND INSTRUCTION >= " + Return1e + "  AND INSTRUCTION <= " + Return1s + " ";
-                            gcSql += " AND COPERATION = 'NSDL'";
-
-
-                            OracleDataAdapter dataAuda;
-                            DataTable SourceTabl;
-                            dataAuda = new OracleDataAdapter(gcSql, gobjCommon.gcConn);
-                            dataAuda.SelectCommand.Parameters.Add("pc_firmcode", OracleDbType.Varchar2).Value = CurrUser.FirmNumber;
-                            SourceTabl = new DataTable();
-                            int Result = dataAuda.Fill(SourceTabl);
-                            otransaction.Commit();
-                        }
-
-                        else if (ccboInstruction == "Payin" && (ccboSource == "PHYSICAL" || ccboSource == "OTHRD" || ccboSource == "HOLDING"))
-                        {
-                            Return1e = -11;
-                            gcSql = "DELETE FROM DPBAJAJSTATUS WHERE FIRMCODE = :pc_firmcode ";
-                            gcSql += tcDematsettlementfilter;
-                            gcSql += " AND INSTRUCTION = " + Return1e + " ";
-                            gcSql += " AND COPERATION = 'NSDL'";
-
-
-                            OracleDataAdapter dataAuda;
-                            DataTable SourceTabl;
-                            dataAuda = new OracleDataAdapter(gcSql, gobjCommon.gcConn);
-                            dataAuda.SelectCommand.Parameters.Add("pc_firmcode", OracleDbType.Varchar2).Value = CurrUser.FirmNumber;
-                            SourceTabl = new DataTable();
-                            int Result = dataAuda.Fill(SourceTabl);
-                            otransaction.Commit();
-                        }
-
-                    }
-            }
-            finally
-            {
-                DBConnection.Kill(gobjCommon);
-                
-            }
-            return Statusmessage;
-
-        }
 
 
         private void file_Put(string gcLine)

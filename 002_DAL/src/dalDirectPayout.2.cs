@@ -20,38 +20,15 @@ namespace DAL
 	public partial class dalDirectPayout : DalDispose
 	{
 
-		private Database db;
 
-		private Ldcommon.ldclasslibrary objInit = null;
-		private AldeRia.ldclasslibrary addtional = new AldeRia.ldclasslibrary();
+		private Ldcommon.ldclasslibrary addtional = new Ldcommon.ldclasslibrary();
 
 		directpayout.directpayout Sp = new directpayout.directpayout();
 
 		private string errmsg = string.Empty;
 
-		public dalDirectPayout(modUser vCurrUserObj)
-		{
-			CurrUserObj = vCurrUserObj;
-			db = DBHelper.GetDatabase(CurrUserObj);
-			objInit = new Ldcommon.ldclasslibrary();
-			DBConnection.Initconnection(CurrUserObj, objInit, "");
-		}
 
-		public new modUser CurrUserObj { get; set; }
 
-		public string SaveDirectpayoutd(string xmlfile, Model.modDirectPayoutparam param)
-		{
-			bllBase.WriteLog("MTF-file-uplaod", xmlfile + Constants.vbTab + Convert.ToDateTime(param.Sharedt) + Constants.vbTab + Convert.ToDateTime(param.Execdt) + Constants.vbTab + param.passDematEntries + Constants.vbTab + param.tnNewformat, "log");
-			errmsg = string.Empty;
-			new dalLDClassLibrary(CurrUserObj).OptionHistory("MTF-file-uplaod", "", 2347, "", "", "", 0, true, 1);
-
-			string ret = Sp.SaveDirectpayout(objInit, xmlfile, Convert.ToDateTime(param.Sharedt), Convert.ToDateTime(param.Execdt), (int)param.passDematEntries, param.tnNewformat);
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return ret;
-		}
 
 		public DataTable ExportDirectpayout(Model.modDirectPayoutparam param, string path, out DataTable DtFile, int tnNewformat, DateTime tdTransactiondate)
 		{
@@ -63,14 +40,14 @@ namespace DAL
 
 			bool isWindows = false;
 			if (isWindows)
-				data = this.ExportDirectNewpayout(objInit, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
+				data = this.ExportDirectNewpayout(gobjldcommon, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
 
 			if (tnNewformat == 1)
-				data = Sp.ExportDirectNewpayout(objInit, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
+				data = Sp.ExportDirectNewpayout(gobjldcommon, param.tcCashSettlementfilterExport, path, out DtFile, tdTransactiondate, param.tnUseCommonScripMaster, param.tnOnlyMTFPosition, param.tnOnlyCUSPAposition);
 			else
-				data = Sp.ExportDirectpayout(objInit, param.tcCashSettlementfilterExport, path, out DtFile);
+				data = Sp.ExportDirectpayout(gobjldcommon, param.tcCashSettlementfilterExport, path, out DtFile);
 
-			errmsg = objInit.gcErrormessage;
+			errmsg = gobjldcommon.gcErrormessage;
 			if (ErrorHelper.HasError(errmsg))
 				throw new Exception(errmsg);
 
@@ -94,14 +71,14 @@ namespace DAL
 			param.tcOtpfilter = param.tcSettlementfilter.Replace("and Z.COnfirmed ='P'", "and Z.IsOtpverified <> 'V'").Replace("avail_ledbal_3", "AvailableLedgerBalance").Replace("CdsContractnote", "CdsContractnoteIsotpverified").Replace("CdsContractnote", "CdsContractnoteIsotpverified");
 			if (param.tnSMSemailsend == 1)
 			{
-				data = Sp.CuspaSmsemail(1, param.tcCashSettlementfilterExport, objInit, Convert.ToDateTime(param.FromDate));
+				data = Sp.CuspaSmsemail(1, param.tcCashSettlementfilterExport, gobjldcommon, Convert.ToDateTime(param.FromDate));
 			}
 			else
 			{
-				data = Sp.Payouttransfer(1, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, 1, Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), param.tcDematfilter, "NONE", param.tnIgnorefirmnumber, param.tcFirmfilter, "", objInit, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails, param.tnGrosspayout, param.tcDepository, (int)param.tnPoaTransfer, BrchXmlFile, param.tnAcrossexchange, param.tnNewformat, param.tcOtpfilter, param.tlIgnoreOtpMtfstatus, param.tnIgnoreNriaccount, param.tnDisplayledgerbalance);
+				data = Sp.Payouttransfer(1, param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, 1, Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), param.tcDematfilter, "NONE", param.tnIgnorefirmnumber, param.tcFirmfilter, "", gobjldcommon, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDateTime(param.FromDate), Convert.ToDateTime(param.ToDate), param.tcNodelfilter, param.tcexSettlementfilter, param.tcPhysicalfilter, param.tnIntersettledetails, param.tnGrosspayout, param.tcDepository, (int)param.tnPoaTransfer, BrchXmlFile, param.tnAcrossexchange, param.tnNewformat, param.tcOtpfilter, param.tlIgnoreOtpMtfstatus, param.tnIgnoreNriaccount, param.tnDisplayledgerbalance);
 			}
 
-			errmsg = objInit.gcErrormessage;
+			errmsg = gobjldcommon.gcErrormessage;
 			if (ErrorHelper.HasError(errmsg))
 				throw new Exception(errmsg);
 
@@ -109,56 +86,8 @@ namespace DAL
 
 		}
 
-		public DataSet getAutobenformula(string tcXmlFile, string BrchXmlFile, Model.modDirectPayoutparam param)
-		{
-			errmsg = string.Empty;
-			DataSet data = Sp.Autobenformula(1, 1, Convert.ToDateTime(param.Trasdt), Convert.ToDateTime(param.Ledger), Convert.ToDateTime(param.DrCr), Convert.ToInt32(param.igramt), param.tcDematfilter, "NONE", 1, param.tnClearbalance, param.tnIgnorefirmnumber, param.tcFirmfilter, param.tnIncludefobal, "", objInit, param.tcDematfilter, param.tnIncludemargin, param.tcSettlementfilter, addtional, Convert.ToDouble(param.haircut), param.tnIgnorevalfactor, tcXmlFile, (int)param.tnIgnorePartialdelivery, param.tnPoaEffectivedate, param.tdPoaEffectivedate, param.tnIgnoreBencredit, param.tdPoadate, param.tnAddPurchasehaircut, param.tnIgnoreOspurchases, param.tnOssalesper, param.tnIgnorePoaamount, param.tdSpandate, param.tnTransfermodeclearance, param.tnAdditionalfinper, param.tnAdditionalspanper, param.tnIgnoreSebimtf, param.tnPoaAccounttransfer, param.tnIncludecashmargin, param.tnOnlycuspabenefit, param.tnLowestvarfirst);
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return data;
-		}
-
-		public DataTable ExportNotionalDemat(Model.modDirectPayoutparam param, string path, out DataTable DtFile)
-		{
-			errmsg = string.Empty;
-
-			DateTime TrasDt = Convert.ToDateTime(param.Trasdt);
-
-			string TheRequest = "Export Data of Notional Demat Transfer File for Transaction Date" + TrasDt.ToString("dd-MMM-yyyy") + " from Caseshiller UI.";
-
-			new dalLDClassLibrary(CurrUserObj).OptionHistory("Notional_Demat", TheRequest, 22505, "Export", param.SelectedBseEXchItem.EXCHCODE.ToString(), param.SelectedBseEXchItem.GROUPCODE.ToString(), param.SelectedBseEXchItem.VALLAN, true, 1);
-
-			Shortage.Shortdelivery objshortdelivery = new Shortage.Shortdelivery();
-			DataTable data = objshortdelivery.Notionaldematfile(1, 1, "NONE", "", "", "", param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objInit, param.tcSettlementfilter, addtional, out DtFile, path, Convert.ToDateTime(param.Trasdt));
-
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return data;
-		}
-
-		public DataTable ExportELTALIO(string tcExchange, string tcOperation, int tnchkSuccessflag)
-		{
-			DataTable data = new DataTable();
 
 
-			string TheRequest = "Export ELTALIO";
-			new dalLDClassLibrary(CurrUserObj).OptionHistory("Export ELTALIO", TheRequest, 12542, "Export", tcExchange.ToString(), "", 0, true, 1);
-
-			string path = bllBase.getDownloadPath();
-			genericfunctions.genfunction fnx = new genericfunctions.genfunction();
-			data = fnx.EltalioExport(objInit, tcExchange, tcOperation, tnchkSuccessflag, path);
-
-
-			errmsg = objInit.gcErrormessage;
-			if (ErrorHelper.HasError(errmsg))
-				throw new Exception(errmsg);
-
-			return data;
-		}
 
 		public DataTable ExportDirectNewpayout(Ldcommon.ldclasslibrary loLdcommon, string tcCashsettlementfilter, string tcFilepath, out DataTable tblDisplay, DateTime tdTransactiondate, int tnUseCommonscripmaster, int tnOnlyMtfposition, int tnOnlyCuspaPosition)
 		{

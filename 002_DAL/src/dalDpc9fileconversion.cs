@@ -111,8 +111,8 @@ namespace DAL
                  dt = new DataTable();
 
                 DematInsertion.DematInsert Dematobj = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
-                Ldmasters.ldclasslibrary Ldmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary Ldmaster = new Ldcommon.ldclasslibrary();
                 string tcDestpath = bllBase.getDownloadPath();
                 string dp9Folder = tcDestpath + @"\Reports\DP9\";
                 string dp9Path = dp9Folder + tcDp9file;

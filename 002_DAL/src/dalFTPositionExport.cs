@@ -1,4 +1,5 @@
 using System;
+using Model;
 using System.Data;
 using System.Data.SqlClient;
 using System.Data.Common;
@@ -7,9 +8,7 @@ using Ageing;
 using System.Web;
 using System.Web.UI.WebControls;
 using System.Net.Mail;
-using Microsoft.Practices.EnterpriseLibrary.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using ChilkatSip;
 using Oracle.ManagedDataAccess.Client;
 using System.Security.Cryptography;
 using System.ServiceModel.Syndication;
@@ -55,7 +54,7 @@ namespace DAL
             try
             {
                 //initializing new security API object
-                AldeRia.ldclasslibrary lc1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
                 customized.Veldevio.clientdetail ccustomized = new customized.Veldevio.clientdetail();
                 string lcHistory = string.Empty;
                 int historyflag = 0;
@@ -115,7 +114,7 @@ namespace DAL
                 Prisavex.Dravano cAsian = new Prisavex.Dravano();
                 nowprideren.now_prideren_ctclexport cNow_prideren = new nowprideren.now_prideren_ctclexport();
                 //initializing new security API object
-                AldeRia.ldclasslibrary lc1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
                 customized.Veldevio.clientdetail ccustomized = new customized.Veldevio.clientdetail();
                 string lcHistory = string.Empty;
                 int historyflag = 0;
@@ -171,7 +170,7 @@ namespace DAL
             {
                 Prisavex.Dravano cAsian = new Prisavex.Dravano();
                 customized.Veldevio.clientdetail cCustomized = new customized.Veldevio.clientdetail();
-                AldeRia.ldclasslibrary lc1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
                 // "ASIAN" and "ASIAN_VERSION_CODE" both select the Asian exporter, and every other
                 // value goes to the customised one. The two take different argument lists.
                 if (tcVersioncontrol == "ASIAN" || tcVersioncontrol == "ASIAN_VERSION_CODE")

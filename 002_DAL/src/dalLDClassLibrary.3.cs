@@ -4,15 +4,11 @@ using System.Linq;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.ServiceModel;
-using System.ServiceModel.Web;
 using System.Data.OleDb;
 
-using LDRakshakDll;
 using Ldcommon;
 using Model;
-using LdInstance;
 
 namespace DAL
 {
@@ -52,7 +48,7 @@ namespace DAL
             DataTable ldt_Familymaster = null;
             try
             {
-                Ldmasters.ldclasslibrary Familymaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Familymaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Familymaster = Familymaster.getFamilymaster(tnDatasessionid, tnAngleselection, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -72,7 +68,7 @@ namespace DAL
             DataTable ldt_Subfamily = null;
             try
             {
-                Ldmasters.ldclasslibrary Subfamily = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Subfamily = new Ldcommon.ldclasslibrary();
 
                 ldt_Subfamily = Subfamily.getSubfamily(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -96,7 +92,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Teamleadermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Teamleadermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Teamleadermaster = Teamleadermaster.getTeamleadermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -120,7 +116,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Introduermaster = Introduermaster.getIntroducermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -144,7 +140,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Introduermaster = Introduermaster.getRelationshipmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -167,7 +163,7 @@ namespace DAL
             DataTable ldt_Dealermaster = null;
             try
             {
-                Ldmasters.ldclasslibrary Dealermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Dealermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Dealermaster = Dealermaster.getDealermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
@@ -248,7 +244,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = null;
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
@@ -281,7 +277,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = new DataTable();
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
@@ -313,7 +309,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = null;
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
                 string lcBamasterFirmnumber = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
                 // FirmNumber must be swapped before Initconnection so the new connection is built
                 // for the other firm.
@@ -347,7 +343,7 @@ namespace DAL
             try
             {
 
-                Ldmasters.ldclasslibrary obj = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
                 ldt_Billprefix = obj.getBillprefix(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;

@@ -3,9 +3,7 @@ using System.Text;
 using Model;
 using System.Data;
 using DAL;
-using Ldmasters;
 using Ldcommon;
-using BLL;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
@@ -14,7 +12,7 @@ namespace DAL
   /// Data access for pledge and unpledge screens; every method uses the one connection object set
   /// up for the user given to the constructor.
   /// </summary>
-  public partial class dalUnpledgeRequest : DalDispose
+  public class dalUnpledgeRequest : DalDispose
     {
         Database cObjDatabase;
         /// <summary>

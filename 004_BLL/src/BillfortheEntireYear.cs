@@ -1,5 +1,4 @@
 using System;
-using LD;
 using System.IO;
 using Model;
 using DAL;

@@ -3,11 +3,11 @@ using System.IO;
 using System.Data;
 using System.Reflection;
 using System.Text.RegularExpressions;
-using alderia;
+using Ldcommon;
 
 namespace Intellect
 {
-    public class Intellectfilexport
+    public partial class Intellectfilexport
     {
 		/* Procedure:	Intellect_Stockfile
 			Remark:		This program will generate a text file with Intellect format.
@@ -21,7 +21,7 @@ namespace Intellect
             tblFinance = new System.Data.DataTable();
             if (loLdcommon.gcConn.State != ConnectionState.Open)
             {
-                loLdcommon.gcErrormessage = global::alderia.Resource.getMessage(1);
+                loLdcommon.gcErrormessage = Resource.getMessage(1);
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();
@@ -34,7 +34,7 @@ namespace Intellect
             {
                 if (Environment.Is64BitProcess == false)
                 {
-                    loLdcommon.gcErrormessage = global::alderia.Resource.getMessage(205);
+                    loLdcommon.gcErrormessage = Resource.getMessage(205);
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
                         loLdcommon.gcConn.Close();

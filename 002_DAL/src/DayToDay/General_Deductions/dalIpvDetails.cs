@@ -4,12 +4,10 @@ using System.Data.Common;
 using System.Text;
 using Ldcommon;
 using Model;
-using Model.Encryption;
-using Model.DayToDay.General_Deductions;
 
 namespace DAL.DayToDay.General_Deductions
 {
-    public partial class dalIpvDetails : DalDispose
+    public class dalIpvDetails : DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbMainConn;
         private Microsoft.Practices.EnterpriseLibrary.Data.Database dbLDCCM;

@@ -17,7 +17,7 @@ namespace Model
         public string dpid { get; set; }
         public string Remark { get; set; }
         public string Status { get; set; }
-        public short ActiveFlag { get; set; }
+        public string ActiveFlag { get; set; }
         public string ScripName { get; set; }
         public string ProductCode { get; set; }
         public string NewMarketValue { get; set; }

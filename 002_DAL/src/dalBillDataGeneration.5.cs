@@ -50,7 +50,7 @@ namespace DAL
 						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
 						int intRes = mvarDB.ExecuteNonQuery(objCommand);
 						strResult = "1";
-						LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData,
+						objLDUtility.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData,
 							BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData);
 					}
 					else if (objBillDataGenerationEntity.GroupCode == BillingConstants.GroupCode_ES
@@ -67,7 +67,7 @@ namespace DAL
 						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
 						int intRes = mvarDB.ExecuteNonQuery(objCommand);
 						strResult = "1";
-						LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS,
+						objLDUtility.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS,
 							BillingDBConstants.StoreProcProcessBillData_ES_MC_CS, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS, BillingDBConstants.StoreProcProcessBillData_ES_MC_CS);
 					}
 					else
@@ -99,7 +99,7 @@ namespace DAL
 						mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
 						int intRes = mvarDB.ExecuteNonQuery(objCommand);
 						strResult = "1";
-						LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM,
+						objLDUtility.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM,
 							BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
 
 
@@ -121,7 +121,7 @@ namespace DAL
 					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
 					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
-					LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_Delete_Process_Data, BillingDBConstants.spBillData_Delete_Process_Data,
+					objLDUtility.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_Delete_Process_Data, BillingDBConstants.spBillData_Delete_Process_Data,
 						BillingDBConstants.spBillData_Delete_Process_Data, BillingDBConstants.spBillData_Delete_Process_Data, BillingDBConstants.spBillData_Delete_Process_Data);
 				}
 				else if (objBillDataGenerationEntity.GroupCode.Trim() == BillingConstants.GroupCode_PA || objBillDataGenerationEntity.GroupCode == BillingConstants.GroupCode_ODEPB ||
@@ -147,7 +147,7 @@ namespace DAL
 					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
 					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
-					LogHandle.WriteToSqlLog(BillingConstants.DebugportProcessBillData, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM,
+					objLDUtility.WriteToSqlLog(BillingConstants.DebugportProcessBillData, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM,
 						BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM, BillingDBConstants.StoreProcProcessBillData_OT_TG_PA_OM);
 				}
 				else if (objBillDataGenerationEntity.GroupCode == "CT"
@@ -165,7 +165,7 @@ namespace DAL
 					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityRegenerationMode, DbType.Int32, isRegenerationMode);
 					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
-					LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData,
+					objLDUtility.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData,
 						BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData, BillingDBConstants.spBillData_ProcessBillData);
 				}
 				else
@@ -186,7 +186,7 @@ namespace DAL
 					mvarDB.AddInParameter(objCommand, BillingDBConstants.EntityNewGuidelinesMode, DbType.Int32, 0);
 					int intRes = mvarDB.ExecuteNonQuery(objCommand);
 					strResult = "1";
-					LogHandle.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spUpdateProcessBillData, BillingDBConstants.spUpdateProcessBillData,
+					objLDUtility.WriteToSqlLog(BillingConstants.DebugportFirmDeactivation, BillingDBConstants.spUpdateProcessBillData, BillingDBConstants.spUpdateProcessBillData,
 						BillingDBConstants.spUpdateProcessBillData, BillingDBConstants.spUpdateProcessBillData, BillingDBConstants.spUpdateProcessBillData);
 
 				}

@@ -63,7 +63,7 @@ namespace DAL
                 // This runs only after the procedure has completed. If logging throws, the catch
                 // replaces the result with the log's error message even though the database work
                 // is already done.
-                cb4c2e49d99991bd941af79c0ce3d649d.WriteToErrorLog(strSPUpdate, strSPUpdate, strSPUpdate, strSPUpdate, strSPUpdate, strSPUpdate);
+                objLDUtility.WriteToErrorLog(strSPUpdate, strSPUpdate, strSPUpdate, strSPUpdate, strSPUpdate, strSPUpdate);
                 _Status = "S";
             }
             catch (Exception ex)

@@ -342,7 +342,7 @@ namespace DAL
                 // The failure is logged with the method name, stack trace and message, together
                 // with the first slot's detail text, before the exception is replaced by a
                 // message.
-                sqllog.WriteToSqlLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, ex.Message, "", "", vConsScripParam1.icbrokdetail);
+                objldclasslibrary.WriteToSqlLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, ex.Message, "", "", vConsScripParam1.icbrokdetail);
                 // The specific broker message is returned only when slot 44 was marked NEW and the
                 // exception text contains both phrases. Every other failure gets the generic
                 // message, so exceptions never reach the caller.

@@ -2,7 +2,6 @@ using System.Data;
 using System.Linq;
 using DAL;
 using Model;
-using Model.Paramaters;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
 
@@ -18,31 +17,31 @@ namespace AldeRia.Tests
         }
 
         [Fact]
-        public void DpMasterListsTheFirmsDepositoriesAndSavesThroughItsPackage()
+        public void ClientCommodityItemsListForTheClientAndSaveThroughTheCommodityPackage()
         {
             OracleStandIn.Clear();
             DataTable rows = new DataTable();
-            rows.Columns.Add("DP_CODE");
-            rows.Columns.Add("DEPOSITORY");
-            rows.Rows.Add("IN300126", "NSDL");
-            OracleStandIn.Load("FROM DPMaster", rows);
+            rows.Columns.Add("LCCOMMITEMUPDATE");
+            rows.Columns.Add("CSUBCATDESC");
+            rows.Rows.Add("GOLD", "BULLION");
+            OracleStandIn.Load("FROM    COMMODITYMASTER", rows);
 
-            dalDpMaster screen = new dalDpMaster(User());
+            dalClientCommodityItemModification screen = new dalClientCommodityItemModification(User());
             int count;
-            DataSet list = screen.getDpMaster(null, true, out count);
+            DataSet list = screen.GetClientCommID(null, true, "C0'1", out count);
 
-            Assert.Equal("IN300126", list.Tables[0].Rows[0]["DP_CODE"]);
-            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("FROM DPMaster dbm WHERE Firm_Number = 1001"));
+            Assert.Equal("GOLD", list.Tables[0].Rows[0]["LCCOMMITEMUPDATE"]);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("AND CLIENTCODE ='C0''1'"));
 
-            string result = screen.UpdateDpMaster(new DpMasterParam { FirmNumber = "1001", DpCode = "IN300126", Depository = "NSDL", City = "PUNE", PinCode = 411001 }, "Modify");
+            string result = screen.GetClientCommItemUpdate(new modclientcommitemModificationgrd { CLIENTCODE = "C01", lcCommodityCategory = "MCX", csubcatdesc = "BULLION", lcCommItemUpdate = "GOLD" }, "U");
 
-            Assert.Equal("Done", result);
-            OracleRun save = OracleStandIn.Runs.Last(r => r.CommandText == "PKG_DP_MASTER.Update_DPMaster");
+            Assert.Equal("1898", result);
+            OracleRun save = OracleStandIn.Runs.Last();
+            Assert.Equal("PKG_CM_COMMODITY_SAVE.PROC_COMMODITY_SAVE", save.CommandText);
             Assert.Equal(CommandType.StoredProcedure, save.CommandType);
-            Assert.Equal("U", save["pCrudAction"]);
-            Assert.Equal("2026", save["pfinancial_year"]);
-            Assert.Equal("IN300126", save["pDp_DpCode"]);
-            Assert.Equal(411001, save["pDpPincode"]);
+            Assert.Equal("1001", save["Pfirmnumber"]);
+            Assert.Equal("C01", save["CCLIENTCODE"]);
+            Assert.Equal("GOLD", save["lcCommItemUpdate"]);
         }
 
         [Theory]

@@ -8,7 +8,7 @@ namespace Model
         public string COPTION { get; set; }
         public string cExchange { get; set; }
         public string CFILEPATH { get; set; }
-        public string NENTIRECLIENT { get; set; }
+        public int NENTIRECLIENT { get; set; }
         public string CSTARTDEALERCODE { get; set; }
         public int NACTIVECLIENT { get; set; }
         public string CFIRMFILTER { get; set; }
@@ -17,9 +17,9 @@ namespace Model
         public DateTime DSTARTDATE { get; set; }
         public DateTime DENDDATE { get; set; }
         public int NMODIFIEDDATA { get; set; }
-        public string NMARKETWATCH { get; set; }
-        public string NCODEFILTER { get; set; }
-        public string tnIgnoreprovider { get; set; }
+        public int NMARKETWATCH { get; set; }
+        public int NCODEFILTER { get; set; }
+        public int tnIgnoreprovider { get; set; }
         public string tnUserdefinedfield1 { get; set; }
         public string tnUserdefinedfield2 { get; set; }
         public string tnProductwisefile { get; set; }
@@ -28,19 +28,19 @@ namespace Model
         public string tnOnlyNriclients { get; set; }
         public string tnUserdefinedfield4 { get; set; }
         public string tnIgnoreSuffix { get; set; }
-        public string NPRODUCTENABLE { get; set; }
-        public string NBROKERID { get; set; }
+        public int NPRODUCTENABLE { get; set; }
+        public int NBROKERID { get; set; }
         public string NROLENAME { get; set; }
         public string NROLETYPE { get; set; }
-        public string NBRANCHID { get; set; }
-        public string NDECIMALPREF { get; set; }
+        public int NBRANCHID { get; set; }
+        public int NDECIMALPREF { get; set; }
         public string NUSERDEFINED7 { get; set; }
         public string isInvestClient { get; set; }
         public string ISBranchID { get; set; }
-        public string tnOnlyActiveclients { get; set; }
+        public int tnOnlyActiveclients { get; set; }
         public string cFrequency { get; set; }
         public string nSequence { get; set; }
-        public string NUSERDEFINED8 { get; set; }
+        public int NUSERDEFINED8 { get; set; }
         public string tnInludeNRI { get; set; }
         public string tnAutotranpswreset { get; set; }
         public string tnResetansflag { get; set; }
@@ -53,10 +53,10 @@ namespace Model
         public string cProductClassification { get; set; }
         public string nSebiProduct { get; set; }
         public DateTime dTransactionDate { get; set; }
-        public string tnLoginfirm { get; set; }
+        public int tnLoginfirm { get; set; }
         public string SystemDate { get; set; }
-        public string tnExcludeSuspendedscrip { get; set; }
-        public string tnHaircut { get; set; }
+        public int tnExcludeSuspendedscrip { get; set; }
+        public double tnHaircut { get; set; }
         public string tnOnlyledgerbalance { get; set; }
         public string tdPoadate { get; set; }
         public string tnAboveage { get; set; }
@@ -77,9 +77,9 @@ namespace Model
         public int NENTIREFIRM { get; set; }
         public int NENTIREDEALER { get; set; }
         public int nClientCategory { get; set; }
-        public string NDEALERUSERID { get; set; }
-        public string tnDealerexchangeselection { get; set; }
-        public string tnMapClientstoHo { get; set; }
+        public int NDEALERUSERID { get; set; }
+        public int tnDealerexchangeselection { get; set; }
+        public int tnMapClientstoHo { get; set; }
         public string tnUserDealerfrontcode { get; set; }
         public string NENTIREDEALERCODE { get; set; }
         public string CFROMDEALERCODE { get; set; }
@@ -104,9 +104,9 @@ namespace Model
         public string tnClearingHoliday { get; set; }
         public string tnIgnoreTodayBuy { get; set; }
         public string tcExportDataFor { get; set; }
-        public string tnUnrecoamountinadhoc { get; set; }
-        public string tnIgnorezeroTransaction { get; set; }
-        public string tnCashcomcombined { get; set; }
+        public int tnUnrecoamountinadhoc { get; set; }
+        public int tnIgnorezeroTransaction { get; set; }
+        public int tnCashcomcombined { get; set; }
         public string cNCLFile { get; set; }
         public DateTime dNCLTransactionDate { get; set; }
         public string NCLIENTTYPE { get; set; }

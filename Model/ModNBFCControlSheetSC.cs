@@ -10,7 +10,7 @@ namespace Model
         public int NSHORTDEMATSTK { get; set; }
         public int NSHORTPOASTOCK { get; set; }
         public int NSHORTLEDBALANCE { get; set; }
-        public string NSHORTFALLAMT { get; set; }
+        public double NSHORTFALLAMT { get; set; }
         public string GRECORDID { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CBRANCHCODE { get; set; }

@@ -23,7 +23,7 @@ namespace Model
         public string url { get; set; }
         public string jobtype { get; set; }
         public DateTime JobStartTime { get; set; }
-        public string JobInterval { get; set; }
+        public int JobInterval { get; set; }
         public DateTime JobStartDate { get; set; }
         public DateTime mcJobEndDateTime { get; set; }
         public string JobParamFileName { get; set; }

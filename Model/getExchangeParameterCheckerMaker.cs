@@ -6,7 +6,7 @@ namespace Model
     public class getExchangeParameterCheckerMaker
     {
         public string FIELDNAME { get; set; }
-        public int UPDATED { get; set; }
+        public string UPDATED { get; set; }
         public string code { get; set; }
         public string description { get; set; }
         public string Column1 { get; set; }

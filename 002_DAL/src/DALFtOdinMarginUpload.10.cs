@@ -9,6 +9,7 @@ namespace DAL
 {
     public partial class DALFtOdinMarginUpload:DalDispose
     {
+        private System.Data.DataTable dsDataset;
         public void Odclientzeromaster(string tcFirmFilter, Ldcommon.ldclasslibrary loLdcommon, DateTime tdTransactiondate, string tcPeriodicityselected, int tnLoginFirm,int tnIgnoreinactiveclient,int tnIpaddressfile)
         {
             string lcSqlstring = string.Empty;

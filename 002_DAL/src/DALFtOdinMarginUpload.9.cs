@@ -14,6 +14,7 @@ namespace DAL
 {
     public partial class DALFtOdinMarginUpload : DalDispose
     {
+        private System.Data.DataTable goResultDataTable;
         /// <summary>
         /// Method Added for  Getting Master Deatils for Client obligation
         /// </summary>

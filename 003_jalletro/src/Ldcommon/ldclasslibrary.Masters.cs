@@ -201,6 +201,36 @@ namespace Ldcommon
 		}
 
 		/// <summary>
+		/// The branch security of a firm's operators (one operator's when tcOperator is given);
+		/// null when it can't be read, with the message in the session's gcErrormessage.
+		/// </summary>
+		public DataTable Branchsecurity(string tcFirmnumber, string tcOperator, ldclasslibrary loLdcommon)
+		{
+			ldclasslibrary loSession = loLdcommon ?? this;
+			DataTable loTable = new DataTable();
+			try
+			{
+				loSession.gcErrormessage = "";
+				using (OracleCommand loCommand = loSession.gcConn.CreateCommand())
+				{
+					loCommand.CommandText = "select * from branchsecurity where firmnumber = :firmnumber"
+						+ (string.IsNullOrWhiteSpace(tcOperator) ? "" : " and operatorcode = :operatorcode");
+					loCommand.Parameters.Add(new OracleParameter("firmnumber", tcFirmnumber));
+					if (!string.IsNullOrWhiteSpace(tcOperator))
+						loCommand.Parameters.Add(new OracleParameter("operatorcode", tcOperator.Trim()));
+					loSession.moDataadapter = new OracleDataAdapter(loCommand);
+					loSession.moDataadapter.Fill(loTable);
+				}
+				return loTable;
+			}
+			catch (Exception ex)
+			{
+				loSession.gcErrormessage = "Error : " + ex.Message;
+				return null;
+			}
+		}
+
+		/// <summary>
 		/// The settlements of an exchange and book type: the one numbered tnSettlement, or, with
 		/// no number, the one running on tdTransactiondate.
 		/// </summary>

@@ -72,6 +72,9 @@ namespace Ldcommon
 		public bool glEnablesecurity;
 		public bool glRestrictAuditlogofLDBO;
 
+		/// <summary>The name of the running program, which the option history records.</summary>
+		public static readonly string SolutionName = AppDomain.CurrentDomain.FriendlyName;
+
 		// ---- messages and counters of the running job ----
 		public string gcErrormessage = "";
 		public string gcWarningmessage = "";
@@ -152,6 +155,32 @@ namespace Ldcommon
 			catch (Exception ex)
 			{
 				gcErrormessage = "Unable to create directory " + tcPath + " : " + ex.Message;
+				return false;
+			}
+		}
+
+		/// <summary>
+		/// Copies a file that a library wrote into the database server's folder (gcOracledmpdir),
+		/// from where the server loads it, under its own name or tcServername. False, with the
+		/// reason in gcErrormessage, when the folder is not set or the copy fails.
+		/// </summary>
+		public bool CopyFiletoServer(string tcFilename, string tcServername = "")
+		{
+			try
+			{
+				if (string.IsNullOrWhiteSpace(gcOracledmpdir))
+				{
+					gcErrormessage = "The server folder for " + tcFilename + " is not set";
+					return false;
+				}
+				string lcTarget = Path.Combine(gcOracledmpdir, string.IsNullOrWhiteSpace(tcServername) ? Path.GetFileName(tcFilename) : tcServername.Trim());
+				File.Copy(tcFilename, lcTarget, true);
+				return true;
+			}
+			catch (Exception ex)
+			{
+				gcErrormessage = "Unable to copy " + tcFilename + " to the server : " + ex.Message;
+				WriteToErrorLog("CopyFiletoServer", ex.StackTrace, gcErrormessage, gcFirmnumber, gcUserid + gcLoginipaddress, "");
 				return false;
 			}
 		}

@@ -48,6 +48,8 @@ namespace Ldcommon
 		public string gcFrontoffice0 = "";
 		public string gcFrontoffice33 = "";
 		public string gcDateformat = "dd-MMM-yyyy";
+		public string gcYmd = "yyyy-MM-dd";
+		public string gcLocaldate = "";
 		public string gcListseperator = ",";
 		public string gcReportorder = "";
 		public string gcRestrictrec = "0";

@@ -19,5 +19,21 @@ namespace Ldcommon
 		public string GetBusinessClassErrorMessage(int tnLinenumber, int tnNumber) { return ""; }
 
 		public string cdssqloradbconnectivity(int tnNumber, int tnOption) { return ""; }
+
+		/// <summary>The configuration messages of the set-up, looked up like the others.</summary>
+		public readonly Inisetup Ldinisetup = new Inisetup();
+
+		public sealed class Inisetup
+		{
+			public string gcConfighandling_11() { return ""; }
+
+			public string RetrieveInitialconfig_(int tnNumber) { return ""; }
+		}
+
+		/// <summary>The functionality codes of the set-up, looked up like the others.</summary>
+		public static class UseFunctionalityconstant
+		{
+			public static string SEBIMutualFundCreationRedumption { get { return ""; } }
+		}
 	}
 }

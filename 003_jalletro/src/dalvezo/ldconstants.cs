@@ -1,0 +1,11 @@
+namespace dalvezo
+{
+	/// <summary>
+	/// Hidden strings: the texts this class looks up are not part of the source, so every member
+	/// holds no text and returns the empty string.
+	/// </summary>
+	public static class ldconstants
+	{
+		public static string gc_adr_com { get { return ""; } }
+	}
+}

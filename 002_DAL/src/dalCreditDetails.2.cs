@@ -4,7 +4,6 @@ using System.Data.Common;
 using System.IO;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using static brokerage.bllBrokerageBill;
 using Ldcommon;
 
 namespace DAL
@@ -15,10 +14,8 @@ namespace DAL
     /// </summary>
     public partial class dalCreditDetails:DalDispose
     {
-        private Model.modUser _currUser = null;
         Database gcDB = null;
         DbCommand  oraCmd = null;
-        private ldclasslibrary gcldclasslibrary = null;
 
         /// <summary>
         /// Reads the first cell of the first row. A table with no rows throws here.

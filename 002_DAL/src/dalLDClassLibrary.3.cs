@@ -48,7 +48,7 @@ namespace DAL
             DataTable ldt_Familymaster = null;
             try
             {
-                Ldmasters.ldclasslibrary Familymaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Familymaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Familymaster = Familymaster.getFamilymaster(tnDatasessionid, tnAngleselection, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -68,7 +68,7 @@ namespace DAL
             DataTable ldt_Subfamily = null;
             try
             {
-                Ldmasters.ldclasslibrary Subfamily = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Subfamily = new Ldcommon.ldclasslibrary();
 
                 ldt_Subfamily = Subfamily.getSubfamily(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -92,7 +92,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Teamleadermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Teamleadermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Teamleadermaster = Teamleadermaster.getTeamleadermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -116,7 +116,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Introduermaster = Introduermaster.getIntroducermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -140,7 +140,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Introduermaster = Introduermaster.getRelationshipmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -163,7 +163,7 @@ namespace DAL
             DataTable ldt_Dealermaster = null;
             try
             {
-                Ldmasters.ldclasslibrary Dealermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Dealermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Dealermaster = Dealermaster.getDealermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
@@ -244,7 +244,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = null;
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
@@ -268,9 +268,158 @@ namespace DAL
             }
         }
 
+        /// <summary>
+        /// Same read as getSettlementmaster, but a failure never reaches the caller. It gets an
+        /// empty table if the fetch threw, or the fetched table if only the error check failed.
+        /// </summary>
+        public DataTable getSettlementmasterwithoutexception(int tnDatasessionid, int tnAngleselection, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, bool Message = true)
+        {
+            DataTable ldt_Settlementmaster = new DataTable();
+            try
+            {
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
+
+                ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
+                                                                                                           tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                // The double negation reduces to Message && HasError, so with Message false the
+                // error text is ignored.
+                if (!(!Message ? true : !ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+                return ldt_Settlementmaster;
+            }
+            catch (Exception)
+            {
+                return ldt_Settlementmaster;
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Reads settlements of OtherFirmNumber by pointing the shared settings at that firm and
+        /// reopening the connection for it.
+        /// </summary>
+        public DataTable getOtherFirmSettlementmaster(int tnDatasessionid, int tnAngleselection, string tcExchangecode, string tcBooktypecode, int tnSettlement, DateTime tdTransactiondate, string OtherFirmNumber, bool Message = true)
+        {
+            DataTable ldt_Settlementmaster = null;
+            try
+            {
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
+                string lcBamasterFirmnumber = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
+                // FirmNumber must be swapped before Initconnection so the new connection is built
+                // for the other firm.
+                c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = OtherFirmNumber;
+                string lsErrormsg = DBConnection.Initconnection(c8d82dc5e96f52d45aaaf5c7a133f39ac, cb4c2e49d99991bd941af79c0ce3d649d, string.Empty);
+
+                ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
+                                                                                                          tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+                // The original firm is put back before the error check, so the throw below leaves
+                // the caller's firm in place.
+                c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = lcBamasterFirmnumber;
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if ((Message ? ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) : false)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
 
+                return ldt_Settlementmaster;
+            }
+            catch (Exception ex)
+            {
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
 
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+        public DataTable getBillprefix(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
+        {
+            DataTable ldt_Billprefix = null;
+            try
+            {
+
+                Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
+                ldt_Billprefix = obj.getBillprefix(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                {
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                }
+
+                return ldt_Billprefix;
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Builds the OR-chained filter text from gaSubbranchclient, skipping blank codes. For
+        /// codes "A" and "B" the result is 'A') or subbranchclient in ('B') or subbranchclient in (
+        /// and an empty list gives an empty string.
+        /// </summary>
+        public string GetAccountCode()
+        {
+            try
+            {
+                string lcString = "";
+
+                foreach (string lcCode in cb4c2e49d99991bd941af79c0ce3d649d.gaSubbranchclient)
+                {
+                    if (lcCode.Trim() != "") lcString = lcString + lcCode.Trim() + "','";
+                }
+                // Each trimmed code is followed by ',' so the Replace turns every separator into
+                // the join text, including the one after the last code.
+                lcString = "'" + lcString.Replace ("','","') or subbranchclient in ('")  + "'";
+                // Drops the '' that a trailing separator or an empty list leaves behind.
+                lcString = lcString.Replace("''", "");
+                return lcString;
+                
+            }
+            finally
+            {
+
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
+        /// Writes one usage row. There is no column list, so the values must stay in the column
+        /// order of OPTIONHISTORY.
+        /// </summary>
+        public void OptionHistory(string MenuName, int AspUniqId, string Resolution = " ")
+        {
+            try
+            {
+                // SYSDATE and USER are filled by Oracle at insert time, not by the application
+                // server.
+                string lcSql = "Insert into OPTIONHISTORY values (SYSDATE,USER,";
+                object loDB = lcSql;
+                // Every text value has single quotes doubled so it stays inside its SQL literal.
+                // Null firm, menu, IP and resolution are written as empty text, which Oracle
+                // stores as NULL.
+                lcSql = loDB + "'" + (c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber ?? "").Replace("'", "''") + "','" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName.ToUpper().Replace("'", "''") + "','','" + (MenuName ?? "").Replace("'", "''") + "'," + AspUniqId + "," + "'" + (cb4c2e49d99991bd941af79c0ce3d649d.gcLoginipaddress ?? "").Replace("'", "''") + "','" + (Resolution ?? "").Replace("'", "''") + "','')";
+                // The insert goes through the query helper. The returned table is not used, and
+                // any failure shows up only in gcErrormessage.
+                DataTable ldt_Optionhistory = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(lcSql);
+
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
     }
 
 

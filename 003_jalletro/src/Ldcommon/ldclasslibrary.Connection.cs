@@ -98,7 +98,7 @@ namespace Ldcommon
 		/// </summary>
 		public string setUserImportFilesstat(DateTime tdExecutiondate, string tcImporttype, string tcFilename, string tcExchangecode,
 			string tcReference, int tnStatus, long tnTotalrecords, long tnImportedrecords, long tnFilesize, DateTime tdFiletime,
-			int tnSettlement = 0, int tnOption = 0)
+			int tnSettlement = 0, double tnOption = 0)
 		{
 			try
 			{

@@ -57,6 +57,7 @@ namespace Ldcommon
 		// ---- the branches and client filters of the operator ----
 		public string[] gaSubbranchcode = new string[0];
 		public string[] gaSubbranchho = new string[0];
+		public string[] gaSubbranchclient = new string[0];
 		public int gnSubho;
 		public int gnIndividuallogin;
 		public int gnAccessControl;

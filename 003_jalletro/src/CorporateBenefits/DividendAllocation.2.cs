@@ -224,7 +224,7 @@ namespace CorporateBenefits
                     { transaction.Rollback(); }
                     if (Regex.IsMatch(excep.StackTrace, "line"))
                     {
-                        if (Strings.Val(Regex.Match(excep.StackTrace, "line").Index) > 0)
+                        if (Conversion.Val(Regex.Match(excep.StackTrace, "line").Index) > 0)
                         {
                             errLine = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0) + 6));
                         }

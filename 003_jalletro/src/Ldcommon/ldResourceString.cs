@@ -1,0 +1,11 @@
+namespace Ldcommon
+{
+	/// <summary>
+	/// Hidden strings: the texts this class looks up are not part of the source, so every member
+	/// holds no text and returns the empty string.
+	/// </summary>
+	public static class ldResourceString
+	{
+		public static string FetchResource(long tnNumber) { return ""; }
+	}
+}

@@ -20,6 +20,17 @@ namespace Ldcommon
 
 		public string cdssqloradbconnectivity(int tnNumber, int tnOption) { return ""; }
 
+		// The names of the demat instruction tables and the messages of their export, held in the
+		// same table as the others.
+		public static string gclddmailoutexportfile { get { return ""; } }
+		public static string gclddseqctl { get { return ""; } }
+		public static string gclnotsufficientaccess { get { return ""; } }
+		public static string gclnowarningmessages { get { return ""; } }
+		public static string gclliabilityinstructiongen { get { return ""; } }
+
+		/// <summary>The query that reads a whole table of the firm's schema.</summary>
+		public static string ldcreatetable(string tcTablename) { return "select * from " + tcTablename; }
+
 		/// <summary>The configuration messages of the set-up, looked up like the others.</summary>
 		public readonly Inisetup Ldinisetup = new Inisetup();
 

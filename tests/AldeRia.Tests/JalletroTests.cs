@@ -31,7 +31,7 @@ namespace AldeRia.Tests
             ldclasslibrary session = new ldclasslibrary();
             string message = session.Initconnection("ALDERIA", "OPER1", "secret", "FIRM01", "201920", "", "", 0,
                 new DateTime(2019, 6, 3), "", false, "DESK7", 0);
-            Assert.Equal("", message);
+            Assert.StartsWith("00", message);
             return session;
         }
 

@@ -17,7 +17,8 @@ namespace Ldcommon
 
 		/// <summary>
 		/// Logs the user on: keeps who he is and his financial year, and opens gcConn on the data
-		/// source with his user name and password. Failure is returned and left in gcErrormessage.
+		/// source with his user name and password. Returns the status, also left in gcErrormessage:
+		/// as everywhere in the libraries, one that starts with "00" means success.
 		/// </summary>
 		public string Initconnection(string tcDatasource, string tcUserid, string tcPassword, string tcFirmnumber, string tcFinancialyear,
 			string tcLogindate, string tcConnstring, short tnDigits, DateTime tdServerdate, string tcDatadictionary, bool tlOleclass,
@@ -43,7 +44,8 @@ namespace Ldcommon
 				CloseConnection();
 				gcConn = new OracleConnection(loBuilder.ConnectionString);
 				gcConn.Open();
-				return "";
+				gcErrormessage = "000:Connected";
+				return gcErrormessage;
 			}
 			catch (Exception ex)
 			{
@@ -70,8 +72,8 @@ namespace Ldcommon
 		}
 
 		/// <summary>
-		/// The rows of a query on gcConn; a failure gives an empty table, the message in
-		/// gcErrormessage and a line in the error log.
+		/// The rows of a query on gcConn, with a "00" status in gcErrormessage; a failure gives an
+		/// empty table, the message in gcErrormessage and a line in the error log.
 		/// </summary>
 		public DataTable Ld_Datatable(string tcSqlstring)
 		{
@@ -82,6 +84,7 @@ namespace Ldcommon
 				OpenConnection();
 				moDataadapter = new OracleDataAdapter(tcSqlstring, gcConn);
 				moDataadapter.Fill(loTable);
+				gcErrormessage = "000:Done";
 			}
 			catch (Exception ex)
 			{

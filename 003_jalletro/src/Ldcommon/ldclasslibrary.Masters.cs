@@ -10,7 +10,8 @@ namespace Ldcommon
 	/// The master lookups that DAL and the libraries ask the session for: each gives the rows of
 	/// its master table. A caller passes its own conditions (or a whole select) in the string
 	/// arguments; they are run as given, on the connection of the session passed last (this one
-	/// when none is passed). Failures leave the message in that session's gcErrormessage.
+	/// when none is passed). The status is left in that session's gcErrormessage: "000:Done",
+	/// or the failure.
 	/// </summary>
 	public partial class ldclasslibrary
 	{
@@ -93,6 +94,7 @@ namespace Ldcommon
 					loCommand.Parameters.Add(new OracleParameter("booktypecode", tcBooktypecode));
 					loSession.moDataadapter = new OracleDataAdapter(loCommand);
 					loSession.moDataadapter.Fill(loTable);
+					loSession.gcErrormessage = "000:Done";
 				}
 			}
 			catch (Exception ex)
@@ -191,6 +193,7 @@ namespace Ldcommon
 					loCommand.Parameters.Add(new OracleParameter("operatorcode", tcOperator));
 					loSession.moDataadapter = new OracleDataAdapter(loCommand);
 					loSession.moDataadapter.Fill(loTable);
+					loSession.gcErrormessage = "000:Done";
 				}
 			}
 			catch (Exception ex)
@@ -220,6 +223,7 @@ namespace Ldcommon
 						loCommand.Parameters.Add(new OracleParameter("operatorcode", tcOperator.Trim()));
 					loSession.moDataadapter = new OracleDataAdapter(loCommand);
 					loSession.moDataadapter.Fill(loTable);
+					loSession.gcErrormessage = "000:Done";
 				}
 				return loTable;
 			}
@@ -267,6 +271,7 @@ namespace Ldcommon
 					loCommand.CommandText = lcSql;
 					loSession.moDataadapter = new OracleDataAdapter(loCommand);
 					loSession.moDataadapter.Fill(loTable);
+					loSession.gcErrormessage = "000:Done";
 				}
 			}
 			catch (Exception ex)
@@ -297,6 +302,7 @@ namespace Ldcommon
 					loCommand.CommandText = lcSql;
 					moDataadapter = new OracleDataAdapter(loCommand);
 					moDataadapter.Fill(loTable);
+					gcErrormessage = "000:Done";
 				}
 			}
 			catch (Exception ex)
@@ -327,6 +333,7 @@ namespace Ldcommon
 					loCommand.Parameters.Add(new OracleParameter("bankcode", tcBankcode));
 					loSession.moDataadapter = new OracleDataAdapter(loCommand);
 					loSession.moDataadapter.Fill(toFiles);
+					loSession.gcErrormessage = "000:Done";
 				}
 				if (toFiles.Rows.Count == 0)
 					return "";

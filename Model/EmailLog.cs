@@ -1,0 +1,31 @@
+using System;
+
+namespace Model
+{
+    /// <summary>EmailLog: the values DAL and BLL set and read on it.</summary>
+    public class EmailLog
+    {
+        public string FirmNumber { get; set; }
+        public string JobType { get; set; }
+        public string JobName { get; set; }
+        public string ExchangeCode { get; set; }
+        public string BookTypeCode { get; set; }
+        public string SettlementNo { get; set; }
+        public string EmailDate { get; set; }
+        public string ToDate { get; set; }
+        public string ClientCode { get; set; }
+        public int Status { get; set; }
+        public string FamilyCode { get; set; }
+        public string Recipient { get; set; }
+        public string TradeDate { get; set; }
+        public string TransactionID { get; set; }
+        public string ErrorCode { get; set; }
+        public string ContractNo { get; set; }
+        public string FormatNo { get; set; }
+        public string Segment { get; set; }
+        public string UserAction { get; set; }
+        public string Data { get; set; }
+        public string ClientName { get; set; }
+        public bool isResend { get; set; }
+    }
+}

@@ -1,0 +1,23 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ModNBFCtoSecurities: the values DAL and BLL set and read on it.</summary>
+    public class ModNBFCtoSecurities
+    {
+        public string NBFCFundTrasnferCashBank { get; set; }
+        public string NBFCFundTrasnferChequeDD { get; set; }
+        public string TransactionDate { get; set; }
+        public string FinancialUpto { get; set; }
+        public string SecurityFirmNumber { get; set; }
+        public string NBFCNetworth { get; set; }
+        public string CLLimit { get; set; }
+        public int IncludeFutureAndOption { get; set; }
+        public string NBFCFundTrasnferFundTranfer { get; set; }
+        public string NBFCFundTrasnferPOABankCode { get; set; }
+        public int NBFCFundTrasnferExchangeBalance { get; set; }
+        public string NBFCFundTrasnferExchange { get; set; }
+        public string IncludeMarginAccount { get; set; }
+        public int IgnorePaisa { get; set; }
+    }
+}

@@ -1,0 +1,19 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ModOfflineOrderEntryGrid: the values DAL and BLL set and read on it.</summary>
+    public class ModOfflineOrderEntryGrid
+    {
+        public string ScriptCode { get; set; }
+        public string clientCode { get; set; }
+        public string BS { get; set; }
+        public string Quantity { get; set; }
+        public string Price { get; set; }
+        public string OT { get; set; }
+        public string Market { get; set; }
+        public string clientName { get; set; }
+        public string SecurityName { get; set; }
+        public string MarketValue { get; set; }
+    }
+}

@@ -1,0 +1,9 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ModPledOTSave: the values DAL and BLL set and read on it.</summary>
+    public class ModPledOTSave
+    {
+    }
+}

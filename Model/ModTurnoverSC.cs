@@ -1,0 +1,65 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ModTurnoverSC: the values DAL and BLL set and read on it.</summary>
+    public class ModTurnoverSC
+    {
+        public DateTime tdStartdate { get; set; }
+        public string tnProductcode { get; set; }
+        public string tcProducttype { get; set; }
+        public string tdEnddate { get; set; }
+        public string tcClientFilter { get; set; }
+        public string tcStartclientcode { get; set; }
+        public string tcEndclientcode { get; set; }
+        public string tcStartclientname { get; set; }
+        public string tcEndclientname { get; set; }
+        public string tcFirmFilter { get; set; }
+        public string tnManualvalfactor { get; set; }
+        public string tnRiskpercentage { get; set; }
+        public string tdFoPayindate { get; set; }
+        public int tnAngleselection { get; set; }
+        public string tdFopayoutdate { get; set; }
+        public string tnIncludefobalance { get; set; }
+        public string tnIncludemarginaccount { get; set; }
+        public string tnClearbalance { get; set; }
+        public string tnTransfermodeclearance { get; set; }
+        public string tnFundedstockatcost { get; set; }
+        public string tnIgnoreelm { get; set; }
+        public string tnUseAgreementnumber { get; set; }
+        public string tnVaratlower { get; set; }
+        public string tnCollatscripvalfactor { get; set; }
+        public string tnMfvalfactor { get; set; }
+        public string tnFundedstockatglobalval { get; set; }
+        public string cFiletyp { get; set; }
+        public string tcMainstring { get; set; }
+        public int tnSEBIMTFPl { get; set; }
+        public string OptionTyp { get; set; }
+        public int tnClientAngleselection { get; set; }
+        public string tcClientFilterString { get; set; }
+        public int tnEntireexchange { get; set; }
+        public string tcExchangecode { get; set; }
+        public int tnEntirebooktype { get; set; }
+        public string tcBooktypecode { get; set; }
+        public string tnStartsettlement { get; set; }
+        public string tnEndSettlement { get; set; }
+        public string tnIgnorefirmnumber { get; set; }
+        public string tnDatasessionid { get; set; }
+        public string tcSubstring { get; set; }
+        public string tcProductfilter { get; set; }
+        public string tnPageSkip { get; set; }
+        public string tnEntirebranch { get; set; }
+        public string tcBranchfilter { get; set; }
+        public string tnEntireproduct { get; set; }
+        public string tnTradePending { get; set; }
+        public string tcClientCode { get; set; }
+        public string tnIgnoreexchange { get; set; }
+        public string tnSebiturnover { get; set; }
+        public string tnAdjustrefund { get; set; }
+        public string tnEntireZone { get; set; }
+        public string tcZonefilter { get; set; }
+        public string tnEntireregion { get; set; }
+        public string tcRegionfilter { get; set; }
+        public string tnTurnonStrike { get; set; }
+    }
+}

@@ -1,0 +1,17 @@
+using System;
+
+namespace Model
+{
+    /// <summary>OptionWriterBrokerageParam: the values DAL and BLL set and read on it.</summary>
+    public class OptionWriterBrokerageParam
+    {
+        public string icbrokcode { get; set; }
+        public string icfirmnumber { get; set; }
+        public string icfinancialyear { get; set; }
+        public string icuseraction { get; set; }
+        public string icbrokname { get; set; }
+        public string icbrokdefault { get; set; }
+        public double incontractbrok { get; set; }
+        public string icbrokdetail { get; set; }
+    }
+}

@@ -1,0 +1,47 @@
+using System;
+
+namespace Model
+{
+    /// <summary>ScReciptImport: the values DAL and BLL set and read on it.</summary>
+    public class ScReciptImport
+    {
+        public string idVoucherDate { get; set; }
+        public string icclientcode { get; set; }
+        public string icReChqNum { get; set; }
+        public string inAmount { get; set; }
+        public string lcAcBkCode { get; set; }
+        public string icAccountNumber { get; set; }
+        public string icBankCode { get; set; }
+        public string icVoucherNo { get; set; }
+        public string icnarration1 { get; set; }
+        public string icnarration2 { get; set; }
+        public string icnarration3 { get; set; }
+        public string icnarration4 { get; set; }
+        public string icExchange { get; set; }
+        public string icBranchCode { get; set; }
+        public string icContraEntry { get; set; }
+        public string iccrdrindicator { get; set; }
+        public string icFiller { get; set; }
+        public string icFiller2 { get; set; }
+        public string icFiller3 { get; set; }
+        public string icStatus { get; set; }
+        public string inBankReco { get; set; }
+        public string inChqBounStatus { get; set; }
+        public string inDepositamount { get; set; }
+        public string inEntryIndicator { get; set; }
+        public string inEntryUID { get; set; }
+        public string inFiller4 { get; set; }
+        public string inProdCode { get; set; }
+        public string inSelected { get; set; }
+        public string nEntryNumber { get; set; }
+        public string icdrcrindicator { get; set; }
+        public string isCms { get; set; }
+        public string nPurposecode { get; set; }
+        public string ModeofTransfer { get; set; }
+        public string cUtrnumber { get; set; }
+        public string icBankName { get; set; }
+        public string inTokenNumber { get; set; }
+        public bool isError { get; set; }
+        public bool SourceUpdated { get; set; }
+    }
+}

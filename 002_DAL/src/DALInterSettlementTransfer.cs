@@ -89,7 +89,7 @@ namespace DAL
         /// <returns></returns>
         public DataTable GetSlipBook()
         {
-            AldeRia.ldclasslibrary obj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary obj = new Ldcommon.ldclasslibrary();
             DataTable dt = obj.getslipbook(1, 0, "", "", "", _ldclass);
             return dt;
         }
@@ -141,7 +141,7 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("DEMAT", tcEventdesc, tcEventCode);
 
 
-                AldeRia.ldclasslibrary clkxml = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary clkxml = new Ldcommon.ldclasslibrary();
                 // The slip book is read with the same fixed arguments as GetSlipBook and handed to
                 // the library as a file path rather than a table.
                 DataTable dtxml = clkxml.getslipbook(1, 0, "", "", "", _ldclass);

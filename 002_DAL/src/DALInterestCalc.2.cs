@@ -128,7 +128,7 @@ namespace DAL
                             string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
                            
                             Galvinia.Fisdomaddon callconnection = new Galvinia.Fisdomaddon();
-                            AldeRia.ldclasslibrary clientObj = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
 
                             // The second add-on call filters the calculated rows down to
                             // sub-broker clients. All other arguments are fixed defaults, and the
@@ -168,7 +168,7 @@ namespace DAL
                             string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
 
                             Lanrorex.Cholaaddon callconnection = new Lanrorex.Cholaaddon();
-                            AldeRia.ldclasslibrary clientObj = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
 
                             IntDet = callconnection.Interestdigitalclifilter(dtStartDate, MyBase, 1,
                                 0, "", "", "", bllBase.getDownloadPath(), 0, 0,
@@ -202,7 +202,7 @@ namespace DAL
                             string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
 
                             BravoTec.BravoTecaddon callconnection = new BravoTec.BravoTecaddon();
-                            AldeRia.ldclasslibrary clientObj = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
 
                             IntDet = callconnection.Interestdigitalclifilter(dtStartDate, MyBase, 1,
                                 0, "", "", "", bllBase.getDownloadPath(), 0, 0,
@@ -240,7 +240,7 @@ namespace DAL
                             string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
 
                             Galvetro.Kotakaddon callconnection = new Galvetro.Kotakaddon();
-                            AldeRia.ldclasslibrary clientObj = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
 
                             IntDet = callconnection.Interestdigitalclifilter(dtStartDate, MyBase, 1,
                                 0, "", "", "", bllBase.getDownloadPath(), 0,0,

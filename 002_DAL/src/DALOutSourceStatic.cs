@@ -22,14 +22,14 @@ namespace DAL
 
         private Ldcommon.ldclasslibrary cLDExceptions = null;
         private Model.modUser cModLDUsers = null;
-        private AldeRia.ldclasslibrary refOutwardBrokerage = null;
+        private Ldcommon.ldclasslibrary refOutwardBrokerage = null;
         public DALOutSourceStatic(Model.modUser currUser)
         {
             cLDExceptions = new Ldcommon.ldclasslibrary();
             cModLDUsers = currUser;
             var connResult = DBConnection.Initconnection(currUser, cLDExceptions);
             ldDB = DBHelper.GetDatabase(cModLDUsers);
-            refOutwardBrokerage = new AldeRia.ldclasslibrary();
+            refOutwardBrokerage = new Ldcommon.ldclasslibrary();
         }
 
         /// <summary>

@@ -54,7 +54,7 @@ namespace DAL
                     var connResult = DBConnection.Initconnection(modLDUserss, cLDExceptions);
                 }
 
-                var refOutwardBrokerage = new AldeRia.ldclasslibrary();
+                var refOutwardBrokerage = new Ldcommon.ldclasslibrary();
 
 
                 // A null tcFileformat throws here and leaves the catch as a plain Exception.

@@ -20,7 +20,7 @@ namespace DAL
         private DbCommand objSettlementTransactionDBCommmand = null;
         readonly Ldcommon.ldclasslibrary lcl = new Ldcommon.ldclasslibrary();
         Ldmasters.ldclasslibrary ldm = new Ldmasters.ldclasslibrary();
-        AldeRia.ldclasslibrary ln = new AldeRia.ldclasslibrary();
+        Ldcommon.ldclasslibrary ln = new Ldcommon.ldclasslibrary();
         #endregion
 
         public DALPOAtoNBFC(Model.modUser currUser)

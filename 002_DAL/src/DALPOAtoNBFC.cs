@@ -24,7 +24,7 @@ namespace DAL
         /// </summary>
         Ldcommon.ldclasslibrary ObjGDclass = new Ldcommon.ldclasslibrary();
         Ldmasters.ldclasslibrary ObjGmasters = new Ldmasters.ldclasslibrary();
-        AldeRia.ldclasslibrary ObjGaddon = new AldeRia.ldclasslibrary();
+        Ldcommon.ldclasslibrary ObjGaddon = new Ldcommon.ldclasslibrary();
         #endregion
 
         #region Constructor

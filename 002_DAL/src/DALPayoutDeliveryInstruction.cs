@@ -90,7 +90,7 @@ namespace DAL
                 // History entry 328 is written first and tagged with the exchange code, so it
                 // appears even when the instruction later fails.
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("DEMAT", tcEventdesc, tcEventCode, tcExchangecode: tcExchangecode);
-                AldeRia.ldclasslibrary clkxml = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary clkxml = new Ldcommon.ldclasslibrary();
                 DataTable dtxml = clkxml.getslipbook(1, 0, "", "", "", _ldclass);
                 // Stops on a slip-book lookup error before any XML file is written.
                 tcErrormsg = _ldclass.gcErrormessage;

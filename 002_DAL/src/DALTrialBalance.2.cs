@@ -55,7 +55,7 @@ namespace DAL
             DataTable dt = null;
             
 
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
             Ldmasters.ldclasslibrary LDmaster = new Ldmasters.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
@@ -288,7 +288,7 @@ namespace DAL
             int tnEntireRegion, string tcRegionFilter, DateTime tdCashBillDate, DateTime tdFoBillDate,
             string OptType, int tnBalancegreaterthanzero)
         {
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
             Ldmasters.ldclasslibrary LDmaster = new Ldmasters.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
@@ -370,7 +370,7 @@ namespace DAL
             int tnEntireRegion, string tcRegionFilter, int tnEntirebranch, string tcBranchFilter, int tnIgnoreSubBrok,
             string PreFinancialYear = "")
         {
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             DataTable dt = null;
@@ -500,7 +500,7 @@ namespace DAL
         {
             DataTable dt = null;
 
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             try

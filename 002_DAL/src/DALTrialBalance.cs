@@ -86,7 +86,7 @@ namespace DAL
             {
                 tmpObj = new DataTable();
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary objMasterNew = new Ldmasters.ldclasslibrary();
                 finadetails clspanding = new finadetails();
                 string lcOldfinyr = CurrUserObj.FinancialYear;
@@ -262,7 +262,7 @@ namespace DAL
             {
                 tmpObj = new DataTable();
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary objMasterNew = new Ldmasters.ldclasslibrary();
                 finadetails clspanding = new finadetails();
 
@@ -332,7 +332,7 @@ namespace DAL
             {
                 tmpObj = new DataTable();
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
                 string lcOldfinyr = CurrUserObj.FinancialYear;
                 if (!String.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
@@ -469,7 +469,7 @@ namespace DAL
                 dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
                 dalLDClassLibrary.OptionHistory(_optString, _optText, _optid, String.Empty, lc_Exchange, "", 0, true);
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
                 tmpObj = clspanding.getCurrentandfuturedrcr(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid,
                                                                                tcBackend, tcDbfalias, tcMainstring, tcSubstring, tdLastdate, tnIgnoreExchange,

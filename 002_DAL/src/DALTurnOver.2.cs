@@ -290,7 +290,7 @@ namespace DAL
                 }
                 else
                 {
-                    AldeRia.ldclasslibrary Dal1 = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary Dal1 = new Ldcommon.ldclasslibrary();
                     // OptType values routed to the general turnover query. A new report type needs
                     // an entry here as well as audit text above, or it reaches the throw below.
                     // The three trailing arguments are always passed as "", "" and 0.

@@ -330,7 +330,7 @@ namespace DAL
                 else
                 {
                     brokerage.brokqry mTFP = new brokerage.brokqry();
-                    AldeRia.ldclasslibrary mAldeRia = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary mAldeRia = new Ldcommon.ldclasslibrary();
                     if (OptType == ((int)AldeRia.Cons.TurnOverRptType.ScripDetail).ToString() ||
                         OptType == ((int)AldeRia.Cons.TurnOverRptType.IBTurnOver).ToString() ||
                         OptType == ((int)AldeRia.Cons.TurnOverRptType.ClientScripStatus).ToString() ||

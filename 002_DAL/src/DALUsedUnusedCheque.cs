@@ -43,7 +43,7 @@ namespace DAL
                 dalLD.OptionHistory("MARGIN SHORTFALL", "UsedUnusedCheques", 1520, "MANUAL", "", "", 0, true);
             
                 DataTable dt = new DataTable();
-                AldeRia.ldclasslibrary ldAdon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldAdon = new Ldcommon.ldclasslibrary();
                 genericfunctions.genfunction gf = new genericfunctions.genfunction();
                 dt = gf.getusedunusedchequedetails(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, _ldl);
                 // Failures come back through gcErrormessage, not as exceptions, so the check must

@@ -72,7 +72,7 @@ namespace DAL
 
             // A null tcOutputlocation throws here, before anything is uploaded.
             string tcOutputlocationt = tcOutputlocation.DirPath;
-            string ftpLocation = AldeRia.bllBase.getDownloadPath();
+            string ftpLocation = bllBase.getDownloadPath();
 
             // The file goes to the server before any procedure runs. The remote name is
             // ftpLocation and the file name joined by plain concatenation, so any separator must

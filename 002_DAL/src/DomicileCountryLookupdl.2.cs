@@ -58,7 +58,7 @@ namespace DAL
             DataTable dtcntry = null;
             try
             {
-                AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
                 LdTableLookup.Ldclasslibrary _LDTable = new LdTableLookup.Ldclasslibrary();
                 dtcntry = _LDTable.getCountrylookup(1, 1, "1021", "", "", _Ldclasslibrary);
                 _strErrorMessage = _Ldclasslibrary.gcErrormessage;

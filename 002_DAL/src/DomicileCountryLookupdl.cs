@@ -62,7 +62,7 @@ namespace DAL
             DataTable ldCountry = null;
             try
             {
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 LdTableLookup.Ldclasslibrary Ldmastersobj = new LdTableLookup.Ldclasslibrary();
                 ldCountry = Ldmastersobj.getCountrylookup(1, 1, 525879.ToString(), "", "", LdAccess);
 

@@ -88,7 +88,7 @@ namespace DAL
             try
             {
                 DataTable CompanyTable = new DataTable();
-                AldeRia.ldclasslibrary objCompany = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objCompany = new Ldcommon.ldclasslibrary();
                 CompanyTable = objCompany.getcompanylisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, objldclasslibrary);
 
                 MyErrorMsg = objldclasslibrary.gcErrormessage;

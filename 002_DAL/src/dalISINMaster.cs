@@ -71,7 +71,7 @@ namespace DAL
 
                 System.Data.DataTable dt = new System.Data.DataTable();
 
-                AldeRia.ldclasslibrary oObjldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary oObjldclasslibrary = new Ldcommon.ldclasslibrary();
                 dt = oObjldclasslibrary.getcompanylisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, this.oObjldclasslibrary);
 
                 gcErrormessage = this.oObjldclasslibrary.gcErrormessage;

@@ -205,7 +205,7 @@ namespace DAL
             DataTable Nsperpdg = new DataTable();
             DataTable Nspeupdg = new DataTable();
             exportdemat.expodem objExportData = new exportdemat.expodem();
-            AldeRia.ldclasslibrary Ldobjclass = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary Ldobjclass = new Ldcommon.ldclasslibrary();
             try
             {
                 Method = string.Empty;

@@ -17,7 +17,7 @@ namespace DAL
                 DataSet dsFetch = null;
                 Method = string.Empty ;
                 exportdemat.expodem obj = new exportdemat.expodem();
-                AldeRia.ldclasslibrary clsAlderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary clsAlderia = new Ldcommon.ldclasslibrary();
                
                 // The first matching branch wins, so a code of IERAM or NSPEEDAUTOUPLOAD of 1
                 // always gives the speed-e export, even for codes that start with NSD or CDS.

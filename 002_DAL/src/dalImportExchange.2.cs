@@ -26,7 +26,7 @@ namespace DAL
                 // return path.
                 Method = string.Empty;
                 exportdemat.expodem loExport = new exportdemat.expodem();
-                AldeRia.ldclasslibrary aldeRiaClassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary aldeRiaClassLibrary = new Ldcommon.ldclasslibrary();
                 DataTable loDT = null;
 
                 // Branch order matters because the first match wins. NSPEEDAUTOUPLOAD == 1 sends

@@ -20,7 +20,7 @@ namespace DAL
 		/// through tblOutExportpledge. On any failure it returns null, leaves the reason in
 		/// gcErrormessage and closes the shared connection.
 		/// </summary>
-		public DataTable NsdlUnPledgeExport_class(int tnEntireseries,long tnStartserialno,long tnEndserialno,int tnTransnet,Ldcommon.ldclasslibrary loLdcommon, string tcFilePath,DateTime tdExecutiondate, int tnDirectexport ,string tcExchangecode ,string tcExchangeoperation ,string tcBackend ,AldeRia.ldclasslibrary loAldeRia , string tcPledgordpid,out DataTable tblOutExportpledge,int tnGrosslevelRRQ)
+		public DataTable NsdlUnPledgeExport_class(int tnEntireseries,long tnStartserialno,long tnEndserialno,int tnTransnet,Ldcommon.ldclasslibrary loLdcommon, string tcFilePath,DateTime tdExecutiondate, int tnDirectexport ,string tcExchangecode ,string tcExchangeoperation ,string tcBackend ,Ldcommon.ldclasslibrary loAldeRia , string tcPledgordpid,out DataTable tblOutExportpledge,int tnGrosslevelRRQ)
 		{
 			// Generates the unpledge export files and the feedback files for the selected demat records
 			string lcStoplossfilechecksum="";	
@@ -619,7 +619,7 @@ namespace DAL
 				int lnCommitStr = 0;
 				string lcFileName = string.Empty;
 				int lnSeqNo = 1;
-				AldeRia.ldclasslibrary loSerial = loAldeRia;
+				Ldcommon.ldclasslibrary loSerial = loAldeRia;
 				string lcSlipnoValues = "";
 				DataTable oblDataTable1 = new DataTable();
 				// No file or slip number is taken when none of the selected records has

@@ -176,7 +176,7 @@ namespace DAL
                 DataTable pobjRecordSetCDSLRead = null;
                 Method = string.Empty;
                 exportdemat.expodem lotrexpo = new exportdemat.expodem();
-                AldeRia.ldclasslibrary gobjRefMain = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary gobjRefMain = new Ldcommon.ldclasslibrary();
                 DataSet ds = new DataSet();
                 tbloutexportpledge = new DataTable();
                 tbloutexportunpledge = new DataTable();

@@ -232,7 +232,7 @@ namespace DAL
 
                 DematInsertion.DematInsert lobj2=new DematInsertion.DematInsert();
                 Ldmasters.ldclasslibrary  lobj=new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // The input path is built by plain concatenation, so tcFilename must be a bare
                 // name and the download path must end in a separator.
                 loDTable = lobj2.Rcbdlconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement, this.gcServer,
@@ -286,7 +286,7 @@ namespace DAL
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
                 Ldmasters.ldclasslibrary lobj = new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // CDSL and NSDL import files are returned separately; either out value stays null
                 // if the conversion does not set it.
                 loDTable = lobj2.dematprnconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement, this.gcServer,
@@ -335,7 +335,7 @@ namespace DAL
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
                 Ldmasters.ldclasslibrary lobj = new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 loDTable = lobj2.Arbdlconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement, this.gcServer,
                                                  (lcDownloadPath + tcFilename),
                                                  tdTransactiondate, lcDownloadPath, lcDesignFileName,
@@ -379,7 +379,7 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // tcFiletoimport is assigned only by this call; an exception before it leaves the
                 // out value unset for a caller that catches.
                 loDTable = lobj2.NseSquareoffconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement,

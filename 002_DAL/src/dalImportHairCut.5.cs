@@ -15,7 +15,7 @@ namespace DAL
         public DataTable NseSquareoffconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode,
             int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcPrnfile, DateTime tdTransactiondate
             , string tcFilepath, string tcBackend, string tcBooktype, string tcExchangeOperation,
-            AldeRia.ldclasslibrary loAldeRia, int tnCreditcloseout, out string tcOutputfile, int tnIgnoreStt, int tnCommonfileformat)
+            Ldcommon.ldclasslibrary loAldeRia, int tnCreditcloseout, out string tcOutputfile, int tnIgnoreStt, int tnCommonfileformat)
         {
             tcOutputfile = null;
             // A 64-bit operating system running a 32-bit process is refused before any file or

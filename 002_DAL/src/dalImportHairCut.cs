@@ -641,7 +641,7 @@ namespace DAL
 
                 Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
 
-                AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 // The input is resolved and checked by DownloadFilePath before the conversion
                 // reads it.
                 ldt1 = clientinfoconvert.Rcbdlconversion(tnSpecialRights, tcExchangecode, tcBooktypecode, tnSettlement, ldobjclass, DownloadFilePath(lcpath, tcFilename), tdTransactiondate, lcpath, l_dirpath, tcBooktype, tcDepository,
@@ -687,7 +687,7 @@ namespace DAL
 
                 Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
 
-                AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 ldt1 = clientinfoconvert.dematprnconversion(tnSpecialRights, tcExchangecode, tcBooktypecode, tnSettlement, ldobjclass, DownloadFilePath(lcpath, tcFilename), tdTransactiondate, lcpath, l_dirpath, tcBooktype, tcExchangeOperation,
                        out tcCdslFiletoimport, out tcNsdlFiletoImport, tnDirectpayoutallocation, tcNsdlbooktype, tcCdslbooktype, tcFiletype, alderiaobj, iclappmaster, tdPayoutdate);
                 l_error = ldobjclass.gcErrormessage;
@@ -728,7 +728,7 @@ namespace DAL
 
                 Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
 
-                AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 ldt1 = clientinfoconvert.Arbdlconversion(tnSpecialRights, tcExchangecode, tcBooktypecode, tnSettlement, ldobjclass, DownloadFilePath(lcpath, tcFilename), tdTransactiondate, lcpath, l_dirpath, tcBooktype, tcDepository,
                         tcExchangeOperation, out tcFiletoimport, tnDirectpayoutallocation, tcNsdlbooktype, tcCdslbooktype, alderiaobj, iclappmaster, tdPayoutDate);
                 l_error = ldobjclass.gcErrormessage;
@@ -765,7 +765,7 @@ namespace DAL
                 l_dirpath = "C:\\zipfolder\\";
                 DematInsertion.DematInsert clientinfoconvert = new DematInsertion.DematInsert();
 
-                AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 ldt1 = clientinfoconvert.NseSquareoffconversion(tnSpecialRights, tcExchangecode, tcBooktypecode, tnSettlement, ldobjclass, DownloadFilePath(lcpath, tcFilename), tdTransactiondate,
                        lcpath, l_dirpath, tcBooktype, tcExchangeOperation, alderiaobj, tnCreditcloseout, out tcFiletoimport, tnIgnoreStt);
                 l_error = ldobjclass.gcErrormessage;
@@ -987,7 +987,7 @@ namespace DAL
                 string l_dirpath = tcOutputlocation.DirPath;
                 tranpluspos.tranposplus ObjASIMrgnRptsClass = new tranpluspos.tranposplus();
                 Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 returnValue = ObjASIMrgnRptsClass.Ps04Filegeneration(tnSimplymergefile, tdCloseoutdate, alderiaobj, tcExchangecode,
                       tcBooktypecode, tnSettlement, tcPs03file, tcPs04file, l_dirpath, ldobjclass, iclappmaster);
                 l_error = ldobjclass.gcErrormessage;
@@ -1046,7 +1046,7 @@ namespace DAL
             {
                 string lcl_string = "";
                 int intPerCount = 0;
-                AldeRia.ldclasslibrary alderiaobj=new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary alderiaobj=new Ldcommon.ldclasslibrary();
                 if (tlPriderenfile)
                 {
                     lcl_string = "Prideren Banned Time Export for NSE FX Started at : " + tdTransactiondate.ToString("dd/MM/yyyy") + "";

@@ -45,7 +45,7 @@ namespace DAL
             // Additional VaR margin is always passed as 0.
             int tnAddvarmargin = 0;
             Ldmasters.ldclasslibrary Ldmasterlib= new Ldmasters.ldclasslibrary();
-            AldeRia.ldclasslibrary Alderialib = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary Alderialib = new Ldcommon.ldclasslibrary();
             tblCollateralused = null;
             tblSpantobelevied = null;
             spanmargin.exchangemargin excmargin = new spanmargin.exchangemargin();

@@ -152,7 +152,7 @@ namespace DAL
             {
                 DataTable ldtReturnDataTable = new DataTable();
                 Institutionondemandexcel.Instexcelgenerate lsysMethodcalls = new Institutionondemandexcel.Instexcelgenerate();
-                AldeRia.ldclasslibrary lsysAddonclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lsysAddonclasslibrary = new Ldcommon.ldclasslibrary();
                 ldtReturnDataTable = lsysMethodcalls.Instexcelreport(lsysldclasslibrary, vFIISelected.CLIENTCODE,
                     vFIISelected.CASHEXIST, vFIISelected.FOEXIST, tdTransactiondate, tnAnglselection, tcContractselfilter, tcFamilyfilter,
                     tcCashclientfilter, tcfoclientfilter, tcMainString, tnGeneratebyfamily);

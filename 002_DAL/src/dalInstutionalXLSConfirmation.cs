@@ -115,7 +115,7 @@ namespace DAL
             {
                 DataTable dt = new DataTable();
                 contract.exchangecontract objMyClassA = new contract.exchangecontract();
-                AldeRia.ldclasslibrary objL = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objL = new Ldcommon.ldclasslibrary();
 
                 dt = objMyClassA.Instexcelreport(gobjLibrary, vFIISelected.CLIENTCODE, vFIISelected.CASHEXIST, vFIISelected.FOEXIST, tdTransactiondate, tnAnglselection, tcContractselfilter, tcFamilyfilter, tcCashclientfilter, tcfoclientfilter, tcMainString, tnGeneratebyfamily);
 

@@ -79,7 +79,7 @@ namespace DAL
         } 
         public DataTable GetSlipBook()
         {
-             AldeRia.ldclasslibrary loldladdon = new AldeRia.ldclasslibrary();
+             Ldcommon.ldclasslibrary loldladdon = new Ldcommon.ldclasslibrary();
              // No Kill here, so the library connection is still open for a later call on this
              // instance.
              DataTable dt = loldladdon.getslipbook(1, 0, "", "", "", _gloledcommclass);
@@ -101,7 +101,7 @@ namespace DAL
                 // the build fails.
                 new dalLDClassLibrary(CurrUserObj).OptionHistory(blloptions.DematInstructions, strwhere, lnScreenId, "");
 
-                AldeRia.ldclasslibrary loldladdon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loldladdon = new Ldcommon.ldclasslibrary();
                 DataTable dt = loldladdon.getslipbook(1, 0, "", "", "", _gloledcommclass);
                 dt.TableName = "slipbook";
                 // The slip book reaches the library as a file. It is written with its schema to a

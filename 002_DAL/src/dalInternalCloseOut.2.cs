@@ -62,7 +62,7 @@ namespace DAL
                 System.Globalization.CultureInfo cultureInfo = new System.Globalization.CultureInfo("en-GB");
                 cultureInfo.DateTimeFormat.FullDateTimePattern = "dd MMM yyyy";
                 System.IFormatProvider culture = new System.Globalization.CultureInfo("fr-FR", true);
-                AldeRia.ldclasslibrary LdLDClassObj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary LdLDClassObj = new Ldcommon.ldclasslibrary();
                 // The close-out date is passed with its time of day, unlike the save, which passes
                 // only the date.
                 dtInternalCloseOut = new Shortage.Shortdelivery().Positioncloseout(1, 1, "ALL", "", "", Convert.ToInt32(param.nDratleastavg), param.cInternalfilter, param.cCashsettlementfilter, ObjLdctlib, LdLDClassObj, Convert.ToDouble(param.nMarkuppercentage), Convert.ToDateTime(param.Trasdt), param.cmbCloseout, Convert.ToDateTime(param.Closeoutdt), param.nOnMarketRate);
@@ -102,7 +102,7 @@ namespace DAL
                 #region USER OPTION HISTORY
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Transaction", "Internal/CashSetCloseout Date:" + Convert.ToDateTime(param.Closeoutdt), 1146, "Search", "", "", 0, true, 1);
                 #endregion
-                AldeRia.ldclasslibrary LdLDClassObj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary LdLDClassObj = new Ldcommon.ldclasslibrary();
                 // The returned flag is not used; failure is detected only through gcErrormessage.
                 bool blnRetVal = new Shortage.Shortdelivery().Positioncloseoutadd(tcXmlFile, ObjLdctlib, LdLDClassObj, Convert.ToDateTime(param.Closeoutdt).Date, param.cmbCloseout);
                 strMessage = ObjLdctlib.gcErrormessage;

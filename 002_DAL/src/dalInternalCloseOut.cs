@@ -62,7 +62,7 @@ namespace DAL
                                 IFormatProvider culture2 = new System.Globalization.CultureInfo("fr-CA", true);
 
 
-            AldeRia.ldclasslibrary obj3 = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary obj3 = new Ldcommon.ldclasslibrary();
             DataTable dt= new DataTable();
 
             Shortage.Shortdelivery objShort = new Shortage.Shortdelivery();
@@ -99,7 +99,7 @@ namespace DAL
             OptHist.OptionHistory("DAL", "SaveinternalCloseOut:Position Close Out Save  is Successfully Called from Front End with Trasdt " + Convert.ToDateTime(param.Closeoutdt).ToString("dd-MM-yyyy") + "", 1146, "UI", "", "", 0, true);
 
             Boolean lcerr;
-            AldeRia.ldclasslibrary obj3 = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary obj3 = new Ldcommon.ldclasslibrary();
             Shortage.Shortdelivery objPosClose = new Shortage.Shortdelivery();
             // .Date drops the time part, so a close-out date of 14:30 is saved as 00:00 on that
             // day.

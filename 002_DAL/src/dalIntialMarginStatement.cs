@@ -57,7 +57,7 @@ namespace DAL
 
                 DataTable ldtbl = new DataTable();
 
-                AldeRia.ldclasslibrary objalderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objalderia = new Ldcommon.ldclasslibrary();
 
                 Initmargin.Initmargincalc objinitmar = new Initmargin.Initmargincalc();
 
@@ -202,7 +202,7 @@ namespace DAL
 
                 DataSet ldtbl = new DataSet();
 
-                AldeRia.ldclasslibrary objalderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objalderia = new Ldcommon.ldclasslibrary();
 
                 Initmargin.Initmargincalc objinitmar = new Initmargin.Initmargincalc();
 

@@ -44,7 +44,7 @@ namespace DAL
         {
 
             globalmargin loServ = new globalmargin();
-            AldeRia.ldclasslibrary loAddsetsetL = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loAddsetsetL = new Ldcommon.ldclasslibrary();
             Ldmasters.ldclasslibrary loCommon = new Ldmasters.ldclasslibrary();
 
             DataSet loDs = null;
@@ -105,7 +105,7 @@ namespace DAL
         public DataTable globalposmargincalc(DateTime tdMarketdate, int tnDatasessionid, string tcNsefocode, string tcMcxcurcode, string tcNsecurcode, string tcBsefocode, DateTime tdIllstartdate, DateTime tdTransactiondate, DateTime tdFinancedate, int tnSettlement, string tcBackend, int tnBenstocks, int tnLasPoastock, DateTime tdPoadate, DateTime tdBentopooldate, DateTime tdBentopoolenddate, string tcXmlmarginfile, int tnEnablerules, string tcFilepath, int tnPoamovement, string tcMcxfocode, int tnEntireclients, string tcBsecurcode, int tnClearbalance, int tnMasterstockposition, int tnBentopoolactualcr, DateTime tdMtmfinancedate, string tcMcxcomexchange, string tcNcdexcomexchange, string tcNmceexchange, int tnApplybouncedebit, DateTime tdMargincrdate, out DataTable tblMtmwithmargin, int tnIgnorespan, int tnFamilymargincredit, int tnPersonalpoastocks, int tnExcludecashmargin, DateTime tdMargincr1date, int tnNetMtmcredit, int tnExcludeSebimtf, string tcIcexexchangecode, DateTime tdTplus1date, int tnApplyCommoditylogic, string tcBsecomexchange, string tcNsecomexchange, int tnIgnorecusaaccount, string tcBsecashexchange, string tcNsecashexchange, int tnCashsettlement, int tnPledgeinvocation, DateTime tdMtmplus2financedate, int tnIncludet1credit, DateTime tdTranminus2date, DateTime tdTranminus1date, DateTime tdTranminus3date, int tnFullEarlypayincredit, int tnExcludefomargin, int tnIgnoremarginbenefit, int tnMtf20percentbenefit, int tnIncludeEPNReversal, int tnEPN80Benefit, string tcNseexchange, string tcNsecurexchange, string tcMcxcurexchange, string tcBsefexchange, string tcMcxcapexchange, string tcBsecurexchange, string tcNcdexexchange, string tcIcexexchange, int tnSnapshotpeakcalc)
         {
             globalmargin loGlobalmargin = new globalmargin();
-            AldeRia.ldclasslibrary loAddsetsetL = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loAddsetsetL = new Ldcommon.ldclasslibrary();
             string tcErrormsg = string.Empty;
             try
             {
@@ -176,7 +176,7 @@ namespace DAL
             try
             { 
                 globalmargin loGlobalmargin = new globalmargin();
-                AldeRia.ldclasslibrary loAddsetsetL = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAddsetsetL = new Ldcommon.ldclasslibrary();
                 DataSet loDs = loGlobalmargin.globalposbreakup(tdMarketdate, tnDatasessionid, tcNsefocode, tcMcxcurcode, tcNsecurcode, tcBsefocode, tdIllstartdate, this.loLdlibrary, tdTransactiondate, tdFinancedate, tnSettlement, tcBackend, tcOperation, tnBenstocks, tnLasPoastock, tdPoadate, tdBentopooldate, tdBentopoolenddate, tnEnablerules, tcMcxfocode, tnEntireclients, tcBsecurcode, tnClearbalance, tnMasterstockposition, tnBentopoolactualcr, tcMcxcomexchange, tcNcdexcomexchange, tcNmceexchange, tnApplybouncedebit, tdMtmFinancedate, tnIgnorespan, tnPersonalpoastocks, tnExcludecashmargin, tnExcludeSebimtf, tcIcexexchangecode, tnApplyCommoditylogic, tcBsecomexchange, tcNsecomexchange, tnIgnorecusaaccount, tcBsecashexchange, tcNsecashexchange, tnCashsettlement, tnPledgeinvocation, tdMtmplus2financedate, tnNetMtmcredit, tnIncludet1credit, tdTranminus1date, tdTranminus2date, tdTranminus3date, tnExcludefomargin, tnIgnoremarginbenefit, tnMtf20percentbenefit, tnIncludeEPNReversal, tnEPN80Benefit);
 
                 tcErrormsg = this.loLdlibrary.gcErrormessage;
@@ -231,7 +231,7 @@ namespace DAL
                 string lcMarginbreakupXmlfile = string.Format(@"{0}Temp\{1}.xml", AppDomain.CurrentDomain.BaseDirectory, Guid.NewGuid());
                 loDt.WriteXml(lcMarginbreakupXmlfile, XmlWriteMode.WriteSchema);
 
-                bool lbsuccess = loServ.globalmarginsave(this.loLdlibrary, tdTransactiondate, tcMtmrepxmlfile, lcMarginbreakupXmlfile, tcFilepath, new AldeRia.ldclasslibrary());
+                bool lbsuccess = loServ.globalmarginsave(this.loLdlibrary, tdTransactiondate, tcMtmrepxmlfile, lcMarginbreakupXmlfile, tcFilepath, new Ldcommon.ldclasslibrary());
 
                 string lcErrormsg = this.loLdlibrary.gcErrormessage;
 
@@ -346,7 +346,7 @@ namespace DAL
                 loGlobalmargin.gcIcexheader = Icexheader;
                 loGlobalmargin.gcNmceHeader = NmceHeader;
 
-                AldeRia.ldclasslibrary loAddsetsetL = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAddsetsetL = new Ldcommon.ldclasslibrary();
                 DataTable tblMarginreport = new DataTable();
 
                 tblMarginreport = loGlobalmargin.marginexport(tcMtmrepxmlfile, tcNsefoxmlfile, tcNsecurxmlfile, tcMcxcurxmlfile, tcBsefxmlfile, tcMcxfoxmlfile, this.loLdlibrary, tcNsemarginfile, tcNsecurmarginfile, tcMcxcurmarginfile, tcBsefmarginfile, tcNseexchange, tcNsecurexchange, tcMcxcurexchange, tcBsefexchange, tdTransactiondate, tcMcxcapexchange, tcMcxcapmarginfile, tnDatasessionid, tcFilepath, tcBackend, tcBsecurxmlfile, tcBsecurcode, tcBsecurmarginfile, tcMcxcomexchange, tcMcxcommarginfile, tcMcxcomxmlfile, tcNcdexexchange, tcNcdexmarginfile, tcNcdexxmlfile, tcNmceexchange, tcNmceexchangefile, tcNmcexmlfile, loAddsetsetL, out tblMtmrepsmod, tcIcexexchange, tcIcexexchangefile, tnEntireclients, tnSettlement, tnIncludecollformtm, tcNsecomexchange, tcNsecomexchangefile, tcBsecomexchange, tcBsecomexchangefile, tcNsecashexchange, tcNsecashexchangefile, tcBsecashexchange, tcBsecashexchangefile, out loMarginset, tnCommonfileformat, tnMarginbasedpeak, tcNse12marginfile, tnSnapshotpeakcalc);

@@ -43,7 +43,7 @@ namespace DAL
 
                 // create instance of helper class
                 globalmarginreporting.globalmargin ldrep = new globalmarginreporting.globalmargin();
-                AldeRia.ldclasslibrary ldclass = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclass = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary ldclass2 = new Ldmasters.ldclasslibrary();
 
                 DataSet dsOutput = ldrep.margin(tdTransactiondt, tnDatasessionid, obj, tcBackend, ldclass, ldclass2, tnFullcollection, tnEntireclients,
@@ -107,7 +107,7 @@ namespace DAL
             {
 
                 globalmarginreporting.globalmargin LdMargin = new globalmarginreporting.globalmargin();
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
                 DataSet tmpds = new DataSet();
                 // The file must contain a table named mtmandMarginSummary. The name indexer
                 // returns null for a missing table, so the next line would throw
@@ -189,7 +189,7 @@ namespace DAL
             try
             {
                 globalmarginreporting.globalmargin LdMargin = new globalmarginreporting.globalmargin();
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
                 DataSet dsOutput = LdMargin.globalposbreakup(tdMarketdate, tnDatasessionid, tnExchposition, tcNsefocode,
                     tcMcxcurcode, tcNsecurcode, tcBsefocode, tdIllstartdate, tnExchcut, obj, tnIncludefofa, tdTransactiondate, tdFinancedate,
                     tnSettlement, tnFostocks, tnIgnorehaircut, tcBackend, tcOperation, tnBenstocks, tnLasPoastock, tdPoadate, tnExchval,
@@ -241,7 +241,7 @@ namespace DAL
                 string lcMarginbreakupXml = string.Format(@"{0}" + Guid.NewGuid() + ".xml", AppDomain.CurrentDomain.BaseDirectory);
                 dt.WriteXml(lcMarginbreakupXml, XmlWriteMode.WriteSchema);
 
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
                 bool outval = LdMargin.globalmarginsave(obj, tdTransactiondate, lcXmlmarginfile, lcMarginbreakupXml, tcFilepath, ldplus);
                 string lcErrmsg = obj.gcErrormessage;
 
@@ -353,7 +353,7 @@ namespace DAL
                 LdMargin.gcIcexheader = Icexheader;
                 LdMargin.gcNmceHeader = NmceHeader;
 
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
 
                 DataTable dtOutput = new DataTable();
 

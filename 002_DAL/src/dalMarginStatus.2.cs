@@ -24,7 +24,7 @@ namespace DAL
                 string lcDatFile = string.Empty;
 
                 marginregulatorystatement objMarginregulatorystatement = new marginregulatorystatement();
-                AldeRia.ldclasslibrary ldClassaddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldClassaddon = new Ldcommon.ldclasslibrary();
                 string DpBackupDirectory = string.Empty;
                 if (AppDomain.CurrentDomain.BaseDirectory.ToLower().Contains("x64"))
                 {

@@ -23,7 +23,7 @@ namespace DAL
                     int tnPrintonlybounced, 
                     int tnPrintonlyFailures, 
                     int tnIgnoreinstituion, 
-                    AldeRia.ldclasslibrary loAldeRia, 
+                    Ldcommon.ldclasslibrary loAldeRia, 
                     System.DateTime tdVardate, int tnSegment, int tnExcludecommodityclients, int tnIgnoreSebimtf)
         {
             string lcSql = null;

@@ -28,7 +28,7 @@ namespace DAL
         {
 
             marginstatement.marginregulatorystatement Margin = new marginstatement.marginregulatorystatement();
-            AldeRia.ldclasslibrary Ldlibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary Ldlibrary = new Ldcommon.ldclasslibrary();
             vXmlFileName = string.Empty;
             DataSet a = new DataSet();
             try
@@ -171,7 +171,7 @@ namespace DAL
             {
                 DataTable a = null;
                 marginstatement.marginregulatorystatement Margin = new marginstatement.marginregulatorystatement();
-                AldeRia.ldclasslibrary Ldlibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary Ldlibrary = new Ldcommon.ldclasslibrary();
                 a = Margin.Margincsvexport(tnDatasessionid, tcBackend, tdEnddate, tdTodaydate, tdBentopooldate, tdMarketdate, tdVardate, gddbconnection, tcFilepath, out tcCsvfile, tnScripvarmargin, Ldlibrary, tnIgnoreSEBIMTF);
                 // The error text is read before the helpers are disposed; a library error is
                 // raised only after cleanup.
@@ -250,7 +250,7 @@ namespace DAL
                                                       tnPrintonlyFailures.ToString() + "," + tnIgnoreinstitution.ToString() + "," + tdVardate.ToString() + "," + tnSegment.ToString() +
                                                       "," + tnExcludecommodityclients.ToString() +","+ tnIgnoreSEBIMTF.ToString());
                 marginstatement.marginregulatorystatement Margin = new marginstatement.marginregulatorystatement();
-                AldeRia.ldclasslibrary Ldlibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary Ldlibrary = new Ldcommon.ldclasslibrary();
                 rsTable = Margin.Marginclientlist(tdTransactiondate, tdTranlessdate, gddbconnection, tnAngleselection, a, tcClientfilter, tcClientNameFilter,
                                                 tnExcludeeconfirm, tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, Ldlibrary, tdVardate, tnSegment, tnExcludecommodityclients,tnIgnoreSEBIMTF);
                 gcErrormsg = gddbconnection.gcErrormessage;

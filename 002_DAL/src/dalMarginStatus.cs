@@ -41,7 +41,7 @@ namespace DAL
                 DataSet dsCommodity = new DataSet();
                 vXmlFileName = string.Empty;
                 marginstatement.marginregulatorystatement loMargin = new marginstatement.marginregulatorystatement();
-                AldeRia.ldclasslibrary loAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAddon = new Ldcommon.ldclasslibrary();
                 
                 string lcProcname = ("ContractCephiFu");
                 int lcUserlogid = 1541;
@@ -117,7 +117,7 @@ namespace DAL
             {
                 DataTable ldt = null;
                 marginstatement.marginregulatorystatement loMargin = new marginstatement.marginregulatorystatement();
-                AldeRia.ldclasslibrary loAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAddon = new Ldcommon.ldclasslibrary();
 
                 ldt = loMargin.Margincsvexport(tnDatasessionid, tcBackend, tdEnddate, tdTodaydate, tdBentopooldate, tdMarketdate, tdVardate, ODataaccess, tcFilepath, out tcCsvfile, tnScripvarmargin, loAddon);
                 gcErrormessage = ODataaccess.gcErrormessage;
@@ -176,7 +176,7 @@ namespace DAL
             int tnDatasessionid = 0;
             DataTable ldtclientlist = null;
             marginstatement.marginregulatorystatement loMargin = new marginstatement.marginregulatorystatement();
-            AldeRia.ldclasslibrary loAddon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loAddon = new Ldcommon.ldclasslibrary();
 
             ldtclientlist = loMargin.Marginclientlist(tdTransactiondate, tdTranlessdate, ODataaccess, tnAngleselection, tnDatasessionid, tcClientfilter, tcClientNameFilter, tnExcludeeconfirm, tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, loAddon, tdVardate, tnSegment);
             gcErrormessage = ODataaccess.gcErrormessage;
@@ -207,7 +207,7 @@ namespace DAL
             DataTable ldtclientlist = null;
             string lcDatFile = string.Empty;
             marginstatement.marginregulatorystatement loMargin = new marginstatement.marginregulatorystatement();
-            AldeRia.ldclasslibrary loAddon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loAddon = new Ldcommon.ldclasslibrary();
             string lcDefaultPath = string.Empty;
             // The check is case-insensitive. Only bases containing "waxplant" use the download
             // path without the "Downloads/" suffix.

@@ -44,7 +44,7 @@ namespace DAL
                 // Logged before the work starts, so failed runs are recorded too.
                 new dalLDClassLibrary(currentUser).OptionHistory("AR Invoice Dispatch", opt_Rename, 1747, "Export", "", "", 0, true, 1);
                 PortfolioExport = new DataTable();
-                AldeRia.ldclasslibrary dll = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary dll = new Ldcommon.ldclasslibrary();
                 portexport.portexport oclsportfolio = new portexport.portexport();
                 if (!string.IsNullOrEmpty(tcClientFilter) && tcClientFilter.ToUpper().Contains("BFPORTCONV_"))
                 {

@@ -76,7 +76,7 @@ namespace DAL
                 dtbPortfolio = new DataTable();
                 // The exporter takes a second library object from AldeRia, a different type from
                 // Ldcommon.ldclasslibrary, alongside goLdlibrary.
-                AldeRia.ldclasslibrary oLib = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary oLib = new Ldcommon.ldclasslibrary();
                 portexport.portexport objFinisher = new portexport.portexport();
                 // The exporter assigns tcOutputFile. If the exporter throws, the exception
                 // propagates and the caller receives no file name.

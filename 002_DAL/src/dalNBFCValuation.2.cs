@@ -19,7 +19,7 @@ namespace DAL
         private modUser gCurrUserObj;
         private string errmsg;
         private Ldcommon.ldclasslibrary loCommon = null;
-        private AldeRia.ldclasslibrary loaddoncommon=null;
+        private Ldcommon.ldclasslibrary loaddoncommon=null;
         #region Constructor
 
         ///<summary>This method initializes object ModUser CurrUserObj.</summary>
@@ -28,7 +28,7 @@ namespace DAL
             ///Instantiating lobjclasslibrary
             loCommon = new Ldcommon.ldclasslibrary();
                 // This second library instance is passed to the bonus save routine.
-                loaddoncommon =new AldeRia.ldclasslibrary();
+                loaddoncommon =new Ldcommon.ldclasslibrary();
             ///Getcurruserobj
             CurrUserObj = vCurrUserObj;
 
@@ -178,7 +178,7 @@ namespace DAL
             try
             {
                 Boolean lbConnectError;
-                AldeRia.ldclasslibrary lc = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lc = new Ldcommon.ldclasslibrary();
                 DataTable ldt = new DataTable();
                 lbConnectError =Ftpconnect(loCommon,tcXmlFile,tcOutputlocation);
                 errmsg = loCommon.gcErrormessage; ;
@@ -458,7 +458,7 @@ namespace DAL
         {
 
 
-            AldeRia.ldclasslibrary lcloaddoncommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lcloaddoncommon = new Ldcommon.ldclasslibrary();
             tranpluspos.tranposplus lcCashplusfo = new tranpluspos.tranposplus();
             try
             {
@@ -586,7 +586,7 @@ namespace DAL
             DataTable DT = new DataTable();
 
             // This library object is handed to the export and is not disposed here.
-            AldeRia.ldclasslibrary lcloaddoncommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lcloaddoncommon = new Ldcommon.ldclasslibrary();
             sebimtf.Sebimtfdetails lcSebimtfdetails = new sebimtf.Sebimtfdetails();
             string AppUserPath = bllBase.getDownloadPath();
 
@@ -767,7 +767,7 @@ namespace DAL
         {
 
             DataTable dt = new DataTable();
-            AldeRia.ldclasslibrary lc = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lc = new Ldcommon.ldclasslibrary();
             sebimtf.Sebimtfdetails lcec = new sebimtf.Sebimtfdetails();
 
             try

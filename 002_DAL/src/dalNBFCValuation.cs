@@ -138,7 +138,7 @@ namespace DAL
 
             String lcReturnData = String.Empty;
             bool llStatus;
-            AldeRia.ldclasslibrary lcAddonObj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lcAddonObj = new Ldcommon.ldclasslibrary();
 
             DataTable vlDataTable = new DataTable();
             
@@ -389,7 +389,7 @@ namespace DAL
             try
             {
                 string tcReturn = string.Empty;
-                AldeRia.ldclasslibrary vlobj_ldcommon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary vlobj_ldcommon = new Ldcommon.ldclasslibrary();
                 tranpluspos.tranposplus vlobj_tranpositions = new tranpluspos.tranposplus();
                
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Positiontradeorder strikeprice", "Transactiondate : " + tdTransactiondate.ToString("dd/MM/yyyy") + ". File: ", 114, "Entry", "", "", 0, true);
@@ -475,7 +475,7 @@ namespace DAL
         public DataTable ExportSEBIMTFDetails(int tnProductcode, string tcProducttype, DateTime tdTransactiondate, string tcOperation, string tcLenderxmlfile, string tcSebimtfxmlfile, double tnTotalfundsrequired, string tcBuyExchangecode, string tcBuyBooktypecode, int tnBuySettlement, DateTime tdMarketdate, int tnApplyelmrate,int tnNewformat,DateTime tdFinancedate,out DataTable tblCollatexport, out DataTable tblFinexport, out DataTable tblFdrcollatexport, DateTime tdFinanceplusdate)
         {
             DataTable lcDt_Cmdout = new DataTable();
-            AldeRia.ldclasslibrary vlobj_ldcommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary vlobj_ldcommon = new Ldcommon.ldclasslibrary();
             string lcFilePath = bllBase.getDownloadPath();
 
             sebimtf.Sebimtfdetails lcOnj_Cmdout = new sebimtf.Sebimtfdetails();
@@ -559,7 +559,7 @@ namespace DAL
         public DataTable NonEligibleScrips(int tnProductcode, string tcProducttype, DateTime tdTransactiondate, string tcExchangecode, string tcBooktype, string tcBooktypecode, int tnSettlement, string tcExchangeOperation, string tcFilepath, out string tcOutputfile,int tnOdinfile)
         {
             DataTable lcDt_Cmdout = new DataTable();
-            AldeRia.ldclasslibrary lcobj_ldcommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lcobj_ldcommon = new Ldcommon.ldclasslibrary();
             sebimtf.Sebimtfdetails lcOnj_Cmdout = new sebimtf.Sebimtfdetails();
 
             new dalLDClassLibrary(CurrUserObj).OptionHistory("MTFNonEligextrapositiontrade", "Transactiondate : " + tdTransactiondate.ToString("dd/MM/yyyy") + ". FILE: OSPBSESEBINEL.FCS", 2693, "Entry", "", "", 0, true);

@@ -96,7 +96,7 @@ namespace DAL
 					string tcKeys2 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337087);
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
 					dalLDClassLibrary3.OptionHistory(tcFormnm2, tcKeys2 + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 1445, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
-					AldeRia.ldclasslibrary lapldcom = new AldeRia.ldclasslibrary();
+					Ldcommon.ldclasslibrary lapldcom = new Ldcommon.ldclasslibrary();
 					Nbfccontrolsheet.Nbfc nbfc = new Nbfccontrolsheet.Nbfc();
 					dataTable = nbfc.NbfctoPoa(1, 1, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lapldcom, Convert.ToDateTime(param.Transferdt), Convert.ToDateTime(param.Execdt), param.FirmCode, Convert.ToDateTime(param.PoaHldgdt), Convert.ToInt32(param.nPoawithnbfc), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter);
 				}
@@ -147,7 +147,7 @@ namespace DAL
 			try
 			{
 				bool flag;
-				AldeRia.ldclasslibrary lapldcommon = new AldeRia.ldclasslibrary();
+				Ldcommon.ldclasslibrary lapldcommon = new Ldcommon.ldclasslibrary();
 				System.Data.DataTable lapdt = new System.Data.DataTable();
 				if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336918) || param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336737))
 				{
@@ -207,7 +207,7 @@ namespace DAL
 			DataTable dataTable = new DataTable();
 			try
 			{
-				AldeRia.ldclasslibrary lpldcommon = new AldeRia.ldclasslibrary();
+				Ldcommon.ldclasslibrary lpldcommon = new Ldcommon.ldclasslibrary();
 				if (param.tnSebimtfshortageMovement == 1)
 				{
 					// One specific status value means no filter, so it is passed as an empty

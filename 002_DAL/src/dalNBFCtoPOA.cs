@@ -58,7 +58,7 @@ namespace DAL
                 // The run is logged before it executes. Trasdt must convert to a date, or
                 // Convert.ToDateTime throws before anything is logged.
                 dalldobj.OptionHistory("alderia.DLL", "Temporary LDOption for Debugging" + Convert.ToDateTime(param.Trasdt).ToString("dd/MM/yyyy HH:mm"), Convert.ToInt32(Configuration.vOptions.NBFCtoPOA), "Execute", "", "",0, true);
-                AldeRia.ldclasslibrary objaddonbase = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objaddonbase = new Ldcommon.ldclasslibrary();
                 Nbfccontrolsheet.Nbfc Objnbfc = new Nbfccontrolsheet.Nbfc();
                 dt = Objnbfc.NbfctoPoa(1, 1, "", "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, ObjBase, param.tcSettlementfilter, objaddonbase, (Convert.ToDateTime(param.Transferdt)), Convert.ToDateTime(param.Execdt), param.FirmCode, Convert.ToDateTime(param.PoaHldgdt), Convert.ToInt32(param.nPoawithnbfc), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter);
             }
@@ -73,7 +73,7 @@ namespace DAL
         {
             string _Msg="";
             bool _Result;
-            AldeRia.ldclasslibrary Objbae = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary Objbae = new Ldcommon.ldclasslibrary();
             DataTable dt = new DataTable();
             if (param.tcoption == Convert.ToString((int)Configuration.vOperation.ExcPledgeEntry) || param.tcoption == Convert.ToString((int)Configuration.vOperation.ExcPledgeEntrymarkup))
             {
@@ -105,7 +105,7 @@ namespace DAL
 
             beneficiarytoclient.bentoclient Objbentoclient = new beneficiarytoclient.bentoclient();
             DataTable dt = new DataTable();
-            AldeRia.ldclasslibrary objaddonbase = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objaddonbase = new Ldcommon.ldclasslibrary();
             string fileName;
            
             // The SEBI MTF shortage movement takes two steps. The transfer result is written to an

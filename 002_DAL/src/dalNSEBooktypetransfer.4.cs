@@ -37,13 +37,13 @@ namespace DAL
                 {
                     // The local download folder is both the source of the upload and the
                     // destination of the generated files.
-                    lcAppPath = AldeRia.bllBase.getDownloadPath();
+                    lcAppPath = bllBase.getDownloadPath();
                     lcerrormessage = DBConnection.Initconnection(LoginInfo, objConnection, "");
                     if (!string.IsNullOrWhiteSpace(tcFilename))
                     {
                         // The input file is uploaded to the server before the procedure runs
                         // because the procedure reads it by name. An empty name skips the upload.
-                        AldeRia.ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath + tcFilename, tcFilename, objConnection);
+                        ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath + tcFilename, tcFilename, objConnection);
                         lcerrormessage = objConnection.gcErrormessage;
                         if (ErrorHelper.HasError(lcerrormessage))
                             throw new Exception(lcerrormessage);
@@ -80,7 +80,7 @@ namespace DAL
                     string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pcOutputlocation"));
                     if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                     {
-                        AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (AldeRia.bllBase.getDownloadPath() + pcOutputlocation), objConnection);
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
                         lcerrormessage = objConnection.gcErrormessage;
                         // A download message starting with "22" is treated as success, and only
                         // then is the target path fetched as well. Any other message blanks the
@@ -88,7 +88,7 @@ namespace DAL
                         // message has at least two characters.
                         if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                         {
-                            AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (AldeRia.bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
                             lcerrormessage = objConnection.gcErrormessage;
                             if (ErrorHelper.HasError(lcerrormessage))
                                 throw new Exception(lcerrormessage);
@@ -108,11 +108,11 @@ namespace DAL
                 }
                 else if (OptionName == "NSECDSLCF" || OptionName == "NSECDSLFT")
                     {
-                    string pcTxtdatalocation = AldeRia.bllBase.getDownloadPath();
+                    string pcTxtdatalocation = bllBase.getDownloadPath();
                     lcerrormessage = DBConnection.Initconnection(LoginInfo, objConnection, "");
                     if (!string.IsNullOrWhiteSpace(tcFilename))
                     {
-                        AldeRia.ftpservertransfer.WebRequestput.Serverfileupload("", pcTxtdatalocation + tcFilename, tcFilename, objConnection);
+                        ftpservertransfer.WebRequestput.Serverfileupload("", pcTxtdatalocation + tcFilename, tcFilename, objConnection);
                         lcerrormessage = objConnection.gcErrormessage;
                         if (ErrorHelper.HasError(lcerrormessage))
                             throw new Exception(lcerrormessage);
@@ -157,11 +157,11 @@ namespace DAL
                     string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
                     if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                     {
-                        AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (AldeRia.bllBase.getDownloadPath() + pcOutputlocation), objConnection);
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
                         lcerrormessage = objConnection.gcErrormessage;
                         if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                         {
-                            AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (AldeRia.bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
                             lcerrormessage = objConnection.gcErrormessage;
                             if (ErrorHelper.HasError(lcerrormessage))
                                 throw new Exception(lcerrormessage);
@@ -178,11 +178,11 @@ namespace DAL
                 }
                 else if (OptionName == StringTable.Get(1967275) || OptionName == "NSECUSTODIANRECEIPT" || OptionName == StringTable.Get(1967341) || OptionName == StringTable.Get(1967374) || OptionName == StringTable.Get(1967405) || OptionName == "NSECUSTODIANDELIVERY" || OptionName == StringTable.Get(1967465) || OptionName == StringTable.Get(1967498))
                 {
-                    string lcAppPat = AldeRia.bllBase.getDownloadPath();
+                    string lcAppPat = bllBase.getDownloadPath();
                     lcerrormessage = DBConnection.Initconnection(LoginInfo, objConnection, "");
                     if (!string.IsNullOrWhiteSpace(tcFilename))
                     {
-                        AldeRia.ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPat + tcFilename, tcFilename, objConnection);
+                        ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPat + tcFilename, tcFilename, objConnection);
                         lcerrormessage = objConnection.gcErrormessage;
                         if (ErrorHelper.HasError(lcerrormessage))
                             throw new Exception(lcerrormessage);
@@ -237,11 +237,11 @@ namespace DAL
                         string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
                         if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                         {
-                            AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (AldeRia.bllBase.getDownloadPath() + pcOutputlocation), objConnection);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
                             lcerrormessage = objConnection.gcErrormessage;
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (AldeRia.bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
                                 lcerrormessage = objConnection.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
@@ -342,11 +342,11 @@ namespace DAL
                             lcStatus = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, StringTable.Get(450174)));
                         if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                         {
-                            AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (AldeRia.bllBase.getDownloadPath() + pcOutputlocation), objConnection);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
                             lcerrormessage = objConnection.gcErrormessage;
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (AldeRia.bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
                                 lcerrormessage = objConnection.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
@@ -416,10 +416,10 @@ namespace DAL
                         {
                             // This helper returns the download message directly instead of leaving
                             // it in objConnection.gcErrormessage.
-                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputlocation, "", (AldeRia.bllBase.getDownloadPath() + pcOutputlocation));
+                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation));
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (AldeRia.bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
                                 lcerrormessage = objConnection.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
@@ -440,7 +440,7 @@ namespace DAL
                     // The output location is the caller's directory path, and it is passed to the
                     // procedure as the location parameter.
                     string pcOutputlocation = tcOutputlocation.DirPath;
-                    lcAppPath1 = AldeRia.bllBase.getDownloadPath();
+                    lcAppPath1 = bllBase.getDownloadPath();
                     OracleCommand lcCommand = new OracleCommand();
                     OracleParameter pcFirmNo = new OracleParameter("pcFirmNo", OracleDbType.Char, 10);
                     OracleParameter pcFinyear = new OracleParameter("pcFinyear", OracleDbType.Char);
@@ -451,7 +451,7 @@ namespace DAL
                     OracleParameter pcLocation_citi = new OracleParameter("pcLocation_citi", OracleDbType.Char);
                     // This branch uploads without checking for an empty file name, unlike the
                     // branches above.
-                    AldeRia.ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
+                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
                     lcerrormessage = objConnection.gcErrormessage;
                     if (ErrorHelper.HasError(lcerrormessage))
                     {
@@ -560,7 +560,7 @@ namespace DAL
                     string lcAppPath1 = string.Empty;
                     string lcProcedure = string.Empty;
                     string pcOutputlocation = tcOutputlocation.DirPath;
-                    lcAppPath1 = AldeRia.bllBase.getDownloadPath();
+                    lcAppPath1 = bllBase.getDownloadPath();
                     OracleCommand lcCommand = new OracleCommand();
                     OracleParameter pcFirmNo = new OracleParameter("pcFirmNo", OracleDbType.Char, 10);
                     OracleParameter pcFinyear = new OracleParameter("pcFinyear", OracleDbType.Char);
@@ -571,7 +571,7 @@ namespace DAL
                     OracleParameter pcLocation_citi = new OracleParameter("pcLocation_citi", OracleDbType.Char);
                     // This branch mirrors the one above, but no procedure choice here returns a
                     // cursor, so it always ends with GetTransferDetails.
-                    AldeRia.ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
+                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
                     lcerrormessage = objConnection.gcErrormessage;
                     if (ErrorHelper.HasError(lcerrormessage))
                     {
@@ -675,7 +675,7 @@ namespace DAL
                     }
                     string lcOutputfile = string.Empty;
                     string pcOutputlocation = tcOutputlocation.DirPath;
-                    lcAppPath1 = AldeRia.bllBase.getDownloadPath();
+                    lcAppPath1 = bllBase.getDownloadPath();
                     OracleCommand lcCommand = new OracleCommand();
                     OracleParameter pcFirmno = new OracleParameter("pcFirmno", OracleDbType.Char, 10);
                     OracleParameter pcFilename = new OracleParameter(StringTable.Get(462348), OracleDbType.Char);
@@ -689,7 +689,7 @@ namespace DAL
                     OracleParameter pnFlag = new OracleParameter(StringTable.Get(1972416), OracleDbType.NChar);
                     OracleParameter pcSourcefile = new OracleParameter(StringTable.Get(1960675), OracleDbType.Char);
                     OracleParameter pcTargetfile = new OracleParameter(StringTable.Get(1972435), OracleDbType.Char);
-                    AldeRia.ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
+                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
                     lcerrormessage = objConnection.gcErrormessage;
                     if (ErrorHelper.HasError(lcerrormessage))
                     {
@@ -730,7 +730,7 @@ namespace DAL
                         {
                             // For this option tcpledgeedpid names a second input file, which is
                             // uploaded next to tcFilename.
-                            AldeRia.ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcpledgeedpid, tcpledgeedpid, objConnection);
+                            ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcpledgeedpid, tcpledgeedpid, objConnection);
                             lcerrormessage = objConnection.gcErrormessage;
                             if (ErrorHelper.HasError(lcerrormessage))
                                 throw new Exception(lcerrormessage);
@@ -877,11 +877,11 @@ namespace DAL
                         bllBase.WriteLog("DBProcessNSEBooktypeTransfer", StringTable.Get(1973676) + pcOutputfilename + StringTable.Get(342093) + DateTime.Now.ToString(), StringTable.Get(337995));
                         if (!string.IsNullOrWhiteSpace(pcOutputfilename))
                         {
-                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputfilename, "", (AldeRia.bllBase.getDownloadPath() + pcOutputfilename));
+                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputfilename, "", (bllBase.getDownloadPath() + pcOutputfilename));
                             bllBase.WriteLog("DBProcessNSEBooktypeTransfer", StringTable.Get(1973717) + lcerrormessage + StringTable.Get(342093) + DateTime.Now.ToString(), StringTable.Get(337995));
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (AldeRia.bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
                                 lcerrormessage = objConnection.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
@@ -902,10 +902,10 @@ namespace DAL
                         pcOutputFile_cnic = Convert.ToString(pcTargetfile.Value).Trim();
                         if (!string.IsNullOrWhiteSpace(pcOutputFile_cnic))
                         {
-                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputFile_cnic, "", (AldeRia.bllBase.getDownloadPath() + pcOutputFile_cnic));
+                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputFile_cnic, "", (bllBase.getDownloadPath() + pcOutputFile_cnic));
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputFile_cnic, "", (AldeRia.bllBase.getDownloadPath() + pcOutputFile_cnic), objConnection);
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputFile_cnic, "", (bllBase.getDownloadPath() + pcOutputFile_cnic), objConnection);
                                 lcerrormessage = objConnection.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
@@ -969,10 +969,10 @@ namespace DAL
                                 string pcFtptargetpath = Convert.ToString(pcTargetPath.Value).Trim();
                                 if (!string.IsNullOrWhiteSpace(pcOutputfilename))
                                 {
-                                    lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputfilename, "", (AldeRia.bllBase.getDownloadPath() + pcOutputfilename));
+                                    lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputfilename, "", (bllBase.getDownloadPath() + pcOutputfilename));
                                     if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                                     {
-                                        AldeRia.ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (AldeRia.bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
+                                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
                                         lcerrormessage = objConnection.gcErrormessage;
                                         if (ErrorHelper.HasError(lcerrormessage))
                                             throw new Exception(lcerrormessage);

@@ -175,7 +175,7 @@ namespace DAL
                 // when the upload later fails.
                 new dalLDClassLibrary(muser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13321), lccriteria, 21783, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785), "", "", 0, true, 1);
                 string lcErrormsg = string.Empty;
-                AldeRia.ldclasslibrary loComm = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loComm = new Ldcommon.ldclasslibrary();
 
                 DataTable loDataTable = new DataTable();
                 bool breturn = false;
@@ -297,7 +297,7 @@ namespace DAL
                 {
                     loldclasslibrary.gcConn.Close();
                 }
-                AldeRia.ldclasslibrary loCommon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loCommon = new Ldcommon.ldclasslibrary();
                 // For Oracle errors, the error code and message go into the last log argument. The
                 // general catch below passes an empty string there.
                 loldclasslibrary.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980699), oraex.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid + loldclasslibrary.gcLoginipaddress, lcErrmsg);
@@ -344,7 +344,7 @@ namespace DAL
                 DataSet dsNSEList = new DataSet();
                 DataTable loDataTable = new DataTable();
                 DataTable loDataTablee = new DataTable();
-                AldeRia.ldclasslibrary loldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loldclasslibrary = new Ldcommon.ldclasslibrary();
 
                 int lncolor = 0;
                 string BackupDir = string.Empty;

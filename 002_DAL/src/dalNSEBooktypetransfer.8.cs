@@ -22,7 +22,7 @@ namespace DAL
         public DataTable NseAuctionFileconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode,
            int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcAuctionfile, string tcReportfile,
            DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype,
-           string tcExchangeOperation, AldeRia.ldclasslibrary loAldeRia, int tnCreditcloseout, double tnPenaltyamount,
+           string tcExchangeOperation, Ldcommon.ldclasslibrary loAldeRia, int tnCreditcloseout, double tnPenaltyamount,
            int tnCsvfile, int tnFtpfileselection, double tnSttcharges, out DataTable tblTrdoutput, out string tcFileName, int tnAddDollar,string tcFobgfile,int tnCommonfileformat)
         {
             tblTrdoutput = null;

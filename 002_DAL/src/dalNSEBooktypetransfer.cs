@@ -470,7 +470,7 @@ namespace DAL
 
                 new dalLDClassLibrary(_gloUser).OptionHistory("LICENSE", history, 21783, "FULLLOGS", "", "", 0, true); string sql = string.Empty;
 
-                AldeRia.ldclasslibrary wldclassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary wldclassLibrary = new Ldcommon.ldclasslibrary();
 
                 DataTable wAutostrikemodification = new DataTable();
 
@@ -518,7 +518,7 @@ namespace DAL
 
                 DataTable wsspartyexcessshort = new DataTable();
 
-                AldeRia.ldclasslibrary wldclassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary wldclassLibrary = new Ldcommon.ldclasslibrary();
 
                 // Auto breakup is always passed as 0 for NSE auction files.
                 int tnAutobreakup = 0;
@@ -585,7 +585,7 @@ namespace DAL
 
                 DataTable wspartyexcessshort = new DataTable();
 
-                AldeRia.ldclasslibrary wldclassLibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary wldclassLibrary = new Ldcommon.ldclasslibrary();
 
                 int tnCorporateaction = 0;
 

@@ -31,7 +31,7 @@ namespace DAL
             DataTable dt = new DataTable();
             string lcErrorMessage = mLdCommon.gcErrormessage;
             string lcHistory = string.Empty;
-           AldeRia.ldclasslibrary alderia = new AldeRia.ldclasslibrary();
+           Ldcommon.ldclasslibrary alderia = new Ldcommon.ldclasslibrary();
            short OptionNo = 0;
 
             try

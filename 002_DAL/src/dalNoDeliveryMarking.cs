@@ -70,7 +70,7 @@ namespace DAL
             string vValue = string.Empty;
 
 
-            AldeRia.ldclasslibrary AldeRiaLibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary AldeRiaLibrary = new Ldcommon.ldclasslibrary();
             short OptionCode = 0;
             try
             {

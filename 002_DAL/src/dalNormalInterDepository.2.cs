@@ -77,7 +77,7 @@ namespace DAL
                 // The history entry is written before any slip work, so it is recorded even if a
                 // later step throws.
                 new dalLDClassLibrary(this.CurrUserObj).OptionHistory("474208", lcOption, tnOption, "Select di_dematslip", "", "", 0, true, 1);
-                AldeRia.ldclasslibrary oaldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary oaldeRia = new Ldcommon.ldclasslibrary();
                 System.Data.DataTable loDataslipLoaded;
                 // POOL and the default share the same slip-book call. Only the two notional types
                 // differ.
@@ -152,7 +152,7 @@ namespace DAL
             try
             {
                 System.Data.DataTable dtNotionalpool = null;
-                AldeRia.ldclasslibrary oAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary oAldeRia = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary oLDmaster = new Ldmasters.ldclasslibrary();
                 DematInsertion.DematInsert objDematInsert = new DematInsertion.DematInsert();
                 // This always uses slip-book type 1, whatever the file type.
@@ -189,7 +189,7 @@ namespace DAL
         public string getNotionalTransferExport(string tcFilepath, string tcXmlFile, System.DateTime tdExecutiondate, int tnDirectexport, int tnTransnet, int tnSettlementPocket , string tcDepository , string tcOperation , string tcExchangecode , int tnSettlement , string tcGroupCode , string tcDpCode , out System.Data.DataTable tcFileName , int tnCommonFileformat) 
             {
             DematInsertion.DematInsert objDematInsert = new DematInsertion.DematInsert();
-            AldeRia.ldclasslibrary oAldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary oAldeRia = new Ldcommon.ldclasslibrary();
             try
             {
                 string sRetVal = string.Empty;
@@ -261,7 +261,7 @@ namespace DAL
         /// ldsetup, and rewrites lddematslip for the settlement. Every failure returns null with
         /// the reason in loLdcommon.gcErrormessage and the connection closed.
         /// </summary>
-        public System.Data.DataTable Notionalpooltopoolconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcRcbdlfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcDepository, string tcExchangeOperation, out string tcFiletoimport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, AldeRia.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, DateTime tdExecutiondate, string tcSlipbookxmlfile, string tcFiletype, out System.Data.DataTable tblNotpltopl, int tnCommonfileformat)
+        public System.Data.DataTable Notionalpooltopoolconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcRcbdlfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcDepository, string tcExchangeOperation, out string tcFiletoimport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, Ldcommon.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, DateTime tdExecutiondate, string tcSlipbookxmlfile, string tcFiletype, out System.Data.DataTable tblNotpltopl, int tnCommonfileformat)
         {
             tblNotpltopl = null;
             tcFiletoimport = null;

@@ -67,7 +67,7 @@ namespace DAL
 
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("", Str , StringProcId, "", "", "", 0, true);
 
-                AldeRia.ldclasslibrary L1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
                 DataTable lodt1svw_slipbook ;
 
                 if (OptionType == "CDSLDebit")
@@ -144,7 +144,7 @@ namespace DAL
             {
                 DataTable loDt = new DataTable();
 
-                AldeRia.ldclasslibrary pL1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary pL1 = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary loLdmaster = new Ldmasters.ldclasslibrary();
                 DematInsertion.DematInsert loDemat = new DematInsertion.DematInsert();
                 // Always 0 here.
@@ -181,7 +181,7 @@ namespace DAL
             try
             {
                 DematInsert loDemat = new DematInsert();
-                AldeRia.ldclasslibrary pL1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary pL1 = new Ldcommon.ldclasslibrary();
                 string loJvrncvFile = string.Empty;
 
                 tcFileName = new DataTable();

@@ -567,7 +567,7 @@ namespace DAL
                 DataTable x = new DataTable();
 
 
-                AldeRia.ldclasslibrary objCompanyList = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objCompanyList = new Ldcommon.ldclasslibrary();
 
                 string cMainString = string.Empty;
 

@@ -16,7 +16,7 @@ namespace DAL
         private Database db = null;
         private Ldcommon.ldclasslibrary ldLB = null;
         private modUser currentUser = null;        
-        private AldeRia.ldclasslibrary _ldAdd = null;
+        private Ldcommon.ldclasslibrary _ldAdd = null;
 
         public DALOutSourceStatic(modUser currUser)
         {
@@ -24,7 +24,7 @@ namespace DAL
             currentUser = currUser;
             string rcDbConnection = DBConnection.Initconnection(currUser, ldLB);
             db = DBHelper.GetDatabase(currentUser);
-            _ldAdd = new AldeRia.ldclasslibrary();
+            _ldAdd = new Ldcommon.ldclasslibrary();
         }
 
         public DataTable getTransactiondate(string tcfirmnumber, DateTime tdfromdate)
@@ -238,7 +238,7 @@ namespace DAL
                         p_User.FirmNumber = tcfirmnumber;
                         string rcDbConnection1 = DBConnection.Initconnection(p_User, ldLB);
                     }
-                    var ldAdd = new AldeRia.ldclasslibrary()
+                    var ldAdd = new Ldcommon.ldclasslibrary()
                     ;
                     if (tcFileformat.ToUpperInvariant().Equals("OUTSOURCESUMMARY"))
                     {

@@ -61,7 +61,7 @@ namespace DAL
             , int tnPreviousyearcomparision, string PreFinancialYear = "")
         {
             System.Data.DataTable dt = null;
-            AldeRia.ldclasslibrary ldLibraryAddon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldLibraryAddon = new Ldcommon.ldclasslibrary();
             Finprobsreport.Plbsschedule objPLSSchedule = new Finprobsreport.Plbsschedule();
             try
             {
@@ -170,7 +170,7 @@ namespace DAL
             , int tnPreviousyearcomparision, string PreFinancialYear = "")
         {
             System.Data.DataTable dt = null;
-            AldeRia.ldclasslibrary ldLibraryAddon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldLibraryAddon = new Ldcommon.ldclasslibrary();
             Finprobsreport.Plbsschedule objPLSSchedule = new Finprobsreport.Plbsschedule();
             try
             {
@@ -261,7 +261,7 @@ namespace DAL
             , int tnPreviousyearcomparision)
         {
             System.Data.DataTable dt = null;
-            AldeRia.ldclasslibrary ldLibraryAddon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldLibraryAddon = new Ldcommon.ldclasslibrary();
             Finprobsreport.Plbsschedule objPLSSchedule = new Finprobsreport.Plbsschedule();
             try
             {

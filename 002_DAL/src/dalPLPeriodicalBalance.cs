@@ -59,7 +59,7 @@ namespace DAL
             {
                 string puserid = "";
                 DataTable lDtProfitandloss = new DataTable();
-                AldeRia.ldclasslibrary objld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objld = new Ldcommon.ldclasslibrary();
                 Finprobsreport.Plbsschedule ObjFinprobsSchedule = new Finprobsreport.Plbsschedule();
                 string lcDescription=string.Empty,lcSource=string.Empty;
                 int lcCode=0;
@@ -154,7 +154,7 @@ namespace DAL
 
                 string puserid = "";
                 DataTable lDtBalanceSheet = new DataTable();
-                AldeRia.ldclasslibrary objld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objld = new Ldcommon.ldclasslibrary();
                 Finprobsreport.Plbsschedule ObjFinprobsSchedule = new Finprobsreport.Plbsschedule();
                 string currentYear = CurrUserObj.FinancialYear;
                 if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
@@ -201,7 +201,7 @@ namespace DAL
 
                 string puserid = "";
                 DataTable lDtschedule = new DataTable();
-                AldeRia.ldclasslibrary objld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objld = new Ldcommon.ldclasslibrary();
                 Finprobsreport.Plbsschedule ObjFinprobsSchedule = new Finprobsreport.Plbsschedule();
                 lDtschedule = ObjFinprobsSchedule.Schedule(tdStartdate, tdEnddate, tnAngleselection, tnDatasessionid, puserid, tcMainstring, tcSubstring, tcFirmFilter, tcProductFilter, tnEntirebranch, tcBranchfilter, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, ObjLDCommon, tnEntireexchange, tcExchangecode, tnPreviousyearcomparision);
                 vMessage = ObjLDCommon.gcErrormessage;

@@ -126,7 +126,7 @@ namespace DAL
                 // Fresh AldeRia and Ldmasters library objects are built for this call. The shared
                 // connection is supplied through mclsAchilles, not through these objects.
                 DataTable ldtbl = lclsasdfghg.poatobeninstruction(tnDatasessionid, tdPoadate, tcDpid, tcDepository,
-                    tcBackend, tdExecutiondate, mclsAchilles, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnBenapprovedscrips,
+                    tcBackend, tdExecutiondate, mclsAchilles, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnBenapprovedscrips,
                     tnIlliquidscrips, tcBendpid, tcBendpcode,
                     tdMarketdate, tdIlldate, tcExchangecode, tcBooktypecode, tnSebimtfapprovedscrips,
                     tnOnlySebimtfclients, tnOnlyApprovedScrips, tnAngleselection, ImportfileName,tnProductpickup,
@@ -225,7 +225,7 @@ namespace DAL
                 // was computed, and no file is written.
                 DataSet result = lclsasdfghg.Poabenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate, tdFinupto, tnIgnoreamount,
                     tcDematsettlementfilter, tcBackend, tnClearbalance, tnIgnorefirmnumber,
-                    tnIncludefobal, mclsAchilles, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new AldeRia.ldclasslibrary(), tnHaircut, tnIgnorevalfactor, tcXmlFile,
+                    tnIncludefobal, mclsAchilles, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(), tnHaircut, tnIgnorevalfactor, tcXmlFile,
                     tdPoadate, tnTransfermodeclearance, tdSpandate, tnIgnoreSebimtf
                     );
                 // The error check comes before the file write, so a failed computation leaves no
@@ -293,7 +293,7 @@ namespace DAL
                 // Each export gets a new AldeRia library object, while the connection and error
                 // state come from mclsAchilles. The certificate subject is passed as the first
                 // argument to sign the file.
-                DataTable ldtbl = lclsasdfghg.Poatobenexport(tcCertificateSubject, mclsAchilles, new AldeRia.ldclasslibrary(), tcDpid, tcDepository, tcPoadepository, tcPoaXmlfile,
+                DataTable ldtbl = lclsasdfghg.Poatobenexport(tcCertificateSubject, mclsAchilles, new Ldcommon.ldclasslibrary(), tcDpid, tcDepository, tcPoadepository, tcPoaXmlfile,
                     tdExecutiondate, tcExchangecode, tcBooktype,
                     tcBooktypecode, tnSettlement, tcExchangeOperation, tnSpicePoa, tnChequeno, tcPoadpid, tnDirectexport, tnNsdledpm, tcDpcode, tnSettlementPocket, tcFilepath, tcReasoncode,
                     tcReasondesc, tnPhysicaltransfer, tnPrefixformat, tcPrefix, tcPoadpcode);

@@ -120,7 +120,7 @@ namespace DAL
             DataSet odset = null;
             dalvezo.rel oclass = new dalvezo.rel();
             riskdetails.riskinfo orisk = new riskdetails.riskinfo();
-            AldeRia.ldclasslibrary oAlderia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary oAlderia = new Ldcommon.ldclasslibrary();
             Ldmasters.ldclasslibrary oldmaster = new Ldmasters.ldclasslibrary();
 
             try
@@ -308,7 +308,7 @@ namespace DAL
                 // Arguments follow the callee's order, with the pay transfer file first. The
                 // export file name comes back through the out parameter.
                 isSaved = orisk.Paytoreleasesave(
-                            tcPaytrfxmlfile,new AldeRia.ldclasslibrary(),new Ldmasters.ldclasslibrary(), oclasslibrary, 
+                            tcPaytrfxmlfile,new Ldcommon.ldclasslibrary(),new Ldmasters.ldclasslibrary(), oclasslibrary, 
                             tcPayformulaxmlfile,tcPayxmlfile,tcFilepath, tcExchangecode,
                             tdVoucherdate, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4,
                             out tcPaymentexportfile,tnRtgsgeneratechequeno,tnUseCommonsequence,tnPurpose);

@@ -54,7 +54,7 @@ namespace DAL
                 DataSet dsResult = new DataSet();
                 dalvezo.rel mobjRellib = new dalvezo.rel();
                 riskdetails.riskinfo objRiskinfo = new riskdetails.riskinfo();
-                AldeRia.ldclasslibrary mobjAlderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary mobjAlderia = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary mobjLdmasters = new Ldmasters.ldclasslibrary();
                 
                 #region Formula
@@ -129,7 +129,7 @@ namespace DAL
                 // traceable even if it fails.
                 mobjLdcommon.WriteToErrorLog("Payment release", "" + DateTime.Today.ToString(), tdVoucherdate.ToString(),
                     DateTime.Today.ToString("dd/MM/yyyy"), tdVoucherdate.ToString("dd/MM/yyyy"), "");
-                lReturn = objRiskinfo.Paytoreleasesave(tcPaytrfxmlfile, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), mobjLdcommon, tcPayformulaxmlfile, tcPayxmlfile, tcFilepath, tcExchangecode, tdVoucherdate, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, out tcPaymentexportfile,
+                lReturn = objRiskinfo.Paytoreleasesave(tcPaytrfxmlfile, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), mobjLdcommon, tcPayformulaxmlfile, tcPayxmlfile, tcFilepath, tcExchangecode, tdVoucherdate, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, out tcPaymentexportfile,
                     tnRtgsgeneratechequeno, tnUseCommonsequence, tnPurpose);
                 gcErrormessage = mobjLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);

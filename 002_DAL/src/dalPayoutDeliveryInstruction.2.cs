@@ -59,7 +59,7 @@ namespace DAL
                 string strwhere = "execution date equal to'" + tdExecutiondate.ToString("yyyy/MM/dd") + "'";
                 new dalLDClassLibrary(CurrUserObj).OptionHistory(blloptions.DematInstructions, strwhere, lnScreenId, "", tcExchangecode);
 
-                AldeRia.ldclasslibrary loldladdon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loldladdon = new Ldcommon.ldclasslibrary();
                 DataTable dt = loldladdon.getslipbook(1, 0, "", "", "", _gloledcommclass);
         
                         // The slip book load is checked before its file is written, so no XML file

@@ -56,7 +56,7 @@ namespace DAL
                 // tcDpid is inserted as given between the bracketed tokens, followed by the
                 // holding date as yyyyMMdd.
                 string tcHistory = "[1893501]" + tcDpid + "[1893661]" + tdHoldingupto.ToString("yyyyMMdd") + "[558890]";
-                AldeRia.dalLDClassLibrary pobjAddon = new AldeRia.dalLDClassLibrary(CurrUserObj);
+                dalLDClassLibrary pobjAddon = new dalLDClassLibrary(CurrUserObj);
                 pobjAddon.OptionHistory("FO NBFC Single Scrip Exposure", tcHistory, lnModuleoption, "FO", "", "", 0, true);
 
                 // Only the local copy of the filter is replaced; the caller's string stays

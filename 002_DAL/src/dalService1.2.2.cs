@@ -136,7 +136,7 @@ namespace DAL
                 {
                     string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                    AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                     Bradelin.Ab obj10 = new Bradelin.Ab();
                     tbl_Bl = obj10.globalnetoutstandingposition(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartvallan,
                   tnEndvallan, tdStartdate, tdEnddate, tnIgnorefirmnumber,
@@ -200,7 +200,7 @@ namespace DAL
                 {
                     string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                    AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                     Bradelin.Ab obj10 = new Bradelin.Ab();
                     tbl_Bl = obj10.globalnetoutstandingposition(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartvallan,
                    tnEndvallan, tdStartdate, tdEnddate, tnIgnorefirmnumber,
@@ -253,7 +253,7 @@ namespace DAL
                     string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                     tcFirmFilter = tcFirmnumber;
 
-                    AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                     string tcAgeingheads = string.Empty;
                     Ageing.Ageingdetails objAgeing = new Ageing.Ageingdetails();
                     tbl_Bl = objAgeing.Debtcredanalysis(tnDatasessionid, tdTransactiondate, tcDatacriteria, tnTotaldays1, tnTotaldays2, tnTotaldays3,
@@ -309,7 +309,7 @@ namespace DAL
                             int lnfundwisetoggle = 1;
                             string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                            AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                             genericfunctions.genfunction objGeneric = new genericfunctions.genfunction();
 
                             // The BSEEQ segment value set above is not passed to Clientinactive.
@@ -351,7 +351,7 @@ namespace DAL
                             int lnfundwisetoggle = 1;
                             string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                            AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                             genericfunctions.genfunction objGeneric = new genericfunctions.genfunction();
                             tbl_Bl = objGeneric.Clientinactive(tnEntiredate, tdStartdate, tdEnddate, tnEntirebranch, tcBranchcode, tdTodaydate, objldclasslibrary, lnfundwisetoggle);
                             P_Error = objldclasslibrary.gcErrormessage;
@@ -394,7 +394,7 @@ namespace DAL
 
                             string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                            AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                             genericfunctions.genfunction objGeneric = new genericfunctions.genfunction();
                             tbl_Bl = objGeneric.TradingStatistics(tdStartdate, tdEnddate, tnDatasessionid, tcBackend, tcMainstring, objldclasslibrary, lnTradingmode);
                             P_Error = objldclasslibrary.gcErrormessage;
@@ -432,7 +432,7 @@ namespace DAL
                             }
                             string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
 
-                            AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                            Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                             genericfunctions.genfunction objGeneric = new genericfunctions.genfunction();
 
                             tbl_Bl = objGeneric.TradingStatistics(tdStartdate, tdEnddate, tnDatasessionid, tcBackend, tcMainstring, objldclasslibrary, lnTradingmode);
@@ -476,7 +476,7 @@ namespace DAL
                     }
 
                     string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
-                    AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                     Bradelin.Ab obj15 = new Bradelin.Ab();
                     // The start and end dates are both replaced by the derived today date, so
                     // turnover always covers a single day.
@@ -503,7 +503,7 @@ namespace DAL
                     }
 
                     string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
-                    AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                     Bradelin.Ab obj15 = new Bradelin.Ab();
                     tbl_Bl = obj15.getTurnover(
                         tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartvallan, tnEndvallan,
@@ -720,7 +720,7 @@ namespace DAL
                     tcPositionfile = "PriderenPosition" + ldPositiondate.ToString("ddMMMyyyy") + ".txt";
                     string szDownloadpath = bllBase.getDownloadPath();
                     string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
-                    AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                     Ldmasters.ldclasslibrary ObjLdmasters = new Ldmasters.ldclasslibrary();
                     Bradelin.Ab obj20 = new Bradelin.Ab();
                     tbl_Bl = obj20.McxPriderenPosition(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartvallan, tnEndvallan,
@@ -768,7 +768,7 @@ namespace DAL
                     }
 
                     DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
-                    AldeRia.ldclasslibrary ObjLdclass = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
                     Bradelin.Ab obj21 = new Bradelin.Ab();
                     obj21.getClientHolding(tnAngleselection, tnProductcontrol, tnEntirecompanies, tdPoadate, tnIgnorefirmnumber, tlMarginacrosscompanies,
                         tlPoastockacrosscompanies, tnListboxitem, tcSelectedFirmnumber, tlIgnoreprodr, tcExportdatafor, tnIgnoresales, tnVarmargin,

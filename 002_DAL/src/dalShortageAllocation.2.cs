@@ -29,7 +29,7 @@ namespace DAL
 
         Ldcommon.ldclasslibrary objLdlibrary = null;
 
-        AldeRia.ldclasslibrary objAddons = null;
+        Ldcommon.ldclasslibrary objAddons = null;
 
         #endregion Class Level Declarations
 
@@ -45,7 +45,7 @@ namespace DAL
             odatabase = DBHelper.GetDatabase(CurrUserObj);
 
             objLdlibrary = new Ldcommon.ldclasslibrary();
-            objAddons = new AldeRia.ldclasslibrary();
+            objAddons = new Ldcommon.ldclasslibrary();
           
             string strError = DBConnection.Initconnection(CurrUserObj, objLdlibrary, "");
           }
@@ -268,11 +268,11 @@ namespace DAL
                 // for the payout date, and the result stays an empty table.
                 if (FilePath == General.gcExportStatusGenerateFiles)
                 {
-                    dt = objShortage.ExportInternalMktShortage(objLdlibrary, XmlFileName, bllBase.getDownloadPath(), tcInternalcode, new AldeRia.ldclasslibrary());
+                    dt = objShortage.ExportInternalMktShortage(objLdlibrary, XmlFileName, bllBase.getDownloadPath(), tcInternalcode, new Ldcommon.ldclasslibrary());
                 }
                 else
                 {
-                    var blnIsDone = objShortage.updateInternalMktShortage(objLdlibrary, XmlFileName,tcInternalcode,new AldeRia.ldclasslibrary(),"",tdPayoutdate);
+                    var blnIsDone = objShortage.updateInternalMktShortage(objLdlibrary, XmlFileName,tcInternalcode,new Ldcommon.ldclasslibrary(),"",tdPayoutdate);
                    
                     
                 }

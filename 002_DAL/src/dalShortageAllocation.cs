@@ -19,13 +19,13 @@ namespace DAL
         private string _strErrMsg;
         private Model.modUser _CurrUserObj;
         ldclasslibrary objclass = null;
-        AldeRia.ldclasslibrary objclassAddon = null;
+        Ldcommon.ldclasslibrary objclassAddon = null;
         public dalShortageAllocation(Model.modUser vCurrUserObj)
         {
             CurrUserObj = vCurrUserObj;
             this._DBInstance = DBHelper.GetDatabase(CurrUserObj);
             objclass = new Ldcommon.ldclasslibrary();
-            objclassAddon = new AldeRia.ldclasslibrary();
+            objclassAddon = new Ldcommon.ldclasslibrary();
             // Sets up the library connection on objclass before any Shortdelivery call uses it.
             DBConnection.Initconnection(CurrUserObj, objclass, "");
         }

@@ -40,7 +40,7 @@ namespace DAL
             DataTable dt = null;
             tcExportFile = string.Empty;
             ProbableShortage.ProbShortdel objShortage = new ProbableShortage.ProbShortdel();
-            AldeRia.ldclasslibrary objLdCommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdCommon = new Ldcommon.ldclasslibrary();
             try
             {
                 // Event code 1234 is used for the probable-shortage and pledge pages. The shortage
@@ -123,7 +123,7 @@ namespace DAL
         public DataTable getExchProbableBreak(ShortageDeliveryEntity param)
         {
             ProbableShortage.ProbShortdel objShortage = new ProbableShortage.ProbShortdel();
-            AldeRia.ldclasslibrary objLdCommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdCommon = new Ldcommon.ldclasslibrary();
             DataTable dt = null;
             try
             {
@@ -202,7 +202,7 @@ namespace DAL
         {
             DataTable dt = null;
             ProbableShortage.ProbShortdel objShortage = new ProbableShortage.ProbShortdel();
-            AldeRia.ldclasslibrary objLdCommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdCommon = new Ldcommon.ldclasslibrary();
             try
             {
                 int nEventCode = 1234;
@@ -300,7 +300,7 @@ namespace DAL
         {
             DataTable dt = null;
             Shortage.Shortdelivery objShortage = new Shortage.Shortdelivery();
-            AldeRia.ldclasslibrary objLdCommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdCommon = new Ldcommon.ldclasslibrary();
             try
             {
                 int nEventCode = 295;
@@ -392,7 +392,7 @@ namespace DAL
                 // field, not TransferDt, sets the export date.
                 dt = objShortage.CcPledgebreakExport(param.ZipFileName_2,
                                                    oLDCommon, bllBase.getDownloadPath(), Convert.ToDateTime(param.tdPrevtransactiondate),
-                                                param.ExchangeCode, param.OperationName, modClient.StributaryDetailMember.glogin_yn, new AldeRia.ldclasslibrary(), 
+                                                param.ExchangeCode, param.OperationName, modClient.StributaryDetailMember.glogin_yn, new Ldcommon.ldclasslibrary(), 
                                                 param.tnGrosslevelRRQ);
 
 
@@ -454,7 +454,7 @@ namespace DAL
         {
             DataTable dt = null;
             Shortage.Shortdelivery objShortage = new Shortage.Shortdelivery();
-            AldeRia.ldclasslibrary objLdCommon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objLdCommon = new Ldcommon.ldclasslibrary();
             try
             {
                 string sMsg = string.Empty;

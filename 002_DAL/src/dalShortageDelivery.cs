@@ -49,7 +49,7 @@ namespace DAL
 
 
                 Shortage.Shortdelivery objprobshort = new Shortage.Shortdelivery();
-                AldeRia.ldclasslibrary objldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldclasslibrary = new Ldcommon.ldclasslibrary();
 
 
                 // In Export mode the report is written to a file and DTProbableShort stays null,
@@ -129,7 +129,7 @@ namespace DAL
                 dalLDClassLibrary objlog = new dalLDClassLibrary(_CurrentUser);
                 objlog.OptionHistory("Software", logtext, logid, "Admin", "", "", 0, true);
                 Shortage.Shortdelivery objprobshort = new Shortage.Shortdelivery();
-                AldeRia.ldclasslibrary objldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldclasslibrary = new Ldcommon.ldclasslibrary();
 
 
                 // Export forces AngleSelection to 3 or 4 from OperatorCriteria. The non-export
@@ -184,7 +184,7 @@ namespace DAL
                 dalLDClassLibrary objlog = new dalLDClassLibrary(_CurrentUser);
                 objlog.OptionHistory("Software", logtext, logid, "Admin", "", "", 0, true);
                 Shortage.Shortdelivery objprobshort = new Shortage.Shortdelivery();
-                AldeRia.ldclasslibrary objldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldclasslibrary = new Ldcommon.ldclasslibrary();
 
                 // Export here uses AngleSelection 1 or 2, while getExchProbableBreak uses 3 or 4.
                 // The non-export branch keeps the caller's value.
@@ -238,7 +238,7 @@ namespace DAL
                 dalLDClassLibrary objlog = new dalLDClassLibrary(_CurrentUser);
                 objlog.OptionHistory("Software", logtext, logid, "Admin", "", "", 0, true);
                 Shortage.Shortdelivery objprobshort = new Shortage.Shortdelivery();
-                AldeRia.ldclasslibrary objldclasslibrary = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldclasslibrary = new Ldcommon.ldclasslibrary();
 
                 retailagreement = objprobshort.Shortagedeliveries(tnAngleselection, tnDatasessionid, tcBackEnd, tcMainstring, tcSubstring, tnOnlymismatch, tcShortagecriteria, tcExchangecode, tcBooktypecode, tnStartsettlement, tcNodelfilter, tcPhysicalfilter, tcDematfilter, p_objConn, tcSettlementfilter, "", objldclasslibrary, "", tcFirmfilter, tcProductfilter, tdMarketdate);
 

@@ -103,7 +103,7 @@ namespace DAL
             try
             {
                 DataTable dt3 = new DataTable();
-                AldeRia.ldclasslibrary ll = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ll = new Ldcommon.ldclasslibrary();
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Slipbook", "getslipbook", 57, "", "", "", 0, true, 1);
 
                 dt3 = ll.getslipbook(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, oLDLib);

@@ -137,7 +137,7 @@ namespace DAL
 
             try
             {
-                dtSpanInterestFilter = ldclsSpanIntInterface.SpanInterestdigitalclifilter(tdToday, ldclsLibrary,tnDatasessionid, tnCreditInterest, tcExchangecode,tcSegmentcode, tcRakshaksource, tcRakshaksqluser, tnAngelselection, tnIncludemargin, new AldeRia.ldclasslibrary(), tcRakshaksqlsource, tcRakshaksqluser1, tnExcludefo, tnSetoff, tnOption1, tnOption2, tdChargeabove, tnChargeabove, tcJVFile, tnApplygst, tcSpanIntxmlfile);
+                dtSpanInterestFilter = ldclsSpanIntInterface.SpanInterestdigitalclifilter(tdToday, ldclsLibrary,tnDatasessionid, tnCreditInterest, tcExchangecode,tcSegmentcode, tcRakshaksource, tcRakshaksqluser, tnAngelselection, tnIncludemargin, new Ldcommon.ldclasslibrary(), tcRakshaksqlsource, tcRakshaksqluser1, tnExcludefo, tnSetoff, tnOption1, tnOption2, tdChargeabove, tnChargeabove, tcJVFile, tnApplygst, tcSpanIntxmlfile);
                 strErrormessage = ldclsLibrary.gcErrormessage;
 
                 if (ErrorHelper.HasError(strErrormessage))

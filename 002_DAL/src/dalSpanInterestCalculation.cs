@@ -130,7 +130,7 @@ namespace DAL
             DataTable dt = new DataTable();
             rel rp = new rel();
             dt = rp.SpanInterestdigitalclifilter(tStartDate, _ldl, tnCreditInterest, tnExcludefo, tcSettlementn,
-                tcExchangecode, tcTablealias, tcOption, tnAngleSelection, tnSpglobal, new AldeRia.ldclasslibrary(), tcTablebilldetails, tcTablebilllib,
+                tcExchangecode, tcTablealias, tcOption, tnAngleSelection, tnSpglobal, new Ldcommon.ldclasslibrary(), tcTablebilldetails, tcTablebilllib,
                 tnSysglobal, tnCmglobal, tnDatasessionid, tnConserve, tfUpfrontmargin, tnMargincallshortcolrecpercent, tcRakshaksqlpassword, tnRakshaksqlsource, tcSpanIntxmlfile);
             gcErrormessage = _ldl.gcErrormessage;
             if (ErrorHelper.HasError(gcErrormessage))

@@ -64,7 +64,7 @@ namespace DAL
             try
             {
 
-                AldeRia.ldclasslibrary LDAddlib = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary LDAddlib = new Ldcommon.ldclasslibrary();
                 ds1 = LDAddlib.getExchangemaster(tnDatasessionid, tnAngleselection, pobjLD);
                 vErrMsg = pobjLD.gcErrormessage;
                 if (ErrorHelper.HasError(vErrMsg)) throw new Exception(vErrMsg);

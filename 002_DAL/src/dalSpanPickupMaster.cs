@@ -47,7 +47,7 @@ namespace DAL
             DataSet tnAngleDataSet = null;
             try
             {
-                AldeRia.ldclasslibrary cobj1 = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary cobj1 = new Ldcommon.ldclasslibrary();
                 tnAngleDataSet = cobj1.getExchangemaster(tnDatasessionid, tnAngleselection, loDB);
                 loError = loDB.gcErrormessage;
                 if (ErrorHelper.HasError(loError))

@@ -34,7 +34,7 @@ namespace DAL
 				var lcFromDate = "edmy{" + tdTransactionDate.ToString("dd/MMM/yyyy") + "}";
 				dalLDClassLibrary obj1 = new dalLDClassLibrary(CurrUserObj);
 				obj1.OptionHistory("4519", lcFromDate, 2418, "DAL", "", "", 0, true, 1);
-				var objalderia = new AldeRia.ldclasslibrary();
+				var objalderia = new Ldcommon.ldclasslibrary();
 				var objldmasters = new Ldmasters.ldclasslibrary();
 				// Access control level 1 or firm FIRM01 fetches in mode 2 and flags tckotak as
 				// "1". Everyone else uses mode 1 and gets an empty tckotak.

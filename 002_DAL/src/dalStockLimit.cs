@@ -64,7 +64,7 @@ namespace DAL
                 loDalLDClassLibrary.OptionHistory("Stock Limit Details", lcCriteria, 2418, "Completed", "", "", 0, true);
 
                 Stockacrosscategories.stkacross obj = new Stockacrosscategories.stkacross();
-                AldeRia.ldclasslibrary loAlderia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAlderia = new Ldcommon.ldclasslibrary();
                 Ldmasters.ldclasslibrary loLdmaster = new Ldmasters.ldclasslibrary();
                 dt = obj.getStockLimitDetails(tdTransactionDate, goLdcommon, loAlderia, loLdmaster);
 

@@ -77,7 +77,7 @@ namespace DAL
         {
             DataTable dt = null;
             string lcResult = string.Empty;
-            AldeRia.ldclasslibrary ClsAddon = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary ClsAddon = new Ldcommon.ldclasslibrary();
             commonregister.Register clsregobj = new commonregister.Register();
             try
             {

@@ -105,7 +105,7 @@ namespace DAL
         {
             DataTable retuTable = null;
             string lcErrormessage = string.Empty;
-            AldeRia.ldclasslibrary lldClassLibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary lldClassLibrary = new Ldcommon.ldclasslibrary();
             #region Basic Declaration
             commonregister.Register renderobj = new commonregister.Register();
             #endregion

@@ -61,7 +61,7 @@ namespace DAL
 
                 DataTable loResult = new DataTable();
                 loResult = loBen.PoaTransfer(0, tcExchangecode, tcBooktypecode, tnSettlement, 1,
-                    tcDematsettlementfilter, loLDCls, new AldeRia.ldclasslibrary(), tdTransactiondate, tcDepository, tcOption == "NSDL" ? 0 : 1);
+                    tcDematsettlementfilter, loLDCls, new Ldcommon.ldclasslibrary(), tdTransactiondate, tcDepository, tcOption == "NSDL" ? 0 : 1);
 
                 // The helper reports failure through loLDCls.gcErrormessage instead of throwing.
                 // The message is copied to this instance before it is checked.
@@ -127,7 +127,7 @@ namespace DAL
 
                 DataTable loHoldandintersettlement = null;
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
-                loHoldandintersettlement = loHoldInter.Autoholdsettlementinstruction(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new AldeRia.ldclasslibrary(),
+                loHoldandintersettlement = loHoldInter.Autoholdsettlementinstruction(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new Ldcommon.ldclasslibrary(),
                                                                    new Ldmasters.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
                                                                    tcDepository, tnAcrossExchange, tnIgnoreauction);
 
@@ -153,7 +153,7 @@ namespace DAL
                 loLDDal.OptionHistory("PROG", "LDTransSummDemat", 294, "dalTransactionBook.getInterSettleDelivery", "", "", 0, true);
 
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
-                loHoldandintersettlement = loHoldInter.InterSettledelivery(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new AldeRia.ldclasslibrary(),
+                loHoldandintersettlement = loHoldInter.InterSettledelivery(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new Ldcommon.ldclasslibrary(),
                                                                     new Ldmasters.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
                                                                     tcDepository, tnAcrossExchange);
 
@@ -182,7 +182,7 @@ namespace DAL
                 contract.exchangecontract loExDeriv = new contract.exchangecontract();
                 loHoldandintersettlement = loExDeriv.FoTradeconfirmation(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                    loLDCls, tdTransactiondate, tcTradefile, tcBooktype,
-                                                                   tcExchangeOperation, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                                                                   tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
 
                 loExDeriv.Dispose();
                 loExDeriv = null;
@@ -219,7 +219,7 @@ namespace DAL
                 // BreakIntersettlementinstruction calls the same routine with mode 2.
                 loResult = loHoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                                                                    tcDematsettlementfilter, "LDSummInterSettInst", tdExecutiondate, loLDCls, tcDematLesssettlementfilter,
-                                                                   new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), 1,
+                                                                   new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), 1,
                                                                    tcActioncashsettfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 loHoldInter.Dispose();
                 loHoldInter = null;
@@ -248,7 +248,7 @@ namespace DAL
                 // instructions from the same filters the summary uses.
                 loResult = loHoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                                                                    tcDematsettlementfilter, "LDBreakInterSettlementInst", tdExecutiondate,
-                                                                   loLDCls, tcDematLesssettlementfilter, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(),
+                                                                   loLDCls, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(),
                                                                    2, tcActioncashsettfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 loHoldInter.Dispose();
                 loHoldInter = null;

@@ -947,7 +947,7 @@ namespace DAL
                 Autobeneficiary.Autobendemat objbend = new Autobeneficiary.Autobendemat();
                 // The first and fifth arguments are fixed at 0 and 1, and a fresh AldeRia helper
                 // is created for each call.
-                dt = objbend.PoaTransfer(0, tcExchangecode, tcBooktypecode, tnSettlement, 1, tcDematsettlementfilter, dp , new AldeRia.ldclasslibrary(), tdTransactiondate
+                dt = objbend.PoaTransfer(0, tcExchangecode, tcBooktypecode, tnSettlement, 1, tcDematsettlementfilter, dp , new Ldcommon.ldclasslibrary(), tdTransactiondate
                     , tcDepository, tcOption == "READ" ? 0 : 1);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
@@ -1005,7 +1005,7 @@ namespace DAL
                 // Fresh AldeRia and Ldmasters helpers are created for every call, so no state
                 // carries over between calls from them.
                 dt = HoldInter.Autoholdsettlementinstruction(tnDatasessionid, tdStartdate, tdEnddate, dp,
-                    new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreArstatus,
+                    new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreArstatus,
                     tdExecutiondate, tcDepository, tnAcrossExchange, tnIgnoreauction);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
@@ -1031,7 +1031,7 @@ namespace DAL
                 objLd.OptionHistory("Holding_and_IntersettlementProceess", "Intersettle Instruction" , 294, "INSERT", "", "", 0, true);
                 Intersettle.HoldandIntersettle HoldInter = new Intersettle.HoldandIntersettle();
                 dt = HoldInter.InterSettledelivery(tnDatasessionid, tdStartdate, tdEnddate, dp,
-                    new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate, 
+                    new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate, 
                     tcDepository, tnAcrossExchange);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
@@ -1057,7 +1057,7 @@ namespace DAL
                 DataTable dt = null;
                 contract.exchangecontract contract = new contract.exchangecontract();
                 dt = contract.FoTradeconfirmation(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, dp, tdTransactiondate, 
-                    tcTradefile, tcBooktype, tcExchangeOperation, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                    tcTradefile, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
                 {
@@ -1092,7 +1092,7 @@ namespace DAL
                 // difference between the two calls. "A" and every other argument are passed the
                 // same way.
                 lcTabTwo = HoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
-              tcDematsettlementfilter, "A", tdExecutiondate, dp, tcDematLesssettlementfilter, new AldeRia.ldclasslibrary(),
+              tcDematsettlementfilter, "A", tdExecutiondate, dp, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(),
               new Ldmasters.ldclasslibrary(), 1, lcCashsettlementfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
@@ -1122,7 +1122,7 @@ namespace DAL
                 // Both methods must rewrite the filter identically.
                 string lcCashsettlementfilter = tcCashsettlementfilter.Replace("and csettlementno", "and cs.csettlementno");
                 lcTabTwo = HoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
-              tcDematsettlementfilter, "A", tdExecutiondate, dp, tcDematLesssettlementfilter, new AldeRia.ldclasslibrary(),
+              tcDematsettlementfilter, "A", tdExecutiondate, dp, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(),
               new Ldmasters.ldclasslibrary(), 2, lcCashsettlementfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))

@@ -63,7 +63,7 @@ namespace DAL
             try
             {
                 DataTable loTable = new DataTable();
-                loTable = BillFinance.getBillplusfinance(tdCashpayindate, tdCashpayoutdate, tdFoPayindate, tdFopayoutdate, tnEntireexchange, tcExchangecode, tnAngleselection, CurrUserObj.LoginId, tcMainstring, tcSubstring, tcClientfilter, _LdClassLibrary, new AldeRia.ldclasslibrary(), tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname);
+                loTable = BillFinance.getBillplusfinance(tdCashpayindate, tdCashpayoutdate, tdFoPayindate, tdFopayoutdate, tnEntireexchange, tcExchangecode, tnAngleselection, CurrUserObj.LoginId, tcMainstring, tcSubstring, tcClientfilter, _LdClassLibrary, new Ldcommon.ldclasslibrary(), tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname);
                 _ErrorMessage = _LdClassLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(_ErrorMessage))
                 {

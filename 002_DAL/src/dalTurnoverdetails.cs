@@ -73,7 +73,7 @@ namespace DAL
 
                 tblRetTable = lobjbl.getBillplusfinance(tdCashpayindate, tdCashpayoutdate, tdFoPayindate,
             tdFopayoutdate, tnEntireexchange, tcExchangecode,
-                tnAngleselection, Convert.ToString(CurrUserObj.DirectoryPath), tcMainstring, tcSubstring, tcClientfilter, gobjLDcommonLib, new AldeRia.ldclasslibrary(), tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname);
+                tnAngleselection, Convert.ToString(CurrUserObj.DirectoryPath), tcMainstring, tcSubstring, tcClientfilter, gobjLDcommonLib, new Ldcommon.ldclasslibrary(), tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname);
 
                 gcErrormessage = gobjLDcommonLib.gcErrormessage;
 

@@ -35,7 +35,7 @@ namespace DAL
 
             DataTable rsdematcursor = null;
             Shortdelivery objShortdelivery = new Shortdelivery();
-            AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
             try
             {
 

@@ -62,7 +62,7 @@ namespace DAL
 
                 DataTable vDataTable = null;
                 Shortage.Shortdelivery _Short;
-                AldeRia.ldclasslibrary _ld = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary _ld = new Ldcommon.ldclasslibrary();
                 _Short = new Shortage.Shortdelivery();
                 int tnCalllevel;
 

@@ -112,7 +112,7 @@ namespace DAL
         {
             string strResult = string.Empty;
             string lcErrMsg = string.Empty;
-            AldeRia.ldclasslibrary objldm = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objldm = new Ldcommon.ldclasslibrary();
 
 
             DataTable dt = new DataTable();
@@ -143,7 +143,7 @@ namespace DAL
         {
             string strResult = string.Empty;
             string lcErrMsg = string.Empty;
-            AldeRia.ldclasslibrary objldm = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objldm = new Ldcommon.ldclasslibrary();
 
             pledgeholding.pledge objpledge = new pledgeholding.pledge();
             DataTable dt = new DataTable();
@@ -232,7 +232,7 @@ namespace DAL
         {
             string strResult = string.Empty;
             string lcErrMsg = string.Empty;
-            AldeRia.ldclasslibrary objldm = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objldm = new Ldcommon.ldclasslibrary();
 
             pledgeholding.pledge objpledge = new pledgeholding.pledge();
             DataTable dt = new DataTable();

@@ -107,7 +107,7 @@ namespace DAL
         {
             string strErrormsg = string.Empty;
             string strresult = string.Empty;
-            AldeRia.ldclasslibrary loldcommn = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loldcommn = new Ldcommon.ldclasslibrary();
             DataTable dtPledgeDetails = new DataTable();
             pledgeholding.pledge objpledge = new pledgeholding.pledge();
             // This goes to pledgeholding.pledge.SavePledgedetails, not the overload below. The
@@ -301,7 +301,7 @@ namespace DAL
         {
             string strErrormsg = string.Empty;
             string strresult = string.Empty;
-            AldeRia.ldclasslibrary loldcommn = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loldcommn = new Ldcommon.ldclasslibrary();
             DataTable dtPledgeDetails = new DataTable();
             pledgeholding.pledge objpledge = new pledgeholding.pledge();
             SavingHistoryOption(param.FormType, Convert.ToString(param.tnPledgeSerialno), param.BenID, param.BenCode, param.PledgeeID, param.PledgeeCode,
@@ -815,7 +815,7 @@ namespace DAL
         {
             string strErrormsg = string.Empty;
             string strresult = string.Empty;
-            AldeRia.ldclasslibrary loldcommn = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loldcommn = new Ldcommon.ldclasslibrary();
             DataTable dtPledgeDetails = new DataTable();
             // History is written as PROCESSING before the update runs.
             SavingHistoryOption(param.FormType, Convert.ToString(param.tnPledgeSerialno), param.BenID, param.BenCode, param.PledgeeID, param.PledgeeCode, "PROCESSING");

@@ -103,7 +103,7 @@ namespace DAL
             DataSet loDataSet = new DataSet();
             tranpluspos.tranposplus ltranposplus = new tranpluspos.tranposplus();
             Ldmasters.ldclasslibrary loldclasslibrary = new Ldmasters.ldclasslibrary();
-            AldeRia.ldclasslibrary loldclasslibrarylldclasslibrary = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary loldclasslibrarylldclasslibrary = new Ldcommon.ldclasslibrary();
             try
             {
                 const string lcPS04 = StringConstants_ALDERIA3.RISKMARGIN_VARIABLE_21 + "PS04" + StringConstants_ALDERIA3.GENERAL_2;
@@ -202,8 +202,8 @@ namespace DAL
                 // Unlike the other methods here, this history call omits the final argument.
                 new dalLDClassLibrary(moduser).OptionHistory("SP25", lcLogMessage, lnModuleCode, "", "", "", 0, true);
                 nowprideren.now_prideren_ctclexport lo_FileGeneration = new nowprideren.now_prideren_ctclexport();
-                // A new AldeRia.ldclasslibrary is created per call and is not disposed here.
-                ldt_message = lo_FileGeneration.Omnenowderivativesbanned(tcFilepath, tcMarketfile, tcBannedfile, ldclasslibrary, tcOperation, out tcBannedscrips, tdTransactiondate, out tcUnbannedscrips, tlPriderenfile, tcExchangecode,new AldeRia.ldclasslibrary());
+                // A new Ldcommon.ldclasslibrary is created per call and is not disposed here.
+                ldt_message = lo_FileGeneration.Omnenowderivativesbanned(tcFilepath, tcMarketfile, tcBannedfile, ldclasslibrary, tcOperation, out tcBannedscrips, tdTransactiondate, out tcUnbannedscrips, tlPriderenfile, tcExchangecode,new Ldcommon.ldclasslibrary());
                 string lcErrMsg = ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrMsg)) throw new Exception(lcErrMsg);
             }

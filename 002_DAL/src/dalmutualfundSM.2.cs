@@ -1186,7 +1186,7 @@ namespace DAL
             // connection.
             string lcfile = bllBase.getDownloadPath() + Filename + ".csv";
         
-            string nfilename  = gcginfo.ApdetailsExport(lcfile, gcCommon, bllBase.getDownloadPath(), tcExchangeOperation, tcExchangecode, lcChkstatus, new AldeRia.ldclasslibrary());           
+            string nfilename  = gcginfo.ApdetailsExport(lcfile, gcCommon, bllBase.getDownloadPath(), tcExchangeOperation, tcExchangecode, lcChkstatus, new Ldcommon.ldclasslibrary());           
            LcErrorMessage = gcCommon.gcErrormessage;
                 if (ErrorHelper.HasError(LcErrorMessage)) { throw new Exception(LcErrorMessage); }
             return nfilename;

@@ -68,7 +68,7 @@ namespace DAL
             {
                 poainstructions oPoaInstruction = new poainstructions();
                 DataTable dtExportData = oPoaInstruction.poatobeninstruction(tnDatasessionid, tdPoadate, tcDpid, tcDepository,
-                 tcBackend, tdExecutiondate, ocommon, new AldeRia.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnBenapprovedscrips, tnIlliquidscrips,
+                 tcBackend, tdExecutiondate, ocommon, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnBenapprovedscrips, tnIlliquidscrips,
                  tcBendpid, tcBendpcode, tdMarketdate, tdIlldate, tcExchangecode, tcBooktypecode, tnSebimtfapprovedscrips, tnOnlySebimtfclients, tnOnlyApprovedScrips, tnAngleselection, ImportfileName);
 
                 // The library signals failure through gcErrormessage, not by throwing, so this
@@ -134,7 +134,7 @@ namespace DAL
                 poainstructions oPoaInstruction = new poainstructions();
                 DataSet dsStatus = oPoaInstruction.Poabenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate,
                     tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnClearbalance, tnIgnorefirmnumber,
-                    tnIncludefobal, ocommon, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new AldeRia.ldclasslibrary(), tnHaircut, tnIgnorevalfactor, tcXmlFile, tdPoadate, tnTransfermodeclearance, tdSpandate, tnIgnoreSebimtf);
+                    tnIncludefobal, ocommon, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(), tnHaircut, tnIgnorevalfactor, tcXmlFile, tdPoadate, tnTransfermodeclearance, tdSpandate, tnIgnoreSebimtf);
 
                 if (ErrorHelper.HasError(ocommon.gcErrormessage))
                     throw new Exception(ocommon.gcErrormessage);
@@ -163,7 +163,7 @@ namespace DAL
             try
             {
                 poainstructions oPoaInstruction = new poainstructions();
-                DataTable dtExportData = oPoaInstruction.Poatobenexport(tcCertificateSubject, ocommon, new AldeRia.ldclasslibrary(), tcDpid, tcDepository, tcPoadepository,
+                DataTable dtExportData = oPoaInstruction.Poatobenexport(tcCertificateSubject, ocommon, new Ldcommon.ldclasslibrary(), tcDpid, tcDepository, tcPoadepository,
                    tcPoaXmlfile, tdExecutiondate, tcExchangecode, tcBooktype, tcBooktypecode, tnSettlement, tcExchangeOperation, tnSpicePoa, tnChequeno, tcPoadpid, tnDirectexport, tnNsdledpm,
                    tcDpcode, tnSettlementPocket, tcFilepath, tcReasoncode, tcReasondesc, tnPhysicaltransfer, tnPrefixformat, tcPrefix, tcPoadpcode);
 

@@ -49,7 +49,7 @@ namespace DAL
                 // Only the POA date goes into the history text, as yyyyMMdd; the firm numbers are
                 // not recorded.
                 string tcHistory = "[1893008]" + tdPOAdate.ToString("yyyyMMdd") + "[558890]";
-                AldeRia.dalLDClassLibrary pobjAddon = new AldeRia.dalLDClassLibrary(CurrUserObj);
+                dalLDClassLibrary pobjAddon = new dalLDClassLibrary(CurrUserObj);
                 pobjAddon.OptionHistory("FO NBFC Single Scrip Exposure", tcHistory, lnmoduleoption, "FO", "", "", 0, true);
 
 

@@ -91,7 +91,7 @@ namespace Norririo
                     DataTable ldttable = new DataTable();
                     // Both settlement reads pass the same session id and arguments and differ only
                     // in the date.
-                    AldeRia.ldclasslibrary loldDAALclasslibrary = new AldeRia.ldclasslibrary();
+                    Ldcommon.ldclasslibrary loldDAALclasslibrary = new Ldcommon.ldclasslibrary();
 
                     //For Transaction Date
                     ldttable = loldDAALclasslibrary.getSettlementmaster(tnDatasessionid, 7, "", "", 0, tdTransactiondate, loldclasslibrary);

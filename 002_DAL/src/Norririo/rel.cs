@@ -59,7 +59,7 @@ namespace Norririo
                     return null;
                 }
                 DataTable dtStatic = new DataTable();
-                AldeRia.ldclasslibrary loAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAddon = new Ldcommon.ldclasslibrary();
                 dtStatic = loAddon.getSettlementmaster(tnDatasessionid, 7, "", "", 0, tdTransactiondate, loldclasslibrary);  // method id is 7
                 // getSettlementmaster reports through gcErrormessage. A message shorter than two
                 // characters makes Substring throw, and the method ends in the catch block.

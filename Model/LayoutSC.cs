@@ -13,7 +13,7 @@ namespace Model
         public string gcPassWord { get; set; }
         public string Status { get; set; }
         public string LCDefault { get; set; }
-        public string LayoutStream { get; set; }
+        public byte[] LayoutStream { get; set; }
         public string IsDefault { get; set; }
         public string code { get; set; }
         public string description { get; set; }

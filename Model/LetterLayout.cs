@@ -7,7 +7,7 @@ namespace Model
     {
         public string LayoutName { get; set; }
         public string NReportCode { get; set; }
-        public string LayoutStream { get; set; }
+        public byte[] LayoutStream { get; set; }
         public string LCDefault { get; set; }
         public string IsDefault { get; set; }
         public string sequenceno { get; set; }

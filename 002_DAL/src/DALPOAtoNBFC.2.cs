@@ -19,7 +19,7 @@ namespace DAL
         private Microsoft.Practices.EnterpriseLibrary.Data.Database objSettlementTransactionDB = null;
         private DbCommand objSettlementTransactionDBCommmand = null;
         readonly Ldcommon.ldclasslibrary lcl = new Ldcommon.ldclasslibrary();
-        Ldmasters.ldclasslibrary ldm = new Ldmasters.ldclasslibrary();
+        Ldcommon.ldclasslibrary ldm = new Ldcommon.ldclasslibrary();
         Ldcommon.ldclasslibrary ln = new Ldcommon.ldclasslibrary();
         #endregion
 

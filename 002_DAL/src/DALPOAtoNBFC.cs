@@ -23,7 +23,7 @@ namespace DAL
         /// the connection and the last error.
         /// </summary>
         Ldcommon.ldclasslibrary ObjGDclass = new Ldcommon.ldclasslibrary();
-        Ldmasters.ldclasslibrary ObjGmasters = new Ldmasters.ldclasslibrary();
+        Ldcommon.ldclasslibrary ObjGmasters = new Ldcommon.ldclasslibrary();
         Ldcommon.ldclasslibrary ObjGaddon = new Ldcommon.ldclasslibrary();
         #endregion
 

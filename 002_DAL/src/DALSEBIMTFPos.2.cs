@@ -56,7 +56,7 @@ namespace DAL
             System.Data.DataTable dt = new System.Data.DataTable();
             try
             {
-                Ldmasters.ldclasslibrary objMaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objMaster = new Ldcommon.ldclasslibrary();
                 dt = objMaster.getExchangebooktype(0, "30", objGrp);
             }
             catch (Exception ex)

@@ -77,7 +77,7 @@ namespace DAL
             try
             {
 
-                Ldmasters.ldclasslibrary objldmasters = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldmasters = new Ldcommon.ldclasslibrary();
                 // The lookup uses the objldClassLibrary instance that the constructor passed to
                 // DBConnection.Initconnection.
                 dtTemp = objldmasters.getExchangebooktype(0, "SMTCD", objldClassLibrary);

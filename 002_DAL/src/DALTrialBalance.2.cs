@@ -56,7 +56,7 @@ namespace DAL
             
 
             Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
-            Ldmasters.ldclasslibrary LDmaster = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary LDmaster = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             try
@@ -289,7 +289,7 @@ namespace DAL
             string OptType, int tnBalancegreaterthanzero)
         {
             Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
-            Ldmasters.ldclasslibrary LDmaster = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary LDmaster = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             DataTable dt = null;

@@ -87,7 +87,7 @@ namespace DAL
                 tmpObj = new DataTable();
 
                 Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary objMasterNew = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objMasterNew = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
                 string lcOldfinyr = CurrUserObj.FinancialYear;
                 if (!String.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
@@ -263,7 +263,7 @@ namespace DAL
                 tmpObj = new DataTable();
 
                 Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary objMasterNew = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objMasterNew = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
 
                 string _optText = "";

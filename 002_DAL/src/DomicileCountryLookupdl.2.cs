@@ -59,7 +59,7 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
-                LdTableLookup.Ldclasslibrary _LDTable = new LdTableLookup.Ldclasslibrary();
+                Ldcommon.ldclasslibrary _LDTable = new Ldcommon.ldclasslibrary();
                 dtcntry = _LDTable.getCountrylookup(1, 1, "1021", "", "", _Ldclasslibrary);
                 _strErrorMessage = _Ldclasslibrary.gcErrormessage;
                 // The lookup reports problems through gcErrormessage rather than by throwing, so

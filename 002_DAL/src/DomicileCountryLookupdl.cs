@@ -63,7 +63,7 @@ namespace DAL
             try
             {
                 Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
-                LdTableLookup.Ldclasslibrary Ldmastersobj = new LdTableLookup.Ldclasslibrary();
+                Ldcommon.ldclasslibrary Ldmastersobj = new Ldcommon.ldclasslibrary();
                 ldCountry = Ldmastersobj.getCountrylookup(1, 1, 525879.ToString(), "", "", LdAccess);
 
              // The Ld lookup reports failure through gcErrormessage rather than by throwing, so

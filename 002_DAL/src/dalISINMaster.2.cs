@@ -48,7 +48,7 @@ namespace DAL
             DataTable IsinmasterTable = new DataTable();
             try
             {
-                Ldmasters.ldclasslibrary objldmasters = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldmasters = new Ldcommon.ldclasslibrary();
 
                 var table = objldmasters.getIsinmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring,
                                tcSubstring, tcBackend, tnIndexOrder, objldclasslibrary);

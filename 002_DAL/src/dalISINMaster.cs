@@ -41,7 +41,7 @@ namespace DAL
             {
                 System.Data.DataTable dt = new System.Data.DataTable();
 
-                Ldmasters.ldclasslibrary oObjldclasslibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary oObjldclasslibrary = new Ldcommon.ldclasslibrary();
                 // The class library reports failure through gcErrormessage on the shared object
                 // instead of throwing, so the message has to be read straight after the call.
                 dt = oObjldclasslibrary.getIsinmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend, tnIndexOrder, this.oObjldclasslibrary);

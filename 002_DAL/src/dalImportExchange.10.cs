@@ -175,7 +175,7 @@ namespace DAL
             try
             {
                 DataTable dptable = null;
-                Ldmasters.ldclasslibrary DALDPReason = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary DALDPReason = new Ldcommon.ldclasslibrary();
                 dptable = DALDPReason.getdpreason(0, 0, string.Empty, string.Empty, string.Empty, "EXPORT", m_DALInitconnection);
 
                 lcErrormessage = m_DALInitconnection.gcErrormessage;

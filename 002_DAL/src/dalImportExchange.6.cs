@@ -290,7 +290,7 @@ namespace DAL
                         // This path fills dt through the ref argument and signals failure by a
                         // false result with the reason in gcErrormessage, which is read straight
                         // after the call.
-                        bool bPass = oe.ImportMvmmargin(cb4c2e49d99991bd941af79c0ce3d649d, item.EXCHCODE, cxSpanfile, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), ref dt);
+                        bool bPass = oe.ImportMvmmargin(cb4c2e49d99991bd941af79c0ce3d649d, item.EXCHCODE, cxSpanfile, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), ref dt);
                         string GetErr = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                         if (bPass == true)
                         {

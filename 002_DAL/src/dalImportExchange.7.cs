@@ -117,9 +117,9 @@ namespace DAL
                 scripbookactivation.scripbookactive scripactive = new scripbookactivation.scripbookactive();
                 string bViewLogString;              
                 if (Operation == "Nse") 
-                    UFSContractUploadData = scripactive.Indiainxscripmaster(0, tcExchangecode, lcContract, sec, ldLibrary, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                    UFSContractUploadData = scripactive.Indiainxscripmaster(0, tcExchangecode, lcContract, sec, ldLibrary, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 else
-                    UFSContractUploadData = scripactive.Mcxscripmaster(0, tcExchangecode, lcContract, sec, ldLibrary, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                    UFSContractUploadData = scripactive.Mcxscripmaster(0, tcExchangecode, lcContract, sec, ldLibrary, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 lcErrormsg = ldLibrary.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormsg))
                     throw new Exception(lcErrormsg);

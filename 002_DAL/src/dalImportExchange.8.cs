@@ -149,7 +149,7 @@ namespace DAL
                         // ImportMvmmargin fills loDT through the ref parameter and returns true on
                         // success. On failure the message is read from gcErrormessage straight
                         // after the call, before Dispose runs.
-                        lofalg = oexchangemargin.ImportMvmmargin(objldcommonclass, item.EXCHCODE, tcschemaname, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), ref loDT);
+                        lofalg = oexchangemargin.ImportMvmmargin(objldcommonclass, item.EXCHCODE, tcschemaname, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), ref loDT);
                         var _Err = objldcommonclass.gcErrormessage;
 
                         oexchangemargin.Dispose(); oexchangemargin = null;
@@ -289,12 +289,12 @@ namespace DAL
                 if (Operation == "1")
                 {
                     dt_ScripContractmst = objscripCotractmst.Indiainxscripmaster(0, tcExchangecode, tcschemaname, lnrevid, objldcommonclass, tcfilePath,
-                               new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                               new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 }
                 else
                 {
                     dt_ScripContractmst = objscripCotractmst.Mcxscripmaster(0, tcExchangecode, tcschemaname, lnrevid, objldcommonclass, tcfilePath,
-                                      new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                                      new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 }
                 errorText = objldcommonclass.gcErrormessage;
                 // Dispose runs before the error check, so the importer is released even on

@@ -143,7 +143,7 @@ namespace DAL
             try
             {
                 DataTable pobjRecordSet = null;
-                Ldmasters.ldclasslibrary pobjGetData = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary pobjGetData = new Ldcommon.ldclasslibrary();
                 const int nDeleteFlag = 0;
                 // Delete flag 0, a zero and three empty filters are passed with "R". Errors come
                 // back through gcErrormessage, as in the close-out.

@@ -231,7 +231,7 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2=new DematInsertion.DematInsert();
-                Ldmasters.ldclasslibrary  lobj=new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary  lobj=new Ldcommon.ldclasslibrary();
                 Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // The input path is built by plain concatenation, so tcFilename must be a bare
                 // name and the download path must end in a separator.
@@ -285,7 +285,7 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
-                Ldmasters.ldclasslibrary lobj = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj = new Ldcommon.ldclasslibrary();
                 Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // CDSL and NSDL import files are returned separately; either out value stays null
                 // if the conversion does not set it.
@@ -334,7 +334,7 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
-                Ldmasters.ldclasslibrary lobj = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj = new Ldcommon.ldclasslibrary();
                 Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 loDTable = lobj2.Arbdlconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement, this.gcServer,
                                                  (lcDownloadPath + tcFilename),

@@ -639,7 +639,7 @@ namespace DAL
                 l_dirpath = "C:\\zipfolder\\";
                 DematInsertion.DematInsert clientinfoconvert = new DematInsertion.DematInsert();
 
-                Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary iclappmaster = new Ldcommon.ldclasslibrary();
 
                 Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 // The input is resolved and checked by DownloadFilePath before the conversion
@@ -685,7 +685,7 @@ namespace DAL
                 l_dirpath = "C:\\zipfolder\\";
                 DematInsertion.DematInsert clientinfoconvert = new DematInsertion.DematInsert();
 
-                Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary iclappmaster = new Ldcommon.ldclasslibrary();
 
                 Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 ldt1 = clientinfoconvert.dematprnconversion(tnSpecialRights, tcExchangecode, tcBooktypecode, tnSettlement, ldobjclass, DownloadFilePath(lcpath, tcFilename), tdTransactiondate, lcpath, l_dirpath, tcBooktype, tcExchangeOperation,
@@ -726,7 +726,7 @@ namespace DAL
                 l_dirpath = "C:\\zipfolder\\";
                 DematInsertion.DematInsert clientinfoconvert = new DematInsertion.DematInsert();
 
-                Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary iclappmaster = new Ldcommon.ldclasslibrary();
 
                 Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 ldt1 = clientinfoconvert.Arbdlconversion(tnSpecialRights, tcExchangecode, tcBooktypecode, tnSettlement, ldobjclass, DownloadFilePath(lcpath, tcFilename), tdTransactiondate, lcpath, l_dirpath, tcBooktype, tcDepository,
@@ -986,7 +986,7 @@ namespace DAL
                 string lcpath = bllBase.getDownloadPath();
                 string l_dirpath = tcOutputlocation.DirPath;
                 tranpluspos.tranposplus ObjASIMrgnRptsClass = new tranpluspos.tranposplus();
-                Ldmasters.ldclasslibrary iclappmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary iclappmaster = new Ldcommon.ldclasslibrary();
                 Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
                 returnValue = ObjASIMrgnRptsClass.Ps04Filegeneration(tnSimplymergefile, tdCloseoutdate, alderiaobj, tcExchangecode,
                       tcBooktypecode, tnSettlement, tcPs03file, tcPs04file, l_dirpath, ldobjclass, iclappmaster);

@@ -112,7 +112,7 @@ namespace DAL
                 scripbookactivation.scripbookactive lo = new scripbookactivation.scripbookactive();
                 // The helper reports failure through gcErrormessage, checked below, not by
                 // throwing.
-                dtOutput = lo.Mcxscripmaster(0, tcExchangecode, tcBooktypecode, tnSettlement, loLDCommon, bloomdownloadPath + tcScripmasterfile, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                dtOutput = lo.Mcxscripmaster(0, tcExchangecode, tcBooktypecode, tnSettlement, loLDCommon, bloomdownloadPath + tcScripmasterfile, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 lo.Dispose();
                 lo = null;
                 lcIncrlogfile = this.loLDCommon.gcErrormessage;

@@ -77,7 +77,7 @@ namespace DAL
                 if (ErrorHelper.HasError(lcReturn))
                     throw new Exception(lcReturn);
                 scripbookactivation.scripbookactive obj = new scripbookactivation.scripbookactive();
-                ldatatable = obj.Mcxscripmaster(0, tcExchangecode, tcBooktypecode, tnSettlement, moOraConnection, cInputlocation + tcScripmasterfile, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                ldatatable = obj.Mcxscripmaster(0, tcExchangecode, tcBooktypecode, tnSettlement, moOraConnection, cInputlocation + tcScripmasterfile, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
 
                 lcReturn = moOraConnection.gcErrormessage;
                 if (ErrorHelper.HasError(lcReturn))

@@ -83,7 +83,7 @@ namespace DAL
         {
             bool tlresult = false;
             int tnversion = 0;
-            Ldmasters.ldclasslibrary _OclLib = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary _OclLib = new Ldcommon.ldclasslibrary();
             Ldcommon.ldclasslibrary _CmmLib = new Ldcommon.ldclasslibrary();
             // The out tables are passed on by ref, so they must be assigned first; they stay null
             // unless the save fills them.

@@ -44,7 +44,7 @@ namespace DAL
             bool  lReturnvalue = false;
             // Additional VaR margin is always passed as 0.
             int tnAddvarmargin = 0;
-            Ldmasters.ldclasslibrary Ldmasterlib= new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary Ldmasterlib= new Ldcommon.ldclasslibrary();
             Ldcommon.ldclasslibrary Alderialib = new Ldcommon.ldclasslibrary();
             tblCollateralused = null;
             tblSpantobelevied = null;

@@ -43,7 +43,7 @@ namespace DAL
 
                 DataTable odtbl = new DataTable();
 
-                Ldmasters.ldclasslibrary vsetblock = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary vsetblock = new Ldcommon.ldclasslibrary();
 
                 odtbl = vsetblock.getInstrument(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend, objldclass);
 

@@ -37,7 +37,7 @@ namespace DAL
             try
             {
                 DataTable ldDt = new DataTable();
-                var ObjLDMasters = new Ldmasters.ldclasslibrary();
+                var ObjLDMasters = new Ldcommon.ldclasslibrary();
                 ldDt = ObjLDMasters.getInstrument(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend,cnldclaslib);
                 // Errors from the library come back in gcErrormessage rather than as exceptions,
                 // so it is checked before the data is used.

@@ -35,7 +35,7 @@ namespace DAL
             DataTable dtret = null;
             try
             {
-                Ldmasters.ldclasslibrary loClass = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getCtclipgroup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
@@ -105,7 +105,7 @@ namespace DAL
 
 
                 Ldcommon.ldclasslibrary AldeRia = new Ldcommon.ldclasslibrary();
-                LdTableLookup.Ldclasslibrary lobj = new LdTableLookup.Ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj = new Ldcommon.ldclasslibrary();
 
 
                 dtret = lobj.getAcctlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
@@ -128,7 +128,7 @@ namespace DAL
 
             try
             {
-                LdTableLookup.Ldclasslibrary loClass = new LdTableLookup.Ldclasslibrary();
+                Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getSectorlookup(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcOrderCriteria, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
@@ -147,7 +147,7 @@ namespace DAL
             DataTable dtret = null;
             try
             {
-                Ldmasters.ldclasslibrary loClass = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getAnalystmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrderCriteria, tcMainstring, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
@@ -277,7 +277,7 @@ namespace DAL
             DataTable dtret = null;
             try
             {
-                Ldmasters.ldclasslibrary loClass = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loClass = new Ldcommon.ldclasslibrary();
                 dtret = loClass.getInstrument(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, "instrumentcode", cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
@@ -306,7 +306,7 @@ namespace DAL
             }
             finally
             {
-                ((BllDisposable)AldeRia).Dispose();
+                ((IDisposable)AldeRia).Dispose();
                 AldeRia = null;
                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }

@@ -41,7 +41,7 @@ namespace DAL
         public DataTable GetProductMaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring)
         {
             DataTable table = null;
-            Ldmasters.ldclasslibrary library = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
             try
             {
                 table = new DataTable();

@@ -105,7 +105,7 @@ namespace DAL
             try
             {
                 dtbl = new DataTable();
-                Ldmasters.ldclasslibrary _objectConn = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 dtbl = _objectConn.getRegionmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
@@ -127,7 +127,7 @@ namespace DAL
             try
             {
                 dtbl = new DataTable();
-                Ldmasters.ldclasslibrary _objectConn = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary _objectConn = new Ldcommon.ldclasslibrary();
                 dtbl = _objectConn.getZonalmaster(tnAngleselection,tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))

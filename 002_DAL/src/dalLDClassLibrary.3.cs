@@ -48,7 +48,7 @@ namespace DAL
             DataTable ldt_Familymaster = null;
             try
             {
-                Ldmasters.ldclasslibrary Familymaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Familymaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Familymaster = Familymaster.getFamilymaster(tnDatasessionid, tnAngleselection, tcBackend, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -68,7 +68,7 @@ namespace DAL
             DataTable ldt_Subfamily = null;
             try
             {
-                Ldmasters.ldclasslibrary Subfamily = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Subfamily = new Ldcommon.ldclasslibrary();
 
                 ldt_Subfamily = Subfamily.getSubfamily(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -92,7 +92,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Teamleadermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Teamleadermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Teamleadermaster = Teamleadermaster.getTeamleadermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -116,7 +116,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Introduermaster = Introduermaster.getIntroducermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -140,7 +140,7 @@ namespace DAL
 
             try
             {
-                Ldmasters.ldclasslibrary Introduermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Introduermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Introduermaster = Introduermaster.getRelationshipmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, cb4c2e49d99991bd941af79c0ce3d649d);
 
@@ -163,7 +163,7 @@ namespace DAL
             DataTable ldt_Dealermaster = null;
             try
             {
-                Ldmasters.ldclasslibrary Dealermaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary Dealermaster = new Ldcommon.ldclasslibrary();
 
                 ldt_Dealermaster = Dealermaster.getDealermaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tnSortorder, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
@@ -244,7 +244,7 @@ namespace DAL
             DataTable ldt_Settlementmaster = null;
             try
             {
-                AldeRia.ldclasslibrary FTBrokerage = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary FTBrokerage = new Ldcommon.ldclasslibrary();
 
                 ldt_Settlementmaster = FTBrokerage.getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                                                            tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);

@@ -27,7 +27,7 @@ namespace DAL
                 byte[] Exbytes = mList.LayoutStream;
                 strSQL = "update LDLETTERLAYOUT set LAYOUT_STREAM =:p_exbytes";
                 strSQL += " where LAYOUT_NAME=:p_layoutname and NREPORTCODE= :p_nreportcode";
-                Status = "Data Source=" + muser.DataString + ";User ID=" + muser.UserName + ";Password=" + muser.Password + "";
+                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
                 conn.Open();
@@ -57,7 +57,7 @@ namespace DAL
             {
                 p2.Dispose();
                 cmd.Dispose();
-                DBConnection.Kill(Db);
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
         }
 
@@ -77,7 +77,7 @@ namespace DAL
                 string Status = null;
                 OracleCommand cmd = null;
                 OracleConnection conn = new OracleConnection();
-                Status = "Data Source=" + muser.DataString + ";User ID=" + muser.UserName + ";Password=" + muser.Password + "";
+                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
 
@@ -101,7 +101,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(Db);
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
         }
 
@@ -113,13 +113,13 @@ namespace DAL
             // Any existing row for the firm number sends the call to the update path. The update
             // also matches on letter code, so a new letter code for such a firm updates nothing
             // and returns the error message.
-            strSQL = "select * from LDMailbody where NREPORTCODE = '" + EscapeSqlLiteral(muser.FirmNumber) + "'";
-            DataTable dt = new dalLDClassLibrary(muser).LD_DataTable(strSQL, true);
+            strSQL = "select * from LDMailbody where NREPORTCODE = '" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
+            DataTable dt = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
             strSQL = "";
 
             string strMailBody = MailBody;
             string strReportcode = reportCode;
-            string strFirmNo = muser.FirmNumber;
+            string strFirmNo = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
             // A null table also takes the update path; only an empty result inserts.
             if (dt != null && dt.Rows.Count == 0)
             {
@@ -131,7 +131,7 @@ namespace DAL
                 OracleCommand cmd = null;
                 OracleParameter p1;
                 OracleConnection conn = new OracleConnection();
-                Status = "Data Source=" + muser.DataString + ";User ID=" + muser.UserName + ";Password=" + muser.Password + "";
+                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
 
@@ -179,7 +179,7 @@ namespace DAL
                 OracleCommand cmd = null;
                 OracleParameter p1;
                 OracleConnection conn = new OracleConnection();
-                Status = "Data Source=" + muser.DataString + ";User ID=" + muser.UserName + ";Password=" + muser.Password + "";
+                Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
 
@@ -226,12 +226,12 @@ namespace DAL
             try
             {
                 dt = new DataTable();
-                string strQry = "SELECT * FROM FIRM_SMTP WHERE FIRMNO='" + EscapeSqlLiteral(muser.FirmNumber) + "'";
-                dt = Db.Ld_Datatable(strQry);
-                // Db reports failures through gcErrormessage instead of throwing, so it is checked
+                string strQry = "SELECT * FROM FIRM_SMTP WHERE FIRMNO='" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
+                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strQry);
+                // cb4c2e49d99991bd941af79c0ce3d649d reports failures through gcErrormessage instead of throwing, so it is checked
                 // after each call and turned into an exception.
-                mstrErrormessage = Db.gcErrormessage;
-                if (ErrorHelper.HasError(mstrErrormessage)) throw new Exception(mstrErrormessage);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 if (dt == null && dt.Rows.Count == 0) throw new Exception("SMTP Details Not Found");
 
@@ -239,8 +239,8 @@ namespace DAL
             }
             finally
             {
-                // Db is released on every exit path, including exceptions.
-                DBConnection.Kill(Db);
+                // cb4c2e49d99991bd941af79c0ce3d649d is released on every exit path, including exceptions.
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
         }
 
@@ -256,17 +256,17 @@ namespace DAL
 
                 strquery = "SELECT mapinid,EXCODE,EXSEGMENT,PRCODE,PRTYPE,PROPERATION,PRBOOKTYPE,PRSPECIALTYPE,PRSYSTEMCLIENT,PRBOOKTYPECODE ";
                 strquery += "FROM PRACCESSGRADE ";
-                strquery += "WHERE FIRMNO = '" + EscapeSqlLiteral(Db.gcFirmnumber) + "'";
+                strquery += "WHERE FIRMNO = '" + EscapeSqlLiteral(cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber) + "'";
                 strquery += "AND 'NRO'= SUBSTR(PROPERATION,1,2) ";
                 // Frozen access rows are left out.
                 strquery += "and freeze is null ";
                 strquery += "AND EXCODE='" + EscapeSqlLiteral(tcExch) + "'";
                 strquery += "AND PRBOOKTYPE='" + EscapeSqlLiteral(tcBooktype) + "'";
                 strquery += "AND PRBOOKTYPECODE='" + EscapeSqlLiteral(tcBooktypecode) + "'";
-                dt = Db.Ld_Datatable(strquery);
+                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strquery);
 
-                mstrErrormessage = Db.gcErrormessage;
-                if (ErrorHelper.HasError(mstrErrormessage)) throw new Exception(mstrErrormessage);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 if (dt == null && dt.Rows.Count == 0) throw new Exception("Data not found ");
 
@@ -274,7 +274,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(Db);
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
 
         }
@@ -284,9 +284,9 @@ namespace DAL
             // The file is uploaded before anything is logged; an upload error throws here, so no
             // log row is written for it. The path is joined with a backslash, e.g. "C:\out" and
             // "a.pdf" give "C:\out\a.pdf".
-            ftpservertransfer.WebRequestput.Serverfileupload("", filePath + @"\" + fileName, fileName, Db);
-            mstrErrormessage = Db.gcErrormessage;
-            if (ErrorHelper.HasError(mstrErrormessage)) throw new Exception(mstrErrormessage);
+            ftpservertransfer.WebRequestput.Serverfileupload("", filePath + @"\" + fileName, fileName, cb4c2e49d99991bd941af79c0ce3d649d);
+            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
 
             String sRetstatus = null;
@@ -295,11 +295,11 @@ namespace DAL
             {
                 // Keeps the first four characters of the financial year; a shorter value throws,
                 // and the catch below returns that message.
-                string vFinancialyear = muser.FinancialYear.Remove(4);
-                OracleCommand objCommand = Db.gcConn.CreateCommand();
+                string vFinancialyear = c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear.Remove(4);
+                OracleCommand objCommand = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
                 objCommand.CommandText = "Usp_ldemailLOG";
                 objCommand.CommandType = CommandType.StoredProcedure;
-                objCommand.Parameters.Add(new OracleParameter("nFirmnumber", OracleDbType.Char)).Value = muser.FirmNumber;
+                objCommand.Parameters.Add(new OracleParameter("nFirmnumber", OracleDbType.Char)).Value = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
                 objCommand.Parameters.Add(new OracleParameter("accountYear", OracleDbType.Char)).Value = vFinancialyear;
                 objCommand.Parameters.Add(new OracleParameter("fileName", OracleDbType.Char)).Value = fileName;
                 objCommand.Parameters.Add(new OracleParameter("outputpath", OracleDbType.Char)).Value = tcOutputlocation.DirPath;
@@ -318,7 +318,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(Db);
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
 
         }
@@ -327,7 +327,7 @@ namespace DAL
         {
             string query = "";
             query+= "SELECT OUTPUTPATH FROM LDOUTPUTPATH";
-            DataTable da = new dalLDClassLibrary(muser).LD_DataTable(query, true);
+            DataTable da = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(query, true);
             // Returns the first column of the first row; an empty table throws
             // IndexOutOfRangeException.
             return da.Rows[0][0].ToString();

@@ -39,7 +39,7 @@ namespace DAL
                 }
 
                 OracleParameter objCmdParam = null;
-                dalLDClassLibrary dbl = new dalLDClassLibrary(strConnection);
+                dalLDClassLibrary dbl = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
                 dbl.OptionHistory("PROGRAM", "INSERTLAYOUT", 2640, "LAYOUTS", "", "", 0, true, 1);
                 // A layout marked "NEW" whose name already exists for this user, report and
                 // software type is switched to "EDIT". This updates the existing row instead of
@@ -72,7 +72,7 @@ namespace DAL
                         InsertStmt = InsertStmt + "UPDATE LAYOUTS SET LCDEFAULT = 'N'";
                         InsertStmt = InsertStmt + " where GCUSERNAME= :gcUsername AND NREPORTCODE= :gcnReportcode AND SOFTWARETYPE= :softwareType";
 
-                        objCmdInsert = new OracleCommand(InsertStmt, objInitConnect.gcConn);
+                        objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
 
                         objCmdParam = new OracleParameter();
                         objCmdParam.OracleDbType = OracleDbType.Char;
@@ -101,7 +101,7 @@ namespace DAL
                     InsertStmt = InsertStmt + "INSERT INTO LAYOUTS (GCUSERNAME,NREPORTCODE,LAYOUTNAME,LAYOUTSTREAM,LCDEFAULT,SOFTWARETYPE) VALUES ";
                     InsertStmt = InsertStmt + "(:gcUserName,:gcnReportcode,:layoutName,:memStream,:riDefault,:softwareType)";
 
-                    objCmdInsert = new OracleCommand(InsertStmt, objInitConnect.gcConn);
+                    objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
 
                     // OracleCommand binds by position unless BindByName is set. The order of
                     // Parameters.Add must therefore match the placeholder order in the SQL, and
@@ -159,7 +159,7 @@ namespace DAL
                         InsertStmt = InsertStmt + "UPDATE LAYOUTS SET LCDEFAULT = 'N'";
                         InsertStmt = InsertStmt + " where GCUSERNAME= :gcUsername AND NREPORTCODE= :gcnReportcode AND SOFTWARETYPE= :softwareType";
 
-                        objCmdInsert = new OracleCommand(InsertStmt, objInitConnect.gcConn);
+                        objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
 
                         objCmdParam = new OracleParameter();
                         objCmdParam.OracleDbType = OracleDbType.Char;
@@ -187,7 +187,7 @@ namespace DAL
                     InsertStmt = InsertStmt + " where GCUSERNAME= :gcUsername AND NREPORTCODE= :gcnReportcode AND LAYOUTNAME = :layoutName AND SOFTWARETYPE = :softwareType";
 
 
-                    objCmdInsert = new OracleCommand(InsertStmt, objInitConnect.gcConn);
+                    objCmdInsert = new OracleCommand(InsertStmt, cb4c2e49d99991bd941af79c0ce3d649d.gcConn);
                     // Parameters follow the placeholder order of the UPDATE text: stream, default
                     // flag, user, report code, name, software type.
                     objCmdParam = new OracleParameter();

@@ -130,7 +130,7 @@ namespace DAL
                 ldt_ret = new DataTable();
 
                 string lcstring = string.Empty;
-                AldeRia.ldclasslibrary loAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAddon = new Ldcommon.ldclasslibrary();
                 ldt_ret = loAddon.getClientlisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, tcBackend, loCommon);
                 loCommon.gcFinancialyear = CurFinYr;
                 this._viewState.FinancialYear = CurFinYr;
@@ -152,7 +152,7 @@ namespace DAL
             try
             {
                 ldt_ret = new DataTable();
-                AldeRia.ldclasslibrary lcAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lcAddon = new Ldcommon.ldclasslibrary();
                 ldt_ret = lcAddon.getBranchmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, tcBackend, loCommon);
                 lcErrormessage = loCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
@@ -173,7 +173,7 @@ namespace DAL
             {
 
                 ldt_ret = new DataTable();
-                Ldmasters.ldclasslibrary lcmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lcmaster = new Ldcommon.ldclasslibrary();
                 ldt_ret = lcmaster.getProductmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, loCommon);
                 lcErrormessage = loCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage))
@@ -231,7 +231,7 @@ namespace DAL
             DataTable ldt_ret = new DataTable();
             try
             {
-                AldeRia.ldclasslibrary lcAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lcAddon = new Ldcommon.ldclasslibrary();
                 ldt_ret = lcAddon.getBenmaster(tnAngleselection, 0, "LD", "", "", "", loCommon);
                 string lcerrormessage = loCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcerrormessage))
@@ -249,7 +249,7 @@ namespace DAL
             DataTable ldt_ret = null;
             try
             {
-                AldeRia.ldclasslibrary lcAddon = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lcAddon = new Ldcommon.ldclasslibrary();
 
                 ldt_ret = lcAddon.getClientbankdetails(tnAngleselection, tnDatasessionid, tcDbfAlias, tcMainString, tcSubString, loCommon);
                 lcErrormessage = loCommon.gcErrormessage;

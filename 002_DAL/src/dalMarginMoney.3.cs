@@ -45,7 +45,7 @@ namespace DAL
 
             globalmargin loServ = new globalmargin();
             Ldcommon.ldclasslibrary loAddsetsetL = new Ldcommon.ldclasslibrary();
-            Ldmasters.ldclasslibrary loCommon = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary loCommon = new Ldcommon.ldclasslibrary();
 
             DataSet loDs = null;
             try
@@ -390,7 +390,7 @@ namespace DAL
         /// </summary>
         public string getExchfilename(string tcExchange, DateTime tdTransactiondate, string tcFileType, string tcBooktypecode, string tcBankcode, string tcBankfileformat, out string tcFileFormat, int tnSettlement)
         {
-            Ldmasters.ldclasslibrary loLdMaslib = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary loLdMaslib = new Ldcommon.ldclasslibrary();
             DataTable loDt = new DataTable();
             string lcFilename = loLdMaslib.getExchfilenames(tcExchange, tdTransactiondate, tcFileType, tcBooktypecode, tcBankcode, tcBankfileformat, this.loLdlibrary, out tcFileFormat, tnSettlement, out loDt);
 
@@ -407,7 +407,7 @@ namespace DAL
         /// </summary>
         public DataTable getExchfilename(string tcExchange, DateTime tdTransactiondate, string tcFileType, string tcBooktypecode, string tcBankcode, string tcBankfileformat, int tnSettlement)
         {
-            Ldmasters.ldclasslibrary loLdMaslib = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary loLdMaslib = new Ldcommon.ldclasslibrary();
             DataTable loDt = new DataTable();
             string tcFileFormat = "";
             string lcFilename = loLdMaslib.getExchfilenames(tcExchange, tdTransactiondate, tcFileType, tcBooktypecode, tcBankcode, tcBankfileformat, this.loLdlibrary, out tcFileFormat, tnSettlement, out loDt);

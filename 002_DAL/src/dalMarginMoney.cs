@@ -44,7 +44,7 @@ namespace DAL
                 // create instance of helper class
                 globalmarginreporting.globalmargin ldrep = new globalmarginreporting.globalmargin();
                 Ldcommon.ldclasslibrary ldclass = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary ldclass2 = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclass2 = new Ldcommon.ldclasslibrary();
 
                 DataSet dsOutput = ldrep.margin(tdTransactiondt, tnDatasessionid, obj, tcBackend, ldclass, ldclass2, tnFullcollection, tnEntireclients,
                     tnNewformat, tcMarginxmlfile);
@@ -408,7 +408,7 @@ namespace DAL
         {
             // Neither overload calls DBConnection.Kill on obj, unlike the calculation methods
             // above.
-            Ldmasters.ldclasslibrary ldase = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldase = new Ldcommon.ldclasslibrary();
             DataTable dtOutput = new DataTable();
 
             string fileName = ldase.getExchfilenames(tcExchange, tdTransactiondate, tcFileType, tcBooktypecode, tcBankcode,
@@ -428,7 +428,7 @@ namespace DAL
         public DataTable getExchfilename(string tcExchange, DateTime tdTransactiondate, string tcFileType, string tcBooktypecode,
            string tcBankcode, string tcBankfileformat, int tnSettlement)
         {
-            Ldmasters.ldclasslibrary ldase = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldase = new Ldcommon.ldclasslibrary();
             string tcFileFormat = "";
             DataTable dtOutput = new DataTable();
 

@@ -81,7 +81,7 @@ namespace DAL
 
                 //-------------------- Cheque duplicacy check code start-----------------
 
-                Ldmasters.ldclasslibrary objmasters = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objmasters = new Ldcommon.ldclasslibrary();
 
                 DataTable dtchqbook = objmasters.getChqbook(1, 1, "BANK", "", "", objcls);
                 errormessage = objcls.gcErrormessage;

@@ -99,7 +99,7 @@ namespace DAL
                 else
                 {
 
-                    Ldmasters.ldclasslibrary dbchequebook = new Ldmasters.ldclasslibrary();
+                    Ldcommon.ldclasslibrary dbchequebook = new Ldcommon.ldclasslibrary();
                     DataTable dtchequebook = dbchequebook.getChqbook(1, 1, nbfc.NBFCFundTrasnferCashBank, "", "", cLib);
                     // getChqbook reports failure through cLib.gcErrormessage instead of throwing,
                     // so the message is read right after the call.

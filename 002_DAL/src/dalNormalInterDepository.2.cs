@@ -153,7 +153,7 @@ namespace DAL
             {
                 System.Data.DataTable dtNotionalpool = null;
                 Ldcommon.ldclasslibrary oAldeRia = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary oLDmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary oLDmaster = new Ldcommon.ldclasslibrary();
                 DematInsertion.DematInsert objDematInsert = new DematInsertion.DematInsert();
                 // This always uses slip-book type 1, whatever the file type.
                 System.Data.DataTable loDataslipLoaded = oAldeRia.getslipbook(1, 0, "", "", "", this.oLdCommon);
@@ -261,7 +261,7 @@ namespace DAL
         /// ldsetup, and rewrites lddematslip for the settlement. Every failure returns null with
         /// the reason in loLdcommon.gcErrormessage and the connection closed.
         /// </summary>
-        public System.Data.DataTable Notionalpooltopoolconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcRcbdlfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcDepository, string tcExchangeOperation, out string tcFiletoimport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, Ldcommon.ldclasslibrary loAldeRia, Ldmasters.ldclasslibrary loLdmasters, DateTime tdExecutiondate, string tcSlipbookxmlfile, string tcFiletype, out System.Data.DataTable tblNotpltopl, int tnCommonfileformat)
+        public System.Data.DataTable Notionalpooltopoolconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcRcbdlfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype, string tcDepository, string tcExchangeOperation, out string tcFiletoimport, int tnDirectpayoutallocation, string tcNsdlbooktype, string tcCdslbooktype, Ldcommon.ldclasslibrary loAldeRia, Ldcommon.ldclasslibrary loLdmasters, DateTime tdExecutiondate, string tcSlipbookxmlfile, string tcFiletype, out System.Data.DataTable tblNotpltopl, int tnCommonfileformat)
         {
             tblNotpltopl = null;
             tcFiletoimport = null;

@@ -145,7 +145,7 @@ namespace DAL
                 DataTable loDt = new DataTable();
 
                 Ldcommon.ldclasslibrary pL1 = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary loLdmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loLdmaster = new Ldcommon.ldclasslibrary();
                 DematInsertion.DematInsert loDemat = new DematInsertion.DematInsert();
                 // Always 0 here.
                 int lnNsdleffect = 0;

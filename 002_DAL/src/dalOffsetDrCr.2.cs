@@ -113,7 +113,7 @@ namespace DAL
                         lskillobj, 0, bllBase.getDownloadPath(),
                        Param.ICSERIES, Param.ICSERIESTAG, Param.ICFIRSTEXCHANGE,
                        Param.ICNARRATIONLINE1, Param.ICNARRATIONLINE2, Param.ICNARRATIONLINE3, Param.ICNARRATIONLINE4,
-                       Param.ICOFFSETACCOUNT, out tcOutputfile, Param.INPRODUCTCODE, Param.TCPRODUCTTYPE, A.D("G3xweVRted0596k9ZXH/E0MS4U0dTRQ=="), new Ldmasters.ldclasslibrary());
+                       Param.ICOFFSETACCOUNT, out tcOutputfile, Param.INPRODUCTCODE, Param.TCPRODUCTTYPE, A.D("G3xweVRted0596k9ZXH/E0MS4U0dTRQ=="), new Ldcommon.ldclasslibrary());
                     // The library reports errors through gcErrormessage rather than by throwing,
                     // so the message is checked after the call and turned into an exception.
                     string tcErrormsg = lskillobj.gcErrormessage;

@@ -110,7 +110,7 @@ namespace DAL
                 // History for the procedure.
                 new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("F1", "EXECUTING SEBIMTFOFFSETDRCR FOR SERIES =" + Convert.ToString(Param.ICSERIES), 1486, ".OFD", Param.ICFIRSTEXCHANGE, "", 0);
                 cashandjournal.cashjournal lobjcashandjournal = new cashandjournal.cashjournal();
-                ldt = lobjcashandjournal.SebiMtfOffsetdrcr(Param.tdTransactiondate, Param.tdEnddate, LDCommon, 0, bllBase.getDownloadPath(), Param.ICSERIES, Param.ICSERIESTAG, Param.ICFIRSTEXCHANGE, Param.ICNARRATIONLINE1, Param.ICNARRATIONLINE2, Param.ICNARRATIONLINE3, Param.ICNARRATIONLINE4, Param.ICOFFSETACCOUNT, out tcOutputfile, Param.INPRODUCTCODE, Param.TCPRODUCTTYPE, "CASH",new Ldmasters.ldclasslibrary());
+                ldt = lobjcashandjournal.SebiMtfOffsetdrcr(Param.tdTransactiondate, Param.tdEnddate, LDCommon, 0, bllBase.getDownloadPath(), Param.ICSERIES, Param.ICSERIESTAG, Param.ICFIRSTEXCHANGE, Param.ICNARRATIONLINE1, Param.ICNARRATIONLINE2, Param.ICNARRATIONLINE3, Param.ICNARRATIONLINE4, Param.ICOFFSETACCOUNT, out tcOutputfile, Param.INPRODUCTCODE, Param.TCPRODUCTTYPE, "CASH",new Ldcommon.ldclasslibrary());
 
                 // The library reports failure through gcErrormessage instead of throwing, so the
                 // text is checked and raised as an exception for the caller.

@@ -110,7 +110,7 @@ namespace DAL
                             dtInstruction = lobjPoainstructions.poatomarketinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                             tcDematsettlementfilter, tdPoadate, tcDpid, tnProductpickup, tcDepository, tcTransfercritieria,
                             tcBackend, tdExecutiondate, dbconnection, tnTimeselection, tdStartdate, tdEnddate, tnIgnorenbfcfirm,
-                            tcNbfcFirmnumber, tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(),
+                            tcNbfcFirmnumber, tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(),
                             tnCheckholding, multiDP, tcResponseFile, tnOfferforbuy, tcExchangecode, tcBooktype, tcBooktypecode,
                             tnSettlement, tcOperation, tnIgnoreSpanclient, tdTransactiondate, tcScripfilter, tcPoadpid, tcPoadpcode,
                             tnOnlyFinance, tdFinancedate, tnUseallPoaid, tcEarlyPayinsettlement, tnNonpoastocks, tnUsedeemedpayin,
@@ -129,7 +129,7 @@ namespace DAL
                     dtInstruction = lobjPoainstructions.NbfcPoatomarketinstruction(tnDatasessionid, tcCashsettlementfilter, 
 						tcPhysicalsettlementfilter, tcDematsettlementfilter, tdPoadate, tcDpid, tnProductpickup, tcDepository, 
 						tcTransfercritieria, tcBackend, tdExecutiondate, dbconnection, tnPoainNbfc, tcSecuritiesFirmnumber, 
-						tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnCheckholding, 
+						tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tnCheckholding, 
 						multiDP, tcResponseFile);
 				}
 				
@@ -243,7 +243,7 @@ namespace DAL
                 // The boolean argument is true exactly when tnEasiformat is 1; the integer is
                 // passed as well.
                 dtpoa = lobjPoainstructions.poaExport(tnDatasessionid, dbconnection, tcCertificateSubject, new Ldcommon.ldclasslibrary(), 
-                    new Ldmasters.ldclasslibrary(), tcDpid, tnChequeno, tnLasclients, tcBackend, tnHoldingbalance, tcPoaFile, tdExecutiondate, 
+                    new Ldcommon.ldclasslibrary(), tcDpid, tnChequeno, tnLasclients, tcBackend, tnHoldingbalance, tcPoaFile, tdExecutiondate, 
                     tnSpicePoa, tcFilepath, tnMultidp, tnDirectexport, tnNsdledpm, tnSettlementPocket, tcTransferto, tcDepository, 
                     tnPrefixformat, tnReasoncode, tcReasondesc, tnPhysicaltransfer, tcPoadpid, tcPoadpcode, tcPrefix, tnBatchnumber, 
                     tnOfferforbuy, tnEasiformat, tnNonpoastocks, tnTransnetformat, tnEdisnsdlearlypayin, tnMarketHoursPayin, tnEasiformat == 1 ? true : false, 

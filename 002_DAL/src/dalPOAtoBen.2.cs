@@ -126,7 +126,7 @@ namespace DAL
                 // Fresh AldeRia and Ldmasters library objects are built for this call. The shared
                 // connection is supplied through mclsAchilles, not through these objects.
                 DataTable ldtbl = lclsasdfghg.poatobeninstruction(tnDatasessionid, tdPoadate, tcDpid, tcDepository,
-                    tcBackend, tdExecutiondate, mclsAchilles, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnBenapprovedscrips,
+                    tcBackend, tdExecutiondate, mclsAchilles, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tnBenapprovedscrips,
                     tnIlliquidscrips, tcBendpid, tcBendpcode,
                     tdMarketdate, tdIlldate, tcExchangecode, tcBooktypecode, tnSebimtfapprovedscrips,
                     tnOnlySebimtfclients, tnOnlyApprovedScrips, tnAngleselection, ImportfileName,tnProductpickup,

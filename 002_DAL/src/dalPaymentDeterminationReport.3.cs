@@ -121,7 +121,7 @@ namespace DAL
             dalvezo.rel oclass = new dalvezo.rel();
             riskdetails.riskinfo orisk = new riskdetails.riskinfo();
             Ldcommon.ldclasslibrary oAlderia = new Ldcommon.ldclasslibrary();
-            Ldmasters.ldclasslibrary oldmaster = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary oldmaster = new Ldcommon.ldclasslibrary();
 
             try
             {
@@ -308,7 +308,7 @@ namespace DAL
                 // Arguments follow the callee's order, with the pay transfer file first. The
                 // export file name comes back through the out parameter.
                 isSaved = orisk.Paytoreleasesave(
-                            tcPaytrfxmlfile,new Ldcommon.ldclasslibrary(),new Ldmasters.ldclasslibrary(), oclasslibrary, 
+                            tcPaytrfxmlfile,new Ldcommon.ldclasslibrary(),new Ldcommon.ldclasslibrary(), oclasslibrary, 
                             tcPayformulaxmlfile,tcPayxmlfile,tcFilepath, tcExchangecode,
                             tdVoucherdate, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4,
                             out tcPaymentexportfile,tnRtgsgeneratechequeno,tnUseCommonsequence,tnPurpose);

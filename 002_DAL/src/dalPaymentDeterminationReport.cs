@@ -55,7 +55,7 @@ namespace DAL
                 dalvezo.rel mobjRellib = new dalvezo.rel();
                 riskdetails.riskinfo objRiskinfo = new riskdetails.riskinfo();
                 Ldcommon.ldclasslibrary mobjAlderia = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary mobjLdmasters = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary mobjLdmasters = new Ldcommon.ldclasslibrary();
                 
                 #region Formula
                 // The caller's exchange filter is always replaced by an empty string before the
@@ -129,7 +129,7 @@ namespace DAL
                 // traceable even if it fails.
                 mobjLdcommon.WriteToErrorLog("Payment release", "" + DateTime.Today.ToString(), tdVoucherdate.ToString(),
                     DateTime.Today.ToString("dd/MM/yyyy"), tdVoucherdate.ToString("dd/MM/yyyy"), "");
-                lReturn = objRiskinfo.Paytoreleasesave(tcPaytrfxmlfile, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), mobjLdcommon, tcPayformulaxmlfile, tcPayxmlfile, tcFilepath, tcExchangecode, tdVoucherdate, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, out tcPaymentexportfile,
+                lReturn = objRiskinfo.Paytoreleasesave(tcPaytrfxmlfile, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), mobjLdcommon, tcPayformulaxmlfile, tcPayxmlfile, tcFilepath, tcExchangecode, tdVoucherdate, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, out tcPaymentexportfile,
                     tnRtgsgeneratechequeno, tnUseCommonsequence, tnPurpose);
                 gcErrormessage = mobjLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);

@@ -37,7 +37,7 @@ namespace DAL
             DataTable loDataTable = new DataTable();
             try
             {
-                Ldmasters.ldclasslibrary loclass = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loclass = new Ldcommon.ldclasslibrary();
                 string tcProjectPath = loclass.SolutionName + "~getderivposlimit~" + tcExchange + "";
                 new dalLDClassLibrary(_CurrUser).OptionHistory(ProjectSetup.ModuleName, tcProjectPath, 965,string.Empty, tcExchange,string.Empty,0, true, 1);
                 loDataTable = loclass.getderivunderlyingposlimit(objLib , tcExchange, tdExpiry  );

@@ -40,7 +40,7 @@ namespace DAL
         public DataTable getderivposlimit(string tcExchange, DateTime tdExpiry)
         {
             DataTable dtTemp = new DataTable();
-            Ldmasters.ldclasslibrary objldmasters = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary objldmasters = new Ldcommon.ldclasslibrary();
             string sTaskDetails = "Positionlimit " + tcExchange;
             dalLDClassLibrary objldclass = new dalLDClassLibrary(_CurrUserObj);
             var result = objldclass.OptionHistory("Positionlimit", sTaskDetails, 965, string.Empty, tcExchange, string.Empty, 0, true);

@@ -31,7 +31,7 @@ namespace DAL
 
 
                 DataTable dt_rtn = new DataTable();
-                Ldmasters.ldclasslibrary objldmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldmaster = new Ldcommon.ldclasslibrary();
                 dt_rtn = objldmaster.getRegionmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, loLdclasslibrary);
                 vmLastError = loLdclasslibrary.gcErrormessage;
                 // The library reports failures through gcErrormessage rather than by throwing, so

@@ -41,7 +41,7 @@ namespace DAL
             try
             {
                 DataTable dt = new DataTable();
-                Ldmasters.ldclasslibrary DALMaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary DALMaster = new Ldcommon.ldclasslibrary();
                 dt = DALMaster.getRegionmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, ldobj);
                 gcErrorMessage = ldobj.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrorMessage))

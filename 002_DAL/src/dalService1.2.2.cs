@@ -721,7 +721,7 @@ namespace DAL
                     string szDownloadpath = bllBase.getDownloadPath();
                     string szConnectionString = DBConnection.Initconnection(CurrUserObj, objldclasslibrary, "");
                     Ldcommon.ldclasslibrary ObjLdclass = new Ldcommon.ldclasslibrary();
-                    Ldmasters.ldclasslibrary ObjLdmasters = new Ldmasters.ldclasslibrary();
+                    Ldcommon.ldclasslibrary ObjLdmasters = new Ldcommon.ldclasslibrary();
                     Bradelin.Ab obj20 = new Bradelin.Ab();
                     tbl_Bl = obj20.McxPriderenPosition(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartvallan, tnEndvallan,
                         tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcDbfalias, tcMainstring, tcSubstring,

@@ -35,7 +35,7 @@ namespace DAL
 				dalLDClassLibrary obj1 = new dalLDClassLibrary(CurrUserObj);
 				obj1.OptionHistory("4519", lcFromDate, 2418, "DAL", "", "", 0, true, 1);
 				var objalderia = new Ldcommon.ldclasslibrary();
-				var objldmasters = new Ldmasters.ldclasslibrary();
+				var objldmasters = new Ldcommon.ldclasslibrary();
 				// Access control level 1 or firm FIRM01 fetches in mode 2 and flags tckotak as
 				// "1". Everyone else uses mode 1 and gets an empty tckotak.
 				if (_ldCommon.gnAccessControl == 1 || CurrUserObj.FirmNumber == "FIRM01")

@@ -65,7 +65,7 @@ namespace DAL
 
                 Stockacrosscategories.stkacross obj = new Stockacrosscategories.stkacross();
                 Ldcommon.ldclasslibrary loAlderia = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary loLdmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loLdmaster = new Ldcommon.ldclasslibrary();
                 dt = obj.getStockLimitDetails(tdTransactionDate, goLdcommon, loAlderia, loLdmaster);
 
                 string lcErrMsg = goLdcommon.gcErrormessage;

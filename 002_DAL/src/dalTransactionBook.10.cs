@@ -592,7 +592,7 @@ namespace DAL
                 if (!string.IsNullOrWhiteSpace(tcSeriescode))
                 {
                     string connectivity = DBConnection.Initconnection(CurrUserObj, _objLdcommon, "");
-                    bool objjv = objTransactiontransfer.SebiMtfOtpSqoffjv(tdLedgerPosting, _objLdcommon, 0, bllBase.getDownloadPath(), tcSeriescode, tcSeriestag, tcExchcode, tcNarrationline1, tcNarrationline2, new Ldmasters.ldclasslibrary(), tcNarrationline3, tcNarrationline4, tcOffsetaccount, ref tcOutputfile, tnProductcode, "00000000", bllBase.getDownloadPath() + strFilename + ".xml");
+                    bool objjv = objTransactiontransfer.SebiMtfOtpSqoffjv(tdLedgerPosting, _objLdcommon, 0, bllBase.getDownloadPath(), tcSeriescode, tcSeriestag, tcExchcode, tcNarrationline1, tcNarrationline2, new Ldcommon.ldclasslibrary(), tcNarrationline3, tcNarrationline4, tcOffsetaccount, ref tcOutputfile, tnProductcode, "00000000", bllBase.getDownloadPath() + strFilename + ".xml");
                     gcErrormessage = _objLdcommon.gcErrormessage;
 
                     if (ErrorHelper.HasError(gcErrormessage) == true)

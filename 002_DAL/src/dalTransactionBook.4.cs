@@ -128,7 +128,7 @@ namespace DAL
                 DataTable loHoldandintersettlement = null;
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
                 loHoldandintersettlement = loHoldInter.Autoholdsettlementinstruction(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new Ldcommon.ldclasslibrary(),
-                                                                   new Ldmasters.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
+                                                                   new Ldcommon.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
                                                                    tcDepository, tnAcrossExchange, tnIgnoreauction);
 
                 loHoldInter.Dispose();
@@ -154,7 +154,7 @@ namespace DAL
 
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
                 loHoldandintersettlement = loHoldInter.InterSettledelivery(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new Ldcommon.ldclasslibrary(),
-                                                                    new Ldmasters.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
+                                                                    new Ldcommon.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
                                                                     tcDepository, tnAcrossExchange);
 
                 loHoldInter.Dispose();
@@ -182,7 +182,7 @@ namespace DAL
                 contract.exchangecontract loExDeriv = new contract.exchangecontract();
                 loHoldandintersettlement = loExDeriv.FoTradeconfirmation(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement,
                                                                    loLDCls, tdTransactiondate, tcTradefile, tcBooktype,
-                                                                   tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                                                                   tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
 
                 loExDeriv.Dispose();
                 loExDeriv = null;
@@ -219,7 +219,7 @@ namespace DAL
                 // BreakIntersettlementinstruction calls the same routine with mode 2.
                 loResult = loHoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                                                                    tcDematsettlementfilter, "LDSummInterSettInst", tdExecutiondate, loLDCls, tcDematLesssettlementfilter,
-                                                                   new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), 1,
+                                                                   new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), 1,
                                                                    tcActioncashsettfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 loHoldInter.Dispose();
                 loHoldInter = null;
@@ -248,7 +248,7 @@ namespace DAL
                 // instructions from the same filters the summary uses.
                 loResult = loHoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                                                                    tcDematsettlementfilter, "LDBreakInterSettlementInst", tdExecutiondate,
-                                                                   loLDCls, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(),
+                                                                   loLDCls, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(),
                                                                    2, tcActioncashsettfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 loHoldInter.Dispose();
                 loHoldInter = null;

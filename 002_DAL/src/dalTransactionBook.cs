@@ -1005,7 +1005,7 @@ namespace DAL
                 // Fresh AldeRia and Ldmasters helpers are created for every call, so no state
                 // carries over between calls from them.
                 dt = HoldInter.Autoholdsettlementinstruction(tnDatasessionid, tdStartdate, tdEnddate, dp,
-                    new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreArstatus,
+                    new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tnIgnoreArstatus,
                     tdExecutiondate, tcDepository, tnAcrossExchange, tnIgnoreauction);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
@@ -1031,7 +1031,7 @@ namespace DAL
                 objLd.OptionHistory("Holding_and_IntersettlementProceess", "Intersettle Instruction" , 294, "INSERT", "", "", 0, true);
                 Intersettle.HoldandIntersettle HoldInter = new Intersettle.HoldandIntersettle();
                 dt = HoldInter.InterSettledelivery(tnDatasessionid, tdStartdate, tdEnddate, dp,
-                    new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate, 
+                    new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate, 
                     tcDepository, tnAcrossExchange);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
@@ -1057,7 +1057,7 @@ namespace DAL
                 DataTable dt = null;
                 contract.exchangecontract contract = new contract.exchangecontract();
                 dt = contract.FoTradeconfirmation(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, dp, tdTransactiondate, 
-                    tcTradefile, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                    tcTradefile, tcBooktype, tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
                 {
@@ -1093,7 +1093,7 @@ namespace DAL
                 // same way.
                 lcTabTwo = HoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
               tcDematsettlementfilter, "A", tdExecutiondate, dp, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(),
-              new Ldmasters.ldclasslibrary(), 1, lcCashsettlementfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
+              new Ldcommon.ldclasslibrary(), 1, lcCashsettlementfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
                 {
@@ -1123,7 +1123,7 @@ namespace DAL
                 string lcCashsettlementfilter = tcCashsettlementfilter.Replace("and csettlementno", "and cs.csettlementno");
                 lcTabTwo = HoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
               tcDematsettlementfilter, "A", tdExecutiondate, dp, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(),
-              new Ldmasters.ldclasslibrary(), 2, lcCashsettlementfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
+              new Ldcommon.ldclasslibrary(), 2, lcCashsettlementfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))
                 {

@@ -42,7 +42,7 @@ namespace DAL
             try
             {
                 string lcErrMsg = string.Empty;
-                Ldmasters.ldclasslibrary objldmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldmaster = new Ldcommon.ldclasslibrary();
                 dt = objldmaster.getPledgeemaster(2, 0, "", "", "", "", cldclasslibrary_Obj);
                 lcErrMsg = cldclasslibrary_Obj.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrMsg))

@@ -69,7 +69,7 @@ namespace DAL
         public DataTable GetPledgeDetails()
         {
             string strErrormsg = string.Empty;
-            Ldmasters.ldclasslibrary loldpledge = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary loldpledge = new Ldcommon.ldclasslibrary();
             DataTable dtPledgeemaster;
             dtPledgeemaster = loldpledge.getPledgeemaster(2,0,"","","",null, objldclasslibrary);
             // Failures come back through the shared object, not the return value.

@@ -21,7 +21,7 @@ namespace DAL
         private Ldcommon.ldclasslibrary objConnection = null;
         private DbCommand dbcmd = null;
         private DataSet dsClientGroup = null;
-        Ldmasters.ldclasslibrary objldmaster = null;
+        Ldcommon.ldclasslibrary objldmaster = null;
 
 
         /// <summary>
@@ -32,7 +32,7 @@ namespace DAL
         {
             CurrUserObj = vCurrUserObj;
             objConnection = new Ldcommon.ldclasslibrary();
-            objldmaster = new Ldmasters.ldclasslibrary();
+            objldmaster = new Ldcommon.ldclasslibrary();
             string returnvalue = DBConnection.Initconnection(CurrUserObj, objConnection, "");
             objDB = DBHelper.GetDatabase(CurrUserObj);
         }

@@ -18,7 +18,7 @@ namespace DAL
         private Ldcommon.ldclasslibrary locpublic = null;
         private DbCommand cmdMaster = null;
         private DataSet resultSet = null;
-        Ldmasters.ldclasslibrary ldMaster = null;
+        Ldcommon.ldclasslibrary ldMaster = null;
         /// <summary>
         /// The connection on locpublic is initialised here and reused by every query and posting
         /// below; ldMaster is handed to the posting routine.
@@ -28,7 +28,7 @@ namespace DAL
 
             CurrUserObj = vCurrUserObj;
             locpublic = new Ldcommon.ldclasslibrary();
-            ldMaster = new Ldmasters.ldclasslibrary();
+            ldMaster = new Ldcommon.ldclasslibrary();
             string Gcerror = DBConnection.Initconnection(CurrUserObj, locpublic, "");
             Mdatabase = DBHelper.GetDatabase(CurrUserObj);
 

@@ -51,7 +51,7 @@ namespace DAL
             {
                 dalLDClassLibrary dalldclasslibrary = new dalLDClassLibrary(currUser);
                 dalldclasslibrary.OptionHistory(343481, 1335026, 2211, "MM", "", "", 0, true, 1);
-                DataTable dt = dalvezo.Yesbank(tcYesbankfile, objcls, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                DataTable dt = dalvezo.Yesbank(tcYesbankfile, objcls, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 Errormessage = objcls.gcErrormessage;
                 if (ErrorHelper.HasError(Errormessage)) throw new Exception(Errormessage);
                 return dt;
@@ -87,7 +87,7 @@ namespace DAL
             {
                 dalLDClassLibrary dalldclasslibrary = new dalLDClassLibrary(currUser);
                 dalldclasslibrary.OptionHistory(343481, 1335089, 2211, "MM", "", "", 0, true, 1);
-                DataTable dt = dalvezo.Yesbankadd(tcYesbankXmlfile, objcls, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, Convert.ToInt16(NCommodity), out tcVoucherfile, tnPurpose);
+                DataTable dt = dalvezo.Yesbankadd(tcYesbankXmlfile, objcls, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, Convert.ToInt16(NCommodity), out tcVoucherfile, tnPurpose);
                 Errormessage = objcls.gcErrormessage;
                 if (ErrorHelper.HasError(Errormessage))
                 {
@@ -110,7 +110,7 @@ namespace DAL
             {
                 dalLDClassLibrary dalldclasslibrary = new dalLDClassLibrary(currUser);
                 dalldclasslibrary.OptionHistory(343481, 1335152, 2189, "MM", "", "", 0, true, 1);
-                DataTable dt = dalvezo.AtomExportbankadd(tcYesbankXmlfile, objcls, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, ref tcVoucherfile, tnPurpose);
+                DataTable dt = dalvezo.AtomExportbankadd(tcYesbankXmlfile, objcls, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, ref tcVoucherfile, tnPurpose);
                 Errormessage = objcls.gcErrormessage;
                 if (ErrorHelper.HasError(Errormessage))
                 {

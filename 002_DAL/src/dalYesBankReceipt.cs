@@ -54,7 +54,7 @@ namespace DAL
 
                 dalvezo.rel lObj = new dalvezo.rel();
 
-                DataTable lDTable = lObj.Yesbank(tcYesbankfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary());
+                DataTable lDTable = lObj.Yesbank(tcYesbankfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 // The import reports failure through gcErrormessage rather than by throwing, so
                 // the message is checked and rethrown here.
                 errstr = objclscommon.gcErrormessage;
@@ -81,7 +81,7 @@ namespace DAL
 
                 // Convert.ToInt16 throws on a non-numeric commodity or on a value outside
                 // -32768..32767; the option history has already been written by then.
-                DataTable lDTable = lObj.Yesbankadd(tcYesbankXmlfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, Convert.ToInt16(NCommodity), out tcVoucherfile, tnPurpose);
+                DataTable lDTable = lObj.Yesbankadd(tcYesbankXmlfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, Convert.ToInt16(NCommodity), out tcVoucherfile, tnPurpose);
                 errstr = objclscommon.gcErrormessage;
                 if (ErrorHelper.HasError(errstr))
                     throw new Exception(errstr);
@@ -107,7 +107,7 @@ namespace DAL
                 new dalLDClassLibrary(currUser).OptionHistory("21", "21", 2189, "", "", "", 0, true);
 
                 dalvezo.rel lObj = new dalvezo.rel();
-                DataTable lDTable = lObj.AtomExportbankadd(tcYesbankXmlfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, ref tcVoucherfile, tnPurpose);
+                DataTable lDTable = lObj.AtomExportbankadd(tcYesbankXmlfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, ref tcVoucherfile, tnPurpose);
                 errstr = objclscommon.gcErrormessage;
                 if (ErrorHelper.HasError(errstr))
                     throw new Exception(errstr);

@@ -102,7 +102,7 @@ namespace DAL
         {
             DataSet loDataSet = new DataSet();
             tranpluspos.tranposplus ltranposplus = new tranpluspos.tranposplus();
-            Ldmasters.ldclasslibrary loldclasslibrary = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary loldclasslibrary = new Ldcommon.ldclasslibrary();
             Ldcommon.ldclasslibrary loldclasslibrarylldclasslibrary = new Ldcommon.ldclasslibrary();
             try
             {

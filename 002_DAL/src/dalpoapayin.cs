@@ -46,7 +46,7 @@ namespace DAL
                     OptionID = (int)OptionMenu.ExportPOAInstruc;
                     sMsg = PoaConstants.POExportPOAInmsg + Convert.ToString(tcDpid);
                     dtExportData = oPoaInstruction.poatomarketinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter, tcDematsettlementfilter,
-                        tdPoadate, tcDpid, tnProductpickup, tcDepository, tcTransfercritieria, tcBackend, tdExecutiondate, ocommon, tnTimeselection, tdStartdate, tdEnddate, tnIgnorenbfcfirm, tcNbfcFirmnumber, tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnCheckholding, multiDP, tcResponseFile, tnOfferforbuy, tcExchangecode, tcBooktype, tcBooktypecode, tnSettlement, tcOperation
+                        tdPoadate, tcDpid, tnProductpickup, tcDepository, tcTransfercritieria, tcBackend, tdExecutiondate, ocommon, tnTimeselection, tdStartdate, tdEnddate, tnIgnorenbfcfirm, tcNbfcFirmnumber, tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tnCheckholding, multiDP, tcResponseFile, tnOfferforbuy, tcExchangecode, tcBooktype, tcBooktypecode, tnSettlement, tcOperation
                             , tnIgnoreSpanclient, tdTransactiondate, tcScripfilter, tcPoadpid, tcPoadpcode, tnOnlyFinance, tdFinancedate, tnUseallPoaid, tcEarlyPayinsettlement, tnNonpoastocks);
 
                 }
@@ -57,7 +57,7 @@ namespace DAL
                     // The NBFC builder takes tnPoainNbfc and tcSecuritiesFirmnumber and none of
                     // the offer, exchange, book type or settlement arguments.
                     dtExportData = oPoaInstruction.NbfcPoatomarketinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter, tcDematsettlementfilter, tdPoadate, tcDpid, tnProductpickup, tcDepository, tcTransfercritieria, tcBackend, tdExecutiondate, ocommon, tnPoainNbfc,
-                           tcSecuritiesFirmnumber, tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnCheckholding, multiDP, tcResponseFile);
+                           tcSecuritiesFirmnumber, tnOnlylasclient, tnSpicepoa, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tnCheckholding, multiDP, tcResponseFile);
                 }
 
                 // The library reports failure in gcErrormessage rather than throwing. Checking it
@@ -152,7 +152,7 @@ namespace DAL
                 if (string.IsNullOrWhiteSpace(tcPoadpcode)) tcPoadpcode = "**";
 
                 poainstructions oPoaInstruction = new poainstructions();
-                DataTable dtData = oPoaInstruction.poaExport(tnDatasessionid, ocommon, tcCertificateSubject, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tcDpid,
+                DataTable dtData = oPoaInstruction.poaExport(tnDatasessionid, ocommon, tcCertificateSubject, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tcDpid,
                 tnChequeno, tnLasclients, tcBackend, tnHoldingbalance, tcPoaFile, tdExecutiondate, tnSpicePoa, tcFilepath, tnMultidp, tnDirectexport, tnNsdledpm,
                             tnSettlementPocket, tcTransferto, tcDepository, tnPrefixformat, tnReasoncode, tcReasondesc, tnPhysicaltransfer, tcPoadpid, tcPoadpcode, tcPrefix, tnBatchnumber, tnOfferforbuy, tnEasiformat, tnNonpoastocks);
 

@@ -68,7 +68,7 @@ namespace DAL
             {
                 poainstructions oPoaInstruction = new poainstructions();
                 DataTable dtExportData = oPoaInstruction.poatobeninstruction(tnDatasessionid, tdPoadate, tcDpid, tcDepository,
-                 tcBackend, tdExecutiondate, ocommon, new Ldcommon.ldclasslibrary(), new Ldmasters.ldclasslibrary(), tnBenapprovedscrips, tnIlliquidscrips,
+                 tcBackend, tdExecutiondate, ocommon, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tnBenapprovedscrips, tnIlliquidscrips,
                  tcBendpid, tcBendpcode, tdMarketdate, tdIlldate, tcExchangecode, tcBooktypecode, tnSebimtfapprovedscrips, tnOnlySebimtfclients, tnOnlyApprovedScrips, tnAngleselection, ImportfileName);
 
                 // The library signals failure through gcErrormessage, not by throwing, so this

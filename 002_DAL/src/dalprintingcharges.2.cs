@@ -371,7 +371,7 @@ namespace DAL
         {
             DataTable ldtbl = new DataTable();
             Poatoobligation.poainstructions obj = new Poatoobligation.poainstructions();
-            Ldmasters.ldclasslibrary ldobj1 = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldobj1 = new Ldcommon.ldclasslibrary();
             try
             {
                 dalLDClassLibrary loDalCommon = new dalLDClassLibrary(CurrUserObj);

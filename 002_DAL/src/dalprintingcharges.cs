@@ -506,7 +506,7 @@ namespace DAL
                 // a value.
                 loDataTable = loBusinessobj.jvforblockfinance(_OraHelpLocal, tcXmlfile, tcFilepath, 0, tdTransactiondate, tcSeriescode, tcSeriestag,
                                                               tcExchcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4,
-                                                              tcDebitac, out tcOutputfile, "N", new Ldmasters.ldclasslibrary());
+                                                              tcDebitac, out tcOutputfile, "N", new Ldcommon.ldclasslibrary());
 
                 _errmsg = _OraHelpLocal.gcErrormessage;
 

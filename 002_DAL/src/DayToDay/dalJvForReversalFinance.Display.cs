@@ -61,7 +61,7 @@ namespace DAL.DayToDay
                 // than by throwing, so the message is read right after the call.
                 lnResult = lobjpoainstructions.jvforreversalfinance(tcStartJvnumber, tcEndJvnumber, gobjldclasslibrary, tcFilepath, 0,
                     tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4,
-                    out tcOutputfile, "1", new Ldmasters.ldclasslibrary());
+                    out tcOutputfile, "1", new Ldcommon.ldclasslibrary());
 
                 gcErrormessage = gobjldclasslibrary.gcErrormessage;
 

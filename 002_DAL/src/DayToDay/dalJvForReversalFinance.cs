@@ -38,7 +38,7 @@ namespace DAL.DayToDay
                 // generation later fails.
                 new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("JVGENERATION", "GenerateJV", 2709, "01/01/1900", "", "", 0, true, 1);
                 Poatoobligation.poainstructions objpoa = new Poatoobligation.poainstructions();
-                dt = objpoa.jvforreversalfinance(tcStartJvnumber, tcEndJvnumber, oLDClass, tcFilepath, 0, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, out tcOutputfile, "", new Ldmasters.ldclasslibrary());
+                dt = objpoa.jvforreversalfinance(tcStartJvnumber, tcEndJvnumber, oLDClass, tcFilepath, 0, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, out tcOutputfile, "", new Ldcommon.ldclasslibrary());
 
                 // The library reports failure through gcErrormessage instead of throwing, so the
                 // message is checked here and raised as an exception; the table is returned only

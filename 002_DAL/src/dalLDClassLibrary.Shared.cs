@@ -1,0 +1,62 @@
+using System;
+using Microsoft.Practices.EnterpriseLibrary.Data;
+
+namespace DAL
+{
+    /// <summary>
+    /// The rest of what dalLDClassLibrary's pieces share beside the session part: the user's
+    /// database, opened on first use, the disposal state that Dispose(bool) keeps, the quoting
+    /// of values joined into SQL text, and the session calls the callers make on this class.
+    /// </summary>
+    public partial class dalLDClassLibrary
+    {
+        private Database _currentDatabase;
+        private bool disposed;
+        private Random myRand;
+
+        private Database currentDatabase
+        {
+            get { return _currentDatabase ?? (_currentDatabase = DBHelper.GetDatabase(c8d82dc5e96f52d45aaaf5c7a133f39ac)); }
+            set { _currentDatabase = value; }
+        }
+
+        /// <summary>
+        /// Doubles the single quotes of a value joined into SQL text, so O'Neil becomes O''Neil.
+        /// Null comes back as null.
+        /// </summary>
+        private static string EscapeSqlLiteral(string value)
+        {
+            return value == null ? null : value.Replace("'", "''");
+        }
+
+        /// <summary>The login operator's branch filter for tcTableName, from the session.</summary>
+        public string Loginoperatorfilter(string tcTableName, string tcBrCode, int tnSoftwareType, bool llAndCondition)
+        {
+            try
+            {
+                return cb4c2e49d99991bd941af79c0ce3d649d.Loginoperatorfilter(tcTableName, tcBrCode, tnSoftwareType, llAndCondition);
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>The lock status of tcFieldname for the exchange, book type and settlement.</summary>
+        public int checklockstatus(string tcFieldname, string tcExchange, string tcBooktypecode, int tnVallan, string tcDbfalias, DateTime tdFinancedate, bool tlFinance)
+        {
+            try
+            {
+                int lnRetval = cb4c2e49d99991bd941af79c0ce3d649d.checklockstatus(tcFieldname, tcExchange, tcBooktypecode, tnVallan, tcDbfalias, tdFinancedate, tlFinance);
+                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                return lnRetval;
+            }
+            finally
+            {
+                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+    }
+}

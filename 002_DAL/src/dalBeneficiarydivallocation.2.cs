@@ -33,7 +33,7 @@ namespace DAL
         {
             lobj_ldclasslibrary = new Ldcommon.ldclasslibrary();
             CurrUserObj = vCurrUserObj;
-            string isDBConn = Ldcommon.DBConnection.Initconnection(CurrUserObj, lobj_ldclasslibrary, "");
+            string isDBConn = DBConnection.Initconnection(CurrUserObj, lobj_ldclasslibrary, "");
             dbORAFC = Ldcommon.DBHelper.GetDatabase(CurrUserObj);
         }
         #endregion
@@ -63,7 +63,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
         }
 
@@ -219,7 +219,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
         }
 
@@ -241,7 +241,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
         }
         public DataTable GetLastseries(string tcSeriescode)
@@ -298,7 +298,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
 
         }
@@ -315,7 +315,7 @@ namespace DAL
             {
                 tnDatasessionid = 0;
                 Ldcommon.ldclasslibrary lobj_ldadoncommonlibrary = new Ldcommon.ldclasslibrary();
-                Ldmasters.ldclasslibrary lobj_ldcommonlibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldcommonlibrary = new Ldcommon.ldclasslibrary();
                 DividendAllocation objcorp = new DividendAllocation();
                 if (IsCommonFile == 1)
                     DT = objcorp.IpoCommonfileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, lobj_ldclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "Backend", tcBooktype, tcExchangeOperation, lobj_ldadoncommonlibrary, lobj_ldcommonlibrary);
@@ -339,7 +339,7 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
             return DT;
         }
@@ -371,7 +371,7 @@ namespace DAL
 
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
             return isIPOAllocSave;
         }
@@ -384,7 +384,7 @@ namespace DAL
         {
             try
             {
-                Ldmasters.ldclasslibrary lobj_ldcommonlibrary = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj_ldcommonlibrary = new Ldcommon.ldclasslibrary();
                 DataTable DT = new DataTable();
 
                 DividendAllocation objcorp = new DividendAllocation();
@@ -429,13 +429,13 @@ namespace DAL
             }
             finally
             {
-                Ldcommon.DBConnection.Kill(lobj_ldclasslibrary);
+                DBConnection.Kill(lobj_ldclasslibrary);
             }
 
         }
 
 
-        public DataTable getPoaDivAllocation(Ldcommon.ldclasslibrary loLdcommon, string tcScripcode, DateTime tdRecorddate, double tnRatepershare, DateTime tdEnddate, bool tlScripfileimport, string tcScripxmlfile, Ldmasters.ldclasslibrary loLdmasters)
+        public DataTable getPoaDivAllocation(Ldcommon.ldclasslibrary loLdcommon, string tcScripcode, DateTime tdRecorddate, double tnRatepershare, DateTime tdEnddate, bool tlScripfileimport, string tcScripxmlfile, Ldcommon.ldclasslibrary loLdmasters)
         {
             string lcquery = string.Empty;
 

@@ -13,15 +13,15 @@ namespace DAL
     {
         private Database Ldb;
         private modUser _CurrUserObj;
-        Velmera.branomex objlibrary = null;
+        Ldcommon.ldclasslibrary objlibrary = null;
 
         public dalDerivativeMVM(modUser vCurrUserObj)
         {
             CurrUserObj = vCurrUserObj;
             // The database is chosen from the user passed in.
             Ldb = DBHelper.GetDatabase(CurrUserObj);
-            objlibrary = new Velmera.branomex();
-            string msg = initconnect.DBConnection.Initconnection(CurrUserObj, objlibrary, "");
+            objlibrary = new Ldcommon.ldclasslibrary();
+            string msg = DBConnection.Initconnection(CurrUserObj, objlibrary, "");
         }
         /// <summary>
         /// Ldb was picked from the user given to the constructor. Replacing the user here changes

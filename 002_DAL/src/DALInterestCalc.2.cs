@@ -48,14 +48,14 @@ namespace DAL
                 if (tcOptionType == "ARMANI")
                 {
                     Ralletix.AR objAR = new Ralletix.AR();
-                    IntDet = objAR.MarginInterestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                    IntDet = objAR.MarginInterestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                         lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                         dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                         tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, lcInterestFreq);
-                    // Add-ons report failure through MyBase.gcErrormessage rather than by
+                    // Add-ons report failure through objldclasslibrary.gcErrormessage rather than by
                     // throwing. It is read before Dispose so the add-on is released before the
                     // error is raised.
-                    tcError = MyBase.gcErrormessage;
+                    tcError = objldclasslibrary.gcErrormessage;
                     objAR.Dispose();
                     objAR = null;
                     if (ErrorHelper.HasError(tcError)) throw new Exception(tcError);
@@ -64,11 +64,11 @@ namespace DAL
                 else if (tcOptionType == "ABC")
                 {
                     Bradelin.Ab objAb = new Bradelin.Ab();
-                    IntDet = objAb.MarginInterestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                    IntDet = objAb.MarginInterestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                         lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                         dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                         tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak);
-                    tcError = MyBase.gcErrormessage;
+                    tcError = objldclasslibrary.gcErrormessage;
                     objAb.Dispose();
                     objAb = null;
                     if (ErrorHelper.HasError(tcError)) throw new Exception(tcError);
@@ -104,11 +104,11 @@ namespace DAL
                         if (currUserObj.lcLicVal == "GALVINIA")
                         {
                             Galvinia.Fisdomaddon objAddon = new Galvinia.Fisdomaddon();
-                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                                 lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                                 dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                                 tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient);
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             objAddon.Dispose();
                             objAddon = null;
                            
@@ -125,7 +125,7 @@ namespace DAL
                             // name.
                             XmlFileWriter.DataTableToXml(IntDet.DefaultView.ToTable(), filename, true);
 
-                            string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
+                            string con1 = DBConnection.Initconnection(currUserObj, objldclasslibrary, "");
                            
                             Galvinia.Fisdomaddon callconnection = new Galvinia.Fisdomaddon();
                             Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
@@ -133,12 +133,12 @@ namespace DAL
                             // The second add-on call filters the calculated rows down to
                             // sub-broker clients. All other arguments are fixed defaults, and the
                             // XML path is the last argument.
-                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, MyBase, 1,
+                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, objldclasslibrary, 1,
                                 0, "", "", "", bllBase.getDownloadPath(), 0, 0,
                                 clientObj, "", "", 0, 0,
                                 0, 0, 0.00, 0.00, "", 0, bllBase.getDownloadPath() + filename + ".xml");
 
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             callconnection.Dispose();
                             callconnection = null;
                             
@@ -152,11 +152,11 @@ namespace DAL
                         else if (currUserObj.lcLicVal == "LANROREX")
                         {
                             Lanrorex.Cholaaddon objAddon = new Lanrorex.Cholaaddon();
-                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                                 lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                                 dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                                 tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient);
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             objAddon.Dispose();
                             objAddon = null;
 
@@ -165,17 +165,17 @@ namespace DAL
                             string filename = System.Guid.NewGuid().ToString();
                             XmlFileWriter.DataTableToXml(IntDet.DefaultView.ToTable(), filename, true);
 
-                            string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
+                            string con1 = DBConnection.Initconnection(currUserObj, objldclasslibrary, "");
 
                             Lanrorex.Cholaaddon callconnection = new Lanrorex.Cholaaddon();
                             Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
 
-                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, MyBase, 1,
+                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, objldclasslibrary, 1,
                                 0, "", "", "", bllBase.getDownloadPath(), 0, 0,
                                 clientObj, "", "", 0, 0,
                                 0, 0, 0.00, 0.00, "", 0, bllBase.getDownloadPath() + filename + ".xml");
 
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             callconnection.Dispose();
                             callconnection = null;
                             if (ErrorHelper.HasError(tcError)) throw new Exception(tcError);
@@ -186,11 +186,11 @@ namespace DAL
                         else if (currUserObj.lcLicVal == "BRAVOTEC" || currUserObj.myCondition == true)
                         {
                             BravoTec.BravoTecaddon objAddon = new BravoTec.BravoTecaddon();
-                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                                 lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                                 dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                                 tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient);
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             objAddon.Dispose();
                             objAddon = null;
 
@@ -199,17 +199,17 @@ namespace DAL
                             string filename = System.Guid.NewGuid().ToString();
                             XmlFileWriter.DataTableToXml(IntDet.DefaultView.ToTable(), filename, true);
 
-                            string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
+                            string con1 = DBConnection.Initconnection(currUserObj, objldclasslibrary, "");
 
                             BravoTec.BravoTecaddon callconnection = new BravoTec.BravoTecaddon();
                             Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
 
-                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, MyBase, 1,
+                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, objldclasslibrary, 1,
                                 0, "", "", "", bllBase.getDownloadPath(), 0, 0,
                                 clientObj, "", "", 0, 0,
                                 0, 0, 0.00, 0.00, "", 0, bllBase.getDownloadPath() + filename + ".xml");
 
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             callconnection.Dispose();
                             callconnection = null;
 
@@ -224,11 +224,11 @@ namespace DAL
                             // tblJvInterest. On every other path tblJvInterest stays the empty
                             // table created at entry.
                             Galvetro.Kotakaddon objAddon = new Galvetro.Kotakaddon();
-                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                            IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                                 lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                                 dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                                 tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient, tnNewformat, out tblJvInterest);
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             objAddon.Dispose();
                             objAddon = null;
 
@@ -237,17 +237,17 @@ namespace DAL
                             string filename = System.Guid.NewGuid().ToString();
                             XmlFileWriter.DataTableToXml(IntDet.DefaultView.ToTable(), filename, true);
                             
-                            string con1 = DBConnection.Initconnection(currUserObj, MyBase, "");
+                            string con1 = DBConnection.Initconnection(currUserObj, objldclasslibrary, "");
 
                             Galvetro.Kotakaddon callconnection = new Galvetro.Kotakaddon();
                             Ldcommon.ldclasslibrary clientObj = new Ldcommon.ldclasslibrary();
 
-                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, MyBase, 1,
+                            IntDet = callconnection.Interestdigitalclifilter(dtStartDate, objldclasslibrary, 1,
                                 0, "", "", "", bllBase.getDownloadPath(), 0,0,
                                 clientObj, "", "", 0, 0,
                                 0, 0, 0.00, 0.00, "", 0, bllBase.getDownloadPath() + filename + ".xml");
 
-                            tcError = MyBase.gcErrormessage;
+                            tcError = objldclasslibrary.gcErrormessage;
                             callconnection.Dispose();
                             callconnection = null;
                             clientObj.Dispose();
@@ -321,50 +321,50 @@ namespace DAL
                     else if (currUserObj.lcLicVal == "GALVINIA")
                     {
                         Galvinia.Fisdomaddon objAddon = new Galvinia.Fisdomaddon();
-                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                             lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                             dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                             tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient);
 
                         // On the non-sub-broker paths the error is only captured here and raised
                         // after the branch, so every add-on is disposed before any throw.
-                        tcError = MyBase.gcErrormessage; objAddon.Dispose();objAddon = null;
+                        tcError = objldclasslibrary.gcErrormessage; objAddon.Dispose();objAddon = null;
                     }
                     else if (currUserObj.lcLicVal == "LANROREX")
                     {
                         Lanrorex.Cholaaddon objAddon = new Lanrorex.Cholaaddon();
-                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                             lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                             dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                             tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient);
-                        tcError = MyBase.gcErrormessage; objAddon.Dispose(); objAddon = null;
+                        tcError = objldclasslibrary.gcErrormessage; objAddon.Dispose(); objAddon = null;
                     }
                     else if (currUserObj.lcLicVal == "BRAVOTEC" || currUserObj.myCondition ==true)
                     {
                         BravoTec.BravoTecaddon objAddon = new BravoTec.BravoTecaddon();
-                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                             lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                             dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                             tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient);
-                        tcError = MyBase.gcErrormessage; objAddon.Dispose(); objAddon = null;
+                        tcError = objldclasslibrary.gcErrormessage; objAddon.Dispose(); objAddon = null;
                     }
                     else
                     {
                         Galvetro.Kotakaddon objAddon = new Galvetro.Kotakaddon();
 
-                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, MyBase, 0, bllBase.getDownloadPath(),
+                        IntDet = objAddon.Interestcalculation_gst(dtStartDate, dtEndDate, objldclasslibrary, 0, bllBase.getDownloadPath(),
                             lcSeriesCode, tcClients, lcExchCode, lcNarr1, lcNarr2, lcNarr3, lcNarr4, tcBranchs, lcAccountCode,
                             dtJournal, tcSatutsoring, tnPreviosdays, tnClosed, out tcOutputfile, lnIgnoreInactive, tccgstaccount, tcsgstaccount,
                             tcigstaccount, tcugstaccount, tnapplygst, lnInterestAmt, tcServicestate, tcIncomeIntoffsetaccount, tnIncludePeak, out tblClient, tnNewformat, out tblJvInterest);
 
-                        tcError = MyBase.gcErrormessage; objAddon.Dispose(); objAddon = null;
+                        tcError = objldclasslibrary.gcErrormessage; objAddon.Dispose(); objAddon = null;
                     }
 
-                    // MyBase's message is read again after the branches, so a message set during
+                    // objldclasslibrary's message is read again after the branches, so a message set during
                     // Dispose also surfaces. A blank message keeps the value captured in the
                     // branch.
-                    if(MyBase!=null && !String.IsNullOrWhiteSpace(MyBase.gcErrormessage))
-                        tcError=MyBase.gcErrormessage;
+                    if(objldclasslibrary!=null && !String.IsNullOrWhiteSpace(objldclasslibrary.gcErrormessage))
+                        tcError=objldclasslibrary.gcErrormessage;
 
                     
                     if (ErrorHelper.HasError(tcError)) throw new Exception(tcError);
@@ -374,9 +374,9 @@ namespace DAL
             }
             finally
             {
-                // The connection held by MyBase is killed on every exit, whether by return or by
+                // The connection held by objldclasslibrary is killed on every exit, whether by return or by
                 // throw, including errors thrown by the add-ons.
-                DBConnection.Kill(MyBase);
+                DBConnection.Kill(objldclasslibrary);
             }
         }
     }

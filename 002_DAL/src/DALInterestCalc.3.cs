@@ -22,8 +22,8 @@ namespace DAL
             OracleTransaction oTrans = null;
             // Every row in the batch runs in one transaction, so either all rows are committed or
             // the catch block rolls all of them back.
-            oTrans = cee540f0b705c0177a9bcfd05a10a71a0.gcConn.BeginTransaction();
-            OracleCommand oCmd = cee540f0b705c0177a9bcfd05a10a71a0.gcConn.CreateCommand();
+            oTrans = objldclasslibrary.gcConn.BeginTransaction();
+            OracleCommand oCmd = objldclasslibrary.gcConn.CreateCommand();
             oCmd.Transaction = oTrans as OracleTransaction;
             oCmd.BindByName = true;
             oCmd.CommandType = CommandType.Text;
@@ -132,7 +132,7 @@ namespace DAL
             {
                 // The connection is killed whether the call succeeds or fails, so it cannot be
                 // reused after this method returns.
-                DBConnection.Kill(cee540f0b705c0177a9bcfd05a10a71a0);
+                DBConnection.Kill(objldclasslibrary);
             }
             return strResult;
             
@@ -165,16 +165,16 @@ namespace DAL
         public DataTable getClientName(string lcClientCode)
         {
 
-            c15eb9fe9456592cae12b3a1687de43e0 = null;
+            dtComm = null;
             DataSet dsClientName = new DataSet();
 
             string lcSQLString = "SELECT LONG_NAME FROM MFSETTINGS.CLIENT1";
             lcSQLString = lcSQLString + " WHERE FIRM_NO='" + currUserObj.FirmNumber + "'";
             lcSQLString = lcSQLString + @" AND CD = :CD";
 
-            c15eb9fe9456592cae12b3a1687de43e0 = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcSQLString);
-            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(c15eb9fe9456592cae12b3a1687de43e0, "CD", DbType.String, lcClientCode);
-            dsClientName = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteDataSet(c15eb9fe9456592cae12b3a1687de43e0);
+            dtComm = dtDatabase.GetSqlStringCommand(lcSQLString);
+            dtDatabase.AddInParameter(dtComm, "CD", DbType.String, lcClientCode);
+            dsClientName = dtDatabase.ExecuteDataSet(dtComm);
 
             return dsClientName.Tables[0];
          

@@ -7,6 +7,7 @@ using System.Text.RegularExpressions;
 using System.Reflection;
 using System.Text;
 using Oracle.ManagedDataAccess.Client;
+using ftpservertransfer;
 namespace DAL
 {
     /// <summary>

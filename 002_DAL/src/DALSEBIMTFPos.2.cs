@@ -4,6 +4,7 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using A;
+using ftpservertransfer;
 
 namespace DAL
 {

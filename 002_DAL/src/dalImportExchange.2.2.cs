@@ -24,7 +24,7 @@ namespace DAL
                 // COOWNCODE must not be null, because every branch calls Trim on it.
                 if (_ExcportDemat.COOWNCODE.Trim().Equals("IERAM") || _ExcportDemat.NSPEEDAUTOUPLOAD==1)
                 {
-                    dsFetch = obj.speedeexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, clsAlderia, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.NUCCCOMPULSORY, _ExcportDemat.tnCuspaPledgetransfer);
+                    dsFetch = obj.speedeexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, clsAlderia, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.NUCCCOMPULSORY, _ExcportDemat.tnCuspaPledgetransfer);
                 }
                 else if ((_ExcportDemat.COOWNCODE.Trim() == "NSDNSE" || _ExcportDemat.COOWNCODE.Trim() == "NSDNSI" || _ExcportDemat.COOWNCODE.Trim() == "NSDMCS" || _ExcportDemat.COOWNCODE.Trim() == "NSDBSE" || _ExcportDemat.COOWNCODE.Trim() == "NSDDAI" || _ExcportDemat.COOWNCODE.Trim() == "NSDDBC" || _ExcportDemat.COOWNCODE.Trim() == "NSDNCO" || _ExcportDemat.COOWNCODE.Trim() == "NSDMCV")
                     || (_ExcportDemat.NDIRECTCDSLNSDL == 1 && _ExcportDemat.COOWNCODE.Trim().StartsWith("NSD")))
@@ -32,14 +32,14 @@ namespace DAL
 
                     // NSD codes outside this list reach nsdlexport only when NDIRECTCDSLNSDL is 1.
                     // Otherwise they go to dpexport, except NSD1.
-                    dsFetch = obj.nsdlexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, clsAlderia, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NPRIFXFORMAT, _ExcportDemat.NUCCCOMPULSORY, _ExcportDemat.tnCuspaPledgetransfer,_ExcportDemat .tnCommonFileformat);
+                    dsFetch = obj.nsdlexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, clsAlderia, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NPRIFXFORMAT, _ExcportDemat.NUCCCOMPULSORY, _ExcportDemat.tnCuspaPledgetransfer,_ExcportDemat .tnCommonFileformat);
                 
                 }
                 else if(_ExcportDemat .COOWNCODE.Trim()=="NSD1")
                 {
 
                     // NSD1 gets the same nsdlexport call whatever NDIRECTCDSLNSDL holds.
-                    dsFetch = obj.nsdlexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, clsAlderia, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NPRIFXFORMAT, _ExcportDemat.NUCCCOMPULSORY, _ExcportDemat.tnCuspaPledgetransfer, _ExcportDemat.tnCommonFileformat);
+                    dsFetch = obj.nsdlexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, clsAlderia, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NPRIFXFORMAT, _ExcportDemat.NUCCCOMPULSORY, _ExcportDemat.tnCuspaPledgetransfer, _ExcportDemat.tnCommonFileformat);
                 }
                 else 
                 if (_ExcportDemat.NDIRECTCDSLNSDL == 1 && (_ExcportDemat.COOWNCODE.Trim() == "CDS34" || _ExcportDemat.COOWNCODE.Trim() == "CDS61" || _ExcportDemat.COOWNCODE.Trim() == "CDS64" || _ExcportDemat.COOWNCODE.Trim() == "CDS99" || _ExcportDemat.COOWNCODE.Trim() == "CDS06" || _ExcportDemat.COOWNCODE.Trim().Substring(0,3) == "CDS"))
@@ -48,12 +48,12 @@ namespace DAL
                     // This branch runs only when NDIRECTCDSLNSDL is 1. Any trimmed code starting
                     // with CDS qualifies, so the listed codes are already covered by the prefix
                     // test. Without the flag, CDS codes fall through to dpexport.
-                    dsFetch = obj.cdslexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, clsAlderia, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NEASIFORMAT, _ExcportDemat.tnCuspaPledgetransfer, _ExcportDemat.tnCommonFileformat);
+                    dsFetch = obj.cdslexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, clsAlderia, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NEASIFORMAT, _ExcportDemat.tnCuspaPledgetransfer, _ExcportDemat.tnCommonFileformat);
                 
                 }
                 else
                 {
-                    dsFetch = obj.dpexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d ,clsAlderia);
+                    dsFetch = obj.dpexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection ,clsAlderia);
                     // Method is set only for the dpexport path. Every other path returns it as an
                     // empty string.
                     Method = "Method3";
@@ -63,9 +63,9 @@ namespace DAL
                 // Errors are read from the object passed into the export, after it returns. When
                 // ErrorHelper.HasError flags one, the message is thrown instead of returning the
                 // dataset.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
+                    throw new Exception(lcErrormessage);
                 return dsFetch;
 
             }
@@ -73,7 +73,7 @@ namespace DAL
             {
                 // This runs on success and on every throw, including the error thrown above, so
                 // the connection is always killed before control leaves.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
     }

@@ -30,11 +30,11 @@ namespace DAL
                 // The main import file is always uploaded before any database work; a failed
                 // upload throws into the catch, where no transaction has been begun yet, so there
                 // is nothing to roll back.
-                ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + FileName, FileName, objftp);
-                lcStatus = objftp.gcErrormessage;
-                if (ErrorHelper.HasError(lcStatus))
+                ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + FileName, FileName, m_DALInitconnection);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(lcStatus);
+                    throw new Exception(lcErrormessage);
                 }
 
                 // The PS04 file is optional; it is uploaded only when a name was supplied, and a
@@ -45,18 +45,18 @@ namespace DAL
                         "",
                         bllBase.getDownloadPath() + lcPs04ImportFile,
                         lcPs04ImportFile,
-                        objftp);
+                        m_DALInitconnection);
 
-                    lcStatus = objftp.gcErrormessage;
-                    if (ErrorHelper.HasError(lcStatus))
-                        throw new Exception(lcStatus);
+                    lcErrormessage = m_DALInitconnection.gcErrormessage;
+                    if (ErrorHelper.HasError(lcErrormessage))
+                        throw new Exception(lcErrormessage);
                 }
 
                 // The transaction is begun only after the uploads succeed, and the command is
                 // bound to it further down so the procedure's work commits or rolls back as one
                 // unit.
-                objTran = objftp.gcConn.BeginTransaction();
-                OracleCommand objCommand = objftp.gcConn.CreateCommand();
+                objTran = m_DALInitconnection.gcConn.BeginTransaction();
+                OracleCommand objCommand = m_DALInitconnection.gcConn.CreateCommand();
 
                 // Procedure selection below is first-match: branch order decides which procedure
                 // runs when several conditions could match, so reordering the branches changes
@@ -424,20 +424,20 @@ namespace DAL
 
                     if (!string.IsNullOrWhiteSpace(lcReturnTextValue))
                     {
-                        ftpservertransfer.WebRequestput.Serverfiledownload("", lcReturnTextValue, "", bllBase.getDownloadPath() + lcReturnTextValue, objftp);
-                        lcStatus = objftp.gcErrormessage;
-                        bllBase.FileWrite("ImportExchange", "Download status :" + lcStatus);
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", lcReturnTextValue, "", bllBase.getDownloadPath() + lcReturnTextValue, m_DALInitconnection);
+                        lcErrormessage = m_DALInitconnection.gcErrormessage;
+                        bllBase.FileWrite("ImportExchange", "Download status :" + lcErrormessage);
                         // The message file is fetched only when the download status starts with
                         // EX; any other status clears the output file name, so the caller gets an
                         // empty file name. A non-blank status shorter than two characters would
                         // make Substring throw.
-                        if (!string.IsNullOrWhiteSpace(lcStatus) && lcStatus.Substring(0, 2) == "EX")
+                        if (!string.IsNullOrWhiteSpace(lcErrormessage) && lcErrormessage.Substring(0, 2) == "EX")
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcReturnMsgValue, "", bllBase.getDownloadPath() + lcReturnMsgValue, objftp);
-                            lcStatus = objftp.gcErrormessage;
-                            bllBase.FileWrite("ImportExchange", "lcReturnMsgValue download status :" + lcStatus);
-                            if (ErrorHelper.HasError(lcStatus))
-                                throw new Exception(lcStatus);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcReturnMsgValue, "", bllBase.getDownloadPath() + lcReturnMsgValue, m_DALInitconnection);
+                            lcErrormessage = m_DALInitconnection.gcErrormessage;
+                            bllBase.FileWrite("ImportExchange", "lcReturnMsgValue download status :" + lcErrormessage);
+                            if (ErrorHelper.HasError(lcErrormessage))
+                                throw new Exception(lcErrormessage);
                         }
                         else
                             lcReturnTextValue = "";
@@ -477,8 +477,8 @@ namespace DAL
             finally
             {
                 // The connection is killed on every path, including after a successful return, so
-                // objftp cannot be reused after this call.
-                DBConnection.Kill(objftp);
+                // m_DALInitconnection cannot be reused after this call.
+                DBConnection.Kill(m_DALInitconnection);
             }
 
             return status;

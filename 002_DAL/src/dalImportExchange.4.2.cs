@@ -3,6 +3,7 @@ using System.Data;
 using System.Data.Common;
 using Model;
 using Oracle.ManagedDataAccess.Client;
+using ftpservertransfer;
 
 namespace DAL
 {
@@ -284,24 +285,24 @@ namespace DAL
                     if (!string.IsNullOrWhiteSpace(myerormessage))
                     {
                         // Download the specified File
-                        WebRequestput.Serverfiledownload("", myerormessage, "", bllBase.getDownloadPath() + myerormessage, loFileTransfer);
-                        lcTransferError = loFileTransfer.gcErrormessage;
+                        WebRequestput.Serverfiledownload("", myerormessage, "", bllBase.getDownloadPath() + myerormessage, m_DALInitconnection);
+                        lcErrormessage = m_DALInitconnection.gcErrormessage;
 
                         // The batch file is fetched only when the first transfer's message starts
                         // with "1". Otherwise the error text is cleared, so the returned status
                         // shows an empty message.
-                        if (!string.IsNullOrWhiteSpace(lcTransferError) && lcTransferError.Substring(0, 2) == "1")
+                        if (!string.IsNullOrWhiteSpace(lcErrormessage) && lcErrormessage.Substring(0, 2) == "1")
                         {
                             // Download the specified File
-                            WebRequestput.Serverfiledownload("", mytcBatchvarNameToSearch, "", bllBase.getDownloadPath() + mytcBatchvarNameToSearch, loFileTransfer);
-                            lcTransferError = loFileTransfer.gcErrormessage;
+                            WebRequestput.Serverfiledownload("", mytcBatchvarNameToSearch, "", bllBase.getDownloadPath() + mytcBatchvarNameToSearch, m_DALInitconnection);
+                            lcErrormessage = m_DALInitconnection.gcErrormessage;
 
                             // If file is not downloaded
-                            if (ErrorHelper.HasError(lcTransferError))
+                            if (ErrorHelper.HasError(lcErrormessage))
                             {
                                 // This is caught below, so the caller receives the transfer error
                                 // text as the return value.
-                                throw new Exception(lcTransferError);
+                                throw new Exception(lcErrormessage);
                             }
                         }
                         else

@@ -9,6 +9,7 @@ using Microsoft.Win32;
 using System.Data.OleDb;
 using System.Security.Cryptography;
 using MySql.Data.MySqlClient;
+using ftpservertransfer;
 
 namespace DAL
 {
@@ -28,7 +29,7 @@ namespace DAL
             string lcreturn = null;
             // The database handle is fetched again on every call, so it follows the current user's
             // settings.
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand LoCmd = null;
 
             try
@@ -51,68 +52,68 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Exchange download end", LcLoginDetails, 12542, "Bit", lcExchCode, "", 0, true, 1);
 
                 if (NCOLLSCRIPS == 1)
-                    LoCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("NsdlCollScripsExcelData");
+                    LoCmd = DB.GetStoredProcCommand("NsdlCollScripsExcelData");
                 else
-                    LoCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("IlliquiditydataCreate");
+                    LoCmd = DB.GetStoredProcCommand("IlliquiditydataCreate");
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfirmnum", DbType.String, CurrUserObj.FirmNumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfy", DbType.String, CurrUserObj.FinancialYear);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcExchCode", DbType.String, lcExchCode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfilename", DbType.String, lcFilename);
+                DB.AddInParameter(LoCmd, "tcfirmnum", DbType.String, CurrUserObj.FirmNumber);
+                DB.AddInParameter(LoCmd, "tcfy", DbType.String, CurrUserObj.FinancialYear);
+                DB.AddInParameter(LoCmd, "tcExchCode", DbType.String, lcExchCode);
+                DB.AddInParameter(LoCmd, "tcfilename", DbType.String, lcFilename);
                 if (NCOLLSCRIPS != 1)
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcmainfilename", DbType.String, lcmainfilename);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfolder", DbType.String, Directorypath);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tdTransactiondate", DbType.Date, ldTransactiondate);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tnapprovedscrip", DbType.Int32, lnApprovedscrip);
+                    DB.AddInParameter(LoCmd, "tcmainfilename", DbType.String, lcmainfilename);
+                DB.AddInParameter(LoCmd, "tcfolder", DbType.String, Directorypath);
+                DB.AddInParameter(LoCmd, "tdTransactiondate", DbType.Date, ldTransactiondate);
+                DB.AddInParameter(LoCmd, "tnapprovedscrip", DbType.Int32, lnApprovedscrip);
 
                 if (NCOLLSCRIPS != 1)
                 {
                     DataSet Lods = new DataSet();
                     gln = "SQLstring";
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddOutParameter(LoCmd, "tcfilename", DbType.AnsiString, 2000);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddOutParameter(LoCmd, "tctotrec_deleted", DbType.Int32, 500);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddOutParameter(LoCmd, "tcmessage_output", DbType.AnsiString, 2000);
+                    DB.AddOutParameter(LoCmd, "tcfilename", DbType.AnsiString, 2000);
+                    DB.AddOutParameter(LoCmd, "tctotrec_deleted", DbType.Int32, 500);
+                    DB.AddOutParameter(LoCmd, "tcmessage_output", DbType.AnsiString, 2000);
 
                     if (!string.IsNullOrWhiteSpace(gln))
                     {
                         ((OracleCommand)LoCmd).Parameters.Add(gln, OracleDbType.RefCursor, ParameterDirection.Output);
                         // The first table of the ref cursor result becomes loResponse. If no table
                         // comes back, the empty table set earlier is kept.
-                        Lods = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteDataSet(LoCmd);
+                        Lods = DB.ExecuteDataSet(LoCmd);
 
                         if (Lods != null && Lods.Tables.Count > 0 && Lods.Tables[0] != null)
                             loResponse = Lods.Tables[0];
                     }
 
-                    tcfilename = Convert.ToString(c4a0177da92d6da3df93c3550f5ceb15f.GetParameterValue(LoCmd, "tcfilename"));
+                    tcfilename = Convert.ToString(DB.GetParameterValue(LoCmd, "tcfilename"));
                     // Convert.ToInt32 throws on a DBNull out value, while Convert.ToString turns
                     // DBNull into "". A throw here ends up as the returned message text.
-                    tctotrec_deleted = Convert.ToInt32(c4a0177da92d6da3df93c3550f5ceb15f.GetParameterValue(LoCmd, "tctotrec_deleted"));
-                    tcmessage_output = Convert.ToString(c4a0177da92d6da3df93c3550f5ceb15f.GetParameterValue(LoCmd, "tcmessage_output"));
+                    tctotrec_deleted = Convert.ToInt32(DB.GetParameterValue(LoCmd, "tctotrec_deleted"));
+                    tcmessage_output = Convert.ToString(DB.GetParameterValue(LoCmd, "tcmessage_output"));
 
                     if (!string.IsNullOrWhiteSpace(tcfilename))
                     {
-                        WebRequestput.Serverfiledownload("", tcfilename, "", bllBase.getDownloadPath() + tcfilename, cb4c2e49d99991bd941af79c0ce3d649d);
-                        c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                        WebRequestput.Serverfiledownload("", tcfilename, "", bllBase.getDownloadPath() + tcfilename, m_DALInitconnection);
+                        lcErrormessage = m_DALInitconnection.gcErrormessage;
 
                         // An error text starting "Fa" means the result file could not be fetched,
                         // so the file named by tcmessage_output is fetched instead. Any other
                         // text, including an empty one, blanks tcfilename, so the returned summary
                         // carries no file name.
-                        if (!string.IsNullOrWhiteSpace(c4c6654ee609396e2b18ba649fc1f5a48) && c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) == "Fa")
+                        if (!string.IsNullOrWhiteSpace(lcErrormessage) && lcErrormessage.Substring(0, 2) == "Fa")
                         {
-                            WebRequestput.Serverfiledownload("", tcmessage_output, "", bllBase.getDownloadPath() + tcmessage_output, cb4c2e49d99991bd941af79c0ce3d649d);
-                            c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                            WebRequestput.Serverfiledownload("", tcmessage_output, "", bllBase.getDownloadPath() + tcmessage_output, m_DALInitconnection);
+                            lcErrormessage = m_DALInitconnection.gcErrormessage;
 
-                            if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                                throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                            if (ErrorHelper.HasError(lcErrormessage))
+                                throw new Exception(lcErrormessage);
                         }
                         else
                             tcfilename = "";
 
                         // The error text lives on a shared transfer object, so it is cleared here
                         // to keep it out of the next transfer's check.
-                        cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage = "";
+                        m_DALInitconnection.gcErrormessage = "";
                     }
 
                     // Example: tcfilename "", 12 rows deleted and message "OK" give "Import
@@ -121,7 +122,7 @@ namespace DAL
                 }
                 else
                 {
-                    c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(LoCmd);
+                    DB.ExecuteNonQuery(LoCmd);
                     lcreturn = "Import Process completed successfully ";
                 }
             }
@@ -148,13 +149,13 @@ namespace DAL
         {
             try
             {
-                WebRequestput.Serverfileupload(tcOutputlocation, tcSourcefile, tcFilename, cb4c2e49d99991bd941af79c0ce3d649d);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                WebRequestput.Serverfileupload(tcOutputlocation, tcSourcefile, tcFilename, m_DALInitconnection);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(lcErrormessage);
                 }
-                return c4c6654ee609396e2b18ba649fc1f5a48;
+                return lcErrormessage;
             }
             catch (Exception ex)
             {
@@ -172,7 +173,7 @@ namespace DAL
             string tcExchOperation, string lcmainfilename, string tcFiletype)
         {
             string lcReturn = null;
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand LoCmd = null;
 
             try
@@ -184,31 +185,31 @@ namespace DAL
 
                 if (tcFiletype == "Nav" && (lstexcode == "N" || lstexcode == "M"))
                 {
-                    LoCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("NSDL_ISIN_NAV_DataCreate");
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfirmnum", DbType.String, CurrUserObj.FirmNumber);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcExchCode", DbType.String, lstexcode);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfilename", DbType.String, lcFilename);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcmainfilename", DbType.String, lcmainfilename);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfolder", DbType.String, Directorypath);
+                    LoCmd = DB.GetStoredProcCommand("NSDL_ISIN_NAV_DataCreate");
+                    DB.AddInParameter(LoCmd, "tcfirmnum", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(LoCmd, "tcExchCode", DbType.String, lstexcode);
+                    DB.AddInParameter(LoCmd, "tcfilename", DbType.String, lcFilename);
+                    DB.AddInParameter(LoCmd, "tcmainfilename", DbType.String, lcmainfilename);
+                    DB.AddInParameter(LoCmd, "tcfolder", DbType.String, Directorypath);
                 }
                 else
                 {
                     // A null tcExchOperation throws here. The catch returns that as the message
                     // text.
                     if (tcExchOperation.Equals("FI"))
-                        LoCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("FinalCollateralPoolData");
+                        LoCmd = DB.GetStoredProcCommand("FinalCollateralPoolData");
                     else
-                        LoCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("CollateralPoolData");
+                        LoCmd = DB.GetStoredProcCommand("CollateralPoolData");
 
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfirmnum", DbType.String, CurrUserObj.FirmNumber);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfy", DbType.String, CurrUserObj.FinancialYear);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcExchCode", DbType.String, lstexcode);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfilename", DbType.String, lcFilename);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcmainfilename", DbType.String, lcmainfilename);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(LoCmd, "tcfolder", DbType.String, Directorypath);
+                    DB.AddInParameter(LoCmd, "tcfirmnum", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(LoCmd, "tcfy", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(LoCmd, "tcExchCode", DbType.String, lstexcode);
+                    DB.AddInParameter(LoCmd, "tcfilename", DbType.String, lcFilename);
+                    DB.AddInParameter(LoCmd, "tcmainfilename", DbType.String, lcmainfilename);
+                    DB.AddInParameter(LoCmd, "tcfolder", DbType.String, Directorypath);
                 }
 
-                c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(LoCmd);
+                DB.ExecuteNonQuery(LoCmd);
                 lcReturn = "Import Process completed successfully ";
             }
             catch (Exception ex)

@@ -8,6 +8,7 @@ using Oracle.ManagedDataAccess.Client;
 using Model;
 using System.ServiceModel.Syndication;
 using System.Web;
+using ftpservertransfer;
 
 #endregion
 
@@ -42,11 +43,11 @@ namespace DAL
             // pc_date instead of the file and folder parameters.
             if (NDefaultOrderSource != 1)
             {
-                WebRequestput.Serverfileupload("", lcOutputlocation + lcNewFile, lcNewFile, ftpclientserver);
-                lcErrMsg = ftpclientserver.gcErrormessage;
+                WebRequestput.Serverfileupload("", lcOutputlocation + lcNewFile, lcNewFile, m_DALInitconnection);
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 // An upload error is thrown before the try block, so it reaches the caller as an
                 // exception rather than as a result string.
-                if (ErrorHelper.HasError(lcErrMsg)) throw new Exception(lcErrMsg);
+                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
             }
 
             if (OptionName == "GenerateBoFile")
@@ -379,17 +380,17 @@ namespace DAL
 
                         if (!string.IsNullOrWhiteSpace(result)) //AldeRia file to move from ftp server to Hostsever 
                         {
-                            WebRequestput.Serverfiledownload("", result, "", bllBase.getDownloadPath() + result, ftpclientserver);
-                            lcErrMsg = ftpclientserver.gcErrormessage;
+                            WebRequestput.Serverfiledownload("", result, "", bllBase.getDownloadPath() + result, m_DALInitconnection);
+                            lcErrormessage = m_DALInitconnection.gcErrormessage;
 
                             // A message starting with "BC" is the only case that goes on to fetch
                             // the pc_upd_info file. Any other outcome, including no message at
                             // all, clears result so the caller gets no file name.
-                            if (!string.IsNullOrWhiteSpace(lcErrMsg) && lcErrMsg.Substring(0,2) == "BC")
+                            if (!string.IsNullOrWhiteSpace(lcErrormessage) && lcErrormessage.Substring(0,2) == "BC")
                             {
-                                WebRequestput.Serverfiledownload("", result1, "", bllBase.getDownloadPath() + result1, ftpclientserver);
-                                lcErrMsg = ftpclientserver.gcErrormessage;
-                                if (ErrorHelper.HasError(lcErrMsg)) throw new Exception(lcErrMsg);
+                                WebRequestput.Serverfiledownload("", result1, "", bllBase.getDownloadPath() + result1, m_DALInitconnection);
+                                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                                if (ErrorHelper.HasError(lcErrormessage)) throw new Exception(lcErrormessage);
                             }
                             else
                                 result = "";

@@ -6,6 +6,7 @@ using System.IO;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 using Model;
+using ftpservertransfer;
 
 namespace DAL
 {
@@ -32,7 +33,7 @@ namespace DAL
                 // The transaction is started before the option history entry. The outer catch
                 // rolls it back only when it is non-null. Only the INFO branch commits it, so on
                 // the other paths it stays open on the shared connection.
-                oTransaction = objldcommonclass.gcConn.BeginTransaction();
+                oTransaction = m_DALInitconnection.gcConn.BeginTransaction();
                 using(var cmd = new Oracle.ManagedDataAccess.Client.OracleCommand())
                 {
                     var tcRemarks = "Importing exchange value for the date " + tdTransactionDate.ToString("dd/MM/yyyy") + " to exchange " + item.EXCHCODE;
@@ -41,7 +42,7 @@ namespace DAL
                     // The history row is written on every call, before any file is uploaded, so a
                     // later failure still leaves an entry for this date and exchange.
                     new dalLDClassLibrary(CurrUserObj).OptionHistory(Declaration.LDMenuID, tcRemarks, Declaration.APPLICATIONTYPE_WINDOWS, Declaration.LDOPTION_EX_VALUE_MARGIN_MAIN, item.EXCHCODE, tcschemaname, 0, true);
-                    string lcCon = DBConnection.Initconnection(CurrUserObj, objldcommonclass);
+                    string lcCon = DBConnection.Initconnection(CurrUserObj, m_DALInitconnection);
 
                     #endregion
                     // INBSE and INNSE skip the server upload and the staging truncate, because the
@@ -53,12 +54,12 @@ namespace DAL
                         // The file must reach the server before the stored procedure runs, since
                         // the procedure is given only the bare file name and the Oracle directory
                         // name, not the client path.
-                        WebRequestput.Serverfileupload("", Path, lcFileName, objldcommonclass);
-                        errorText = objldcommonclass.gcErrormessage;
-                        if (ErrorHelper.HasError(errorText)) { throw (new Exception(errorText)); };
+                        WebRequestput.Serverfileupload("", Path, lcFileName, m_DALInitconnection);
+                        lcErrormessage = m_DALInitconnection.gcErrormessage;
+                        if (ErrorHelper.HasError(lcErrormessage)) { throw (new Exception(lcErrormessage)); };
 
 
-                        cmd.Connection = objldcommonclass.gcConn;
+                        cmd.Connection = m_DALInitconnection.gcConn;
                         cmd.CommandType = CommandType.Text;
                         // The staging table is emptied first so that the upload procedure does not
                         // mix rows from an earlier file with this one. TRUNCATE is DDL in Oracle
@@ -95,7 +96,7 @@ namespace DAL
                             {
                                 lcSqlStatement = "sp_span_mrg_upload";
                                 var loDBSpFirm = new Oracle.ManagedDataAccess.Client.OracleParameter("p_firmnumber", Oracle.ManagedDataAccess.Client.OracleDbType.Char);
-                                loDBSpFirm.Value = objldcommonclass.gcFirmnumber;
+                                loDBSpFirm.Value = m_DALInitconnection.gcFirmnumber;
                                 cmd.Parameters.Add(loDBSpFirm);
                                 var loDBSpExh_code = new Oracle.ManagedDataAccess.Client.OracleParameter("p_exh_code", Oracle.ManagedDataAccess.Client.OracleDbType.Char);
                                 loDBSpExh_code.Value = item.EXCHCODE;
@@ -110,7 +111,7 @@ namespace DAL
                                 loDBSpfilename.Value = lcFileName;
                                 cmd.Parameters.Add(loDBSpfilename);
                                 var loDBSpdirname = new Oracle.ManagedDataAccess.Client.OracleParameter("p_dirname", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 100);
-                                loDBSpdirname.Value = objldcommonclass.gcOracledmpdir;
+                                loDBSpdirname.Value = m_DALInitconnection.gcOracledmpdir;
                                 cmd.Parameters.Add(loDBSpdirname);
 
 
@@ -124,10 +125,10 @@ namespace DAL
                             lcSqlStatement = "select * from exchspanmarginsc_upload";
                             lcSqlStatement += " where span_mrg_exh_cd ='" + item.EXCHCODE + "'";
 
-                            objldcommonclass.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlStatement, objldcommonclass.gcConn);
-                            var int_res = objldcommonclass.moDataadapter.Fill(loDT);
-                            errorText = objldcommonclass.gcErrormessage;
-                            if (ErrorHelper.HasError(errorText)) { throw (new Exception(errorText)); };
+                            m_DALInitconnection.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlStatement, m_DALInitconnection.gcConn);
+                            var int_res = m_DALInitconnection.moDataadapter.Fill(loDT);
+                            lcErrormessage = m_DALInitconnection.gcErrormessage;
+                            if (ErrorHelper.HasError(lcErrormessage)) { throw (new Exception(lcErrormessage)); };
 
                         }
                         catch (Exception ex)
@@ -149,8 +150,8 @@ namespace DAL
                         // ImportMvmmargin fills loDT through the ref parameter and returns true on
                         // success. On failure the message is read from gcErrormessage straight
                         // after the call, before Dispose runs.
-                        lofalg = oexchangemargin.ImportMvmmargin(objldcommonclass, item.EXCHCODE, tcschemaname, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), ref loDT);
-                        var _Err = objldcommonclass.gcErrormessage;
+                        lofalg = oexchangemargin.ImportMvmmargin(m_DALInitconnection, item.EXCHCODE, tcschemaname, Convert.ToString(item.OPERATION), tdTransactionDate, Path, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), ref loDT);
+                        var _Err = m_DALInitconnection.gcErrormessage;
 
                         oexchangemargin.Dispose(); oexchangemargin = null;
 
@@ -178,7 +179,7 @@ namespace DAL
 
         {
             String _Err = null;
-            _database = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand cmd = null;
             String lcErrorText = string.Empty;
             String sqlNew = string.Empty;
@@ -194,20 +195,20 @@ namespace DAL
                 // and that branch ignores Directorypath.
                 if (tcDepository.Equals("1"))
                 {
-                    cmd = _database.GetStoredProcCommand("Sp_imp_transdata");
+                    cmd = DB.GetStoredProcCommand("Sp_imp_transdata");
 
-                    _database.AddInParameter(cmd, "p_firmno", DbType.String, CurrUserObj.FirmNumber);
-                    _database.AddInParameter(cmd, "p_finyear", DbType.String, CurrUserObj.FinancialYear);
-                    _database.AddInParameter(cmd, "p_filename", DbType.String, lcFilename);
-                    _database.AddInParameter(cmd, "p_dirname", DbType.String, Directorypath);
+                    DB.AddInParameter(cmd, "p_firmno", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(cmd, "p_finyear", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(cmd, "p_filename", DbType.String, lcFilename);
+                    DB.AddInParameter(cmd, "p_dirname", DbType.String, Directorypath);
 
-                    errorText = objldcommonclass.gcErrormessage;
+                    lcErrormessage = m_DALInitconnection.gcErrormessage;
                     // The error text is checked before the procedure runs, so this catches a
                     // message left in gcErrormessage by an earlier call, not by this import.
-                    if (ErrorHelper.HasError(errorText, out lcErrorText)) { throw (new Exception(errorText)); };
+                    if (ErrorHelper.HasError(lcErrormessage, out lcErrorText)) { throw (new Exception(lcErrormessage)); };
 
 
-                    var m_result = _database.ExecuteNonQuery(cmd);
+                    var m_result = DB.ExecuteNonQuery(cmd);
                 }
                 else
                 {
@@ -215,7 +216,7 @@ namespace DAL
                     // If ExecuteNonQuery or the error check throws, this transaction is neither
                     // committed nor rolled back, and ol_cmd is not disposed. The finally block
                     // disposes only cmd.
-                    oTransaction = objldcommonclass.gcConn.BeginTransaction();
+                    oTransaction = m_DALInitconnection.gcConn.BeginTransaction();
                     Oracle.ManagedDataAccess.Client.OracleCommand ol_cmd = new Oracle.ManagedDataAccess.Client.OracleCommand();
                     // The output parameters are added first but are bound by position, so their
                     // order must match the procedure signature. o_msg and o_ret_stat are never
@@ -230,7 +231,7 @@ namespace DAL
                     Oracle.ManagedDataAccess.Client.OracleParameter op_finyear = new Oracle.ManagedDataAccess.Client.OracleParameter("p_finyear", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 4);
                     ol_cmd.Parameters.Clear();
                     ol_cmd.CommandType = CommandType.StoredProcedure;
-                    ol_cmd.Connection = objldcommonclass.gcConn;
+                    ol_cmd.Connection = m_DALInitconnection.gcConn;
                     ol_cmd.Transaction = oTransaction;
 
 
@@ -244,8 +245,8 @@ namespace DAL
                     ol_cmd.CommandText = sqlNew;
                     var lnval = ol_cmd.ExecuteNonQuery();
 
-                    errorText = objldcommonclass.gcErrormessage;
-                    if (ErrorHelper.HasError(errorText, out lcErrorText)) { throw (new Exception(errorText)); };
+                    lcErrormessage = m_DALInitconnection.gcErrormessage;
+                    if (ErrorHelper.HasError(lcErrormessage, out lcErrorText)) { throw (new Exception(lcErrormessage)); };
                     oTransaction.Commit();
                 }
                 // Callers receive the literal "Success" or the exception message. No exception
@@ -288,20 +289,20 @@ namespace DAL
                 // including null, selects the MCX master import.
                 if (Operation == "1")
                 {
-                    dt_ScripContractmst = objscripCotractmst.Indiainxscripmaster(0, tcExchangecode, tcschemaname, lnrevid, objldcommonclass, tcfilePath,
+                    dt_ScripContractmst = objscripCotractmst.Indiainxscripmaster(0, tcExchangecode, tcschemaname, lnrevid, m_DALInitconnection, tcfilePath,
                                new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 }
                 else
                 {
-                    dt_ScripContractmst = objscripCotractmst.Mcxscripmaster(0, tcExchangecode, tcschemaname, lnrevid, objldcommonclass, tcfilePath,
+                    dt_ScripContractmst = objscripCotractmst.Mcxscripmaster(0, tcExchangecode, tcschemaname, lnrevid, m_DALInitconnection, tcfilePath,
                                       new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 }
-                errorText = objldcommonclass.gcErrormessage;
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
                 // Dispose runs before the error check, so the importer is released even on
                 // failure. If either import call throws first, this line is skipped.
                 objscripCotractmst.Dispose(); objscripCotractmst = null;
 
-                if (ErrorHelper.HasError(errorText)) { throw (new Exception(errorText)); };
+                if (ErrorHelper.HasError(lcErrormessage)) { throw (new Exception(lcErrormessage)); };
                 // History is recorded only after a successful import, unlike the margin and
                 // beneficiary imports, which record it up front.
                 var histentry = ("MULTICOMMODITY IMPORTER" + " " + "FILE_IMPORTED");
@@ -318,7 +319,7 @@ namespace DAL
             {
                 // The connection is killed on every exit, so later calls on this instance must
                 // open a new connection.
-                DBConnection.Kill(objldcommonclass);
+                DBConnection.Kill(m_DALInitconnection);
             }
             // Reached only after an exception. The caller gets null, and mResult holds the
             // message.
@@ -327,8 +328,8 @@ namespace DAL
 
 
         /// <summary>
-        /// This method uses _database without setting it, so it depends on a prior call having set
-        /// _database through DBHelper.GetDatabase.
+        /// This method uses DB without setting it, so it depends on a prior call having set
+        /// DB through DBHelper.GetDatabase.
         /// </summary>
         public DataSet GetExcahgeDetails()
         {
@@ -354,9 +355,9 @@ namespace DAL
 
 
 
-                cmd = _database.GetSqlStringCommand(query);
-                _database.AddInParameter(cmd, "fmcode", DbType.String, CurrUserObj.FirmNumber);
-                ds = _database.ExecuteDataSet(cmd);
+                cmd = DB.GetSqlStringCommand(query);
+                DB.AddInParameter(cmd, "fmcode", DbType.String, CurrUserObj.FirmNumber);
+                ds = DB.ExecuteDataSet(cmd);
 
 
                 #endregion
@@ -373,7 +374,7 @@ namespace DAL
             String _Err = null;
             // The database is resolved on each call, so this method does not depend on any earlier
             // setup.
-            _database = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand cmd = null;
             String lcErrorText = string.Empty;
             String sqlNew = string.Empty;
@@ -384,36 +385,36 @@ namespace DAL
                 // history entry is written for pool imports.
                 if (tcDepository.Equals("1"))
                 {
-                    cmd = _database.GetStoredProcCommand("sp_imp_pooltransdata");
+                    cmd = DB.GetStoredProcCommand("sp_imp_pooltransdata");
 
-                    _database.AddInParameter(cmd, "p_firmno", DbType.String, CurrUserObj.FirmNumber);
-                    _database.AddInParameter(cmd, "p_finyear", DbType.String, CurrUserObj.FinancialYear);
-                    _database.AddInParameter(cmd, "p_filename", DbType.String, lcFilename);
-                    _database.AddInParameter(cmd, "p_dirname", DbType.String, Directorypath);
+                    DB.AddInParameter(cmd, "p_firmno", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(cmd, "p_finyear", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(cmd, "p_filename", DbType.String, lcFilename);
+                    DB.AddInParameter(cmd, "p_dirname", DbType.String, Directorypath);
                     // tnPayinFile goes only to the depository "1" procedure. The Oracle branch
                     // never uses it.
-                    _database.AddInParameter(cmd, "p_payinfile", DbType.Int32, tnPayinFile);
+                    DB.AddInParameter(cmd, "p_payinfile", DbType.Int32, tnPayinFile);
                     // Fixed defaults: the demat, bedpid and misappropriated flags are sent as 0,
                     // and the three error flags are seeded with "Success".
-                    _database.AddInParameter(cmd, "p_dmat_flag", DbType.Int32, 0);
-                    _database.AddInParameter(cmd, "p_errorflag", DbType.String, "Success");
-                    _database.AddInParameter(cmd, "p_bedpid", DbType.Int32, 0);
-                    _database.AddInParameter(cmd, "p_misappropriated", DbType.Int32, 0);
-                    _database.AddInParameter(cmd, "p_errorFlag1", DbType.String, "Success");
-                    _database.AddInParameter(cmd, "p_errorFlag2", DbType.String, "Success");
+                    DB.AddInParameter(cmd, "p_dmat_flag", DbType.Int32, 0);
+                    DB.AddInParameter(cmd, "p_errorflag", DbType.String, "Success");
+                    DB.AddInParameter(cmd, "p_bedpid", DbType.Int32, 0);
+                    DB.AddInParameter(cmd, "p_misappropriated", DbType.Int32, 0);
+                    DB.AddInParameter(cmd, "p_errorFlag1", DbType.String, "Success");
+                    DB.AddInParameter(cmd, "p_errorFlag2", DbType.String, "Success");
 
-                    errorText = objldcommonclass.gcErrormessage;
-                    if (ErrorHelper.HasError(errorText, out lcErrorText)) { throw (new Exception(errorText)); };
+                    lcErrormessage = m_DALInitconnection.gcErrormessage;
+                    if (ErrorHelper.HasError(lcErrormessage, out lcErrorText)) { throw (new Exception(lcErrormessage)); };
 
 
-                    _database.ExecuteNonQuery(cmd);
+                    DB.ExecuteNonQuery(cmd);
                 }
                 else
                 {
                     Oracle.ManagedDataAccess.Client.OracleTransaction oTransaction = null;
                     // As in ImportBenTransaction, a failure before Commit leaves this transaction
                     // open and the command undisposed.
-                    oTransaction = objldcommonclass.gcConn.BeginTransaction();
+                    oTransaction = m_DALInitconnection.gcConn.BeginTransaction();
                     Oracle.ManagedDataAccess.Client.OracleCommand ol_cmd = new Oracle.ManagedDataAccess.Client.OracleCommand();
                     Oracle.ManagedDataAccess.Client.OracleParameter op_result = new Oracle.ManagedDataAccess.Client.OracleParameter("o_msg", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 10000);
                     op_result.Direction = ParameterDirection.Output;
@@ -425,7 +426,7 @@ namespace DAL
                     Oracle.ManagedDataAccess.Client.OracleParameter op_finyear = new Oracle.ManagedDataAccess.Client.OracleParameter("p_finyear", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 4);
                     ol_cmd.Parameters.Clear();
                     ol_cmd.CommandType = CommandType.StoredProcedure;
-                    ol_cmd.Connection = objldcommonclass.gcConn;
+                    ol_cmd.Connection = m_DALInitconnection.gcConn;
                     ol_cmd.Transaction = oTransaction;
 
                     // The name is in upper case here and lower case for the depository "1" call.
@@ -440,8 +441,8 @@ namespace DAL
                     ol_cmd.CommandText = sqlNew;
                     var lnval = ol_cmd.ExecuteNonQuery();
 
-                    errorText = objldcommonclass.gcErrormessage;
-                    if (ErrorHelper.HasError(errorText, out lcErrorText)) { throw (new Exception(errorText)); };
+                    lcErrormessage = m_DALInitconnection.gcErrormessage;
+                    if (ErrorHelper.HasError(lcErrormessage, out lcErrorText)) { throw (new Exception(lcErrormessage)); };
                     oTransaction.Commit();
                 }
 
@@ -467,17 +468,17 @@ namespace DAL
                 genericfunctions.genfunction lobj_gen = new genericfunctions.genfunction();
                 // tnTransactiondate is an integer code passed through unchanged together with the
                 // date range, and its meaning is defined inside FileImportExportstat.
-                loDT = lobj_gen.FileImportExportstat(tnTransactiondate, tdStartdate, tdEnddate, objldcommonclass);
+                loDT = lobj_gen.FileImportExportstat(tnTransactiondate, tdStartdate, tdEnddate, m_DALInitconnection);
 
-                errorText = objldcommonclass.gcErrormessage;
-                if (ErrorHelper.HasError(errorText)) { throw (new Exception(errorText)); };
+                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormessage)) { throw (new Exception(lcErrormessage)); };
                 return loDT;
             }
             finally
             {
                 // The connection is killed even on success, after the table has been filled and
                 // returned.
-                DBConnection.Kill(objldcommonclass);
+                DBConnection.Kill(m_DALInitconnection);
             }
         }
         #endregion

@@ -6,6 +6,7 @@ using Oracle.ManagedDataAccess.Types;
 using Ldcommon;
 
 using Model;
+using ftpservertransfer;
 namespace DAL
 {
     public partial class dalImportHairCut : DalDispose

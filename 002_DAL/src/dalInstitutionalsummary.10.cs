@@ -23,7 +23,7 @@ namespace DAL
             // exception text on any failure. Exceptions never leave this method, so callers must
             // check for the "Error:" prefix.
             string lcResult = null;
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            objDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand loCommand = null;
             try
             {
@@ -35,24 +35,24 @@ namespace DAL
                                                     ", Settlement:" + Convert.ToString(tnSettlement) + ", ClientCode :" +
                                                     tcClientcode + ", ScripCode :" + tcScripcode + ", OptionType : "
                                                     + (tcOptionType == "CE" ? "Call" : "Put") + ", Institution marker: " + Convert.ToString(tninstitutionmarker), tcOptionType == "CE" ? 1435 : 1437, string.Empty, string.Empty, string.Empty, 0, true, 1);
-                loCommand = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("LdCashRestoremarket");
+                loCommand = objDatabase.GetStoredProcCommand("LdCashRestoremarket");
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcFirmnumber", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcExchcode", DbType.String, tcExchcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcBooktypecode", DbType.String, tcBooktypecode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnSettlement", DbType.Int32, tnSettlement);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcClientcode", DbType.String, tcClientcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcScripcode", DbType.String, tcScripcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcBuySell", DbType.String, tcBuySell);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@Tninstitutionlot", DbType.Int32, tninstitutionlot);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@Tninstitutionmarker", DbType.Int32, tninstitutionmarker);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnBlockdeal", DbType.Int32, tnBlockdeal);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnTerminalfilter", DbType.Int32, lnTerminalfilter);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcTerminalnumber", DbType.String, lcTerminalnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnEltalioTerminalfilter", DbType.Int32, lnEltalioTerminalfilter);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcEltalioTerminalnumber", DbType.String, lcEltalioTerminalnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnClearingmethod", DbType.Int16, tnClearingmethod);
-                int li_val = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(loCommand);
+                objDatabase.AddInParameter(loCommand, "@TcFirmnumber", DbType.String, dcLib.gcFirmnumber);
+                objDatabase.AddInParameter(loCommand, "@TcExchcode", DbType.String, tcExchcode);
+                objDatabase.AddInParameter(loCommand, "@TcBooktypecode", DbType.String, tcBooktypecode);
+                objDatabase.AddInParameter(loCommand, "@TnSettlement", DbType.Int32, tnSettlement);
+                objDatabase.AddInParameter(loCommand, "@TcClientcode", DbType.String, tcClientcode);
+                objDatabase.AddInParameter(loCommand, "@TcScripcode", DbType.String, tcScripcode);
+                objDatabase.AddInParameter(loCommand, "@TcBuySell", DbType.String, tcBuySell);
+                objDatabase.AddInParameter(loCommand, "@Tninstitutionlot", DbType.Int32, tninstitutionlot);
+                objDatabase.AddInParameter(loCommand, "@Tninstitutionmarker", DbType.Int32, tninstitutionmarker);
+                objDatabase.AddInParameter(loCommand, "@TnBlockdeal", DbType.Int32, tnBlockdeal);
+                objDatabase.AddInParameter(loCommand, "@TnTerminalfilter", DbType.Int32, lnTerminalfilter);
+                objDatabase.AddInParameter(loCommand, "@TcTerminalnumber", DbType.String, lcTerminalnumber);
+                objDatabase.AddInParameter(loCommand, "@TnEltalioTerminalfilter", DbType.Int32, lnEltalioTerminalfilter);
+                objDatabase.AddInParameter(loCommand, "@TcEltalioTerminalnumber", DbType.String, lcEltalioTerminalnumber);
+                objDatabase.AddInParameter(loCommand, "@TnClearingmethod", DbType.Int16, tnClearingmethod);
+                int li_val = objDatabase.ExecuteNonQuery(loCommand);
                 lcResult = string.Empty;
             }
             catch (Exception e) {
@@ -75,28 +75,28 @@ namespace DAL
         {
 
             string lcResult = null;
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            objDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand loCommand = null;
             try {
-                loCommand = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("LdFoRestoremarket");
+                loCommand = objDatabase.GetStoredProcCommand("LdFoRestoremarket");
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tcfirmnumber", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tcexchcode", DbType.String, tcExchcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tcbooktypecode", DbType.String, tcBooktypecode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tnsettlement", DbType.Int32, tnSettlement);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tcclientcode", DbType.String, tcClientcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tcscripcode", DbType.String, tcScripcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tcbuysell", DbType.String, tcBuySell);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tnStrikePrice", DbType.Int32, tnStrikePrice);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@tcOptiontype", DbType.String, tcOptiontype);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@Tninstitutionmarker", DbType.Int32, tninstitutionmarker);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnTerminalfilter", DbType.Int32, lnTerminalfilter);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcTerminalnumber", DbType.String, lcTerminalnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnEltalioTerminalfilter", DbType.Int32, lnEltalioTerminalfilter);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcEltalioTerminalnumber", DbType.String, lcEltalioTerminalnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnClearingmethod", DbType.Int32, tnclearingmethod);
+                objDatabase.AddInParameter(loCommand, "@tcfirmnumber", DbType.String, dcLib.gcFirmnumber);
+                objDatabase.AddInParameter(loCommand, "@tcexchcode", DbType.String, tcExchcode);
+                objDatabase.AddInParameter(loCommand, "@tcbooktypecode", DbType.String, tcBooktypecode);
+                objDatabase.AddInParameter(loCommand, "@tnsettlement", DbType.Int32, tnSettlement);
+                objDatabase.AddInParameter(loCommand, "@tcclientcode", DbType.String, tcClientcode);
+                objDatabase.AddInParameter(loCommand, "@tcscripcode", DbType.String, tcScripcode);
+                objDatabase.AddInParameter(loCommand, "@tcbuysell", DbType.String, tcBuySell);
+                objDatabase.AddInParameter(loCommand, "@tnStrikePrice", DbType.Int32, tnStrikePrice);
+                objDatabase.AddInParameter(loCommand, "@tcOptiontype", DbType.String, tcOptiontype);
+                objDatabase.AddInParameter(loCommand, "@Tninstitutionmarker", DbType.Int32, tninstitutionmarker);
+                objDatabase.AddInParameter(loCommand, "@TnTerminalfilter", DbType.Int32, lnTerminalfilter);
+                objDatabase.AddInParameter(loCommand, "@TcTerminalnumber", DbType.String, lcTerminalnumber);
+                objDatabase.AddInParameter(loCommand, "@TnEltalioTerminalfilter", DbType.Int32, lnEltalioTerminalfilter);
+                objDatabase.AddInParameter(loCommand, "@TcEltalioTerminalnumber", DbType.String, lcEltalioTerminalnumber);
+                objDatabase.AddInParameter(loCommand, "@TnClearingmethod", DbType.Int32, tnclearingmethod);
 
-                int li_val = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(loCommand);
+                int li_val = objDatabase.ExecuteNonQuery(loCommand);
                 lcResult = string.Empty;
             }
             catch (Exception e)
@@ -121,23 +121,23 @@ namespace DAL
         {
 
             string lcResult = null;
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            objDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand loCommand = null;
             try
             {
-                loCommand = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("LpInstUnmark");
+                loCommand = objDatabase.GetStoredProcCommand("LpInstUnmark");
 
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcFirmnumber", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber);
-                 c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcFinancialyear", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear);
-                  c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcExchcode", DbType.String, tcExchcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcBooktypecode", DbType.String, tcBooktypecode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnSettlement", DbType.Int32, tnSettlement);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcClientcode", DbType.String, tcClientcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TcScripcode", DbType.String, tcScripcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@Tninstitutionmarker", DbType.Int32, tninstitutionmarker);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(loCommand, "@TnClearingmethod", DbType.Int32, tnclearingmethod);
+                objDatabase.AddInParameter(loCommand, "@TcFirmnumber", DbType.String, dcLib.gcFirmnumber);
+                 objDatabase.AddInParameter(loCommand, "@TcFinancialyear", DbType.String, dcLib.gcFinancialyear);
+                  objDatabase.AddInParameter(loCommand, "@TcExchcode", DbType.String, tcExchcode);
+                objDatabase.AddInParameter(loCommand, "@TcBooktypecode", DbType.String, tcBooktypecode);
+                objDatabase.AddInParameter(loCommand, "@TnSettlement", DbType.Int32, tnSettlement);
+                objDatabase.AddInParameter(loCommand, "@TcClientcode", DbType.String, tcClientcode);
+                objDatabase.AddInParameter(loCommand, "@TcScripcode", DbType.String, tcScripcode);
+                objDatabase.AddInParameter(loCommand, "@Tninstitutionmarker", DbType.Int32, tninstitutionmarker);
+                objDatabase.AddInParameter(loCommand, "@TnClearingmethod", DbType.Int32, tnclearingmethod);
                
-                int li_val = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(loCommand);
+                int li_val = objDatabase.ExecuteNonQuery(loCommand);
                 lcResult = string.Empty;
             }
             catch (Exception e)
@@ -208,7 +208,7 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory(lcfomrtcod, lcFormdesc, lnformcode, string.Empty, string.Empty, string.Empty, 0, true, 1);
 
                 DataTable ldtbResult = null;
-                ldtbResult = loBse.bse6a7a(cb4c2e49d99991bd941af79c0ce3d649d, tcExchangecode, tcBooktypecode, tnSettlement, tdtrandate,
+                ldtbResult = loBse.bse6a7a(dcLib, tcExchangecode, tcBooktypecode, tnSettlement, tdtrandate,
                                                         tcExchangeOperation, tcOddlotbooktypecode,
                                                         tnOddlotsettlement, tcResponsefile, tcFilepath,out tcBSE6a7afile, tcT1booktypecode,
                                                         tnT1Settlement, tcOddlotT1booktypecode,
@@ -216,15 +216,15 @@ namespace DAL
 
                 // The exporter reports failures through gcErrormessage on the shared object rather
                 // than by throwing, so this check must come straight after the call.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
                 else if (ldtbResult != null && ldtbResult.Rows.Count.Equals(1))
                 {
                     if (!string.IsNullOrWhiteSpace(Convert.ToString(ldtbResult.Rows[0]["cmessage"])))
                     {
-                        c4c6654ee609396e2b18ba649fc1f5a48 = Convert.ToString(ldtbResult.Rows[0]["cmessage"]);
-                        throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                        gcErrormessage = Convert.ToString(ldtbResult.Rows[0]["cmessage"]);
+                        throw new Exception(gcErrormessage);
                     }
                 }
                 else if (ldtbResult == null || ldtbResult.Rows.Count == 0)
@@ -235,7 +235,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(dcLib);
                 loBse.Dispose();
                 loBse = null;
             }
@@ -251,15 +251,15 @@ namespace DAL
             {
                 DataTable ldtbResult = null;
                 Custmarkunmark.Custodiantomarkorunmark loCust = new Custmarkunmark.Custodiantomarkorunmark();
-                ldtbResult = loCust.Custmarkupsum(cb4c2e49d99991bd941af79c0ce3d649d, tcClientfilter, tdTransactiondate, tcCashclientfilter,tcTrantype);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                ldtbResult = loCust.Custmarkupsum(dcLib, tcClientfilter, tdTransactiondate, tcCashclientfilter,tcTrantype);
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
                 return ldtbResult;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(dcLib);
             }
         }
 
@@ -274,18 +274,18 @@ namespace DAL
             try
             {
                 Custmarkunmark.Custodiantomarkorunmark loCust = new Custmarkunmark.Custodiantomarkorunmark();
-                loCust.UpdateCustmakupsum(cb4c2e49d99991bd941af79c0ce3d649d, tcExchange, tcBooktype, tnSettlement, tdTrandate, tcSaudaType, tcXmlFilename,
+                loCust.UpdateCustmakupsum(dcLib, tcExchange, tcBooktype, tnSettlement, tdTrandate, tcSaudaType, tcXmlFilename,
                                           tcClientfilter, tcscripfilter, tnClearingexchange);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(dcLib);
             }
-            return c4c6654ee609396e2b18ba649fc1f5a48;
+            return gcErrormessage;
         }
 
         /// <summary>
@@ -303,27 +303,27 @@ namespace DAL
                 Stp.Stpexport loStp = new Stp.Stpexport(); 
                 if (tbCashsegment)
                 {
-                    ldtsResult = loStp.Stp(cb4c2e49d99991bd941af79c0ce3d649d, tcCashsettlementfilter, tcExCashsettlementfilter, tcFilepath, tcClientfilter,
+                    ldtsResult = loStp.Stp(dcLib, tcCashsettlementfilter, tcExCashsettlementfilter, tcFilepath, tcClientfilter,
                                              tdTransactiondate, tcFileformat, tnBatchno, tcExportforprovider, DateTime.Today, tnSinglestp,tnNewformat,tnIgnoretradebrkup,tnClearingmethod);
                 }
 
                 else
                 {                                         
-                    ldtsResult = loStp.DerStp(cb4c2e49d99991bd941af79c0ce3d649d, tcCashsettlementfilter, tcExCashsettlementfilter, tcFilepath, tcClientfilter,
+                    ldtsResult = loStp.DerStp(dcLib, tcCashsettlementfilter, tcExCashsettlementfilter, tcFilepath, tcClientfilter,
                                                  tdTransactiondate, tcFileformat, tnBatchno, tcExportforprovider,tnNewformat,tnClearingmethod);
                 }
                 // Both export paths report failures through gcErrormessage, so one check after the
                 // branch covers either call.
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
                 return ldtsResult;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(dcLib);
             }
         }
 
@@ -340,11 +340,11 @@ namespace DAL
                         "";
                 // Single quotes are doubled so that a firm number containing an apostrophe stays
                 // inside the literal. A null firm number is sent as an empty literal.
-                lcSql = lcSql + " where FirmNo = '" + (cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber ?? string.Empty).Replace("'", "''") + "')Temp";
+                lcSql = lcSql + " where FirmNo = '" + (dcLib.gcFirmnumber ?? string.Empty).Replace("'", "''") + "')Temp";
 
-                loCommand = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcSql);
+                loCommand = objDatabase.GetSqlStringCommand(lcSql);
                 DBHelper.AddCursor(ref loCommand, "cursor_result");
-                ldtsResult = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteDataSet(loCommand);
+                ldtsResult = objDatabase.ExecuteDataSet(loCommand);
             }
             catch (Exception e)
             {
@@ -374,11 +374,11 @@ namespace DAL
                 // A directory is kept when its name contains one of the five listed fragments and
                 // does not contain "-Report". Rows are restricted to the current firm and the
                 // given financial year, with quotes doubled in both values.
-                lcSql = lcSql + " where cDirectoryName not like '%-Report%' and (cDirectoryName like '%CPStpBrokerFiles%' or cDirectoryName like '%Timing%'  or cDirectoryName like '%StpCommon%' or cDirectoryName like '%CPRecon%' or cDirectoryName like '%reconfiles%' ) and firmnumber = '" + (cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber ?? string.Empty).Replace("'", "''") + "' and finyear = '" + (tcFinancialyear ?? string.Empty).Replace("'", "''") + "')Temp";
+                lcSql = lcSql + " where cDirectoryName not like '%-Report%' and (cDirectoryName like '%CPStpBrokerFiles%' or cDirectoryName like '%Timing%'  or cDirectoryName like '%StpCommon%' or cDirectoryName like '%CPRecon%' or cDirectoryName like '%reconfiles%' ) and firmnumber = '" + (dcLib.gcFirmnumber ?? string.Empty).Replace("'", "''") + "' and finyear = '" + (tcFinancialyear ?? string.Empty).Replace("'", "''") + "')Temp";
 
-                loCommand = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcSql);
+                loCommand = objDatabase.GetSqlStringCommand(lcSql);
                 DBHelper.AddCursor(ref loCommand, "cursor_result");
-                ldtbResult = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteDataSet(loCommand);
+                ldtbResult = objDatabase.ExecuteDataSet(loCommand);
             }
             catch (Exception e)
             {

@@ -54,7 +54,7 @@ namespace DAL
                 mcBlockdeal[llCursorRow] = Convert.ToInt16(mList[llCursorRow].inBlockdeal);
             }
 
-            OracleCommand mlcUpdCmd = lcl.gcConn.CreateCommand();
+            OracleCommand mlcUpdCmd = dcLib.gcConn.CreateCommand();
             try
             {
                 mcCursorSQL = "update omgeolevlrec other ";
@@ -149,14 +149,14 @@ namespace DAL
                     OracleParameter mlclientcode = new OracleParameter("xxclient", OracleDbType.Char, 10, ParameterDirection.Input);
                     OracleParameter mlscripcode = new OracleParameter("scripcode", OracleDbType.Char, 10, ParameterDirection.Input);
                     OracleParameter mlcontractno = new OracleParameter("contractno", OracleDbType.NChar, 10, ParameterDirection.Input);
-                    OracleCommand mlcmd = lcl.gcConn.CreateCommand();
+                    OracleCommand mlcmd = dcLib.gcConn.CreateCommand();
                     String[] mcexchange = new String[mList.Count()];
                     String[] mcbooktype = new String[mList.Count()];
                     String[] mcparty = new String[mList.Count()];
                     String[] mcscripcode = new String[mList.Count()];
                     Double[] mcvallan = new Double[mList.Count()];
                     Double[] mccontractno = new Double[mList.Count()];
-                    mcCursorSQL = "update deal a set xxstpbatch = " + tnbatchnumber.ToString() + " where xxbatchnumber = '" + lcl.gcFirmnumber + "' ";
+                    mcCursorSQL = "update deal a set xxstpbatch = " + tnbatchnumber.ToString() + " where xxbatchnumber = '" + dcLib.gcFirmnumber + "' ";
                     mcCursorSQL += "and xxexchcode = :xxexchcode and xxbooktype = :booktype and xxvallan = :quantity ";
                     mcCursorSQL += "and xxclient = :xxclient and xxscripcode = :scripcode and xxcontractno = :contractno ";
                     for (int llCursorRow = 0; llCursorRow <= (mList.Count() - 1); llCursorRow++)
@@ -211,7 +211,7 @@ namespace DAL
                     mcsql = "select xxcontractno from deal ";
                     mcsql = mcsql + "where xxclient = '" + EscapeSqlText(mList.icClientcode) + "' and xxexchcode = '" + EscapeSqlText(mList.icExchCode) + "' and xxbooktype = '" + EscapeSqlText(mList.icBooktypecode) + "' and xxvallan = " + mList.inVallan.ToString() + " ";
                     mcsql = mcsql + "and xxscripcode = '" + EscapeSqlText(mList.icScripcode) + "' and xxinstmark = '" + EscapeSqlText(mList.Ordernumber.Trim().PadRight(1)) + "' and xxoldcontractnote = '" + EscapeSqlText(mList.Ordernumber) + "' ";
-                    mcsql = mcsql + "and xxbatchnumber = '" + lcl.gcFirmnumber + "' ";
+                    mcsql = mcsql + "and xxbatchnumber = '" + dcLib.gcFirmnumber + "' ";
                     mcsql = mcsql + "and xxtdate <= to_date('" + tdTransactionDate.ToString("dd-MM-yyyy") + "','dd-MM-yyyy')";
                     dbCmd = Gdbtrans.GetSqlStringCommand(mcsql);
                     DBHelper.AddCursor(ref dbCmd, "REFCURSOR");
@@ -242,7 +242,7 @@ namespace DAL
                 {
                     mcsql = "select DISTINCT xxunder1,xxunder2,xxocust1,xxocust2,xxocust3,xxocust4,";
                     mcsql += "xxocust5,xxocust6,xxocust7,xxocust8,xxocust9,xxocust10,xxocust11,xxocust12,xxocust13,xxocust14 ";
-                    mcsql = mcsql + "from deal WHERE xxbatchnumber = '" + lcl.gcFirmnumber + "' ";
+                    mcsql = mcsql + "from deal WHERE xxbatchnumber = '" + dcLib.gcFirmnumber + "' ";
                     mcsql = mcsql + "and xxclient = '" + EscapeSqlText(tcClientcode) + "' ";
                     dbCmd = Gdbtrans.GetSqlStringCommand(mcsql);
                     DBHelper.AddCursor(ref dbCmd, "REFCURSOR");
@@ -270,11 +270,11 @@ namespace DAL
             {
                 DataTable dt = new DataTable();
                 InstTradeTransfer.TradeTransfer InstTradeTransfer = new InstTradeTransfer.TradeTransfer();
-                dt = InstTradeTransfer.getLotwiszalrifenage(lcl, tcContractxmlfile, tnBrokerageamount);
-                mcErrorlog = lcl.gcErrormessage;
-                if (ErrorHelper.HasError(mcErrorlog))
+                dt = InstTradeTransfer.getLotwiszalrifenage(dcLib, tcContractxmlfile, tnBrokerageamount);
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(mcErrorlog);
+                    throw new Exception(gcErrormessage);
                 }
                 return dt;
 
@@ -282,7 +282,7 @@ namespace DAL
             finally
 
             {
-                DBConnection.Kill(lcl);
+                DBConnection.Kill(dcLib);
             }
         }
         public String setLotbork(string tcContractxmlfile, bool tlTerminal, int tnClearingmethod)
@@ -291,17 +291,17 @@ namespace DAL
             try
             {
                 InstTradeTransfer.TradeTransfer InstTradeTransfer = new InstTradeTransfer.TradeTransfer();
-                mcResult = InstTradeTransfer.setLotwiszalrifenage(lcl, tcContractxmlfile, tnClearingmethod);
-                mcErrorlog = lcl.gcErrormessage;
-                if (ErrorHelper.HasError(mcErrorlog))
+                mcResult = InstTradeTransfer.setLotwiszalrifenage(dcLib, tcContractxmlfile, tnClearingmethod);
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(mcErrorlog);
+                    throw new Exception(gcErrormessage);
                 }
             }
             finally
 
             {
-                DBConnection.Kill(lcl);
+                DBConnection.Kill(dcLib);
             }
             return mcResult;
         }

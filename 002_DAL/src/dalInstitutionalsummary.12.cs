@@ -28,30 +28,30 @@ namespace DAL
                 // getDerBulkbrokerage with the same arguments.
                 if (tlCashSegment)
                 {
-                    ldtbl = oTrd.getBulkbrokeragedet(cb4c2e49d99991bd941af79c0ce3d649d, tnBrokerage, tcBroktype, tcBrokcode,
+                    ldtbl = oTrd.getBulkbrokeragedet(dcLib, tnBrokerage, tcBroktype, tcBrokcode,
                     tcInstsettlementfilter, tlProductchange, tnProductcode, tlClientcodechange,
                     tcClientcode, tnIgnoreSpecialInd, tcStarttime, tcEndtime, tnClearingexchange);
                 }
                 else
                 {
-                    ldtbl = oTrd.getDerBulkbrokerage(cb4c2e49d99991bd941af79c0ce3d649d, tnBrokerage, tcBroktype, tcBrokcode,
+                    ldtbl = oTrd.getDerBulkbrokerage(dcLib, tnBrokerage, tcBroktype, tcBrokcode,
                     tcInstsettlementfilter, tlProductchange, tnProductcode, tlClientcodechange,
                     tcClientcode, tnIgnoreSpecialInd, tcStarttime, tcEndtime, tnClearingexchange);
                 }
 				// The TradeTransfer routines report database failures through gcErrormessage
 				// rather than throwing, so the message is read after either call and turned into
 				// an exception.
-				c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-				if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+				gcErrormessage = dcLib.gcErrormessage;
+				if (ErrorHelper.HasError(gcErrormessage))
 				{
-					throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+					throw new Exception(gcErrormessage);
 				}
 				// Reached only when HasError finds no error message.
 				return ldtbl;
             }
 			finally
 			{
-				DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+				DBConnection.Kill(dcLib);
 			}
         }
 

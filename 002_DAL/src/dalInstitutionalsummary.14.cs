@@ -31,7 +31,7 @@ namespace DAL
 
                 if (tlCashSegment == true)
                 {
-                    lbResult = oTrenf.UpdateBulkBrokerage(ldmain, tcXmlFilename,
+                    lbResult = oTrenf.UpdateBulkBrokerage(dcLib, tcXmlFilename,
                         tcCashsettlementfilter, tlProductchange,
                         tnProductcode, tlClientcodechange,
                         tcClientcode, tlTerminal,
@@ -39,19 +39,19 @@ namespace DAL
                 }
                 else
                 {
-                    lbResult = oTrenf.setDerBulkbrokerage(ldmain, tcXmlFilename,
+                    lbResult = oTrenf.setDerBulkbrokerage(dcLib, tcXmlFilename,
                         tcCashsettlementfilter, tlProductchange,tnProductcode,
                         tlClientcodechange, tcClientcode, 
                         tlTerminal, tcStarttime, tcEndtime, tnClearingmethod);
                 }
 
-                // Errors can be reported through ldmain.gcErrormessage as well as through the
+                // Errors can be reported through dcLib.gcErrormessage as well as through the
                 // return value. A recorded error is rethrown and takes priority over the success
                 // or failure message.
-                gstrSQLStmt = ldmain.gcErrormessage;
-                if (ErrorHelper.HasError(gstrSQLStmt))
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(gstrSQLStmt);
+                    throw new Exception(gcErrormessage);
                 }
 
                 // A false result without a recorded error gives the failure message, not an
@@ -67,9 +67,9 @@ namespace DAL
             }
             finally
             {
-                // The connection held by ldmain is always released, whether the call succeeds or
+                // The connection held by dcLib is always released, whether the call succeeds or
                 // throws.
-                DBConnection.Kill(ldmain);
+                DBConnection.Kill(dcLib);
             }
             return lcMMSG;
         }
@@ -94,7 +94,7 @@ namespace DAL
             DbCommand updateCmd = null;
 
             DataSet ds = null;
-            db = DBHelper.GetDatabase(CurrUserObj);
+            objDatabase = DBHelper.GetDatabase(CurrUserObj);
             
             // The option name is compared case-insensitively against one fixed text. Every other
             // option name, including an empty one, falls to the else branch, which passes strike
@@ -165,13 +165,13 @@ namespace DAL
                             lcSql = lcSql + " , @clientcode1 = '" + mList[i].icClientcode.PadRight(10, ' ').Replace("'", "''") + "'";
 
                             ds = new DataSet();
-                            updateCmd = db.GetSqlStringCommand(lcSql);
+                            updateCmd = objDatabase.GetSqlStringCommand(lcSql);
                             // This binds the @pnrefno placeholder that the batch text refers to.
                             // It must stay in step with that name.
-                            db.AddInParameter(updateCmd, "@pnrefno", DbType.String, mList[i].icBuysell);
+                            objDatabase.AddInParameter(updateCmd, "@pnrefno", DbType.String, mList[i].icBuysell);
                             DBHelper.AddCursor(ref updateCmd, "CrTempTable");
 
-                            ds = db.ExecuteDataSet(updateCmd);
+                            ds = objDatabase.ExecuteDataSet(updateCmd);
 
                             // The first result table must carry a "refvalue" column. If no rows
                             // come back, the row keeps its mark of 0. A DBNull refvalue makes
@@ -226,11 +226,11 @@ namespace DAL
                             lcSql = lcSql + " , @clientcode1 = '" + mList[i].icClientcode.PadRight(10, ' ').Replace("'", "''") + "'";
 
                             ds = new DataSet();
-                            updateCmd = db.GetSqlStringCommand(lcSql);
-                            db.AddInParameter(updateCmd, "@pnrefno", DbType.String, mList[i].icBuysell);
+                            updateCmd = objDatabase.GetSqlStringCommand(lcSql);
+                            objDatabase.AddInParameter(updateCmd, "@pnrefno", DbType.String, mList[i].icBuysell);
                             DBHelper.AddCursor(ref updateCmd, "CrTempTable");
 
-                            ds = db.ExecuteDataSet(updateCmd);
+                            ds = objDatabase.ExecuteDataSet(updateCmd);
 
                             DataTable dt = ds.Tables[0];
 
@@ -288,10 +288,10 @@ namespace DAL
                         lcSql = lcSql + " ,@termid = @termid";
 
                         ds = new DataSet();
-                        updateCmd = db.GetSqlStringCommand(lcSql);
+                        updateCmd = objDatabase.GetSqlStringCommand(lcSql);
                         DBHelper.AddCursor(ref updateCmd, "CrTempTable");
 
-                        ds = db.ExecuteDataSet(updateCmd);
+                        ds = objDatabase.ExecuteDataSet(updateCmd);
 
                         DataTable dt = ds.Tables[0];
 

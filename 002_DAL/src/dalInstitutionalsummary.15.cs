@@ -5,6 +5,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 using Model;
 using Oracle.ManagedDataAccess.Client;
+using ftpservertransfer;
 
 namespace DAL
 {
@@ -19,6 +20,7 @@ namespace DAL
         private modUser _CurrUserObj;
         private string location;
         ldclasslibrary dcLib = null;
+        private string gcErrormessage;
         public dalInstitutionalsummary(modUser vCurrUserObj)
         {
             dcLib = new ldclasslibrary();

@@ -24,7 +24,7 @@ namespace DAL
             DbCommand loCommand = null;
             string lcQuery = string.Empty;
             OracleTransaction luntran = null;
-            OracleCommand cmd = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+            OracleCommand cmd = dcLib.gcConn.CreateCommand();
 
             try
             {
@@ -65,8 +65,8 @@ namespace DAL
                 // The transaction starts before any conversion or statement, so a failure anywhere
                 // below, including a bad value in the input list, rolls back every row already
                 // changed.
-                luntran = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
-                cmd.Connection = cb4c2e49d99991bd941af79c0ce3d649d.gcConn;
+                luntran = dcLib.gcConn.BeginTransaction();
+                cmd.Connection = dcLib.gcConn;
 
                 // Builds one parallel list per column, where index i in each list comes from the
                 // same input row. Array binding pairs values by index, so every list must stay the
@@ -144,7 +144,7 @@ namespace DAL
                         lcQuery = lcQuery + " and BlockDeal =" + ":pnBlockdeal" + " and CTCLID=" + ":pcCTCLID" + " and BuySell= " + ":pcBuysell";
                         // The firm number is added to the SQL text, not bound, so every element in
                         // the array bind is restricted to the same firm.
-                        lcQuery = lcQuery + " and Firmnumber=" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "";
+                        lcQuery = lcQuery + " and Firmnumber=" + dcLib.gcFirmnumber + "";
 
                         cmd.CommandText = lcQuery;
                         // Parameters are cleared before each statement so the set bound for one
@@ -169,7 +169,7 @@ namespace DAL
                         lcQuery = "Update Permit  Set QuantityTraded=0,CharField1='" + "','" + "'" + "";
                         lcQuery = lcQuery + " WHERE EXCHANGE =" + ":pcExchange" + " AND BOOKTYPE=" + ":pcBook" + " AND VALLAN=" + ":pnVallan" + " AND CONTRACT=" + ":pnContract";
                         lcQuery = lcQuery + " AND SCRIPCODE=" + ":pcScripcode" + " and CHARFIELD1 = 'Y'  and  CLIENT1=" + ":pcClientcode" + "";
-                        lcQuery = lcQuery + " and FIRMNUMBER =" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "";
+                        lcQuery = lcQuery + " and FIRMNUMBER =" + dcLib.gcFirmnumber + "";
                         cmd.CommandText = lcQuery;
                         cmd.Parameters.Clear();
 
@@ -192,7 +192,7 @@ namespace DAL
                         lcQuery = lcQuery + " and Vdt=" + ":pnContract" + " and Scripcode=" + ":pcScripcode" + " and   Client1=" + ":pcClientcode" + "  and CharField3 = 'Y'";
                         lcQuery = lcQuery + " and Series =" + ":pcSegment" + "  and ProductType=" + ":pnProduct" + "  and InstitutionLot=" + ":pnInstitutionlot";
                         lcQuery = lcQuery + " and BlockDeal =" + ":pnBlockdeal" + " and CTCLID=" + ":pcCTCLID" + " and BuySell= " + ":pcBuysell";
-                        lcQuery = lcQuery + " and Firmnumber=" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "";
+                        lcQuery = lcQuery + " and Firmnumber=" + dcLib.gcFirmnumber + "";
 
                         cmd.CommandText = lcQuery;
                         cmd.Parameters.Clear();
@@ -222,7 +222,7 @@ namespace DAL
                         lcQuery = "Update Permit  Set QuantityTraded=0,CharField1='" + "','" + "'" + "";
                         lcQuery = lcQuery + " WHERE EXCHANGE =" + ":pcExchange" + " AND BOOKTYPE=" + ":pcBook" + " AND VALLAN=" + ":pnVallan" + " AND CONTRACT=" + ":pnContract";
                         lcQuery = lcQuery + " AND SCRIPCODE=" + ":pcScripcode" + " and CHARFIELD1 = 'Y'  and  CLIENT1=" + ":pcClientcode" + "";
-                        lcQuery = lcQuery + " and FIRMNUMBER =" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "";
+                        lcQuery = lcQuery + " and FIRMNUMBER =" + dcLib.gcFirmnumber + "";
                         cmd.CommandText = lcQuery;
                         cmd.Parameters.Clear();
 
@@ -256,7 +256,7 @@ namespace DAL
                 // falls through and returns 0.
                 luntran.Rollback();
                 if (DAL.ErrorHelper.HasError(lopErr.Message) == true)
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.gcErrormessage);
             }
             finally
             {

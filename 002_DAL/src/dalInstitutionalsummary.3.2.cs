@@ -36,15 +36,15 @@ namespace DAL
                 else
                     BusLogic.OptionHistory(Convert.ToInt32(ClientReports.OmgeoSchemeAuditReport),"Report Executed - Report Name- " + (tnMenuUniqueID != 1435 ? "Omgeo Scheme Audit Report " : "Block Omgeo Client Report ") + "  For Exch- " + tcExchangecode + " Book Type- " + tcBooktypecode + " Settlement Number-" + Convert.ToString(tnSettlement) + " Date- " + tdtrandate.ToString("dd/MM/yyyy") + " Status - Success");
                 exchangecontract.exchangecontract objcontract = new exchangecontract.exchangecontract();
-                dtTable=  objcontract.BlockOmgeobreakup(this.cb4c2e49d99991bd941af79c0ce3d649d, tcExchangecode, tcBooktypecode, tnSettlement, tdtrandate,
+                dtTable=  objcontract.BlockOmgeobreakup(this.dcLib, tcExchangecode, tcBooktypecode, tnSettlement, tdtrandate,
            tcExchangeOperation, tcFilepath,ref tcBlockfile, tnBlockfile, tcCashsettlementfilter, tlLastTradetime, tnClearingexchange);
                 // The error text is read from the shared object after the call returns rather than
                 // from the returned table. An error is turned into an exception here so callers
                 // never get a partial table.
-                c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                gcErrormessage = this.dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
                 return dtTable;
             }
@@ -53,7 +53,7 @@ namespace DAL
                 // The connection held by the shared object is killed on every exit path, including
                 // after the exception above. The object should not be reused for another query
                 // without setting up its connection again.
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.dcLib);
             }
         }
 
@@ -70,7 +70,7 @@ namespace DAL
             string lcMessage = null;
             // The database object is resolved for the current user on every call. It must be set
             // before any command is built, because every branch below uses it.
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(this.CurrUserObj);
+            objDatabase = DBHelper.GetDatabase(this.CurrUserObj);
             DbCommand dbCmd = null;
             tracing("Contract Start Time=> " + tcExchcode
                 + "," + tcBooktypecode +
@@ -95,55 +95,55 @@ namespace DAL
                     // This trace builds the same argument list as a text line for diagnosis only.
                     // The values are passed to the procedure as parameters below, not through this
                     // string.
-                    tracing("(" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "," + cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear + ",'" +
+                    tracing("(" + dcLib.gcFirmnumber + "," + dcLib.gcFinancialyear + ",'" +
                     tcExchcode.PadRight(4, ' ') + "','" + tcBooktypecode.PadRight(2, ' ') + "'," +
                     tnSettlement.ToString() + "," + Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")).ToString() + "," + tnOnlyclient.ToString() + ",'" + tcStartClientcode.PadRight(10, ' ') + "','" + tcEndClientcode.PadRight(10, ' ') + "'," +
                     tnOnlyScrip.ToString() + ",'" + tcStartScrip.PadRight(10, ' ') + "','" + tcEndScrip.PadRight(10, ' ') + "'," + tnUseStrikeprice.ToString() + "," +
                     tnStrikeprice.ToString() + ",'" + (string.IsNullOrEmpty(tcOptiontype) ? "C" : tcOptiontype) + "'," + tninstitutionmarker.ToString() + "," + tnentireproduct.ToString() +
                      "," + tnproductcode.ToString());
 
-                    dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("insertPRONEWFORMAT_custcontract_data");
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcfirmname", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcfinyear", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear);
+                    dbCmd = objDatabase.GetStoredProcCommand("insertPRONEWFORMAT_custcontract_data");
+                    objDatabase.AddInParameter(dbCmd, "@tcfirmname", DbType.String, dcLib.gcFirmnumber);
+                    objDatabase.AddInParameter(dbCmd, "@tcfinyear", DbType.String, dcLib.gcFinancialyear);
                     // Codes are right-padded with spaces to fixed widths: exchange 4, book type 2,
                     // client and scrip 10, terminal 6 and ELTALIO id 16. For example, "NSE" is sent
                     // as "NSE ". Values already at or above the width are left as they are. Every
                     // padded argument must be non-null, or PadRight throws and the error comes
                     // back as message text.
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcexchangecode", DbType.String, tcExchcode.PadRight(4, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcbooktypecode", DbType.String, tcBooktypecode.PadRight(2, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnsettlementnumber", DbType.Int32, tnSettlement);
+                    objDatabase.AddInParameter(dbCmd, "@tcexchangecode", DbType.String, tcExchcode.PadRight(4, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@tcbooktypecode", DbType.String, tcBooktypecode.PadRight(2, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@tnsettlementnumber", DbType.Int32, tnSettlement);
                     // The date goes through a "dd/MMM/yyyy" string and back, which drops the time
                     // part so the procedure gets midnight of the trade date. Changing the format
                     // string would change how the round trip parses under the current culture.
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tdtrandate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
+                    objDatabase.AddInParameter(dbCmd, "@tdtrandate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
                     // The only-client and only-scrip flags are sent as Int16, while the other
                     // flags are sent as Int32. Values outside the Int16 range would fail when the
                     // parameter is converted.
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnOnlyclient", DbType.Int16, tnOnlyclient);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcStartClientcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcEndClientcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnOnlyScrip", DbType.Int16, tnOnlyScrip);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcStartScrip", DbType.String, tcStartScrip.PadRight(10, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcEndScrip", DbType.String, tcEndScrip.PadRight(10, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnUseStrikeprice", DbType.Int32, tnUseStrikeprice);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnStrikeprice", DbType.Double, tnStrikeprice);
+                    objDatabase.AddInParameter(dbCmd, "@tnOnlyclient", DbType.Int16, tnOnlyclient);
+                    objDatabase.AddInParameter(dbCmd, "@tcStartClientcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@tcEndClientcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@tnOnlyScrip", DbType.Int16, tnOnlyScrip);
+                    objDatabase.AddInParameter(dbCmd, "@tcStartScrip", DbType.String, tcStartScrip.PadRight(10, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@tcEndScrip", DbType.String, tcEndScrip.PadRight(10, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@tnUseStrikeprice", DbType.Int32, tnUseStrikeprice);
+                    objDatabase.AddInParameter(dbCmd, "@tnStrikeprice", DbType.Double, tnStrikeprice);
                     // A null or empty option type is sent as "C". In this branch a whitespace-only
                     // value is passed through unchanged, while the summary branch below also maps
                     // whitespace to "C".
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcOptiontype", DbType.String, (string.IsNullOrEmpty(tcOptiontype) ? "C" : tcOptiontype));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tninstitutionmarker", DbType.Int32, tninstitutionmarker);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnentireproduct", DbType.Int32, tnentireproduct);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnproductcode", DbType.Int32, tnproductcode);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnonlyterminal", DbType.Int32, tnonlyterminal);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcTerminalnumber", DbType.String, tcTerminalnumber.PadRight(6, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@timefromcheck", DbType.Int32, timefromcheck);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcStarttime", DbType.String, tcStarttime);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcEndtime", DbType.String, tcEndtime);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnOnlyEltalioTerminal", DbType.Int32, tnOnlyEltalioTerminal);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcELTALIOTerminalid", DbType.String, tcELTALIOTerminalid.PadRight(16, ' '));
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnBuysellIndicator", DbType.Int32, tnBuysellindicator);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcBuysell", DbType.String, tcBuysell);
+                    objDatabase.AddInParameter(dbCmd, "@tcOptiontype", DbType.String, (string.IsNullOrEmpty(tcOptiontype) ? "C" : tcOptiontype));
+                    objDatabase.AddInParameter(dbCmd, "@tninstitutionmarker", DbType.Int32, tninstitutionmarker);
+                    objDatabase.AddInParameter(dbCmd, "@tnentireproduct", DbType.Int32, tnentireproduct);
+                    objDatabase.AddInParameter(dbCmd, "@tnproductcode", DbType.Int32, tnproductcode);
+                    objDatabase.AddInParameter(dbCmd, "@tnonlyterminal", DbType.Int32, tnonlyterminal);
+                    objDatabase.AddInParameter(dbCmd, "@tcTerminalnumber", DbType.String, tcTerminalnumber.PadRight(6, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@timefromcheck", DbType.Int32, timefromcheck);
+                    objDatabase.AddInParameter(dbCmd, "@tcStarttime", DbType.String, tcStarttime);
+                    objDatabase.AddInParameter(dbCmd, "@tcEndtime", DbType.String, tcEndtime);
+                    objDatabase.AddInParameter(dbCmd, "@tnOnlyEltalioTerminal", DbType.Int32, tnOnlyEltalioTerminal);
+                    objDatabase.AddInParameter(dbCmd, "@tcELTALIOTerminalid", DbType.String, tcELTALIOTerminalid.PadRight(16, ' '));
+                    objDatabase.AddInParameter(dbCmd, "@tnBuysellIndicator", DbType.Int32, tnBuysellindicator);
+                    objDatabase.AddInParameter(dbCmd, "@tcBuysell", DbType.String, tcBuysell);
 
                 }
                 else
@@ -153,46 +153,46 @@ namespace DAL
                     // option-type arguments.
                     if (tcOptionname.ToUpperInvariant().Equals("CALLOPT"))
                     {
-                        dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("spclientcontractc");
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcfirmname", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcfinyear", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcexchangecode", DbType.String, tcExchcode.PadRight(4, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcbooktypecode", DbType.String, tcBooktypecode.PadRight(2, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnsettlementnumber", DbType.Int32, tnSettlement);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tdtrandate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnOnlyclient", DbType.Int16, tnOnlyclient);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcStartClientcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcEndClientcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnOnlyScrip", DbType.Int16, tnOnlyScrip);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcStartScrip", DbType.String, tcStartScrip.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcEndScrip", DbType.String, tcEndScrip.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tninstitutionmarker", DbType.Int32, tninstitutionmarker);
+                        dbCmd = objDatabase.GetStoredProcCommand("spclientcontractc");
+                        objDatabase.AddInParameter(dbCmd, "@tcfirmname", DbType.String, dcLib.gcFirmnumber);
+                        objDatabase.AddInParameter(dbCmd, "@tcfinyear", DbType.String, dcLib.gcFinancialyear);
+                        objDatabase.AddInParameter(dbCmd, "@tcexchangecode", DbType.String, tcExchcode.PadRight(4, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tcbooktypecode", DbType.String, tcBooktypecode.PadRight(2, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tnsettlementnumber", DbType.Int32, tnSettlement);
+                        objDatabase.AddInParameter(dbCmd, "@tdtrandate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
+                        objDatabase.AddInParameter(dbCmd, "@tnOnlyclient", DbType.Int16, tnOnlyclient);
+                        objDatabase.AddInParameter(dbCmd, "@tcStartClientcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tcEndClientcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tnOnlyScrip", DbType.Int16, tnOnlyScrip);
+                        objDatabase.AddInParameter(dbCmd, "@tcStartScrip", DbType.String, tcStartScrip.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tcEndScrip", DbType.String, tcEndScrip.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tninstitutionmarker", DbType.Int32, tninstitutionmarker);
                     }
                     else
                     {
-                        dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("spinstitutionalsummary");
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcfirmname", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcfinyear", DbType.String, cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcexchangecode", DbType.String, tcExchcode.PadRight(4, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcbooktypecode", DbType.String, tcBooktypecode.PadRight(2, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnsettlementnumber", DbType.Int32, tnSettlement);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tdtrandate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnOnlyclient", DbType.Int16, tnOnlyclient);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcStartClientcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcEndClientcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnOnlyScrip", DbType.Int16, tnOnlyScrip);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcStartScrip", DbType.String, tcStartScrip.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcEndScrip", DbType.String, tcEndScrip.PadRight(10, ' '));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnUseStrikeprice", DbType.Int32, tnUseStrikeprice);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tnStrikeprice", DbType.Double, tnStrikeprice);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tcOptiontype", DbType.String, (string.IsNullOrWhiteSpace(tcOptiontype)? "C" : tcOptiontype));
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "@tninstitutionmarker", DbType.Int32, tninstitutionmarker);
+                        dbCmd = objDatabase.GetStoredProcCommand("spinstitutionalsummary");
+                        objDatabase.AddInParameter(dbCmd, "@tcfirmname", DbType.String, dcLib.gcFirmnumber);
+                        objDatabase.AddInParameter(dbCmd, "@tcfinyear", DbType.String, dcLib.gcFinancialyear);
+                        objDatabase.AddInParameter(dbCmd, "@tcexchangecode", DbType.String, tcExchcode.PadRight(4, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tcbooktypecode", DbType.String, tcBooktypecode.PadRight(2, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tnsettlementnumber", DbType.Int32, tnSettlement);
+                        objDatabase.AddInParameter(dbCmd, "@tdtrandate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
+                        objDatabase.AddInParameter(dbCmd, "@tnOnlyclient", DbType.Int16, tnOnlyclient);
+                        objDatabase.AddInParameter(dbCmd, "@tcStartClientcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tcEndClientcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tnOnlyScrip", DbType.Int16, tnOnlyScrip);
+                        objDatabase.AddInParameter(dbCmd, "@tcStartScrip", DbType.String, tcStartScrip.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tcEndScrip", DbType.String, tcEndScrip.PadRight(10, ' '));
+                        objDatabase.AddInParameter(dbCmd, "@tnUseStrikeprice", DbType.Int32, tnUseStrikeprice);
+                        objDatabase.AddInParameter(dbCmd, "@tnStrikeprice", DbType.Double, tnStrikeprice);
+                        objDatabase.AddInParameter(dbCmd, "@tcOptiontype", DbType.String, (string.IsNullOrWhiteSpace(tcOptiontype)? "C" : tcOptiontype));
+                        objDatabase.AddInParameter(dbCmd, "@tninstitutionmarker", DbType.Int32, tninstitutionmarker);
                     }
                 }
 
                 // The row count returned by ExecuteNonQuery is not checked, so a run that stages
                 // no rows still reports "OK".
-                int lnretvalue = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(dbCmd);
+                int lnretvalue = objDatabase.ExecuteNonQuery(dbCmd);
                 tracing("EndTimeofSQuery=" + DateTime.Now.ToString("dd/MM/yyyy HH:mm:ss"));
                 lcMessage = "OK";
             }

@@ -70,11 +70,11 @@ namespace DAL
                           + @"	From "
                           + "Sett_inst "
                           + "	Where Client_code like '" + QuoteSafe(tcNewClientCode) + @"' "
-                          + "       And Firm_no ='" +gobjldclsd.gcFirmnumber+@"' "
+                          + "       And Firm_no ='" +dcLib.gcFirmnumber+@"' "
                           + @"      and Exchange_code='" + QuoteSafe(tcExchangecode) + @"' "
                           + @"		And Record_type in ('1','2','5','6','7')"
-                          + @"		And FinYear ='" + gobjldclsd.gcFinancialyear +@"' And Firm ='"+ gobjldclsd.gcFirmnumber+@"'"
-                          + @"		And Year ='" + gobjldclsd.gnFinancialyear+ @"' And Exchange ='" + QuoteSafe(tcExchangecode) + @"'"
+                          + @"		And FinYear ='" + dcLib.gcFinancialyear +@"' And Firm ='"+ dcLib.gcFirmnumber+@"'"
+                          + @"		And Year ='" + dcLib.gnFinancialyear+ @"' And Exchange ='" + QuoteSafe(tcExchangecode) + @"'"
                           + @"		And Booktype ='" + QuoteSafe(tcBooktypecode) + @"' And Product ='" +tnProduct+ @"' And Client ='" + QuoteSafe(tcNewClientCode) + @"' And Scripcode ='" + QuoteSafe(tcScripCode) + @"'"
                           + @"      And number_date ='" + tdtrandate.ToString("dd-MMM-yyyy")+ @"' And Buy_sell ='" + QuoteSafe(tcBuySell) + @"' And Market = '" +tnMarket+ @"(+)'"
                           + @"		Group by exchange_code, book_type_code, scripcode, number_date  "
@@ -90,9 +90,9 @@ namespace DAL
                           + @"Order by scripcode";
                 // The inner join drops any total whose scrip has no master row with merge='0' on
                 // an exchange present in risk_markets.
-                objCommand = db.GetSqlStringCommand(lcquery);
+                objCommand = objDatabase.GetSqlStringCommand(lcquery);
                 DBHelper.AddCursor(ref objCommand, "CURSOR");
-                ds = db.ExecuteDataSet(objCommand);
+                ds = objDatabase.ExecuteDataSet(objCommand);
             }
             catch (Exception e)
             {
@@ -122,10 +122,10 @@ namespace DAL
                // clientcode is compared with the firm number, not a client code.
                lcquery = @"Select download_name, clientcode,ex.exchange_code from alderia_systemdownload ld" +
                       @" inner join risk_exchangemaster ex on  ld.exchange_code=ex.exchange_code and ld.USER_ID ='" + QuoteSafe(CurrUserObj.UserName) +
-                     @"' and clientcode='"+gobjldclsd.gcFirmnumber+"'";
-                objCommand = db.GetSqlStringCommand(lcquery);
+                     @"' and clientcode='"+dcLib.gcFirmnumber+"'";
+                objCommand = objDatabase.GetSqlStringCommand(lcquery);
                 DBHelper.AddCursor(ref objCommand, "CURSOR");
-                ds = db.ExecuteDataSet(objCommand);
+                ds = objDatabase.ExecuteDataSet(objCommand);
             }
             catch (Exception e)
             {
@@ -170,9 +170,9 @@ namespace DAL
                             +"	INNER JOIN ADDON_MASTER_INSTITUTION ADMI "
                             +"		ON admi. bankinstitute=COAD.COADETYPE AND admi.NCODESHORTNAME=coad.COADEPANNO and admi.firmno=coad.COADEFIRMNO "
                             +"             WHERE coad.COADIṞALIAS = '" + QuoteSafe(tcclientcode) + "'"
-                            +"             AND admi.FirmNo='" + gobjldclsd.gcFirmnumber + "'"
+                            +"             AND admi.FirmNo='" + dcLib.gcFirmnumber + "'"
                             +"             AND admi.inst_cltype = '" + QuoteSafe(tcExch.PadRight(4, ' ')) + "'"
-                            +"             AND admi.fincode = '" + gobjldclsd.gcFirmnumber + "' " + lcFamilyfilter;
+                            +"             AND admi.fincode = '" + dcLib.gcFirmnumber + "' " + lcFamilyfilter;
                 }
                 else
                 {
@@ -191,7 +191,7 @@ namespace DAL
                     {
                         lcquery += "COALESCE(INST_SHORTCODE,0) = " + lninstshortcodefield + " AND ";
                     }
-                    lcquery += "FirmNo='" + gobjldclsd.gcFirmnumber + "'"
+                    lcquery += "FirmNo='" + dcLib.gcFirmnumber + "'"
                              + "		)ADMI ON admi. bankinstitute=COAD.COADETYPE AND admi.NCODESHORTNAME=coad.COADEPANNO and admi.firmno=coad.COADEFIRMNO"
                              + "	WHERE 1 = 1 ";
                     lcquery += lcFamilyfilter + "";
@@ -203,9 +203,9 @@ namespace DAL
                     }
                     lcquery += @"    AND CLIENT.client_client_status ='A';  ";
                 }
-                objCommand = db.GetSqlStringCommand(lcquery);
+                objCommand = objDatabase.GetSqlStringCommand(lcquery);
                 DBHelper.AddCursor(ref objCommand, "CURSOR");
-                ds = db.ExecuteDataSet(objCommand);
+                ds = objDatabase.ExecuteDataSet(objCommand);
                 // An empty result is raised as an error, so callers never receive an empty table
                 // from this method.
                 if (ds.Tables[0].Rows.Count == 0)
@@ -248,11 +248,11 @@ namespace DAL
                 TradeTransfer tndr = new TradeTransfer();
                 // In this call tcEltalioTerminalid follows the start and end times, unlike this
                 // method's own parameter order. Keep that order when editing.
-                ds = tndr.getCumulativeClientTrade(gobjldclsd, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstmark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment,tnProductcode,tcTerminal,tcStarttime,tcEndtime, tcEltalioTerminalid, tnClearingmethod);
+                ds = tndr.getCumulativeClientTrade(dcLib, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstmark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment,tnProductcode,tcTerminal,tcStarttime,tcEndtime, tcEltalioTerminalid, tnClearingmethod);
                 
-                // The error text is read from gobjldclsd after the call and copied to this object
+                // The error text is read from dcLib after the call and copied to this object
                 // before it is checked.
-                gcErrormessage = gobjldclsd.gcErrormessage;
+                gcErrormessage = dcLib.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                 {
                     throw new Exception(gcErrormessage);
@@ -263,7 +263,7 @@ namespace DAL
             {
                 // Kills the connection after a return or an exception alike. With no catch here,
                 // exceptions reach the caller unchanged.
-                DBConnection.Kill(gobjldclsd);
+                DBConnection.Kill(dcLib);
             }
 
         }
@@ -293,9 +293,9 @@ namespace DAL
 
                 TradeTransfer tndr = new TradeTransfer();
                 // As above, tcEltalioTerminalid is passed after the start and end times.
-                ds = tndr.getOrderandTradedetails(gobjldclsd, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment, tnProductcode, tcTerminal, tcStarttime, tcEndtime, tcEltalioTerminalid , tnClearingmethod);
+                ds = tndr.getOrderandTradedetails(dcLib, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment, tnProductcode, tcTerminal, tcStarttime, tcEndtime, tcEltalioTerminalid , tnClearingmethod);
 
-                gcErrormessage = gobjldclsd.gcErrormessage;
+                gcErrormessage = dcLib.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                 {
                     throw new Exception(gcErrormessage);
@@ -305,7 +305,7 @@ namespace DAL
             finally
             {
                 // Runs on both success and failure, and exceptions propagate without rewrapping.
-                DBConnection.Kill(gobjldclsd);
+                DBConnection.Kill(dcLib);
             }
 
         }

@@ -24,14 +24,14 @@ namespace DAL
                 // directly.
                 bool fbOption = tcOptiontype.ToUpper() == "EQ" ? true : false;
                 Print("Params: " + tcExchangecode + "-" + tcBooktypecode + "-" + tnSettlement + "-" + tcClientCode + "-" + tcScripCode + "-" + tnBlockdeal + "-" + tnInstMark + "-" + tcBuySell + "-" + fbOption.ToString());
-                if (tcMenuOptiontype == "Round off") granularLevel = tfr.getRoundoffClientTrade(oLdClass, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, 0, "", fbOption, tnClearingmethod);
-                else roundoffsett = tfr.getOrderwiseTrade(oLdClass, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment, tnProductcode, tcTerminal, tcStarttime, tcEndtime,tcEltalioTerminalid, tnClearingmethod);
-                // Failures surface through oLdClass.gcErrormessage rather than as exceptions, so
+                if (tcMenuOptiontype == "Round off") granularLevel = tfr.getRoundoffClientTrade(dcLib, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, 0, "", fbOption, tnClearingmethod);
+                else roundoffsett = tfr.getOrderwiseTrade(dcLib, tcExchangecode, tcBooktypecode, tnSettlement, tcClientCode, tcScripCode, tnBlockdeal, tnInstMark, tcBuySell, tnStrikeprice, tcOptiontype, tbCashSegment, tnProductcode, tcTerminal, tcStarttime, tcEndtime,tcEltalioTerminalid, tnClearingmethod);
+                // Failures surface through dcLib.gcErrormessage rather than as exceptions, so
                 // it is checked before any result is used.
-                gcerrormassage = oLdClass.gcErrormessage;
-                if (ErrorHelper.HasError(gcerrormassage))
+                gcErrormessage = dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new System.Exception(gcerrormassage);
+                    throw new System.Exception(gcErrormessage);
                 }
                 // A round-off table is wrapped in a new DataSet named "Round Off" so both views
                 // return the same shape; a null table yields a null result.
@@ -46,8 +46,8 @@ namespace DAL
             finally
             {
                 // Runs on every exit, including the rethrown error and the null return, so the
-                // connection held by oLdClass is always released.
-                DBConnection.Kill(oLdClass);
+                // connection held by dcLib is always released.
+                DBConnection.Kill(dcLib);
             }
         }
         #endregion

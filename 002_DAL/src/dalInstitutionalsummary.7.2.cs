@@ -76,8 +76,8 @@ namespace DAL
                         if (tnTurnoverautorein == 1)
                         {
                             dc = DB.GetStoredProcCommand("SP_INSERT_BRKSCHEME_STT");
-                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, l.gcFirmnumber);
-                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, l.gcFinancialyear);
+                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
+                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
                             DB.AddInParameter(dc, "tcExchangecode", DbType.String, tcExchangecode);
                             DB.AddInParameter(dc, "tcBooktype", DbType.String, tcBooktype);
                             DB.AddInParameter(dc, "tnSettlement", DbType.Int32, tnSettlement);
@@ -102,8 +102,8 @@ namespace DAL
                         if (tnTerminalbrkup == 0 && tnEltalioTerminalbreakup == 0)
                         {
                             dc = DB.GetStoredProcCommand("SP_BILLGENERATION_INST_NSECASH_BUG");
-                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, l.gcFirmnumber);
-                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, l.gcFinancialyear);
+                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
+                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
                             DB.AddInParameter(dc, "TCEXCHCODE", DbType.String, tcExchangecode.Trim().PadRight(4, ' '));
                             DB.AddInParameter(dc, "Exchangenamenew", DbType.String, Exchangenamenew);
                             DB.AddInParameter(dc, "TCEXCHBOOKTYPE", DbType.String, tcBooktype);
@@ -156,7 +156,7 @@ namespace DAL
                     // Cash and derivative summaries are logged under different option codes, 1435
                     // here and 1437 below.
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("Contract Edit", "Financial Year " + tdTransactiondate.ToString("dd-MMM-yyyy") + " Exch : " + tcExchangecode + "  Book type : " + tcBooktype + " Settl :" + Convert.ToString(tnSettlement), 1435, "", "", "", 0, true, 1);
-                    ds = asInstsummary.cashinstcontract(l, tcClientfilter, tdTransactiondate, tcScripfilter, tcSaudatype, tnTerminalbrkup, tcStarttime, tcEndtime, tnEltalioTerminalbreakup, tnOrignalMktaverage, TerminalBreakup, tnClearingmethod);
+                    ds = asInstsummary.cashinstcontract(dcLib, tcClientfilter, tdTransactiondate, tcScripfilter, tcSaudatype, tnTerminalbrkup, tcStarttime, tcEndtime, tnEltalioTerminalbreakup, tnOrignalMktaverage, TerminalBreakup, tnClearingmethod);
                 }
                 else
                 {
@@ -190,8 +190,8 @@ namespace DAL
                         if (tnRunlotforinstitution == 1 && tdTransactiondate.ToString("dd-MMM-yyyy") == DateTime.Today.ToString("dd-MMM-yyyy"))
                         {
                             dc = DB.GetStoredProcCommand("SP_INSERT_BRKSCHEME_DER");
-                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, l.gcFirmnumber);
-                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, l.gcFinancialyear);
+                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
+                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
                             DB.AddInParameter(dc, "tcExchangecode", DbType.String, tcExchangecode);
                             DB.AddInParameter(dc, "Exchangenamenew", DbType.String, Exchangenamenew);
                             DB.AddInParameter(dc, "tcBooktype", DbType.String, tcBooktype);
@@ -230,12 +230,12 @@ namespace DAL
                         TerminalBreakup = "AND (" + TerminalBreakup + ")";
                     }
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("Contract Edit", "Financial Year " + tdTransactiondate.ToString("dd-MMM-yyyy") + " Exch : " + tcExchangecode + "  Book type : " + tcBooktype + " Settl :" + Convert.ToString(tnSettlement), 1437, "", "", "", 0, true, 1);
-                    ds = asInstsummary.Derinstcontract(l, tcClientfilter, tdTransactiondate, tcScripfilter, tcSaudatype, tnTerminalbrkup, tcStarttime, tcEndtime, tnEltalioTerminalbreakup, tnOrignalMktaverage, TerminalBreakup, tnClearingmethod);
+                    ds = asInstsummary.Derinstcontract(dcLib, tcClientfilter, tdTransactiondate, tcScripfilter, tcSaudatype, tnTerminalbrkup, tcStarttime, tcEndtime, tnEltalioTerminalbreakup, tnOrignalMktaverage, TerminalBreakup, tnClearingmethod);
                 }
 
-                // Errors are reported through l.gcErrormessage instead of exceptions, so it is
+                // Errors are reported through dcLib.gcErrormessage instead of exceptions, so it is
                 // checked after the summary is built and turned into an exception.
-                gcErrormessage = l.gcErrormessage;
+                gcErrormessage = dcLib.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                 {
                     throw new Exception(gcErrormessage);
@@ -246,7 +246,7 @@ namespace DAL
             finally
             {
                 // The connection is released whether the method returns or throws.
-                DBConnection.Kill(l);
+                DBConnection.Kill(dcLib);
             }
         }
 

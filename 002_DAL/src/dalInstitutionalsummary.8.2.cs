@@ -17,15 +17,15 @@ namespace DAL
                 bool lb = false;
 
                 Custmarkunmark.Custodiantomarkorunmark objcustomark = new Custmarkunmark.Custodiantomarkorunmark();
-                lb = objcustomark.Bsecustmarkup(this.cb4c2e49d99991bd941af79c0ce3d649d, tcExchangecode, tcBooktypecode, tnVallan, tcTransactionfilter, tcOperation, tdTrandate, tcFilepath, tcBooktype, tcMainoperation);
+                lb = objcustomark.Bsecustmarkup(this.dcLib, tcExchangecode, tcBooktypecode, tnVallan, tcTransactionfilter, tcOperation, tdTrandate, tcFilepath, tcBooktype, tcMainoperation);
                 // The external call reports failure through gcErrormessage on the shared
                 // connection object, not through its return value. The message is read straight
                 // after the call and turned into an exception, so a caller never gets "True" or
                 // "False" alongside an error.
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                this.gcErrormessage = this.dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(this.gcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.gcErrormessage);
                 }
                 return Convert.ToString(lb);
             }
@@ -34,7 +34,7 @@ namespace DAL
                 // The connection object is released in every case, including when the error above
                 // is thrown. It is shared by all methods of this instance, so each public method
                 // leaves it killed when it returns.
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.dcLib);
             }
         }
         /// <summary>
@@ -62,17 +62,17 @@ namespace DAL
                 // here before any update runs.
                 if (tcOptionname.ToUpperInvariant().Equals("INSTCASH"))
                 {
-                    lb = objGetrate.setInstrateupdate(this.cb4c2e49d99991bd941af79c0ce3d649d, tccontractfile, tcClientcode, tcScripcode, tcBuysellindicator, tcClearCashsettlementfilter, tcCashsettlementfilter, tlTerminal, tcStarttime, tcEndtime, tlEltalioTerminal,tnClearingmethod);
+                    lb = objGetrate.setInstrateupdate(this.dcLib, tccontractfile, tcClientcode, tcScripcode, tcBuysellindicator, tcClearCashsettlementfilter, tcCashsettlementfilter, tlTerminal, tcStarttime, tcEndtime, tlEltalioTerminal,tnClearingmethod);
                 }
                 else
                 {
-                    lb = objGetrate.setDerInstrateupdate(this.cb4c2e49d99991bd941af79c0ce3d649d, tccontractfile, tcClientcode, tcScripcode, tcBuysellindicator, tcClearCashsettlementfilter, tcCashsettlementfilter, tlTerminal, tcStarttime, tcEndtime, tlEltalioTerminal,tnClearingmethod);
+                    lb = objGetrate.setDerInstrateupdate(this.dcLib, tccontractfile, tcClientcode, tcScripcode, tcBuysellindicator, tcClearCashsettlementfilter, tcCashsettlementfilter, tlTerminal, tcStarttime, tcEndtime, tlEltalioTerminal,tnClearingmethod);
                 }
 
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                this.gcErrormessage = this.dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(this.gcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.gcErrormessage);
                 }
                 var tc1 = @"Getrate Insert End @";
                 var clDate = DateTime.Now;
@@ -82,7 +82,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.dcLib);
             }
         }
         public System.Data.DataTable GetScripcode(string tcExchgroupvallan, DateTime tdTransactiondate, string tcFamily,int tnClearingmethod)
@@ -96,17 +96,17 @@ namespace DAL
                 Institutionsummary.CashderInstsummary objCashderInstsummary;
                 ldt1stTbl = null;
                 objCashderInstsummary = new Institutionsummary.CashderInstsummary();
-                ldt1stTbl = objCashderInstsummary.getInstsumfilter(this.cb4c2e49d99991bd941af79c0ce3d649d, tcExchgroupvallan, tdTransactiondate, tnangleselect, tcFamily,tnClearingmethod);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                ldt1stTbl = objCashderInstsummary.getInstsumfilter(this.dcLib, tcExchgroupvallan, tdTransactiondate, tnangleselect, tcFamily,tnClearingmethod);
+                this.gcErrormessage = this.dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(this.gcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.gcErrormessage);
                 }
                 return ldt1stTbl;
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.dcLib);
             }
         }
         /// <summary>
@@ -121,17 +121,17 @@ namespace DAL
                 Institutionsummary.CashderInstsummary objCashderInstsummary;
                 ldt1stTbl = null;
                 objCashderInstsummary = new Institutionsummary.CashderInstsummary();
-                ldt1stTbl = objCashderInstsummary.getInstsumfilter(this.cb4c2e49d99991bd941af79c0ce3d649d, tcExchgroupvallan, tdTransactiondate, tnAngleselection, tcFamily,tnClearingmethod);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                ldt1stTbl = objCashderInstsummary.getInstsumfilter(this.dcLib, tcExchgroupvallan, tdTransactiondate, tnAngleselection, tcFamily,tnClearingmethod);
+                this.gcErrormessage = this.dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(this.gcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.gcErrormessage);
                 }
                 return ldt1stTbl;
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.dcLib);
             }
         }
         public System.Data.DataTable GetInstFamily(string tcExchgroupvallan, DateTime tdTransactiondate, string tcFamily,int tnClearingmethod)
@@ -143,17 +143,17 @@ namespace DAL
                 Institutionsummary.CashderInstsummary objCashderInstsummary;
                 ldt1stTbl = null;
                 objCashderInstsummary = new Institutionsummary.CashderInstsummary();
-                ldt1stTbl = objCashderInstsummary.getInstsumfilter(this.cb4c2e49d99991bd941af79c0ce3d649d, tcExchgroupvallan, tdTransactiondate, tnangleselect, tcFamily,tnClearingmethod);
-                this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                ldt1stTbl = objCashderInstsummary.getInstsumfilter(this.dcLib, tcExchgroupvallan, tdTransactiondate, tnangleselect, tcFamily,tnClearingmethod);
+                this.gcErrormessage = this.dcLib.gcErrormessage;
+                if (ErrorHelper.HasError(this.gcErrormessage))
                 {
-                    throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(this.gcErrormessage);
                 }
                 return ldt1stTbl;
             }
             finally
             {
-                DBConnection.Kill(this.cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(this.dcLib);
             }
         }
         public string ExecuteProcCashTurnbrok(string tcExchcode, string tcBooktype, string tcBooktypecode,
@@ -171,7 +171,7 @@ namespace DAL
             // This method gets its database from the current user for each call and, unlike the
             // other methods here, does not call DBConnection.Kill on the shared connection object
             // afterwards.
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            objDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand oCommandwrapper = null;
             int tnRecord = 0;
             // The timestamp filter is switched on only when both start and end times have text. If
@@ -184,45 +184,45 @@ namespace DAL
 
             try
             {
-                oCommandwrapper = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("proc_insequilibrium_cashturnbrok_n");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@firmno", DbType.String, this.cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@financialyear", DbType.String, this.cb4c2e49d99991bd941af79c0ce3d649d.gcFinancialyear);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@excode", DbType.String, tcExchcode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@booktype", DbType.String, tcBooktype);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@booktypecode", DbType.String, tcBooktypecode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@settlement", DbType.Int32, tnSettlement);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@trandate", DbType.Date, tdTrandate);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@opf_courier9", DbType.Int32, tnOptionpremiumcheck);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@ignorecustodiantrad", DbType.Int32, tnIgnorecustodiantrad);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@manualoverride", DbType.Int32, tnManualoverride);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@onlyinst", DbType.Int32, tnOnlyInst);
+                oCommandwrapper = objDatabase.GetStoredProcCommand("proc_insequilibrium_cashturnbrok_n");
+                objDatabase.AddInParameter(oCommandwrapper, "@firmno", DbType.String, this.dcLib.gcFirmnumber);
+                objDatabase.AddInParameter(oCommandwrapper, "@financialyear", DbType.String, this.dcLib.gcFinancialyear);
+                objDatabase.AddInParameter(oCommandwrapper, "@excode", DbType.String, tcExchcode);
+                objDatabase.AddInParameter(oCommandwrapper, "@booktype", DbType.String, tcBooktype);
+                objDatabase.AddInParameter(oCommandwrapper, "@booktypecode", DbType.String, tcBooktypecode);
+                objDatabase.AddInParameter(oCommandwrapper, "@settlement", DbType.Int32, tnSettlement);
+                objDatabase.AddInParameter(oCommandwrapper, "@trandate", DbType.Date, tdTrandate);
+                objDatabase.AddInParameter(oCommandwrapper, "@opf_courier9", DbType.Int32, tnOptionpremiumcheck);
+                objDatabase.AddInParameter(oCommandwrapper, "@ignorecustodiantrad", DbType.Int32, tnIgnorecustodiantrad);
+                objDatabase.AddInParameter(oCommandwrapper, "@manualoverride", DbType.Int32, tnManualoverride);
+                objDatabase.AddInParameter(oCommandwrapper, "@onlyinst", DbType.Int32, tnOnlyInst);
                 // The family filter is always switched off with blank start and end values,
                 // whatever tnOnlyFamily and tcStartfamily hold, so family filtering never reaches
                 // the procedure from here.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@onlyfamily", DbType.Int32, 0);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@startfamily", DbType.String, " ");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@endfamily", DbType.String, " ");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@onlyclient", DbType.Int32, tnOnlyClient);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@startclient", DbType.String, tcStartClient);
+                objDatabase.AddInParameter(oCommandwrapper, "@onlyfamily", DbType.Int32, 0);
+                objDatabase.AddInParameter(oCommandwrapper, "@startfamily", DbType.String, " ");
+                objDatabase.AddInParameter(oCommandwrapper, "@endfamily", DbType.String, " ");
+                objDatabase.AddInParameter(oCommandwrapper, "@onlyclient", DbType.Int32, tnOnlyClient);
+                objDatabase.AddInParameter(oCommandwrapper, "@startclient", DbType.String, tcStartClient);
                 // The start client is also sent as the end client, so the range covers exactly one
                 // client code. The scrip range below works the same way.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@endclient", DbType.String, tcStartClient);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@onlyscrip", DbType.Int32, tnOnlyScrip);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@startscrip", DbType.String, tcStartscrip);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@endscrip", DbType.String, tcStartscrip);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@institutionalmarket", DbType.Int32, tnInstitutionalmarket);
+                objDatabase.AddInParameter(oCommandwrapper, "@endclient", DbType.String, tcStartClient);
+                objDatabase.AddInParameter(oCommandwrapper, "@onlyscrip", DbType.Int32, tnOnlyScrip);
+                objDatabase.AddInParameter(oCommandwrapper, "@startscrip", DbType.String, tcStartscrip);
+                objDatabase.AddInParameter(oCommandwrapper, "@endscrip", DbType.String, tcStartscrip);
+                objDatabase.AddInParameter(oCommandwrapper, "@institutionalmarket", DbType.Int32, tnInstitutionalmarket);
                 // The flag is inverted on the way in: a clearing method of 0 is sent as clearing
                 // type 1, and every other value is sent as 0.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@clearingtype", DbType.Int32, tnClearingmethod == 0 ? 1 : 0);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@terminalfilter", DbType.Int32, lnTerminalfilter);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@terminalnumber", DbType.String, lcTerminalnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@ctclterminalfilter", DbType.Int32, lnEltalioTerminalfilter);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@ctclterminalnumber", DbType.String, lcEltalioTerminalnumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@recordtimestampfilter", DbType.Int32, tnRecord);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@recordtimestampstarttime", DbType.String, tcStartTime);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(oCommandwrapper, "@recordtimestampendtime", DbType.String, tcEndTime);
+                objDatabase.AddInParameter(oCommandwrapper, "@clearingtype", DbType.Int32, tnClearingmethod == 0 ? 1 : 0);
+                objDatabase.AddInParameter(oCommandwrapper, "@terminalfilter", DbType.Int32, lnTerminalfilter);
+                objDatabase.AddInParameter(oCommandwrapper, "@terminalnumber", DbType.String, lcTerminalnumber);
+                objDatabase.AddInParameter(oCommandwrapper, "@ctclterminalfilter", DbType.Int32, lnEltalioTerminalfilter);
+                objDatabase.AddInParameter(oCommandwrapper, "@ctclterminalnumber", DbType.String, lcEltalioTerminalnumber);
+                objDatabase.AddInParameter(oCommandwrapper, "@recordtimestampfilter", DbType.Int32, tnRecord);
+                objDatabase.AddInParameter(oCommandwrapper, "@recordtimestampstarttime", DbType.String, tcStartTime);
+                objDatabase.AddInParameter(oCommandwrapper, "@recordtimestampendtime", DbType.String, tcEndTime);
 
-                int liResult = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(oCommandwrapper);
+                int liResult = objDatabase.ExecuteNonQuery(oCommandwrapper);
                 lcStatus = "1";
             }
             catch (Exception lcex)

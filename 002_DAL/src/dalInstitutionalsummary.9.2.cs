@@ -53,7 +53,7 @@ namespace DAL
             // Stays null only if something throws before the try block. After a successful execute
             // it is "", and after a caught failure it starts with "Error:".
             string Retmessage = null;
-            ObjData = DBHelper.GetDatabase(CurrUserObj);
+            objDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand dbCommand = null;
 
             try
@@ -63,80 +63,80 @@ namespace DAL
                     // that mode.
                     if (tlRunLotisebrok)
                     {
-                        dbCommand = ObjData.GetStoredProcCommand("FONETPOSITIONTOBROK_PROC");
-                        ObjData.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, ObjLcsl.gcFirmnumber); //tcInvcode
-                        ObjData.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, ObjLcsl.gcFinancialyear);  //tcCmpcode
-                        ObjData.AddInParameter(dbCommand, "PI_EXCHCODE", DbType.String, tcExchcode);
-                        ObjData.AddInParameter(dbCommand, "PI_BOOKTYPE", DbType.String, tcBooktype);
-                        ObjData.AddInParameter(dbCommand, "PI_BOOKTYPECODE", DbType.String, tcBooktypecode);
-                        ObjData.AddInParameter(dbCommand, "PI_SETTNO", DbType.Int32, tnSettlement);
+                        dbCommand = objDatabase.GetStoredProcCommand("FONETPOSITIONTOBROK_PROC");
+                        objDatabase.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, ObjLcsl.gcFirmnumber); //tcInvcode
+                        objDatabase.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, ObjLcsl.gcFinancialyear);  //tcCmpcode
+                        objDatabase.AddInParameter(dbCommand, "PI_EXCHCODE", DbType.String, tcExchcode);
+                        objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPE", DbType.String, tcBooktype);
+                        objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPECODE", DbType.String, tcBooktypecode);
+                        objDatabase.AddInParameter(dbCommand, "PI_SETTNO", DbType.Int32, tnSettlement);
                         // In this mode the date is sent as the integer 0 rather than tdTrandate.
                         // The option premium, custodian, terminal and time parameters are not
                         // bound here at all.
-                        ObjData.AddInParameter(dbCommand, "PI_TRANDATE", DbType.Int32, 0);
-                        ObjData.AddInParameter(dbCommand, "PI_OVERRIDE_ONBRVALUE", DbType.Int32, tnManualoverride);
-                        ObjData.AddInParameter(dbCommand, "PI_ONLYINST", DbType.Int32, tnOnlyInst);
-                        ObjData.AddInParameter(dbCommand, "pi_ONLYPROSUP", DbType.Int32, 0);
-                        ObjData.AddInParameter(dbCommand, "PI_STARTPRO", DbType.String, "*");
-                        ObjData.AddInParameter(dbCommand, "PI_STARTSUP", DbType.String, "*");
-                        ObjData.AddInParameter(dbCommand, "pi_ONLYCLIENT", DbType.Int32, tnOnlyClient);
-                        ObjData.AddInParameter(dbCommand, "PI_STARTCLIENT", DbType.String, tcStartClient);
+                        objDatabase.AddInParameter(dbCommand, "PI_TRANDATE", DbType.Int32, 0);
+                        objDatabase.AddInParameter(dbCommand, "PI_OVERRIDE_ONBRVALUE", DbType.Int32, tnManualoverride);
+                        objDatabase.AddInParameter(dbCommand, "PI_ONLYINST", DbType.Int32, tnOnlyInst);
+                        objDatabase.AddInParameter(dbCommand, "pi_ONLYPROSUP", DbType.Int32, 0);
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTPRO", DbType.String, "*");
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTSUP", DbType.String, "*");
+                        objDatabase.AddInParameter(dbCommand, "pi_ONLYCLIENT", DbType.Int32, tnOnlyClient);
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTCLIENT", DbType.String, tcStartClient);
                         // Start and end are both set to tcStartClient, so the client range is
                         // always a single value, or whatever the procedure treats that value as.
-                        ObjData.AddInParameter(dbCommand, "PI_ENDCLIENT", DbType.String, tcStartClient);
-                        ObjData.AddInParameter(dbCommand, "pi_ONLYSCRIP", DbType.Int32, tnOnlyScrip);
-                        ObjData.AddInParameter(dbCommand, "PI_STARTSCRIP", DbType.String, tcStartscrip);
+                        objDatabase.AddInParameter(dbCommand, "PI_ENDCLIENT", DbType.String, tcStartClient);
+                        objDatabase.AddInParameter(dbCommand, "pi_ONLYSCRIP", DbType.Int32, tnOnlyScrip);
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTSCRIP", DbType.String, tcStartscrip);
                         // Same as the client range: the scrip range is always one start scrip
                         // bound to both ends.
-                        ObjData.AddInParameter(dbCommand, "PI_ENDSCRIP", DbType.String, tcStartscrip);
-                        ObjData.AddInParameter(dbCommand, "PI_INSTITUTIONMARKET", DbType.Int32, tnInstitutionalmarket);
+                        objDatabase.AddInParameter(dbCommand, "PI_ENDSCRIP", DbType.String, tcStartscrip);
+                        objDatabase.AddInParameter(dbCommand, "PI_INSTITUTIONMARKET", DbType.Int32, tnInstitutionalmarket);
                         // This mode always requests the exchange position check, whatever
                         // tnClearingmethod holds.
-                        ObjData.AddInParameter(dbCommand, "PI_CHECK_TO_EXCHANGE_POSITION", DbType.Int32, 1);
-                        ObjData.AddInParameter(dbCommand, "PI_STRIKEPRICE", DbType.Double, tnStrikeprice);
-                        ObjData.AddInParameter(dbCommand, "PI_OPTIONTYPE", DbType.String, tcOptiontype);
+                        objDatabase.AddInParameter(dbCommand, "PI_CHECK_TO_EXCHANGE_POSITION", DbType.Int32, 1);
+                        objDatabase.AddInParameter(dbCommand, "PI_STRIKEPRICE", DbType.Double, tnStrikeprice);
+                        objDatabase.AddInParameter(dbCommand, "PI_OPTIONTYPE", DbType.String, tcOptiontype);
                         // The affected-row count is not inspected. Success is judged only by the
                         // absence of an exception.
-                        int lnRetval = ObjData.ExecuteNonQuery(dbCommand);
+                        int lnRetval = objDatabase.ExecuteNonQuery(dbCommand);
                         Retmessage = "";
                 }
                     else
                     {
-                        dbCommand = ObjData.GetStoredProcCommand("FONETPOSITIONTOBROK_PROC");
-                        ObjData.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, ObjLcsl.gcFirmnumber); //tcInvcode
-                        ObjData.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, ObjLcsl.gcFinancialyear);  //tcCmpcode
-                        ObjData.AddInParameter(dbCommand, "PI_EXCHCODE", DbType.String, tcExchcode);
-                        ObjData.AddInParameter(dbCommand, "PI_BOOKTYPE", DbType.String, tcBooktype);
-                        ObjData.AddInParameter(dbCommand, "PI_BOOKTYPECODE", DbType.String, tcBooktypecode);
-                        ObjData.AddInParameter(dbCommand, "PI_SETTNO", DbType.Int32, tnSettlement);
-                        ObjData.AddInParameter(dbCommand, "PI_TRANDATE", DbType.Date, tdTrandate);
-                        ObjData.AddInParameter(dbCommand, "PI_FOOPTIONPREM_DELTA", DbType.Int32, tnOptionpremiumcheck);
-                        ObjData.AddInParameter(dbCommand, "pi_FNIGNORECUST", DbType.Int32, tnIgnorecustodiantrad);
-                        ObjData.AddInParameter(dbCommand, "PI_OVERRIDE_ONBRVALUE", DbType.Int32, tnManualoverride);
-                        ObjData.AddInParameter(dbCommand, "PI_ONLYINST", DbType.Int32, tnOnlyInst);
-                        ObjData.AddInParameter(dbCommand, "pi_ONLYPROSUP", DbType.Int32, 0);
-                        ObjData.AddInParameter(dbCommand, "PI_STARTPRO", DbType.String, "*");
-                        ObjData.AddInParameter(dbCommand, "PI_STARTSUP", DbType.String, "*");
-                        ObjData.AddInParameter(dbCommand, "pi_ONLYCLIENT", DbType.Int32, tnOnlyClient);
-                        ObjData.AddInParameter(dbCommand, "PI_STARTCLIENT", DbType.String, tcStartClient);
-                        ObjData.AddInParameter(dbCommand, "PI_ENDCLIENT", DbType.String, tcStartClient);
-                        ObjData.AddInParameter(dbCommand, "pi_ONLYSCRIP", DbType.Int32, tnOnlyScrip);
-                        ObjData.AddInParameter(dbCommand, "PI_STARTSCRIP", DbType.String, tcStartscrip);
-                        ObjData.AddInParameter(dbCommand, "PI_ENDSCRIP", DbType.String, tcStartscrip);
-                        ObjData.AddInParameter(dbCommand, "PI_STRIKEPRICE", DbType.Double, tnStrikeprice);
-                        ObjData.AddInParameter(dbCommand, "PI_OPTIONTYPE", DbType.String, tcOptiontype);
-                        ObjData.AddInParameter(dbCommand, "PI_INSTITUTIONMARKET", DbType.Int32, tnInstitutionalmarket);
+                        dbCommand = objDatabase.GetStoredProcCommand("FONETPOSITIONTOBROK_PROC");
+                        objDatabase.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, ObjLcsl.gcFirmnumber); //tcInvcode
+                        objDatabase.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, ObjLcsl.gcFinancialyear);  //tcCmpcode
+                        objDatabase.AddInParameter(dbCommand, "PI_EXCHCODE", DbType.String, tcExchcode);
+                        objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPE", DbType.String, tcBooktype);
+                        objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPECODE", DbType.String, tcBooktypecode);
+                        objDatabase.AddInParameter(dbCommand, "PI_SETTNO", DbType.Int32, tnSettlement);
+                        objDatabase.AddInParameter(dbCommand, "PI_TRANDATE", DbType.Date, tdTrandate);
+                        objDatabase.AddInParameter(dbCommand, "PI_FOOPTIONPREM_DELTA", DbType.Int32, tnOptionpremiumcheck);
+                        objDatabase.AddInParameter(dbCommand, "pi_FNIGNORECUST", DbType.Int32, tnIgnorecustodiantrad);
+                        objDatabase.AddInParameter(dbCommand, "PI_OVERRIDE_ONBRVALUE", DbType.Int32, tnManualoverride);
+                        objDatabase.AddInParameter(dbCommand, "PI_ONLYINST", DbType.Int32, tnOnlyInst);
+                        objDatabase.AddInParameter(dbCommand, "pi_ONLYPROSUP", DbType.Int32, 0);
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTPRO", DbType.String, "*");
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTSUP", DbType.String, "*");
+                        objDatabase.AddInParameter(dbCommand, "pi_ONLYCLIENT", DbType.Int32, tnOnlyClient);
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTCLIENT", DbType.String, tcStartClient);
+                        objDatabase.AddInParameter(dbCommand, "PI_ENDCLIENT", DbType.String, tcStartClient);
+                        objDatabase.AddInParameter(dbCommand, "pi_ONLYSCRIP", DbType.Int32, tnOnlyScrip);
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTSCRIP", DbType.String, tcStartscrip);
+                        objDatabase.AddInParameter(dbCommand, "PI_ENDSCRIP", DbType.String, tcStartscrip);
+                        objDatabase.AddInParameter(dbCommand, "PI_STRIKEPRICE", DbType.Double, tnStrikeprice);
+                        objDatabase.AddInParameter(dbCommand, "PI_OPTIONTYPE", DbType.String, tcOptiontype);
+                        objDatabase.AddInParameter(dbCommand, "PI_INSTITUTIONMARKET", DbType.Int32, tnInstitutionalmarket);
                         // The check is inverted from the clearing method. A clearing method of 0
                         // sends 1, and any non-zero value (for example 2) sends 0.
-                        ObjData.AddInParameter(dbCommand, "PI_CHECK_TO_EXCHANGE_POSITION", DbType.Int32, tnClearingmethod != 0 ? 0 : 1);
-                        ObjData.AddInParameter(dbCommand, "PI_TERMINALFILTER", DbType.Int32, lnTerminalfilter);
-                        ObjData.AddInParameter(dbCommand, "PI_TERMINALNUMBER", DbType.String, lcTerminalnumber);
-                        ObjData.AddInParameter(dbCommand, "PI_CTCLTERMINALFILTER", DbType.Int32, lnEltalioTerminalfilter);
-                        ObjData.AddInParameter(dbCommand, "PI_CTCLTERMINALNUMBER", DbType.String, lcEltalioTerminalnumber);
-                        ObjData.AddInParameter(dbCommand, "PI_FILTERBYSTARTTIME", DbType.Int32, tlFilterbystarttime);
-                        ObjData.AddInParameter(dbCommand, "PI_STARTTIME", DbType.String, tcStarttime);
-                        ObjData.AddInParameter(dbCommand, "PI_ENDTIME", DbType.String, tcEndtime);
-                        int lnRetval = ObjData.ExecuteNonQuery(dbCommand);
+                        objDatabase.AddInParameter(dbCommand, "PI_CHECK_TO_EXCHANGE_POSITION", DbType.Int32, tnClearingmethod != 0 ? 0 : 1);
+                        objDatabase.AddInParameter(dbCommand, "PI_TERMINALFILTER", DbType.Int32, lnTerminalfilter);
+                        objDatabase.AddInParameter(dbCommand, "PI_TERMINALNUMBER", DbType.String, lcTerminalnumber);
+                        objDatabase.AddInParameter(dbCommand, "PI_CTCLTERMINALFILTER", DbType.Int32, lnEltalioTerminalfilter);
+                        objDatabase.AddInParameter(dbCommand, "PI_CTCLTERMINALNUMBER", DbType.String, lcEltalioTerminalnumber);
+                        objDatabase.AddInParameter(dbCommand, "PI_FILTERBYSTARTTIME", DbType.Int32, tlFilterbystarttime);
+                        objDatabase.AddInParameter(dbCommand, "PI_STARTTIME", DbType.String, tcStarttime);
+                        objDatabase.AddInParameter(dbCommand, "PI_ENDTIME", DbType.String, tcEndtime);
+                        int lnRetval = objDatabase.ExecuteNonQuery(dbCommand);
                         Retmessage = "";
                 }
             }

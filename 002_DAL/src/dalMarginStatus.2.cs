@@ -35,21 +35,21 @@ namespace DAL
                     DpBackupDirectory = bllBase.getDownloadPath() + "\\x64";
                 }
 
-                dt = objMarginregulatorystatement.Marginclientdigitallist(tdTransactiondate, tdTranlessdate, cb4c2e49d99991bd941af79c0ce3d649d, tnAngleselection, tnDatasessionid,
+                dt = objMarginregulatorystatement.Marginclientdigitallist(tdTransactiondate, tdTranlessdate, gddbconnection, tnAngleselection, tnDatasessionid,
                     tcClientfilter, tcClientnamefilter, tnExcludeeconfirm, tcDigitalprovider, tcFilepath,
                     tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, ldClassaddon, tdVardate, tnSegment, tnExcludecommodityclients, tnIgnoreSEBIMTF);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormsg = gddbconnection.gcErrormessage;
                 objMarginregulatorystatement.Dispose();
                 objMarginregulatorystatement = null;
                 ldClassaddon.Dispose();
                 ldClassaddon = null;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) { throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48); }
+                if (ErrorHelper.HasError(gcErrormsg)) { throw new Exception(gcErrormsg); }
 
                 if (dt.Rows.Count <= 0) { throw new Exception("No records found!!!"); }
 
-                if (c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 3) == "000")
+                if (gcErrormsg.Substring(0, 3) == "000")
                 {
                     lcDatFile = $"{DpBackupDirectory}\\LdMarginReg1_{tdTransactiondate.ToString("yyyyMMdd")}.dat";
 
@@ -106,7 +106,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(gddbconnection);
             }
         }
 
@@ -117,20 +117,20 @@ namespace DAL
             {
                 string lcAction = "Margin Stmt Email xx";
                 int lnProgramId = 1541;
-                dalLDClassLibrary objMain = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac);
+                dalLDClassLibrary objMain = new dalLDClassLibrary(guser);
                 objMain.OptionHistory("Margin", lcAction, lnProgramId, "", "", "", 0, true, 1);
 
                 tcFileName = Path.GetFileName(tcFileName);
 
-                string lcSQL = "Exec SP3S_LDMARGINREGULATORYEMAILLOG " + "'" + SqlText(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'" + "," + "'" + SqlText(c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear) + "'" + "," + "'" + SqlText(lcReportName) + "'" + ",'" + SqlText(lstValueString[0]) + "'," + "'" + SqlText(tcClientCode) + "'" + "," + "'" + SqlText(tcFileName) + "'" + "," + "'" + SqlText(tcEmailId) + "'" + "," + "'" + SqlText(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName) + "'" + " , '" + SqlText(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName) + "'" + ",'" + DateTime.Now.ToString("yyyyMMdd") + "'" + ", " + "'" + TransactionID + "','XX'" + "," + tnBouncedStatus + ",'" + SqlText(tcFileName) + "'" ;
-                dt = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(lcSQL);
+                string lcSQL = "Exec SP3S_LDMARGINREGULATORYEMAILLOG " + "'" + SqlText(guser.FirmNumber) + "'" + "," + "'" + SqlText(guser.FinancialYear) + "'" + "," + "'" + SqlText(lcReportName) + "'" + ",'" + SqlText(lstValueString[0]) + "'," + "'" + SqlText(tcClientCode) + "'" + "," + "'" + SqlText(tcFileName) + "'" + "," + "'" + SqlText(tcEmailId) + "'" + "," + "'" + SqlText(guser.UserName) + "'" + " , '" + SqlText(guser.UserName) + "'" + ",'" + DateTime.Now.ToString("yyyyMMdd") + "'" + ", " + "'" + TransactionID + "','XX'" + "," + tnBouncedStatus + ",'" + SqlText(tcFileName) + "'" ;
+                dt = gddbconnection.Ld_Datatable(lcSQL);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) { throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48); }
+                gcErrormsg = gddbconnection.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormsg)) { throw new Exception(gcErrormsg); }
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(gddbconnection);
             }
         }
         public DataTable GetMarginEmailDetails(DateTime tdTransDate)
@@ -147,12 +147,12 @@ namespace DAL
                                                 + " When BouncedStatus = 4 THEN 'Invalid_MailID' "
                                                 + " Else '' End ";
                 sql = sql + ",FileName = SUBSTRING(FileName,22,LEN(FileName))";
-                sql = sql + " FROM " + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear + ".[dbo].[LDMarginRegLogFile]";
+                sql = sql + " FROM " + guser.FirmNumber + "" + guser.FinancialYear + ".[dbo].[LDMarginRegLogFile]";
                 sql = sql + " WHERE ReportName = 'MarginStmt'";
-                lDataTable = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(sql);
+                lDataTable = gddbconnection.Ld_Datatable(sql);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) { throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48); }
+                gcErrormsg = gddbconnection.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormsg)) { throw new Exception(gcErrormsg); }
 
                 if (lDataTable.Rows.Count == 0)
                 {
@@ -163,7 +163,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(gddbconnection);
             }
         }
 

@@ -19,18 +19,18 @@ namespace DAL
             {
                 genericfunctions.genfunction loGenFun = new genericfunctions.genfunction();
 
-                lcTransferNo = loGenFun.OTPNonConfSqOffsave(cc704921e3c6cb74ea7b0a34816a828f4, tcSebimtfxmlfile, tcFilepath, tcProducttype, tdTransactiondate, tnProductcode, tcSqExchangecode, tcSqBooktype, tcSqBooktypecode, tnSqSettlement, tcSqExchangeOperation);
+                lcTransferNo = loGenFun.OTPNonConfSqOffsave(s_Ldcommon, tcSebimtfxmlfile, tcFilepath, tcProducttype, tdTransactiondate, tnProductcode, tcSqExchangecode, tcSqBooktype, tcSqBooktypecode, tnSqSettlement, tcSqExchangeOperation);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                errormesssage = s_Ldcommon.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48, out c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(errormesssage, out errormesssage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(errormesssage);
                 }
             }
             finally
             {
-                DBConnection.Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                DBConnection.Kill(s_Ldcommon);
             }
 
             return lcTransferNo;
@@ -46,13 +46,13 @@ namespace DAL
             {
                 if (loLdcommon.gcConn.State != ConnectionState.Open)
                 {
-                    loLdcommon.gcErrormessage = loCommon.GetAllMessage(1315);
+                    loLdcommon.gcErrormessage = s_Ldcommon.GetAllMessage(1315);
                     return null;
                 }
 
                 if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
                 {
-                    loLdcommon.gcErrormessage = loCommon.GetAllMessage(1519);
+                    loLdcommon.gcErrormessage = s_Ldcommon.GetAllMessage(1519);
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
                         loLdcommon.gcConn.Close();
@@ -352,7 +352,7 @@ namespace DAL
 
                 if (loDatatable.Rows.Count == 0)
                 {
-                    loLdcommon.gcErrormessage = loCommon.GetAllMessage(5010199);
+                    loLdcommon.gcErrormessage = s_Ldcommon.GetAllMessage(5010199);
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
                         loLdcommon.gcConn.Close();

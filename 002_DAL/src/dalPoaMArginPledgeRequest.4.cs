@@ -9,6 +9,7 @@ using ErrorHelper = ldCommon.ErrorHelper;
 using Ldcommon;
 using genericfunctions;
 using Model;
+using ftpservertransfer;
 
 
 namespace DAL

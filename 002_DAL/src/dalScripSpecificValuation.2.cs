@@ -8,6 +8,7 @@ using System.Data.Common;
 using System.Diagnostics;
 using System.ServiceModel;
 using System.Text;
+using ftpservertransfer;
 namespace DAL
 {
     public class dalScripSpecificValuation : DalDispose

@@ -11,6 +11,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using Model;
+using ftpservertransfer;
 
 namespace DAL
 {

@@ -26,10 +26,10 @@ namespace DAL
                 // must begin with one for the path to resolve.
                 string sourcepath = AppDomain.CurrentDomain.BaseDirectory.ToString() + "LDOutPut\\UCCRESPONCE";
                 ftpservertransfer.WebRequestput.Serverfileupload(string.Empty,
-                              sourcepath + tcResponcefile, tcResponcefile, _objldClass);
+                              sourcepath + tcResponcefile, tcResponcefile, moProc);
                 // The upload reports failure through gcErrormessage rather than by throwing, so it
                 // is checked here before any procedure runs.
-                string result1 = _objldClass.gcErrormessage;
+                string result1 = moProc.gcErrormessage;
                 if (ErrorHelper.HasError(result1))
                     throw new Exception(result1);
 
@@ -72,15 +72,15 @@ namespace DAL
 
                 if (!string.IsNullOrWhiteSpace(lcMethodName))
                 {
-                    cmd_1 = _db.GetStoredProcCommand(lcMethodName);
-                    _db.AddInParameter(cmd_1, "ParFirmNumber", DbType.String, tcFirmnumber);
-                    _db.AddInParameter(cmd_1, "ParFinYear", DbType.String, _objldClass.gcFinancialyear);
-                    _db.AddInParameter(cmd_1, "ParFileName", DbType.String, tcResponcefile);
+                    moCmd = moDB.GetStoredProcCommand(lcMethodName);
+                    moDB.AddInParameter(moCmd, "ParFirmNumber", DbType.String, tcFirmnumber);
+                    moDB.AddInParameter(moCmd, "ParFinYear", DbType.String, moProc.gcFinancialyear);
+                    moDB.AddInParameter(moCmd, "ParFileName", DbType.String, tcResponcefile);
                     // The procedure receives the caller's directory path, not the local folder the
                     // file was uploaded from.
-                    _db.AddInParameter(cmd_1, "ParFilepath", DbType.String, result);
+                    moDB.AddInParameter(moCmd, "ParFilepath", DbType.String, result);
 
-                    int out_Execute = _db.ExecuteNonQuery(cmd_1);
+                    int out_Execute = moDB.ExecuteNonQuery(moCmd);
                     lcOut = "Successs";
                 }
 

@@ -24,7 +24,7 @@ namespace DAL
             DataTable loDatatableProc = new DataTable();
             DataSet loDataset;
             OracleTransaction loTrans = null;
-            loTrans = goConn.gcConn.BeginTransaction();
+            loTrans = moProc.gcConn.BeginTransaction();
             lcSql = (" select ldoptions.opt_tcode,ldoptions.tm_c_code,");
             lcSql += (" ldoptions.tm_d_code");
             lcSql += (" from ldoptions");
@@ -32,12 +32,12 @@ namespace DAL
             lcSql = lcSql + (" and ldoptions.exchange = :tcexchange");
             lcSql = lcSql + (" and ldoptions.firmname = :tcfirmnumber");
             lcSql = lcSql + (" and ldoptions.Financial_year = :tcfinancialyear");
-            goDbCommand = goDatabase.GetSqlStringCommand(lcSql);
-            goDatabase.AddInParameter(goDbCommand, "tcexchange", DbType.AnsiString, tcExchange);
-            goDatabase.AddInParameter(goDbCommand, "tcfirmnumber", DbType.AnsiString, tcFirmnumber);
-            goDatabase.AddInParameter(goDbCommand, "tcfinancialyear", DbType.AnsiString, Convert.ToString(goSession.FinancialYear));
-            DBHelper.AddCursor(ref goDbCommand, "cur_ldoptions");
-            loDataset = goDatabase.ExecuteDataSet(goDbCommand);
+            moCmd = moDB.GetSqlStringCommand(lcSql);
+            moDB.AddInParameter(moCmd, "tcexchange", DbType.AnsiString, tcExchange);
+            moDB.AddInParameter(moCmd, "tcfirmnumber", DbType.AnsiString, tcFirmnumber);
+            moDB.AddInParameter(moCmd, "tcfinancialyear", DbType.AnsiString, Convert.ToString(moProc.FinancialYear));
+            DBHelper.AddCursor(ref moCmd, "cur_ldoptions");
+            loDataset = moDB.ExecuteDataSet(moCmd);
             loDatatableProc = loDataset.Tables[0];
             if (loDatatableProc.Rows.Count > 0)
             {
@@ -230,8 +230,8 @@ namespace DAL
                 OracleParameter p37 = new OracleParameter("@tnclaimofsetoff", OracleDbType.NChar);
                 OracleParameter pnplaceofbirth = new OracleParameter("@tnplaceofbirth", OracleDbType.Char);
 
-                ftpservertransfer.WebRequestput.Serverfileupload("", lcDatapath + tcImportfile, tcImportfile, goConn);
-                xmlErrMsg = goConn.gcErrormessage;
+                ftpservertransfer.WebRequestput.Serverfileupload("", lcDatapath + tcImportfile, tcImportfile, moProc);
+                xmlErrMsg = moProc.gcErrormessage;
                 if (ErrorHelper.HasError(xmlErrMsg))
                 {
                     throw new Exception(xmlErrMsg);
@@ -240,14 +240,14 @@ namespace DAL
                 DataTable apiResult = new DataTable();
                 cmdtemp1.Parameters.Clear();
                 cmdtemp1.CommandType = CommandType.StoredProcedure;
-                cmdtemp1.Connection = goConn.gcConn;
+                cmdtemp1.Connection = moProc.gcConn;
                 if (tnBulkEmailmobilemodification.Equals(1))
                 {
                     if (tcExchOperation.Trim().Equals(("FF")) || tcExchOperation.Trim().Equals(("PRCS")))
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_Proceedwithoutmailid");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -261,7 +261,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_regenmobnoupdate");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -275,7 +275,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_Nomailrshmobile");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -290,7 +290,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_Processemailmobile");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -307,7 +307,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.PR_CTDBSECATG");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -319,7 +319,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.PR_CTDNSECATG");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -332,7 +332,7 @@ namespace DAL
                 {
                     lcProcedure = ("pkg_ld_uccreg.Pr_clientaccisclosing");
                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p16).Value = tnEntireBranch;
@@ -343,7 +343,7 @@ namespace DAL
                 {
                     lcProcedure = ("pkg_ld_uccreg.pr_incomeupdation");
                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -358,7 +358,7 @@ namespace DAL
                 {
                     lcProcedure = ("pkg_ld_uccreg.Pr_BSECATEGORY");
                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -367,7 +367,7 @@ namespace DAL
                 {
                     lcProcedure = ("pkg_ld_uccreg.pr_bulkmodfile");
                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -382,7 +382,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_commodity_newformat");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -396,7 +396,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.Pr_Uccrestart_newfmt");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -411,7 +411,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ldunfreezeucc.pr_unfreeze_regmainapi");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
                         cmdtemp1.Parameters.Add(p20).Value = tdStartdate.ToString("dd/MM/yyyy");
@@ -422,7 +422,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_uidupdate");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -435,7 +435,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_bulkmodfilenff");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -448,7 +448,7 @@ namespace DAL
                     {
                         lcProcedure = ("pkg_ld_uccreg.pr_bsebankupdate");
                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -465,7 +465,7 @@ namespace DAL
                         {
                             lcProcedure = ("pkg_ld_uccreg.Pr_Bulkmod");
                             cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                            cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                            cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                             cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                             cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                             cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -490,7 +490,7 @@ namespace DAL
                                     {
                                         lcProcedure = ("pkg_ld_uccreg.Pr_Uccrestart_bse");
                                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -503,7 +503,7 @@ namespace DAL
                                     {
                                         lcProcedure = ("pkg_ld_uccreg.Pr_Uccrestart");
                                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -522,7 +522,7 @@ namespace DAL
                                     {
                                         lcProcedure = ("pkg_ld_uccreg.Pr_Nffrestart_bsedebt");
                                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -536,7 +536,7 @@ namespace DAL
                                     {
                                         lcProcedure = ("pkg_ld_uccreg.pr_nffrestart");
                                         cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                        cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                        cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                         cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                         cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                         cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -551,7 +551,7 @@ namespace DAL
                                 case ("PTW"):
                                     lcProcedure = ("pkg_ld_uccreg.pr_payouttowardsrestart");
                                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear; cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
+                                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear; cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
                                     cmdtemp1.Parameters.Add(p25).Value = tnOnlyUnexported; cmdtemp1.Parameters.Add(p28).Value = tnOnlyPAN; cmdtemp1.Parameters.Add(p16).Value = tnEntireBranch;
@@ -562,7 +562,7 @@ namespace DAL
                                 case ("MOD"):
                                     lcProcedure = ("pkg_ld_uccreg.pr_modification");
                                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -575,7 +575,7 @@ namespace DAL
                                 case ("DRV"):
                                     lcProcedure = ("pkg_ld_uccreg.pr_payoutepmsrestart");
                                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -587,7 +587,7 @@ namespace DAL
                                 case ("CM"):
                                     lcProcedure = ("pkg_ld_uccreg.pr_cmrestart");
                                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -599,7 +599,7 @@ namespace DAL
                                 case ("XFR"):
                                     lcProcedure = ("pkg_ld_uccreg.pr_bankbranchaddreplace");
                                     cmdtemp1.Parameters.Add(p1).Value = tcFirmnumber;
-                                    cmdtemp1.Parameters.Add(p34).Value = goConn.gcFinancialyear;
+                                    cmdtemp1.Parameters.Add(p34).Value = moProc.gcFinancialyear;
                                     cmdtemp1.Parameters.Add(p2).Value = tnSelectiveclient;
                                     cmdtemp1.Parameters.Add(p3).Value = tcImportfile;
                                     cmdtemp1.Parameters.Add(p4).Value = lcOutputpath; cmdtemp1.Parameters.Add(p5).Value = tcExchange; cmdtemp1.Parameters.Add(p8).Value = impFile;
@@ -630,9 +630,9 @@ namespace DAL
                         try
                         {
                             lcSql = (" Select clientcodeexport,financialstamptype from ldsoftoffice");
-                            goConn.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, goConn.gcConn);
-                            int countConn = goConn.moDataadapter.Fill(apiResult2);
-                            xmlErrMsg = goConn.gcErrormessage;
+                            moProc.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, moProc.gcConn);
+                            int countConn = moProc.moDataadapter.Fill(apiResult2);
+                            xmlErrMsg = moProc.gcErrormessage;
                             if (ErrorHelper.HasError(xmlErrMsg))
                                 throw new Exception(xmlErrMsg);
                         }
@@ -695,8 +695,8 @@ namespace DAL
                                         }
                                         lcOutfile.Add(lcDatapath + tcfilename);
                                         filecount++;
-                                        ftpservertransfer.WebRequestput.Serverfiledownload("", Convert.ToString(apiResult2.Rows[j]["clientcodeexport"]), "", lcDatapath + tcfilename, goConn);
-                                        xmlErrMsg = goConn.gcErrormessage;
+                                        ftpservertransfer.WebRequestput.Serverfiledownload("", Convert.ToString(apiResult2.Rows[j]["clientcodeexport"]), "", lcDatapath + tcfilename, moProc);
+                                        xmlErrMsg = moProc.gcErrormessage;
                                         if (ErrorHelper.HasError(xmlErrMsg))
                                         {
                                             throw new Exception(xmlErrMsg);
@@ -765,8 +765,8 @@ namespace DAL
                                         }
                                         lcOutfile.Add(lcDatapath + tcfilename);
                                         filecount++;
-                                        ftpservertransfer.WebRequestput.Serverfiledownload("", Convert.ToString(apiResult2.Rows[i]["clientcodeexport"]), "", lcDatapath + tcfilename, goConn);
-                                        xmlErrMsg = goConn.gcErrormessage;
+                                        ftpservertransfer.WebRequestput.Serverfiledownload("", Convert.ToString(apiResult2.Rows[i]["clientcodeexport"]), "", lcDatapath + tcfilename, moProc);
+                                        xmlErrMsg = moProc.gcErrormessage;
                                         if (ErrorHelper.HasError(xmlErrMsg))
                                         {
                                             throw new Exception(xmlErrMsg);
@@ -791,8 +791,8 @@ namespace DAL
                                             }
                                         }
                                         lcOutfile.Add(lcDatapath + tcfilename);
-                                        ftpservertransfer.WebRequestput.Serverfiledownload("", Convert.ToString(apiResult2.Rows[k]["clientcodeexport"]), "", lcDatapath + tcfilename, goConn);
-                                        xmlErrMsg = goConn.gcErrormessage;
+                                        ftpservertransfer.WebRequestput.Serverfiledownload("", Convert.ToString(apiResult2.Rows[k]["clientcodeexport"]), "", lcDatapath + tcfilename, moProc);
+                                        xmlErrMsg = moProc.gcErrormessage;
                                         if (ErrorHelper.HasError(xmlErrMsg))
                                         {
                                             throw new Exception(xmlErrMsg);
@@ -806,8 +806,8 @@ namespace DAL
                         else if (tnBulkEmailmobilemodification == 1)
                         {
                             lcOutfile.Add(lcDatapath + impFile);
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", impFile, "", lcDatapath + impFile, goConn);
-                            xmlErrMsg = goConn.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", impFile, "", lcDatapath + impFile, moProc);
+                            xmlErrMsg = moProc.gcErrormessage;
                             if (ErrorHelper.HasError(xmlErrMsg))
                             {
                                 throw new Exception(xmlErrMsg);
@@ -816,8 +816,8 @@ namespace DAL
                         else if (tnBulkAddressModification == 1)
                         {
                             lcOutfile.Add(lcDatapath + impFile);
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", impFile, "", lcDatapath + impFile, goConn);
-                            xmlErrMsg = goConn.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", impFile, "", lcDatapath + impFile, moProc);
+                            xmlErrMsg = moProc.gcErrormessage;
                             if (ErrorHelper.HasError(xmlErrMsg))
                             {
                                 throw new Exception(xmlErrMsg);
@@ -829,8 +829,8 @@ namespace DAL
                         if (tnBulkAddressModification != 1)
                         {
                             lcOutfile.Add(lcDatapath + impFile);
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", impFile, "", lcDatapath + impFile, goConn);
-                            xmlErrMsg = goConn.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", impFile, "", lcDatapath + impFile, moProc);
+                            xmlErrMsg = moProc.gcErrormessage;
                             if (ErrorHelper.HasError(xmlErrMsg))
                             {
                                 throw new Exception(xmlErrMsg);
@@ -843,23 +843,23 @@ namespace DAL
                         lcSql = ("exec SP_LDPROCESS_LOG " + ":tcfirmnumber" + ",'" + "MASTER" + "'," + ":tcexchange" + "," + "0," + "20,");
                         lcSql += ("'UCC RESTART COMPLETED'");
                         lcSql += ("," + "'S'");
-                        goConn.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, goConn.gcConn);
-                        goConn.moDataadapter.SelectCommand.BindByName = true;
-                        goConn.moDataadapter.SelectCommand.Parameters.Add("tcfirmnumber", OracleDbType.Varchar2).Value = tcFirmnumber;
-                        goConn.moDataadapter.SelectCommand.Parameters.Add("tcexchange", OracleDbType.Varchar2).Value = tcExchange;
-                        int lnLogcount = goConn.moDataadapter.Fill(apiResult);
+                        moProc.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, moProc.gcConn);
+                        moProc.moDataadapter.SelectCommand.BindByName = true;
+                        moProc.moDataadapter.SelectCommand.Parameters.Add("tcfirmnumber", OracleDbType.Varchar2).Value = tcFirmnumber;
+                        moProc.moDataadapter.SelectCommand.Parameters.Add("tcexchange", OracleDbType.Varchar2).Value = tcExchange;
+                        int lnLogcount = moProc.moDataadapter.Fill(apiResult);
                         apiResult.Clear();
                         lcSql = ("exec SP_LDPROCESS_LOG " + ":tcfirmnumber" + ",'" + "MASTER" + "'," + ":tcexchange" + "," + "0," + "100,");
                         lcSql += ("'UCC RESTART COMPLETED'");
                         lcSql += ("," + "'C'");
                         lcSql += (" ");
                         lcSql = lcSql + (",") + ":tcfirmnumber";
-                        goConn.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, goConn.gcConn);
-                        goConn.moDataadapter.SelectCommand.BindByName = true;
-                        goConn.moDataadapter.SelectCommand.Parameters.Add("tcfirmnumber", OracleDbType.Varchar2).Value = tcFirmnumber;
-                        goConn.moDataadapter.SelectCommand.Parameters.Add("tcexchange", OracleDbType.Varchar2).Value = tcExchange;
-                        goConn.moDataadapter.Fill(apiResult);
-                        xmlErrMsg = goConn.gcErrormessage;
+                        moProc.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, moProc.gcConn);
+                        moProc.moDataadapter.SelectCommand.BindByName = true;
+                        moProc.moDataadapter.SelectCommand.Parameters.Add("tcfirmnumber", OracleDbType.Varchar2).Value = tcFirmnumber;
+                        moProc.moDataadapter.SelectCommand.Parameters.Add("tcexchange", OracleDbType.Varchar2).Value = tcExchange;
+                        moProc.moDataadapter.Fill(apiResult);
+                        xmlErrMsg = moProc.gcErrormessage;
                         if (ErrorHelper.HasError(xmlErrMsg)) throw new Exception(xmlErrMsg);
                     }
                     catch (Exception errauditlog)
@@ -881,10 +881,10 @@ namespace DAL
                         lnline = Convert.ToInt32(Regex.Match(ex.StackTrace, "line.([0-9]+)").Groups[1].Value);
                     }
                 }
-                goConn.gcErrormessage = (("Procedure error is ") + ex.Message + Environment.NewLine + ("Module") + MethodBase.GetCurrentMethod().Name
+                moProc.gcErrormessage = (("Procedure error is ") + ex.Message + Environment.NewLine + ("Module") + MethodBase.GetCurrentMethod().Name
                    + (" line number is") + lnline.ToString());
 
-                goConn.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, "", goConn.gcErrormessage, goConn.gcFirmnumber, lcSql);
+                moProc.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, "", moProc.gcErrormessage, moProc.gcFirmnumber, lcSql);
                 if (loTrans != null)
                 {
                     if (loTrans.Connection != null)
@@ -896,7 +896,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(goConn);
+                DBConnection.Kill(moProc);
             }
         }
     }

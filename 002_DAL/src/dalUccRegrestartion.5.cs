@@ -43,9 +43,9 @@ namespace DAL
 
                 lcqry += " order by 1 ";
 
-                moClassLibrary.WriteToErrorLog(lcqry, lcqry, "", "", "", lcqry);
-                moClassLibrary.moDataadapter = new OracleDataAdapter(lcqry, moClassLibrary.gcConn);
-                int lnReccount = moClassLibrary.moDataadapter.Fill(gotbl);
+                moProc.WriteToErrorLog(lcqry, lcqry, "", "", "", lcqry);
+                moProc.moDataadapter = new OracleDataAdapter(lcqry, moProc.gcConn);
+                int lnReccount = moProc.moDataadapter.Fill(gotbl);
             }
             catch (Exception err)
             {
@@ -57,9 +57,9 @@ namespace DAL
             finally
             {
 
-                if (moDbCommand != null)
-                    moDbCommand.Dispose();
-                DBConnection.Kill(moClassLibrary);
+                if (moCmd != null)
+                    moCmd.Dispose();
+                DBConnection.Kill(moProc);
             }
             return gotbl;
         }
@@ -76,8 +76,8 @@ namespace DAL
             string lcBaseDir = AppDomain.CurrentDomain.BaseDirectory.ToString() + @"QBViews\";
 
 
-            ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename, "", lcBaseDir + lcFilename, moClassLibrary);
-            lcErr = moClassLibrary.gcErrormessage;
+            ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename, "", lcBaseDir + lcFilename, moProc);
+            lcErr = moProc.gcErrormessage;
             if (ErrorHelper.HasError(lcErr))
             {
                 throw new Exception(lcErr);
@@ -89,7 +89,7 @@ namespace DAL
         {
             string lcErr = string.Empty;
             string lcqry = string.Empty;
-            OracleCommand cmd = moClassLibrary.gcConn.CreateCommand();
+            OracleCommand cmd = moProc.gcConn.CreateCommand();
             OracleTransaction oTrans = null;
             try
             {
@@ -108,10 +108,10 @@ namespace DAL
 
                 if (clientcodes.Count > 0)
                 {
-                    string[] firmnumbers = Enumerable.Repeat(Convert.ToString(moClassLibrary.gcFirmnumber), clientcodes.Count).ToArray();
+                    string[] firmnumbers = Enumerable.Repeat(Convert.ToString(moProc.gcFirmnumber), clientcodes.Count).ToArray();
                     string[] exchanges = Enumerable.Repeat(tcExchange, clientcodes.Count).ToArray();
 
-                    oTrans = moClassLibrary.gcConn.BeginTransaction();
+                    oTrans = moProc.gcConn.BeginTransaction();
 
                     cmd.Transaction = oTrans;
 
@@ -198,7 +198,7 @@ namespace DAL
             finally
             {
 
-                DBConnection.Kill(moClassLibrary);
+                DBConnection.Kill(moProc);
             }
             return lcErr;
         }
@@ -238,9 +238,9 @@ namespace DAL
                 lcQry = "Select distinct a.cAccountCode,a.cClientcode from cldbfclient a " +
                         "where a.bucc='Y' and a.cFirm_No='GBC' " +
                         "and a.cAccountcode not in (select cAccountcode from scripdet) ";
-                moDbCommand = moDataBase.GetSqlStringCommand(lcQry);
-                DBHelper.AddCursor(ref moDbCommand, "cur");
-                DataSet lcDs = moDataBase.ExecuteDataSet(moDbCommand);
+                moCmd = moDB.GetSqlStringCommand(lcQry);
+                DBHelper.AddCursor(ref moCmd, "cur");
+                DataSet lcDs = moDB.ExecuteDataSet(moCmd);
                 Getclientdetails("No of Clients :" + lcDs.Tables[0].Rows.Count.ToString(), "CTCLFIN");
                 if (lcDs.Tables[0].Rows.Count > 0)
                 {
@@ -318,9 +318,9 @@ namespace DAL
                                 "(Select cAccountCode From cldbfclient Where bucc='Y' And cFirm_No='GBC' " +
                                 "AND cAccountcode NOT IN (select cAccountcode from scripdet)) ";
                         Getclientdetails("Removal SQL" + lcQry, "CTCLFIN");
-                        OracleCommand cmd = moClassLibrary.gcConn.CreateCommand();
+                        OracleCommand cmd = moProc.gcConn.CreateCommand();
                         OracleTransaction oTrans = null;
-                        oTrans = moClassLibrary.gcConn.BeginTransaction();
+                        oTrans = moProc.gcConn.BeginTransaction();
                         cmd.Transaction = oTrans;
                         cmd.CommandType = CommandType.Text;
                         cmd.BindByName = false;

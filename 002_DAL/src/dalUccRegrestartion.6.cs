@@ -21,7 +21,7 @@ namespace DAL
             try
             {
                 OracleTransaction lctrnpayin = null;
-                lctrnpayin = cc704921e3c6cb74ea7b0a34816a828f4.gcConn.BeginTransaction();
+                lctrnpayin = moProc.gcConn.BeginTransaction();
                 OracleCommand lcomm = new OracleCommand();
                 OracleParameter parTranStatus = new OracleParameter("@@Tranresult", OracleDbType.Char, 10);
                 OracleParameter parCDSLFirmNo = new OracleParameter("@@CDSLFirmnumber", OracleDbType.NChar);
@@ -29,14 +29,14 @@ namespace DAL
                 OracleParameter parTransctDate = new OracleParameter("@@Istdate", OracleDbType.Char, 100);
                 OracleParameter parErrDesc = new OracleParameter("@@ErrsDescs", OracleDbType.Char, 1000) { Direction = ParameterDirection.Output };
                 lcomm.Parameters.Clear();
-                lcomm.Connection = cc704921e3c6cb74ea7b0a34816a828f4.gcConn;
+                lcomm.Connection = moProc.gcConn;
                 lcomm.Transaction = lctrnpayin;
                 lcomm.CommandText = "Pk_Uccregrestartions.Prc_Chlaintrafiles";
                 lcomm.CommandType = CommandType.StoredProcedure;
                 // Keep this reference to the added output parameter, because its Value is read
                 // after ExecuteNonQuery.
                 parErrDesc = lcomm.Parameters.Add(parErrDesc);
-                lcomm.Parameters.Add(parTranStatus).Value = cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber;
+                lcomm.Parameters.Add(parTranStatus).Value = moProc.gcFirmnumber;
                 lcomm.Parameters.Add(parCDSLFirmNo).Value = tnCDSLFirm;
                 lcomm.Parameters.Add(parNSDLFirmNo).Value = tnNSDLfirm;
                 // The date is passed to the procedure as text in dd-MMM-yyyy form. For example, 5
@@ -70,12 +70,12 @@ namespace DAL
             }
             finally
             {
-                if (c15eb9fe9456592cae12b3a1687de43e0 != null)
-                    c15eb9fe9456592cae12b3a1687de43e0.Dispose();
+                if (moCmd != null)
+                    moCmd.Dispose();
 
                 // Runs on every path, so the shared connection is closed whether the procedure
                 // succeeded, failed or threw.
-                DBConnection.Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                DBConnection.Kill(moProc);
             }
             return lcRetval;
         }
@@ -153,12 +153,12 @@ namespace DAL
             string lcUserBankcode = string.Empty;
             System.Data.DataTable Dt = new System.Data.DataTable();
             DateTime ltStartdate = DateTime.Now;
-            string lcUrl = Convert.ToString(bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "brinotro_cdsl_fetchapiurl"));
-            string lcToken = Convert.ToString(bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "brinotro_cdsl_masterauth"));
+            string lcUrl = Convert.ToString(bllBase.WebConfigVal(moUser, "brinotro_cdsl_fetchapiurl"));
+            string lcToken = Convert.ToString(bllBase.WebConfigVal(moUser, "brinotro_cdsl_masterauth"));
 
-            string lcUSRNAME = Convert.ToString(bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "dbusername"));
-            string lcPWD = Convert.ToString(bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "dbpassword"));
-            string lcPATH = Convert.ToString(bllBase.WebConfigVal(c8d82dc5e96f52d45aaaf5c7a133f39ac, "dbpath"));
+            string lcUSRNAME = Convert.ToString(bllBase.WebConfigVal(moUser, "dbusername"));
+            string lcPWD = Convert.ToString(bllBase.WebConfigVal(moUser, "dbpassword"));
+            string lcPATH = Convert.ToString(bllBase.WebConfigVal(moUser, "dbpath"));
             // Enables TLS 1.0, 1.1 and 1.2 for the outgoing request. This setting applies
             // process-wide.
             System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls | System.Net.SecurityProtocolType.Tls11 | System.Net.SecurityProtocolType.Tls12;
@@ -181,7 +181,7 @@ namespace DAL
                 Dt = JsonStringToDataTable(lcRetrunRespObj);
                 // The database connection is opened only after the web response has been read and
                 // parsed.
-                string lcTradingcode = cc704921e3c6cb74ea7b0a34816a828f4.Initconnection(lcPATH, lcUSRNAME, lcPWD, tcFirmnumber, tcFinancialYear,"","",0,ltStartdate,"",false,"",0);
+                string lcTradingcode = moProc.Initconnection(lcPATH, lcUSRNAME, lcPWD, tcFirmnumber, tcFinancialYear,"","",0,ltStartdate,"",false,"",0);
                 if (Dt.Rows.Count > 0)
                 {
                     List<string> lcNexttradeDate = new List<string>();
@@ -218,9 +218,9 @@ namespace DAL
                     }
                     if (lcSchemecode.Count > 0)
                     {
-                        OracleCommand command = cc704921e3c6cb74ea7b0a34816a828f4.gcConn.CreateCommand();
-                        lctrn = cc704921e3c6cb74ea7b0a34816a828f4.gcConn.BeginTransaction();
-                        command.Connection = cc704921e3c6cb74ea7b0a34816a828f4.gcConn;
+                        OracleCommand command = moProc.gcConn.CreateCommand();
+                        lctrn = moProc.gcConn.BeginTransaction();
+                        command.Connection = moProc.gcConn;
                         command.Transaction = lctrn;
                         command.CommandText = "";
                         // BindByName is required because the parameters are added in a different
@@ -260,7 +260,7 @@ namespace DAL
                         // throws before this line and nothing is committed.
                         lctrn.Commit();
 
-                        Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                        Kill(moProc);
                         c6f9857c01a7d07aca1c9b7a69f23e024("**********USR relationship Updated************","");
                         lcretvalue = "No";
                     }
@@ -295,7 +295,7 @@ namespace DAL
                 lctrn = null;
                 // Closes the connection on every path. Calling it again after the explicit Kill
                 // above has no further effect on an already disposed connection.
-                Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                Kill(moProc);
             }
             return (lcretvalue);
         }

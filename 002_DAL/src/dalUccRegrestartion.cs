@@ -52,9 +52,9 @@ namespace DAL
                         qry = qry + @"INNER JOIN (SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,SETTLEMENTNO FROM dpshare UNION ALL ";
                         qry = qry + @"SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,settlementno FROM tblClientDemat_Query where";
                         qry = qry + @" status<>'CLOSED' AND NVL(DELFLAG,'N') = 'N') DPShare ON dptran.party_code = DPShare.party_code and dpTran.settlor = DPShare.settlor ";
-                        qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + objGlobal.gcFirmnumber + @"'";
+                        qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + moProc.gcFirmnumber + @"'";
                         qry = qry + @" and  UCC_CODE.exch_exchange ='" + QuoteLiteral(tcExchcode) + "'";
-                        qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + objGlobal.gcFirmnumber + @"'  AND NVL(dptran.POA_DEMAT,'0')<>'1'  AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')  AND dptran.BENFICIARYACCOUNT IS NOT NULL";
+                        qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + moProc.gcFirmnumber + @"'  AND NVL(dptran.POA_DEMAT,'0')<>'1'  AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')  AND dptran.BENFICIARYACCOUNT IS NOT NULL";
                         // A row is picked when any of the three processed flags is still unset and
                         // the exchange operation code is not '1'. A row is also picked, regardless
                         // of those flags, when the e-mail/mobile change marker is '1'. The NVL
@@ -134,9 +134,9 @@ namespace DAL
                         qry = qry + @"INNER JOIN (SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,SETTLEMENTNO FROM dpshare UNION ALL ";
                         qry = qry + @"SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,settlementno FROM tblClientDemat_Query";
                         qry = qry + @" WHERE status<>'CLOSED' AND NVL(DELFLAG,'N') = 'N') DPShare ON dptran.party_code = DPShare.party_code and dpTran.settlor = DPShare.settlor ";
-                        qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + objGlobal.gcFirmnumber + @"'";
+                        qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + moProc.gcFirmnumber + @"'";
                         qry = qry + @" and  UCC_CODE.exch_exchange ='" + QuoteLiteral(tcExchcode) + "'";
-                        qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + objGlobal.gcFirmnumber + @"' AND NVL(dptran.POA_DEMAT,'0')<>'1' and dptran.BENFICIARYACCOUNT is not null AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')";
+                        qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + moProc.gcFirmnumber + @"' AND NVL(dptran.POA_DEMAT,'0')<>'1' and dptran.BENFICIARYACCOUNT is not null AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')";
                         qry = qry + @" AND (((NVL(dptran.DPTRAN_PROCESSED,'N') = 'N' OR NVL(dptran.PROCESS,'N') = 'N' OR NVL(dptran.UCC_PROCESSED,'0') = '0') ";
                         qry = qry + @" AND (nvl(ucc_code.EXCH_OPERATIONCODE, 'N') = 'N' OR nvl(ucc_code.EXCH_OPERATIONCODE, 'N') != '1')) ";
                         qry = qry + @" OR((NVL(dptran.exchange_EMAIL_MOBILE,'0')='1')))";
@@ -164,9 +164,9 @@ namespace DAL
                     }
                     // Every query branch registers the same output cursor, cur_result, before it
                     // runs. The result is read from the first table of the returned DataSet.
-                    dbcmd = db.GetSqlStringCommand(qry);
-                    DBHelper.AddCursor(ref dbcmd, "cur_result");
-                    dsQuery = db.ExecuteDataSet(dbcmd);
+                    moCmd = moDB.GetSqlStringCommand(qry);
+                    DBHelper.AddCursor(ref moCmd, "cur_result");
+                    dsQuery = moDB.ExecuteDataSet(moCmd);
                     dtblesttlemntnos = dsQuery.Tables[0];
                 }
                 else if (tnCommodityItemsTradingstatus == 1)
@@ -188,9 +188,9 @@ namespace DAL
                         qry = qry + @"INNER JOIN (SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,SETTLEMENTNO FROM dpshare UNION ALL ";
                         qry = qry + @"SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,settlementno FROM tblClientDemat_Query where";
                         qry = qry + @" status<>'CLOSED' AND NVL(DELFLAG,'N') = 'N') DPShare ON dptran.party_code = DPShare.party_code and dpTran.settlor = DPShare.settlor ";
-                        qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + objGlobal.gcFirmnumber + @"'";
+                        qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + moProc.gcFirmnumber + @"'";
                         qry = qry + @" and  UCC_CODE.exch_exchange ='" + QuoteLiteral(tcExchcode) + "'";
-                        qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + objGlobal.gcFirmnumber + @"'  AND NVL(dptran.POA_DEMAT,'0')<>'1'  AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')  AND dptran.BENFICIARYACCOUNT IS NOT NULL";
+                        qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + moProc.gcFirmnumber + @"'  AND NVL(dptran.POA_DEMAT,'0')<>'1'  AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')  AND dptran.BENFICIARYACCOUNT IS NOT NULL";
                         qry = qry + @"  AND (((NVL(dptran.DPTRAN_PROCESSED,'N') = 'N' OR NVL(dptran.PROCESS,'N') = 'N' OR NVL(dptran.UCC_PROCESSED,'0') = '0') ";
                         qry = qry + @" AND (nvl(ucc_code.EXCH_OPERATIONCODE, 'N') = 'N' OR nvl(ucc_code.EXCH_OPERATIONCODE, 'N') != '1')) ";
                         // In the commodity branch, the alternative to the processed-flag test is a
@@ -221,9 +221,9 @@ namespace DAL
                         // This is applied after the OR block, so it limits every selected row,
                         // including rows picked only through the upload status.
                         qry += @" AND NVL(UCC_CODE.EXCH_OPERATIONCODE,'0') = '0'";
-                        dbcmd = db.GetSqlStringCommand(qry);
-                        DBHelper.AddCursor(ref dbcmd, "cur_result");
-                        dsQuery = db.ExecuteDataSet(dbcmd);
+                        moCmd = moDB.GetSqlStringCommand(qry);
+                        DBHelper.AddCursor(ref moCmd, "cur_result");
+                        dsQuery = moDB.ExecuteDataSet(moCmd);
                         dtblesttlemntnos = dsQuery.Tables[0];
                     }
                     else
@@ -245,9 +245,9 @@ namespace DAL
                             qry = qry + @"INNER JOIN (SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,SETTLEMENTNO FROM dpshare UNION ALL ";
                             qry = qry + @"SELECT DISTINCT settlor,party_code,cmbpid,BENFICIARYID,PARENTID,STATUS,settlementno FROM tblClientDemat_Query where";
                             qry = qry + @" status<>'CLOSED' AND NVL(DELFLAG,'N') = 'N') DPShare ON dptran.party_code = DPShare.party_code and dpTran.settlor = DPShare.settlor ";
-                            qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + objGlobal.gcFirmnumber + @"'";
+                            qry = qry + @" WHERE dptran.exch_exchange = 'NSE' AND NVL(dptran.active, 0) = 1 and dptran.org_cd='" + moProc.gcFirmnumber + @"'";
                             qry = qry + @" and  UCC_CODE.exch_exchange ='" + QuoteLiteral(tcExchcode) + "'";
-                            qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + objGlobal.gcFirmnumber + @"'  AND NVL(dptran.POA_DEMAT,'0')<>'1'  AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')  AND dptran.BENFICIARYACCOUNT IS NOT NULL";
+                            qry = qry + @" AND UCC_CODE.FIRM_NUMBER ='" + moProc.gcFirmnumber + @"'  AND NVL(dptran.POA_DEMAT,'0')<>'1'  AND dptran.exch_expiry_dt >= TO_DATE('31/DEC/2049','dd/mon/yyyy')  AND dptran.BENFICIARYACCOUNT IS NOT NULL";
                             // In the derivative branch the operation-code test sits inside the
                             // second alternative, beside the upload status. The same test is ANDed
                             // again afterwards, so it still applies to all rows.
@@ -279,9 +279,9 @@ namespace DAL
                     }
                     // A commodity request for an exchange that is neither the trade nor the
                     // derivative code leaves qry empty at this point.
-                    dbcmd = db.GetSqlStringCommand(qry);
-                    DBHelper.AddCursor(ref dbcmd, "cur_result");
-                    dsQuery = db.ExecuteDataSet(dbcmd);
+                    moCmd = moDB.GetSqlStringCommand(qry);
+                    DBHelper.AddCursor(ref moCmd, "cur_result");
+                    dsQuery = moDB.ExecuteDataSet(moCmd);
                     dtblesttlemntnos = dsQuery.Tables[0];
                 }
                 else if (tnUnfreezeUccFile == 1)
@@ -352,19 +352,19 @@ namespace DAL
                     // Only dptran rows for this firm and exchange are taken. The tblclient_demat
                     // half is filtered by firm only, and it fills fixed values: settlement '000',
                     // unprocessed flags and active 1.
-                    qry += @" settlor, TRADING_ACCNTNO1 , TRADING_ACCNTNO2 from dptran where org_cd = '" + objGlobal.gcFirmnumber + @"'";
+                    qry += @" settlor, TRADING_ACCNTNO1 , TRADING_ACCNTNO2 from dptran where org_cd = '" + moProc.gcFirmnumber + @"'";
                     qry += @" and  exch_exchange= '" + QuoteLiteral(tcExchcode) + @"'";
                     qry += @"  UNION  ";
                     qry += @" SELECT accno party_code, name, branch_cd, sub_broker, '000' SETTLEMENTNO,";
                     qry += @" remarks,exch_exchange,";
                     qry += @" exch_ucc_code,exch_firm_number,exch_operationcode,pangir, 'N' PROCESS, ";
                     qry += @" 'N' dptran_processed, '0' ucc_processed,1 active,pangir nom_gurdian_pan1, NVL (poa_ind, 0) poa_ind,poa_name,poa_dp,poa_exchange, ";
-                    qry += @" settlor,ACCNO TRADING_ACCNTNO1,'' TRADING_ACCNTNO2 from tblclient_demat WHERE org_cd = '" + objGlobal.gcFirmnumber + @"') DPTRAN  ";
+                    qry += @" settlor,ACCNO TRADING_ACCNTNO1,'' TRADING_ACCNTNO2 from tblclient_demat WHERE org_cd = '" + moProc.gcFirmnumber + @"') DPTRAN  ";
                     qry += @" INNER JOIN ucc_code  ";
                     qry += @" ON     dptran.party_code = ucc_code.party_code ";
                     qry += @" AND (dptran.settlor = ucc_code.settlor OR dptran.settlor='0000000000000000' or dptran.settlor=ucc_code.settlor)";
                     qry += @" WHERE   dptran.org_cd = ucc_code.firm_number ";
-                    qry += @" AND  ucc_code.firm_number = '" + objGlobal.gcFirmnumber + @"'";
+                    qry += @" AND  ucc_code.firm_number = '" + moProc.gcFirmnumber + @"'";
                     qry += @" AND  ucc_code.exch_exchange = '" + QuoteLiteral(tcExchcode) + @"'";
                     qry += @" AND    (ucc_code.exch_processed_dt_kra >= ";
                     qry += @" to_date('" + tdStartdate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy') ";
@@ -400,21 +400,21 @@ namespace DAL
                     // the joined set.
                     qry += @" WHERE benficiaryaccount IS NOT NULL ";
                     qry += @" AND ( delflag = 'N' OR delflag IS NULL ));	";
-                    dbcmd = db.GetSqlStringCommand(qry);
-                    DBHelper.AddCursor(ref dbcmd, "cur_result");
-                    dsQuery = db.ExecuteDataSet(dbcmd);
+                    moCmd = moDB.GetSqlStringCommand(qry);
+                    DBHelper.AddCursor(ref moCmd, "cur_result");
+                    dsQuery = moDB.ExecuteDataSet(moCmd);
                     dtblesttlemntnos = dsQuery.Tables[0];
                 }
                 else
                 {
                     // The three remaining cases share one helper. That helper reports failure
-                    // through objGlobal.gcErrormessage, not by throwing, so the message must be
+                    // through moProc.gcErrormessage, not by throwing, so the message must be
                     // read after the call.
                     Uccacrossexchange Objuccexchange = new Uccacrossexchange();
 
                     if (tnBulkIncome == 1)
                     {
-                        dtblesttlemntnos = Objuccexchange.getIncomeClientList(objGlobal
+                        dtblesttlemntnos = Objuccexchange.getIncomeClientList(moProc
                                                        , tcExchcode
                                                        , tnEntireclient
                                                        , tcStartClient
@@ -430,11 +430,11 @@ namespace DAL
                     }
                     else if (tnAccountclosure == 1)
                     {
-                        dtblesttlemntnos = Objuccexchange.getCloseClientList(objGlobal, tcExchcode, tnEntireclient, tcStartClient, tcEndclient, tnentirebranch, tcStartBranch, tcfirmnumber, tdStartdate, tdEnddate, tlEntireDate);
+                        dtblesttlemntnos = Objuccexchange.getCloseClientList(moProc, tcExchcode, tnEntireclient, tcStartClient, tcEndclient, tnentirebranch, tcStartBranch, tcfirmnumber, tdStartdate, tdEnddate, tlEntireDate);
                     }
                     else
                     {
-                        dtblesttlemntnos = Objuccexchange.getUCCclientList(objGlobal
+                        dtblesttlemntnos = Objuccexchange.getUCCclientList(moProc
                                                        , tcExchcode
                                                        , tnCompulsoryBank
                                                        , tnOnlyUnexportedClients
@@ -457,7 +457,7 @@ namespace DAL
                     }
                     // The message is read and the helper disposed before the error is raised, so
                     // the helper is released even when the call failed.
-                    lcmsg = objGlobal.gcErrormessage;
+                    lcmsg = moProc.gcErrormessage;
                     Objuccexchange.Dispose();
                     Objuccexchange = null;
                     if (ErrorHelper.HasError(lcmsg))
@@ -466,7 +466,7 @@ namespace DAL
                 // This check runs for every branch, including the direct queries. An error message
                 // left in the global state turns a finished query into an exception, and the table
                 // is not returned.
-                lcmsg = objGlobal.gcErrormessage;
+                lcmsg = moProc.gcErrormessage;
                 if (ErrorHelper.HasError(lcmsg))
                     throw new Exception(lcmsg);
                 return dtblesttlemntnos;
@@ -479,9 +479,9 @@ namespace DAL
             }
             finally
             {
-                // Runs on success and on failure, so the connection held in objGlobal is always
+                // Runs on success and on failure, so the connection held in moProc is always
                 // closed after each call.
-                DBConnection.Kill(objGlobal);
+                DBConnection.Kill(moProc);
             }
         }
 

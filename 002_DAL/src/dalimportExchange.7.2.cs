@@ -37,21 +37,21 @@ namespace DAL
         {
             // The database is resolved on every call from the current user and stored in the
             // shared field, so the other methods' calls go to the same database.
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand cmd = null;
             string sReturn = string.Empty;
             try
             {
-                cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_BF_TRANS");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFirmNumber", DbType.String, CurrUserObj.FirmNumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFYear", DbType.String, CurrUserObj.FinancialYear);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, Exch);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cGroupCode", DbType.String, GroupCode);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@VALLAN", DbType.Int32, Vallan);
+                cmd = DB.GetStoredProcCommand("USP_BF_TRANS");
+                DB.AddInParameter(cmd, "@cFirmNumber", DbType.String, CurrUserObj.FirmNumber);
+                DB.AddInParameter(cmd, "@cFYear", DbType.String, CurrUserObj.FinancialYear);
+                DB.AddInParameter(cmd, "@cExch", DbType.String, Exch);
+                DB.AddInParameter(cmd, "@cGroupCode", DbType.String, GroupCode);
+                DB.AddInParameter(cmd, "@VALLAN", DbType.Int32, Vallan);
                 // The previous settlement number is sent as a Double, not an integer.
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@nPrevSetNo", DbType.Double, PrevSett);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@nMethodType", DbType.Int32, nMethodType);
-                int rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                DB.AddInParameter(cmd, "@nPrevSetNo", DbType.Double, PrevSett);
+                DB.AddInParameter(cmd, "@nMethodType", DbType.Int32, nMethodType);
+                int rowsAffected = DB.ExecuteNonQuery(cmd);
                 sReturn = "";
             }
             catch (Exception ex)
@@ -82,7 +82,7 @@ namespace DAL
             dalLDClassLibrary objAuditTrail = new dalLDClassLibrary(CurrUserObj);
             objAuditTrail.OptionHistory("Settlement", "ImportExchangeFile", 2341, "", "", "", 0, true, 1);
 
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand cmd = null;            
             try
             {
@@ -91,32 +91,32 @@ namespace DAL
                 // ordinal and case-sensitive.
                 if (tcOperation == "Tbsmup" || tcOperation == "SLBM")
                 {
-                    cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_TRADE_NSE");
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                    cmd = DB.GetStoredProcCommand("USP_IMPORT_TRADE_NSE");
+                    DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
                     // Only USP_IMPORT_TRADE_NSE receives the file type and the operation type.
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileType", DbType.String, tcFileType);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperationType", DbType.String, tcOperationType);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                    DB.AddInParameter(cmd, "@cFileType", DbType.String, tcFileType);
+                    DB.AddInParameter(cmd, "@cOperationType", DbType.String, tcOperationType);
+                    DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                    DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                    DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
                     // A null tcOutputlocation throws here inside the try. Its message comes back
                     // as the return value.
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                    var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                    DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                    var rowsAffected = DB.ExecuteNonQuery(cmd);
                 }
                 else if (tcOperation == "NTB")
                 {
-                    cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_TRADE_NIFTY");
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
-                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                    var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                    cmd = DB.GetStoredProcCommand("USP_IMPORT_TRADE_NIFTY");
+                    DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                    DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                    DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                    DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                    DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                    var rowsAffected = DB.ExecuteNonQuery(cmd);
                 }
                 else
                 {                    
@@ -128,40 +128,40 @@ namespace DAL
                         // reaches the FO/CM routing below only when both flags are not 1.
                         if (tcOperation == "MFST")
                         {
-                            cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_MF_MSEI_CSEI");
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);                            
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                            var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                            cmd = DB.GetStoredProcCommand("USP_IMPORT_MF_MSEI_CSEI");
+                            DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                            DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                            DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                            DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);                            
+                            DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                            var rowsAffected = DB.ExecuteNonQuery(cmd);
                         }
                         else
                         {
-                            cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_MF");
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                            var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                            cmd = DB.GetStoredProcCommand("USP_IMPORT_MF");
+                            DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                            DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                            DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                            DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                            DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                            var rowsAffected = DB.ExecuteNonQuery(cmd);
                         }
                     }
                     else if (tnSlbmopt == 1)
                     {
-                        cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_TRADE_NEW");
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
-                        c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                        var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                        cmd = DB.GetStoredProcCommand("USP_IMPORT_TRADE_NEW");
+                        DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                        DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                        DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                        DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                        DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                        DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                        DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                        var rowsAffected = DB.ExecuteNonQuery(cmd);
                     }
                     else
                     {
@@ -170,15 +170,15 @@ namespace DAL
                         // leaves cmd null and still returns an empty string.
                         if (tcOperation == "Contracts")
                         {
-                            cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_TRADE_NEW");
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
-                            c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                            var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                            cmd = DB.GetStoredProcCommand("USP_IMPORT_TRADE_NEW");
+                            DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                            DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                            DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                            DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                            DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                            var rowsAffected = DB.ExecuteNonQuery(cmd);
                         }
                         else if (tcOperation == "MFST")
                         {
@@ -202,41 +202,41 @@ namespace DAL
                             // types fall through to USP_IMPORT_TRADE_NEW without it.
                             if (tcFileType == "Contract")
                             {
-                                cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_TRADE_FO");
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@nOperationKey", DbType.Int32, nOperationKey);                                
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                                var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                                cmd = DB.GetStoredProcCommand("USP_IMPORT_TRADE_FO");
+                                DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                                DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                                DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                                DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                                DB.AddInParameter(cmd, "@nOperationKey", DbType.Int32, nOperationKey);                                
+                                DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                                DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                                DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                                var rowsAffected = DB.ExecuteNonQuery(cmd);
                             }
                             else if (tcFileType == "Delivery")
                             {
-                                cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_TRADE_CM");
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@nOperationKey", DbType.Int32, nOperationKey);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                                var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                                cmd = DB.GetStoredProcCommand("USP_IMPORT_TRADE_CM");
+                                DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                                DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                                DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                                DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                                DB.AddInParameter(cmd, "@nOperationKey", DbType.Int32, nOperationKey);
+                                DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                                DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                                DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                                var rowsAffected = DB.ExecuteNonQuery(cmd);
                             }
                             else
                             {
-                                cmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("USP_IMPORT_TRADE_NEW");
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
-                                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
-                                var rowsAffected = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(cmd);
+                                cmd = DB.GetStoredProcCommand("USP_IMPORT_TRADE_NEW");
+                                DB.AddInParameter(cmd, "@FMNO", DbType.String, CurrUserObj.FirmNumber);
+                                DB.AddInParameter(cmd, "@FYEAR", DbType.String, CurrUserObj.FinancialYear);
+                                DB.AddInParameter(cmd, "@cExch", DbType.String, tcExchCode);
+                                DB.AddInParameter(cmd, "@cOperation", DbType.String, tcOperation);
+                                DB.AddInParameter(cmd, "@cFileName", DbType.String, tcFileName);
+                                DB.AddInParameter(cmd, "@cMainFileName", DbType.String, tcmainfilename);
+                                DB.AddInParameter(cmd, "@cOutputlocation", DbType.String, tcOutputlocation.DirPath);
+                                var rowsAffected = DB.ExecuteNonQuery(cmd);
                             }
                         }
                     }

@@ -76,12 +76,12 @@ namespace DAL.Masters
                     genericfunctions.genfunction gfn = new genericfunctions.genfunction();
                     if (rmscat.tcoptname == "GenerateIncomeDetail")
                     {
-                        dtbData = dalClientInspection.getTradeinformation(rmscat.tdStartDate, rmscat.tdEndDate, cc704921e3c6cb74ea7b0a34816a828f4, rmscat.Naccountopencross);
+                        dtbData = dalClientInspection.getTradeinformation(rmscat.tdStartDate, rmscat.tdEndDate, LDCommon, rmscat.Naccountopencross);
                         XmlFileWriter.DataTableToXml(dtbData, "GenerateIncomeDetail.xml", true);
                     }
                     else if (rmscat.tcoptname == "converttowinsappfiles")
                     {
-                        dtbData = gfn.Apclientsdetails(rmscat.tnIgnoreInst, rmscat.tdStartDate, rmscat.tdEndDate, cc704921e3c6cb74ea7b0a34816a828f4, rmscat.tnConsiderSet, rmscat.cOperation);
+                        dtbData = gfn.Apclientsdetails(rmscat.tnIgnoreInst, rmscat.tdStartDate, rmscat.tdEndDate, LDCommon, rmscat.tnConsiderSet, rmscat.cOperation);
                         // Any earlier NSENSEDETAILS.xls in the download folder is removed before
                         // this run's export is written.
                         if (System.IO.File.Exists(bllBase.getDownloadPath()+"NSENSEDETAILS.xls"))
@@ -92,25 +92,25 @@ namespace DAL.Masters
                      
                     }
                     else if (rmscat.tcoptname == "Clientaccountopeninformation")
-                        dtbData = dalClientInspection.getClientaccountopeninformation(rmscat.tdStartDate, rmscat.tdEndDate, cc704921e3c6cb74ea7b0a34816a828f4, 1, rmscat.dtStartCreationDate, rmscat.dtEndCreationDate);
+                        dtbData = dalClientInspection.getClientaccountopeninformation(rmscat.tdStartDate, rmscat.tdEndDate, LDCommon, 1, rmscat.dtStartCreationDate, rmscat.dtEndCreationDate);
                     else if (rmscat.tcoptname == "GenerateVoucherRegister")
                     {
-                        dtbData = dalClientInspection.getClientSettleinformation(rmscat.tdStartDate, rmscat.tdEndDate, cc704921e3c6cb74ea7b0a34816a828f4, 1, rmscat.tnConsiderSet, rmscat.tnIgnoreInst, rmscat.tnIgnoreSubBrok);
+                        dtbData = dalClientInspection.getClientSettleinformation(rmscat.tdStartDate, rmscat.tdEndDate, LDCommon, 1, rmscat.tnConsiderSet, rmscat.tnIgnoreInst, rmscat.tnIgnoreSubBrok);
                         XmlFileWriter.DataTableToXml(dtbData, "getClientSettleinformation.xml", true);
                     }
                     else if (rmscat.tcoptname == "GetUCCMODIFICATIONINFORMATION")
                     {
                         DataTable dtbpow2 = new DataTable();
                         strSql = strSql + "select userstate from securitydetails where firmcode='" + this._CurrentUser.FirmNumber + "' and rownum=1 and finyear='" + this._CurrentUser.FinancialYear + "' ";
-                        dtbpow2 = cb4c2e49d99991bd941af79c0ce3d649d.LD_DataTable(strSql, true);
+                        dtbpow2 = LDCommon.LD_DataTable(strSql, true);
                         // USERSTATE "1" maps to group 1 and any other value to group 2. An empty
                         // result makes Rows[0] throw into the catch below.
                         int NGroupID = dtbpow2.Rows[0]["USERSTATE"].ToString() == "1" ? 1 : 2;
-                        dtbData = dalClientInspection.getUccmodificationinformation(rmscat.tdStartDate, rmscat.tdEndDate, cc704921e3c6cb74ea7b0a34816a828f4, NGroupID);
+                        dtbData = dalClientInspection.getUccmodificationinformation(rmscat.tdStartDate, rmscat.tdEndDate, LDCommon, NGroupID);
                         XmlFileWriter.DataTableToXml(dtbData, "getUccmodificationinformation.xml", true);
                     }
                     else if (rmscat.tcoptname == "Tagdetailsfromhringforonline")
-                        dtbData = gfn.getpoanonpoastock(cc704921e3c6cb74ea7b0a34816a828f4, rmscat.cClientcode, rmscat.cBranchcode, rmscat.CBUYSELL, rmscat.CACTIVE, rmscat.tdStartDate, rmscat.tnAuditpickup);
+                        dtbData = gfn.getpoanonpoastock(LDCommon, rmscat.cClientcode, rmscat.cBranchcode, rmscat.CBUYSELL, rmscat.CACTIVE, rmscat.tdStartDate, rmscat.tnAuditpickup);
                     // These disposals run after whichever of the six sub-options executed.
                     dalClientInspection.Dispose();
                     dalClientInspection = null;
@@ -120,7 +120,7 @@ namespace DAL.Masters
                 else if (rmscat.tcoptname == "UPFRONTINCOMEDETAIL")
                 {
                     Sydalia.utinew objUpfrontIncome = new Sydalia.utinew();
-                    dtbData = objUpfrontIncome.UpfrontIncome(cc704921e3c6cb74ea7b0a34816a828f4, rmscat.tdStartDate, rmscat.tdEndDate, rmscat.tcreceiptno, rmscat.cPangir,
+                    dtbData = objUpfrontIncome.UpfrontIncome(LDCommon, rmscat.tdStartDate, rmscat.tdEndDate, rmscat.tcreceiptno, rmscat.cPangir,
                     rmscat.CPRODUCTDESCRIPTION, rmscat.cTermcode);
                     objUpfrontIncome.Dispose();
                     objUpfrontIncome = null;
@@ -155,7 +155,7 @@ namespace DAL.Masters
                     strSql = strSql + " AND TRADEDATE >= TO_DATE('" + rmscat.tdStartDate.ToString("dd-MMM-yyyy") + "')";
                     // Both bounds are midnight values and both are inclusive.
                     strSql = strSql + " AND TRADEDATE <= TO_DATE('" + rmscat.tdEndDate.ToString("dd-MMM-yyyy") + "')";
-                    dtbData = cc704921e3c6cb74ea7b0a34816a828f4.Ld_Datatable(strSql);
+                    dtbData = LDCommon.Ld_Datatable(strSql);
 
                 }
                 else
@@ -180,10 +180,10 @@ namespace DAL.Masters
                 // This whole condition holds only when the option is DPHOLDINGINFO.
                 if (rmscat.tcoptname != "GenerateIncomeDetail" && rmscat.tcoptname != "Clientaccountopeninformation" && rmscat.tcoptname != "GenerateVoucherRegister" && rmscat.tcoptname != "GetUCCMODIFICATIONINFORMATION" && rmscat.tcoptname != "UPFRONTINCOMEDETAIL" && rmscat.tcoptname != "converttowinsappfiles" && rmscat.tcoptname != "Tagdetailsfromhringforonline"
                     && rmscat.tcoptname == "DPHOLDINGINFO")
-                    dtbData = cc704921e3c6cb74ea7b0a34816a828f4.Ld_Datatable(strSql);
+                    dtbData = LDCommon.Ld_Datatable(strSql);
                 // The message is read even after success, so a stale helper error still aborts the
                 // call.
-                strErrormsg = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                strErrormsg = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
@@ -194,7 +194,7 @@ namespace DAL.Masters
             {
                 // If the helper recorded no error message, the exception ends here and dtbData is
                 // returned as it stood, possibly empty.
-                strErrormsg = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                strErrormsg = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
@@ -202,7 +202,7 @@ namespace DAL.Masters
             }
             finally
             {
-                DBConnection.Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                DBConnection.Kill(LDCommon);
             }
             return (dtbData);
         }

@@ -23,28 +23,28 @@ namespace DAL.Masters
                 // The history entry is written before the procedure runs, so it is recorded even
                 // when the update that follows throws.
                 new dalLDClassLibrary(_CurrentUser).OptionHistory(selector, logStr, AuditId, "Terminal", "", "", 0, true, 1);
-                dbCmd = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand(cps_updateTerminalWiseAddition);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pFirmNumber", DbType.String, o.FirmNumber);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pExchange", DbType.String, o.Exchange);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pTerminalName", DbType.String, o.TerminalName);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pIntenalTerminal", DbType.String, o.IntenalTerminal);
+                dbCmd = db.GetStoredProcCommand(cps_updateTerminalWiseAddition);
+                db.AddInParameter(dbCmd, "pFirmNumber", DbType.String, o.FirmNumber);
+                db.AddInParameter(dbCmd, "pExchange", DbType.String, o.Exchange);
+                db.AddInParameter(dbCmd, "pTerminalName", DbType.String, o.TerminalName);
+                db.AddInParameter(dbCmd, "pIntenalTerminal", DbType.String, o.IntenalTerminal);
                 // An empty IncludeExclude is sent as null, as are the empty optional strings
                 // below; null values pass through unchanged.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pIncludeExclude", DbType.String, o.IncludeExclude == string.Empty ? default(string) : o.IncludeExclude);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pTransactionBeginWith", DbType.String, o.TransactionBeginWith != string.Empty ? o.TransactionBeginWith : null);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pClientCode", DbType.String, o.ClientCode != string.Empty ? o.ClientCode : null);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pCharacter", DbType.String, o.Character != string.Empty ? o.Character : null);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pAppearanceString", DbType.String, o.AppearanceString != string.Empty ? o.AppearanceString : null);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pDeliveryClientCode", DbType.String, o.DeliveryClientCode != string.Empty ? o.DeliveryClientCode : null);
+                db.AddInParameter(dbCmd, "pIncludeExclude", DbType.String, o.IncludeExclude == string.Empty ? default(string) : o.IncludeExclude);
+                db.AddInParameter(dbCmd, "pTransactionBeginWith", DbType.String, o.TransactionBeginWith != string.Empty ? o.TransactionBeginWith : null);
+                db.AddInParameter(dbCmd, "pClientCode", DbType.String, o.ClientCode != string.Empty ? o.ClientCode : null);
+                db.AddInParameter(dbCmd, "pCharacter", DbType.String, o.Character != string.Empty ? o.Character : null);
+                db.AddInParameter(dbCmd, "pAppearanceString", DbType.String, o.AppearanceString != string.Empty ? o.AppearanceString : null);
+                db.AddInParameter(dbCmd, "pDeliveryClientCode", DbType.String, o.DeliveryClientCode != string.Empty ? o.DeliveryClientCode : null);
                 // Product fields get no empty-to-null mapping, so an empty string reaches the
                 // procedure as it is.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pPerticularProduct", DbType.String, o.PerticularProduct);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pProductDescription", DbType.String, o.ProductDescription);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pLeftChar", DbType.Double, o.LeftChar);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pRightChar", DbType.Decimal, o.RightChar);
+                db.AddInParameter(dbCmd, "pPerticularProduct", DbType.String, o.PerticularProduct);
+                db.AddInParameter(dbCmd, "pProductDescription", DbType.String, o.ProductDescription);
+                db.AddInParameter(dbCmd, "pLeftChar", DbType.Double, o.LeftChar);
+                db.AddInParameter(dbCmd, "pRightChar", DbType.Decimal, o.RightChar);
                 // An empty ProClientCode is sent as "ALL"; a null one is still sent as null.
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pProClientCode", DbType.String, o.ProClientCode != string.Empty ? o.ProClientCode : "ALL");
-                int ExecuteResult = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCmd);
+                db.AddInParameter(dbCmd, "pProClientCode", DbType.String, o.ProClientCode != string.Empty ? o.ProClientCode : "ALL");
+                int ExecuteResult = db.ExecuteNonQuery(dbCmd);
                 strResult = "";
             }
             catch (Exception ex)
@@ -73,11 +73,11 @@ namespace DAL.Masters
                 string selector = "Terminal";
                 int AuditId = 1218;
                 new dalLDClassLibrary(_CurrentUser).OptionHistory(selector, logStr, AuditId, "Terminal", "", "", 0, true, 1);
-                dbCmd = c2cad03c5b8e896a91f6ea4e15014b294.GetStoredProcCommand(cps_delterminalWiseAddition);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pFirmNumber", DbType.String, o.FirmNumber);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pExchange", DbType.String, o.Exchange);
-                c2cad03c5b8e896a91f6ea4e15014b294.AddInParameter(dbCmd, "pTerminalName", DbType.String, o.TerminalName);
-                int ExecuteResult = c2cad03c5b8e896a91f6ea4e15014b294.ExecuteNonQuery(dbCmd);
+                dbCmd = db.GetStoredProcCommand(cps_delterminalWiseAddition);
+                db.AddInParameter(dbCmd, "pFirmNumber", DbType.String, o.FirmNumber);
+                db.AddInParameter(dbCmd, "pExchange", DbType.String, o.Exchange);
+                db.AddInParameter(dbCmd, "pTerminalName", DbType.String, o.TerminalName);
+                int ExecuteResult = db.ExecuteNonQuery(dbCmd);
                 strResult = ""; //for success
             }
             catch (Exception ex)
@@ -100,7 +100,7 @@ namespace DAL.Masters
             DataTable dt = null;
             try
             {
-                dt = cb4c2e49d99991bd941af79c0ce3d649d.getClientSecurity(1, 1, "", 1, "", true, 3, "");
+                dt = LDCommon.getClientSecurity(1, 1, "", 1, "", true, 3, "");
                 return dt;
             }
             finally { }

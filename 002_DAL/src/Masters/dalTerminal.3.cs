@@ -30,7 +30,7 @@ namespace DAL.Masters
                     loSQL = loSQL + " , mf_deleteuser, mf_deletedatetime, mf_recstatus, mf_syscontrolno, mf_entryby, mf_entrydatetime ";
                     loSQL = loSQL + " , mf_sysrevise, mf_modifiedby, mf_revisedatetime, mf_sysdelete, mf_recdeleted ";
                     loSQL = loSQL + " From p5mastf ";
-                    loSQL = loSQL + " Where Mf_Firmnumber = '" + cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' and mf_cmmembercode ='" + lcTermCode + "' ";
+                    loSQL = loSQL + " Where Mf_Firmnumber = '" + LDCommon.gcFirmnumber + "' and mf_cmmembercode ='" + lcTermCode + "' ";
                 }
                 else if (tcoptname == "TRMFIRMMAST")
                 {
@@ -45,7 +45,7 @@ namespace DAL.Masters
                     loSQL = loSQL + " , A.MQ_SYSCONTROLNO, A.MQ_ENTRYBY, A.MQ_ENTRYDATETIME, A.MQ_SYSREVISE, A.MQ_MODIFIEDBY, A.MQ_REVISEDATETIME ";
                     loSQL = loSQL + " , A.MQ_SYSDELETE, A.MQ_RECDELETED ";
                     loSQL = loSQL + " FROM P5MASTQ A ";
-                    loSQL = loSQL + " WHERE A.MQ_FIRMNUMBER ='" + cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' AND A.MQ_ISIND ='" + lcTermCode + "' ";
+                    loSQL = loSQL + " WHERE A.MQ_FIRMNUMBER ='" + LDCommon.gcFirmnumber + "' AND A.MQ_ISIND ='" + lcTermCode + "' ";
                 }
                 else if (tcoptname == "UPDTRMSLBSETTING")
                 {
@@ -57,7 +57,7 @@ namespace DAL.Masters
                     loSQL = loSQL + " ,Mq_Deleteuser,Mq_Deletedatetime,Mq_Recstatus,Mq_Syscontrolno,Mq_Entryby,Mq_Entrydatetime ";
                     loSQL = loSQL + " ,Mq_Sysrevise,Mq_ModifiedBy,Mq_RevisedateTime,Mq_Sysdelete,Mq_Recdeleted ";
                     loSQL = loSQL + " From P5Mastq ";
-                    loSQL = loSQL + " Where MQ_FIRMNUMBER ='" + cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' ";
+                    loSQL = loSQL + " Where MQ_FIRMNUMBER ='" + LDCommon.gcFirmnumber + "' ";
                     if ((!(string.IsNullOrWhiteSpace(tcterminalcode))) && (tcterminalcode != "MTF") )
                         loSQL = loSQL + " and Mq_Isind ='" + lcTermCode + "' ";
                     if (lnRecNo > 0)
@@ -65,15 +65,15 @@ namespace DAL.Masters
                 }
                 else if (tcoptname == "LDDEFAULTSLBSETTING")
                 {
-                    loSQL = " SELECT '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_FIRMNUMBER, 'MTF' MQ_ISIND, 'N' MQ_DFLTPOSTACCOUNTS, 'DEF' MQ_SLDFLTCNTRLID ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLTRANTYPE, '4740001' MQ_SLRECACCOCODE ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLRECNTRLCODE, '6240004' MQ_SLILENDACCOCODE ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLILENDNTRLCODE, '6280060' MQ_SLILBORROWACCOCODE ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLILBORROWNTRLCODE, '6280060' MQ_SLPENDINGALOTEDTRMID ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLPENDINGNTRLID ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLCOLLATERALACCOCODE, '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLCLTRLID ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLINSTRECID, '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLINSTRECPENDID ";
-                    loSQL = loSQL + " , '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLINSLENDTRMID, '"+ cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' MQ_SLINSBORROWTRMID, 'N' MQ_ADDON ";
+                    loSQL = " SELECT '"+ LDCommon.gcFirmnumber + "' MQ_FIRMNUMBER, 'MTF' MQ_ISIND, 'N' MQ_DFLTPOSTACCOUNTS, 'DEF' MQ_SLDFLTCNTRLID ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLTRANTYPE, '4740001' MQ_SLRECACCOCODE ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLRECNTRLCODE, '6240004' MQ_SLILENDACCOCODE ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLILENDNTRLCODE, '6280060' MQ_SLILBORROWACCOCODE ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLILBORROWNTRLCODE, '6280060' MQ_SLPENDINGALOTEDTRMID ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLPENDINGNTRLID ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLCOLLATERALACCOCODE, '"+ LDCommon.gcFirmnumber + "' MQ_SLCLTRLID ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLINSTRECID, '"+ LDCommon.gcFirmnumber + "' MQ_SLINSTRECPENDID ";
+                    loSQL = loSQL + " , '"+ LDCommon.gcFirmnumber + "' MQ_SLINSLENDTRMID, '"+ LDCommon.gcFirmnumber + "' MQ_SLINSBORROWTRMID, 'N' MQ_ADDON ";
                     loSQL = loSQL + " , 'N' MQ_ADDUSER, 'N' MQ_ADDBROWSERNAME ";
                     loSQL = loSQL + " , 'N' MQ_ADDBROWSERMAC, 'N' MQ_ADDBROWSERIP, localtimestamp MQ_ADDDATETIME, '1' MQ_PINID ";
                     loSQL = loSQL + " , 'N' MQ_DELETEUSER, localtimestamp MQ_DELETEDATETIME, '1' MQ_RECSTATUS, '1' MQ_SYSCONTROLNO ";
@@ -85,7 +85,7 @@ namespace DAL.Masters
                 {
                     loSQL = " Select mz_firmnumber,  mz_frmmemberproid,  mz_recno,  mz_taxtype,  mz_frmmemberstatus,  mz_frmmemillsralia,  mz_frmfileno,  mz_componname,  mz_shortname,  mz_frmcorpaddress1,  mz_frmcorpaddress2,  mz_frmcorpaddress3,  mz_frmcomregaddress1,  mz_frmcomregaddress2  ,mz_frmcomregaddress3,  mz_frmcountrycode  ,mz_frmstatecode  ,mz_frmcitycode  ,mz_frmpincode ,mz_fmofficeemail,mz_frmbussemail,mz_frmmemcempanelmentno,mz_festarteddt,mz_frmjoindt,mz_frmdiscondt,mz_frmgstno,mz_faapprovaldt,mz_frmpanno,mz_fmaadharno,mz_frmcin,mz_prefixtypecode ,mz_fmsegmentcode,mz_fmparticipantcode  ,mz_gsttermscode  ,mz_fmitemcode  ,mz_fmgstrecover  ,mz_frmmemno  ,mz_frmpanapprovalstatus,mz_fmnatureofbisiness,mz_fmfrmtraderegno,mz_fmtinno,mz_fmvatno,mz_fmlocalauthority,mz_fmapprovalorgname,mz_fmapprovalorgcode,mz_fmapprovaldate,mz_frateclasscode,mz_ftaxcode1,mz_ftaxcode2,mz_famarric,mz_fmdob,mz_fmsetmode,mz_fmnotinterest,mz_flastmodifieddate,mz_flastmodifieduser,mz_flastmodifiedterm, ";
                     loSQL = loSQL + " mz_addon, mz_adddate, mz_adduser, mz_addterm, mz_brkrecdto, mz_deleted, mz_deldate, mz_deluser, mz_delterm, mz_fmcstfileflag, mz_fmseriesflag, mz_fmdfltsertyperole, mz_fmdfltserie, mz_fmdsegmentspricst, mz_fmfatca, mz_fmmappinguser, mz_fmpoaflag, mz_fmuccfileflag, mz_fmnsenicsno, mz_fmnsenscripcode, mz_frmswiftcode, mz_iccdpid, mz_recstatus, mz_entrydatetime, mz_revisedatetime, mz_frmimppanno from p5mastz";
-                    loSQL = loSQL + " Where Mz_Firmnumber = '" + cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' ";
+                    loSQL = loSQL + " Where Mz_Firmnumber = '" + LDCommon.gcFirmnumber + "' ";
                 }
                 else if (tcoptname == "TRMEXMAST")
                 {
@@ -109,24 +109,24 @@ namespace DAL.Masters
                     loSQL = loSQL + " , M4master_Entrydatetime, M4master_Sysrevise, M4master_ModifiedBy, M4master_Revisedatetime ";
                     loSQL = loSQL + " , M4master_Sysdelete, M4master_Recdeleted, M4master_Exptype ";
                     loSQL = loSQL + "  from p5expomaster ";
-                    loSQL = loSQL + " where M4master_Firmnumber = '" + cc704921e3c6cb74ea7b0a34816a828f4.gcFirmnumber + "' ";
+                    loSQL = loSQL + " where M4master_Firmnumber = '" + LDCommon.gcFirmnumber + "' ";
                 }
                 if (loSQL != string.Empty)
-                    ldt = cc704921e3c6cb74ea7b0a34816a828f4.Ld_Datatable(loSQL);
-                rtnErrMsg = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                    ldt = LDCommon.Ld_Datatable(loSQL);
+                rtnErrMsg = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(rtnErrMsg))
                     throw new Exception(rtnErrMsg);
                 return ldt;
             }
             catch (Exception)
             {
-                rtnErrMsg = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                rtnErrMsg = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(rtnErrMsg))
                     throw new Exception(rtnErrMsg);
             }
             finally
             {
-                DBConnection.Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                DBConnection.Kill(LDCommon);
             }
             return ldt;
         }

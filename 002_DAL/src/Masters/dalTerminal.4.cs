@@ -23,8 +23,8 @@ namespace DAL.Masters
             // The transaction starts before the try block, so every branch must commit it itself.
             // A branch that returns without committing would leave the transaction open on the
             // shared connection.
-            loTran = frmsys.gcConn.BeginTransaction();
-            OracleCommand cmd = frmsys.gcConn.CreateCommand();
+            loTran = LDCommon.gcConn.BeginTransaction();
+            OracleCommand cmd = LDCommon.gcConn.CreateCommand();
             cmd.CommandType = CommandType.Text;
             System.Data.Common.DbCommand dbCommand = null;
             string tcSplitClient = string.Empty;
@@ -35,39 +35,39 @@ namespace DAL.Masters
                 if (tcoptname == "webLogicSplit")
                 {
 
-                    dbCommand = moDatabase.GetStoredProcCommand("SP_WEBLOGIN_SPLIT_UPDATE");
-                    moDatabase.AddInParameter(dbCommand, "pFirmno", DbType.String, _CurrentUser.FirmNumber);
+                    dbCommand = db.GetStoredProcCommand("SP_WEBLOGIN_SPLIT_UPDATE");
+                    db.AddInParameter(dbCommand, "pFirmno", DbType.String, _CurrentUser.FirmNumber);
                     // Only the first four characters of FinancialYear are sent. A value shorter
                     // than four characters throws ArgumentOutOfRangeException and the transaction
                     // is rolled back.
-                    moDatabase.AddInParameter(dbCommand, "pYear", DbType.String, _CurrentUser.FinancialYear.Substring(0, 4));
+                    db.AddInParameter(dbCommand, "pYear", DbType.String, _CurrentUser.FinancialYear.Substring(0, 4));
 
                     // A blank or whitespace value is sent as the four-letter text "NULL", not as a
                     // database null. The same rule applies to every string parameter in this call.
-                    moDatabase.AddInParameter(dbCommand, "pClientCode", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CLIENTCODE) ? splitmodify.CLIENTCODE : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pFatherHusbandName", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CFATHERHUSBANDNAME) ? splitmodify.CFATHERHUSBANDNAME : "NULL");
+                    db.AddInParameter(dbCommand, "pClientCode", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CLIENTCODE) ? splitmodify.CLIENTCODE : "NULL");
+                    db.AddInParameter(dbCommand, "pFatherHusbandName", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CFATHERHUSBANDNAME) ? splitmodify.CFATHERHUSBANDNAME : "NULL");
                     // A numeric value whose text form is blank, such as a null nullable, is sent
                     // as 0. The same rule applies to pNetWorth and pNISDNumber.
-                    moDatabase.AddInParameter(dbCommand, "pIncome", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.CINCOME.ToString()) ? splitmodify.CINCOME : 0);
-                    moDatabase.AddInParameter(dbCommand, "pNetWorth", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.NNETWORTH.ToString()) ? splitmodify.NNETWORTH : 0);
+                    db.AddInParameter(dbCommand, "pIncome", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.CINCOME.ToString()) ? splitmodify.CINCOME : 0);
+                    db.AddInParameter(dbCommand, "pNetWorth", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.NNETWORTH.ToString()) ? splitmodify.NNETWORTH : 0);
                     // Only the first character of CGENDER is sent. A null or empty CGENDER throws
                     // before the blank check can substitute "NULL".
-                    moDatabase.AddInParameter(dbCommand, "pGender", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CGENDER.Substring(0, 1)) ? splitmodify.CGENDER.Substring(0, 1) : "NULL");
+                    db.AddInParameter(dbCommand, "pGender", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CGENDER.Substring(0, 1)) ? splitmodify.CGENDER.Substring(0, 1) : "NULL");
                     // The date of birth is passed as it is, with no blank or default handling.
-                    moDatabase.AddInParameter(dbCommand, "pDOB", DbType.DateTime, splitmodify.DDATEOFBIRTH);
-                    moDatabase.AddInParameter(dbCommand, "pNISDNumber", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.nisdnumber.ToString()) ? splitmodify.nisdnumber : 0);
-                    moDatabase.AddInParameter(dbCommand, "pPhone2", DbType.String, !string.IsNullOrWhiteSpace(splitmodify._Telphone1cor) ? splitmodify._Telphone1cor : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pucchomzalrifen", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CUCCSERVICEREQUIRED) ? splitmodify.CUCCSERVICEREQUIRED : "NULL");
+                    db.AddInParameter(dbCommand, "pDOB", DbType.DateTime, splitmodify.DDATEOFBIRTH);
+                    db.AddInParameter(dbCommand, "pNISDNumber", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.nisdnumber.ToString()) ? splitmodify.nisdnumber : 0);
+                    db.AddInParameter(dbCommand, "pPhone2", DbType.String, !string.IsNullOrWhiteSpace(splitmodify._Telphone1cor) ? splitmodify._Telphone1cor : "NULL");
+                    db.AddInParameter(dbCommand, "pucchomzalrifen", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CUCCSERVICEREQUIRED) ? splitmodify.CUCCSERVICEREQUIRED : "NULL");
 
-                    moDatabase.AddInParameter(dbCommand, "piErefid", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.icreferredcode) ? splitmodify.icreferredcode : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pUcclientcategory", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CUCCCLIENTCATEGORY) ? splitmodify.CUCCCLIENTCATEGORY : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pOccupation", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.COCCUPATION) ? splitmodify.COCCUPATION : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pMaritalStatus", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CMARITALSTATUS) ? splitmodify.CMARITALSTATUS : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pNationality", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CNATIONALITYCODE) ? splitmodify.CNATIONALITYCODE : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pPANGIR", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.PANGIR) ? splitmodify.PANGIR : "NULL");
-                    moDatabase.AddInParameter(dbCommand, "pUIDNo", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CUNIQUEIDENTIFICATION) ? splitmodify.CUNIQUEIDENTIFICATION : "NULL");
+                    db.AddInParameter(dbCommand, "piErefid", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.icreferredcode) ? splitmodify.icreferredcode : "NULL");
+                    db.AddInParameter(dbCommand, "pUcclientcategory", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CUCCCLIENTCATEGORY) ? splitmodify.CUCCCLIENTCATEGORY : "NULL");
+                    db.AddInParameter(dbCommand, "pOccupation", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.COCCUPATION) ? splitmodify.COCCUPATION : "NULL");
+                    db.AddInParameter(dbCommand, "pMaritalStatus", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CMARITALSTATUS) ? splitmodify.CMARITALSTATUS : "NULL");
+                    db.AddInParameter(dbCommand, "pNationality", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CNATIONALITYCODE) ? splitmodify.CNATIONALITYCODE : "NULL");
+                    db.AddInParameter(dbCommand, "pPANGIR", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.PANGIR) ? splitmodify.PANGIR : "NULL");
+                    db.AddInParameter(dbCommand, "pUIDNo", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CUNIQUEIDENTIFICATION) ? splitmodify.CUNIQUEIDENTIFICATION : "NULL");
 
-                    int retVal = moDatabase.ExecuteNonQuery(dbCommand);
+                    int retVal = db.ExecuteNonQuery(dbCommand);
 
                     loTran.Commit();
                 }
@@ -99,9 +99,9 @@ namespace DAL.Masters
                     AddTerminalParameter(cmd, "pInvestorGroup", splitmodify.CINVESTORGROUP);
                     AddTerminalParameter(cmd, "pCurDealerCode", splitmodify.CCURDEALERCODE);
                     AddTerminalParameter(cmd, "pRealFamilyCode", splitmodify.CREALFAMILYCODE);
-                    // This branch takes the firm from frmsys.gcFirmnumber, while the other
+                    // This branch takes the firm from LDCommon.gcFirmnumber, while the other
                     // branches use _CurrentUser.FirmNumber.
-                    AddTerminalParameter(cmd, "pFirmno", frmsys.gcFirmnumber);
+                    AddTerminalParameter(cmd, "pFirmno", LDCommon.gcFirmnumber);
                     AddTerminalParameter(cmd, "pClientCode", splitmodify.CLIENTCODE);
                     int retVal = cmd.ExecuteNonQuery();
                     #endregion
@@ -116,7 +116,7 @@ namespace DAL.Masters
                     // are added.
                     cmd.Parameters.Clear();
                     AddTerminalParameter(cmd, "pReferredBy", splitmodify.CREFERREDBY);
-                    AddTerminalParameter(cmd, "pFirmno", frmsys.gcFirmnumber);
+                    AddTerminalParameter(cmd, "pFirmno", LDCommon.gcFirmnumber);
                     AddTerminalParameter(cmd, "pClientCode", splitmodify.CLIENTCODE);
 
                     int LintCom2 = cmd.ExecuteNonQuery();
@@ -132,7 +132,7 @@ namespace DAL.Masters
                     cmd.Parameters.Clear();
                     // ldclient.Address1 is filled from CPOSTMARGINTOMARGINACCOUNT.
                     AddTerminalParameter(cmd, "pAddress1", splitmodify.CPOSTMARGINTOMARGINACCOUNT);
-                    AddTerminalParameter(cmd, "pFirmno", frmsys.gcFirmnumber);
+                    AddTerminalParameter(cmd, "pFirmno", LDCommon.gcFirmnumber);
                     AddTerminalParameter(cmd, "pClientCode", splitmodify.CLIENTCODE);
 
                     int LintCom3 = cmd.ExecuteNonQuery();
@@ -163,11 +163,11 @@ namespace DAL.Masters
                         lcSql = "Select * from wltxbanksafix Where forgid = :pFirmno";
                         lcSql = lcSql + " And clicode = :pClientCode";
                         cmd.CommandText = lcSql;
-                        frmsys.moDataadapter = new OracleDataAdapter(lcSql, frmsys.gcConn);
-                        AddTerminalParameter(frmsys.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
-                        AddTerminalParameter(frmsys.moDataadapter.SelectCommand, "pClientCode", o._ClientCode);
+                        LDCommon.moDataadapter = new OracleDataAdapter(lcSql, LDCommon.gcConn);
+                        AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
+                        AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pClientCode", o._ClientCode);
                         // The insert that follows runs whatever this select returns.
-                        int result = frmsys.moDataadapter.Fill(loDatatable);
+                        int result = LDCommon.moDataadapter.Fill(loDatatable);
 
                         lcSql = "Insert Into WLtxBankSafix (FirmNo,ClientCode)";
                         lcSql = lcSql + " Values (:pFirmno";
@@ -203,10 +203,10 @@ namespace DAL.Masters
                         lcSql = "Select * from wltxbanksafix Where forgid = :pFirmno";
                         lcSql = lcSql + " And clicode = :pClientCode";
                         cmd.CommandText = lcSql;
-                        frmsys.moDataadapter = new OracleDataAdapter(lcSql, frmsys.gcConn);
-                        AddTerminalParameter(frmsys.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
-                        AddTerminalParameter(frmsys.moDataadapter.SelectCommand, "pClientCode", o._ClientCode);
-                        frmsys.moDataadapter.Fill(loDatatable);
+                        LDCommon.moDataadapter = new OracleDataAdapter(lcSql, LDCommon.gcConn);
+                        AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
+                        AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pClientCode", o._ClientCode);
+                        LDCommon.moDataadapter.Fill(loDatatable);
 
                         lcSql = "Insert Into WLtxNomiMas (FirmNo,ClientCode)";
                         lcSql = lcSql + " Values (:pFirmno";
@@ -240,9 +240,9 @@ namespace DAL.Masters
                         // The lookup filters by firm only, not by client or date.
                         lcSql = "Select * from wltxnrimapping Where forgid = :pFirmno";
                         cmd.CommandText = lcSql;
-                        frmsys.moDataadapter = new OracleDataAdapter(lcSql, frmsys.gcConn);
-                        AddTerminalParameter(frmsys.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
-                        frmsys.moDataadapter.Fill(loDatatable);
+                        LDCommon.moDataadapter = new OracleDataAdapter(lcSql, LDCommon.gcConn);
+                        AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
+                        LDCommon.moDataadapter.Fill(loDatatable);
 
                         lcSql = "Insert Into wltxnrimapping (FirmNo,sDate,eDate,nload,cLoginmessageFor)";
                         lcSql = lcSql + " Values (:pFirmno";
@@ -369,11 +369,11 @@ namespace DAL.Masters
                             lcSql = "Select * From BankMaster WHERE forgid = :pFirmno";
                             lcSql = lcSql + " AND CTERMINALCODE = :pTerminalCode";
                             cmd.CommandText = lcSql;
-                            frmsys.moDataadapter = new OracleDataAdapter(lcSql, frmsys.gcConn);
-                            AddTerminalParameter(frmsys.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
-                            AddTerminalParameter(frmsys.moDataadapter.SelectCommand, "pTerminalCode", o.CTERMINALCODE);
+                            LDCommon.moDataadapter = new OracleDataAdapter(lcSql, LDCommon.gcConn);
+                            AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pFirmno", _CurrentUser.FirmNumber);
+                            AddTerminalParameter(LDCommon.moDataadapter.SelectCommand, "pTerminalCode", o.CTERMINALCODE);
                             // The insert that follows runs whatever this select returns.
-                            int result5 = frmsys.moDataadapter.Fill(loDatatable);
+                            int result5 = LDCommon.moDataadapter.Fill(loDatatable);
 
                             lcSql = "insert into BankMaster(forgid,CTERMINALCODE)";
                             lcSql = lcSql + " Values (";

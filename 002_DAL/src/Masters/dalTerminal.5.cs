@@ -18,7 +18,7 @@ namespace DAL.Masters
                 Strqrystrpro = Strqrystrpro + "select filetype.cfiledirectory , exchbook.cfilename , exchbook.cfileformat , exbankcode.cbankcode  ";
                 Strqrystrpro = Strqrystrpro + " from ";
                 // Only file types whose itype is 5 are listed, and only for the current firm.
-                Strqrystrpro = Strqrystrpro + "( select * from filedirectory where cfirmnumber = '" + ldLibrary.gcFirmnumber + "' and cfiletype in (select cfiletype from  filetype where itype in (5)) ) filetype ";
+                Strqrystrpro = Strqrystrpro + "( select * from filedirectory where cfirmnumber = '" + LDCommon.gcFirmnumber + "' and cfiletype in (select cfiletype from  filetype where itype in (5)) ) filetype ";
                 Strqrystrpro = Strqrystrpro + "left outer join ";
                 Strqrystrpro = Strqrystrpro + "(select distinct cfirmnumber , cexchcode , cBookTypecode , cfeedfrom , cfilename , cfileformat from exchanges ) exchbook ";
                 Strqrystrpro = Strqrystrpro + "on filetype.cexchcode = exchbook.cexchcode and filetype.cbooktypecode = exchbook.cbooktypecode and filetype.cfirmnumber = exchbook.cfirmnumber ";
@@ -32,8 +32,8 @@ namespace DAL.Masters
                 if (lnRecNo > 0)
                     Strqrystrpro = Strqrystrpro + " where filetype.nrecslno =" + lnRecNo.ToString() + "";
 
-                lcDataTable = ldLibrary.Ld_Datatable(Strqrystrpro);
-                lcErrormsg = ldLibrary.gcErrormessage;
+                lcDataTable = LDCommon.Ld_Datatable(Strqrystrpro);
+                lcErrormsg = LDCommon.gcErrormessage;
                 // Errors left in the library's message are turned into an exception here.
                 if (ErrorHelper.HasError(lcErrormsg))
                 {
@@ -43,7 +43,7 @@ namespace DAL.Masters
             finally
             {
                 // The connection is released on every path, including when the error is thrown.
-                DBConnection.Kill(ldLibrary);
+                DBConnection.Kill(LDCommon);
             }
             return lcDataTable;
         }
@@ -63,8 +63,8 @@ namespace DAL.Masters
             string lcErrormsg = string.Empty;
 
             OracleTransaction sqlTrans = null;
-            sqlTrans = ldLibrary.gcConn.BeginTransaction();
-            OracleCommand Sqlcommand = ldLibrary.gcConn.CreateCommand();
+            sqlTrans = LDCommon.gcConn.BeginTransaction();
+            OracleCommand Sqlcommand = LDCommon.gcConn.CreateCommand();
             Sqlcommand.Transaction = sqlTrans;
 
             System.Data.Common.DbCommand sqlCommandstrpro = null;
@@ -96,23 +96,23 @@ namespace DAL.Masters
                 {
                     if (UserAction == "Add" || UserAction == "Delete" || UserAction == "Modify")
                     {
-                        sqlCommandstrpro = ldDataBase.GetStoredProcCommand("up_saveupdatefiledirectory");
+                        sqlCommandstrpro = db.GetStoredProcCommand("up_saveupdatefiledirectory");
                         // Only the first character of the action is sent, so "Add" goes as "A". An
                         // empty action throws here and comes back as a failure message.
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "ps_useraction_n", DbType.String, filedirec.icuseraction.Substring(0, 1));
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_firmnumber_c", DbType.String, _CurrentUser.FirmNumber);
+                        db.AddInParameter(sqlCommandstrpro, "ps_useraction_n", DbType.String, filedirec.icuseraction.Substring(0, 1));
+                        db.AddInParameter(sqlCommandstrpro, "pc_firmnumber_c", DbType.String, _CurrentUser.FirmNumber);
                         // Each key is padded with spaces to a set width, so exchange code "NS" is
                         // sent as "NS  ". PadRight never shortens, so longer values pass through
                         // unchanged.
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_filetype_c", DbType.String, filedirec.cFiletype.PadRight(40, ' '));
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_exchcode_c", DbType.String, filedirec.cExchcode.PadRight(4, ' '));
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_booktypecode_c", DbType.String, filedirec.cBooktypecode.PadRight(2, ' '));
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_filedirectory", DbType.String, filedirec.cfiledirectory);
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_filename_c", DbType.String, filedirec.cfileName);
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_bankcode_c", DbType.String, filedirec.cbankcode.PadRight(10, ' '));
-                        ldDataBase.AddInParameter(sqlCommandstrpro, "pc_fileformat_c", DbType.String, filedirec.cfileformat.PadRight(15,' '));
+                        db.AddInParameter(sqlCommandstrpro, "pc_filetype_c", DbType.String, filedirec.cFiletype.PadRight(40, ' '));
+                        db.AddInParameter(sqlCommandstrpro, "pc_exchcode_c", DbType.String, filedirec.cExchcode.PadRight(4, ' '));
+                        db.AddInParameter(sqlCommandstrpro, "pc_booktypecode_c", DbType.String, filedirec.cBooktypecode.PadRight(2, ' '));
+                        db.AddInParameter(sqlCommandstrpro, "pc_filedirectory", DbType.String, filedirec.cfiledirectory);
+                        db.AddInParameter(sqlCommandstrpro, "pc_filename_c", DbType.String, filedirec.cfileName);
+                        db.AddInParameter(sqlCommandstrpro, "pc_bankcode_c", DbType.String, filedirec.cbankcode.PadRight(10, ' '));
+                        db.AddInParameter(sqlCommandstrpro, "pc_fileformat_c", DbType.String, filedirec.cfileformat.PadRight(15,' '));
                     }
-                    ldDataBase.ExecuteNonQuery(sqlCommandstrpro);
+                    db.ExecuteNonQuery(sqlCommandstrpro);
 
                     sqlTrans.Commit();
                  
@@ -138,8 +138,8 @@ namespace DAL.Masters
             try
             {
                 genericfunctions.genfunction lcGenfunction = new genericfunctions.genfunction();
-                lcDataTable = lcGenfunction.getpoanonpoastock(ldLibrary, tcClientcode, tcClientdpid, tcClientdpcode, tcPoaflag, tdTransactiondate, tnAuditpickup);
-                lcErrormsg = ldLibrary.gcErrormessage;
+                lcDataTable = lcGenfunction.getpoanonpoastock(LDCommon, tcClientcode, tcClientdpid, tcClientdpcode, tcPoaflag, tdTransactiondate, tnAuditpickup);
+                lcErrormsg = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormsg))
                 {
                     throw new Exception(lcErrormsg);
@@ -147,13 +147,13 @@ namespace DAL.Masters
             }
             catch (Exception)
             {
-                lcErrormsg = ldLibrary.gcErrormessage;
+                lcErrormsg = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormsg))
                     throw new Exception(lcErrormsg);
             }
             finally
             {
-                DBConnection.Kill(ldLibrary);
+                DBConnection.Kill(LDCommon);
             }
             return lcDataTable;
         }

@@ -21,9 +21,9 @@ namespace DAL.Masters
             // result directly.
             if (rmscat.tcoptname != "Proxy")
             {
-                moTran = cc704921e3c6cb74ea7b0a34816a828f4.gcConn.BeginTransaction();
+                moTran = LDCommon.gcConn.BeginTransaction();
             }
-            Oracle.ManagedDataAccess.Client.OracleCommand moCmd = cc704921e3c6cb74ea7b0a34816a828f4.gcConn.CreateCommand();
+            Oracle.ManagedDataAccess.Client.OracleCommand moCmd = LDCommon.gcConn.CreateCommand();
             moCmd.CommandType = CommandType.Text;
             // Parameters are matched by name, so the Add order need not follow the placeholder
             // order in the SQL. The UPDATE below adds its WHERE keys last.
@@ -93,7 +93,7 @@ namespace DAL.Masters
 
                 else if (rmscat.tcoptname=="Proxy")
                 {
-                    return lcretmsg = UpdateProxydetails(cc704921e3c6cb74ea7b0a34816a828f4, rmscat.tcoldchequeno);
+                    return lcretmsg = UpdateProxydetails(LDCommon, rmscat.tcoldchequeno);
                 }
                 else
                 {
@@ -234,8 +234,8 @@ namespace DAL.Masters
                 lcsql += "  CCATEGORY ASC";
                 // Failures are read from gcErrormessage after the call and turned into an
                 // exception when ErrorHelper.HasError reports one.
-                dt = cc704921e3c6cb74ea7b0a34816a828f4.Ld_Datatable(lcsql);
-                lcerrmsg = cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage;
+                dt = LDCommon.Ld_Datatable(lcsql);
+                lcerrmsg = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcerrmsg))
                 {
                     throw new System.Exception(lcerrmsg);
@@ -245,13 +245,13 @@ namespace DAL.Masters
             {
                 // If no error text is set, the exception is swallowed and dt is returned as it
                 // stands.
-                lcerrmsg = (cc704921e3c6cb74ea7b0a34816a828f4.gcErrormessage);
+                lcerrmsg = (LDCommon.gcErrormessage);
                 if (ErrorHelper.HasError(lcerrmsg)) throw new System.Exception(lcerrmsg);
             }
             finally
             {
                 // The connection is killed on every exit path, including after a throw.
-                DBConnection.Kill(cc704921e3c6cb74ea7b0a34816a828f4);
+                DBConnection.Kill(LDCommon);
             }
             return dt;
         }

@@ -10,8 +10,8 @@ namespace DAL.Masters
        {
             string lcErrorr = string.Empty;
             OracleTransaction loTrans = null;
-            loTrans = loCommon.gcConn.BeginTransaction();
-            OracleCommand loInsert = loCommon.gcConn.CreateCommand();
+            loTrans = LDCommon.gcConn.BeginTransaction();
+            OracleCommand loInsert = LDCommon.gcConn.CreateCommand();
             loInsert.CommandType = System.Data.CommandType.Text;
             // The SQL is matched to parameters by name, not by the order they are added. This lets
             // the edit branch add them in a different order and lets :pchequeno appear twice in
@@ -145,8 +145,8 @@ namespace DAL.Masters
                     throw new ArgumentException("Invalid file name.", "tcFilename");
                 }
 
-                message = loGenFunction.updatepoanonpoastock(loCommon, lcFilePath, tcPoaflag, tdtransactiondate);
-                lcerror = loCommon.gcErrormessage;
+                message = loGenFunction.updatepoanonpoastock(LDCommon, lcFilePath, tcPoaflag, tdtransactiondate);
+                lcerror = LDCommon.gcErrormessage;
 
                 if (ErrorHelper.HasError(lcerror))
                 {
@@ -158,14 +158,14 @@ namespace DAL.Masters
             {
                 // The exception is rethrown only when gcErrormessage holds an error. Otherwise
                 // message is returned as it stands.
-                lcerror = loCommon.gcErrormessage;
+                lcerror = LDCommon.gcErrormessage;
                 if (ErrorHelper.HasError(lcerror))
                     throw new Exception(lcerror);
             }
             finally
             {
                 // The connection is killed on every path, including success.
-                DBConnection.Kill(loCommon);
+                DBConnection.Kill(LDCommon);
             }
             return message;
         }

@@ -264,7 +264,7 @@ namespace DAL.Masters
         {
             int z = 0;
             // Returns 1 only when gnAccessControl is exactly 1. Any other value gives 0.
-            if (loCommon.gnAccessControl == 1) z = 1; else z = 0;
+            if (LDCommon.gnAccessControl == 1) z = 1; else z = 0;
             return z;
           }
     }

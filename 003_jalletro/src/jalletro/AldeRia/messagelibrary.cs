@@ -1,12 +1,11 @@
-namespace contract
+namespace jalletro.AldeRia
 {
 	/// <summary>
 	/// Hidden strings: the texts this class looks up are not part of the source, so every member
 	/// holds no text and returns the empty string.
 	/// </summary>
-	public static class LookupData
+	public static class messagelibrary
 	{
-		public static string DBNOTOPEN { get { return ""; } }
-		public static string WEBAPP64BIT { get { return ""; } }
+		public static string gcNotespad { get { return ""; } }
 	}
 }

@@ -37,18 +37,18 @@ namespace DAL
                 DbCommand loCommand = null;
                 string lcDBfilepath = bllBase.getDownloadPath();
 
-                string lcErrmsg = DBConnection.Initconnection(goUser, gcConn, "");
+                string lcErrmsg = DBConnection.Initconnection(objuser, objcommon, "");
                 // XERINITFILE skips both the upload and the output path. Every other option first
                 // uploads tcFilename to the server, provided it is non-blank.
                 if (OptionName != "XERINITFILE")
                 {
                     if (!string.IsNullOrWhiteSpace(tcFilename))
                     {
-                        // The upload reports its result only through gcConn.gcErrormessage, so
+                        // The upload reports its result only through objcommon.gcErrormessage, so
                         // that value has to be checked right after each transfer.
-                        ftpservertransfer.WebRequestput.Serverfileupload("", lcDBfilepath + tcFilename, tcFilename, gcConn);
+                        ftpservertransfer.WebRequestput.Serverfileupload("", lcDBfilepath + tcFilename, tcFilename, objcommon);
 
-                        lcErrmsg = gcConn.gcErrormessage;
+                        lcErrmsg = objcommon.gcErrormessage;
 
                         if (ErrorHelper.HasError(lcErrmsg))
                             throw new Exception(lcErrmsg);
@@ -63,7 +63,7 @@ namespace DAL
                 if (OptionName == "BOOKTYPEFEEDBACK")
                 {
 
-                    new dalLDClassLibrary(goUser).OptionHistory("NSE Booktype Activation*" + lcDBfilepath, "Book Type Deactivation Feedback generate", 1135, "addon", tcExch, "", 0, true);
+                    new dalLDClassLibrary(objuser).OptionHistory("NSE Booktype Activation*" + lcDBfilepath, "Book Type Deactivation Feedback generate", 1135, "addon", tcExch, "", 0, true);
 
 
 
@@ -72,11 +72,11 @@ namespace DAL
                     tcExchOperation = getExchOperation(tcExch);
 
                     scripbookactivation.scripbookactive lmfsontime = new scripbookactivation.scripbookactive();
-                    lcErrorMessage = lmfsontime.exbooktypeforscrips(@lcDBfilepath + tcFilename, tcExch, tcExchOperation, tnCorporateaction, gcConn, ref odt_tbltemp_Ex_Scrip);
+                    lcErrorMessage = lmfsontime.exbooktypeforscrips(@lcDBfilepath + tcFilename, tcExch, tcExchOperation, tnCorporateaction, objcommon, ref odt_tbltemp_Ex_Scrip);
                     lmfsontime.Dispose();
                     lmfsontime = null;
 
-                    lcErrmsg = gcConn.gcErrormessage;
+                    lcErrmsg = objcommon.gcErrormessage;
 
                     if (ErrorHelper.HasError(lcErrmsg))
                     {
@@ -96,7 +96,7 @@ namespace DAL
                 else if (OptionName == "BinaryFilegenerate")
                 {
 
-                    new dalLDClassLibrary(goUser).OptionHistory("Update Binary Data Process", "Scrip Management to LD Tables", 2935, "addon", "", "", 0, true);
+                    new dalLDClassLibrary(objuser).OptionHistory("Update Binary Data Process", "Scrip Management to LD Tables", 2935, "addon", "", "", 0, true);
 
 
                     genericfunctions.genfunction laObjGen = new genericfunctions.genfunction();
@@ -104,50 +104,50 @@ namespace DAL
                     // here goes to the status update that reads the uploaded files.
                     if (tcExchOperation == "NSEFO")
                     {
-                        loCommand = gfn_Database.GetStoredProcCommand("USP_NSE_FO_BinaryData_JSON");
-                        gfn_Database.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
-                        gfn_Database.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
-                        gfn_Database.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
-                        int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                        loCommand = Dataprovider.GetStoredProcCommand("USP_NSE_FO_BinaryData_JSON");
+                        Dataprovider.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
+                        Dataprovider.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
+                        int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
                         // This status is set after the call without checking the procedure's
-                        // tcErrorMessage input or gcConn.
+                        // tcErrorMessage input or objcommon.
                         lcErrorMessage = "Updated Successfully";
 
                     }
                     else if (tcExchOperation == "NSEFOINTEREST")
                     {
-                        loCommand = gfn_Database.GetStoredProcCommand("USP_NSFOLdGen");
-                        gfn_Database.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
-                        gfn_Database.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
-                        gfn_Database.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
-                        gfn_Database.ExecuteNonQuery(loCommand);
+                        loCommand = Dataprovider.GetStoredProcCommand("USP_NSFOLdGen");
+                        Dataprovider.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
+                        Dataprovider.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
+                        Dataprovider.ExecuteNonQuery(loCommand);
                         lcErrorMessage = "Updated Successfully";
                     }
                     else if (tcExchOperation == "NSEFOINTERESTMIS")
                     {
-                        loCommand = gfn_Database.GetStoredProcCommand("USP_NSFO_LD_MIS_Generator");
-                        gfn_Database.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
-                        gfn_Database.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
-                        gfn_Database.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
-                        int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                        loCommand = Dataprovider.GetStoredProcCommand("USP_NSFO_LD_MIS_Generator");
+                        Dataprovider.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
+                        Dataprovider.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
+                        int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
                         lcErrorMessage = "Updated Successfully";
 
                     }
                     else if (tcExchOperation == "NSECD")
                     {
-                        loCommand = gfn_Database.GetStoredProcCommand("USP_NSECD_BinaryData_JSON");
-                        gfn_Database.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
-                        gfn_Database.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
-                        gfn_Database.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
-                        int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                        loCommand = Dataprovider.GetStoredProcCommand("USP_NSECD_BinaryData_JSON");
+                        Dataprovider.AddInParameter(loCommand, "tcFilename", System.Data.DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, "tcOutputlocation", System.Data.DbType.String, tcOutputlocation.DirPath);
+                        Dataprovider.AddInParameter(loCommand, "tcErrorMessage", System.Data.DbType.String, string.Empty);
+                        int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
                         lcErrorMessage = "Updated Successfully";
 
                     }
                     else
                     {
-                        lcErrorMessage = laObjGen.CkycStatusUpdate(gcConn, lcDBfilepath + tcFilename, lcDBfilepath + tcExch, tnCorporateaction, out odt_tbltemp_Ex_Scrip);
+                        lcErrorMessage = laObjGen.CkycStatusUpdate(objcommon, lcDBfilepath + tcFilename, lcDBfilepath + tcExch, tnCorporateaction, out odt_tbltemp_Ex_Scrip);
                     }
-                    lcErrmsg = gcConn.gcErrormessage;
+                    lcErrmsg = objcommon.gcErrormessage;
 
                     if (ErrorHelper.HasError(lcErrmsg)) throw new Exception(lcErrmsg);
 
@@ -156,34 +156,34 @@ namespace DAL
                 }
                 else if (OptionName == "BOOKTYPEFEEDBACKNSBM")
                 {
-                    new dalLDClassLibrary(goUser).OptionHistory("NSE Booktype Activation*" + lcDBfilepath, "Book Type Deactivation Feedback generate", 1135, "addon", tcExch, "", 0, true);
+                    new dalLDClassLibrary(objuser).OptionHistory("NSE Booktype Activation*" + lcDBfilepath, "Book Type Deactivation Feedback generate", 1135, "addon", tcExch, "", 0, true);
 
 
 
 
-                    loCommand = gfn_Database.GetStoredProcCommand("UspNSEB_Mar_feedbackgeneration");
+                    loCommand = Dataprovider.GetStoredProcCommand("UspNSEB_Mar_feedbackgeneration");
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputfileName, DbType.String, tcFilename);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputfileName, DbType.String, tcFilename);
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputLocation, DbType.String, tcOutputlocation.DirPath);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputLocation, DbType.String, tcOutputlocation.DirPath);
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcErrorMessage, System.Data.DbType.String, string.Empty);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcErrorMessage, System.Data.DbType.String, string.Empty);
 
 
-                    int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                    int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
                     lcErrorMessage = "Updated Successfully";
 
 
                 }
                 else if (OptionName == "1468")
                 {
-                    new dalLDClassLibrary(goUser).OptionHistory("NSE Booktype Activation*" + lcDBfilepath, "Book Type Deactivation Feedback generate", 2778, "addon", "", "", 0, true);
-                    loCommand = gfn_Database.GetStoredProcCommand("CKYC_FEEDBACK_GENERATION");
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcfirmnumber, DbType.String, goUser.FirmNumber);
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcFinancialYear, DbType.String, goUser.FinancialYear);
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
-                    int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                    new dalLDClassLibrary(objuser).OptionHistory("NSE Booktype Activation*" + lcDBfilepath, "Book Type Deactivation Feedback generate", 2778, "addon", "", "", 0, true);
+                    loCommand = Dataprovider.GetStoredProcCommand("CKYC_FEEDBACK_GENERATION");
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcfirmnumber, DbType.String, objuser.FirmNumber);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcFinancialYear, DbType.String, objuser.FinancialYear);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                    int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
 
                     lcErrorMessage = "Updated Successfully";
                 }
@@ -201,7 +201,7 @@ namespace DAL
 
 
 
-                        new dalLDClassLibrary(goUser).OptionHistory("Update Demat Binary Data*" + lcDBfilepath, "scripbookactivation to LD tables", 3000, "addon", "", "", 0, true);
+                        new dalLDClassLibrary(objuser).OptionHistory("Update Demat Binary Data*" + lcDBfilepath, "scripbookactivation to LD tables", 3000, "addon", "", "", 0, true);
                         lsFilePath = tcOutputlocation.DirPath;
                         // Booktype "1" selects the 500 procedure and "3" selects DI. Either one
                         // needs tcExch to start with "ND" or to equal "D". Exchanges "DQ", "DUG"
@@ -210,115 +210,115 @@ namespace DAL
                         if (tcBooktype == "1" && (tcExch.StartsWith("ND") || tcExch == "D"))
                         {
 
-                            loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData_500);
+                            loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData_500);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
 
                             // The date is sent as text in dd-MMM-yyyy form, for example
                             // 05-Jan-2024. The procedure must parse it in that format, so the
                             // format and the database's date language have to agree.
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
 
                             lcErrorMessage = "Updated Successfully";
                         }
                         else if (tcBooktype == "3" && (tcExch.StartsWith("ND") || tcExch == "D"))
                         {
-                            loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData_DI);
+                            loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData_DI);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
                             lcErrorMessage = "Updated Successfully";
                         }
                         else if (tcExch == "DQ")
                         {
-                            loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDematMF_LDBinaryData_500);
+                            loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDematMF_LDBinaryData_500);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
                             lcErrorMessage = "Updated Successfully";
                         }
                         else if (tcExch == "DUG")
                         {
-                            loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDematMF_LDBinaryData_UG);
+                            loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDematMF_LDBinaryData_UG);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
                             lcErrorMessage = "Updated Successfully";
                         }
                         else if (tcExch == "DDF")
                         {
-                            loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDematMF_LDBinaryData_DF);
+                            loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDematMF_LDBinaryData_DF);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
 
-                            gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                            Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
                             lcErrorMessage = "Updated Successfully";
                         }
@@ -327,9 +327,9 @@ namespace DAL
                         // prepared. If no branch matched, loCommand is still null and this call
                         // fails. If no branch matched but tcExch passed the earlier check,
                         // loCommand still holds whatever this method last assigned to it.
-                        int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                        int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
 
-                        lcErrmsg = gcConn.gcErrormessage;
+                        lcErrmsg = objcommon.gcErrormessage;
                         if (ErrorHelper.HasError(lcErrmsg))
                             throw new Exception(lcErrmsg);
 
@@ -348,28 +348,28 @@ namespace DAL
 
                         lcTableName = DataAccessConstants.pcOutputZipName2;                                               
                         // Initialises the connection again before the second upload, because the
-                        // first procedure call may have used or changed gcConn.
-                        lcErrmsg = DBConnection.Initconnection(goUser, gcConn, "");
-                        ftpservertransfer.WebRequestput.Serverfileupload("", lcDBfilepath + tcExch, tcExch, gcConn);
-                        lcErrmsg = gcConn.gcErrormessage;
+                        // first procedure call may have used or changed objcommon.
+                        lcErrmsg = DBConnection.Initconnection(objuser, objcommon, "");
+                        ftpservertransfer.WebRequestput.Serverfileupload("", lcDBfilepath + tcExch, tcExch, objcommon);
+                        lcErrmsg = objcommon.gcErrormessage;
                         if (ErrorHelper.HasError(lcErrmsg))
                             throw new Exception(lcErrmsg);
 
-                        loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData_11096);
+                        loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData_11096);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                        gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pcOutputFileName, System.Data.DbType.AnsiString, 2000);
+                        Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pcOutputFileName, System.Data.DbType.AnsiString, 2000);
 
-                        gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pnOutputRowCount, System.Data.DbType.Int32, 500);
+                        Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pnOutputRowCount, System.Data.DbType.Int32, 500);
 
-                        gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pcOutputError, System.Data.DbType.AnsiString, 2000);
+                        Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pcOutputError, System.Data.DbType.AnsiString, 2000);
 
                         // The ref cursor is added straight to the Oracle command because the
                         // generic Database API has no cursor type. Its name comes from
@@ -377,7 +377,7 @@ namespace DAL
                         OracleParameter lOutPara = ((OracleCommand)loCommand).Parameters.Add(lcTableName, OracleDbType.RefCursor, ParameterDirection.Output);
 
 
-                        loDataSet = gfn_Database.ExecuteDataSet(loCommand);
+                        loDataSet = Dataprovider.ExecuteDataSet(loCommand);
 
 
 
@@ -391,25 +391,25 @@ namespace DAL
 
                         // Calling ToString() before Convert throws if GetParameterValue returns
                         // null. The later blocks pass the value to Convert directly instead.
-                        lcOutputFileName = Convert.ToString(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pcOutputFileName).ToString());
-                        lnOutputRowCount = Convert.ToInt32(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pnOutputRowCount).ToString());
-                        lcOutputError = Convert.ToString(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pcOutputError).ToString());
+                        lcOutputFileName = Convert.ToString(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pcOutputFileName).ToString());
+                        lnOutputRowCount = Convert.ToInt32(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pnOutputRowCount).ToString());
+                        lcOutputError = Convert.ToString(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pcOutputError).ToString());
                         if (!string.IsNullOrWhiteSpace(lcOutputFileName))
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputFileName, "", lcDBfilepath + lcOutputFileName, gcConn);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputFileName, "", lcDBfilepath + lcOutputFileName, objcommon);
 
-                            lcErrmsg = gcConn.gcErrormessage;
+                            lcErrmsg = objcommon.gcErrormessage;
                             if (!string.IsNullOrWhiteSpace(lcErrmsg) && lcErrmsg.Substring(0, 2) == DataAccessConstants.cnerrormsg)
                             {
 
-                                ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputError, "", lcDBfilepath + lcOutputError, gcConn);
-                                lcErrmsg = gcConn.gcErrormessage;
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputError, "", lcDBfilepath + lcOutputError, objcommon);
+                                lcErrmsg = objcommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcErrmsg))
                                     throw new Exception(lcErrmsg);
                             }
                             else
                                 lcOutputFileName = "";
-                            gcConn.gcErrormessage = "OK";
+                            objcommon.gcErrormessage = "OK";
                         }
                         lcErrorMessage = DataAccessConstants.pcOutputZipName + lcTableName + "@" + lcOutputFileName + "@" + DataAccessConstants.pcOutputZipName + lcTableName + "@" + lnOutputRowCount.ToString() + "@" + DataAccessConstants.pcOutputZipName + lcTableName + "@" + lcOutputError;
 
@@ -422,55 +422,55 @@ namespace DAL
 
                 else if (OptionName == DataAccessConstants.BinaryData1)
                 {
-                    new dalLDClassLibrary(goUser).OptionHistory("Update Demat Binary Data*" + lcDBfilepath, "scripbookactivation to LD tables", 3000, "addon", "", "", 0, true);
+                    new dalLDClassLibrary(objuser).OptionHistory("Update Demat Binary Data*" + lcDBfilepath, "scripbookactivation to LD tables", 3000, "addon", "", "", 0, true);
                     // For BinaryData1, booktypes "2" and "4" are handled. Any other combination
                     // does nothing, and the return value stays empty.
                     if (tcBooktype == "2" && (tcExch.StartsWith("ND") || tcExch == "D"))
                     {
 
-                        loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData1_500);
+                        loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData1_500);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
-                        int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                        int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
 
                         lcErrorMessage = "Updated Successfully";
                     }
                     else if (tcBooktype == "4" && (tcExch.StartsWith("ND") || tcExch == "D"))
                     {
-                        loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData1_DI);
+                        loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDBinaryData1_DI);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, goUser.FirmNumber);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.FirmNumber, DbType.String, objuser.FirmNumber);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, goUser.FinancialYear);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.FinancialYear, DbType.String, objuser.FinancialYear);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcexchOper, DbType.String, tcExchOperation);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans.Date.ToString("dd-MMM-yyyy"));
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputZipName, DbType.String, tcFilename);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
 
-                        int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                        int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
 
                         lcErrorMessage = "Updated Successfully";
                     }
@@ -483,28 +483,28 @@ namespace DAL
                     // other input returns an empty status.
                     if ((tcExch.StartsWith("ND") || tcExch == "D" || tcExch == "Q") && !string.IsNullOrWhiteSpace(tcFilename) && tcExchOperation == DataAccessConstants.ExchigeCD)
                     {
-                        new dalLDClassLibrary(goUser).OptionHistory("Ld Option Wise File Upload*" + lcDBfilepath, "scripbookactivation to LD tables", 3035, "addon", "", "", 0, true);
+                        new dalLDClassLibrary(objuser).OptionHistory("Ld Option Wise File Upload*" + lcDBfilepath, "scripbookactivation to LD tables", 3035, "addon", "", "", 0, true);
 
 
-                        loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDOptionWiseUpload);
+                        loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.uspNseDemat_LDOptionWiseUpload);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcFirmNumber, DbType.String, goUser.FirmNumber);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcFirmNumber, DbType.String, objuser.FirmNumber);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcFinancialYear, DbType.String, goUser.FinancialYear);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcFinancialYear, DbType.String, objuser.FinancialYear);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcExch);
 
                         // Unlike the other branches, this one passes the DateTime itself, not a
                         // formatted date string.
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pdtransactiondate, DbType.String, dtTrans);
 
-                        gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pcOutputFileName, System.Data.DbType.AnsiString, 2000);
+                        Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pcOutputFileName, System.Data.DbType.AnsiString, 2000);
 
-                        gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pnOutputRowCount, System.Data.DbType.Int32, 500);
+                        Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pnOutputRowCount, System.Data.DbType.Int32, 500);
 
-                        gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pcOutputError, System.Data.DbType.AnsiString, 2000);
+                        Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pcOutputError, System.Data.DbType.AnsiString, 2000);
 
                         DataSet loDataSet = new DataSet();
                         lcTableName = DataAccessConstants.pcOutputZipName3;
@@ -512,7 +512,7 @@ namespace DAL
                         if (!string.IsNullOrWhiteSpace(lcTableName))
                         {
                             OracleParameter lOutPara = ((OracleCommand)loCommand).Parameters.Add(lcTableName, OracleDbType.RefCursor, ParameterDirection.Output);
-                            loDataSet = gfn_Database.ExecuteDataSet(loCommand);
+                            loDataSet = Dataprovider.ExecuteDataSet(loCommand);
                             if (loDataSet != null && loDataSet.Tables.Count > 0)
                                 if (loDataSet.Tables[0] != null)
                                     loResponse = loDataSet.Tables[0];
@@ -522,25 +522,25 @@ namespace DAL
 
 
 
-                        lcOutputFileName = Convert.ToString(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pcOutputFileName));
-                        lnOutputRowCount = Convert.ToInt32(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pnOutputRowCount));
-                        lcOutputError = Convert.ToString(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pcOutputError));
+                        lcOutputFileName = Convert.ToString(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pcOutputFileName));
+                        lnOutputRowCount = Convert.ToInt32(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pnOutputRowCount));
+                        lcOutputError = Convert.ToString(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pcOutputError));
                         if (!string.IsNullOrWhiteSpace(lcOutputFileName))
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputFileName, "", lcDBfilepath + lcOutputFileName, gcConn);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputFileName, "", lcDBfilepath + lcOutputFileName, objcommon);
 
-                            lcErrmsg = gcConn.gcErrormessage;
+                            lcErrmsg = objcommon.gcErrormessage;
                             if (!string.IsNullOrWhiteSpace(lcErrmsg) && lcErrmsg.Substring(0, 2) == DataAccessConstants.cnerrormsg)
                             {
 
-                                ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputError, "", lcDBfilepath + lcOutputError, gcConn);
-                                lcErrmsg = gcConn.gcErrormessage;
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputError, "", lcDBfilepath + lcOutputError, objcommon);
+                                lcErrmsg = objcommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcErrmsg))
                                     throw new Exception(lcErrmsg);
                             }
                             else
                                 lcOutputFileName = "";
-                            gcConn.gcErrormessage = "OK";
+                            objcommon.gcErrormessage = "OK";
                         }
 
                         lcErrorMessage = DataAccessConstants.pcOutputZipName + lcTableName + "@" + lcOutputFileName + "@" + DataAccessConstants.pcOutputZipName + lcTableName + "@" + lnOutputRowCount.ToString() + "@" + DataAccessConstants.pcOutputZipName + lcTableName + "@" + lcOutputError;
@@ -559,9 +559,9 @@ namespace DAL
                     {
                         if (!string.IsNullOrWhiteSpace(tcSegment))
                         {
-                            ftpservertransfer.WebRequestput.Serverfileupload("", lcDBfilepath + tcSegment, tcSegment, gcConn);
+                            ftpservertransfer.WebRequestput.Serverfileupload("", lcDBfilepath + tcSegment, tcSegment, objcommon);
 
-                            lcErrmsg = gcConn.gcErrormessage;
+                            lcErrmsg = objcommon.gcErrormessage;
 
                             if (ErrorHelper.HasError(lcErrmsg))
                                 throw new Exception(lcErrmsg);
@@ -571,24 +571,24 @@ namespace DAL
 
                     }
 
-                    loCommand = gfn_Database.GetStoredProcCommand(DataAccessConstants.ukspLDTableImport);
+                    loCommand = Dataprovider.GetStoredProcCommand(DataAccessConstants.ukspLDTableImport);
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcFirmNumber, DbType.String, goUser.FirmNumber);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcFirmNumber, DbType.String, objuser.FirmNumber);
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcFinancialYear, DbType.String, goUser.FinancialYear);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcFinancialYear, DbType.String, objuser.FinancialYear);
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pcInputFileName, DbType.String, tcFilename);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcInputFileName, DbType.String, tcFilename);
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.tcExch, DbType.String, tcExch);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.tcExch, DbType.String, tcExch);
 
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctransactiondate, DbType.Date, dtTrans.Date);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctransactiondate, DbType.Date, dtTrans.Date);
 
                     // The operation string goes into an Int32 parameter, so tcExchOperation must
                     // hold a numeric value here or the call fails.
-                    gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcEquorMF, DbType.Int32, tcExchOperation);
+                    Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcEquorMF, DbType.Int32, tcExchOperation);
 
 
-                    gfn_Database.ExecuteNonQuery(loCommand);
+                    Dataprovider.ExecuteNonQuery(loCommand);
 
                     lcErrorMessage = "Updated Successfully";
 
@@ -602,12 +602,12 @@ namespace DAL
                 if ((OptionName == "BOOKTYPEFEEDBACK" || OptionName == "BOOKTYPEFEEDBACKNSBM" || OptionName == "1468") && loCommand != null)
                 {
                     if (OptionName == "BOOKTYPEFEEDBACK" && tnCorporateaction == 1)
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcEquorMF, DbType.Int32, tnCorporateaction);
-                    gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pcOutputFileName, System.Data.DbType.AnsiString, 2000);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcEquorMF, DbType.Int32, tnCorporateaction);
+                    Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pcOutputFileName, System.Data.DbType.AnsiString, 2000);
 
-                    gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pnOutputRowCount, System.Data.DbType.Int32, 500);
+                    Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pnOutputRowCount, System.Data.DbType.Int32, 500);
 
-                    gfn_Database.AddOutParameter(loCommand, DataAccessConstants.pcOutputError, System.Data.DbType.AnsiString, 2000);
+                    Dataprovider.AddOutParameter(loCommand, DataAccessConstants.pcOutputError, System.Data.DbType.AnsiString, 2000);
                     DataSet loResultSet = new DataSet();
                     // This double-cursor path needs lcOutputZipName1 and lcTableName to be
                     // non-empty. This method never assigns either of them on a path that reaches
@@ -624,10 +624,10 @@ namespace DAL
                         OracleParameter lOutPara = ((OracleCommand)loCommand).Parameters.Add(lcTableName, OracleDbType.RefCursor, ParameterDirection.Output);
                         OracleParameter lOutPara1 = ((OracleCommand)loCommand).Parameters.Add(lcOutputZipName1, OracleDbType.RefCursor, ParameterDirection.Output);
 
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcSegment);
-                        gfn_Database.AddInParameter(loCommand, DataAccessConstants.pnctcEquorMF, DbType.Int32, tnslbmfile);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcExch, DbType.String, tcSegment);
+                        Dataprovider.AddInParameter(loCommand, DataAccessConstants.pnctcEquorMF, DbType.Int32, tnslbmfile);
 
-                        loResultSet = gfn_Database.ExecuteDataSet(loCommand);
+                        loResultSet = Dataprovider.ExecuteDataSet(loCommand);
                         if (loResultSet != null && loResultSet.Tables.Count > 0
                             && loResultSet.Tables[0] != null && loResultSet.Tables[0].Rows.Count > 0)
                             loResponse = loResultSet.Tables[0];
@@ -639,7 +639,7 @@ namespace DAL
                     else if (!string.IsNullOrWhiteSpace(lcTableName))
                     {
                         OracleParameter lOutPara = ((OracleCommand)loCommand).Parameters.Add(lcTableName, OracleDbType.RefCursor, ParameterDirection.Output);
-                        loResultSet = gfn_Database.ExecuteDataSet(loCommand);
+                        loResultSet = Dataprovider.ExecuteDataSet(loCommand);
                         if (loResultSet != null && loResultSet.Tables.Count > 0)
                             if (loResultSet.Tables[0] != null)
                                 loResponse = loResultSet.Tables[0];
@@ -649,7 +649,7 @@ namespace DAL
                     else
                     {
 
-                        int lnrowseffected = gfn_Database.ExecuteNonQuery(loCommand);
+                        int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
 
 
                     }
@@ -659,14 +659,14 @@ namespace DAL
 
                     // The out parameters are read only after execution. ToInt32 throws if the
                     // procedure leaves the row count null, because DBNull cannot be converted.
-                    lcOutputFileName = Convert.ToString(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pcOutputFileName));
-                    lnOutputRowCount = Convert.ToInt32(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pnOutputRowCount));
-                    lcOutputError = Convert.ToString(gfn_Database.GetParameterValue(loCommand, DataAccessConstants.pcOutputError));
+                    lcOutputFileName = Convert.ToString(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pcOutputFileName));
+                    lnOutputRowCount = Convert.ToInt32(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pnOutputRowCount));
+                    lcOutputError = Convert.ToString(Dataprovider.GetParameterValue(loCommand, DataAccessConstants.pcOutputError));
                     if (!string.IsNullOrWhiteSpace(lcOutputFileName))
                     {
-                        ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputFileName, "", lcDBfilepath + lcOutputFileName, gcConn);
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputFileName, "", lcDBfilepath + lcOutputFileName, objcommon);
 
-                        lcErrmsg = gcConn.gcErrormessage;
+                        lcErrmsg = objcommon.gcErrormessage;
                         // When the download reply starts with the cnerrormsg prefix, the error
                         // file is fetched as well and the output file name is kept. Any other
                         // reply blanks lcOutputFileName, so the summary reports no output file.
@@ -675,16 +675,16 @@ namespace DAL
                         if (!string.IsNullOrWhiteSpace(lcErrmsg) && lcErrmsg.Substring(0, 2) == DataAccessConstants.cnerrormsg)
                         {
 
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputError, "", lcDBfilepath + lcOutputError, gcConn);
-                            lcErrmsg = gcConn.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcOutputError, "", lcDBfilepath + lcOutputError, objcommon);
+                            lcErrmsg = objcommon.gcErrormessage;
                             if (ErrorHelper.HasError(lcErrmsg))
                                 throw new Exception(lcErrmsg);
                         }
                         else
                             lcOutputFileName = "";
                         // Resetting the shared connection status stops a leftover download reply
-                        // from being read as a failure by later checks on gcConn.
-                        gcConn.gcErrormessage = "OK";
+                        // from being read as a failure by later checks on objcommon.
+                        objcommon.gcErrormessage = "OK";
                     }
                     lcErrorMessage = DataAccessConstants.pcOutputZipName + lcTableName + "@" + lcOutputFileName + "@" + DataAccessConstants.pcOutputZipName + lcTableName + "@" + lnOutputRowCount.ToString() + "@" + DataAccessConstants.pcOutputZipName + lcTableName + "@" + lcOutputError;
 
@@ -713,7 +713,7 @@ namespace DAL
             finally
             {
                 // The connection is always released, including after an error is rethrown.
-                DBConnection.Kill(gcConn);
+                DBConnection.Kill(objcommon);
             }
             // Only reached when no exception escaped. The scrip table is filled only by the
             // BOOKTYPEFEEDBACK and fallback BinaryFilegenerate paths.

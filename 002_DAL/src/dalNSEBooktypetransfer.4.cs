@@ -28,7 +28,7 @@ namespace DAL
             // The transaction starts before any option is chosen. Only the branches that build an
             // OracleCommand by hand enlist in it. It is committed only at the end of the generic
             // file branch and rolled back in the outer catch.
-            mdaTrans = objConnection.gcConn.BeginTransaction();
+            mdaTrans = objcommon.gcConn.BeginTransaction();
             DataTable loTable = new DataTable();
             loResponse = new DataTable();
             try
@@ -38,13 +38,13 @@ namespace DAL
                     // The local download folder is both the source of the upload and the
                     // destination of the generated files.
                     lcAppPath = bllBase.getDownloadPath();
-                    lcerrormessage = DBConnection.Initconnection(LoginInfo, objConnection, "");
+                    lcerrormessage = DBConnection.Initconnection(objuser, objcommon, "");
                     if (!string.IsNullOrWhiteSpace(tcFilename))
                     {
                         // The input file is uploaded to the server before the procedure runs
                         // because the procedure reads it by name. An empty name skips the upload.
-                        ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath + tcFilename, tcFilename, objConnection);
-                        lcerrormessage = objConnection.gcErrormessage;
+                        ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath + tcFilename, tcFilename, objcommon);
+                        lcerrormessage = objcommon.gcErrormessage;
                         if (ErrorHelper.HasError(lcerrormessage))
                             throw new Exception(lcerrormessage);
                     }
@@ -53,43 +53,43 @@ namespace DAL
                     pcResult = "P_NSZALRIFENTOCNIC";
                     // The option history is written before the procedure runs, so a run that later
                     // fails is still recorded.
-                    new DAL.dalLDClassLibrary(LoginInfo).OptionHistory("NSEBOOKTYPETRANSFER", 3135, "");
-                    lcCommand = estoolDataBase.GetStoredProcCommand("P_NSZALRIFENTOCNIC");
-                    estoolDataBase.AddInParameter(lcCommand, "pcFirmcode", DbType.String, LoginInfo.FirmNumber);
-                    estoolDataBase.AddInParameter(lcCommand, "pcFilename", DbType.String, tcFilename);
+                    new DAL.dalLDClassLibrary(objuser).OptionHistory("NSEBOOKTYPETRANSFER", 3135, "");
+                    lcCommand = Dataprovider.GetStoredProcCommand("P_NSZALRIFENTOCNIC");
+                    Dataprovider.AddInParameter(lcCommand, "pcFirmcode", DbType.String, objuser.FirmNumber);
+                    Dataprovider.AddInParameter(lcCommand, "pcFilename", DbType.String, tcFilename);
                     // Only the date part is passed, so the time of day in dtTrans is ignored.
-                    estoolDataBase.AddInParameter(lcCommand, "ptTransdate", DbType.Date, dtTrans.Date);
-                    estoolDataBase.AddInParameter(lcCommand, "pcInputlocation", DbType.String, tcOutputlocation.DirPath);
-                    estoolDataBase.AddOutParameter(lcCommand, "pcOutputlocation", DbType.AnsiString, 2000);
-                    estoolDataBase.AddOutParameter(lcCommand, "pcFtptargetpath", DbType.AnsiString, 2000);
-                    estoolDataBase.AddOutParameter(lcCommand, "pcErrormessage", DbType.AnsiString, 500);
+                    Dataprovider.AddInParameter(lcCommand, "ptTransdate", DbType.Date, dtTrans.Date);
+                    Dataprovider.AddInParameter(lcCommand, "pcInputlocation", DbType.String, tcOutputlocation.DirPath);
+                    Dataprovider.AddOutParameter(lcCommand, "pcOutputlocation", DbType.AnsiString, 2000);
+                    Dataprovider.AddOutParameter(lcCommand, "pcFtptargetpath", DbType.AnsiString, 2000);
+                    Dataprovider.AddOutParameter(lcCommand, "pcErrormessage", DbType.AnsiString, 500);
                     if (!string.IsNullOrWhiteSpace(pcResult))
                     {
                         // The ref cursor output parameter takes the procedure's own name and is
                         // added after all in and out parameters. ODP.NET binds by position unless
                         // BindByName is set, so this order has to match the procedure signature.
                         OracleParameter prt = ((OracleCommand)lcCommand).Parameters.Add(pcResult, OracleDbType.RefCursor, ParameterDirection.Output);
-                        loDataset = estoolDataBase.ExecuteDataSet(lcCommand);
+                        loDataset = Dataprovider.ExecuteDataSet(lcCommand);
                         if (loDataset != null && loDataset.Tables.Count > 0 && loDataset.Tables[0] != null)
                         {
                             loResponse = loDataset.Tables[0];
                             loTable = loDataset.Tables[0];
                         }
                     }
-                    string pcOutputlocation = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pcFtptargetpath"));
-                    string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pcOutputlocation"));
+                    string pcOutputlocation = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pcFtptargetpath"));
+                    string pcFtptargetpath = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pcOutputlocation"));
                     if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                     {
-                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
-                        lcerrormessage = objConnection.gcErrormessage;
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objcommon);
+                        lcerrormessage = objcommon.gcErrormessage;
                         // A download message starting with "22" is treated as success, and only
                         // then is the target path fetched as well. Any other message blanks the
                         // output name, so the summary reports no file. The Substring assumes the
                         // message has at least two characters.
                         if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
-                            lcerrormessage = objConnection.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objcommon);
+                            lcerrormessage = objcommon.gcErrormessage;
                             if (ErrorHelper.HasError(lcerrormessage))
                                 throw new Exception(lcerrormessage);
                         }
@@ -98,9 +98,9 @@ namespace DAL
                             pcOutputlocation = "";
                         }
                         // The shared error text is cleared so the next helper call on
-                        // objConnection does not read a leftover download message as its own
+                        // objcommon does not read a leftover download message as its own
                         // failure.
-                        objConnection.gcErrormessage = "";
+                        objcommon.gcErrormessage = "";
                     }
                     // The summary is pipe-separated, and the caller's parsing depends on this
                     // layout.
@@ -109,11 +109,11 @@ namespace DAL
                 else if (OptionName == "NSECDSLCF" || OptionName == "NSECDSLFT")
                     {
                     string pcTxtdatalocation = bllBase.getDownloadPath();
-                    lcerrormessage = DBConnection.Initconnection(LoginInfo, objConnection, "");
+                    lcerrormessage = DBConnection.Initconnection(objuser, objcommon, "");
                     if (!string.IsNullOrWhiteSpace(tcFilename))
                     {
-                        ftpservertransfer.WebRequestput.Serverfileupload("", pcTxtdatalocation + tcFilename, tcFilename, objConnection);
-                        lcerrormessage = objConnection.gcErrormessage;
+                        ftpservertransfer.WebRequestput.Serverfileupload("", pcTxtdatalocation + tcFilename, tcFilename, objcommon);
+                        lcerrormessage = objcommon.gcErrormessage;
                         if (ErrorHelper.HasError(lcerrormessage))
                             throw new Exception(lcerrormessage);
                     }
@@ -124,45 +124,45 @@ namespace DAL
                     if (OptionName == "NSECDSLFT")
                     {
                         pcResult = "P_NSEFLATTOCNIC_CDSL";
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory("CDSLNSEFLATTOCNIC", 3072, "");
-                        lcCommand = estoolDataBase.GetStoredProcCommand("P_NSEFLATTOCNIC_CDSL");
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory("CDSLNSEFLATTOCNIC", 3072, "");
+                        lcCommand = Dataprovider.GetStoredProcCommand("P_NSEFLATTOCNIC_CDSL");
                     }
                     else
                     {
                         pcResult = "P_NSECDSLFLATCASHFILE";
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory("NSECDSLFLATCASHFILE", 3067, "");
-                        lcCommand = estoolDataBase.GetStoredProcCommand("P_NSECDSLFLATCASHFILE");
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory("NSECDSLFLATCASHFILE", 3067, "");
+                        lcCommand = Dataprovider.GetStoredProcCommand("P_NSECDSLFLATCASHFILE");
                     }
-                    estoolDataBase.AddInParameter(lcCommand, "PC_NODEALFILENAME", DbType.String, tcFilename);
-                    estoolDataBase.AddInParameter(lcCommand, "PC_TARGETLOCATION", DbType.String, tcOutputlocation.DirPath);
-                    estoolDataBase.AddInParameter(lcCommand, "pcFirmno", DbType.String, LoginInfo.FirmNumber);
+                    Dataprovider.AddInParameter(lcCommand, "PC_NODEALFILENAME", DbType.String, tcFilename);
+                    Dataprovider.AddInParameter(lcCommand, "PC_TARGETLOCATION", DbType.String, tcOutputlocation.DirPath);
+                    Dataprovider.AddInParameter(lcCommand, "pcFirmno", DbType.String, objuser.FirmNumber);
                     // Unlike the first branch, the full DateTime is passed here, time part
                     // included.
-                    estoolDataBase.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
-                    estoolDataBase.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
-                    estoolDataBase.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
-                    estoolDataBase.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
+                    Dataprovider.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
+                    Dataprovider.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
+                    Dataprovider.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
+                    Dataprovider.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
                     if (!string.IsNullOrWhiteSpace(pcResult))
                     {
                         OracleParameter prt = ((OracleCommand)lcCommand).Parameters.Add(pcResult, OracleDbType.RefCursor, ParameterDirection.Output);
-                        loDataset = estoolDataBase.ExecuteDataSet(lcCommand);
+                        loDataset = Dataprovider.ExecuteDataSet(lcCommand);
                         if (loDataset != null && loDataset.Tables.Count > 0 && loDataset.Tables[0] != null)
                         {
                             loResponse = loDataset.Tables[0];
                             loTable = loDataset.Tables[0];
                         }
                     }
-                    string pcOutputlocation = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealfinetname"));
-                    int mlnTotalrecords = Convert.ToInt32(estoolDataBase.GetParameterValue(lcCommand, "PN_TOTALRECORDS"));
-                    string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
+                    string pcOutputlocation = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealfinetname"));
+                    int mlnTotalrecords = Convert.ToInt32(Dataprovider.GetParameterValue(lcCommand, "PN_TOTALRECORDS"));
+                    string pcFtptargetpath = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
                     if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                     {
-                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
-                        lcerrormessage = objConnection.gcErrormessage;
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objcommon);
+                        lcerrormessage = objcommon.gcErrormessage;
                         if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
-                            lcerrormessage = objConnection.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objcommon);
+                            lcerrormessage = objcommon.gcErrormessage;
                             if (ErrorHelper.HasError(lcerrormessage))
                                 throw new Exception(lcerrormessage);
                         }
@@ -170,7 +170,7 @@ namespace DAL
                         {
                             pcOutputlocation = "";
                         }
-                        objConnection.gcErrormessage = "";
+                        objcommon.gcErrormessage = "";
                     }
                     // The record count and target path are appended as further pipe-separated
                     // fields.
@@ -179,11 +179,11 @@ namespace DAL
                 else if (OptionName == StringTable.Get(1967275) || OptionName == "NSECUSTODIANRECEIPT" || OptionName == StringTable.Get(1967341) || OptionName == StringTable.Get(1967374) || OptionName == StringTable.Get(1967405) || OptionName == "NSECUSTODIANDELIVERY" || OptionName == StringTable.Get(1967465) || OptionName == StringTable.Get(1967498))
                 {
                     string lcAppPat = bllBase.getDownloadPath();
-                    lcerrormessage = DBConnection.Initconnection(LoginInfo, objConnection, "");
+                    lcerrormessage = DBConnection.Initconnection(objuser, objcommon, "");
                     if (!string.IsNullOrWhiteSpace(tcFilename))
                     {
-                        ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPat + tcFilename, tcFilename, objConnection);
-                        lcerrormessage = objConnection.gcErrormessage;
+                        ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPat + tcFilename, tcFilename, objcommon);
+                        lcerrormessage = objcommon.gcErrormessage;
                         if (ErrorHelper.HasError(lcerrormessage))
                             throw new Exception(lcerrormessage);
                     }
@@ -196,53 +196,53 @@ namespace DAL
                         if (OptionName == "NSECUSTODIANDELIVERY")
                         {
                             pcResult = "P_CDSLNSEDELIVERYFLATFILE";
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory("CDSLNSEDELIVERYFLATFILE", 3109, "");
-                            lcCommand = estoolDataBase.GetStoredProcCommand("P_CDSLNSEDELIVERYFLATFILE");
-                            estoolDataBase.AddInParameter(lcCommand, "PC_FIRMNO", DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, "PC_FINYR", DbType.String, LoginInfo.FinancialYear);
-                            estoolDataBase.AddInParameter(lcCommand, "PC_NODEALFILENAME", DbType.String, tcFilename);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
-                            estoolDataBase.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory("CDSLNSEDELIVERYFLATFILE", 3109, "");
+                            lcCommand = Dataprovider.GetStoredProcCommand("P_CDSLNSEDELIVERYFLATFILE");
+                            Dataprovider.AddInParameter(lcCommand, "PC_FIRMNO", DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, "PC_FINYR", DbType.String, objuser.FinancialYear);
+                            Dataprovider.AddInParameter(lcCommand, "PC_NODEALFILENAME", DbType.String, tcFilename);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
                         }
                         else
                         {
                             pcResult = "P_NSE_CDSLDELIVERYFLATFILE";
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory("NSE_CDSLDELIVERYFLATFILE", 3104, "");
-                            lcCommand = estoolDataBase.GetStoredProcCommand("P_NSE_CDSLDELIVERYFLATFILE");
-                            estoolDataBase.AddInParameter(lcCommand, "pcFirmno", DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, "pcFinyr", DbType.String, LoginInfo.FinancialYear);
-                            estoolDataBase.AddInParameter(lcCommand, "pcNodealfilename", DbType.String, tcFilename);
-                            estoolDataBase.AddInParameter(lcCommand, "pcTargetpath", DbType.String, tcOutputlocation.DirPath);
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory("NSE_CDSLDELIVERYFLATFILE", 3104, "");
+                            lcCommand = Dataprovider.GetStoredProcCommand("P_NSE_CDSLDELIVERYFLATFILE");
+                            Dataprovider.AddInParameter(lcCommand, "pcFirmno", DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, "pcFinyr", DbType.String, objuser.FinancialYear);
+                            Dataprovider.AddInParameter(lcCommand, "pcNodealfilename", DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(lcCommand, "pcTargetpath", DbType.String, tcOutputlocation.DirPath);
                             // Only the receipt procedure takes the DP account and code, so the two
                             // parameter lists differ.
-                            estoolDataBase.AddInParameter(lcCommand, "pcDPAccount", DbType.String, tcpledgeedpid);
-                            estoolDataBase.AddInParameter(lcCommand, "pcDPCode", DbType.String, tcpledgeedpcode);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
-                            estoolDataBase.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
+                            Dataprovider.AddInParameter(lcCommand, "pcDPAccount", DbType.String, tcpledgeedpid);
+                            Dataprovider.AddInParameter(lcCommand, "pcDPCode", DbType.String, tcpledgeedpcode);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
                         }
                         if (!string.IsNullOrWhiteSpace(pcResult))
                         {
                             OracleParameter prt = ((OracleCommand)lcCommand).Parameters.Add(pcResult, OracleDbType.RefCursor, ParameterDirection.Output);
-                            loDataset = estoolDataBase.ExecuteDataSet(lcCommand);
+                            loDataset = Dataprovider.ExecuteDataSet(lcCommand);
                             if (loDataset != null && loDataset.Tables.Count > 0 && loDataset.Tables[0] != null)
                             {
                                 loResponse = loDataset.Tables[0];
                                 loTable = loDataset.Tables[0];
                             }
                         }
-                        string pcOutputlocation = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealfinetname"));
-                        int mlnTotalrecords = Convert.ToInt32(estoolDataBase.GetParameterValue(lcCommand, "PN_TOTALRECORDS"));
-                        string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
+                        string pcOutputlocation = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealfinetname"));
+                        int mlnTotalrecords = Convert.ToInt32(Dataprovider.GetParameterValue(lcCommand, "PN_TOTALRECORDS"));
+                        string pcFtptargetpath = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
                         if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
-                            lcerrormessage = objConnection.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objcommon);
+                            lcerrormessage = objcommon.gcErrormessage;
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
-                                lcerrormessage = objConnection.gcErrormessage;
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objcommon);
+                                lcerrormessage = objcommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
                             }
@@ -250,7 +250,7 @@ namespace DAL
                             {
                                 pcOutputlocation = "";
                             }
-                            objConnection.gcErrormessage = "";
+                            objcommon.gcErrormessage = "";
                         }
                         // The summary follows the same pipe-separated layout as the other
                         // branches.
@@ -263,66 +263,66 @@ namespace DAL
                         {
                             pcResult = StringTable.Get(1968072);
                             loDataset = new DataSet();
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1968097), 3106, "");
-                            lcCommand = estoolDataBase.GetStoredProcCommand(StringTable.Get(1968279));
-                            estoolDataBase.AddInParameter(lcCommand, "pcFirmno", DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, "pcFinyr", DbType.String, LoginInfo.FinancialYear);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
-                            estoolDataBase.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1968097), 3106, "");
+                            lcCommand = Dataprovider.GetStoredProcCommand(StringTable.Get(1968279));
+                            Dataprovider.AddInParameter(lcCommand, "pcFirmno", DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, "pcFinyr", DbType.String, objuser.FinancialYear);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
                         }
                         else if (OptionName == StringTable.Get(1967465))
                         {
                             pcResult = StringTable.Get(1968326);
                             loDataset = new DataSet();
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1968347), 3113, "");
-                            lcCommand = estoolDataBase.GetStoredProcCommand(StringTable.Get(1968507));
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(10783), DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(10808), DbType.String, LoginInfo.FinancialYear);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(13540), DbType.String, tcFilename);
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1968347), 3113, "");
+                            lcCommand = Dataprovider.GetStoredProcCommand(StringTable.Get(1968507));
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(10783), DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(10808), DbType.String, objuser.FinancialYear);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(13540), DbType.String, tcFilename);
                         }
                         else if (OptionName == StringTable.Get(1967498))
                         {
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1968550), 3142, "");
-                            lcCommand = estoolDataBase.GetStoredProcCommand(StringTable.Get(1968698));
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(10783), DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(462348), DbType.String, tcFilename);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(481566), DbType.String, tcOutputlocation.DirPath);
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1968550), 3142, "");
+                            lcCommand = Dataprovider.GetStoredProcCommand(StringTable.Get(1968698));
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(10783), DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(462348), DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(481566), DbType.String, tcOutputlocation.DirPath);
                         }
                         else
                         {
                             pcResult = StringTable.Get(1968757);
                             loDataset = new DataSet();
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1968792), 3105, "");
-                            lcCommand = estoolDataBase.GetStoredProcCommand(StringTable.Get(1968938));
-                            estoolDataBase.AddInParameter(lcCommand, "pcFirmno", DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, "pcFinyr", DbType.String, LoginInfo.FinancialYear);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(450940), DbType.String, tcpledgeedpid);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(450961), DbType.String, tcpledgeedpcode);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(450990), DbType.Int32, lnclearingtype);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(1968983), DbType.String, mselection.tcBooktypecode);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(1969026), DbType.Int32, mselection.tnVallan);
-                            estoolDataBase.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(372663), DbType.String, tcOutputlocation.DirPath);
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1968792), 3105, "");
+                            lcCommand = Dataprovider.GetStoredProcCommand(StringTable.Get(1968938));
+                            Dataprovider.AddInParameter(lcCommand, "pcFirmno", DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, "pcFinyr", DbType.String, objuser.FinancialYear);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(450940), DbType.String, tcpledgeedpid);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(450961), DbType.String, tcpledgeedpcode);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(450990), DbType.Int32, lnclearingtype);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(1968983), DbType.String, mselection.tcBooktypecode);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(1969026), DbType.Int32, mselection.tnVallan);
+                            Dataprovider.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(372663), DbType.String, tcOutputlocation.DirPath);
                         }
                         // For this option the outputs are a target path, a file name and a status
                         // text, not a record count and cursor, so the command is set up without
                         // the ref cursor.
                         if (OptionName == StringTable.Get(1967498))
                         {
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
-                            estoolDataBase.AddOutParameter(lcCommand, StringTable.Get(450174), DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, StringTable.Get(450174), DbType.AnsiString, 2000);
                         }
                         else
                         {
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
-                            estoolDataBase.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
                             if (!string.IsNullOrWhiteSpace(pcResult))
                             {
                                 ((OracleCommand)lcCommand).Parameters.Add(pcResult, OracleDbType.RefCursor, ParameterDirection.Output);
-                                loDataset = estoolDataBase.ExecuteDataSet(lcCommand);
+                                loDataset = Dataprovider.ExecuteDataSet(lcCommand);
                                 if (loDataset != null && loDataset.Tables.Count > 0 && loDataset.Tables[0] != null)
                                 {
                                     loResponse = loDataset.Tables[0];
@@ -331,23 +331,23 @@ namespace DAL
                             }
                         }
                         string lcStatus = string.Empty;
-                        string pcOutputlocation = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealfinetname"));
+                        string pcOutputlocation = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealfinetname"));
                         // This branch never reads a record count, so the summary always reports 0
                         // records.
                         int mlnTotalrecords = 0;
-                        string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
+                        string pcFtptargetpath = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
                         // The status output exists only on the command built for this option, so
                         // it is read only there.
                         if (OptionName == StringTable.Get(1967498))
-                            lcStatus = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, StringTable.Get(450174)));
+                            lcStatus = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, StringTable.Get(450174)));
                         if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                         {
-                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objConnection);
-                            lcerrormessage = objConnection.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation), objcommon);
+                            lcerrormessage = objcommon.gcErrormessage;
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
-                                lcerrormessage = objConnection.gcErrormessage;
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objcommon);
+                                lcerrormessage = objcommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
                             }
@@ -355,7 +355,7 @@ namespace DAL
                             {
                                 pcOutputlocation = "";
                             }
-                            objConnection.gcErrormessage = "";
+                            objcommon.gcErrormessage = "";
                         }
                         mResult = StringTable.Get(1961385) + pcOutputlocation + StringTable.Get(13764) + mlnTotalrecords.ToString() + StringTable.Get(13764) + pcFtptargetpath;
                     }
@@ -365,62 +365,62 @@ namespace DAL
                         // below.
                         if (OptionName == StringTable.Get(1967405))
                         {
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1969065), 3108, "");
-                            lcCommand = estoolDataBase.GetStoredProcCommand(StringTable.Get(1969209));
-                            estoolDataBase.AddInParameter(lcCommand, "pcFirmno", DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, "pcFinyr", DbType.String, LoginInfo.FinancialYear);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(450940), DbType.String, tcpledgeedpid);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(372663), DbType.String, tcOutputlocation.DirPath);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
-                            estoolDataBase.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1969065), 3108, "");
+                            lcCommand = Dataprovider.GetStoredProcCommand(StringTable.Get(1969209));
+                            Dataprovider.AddInParameter(lcCommand, "pcFirmno", DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, "pcFinyr", DbType.String, objuser.FinancialYear);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(450940), DbType.String, tcpledgeedpid);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(372663), DbType.String, tcOutputlocation.DirPath);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
                         }
                         else
                         {
-                            new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1969254), 3095, "");
+                            new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1969254), 3095, "");
                             // A repledge selects a different procedure, and that procedure takes
                             // neither the DP code nor the clearing type (see below). The two
                             // parameter lists must stay in step with this flag.
                             if (tnCommRepledge == 1)
-                                lcCommand = estoolDataBase.GetStoredProcCommand(StringTable.Get(1969412));
+                                lcCommand = Dataprovider.GetStoredProcCommand(StringTable.Get(1969412));
                             else
-                                lcCommand = estoolDataBase.GetStoredProcCommand(StringTable.Get(1969465));
-                            estoolDataBase.AddInParameter(lcCommand, "pcFirmno", DbType.String, LoginInfo.FirmNumber);
-                            estoolDataBase.AddInParameter(lcCommand, "pcFinyr", DbType.String, LoginInfo.FinancialYear);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(450940), DbType.String, tcpledgeedpid);
+                                lcCommand = Dataprovider.GetStoredProcCommand(StringTable.Get(1969465));
+                            Dataprovider.AddInParameter(lcCommand, "pcFirmno", DbType.String, objuser.FirmNumber);
+                            Dataprovider.AddInParameter(lcCommand, "pcFinyr", DbType.String, objuser.FinancialYear);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(450940), DbType.String, tcpledgeedpid);
                             // Only the non-repledge procedure accepts these two parameters. Adding
                             // them when tnCommRepledge is 1 would shift every later positional
                             // parameter.
                             if (tnCommRepledge == 0)
                             {
-                                estoolDataBase.AddInParameter(lcCommand, StringTable.Get(450961), DbType.String, tcpledgeedpcode);
-                                estoolDataBase.AddInParameter(lcCommand, StringTable.Get(450990), DbType.Int32, lnclearingtype);
+                                Dataprovider.AddInParameter(lcCommand, StringTable.Get(450961), DbType.String, tcpledgeedpcode);
+                                Dataprovider.AddInParameter(lcCommand, StringTable.Get(450990), DbType.Int32, lnclearingtype);
                             }
-                            estoolDataBase.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
-                            estoolDataBase.AddInParameter(lcCommand, StringTable.Get(372663), DbType.String, tcOutputlocation.DirPath);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
-                            estoolDataBase.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
-                            estoolDataBase.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
+                            Dataprovider.AddInParameter(lcCommand, "PT_TRNXDATE", DbType.Date, dtTrans);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(372638), DbType.String, tcFilename);
+                            Dataprovider.AddInParameter(lcCommand, StringTable.Get(372663), DbType.String, tcOutputlocation.DirPath);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealfinetname", DbType.AnsiString, 2000);
+                            Dataprovider.AddOutParameter(lcCommand, "PN_TOTALRECORDS", DbType.Int32, 500);
+                            Dataprovider.AddOutParameter(lcCommand, "pc_nodealftptargetpathnfn", DbType.AnsiString, 2000);
                         }
                         // This procedure returns no cursor, so loTable and loResponse stay empty
                         // and only the output file names are read back.
-                        int lnRowsAffected = estoolDataBase.ExecuteNonQuery(lcCommand);
-                        string pcOutputlocation = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealfinetname"));
+                        int lnRowsAffected = Dataprovider.ExecuteNonQuery(lcCommand);
+                        string pcOutputlocation = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealfinetname"));
                         // The record count is fixed at 0 here as well, so the summary shows 0
                         // whatever the procedure wrote.
                         int mlnTotalrecords = 0;
-                        string pcFtptargetpath = Convert.ToString(estoolDataBase.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
+                        string pcFtptargetpath = Convert.ToString(Dataprovider.GetParameterValue(lcCommand, "pc_nodealftptargetpathnfn"));
                         if (!string.IsNullOrWhiteSpace(pcOutputlocation))
                         {
                             // This helper returns the download message directly instead of leaving
-                            // it in objConnection.gcErrormessage.
-                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation));
+                            // it in objcommon.gcErrormessage.
+                            lcerrormessage = new DAL.dalLDClassLibrary(objuser).ServerfiledownloadReturn("", pcOutputlocation, "", (bllBase.getDownloadPath() + pcOutputlocation));
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
-                                lcerrormessage = objConnection.gcErrormessage;
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objcommon);
+                                lcerrormessage = objcommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
                             }
@@ -428,7 +428,7 @@ namespace DAL
                             {
                                 pcOutputlocation = "";
                             }
-                            objConnection.gcErrormessage = "";
+                            objcommon.gcErrormessage = "";
                         }
                         mResult = StringTable.Get(1961385) + pcOutputlocation + StringTable.Get(13764) + mlnTotalrecords.ToString() + StringTable.Get(13764) + pcFtptargetpath;
                     }
@@ -451,8 +451,8 @@ namespace DAL
                     OracleParameter pcLocation_citi = new OracleParameter("pcLocation_citi", OracleDbType.Char);
                     // This branch uploads without checking for an empty file name, unlike the
                     // branches above.
-                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
-                    lcerrormessage = objConnection.gcErrormessage;
+                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objcommon);
+                    lcerrormessage = objcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcerrormessage))
                     {
                         throw new Exception(lcerrormessage);
@@ -461,7 +461,7 @@ namespace DAL
                     // the top.
                     lcCommand.Parameters.Clear();
                     lcCommand.CommandType = CommandType.StoredProcedure;
-                    lcCommand.Connection = objConnection.gcConn;
+                    lcCommand.Connection = objcommon.gcConn;
                     lcCommand.Transaction = mdaTrans;
                     if (lnclearingtype == 2)
                     {
@@ -500,8 +500,8 @@ namespace DAL
                         else if (tcpledgeedpid == StringTable.Get(513016))
                             lcProcedure = StringTable.Get(1970255);
                     }
-                    lcCommand.Parameters.Add(pcFirmNo).Value = LoginInfo.FirmNumber;
-                    lcCommand.Parameters.Add(pcFinyear).Value = objConnection.gcFinancialyear;
+                    lcCommand.Parameters.Add(pcFirmNo).Value = objuser.FirmNumber;
+                    lcCommand.Parameters.Add(pcFinyear).Value = objcommon.gcFinancialyear;
                     lcCommand.Parameters.Add(pcDpcode).Value = tcpledgeedpcode;
                     // The transaction date goes in as text, not as an Oracle date, and its format
                     // depends on the DP id. "dd-MMM-yyyy" uses the current culture's month
@@ -571,15 +571,15 @@ namespace DAL
                     OracleParameter pcLocation_citi = new OracleParameter("pcLocation_citi", OracleDbType.Char);
                     // This branch mirrors the one above, but no procedure choice here returns a
                     // cursor, so it always ends with GetTransferDetails.
-                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
-                    lcerrormessage = objConnection.gcErrormessage;
+                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objcommon);
+                    lcerrormessage = objcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcerrormessage))
                     {
                         throw new Exception(lcerrormessage);
                     }
                     lcCommand.Parameters.Clear();
                     lcCommand.CommandType = CommandType.StoredProcedure;
-                    lcCommand.Connection = objConnection.gcConn;
+                    lcCommand.Connection = objcommon.gcConn;
                     lcCommand.Transaction = mdaTrans;
                     if (lnclearingtype == 2)
                     {
@@ -602,8 +602,8 @@ namespace DAL
                         else if (tcpledgeedpid == StringTable.Get(513016))
                             lcProcedure = StringTable.Get(1970960);
                     }
-                    lcCommand.Parameters.Add(pcFirmNo).Value = LoginInfo.FirmNumber;
-                    lcCommand.Parameters.Add(pcFinyear).Value = objConnection.gcFinancialyear;
+                    lcCommand.Parameters.Add(pcFirmNo).Value = objuser.FirmNumber;
+                    lcCommand.Parameters.Add(pcFinyear).Value = objcommon.gcFinancialyear;
                     lcCommand.Parameters.Add(pcDpcode).Value = tcpledgeedpcode;
                     if (tcpledgeedpid == StringTable.Get(1362309) || tcpledgeedpid == StringTable.Get(513032))
                         lcCommand.Parameters.Add(pdtTransdate).Value = dtTrans.ToString(StringTable.Get(329223));
@@ -634,44 +634,44 @@ namespace DAL
                     {
                         string lcRemarks = StringTable.Get(1971076);
                         // Each option logs its own history code and remarks before any processing.
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(13321), lcRemarks, 1507, StringTable.Get(10733), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(13321), lcRemarks, 1507, StringTable.Get(10733), "", "", 0, true, 1);
                     }
                     else if (OptionName == StringTable.Get(1971197))
                     {
                         string lcRemarks = StringTable.Get(1971230);
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(13321), lcRemarks, 2503, StringTable.Get(211785), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(13321), lcRemarks, 2503, StringTable.Get(211785), "", "", 0, true, 1);
                     }
                     else if (OptionName == StringTable.Get(1971370))
                     {
                         string lcRemarks = StringTable.Get(1971403);
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1415026), lcRemarks, 2902, StringTable.Get(211785), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1415026), lcRemarks, 2902, StringTable.Get(211785), "", "", 0, true, 1);
                     }
                     else if (OptionName == StringTable.Get(1971526))
                     {
                         string lcRemarks = StringTable.Get(1971559);
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1415026), lcRemarks, 2916, StringTable.Get(211785), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1415026), lcRemarks, 2916, StringTable.Get(211785), "", "", 0, true, 1);
                     }
                     else if (OptionName == StringTable.Get(1971682))
                     {
                         string lcRemarks = StringTable.Get(1971715);
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1415026), lcRemarks, 3102, StringTable.Get(211785), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1415026), lcRemarks, 3102, StringTable.Get(211785), "", "", 0, true, 1);
                     }
                     else if (OptionName == StringTable.Get(1971847))
                     {
                         string lcRemarks = StringTable.Get(1971872);
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(13321), lcRemarks, 3114, StringTable.Get(211785), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(13321), lcRemarks, 3114, StringTable.Get(211785), "", "", 0, true, 1);
                     }
                     else if (OptionName == StringTable.Get(1972006))
                     {
                         string lcRemarks = StringTable.Get(1972031);
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(1802020), lcRemarks, 3046, StringTable.Get(211785), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(1802020), lcRemarks, 3046, StringTable.Get(211785), "", "", 0, true, 1);
                     }
                     else if (OptionName == StringTable.Get(1972152))
                     {
                         // The remarks carry both the main file name and the second file name
                         // passed in tcpledgeedpid.
                         string lcRemarks = StringTable.Get(1972177) + tcFilename + StringTable.Get(1972351) + tcpledgeedpid + StringTable.Get(1972382);
-                        new DAL.dalLDClassLibrary(LoginInfo).OptionHistory(StringTable.Get(13321), lcRemarks, 3054, StringTable.Get(211785), "", "", 0, true, 1);
+                        new DAL.dalLDClassLibrary(objuser).OptionHistory(StringTable.Get(13321), lcRemarks, 3054, StringTable.Get(211785), "", "", 0, true, 1);
                     }
                     string lcOutputfile = string.Empty;
                     string pcOutputlocation = tcOutputlocation.DirPath;
@@ -689,15 +689,15 @@ namespace DAL
                     OracleParameter pnFlag = new OracleParameter(StringTable.Get(1972416), OracleDbType.NChar);
                     OracleParameter pcSourcefile = new OracleParameter(StringTable.Get(1960675), OracleDbType.Char);
                     OracleParameter pcTargetfile = new OracleParameter(StringTable.Get(1972435), OracleDbType.Char);
-                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objConnection);
-                    lcerrormessage = objConnection.gcErrormessage;
+                    ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcFilename, tcFilename, objcommon);
+                    lcerrormessage = objcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcerrormessage))
                     {
                         throw new Exception(lcerrormessage);
                     }
                     lcCommand.Parameters.Clear();
                     lcCommand.CommandType = CommandType.StoredProcedure;
-                    lcCommand.Connection = objConnection.gcConn;
+                    lcCommand.Connection = objcommon.gcConn;
                     lcCommand.Transaction = mdaTrans;
                     // The procedure is chosen per option. Several choices also depend on the DP id
                     // or the repledge flag.
@@ -730,8 +730,8 @@ namespace DAL
                         {
                             // For this option tcpledgeedpid names a second input file, which is
                             // uploaded next to tcFilename.
-                            ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcpledgeedpid, tcpledgeedpid, objConnection);
-                            lcerrormessage = objConnection.gcErrormessage;
+                            ftpservertransfer.WebRequestput.Serverfileupload("", lcAppPath1 + tcpledgeedpid, tcpledgeedpid, objcommon);
+                            lcerrormessage = objcommon.gcErrormessage;
                             if (ErrorHelper.HasError(lcerrormessage))
                                 throw new Exception(lcerrormessage);
                         }
@@ -764,8 +764,8 @@ namespace DAL
                         // rethrows.
                         string[] laDetails = tcpledgeedpid.Split(new char[] { '|' });
                         lcProcedure = StringTable.Get(1973456);
-                        lcCommand.Parameters.Add(pcFirmno).Value = LoginInfo.FirmNumber;
-                        lcCommand.Parameters.Add(pcFinyr).Value = objConnection.gcFinancialyear;
+                        lcCommand.Parameters.Add(pcFirmno).Value = objuser.FirmNumber;
+                        lcCommand.Parameters.Add(pcFinyr).Value = objcommon.gcFinancialyear;
                         lcCommand.Parameters.Add(pcFilename).Value = tcFilename;
                         lcCommand.Parameters.Add(new OracleParameter(StringTable.Get(10839), OracleDbType.Char)).Value = laDetails[0];
                         lcCommand.Parameters.Add(new OracleParameter(StringTable.Get(10881), OracleDbType.Char)).Value = laDetails[1];
@@ -776,15 +776,15 @@ namespace DAL
                     {
                         pcResult = StringTable.Get(1973497);
                         lcProcedure = StringTable.Get(1973510);
-                        lcCommand.Parameters.Add(pcFirmno).Value = LoginInfo.FirmNumber;
-                        lcCommand.Parameters.Add(pcFinyr).Value = objConnection.gcFinancialyear;
+                        lcCommand.Parameters.Add(pcFirmno).Value = objuser.FirmNumber;
+                        lcCommand.Parameters.Add(pcFinyr).Value = objcommon.gcFinancialyear;
                         lcCommand.Parameters.Add(ptTransdate).Value = dtTrans;
                         lcCommand.Parameters.Add(pcFilename).Value = tcFilename;
                     }
                     else if (OptionName == StringTable.Get(1971370) || OptionName == StringTable.Get(1971526))
                     {
-                        lcCommand.Parameters.Add(pcFirmno).Value = LoginInfo.FirmNumber;
-                        lcCommand.Parameters.Add(pcFinyr).Value = objConnection.gcFinancialyear;
+                        lcCommand.Parameters.Add(pcFirmno).Value = objuser.FirmNumber;
+                        lcCommand.Parameters.Add(pcFinyr).Value = objcommon.gcFinancialyear;
                         lcCommand.Parameters.Add(pcFilename).Value = tcFilename;
                         lcCommand.Parameters.Add(pcInputfile).Value = tcFilename;
                         lcCommand.Parameters.Add(ptTransdate).Value = dtTrans;
@@ -811,12 +811,12 @@ namespace DAL
                     {
                         lcCommand.Parameters.Add(pcFilename).Value = tcFilename;
                         lcCommand.Parameters.Add(pcLocation).Value = pcOutputlocation;
-                        lcCommand.Parameters.Add(pcFirmno).Value = LoginInfo.FirmNumber;
+                        lcCommand.Parameters.Add(pcFirmno).Value = objuser.FirmNumber;
                     }
                     else
                     {
-                        lcCommand.Parameters.Add(pcFirmno).Value = LoginInfo.FirmNumber;
-                        lcCommand.Parameters.Add(pcFinyr).Value = objConnection.gcFinancialyear;
+                        lcCommand.Parameters.Add(pcFirmno).Value = objuser.FirmNumber;
+                        lcCommand.Parameters.Add(pcFinyr).Value = objcommon.gcFinancialyear;
                         lcCommand.Parameters.Add(pcFilename).Value = tcFilename;
                         lcCommand.Parameters.Add(pcLocation).Value = pcOutputlocation;
                         // The flag is 0 for most DP ids, 3 for two specific ids, and not bound at
@@ -877,12 +877,12 @@ namespace DAL
                         bllBase.WriteLog("DBProcessNSEBooktypeTransfer", StringTable.Get(1973676) + pcOutputfilename + StringTable.Get(342093) + DateTime.Now.ToString(), StringTable.Get(337995));
                         if (!string.IsNullOrWhiteSpace(pcOutputfilename))
                         {
-                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputfilename, "", (bllBase.getDownloadPath() + pcOutputfilename));
+                            lcerrormessage = new DAL.dalLDClassLibrary(objuser).ServerfiledownloadReturn("", pcOutputfilename, "", (bllBase.getDownloadPath() + pcOutputfilename));
                             bllBase.WriteLog("DBProcessNSEBooktypeTransfer", StringTable.Get(1973717) + lcerrormessage + StringTable.Get(342093) + DateTime.Now.ToString(), StringTable.Get(337995));
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
-                                lcerrormessage = objConnection.gcErrormessage;
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objcommon);
+                                lcerrormessage = objcommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
                             }
@@ -890,7 +890,7 @@ namespace DAL
                             {
                                 pcOutputfilename = "";
                             }
-                            objConnection.gcErrormessage = "";
+                            objcommon.gcErrormessage = "";
                         }
                         mResult = "OUPUT FILE : " + pcOutputfilename + StringTable.Get(13764) + lnTotalrecords.ToString() + StringTable.Get(13764) + pcFtptargetpath;
                         bllBase.WriteLog("DBProcessNSEBooktypeTransfer", StringTable.Get(1973754) + mResult + StringTable.Get(291954) + DateTime.Now.ToString(), StringTable.Get(337995));
@@ -902,11 +902,11 @@ namespace DAL
                         pcOutputFile_cnic = Convert.ToString(pcTargetfile.Value).Trim();
                         if (!string.IsNullOrWhiteSpace(pcOutputFile_cnic))
                         {
-                            lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputFile_cnic, "", (bllBase.getDownloadPath() + pcOutputFile_cnic));
+                            lcerrormessage = new DAL.dalLDClassLibrary(objuser).ServerfiledownloadReturn("", pcOutputFile_cnic, "", (bllBase.getDownloadPath() + pcOutputFile_cnic));
                             if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                             {
-                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputFile_cnic, "", (bllBase.getDownloadPath() + pcOutputFile_cnic), objConnection);
-                                lcerrormessage = objConnection.gcErrormessage;
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", pcOutputFile_cnic, "", (bllBase.getDownloadPath() + pcOutputFile_cnic), objcommon);
+                                lcerrormessage = objcommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormessage))
                                     throw new Exception(lcerrormessage);
                             }
@@ -914,7 +914,7 @@ namespace DAL
                             {
                                 pcOutputFile_cnic = "";
                             }
-                            objConnection.gcErrormessage = "";
+                            objcommon.gcErrormessage = "";
                         }
                         mResult = "REJECT FILE  : " + pcOutputFile_cnic;
                         // The second procedure runs only when the reject file came back with a
@@ -929,13 +929,13 @@ namespace DAL
                                 // the second call.
                                 lcCommand.Parameters.Clear();
                                 lcCommand.CommandType = CommandType.StoredProcedure;
-                                lcCommand.Connection = objConnection.gcConn;
+                                lcCommand.Connection = objcommon.gcConn;
                                 lcCommand.Transaction = mdaTrans;
                                 pcResult = StringTable.Get(1973814);
                                 lcProcedure = StringTable.Get(1973845);
                                 lcCommand.CommandText = lcProcedure;
-                                lcCommand.Parameters.Add(pcFirmno).Value = LoginInfo.FirmNumber;
-                                lcCommand.Parameters.Add(pcFinyr).Value = objConnection.gcFinancialyear;
+                                lcCommand.Parameters.Add(pcFirmno).Value = objuser.FirmNumber;
+                                lcCommand.Parameters.Add(pcFinyr).Value = objcommon.gcFinancialyear;
                                 lcCommand.Parameters.Add(pcFilename).Value = pcOutputFile_cnic;
                                 lcCommand.Parameters.Add(pcLocation).Value = pcOutputlocation;
                                 OracleParameter pcOutFileName = new OracleParameter("pc_nodealfinetname", OracleDbType.Char, 2000);
@@ -969,11 +969,11 @@ namespace DAL
                                 string pcFtptargetpath = Convert.ToString(pcTargetPath.Value).Trim();
                                 if (!string.IsNullOrWhiteSpace(pcOutputfilename))
                                 {
-                                    lcerrormessage = new DAL.dalLDClassLibrary(LoginInfo).ServerfiledownloadReturn("", pcOutputfilename, "", (bllBase.getDownloadPath() + pcOutputfilename));
+                                    lcerrormessage = new DAL.dalLDClassLibrary(objuser).ServerfiledownloadReturn("", pcOutputfilename, "", (bllBase.getDownloadPath() + pcOutputfilename));
                                     if ((!string.IsNullOrWhiteSpace(lcerrormessage) && lcerrormessage.Substring(0, 2) == "22"))
                                     {
-                                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objConnection);
-                                        lcerrormessage = objConnection.gcErrormessage;
+                                        ftpservertransfer.WebRequestput.Serverfiledownload("", pcFtptargetpath, "", (bllBase.getDownloadPath() + pcFtptargetpath), objcommon);
+                                        lcerrormessage = objcommon.gcErrormessage;
                                         if (ErrorHelper.HasError(lcerrormessage))
                                             throw new Exception(lcerrormessage);
                                     }
@@ -981,7 +981,7 @@ namespace DAL
                                     {
                                         pcOutputfilename = "";
                                     }
-                                    objConnection.gcErrormessage = "";
+                                    objcommon.gcErrormessage = "";
                                 }
                                 mResult = StringTable.Get(481513) + pcOutputfilename + StringTable.Get(13764) + lnTotalrecords.ToString() + StringTable.Get(13764) + pcFtptargetpath;
                             }
@@ -1029,7 +1029,7 @@ namespace DAL
                             lcSqlStatement += StringTable.Get(1976309);
                             // Single quotes in the firm number are doubled because it is
                             // concatenated into the SQL text.
-                            lcSqlStatement = lcSqlStatement + StringTable.Get(1976376) + Convert.ToString(LoginInfo.FirmNumber).Replace("'", "''") + StringTable.Get(15714);
+                            lcSqlStatement = lcSqlStatement + StringTable.Get(1976376) + Convert.ToString(objuser.FirmNumber).Replace("'", "''") + StringTable.Get(15714);
                             lcSqlStatement = lcSqlStatement + StringTable.Get(1976469) + dtTrans.ToString(StringTable.Get(290632)) + StringTable.Get(808879);
                         }
                         else if (OptionName == StringTable.Get(1971370))
@@ -1057,7 +1057,7 @@ namespace DAL
                                 lcSqlStatement += StringTable.Get(607531);
                                 lcSqlStatement = lcSqlStatement + StringTable.Get(1977450) + lcTablename + StringTable.Get(1977630);
                                 lcSqlStatement = lcSqlStatement + StringTable.Get(1977542) + lcTablename + StringTable.Get(1977695);
-                                lcSqlStatement = lcSqlStatement + StringTable.Get(1977754) + lcTablename + StringTable.Get(1977773) + Convert.ToString(LoginInfo.FirmNumber).Replace("'", "''") + StringTable.Get(15714);
+                                lcSqlStatement = lcSqlStatement + StringTable.Get(1977754) + lcTablename + StringTable.Get(1977773) + Convert.ToString(objuser.FirmNumber).Replace("'", "''") + StringTable.Get(15714);
                                 lcSqlStatement = lcSqlStatement + StringTable.Get(1977806) + lcTablename + StringTable.Get(1977825) + dtTrans.ToString(StringTable.Get(290632)) + StringTable.Get(808879);
                             }
                             else
@@ -1079,7 +1079,7 @@ namespace DAL
                                 lcSqlStatement += StringTable.Get(607531);
                                 lcSqlStatement = lcSqlStatement + StringTable.Get(1977450) + lcTablename + StringTable.Get(1977630);
                                 lcSqlStatement = lcSqlStatement + StringTable.Get(1977542) + lcTablename + StringTable.Get(1977695);
-                                lcSqlStatement = lcSqlStatement + StringTable.Get(1977754) + lcTablename + StringTable.Get(1977773) + Convert.ToString(LoginInfo.FirmNumber).Replace("'", "''") + StringTable.Get(15714);
+                                lcSqlStatement = lcSqlStatement + StringTable.Get(1977754) + lcTablename + StringTable.Get(1977773) + Convert.ToString(objuser.FirmNumber).Replace("'", "''") + StringTable.Get(15714);
                                 lcSqlStatement = lcSqlStatement + StringTable.Get(1977806) + lcTablename + StringTable.Get(1978223) + dtTrans.ToString(StringTable.Get(290632)) + StringTable.Get(808879);
                             }
                         }
@@ -1093,15 +1093,15 @@ namespace DAL
                         }
                         // The query needs an open connection, and the earlier steps may have left
                         // it closed, so it is reinitialised here.
-                        if (objConnection.gcConn == null || objConnection.gcConn.State != ConnectionState.Open)
-                            lcerrormessage = DBConnection.Initconnection(LoginInfo, objConnection, "");
+                        if (objcommon.gcConn == null || objcommon.gcConn.State != ConnectionState.Open)
+                            lcerrormessage = DBConnection.Initconnection(objuser, objcommon, "");
                         // This log writes loTable's ToString, not the SQL text.
                         bllBase.WriteLog("DBProcessNSEBooktypeTransfer", "Query:  " + loTable?.ToString(), StringTable.Get(337995));
-                        objConnection.moDataadapter = new OracleDataAdapter(lcSqlStatement, objConnection.gcConn);
+                        objcommon.moDataadapter = new OracleDataAdapter(lcSqlStatement, objcommon.gcConn);
                         // Fill appends to loTable, which may already hold the cursor rows added
                         // above, so the returned table can mix both result sets.
-                        int lnRowsAffected = objConnection.moDataadapter.Fill(loTable);
-                        lcerrormessage = objConnection.gcErrormessage;
+                        int lnRowsAffected = objcommon.moDataadapter.Fill(loTable);
+                        lcerrormessage = objcommon.gcErrormessage;
                         bllBase.WriteLog("DBProcessNSEBooktypeTransfer", "Error: " + lcerrormessage, StringTable.Get(337995));
                         if (ErrorHelper.HasError(lcerrormessage))
                             throw new Exception(lcerrormessage);
@@ -1132,10 +1132,10 @@ namespace DAL
                         errorposition = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(".cs:line", 0) + 6));
                     }
                 }
-                // The message and method name are stored on objConnection so the error log entry
+                // The message and method name are stored on objcommon so the error log entry
                 // and later callers can read them.
-                objConnection.gcErrormessage = "Error in Code:" + ex.Message + System.Environment.NewLine + "Sourchavalue - " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at " + errorposition.ToString();                
-                objConnection.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, "", objConnection.gcErrormessage, objConnection.gcFirmnumber, lcSqlStatement);
+                objcommon.gcErrormessage = "Error in Code:" + ex.Message + System.Environment.NewLine + "Sourchavalue - " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at " + errorposition.ToString();                
+                objcommon.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, "", objcommon.gcErrormessage, objcommon.gcFirmnumber, lcSqlStatement);
                 // Rollback runs only when the transaction still has a connection, which covers the
                 // work done by the hand-built commands.
                 if (mdaTrans != null && mdaTrans.Connection != null)
@@ -1149,8 +1149,8 @@ namespace DAL
             finally
             {
                 // This runs on every exit, including the early returns, so callers cannot reuse
-                // objConnection without reinitialising it.
-                DBConnection.Kill(objConnection);
+                // objcommon without reinitialising it.
+                DBConnection.Kill(objcommon);
             }
             // Reached by the branches that do not return early. It returns the table filled by a
             // cursor or by the follow-up query, or an empty table.

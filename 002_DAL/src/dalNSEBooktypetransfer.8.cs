@@ -43,7 +43,7 @@ namespace DAL
             }
             else
             {
-                // Every database read below uses gcConn without opening it, so the caller must
+                // Every database read below uses objcommon without opening it, so the caller must
                 // pass an open connection.
                 if (loLdcommon.gcConn.State != ConnectionState.Open)
                 {

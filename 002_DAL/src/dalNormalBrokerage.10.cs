@@ -21,28 +21,28 @@ namespace DAL
         /// <summary>
         /// To view Master client interest
         /// </summary>
-        /// <param name="loLdcommon">Ldcommon.ldclasslibrary </param>
+        /// <param name="objDBConn">Ldcommon.ldclasslibrary </param>
         /// <param name="tcClientfilter">Client code which is to be filtered </param>
         /// <returns>datatable with details</returns>
-        public DataTable MasterClientInterest(Ldcommon.ldclasslibrary loLdcommon, string tcClientfilter)
+        public DataTable MasterClientInterest(Ldcommon.ldclasslibrary objDBConn, string tcClientfilter)
         {
             string lcSqlstring = string.Empty;
 
             try
             {
 
-                if (loLdcommon.gcConn.State != ConnectionState.Open)
+                if (objDBConn.gcConn.State != ConnectionState.Open)
                 {
-                    loLdcommon.gcErrormessage = Resourcegeneral.GetString("DB_CONNECTION_INCOMPLETE");
+                    objDBConn.gcErrormessage = Resourcegeneral.GetString("DB_CONNECTION_INCOMPLETE");
                     return null;
                 }
 
                 if (Environment.Is64BitOperatingSystem==true && Environment.Is64BitProcess == false)
                 {
-                    loLdcommon.gcErrormessage = Resourcegeneral.GetString("DB_CONNECTION_NOT_MATCH");
-                    if (loLdcommon.gcConn.State == ConnectionState.Open)
+                    objDBConn.gcErrormessage = Resourcegeneral.GetString("DB_CONNECTION_NOT_MATCH");
+                    if (objDBConn.gcConn.State == ConnectionState.Open)
                     {
-                        loLdcommon.gcConn.Close();
+                        objDBConn.gcConn.Close();
                     }
                     return null;
                 }
@@ -50,20 +50,20 @@ namespace DAL
 
                 string lcOwnedotclnt = "";
                 string lcSubholist = "";
-                if ((loLdcommon.gcBranchid.Substring(0, 1) == "1") && (loLdcommon.gcBranchid != "1999"))
+                if ((objDBConn.gcBranchid.Substring(0, 1) == "1") && (objDBConn.gcBranchid != "1999"))
                 {
-                    if (loLdcommon.gnSubho == 1)
+                    if (objDBConn.gnSubho == 1)
                     {
                         var lnTmp = 0;
-                        if ((loLdcommon.gaSubbranchho.Length <= 75) || (loLdcommon.gnIndividuallogin == 1))
+                        if ((objDBConn.gaSubbranchho.Length <= 75) || (objDBConn.gnIndividuallogin == 1))
                         {
                             lcOwnedotclnt = " ( ";
-                            for (lnTmp = 0; lnTmp <= loLdcommon.gaSubbranchho.Length - 1; lnTmp++)
+                            for (lnTmp = 0; lnTmp <= objDBConn.gaSubbranchho.Length - 1; lnTmp++)
                             {
-                                lcOwnedotclnt = lcOwnedotclnt + " ( mmt.salesperson= '" + loLdcommon.gaSubbranchho[lnTmp] + "' ) ";
-                                if (lnTmp + 1 <= loLdcommon.gaSubbranchho.Length - 1)
+                                lcOwnedotclnt = lcOwnedotclnt + " ( mmt.salesperson= '" + objDBConn.gaSubbranchho[lnTmp] + "' ) ";
+                                if (lnTmp + 1 <= objDBConn.gaSubbranchho.Length - 1)
                                 {
-                                    if (loLdcommon.gaSubbranchho[lnTmp + 1].Trim() != string.Empty)
+                                    if (objDBConn.gaSubbranchho[lnTmp + 1].Trim() != string.Empty)
                                     {
                                         lcOwnedotclnt = lcOwnedotclnt + ",'";
                                     }
@@ -76,33 +76,33 @@ namespace DAL
                             }
 
 
-                            if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) || (loLdcommon.gnIntroducerfilter == 1) || (loLdcommon.gnRelationshipfilter == 1) || (loLdcommon.gnCurDealerfilter == 1) || loLdcommon.gnCrossdealerfilter == 1)
+                            if ((objDBConn.gnFamilyfilter == 1) || (objDBConn.gnSubFamilyfilter == 1) || (objDBConn.gnDealerfilter == 1) || (objDBConn.gnTeamleaderfilter == 1) || (objDBConn.gnIntroducerfilter == 1) || (objDBConn.gnRelationshipfilter == 1) || (objDBConn.gnCurDealerfilter == 1) || objDBConn.gnCrossdealerfilter == 1)
                             {
                                 lnTmp = 0;
                                 lcSubholist = lcSubholist + " ( ";
-                                for (lnTmp = 0; lnTmp <= loLdcommon.gaSubbranchcode.Length - 1; lnTmp++)
+                                for (lnTmp = 0; lnTmp <= objDBConn.gaSubbranchcode.Length - 1; lnTmp++)
                                 {
-                                    if (loLdcommon.gnFamilyfilter == 1)
-                                        lcSubholist = lcSubholist + " req.cfamilycode='" + loLdcommon.gaSubbranchcode[lnTmp] + "'  ";
-                                    else if (loLdcommon.gnSubFamilyfilter == 1)
-                                        lcSubholist = lcSubholist + " req.csubbrokercode='" + loLdcommon.gaSubbranchcode[lnTmp] + "'  ";
-                                    else if (loLdcommon.gnDealerfilter == 1)
-                                        lcSubholist = lcSubholist + " req.cdealer='" + loLdcommon.gaSubbranchcode[lnTmp] + "'  ";
-                                    else if (loLdcommon.gnCurDealerfilter == 1)
-                                        lcSubholist = lcSubholist + " nvl(req.ccurdealer,' ')='" + loLdcommon.gaSubbranchcode[lnTmp] + "'  ";
-                                    else if (loLdcommon.gnCrossdealerfilter == 1)
-                                        lcSubholist = lcSubholist + " req.cdealer='" + loLdcommon.gaSubbranchcode[lnTmp] + "' or req.ccurdealer='" + loLdcommon.gaSubbranchcode[lnTmp] + "' ";
-                                    else if (loLdcommon.gnTeamleaderfilter == 1)
-                                        lcSubholist = lcSubholist + " nvl(mmt.cteamleader,' ')='" + loLdcommon.gaSubbranchcode[lnTmp] + "'  ";
-                                    else if (loLdcommon.gnIntroducerfilter == 1)
-                                        lcSubholist = lcSubholist + " nvl(req.cintroducer,' ')='" + loLdcommon.gaSubbranchcode[lnTmp] + "'  ";
+                                    if (objDBConn.gnFamilyfilter == 1)
+                                        lcSubholist = lcSubholist + " req.cfamilycode='" + objDBConn.gaSubbranchcode[lnTmp] + "'  ";
+                                    else if (objDBConn.gnSubFamilyfilter == 1)
+                                        lcSubholist = lcSubholist + " req.csubbrokercode='" + objDBConn.gaSubbranchcode[lnTmp] + "'  ";
+                                    else if (objDBConn.gnDealerfilter == 1)
+                                        lcSubholist = lcSubholist + " req.cdealer='" + objDBConn.gaSubbranchcode[lnTmp] + "'  ";
+                                    else if (objDBConn.gnCurDealerfilter == 1)
+                                        lcSubholist = lcSubholist + " nvl(req.ccurdealer,' ')='" + objDBConn.gaSubbranchcode[lnTmp] + "'  ";
+                                    else if (objDBConn.gnCrossdealerfilter == 1)
+                                        lcSubholist = lcSubholist + " req.cdealer='" + objDBConn.gaSubbranchcode[lnTmp] + "' or req.ccurdealer='" + objDBConn.gaSubbranchcode[lnTmp] + "' ";
+                                    else if (objDBConn.gnTeamleaderfilter == 1)
+                                        lcSubholist = lcSubholist + " nvl(mmt.cteamleader,' ')='" + objDBConn.gaSubbranchcode[lnTmp] + "'  ";
+                                    else if (objDBConn.gnIntroducerfilter == 1)
+                                        lcSubholist = lcSubholist + " nvl(req.cintroducer,' ')='" + objDBConn.gaSubbranchcode[lnTmp] + "'  ";
                                     else
-                                        lcSubholist = lcSubholist + " nvl(mmt.crelationshipcode,' ')='" + loLdcommon.gaSubbranchcode[lnTmp] + "'  ";
+                                        lcSubholist = lcSubholist + " nvl(mmt.crelationshipcode,' ')='" + objDBConn.gaSubbranchcode[lnTmp] + "'  ";
 
 
-                                    if (lnTmp + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
+                                    if (lnTmp + 1 <= objDBConn.gaSubbranchcode.Length - 1)
                                     {
-                                        if (loLdcommon.gaSubbranchcode[lnTmp + 1].Trim() != string.Empty)
+                                        if (objDBConn.gaSubbranchcode[lnTmp + 1].Trim() != string.Empty)
                                         {
                                             lcSubholist = lcSubholist + ",'";
                                         }
@@ -120,13 +120,13 @@ namespace DAL
                         else
                         {
                             lcOwnedotclnt = " exists ( select cclientcode from tblClientref_o WHERE mmt.cownrbokrs is not null ";
-                            lcOwnedotclnt = lcOwnedotclnt + " and mmt.cownrbokrs='" + loLdcommon.gcFirmnumber + "' and tblClientref_o.owedtoclient='" + loLdcommon.gcUserid + "' and tblClientref_o.cclientcode=mmt.cclient ) ";
+                            lcOwnedotclnt = lcOwnedotclnt + " and mmt.cownrbokrs='" + objDBConn.gcFirmnumber + "' and tblClientref_o.owedtoclient='" + objDBConn.gcUserid + "' and tblClientref_o.cclientcode=mmt.cclient ) ";
                             lcOwnedotclnt = lcOwnedotclnt + " ) ";
                         }
                     }
                     else
                     {
-                        lcOwnedotclnt = " (mmt.salesperson= '" + loLdcommon.gcBranchcode + "' ) ";
+                        lcOwnedotclnt = " (mmt.salesperson= '" + objDBConn.gcBranchcode + "' ) ";
                     }
                 }
 
@@ -145,44 +145,44 @@ namespace DAL
                 lcSqlstring = lcSqlstring + " mmt.ccommavailhis6,mmt.ccommavailcash6,mmt.ccommavailder6,mmt.ccommavailmcd6,mmt.ccommavailclient6,";
                 lcSqlstring = lcSqlstring + " mmt.ccommavail6 as done_ccommavail6,mmt.ccommavailhis6 as done_ccommavailhis6,mmt.ccommavailcash6 as done_ccommavailcash6,mmt.ccommavailder6 as done_ccommavailder6,mmt.ccommavailmcd6 as done_ccommavailmcd6,mmt.ccommavailclient6 as done_ccommavailclientg_ccommavailclient6, ";
                 lcSqlstring = lcSqlstring + " mmt.cintgavail6 as done_cintgavail6,mmt.cintgavailhis6 as done_cintgavailhis6,mmt.cintgavailcash6 as done_cintgavailcash6,mmt.cintgavailder6 as done_cintgavailder6,mmt.cintgavailmcd6 as done_cintgavailmcd6,mmt.cintgavailclient6 as done_cintgavailclient6 ";
-                if (loLdcommon.gnAccessControl == 1)
+                if (objDBConn.gnAccessControl == 1)
                 {
                     lcSqlstring = lcSqlstring + " , (select max(cchangeby) from tblclientarham where cclient=mmt.cclient and rownum<=1 ) as AccessControllby";
                     lcSqlstring = lcSqlstring + " , (select max(cremarks) from tblclientarham where cclient=mmt.cclient and rownum<=1 ) as AccessControllremarks";
                     lcSqlstring = lcSqlstring + " , (select max(dchangedate) from tblclientarham where cclient=mmt.cclient and rownum<=1 ) as AccessControlldate";
-                    lcSqlstring = lcSqlstring + " , (select count(*) from tblclientarham where cclient=mmt.cclient and cchangeby='" + loLdcommon.gcUserid + "' ) as AccessControlluser";
+                    lcSqlstring = lcSqlstring + " , (select count(*) from tblclientarham where cclient=mmt.cclient and cchangeby='" + objDBConn.gcUserid + "' ) as AccessControlluser";
                 }
-                lcSqlstring = lcSqlstring + " from Ldclient mmt,ldcommon07 cla,ldclient07 fcy where mmt.cclient=cla.ccode(+) and mmt.cclient=fcy.cclient(+) and mmt.cfirmnumber='" + loLdcommon.gcFirmnumber + "' " + lcOwnedotclnt;
+                lcSqlstring = lcSqlstring + " from Ldclient mmt,ldcommon07 cla,ldclient07 fcy where mmt.cclient=cla.ccode(+) and mmt.cclient=fcy.cclient(+) and mmt.cfirmnumber='" + objDBConn.gcFirmnumber + "' " + lcOwnedotclnt;
                 if (!string.IsNullOrEmpty(tcClientfilter))
                 {
                     lcSqlstring = lcSqlstring + " and # Filtercode in(:Clientfilter) or # Filter1code in(:Clientfilter) ";
                 }
                 lcSqlstring = lcSqlstring + "  order by cclient ";
                 lcSqlstring = lcSqlstring + " ) gro ";
-                var loCommand = new OracleCommand(lcSqlstring, loLdcommon.gcConn);
+                var loCommand = new OracleCommand(lcSqlstring, objDBConn.gcConn);
                 loCommand.BindByName = true;
                 if (!string.IsNullOrEmpty(tcClientfilter))
                 {
                     loCommand.Parameters.Add("Clientfilter", OracleDbType.Varchar2).Value = tcClientfilter;
                 }
-                loLdcommon.moDataadapter = new OracleDataAdapter(loCommand);
+                objDBConn.moDataadapter = new OracleDataAdapter(loCommand);
                 var dt = new DataTable();
 
-                var tmpInt = loLdcommon.moDataadapter.Fill(dt);
+                var tmpInt = objDBConn.moDataadapter.Fill(dt);
 
                 if (dt.Rows.Count == 0)
                 {
-                    loLdcommon.gcErrormessage = Resourcegeneral.GetString("INFO_CLIENT_NODATA");
-                    if (loLdcommon.gcConn.State == ConnectionState.Open)
+                    objDBConn.gcErrormessage = Resourcegeneral.GetString("INFO_CLIENT_NODATA");
+                    if (objDBConn.gcConn.State == ConnectionState.Open)
                     {
-                        loLdcommon.gcConn.Close();
+                        objDBConn.gcConn.Close();
                     }
                     dt.Dispose();
                     dt = null;
                     return null;
                 }
                 dt.TableName = "ClientCodeValue";
-                loLdcommon.gcErrormessage = Resourcegeneral.GetString("INFO_RECORDS_GETDATA") + dt.Rows.Count.ToString();
+                objDBConn.gcErrormessage = Resourcegeneral.GetString("INFO_RECORDS_GETDATA") + dt.Rows.Count.ToString();
                 return dt;
             }
             catch (Exception ex)
@@ -199,22 +199,22 @@ namespace DAL
                     }
                 }
 
-                loLdcommon.gcErrormessage = "Error Encountered in function MasterClientInterest " + ex.Message + Environment.NewLine + "Please refer  ldCentral table for " + System.Reflection.MethodBase.GetCurrentMethod().Name + " with Error at" + tmp;
+                objDBConn.gcErrormessage = "Error Encountered in function MasterClientInterest " + ex.Message + Environment.NewLine + "Please refer  ldCentral table for " + System.Reflection.MethodBase.GetCurrentMethod().Name + " with Error at" + tmp;
 
-                loLdcommon.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name,ex.StackTrace, loLdcommon.gcErrormessage, "", "24/02/2024 11:56:42 AM", lcSqlstring);
+                objDBConn.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name,ex.StackTrace, objDBConn.gcErrormessage, "", "24/02/2024 11:56:42 AM", lcSqlstring);
 
 
-                if (loLdcommon.gcConn.State == ConnectionState.Open)
-                { loLdcommon.gcConn.Close(); }
+                if (objDBConn.gcConn.State == ConnectionState.Open)
+                { objDBConn.gcConn.Close(); }
                 
                 return null;
             }
             finally
             {
-                loLdcommon.moDataadapter?.Dispose();
-                loLdcommon.moDataadapter = null;
-                loLdcommon.gcConn?.Dispose();
-                loLdcommon.gcConn = null;
+                objDBConn.moDataadapter?.Dispose();
+                objDBConn.moDataadapter = null;
+                objDBConn.gcConn?.Dispose();
+                objDBConn.gcConn = null;
             }
         }
     }

@@ -88,8 +88,8 @@ namespace DAL
                 // The query helper reports failure through gcErrormessage rather than by throwing,
                 // so the message is copied to p_Error and rethrown here. The caller sees both the
                 // ref value and the exception.
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -169,10 +169,10 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcSubString + " ";
 
                 // The connection is reinitialised before each later query, but not before the
-                // first one, which relies on ldbo_Conn already being set up by the class.
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                // first one, which relies on objDBConn already being set up by the class.
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -230,9 +230,9 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcMainstring + " ";
                 lcSelectQuery += "ASC ";
 
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -295,9 +295,9 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcMainstring + " ";
                 lcSelectQuery = lcSelectQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -352,9 +352,9 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcMainstring + " ";
                 lcSelectQuery += "ASC ";
 
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -410,9 +410,9 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcMainstring + " ";
                 lcSelectQuery = lcSelectQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -463,9 +463,9 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcMainstring + " ";
                 lcSelectQuery += "ASC ";
 
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -516,9 +516,9 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcMainstring + " ";
                 lcSelectQuery += "ASC ";
 
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -569,9 +569,9 @@ namespace DAL
                 lcSelectQuery = lcSelectQuery + " " + tcMainstring + " ";
                 lcSelectQuery += "ASC ";
 
-                DBConnection.Initconnection(CurrUserObj, ldbo_Conn, "");
-                ldt_NormalDeviczalriFenage = ldbo_Conn.Ld_Datatable(lcSelectQuery);
-                p_Error = ldbo_Conn.gcErrormessage;
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
+                ldt_NormalDeviczalriFenage = objDBConn.Ld_Datatable(lcSelectQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error))
                 {
                     throw new Exception(p_Error);
@@ -592,7 +592,7 @@ namespace DAL
             {
                 // The connection is killed on every exit path, including a thrown error. The
                 // DataSet built so far is then discarded, because no partial result is returned.
-                DBConnection.Kill(ldbo_Conn);
+                DBConnection.Kill(objDBConn);
             }
         }
         #endregion

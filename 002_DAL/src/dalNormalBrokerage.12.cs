@@ -19,7 +19,6 @@ namespace DAL
         /// <summary>
         /// Handed to dalLDClassLibrary for every history entry written below.
         /// </summary>
-        private modUser CurrUserObj { get; set; }
 
         #endregion
 

@@ -63,36 +63,36 @@ namespace DAL
                         // The first normal slot uses prNormalParamSet, which takes no
                         // ICDEVICENAME. Slots 2 to 6 use prNormalShareParamSet, which does take
                         // it. Keep each parameter list matched to its own procedure.
-                        cmd = db.GetStoredProcCommand("prNormalParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam1.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam1.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam1.icuseraction);
+                        cmd = objLDDB.GetStoredProcCommand("prNormalParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam1.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam1.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam1.icuseraction);
                         // Only the value sent to the procedure is trimmed. The existence query
                         // above uses the untrimmed code, so a code with trailing spaces can look
                         // new while being stored trimmed.
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam1.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam1.icbrokname);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam1.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam1.icbrokname);
                         // INMINTOTALBROK is the only normal field sent as Double; the other rate
                         // fields go as strings. Changing the DbType changes how the provider
                         // converts the value before the procedure sees it.
-                        db.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam1.inmintotalbrok);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam1.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam1.incontractbrok);
-                        db.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam1.icminbothside);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam1.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam1.inmaxorderbrok);
-                        db.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam1.infarcontractbrok);
-                        db.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam1.inminimumorderpercentage);
-                        db.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam1.infomaxbrok);
-                        db.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam1.inTotalContractbrok);
-                        db.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam1.inmaxordseclegbrok);
-                        db.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam1.inlotwisesecondleg);
-                        db.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam1.inOpenposmaxordbrok);
-                        db.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam1.inOpenposLotwise);
+                        objLDDB.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam1.inmintotalbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam1.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam1.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam1.icminbothside);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam1.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam1.inmaxorderbrok);
+                        objLDDB.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam1.infarcontractbrok);
+                        objLDDB.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam1.inminimumorderpercentage);
+                        objLDDB.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam1.infomaxbrok);
+                        objLDDB.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam1.inTotalContractbrok);
+                        objLDDB.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam1.inmaxordseclegbrok);
+                        objLDDB.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam1.inlotwisesecondleg);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam1.inOpenposmaxordbrok);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam1.inOpenposLotwise);
                         // Each procedure call runs on its own, and no transaction is opened in
                         // this method. If a later slot throws, the slots already written stay in
                         // the database.
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vNormalBrokerageParam2.icbrokcode) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam2.icbrokname) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam2.icbrokdetail))
                     {
@@ -105,28 +105,28 @@ namespace DAL
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vNormalBrokerageParam2.icuseraction = "UPDATE"; }
                         // cmd is replaced here without disposing the previous command. Only the
                         // last command created reaches the dispose in the finally block.
-                        cmd = db.GetStoredProcCommand("prNormalShareParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam2.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam2.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam2.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam2.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam2.icdevicename);
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam2.icbrokname);
-                        db.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam2.inmintotalbrok);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam2.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam2.incontractbrok);
-                        db.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam2.icminbothside);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam2.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam2.inmaxorderbrok);
-                        db.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam2.infarcontractbrok);
-                        db.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam2.inminimumorderpercentage);
-                        db.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam2.infomaxbrok);
-                        db.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam2.inTotalContractbrok);
-                        db.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam2.inmaxordseclegbrok);
-                        db.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam2.inlotwisesecondleg);
-                        db.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam2.inOpenposmaxordbrok);
-                        db.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam2.inOpenposLotwise);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        cmd = objLDDB.GetStoredProcCommand("prNormalShareParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam2.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam2.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam2.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam2.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam2.icdevicename);
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam2.icbrokname);
+                        objLDDB.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam2.inmintotalbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam2.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam2.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam2.icminbothside);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam2.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam2.inmaxorderbrok);
+                        objLDDB.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam2.infarcontractbrok);
+                        objLDDB.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam2.inminimumorderpercentage);
+                        objLDDB.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam2.infomaxbrok);
+                        objLDDB.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam2.inTotalContractbrok);
+                        objLDDB.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam2.inmaxordseclegbrok);
+                        objLDDB.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam2.inlotwisesecondleg);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam2.inOpenposmaxordbrok);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam2.inOpenposLotwise);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vNormalBrokerageParam3.icbrokcode) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam3.icbrokname) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam3.icbrokdetail))
                     {
@@ -134,28 +134,28 @@ namespace DAL
                         dtExist = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(_strSQLQry, true);
                         if (dtExist != null && dtExist.Rows.Count == 0 && UserAction == "APPEND") { vNormalBrokerageParam3.icuseraction = "INSERT"; }
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vNormalBrokerageParam3.icuseraction = "UPDATE"; }
-                        cmd = db.GetStoredProcCommand("prNormalShareParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam3.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam3.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam3.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam3.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam3.icdevicename);
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam3.icbrokname);
-                        db.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam3.inmintotalbrok);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam3.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam3.incontractbrok);
-                        db.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam3.icminbothside);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam3.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam3.inmaxorderbrok);
-                        db.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam3.infarcontractbrok);
-                        db.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam3.inminimumorderpercentage);
-                        db.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam3.infomaxbrok);
-                        db.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam3.inTotalContractbrok);
-                        db.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam3.inmaxordseclegbrok);
-                        db.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam3.inlotwisesecondleg);
-                        db.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam3.inOpenposmaxordbrok);
-                        db.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam3.inOpenposLotwise);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        cmd = objLDDB.GetStoredProcCommand("prNormalShareParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam3.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam3.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam3.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam3.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam3.icdevicename);
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam3.icbrokname);
+                        objLDDB.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam3.inmintotalbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam3.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam3.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam3.icminbothside);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam3.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam3.inmaxorderbrok);
+                        objLDDB.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam3.infarcontractbrok);
+                        objLDDB.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam3.inminimumorderpercentage);
+                        objLDDB.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam3.infomaxbrok);
+                        objLDDB.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam3.inTotalContractbrok);
+                        objLDDB.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam3.inmaxordseclegbrok);
+                        objLDDB.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam3.inlotwisesecondleg);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam3.inOpenposmaxordbrok);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam3.inOpenposLotwise);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vNormalBrokerageParam4.icbrokcode) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam4.icbrokname) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam4.icbrokdetail))
                     {
@@ -163,28 +163,28 @@ namespace DAL
                         dtExist = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(_strSQLQry, true);
                         if (dtExist != null && dtExist.Rows.Count == 0 && UserAction == "APPEND") { vNormalBrokerageParam4.icuseraction = "INSERT"; }
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vNormalBrokerageParam4.icuseraction = "UPDATE"; }
-                        cmd = db.GetStoredProcCommand("prNormalShareParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam4.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam4.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam4.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam4.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam4.icdevicename);
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam4.icbrokname);
-                        db.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam4.inmintotalbrok);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam4.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam4.incontractbrok);
-                        db.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam4.icminbothside);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam4.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam4.inmaxorderbrok);
-                        db.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam4.infarcontractbrok);
-                        db.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam4.inminimumorderpercentage);
-                        db.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam4.infomaxbrok);
-                        db.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam4.inTotalContractbrok);
-                        db.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam4.inmaxordseclegbrok);
-                        db.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam4.inlotwisesecondleg);
-                        db.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam4.inOpenposmaxordbrok);
-                        db.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam4.inOpenposLotwise);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        cmd = objLDDB.GetStoredProcCommand("prNormalShareParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam4.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam4.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam4.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam4.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam4.icdevicename);
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam4.icbrokname);
+                        objLDDB.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam4.inmintotalbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam4.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam4.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam4.icminbothside);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam4.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam4.inmaxorderbrok);
+                        objLDDB.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam4.infarcontractbrok);
+                        objLDDB.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam4.inminimumorderpercentage);
+                        objLDDB.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam4.infomaxbrok);
+                        objLDDB.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam4.inTotalContractbrok);
+                        objLDDB.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam4.inmaxordseclegbrok);
+                        objLDDB.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam4.inlotwisesecondleg);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam4.inOpenposmaxordbrok);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam4.inOpenposLotwise);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vNormalBrokerageParam5.icbrokcode) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam5.icbrokname) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam5.icbrokdetail))
                     {
@@ -192,28 +192,28 @@ namespace DAL
                         dtExist = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(_strSQLQry, true);
                         if (dtExist != null && dtExist.Rows.Count == 0 && UserAction == "APPEND") { vNormalBrokerageParam5.icuseraction = "INSERT"; }
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vNormalBrokerageParam5.icuseraction = "UPDATE"; }
-                        cmd = db.GetStoredProcCommand("prNormalShareParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam5.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam5.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam5.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam5.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam5.icdevicename);
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam5.icbrokname);
-                        db.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam5.inmintotalbrok);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam5.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam5.incontractbrok);
-                        db.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam5.icminbothside);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam5.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam5.inmaxorderbrok);
-                        db.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam5.infarcontractbrok);
-                        db.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam5.inminimumorderpercentage);
-                        db.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam5.infomaxbrok);
-                        db.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam5.inTotalContractbrok);
-                        db.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam5.inmaxordseclegbrok);
-                        db.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam5.inlotwisesecondleg);
-                        db.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam5.inOpenposmaxordbrok);
-                        db.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam5.inOpenposLotwise);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        cmd = objLDDB.GetStoredProcCommand("prNormalShareParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam5.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam5.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam5.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam5.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam5.icdevicename);
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam5.icbrokname);
+                        objLDDB.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam5.inmintotalbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam5.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam5.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam5.icminbothside);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam5.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam5.inmaxorderbrok);
+                        objLDDB.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam5.infarcontractbrok);
+                        objLDDB.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam5.inminimumorderpercentage);
+                        objLDDB.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam5.infomaxbrok);
+                        objLDDB.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam5.inTotalContractbrok);
+                        objLDDB.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam5.inmaxordseclegbrok);
+                        objLDDB.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam5.inlotwisesecondleg);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam5.inOpenposmaxordbrok);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam5.inOpenposLotwise);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vNormalBrokerageParam6.icbrokcode) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam6.icbrokname) && !string.IsNullOrWhiteSpace(vNormalBrokerageParam6.icbrokdetail))
                     {
@@ -221,28 +221,28 @@ namespace DAL
                         dtExist = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(_strSQLQry, true);
                         if (dtExist != null && dtExist.Rows.Count == 0 && UserAction == "APPEND") { vNormalBrokerageParam6.icuseraction = "INSERT"; }
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vNormalBrokerageParam6.icuseraction = "UPDATE"; }
-                        cmd = db.GetStoredProcCommand("prNormalShareParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam6.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam6.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam6.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam6.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam6.icdevicename);
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam6.icbrokname);
-                        db.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam6.inmintotalbrok);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam6.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam6.incontractbrok);
-                        db.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam6.icminbothside);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam6.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam6.inmaxorderbrok);
-                        db.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam6.infarcontractbrok);
-                        db.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam6.inminimumorderpercentage);
-                        db.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam6.infomaxbrok);
-                        db.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam6.inTotalContractbrok);
-                        db.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam6.inmaxordseclegbrok);
-                        db.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam6.inlotwisesecondleg);
-                        db.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam6.inOpenposmaxordbrok);
-                        db.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam6.inOpenposLotwise);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        cmd = objLDDB.GetStoredProcCommand("prNormalShareParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vNormalBrokerageParam6.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vNormalBrokerageParam6.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vNormalBrokerageParam6.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vNormalBrokerageParam6.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICDEVICENAME", DbType.String, vNormalBrokerageParam6.icdevicename);
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vNormalBrokerageParam6.icbrokname);
+                        objLDDB.AddInParameter(cmd, "INMINTOTALBROK", DbType.Double, vNormalBrokerageParam6.inmintotalbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vNormalBrokerageParam6.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vNormalBrokerageParam6.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICMINBOTHSIDE", DbType.String, vNormalBrokerageParam6.icminbothside);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vNormalBrokerageParam6.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vNormalBrokerageParam6.inmaxorderbrok);
+                        objLDDB.AddInParameter(cmd, "INFARCONTRACTBROK", DbType.String, vNormalBrokerageParam6.infarcontractbrok);
+                        objLDDB.AddInParameter(cmd, "INMINIMUMORDERPERCENTAGE", DbType.String, vNormalBrokerageParam6.inminimumorderpercentage);
+                        objLDDB.AddInParameter(cmd, "INFOMAXBROK", DbType.String, vNormalBrokerageParam6.infomaxbrok);
+                        objLDDB.AddInParameter(cmd, "INTOTALCONTRACTBROK", DbType.String, vNormalBrokerageParam6.inTotalContractbrok);
+                        objLDDB.AddInParameter(cmd, "INMAXORDSECLEGBROK", DbType.String, vNormalBrokerageParam6.inmaxordseclegbrok);
+                        objLDDB.AddInParameter(cmd, "INLOTWISESECONDLEG", DbType.String, vNormalBrokerageParam6.inlotwisesecondleg);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSMAXORDBROK", DbType.String, vNormalBrokerageParam6.inOpenposmaxordbrok);
+                        objLDDB.AddInParameter(cmd, "INOPENPOSLOTWISE", DbType.String, vNormalBrokerageParam6.inOpenposLotwise);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     #endregion
                 }
@@ -262,19 +262,19 @@ namespace DAL
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vDeliveryBrokerageParam1.icuseraction = "UPDATE"; }
                         // The first delivery slot uses prDeliveryParamSet. Slots 2 and 3 use
                         // prDeliveryShareParamSet, which has the extra ICDEVICE parameter.
-                        cmd = db.GetStoredProcCommand("prDeliveryParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vDeliveryBrokerageParam1.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vDeliveryBrokerageParam1.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vDeliveryBrokerageParam1.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vDeliveryBrokerageParam1.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vDeliveryBrokerageParam1.icbrokname);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vDeliveryBrokerageParam1.icbrokdefault);
+                        cmd = objLDDB.GetStoredProcCommand("prDeliveryParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vDeliveryBrokerageParam1.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vDeliveryBrokerageParam1.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vDeliveryBrokerageParam1.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vDeliveryBrokerageParam1.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vDeliveryBrokerageParam1.icbrokname);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vDeliveryBrokerageParam1.icbrokdefault);
                         // INCONTRACTBROK is sent as Double only for the first delivery slot. Slots
                         // 2 and 3 send it as a string, just as the normal slots do.
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.Double, vDeliveryBrokerageParam1.incontractbrok);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vDeliveryBrokerageParam1.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vDeliveryBrokerageParam1.inMaxOrderbrok);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.Double, vDeliveryBrokerageParam1.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vDeliveryBrokerageParam1.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vDeliveryBrokerageParam1.inMaxOrderbrok);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vDeliveryBrokerageParam2.icbrokcode) && !string.IsNullOrWhiteSpace(vDeliveryBrokerageParam2.icbrokname) && !string.IsNullOrWhiteSpace(vDeliveryBrokerageParam2.icbrokdetail))
                     {
@@ -282,20 +282,20 @@ namespace DAL
                         dtExist = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(_strSQLQry, true);
                         if (dtExist != null && dtExist.Rows.Count == 0 && UserAction == "APPEND") { vDeliveryBrokerageParam2.icuseraction = "INSERT"; }
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vDeliveryBrokerageParam2.icuseraction = "UPDATE"; }
-                        cmd = db.GetStoredProcCommand("prDeliveryShareParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vDeliveryBrokerageParam2.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vDeliveryBrokerageParam2.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vDeliveryBrokerageParam2.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vDeliveryBrokerageParam2.icbrokcode.Trim());
+                        cmd = objLDDB.GetStoredProcCommand("prDeliveryShareParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vDeliveryBrokerageParam2.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vDeliveryBrokerageParam2.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vDeliveryBrokerageParam2.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vDeliveryBrokerageParam2.icbrokcode.Trim());
                         // This procedure's parameter is named ICDEVICE and reads icdevice, whereas
                         // the normal share procedure uses ICDEVICENAME.
-                        db.AddInParameter(cmd, "ICDEVICE", DbType.String, vDeliveryBrokerageParam2.icdevice);
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vDeliveryBrokerageParam2.icbrokname);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vDeliveryBrokerageParam2.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vDeliveryBrokerageParam2.incontractbrok);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vDeliveryBrokerageParam2.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vDeliveryBrokerageParam2.inMaxOrderbrok);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        objLDDB.AddInParameter(cmd, "ICDEVICE", DbType.String, vDeliveryBrokerageParam2.icdevice);
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vDeliveryBrokerageParam2.icbrokname);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vDeliveryBrokerageParam2.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vDeliveryBrokerageParam2.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vDeliveryBrokerageParam2.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vDeliveryBrokerageParam2.inMaxOrderbrok);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     if (!string.IsNullOrWhiteSpace(vDeliveryBrokerageParam3.icbrokcode) && !string.IsNullOrWhiteSpace(vDeliveryBrokerageParam3.icbrokname) && !string.IsNullOrWhiteSpace(vDeliveryBrokerageParam3.icbrokdetail))
                     {
@@ -303,18 +303,18 @@ namespace DAL
                         dtExist = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(_strSQLQry, true);
                         if (dtExist != null && dtExist.Rows.Count == 0 && UserAction == "APPEND") { vDeliveryBrokerageParam3.icuseraction = "INSERT"; }
                         if (dtExist != null && dtExist.Rows.Count == 1 && UserAction == "MODIFY") { vDeliveryBrokerageParam3.icuseraction = "UPDATE"; }
-                        cmd = db.GetStoredProcCommand("prDeliveryShareParamSet");
-                        db.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vDeliveryBrokerageParam3.icfirmnumber);
-                        db.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vDeliveryBrokerageParam3.icfinancialyear);
-                        db.AddInParameter(cmd, "ICUSERACTION", DbType.String, vDeliveryBrokerageParam3.icuseraction);
-                        db.AddInParameter(cmd, "ICBROKCODE", DbType.String, vDeliveryBrokerageParam3.icbrokcode.Trim());
-                        db.AddInParameter(cmd, "ICDEVICE", DbType.String, vDeliveryBrokerageParam3.icdevice);
-                        db.AddInParameter(cmd, "ICBROKNAME", DbType.String, vDeliveryBrokerageParam3.icbrokname);
-                        db.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vDeliveryBrokerageParam3.icbrokdefault);
-                        db.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vDeliveryBrokerageParam3.incontractbrok);
-                        db.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vDeliveryBrokerageParam3.icbrokdetail);
-                        db.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vDeliveryBrokerageParam3.inMaxOrderbrok);
-                        var executeNonQuery = db.ExecuteNonQuery(cmd);
+                        cmd = objLDDB.GetStoredProcCommand("prDeliveryShareParamSet");
+                        objLDDB.AddInParameter(cmd, "ICFIRMNUMBER", DbType.String, vDeliveryBrokerageParam3.icfirmnumber);
+                        objLDDB.AddInParameter(cmd, "ICFINANCIALYEAR", DbType.String, vDeliveryBrokerageParam3.icfinancialyear);
+                        objLDDB.AddInParameter(cmd, "ICUSERACTION", DbType.String, vDeliveryBrokerageParam3.icuseraction);
+                        objLDDB.AddInParameter(cmd, "ICBROKCODE", DbType.String, vDeliveryBrokerageParam3.icbrokcode.Trim());
+                        objLDDB.AddInParameter(cmd, "ICDEVICE", DbType.String, vDeliveryBrokerageParam3.icdevice);
+                        objLDDB.AddInParameter(cmd, "ICBROKNAME", DbType.String, vDeliveryBrokerageParam3.icbrokname);
+                        objLDDB.AddInParameter(cmd, "ICBROKDEFAULT", DbType.String, vDeliveryBrokerageParam3.icbrokdefault);
+                        objLDDB.AddInParameter(cmd, "INCONTRACTBROK", DbType.String, vDeliveryBrokerageParam3.incontractbrok);
+                        objLDDB.AddInParameter(cmd, "ICBROKDETAIL", DbType.String, vDeliveryBrokerageParam3.icbrokdetail);
+                        objLDDB.AddInParameter(cmd, "INMAXORDERBROK", DbType.String, vDeliveryBrokerageParam3.inMaxOrderbrok);
+                        var executeNonQuery = objLDDB.ExecuteNonQuery(cmd);
                     }
                     #endregion
                     // The success text is returned only after every qualifying slot in both

@@ -15,7 +15,6 @@ namespace DAL
 {
     public partial class dalNormalBrokerage : DalDispose
     {
-        private Ldcommon.ldclasslibrary loLdcommon;
 
         #region User Preferences for Surveillance
 
@@ -31,10 +30,10 @@ namespace DAL
             try
             {
                 // SaveClientSpecTempMast catches its own exceptions and returns an empty string.
-                // The error text is left in loLdcommon.gcErrormessage, so it has to be read right
+                // The error text is left in objDBConn.gcErrormessage, so it has to be read right
                 // after this call.
-                rstring = SaveClientSpecTempMast(loLdcommon, lcTemplatecode, lcScripcode, lcGroupcode, lnAddvalfact, lnValfact, lnMaxpos, lnAbsvalue, lnADVtimes, lnCompanyvalfact, lnCompanymaxlimit, lnMTFmaxposlimit, UserAction);
-                lcErrormessage = loLdcommon.gcErrormessage;
+                rstring = SaveClientSpecTempMast(objDBConn, lcTemplatecode, lcScripcode, lcGroupcode, lnAddvalfact, lnValfact, lnMaxpos, lnAbsvalue, lnADVtimes, lnCompanyvalfact, lnCompanymaxlimit, lnMTFmaxposlimit, UserAction);
+                lcErrormessage = objDBConn.gcErrormessage;
                 // HasError decides whether the stored message is a real error. When it is, that
                 // message is rethrown, so callers see a failure instead of an empty result.
                 if (ErrorHelper.HasError(lcErrormessage, out lcErrormessage))
@@ -46,7 +45,7 @@ namespace DAL
             {
                 // Runs on success and on failure, so the shared connection object is always
                 // released after a save.
-                DBConnection.Kill(loLdcommon);
+                DBConnection.Kill(objDBConn);
             }
             return rstring;
         }
@@ -56,28 +55,28 @@ namespace DAL
         /// deletes the matching keys and then inserts, Modify only inserts, and Delete only
         /// deletes.
         /// </summary>
-        public string SaveClientSpecTempMast(Ldcommon.ldclasslibrary loLdcommon, string[] lcTemplatecode, string[] lcScripcode, string[] lcGroupcode, double[] lnAddvalfact, double[] lnValfact, int[] lnMaxpos, double[] lnAbsvalue, int[] lnADVtimes, double[] lnCompanyvalfact, int[] lnCompanymaxlimit, int[] lnMTFmaxposlimit, string UserAction)
+        public string SaveClientSpecTempMast(Ldcommon.ldclasslibrary objDBConn, string[] lcTemplatecode, string[] lcScripcode, string[] lcGroupcode, double[] lnAddvalfact, double[] lnValfact, int[] lnMaxpos, double[] lnAbsvalue, int[] lnADVtimes, double[] lnCompanyvalfact, int[] lnCompanymaxlimit, int[] lnMTFmaxposlimit, string UserAction)
         {
             var rstring = string.Empty;
             var lcSql = string.Empty;
-            var loCommand = loLdcommon.gcConn.CreateCommand();
+            var loCommand = objDBConn.gcConn.CreateCommand();
             OracleTransaction loOraTran = null;
             try
             {
-                if (loLdcommon.gcConn.State != ConnectionState.Open)
+                if (objDBConn.gcConn.State != ConnectionState.Open)
                 {
-                    loLdcommon.gcErrormessage = "Connection not Open"; ;
+                    objDBConn.gcErrormessage = "Connection not Open"; ;
                 }
                 // A 32-bit process on a 64-bit OS records a message and closes the connection.
                 // BeginTransaction further down then throws, and the catch block logs the error
                 // and returns an empty string.
                 if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
                 {
-                    loLdcommon.gcErrormessage = "SimulateScreen_ProcessDATA ClientMarkin(ProcessBlockMargin99,export)(X64): ProcessID not 64b";
+                    objDBConn.gcErrormessage = "SimulateScreen_ProcessDATA ClientMarkin(ProcessBlockMargin99,export)(X64): ProcessID not 64b";
 
-                    if (loLdcommon.gcConn.State == ConnectionState.Open)
+                    if (objDBConn.gcConn.State == ConnectionState.Open)
                     {
-                        loLdcommon.gcConn.Close();
+                        objDBConn.gcConn.Close();
                     }
                 }
 
@@ -95,7 +94,7 @@ namespace DAL
                 List<int> row_mtfpos = new List<int>();
 
                 loCommand.CommandType = CommandType.Text;
-                loOraTran = loLdcommon.gcConn.BeginTransaction();
+                loOraTran = objDBConn.gcConn.BeginTransaction();
 
                 // The row count comes from lcTemplatecode alone. Every other array must be at
                 // least that long, or an IndexOutOfRangeException is raised before any SQL runs.
@@ -247,9 +246,9 @@ namespace DAL
                 }
                 // The connection is closed on both the success path and the error path. Callers
                 // must not expect it to be open afterwards.
-                if (loLdcommon.gcConn.State == ConnectionState.Open)
+                if (objDBConn.gcConn.State == ConnectionState.Open)
                 {
-                    loLdcommon.gcConn.Close();
+                    objDBConn.gcConn.Close();
                 }
                 return rstring;
             }
@@ -266,10 +265,10 @@ namespace DAL
                         lnlinenumber = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.LastIndexOf(":line") + 6));
                     }
                 }
-                loLdcommon.gcErrormessage = "Error Message: " + ex.Message + Environment.NewLine + "Error Procedure: " + MethodBase.GetCurrentMethod().Name + " at " + lnlinenumber;
+                objDBConn.gcErrormessage = "Error Message: " + ex.Message + Environment.NewLine + "Error Procedure: " + MethodBase.GetCurrentMethod().Name + " at " + lnlinenumber;
                 // lcSql holds the last statement that was prepared, which identifies which step
                 // failed.
-                loLdcommon.WriteToErrorLog("SURVEILLANCE", ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, "SaveClientSpecTempMast", lcSql);
+                objDBConn.WriteToErrorLog("SURVEILLANCE", ex.StackTrace, objDBConn.gcErrormessage, objDBConn.gcFirmnumber, "SaveClientSpecTempMast", lcSql);
 
                 // Rollback runs only while the transaction is still bound to a connection. It
                 // undoes the Export delete when the insert fails.
@@ -277,9 +276,9 @@ namespace DAL
                 {
                     loOraTran.Rollback();
                 }
-                if (loLdcommon.gcConn.State == ConnectionState.Open)
+                if (objDBConn.gcConn.State == ConnectionState.Open)
                 {
-                    loLdcommon.gcConn.Close();
+                    objDBConn.gcConn.Close();
                 }
                 // Returns an empty string on failure. The error is carried only in gcErrormessage.
                 return rstring;
@@ -300,8 +299,8 @@ namespace DAL
             var lcErrormessage = string.Empty;
             try
             {
-                rstring = SaveClientInterestMast(loLdcommon, tcFile, UserAction, tcOptionType);
-                lcErrormessage = loLdcommon.gcErrormessage;
+                rstring = SaveClientInterestMast(objDBConn, tcFile, UserAction, tcOptionType);
+                lcErrormessage = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrormessage, out lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
@@ -309,18 +308,13 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(loLdcommon);
+                DBConnection.Kill(objDBConn);
             }
             return rstring;
         }
         #endregion
 
         #region Surveillance
-        /// <summary>
-        /// This supplies the firm number stamped on every saved row, so it must be set before any
-        /// save is called.
-        /// </summary>
-        private Model.modUser CurrUserObj { get; set; }
         #endregion
     }
 }

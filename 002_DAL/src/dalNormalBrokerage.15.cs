@@ -14,25 +14,25 @@ namespace DAL
     {
         /// <summary>
         /// Returns "OK" after the transaction commits. On any failure it returns null and leaves
-        /// the reason in loLdcommon.gcErrormessage, so callers must check for null rather than
+        /// the reason in objDBConn.gcErrormessage, so callers must check for null rather than
         /// catch exceptions.
         /// </summary>
-        public string SaveClientInterestMast(ldclasslibrary loLdcommon, string tcFile, string UserAction, string tcOptionType)
+        public string SaveClientInterestMast(ldclasslibrary objDBConn, string tcFile, string UserAction, string tcOptionType)
         {
             DataTable dt = new DataTable();
             string Query = string.Empty;
             OracleTransaction oraclTran = null;
-            OracleCommand oraclCom = loLdcommon.gcConn.CreateCommand();
+            OracleCommand oraclCom = objDBConn.gcConn.CreateCommand();
 
 
 
             //64 Bit support
             if (Environment.Is64BitOperatingSystem && !Environment.Is64BitProcess)
             {
-                loLdcommon.gcErrormessage = "Please set 64Bit application pool to proceed...";
-                if (loLdcommon.gcConn.State == ConnectionState.Open)
+                objDBConn.gcErrormessage = "Please set 64Bit application pool to proceed...";
+                if (objDBConn.gcConn.State == ConnectionState.Open)
                 {
-                    loLdcommon.gcConn.Close();
+                    objDBConn.gcConn.Close();
                 }
                 return null;
             }
@@ -40,9 +40,9 @@ namespace DAL
 
             // Nothing here opens the connection. The caller must hand it over already open, or the
             // call ends with an error message.
-            if (loLdcommon.gcConn.State != ConnectionState.Open)
+            if (objDBConn.gcConn.State != ConnectionState.Open)
             {
-                loLdcommon.gcErrormessage = "Please check the ORACLE Connection...";
+                objDBConn.gcErrormessage = "Please check the ORACLE Connection...";
                 return null;
             }
             try
@@ -50,10 +50,10 @@ namespace DAL
                 // A blank path is reported before ReadXml, which would otherwise throw on it.
                 if (string.IsNullOrWhiteSpace(tcFile))
                 {
-                    loLdcommon.gcErrormessage = "Update File:" + tcFile + " Not Found to Proceed...";
-                    if (loLdcommon.gcConn.State == ConnectionState.Open)
+                    objDBConn.gcErrormessage = "Update File:" + tcFile + " Not Found to Proceed...";
+                    if (objDBConn.gcConn.State == ConnectionState.Open)
                     {
-                        loLdcommon.gcConn.Close();
+                        objDBConn.gcConn.Close();
                     }
                     return null;
                 }
@@ -100,11 +100,11 @@ namespace DAL
                 // With array binding every bound parameter must be an array of ArrayBindCount
                 // elements. The firm number is therefore repeated once per row. For example, 3
                 // slabs give { firm, firm, firm }.
-                _FirmNumber.Value = Enumerable.Repeat(Convert.ToString(loLdcommon.gcFirmnumber), lcCseg5.Count).ToArray();
+                _FirmNumber.Value = Enumerable.Repeat(Convert.ToString(objDBConn.gcFirmnumber), lcCseg5.Count).ToArray();
 
                 // The SQL statements and the final Commit all go through this one transaction. The
                 // command must be attached to it before executing.
-                oraclTran = loLdcommon.gcConn.BeginTransaction();
+                oraclTran = objDBConn.gcConn.BeginTransaction();
                 oraclCom.Transaction = oraclTran;
                 // "I" and "U" take the same path. Any action other than "I", "U" or "E" runs no
                 // statement but still commits and returns "OK".
@@ -250,16 +250,16 @@ namespace DAL
                     }
 
                 }
-                loLdcommon.gcErrormessage = "Error: " + ex.Message + Environment.NewLine + "Function Name:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "  Line Number:" + LineNumber.ToString();
+                objDBConn.gcErrormessage = "Error: " + ex.Message + Environment.NewLine + "Function Name:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "  Line Number:" + LineNumber.ToString();
                 // The query text is logged with the error so the failing statement can be seen.
-                loLdcommon.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage
-                                     , loLdcommon.gcFirmnumber
-                                     , loLdcommon.gcUserid, Query);
+                objDBConn.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, ex.StackTrace, objDBConn.gcErrormessage
+                                     , objDBConn.gcFirmnumber
+                                     , objDBConn.gcUserid, Query);
                 // The connection is closed on failure. The transaction is not committed, and the
                 // caller must reopen the connection before reuse.
-                if (loLdcommon.gcConn.State == ConnectionState.Open)
+                if (objDBConn.gcConn.State == ConnectionState.Open)
                 {
-                    loLdcommon.gcConn.Close();
+                    objDBConn.gcConn.Close();
                 }
                 return null;
             }

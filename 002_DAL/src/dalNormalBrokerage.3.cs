@@ -53,8 +53,8 @@ namespace DAL
 
                 strSQLQuery = strSQLQuery + " ORDER BY A.lc_seg, A.lc_sett_no, A.lc_compcode, A.lntrancode, tblaccdet.clongname, tblscrip.cscripdesc ";
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -109,10 +109,10 @@ namespace DAL
                 strSQLQuery = strSQLQuery + " " + tcMainstring + " ";
                 strSQLQuery = strSQLQuery + " " + tcSubString + " ";
 
-                string lcconnstring = DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                string lcconnstring = DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -152,10 +152,10 @@ namespace DAL
 
                 strSQLQuery = strSQLQuery + " ORDER BY A.lc_seg, A.lc_sett_no, A.lc_compcode, A.lntrancode, tblaccdet.clongname, tblscrip.cscripdesc ";
 
-                lcconnstring = DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                lcconnstring = DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -206,10 +206,10 @@ namespace DAL
                 strSQLQuery = strSQLQuery + " " + tcMainstring + " ";
                 strSQLQuery = strSQLQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -249,10 +249,10 @@ namespace DAL
 
                 strSQLQuery = strSQLQuery + " ORDER BY A.lc_seg, A.lc_sett_no, A.lc_compcode, A.lntrancode, tblaccdet.clongname, tblscrip.cscripdesc ";
 
-                DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -303,10 +303,10 @@ namespace DAL
                 strSQLQuery = strSQLQuery + " " + tcMainstring + " ";
                 strSQLQuery = strSQLQuery + " " + tcSubString + " ";
 
-                DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -346,10 +346,10 @@ namespace DAL
 
                 strSQLQuery = strSQLQuery + " ORDER BY A.lc_seg, A.lc_sett_no, A.lc_compcode, A.lntrancode, tblaccdet.clongname, tblscrip.cscripdesc ";
 
-                lcconnstring = DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                lcconnstring = DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -389,10 +389,10 @@ namespace DAL
 
                 strSQLQuery = strSQLQuery + " ORDER BY A.lc_seg, A.lc_sett_no, A.lc_compcode, A.lntrancode, tblaccdet.clongname, tblscrip.cscripdesc ";
 
-                lcconnstring = DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                lcconnstring = DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -432,10 +432,10 @@ namespace DAL
 
                 strSQLQuery = strSQLQuery + " ORDER BY A.lc_seg, A.lc_sett_no, A.lc_compcode, A.lntrancode, tblaccdet.clongname, tblscrip.cscripdesc ";
 
-                lcconnstring = DBConnection.Initconnection(CurrUserObj, ldDataset, "");
+                lcconnstring = DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
-                loDataTable = ldDataset.Ld_Datatable(strSQLQuery);
-                p_Error = ldDataset.gcErrormessage;
+                loDataTable = objDBConn.Ld_Datatable(strSQLQuery);
+                p_Error = objDBConn.gcErrormessage;
 
                 if (ErrorHelper.HasError(p_Error)) throw (new Exception(p_Error));
 
@@ -451,7 +451,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(ldDataset);
+                DBConnection.Kill(objDBConn);
             }
         }
     }

@@ -9,9 +9,7 @@ namespace DAL
 {
     public partial class dalNormalBrokerage : DalDispose
     {
-        Microsoft.Practices.EnterpriseLibrary.Data.Database db;
 
-        private Model.modUser CurrUserObj { get; set; }
 
         /// <summary>
         /// Returns the first query's rows, then the account flags table when rows exist, then two
@@ -84,7 +82,7 @@ namespace DAL
                     }
                 }
 
-                dbCmd = db.GetSqlStringCommand(lcStr);
+                dbCmd = objLDDB.GetSqlStringCommand(lcStr);
                 string lcOptionText = "Normal Delivery Brokerage View";
                 // The history entry is written before the query runs, so it is logged even if the
                 // query fails.
@@ -93,7 +91,7 @@ namespace DAL
                 // down.
                 DBHelper.AddCursor(ref dbCmd, "v_active");
                 DBHelper.AddCursor(ref dbCmd, "v_multilingual");
-                ds = db.ExecuteDataSet(dbCmd);
+                ds = objLDDB.ExecuteDataSet(dbCmd);
 
                 if (ds.Tables[0].Rows.Count > 0)
                 {
@@ -137,11 +135,11 @@ namespace DAL
                         lcSqlString = lcSqlString + " And nId <= " + vRecordnumber.ToString() + " Order By nID Desc";
                     }
                 }
-                dbCmd = db.GetSqlStringCommand(lcSqlString);
+                dbCmd = objLDDB.GetSqlStringCommand(lcSqlString);
 
                 DBHelper.AddCursor(ref dbCmd, "v_active");
                 DBHelper.AddCursor(ref dbCmd, "v_multilingual");
-                ds1 = db.ExecuteDataSet(dbCmd);
+                ds1 = objLDDB.ExecuteDataSet(dbCmd);
 
                 if (ds1.Tables[0].Rows.Count > 0)
                 {

@@ -134,7 +134,7 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 string moduleno = "2880536";
 
@@ -146,7 +146,7 @@ namespace DAL
                 // before it runs.
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                DsFetch = cmdObjectDBA.ExecuteDataSet(cmd);
+                DsFetch = objLDDB.ExecuteDataSet(cmd);
 
                 // Both branches build the same count query. Either way, the count is added as
                 // table 1 of DsFetch, so the later positions do not shift.
@@ -223,11 +223,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                DsFetchCNT = cmdObjectDBA.ExecuteDataSet(cmd);
+                DsFetchCNT = objLDDB.ExecuteDataSet(cmd);
 
                 if (DsFetchCNT.Tables[0].Rows.Count > 0)
                 {
@@ -338,11 +338,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                Dscompany = cmdObjectDBA.ExecuteDataSet(cmd);
+                Dscompany = objLDDB.ExecuteDataSet(cmd);
                 // Tables are named by position right after each fill. Adding another table before
                 // this point would shift the names onto the wrong tables.
                 Dscompany.Tables[0].TableName = "GET_ALL_DETAILS_DEVICE_BROKERAGE_OUTSIDE_NBD";
@@ -399,11 +399,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                DsOthFetchCNT = cmdObjectDBA.ExecuteDataSet(cmd);
+                DsOthFetchCNT = objLDDB.ExecuteDataSet(cmd);
 
                 commandString = "";
                 commandString = commandString + " Select Count(CeS.Script) 'LcCountScript' ";
@@ -480,11 +480,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                DsOth = cmdObjectDBA.ExecuteDataSet(cmd);
+                DsOth = objLDDB.ExecuteDataSet(cmd);
                 DsOth.Tables[0].TableName = "GET_ALL_DETAILS_DEVICE_BROKERAGE_OUTSIDE_ETF";
 
                 commandString = "";
@@ -541,11 +541,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                DsOthCNT = cmdObjectDBA.ExecuteDataSet(cmd);
+                DsOthCNT = objLDDB.ExecuteDataSet(cmd);
 
                 commandString = "";
                 commandString = commandString + " Select Count(CeS.Script) 'LcCountScript' ";
@@ -619,11 +619,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                dsOtherDetails = cmdObjectDBA.ExecuteDataSet(cmd);
+                dsOtherDetails = objLDDB.ExecuteDataSet(cmd);
                 dsOtherDetails.Tables[0].TableName = "GET_ALL_DETAILS_DEVICE_BROKERAGE_ODA";
 
                 commandString = "";
@@ -682,11 +682,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                dsExtraDetails = cmdObjectDBA.ExecuteDataSet(cmd);
+                dsExtraDetails = objLDDB.ExecuteDataSet(cmd);
                 dsExtraDetails.Tables[0].TableName = "GET_ALL_DETAILS_DEVICE_BROKERAGE_EXNBD";
 
                 commandString = "";
@@ -745,11 +745,11 @@ namespace DAL
                     }
                 }
 
-                cmd = cmdObjectDBA.GetSqlStringCommand(commandString);
+                cmd = objLDDB.GetSqlStringCommand(commandString);
 
                 DBHelper.AddCursor(ref cmd, "CUS_CURSOR");
                 DBHelper.AddCursor(ref cmd, "ERR_MSG");
-                dsMoreDetails = cmdObjectDBA.ExecuteDataSet(cmd);
+                dsMoreDetails = objLDDB.ExecuteDataSet(cmd);
                 dsMoreDetails.Tables[0].TableName = "GET_ALL_OTHER_DETAILS_DEVICE";
 
                 commandString = "";

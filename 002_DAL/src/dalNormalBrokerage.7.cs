@@ -16,10 +16,7 @@ namespace DAL
 {
     public partial class dalNormalBrokerage : DalDispose 
     {
-        Database db;
-        Ldcommon.ldclasslibrary ldclassobj;
 
-        private modUser CurrUserObj { get; set; }
 
         private static string SafeSqlText(string value)
         {
@@ -82,10 +79,10 @@ namespace DAL
                     QueryString += " and cnbrkdenominationcode in ('INR')";
                     QueryString += " and cnbrkscripcode in ('PUTNF','CALNF','PUTBK','CALBK','FUTNF','FUTBK')";
                     QueryString += " and cnbrkinstrumenttype in ('PUTNF','CALNF','PUTBK','CALBK','FUTNF','FUTBK')";
-                    dbCommand = db.GetSqlStringCommand(QueryString);
+                    dbCommand = objLDDB.GetSqlStringCommand(QueryString);
                     DBHelper.AddCursor(ref dbCommand, "result_set_1");
                     DBHelper.AddCursor(ref dbCommand, "result_set_2");
-                    ds = db.ExecuteDataSet(dbCommand);
+                    ds = objLDDB.ExecuteDataSet(dbCommand);
                     if (ds.Tables[0].Rows.Count > 0)
                     {
                         QueryString = "";
@@ -155,8 +152,8 @@ namespace DAL
                 {
                     Galvetro.Kotakaddon oGalvetro = new Galvetro.Kotakaddon();
 
-                    dtparent = MasterClientInterest(ldclassobj, lcOownCode);
-                    string lcErrorMsg = ldclassobj.gcErrormessage;
+                    dtparent = MasterClientInterest(objDBConn, lcOownCode);
+                    string lcErrorMsg = objDBConn.gcErrormessage;
                     if (HasError(lcErrorMsg))
                         throw new Exception(lcErrorMsg);
 
@@ -200,17 +197,17 @@ namespace DAL
                     QueryString += " To_char(t.cnbrkeducess) cnbrkeducess ";
                     QueryString += " FROM vwcontrolclient t";
                     QueryString += " where 1 = 1";
-                    QueryString += ldclassobj.Loginoperatorfilter("t.vcnbrkwhosecode", "t.vcnbrkoperatorcode", 1, true);
+                    QueryString += objDBConn.Loginoperatorfilter("t.vcnbrkwhosecode", "t.vcnbrkoperatorcode", 1, true);
                     QueryString += " AND vcnbrkfirmnumber = " + CurrUserObj.FirmNumber + "";
                     QueryString += " and cnbrkcurrencycode in ('RUP')";
                     QueryString += " and cnbrkmarketcategoryname in ('F&O','GTN')";
                     QueryString += " and cnbrkdenominationcode in ('RUP')";
                     QueryString += " and cnbrkscripcode in ('PUTNF','CALNF','PUTBK','CALBK','FUTNF','FUTBK')";
                     QueryString += " and cnbrkinstrumenttype in ('PUTNF','CALNF','PUTBK','CALBK','FUTNF','FUTBK')";
-                    dbCommand = db.GetSqlStringCommand(QueryString);
+                    dbCommand = objLDDB.GetSqlStringCommand(QueryString);
                     DBHelper.AddCursor(ref dbCommand, "result_set_1");
                     DBHelper.AddCursor(ref dbCommand, "result_set_2");
-                    ds = db.ExecuteDataSet(dbCommand);
+                    ds = objLDDB.ExecuteDataSet(dbCommand);
 
                     if (ds.Tables[0].Rows.Count > 0)
                     {
@@ -257,7 +254,7 @@ namespace DAL
                         QueryString += " To_char(t.cnbrkeducess) cnbrkeducess ";
                         QueryString += " FROM vwcontrolclient t";
                         QueryString += " where 1 = 1";
-                        QueryString += ldclassobj.Loginoperatorfilter("t.vcnbrkwhosecode", "t.vcnbrkoperatorcode", 1, true);
+                        QueryString += objDBConn.Loginoperatorfilter("t.vcnbrkwhosecode", "t.vcnbrkoperatorcode", 1, true);
                         QueryString += " AND vcnbrkfirmnumber = " + CurrUserObj.FirmNumber + "";
                         if (String.IsNullOrEmpty(lcOownCode))
                         {
@@ -315,12 +312,12 @@ namespace DAL
                                 QueryString += " AND recordnumber_out BETWEEN " + vRecordnumber + " AND " + vRecordnumber + "+500";
                             }
                         }
-                        dbCommand = db.GetSqlStringCommand(QueryString);
+                        dbCommand = objLDDB.GetSqlStringCommand(QueryString);
                         string sqlCommand = "BROKERAGEFIX";
                         new dalLDClassLibrary(this.CurrUserObj).OptionHistory("Menu to Table Direct Load", sqlCommand, 3133, "Query", "", "", 0, true, 1);
                         DBHelper.AddCursor(ref dbCommand, "result_set_1");
                         DBHelper.AddCursor(ref dbCommand, "result_set_2");
-                        ds = db.ExecuteDataSet(dbCommand);
+                        ds = objLDDB.ExecuteDataSet(dbCommand);
                         if (ds.Tables[0].Rows.Count > 0)
                         {
                             QueryString = "";
@@ -429,12 +426,12 @@ namespace DAL
                                 QueryString += " AND recordnumber_out BETWEEN " + vRecordnumber + " AND " + vRecordnumber + "+500 ";
                             }
                         }
-                        dbCommand = db.GetSqlStringCommand(QueryString);
+                        dbCommand = objLDDB.GetSqlStringCommand(QueryString);
                         string sqlCommand = "BROKERAGELOADDATA" + "";
                         new dalLDClassLibrary(this.CurrUserObj).OptionHistory("Menu to Table Direct Load", sqlCommand, 15, "Query", "", "", 0, true, 1);
                         DBHelper.AddCursor(ref dbCommand, "result_set_1");
                         DBHelper.AddCursor(ref dbCommand, "result_set_2");
-                        ds = db.ExecuteDataSet(dbCommand);
+                        ds = objLDDB.ExecuteDataSet(dbCommand);
                         if (ds.Tables[0].Rows.Count > 0)
                         {
                             QueryString = "";

@@ -17,11 +17,8 @@ namespace DAL
     {
         #region "MemberVariables"
 
-        private Database MainDB;
-        private ldclasslibrary lclass;
 
 
-        private Model.modUser CurrUserObj { get; set; }
 
 
         #endregion "MemberVariables"
@@ -105,7 +102,7 @@ namespace DAL
                     }
                 }
 
-                dbCmd = MainDB.GetSqlStringCommand(query);
+                dbCmd = objLDDB.GetSqlStringCommand(query);
 
                 //Query Log
                 string queryParam = "";
@@ -117,7 +114,7 @@ namespace DAL
                 DBHelper.AddCursor(ref dbCmd, "PCSCROLLBIO");
                 DBHelper.AddCursor(ref dbCmd, "PCSCROLLBIO1");
 
-                dsDdl = MainDB.ExecuteDataSet(dbCmd);
+                dsDdl = objLDDB.ExecuteDataSet(dbCmd);
 
 
                 // Navigation links are built only when the main query returns rows. When it
@@ -180,10 +177,10 @@ namespace DAL
                 tcCriteria[0] = "Select Maxnormalbrok from firmdetails where Firmno=" + CurrUserObj.FirmNumber + "";
                 lcStrQuery += DBHelper.QueryCreator(tcCriteria);
 
-                dbCmd = MainDB.GetSqlStringCommand(lcStrQuery);
+                dbCmd = objLDDB.GetSqlStringCommand(lcStrQuery);
                 DBHelper.AddCursor(ref dbCmd, "pcsmember");
 
-                dsNorm_Bro = MainDB.ExecuteDataSet(dbCmd);
+                dsNorm_Bro = objLDDB.ExecuteDataSet(dbCmd);
 
                 return dsNorm_Bro;
             }
@@ -262,8 +259,8 @@ namespace DAL
 
                 // Ld_Datatable reports failure through gcErrormessage instead of throwing, so the
                 // message is checked here and raised as an exception.
-                dtrNormalBrokerage = lclass.Ld_Datatable(lcQuery);
-                p_Error = lclass.gcErrormessage;
+                dtrNormalBrokerage = objDBConn.Ld_Datatable(lcQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
 
 
@@ -271,9 +268,9 @@ namespace DAL
             }
             finally
             {
-                // The connection on lclass is closed in finally, so it is released on both success
+                // The connection on objDBConn is closed in finally, so it is released on both success
                 // and error.
-                DBConnection.Kill(lclass);
+                DBConnection.Kill(objDBConn);
             }
         }
 
@@ -324,13 +321,13 @@ namespace DAL
                 lcQuery = lcQuery + "  And oma.CompanyCode='NSEEQ'";
                 lcQuery = lcQuery + " and oma.displayown || nb.Lowshares || nb.Highshares " + tcMainstring + "";
 
-                dtrNormalBrokerage = lclass.Ld_Datatable(lcQuery);
-                p_Error = lclass.gcErrormessage;
+                dtrNormalBrokerage = objDBConn.Ld_Datatable(lcQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
 
                 dtrNormalBrokerage.TableName = "Normal_Brokerage";
 
-                // Copy detaches the rows from lclass's table. Clone keeps the column schema with
+                // Copy detaches the rows from objDBConn's table. Clone keeps the column schema with
                 // no rows, so the dataset always gets this table even when the result is empty.
                 if (((dtrNormalBrokerage != null) && dtrNormalBrokerage.Rows.Count > 0))
                 {
@@ -406,11 +403,11 @@ namespace DAL
                 lcQuery = lcQuery + " " + tcSubString + " ";
 
 
-                string cConnection = DBConnection.Initconnection(CurrUserObj, lclass, "");
+                string cConnection = DBConnection.Initconnection(CurrUserObj, objDBConn, "");
 
 
-                dtrNormalBrokerage = lclass.Ld_Datatable(lcQuery);
-                p_Error = lclass.gcErrormessage;
+                dtrNormalBrokerage = objDBConn.Ld_Datatable(lcQuery);
+                p_Error = objDBConn.gcErrormessage;
                 if (ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
 
                 // Tables are added in a fixed order: "Normal_Brokerage" first, then
@@ -431,7 +428,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(lclass);
+                DBConnection.Kill(objDBConn);
             }
         }
 

@@ -6,9 +6,7 @@ namespace DAL
 {
     public partial class dalNormalBrokerage : DalDispose
     {
-        Ldcommon.ldclasslibrary cTools;
 
-        private Model.modUser CurrUserObj { get; set; }
 
         /// <summary>
         /// Doubles every single quote so a value can sit inside a '...' SQL literal. Null becomes
@@ -64,7 +62,7 @@ namespace DAL
                     Kotakaddon galvetro = new Kotakaddon();
                     // This table is the final result. The shared query run below is skipped for
                     // this option.
-                    tbl = MasterClientInterest(cTools, "");
+                    tbl = MasterClientInterest(objDBConn, "");
                 }
                 else
                 {
@@ -229,10 +227,10 @@ namespace DAL
                     }
                 }
                 // Only the built SQL is executed. The GALVETRO option has already filled tbl.
-                if (tcOptionType != "SERIESTP3GALVETRO") tbl = cTools.Ld_Datatable(sqrystring);
-                // cTools reports failures through gcErrormessage rather than by throwing. The
+                if (tcOptionType != "SERIESTP3GALVETRO") tbl = objDBConn.Ld_Datatable(sqrystring);
+                // objDBConn reports failures through gcErrormessage rather than by throwing. The
                 // message is copied out to the caller before being checked.
-                p_Error = cTools.gcErrormessage;
+                p_Error = objDBConn.gcErrormessage;
                 // A reported error becomes an exception, so no partial table is returned. The
                 // caller still gets the text through p_Error.
                 if (ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
@@ -241,8 +239,8 @@ namespace DAL
             finally
             {
                 // Runs on every path, including the exception thrown above, so the connection held
-                // by cTools is always released.
-                DBConnection.Kill(cTools);
+                // by objDBConn is always released.
+                DBConnection.Kill(objDBConn);
             }
         }
     }

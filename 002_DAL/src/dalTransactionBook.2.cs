@@ -19,7 +19,7 @@ namespace DAL
             DataTable ldtbl = null;
 
             // Library calls report failure through gcErrormessage on
-            // cb4c2e49d99991bd941af79c0ce3d649d. The message is read right after each call and
+            // _objLdcommon. The message is read right after each call and
             // turned into an exception. The finally block kills that connection on every path,
             // including a throw. Here the library is always called with angle selection 1.
             try
@@ -28,7 +28,7 @@ namespace DAL
                 commonregister.Register pcClassLibrary_Obj = new commonregister.Register();
 
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.getPledgepickupvalue(1, tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldtbl = pcClassLibrary_Obj.getPledgepickupvalue(1, tdTransactiondate, _objLdcommon);
 
                 ///dispose dll obj
                 pcClassLibrary_Obj.Dispose();
@@ -37,19 +37,19 @@ namespace DAL
                 pcClassLibrary_Obj = null;
 
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
 
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -63,26 +63,26 @@ namespace DAL
                 ///Creating obj for dll
                 commonregister.Register pcClassLibrary_Obj = new commonregister.Register();
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.getMarginPledgeregister(tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d, tdStartDt, tdEndDt, tcScripFilter, tcClientFilter, tlIgnoreDate, tcRecordType);
+                ldtbl = pcClassLibrary_Obj.getMarginPledgeregister(tnAngleselection, _objLdcommon, tdStartDt, tdEndDt, tcScripFilter, tcClientFilter, tlIgnoreDate, tcRecordType);
 
                 ///dispose dll obj
                 pcClassLibrary_Obj.Dispose();
                 ///null assigning dll obj
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
 
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -98,24 +98,24 @@ namespace DAL
             try
             {
 
-                ldtbl = pcClassLibrary_Obj.PeakMargin(tdTranDate, tdT2date, tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d,
+                ldtbl = pcClassLibrary_Obj.PeakMargin(tdTranDate, tdT2date, tnAngleselection, _objLdcommon,
                     tnPlusPay, tcFirmFilter, tnInt1, tnInt2, tnInt3);
 
                 pcClassLibrary_Obj.Dispose();
                 pcClassLibrary_Obj = null;
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
 
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
                 if (pcClassLibrary_Obj != null)
                 {
                     pcClassLibrary_Obj.Dispose();
@@ -137,21 +137,21 @@ namespace DAL
                 dradebex.Transactiontransfer pcClassLibrary_Obj = new dradebex.Transactiontransfer();
                 // The library takes tnZeroBrokerage before tdTransactiondate, the reverse of this
                 // method's signature. Keep this order when changing either side.
-                ldtbl = pcClassLibrary_Obj.getSebimtfOtpPledgeconfirmation(tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d, tdTranDate, tdT2date,
+                ldtbl = pcClassLibrary_Obj.getSebimtfOtpPledgeconfirmation(tnAngleselection, _objLdcommon, tdTranDate, tdT2date,
                 tcselection, tnZeroBrokerage, tdTransactiondate, tnIgnoreLMS, tnIgnoreNRI, tnIgnoreSEBIMTF, tnIgnoreNRIUCC);
                 pcClassLibrary_Obj.Dispose();
                 pcClassLibrary_Obj = null;
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                	throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(gcErrormessage))
+                	throw new Exception(gcErrormessage);
 
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -170,7 +170,7 @@ namespace DAL
                 dradebex.Transactiontransfer pcClassLibrary_Obj = new dradebex.Transactiontransfer();
 
                 ///dll function call
-                ldrettbl = pcClassLibrary_Obj.UpdateSebimtfotpPledge(cb4c2e49d99991bd941af79c0ce3d649d, cTradexmlfile, tcMachineIP, tcDoneAt, _param.nIncludeagreeno);
+                ldrettbl = pcClassLibrary_Obj.UpdateSebimtfotpPledge(_objLdcommon, cTradexmlfile, tcMachineIP, tcDoneAt, _param.nIncludeagreeno);
 
                 ///dispose dll obj
                 pcClassLibrary_Obj.Dispose();
@@ -178,7 +178,7 @@ namespace DAL
                 pcClassLibrary_Obj = null;
 
                 ///To get Error Message from dll
-                lcErrormessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                lcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
                 if (ErrorHelper.HasError(lcErrormessage))
@@ -190,7 +190,7 @@ namespace DAL
             finally
             {
                 ///To kill connection object of Ldcommon.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
             // Reached only when HasError did not flag lcErrormessage, so the caller gets the
             // library's message text, which may be empty. ldrettbl is not returned.
@@ -210,7 +210,7 @@ namespace DAL
                 ///Creating obj for dll
                 commonregister.Register pcClassLibrary_Obj = new commonregister.Register();
                 ///dll function call
-                ldrettbl = pcClassLibrary_Obj.MtfPledgereconciliation(cb4c2e49d99991bd941af79c0ce3d649d, tcXmlFile, tdTransaction, tcMachineIP, tcDoneAt,0, tnmaxposlimit);
+                ldrettbl = pcClassLibrary_Obj.MtfPledgereconciliation(_objLdcommon, tcXmlFile, tdTransaction, tcMachineIP, tcDoneAt,0, tnmaxposlimit);
 
                 ///dispose dll obj
                 pcClassLibrary_Obj.Dispose();
@@ -218,7 +218,7 @@ namespace DAL
                 pcClassLibrary_Obj = null;
 
                 ///To get Error Message from dll
-                lcErrormessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                lcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
                 if (ErrorHelper.HasError(lcErrormessage))
@@ -230,7 +230,7 @@ namespace DAL
             finally
             {
                 ///To kill connection object of Ldcommon.
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
             // Reached only when HasError did not flag lcErrormessage. The caller gets that text,
             // not ldrettbl.
@@ -250,14 +250,14 @@ namespace DAL
             {
                 
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.getOtpPledgeconfirmation(tnAngleselection, cb4c2e49d99991bd941af79c0ce3d649d, tdStartDt, tdEndDt, tcScripFilter, tcClientFilter, tlIgnoreDate, tcRecordType);
+                ldtbl = pcClassLibrary_Obj.getOtpPledgeconfirmation(tnAngleselection, _objLdcommon, tdStartDt, tdEndDt, tcScripFilter, tcClientFilter, tlIgnoreDate, tcRecordType);
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
 
                 // An empty result is raised as an exception with message ZZ000000120 rather than
@@ -269,22 +269,22 @@ namespace DAL
 
                 string lcFile = bllBase.getFileName();
                 XmlFileWriter.DataTableToXml(ldtbl, lcFile, true);
-                // Initialises cb4c2e49d99991bd941af79c0ce3d649d again before the first export,
+                // Initialises _objLdcommon again before the first export,
                 // after the fetch above has used it. The returned string is not read.
-                string ldrettbl = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, string.Empty);
+                string ldrettbl = DBConnection.Initconnection(CurrUserObj, _objLdcommon, string.Empty);
                 #region -----Malphodo Export-----
                 // The export reads the file written above as download path + lcFile + ".xml". The
                 // name given to DataTableToXml and the one built here must stay the same.
-                dtExport = pcClassLibrary_Obj.Malphodoexport(cb4c2e49d99991bd941af79c0ce3d649d, bllBase.getDownloadPath() + lcFile + ".xml", bllBase.getDownloadPath());
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                dtExport = pcClassLibrary_Obj.Malphodoexport(_objLdcommon, bllBase.getDownloadPath() + lcFile + ".xml", bllBase.getDownloadPath());
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);
 
                 #endregion -----Malphodo Export-----
 
                 #region -----CDSomp Export-----
-                // cb4c2e49d99991bd941af79c0ce3d649d is initialised again before the second export,
+                // _objLdcommon is initialised again before the second export,
                 // after the first export has used it. The returned string is not read.
-                string ldrettbl1 = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, string.Empty);
+                string ldrettbl1 = DBConnection.Initconnection(CurrUserObj, _objLdcommon, string.Empty);
                 // Messages.ZZ000000130 holds the '|'-separated names of the columns kept in the
                 // file for cdslexport. Any other column is dropped from the copy.
                 string lcColumn = Messages.ZZ000000130;
@@ -296,9 +296,9 @@ namespace DAL
                 DFXMLCreation(string.Empty, ldtNewTable, lcOutpufile, larrColumn, 0);
                 // lcOutpufile must match the name given to DFXMLCreation above. tdEndDt goes only
                 // to this export.
-                DataTable dtExportCdsl = pcClassLibrary_Obj.cdslexport(cb4c2e49d99991bd941af79c0ce3d649d, bllBase.getDownloadPath() + lcOutpufile + ".xml", bllBase.getDownloadPath(), tdEndDt);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                DataTable dtExportCdsl = pcClassLibrary_Obj.cdslexport(_objLdcommon, bllBase.getDownloadPath() + lcOutpufile + ".xml", bllBase.getDownloadPath(), tdEndDt);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);
 
                 // Merge appends the second export's rows to dtExport, so the caller gets both
                 // exports in one table. Columns that dtExport lacks are added by the default
@@ -310,7 +310,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
                 // The library object is created before try, so it is disposed here whether the
                 // fetch or either export fails.
                 pcClassLibrary_Obj.Dispose();
@@ -357,10 +357,10 @@ namespace DAL
                 ///DEclaring output param
                 tcOutputfile = string.Empty;
                 ///Calling dll function
-                ldtbl = pcClassLibrary_Obj.PayoutRequestdata(tdStartDt, tdEndDt, cb4c2e49d99991bd941af79c0ce3d649d, bllBase.getDownloadPath(), tdTransdate, out tcOutputfile, string.Empty, dtSpandate);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                ldtbl = pcClassLibrary_Obj.PayoutRequestdata(tdStartDt, tdEndDt, _objLdcommon, bllBase.getDownloadPath(), tdTransdate, out tcOutputfile, string.Empty, dtSpandate);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
                 // An empty result is raised with message ZZ000000120, so no XML file is written
                 // for it.
                 if (ldtbl != null && ldtbl.Rows.Count == 0)
@@ -381,7 +381,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
                 pcClassLibrary_Obj.Dispose();
                 pcClassLibrary_Obj = null;
             }
@@ -395,11 +395,11 @@ namespace DAL
                 dalLDClassLibrary objDal = new dalLDClassLibrary(this.CurrUserObj);
                 // The date in the history text is always written as dd/MM/yyyy.
                 objDal.OptionHistory("CASHPLUS_NETPOSIITON", "Cashplus Netposition Data For " + _param.dtTrans.Date.ToString("dd/MM/yyyy") + " Fetch clicked.", 576, "LD", string.Empty, string.Empty, 0, true, 1);
-                ldtbl = pcclassLibrary_Obj.cashplusfonetoutstandingposition(_param.tnAngleselection, _param.tcClientfilter, _param.tcScripfilter, _param.tcCashhavingfilter, _param.tcFohavingfilter, _param.tcCashTransactiontype, _param.tcFoTransactiontype, _param.tcCashsettlementfilter, _param.tcFosettlementfilter, cb4c2e49d99991bd941af79c0ce3d649d, _param.tcNotionalfilter, _param.tlIncludebf, _param.tlBrowsedata, _param.tlOptionsatprevclose);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                ldtbl = pcclassLibrary_Obj.cashplusfonetoutstandingposition(_param.tnAngleselection, _param.tcClientfilter, _param.tcScripfilter, _param.tcCashhavingfilter, _param.tcFohavingfilter, _param.tcCashTransactiontype, _param.tcFoTransactiontype, _param.tcCashsettlementfilter, _param.tcFosettlementfilter, _objLdcommon, _param.tcNotionalfilter, _param.tlIncludebf, _param.tlBrowsedata, _param.tlOptionsatprevclose);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
                 return ldtbl;
             }
@@ -411,7 +411,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
                 pcclassLibrary_Obj.Dispose();
                 pcclassLibrary_Obj = null;
             }
@@ -438,7 +438,7 @@ namespace DAL
                 dalLDClassLibrary objDal = new dalLDClassLibrary(this.CurrUserObj);
                 objDal.OptionHistory("TRANSACTIONBOOK", lcMessage, 1441, "LD", string.Empty, string.Empty, 0, true, 1);
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.getDematregister(tnAngleselection, tcSettlementfilter, tcTransactiontype, cb4c2e49d99991bd941af79c0ce3d649d,
+                ldtbl = pcClassLibrary_Obj.getDematregister(tnAngleselection, tcSettlementfilter, tcTransactiontype, _objLdcommon,
                 tdStartdate.Date, tdEnddate.Date, tcScripfilter, tcClientfilter, IsZoom);
 
                 ///dispose dll obj
@@ -446,19 +446,19 @@ namespace DAL
                 ///null assigning dll obj
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
 
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -476,26 +476,26 @@ namespace DAL
                 dalLDClassLibrary objDal = new dalLDClassLibrary(this.CurrUserObj);
                 objDal.OptionHistory("TRANSACTIONBOOK", lcMessage, 1441, "LD", string.Empty, string.Empty, 0, true, 1);
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.CuspaSmsemail(tnAngleselection, tcCashsettlementfilter, cb4c2e49d99991bd941af79c0ce3d649d, tdTransactiondate);
+                ldtbl = pcClassLibrary_Obj.CuspaSmsemail(tnAngleselection, tcCashsettlementfilter, _objLdcommon, tdTransactiondate);
 
                 ///dispose dll obj
                 pcClassLibrary_Obj.Dispose();
                 ///null assigning dll obj
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
 
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -515,7 +515,7 @@ namespace DAL
                 commonregister.Register pcClassLibrary_Obj = new commonregister.Register();
 
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.getPoatoNbfcregister(tnAngleselection, tcSettlementfilter, cb4c2e49d99991bd941af79c0ce3d649d,
+                ldtbl = pcClassLibrary_Obj.getPoatoNbfcregister(tnAngleselection, tcSettlementfilter, _objLdcommon,
                tdStartdate, tdEnddate);
 
                 ///dispose dll obj
@@ -523,19 +523,19 @@ namespace DAL
                 ///null assigning dll obj
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
 
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -552,22 +552,22 @@ namespace DAL
                 commonregister.Register pcClassLibrary_Obj = new commonregister.Register();
 
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.getNotionalregister(tnAngleselection, tcSettlementfilter, cb4c2e49d99991bd941af79c0ce3d649d, tdStartdate, tdEnddate);
+                ldtbl = pcClassLibrary_Obj.getNotionalregister(tnAngleselection, tcSettlementfilter, _objLdcommon, tdStartdate, tdEnddate);
 
                 ///dispose dll obj
                 pcClassLibrary_Obj.Dispose();
                 ///null assigning dll obj
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -585,10 +585,10 @@ namespace DAL
                 // before any history entry is written.
                 if (tnAngleselection == 222)
                 {
-                    ldtbl = pledgedObj.ExchangeRepledgedetails(1, tdStartdate, tdEnddate, cb4c2e49d99991bd941af79c0ce3d649d);
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                        throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    ldtbl = pledgedObj.ExchangeRepledgedetails(1, tdStartdate, tdEnddate, _objLdcommon);
+                    gcErrormessage = _objLdcommon.gcErrormessage;
+                    if (ErrorHelper.HasError(gcErrormessage))
+                        throw new Exception(gcErrormessage);
                     return ldtbl;
                 }
 
@@ -599,16 +599,16 @@ namespace DAL
                 commonregister.Register pcClassLibrary_Obj = new commonregister.Register();
 
                 ///dll function call
-                ldtbl = pcClassLibrary_Obj.getPledgeregister(tnAngleselection, tdStartdate, tdEnddate, cb4c2e49d99991bd941af79c0ce3d649d);
+                ldtbl = pcClassLibrary_Obj.getPledgeregister(tnAngleselection, tdStartdate, tdEnddate, _objLdcommon);
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
                 pledgedObj.Dispose();
                 pledgedObj = null;
             }
@@ -631,18 +631,18 @@ namespace DAL
                 jalletro.Sebienreport pcClassLibrary_Obj = new jalletro.Sebienreport();
                 // tdStartdate is passed as both start and end, so the summary covers that single
                 // date.
-                ldtbl = pcClassLibrary_Obj.CashequivalentSummary(cb4c2e49d99991bd941af79c0ce3d649d, tdStartdate, tdStartdate,
+                ldtbl = pcClassLibrary_Obj.CashequivalentSummary(_objLdcommon, tdStartdate, tdStartdate,
                     tnMargin, tnCustodian, tnExcludepro, tnAngleselection,
                     tnIncludefdrandepi, tcCommodityfirmnumber, tnGrossDebtorsCreditors, tnEPN80, tnExcludedvptrades);
                 pcClassLibrary_Obj.Dispose();
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
                 // The completion entry is written only when no error was raised. A failed fetch
                 // leaves just the start entry.
@@ -651,7 +651,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -665,22 +665,22 @@ namespace DAL
 
                 ///calling library class call
                 jalletro.Sebienreport pcClassLibrary_Obj = new jalletro.Sebienreport();
-                ldtbl = pcClassLibrary_Obj.Cashequivalentsebimtfzoom(cb4c2e49d99991bd941af79c0ce3d649d, tdTrans);
+                ldtbl = pcClassLibrary_Obj.Cashequivalentsebimtfzoom(_objLdcommon, tdTrans);
                 pcClassLibrary_Obj.Dispose();
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -695,27 +695,27 @@ namespace DAL
             {
                 // The connection is initialised here before the library call. The public fetches
                 // in this file do not do this before their first call.
-                string ldrettbl = DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, string.Empty);
+                string ldrettbl = DBConnection.Initconnection(CurrUserObj, _objLdcommon, string.Empty);
                 ///calling library class call
                 jalletro.Sebienreport pcClassLibrary_Obj = new jalletro.Sebienreport();
-                ldtbl = pcClassLibrary_Obj.Cashequivalentbalance(cb4c2e49d99991bd941af79c0ce3d649d, tdStartdate, tdEnddate, tnMargin,
+                ldtbl = pcClassLibrary_Obj.Cashequivalentbalance(_objLdcommon, tdStartdate, tdEnddate, tnMargin,
                      tnCustodian, tnExcludepro, tcFirmfilter, tnAngleselection, tnIncludefdrandepi,
                      tcCommodityfirm, tnGrossDebtorsCreditors, tnEPN80, tnExcludedvptrades);
                 pcClassLibrary_Obj.Dispose();
                 pcClassLibrary_Obj = null;
                 ///To get Error Message from dll
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
                 ///Checking if Error found
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (ErrorHelper.HasError(gcErrormessage))
                 {
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                    throw new Exception(gcErrormessage);
                 }
                 return ldtbl;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
     }

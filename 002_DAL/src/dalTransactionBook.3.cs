@@ -79,7 +79,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
         public DataSet getCashequivalentSummary(DateTime tdStartdate, DateTime tdEnddate, int tnMargin, int tnCustodian, int tnNewformat, string tcCommodityfirmnumber, int tnSummaryfile, int tnExcludepro, int tnAngleselection, int tnIncludefdrandepi, int tnOnlcommodityclients, string tcExchangeOperation, int tnGrossDebtorsCreditors, int tnEPN80, int tnExcludedvptrades, int tnIncludeMTFcashmargin)
@@ -123,7 +123,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
         public string getExportCashequivalent(string tcFilePath, string tcFileName, DateTime tdStartdate, out string tcExportFlNm, out DataTable tblFilename, string tcXmlsummarfilename, int tnOnlycommodityclients, string tcExchangeOperation, int tnGrossDebtorsCreditors)
@@ -160,16 +160,16 @@ namespace DAL
                     DataTable dt = new DataTable();
                     bool lcReRoute = false;
                     if (lcReRoute)
-                        lcExport = ExportCashequivalent(cb4c2e49d99991bd941af79c0ce3d649d, tcFilePath, tcFilePath + fileName + ".xml", tdStartdate, out dt, tcXmlsummarfilename, tnOnlycommodityclients, tcExchangeOperation, tnGrossDebtorsCreditors);
+                        lcExport = ExportCashequivalent(_objLdcommon, tcFilePath, tcFilePath + fileName + ".xml", tdStartdate, out dt, tcXmlsummarfilename, tnOnlycommodityclients, tcExchangeOperation, tnGrossDebtorsCreditors);
                     else
-                        lcExport = oSebienreport.ExportCashequivalent(cb4c2e49d99991bd941af79c0ce3d649d, tcFilePath, tcFilePath + fileName + ".xml", tdStartdate, out dt, tcXmlsummarfilename, tnOnlycommodityclients, tcExchangeOperation, tnGrossDebtorsCreditors);
-                    c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                    if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                        throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                        lcExport = oSebienreport.ExportCashequivalent(_objLdcommon, tcFilePath, tcFilePath + fileName + ".xml", tdStartdate, out dt, tcXmlsummarfilename, tnOnlycommodityclients, tcExchangeOperation, tnGrossDebtorsCreditors);
+                    gcErrormessage = _objLdcommon.gcErrormessage;
+                    if (ErrorHelper.HasError(gcErrormessage))
+                        throw new Exception(gcErrormessage);
 
                     if (dt != null)
                         tblFilename.Merge(dt);
-                    DBConnection.Initconnection(CurrUserObj, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                    DBConnection.Initconnection(CurrUserObj, _objLdcommon, "");
                 }
                 return lcExport;
             }
@@ -179,7 +179,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
 
                 oSebienreport.Dispose();
                 oSebienreport = null;
@@ -208,7 +208,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
         public DataTable getDematRequestRegister(int tnAngleselection, DateTime tdStartdate, DateTime tdEnddate)
@@ -225,19 +225,19 @@ namespace DAL
 
                 oUserclass.OptionHistory("232425", lcsqlcmd, 1448, "CHK", "", "", 0, true, 1);
                 commonregister.Register lxRegister = new commonregister.Register();
-                lcdt = lxRegister.getDematrequestregister(tnAngleselection, tdStartdate, tdEnddate, cb4c2e49d99991bd941af79c0ce3d649d, "");
+                lcdt = lxRegister.getDematrequestregister(tnAngleselection, tdStartdate, tdEnddate, _objLdcommon, "");
                 lxRegister.Dispose();
                 lxRegister = null;
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
 
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
 
                 return lcdt;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
         public DataTable getTransactionsummary(int tnAngleselection, string tcCashsettlementfilter,
@@ -259,7 +259,7 @@ namespace DAL
                 try
                 {
                     lcdt = lxRegister.Transactionsummary(tnAngleselection, tcCashsettlementfilter, tcFosettlementfilter,
-                    tcBillsettlementfilter, cb4c2e49d99991bd941af79c0ce3d649d, dtStartDate, dtEndDate, lcSettlementfilter);
+                    tcBillsettlementfilter, _objLdcommon, dtStartDate, dtEndDate, lcSettlementfilter);
                 }
                 catch (Exception ex)
                 {
@@ -269,9 +269,9 @@ namespace DAL
 
                 bllBase.WriteLog("OBETCL", "Transactionsummary Method over-" + System.DateTime.Now.ToString(), "DAL_ERROR");
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
 
                 return lcdt;
             }
@@ -282,7 +282,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
 
                 lxRegister.Dispose();
                 lxRegister = null;
@@ -293,17 +293,17 @@ namespace DAL
             string returnVal = null;
             string DirPath = tcOutputlocation.DirPath;
 
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            _vDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand lxCmd = null;
             string lcsqlcmd;
             try
             {
-                lxCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("proc_demat_request_register");
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(lxCmd, "in_firmname", DbType.String, CurrUserObj.FirmNumber);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(lxCmd, "in_price_reference", DbType.String, CurrUserObj.FinancialYear);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(lxCmd, "in_filename", DbType.String, tcFileName);
-                c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(lxCmd, "in_output_location", DbType.String, DirPath);
-                c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(lxCmd);
+                lxCmd = _vDatabase.GetStoredProcCommand("proc_demat_request_register");
+                _vDatabase.AddInParameter(lxCmd, "in_firmname", DbType.String, CurrUserObj.FirmNumber);
+                _vDatabase.AddInParameter(lxCmd, "in_price_reference", DbType.String, CurrUserObj.FinancialYear);
+                _vDatabase.AddInParameter(lxCmd, "in_filename", DbType.String, tcFileName);
+                _vDatabase.AddInParameter(lxCmd, "in_output_location", DbType.String, DirPath);
+                _vDatabase.ExecuteNonQuery(lxCmd);
 
                 lcsqlcmd = "select selection='0464DECC072B45A9A51FB8CAB4BFF191'";
 
@@ -333,9 +333,9 @@ namespace DAL
         {
             StringBuilder lcStrbuild = new StringBuilder();
             DataSet lxds = new DataSet();
-            c4a0177da92d6da3df93c3550f5ceb15f = DBHelper.GetDatabase(CurrUserObj);
+            _vDatabase = DBHelper.GetDatabase(CurrUserObj);
             OracleTransaction lxTransaction = null;
-            OracleCommand lxcmdOraInset = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand();
+            OracleCommand lxcmdOraInset = _objLdcommon.gcConn.CreateCommand();
             lxcmdOraInset.CommandType = CommandType.Text;
             string mcErrormsg = string.Empty;
             try
@@ -350,7 +350,7 @@ namespace DAL
 
                 lxcmdOraInset.CommandText = Convert.ToString(lcStrbuild);
                 lxcmdOraInset.Parameters.Add("in_firm_name", OracleDbType.Varchar2).Value = CurrUserObj.FirmNumber;
-                lxTransaction = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.BeginTransaction();
+                lxTransaction = _objLdcommon.gcConn.BeginTransaction();
                 lxcmdOraInset.Transaction = lxTransaction;
                 lxcmdOraInset.BindByName = true;
                 int lnresult = lxcmdOraInset.ExecuteNonQuery();
@@ -384,7 +384,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
             return mcErrormsg;
         }
@@ -399,15 +399,15 @@ namespace DAL
             {
                 tcDownloadPath = bllBase.getDownloadPath();
                 oFundssecurit.SebiQtrExport(tcFirmfilter, tcDownloadPath, out returnDt
-                                     , cb4c2e49d99991bd941af79c0ce3d649d, tcQtrlyXmlfile, tdTransactiondate, tcExchangeoperation,  dateofsettle);
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                                     , _objLdcommon, tcQtrlyXmlfile, tdTransactiondate, tcExchangeoperation,  dateofsettle);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
 
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
 
                 oFundssecurit.Dispose();
                 oFundssecurit = null;
@@ -429,7 +429,7 @@ namespace DAL
                     oLdLib120.OptionHistory("112762",
                                        "select selection='Sedi Qtrly Summary' "
                                         , 3006, "CHK", "", "", 0, true, 1);
-                     lcdt = oFundssecurit.SebiQtrSummaryReport(cb4c2e49d99991bd941af79c0ce3d649d, tdStartdate, tdEnddate
+                     lcdt = oFundssecurit.SebiQtrSummaryReport(_objLdcommon, tdStartdate, tdEnddate
                                         , tnAngleselection, tcExchangecode,tnAllclients);
                 }
                 else
@@ -439,17 +439,17 @@ namespace DAL
                                        "select selection='Sedi Qtrly Summary' "
                                         , 2490, "CHK", "", "", 0, true, 1);
 
-                     lcdt = oFundssecurit.SebiqtrReport(cb4c2e49d99991bd941af79c0ce3d649d, tdStartdate, tdEnddate);
+                     lcdt = oFundssecurit.SebiqtrReport(_objLdcommon, tdStartdate, tdEnddate);
                 }
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
                 return lcdt;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
 
                 oFundssecurit.Dispose();
                 oFundssecurit = null;
@@ -466,19 +466,19 @@ namespace DAL
                                     , 5555, "CHK", "", "", 0, true, 1);
                 DataTable lcdt = new DataTable();
                 fundssecuritiesflush.fundssecurities oFundssecurit = new fundssecuritiesflush.fundssecurities();
-                lcdt = oFundssecurit.SebiClientqtrReport(cb4c2e49d99991bd941af79c0ce3d649d, tdStartdate, tnBatchnumber, tcClientcode, tdEndDate);
+                lcdt = oFundssecurit.SebiClientqtrReport(_objLdcommon, tdStartdate, tnBatchnumber, tcClientcode, tdEndDate);
                 oFundssecurit.Dispose();
                 oFundssecurit = null;
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (IsRaiseException && ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (IsRaiseException && ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
 
                 return lcdt;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 		
@@ -492,19 +492,19 @@ namespace DAL
                                     , 5555, "CHK", "", "", 0, true, 1);
                 DataTable lcdt = new DataTable();
                 fundssecuritiesflush.fundssecurities oFundssecurit = new fundssecuritiesflush.fundssecurities();
-                lcdt = oFundssecurit.SebiClientStockReport(cb4c2e49d99991bd941af79c0ce3d649d, tdStartdate, tnBatchnumber, tcClientcode, tdEndDate);
+                lcdt = oFundssecurit.SebiClientStockReport(_objLdcommon, tdStartdate, tnBatchnumber, tcClientcode, tdEndDate);
                 oFundssecurit.Dispose();
                 oFundssecurit = null;
 
-                c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (IsRaiseException && ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
-                    throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                gcErrormessage = _objLdcommon.gcErrormessage;
+                if (IsRaiseException && ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
 
                 return lcdt;
             }
             finally
             {
-                DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+                DBConnection.Kill(_objLdcommon);
             }
         }
     }

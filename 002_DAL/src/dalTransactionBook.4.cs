@@ -27,10 +27,10 @@ namespace DAL
 
                 DataTable loResult = new DataTable();
                 fundssecuritiesflush.fundssecurities loDerb = new fundssecuritiesflush.fundssecurities();
-                loResult = loDerb.SebiClientFinanceReport(loLDCls, tdStartdate, tnBatchnumber, tcClientcode, tdEndDate);
+                loResult = loDerb.SebiClientFinanceReport(_objLdcommon, tdStartdate, tnBatchnumber, tcClientcode, tdEndDate);
                 loDerb.Dispose();
                 loDerb = null;
-                gcErrormessage = loLDCls.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
                 // When IsRaiseException is false, the caller must check gcErrormessage itself,
                 // because the table is returned even after an error.
                 if (IsRaiseException && ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);
@@ -38,10 +38,10 @@ namespace DAL
             }
             finally
             {
-                // The finally block releases the shared loLDCls connection on every path,
+                // The finally block releases the shared _objLdcommon connection on every path,
                 // including exceptions, so each public call leaves it killed. A later call on this
                 // instance cannot rely on it staying open.
-                DBConnection.Kill(loLDCls);
+                DBConnection.Kill(_objLdcommon);
             }
         }
         #endregion
@@ -61,17 +61,17 @@ namespace DAL
 
                 DataTable loResult = new DataTable();
                 loResult = loBen.PoaTransfer(0, tcExchangecode, tcBooktypecode, tnSettlement, 1,
-                    tcDematsettlementfilter, loLDCls, new Ldcommon.ldclasslibrary(), tdTransactiondate, tcDepository, tcOption == "NSDL" ? 0 : 1);
+                    tcDematsettlementfilter, _objLdcommon, new Ldcommon.ldclasslibrary(), tdTransactiondate, tcDepository, tcOption == "NSDL" ? 0 : 1);
 
-                // The helper reports failure through loLDCls.gcErrormessage instead of throwing.
+                // The helper reports failure through _objLdcommon.gcErrormessage instead of throwing.
                 // The message is copied to this instance before it is checked.
-                this.gcErrormessage = this.loLDCls.gcErrormessage;
+                this.gcErrormessage = this._objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return loResult;
             }
             finally
             {
-                DBConnection.Kill(this.loLDCls);
+                DBConnection.Kill(this._objLdcommon);
                 loBen.Dispose();
                 loBen = null;
             }
@@ -93,11 +93,11 @@ namespace DAL
                     "dalTransactionBook.PoaTransferadd", "", "", 0, true);
 
                 bool loResult = loBen.PoaTransferadd(
-                    loLDCls,
+                    _objLdcommon,
                     tcInstructionxmlfile,
                     tcOption == "NSDL" ? 0 : 1);
 
-                this.gcErrormessage = this.loLDCls.gcErrormessage;
+                this.gcErrormessage = this._objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 // A recorded error message throws before this point. So "FAILURE" means the call
                 // returned false without setting a message.
@@ -106,7 +106,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(this.loLDCls);
+                DBConnection.Kill(this._objLdcommon);
                 loBen.Dispose();
                 loBen = null;
             }
@@ -127,19 +127,19 @@ namespace DAL
 
                 DataTable loHoldandintersettlement = null;
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
-                loHoldandintersettlement = loHoldInter.Autoholdsettlementinstruction(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new Ldcommon.ldclasslibrary(),
+                loHoldandintersettlement = loHoldInter.Autoholdsettlementinstruction(tnDatasessionid, tdStartdate, tdEnddate, _objLdcommon, new Ldcommon.ldclasslibrary(),
                                                                    new Ldcommon.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
                                                                    tcDepository, tnAcrossExchange, tnIgnoreauction);
 
                 loHoldInter.Dispose();
                 loHoldInter = null;
-                this.gcErrormessage = this.loLDCls.gcErrormessage;
+                this.gcErrormessage = this._objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return loHoldandintersettlement;
             }
             finally
             {
-                DBConnection.Kill(this.loLDCls);
+                DBConnection.Kill(this._objLdcommon);
             }
 
         }
@@ -153,19 +153,19 @@ namespace DAL
                 loLDDal.OptionHistory("PROG", "LDTransSummDemat", 294, "dalTransactionBook.getInterSettleDelivery", "", "", 0, true);
 
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
-                loHoldandintersettlement = loHoldInter.InterSettledelivery(tnDatasessionid, tdStartdate, tdEnddate, loLDCls, new Ldcommon.ldclasslibrary(),
+                loHoldandintersettlement = loHoldInter.InterSettledelivery(tnDatasessionid, tdStartdate, tdEnddate, _objLdcommon, new Ldcommon.ldclasslibrary(),
                                                                     new Ldcommon.ldclasslibrary(), tnIgnoreArstatus, tdExecutiondate,
                                                                     tcDepository, tnAcrossExchange);
 
                 loHoldInter.Dispose();
                 loHoldInter = null;
-                this.gcErrormessage = this.loLDCls.gcErrormessage;
+                this.gcErrormessage = this._objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return loHoldandintersettlement;
             }
             finally
             {
-                DBConnection.Kill(this.loLDCls);
+                DBConnection.Kill(this._objLdcommon);
             }
 
         }
@@ -181,18 +181,18 @@ namespace DAL
                 DataTable loHoldandintersettlement = null;
                 contract.exchangecontract loExDeriv = new contract.exchangecontract();
                 loHoldandintersettlement = loExDeriv.FoTradeconfirmation(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement,
-                                                                   loLDCls, tdTransactiondate, tcTradefile, tcBooktype,
+                                                                   _objLdcommon, tdTransactiondate, tcTradefile, tcBooktype,
                                                                    tcExchangeOperation, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
 
                 loExDeriv.Dispose();
                 loExDeriv = null;
-                this.gcErrormessage = this.loLDCls.gcErrormessage;
+                this.gcErrormessage = this._objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return loHoldandintersettlement;
             }
             finally
             {
-                DBConnection.Kill(this.loLDCls);
+                DBConnection.Kill(this._objLdcommon);
             }
 
         }
@@ -218,18 +218,18 @@ namespace DAL
                 // Mode 1 with program code LDSummInterSettInst produces the summary instructions.
                 // BreakIntersettlementinstruction calls the same routine with mode 2.
                 loResult = loHoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
-                                                                   tcDematsettlementfilter, "LDSummInterSettInst", tdExecutiondate, loLDCls, tcDematLesssettlementfilter,
+                                                                   tcDematsettlementfilter, "LDSummInterSettInst", tdExecutiondate, _objLdcommon, tcDematLesssettlementfilter,
                                                                    new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), 1,
                                                                    tcActioncashsettfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 loHoldInter.Dispose();
                 loHoldInter = null;
-                gcErrormessage = loLDCls.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return loResult;
             }
             finally
             {
-                DBConnection.Kill(loLDCls);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -248,17 +248,17 @@ namespace DAL
                 // instructions from the same filters the summary uses.
                 loResult = loHoldInter.Intersettlementinstruction(tnDatasessionid, tcCashsettlementfilter, tcPhysicalsettlementfilter,
                                                                    tcDematsettlementfilter, "LDBreakInterSettlementInst", tdExecutiondate,
-                                                                   loLDCls, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(),
+                                                                   _objLdcommon, tcDematLesssettlementfilter, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(),
                                                                    2, tcActioncashsettfilter, tnCdslGrossPayin, tnNsdlGrosspayin, tnBenTransfer, tnPoaTransfer);
                 loHoldInter.Dispose();
                 loHoldInter = null;
-                gcErrormessage = loLDCls.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return loResult;
             }
             finally
             {
-                DBConnection.Kill(loLDCls);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -277,18 +277,18 @@ namespace DAL
                 loLDDal.OptionHistory("PROG", "LDBreakSummDemat", 824, "dalTransactionBook.SaveAutointersettleinst", "", "", 0, true);
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
                 string returnValue = string.Empty;
-                returnValue = loHoldInter.SaveAutointersettleinst(loLDCls, tcSummXmlFile, tcBreakXmlFile, tdTransactiondate, tdTrnasferdate, tdDoExecutiondt,
+                returnValue = loHoldInter.SaveAutointersettleinst(_objLdcommon, tcSummXmlFile, tcBreakXmlFile, tdTransactiondate, tdTrnasferdate, tdDoExecutiondt,
                                                                   tdPayoutdate, 1, tnCDSLgrosspayin, tnNSDLgrosspayin, tnBeneficiaryTransfer);
 
                 loHoldInter.Dispose();
                 loHoldInter = null;
-                gcErrormessage = loLDCls.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return returnValue;
             }
             finally
             {
-                DBConnection.Kill(loLDCls);
+                DBConnection.Kill(_objLdcommon);
             }
         }
 
@@ -305,16 +305,16 @@ namespace DAL
                 string returnValue = string.Empty;
 
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
-                returnValue = loHoldInter.SaveAutoholdtransfer(loLDCls, tcXmlFilename, tdTransactiondate, tbtransferholdtoBen, tdExecutiondate);
+                returnValue = loHoldInter.SaveAutoholdtransfer(_objLdcommon, tcXmlFilename, tdTransactiondate, tbtransferholdtoBen, tdExecutiondate);
                 loHoldInter.Dispose();
                 loHoldInter = null;
-                gcErrormessage = loLDCls.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
                 if (ErrorHelper.HasError(this.gcErrormessage)) throw new Exception(this.gcErrormessage);
                 return returnValue;
             }
             finally
             {
-                DBConnection.Kill(loLDCls);
+                DBConnection.Kill(_objLdcommon);
             }
         }
        

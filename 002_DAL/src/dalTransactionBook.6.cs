@@ -18,9 +18,9 @@ namespace DAL
         public string SaveSateMaster(List<ModSubCharStatus> _List, string tcOption)
         {
             OracleTransaction ot = null;
-            ot = oLdcommon.gcConn.BeginTransaction();
+            ot = _objLdcommon.gcConn.BeginTransaction();
 
-            OracleCommand cmd = oLdcommon.gcConn.CreateCommand();
+            OracleCommand cmd = _objLdcommon.gcConn.CreateCommand();
             cmd.Transaction = ot;
             // The parameters are added in a different order from their placeholders, so binding
             // must be by name. Positional binding would put values in the wrong columns.
@@ -193,7 +193,7 @@ namespace DAL
             {
                 // This runs on success and on failure alike, so the connection is ended after
                 // every call. It also runs after the commit or the rollback.
-                DBConnection.Kill(oLdcommon);
+                DBConnection.Kill(_objLdcommon);
 
             }
             return tcResult;

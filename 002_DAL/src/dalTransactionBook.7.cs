@@ -20,8 +20,8 @@ namespace DAL
         public string SaveSebiExcep(List<ModSubCharStatus> _List, ModBreakupParamSC _Param)
         {
             OracleTransaction objTrans = null;
-            objTrans = objldclasslibrary.gcConn.BeginTransaction();
-            OracleCommand objCommand = objldclasslibrary.gcConn.CreateCommand();
+            objTrans = _objLdcommon.gcConn.BeginTransaction();
+            OracleCommand objCommand = _objLdcommon.gcConn.CreateCommand();
             objCommand.Transaction = objTrans;
             // Parameters are matched by name, not position, because names such as Firmnumber and
             // Trade_date appear more than once in the text.
@@ -103,7 +103,7 @@ namespace DAL
             finally
             {
                 // Close database connection
-                DBConnection.Kill(objldclasslibrary);
+                DBConnection.Kill(_objLdcommon);
             }
             return _Err;
         }
@@ -114,10 +114,10 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("5108", "108501", 2591);
                 DataTable dtSubChargeDetails = null;
                 cashjournal objDal = new cashjournal();
-                dtSubChargeDetails = objDal.Subscriptionchargesstatus(tdTransactiondate, objldclasslibrary, 0);
+                dtSubChargeDetails = objDal.Subscriptionchargesstatus(tdTransactiondate, _objLdcommon, 0);
                 // The helper reports failure through gcErrormessage rather than an exception. The
                 // message is copied before disposal and thrown afterwards.
-                gcErrormessage = objldclasslibrary.gcErrormessage;
+                gcErrormessage = _objLdcommon.gcErrormessage;
                 objDal.Dispose();
                 objDal = null;
                 if (ErrorHelper.HasError(gcErrormessage))
@@ -127,7 +127,7 @@ namespace DAL
             finally
             {
                 // Close database connection
-                DBConnection.Kill(objldclasslibrary);
+                DBConnection.Kill(_objLdcommon);
             }
         }
         public DataTable ExchangeCollateral(DateTime tdTransactiondate)
@@ -137,8 +137,8 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("5105", "110008", 2620);
                 DataTable dtExseg = null;
                 commonexseg Dal = new commonexseg();
-                dtExseg = Dal.ExchangeCollateral(tdTransactiondate, objldclasslibrary);
-                gcErrormessage = objldclasslibrary.gcErrormessage;
+                dtExseg = Dal.ExchangeCollateral(tdTransactiondate, _objLdcommon);
+                gcErrormessage = _objLdcommon.gcErrormessage;
                 Dal.Dispose();
                 Dal = null;
                 if (ErrorHelper.HasError(gcErrormessage))
@@ -148,7 +148,7 @@ namespace DAL
             finally
             {
                 // Close database connection
-                DBConnection.Kill(objldclasslibrary);
+                DBConnection.Kill(_objLdcommon);
             }
         }
         void write(string logg)

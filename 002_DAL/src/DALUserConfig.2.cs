@@ -5,6 +5,7 @@ using System.Data.Common;
 using System.Data.Odbc;
 using System.Linq;
 using System.Text;
+using Model;
 using Oracle.ManagedDataAccess.Client;
 
 //NameSpace

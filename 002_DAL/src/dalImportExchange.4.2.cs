@@ -21,9 +21,9 @@ namespace DAL
             string tcBatchvarpath = string.Empty;
             loResponse = new DataTable();
 
-            // loDB is a shared field reassigned on every call, so it always targets the current
+            // DB is a shared field reassigned on every call, so it always targets the current
             // user's database.
-            loDB = DBHelper.GetDatabase(CurrUserObj);
+            DB = DBHelper.GetDatabase(CurrUserObj);
 
             DbCommand cmd = null;
             string ProcedureName = string.Empty;
@@ -36,17 +36,17 @@ namespace DAL
                 {
                     tcBatchvarpath = "RESULTSET";
                     ProcedureName = "USP_IMPEXVARMOCHC";
-                    cmd = loDB.GetStoredProcCommand("USP_IMPEXVARMOCHC");
-                    loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                    loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                    loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                    loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                    loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                    loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                    cmd = DB.GetStoredProcCommand("USP_IMPEXVARMOCHC");
+                    DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                    DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                    DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                    DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                    DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                    DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
                     // Formatting and reparsing the date drops the time of day. For example, a
                     // value at 14:30 on a given day reaches the procedure as midnight of that day.
-                    loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                    loDB.AddInParameter(cmd, "MUTVARPERCENTAGE", DbType.Int64, lnMutvarpercentage);
+                    DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                    DB.AddInParameter(cmd, "MUTVARPERCENTAGE", DbType.Int64, lnMutvarpercentage);
                 }
                 else
                 {
@@ -59,24 +59,24 @@ namespace DAL
 
                         if (lstExch.NCORPBOND == 1)
                         {
-                            cmd = loDB.GetStoredProcCommand("USP_IMPEXCORPBOND");
+                            cmd = DB.GetStoredProcCommand("USP_IMPEXCORPBOND");
                             ProcedureName = "USP_IMPEXCORPBOND";
                         }
                         else
                         {
                             ProcedureName = "USP_IMPEXINEXEXT";
-                            cmd = loDB.GetStoredProcCommand("USP_IMPEXINEXEXT");
+                            cmd = DB.GetStoredProcCommand("USP_IMPEXINEXEXT");
                         }
 
-                        loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                        loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                        loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                        loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                        loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                        loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                        loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                        loDB.AddInParameter(cmd, "lnapprovedfile", DbType.Int64, lnapprovedfile);
-                        loDB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
+                        DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                        DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                        DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                        DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                        DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                        DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                        DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                        DB.AddInParameter(cmd, "lnapprovedfile", DbType.Int64, lnapprovedfile);
+                        DB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
                     }
                     else if (Operation == "clear")
                     {
@@ -86,92 +86,92 @@ namespace DAL
                         {
                             tcBatchvarpath = "RESULTMSG";
                             ProcedureName = "USP_IMPEXPREHOUCLEAR";
-                            cmd = loDB.GetStoredProcCommand("USP_IMPEXPREHOUCLEAR");
-                            loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                            loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                            loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                            loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                            loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                            loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                            loDB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
-                            loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                            cmd = DB.GetStoredProcCommand("USP_IMPEXPREHOUCLEAR");
+                            DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                            DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                            DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                            DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                            DB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
+                            DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
                         }
                         else
                         {
                             tcBatchvarpath = "RESULTSET";
                             ProcedureName = "USP_IMPEXNSECLEAR%%";
-                            cmd = loDB.GetStoredProcCommand("USP_IMPEXNSECLEAR%%");
-                            loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                            loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                            loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                            loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                            loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                            loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                            loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                            loDB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
+                            cmd = DB.GetStoredProcCommand("USP_IMPEXNSECLEAR%%");
+                            DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                            DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                            DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                            DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                            DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                            DB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
                         }
                     }
                     else if (Operation == "load" && GroupName == "CURR")
                     {
-                        cmd = loDB.GetStoredProcCommand("USP_IMPEXNSECD_SPAN_CURR%%");
-                        loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                        loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                        loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                        loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                        loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                        loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                        loDB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
-                        loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                        loDB.AddInParameter(cmd, "SEGMENT", DbType.Int16, lnExchcut);
+                        cmd = DB.GetStoredProcCommand("USP_IMPEXNSECD_SPAN_CURR%%");
+                        DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                        DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                        DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                        DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                        DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                        DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                        DB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
+                        DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                        DB.AddInParameter(cmd, "SEGMENT", DbType.Int16, lnExchcut);
                         // The affected-row count is not used; the call is made only for its
                         // effect.
-                        int numoutput = loDB.ExecuteNonQuery(cmd);
+                        int numoutput = DB.ExecuteNonQuery(cmd);
                     }
                     else if (Operation == "load")
                     {
                         if (GroupName == "CURR")
                         {
-                            cmd = loDB.GetStoredProcCommand("USP_BSE_IMPEXVAR_SPAN_CURR%%");
-                            loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                            loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                            loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                            loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                            loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                            loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                            loDB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
-                            loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                            loDB.AddInParameter(cmd, "SEGMENT", DbType.Int16, lnExchcut);
-                            loDB.ExecuteNonQuery(cmd);
+                            cmd = DB.GetStoredProcCommand("USP_BSE_IMPEXVAR_SPAN_CURR%%");
+                            DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                            DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                            DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                            DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                            DB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
+                            DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                            DB.AddInParameter(cmd, "SEGMENT", DbType.Int16, lnExchcut);
+                            DB.ExecuteNonQuery(cmd);
                         }
 
                         else if (lnExchcut == 0 && lnapprovedfile == 0 && lnT2TScrips == 0)
                         {
                             tcBatchvarpath = "RESULTMSG";
                             ProcedureName = "USP_IMPEXPREHOUCLEAR";
-                            cmd = loDB.GetStoredProcCommand("USP_IMPEXVARMATURECLEAR");
-                            loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                            loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                            loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                            loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                            loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                            loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                            loDB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
-                            loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                            cmd = DB.GetStoredProcCommand("USP_IMPEXVARMATURECLEAR");
+                            DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                            DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                            DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                            DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                            DB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
+                            DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
                         }
                         else
                         {
                             tcBatchvarpath = "RESULTSET";
                             ProcedureName = "USP_IMPEXVARMATURE";
-                            cmd = loDB.GetStoredProcCommand("USP_IMPEXVARMATURE");
-                            loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                            loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                            loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                            loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                            loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                            loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                            loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                            loDB.AddInParameter(cmd, "lnapprovedfile", DbType.Int64, lnapprovedfile);
-                            loDB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
+                            cmd = DB.GetStoredProcCommand("USP_IMPEXVARMATURE");
+                            DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                            DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                            DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                            DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                            DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                            DB.AddInParameter(cmd, "lnapprovedfile", DbType.Int64, lnapprovedfile);
+                            DB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
                         }
                     }
                     else
@@ -183,15 +183,15 @@ namespace DAL
                         {
                             tcBatchvarpath = "RESULTMSG";
                             ProcedureName = "USP_IMPEXVARMARGINCLEAR";
-                            cmd = loDB.GetStoredProcCommand("USP_IMPEXVARMARGINCLEAR");
-                            loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                            loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                            loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                            loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                            loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                            loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                            loDB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
-                            loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                            cmd = DB.GetStoredProcCommand("USP_IMPEXVARMARGINCLEAR");
+                            DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                            DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                            DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                            DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                            DB.AddInParameter(cmd, "tcBATCHVARNAMETOSEARCH", DbType.String, lstExch.GROUPCODE);
+                            DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
                         }
                         else
                         {
@@ -201,26 +201,26 @@ namespace DAL
                             if (lstExch.NICLVAR == 1)
                             {
                                 ProcedureName = "USP_IMPEXVARMARGIN";
-                                cmd = loDB.GetStoredProcCommand("USP_IMPEXVARMARGIN");
+                                cmd = DB.GetStoredProcCommand("USP_IMPEXVARMARGIN");
                             }
                             else
                             {
                                 ProcedureName = "USP_IMPEXVARMAR_SPN_PR_WOCK";
-                                cmd = loDB.GetStoredProcCommand("USP_IMPEXVARMAR_SPN_PR_WOCK");
+                                cmd = DB.GetStoredProcCommand("USP_IMPEXVARMAR_SPN_PR_WOCK");
                             }
 
                             // This start stamp is logged only on this path, to time the margin
                             // import together with the Before/After entries below.
                             bllBase.WriteLog("ImportVarMargin", ProcedureName + " StartTime : " + DateTime.Now.ToString());
 
-                            loDB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
-                            loDB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
-                            loDB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
-                            loDB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
-                            loDB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
-                            loDB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
-                            loDB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                            loDB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
+                            DB.AddInParameter(cmd, "ACODE", DbType.String, CurrUserObj.FirmNumber);
+                            DB.AddInParameter(cmd, "FYCODE", DbType.String, CurrUserObj.FinancialYear);
+                            DB.AddInParameter(cmd, "tcExchcode", DbType.String, ExchCode);
+                            DB.AddInParameter(cmd, "tcFilename", DbType.String, FileName);
+                            DB.AddInParameter(cmd, "tcOriginalpath", DbType.String, lstExch.tcOriginalPath);
+                            DB.AddInParameter(cmd, "tcLocalpath", DbType.String, Directorypath);
+                            DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
+                            DB.AddInParameter(cmd, "lnT2TScrips", DbType.Int64, lnT2TScrips);
                         }
                     }
                 }
@@ -233,11 +233,11 @@ namespace DAL
                 if (!string.IsNullOrWhiteSpace(ProcedureName))
                 {
                     // The OUTPUT parameters are defined
-                    loDB.AddOutParameter(cmd, "opError", DbType.AnsiString, 2000);
+                    DB.AddOutParameter(cmd, "opError", DbType.AnsiString, 2000);
                     // The size argument has no effect for a fixed-width Int32, but the parameter
                     // must exist for GetParameterValue below.
-                    loDB.AddOutParameter(cmd, "opErrorNo", DbType.Int32, 500);
-                    loDB.AddOutParameter(cmd, "tcBatchvarName", DbType.AnsiString, 2000);
+                    DB.AddOutParameter(cmd, "opErrorNo", DbType.Int32, 500);
+                    DB.AddOutParameter(cmd, "tcBatchvarName", DbType.AnsiString, 2000);
 
                     // The DataSet is filled only when a cursor name was set, and every branch that
                     // reaches this point sets one.
@@ -252,7 +252,7 @@ namespace DAL
                         ((OracleCommand)cmd).Parameters.Add(tcBatchvarpath, OracleDbType.RefCursor, ParameterDirection.Output);
 
                         // Executes the database control
-                        ds = loDB.ExecuteDataSet(cmd);
+                        ds = DB.ExecuteDataSet(cmd);
 
                         // If the procedure opens no cursor or returns no table, loResponse stays
                         // the empty table created at the start.
@@ -264,15 +264,15 @@ namespace DAL
                     }
                     else
                         // Returns the number of rows affected
-                        loDB.ExecuteNonQuery(cmd);
+                        DB.ExecuteNonQuery(cmd);
 
 
                     // Extracts the data from the output parameter
-                    string myerormessage = Convert.ToString(loDB.GetParameterValue(cmd, "opError"));
+                    string myerormessage = Convert.ToString(DB.GetParameterValue(cmd, "opError"));
                     // Output values are read only after execution, because before that they are
                     // not populated.
-                    int myerrornumber = Convert.ToInt32(loDB.GetParameterValue(cmd, "opErrorNo"));
-                    string mytcBatchvarNameToSearch = Convert.ToString(loDB.GetParameterValue(cmd, "tcBatchvarName"));
+                    int myerrornumber = Convert.ToInt32(DB.GetParameterValue(cmd, "opErrorNo"));
+                    string mytcBatchvarNameToSearch = Convert.ToString(DB.GetParameterValue(cmd, "tcBatchvarName"));
 
                     // WriteLog
                     bllBase.WriteLog("ImportVarMargin", ProcedureName + " myerormessage : " +

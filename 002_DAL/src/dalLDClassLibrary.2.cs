@@ -13,10 +13,6 @@ namespace DAL
 {
     public partial class dalLDClassLibrary
     {
-        private static string EscapeSqlLiteral(string value)
-        {
-            return value == null ? null : value.Replace("'", "''");
-        }
 
         private void addEntryInLoginHistory()
         {

@@ -5,7 +5,6 @@ using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using dradebex;
-using ErrorHelper = ldCommon.ErrorHelper;
 using Ldcommon;
 using genericfunctions;
 using Model;

@@ -23,8 +23,8 @@ namespace DAL
         /// the connection and the last error.
         /// </summary>
         Ldcommon.ldclasslibrary ObjGDclass = new Ldcommon.ldclasslibrary();
-        Ldmasters.ldclasslibrary ObjGmasters = new Ldmasters.ldclasslibrary();
-        AldeRia.ldclasslibrary ObjGaddon = new AldeRia.ldclasslibrary();
+        Ldcommon.ldclasslibrary ObjGmasters = new Ldcommon.ldclasslibrary();
+        Ldcommon.ldclasslibrary ObjGaddon = new Ldcommon.ldclasslibrary();
         #endregion
 
         #region Constructor

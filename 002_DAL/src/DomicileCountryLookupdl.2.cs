@@ -58,8 +58,8 @@ namespace DAL
             DataTable dtcntry = null;
             try
             {
-                AldeRia.ldclasslibrary _AldeRia = new AldeRia.ldclasslibrary();
-                LdTableLookup.Ldclasslibrary _LDTable = new LdTableLookup.Ldclasslibrary();
+                Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary _LDTable = new Ldcommon.ldclasslibrary();
                 dtcntry = _LDTable.getCountrylookup(1, 1, "1021", "", "", _Ldclasslibrary);
                 _strErrorMessage = _Ldclasslibrary.gcErrormessage;
                 // The lookup reports problems through gcErrormessage rather than by throwing, so

@@ -175,7 +175,7 @@ namespace DAL
             try
             {
                 DataTable dptable = null;
-                Ldmasters.ldclasslibrary DALDPReason = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary DALDPReason = new Ldcommon.ldclasslibrary();
                 dptable = DALDPReason.getdpreason(0, 0, string.Empty, string.Empty, string.Empty, "EXPORT", m_DALInitconnection);
 
                 lcErrormessage = m_DALInitconnection.gcErrormessage;
@@ -205,7 +205,7 @@ namespace DAL
             DataTable Nsperpdg = new DataTable();
             DataTable Nspeupdg = new DataTable();
             exportdemat.expodem objExportData = new exportdemat.expodem();
-            AldeRia.ldclasslibrary Ldobjclass = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary Ldobjclass = new Ldcommon.ldclasslibrary();
             try
             {
                 Method = string.Empty;

@@ -6,6 +6,7 @@ using Oracle.ManagedDataAccess.Types;
 using Ldcommon;
 
 using Model;
+using ftpservertransfer;
 namespace DAL
 {
     public partial class dalImportHairCut : DalDispose
@@ -231,8 +232,8 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2=new DematInsertion.DematInsert();
-                Ldmasters.ldclasslibrary  lobj=new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary  lobj=new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // The input path is built by plain concatenation, so tcFilename must be a bare
                 // name and the download path must end in a separator.
                 loDTable = lobj2.Rcbdlconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement, this.gcServer,
@@ -285,8 +286,8 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
-                Ldmasters.ldclasslibrary lobj = new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // CDSL and NSDL import files are returned separately; either out value stays null
                 // if the conversion does not set it.
                 loDTable = lobj2.dematprnconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement, this.gcServer,
@@ -334,8 +335,8 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
-                Ldmasters.ldclasslibrary lobj = new Ldmasters.ldclasslibrary();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary lobj = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 loDTable = lobj2.Arbdlconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement, this.gcServer,
                                                  (lcDownloadPath + tcFilename),
                                                  tdTransactiondate, lcDownloadPath, lcDesignFileName,
@@ -379,7 +380,7 @@ namespace DAL
                 string lcDesignFileName = "BSEDESIGNFILENAME";
 
                 DematInsertion.DematInsert lobj2 = new DematInsertion.DematInsert();
-                AldeRia.ldclasslibrary objAldeRia = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objAldeRia = new Ldcommon.ldclasslibrary();
                 // tcFiletoimport is assigned only by this call; an exception before it leaves the
                 // out value unset for a caller that catches.
                 loDTable = lobj2.NseSquareoffconversion(lnTime, tcExchangecode, tcBooktypecode, tnSettlement,

@@ -64,8 +64,8 @@ namespace DAL
                 loDalLDClassLibrary.OptionHistory("Stock Limit Details", lcCriteria, 2418, "Completed", "", "", 0, true);
 
                 Stockacrosscategories.stkacross obj = new Stockacrosscategories.stkacross();
-                AldeRia.ldclasslibrary loAlderia = new AldeRia.ldclasslibrary();
-                Ldmasters.ldclasslibrary loLdmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary loAlderia = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary loLdmaster = new Ldcommon.ldclasslibrary();
                 dt = obj.getStockLimitDetails(tdTransactionDate, goLdcommon, loAlderia, loLdmaster);
 
                 string lcErrMsg = goLdcommon.gcErrormessage;

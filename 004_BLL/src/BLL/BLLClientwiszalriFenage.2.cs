@@ -12,7 +12,7 @@ namespace BLL
     /// Builds the sub-broker and client brokerage reports as zipped PDFs. It also supplies the
     /// client and company code lists used by selection screens.
     /// </summary>
-    public class BLLClientwiszalriFenage:BllDisposable
+    public partial class BLLClientwiszalriFenage:BllDisposable
     {
         private Model.modUser CurrUserObj { get; set; }
 

@@ -7,7 +7,6 @@ using DAL;
 using BLL;
 using System.Windows.Forms;
 using Model;
-using Model.DTO;
 
 namespace BLL
 {

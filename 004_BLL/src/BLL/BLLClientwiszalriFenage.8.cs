@@ -9,6 +9,7 @@ namespace BLL
     {
         private sealed partial class BrokerageRowMapper
         {
+            public System.Data.DataTable SourceTable;
             /// <summary>
             /// Maps one report row to a record; every column is optional, so a report lacking a
             /// column still maps, with that field left blank, zero or the default label.

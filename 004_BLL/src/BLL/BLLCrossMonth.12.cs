@@ -7,6 +7,8 @@ public partial class BLLCrossMonth : BllDisposable
 {
     private sealed partial class CrossMonthRowMapper
     {
+        public int Month;
+        public System.Data.DataTable Table;
         /// <summary>
         /// Maps one row of the month-by-month summary into a getFamilyCrossMonth record. Every
         /// column lookup is checked against the mapper's Table, not against row.Table. So the row

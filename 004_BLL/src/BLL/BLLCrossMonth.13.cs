@@ -10,6 +10,8 @@ namespace BLL
     {
         private sealed partial class CrossMonthContext3
         {
+            public int Month;
+            public System.Data.DataTable ResultTable;
             /// <summary>
             /// Builds one report record from a row of ResultTable and advances the shared Month
             /// counter, so each call has a side effect even though it only reads the row. Rows

@@ -13,6 +13,8 @@ namespace BLL
 
         private sealed partial class CrossMonthContext5
         {
+            public System.Data.DataTable CrossTable;
+            public int Month;
             /// <summary>
             /// 交叉月份
             /// </summary>

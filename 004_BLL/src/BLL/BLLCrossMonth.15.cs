@@ -1,6 +1,4 @@
-using DAL.RiskReport;
 using Model;
-using Model.Response.RiskReport;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -10,7 +8,7 @@ using System.Security.Policy;
 
 namespace BLL
 {
-    public class BLLCrossMonth : BllDisposable
+    public partial class BLLCrossMonth : BllDisposable
     {
         /// <summary>
         /// Loads one cross-month report level from the database and maps each row to

@@ -16,7 +16,7 @@ namespace BLL
     /// Builds the cross-month, instrument-turnover and open-interest comparison reports. Each
     /// report is returned as a compressed package, or as XML for the XML backend.
     /// </summary>
-    public class BLLCrossMonth : BllDisposable
+    public partial class BLLCrossMonth : BllDisposable
     {
         private modUser CurrUserObj { get; set; }
         /// <summary>

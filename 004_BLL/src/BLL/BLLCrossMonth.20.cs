@@ -1,5 +1,4 @@
 using Model;
-using Model.DocFileMaster;
 using Newtonsoft.Json;
 using System;
 using System.Data;
@@ -14,6 +13,8 @@ namespace BLL
     {
         private sealed partial class CrossMonthRowMapper4
         {
+            public int Month;
+            public System.Data.DataTable ResultTable;
             internal Model.getFamilyCrossMonth MapRow(System.Data.DataRow dr)
             {
                 var crossMonth = new Model.getFamilyCrossMonth

@@ -9,6 +9,8 @@ namespace BLL
     {
         private sealed partial class CrossMonthRowMapper5
         {
+            public int Month;
+            public System.Data.DataTable Table;
             /// <summary>
             /// Maps one DataRow to a getFamilyCrossMonth line, and every call also advances the
             /// line counter. Rows must be passed one at a time, in the order they should be

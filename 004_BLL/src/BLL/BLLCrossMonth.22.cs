@@ -17,6 +17,8 @@ namespace BLL
     {
         private sealed partial class CrossMonthData
         {
+            public int RowIndex;
+            public System.Data.DataTable Table;
             /// <summary>
             /// Builds one report record from a row of the cross-month result table. Each field is
             /// filled only when its column is present in Table, so one mapper serves result shapes

@@ -8,6 +8,8 @@ namespace BLL
     {
         private sealed partial class CrossMonthState3
         {
+            public int MonthCount;
+            public System.Data.DataTable ResultTable;
             /// <summary>
             /// Builds one report record from a single query row. Column names are looked up through
             /// Reports.StringTable rather than written inline, so each lookup id must match the

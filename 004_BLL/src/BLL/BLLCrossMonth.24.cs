@@ -11,7 +11,7 @@ namespace BLL
         /// Nested and sealed, so only BLLCrossMonth can create or extend this holder passed between
         /// processing steps.
         /// </summary>
-        private sealed class CrossMonthContext4
+        private sealed partial class CrossMonthContext4
         {
             /// <summary>
             /// Starts null; a step must assign the table before any later step reads it.

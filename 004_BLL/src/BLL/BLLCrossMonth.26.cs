@@ -2,7 +2,6 @@ using Model;
 using DAL;
 
 using System.Data.SqlClient;
-using DAL.DBAccess;
 
 namespace BLL
 {

@@ -7,7 +7,7 @@ using Model;
 
 namespace BLL
 { 
-    public class BLLCrossMonth : BllDisposable
+    public partial class BLLCrossMonth : BllDisposable
     {
         /// <summary>
         /// Builds one getExtraLevies record for a client's brokerage statement in the given period

@@ -1,4 +1,5 @@
 using BLL;
+using Model;
 
 
 using Microsoft.VisualBasic;
@@ -10,7 +11,7 @@ namespace BLL
     /// <summary>
     /// Empty class; all behaviour, including disposal, comes from BllDisposable.
     /// </summary>
-    public class BLLCrossMonth : BllDisposable
+    public partial class BLLCrossMonth : BllDisposable
     {
     }
 }

@@ -4,16 +4,12 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 
-using DAL.AldeRia;
 using Model;
-using Model.AldeRia;
 using System.Security.Cryptography;
 using System.Net.Mail;
 using System.Windows.Forms;
 using System.Net.Sockets;
-using Model.ProceedFileitems;
 using System.Xml.XPath;
-using Model.DataStructure.ChartBase;
 using Enum = System.Enum;
 
 namespace BLL

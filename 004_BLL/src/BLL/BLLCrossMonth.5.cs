@@ -11,6 +11,8 @@ namespace BLL
   {
     private sealed partial class CrossMonthRowMapper3
     {
+        public int SortIndex;
+        public System.Data.DataTable SortTable;
       /// <summary>
       /// Builds one record from a single report row and gives it the next running row number.
       /// Columns are looked up by name, and their presence is tested against SortTable, not against

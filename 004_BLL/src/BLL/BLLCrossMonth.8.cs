@@ -11,7 +11,7 @@ namespace BLL
     /// Business layer for the monthly family cross report. Errors are captured through SetErrorInfo
     /// rather than thrown to the caller.
     /// </summary>
-    public class BLLCrossMonth : BllDisposable
+    public partial class BLLCrossMonth : BllDisposable
     {
         /// <summary>
         /// Builds one report line per result row, holding January, February and March figures per

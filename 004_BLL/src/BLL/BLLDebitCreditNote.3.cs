@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading.Tasks;
 
 using DAL;
-using DAL.Data;
 using Model;
 #endregion
 namespace BLL

@@ -11,6 +11,7 @@ namespace BLL
     {
         private sealed partial class DebitCreditNoteMapper
         {
+            public System.Data.DataTable SourceTable;
             /// <summary>
             /// Column names are looked up through Reports.StringTable by numeric id, so renaming a
             /// column means changing the string table, not this method. The guard tests SourceTable

@@ -127,7 +127,7 @@ namespace BLL
         /// Has a Table field but no mapping logic. The row mapping is done in
         /// GstPayableTableHolder.MapRow.
         /// </summary>
-        private sealed class GstPayableRowMapper
+        private sealed partial class GstPayableRowMapper
         {
             public DataTable Table;
         }

@@ -17,7 +17,7 @@ namespace BLL
             /// Private holder for the margin-risk monitoring table; only members of
             /// BLLFTOdinMarginUpload can create or reach it.
             /// </summary>
-            private sealed class MarRiskMonitorBuilder
+            private sealed partial class MarRiskMonitorBuilder
             {
                 /// <summary>
                 /// Starts null because the constructor never assigns it, so callers must set it

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Data.OleDb;
 using Reports;
-using DAL.Branch;
 using DAL;
 
 namespace BLL

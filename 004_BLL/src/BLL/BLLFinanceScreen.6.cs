@@ -11,7 +11,6 @@ using System.Web.UI.HtmlControls;
 using System.IO;
 using System.Threading.Tasks;
 using DAL;
-using DAL.MasterScreens;
 
 namespace BLL
 {

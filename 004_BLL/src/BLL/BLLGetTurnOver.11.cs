@@ -6,6 +6,7 @@ namespace BLL
 	{
 		private sealed partial class SegmentwiseTurnOverScope
 		{
+			public System.Data.DataTable SourceTable;
 			/// <summary>
 			///     Reads the turnover values of the <see cref="DataRow" /> <paramref name="dt" /> into a new instance of
 			///     <see cref="Model.getTurnOver" />. Text columns missing from the source table are left empty.

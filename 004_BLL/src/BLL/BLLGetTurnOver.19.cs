@@ -11,6 +11,7 @@ namespace BLL
     {
         private sealed partial class ClientScripwiseTurnOverScope
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Builds one turnover record from a row. Table must be set, and must be the table
             /// whose columns this row carries, because every presence check below looks at

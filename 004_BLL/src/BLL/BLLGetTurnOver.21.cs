@@ -19,6 +19,7 @@ namespace BLL
         /// </summary>
         private sealed partial class ClientBiFurcationMapper
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Key of the fallback text that GetString and GetStringWithoutTrim return for a
             /// missing column or a null conversion result.

@@ -6,6 +6,7 @@ namespace BLL
     {
         private sealed partial class ClientBiFurcationScope
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Builds one record from a row. Presence of each optional column is checked against
             /// the enclosing scope's Table, not row.Table, so the row must come from that table or

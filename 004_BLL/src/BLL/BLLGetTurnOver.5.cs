@@ -1,6 +1,7 @@
 using AldeRia;
 using System.Data.SqlClient;
 using System.Data;
+using Model;
 using BLL;
 using Reports;
 

@@ -12,6 +12,7 @@ namespace BLL
 	{
     private sealed partial class FullTurnOverMapper
     {
+        public System.Data.DataTable Table;
         /// <summary>
         /// Maps one row that also carries security codes and client name. The checked columns
         /// (branch, client, exchange, categories, share percentages, brokerage splits) may be

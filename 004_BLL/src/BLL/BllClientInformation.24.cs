@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace BLL
 {
-    public class bllClientInformation : BllDisposable
+    public partial class bllClientInformation : BllDisposable
     {
         private List<Model.SecondGuardiandetail> Get2ndGuardiandetailFromDataRow(DataTable dtSource, bool showFull = false)
         {

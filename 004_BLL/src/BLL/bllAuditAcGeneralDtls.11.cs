@@ -9,7 +9,7 @@ namespace BLL
     /// Builds the client change-audit lists. Each result row pairs an old and a new value per field
     /// with a 0/1 flag, and a row is kept only if at least one flag is 1.
     /// </summary>
-    public class bllAuditAcGeneralDtls : bllBase.BllDisposable
+    public partial class bllAuditAcGeneralDtls : BllDisposable
     {
         #region Public Methods
 

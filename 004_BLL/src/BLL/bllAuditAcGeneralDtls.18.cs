@@ -11,6 +11,7 @@ namespace BLL
     {
         private sealed partial class AuditEmailTableScope
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Column names are not literals. Each one is looked up in the report string table by
             /// id, so a pair of ids must resolve to the old and new column of the same setting.

@@ -10,6 +10,7 @@ namespace BLL
 
         private sealed partial class AuditEntryRowMapper
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Builds one audit record from a single audit-trail row, pairing each old value with
             /// its new value and setting a ConverterValue flag per pair: 0 when the two sides read

@@ -12,7 +12,7 @@ namespace BLL
     /// <summary>
     /// Get and Set Values to properties of AuditSegActiveSC class and returns the model class.
     /// </summary>
-    public class bllAuditAcGeneralDtls : BllDisposable
+    public partial class bllAuditAcGeneralDtls : BllDisposable
     {
         /// <summary>
         /// Each public method replaces this with a new data-layer instance before querying, so no

@@ -12,7 +12,7 @@ namespace BLL
     /// Turns DataTables of audit records into typed objects for display. Fields whose column is
     /// missing come back as empty strings or zero.
     /// </summary>
-    public class bllAuditAcGeneralDtls: BllDisposable
+    public partial class bllAuditAcGeneralDtls: BllDisposable
     {
         #region BllMethod
 

@@ -14,6 +14,7 @@ namespace BLL
 	{
 		private sealed partial class AuditRowMapper
 		{
+			public System.Data.DataTable SourceTable;
 			/// <summary>
 			/// Builds one AuditDematDelSC from a row of SourceTable. Each field is read only when
 			/// SourceTable has the matching column; a missing text column gives string.Empty and a

@@ -8,6 +8,7 @@ namespace BLL
     {
         private sealed partial class AuditStateStampDutyMapper
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Builds one audit record from a row. A column missing from Table yields "" for text
             /// and 0 for numbers, so a partial result set still maps without throwing.

@@ -12,7 +12,7 @@ namespace BLL
         /// Maps one audit row for a no-delivery change into an AuditNoDeliverySC, leaving absent
         /// optional columns at empty text or zero settlement.
         /// </summary>
-        private sealed class AuditNoDeliveryRowMapper
+        private sealed partial class AuditNoDeliveryRowMapper
         {
             /// <summary>
             /// Must be set to the table the mapped rows come from before mapping, since column
@@ -52,7 +52,7 @@ namespace BLL
             }
         }
 
-        private sealed class AuditRowMapper2
+        private sealed partial class AuditRowMapper2
         {
             public DataTable SourceTable;
         }

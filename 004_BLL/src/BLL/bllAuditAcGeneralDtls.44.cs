@@ -11,7 +11,7 @@ namespace BLL
         /// Maps one audit-trail row to an HrtEntryAuditSC, so that tables lacking some optional
         /// columns can still be read.
         /// </summary>
-        private sealed class AuditRowContext
+        private sealed partial class AuditRowContext
         {
             /// <summary>
             /// Must be the table the mapped rows belong to, because the column checks look here

@@ -10,6 +10,7 @@ namespace BLL
     {
         private sealed partial class ClientBankRowMapper
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Builds one audit record from a row holding the old and new values of each bank
             /// detail. Each value field is filled only when Table has that column, and otherwise

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Collections.Generic;
 using Model;
 using DAL;
-using Model.MISReport.Audit;
 
 namespace BLL
 {

@@ -1,6 +1,5 @@
 using AldeRia;
 using Model;
-using Model.MoneyReceipt;
 using System;
 using System.Collections.Generic;
 using System.Data;

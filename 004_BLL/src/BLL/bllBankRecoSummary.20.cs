@@ -11,7 +11,7 @@ using System.Security.Cryptography;
 
 namespace BLL
 {
-    public class bllBankRecoSummary : BllDisposable
+    public partial class bllBankRecoSummary : BllDisposable
     {
         #region "Common Segregation"
 

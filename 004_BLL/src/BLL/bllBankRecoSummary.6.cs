@@ -28,13 +28,9 @@ using System.Runtime.Remoting.Contexts;
 
 using System.Reflection.Emit;
 using Microsoft.VisualBasic.ApplicationServices;
-using Model.AngularModel;
 using System.Net.Security;
-using Model.HoldingInquiry;
-using Model.BankReco;
 using System.Runtime.CompilerServices;
 using static BLL.bllPOAPayin;
-using DAL.Segment;
 using AldeRia.BLL;
 
 namespace BLL

@@ -20,6 +20,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net.Mime;
 using System.Net.Http.Headers;
 using System.Globalization;
+using Model;
 using System.Security.Cryptography;
 using System.Net.Http;
 

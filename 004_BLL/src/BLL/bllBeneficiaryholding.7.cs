@@ -9,6 +9,7 @@ namespace BLL
     {
         private sealed partial class BeneficiaryHoldingRowMapper
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Column names are looked up by integer key, so a wrong key yields a different column
             /// name rather than a compile error.

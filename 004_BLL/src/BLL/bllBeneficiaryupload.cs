@@ -1,6 +1,5 @@
 using DAL;
 using Model;
-using Model.AppCode;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -11,7 +11,7 @@ namespace BLL
     /// every row into a model. ToList runs the whole projection before the method returns, so no
     /// query or reader stays open after the call.
     /// </summary>
-    public class bllBillSummary : BllDisposable
+    public partial class bllBillSummary : BllDisposable
     {
         /// <summary>
         /// Returns one model per row of the normal stock procedure's result for the process id in

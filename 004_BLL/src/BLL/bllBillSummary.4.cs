@@ -1,3 +1,4 @@
+using Model;
 using Reports;
 using System;
 using System.Data;

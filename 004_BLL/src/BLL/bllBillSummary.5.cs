@@ -13,6 +13,7 @@ namespace BLL
     {
         private sealed partial class TableHolder
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Maps one result row to a BillSummaryMod. Core columns are read directly and must
             /// exist in the table, or the indexer throws. The hierarchy and category columns are

@@ -8,7 +8,7 @@ using Model;
 
 namespace BLL
 {
-    public class bllCashSegmentCumulative : DummyBllDisposable
+    public partial class bllCashSegmentCumulative : DummyBllDisposable
     {
         /// <summary>
         /// Maps the first table of the jobbing/delivery reconciliation result into report rows.

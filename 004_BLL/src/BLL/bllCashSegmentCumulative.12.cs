@@ -19,7 +19,7 @@ namespace BLL
     /// Maps rows of a client listing table to getClientlisttable records and reads field-to-column
     /// pairs for spreadsheet headers.
     /// </summary>
-    public class bllCashSegmentCumulative : DummyBllDisposable
+    public partial class bllCashSegmentCumulative : DummyBllDisposable
     {
         public List<getClientlisttable> GetList(DataTable dt)
         {

@@ -9,6 +9,8 @@ namespace BLL
     {
         private sealed partial class CashSegmentInclContext
         {
+            public bllCashSegmentCumulative Owner;
+            public System.Data.DataTable SourceTable;
             /// <summary>
             /// Builds one report record from a single row. The schema checks run against
             /// SourceTable, not dr.Table, so dr is expected to come from SourceTable or a table

@@ -4,13 +4,14 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using DAL;
-using DAL.SQLDBHelper;
 namespace BLL
 {
     public partial class bllCashSegmentCumulative:DummyBllDisposable
     {
         private sealed partial class CashSegmentRowMapper
         {
+            public bllCashSegmentCumulative Owner;
+            public System.Data.DataTable Table;
             private static string Key(int id)
             {
                 // All column names come from the string table by id, so renaming a report column

@@ -8,6 +8,8 @@ namespace BLL
     {
         private sealed partial class CashSegmentRowMapper2
         {
+            public bllCashSegmentCumulative Owner;
+            public System.Data.DataTable Table;
             /// <summary>
             /// Maps one row into a new record. Each column is read only if it exists in Table, so
             /// result sets with different shapes can share this mapper. A missing numeric column

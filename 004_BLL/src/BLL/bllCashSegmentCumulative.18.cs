@@ -2,6 +2,7 @@ using DAL;
 using System.Data;
 
 using Microsoft.Win32;
+using Model;
 
 namespace BLL
 {

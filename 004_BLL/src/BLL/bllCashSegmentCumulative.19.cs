@@ -7,6 +7,7 @@ namespace BLL
     {
         private sealed partial class ArbitrageRowBinder
         {
+            public System.Data.DataTable SegmentTable;
             internal Model.getArbitrageCashDerivative MapCashDerivative(DataRow c)
             {
                 // Text columns end in `?? ""`, so when the column exists but the conversion gives

@@ -8,6 +8,7 @@ namespace BLL
     {
         private sealed partial class DerBillBreakupFiller
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Maps one result row to an entity; every column is optional, and a missing column
             /// yields the fallback text, zero, or the current date instead of an error.

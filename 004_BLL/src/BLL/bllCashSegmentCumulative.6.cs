@@ -4,6 +4,7 @@ using System.Data;
 using System.IO;
 using System.Linq;
 using System.Security.Permissions;
+using Model;
 using DAL;
 
 namespace BLL

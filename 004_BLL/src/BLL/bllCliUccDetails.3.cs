@@ -1,19 +1,15 @@
 using System;
 using Model;
-using Model.Systematic;
-using Model.SysModels;
 using System.Collections.Generic;
 using System.Data;
 
 using static System.Windows.Forms.VisualStyles.VisualStyleElement;
 
 using System;
-using Model.CommonClasses;
 using System.Collections.Generic;
 using System.Data;
 using AldeRia.Branch;
 
-using Model.Reports;
 using System.Linq;
 using System.Data.SqlClient;
 
@@ -22,12 +18,10 @@ using System.Windows.Forms;
 
 using System.Net.Http;
 using System.Net.Security;
-using Model.Broking;
 
 using System.IO.Compression;
 using System.Net.Http.Headers;
 using Newtonsoft.Json;
-using Model.BSE;
 using System.ServiceModel;
 using Newtonsoft.Json.Linq;
 
@@ -55,9 +49,7 @@ using System.Net.Mail;
 using System.Net.Security;
 using System.Security.Cryptography.X509Certificates;
 
-using Model.ADO;
 
-using Model.Systematic;
 using System.Net.Mime;
 
 namespace BLL

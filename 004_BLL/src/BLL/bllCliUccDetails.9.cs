@@ -9,6 +9,7 @@ namespace BLL
     {
         private sealed partial class FatcaDetailsLoader
         {
+            public System.Data.DataTable Table;
             internal Model.FatcaDetailsSC MapFatcaDetails(DataRow arow)
             {
                 Model.FatcaDetailsSC argsProductSCCharges = new Model.FatcaDetailsSC();

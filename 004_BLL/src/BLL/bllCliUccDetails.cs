@@ -1,7 +1,4 @@
 using System.Collections.Generic;
-using Model.Properties;
-using Model.CommonEnum;
-using Model.Validation;
 using Model;
 using System;
 using System.Linq;
@@ -9,7 +6,6 @@ using DAL;
 using System.DirectoryServices.ActiveDirectory;
 using System.DirectoryServices;
 using System.Data;
-using Model.ApprovalList;
 using Model.Login;
 using System.Security.Cryptography;
 

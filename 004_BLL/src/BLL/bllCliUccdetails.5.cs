@@ -4,8 +4,6 @@ using DocumentFormat.OpenXml.Wordprocessing;
 using iTextSharp.text;
 using iTextSharp.text.pdf;
 using Model;
-using Model.Banking;
-using Model.Master;
 using System;
 using System.Data;
 using System.Linq;

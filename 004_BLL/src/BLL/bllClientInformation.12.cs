@@ -62,7 +62,7 @@ namespace BLL
             }
         }
 
-        private sealed class ClientInformationReader
+        private sealed partial class ClientInformationReader
         {
             public System.Data.DataTable SourceTable;
 

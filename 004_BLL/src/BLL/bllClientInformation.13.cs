@@ -1,5 +1,4 @@
 using DAL;
-using DAL.Backoffice;
 using DAL.Common;
 using Model;
 using System;

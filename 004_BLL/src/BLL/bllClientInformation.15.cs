@@ -1,3 +1,4 @@
+using Model;
 using Newtonsoft.Json;
 using System.Net.Http;
 using Microsoft.VisualBasic;

@@ -2,14 +2,13 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Model;
-using Model.Branch;
 using System.Data;
 
 
 
 namespace BLL
 {
-    public class bllClientInformation : BllDisposable
+    public partial class bllClientInformation : BllDisposable
     {
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace BLL
     /// Maps client-record data tables into model lists. No rows gives null, a missing column gives
     /// a default value, and the guardian PAN and mobile fields can be masked.
     /// </summary>
-    public class bllClientInformation : BllDisposable
+    public partial class bllClientInformation : BllDisposable
     {
         /// <summary>
         /// Returns one ThirdGuardiandetails per row for the client, or null when there are no rows.

@@ -10,6 +10,8 @@ namespace BLL
     {
         private sealed partial class BrokerRowState
         {
+            public int RowCounter;
+            public System.Data.DataTable Table;
             /// <summary>
             /// Date and nBrokTransNo are read without a column check, so the table must hold those
             /// columns or the row indexer throws; only the text and product-code columns are

@@ -1,6 +1,4 @@
 using Model;
-using Model.Services_Reports;
-using Model.Services_Trading;
 using System;
 using System.Data;
 using System.Linq;

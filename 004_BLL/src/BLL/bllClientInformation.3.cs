@@ -1,6 +1,5 @@
 using DAL;
 using Model;
-using Model.Erro;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel.Design;

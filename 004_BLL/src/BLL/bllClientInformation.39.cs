@@ -10,6 +10,7 @@ namespace BLL
     {
         private sealed partial class FatcaDetailsBinder
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Builds a new FatcaDetailsSC from one row; each string field falls back to the same
             /// table default, so the order of the assignments does not matter.

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 
 using DAL;
-using DAL.DALBase;
 using Model;
 
 

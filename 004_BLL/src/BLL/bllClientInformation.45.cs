@@ -8,7 +8,7 @@ using System.Data.SqlClient;
 
 namespace BLL
 {
-    public class bllClientInformation:BllDisposable
+    public partial class bllClientInformation:BllDisposable
     {
         #region ""
         #region "GetClientProfileDashboardDetailNEW"

@@ -11,7 +11,7 @@ namespace BLL
         /// <summary>
         /// Holds central KYC rows plus whether loading has happened.
         /// </summary>
-        private sealed class CentralKycRowMapper
+        private sealed partial class CentralKycRowMapper
         {
             public DataTable Table;
             /// <summary>

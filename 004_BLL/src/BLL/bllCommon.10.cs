@@ -7,6 +7,7 @@ namespace BLL
     {
         private sealed partial class DpMasterRowMapper
         {
+            public System.Data.DataTable Table;
             /// <summary>
             /// Each column is checked against Table's schema before it is read, so a result set
             /// without that column yields "" (or 0 for PinCode) instead of throwing. A column that

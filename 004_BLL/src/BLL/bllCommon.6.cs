@@ -1,6 +1,4 @@
 using Model;
-using Model.Rectification;
-using Model.Transaction;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -9,7 +7,6 @@ using System.IO.Compression;
 using System.Linq;
 using System.Net.Mail;
 using System.Security.Cryptography;
-using Constants = Model.Constants;
 
 namespace BLL
 {

@@ -14,7 +14,7 @@ namespace BLL
     /// Turns DAL tables for client lists, segment activations and settlements into model lists,
     /// defaulting any column the query did not return.
     /// </summary>
-    public  class bllCommon:BllDisposable
+    public  partial class bllCommon:BllDisposable
     {
         /// <summary>
         /// Returns one getClientlisttable per row for the given date. Throws BussinessException

@@ -14,7 +14,7 @@ namespace BLL
     /// null table throws NullReferenceException. An empty table gives an empty list, never null.
     /// Any exception raised by a row reaches the caller, so no partial list is ever returned.
     /// </summary>
-    public class bllCommon : BllDisposable
+    public partial class bllCommon : BllDisposable
     {
         public bllCommon()
         {

@@ -4,7 +4,6 @@ using System.Linq;
 using System.Text;
 using SolvoRa.bll.Helper;
 using DAL;
-using Compressor = Model.Compressor;
 using Model;
 using System.Data;
 using System.IO;

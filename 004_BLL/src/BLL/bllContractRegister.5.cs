@@ -1,12 +1,10 @@
 using DAL;
 using Model;
-using Model.FO;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using System.Linq.Expressions;
-using static Model.FO.ModFinRegister;
 
 namespace BLL
 {

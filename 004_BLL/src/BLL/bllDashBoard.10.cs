@@ -1,14 +1,6 @@
 using DAL;
 using Microsoft.CSharp.RuntimeBinder;
 using Model;
-using Model.CONNECT.ConnectOMP;
-using Model.CONNECT.ConnectRMS;
-using Model.CONNECT.ConnectRMS.NBFCControlSheet;
-using Model.ENUM;
-using Model.RISK;
-using Model.RISK.WebTrust;
-using Model.TabletOffering;
-using Model.TabletOffering.Model;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 using System;

@@ -21,7 +21,7 @@ namespace BLL
 		/// Table yields an empty string, or 0 for TOTALRECORDS, so the same mapper serves queries
 		/// that return different column sets.
 		/// </summary>
-		private sealed class ClientListContext
+		private sealed partial class ClientListContext
 		{
 			public DataTable Table;
 

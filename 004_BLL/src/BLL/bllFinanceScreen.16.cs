@@ -8,6 +8,7 @@ namespace BLL
     {
         private sealed partial class MappedTableHolder
         {
+            public System.Data.DataTable Table;
             internal Model.NSDLVoucherDetails ToVoucherDetails(DataRow row)
             {
                 // The object initializer assigns members in the order written. Each

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using Model;
-using Model.DayToDay.Demat_Stock_Transfer;
 using System.Data;
 using System.Linq;
 using System.ServiceModel;

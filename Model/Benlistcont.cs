@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+namespace Model
+{
+    public class Benlistcont
+    {
+        public List<Beneficiaryupload> _Listben { get; set; }
+    }
+}

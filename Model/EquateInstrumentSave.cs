@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class EquateInstrumentSave
+    {
+        public string ClientCode { get; set; }
+    }
+}

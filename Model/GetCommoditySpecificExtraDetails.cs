@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class GetCommoditySpecificExtraDetails
+    {
+        public string CHARGECODE { get; set; }
+        public string INTERNALDESCRIPTION { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetCommoditySpecificMaxBrokAllowed
+    {
+        public double MAXBROKALLOWED { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class GetInstrument
+    {
+        public string INSTRUMENT { get; set; }
+        public string EXPIRYDAY { get; set; }
+    }
+}

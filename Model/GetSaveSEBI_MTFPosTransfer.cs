@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GetSaveSEBI_MTFPosTransfer
+    {
+        public string DateSetting { get; set; }
+    }
+}

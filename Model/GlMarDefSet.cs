@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GlMarDefSet
+    {
+        public string DateSetting { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class GroupMaster
+    {
+        public string GroupName { get; set; }
+    }
+}

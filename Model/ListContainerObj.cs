@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class ListContainerObj
+    {
+        public int Count { get; set; }
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+
+namespace Model
+{
+    public class OdinMarginUpload
+    {
+        public DateTime transactionDate { get; set; }
+        public string tdPoadate { get; set; }
+        public string tdSpandate { get; set; }
+        public string cashPayinDate { get; set; }
+        public string financialDate { get; set; }
+        public string toPeriodicity { get; set; }
+        public string ageingLimit { get; set; }
+        public string grossExposerMultiplier { get; set; }
+        public bool isDataShowInGrid { get; set; }
+        public int ignoreMaxFlag { get; set; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace Model
+{
+    public class getdpmaster
+    {
+        public string CDPCODE { get; set; }
+        public string CDPNAME { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace Model
+{
+    public class modPubVar
+    {
+        public static bool gbUseArrayType { get; set; }
+    }
+}

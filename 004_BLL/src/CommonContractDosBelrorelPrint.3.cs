@@ -1,3 +1,4 @@
+using Model;
 using AldeRia.bll;
 using System.Collections.Generic;
 using System.Data;

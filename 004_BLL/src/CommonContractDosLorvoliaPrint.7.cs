@@ -1,3 +1,5 @@
+using Model.MainReport;
+using Model;
 using System;
 using System.Linq;
 

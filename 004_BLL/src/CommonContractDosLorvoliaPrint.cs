@@ -1,3 +1,5 @@
+using Model.MainReport;
+using Model;
 using Reports;
 using System;
 using System.Collections.Generic;

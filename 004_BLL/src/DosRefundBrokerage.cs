@@ -1,3 +1,4 @@
+using Model;
 using AldeRia.bll;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using Model;
 namespace BLL
 {
     using System;

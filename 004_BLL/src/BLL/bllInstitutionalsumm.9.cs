@@ -1,3 +1,4 @@
+using Model;
 using NSE_API;
 using NSE_API.model;
 using System;

@@ -1,3 +1,4 @@
+using Model.MainReport;
 using System.Data;
 using System.Windows.Forms;
 using Reports;

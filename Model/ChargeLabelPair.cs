@@ -23,5 +23,16 @@ namespace Model
         public string Str16 { get; set; }
         public DateTime Dt { get; set; }
         public DateTime Date { get; set; }
+        public string ADDRESS { get; set; }
+        public string EMAIL { get; set; }
+        public string ErrMsg { get; set; }
+        public string FIRMNAME { get; set; }
+        public string PHONE1 { get; set; }
+        public string PHONE2 { get; set; }
+        public string PHONE3 { get; set; }
+        public string PHONE4 { get; set; }
+        public string PHONE5 { get; set; }
+        public string PHONE6 { get; set; }
+        public string WEBSITE { get; set; }
     }
 }

@@ -37,5 +37,30 @@ namespace Model
         public string CSTATUS { get; set; }
         public int NINACTIVE { get; set; }
         public double NQUANTITYTGIVEN { get; set; }
+        public string Careamanagercode { get; set; }
+        public string Careamanagername { get; set; }
+        public string Cbranchmanagercode { get; set; }
+        public string Cbranchmanagername { get; set; }
+        public string Cbranchname { get; set; }
+        public string Cclusterheadcode { get; set; }
+        public string Cclusterheadname { get; set; }
+        public string Cdealername { get; set; }
+        public string Cfamilyname { get; set; }
+        public string Cintroducername { get; set; }
+        public string Cnationalheadcode { get; set; }
+        public string Cnationalheadname { get; set; }
+        public string Cregionalheadcode { get; set; }
+        public string Cregionalheadname { get; set; }
+        public string Cregionalmanagercode { get; set; }
+        public string Cregionalmanagername { get; set; }
+        public string Cregioncode { get; set; }
+        public string Cregionname { get; set; }
+        public string Crelationshipname { get; set; }
+        public string Csubfamilyname { get; set; }
+        public string Cteamleadername { get; set; }
+        public string Cteammanagercode { get; set; }
+        public string Cteammanagername { get; set; }
+        public string Czonalcode { get; set; }
+        public string Czonalname { get; set; }
     }
 }

@@ -4,5 +4,7 @@ namespace Model
     public class FTPositionParam
     {
 
+        public int tnIncrementalFile { get; set; }
+        public int tnShowDataGrid { get; set; }
     }
 }

@@ -46,5 +46,6 @@ namespace Model
         public string cnameofdesig { get; set; }
         public string cnameoforg { get; set; }
         public string cappnodt { get; set; }
+        public string cpostcode { get; set; }
     }
 }

@@ -85,5 +85,6 @@ namespace Model
         public double NMARKETRATE { get; set; }
         public double NMARKETVALUE { get; set; }
         public int LastSlipNumber { get; set; }
+        public string CEXCHCODE { get; set; }
     }
 }

@@ -4,5 +4,8 @@ namespace Model
     public class GetSebiRegJurisdiction
     {
 
+        public string CEXCHCODE { get; set; }
+        public string CSEBIREGNO { get; set; }
+        public string JURIDICATION { get; set; }
     }
 }

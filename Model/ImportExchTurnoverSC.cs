@@ -5,5 +5,6 @@ namespace Model
     {
         public string OPERATIONCODE { get; set; }
         public string SEGPERMITTED { get; set; }
+        public string EXCHANGECODE { get; set; }
     }
 }

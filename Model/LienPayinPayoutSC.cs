@@ -4,5 +4,6 @@ namespace Model
     public class LienPayinPayoutSC
     {
 
+        public double NSELECT { get; set; }
     }
 }

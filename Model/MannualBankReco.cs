@@ -29,5 +29,15 @@ namespace Model
         public string CACCOUNTCODE { get; set; }
         public string CDESC1 { get; set; }
         public double NCASHBANKTYPE { get; set; }
+        public string CENTRYPASSED { get; set; }
+        public string CMAKERCHEQUER { get; set; }
+        public DateTime DREALIZEDDATE { get; set; }
+        public double NENTRYNUMBER { get; set; }
+        public string RowData { get; set; }
+        public string cClientbankcode { get; set; }
+        public string cClientbankname { get; set; }
+        public string cClientbankno { get; set; }
+        public string cbankrecotime { get; set; }
+        public bool isSelected { get; set; }
     }
 }

@@ -52,5 +52,20 @@ namespace Model
         public double NPURCHLOT { get; set; }
         public double NSALESLOT { get; set; }
         public double NNETLOT { get; set; }
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string COREDERNUMBER { get; set; }
+        public string CSTKCODE { get; set; }
+        public string CTRADENUMBER { get; set; }
+        public string FINALMARKETAMOUNT { get; set; }
+        public string FINALNETAMOUNT { get; set; }
+        public double NBROKERAGE { get; set; }
+        public double NBUYQTY { get; set; }
+        public double NFINALMARKETRATE { get; set; }
+        public double NFINALNETRATE { get; set; }
+        public double NMAXMARKET { get; set; }
+        public double NMINMARKET { get; set; }
+        public double NSELLQTY { get; set; }
+        public string STTAMT { get; set; }
     }
 }

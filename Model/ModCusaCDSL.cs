@@ -125,5 +125,14 @@ namespace Model
         public string FREEHOLDING { get; set; }
         public string LOCKIN { get; set; }
         public string PLEDGEE { get; set; }
+        public string CGROUPNAME { get; set; }
+        public string COPERATION { get; set; }
+        public string GROUPCODE { get; set; }
+        public double NCORPBOND { get; set; }
+        public double NEXCHHAIRCUT { get; set; }
+        public double NFOBGFILE { get; set; }
+        public double NICLVAR { get; set; }
+        public double NMUTUALFUNDHC { get; set; }
+        public double NNIFTYSCRIP { get; set; }
     }
 }

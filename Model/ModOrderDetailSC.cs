@@ -20,5 +20,6 @@ namespace Model
         public string BANKNAME { get; set; }
         public string BRANCH_NAME { get; set; }
         public string BRANCH_SWIFTBIC_CD { get; set; }
+        public string CORDERNUMBER { get; set; }
     }
 }

@@ -23,5 +23,10 @@ namespace Model
         public int NPRODUCTCODE { get; set; }
         public string CPRODUCTDESCRIPTION { get; set; }
         public string CPAYOUTSTATUSQUO { get; set; }
+        public string CCLIENTGIVDEPOSITORY { get; set; }
+        public string CNORMALDPCODE { get; set; }
+        public string CNORMALDPID { get; set; }
+        public string CPOADPCODE { get; set; }
+        public string CPOADPID { get; set; }
     }
 }

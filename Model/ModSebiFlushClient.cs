@@ -32,5 +32,32 @@ namespace Model
         public string cbouncestatus { get; set; }
         public string cremarks { get; set; }
         public string cFileName { get; set; }
+        public string Careamanagercode { get; set; }
+        public string Careamanagername { get; set; }
+        public string Cbranchmanagercode { get; set; }
+        public string Cbranchmanagername { get; set; }
+        public string Cbranchname { get; set; }
+        public string Cclusterheadcode { get; set; }
+        public string Cclusterheadname { get; set; }
+        public string Cdealername { get; set; }
+        public string Cfamilyname { get; set; }
+        public string Cintroducername { get; set; }
+        public string Cnationalheadcode { get; set; }
+        public string Cnationalheadname { get; set; }
+        public string Cregionalheadcode { get; set; }
+        public string Cregionalheadname { get; set; }
+        public string Cregionalmanagercode { get; set; }
+        public string Cregionalmanagername { get; set; }
+        public string Crelationshipname { get; set; }
+        public string Crocode { get; set; }
+        public string Croname { get; set; }
+        public string Csubfamilyname { get; set; }
+        public string Cteamleadername { get; set; }
+        public string Cteammanagercode { get; set; }
+        public string Cteammanagername { get; set; }
+        public string Czocode { get; set; }
+        public string Czoname { get; set; }
+        public string OwnerPassword { get; set; }
+        public double nPledgevalue { get; set; }
     }
 }

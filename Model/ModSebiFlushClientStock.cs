@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     /// <summary>ModSebiFlushClientStock: the values the BLL sets and reads on it.</summary>
@@ -48,5 +50,6 @@ namespace Model
         public string Cteammanagername { get; set; }
         public double nPledgequantity { get; set; }
         public double nTotalquantity { get; set; }
+        public DateTime dTransactiondate { get; set; }
     }
 }

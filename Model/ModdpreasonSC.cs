@@ -6,5 +6,6 @@ namespace Model
         public string CREASONNNAME { get; set; }
         public string CDepository { get; set; }
         public string cqry { get; set; }
+        public double NREASONCODE { get; set; }
     }
 }

@@ -4,5 +4,6 @@ namespace Model
     public class ModtblTdaysell
     {
 
+        public string CCLIENTCODE { get; set; }
     }
 }

@@ -4,5 +4,11 @@ namespace Model
     public class POAtoBenGrid
     {
 
+        public string CCLIENTNAME { get; set; }
+        public string CDPCODE { get; set; }
+        public string CDPID { get; set; }
+        public string CISINCODE { get; set; }
+        public string CSCRIPNAME { get; set; }
+        public double NSTKPICKUP { get; set; }
     }
 }

@@ -30,5 +30,6 @@ namespace Model
         public string Attribute9 { get; set; }
         public string Attribute12 { get; set; }
         public string Attribute20 { get; set; }
+        public string Status { get; set; }
     }
 }

@@ -120,5 +120,8 @@ namespace Model
         public string NSTATE { get; set; }
         public long nleinumber { get; set; }
         public string CSTATUS { get; set; }
+        public double NENCRYPTION { get; set; }
+        public int tnDomainexport { get; set; }
+        public int tnUseTerminalcode { get; set; }
     }
 }

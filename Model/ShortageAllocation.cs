@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     /// <summary>ShortageAllocation: the values the BLL sets and reads on it.</summary>
@@ -67,5 +69,6 @@ namespace Model
         public int NSTOCKEXCHANGE { get; set; }
         public string CINVESTORGROUP { get; set; }
         public string CCURDEALERCODE { get; set; }
+        public DateTime tdPayoutDate { get; set; }
     }
 }

@@ -62,5 +62,6 @@ namespace Model
         public string cNsesymbol { get; set; }
         public string cNseseries { get; set; }
         public string cBsecode { get; set; }
+        public string ClientCode { get; set; }
     }
 }

@@ -54,5 +54,7 @@ namespace Model
         public string exchangecode { get; set; }
         public string exchangename { get; set; }
         public string firmname { get; set; }
+        public string FileDirectry { get; set; }
+        public string MarginFile { get; set; }
     }
 }

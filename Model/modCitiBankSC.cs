@@ -104,5 +104,11 @@ namespace Model
         public string TYPOFTRANS { get; set; }
         public string ISSUECOMMENT { get; set; }
         public string FREE1 { get; set; }
+        public string CNARRATION { get; set; }
+        public string CPINSBANKACCOUNT { get; set; }
+        public string CREMARKS { get; set; }
+        public string CSAVINGBANKACCOUNT { get; set; }
+        public double NPINSBANKBALANCE { get; set; }
+        public double NSAVINGBANKBALANCE { get; set; }
     }
 }

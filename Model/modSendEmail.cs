@@ -4,5 +4,9 @@ namespace Model
     public class modSendEmail
     {
 
+        public string lcServeripaddress { get; set; }
+        public string lcUsername { get; set; }
+        public string lcUserpassword { get; set; }
+        public int lnPortnumber { get; set; }
     }
 }

@@ -17,6 +17,7 @@ public class DosPrinting
     public string lcCondensemode = "\x0F";
     public string lcNormalmode = "\x12";
     public string tcCondenseoff = "\x12";
+    public string lcCondensemodeoff = "\x12";
     public string lcCancelingchar = "\x12";
     public string lcCpi10 = "\x1BP";
     public string lcCpi12 = "\x1BM";
@@ -86,6 +87,9 @@ public class DosPrinting
     public string tcSettlementNo = string.Empty;
     public string tcSpecialmessage = string.Empty;
     public string tcBendpcode = string.Empty;
+    public string tcBalanceCheck = string.Empty;
+    public string tcIgnoreDecimalPoint = string.Empty;
+    public string tcColumndelimiter = string.Empty;
     public int tnEntireexchange = 0;
     public int tnConfirmation = 0;
     public int tnSettleFrom = 0;

@@ -14,15 +14,9 @@ namespace BLL
 	/// its slot in _doneEvent on success or failure, and always closes its own writer in finally,
 	/// so the caller must assign the writer and events before starting it.
 	/// </summary>
-	public class SpanSplit : BllDisposable
+	public partial class SpanSplit : BllDisposable
 	{
 		
-		public XmlDocument moXmlDocument_NSE ;
-		public XmlDocument moXmlDocument_NCDX ;
-		public ManualResetEvent[] _doneEvent ;
-		public string mcTranDate_NCDX ;
-		public System.IO.StreamWriter moSpreadThread_NSE_StreamWriter ;
-		public System.IO.StreamWriter moFUTPFThread_NCDX_StreamWriter ;
 		public void SpreadThread_NSE()
 		{
 			try

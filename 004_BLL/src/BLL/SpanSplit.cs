@@ -8,7 +8,7 @@ using System.Diagnostics;
 
 namespace BLL
 {
-    public class SpanSplit : BllDisposable
+    public partial class SpanSplit : BllDisposable
     {
         public XmlDocument moXmlDocument_NSE;
         public XmlDocument moXmlDocument_NCDX;

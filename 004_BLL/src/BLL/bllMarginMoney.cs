@@ -16,6 +16,13 @@ namespace BLL
 {
     public partial class bllMarginMoney : BllDisposable
     {
+        private Model.modUser CurrUserObj { get; set; }
+
+        public bllMarginMoney(Model.modUser vCurrUserObj)
+        {
+            CurrUserObj = vCurrUserObj;
+        }
+
         /// <summary>
         /// Works out the trading session for the chosen exchanges, gathers position and ledger data
         /// on two workers, saves the gathered data as XML and starts the calculation on a third

@@ -13,6 +13,13 @@ namespace BLL
 {
     public partial class bllTransactionBook : BllDisposable
     {
+        private Model.modUser CurrUserObj { get; set; }
+        private DAL.dalTransactionBook transactionBookDal;
+        public bllTransactionBook(Model.modUser vCurrUserObj)
+        {
+            CurrUserObj = vCurrUserObj;
+        }
+
         public Model.clsZipFile getCashEquivalentBalance(DateTime tdStartdate, DateTime tdEnddate, int tnMargin,
              int tnCustodian, out string XMLFileName, out string ExpFileName, int tnNewformat, int tnSummaryfile, string tcCommodityfirmnumber,
              int tnExcludepro, string tcOption, int tnIncludefdrandepi, int tnOnlcommodityclients, string tcExchangeOperation, int tnGrossDebtorsCreditors,

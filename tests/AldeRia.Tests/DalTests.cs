@@ -44,6 +44,21 @@ namespace AldeRia.Tests
             Assert.Equal("GOLD", save["lcCommItemUpdate"]);
         }
 
+        [Fact]
+        public void OptionHistoryWritesTheUsersEntryWithItsValuesAsParameters()
+        {
+            OracleStandIn.Clear();
+
+            new dalLDClassLibrary(User()).OptionHistory("DP Master", "IN300126 saved", 45);
+
+            OracleRun entry = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Insert into OPTIONHISTORY"));
+            Assert.Equal("1001", entry["firm"]);
+            Assert.Equal("CLERK", entry["usr"]);
+            Assert.Equal("IN300126 saved", entry["menu"]);
+            Assert.Equal(45, entry["aspid"]);
+            Assert.Equal("V", entry["operation"]);
+        }
+
         [Theory]
         [InlineData("00000001~saved", true)]
         [InlineData("04 partly", true)]

@@ -62,8 +62,8 @@ namespace DAL
             DataTable ldCountry = null;
             try
             {
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
-                LdTableLookup.Ldclasslibrary Ldmastersobj = new LdTableLookup.Ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary Ldmastersobj = new Ldcommon.ldclasslibrary();
                 ldCountry = Ldmastersobj.getCountrylookup(1, 1, 525879.ToString(), "", "", LdAccess);
 
              // The Ld lookup reports failure through gcErrormessage rather than by throwing, so

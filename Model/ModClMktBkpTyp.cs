@@ -17,5 +17,12 @@ namespace Model
         public bool NCOMMONFILEFORMAT { get; set; }
         public string DENDDATE { get; set; }
         public string NSettlement { get; set; }
+            public string CRESPONSEMSG { get; set; }
+        public string CNEWFILENAME { get; set; }
+        public string tcMainFilename { get; set; }
+        public string COPTFILENAME { get; set; }
+        public string CORIGINALFileName { get; set; }
+        public int NAddToHavala { get; set; }
+        public bool NAddToOblig { get; set; }
     }
 }

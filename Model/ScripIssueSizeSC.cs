@@ -8,5 +8,7 @@ namespace Model
         public string CScripCode { get; set; }
         public string CRemark { get; set; }
         public string cFileName { get; set; }
+            public int NCapital { get; set; }
+        public string CScripName { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using ftpservertransfer;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;

@@ -1,3 +1,4 @@
+using ftpservertransfer;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Collections.Generic;

@@ -1,3 +1,4 @@
+using ftpservertransfer;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;

@@ -1,3 +1,4 @@
+using ftpservertransfer;
 using System;
 using System.Linq;
 using System.Text;

@@ -1,3 +1,4 @@
+using ftpservertransfer;
 using System;
 using System.Data;
 using System.Data.Common;

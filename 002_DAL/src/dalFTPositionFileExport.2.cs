@@ -1,3 +1,4 @@
+using ftpservertransfer;
 using System;
 using System.IO;
 using System.Text;

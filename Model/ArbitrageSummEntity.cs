@@ -14,18 +14,18 @@ namespace Model
         public string CRELATIONSHIPCODE { get; set; }
         public string CEXCHCODE { get; set; }
         public string COPERATION { get; set; }
-        public string NPREMIUMVALUE { get; set; }
-        public string NMARKETVALUE_CUR { get; set; }
-        public string NMARKETVALUE_PROLOSS_CUR { get; set; }
-        public string NCUR_TOTALPROLOSS { get; set; }
-        public string NPREVIOUS_TOTALPROLOSS { get; set; }
-        public string NCHARGES_CUR { get; set; }
-        public string NCHARGES_PREVIOUS { get; set; }
-        public string NTODAYNETPROLOSS { get; set; }
-        public string NPREVNETPROLOSS { get; set; }
-        public string NTILLDATENETPROLOSS { get; set; }
-        public string NFUTURESMARKETVALUE_CUR { get; set; }
-        public string NOPTIONSMARKETVALUE_CUR { get; set; }
+        public double NPREMIUMVALUE { get; set; }
+        public double NMARKETVALUE_CUR { get; set; }
+        public double NMARKETVALUE_PROLOSS_CUR { get; set; }
+        public double NCUR_TOTALPROLOSS { get; set; }
+        public double NPREVIOUS_TOTALPROLOSS { get; set; }
+        public double NCHARGES_CUR { get; set; }
+        public double NCHARGES_PREVIOUS { get; set; }
+        public double NTODAYNETPROLOSS { get; set; }
+        public double NPREVNETPROLOSS { get; set; }
+        public double NTILLDATENETPROLOSS { get; set; }
+        public double NFUTURESMARKETVALUE_CUR { get; set; }
+        public double NOPTIONSMARKETVALUE_CUR { get; set; }
         public double NCASHNETQTY { get; set; }
         public double NCASHNETVALUE { get; set; }
         public double NCASHNETAVG { get; set; }
@@ -43,7 +43,7 @@ namespace Model
         public double NPURCHNETVALUE { get; set; }
         public double NSALESNETQTY { get; set; }
         public double NSALESNETVALUE { get; set; }
-        public string NMARKETRATE { get; set; }
-        public string NTOTALAMOUNT { get; set; }
+        public double NMARKETRATE { get; set; }
+        public double NTOTALAMOUNT { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace Model
         public bool isSelected { get; set; }
         public string receiptNo { get; set; }
         public string OptionType { get; set; }
-        public string nEntrynumber { get; set; }
+        public double nEntrynumber { get; set; }
         public string bankCode { get; set; }
         public DateTime transactionDate { get; set; }
         public string cVouchernumber { get; set; }

@@ -4,10 +4,10 @@ namespace Model
 {
     public class AutoBankStatement
     {
-        public string nEntrynumber { get; set; }
+        public double nEntrynumber { get; set; }
         public string bankCode { get; set; }
-        public int nCreditamount { get; set; }
-        public int nDebitamount { get; set; }
+        public double nCreditamount { get; set; }
+        public double nDebitamount { get; set; }
         public DateTime transactionDate { get; set; }
         public string cChequeno { get; set; }
         public string particulars { get; set; }

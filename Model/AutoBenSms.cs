@@ -4,7 +4,7 @@ namespace Model
     {
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
-        public string NVALLAN { get; set; }
+        public double NVALLAN { get; set; }
         public string CPLEDGEEDPID { get; set; }
         public string CPLEDGEEDPCODE { get; set; }
         public string CEMAILADDRESS { get; set; }
@@ -14,7 +14,7 @@ namespace Model
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CISINCODE { get; set; }
-        public string NQUANTITY { get; set; }
+        public double NQUANTITY { get; set; }
         public string CMAILSTATUS { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public string CBOOKTYPE { get; set; }

@@ -35,18 +35,18 @@ namespace Model
         public double nTransferqty { get; set; }
         public double NPROCESSCOUNTER { get; set; }
         public int nCuspaaccount { get; set; }
-        public string nFreeMfpoastocks { get; set; }
-        public string nFreeMfpoabstocks { get; set; }
-        public string nFreePoabApproved { get; set; }
-        public string nFreePoabnonApproved { get; set; }
-        public string nFreePoaApproved { get; set; }
-        public string nFreePoaNonApproved { get; set; }
-        public string nFreePoabLiquid { get; set; }
-        public string nFreePoabnonLiquid { get; set; }
-        public string nFreePoaLiquid { get; set; }
-        public string nFreePoanonliquid { get; set; }
-        public string nFreePoavalue { get; set; }
-        public string nFreePoabvalue { get; set; }
+        public double nFreeMfpoastocks { get; set; }
+        public double nFreeMfpoabstocks { get; set; }
+        public double nFreePoabApproved { get; set; }
+        public double nFreePoabnonApproved { get; set; }
+        public double nFreePoaApproved { get; set; }
+        public double nFreePoaNonApproved { get; set; }
+        public double nFreePoabLiquid { get; set; }
+        public double nFreePoabnonLiquid { get; set; }
+        public double nFreePoaLiquid { get; set; }
+        public double nFreePoanonliquid { get; set; }
+        public double nFreePoavalue { get; set; }
+        public double nFreePoabvalue { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CTERMCODE { get; set; }
@@ -57,22 +57,22 @@ namespace Model
         public string CTEAMLEADER { get; set; }
         public string CINTRODUCERCODE { get; set; }
         public string CRELATIONSHIPCODE { get; set; }
-        public string NEFFBALANCE { get; set; }
-        public string NFINBALANCE { get; set; }
-        public string NSTOCKVALUE { get; set; }
-        public string NSTOCKVALUEWITHHC { get; set; }
-        public string N1VLOSVAL { get; set; }
-        public string N2VLOSVAL { get; set; }
-        public string NEFFBALANCEMAR { get; set; }
-        public string FINAMTMAR { get; set; }
-        public string NPOASTOCK { get; set; }
-        public string NTOTALMARGIN { get; set; }
-        public string NESTVALUE { get; set; }
-        public string NCOLLCASH { get; set; }
-        public string NRELEASEAMOUNT { get; set; }
-        public string nTotstockvl { get; set; }
-        public string nTotstockvlwithhc { get; set; }
-        public string nPerstockvl { get; set; }
-        public string nPerTotstockvl { get; set; }
+        public double NEFFBALANCE { get; set; }
+        public double NFINBALANCE { get; set; }
+        public double NSTOCKVALUE { get; set; }
+        public double NSTOCKVALUEWITHHC { get; set; }
+        public double N1VLOSVAL { get; set; }
+        public double N2VLOSVAL { get; set; }
+        public double NEFFBALANCEMAR { get; set; }
+        public double FINAMTMAR { get; set; }
+        public double NPOASTOCK { get; set; }
+        public double NTOTALMARGIN { get; set; }
+        public double NESTVALUE { get; set; }
+        public double NCOLLCASH { get; set; }
+        public double NRELEASEAMOUNT { get; set; }
+        public double nTotstockvl { get; set; }
+        public double nTotstockvlwithhc { get; set; }
+        public double nPerstockvl { get; set; }
+        public double nPerTotstockvl { get; set; }
     }
 }

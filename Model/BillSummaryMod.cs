@@ -1,12 +1,13 @@
+using System;
 namespace Model
 {
     public class BillSummaryMod
     {
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NSETTLEMENT { get; set; }
-        public string BILLDATE { get; set; }
-        public string DSETTLEPAYDATE { get; set; }
+        public int NSETTLEMENT { get; set; }
+        public DateTime BILLDATE { get; set; }
+        public DateTime DSETTLEPAYDATE { get; set; }
         public double BILLDAMOUNT { get; set; }
         public double BILLCAMOUNT { get; set; }
         public double DRMARGIN { get; set; }
@@ -19,8 +20,8 @@ namespace Model
         public string CCLIENTNAME { get; set; }
         public string BRCODE { get; set; }
         public string BILLNUMBER { get; set; }
-        public string NFINVALUE { get; set; }
-        public string NLEDBALANCE { get; set; }
+        public double NFINVALUE { get; set; }
+        public double NLEDBALANCE { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public string CFAMILYCODE { get; set; }
         public string CTERMCODE { get; set; }

@@ -13,7 +13,7 @@ namespace Model
         public string tcFofilter { get; set; }
         public int tnIncludecustodian { get; set; }
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
         public string ReportType { get; set; }
     }
 }

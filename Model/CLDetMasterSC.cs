@@ -5,7 +5,7 @@ namespace Model
         public string Clientcode { get; set; }
         public string Clientname { get; set; }
         public string BrCd { get; set; }
-        public string ProdCd { get; set; }
+        public short ProdCd { get; set; }
         public string Code { get; set; }
         public string DPCode { get; set; }
         public string CDPCode { get; set; }

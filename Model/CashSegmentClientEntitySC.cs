@@ -9,7 +9,7 @@ namespace Model
         public string BrCode { get; set; }
         public int EntireAccounts { get; set; }
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
         public string ReportType { get; set; }
         public string tcFileName { get; set; }
         public int ClientAngleSelection { get; set; }

@@ -88,7 +88,7 @@ namespace Model
         public double NOSBOUGHTAMT { get; set; }
         public double NOSSELLQUANTITY { get; set; }
         public double NOSSALESAMT { get; set; }
-        public string BrokPlusPL { get; set; }
+        public double BrokPlusPL { get; set; }
         public double NBOUGHTQTY { get; set; }
         public double NBOUGHTAMOUNT { get; set; }
         public double NSOLDQTY { get; set; }

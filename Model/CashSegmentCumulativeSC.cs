@@ -68,7 +68,7 @@ namespace Model
         public double NTODAYPROLOSS { get; set; }
         public double NSALELOT { get; set; }
         public double NNETLOT { get; set; }
-        public string BrokPlusPL { get; set; }
+        public double BrokPlusPL { get; set; }
         public double nPurchDelqty { get; set; }
         public double nPurchDelvalue { get; set; }
         public double nPurchdelavg { get; set; }

@@ -6,14 +6,14 @@ namespace Model
     {
         public string CCLIENTNAME { get; set; }
         public string CCLIENTCODE { get; set; }
-        public long? NJOBBTURN { get; set; }
-        public long? NJOBBBROK { get; set; }
-        public DateTime DVALIDUPTO { get; set; }
+        public double? NJOBBTURN { get; set; }
+        public double? NJOBBBROK { get; set; }
+        public DateTime? DVALIDUPTO { get; set; }
         public string CBROKCODE { get; set; }
-        public string NAVGTO { get; set; }
-        public string NAVGBRKG { get; set; }
-        public string NINCDCRTO { get; set; }
-        public string NINCDCRBRKG { get; set; }
+        public double? NAVGTO { get; set; }
+        public double? NAVGBRKG { get; set; }
+        public double? NINCDCRTO { get; set; }
+        public double? NINCDCRBRKG { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public string CBOOKTYPE { get; set; }

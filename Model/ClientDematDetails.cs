@@ -1,12 +1,13 @@
+using System;
 namespace Model
 {
     public class ClientDematDetails
     {
         public string CCLIENTCODE { get; set; }
-        public string NDEMATTYPE { get; set; }
-        public string DTRANSFERDATE { get; set; }
+        public long NDEMATTYPE { get; set; }
+        public DateTime DTRANSFERDATE { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NSETTLEMENTNUMBER { get; set; }
+        public long NSETTLEMENTNUMBER { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CISINCODE { get; set; }
@@ -15,10 +16,10 @@ namespace Model
         public string CDPCODE { get; set; }
         public string CDPID { get; set; }
         public string CTRANSFERFLAG { get; set; }
-        public string NSERIAL { get; set; }
+        public long NSERIAL { get; set; }
         public string CRECDEPOSITORY { get; set; }
-        public string NRECQTY { get; set; }
-        public string NGIVQTY { get; set; }
+        public double NRECQTY { get; set; }
+        public double NGIVQTY { get; set; }
         public string CDEMAT { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPECODE { get; set; }

@@ -11,7 +11,7 @@ namespace Model
         public string tcEndclientname { get; set; }
         public string ClientAngleSelection { get; set; }
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
         public string ReportType { get; set; }
     }
 }

@@ -4,7 +4,7 @@ namespace Model
     {
         public int OSDetails { get; set; }
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
         public string SendOptionTo { get; set; }
         public string TransactionDate { get; set; }
         public int ExchTurn { get; set; }

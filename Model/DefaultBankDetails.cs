@@ -6,7 +6,7 @@ namespace Model
         public string BankName { get; set; }
         public string SERIESCODE { get; set; }
         public string chequeno { get; set; }
-        public string NINCREMENTNUMBER { get; set; }
+        public double NINCREMENTNUMBER { get; set; }
         public string cClientbank { get; set; }
         public string BankAcCode { get; set; }
         public string BankBranch { get; set; }

@@ -36,7 +36,7 @@ namespace Model
         public string tcReporttype { get; set; }
         public string cDeliveryStatus { get; set; }
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
         public string ReportType { get; set; }
         public string OperatorCriteria { get; set; }
         public int PageSkipPerClient { get; set; }

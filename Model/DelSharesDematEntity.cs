@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     public class DelSharesDematEntity
@@ -6,27 +7,27 @@ namespace Model
         public string DEMAT { get; set; }
         public string EXCHCODE { get; set; }
         public string EGROUP { get; set; }
-        public string TRANSFERDATE { get; set; }
-        public string VALLAN { get; set; }
+        public DateTime TRANSFERDATE { get; set; }
+        public int VALLAN { get; set; }
         public string COMPCODE { get; set; }
         public string SHORTSCRIP { get; set; }
         public string CLIENTNAME { get; set; }
         public string ISINCODE { get; set; }
         public string DIRCLINT { get; set; }
         public string DIRNAME { get; set; }
-        public int RECQTY { get; set; }
-        public int GIVQTY { get; set; }
-        public int SERIAL { get; set; }
+        public double RECQTY { get; set; }
+        public double GIVQTY { get; set; }
+        public double SERIAL { get; set; }
         public string GIVDEPOSITORY { get; set; }
         public string RECDEPOSITORY { get; set; }
         public string DPCODE { get; set; }
         public string DPID { get; set; }
         public string TRANSFERFLAG { get; set; }
         public string TRFEGROUP { get; set; }
-        public string TRFVALLAN { get; set; }
+        public int TRFVALLAN { get; set; }
         public string POOLTOPOOL { get; set; }
-        public string NEWTRANSACTION { get; set; }
-        public string NORIGINATEDFROM { get; set; }
+        public double NEWTRANSACTION { get; set; }
+        public int NORIGINATEDFROM { get; set; }
         public string BOOKTYPE { get; set; }
         public string CROCODE { get; set; }
         public string CRONAME { get; set; }
@@ -53,7 +54,7 @@ namespace Model
         public string Cclusterheadname { get; set; }
         public string Cteammanagercode { get; set; }
         public string Cteammanagername { get; set; }
-        public string NTRANSACTION { get; set; }
-        public string NSUBTRANSACTION { get; set; }
+        public long NTRANSACTION { get; set; }
+        public long NSUBTRANSACTION { get; set; }
     }
 }

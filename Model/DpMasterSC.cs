@@ -8,7 +8,7 @@ namespace Model
         public string Address2 { get; set; }
         public string Address3 { get; set; }
         public string City { get; set; }
-        public string PinCode { get; set; }
+        public int PinCode { get; set; }
         public string State { get; set; }
         public string FirmNumber { get; set; }
         public string InternalCode { get; set; }

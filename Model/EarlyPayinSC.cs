@@ -8,9 +8,9 @@ namespace Model
         public string CSTKCODE { get; set; }
         public string SHORTSCRIP { get; set; }
         public string CALLOCCODE { get; set; }
-        public string GIVQTY { get; set; }
+        public long GIVQTY { get; set; }
         public string CCMPOOLACCTID { get; set; }
-        public string NVALLAN { get; set; }
+        public int NVALLAN { get; set; }
         public string CMARKETTYPE { get; set; }
         public string TRANSACTION { get; set; }
         public string SUBTRANS { get; set; }

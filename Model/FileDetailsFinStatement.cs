@@ -3,6 +3,6 @@ namespace Model
     public class FileDetailsFinStatement
     {
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
     }
 }

@@ -12,7 +12,7 @@ namespace Model
         public string Description { get; set; }
         public double DrAmt { get; set; }
         public double CrAmt { get; set; }
-        public string DrRunning { get; set; }
+        public double DrRunning { get; set; }
         public double CrRunning { get; set; }
         public DateTime DDTOFTRAN { get; set; }
         public string CVOUCHER { get; set; }

@@ -8,7 +8,7 @@ namespace Model
         public string ADDRESS2 { get; set; }
         public string ADDRESS3 { get; set; }
         public string CITY { get; set; }
-        public string PINCODE { get; set; }
+        public double PINCODE { get; set; }
         public string COUNTRY { get; set; }
         public string STATE { get; set; }
         public string Analystcode { get; set; }

@@ -8,8 +8,8 @@ namespace Model
         public string CDESCRIPTION { get; set; }
         public string CMARGINACCOUNT { get; set; }
         public string CSEGMENT { get; set; }
-        public string NPRODUCTCODE { get; set; }
-        public string NNBFCAPPROVEDSCRIPS { get; set; }
+        public int NPRODUCTCODE { get; set; }
+        public int NNBFCAPPROVEDSCRIPS { get; set; }
         public string CMARGINEXCHANGE { get; set; }
         public string CDEPOSITORY { get; set; }
         public string VALUEMEMBER { get; set; }

@@ -6,7 +6,7 @@ namespace Model
         public string CCODE { get; set; }
         public string CBRANCHNAME { get; set; }
         public string CLOCATIONCODE { get; set; }
-        public string NLOCCODE { get; set; }
+        public double NLOCCODE { get; set; }
         public string CREGIONCODE { get; set; }
         public string CZONALCODE { get; set; }
     }

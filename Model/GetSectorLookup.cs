@@ -2,7 +2,7 @@ namespace Model
 {
     public class GetSectorLookup
     {
-        public string NSECTOR { get; set; }
+        public double NSECTOR { get; set; }
         public string CSECTOR { get; set; }
         public string SectorValue { get; set; }
         public string SectorDepName { get; set; }

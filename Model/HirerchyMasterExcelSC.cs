@@ -17,6 +17,6 @@ namespace Model
         public string AEMAILCC { get; set; }
         public string AEMAILBC { get; set; }
         public string AMOBILE { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

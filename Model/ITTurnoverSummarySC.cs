@@ -1,21 +1,22 @@
+using System;
 namespace Model
 {
     public class ITTurnoverSummarySC
     {
-        public int NCONTRACTNUMBER { get; set; }
-        public int NTOTALVALUE { get; set; }
+        public double NCONTRACTNUMBER { get; set; }
+        public double NTOTALVALUE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CADDRESS1 { get; set; }
         public string CPANNUMBER { get; set; }
         public string CADDRESS2 { get; set; }
         public string CADDRESS3 { get; set; }
         public string CCITY { get; set; }
-        public int NPINCODE { get; set; }
+        public double NPINCODE { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public int NPURCQTY { get; set; }
-        public int NSALESQTY { get; set; }
-        public string DDTOFTRAN { get; set; }
+        public double NPURCQTY { get; set; }
+        public double NSALESQTY { get; set; }
+        public DateTime DDTOFTRAN { get; set; }
         public string CFAMILY { get; set; }
         public string CSUBCODE { get; set; }
         public string CSUBFAMILY { get; set; }

@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     public class Ieuser
@@ -15,37 +16,37 @@ namespace Model
         public string CMACADDRESS { get; set; }
         public string CVPNLOGIN { get; set; }
         public string CLOGINCREATEDBY { get; set; }
-        public string NPROCESSID { get; set; }
+        public int NPROCESSID { get; set; }
         public string CFLOPPYDRIVENO { get; set; }
-        public string NPROCESSORSPEED { get; set; }
+        public int NPROCESSORSPEED { get; set; }
         public string CNETWORKCARDDESCRIPTION { get; set; }
-        public string NLARGEDISKSPACE { get; set; }
-        public string NMEMORYSIZE { get; set; }
-        public string NOSTYPE { get; set; }
-        public string NOSVERSION { get; set; }
-        public string NOSBUILD { get; set; }
-        public string NSUBHO { get; set; }
-        public string NDRIVECAPACITY { get; set; }
-        public string NLOGICALDRIVECAPACITY { get; set; }
-        public string NCDROMPRESENT { get; set; }
+        public int NLARGEDISKSPACE { get; set; }
+        public int NMEMORYSIZE { get; set; }
+        public int NOSTYPE { get; set; }
+        public int NOSVERSION { get; set; }
+        public int NOSBUILD { get; set; }
+        public int NSUBHO { get; set; }
+        public int NDRIVECAPACITY { get; set; }
+        public int NLOGICALDRIVECAPACITY { get; set; }
+        public int NCDROMPRESENT { get; set; }
         public string CBIOSVERSION { get; set; }
         public string CBIOSVENDOR { get; set; }
-        public string DBIOSDATE { get; set; }
+        public DateTime DBIOSDATE { get; set; }
         public string CMOTHERBOARDMANUFACTURER { get; set; }
         public string CMAINBOARDNAME { get; set; }
         public string CMAINBOARDVERSION { get; set; }
         public string CMAINBOARDSERIALNO { get; set; }
-        public string NLDDIET { get; set; }
-        public string NFAMILY { get; set; }
-        public string NSUBFAMILY { get; set; }
-        public string NDEALER { get; set; }
-        public string NTEAMLEADER { get; set; }
-        public string NINTRODUCER { get; set; }
-        public string NRELATIONSHIPCODE { get; set; }
+        public int NLDDIET { get; set; }
+        public int NFAMILY { get; set; }
+        public int NSUBFAMILY { get; set; }
+        public int NDEALER { get; set; }
+        public int NTEAMLEADER { get; set; }
+        public int NINTRODUCER { get; set; }
+        public int NRELATIONSHIPCODE { get; set; }
         public string cMobile { get; set; }
         public string cEmail { get; set; }
         public string cemailpdf { get; set; }
         public string cwhatsapppdf { get; set; }
-        public string nDealeraccesscontrol { get; set; }
+        public int nDealeraccesscontrol { get; set; }
     }
 }

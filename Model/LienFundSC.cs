@@ -51,23 +51,23 @@ namespace Model
         public string CRELATIONSHIPCODE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public string NISSUESIZE { get; set; }
-        public string NPURCHASEWAP { get; set; }
-        public string NPURCHQTY { get; set; }
-        public string NPURISSUEPER { get; set; }
-        public string NSALISSUEPER { get; set; }
-        public string NSALESWAP { get; set; }
-        public string NSALESQTY { get; set; }
-        public string TRADEDQTY { get; set; }
-        public string TRDPERC { get; set; }
-        public string WAP { get; set; }
+        public double NISSUESIZE { get; set; }
+        public double NPURCHASEWAP { get; set; }
+        public double NPURCHQTY { get; set; }
+        public double NPURISSUEPER { get; set; }
+        public double NSALISSUEPER { get; set; }
+        public double NSALESWAP { get; set; }
+        public double NSALESQTY { get; set; }
+        public double TRADEDQTY { get; set; }
+        public double TRDPERC { get; set; }
+        public double WAP { get; set; }
         public string CBUYSELL { get; set; }
         public string CLIENTCODE { get; set; }
         public string CLIENTNAME { get; set; }
         public string DCASHLASTDATE { get; set; }
-        public string NCASHTOTALVALUE { get; set; }
+        public double NCASHTOTALVALUE { get; set; }
         public string DFUTURESLASTDATE { get; set; }
-        public string NFUTURESTOTALVALUE { get; set; }
+        public int NFUTURESTOTALVALUE { get; set; }
         public string CTERMINALCODE { get; set; }
         public string CFAMILYNAME { get; set; }
         public string CNATIONALHEADCODE { get; set; }

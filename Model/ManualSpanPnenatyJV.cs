@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     public class ManualSpanPnenatyJV
@@ -7,13 +8,13 @@ namespace Model
         public string NNSEFMARCOLL { get; set; }
         public string NNSEFSHORTMAR { get; set; }
         public string CTERMCODE { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
+        public DateTime DTRANSACTIONDATE { get; set; }
         public string CMORETHAN5 { get; set; }
         public string CCONTI3TIMES { get; set; }
         public string NTOTALMARGIN { get; set; }
         public string NMARGINCOLL { get; set; }
         public string NTOTALMARSHORT { get; set; }
-        public string NPENALTY { get; set; }
+        public int NPENALTY { get; set; }
         public string Status { get; set; }
         public string cMailStatus { get; set; }
         public string CCLIENTCODE { get; set; }

@@ -2,7 +2,7 @@ namespace Model
 {
     public class ModADMDpIdDepository
     {
-        public string NPRODCODE { get; set; }
+        public int NPRODCODE { get; set; }
         public string CDPCODE { get; set; }
         public string CDPID { get; set; }
         public string cFirmBen { get; set; }

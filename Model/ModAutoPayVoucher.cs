@@ -4,7 +4,7 @@ namespace Model
     {
         public string CVOUCHERNO { get; set; }
         public string CBRCODE { get; set; }
-        public sbyte NVOUAMOUNT { get; set; }
+        public double NVOUAMOUNT { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CNARRAT1 { get; set; }
         public string CNARRAT2 { get; set; }

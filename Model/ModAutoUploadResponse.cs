@@ -2,7 +2,7 @@ namespace Model
 {
     public class ModAutoUploadResponse
     {
-        public int NSTRIKEPRICE { get; set; }
+        public double NSTRIKEPRICE { get; set; }
         public string COPTIONTYPE { get; set; }
         public int SuccessCnt { get; set; }
         public int RowNo { get; set; }

@@ -17,13 +17,13 @@ namespace Model
         public decimal OldOIValue { get; set; }
         public decimal CurrOIQty { get; set; }
         public decimal CurrOIValue { get; set; }
-        public string OIChangeQty { get; set; }
-        public string OIChangeValue { get; set; }
-        public string OIChangePer { get; set; }
-        public string OldPremVal { get; set; }
-        public string CurrPremVal { get; set; }
-        public string PremGain { get; set; }
-        public string PremGainPer { get; set; }
+        public object OIChangeQty { get; set; }
+        public object OIChangeValue { get; set; }
+        public object OIChangePer { get; set; }
+        public object OldPremVal { get; set; }
+        public object CurrPremVal { get; set; }
+        public object PremGain { get; set; }
+        public object PremGainPer { get; set; }
         public long USTVal { get; set; }
         public long USTQty { get; set; }
         public string FIPrAmt { get; set; }
@@ -39,18 +39,18 @@ namespace Model
         public string CBRANCHNAME { get; set; }
         public string CRONAME { get; set; }
         public string CZONAME { get; set; }
-        public string NTOTDAILYVOL { get; set; }
-        public string NPER { get; set; }
-        public string NTOTALVOL { get; set; }
-        public string NPIEPER { get; set; }
-        public string NTOTBROKPIEPER { get; set; }
-        public string NTOTALBROKERAGE { get; set; }
-        public string NTOTBROKPER { get; set; }
-        public string NTOTALPIEPER { get; set; }
-        public string NTILLDAYOPTVOL { get; set; }
-        public string NCASHCLIENTS { get; set; }
-        public string NFOCLIENTS { get; set; }
-        public string NTOTALTRADES { get; set; }
+        public double NTOTDAILYVOL { get; set; }
+        public double NPER { get; set; }
+        public double NTOTALVOL { get; set; }
+        public double NPIEPER { get; set; }
+        public double NTOTBROKPIEPER { get; set; }
+        public double NTOTALBROKERAGE { get; set; }
+        public double NTOTBROKPER { get; set; }
+        public double NTOTALPIEPER { get; set; }
+        public double NTILLDAYOPTVOL { get; set; }
+        public double NCASHCLIENTS { get; set; }
+        public double NFOCLIENTS { get; set; }
+        public double NTOTALTRADES { get; set; }
         public double NDERCLIENTS { get; set; }
         public double NCURFOCLIENTS { get; set; }
         public double NCASHTRADES { get; set; }

@@ -46,7 +46,7 @@ namespace Model
         public int nRecfromProductcode { get; set; }
         public int NINDICATOR { get; set; }
         public int nDeleteRecord { get; set; }
-        public int nEarlyPayin { get; set; }
+        public double nEarlyPayin { get; set; }
         public string CBGCOLOR { get; set; }
         public string Sortorder { get; set; }
         public double nTotalqty { get; set; }

@@ -33,7 +33,7 @@ namespace Model
         public string CBPOS { get; set; }
         public int NCASHBANKTYPE { get; set; }
         public int NJORDER { get; set; }
-        public int TotalVoucherAmount { get; set; }
+        public double TotalVoucherAmount { get; set; }
         public string CFAMILYCODE { get; set; }
         public string CSUBFAMILY { get; set; }
         public string CTEAMLEADER { get; set; }

@@ -10,7 +10,7 @@ namespace Model
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NSETTLEMENT { get; set; }
+        public double? NSETTLEMENT { get; set; }
         public DateTime DTRANSACTIONDATE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CFAMILYCODE { get; set; }
@@ -39,9 +39,9 @@ namespace Model
         public string NBULLBEAREXPOSURE { get; set; }
         public string NBULLBEARNET { get; set; }
         public string NEXPPER { get; set; }
-        public string NCLISTT { get; set; }
-        public string NEXCHANGESTT { get; set; }
-        public string NSTTDIFF { get; set; }
+        public double? NCLISTT { get; set; }
+        public double? NEXCHANGESTT { get; set; }
+        public double? NSTTDIFF { get; set; }
         public string NDRPREVMARGIN { get; set; }
         public string NCRPREVMARGIN { get; set; }
         public string NPREVDIFFERENCE { get; set; }

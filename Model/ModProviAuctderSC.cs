@@ -4,7 +4,7 @@ namespace Model
 {
     public class ModProviAuctderSC
     {
-        public string NSETTLEMENT { get; set; }
+        public int NSETTLEMENT { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public DateTime DRECORDDATE { get; set; }

@@ -77,8 +77,8 @@ namespace Model
         public double NCOLLBRELSTOCKS { get; set; }
         public double NTOTALSTOCK { get; set; }
         public double NCASHMARGIN { get; set; }
-        public string DMINDATE { get; set; }
-        public string DMAXDATE { get; set; }
+        public DateTime DMINDATE { get; set; }
+        public DateTime DMAXDATE { get; set; }
         public double NTOTALDAYS { get; set; }
         public double NBILLMARGIN { get; set; }
         public double NFONOTIONAL { get; set; }

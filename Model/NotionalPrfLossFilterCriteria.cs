@@ -18,7 +18,7 @@ namespace Model
         public int EntireAccounts { get; set; }
         public string CScripcode { get; set; }
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
         public string ReportType { get; set; }
         public int ClientListAngleSelection { get; set; }
         public string SortingBy { get; set; }

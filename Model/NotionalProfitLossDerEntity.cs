@@ -4,7 +4,7 @@ namespace Model
 {
     public class NotionalProfitLossDerEntity
     {
-        public int NDELQTY { get; set; }
+        public double NDELQTY { get; set; }
         public string OOWNCODE { get; set; }
         public string DEMAT { get; set; }
         public string EXCHCODE { get; set; }
@@ -96,25 +96,25 @@ namespace Model
         public string LASClient { get; set; }
         public string SendSMS { get; set; }
         public string Indicator { get; set; }
-        public string Value { get; set; }
+        public double Value { get; set; }
         public string STDNo { get; set; }
         public string Tel1 { get; set; }
         public string Tel2 { get; set; }
         public string City { get; set; }
         public string State { get; set; }
-        public int DelQty { get; set; }
-        public int DelValue { get; set; }
+        public double DelQty { get; set; }
+        public double DelValue { get; set; }
         public string BuySell { get; set; }
-        public string ProductCode { get; set; }
-        public int PInward { get; set; }
-        public int DInward { get; set; }
-        public int TotalInward { get; set; }
-        public int ActInward { get; set; }
-        public int POutward { get; set; }
-        public int DOutward { get; set; }
-        public int TotalOutward { get; set; }
-        public int ActOutward { get; set; }
-        public int Mismatch { get; set; }
+        public int ProductCode { get; set; }
+        public double PInward { get; set; }
+        public double DInward { get; set; }
+        public double TotalInward { get; set; }
+        public double ActInward { get; set; }
+        public double POutward { get; set; }
+        public double DOutward { get; set; }
+        public double TotalOutward { get; set; }
+        public double ActOutward { get; set; }
+        public double Mismatch { get; set; }
         public string PowerofAttorny { get; set; }
         public string SMSMessage { get; set; }
         public string cLendborrowseries { get; set; }

@@ -6,9 +6,9 @@ namespace Model
     {
         public DateTime transactionDate { get; set; }
         public string tdPoadate { get; set; }
-        public string tdSpandate { get; set; }
-        public string cashPayinDate { get; set; }
-        public string financialDate { get; set; }
+        public DateTime tdSpandate { get; set; }
+        public DateTime cashPayinDate { get; set; }
+        public DateTime financialDate { get; set; }
         public string toPeriodicity { get; set; }
         public string ageingLimit { get; set; }
         public string grossExposerMultiplier { get; set; }

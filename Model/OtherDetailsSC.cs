@@ -5,10 +5,10 @@ namespace Model
     /// <summary>OtherDetailsSC: the values DAL and BLL set and read on it.</summary>
     public class OtherDetailsSC
     {
-        public string Nnbfcpaymentratio { get; set; }
+        public double Nnbfcpaymentratio { get; set; }
         public string Cnbfcfinancialpickup { get; set; }
-        public string Ntotalsanctionedlimit { get; set; }
-        public string Nlimitpendingperscrip { get; set; }
+        public int Ntotalsanctionedlimit { get; set; }
+        public int Nlimitpendingperscrip { get; set; }
         public string Cprintcontract { get; set; }
         public string Cprintbill { get; set; }
         public string Cowntradingac { get; set; }
@@ -19,12 +19,12 @@ namespace Model
         public string Cchargecarryforward { get; set; }
         public string Nchargemtmmargin { get; set; }
         public string Nstorenetratein4Digit { get; set; }
-        public string Ntradingmember { get; set; }
+        public int Ntradingmember { get; set; }
         public string Cposttomarginaccount { get; set; }
         public string Cenableexchmarginrules { get; set; }
-        public string Ccashperratio { get; set; }
+        public int Ccashperratio { get; set; }
         public string Cclientmapinid { get; set; }
-        public string Nconsolidate { get; set; }
+        public int Nconsolidate { get; set; }
         public string Nignoreofflineactivity { get; set; }
         public string Nsebimtfallowed { get; set; }
         public string Nleinapplicable { get; set; }
@@ -36,12 +36,12 @@ namespace Model
         public string Ninternettradingclient { get; set; }
         public string Nlasclient { get; set; }
         public string Cclientpaycategory { get; set; }
-        public string Nclientriskprofile { get; set; }
+        public int Nclientriskprofile { get; set; }
         public string Cftpdir { get; set; }
-        public string NInternetsoftware { get; set; }
+        public int NInternetsoftware { get; set; }
         public string Nriclient { get; set; }
         public string NEFEFlag { get; set; }
-        public string NEntityIdNo { get; set; }
+        public long NEntityIdNo { get; set; }
         public string NROclient { get; set; }
         public string nAsbaclient { get; set; }
         public string CRemiAcc { get; set; }
@@ -132,12 +132,12 @@ namespace Model
         public string nIbtdotnethtmob { get; set; }
         public string nWavemobile { get; set; }
         public string nWavetablet { get; set; }
-        public string ndietcharges { get; set; }
+        public double ndietcharges { get; set; }
         public string cSubCategoryCommodity { get; set; }
         public string ccategorydesc { get; set; }
         public string Cclientstatusremark { get; set; }
-        public string Ddateofclientstatus { get; set; }
-        public string NElectronilgoldreceipt { get; set; }
+        public DateTime Ddateofclientstatus { get; set; }
+        public bool NElectronilgoldreceipt { get; set; }
         public string cClientBSEexchangeactivate { get; set; }
         public string NSEBIMTFPOSITIONLIMIT { get; set; }
         public string cOdinaliascode { get; set; }

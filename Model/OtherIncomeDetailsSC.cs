@@ -9,8 +9,8 @@ namespace Model
         public decimal Nincome { get; set; }
         public decimal Nnetworth { get; set; }
         public string Namlprofile { get; set; }
-        public DateTime Dtnetworth { get; set; }
-        public string Dtincome { get; set; }
+        public DateTime? Dtnetworth { get; set; }
+        public DateTime? Dtincome { get; set; }
         public int Id { get; set; }
         public string Clientcode { get; set; }
         public string Stax1 { get; set; }

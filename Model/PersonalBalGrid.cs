@@ -4,8 +4,8 @@ namespace Model
     {
         public string Str1 { get; set; }
         public string Str2 { get; set; }
-        public string Dbl1 { get; set; }
-        public int Dbl2 { get; set; }
+        public double Dbl1 { get; set; }
+        public double Dbl2 { get; set; }
         public string Exchseg { get; set; }
         public string Cpcode { get; set; }
         public string Clienttype { get; set; }

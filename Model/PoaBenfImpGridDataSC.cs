@@ -10,7 +10,7 @@ namespace Model
         public string CISINCODE { get; set; }
         public string CIMPFLAG { get; set; }
         public int nProductcode { get; set; }
-        public int NPLEDGEQTY { get; set; }
+        public double NPLEDGEQTY { get; set; }
         public string CCLINAME { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CREASON { get; set; }

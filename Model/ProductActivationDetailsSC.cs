@@ -24,8 +24,8 @@ namespace Model
         public string ProductDescription { get; set; }
         public string ManualFlag { get; set; }
         public string ManualActiveFlag { get; set; }
-        public decimal Ndrinterest { get; set; }
-        public decimal Ncrinterest { get; set; }
+        public double Ndrinterest { get; set; }
+        public double Ncrinterest { get; set; }
         public string Productname { get; set; }
     }
 }

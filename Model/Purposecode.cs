@@ -2,7 +2,7 @@ namespace Model
 {
     public class Purposecode
     {
-        public string NCODE { get; set; }
+        public int NCODE { get; set; }
         public string CPURPOSE { get; set; }
         public string PurCode { get; set; }
         public string PurDesc { get; set; }

@@ -4,11 +4,11 @@ namespace Model
     {
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NSETTLEMENT { get; set; }
+        public int NSETTLEMENT { get; set; }
         public bool Active { get; set; }
         public string OOWNCODE { get; set; }
         public bool MarkDel { get; set; }
-        public string NPRODUCTCODE { get; set; }
+        public int NPRODUCTCODE { get; set; }
         public string CLIENTNAME { get; set; }
         public string COMPCODE { get; set; }
         public string COMPANYNAME { get; set; }
@@ -28,9 +28,9 @@ namespace Model
         public string CINSTITUTE { get; set; }
         public string CWAREHOUSING { get; set; }
         public string CNODELIVERY { get; set; }
-        public string DELQTY { get; set; }
-        public string NDELAPPQTY { get; set; }
-        public string NMISMATCHQTY { get; set; }
+        public double DELQTY { get; set; }
+        public double NDELAPPQTY { get; set; }
+        public double NMISMATCHQTY { get; set; }
         public string Cfamilyname { get; set; }
         public string Csubfamilyname { get; set; }
         public string Cdealername { get; set; }

@@ -26,7 +26,7 @@ namespace Model
         public bool isError { get; set; }
         public int inPrintChrg1 { get; set; }
         public int inPrintChrg2 { get; set; }
-        public int inPrintChrg3 { get; set; }
+        public long inPrintChrg3 { get; set; }
         public bool SourceUpdated { get; set; }
         public string CreationDateTime { get; set; }
         public string Slipnumber { get; set; }

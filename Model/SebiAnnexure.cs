@@ -3,23 +3,23 @@ namespace Model
     public class SebiAnnexure
     {
         public string ClientCode { get; set; }
-        public string NNSEOSOBL { get; set; }
-        public string NNSEFOSOBL { get; set; }
-        public string NNSECUROSOBL { get; set; }
-        public string NOTHEROSOBL { get; set; }
-        public string NNSET1BAL { get; set; }
-        public string NNSEFT1BAL { get; set; }
-        public string NNSECURT1BAL { get; set; }
-        public string NOTHERT1BAL { get; set; }
-        public string NNSESPAN { get; set; }
-        public string NNSEFSPAN { get; set; }
-        public string NNSECURSPAN { get; set; }
-        public string NOTHERSPAN { get; set; }
-        public string NNSETURN { get; set; }
-        public string NNSEFTURN { get; set; }
-        public string NSECURTURN { get; set; }
-        public string NOTHERTURN { get; set; }
-        public string NFUTURESETTLE { get; set; }
+        public double NNSEOSOBL { get; set; }
+        public double NNSEFOSOBL { get; set; }
+        public double NNSECUROSOBL { get; set; }
+        public double NOTHEROSOBL { get; set; }
+        public double NNSET1BAL { get; set; }
+        public double NNSEFT1BAL { get; set; }
+        public double NNSECURT1BAL { get; set; }
+        public double NOTHERT1BAL { get; set; }
+        public double NNSESPAN { get; set; }
+        public double NNSEFSPAN { get; set; }
+        public double NNSECURSPAN { get; set; }
+        public double NOTHERSPAN { get; set; }
+        public double NNSETURN { get; set; }
+        public double NNSEFTURN { get; set; }
+        public double NSECURTURN { get; set; }
+        public double NOTHERTURN { get; set; }
+        public double NFUTURESETTLE { get; set; }
         public string transactionDate { get; set; }
         public string SettPayout { get; set; }
         public double UNENCUMBEDR { get; set; }

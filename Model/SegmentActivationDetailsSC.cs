@@ -10,7 +10,7 @@ namespace Model
         public string Cflag { get; set; }
         public string Dtagreementdate { get; set; }
         public string Creasonforactivation { get; set; }
-        public string Dtclosuredate { get; set; }
+        public DateTime Dtclosuredate { get; set; }
         public string dUCCRegddate { get; set; }
         public string dPanValidationdate { get; set; }
         public string cPanstatus { get; set; }

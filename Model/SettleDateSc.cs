@@ -1,9 +1,10 @@
+using System;
 namespace Model
 {
     public class SettleDateSc
     {
-        public string DSTARTDATE { get; set; }
-        public string DENDDATE { get; set; }
+        public DateTime DSTARTDATE { get; set; }
+        public DateTime DENDDATE { get; set; }
         public string CBOOKTYPECODE { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     public class ThirdJointHolderDetailsSC
@@ -36,7 +37,7 @@ namespace Model
             public const string cMobileFamilyrelanthirdholder = "cMobileFamilyrelanthirdholder";
         }
         public string CThirdHolRelation { get; set; }
-        public string DtThirdHolDob { get; set; }
+        public DateTime? DtThirdHolDob { get; set; }
         public string CThirdHolPanNo { get; set; }
         public string MaskedThirdHolPanNo { get; set; }
         public string CThirdHolPrefix { get; set; }
@@ -48,7 +49,7 @@ namespace Model
         public string CThirdHolCountry { get; set; }
         public string CThirdHolState { get; set; }
         public string CThirdHolCity { get; set; }
-        public string NThirdHolPinNo { get; set; }
+        public int NThirdHolPinNo { get; set; }
         public string CThirdHolTel1 { get; set; }
         public string CThirdHolTel2 { get; set; }
         public string CThirdHolTel3 { get; set; }
@@ -61,8 +62,8 @@ namespace Model
         public string CThirdHolMaritalStatus { get; set; }
         public string CThirdHolPassportNo { get; set; }
         public string CThirdHolIssuePlace { get; set; }
-        public string DtThirdHolIssueOn { get; set; }
-        public string DtThirdHolExpiryDate { get; set; }
+        public DateTime? DtThirdHolIssueOn { get; set; }
+        public DateTime? DtThirdHolExpiryDate { get; set; }
         public string CThirdHolNationalityDesc { get; set; }
         public string cMobileFamilyrelanthirdholder { get; set; }
         public string cEmailFamilyrelnthirdholder { get; set; }

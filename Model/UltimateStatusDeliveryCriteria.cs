@@ -6,7 +6,7 @@ namespace Model
     {
         public string FormType { get; set; }
         public string FileName { get; set; }
-        public string NoOfCopies { get; set; }
+        public int NoOfCopies { get; set; }
         public DateTime POADate { get; set; }
         public int OpCriteria { get; set; }
         public string ReportType { get; set; }

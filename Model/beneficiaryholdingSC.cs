@@ -7,11 +7,11 @@ namespace Model
         public string DPID { get; set; }
         public string COMPCODE { get; set; }
         public string SCRIPNAME { get; set; }
-        public string QUANTITY { get; set; }
-        public string NMARKETRATE { get; set; }
-        public string NMARKETVALUE { get; set; }
-        public string NVALFACTOR { get; set; }
-        public string NFACTORVALUE { get; set; }
+        public double QUANTITY { get; set; }
+        public double NMARKETRATE { get; set; }
+        public double NMARKETVALUE { get; set; }
+        public double NVALFACTOR { get; set; }
+        public double NFACTORVALUE { get; set; }
         public double NSTOCKPICKUP { get; set; }
     }
 }

@@ -12,21 +12,21 @@ namespace Model
         public string CBRANCHCODE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public int NSTRIKEPRICE { get; set; }
+        public double NSTRIKEPRICE { get; set; }
         public string OPTIONTYPE { get; set; }
         public string EXPIRYDATE { get; set; }
-        public int NCASHNETQTY { get; set; }
-        public int NCASHNETVALUE { get; set; }
-        public int NCASHNETAVERAGE { get; set; }
-        public int NCASHCLOSINGMARKET { get; set; }
-        public int NCASHPROLOSS { get; set; }
-        public int NFONETQTY { get; set; }
-        public int NFONETVALUE { get; set; }
-        public int NFONETAVERAGE { get; set; }
-        public int NFOCLOSINGMARKET { get; set; }
-        public int NFOPROLOSS { get; set; }
-        public int NFINALQTY { get; set; }
-        public int NOVERALLPROLOSS { get; set; }
+        public double NCASHNETQTY { get; set; }
+        public double NCASHNETVALUE { get; set; }
+        public double NCASHNETAVERAGE { get; set; }
+        public double NCASHCLOSINGMARKET { get; set; }
+        public double NCASHPROLOSS { get; set; }
+        public double NFONETQTY { get; set; }
+        public double NFONETVALUE { get; set; }
+        public double NFONETAVERAGE { get; set; }
+        public double NFOCLOSINGMARKET { get; set; }
+        public double NFOPROLOSS { get; set; }
+        public double NFINALQTY { get; set; }
+        public double NOVERALLPROLOSS { get; set; }
         public double NCASHPURCHQTY { get; set; }
         public double NCASHPURCHVALUE { get; set; }
         public double NCASHSALESQTY { get; set; }

@@ -23,18 +23,18 @@ namespace Model
         public string IntroCode { get; set; }
         public string RelationshipCode { get; set; }
         public string cExchCode { get; set; }
-        public string Brokerage { get; set; }
-        public string DelBrok { get; set; }
-        public string NorBrok { get; set; }
-        public string FutBrok { get; set; }
-        public string OptBrok { get; set; }
-        public string Refund { get; set; }
-        public string BalanceBrok { get; set; }
-        public string InclTax { get; set; }
-        public string Nnorrefund { get; set; }
-        public string Ndelrefund { get; set; }
-        public string Nfutrefund { get; set; }
-        public string Noptrefund { get; set; }
+        public double Brokerage { get; set; }
+        public double DelBrok { get; set; }
+        public double NorBrok { get; set; }
+        public double FutBrok { get; set; }
+        public double OptBrok { get; set; }
+        public double Refund { get; set; }
+        public double BalanceBrok { get; set; }
+        public double InclTax { get; set; }
+        public double Nnorrefund { get; set; }
+        public double Ndelrefund { get; set; }
+        public double Nfutrefund { get; set; }
+        public double Noptrefund { get; set; }
         public string Cfamilyname { get; set; }
         public string Csubfamilyname { get; set; }
         public string Cdealername { get; set; }
@@ -55,7 +55,7 @@ namespace Model
         public string Cclusterheadname { get; set; }
         public string Cteammanagercode { get; set; }
         public string Cteammanagername { get; set; }
-        public string TxnDate { get; set; }
+        public DateTime TxnDate { get; set; }
         public string Dtxndate { get; set; }
         public long nGrossBrokrank { get; set; }
         public long nNetBrokrank { get; set; }
@@ -204,7 +204,7 @@ namespace Model
         public string CREF_NARR { get; set; }
         public double REF_DOC_NO { get; set; }
         public string cDealerName { get; set; }
-        public string cDopeningdate { get; set; }
+        public DateTime cDopeningdate { get; set; }
         public double Ndealerpercent { get; set; }
         public double Nrelationpercent { get; set; }
         public double Ndealerrefund { get; set; }

@@ -401,7 +401,7 @@ namespace Model
         public long nNetBrokrank { get; set; }
         public long nTurnrank { get; set; }
         public string NFAMILYCLIENTS { get; set; }
-        public string NBRANCHCLIENTS { get; set; }
+        public double NBRANCHCLIENTS { get; set; }
         public double NZONALCLIENTS { get; set; }
         public string CEXCHCODE { get; set; }
         public double NPREVIOUSYEAR { get; set; }

@@ -7,12 +7,12 @@ namespace Model
         public string CCLIENTCODE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public string NBENSTOCKS { get; set; }
-        public string NOSETTLMENT { get; set; }
-        public string NTOTALSTOCK { get; set; }
-        public string NHAIRCUT { get; set; }
-        public string MARKET { get; set; }
-        public string NSTOCKVAL { get; set; }
+        public double NBENSTOCKS { get; set; }
+        public double NOSETTLMENT { get; set; }
+        public double NTOTALSTOCK { get; set; }
+        public double NHAIRCUT { get; set; }
+        public double MARKET { get; set; }
+        public double NSTOCKVAL { get; set; }
         public string LOAEmiTerms { get; set; }
         public string CommodityDesc { get; set; }
         public string ASSETDESC { get; set; }

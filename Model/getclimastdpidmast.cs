@@ -6,15 +6,15 @@ namespace Model
         public string CLIENTNAME { get; set; }
         public string CLIENTCODE { get; set; }
         public string CTERMINAL { get; set; }
-        public string DEBITCOSTMIN { get; set; }
-        public string DEBITCOSTPER { get; set; }
-        public string CREDITCOSTMIN { get; set; }
-        public string CREDITCOSTPER { get; set; }
-        public string HOLDINGCOST { get; set; }
-        public string PLEDGECOSTMIN { get; set; }
-        public string PLEDGECOSTPER { get; set; }
-        public string UNPLEDGECOSTMIN { get; set; }
-        public string UNPLEDGECOSTPER { get; set; }
+        public double DEBITCOSTMIN { get; set; }
+        public double DEBITCOSTPER { get; set; }
+        public double CREDITCOSTMIN { get; set; }
+        public double CREDITCOSTPER { get; set; }
+        public double HOLDINGCOST { get; set; }
+        public double PLEDGECOSTMIN { get; set; }
+        public double PLEDGECOSTPER { get; set; }
+        public double UNPLEDGECOSTMIN { get; set; }
+        public double UNPLEDGECOSTPER { get; set; }
         public string cnsdlpoadpid { get; set; }
         public string cnsdlpoadpcode { get; set; }
         public string ccdslpoadpid { get; set; }

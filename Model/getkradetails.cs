@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     public class getkradetails
@@ -5,7 +6,7 @@ namespace Model
         public string CUCCSERVICEREQD { get; set; }
         public string CENTITYCODE { get; set; }
         public string CAPPNO { get; set; }
-        public string DAPPDATE { get; set; }
+        public DateTime DAPPDATE { get; set; }
         public string CPANCOPYENCLOSED { get; set; }
         public string CPANEXEMPTED { get; set; }
         public string CPANEXEMPTCODE { get; set; }
@@ -19,14 +20,14 @@ namespace Model
         public string CINCORPPLACE { get; set; }
         public string CANYOTHERINFORMATION { get; set; }
         public string CFATHERNAME { get; set; }
-        public string DBUSINESSDATE { get; set; }
+        public DateTime DBUSINESSDATE { get; set; }
         public string CMAINADDPROOF { get; set; }
         public string CMAINADDPROOFID { get; set; }
-        public string DMAINADDPROOFDT { get; set; }
+        public DateTime DMAINADDPROOFDT { get; set; }
         public string CCORADDPROOF { get; set; }
         public string CCORADDPROOFID { get; set; }
-        public string DCORADDPROOFDT { get; set; }
-        public string DBANKSTMTDATE { get; set; }
+        public DateTime DCORADDPROOFDT { get; set; }
+        public DateTime DBANKSTMTDATE { get; set; }
         public string CCORCIN { get; set; }
         public string CCORCINFLAG { get; set; }
         public string CAMLCATEGORY { get; set; }

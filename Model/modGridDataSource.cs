@@ -71,7 +71,7 @@ namespace Model
         public int NINT_8 { get; set; }
         public double? NULL_DOUBLE_0 { get; set; }
         public string CSPDCRREASON { get; set; }
-        public string NULL_ITEM { get; set; }
+        public ModNBFCControlSheetSC NULL_ITEM { get; set; }
         public DateTime DDATE_2 { get; set; }
         public string CCLIENTBOID { get; set; }
         public int SLNO { get; set; }

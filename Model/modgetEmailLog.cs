@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     public class modgetEmailLog
@@ -9,7 +10,7 @@ namespace Model
         public string cReportcode { get; set; }
         public string cReportname { get; set; }
         public string cSender { get; set; }
-        public string dTransactiondate { get; set; }
+        public DateTime dTransactiondate { get; set; }
         public string cFilename { get; set; }
         public string cCategory { get; set; }
         public string cTermcode { get; set; }

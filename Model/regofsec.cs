@@ -53,16 +53,16 @@ namespace Model
         public string CBRANCHCODE { get; set; }
         public string CINTERNALCODE { get; set; }
         public string CGROUPCODE { get; set; }
-        public string NOPBROKERAGE { get; set; }
-        public string NCURBROKERAGE { get; set; }
-        public string NOPBRKGREFUNDB { get; set; }
-        public string NOPGSTREFUND { get; set; }
-        public string NUPFRONTBROK { get; set; }
-        public string NREFUNDBRKG { get; set; }
-        public string NIGST { get; set; }
-        public string NCGST { get; set; }
-        public string NSGST { get; set; }
-        public string NUTILISEDPERCENT { get; set; }
+        public double NOPBROKERAGE { get; set; }
+        public double NCURBROKERAGE { get; set; }
+        public double NOPBRKGREFUNDB { get; set; }
+        public double NOPGSTREFUND { get; set; }
+        public double NUPFRONTBROK { get; set; }
+        public double NREFUNDBRKG { get; set; }
+        public double NIGST { get; set; }
+        public double NCGST { get; set; }
+        public double NSGST { get; set; }
+        public double NUTILISEDPERCENT { get; set; }
         public string NEXPIREDFLAG { get; set; }
         public string CCLIENTSTATE { get; set; }
         public string CSERVICESTATE { get; set; }

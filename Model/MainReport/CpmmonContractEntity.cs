@@ -7,30 +7,30 @@ namespace Model.MainReport
         public string Exchange { get; set; }
         public bool NRICLIENT { get; set; }
         public string BookType { get; set; }
-        public string SettlementNumber { get; set; }
+        public int SettlementNumber { get; set; }
         public string BrokerageRate { get; set; }
-        public int NetTotslDueTo { get; set; }
+        public double NetTotslDueTo { get; set; }
         public string TranType { get; set; }
         public string ScripCode { get; set; }
-        public string NPRINTNETVALUE { get; set; }
+        public double NPRINTNETVALUE { get; set; }
         public double NetTotsl { get; set; }
-        public int CGSTPERCENT { get; set; }
-        public int SGSTPERCENT { get; set; }
-        public int IGSTPERCENT { get; set; }
-        public int UGSTPERCENT { get; set; }
-        public int TradingCode { get; set; }
-        public Model.MainReport.CpmmonContractEntity INSTITUTE { get; set; }
+        public double CGSTPERCENT { get; set; }
+        public double SGSTPERCENT { get; set; }
+        public double IGSTPERCENT { get; set; }
+        public double UGSTPERCENT { get; set; }
+        public string TradingCode { get; set; }
+        public bool INSTITUTE { get; set; }
         public string ContractNumber { get; set; }
-        public string SettleDate { get; set; }
+        public DateTime SettleDate { get; set; }
         public string CROUNDOFFNETAMOUNT { get; set; }
         public bool WAREHOUSING { get; set; }
         public bool FII { get; set; }
         public string ACNAME { get; set; }
         public string EquSalesType { get; set; }
-        public string Quantity { get; set; }
-        public string GrossRate { get; set; }
-        public string Brokerage { get; set; }
-        public string NetRate { get; set; }
+        public double Quantity { get; set; }
+        public double GrossRate { get; set; }
+        public double Brokerage { get; set; }
+        public double NetRate { get; set; }
         public string CLosingRate { get; set; }
         public string OrderTime { get; set; }
         public string TradeNUmber { get; set; }
@@ -38,35 +38,35 @@ namespace Model.MainReport
         public string cPrintscripname { get; set; }
         public string BuySellFlag { get; set; }
         public string OrderNumber { get; set; }
-        public int BuyQuantity { get; set; }
-        public string NBUYAVERAGE { get; set; }
-        public string NBuyValue { get; set; }
-        public int SellQuantity { get; set; }
-        public string NSELLAVERAGE { get; set; }
-        public int NSellValue { get; set; }
-        public int NNETQUANTITY { get; set; }
-        public string NNETAVERAGE { get; set; }
-        public int NSQOFFTOTAL { get; set; }
-        public int NDELTOTAL { get; set; }
-        public int NSTTPDELVALUE { get; set; }
-        public string BUYSTT { get; set; }
-        public int NSTTSDELVALUE { get; set; }
-        public string SELLSTT { get; set; }
-        public int sttjobvalue { get; set; }
-        public int NSTTPONFUT { get; set; }
-        public int NSTTPONOPT { get; set; }
-        public int STT { get; set; }
-        public int BuyNetTotsl { get; set; }
-        public int SellNetTotsl { get; set; }
-        public int NINSTTURNOVERTAX { get; set; }
-        public int NINSTOTHERCHARGE { get; set; }
-        public int NINSTSERVICETAX { get; set; }
-        public int NINSTCESS { get; set; }
-        public int NINSTSTAMPCHARGE { get; set; }
-        public int NINSTSTTAMOUNT { get; set; }
+        public double BuyQuantity { get; set; }
+        public double NBUYAVERAGE { get; set; }
+        public double NBuyValue { get; set; }
+        public double SellQuantity { get; set; }
+        public double NSELLAVERAGE { get; set; }
+        public double NSellValue { get; set; }
+        public double NNETQUANTITY { get; set; }
+        public double NNETAVERAGE { get; set; }
+        public double NSQOFFTOTAL { get; set; }
+        public double NDELTOTAL { get; set; }
+        public double NSTTPDELVALUE { get; set; }
+        public double BUYSTT { get; set; }
+        public double NSTTSDELVALUE { get; set; }
+        public double SELLSTT { get; set; }
+        public double sttjobvalue { get; set; }
+        public double NSTTPONFUT { get; set; }
+        public double NSTTPONOPT { get; set; }
+        public double STT { get; set; }
+        public double BuyNetTotsl { get; set; }
+        public double SellNetTotsl { get; set; }
+        public double NINSTTURNOVERTAX { get; set; }
+        public double NINSTOTHERCHARGE { get; set; }
+        public double NINSTSERVICETAX { get; set; }
+        public double NINSTCESS { get; set; }
+        public double NINSTSTAMPCHARGE { get; set; }
+        public double NINSTSTTAMOUNT { get; set; }
         public string InclCharges { get; set; }
         public string CISINCODE { get; set; }
-        public int NINSTKKCESS { get; set; }
+        public double NINSTKKCESS { get; set; }
         public string SQOFFTOTALLABEL { get; set; }
         public string CINSTSERVICETAXHEADER { get; set; }
         public string CINSTDELTAXHEADER { get; set; }
@@ -84,7 +84,7 @@ namespace Model.MainReport
         public string CINVOICENUMBER { get; set; }
         public string CGSTNO { get; set; }
         public string CGSTSTATE { get; set; }
-        public string NGSTSTATECODE { get; set; }
+        public double NGSTSTATECODE { get; set; }
         public string ClientPAN { get; set; }
         public string ClientTelephone { get; set; }
         public string ClientSebiRegNo { get; set; }
@@ -94,7 +94,7 @@ namespace Model.MainReport
         public string ScripName { get; set; }
         public string CTRAN_TYPE { get; set; }
         public string Family { get; set; }
-        public string NDPSCRIP { get; set; }
+        public double NDPSCRIP { get; set; }
         public string CGSTIDENTIFICATIONNO { get; set; }
         public string CPLACEOFSUPPLY { get; set; }
         public string CGSTNUMBER { get; set; }
@@ -103,18 +103,18 @@ namespace Model.MainReport
         public DateTime? DIRNDATE { get; set; }
         public string CIRNNUMBER { get; set; }
         public string CQRCODE { get; set; }
-        public string NMASTERSTAMPDUTY { get; set; }
-        public string NRIGHTSSCRIP { get; set; }
+        public double NMASTERSTAMPDUTY { get; set; }
+        public double NRIGHTSSCRIP { get; set; }
         public string CRIGHTSSCRIPDESC { get; set; }
         public string CREGNO { get; set; }
         public string CBANKACCTNO { get; set; }
         public string CDPID { get; set; }
         public string CFINITYFISDOMFLAG { get; set; }
-        public string NSCRIPSTTAMOUNT { get; set; }
+        public double NSCRIPSTTAMOUNT { get; set; }
         public string SettlementDet { get; set; }
         public string SettlementLanrorexDet { get; set; }
         public int NContractNumber { get; set; }
-        public string IntContNo { get; set; }
+        public long IntContNo { get; set; }
         public string OperationType { get; set; }
         public string Segment { get; set; }
         public short ProductCode { get; set; }
@@ -126,70 +126,70 @@ namespace Model.MainReport
         public string CCLEARBOOKTYPE { get; set; }
         public int NCLEARVALLAN { get; set; }
         public string CBRANCHAUTHSIGN { get; set; }
-        public string NTODAYBUYQUANTITY { get; set; }
-        public string NTODAYBUYVALUE { get; set; }
-        public string NTODAYBUYAVERAGE { get; set; }
-        public string NTODAYSELLQUANTITY { get; set; }
-        public string NTODAYSELLVALUE { get; set; }
-        public string NTODAYSELLAVERAGE { get; set; }
-        public string NTODAYNETQUANTITY { get; set; }
-        public string NTODAYNETVALUE { get; set; }
-        public string NTODAYNETAVERAGE { get; set; }
-        public string NBILLSCRIPSUM { get; set; }
+        public double NTODAYBUYQUANTITY { get; set; }
+        public double NTODAYBUYVALUE { get; set; }
+        public double NTODAYBUYAVERAGE { get; set; }
+        public double NTODAYSELLQUANTITY { get; set; }
+        public double NTODAYSELLVALUE { get; set; }
+        public double NTODAYSELLAVERAGE { get; set; }
+        public double NTODAYNETQUANTITY { get; set; }
+        public double NTODAYNETVALUE { get; set; }
+        public double NTODAYNETAVERAGE { get; set; }
+        public double NBILLSCRIPSUM { get; set; }
         public string SQOFFTOTALLABELMCX { get; set; }
         public string DELTOTALLABEL { get; set; }
-        public string NDELDOLLARQTY { get; set; }
-        public string NSQOFFQTY { get; set; }
-        public string NNETVALUE { get; set; }
+        public double NDELDOLLARQTY { get; set; }
+        public double NSQOFFQTY { get; set; }
+        public double NNETVALUE { get; set; }
         public string sttdelvalue { get; set; }
         public string LiquidationFlag { get; set; }
         public string CrossCurrencyRate { get; set; }
         public double TRADEABLELOT { get; set; }
         public double BROKERAGEAMOUNT { get; set; }
-        public string NTOTGSTTAXABLE { get; set; }
+        public double NTOTGSTTAXABLE { get; set; }
         public int INDEX { get; set; }
-        public string NBUYVALUE_T { get; set; }
-        public string NSELLVALUE_T { get; set; }
-        public string NNETVALUE_T { get; set; }
-        public string NINSTCGST { get; set; }
-        public string NINSTSGST { get; set; }
-        public string NINSTIGST { get; set; }
-        public string NINSTUGST { get; set; }
-        public string NINCLUDESERVICETAX { get; set; }
-        public string NINCLUDEKKCESS { get; set; }
-        public string NINCLUDECESS { get; set; }
-        public string NINCLUDEUGST { get; set; }
-        public string NEXCHANGESCRIP { get; set; }
-        public string FUTSTT { get; set; }
-        public string NSTTJOBVALUE { get; set; }
-        public string JOBSTT { get; set; }
-        public string NWAP { get; set; }
-        public string NSCRIPMARKER { get; set; }
-        public string MARGINSQOFF { get; set; }
+        public double NBUYVALUE_T { get; set; }
+        public double NSELLVALUE_T { get; set; }
+        public double NNETVALUE_T { get; set; }
+        public double NINSTCGST { get; set; }
+        public double NINSTSGST { get; set; }
+        public double NINSTIGST { get; set; }
+        public double NINSTUGST { get; set; }
+        public double NINCLUDESERVICETAX { get; set; }
+        public double NINCLUDEKKCESS { get; set; }
+        public double NINCLUDECESS { get; set; }
+        public double NINCLUDEUGST { get; set; }
+        public int NEXCHANGESCRIP { get; set; }
+        public double FUTSTT { get; set; }
+        public double NSTTJOBVALUE { get; set; }
+        public double JOBSTT { get; set; }
+        public double NWAP { get; set; }
+        public double NSCRIPMARKER { get; set; }
+        public double MARGINSQOFF { get; set; }
         public string PRINTOPTIONTYPE { get; set; }
-        public string NFUTSTTAMOUNT { get; set; }
-        public string NOPTSTTAMOUNT { get; set; }
+        public double NFUTSTTAMOUNT { get; set; }
+        public double NOPTSTTAMOUNT { get; set; }
         public string NSIPTRADE { get; set; }
-        public string NNETVALUE22 { get; set; }
-        public string NBUYMKTVALUE { get; set; }
-        public string NBROKBUYSUMPSHARE { get; set; }
-        public string NSELLMKTVALUE { get; set; }
-        public string NBROKBUYSUMSSHARE { get; set; }
-        public string NEQBUYVALUE { get; set; }
-        public string NEQNSELLVALUE { get; set; }
-        public string NEQNETVALUE { get; set; }
-        public string NBROKSELLSUMPSHARE { get; set; }
-        public string NTODAYFOSELLAVG { get; set; }
-        public string NTODAYMKTBFBUYQTY { get; set; }
-        public string NTODAYMKTBFSELLQTY { get; set; }
-        public string NMKTBFAVERAGE { get; set; }
-        public string NTODAYMKTBFBUYVALUE { get; set; }
-        public string NTODAYMKTBFSELLVALUE { get; set; }
-        public string NTODAYFOBUYAVG { get; set; }
-        public string NBUYMKTAVERAGE { get; set; }
-        public string NSELLMKTAVERAGE { get; set; }
-        public string NSTRIKEPRICE { get; set; }
-        public string NCFTOTAL { get; set; }
+        public double NNETVALUE22 { get; set; }
+        public double NBUYMKTVALUE { get; set; }
+        public double NBROKBUYSUMPSHARE { get; set; }
+        public double NSELLMKTVALUE { get; set; }
+        public double NBROKBUYSUMSSHARE { get; set; }
+        public double NEQBUYVALUE { get; set; }
+        public double NEQNSELLVALUE { get; set; }
+        public double NEQNETVALUE { get; set; }
+        public double NBROKSELLSUMPSHARE { get; set; }
+        public double NTODAYFOSELLAVG { get; set; }
+        public double NTODAYMKTBFBUYQTY { get; set; }
+        public double NTODAYMKTBFSELLQTY { get; set; }
+        public double NMKTBFAVERAGE { get; set; }
+        public double NTODAYMKTBFBUYVALUE { get; set; }
+        public double NTODAYMKTBFSELLVALUE { get; set; }
+        public double NTODAYFOBUYAVG { get; set; }
+        public double NBUYMKTAVERAGE { get; set; }
+        public double NSELLMKTAVERAGE { get; set; }
+        public double NSTRIKEPRICE { get; set; }
+        public double NCFTOTAL { get; set; }
         public string CCLEARBOOKTYPECODE { get; set; }
         public double NPRINTSORTORDER { get; set; }
         public double NSORTORDER { get; set; }

@@ -10,7 +10,7 @@ namespace BLL
     /// Each public method opens the report object from the connection string it is given and
     /// returns a new list. No results are cached between calls.
     /// </summary>
-    public class bllInstitutionalsumm : BllDisposable
+    public partial class bllInstitutionalsumm : BllDisposable
     {
         public List<Model.Institutionalsumm> GetInstitutionalsumm(string sConString)
         {

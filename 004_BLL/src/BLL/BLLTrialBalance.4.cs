@@ -11,7 +11,7 @@ namespace BLL
     /// This class is a thin business layer over DALTrialBalance. Each call creates a new
     /// data-access instance, so no connection or state is held between calls.
     /// </summary>
-    public class BLLTrialBalance : BllDisposable
+    public partial class BLLTrialBalance : BllDisposable
     {
         public DataTable SpGetLotusTrialBalance(Model.getFinancialSummary.SearchCriteria objtr)
         {

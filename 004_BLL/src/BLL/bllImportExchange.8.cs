@@ -474,29 +474,6 @@ namespace BLL
             return objZip;
         }
 
-        private static string GetDownloadFilePath(string fileName)
-        {
-            string basePath = bllBase.getDownloadPath("", false) ?? string.Empty;
-            string filePath = basePath + fileName;
-            // Resolves the download base to an absolute root; an empty base resolves against the
-            // current directory, so a relative name is still checked against a fixed root.
-            string root = Path.GetFullPath(string.IsNullOrEmpty(basePath) ? "." : basePath);
-            // Appends a separator to the root only when the base itself ends in one or is empty,
-            // so a file name like "..\x" or a sibling folder sharing the base's prefix cannot pass
-            // the StartsWith test below.
-            if ((string.IsNullOrEmpty(basePath) || basePath.EndsWith(Path.DirectorySeparatorChar.ToString()) || basePath.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
-                && !root.EndsWith(Path.DirectorySeparatorChar.ToString()))
-                root += Path.DirectorySeparatorChar;
-            // Canonicalises the combined path, collapsing ".." segments, before the prefix check;
-            // an empty path is treated as the current directory.
-            string fullPath = Path.GetFullPath(string.IsNullOrEmpty(filePath) ? "." : filePath);
-            // Rejects any name whose resolved path leaves the download root, compared
-            // case-insensitively. The unresolved path is returned, not fullPath, so callers see
-            // the name exactly as built from base and file name.
-            if (!fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase))
-                throw new ArgumentException("Invalid file name: " + fileName);
-            return filePath;
-        }
 
         public clsZipFile FileImpExpstat(int tnTrandatechk, DateTime tdStartdate, DateTime tdEnddate)
         {

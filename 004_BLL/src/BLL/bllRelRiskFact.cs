@@ -12,7 +12,7 @@ namespace BLL
     /// returns the raw first table, and the "1"-suffixed or typed form maps it into model records.
     /// Both forms return null when there is nothing to report.
     /// </summary>
-    public class bllRelRiskFact : BllDisposable
+    public partial class bllRelRiskFact : BllDisposable
     {
         /// <summary>
         /// Returns the raw first table of the shared query, or null when it is absent or empty.

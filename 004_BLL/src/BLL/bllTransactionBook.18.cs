@@ -13,7 +13,7 @@ namespace BLL
     /// Business-layer readers that run margin procedures and map their rows into ModMarginMoneySC
     /// records.
     /// </summary>
-    public class bllTransactionBook : BllDisposable
+    public partial class bllTransactionBook : BllDisposable
     {
 
         #region ===== EOD Margin Money =====

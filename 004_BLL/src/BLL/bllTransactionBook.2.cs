@@ -3,22 +3,14 @@ using System.Data.SqlClient;
 using System.Web;
 using DocumentFormat.OpenXml.Office2010.Drawing;
 using DocumentFormat.OpenXml.Presentation;
-using iTextSharp.text.pdf;
-using iTextSharp.text;
-using iTextSharp.tool.xml;
 using System.Net.Mail;
 using System.Net.Mime;
-using DevExpress.PivotGrid.PivotTable;
 using System.Windows.Forms;
-using DevExpress.XtraPrinting;
 using System.Windows;
-using DevExpress.XtraPivotGrid.Scripting;
-using DevExpress.XtraRichEdit.Fields.Expression;
 using Microsoft.VisualBasic;
 using System.ServiceModel.Channels;
 using Reports;
 using DocumentFormat.OpenXml.Vml;
-using DevExpress.XtraRichEdit.Forms.PageSetup;
 
 namespace BLL
 {

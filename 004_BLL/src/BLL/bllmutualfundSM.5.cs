@@ -8,12 +8,8 @@ using System.Net.Http;
 using System.Web;
 using System.Web.Services;
 using System.Web.Script.Services;
-using DevExpress.Charts.Native;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;
-using DevExpress.XtraSpreadsheet;
-using DevExpress.Spreadsheet;
-using DevExpress.Spreadsheet.Formulas;
 
 
 namespace BLL

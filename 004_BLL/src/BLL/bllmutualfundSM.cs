@@ -9,7 +9,7 @@ using System.Linq.Expressions;
 
 namespace BLL
 {
-    public class bllmutualfundSM : BllDisposable
+    public partial class bllmutualfundSM : BllDisposable
     {
         private DAL.dalmutualfundSM mutualFundDal = null;
 

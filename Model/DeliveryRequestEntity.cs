@@ -7,7 +7,7 @@ namespace Model
     {
         public string CombineDP { get; set; }
         public int TokenNo { get; set; }
-        public string TransactionDate { get; set; }
+        public DateTime TransactionDate { get; set; }
         public string ClientCode { get; set; }
         public string ScripCode { get; set; }
         public int AvailableQty { get; set; }
@@ -17,7 +17,7 @@ namespace Model
         public string dpid { get; set; }
         public string Remark { get; set; }
         public string Status { get; set; }
-        public short ActiveFlag { get; set; }
+        public string ActiveFlag { get; set; }
         public string ScripName { get; set; }
         public string ProductCode { get; set; }
         public string NewMarketValue { get; set; }

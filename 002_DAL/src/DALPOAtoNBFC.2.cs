@@ -19,8 +19,8 @@ namespace DAL
         private Microsoft.Practices.EnterpriseLibrary.Data.Database objSettlementTransactionDB = null;
         private DbCommand objSettlementTransactionDBCommmand = null;
         readonly Ldcommon.ldclasslibrary lcl = new Ldcommon.ldclasslibrary();
-        Ldmasters.ldclasslibrary ldm = new Ldmasters.ldclasslibrary();
-        AldeRia.ldclasslibrary ln = new AldeRia.ldclasslibrary();
+        Ldcommon.ldclasslibrary ldm = new Ldcommon.ldclasslibrary();
+        Ldcommon.ldclasslibrary ln = new Ldcommon.ldclasslibrary();
         #endregion
 
         public DALPOAtoNBFC(Model.modUser currUser)

@@ -4,6 +4,7 @@ using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using A;
+using ftpservertransfer;
 
 namespace DAL
 {
@@ -56,7 +57,7 @@ namespace DAL
             System.Data.DataTable dt = new System.Data.DataTable();
             try
             {
-                Ldmasters.ldclasslibrary objMaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objMaster = new Ldcommon.ldclasslibrary();
                 dt = objMaster.getExchangebooktype(0, "30", objGrp);
             }
             catch (Exception ex)

@@ -55,8 +55,8 @@ namespace DAL
             DataTable dt = null;
             
 
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
-            Ldmasters.ldclasslibrary LDmaster = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
+            Ldcommon.ldclasslibrary LDmaster = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             try
@@ -288,8 +288,8 @@ namespace DAL
             int tnEntireRegion, string tcRegionFilter, DateTime tdCashBillDate, DateTime tdFoBillDate,
             string OptType, int tnBalancegreaterthanzero)
         {
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
-            Ldmasters.ldclasslibrary LDmaster = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
+            Ldcommon.ldclasslibrary LDmaster = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             DataTable dt = null;
@@ -370,7 +370,7 @@ namespace DAL
             int tnEntireRegion, string tcRegionFilter, int tnEntirebranch, string tcBranchFilter, int tnIgnoreSubBrok,
             string PreFinancialYear = "")
         {
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             DataTable dt = null;
@@ -500,7 +500,7 @@ namespace DAL
         {
             DataTable dt = null;
 
-            AldeRia.ldclasslibrary alderiaobj = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary alderiaobj = new Ldcommon.ldclasslibrary();
             DAL.financialsummary.finadetails objTrialbalancedetails = new DAL.financialsummary.finadetails();
 
             try

@@ -86,8 +86,8 @@ namespace DAL
             {
                 tmpObj = new DataTable();
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
-                Ldmasters.ldclasslibrary objMasterNew = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary objMasterNew = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
                 string lcOldfinyr = CurrUserObj.FinancialYear;
                 if (!String.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
@@ -262,8 +262,8 @@ namespace DAL
             {
                 tmpObj = new DataTable();
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
-                Ldmasters.ldclasslibrary objMasterNew = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary objMasterNew = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
 
                 string _optText = "";
@@ -332,7 +332,7 @@ namespace DAL
             {
                 tmpObj = new DataTable();
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
                 string lcOldfinyr = CurrUserObj.FinancialYear;
                 if (!String.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
@@ -469,7 +469,7 @@ namespace DAL
                 dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
                 dalLDClassLibrary.OptionHistory(_optString, _optText, _optid, String.Empty, lc_Exchange, "", 0, true);
 
-                AldeRia.ldclasslibrary ldclassobj = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclassobj = new Ldcommon.ldclasslibrary();
                 finadetails clspanding = new finadetails();
                 tmpObj = clspanding.getCurrentandfuturedrcr(tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid,
                                                                                tcBackend, tcDbfalias, tcMainstring, tcSubstring, tdLastdate, tnIgnoreExchange,

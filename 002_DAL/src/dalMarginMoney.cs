@@ -43,8 +43,8 @@ namespace DAL
 
                 // create instance of helper class
                 globalmarginreporting.globalmargin ldrep = new globalmarginreporting.globalmargin();
-                AldeRia.ldclasslibrary ldclass = new AldeRia.ldclasslibrary();
-                Ldmasters.ldclasslibrary ldclass2 = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclass = new Ldcommon.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldclass2 = new Ldcommon.ldclasslibrary();
 
                 DataSet dsOutput = ldrep.margin(tdTransactiondt, tnDatasessionid, obj, tcBackend, ldclass, ldclass2, tnFullcollection, tnEntireclients,
                     tnNewformat, tcMarginxmlfile);
@@ -107,7 +107,7 @@ namespace DAL
             {
 
                 globalmarginreporting.globalmargin LdMargin = new globalmarginreporting.globalmargin();
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
                 DataSet tmpds = new DataSet();
                 // The file must contain a table named mtmandMarginSummary. The name indexer
                 // returns null for a missing table, so the next line would throw
@@ -189,7 +189,7 @@ namespace DAL
             try
             {
                 globalmarginreporting.globalmargin LdMargin = new globalmarginreporting.globalmargin();
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
                 DataSet dsOutput = LdMargin.globalposbreakup(tdMarketdate, tnDatasessionid, tnExchposition, tcNsefocode,
                     tcMcxcurcode, tcNsecurcode, tcBsefocode, tdIllstartdate, tnExchcut, obj, tnIncludefofa, tdTransactiondate, tdFinancedate,
                     tnSettlement, tnFostocks, tnIgnorehaircut, tcBackend, tcOperation, tnBenstocks, tnLasPoastock, tdPoadate, tnExchval,
@@ -241,7 +241,7 @@ namespace DAL
                 string lcMarginbreakupXml = string.Format(@"{0}" + Guid.NewGuid() + ".xml", AppDomain.CurrentDomain.BaseDirectory);
                 dt.WriteXml(lcMarginbreakupXml, XmlWriteMode.WriteSchema);
 
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
                 bool outval = LdMargin.globalmarginsave(obj, tdTransactiondate, lcXmlmarginfile, lcMarginbreakupXml, tcFilepath, ldplus);
                 string lcErrmsg = obj.gcErrormessage;
 
@@ -353,7 +353,7 @@ namespace DAL
                 LdMargin.gcIcexheader = Icexheader;
                 LdMargin.gcNmceHeader = NmceHeader;
 
-                AldeRia.ldclasslibrary ldplus = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary ldplus = new Ldcommon.ldclasslibrary();
 
                 DataTable dtOutput = new DataTable();
 
@@ -408,7 +408,7 @@ namespace DAL
         {
             // Neither overload calls DBConnection.Kill on obj, unlike the calculation methods
             // above.
-            Ldmasters.ldclasslibrary ldase = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldase = new Ldcommon.ldclasslibrary();
             DataTable dtOutput = new DataTable();
 
             string fileName = ldase.getExchfilenames(tcExchange, tdTransactiondate, tcFileType, tcBooktypecode, tcBankcode,
@@ -428,7 +428,7 @@ namespace DAL
         public DataTable getExchfilename(string tcExchange, DateTime tdTransactiondate, string tcFileType, string tcBooktypecode,
            string tcBankcode, string tcBankfileformat, int tnSettlement)
         {
-            Ldmasters.ldclasslibrary ldase = new Ldmasters.ldclasslibrary();
+            Ldcommon.ldclasslibrary ldase = new Ldcommon.ldclasslibrary();
             string tcFileFormat = "";
             DataTable dtOutput = new DataTable();
 

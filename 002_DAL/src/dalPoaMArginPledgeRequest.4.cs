@@ -5,10 +5,10 @@ using System.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using dradebex;
-using ErrorHelper = ldCommon.ErrorHelper;
 using Ldcommon;
 using genericfunctions;
 using Model;
+using ftpservertransfer;
 
 
 namespace DAL

@@ -9,7 +9,7 @@ namespace Model
         public string CEXCHANGE { get; set; }
         public string COPERATION { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NSETTLEMENTNO { get; set; }
+        public int NSETTLEMENTNO { get; set; }
         public string CFILENAME { get; set; }
         public string tcMainFile { get; set; }
         public string CFILETYPE { get; set; }

@@ -7,7 +7,7 @@ namespace Model
     {
         public string Sharedt { get; set; }
         public string Execdt { get; set; }
-        public string passDematEntries { get; set; }
+        public int passDematEntries { get; set; }
         public string tcCashSettlementfilterExport { get; set; }
         public string FromDate { get; set; }
         public string ToDate { get; set; }
@@ -25,21 +25,21 @@ namespace Model
         public string tnIntersettledetails { get; set; }
         public string tnGrosspayout { get; set; }
         public string tcDepository { get; set; }
-        public string tnPoaTransfer { get; set; }
+        public int tnPoaTransfer { get; set; }
         public string tnAcrossexchange { get; set; }
         public string Trasdt { get; set; }
         public string igramt { get; set; }
         public string tnClearbalance { get; set; }
         public string tnIncludefobal { get; set; }
         public string haircut { get; set; }
-        public string tnIgnorePartialdelivery { get; set; }
-        public string tnTransfermodeclearance { get; set; }
-        public string tnUseCommonScripMaster { get; set; }
-        public string tnOnlyMTFPosition { get; set; }
-        public string tnOnlyCUSPAposition { get; set; }
+        public int tnIgnorePartialdelivery { get; set; }
+        public int tnTransfermodeclearance { get; set; }
+        public int tnUseCommonScripMaster { get; set; }
+        public int tnOnlyMTFPosition { get; set; }
+        public int tnOnlyCUSPAposition { get; set; }
         public string tcOtpfilter { get; set; }
         public int tnSMSemailsend { get; set; }
-        public string tnNewformat { get; set; }
+        public int tnNewformat { get; set; }
         public string tlIgnoreOtpMtfstatus { get; set; }
         public string tnIgnoreNriaccount { get; set; }
         public string tnDisplayledgerbalance { get; set; }

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using Model;
 using Ldcommon;
-using strings = ajaysharegroup.Commons.Constants.Global;
 using System.ServiceModel;
 using DAL;
 using System.Data.Common;

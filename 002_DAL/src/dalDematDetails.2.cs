@@ -31,7 +31,7 @@ namespace DAL
             public dalDematDetails(Model.modUser User)
             {
                 CurrUser = User;
-                string lcErrorMessage = Ldcommon.bllBase.DBConnection.Initconnection(CurrUser, loLdcommon, "");
+                string lcErrorMessage = DBConnection.Initconnection(CurrUser, loLdcommon, "");
 
             }
         
@@ -59,7 +59,7 @@ namespace DAL
                 finally
                 {
                     //DBConnection Disconnection
-                    bllBase.DBConnection.Kill(loLdcommon);
+                    DBConnection.Kill(loLdcommon);
                 }
                 
             }
@@ -82,7 +82,7 @@ namespace DAL
             {
                 try
                 {
-                    ftpservertransfer.WebRequestput.Serverfileupload("", Ldcommon.bllBase.getDownloadPath() + tcFilename, tcFilename, loLdcommon);
+                    ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + tcFilename, tcFilename, loLdcommon);
 
                     string lcErrorMessage = loLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrorMessage))
@@ -116,7 +116,7 @@ namespace DAL
                 finally
                 {
                     //DBConnection Disconnection
-                    bllBase.DBConnection.Kill(loLdcommon);
+                    DBConnection.Kill(loLdcommon);
                 }
             }
             public DataTable SavePayoutupload(Int32 tnDatasessionid, string tcSource,
@@ -172,7 +172,7 @@ namespace DAL
                     {
                         Int32 lnOraErrCount = 0;
                         string lcOraSql = string.Empty;
-                        string lcConnectMessage = Ldcommon.bllBase.DBConnection.Initconnection(CurrUser, loLdcommon, "");
+                        string lcConnectMessage = DBConnection.Initconnection(CurrUser, loLdcommon, "");
 
                         OracleCommand loOracleCommand = loLdcommon.gcConn.CreateCommand();
                         lcOraSql = "UPDATE COMMONDB.CLIENT_MASTER C SET NBROKPAYOUT_START = null, NBROKPAYOUT_END = null	WHERE ";
@@ -219,7 +219,7 @@ namespace DAL
                 finally
                 {
                     //DBConnection Disconnection
-                    bllBase.DBConnection.Kill(loLdcommon);
+                    DBConnection.Kill(loLdcommon);
                 }
                 
             }
@@ -242,7 +242,7 @@ namespace DAL
                 finally
                 {
                     //DBConnection Disconnection
-                    bllBase.DBConnection.Kill(loLdcommon);
+                    DBConnection.Kill(loLdcommon);
                 }
 
             }
@@ -299,7 +299,7 @@ namespace DAL
                         || mSettleExchmast.CBOOKTYPECODE == "NT" || mSettleExchmast.CBOOKTYPECODE == "NU")
                         && tcSource != "NSDL" && tcSource != "NSDLF" && tcSource != "TAMIL")
                         throw new System.Exception("NSCCL BookTypecodes are EXPECTED to be DELETED only from CDSLF which is Not Yet SUPPORTED");
-                    string lcConnectMessage = Ldcommon.bllBase.DBConnection.Initconnection(CurrUser, loLdcommon, "");
+                    string lcConnectMessage = DBConnection.Initconnection(CurrUser, loLdcommon, "");
                     ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + tcFilename, tcFilename, loLdcommon);
                     lcErrorMessage = loLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrorMessage)) throw new System.Exception(lcErrorMessage);
@@ -348,7 +348,7 @@ namespace DAL
                  finally
                 {
                      //DBConnection Disconnection
-                     bllBase.DBConnection.Kill(loLdcommon);
+                     DBConnection.Kill(loLdcommon);
                 }
             }
        
@@ -387,7 +387,7 @@ namespace DAL
                     || Settle.CBOOKTYPECODE == "NT" || Settle.CBOOKTYPECODE == "NU")
                     && ccboSource != "NSDL" && ccboSource != "NSDLF" && ccboSource != "TAMIL")
                 {
-                    ftpservertransfer.WebRequestput.Serverfileupload("", Ldcommon.bllBase.getDownloadPath() + tcFilename, tcFilename, loLdcommon);
+                    ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + tcFilename, tcFilename, loLdcommon);
                     string lcErrorMessage = loLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrorMessage)) throw new System.Exception(lcErrorMessage);
 
@@ -495,12 +495,12 @@ namespace DAL
             finally
             {
                 //DBConnection Disconnection
-                bllBase.DBConnection.Kill(loLdcommon);
+                DBConnection.Kill(loLdcommon);
             }
         }
         private void logFile(string ls)
         {
-            string Path = Ldcommon.bllBase.getDownloadPath();
+            string Path = bllBase.getDownloadPath();
             string file2 = "Checksumlogfile.txt";
             string path2 = Path + file2.ToString().Trim();
             using (System.IO.StreamWriter sw = new System.IO.StreamWriter(path2, true))

@@ -135,7 +135,7 @@ namespace DAL
 
                     string eventname = "RMSMARGIN";
                     int eventcode = 1009;
-                    new DAL.dalBranoMex(CurrUserObj).OptionHistory(eventname, strXMLSecurity, eventcode, "", "", "", 0, true);
+                    new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(eventname, strXMLSecurity, eventcode, "", "", "", 0, true);
 
                     // The first character of UserAction becomes recT, so "Edit" gives "E". An
                     // empty UserAction throws here, after the log entry already exists.
@@ -163,7 +163,7 @@ namespace DAL
 
                     string eventname = "RMSMARGIN";
                     int eventcode = 2315;
-                    new DAL.dalBranoMex(CurrUserObj).OptionHistory(eventname, strXMLSecurity, eventcode, "", "", "", 0, true);
+                    new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(eventname, strXMLSecurity, eventcode, "", "", "", 0, true);
 
                     string recordType = UserAction.Substring(0, 1);
 

@@ -11,6 +11,7 @@ namespace DAL
     {
 
         int OptionId;
+        string OptionFormName, OptionMethodName;
         string sPrgName, sParam;
 
         /// <summary>

@@ -15,14 +15,14 @@ namespace DAL
         /// </summary>
         public string GroupAuditRepQ(string ChkDate, DateTime DtFrom, DateTime DtTo)
         {
-            c19080ea47f98ca1a67340cc14003628e = StringTable.Get(523340);
+            OptionFormName = StringTable.Get(523340);
             // This history text always contains both dates, even when ChkDate leaves the query
             // unfiltered, so the logged range may not match the rows returned.
-            c9d7ee70163c8882380ed65b2d9b49c09 = StringTable.Get(4380607) + DtFrom.ToString(StringTable.Get(290632)) + StringTable.Get(2001346) + DtTo.ToString(StringTable.Get(290632)) + StringTable.Get(343891);
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2162;
+            OptionMethodName = StringTable.Get(4380607) + DtFrom.ToString(StringTable.Get(290632)) + StringTable.Get(2001346) + DtTo.ToString(StringTable.Get(290632)) + StringTable.Get(343891);
+            OptionId = 2162;
             // Logging happens before the query is built, so every call writes one history entry
             // whether or not the query is later used.
-            new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, StringTable.Get(13356), "", "", 0, true, 1);
+            new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(OptionFormName, OptionMethodName, OptionId, StringTable.Get(13356), "", "", 0, true, 1);
 
 
             #region Org and GroupUsers History Query

@@ -40,11 +40,11 @@ namespace DAL
             #region
             // These three fields are set first because the OptionHistory call below takes them as
             // its first three arguments. They keep these values after the method returns.
-            c19080ea47f98ca1a67340cc14003628e = Resources.LanguageResources.mdlCommonViewAudit;
-            c9d7ee70163c8882380ed65b2d9b49c09 = Resources.LanguageResources.EmailTRIGGER_ViewAuditLogDesc;
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2158;
+            OptionFormName = Resources.LanguageResources.mdlCommonViewAudit;
+            OptionMethodName = Resources.LanguageResources.EmailTRIGGER_ViewAuditLogDesc;
+            OptionId = 2158;
 
-            new dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, Resources.LanguageResources.SystemSource_Logon, "", "", 0, true);
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(OptionFormName, OptionMethodName, OptionId, Resources.LanguageResources.SystemSource_Logon, "", "", 0, true);
            
             string strSqlstmt = string.Empty;
             strSqlstmt += Resources.LanguageResources.GroupMenuRoleUser_ProfileQuiry_Select;
@@ -60,12 +60,12 @@ namespace DAL
         public string AuditProfileQuiry(string ChkDate, DateTime DtFrom, DateTime DtTo)
         {
             #region
-            c19080ea47f98ca1a67340cc14003628e = Resources.LanguageResources.mdlCommonViewAudit;
+            OptionFormName = Resources.LanguageResources.mdlCommonViewAudit;
             // The history description records both dates even when the filter is off.
-            c9d7ee70163c8882380ed65b2d9b49c09 = "Date From: '" + DtFrom.ToString(Resources.Resource.YMDDateFormt) + "' Date To: '" + DtTo.ToString(Resources.Resource.YMDDateFormt) + "'";
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2161;
+            OptionMethodName = "Date From: '" + DtFrom.ToString(Resources.Resource.YMDDateFormt) + "' Date To: '" + DtTo.ToString(Resources.Resource.YMDDateFormt) + "'";
+            OptionId = 2161;
 
-            new dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, Resources.LanguageResources.SystemSource_Logon, "", "", 0, true);
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(OptionFormName, OptionMethodName, OptionId, Resources.LanguageResources.SystemSource_Logon, "", "", 0, true);
            
             string strSqlstmt = string.Empty;
             strSqlstmt += Resources.LanguageResources.GroupMenuRoleUser_AuditProfileQuiry_SELECT_vt;
@@ -96,11 +96,11 @@ namespace DAL
         public string UserLogOnQuiry(string ChkDate, DateTime DtFrom, DateTime DtTo)
         {
             #region
-            c19080ea47f98ca1a67340cc14003628e = Resources.LanguageResources.mdlCommonViewAudit;
-            c9d7ee70163c8882380ed65b2d9b49c09 = "Date From: '" + DtFrom.ToString(Resources.Resource.YMDDateFormt) + "' Date To: '" + DtTo.ToString(Resources.Resource.YMDDateFormt) + "'";
-            c6cd26bdf5c0dfabf42880becc0b8f5f7 = 2164;
+            OptionFormName = Resources.LanguageResources.mdlCommonViewAudit;
+            OptionMethodName = "Date From: '" + DtFrom.ToString(Resources.Resource.YMDDateFormt) + "' Date To: '" + DtTo.ToString(Resources.Resource.YMDDateFormt) + "'";
+            OptionId = 2164;
 
-            new dalLDClassLibrary(CurrUserObj).OptionHistory(c19080ea47f98ca1a67340cc14003628e, c9d7ee70163c8882380ed65b2d9b49c09, c6cd26bdf5c0dfabf42880becc0b8f5f7, Resources.LanguageResources.SystemSource_Logon, "", "", 0, true);
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(OptionFormName, OptionMethodName, OptionId, Resources.LanguageResources.SystemSource_Logon, "", "", 0, true);
            
             string strSqlstmt = string.Empty;
             strSqlstmt += Resources.LanguageResources.GroupMenuRoleUser_UserLogOn_SELECT_I;

@@ -4,7 +4,6 @@ using System.Data.Common;
 using Ldcommon;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using strings = ajaysharegroup.Commons.Constants.Global;
 
 namespace DAL
 {

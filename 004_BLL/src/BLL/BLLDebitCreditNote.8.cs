@@ -4,6 +4,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Model;
 using System.Linq;
+using static BLL.bllBase;
 
 namespace BLL
 {

@@ -5,6 +5,7 @@ using System.Data;
 using Model;
 using Serialization;
 using DAL;
+using static BLL.bllBase;
 
 
 namespace BLL

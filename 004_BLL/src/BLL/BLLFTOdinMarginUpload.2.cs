@@ -344,15 +344,15 @@ namespace BLL
         /// use unboxing casts, so each column's stored type must be exactly string, int or double.
         /// A DBNull value in any of them throws InvalidCastException.
         /// </summary>
-        private List<Ageing> ConvertToAgeings(DataTable DT)
+        private List<Model.Ageing> ConvertToAgeings(DataTable DT)
         {
             // mar is replaced by the ToList result on success, and an empty table yields an empty
             // list.
-            List<Ageing> mar = null;
+            List<Model.Ageing> mar = null;
             try
             {
                 mar = (from DataRow dr in DT.Rows
-                       select new Ageing()
+                       select new Model.Ageing()
                        {
                            // CALERTDATE is filled from the CASEVERITY column, so the two
                            // properties always carry the same text.

@@ -21,11 +21,11 @@ namespace BLL
         {
             public DataTable SourceTable;
 
-            internal Ageing CreateAgeing(DataRow row)
+            internal Model.Ageing CreateAgeing(DataRow row)
             {
                 // Only the branch code has a fallback column, used when the first is absent from
                 // SourceTable; every other column must exist, or the row indexer throws.
-                return new Ageing
+                return new Model.Ageing
                 {
                     cBranchcode = SourceTable.Columns.Contains(StringTable.GetString(131593))
                         ? bllBase.String(row[StringTable.GetString(131593)], true)

@@ -5,6 +5,7 @@ using System.Threading.Tasks;
 using System.Data;
 using Model;
 using DAL;
+using static BLL.bllBase;
 namespace BLL
 {
     public class bllDelSharesDemat : BllDisposable

@@ -5,6 +5,7 @@ using System.Data;
 using System.Diagnostics;
 using System.IO;
 using Model;
+using static BLL.bllBase;
 
 namespace BLL
 {

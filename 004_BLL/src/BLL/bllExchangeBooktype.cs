@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using static BLL.bllBase;
 
 namespace BLL
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Reports;
+using static BLL.bllBase;
 
 namespace BLL
 {

@@ -1,4 +1,3 @@
-using AldeRia.Branch.BLL.DosReports;
 using Microsoft.VisualBasic;
 using Model;
 using System;

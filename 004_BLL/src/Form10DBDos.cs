@@ -2,7 +2,6 @@ using Model;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using AldeRia.Branch.Banking;
 using System.Data.SqlClient;
 using System.Data;
 

@@ -12,7 +12,6 @@ using System.Windows.Forms;
 
 using AldeRia;
 
-using DevExpress.DataProcessing;
 using Reports;
 
 

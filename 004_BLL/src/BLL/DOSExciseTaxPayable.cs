@@ -4,7 +4,7 @@ using Model;
 
 namespace BLL
 {
-    public class DOSExciseTaxPayable : BLL.DosPrinting
+    public class DOSExciseTaxPayable : DosPrinting
     {
         public DOSExciseTaxPayable(modUser currUser)
         {

@@ -8,7 +8,6 @@ using Model;
 using DAL;
 using System.Runtime.Serialization.Formatters;
 using System.Runtime.Serialization.Formatters.Binary;
-using static DAL.GARVEVEL_Daily_Task;
 
 namespace BLL
 {

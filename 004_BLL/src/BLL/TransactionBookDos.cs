@@ -8,8 +8,6 @@ namespace BLL
         /// Running totals start at zero per instance; a new report object is needed to restart the
         /// sums.
         /// </summary>
-        double Amount1 = 0.00;
-        double Amount2 = 0.00;
         double Amount3 = 0.00;
         double Amount4 = 0.00;
         double Amount5 = 0.00;

@@ -5,7 +5,6 @@ using System.Text;
 using Model;
 using DAL;
 using System.ServiceModel;
-using DevExpress.RichEdit.Export.Rtf;
 using Newtonsoft.Json;
 using System.Data.SqlClient;
 

@@ -8,7 +8,6 @@ using System.Text;
 using System.Text.RegularExpressions;
 using System.Security;
 using System.Web.Configuration;
-using Response = uCPanel.Models.Response;
 using System.IO.Compression;
 using System.Transactions;
 

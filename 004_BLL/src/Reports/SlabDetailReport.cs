@@ -1,6 +1,3 @@
-using ClsLicence;
-using ClsLicence.bll;
-using LDLicence;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.DirectoryServices;
 using System.Linq;
-using static AldeRia.Data.DataConnection;
 using System.Net.Mail;
 using System.Security.Cryptography;
 using System.Xml.Serialization;

@@ -35,7 +35,7 @@ namespace AldeRia.BLL
             /// <summary>
             /// Print Body
             /// </summary>
-            public void PrintBody(List<LD.Model.getSTTPrintOutClient> lstSTTClient, List<LD.Model.getSTTAnnexurePrintOut> lstSTTData)
+            public void PrintBody(List<Model.getSTTPrintOutClient> lstSTTClient, List<Model.getSTTAnnexurePrintOut> lstSTTData)
             {
                 DataTable dt = new DataTable();
                 lnPageno = 0;

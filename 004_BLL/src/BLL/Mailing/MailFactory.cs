@@ -1,5 +1,4 @@
 using DAL;
-using DAL.Report;
 using MailMessageExtension;
 using Model;
 using System;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Data;
-using DAL.Report;
 using System.Transactions;
 using Model;
 using System.Web;

@@ -6,7 +6,6 @@ using Microsoft.VisualBasic;
 using Model;
 using DAL;
 using BLL;
-using LDLicence;
 
 namespace BLL.DosReports.QweryData.ClientWiseDetails.BrokingStatement
 {

@@ -7,7 +7,6 @@ using Model;
 using System.Data.Common;
 using BLL;
 using System.Windows.Forms;
-using DevExpress.RichEdit.Model;
 
 namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
 {

@@ -1,4 +1,3 @@
-using LDLicence;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -67,5 +67,7 @@ namespace Model
         public string NUGSTPERCENT { get; set; }
         public string NUNIONTERRITORY { get; set; }
         public string CGSTSTATEADDRESS { get; set; }
+        public string CMBCHRGCD { get; set; }
+        public string csfrmst { get; set; }
     }
 }

@@ -13,5 +13,6 @@ namespace Model
         public string CTRANSFERBANK { get; set; }
         public string CTRANSFERTOBANK { get; set; }
         public string NPRODUCTCODE { get; set; }
+        public string CCLIENTCODE { get; set; }
     }
 }

@@ -81,5 +81,6 @@ namespace Model
         public string CompliancePhone { get; set; }
         public string FromEmailAddress { get; set; }
         public string FromEmailDisplayName { get; set; }
+        public string gcClient_filter { get; set; }
     }
 }

@@ -82,5 +82,6 @@ namespace Model
         public string FromEmailAddress { get; set; }
         public string FromEmailDisplayName { get; set; }
         public string gcClient_filter { get; set; }
+        public string gcBranch_filter { get; set; }
     }
 }

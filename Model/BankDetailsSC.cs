@@ -16,7 +16,7 @@ namespace Model
         public string Cifsccode { get; set; }
         public string Productname { get; set; }
         public string Cdefaultmode { get; set; }
-        public string Ntrannumber { get; set; }
+        public int Ntrannumber { get; set; }
         public string Cwmsflag { get; set; }
         public string BankCode { get; set; }
         public string Nproductcode { get; set; }

@@ -24,12 +24,12 @@ namespace Model
         public bool UseSelectedSeries { get; set; }
         public bool RegSubBrokOnly { get; set; }
         public string ExchangeOperation { get; set; }
-        public int DelBrokIgnoreScripSeperate { get; set; }
-        public int IncludeBF { get; set; }
-        public int OptionPreCheck { get; set; }
-        public int MinBrokScripLevel { get; set; }
-        public int ChargeMinProsFees { get; set; }
-        public int IgnoreSEBIRule { get; set; }
+        public bool DelBrokIgnoreScripSeperate { get; set; }
+        public bool IncludeBF { get; set; }
+        public bool OptionPreCheck { get; set; }
+        public bool MinBrokScripLevel { get; set; }
+        public bool ChargeMinProsFees { get; set; }
+        public bool IgnoreSEBIRule { get; set; }
         public string _gcLicval { get; set; }
         public bool myCondition { get; set; }
         public bool GenComContNo { get; set; }
@@ -54,7 +54,7 @@ namespace Model
         public bool BSE_Depo { get; set; }
         public bool BSE_Odd { get; set; }
         public string TransactionDate { get; set; }
-        public int ChgOrderBrokProsFees { get; set; }
+        public bool ChgOrderBrokProsFees { get; set; }
         public string SubscriptionCode { get; set; }
         public string SubNARRATION1 { get; set; }
         public string SubNARRATION2 { get; set; }

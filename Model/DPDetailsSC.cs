@@ -15,8 +15,8 @@ namespace Model
         public string Productname { get; set; }
         public string Cmarginbenifit { get; set; }
         public string Cdefault { get; set; }
-        public string Ndefault { get; set; }
-        public string Ndptransno { get; set; }
+        public bool Ndefault { get; set; }
+        public long Ndptransno { get; set; }
         public string Productcode { get; set; }
         public string CDpName { get; set; }
         public string CDprecoveryflag { get; set; }

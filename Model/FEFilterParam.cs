@@ -5,7 +5,7 @@ namespace Model
     /// <summary>FEFilterParam: the values DAL and BLL set and read on it.</summary>
     public class FEFilterParam
     {
-        public string IgnoreSoftProv { get; set; }
+        public int IgnoreSoftProv { get; set; }
         public string clientType { get; set; }
         public string ZoneFilter { get; set; }
         public string RegionFilter { get; set; }

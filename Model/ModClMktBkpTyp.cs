@@ -13,9 +13,9 @@ namespace Model
         public bool NSelect { get; set; }
         public string CFILENAME { get; set; }
         public string CFILETYPE { get; set; }
-        public string DTRANDATE { get; set; }
+        public DateTime DTRANDATE { get; set; }
         public bool NCOMMONFILEFORMAT { get; set; }
-        public string DENDDATE { get; set; }
+        public DateTime DENDDATE { get; set; }
         public string NSettlement { get; set; }
             public string CRESPONSEMSG { get; set; }
         public string CNEWFILENAME { get; set; }

@@ -57,7 +57,7 @@ namespace DAL
             }
             finally
             {
-                ((DalDispose)objAldeRia).Dispose();
+                ((IDisposable)objAldeRia).Dispose();
                 objAldeRia = null;
                 // This runs even when the call throws, so the connection on _ldClass is killed
                 // after every call to this method.

@@ -49,7 +49,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldcomm);
-                ((DalDispose)Dravano).Dispose();
+                ((IDisposable)Dravano).Dispose();
                 Dravano = null;
             }
             return ldtbl;
@@ -76,7 +76,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldcomm);
-                ((DalDispose)now_prideren_ctclexport).Dispose();
+                ((IDisposable)now_prideren_ctclexport).Dispose();
                 now_prideren_ctclexport = null;
             }
             return ldtbl;

@@ -75,7 +75,7 @@ namespace DAL
                 // The connection is killed before the module is disposed, and this happens on both
                 // the success path and the throw path.
                 DBConnection.Kill(ldLibrary);
-                ((DalDispose)sebienreport).Dispose();
+                ((IDisposable)sebienreport).Dispose();
                 sebienreport = null;
             }
         }
@@ -231,7 +231,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((DalDispose)utinew).Dispose();
+                ((IDisposable)utinew).Dispose();
                 utinew = null;
             }
         }

@@ -160,7 +160,7 @@ namespace DAL
 			finally
 			{
 				DBConnection.Kill(mClassLibrary);
-				((DalDispose)ds).Dispose();
+				((IDisposable)ds).Dispose();
 				ds = null;
 			}
 		}
@@ -211,7 +211,7 @@ namespace DAL
 			finally
 			{
 				DBConnection.Kill(mClassLibrary);
-				((DalDispose)ds).Dispose();
+				((IDisposable)ds).Dispose();
 				ds = null;
 			}
 		}

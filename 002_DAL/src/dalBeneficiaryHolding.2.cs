@@ -215,7 +215,7 @@ namespace DAL
                // Killing the connection and disposing the inspection object run whether the call
                // returned or threw.
                DBConnection.Kill(loLdcommon);
-               ((DalDispose)loBenholding).Dispose();
+               ((IDisposable)loBenholding).Dispose();
                loBenholding = null;
            }
        }
@@ -246,7 +246,7 @@ namespace DAL
            finally
            {
                DBConnection.Kill(loLdcommon);
-               ((DalDispose)loBenholding).Dispose();
+               ((IDisposable)loBenholding).Dispose();
                loBenholding = null;
            }
        }
@@ -372,7 +372,7 @@ namespace DAL
            finally
            {
                DBConnection.Kill(loLdcommon);
-               ((DalDispose)loBenholding).Dispose();
+               ((IDisposable)loBenholding).Dispose();
                loBenholding = null;
            }
            // This runs on a pool thread for one day. It fetches the holding table, then the
@@ -474,7 +474,7 @@ namespace DAL
            }
            finally
            {
-               ((DalDispose)loBenholding).Dispose();
+               ((IDisposable)loBenholding).Dispose();
                loBenholding = null;
            }
        }

@@ -58,7 +58,7 @@ namespace DAL
 
 
                         lcFileName = lobjgenfun.getCirculardownload(ldLibrary, tccircularid, tcFilename, tcDocpath);
-                    ((DalDispose)Lobj).Dispose();
+                    ((IDisposable)Lobj).Dispose();
                     Lobj = null;
 
                 }
@@ -73,7 +73,7 @@ namespace DAL
                     Inspection.Inspectionofbooksofaccounts Lobj = new Inspection.Inspectionofbooksofaccounts();
 
                     DtFile = Lobj.ExportBank(ldLibrary, lcPath, lcPath + Path.GetFileName(tcFilename), tdTransactiondate);
-                    ((DalDispose)Lobj).Dispose();
+                    ((IDisposable)Lobj).Dispose();
                     Lobj = null;
 
                 }
@@ -126,7 +126,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((DalDispose)Lobj).Dispose();
+                ((IDisposable)Lobj).Dispose();
                 Lobj = null;
             }
         }

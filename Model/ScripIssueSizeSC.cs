@@ -8,5 +8,7 @@ namespace Model
         public string CScripCode { get; set; }
         public string CRemark { get; set; }
         public string cFileName { get; set; }
+        public double NCapital { get; set; }
+        public string CScripName { get; set; }
     }
 }

@@ -8,18 +8,18 @@ namespace Model
         public string FamilyDomicileCountry { get; set; }
         public string SubGroupDomicileCountry { get; set; }
         public string Address { get; set; }
-        public short ClientPDF { get; set; }
-        public short ClientXLS { get; set; }
-        public short ClientFiiConfirm { get; set; }
-        public short ClientPetra { get; set; }
-        public short SCBPDF { get; set; }
-        public short SCBXLS { get; set; }
-        public short LORVIRAFiiConfirm { get; set; }
-        public short LORVIRAPetra { get; set; }
-        public short FamilyPDF { get; set; }
-        public short FamilyXLS { get; set; }
-        public short FamilyFiiConfirm { get; set; }
-        public short FamilyPetra { get; set; }
+        public bool ClientPDF { get; set; }
+        public bool ClientXLS { get; set; }
+        public bool ClientFiiConfirm { get; set; }
+        public bool ClientPetra { get; set; }
+        public bool SCBPDF { get; set; }
+        public bool SCBXLS { get; set; }
+        public bool LORVIRAFiiConfirm { get; set; }
+        public bool LORVIRAPetra { get; set; }
+        public bool FamilyPDF { get; set; }
+        public bool FamilyXLS { get; set; }
+        public bool FamilyFiiConfirm { get; set; }
+        public bool FamilyPetra { get; set; }
         public string Status { get; set; }
     }
 }

@@ -31,7 +31,7 @@ namespace DAL
             this.CurrUserObj = vCurrUserObj;
             this.loLDDatabase = DBHelper.GetDatabase(CurrUserObj);
 
-            string lcConnection = ldcommon.DBConnection.Initconnection(CurrUserObj, ldorasql, "");
+            string lcConnection = DBConnection.Initconnection(CurrUserObj, ldorasql, "");
         }
 
         private static string SqlText(string tcValue)
@@ -45,7 +45,7 @@ namespace DAL
             DataSet dsResult = new DataSet();
             DataTable loTable = new DataTable();
             Ldcommon.ldclasslibrary ldorasql = new Ldcommon.ldclasslibrary();
-            string lcConnection = ldcommon.DBConnection.Initconnection(CurrUserObj, ldorasql, "");
+            string lcConnection = DBConnection.Initconnection(CurrUserObj, ldorasql, "");
             
             string QryStr = string.Empty;
         

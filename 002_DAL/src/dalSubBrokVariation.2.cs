@@ -5,10 +5,6 @@ using Model;
 using System.Text.RegularExpressions;
 using System.Data.Common;
 using Microsoft.VisualBasic;
-using ErrorHelper = WELVAVEX.Common.LDCommonHelpers.ErrorHelper;
-using DBConnection = WELVAVEX.Common.LDCommonHelpers.DBConnection;
-using DBHelper = WELVAVEX.Common.LDCommonHelpers.DBHelper;
-using UTFConvert = WELVAVEX.Common.LDCommonHelpers.UTFConvert;
 
 
 namespace DAL

@@ -7,7 +7,6 @@ using System.Diagnostics;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using Model;
-using DAL.Common;
 using System.IO;
 
 namespace DAL

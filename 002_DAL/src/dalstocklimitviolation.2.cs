@@ -3,7 +3,6 @@ using System.Data;
 using System.Diagnostics;
 using Model;
 using Ldcommon;
-using DAL.DBConnection;
 using System.Globalization;
 
 namespace DAL

@@ -25,7 +25,7 @@ namespace DAL.Masters
                 // read on this path.
                 if (rmschild.tcoptname == "deactivate")
                 {
-                    new DAL.Masters.dalLDClassLibrary(_CurrentUser).OptionHistory("RMS", "DeactivateRMSChildsegment", 2850, "ENTRY", "", "", 0, true, 1);
+                    new DAL.dalLDClassLibrary(_CurrentUser).OptionHistory("RMS", "DeactivateRMSChildsegment", 2850, "ENTRY", "", "", 0, true, 1);
 
                     // Deactivation keeps the row and clears BACTIVE. It only touches rows with
                     // BMODIFIED=0 and BENABLED=1. If no row matches, it still commits and reports
@@ -46,7 +46,7 @@ namespace DAL.Masters
                
                 else if ((tcUseraction.Substring(0, 1) == "A") | (tcUseraction.Substring(0, 1) == "E"))
                 {
-                    new DAL.Masters.dalLDClassLibrary(_CurrentUser).OptionHistory("RMS", "InactivateRMSChildsegment" + tcUseraction, 2755, "ENTRY", "", "", 0, true, 1);
+                    new DAL.dalLDClassLibrary(_CurrentUser).OptionHistory("RMS", "InactivateRMSChildsegment" + tcUseraction, 2755, "ENTRY", "", "", 0, true, 1);
                     // Only the first character is tested, so "A", "Add" and "Amend" all take the
                     // insert path.
                     if (tcUseraction.Substring(0, 1) == "A")
@@ -86,7 +86,7 @@ namespace DAL.Masters
                 }
                 else if (tcUseraction.Substring(0, 1) == "H")
                 {
-                    new DAL.Masters.dalLDClassLibrary(_CurrentUser).OptionHistory("RMS", "MakerAuthorication", 2755, "ENTRY", "", "", 0, true, 1);
+                    new DAL.dalLDClassLibrary(_CurrentUser).OptionHistory("RMS", "MakerAuthorication", 2755, "ENTRY", "", "", 0, true, 1);
                     // Authorising sets BENABLED=1, which is the flag the deactivate branch
                     // requires.
                     lcSql = "UPDATE DCLRMSCHILDLEVEL@DCMSPREPROD SET BENABLED=1 WHERE CUSERNAME=:pallcat";

@@ -1,0 +1,16 @@
+namespace CryptoFuscator
+{
+    /// <summary>
+    /// Hidden strings: the code reads its procedure names, messages and formats from this table
+    /// by key. The table is not part of the source, so this class holds no text: every lookup
+    /// returns the empty string.
+    /// </summary>
+    internal static class A
+    {
+        /// <summary>Returns the hidden string for <paramref name="key"/>; here always "".</summary>
+        internal static string b(string key)
+        {
+            return string.Empty;
+        }
+    }
+}

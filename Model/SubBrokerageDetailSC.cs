@@ -52,8 +52,8 @@ namespace Model
         public string Deltype12 { get; set; }
         public string Deltype13 { get; set; }
         public string Deltype14 { get; set; }
-        public string dtCutOffDt { get; set; }
-        public string dtvalidupto { get; set; }
+        public DateTime? dtCutOffDt { get; set; }
+        public DateTime? dtvalidupto { get; set; }
         public string Branchcode { get; set; }
         public string icsubbrokerage { get; set; }
         public string icBaseexchangestring { get; set; }

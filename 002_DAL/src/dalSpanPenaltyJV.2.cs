@@ -3,10 +3,10 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
-using A = CryptoFuscator.A;
 
 namespace DAL
 {
+    using A = CryptoFuscator.A;
     public class dalSpanPenaltyJV : DalDispose
     {
         /*******************************************************************/

@@ -15,6 +15,11 @@ namespace BLL
 {
     public partial class BLLClientLedger : BllDisposable
     {
+        private Model.modUser CurrUserObj { get; set; }
+        public BLLClientLedger(modUser vCurrUserObj)
+        {
+            CurrUserObj = vCurrUserObj;
+        }
         public clsZipFile findemexport(DateTime tdVoucherdate, DateTime tdStartdate, string lcFileName, string tcSeriescode, string tcSeriestag, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcCashbankcode, string tcExchangecode, int tnCqddno, DateTime tdTodaydate, DateTime tdPoadate, DateTime tdMarketDate, string tcDatacriteria, int tnClearstocks, int tnCollateralAdd, int tnApplyhaircut, bool IsBradeLin, int tnLowestratefirst, int tnConsideralldone, int tnScripvarmargin, int tnRtgsgeneratechequeno, int tnIgnoreinactive, string tcCliTransferfile, out int tnBatchnumber, DateTime tdIlliquiddate, int tnIgnoreSebimtfproduct, int tnPledgeignore, DateTime tdPledgedate, int tnExcludeFutureoffmarket, int tnUppersideqty, int tnTransfertodefault, int tnIgnorecusaaccount, DateTime tdPayindate, int tnUsecommonsequence, int tnFastmethod, int tnProcessall, int tnExcludeExceptionalclients)
         {
             try

@@ -48,7 +48,7 @@ namespace DAL
             DataTable IsinmasterTable = new DataTable();
             try
             {
-                Ldmasters.ldclasslibrary objldmasters = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldmasters = new Ldcommon.ldclasslibrary();
 
                 var table = objldmasters.getIsinmaster(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring,
                                tcSubstring, tcBackend, tnIndexOrder, objldclasslibrary);
@@ -88,7 +88,7 @@ namespace DAL
             try
             {
                 DataTable CompanyTable = new DataTable();
-                AldeRia.ldclasslibrary objCompany = new AldeRia.ldclasslibrary();
+                Ldcommon.ldclasslibrary objCompany = new Ldcommon.ldclasslibrary();
                 CompanyTable = objCompany.getcompanylisttable(tnAngleselection, tnDatasessionid, tcDbfalias, tcOrdercriteria, tcMainstring, tcSubstring, objldclasslibrary);
 
                 MyErrorMsg = objldclasslibrary.gcErrormessage;

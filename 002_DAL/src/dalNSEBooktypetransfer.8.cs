@@ -22,7 +22,7 @@ namespace DAL
         public DataTable NseAuctionFileconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode,
            int tnSettlement, Ldcommon.ldclasslibrary loLdcommon, string tcAuctionfile, string tcReportfile,
            DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype,
-           string tcExchangeOperation, AldeRia.ldclasslibrary loAldeRia, int tnCreditcloseout, double tnPenaltyamount,
+           string tcExchangeOperation, Ldcommon.ldclasslibrary loAldeRia, int tnCreditcloseout, double tnPenaltyamount,
            int tnCsvfile, int tnFtpfileselection, double tnSttcharges, out DataTable tblTrdoutput, out string tcFileName, int tnAddDollar,string tcFobgfile,int tnCommonfileformat)
         {
             tblTrdoutput = null;
@@ -43,7 +43,7 @@ namespace DAL
             }
             else
             {
-                // Every database read below uses gcConn without opening it, so the caller must
+                // Every database read below uses objcommon without opening it, so the caller must
                 // pass an open connection.
                 if (loLdcommon.gcConn.State != ConnectionState.Open)
                 {

@@ -42,7 +42,7 @@ namespace DAL
             try
             {
                 string lcErrMsg = string.Empty;
-                Ldmasters.ldclasslibrary objldmaster = new Ldmasters.ldclasslibrary();
+                Ldcommon.ldclasslibrary objldmaster = new Ldcommon.ldclasslibrary();
                 dt = objldmaster.getPledgeemaster(2, 0, "", "", "", "", cldclasslibrary_Obj);
                 lcErrMsg = cldclasslibrary_Obj.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrMsg))
@@ -112,7 +112,7 @@ namespace DAL
         {
             string strResult = string.Empty;
             string lcErrMsg = string.Empty;
-            AldeRia.ldclasslibrary objldm = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objldm = new Ldcommon.ldclasslibrary();
 
 
             DataTable dt = new DataTable();
@@ -143,7 +143,7 @@ namespace DAL
         {
             string strResult = string.Empty;
             string lcErrMsg = string.Empty;
-            AldeRia.ldclasslibrary objldm = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objldm = new Ldcommon.ldclasslibrary();
 
             pledgeholding.pledge objpledge = new pledgeholding.pledge();
             DataTable dt = new DataTable();
@@ -232,7 +232,7 @@ namespace DAL
         {
             string strResult = string.Empty;
             string lcErrMsg = string.Empty;
-            AldeRia.ldclasslibrary objldm = new AldeRia.ldclasslibrary();
+            Ldcommon.ldclasslibrary objldm = new Ldcommon.ldclasslibrary();
 
             pledgeholding.pledge objpledge = new pledgeholding.pledge();
             DataTable dt = new DataTable();

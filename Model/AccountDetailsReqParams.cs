@@ -4,5 +4,12 @@ namespace Model
     public class AccountDetailsReqParams
     {
 
+        public string tcBackend { get; set; }
+        public string tcDbfalias { get; set; }
+        public string tcMainstring { get; set; }
+        public string tcSubstring { get; set; }
+        public int tnAngleselection { get; set; }
+        public int tnDatasessionid { get; set; }
+        public int tnSortorder { get; set; }
     }
 }

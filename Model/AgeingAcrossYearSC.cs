@@ -34,58 +34,58 @@ namespace Model
         public string SMSMessage { get; set; }
         public string SendSMS { get; set; }
         public string AGEING { get; set; }
-        public string AGEINGNO { get; set; }
-        public string AGEINGNONEW { get; set; }
-        public string AMOUNT { get; set; }
+        public int AGEINGNO { get; set; }
+        public int AGEINGNONEW { get; set; }
+        public decimal AMOUNT { get; set; }
         public string CLCODE { get; set; }
         public string CLNAME { get; set; }
-        public string ISNAMETEXTCODE { get; set; }
-        public string OPENDAYS { get; set; }
+        public bool ISNAMETEXTCODE { get; set; }
+        public int OPENDAYS { get; set; }
         public string PHONE { get; set; }
-        public string TRANDATE { get; set; }
+        public DateTime TRANDATE { get; set; }
         public string TYPE { get; set; }
-        public string UPTO { get; set; }
-        public string AG { get; set; }
-        public string BGT { get; set; }
-        public string CO { get; set; }
-        public string DO { get; set; }
-        public string FD { get; set; }
-        public string GT { get; set; }
-        public string JP { get; set; }
-        public string LT { get; set; }
-        public string PD { get; set; }
-        public string SC { get; set; }
-        public string SG { get; set; }
-        public string SK { get; set; }
-        public string SP { get; set; }
-        public string TAMT { get; set; }
-        public string WF { get; set; }
-        public string LW { get; set; }
-        public string ZW { get; set; }
-        public string PU { get; set; }
-        public string PZ { get; set; }
-        public string PY { get; set; }
-        public string AX { get; set; }
-        public string IB { get; set; }
-        public string IC { get; set; }
-        public string ID { get; set; }
-        public string AS { get; set; }
-        public string AT { get; set; }
-        public string MK { get; set; }
-        public string PX { get; set; }
-        public string PK { get; set; }
+        public DateTime UPTO { get; set; }
+        public decimal AG { get; set; }
+        public decimal BGT { get; set; }
+        public decimal CO { get; set; }
+        public decimal DO { get; set; }
+        public decimal FD { get; set; }
+        public decimal GT { get; set; }
+        public decimal JP { get; set; }
+        public decimal LT { get; set; }
+        public decimal PD { get; set; }
+        public decimal SC { get; set; }
+        public decimal SG { get; set; }
+        public decimal SK { get; set; }
+        public decimal SP { get; set; }
+        public decimal TAMT { get; set; }
+        public decimal WF { get; set; }
+        public decimal LW { get; set; }
+        public decimal ZW { get; set; }
+        public decimal PU { get; set; }
+        public decimal PZ { get; set; }
+        public decimal PY { get; set; }
+        public decimal AX { get; set; }
+        public decimal IB { get; set; }
+        public decimal IC { get; set; }
+        public decimal ID { get; set; }
+        public decimal AS { get; set; }
+        public decimal AT { get; set; }
+        public decimal MK { get; set; }
+        public decimal PX { get; set; }
+        public decimal PK { get; set; }
         public string SuppCode { get; set; }
         public string SuppName { get; set; }
-        public string CurrentBal { get; set; }
-        public string O30Days { get; set; }
-        public string O60Days { get; set; }
-        public string O90Days { get; set; }
-        public string O120Days { get; set; }
-        public string O150Days { get; set; }
-        public string O180OrMore { get; set; }
+        public decimal CurrentBal { get; set; }
+        public decimal O30Days { get; set; }
+        public decimal O60Days { get; set; }
+        public decimal O90Days { get; set; }
+        public decimal O120Days { get; set; }
+        public decimal O150Days { get; set; }
+        public decimal O180OrMore { get; set; }
         public string Warning { get; set; }
         public string TradingTerms { get; set; }
-        public string AgeNumber { get; set; }
+        public int AgeNumber { get; set; }
         public DateTime AcOpeningDate { get; set; }
         public double BenStockValue { get; set; }
         public double POAStockValue { get; set; }
@@ -124,7 +124,7 @@ namespace Model
         public double NFIRDAYCLEAR4 { get; set; }
         public double NFIRDAYCLEAR5 { get; set; }
         public double Inactive { get; set; }
-        public string Difference { get; set; }
+        public int Difference { get; set; }
         public string Cfamilyname { get; set; }
         public string Csubfamilyname { get; set; }
         public string Cdealername { get; set; }

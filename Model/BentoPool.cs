@@ -4,17 +4,17 @@ namespace Model
     public class BentoPool
     {
         public string Client_Code { get; set; }
-        public string Stk_Ntnl1 { get; set; }
-        public string Stk_Ntnl2 { get; set; }
-        public string Stk_Ntnl3 { get; set; }
-        public string Stk_Ntnl4 { get; set; }
-        public string Stk_Ntnl5 { get; set; }
-        public string Stk_Ntnl6 { get; set; }
-        public string TotalMargin { get; set; }
-        public string FutMargin { get; set; }
-        public string Exposure { get; set; }
-        public string Nonexposure { get; set; }
-        public string CatNonexpo { get; set; }
+        public decimal? Stk_Ntnl1 { get; set; }
+        public decimal? Stk_Ntnl2 { get; set; }
+        public decimal? Stk_Ntnl3 { get; set; }
+        public decimal? Stk_Ntnl4 { get; set; }
+        public decimal? Stk_Ntnl5 { get; set; }
+        public decimal? Stk_Ntnl6 { get; set; }
+        public decimal? TotalMargin { get; set; }
+        public decimal? FutMargin { get; set; }
+        public decimal? Exposure { get; set; }
+        public decimal? Nonexposure { get; set; }
+        public decimal? CatNonexpo { get; set; }
         public string CLIENTOCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CBRANCHCODE { get; set; }

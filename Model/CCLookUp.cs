@@ -22,7 +22,7 @@ namespace Model
         public string ccl_country { get; set; }
         public string ccl_zip { get; set; }
         public string ccl_pan { get; set; }
-        public string ccl_span { get; set; }
+        public int ccl_span { get; set; }
         public string ccl_panstatus { get; set; }
         public string ccl_telephone { get; set; }
         public string ccl_fax { get; set; }
@@ -31,7 +31,7 @@ namespace Model
         public string ccDPRegistrationNo { get; set; }
         public string ccTradingMembershipId { get; set; }
         public string ccl_region { get; set; }
-        public string ccl_display { get; set; }
+        public int ccl_display { get; set; }
         public string ccl_ipcode { get; set; }
         public string ccl_istrdingblock { get; set; }
         public string ccl_isrmsblock { get; set; }

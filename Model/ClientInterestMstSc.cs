@@ -8,7 +8,7 @@ namespace Model
         public string clienttype { get; set; }
         public DateTime allowedfrom { get; set; }
         public DateTime allowedto { get; set; }
-        public string interest { get; set; }
+        public decimal interest { get; set; }
         public string mstcode { get; set; }
         public string own_code_token { get; set; }
         public string CCLIENTCODE { get; set; }

@@ -6,14 +6,14 @@ namespace Model
     public class Collateral
     {
         public string RCPCL_CODE { get; set; }
-        public string RCPCL_AMT { get; set; }
+        public decimal RCPCL_AMT { get; set; }
         public string lcl_code { get; set; }
-        public string colamt { get; set; }
+        public decimal colamt { get; set; }
         public string isin { get; set; }
         public string bl_security { get; set; }
-        public string tr_qty { get; set; }
-        public string qty_avail { get; set; }
-        public string colmar { get; set; }
+        public decimal tr_qty { get; set; }
+        public decimal qty_avail { get; set; }
+        public decimal colmar { get; set; }
         public string OOWNCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CBRANCHCODE { get; set; }

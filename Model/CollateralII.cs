@@ -4,7 +4,7 @@ namespace Model
     public class CollateralII
     {
         public string RCPCL_CODE { get; set; }
-        public string RCPCL_AMT { get; set; }
+        public decimal? RCPCL_AMT { get; set; }
         public string TR_ISIN { get; set; }
         public string TR_SETT_NO { get; set; }
         public string TR_SETT_TYPE { get; set; }

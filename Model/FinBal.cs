@@ -4,8 +4,8 @@ namespace Model
     public class FinBal
     {
         public string cl_code { get; set; }
-        public string tds_collected_tran_fine { get; set; }
-        public string debconsi { get; set; }
+        public decimal tds_collected_tran_fine { get; set; }
+        public decimal debconsi { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CBRANCHCODE { get; set; }
         public string CFAMILYCODE { get; set; }

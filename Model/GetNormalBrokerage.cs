@@ -87,5 +87,6 @@ namespace Model
         public int HitValue { get; set; }
         public string SplitTyp { get; set; }
         public int PqOffLot { get; set; }
+        public string slNo { get; set; }
     }
 }

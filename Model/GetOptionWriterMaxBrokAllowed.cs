@@ -4,5 +4,6 @@ namespace Model
     public class GetOptionWriterMaxBrokAllowed
     {
         public double MAXBROKALLOWED { get; set; }
+        public string FLDMAXBROKALLOWED { get; set; }
     }
 }

@@ -5,101 +5,101 @@ namespace Model
     /// <summary>GetSoftwareBehaviour: the values the BLL sets and reads on it.</summary>
     public class GetSoftwareBehaviour
     {
-        public string PanCompulsory { get; set; }
-        public string ThirdPartyCheque { get; set; }
-        public string CheckDuplicateReceiptCheque { get; set; }
-        public string CurrencyMinimum { get; set; }
-        public string DerivativesMinimum { get; set; }
-        public string IncDecMarketRate { get; set; }
-        public string IncDecBrokerage { get; set; }
-        public string IncDecNetrate { get; set; }
-        public string HtmlPassword { get; set; }
-        public string TurnBrokMinimum { get; set; }
-        public string UsePanAsPassword { get; set; }
-        public string InstitutionRateUpdate { get; set; }
-        public string DisAllowCashInstrate { get; set; }
-        public string DisAllowFoInstrate { get; set; }
-        public string FlashZeroBrokerage { get; set; }
-        public string BseAutoCustodian { get; set; }
-        public string RunTurnForInstitution { get; set; }
-        public string ClientExternalInterface { get; set; }
-        public string RestrictAcctAccess { get; set; }
-        public string ChkMakerReceiptAtho { get; set; }
-        public string ChkMakerPaymentAtho { get; set; }
-        public string StateStampCharges { get; set; }
-        public string GraceOnRunning { get; set; }
-        public string MaxBrokAllowed { get; set; }
-        public string CheckerAllowDelete { get; set; }
-        public string DratLeastAvg { get; set; }
-        public string ProMarkUp { get; set; }
-        public string IncludeBF { get; set; }
-        public string PanConfirmation { get; set; }
-        public string InclGlobBrok { get; set; }
-        public string FoAllowNegative { get; set; }
-        public string GenerateClientCode { get; set; }
+        public int PanCompulsory { get; set; }
+        public int ThirdPartyCheque { get; set; }
+        public int CheckDuplicateReceiptCheque { get; set; }
+        public int CurrencyMinimum { get; set; }
+        public int DerivativesMinimum { get; set; }
+        public int IncDecMarketRate { get; set; }
+        public int IncDecBrokerage { get; set; }
+        public int IncDecNetrate { get; set; }
+        public int HtmlPassword { get; set; }
+        public int TurnBrokMinimum { get; set; }
+        public int UsePanAsPassword { get; set; }
+        public int InstitutionRateUpdate { get; set; }
+        public int DisAllowCashInstrate { get; set; }
+        public int DisAllowFoInstrate { get; set; }
+        public int FlashZeroBrokerage { get; set; }
+        public int BseAutoCustodian { get; set; }
+        public int RunTurnForInstitution { get; set; }
+        public int ClientExternalInterface { get; set; }
+        public int RestrictAcctAccess { get; set; }
+        public int ChkMakerReceiptAtho { get; set; }
+        public int ChkMakerPaymentAtho { get; set; }
+        public int StateStampCharges { get; set; }
+        public int GraceOnRunning { get; set; }
+        public double MaxBrokAllowed { get; set; }
+        public int CheckerAllowDelete { get; set; }
+        public int DratLeastAvg { get; set; }
+        public int ProMarkUp { get; set; }
+        public int IncludeBF { get; set; }
+        public int PanConfirmation { get; set; }
+        public int InclGlobBrok { get; set; }
+        public int FoAllowNegative { get; set; }
+        public int GenerateClientCode { get; set; }
         public string FinanceDrColorIndicator { get; set; }
         public string FinanceCrColorIndicator { get; set; }
-        public string PanCategoryWise { get; set; }
-        public string PrintReceiptVoucher { get; set; }
-        public string PrintPaymentVoucher { get; set; }
-        public string PrintJournalVoucher { get; set; }
-        public string ChkMakerJournalAtho { get; set; }
-        public string ExchangeLogoOptional { get; set; }
-        public string GenerateFamilyCode { get; set; }
+        public int PanCategoryWise { get; set; }
+        public int PrintReceiptVoucher { get; set; }
+        public int PrintPaymentVoucher { get; set; }
+        public int PrintJournalVoucher { get; set; }
+        public int ChkMakerJournalAtho { get; set; }
+        public int ExchangeLogoOptional { get; set; }
+        public int GenerateFamilyCode { get; set; }
         public string HostName { get; set; }
         public string LoginUser { get; set; }
         public string LoginPassword { get; set; }
-        public string PortNumber { get; set; }
-        public string SplitSpanMVM { get; set; }
-        public string IgnorePostingOfCharges { get; set; }
-        public string IgnoreFirmName { get; set; }
-        public string KycNumberOfDays { get; set; }
-        public string CCMCheckerMaker { get; set; }
-        public string DaysBeforeValidity { get; set; }
-        public string RunSepForMut { get; set; }
+        public int PortNumber { get; set; }
+        public int SplitSpanMVM { get; set; }
+        public int IgnorePostingOfCharges { get; set; }
+        public int IgnoreFirmName { get; set; }
+        public int KycNumberOfDays { get; set; }
+        public int CCMCheckerMaker { get; set; }
+        public int DaysBeforeValidity { get; set; }
+        public int RunSepForMut { get; set; }
         public string SMTPServer { get; set; }
         public string SMTPLoginName { get; set; }
         public string SMTPLoginPassword { get; set; }
-        public string SMTPPortNumber { get; set; }
-        public string UnrealizedCredit { get; set; }
-        public string ContractAutoSequenceNumber { get; set; }
-        public string UseInLDFTPTransfer { get; set; }
-        public string GlobalBenToPoolChg { get; set; }
-        public string OFFMarketChg { get; set; }
-        public string IntSettleChg { get; set; }
+        public int SMTPPortNumber { get; set; }
+        public double UnrealizedCredit { get; set; }
+        public int ContractAutoSequenceNumber { get; set; }
+        public int UseInLDFTPTransfer { get; set; }
+        public int GlobalBenToPoolChg { get; set; }
+        public double OFFMarketChg { get; set; }
+        public double IntSettleChg { get; set; }
         public string PANVerifAddr { get; set; }
-        public string GlobalProductCharge { get; set; }
-        public string nJvsegment { get; set; }
-        public string nAllowOtherIncomeinmis { get; set; }
+        public int GlobalProductCharge { get; set; }
+        public int nJvsegment { get; set; }
+        public int nAllowOtherIncomeinmis { get; set; }
         public string HostName1 { get; set; }
         public string LoginUser1 { get; set; }
         public string LoginPassword1 { get; set; }
-        public string PortNumber1 { get; set; }
-        public string nTplus2ageing { get; set; }
-        public string nTdspercentage { get; set; }
+        public int PortNumber1 { get; set; }
+        public int nTplus2ageing { get; set; }
+        public double nTdspercentage { get; set; }
         public DateTime dClientValidCutoffdate { get; set; }
-        public string nCclposting { get; set; }
-        public string nSPLCLICustodian { get; set; }
+        public int nCclposting { get; set; }
+        public int nSPLCLICustodian { get; set; }
         public string Cqrcodeprovider { get; set; }
-        public string nMultiDPOTP { get; set; }
-        public string NMFSTTDISPLAY { get; set; }
-        public string NGLOBALSUBPOSTING { get; set; }
-        public string NRUNLOTFORINSTITUTION { get; set; }
-        public string NCOOMCLRCCCASHFO { get; set; }
-        public string NSAMEONLINEINTRABROK { get; set; }
-        public string NPROFEEONSUBBROK { get; set; }
-        public string NPRODUCTMTFPLEDGE { get; set; }
-        public string NDAYDUPLICATEUTRNO { get; set; }
-        public string NINTERESTSUBBROK { get; set; }
-        public string NONETOONEJV { get; set; }
-        public string NINSTSHORTCODEFIELD { get; set; }
-        public string NFASTPAYMENTIMPORT { get; set; }
-        public string NIGNOREBROKONZERORATE { get; set; }
-        public string NBILLTRIGGERDISABLE { get; set; }
-        public string NPROCFEEACROSS { get; set; }
-        public string NIGNOREZEROFINPOSTING { get; set; }
-        public string NORDERBROKACROSSTRAN { get; set; }
-        public string NDPCASPERCCVALUATION { get; set; }
-        public string NONESIDETIMEWISE { get; set; }
+        public int nMultiDPOTP { get; set; }
+        public int NMFSTTDISPLAY { get; set; }
+        public int NGLOBALSUBPOSTING { get; set; }
+        public int NRUNLOTFORINSTITUTION { get; set; }
+        public int NCOOMCLRCCCASHFO { get; set; }
+        public int NSAMEONLINEINTRABROK { get; set; }
+        public int NPROFEEONSUBBROK { get; set; }
+        public int NPRODUCTMTFPLEDGE { get; set; }
+        public int NDAYDUPLICATEUTRNO { get; set; }
+        public int NINTERESTSUBBROK { get; set; }
+        public int NONETOONEJV { get; set; }
+        public int NINSTSHORTCODEFIELD { get; set; }
+        public int NFASTPAYMENTIMPORT { get; set; }
+        public int NIGNOREBROKONZERORATE { get; set; }
+        public int NBILLTRIGGERDISABLE { get; set; }
+        public int NPROCFEEACROSS { get; set; }
+        public int NIGNOREZEROFINPOSTING { get; set; }
+        public int NORDERBROKACROSSTRAN { get; set; }
+        public int NDPCASPERCCVALUATION { get; set; }
+        public int NONESIDETIMEWISE { get; set; }
     }
 }

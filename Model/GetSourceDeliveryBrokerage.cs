@@ -3,7 +3,7 @@ namespace Model
     /// <summary>GetSourceDeliveryBrokerage: the values the BLL sets and reads on it.</summary>
     public class GetSourceDeliveryBrokerage
     {
-        public string NORDERSOURCE { get; set; }
+        public double NORDERSOURCE { get; set; }
         public string BROKCODE { get; set; }
         public string CDEVICE { get; set; }
         public string CDEVICE1 { get; set; }
@@ -19,21 +19,21 @@ namespace Model
         public string BROKDEFAULT11 { get; set; }
         public string BROKDEFAULT22 { get; set; }
         public string BROKDEFAULT33 { get; set; }
-        public string NBROKDEFAULT { get; set; }
-        public string NBROKDEFAULT11 { get; set; }
-        public string NBROKDEFAULT22 { get; set; }
-        public string NBROKDEFAULT33 { get; set; }
-        public string NBROKDEFAULTDLV { get; set; }
+        public int NBROKDEFAULT { get; set; }
+        public int NBROKDEFAULT11 { get; set; }
+        public int NBROKDEFAULT22 { get; set; }
+        public int NBROKDEFAULT33 { get; set; }
+        public int NBROKDEFAULTDLV { get; set; }
         public double MAXBROK { get; set; }
         public double MAXBROK11 { get; set; }
         public double MAXBROK22 { get; set; }
         public double MAXBROK33 { get; set; }
         public double MAXBROKDLV { get; set; }
-        public string MINBROK { get; set; }
-        public string MINBROK11 { get; set; }
-        public string MINBROK22 { get; set; }
-        public string MINBROK33 { get; set; }
-        public string MINBROKDLV { get; set; }
-        public string NROWNUMBER { get; set; }
+        public double MINBROK { get; set; }
+        public double MINBROK11 { get; set; }
+        public double MINBROK22 { get; set; }
+        public double MINBROK33 { get; set; }
+        public double MINBROKDLV { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

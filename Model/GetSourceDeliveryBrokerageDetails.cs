@@ -3,14 +3,14 @@ namespace Model
     /// <summary>GetSourceDeliveryBrokerageDetails: the values the BLL sets and reads on it.</summary>
     public class GetSourceDeliveryBrokerageDetails
     {
-        public string NORDERSOURCE { get; set; }
+        public double NORDERSOURCE { get; set; }
         public string BROKCODE { get; set; }
         public string CDEVICE { get; set; }
-        public string STARTS { get; set; }
-        public string ENDRS { get; set; }
-        public string BROKRATE { get; set; }
+        public double STARTS { get; set; }
+        public double ENDRS { get; set; }
+        public double BROKRATE { get; set; }
         public string BROKRS { get; set; }
-        public string DSQUARE { get; set; }
+        public double DSQUARE { get; set; }
         public string DSQRS { get; set; }
         public string ROWID { get; set; }
     }

@@ -40,13 +40,13 @@ namespace Model
         public string BROKDEFAULT4 { get; set; }
         public string BROKDEFAULT5 { get; set; }
         public string BROKDEFAULT6 { get; set; }
-        public string NBROKDEFAULT { get; set; }
-        public string NBROKDEFAULT1 { get; set; }
-        public string NBROKDEFAULT2 { get; set; }
-        public string NBROKDEFAULT3 { get; set; }
-        public string NBROKDEFAULT4 { get; set; }
-        public string NBROKDEFAULT5 { get; set; }
-        public string NBROKDEFAULT6 { get; set; }
+        public int NBROKDEFAULT { get; set; }
+        public int NBROKDEFAULT1 { get; set; }
+        public int NBROKDEFAULT2 { get; set; }
+        public int NBROKDEFAULT3 { get; set; }
+        public int NBROKDEFAULT4 { get; set; }
+        public int NBROKDEFAULT5 { get; set; }
+        public int NBROKDEFAULT6 { get; set; }
         public double MINBROK { get; set; }
         public double MINBROK1 { get; set; }
         public double MINBROK2 { get; set; }

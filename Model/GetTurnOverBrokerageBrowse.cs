@@ -7,7 +7,7 @@ namespace Model
         public string BROKNAME { get; set; }
         public string CDEVICE { get; set; }
         public string BROKDEFAULT { get; set; }
-        public string NBROKDEFAULT { get; set; }
+        public int NBROKDEFAULT { get; set; }
         public double MONTHLYCHARGES { get; set; }
         public double CROSSBROKAPPLY { get; set; }
         public string CHARGESINTERVAL { get; set; }

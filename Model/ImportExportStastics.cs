@@ -4,5 +4,8 @@ namespace Model
     public class ImportExportStastics
     {
 
+        public string Importstastics { get; set; }
+        public string exportstastics { get; set; }
+        public string importautomation { get; set; }
     }
 }

@@ -4,5 +4,6 @@ namespace Model
     public class LD
     {
 
+        public string RolesMod { get; set; }
     }
 }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     /// <summary>MarEarlyPayIn: the values the BLL sets and reads on it.</summary>
@@ -7,13 +9,13 @@ namespace Model
         public string scrip { get; set; }
         public string group { get; set; }
         public string instrument { get; set; }
-        public string totqty { get; set; }
-        public string Credit { get; set; }
-        public string Debit { get; set; }
+        public decimal? totqty { get; set; }
+        public decimal? Credit { get; set; }
+        public decimal? Debit { get; set; }
         public string sett_no { get; set; }
         public string sett_type { get; set; }
-        public string net { get; set; }
-        public string Transactiondate { get; set; }
+        public decimal? net { get; set; }
+        public DateTime? Transactiondate { get; set; }
         public string CEXCHCODE { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }

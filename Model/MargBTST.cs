@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     /// <summary>MargBTST: the values the BLL sets and reads on it.</summary>
@@ -7,13 +9,13 @@ namespace Model
         public string tr_scripname { get; set; }
         public string tr_group { get; set; }
         public string bep_product { get; set; }
-        public string tr_totqty { get; set; }
-        public string creditmargin { get; set; }
-        public string debitmargin { get; set; }
-        public string TransactionDate { get; set; }
+        public decimal? tr_totqty { get; set; }
+        public decimal? creditmargin { get; set; }
+        public decimal? debitmargin { get; set; }
+        public DateTime? TransactionDate { get; set; }
         public string segment { get; set; }
-        public string tr_addon_margper { get; set; }
-        public string tr_add_margin { get; set; }
+        public decimal tr_addon_margper { get; set; }
+        public decimal tr_add_margin { get; set; }
         public string tr_ELM_import { get; set; }
         public string tr_sebi_insi_coll { get; set; }
         public string CCLIENTCODE { get; set; }

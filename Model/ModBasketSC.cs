@@ -16,7 +16,7 @@ namespace Model
         public string CISINCODE { get; set; }
         public string CSYMBOL { get; set; }
         public string CNAME { get; set; }
-        public string Angalselection { get; set; }
+        public int Angalselection { get; set; }
         public string CTERMINALNUMBER { get; set; }
         public string CBOOKTYPE { get; set; }
         public int NVALLAN { get; set; }

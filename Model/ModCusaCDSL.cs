@@ -129,10 +129,10 @@ namespace Model
         public string COPERATION { get; set; }
         public string GROUPCODE { get; set; }
         public double NCORPBOND { get; set; }
-        public double NEXCHHAIRCUT { get; set; }
-        public double NFOBGFILE { get; set; }
+        public string NEXCHHAIRCUT { get; set; }
+        public string NFOBGFILE { get; set; }
         public double NICLVAR { get; set; }
-        public double NMUTUALFUNDHC { get; set; }
+        public string NMUTUALFUNDHC { get; set; }
         public double NNIFTYSCRIP { get; set; }
     }
 }

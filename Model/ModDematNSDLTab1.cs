@@ -3,10 +3,10 @@ namespace Model
     /// <summary>ModDematNSDLTab1: the values the BLL sets and reads on it.</summary>
     public class ModDematNSDLTab1
     {
-        public string Flag { get; set; }
+        public int Flag { get; set; }
         public string EXCHCODE { get; set; }
         public string GROUPCODE { get; set; }
-        public string NALLAN { get; set; }
+        public double NALLAN { get; set; }
         public double RECTYPE { get; set; }
         public double CHEQUENO { get; set; }
         public double CHEQ_SRL_N { get; set; }

@@ -5,39 +5,39 @@ namespace Model
     /// <summary>Mtmreport: the values the BLL sets and reads on it.</summary>
     public class Mtmreport
     {
-        public string Mtm_Tradedate { get; set; }
+        public DateTime? Mtm_Tradedate { get; set; }
         public string Settlementno { get; set; }
         public string Settlementtype { get; set; }
         public string ClientCode { get; set; }
-        public string CashHolding { get; set; }
-        public string Cash1DayDelPay { get; set; }
-        public string Cash1DayDelRec { get; set; }
-        public string CashMarginCredit { get; set; }
-        public string CashMarginDebit { get; set; }
-        public string CashMarginNet { get; set; }
-        public string FO_ADDLong { get; set; }
-        public string FO_ADDShort { get; set; }
-        public string FO_ADDNet { get; set; }
-        public string OptionValueLongAtStrike { get; set; }
-        public string OptionValueShortAtStrike { get; set; }
-        public string OptionValueNetAtStrike { get; set; }
-        public string OptionValueLongAtCurretMarket { get; set; }
-        public string OptionValueShortAtCurretMarket { get; set; }
-        public string OptionValueNetAtCurretMarket { get; set; }
-        public string NetPremiumPayableReceivableOnFOCollN { get; set; }
-        public string NetPremiumPayableReceivableOnFONonCollN { get; set; }
-        public string FO_PremiumMarginLong { get; set; }
-        public string FO_PremiumMarginShort { get; set; }
-        public string FO_PremiumMarginNet { get; set; }
-        public string FO_FlatMargin { get; set; }
-        public string FO_TenderMargin { get; set; }
-        public string FO_PostExpiryMarginLong { get; set; }
-        public string FO_PostExpiryMarginShort { get; set; }
-        public string FO_PostExpiryMarginNet { get; set; }
-        public string FO_ExpiryPopup { get; set; }
-        public string Ex_ExercisedPositionITM { get; set; }
-        public string Ex_MarginBenefitPostExpiration { get; set; }
-        public string OptionMarketPremiumITM { get; set; }
+        public decimal? CashHolding { get; set; }
+        public decimal? Cash1DayDelPay { get; set; }
+        public decimal? Cash1DayDelRec { get; set; }
+        public decimal? CashMarginCredit { get; set; }
+        public decimal? CashMarginDebit { get; set; }
+        public decimal? CashMarginNet { get; set; }
+        public decimal? FO_ADDLong { get; set; }
+        public decimal? FO_ADDShort { get; set; }
+        public decimal? FO_ADDNet { get; set; }
+        public decimal? OptionValueLongAtStrike { get; set; }
+        public decimal? OptionValueShortAtStrike { get; set; }
+        public decimal? OptionValueNetAtStrike { get; set; }
+        public decimal? OptionValueLongAtCurretMarket { get; set; }
+        public decimal? OptionValueShortAtCurretMarket { get; set; }
+        public decimal? OptionValueNetAtCurretMarket { get; set; }
+        public decimal? NetPremiumPayableReceivableOnFOCollN { get; set; }
+        public decimal? NetPremiumPayableReceivableOnFONonCollN { get; set; }
+        public decimal? FO_PremiumMarginLong { get; set; }
+        public decimal? FO_PremiumMarginShort { get; set; }
+        public decimal? FO_PremiumMarginNet { get; set; }
+        public decimal? FO_FlatMargin { get; set; }
+        public decimal? FO_TenderMargin { get; set; }
+        public decimal? FO_PostExpiryMarginLong { get; set; }
+        public decimal? FO_PostExpiryMarginShort { get; set; }
+        public decimal? FO_PostExpiryMarginNet { get; set; }
+        public decimal? FO_ExpiryPopup { get; set; }
+        public decimal? Ex_ExercisedPositionITM { get; set; }
+        public decimal? Ex_MarginBenefitPostExpiration { get; set; }
+        public decimal? OptionMarketPremiumITM { get; set; }
         public DateTime CMTMDATE { get; set; }
         public string CTERMCODE { get; set; }
         public double NSPANMAR { get; set; }

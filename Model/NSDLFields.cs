@@ -154,5 +154,6 @@ namespace Model
         public string MKTTYPE { get; set; }
         public string CUSTODIANCODE { get; set; }
         public string EXECUTIONTIME { get; set; }
+        public string TotalRec { get; set; }
     }
 }

@@ -4,41 +4,41 @@ namespace Model
     public class POAStock
     {
         public string Client_Code { get; set; }
-        public string Stk_Ntnl1 { get; set; }
-        public string Stk_Ntnl2 { get; set; }
-        public string Stk_Ntnl3 { get; set; }
-        public string Stk_Ntnl4 { get; set; }
-        public string Stk_Ntnl5 { get; set; }
-        public string Stk_Ntnl6 { get; set; }
-        public string TotalMargin { get; set; }
-        public string FutMargin { get; set; }
-        public string Exposure { get; set; }
-        public string Nonexposure { get; set; }
-        public string CatNonexpo { get; set; }
-        public string PenCat1 { get; set; }
-        public string PenCat2 { get; set; }
-        public string PenCat2A { get; set; }
-        public string PenCat2C { get; set; }
-        public string PenCat2D { get; set; }
-        public string PenCat2E { get; set; }
-        public string PenCat2X { get; set; }
-        public string CatNonex { get; set; }
-        public string SMstk1 { get; set; }
-        public string SMstk2 { get; set; }
-        public string SMstk3 { get; set; }
-        public string SMstk4 { get; set; }
-        public string SMstk5 { get; set; }
-        public string SMstk6 { get; set; }
-        public string SMstk7 { get; set; }
-        public string Mstk1 { get; set; }
+        public decimal Stk_Ntnl1 { get; set; }
+        public decimal Stk_Ntnl2 { get; set; }
+        public decimal Stk_Ntnl3 { get; set; }
+        public decimal Stk_Ntnl4 { get; set; }
+        public decimal Stk_Ntnl5 { get; set; }
+        public decimal Stk_Ntnl6 { get; set; }
+        public decimal TotalMargin { get; set; }
+        public decimal FutMargin { get; set; }
+        public decimal Exposure { get; set; }
+        public decimal Nonexposure { get; set; }
+        public decimal CatNonexpo { get; set; }
+        public decimal PenCat1 { get; set; }
+        public decimal PenCat2 { get; set; }
+        public decimal PenCat2A { get; set; }
+        public decimal PenCat2C { get; set; }
+        public decimal PenCat2D { get; set; }
+        public decimal PenCat2E { get; set; }
+        public decimal PenCat2X { get; set; }
+        public decimal CatNonex { get; set; }
+        public decimal SMstk1 { get; set; }
+        public decimal SMstk2 { get; set; }
+        public decimal SMstk3 { get; set; }
+        public decimal SMstk4 { get; set; }
+        public decimal SMstk5 { get; set; }
+        public decimal SMstk6 { get; set; }
+        public decimal SMstk7 { get; set; }
+        public decimal Mstk1 { get; set; }
         public string cl_code { get; set; }
         public string exch { get; set; }
         public string seccode { get; set; }
-        public string qty { get; set; }
-        public string margper { get; set; }
-        public string margreq { get; set; }
-        public string peakreqd { get; set; }
-        public string peakretained { get; set; }
+        public decimal qty { get; set; }
+        public decimal margper { get; set; }
+        public decimal margreq { get; set; }
+        public decimal peakreqd { get; set; }
+        public decimal peakretained { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CBRANCHCODE { get; set; }
         public string CFAMILYCODE { get; set; }

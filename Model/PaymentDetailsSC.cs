@@ -8,8 +8,8 @@ namespace Model
         public string OOWNCODE { get; set; }
         public string FIBSACCT { get; set; }
         public string CACCEPTEDMODE { get; set; }
-        public string NCHEQUEFROM { get; set; }
-        public string NCHEQUETO { get; set; }
+        public int NCHEQUEFROM { get; set; }
+        public int NCHEQUETO { get; set; }
         public string BankCity { get; set; }
         public string BankAcNumber { get; set; }
         public string CEXPORTCRITERIA { get; set; }
@@ -19,7 +19,7 @@ namespace Model
         public DateTime DENDDATE { get; set; }
         public string cCheque { get; set; }
         public string cChequePrint { get; set; }
-        public string tnTotalrecordstoexport { get; set; }
+        public long tnTotalrecordstoexport { get; set; }
         public string GroupByFeild { get; set; }
         public DateTime DTRANSACTIONDATE { get; set; }
         public string CVOUCHERNUMBER { get; set; }

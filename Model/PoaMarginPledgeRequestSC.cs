@@ -56,7 +56,7 @@ namespace Model
         public string CISINCODE { get; set; }
         public string CTERMINALCODE { get; set; }
         public double NPLEDGEREPLEDGE { get; set; }
-        public string NSRNO { get; set; }
+        public int NSRNO { get; set; }
         public string CCDSLSEGMENTTYPE { get; set; }
         public int nPoastock { get; set; }
         public double nReturnedqty { get; set; }

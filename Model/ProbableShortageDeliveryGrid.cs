@@ -4,5 +4,8 @@ namespace Model
     public class ProbableShortageDeliveryGrid
     {
 
+        public string CBOOKTYPE { get; set; }
+        public string CEXCHCODE { get; set; }
+        public double NSETTLEMENT { get; set; }
     }
 }

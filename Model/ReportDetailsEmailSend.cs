@@ -8,6 +8,6 @@ namespace Model
         public string cRights { get; set; }
         public string cStatus { get; set; }
         public string RowState { get; set; }
-        public string urowhandle { get; set; }
+        public int urowhandle { get; set; }
     }
 }

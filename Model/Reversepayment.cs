@@ -27,5 +27,6 @@ namespace Model
         public DateTime DREQUESTDT { get; set; }
         public int nError { get; set; }
         public double NJVAMOUNT { get; set; }
+        public string RowState { get; set; }
     }
 }

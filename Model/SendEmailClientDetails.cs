@@ -11,6 +11,6 @@ namespace Model
         public string EmailBCC { get; set; }
         public string cStatus { get; set; }
         public string RowState { get; set; }
-        public string urowhandle { get; set; }
+        public int urowhandle { get; set; }
     }
 }

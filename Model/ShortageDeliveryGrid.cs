@@ -4,5 +4,8 @@ namespace Model
     public class ShortageDeliveryGrid
     {
 
+        public string BookType { get; set; }
+        public string ExchangeCode { get; set; }
+        public string Settlement { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Model
         public string cOrderNumber { get; set; }
         public string nDifference { get; set; }
         public string cTradeNumber { get; set; }
-        public int cTradeStatus { get; set; }
+        public string cTradeStatus { get; set; }
         public string cExchangeCode { get; set; }
         public string cScriptCode { get; set; }
     }

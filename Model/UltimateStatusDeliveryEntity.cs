@@ -7,7 +7,7 @@ namespace Model
         public string ScripCode { get; set; }
         public string ScripName { get; set; }
         public short MutualScrip { get; set; }
-        public short Approved { get; set; }
+        public string Approved { get; set; }
         public double Illiquid { get; set; }
         public string ISINCode { get; set; }
         public double OpeningQty { get; set; }

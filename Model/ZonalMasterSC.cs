@@ -9,6 +9,6 @@ namespace Model
         public string CADDRESS1 { get; set; }
         public string CADDRESS2 { get; set; }
         public string CADDRESS3 { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

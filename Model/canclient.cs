@@ -23,7 +23,7 @@ namespace Model
         public string CTELEPHONE2 { get; set; }
         public string CMOBILE { get; set; }
         public string COCCUPATION { get; set; }
-        public string NINCOME { get; set; }
+        public long NINCOME { get; set; }
         public string CPERSONALSTATUS { get; set; }
         public string CTAXSTATUS { get; set; }
         public string CCATEGORY { get; set; }

@@ -4,8 +4,8 @@ namespace Model
     public class cuspaGlbBrk
     {
         public string cl_code { get; set; }
-        public string trcct_totmar_collob { get; set; }
-        public string tr_totamt { get; set; }
+        public decimal trcct_totmar_collob { get; set; }
+        public decimal tr_totamt { get; set; }
         public string branchcode { get; set; }
         public string maincl { get; set; }
         public string ourclcode { get; set; }

@@ -10,7 +10,7 @@ namespace Model
         public string str2 { get; set; }
         public string str2L { get; set; }
         public string str2B { get; set; }
-        public string num1 { get; set; }
+        public decimal num1 { get; set; }
         public double NTOTALVOL { get; set; }
         public double NCASHVOL { get; set; }
         public double NFUTVOL { get; set; }

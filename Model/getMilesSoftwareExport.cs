@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     /// <summary>getMilesSoftwareExport: the values the BLL sets and reads on it.</summary>
@@ -16,11 +18,11 @@ namespace Model
         public string CSEGMENT { get; set; }
         public string COPERATION { get; set; }
         public string CSEBIREGISTRATIONNUMBER { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
-        public string DPAYINDATEFINANCE { get; set; }
-        public string DPAYOUTDATEFINANCE { get; set; }
-        public string DPAYINDATESECURITIES { get; set; }
-        public string DPAYOUTDATESECURITIES { get; set; }
+        public DateTime DTRANSACTIONDATE { get; set; }
+        public DateTime DPAYINDATEFINANCE { get; set; }
+        public DateTime DPAYOUTDATEFINANCE { get; set; }
+        public DateTime DPAYINDATESECURITIES { get; set; }
+        public DateTime DPAYOUTDATESECURITIES { get; set; }
         public string CORDERNUMBER { get; set; }
         public string CORDERTIME { get; set; }
         public string CTRADENUMBER { get; set; }
@@ -38,7 +40,7 @@ namespace Model
         public double NRUNNINGBROKERAGE { get; set; }
         public double NSTRIKEPRICE { get; set; }
         public string COPTIONTYPE { get; set; }
-        public string DEXPIRYDATE { get; set; }
+        public DateTime DEXPIRYDATE { get; set; }
         public string CBOOKTYPE { get; set; }
         public double NSETTLEMENT { get; set; }
         public double NUNIQUENO { get; set; }

@@ -7,5 +7,6 @@ namespace Model
         public string ScripCode { get; set; }
         public string TradeStatus { get; set; }
         public string CReason { get; set; }
+        public string OrderNo { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace Model
         public double NEXCHVALUE { get; set; }
         public double NMINUSVALUE { get; set; }
         public string cExchOperation { get; set; }
-        public string NSTATE { get; set; }
+        public int NSTATE { get; set; }
         public string cMessage { get; set; }
     }
 }

@@ -15,7 +15,7 @@ namespace Model
         public double NTOTALVLAUE { get; set; }
         public string CPARTCODE { get; set; }
         public int NCONTRACT { get; set; }
-        public string NSTATE { get; set; }
+        public int NSTATE { get; set; }
         public string cConfirmationFlag { get; set; }
         public string CDPCODE { get; set; }
         public string cMessage { get; set; }

@@ -42,7 +42,7 @@ namespace Model
         public string ValuationFlag { get; set; }
         public DateTime AgreementSigningDate { get; set; }
         public DateTime ScheduledModificationDate { get; set; }
-        public DateTime ScheduledModificationTime { get; set; }
+        public string ScheduledModificationTime { get; set; }
         public string SpecialInstructions { get; set; }
         public string Filler1 { get; set; }
         public string Filler2 { get; set; }

@@ -17,6 +17,6 @@ namespace Model
         public string CEMAILID { get; set; }
         public string CEMAILIDCC { get; set; }
         public string CEMAILIDBCC { get; set; }
-        public string RECORDNUMBER { get; set; }
+        public int RECORDNUMBER { get; set; }
     }
 }

@@ -25,5 +25,6 @@ namespace Model
         public double NETFBALANCE { get; set; }
         public string CBANKCODE { get; set; }
         public string nclientid { get; set; }
+        public double nrowno { get; set; }
     }
 }

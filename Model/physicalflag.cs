@@ -10,7 +10,7 @@ namespace Model
         public string cNewclientMobile { get; set; }
         public string cNewClientcode { get; set; }
         public string cNewClientname { get; set; }
-        public string dNewAccountopeningdate { get; set; }
+        public DateTime dNewAccountopeningdate { get; set; }
         public string cChooseyourrewards { get; set; }
         public string cInternalcode { get; set; }
         public string cScripcode { get; set; }

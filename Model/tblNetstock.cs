@@ -29,7 +29,7 @@ namespace Model
         public double NCOLLVALUE { get; set; }
         public double NCOLLRELVALUE { get; set; }
         public double NOSSETTLEMENT { get; set; }
-        public string NOSSALES { get; set; }
+        public double NOSSALES { get; set; }
         public double NPOAQTY { get; set; }
         public double NPOARELQTY { get; set; }
         public double NMARGINQTY { get; set; }

@@ -1,0 +1,8 @@
+namespace Model
+{
+    /// <summary>Addons: the values the BLL sets and reads on it.</summary>
+    public class Addons
+    {
+
+    }
+}

@@ -9,6 +9,9 @@ namespace BLL
     {
         private sealed partial class RelRiskFactBuilder
         {
+            public DataTable UploadTable;
+            public DateTime UploadDate;
+
             internal ModelRelRiskFact ToRelRiskFact(System.Data.DataRow drSingleRow)
             {
                 return new ModelRelRiskFact

@@ -9,6 +9,9 @@ namespace BLL
     {
         private sealed partial class DateClientwiseTurnOverScope
         {
+            public DataTable Table;
+            public long RowIndex;
+
             /// <summary>
             /// Maps one row of this scope's table into a report record. Each call consumes one
             /// serial number, so rows must be mapped in the order they should be numbered, and a
@@ -36,7 +39,7 @@ namespace BLL
                     // This is the only field read with StringWithoutTrim, with false as the second
                     // argument. It stays that way so the client code keeps its spacing exactly as
                     // stored.
-                    CLIENTCODE = (this.bllBase.StringWithoutTrim(row[Reports.StringTable.Get(132611)], false) ?? Reports.StringTable.Get(8730));
+                    CLIENTCODE = (bllBase.StringWithoutTrim(row[Reports.StringTable.Get(132611)], false) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver2.CLIENTCODE = CLIENTCODE;
                 Model.getTurnOver getTurnOver3 = getTurnOver;
@@ -50,13 +53,13 @@ namespace BLL
                     // This field and the code and name fields below are read with String(...,
                     // true). Their values differ from the client code, which goes through the
                     // non-trimming helper.
-                    CLIENTNAME = (this.bllBase.String(row[Reports.StringTable.Get(257042)], true) ?? Reports.StringTable.Get(8730));
+                    CLIENTNAME = (bllBase.String(row[Reports.StringTable.Get(257042)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver3.CLIENTNAME = CLIENTNAME;
                 // A missing date column gives DateTime.MinValue, not null, so the nullable field
                 // is always set. Callers that need to spot a missing date must compare against
                 // MinValue.
-                getTurnOver.DDATEOFTRAN = new DateTime?(this.Table.Columns.Contains(Reports.StringTable.Get(717265)) ? this.bllBase.DateTime(row[Reports.StringTable.Get(717265)]) : DateTime.MinValue);
+                getTurnOver.DDATEOFTRAN = new DateTime?(this.Table.Columns.Contains(Reports.StringTable.Get(717265)) ? bllBase.DateTime(row[Reports.StringTable.Get(717265)]) : DateTime.MinValue);
                 Model.getTurnOver getTurnOver4 = getTurnOver;
                 string CROCODE;
                 if (!this.Table.Columns.Contains(Reports.StringTable.Get(716597)))
@@ -65,7 +68,7 @@ namespace BLL
                 }
                 else
                 {
-                    CROCODE = (this.bllBase.String(row[Reports.StringTable.Get(716597)], true) ?? Reports.StringTable.Get(8730));
+                    CROCODE = (bllBase.String(row[Reports.StringTable.Get(716597)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver4.CROCODE = CROCODE;
                 Model.getTurnOver getTurnOver5 = getTurnOver;
@@ -76,7 +79,7 @@ namespace BLL
                 }
                 else
                 {
-                    CZOCODE = (this.bllBase.String(row[Reports.StringTable.Get(717161)], true) ?? Reports.StringTable.Get(8730));
+                    CZOCODE = (bllBase.String(row[Reports.StringTable.Get(717161)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver5.CZOCODE = CZOCODE;
                 Model.getTurnOver getTurnOver6 = getTurnOver;
@@ -87,7 +90,7 @@ namespace BLL
                 }
                 else
                 {
-                    CRONAME = (this.bllBase.String(row[Reports.StringTable.Get(716620)], true) ?? Reports.StringTable.Get(8730));
+                    CRONAME = (bllBase.String(row[Reports.StringTable.Get(716620)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver6.CRONAME = CRONAME;
                 Model.getTurnOver getTurnOver7 = getTurnOver;
@@ -98,7 +101,7 @@ namespace BLL
                 }
                 else
                 {
-                    CZONAME = (this.bllBase.String(row[Reports.StringTable.Get(717213)], true) ?? Reports.StringTable.Get(8730));
+                    CZONAME = (bllBase.String(row[Reports.StringTable.Get(717213)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver7.CZONAME = CZONAME;
                 Model.getTurnOver getTurnOver8 = getTurnOver;
@@ -109,7 +112,7 @@ namespace BLL
                 }
                 else
                 {
-                    CBRANCHNAME = (this.bllBase.String(row[Reports.StringTable.Get(306172)], true) ?? Reports.StringTable.Get(8730));
+                    CBRANCHNAME = (bllBase.String(row[Reports.StringTable.Get(306172)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver8.CBRANCHNAME = CBRANCHNAME;
                 Model.getTurnOver getTurnOver9 = getTurnOver;
@@ -123,7 +126,7 @@ namespace BLL
                 }
                 else
                 {
-                    CSUBGROUPCODE = (this.bllBase.String(row[Reports.StringTable.Get(1164133)], true) ?? "");
+                    CSUBGROUPCODE = (bllBase.String(row[Reports.StringTable.Get(1164133)], true) ?? "");
                 }
                 getTurnOver9.CSUBGROUPCODE = CSUBGROUPCODE;
                 Model.getTurnOver getTurnOver10 = getTurnOver;
@@ -134,7 +137,7 @@ namespace BLL
                 }
                 else
                 {
-                    CTERMINALCODE = (this.bllBase.String(row[Reports.StringTable.Get(205875)], true) ?? "");
+                    CTERMINALCODE = (bllBase.String(row[Reports.StringTable.Get(205875)], true) ?? "");
                 }
                 getTurnOver10.CTERMINALCODE = CTERMINALCODE;
                 Model.getTurnOver getTurnOver11 = getTurnOver;
@@ -145,7 +148,7 @@ namespace BLL
                 }
                 else
                 {
-                    CSUBFAMILY = (this.bllBase.String(row[Reports.StringTable.Get(193492)], true) ?? "");
+                    CSUBFAMILY = (bllBase.String(row[Reports.StringTable.Get(193492)], true) ?? "");
                 }
                 getTurnOver11.CSUBFAMILY = CSUBFAMILY;
                 Model.getTurnOver getTurnOver12 = getTurnOver;
@@ -156,7 +159,7 @@ namespace BLL
                 }
                 else
                 {
-                    CDEALERCODE = (this.bllBase.String(row[Reports.StringTable.Get(193145)], true) ?? "");
+                    CDEALERCODE = (bllBase.String(row[Reports.StringTable.Get(193145)], true) ?? "");
                 }
                 getTurnOver12.CDEALERCODE = CDEALERCODE;
                 Model.getTurnOver getTurnOver13 = getTurnOver;
@@ -167,7 +170,7 @@ namespace BLL
                 }
                 else
                 {
-                    CTEAMLEADERCODE = (this.bllBase.String(row[Reports.StringTable.Get(716643)], true) ?? "");
+                    CTEAMLEADERCODE = (bllBase.String(row[Reports.StringTable.Get(716643)], true) ?? "");
                 }
                 getTurnOver13.CTEAMLEADERCODE = CTEAMLEADERCODE;
                 Model.getTurnOver getTurnOver14 = getTurnOver;
@@ -178,7 +181,7 @@ namespace BLL
                 }
                 else
                 {
-                    CINTRODUCERCODE = (this.bllBase.String(row[Reports.StringTable.Get(193536)], true) ?? "");
+                    CINTRODUCERCODE = (bllBase.String(row[Reports.StringTable.Get(193536)], true) ?? "");
                 }
                 getTurnOver14.CINTRODUCERCODE = CINTRODUCERCODE;
                 Model.getTurnOver getTurnOver15 = getTurnOver;
@@ -189,7 +192,7 @@ namespace BLL
                 }
                 else
                 {
-                    CRELATIONSHIPCODE = (this.bllBase.String(row[Reports.StringTable.Get(193567)], true) ?? "");
+                    CRELATIONSHIPCODE = (bllBase.String(row[Reports.StringTable.Get(193567)], true) ?? "");
                 }
                 getTurnOver15.CRELATIONSHIPCODE = CRELATIONSHIPCODE;
                 Model.getTurnOver getTurnOver16 = getTurnOver;
@@ -200,7 +203,7 @@ namespace BLL
                 }
                 else
                 {
-                    CEXCHLEVEL = (this.bllBase.String(row[Reports.StringTable.Get(204031)], true) ?? "");
+                    CEXCHLEVEL = (bllBase.String(row[Reports.StringTable.Get(204031)], true) ?? "");
                 }
                 getTurnOver16.CEXCHLEVEL = CEXCHLEVEL;
                 Model.getTurnOver getTurnOver17 = getTurnOver;
@@ -213,7 +216,7 @@ namespace BLL
                 }
                 else
                 {
-                    CUCCCLIENTCATEGORY = (this.bllBase.String(row[Reports.StringTable.Get(228206)], true) ?? Reports.StringTable.Get(8730));
+                    CUCCCLIENTCATEGORY = (bllBase.String(row[Reports.StringTable.Get(228206)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver17.CUCCCLIENTCATEGORY = CUCCCLIENTCATEGORY;
                 Model.getTurnOver getTurnOver18 = getTurnOver;
@@ -224,52 +227,52 @@ namespace BLL
                 }
                 else
                 {
-                    CCLIENTCATEGORY = (this.bllBase.String(row[Reports.StringTable.Get(1147392)], true) ?? Reports.StringTable.Get(8730));
+                    CCLIENTCATEGORY = (bllBase.String(row[Reports.StringTable.Get(1147392)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver18.CCLIENTCATEGORY = CCLIENTCATEGORY;
                 // The turnover, volume, brokerage and refund figures from here on have no
                 // column-existence check. If any of these columns is absent from the table, the
                 // DataRow indexer throws and the whole row fails to map. The source query must
                 // always return every one of them.
-                getTurnOver.CASHGROSSPURCH = this.bllBase.Double(row[Reports.StringTable.Get(1370993)]);
-                getTurnOver.NFOGROSSPURCH = this.bllBase.Double(row[Reports.StringTable.Get(1371024)]);
-                getTurnOver.GROSSSALES = this.bllBase.Double(row[Reports.StringTable.Get(716247)]);
-                getTurnOver.GROSSPURCH = this.bllBase.Double(row[Reports.StringTable.Get(716166)]);
-                getTurnOver.CASHGROSSSALES = this.bllBase.Double(row[Reports.StringTable.Get(1371051)]);
-                getTurnOver.NFOGROSSSALES = this.bllBase.Double(row[Reports.StringTable.Get(1371082)]);
-                getTurnOver.CASHTOTALVOL = this.bllBase.Double(row[Reports.StringTable.Get(1170745)]);
-                getTurnOver.TOTALVOL = this.bllBase.Double(row[Reports.StringTable.Get(716422)]);
-                getTurnOver.NFOTOTALVOL = this.bllBase.Double(row[Reports.StringTable.Get(1371109)]);
-                getTurnOver.NETPSVALUE = this.bllBase.Double(row[Reports.StringTable.Get(716345)]);
-                getTurnOver.NCASHNETPSVALUE = this.bllBase.Double(row[Reports.StringTable.Get(1371132)]);
-                getTurnOver.NFONETPSVALUE = this.bllBase.Double(row[Reports.StringTable.Get(1371163)]);
-                getTurnOver.CASHBROKERAGE = this.bllBase.Double(row[Reports.StringTable.Get(291227)]);
-                getTurnOver.BROKERAGE = this.bllBase.Double(row[Reports.StringTable.Get(716491)]);
-                getTurnOver.NFOBROKERAGE = this.bllBase.Double(row[Reports.StringTable.Get(1161881)]);
-                getTurnOver.VOLPER = this.bllBase.Double(row[Reports.StringTable.Get(916011)]);
-                getTurnOver.NETBROKERAGE = this.bllBase.Double(row[Reports.StringTable.Get(716510)]);
-                getTurnOver.NETVOLPER = this.bllBase.Double(row[Reports.StringTable.Get(717363)]);
-                getTurnOver.NREFUND = this.bllBase.Double(row[Reports.StringTable.Get(291256)]);
-                getTurnOver.NINCLBROK = this.bllBase.Double(row[Reports.StringTable.Get(1153839)]);
-                getTurnOver.NTURNPIE = this.bllBase.Double(row[Reports.StringTable.Get(1370369)]);
-                getTurnOver.NGROSSBRKPIE = this.bllBase.Double(row[Reports.StringTable.Get(1370386)]);
-                getTurnOver.NNETBRKPIE = this.bllBase.Double(row[Reports.StringTable.Get(1370411)]);
-                getTurnOver.NCURGROSSPURCH = this.bllBase.Double(row[Reports.StringTable.Get(1370432)]);
-                getTurnOver.NDERGROSSPURCH = this.bllBase.Double(row[Reports.StringTable.Get(1370461)]);
-                getTurnOver.NCURGROSSSALES = this.bllBase.Double(row[Reports.StringTable.Get(1370490)]);
-                getTurnOver.NDERGROSSSALES = this.bllBase.Double(row[Reports.StringTable.Get(1370519)]);
-                getTurnOver.NCURTOTALVOL = this.bllBase.Double(row[Reports.StringTable.Get(1361479)]);
-                getTurnOver.NDERTOTALVOL = this.bllBase.Double(row[Reports.StringTable.Get(1361454)]);
-                getTurnOver.NCURNETPSVALUE = this.bllBase.Double(row[Reports.StringTable.Get(1370548)]);
-                getTurnOver.NDERNETPSVALUE = this.bllBase.Double(row[Reports.StringTable.Get(1370577)]);
-                getTurnOver.NCURRBROKERAGE = this.bllBase.Double(row[Reports.StringTable.Get(1370606)]);
-                getTurnOver.NDERBROKERAGE = this.bllBase.Double(row[Reports.StringTable.Get(1368540)]);
+                getTurnOver.CASHGROSSPURCH = bllBase.Double(row[Reports.StringTable.Get(1370993)]);
+                getTurnOver.NFOGROSSPURCH = bllBase.Double(row[Reports.StringTable.Get(1371024)]);
+                getTurnOver.GROSSSALES = bllBase.Double(row[Reports.StringTable.Get(716247)]);
+                getTurnOver.GROSSPURCH = bllBase.Double(row[Reports.StringTable.Get(716166)]);
+                getTurnOver.CASHGROSSSALES = bllBase.Double(row[Reports.StringTable.Get(1371051)]);
+                getTurnOver.NFOGROSSSALES = bllBase.Double(row[Reports.StringTable.Get(1371082)]);
+                getTurnOver.CASHTOTALVOL = bllBase.Double(row[Reports.StringTable.Get(1170745)]);
+                getTurnOver.TOTALVOL = bllBase.Double(row[Reports.StringTable.Get(716422)]);
+                getTurnOver.NFOTOTALVOL = bllBase.Double(row[Reports.StringTable.Get(1371109)]);
+                getTurnOver.NETPSVALUE = bllBase.Double(row[Reports.StringTable.Get(716345)]);
+                getTurnOver.NCASHNETPSVALUE = bllBase.Double(row[Reports.StringTable.Get(1371132)]);
+                getTurnOver.NFONETPSVALUE = bllBase.Double(row[Reports.StringTable.Get(1371163)]);
+                getTurnOver.CASHBROKERAGE = bllBase.Double(row[Reports.StringTable.Get(291227)]);
+                getTurnOver.BROKERAGE = bllBase.Double(row[Reports.StringTable.Get(716491)]);
+                getTurnOver.NFOBROKERAGE = bllBase.Double(row[Reports.StringTable.Get(1161881)]);
+                getTurnOver.VOLPER = bllBase.Double(row[Reports.StringTable.Get(916011)]);
+                getTurnOver.NETBROKERAGE = bllBase.Double(row[Reports.StringTable.Get(716510)]);
+                getTurnOver.NETVOLPER = bllBase.Double(row[Reports.StringTable.Get(717363)]);
+                getTurnOver.NREFUND = bllBase.Double(row[Reports.StringTable.Get(291256)]);
+                getTurnOver.NINCLBROK = bllBase.Double(row[Reports.StringTable.Get(1153839)]);
+                getTurnOver.NTURNPIE = bllBase.Double(row[Reports.StringTable.Get(1370369)]);
+                getTurnOver.NGROSSBRKPIE = bllBase.Double(row[Reports.StringTable.Get(1370386)]);
+                getTurnOver.NNETBRKPIE = bllBase.Double(row[Reports.StringTable.Get(1370411)]);
+                getTurnOver.NCURGROSSPURCH = bllBase.Double(row[Reports.StringTable.Get(1370432)]);
+                getTurnOver.NDERGROSSPURCH = bllBase.Double(row[Reports.StringTable.Get(1370461)]);
+                getTurnOver.NCURGROSSSALES = bllBase.Double(row[Reports.StringTable.Get(1370490)]);
+                getTurnOver.NDERGROSSSALES = bllBase.Double(row[Reports.StringTable.Get(1370519)]);
+                getTurnOver.NCURTOTALVOL = bllBase.Double(row[Reports.StringTable.Get(1361479)]);
+                getTurnOver.NDERTOTALVOL = bllBase.Double(row[Reports.StringTable.Get(1361454)]);
+                getTurnOver.NCURNETPSVALUE = bllBase.Double(row[Reports.StringTable.Get(1370548)]);
+                getTurnOver.NDERNETPSVALUE = bllBase.Double(row[Reports.StringTable.Get(1370577)]);
+                getTurnOver.NCURRBROKERAGE = bllBase.Double(row[Reports.StringTable.Get(1370606)]);
+                getTurnOver.NDERBROKERAGE = bllBase.Double(row[Reports.StringTable.Get(1368540)]);
                 // Unlike the other code fields, the branch code is read with no column check and
                 // no null fallback. It must exist as a column, and it keeps whatever String
                 // returns for a null value.
-                getTurnOver.CBRANCHCODE = this.bllBase.String(row[Reports.StringTable.Get(107871)], true);
-                getTurnOver.NCASHREFUND = this.bllBase.Double(row[Reports.StringTable.Get(1370924)]);
-                getTurnOver.NDERREFUND = this.bllBase.Double(row[Reports.StringTable.Get(1370947)]);
+                getTurnOver.CBRANCHCODE = bllBase.String(row[Reports.StringTable.Get(107871)], true);
+                getTurnOver.NCASHREFUND = bllBase.Double(row[Reports.StringTable.Get(1370924)]);
+                getTurnOver.NDERREFUND = bllBase.Double(row[Reports.StringTable.Get(1370947)]);
                 Model.getTurnOver getTurnOver19 = getTurnOver;
                 string CFAMILYNAME;
                 if (!this.Table.Columns.Contains(Reports.StringTable.Get(719050)))
@@ -278,7 +281,7 @@ namespace BLL
                 }
                 else
                 {
-                    CFAMILYNAME = (this.bllBase.String(row[Reports.StringTable.Get(719050)], true) ?? Reports.StringTable.Get(8730));
+                    CFAMILYNAME = (bllBase.String(row[Reports.StringTable.Get(719050)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver19.CFAMILYNAME = CFAMILYNAME;
                 Model.getTurnOver getTurnOver20 = getTurnOver;
@@ -289,7 +292,7 @@ namespace BLL
                 }
                 else
                 {
-                    CSUBFAMILYNAME = (this.bllBase.String(row[Reports.StringTable.Get(718982)], true) ?? Reports.StringTable.Get(8730));
+                    CSUBFAMILYNAME = (bllBase.String(row[Reports.StringTable.Get(718982)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver20.CSUBFAMILYNAME = CSUBFAMILYNAME;
                 Model.getTurnOver getTurnOver21 = getTurnOver;
@@ -300,7 +303,7 @@ namespace BLL
                 }
                 else
                 {
-                    CTEAMLEADERNAME = (this.bllBase.String(row[Reports.StringTable.Get(716674)], true) ?? Reports.StringTable.Get(8730));
+                    CTEAMLEADERNAME = (bllBase.String(row[Reports.StringTable.Get(716674)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver21.CTEAMLEADERNAME = CTEAMLEADERNAME;
                 Model.getTurnOver getTurnOver22 = getTurnOver;
@@ -311,7 +314,7 @@ namespace BLL
                 }
                 else
                 {
-                    CINTRODUCERNAME = (this.bllBase.String(row[Reports.StringTable.Get(716705)], true) ?? Reports.StringTable.Get(8730));
+                    CINTRODUCERNAME = (bllBase.String(row[Reports.StringTable.Get(716705)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver22.CINTRODUCERNAME = CINTRODUCERNAME;
                 Model.getTurnOver getTurnOver23 = getTurnOver;
@@ -322,7 +325,7 @@ namespace BLL
                 }
                 else
                 {
-                    CRELATIONSHIPNAME = (this.bllBase.String(row[Reports.StringTable.Get(1034386)], true) ?? Reports.StringTable.Get(8730));
+                    CRELATIONSHIPNAME = (bllBase.String(row[Reports.StringTable.Get(1034386)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver23.CRELATIONSHIPNAME = CRELATIONSHIPNAME;
                 Model.getTurnOver getTurnOver24 = getTurnOver;
@@ -333,36 +336,36 @@ namespace BLL
                 }
                 else
                 {
-                    CDEALERNAME = (this.bllBase.String(row[Reports.StringTable.Get(608399)], true) ?? Reports.StringTable.Get(8730));
+                    CDEALERNAME = (bllBase.String(row[Reports.StringTable.Get(608399)], true) ?? Reports.StringTable.Get(8730));
                 }
                 getTurnOver24.CDEALERNAME = CDEALERNAME;
                 // The hierarchy fields from here to the team-manager name default to an empty
                 // string only when the column is missing. With no ?? fallback, a present column
                 // holding a value the helper maps to null leaves the field as whatever String
                 // returns for it.
-                getTurnOver.Cnationalheadcode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034421)) ? this.bllBase.String(row[Reports.StringTable.Get(1034421)], true) : "");
-                getTurnOver.Cnationalheadname = (this.Table.Columns.Contains(Reports.StringTable.Get(1034456)) ? this.bllBase.String(row[Reports.StringTable.Get(1034456)], true) : "");
-                getTurnOver.Cregionalheadcode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034491)) ? this.bllBase.String(row[Reports.StringTable.Get(1034491)], true) : "");
-                getTurnOver.Cregionalheadname = (this.Table.Columns.Contains(Reports.StringTable.Get(1034526)) ? this.bllBase.String(row[Reports.StringTable.Get(1034526)], true) : "");
-                getTurnOver.Cregionalmanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034561)) ? this.bllBase.String(row[Reports.StringTable.Get(1034561)], true) : "");
-                getTurnOver.Cregionalmanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034602)) ? this.bllBase.String(row[Reports.StringTable.Get(1034602)], true) : "");
-                getTurnOver.Careamanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034643)) ? this.bllBase.String(row[Reports.StringTable.Get(1034643)], true) : "");
-                getTurnOver.Careamanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034676)) ? this.bllBase.String(row[Reports.StringTable.Get(1034676)], true) : "");
-                getTurnOver.Cbranchmanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034709)) ? this.bllBase.String(row[Reports.StringTable.Get(1034709)], true) : "");
-                getTurnOver.Cbranchmanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034746)) ? this.bllBase.String(row[Reports.StringTable.Get(1034746)], true) : "");
-                getTurnOver.Cclusterheadcode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034783)) ? this.bllBase.String(row[Reports.StringTable.Get(1034783)], true) : "");
-                getTurnOver.Cclusterheadname = (this.Table.Columns.Contains(Reports.StringTable.Get(1034816)) ? this.bllBase.String(row[Reports.StringTable.Get(1034816)], true) : "");
-                getTurnOver.Cteammanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034849)) ? this.bllBase.String(row[Reports.StringTable.Get(1034849)], true) : "");
-                getTurnOver.Cteammanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034882)) ? this.bllBase.String(row[Reports.StringTable.Get(1034882)], true) : "");
+                getTurnOver.Cnationalheadcode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034421)) ? bllBase.String(row[Reports.StringTable.Get(1034421)], true) : "");
+                getTurnOver.Cnationalheadname = (this.Table.Columns.Contains(Reports.StringTable.Get(1034456)) ? bllBase.String(row[Reports.StringTable.Get(1034456)], true) : "");
+                getTurnOver.Cregionalheadcode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034491)) ? bllBase.String(row[Reports.StringTable.Get(1034491)], true) : "");
+                getTurnOver.Cregionalheadname = (this.Table.Columns.Contains(Reports.StringTable.Get(1034526)) ? bllBase.String(row[Reports.StringTable.Get(1034526)], true) : "");
+                getTurnOver.Cregionalmanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034561)) ? bllBase.String(row[Reports.StringTable.Get(1034561)], true) : "");
+                getTurnOver.Cregionalmanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034602)) ? bllBase.String(row[Reports.StringTable.Get(1034602)], true) : "");
+                getTurnOver.Careamanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034643)) ? bllBase.String(row[Reports.StringTable.Get(1034643)], true) : "");
+                getTurnOver.Careamanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034676)) ? bllBase.String(row[Reports.StringTable.Get(1034676)], true) : "");
+                getTurnOver.Cbranchmanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034709)) ? bllBase.String(row[Reports.StringTable.Get(1034709)], true) : "");
+                getTurnOver.Cbranchmanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034746)) ? bllBase.String(row[Reports.StringTable.Get(1034746)], true) : "");
+                getTurnOver.Cclusterheadcode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034783)) ? bllBase.String(row[Reports.StringTable.Get(1034783)], true) : "");
+                getTurnOver.Cclusterheadname = (this.Table.Columns.Contains(Reports.StringTable.Get(1034816)) ? bllBase.String(row[Reports.StringTable.Get(1034816)], true) : "");
+                getTurnOver.Cteammanagercode = (this.Table.Columns.Contains(Reports.StringTable.Get(1034849)) ? bllBase.String(row[Reports.StringTable.Get(1034849)], true) : "");
+                getTurnOver.Cteammanagername = (this.Table.Columns.Contains(Reports.StringTable.Get(1034882)) ? bllBase.String(row[Reports.StringTable.Get(1034882)], true) : "");
                 // The buy and sell brokerage split fields are read as Int64, while the other
                 // brokerage figures are Double. A missing column yields 0. These values go through
                 // the Int64 helper and not the Double one.
-                getTurnOver.nCashbuybrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370635)) ? this.bllBase.Int64(row[Reports.StringTable.Get(1370635)]) : 0L);
-                getTurnOver.nCashSellbrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370670)) ? this.bllBase.Int64(row[Reports.StringTable.Get(1370670)]) : 0L);
-                getTurnOver.nFobuybrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370707)) ? this.bllBase.Int64(row[Reports.StringTable.Get(1370707)]) : 0L);
-                getTurnOver.nFoSellbrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370738)) ? this.bllBase.Int64(row[Reports.StringTable.Get(1370738)]) : 0L);
-                getTurnOver.nTotalbuybrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370771)) ? this.bllBase.Int64(row[Reports.StringTable.Get(1370771)]) : 0L);
-                getTurnOver.nTotalsellbrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370808)) ? this.bllBase.Int64(row[Reports.StringTable.Get(1370808)]) : 0L);
+                getTurnOver.nCashbuybrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370635)) ? bllBase.Int64(row[Reports.StringTable.Get(1370635)]) : 0L);
+                getTurnOver.nCashSellbrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370670)) ? bllBase.Int64(row[Reports.StringTable.Get(1370670)]) : 0L);
+                getTurnOver.nFobuybrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370707)) ? bllBase.Int64(row[Reports.StringTable.Get(1370707)]) : 0L);
+                getTurnOver.nFoSellbrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370738)) ? bllBase.Int64(row[Reports.StringTable.Get(1370738)]) : 0L);
+                getTurnOver.nTotalbuybrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370771)) ? bllBase.Int64(row[Reports.StringTable.Get(1370771)]) : 0L);
+                getTurnOver.nTotalsellbrokerage = (this.Table.Columns.Contains(Reports.StringTable.Get(1370808)) ? bllBase.Int64(row[Reports.StringTable.Get(1370808)]) : 0L);
                 // Every field has been assigned by this point, whether from the row or from a
                 // default. The record is returned and this method keeps no reference to it.
                 return getTurnOver;

@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using Model;
 using System.Linq;
+using Reports;
 
 namespace BLL
 {

@@ -20,13 +20,13 @@ namespace BLL
                 getTurnOver getTurnOver2 = new getTurnOver();
                 // The code and name columns use StringWithoutTrim while the later text columns use
                 // String; keep that split if the values are matched or displayed as returned.
-                getTurnOver2.OOWNCODE = Table.Columns.Contains("OOWNCODE") ? bllBase.StringWithoutTrim(r["OOWNCODE"], turnNull: true) : null;
-                getTurnOver2.CLIENTNAME = Table.Columns.Contains("CLIENTNAME") ? bllBase.StringWithoutTrim(r["CLIENTNAME"], turnNull: true) : null;
-                getTurnOver2.CEXCHLEVEL = Table.Columns.Contains("CEXCHLEVEL") ? bllBase.String(r["CEXCHLEVEL"], turnNull: true) : null;
-                getTurnOver2.CBRANCHCODE = Table.Columns.Contains("CBRANCHCODE") ? bllBase.String(r["CBRANCHCODE"], turnNull: true) : null;
-                getTurnOver2.CBRANCHNAME = Table.Columns.Contains("CBRANCHNAME") ? bllBase.String(r["CBRANCHNAME"], turnNull: true) : null;
-                getTurnOver2.CUCCCLIENTCATEGORY = Table.Columns.Contains("CUCCCLIENTCATEGORY") ? bllBase.String(r["CUCCCLIENTCATEGORY"], turnNull: true) : null;
-                getTurnOver2.CCLIENTCATEGORY = Table.Columns.Contains("CCLIENTCATEGORY") ? bllBase.String(r["CCLIENTCATEGORY"], turnNull: true) : null;
+                getTurnOver2.OOWNCODE = Table.Columns.Contains("OOWNCODE") ? bllBase.StringWithoutTrim(r["OOWNCODE"], true) : null;
+                getTurnOver2.CLIENTNAME = Table.Columns.Contains("CLIENTNAME") ? bllBase.StringWithoutTrim(r["CLIENTNAME"], true) : null;
+                getTurnOver2.CEXCHLEVEL = Table.Columns.Contains("CEXCHLEVEL") ? bllBase.String(r["CEXCHLEVEL"], true) : null;
+                getTurnOver2.CBRANCHCODE = Table.Columns.Contains("CBRANCHCODE") ? bllBase.String(r["CBRANCHCODE"], true) : null;
+                getTurnOver2.CBRANCHNAME = Table.Columns.Contains("CBRANCHNAME") ? bllBase.String(r["CBRANCHNAME"], true) : null;
+                getTurnOver2.CUCCCLIENTCATEGORY = Table.Columns.Contains("CUCCCLIENTCATEGORY") ? bllBase.String(r["CUCCCLIENTCATEGORY"], true) : null;
+                getTurnOver2.CCLIENTCATEGORY = Table.Columns.Contains("CCLIENTCATEGORY") ? bllBase.String(r["CCLIENTCATEGORY"], true) : null;
                 // Volume and brokerage amounts have no column check, unlike the shares, ranks and
                 // brokerage splits below.
                 getTurnOver2.GROSSPURCH = bllBase.Double(r["DGROSSPURCH"]);

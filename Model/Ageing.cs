@@ -1,6 +1,84 @@
 namespace Model
 {
+    /// <summary>One margin ageing alert row, as the margin upload fills it.</summary>
     public class Ageing
     {
+        public string CALERTDATE { get; set; }
+        public string CASEVERITY { get; set; }
+        public string CBRANCHNAME { get; set; }
+        public string CBROKERNAME { get; set; }
+        public string CCALLWRITERMARFROM { get; set; }
+        public string CCALLWRITERREPORT { get; set; }
+        public string CCLIENTCODE { get; set; }
+        public string CCLIENTID { get; set; }
+        public string CCLIENTNAME { get; set; }
+        public string CCOLLATERAL { get; set; }
+        public string CCONTACTPERSON { get; set; }
+        public string CCONTCNO1 { get; set; }
+        public string CCONTCNO2 { get; set; }
+        public string CCOUNTEROFFSET { get; set; }
+        public string CCOUNTERREASON { get; set; }
+        public string CDEALERCODE { get; set; }
+        public string CDELETED { get; set; }
+        public string CEMAIL { get; set; }
+        public string CSPTRACE { get; set; }
+        public string DALERTDATE { get; set; }
+        public string LIQUIDATION { get; set; }
+        public int NADDLMARGINPERCENT { get; set; }
+        public int NALERTDATE { get; set; }
+        public int NALERTNO { get; set; }
+        public int NALERTTIME { get; set; }
+        public int NBLOCK { get; set; }
+        public int NBRANCHCODE { get; set; }
+        public int NBROKERCODE { get; set; }
+        public int NCALLSELLMARFROM { get; set; }
+        public int NCLIENTCODE { get; set; }
+        public int NCOUNTETOFFSET { get; set; }
+        public int NCUSTBRANCHCODE { get; set; }
+        public int NCUSTZONECODE { get; set; }
+        public int NDEALERCODE { get; set; }
+        public int NDUPLICATE { get; set; }
+        public int NEXCHANGE { get; set; }
+        public int NFIXEDADDLMARGIN { get; set; }
+        public double NGROUPEXPOSURE { get; set; }
+        public double NGROUPMTM { get; set; }
+        public int NISDELETED { get; set; }
+        public double NMARGINAMT { get; set; }
+        public double NMARGINPERC { get; set; }
+        public double NMARGINUTILISED { get; set; }
+        public int NNLIQNETEXPOSURE { get; set; }
+        public int NNLIQUIDATIONVALUE { get; set; }
+        public int NNOOFDAYSTEMP { get; set; }
+        public int NNOOFDAYSTEMP1 { get; set; }
+        public int NNOOFDAYSTEMP2 { get; set; }
+        public int NNOOFDAYSTEMP3 { get; set; }
+        public int NNOOFDAYSTEMP4 { get; set; }
+        public int NNOOFDAYSSPLIT { get; set; }
+        public int NPUTSELLMARFROM { get; set; }
+        public int NSCRIPCODE { get; set; }
+        public int NSECURITYTYPE { get; set; }
+        public int NSQUAREOFFENABLEDONDEALER { get; set; }
+        public int NSQUAREOFFENABLEDONOTHER { get; set; }
+        public int NSQUAREOFFRISK { get; set; }
+        public int NUSERCODE { get; set; }
+        public double NVALUE { get; set; }
+        public int NZONECODE { get; set; }
+        public string PAN { get; set; }
+        public string REASON { get; set; }
+        public string SPLITOFF { get; set; }
+        public string TLALERTDATETIME { get; set; }
+        public string TRMAILSENDDATETIME { get; set; }
+        public int INTRADAYALERT { get; set; }
+        public string cBranchcode { get; set; }
+        public string cClientcode { get; set; }
+        public string cClientname { get; set; }
+        public string cDealercode { get; set; }
+        public string cFamily { get; set; }
+        public string cIntroducercode { get; set; }
+        public string cSubFamily { get; set; }
+        public string cTeamleader { get; set; }
+        public string cRelationshipcode { get; set; }
+        public double nNetFinaldrcr1 { get; set; }
+        public double nNetOnlydrcr1 { get; set; }
     }
 }

@@ -2,7 +2,7 @@ namespace Model
 {
     public class B2cDetails
     {
-        public string NOTHERCHARGES { get; set; }
+        public double NOTHERCHARGES { get; set; }
         public string NSERVICETAX { get; set; }
         public string CDESC { get; set; }
         public string TRDATE { get; set; }

@@ -5,8 +5,8 @@ namespace Model
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
         public string NSETTLEMENT { get; set; }
-        public string BILLDATE { get; set; }
-        public string DSETTLEPAYDATE { get; set; }
+        public System.DateTime BILLDATE { get; set; }
+        public System.DateTime DSETTLEPAYDATE { get; set; }
         public double BILLDAMOUNT { get; set; }
         public double BILLCAMOUNT { get; set; }
         public double DRMARGIN { get; set; }

@@ -2,7 +2,7 @@ namespace Model
 {
     public class ExciseTaxPayableSC
     {
-        public string TRDATE { get; set; }
+        public System.DateTime TRDATE { get; set; }
         public double NBROKERAGE { get; set; }
         public double NINCLSTAX { get; set; }
         public double NINCLSTAMP { get; set; }
@@ -12,8 +12,8 @@ namespace Model
         public double NPROFEE { get; set; }
         public double NOTHERCHARGES { get; set; }
         public double NSTAXAPPLICABLE { get; set; }
-        public string NSERVICETAX { get; set; }
-        public string NEXCISE { get; set; }
+        public double NSERVICETAX { get; set; }
+        public double NEXCISE { get; set; }
         public double NSTAXPAYABLE { get; set; }
         public double NEXCISEPAYABLE { get; set; }
         public string ExAcNo { get; set; }

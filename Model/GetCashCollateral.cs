@@ -7,9 +7,9 @@ namespace Model
         public string CExchCode { get; set; }
         public string CBookType { get; set; }
         public double NCollValue { get; set; }
-        public string DInstDate { get; set; }
+        public DateTime DInstDate { get; set; }
         public DateTime DExpiryDate { get; set; }
-        public string DColRecDate { get; set; }
+        public DateTime DColRecDate { get; set; }
         public string CClientCode { get; set; }
         public string CClientName { get; set; }
         public string CInstrumentType { get; set; }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     public class ITTurnoverSummarySC
@@ -15,7 +17,7 @@ namespace Model
         public string CSCRIPNAME { get; set; }
         public int NPURCQTY { get; set; }
         public int NSALESQTY { get; set; }
-        public string DDTOFTRAN { get; set; }
+        public DateTime DDTOFTRAN { get; set; }
         public string CFAMILY { get; set; }
         public string CSUBCODE { get; set; }
         public string CSUBFAMILY { get; set; }

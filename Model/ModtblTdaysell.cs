@@ -5,5 +5,10 @@ namespace Model
     {
 
         public string CCLIENTCODE { get; set; }
+        public string CSCRIPCODE { get; set; }
+        public string CSCRIPNAME { get; set; }
+        public double NQUANTITY { get; set; }
+        public double NMARKETRATE { get; set; }
+        public double NSELLVAL { get; set; }
     }
 }

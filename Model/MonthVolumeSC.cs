@@ -4,6 +4,6 @@ namespace Model
     {
         public string CYEAR { get; set; }
         public string CMONTH { get; set; }
-        public string NTOTALTURN { get; set; }
+        public double NTOTALTURN { get; set; }
     }
 }

@@ -29,6 +29,9 @@ namespace Model
         public double NSTTSONDEL { get; set; }
         public double NTOTALVALUE { get; set; }
         public double NWAP { get; set; }
-        public string VALLAN { get; set; }
+        public double VALLAN { get; set; }
+        public string CINSTRUTYP { get; set; }
+        public string CSCRIPCODE { get; set; }
+        public DateTime DEXPIRYDATE { get; set; }
     }
 }

@@ -9,7 +9,7 @@ using BLL;
 /// the screens set before calling PrintBody. Written from its users: the reports' own heading and
 /// page-break variants (GetHeadingCustom, GetPageBreakCustom) show the layout it prints.
 /// </summary>
-public class DosPrinting
+public partial class DosPrinting
 {
     // Printer codes (ESC/P): reset, condensed on and off, 10 and 12 characters an inch, bold,
     // double strike, double width for headings, and the line ends.

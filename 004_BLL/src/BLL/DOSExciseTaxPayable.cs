@@ -111,7 +111,7 @@ namespace BLL
             lcReportHeading = "NSE EXCISE TAX PAYABLE " + pdDatefrom.PadRight(20) + " TO " + pdDateto + Environment.NewLine;
             lcReportHeading = lcReportHeading + "SUNDRY CREDITORS RECONCILIATION";
             lcDataHeading = "TRADE DATE|BROKERAGE      |   CESS    |   STAMP   |   SEBI    |    STT    |        NET|   PROFEE|     OTHERS|     TAXABLE|     SERVICE| EXCISE|          CGST|           SGST|        CGST|         SGST|          IGST|  EXCISE PAYABLE";
-            lcDateFrom = (object)null;
+            lcDateFrom = null;
             // Only the exact value "A" turns on the run date or run time in the heading; any other
             // text turns it off.
             if (pdRundate == "A")

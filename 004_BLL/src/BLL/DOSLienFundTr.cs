@@ -426,7 +426,7 @@ namespace BLL
         {
             // The file name is appended to the download path as given, with no separator added
             // here.
-            byte[] file = Compressor.ConvertFileToByteArr(base.bllBase.getDownloadPath("", false) + FileName);
+            byte[] file = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + FileName);
             // The file holds a compressed, serialized list of LienFundSC rows. Every copy reprints
             // the same list.
             List<Model.LienFundSC> list = Compressor.DecompExecute<List<Model.LienFundSC>>(file, "");
@@ -478,7 +478,7 @@ namespace BLL
             this.lineWidth = 0x74;
             // Settlement is used here as the end date shown in the dormant heading.
             this.dormantToDate = Settlement;
-            byte[] file = Compressor.ConvertFileToByteArr(base.bllBase.getDownloadPath("", false) + FileName);
+            byte[] file = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + FileName);
             List<Model.LienFundSC> list = Compressor.DecompExecute<List<Model.LienFundSC>>(file, "");
             base.lnPageno = 0;
             base.GetOptionSelect(false, "");

@@ -1,6 +1,7 @@
 using System.Runtime.InteropServices;
 using System;
 using System.IO;
+using Reports;
 namespace BLL.Helpers
 {
     public static class FileUpoad

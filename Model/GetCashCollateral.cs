@@ -22,7 +22,7 @@ namespace Model
         public double NMKTRATE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public string NQUANTITY { get; set; }
+        public int NQUANTITY { get; set; }
         public string CFamilyName { get; set; }
         public string CBranchCode { get; set; }
         public string CTermCode { get; set; }

@@ -20,9 +20,5 @@ namespace Model
         public double NPAYOUTQTY { get; set; }
         public double NSHORTQTY { get; set; }
         public double NFINALSHORTAGE { get; set; }
-
-        public string CBOOKTYPE { get; set; }
-        public string CEXCHCODE { get; set; }
-        public double NSETTLEMENT { get; set; }
     }
 }

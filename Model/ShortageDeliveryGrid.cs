@@ -19,9 +19,5 @@ namespace Model
         public double OutwardP { get; set; }
         public double OutwardTotal { get; set; }
         public double Mismatch { get; set; }
-
-        public string BookType { get; set; }
-        public string ExchangeCode { get; set; }
-        public string Settlement { get; set; }
     }
 }

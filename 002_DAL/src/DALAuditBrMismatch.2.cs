@@ -27,7 +27,7 @@ namespace DAL
             lclibobj = new ldclasslibrary();
             // The connection is opened once, here. Neither method reopens it and both kill it in
             // their finally blocks, so each instance serves one call.
-            string err = DBConnection.Initconnection(currmodUser: currUser, objLdLibrary: lclibobj, lopendb: "");
+            string err = DBConnection.Initconnection(currUser, lclibobj, "");
         }
         #endregion
 

@@ -47,7 +47,7 @@ namespace DAL
             this.CurrUserObj = vCurrUserObj;
             dbase = DBHelper.GetDatabase(currUserObj);
             lclibobj = new ldclasslibrary();
-            string err = DBConnection.Initconnection(currmodUser: CurrUserObj, objLdLibrary: lclibobj, lopendb: "");
+            string err = DBConnection.Initconnection(CurrUserObj, lclibobj, "");
         }
         #endregion
 

@@ -27,7 +27,7 @@ namespace Model
         public int napplygst { get; set; }
         public string lcMainFileName { get; set; }
         public string cNewAccountCode { get; set; }
-        public int Criteria { get; set; }
+        public string Criteria { get; set; }
         public string cBillPrefix { get; set; }
         public DateTime dtBillDrPosting { get; set; }
         public DateTime dtBillCrPosting { get; set; }

@@ -50,7 +50,7 @@ namespace DAL
                 {
                     lcFilePath = bllBase.getDownloadPath();
 
-                    var result = ftpservertransfer.WebRequestput.Serverfileupload("", lcFilePath + lcFileName, lcFileName, objBase);
+                    ftpservertransfer.WebRequestput.Serverfileupload("", lcFilePath + lcFileName, lcFileName, objBase);
 
                     lcError = objBase.gcErrormessage;
                     if (ErrorHelper.HasError(lcError))

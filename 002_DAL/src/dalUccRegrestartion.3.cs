@@ -35,7 +35,7 @@ namespace DAL
             moCmd = moDB.GetSqlStringCommand(lcSql);
             moDB.AddInParameter(moCmd, "tcexchange", DbType.AnsiString, tcExchange);
             moDB.AddInParameter(moCmd, "tcfirmnumber", DbType.AnsiString, tcFirmnumber);
-            moDB.AddInParameter(moCmd, "tcfinancialyear", DbType.AnsiString, Convert.ToString(moProc.FinancialYear));
+            moDB.AddInParameter(moCmd, "tcfinancialyear", DbType.AnsiString, Convert.ToString(moProc.gcFinancialyear));
             DBHelper.AddCursor(ref moCmd, "cur_ldoptions");
             loDataset = moDB.ExecuteDataSet(moCmd);
             loDatatableProc = loDataset.Tables[0];

@@ -67,5 +67,39 @@ namespace Model
         public string NUGSTPERCENT { get; set; }
         public string NUNIONTERRITORY { get; set; }
         public string CGSTSTATEADDRESS { get; set; }
+        public string csfrmst { get; set; }
+        public string cdfstid { get; set; }
+        public string cdsttran { get; set; }
+        public string cdstamt { get; set; }
+        public string cdtrsmt { get; set; }
+        public string cdsecamt { get; set; }
+        public string cdpaid { get; set; }
+        public string cdpayamt { get; set; }
+        public string csflg03 { get; set; }
+        public string Date1 { get; set; }
+        public string Date2 { get; set; }
+        public string Date3 { get; set; }
+        public string Date4 { get; set; }
+        public string customDedt { get; set; }
+        public DateTime SETTLEMENT_NO { get; set; }
+        public string EXCHANGE { get; set; }
+        public string PARTY_CODE { get; set; }
+        public string TRADE_NO { get; set; }
+        public string TRADE_DT { get; set; }
+        public string ENTRY_TYPE { get; set; }
+        public string PAY_RECV { get; set; }
+        public string ENTRY_REF_NO { get; set; }
+        public string ENT_DT { get; set; }
+        public string MODE_OF_PAY { get; set; }
+        public string AMOUNT { get; set; }
+        public string BANK_CODE { get; set; }
+        public string TRAN_CAT { get; set; }
+        public string AUTO_JV_TAG { get; set; }
+        public string ENTERED_BY { get; set; }
+        public string TURN_OVER { get; set; }
+        public string TURN_OVER_T0 { get; set; }
+        public string NBFC { get; set; }
+        public string CALC_TYPE { get; set; }
+        public string ADDLCHGS_OWNER { get; set; }
     }
 }

@@ -44,7 +44,7 @@ namespace DAL
                  db.AddInParameter(dbcmd, "IN_FINYEAR", DbType.String, CurrUserObj.FinancialYear);
                  db.AddOutParameter(dbcmd, "OUT_STATUS", DbType.String, 10);
                  db.ExecuteNonQuery(dbcmd);
-                b = Convert.ToInt32(DBHelper.GetParameterValue(db, dbcmd, "OUT_STATUS"));
+                b = Convert.ToInt32(db.GetParameterValue(dbcmd, "OUT_STATUS"));
                 
             }
             catch (Exception ex)

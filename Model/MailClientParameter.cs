@@ -22,5 +22,7 @@ namespace Model
         public string jobType { get; set; }
         public bool IsSingle { get; set; }
         public string FilePath { get; set; }
+        public string MailURL { get; set; }
+        public string TempUrl { get; set; }
     }
 }

@@ -24,5 +24,6 @@ namespace Model
         public string FilePath { get; set; }
         public string MailURL { get; set; }
         public string UserAction { get; set; }
+        public string TempUrl { get; set; }
     }
 }

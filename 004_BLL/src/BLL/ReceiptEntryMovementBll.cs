@@ -29,7 +29,7 @@ namespace BLL
             string xPath = bllBase.getDownloadPath("");
             List<ListContainer> abc = new List<ListContainer>();
 
-            dt = new ReceiptEntryMovementDal(CurrUserObj).getReceiptEntryMovement(vClientCode);
+            dt = new dalRcptEntMvmt(CurrUserObj).getReceiptEntryMovement(vClientCode);
 
             // The XML file and the package are produced only when at least one row exists.
             if (dt != null && dt.Rows.Count >= 1)
@@ -57,7 +57,7 @@ namespace BLL
             bool status = true;
 
             string xPath = bllBase.getDownloadPath("");
-            status = new ReceiptEntryMovementDal(CurrUserObj).setReceiptEntryMovement(vReceiptSpanXmlFile, vClientCode);
+            status = new dalRcptEntMvmt(CurrUserObj).setReceiptEntryMovement(vReceiptSpanXmlFile, vClientCode);
             return status;
         }
 

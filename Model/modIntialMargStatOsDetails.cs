@@ -39,9 +39,9 @@ namespace Model
         public string nGeneralnumerator { get; set; }
         public string nGeneraldenominator { get; set; }
         public string nPurchqty { get; set; }
-        public string nPurchvalue { get; set; }
+        public double nPurchvalue { get; set; }
         public string nSalesqty { get; set; }
-        public string nSalesvalue { get; set; }
+        public double nSalesvalue { get; set; }
         public string nNetqty { get; set; }
         public string nNetvalue { get; set; }
         public string nPurchavg { get; set; }
@@ -57,7 +57,7 @@ namespace Model
         public string nNooftrades { get; set; }
         public string nVoltradedtoday { get; set; }
         public string nMarkvalue { get; set; }
-        public string nProloss { get; set; }
+        public double nProloss { get; set; }
         public long nPurchLot { get; set; }
         public long nSalesLot { get; set; }
         public long nNetLot { get; set; }

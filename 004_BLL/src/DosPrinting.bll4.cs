@@ -16,6 +16,9 @@ public partial class DosPrinting
     public string lcNewline = "\n";
     public string lcEnter = "\r";
     public string CarriageReturn = "\r";
+    public string lcCrlf = "\r\n";
+    public string lcSpaces = " ";
+    public string lcSpaces2 = "  ";
     #endregion
 
     #region Settings the screens set

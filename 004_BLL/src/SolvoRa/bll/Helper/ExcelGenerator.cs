@@ -1,8 +1,8 @@
-using Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using DocumentFormat.OpenXml;
 using DocumentFormat.OpenXml.Packaging;
 using DocumentFormat.OpenXml.Spreadsheet;
 using Texts = Reports.StringTable;

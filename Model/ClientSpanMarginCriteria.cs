@@ -2,7 +2,7 @@ namespace Model
 {
     public class ClientSpanMarginCriteria
     {
-        public string FormType { get; set; }
+        public FormTypeName FormType { get; set; }
         public int PageSkipPerClient { get; set; }
         public string TransactionDate { get; set; }
         public string tcStartclientcode { get; set; }

@@ -25,7 +25,7 @@ namespace Model
         public string SaudaFilter { get; set; }
         public string FirmFilter { get; set; }
         public string tcProductFilter { get; set; }
-        public string FormType { get; set; }
+        public FormTypeName FormType { get; set; }
         public int ExchAngleSelection { get; set; }
         public string ExchNodelivFilter { get; set; }
         public string ExchShrinoutFilter { get; set; }

@@ -13,7 +13,7 @@ namespace Model
         public string tcStartclientname { get; set; }
         public string tcEndclientname { get; set; }
         public bool tlOptionsatprevclose { get; set; }
-        public string FormType { get; set; }
+        public FormTypeName FormType { get; set; }
         public string OOWNCODE { get; set; }
         public int EntireAccounts { get; set; }
         public string CScripcode { get; set; }
@@ -26,14 +26,14 @@ namespace Model
         public int tnPrintbouncedContract { get; set; }
         public int tnOnlyFailure { get; set; }
         public DateTime MergedContract { get; set; }
-        public string TransactionDate { get; set; }
+        public DateTime TransactionDate { get; set; }
         public string OperatorCriteria { get; set; }
         public bool tlIncludebf { get; set; }
         public string BuySell { get; set; }
         public string ScripWiseBreakUp { get; set; }
         public int PageSkipPerClient { get; set; }
-        public string StartDate { get; set; }
-        public string EndDate { get; set; }
+        public DateTime StartDate { get; set; }
+        public DateTime EndDate { get; set; }
         public bool Pickltp { get; set; }
     }
 }

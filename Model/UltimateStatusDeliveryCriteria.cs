@@ -4,7 +4,7 @@ namespace Model
 {
     public class UltimateStatusDeliveryCriteria
     {
-        public string FormType { get; set; }
+        public FormTypeName FormType { get; set; }
         public string FileName { get; set; }
         public int NoOfCopies { get; set; }
         public DateTime POADate { get; set; }

@@ -20,6 +20,5 @@ namespace Model
         public double NPAYOUTQTY { get; set; }
         public double NSHORTQTY { get; set; }
         public double NFINALSHORTAGE { get; set; }
-
     }
 }

@@ -19,6 +19,5 @@ namespace Model
         public double OutwardP { get; set; }
         public double OutwardTotal { get; set; }
         public double Mismatch { get; set; }
-
     }
 }

@@ -33,6 +33,8 @@ namespace AldeRia.Tests
         public void CtclIpMasterNumbersTheFirmsAddressesFromOneWithTheirBranches()
         {
             OracleStandIn.Clear();
+            // The host hands BLL its settings; none are needed here.
+            global::BLL.ConfigurationManager.AppSettings = new System.Collections.Specialized.NameValueCollection();
             Directory.CreateDirectory(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "download"));
             DataTable rows = new DataTable();
             rows.Columns.Add("cIpAddress");

@@ -33,7 +33,7 @@ namespace DAL
             // should be the first call on an instance.
             lclibobj = new ldclasslibrary();
             currentuser = currUser;
-            string err = DBConnection.Initconnection(currmodUser: currUser, objLdLibrary: lclibobj, lopendb: "");
+            string err = DBConnection.Initconnection(currUser, lclibobj, "");
 
         }
 
@@ -88,7 +88,7 @@ namespace DAL
 
         // The connection is reopened here because an earlier call on this instance may have killed
         // the one from the constructor.
-        string ErrorMessage = DBConnection.Initconnection(currmodUser: currentuser, objLdLibrary: lclibobj, lopendb: "");
+        string ErrorMessage = DBConnection.Initconnection(currentuser, lclibobj, "");
                 TempDT = new dalLDClassLibrary(currentuser).LD_DataTable(sbStrSql.ToString(), cConnectionstr: true);
 
                 // Query failures are read from gcErrormessage and turned into an exception. The
@@ -135,7 +135,7 @@ namespace DAL
                 // The operator list is the distinct FIREDFROM values already recorded in AUDITHIT.
                 sbStrSql.Append(@"SELECT DISTINCT(FIREDFROM) FROM ADMIN02.AUDITHIT ");
 
-                string ErrorMessage = DBConnection.Initconnection(currmodUser: currentuser, objLdLibrary: lclibobj, lopendb: "");
+                string ErrorMessage = DBConnection.Initconnection(currentuser, lclibobj, "");
                 dtOperatorLoaded = new dalLDClassLibrary(currentuser).LD_DataTable(sbStrSql.ToString(), cConnectionstr: true);
 
                 cErrormsg = lclibobj.gcErrormessage;

@@ -8,7 +8,6 @@ using System.IO;
 using ICSharpCode.SharpZipLib.GZip;
 using System.Net.Http;
 using AldeRia.bll;
-using static BLL.BLLFileUpload;
 using System.Data.SqlClient;
 using Newtonsoft.Json;
 using System.Net.Http.Headers;

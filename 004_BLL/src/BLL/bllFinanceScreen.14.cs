@@ -8,7 +8,6 @@ using System.Runtime.CompilerServices;
 using System.Runtime.Versioning;
 using System.Windows.Forms;
 using BLL;
-using AldeRia.BLL;
 using Model;
 using Reports;
 
@@ -23,8 +22,6 @@ namespace BLL
 		/// </summary>
 		private sealed partial class ClientListContext
 		{
-			public DataTable Table;
-
 			internal getClientlisttable ToClientListTable(DataRow row)
 			{
 				getClientlisttable client = new getClientlisttable();

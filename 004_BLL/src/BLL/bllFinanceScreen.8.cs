@@ -33,7 +33,7 @@ namespace BLL
                         ContractNo = Convert.ToString(dr["ContractNo"]),
                         BenAccNo = Convert.ToString(dr["BenAccNo"]),
                         ISINCode = Convert.ToString(dr["ISINCode"]),
-                        Quantity = BLLCommon.ToDecimal(dr["Quantity"]),
+                        Quantity = bllBase.Decimal(dr["Quantity"]),
                         Stock = Convert.ToString(dr["Stock"]),
                         ExecBrokerCode = Convert.ToString(dr["ExecBrokerCode"])
                     }).ToList();

@@ -20,12 +20,12 @@ namespace Model
         public string CINTRODUCERCODE { get; set; }
         public string CRELATIONSHIPCODE { get; set; }
         public string DEALERCODE { get; set; }
-        public string TOTALRECORDS { get; set; }
+        public long TOTALRECORDS { get; set; }
         public string TOMailAddress { get; set; }
         public string CCMailAddress { get; set; }
         public string BCCMailAddress { get; set; }
-        public string RECORDNUMBER { get; set; }
-        public string StockExchange { get; set; }
+        public int RECORDNUMBER { get; set; }
+        public bool StockExchange { get; set; }
         public string CSEGMENT { get; set; }
         public string Address1 { get; set; }
         public string Address2 { get; set; }

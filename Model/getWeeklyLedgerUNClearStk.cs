@@ -8,7 +8,7 @@ namespace Model
         public string ContractNo { get; set; }
         public string BenAccNo { get; set; }
         public string ISINCode { get; set; }
-        public string Quantity { get; set; }
+        public decimal Quantity { get; set; }
         public string Stock { get; set; }
         public string ExecBrokerCode { get; set; }
     }

@@ -59,7 +59,7 @@ namespace BLL
                 // A missing date column gives DateTime.MinValue, not null, so the nullable field
                 // is always set. Callers that need to spot a missing date must compare against
                 // MinValue.
-                getTurnOver.DDATEOFTRAN = (this.Table.Columns.Contains(Reports.StringTable.Get(717265)) ? bllBase.DateTime(row[Reports.StringTable.Get(717265)]) : DateTime.MinValue;
+                getTurnOver.DDATEOFTRAN = (this.Table.Columns.Contains(Reports.StringTable.Get(717265)) ? bllBase.DateTime(row[Reports.StringTable.Get(717265)]) : DateTime.MinValue);
                 Model.getTurnOver getTurnOver4 = getTurnOver;
                 string CROCODE;
                 if (!this.Table.Columns.Contains(Reports.StringTable.Get(716597)))

@@ -118,12 +118,12 @@ namespace Model
         public string CRELATIONSHIPNAME { get; set; }
         public string CSTATE { get; set; }
         public long SRNO { get; set; }
-        public string NFOGROSSPURCH { get; set; }
-        public string NFOGROSSSALES { get; set; }
-        public string NFOTOTALVOL { get; set; }
-        public string NCASHNETPSVALUE { get; set; }
-        public string NFONETPSVALUE { get; set; }
-        public string NFOBROKERAGE { get; set; }
+        public double NFOGROSSPURCH { get; set; }
+        public double NFOGROSSSALES { get; set; }
+        public double NFOTOTALVOL { get; set; }
+        public double NCASHNETPSVALUE { get; set; }
+        public double NFONETPSVALUE { get; set; }
+        public double NFOBROKERAGE { get; set; }
         public string Cnationalheadcode { get; set; }
         public string Cnationalheadname { get; set; }
         public string Cregionalheadcode { get; set; }

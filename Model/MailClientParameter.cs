@@ -22,5 +22,8 @@ namespace Model
         public string jobType { get; set; }
         public bool IsSingle { get; set; }
         public string FilePath { get; set; }
+        public string MailURL { get; set; }
+        public string UserAction { get; set; }
+        public string TempUrl { get; set; }
     }
 }

@@ -81,5 +81,7 @@ namespace Model
         public string CompliancePhone { get; set; }
         public string FromEmailAddress { get; set; }
         public string FromEmailDisplayName { get; set; }
+        public string gcClient_filter { get; set; }
+        public string gcBranch_filter { get; set; }
     }
 }

@@ -1,0 +1,83 @@
+using System;
+using System.Data;
+using System.Linq;
+using Ldcommon;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>
+    /// Jobs of the 003 calculation libraries (Ageing..Intellect, beneficiarytoclient..crossmonth),
+    /// each run on a logged-on session over the Oracle stand-in.
+    /// </summary>
+    [Collection("OracleStandIn")]
+    public class JalletroJobTests1
+    {
+        private static DataTable Table(string[] columns, params object[][] rows)
+        {
+            DataTable table = new DataTable();
+            for (int i = 0; i < columns.Length; i++)
+                table.Columns.Add(columns[i], rows.Length > 0 && rows[0][i] != null ? rows[0][i].GetType() : typeof(string));
+            foreach (object[] row in rows)
+                table.Rows.Add(row);
+            return table;
+        }
+
+        private static ldclasslibrary LoggedOnSession()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = new ldclasslibrary();
+            Assert.StartsWith("00", session.Initconnection("ALDERIA", "OPER1", "secret", "FIRM01", "201920", "", "", 0,
+                new DateTime(2019, 6, 3), "", false, "DESK7", 0));
+            session.gcBranchid = "H1B0001";
+            return session;
+        }
+
+        [Fact]
+        public void DorvonexExportsTheFirmsClientsInTheCodeRange()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from ldclient@GT", Table(new[] { "CLIENTNO", "CLIENTNAME" },
+                new object[] { "C001", "ASHA" }, new object[] { "C002", "RAVI" }));
+
+            DataSet clients = new Dorvonex.Selveto().getClientdetails(session, 0, "C001", "C009", "");
+
+            Assert.NotNull(clients);
+            Assert.Equal(new[] { "C001", "C002" }, clients.Tables["tblclient"].Rows.Cast<DataRow>().Select(r => (string)r["CLIENTNO"]));
+            OracleRun run = OracleStandIn.Runs.Last(r => r.CommandText.Contains("ldclient@GT"));
+            Assert.Contains("grp_code = 'FIRM01'", run.CommandText);
+            Assert.Equal("C001", run["startcode"]);
+            Assert.Equal("C009", run["endcode"]);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            Assert.Null(new Dorvonex.Selveto().getClientdetails(session, 1, "", "", ""));
+            Assert.Equal("No rows found from client", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void CrossmonthReportsDelayedChargesOfThePeriodAndTheYearBefore()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from interest", Table(new[] { "Client Code", "Charges" },
+                new object[] { "C001", 120m }, new object[] { "C002", 80m }));
+
+            DataTable charges = new crossmonth.crmth().getdelayaedchargescrossmonth(1, "", new DateTime(2019, 5, 1), new DateTime(2019, 5, 31),
+                1, 1, 0, "", "", "", "", 0, 2018, 1, "", 1, "", 1, "", "", session, "");
+
+            Assert.NotNull(charges);
+            Assert.Equal(2, charges.Rows.Count);
+            Assert.Equal("2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("from interest")).CommandText;
+            Assert.Contains("Date('2019-05-01')", sql);
+            Assert.Contains("Date('2018-05-01')", sql);
+            Assert.Contains("union all", sql);
+
+            session = LoggedOnSession();
+            Assert.Null(new crossmonth.crmth().getdelayaedchargescrossmonth(1, "", new DateTime(2019, 6, 1), new DateTime(2019, 5, 31),
+                1, 1, 0, "", "", "", "", 0, 2018, 1, "", 1, "", 1, "", "", session, ""));
+            Assert.Equal("Start Date should be Less than or Equal to End Date", session.gcErrormessage);
+        }
+    }
+}

@@ -79,5 +79,29 @@ namespace AldeRia.Tests
                 1, 1, 0, "", "", "", "", 0, 2018, 1, "", 1, "", 1, "", "", session, ""));
             Assert.Equal("Start Date should be Less than or Equal to End Date", session.gcErrormessage);
         }
+
+        [Fact]
+        public void ClientDashboardReadsTheClientsTradingVolumeOnTheChosenExchanges()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from V_TRADE_TRANS", Table(new[] { "CL_CODE", "MKT", "VOLTOCC" },
+                new object[] { "C001", "CME", 3.5m }, new object[] { "C001", "KCBT", 1m }));
+
+            DataTable volume = new clientdashboard.clientdashboard().getInternetTradingvolume(0, new DateTime(2019, 5, 1),
+                new DateTime(2019, 5, 31), "('CME','KCBT')", session, 0, "C001");
+
+            Assert.NotNull(volume);
+            Assert.Equal(new[] { "CME", "KCBT" }, volume.Rows.Cast<DataRow>().Select(r => (string)r["MKT"]));
+            Assert.Equal("Successfully retrieved records. Total returned rows :2", session.gcErrormessage);
+            OracleRun run = OracleStandIn.Runs.Last(r => r.CommandText.Contains("from V_TRADE_TRANS"));
+            Assert.Equal("FIRM01", run["firmno"]);
+            Assert.Equal("CME", run["exch0"]);
+            Assert.Equal("KCBT", run["exch1"]);
+            Assert.Contains("fss_date >= '01/May/2019'", run.CommandText);
+
+            session = LoggedOnSession();
+            Assert.Null(new clientdashboard.clientdashboard().getInternetTradingvolume(1, DateTime.Today, DateTime.Today, "", session, 0, ""));
+            Assert.StartsWith("Could not proceed, input Clientcode cannot be null", session.gcErrormessage);
+        }
     }
 }

@@ -103,5 +103,32 @@ namespace AldeRia.Tests
             Assert.Null(new clientdashboard.clientdashboard().getInternetTradingvolume(1, DateTime.Today, DateTime.Today, "", session, 0, ""));
             Assert.StartsWith("Could not proceed, input Clientcode cannot be null", session.gcErrormessage);
         }
+
+        [Fact]
+        public void ChequeprintFreesTheBatchsVouchersForPrintingAgain()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                DataTable batch = Table(new[] { "acvoucherno", "xsrl" }, new object[] { "PV001", "3" }, new object[] { "PV002", "7" });
+                batch.TableName = "batch";
+                batch.WriteXml(file, XmlWriteMode.WriteSchema);
+
+                Assert.True(new chequeprint.Cqprint().ReinitBatch(session, file), session.gcErrormessage);
+
+                OracleRun run = OracleStandIn.Runs.Last(r => r.CommandText.Contains("update apvoucher set creationstat"));
+                Assert.Equal(new[] { "PV001", "PV002" }, (string[])run["P1"]);
+                Assert.Equal(new long[] { 3, 7 }, (long[])run["P2"]);
+                Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])run["P3"]);
+                Assert.Equal(new[] { "2019", "2019" }, (string[])run["P4"]);
+            }
+            finally { System.IO.File.Delete(file); }
+
+            session = LoggedOnSession();
+            Assert.False(new chequeprint.Cqprint().ReinitBatch(session, file));
+            Assert.StartsWith("Cheque Print File Not Found", session.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
     }
 }

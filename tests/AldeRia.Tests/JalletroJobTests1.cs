@@ -130,5 +130,27 @@ namespace AldeRia.Tests
             Assert.StartsWith("Cheque Print File Not Found", session.gcErrormessage);
             Assert.Equal(ConnectionState.Closed, session.gcConn.State);
         }
+
+        [Fact]
+        public void BrilarixWritesTheFirmsEnabledProductsToAFile()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcUserid = "OPER1";
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "brilarix" + Guid.NewGuid().ToString("N"));
+            // The export reads OPTIONNAME and CADCONNTYPES, which its query does not select (see report).
+            OracleStandIn.Load("FROM products_view_exp", Table(new[] { "OPTIONNAME", "CADCONNTYPES" },
+                new object[] { " EQUITY ", "TCP" }, new object[] { "DERIVATIVES", "UDP" }));
+            try
+            {
+                string file;
+                DataTable products = new brilarix.brilarix().Clientexchangeenabled(folder, session, 1, "", 1, "@FIRM01", "7", out file);
+
+                Assert.NotNull(products);
+                Assert.Equal("Record Count: 2", session.gcErrormessage);
+                Assert.Equal(new[] { "EQUITY#EQUITY#TCP", "DERIVATIVES#DERIVATIVES#UDP" }, System.IO.File.ReadAllLines(file));
+                Assert.Equal("FIRM01", OracleStandIn.Runs.Last(r => r.CommandText.Contains("products_view_exp"))["firmfilter"]);
+            }
+            finally { if (System.IO.Directory.Exists(folder)) System.IO.Directory.Delete(folder, true); }
+        }
     }
 }

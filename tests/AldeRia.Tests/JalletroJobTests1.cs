@@ -152,5 +152,28 @@ namespace AldeRia.Tests
             }
             finally { if (System.IO.Directory.Exists(folder)) System.IO.Directory.Delete(folder, true); }
         }
+
+        [Fact]
+        public void AgeingListsTheBranchsLoansHeldBeyondTheAge()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "1B01";
+            session.gcBranchcode = "B01";
+            OracleStandIn.Load("FROM SM$PAWN A", Table(new[] { "PBRANCHNUMBER", "LOANTICKETNUMBER", "DAYSHELD", "STATUS" },
+                new object[] { "B01", "L100", 120m, "V" }, new object[] { "B01", "L101", 95m, "V" }));
+
+            DataTable loans = new Ageing.Ageingdetails().AgeViolation(session, 90);
+
+            Assert.NotNull(loans);
+            Assert.Equal(new[] { "L100", "L101" }, loans.Rows.Cast<DataRow>().Select(r => (string)r["LOANTICKETNUMBER"]));
+            Assert.Equal("OK-2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("SM$PAWN")).CommandText;
+            Assert.Contains("A.ifirm = 'FIRM01'", sql);
+            Assert.Contains("TRUNC(SYSDATE) - 90 AND A.pbranchnumber = 'B01'", sql);
+
+            session = LoggedOnSession();
+            Assert.Null(new Ageing.Ageingdetails().AgeViolation(session, 90));
+            Assert.Equal("Sales Query returned no data", session.gcErrormessage);
+        }
     }
 }

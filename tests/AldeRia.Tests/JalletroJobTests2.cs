@@ -1,0 +1,84 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Ldcommon;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>
+    /// Jobs of more calculation libraries (003), run on the logged-on session over the Oracle
+    /// stand-in with the rows each reads loaded there.
+    /// </summary>
+    [Collection("OracleStandIn")]
+    public class JalletroJobTests2
+    {
+        private static DataTable Table(string[] columns, params object[][] rows)
+        {
+            DataTable table = new DataTable();
+            for (int i = 0; i < columns.Length; i++)
+                table.Columns.Add(columns[i], rows.Length > 0 && rows[0][i] != null ? rows[0][i].GetType() : typeof(string));
+            foreach (object[] row in rows)
+                table.Rows.Add(row);
+            return table;
+        }
+
+        private static ldclasslibrary LoggedOnSession()
+        {
+            ldclasslibrary session = new ldclasslibrary();
+            string message = session.Initconnection("ALDERIA", "OPER1", "secret", "FIRM01", "201920", "", "", 0,
+                new DateTime(2019, 6, 3), "", false, "DESK7", 0);
+            Assert.StartsWith("00", message);
+            return session;
+        }
+
+        private static string TempFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "jalletro2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void LienExportWritesReceiptsAndDebitsAndRecordsThemInHtrnstart()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "H1B0001";
+            string root = TempFolder();
+            string exportFolder = Path.Combine(root, "lien");
+            session.gcOracledmpdir = Path.Combine(root, "srv");
+            Directory.CreateDirectory(Path.Combine(session.gcOracledmpdir, "lien"));
+            string[] columns = { "CUSTID", "SLTYPE", "SLDATE", "CASHCODE", "SOLAMOUNT", "FIRMNUMBER", "NAME", "STYPE", "SUBID", "BRANCH", "DEALER", "MINGLE" };
+            OracleStandIn.Load("FROM HSCHEMEDET", Table(columns,
+                new object[] { "C001", "B", "31/05/2019", 7m, 78.75m, "FIRM01", "HDFC BANK", 2m, "S1", "B01", "D1", "M1" },
+                new object[] { "C002", "B", "31/05/2019", 8m, 0m, "FIRM01", "ICICI BANK", 2m, "S2", "B01", "D1", "M2" }));
+            OracleStandIn.Load("max(voucherno)", Table(new[] { "VOUCHERNO" }, new object[] { 41m }));
+            OracleStandIn.Load("fn_get_receiptno", Table(new[] { "RECEIPTNO" }, new object[] { 124m }));
+
+            string receiptFile, debitFile;
+            DataTable outLien;
+            DataTable result = new lienexport.lien().Hrrtlien("HRRT", new DateTime(2019, 5, 31), session, exportFolder, new DateTime(2019, 6, 3), "NSE",
+                new DateTime(2019, 6, 3), "BANK1", "Lien receipt", "", "", "", "SR1", out receiptFile, out debitFile, out outLien, new DateTime(2019, 6, 1), 2);
+
+            Assert.True(result != null, session.gcErrormessage);
+            Assert.Equal(2, result.Rows.Count);
+            string receipt = File.ReadAllLines(receiptFile).Single();
+            Assert.StartsWith("PVSR1  0000123,03-Jun-2019,BANK1,NSE,M1,,78.75,N,0,C001,78.75,SUN,Receipt No:41,", receipt);
+            string[] debit = File.ReadAllLines(debitFile);
+            Assert.Equal(3, debit.Length);
+            Assert.Equal("SD03-Jun-2019", debit[0]);
+            Assert.StartsWith("DTS1             Houses         31/05/2019C001BHDFC BANKB01D1", debit[1]);
+            Assert.Contains("0000000000000000000078.75", debit[1]);
+            Assert.Equal("TR0000000001", debit[2]);
+
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("insert into htrnstart"));
+            Assert.Contains("'FIRM01'", insert.CommandText);
+            Assert.Equal(new[] { "C001" }, (string[])insert["11"]);
+            Assert.Equal(new[] { 78.75 }, (double[])insert["15"]);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
+    }
+}

@@ -80,5 +80,27 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { 78.75 }, (double[])insert["15"]);
             Assert.Equal(ConnectionState.Closed, session.gcConn.State);
         }
+            [Fact]
+        public void DematTradesForDeleteReadsThePendingTradesOfTheChosenMethodAndDepository()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "H1B0001";
+            OracleStandIn.Load("TRADE.TRA_DETAIL", Table(new[] { "TR_CLIENT1", "TR_SCRIPCD", "TR_QTY" },
+                new object[] { "C001", "INFY", 100m }, new object[] { "C001", "TCS", 25m }));
+
+            DataTable trades = new Manualdemat.dematdetails().getDemattradesfordelete(1, " AND tr.tr_sett_no='2019101'", session,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "O'NEIL", "", "Online List", "Buy", "NSDL");
+
+            Assert.True(trades != null, session.gcErrormessage);
+            Assert.Equal(new[] { "INFY", "TCS" }, trades.Rows.Cast<DataRow>().Select(r => (string)r["TR_SCRIPCD"]));
+            Assert.Equal("Total records found : 2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Single().CommandText;
+            Assert.Contains("tr2.tr_firmnumber='FIRM01' AND tr.tr_sett_no='2019101'", sql);
+            Assert.Contains("AND tr_client1='O''NEIL'", sql);
+            Assert.Contains("dmt.dmt_type='EN' AND dmt.dmt_method=3 ", sql);
+            Assert.Contains("tr.tr_tradedt >= to_date ('01/06/2019','DD/MM/YYYY')", sql);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
     }
 }

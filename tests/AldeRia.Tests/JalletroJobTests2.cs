@@ -102,5 +102,26 @@ namespace AldeRia.Tests
             Assert.Contains("tr.tr_tradedt >= to_date ('01/06/2019','DD/MM/YYYY')", sql);
             Assert.Equal(ConnectionState.Closed, session.gcConn.State);
         }
+            [Fact]
+        public void TwoFactorExportListsTheActiveClientsOfTheFirm()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("FROM t_clients", Table(new[] { "CONTACTCONSENTNUMBER" }, new object[] { "C001" }, new object[] { "C002" }));
+
+            DataTable clients = new Veldevio.clientdetail().getRalnebex2faexport(session, "FIRM'01", 1, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 12, 100);
+
+            Assert.True(clients != null, session.gcErrormessage);
+            Assert.Equal(new[] { "C001", "C002" }, clients.Rows.Cast<DataRow>().Select(r => (string)r["CONTACTCONSENTNUMBER"]));
+            string sql = OracleStandIn.Runs.Single().CommandText;
+            Assert.Contains("AND A.FIRMNUMBER like 'FIRM''01'", sql);
+            Assert.Contains("exportbaseid = 12 AND CASE WHEN 100 IN (100,105,90)", sql);
+            Assert.DoesNotContain("PROCESS_DATE", sql);
+
+            OracleStandIn.Clear();
+            session = LoggedOnSession();
+            Assert.Null(new Veldevio.clientdetail().getRalnebex2faexport(session, "", 1, DateTime.Today, DateTime.Today, 12, 100));
+            Assert.Equal("No records to process in T_CLIENTS", session.gcErrormessage);
+        }
     }
 }

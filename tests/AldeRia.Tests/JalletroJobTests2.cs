@@ -123,5 +123,27 @@ namespace AldeRia.Tests
             Assert.Null(new Veldevio.clientdetail().getRalnebex2faexport(session, "", 1, DateTime.Today, DateTime.Today, 12, 100));
             Assert.Equal("No records to process in T_CLIENTS", session.gcErrormessage);
         }
+            [Fact]
+        public void SebiMtfBeneficiaryMismatchReadsTheBranchsHoldingsAsOfTheTransactionDate()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "1B";
+            session.gcBranchcode = "B'1";
+            OracleStandIn.Load("mf.amccontractmaster@nsdlmf", Table(new[] { "CLIENTID", "ISINNO" }, new object[] { "C001", "INE002A01018" }));
+
+            DataTable positions = new sebimtf.Sebimtfdetails().Sebimtfbenmistmatchposition(session, new DateTime(2019, 6, 3), new DateTime(2019, 6, 5));
+
+            Assert.True(positions != null, session.gcErrormessage);
+            Assert.Equal("INE002A01018", positions.Rows.Cast<DataRow>().Single()["ISINNO"]);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains(" And Client.Broker='B''1' order by c.CLIENT_STD_MNEMONIC", query.CommandText);
+            Assert.Equal(new DateTime(2019, 6, 3), query["xTransdatefrom"]);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            Assert.Null(new sebimtf.Sebimtfdetails().Sebimtfbenmistmatchposition(session, new DateTime(2019, 6, 5), new DateTime(2019, 6, 5)));
+            Assert.StartsWith("Transactiondate(", session.gcErrormessage);
+        }
     }
 }

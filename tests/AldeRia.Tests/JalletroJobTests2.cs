@@ -145,5 +145,24 @@ namespace AldeRia.Tests
             Assert.Null(new sebimtf.Sebimtfdetails().Sebimtfbenmistmatchposition(session, new DateTime(2019, 6, 5), new DateTime(2019, 6, 5)));
             Assert.StartsWith("Transactiondate(", session.gcErrormessage);
         }
+            [Fact]
+        public void PayPendingUpdateMarksEveryPolicyOfTheFileInOneTransaction()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            DataTable pending = Table(new[] { "POLICYNUMBER", "CONSUMERFILENUMBER", "FILERECEIPTDATE" },
+                new object[] { "P001", 11L, new DateTime(2019, 6, 1) }, new object[] { "P002", 12L, new DateTime(2019, 6, 2) });
+            pending.TableName = "PAYPENDING";
+            string file = Path.Combine(TempFolder(), "paypending.xml");
+            pending.WriteXml(file, XmlWriteMode.WriteSchema);
+
+            Assert.True(new riskdetails.riskinfo().UpdatePayPending(session, file), session.gcErrormessage);
+
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Update pv_transdetail"));
+            Assert.Equal(new[] { "P001", "P002" }, (string[])update["policynumber"]);
+            Assert.Equal(new[] { 11L, 12L }, (long[])update["consumerfilenumber"]);
+            Assert.Equal(new[] { new DateTime(2019, 6, 1), new DateTime(2019, 6, 2) }, (DateTime[])update["filereceiptdate"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+        }
     }
 }

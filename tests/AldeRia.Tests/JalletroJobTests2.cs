@@ -164,5 +164,28 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { new DateTime(2019, 6, 1), new DateTime(2019, 6, 2) }, (DateTime[])update["filereceiptdate"]);
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
         }
+            [Fact]
+        public void LotTransactionSaveCorrectsOnlyTheWrongBetUnits()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string[] columns = { "BATCHMAILID", "LINENO", "Bettype", "BoardType", "Total", "Rate", "Permutation", "xdgamedynamicvalue1", "Units", "Pickmodel" };
+            DataTable lots = Table(columns,
+                new object[] { "501", "1", "3XD", "", "100", "2", "3", "6", "90", "0" },
+                new object[] { "501", "2", "3XD", "", "100", "2", "3", "6", "100", "0" });
+            lots.TableName = "LOTS";
+            string file = Path.Combine(TempFolder(), "lots.xml");
+            lots.WriteXml(file, XmlWriteMode.WriteSchema);
+
+            DataTable saved = new tranpluspos.tranposplus().savelottransaction(1, session, file);
+
+            Assert.True(saved != null, session.gcErrormessage);
+            Assert.Equal(2, saved.Rows.Count);
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.Contains("update tallyFIRM01"));
+            Assert.Equal(new[] { 501L }, (long[])update[":tnGames"]);
+            Assert.Equal(new[] { 1L }, (long[])update[":tnPlays"]);
+            Assert.Equal(new[] { 100d }, (double[])update[":tnUnits"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+        }
     }
 }

@@ -187,5 +187,30 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { 100d }, (double[])update[":tnUnits"]);
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
         }
+            [Fact]
+        public void ScripBookAddNumbersTheBooksOfEachBrokerAndSavesThemInOneTransaction()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string[] columns = { "COMPANY", "BROKERSUBS", "BROKERBOOKNUMBER", "GROUPORINDIVIDUAL", "REGISTRATIONADDR1", "REGISTRATIONADDR2", "REGISTRATIONADDR3",
+                "REGISTRATIONADDR4", "MAILINGADDR1", "MAILINGADDR2", "MAILINGADDR3", "MAILINGADDR4", "NONZEROBALANCE" };
+            DataTable books = Table(columns,
+                new object[] { "CO1", "1503", "42", "7", "A1", "A2", "A3", "A4", "M1", "M2", "M3", "M4", "1" },
+                new object[] { "CO1", "1502", "B7", "9", "A1", "A2", "A3", "A4", "M1", "M2", "M3", "M4", "0" });
+            books.TableName = "BOOKS";
+            string file = Path.Combine(TempFolder(), "books.xml");
+            books.WriteXml(file, XmlWriteMode.WriteSchema);
+
+            Assert.True(new scripbookactivation.scripbookactive().Scripexbooktypeadd("S1", file, session), session.gcErrormessage);
+
+            OracleRun brokers = OracleStandIn.Runs.Single(r => r.CommandText.Contains("INSERT INTO NXCONT.BROKDETL"));
+            Assert.Equal(new[] { "150300042", "B7".PadRight(12) }, (string[])brokers["newBankbooknum"]);
+            Assert.Equal(new[] { "7 ", "42" }, (string[])brokers["grouporindividual"]);
+            Assert.Equal(new[] { "Y", "N" }, (string[])brokers["nonzerobal"]);
+            Assert.Equal(new[] { "OPER1", "OPER1" }, (string[])brokers["userid"]);
+            Assert.Single(OracleStandIn.Runs.Where(r => r.CommandText.Contains("insert into oms.nranames")));
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+            Assert.Equal("COMPLETED SUCCESSFULLY RECORD PROCESSED ARE 2", session.gcErrormessage);
+        }
     }
 }

@@ -212,5 +212,28 @@ namespace AldeRia.Tests
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
             Assert.Equal("COMPLETED SUCCESSFULLY RECORD PROCESSED ARE 2", session.gcErrormessage);
         }
+            [Fact]
+        public void InvestorBranchChangeWritesTheMovedInvestorsOfTheChosenFirms()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            OracleStandIn.Load("FROM l$investor, l$account", Table(new[] { "ICUSTNO", "ACCTNO", "ACCTNAME", "BRANCHC" },
+                new object[] { " 9001 ", "A1", "RAVI KUMAR", "B02" }));
+
+            string file;
+            DataTable moved = new nowprideren.now_prideren_ctclexport().Investorbranchchange(folder, session, "'F1','F2'", out file, "V1", false, 0,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1);
+
+            Assert.True(moved != null, session.gcErrormessage);
+            Assert.Equal(new[] { "9001|A1|RAVI KUMAR|B02|" }, File.ReadAllLines(file));
+            Assert.Equal("Successfully Completed. Row Count : 1", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.First(r => r.CommandText.Contains("FROM l$investor"));
+            Assert.Contains("(l$investor.firmno in (:firm0,:firm1))", query.CommandText);
+            Assert.Equal("F1", query["firm0"]);
+            Assert.Equal("F2", query["firm1"]);
+            Assert.Contains("l$investor.rectype in (0) ", query.CommandText);
+            Assert.Contains("TO_DATE('06/01/2019', 'MM/DD/YYYY')", query.CommandText);
+        }
     }
 }

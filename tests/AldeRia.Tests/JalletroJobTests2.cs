@@ -235,5 +235,24 @@ namespace AldeRia.Tests
             Assert.Contains("l$investor.rectype in (0) ", query.CommandText);
             Assert.Contains("TO_DATE('06/01/2019', 'MM/DD/YYYY')", query.CommandText);
         }
+            [Fact]
+        public void BankPledgeWarningListsTheClientsNotYetWarnedForTheDay()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "H1B0001";
+            OracleStandIn.Load("from client_details a", Table(new[] { "CUSTOMERCODE", "PHONENO" }, new object[] { "C001", "9800000001" }));
+
+            DataTable clients = new jalletro.Sebienreport().SebiBankPledge_unpledge(new DateTime(2019, 6, 3), new DateTime(2019, 5, 31), session, 2);
+
+            Assert.True(clients != null, session.gcErrormessage);
+            Assert.Equal("C001", clients.Rows.Cast<DataRow>().Single()["CUSTOMERCODE"]);
+            Assert.Equal("9999:No Error", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Equal("FIRM01", query["firmnumber"]);
+            Assert.Equal("31-May-2019", query["marketdate"]);
+            Assert.Equal("03-Jun-2019", query["transdate"]);
+            Assert.Contains("and pledgetype = 2) Order by 1", query.CommandText);
+        }
     }
 }

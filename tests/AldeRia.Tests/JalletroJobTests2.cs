@@ -254,5 +254,28 @@ namespace AldeRia.Tests
             Assert.Equal("03-Jun-2019", query["transdate"]);
             Assert.Contains("and pledgetype = 2) Order by 1", query.CommandText);
         }
+            [Fact]
+        public void DematTransactionReadsTheUnsettledTradesOfTheFirmsBatch()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("FROM sett_mst_vw_tradetransactions_nsdl", Table(new[] { "LARGROUPNUMBER", "LNTOTALQUANTITY" },
+                new object[] { "G1", 100m }, new object[] { "G2", 50m }));
+
+            DataTable trades = new fundssecuritiesflush.fundssecurities().demattransaction(session, "SINGLEPAY", new DateTime(2019, 6, 3),
+                new DateTime(2019, 6, 5), 0, 3, 0);
+
+            Assert.True(trades != null, session.gcErrormessage);
+            Assert.Equal(2, trades.Rows.Count);
+            Assert.Equal("No. of Rows :2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Equal("FIRM01", query["tcFirmnumber"]);
+            Assert.Contains("t.ltdTransactionDate<=CAST( '05-Jun-2019' AS DATE )", query.CommandText);
+            Assert.Contains("AND COALESCE(t.lcsebisettlementId,'')='' AND COALESCE(t.lnbatchnumber,0)=3 ", query.CommandText);
+
+            session = LoggedOnSession();
+            Assert.Null(new fundssecuritiesflush.fundssecurities().demattransaction(session, "PAYALL", DateTime.Today, DateTime.Today, 0, 3, 0));
+            Assert.StartsWith("Parameters not valid", session.gcErrormessage);
+        }
     }
 }

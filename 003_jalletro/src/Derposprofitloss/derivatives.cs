@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace Derposprofitloss
 {
-    public class derivatives
+    public partial class derivatives
     {
         public DataTable derpossummary(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnVallan, DateTime tdTransactiondate, string tcDbfalias, int tnAngleselection, string tcBackend, int tnOnlyfofa, DateTime tdFinancedate, int tnExcludebillspan, bool tlFamily, int tnOnlyviolation, double tnViolationamount, string tcOrderdataby, int tnIgnoresubbroker, int tnClienttrades, int tnFoStocks, int tnMarginstock, Ldcommon.ldclasslibrary loLdcommon, string tcSettlementfilter, Ldcommon.ldclasslibrary loAldeRia, int tnIlliquidpickup, DateTime tdIlliquiddate, int tnAllSms, int tnCorppickup, int tnPickupltp, DateTime tdMarketdate)
         {

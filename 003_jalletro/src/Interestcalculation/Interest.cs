@@ -11,7 +11,7 @@ using System.Reflection;
 
 namespace Interestcalculation
 {
-    public class Interest
+    public partial class Interest
     {
 
         public DataTable Clientinterest(int tnAngleselection, string tcClientFilter, DateTime tdIntstartdate, DateTime tdIntenddate, int tnIncludemargin, int tnExcludefo, int tnSetoff, string tcExchangecode, Ldcommon.ldclasslibrary loLdcommon, double tnChargeabove, int tnCreditInterest, int tnProductwise, int tnClearbalance, int tnIgnoremutualfund, int tnReceiptonrealized, int tnMarkettype) 

@@ -94,6 +94,12 @@ namespace Ldcommon
 			return loTable;
 		}
 
+		/// <summary>The rows of a query on gcConn, as Ld_Datatable gives them.</summary>
+		public DataTable LD_DataTable(string tcSqlstring, bool tlLogerror)
+		{
+			return Ld_Datatable(tcSqlstring);
+		}
+
 		/// <summary>
 		/// Records a file that a job imported or wrote: when, what kind, its name, the exchange
 		/// and reference it belongs to, the rows it had and the rows taken, its size and time.

@@ -16,6 +16,8 @@ namespace Ldcommon
 
 		public string returnMessage(int tnNumber) { return ""; }
 
+		public string GetAllMessage(int tnNumber) { return ""; }
+
 		public string GetBusinessClassErrorMessage(int tnLinenumber, int tnNumber) { return ""; }
 
 		public string cdssqloradbconnectivity(int tnNumber, int tnOption) { return ""; }

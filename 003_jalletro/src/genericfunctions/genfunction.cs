@@ -11,7 +11,7 @@ using System.Security.AccessControl;
 using System.IO;
 namespace genericfunctions
 {
-    public class genfunction
+    public partial class genfunction
     {
         /// <summary>
         /// Doubles every single quote so the value can sit inside a '...' SQL literal; for example

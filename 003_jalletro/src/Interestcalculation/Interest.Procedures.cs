@@ -1,0 +1,56 @@
+using System;
+using System.Data;
+using Ldcommon;
+
+namespace Interestcalculation
+{
+    /// <summary>
+    /// The Interest jobs DAL runs: each hands its values to the database procedure of its own name
+    /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
+    /// </summary>
+    public partial class Interest
+    {
+        public DataTable Interestcalculation_gst(DateTime tdStartDate, DateTime tdEndDate,
+            ldclasslibrary loLdcommon, int tnValue, string tcValue, string tcSeriesCode, string tcExchange,
+            string tcExchCode, string tcNarr1, string tcNarr2, string tcNarr3, string tcNarr4,
+            string tcTypename, string tcAccountCode, DateTime tdJournal, string tcTradecode, int tnConsoli,
+            int tnAnalflag, out string tcOutputfile, int tnIgnoreInactive, string tcTccgstaccount,
+            string tcTcsgstaccount, string tcTcigstaccount, string tcTcugstaccount, int tnProductInterest,
+            int tnEntireProduct, string tcProductcode, int tnLnclearbalance, string tcClientFilter,
+            string tcStartclientcode, string tcEndclientcode, string tcStartclientname,
+            string tcEndclientname, int tnTnapplygst, double tnInterestAmt, string tcServicestate,
+            string tcIncomeIntoffsetaccount, int tnExcludeDerivative, int tnTnreceiptonrealized)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Interestcalculation_gst",
+                new string[] { "tcOutputfile" }, "tdStartDate", tdStartDate, "tdEndDate", tdEndDate,
+                "tnValue", tnValue, "tcValue", tcValue, "tcSeriesCode", tcSeriesCode,
+                "tcExchange", tcExchange, "tcExchCode", tcExchCode, "tcNarr1", tcNarr1, "tcNarr2", tcNarr2,
+                "tcNarr3", tcNarr3, "tcNarr4", tcNarr4, "tcTypename", tcTypename,
+                "tcAccountCode", tcAccountCode, "tdJournal", tdJournal, "tcTradecode", tcTradecode,
+                "tnConsoli", tnConsoli, "tnAnalflag", tnAnalflag, "tcOutputfile", null,
+                "tnIgnoreInactive", tnIgnoreInactive, "tcTccgstaccount", tcTccgstaccount,
+                "tcTcsgstaccount", tcTcsgstaccount, "tcTcigstaccount", tcTcigstaccount,
+                "tcTcugstaccount", tcTcugstaccount, "tnProductInterest", tnProductInterest,
+                "tnEntireProduct", tnEntireProduct, "tcProductcode", tcProductcode,
+                "tnLnclearbalance", tnLnclearbalance, "tcClientFilter", tcClientFilter,
+                "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
+                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname,
+                "tnTnapplygst", tnTnapplygst, "tnInterestAmt", tnInterestAmt,
+                "tcServicestate", tcServicestate, "tcIncomeIntoffsetaccount", tcIncomeIntoffsetaccount,
+                "tnExcludeDerivative", tnExcludeDerivative, "tnTnreceiptonrealized", tnTnreceiptonrealized);
+            tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable getClientlisttable(int tnAngleselection, int tnValue, string tcValue,
+            string tcOrderCriteria, string tcMainString, string tcValue2, string tcValue3,
+            ldclasslibrary loLdcommon, int tnMarkettype)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("getClientlisttable", new string[0],
+                "tnAngleselection", tnAngleselection, "tnValue", tnValue, "tcValue", tcValue,
+                "tcOrderCriteria", tcOrderCriteria, "tcMainString", tcMainString, "tcValue2", tcValue2,
+                "tcValue3", tcValue3, "tnMarkettype", tnMarkettype);
+            return loResult.Tables[0];
+        }
+    }
+}

@@ -86,13 +86,14 @@ namespace DAL
 
             try
             {
-                string LcSqlStr = Intellect.GlobalCA.GCBaseFunctions.Ld_Declare + "LcLastTradedDate _Char(8) ; exec LdLastTradedDate '" + Convert.ToString(this.c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber).Replace("'", "''") + "','" + date.ToString(Intellect.GlobalCA.GCBaseFunctions.DateFormat) + "'," + $"{NoofDays},LcLastTradedDate output";
-                LcSqlStr += " ;select LcLastTradedDate from dual";
+                // The Oracle function of the older copy (dalLDClassLibrary.cs): this piece's block
+                // began with GCBaseFunctions.Ld_Declare, a text no file shows.
+                string LcSqlStr = "SELECT GETLASTTRADEDDATEFCN ('" + Convert.ToString(this.c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber).Replace("'", "''") + "', DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL";
                 table = this.cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(LcSqlStr);
                 this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
                 {
-                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + ODBCError.LdErrorQuery()));
+                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + " "));
                 }
                 return table.Rows[0][0].ToString();
             }
@@ -242,11 +243,12 @@ namespace DAL
             DataTable table = null;
             try
             {
-                table = this.cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(Intellect.GlobalCA.GCBaseFunctions.Ld_Declare + "LcNextTradedDate _Char(8);exec LdNextTradedDate('" + date.ToString(Intellect.GlobalCA.GCBaseFunctions.DateFormat) + "'," + $"{NoofDays},LcNextTradedDate output");
+                // The Oracle function of the older copy (dalLDClassLibrary.cs), as LastTradedDate.
+                table = this.cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable("SELECT GETNEXTTRADEDDATEFCN (DATE '" + date.ToString("yyyy-MM-dd") + "', " + NoofDays + ") FROM DUAL");
                 this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
                 {
-                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + ODBCError.LdErrorQuery()));
+                    throw new Exception(ODBCError.ErrorList(this.c4c6654ee609396e2b18ba649fc1f5a48 + " "));
                 }
                 return table.Rows[0][0].ToString();
             }

@@ -9,7 +9,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace Shortage
 {
-    public class Shortdelivery
+    public partial class Shortdelivery
     {
         public DataTable PledgebreakExport(string tcXmlFileName, Ldcommon.ldclasslibrary loLdcommon, string tcFilePath, DateTime tdTransactiondate, int tnDirectexport, string tcExchangecode, string tcExchangeoperation, string tcBackend, Ldcommon.ldclasslibrary loAldeRia, int tnAngleselection, string tcMachineIP, string tcBooktypecode, int tnVallan, int tnAddbacktopoa, DateTime tdExecutiondate)
         {

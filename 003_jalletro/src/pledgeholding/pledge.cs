@@ -15,7 +15,7 @@ namespace pledgeholding
 	/// Writes exchange margin pledge, markup and unpledge/re-pledge updates from a request file,
 	/// using the connection held by the passed ldclasslibrary.
 	/// </summary>
-	public class pledge
+	public partial class pledge
 	{
 		/// <summary>
 		/// Applies the pledge requests in one XML file to SFIRMPLEDGE inside a single transaction.

@@ -1,0 +1,85 @@
+using System;
+using System.Data;
+using Ldcommon;
+using OracleErrortrap;
+
+namespace pledgeholding
+{
+    /// <summary>
+    /// The pledge and unpledge requests DAL asks pledge for. Each runs its procedure of package
+    /// pkg_pledge on the session's connection; a save takes the rows the user chose from the XML
+    /// file. The status is left in the session's gcErrormessage.
+    /// </summary>
+    public partial class pledge : IDisposable
+    {
+        /// <summary>
+        /// The clients' pledged holdings up to the holding date, for transfer on the transfer
+        /// date: of the scrips given, of every branch, region and zone or those given.
+        /// </summary>
+        public DataTable Pledgesummary(int tnAngleselection, string tdHoldingupto, string tdTransferdate, ldclasslibrary loLdcommon, string tcScripfilter, string tnEntirebranch,
+            string tcBranchfilter, string tnEntireregion, string tcRegion, string tnEntirezone, string tcZone)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_pledge.Pledgesummary", "p_angleselection", tnAngleselection, "p_holdingupto", tdHoldingupto, "p_transferdate", tdTransferdate,
+                "p_scripfilter", tcScripfilter, "p_entirebranch", tnEntirebranch, "p_branchfilter", tcBranchfilter, "p_entireregion", tnEntireregion, "p_region", tcRegion,
+                "p_entirezone", tnEntirezone, "p_zone", tcZone);
+        }
+
+        /// <summary>
+        /// Saves the pledge requests of the XML file to the pledgee, with the execution and
+        /// transfer dates, the agreement and the pledge serial number. Returns the status.
+        /// </summary>
+        public string SavePledgedetails(ldclasslibrary loLdcommon, string tcXmlfilename, string tcPledgeedpid, string tcPledgeedpcode, string tdExecutiondate, string tdTransferdate,
+            int tnAgreementno, int tnPledgeserialno)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            if (lcXmldata != null)
+                oraprocedure.Execute(loLdcommon, "pkg_pledge.SavePledgedetails", "p_xmldata", lcXmldata, "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode,
+                    "p_executiondate", tdExecutiondate, "p_transferdate", tdTransferdate, "p_agreementno", tnAgreementno, "p_pledgeserialno", tnPledgeserialno);
+            return loLdcommon.gcErrormessage;
+        }
+
+        /// <summary>
+        /// The pledge request of the serial number, between the beneficiary and the pledgee: as
+        /// the pledgor sees it (tnCalltype 1) or as the pledgee does (2).
+        /// </summary>
+        public DataSet UnPledgeInformation(int tnCalltype, ldclasslibrary loLdcommon, string tcBendpid, string tcBendpcode, string tcPledgeedpid, string tcPledgeedpcode, int tnPledgeserialno)
+        {
+            return oraprocedure.FillSet(loLdcommon, "pkg_pledge.UnPledgeInformation", 1, "p_calltype", tnCalltype, "p_bendpid", tcBendpid, "p_bendpcode", tcBendpcode,
+                "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode, "p_pledgeserialno", tnPledgeserialno);
+        }
+
+        /// <summary>
+        /// Saves the pledgee's answer (tcUseraction: accept or reject) to the pledge request of
+        /// the serial number, for the rows of the XML file. Returns the status.
+        /// </summary>
+        public string SavePledgeResponce(ldclasslibrary loLdcommon, string tcXmlfilename, string tcPledgeedpid, string tcPledgeedpcode, string tcBendpid, string tcBendpcode,
+            int tnPledgeserialno, string tcUseraction)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            if (lcXmldata != null)
+                oraprocedure.Execute(loLdcommon, "pkg_pledge.SavePledgeResponce", "p_xmldata", lcXmldata, "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode,
+                    "p_bendpid", tcBendpid, "p_bendpcode", tcBendpcode, "p_pledgeserialno", tnPledgeserialno, "p_useraction", tcUseraction);
+            return loLdcommon.gcErrormessage;
+        }
+
+        /// <summary>
+        /// Saves the unpledge request of the serial number for the rows of the XML file, to be
+        /// executed on the execution date. Returns the status.
+        /// </summary>
+        public string UpdateUnpledgerequest(ldclasslibrary loLdcommon, string tcXmlfilename, string tcPledgeedpid, string tcPledgeedpcode, string tcBendpid, string tcBendpcode,
+            int tnPledgeserialno, string tdExecutiondate)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            if (lcXmldata != null)
+                oraprocedure.Execute(loLdcommon, "pkg_pledge.UpdateUnpledgerequest", "p_xmldata", lcXmldata, "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode,
+                    "p_bendpid", tcBendpid, "p_bendpcode", tcBendpcode, "p_pledgeserialno", tnPledgeserialno, "p_executiondate", tdExecutiondate);
+            return loLdcommon.gcErrormessage;
+        }
+
+        /// <summary>pledge holds nothing of its own to free.</summary>
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -1,0 +1,72 @@
+using System;
+using System.Data;
+using Ldcommon;
+using OracleErrortrap;
+
+namespace tranpluspos
+{
+    /// <summary>
+    /// The position reports and markings DAL asks tranposplus for besides the ones written out
+    /// in full: each runs its procedure of package pkg_tranposplus on the session's connection;
+    /// a save takes the rows the user chose from the XML file. The status is left in the
+    /// session's gcErrormessage.
+    /// </summary>
+    public partial class tranposplus : IDisposable
+    {
+        /// <summary>
+        /// The clients (or scrips, by the angle) with cash and F&amp;O business, within the client
+        /// code and name ranges and filter, by the contract options given, as on the date.
+        /// </summary>
+        public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcCashstring, string tcFostring, string tcBackend,
+            ldclasslibrary loLdcommon, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcClientfilter,
+            int tnPrintbouncedcontract, int tnOnlyfailure, string tcGroupcriteria, int tnMergedcontract, DateTime tdTransactiondate)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.getClientlisttable", "p_angleselection", tnAngleselection, "p_ordercriteria", tcOrdercriteria,
+                "p_cashstring", tcCashstring, "p_fostring", tcFostring, "p_startclientcode", tcStartclientcode, "p_endclientcode", tcEndclientcode,
+                "p_startclientname", tcStartclientname, "p_endclientname", tcEndclientname, "p_clientfilter", tcClientfilter, "p_printbouncedcontract", tnPrintbouncedcontract,
+                "p_onlyfailure", tnOnlyfailure, "p_groupcriteria", tcGroupcriteria, "p_mergedcontract", tnMergedcontract, "p_transactiondate", tdTransactiondate);
+        }
+
+        /// <summary>
+        /// The clients' net outstanding position in cash and F&amp;O together: by client and scrip
+        /// filters, the having filters and transaction types of each segment, their settlements
+        /// and the notional filter; with the brought-forward positions when tlIncludebf, and the
+        /// options valued at the previous close when tlOptionsatprevclose.
+        /// </summary>
+        public DataTable cashplusfonetoutstandingposition(int tnAngleselection, string tcClientfilter, string tcScripfilter, string tcCashhavingfilter, string tcFohavingfilter,
+            string tcCashtransactiontype, string tcFotransactiontype, string tcCashsettlementfilter, string tcFosettlementfilter, ldclasslibrary loLdcommon, string tcNotionalfilter,
+            bool tlIncludebf, bool tlBrowsedata, bool tlOptionsatprevclose = false)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.cashplusfonetoutstandingposition", "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
+                "p_scripfilter", tcScripfilter, "p_cashhavingfilter", tcCashhavingfilter, "p_fohavingfilter", tcFohavingfilter, "p_cashtransactiontype", tcCashtransactiontype,
+                "p_fotransactiontype", tcFotransactiontype, "p_cashsettlementfilter", tcCashsettlementfilter, "p_fosettlementfilter", tcFosettlementfilter,
+                "p_notionalfilter", tcNotionalfilter, "p_includebf", tlIncludebf ? 1 : 0, "p_browsedata", tlBrowsedata ? 1 : 0, "p_optionsatprevclose", tlOptionsatprevclose ? 1 : 0);
+        }
+
+        /// <summary>
+        /// Marks the commodity positions of the XML file for delivery at the rate of delivery,
+        /// for the contracts of the filter. True when marked.
+        /// </summary>
+        public bool Updatecommoditydeliverymarking(ldclasslibrary loLdcommon, string tcXmlfilename, double tnRateofdelivery, string tcFiltercriteria)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_tranposplus.Updatecommoditydeliverymarking", "p_xmldata", lcXmldata,
+                "p_rateofdelivery", tnRateofdelivery, "p_filtercriteria", tcFiltercriteria);
+        }
+
+        /// <summary>
+        /// The lot transaction entries between the two dates whose computed net quantity differs
+        /// from the recorded quantity.
+        /// </summary>
+        public DataTable updatelottransaction(int tnAngleselection, ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.updatelottransaction", "p_angleselection", tnAngleselection, "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+        }
+
+        /// <summary>tranposplus holds nothing of its own to free.</summary>
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+    }
+}

@@ -96,10 +96,10 @@ namespace DAL
                 // The settlement is looked up with the isin of the first XML row only. All rows
                 // are written against the same tnSettlement.
                 dtclsbsmt = loAldeRia.getSettlementmaster(1, 5, Convert.ToString(dt1.Rows[0]["isin"]), "", tnSettlement, DateTime.Now, loLdcommon);
-                // Success here is signalled by gcErrormessage starting with "NO". The message must
+                // Success here is signalled by gcErrormessage starting with "OK". The message must
                 // therefore hold at least two characters after the call. Any other prefix is
                 // treated as an error already described in gcErrormessage.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "NO")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -154,9 +154,9 @@ namespace DAL
                 tblSetupparameters = loLdcommon.getsetupparameters(1, 5);
 
                 // getsetupparameters reports success through gcErrormessage: a text beginning with
-                // "HO" means carry on, and anything else ends the export here. A message shorter
+                // "OK" means carry on, and anything else ends the export here. A message shorter
                 // than two characters makes Substring throw, and the outer catch handles it.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "HO")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

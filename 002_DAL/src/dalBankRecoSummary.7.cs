@@ -61,9 +61,9 @@ namespace DAL
                 tblNcldetails = tblNcldetails.DefaultView.ToTable();
                 System.Data.DataTable loTax = loLdcommon.getsetupparameters(1, 5);
                 // The setup lookup reports through gcErrormessage. Any result not starting with
-                // "05" closes the shared connection. The message must be at least two characters
+                // "OK" closes the shared connection. The message must be at least two characters
                 // long for Substring(0, 2).
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "05") if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open) loLdcommon.gcConn.Close();
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK") if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open) loLdcommon.gcConn.Close();
                 string lcfile = string.Empty;
                 string lcOldfile = string.Empty;
                 int lnTotalrecords = tblNcldetails.Rows.Count;

@@ -68,7 +68,7 @@ namespace DAL
             {
                 table = this.cb4c2e49d99991bd941af79c0ce3d649d.getsetupparameters(tnDatasessionid, tnAngleselection);
                 this.c4c6654ee609396e2b18ba649fc1f5a48 = this.cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(this.c4c6654ee609396e2b18ba649fc1f5a48))
+                if (this.c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK")
                 {
                     throw new Exception(this.c4c6654ee609396e2b18ba649fc1f5a48);
                 }

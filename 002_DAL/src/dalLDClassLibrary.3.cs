@@ -252,7 +252,7 @@ namespace DAL
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 // With Message false an error from the read is not raised and the table is
                 // returned as is.
-                if (Message ? ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) : false) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (Message ? c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK" : false) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
 
                 return ldt_Settlementmaster;
@@ -283,9 +283,9 @@ namespace DAL
                                                                                                            tdTransactiondate, cb4c2e49d99991bd941af79c0ce3d649d);
 
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                // The double negation reduces to Message && HasError, so with Message false the
+                // The double negation reduces to Message && not "OK", so with Message false the
                 // error text is ignored.
-                if (!(!Message ? true : !ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if (!(!Message ? true : c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) == "OK")) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
                 return ldt_Settlementmaster;
             }
@@ -322,7 +322,7 @@ namespace DAL
                 // the caller's firm in place.
                 c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber = lcBamasterFirmnumber;
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if ((Message ? ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48) : false)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
+                if ((Message ? c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK" : false)) throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
 
 
                 return ldt_Settlementmaster;

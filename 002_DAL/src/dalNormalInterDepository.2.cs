@@ -290,11 +290,11 @@ namespace DAL
                 System.Data.DataTable toFinalAggregation = new System.Data.DataTable();
                
                 toFinalAggregation = loLdcommon.getsetupparameters(1, 1);
-                // The library calls report success with a message starting "-1". Anything else
+                // getsetupparameters reports success with a message starting "OK". Anything else
                 // counts as failure, and the method returns null with that message left in place.
                 // A message shorter than two characters throws in Substring and lands in the
                 // catch.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "-1")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     if (toFinalAggregation != null)
@@ -366,7 +366,7 @@ namespace DAL
                 // The settlement master is looked up with the current clock time, not
                 // tdExecutiondate. An empty result fails with 1337.
                 tblSetupparameters = loAldeRia.getSettlementmaster(tnDatasessionid, liTransaction, tcExchangecode, tcBooktypecode, tnSettlement, DateTime.Now, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "-1")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     if (tblSetupparameters != null)

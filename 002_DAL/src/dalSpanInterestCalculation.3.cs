@@ -68,9 +68,9 @@ namespace DAL
                 lotable = loLdcommon.getsetupparameters(1, 1);
 
                 // The method goes on only when the message left by getsetupparameters starts with
-                // "18". A message shorter than two characters makes Substring throw, which lands
+                // "OK". A message shorter than two characters makes Substring throw, which lands
                 // in the catch.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "18")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                     {

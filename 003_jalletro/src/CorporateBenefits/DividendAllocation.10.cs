@@ -56,10 +56,10 @@ namespace CorporateBenefits
                    
                     foFilteredata = loAldeRia.getSettlementmaster(tnDatasessionid, tnDecimalPref, tcExchangecode, tcBooktypecode
                     , tnSettlement, DateTime.Now, loLdcommon );
-                    // The called routines report success by starting gcErrormessage with "00". Any
+                    // getSettlementmaster reports success by starting gcErrormessage with "OK". Any
                     // other prefix already holds their error text, so that text is left as it is.
                     // A message shorter than two characters throws here.
-                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                         return null;

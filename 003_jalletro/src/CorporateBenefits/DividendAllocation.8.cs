@@ -45,9 +45,9 @@ namespace CorporateBenefits
 
                 DataTable loDt_setlmast = new DataTable();
                 loDt_setlmast = loAlderia.getSettlementmaster(1, 10, tcExchange, tcBooktypecode, tnSettlement, tdUptodt, loldclasslibrary);
-                // getSettlementmaster reports success as a message beginning with "00". On failure
+                // getSettlementmaster reports success as a message beginning with "OK". On failure
                 // its own message is left in gcErrormessage for the caller.
-                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != "00")
+                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loldclasslibrary.gcConn.State == ConnectionState.Open) { loldclasslibrary.gcConn.Close(); }
                     return null;

@@ -103,11 +103,11 @@ namespace CorporateBenefits
 
                 var ldtrecweek = new DataTable();
                 ldtrecweek = loAlderia.getSettlementmaster(1, 10, tcExchange,tcTrnfBooktypecode, tnSettlement, tdUptodate, loldclasslibrary);
-                // getSettlementmaster signals success by leaving a message that starts with "CN".
+                // getSettlementmaster signals success by leaving a message that starts with "OK".
                 // Any other prefix is treated as an error, and the message it set is kept for the
                 // caller. The message must be at least two characters long, or Substring throws
                 // and control passes to the catch block.
-                if(loldclasslibrary.gcErrormessage.Substring(0,2) != "CN") // Generate Only Error
+                if(loldclasslibrary.gcErrormessage.Substring(0,2) != "OK") // Generate Only Error
                 {
                     if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                         loldclasslibrary.gcConn.Close();
@@ -118,7 +118,7 @@ namespace CorporateBenefits
                 {
                     ldtrecweek = new DataTable();
                     ldtrecweek = loAlderia.getSettlementmaster(1, 10, tcExchange, tcPOABooktypecode, tnSettlement, tdUptodate, loldclasslibrary);
-                    if(loldclasslibrary.gcErrormessage.Substring(0,2) != "CN") // Generate Only Error
+                    if(loldclasslibrary.gcErrormessage.Substring(0,2) != "OK") // Generate Only Error
                     {
                         if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                             loldclasslibrary.gcConn.Close();

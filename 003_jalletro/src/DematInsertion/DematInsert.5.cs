@@ -138,10 +138,10 @@ namespace DematInsertion
                 int lnModuleindex = 10;
                dtSettlementmaster =  loAldeRia.getSettlementmaster(tnDatasessionid, lnModuleindex, tcExchangecode ,  tcBooktypecode,  tnSettlement,  DateTime.Now, loLdcommon);
                // getSettlementmaster reports through gcErrormessage. Any message that does not
-               // start with "10" is treated as a failure, and that message is left in place for
+               // start with "OK" is treated as a failure, and that message is left in place for
                // the caller. A message shorter than two characters throws, and the catch block
                // below handles it.
-               if (loLdcommon.gcErrormessage.Substring(0,2) != "10")
+               if (loLdcommon.gcErrormessage.Substring(0,2) != "OK")
                {
                    if (loLdcommon.gcConn.State == ConnectionState.Open)
                    {

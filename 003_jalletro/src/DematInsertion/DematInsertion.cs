@@ -116,9 +116,9 @@ namespace DematInsertion
                 int lnOption = 5;
                 loSettlementMaster = loAldeRia.getSettlementmaster(tnDatasessionid, lnOption, tcExchangecode, tcBooktypecode, tnSettlement, DateTime.Now, loLdcommon);
                 // Success from the settlement master lookup is signalled by an error message that
-                // starts with "DS"; any other prefix is treated as a failure, and the message set
+                // starts with "OK"; any other prefix is treated as a failure, and the message set
                 // by the lookup is kept.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "DS")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                     {

@@ -95,7 +95,7 @@ namespace Intellect
 
                 DataTable loClisetup;
                 loClisetup = loLdcommon.getsetupparameters(tnDatasessionid, 5);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "L1")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();

@@ -47,10 +47,10 @@ namespace Intersettle
                 DataTable ldatsetupparameters = new DataTable();
                 ldatsetupparameters = loLdcommon.getsetupparameters(1, 1);
 
-                // getsetupparameters reports success by leaving gcErrormessage starting with "^^".
+                // getsetupparameters reports success by leaving gcErrormessage starting with "OK".
                 // A message shorter than two characters makes Substring throw, which the catch
                 // block handles.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "^^")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

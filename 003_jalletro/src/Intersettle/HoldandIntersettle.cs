@@ -54,9 +54,9 @@ namespace Intersettle {
             {
 
                 loSettings  = loLdcommon.getsetupparameters(tnDatasessionid, 5);
-                // getsetupparameters signals success with a message starting "ld". Any other
+                // getsetupparameters signals success with a message starting "OK". Any other
                 // prefix is treated as a failure and is passed on unchanged.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "ld")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;

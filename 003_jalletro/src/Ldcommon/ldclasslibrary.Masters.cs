@@ -11,7 +11,8 @@ namespace Ldcommon
 	/// its master table. A caller passes its own conditions (or a whole select) in the string
 	/// arguments; they are run as given, on the connection of the session passed last (this one
 	/// when none is passed). The status is left in that session's gcErrormessage: "000:Done",
-	/// or the failure.
+	/// or the failure; getsetupparameters and getSettlementmaster leave "OK:Done", the mark
+	/// their callers test.
 	/// </summary>
 	public partial class ldclasslibrary
 	{
@@ -37,7 +38,11 @@ namespace Ldcommon
 		{ return Masterlookup(loLdcommon, "nbfcpoaslipbook", tcDbfalias, tcMainstring, tcSubstring); }
 
 		public DataTable getsetupparameters(int tnDatasessionid, int tnAngleselection)
-		{ return Masterlookup(this, "setupparameters"); }
+		{
+			DataTable loTable = Masterlookup(this, "setupparameters");
+			if (gcErrormessage == "000:Done") gcErrormessage = "OK:Done";
+			return loTable;
+		}
 
 		public DataTable getExchangeparameter(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcTransactiondb, string tcExchange, string tcExchangeoperation, ldclasslibrary loCommon)
 		{ return Masterlookup(loCommon, "exchangeparameter", tcMainstring, tcSubstring); }
@@ -271,7 +276,7 @@ namespace Ldcommon
 					loCommand.CommandText = lcSql;
 					loSession.moDataadapter = new OracleDataAdapter(loCommand);
 					loSession.moDataadapter.Fill(loTable);
-					loSession.gcErrormessage = "000:Done";
+					loSession.gcErrormessage = "OK:Done";
 				}
 			}
 			catch (Exception ex)

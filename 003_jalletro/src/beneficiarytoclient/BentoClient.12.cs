@@ -89,7 +89,7 @@ namespace beneficiarytoclient
 
                 //Setupparameters
                 loSetupparameters = loLdcommon.getsetupparameters(tnDatasessionid, 1);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "21")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -90,7 +90,7 @@ namespace beneficiarytoclient {
             try {
                 lnRetvalue = 5;
                 loSettlement = loAldeRia.getSettlementmaster(tnDatasessionid, lnRetvalue, tcExchangecode, tcBooktypecode, tnSettlement, System.DateTime.Now, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "21") {
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return (DataSet)null;
                 }
@@ -120,7 +120,7 @@ namespace beneficiarytoclient {
                 }
 
                 loSetuppara = loLdcommon.getsetupparameters(tnDatasessionid, 1);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "21") {
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return (DataSet)null;
                 }

@@ -89,7 +89,7 @@ namespace jalletro
                 loLdcommon.getsetupparameters(1, 5);
 
                 //Extract setup params ( for ZA) Check if Query has gret details
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                     {

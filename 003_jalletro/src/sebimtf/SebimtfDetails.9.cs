@@ -54,9 +54,9 @@ namespace sebimtf
                     }
                 }
                 DataTable loSetuptable = loLdcommon.getsetupparameters(tnDatasessionid, 5);
-                // Library calls report success with a message beginning "00". Anything else aborts
+                // getsetupparameters reports success with a message beginning "OK". Anything else aborts
                 // and leaves the callee's message in gcErrormessage for the caller.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -118,6 +118,7 @@ namespace AldeRia.Tests
                 Assert.True(new chequeprint.Cqprint().ReinitBatch(session, file), session.gcErrormessage);
 
                 OracleRun run = OracleStandIn.Runs.Last(r => r.CommandText.Contains("update apvoucher set creationstat"));
+                Assert.EndsWith(" and stat is null", run.CommandText);
                 Assert.Equal(new[] { "PV001", "PV002" }, (string[])run["P1"]);
                 Assert.Equal(new long[] { 3, 7 }, (long[])run["P2"]);
                 Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])run["P3"]);

@@ -101,6 +101,13 @@ namespace AldeRia.Tests
             Assert.Contains("dmt.dmt_type='EN' AND dmt.dmt_method=3 ", sql);
             Assert.Contains("tr.tr_tradedt >= to_date ('01/06/2019','DD/MM/YYYY')", sql);
             Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            session.gcBranchid = "S00002";
+            session.gcBranchcode = "B01";
+            Assert.NotNull(new Manualdemat.dematdetails().getDemattradesfordelete(1, " AND tr.tr_sett_no='2019101'", session,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "", "", "Online List", "Buy", "NSDL"));
+            Assert.Contains("where 1=1 AND tr_branchcd='B01' ", OracleStandIn.Runs.Last().CommandText);
         }
             [Fact]
         public void TwoFactorExportListsTheActiveClientsOfTheFirm()
@@ -117,6 +124,13 @@ namespace AldeRia.Tests
             Assert.Contains("AND A.FIRMNUMBER like 'FIRM''01'", sql);
             Assert.Contains("exportbaseid = 12 AND CASE WHEN 100 IN (100,105,90)", sql);
             Assert.DoesNotContain("PROCESS_DATE", sql);
+
+            OracleStandIn.Clear();
+            session = LoggedOnSession();
+            OracleStandIn.Load("FROM t_clients", Table(new[] { "CONTACTCONSENTNUMBER" }, new object[] { "C001" }));
+            Assert.NotNull(new Veldevio.clientdetail().getRalnebex2faexport(session, "", 0, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 12, 100));
+            Assert.Contains("PROCESS_DATE >= to_date('2019-06-01','YYYY-MM-DD') AND t_actdtl.PROCESS_DATE <= to_date('2019-06-03','YYYY-MM-DD')",
+                OracleStandIn.Runs.Single().CommandText);
 
             OracleStandIn.Clear();
             session = LoggedOnSession();
@@ -159,6 +173,8 @@ namespace AldeRia.Tests
             Assert.True(new riskdetails.riskinfo().UpdatePayPending(session, file), session.gcErrormessage);
 
             OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Update pv_transdetail"));
+            Assert.Contains("Set postingdate= sysdate where firmnumber = :firmnumber And", update.CommandText);
+            Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])update["firmnumber"]);
             Assert.Equal(new[] { "P001", "P002" }, (string[])update["policynumber"]);
             Assert.Equal(new[] { 11L, 12L }, (long[])update["consumerfilenumber"]);
             Assert.Equal(new[] { new DateTime(2019, 6, 1), new DateTime(2019, 6, 2) }, (DateTime[])update["filereceiptdate"]);
@@ -172,7 +188,8 @@ namespace AldeRia.Tests
             string[] columns = { "BATCHMAILID", "LINENO", "Bettype", "BoardType", "Total", "Rate", "Permutation", "xdgamedynamicvalue1", "Units", "Pickmodel" };
             DataTable lots = Table(columns,
                 new object[] { "501", "1", "3XD", "", "100", "2", "3", "6", "90", "0" },
-                new object[] { "501", "2", "3XD", "", "100", "2", "3", "6", "100", "0" });
+                new object[] { "501", "2", "3XD", "", "100", "2", "3", "6", "100", "0" },
+                new object[] { "501", "3", "3XD", "", "100", "2", "3", "6", "90", "2" });
             lots.TableName = "LOTS";
             string file = Path.Combine(TempFolder(), "lots.xml");
             lots.WriteXml(file, XmlWriteMode.WriteSchema);
@@ -180,11 +197,14 @@ namespace AldeRia.Tests
             DataTable saved = new tranpluspos.tranposplus().savelottransaction(1, session, file);
 
             Assert.True(saved != null, session.gcErrormessage);
-            Assert.Equal(2, saved.Rows.Count);
-            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.Contains("update tallyFIRM01"));
+            Assert.Equal(3, saved.Rows.Count);
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.Contains("coalesce(PICKMODEL,0)"));
             Assert.Equal(new[] { 501L }, (long[])update[":tnGames"]);
             Assert.Equal(new[] { 1L }, (long[])update[":tnPlays"]);
             Assert.Equal(new[] { 100d }, (double[])update[":tnUnits"]);
+            OracleRun picks = OracleStandIn.Runs.Single(r => r.CommandText.Contains("LINENO, PICKMODEL) IN"));
+            Assert.Equal(new[] { 3L }, (long[])picks[":tnPlays"]);
+            Assert.Equal(new[] { 2L }, (long[])picks[":p1"]);
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
         }
             [Fact]
@@ -234,6 +254,13 @@ namespace AldeRia.Tests
             Assert.Equal("F2", query["firm1"]);
             Assert.Contains("l$investor.rectype in (0) ", query.CommandText);
             Assert.Contains("TO_DATE('06/01/2019', 'MM/DD/YYYY')", query.CommandText);
+
+            session = LoggedOnSession();
+            Assert.NotNull(new nowprideren.now_prideren_ctclexport().Investorbranchchange(folder, session, "", out file, "V1", false, 0,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1));
+            query = OracleStandIn.Runs.Last(r => r.CommandText.Contains("FROM l$investor"));
+            Assert.Contains("(l$investor.firmno in (:firm0))", query.CommandText);
+            Assert.Equal("FIRM01", query["firm0"]);
         }
             [Fact]
         public void BankPledgeWarningListsTheClientsNotYetWarnedForTheDay()
@@ -253,6 +280,12 @@ namespace AldeRia.Tests
             Assert.Equal("31-May-2019", query["marketdate"]);
             Assert.Equal("03-Jun-2019", query["transdate"]);
             Assert.Contains("and pledgetype = 2) Order by 1", query.CommandText);
+
+            session = LoggedOnSession();
+            session.gcBranchid = "B01";
+            session.gcBranchcode = "B'1";
+            Assert.NotNull(new jalletro.Sebienreport().SebiBankPledge_unpledge(new DateTime(2019, 6, 3), new DateTime(2019, 5, 31), session, 2));
+            Assert.Contains("and pledgetype = 2) and a.branch_cd = 'B''1' Order by 1", OracleStandIn.Runs.Last().CommandText);
         }
             [Fact]
         public void DematTransactionReadsTheUnsettledTradesOfTheFirmsBatch()

@@ -184,7 +184,7 @@ namespace Manualdemat
                     }
                     else
                     {
-                        lcFilter1 = "tr_branchcd=" + loldclasslibrary.gcBranchcode + "'";
+                        lcFilter1 = "tr_branchcd='" + loldclasslibrary.gcBranchcode + "'";
                     }
                 }
 
@@ -248,7 +248,7 @@ namespace Manualdemat
                 lcSqlstring = lcSqlstring + "left outer join introrel on (CASE WHEN nvl(party_code,tr.tr_client1)<>tr.tr_client1 Then tr.tr_client1 ELSE party_code End)=tr.tr_client1 ";
                 lcSqlstring = lcSqlstring + "left outer join ( select client_cd1 , ACCT_REF from SLAVE_lnk  minus (select client_cd1 , ACCT_REF  from slave_lnk where slave_cd not in (select distinct(bo_ac_no) from tad_demat where tr_no=tra.tr_no) )) z1 on  z1.client_cd1=tr_client1 ";
                 lcSqlstring = lcSqlstring + "left outer join scrip scr on scr.co_short_name = tr.tr_isin and EXCHANGE_ID='NC' AND SERIES='EQ' and EXPIRY_DATE IS NULL and DEACTIVATION_DATE IS NULL ";
-                lcSqlstring = lcSqlstring + "left outer join demataddr on r.acct_cd=Ucc_code where 1=1 ";
+                lcSqlstring = lcSqlstring + "left outer join demataddr on r.acct_cd=Ucc_code where 1=1 " + (lcFilter1 != "" ? "AND " + lcFilter1 + " " : "") + lcFilter2;
                 lcSqlstring = lcSqlstring + ") ";
 
                 loldclasslibrary.moDataadapter = new OracleDataAdapter(lcSqlstring, loldclasslibrary.gcConn);

@@ -82,8 +82,8 @@ namespace Veldevio
 
                 if (tnEntiredate == 0)
                 {
-                    lcQuery = lcQuery + " AND t_actdtl.PROCESS_DATE >= CONVERT(datetime,'" + tdStartdate.ToString("yyyy-MM-dd") + "',101)";
-                    lcQuery = lcQuery + " AND t_actdtl.PROCESS_DATE <= CONVERT(datetime,'" + tdEnddate.ToString("yyyy-MM-dd") + "',101)";
+                    lcQuery = lcQuery + " AND t_actdtl.PROCESS_DATE >= to_date('" + tdStartdate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD')";
+                    lcQuery = lcQuery + " AND t_actdtl.PROCESS_DATE <= to_date('" + tdEnddate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD')";
                 }
 
                 lcQuery = lcQuery + " ORDER BY CONTACTCONSENTNUMBER Asc";

@@ -91,8 +91,7 @@ namespace chequeprint
                     loTran = loLdcommon.gcConn.BeginTransaction();
                     loUpdcmd.Transaction = loTran;
 
-                    // The empty string literal is stored by Oracle as NULL, and the comparison
-                    // nvl(stat,'') = '' is then NULL = NULL, which is never true.
+                    // The empty string literal is stored by Oracle as NULL.
                     lcSqlCmd = "  update apvoucher set creationstat='' ";
                     lcSqlCmd +=" where acvoucherno = :P1";
                     lcSqlCmd +=" and xsrl = :P2 ";
@@ -100,7 +99,7 @@ namespace chequeprint
                     lcSqlCmd += "       and finyear = :P4";
 
 
-                    lcSqlCmd +=" and nvl(stat,'') = ''";
+                    lcSqlCmd +=" and stat is null";
 
                     loUpdcmd.CommandText = lcSqlCmd;
                     loUpdcmd.CommandType = CommandType.Text;

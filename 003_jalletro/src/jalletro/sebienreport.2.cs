@@ -104,7 +104,7 @@ namespace jalletro
                             }
                         }
                         else
-                            lcHo = "'" + (loLdcommon.gcBranchcode ?? string.Empty).Replace("'", "''") + "'";
+                            lcHo = " and a.branch_cd = '" + (loLdcommon.gcBranchcode ?? string.Empty).Replace("'", "''") + "'";
                     }
                 }
                 DataTable loTable = new DataTable();

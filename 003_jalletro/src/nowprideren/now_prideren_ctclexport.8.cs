@@ -81,10 +81,12 @@ namespace nowprideren
                 // firm list for the IN clauses: default firms or bound values from the filter
                 var loFirmparams = new System.Collections.Generic.List<Oracle.ManagedDataAccess.Client.OracleParameter>();
                 string lcFirmlist;
-                // With no filter the default firm number text is put straight into every IN
-                // clause, so it must already be a valid SQL list.
+                // With no filter the session's firm is bound as :firm0.
                 if (string.IsNullOrEmpty(tcFirmfilter))
-                    lcFirmlist = loLdcommon.gcFirmnumber;
+                {
+                    lcFirmlist = ":firm0";
+                    loFirmparams.Add(new Oracle.ManagedDataAccess.Client.OracleParameter("firm0", loLdcommon.gcFirmnumber));
+                }
                 else
                 {
                     // Quotes are stripped so a filter like 'A','B' becomes separate values; each

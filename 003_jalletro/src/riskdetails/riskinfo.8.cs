@@ -108,16 +108,15 @@ namespace riskdetails
 
                 lcInsert = "Update pv_transdetail ";
 
-                lcInsert = lcInsert + " Set postingdate= :firmnumber";
-                lcInsert = lcInsert + " where policynumber in (:policynumber)  ";
+                lcInsert = lcInsert + " Set postingdate= sysdate";
+                lcInsert = lcInsert + " where firmnumber = :firmnumber And policynumber in (:policynumber)  ";
                 lcInsert = lcInsert + " And consumerfilenumber in (:consumerfilenumber) ";
                 lcInsert = lcInsert + " And filereceiptdate in  (:filereceiptdate) ";
 
 
                 ocmd.CommandText = lcInsert;
                 ocmd.CommandType = CommandType.Text;
-                // Parameters are matched by name, not by the order they are added, so firmnumber
-                // can be added last even though it appears first in the text.
+                // Parameters are matched by name, not by the order they are added.
                 ocmd.BindByName = true;
                 // With array binding the statement runs once per pending record, so every bound
                 // parameter must hold an array of exactly this many entries.

@@ -37,10 +37,12 @@ namespace tranpluspos
             List<Int64> list2games;
             List<Int64> list2plays;
             List<double> list2betunits;
+            List<Int64> list2picks;
 
             OracleParameter para_games;
             OracleParameter para_plays;
             OracleParameter para_Units;
+            OracleParameter para_picks;
             int item;
 
             double tmp_Units;
@@ -99,12 +101,14 @@ namespace tranpluspos
                     list2games = new List<Int64>();
                     list2plays = new List<Int64>();
                     list2betunits = new List<double>();
+                    list2picks = new List<Int64>();
 
                     // The keys and units are bound as NChar arrays and converted from the Int64
                     // and double values stored in the lists.
                     para_games = new OracleParameter(":tnGames", OracleDbType.NChar, 10, ParameterDirection.Input);
                     para_plays = new OracleParameter(":tnPlays", OracleDbType.NChar, 10, ParameterDirection.Input);
                     para_Units = new OracleParameter(":tnUnits", OracleDbType.NChar, ParameterDirection.Input);
+                    para_picks = new OracleParameter(":p1", OracleDbType.NChar, 10, ParameterDirection.Input);
                     item = 0;
                     #endregion sql_and_parameters
                     #region loop
@@ -173,6 +177,7 @@ namespace tranpluspos
                                 list2games.Add(Convert.ToInt64(ldt_xml.Rows[rowno]["BATCHMAILID"]));//Batchmailid column-number
                                 list2plays.Add(Convert.ToInt64(ldt_xml.Rows[rowno]["LINENO"]));//Lineno column-number
                                 list2betunits.Add(tmp_Units);
+                                list2picks.Add(Convert.ToInt64(ldt_xml.Rows[rowno]["Pickmodel"]));
 
                             }
                             item += 1;//Batchlimitcounter
@@ -247,6 +252,7 @@ namespace tranpluspos
                                     para_games.Value = list2games.ToArray();//Add first parameter
                                     para_plays.Value = list2plays.ToArray();//Add second parameter
                                     para_Units.Value = list2betunits.ToArray();//Add third parameter
+                                    para_picks.Value = list2picks.ToArray();
 
 
                                     cmd.Parameters.Clear();//Cleared the parameters so they are not added twice
@@ -254,6 +260,7 @@ namespace tranpluspos
 
                                     cmd.Parameters.Add(para_games);
                                     cmd.Parameters.Add(para_plays);
+                                    cmd.Parameters.Add(para_picks);
 
 
 
@@ -272,6 +279,7 @@ namespace tranpluspos
                                 list2games.Clear();
                                 list2plays.Clear();
                                 list2betunits.Clear();
+                                list2picks.Clear();
 
                             }
                         }
@@ -326,12 +334,14 @@ namespace tranpluspos
                         para_games.Value = list2games.ToArray();//Add first parameter
                         para_plays.Value = list2plays.ToArray();//Add second parameter
                         para_Units.Value = list2betunits.ToArray();//Add third parameter
+                        para_picks.Value = list2picks.ToArray();
 
                         cmd.Parameters.Clear();//Cleared the parameters so they are not added twice
                         cmd.Parameters.Add(para_Units);
 
                         cmd.Parameters.Add(para_games);
                         cmd.Parameters.Add(para_plays);
+                        cmd.Parameters.Add(para_picks);
 
 
 

@@ -5,17 +5,14 @@ using System.Linq;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
+using static AldeRia.Tests.JalletroJob;
 
 namespace AldeRia.Tests
 {
-    /// <summary>
-    /// Jobs of the 003 libraries that read the set-up or settlement master first (Intersettle,
-    /// Derposprofitloss, ...), run on a logged-on session over the Oracle stand-in.
-    /// </summary>
-    [Collection("OracleStandIn")]
-    public class JalletroJobTests3
+    /// <summary>The rows, session and files the 003 job tests (3, 4, 5) start from.</summary>
+    internal static class JalletroJob
     {
-        private static DataTable Table(string[] columns, params object[][] rows)
+        public static DataTable Table(string[] columns, params object[][] rows)
         {
             DataTable table = new DataTable();
             for (int i = 0; i < columns.Length; i++)
@@ -25,7 +22,7 @@ namespace AldeRia.Tests
             return table;
         }
 
-        private static ldclasslibrary LoggedOnSession()
+        public static ldclasslibrary LoggedOnSession()
         {
             OracleStandIn.Clear();
             ldclasslibrary session = new ldclasslibrary();
@@ -33,24 +30,33 @@ namespace AldeRia.Tests
                 new DateTime(2019, 6, 3), "", false, "DESK7", 0));
             session.gcBranchid = "H1B0001";
             session.gcBranchcode = "B01";
+            session.gcUserid = "OPER1";
             return session;
         }
 
-        private static string TempFile(string name)
+        public static string TempFolder()
         {
-            string folder = Path.Combine(Path.GetTempPath(), "jalletro3-" + Guid.NewGuid().ToString("N"));
+            string folder = Path.Combine(Path.GetTempPath(), "jalletro-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
-            return Path.Combine(folder, name);
+            return folder;
         }
 
-        private static string XmlFile(DataTable table, string name)
+        public static string XmlFile(DataTable table, string name)
         {
             table.TableName = name;
-            string file = TempFile(name + ".xml");
+            string file = Path.Combine(TempFolder(), name + ".xml");
             table.WriteXml(file, XmlWriteMode.WriteSchema);
             return file;
         }
+    }
 
+    /// <summary>
+    /// Jobs of the 003 libraries that read the set-up or settlement master first (Intersettle,
+    /// Derposprofitloss, directpayout, ...), run on a logged-on session over the Oracle stand-in.
+    /// </summary>
+    [Collection("OracleStandIn")]
+    public class JalletroJobTests3
+    {
         [Fact]
         public void PledgeMarketPriceCopiesThePricesAndWritesTheFilesValuesOntoTheAssetsInOneTransaction()
         {
@@ -110,6 +116,38 @@ namespace AldeRia.Tests
             Assert.Null(new Derposprofitloss.derivatives().derpossummary(1, "NSEFO", "FO", 19101, new DateTime(2019, 6, 10), "", 1, "", 0,
                 new DateTime(2019, 4, 1), 0, false, 0, 0, "", 0, 0, 0, 0, session, " = '19101'", session, 0, DateTime.Today, 0, 0, 0, DateTime.Today));
             Assert.Equal("Transaction date cannot be Later than Last day for the settlement", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void DirectPayoutReleasesEachClientsHoldingsUpToItsCreditAndPartlyTheLastOne()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from settlementmaster", Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("from setupparameters", Table(new[] { "YRSTART", "YREND" }, new object[] { new DateTime(2019, 4, 1), new DateTime(2020, 3, 31) }));
+            OracleStandIn.Load("SUM(LEDGERBALANCE) AS TOTTRANS", Table(new[] { "PARTYCODE", "TOTTRANS" }, new object[] { "C001", 1000m }));
+            string[] columns = { "partycode", "branchcode", "scripcode", "holddelqty", "netdelqty", "tldgbal", "fobsegment", "balfacvalue", "balqty", "qdelbmargin", "netdelqtyid" };
+            string holdings = XmlFile(Table(columns,
+                new object[] { "C001", "B01", "INFY", 10d, 0d, 5d, "CLN", 60d, 10d, 0d, 1 },
+                new object[] { "C001", "B01", "TCS", 10d, 0d, 5d, "CLN", 60d, 10d, 0d, 2 },
+                new object[] { "C002", "B01", "WIPRO", 4d, 0d, 5d, "CLN", 10d, 4d, 0d, 3 }), "HOLDING");
+            string branches = XmlFile(Table(new[] { "branchcode", "qdelbmargin", "overridequeue" }, new object[] { "B01", 0, 0 }), "BRANCH");
+
+            DataSet payout = new directpayout.directpayout().Autobenformula(1, 1, new DateTime(2019, 6, 3), new DateTime(2019, 6, 3), new DateTime(2019, 6, 3),
+                0, "", "SQL-TRANS", 1, 0, 0, "", 1, "", session, "", 0, "", session, 0, 1, holdings, 0, branches, 0);
+
+            Assert.True(payout != null, session.gcErrormessage);
+            Assert.Equal("OK 1", session.gcErrormessage);
+            DataTable released = payout.Tables[0];
+            Assert.Equal(new[] { "WIPRO", "TCS", "INFY" }, released.Rows.Cast<DataRow>().Select(r => (string)r["scripcode"]));
+            Assert.Equal(new[] { 0d, 6d, 10d }, released.Rows.Cast<DataRow>().Select(r => (double)r["netdelqty"]));
+            Assert.Contains("AND FIRMNUMBER IN ('FIRM01')", OracleStandIn.Runs.Last().CommandText);
+
+            session = LoggedOnSession();
+            OracleStandIn.Load("from settlementmaster", Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("from setupparameters", Table(new[] { "YRSTART", "YREND" }, new object[] { new DateTime(2019, 4, 1), new DateTime(2020, 3, 31) }));
+            Assert.Null(new directpayout.directpayout().Autobenformula(1, 1, new DateTime(2019, 6, 3), new DateTime(2019, 6, 3), new DateTime(2020, 6, 3),
+                0, "", "SQL-TRANS", 1, 0, 0, "", 1, "", session, "", 0, "", session, 0, 1, holdings, 0, branches, 0));
+            Assert.Equal("To Date does not fall between the current financial year.", session.gcErrormessage);
         }
     }
 }

@@ -337,6 +337,22 @@ namespace DAL
             return string.Format("{0}", AppDomain.CurrentDomain.BaseDirectory);
         }
 
+        /// <summary>
+        /// Folder the report files are written to: the same base directory as the downloads.
+        /// </summary>
+        public static string getOutputPath()
+        {
+            return getDownloadPath();
+        }
+
+        /// <summary>
+        /// Folder for working and log files such as TransferFileLog.txt; ends with a separator.
+        /// </summary>
+        public static string getTempPath()
+        {
+            return Path.GetTempPath();
+        }
+
         public static string getDownloadPathPath(string lcFileName)
         {
             // A blank name gives an empty string rather than the bare directory.

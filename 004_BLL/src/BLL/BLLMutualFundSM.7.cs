@@ -4,7 +4,6 @@ using System.Text;
 using Model;
 using System.Data.Common;
 using LDLicence;
-using bllBase = LDLicence.DALBase;
 using System.Security.Cryptography;
 
 namespace BLL

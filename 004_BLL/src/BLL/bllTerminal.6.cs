@@ -1,4 +1,3 @@
-using LDLicence.Auth;
 using Model;
 using System;
 using System.Collections.Generic;

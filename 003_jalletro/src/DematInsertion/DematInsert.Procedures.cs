@@ -54,7 +54,7 @@ namespace DematInsertion
             return loResult.Tables[0];
         }
 
-        public DataTable NseAuctionFileconversion(int tnLncolor, string tcExchangecode, string tcBooktypecode,
+        public DataTable NseAuctionFileconversion(int tnColor, string tcExchangecode, string tcBooktypecode,
             int tnSettlement, ldclasslibrary loLdcommon, string tcAuctionfile, string tcReportfile,
             DateTime tdTransactiondate, string tcBackupDir, string tcValue, string tcBooktype,
             string tcExchangeOperation, ldclasslibrary loLdcommon2, int tnCreditcloseout,
@@ -63,7 +63,7 @@ namespace DematInsertion
             int tnCommonfileformat)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("NseAuctionFileconversion",
-                new string[] { "tcFilename" }, "tnLncolor", tnLncolor, "tcExchangecode", tcExchangecode,
+                new string[] { "tcFilename" }, "tnColor", tnColor, "tcExchangecode", tcExchangecode,
                 "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement,
                 "tcAuctionfile", tcAuctionfile, "tcReportfile", tcReportfile,
                 "tdTransactiondate", tdTransactiondate, "tcBackupDir", tcBackupDir, "tcValue", tcValue,
@@ -221,12 +221,12 @@ namespace DematInsertion
 
         public string bentocliinsert(string tcExchcode, string tcBooktypecode, ldclasslibrary loLdcommon,
             string tcFilepath, string tcXmlFile, string tcBenID, string tcBendpcode, int tnBenproductcode,
-            int tnTRETVAL, string tcLctranscode, ldclasslibrary loLdcommon2)
+            int tnTRETVAL, string tcTranscode, ldclasslibrary loLdcommon2)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("bentocliinsert", new string[0],
                 "tcExchcode", tcExchcode, "tcBooktypecode", tcBooktypecode, "tcFilepath", tcFilepath,
                 "tcXmlFile", tcXmlFile, "tcBenID", tcBenID, "tcBendpcode", tcBendpcode,
-                "tnBenproductcode", tnBenproductcode, "tnTRETVAL", tnTRETVAL, "tcLctranscode", tcLctranscode);
+                "tnBenproductcode", tnBenproductcode, "tnTRETVAL", tnTRETVAL, "tcTranscode", tcTranscode);
             return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 

@@ -16,7 +16,7 @@ namespace Interestcalculation
             string tcTypename, string tcAccountCode, DateTime tdJournal, string tcTradecode, int tnConsoli,
             int tnAnalflag, out string tcOutputfile, int tnIgnoreInactive, string tcTccgstaccount,
             string tcTcsgstaccount, string tcTcigstaccount, string tcTcugstaccount, int tnProductInterest,
-            int tnEntireProduct, string tcProductcode, int tnLnclearbalance, string tcClientFilter,
+            int tnEntireProduct, string tcProductcode, int tnClearbalance, string tcClientFilter,
             string tcStartclientcode, string tcEndclientcode, string tcStartclientname,
             string tcEndclientname, int tnTnapplygst, double tnInterestAmt, string tcServicestate,
             string tcIncomeIntoffsetaccount, int tnExcludeDerivative, int tnTnreceiptonrealized)
@@ -32,7 +32,7 @@ namespace Interestcalculation
                 "tcTcsgstaccount", tcTcsgstaccount, "tcTcigstaccount", tcTcigstaccount,
                 "tcTcugstaccount", tcTcugstaccount, "tnProductInterest", tnProductInterest,
                 "tnEntireProduct", tnEntireProduct, "tcProductcode", tcProductcode,
-                "tnLnclearbalance", tnLnclearbalance, "tcClientFilter", tcClientFilter,
+                "tnClearbalance", tnClearbalance, "tcClientFilter", tcClientFilter,
                 "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
                 "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname,
                 "tnTnapplygst", tnTnapplygst, "tnInterestAmt", tnInterestAmt,

@@ -229,7 +229,7 @@ namespace cashandjournal
         }
 
         public DataTable Unregisteredsubbroker(DateTime tdStartdate, DateTime tdEndDate,
-            ldclasslibrary loLdcommon, int tnDatasessionid, string tcLctaxtransfersettingssavepath,
+            ldclasslibrary loLdcommon, int tnDatasessionid, string tcTaxtransfersettingssavepath,
             string tcSeriescode, string tcSeriestag, string tcExchcode, string tcNarrationline1,
             string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcOffsetaccount,
             out string tcOutputfile, int tnProductcode, string tcProducttype, string tcBackend,
@@ -238,12 +238,12 @@ namespace cashandjournal
             DataSet loResult = loLdcommon.Ld_Procedure("Unregisteredsubbroker",
                 new string[] { "tcOutputfile" }, "tdStartdate", tdStartdate, "tdEndDate", tdEndDate,
                 "tnDatasessionid", tnDatasessionid,
-                "tcLctaxtransfersettingssavepath", tcLctaxtransfersettingssavepath,
-                "tcSeriescode", tcSeriescode, "tcSeriestag", tcSeriestag, "tcExchcode", tcExchcode,
-                "tcNarrationline1", tcNarrationline1, "tcNarrationline2", tcNarrationline2,
-                "tcNarrationline3", tcNarrationline3, "tcNarrationline4", tcNarrationline4,
-                "tcOffsetaccount", tcOffsetaccount, "tcOutputfile", null, "tnProductcode", tnProductcode,
-                "tcProducttype", tcProducttype, "tcBackend", tcBackend, "tcTransferxmlfile", tcTransferxmlfile);
+                "tcTaxtransfersettingssavepath", tcTaxtransfersettingssavepath, "tcSeriescode", tcSeriescode,
+                "tcSeriestag", tcSeriestag, "tcExchcode", tcExchcode, "tcNarrationline1", tcNarrationline1,
+                "tcNarrationline2", tcNarrationline2, "tcNarrationline3", tcNarrationline3,
+                "tcNarrationline4", tcNarrationline4, "tcOffsetaccount", tcOffsetaccount,
+                "tcOutputfile", null, "tnProductcode", tnProductcode, "tcProducttype", tcProducttype,
+                "tcBackend", tcBackend, "tcTransferxmlfile", tcTransferxmlfile);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
             return loResult.Tables[0];
         }

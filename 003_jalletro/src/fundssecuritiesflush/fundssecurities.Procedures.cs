@@ -78,9 +78,8 @@ namespace fundssecuritiesflush
         public DataSet QfopostReport(ldclasslibrary loLdcommon, int tnScripvarmargin, int tnAngleselection,
             int tnIgnoreSebimtfproduct, DateTime tdPayindate, DateTime tdTodaydate, string tcDatacriteria,
             double tnAdditionalmargin, int tnIgnoreAdhoc, int tnConsideralldone, int tnValue,
-            DateTime tdSettlementdate, string tcFilterStr, string tcClCodeDP,
-            string tcLccheckdatacriteriaexist, string tcMainclientfilter, int tnOddlotnetoff,
-            int tnOnlyZeroFund, int tnIgnorecashmargin)
+            DateTime tdSettlementdate, string tcFilterStr, string tcClCodeDP, string tcCheckdatacriteriaexist,
+            string tcMainclientfilter, int tnOddlotnetoff, int tnOnlyZeroFund, int tnIgnorecashmargin)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("QfopostReport", new string[0],
                 "tnScripvarmargin", tnScripvarmargin, "tnAngleselection", tnAngleselection,
@@ -89,7 +88,7 @@ namespace fundssecuritiesflush
                 "tnAdditionalmargin", tnAdditionalmargin, "tnIgnoreAdhoc", tnIgnoreAdhoc,
                 "tnConsideralldone", tnConsideralldone, "tnValue", tnValue,
                 "tdSettlementdate", tdSettlementdate, "tcFilterStr", tcFilterStr, "tcClCodeDP", tcClCodeDP,
-                "tcLccheckdatacriteriaexist", tcLccheckdatacriteriaexist,
+                "tcCheckdatacriteriaexist", tcCheckdatacriteriaexist,
                 "tcMainclientfilter", tcMainclientfilter, "tnOddlotnetoff", tnOddlotnetoff,
                 "tnOnlyZeroFund", tnOnlyZeroFund, "tnIgnorecashmargin", tnIgnorecashmargin);
             return loResult;

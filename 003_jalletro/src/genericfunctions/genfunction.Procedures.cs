@@ -24,10 +24,10 @@ namespace genericfunctions
             return loResult.Tables[0];
         }
 
-        public string ApdetailsExport(string tcLcfile, ldclasslibrary loLdcommon, string tcValue,
+        public string ApdetailsExport(string tcFile, ldclasslibrary loLdcommon, string tcValue,
             string tcExchangeOperation, string tcExchangecode, string tcChkstatus, ldclasslibrary loLdcommon2)
         {
-            DataSet loResult = loLdcommon.Ld_Procedure("ApdetailsExport", new string[0], "tcLcfile", tcLcfile,
+            DataSet loResult = loLdcommon.Ld_Procedure("ApdetailsExport", new string[0], "tcFile", tcFile,
                 "tcValue", tcValue, "tcExchangeOperation", tcExchangeOperation,
                 "tcExchangecode", tcExchangecode, "tcChkstatus", tcChkstatus);
             return ldclasslibrary.Ld_Firstvalue(loResult);

@@ -1,0 +1,29 @@
+using System;
+using System.Data;
+using Ldcommon;
+
+namespace cashbankdetails
+{
+    /// <summary>
+    /// The cashbank jobs DAL runs: each hands its values to the database procedure of its own name
+    /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
+    /// </summary>
+    public class cashbank
+    {
+        public DataTable getCashbanksummary(string tcCashbankcode, DateTime tdStartdate, DateTime tdEnddate,
+            int tnAngleSelection, int tnDataSessId, string tcBackend, int tnParticularexchange,
+            string tcExchangecode, int tnEntirebranch, string tcBranchcode, int tnProductcode,
+            int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter,
+            ldclasslibrary loLdcommon)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("getCashbanksummary", new string[0],
+                "tcCashbankcode", tcCashbankcode, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnAngleSelection", tnAngleSelection, "tnDataSessId", tnDataSessId, "tcBackend", tcBackend,
+                "tnParticularexchange", tnParticularexchange, "tcExchangecode", tcExchangecode,
+                "tnEntirebranch", tnEntirebranch, "tcBranchcode", tcBranchcode,
+                "tnProductcode", tnProductcode, "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter,
+                "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter);
+            return loResult.Tables[0];
+        }
+    }
+}

@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 
@@ -8,8 +9,8 @@ namespace OracleErrortrap
 {
     /// <summary>
     /// Runs a library's stored procedure on the session's connection: the values are passed by
-    /// name (name, value, name, value, ...), and a report's rows come back through its out
-    /// cursor p_cursor. The status is left in the session's gcErrormessage, as everywhere in the
+    /// name (name, value, name, value, ...; an output is passed as its OracleParameter), and a
+    /// report's rows come back through its out cursor p_cursor. The status is left in the session's gcErrormessage, as everywhere in the
     /// libraries: "000:..." on success, else the database's message, with a line in the error log.
     /// </summary>
     internal static class oraprocedure
@@ -89,6 +90,31 @@ namespace OracleErrortrap
             return null;
         }
 
+        /// <summary>
+        /// Writes the rows to a file in the folder (the temporary folder when none is given): a
+        /// header of the column names, then a line a row, the values separated by tcSeparator.
+        /// Returns the file's full name; null, with the reason in gcErrormessage, when it can't.
+        /// </summary>
+        internal static string Writefile(ldclasslibrary loLdcommon, DataTable loDatatable, string tcFilepath, string tcFilename, string tcSeparator)
+        {
+            try
+            {
+                string lcFile = Path.Combine(string.IsNullOrWhiteSpace(tcFilepath) ? Path.GetTempPath() : tcFilepath.Trim(), tcFilename);
+                using (StreamWriter loWriter = new StreamWriter(lcFile, false))
+                {
+                    loWriter.WriteLine(string.Join(tcSeparator, loDatatable.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
+                    foreach (DataRow loRow in loDatatable.Rows)
+                        loWriter.WriteLine(string.Join(tcSeparator, loRow.ItemArray.Select(v => Convert.ToString(v))));
+                }
+                return lcFile;
+            }
+            catch (Exception ex)
+            {
+                loLdcommon.gcErrormessage = "Unable to write the file " + tcFilename + " : " + ex.Message;
+                return null;
+            }
+        }
+
         private static bool Connected(ldclasslibrary loLdcommon)
         {
             if (loLdcommon.gcConn != null && loLdcommon.gcConn.State == ConnectionState.Open)
@@ -102,8 +128,15 @@ namespace OracleErrortrap
             OracleCommand loCommand = new OracleCommand(tcProcedure, loLdcommon.gcConn);
             loCommand.CommandType = CommandType.StoredProcedure;
             loCommand.Parameters.Add(new OracleParameter("p_firmnumber", loLdcommon.gcFirmnumber));
-            for (int i = 0; i + 1 < taValues.Length; i += 2)
+            for (int i = 0; i < taValues.Length; i += 2)
+            {
+                if (taValues[i] is OracleParameter)
+                {
+                    loCommand.Parameters.Add((OracleParameter)taValues[i--]);
+                    continue;
+                }
                 loCommand.Parameters.Add(new OracleParameter((string)taValues[i], taValues[i + 1] ?? DBNull.Value));
+            }
             return loCommand;
         }
 

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO;
 using System.Linq;
 using Ldcommon;
 using OracleErrortrap;
@@ -110,23 +109,8 @@ namespace marginstatement
                 "p_ignoresebimtf", tnIgnoresebimtf);
             if (loDatatable == null)
                 return null;
-            try
-            {
-                string lcFile = Path.Combine(string.IsNullOrWhiteSpace(tcFilepath) ? Path.GetTempPath() : tcFilepath.Trim(), "Marginstatement_" + tdEnddate.ToString("ddMMyyyy") + ".csv");
-                using (StreamWriter loWriter = new StreamWriter(lcFile, false))
-                {
-                    loWriter.WriteLine(string.Join(",", loDatatable.Columns.Cast<DataColumn>().Select(c => c.ColumnName)));
-                    foreach (DataRow loRow in loDatatable.Rows)
-                        loWriter.WriteLine(string.Join(",", loRow.ItemArray.Select(v => Convert.ToString(v))));
-                }
-                tcCsvfile = lcFile;
-                return loDatatable;
-            }
-            catch (Exception ex)
-            {
-                loLdcommon.gcErrormessage = "Unable to write the file : " + ex.Message;
-                return null;
-            }
+            tcCsvfile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Marginstatement_" + tdEnddate.ToString("ddMMyyyy") + ".csv", ",");
+            return tcCsvfile == null ? null : loDatatable;
         }
 
         /// <summary>marginregulatorystatement holds nothing of its own to free.</summary>

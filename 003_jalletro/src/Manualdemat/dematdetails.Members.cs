@@ -29,6 +29,81 @@ namespace Manualdemat
             return lcXmldata != null && oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.setIntersettletradesfordelete", "p_xmldata", lcXmldata);
         }
 
+        /// <summary>The clients of the demat screens, by the caller's order and filters.</summary>
+        public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcCashstring, string tcFostring, string tcBackend,
+            ldclasslibrary loldclasslibrary, string tcMainstring)
+        {
+            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getClientlisttable", "p_angleselection", tnAngleselection, "p_ordercriteria", tcOrdercriteria,
+                "p_cashstring", tcCashstring, "p_fostring", tcFostring, "p_mainstring", tcMainstring);
+        }
+
+        /// <summary>
+        /// The pool-to-pool transfers of the settlements in the filter, made between the two
+        /// dates, of a client and scrip when given.
+        /// </summary>
+        public DataTable getPooltoPoolTransfer(int tnAngleselection, string tcDematsettlementfilter, ldclasslibrary loldclasslibrary, DateTime tdStartdate, DateTime tdEnddate,
+            string tcClientfilter, string tcScripfilter)
+        {
+            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getPooltoPoolTransfer", "p_angleselection", tnAngleselection, "p_settlementfilter", tcDematsettlementfilter,
+                "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_clientfilter", tcClientfilter, "p_scripfilter", tcScripfilter);
+        }
+
+        /// <summary>Saves the pool-to-pool transfers of the XML file, executed on the date given. Returns the status.</summary>
+        public string SavePooltoPooltransfer(ldclasslibrary loldclasslibrary, string tcXmlfilename, DateTime tdExecutiondate)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcXmlfilename);
+            if (lcXmldata != null)
+                oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.SavePooltoPooltransfer", "p_xmldata", lcXmldata, "p_executiondate", tdExecutiondate);
+            return loldclasslibrary.gcErrormessage;
+        }
+
+        /// <summary>Deletes the demat trades of the XML file. True when deleted.</summary>
+        public bool setDemattradesfordelete(string tcTradexmlfile, ldclasslibrary loldclasslibrary)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcTradexmlfile);
+            return lcXmldata != null && oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.setDemattradesfordelete", "p_xmldata", lcXmldata);
+        }
+
+        /// <summary>
+        /// The physical shares received or given in the settlements of the filter between the
+        /// two dates, of a client and scrip when given, that can be deleted.
+        /// </summary>
+        public DataTable getPhysicalsharesfordelete(int tnAngleselection, string tcPhysicalsettlementfilter, ldclasslibrary loldclasslibrary, DateTime tdStartdate, DateTime tdEnddate,
+            string tcClientfilter, string tcScripfilter)
+        {
+            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getPhysicalsharesfordelete", "p_angleselection", tnAngleselection, "p_settlementfilter", tcPhysicalsettlementfilter,
+                "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_clientfilter", tcClientfilter, "p_scripfilter", tcScripfilter);
+        }
+
+        /// <summary>Deletes the physical share entries of the XML file. True when deleted.</summary>
+        public bool setPhysicaltradesfordelete(string tcTradexmlfile, ldclasslibrary loldclasslibrary)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcTradexmlfile);
+            return lcXmldata != null && oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.setPhysicaltradesfordelete", "p_xmldata", lcXmldata);
+        }
+
+        /// <summary>The demat entries of one transaction of a client's scrip in a settlement, to edit.</summary>
+        public DataTable getDemattradesforeditzoom(ldclasslibrary loldclasslibrary, string tcClientcode, string tcExchangecode, string tcBooktypecode, string tnSettlement,
+            string tcScripcode, string tnTransaction)
+        {
+            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getDemattradesforeditzoom", "p_clientcode", tcClientcode, "p_exchangecode", tcExchangecode,
+                "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement, "p_scripcode", tcScripcode, "p_transaction", tnTransaction);
+        }
+
+        /// <summary>
+        /// Saves the edited demat entries of the XML file for a client's scrip in a settlement,
+        /// to the quantity given. Returns the status.
+        /// </summary>
+        public string Saveclientwisedematedit(ldclasslibrary loldclasslibrary, string tcXmlfilename, string tcClientcode, string tcExchangecode, string tcBooktypecode,
+            string tnSettlement, string tcScripcode, double tnQuantity)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcXmlfilename);
+            if (lcXmldata != null)
+                oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.Saveclientwisedematedit", "p_xmldata", lcXmldata, "p_clientcode", tcClientcode, "p_exchangecode", tcExchangecode,
+                    "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement, "p_scripcode", tcScripcode, "p_quantity", tnQuantity);
+            return loldclasslibrary.gcErrormessage;
+        }
+
         /// <summary>dematdetails holds nothing of its own to free.</summary>
         public void Dispose()
         {

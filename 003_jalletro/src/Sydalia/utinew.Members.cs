@@ -91,6 +91,79 @@ namespace Sydalia
             return oraprocedure.Fill(loLdcommon, "pkg_utinew.get2or3inonedetails", "p_clientcode", tcClientcode);
         }
 
+        /// <summary>The upfront brokerage received from the clients between the two dates.</summary>
+        public DataTable Upfrontbrokerage(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_utinew.Upfrontbrokerage", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+        }
+
+        /// <summary>Saves the expiry date up to which the upfront brokerage of the exported file counts. True when saved.</summary>
+        public bool UpfrontSaveExpirydate(ldclasslibrary loLdcommon, string tcExportfile, string tdExpirydate)
+        {
+            return oraprocedure.Execute(loLdcommon, "pkg_utinew.UpfrontSaveExpirydate", "p_exportfile", tcExportfile, "p_expirydate", tdExpirydate);
+        }
+
+        /// <summary>
+        /// The refund of unused upfront brokerage: posts its journal (series, narration, special
+        /// JV, offset and GST offset accounts, special book type and settlement) on the journal
+        /// date for the branches and exchanges given, and writes the journal's lines to a file in
+        /// tcFilepath, named in tcFilename. Returns the lines posted.
+        /// </summary>
+        public DataTable Upfrontrefund(ldclasslibrary loLdcommon, int tnAngleselection, string tcFilepath, string tcBranchfilter, string tcSeriestag, string tcExchangefilter,
+            string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcSpecialjv, string tcOffsetaccount, string tdJournaldate,
+            string tcSpecialbooktypecode, string tnSpecialvallan, ref string tcFilename, string tcExportfile, string tcCgstoffsetaccount, string tcSgstoffsetaccount,
+            string tcIgstoffsetaccount)
+        {
+            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_utinew.Upfrontrefund", "p_angleselection", tnAngleselection, "p_branchfilter", tcBranchfilter,
+                "p_seriestag", tcSeriestag, "p_exchangefilter", tcExchangefilter, "p_narrationline1", tcNarrationline1, "p_narrationline2", tcNarrationline2,
+                "p_narrationline3", tcNarrationline3, "p_narrationline4", tcNarrationline4, "p_specialjv", tcSpecialjv, "p_offsetaccount", tcOffsetaccount,
+                "p_journaldate", tdJournaldate, "p_specialbooktypecode", tcSpecialbooktypecode, "p_specialvallan", tnSpecialvallan, "p_exportfile", tcExportfile,
+                "p_cgstoffsetaccount", tcCgstoffsetaccount, "p_sgstoffsetaccount", tcSgstoffsetaccount, "p_igstoffsetaccount", tcIgstoffsetaccount);
+            if (loDatatable == null)
+                return null;
+            string lcFile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Upfrontrefund_" + DateTime.Now.ToString("ddMMyyyyHHmmss") + ".txt", "|");
+            if (lcFile == null)
+                return null;
+            tcFilename = lcFile;
+            return loDatatable;
+        }
+
+        /// <summary>The clients' pledges set against their POA holdings on the day; only the mismatches when tnOnlyerror is 1.</summary>
+        public DataTable PledgePoareconcilation(int tnAngleselection, DateTime tdTransactiondate, ldclasslibrary loLdcommon, int tnOnlyerror = 0)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_utinew.PledgePoareconcilation", "p_angleselection", tnAngleselection, "p_transactiondate", tdTransactiondate, "p_onlyerror", tnOnlyerror);
+        }
+
+        /// <summary>The balances of the client (SCSI) bank accounts up to the reconciliation date.</summary>
+        public DataSet SCSIbankbalancesummary(ldclasslibrary loLdcommon, DateTime tdRecouptodate)
+        {
+            return oraprocedure.FillSet(loLdcommon, "pkg_utinew.SCSIbankbalancesummary", 1, "p_recouptodate", tdRecouptodate);
+        }
+
+        /// <summary>The clients' HRRT register between the two dates.</summary>
+        public DataTable getHrrtRegister(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_utinew.getHrrtRegister", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+        }
+
+        /// <summary>The GST details of the bills between the two dates, for the GST return.</summary>
+        public DataTable gstExport(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_utinew.gstExport", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+        }
+
+        /// <summary>
+        /// The dormant and suspended clients: opened between the opening dates (every date when
+        /// tnEntireopdate is 1) and whose status changed between the status dates (every date when
+        /// tnEntireclstatus is 1).
+        /// </summary>
+        public DataTable DormantSuspensionDetails(string tnEntireopdate, string tnEntireclstatus, string tdOpeningfrom, string tdOpeningto, string tdClientstatusfrom,
+            string tdClientstatusto, ldclasslibrary loLdcommon)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_utinew.DormantSuspensionDetails", "p_entireopdate", tnEntireopdate, "p_entireclstatus", tnEntireclstatus,
+                "p_openingfrom", tdOpeningfrom, "p_openingto", tdOpeningto, "p_clientstatusfrom", tdClientstatusfrom, "p_clientstatusto", tdClientstatusto);
+        }
+
         /// <summary>utinew holds nothing of its own to free.</summary>
         public void Dispose()
         {

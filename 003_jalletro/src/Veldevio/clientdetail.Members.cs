@@ -1,9 +1,76 @@
 using System;
+using System.Data;
+using Ldcommon;
+using OracleErrortrap;
 
 namespace Veldevio
 {
     public partial class clientdetail : IDisposable
     {
+        /// <summary>
+        /// The brokerage of the clients between the two dates, of the product type, for the
+        /// front office: written to tcFilename in tcFilepath, whose full name is given back in
+        /// tcOutputfile. Returns the rows written.
+        /// </summary>
+        public DataTable ftBrokerageexport(DateTime tdStartdate, DateTime tdEnddate, string tcFilepath, out string tcOutputfile, string tcFilename, int tnProducttype, ldclasslibrary loLdcommon)
+        {
+            tcOutputfile = string.Empty;
+            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_clientdetail.ftBrokerageexport", "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_producttype", tnProducttype);
+            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
+            if (lcFile == null)
+                return null;
+            tcOutputfile = lcFile;
+            return loDatatable;
+        }
+
+        /// <summary>
+        /// The dealers to create in the front office as on the date (with the surveillance
+        /// flag and switch given): written to tcFilename in tcFilepath and given back in
+        /// tblDealermaster. Returns the dealers that could not be taken, with the reason.
+        /// </summary>
+        public DataTable dealercreation(DateTime tdTransactiondate, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon, out DataTable tblDealermaster, string tcFirmfilter,
+            int tnSurvflag, int tnSurvonoff)
+        {
+            return Dealerfile(loLdcommon, "pkg_clientdetail.dealercreation", tcFilepath, tcFilename, out tblDealermaster, "p_transactiondate", tdTransactiondate, "p_firmfilter", tcFirmfilter,
+                "p_survflag", tnSurvflag, "p_survonoff", tnSurvonoff);
+        }
+
+        /// <summary>
+        /// The dealers to delete from the front office as on the date: written to tcFilename in
+        /// tcFilepath and given back in tblDealermaster. Returns the dealers that could not be
+        /// taken, with the reason.
+        /// </summary>
+        public DataTable dealerdeletion(DateTime tdTransactiondate, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon, out DataTable tblDealermaster, string tcFirmfilter)
+        {
+            return Dealerfile(loLdcommon, "pkg_clientdetail.dealerdeletion", tcFilepath, tcFilename, out tblDealermaster, "p_transactiondate", tdTransactiondate, "p_firmfilter", tcFirmfilter);
+        }
+
+        private static DataTable Dealerfile(ldclasslibrary loLdcommon, string tcProcedure, string tcFilepath, string tcFilename, out DataTable tblDealermaster, params object[] taValues)
+        {
+            tblDealermaster = null;
+            DataSet loDataset = oraprocedure.FillSet(loLdcommon, tcProcedure, 2, taValues);
+            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
+                return null;
+            tblDealermaster = loDataset.Tables[0];
+            return loDataset.Tables[1];
+        }
+
+        /// <summary>
+        /// The front office's CRP template of the clients between the two dates, written to
+        /// tcOutputfile in tcFilepath, whose full name is given back in tcOutputfilename.
+        /// Returns the rows written.
+        /// </summary>
+        public DataTable getFtcrptemplate(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcOutputfile, out string tcOutputfilename, string tcFilepath)
+        {
+            tcOutputfilename = string.Empty;
+            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_clientdetail.getFtcrptemplate", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcOutputfile, ",");
+            if (lcFile == null)
+                return null;
+            tcOutputfilename = lcFile;
+            return loDatatable;
+        }
+
         /// <summary>clientdetail holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -84,6 +84,28 @@ namespace riskdetails
                 "p_poadate", tdPoadate);
         }
 
+        /// <summary>
+        /// Imports the bank's RTGS/NEFT statement (tcFilename): hands its lines to the procedure
+        /// pkg_riskinfo.RtgsNeftImport, which matches them to the payments, and writes the
+        /// payments it matched to a file in tcFilepath, named in tcBankfilename. Returns the rows
+        /// matched.
+        /// </summary>
+        public DataTable RtgsNeftImport(int tnAngleselection, ldclasslibrary loLdcommon, string tcFilename, string tcFilepath, out string tcBankfilename)
+        {
+            tcBankfilename = string.Empty;
+            if (string.IsNullOrWhiteSpace(tcFilename) || !System.IO.File.Exists(tcFilename))
+            {
+                loLdcommon.gcErrormessage = "File: '" + tcFilename + "' not found";
+                return null;
+            }
+            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_riskinfo.RtgsNeftImport", "p_angleselection", tnAngleselection, "p_filedata", System.IO.File.ReadAllText(tcFilename));
+            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Rtgsneft_" + System.IO.Path.GetFileName(tcFilename), ",");
+            if (lcFile == null)
+                return null;
+            tcBankfilename = lcFile;
+            return loDatatable;
+        }
+
         /// <summary>Frees the tables the reports of this class filled.</summary>
         public void Dispose()
         {

@@ -821,10 +821,10 @@ namespace DAL
                DataTable loOptions = new DataTable();
 
                loOptions = loAldeRia.getExchangeparameter(lnOptionid, 1, loFilter, lcTopic, "D", Assemblyinfo.LDCompany, tcExchangecode, "", loLdcommon);
-               // The library marks success with a message starting "00", and any other prefix
+               // The library marks success with a message starting "OK", and any other prefix
                // stops the export. A message shorter than two characters throws here and is
                // handled by the catch below.
-               if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+               if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                {
                    if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                    {

@@ -321,7 +321,7 @@ namespace DAL
                 dtret = AldeRia.getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, tcExchangecode, tcOperation, cb4c2e49d99991bd941af79c0ce3d649d);
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 //is there an error?
-                if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
+                if (c4c6654ee609396e2b18ba649fc1f5a48.Substring(0, 2) != "OK")
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
                 return dtret;
             }

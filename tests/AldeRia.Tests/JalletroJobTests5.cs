@@ -36,5 +36,35 @@ namespace AldeRia.Tests
             Assert.NotNull(new bitools.Bitools().DailynoofUniqaccounts(new DateTime(2019, 6, 3), new DateTime(2019, 5, 31), session, 0, "", 1));
             Assert.Equal("FIRM01", OracleStandIn.Runs.Last()["firmno"]);
         }
+
+        [Fact]
+        public void ClientTradeTransferInsertsTheDailyTransactionsWithBrokerageTurnedIntoQuantityAndRefreshesTheTotals()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string[] columns = { "TRANDETAIL!TRANTYPE!NAME", "TRADE!QTY", "TRADEBOOK!MARKETRATE", "TRANDETAIL!TRANAMOUNT", "TRADEBOOK!EXCHANGERATE", "security!lotsize",
+                "DAILYTRANSERIALNUMBER", "MASSDAILYTRANSERIALNUMBER", "TRADEBOOK!SSN", "SECURITY!SYMBOL", "CLEARPARTY!CODE", "TRADEID", "TRADE!TRADEVALUE",
+                "TRADEBOOK!ORIGINALSETTLEMENTVALUE", "TRADEBOOK!ACLIENTCODE", "BUDGETNO", "TRADEBOOK!TRANSTOCKCODE", "SECURITY!JURISDICTIONCODE",
+                "CLEARPARTY!JURISDICTIONCODE", "CLEARPARTY!BREAKINGPARTY", "BOOKTYPE!ACCOUNTNAME", "TRANDETAIL!TRANTYPE!CODE", "NOTES", "TRANDATE", "LIVE",
+                "MATCHEDQTY", "HINSTITUTIONID" };
+            string file = XmlFile(Table(columns,
+                new object[] { "Brokerage", 1000d, 0d, 0.5, 2d, 100d, 1L, 11L, "S1", "INFY", "CP1", 5, 200d, 180d, "C001", "BG1", "T1", "IN", "IN", "N", "AC1", "BR", "", new DateTime(2019, 6, 3), 1, 4d, "" },
+                new object[] { "Trade", 7d, 3d, 0d, 1d, 1d, 2L, 12L, "S1", "INFY", "CP1", 6, 21d, 20d, "C001", "BG1", "T1", "IN", "IN", "N", "AC1", "TR", "", new DateTime(2019, 6, 3), 1, 7d, "H9" }), "TRAN");
+
+            Assert.NotNull(new clitradestrf.clienttrades().UpdateClDailytranmodification("NSE", "V", 19101, file, session, "TRD", "NSE", "CL", 19102));
+
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Insert into clearparty.Clientdailytran"));
+            Assert.Equal(new[] { 10d, 7d }, (double[])insert[":PARM_QUANTITY"]);
+            Assert.Equal(new[] { 1000d, 3d }, (double[])insert[":PARM_MARKETRATE"]);
+            Assert.Equal(new[] { "None", "H9" }, (string[])insert[":PARM_HINSTITUTIONID"]);
+            Assert.Equal(new[] { "20190603", "20190603" }, (string[])insert[":PARM_TRANDATE"]);
+            Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])insert[":PARM_FIRMNUMBER"]);
+            Assert.Contains("VALUES (:PARM_FIRMNUMBER, :PARM_EXCHCODE, :PARM_BOOKTYPECODE, 19101, ", insert.CommandText);
+            OracleRun ssb = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Update ssb"));
+            Assert.Contains("transgroup = 'SB'", ssb.CommandText);
+            Assert.Equal(new[] { "S1" }, (string[])ssb[":PARM_SSN"]);
+            Assert.Equal(new[] { "C001" }, (string[])OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Update trade"))[":PARM_AC"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
     }
 }

@@ -11,8 +11,8 @@ namespace Ldcommon
 	/// its master table. A caller passes its own conditions (or a whole select) in the string
 	/// arguments; they are run as given, on the connection of the session passed last (this one
 	/// when none is passed). The status is left in that session's gcErrormessage: "000:Done",
-	/// or the failure; getsetupparameters and getSettlementmaster leave "OK:Done", the mark
-	/// their callers test.
+	/// or the failure; getsetupparameters, getSettlementmaster and getExchangeparameter leave
+	/// "OK:Done", the mark their callers test.
 	/// </summary>
 	public partial class ldclasslibrary
 	{
@@ -45,7 +45,12 @@ namespace Ldcommon
 		}
 
 		public DataTable getExchangeparameter(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcTransactiondb, string tcExchange, string tcExchangeoperation, ldclasslibrary loCommon)
-		{ return Masterlookup(loCommon, "exchangeparameter", tcMainstring, tcSubstring); }
+		{
+			DataTable loTable = Masterlookup(loCommon, "exchangeparameter", tcMainstring, tcSubstring);
+			ldclasslibrary loSession = loCommon ?? this;
+			if (loSession.gcErrormessage == "000:Done") loSession.gcErrormessage = "OK:Done";
+			return loTable;
+		}
 
 		public DataTable getExchangeparameterchkmkr(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcTransactiondb, string tcExchange, string tcExchangeoperation, ldclasslibrary loCommon)
 		{ return Masterlookup(loCommon, "exchangeparameterchkmkr", tcMainstring, tcSubstring); }

@@ -85,7 +85,7 @@ namespace Shortage
                 dt_exchange = new DataTable();
                 lcQuery = "Select Exccode from " + tcExchangecode + loLdcommon.gcFinancialyear + ".Exchgname";
                 dt_exchange = loAldeRia.getExchangeparameter(1, 1, lcQuery, "", tcBackend, "", tcExchangecode, tcExchangeoperation, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

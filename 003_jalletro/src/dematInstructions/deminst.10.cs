@@ -80,7 +80,7 @@ namespace dematInstructions
                 // year, then reads EDPMID, CMBPID, PBID, DPID or NSDLMEMBERID from the first
                 // match. If nothing matches, the [0] index throws and the catch returns null.
                 loExctorslip = loAldeRia.getExchangeparameter(1, 0, String.Empty, String.Empty, "", String.Empty, lcLastbenfcryacctid, lcLastbenfcrysettlor, loldclasslibrary);
-                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != "E~")
+                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                     {

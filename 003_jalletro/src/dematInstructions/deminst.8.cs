@@ -57,7 +57,7 @@ namespace dematInstructions
                     " tradingdate=to_date('" + loLdcommon.gcFinancialyear + "','dd/mm/yyyy')";
 
                 ltbl = loAldeRia.getExchangeparameter(1, 1, lcSQLString, "", tcBackend, "N", Convert.ToString(tblPoatonbfcben.Rows[0]["mdpcode"]), "", loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "Ok")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -86,8 +86,8 @@ namespace exportdemat
                 lcSql = "select upper(nsdlexchtype) as nsdlexchtype,brokerid,dpid,exchcalclbalpledge,exchcalclbalpledgeout,exchcalclbalpledgein,exchcalclbalpledgedisciplinaryout,exchcalclbalpledgedisciplinaryin from nsdl_exchangemst where exchangecode='" + tcExchangecode.Replace("'", "''") + "' and finyear=" + loLdcommon.gcFinancialyear + "";
                 tmpdt = loAldeRia.getExchangeparameter(1, 1, lcSql, "", tcBackend, "", tcExchangecode, tcExchangeoperation, loLdcommon);
                 // The callee reports failure through gcErrormessage. Any message whose first two
-                // characters are not "00" aborts the export.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                // characters are not "OK" aborts the export.
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open) { loLdcommon.gcConn.Close(); };
                     return null;

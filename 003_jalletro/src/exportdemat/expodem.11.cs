@@ -119,9 +119,9 @@ namespace exportdemat
                 DataTable lods_mastexcODTab = new DataTable();
 
                 lods_mastexcODTab = loAldeRia.getExchangeparameter(1, 1, "and exchange_type = '" + NsdlUnPledgeSqlText(tcExchangecode) + "' and soft_delete = 0 and financial_year = '" + NsdlUnPledgeSqlText(loLdcommon.gcFinancialyear) + "'", "", tcBackend, "", tcExchangecode, tcExchangeoperation, loLdcommon);
-                // The callee signals success with a message starting "E0". Anything else aborts
+                // The callee signals success with a message starting "OK". Anything else aborts
                 // the run, and the connection is closed before returning.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "E0")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -199,7 +199,7 @@ namespace exportdemat
 
                 lcCloexportvariable = "///" + tcExchangecode + "/" + loLdcommon.gcFinancialyear + "/";
                 tmpTable3 = loAldeRia.getExchangeparameter(lnVal1, lnVal1, lcCloexportvariable, lcSpace, tcBackend, lcSpace, tcExchangecode, tcExchangeoperation, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "43")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

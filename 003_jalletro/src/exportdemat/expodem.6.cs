@@ -108,11 +108,11 @@ namespace exportdemat
 
                 loDtExParam = loAldeRia.getExchangeparameter(1,1, lcSqlcommand,"",tcBackend, "", tcExchangecode, tcExchangeoperation,loLdcommon);
                                 
-                // Any message not starting with "21" after the parameter lookup is treated as
+                // Any message not starting with "OK" after the parameter lookup is treated as
                 // failure. The connection is closed and null is returned before any file is
                 // touched, so every later read of loDtExParam.Rows[0] assumes at least one
                 // parameter row came back.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "21")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {                    
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

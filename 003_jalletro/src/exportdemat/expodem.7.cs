@@ -128,7 +128,7 @@ namespace exportdemat
                 lcCondition = " exchangecode='" + tcExchangecode.Replace("'", "''") + "' and finyear='" + loLdcommon.gcFinancialyear.Replace("'", "''") + "'";
                 loExcp = loAldeRia.getExchangeparameter(lnStartserialno, lnEndserialno, lcCondition, lcFilter, tcBackend, lcMessage, tcExchangecode, tcExchangeoperation, loLdcommon);
 
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "SL")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();

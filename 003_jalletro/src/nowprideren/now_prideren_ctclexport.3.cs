@@ -241,10 +241,10 @@ namespace nowprideren
                 }
 
                 DataTable loExchangepara = loAldeRia.getExchangeparameter(1, 0, string.Empty, string.Empty, "760", string.Empty, tcExchangecode, tcOperation, loLdcommon);
-                // getExchangeparameter signals success by leaving a message that starts with "No".
+                // getExchangeparameter signals success by leaving a message that starts with "OK".
                 // Any other message is kept for the caller and the method returns null. A message
                 // shorter than two characters throws into the catch.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "No")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return null;

@@ -149,5 +149,33 @@ namespace AldeRia.Tests
                 0, "", "SQL-TRANS", 1, 0, 0, "", 1, "", session, "", 0, "", session, 0, 1, holdings, 0, branches, 0));
             Assert.Equal("To Date does not fall between the current financial year.", session.gcErrormessage);
         }
+
+        [Fact]
+        public void MarginPledgeMovesEachRequestedHoldingToItsPledgeeInOneTransaction()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string[] columns = { "CLNTCODE", "LOANID", "firmpledgetype", "PLEDGEDQTY", "FIRMPLEDGENO", "TO_FIRMPLEDGENO", "SECISIN", "ENTRYDATE", "LOANNO", "LOANTRANSNO", "TRANSWITHPRICE" };
+            string file = XmlFile(Table(columns,
+                new object[] { "C002", "L2", "P", 50d, 8L, 81L, "INE009A01021", new DateTime(2019, 6, 3), 2L, 21L, 0L },
+                new object[] { "C001", "L1", "P", 100d, 7L, 71L, "INE002A01018", new DateTime(2019, 6, 3), 1L, 11L, 0L },
+                new object[] { "C001", "L9", "P", 0d, 7L, 71L, "INE002A01018", new DateTime(2019, 6, 3), 9L, 19L, 0L }), "PLEDGE");
+
+            Assert.Equal("3`EOP`FOP", new pledgeholding.pledge().UpdateExchangeMarginPledge(session, file, "10.0.0.7", "DESK", "12081600", "DP01",
+                "12081700", "DP02", 3, 0, 0, 0, 0));
+
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("UPDATE SFIRMPLEDGE SET"));
+            Assert.Equal(new[] { "C001", "C002" }, (string[])update["ACLIENTCODE"]);
+            Assert.Equal(new[] { 100d, 50d }, (double[])update["AEXCHANGEPLEDGEQTY"]);
+            Assert.Equal(new[] { 71L, 81L }, (long[])update["ASEGMENTNO"]);
+            Assert.Equal(new[] { 7L, 8L }, (long[])update["AFROMFIRMPLEDGENO"]);
+            Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])update["AFIRMNUMBER"]);
+            Assert.Equal(new[] { "DESK,OPER1,10.0.0.7", "DESK,OPER1,10.0.0.7" }, (string[])update["AENTRYDETAIL"]);
+            Assert.Equal(new[] { "DP01", "DP01" }, (string[])update["AFROMPLEDGEDPCODE"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+
+            session = LoggedOnSession();
+            Assert.Null(new pledgeholding.pledge().UpdateExchangeMarginPledge(session, file, "", "", "12081600", "IN0001", "12081700", "DP02", 3, 0, 0, 0, 0));
+            Assert.StartsWith("Please Enter Valid Pledgor Or Pledgee Details", session.gcErrormessage);
+        }
     }
 }

@@ -110,9 +110,8 @@ namespace pledgeholding
 					return null;
 				}
 				// The loop compares each row with the previous kept row, so rows of one client and
-				// loan must be adjacent. DataTable column lookups ignore case, so "clientcode"
-				// matches "CLNTCODE".
-				loRecord.DefaultView.Sort = "clientcode asc, loanid asc, firmpledgetype asc";
+				// loan must be adjacent.
+				loRecord.DefaultView.Sort = "CLNTCODE asc, loanid asc, firmpledgetype asc";
 				// ToTable copies the rows in view order. The loop below indexes this sorted copy,
 				// not the file order.
 				loRecord = loRecord.DefaultView.ToTable();

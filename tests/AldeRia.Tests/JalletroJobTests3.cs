@@ -177,5 +177,34 @@ namespace AldeRia.Tests
             Assert.Null(new pledgeholding.pledge().UpdateExchangeMarginPledge(session, file, "", "", "12081600", "IN0001", "12081700", "DP02", 3, 0, 0, 0, 0));
             Assert.StartsWith("Please Enter Valid Pledgor Or Pledgee Details", session.gcErrormessage);
         }
+
+        [Fact]
+        public void ClientControlBreakupReadsTheClientsRightsAnglesAndSpanRatesOfTheChosenFirms()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from setupparameters", Table(new[] { "clientbranchmulticlient", "interruptiondate1", "interruptiontime1" }, new object[] { "F", "", "" }));
+            OracleStandIn.Load("as currdate from dual", Table(new[] { "currdate" }, new object[] { new DateTime(2019, 6, 3) }));
+            OracleStandIn.Load("as wholesaleinkr6", Table(new[] { "wholesaleinkr6" }, new object[] { 1m }));
+            OracleStandIn.Load("with clientright as", Table(new[] { "product", "rights" }, new object[] { "EQ", 1m }, new object[] { "FO", 0m }));
+            OracleStandIn.Load("from usercontrol.anglesmaster", Table(new[] { "product", "percentvalue" }, new object[] { "EQ", 20m }));
+            OracleStandIn.Load("from systemfunctions.securityspanratedetail", Table(new[] { "product", "spanrate" }, new object[] { "FO", 12.5m }));
+
+            DataSet control = new clientcontroldetails.clctrl().Clientcontrolbreakup("ORACLE", 1, 1, "", "", "'F1'", new DateTime(2019, 6, 3), session, 0,
+                "C'1", "B01", 0, 0, new DateTime(2019, 6, 3), new DateTime(2019, 5, 31));
+
+            Assert.True(control != null, session.gcErrormessage);
+            Assert.Equal("OK", session.gcErrormessage);
+            Assert.Equal(new[] { 2, 1, 1 }, new[] { "Retrundetail", "Angles", "Securityspan" }.Select(t => control.Tables[t].Rows.Count));
+            string rights = OracleStandIn.Runs.Single(r => r.CommandText.Contains("with clientright as")).CommandText;
+            Assert.Contains(" and Trim(a.branch) in ('F1') and a.firm1 = 'C''1' and a.brokername1 = 'B01' and a.rights <> 99", rights);
+            Assert.Contains("and a.clientmessage = '' and a.firm1 = a.acno1", rights);
+            Assert.Contains("from USERCONTROL.PRODUCTMST pm where 1 = 1 and trim(branch) in ('F1') and Trim(SUBSTR(pm.positioncode, 8, 12)) = 'C''1'", rights);
+            Assert.Contains("processdate = '31/05/2019' and Trim(firm) in ('F1') and clientcode = 'C''1'",
+                OracleStandIn.Runs.Single(r => r.CommandText.Contains("securityspanratedetail")).CommandText);
+
+            session = LoggedOnSession();
+            Assert.Null(new clientcontroldetails.clctrl().Clientcontrolbreakup("ORACLE", 1, 1, "", "", " ", DateTime.Today, session, 0, "C1", "B01", 0, 0, DateTime.Today, DateTime.Today));
+            Assert.Equal("Firm Filter could not be created.", session.gcErrormessage);
+        }
     }
 }

@@ -66,5 +66,29 @@ namespace AldeRia.Tests
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
             Assert.Equal(ConnectionState.Closed, session.gcConn.State);
         }
+
+        [Fact]
+        public void DailyHitCountsTheOperatorsMenuUseInTheChosenPeriod()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("as JUNIORMENUHEADER, LOG_ENTRY_SYSTEMMENU AS MENUNUMBER", Table(new[] { "JUNIORMENUHEADER", "MENUNUMBER", "C1" },
+                new object[] { "Login / Logout (\"101\")", "101", 4m }, new object[] { "Main Menu (\"100\")", "100", 2m }));
+
+            DataSet hits = new Auditreports.Audit().getDailhit(session, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "Login / Logout ('101')", 1, "", 0, "O'NEIL");
+
+            Assert.True(hits != null, session.gcErrormessage);
+            Assert.Equal(new[] { "Firing", "Voucher", "Allvoucher", "Servicevoucher", "Quotation", "Voucherfiling" }, hits.Tables.Cast<DataTable>().Select(t => t.TableName));
+            Assert.Equal(2, hits.Tables["Firing"].Rows.Count);
+            Assert.Equal("DataSet return ! Table row count : 2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.First().CommandText;
+            Assert.Contains("AND LOG_ENTRY_DATE >= to_date('01/06/2019', 'dd/mm/yyyy')AND LOG_ENTRY_DATE <= to_date('03/06/2019', 'dd/mm/yyyy')", sql);
+            Assert.Contains("AND LOG_ENTRY_JUNIORMENUGROUP = '8' AND LOG_ENTRY_OPERATOR = 'O''NEIL' ", sql);
+            Assert.Equal(6, OracleStandIn.Runs.Count);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            Assert.Null(new Auditreports.Audit().getDailhit(session, new DateTime(2019, 6, 3), new DateTime(2019, 6, 1), "", 1, "", 1, ""));
+            Assert.Equal("Dail firing end date can't be smaller than start date", session.gcErrormessage);
+        }
     }
 }

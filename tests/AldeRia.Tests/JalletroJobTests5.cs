@@ -90,5 +90,44 @@ namespace AldeRia.Tests
             Assert.Null(new Auditreports.Audit().getDailhit(session, new DateTime(2019, 6, 3), new DateTime(2019, 6, 1), "", 1, "", 1, ""));
             Assert.Equal("Dail firing end date can't be smaller than start date", session.gcErrormessage);
         }
+
+        [Fact]
+        public void MarginPledgeRegisterListsTheSoldPledgesOfTheChosenScripsClientsAndBranch()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "2001";
+            OracleStandIn.Load("from conts2day.pledgereceipt_log@rlnksett", Table(new[] { "ord", "party_code", "quantity" },
+                new object[] { "1", "C1", 100m }, new object[] { "2", "C1", 100m }));
+
+            DataTable register = new commonregister.Register().getMarginPledgeregister(1, session, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3),
+                "EQ,BE", "C1", false, " sold ");
+
+            Assert.True(register != null, session.gcErrormessage);
+            Assert.Equal("Total Number of Records : 2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains(" and series in (:scrip2,:scrip3) and party_code1 in (:client4) and ref_flag = 'OS'  and l.subbroker = :branchcode1", query.CommandText);
+            Assert.Contains(" and celldate between '01-Jun-2019' and '03-Jun-2019'", query.CommandText);
+            Assert.Equal(new object[] { "FIRM01", "B01", "EQ", "BE", "C1" },
+                new[] { "firmnumber0", "branchcode1", "scrip2", "scrip3", "client4" }.Select(p => query[p]));
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
+
+        [Fact]
+        public void DeliveryTurnoverReadsTheBranchsTradesOfThePeriodWithTheirCommission()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "B01";
+            session.gcBranchcode = "B'1";
+            OracleStandIn.Load("from DRABEREN_DELTURNOVER_V1 a", Table(new[] { "CLTCODE", "TRXAMT", "COMMAMT" },
+                new object[] { "C001", 10000m, 25m }, new object[] { "C002", 4000m, 10m }));
+
+            DataTable turnover = new brokerage.brokqry().getCommdelturnover(new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), session, 1);
+
+            Assert.True(turnover != null, session.gcErrormessage);
+            Assert.Equal(new[] { 25m, 10m }, turnover.Rows.Cast<DataRow>().Select(r => (decimal)r["COMMAMT"]));
+            string sql = OracleStandIn.Runs.Single().CommandText;
+            Assert.Contains("where a.FIRMNumber = 'FIRM01' and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE  and a.BRANCHID = 'B''1'", sql);
+            Assert.Contains("and TRADEDATE >= to_date('01/06/2019','dd/mm/yyyy')  and TRADEDATE <= to_date('03/06/2019','dd/mm/yyyy')", sql);
+        }
     }
 }

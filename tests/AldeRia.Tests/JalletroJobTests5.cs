@@ -129,5 +129,27 @@ namespace AldeRia.Tests
             Assert.Contains("where a.FIRMNumber = 'FIRM01' and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE  and a.BRANCHID = 'B''1'", sql);
             Assert.Contains("and TRADEDATE >= to_date('01/06/2019','dd/mm/yyyy')  and TRADEDATE <= to_date('03/06/2019','dd/mm/yyyy')", sql);
         }
+
+        [Fact]
+        public void PoaDividendAllocationWorksOutEachHoldersNetDividendAndTaxAtTheRate()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("From ActHolders A, GenLedger B", Table(new[] { "ACCOUNT_NUMBER", "R_BAL", "NETDIV" },
+                new object[] { "A1", 100m, 250m }, new object[] { "A2", 40m, 100m }));
+
+            DataTable allocation = new CorporateBenefits.DividendAllocation().getPoaDivAllocation(session, "INFY", new DateTime(2019, 5, 31), 2.5, new DateTime(2019, 6, 3));
+
+            Assert.True(allocation != null, session.gcErrormessage);
+            Assert.Equal("Datatable Successfully built with rows 2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains("(2.5 * Shrs_Owned_Bal) Netdiv, NULL Netdiv_2, ((2.5 * Shrs_Owned_Bal) * A.Pers_Optfld_3 / 100) Tax_Amt ", query.CommandText);
+            Assert.Contains("And Z.Effective_Date <= To_Date('2019-06-03', 'YYYY-MM-DD') ", query.CommandText);
+            Assert.Equal(new object[] { "FIRM01", "INFY", "FIRM01", "INFY" }, new[] { "firmnumber", "scripcode", "subfirmnumber", "subscripcode" }.Select(p => query[p]));
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            Assert.Null(new CorporateBenefits.DividendAllocation().getPoaDivAllocation(session, "INFY", DateTime.Today, 2.5, DateTime.Today));
+            Assert.Equal("No Data to build correct allocation information }", session.gcErrormessage);
+        }
     }
 }

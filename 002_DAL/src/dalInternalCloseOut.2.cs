@@ -5,8 +5,6 @@ using System.Data;
 using System.Data.Common;
 using System.Diagnostics;
 using System.Windows.Forms;
-using static DAL.OMS.DatabaseAccess;
-using static DAL.DALConstants;
 
 namespace DAL
 {

@@ -2,7 +2,6 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Oracle.ManagedDataAccess.Client;
-using Model = LD.Model;
 
 namespace DAL
 {

@@ -6,7 +6,6 @@ using System.Data;
 using System.Data.Common;
 using System.Xml.Serialization;
 using System.Globalization;
-using Model = WELVAVEX.Model;
 #endregion
 
 namespace DAL

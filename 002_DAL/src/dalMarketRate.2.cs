@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using DAL;
 using Ldcommon;
+using Model;
 
 namespace DAL
 {
@@ -11,7 +12,7 @@ namespace DAL
         private Microsoft.Practices.EnterpriseLibrary.Data.Database lo_DB = null;
         string gcErrormessage = "";
         ldclasslibrary ldCon = null;
-        LD.Model.modUser mymodUser = null;
+        Model.modUser mymodUser = null;
 
         public dalMarketRate(modUser currUser)
         {

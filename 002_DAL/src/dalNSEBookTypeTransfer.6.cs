@@ -70,7 +70,7 @@ namespace DAL
                         database.AddInParameter(cmd, "pi_firmnumber", System.Data.DbType.String, loModUser.FirmNumber);
                         database.AddInParameter(cmd, "pi_uploadedfile", System.Data.DbType.String, tcFile);
                         database.AddInParameter(cmd, "outputfolder", System.Data.DbType.String, lcOutputFile);               
-                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FINYEAR);
+                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FinancialYear);
                 
                     }
                     else if (tcFileType  == "N15")
@@ -80,7 +80,7 @@ namespace DAL
                         database.AddInParameter(cmd, "pi_firmnumber", System.Data.DbType.String, loModUser.FirmNumber);
                         database.AddInParameter(cmd, "pi_uploadedfile", System.Data.DbType.String, tcFile);
                         database.AddInParameter(cmd, "outputfolder", System.Data.DbType.String, lcOutputFile);                
-                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FINYEAR);
+                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FinancialYear);
                     }
                     else if (tcFileType  == "*.xml")
                     {
@@ -92,7 +92,7 @@ namespace DAL
                         database.AddOutParameter(cmd, "p_file_flag", System.Data.DbType.AnsiString, 2000);
                         database.AddOutParameter(cmd, "v_count", System.Data.DbType.AnsiString, 2000);
                         database.AddOutParameter(cmd, "FileName_Path", System.Data.DbType.AnsiString, 500);                        
-                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FINYEAR);
+                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FinancialYear);
                     }
                     else if (tcFileType  == "*.txt")
                     {
@@ -115,7 +115,7 @@ namespace DAL
                         database.AddOutParameter(cmd, "p_file_flag", System.Data.DbType.AnsiString, 2000);
                         database.AddOutParameter(cmd, "v_count", System.Data.DbType.AnsiString, 2000);
                         database.AddOutParameter(cmd, "FileName_Path", System.Data.DbType.AnsiString, 500);
-                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FINYEAR);
+                        database.AddInParameter(cmd, "pi_Source", System.Data.DbType.String, loModUser.FinancialYear);
                     }
                     // The cursor parameter is added only to the Oracle command, after the named
                     // parameters. The cast assumes the configured database hands back an

@@ -3,8 +3,6 @@ using System;
 using Database = Microsoft.Practices.EnterpriseLibrary.Data.Database;
 using System.Data;
 using System.Diagnostics;
-using static DAL.OMS.DatabaseAccess;
-using static DAL.DALConstants;
 using Model;
 
 namespace DAL

@@ -6,7 +6,6 @@ using Ldcommon;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using static LDReportLib.DAxProperty;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using System.Data.Common;

@@ -8,7 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 using System.Data.Common;
 using Model;
 using Ldcommon;
-using static ErrorHelper;
+using static DAL.ErrorHelper;
 
 
 

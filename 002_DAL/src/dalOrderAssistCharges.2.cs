@@ -4,10 +4,7 @@ using Ldcommon;
 using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using nb = evlalia;
-using nm = NorenApi;
 using MSP = Microsoft.Practices.EnterpriseLibrary.Data;
-using CJS = LD.Model.CashJournalSearch;
 
 namespace DAL
 {

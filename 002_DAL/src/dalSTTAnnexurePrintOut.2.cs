@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Data;
 using Model;
-using cashandjournal;
 using System.ServiceModel;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;

@@ -5,7 +5,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using DAL;
 using System.Collections.Generic;
 using System.Data.Common;
-using DAL.DBConnection;
 using Ldcommon;
 
 namespace DAL
@@ -26,9 +25,9 @@ namespace DAL
             // The user must be set before the database and connection are resolved, because both
             // read CurrUserObj.
             CurrUserObj = vCurrUserObj;
-            db = DBHelper.DBHelper.GetDatabase(CurrUserObj);
+            db = DBHelper.GetDatabase(CurrUserObj);
             oldcommon_dal = new Ldcommon.ldclasslibrary();
-            DBConnection.DBConnection.Initconnection(CurrUserObj, oldcommon_dal, "");
+            DBConnection.Initconnection(CurrUserObj, oldcommon_dal, "");
         }
         public modUser CurrUserObj { get; set; }
 
@@ -54,9 +53,9 @@ namespace DAL
 
                 // The result is written to XML before the error check, so the file may hold
                 // partial output even when an exception follows.
-                DALHelper.DALHelper.DataTableToXml("BenefiaryreconFile.xml", retDT);
+                DALHelper.DataTableToXml("BenefiaryreconFile.xml", retDT);
                 gcResult = oldcommon_dal.gcErrormessage;
-                if (ErrorHelper.ErrorHelper.HasError(gcResult))
+                if (ErrorHelper.HasError(gcResult))
                     throw new Exception(gcResult);
 
                 return retDT;

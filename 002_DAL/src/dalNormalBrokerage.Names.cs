@@ -1,0 +1,13 @@
+using Microsoft.Practices.EnterpriseLibrary.Data;
+
+namespace DAL
+{
+    public partial class dalNormalBrokerage
+    {
+        /// <summary>The user's database opened by the constructor, under the name some pieces read it by.</summary>
+        private Database Database
+        {
+            get { return objLDDB; }
+        }
+    }
+}

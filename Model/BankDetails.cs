@@ -9,14 +9,14 @@ namespace Model
         public string BankBranch { get; set; }
         public string BeneficiaryAcCode { get; set; }
         public string BeneficiaryAcName { get; set; }
-        public string BId { get; set; }
+        public int BId { get; set; }
         public string BranchAddress { get; set; }
         public string CountryISOCode { get; set; }
-        public string Isdefault { get; set; }
+        public bool Isdefault { get; set; }
         public string LockedBy { get; set; }
         public string LockedOn { get; set; }
         public string LockReason { get; set; }
-        public string Locked { get; set; }
+        public bool Locked { get; set; }
         public string MICRCode { get; set; }
     }
 }

@@ -28,20 +28,20 @@ namespace Model
         public string cOfFax { get; set; }
         public string cResPhone { get; set; }
         public string cResFax { get; set; }
-        public string dActDate { get; set; }
-        public string dClDate { get; set; }
+        public System.DateTime dActDate { get; set; }
+        public System.DateTime dClDate { get; set; }
         public string cStatus { get; set; }
         public string cPANGIR { get; set; }
-        public string dBirthDt { get; set; }
+        public System.DateTime dBirthDt { get; set; }
         public string cBankAcCode { get; set; }
         public string cBankAcName { get; set; }
         public string cJHolder1PAN { get; set; }
         public string cJHolder2PAN { get; set; }
         public string cJHolder3PAN { get; set; }
         public string cIntroID_1 { get; set; }
-        public string nIntrShare1 { get; set; }
+        public int nIntrShare1 { get; set; }
         public string cIntroID_2 { get; set; }
-        public string nIntrShare2 { get; set; }
+        public int nIntrShare2 { get; set; }
         public string cTerritory { get; set; }
         public string cAccGrp { get; set; }
         public string cCashGrp { get; set; }
@@ -67,11 +67,11 @@ namespace Model
         public string cFobCode { get; set; }
         public string cPlanId { get; set; }
         public string cPenaltyFlag { get; set; }
-        public string cPenaltyEffFrom { get; set; }
+        public System.DateTime cPenaltyEffFrom { get; set; }
         public string cDepositFlag { get; set; }
         public string cBrFlag { get; set; }
         public string cPledgeNo { get; set; }
-        public string nPlgBal { get; set; }
+        public int nPlgBal { get; set; }
         public string cOldAc { get; set; }
         public string cNewAc { get; set; }
         public double nNetrate { get; set; }

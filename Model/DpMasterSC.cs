@@ -26,9 +26,9 @@ namespace Model
         public string Defaulter { get; set; }
         public string Fareflect { get; set; }
         public string CODE { get; set; }
-        public string lsref { get; set; }
-        public string mainaccno { get; set; }
-        public string aadhaarNumber { get; set; }
+        public int lsref { get; set; }
+        public int mainaccno { get; set; }
+        public int aadhaarNumber { get; set; }
         public string aadhaarename { get; set; }
         public string depository { get; set; }
         public string dpcode { get; set; }

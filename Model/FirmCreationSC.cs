@@ -24,12 +24,12 @@ namespace Model
         public string cPanno { get; set; }
         public string cslSrno { get; set; }
         public string cslTyp { get; set; }
-        public string nslAmt { get; set; }
-        public string dslFromDt { get; set; }
-        public string dslDueDt { get; set; }
+        public int nslAmt { get; set; }
+        public System.DateTime dslFromDt { get; set; }
+        public System.DateTime dslDueDt { get; set; }
         public string cslHeldBy { get; set; }
         public string cslRmks { get; set; }
-        public string dslDepDt { get; set; }
+        public System.DateTime dslDepDt { get; set; }
         public string cNewShareCode { get; set; }
         public string cBoardType { get; set; }
         public string cNonBoard { get; set; }
@@ -37,16 +37,16 @@ namespace Model
         public string cDftCore { get; set; }
         public string cDftRole { get; set; }
         public string cActStatus { get; set; }
-        public string nBalAmt { get; set; }
-        public string dAppDt { get; set; }
-        public string dExpDt { get; set; }
+        public int nBalAmt { get; set; }
+        public System.DateTime dAppDt { get; set; }
+        public System.DateTime dExpDt { get; set; }
         public string cOldCode { get; set; }
         public string cDftFirm { get; set; }
         public string cReleFirm { get; set; }
         public string cTermConId { get; set; }
         public string cApplicable50ptParticipant { get; set; }
         public string cDebarred { get; set; }
-        public string dDebarred { get; set; }
+        public System.DateTime dDebarred { get; set; }
         public string cSponser { get; set; }
     }
 }

@@ -19,7 +19,7 @@ namespace Model
         public string CCOUNTRY { get; set; }
         public string CINTAC { get; set; }
         public string cTcoption { get; set; }
-        public string NAPPLYCHANGES { get; set; }
+        public int NAPPLYCHANGES { get; set; }
         public string COMGACRY { get; set; }
         public string CINSTITUTE { get; set; }
         public string CMOBILE { get; set; }
@@ -43,9 +43,9 @@ namespace Model
         public DateTime DCLOSEDATE { get; set; }
         public int NALLOWACC { get; set; }
         public string CPANNO { get; set; }
-        public string thbranchcode { get; set; }
-        public string temp_thbranchcode { get; set; }
-        public string Relationship { get; set; }
+        public int thbranchcode { get; set; }
+        public int temp_thbranchcode { get; set; }
+        public int Relationship { get; set; }
         public string FamilyName { get; set; }
         public string Description { get; set; }
         public string Namemode { get; set; }
@@ -56,10 +56,10 @@ namespace Model
         public string Web { get; set; }
         public string Acctopend { get; set; }
         public string Pgm_code { get; set; }
-        public string NBLKFMLY { get; set; }
-        public string NOMGCTM { get; set; }
-        public string NOPTFLG { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NBLKFMLY { get; set; }
+        public int NOMGCTM { get; set; }
+        public int NOPTFLG { get; set; }
+        public int NROWNUMBER { get; set; }
         public string crealfamilycode { get; set; }
         public string crealfamilyname { get; set; }
     }

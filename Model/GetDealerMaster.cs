@@ -2,8 +2,8 @@ namespace Model
 {
     public class GetDealerMaster
     {
-        public string branchcode { get; set; }
-        public string remarks { get; set; }
+        public int branchcode { get; set; }
+        public int remarks { get; set; }
         public string code { get; set; }
         public string dlrcode { get; set; }
         public string Description { get; set; }

@@ -5,7 +5,7 @@ namespace Model
         public string LOCATIONCODE { get; set; }
         public string LOCATIONNAME { get; set; }
         public string PRINTLOCATION { get; set; }
-        public string lookupid { get; set; }
+        public int lookupid { get; set; }
         public string lookupcode { get; set; }
         public string lookupdescription { get; set; }
     }

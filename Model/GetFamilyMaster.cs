@@ -6,10 +6,10 @@ namespace Model
         public string OOWNCODE { get; set; }
         public string FIBSACCT { get; set; }
         public string BRCODE { get; set; }
-        public string thlineno { get; set; }
-        public string thbranchcode { get; set; }
-        public string Relationship { get; set; }
-        public string multitransbrcodeallow { get; set; }
+        public int thlineno { get; set; }
+        public int thbranchcode { get; set; }
+        public int Relationship { get; set; }
+        public int multitransbrcodeallow { get; set; }
         public string FamilyName { get; set; }
         public string Description { get; set; }
         public string Namemode { get; set; }
@@ -24,6 +24,6 @@ namespace Model
         public string priority { get; set; }
         public string Locker_priority { get; set; }
         public string code { get; set; }
-        public string selected { get; set; }
+        public bool selected { get; set; }
     }
 }

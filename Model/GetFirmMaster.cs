@@ -12,8 +12,8 @@ namespace Model
         public string NNBFCFIRM { get; set; }
         public string cFirmnumber { get; set; }
         public string FirmName { get; set; }
-        public string FirmId { get; set; }
+        public int FirmId { get; set; }
         public string Sebino { get; set; }
-        public DateTime NSEFOLastOrderTime { get; set; }
+        public string NSEFOLastOrderTime { get; set; }
     }
 }

@@ -2,9 +2,9 @@ namespace Model
 {
     public class GetIntroducerMaster
     {
-        public string Instcode { get; set; }
-        public string Class { get; set; }
-        public string Firmno { get; set; }
+        public int Instcode { get; set; }
+        public int Class { get; set; }
+        public int Firmno { get; set; }
         public string acccode { get; set; }
         public string Instname { get; set; }
         public string Address { get; set; }
@@ -29,7 +29,7 @@ namespace Model
         public string Mktbrname { get; set; }
         public string Mktname { get; set; }
         public string code { get; set; }
-        public string selected { get; set; }
+        public bool selected { get; set; }
         public string OOWNCODE { get; set; }
         public string FIBSACCT { get; set; }
         public string CINTRODUCERSTATE { get; set; }

@@ -25,11 +25,11 @@ namespace Model
         public DateTime icdateofjoining { get; set; }
         public DateTime icdateofresignation { get; set; }
         public string Cincentivetype { get; set; }
-        public string NROWNUMBER { get; set; }
-        public string sameaddressid { get; set; }
+        public int NROWNUMBER { get; set; }
+        public int sameaddressid { get; set; }
         public string Description { get; set; }
         public string Extrasikey { get; set; }
-        public string Extrascount { get; set; }
+        public int Extrascount { get; set; }
         public string code { get; set; }
     }
 }

@@ -2,13 +2,13 @@ namespace Model
 {
     public class GetTeamLeaderMaster
     {
-        public string thlineno { get; set; }
-        public string Selfcategory { get; set; }
+        public int thlineno { get; set; }
+        public int Selfcategory { get; set; }
         public string Category { get; set; }
         public string Description { get; set; }
         public string Selfdetails { get; set; }
         public string code { get; set; }
-        public string selected { get; set; }
+        public bool selected { get; set; }
         public string OOWNCODE { get; set; }
         public string FIBSACCT { get; set; }
         public string CTEAMLEADERSTATE { get; set; }

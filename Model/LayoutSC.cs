@@ -21,6 +21,6 @@ namespace Model
         public string Extrakey { get; set; }
         public string secexpiry { get; set; }
         public string Data { get; set; }
-        public string lenattribute { get; set; }
+        public int lenattribute { get; set; }
     }
 }

@@ -10,7 +10,7 @@ namespace Model
         public byte[] LayoutStream { get; set; }
         public string LCDefault { get; set; }
         public string IsDefault { get; set; }
-        public string sequenceno { get; set; }
+        public int sequenceno { get; set; }
         public string code { get; set; }
         public string line1 { get; set; }
         public string line2 { get; set; }

@@ -3,8 +3,8 @@ namespace Model
     public class MarginParameterLimits
     {
         public int periodicity { get; set; }
-        public string nmtfAmtlim { get; set; }
-        public string nmtfpercent { get; set; }
+        public int nmtfAmtlim { get; set; }
+        public int nmtfpercent { get; set; }
         public string cactive { get; set; }
         public string cPeriodicity { get; set; }
         public double ClientLimit { get; set; }

@@ -14,12 +14,12 @@ namespace Model
         public string cCountry { get; set; }
         public string cIntType { get; set; }
         public decimal dNoAtyBfrTrnsfr { get; set; }
-        public string nDftIntRate { get; set; }
-        public string nPassword { get; set; }
-        public string nMaxTries { get; set; }
+        public int nDftIntRate { get; set; }
+        public int nPassword { get; set; }
+        public int nMaxTries { get; set; }
         public string cGrcMail { get; set; }
         public string cHRState { get; set; }
-        public string dModDate { get; set; }
+        public System.DateTime dModDate { get; set; }
         public string cAMCCode { get; set; }
         public string cIPCode { get; set; }
         public string cPanLifeTime { get; set; }

@@ -63,8 +63,8 @@ namespace Model
         public string cClrcode { get; set; }
         public string cBrkname { get; set; }
         public string cStatus { get; set; }
-        public string dActivate { get; set; }
-        public string dClose { get; set; }
+        public DateTime dActivate { get; set; }
+        public DateTime dClose { get; set; }
         public string cAddr1 { get; set; }
         public string cAddr2 { get; set; }
         public string cAddr3 { get; set; }
@@ -91,14 +91,14 @@ namespace Model
         public string cCmCode { get; set; }
         public string cPmt_Mode { get; set; }
         public string cIntroid2 { get; set; }
-        public string nIntshare2 { get; set; }
+        public int nIntshare2 { get; set; }
         public string cDpid { get; set; }
         public string cCltCbm { get; set; }
         public string cIntroId { get; set; }
-        public string dBirthdate { get; set; }
+        public DateTime dBirthdate { get; set; }
         public string cResBrType { get; set; }
         public string cTaxCode { get; set; }
-        public string nGroup { get; set; }
+        public int nGroup { get; set; }
         public string cInstId { get; set; }
         public string cReff_F2 { get; set; }
         public string cACME { get; set; }

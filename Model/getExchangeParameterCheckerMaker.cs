@@ -13,18 +13,18 @@ namespace Model
         public string Extrakey { get; set; }
         public string secexpiry { get; set; }
         public string Data { get; set; }
-        public string lenattribute { get; set; }
+        public int lenattribute { get; set; }
         public string onlinegsorclg { get; set; }
         public string spl { get; set; }
         public string futureeffect { get; set; }
         public string respcode { get; set; }
         public string hqdesc { get; set; }
         public string effectivedate { get; set; }
-        public string sno { get; set; }
+        public int sno { get; set; }
         public string DESCRIPTION { get; set; }
         public string NORDER { get; set; }
         public string ORIGINAL { get; set; }
-        public string CONVERTERVALUE { get; set; }
+        public int CONVERTERVALUE { get; set; }
         public string EXCHANGE { get; set; }
     }
 }

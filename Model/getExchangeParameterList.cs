@@ -129,7 +129,7 @@ namespace Model
         public string INOFSSTAMP { get; set; }
         public string INTAKEOVERSTAMP { get; set; }
         public string crbbrokerid { get; set; }
-        public string sno { get; set; }
+        public int sno { get; set; }
         public string code { get; set; }
         public string description { get; set; }
         public string respcode { get; set; }

@@ -12,7 +12,7 @@ namespace Model
         public DateTime ClsrDate { get; set; }
         public string cClsrDate { get; set; }
         public string CAPREGISTRATIONNO { get; set; }
-        public string bhvsegment { get; set; }
+        public int bhvsegment { get; set; }
         public string code { get; set; }
         public string fromdate { get; set; }
         public string todate { get; set; }

@@ -15,7 +15,7 @@ namespace Model
         public string EXCOCDE { get; set; }
         public string BRCODE { get; set; }
         public string BANKCODE { get; set; }
-        public string SeId { get; set; }
+        public int SeId { get; set; }
         public string SeriesName { get; set; }
         public string SERIESCODEEXTRA { get; set; }
     }

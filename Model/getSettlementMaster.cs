@@ -26,10 +26,10 @@ namespace Model
         public string cMainmember { get; set; }
         public bool NSelect { get; set; }
         public DateTime PAYOUT_DATE_Str { get; set; }
-        public string orgcode { get; set; }
-        public string sborgcode { get; set; }
-        public string MONTH { get; set; }
-        public string YEAR { get; set; }
+        public int orgcode { get; set; }
+        public int sborgcode { get; set; }
+        public int MONTH { get; set; }
+        public int YEAR { get; set; }
         public string Nameabbrv { get; set; }
         public string Description { get; set; }
         public string acgroup { get; set; }

@@ -19,7 +19,7 @@ using Model;
 
 namespace BLL
 {
-    public class bllBase
+    public partial class bllBase
     {
         [DllImport("advapi32.dll", SetLastError = true)]
         public static extern bool LogonUser(string Username, string Domain, string Password, int LogonType, int LogonProvider, ref IntPtr Token);

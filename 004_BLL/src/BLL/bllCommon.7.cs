@@ -1,6 +1,7 @@
 using DocumentFormat.OpenXml.Drawing;
 using AldeRia;
 using Model;
+using static BLL.bllBase;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;

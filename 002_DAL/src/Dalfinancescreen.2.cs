@@ -12,6 +12,7 @@ using Model;
 using crossmonth;
 using Inspection;
 using System.IO;
+using financialstatement;
 
 namespace DAL
 {

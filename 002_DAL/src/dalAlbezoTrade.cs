@@ -11,6 +11,7 @@ using System.Text.RegularExpressions;
 using Model;
 using Ldcommon;
 using Shortage;
+using financialstatement;
 
 
 namespace DAL

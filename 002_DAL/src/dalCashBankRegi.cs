@@ -7,6 +7,7 @@ using System.Data.Common;
 using Ldcommon;
 using cashandjournal;
 using System.Collections.Generic;
+using cashbankdetails;
 
 
 

@@ -8,6 +8,7 @@ using Ldcommon;
 using paymentrelease;
 using jalletro;
 using Inspection;
+using spanmargin;
 
 namespace DAL
 {

@@ -4,6 +4,7 @@ using Ldcommon;
 using System.Data;
 using commonregister;
 using System.Data.Common;
+using financialstatement;
 
 namespace DAL {
     public class dalFinanceDematConfirmation {

@@ -4,6 +4,7 @@ using System.Data.SqlClient;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
+using spanmargin;
 
 namespace DAL
 {

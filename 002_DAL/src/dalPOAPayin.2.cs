@@ -6,6 +6,7 @@ using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Net.Mail;
 using System.Web;
+using Poatoobligation;
 
 namespace DAL
 {

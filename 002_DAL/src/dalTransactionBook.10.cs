@@ -13,6 +13,7 @@ using Sydalia;
 using System.IO;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
+using spanmargin;
 
 #endregion
 

@@ -7,6 +7,7 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
+using cashandjournal;
 namespace DAL
 {
     public partial class dalTransactionBook : DalDispose

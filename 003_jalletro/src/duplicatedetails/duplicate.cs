@@ -8,8 +8,13 @@ namespace duplicatedetails
     /// The duplicate jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class duplicate
+    public class duplicate : IDisposable
     {
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
         public DataTable getDuplicateemail(string tcFirmfilter, int tnEntireFirm, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getDuplicateemail", new string[0],

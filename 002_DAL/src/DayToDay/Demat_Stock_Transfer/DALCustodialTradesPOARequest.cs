@@ -9,6 +9,7 @@ using System.Data.OleDb;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
+using Poatoobligation;
 
 namespace DAL.DayToDay.Demat_Stock_Transfer
 {

@@ -10,6 +10,7 @@ using Ldcommon;
 using Model;
 using DAL;
 using Oracle.ManagedDataAccess.Client;
+using Poatoobligation;
 
 namespace DAL.DayToDay.Demat_Stock_Transfer
 {

@@ -76,6 +76,12 @@ namespace pledgeholding
             return loLdcommon.gcErrormessage;
         }
 
+        /// <summary>The securities re-pledged with the exchange between the two dates.</summary>
+        public DataTable ExchangeRepledgedetails(int tnAngleselection, DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_pledge.ExchangeRepledgedetails", "p_angleselection", tnAngleselection, "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+        }
+
         /// <summary>pledge holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -106,6 +106,13 @@ namespace riskdetails
             return loDatatable;
         }
 
+        /// <summary>The cheques accepted from the clients of the firms in the filter, for export.</summary>
+        public DataTable CqAcceptexport(string tcFirmfilter, ldclasslibrary loLdcommon)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_riskinfo.CqAcceptexport", "p_firmfilter", tcFirmfilter);
+        }
+
+
         /// <summary>Frees the tables the reports of this class filled.</summary>
         public void Dispose()
         {

@@ -63,6 +63,49 @@ namespace tranpluspos
             return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.updatelottransaction", "p_angleselection", tnAngleselection, "p_startdate", tdStartdate, "p_enddate", tdEnddate);
         }
 
+        /// <summary>
+        /// The contracts of the clients in the filter, in the contract, cash and F&amp;O
+        /// settlements of the filters, within the client code and name ranges.
+        /// </summary>
+        public DataTable Contractdetails(int tnAngleselection, string tcClientfilter, string tcContractsettlementfilter, ldclasslibrary loLdcommon, string tcStartclientcode,
+            string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcCashsettlementfilter, string tcFosettlementfilter)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.Contractdetails", "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
+                "p_contractsettlementfilter", tcContractsettlementfilter, "p_startclientcode", tcStartclientcode, "p_endclientcode", tcEndclientcode,
+                "p_startclientname", tcStartclientname, "p_endclientname", tcEndclientname, "p_cashsettlementfilter", tcCashsettlementfilter, "p_fosettlementfilter", tcFosettlementfilter);
+        }
+
+        /// <summary>
+        /// The clients' transactions in cash and F&amp;O together, by the same filters as their
+        /// net outstanding position, of the stock exchange and within the client ranges given.
+        /// </summary>
+        public DataTable cashplusfotransaction(int tnAngleselection, string tcClientfilter, string tcScripfilter, string tcCashhavingfilter, string tcFohavingfilter,
+            string tcCashtransactiontype, string tcFotransactiontype, string tcCashsettlementfilter, string tcFosettlementfilter, ldclasslibrary loLdcommon, int tnDatasessionid,
+            string tcBackend, int tnStockexchangecode, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, bool tlStellar)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.cashplusfotransaction", "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
+                "p_scripfilter", tcScripfilter, "p_cashhavingfilter", tcCashhavingfilter, "p_fohavingfilter", tcFohavingfilter, "p_cashtransactiontype", tcCashtransactiontype,
+                "p_fotransactiontype", tcFotransactiontype, "p_cashsettlementfilter", tcCashsettlementfilter, "p_fosettlementfilter", tcFosettlementfilter,
+                "p_stockexchangecode", tnStockexchangecode, "p_startclientcode", tcStartclientcode, "p_endclientcode", tcEndclientcode, "p_startclientname", tcStartclientname,
+                "p_endclientname", tcEndclientname, "p_stellar", tlStellar ? 1 : 0);
+        }
+
+        /// <summary>
+        /// Changes the strike prices of the positions of the XML file by the strike file (with the
+        /// bonus multiplier, the reduction value and the rate given) on the transaction date.
+        /// Returns the status.
+        /// </summary>
+        public string Strikemodification(ldclasslibrary loLdcommon, DateTime tdTransactiondate, string tcPositionxmlfilename, string tcStrikexmlfile, ldclasslibrary loAldeRia,
+            double tnBonusmultiplier, double tnReductionvalue, double tnHavalarate)
+        {
+            string lcPositions = oraprocedure.Xmldata(loLdcommon, tcPositionxmlfilename);
+            string lcStrikes = lcPositions == null ? null : oraprocedure.Xmldata(loLdcommon, tcStrikexmlfile);
+            if (lcStrikes != null)
+                oraprocedure.Execute(loLdcommon, "pkg_tranposplus.Strikemodification", "p_xmldata", lcPositions, "p_strikedata", lcStrikes, "p_transactiondate", tdTransactiondate,
+                    "p_bonusmultiplier", tnBonusmultiplier, "p_reductionvalue", tnReductionvalue, "p_havalarate", tnHavalarate);
+            return loLdcommon.gcErrormessage;
+        }
+
         /// <summary>tranposplus holds nothing of its own to free.</summary>
         public void Dispose()
         {

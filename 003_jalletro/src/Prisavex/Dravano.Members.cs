@@ -13,6 +13,21 @@ namespace Prisavex
             return oraprocedure.Fill(loLdcommon, "pkg_Dravano.ipofileexp", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
         }
 
+        /// <summary>
+        /// The SEBI MTF positions of the product for the front office, of the exchange and
+        /// operation on the day, written to tcFilename in tcFilepath. Returns the positions.
+        /// </summary>
+        public DataSet Sebimtfposition(int tnOptionselected, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon, int tnProductcode, DateTime tdTransactiondate,
+            string tcExchangecode, string tcOperation, string tcExportdatafor, string tcVersioncontrol, string tcBackend, ldclasslibrary loAldeRia)
+        {
+            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_Dravano.Sebimtfposition", 1, "p_optionselected", tnOptionselected, "p_productcode", tnProductcode,
+                "p_transactiondate", tdTransactiondate, "p_exchangecode", tcExchangecode, "p_operation", tcOperation, "p_exportdatafor", tcExportdatafor,
+                "p_versioncontrol", tcVersioncontrol);
+            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
+                return null;
+            return loDataset;
+        }
+
         /// <summary>Dravano holds nothing of its own to free.</summary>
         public void Dispose()
         {

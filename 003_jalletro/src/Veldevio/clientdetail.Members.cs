@@ -71,6 +71,51 @@ namespace Veldevio
             return loDatatable;
         }
 
+        /// <summary>
+        /// The companies' MTF haircuts for the front office: the haircuts to a file in tcFilepath
+        /// named in tcHaircutfile, the companies to a second file named in tcCompanyhaircutfile.
+        /// Returns the haircuts written.
+        /// </summary>
+        public DataTable CompanyMtfHaircut(string tcFilepath, ldclasslibrary loLdcommon, string tcOperation, out string tcHaircutfile, string tcVersioncontrol, DateTime tdTransactiondate,
+            out string tcCompanyhaircutfile)
+        {
+            tcHaircutfile = string.Empty;
+            tcCompanyhaircutfile = string.Empty;
+            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_clientdetail.CompanyMtfHaircut", 2, "p_operation", tcOperation, "p_versioncontrol", tcVersioncontrol,
+                "p_transactiondate", tdTransactiondate);
+            if (loDataset == null)
+                return null;
+            string lcFile = oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Mtfhaircut_" + tdTransactiondate.ToString("ddMMyyyy") + ".csv", ",");
+            string lcCompanyfile = lcFile == null ? null : oraprocedure.Writefile(loLdcommon, loDataset.Tables[1], tcFilepath, "Companyhaircut_" + tdTransactiondate.ToString("ddMMyyyy") + ".csv", ",");
+            if (lcCompanyfile == null)
+                return null;
+            tcHaircutfile = lcFile;
+            tcCompanyhaircutfile = lcCompanyfile;
+            return loDataset.Tables[0];
+        }
+
+        /// <summary>
+        /// The clients' F&amp;O positions for the front office (every client or the one given; by
+        /// product classification, option writers' exposure, exchange and operation; with the
+        /// dealer master options given), written to tcFilename in tcFilepath. Returns the
+        /// positions written.
+        /// </summary>
+        public DataSet Ftderivativesposition(int tnOptionselected, int tnEntireclients, string tcClientcode, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon,
+            int tnProductclassification, string tcOptionwriterexposure, string tcExchangecode, DateTime tdTransactiondate, string tcOperation, string tcExportdatafor, int tnDealermaster,
+            int tnDealerfrontendcode, int tnDealerexchangeselection, string tcVersioncontrol, string tcBackend, int tnLowestdealer, ldclasslibrary loAldeRia, int tnIgnoreprovider,
+            int tnCommoninternetdealer, int tnGlobalnetaverage, DateTime tdRbirefdate, int tnNsesymbol, int tnBsestkcode)
+        {
+            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_clientdetail.Ftderivativesposition", 1, "p_optionselected", tnOptionselected, "p_entireclients", tnEntireclients,
+                "p_clientcode", tcClientcode, "p_productclassification", tnProductclassification, "p_optionwriterexposure", tcOptionwriterexposure, "p_exchangecode", tcExchangecode,
+                "p_transactiondate", tdTransactiondate, "p_operation", tcOperation, "p_exportdatafor", tcExportdatafor, "p_dealermaster", tnDealermaster,
+                "p_dealerfrontendcode", tnDealerfrontendcode, "p_dealerexchangeselection", tnDealerexchangeselection, "p_versioncontrol", tcVersioncontrol,
+                "p_lowestdealer", tnLowestdealer, "p_ignoreprovider", tnIgnoreprovider, "p_commoninternetdealer", tnCommoninternetdealer, "p_globalnetaverage", tnGlobalnetaverage,
+                "p_rbirefdate", tdRbirefdate, "p_nsesymbol", tnNsesymbol, "p_bsestkcode", tnBsestkcode);
+            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
+                return null;
+            return loDataset;
+        }
+
         /// <summary>clientdetail holds nothing of its own to free.</summary>
         public void Dispose()
         {

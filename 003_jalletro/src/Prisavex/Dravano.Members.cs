@@ -28,6 +28,25 @@ namespace Prisavex
             return loDataset;
         }
 
+        /// <summary>
+        /// The HRRT lien file of the segment: the clients' demat and trading accounts (the
+        /// trading code without its suffix when tnIgnoresuffix is 1) as on the day, written to a
+        /// file in tcFilepath whose full name is given back in tcOutputfile. Returns the rows.
+        /// </summary>
+        public DataTable getHrrtLienfile(ldclasslibrary loLdcommon, DateTime tdTodaydate, DateTime tdFinancedate, string tcFilepath, out string tcOutputfile, string tcSegmenttype,
+            int tnIgnoresuffix)
+        {
+            tcOutputfile = string.Empty;
+            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_Dravano.getHrrtLienfile", "p_todaydate", tdTodaydate, "p_financedate", tdFinancedate,
+                "p_segmenttype", tcSegmenttype, "p_ignoresuffix", tnIgnoresuffix);
+            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath,
+                "HRRT_CLTS" + (tcSegmenttype ?? "").Trim() + tdTodaydate.ToString("yyyyMMdd") + ".TXT", "|");
+            if (lcFile == null)
+                return null;
+            tcOutputfile = lcFile;
+            return loDatatable;
+        }
+
         /// <summary>Dravano holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Ldcommon;
 using OracleErrortrap;
 
@@ -162,6 +163,24 @@ namespace Sydalia
         {
             return oraprocedure.Fill(loLdcommon, "pkg_utinew.DormantSuspensionDetails", "p_entireopdate", tnEntireopdate, "p_entireclstatus", tnEntireclstatus,
                 "p_openingfrom", tdOpeningfrom, "p_openingto", tdOpeningto, "p_clientstatusfrom", tdClientstatusfrom, "p_clientstatusto", tdClientstatusto);
+        }
+
+        /// <summary>
+        /// The upfront income received between the two dates: of the receipt and PAN given, for
+        /// the products and terminals chosen (the first column of each table; every one when the
+        /// table is empty or not given).
+        /// </summary>
+        public DataTable UpfrontIncome(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcReceiptno, string tcPangir, DataTable tblProducts, DataTable tblTerminals)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_utinew.UpfrontIncome", "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_receiptno", tcReceiptno, "p_pangir", tcPangir,
+                "p_products", Firstcolumn(tblProducts), "p_terminals", Firstcolumn(tblTerminals));
+        }
+
+        private static string Firstcolumn(DataTable loDatatable)
+        {
+            if (loDatatable == null || loDatatable.Columns.Count == 0)
+                return string.Empty;
+            return string.Join(",", loDatatable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[0]).Trim()));
         }
 
         /// <summary>utinew holds nothing of its own to free.</summary>

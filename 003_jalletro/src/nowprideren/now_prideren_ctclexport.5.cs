@@ -16,7 +16,7 @@ namespace nowprideren
     public partial class now_prideren_ctclexport
     {
 
-        public DataTable getHrrtLienfile(Ldcommon.ldclasslibrary loLdcommon, DateTime tdTodaydate, DateTime tdFinancedate, string tcFilepath, out string tcOutputfile, string tcSegmenttype)
+        public DataTable getHrrtLienfile(Ldcommon.ldclasslibrary loLdcommon, DateTime tdTodaydate, DateTime tdFinancedate, string tcFilepath, out string tcOutputfile, string tcSegmenttype, int tnIgnoresuffix = 0)
         {
             string Sqlstr = string.Empty, Outputfile = string.Empty, Branchquery, Branchfiltercond, srtvar;
             DataTable loDatatable = new DataTable(); tcOutputfile = null; StreamWriter swExportUpload = null;
@@ -673,7 +673,7 @@ namespace nowprideren
 
                         if (Convert.ToInt16(loDatatable.Rows[(int)(lnTemp)]["SUBBRTYPE"]) == 1)
                         {
-                            lpTradingcode = Convert.ToString(loDatatable.Rows[(int)(lnTemp)]["CLTCODE"]).Trim() + Convert.ToString(loDatatable.Rows[(int)(lnTemp)]["SUFFIX"]);
+                            lpTradingcode = Convert.ToString(loDatatable.Rows[(int)(lnTemp)]["CLTCODE"]).Trim() + (tnIgnoresuffix == 1 ? "" : Convert.ToString(loDatatable.Rows[(int)(lnTemp)]["SUFFIX"]));
                         }
                         else
                         {

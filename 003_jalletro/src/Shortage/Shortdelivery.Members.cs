@@ -92,6 +92,133 @@ namespace Shortage
             return loLdcommon.gcErrormessage;
         }
 
+        /// <summary>
+        /// The internal market's shortages of a settlement: what clients short of delivery can
+        /// be given from other clients' receipts, by the no-delivery, physical, demat and
+        /// settlement filters.
+        /// </summary>
+        public DataTable InternalmarketShortage(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, int tnAllowreduction,
+            string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcNodelfilter, string tcPhysicalfilter, string tcDematfilter, ldclasslibrary loLdcommon,
+            string tcSettlementfilter, ldclasslibrary loAldeRia)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.InternalmarketShortage", "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring,
+                "p_substring", tcSubstring, "p_allowreduction", tnAllowreduction, "p_exchangecode", tcExchangecode, "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement,
+                "p_nodelfilter", tcNodelfilter, "p_physicalfilter", tcPhysicalfilter, "p_dematfilter", tcDematfilter, "p_settlementfilter", tcSettlementfilter);
+        }
+
+        /// <summary>
+        /// The internal market's allocation of the XML file under the internal code, written to a
+        /// file in tcFilepath for the exchange. Returns the rows written.
+        /// </summary>
+        public DataTable ExportInternalMktShortage(ldclasslibrary loLdcommon, string tcXmlfilename, string tcFilepath, string tcInternalcode, ldclasslibrary loAldeRia)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            DataTable loDatatable = lcXmldata == null ? null : oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.ExportInternalMktShortage", "p_xmldata", lcXmldata,
+                "p_internalcode", tcInternalcode);
+            if (loDatatable == null || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Internalshortage_" + tcInternalcode + ".txt", ",") == null)
+                return null;
+            return loDatatable;
+        }
+
+        /// <summary>Saves the internal market's allocation of the XML file under the internal code, paid out on the date. True when saved.</summary>
+        public bool updateInternalMktShortage(ldclasslibrary loLdcommon, string tcXmlfilename, string tcInternalcode, ldclasslibrary loAldeRia, string tcBackend, DateTime tdPayoutdate)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_Shortdelivery.updateInternalMktShortage", "p_xmldata", lcXmldata, "p_internalcode", tcInternalcode,
+                "p_payoutdate", tdPayoutdate);
+        }
+
+        /// <summary>
+        /// The provisional auction debits of the short clients: the shortages of the internal and
+        /// cash settlements valued at the day's rate (or the standard rate, at least the average
+        /// when tnDratleastavg is 1) marked up by tnMarkuppercentage.
+        /// </summary>
+        public DataTable Provisionalauctiondr(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, int tnDratleastavg,
+            string tcInternalsettlementfilter, string tcCashsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, double tnMarkuppercentage, DateTime tdTransactiondate,
+            int tnApplystdrate, int tnInternalshortage)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Provisionalauctiondr", "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring,
+                "p_substring", tcSubstring, "p_dratleastavg", tnDratleastavg, "p_internalsettlementfilter", tcInternalsettlementfilter,
+                "p_cashsettlementfilter", tcCashsettlementfilter, "p_markuppercentage", tnMarkuppercentage, "p_transactiondate", tdTransactiondate,
+                "p_applystdrate", tnApplystdrate, "p_internalshortage", tnInternalshortage);
+        }
+
+        /// <summary>
+        /// The provisional close-out debits of the short clients of the settlement (and of the
+        /// second book type's next settlement), valued as Provisionalauctiondr values them.
+        /// </summary>
+        public DataTable Provisionalcloseoutdr(int tnAngleselection, int tnDratleastavg, ldclasslibrary loLdcommon, double tnMarkuppercentage, int tnApplystdrate, string tcExchangecode,
+            string tcBooktypecode, int tnSettlement, string tcSecondbooktypecode, int tnNextsettlement)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Provisionalcloseoutdr", "p_angleselection", tnAngleselection, "p_dratleastavg", tnDratleastavg,
+                "p_markuppercentage", tnMarkuppercentage, "p_applystdrate", tnApplystdrate, "p_exchangecode", tcExchangecode, "p_booktypecode", tcBooktypecode,
+                "p_settlement", tnSettlement, "p_secondbooktypecode", tcSecondbooktypecode, "p_nextsettlement", tnNextsettlement);
+        }
+
+        /// <summary>
+        /// Saves the provisional auction debits of the XML file, reversed in the book type and
+        /// stock exchange given on the reversal date. Returns the status.
+        /// </summary>
+        public string SaveProvauctiondr(ldclasslibrary loLdcommon, string tcXmlfilename, string tcReversalbooktype, int tnRevstockexchange, DateTime tdReversaldate, DateTime tdTransactiondate)
+        {
+            return Savedebits(loLdcommon, "pkg_Shortdelivery.SaveProvauctiondr", tcXmlfilename, tcReversalbooktype, tnRevstockexchange, tdReversaldate, tdTransactiondate);
+        }
+
+        /// <summary>Saves the provisional close-out debits of the XML file, as SaveProvauctiondr saves the auction's. Returns the status.</summary>
+        public string SaveProvclosedr(ldclasslibrary loLdcommon, string tcXmlfilename, string tcReversalbooktype, int tnRevstockexchange, DateTime tdReversaldate, DateTime tdTransactiondate)
+        {
+            return Savedebits(loLdcommon, "pkg_Shortdelivery.SaveProvclosedr", tcXmlfilename, tcReversalbooktype, tnRevstockexchange, tdReversaldate, tdTransactiondate);
+        }
+
+        private static string Savedebits(ldclasslibrary loLdcommon, string tcProcedure, string tcXmlfilename, string tcReversalbooktype, int tnRevstockexchange, DateTime tdReversaldate,
+            DateTime tdTransactiondate)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            if (lcXmldata != null)
+                oraprocedure.Execute(loLdcommon, tcProcedure, "p_xmldata", lcXmldata, "p_reversalbooktype", tcReversalbooktype, "p_revstockexchange", tnRevstockexchange,
+                    "p_reversaldate", tdReversaldate, "p_transactiondate", tdTransactiondate);
+            return loLdcommon.gcErrormessage;
+        }
+
+        /// <summary>The demat deliveries of the settlements in the filter that the internal code's shortage can reverse.</summary>
+        public DataTable Dematreversal(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcInternalfilter,
+            string tcDematsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, string tcInternalcode)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Dematreversal", "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring, "p_substring", tcSubstring,
+                "p_internalfilter", tcInternalfilter, "p_dematsettlementfilter", tcDematsettlementfilter, "p_internalcode", tcInternalcode);
+        }
+
+        /// <summary>
+        /// Saves the demat reversals of the XML file under the internal code on the transaction
+        /// date, into the exchange, book type and settlement of the reversal. Returns the status.
+        /// </summary>
+        public string SaveDematreversal(ldclasslibrary loLdcommon, string tcXmlfilename, DateTime tdTransactiondate, string tcInternalcode, ldclasslibrary loAldeRia, string tcRevexchange,
+            string tcRevbooktype, string tnRevsettlement)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            if (lcXmldata != null)
+                oraprocedure.Execute(loLdcommon, "pkg_Shortdelivery.SaveDematreversal", "p_xmldata", lcXmldata, "p_transactiondate", tdTransactiondate, "p_internalcode", tcInternalcode,
+                    "p_revexchange", tcRevexchange, "p_revbooktype", tcRevbooktype, "p_revsettlement", tnRevsettlement);
+            return loLdcommon.gcErrormessage;
+        }
+
+        /// <summary>
+        /// The trades of the short deliveries to be auctioned on the auction date (with the
+        /// short clients when tnIncludeshort is 1), written to a file in tcFilepath; the rows
+        /// written are also given back in tblResult. Returns the trades.
+        /// </summary>
+        public DataTable ShortageTradefile(int tnAngleselection, string tcMainstring, string tcSubstring, string tcFilepath, string tcFilterstring, ldclasslibrary loLdcommon,
+            ldclasslibrary loAldeRia, out DataTable tblResult, int tnIncludeshort, DateTime tdAuctiondate)
+        {
+            tblResult = null;
+            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_Shortdelivery.ShortageTradefile", 2, "p_angleselection", tnAngleselection, "p_filterstring", tcFilterstring,
+                "p_includeshort", tnIncludeshort, "p_auctiondate", tdAuctiondate);
+            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[1], tcFilepath, "Shortagetrade_" + tdAuctiondate.ToString("ddMMyyyy") + ".txt", ",") == null)
+                return null;
+            tblResult = loDataset.Tables[1];
+            return loDataset.Tables[0];
+        }
+
         /// <summary>Shortdelivery holds nothing of its own to free.</summary>
         public void Dispose()
         {

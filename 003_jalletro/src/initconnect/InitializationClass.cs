@@ -14,5 +14,6 @@ namespace initconnect
 		public string GeneralError_ { get { return ""; } }
 		public string WriteLogNoteMessage_ { get { return ""; } }
 		public string LineNumber_ { get { return ""; } }
+		public string Reserved9 { get { return ""; } }
 	}
 }

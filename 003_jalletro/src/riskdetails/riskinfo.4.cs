@@ -23,7 +23,7 @@ namespace riskdetails
                 if (loLdcommon.gcConn.State != ConnectionState.Open)
                 {
                     //Connection is not open 
-                    loLdcommon.gcErrormessage = "207 - " + initconnect.Reserved9;
+                    loLdcommon.gcErrormessage = "207 - " + new initconnect.InitializationClass().Reserved9;
                     return;
                 }
                 // On a 32-bit OS this check is skipped; on a 64-bit OS only a 64-bit process may

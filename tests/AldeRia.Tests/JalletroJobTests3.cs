@@ -206,5 +206,63 @@ namespace AldeRia.Tests
             Assert.Null(new clientcontroldetails.clctrl().Clientcontrolbreakup("ORACLE", 1, 1, "", "", " ", DateTime.Today, session, 0, "C1", "B01", 0, 0, DateTime.Today, DateTime.Today));
             Assert.Equal("Firm Filter could not be created.", session.gcErrormessage);
         }
+
+        [Fact]
+        public void BeneficiaryUploadLoadsTheFileThroughItsProcedureAndReadsBackTheFoldersRecords()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from settlementmaster", Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("FROM BENIMPORTTEMPNSDL", Table(new[] { "FOLDER_NO", "RECORD_NO", "ISIN", "QTY" },
+                new object[] { 7m, 1m, "INE002A01018", 100m }, new object[] { 7m, 2m, "INE009A01021", 25m }));
+
+            DataTable records = new DematInsertion.DematInsert().Benupload(7, "NSE", "N", "BENUPLOAD", session, "", 0, "BEN0603.txt", "/upload", session, "BEN0603.zip");
+
+            Assert.True(records != null, session.gcErrormessage);
+            Assert.Equal("OK.2", session.gcErrormessage);
+            OracleRun load = OracleStandIn.Runs.First();
+            Assert.Equal("SP_BENDESC_TEMPNSDL", load.CommandText);
+            Assert.Equal(CommandType.StoredProcedure, load.CommandType);
+            Assert.Equal(new object[] { "FIRM01", "NSE", "N", "BEN0603.txt", "BEN0603.zip" },
+                new[] { "TCFIRM_CODE", "TCEXCH_CODE", "TCSETT_TYPE", "TCFILE_NAME", "TCMAIN_FILENAME" }.Select(p => load[p]));
+            OracleRun read = OracleStandIn.Runs.Single(r => r.CommandText.Contains("FROM BENIMPORTTEMPNSDL"));
+            Assert.Contains(" WHERE FOLDER_NO = 7 ORDER BY FOLDER_NO,RECORD_NO,SL_NO", read.CommandText);
+            Assert.Equal("OPER1", read["TCUSERID"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+
+            session = LoggedOnSession();
+            Assert.Null(new DematInsertion.DematInsert().Benupload(7, "NSE", "N", "UPLOAD", session, "", 0, "T.txt", "/upload", session, "T.zip"));
+            Assert.Equal("1061: No settlement/series/depository found for this exchnage", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void AutoBeneficiaryDeliversEachAccountsScripsUpToItsOpenPositionAndPartlyTheLastOne()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            DateTime day = new DateTime(2019, 6, 3);
+            OracleStandIn.Load("from settlementmaster", Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("from setupparameters", Table(new[] { "FROM_YEAR", "TO_YEAR", "EXECUTION_TIME", "LAST_UPDATE" },
+                new object[] { new DateTime(2019, 4, 1), new DateTime(2020, 3, 31), "", "" }));
+            OracleStandIn.Load("OPEN_POSITION_WITHOUT_MARGIN", Table(new[] { "BEN_ACCOUNT", "OPEN_POSITION", "PAY_TYPE" }, new object[] { "B1", 1000m, "BEN" }));
+            string[] columns = { "trandate", "flag", "scripname", "seg", "slipno", "deliverable", "PAY_TYPE", "SELLQTY", "PURQTY", "BEN_ACCOUNT", "QTY", "TRANSITBALANCE", "MORTGAGEBALANCE", "rate" };
+            string items = XmlFile(Table(columns,
+                new object[] { day, "N", "TCS", "CM", "1", 0d, "BEN", 0d, 10d, "B1", 10d, 0d, 0d, 60d },
+                new object[] { day, "N", "INFY", "CM", "1", 0d, "BEN", 0d, 10d, "B1", 12d, 2d, 0d, 60d },
+                new object[] { day, "L", "WIPRO", "CM", "1", 0d, "BEN", 0d, 5d, "B1", 5d, 0d, 0d, 10d }), "ITEMS");
+
+            DataSet benefit = new Autobeneficiary.Autobendemat().Autobenformula(1, 1, day, day, day, 0, " = '19101'", "", 0, 0, 0, "", 0, "", session, "", 0, "",
+                session, 0, 1, items, 0, 0, day, 0, day, 0, 0, 0, 0, day, 0, 0, 0, 0, 0);
+
+            Assert.True(benefit != null, session.gcErrormessage);
+            Assert.Equal("OK COUNT IS -1", session.gcErrormessage);
+            DataTable delivered = benefit.Tables[0];
+            Assert.Equal(new[] { "WIPRO", "INFY", "TCS" }, delivered.Rows.Cast<DataRow>().Select(r => (string)r["scripname"]));
+            Assert.Equal(new[] { 0d, 10d, 7d }, delivered.Rows.Cast<DataRow>().Select(r => (double)r["deliverable"]));
+
+            session = LoggedOnSession();
+            OracleStandIn.Load("from settlementmaster", Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            Assert.Null(new Autobeneficiary.Autobendemat().Autobenformula(1, 1, day, day.AddDays(1), day, 0, "", "", 0, 0, 0, "", 0, "", session, "", 0, "",
+                session, 0, 1, items, 0, 0, day, 0, day, 0, 0, 0, 0, day, 0, 0, 0, 0, 0));
+            Assert.Equal("EFFECTIVEDATE SHOULD NOT BE GREATER THAN FINUPTO", session.gcErrormessage);
+        }
     }
 }

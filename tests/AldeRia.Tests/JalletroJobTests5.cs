@@ -151,5 +151,24 @@ namespace AldeRia.Tests
             Assert.Null(new CorporateBenefits.DividendAllocation().getPoaDivAllocation(session, "INFY", DateTime.Today, 2.5, DateTime.Today));
             Assert.Equal("No Data to build correct allocation information }", session.gcErrormessage);
         }
+
+        [Fact]
+        public void ClientMtfStockMovementListsTheChosenClientsOfTheBranchMovedInThePeriod()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "*B1";
+            OracleStandIn.Load("FROM DOREMI.DORMEI_CLIENT firsticareclients", Table(new[] { "CLIENTCODE", "CLIENT_NAME" },
+                new object[] { "C1", "ASHA" }, new object[] { "C2", "RAVI" }));
+
+            DataTable moved = new beneficiarytoclient.bentoclient().getClientmtfstockmovement(new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1, session, "'C1','C2'");
+
+            Assert.True(moved != null, session.gcErrormessage);
+            Assert.Equal("Change Details - Total Records:2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains("where firsticareclients.firmnumber ='FIRM01' and to_date(subbranchclients.mtfdate,'YYYY-MM-DD HH:MI:SS')  >= to_date('2019-06-01 00:00:00'", query.CommandText);
+            Assert.Contains(" and branchcode = 'B01' and firsticareclients.clientid in (:clientid0,:clientid1) order by firsticareclients.clientid", query.CommandText);
+            Assert.Equal("C1", query["clientid0"]);
+            Assert.Equal("C2", query["clientid1"]);
+        }
     }
 }

@@ -148,7 +148,7 @@ namespace beneficiarytoclient
                         }
                         else
                         {
-                            lcBranchfilter = " and branchcode = " + loLdcommon.gcBranchcode + "";
+                            lcBranchfilter = " and branchcode = '" + loLdcommon.gcBranchcode + "'";
                         }
                     }
                 }

@@ -5,12 +5,12 @@ namespace Model
     /// <summary>FirmBehaviourEntity: the values DAL and BLL set and read on it.</summary>
     public class FirmBehaviourEntity
     {
-        public string CurrencyMin { get; set; }
-        public string RunSepformut { get; set; }
-        public string DerivativeMin { get; set; }
-        public string ADDSCRIPNAMEINCN { get; set; }
-        public string ADDSCRIPNAMEINPARTYBILL { get; set; }
-        public string ADDSCRIPNAMEINPARTYTAG { get; set; }
-        public string SPLITSAUDABLEINCUSTAG { get; set; }
+        public int CurrencyMin { get; set; }
+        public int RunSepformut { get; set; }
+        public int DerivativeMin { get; set; }
+        public int ADDSCRIPNAMEINCN { get; set; }
+        public int ADDSCRIPNAMEINPARTYBILL { get; set; }
+        public int ADDSCRIPNAMEINPARTYTAG { get; set; }
+        public int SPLITSAUDABLEINCUSTAG { get; set; }
     }
 }

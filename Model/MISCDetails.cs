@@ -17,8 +17,8 @@ namespace Model
         public DateTime dLastPayDate { get; set; }
         public DateTime DFINSETTLEDATE { get; set; }
         public int nBatchnumber { get; set; }
-        public string DFinStdate { get; set; }
-        public string DFinEnddate { get; set; }
+        public System.DateTime DFinStdate { get; set; }
+        public System.DateTime DFinEnddate { get; set; }
         public string tcFirmFilter { get; set; }
     }
 }

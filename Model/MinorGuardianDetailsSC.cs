@@ -8,11 +8,11 @@ namespace Model
         public string Cguardianprefix { get; set; }
         public string Cguardianname { get; set; }
         public string Cguardianpanno { get; set; }
-        public string Dtguardiandob { get; set; }
+        public System.DateTime? Dtguardiandob { get; set; }
         public string Cguardianaddress1 { get; set; }
         public string Cguardianaddress2 { get; set; }
         public string Cguardianaddress3 { get; set; }
-        public string Cguardianpincode { get; set; }
+        public int Cguardianpincode { get; set; }
         public string Cguardiancity { get; set; }
         public string Cguardianstate { get; set; }
         public string Cguardiancountry { get; set; }

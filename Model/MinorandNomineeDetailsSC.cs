@@ -9,12 +9,12 @@ namespace Model
         public string Cnomineename { get; set; }
         public string Cnomineerelationship { get; set; }
         public string Cnomineepanno { get; set; }
-        public string Dtnomineedob { get; set; }
-        public string Nnmonineeminorflag { get; set; }
+        public System.DateTime? Dtnomineedob { get; set; }
+        public int Nnmonineeminorflag { get; set; }
         public string Cnomineeaddress1 { get; set; }
         public string Cnomineeaddress2 { get; set; }
         public string Cnomineeaddress3 { get; set; }
-        public string Nnomineepincode { get; set; }
+        public int Nnomineepincode { get; set; }
         public string Cnomineecity { get; set; }
         public string Cnomineestate { get; set; }
         public string Cnomineecountry { get; set; }

@@ -20,7 +20,7 @@ namespace Model
         public string CInvestorcode { get; set; }
         public string CInvestorname { get; set; }
         public string CReferredBy { get; set; }
-        public string NoofDirectors { get; set; }
+        public int NoofDirectors { get; set; }
         public string PartnersUid { get; set; }
         public string Userdefine21 { get; set; }
         public string Userdefine22 { get; set; }

@@ -7,10 +7,10 @@ namespace Model
     {
         public int tnEntiremenu { get; set; }
         public string tcMenuoption { get; set; }
-        public bool tnEntireoperator { get; set; }
+        public int tnEntireoperator { get; set; }
         public string tcOperatorname { get; set; }
-        public string tdDailstarthitdate { get; set; }
-        public string tdDailendhitdate { get; set; }
+        public DateTime tdDailstarthitdate { get; set; }
+        public DateTime tdDailendhitdate { get; set; }
         public string tcFiredfrom { get; set; }
     }
 }

@@ -69,7 +69,7 @@ namespace DAL
                 gerrordesc = LDCLASS.gcErrormessage;
                 
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc, out gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc, out gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -94,7 +94,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -119,7 +119,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -144,7 +144,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -169,7 +169,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -194,7 +194,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -222,7 +222,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -247,7 +247,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -277,7 +277,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -304,7 +304,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -330,7 +330,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -356,7 +356,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -383,7 +383,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -412,7 +412,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -438,7 +438,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -465,7 +465,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -492,7 +492,7 @@ namespace DAL
                 gerrordesc = LDCLASS.gcErrormessage;
                 
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -516,7 +516,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -541,7 +541,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -566,7 +566,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -591,7 +591,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -616,7 +616,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -642,7 +642,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -667,7 +667,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc,out gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc,out gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -692,7 +692,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -717,7 +717,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -742,7 +742,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -767,7 +767,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {
@@ -898,7 +898,7 @@ namespace DAL
                 //Update error string             
                 gerrordesc = LDCLASS.gcErrormessage;
                 //Validate if error occurred
-                if (Model.ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
+                if (ErrorHelper.HasError(gerrordesc)) throw new Exception(gerrordesc);
             }
             finally
             {

@@ -89,7 +89,7 @@ namespace DAL
         // The connection is reopened here because an earlier call on this instance may have killed
         // the one from the constructor.
         string ErrorMessage = DBConnection.Initconnection(currentuser, lclibobj, "");
-                TempDT = new dalLDClassLibrary(currentuser).LD_DataTable(sbStrSql.ToString(), cConnectionstr: true);
+                TempDT = new dalLDClassLibrary(currentuser).LD_DataTable(sbStrSql.ToString(), KillSession: true);
 
                 // Query failures are read from gcErrormessage and turned into an exception. The
                 // finally block still kills the connection.
@@ -101,7 +101,7 @@ namespace DAL
             {
                 // This runs on success and failure alike, so every call leaves the connection
                 // killed and the next call must open its own.
-                DBConnection.Kill(lObjLibrary: lclibobj);
+                DBConnection.Kill(LDClassLib: lclibobj);
                 sbStrSql.Clear();
                 sbStrSql = null;
             }
@@ -136,7 +136,7 @@ namespace DAL
                 sbStrSql.Append(@"SELECT DISTINCT(FIREDFROM) FROM ADMIN02.AUDITHIT ");
 
                 string ErrorMessage = DBConnection.Initconnection(currentuser, lclibobj, "");
-                dtOperatorLoaded = new dalLDClassLibrary(currentuser).LD_DataTable(sbStrSql.ToString(), cConnectionstr: true);
+                dtOperatorLoaded = new dalLDClassLibrary(currentuser).LD_DataTable(sbStrSql.ToString(), KillSession: true);
 
                 cErrormsg = lclibobj.gcErrormessage;
                 if (ErrorHelper.HasError(cErrormsg))
@@ -146,7 +146,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(lObjLibrary: lclibobj);
+                DBConnection.Kill(LDClassLib: lclibobj);
                 sbStrSql.Clear();
                 sbStrSql = null;
             }
@@ -244,7 +244,7 @@ namespace DAL
                 }
                 // No Initconnection is called here; this call runs on the connection opened in the
                 // constructor. A list whose entire flag is not 0 is passed empty.
-                dsDailyhitdetails = audipobj.getDailhit(lobjliberary: lclibobj, tdDailstarthitdate: DailyHitParam.tdDailstarthitdate, tdDailendhitdate: DailyHitParam.tdDailendhitdate, tcEntirefiredfrom: DailyHitParam.tcFiredfrom, tnEntiremenu: DailyHitParam.tnEntiremenu, tcMenucode: tcMenuoptionTemp, tnEntireoperator: DailyHitParam.tnEntireoperator, tcOperatorname: tcOperatorNameTemp);
+                dsDailyhitdetails = audipobj.getDailhit(loldclasslibrary: lclibobj, tdDailstarthitdate: DailyHitParam.tdDailstarthitdate, tdDailendhitdate: DailyHitParam.tdDailendhitdate, tcFiredfrom: DailyHitParam.tcFiredfrom, tnEntiremenu: DailyHitParam.tnEntiremenu, tcMenuoption: tcMenuoptionTemp, tnEntireoperator: DailyHitParam.tnEntireoperator, tcOperatorname: tcOperatorNameTemp);
                 cErrormsg = lclibobj.gcErrormessage;
                 if (ErrorHelper.HasError(cErrormsg))
                     throw new Exception(cErrormsg);
@@ -253,7 +253,7 @@ namespace DAL
             }
             finally
             {
-                DBConnection.Kill(lObjLibrary: lclibobj);
+                DBConnection.Kill(LDClassLib: lclibobj);
                 audipobj.Dispose();
                 audipobj = null;
             }

@@ -3,9 +3,9 @@ namespace Model
     public class BeneficiaryPOAStockEntity
     {
         public string ExchangeName { get; set; }
-        public string POADate { get; set; }
-        public string MarketRateDate { get; set; }
-        public string StartDate { get; set; }
-        public string EndDate { get; set; }
+        public System.DateTime POADate { get; set; }
+        public System.DateTime MarketRateDate { get; set; }
+        public System.DateTime StartDate { get; set; }
+        public System.DateTime EndDate { get; set; }
     }
 }

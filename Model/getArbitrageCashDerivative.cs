@@ -14,7 +14,7 @@ namespace Model
         public string CSCRIPNAME { get; set; }
         public double NSTRIKEPRICE { get; set; }
         public string OPTIONTYPE { get; set; }
-        public string EXPIRYDATE { get; set; }
+        public System.DateTime? EXPIRYDATE { get; set; }
         public double NCASHNETQTY { get; set; }
         public double NCASHNETVALUE { get; set; }
         public double NCASHNETAVERAGE { get; set; }

@@ -15,7 +15,7 @@ namespace BLL.DosReports
 
         #region class Ledger
 
-        public class Ledger : BLL.DosReports.DosPrinting
+        public class Ledger : DosPrinting
         {
             private Model.BeneficiaryPOAStockEntity objBenPOAStock;
             public Ledger(Model.BeneficiaryPOAStockEntity _objBenPOAStock, Model.modUser objModUser)

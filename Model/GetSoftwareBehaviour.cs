@@ -10,9 +10,9 @@ namespace Model
         public int CheckDuplicateReceiptCheque { get; set; }
         public int CurrencyMinimum { get; set; }
         public int DerivativesMinimum { get; set; }
-        public int IncDecMarketRate { get; set; }
-        public int IncDecBrokerage { get; set; }
-        public int IncDecNetrate { get; set; }
+        public double IncDecMarketRate { get; set; }
+        public double IncDecBrokerage { get; set; }
+        public double IncDecNetrate { get; set; }
         public int HtmlPassword { get; set; }
         public int TurnBrokMinimum { get; set; }
         public int UsePanAsPassword { get; set; }
@@ -31,7 +31,7 @@ namespace Model
         public double MaxBrokAllowed { get; set; }
         public int CheckerAllowDelete { get; set; }
         public int DratLeastAvg { get; set; }
-        public int ProMarkUp { get; set; }
+        public double ProMarkUp { get; set; }
         public int IncludeBF { get; set; }
         public int PanConfirmation { get; set; }
         public int InclGlobBrok { get; set; }
@@ -64,7 +64,7 @@ namespace Model
         public double UnrealizedCredit { get; set; }
         public int ContractAutoSequenceNumber { get; set; }
         public int UseInLDFTPTransfer { get; set; }
-        public int GlobalBenToPoolChg { get; set; }
+        public double GlobalBenToPoolChg { get; set; }
         public double OFFMarketChg { get; set; }
         public double IntSettleChg { get; set; }
         public string PANVerifAddr { get; set; }

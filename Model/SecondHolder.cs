@@ -34,7 +34,7 @@ namespace Model
         public string cnationality { get; set; }
         public string cothers { get; set; }
         public string cadharno { get; set; }
-        public string nisdno { get; set; }
+        public long nisdno { get; set; }
         public string nstdno { get; set; }
         public string nresino { get; set; }
         public string nofficeno { get; set; }

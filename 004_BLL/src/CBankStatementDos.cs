@@ -52,7 +52,7 @@ public class CBankStatementDos
         /// </summary>
         public void PrintBody(DataTable loDataTable)
         {
-            GetOptionSelect(includeComment: false, comment: "");
+            GetOptionSelect(false, "");
 
             GetRundate(CurrUserObj);
 

@@ -38,7 +38,7 @@ public class CashCompanyDosPrinting
         /// </summary>
         public void PrintBody(DataTable loDataTable)
         {
-            GetOptionSelect(includeComment: false, comment: "");
+            GetOptionSelect(false, "");
             for (int loopctr = 0; loopctr <= tnTotcopies - 1; loopctr++)
             {
                 // Line and page counters are reset per copy so each copy starts again at page 1.

@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using AldeRia.Branch.BLL.DosReports;
 using Microsoft.VisualBasic;
 using Model;
 

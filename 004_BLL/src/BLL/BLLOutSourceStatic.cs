@@ -7,7 +7,6 @@ using DAL;
 using BLL;
 using System.Globalization;
 using System.Diagnostics.Eventing.Reader;
-using static BLL.Zip;
 namespace BLL
 {
     public class BLLOutSourceStatic : BllDisposable

@@ -6,6 +6,7 @@ using System.Linq;
 using Model;
 using System.Collections.Generic;
 using DAL;
+using static BLL.bllBase;
 
 #endregion
 

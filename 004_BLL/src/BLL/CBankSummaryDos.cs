@@ -24,7 +24,7 @@ namespace BLL
 
         public void PrintBody(DataTable loDataTable, List<GetCashBankDetail> lstCBSumary, string strDM)
         {
-            GetOptionSelect(isSummary: false, "");
+            GetOptionSelect(false, "");
             GetRundate(CurrUserObj);
             string lcPrint = string.Empty;
             for (int lnCopy = 0; lnCopy <= tnTotcopies - 1; lnCopy++)

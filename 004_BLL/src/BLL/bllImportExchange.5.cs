@@ -6,7 +6,6 @@ using System;
 using System.Data;
 using System.IO;
 using System.Linq;
-using XmlFileWriter = BLL.Utility.XmlFileWriter;
 
 namespace BLL
 {

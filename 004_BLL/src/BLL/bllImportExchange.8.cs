@@ -5,7 +5,6 @@ using System.Linq;
 using Model;
 using DAL;
 using System.IO;
-using static DAL.BaseDatabase;
 
 namespace BLL
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using System.DirectoryServices.Protocols;
 using System.Data;
 using System.Linq;
 using System.Windows.Forms;

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using DAL;
 using Model;
+using static BLL.bllBase;
 
 namespace BLL
 {
@@ -214,7 +215,7 @@ namespace BLL
                     , Compressor.ExeByte(CountryDetailsSC_)
                 });
 
-                _ClientMasterData = Compressor.Execute(vLstAlldtTable, CompressData: true, IsBSE: false);
+                _ClientMasterData = Compressor.Execute(vLstAlldtTable, true, false);
             }
             catch (Exception ex)
             {
@@ -237,7 +238,7 @@ namespace BLL
                 dt = new dalMasterData(CurrUserObj).MasterMultiFirm(tcClientCode);
                 List<ClientMasterSC> ClientMasterMultifirm_ = GetMasterMultifirm(dt);
 
-                _ClientMasterData = Compressor.Execute(ClientMasterMultifirm_, CompressData: true, IsBSE: false);
+                _ClientMasterData = Compressor.Execute(ClientMasterMultifirm_, true, false);
             }
             catch (Exception ex)
             {
@@ -268,7 +269,7 @@ namespace BLL
                 throw new Exception("No Data Returned!");
             // Rows must carry CCLIENTCODE, CCLIENTNAME and CINTERNALCODE for the dummy grid
             // mapping.
-            return Compressor.Execute(GetMasterDummyGridData(ds.Tables[0]), CompressData: true, IsBSE: false);
+            return Compressor.Execute(GetMasterDummyGridData(ds.Tables[0]), true, false);
         }
     }
 }

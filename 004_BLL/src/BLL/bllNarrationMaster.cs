@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using A = Addons.Properties;
 using Model;
 using System.Data.SqlClient;
 using DAL;

@@ -3,7 +3,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Model;
-using BLLConverter = BLL.bllBase.Converter;
 
 namespace BLL
 {

@@ -1,5 +1,4 @@
 using DAL;
-using DAL.Masters;
 using Model;
 using Newtonsoft.Json;
 using System;

@@ -8,7 +8,6 @@ using BLL;
 using System.Collections.Generic;
 using System.Text;
 using ICSharpCode.SharpZipLib.Zip;
-using ICSharpCode.SharpZipLib.Checksums;
 using ICSharpCode.SharpZipLib.Core;
 using System.Linq;
 

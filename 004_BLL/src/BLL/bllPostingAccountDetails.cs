@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using Model;
 using DAL;
-using DAL.Masters;
 using System.Data;
 using System.Linq;
 

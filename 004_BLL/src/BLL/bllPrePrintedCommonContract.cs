@@ -13,7 +13,7 @@ namespace BLL
     /// exchange and branch, prints contract notes as text files, and returns every result as a
     /// compressed clsZipFile. Every data-access object it creates is given CurrUserObj.
     /// </summary>
-    public class bllPrePrintedCommonContract : bllBase.BllDisposable
+    public class bllPrePrintedCommonContract : BllDisposable
     {
         private Model.modUser _CurrUser;
         /// <summary>

@@ -6,7 +6,6 @@ using System.Linq;
 using System.Text;
 using Model;
 using BLLConverter = BLL.bllBase;
-using Compressor = BLL.bllBase.res;
 #endregion NameSpace
 
 namespace BLL

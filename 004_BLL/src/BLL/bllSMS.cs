@@ -419,7 +419,7 @@ namespace BLL
                                                 else
                                                     SmsLog = SmsLog.Replace("%27", "%2527").Replace("Testmail", "").Replace("TestMessage", "").Replace("'", "%27");
                                             }
-                                            SmsLogList = SmsLogList + (string.IsNullOrEmpty(SendingSms4) ? SmsLog : SmsLog.Replace(SendingSms4, "*****")) + Environment.NewLine;
+                                            SMSLogList = SMSLogList + (string.IsNullOrEmpty(SendingSms4) ? SmsLog : SmsLog.Replace(SendingSms4, "*****")) + Environment.NewLine;
                                             try
                                             {
                                                 SMSLog.Add(SmsLog);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Model;
+using static BLL.bllBase;
 
 namespace BLL
 {
@@ -53,7 +54,7 @@ namespace BLL
         {
             System.Data.DataTable dt = new System.Data.DataTable();
             dt = new DAL.dalSearchMaster(CurrUserObj).SearchMaster(lcFilter);
-            return Compressor.Execute(GetClientSearchData(dt), CompressData: true, IsBSE: false);
+            return Compressor.Execute(GetClientSearchData(dt), true, false);
         }
 
      

@@ -1,4 +1,3 @@
-using BLLConverter = BLL.Premier.Converter;
 using Model;
 using System;
 using System.Data;

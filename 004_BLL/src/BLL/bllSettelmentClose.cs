@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using System.Data;
 using System.Collections.Generic;
-using static DAL.dalConfig;
 using static BLL.BllDisposable;
 
 namespace BLL

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 using Model;
 using DAL;
+using static BLL.bllBase;
 
 namespace BLL
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using DAL;
-using static DAL.dalLD;
 
 namespace BLL
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Security.Cryptography.X509Certificates;
 using System.Text;
-using AldeRia.Branch.DAL;
 using Model;
 
 

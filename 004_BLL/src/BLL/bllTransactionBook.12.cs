@@ -8,8 +8,6 @@ using System.IO;
 using System.Linq;
 using Model;
 using Reports;
-using AldeRia.Branch.dal;
-using AldeRia.Branch.bll;
 namespace BLL
 {
     public partial class bllTransactionBook : BllDisposable

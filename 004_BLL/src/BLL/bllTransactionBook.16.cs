@@ -7,7 +7,6 @@ using Model;
 using DAL;
 using System.Web.UI;
 using System.Web;
-using Model.Accounting;
 namespace BLL
 {
     public partial class bllTransactionBook : BllDisposable

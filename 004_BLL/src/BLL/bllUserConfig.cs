@@ -277,7 +277,7 @@ namespace BLL
 
         public modUser ABMSingleSign(string Token, string ABMFirmNo, string ABMFayear)
         {
-            modUser objNewUser = new dalUserConfig(this._CurrentUser).ABMSingleSign(Token, ABMFirmNo, ABMFayear);
+            modUser objNewUser = new dalUserConfig(this._CurrentUser).WELTEZASingleSign(Token, ABMFirmNo, ABMFayear);
             string status = new bllUserConfig(objNewUser).CheckLic();
             if (status.Contains("01235"))
             {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Windows.Forms;
 using Model;
-using BLLInterestCalc = BLL.bllmutualfund.BLLInterestCalc;
 using System.ComponentModel;
 
 namespace BLL

@@ -6,7 +6,6 @@ using System.Text;
 using System.Net.Http.Headers;
 using System.Net.Http;
 using System.Web;
-using System.Web.Services;
 using System.Web.Script.Services;
 using System.Data.SqlClient;
 using System.Data.SqlTypes;

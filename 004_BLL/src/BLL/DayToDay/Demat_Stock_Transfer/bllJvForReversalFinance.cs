@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using DAL.DayToDay;
 
 using Model;
-using Model.DayToDay;
 
 namespace BLL.DayToDay.Demat_Stock_Transfer
 {

@@ -4,7 +4,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Model;
-using Model.DayToDay.General_Deductions;
 
 namespace BLL.DayToDay.General_Deductions
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using DAL.DayToDay.General_Deductions;
 using Model;
 
 namespace BLL.DayToDay.General_Deductions

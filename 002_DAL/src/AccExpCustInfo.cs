@@ -8,6 +8,7 @@ namespace DAL
     using Ldcommon;
     using genericfunctions;
     using brokerage;
+    using beneficiaryholding;
     #endregion
 
     public partial class dalBeneficiarydetails

@@ -3,6 +3,7 @@ using System.Linq;
 using System.Data;
 using Ldcommon;
 using Derposprofitloss;
+using Nbfccontrolsheet;
 namespace DAL
 {
     /// <summary>

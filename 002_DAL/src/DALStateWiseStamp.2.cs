@@ -7,6 +7,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using DAL;
 using Oracle.ManagedDataAccess.Client;
 using System.Data.Common;
+using Stampcharges;
 namespace DAL
 {
     /// <summary>

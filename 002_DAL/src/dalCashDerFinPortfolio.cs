@@ -3,6 +3,7 @@ using System.Data;
 using Model;
 using Ldcommon;
 using System.IO;
+using globalreports;
 
 
 namespace DAL

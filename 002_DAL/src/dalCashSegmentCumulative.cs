@@ -7,6 +7,7 @@ using System.Data.Common;
 using System.Data;
 using Sydalia;
 using Model;
+using globalreports;
 namespace DAL
 {
     /// <summary>

@@ -6,6 +6,7 @@ using Ldcommon;
 using Model;
 using System.IO;
 using clientdashboard;
+using masterclass;
 
 namespace DAL
 {

@@ -6,6 +6,7 @@ using System.Data;
 using System.Data.Common;
 using System.Xml.Serialization;
 using System.Globalization;
+using globalmarginreporting;
 #endregion
 
 namespace DAL

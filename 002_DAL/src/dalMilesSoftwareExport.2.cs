@@ -5,6 +5,7 @@ using System.Data.Common;
 using Ldcommon;
 using Model;
 using System.Data.OleDb;
+using portexport;
 
 
 namespace DAL

@@ -9,6 +9,7 @@ using Ldcommon;
 using genericfunctions;
 using Model;
 using ftpservertransfer;
+using globalmarginreporting;
 
 
 namespace DAL

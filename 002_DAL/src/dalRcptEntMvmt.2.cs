@@ -2,6 +2,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System;
 using System.Data;
 using Ldcommon;
+using schilcustomization;
 
 namespace DAL
 {

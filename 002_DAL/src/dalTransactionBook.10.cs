@@ -14,6 +14,9 @@ using System.IO;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 using spanmargin;
+using cashdersttcalc;
+using Stampcharges;
+using rmsfee;
 
 #endregion
 

@@ -8,6 +8,7 @@ using System.Data;
 using System.Data.SqlClient;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using cashandjournal;
+using commonsegregaton;
 namespace DAL
 {
     public partial class dalTransactionBook : DalDispose

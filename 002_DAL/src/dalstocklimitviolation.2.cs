@@ -4,6 +4,7 @@ using System.Diagnostics;
 using Model;
 using Ldcommon;
 using System.Globalization;
+using Nbfccontrolsheet;
 
 namespace DAL
 {

@@ -8,7 +8,7 @@ namespace Bradelin
     /// The Ab jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class Ab : IDisposable
+    public partial class Ab : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace Finprobsreport
     /// The Plbsschedule jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class Plbsschedule : IDisposable
+    public partial class Plbsschedule : IDisposable
     {
         public void Dispose()
         {

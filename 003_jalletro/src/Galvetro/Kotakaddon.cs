@@ -8,7 +8,7 @@ namespace Galvetro
     /// The Kotakaddon jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class Kotakaddon : IDisposable
+    public partial class Kotakaddon : IDisposable
     {
         public void Dispose()
         {

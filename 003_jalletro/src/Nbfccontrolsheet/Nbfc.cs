@@ -8,7 +8,7 @@ namespace Nbfccontrolsheet
     /// The Nbfc jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class Nbfc : IDisposable
+    public partial class Nbfc : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace Poatoobligation
     /// The poainstructions jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class poainstructions : IDisposable
+    public partial class poainstructions : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace ProbableShortage
     /// The ProbShortdel jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class ProbShortdel : IDisposable
+    public partial class ProbShortdel : IDisposable
     {
         public void Dispose()
         {

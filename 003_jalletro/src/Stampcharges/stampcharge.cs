@@ -8,7 +8,7 @@ namespace Stampcharges
     /// The stampcharge jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class stampcharge : IDisposable
+    public partial class stampcharge : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace Todeliverequalbenstock
     /// The todeleqben jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class todeleqben : IDisposable
+    public partial class todeleqben : IDisposable
     {
         public void Dispose()
         {

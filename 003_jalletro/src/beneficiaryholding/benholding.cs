@@ -8,7 +8,7 @@ namespace beneficiaryholding
     /// The benholding jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class benholding : IDisposable
+    public partial class benholding : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace cashbankdetails
     /// The cashbank jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class cashbank
+    public partial class cashbank
     {
         public DataTable getCashbanksummary(string tcCashbankcode, DateTime tdStartdate, DateTime tdEnddate,
             int tnAngleSelection, int tnDataSessId, string tcBackend, int tnParticularexchange,

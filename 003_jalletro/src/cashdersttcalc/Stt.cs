@@ -8,7 +8,7 @@ namespace cashdersttcalc
     /// The Stt jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class Stt : IDisposable
+    public partial class Stt : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace commonsegregaton
     /// The commonexseg jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class commonexseg : IDisposable
+    public partial class commonexseg : IDisposable
     {
         public void Dispose()
         {

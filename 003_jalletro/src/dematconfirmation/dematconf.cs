@@ -8,7 +8,7 @@ namespace dematconfirmation
     /// The dematconf jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class dematconf : IDisposable
+    public partial class dematconf : IDisposable
     {
         public void Dispose()
         {

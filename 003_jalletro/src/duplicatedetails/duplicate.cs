@@ -8,7 +8,7 @@ namespace duplicatedetails
     /// The duplicate jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class duplicate : IDisposable
+    public partial class duplicate : IDisposable
     {
         public void Dispose()
         {

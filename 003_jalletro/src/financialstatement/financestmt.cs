@@ -8,7 +8,7 @@ namespace financialstatement
     /// The financestmt jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class financestmt : IDisposable
+    public partial class financestmt : IDisposable
     {
         public void Dispose()
         {

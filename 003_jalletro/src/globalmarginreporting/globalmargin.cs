@@ -8,7 +8,7 @@ namespace globalmarginreporting
     /// The globalmargin jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class globalmargin : IDisposable
+    public partial class globalmargin : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace globalreports
     /// The globaldetails jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class globaldetails : IDisposable
+    public partial class globaldetails : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace masterclass
     /// The masterclass jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class masterclass
+    public partial class masterclass
     {
         public DataTable getMasterLabelidentifier(ldclasslibrary loLdcommon)
         {

@@ -8,7 +8,7 @@ namespace portexport
     /// The portexport jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class portexport : IDisposable
+    public partial class portexport : IDisposable
     {
         public void Dispose()
         {

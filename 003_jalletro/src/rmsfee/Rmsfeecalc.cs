@@ -8,7 +8,7 @@ namespace rmsfee
     /// The Rmsfeecalc jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class Rmsfeecalc : IDisposable
+    public partial class Rmsfeecalc : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace schilcustomization
     /// The dalderia jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class dalderia : IDisposable
+    public partial class dalderia : IDisposable
     {
         public void Dispose()
         {

@@ -8,7 +8,7 @@ namespace spanmargin
     /// The exchangemargin jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public class exchangemargin : IDisposable
+    public partial class exchangemargin : IDisposable
     {
         public void Dispose()
         {

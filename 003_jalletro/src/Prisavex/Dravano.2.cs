@@ -157,7 +157,7 @@ namespace Prisavex
                             loNewrow["ccpartytype"] = Convert.ToString(lcArrreadvalues[2]);
                             // If the amount does not parse as a double, an exception is thrown and
                             // the catch block returns null for the whole file.
-                            loNewrow["cdocamount"] = Convert.ToDouble(lcArrreadvalues[3]).ToString("#############.$$");
+                            loNewrow["cdocamount"] = Convert.ToDouble(lcArrreadvalues[3]).ToString("#############.00");
                             loNewrow["mdet_narration"] = Convert.ToString(lcArrreadvalues[6]);
                             // The text is padded to 180 characters so that the four 45-character
                             // slices taken for each output line (0, 45, 90, 135) are always in

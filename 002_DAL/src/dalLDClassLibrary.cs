@@ -196,7 +196,7 @@ namespace DAL
                 ldt_ret = loCommon.getsetupparameters(tnDatasessionid, tnAngleselection);
 
                 lcErrormessage = loCommon.gcErrormessage;
-                if (ErrorHelper.HasError(lcErrormessage))
+                if (lcErrormessage.Substring(0, 2) != "OK")
                     throw new Exception(lcErrormessage);
 
                 return ldt_ret;

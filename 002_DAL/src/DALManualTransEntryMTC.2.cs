@@ -77,7 +77,7 @@ namespace DAL
         {
             try
             {
-                Custmarkunmark.Custodiantomarkorunmark batch = new Custmarkunmark.Custodiantomarkorunmark();
+                contract.exchangecontract batch = new contract.exchangecontract();
 
                 // Reads gcErrormessage after the upload; an error message there throws even when
                 // the upload returned true.

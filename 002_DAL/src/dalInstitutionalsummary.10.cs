@@ -250,7 +250,7 @@ namespace DAL
             try
             {
                 DataTable ldtbResult = null;
-                Custmarkunmark.Custodiantomarkorunmark loCust = new Custmarkunmark.Custodiantomarkorunmark();
+                contract.exchangecontract loCust = new contract.exchangecontract();
                 ldtbResult = loCust.Custmarkupsum(dcLib, tcClientfilter, tdTransactiondate, tcCashclientfilter,tcTrantype);
                 gcErrormessage = dcLib.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
@@ -273,7 +273,7 @@ namespace DAL
         {
             try
             {
-                Custmarkunmark.Custodiantomarkorunmark loCust = new Custmarkunmark.Custodiantomarkorunmark();
+                contract.exchangecontract loCust = new contract.exchangecontract();
                 loCust.UpdateCustmakupsum(dcLib, tcExchange, tcBooktype, tnSettlement, tdTrandate, tcSaudaType, tcXmlFilename,
                                           tcClientfilter, tcscripfilter, tnClearingexchange);
 

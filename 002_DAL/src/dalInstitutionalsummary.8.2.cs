@@ -16,7 +16,7 @@ namespace DAL
             {
                 bool lb = false;
 
-                Custmarkunmark.Custodiantomarkorunmark objcustomark = new Custmarkunmark.Custodiantomarkorunmark();
+                contract.exchangecontract objcustomark = new contract.exchangecontract();
                 lb = objcustomark.Bsecustmarkup(this.dcLib, tcExchangecode, tcBooktypecode, tnVallan, tcTransactionfilter, tcOperation, tdTrandate, tcFilepath, tcBooktype, tcMainoperation);
                 // The external call reports failure through gcErrormessage on the shared
                 // connection object, not through its return value. The message is read straight

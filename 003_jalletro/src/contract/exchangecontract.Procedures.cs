@@ -171,6 +171,15 @@ namespace contract
             return loResult.Tables[0];
         }
 
+        public DataTable Custmarkupsum(ldclasslibrary loLdcommon, string tcClientfilter,
+            DateTime tdTransactiondate, string tcCashclientfilter, string tcTrantype)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Custmarkupsum", new string[0],
+                "tcClientfilter", tcClientfilter, "tdTransactiondate", tdTransactiondate,
+                "tcCashclientfilter", tcCashclientfilter, "tcTrantype", tcTrantype);
+            return loResult.Tables[0];
+        }
+
         public DataTable FoTradeconfirmation(int tnDatasessionid, string tcExchangecode,
             string tcBooktypecode, int tnSettlement, ldclasslibrary loLdcommon, DateTime tdTransactiondate,
             string tcTradefile, string tcBooktype, string tcExchangeOperation, ldclasslibrary loLdcommon2,
@@ -323,6 +332,16 @@ namespace contract
                 "tcFilepath", tcFilepath, "tcClientcodeFiletoimport", tcClientcodeFiletoimport);
             tcClientcodeFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcClientcodeFiletoimport");
             return loResult.Tables[0];
+        }
+
+        public void UpdateCustmakupsum(ldclasslibrary loLdcommon, string tcExchange, string tcBooktype,
+            string tnSettlement, DateTime tdTrandate, string tcSaudaType, string tcXmlFilename,
+            string tcClientfilter, string tcTcscripfilter, int tnClearingexchange)
+        {
+            loLdcommon.Ld_Procedure("UpdateCustmakupsum", new string[0], "tcExchange", tcExchange,
+                "tcBooktype", tcBooktype, "tnSettlement", tnSettlement, "tdTrandate", tdTrandate,
+                "tcSaudaType", tcSaudaType, "tcXmlFilename", tcXmlFilename, "tcClientfilter", tcClientfilter,
+                "tcTcscripfilter", tcTcscripfilter, "tnClearingexchange", tnClearingexchange);
         }
 
         public string UpdateCustmarkunmark(ldclasslibrary loLdcommon, DateTime tdValue, string tcTrantype,

@@ -33,6 +33,14 @@ namespace Ldcommon
 		/// <summary>The query that reads a whole table of the firm's schema.</summary>
 		public static string ldcreatetable(string tcTablename) { return "select * from " + tcTablename; }
 
+		/// <summary>The error messages looked up by their code, held in the same table as the others.</summary>
+		public readonly Errormessages GetErrormessages = new Errormessages();
+
+		public sealed class Errormessages
+		{
+			public string GetErrorMsg(string tcCode, Oracle.ManagedDataAccess.Client.OracleConnection toConnection) { return ""; }
+		}
+
 		/// <summary>The configuration messages of the set-up, looked up like the others.</summary>
 		public readonly Inisetup Ldinisetup = new Inisetup();
 

@@ -14,6 +14,7 @@ namespace initconnect
 		public string GeneralError_ { get { return ""; } }
 		public string WriteLogNoteMessage_ { get { return ""; } }
 		public string LineNumber_ { get { return ""; } }
+		public string Reserved8 { get { return ""; } }
 		public string Reserved9 { get { return ""; } }
 	}
 }

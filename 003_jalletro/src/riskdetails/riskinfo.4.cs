@@ -332,7 +332,7 @@ namespace riskdetails
                 if (resultData.Rows.Count == 0)
                 {
                     // No records found 
-                    loLdcommon.gcErrormessage = "408 - " + initconnect.Reserved8;
+                    loLdcommon.gcErrormessage = "408 - " + new initconnect.InitializationClass().Reserved8;
                     dtClientmaster = resultData;
                 }
                 else

@@ -10,6 +10,9 @@ namespace riskdetails
         /// <summary>The last table a report of this class filled.</summary>
         public DataTable gcdatatable;
 
+        /// <summary>The client master the last Odclientmaster filled.</summary>
+        public DataTable dtClientmaster;
+
         /// <summary>
         /// Fills a bank's payment narration legend: each placeholder (ldClientbankname,
         /// ldBankacctno, ldIfsccode, ldTokennumber, ldChequenumber, ldClientcode) is replaced by the
@@ -120,6 +123,8 @@ namespace riskdetails
             secondTable.Dispose();
             if (gcdatatable != null)
                 gcdatatable.Dispose();
+            if (dtClientmaster != null)
+                dtClientmaster.Dispose();
             GC.SuppressFinalize(this);
         }
     }

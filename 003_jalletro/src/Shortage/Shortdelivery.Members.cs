@@ -219,6 +219,30 @@ namespace Shortage
             return loDataset.Tables[0];
         }
 
+        /// <summary>
+        /// The internal close-out of the short positions of the internal and cash settlements:
+        /// each valued at the day's rate (at least the average when tnDratleastavg is 1, or the
+        /// market rate as tnOnmarketrate asks) marked up by tnMarkuppercentage, for the close-out
+        /// of the kind and date given.
+        /// </summary>
+        public DataTable Positioncloseout(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, int tnDratleastavg,
+            string tcInternalfilter, string tcCashsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, double tnMarkuppercentage, DateTime tdTransactiondate,
+            string tcCloseout, DateTime tdCloseoutdate, string tnOnmarketrate)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Positioncloseout", "p_angleselection", tnAngleselection, "p_backend", tcBackend, "p_mainstring", tcMainstring,
+                "p_substring", tcSubstring, "p_dratleastavg", tnDratleastavg, "p_internalfilter", tcInternalfilter, "p_cashsettlementfilter", tcCashsettlementfilter,
+                "p_markuppercentage", tnMarkuppercentage, "p_transactiondate", tdTransactiondate, "p_closeout", tcCloseout, "p_closeoutdate", tdCloseoutdate,
+                "p_onmarketrate", tnOnmarketrate);
+        }
+
+        /// <summary>Saves the internal close-out of the XML file, of the kind given, on the close-out date. True when saved.</summary>
+        public bool Positioncloseoutadd(string tcXmlfilename, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, DateTime tdCloseoutdate, string tcCloseout)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
+            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_Shortdelivery.Positioncloseoutadd", "p_xmldata", lcXmldata, "p_closeoutdate", tdCloseoutdate,
+                "p_closeout", tcCloseout);
+        }
+
         /// <summary>Shortdelivery holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -69,7 +69,8 @@ namespace riskdetails
             DateTime tdCommoditydate, string tcComFirmnumber, double tnSchemeper, ldclasslibrary loLdcommon, int tnDelayedpaycharges, int tnDpcharges, DateTime tdDpstartdate,
             DateTime tdDpenddate, double tnBentopoolcharge, double tnIntercharge, double tnOffmarket, DateTime tdMarketdate, int tnInpercentage, int tnBothside,
             int tnPerscriponlyonce, string tcDematfilter, int tnExcludepoa, int tnOptionhistory, int tnLoginfirm, bool tlFilesave, int tnSpanchargecode, int tnFuturereceipt,
-            DateTime tdSpandate, string tcSqlstring, int tnIgnorecusaaccount, int tnIgnorePoabenefitflag, int tnAboveage, int tnDeducttodayqty, DateTime tdPoadate)
+            DateTime tdSpandate, string tcSqlstring, int tnIgnorecusaaccount, int tnIgnorePoabenefitflag, int tnAboveage, int tnDeducttodayqty, DateTime tdPoadate,
+            int tnIgnorefundedstocks = 0, int tnExcludesebimtfledgerbalance = 0, int tnFastmethod = 0, int tnIntradaymargin = 0)
         {
             return oraprocedure.Fill(loLdcommon, "pkg_riskinfo.RelMarginFundingriskfactor", "p_backend", tcBackend, "p_haircut", tnHaircut, "p_startdate", tdStartdate,
                 "p_losspercentage", tnlosspercentage, "p_profitpercentage", tnProfitpercentage, "p_excludevb", tnExcludevb, "p_angleselection", tnAngleselection,
@@ -84,7 +85,33 @@ namespace riskdetails
                 "p_marketdate", tdMarketdate, "p_inpercentage", tnInpercentage, "p_bothside", tnBothside, "p_perscriponlyonce", tnPerscriponlyonce, "p_dematfilter", tcDematfilter,
                 "p_excludepoa", tnExcludepoa, "p_loginfirm", tnLoginfirm, "p_spanchargecode", tnSpanchargecode, "p_futurereceipt", tnFuturereceipt, "p_spandate", tdSpandate,
                 "p_ignorecusaaccount", tnIgnorecusaaccount, "p_ignorepoabenefitflag", tnIgnorePoabenefitflag, "p_aboveage", tnAboveage, "p_deducttodayqty", tnDeducttodayqty,
-                "p_poadate", tdPoadate);
+                "p_poadate", tdPoadate, "p_ignorefundedstocks", tnIgnorefundedstocks, "p_excludesebimtfledgerbalance", tnExcludesebimtfledgerbalance,
+                "p_fastmethod", tnFastmethod, "p_intradaymargin", tnIntradaymargin);
+        }
+
+        /// <summary>
+        /// The breakup of a client's (or branch's) margin funding risk (procedure
+        /// pkg_riskinfo.RelMarginFundingbreakup): his ledger, margin, stocks and charges one
+        /// table each, by the options RelMarginFundingriskfactor takes.
+        /// </summary>
+        public DataSet RelMarginFundingbreakup(string tcBackend, int tnDatasessionid, string tcDbfalias, double tnHaircut, DateTime tdStartdate, double tnlosspercentage,
+            double tnProfitpercentage, int tnExcludevb, int tnAngleselection, DateTime tdCashpayindate, DateTime tdFopayindate, string tcMainstring, string tcSubstring,
+            bool tlCategoryclient, int tnIgnorespan, int tnClearbalance, double tnOssalesper, int tnClearStocks, string tcFirmFilter, string tcExchangeFilter, string tcDatacriteria,
+            string tcFirmnumber, int tnBalancemargin, int tnProductgroup, string tcClientcode, string tcBranchcode, ldclasslibrary loLdcommon, DateTime tdCommoditydate,
+            string tcComFirmnumber, int tnChargeInterest, int tnCreditInterest, DateTime tdIntstartdate, DateTime tdIntenddate, int tnExcludefo, int tnSetoff, string tcExchangecode,
+            double tnChargeabove, int tnIncludemargin, DateTime tdSpandate, int tnIgnorecusaaccount, int tnAboveage, int tnIgnorePoabenefitflag, DateTime tdPoadate,
+            int tnIgnorefundedstocks = 0, int tnFastmethod = 0)
+        {
+            return oraprocedure.FillSet(loLdcommon, "pkg_riskinfo.RelMarginFundingbreakup", 1, "p_backend", tcBackend, "p_haircut", tnHaircut, "p_startdate", tdStartdate,
+                "p_losspercentage", tnlosspercentage, "p_profitpercentage", tnProfitpercentage, "p_excludevb", tnExcludevb, "p_angleselection", tnAngleselection,
+                "p_cashpayindate", tdCashpayindate, "p_fopayindate", tdFopayindate, "p_mainstring", tcMainstring, "p_substring", tcSubstring, "p_categoryclient", tlCategoryclient ? 1 : 0,
+                "p_ignorespan", tnIgnorespan, "p_clearbalance", tnClearbalance, "p_ossalesper", tnOssalesper, "p_clearstocks", tnClearStocks, "p_firmfilter", tcFirmFilter,
+                "p_exchangefilter", tcExchangeFilter, "p_datacriteria", tcDatacriteria, "p_balancemargin", tnBalancemargin, "p_productgroup", tnProductgroup,
+                "p_clientcode", tcClientcode, "p_branchcode", tcBranchcode, "p_commoditydate", tdCommoditydate, "p_comfirmnumber", tcComFirmnumber,
+                "p_chargeinterest", tnChargeInterest, "p_creditinterest", tnCreditInterest, "p_intstartdate", tdIntstartdate, "p_intenddate", tdIntenddate,
+                "p_excludefo", tnExcludefo, "p_setoff", tnSetoff, "p_exchangecode", tcExchangecode, "p_chargeabove", tnChargeabove, "p_includemargin", tnIncludemargin,
+                "p_spandate", tdSpandate, "p_ignorecusaaccount", tnIgnorecusaaccount, "p_aboveage", tnAboveage, "p_ignorepoabenefitflag", tnIgnorePoabenefitflag,
+                "p_poadate", tdPoadate, "p_ignorefundedstocks", tnIgnorefundedstocks, "p_fastmethod", tnFastmethod);
         }
 
         /// <summary>

@@ -183,6 +183,31 @@ namespace Sydalia
             return string.Join(",", loDatatable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[0]).Trim()));
         }
 
+        /// <summary>Adds the global positions of the XML file to the clients' positions. Returns the positions added.</summary>
+        public DataTable Globalposaddition(string tcGlobalxmlfile, ldclasslibrary loLdcommon)
+        {
+            string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcGlobalxmlfile);
+            return lcXmldata == null ? null : oraprocedure.Fill(loLdcommon, "pkg_utinew.Globalposaddition", "p_xmldata", lcXmldata);
+        }
+
+        /// <summary>
+        /// The clients' global net outstanding position across exchanges, book types and
+        /// settlements (every one or those given) between the two dates, by the filters given;
+        /// from the trades alone when tlOntrade.
+        /// </summary>
+        public DataTable globalnetoutstandingposition(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement, int tnEndsettlement,
+            DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring,
+            int tnIgnoreexchange, string tcHavingfilter, string tcTransactiontype, bool tlIgnorebroughtforward, string tcClientfilter, int tnIgnoreextra, int tnMarkethistory,
+            DateTime tdMarketdate, string tcFirmfilter, ldclasslibrary loLdcommon, string tcProductfilter, string tcScripfilter, ldclasslibrary loAldeRia, bool tlOntrade)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_utinew.globalnetoutstandingposition", "p_entireexchange", tnEntireexchange, "p_exchangecode", tcExchangecode,
+                "p_entirebooktype", tnEntirebooktype, "p_booktypecode", tcBooktypecode, "p_startsettlement", tnStartsettlement, "p_endsettlement", tnEndsettlement,
+                "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_ignorefirmnumber", tnIgnorefirmnumber, "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring,
+                "p_substring", tcSubstring, "p_ignoreexchange", tnIgnoreexchange, "p_havingfilter", tcHavingfilter, "p_transactiontype", tcTransactiontype,
+                "p_ignorebroughtforward", tlIgnorebroughtforward ? 1 : 0, "p_clientfilter", tcClientfilter, "p_ignoreextra", tnIgnoreextra, "p_markethistory", tnMarkethistory,
+                "p_marketdate", tdMarketdate, "p_firmfilter", tcFirmfilter, "p_productfilter", tcProductfilter, "p_scripfilter", tcScripfilter, "p_ontrade", tlOntrade ? 1 : 0);
+        }
+
         /// <summary>utinew holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -106,6 +106,22 @@ namespace tranpluspos
             return loLdcommon.gcErrormessage;
         }
 
+        /// <summary>
+        /// The F&amp;O close-out of the clients' open positions on the close-out date (by client,
+        /// scrip and having filters) in the exchange, book type and settlement given, written
+        /// to a file in tcFilepath. Returns the close-out.
+        /// </summary>
+        public DataSet focloseout(int tnAngleselection, string tcClientfilter, string tcScripfilter, DateTime tdCloseoutdate, string tcFohavingfilter, string tcExchangecode,
+            string tcBooktypecode, int tnSettlement, string tcFilepath, ldclasslibrary loLdcommon, int tnSeperatefile, string tcExchangeoperation)
+        {
+            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_tranposplus.focloseout", 1, "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
+                "p_scripfilter", tcScripfilter, "p_closeoutdate", tdCloseoutdate, "p_fohavingfilter", tcFohavingfilter, "p_exchangecode", tcExchangecode,
+                "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement, "p_seperatefile", tnSeperatefile, "p_exchangeoperation", tcExchangeoperation);
+            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Focloseout_" + tdCloseoutdate.ToString("ddMMyyyy") + ".txt", ",") == null)
+                return null;
+            return loDataset;
+        }
+
         /// <summary>tranposplus holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -79,8 +79,9 @@ namespace OracleErrortrap
         }
 
         /// <summary>
-        /// The text of the XML file of rows the user chose, which a save procedure takes as its
-        /// p_xmldata; null, with the reason in gcErrormessage, when there is no such file.
+        /// The text of the file given (the XML file of rows the user chose, or an exchange's or
+        /// bank's file), which a procedure takes as one of its values; null, with the reason in
+        /// gcErrormessage, when there is no such file.
         /// </summary>
         internal static string Xmldata(ldclasslibrary loLdcommon, string tcXmlfilename)
         {
@@ -113,6 +114,33 @@ namespace OracleErrortrap
                 loLdcommon.gcErrormessage = "Unable to write the file " + tcFilename + " : " + ex.Message;
                 return null;
             }
+        }
+
+        /// <summary>
+        /// The F&amp;O scrips banned and no longer banned, from the exchange's market and banned
+        /// files (procedure tcProcedure, two cursors): each list written to a file in tcFilepath,
+        /// whose full names are given back. Returns the banned scrips.
+        /// </summary>
+        internal static DataTable Bannedscrips(ldclasslibrary loLdcommon, string tcProcedure, string tcFilepath, string tcMarketfile, string tcBannedfile, string tcOperation,
+            DateTime tdTransactiondate, out string tcBannedscrips, out string tcUnbannedscrips, params object[] taValues)
+        {
+            tcBannedscrips = string.Empty;
+            tcUnbannedscrips = string.Empty;
+            string lcMarket = Xmldata(loLdcommon, tcMarketfile);
+            string lcBanned = lcMarket == null ? null : Xmldata(loLdcommon, tcBannedfile);
+            if (lcBanned == null)
+                return null;
+            DataSet loDataset = FillSet(loLdcommon, tcProcedure, 2, new object[] { "p_marketdata", lcMarket, "p_banneddata", lcBanned, "p_operation", tcOperation,
+                "p_transactiondate", tdTransactiondate }.Concat(taValues).ToArray());
+            if (loDataset == null)
+                return null;
+            string lcBannedfile = Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Banned_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
+            string lcUnbannedfile = lcBannedfile == null ? null : Writefile(loLdcommon, loDataset.Tables[1], tcFilepath, "Unbanned_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
+            if (lcUnbannedfile == null)
+                return null;
+            tcBannedscrips = lcBannedfile;
+            tcUnbannedscrips = lcUnbannedfile;
+            return loDataset.Tables[0];
         }
 
         private static bool Connected(ldclasslibrary loLdcommon)

@@ -208,6 +208,26 @@ namespace Sydalia
                 "p_marketdate", tdMarketdate, "p_firmfilter", tcFirmfilter, "p_productfilter", tcProductfilter, "p_scripfilter", tcScripfilter, "p_ontrade", tlOntrade ? 1 : 0);
         }
 
+        /// <summary>
+        /// The client (SCSI) bank accounts' balances as on the date, for the exchange, written to
+        /// tcFilename (its folder tcFilepath). Returns the balances written.
+        /// </summary>
+        public DataTable ExportSCSIBank(ldclasslibrary loLdcommon, string tcFilepath, string tcFilename, DateTime tdTransactiondate)
+        {
+            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_utinew.ExportSCSIBank", "p_transactiondate", tdTransactiondate);
+            if (loDatatable == null || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, System.IO.Path.GetFileName(tcFilename), ",") == null)
+                return null;
+            return loDatatable;
+        }
+
+        /// <summary>Updates the client bank accounts' balances from the bank's file for the exchange, as on the record date. True when updated.</summary>
+        public bool UpdateBankAccountBalance(string tcFilename, string tcExchangecode, DateTime tdRecorddate, ldclasslibrary loLdcommon)
+        {
+            string lcFiledata = oraprocedure.Xmldata(loLdcommon, tcFilename);
+            return lcFiledata != null && oraprocedure.Execute(loLdcommon, "pkg_utinew.UpdateBankAccountBalance", "p_filedata", lcFiledata, "p_exchangecode", tcExchangecode,
+                "p_recorddate", tdRecorddate);
+        }
+
         /// <summary>utinew holds nothing of its own to free.</summary>
         public void Dispose()
         {

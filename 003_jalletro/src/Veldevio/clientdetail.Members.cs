@@ -116,6 +116,14 @@ namespace Veldevio
             return loDataset;
         }
 
+        /// <summary>The F&amp;O scrips banned and no longer banned, for the front office (see oraprocedure.Bannedscrips).</summary>
+        public DataTable Ftderivativesbanned(string tcFilepath, string tcMarketfile, string tcBannedfile, ldclasslibrary loLdcommon, string tcOperation, out string tcBannedscrips,
+            DateTime tdTransactiondate, out string tcUnbannedscrips)
+        {
+            return oraprocedure.Bannedscrips(loLdcommon, "pkg_clientdetail.Ftderivativesbanned", tcFilepath, tcMarketfile, tcBannedfile, tcOperation, tdTransactiondate,
+                out tcBannedscrips, out tcUnbannedscrips);
+        }
+
         /// <summary>clientdetail holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -65,6 +65,17 @@ namespace nowprideren
             return loDatatable;
         }
 
+        /// <summary>
+        /// The F&amp;O scrips banned and no longer banned of the exchange, for the front office
+        /// (see oraprocedure.Bannedscrips), in the Prideren layout when tlPriderenfile.
+        /// </summary>
+        public DataTable Omnenowderivativesbanned(string tcFilepath, string tcMarketfile, string tcBannedfile, ldclasslibrary loLdcommon, string tcOperation, out string tcBannedscrips,
+            DateTime tdTransactiondate, out string tcUnbannedscrips, bool tlPriderenfile, string tcExchangecode, ldclasslibrary loAldeRia)
+        {
+            return oraprocedure.Bannedscrips(loLdcommon, "pkg_now_prideren_ctclexport.Omnenowderivativesbanned", tcFilepath, tcMarketfile, tcBannedfile, tcOperation,
+                tdTransactiondate, out tcBannedscrips, out tcUnbannedscrips, "p_priderenfile", tlPriderenfile ? 1 : 0, "p_exchangecode", tcExchangecode);
+        }
+
         /// <summary>now_prideren_ctclexport holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -47,6 +47,24 @@ namespace Prisavex
             return loDatatable;
         }
 
+        /// <summary>
+        /// The clients' beneficiary holdings as on the date, as margin for the exchange (or every
+        /// exchange, by tnBenexchange), written to a file in tcFilepath whose full name is given
+        /// back in tcBenstkfile. Returns the holdings written.
+        /// </summary>
+        public DataTable MarginBenholding(ldclasslibrary loLdcommon, DateTime tdBenstkdate, int tnAngleselection, string tcFilepath, out string tcBenstkfile, int tnBenexchange,
+            string tcFirmfilter, string tcExchange)
+        {
+            tcBenstkfile = string.Empty;
+            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_Dravano.MarginBenholding", "p_benstkdate", tdBenstkdate, "p_angleselection", tnAngleselection,
+                "p_benexchange", tnBenexchange, "p_firmfilter", tcFirmfilter, "p_exchange", tcExchange);
+            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Benholding_" + tdBenstkdate.ToString("ddMMyyyy") + ".txt", ",");
+            if (lcFile == null)
+                return null;
+            tcBenstkfile = lcFile;
+            return loDatatable;
+        }
+
         /// <summary>Dravano holds nothing of its own to free.</summary>
         public void Dispose()
         {

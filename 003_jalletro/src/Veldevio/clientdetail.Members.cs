@@ -124,6 +124,34 @@ namespace Veldevio
                 out tcBannedscrips, out tcUnbannedscrips);
         }
 
+        /// <summary>
+        /// The clients' two-factor log-in (2FA) details for the front office vendor: every client
+        /// or those opened between the dates, at the log-in level given.
+        /// </summary>
+        public DataTable getOdin2faexport(ldclasslibrary loLdcommon, string tcFirmnumber, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnVendornumber, int tnLoginlevel)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_clientdetail.getOdin2faexport", "p_firmfilter", tcFirmnumber, "p_entiredate", tnEntiredate, "p_startdate", tdStartdate,
+                "p_enddate", tdEnddate, "p_vendornumber", tnVendornumber, "p_loginlevel", tnLoginlevel);
+        }
+
+        /// <summary>
+        /// The clients' front-office limits of the periodicity, by zone, region, branch, family,
+        /// dealer, team, introducer, relationship and sub-family (every one, or those of the
+        /// filter), of the software provider unless tnIgnoreswprovider is 1.
+        /// </summary>
+        public DataTable Frontendlimit(ldclasslibrary loLdcommon, string tcPeriodicity, int tnEntirezone, string tcZonefilter, int tnEntireregion, string tcRegionfilter,
+            int tnEntirebranch, string tcBranchfilter, int tnEntirefamily, string tcFamilyfilter, int tnEntiredealer, string tcDealerfilter, int tnEntireteam, string tcTeamfilter,
+            int tnEntireintroducer, string tcIntrofilter, int tnEntirerelationship, string tcRelationfilter, int tnEntiresubfamily, string tcSubfamilyfilter, int tnSoftwareprovider,
+            short tnIgnoreswprovider)
+        {
+            return oraprocedure.Fill(loLdcommon, "pkg_clientdetail.Frontendlimit", "p_periodicity", tcPeriodicity, "p_entirezone", tnEntirezone, "p_zonefilter", tcZonefilter,
+                "p_entireregion", tnEntireregion, "p_regionfilter", tcRegionfilter, "p_entirebranch", tnEntirebranch, "p_branchfilter", tcBranchfilter,
+                "p_entirefamily", tnEntirefamily, "p_familyfilter", tcFamilyfilter, "p_entiredealer", tnEntiredealer, "p_dealerfilter", tcDealerfilter,
+                "p_entireteam", tnEntireteam, "p_teamfilter", tcTeamfilter, "p_entireintroducer", tnEntireintroducer, "p_introfilter", tcIntrofilter,
+                "p_entirerelationship", tnEntirerelationship, "p_relationfilter", tcRelationfilter, "p_entiresubfamily", tnEntiresubfamily, "p_subfamilyfilter", tcSubfamilyfilter,
+                "p_softwareprovider", tnSoftwareprovider, "p_ignoreswprovider", (int)tnIgnoreswprovider);
+        }
+
         /// <summary>clientdetail holds nothing of its own to free.</summary>
         public void Dispose()
         {

@@ -242,6 +242,26 @@ namespace DAL
             }
         }
 
+        public DataTable Gsttaxpayable(int lnEntireExchange, string lcExchange, DateTime ldStartDate, DateTime ldEndDate, int tnAngleselection, string lcMainstring, string lcSubstring, int lnEntireZone, string lcZone, int lnEntireRegion, string lcRegion, int lnEntireBranch, string lcBranch, string lcFirmfilter,int tnFinancePosting)
+        {
+            try
+            {
+                brokerage.brokqry gst = new brokerage.brokqry();
+                DataTable DtGet = gst.Gsttaxpayable(lnEntireExchange, lcExchange, ldStartDate, ldEndDate, tnAngleselection, lcMainstring, lcSubstring, lnEntireZone, lcZone, lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, lcFirmfilter, loConn,tnFinancePosting);
+                if (ErrorHelper.HasError(loConn.gcErrormessage))
+                    throw new Exception(loConn.gcErrormessage);
+                return DtGet;
+            }
+            catch (Exception ex)
+            {
+                DALHelper.FileWrite("Gsttaxpayable", ex.Message);
+                throw new Exception(ex.Message);
+            }
+            finally
+            {
+                DBConnection.Kill(loConn);
+            }
+        }
 
 
 

@@ -50,7 +50,7 @@ namespace DAL
                // The file is expected under the download path by its bare name. It is uploaded
                // before the procedure runs, so the procedure can read it as pi_uploadedfile or
                // p_sourceFile.
-               string lcErrMsg1 = ftpservertransfer.WebRequestput.Serverfileupload("", lcPath  + tcFile, tcFile, loLdCommon);
+               ftpservertransfer.WebRequestput.Serverfileupload("", lcPath  + tcFile, tcFile, loLdCommon);
                 // The upload reports failure through loLdCommon.gcErrormessage, not through its
                 // return value, so this is the only check on the upload.
                 lcerrormsg = loLdCommon.gcErrormessage;
@@ -142,14 +142,14 @@ namespace DAL
 
                         if (!string.IsNullOrWhiteSpace(lcFilename))
                         {
-                            string lcErrMsg = ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename, "", bllBase.getDownloadPath()  + lcFilename, loLdCommon);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename, "", bllBase.getDownloadPath()  + lcFilename, loLdCommon);
                             lcerrormsg = loLdCommon.gcErrormessage;
                             // This branch needs a message at least two characters long that starts
                             // with "No". Only then is the file named by p_file_flag also
                             // downloaded, and its error turned into an exception.
                             if (!string.IsNullOrWhiteSpace(lcerrormsg) && lcerrormsg.Substring(0, 2) == "No")
                             {
-                                string lcErrMsg2 = ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename2, "", bllBase.getDownloadPath() + lcFilename2, loLdCommon);
+                                ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename2, "", bllBase.getDownloadPath() + lcFilename2, loLdCommon);
 
                                 lcerrormsg = loLdCommon.gcErrormessage;
                                 if (ErrorHelper.HasError(lcerrormsg))
@@ -202,14 +202,14 @@ namespace DAL
 
                     if (!string.IsNullOrWhiteSpace(lcFilename))
                     {
-                        string lcErrMsg = ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename, "", bllBase.getDownloadPath() + lcFilename, loLdCommon);
+                        ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename, "", bllBase.getDownloadPath() + lcFilename, loLdCommon);
                         lcerrormsg = loLdCommon.gcErrormessage;
                         // The rule is the same as in the NSE branch. The message must be at least
                         // two characters and start with "No" before the p_file_flag file is
                         // fetched and its error checked.
                         if (!string.IsNullOrWhiteSpace(lcerrormsg) && lcerrormsg.Substring(0, 2) == "No")
                         {
-                            string lcErrMsg2 = ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename2, "", bllBase.getDownloadPath() + lcFilename2, loLdCommon);
+                            ftpservertransfer.WebRequestput.Serverfiledownload("", lcFilename2, "", bllBase.getDownloadPath() + lcFilename2, loLdCommon);
                             lcerrormsg = loLdCommon.gcErrormessage;
                             if (ErrorHelper.HasError(lcerrormsg))
                                 throw new Exception(lcerrormsg);

@@ -65,7 +65,7 @@ namespace DAL
                                         
                     // Array binding sends all rows in one round trip. Every parameter's Value
                     // array must have exactly this many elements, one per row of _List.
-                    cmd.ArrayBindCount = _List.Select(gg => gg.csfrmst).ToArray().Count().ConvertToInt32();
+                    cmd.ArrayBindCount = _List.Select(gg => gg.csfrmst).ToArray().Count();
 
                     // The size given to each parameter sets the width of every element in its
                     // array. For example, deffstid holds one character and defsttran holds ten.
@@ -138,7 +138,7 @@ namespace DAL
 
                     // The count is taken from a different property than in the insert branch, but
                     // it is still the length of _List.
-                    cmd.ArrayBindCount = _List.Select(dd => dd.cdfstid).ToArray().Count().ConvertToInt32();
+                    cmd.ArrayBindCount = _List.Select(dd => dd.cdfstid).ToArray().Count();
 
                     OracleParameter prm_defstdbk = new OracleParameter("defstdbk", OracleDbType.Char, 25, ParameterDirection.Input);
                     OracleParameter prm_defstdmt = new OracleParameter("defstdmt", OracleDbType.Char, 25, ParameterDirection.Input);

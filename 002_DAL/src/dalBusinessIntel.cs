@@ -13,7 +13,7 @@ namespace DAL
     /// the pledge details, and the unmarking or re-coding of pledged stock. Lists of stock go to
     /// the database as one XML text, one element a row.
     /// </summary>
-    public class dalBusinessIntel
+    public class dalBusinessIntel : DalDispose
     {
         private Microsoft.Practices.EnterpriseLibrary.Data.Database moDatabase;
         private modUser CurrUserObj;

@@ -9,7 +9,7 @@ namespace Model
         public string ncmstype { get; set; }
         public DateTime DIPODATE { get; set; }
         public string CISINNUMBER { get; set; }
-        public string BDOCUMENT { get; set; }
+        public byte[] BDOCUMENT { get; set; }
         public DateTime DDOCUMENTDT { get; set; }
         public string CDOCUMENTDESCRIPTION { get; set; }
         public string CDOCUMENTPATH { get; set; }
@@ -30,7 +30,7 @@ namespace Model
         public string COPTIONTYPE { get; set; }
         public string JVSearies { get; set; }
         public string cClientcode { get; set; }
-        public string nUpfrontBrok { get; set; }
+        public double nUpfrontBrok { get; set; }
         public string tcCgstoffsetaccount { get; set; }
         public string tcIgstoffsetaccount { get; set; }
         public string tcSgstoffsetaccount { get; set; }

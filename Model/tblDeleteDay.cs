@@ -8,10 +8,11 @@ namespace Model
         public string _EXCHCODE { get; set; }
         public string _GROUPNAME { get; set; }
         public string _GROUPCODE { get; set; }
-        public int _VALLAN { get; set; }
-        public int _SETTLEVALLAN { get; set; }
+        public double _VALLAN { get; set; }
+        public double _SETTLEVALLAN { get; set; }
+        public bool _NSEL { get; set; }
         public string STATUS { get; set; }
-        public string _OPDATE { get; set; }
-        public string _CLDATE { get; set; }
+        public System.DateTime _OPDATE { get; set; }
+        public System.DateTime _CLDATE { get; set; }
     }
 }

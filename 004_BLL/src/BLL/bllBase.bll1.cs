@@ -1,11 +1,18 @@
 namespace BLL
 {
     /// <summary>
-    /// Numbered message and data-parameter lookups of bllBase. Their table is hidden text that
-    /// is not part of the source: each lookup holds no text and returns the empty string.
+    /// Numbered message and data-parameter lookups of bllBase, and the marker text the zip export
+    /// returns when its library does not start. Their text is hidden and not part of the source:
+    /// each holds no text and returns the empty string.
     /// </summary>
     public partial class bllBase
     {
+        /// <summary>Hidden marker text: not part of the source, returns "".</summary>
+        public static string gcDOMISGetSource
+        {
+            get { return string.Empty; }
+        }
+
         /// <summary>Hidden message text number tnMessageNo: not part of the source, returns "".</summary>
         public static string GetErrorMsg(short tnMessageNo)
         {

@@ -7,7 +7,7 @@ public partial class CommonContractDosLorvoliaPrint
 {
     public partial class Ledger : DosPrinting
     {
-        private void WriteContractDetail(DataTable dtContract, MainReport.CpmmonContractEntity item,DataSet dsSchedule)
+        private void WriteContractDetail(DataTable dtContract, Model.MainReport.CpmmonContractEntity item,DataSet dsSchedule)
         {
             if (headerCode == StringTable.ccd1c3805b5781de7957985d36787f8bd(14870))
             {

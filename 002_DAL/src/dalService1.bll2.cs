@@ -1,0 +1,34 @@
+using System.Configuration;
+using System.Data;
+using System.Data.Common;
+
+namespace DAL
+{
+    public partial class dalService1
+    {
+        /// <summary>
+        /// Run by the administrator's login: copies the application's settings (appSettings) into
+        /// sysAppWebConfig, the table WebConfigVal reads a key from (getWebConfigColl), so that a
+        /// front end without the setting reads the administrator's value. A key already there
+        /// gets the new value (matched upper-cased, as getWebConfigColl matches it); a new key is
+        /// added.
+        /// </summary>
+        public void setWebConfVal()
+        {
+            _database = DBHelper.GetDatabase(CurrUserObj);
+            foreach (string key in ConfigurationManager.AppSettings.AllKeys)
+            {
+                string value = ConfigurationManager.AppSettings[key];
+                DbCommand update = _database.GetSqlStringCommand("UPDATE sysAppWebConfig SET c_value = :c_value WHERE Upper(c_key) = :c_key");
+                _database.AddInParameter(update, "c_value", DbType.String, value);
+                _database.AddInParameter(update, "c_key", DbType.String, key.ToUpper());
+                if (_database.ExecuteNonQuery(update) > 0)
+                    continue;
+                DbCommand insert = _database.GetSqlStringCommand("INSERT INTO sysAppWebConfig (c_key, c_value) VALUES (:c_key, :c_value)");
+                _database.AddInParameter(insert, "c_key", DbType.String, key);
+                _database.AddInParameter(insert, "c_value", DbType.String, value);
+                _database.ExecuteNonQuery(insert);
+            }
+        }
+    }
+}

@@ -6,6 +6,7 @@ using System.Text;
 using System.Diagnostics;
 using Model;
 using Ldcommon;
+using Stockacrosscategories;
 using static DAL.DBConnection;
 using static DAL.DALHelper;
 

@@ -6,6 +6,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Model;
 using Ldcommon;
+using Pritalixbank;
 
 
 

@@ -82,6 +82,35 @@ namespace pledgeholding
             return oraprocedure.Fill(loLdcommon, "pkg_pledge.ExchangeRepledgedetails", "p_angleselection", tnAngleselection, "p_startdate", tdStartdate, "p_enddate", tdEnddate);
         }
 
+        /// <summary>
+        /// The clients' securities to mark up as margin pledge with the exchange, from the
+        /// pledgor's to the pledgee's depository account and segment, for the amount to pledge:
+        /// by the turnover, span, MTF and ELM mark-ups, haircuts and options given, between the
+        /// two dates, for pay-out on the pay-out date. The clients chosen in tcXmlfile, when it
+        /// is given, limit the rows.
+        /// </summary>
+        public DataTable ExchangePledgemarkup(int tnAngleselection, DateTime tdExecutiondate, string tdMarketdate, ldclasslibrary loLdcommon, string tcFromdpid, string tcFromdpcode,
+            string tnPledgeamount, string tnExchangepledge, int tnSegmentid, string tnTurnovermarkup, DateTime tdStartdate, DateTime tdEnddate, string tnSpanmarkup,
+            string tnIgnoresebimtfclient, string tcTopledgeedpid, string tcTopledgeedpcode, string tnSebimtfmarkup, string tnApplyelmrate, string tnReversemarkup, string tcXmlfile,
+            string tnTosegmentid, string tnAboveamount, string tdPayoutdate, string tnAdditionalpercentage, string tnCompanyhaircut, string tnExcluderepledge,
+            string tnUseagreementnumber, string tnUsemtfpledgestk, string tnSpecialriskpolicy)
+        {
+            string lcXmldata = string.Empty;
+            if (!string.IsNullOrWhiteSpace(tcXmlfile))
+            {
+                lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfile);
+                if (lcXmldata == null)
+                    return null;
+            }
+            return oraprocedure.Fill(loLdcommon, "pkg_pledge.ExchangePledgemarkup", "p_angleselection", tnAngleselection, "p_executiondate", tdExecutiondate,
+                "p_marketdate", tdMarketdate, "p_fromdpid", tcFromdpid, "p_fromdpcode", tcFromdpcode, "p_pledgeamount", tnPledgeamount, "p_exchangepledge", tnExchangepledge,
+                "p_segmentid", tnSegmentid, "p_turnovermarkup", tnTurnovermarkup, "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_spanmarkup", tnSpanmarkup,
+                "p_ignoresebimtfclient", tnIgnoresebimtfclient, "p_topledgeedpid", tcTopledgeedpid, "p_topledgeedpcode", tcTopledgeedpcode, "p_sebimtfmarkup", tnSebimtfmarkup,
+                "p_applyelmrate", tnApplyelmrate, "p_reversemarkup", tnReversemarkup, "p_xmldata", lcXmldata, "p_tosegmentid", tnTosegmentid, "p_aboveamount", tnAboveamount,
+                "p_payoutdate", tdPayoutdate, "p_additionalpercentage", tnAdditionalpercentage, "p_companyhaircut", tnCompanyhaircut, "p_excluderepledge", tnExcluderepledge,
+                "p_useagreementnumber", tnUseagreementnumber, "p_usemtfpledgestk", tnUsemtfpledgestk, "p_specialriskpolicy", tnSpecialriskpolicy);
+        }
+
         /// <summary>pledge holds nothing of its own to free.</summary>
         public void Dispose()
         {

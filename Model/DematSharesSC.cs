@@ -6,7 +6,7 @@ namespace Model
     public class DematSharesSC
     {
         public double NTRANSACTION { get; set; }
-        public DateTime DDEMATDATE { get; set; }
+        public DateTime? DDEMATDATE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPECODE { get; set; }
@@ -20,7 +20,7 @@ namespace Model
         public string CRECDPID { get; set; }
         public double NRECDEMATTRANSACT { get; set; }
         public string RGROUP { get; set; }
-        public double RVALLAN { get; set; }
+        public double? RVALLAN { get; set; }
         public double NRECQTY { get; set; }
         public string CGIVCLIENTCODE { get; set; }
         public string CGIVCLIENTNAME { get; set; }
@@ -29,11 +29,11 @@ namespace Model
         public string CGIVDPCODE { get; set; }
         public string CGIVDPID { get; set; }
         public string CTRANSFERFLAG { get; set; }
-        public DateTime DTRANSFERDATE { get; set; }
+        public DateTime? DTRANSFERDATE { get; set; }
         public double NCHEQUENO { get; set; }
         public double NGIVDEMATTRANSACT { get; set; }
         public string GGROUP { get; set; }
-        public double NTRFVALLAN { get; set; }
+        public double? NTRFVALLAN { get; set; }
         public string CGIVBRANCHCODE { get; set; }
         public string CGIVDEALERCODE { get; set; }
         public string CGIVFAMILY { get; set; }
@@ -55,7 +55,7 @@ namespace Model
         public string CTRFBOOKTYPE { get; set; }
         public long NGIVTOTAL { get; set; }
         public long NRECTOTAL { get; set; }
-        public long TotalFlag { get; set; }
+        public string TotalFlag { get; set; }
         public string CRECfamilyname { get; set; }
         public string CRECsubfamilyname { get; set; }
         public string CRECdealername { get; set; }

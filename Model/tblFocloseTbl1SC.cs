@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     /// <summary>tblFocloseTbl1SC: the values the BLL sets and reads on it.</summary>
@@ -20,40 +21,40 @@ namespace Model
         public string CRELATIONSHIPCODE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string NPRODUCTCODE { get; set; }
-        public string NMULTIPLIER { get; set; }
+        public long NMULTIPLIER { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NVALLAN { get; set; }
-        public string DDTOFTRAN { get; set; }
-        public string NSTRIKEPRICE { get; set; }
+        public long NVALLAN { get; set; }
+        public DateTime DDTOFTRAN { get; set; }
+        public double NSTRIKEPRICE { get; set; }
         public string COPTIONTYPE { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CINSTRUTYP { get; set; }
-        public string NBASEUNIT { get; set; }
+        public int NBASEUNIT { get; set; }
         public string CUNITOFMEASUREMENT { get; set; }
         public string CUNITOFTRADING { get; set; }
-        public string NTRADEABLELOT { get; set; }
-        public string NPRICENUMERATOR { get; set; }
-        public string NPRICEDENOMINATOR { get; set; }
-        public string NGENERALNUMERATOR { get; set; }
-        public string NGENERALDENOMINATOR { get; set; }
-        public string DEXPIRYDATE { get; set; }
+        public long NTRADEABLELOT { get; set; }
+        public long NPRICENUMERATOR { get; set; }
+        public long NPRICEDENOMINATOR { get; set; }
+        public long NGENERALNUMERATOR { get; set; }
+        public long NGENERALDENOMINATOR { get; set; }
+        public DateTime DEXPIRYDATE { get; set; }
         public string COPERATION { get; set; }
-        public string NTRADINGMEMBEREXIST { get; set; }
+        public long NTRADINGMEMBEREXIST { get; set; }
         public string CFUTCLEARING { get; set; }
         public string CMEMBERSHIPCODE { get; set; }
         public string COLDCLIENTID { get; set; }
         public string CTRADINGMEMBERCODE { get; set; }
-        public string NPURCHQTY { get; set; }
-        public string NPURCHVALUE { get; set; }
-        public string NSALESQTY { get; set; }
-        public string NSALESVALUE { get; set; }
-        public string NNETQTY { get; set; }
-        public string NNETVALUE { get; set; }
+        public long NPURCHQTY { get; set; }
+        public double NPURCHVALUE { get; set; }
+        public long NSALESQTY { get; set; }
+        public double NSALESVALUE { get; set; }
+        public long NNETQTY { get; set; }
+        public double NNETVALUE { get; set; }
         public string NDELQUANTITY { get; set; }
         public string CSCRIPDOWNLOADCODE { get; set; }
-        public string NTRADINGMEMBERCODE { get; set; }
-        public string NHAVALARATE { get; set; }
-        public string NMARKETRATE { get; set; }
+        public long NTRADINGMEMBERCODE { get; set; }
+        public double NHAVALARATE { get; set; }
+        public double NMARKETRATE { get; set; }
     }
 }

@@ -21,8 +21,8 @@ namespace Model
         public string CRELATIONSHIPCODE { get; set; }
         public string CDPCODE { get; set; }
         public string CDPID { get; set; }
-        public string NPRODUCTCODE { get; set; }
+        public double NPRODUCTCODE { get; set; }
         public string CMARGINBENEFIT { get; set; }
-        public string NAGEINYEARS { get; set; }
+        public double NAGEINYEARS { get; set; }
     }
 }

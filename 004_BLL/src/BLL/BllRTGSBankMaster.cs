@@ -5,6 +5,7 @@ using System.Data;
 using DAL;
 using Model;
 using System.Data.SqlClient;
+using static BLL.bllBase;
 
 
 namespace BLL

@@ -23,9 +23,9 @@ namespace Model
         public DateTime DTRANSACTIONDATE { get; set; }
         public double NNOOFDAYS { get; set; }
         public double NBENQTY { get; set; }
-        public long NCLIENTQTY { get; set; }
-        public long NSCRIPQTY { get; set; }
-        public long NRUNBAL { get; set; }
+        public double NCLIENTQTY { get; set; }
+        public double NSCRIPQTY { get; set; }
+        public double NRUNBAL { get; set; }
         public string Cfamilyname { get; set; }
         public string Csubfamilyname { get; set; }
         public string Cdealername { get; set; }

@@ -8,9 +8,9 @@ namespace Model
         public string Cexchange { get; set; }
         public string Cbooktypecode { get; set; }
         public string Cbadlabrokcode { get; set; }
-        public string Dtbadlavalidupto { get; set; }
-        public string NBroktransno { get; set; }
-        public string NProductcode { get; set; }
+        public System.DateTime Dtbadlavalidupto { get; set; }
+        public int NBroktransno { get; set; }
+        public int NProductcode { get; set; }
         public int Id { get; set; }
         public string Clientcode { get; set; }
         public string Valuedate { get; set; }
@@ -32,7 +32,7 @@ namespace Model
         public string Cashlimit { get; set; }
         public string Mtm { get; set; }
         public string Guaranteeamt { get; set; }
-        public string Rowid { get; set; }
+        public int Rowid { get; set; }
         public string Cbooktype { get; set; }
         public string Cproddesc { get; set; }
     }

@@ -9,15 +9,15 @@ namespace Model
         public string ExchangeName { get; set; }
         public string ScripCode { get; set; }
         public string ScripName { get; set; }
-        public int PrevSpan { get; set; }
-        public int SpanMargin { get; set; }
-        public int SpanDiff { get; set; }
-        public int PrevMVM { get; set; }
-        public int MVMMargin { get; set; }
-        public int MVMDiff { get; set; }
-        public int PrevTotal { get; set; }
-        public int TotalMargin { get; set; }
-        public int TotalDiff { get; set; }
+        public double PrevSpan { get; set; }
+        public double SpanMargin { get; set; }
+        public double SpanDiff { get; set; }
+        public double PrevMVM { get; set; }
+        public double MVMMargin { get; set; }
+        public double MVMDiff { get; set; }
+        public double PrevTotal { get; set; }
+        public double TotalMargin { get; set; }
+        public double TotalDiff { get; set; }
         public string Cbranchname { get; set; }
         public string Crocode { get; set; }
         public string Croname { get; set; }

@@ -19,8 +19,8 @@ namespace Model
         public string Status { get; set; }
         public string ActiveFlag { get; set; }
         public string ScripName { get; set; }
-        public string ProductCode { get; set; }
-        public string NewMarketValue { get; set; }
+        public int ProductCode { get; set; }
+        public double NewMarketValue { get; set; }
         public string CLDPCode { get; set; }
         public string CLDPID { get; set; }
     }

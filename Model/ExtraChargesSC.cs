@@ -27,7 +27,7 @@ namespace Model
         public string Parentbrok { get; set; }
         public string Mailinglistincl { get; set; }
         public string Brokerageroundoff { get; set; }
-        public string Roundpoffby { get; set; }
+        public double Roundpoffby { get; set; }
         public string cOrderpercentagehighlow { get; set; }
         public string Conlineorderbrok { get; set; }
         public string Cdeorderbrokerage { get; set; }

@@ -8,9 +8,9 @@ namespace Model
         public string Cexchange { get; set; }
         public string Cbooktypecode { get; set; }
         public string Clientextrabrokcode { get; set; }
-        public string Dtclientextravalidupto { get; set; }
-        public string NBroktransno { get; set; }
-        public string Nproductcode { get; set; }
+        public System.DateTime Dtclientextravalidupto { get; set; }
+        public int NBroktransno { get; set; }
+        public int Nproductcode { get; set; }
         public int Id { get; set; }
         public string Clientcode { get; set; }
         public string Date { get; set; }
@@ -78,7 +78,7 @@ namespace Model
         public string Cmcgstamt { get; set; }
         public string Cmsgstamt { get; set; }
         public string Cmigstamt { get; set; }
-        public string Rowid { get; set; }
+        public int Rowid { get; set; }
         public string Cbooktype { get; set; }
         public string Cproddesc { get; set; }
     }

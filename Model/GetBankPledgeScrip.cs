@@ -10,9 +10,9 @@ namespace Model
         public string CPLDEGEENAME { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public string NVALFACTOR { get; set; }
-        public string NELIGIBLE { get; set; }
-        public string NMAXLIMIT { get; set; }
+        public double NVALFACTOR { get; set; }
+        public int NELIGIBLE { get; set; }
+        public double NMAXLIMIT { get; set; }
         public string cIsincode { get; set; }
     }
 }

@@ -28,13 +28,13 @@ namespace Model
         public string NEWCLOGINSTATUS { get; set; }
         public string CUSERIDSTATUS { get; set; }
         public string NEWCUSERIDSTATUS { get; set; }
-        public string DCREATEDDATE { get; set; }
-        public string NEWDCREATEDDATE { get; set; }
-        public string DAPPROVEDDATE { get; set; }
-        public string NEWDAPPROVEDDATE { get; set; }
+        public System.DateTime DCREATEDDATE { get; set; }
+        public System.DateTime NEWDCREATEDDATE { get; set; }
+        public System.DateTime DAPPROVEDDATE { get; set; }
+        public System.DateTime NEWDAPPROVEDDATE { get; set; }
         public string CAPPROVEDBY { get; set; }
         public string NEWCAPPROVEDBY { get; set; }
-        public string DMODDATE { get; set; }
+        public System.DateTime DMODDATE { get; set; }
         public string CLOGINNAME { get; set; }
         public string CMACHINEIP { get; set; }
         public string CCREATEDBY { get; set; }
@@ -42,15 +42,15 @@ namespace Model
         public string CAPPROVED { get; set; }
         public string NEWCAPPROVED { get; set; }
         public string CPSWDEXPIRED { get; set; }
-        public string DINACTIVEFROM { get; set; }
-        public string NEWDINACTIVEFROM { get; set; }
-        public string DINACTIVETO { get; set; }
-        public string NEWDINACTIVETO { get; set; }
+        public System.DateTime DINACTIVEFROM { get; set; }
+        public System.DateTime NEWDINACTIVEFROM { get; set; }
+        public System.DateTime DINACTIVETO { get; set; }
+        public System.DateTime NEWDINACTIVETO { get; set; }
         public string CPROFILE { get; set; }
         public string CUSERFIRMCODE { get; set; }
         public string CACTION { get; set; }
-        public string NMOBILE { get; set; }
-        public string DDORMANTDATE { get; set; }
+        public double NMOBILE { get; set; }
+        public System.DateTime DDORMANTDATE { get; set; }
         public string CDORMANT { get; set; }
     }
 }

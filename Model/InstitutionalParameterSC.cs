@@ -35,9 +35,9 @@ namespace Model
         public string COutputflag { get; set; }
         public int nTdsonbrokerage { get; set; }
         public string InstPageBreak { get; set; }
-        public string nShowinclgstval { get; set; }
-        public string nShowinclstampval { get; set; }
-        public string nInstreporting { get; set; }
+        public double nShowinclgstval { get; set; }
+        public double nShowinclstampval { get; set; }
+        public double nInstreporting { get; set; }
         public string RCODE { get; set; }
         public string RDESC { get; set; }
         public string Display_order { get; set; }

@@ -8,9 +8,9 @@ namespace Model
         public string Centitycode { get; set; }
         public string Centitydesc { get; set; }
         public string Capplicationnumber { get; set; }
-        public DateTime Dtstatement { get; set; }
-        public DateTime Dapplicationdate { get; set; }
-        public DateTime dtbusinessdt { get; set; }
+        public System.DateTime? Dtstatement { get; set; }
+        public System.DateTime? Dapplicationdate { get; set; }
+        public System.DateTime? dtbusinessdt { get; set; }
         public string Cpancopyenclosed { get; set; }
         public string Cpanexempted { get; set; }
         public string Cpanexemptcode { get; set; }
@@ -34,9 +34,9 @@ namespace Model
         public string Cperaddressproofcode { get; set; }
         public string Cperproofdesc { get; set; }
         public string Cpfraddressproofrefid { get; set; }
-        public DateTime Dpfraddressproofdate { get; set; }
-        public DateTime Daddressproofdate { get; set; }
-        public DateTime Dpfraddressproofdate1 { get; set; }
+        public System.DateTime? Dpfraddressproofdate { get; set; }
+        public System.DateTime? Daddressproofdate { get; set; }
+        public System.DateTime? Dpfraddressproofdate1 { get; set; }
         public string Cdocsubmissioncode { get; set; }
         public string Personivp { get; set; }
         public string Ivppersondesig { get; set; }
@@ -67,7 +67,7 @@ namespace Model
         public string CPreFix { get; set; }
         public string cKRAstatuscode { get; set; }
         public string cKRAstatusdesc { get; set; }
-        public string dKRAstatusdate { get; set; }
+        public System.DateTime? dKRAstatusdate { get; set; }
         public string ckrastatusmodifiedcode { get; set; }
         public string ckrastatusmodifieddesc { get; set; }
         public string cdocipvcode { get; set; }

@@ -39,7 +39,7 @@ namespace Model
         public string CSCRIPNAME { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NVALLAN { get; set; }
+        public int NVALLAN { get; set; }
         public string CCONTRACT { get; set; }
         public string NQUANTITY { get; set; }
         public string CBUYSELL { get; set; }
@@ -61,7 +61,7 @@ namespace Model
         public string CINCLTTAX { get; set; }
         public string CINCLSTAMP { get; set; }
         public string CCUSTODIAN { get; set; }
-        public string NINSTITUTIONALMARKER { get; set; }
+        public int NINSTITUTIONALMARKER { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public string CBLOOMBERGCODE { get; set; }
         public string CCUSIPCODE { get; set; }
@@ -69,7 +69,7 @@ namespace Model
         public string CREUTERSCODE { get; set; }
         public string CINSTRUMENT { get; set; }
         public string DEXPIRYDATE { get; set; }
-        public string NCONTRACTACKNOWLEDGE { get; set; }
+        public int NCONTRACTACKNOWLEDGE { get; set; }
         public string DTRANDATE { get; set; }
         public string NSTRIKEPRICE { get; set; }
         public string COPTIONTYPE { get; set; }
@@ -113,14 +113,14 @@ namespace Model
         public string CINVOICENUMBER { get; set; }
         public string NSERVICE { get; set; }
         public string CCLIENTCODE { get; set; }
-        public string NCONTRACT { get; set; }
-        public string DCONTRACTDATE { get; set; }
-        public string DACKNOWLEDGEMENTDATE { get; set; }
-        public string NCANCELLED { get; set; }
+        public int NCONTRACT { get; set; }
+        public System.DateTime DCONTRACTDATE { get; set; }
+        public System.DateTime DACKNOWLEDGEMENTDATE { get; set; }
+        public int NCANCELLED { get; set; }
         public string CREASONFORREJECTION { get; set; }
         public string CDIPDISNUMBER { get; set; }
-        public string DDIPDISDATE { get; set; }
-        public string NOMGEOACKNOWLEDGE { get; set; }
-        public string NEXPORTSTP { get; set; }
+        public System.DateTime DDIPDISDATE { get; set; }
+        public int NOMGEOACKNOWLEDGE { get; set; }
+        public int NEXPORTSTP { get; set; }
     }
 }

@@ -5,11 +5,11 @@ namespace Model
     /// <summary>ModNBFCControlSheetSC: the values DAL and BLL set and read on it.</summary>
     public class ModNBFCControlSheetSC
     {
-        public int nReversecollateral { get; set; }
+        public double nReversecollateral { get; set; }
         public string CCLIENTCODE { get; set; }
-        public int NSHORTDEMATSTK { get; set; }
-        public int NSHORTPOASTOCK { get; set; }
-        public int NSHORTLEDBALANCE { get; set; }
+        public double NSHORTDEMATSTK { get; set; }
+        public double NSHORTPOASTOCK { get; set; }
+        public double NSHORTLEDBALANCE { get; set; }
         public double NSHORTFALLAMT { get; set; }
         public string GRECORDID { get; set; }
         public string CCLIENTNAME { get; set; }
@@ -29,7 +29,7 @@ namespace Model
         public string NNETLOANOS { get; set; }
         public string NTOTALAPPSTK { get; set; }
         public string NTOTALUNAPPSTK { get; set; }
-        public string NTOTALSTK { get; set; }
+        public double NTOTALSTK { get; set; }
         public string NAPPEXPOSURE { get; set; }
         public string NTOTALEXPOSURE { get; set; }
         public string NSECUNAPPBENSTK { get; set; }
@@ -146,7 +146,7 @@ namespace Model
         public string cExchange { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public string NMARKETRATE { get; set; }
+        public double NMARKETRATE { get; set; }
         public string CBRCODE { get; set; }
         public string CREGIONCODE { get; set; }
         public string CREGIONNAME { get; set; }
@@ -173,109 +173,109 @@ namespace Model
         public string CCLUSTERHEADNAME { get; set; }
         public string CTEAMMANAGERCODE { get; set; }
         public string CTEAMMANAGERNAME { get; set; }
-        public string NMTFBALANCE { get; set; }
-        public string NOTHERBALANCE { get; set; }
-        public string NTOTALMARGIN { get; set; }
-        public string nBuycharges { get; set; }
-        public string nSellcharges { get; set; }
-        public string NFINALBALANCE { get; set; }
-        public string NSEBIMTFCOLLATERAL { get; set; }
-        public string NSEBIMTFCOLLATBVAL { get; set; }
-        public string NTODAYBILLMTFBALANCE { get; set; }
-        public string NSEBIMTFDEMATSTK { get; set; }
-        public string NSEBIMTFDEMATBVAL { get; set; }
-        public string NCOLLATERAL { get; set; }
-        public string NCOLLATBVAL { get; set; }
-        public string NDEMATSTK { get; set; }
-        public string NDEMATSTKTRF { get; set; }
-        public string NDEMATBVAL { get; set; }
-        public string NTOTALMTFSTK { get; set; }
-        public string NTOTALMTFBSTK { get; set; }
-        public string NTOTALNORMALSTK { get; set; }
-        public string NTOTALBNORMALSTK { get; set; }
-        public string NTOTALBSTK { get; set; }
-        public string NAPPPER { get; set; }
-        public string NSHORTEXCESSPER { get; set; }
-        public string NSHORTEXAMT { get; set; }
-        public string NVARMARGIN { get; set; }
-        public string NSEBIMTFCASHBALANCE { get; set; }
-        public string NSHORTEXCESSMARGIN { get; set; }
-        public string NBENFACTOR { get; set; }
-        public string NELMRATE { get; set; }
-        public string NFUNDEDQTY { get; set; }
-        public string NSEBIMTFQUANTITY { get; set; }
-        public string NCOLLATQUANTITY { get; set; }
-        public string NSEBIMTFTODEL { get; set; }
-        public string NTODELIVER { get; set; }
-        public string nFundedstock { get; set; }
-        public string NOSSTOCKAVG { get; set; }
-        public string NFUNDEDSTOCKPER { get; set; }
-        public string NSEBIMTFFUNDEDSTOCKPER { get; set; }
-        public string NFUNDEDSTOCKATCOST { get; set; }
-        public string nReversefinance { get; set; }
-        public string nSebiMtfPoaStk { get; set; }
-        public string nSebiMtfPoabVal { get; set; }
-        public string nPoaStk { get; set; }
-        public string nPoabVal { get; set; }
-        public string nTodaycashbalance { get; set; }
-        public string nTodayMtfbalance { get; set; }
-        public string nMtfbenfactor { get; set; }
+        public double NMTFBALANCE { get; set; }
+        public double NOTHERBALANCE { get; set; }
+        public double NTOTALMARGIN { get; set; }
+        public double nBuycharges { get; set; }
+        public double nSellcharges { get; set; }
+        public double NFINALBALANCE { get; set; }
+        public double NSEBIMTFCOLLATERAL { get; set; }
+        public double NSEBIMTFCOLLATBVAL { get; set; }
+        public double NTODAYBILLMTFBALANCE { get; set; }
+        public double NSEBIMTFDEMATSTK { get; set; }
+        public double NSEBIMTFDEMATBVAL { get; set; }
+        public double NCOLLATERAL { get; set; }
+        public double NCOLLATBVAL { get; set; }
+        public double NDEMATSTK { get; set; }
+        public double NDEMATSTKTRF { get; set; }
+        public double NDEMATBVAL { get; set; }
+        public double NTOTALMTFSTK { get; set; }
+        public double NTOTALMTFBSTK { get; set; }
+        public double NTOTALNORMALSTK { get; set; }
+        public double NTOTALBNORMALSTK { get; set; }
+        public double NTOTALBSTK { get; set; }
+        public double NAPPPER { get; set; }
+        public double NSHORTEXCESSPER { get; set; }
+        public double NSHORTEXAMT { get; set; }
+        public double NVARMARGIN { get; set; }
+        public double NSEBIMTFCASHBALANCE { get; set; }
+        public double NSHORTEXCESSMARGIN { get; set; }
+        public double NBENFACTOR { get; set; }
+        public double NELMRATE { get; set; }
+        public double NFUNDEDQTY { get; set; }
+        public double NSEBIMTFQUANTITY { get; set; }
+        public double NCOLLATQUANTITY { get; set; }
+        public double NSEBIMTFTODEL { get; set; }
+        public double NTODELIVER { get; set; }
+        public double nFundedstock { get; set; }
+        public double NOSSTOCKAVG { get; set; }
+        public double NFUNDEDSTOCKPER { get; set; }
+        public double NSEBIMTFFUNDEDSTOCKPER { get; set; }
+        public double NFUNDEDSTOCKATCOST { get; set; }
+        public double nReversefinance { get; set; }
+        public double nSebiMtfPoaStk { get; set; }
+        public double nSebiMtfPoabVal { get; set; }
+        public double nPoaStk { get; set; }
+        public double nPoabVal { get; set; }
+        public double nTodaycashbalance { get; set; }
+        public double nTodayMtfbalance { get; set; }
+        public double nMtfbenfactor { get; set; }
         public string cClientmarginaccount { get; set; }
-        public string nBillMtfBalance { get; set; }
-        public string nRecpaymtfbalance { get; set; }
-        public string nTodayBillmtfbalance { get; set; }
-        public string nTodayrecpaymtfbalance { get; set; }
-        public string nBillInterest { get; set; }
-        public string nMtfInterest { get; set; }
-        public string NPROFITLOSS { get; set; }
-        public string nGrossProfitloss { get; set; }
-        public string nOpeningqty { get; set; }
-        public string nOpeningamt { get; set; }
-        public string nSelloffqty { get; set; }
-        public string nSelloffamt { get; set; }
-        public string NMAINACCOUNTBAL { get; set; }
-        public string NMARGINACCOUNTBAL { get; set; }
-        public string nMaxCollateral { get; set; }
+        public double nBillMtfBalance { get; set; }
+        public double nRecpaymtfbalance { get; set; }
+        public double nTodayBillmtfbalance { get; set; }
+        public double nTodayrecpaymtfbalance { get; set; }
+        public double nBillInterest { get; set; }
+        public double nMtfInterest { get; set; }
+        public double NPROFITLOSS { get; set; }
+        public double nGrossProfitloss { get; set; }
+        public double nOpeningqty { get; set; }
+        public double nOpeningamt { get; set; }
+        public double nSelloffqty { get; set; }
+        public double nSelloffamt { get; set; }
+        public double NMAINACCOUNTBAL { get; set; }
+        public double NMARGINACCOUNTBAL { get; set; }
+        public double nMaxCollateral { get; set; }
         public string cIsincode { get; set; }
-        public string nTplus1payintransfer { get; set; }
-        public string nMtfPayinbalance { get; set; }
-        public string nMtfCollateral { get; set; }
-        public string nMtfmtmbalance { get; set; }
-        public string nMtmFigure { get; set; }
-        public string nMtmMarginaccountbal { get; set; }
-        public string nPayinMarginaccountbal { get; set; }
-        public string nCollateralMarginaccountbal { get; set; }
-        public string nTodayQuantity { get; set; }
-        public string nTodaymarketvalue { get; set; }
-        public string nBrokerage { get; set; }
-        public string nCharges { get; set; }
-        public string nMtmplusvar { get; set; }
-        public string nVarcollateralallocation { get; set; }
-        public string nFinanceallocation { get; set; }
-        public string nMtffinance { get; set; }
-        public string nMtfstocks { get; set; }
-        public string nTodayPayinqty { get; set; }
-        public string nTodaybrokerfundedqty { get; set; }
-        public string nPayinrel { get; set; }
-        public string nTodayVarmargin { get; set; }
+        public double nTplus1payintransfer { get; set; }
+        public double nMtfPayinbalance { get; set; }
+        public double nMtfCollateral { get; set; }
+        public double nMtfmtmbalance { get; set; }
+        public double nMtmFigure { get; set; }
+        public double nMtmMarginaccountbal { get; set; }
+        public double nPayinMarginaccountbal { get; set; }
+        public double nCollateralMarginaccountbal { get; set; }
+        public double nTodayQuantity { get; set; }
+        public double nTodaymarketvalue { get; set; }
+        public double nBrokerage { get; set; }
+        public double nCharges { get; set; }
+        public double nMtmplusvar { get; set; }
+        public double nVarcollateralallocation { get; set; }
+        public double nFinanceallocation { get; set; }
+        public double nMtffinance { get; set; }
+        public double nMtfstocks { get; set; }
+        public double nTodayPayinqty { get; set; }
+        public double nTodaybrokerfundedqty { get; set; }
+        public double nPayinrel { get; set; }
+        public double nTodayVarmargin { get; set; }
         public string CMODEOFTRANSFER { get; set; }
-        public string NAUTOCHEQUENO { get; set; }
+        public double NAUTOCHEQUENO { get; set; }
         public string cClientbank { get; set; }
         public string cCliBankacctno { get; set; }
         public string cIfsccode { get; set; }
         public string cDefaultbankname { get; set; }
-        public string nbrokerage { get; set; }
-        public string nMtmtodeduct { get; set; }
-        public string nBsePayindeductqty { get; set; }
-        public string nNsePayindeductqty { get; set; }
-        public string nNseBrkfundedqty { get; set; }
-        public string nBseBrkfundedqty { get; set; }
-        public string nNsePayinqty { get; set; }
-        public string nBsePayinqty { get; set; }
-        public string nnseFinanceallocation { get; set; }
-        public string nBseFinanceallocation { get; set; }
-        public string nMarginbalance { get; set; }
-        public string nMinbalancetransfer { get; set; }
+        public double nbrokerage { get; set; }
+        public double nMtmtodeduct { get; set; }
+        public double nBsePayindeductqty { get; set; }
+        public double nNsePayindeductqty { get; set; }
+        public double nNseBrkfundedqty { get; set; }
+        public double nBseBrkfundedqty { get; set; }
+        public double nNsePayinqty { get; set; }
+        public double nBsePayinqty { get; set; }
+        public double nnseFinanceallocation { get; set; }
+        public double nBseFinanceallocation { get; set; }
+        public double nMarginbalance { get; set; }
+        public double nMinbalancetransfer { get; set; }
         public string DocType { get; set; }
         public string DocumentNo { get; set; }
         public string DocumentDate { get; set; }

@@ -10,16 +10,16 @@ namespace Model
         public string CBRCODE { get; set; }
         public string CBRANCHNAME { get; set; }
         public string CINCDEC { get; set; }
-        public string NCASHEXCHANGE { get; set; }
-        public string NDEREXCHANGE { get; set; }
-        public string NCOMMEXCHANGE { get; set; }
-        public string NCURREXCHANGE { get; set; }
-        public string NTOTALBROK { get; set; }
-        public string NCASHPEXCHANGE { get; set; }
-        public string NDERPEXCHANGE { get; set; }
-        public string NCOMMPEXCHANGE { get; set; }
-        public string NCURRPEXCHANGE { get; set; }
-        public string NTOTALPBROK { get; set; }
+        public double? NCASHEXCHANGE { get; set; }
+        public double? NDEREXCHANGE { get; set; }
+        public double? NCOMMEXCHANGE { get; set; }
+        public double? NCURREXCHANGE { get; set; }
+        public double? NTOTALBROK { get; set; }
+        public double? NCASHPEXCHANGE { get; set; }
+        public double? NDERPEXCHANGE { get; set; }
+        public double? NCOMMPEXCHANGE { get; set; }
+        public double? NCURRPEXCHANGE { get; set; }
+        public double? NTOTALPBROK { get; set; }
         public double? NBSEEXCHANGE { get; set; }
         public double? NNSEEXCHANGE { get; set; }
         public double? NNSEFEXCHANGE { get; set; }

@@ -44,7 +44,7 @@ namespace Model
         public long NEntityIdNo { get; set; }
         public string NROclient { get; set; }
         public string nAsbaclient { get; set; }
-        public string CRemiAcc { get; set; }
+        public bool CRemiAcc { get; set; }
         public string Cspanchargecode { get; set; }
         public int BfslcedentityId { get; set; }
         public string Clientcode { get; set; }
@@ -139,7 +139,7 @@ namespace Model
         public DateTime Ddateofclientstatus { get; set; }
         public bool NElectronilgoldreceipt { get; set; }
         public string cClientBSEexchangeactivate { get; set; }
-        public string NSEBIMTFPOSITIONLIMIT { get; set; }
+        public long NSEBIMTFPOSITIONLIMIT { get; set; }
         public string cOdinaliascode { get; set; }
         public string cNomineeauthmode { get; set; }
         public string cnomineeauthdesc { get; set; }

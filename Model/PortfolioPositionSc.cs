@@ -4,39 +4,39 @@ namespace Model
     {
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
-        public double NOPENQTY { get; set; }
-        public double NDELPURQTY { get; set; }
-        public double NDELSELLQTY { get; set; }
-        public double NNETDELQTY { get; set; }
-        public double NNSPECPURQTY { get; set; }
-        public double NNSPECSELLQTY { get; set; }
-        public double NNDSPECPURQTY { get; set; }
-        public double NNDSPECSELLQTY { get; set; }
+        public double? NOPENQTY { get; set; }
+        public double? NDELPURQTY { get; set; }
+        public double? NDELSELLQTY { get; set; }
+        public double? NNETDELQTY { get; set; }
+        public double? NNSPECPURQTY { get; set; }
+        public double? NNSPECSELLQTY { get; set; }
+        public double? NNDSPECPURQTY { get; set; }
+        public double? NNDSPECSELLQTY { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CSCRIPCODE { get; set; }
-        public double NOPENAMT { get; set; }
-        public double NOPENAVG { get; set; }
-        public double NNSPECPURVALUE { get; set; }
-        public double NNSPECPURAVG { get; set; }
-        public double NNSPECSELLVALUE { get; set; }
-        public double NNSPECSELLAVG { get; set; }
-        public double NNSPECACTPL { get; set; }
-        public double NDELPURVALUE { get; set; }
-        public double NDELPURAVG { get; set; }
-        public double NDELSELLVALUE { get; set; }
-        public double NDELSELLAVG { get; set; }
-        public double NNETDELVALUE { get; set; }
-        public double NNETDELAVG { get; set; }
-        public double NMARKET { get; set; }
-        public double NVALUATION { get; set; }
-        public double NMTMPROFITLOSS { get; set; }
-        public double NACTPROFITLOSS { get; set; }
-        public double NNDSPECPURVALUE { get; set; }
-        public double NNDSPECPURAVG { get; set; }
-        public double NNDSPECSELLVALUE { get; set; }
-        public double NNDSPECSELLAVG { get; set; }
-        public double NNDSPECACTPL { get; set; }
-        public double NNTOTALPROFITLOSS { get; set; }
+        public double? NOPENAMT { get; set; }
+        public double? NOPENAVG { get; set; }
+        public double? NNSPECPURVALUE { get; set; }
+        public double? NNSPECPURAVG { get; set; }
+        public double? NNSPECSELLVALUE { get; set; }
+        public double? NNSPECSELLAVG { get; set; }
+        public double? NNSPECACTPL { get; set; }
+        public double? NDELPURVALUE { get; set; }
+        public double? NDELPURAVG { get; set; }
+        public double? NDELSELLVALUE { get; set; }
+        public double? NDELSELLAVG { get; set; }
+        public double? NNETDELVALUE { get; set; }
+        public double? NNETDELAVG { get; set; }
+        public double? NMARKET { get; set; }
+        public double? NVALUATION { get; set; }
+        public double? NMTMPROFITLOSS { get; set; }
+        public double? NACTPROFITLOSS { get; set; }
+        public double? NNDSPECPURVALUE { get; set; }
+        public double? NNDSPECPURAVG { get; set; }
+        public double? NNDSPECSELLVALUE { get; set; }
+        public double? NNDSPECSELLAVG { get; set; }
+        public double? NNDSPECACTPL { get; set; }
+        public double? NNTOTALPROFITLOSS { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
         public string CBOOKTYPECODE { get; set; }

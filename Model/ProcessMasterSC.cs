@@ -5,13 +5,13 @@ namespace Model
     /// <summary>ProcessMasterSC: the values DAL and BLL set and read on it.</summary>
     public class ProcessMasterSC
     {
-        public decimal lnminleg { get; set; }
-        public decimal lnadddebitper { get; set; }
-        public decimal lnnetmargin { get; set; }
-        public decimal lnnetmarbhaircut { get; set; }
-        public decimal lnossaleper { get; set; }
-        public decimal lnaddspanper { get; set; }
-        public decimal lnaddstockper { get; set; }
-        public decimal lnaddinterper { get; set; }
+        public double lnminleg { get; set; }
+        public double lnadddebitper { get; set; }
+        public double lnnetmargin { get; set; }
+        public double lnnetmarbhaircut { get; set; }
+        public double lnossaleper { get; set; }
+        public double lnaddspanper { get; set; }
+        public double lnaddstockper { get; set; }
+        public double lnaddinterper { get; set; }
     }
 }

@@ -13,7 +13,7 @@ namespace Model
         public string CPWDREUSEMAX { get; set; }
         public string CPWDLOCKTIME { get; set; }
         public string CPWDGRACETIME { get; set; }
-        public string NMINPSWLENGTH { get; set; }
+        public int NMINPSWLENGTH { get; set; }
         public string CCONCURRENTSESSION { get; set; }
         public string CCREATEDBY { get; set; }
     }

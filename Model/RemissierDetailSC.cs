@@ -56,6 +56,6 @@ namespace Model
         public decimal AvgPrice { get; set; }
         public decimal Brokerage1 { get; set; }
         public decimal Brokerage2 { get; set; }
-        public string nFreezeaccount { get; set; }
+        public bool nFreezeaccount { get; set; }
     }
 }

@@ -8,9 +8,9 @@ namespace Model
         public string Cexchange { get; set; }
         public string Cbooktypecode { get; set; }
         public string Cturnbrokcode { get; set; }
-        public string Dtturnvalidupto { get; set; }
-        public string NBroktransno { get; set; }
-        public string NProductcode { get; set; }
+        public System.DateTime Dtturnvalidupto { get; set; }
+        public int NBroktransno { get; set; }
+        public int NProductcode { get; set; }
         public int Id { get; set; }
         public string Clientcode { get; set; }
         public string Date { get; set; }
@@ -55,7 +55,7 @@ namespace Model
         public string FundPayin { get; set; }
         public string JournalVourchar { get; set; }
         public string ChequeNumber { get; set; }
-        public string Rowid { get; set; }
+        public int Rowid { get; set; }
         public string Cbooktype { get; set; }
         public string Cproddesc { get; set; }
     }

@@ -42,6 +42,6 @@ namespace Model
         public string CLIENTNAME { get; set; }
         public string Branchcode { get; set; }
         public string CTERMINAL { get; set; }
-        public string nFreezeaccount { get; set; }
+        public bool nFreezeaccount { get; set; }
     }
 }

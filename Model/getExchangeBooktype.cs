@@ -17,6 +17,6 @@ namespace Model
         public string ClearingExchange { get; set; }
         public string ClearingBooktype { get; set; }
         public string ClearingBooktypecode { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

@@ -1,14 +1,20 @@
 namespace BLL
 {
     /// <summary>
-    /// Numbered message and data-parameter lookups of bllBase, and the marker text the zip export
-    /// returns when its library does not start. Their text is hidden and not part of the source:
+    /// Numbered message and data-parameter lookups of bllBase, and the marker and error-prefix
+    /// texts the zip export returns in ZipName. Their text is hidden and not part of the source:
     /// each holds no text and returns the empty string.
     /// </summary>
     public partial class bllBase
     {
         /// <summary>Hidden marker text: not part of the source, returns "".</summary>
         public static string gcDOMISGetSource
+        {
+            get { return string.Empty; }
+        }
+
+        /// <summary>Hidden error-prefix text: not part of the source, returns "".</summary>
+        public static string gcDOMISGetError
         {
             get { return string.Empty; }
         }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 
 using DAL;
+using static BLL.bllBase;
 namespace BLL
 {
     public partial class bllmutualfundSM : BllDisposable

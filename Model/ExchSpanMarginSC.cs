@@ -155,6 +155,6 @@ namespace Model
         public string nMasterValFactor { get; set; }
         public string cBSesebimtfapplicable { get; set; }
         public string nAdditionalmargin { get; set; }
-        public string Nproductcode { get; set; }
+        public int Nproductcode { get; set; }
     }
 }

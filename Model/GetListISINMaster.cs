@@ -6,7 +6,7 @@ namespace Model
         public string OOWNCODE { get; set; }
         public string ISINCODE { get; set; }
         public string ISINTYPE { get; set; }
-        public int ISINDEFAULT { get; set; }
+        public string ISINDEFAULT { get; set; }
         public string ISINSERIES { get; set; }
         public string FIBSACCT { get; set; }
         public string INSTRUMENTTYPE { get; set; }

@@ -118,7 +118,7 @@ namespace Model
         public string cOptcontractbroke { get; set; }
         public string cFutcontractbrok { get; set; }
         public string nPassonlotwise { get; set; }
-        public string nExLotQuantity { get; set; }
+        public double nExLotQuantity { get; set; }
         public string icProductname { get; set; }
         public string nExquantity { get; set; }
         public string nExMarketTotal { get; set; }

@@ -3,10 +3,10 @@ namespace Model
     /// <summary>ModPeakMarginSC: the values the BLL sets and reads on it.</summary>
     public class ModPeakMarginSC
     {
-        public string ExchCapApplicable { get; set; }
-        public string CPCApplicable { get; set; }
-        public string LiquidApplicable { get; set; }
-        public string MTMApplicable { get; set; }
+        public double ExchCapApplicable { get; set; }
+        public double CPCApplicable { get; set; }
+        public double LiquidApplicable { get; set; }
+        public double MTMApplicable { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CFAMILY { get; set; }

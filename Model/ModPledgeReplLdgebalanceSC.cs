@@ -13,7 +13,7 @@ namespace Model
         public string Qty { get; set; }
         public string TradeId { get; set; }
         public string ExpiryDate { get; set; }
-        public string Strikeprice { get; set; }
+        public double Strikeprice { get; set; }
         public string CallPut { get; set; }
         public string Slone { get; set; }
         public string SellingBroker { get; set; }
@@ -24,7 +24,7 @@ namespace Model
         public string DPDetails { get; set; }
         public string SubBucket { get; set; }
         public string Adhoc { get; set; }
-        public string medger { get; set; }
+        public long medger { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CSCRIPCODE { get; set; }

@@ -24,16 +24,16 @@ namespace Model
         public string CTEAMLEADER { get; set; }
         public string CINTRODUCERCODE { get; set; }
         public string CRELATIONSHIPCODE { get; set; }
-        public string DRECEIPTDATE { get; set; }
-        public string DENDDATE { get; set; }
+        public DateTime DRECEIPTDATE { get; set; }
+        public DateTime DENDDATE { get; set; }
         public string DEXPIRYDATE { get; set; }
-        public string DVALIDUPTO { get; set; }
-        public string NCREDITAMOUNT { get; set; }
-        public string NDEBITAMOUNT { get; set; }
-        public string NBALANCECREDIT { get; set; }
+        public DateTime DVALIDUPTO { get; set; }
+        public double NCREDITAMOUNT { get; set; }
+        public double NDEBITAMOUNT { get; set; }
+        public double NBALANCECREDIT { get; set; }
         public string CCHARGEINTERVAL { get; set; }
-        public string NDAYSPENDING { get; set; }
-        public string NUTILPERCENT { get; set; }
+        public double NDAYSPENDING { get; set; }
+        public double NUTILPERCENT { get; set; }
         public string CBRANCHCODE { get; set; }
         public string CEXCHANGE { get; set; }
         public string NBGAMOUNT { get; set; }
@@ -48,12 +48,12 @@ namespace Model
         public string NUNUSEDCOLL { get; set; }
         public string NCLEARINGMEMBER { get; set; }
         public string NPROSTOCKVALUE { get; set; }
-        public string NCLCASHAMOUNT { get; set; }
-        public string NCLFDAMOUNT { get; set; }
-        public string NADDCLIENTALCCASH { get; set; }
-        public string NCLIENTBGAMOUNT { get; set; }
-        public string NUNALLOCATEDFUNDS { get; set; }
-        public string NPREFERENCE { get; set; }
+        public double NCLCASHAMOUNT { get; set; }
+        public double NCLFDAMOUNT { get; set; }
+        public double NADDCLIENTALCCASH { get; set; }
+        public double NCLIENTBGAMOUNT { get; set; }
+        public double NUNALLOCATEDFUNDS { get; set; }
+        public double NPREFERENCE { get; set; }
         public string CCOUNTRY { get; set; }
         public string CGSTNUMBER { get; set; }
         public string CSTATE { get; set; }

@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     /// <summary>NSDLFields: the values the BLL sets and reads on it.</summary>
@@ -13,7 +14,7 @@ namespace Model
         public string CTRANSACTIONTYPE { get; set; }
         public string CTRANSACTIONDETAIL { get; set; }
         public string CREFERENCEDETAIL { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
+        public DateTime? DTRANSACTIONDATE { get; set; }
         public string CREMARKS { get; set; }
         public double nNontrdmfscrip { get; set; }
         public long NINSTRUCTIONID { get; set; }

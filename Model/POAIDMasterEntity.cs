@@ -5,7 +5,7 @@ namespace Model
     /// <summary>POAIDMasterEntity: the values DAL and BLL set and read on it.</summary>
     public class POAIDMasterEntity
     {
-        public string transid { get; set; }
+        public int transid { get; set; }
         public string OOWNCODE { get; set; }
         public string DPID { get; set; }
         public string DPCode { get; set; }
@@ -15,6 +15,6 @@ namespace Model
         public string nproductcode { get; set; }
         public string nfundingallowed { get; set; }
         public string dclosuredate { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

@@ -29,8 +29,8 @@ namespace Model
         public double NMARKETRATE { get; set; }
         public double NMARKETVALUE { get; set; }
         public int NPERMISSIBLE { get; set; }
-        public int NSTKPICKUP { get; set; }
-        public string NSTATE { get; set; }
+        public double NSTKPICKUP { get; set; }
+        public int NSTATE { get; set; }
         public string cClearingcode { get; set; }
         public string cExchangeid { get; set; }
         public string cDpMarkettype { get; set; }

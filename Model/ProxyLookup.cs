@@ -3,7 +3,7 @@ namespace Model
     /// <summary>ProxyLookup: the values the BLL sets and reads on it.</summary>
     public class ProxyLookup
     {
-        public string receFromCPTIID { get; set; }
+        public double receFromCPTIID { get; set; }
         public string clientcode { get; set; }
         public string clntName { get; set; }
         public string add1 { get; set; }
@@ -13,7 +13,7 @@ namespace Model
         public string tcdpId { get; set; }
         public string tcdppId { get; set; }
         public string tcdpType { get; set; }
-        public string tcBenfLedger { get; set; }
+        public double tcBenfLedger { get; set; }
         public string tcSubType { get; set; }
         public string tcPan { get; set; }
         public string tcUniqueId10 { get; set; }

@@ -16,6 +16,6 @@ namespace Model
         public int nFundedstock { get; set; }
         public string iCCMCCCODE { get; set; }
         public int nCuspaacc { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

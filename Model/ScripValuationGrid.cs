@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     /// <summary>ScripValuationGrid: the values the BLL sets and reads on it.</summary>
@@ -8,13 +9,13 @@ namespace Model
         public string CNBFCELIGIBLE { get; set; }
         public double NHAIRCUT { get; set; }
         public double NMAXPOSITIONLIMIT { get; set; }
-        public string DVALIDITYDATE { get; set; }
+        public DateTime DVALIDITYDATE { get; set; }
         public double NDPNORMALHAIRCUT { get; set; }
         public double NDPSHORTHAIRCUT { get; set; }
         public string cClientcode { get; set; }
         public string cClientName { get; set; }
         public bool ChangedStatus { get; set; }
-        public string NDELRECORD { get; set; }
-        public string rowhandle { get; set; }
+        public int NDELRECORD { get; set; }
+        public int rowhandle { get; set; }
     }
 }

@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     /// <summary>ScripValuationGridBrowse: the values the BLL sets and reads on it.</summary>
@@ -10,7 +11,7 @@ namespace Model
         public string CNBFCELIGIBLE { get; set; }
         public double NHAIRCUT { get; set; }
         public double NMAXPOSITIONLIMIT { get; set; }
-        public string DVALIDITYDATE { get; set; }
+        public DateTime DVALIDITYDATE { get; set; }
         public double NDPNORMALHAIRCUT { get; set; }
         public double NDPSHORTHAIRCUT { get; set; }
     }

@@ -11,6 +11,6 @@ namespace Model
         public string EXCHCODE { get; set; }
         public string cInitialMargin { get; set; }
         public string cMTMMargin { get; set; }
-        public string NROWNUMBER { get; set; }
+        public long NROWNUMBER { get; set; }
     }
 }

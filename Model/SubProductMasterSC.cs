@@ -9,6 +9,6 @@ namespace Model
         public string CPRODUCTDESCRIPTION { get; set; }
         public int NPRODUCTCODE { get; set; }
         public string icuact { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

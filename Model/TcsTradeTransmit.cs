@@ -25,7 +25,7 @@ namespace Model
         public string CTRANSACTIONTYPE { get; set; }
         public string CTRADESTATUS { get; set; }
         public string CREASONFORFAILURE { get; set; }
-        public string receiptno { get; set; }
+        public int receiptno { get; set; }
         public string FilePath { get; set; }
         public string FtpUrl { get; set; }
         public string Port { get; set; }

@@ -152,28 +152,28 @@ namespace Model
         public DateTime tdtransdate { get; set; }
         public string cip { get; set; }
         public string coperator { get; set; }
-        public string UserId { get; set; }
-        public string Firm_no { get; set; }
-        public string Srno { get; set; }
-        public string CompuNo { get; set; }
+        public double UserId { get; set; }
+        public int Firm_no { get; set; }
+        public double Srno { get; set; }
+        public double CompuNo { get; set; }
         public string Username { get; set; }
         public string UPWD { get; set; }
-        public string UASSSRNO { get; set; }
+        public double UASSSRNO { get; set; }
         public string Usection { get; set; }
-        public string UGROUP { get; set; }
+        public double UGROUP { get; set; }
         public string SESSION_NAME { get; set; }
         public string Login_Name { get; set; }
         public string Employee_Id { get; set; }
         public string Designation { get; set; }
-        public string Userstatus { get; set; }
-        public string MakerId { get; set; }
-        public string CheckerId { get; set; }
-        public string DeletorId { get; set; }
-        public string Password_Maker { get; set; }
-        public string Password_Checker { get; set; }
-        public string Password_Deletor { get; set; }
-        public string Entdt { get; set; }
-        public string ENT_ACTIVE_DT { get; set; }
-        public string ENT_INACTIVE_DT { get; set; }
+        public bool Userstatus { get; set; }
+        public double MakerId { get; set; }
+        public double CheckerId { get; set; }
+        public double DeletorId { get; set; }
+        public double Password_Maker { get; set; }
+        public double Password_Checker { get; set; }
+        public double Password_Deletor { get; set; }
+        public DateTime Entdt { get; set; }
+        public DateTime ENT_ACTIVE_DT { get; set; }
+        public DateTime ENT_INACTIVE_DT { get; set; }
     }
 }

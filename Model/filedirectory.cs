@@ -18,21 +18,21 @@ namespace Model
         public string cfileformat { get; set; }
         public string cBooktype { get; set; }
         public string coutputfilename { get; set; }
-        public string FMaster { get; set; }
-        public string FMODIFY { get; set; }
-        public string Fadd { get; set; }
-        public string Fdelete { get; set; }
+        public double FMaster { get; set; }
+        public bool FMODIFY { get; set; }
+        public bool Fadd { get; set; }
+        public bool Fdelete { get; set; }
         public string Firm_name { get; set; }
         public string FileDesc { get; set; }
         public string Filename { get; set; }
         public string Filepath { get; set; }
         public string Filetype { get; set; }
-        public string FLchng { get; set; }
-        public string FREADONLY { get; set; }
-        public string Fview { get; set; }
+        public bool FLchng { get; set; }
+        public bool FREADONLY { get; set; }
+        public bool Fview { get; set; }
         public string Login { get; set; }
         public string Price { get; set; }
-        public string Show_Id { get; set; }
+        public bool Show_Id { get; set; }
         public string UserPwd { get; set; }
         public string callowclient { get; set; }
         public string NALLOWUSERTOSAVE { get; set; }

@@ -32,25 +32,25 @@ namespace Model
         public string CREFERREDBY { get; set; }
         public string CPOSTMARGINTOMARGINACCOUNT { get; set; }
         public string CREALFAMILYCODE { get; set; }
-        public string SplitId { get; set; }
-        public string UserId { get; set; }
-        public string LoginDate { get; set; }
+        public double SplitId { get; set; }
+        public double UserId { get; set; }
+        public DateTime LoginDate { get; set; }
         public string LoginTime { get; set; }
-        public string Meglobal { get; set; }
-        public string Meaccess { get; set; }
-        public string Memaster { get; set; }
-        public string MeTallycredits { get; set; }
-        public string MeRepconnect { get; set; }
-        public string MeCurrmovt { get; set; }
-        public string MeMonitor { get; set; }
-        public string MeJV { get; set; }
-        public string MeHoldings { get; set; }
-        public string MeCrmovt { get; set; }
-        public string MeBillselc { get; set; }
-        public string MeBackoffrep { get; set; }
+        public bool Meglobal { get; set; }
+        public bool Meaccess { get; set; }
+        public bool Memaster { get; set; }
+        public bool MeTallycredits { get; set; }
+        public bool MeRepconnect { get; set; }
+        public bool MeCurrmovt { get; set; }
+        public bool MeMonitor { get; set; }
+        public bool MeJV { get; set; }
+        public bool MeHoldings { get; set; }
+        public bool MeCrmovt { get; set; }
+        public bool MeBillselc { get; set; }
+        public bool MeBackoffrep { get; set; }
         public string LoginMode { get; set; }
         public string EmpSplitPath { get; set; }
-        public string MeTallyCredits { get; set; }
+        public bool MeTallyCredits { get; set; }
         public string nFreezeaccount { get; set; }
         public string OOWNCODE { get; set; }
         public string CREFERREDCODE1 { get; set; }

@@ -5,7 +5,7 @@ namespace Model
     /// <summary>getSebiMTFOtp: the values the BLL sets and reads on it.</summary>
     public class getSebiMTFOtp
     {
-        public string OtpNumber { get; set; }
+        public decimal OtpNumber { get; set; }
         public string UserID { get; set; }
         public string UserName { get; set; }
         public string mailid { get; set; }
@@ -27,12 +27,12 @@ namespace Model
         public string orderid { get; set; }
         public string accno { get; set; }
         public string tradercode { get; set; }
-        public string qty { get; set; }
-        public string quantity { get; set; }
+        public long qty { get; set; }
+        public long quantity { get; set; }
         public string depository { get; set; }
         public string dpid { get; set; }
         public string RMSID { get; set; }
-        public string duration { get; set; }
+        public long duration { get; set; }
         public string machineid { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }

@@ -38,12 +38,12 @@ namespace Model
         public string Add2 { get; set; }
         public string Add3 { get; set; }
         public string Email { get; set; }
-        public string Gst_compliant { get; set; }
+        public double Gst_compliant { get; set; }
         public string Dp_id { get; set; }
         public string Client_code { get; set; }
         public string CP_Flag { get; set; }
         public string Branch_name { get; set; }
-        public string Brokerage { get; set; }
+        public double Brokerage { get; set; }
         public string Client_Name { get; set; }
         public string Branch_Code { get; set; }
     }

@@ -83,8 +83,8 @@ namespace Model
         public string CMTRADER { get; set; }
         public string CMFIRM { get; set; }
         public string Uniqueid { get; set; }
-        public string TMID { get; set; }
-        public string DSMID { get; set; }
+        public double TMID { get; set; }
+        public double DSMID { get; set; }
         public string EXCHCD { get; set; }
         public string EXCHANGENAME { get; set; }
         public string SEGMENTCD { get; set; }
@@ -131,13 +131,13 @@ namespace Model
         public string STTLRNO { get; set; }
         public string EXCHGTYPE { get; set; }
         public string EXCHGOPERATIONBY { get; set; }
-        public string BROKERNOTE { get; set; }
+        public int BROKERNOTE { get; set; }
         public string TRXNSTATUS { get; set; }
         public string TERMINALID { get; set; }
         public string AUCTIONFLAG { get; set; }
         public string AUCTIONSETTLEMENTNO { get; set; }
         public string AP { get; set; }
-        public string ENT_BY { get; set; }
+        public int ENT_BY { get; set; }
         public string DOC_NO { get; set; }
         public string PARTY_CURRENCY { get; set; }
         public string Fld1 { get; set; }

@@ -93,11 +93,11 @@ namespace Model
         public double TotalStockValue { get; set; }
         public double CollateralValue { get; set; }
         public double Currbalance { get; set; }
-        public double CCurrbalance { get; set; }
-        public double CNetfinaldrcr1 { get; set; }
-        public double CNetfinaldrcr2 { get; set; }
-        public double CNetfinaldrcr3 { get; set; }
-        public double CNetfinaldrcr4 { get; set; }
+        public string CCurrbalance { get; set; }
+        public string CNetfinaldrcr1 { get; set; }
+        public string CNetfinaldrcr2 { get; set; }
+        public string CNetfinaldrcr3 { get; set; }
+        public string CNetfinaldrcr4 { get; set; }
         public double Netfinaldrcr5 { get; set; }
         public double Netfinaldrcr6 { get; set; }
         public double Netfinaldrcr7 { get; set; }
@@ -156,9 +156,9 @@ namespace Model
         public string xUserdefined3 { get; set; }
         public string xUserdefined4 { get; set; }
         public string cAuthorizationtype { get; set; }
-        public string dLastsettledate { get; set; }
+        public DateTime? dLastsettledate { get; set; }
         public DateTime dLastreceiptdate { get; set; }
-        public string dMaxdate { get; set; }
+        public DateTime? dMaxdate { get; set; }
         public double nEarlycredit { get; set; }
         public double nfreepoastocks { get; set; }
         public string CEMAILADDRESS { get; set; }

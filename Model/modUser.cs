@@ -72,6 +72,7 @@ namespace Model
         public string ActiveFirmName { get; set; }
         public string CompanyAddress1 { get; set; }
         public string CompanyAddress2 { get; set; }
+        public string CorrAddres1 { get; set; }
         public string CompanyWebsite { get; set; }
         public string Country { get; set; }
         public string PANNumber { get; set; }

@@ -222,10 +222,10 @@ public class PLPeriodicalBalanceDosPrint
                 lcDataHeading,
                 lcDateFrom,
                 109
-                , doFile: true,
-                confirm: false,
-                showtitle: false,
-                showuser: false);
+                , true,
+                false,
+                false,
+                false);
             // Body rows are counted from the lines the heading used. The page-break test compares
             // this running count against lnPgbreak.
             lnPlineno = 12 + lnExtraline;

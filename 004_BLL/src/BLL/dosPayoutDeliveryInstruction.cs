@@ -301,11 +301,11 @@ namespace BLL
             {
                 // The heading width must match the row width: 162 with the depository-name column,
                 // 150 without it.
-                GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 162, gbLogReport: true, Allowchangeoption: true, false);
+                GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 162, true, true, false);
             }
             else
             {
-                GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 150, gbLogReport: true, Allowchangeoption: true, false);
+                GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 150, true, true, false);
             }
 
         }
@@ -387,7 +387,7 @@ namespace BLL
             lcDataHeading = lcDataHeading + "CDPNAME" + "" + "                  " + "|";
             lcDataHeading = lcDataHeading + "CHECK" + "";
             lcDateFrom = null;
-            GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 155, gbLogReport: false, Allowchangeoption: true, false);
+            GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 155, false, true, false);
             #endregion
 
         }

@@ -76,7 +76,7 @@ namespace BLL
                 List<ListContainer> ListCon = new List<ListContainer>();
                 // Each chunk holds at most 50000 rows; for example, 120000 rows give chunks of
                 // 50000, 50000 and 20000.
-                List<List<AgeingAcrossYearSC>> Lists = ListAcrossSC.SplitIntoChunks(50000);
+                List<List<AgeingAcrossYearSC>> Lists = Compressor.SplitIntoChunks(ListAcrossSC, 50000);
                 List<clsZipFile> vListCZipFile = Compressor.SerializeLargeData(ref Lists);
 
                 // The entries go into the container in this order: chunks, then ListLongSummSC,

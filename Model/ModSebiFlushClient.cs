@@ -6,7 +6,7 @@ namespace Model
     public class ModSebiFlushClient
     {
         public DateTime dTransactiondate { get; set; }
-        public short nBatchNumber { get; set; }
+        public int nBatchNumber { get; set; }
         public string cClientcode { get; set; }
         public string cClientname { get; set; }
         public string cBranchcode { get; set; }

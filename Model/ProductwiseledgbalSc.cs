@@ -4,14 +4,14 @@ namespace Model
     public class ProductwiseledgbalSc
     {
         public string cClientcode { get; set; }
-        public string nProductcode { get; set; }
-        public string nOpStockvalue { get; set; }
-        public string nOpLedgBalance { get; set; }
-        public string nOpTotalvalue { get; set; }
-        public string nOpRealisedPL { get; set; }
-        public string nOpUnRealPl { get; set; }
-        public string nClStockvalue { get; set; }
-        public string nClLedgBalance { get; set; }
-        public string nClTotalValue { get; set; }
+        public int nProductcode { get; set; }
+        public double nOpStockvalue { get; set; }
+        public double nOpLedgBalance { get; set; }
+        public double nOpTotalvalue { get; set; }
+        public double nOpRealisedPL { get; set; }
+        public double nOpUnRealPl { get; set; }
+        public double nClStockvalue { get; set; }
+        public double nClLedgBalance { get; set; }
+        public double nClTotalValue { get; set; }
     }
 }

@@ -65,10 +65,10 @@ namespace Model
         public string CUSER { get; set; }
         public string CFILETYPE { get; set; }
         public string CSCRIPNAME { get; set; }
-        public string DEXPDATE { get; set; }
+        public DateTime DEXPDATE { get; set; }
         public string CBSECODE { get; set; }
         public string CNSESYMBOL { get; set; }
-        public string NMARKETRATE { get; set; }
+        public double NMARKETRATE { get; set; }
         public string CCALLTYPE { get; set; }
     }
 }

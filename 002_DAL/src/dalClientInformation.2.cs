@@ -176,7 +176,7 @@ namespace DAL
             DataTable objBranchMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objBranchMasterDetail = objclsClientInformation.getbranchmaster(_oLD);
+            objBranchMasterDetail = _oLD.getBranchmaster(1, 1, "", "", "", "", _oLD);
             lcErrorMsg = _oLD.gcErrormessage;
             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
@@ -238,7 +238,7 @@ namespace DAL
             DataTable objBankMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objBankMasterDetail = objclsClientInformation.getBankMaster(_oLD);
+            objBankMasterDetail = _oLD.getBankmaster(1, 1, "", "", "", 1, _oLD);
             lcErrorMsg = _oLD.gcErrormessage;
             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
@@ -252,7 +252,7 @@ namespace DAL
             DataTable objDpMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objDpMasterDetail = objclsClientInformation.getDPMaster(_oLD);
+            objDpMasterDetail = _oLD.getdpmaster(1, 0, "", "", "", "ORACLE", _oLD);
             lcErrorMsg = _oLD.gcErrormessage;
             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
@@ -280,7 +280,7 @@ namespace DAL
             DataTable objExchangeMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objExchangeMasterDetail = objclsClientInformation.getExchangeMaster(_oLD);
+            objExchangeMasterDetail = _oLD.getExchangemaster(1, 1, _oLD).Tables[0];
             lcErrorMsg = _oLD.gcErrormessage;
             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
@@ -313,7 +313,7 @@ namespace DAL
             DataTable objProductMasterDetail = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objProductMasterDetail = objclsClientInformation.getProductMaster(_oLD);
+            objProductMasterDetail = _oLD.getProductmaster(1, 1, "", "", "", _oLD);
             lcErrorMsg = _oLD.gcErrormessage;
             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
@@ -717,7 +717,7 @@ namespace DAL
             DataTable objCountryLookup = new DataTable();
 
             clsClientInformation objclsClientInformation = new clsClientInformation();
-            objCountryLookup = objclsClientInformation.getCountryLookup(_oLD);
+            objCountryLookup = _oLD.getCountrylookup(1, 1, "", "", "", _oLD);
             lcErrorMsg = _oLD.gcErrormessage;
             if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {

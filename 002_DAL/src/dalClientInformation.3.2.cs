@@ -69,7 +69,7 @@ namespace DAL
                 clsClientInformation loClientInformation = new clsClientInformation();
                 // The method is named for team leaders, but it calls getTeamDealerGroup. Search
                 // for that name when tracing the data.
-                dtTeamDealerGroupData = loClientInformation.getTeamDealerGroup(_oLD);
+                dtTeamDealerGroupData = _oLD.getTeamleadermaster(1, 1, "", "", "", _oLD);
                 // We should check Error!!
                 lcErrorMsg = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
@@ -136,7 +136,7 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtIntroducerGroupData = loClientInformation.getIntroducerGroup(_oLD);
+                dtIntroducerGroupData = _oLD.getIntroducermaster(1, 1, "", "", "", _oLD);
                 // We should check Error!!
                 lcErrorMsg = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
@@ -159,7 +159,7 @@ namespace DAL
             try
             {
                 clsClientInformation loClientInformation = new clsClientInformation();
-                dtRelationshipGroupData = loClientInformation.getRelationshipGroup(_oLD);
+                dtRelationshipGroupData = _oLD.getRelationshipmaster(1, 1, "", "", "", _oLD);
                 // We should check Error!!
                 lcErrorMsg = _oLD.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(lcErrorMsg))

@@ -149,7 +149,7 @@ namespace Model
         public string ProductName { get; set; }
         public string CFIRMNUMBER { get; set; }
         public string brcode { get; set; }
-        public string tdtransdate { get; set; }
+        public DateTime tdtransdate { get; set; }
         public string cip { get; set; }
         public string coperator { get; set; }
         public string UserId { get; set; }

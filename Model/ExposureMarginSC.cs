@@ -8,13 +8,13 @@ namespace Model
         public string ISIN { get; set; }
         public string Unique_Scrip_Name { get; set; }
         public string Exposure_Margin { get; set; }
-        public string NSRNO { get; set; }
+        public int NSRNO { get; set; }
         public string CSYMBOL { get; set; }
-        public string NMARKPOSITION { get; set; }
-        public string NCLIPOSITION { get; set; }
-        public string NFIIPOSITION { get; set; }
+        public double NMARKPOSITION { get; set; }
+        public double NCLIPOSITION { get; set; }
+        public double NFIIPOSITION { get; set; }
         public string CRECORDFOUND { get; set; }
         public string Exchange { get; set; }
-        public string NMVMMARGIN { get; set; }
+        public double NMVMMARGIN { get; set; }
     }
 }

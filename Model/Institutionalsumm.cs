@@ -14,7 +14,7 @@ namespace Model
         public double inVallan { get; set; }
         public string Ordernumber { get; set; }
         public string Ordertime { get; set; }
-        public string idtrandate { get; set; }
+        public DateTime idtrandate { get; set; }
         public string icTradenumber { get; set; }
         public string Tradedatetime { get; set; }
         public string icProvider { get; set; }
@@ -27,9 +27,9 @@ namespace Model
         public string cAddress3 { get; set; }
         public string inInstMark { get; set; }
         public string icPartcode { get; set; }
-        public string PayoutDate { get; set; }
+        public DateTime PayoutDate { get; set; }
         public string icContract { get; set; }
-        public string nTotalcontract { get; set; }
+        public int nTotalcontract { get; set; }
         public double inMarketrat { get; set; }
         public double nBrokpshar { get; set; }
         public string icTrantype { get; set; }
@@ -39,7 +39,7 @@ namespace Model
         public double nServiceTax { get; set; }
         public double nTurnOverTax { get; set; }
         public double nStampCharge { get; set; }
-        public string nNetValue { get; set; }
+        public double nNetValue { get; set; }
         public string icIsincode { get; set; }
         public string icScripcode { get; set; }
         public string icScripname { get; set; }
@@ -48,15 +48,15 @@ namespace Model
         public double nSGSTpercent { get; set; }
         public double nIGSTpercent { get; set; }
         public double nUGSTpercent { get; set; }
-        public string nOthercharges { get; set; }
-        public string NCGSTTURNOVERTAX { get; set; }
-        public string NSGSTTURNOVERTAX { get; set; }
-        public string NIGSTTURNOVERTAX { get; set; }
-        public string NUGSTTURNOVERTAX { get; set; }
-        public string NCGSTOTHERTAX { get; set; }
-        public string NSGSTOTHERTAX { get; set; }
-        public string NIGSTOTHERTAX { get; set; }
-        public string NUGSTOTHERTAX { get; set; }
+        public double nOthercharges { get; set; }
+        public double NCGSTTURNOVERTAX { get; set; }
+        public double NSGSTTURNOVERTAX { get; set; }
+        public double NIGSTTURNOVERTAX { get; set; }
+        public double NUGSTTURNOVERTAX { get; set; }
+        public double NCGSTOTHERTAX { get; set; }
+        public double NSGSTOTHERTAX { get; set; }
+        public double NIGSTOTHERTAX { get; set; }
+        public double NUGSTOTHERTAX { get; set; }
         public string icBuysell { get; set; }
         public double inBrokpercontract { get; set; }
         public string icSaudaType { get; set; }
@@ -148,9 +148,9 @@ namespace Model
         public string nPrevTotalbrok { get; set; }
         public string nTotalBrkg { get; set; }
         public string icBSE6a7aexpstatus { get; set; }
-        public string inInclStamp { get; set; }
-        public string inInclServTax { get; set; }
-        public string inInclTurnTax { get; set; }
+        public double inInclStamp { get; set; }
+        public double inInclServTax { get; set; }
+        public double inInclTurnTax { get; set; }
         public double inInclSTT { get; set; }
         public string inInternalcode { get; set; }
         public string icDerbroktype { get; set; }

@@ -21,7 +21,7 @@ namespace Model
             return text.Equals("Y", StringComparison.OrdinalIgnoreCase) || Convert.ToBoolean(text);
         }
         public static byte[] Byte(this object value) => IsBlank(value) ? null : (byte[])value;
-        public static short Int16(object value) => IsBlank(value) ? (short)0 : Convert.ToInt16(value);
+        public static short Int16(this object value) => IsBlank(value) ? (short)0 : Convert.ToInt16(value);
         public static int Int32(this object value) => IsBlank(value) ? 0 : Convert.ToInt32(value);
         public static long Int64(this object value) => IsBlank(value) ? 0 : Convert.ToInt64(value);
         public static double Double(this object value) => IsBlank(value) ? 0 : Convert.ToDouble(value);

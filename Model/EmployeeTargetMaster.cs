@@ -16,6 +16,6 @@ namespace Model
         public string cRemark { get; set; }
         public string cFirmnumber { get; set; }
         public long nFinancialyear { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

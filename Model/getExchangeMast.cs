@@ -12,13 +12,13 @@ namespace Model
         public string WAPOPERATION { get; set; }
         public string CSEGMENTPERMITTED { get; set; }
         public string icuact { get; set; }
-        public string NPREFERENCE { get; set; }
-        public string NMARGINPREFERENCE { get; set; }
-        public string NFTEXCHANGECODE { get; set; }
-        public string NFTAPIEXCHANGECODE { get; set; }
+        public double NPREFERENCE { get; set; }
+        public double NMARGINPREFERENCE { get; set; }
+        public double NFTEXCHANGECODE { get; set; }
+        public double NFTAPIEXCHANGECODE { get; set; }
         public string iCCMCCCODE { get; set; }
         public string cmembershipcode { get; set; }
         public string cfuturesclearingcode { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

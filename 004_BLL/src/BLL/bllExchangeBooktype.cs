@@ -179,7 +179,7 @@ namespace BLL
         /// </summary>
         public string GetExchangeBooktypeDetails(getExchangeBooktype vExchParam, string UserAction)
         {
-            string Extrastrmsg = String.Empty;
+            string Extrastrmsg = string.Empty;
             DataTable dt = new DataTable();
             string Result = new dalExchangeBookType(currUserobj).GetExchangeBooktypeDetails(vExchParam, UserAction);
             if (Result != null)

@@ -57,7 +57,7 @@ namespace BLL
             
                 System.Data.DataTable dtCC = new dalLDClassLibrary(currUserobj).LD_DataTable(sQuery, true);
                 dtCC.TableName = "tyCC";
-                List<CCLookUp> lstCC = bllBeneficiaryPOAStock.FillCCLookUp(dtCC);
+                List<CCLookUp> lstCC = bllNSEBooktypetransfer.FillCCLookUp(dtCC);
 
                 List<getExchangeMast> ExchParamlstPasson = Fill(ds.Tables[0]);              
                 // Two lists are packed in a container, exchanges first, then company codes. The
@@ -130,7 +130,7 @@ namespace BLL
         /// </summary>
         public string GetExchangeDetails(getExchangeMast vExchParam, string UserAction)
         {
-            string Extrastrmsg = String.Empty;
+            string Extrastrmsg = string.Empty;
             string Result = new dalExchangeMaster(currUserobj).GetExchangeDetails(vExchParam, UserAction);
             if (Result != null)
             {
@@ -147,7 +147,7 @@ namespace BLL
         /// </summary>
         public string SetEmpTargetMaster(EmployeeTargetMaster vExchParam)
         {
-            string Extrastrmsg = String.Empty;
+            string Extrastrmsg = string.Empty;
             string Result = new dalExchangeMaster(currUserobj).SetEmpTargetMaster(vExchParam);
             if (Result != null)
             {

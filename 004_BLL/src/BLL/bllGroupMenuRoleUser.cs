@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.IO.Compression;
 using System.IO;
 using System.Collections.Generic;
 using System.Linq;

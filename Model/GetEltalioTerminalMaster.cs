@@ -15,7 +15,7 @@ namespace Model
         public string ProductDescription { get; set; }
         public string CDealercode { get; set; }
         public string cCustodian { get; set; }
-        public string NROWNUMBER { get; set; }
-        public string nIgnoreCompletely { get; set; }
+        public int NROWNUMBER { get; set; }
+        public int nIgnoreCompletely { get; set; }
     }
 }

@@ -22,7 +22,7 @@ namespace Model
         public string cMobile { get; set; }
         public string cOptionalCode { get; set; }
         public string cOptionalName { get; set; }
-        public string nRowNumber { get; set; }
+        public int nRowNumber { get; set; }
         public string cOption { get; set; }
         public string cUserAction { get; set; }
     }

@@ -20,13 +20,13 @@ namespace Model
         public DateTime DIDEAVALIDUPTODATE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CBUYSELL { get; set; }
-        public string NSTARTENTRYPRICE { get; set; }
-        public string NENDENTRYPRICE { get; set; }
-        public string NTARGETPRICE { get; set; }
-        public string NRETURNPER { get; set; }
+        public double NSTARTENTRYPRICE { get; set; }
+        public double NENDENTRYPRICE { get; set; }
+        public double NTARGETPRICE { get; set; }
+        public double NRETURNPER { get; set; }
         public string CREMARK { get; set; }
         public string CRESEARCHFILE { get; set; }
-        public string NSTRIKEPRICE { get; set; }
+        public double NSTRIKEPRICE { get; set; }
         public string COPTIONTYPE { get; set; }
         public string JVSearies { get; set; }
         public string cClientcode { get; set; }
@@ -48,20 +48,20 @@ namespace Model
         public string cServiceState { get; set; }
         public string cCmccode { get; set; }
         public string cSegment { get; set; }
-        public string nMinamount { get; set; }
+        public double nMinamount { get; set; }
         public string cbanktype { get; set; }
         public string ccmsbankcode { get; set; }
         public string cAccountcode { get; set; }
         public string cProductcode { get; set; }
         public string FIBSACCT { get; set; }
-        public string nfinancialyear { get; set; }
+        public int nfinancialyear { get; set; }
         public string cfirmnumber { get; set; }
         public bool isReadOnly { get; set; }
-        public string nRownumber { get; set; }
+        public short nRownumber { get; set; }
         public bool IsImage { get; set; }
         public string CCIRCULARID { get; set; }
         public string CRESEARCHID { get; set; }
-        public string DLASTUP { get; set; }
+        public System.DateTime DLASTUP { get; set; }
         public string CUSER { get; set; }
         public string CFILETYPE { get; set; }
         public string CSCRIPNAME { get; set; }

@@ -12,8 +12,8 @@ namespace Model
         public string cAccCode { get; set; }
         public string cState { get; set; }
         public int nAccType { get; set; }
-        public int cAccType { get; set; }
-        public string NROWNUMBER { get; set; }
+        public string cAccType { get; set; }
+        public int NROWNUMBER { get; set; }
         public string tcOptionName { get; set; }
         public string cUserAction { get; set; }
     }

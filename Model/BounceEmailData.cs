@@ -5,7 +5,8 @@ namespace Model
     /// <summary>BounceEmailData: the values the BLL sets and reads on it.</summary>
     public class BounceEmailData
     {
-        public int Bouncereason { get; set; }
+        public string Transectionid { get; set; }
+        public string Bouncereason { get; set; }
         public string Failedto { get; set; }
         public string Mailsubject { get; set; }
         public string Jobtype { get; set; }

@@ -1,6 +1,7 @@
 namespace Model
 {
-    /// <summary>POP3Setting: the values the BLL sets and reads on it.</summary>
+    /// <summary>POP3Setting: the values the BLL sets and reads on it: one mailbox message's
+    /// number and headers, as the mail reader lists them.</summary>
     public class POP3Setting
     {
         public int POPMessageNumber { get; set; }

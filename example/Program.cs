@@ -14,7 +14,7 @@ namespace Example
         public static int Main(string[] args)
         {
             PrepareDownloadFolder();
-            LicenceMapping(Arg(args, 0, "ARNZ3"), Arg(args, 1, "HO,BR1"), Arg(args, 2, "NNV1_NZARIAWAPP"), Arg(args, 3, ""));
+            LicenceMapping(Arg(args, 0, "1001"), Arg(args, 1, "HO"), Arg(args, 2, "ALDERIA"), Arg(args, 3, ""));
             CommodityScreen(NewUser());
             return 0;
         }

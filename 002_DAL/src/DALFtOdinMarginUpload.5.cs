@@ -40,10 +40,10 @@ namespace DAL
                 }
 
                 DataTable loDtbalmas = loLdmasters.getChqbook(1, 1, "02", "", "", loLdcommon);
-                // A gcErrormessage that starts with "OP" means the previous call succeeded. Any
+                // A gcErrormessage that starts with "OK" means the previous call succeeded. Any
                 // other prefix means getChqbook has already set the error text, so it is passed on
                 // unchanged.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OP")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return null;

@@ -95,7 +95,7 @@ namespace DAL
                 // Stops on a slip-book lookup error before any XML file is written.
                 tcErrormsg = _ldclass.gcErrormessage;
 
-                if (ErrorHelper.HasError(tcErrormsg))
+                if (tcErrormsg.Substring(0, 2) != "OK")
                 {
                     throw new Exception(tcErrormsg);
                 }

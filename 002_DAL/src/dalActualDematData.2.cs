@@ -33,7 +33,7 @@ namespace DAL
 
                 gError = pL.gcErrormessage;
 
-                if (ErrorHelper.HasError(gError))
+                if (gError.Substring(0, 2) != "OK")
                 {
                     throw new Exception(gError);
                 }

@@ -54,7 +54,7 @@ namespace DAL
                 Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
                 DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", pL);
                 lcErrormessage = pL.gcErrormessage;
-                if (ErrorHelper.HasError(lcErrormessage))
+                if (lcErrormessage.Substring(0, 2) != "OK")
                 {
                     throw new Exception(lcErrormessage);
                 }

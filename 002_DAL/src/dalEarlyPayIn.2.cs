@@ -68,7 +68,7 @@ namespace DAL
             DataTable ldt1 = loAldeRia.getslipbook(1, 0, "", "", "", loLdcommon);
 
             errorMessage = loLdcommon.gcErrormessage;
-            if (ErrorHelper.HasError(errorMessage))
+            if (errorMessage.Substring(0, 2) != "OK")
                 throw new Exception(errorMessage);
 
             ldt1.TableName = StringTable.Get(4190627);

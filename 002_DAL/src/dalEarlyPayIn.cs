@@ -36,10 +36,10 @@ namespace DAL
             String lcSlipbookxmlfileFullPath = string.Empty;
             Ldcommon.ldclasslibrary L1 = new Ldcommon.ldclasslibrary();
             DataTable lodt1svw_slipbook = L1.getslipbook(1, 0, "", "", "", loLdcommon);
-            // When ErrorHelper.HasError reports the text getslipbook left in loLdcommon, the run stops
+            // When the text getslipbook left in loLdcommon does not start with "OK", the run stops
             // before any file is written.
             lcErrormessage = loLdcommon.gcErrormessage;
-            if (ErrorHelper.HasError(lcErrormessage))
+            if (lcErrormessage.Substring(0, 2) != "OK")
             {
                 throw new Exception(lcErrormessage);
             }

@@ -111,7 +111,7 @@ namespace DAL
                 Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
                 table = library.getBenmaster(tnAngleselection, 0, "1", "", "", "", cb4c2e49d99991bd941af79c0ce3d649d);
                 string errorMessage = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
-                if (ErrorHelper.HasError(errorMessage))
+                if (errorMessage.Substring(0, 2) != "OK")
                 {
                     throw new Exception(errorMessage);
                 }

@@ -234,7 +234,7 @@ namespace DAL
                 Ldcommon.ldclasslibrary lcAddon = new Ldcommon.ldclasslibrary();
                 ldt_ret = lcAddon.getBenmaster(tnAngleselection, 0, "LD", "", "", "", loCommon);
                 string lcerrormessage = loCommon.gcErrormessage;
-                if (ErrorHelper.HasError(lcerrormessage))
+                if (lcerrormessage.Substring(0, 2) != "OK")
                     throw new Exception(lcerrormessage);
             }
             finally

@@ -85,7 +85,7 @@ namespace DAL
 
                 DataTable dtchqbook = objmasters.getChqbook(1, 1, "BANK", "", "", objcls);
                 errormessage = objcls.gcErrormessage;
-                if (ErrorHelper.HasError(errormessage))
+                if (errormessage.Substring(0, 2) != "OK")
                     throw new Exception(errormessage);
 
                 DataTable serieschq = new dalLDClassLibrary(CurrUserObj).getsetupparameters(1, 1);

@@ -104,7 +104,7 @@ namespace DAL
                     // getChqbook reports failure through cLib.gcErrormessage instead of throwing,
                     // so the message is read right after the call.
                     gcErrormessage = cLib.gcErrormessage;
-                    if (ErrorHelper.HasError(gcErrormessage))
+                    if (gcErrormessage.Substring(0, 2) != "OK")
                     {
                         throw new Exception(gcErrormessage);
                     }

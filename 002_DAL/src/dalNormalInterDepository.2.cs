@@ -424,7 +424,7 @@ namespace DAL
                 // Only companies whose MA_ISIN starts with INE09 are loaded, so only those can be
                 // copied into loRawdata below.
                 tblDematerialisationMaster = loAldeRia.getcompanylisttable(8, 1, "LEFT(MA_ISIN,5) = 'INE09'", "MA_ISIN", "", "", loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "-1")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     if (tblSetupparameters != null)
@@ -445,7 +445,7 @@ namespace DAL
                 // throws if the loaded list holds a duplicate or null MA_ISIN.
                 tblDematerialisationMaster.PrimaryKey = new DataColumn[] { tblDematerialisationMaster.Columns["MA_ISIN"] };
                 System.Data.DataTable tblBackOffice = loLdmasters.getIsinmaster(1, 1, "ALL", "", "", tcBackend, 1, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "-1")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     if (tblBackOffice != null)

@@ -65,7 +65,7 @@ namespace DAL
                         // The slip book load is checked before its file is written, so no XML file
                         // is left behind when that load reports an error.
                         _errormessage = _gloledcommclass.gcErrormessage;
-                        if (ErrorHelper.HasError(_errormessage)) throw (new Exception(_errormessage));
+                        if (_errormessage.Substring(0, 2) != "OK") throw (new Exception(_errormessage));
                         dt.TableName = "slipbook";
                         // A GUID name in the download folder keeps concurrent payout runs from
                         // writing to the same file.

@@ -108,7 +108,7 @@ namespace DAL
 
                 dt3 = ll.getslipbook(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring, oLDLib);
                 mErrormessage = oLDLib.gcErrormessage;
-                if (ErrorHelper.HasError(mErrormessage))
+                if (mErrormessage.Substring(0, 2) != "OK")
                     throw new Exception(mErrormessage);
 
                 return dt3;

@@ -123,7 +123,7 @@ namespace DAL
                 // The check below turns that message into an exception for the caller.
                 _DSResult = PhyDematobj.getslipbook(tnAngleselection, tnDatasessionid, tcDbfalias, tcMainstring, tcSubstring,gar);
                 gcErrorMessage = gar.gcErrormessage;
-                if (ErrorHelper.HasError(gcErrorMessage))
+                if (gcErrorMessage.Substring(0, 2) != "OK")
                 {
                     throw new Exception(gcErrorMessage);
                 }

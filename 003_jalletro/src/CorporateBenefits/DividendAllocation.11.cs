@@ -168,7 +168,7 @@ namespace CorporateBenefits
 
 				//<Read Isinmaster>
 				DataTable loTmpIsinmaster = loLdmasters.getIsinmaster(1, 1, loLdcommon.gcFirmnumber, "", "", tcBackend, 1, loLdcommon);
-				if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
+				if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
 				{
 					if (loLdcommon.gcConn.State == ConnectionState.Open)
 					{

@@ -177,7 +177,7 @@ namespace DematInsertion
                 // The ISIN master is fetched for both depositories at once, so one symbol lookup
                 // serves records of either company.
                 DataTable loIsinMaster = loLdmasters.getIsinmaster(1, 1, "('NSDL','CDSL')", "Select", "Select", tcBackend, 1, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "DS")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                     {

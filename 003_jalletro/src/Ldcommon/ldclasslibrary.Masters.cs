@@ -11,8 +11,8 @@ namespace Ldcommon
 	/// its master table. A caller passes its own conditions (or a whole select) in the string
 	/// arguments; they are run as given, on the connection of the session passed last (this one
 	/// when none is passed). The status is left in that session's gcErrormessage: "000:Done",
-	/// or the failure; getsetupparameters, getSettlementmaster and getExchangeparameter leave
-	/// "OK:Done", the mark their callers test.
+	/// or the failure; getsetupparameters, getSettlementmaster, getExchangeparameter, getBenmaster,
+	/// getslipbook, getSeriesmaster and getChqbook leave "OK:Done", the mark most of their callers test.
 	/// </summary>
 	public partial class ldclasslibrary
 	{
@@ -31,8 +31,16 @@ namespace Ldcommon
 			return loSession.Ld_Datatable(lcSql);
 		}
 
+		/// <summary>The table of a lookup whose callers test "OK": its "000:Done" becomes "OK:Done".</summary>
+		private DataTable Marked(ldclasslibrary loLdcommon, DataTable toTable)
+		{
+			ldclasslibrary loSession = loLdcommon ?? this;
+			if (loSession.gcErrormessage == "000:Done") loSession.gcErrormessage = "OK:Done";
+			return toTable;
+		}
+
 		public DataTable getslipbook(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, ldclasslibrary loLdcommon)
-		{ return Masterlookup(loLdcommon, "slipbook", tcDbfalias, tcMainstring, tcSubstring); }
+		{ return Marked(loLdcommon, Masterlookup(loLdcommon, "slipbook", tcDbfalias, tcMainstring, tcSubstring)); }
 
 		public DataTable getNbfcpoaslipbook(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend, ldclasslibrary loLdcommon)
 		{ return Masterlookup(loLdcommon, "nbfcpoaslipbook", tcDbfalias, tcMainstring, tcSubstring); }
@@ -68,7 +76,7 @@ namespace Ldcommon
 		{ return Masterlookup(loLdcommon, "accountmaster", tcMainstring, tcSubstring); }
 
 		public DataTable getBenmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend, ldclasslibrary loLdcommon)
-		{ return Masterlookup(loLdcommon, "benmaster", tcDbfalias, tcMainstring, tcSubstring); }
+		{ return Marked(loLdcommon, Masterlookup(loLdcommon, "benmaster", tcDbfalias, tcMainstring, tcSubstring)); }
 
 		public DataTable getIsinmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend, int tnIndexorder, ldclasslibrary loLdcommon)
 		{ return Masterlookup(loLdcommon, "isinmaster", tcMainstring, tcSubstring); }
@@ -80,7 +88,7 @@ namespace Ldcommon
 		{ return Masterlookup(loLdcommon, "dpreason", tcMainstring, tcSubstring); }
 
 		public DataTable getChqbook(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, ldclasslibrary loLdcommon)
-		{ return Masterlookup(loLdcommon, "chqbook", tcMainstring, tcSubstring); }
+		{ return Marked(loLdcommon, Masterlookup(loLdcommon, "chqbook", tcMainstring, tcSubstring)); }
 
 		public DataTable getBankmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, int tnBackend, ldclasslibrary loLdcommon)
 		{ return Masterlookup(loLdcommon, "bankmaster", tcDbfalias, tcMainstring, tcSubstring); }
@@ -131,7 +139,7 @@ namespace Ldcommon
 		{ return Masterlookup(loLdcommon, "productmaster", tcMainstring, tcSubstring); }
 
 		public DataTable getSeriesmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend, ldclasslibrary loLdcommon)
-		{ return Masterlookup(loLdcommon, "seriesinfo", tcMainstring, tcSubstring); }
+		{ return Marked(loLdcommon, Masterlookup(loLdcommon, "seriesinfo", tcMainstring, tcSubstring)); }
 
 		public DataTable getBranchmaster(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcMainstring, string tcSubstring, string tcBackend, ldclasslibrary loLdcommon)
 		{ return Masterlookup(loLdcommon, "branchmaster", tcMainstring, tcSubstring); }

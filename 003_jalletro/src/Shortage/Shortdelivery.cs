@@ -566,7 +566,7 @@ namespace Shortage
                 if (ln_cntrec != 0)
                 {
                     DataTable dt1 = loAldeRia.getslipbook(1, 1, "", "Select * from " + tcExchangecode + ".SLIPBOOK", "", loLdcommon);
-                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         if (loLdcommon.gcConn.State == ConnectionState.Open)
                         {

@@ -165,7 +165,7 @@ namespace beneficiarytoclient
 
                 //Dparray
                 loDpdetails = loLdmasters.getdpmaster(1, tnDatasessionid, "dpid", "where dpid in (" + tcDpid + ")", "", tcBackend, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "21")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -172,7 +172,7 @@ namespace beneficiarytoclient {
 
 
                 loDpmaster = loLdmasters.getdpmaster(1, tnDatasessionid, "dpid", "dpmaster.dpid = '" + (tcDpid ?? string.Empty).Replace("'", "''") + "'", "", tcBackend, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "21") {
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return (DataSet)null;
                 }
@@ -184,7 +184,7 @@ namespace beneficiarytoclient {
 
 
                 loBenmaster = loAldeRia.getBenmaster(1, tnDatasessionid, "firmnumber,bencoll.settlementtype,bencoll.settlementno,dpgeneral.transpaytype", tcBendetails, "", tcBackend, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "21") {
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK") {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return (DataSet)null;
                 }

@@ -122,8 +122,8 @@ namespace bentopooltransfer
                         lcSlipcount = loAldeRia.getslipbook(1, 1, "", "SLIPTYPE", String.Empty, loLdcommon);
 
                         // getslipbook reports its outcome through gcErrormessage. Only a message
-                        // beginning with the success text lets the export go on.
-                        if (loLdcommon.gcErrormessage.Substring(0, 2) != "성공")
+                        // beginning with "OK" lets the export go on.
+                        if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                         {
                             if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                             {

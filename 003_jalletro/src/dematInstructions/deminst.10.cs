@@ -95,7 +95,7 @@ namespace dematInstructions
                 // in the layouts that allocate slips.
                 DataTable loslipbook = new DataTable();
                 loslipbook = loAldeRia.getslipbook(1, 0, "", "", "", loldclasslibrary);
-                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != "E~")
+                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                     {

@@ -236,7 +236,7 @@ namespace exportdemat
                     Int32 tnnsdlslipnum = 1;
 
                     DataTable stmslipbookmst = loAldeRia.getslipbook(1, 1, "", "dpid='IN301814' and exchcode='" + tcExchangecode.Replace("'", "''") + "'", "", loLdcommon);
-                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open) { loLdcommon.gcConn.Close(); };
                         return null;

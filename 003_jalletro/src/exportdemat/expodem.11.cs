@@ -327,7 +327,7 @@ namespace exportdemat
                     int lnn_MsgNo = 1;
                     DataTable lods_sliptab = loAldeRia.getslipbook(1, 1, ""
                                                                 , "and exchange_type = '" + NsdlUnPledgeSqlText(tcExchangecode) + "'", "", loLdcommon);
-                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "E0")
+                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         if (loLdcommon.gcConn.State == ConnectionState.Open)
                         {
@@ -459,7 +459,7 @@ namespace exportdemat
                             lods_sliptab = new DataTable();
                             lods_sliptab = loAldeRia.getslipbook(1, 1, ""
                                                                         , "and exchange_type = '" + NsdlUnPledgeSqlText(tcExchangecode) + "'", "", loLdcommon);
-                            if (loLdcommon.gcErrormessage.Substring(0, 2) != "E0")
+                            if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                             {
                                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                                 {

@@ -184,11 +184,11 @@ namespace exportdemat
                 }
 
                 tmpTable2 = loAldeRia.getBenmaster(lnVal1, lnVal1, lcSpace, lcCloexportvariable, lcSpace, tcBackend, loLdcommon);
-                // The library calls report success through gcErrormessage, and a "43" prefix means
+                // The library calls report success through gcErrormessage, and an "OK" prefix means
                 // the call succeeded. Any other prefix aborts the export and closes the
                 // connection. The message must be at least two characters long, or Substring
                 // throws and control falls to the catch block.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "43")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
@@ -213,7 +213,7 @@ namespace exportdemat
                 // keep the literal intact. Only the first row returned here is used later as the
                 // slip book.
                 tmpTable7 = loAldeRia.getslipbook(lnTotalrecord, lnVal1, "", " exchange='" + tcExchangecode.Replace("'", "''") + "' and bkitest<>'Y'", "", loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "43")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -118,7 +118,7 @@ namespace exportdemat
                 #endregion
 
                 loAldeRia.getBenmaster(lnStartserialno, lnEndserialno, lcMessage, lcCondition, lcFilter, tcBackend, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "SL")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();
@@ -138,7 +138,7 @@ namespace exportdemat
                 lnExportingrecords = 1;
 
                 loSmst = loAldeRia.getslipbook(1, 1, "", "yearend where exchangecode='" + tcExchangecode.Replace("'", "''") + "' ", "", loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "SL")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                         loLdcommon.gcConn.Close();

@@ -284,9 +284,9 @@ namespace fundssecuritiesflush
                 ltblBenmaster = new DataTable();
 
                 ltblBenmaster = loAldeRia.getBenmaster(2, 1, string.Empty, string.Empty, string.Empty, string.Empty, loLdcommon);
-                // getBenmaster reports success through a code starting with "00". Any other prefix
+                // getBenmaster reports success through a code starting with "OK". Any other prefix
                 // aborts the export. A message shorter than two characters makes Substring throw.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) { loLdcommon.gcConn.Close(); }
                     return null;

@@ -217,8 +217,8 @@ namespace jalletro
                     int li_importcontrolno = 1;
                     DataTable tblclientpledgeimportcontrol = loAldeRia.getslipbook(1, 1, "", "clientpledgeimportcontrol", "", loLdcommon);
                     // Substring(0, 2) needs a message of at least two characters. This check
-                    // relies on getslipbook setting gcErrormessage to "Ok" on success.
-                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "Ok")
+                    // relies on getslipbook setting gcErrormessage to "OK" on success.
+                    if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                     {
                         if (loLdcommon.gcConn.State == ConnectionState.Open)
                         {

@@ -512,7 +512,7 @@ namespace paymentrelease
                 DataSet loExchangedt = new DataSet();
                 DataTable loExchangedt1 = new DataTable();
                 loExchangedt = loAldeRia.getExchangemaster(tnDatasessionid, 2, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open)
                     {

@@ -79,7 +79,7 @@ namespace sebimtf
                 // containing an apostrophe still forms a single literal.
                 loFinancetable = loLdmasters.getSeriesmaster(1, tnDatasessionid, "N",
                     " where FINANCIALYEAR='" + (tcSeriescode ?? string.Empty).Replace("'", "''") + "'", "" , tcBackend, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

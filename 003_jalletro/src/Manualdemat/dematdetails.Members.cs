@@ -7,8 +7,8 @@ namespace Manualdemat
 {
     /// <summary>
     /// The demat entries DAL asks dematdetails for besides the ones written out in full: each
-    /// runs its procedure of package pkg_dematdetails on the session's connection; a save takes
-    /// the rows the user chose from the XML file. The status is left in gcErrormessage.
+    /// runs the procedure of its name through the session (ldclasslibrary.Ld_Procedure); a save
+    /// takes the rows the user chose from the XML file. The status is left in gcErrormessage.
     /// </summary>
     public partial class dematdetails : IDisposable
     {
@@ -18,23 +18,25 @@ namespace Manualdemat
         /// </summary>
         public DataTable getIntersettlefordelete(int tnAngleselection, string tcDematsettlementfilter, ldclasslibrary loldclasslibrary, DateTime tdStartdate, DateTime tdEnddate, string tcScripfilter)
         {
-            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getIntersettlefordelete", "p_angleselection", tnAngleselection, "p_settlementfilter", tcDematsettlementfilter,
-                "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_scripfilter", tcScripfilter);
+            return loldclasslibrary.Ld_Procedure("getIntersettlefordelete", new string[0], "tnAngleselection", tnAngleselection, "tcDematsettlementfilter", tcDematsettlementfilter,
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcScripfilter", tcScripfilter).Tables[0];
         }
 
         /// <summary>Deletes the inter-settlement transfers of the XML file. True when deleted.</summary>
         public bool setIntersettletradesfordelete(string tcTradexmlfile, ldclasslibrary loldclasslibrary)
         {
             string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcTradexmlfile);
-            return lcXmldata != null && oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.setIntersettletradesfordelete", "p_xmldata", lcXmldata);
+            if (lcXmldata != null)
+                loldclasslibrary.Ld_Procedure("setIntersettletradesfordelete", new string[0], "tcTradexmlfile", lcXmldata);
+            return loldclasslibrary.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>The clients of the demat screens, by the caller's order and filters.</summary>
         public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcCashstring, string tcFostring, string tcBackend,
             ldclasslibrary loldclasslibrary, string tcMainstring)
         {
-            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getClientlisttable", "p_angleselection", tnAngleselection, "p_ordercriteria", tcOrdercriteria,
-                "p_cashstring", tcCashstring, "p_fostring", tcFostring, "p_mainstring", tcMainstring);
+            return loldclasslibrary.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection, "tcOrdercriteria", tcOrdercriteria,
+                "tcCashstring", tcCashstring, "tcFostring", tcFostring, "tcMainstring", tcMainstring).Tables[0];
         }
 
         /// <summary>
@@ -44,8 +46,8 @@ namespace Manualdemat
         public DataTable getPooltoPoolTransfer(int tnAngleselection, string tcDematsettlementfilter, ldclasslibrary loldclasslibrary, DateTime tdStartdate, DateTime tdEnddate,
             string tcClientfilter, string tcScripfilter)
         {
-            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getPooltoPoolTransfer", "p_angleselection", tnAngleselection, "p_settlementfilter", tcDematsettlementfilter,
-                "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_clientfilter", tcClientfilter, "p_scripfilter", tcScripfilter);
+            return loldclasslibrary.Ld_Procedure("getPooltoPoolTransfer", new string[0], "tnAngleselection", tnAngleselection, "tcDematsettlementfilter", tcDematsettlementfilter,
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter).Tables[0];
         }
 
         /// <summary>Saves the pool-to-pool transfers of the XML file, executed on the date given. Returns the status.</summary>
@@ -53,7 +55,7 @@ namespace Manualdemat
         {
             string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.SavePooltoPooltransfer", "p_xmldata", lcXmldata, "p_executiondate", tdExecutiondate);
+                loldclasslibrary.Ld_Procedure("SavePooltoPooltransfer", new string[0], "tcXmlfilename", lcXmldata, "tdExecutiondate", tdExecutiondate);
             return loldclasslibrary.gcErrormessage;
         }
 
@@ -61,7 +63,9 @@ namespace Manualdemat
         public bool setDemattradesfordelete(string tcTradexmlfile, ldclasslibrary loldclasslibrary)
         {
             string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcTradexmlfile);
-            return lcXmldata != null && oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.setDemattradesfordelete", "p_xmldata", lcXmldata);
+            if (lcXmldata != null)
+                loldclasslibrary.Ld_Procedure("setDemattradesfordelete", new string[0], "tcTradexmlfile", lcXmldata);
+            return loldclasslibrary.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>
@@ -71,23 +75,25 @@ namespace Manualdemat
         public DataTable getPhysicalsharesfordelete(int tnAngleselection, string tcPhysicalsettlementfilter, ldclasslibrary loldclasslibrary, DateTime tdStartdate, DateTime tdEnddate,
             string tcClientfilter, string tcScripfilter)
         {
-            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getPhysicalsharesfordelete", "p_angleselection", tnAngleselection, "p_settlementfilter", tcPhysicalsettlementfilter,
-                "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_clientfilter", tcClientfilter, "p_scripfilter", tcScripfilter);
+            return loldclasslibrary.Ld_Procedure("getPhysicalsharesfordelete", new string[0], "tnAngleselection", tnAngleselection, "tcPhysicalsettlementfilter", tcPhysicalsettlementfilter,
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter).Tables[0];
         }
 
         /// <summary>Deletes the physical share entries of the XML file. True when deleted.</summary>
         public bool setPhysicaltradesfordelete(string tcTradexmlfile, ldclasslibrary loldclasslibrary)
         {
             string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcTradexmlfile);
-            return lcXmldata != null && oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.setPhysicaltradesfordelete", "p_xmldata", lcXmldata);
+            if (lcXmldata != null)
+                loldclasslibrary.Ld_Procedure("setPhysicaltradesfordelete", new string[0], "tcTradexmlfile", lcXmldata);
+            return loldclasslibrary.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>The demat entries of one transaction of a client's scrip in a settlement, to edit.</summary>
         public DataTable getDemattradesforeditzoom(ldclasslibrary loldclasslibrary, string tcClientcode, string tcExchangecode, string tcBooktypecode, string tnSettlement,
             string tcScripcode, string tnTransaction)
         {
-            return oraprocedure.Fill(loldclasslibrary, "pkg_dematdetails.getDemattradesforeditzoom", "p_clientcode", tcClientcode, "p_exchangecode", tcExchangecode,
-                "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement, "p_scripcode", tcScripcode, "p_transaction", tnTransaction);
+            return loldclasslibrary.Ld_Procedure("getDemattradesforeditzoom", new string[0], "tcClientcode", tcClientcode, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcScripcode", tcScripcode, "tnTransaction", tnTransaction).Tables[0];
         }
 
         /// <summary>
@@ -99,8 +105,8 @@ namespace Manualdemat
         {
             string lcXmldata = oraprocedure.Xmldata(loldclasslibrary, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loldclasslibrary, "pkg_dematdetails.Saveclientwisedematedit", "p_xmldata", lcXmldata, "p_clientcode", tcClientcode, "p_exchangecode", tcExchangecode,
-                    "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement, "p_scripcode", tcScripcode, "p_quantity", tnQuantity);
+                loldclasslibrary.Ld_Procedure("Saveclientwisedematedit", new string[0], "tcXmlfilename", lcXmldata, "tcClientcode", tcClientcode, "tcExchangecode", tcExchangecode,
+                    "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcScripcode", tcScripcode, "tnQuantity", tnQuantity);
             return loldclasslibrary.gcErrormessage;
         }
 

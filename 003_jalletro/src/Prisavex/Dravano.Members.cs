@@ -10,7 +10,7 @@ namespace Prisavex
         /// <summary>The IPO applications made between the two dates, for the registrar's file.</summary>
         public DataTable ipofileexp(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Dravano.ipofileexp", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            return loLdcommon.Ld_Procedure("ipofileexp", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
         }
 
         /// <summary>
@@ -20,10 +20,10 @@ namespace Prisavex
         public DataSet Sebimtfposition(int tnOptionselected, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon, int tnProductcode, DateTime tdTransactiondate,
             string tcExchangecode, string tcOperation, string tcExportdatafor, string tcVersioncontrol, string tcBackend, ldclasslibrary loAldeRia)
         {
-            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_Dravano.Sebimtfposition", 1, "p_optionselected", tnOptionselected, "p_productcode", tnProductcode,
-                "p_transactiondate", tdTransactiondate, "p_exchangecode", tcExchangecode, "p_operation", tcOperation, "p_exportdatafor", tcExportdatafor,
-                "p_versioncontrol", tcVersioncontrol);
-            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
+            DataSet loDataset = loLdcommon.Ld_Procedure("Sebimtfposition", new string[0], "tnOptionselected", tnOptionselected, "tnProductcode", tnProductcode,
+                "tdTransactiondate", tdTransactiondate, "tcExchangecode", tcExchangecode, "tcOperation", tcOperation, "tcExportdatafor", tcExportdatafor,
+                "tcVersioncontrol", tcVersioncontrol);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
                 return null;
             return loDataset;
         }
@@ -37,9 +37,9 @@ namespace Prisavex
             int tnIgnoresuffix)
         {
             tcOutputfile = string.Empty;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_Dravano.getHrrtLienfile", "p_todaydate", tdTodaydate, "p_financedate", tdFinancedate,
-                "p_segmenttype", tcSegmenttype, "p_ignoresuffix", tnIgnoresuffix);
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath,
+            DataTable loDatatable = loLdcommon.Ld_Procedure("getHrrtLienfile", new string[0], "tdTodaydate", tdTodaydate, "tdFinancedate", tdFinancedate,
+                "tcSegmenttype", tcSegmenttype, "tnIgnoresuffix", tnIgnoresuffix).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath,
                 "HRRT_CLTS" + (tcSegmenttype ?? "").Trim() + tdTodaydate.ToString("yyyyMMdd") + ".TXT", "|");
             if (lcFile == null)
                 return null;
@@ -56,9 +56,9 @@ namespace Prisavex
             string tcFirmfilter, string tcExchange)
         {
             tcBenstkfile = string.Empty;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_Dravano.MarginBenholding", "p_benstkdate", tdBenstkdate, "p_angleselection", tnAngleselection,
-                "p_benexchange", tnBenexchange, "p_firmfilter", tcFirmfilter, "p_exchange", tcExchange);
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Benholding_" + tdBenstkdate.ToString("ddMMyyyy") + ".txt", ",");
+            DataTable loDatatable = loLdcommon.Ld_Procedure("MarginBenholding", new string[0], "tdBenstkdate", tdBenstkdate, "tnAngleselection", tnAngleselection,
+                "tnBenexchange", tnBenexchange, "tcFirmfilter", tcFirmfilter, "tcExchange", tcExchange).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Benholding_" + tdBenstkdate.ToString("ddMMyyyy") + ".txt", ",");
             if (lcFile == null)
                 return null;
             tcBenstkfile = lcFile;

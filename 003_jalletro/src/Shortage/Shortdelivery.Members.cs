@@ -6,9 +6,9 @@ using OracleErrortrap;
 namespace Shortage
 {
     /// <summary>
-    /// The delivery and shortage reports DAL asks Shortdelivery for. Each runs its procedure of
-    /// package pkg_Shortdelivery on the session's connection with the caller's filters and returns
-    /// the rows it gives (null when it fails); the status is left in the session's gcErrormessage.
+    /// The delivery and shortage reports DAL asks Shortdelivery for. Each runs the procedure of
+    /// its name through the session (ldclasslibrary.Ld_Procedure) with the caller's filters and
+    /// returns the rows it gives; the status is left in the session's gcErrormessage.
     /// </summary>
     public partial class Shortdelivery : IDisposable
     {
@@ -16,8 +16,8 @@ namespace Shortage
         public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias, string tcOrdercriteria, string tcMainstring, string tcSubstring, string tcBackend,
             ldclasslibrary loLdcommon, DateTime tdPoadate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.getClientlisttable", "p_angleselection", tnAngleselection, "p_ordercriteria", tcOrdercriteria,
-                "p_mainstring", tcMainstring, "p_substring", tcSubstring, "p_poadate", tdPoadate);
+            return loLdcommon.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection, "tcOrdercriteria", tcOrdercriteria,
+                "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tdPoadate", tdPoadate).Tables[0];
         }
 
         /// <summary>
@@ -30,11 +30,11 @@ namespace Shortage
             string tcExchangecode, string tcBooktypecode, int tnStartsettlement, string tcNodelfilter, string tcPhysicalfilter, string tcDematfilter, ldclasslibrary loLdcommon,
             string tcSettlementfilter, string tcClientfilter, ldclasslibrary loAldeRia, string tcScripfilter, string tcFirmfilter, string tcProductfilter, DateTime tdMarketdate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Shortagedeliveries", "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring, "p_substring", tcSubstring,
-                "p_onlymismatch", tnOnlymismatch, "p_shortagecriteria", tcShortagecriteria, "p_exchangecode", tcExchangecode, "p_booktypecode", tcBooktypecode,
-                "p_startsettlement", tnStartsettlement, "p_nodelfilter", tcNodelfilter, "p_physicalfilter", tcPhysicalfilter, "p_dematfilter", tcDematfilter,
-                "p_settlementfilter", tcSettlementfilter, "p_clientfilter", tcClientfilter, "p_scripfilter", tcScripfilter, "p_firmfilter", tcFirmfilter,
-                "p_productfilter", tcProductfilter, "p_marketdate", tdMarketdate);
+            return loLdcommon.Ld_Procedure("Shortagedeliveries", new string[0], "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring,
+                "tnOnlymismatch", tnOnlymismatch, "tcShortagecriteria", tcShortagecriteria, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode,
+                "tnStartsettlement", tnStartsettlement, "tcNodelfilter", tcNodelfilter, "tcPhysicalfilter", tcPhysicalfilter, "tcDematfilter", tcDematfilter,
+                "tcSettlementfilter", tcSettlementfilter, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter, "tcFirmfilter", tcFirmfilter,
+                "tcProductfilter", tcProductfilter, "tdMarketdate", tdMarketdate).Tables[0];
         }
 
         /// <summary>
@@ -45,10 +45,10 @@ namespace Shortage
             string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcStartscripcode, string tcEndscripcode,
             string tcStartscripname, string tcEndscripname)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.demattransaction", "p_settlementfilter", tcDematsettlementfilter, "p_angleselection", tnAngleselection,
-                "p_clientfilter", tcClientfilter, "p_scripfilter", tcScripfilter, "p_startclientcode", tcStartclientcode, "p_endclientcode", tcEndclientcode,
-                "p_startclientname", tcStartclientname, "p_endclientname", tcEndclientname, "p_startscripcode", tcStartscripcode, "p_endscripcode", tcEndscripcode,
-                "p_startscripname", tcStartscripname, "p_endscripname", tcEndscripname);
+            return loLdcommon.Ld_Procedure("demattransaction", new string[0], "tcDematsettlementfilter", tcDematsettlementfilter, "tnAngleselection", tnAngleselection,
+                "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
+                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcStartscripcode", tcStartscripcode, "tcEndscripcode", tcEndscripcode,
+                "tcStartscripname", tcStartscripname, "tcEndscripname", tcEndscripname).Tables[0];
         }
 
         /// <summary>
@@ -58,9 +58,9 @@ namespace Shortage
         public DataTable NetFinaldelivery(int tnAngleselection, string tcFirmfilter, DateTime tdStartdate, int tnProductgroup, string tcClientfilter, string tcScripfilter,
             ldclasslibrary loLdcommon, int tnLoginfirm, string tcProductfilter, ldclasslibrary loAldeRia, int tnOnlymismatch)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.NetFinaldelivery", "p_angleselection", tnAngleselection, "p_firmfilter", tcFirmfilter, "p_startdate", tdStartdate,
-                "p_productgroup", tnProductgroup, "p_clientfilter", tcClientfilter, "p_scripfilter", tcScripfilter, "p_loginfirm", tnLoginfirm,
-                "p_productfilter", tcProductfilter, "p_onlymismatch", tnOnlymismatch);
+            return loLdcommon.Ld_Procedure("NetFinaldelivery", new string[0], "tnAngleselection", tnAngleselection, "tcFirmfilter", tcFirmfilter, "tdStartdate", tdStartdate,
+                "tnProductgroup", tnProductgroup, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter, "tnLoginfirm", tnLoginfirm,
+                "tcProductfilter", tcProductfilter, "tnOnlymismatch", tnOnlymismatch).Tables[0];
         }
 
         /// <summary>
@@ -73,10 +73,10 @@ namespace Shortage
             int tnEndsettlement, string tcBuyincode, string tcTerminalnumber, string tnReversaltime, string tcStarttime, string tcEndtime, string tcNseterminalnumber,
             string tnInterexchangebuy)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Buyreversal", "p_angleselection", tnAngleselection, "p_dratleastavg", tnDratleastavg,
-                "p_markuppercentage", tnMarkuppercentage, "p_transactiondate", tdTransactiondate, "p_reversaldate", tdReversaldate, "p_buyincode", tcBuyincode,
-                "p_terminalnumber", tcTerminalnumber, "p_reversaltime", tnReversaltime, "p_starttime", tcStarttime, "p_endtime", tcEndtime,
-                "p_nseterminalnumber", tcNseterminalnumber, "p_interexchangebuy", tnInterexchangebuy);
+            return loLdcommon.Ld_Procedure("Buyreversal", new string[0], "tnAngleselection", tnAngleselection, "tnDratleastavg", tnDratleastavg,
+                "tnMarkuppercentage", tnMarkuppercentage, "tdTransactiondate", tdTransactiondate, "tdReversaldate", tdReversaldate, "tcBuyincode", tcBuyincode,
+                "tcTerminalnumber", tcTerminalnumber, "tnReversaltime", tnReversaltime, "tcStarttime", tcStarttime, "tcEndtime", tcEndtime,
+                "tcNseterminalnumber", tcNseterminalnumber, "tnInterexchangebuy", tnInterexchangebuy).Tables[0];
         }
 
         /// <summary>
@@ -87,8 +87,8 @@ namespace Shortage
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loLdcommon, "pkg_Shortdelivery.SaveBuyreversal", "p_xmldata", lcXmldata, "p_reversaldate", tdReversaldate,
-                    "p_buybooktypecode", tcBuybooktypecode, "p_buyincode", tcBuyincode);
+                loLdcommon.Ld_Procedure("SaveBuyreversal", new string[0], "tcXmlfilename", lcXmldata, "tdReversaldate", tdReversaldate,
+                    "tcBuybooktypecode", tcBuybooktypecode, "tcBuyincode", tcBuyincode);
             return loLdcommon.gcErrormessage;
         }
 
@@ -101,9 +101,9 @@ namespace Shortage
             string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcNodelfilter, string tcPhysicalfilter, string tcDematfilter, ldclasslibrary loLdcommon,
             string tcSettlementfilter, ldclasslibrary loAldeRia)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.InternalmarketShortage", "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring,
-                "p_substring", tcSubstring, "p_allowreduction", tnAllowreduction, "p_exchangecode", tcExchangecode, "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement,
-                "p_nodelfilter", tcNodelfilter, "p_physicalfilter", tcPhysicalfilter, "p_dematfilter", tcDematfilter, "p_settlementfilter", tcSettlementfilter);
+            return loLdcommon.Ld_Procedure("InternalmarketShortage", new string[0], "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
+                "tcSubstring", tcSubstring, "tnAllowreduction", tnAllowreduction, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement,
+                "tcNodelfilter", tcNodelfilter, "tcPhysicalfilter", tcPhysicalfilter, "tcDematfilter", tcDematfilter, "tcSettlementfilter", tcSettlementfilter).Tables[0];
         }
 
         /// <summary>
@@ -113,9 +113,9 @@ namespace Shortage
         public DataTable ExportInternalMktShortage(ldclasslibrary loLdcommon, string tcXmlfilename, string tcFilepath, string tcInternalcode, ldclasslibrary loAldeRia)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
-            DataTable loDatatable = lcXmldata == null ? null : oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.ExportInternalMktShortage", "p_xmldata", lcXmldata,
-                "p_internalcode", tcInternalcode);
-            if (loDatatable == null || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Internalshortage_" + tcInternalcode + ".txt", ",") == null)
+            DataTable loDatatable = lcXmldata == null ? null : loLdcommon.Ld_Procedure("ExportInternalMktShortage", new string[0], "tcXmlfilename", lcXmldata,
+                "tcInternalcode", tcInternalcode).Tables[0];
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Internalshortage_" + tcInternalcode + ".txt", ",") == null)
                 return null;
             return loDatatable;
         }
@@ -124,8 +124,10 @@ namespace Shortage
         public bool updateInternalMktShortage(ldclasslibrary loLdcommon, string tcXmlfilename, string tcInternalcode, ldclasslibrary loAldeRia, string tcBackend, DateTime tdPayoutdate)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
-            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_Shortdelivery.updateInternalMktShortage", "p_xmldata", lcXmldata, "p_internalcode", tcInternalcode,
-                "p_payoutdate", tdPayoutdate);
+            if (lcXmldata != null)
+                loLdcommon.Ld_Procedure("updateInternalMktShortage", new string[0], "tcXmlfilename", lcXmldata, "tcInternalcode", tcInternalcode,
+                    "tdPayoutdate", tdPayoutdate);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>
@@ -137,10 +139,10 @@ namespace Shortage
             string tcInternalsettlementfilter, string tcCashsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, double tnMarkuppercentage, DateTime tdTransactiondate,
             int tnApplystdrate, int tnInternalshortage)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Provisionalauctiondr", "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring,
-                "p_substring", tcSubstring, "p_dratleastavg", tnDratleastavg, "p_internalsettlementfilter", tcInternalsettlementfilter,
-                "p_cashsettlementfilter", tcCashsettlementfilter, "p_markuppercentage", tnMarkuppercentage, "p_transactiondate", tdTransactiondate,
-                "p_applystdrate", tnApplystdrate, "p_internalshortage", tnInternalshortage);
+            return loLdcommon.Ld_Procedure("Provisionalauctiondr", new string[0], "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
+                "tcSubstring", tcSubstring, "tnDratleastavg", tnDratleastavg, "tcInternalsettlementfilter", tcInternalsettlementfilter,
+                "tcCashsettlementfilter", tcCashsettlementfilter, "tnMarkuppercentage", tnMarkuppercentage, "tdTransactiondate", tdTransactiondate,
+                "tnApplystdrate", tnApplystdrate, "tnInternalshortage", tnInternalshortage).Tables[0];
         }
 
         /// <summary>
@@ -150,9 +152,9 @@ namespace Shortage
         public DataTable Provisionalcloseoutdr(int tnAngleselection, int tnDratleastavg, ldclasslibrary loLdcommon, double tnMarkuppercentage, int tnApplystdrate, string tcExchangecode,
             string tcBooktypecode, int tnSettlement, string tcSecondbooktypecode, int tnNextsettlement)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Provisionalcloseoutdr", "p_angleselection", tnAngleselection, "p_dratleastavg", tnDratleastavg,
-                "p_markuppercentage", tnMarkuppercentage, "p_applystdrate", tnApplystdrate, "p_exchangecode", tcExchangecode, "p_booktypecode", tcBooktypecode,
-                "p_settlement", tnSettlement, "p_secondbooktypecode", tcSecondbooktypecode, "p_nextsettlement", tnNextsettlement);
+            return loLdcommon.Ld_Procedure("Provisionalcloseoutdr", new string[0], "tnAngleselection", tnAngleselection, "tnDratleastavg", tnDratleastavg,
+                "tnMarkuppercentage", tnMarkuppercentage, "tnApplystdrate", tnApplystdrate, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode,
+                "tnSettlement", tnSettlement, "tcSecondbooktypecode", tcSecondbooktypecode, "tnNextsettlement", tnNextsettlement).Tables[0];
         }
 
         /// <summary>
@@ -161,13 +163,13 @@ namespace Shortage
         /// </summary>
         public string SaveProvauctiondr(ldclasslibrary loLdcommon, string tcXmlfilename, string tcReversalbooktype, int tnRevstockexchange, DateTime tdReversaldate, DateTime tdTransactiondate)
         {
-            return Savedebits(loLdcommon, "pkg_Shortdelivery.SaveProvauctiondr", tcXmlfilename, tcReversalbooktype, tnRevstockexchange, tdReversaldate, tdTransactiondate);
+            return Savedebits(loLdcommon, "SaveProvauctiondr", tcXmlfilename, tcReversalbooktype, tnRevstockexchange, tdReversaldate, tdTransactiondate);
         }
 
         /// <summary>Saves the provisional close-out debits of the XML file, as SaveProvauctiondr saves the auction's. Returns the status.</summary>
         public string SaveProvclosedr(ldclasslibrary loLdcommon, string tcXmlfilename, string tcReversalbooktype, int tnRevstockexchange, DateTime tdReversaldate, DateTime tdTransactiondate)
         {
-            return Savedebits(loLdcommon, "pkg_Shortdelivery.SaveProvclosedr", tcXmlfilename, tcReversalbooktype, tnRevstockexchange, tdReversaldate, tdTransactiondate);
+            return Savedebits(loLdcommon, "SaveProvclosedr", tcXmlfilename, tcReversalbooktype, tnRevstockexchange, tdReversaldate, tdTransactiondate);
         }
 
         private static string Savedebits(ldclasslibrary loLdcommon, string tcProcedure, string tcXmlfilename, string tcReversalbooktype, int tnRevstockexchange, DateTime tdReversaldate,
@@ -175,8 +177,8 @@ namespace Shortage
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loLdcommon, tcProcedure, "p_xmldata", lcXmldata, "p_reversalbooktype", tcReversalbooktype, "p_revstockexchange", tnRevstockexchange,
-                    "p_reversaldate", tdReversaldate, "p_transactiondate", tdTransactiondate);
+                loLdcommon.Ld_Procedure(tcProcedure, new string[0], "tcXmlfilename", lcXmldata, "tcReversalbooktype", tcReversalbooktype, "tnRevstockexchange", tnRevstockexchange,
+                    "tdReversaldate", tdReversaldate, "tdTransactiondate", tdTransactiondate);
             return loLdcommon.gcErrormessage;
         }
 
@@ -184,8 +186,8 @@ namespace Shortage
         public DataTable Dematreversal(int tnAngleselection, int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcInternalfilter,
             string tcDematsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, string tcInternalcode)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Dematreversal", "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring, "p_substring", tcSubstring,
-                "p_internalfilter", tcInternalfilter, "p_dematsettlementfilter", tcDematsettlementfilter, "p_internalcode", tcInternalcode);
+            return loLdcommon.Ld_Procedure("Dematreversal", new string[0], "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring,
+                "tcInternalfilter", tcInternalfilter, "tcDematsettlementfilter", tcDematsettlementfilter, "tcInternalcode", tcInternalcode).Tables[0];
         }
 
         /// <summary>
@@ -197,8 +199,8 @@ namespace Shortage
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loLdcommon, "pkg_Shortdelivery.SaveDematreversal", "p_xmldata", lcXmldata, "p_transactiondate", tdTransactiondate, "p_internalcode", tcInternalcode,
-                    "p_revexchange", tcRevexchange, "p_revbooktype", tcRevbooktype, "p_revsettlement", tnRevsettlement);
+                loLdcommon.Ld_Procedure("SaveDematreversal", new string[0], "tcXmlfilename", lcXmldata, "tdTransactiondate", tdTransactiondate, "tcInternalcode", tcInternalcode,
+                    "tcRevexchange", tcRevexchange, "tcRevbooktype", tcRevbooktype, "tnRevsettlement", tnRevsettlement);
             return loLdcommon.gcErrormessage;
         }
 
@@ -211,11 +213,11 @@ namespace Shortage
             ldclasslibrary loAldeRia, out DataTable tblResult, int tnIncludeshort, DateTime tdAuctiondate)
         {
             tblResult = null;
-            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_Shortdelivery.ShortageTradefile", 2, "p_angleselection", tnAngleselection, "p_filterstring", tcFilterstring,
-                "p_includeshort", tnIncludeshort, "p_auctiondate", tdAuctiondate);
-            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[1], tcFilepath, "Shortagetrade_" + tdAuctiondate.ToString("ddMMyyyy") + ".txt", ",") == null)
+            DataSet loDataset = loLdcommon.Ld_Procedure("ShortageTradefile", new string[0], "tnAngleselection", tnAngleselection, "tcFilterstring", tcFilterstring,
+                "tnIncludeshort", tnIncludeshort, "tdAuctiondate", tdAuctiondate);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, ldclasslibrary.Ld_Table(loDataset, 1), tcFilepath, "Shortagetrade_" + tdAuctiondate.ToString("ddMMyyyy") + ".txt", ",") == null)
                 return null;
-            tblResult = loDataset.Tables[1];
+            tblResult = ldclasslibrary.Ld_Table(loDataset, 1);
             return loDataset.Tables[0];
         }
 
@@ -229,18 +231,20 @@ namespace Shortage
             string tcInternalfilter, string tcCashsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, double tnMarkuppercentage, DateTime tdTransactiondate,
             string tcCloseout, DateTime tdCloseoutdate, string tnOnmarketrate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Shortdelivery.Positioncloseout", "p_angleselection", tnAngleselection, "p_backend", tcBackend, "p_mainstring", tcMainstring,
-                "p_substring", tcSubstring, "p_dratleastavg", tnDratleastavg, "p_internalfilter", tcInternalfilter, "p_cashsettlementfilter", tcCashsettlementfilter,
-                "p_markuppercentage", tnMarkuppercentage, "p_transactiondate", tdTransactiondate, "p_closeout", tcCloseout, "p_closeoutdate", tdCloseoutdate,
-                "p_onmarketrate", tnOnmarketrate);
+            return loLdcommon.Ld_Procedure("Positioncloseout", new string[0], "tnAngleselection", tnAngleselection, "tcBackend", tcBackend, "tcMainstring", tcMainstring,
+                "tcSubstring", tcSubstring, "tnDratleastavg", tnDratleastavg, "tcInternalfilter", tcInternalfilter, "tcCashsettlementfilter", tcCashsettlementfilter,
+                "tnMarkuppercentage", tnMarkuppercentage, "tdTransactiondate", tdTransactiondate, "tcCloseout", tcCloseout, "tdCloseoutdate", tdCloseoutdate,
+                "tnOnmarketrate", tnOnmarketrate).Tables[0];
         }
 
         /// <summary>Saves the internal close-out of the XML file, of the kind given, on the close-out date. True when saved.</summary>
         public bool Positioncloseoutadd(string tcXmlfilename, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, DateTime tdCloseoutdate, string tcCloseout)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
-            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_Shortdelivery.Positioncloseoutadd", "p_xmldata", lcXmldata, "p_closeoutdate", tdCloseoutdate,
-                "p_closeout", tcCloseout);
+            if (lcXmldata != null)
+                loLdcommon.Ld_Procedure("Positioncloseoutadd", new string[0], "tcXmlfilename", lcXmldata, "tdCloseoutdate", tdCloseoutdate,
+                    "tcCloseout", tcCloseout);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>Shortdelivery holds nothing of its own to free.</summary>

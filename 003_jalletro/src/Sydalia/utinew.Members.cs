@@ -7,8 +7,8 @@ using OracleErrortrap;
 namespace Sydalia
 {
     /// <summary>
-    /// The reports DAL asks utinew for. Each runs its stored procedure on the session's
-    /// connection and returns the rows it gives (null when it fails); the status is left in the
+    /// The reports DAL asks utinew for. Each runs the stored procedure of its name through the
+    /// session (ldclasslibrary.Ld_Procedure) and returns the rows it gives; the status is left in the
     /// session's gcErrormessage.
     /// </summary>
     public partial class utinew : IDisposable
@@ -16,19 +16,19 @@ namespace Sydalia
         /// <summary>The domicile countries (tnAngleselection 1) or the delivery rules (2).</summary>
         public DataTable getScbdomiciledetails(int tnAngleselection, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.getScbdomiciledetails", "p_angleselection", tnAngleselection);
+            return loLdcommon.Ld_Procedure("getScbdomiciledetails", new string[0], "tnAngleselection", tnAngleselection).Tables[0];
         }
 
         /// <summary>The clients' funds as actually settled on the transaction date, at the market date.</summary>
         public DataTable Actualsettlementofclfund(ldclasslibrary loLdcommon, DateTime tdTransactiondate, DateTime tdMarketdate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.Actualsettlementofclfund", "p_transactiondate", tdTransactiondate, "p_marketdate", tdMarketdate);
+            return loLdcommon.Ld_Procedure("Actualsettlementofclfund", new string[0], "tdTransactiondate", tdTransactiondate, "tdMarketdate", tdMarketdate).Tables[0];
         }
 
         /// <summary>The audit trail of an operator's (or every operator's) work between two dates.</summary>
         public DataTable AuditUsukdetails(DateTime tdStartdate, DateTime tdEnddate, int tnDatasessionid, string tcOperator, int tnAngleselection, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.AuditUsukdetails", "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_operator", tcOperator, "p_angleselection", tnAngleselection);
+            return loLdcommon.Ld_Procedure("AuditUsukdetails", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcOperator", tcOperator, "tnAngleselection", tnAngleselection).Tables[0];
         }
 
         /// <summary>
@@ -37,14 +37,14 @@ namespace Sydalia
         /// </summary>
         public DataTable getNorkom(ldclasslibrary loLdcommon, int tnAngleselection, int tnEntiredate, DateTime tdFromdate, DateTime tdTodate, int tnEntiremodified, string tcBranchcode, string tcRegioncode)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.getNorkom", "p_angleselection", tnAngleselection, "p_entiredate", tnEntiredate, "p_fromdate", tdFromdate, "p_todate", tdTodate,
-                "p_entiremodified", tnEntiremodified, "p_branchcode", tcBranchcode, "p_regioncode", tcRegioncode);
+            return loLdcommon.Ld_Procedure("getNorkom", new string[0], "tnAngleselection", tnAngleselection, "tnEntiredate", tnEntiredate, "tdFromdate", tdFromdate, "tdTodate", tdTodate,
+                "tnEntiremodified", tnEntiremodified, "tcBranchcode", tcBranchcode, "tcRegioncode", tcRegioncode).Tables[0];
         }
 
         /// <summary>The positions the automatic square-off closed on a day, set against the trades.</summary>
         public DataTable Autopostionsqoffreconcile(ldclasslibrary loLdcommon, DateTime tdTransactiondate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.Autopostionsqoffreconcile", "p_transactiondate", tdTransactiondate);
+            return loLdcommon.Ld_Procedure("Autopostionsqoffreconcile", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0];
         }
 
         /// <summary>
@@ -55,53 +55,54 @@ namespace Sydalia
         public DataTable AutoPositionSquareoff(ldclasslibrary loLdcommon, DateTime tdTransactiondate, DateTime tdMarketdate, double tnMinbrokerage, double tnBrokpercent, double tnBelowmktpercent,
             string tcSqoffmethod, int tnMinsquareoffdebit, int tnAngleselection, int tnPreviousyear, int tnIgnoresebimtf, int tnSebimtfproductcode)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.AutoPositionSquareoff", "p_transactiondate", tdTransactiondate, "p_marketdate", tdMarketdate, "p_minbrokerage", tnMinbrokerage,
-                "p_brokpercent", tnBrokpercent, "p_belowmktpercent", tnBelowmktpercent, "p_sqoffmethod", tcSqoffmethod, "p_minsquareoffdebit", tnMinsquareoffdebit,
-                "p_angleselection", tnAngleselection, "p_previousyear", tnPreviousyear, "p_ignoresebimtf", tnIgnoresebimtf, "p_sebimtfproductcode", tnSebimtfproductcode);
+            return loLdcommon.Ld_Procedure("AutoPositionSquareoff", new string[0], "tdTransactiondate", tdTransactiondate, "tdMarketdate", tdMarketdate, "tnMinbrokerage", tnMinbrokerage,
+                "tnBrokpercent", tnBrokpercent, "tnBelowmktpercent", tnBelowmktpercent, "tcSqoffmethod", tcSqoffmethod, "tnMinsquareoffdebit", tnMinsquareoffdebit,
+                "tnAngleselection", tnAngleselection, "tnPreviousyear", tnPreviousyear, "tnIgnoresebimtf", tnIgnoresebimtf, "tnSebimtfproductcode", tnSebimtfproductcode).Tables[0];
         }
 
         /// <summary>The clients' positions due for square-off on the day, by market, illiquid and POA dates.</summary>
         public DataTable PositionSquareoff(ldclasslibrary loLdcommon, DateTime tdCurrentdate, DateTime tdMarketdate, DateTime tdIlliquiddate, DateTime tdPoadate, int tnPreviousyear, int tnIgnoresebimtf,
             int tnSebimtfproductcode, int tnOnlysebimtf)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.PositionSquareoff", "p_currentdate", tdCurrentdate, "p_marketdate", tdMarketdate, "p_illiquiddate", tdIlliquiddate, "p_poadate", tdPoadate,
-                "p_previousyear", tnPreviousyear, "p_ignoresebimtf", tnIgnoresebimtf, "p_sebimtfproductcode", tnSebimtfproductcode, "p_onlysebimtf", tnOnlysebimtf);
+            return loLdcommon.Ld_Procedure("PositionSquareoff", new string[0], "tdCurrentdate", tdCurrentdate, "tdMarketdate", tdMarketdate, "tdIlliquiddate", tdIlliquiddate, "tdPoadate", tdPoadate,
+                "tnPreviousyear", tnPreviousyear, "tnIgnoresebimtf", tnIgnoresebimtf, "tnSebimtfproductcode", tnSebimtfproductcode, "tnOnlysebimtf", tnOnlysebimtf).Tables[0];
         }
 
         /// <summary>The market, illiquid and POA dates the square-off of the day works with.</summary>
         public DataTable PositionSquareoffdates(ldclasslibrary loLdcommon, DateTime tdCurrentdate, int tnPreviousyear)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.PositionSquareoffdates", "p_currentdate", tdCurrentdate, "p_previousyear", tnPreviousyear);
+            return loLdcommon.Ld_Procedure("PositionSquareoffdates", new string[0], "tdCurrentdate", tdCurrentdate, "tnPreviousyear", tnPreviousyear).Tables[0];
         }
 
         /// <summary>The client's depository accounts for his 2-or-3-in-one account.</summary>
         public DataTable getWmsdpdetails(string tcClientcode, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.getWmsdpdetails", "p_clientcode", tcClientcode);
+            return loLdcommon.Ld_Procedure("getWmsdpdetails", new string[0], "tcClientcode", tcClientcode).Tables[0];
         }
 
         /// <summary>The client's bank accounts for his 2-or-3-in-one account.</summary>
         public DataTable getWmsbankdetails(string tcClientcode, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.getWmsbankdetails", "p_clientcode", tcClientcode);
+            return loLdcommon.Ld_Procedure("getWmsbankdetails", new string[0], "tcClientcode", tcClientcode).Tables[0];
         }
 
         /// <summary>The client's 2-or-3-in-one account: trading, bank and depository together.</summary>
         public DataTable get2or3inonedetails(string tcClientcode, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.get2or3inonedetails", "p_clientcode", tcClientcode);
+            return loLdcommon.Ld_Procedure("get2or3inonedetails", new string[0], "tcClientcode", tcClientcode).Tables[0];
         }
 
         /// <summary>The upfront brokerage received from the clients between the two dates.</summary>
         public DataTable Upfrontbrokerage(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.Upfrontbrokerage", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            return loLdcommon.Ld_Procedure("Upfrontbrokerage", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
         }
 
         /// <summary>Saves the expiry date up to which the upfront brokerage of the exported file counts. True when saved.</summary>
         public bool UpfrontSaveExpirydate(ldclasslibrary loLdcommon, string tcExportfile, string tdExpirydate)
         {
-            return oraprocedure.Execute(loLdcommon, "pkg_utinew.UpfrontSaveExpirydate", "p_exportfile", tcExportfile, "p_expirydate", tdExpirydate);
+            loLdcommon.Ld_Procedure("UpfrontSaveExpirydate", new string[0], "tcExportfile", tcExportfile, "tdExpirydate", tdExpirydate);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>
@@ -115,12 +116,12 @@ namespace Sydalia
             string tcSpecialbooktypecode, string tnSpecialvallan, ref string tcFilename, string tcExportfile, string tcCgstoffsetaccount, string tcSgstoffsetaccount,
             string tcIgstoffsetaccount)
         {
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_utinew.Upfrontrefund", "p_angleselection", tnAngleselection, "p_branchfilter", tcBranchfilter,
-                "p_seriestag", tcSeriestag, "p_exchangefilter", tcExchangefilter, "p_narrationline1", tcNarrationline1, "p_narrationline2", tcNarrationline2,
-                "p_narrationline3", tcNarrationline3, "p_narrationline4", tcNarrationline4, "p_specialjv", tcSpecialjv, "p_offsetaccount", tcOffsetaccount,
-                "p_journaldate", tdJournaldate, "p_specialbooktypecode", tcSpecialbooktypecode, "p_specialvallan", tnSpecialvallan, "p_exportfile", tcExportfile,
-                "p_cgstoffsetaccount", tcCgstoffsetaccount, "p_sgstoffsetaccount", tcSgstoffsetaccount, "p_igstoffsetaccount", tcIgstoffsetaccount);
-            if (loDatatable == null)
+            DataTable loDatatable = loLdcommon.Ld_Procedure("Upfrontrefund", new string[0], "tnAngleselection", tnAngleselection, "tcBranchfilter", tcBranchfilter,
+                "tcSeriestag", tcSeriestag, "tcExchangefilter", tcExchangefilter, "tcNarrationline1", tcNarrationline1, "tcNarrationline2", tcNarrationline2,
+                "tcNarrationline3", tcNarrationline3, "tcNarrationline4", tcNarrationline4, "tcSpecialjv", tcSpecialjv, "tcOffsetaccount", tcOffsetaccount,
+                "tdJournaldate", tdJournaldate, "tcSpecialbooktypecode", tcSpecialbooktypecode, "tnSpecialvallan", tnSpecialvallan, "tcExportfile", tcExportfile,
+                "tcCgstoffsetaccount", tcCgstoffsetaccount, "tcSgstoffsetaccount", tcSgstoffsetaccount, "tcIgstoffsetaccount", tcIgstoffsetaccount).Tables[0];
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             string lcFile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Upfrontrefund_" + DateTime.Now.ToString("ddMMyyyyHHmmss") + ".txt", "|");
             if (lcFile == null)
@@ -132,25 +133,25 @@ namespace Sydalia
         /// <summary>The clients' pledges set against their POA holdings on the day; only the mismatches when tnOnlyerror is 1.</summary>
         public DataTable PledgePoareconcilation(int tnAngleselection, DateTime tdTransactiondate, ldclasslibrary loLdcommon, int tnOnlyerror = 0)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.PledgePoareconcilation", "p_angleselection", tnAngleselection, "p_transactiondate", tdTransactiondate, "p_onlyerror", tnOnlyerror);
+            return loLdcommon.Ld_Procedure("PledgePoareconcilation", new string[0], "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate, "tnOnlyerror", tnOnlyerror).Tables[0];
         }
 
         /// <summary>The balances of the client (SCSI) bank accounts up to the reconciliation date.</summary>
         public DataSet SCSIbankbalancesummary(ldclasslibrary loLdcommon, DateTime tdRecouptodate)
         {
-            return oraprocedure.FillSet(loLdcommon, "pkg_utinew.SCSIbankbalancesummary", 1, "p_recouptodate", tdRecouptodate);
+            return loLdcommon.Ld_Procedure("SCSIbankbalancesummary", new string[0], "tdRecouptodate", tdRecouptodate);
         }
 
         /// <summary>The clients' HRRT register between the two dates.</summary>
         public DataTable getHrrtRegister(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.getHrrtRegister", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            return loLdcommon.Ld_Procedure("getHrrtRegister", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
         }
 
         /// <summary>The GST details of the bills between the two dates, for the GST return.</summary>
         public DataTable gstExport(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.gstExport", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            return loLdcommon.Ld_Procedure("gstExport", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
         }
 
         /// <summary>
@@ -161,8 +162,8 @@ namespace Sydalia
         public DataTable DormantSuspensionDetails(string tnEntireopdate, string tnEntireclstatus, string tdOpeningfrom, string tdOpeningto, string tdClientstatusfrom,
             string tdClientstatusto, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.DormantSuspensionDetails", "p_entireopdate", tnEntireopdate, "p_entireclstatus", tnEntireclstatus,
-                "p_openingfrom", tdOpeningfrom, "p_openingto", tdOpeningto, "p_clientstatusfrom", tdClientstatusfrom, "p_clientstatusto", tdClientstatusto);
+            return loLdcommon.Ld_Procedure("DormantSuspensionDetails", new string[0], "tnEntireopdate", tnEntireopdate, "tnEntireclstatus", tnEntireclstatus,
+                "tdOpeningfrom", tdOpeningfrom, "tdOpeningto", tdOpeningto, "tdClientstatusfrom", tdClientstatusfrom, "tdClientstatusto", tdClientstatusto).Tables[0];
         }
 
         /// <summary>
@@ -172,8 +173,8 @@ namespace Sydalia
         /// </summary>
         public DataTable UpfrontIncome(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcReceiptno, string tcPangir, DataTable tblProducts, DataTable tblTerminals)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.UpfrontIncome", "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_receiptno", tcReceiptno, "p_pangir", tcPangir,
-                "p_products", Firstcolumn(tblProducts), "p_terminals", Firstcolumn(tblTerminals));
+            return loLdcommon.Ld_Procedure("UpfrontIncome", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcReceiptno", tcReceiptno, "tcPangir", tcPangir,
+                "tblProducts", Firstcolumn(tblProducts), "tblTerminals", Firstcolumn(tblTerminals)).Tables[0];
         }
 
         private static string Firstcolumn(DataTable loDatatable)
@@ -187,7 +188,7 @@ namespace Sydalia
         public DataTable Globalposaddition(string tcGlobalxmlfile, ldclasslibrary loLdcommon)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcGlobalxmlfile);
-            return lcXmldata == null ? null : oraprocedure.Fill(loLdcommon, "pkg_utinew.Globalposaddition", "p_xmldata", lcXmldata);
+            return lcXmldata == null ? null : loLdcommon.Ld_Procedure("Globalposaddition", new string[0], "tcGlobalxmlfile", lcXmldata).Tables[0];
         }
 
         /// <summary>
@@ -200,12 +201,12 @@ namespace Sydalia
             int tnIgnoreexchange, string tcHavingfilter, string tcTransactiontype, bool tlIgnorebroughtforward, string tcClientfilter, int tnIgnoreextra, int tnMarkethistory,
             DateTime tdMarketdate, string tcFirmfilter, ldclasslibrary loLdcommon, string tcProductfilter, string tcScripfilter, ldclasslibrary loAldeRia, bool tlOntrade)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_utinew.globalnetoutstandingposition", "p_entireexchange", tnEntireexchange, "p_exchangecode", tcExchangecode,
-                "p_entirebooktype", tnEntirebooktype, "p_booktypecode", tcBooktypecode, "p_startsettlement", tnStartsettlement, "p_endsettlement", tnEndsettlement,
-                "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_ignorefirmnumber", tnIgnorefirmnumber, "p_angleselection", tnAngleselection, "p_mainstring", tcMainstring,
-                "p_substring", tcSubstring, "p_ignoreexchange", tnIgnoreexchange, "p_havingfilter", tcHavingfilter, "p_transactiontype", tcTransactiontype,
-                "p_ignorebroughtforward", tlIgnorebroughtforward ? 1 : 0, "p_clientfilter", tcClientfilter, "p_ignoreextra", tnIgnoreextra, "p_markethistory", tnMarkethistory,
-                "p_marketdate", tdMarketdate, "p_firmfilter", tcFirmfilter, "p_productfilter", tcProductfilter, "p_scripfilter", tcScripfilter, "p_ontrade", tlOntrade ? 1 : 0);
+            return loLdcommon.Ld_Procedure("globalnetoutstandingposition", new string[0], "tnEntireexchange", tnEntireexchange, "tcExchangecode", tcExchangecode,
+                "tnEntirebooktype", tnEntirebooktype, "tcBooktypecode", tcBooktypecode, "tnStartsettlement", tnStartsettlement, "tnEndsettlement", tnEndsettlement,
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnIgnorefirmnumber", tnIgnorefirmnumber, "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
+                "tcSubstring", tcSubstring, "tnIgnoreexchange", tnIgnoreexchange, "tcHavingfilter", tcHavingfilter, "tcTransactiontype", tcTransactiontype,
+                "tlIgnorebroughtforward", tlIgnorebroughtforward, "tcClientfilter", tcClientfilter, "tnIgnoreextra", tnIgnoreextra, "tnMarkethistory", tnMarkethistory,
+                "tdMarketdate", tdMarketdate, "tcFirmfilter", tcFirmfilter, "tcProductfilter", tcProductfilter, "tcScripfilter", tcScripfilter, "tlOntrade", tlOntrade).Tables[0];
         }
 
         /// <summary>
@@ -214,8 +215,8 @@ namespace Sydalia
         /// </summary>
         public DataTable ExportSCSIBank(ldclasslibrary loLdcommon, string tcFilepath, string tcFilename, DateTime tdTransactiondate)
         {
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_utinew.ExportSCSIBank", "p_transactiondate", tdTransactiondate);
-            if (loDatatable == null || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, System.IO.Path.GetFileName(tcFilename), ",") == null)
+            DataTable loDatatable = loLdcommon.Ld_Procedure("ExportSCSIBank", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0];
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, System.IO.Path.GetFileName(tcFilename), ",") == null)
                 return null;
             return loDatatable;
         }
@@ -224,8 +225,10 @@ namespace Sydalia
         public bool UpdateBankAccountBalance(string tcFilename, string tcExchangecode, DateTime tdRecorddate, ldclasslibrary loLdcommon)
         {
             string lcFiledata = oraprocedure.Xmldata(loLdcommon, tcFilename);
-            return lcFiledata != null && oraprocedure.Execute(loLdcommon, "pkg_utinew.UpdateBankAccountBalance", "p_filedata", lcFiledata, "p_exchangecode", tcExchangecode,
-                "p_recorddate", tdRecorddate);
+            if (lcFiledata != null)
+                loLdcommon.Ld_Procedure("UpdateBankAccountBalance", new string[0], "tcFilename", lcFiledata, "tcExchangecode", tcExchangecode,
+                    "tdRecorddate", tdRecorddate);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>utinew holds nothing of its own to free.</summary>

@@ -15,8 +15,8 @@ namespace Veldevio
         public DataTable ftBrokerageexport(DateTime tdStartdate, DateTime tdEnddate, string tcFilepath, out string tcOutputfile, string tcFilename, int tnProducttype, ldclasslibrary loLdcommon)
         {
             tcOutputfile = string.Empty;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_clientdetail.ftBrokerageexport", "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_producttype", tnProducttype);
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
+            DataTable loDatatable = loLdcommon.Ld_Procedure("ftBrokerageexport", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnProducttype", tnProducttype).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
             if (lcFile == null)
                 return null;
             tcOutputfile = lcFile;
@@ -31,8 +31,8 @@ namespace Veldevio
         public DataTable dealercreation(DateTime tdTransactiondate, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon, out DataTable tblDealermaster, string tcFirmfilter,
             int tnSurvflag, int tnSurvonoff)
         {
-            return Dealerfile(loLdcommon, "pkg_clientdetail.dealercreation", tcFilepath, tcFilename, out tblDealermaster, "p_transactiondate", tdTransactiondate, "p_firmfilter", tcFirmfilter,
-                "p_survflag", tnSurvflag, "p_survonoff", tnSurvonoff);
+            return Dealerfile(loLdcommon, "dealercreation", tcFilepath, tcFilename, out tblDealermaster, "tdTransactiondate", tdTransactiondate, "tcFirmfilter", tcFirmfilter,
+                "tnSurvflag", tnSurvflag, "tnSurvonoff", tnSurvonoff);
         }
 
         /// <summary>
@@ -42,17 +42,17 @@ namespace Veldevio
         /// </summary>
         public DataTable dealerdeletion(DateTime tdTransactiondate, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon, out DataTable tblDealermaster, string tcFirmfilter)
         {
-            return Dealerfile(loLdcommon, "pkg_clientdetail.dealerdeletion", tcFilepath, tcFilename, out tblDealermaster, "p_transactiondate", tdTransactiondate, "p_firmfilter", tcFirmfilter);
+            return Dealerfile(loLdcommon, "dealerdeletion", tcFilepath, tcFilename, out tblDealermaster, "tdTransactiondate", tdTransactiondate, "tcFirmfilter", tcFirmfilter);
         }
 
         private static DataTable Dealerfile(ldclasslibrary loLdcommon, string tcProcedure, string tcFilepath, string tcFilename, out DataTable tblDealermaster, params object[] taValues)
         {
             tblDealermaster = null;
-            DataSet loDataset = oraprocedure.FillSet(loLdcommon, tcProcedure, 2, taValues);
-            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
+            DataSet loDataset = loLdcommon.Ld_Procedure(tcProcedure, new string[0], taValues);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
                 return null;
             tblDealermaster = loDataset.Tables[0];
-            return loDataset.Tables[1];
+            return ldclasslibrary.Ld_Table(loDataset, 1);
         }
 
         /// <summary>
@@ -63,8 +63,8 @@ namespace Veldevio
         public DataTable getFtcrptemplate(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcOutputfile, out string tcOutputfilename, string tcFilepath)
         {
             tcOutputfilename = string.Empty;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_clientdetail.getFtcrptemplate", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcOutputfile, ",");
+            DataTable loDatatable = loLdcommon.Ld_Procedure("getFtcrptemplate", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcOutputfile, ",");
             if (lcFile == null)
                 return null;
             tcOutputfilename = lcFile;
@@ -81,12 +81,12 @@ namespace Veldevio
         {
             tcHaircutfile = string.Empty;
             tcCompanyhaircutfile = string.Empty;
-            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_clientdetail.CompanyMtfHaircut", 2, "p_operation", tcOperation, "p_versioncontrol", tcVersioncontrol,
-                "p_transactiondate", tdTransactiondate);
-            if (loDataset == null)
+            DataSet loDataset = loLdcommon.Ld_Procedure("CompanyMtfHaircut", new string[0], "tcOperation", tcOperation, "tcVersioncontrol", tcVersioncontrol,
+                "tdTransactiondate", tdTransactiondate);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             string lcFile = oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Mtfhaircut_" + tdTransactiondate.ToString("ddMMyyyy") + ".csv", ",");
-            string lcCompanyfile = lcFile == null ? null : oraprocedure.Writefile(loLdcommon, loDataset.Tables[1], tcFilepath, "Companyhaircut_" + tdTransactiondate.ToString("ddMMyyyy") + ".csv", ",");
+            string lcCompanyfile = lcFile == null ? null : oraprocedure.Writefile(loLdcommon, ldclasslibrary.Ld_Table(loDataset, 1), tcFilepath, "Companyhaircut_" + tdTransactiondate.ToString("ddMMyyyy") + ".csv", ",");
             if (lcCompanyfile == null)
                 return null;
             tcHaircutfile = lcFile;
@@ -105,13 +105,13 @@ namespace Veldevio
             int tnDealerfrontendcode, int tnDealerexchangeselection, string tcVersioncontrol, string tcBackend, int tnLowestdealer, ldclasslibrary loAldeRia, int tnIgnoreprovider,
             int tnCommoninternetdealer, int tnGlobalnetaverage, DateTime tdRbirefdate, int tnNsesymbol, int tnBsestkcode)
         {
-            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_clientdetail.Ftderivativesposition", 1, "p_optionselected", tnOptionselected, "p_entireclients", tnEntireclients,
-                "p_clientcode", tcClientcode, "p_productclassification", tnProductclassification, "p_optionwriterexposure", tcOptionwriterexposure, "p_exchangecode", tcExchangecode,
-                "p_transactiondate", tdTransactiondate, "p_operation", tcOperation, "p_exportdatafor", tcExportdatafor, "p_dealermaster", tnDealermaster,
-                "p_dealerfrontendcode", tnDealerfrontendcode, "p_dealerexchangeselection", tnDealerexchangeselection, "p_versioncontrol", tcVersioncontrol,
-                "p_lowestdealer", tnLowestdealer, "p_ignoreprovider", tnIgnoreprovider, "p_commoninternetdealer", tnCommoninternetdealer, "p_globalnetaverage", tnGlobalnetaverage,
-                "p_rbirefdate", tdRbirefdate, "p_nsesymbol", tnNsesymbol, "p_bsestkcode", tnBsestkcode);
-            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
+            DataSet loDataset = loLdcommon.Ld_Procedure("Ftderivativesposition", new string[0], "tnOptionselected", tnOptionselected, "tnEntireclients", tnEntireclients,
+                "tcClientcode", tcClientcode, "tnProductclassification", tnProductclassification, "tcOptionwriterexposure", tcOptionwriterexposure, "tcExchangecode", tcExchangecode,
+                "tdTransactiondate", tdTransactiondate, "tcOperation", tcOperation, "tcExportdatafor", tcExportdatafor, "tnDealermaster", tnDealermaster,
+                "tnDealerfrontendcode", tnDealerfrontendcode, "tnDealerexchangeselection", tnDealerexchangeselection, "tcVersioncontrol", tcVersioncontrol,
+                "tnLowestdealer", tnLowestdealer, "tnIgnoreprovider", tnIgnoreprovider, "tnCommoninternetdealer", tnCommoninternetdealer, "tnGlobalnetaverage", tnGlobalnetaverage,
+                "tdRbirefdate", tdRbirefdate, "tnNsesymbol", tnNsesymbol, "tnBsestkcode", tnBsestkcode);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
                 return null;
             return loDataset;
         }
@@ -120,7 +120,7 @@ namespace Veldevio
         public DataTable Ftderivativesbanned(string tcFilepath, string tcMarketfile, string tcBannedfile, ldclasslibrary loLdcommon, string tcOperation, out string tcBannedscrips,
             DateTime tdTransactiondate, out string tcUnbannedscrips)
         {
-            return oraprocedure.Bannedscrips(loLdcommon, "pkg_clientdetail.Ftderivativesbanned", tcFilepath, tcMarketfile, tcBannedfile, tcOperation, tdTransactiondate,
+            return oraprocedure.Bannedscrips(loLdcommon, "Ftderivativesbanned", tcFilepath, tcMarketfile, tcBannedfile, tcOperation, tdTransactiondate,
                 out tcBannedscrips, out tcUnbannedscrips);
         }
 
@@ -130,8 +130,8 @@ namespace Veldevio
         /// </summary>
         public DataTable getOdin2faexport(ldclasslibrary loLdcommon, string tcFirmnumber, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnVendornumber, int tnLoginlevel)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_clientdetail.getOdin2faexport", "p_firmfilter", tcFirmnumber, "p_entiredate", tnEntiredate, "p_startdate", tdStartdate,
-                "p_enddate", tdEnddate, "p_vendornumber", tnVendornumber, "p_loginlevel", tnLoginlevel);
+            return loLdcommon.Ld_Procedure("getOdin2faexport", new string[0], "tcFirmnumber", tcFirmnumber, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tnVendornumber", tnVendornumber, "tnLoginlevel", tnLoginlevel).Tables[0];
         }
 
         /// <summary>
@@ -144,12 +144,12 @@ namespace Veldevio
             int tnEntireintroducer, string tcIntrofilter, int tnEntirerelationship, string tcRelationfilter, int tnEntiresubfamily, string tcSubfamilyfilter, int tnSoftwareprovider,
             short tnIgnoreswprovider)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_clientdetail.Frontendlimit", "p_periodicity", tcPeriodicity, "p_entirezone", tnEntirezone, "p_zonefilter", tcZonefilter,
-                "p_entireregion", tnEntireregion, "p_regionfilter", tcRegionfilter, "p_entirebranch", tnEntirebranch, "p_branchfilter", tcBranchfilter,
-                "p_entirefamily", tnEntirefamily, "p_familyfilter", tcFamilyfilter, "p_entiredealer", tnEntiredealer, "p_dealerfilter", tcDealerfilter,
-                "p_entireteam", tnEntireteam, "p_teamfilter", tcTeamfilter, "p_entireintroducer", tnEntireintroducer, "p_introfilter", tcIntrofilter,
-                "p_entirerelationship", tnEntirerelationship, "p_relationfilter", tcRelationfilter, "p_entiresubfamily", tnEntiresubfamily, "p_subfamilyfilter", tcSubfamilyfilter,
-                "p_softwareprovider", tnSoftwareprovider, "p_ignoreswprovider", (int)tnIgnoreswprovider);
+            return loLdcommon.Ld_Procedure("Frontendlimit", new string[0], "tcPeriodicity", tcPeriodicity, "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter,
+                "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
+                "tnEntirefamily", tnEntirefamily, "tcFamilyfilter", tcFamilyfilter, "tnEntiredealer", tnEntiredealer, "tcDealerfilter", tcDealerfilter,
+                "tnEntireteam", tnEntireteam, "tcTeamfilter", tcTeamfilter, "tnEntireintroducer", tnEntireintroducer, "tcIntrofilter", tcIntrofilter,
+                "tnEntirerelationship", tnEntirerelationship, "tcRelationfilter", tcRelationfilter, "tnEntiresubfamily", tnEntiresubfamily, "tcSubfamilyfilter", tcSubfamilyfilter,
+                "tnSoftwareprovider", tnSoftwareprovider, "tnIgnoreswprovider", (int)tnIgnoreswprovider).Tables[0];
         }
 
         /// <summary>clientdetail holds nothing of its own to free.</summary>

@@ -8,8 +8,8 @@ namespace marginstatement
 {
     /// <summary>
     /// The margin statement (the exchange circular's margin report) and its client lists, as
-    /// DAL asks for them. Each runs its procedure of package pkg_marginregulatorystatement on the
-    /// session's connection with the caller's options; the status is left in gcErrormessage.
+    /// DAL asks for them. Each runs the procedure of its name through the session
+    /// (ldclasslibrary.Ld_Procedure) with the caller's options; the status is left in gcErrormessage.
     /// </summary>
     public partial class marginregulatorystatement : IDisposable
     {
@@ -21,11 +21,11 @@ namespace marginstatement
             string tcClientfilter, string tcClientnamefilter, int tnExcludeeconfirm, string tcDigitalprovider, string tcFilepath, int tnPrintonlybounced, int tnPrintonlyfailures,
             int tnIgnoreinstitution, ldclasslibrary loAldeRia, DateTime tdVardate, int tnSegment, int tnExcludecommodityclients, int tnIgnoresebimtf)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_marginregulatorystatement.Marginclientdigitallist", "p_transactiondate", tdTransactiondate, "p_tranlessdate", tdTranlessdate,
-                "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter, "p_clientnamefilter", tcClientnamefilter, "p_excludeeconfirm", tnExcludeeconfirm,
-                "p_digitalprovider", tcDigitalprovider, "p_printonlybounced", tnPrintonlybounced, "p_printonlyfailures", tnPrintonlyfailures,
-                "p_ignoreinstitution", tnIgnoreinstitution, "p_vardate", tdVardate, "p_segment", tnSegment, "p_excludecommodityclients", tnExcludecommodityclients,
-                "p_ignoresebimtf", tnIgnoresebimtf);
+            return loLdcommon.Ld_Procedure("Marginclientdigitallist", new string[0], "tdTransactiondate", tdTransactiondate, "tdTranlessdate", tdTranlessdate,
+                "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter, "tcClientnamefilter", tcClientnamefilter, "tnExcludeeconfirm", tnExcludeeconfirm,
+                "tcDigitalprovider", tcDigitalprovider, "tnPrintonlybounced", tnPrintonlybounced, "tnPrintonlyfailures", tnPrintonlyfailures,
+                "tnIgnoreinstitution", tnIgnoreinstitution, "tdVardate", tdVardate, "tnSegment", tnSegment, "tnExcludecommodityclients", tnExcludecommodityclients,
+                "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0];
         }
 
         /// <summary>The clients the margin statement of the transaction date covers.</summary>
@@ -33,10 +33,10 @@ namespace marginstatement
             string tcClientfilter, string tcClientnamefilter, int tnExcludeeconfirm, int tnPrintonlybounced, int tnPrintonlyfailures, int tnIgnoreinstitution, ldclasslibrary loAldeRia,
             DateTime tdVardate, int tnSegment, int tnExcludecommodityclients, int tnIgnoresebimtf)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_marginregulatorystatement.Marginclientlist", "p_transactiondate", tdTransactiondate, "p_tranlessdate", tdTranlessdate,
-                "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter, "p_clientnamefilter", tcClientnamefilter, "p_excludeeconfirm", tnExcludeeconfirm,
-                "p_printonlybounced", tnPrintonlybounced, "p_printonlyfailures", tnPrintonlyfailures, "p_ignoreinstitution", tnIgnoreinstitution, "p_vardate", tdVardate,
-                "p_segment", tnSegment, "p_excludecommodityclients", tnExcludecommodityclients, "p_ignoresebimtf", tnIgnoresebimtf);
+            return loLdcommon.Ld_Procedure("Marginclientlist", new string[0], "tdTransactiondate", tdTransactiondate, "tdTranlessdate", tdTranlessdate,
+                "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter, "tcClientnamefilter", tcClientnamefilter, "tnExcludeeconfirm", tnExcludeeconfirm,
+                "tnPrintonlybounced", tnPrintonlybounced, "tnPrintonlyfailures", tnPrintonlyfailures, "tnIgnoreinstitution", tnIgnoreinstitution, "tdVardate", tdVardate,
+                "tnSegment", tnSegment, "tnExcludecommodityclients", tnExcludecommodityclients, "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0];
         }
 
         /// <summary>
@@ -51,7 +51,7 @@ namespace marginstatement
             int tnMasterasaddition, int tnBentopoolactual, int tnLatestcircular, int tnIgnorecusaaccount, DateTime tdBentopoolenddate, int tnIncludelasclientstock, int tnSegment,
             int tnPersonalvalfactor, int tnUseagreementnumber, int tnExcludecommodityclients, int tnIgnoresebimtf)
         {
-            return oraprocedure.FillSet(loLdcommon, "pkg_marginregulatorystatement.Marginexcircall", 1, Marginoptions(tcBackend, tdEnddate, tcMainstring, tcSubstring, tcClispecfilter,
+            return loLdcommon.Ld_Procedure("Marginexcircall", new string[0], Marginoptions(tcBackend, tdEnddate, tcMainstring, tcSubstring, tcClispecfilter,
                 tdTodaydate, tdBentopooldate, tnAngleselection, tcClientfilter, tnIncludepoastocks, tnScripvarmargin, tnPersonalstocks, tdT1receiptsdate, tnClearbalance,
                 tnEntireexchange, tcExchangetype, tdMarketdate, tdVardate, tnMasterstock, tcClientnamefilter, tnExcludeeconfirm, tnPrintonlybounced, tnPrintonlyfailures,
                 tnIgnoreinstitution, tnMasterasaddition, tnBentopoolactual, tnLatestcircular, tnIgnorecusaaccount, tdBentopoolenddate, tnIncludelasclientstock, tnSegment,
@@ -74,8 +74,8 @@ namespace marginstatement
                 tnIncludepoastocks, tnScripvarmargin, tnPersonalstocks, tdT1receiptsdate, tnClearbalance, tnEntireexchange, tcExchangetype, tdMarketdate, tdVardate, tnMasterstock,
                 tcClientnamefilter, tnExcludeeconfirm, tnPrintonlybounced, tnPrintonlyfailures, tnIgnoreinstitution, tnMasterasaddition, tnBentopoolactual, tnLatestcircular,
                 tnIgnorecusaaccount, tdBentopoolenddate, tnIncludelasclientstock, tnSegment, tnPersonalvalfactor, tnUseagreementnumber, tnExcludecommodityclients, tnIgnoresebimtf);
-            return oraprocedure.FillSet(loLdcommon, "pkg_marginregulatorystatement.Marginexcircall_fast", 1, laOptions.Concat(new object[] { "p_earlypayinatfullvalue", tnEarlypayinatfullvalue,
-                "p_transfermodeclearance", tnTransfermodeclearance, "p_includewithheldcash", tnIncludewithheldcash }).ToArray());
+            return loLdcommon.Ld_Procedure("Marginexcircall_fast", new string[0], laOptions.Concat(new object[] { "tnEarlypayinatfullvalue", tnEarlypayinatfullvalue,
+                "tnTransfermodeclearance", tnTransfermodeclearance, "tnIncludewithheldcash", tnIncludewithheldcash }).ToArray());
         }
 
         private static object[] Marginoptions(string tcBackend, DateTime tdEnddate, string tcMainstring, string tcSubstring, string tcClispecfilter, DateTime tdTodaydate,
@@ -85,15 +85,15 @@ namespace marginstatement
             int tnIgnorecusaaccount, DateTime tdBentopoolenddate, int tnIncludelasclientstock, int tnSegment, int tnPersonalvalfactor, int tnUseagreementnumber,
             int tnExcludecommodityclients, int tnIgnoresebimtf)
         {
-            return new object[] { "p_backend", tcBackend, "p_enddate", tdEnddate, "p_mainstring", tcMainstring, "p_substring", tcSubstring, "p_clispecfilter", tcClispecfilter,
-                "p_todaydate", tdTodaydate, "p_bentopooldate", tdBentopooldate, "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
-                "p_includepoastocks", tnIncludepoastocks, "p_scripvarmargin", tnScripvarmargin, "p_personalstocks", tnPersonalstocks, "p_t1receiptsdate", tdT1receiptsdate,
-                "p_clearbalance", tnClearbalance, "p_entireexchange", tnEntireexchange, "p_exchangetype", tcExchangetype, "p_marketdate", tdMarketdate, "p_vardate", tdVardate,
-                "p_masterstock", tnMasterstock, "p_clientnamefilter", tcClientnamefilter, "p_excludeeconfirm", tnExcludeeconfirm, "p_printonlybounced", tnPrintonlybounced,
-                "p_printonlyfailures", tnPrintonlyfailures, "p_ignoreinstitution", tnIgnoreinstitution, "p_masterasaddition", tnMasterasaddition,
-                "p_bentopoolactual", tnBentopoolactual, "p_latestcircular", tnLatestcircular, "p_ignorecusaaccount", tnIgnorecusaaccount, "p_bentopoolenddate", tdBentopoolenddate,
-                "p_includelasclientstock", tnIncludelasclientstock, "p_segment", tnSegment, "p_personalvalfactor", tnPersonalvalfactor, "p_useagreementnumber", tnUseagreementnumber,
-                "p_excludecommodityclients", tnExcludecommodityclients, "p_ignoresebimtf", tnIgnoresebimtf };
+            return new object[] { "tcBackend", tcBackend, "tdEnddate", tdEnddate, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tcClispecfilter", tcClispecfilter,
+                "tdTodaydate", tdTodaydate, "tdBentopooldate", tdBentopooldate, "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
+                "tnIncludepoastocks", tnIncludepoastocks, "tnScripvarmargin", tnScripvarmargin, "tnPersonalstocks", tnPersonalstocks, "tdT1receiptsdate", tdT1receiptsdate,
+                "tnClearbalance", tnClearbalance, "tnEntireexchange", tnEntireexchange, "tcExchangetype", tcExchangetype, "tdMarketdate", tdMarketdate, "tdVardate", tdVardate,
+                "tnMasterstock", tnMasterstock, "tcClientnamefilter", tcClientnamefilter, "tnExcludeeconfirm", tnExcludeeconfirm, "tnPrintonlybounced", tnPrintonlybounced,
+                "tnPrintonlyfailures", tnPrintonlyfailures, "tnIgnoreinstitution", tnIgnoreinstitution, "tnMasterasaddition", tnMasterasaddition,
+                "tnBentopoolactual", tnBentopoolactual, "tnLatestcircular", tnLatestcircular, "tnIgnorecusaaccount", tnIgnorecusaaccount, "tdBentopoolenddate", tdBentopoolenddate,
+                "tnIncludelasclientstock", tnIncludelasclientstock, "tnSegment", tnSegment, "tnPersonalvalfactor", tnPersonalvalfactor, "tnUseagreementnumber", tnUseagreementnumber,
+                "tnExcludecommodityclients", tnExcludecommodityclients, "tnIgnoresebimtf", tnIgnoresebimtf };
         }
 
         /// <summary>
@@ -104,10 +104,10 @@ namespace marginstatement
             DateTime tdVardate, ldclasslibrary loLdcommon, string tcFilepath, out string tcCsvfile, int tnScripvarmargin, ldclasslibrary loAldeRia, int tnIgnoresebimtf)
         {
             tcCsvfile = string.Empty;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_marginregulatorystatement.Margincsvexport", "p_backend", tcBackend, "p_enddate", tdEnddate,
-                "p_todaydate", tdTodaydate, "p_bentopooldate", tdBentopooldate, "p_marketdate", tdMarketdate, "p_vardate", tdVardate, "p_scripvarmargin", tnScripvarmargin,
-                "p_ignoresebimtf", tnIgnoresebimtf);
-            if (loDatatable == null)
+            DataTable loDatatable = loLdcommon.Ld_Procedure("Margincsvexport", new string[0], "tcBackend", tcBackend, "tdEnddate", tdEnddate,
+                "tdTodaydate", tdTodaydate, "tdBentopooldate", tdBentopooldate, "tdMarketdate", tdMarketdate, "tdVardate", tdVardate, "tnScripvarmargin", tnScripvarmargin,
+                "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0];
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             tcCsvfile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Marginstatement_" + tdEnddate.ToString("ddMMyyyy") + ".csv", ",");
             return tcCsvfile == null ? null : loDatatable;

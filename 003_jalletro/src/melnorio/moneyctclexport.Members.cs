@@ -18,11 +18,11 @@ namespace melnorio
             int tnMapclientacrossdealers, string tcExportdatafor, string tcFirmfilter, int tnCntdealermapping)
         {
             tblFilename = null;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_moneyctclexport.dealermapping", "p_optionselected", tnOptionselected, "p_entireclients", tnEntireclients,
-                "p_clientcode", tcClientcode, "p_ignoreinternetclients", tnIgnoreinternetclients, "p_timeselection", tnTimeselection, "p_startdate", tdStartdate,
-                "p_enddate", tdEnddate, "p_todaydate", tdTodaydate, "p_exportactiveclients", tnExportactiveclients, "p_mapclientacrossdealers", tnMapclientacrossdealers,
-                "p_exportdatafor", tcExportdatafor, "p_firmfilter", tcFirmfilter, "p_cntdealermapping", tnCntdealermapping);
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
+            DataTable loDatatable = loLdcommon.Ld_Procedure("dealermapping", new string[0], "tnOptionselected", tnOptionselected, "tnEntireclients", tnEntireclients,
+                "tcClientcode", tcClientcode, "tnIgnoreinternetclients", tnIgnoreinternetclients, "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tdTodaydate", tdTodaydate, "tnExportactiveclients", tnExportactiveclients, "tnMapclientacrossdealers", tnMapclientacrossdealers,
+                "tcExportdatafor", tcExportdatafor, "tcFirmfilter", tcFirmfilter, "tnCntdealermapping", tnCntdealermapping).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
             if (lcFile == null)
                 return null;
             tblFilename = new DataTable();

@@ -13,14 +13,14 @@ namespace nowprideren
         /// </summary>
         public DataTable Haircut(string tcFilepath, ldclasslibrary loLdcommon, string tcOperation, out string tcHaircutfile, string tcVersioncontrol, bool tlLocate, DateTime tdTransactiondate)
         {
-            return Haircutfile(loLdcommon, "pkg_now_prideren_ctclexport.Haircut", tcFilepath, "Haircut", out tcHaircutfile, tcOperation, tcVersioncontrol, tlLocate, tdTransactiondate);
+            return Haircutfile(loLdcommon, "Haircut", tcFilepath, "Haircut", out tcHaircutfile, tcOperation, tcVersioncontrol, tlLocate, tdTransactiondate);
         }
 
         /// <summary>The companies' haircuts for the front office, written as Haircut writes its file.</summary>
         public DataTable CompanyHaircut(string tcFilepath, ldclasslibrary loLdcommon, string tcOperation, out string tcCompanyhaircutfile, string tcVersioncontrol, bool tlLocate,
             DateTime tdTransactiondate)
         {
-            return Haircutfile(loLdcommon, "pkg_now_prideren_ctclexport.CompanyHaircut", tcFilepath, "Companyhaircut", out tcCompanyhaircutfile, tcOperation, tcVersioncontrol, tlLocate,
+            return Haircutfile(loLdcommon, "CompanyHaircut", tcFilepath, "Companyhaircut", out tcCompanyhaircutfile, tcOperation, tcVersioncontrol, tlLocate,
                 tdTransactiondate);
         }
 
@@ -33,12 +33,12 @@ namespace nowprideren
         {
             tcMtfhaircutfile = string.Empty;
             tcSpecialproductfile = string.Empty;
-            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_now_prideren_ctclexport.CompanyMtfHaircut", 2, "p_operation", tcOperation, "p_versioncontrol", tcVersioncontrol,
-                "p_locate", tlLocate ? 1 : 0, "p_transactiondate", tdTransactiondate);
-            if (loDataset == null)
+            DataSet loDataset = loLdcommon.Ld_Procedure("CompanyMtfHaircut", new string[0], "tcOperation", tcOperation, "tcVersioncontrol", tcVersioncontrol,
+                "tlLocate", tlLocate, "tdTransactiondate", tdTransactiondate);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             string lcFile = oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Companymtfhaircut_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
-            string lcSpecialfile = lcFile == null ? null : oraprocedure.Writefile(loLdcommon, loDataset.Tables[1], tcFilepath, "Specialproduct_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
+            string lcSpecialfile = lcFile == null ? null : oraprocedure.Writefile(loLdcommon, ldclasslibrary.Ld_Table(loDataset, 1), tcFilepath, "Specialproduct_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
             if (lcSpecialfile == null)
                 return null;
             tcMtfhaircutfile = lcFile;
@@ -49,16 +49,16 @@ namespace nowprideren
         /// <summary>The ISINs' haircuts for the front office, written as Haircut writes its file.</summary>
         public DataTable IsinHaircut(string tcFilepath, ldclasslibrary loLdcommon, out string tcIsinhaircutfile, string tcVersioncontrol, bool tlLocate, DateTime tdTransactiondate)
         {
-            return Haircutfile(loLdcommon, "pkg_now_prideren_ctclexport.IsinHaircut", tcFilepath, "Isinhaircut", out tcIsinhaircutfile, "", tcVersioncontrol, tlLocate, tdTransactiondate);
+            return Haircutfile(loLdcommon, "IsinHaircut", tcFilepath, "Isinhaircut", out tcIsinhaircutfile, "", tcVersioncontrol, tlLocate, tdTransactiondate);
         }
 
         private static DataTable Haircutfile(ldclasslibrary loLdcommon, string tcProcedure, string tcFilepath, string tcName, out string tcFile, string tcOperation, string tcVersioncontrol,
             bool tlLocate, DateTime tdTransactiondate)
         {
             tcFile = string.Empty;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, tcProcedure, "p_operation", tcOperation, "p_versioncontrol", tcVersioncontrol, "p_locate", tlLocate ? 1 : 0,
-                "p_transactiondate", tdTransactiondate);
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcName + "_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
+            DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], "tcOperation", tcOperation, "tcVersioncontrol", tcVersioncontrol, "tlLocate", tlLocate,
+                "tdTransactiondate", tdTransactiondate).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcName + "_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
             if (lcFile == null)
                 return null;
             tcFile = lcFile;
@@ -72,8 +72,8 @@ namespace nowprideren
         public DataTable Omnenowderivativesbanned(string tcFilepath, string tcMarketfile, string tcBannedfile, ldclasslibrary loLdcommon, string tcOperation, out string tcBannedscrips,
             DateTime tdTransactiondate, out string tcUnbannedscrips, bool tlPriderenfile, string tcExchangecode, ldclasslibrary loAldeRia)
         {
-            return oraprocedure.Bannedscrips(loLdcommon, "pkg_now_prideren_ctclexport.Omnenowderivativesbanned", tcFilepath, tcMarketfile, tcBannedfile, tcOperation,
-                tdTransactiondate, out tcBannedscrips, out tcUnbannedscrips, "p_priderenfile", tlPriderenfile ? 1 : 0, "p_exchangecode", tcExchangecode);
+            return oraprocedure.Bannedscrips(loLdcommon, "Omnenowderivativesbanned", tcFilepath, tcMarketfile, tcBannedfile, tcOperation,
+                tdTransactiondate, out tcBannedscrips, out tcUnbannedscrips, "tlPriderenfile", tlPriderenfile, "tcExchangecode", tcExchangecode);
         }
 
         /// <summary>now_prideren_ctclexport holds nothing of its own to free.</summary>

@@ -17,12 +17,12 @@ namespace paymentrelease
             string tcSerialnumbers, DateTime tdTransactiondate, int tnEodserial, string tcNbfcseries, ref DataTable tblExport)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
-            DataSet loDataset = lcXmldata == null ? null : oraprocedure.FillSet(loLdcommon, "pkg_paymentdetermination.EpiExport", 2, "p_xmldata", lcXmldata,
-                "p_angleselection", tnAngleselection, "p_exchangedate", tdExchangedate, "p_option", tnOption, "p_serialnumbers", tcSerialnumbers,
-                "p_transactiondate", tdTransactiondate, "p_eodserial", tnEodserial, "p_nbfcseries", tcNbfcseries);
-            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[1], tcFilepath, "EPI_" + tdExchangedate.ToString("ddMMyyyy") + ".txt", ",") == null)
+            DataSet loDataset = lcXmldata == null ? null : loLdcommon.Ld_Procedure("EpiExport", new string[0], "tcXmlfilename", lcXmldata,
+                "tnAngleselection", tnAngleselection, "tdExchangedate", tdExchangedate, "tnOption", tnOption, "tcSerialnumbers", tcSerialnumbers,
+                "tdTransactiondate", tdTransactiondate, "tnEodserial", tnEodserial, "tcNbfcseries", tcNbfcseries);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, ldclasslibrary.Ld_Table(loDataset, 1), tcFilepath, "EPI_" + tdExchangedate.ToString("ddMMyyyy") + ".txt", ",") == null)
                 return null;
-            tblExport = loDataset.Tables[1];
+            tblExport = ldclasslibrary.Ld_Table(loDataset, 1);
             return loDataset.Tables[0];
         }
 
@@ -30,8 +30,10 @@ namespace paymentrelease
         public bool EpiSms(int tnAngleselection, ldclasslibrary loLdcommon, DateTime tdExchangedate, string tcXmlfilename, string tcFilepath, int tnOption)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
-            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_paymentdetermination.EpiSms", "p_xmldata", lcXmldata, "p_angleselection", tnAngleselection,
-                "p_exchangedate", tdExchangedate, "p_option", tnOption);
+            if (lcXmldata != null)
+                loLdcommon.Ld_Procedure("EpiSms", new string[0], "tcXmlfilename", lcXmldata, "tnAngleselection", tnAngleselection,
+                    "tdExchangedate", tdExchangedate, "tnOption", tnOption);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>
@@ -41,8 +43,8 @@ namespace paymentrelease
         public DataTable Epifunds(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon, int tnConsolidate, int tnAngleselection, string tcCdsldate, int tnGenprs,
             int tnAllguys, int tnClientinit)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_paymentdetermination.Epifunds", "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_consolidate", tnConsolidate,
-                "p_angleselection", tnAngleselection, "p_cdsldate", tcCdsldate, "p_genprs", tnGenprs, "p_allguys", tnAllguys, "p_clientinit", tnClientinit);
+            return loLdcommon.Ld_Procedure("Epifunds", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnConsolidate", tnConsolidate,
+                "tnAngleselection", tnAngleselection, "tcCdsldate", tcCdsldate, "tnGenprs", tnGenprs, "tnAllguys", tnAllguys, "tnClientinit", tnClientinit).Tables[0];
         }
 
         /// <summary>paymentdetermination holds nothing of its own to free.</summary>

@@ -6,8 +6,8 @@ using OracleErrortrap;
 namespace pledgeholding
 {
     /// <summary>
-    /// The pledge and unpledge requests DAL asks pledge for. Each runs its procedure of package
-    /// pkg_pledge on the session's connection; a save takes the rows the user chose from the XML
+    /// The pledge and unpledge requests DAL asks pledge for. Each runs the procedure of its name
+    /// through the session (ldclasslibrary.Ld_Procedure); a save takes the rows the user chose from the XML
     /// file. The status is left in the session's gcErrormessage.
     /// </summary>
     public partial class pledge : IDisposable
@@ -19,9 +19,9 @@ namespace pledgeholding
         public DataTable Pledgesummary(int tnAngleselection, string tdHoldingupto, string tdTransferdate, ldclasslibrary loLdcommon, string tcScripfilter, string tnEntirebranch,
             string tcBranchfilter, string tnEntireregion, string tcRegion, string tnEntirezone, string tcZone)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_pledge.Pledgesummary", "p_angleselection", tnAngleselection, "p_holdingupto", tdHoldingupto, "p_transferdate", tdTransferdate,
-                "p_scripfilter", tcScripfilter, "p_entirebranch", tnEntirebranch, "p_branchfilter", tcBranchfilter, "p_entireregion", tnEntireregion, "p_region", tcRegion,
-                "p_entirezone", tnEntirezone, "p_zone", tcZone);
+            return loLdcommon.Ld_Procedure("Pledgesummary", new string[0], "tnAngleselection", tnAngleselection, "tdHoldingupto", tdHoldingupto, "tdTransferdate", tdTransferdate,
+                "tcScripfilter", tcScripfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter, "tnEntireregion", tnEntireregion, "tcRegion", tcRegion,
+                "tnEntirezone", tnEntirezone, "tcZone", tcZone).Tables[0];
         }
 
         /// <summary>
@@ -33,8 +33,8 @@ namespace pledgeholding
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loLdcommon, "pkg_pledge.SavePledgedetails", "p_xmldata", lcXmldata, "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode,
-                    "p_executiondate", tdExecutiondate, "p_transferdate", tdTransferdate, "p_agreementno", tnAgreementno, "p_pledgeserialno", tnPledgeserialno);
+                loLdcommon.Ld_Procedure("SavePledgedetails", new string[0], "tcXmlfilename", lcXmldata, "tcPledgeedpid", tcPledgeedpid, "tcPledgeedpcode", tcPledgeedpcode,
+                    "tdExecutiondate", tdExecutiondate, "tdTransferdate", tdTransferdate, "tnAgreementno", tnAgreementno, "tnPledgeserialno", tnPledgeserialno);
             return loLdcommon.gcErrormessage;
         }
 
@@ -44,8 +44,8 @@ namespace pledgeholding
         /// </summary>
         public DataSet UnPledgeInformation(int tnCalltype, ldclasslibrary loLdcommon, string tcBendpid, string tcBendpcode, string tcPledgeedpid, string tcPledgeedpcode, int tnPledgeserialno)
         {
-            return oraprocedure.FillSet(loLdcommon, "pkg_pledge.UnPledgeInformation", 1, "p_calltype", tnCalltype, "p_bendpid", tcBendpid, "p_bendpcode", tcBendpcode,
-                "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode, "p_pledgeserialno", tnPledgeserialno);
+            return loLdcommon.Ld_Procedure("UnPledgeInformation", new string[0], "tnCalltype", tnCalltype, "tcBendpid", tcBendpid, "tcBendpcode", tcBendpcode,
+                "tcPledgeedpid", tcPledgeedpid, "tcPledgeedpcode", tcPledgeedpcode, "tnPledgeserialno", tnPledgeserialno);
         }
 
         /// <summary>
@@ -57,8 +57,8 @@ namespace pledgeholding
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loLdcommon, "pkg_pledge.SavePledgeResponce", "p_xmldata", lcXmldata, "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode,
-                    "p_bendpid", tcBendpid, "p_bendpcode", tcBendpcode, "p_pledgeserialno", tnPledgeserialno, "p_useraction", tcUseraction);
+                loLdcommon.Ld_Procedure("SavePledgeResponce", new string[0], "tcXmlfilename", lcXmldata, "tcPledgeedpid", tcPledgeedpid, "tcPledgeedpcode", tcPledgeedpcode,
+                    "tcBendpid", tcBendpid, "tcBendpcode", tcBendpcode, "tnPledgeserialno", tnPledgeserialno, "tcUseraction", tcUseraction);
             return loLdcommon.gcErrormessage;
         }
 
@@ -71,15 +71,15 @@ namespace pledgeholding
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loLdcommon, "pkg_pledge.UpdateUnpledgerequest", "p_xmldata", lcXmldata, "p_pledgeedpid", tcPledgeedpid, "p_pledgeedpcode", tcPledgeedpcode,
-                    "p_bendpid", tcBendpid, "p_bendpcode", tcBendpcode, "p_pledgeserialno", tnPledgeserialno, "p_executiondate", tdExecutiondate);
+                loLdcommon.Ld_Procedure("UpdateUnpledgerequest", new string[0], "tcXmlfilename", lcXmldata, "tcPledgeedpid", tcPledgeedpid, "tcPledgeedpcode", tcPledgeedpcode,
+                    "tcBendpid", tcBendpid, "tcBendpcode", tcBendpcode, "tnPledgeserialno", tnPledgeserialno, "tdExecutiondate", tdExecutiondate);
             return loLdcommon.gcErrormessage;
         }
 
         /// <summary>The securities re-pledged with the exchange between the two dates.</summary>
         public DataTable ExchangeRepledgedetails(int tnAngleselection, DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_pledge.ExchangeRepledgedetails", "p_angleselection", tnAngleselection, "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            return loLdcommon.Ld_Procedure("ExchangeRepledgedetails", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
         }
 
         /// <summary>
@@ -102,13 +102,13 @@ namespace pledgeholding
                 if (lcXmldata == null)
                     return null;
             }
-            return oraprocedure.Fill(loLdcommon, "pkg_pledge.ExchangePledgemarkup", "p_angleselection", tnAngleselection, "p_executiondate", tdExecutiondate,
-                "p_marketdate", tdMarketdate, "p_fromdpid", tcFromdpid, "p_fromdpcode", tcFromdpcode, "p_pledgeamount", tnPledgeamount, "p_exchangepledge", tnExchangepledge,
-                "p_segmentid", tnSegmentid, "p_turnovermarkup", tnTurnovermarkup, "p_startdate", tdStartdate, "p_enddate", tdEnddate, "p_spanmarkup", tnSpanmarkup,
-                "p_ignoresebimtfclient", tnIgnoresebimtfclient, "p_topledgeedpid", tcTopledgeedpid, "p_topledgeedpcode", tcTopledgeedpcode, "p_sebimtfmarkup", tnSebimtfmarkup,
-                "p_applyelmrate", tnApplyelmrate, "p_reversemarkup", tnReversemarkup, "p_xmldata", lcXmldata, "p_tosegmentid", tnTosegmentid, "p_aboveamount", tnAboveamount,
-                "p_payoutdate", tdPayoutdate, "p_additionalpercentage", tnAdditionalpercentage, "p_companyhaircut", tnCompanyhaircut, "p_excluderepledge", tnExcluderepledge,
-                "p_useagreementnumber", tnUseagreementnumber, "p_usemtfpledgestk", tnUsemtfpledgestk, "p_specialriskpolicy", tnSpecialriskpolicy);
+            return loLdcommon.Ld_Procedure("ExchangePledgemarkup", new string[0], "tnAngleselection", tnAngleselection, "tdExecutiondate", tdExecutiondate,
+                "tdMarketdate", tdMarketdate, "tcFromdpid", tcFromdpid, "tcFromdpcode", tcFromdpcode, "tnPledgeamount", tnPledgeamount, "tnExchangepledge", tnExchangepledge,
+                "tnSegmentid", tnSegmentid, "tnTurnovermarkup", tnTurnovermarkup, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnSpanmarkup", tnSpanmarkup,
+                "tnIgnoresebimtfclient", tnIgnoresebimtfclient, "tcTopledgeedpid", tcTopledgeedpid, "tcTopledgeedpcode", tcTopledgeedpcode, "tnSebimtfmarkup", tnSebimtfmarkup,
+                "tnApplyelmrate", tnApplyelmrate, "tnReversemarkup", tnReversemarkup, "tcXmlfile", lcXmldata, "tnTosegmentid", tnTosegmentid, "tnAboveamount", tnAboveamount,
+                "tdPayoutdate", tdPayoutdate, "tnAdditionalpercentage", tnAdditionalpercentage, "tnCompanyhaircut", tnCompanyhaircut, "tnExcluderepledge", tnExcluderepledge,
+                "tnUseagreementnumber", tnUseagreementnumber, "tnUsemtfpledgestk", tnUsemtfpledgestk, "tnSpecialriskpolicy", tnSpecialriskpolicy).Tables[0];
         }
 
         /// <summary>pledge holds nothing of its own to free.</summary>

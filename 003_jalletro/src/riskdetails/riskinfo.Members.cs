@@ -30,7 +30,7 @@ namespace riskdetails
         }
 
         /// <summary>
-        /// The margin funding risk of each client (procedure pkg_riskinfo.MarginFundingriskfactor):
+        /// The margin funding risk of each client (procedure MarginFundingriskfactor):
         /// his ledger, margin and stocks after haircut as on the start date, with the cash and
         /// F&amp;O pay-in dates, the interest period and the options the caller gives.
         /// </summary>
@@ -42,21 +42,21 @@ namespace riskdetails
             int tnExcludefo, int tnSetoff, string tcExchangecode, double tnChargeabove, int tnIncludemargin, int tnTransfermodeclearance, bool tlCalculateinterest, int tnIgnoreAdhoc,
             int tnOptionhistory, bool tlFilesave, string tcSqlstring, int tnIgnorecusaaccount, int tnAboveage, int tnIgnorePoavaluation, int tnDeducttodayqty, DateTime tdPoadate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_riskinfo.MarginFundingriskfactor", "p_backend", tcBackend, "p_haircut", tnHaircut, "p_startdate", tdStartdate,
-                "p_losspercentage", tnlosspercentage, "p_profitpercentage", tnProfitpercentage, "p_excludevb", tnExcludevb, "p_angleselection", tnAngleselection,
-                "p_cashpayindate", tdCashpayindate, "p_fopayindate", tdFopayindate, "p_mainstring", tcMainstring, "p_substring", tcSubstring, "p_categoryclient", tlCategoryclient ? 1 : 0,
-                "p_ignorespan", tnIgnorespan, "p_clearbalance", tnClearbalance, "p_ossalesper", tnOssalesper, "p_clearstocks", tnClearStocks, "p_firmfilter", tcFirmFilter,
-                "p_exchangefilter", tcExchangeFilter, "p_datacriteria", tcDatacriteria, "p_balancemargin", tnBalancemargin, "p_productgroup", tnProductgroup,
-                "p_loginfirm", tnLoginfirm, "p_sortorder", tnSortorder, "p_futurereceipt", tnFuturereceipt, "p_excludesuspendedscrip", tnExcludesuspendedscrip,
-                "p_spandate", tdSpandate, "p_ignorepoabenefitflag", tnIgnorePoabenefitflag, "p_chargeinterest", tnChargeInterest, "p_creditinterest", tnCreditInterest,
-                "p_intstartdate", tdIntstartdate, "p_intenddate", tdIntenddate, "p_excludefo", tnExcludefo, "p_setoff", tnSetoff, "p_exchangecode", tcExchangecode,
-                "p_chargeabove", tnChargeabove, "p_includemargin", tnIncludemargin, "p_transfermodeclearance", tnTransfermodeclearance,
-                "p_calculateinterest", tlCalculateinterest ? 1 : 0, "p_ignoreadhoc", tnIgnoreAdhoc, "p_ignorecusaaccount", tnIgnorecusaaccount, "p_aboveage", tnAboveage,
-                "p_ignorepoavaluation", tnIgnorePoavaluation, "p_deducttodayqty", tnDeducttodayqty, "p_poadate", tdPoadate);
+            return loLdcommon.Ld_Procedure("MarginFundingriskfactor", new string[0], "tcBackend", tcBackend, "tnHaircut", tnHaircut, "tdStartdate", tdStartdate,
+                "tnlosspercentage", tnlosspercentage, "tnProfitpercentage", tnProfitpercentage, "tnExcludevb", tnExcludevb, "tnAngleselection", tnAngleselection,
+                "tdCashpayindate", tdCashpayindate, "tdFopayindate", tdFopayindate, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tlCategoryclient", tlCategoryclient,
+                "tnIgnorespan", tnIgnorespan, "tnClearbalance", tnClearbalance, "tnOssalesper", tnOssalesper, "tnClearStocks", tnClearStocks, "tcFirmFilter", tcFirmFilter,
+                "tcExchangeFilter", tcExchangeFilter, "tcDatacriteria", tcDatacriteria, "tnBalancemargin", tnBalancemargin, "tnProductgroup", tnProductgroup,
+                "tnLoginfirm", tnLoginfirm, "tnSortorder", tnSortorder, "tnFuturereceipt", tnFuturereceipt, "tnExcludesuspendedscrip", tnExcludesuspendedscrip,
+                "tdSpandate", tdSpandate, "tnIgnorePoabenefitflag", tnIgnorePoabenefitflag, "tnChargeInterest", tnChargeInterest, "tnCreditInterest", tnCreditInterest,
+                "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff, "tcExchangecode", tcExchangecode,
+                "tnChargeabove", tnChargeabove, "tnIncludemargin", tnIncludemargin, "tnTransfermodeclearance", tnTransfermodeclearance,
+                "tlCalculateinterest", tlCalculateinterest, "tnIgnoreAdhoc", tnIgnoreAdhoc, "tnIgnorecusaaccount", tnIgnorecusaaccount, "tnAboveage", tnAboveage,
+                "tnIgnorePoavaluation", tnIgnorePoavaluation, "tnDeducttodayqty", tnDeducttodayqty, "tdPoadate", tdPoadate).Tables[0];
         }
 
         /// <summary>
-        /// The margin funding risk with its charges (procedure pkg_riskinfo.RelMarginFundingriskfactor):
+        /// The margin funding risk with its charges (procedure RelMarginFundingriskfactor):
         /// as MarginFundingriskfactor, with the client type, product, dealer and category to use,
         /// the commodity firm, the scheme, delayed-payment, DP, pool and inter-settlement charges
         /// and the market date.
@@ -72,26 +72,26 @@ namespace riskdetails
             DateTime tdSpandate, string tcSqlstring, int tnIgnorecusaaccount, int tnIgnorePoabenefitflag, int tnAboveage, int tnDeducttodayqty, DateTime tdPoadate,
             int tnIgnorefundedstocks = 0, int tnExcludesebimtfledgerbalance = 0, int tnFastmethod = 0, int tnIntradaymargin = 0)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_riskinfo.RelMarginFundingriskfactor", "p_backend", tcBackend, "p_haircut", tnHaircut, "p_startdate", tdStartdate,
-                "p_losspercentage", tnlosspercentage, "p_profitpercentage", tnProfitpercentage, "p_excludevb", tnExcludevb, "p_angleselection", tnAngleselection,
-                "p_cashpayindate", tdCashpayindate, "p_fopayindate", tdFopayindate, "p_mainstring", tcMainstring, "p_substring", tcSubstring, "p_categoryclient", tlCategoryclient ? 1 : 0,
-                "p_ignorespan", tnIgnorespan, "p_clearbalance", tnClearbalance, "p_ossalesper", tnOssalesper, "p_clearstocks", tnClearStocks, "p_firmfilter", tcFirmFilter,
-                "p_exchangefilter", tcExchangeFilter, "p_datacriteria", tcDatacriteria, "p_balancemargin", tnBalancemargin, "p_productgroup", tnProductgroup,
-                "p_clitypeusd", tnClitypeusd, "p_prodtypeusd", tnProdtypeusd, "p_bdrcodeusd", tnBdrcodeusd, "p_clicatusd", tnClicatusd, "p_chargeinterest", tnChargeInterest,
-                "p_creditinterest", tnCreditInterest, "p_intstartdate", tdIntstartdate, "p_intenddate", tdIntenddate, "p_excludefo", tnExcludefo, "p_setoff", tnSetoff,
-                "p_exchangecode", tcExchangecode, "p_chargeabove", tnChargeabove, "p_includemargin", tnIncludemargin, "p_commoditydate", tdCommoditydate,
-                "p_comfirmnumber", tcComFirmnumber, "p_schemeper", tnSchemeper, "p_delayedpaycharges", tnDelayedpaycharges, "p_dpcharges", tnDpcharges,
-                "p_dpstartdate", tdDpstartdate, "p_dpenddate", tdDpenddate, "p_bentopoolcharge", tnBentopoolcharge, "p_intercharge", tnIntercharge, "p_offmarket", tnOffmarket,
-                "p_marketdate", tdMarketdate, "p_inpercentage", tnInpercentage, "p_bothside", tnBothside, "p_perscriponlyonce", tnPerscriponlyonce, "p_dematfilter", tcDematfilter,
-                "p_excludepoa", tnExcludepoa, "p_loginfirm", tnLoginfirm, "p_spanchargecode", tnSpanchargecode, "p_futurereceipt", tnFuturereceipt, "p_spandate", tdSpandate,
-                "p_ignorecusaaccount", tnIgnorecusaaccount, "p_ignorepoabenefitflag", tnIgnorePoabenefitflag, "p_aboveage", tnAboveage, "p_deducttodayqty", tnDeducttodayqty,
-                "p_poadate", tdPoadate, "p_ignorefundedstocks", tnIgnorefundedstocks, "p_excludesebimtfledgerbalance", tnExcludesebimtfledgerbalance,
-                "p_fastmethod", tnFastmethod, "p_intradaymargin", tnIntradaymargin);
+            return loLdcommon.Ld_Procedure("RelMarginFundingriskfactor", new string[0], "tcBackend", tcBackend, "tnHaircut", tnHaircut, "tdStartdate", tdStartdate,
+                "tnlosspercentage", tnlosspercentage, "tnProfitpercentage", tnProfitpercentage, "tnExcludevb", tnExcludevb, "tnAngleselection", tnAngleselection,
+                "tdCashpayindate", tdCashpayindate, "tdFopayindate", tdFopayindate, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tlCategoryclient", tlCategoryclient,
+                "tnIgnorespan", tnIgnorespan, "tnClearbalance", tnClearbalance, "tnOssalesper", tnOssalesper, "tnClearStocks", tnClearStocks, "tcFirmFilter", tcFirmFilter,
+                "tcExchangeFilter", tcExchangeFilter, "tcDatacriteria", tcDatacriteria, "tnBalancemargin", tnBalancemargin, "tnProductgroup", tnProductgroup,
+                "tnClitypeusd", tnClitypeusd, "tnProdtypeusd", tnProdtypeusd, "tnBdrcodeusd", tnBdrcodeusd, "tnClicatusd", tnClicatusd, "tnChargeInterest", tnChargeInterest,
+                "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff,
+                "tcExchangecode", tcExchangecode, "tnChargeabove", tnChargeabove, "tnIncludemargin", tnIncludemargin, "tdCommoditydate", tdCommoditydate,
+                "tcComFirmnumber", tcComFirmnumber, "tnSchemeper", tnSchemeper, "tnDelayedpaycharges", tnDelayedpaycharges, "tnDpcharges", tnDpcharges,
+                "tdDpstartdate", tdDpstartdate, "tdDpenddate", tdDpenddate, "tnBentopoolcharge", tnBentopoolcharge, "tnIntercharge", tnIntercharge, "tnOffmarket", tnOffmarket,
+                "tdMarketdate", tdMarketdate, "tnInpercentage", tnInpercentage, "tnBothside", tnBothside, "tnPerscriponlyonce", tnPerscriponlyonce, "tcDematfilter", tcDematfilter,
+                "tnExcludepoa", tnExcludepoa, "tnLoginfirm", tnLoginfirm, "tnSpanchargecode", tnSpanchargecode, "tnFuturereceipt", tnFuturereceipt, "tdSpandate", tdSpandate,
+                "tnIgnorecusaaccount", tnIgnorecusaaccount, "tnIgnorePoabenefitflag", tnIgnorePoabenefitflag, "tnAboveage", tnAboveage, "tnDeducttodayqty", tnDeducttodayqty,
+                "tdPoadate", tdPoadate, "tnIgnorefundedstocks", tnIgnorefundedstocks, "tnExcludesebimtfledgerbalance", tnExcludesebimtfledgerbalance,
+                "tnFastmethod", tnFastmethod, "tnIntradaymargin", tnIntradaymargin).Tables[0];
         }
 
         /// <summary>
         /// The breakup of a client's (or branch's) margin funding risk (procedure
-        /// pkg_riskinfo.RelMarginFundingbreakup): his ledger, margin, stocks and charges one
+        /// RelMarginFundingbreakup): his ledger, margin, stocks and charges one
         /// table each, by the options RelMarginFundingriskfactor takes.
         /// </summary>
         public DataSet RelMarginFundingbreakup(string tcBackend, int tnDatasessionid, string tcDbfalias, double tnHaircut, DateTime tdStartdate, double tnlosspercentage,
@@ -102,21 +102,21 @@ namespace riskdetails
             double tnChargeabove, int tnIncludemargin, DateTime tdSpandate, int tnIgnorecusaaccount, int tnAboveage, int tnIgnorePoabenefitflag, DateTime tdPoadate,
             int tnIgnorefundedstocks = 0, int tnFastmethod = 0)
         {
-            return oraprocedure.FillSet(loLdcommon, "pkg_riskinfo.RelMarginFundingbreakup", 1, "p_backend", tcBackend, "p_haircut", tnHaircut, "p_startdate", tdStartdate,
-                "p_losspercentage", tnlosspercentage, "p_profitpercentage", tnProfitpercentage, "p_excludevb", tnExcludevb, "p_angleselection", tnAngleselection,
-                "p_cashpayindate", tdCashpayindate, "p_fopayindate", tdFopayindate, "p_mainstring", tcMainstring, "p_substring", tcSubstring, "p_categoryclient", tlCategoryclient ? 1 : 0,
-                "p_ignorespan", tnIgnorespan, "p_clearbalance", tnClearbalance, "p_ossalesper", tnOssalesper, "p_clearstocks", tnClearStocks, "p_firmfilter", tcFirmFilter,
-                "p_exchangefilter", tcExchangeFilter, "p_datacriteria", tcDatacriteria, "p_balancemargin", tnBalancemargin, "p_productgroup", tnProductgroup,
-                "p_clientcode", tcClientcode, "p_branchcode", tcBranchcode, "p_commoditydate", tdCommoditydate, "p_comfirmnumber", tcComFirmnumber,
-                "p_chargeinterest", tnChargeInterest, "p_creditinterest", tnCreditInterest, "p_intstartdate", tdIntstartdate, "p_intenddate", tdIntenddate,
-                "p_excludefo", tnExcludefo, "p_setoff", tnSetoff, "p_exchangecode", tcExchangecode, "p_chargeabove", tnChargeabove, "p_includemargin", tnIncludemargin,
-                "p_spandate", tdSpandate, "p_ignorecusaaccount", tnIgnorecusaaccount, "p_aboveage", tnAboveage, "p_ignorepoabenefitflag", tnIgnorePoabenefitflag,
-                "p_poadate", tdPoadate, "p_ignorefundedstocks", tnIgnorefundedstocks, "p_fastmethod", tnFastmethod);
+            return loLdcommon.Ld_Procedure("RelMarginFundingbreakup", new string[0], "tcBackend", tcBackend, "tnHaircut", tnHaircut, "tdStartdate", tdStartdate,
+                "tnlosspercentage", tnlosspercentage, "tnProfitpercentage", tnProfitpercentage, "tnExcludevb", tnExcludevb, "tnAngleselection", tnAngleselection,
+                "tdCashpayindate", tdCashpayindate, "tdFopayindate", tdFopayindate, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tlCategoryclient", tlCategoryclient,
+                "tnIgnorespan", tnIgnorespan, "tnClearbalance", tnClearbalance, "tnOssalesper", tnOssalesper, "tnClearStocks", tnClearStocks, "tcFirmFilter", tcFirmFilter,
+                "tcExchangeFilter", tcExchangeFilter, "tcDatacriteria", tcDatacriteria, "tnBalancemargin", tnBalancemargin, "tnProductgroup", tnProductgroup,
+                "tcClientcode", tcClientcode, "tcBranchcode", tcBranchcode, "tdCommoditydate", tdCommoditydate, "tcComFirmnumber", tcComFirmnumber,
+                "tnChargeInterest", tnChargeInterest, "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate,
+                "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff, "tcExchangecode", tcExchangecode, "tnChargeabove", tnChargeabove, "tnIncludemargin", tnIncludemargin,
+                "tdSpandate", tdSpandate, "tnIgnorecusaaccount", tnIgnorecusaaccount, "tnAboveage", tnAboveage, "tnIgnorePoabenefitflag", tnIgnorePoabenefitflag,
+                "tdPoadate", tdPoadate, "tnIgnorefundedstocks", tnIgnorefundedstocks, "tnFastmethod", tnFastmethod);
         }
 
         /// <summary>
         /// Imports the bank's RTGS/NEFT statement (tcFilename): hands its lines to the procedure
-        /// pkg_riskinfo.RtgsNeftImport, which matches them to the payments, and writes the
+        /// RtgsNeftImport, which matches them to the payments, and writes the
         /// payments it matched to a file in tcFilepath, named in tcBankfilename. Returns the rows
         /// matched.
         /// </summary>
@@ -128,8 +128,8 @@ namespace riskdetails
                 loLdcommon.gcErrormessage = "File: '" + tcFilename + "' not found";
                 return null;
             }
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_riskinfo.RtgsNeftImport", "p_angleselection", tnAngleselection, "p_filedata", System.IO.File.ReadAllText(tcFilename));
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Rtgsneft_" + System.IO.Path.GetFileName(tcFilename), ",");
+            DataTable loDatatable = loLdcommon.Ld_Procedure("RtgsNeftImport", new string[0], "tnAngleselection", tnAngleselection, "tcFilename", System.IO.File.ReadAllText(tcFilename)).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Rtgsneft_" + System.IO.Path.GetFileName(tcFilename), ",");
             if (lcFile == null)
                 return null;
             tcBankfilename = lcFile;
@@ -139,7 +139,7 @@ namespace riskdetails
         /// <summary>The cheques accepted from the clients of the firms in the filter, for export.</summary>
         public DataTable CqAcceptexport(string tcFirmfilter, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_riskinfo.CqAcceptexport", "p_firmfilter", tcFirmfilter);
+            return loLdcommon.Ld_Procedure("CqAcceptexport", new string[0], "tcFirmfilter", tcFirmfilter).Tables[0];
         }
 
 

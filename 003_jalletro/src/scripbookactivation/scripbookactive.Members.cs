@@ -7,8 +7,8 @@ using OracleErrortrap;
 namespace scripbookactivation
 {
     /// <summary>
-    /// The scrip lookups and saves DAL asks scripbookactive for. Each runs its procedure of
-    /// package pkg_scripbookactive on the session's connection; a save takes the rows the user
+    /// The scrip lookups and saves DAL asks scripbookactive for. Each runs the procedure of its
+    /// name through the session (ldclasslibrary.Ld_Procedure); a save takes the rows the user
     /// chose from the XML file. The status is left in the session's gcErrormessage.
     /// </summary>
     public partial class scripbookactive : IDisposable
@@ -16,13 +16,13 @@ namespace scripbookactivation
         /// <summary>The exchanges and book types the scrip is active in.</summary>
         public DataTable getScripexbooktype(string tcScripcode, int tnAngleselection, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_scripbookactive.getScripexbooktype", "p_scripcode", tcScripcode, "p_angleselection", tnAngleselection);
+            return loLdcommon.Ld_Procedure("getScripexbooktype", new string[0], "tcScripcode", tcScripcode, "tnAngleselection", tnAngleselection).Tables[0];
         }
 
         /// <summary>The client's own valuation of his scrips.</summary>
         public DataTable Clispecificvaluation(string tcClientcode, ldclasslibrary loLdcommon, int tnAngleselection)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_scripbookactive.Clispecificvaluation", "p_clientcode", tcClientcode, "p_angleselection", tnAngleselection);
+            return loLdcommon.Ld_Procedure("Clispecificvaluation", new string[0], "tcClientcode", tcClientcode, "tnAngleselection", tnAngleselection).Tables[0];
         }
 
         /// <summary>Saves the client's scrip valuations of the XML file. Returns the status.</summary>
@@ -30,7 +30,7 @@ namespace scripbookactivation
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             if (lcXmldata != null)
-                oraprocedure.Execute(loLdcommon, "pkg_scripbookactive.Saveclientscripval", "p_xmldata", lcXmldata);
+                loLdcommon.Ld_Procedure("Saveclientscripval", new string[0], "tcXmlfilename", lcXmldata);
             return loLdcommon.gcErrormessage;
         }
 
@@ -40,8 +40,8 @@ namespace scripbookactivation
         /// </summary>
         public bool Bloombergcode(ldclasslibrary loLdcommon, ref string tcPath, string tcDownloadpath)
         {
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, "pkg_scripbookactive.Bloombergcode");
-            string lcFile = loDatatable == null ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcDownloadpath, "Bloombergcode.csv", ",");
+            DataTable loDatatable = loLdcommon.Ld_Procedure("Bloombergcode", new string[0]).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcDownloadpath, "Bloombergcode.csv", ",");
             if (lcFile == null)
                 return false;
             tcPath = lcFile;
@@ -55,8 +55,8 @@ namespace scripbookactivation
         public DataTable Mcxscripmaster(int tnAngleselection, string tcExchangecode, string tcBooktypecode, int tnSettlement, ldclasslibrary loLdcommon, string tcScripmasterfile,
             ldclasslibrary loAldeRia, ldclasslibrary loLdmasters)
         {
-            return Loadfile(loLdcommon, "pkg_scripbookactive.Mcxscripmaster", tcScripmasterfile, "p_angleselection", tnAngleselection, "p_exchangecode", tcExchangecode,
-                "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement);
+            return Loadfile(loLdcommon, "Mcxscripmaster", tcScripmasterfile, "tnAngleselection", tnAngleselection, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement);
         }
 
         /// <summary>
@@ -66,14 +66,14 @@ namespace scripbookactivation
         public DataTable Rbiratemaster(int tnPostingsno, string tcExchangecode, string tcBooktypecode, string tnSettlement, DateTime tdTransactiondate, ldclasslibrary loLdcommon,
             string tcRatefile, ldclasslibrary loAldeRia, ldclasslibrary loLdmasters, string tcOperation)
         {
-            return Loadfile(loLdcommon, "pkg_scripbookactive.Rbiratemaster", tcRatefile, "p_postingsno", tnPostingsno, "p_exchangecode", tcExchangecode,
-                "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement, "p_transactiondate", tdTransactiondate, "p_operation", tcOperation);
+            return Loadfile(loLdcommon, "Rbiratemaster", tcRatefile, "tnPostingsno", tnPostingsno, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tdTransactiondate", tdTransactiondate, "tcOperation", tcOperation);
         }
 
         /// <summary>Marks the bond scrips of the file as bonds. Returns the status.</summary>
         public string updateBondscrips(ldclasslibrary loLdcommon, string tcScripfilename)
         {
-            Loadfile(loLdcommon, "pkg_scripbookactive.updateBondscrips", tcScripfilename);
+            Loadfile(loLdcommon, "updateBondscrips", tcScripfilename);
             return loLdcommon.gcErrormessage;
         }
 
@@ -83,19 +83,19 @@ namespace scripbookactivation
         /// </summary>
         public string UpdateSymbolStkcode(ldclasslibrary loLdcommon, string tcOption, string tcFilename)
         {
-            Loadfile(loLdcommon, "pkg_scripbookactive.UpdateSymbolStkcode", tcFilename, "p_option", tcOption);
+            Loadfile(loLdcommon, "UpdateSymbolStkcode", tcFilename, "tcOption", tcOption);
             return loLdcommon.gcErrormessage;
         }
 
         /// <summary>The scrips common to the exchanges, traded between the two dates.</summary>
         public DataTable getCommonscripdetails(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_scripbookactive.getCommonscripdetails", "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            return loLdcommon.Ld_Procedure("getCommonscripdetails", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
         }
 
-        // Hands the lines of an exchange's file to the procedure that loads them (p_filedata),
-        // and returns the rows it loaded; null, with the reason in gcErrormessage, when the file
-        // is missing or the load fails.
+        // Hands the lines of an exchange's file to the procedure that loads them (tcFilename),
+        // and returns the rows it loaded, the status in gcErrormessage; null, with the reason,
+        // when the file is missing.
         private static DataTable Loadfile(ldclasslibrary loLdcommon, string tcProcedure, string tcFilename, params object[] taValues)
         {
             if (string.IsNullOrWhiteSpace(tcFilename) || !File.Exists(tcFilename))
@@ -104,10 +104,10 @@ namespace scripbookactivation
                 return null;
             }
             object[] laValues = new object[taValues.Length + 2];
-            laValues[0] = "p_filedata";
+            laValues[0] = "tcFilename";
             laValues[1] = File.ReadAllText(tcFilename);
             taValues.CopyTo(laValues, 2);
-            return oraprocedure.Fill(loLdcommon, tcProcedure, laValues);
+            return loLdcommon.Ld_Procedure(tcProcedure, new string[0], laValues).Tables[0];
         }
 
         /// <summary>scripbookactive holds nothing of its own to free.</summary>

@@ -1,15 +1,14 @@
 using System;
 using System.Data;
 using Ldcommon;
-using Oracle.ManagedDataAccess.Client;
 using OracleErrortrap;
 
 namespace sebimtf
 {
     /// <summary>
     /// The SEBI margin trading facility (MTF) reports, journals and saves DAL asks Sebimtfdetails
-    /// for besides the ones written out in full. Each runs its procedure of package
-    /// pkg_Sebimtfdetails on the session's connection; a save takes the rows the user chose from
+    /// for besides the ones written out in full. Each runs the procedure of its name
+    /// through the session (ldclasslibrary.Ld_Procedure); a save takes the rows the user chose from
     /// the XML file. The status is left in the session's gcErrormessage.
     /// </summary>
     public partial class Sebimtfdetails : IDisposable
@@ -17,21 +16,21 @@ namespace sebimtf
         /// <summary>The MTF clients' enrichment status with the exchange, for the day and the day before.</summary>
         public DataTable Sebimtfencrichmentstatus(ldclasslibrary loLdcommon, DateTime tdTransactiondate, DateTime tdTminus1date, string tcExchangeoperation)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Sebimtfdetails.Sebimtfencrichmentstatus", "p_transactiondate", tdTransactiondate, "p_tminus1date", tdTminus1date,
-                "p_exchangeoperation", tcExchangeoperation);
+            return loLdcommon.Ld_Procedure("Sebimtfencrichmentstatus", new string[0], "tdTransactiondate", tdTransactiondate, "tdTminus1date", tdTminus1date,
+                "tcExchangeoperation", tcExchangeoperation).Tables[0];
         }
 
         /// <summary>The MTF clients' funded positions against their ledger, for the pay-in and auction pay-in dates.</summary>
         public DataTable SebimtfLedgerfundedposition(ldclasslibrary loLdcommon, DateTime tdPayindate, DateTime tdAuctionpayindate, int tnAngleselection)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Sebimtfdetails.SebimtfLedgerfundedposition", "p_payindate", tdPayindate, "p_auctionpayindate", tdAuctionpayindate,
-                "p_angleselection", tnAngleselection);
+            return loLdcommon.Ld_Procedure("SebimtfLedgerfundedposition", new string[0], "tdPayindate", tdPayindate, "tdAuctionpayindate", tdAuctionpayindate,
+                "tnAngleselection", tnAngleselection).Tables[0];
         }
 
         /// <summary>The bonus shares due on the MTF product's funded positions, for the square-off of the user's choice.</summary>
         public DataTable SebimtfBonusrefresh(ldclasslibrary loLdcommon, string tcSebimtfsqoff, string tcProducttype, int tnProductcode)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Sebimtfdetails.SebimtfBonusrefresh", "p_sebimtfsqoff", tcSebimtfsqoff, "p_producttype", tcProducttype, "p_productcode", tnProductcode);
+            return loLdcommon.Ld_Procedure("SebimtfBonusrefresh", new string[0], "tcSebimtfsqoff", tcSebimtfsqoff, "tcProducttype", tcProducttype, "tnProductcode", tnProductcode).Tables[0];
         }
 
         /// <summary>
@@ -42,9 +41,11 @@ namespace sebimtf
             string tcBooktype, string tcProducttype, DateTime tdTransactiondate, int tnSettlement, int tnProductcode, ldclasslibrary loAldeRia)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcSebimtfxmlfile);
-            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_Sebimtfdetails.SebimtfBonussave", "p_xmldata", lcXmldata, "p_exchangecode", tcExchangecode,
-                "p_booktypecode", tcBooktypecode, "p_exchangeoperation", tcExchangeoperation, "p_booktype", tcBooktype, "p_producttype", tcProducttype,
-                "p_transactiondate", tdTransactiondate, "p_settlement", tnSettlement, "p_productcode", tnProductcode);
+            if (lcXmldata != null)
+                loLdcommon.Ld_Procedure("SebimtfBonussave", new string[0], "tcSebimtfxmlfile", lcXmldata, "tcExchangecode", tcExchangecode,
+                    "tcBooktypecode", tcBooktypecode, "tcExchangeoperation", tcExchangeoperation, "tcBooktype", tcBooktype, "tcProducttype", tcProducttype,
+                    "tdTransactiondate", tdTransactiondate, "tnSettlement", tnSettlement, "tnProductcode", tnProductcode);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>
@@ -59,13 +60,13 @@ namespace sebimtf
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcSebimtfxmlfile);
             if (lcXmldata == null)
                 return false;
-            OracleParameter loRelease = new OracleParameter("p_fundstockrelease", OracleDbType.Varchar2, 4000, null, ParameterDirection.Output);
-            bool lbSaved = oraprocedure.Execute(loLdcommon, "pkg_Sebimtfdetails.SebimtfSquareoffsave", "p_xmldata", lcXmldata, "p_exchangecode", tcExchangecode,
-                "p_booktypecode", tcBooktypecode, "p_exchangeoperation", tcExchangeoperation, "p_booktype", tcBooktype, "p_producttype", tcProducttype,
-                "p_transactiondate", tdTransactiondate, "p_settlement", tnSettlement, "p_productcode", tnProductcode, loRelease);
-            if (lbSaved && loRelease.Value != null && loRelease.Value != DBNull.Value)
-                tcFundstockrelease = Convert.ToString(loRelease.Value);
-            return lbSaved;
+            DataSet loResult = loLdcommon.Ld_Procedure("SebimtfSquareoffsave", new string[] { "tcFundstockrelease" }, "tcSebimtfxmlfile", lcXmldata, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tcExchangeoperation", tcExchangeoperation, "tcBooktype", tcBooktype, "tcProducttype", tcProducttype,
+                "tdTransactiondate", tdTransactiondate, "tnSettlement", tnSettlement, "tnProductcode", tnProductcode, "tcFundstockrelease", null);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
+                return false;
+            tcFundstockrelease = ldclasslibrary.Ld_Output<string>(loResult, "tcFundstockrelease") ?? string.Empty;
+            return true;
         }
 
         /// <summary>
@@ -76,9 +77,9 @@ namespace sebimtf
         public DataTable SebimtfRealizedprofitloss(ldclasslibrary loLdcommon, int tnSebimtfproductcode, string tcProducttype, DateTime tdFinancedate, DateTime tdVardate,
             int tnAngleselection, bool tlMarketrate, int tnTransfertomarginaccount)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_Sebimtfdetails.SebimtfRealizedprofitloss", "p_sebimtfproductcode", tnSebimtfproductcode, "p_producttype", tcProducttype,
-                "p_financedate", tdFinancedate, "p_vardate", tdVardate, "p_angleselection", tnAngleselection, "p_marketrate", tlMarketrate ? 1 : 0,
-                "p_transfertomarginaccount", tnTransfertomarginaccount);
+            return loLdcommon.Ld_Procedure("SebimtfRealizedprofitloss", new string[0], "tnSebimtfproductcode", tnSebimtfproductcode, "tcProducttype", tcProducttype,
+                "tdFinancedate", tdFinancedate, "tdVardate", tdVardate, "tnAngleselection", tnAngleselection, "tlMarketrate", tlMarketrate,
+                "tnTransfertomarginaccount", tnTransfertomarginaccount).Tables[0];
         }
 
         /// <summary>
@@ -90,8 +91,8 @@ namespace sebimtf
             string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcDebitac,
             int tnSebimtfproduct, ref string tcOutputfile, string tcOption, ldclasslibrary loLdmasters, int tnTransfertomarginaccount)
         {
-            return Journal(loLdcommon, "pkg_Sebimtfdetails.jvforRealizedprofitloss", tcXmlfile, tcFilepath, tnAngleselection, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode,
-                tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcDebitac, tnSebimtfproduct, ref tcOutputfile, tcOption, "p_transfertomarginaccount", tnTransfertomarginaccount);
+            return Journal(loLdcommon, "jvforRealizedprofitloss", tcXmlfile, tcFilepath, tnAngleselection, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode,
+                tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcDebitac, tnSebimtfproduct, ref tcOutputfile, tcOption, "tnTransfertomarginaccount", tnTransfertomarginaccount);
         }
 
         /// <summary>
@@ -103,8 +104,8 @@ namespace sebimtf
             string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3, string tcNarrationline4, string tcDebitac,
             int tnSebimtfproduct, ref string tcOutputfile, string tcOption, ldclasslibrary loLdmasters, int tnMtfmovementonly)
         {
-            return Journal(loLdcommon, "pkg_Sebimtfdetails.SebimtfSquareoffjv", tcXmlfile, tcFilepath, tnAngleselection, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode,
-                tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcDebitac, tnSebimtfproduct, ref tcOutputfile, tcOption, "p_mtfmovementonly", tnMtfmovementonly);
+            return Journal(loLdcommon, "SebimtfSquareoffjv", tcXmlfile, tcFilepath, tnAngleselection, tdTransactiondate, tcSeriescode, tcSeriestag, tcExchcode,
+                tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcDebitac, tnSebimtfproduct, ref tcOutputfile, tcOption, "tnMtfmovementonly", tnMtfmovementonly);
         }
 
         private DataTable Journal(ldclasslibrary loLdcommon, string tcProcedure, string tcXmlfile, string tcFilepath, int tnAngleselection, DateTime tdTransactiondate, string tcSeriescode,
@@ -114,11 +115,11 @@ namespace sebimtf
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfile);
             if (lcXmldata == null)
                 return null;
-            DataTable loDatatable = oraprocedure.Fill(loLdcommon, tcProcedure, "p_xmldata", lcXmldata, "p_angleselection", tnAngleselection, "p_transactiondate", tdTransactiondate,
-                "p_seriescode", tcSeriescode, "p_seriestag", tcSeriestag, "p_exchcode", tcExchcode, "p_narrationline1", tcNarrationline1, "p_narrationline2", tcNarrationline2,
-                "p_narrationline3", tcNarrationline3, "p_narrationline4", tcNarrationline4, "p_debitac", tcDebitac, "p_sebimtfproduct", tnSebimtfproduct, "p_option", tcOption,
-                tcFlagname, tnFlag);
-            if (loDatatable == null)
+            DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], "tcXmlfile", lcXmldata, "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate,
+                "tcSeriescode", tcSeriescode, "tcSeriestag", tcSeriestag, "tcExchcode", tcExchcode, "tcNarrationline1", tcNarrationline1, "tcNarrationline2", tcNarrationline2,
+                "tcNarrationline3", tcNarrationline3, "tcNarrationline4", tcNarrationline4, "tcDebitac", tcDebitac, "tnSebimtfproduct", tnSebimtfproduct, "tcOption", tcOption,
+                tcFlagname, tnFlag).Tables[0];
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             string lcFile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Sebimtfjv_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", "|");
             if (lcFile == null)
@@ -139,10 +140,10 @@ namespace sebimtf
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, System.IO.Path.Combine(tcFilepath ?? "", tcXmlfile ?? ""));
             if (lcXmldata == null)
                 return null;
-            return oraprocedure.FillSet(loLdcommon, "pkg_Sebimtfdetails.PayforReversalfinance", 1, "p_xmldata", lcXmldata, "p_exchangecode", tcExchangecode,
-                "p_voucherdate", tdVoucherdate, "p_startdate", tdStartdate, "p_seriescode", tcSeriescode, "p_seriestag", tcSeriestag, "p_narrationline1", tcNarrationline1,
-                "p_narrationline2", tcNarrationline2, "p_narrationline3", tcNarrationline3, "p_narrationline4", tcNarrationline4, "p_cashbankcode", tcCashbankcode,
-                "p_cqddno", tnCqddno, "p_grosspayin", tnGrosspayin, "p_sebimtfproduct", tnSebimtfproduct);
+            return loLdcommon.Ld_Procedure("PayforReversalfinance", new string[0], "tcXmlfile", lcXmldata, "tcExchangecode", tcExchangecode,
+                "tdVoucherdate", tdVoucherdate, "tdStartdate", tdStartdate, "tcSeriescode", tcSeriescode, "tcSeriestag", tcSeriestag, "tcNarrationline1", tcNarrationline1,
+                "tcNarrationline2", tcNarrationline2, "tcNarrationline3", tcNarrationline3, "tcNarrationline4", tcNarrationline4, "tcCashbankcode", tcCashbankcode,
+                "tnCqddno", tnCqddno, "tnGrosspayin", tnGrosspayin, "tnSebimtfproduct", tnSebimtfproduct);
         }
 
         /// <summary>Sebimtfdetails holds nothing of its own to free.</summary>

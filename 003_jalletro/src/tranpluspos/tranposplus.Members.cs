@@ -7,7 +7,7 @@ namespace tranpluspos
 {
     /// <summary>
     /// The position reports and markings DAL asks tranposplus for besides the ones written out
-    /// in full: each runs its procedure of package pkg_tranposplus on the session's connection;
+    /// in full: each runs the procedure of its name through the session (ldclasslibrary.Ld_Procedure);
     /// a save takes the rows the user chose from the XML file. The status is left in the
     /// session's gcErrormessage.
     /// </summary>
@@ -21,10 +21,10 @@ namespace tranpluspos
             ldclasslibrary loLdcommon, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcClientfilter,
             int tnPrintbouncedcontract, int tnOnlyfailure, string tcGroupcriteria, int tnMergedcontract, DateTime tdTransactiondate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.getClientlisttable", "p_angleselection", tnAngleselection, "p_ordercriteria", tcOrdercriteria,
-                "p_cashstring", tcCashstring, "p_fostring", tcFostring, "p_startclientcode", tcStartclientcode, "p_endclientcode", tcEndclientcode,
-                "p_startclientname", tcStartclientname, "p_endclientname", tcEndclientname, "p_clientfilter", tcClientfilter, "p_printbouncedcontract", tnPrintbouncedcontract,
-                "p_onlyfailure", tnOnlyfailure, "p_groupcriteria", tcGroupcriteria, "p_mergedcontract", tnMergedcontract, "p_transactiondate", tdTransactiondate);
+            return loLdcommon.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection, "tcOrdercriteria", tcOrdercriteria,
+                "tcCashstring", tcCashstring, "tcFostring", tcFostring, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
+                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcClientfilter", tcClientfilter, "tnPrintbouncedcontract", tnPrintbouncedcontract,
+                "tnOnlyfailure", tnOnlyfailure, "tcGroupcriteria", tcGroupcriteria, "tnMergedcontract", tnMergedcontract, "tdTransactiondate", tdTransactiondate).Tables[0];
         }
 
         /// <summary>
@@ -37,10 +37,10 @@ namespace tranpluspos
             string tcCashtransactiontype, string tcFotransactiontype, string tcCashsettlementfilter, string tcFosettlementfilter, ldclasslibrary loLdcommon, string tcNotionalfilter,
             bool tlIncludebf, bool tlBrowsedata, bool tlOptionsatprevclose = false)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.cashplusfonetoutstandingposition", "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
-                "p_scripfilter", tcScripfilter, "p_cashhavingfilter", tcCashhavingfilter, "p_fohavingfilter", tcFohavingfilter, "p_cashtransactiontype", tcCashtransactiontype,
-                "p_fotransactiontype", tcFotransactiontype, "p_cashsettlementfilter", tcCashsettlementfilter, "p_fosettlementfilter", tcFosettlementfilter,
-                "p_notionalfilter", tcNotionalfilter, "p_includebf", tlIncludebf ? 1 : 0, "p_browsedata", tlBrowsedata ? 1 : 0, "p_optionsatprevclose", tlOptionsatprevclose ? 1 : 0);
+            return loLdcommon.Ld_Procedure("cashplusfonetoutstandingposition", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
+                "tcScripfilter", tcScripfilter, "tcCashhavingfilter", tcCashhavingfilter, "tcFohavingfilter", tcFohavingfilter, "tcCashtransactiontype", tcCashtransactiontype,
+                "tcFotransactiontype", tcFotransactiontype, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter,
+                "tcNotionalfilter", tcNotionalfilter, "tlIncludebf", tlIncludebf, "tlBrowsedata", tlBrowsedata, "tlOptionsatprevclose", tlOptionsatprevclose).Tables[0];
         }
 
         /// <summary>
@@ -50,8 +50,10 @@ namespace tranpluspos
         public bool Updatecommoditydeliverymarking(ldclasslibrary loLdcommon, string tcXmlfilename, double tnRateofdelivery, string tcFiltercriteria)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
-            return lcXmldata != null && oraprocedure.Execute(loLdcommon, "pkg_tranposplus.Updatecommoditydeliverymarking", "p_xmldata", lcXmldata,
-                "p_rateofdelivery", tnRateofdelivery, "p_filtercriteria", tcFiltercriteria);
+            if (lcXmldata != null)
+                loLdcommon.Ld_Procedure("Updatecommoditydeliverymarking", new string[0], "tcXmlfilename", lcXmldata,
+                    "tnRateofdelivery", tnRateofdelivery, "tcFiltercriteria", tcFiltercriteria);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
 
         /// <summary>
@@ -60,7 +62,7 @@ namespace tranpluspos
         /// </summary>
         public DataTable updatelottransaction(int tnAngleselection, ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.updatelottransaction", "p_angleselection", tnAngleselection, "p_startdate", tdStartdate, "p_enddate", tdEnddate);
+            return loLdcommon.Ld_Procedure("updatelottransaction", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
         }
 
         /// <summary>
@@ -70,9 +72,9 @@ namespace tranpluspos
         public DataTable Contractdetails(int tnAngleselection, string tcClientfilter, string tcContractsettlementfilter, ldclasslibrary loLdcommon, string tcStartclientcode,
             string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcCashsettlementfilter, string tcFosettlementfilter)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.Contractdetails", "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
-                "p_contractsettlementfilter", tcContractsettlementfilter, "p_startclientcode", tcStartclientcode, "p_endclientcode", tcEndclientcode,
-                "p_startclientname", tcStartclientname, "p_endclientname", tcEndclientname, "p_cashsettlementfilter", tcCashsettlementfilter, "p_fosettlementfilter", tcFosettlementfilter);
+            return loLdcommon.Ld_Procedure("Contractdetails", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
+                "tcContractsettlementfilter", tcContractsettlementfilter, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
+                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter).Tables[0];
         }
 
         /// <summary>
@@ -83,11 +85,11 @@ namespace tranpluspos
             string tcCashtransactiontype, string tcFotransactiontype, string tcCashsettlementfilter, string tcFosettlementfilter, ldclasslibrary loLdcommon, int tnDatasessionid,
             string tcBackend, int tnStockexchangecode, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, bool tlStellar)
         {
-            return oraprocedure.Fill(loLdcommon, "pkg_tranposplus.cashplusfotransaction", "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
-                "p_scripfilter", tcScripfilter, "p_cashhavingfilter", tcCashhavingfilter, "p_fohavingfilter", tcFohavingfilter, "p_cashtransactiontype", tcCashtransactiontype,
-                "p_fotransactiontype", tcFotransactiontype, "p_cashsettlementfilter", tcCashsettlementfilter, "p_fosettlementfilter", tcFosettlementfilter,
-                "p_stockexchangecode", tnStockexchangecode, "p_startclientcode", tcStartclientcode, "p_endclientcode", tcEndclientcode, "p_startclientname", tcStartclientname,
-                "p_endclientname", tcEndclientname, "p_stellar", tlStellar ? 1 : 0);
+            return loLdcommon.Ld_Procedure("cashplusfotransaction", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
+                "tcScripfilter", tcScripfilter, "tcCashhavingfilter", tcCashhavingfilter, "tcFohavingfilter", tcFohavingfilter, "tcCashtransactiontype", tcCashtransactiontype,
+                "tcFotransactiontype", tcFotransactiontype, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter,
+                "tnStockexchangecode", tnStockexchangecode, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
+                "tcEndclientname", tcEndclientname, "tlStellar", tlStellar).Tables[0];
         }
 
         /// <summary>
@@ -101,8 +103,8 @@ namespace tranpluspos
             string lcPositions = oraprocedure.Xmldata(loLdcommon, tcPositionxmlfilename);
             string lcStrikes = lcPositions == null ? null : oraprocedure.Xmldata(loLdcommon, tcStrikexmlfile);
             if (lcStrikes != null)
-                oraprocedure.Execute(loLdcommon, "pkg_tranposplus.Strikemodification", "p_xmldata", lcPositions, "p_strikedata", lcStrikes, "p_transactiondate", tdTransactiondate,
-                    "p_bonusmultiplier", tnBonusmultiplier, "p_reductionvalue", tnReductionvalue, "p_havalarate", tnHavalarate);
+                loLdcommon.Ld_Procedure("Strikemodification", new string[0], "tcPositionxmlfilename", lcPositions, "tcStrikexmlfile", lcStrikes, "tdTransactiondate", tdTransactiondate,
+                    "tnBonusmultiplier", tnBonusmultiplier, "tnReductionvalue", tnReductionvalue, "tnHavalarate", tnHavalarate);
             return loLdcommon.gcErrormessage;
         }
 
@@ -114,10 +116,10 @@ namespace tranpluspos
         public DataSet focloseout(int tnAngleselection, string tcClientfilter, string tcScripfilter, DateTime tdCloseoutdate, string tcFohavingfilter, string tcExchangecode,
             string tcBooktypecode, int tnSettlement, string tcFilepath, ldclasslibrary loLdcommon, int tnSeperatefile, string tcExchangeoperation)
         {
-            DataSet loDataset = oraprocedure.FillSet(loLdcommon, "pkg_tranposplus.focloseout", 1, "p_angleselection", tnAngleselection, "p_clientfilter", tcClientfilter,
-                "p_scripfilter", tcScripfilter, "p_closeoutdate", tdCloseoutdate, "p_fohavingfilter", tcFohavingfilter, "p_exchangecode", tcExchangecode,
-                "p_booktypecode", tcBooktypecode, "p_settlement", tnSettlement, "p_seperatefile", tnSeperatefile, "p_exchangeoperation", tcExchangeoperation);
-            if (loDataset == null || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Focloseout_" + tdCloseoutdate.ToString("ddMMyyyy") + ".txt", ",") == null)
+            DataSet loDataset = loLdcommon.Ld_Procedure("focloseout", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
+                "tcScripfilter", tcScripfilter, "tdCloseoutdate", tdCloseoutdate, "tcFohavingfilter", tcFohavingfilter, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tnSeperatefile", tnSeperatefile, "tcExchangeoperation", tcExchangeoperation);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Focloseout_" + tdCloseoutdate.ToString("ddMMyyyy") + ".txt", ",") == null)
                 return null;
             return loDataset;
         }

@@ -137,5 +137,50 @@ namespace CorporateBenefits
                 "tlPoastock", tlPoastock, "tlOnlyPOA", tlOnlyPOA);
             return loResult.Tables[0];
         }
+
+        /// <summary>The bonus (or rights, with the rights file) allocation of the scrip, of the pool alone when tlOnlyPool, combined as tcCombineoption asks, T+1 outstanding included when tnIncludeT1os is 1.</summary>
+        public DataTable getBonusallocation(ldclasslibrary loldclasslibrary, int tnDatasessionid, string tcExchange, string tcBooktypecode, int tnSettlement,
+            string tcScripcode, int tnStartratio, int tnEndratio, DateTime tdUptodt, string tcXmlFilename, ldclasslibrary loAlderia, bool tlPoastock,
+            int tnPoolaccount, DateTime tdStartdate, DateTime tdEnddate, bool tlOnlyPOA, int tnAngleselection, bool tlOnlyPool, bool tlRightsOption,
+            string tcRightsFilename, string tcCombineoption, int tnIncludeT1os)
+        {
+            DataSet loResult = loldclasslibrary.Ld_Procedure("getBonusallocation", new string[0], "tnDatasessionid", tnDatasessionid, "tcExchange", tcExchange,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcScripcode", tcScripcode, "tnStartratio", tnStartratio, "tnEndratio", tnEndratio,
+                "tdUptodt", tdUptodt, "tcXmlFilename", tcXmlFilename, "tlPoastock", tlPoastock, "tnPoolaccount", tnPoolaccount, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tlOnlyPOA", tlOnlyPOA, "tnAngleselection", tnAngleselection, "tlOnlyPool", tlOnlyPool, "tlRightsOption", tlRightsOption,
+                "tcRightsFilename", tcRightsFilename, "tcCombineoption", tcCombineoption, "tnIncludeT1os", tnIncludeT1os);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>Saves the bonus allocation, the funded stocks moved to the exchange, book type and settlement given when tnFundedstock is 1.</summary>
+        public string SaveBonusallocation(ldclasslibrary loldclasslibrary, string tcExchcode, string tcBooktypecode, int tnSettlement, string tcScripcode,
+            DateTime tdTransactiondt, string tcTranBooktypecode, string tcFilepath, string tcXmlFile, double tnRatepershare, bool tlAllocateasperqty,
+            ldclasslibrary loAlderia, bool tlPOAStock, bool lbBonusalloc, bool tlOnlyPoa, string tcPOABooktypecode, string tcClearexchcode,
+            string tcClearbooktypecode, int tnClearSettlement, DateTime tdEntrydate, int tnFundedstock, string tcFundedstockExch, string tcFundedstockBooktype,
+            int tnFundedstockVallan)
+        {
+            DataSet loResult = loldclasslibrary.Ld_Procedure("SaveBonusallocation", new string[0], "tcExchcode", tcExchcode, "tcBooktypecode", tcBooktypecode,
+                "tnSettlement", tnSettlement, "tcScripcode", tcScripcode, "tdTransactiondt", tdTransactiondt, "tcTranBooktypecode", tcTranBooktypecode,
+                "tcFilepath", tcFilepath, "tcXmlFile", tcXmlFile, "tnRatepershare", tnRatepershare, "tlAllocateasperqty", tlAllocateasperqty,
+                "tlPOAStock", tlPOAStock, "lbBonusalloc", lbBonusalloc, "tlOnlyPoa", tlOnlyPoa, "tcPOABooktypecode", tcPOABooktypecode,
+                "tcClearexchcode", tcClearexchcode, "tcClearbooktypecode", tcClearbooktypecode, "tnClearSettlement", tnClearSettlement, "tdEntrydate", tdEntrydate,
+                "tnFundedstock", tnFundedstock, "tcFundedstockExch", tcFundedstockExch, "tcFundedstockBooktype", tcFundedstockBooktype,
+                "tnFundedstockVallan", tnFundedstockVallan);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
+        }
+
+        /// <summary>Saves the scrip demerger into the new scrip of the name given, by the POA choice and date, fractions dropped when tnAvoidfraction is 1.</summary>
+        public string SaveScripdemerge(ldclasslibrary loldclasslibrary, DateTime tdUptodate, string tcExchange, string tcBooktypecode,
+            string tcTrnfBooktypecode, int tnSettlement, string tcScripcode, string tcFilepath, string tcDemergefile, int tnMaincompanyclose,
+            ldclasslibrary loAlderia, string tcPOABooktypecode, bool tlPoastock, DateTime tdEntrydate, string tcNewscripfile, string tcScripname,
+            string tcPoachoice, bool tlOnlyPoastock, int tnOpensettlement, DateTime tdPoadate, int tnAvoidfraction)
+        {
+            DataSet loResult = loldclasslibrary.Ld_Procedure("SaveScripdemerge", new string[0], "tdUptodate", tdUptodate, "tcExchange", tcExchange,
+                "tcBooktypecode", tcBooktypecode, "tcTrnfBooktypecode", tcTrnfBooktypecode, "tnSettlement", tnSettlement, "tcScripcode", tcScripcode,
+                "tcFilepath", tcFilepath, "tcDemergefile", tcDemergefile, "tnMaincompanyclose", tnMaincompanyclose, "tcPOABooktypecode", tcPOABooktypecode,
+                "tlPoastock", tlPoastock, "tdEntrydate", tdEntrydate, "tcNewscripfile", tcNewscripfile, "tcScripname", tcScripname, "tcPoachoice", tcPoachoice,
+                "tlOnlyPoastock", tlOnlyPoastock, "tnOpensettlement", tnOpensettlement, "tdPoadate", tdPoadate, "tnAvoidfraction", tnAvoidfraction);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
+        }
     }
 }

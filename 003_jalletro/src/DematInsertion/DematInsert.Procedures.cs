@@ -270,5 +270,36 @@ namespace DematInsertion
                 "tcInternalcode", tcInternalcode);
             return loResult.Tables[0];
         }
+
+        /// <summary>The notional pool-to-pool conversion, its files in the common file format when tnCommonFileformat is 1.</summary>
+        public DataTable Notionalpooltopoolconversion(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement,
+            ldclasslibrary loLdcommon, string tcRcbdlfile, DateTime tdTransactiondate, string tcFilepath, string tcBackend, string tcBooktype,
+            string tcDepository, string tcExchangeOperation, out string tcFiletoimport, int tnDirectpayoutallocation, string tcNsdlbooktype,
+            string tcCdslbooktype, ldclasslibrary loAldeRia, ldclasslibrary loLdmasters, DateTime tdExecutiondate, string tcSlipbookxmlfile, string tcFiletype,
+            out DataTable tblNotpltopl, int tnCommonFileformat)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Notionalpooltopoolconversion", new string[] { "tcFiletoimport" }, "tnDatasessionid", tnDatasessionid,
+                "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcRcbdlfile", tcRcbdlfile,
+                "tdTransactiondate", tdTransactiondate, "tcFilepath", tcFilepath, "tcBackend", tcBackend, "tcBooktype", tcBooktype, "tcDepository", tcDepository,
+                "tcExchangeOperation", tcExchangeOperation, "tcFiletoimport", null, "tnDirectpayoutallocation", tnDirectpayoutallocation,
+                "tcNsdlbooktype", tcNsdlbooktype, "tcCdslbooktype", tcCdslbooktype, "tdExecutiondate", tdExecutiondate, "tcSlipbookxmlfile", tcSlipbookxmlfile,
+                "tcFiletype", tcFiletype, "tnCommonFileformat", tnCommonFileformat);
+            tcFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcFiletoimport");
+            tblNotpltopl = ldclasslibrary.Ld_Table(loResult, 1);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The notional demat export, its files in the common file format when tnCommonFileformat is 1.</summary>
+        public string ExportDematNotional(ldclasslibrary loldclasslibrary, ldclasslibrary loAldeRia, string tcFilepath, string tcDpc9XmlFile,
+            DateTime tdExecutiondate, int tnDirectexport, int tnTransnet, int tnSettlementPocket, string tcDepository, string tcOperation,
+            string tcExchangecode, int tnSettlement, string tcGroupCode, string tcDpCode, out DataTable tblFilename, int tnCommonFileformat)
+        {
+            DataSet loResult = loldclasslibrary.Ld_Procedure("ExportDematNotional", new string[0], "tcFilepath", tcFilepath, "tcDpc9XmlFile", tcDpc9XmlFile,
+                "tdExecutiondate", tdExecutiondate, "tnDirectexport", tnDirectexport, "tnTransnet", tnTransnet, "tnSettlementPocket", tnSettlementPocket,
+                "tcDepository", tcDepository, "tcOperation", tcOperation, "tcExchangecode", tcExchangecode, "tnSettlement", tnSettlement, "tcGroupCode", tcGroupCode,
+                "tcDpCode", tcDpCode, "tnCommonFileformat", tnCommonFileformat);
+            tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
+        }
     }
 }

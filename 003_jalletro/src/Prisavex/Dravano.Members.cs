@@ -28,6 +28,12 @@ namespace Prisavex
             return loDataset;
         }
 
+        /// <summary>The lien file of the older form, which always keeps the segment suffix (tnIgnoresuffix 0).</summary>
+        public DataTable getHrrtLienfile(ldclasslibrary loLdcommon, DateTime tdTodaydate, DateTime tdFinancedate, string tcFilepath, out string tcOutputfile, string tcSegmenttype)
+        {
+            return getHrrtLienfile(loLdcommon, tdTodaydate, tdFinancedate, tcFilepath, out tcOutputfile, tcSegmenttype, 0);
+        }
+
         /// <summary>
         /// The HRRT lien file of the segment: the clients' demat and trading accounts (the
         /// trading code without its suffix when tnIgnoresuffix is 1) as on the day, written to a

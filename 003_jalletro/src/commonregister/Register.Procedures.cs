@@ -301,5 +301,15 @@ namespace commonregister
                 "tcValue6", tcValue6);
             return loResult.Tables[0];
         }
+
+        /// <summary>The zero-brokerage register of the transaction type given.</summary>
+        public DataTable getBrokzeroregister(int tnAngleselection, DateTime tdStartTransactiondate, ldclasslibrary loLdcommon, int tnZeroBrokerage,
+            DateTime tdEndTransactiondate, string tcTransactiontype)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("getBrokzeroregister", new string[0], "tnAngleselection", tnAngleselection,
+                "tdStartTransactiondate", tdStartTransactiondate, "tnZeroBrokerage", tnZeroBrokerage, "tdEndTransactiondate", tdEndTransactiondate,
+                "tcTransactiontype", tcTransactiontype);
+            return loResult.Tables[0];
+        }
     }
 }

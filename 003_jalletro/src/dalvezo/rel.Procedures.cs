@@ -282,5 +282,13 @@ namespace dalvezo
                 "tcValue", tcValue);
             return loResult.Tables[0];
         }
+
+        /// <summary>The clients to mark dormant, institutional clients included when tnIncludeInstclient is 1.</summary>
+        public DataTable Clientmarkdormant(DateTime tdTransactiondate, ldclasslibrary loLdcommon, int tnTotaldays, bool tldormant, int tnIncludeInstclient)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Clientmarkdormant", new string[0], "tdTransactiondate", tdTransactiondate, "tnTotaldays", tnTotaldays,
+                "tldormant", tldormant, "tnIncludeInstclient", tnIncludeInstclient);
+            return loResult.Tables[0];
+        }
     }
 }

@@ -128,5 +128,19 @@ namespace dematInstructions
                 "tnPhysicaltransfer", tnPhysicaltransfer, "tnEasiformat", tnEasiformat);
             return loResult.Tables[0];
         }
+
+        /// <summary>The early pay-in export with the daily scrip master, the SLBM reversal pay-in and the demat settlements of the exchange and operation.</summary>
+        public DataTable ExportEarlyPayin(ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, string tcFilepath, string tcDelPosXmlFile, string tcDpid,
+            int tnSpeedeformat, int tnActualpayin, int tnDirectexport, DateTime tdExecutiondate, int tnNsdledpm, string tcDepository, int tnTransnet,
+            DateTime tdPreviousexecutiondate, int tnDailyscripmaster, DateTime tdTransactiondate, int tnSLBMrevpaying, string tcDematsettlementfilter,
+            string tcExchange, string tcOperation)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("ExportEarlyPayin", new string[0], "tcFilepath", tcFilepath, "tcDelPosXmlFile", tcDelPosXmlFile,
+                "tcDpid", tcDpid, "tnSpeedeformat", tnSpeedeformat, "tnActualpayin", tnActualpayin, "tnDirectexport", tnDirectexport,
+                "tdExecutiondate", tdExecutiondate, "tnNsdledpm", tnNsdledpm, "tcDepository", tcDepository, "tnTransnet", tnTransnet,
+                "tdPreviousexecutiondate", tdPreviousexecutiondate, "tnDailyscripmaster", tnDailyscripmaster, "tdTransactiondate", tdTransactiondate,
+                "tnSLBMrevpaying", tnSLBMrevpaying, "tcDematsettlementfilter", tcDematsettlementfilter, "tcExchange", tcExchange, "tcOperation", tcOperation);
+            return loResult.Tables[0];
+        }
     }
 }

@@ -291,5 +291,15 @@ namespace fundssecuritiesflush
                 "tcMasterfilter", tcMasterfilter);
             return loResult;
         }
+
+        /// <summary>The quarterly SEBI inspection report limited to the clients of tcClientfile.</summary>
+        public DataTable SebiInspectionqtrReport(ldclasslibrary loLdcommon, DateTime tdStartfinancedate, DateTime tdEndfinancedate, DateTime tdStartsettledate,
+            DateTime tdEndsettledate, int tnAngleselection, int tnTopclients, string tcClientfile)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("SebiInspectionqtrReport", new string[0], "tdStartfinancedate", tdStartfinancedate,
+                "tdEndfinancedate", tdEndfinancedate, "tdStartsettledate", tdStartsettledate, "tdEndsettledate", tdEndsettledate,
+                "tnAngleselection", tnAngleselection, "tnTopclients", tnTopclients, "tcClientfile", tcClientfile);
+            return loResult.Tables[0];
+        }
     }
 }

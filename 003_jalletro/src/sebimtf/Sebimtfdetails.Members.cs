@@ -151,5 +151,21 @@ namespace sebimtf
         {
             GC.SuppressFinalize(this);
         }
+
+        /// <summary>The reversal-finance journal posted to the margin account (tnUseMarginaccount), by the new circular with the T+1 date and gross pay-in.</summary>
+        public DataTable jvforreversalfinance(ldclasslibrary loLdcommon, string tcXmlfile, string tcFilepath, int tnDatasessionid, DateTime tdTransactiondate,
+            string tcSeriescode, string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3,
+            string tcNarrationline4, string tcDebitac, int tnSebimtfproduct, ref string tcOutputfile, string tcBackend, ldclasslibrary loLdmasters,
+            int tnUseMarginaccount, bool tlValue, int tnNewcircular, DateTime tdTplus1date, int tnGrossPayin)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("jvforreversalfinance", new string[] { "tcOutputfile" }, "tcXmlfile", tcXmlfile, "tcFilepath", tcFilepath,
+                "tnDatasessionid", tnDatasessionid, "tdTransactiondate", tdTransactiondate, "tcSeriescode", tcSeriescode, "tcSeriestag", tcSeriestag,
+                "tcExchcode", tcExchcode, "tcNarrationline1", tcNarrationline1, "tcNarrationline2", tcNarrationline2, "tcNarrationline3", tcNarrationline3,
+                "tcNarrationline4", tcNarrationline4, "tcDebitac", tcDebitac, "tnSebimtfproduct", tnSebimtfproduct, "tcOutputfile", tcOutputfile,
+                "tcBackend", tcBackend, "tnUseMarginaccount", tnUseMarginaccount, "tlValue", tlValue, "tnNewcircular", tnNewcircular, "tdTplus1date", tdTplus1date,
+                "tnGrossPayin", tnGrossPayin);
+            tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
+            return loResult.Tables[0];
+        }
     }
 }

@@ -11,7 +11,7 @@ namespace Model
         public string tcCashSettlementfilterExport { get; set; }
         public string FromDate { get; set; }
         public string ToDate { get; set; }
-        public string SelectedBseEXchItem { get; set; }
+        public getSettlementMaster SelectedBseEXchItem { get; set; }
         public string Ledger { get; set; }
         public string DrCr { get; set; }
         public string tcDematfilter { get; set; }

@@ -99,7 +99,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((DalDispose)todeleqben).Dispose();
+                ((IDisposable)todeleqben).Dispose();
                 todeleqben = null;
             }
         }
@@ -126,7 +126,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((DalDispose)commonexseg).Dispose();
+                ((IDisposable)commonexseg).Dispose();
                 commonexseg = null;
             }
         }
@@ -150,7 +150,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((DalDispose)kotakaddon).Dispose();
+                ((IDisposable)kotakaddon).Dispose();
                 kotakaddon = null;
             }
         }

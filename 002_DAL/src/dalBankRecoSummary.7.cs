@@ -48,7 +48,7 @@ namespace DAL
                         // the first file in that folder then fails and is reported by the outer
                         // catch.
                         loLdcommon.gcErrormessage = "Unable to create folder " + lcInpath + ". Please close all files if open ";
-                        loLdcommon.WriteToErrorLog("Bank Reconciliation Summary", excep.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, gstrUserID, lcSqlstatement);
+                        loLdcommon.WriteToErrorLog("Bank Reconciliation Summary", excep.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, lcSqlstatement);
                         if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open) loLdcommon.gcConn.Close();
                     }
                 }
@@ -211,7 +211,7 @@ namespace DAL
                 tblNcldetails = null;
                 // Only the last file is registered. Its name, the total row count of all banks and
                 // the row count and size of that file alone are recorded.
-                string lcsetUserImportFilesstat = loLdcommon.setUserImportFilesstat(System.DateTime.Now, "NCL_BANK_FILE_EXPORT", lcfile, gstrUserID, gstrUserID, 0, lnTotalrecords, lnampwrite, new System.IO.FileInfo(lcfile).Length, System.IO.File.GetLastWriteTime(lcfile), 0, 0);
+                string lcsetUserImportFilesstat = loLdcommon.setUserImportFilesstat(System.DateTime.Now, "NCL_BANK_FILE_EXPORT", lcfile, loLdcommon.gcUserid, loLdcommon.gcUserid, 0, lnTotalrecords, lnampwrite, new System.IO.FileInfo(lcfile).Length, System.IO.File.GetLastWriteTime(lcfile), 0, 0);
             } //End Try
             catch (System.Exception excep)
             {

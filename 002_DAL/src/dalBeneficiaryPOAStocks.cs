@@ -163,7 +163,7 @@ namespace DAL
                 DBConnection.Kill(oAldeRia_dal);
                 if (oStkAcross != null)
                 {
-                    ((DalDispose)oStkAcross).Dispose();
+                    ((IDisposable)oStkAcross).Dispose();
                     oStkAcross = null;
                 }
             }

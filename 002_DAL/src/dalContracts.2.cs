@@ -123,7 +123,7 @@ namespace DAL
             if (CurrUser.lcLicVal == "FUSIONFOLD" && bllBase.WebConfigVal(CurrUser, "FileEncryptVal") == "0" && File.Exists(FileName))
             {
                 string lcContent = File.ReadAllText(FileName);
-                File.WriteAllText(FileName, AESEncrytDecrypt.EncryptStringAES(lcContent));
+                File.WriteAllText(FileName, Model.Encryption.EncryptionAlgorithm.Encrypt<System.Security.Cryptography.AesManaged>(lcContent));
             }
 
             if (!string.IsNullOrWhiteSpace(tcFilePath))
@@ -206,7 +206,7 @@ namespace DAL
             if (CurrUser.lcLicVal == "FUSIONFOLD" && bllBase.WebConfigVal(CurrUser, "FileEncryptVal") == "0" && File.Exists(FileName))
             {
                 string lcContent = File.ReadAllText(FileName);
-                File.WriteAllText(FileName, AESEncrytDecrypt.EncryptStringAES(lcContent));
+                File.WriteAllText(FileName, Model.Encryption.EncryptionAlgorithm.Encrypt<System.Security.Cryptography.AesManaged>(lcContent));
             }
 
 

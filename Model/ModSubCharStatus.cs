@@ -102,5 +102,6 @@ namespace Model
         public string NBFC { get; set; }
         public string CALC_TYPE { get; set; }
         public string ADDLCHGS_OWNER { get; set; }
+        public string tcBeneficiarynArin { get; set; }
     }
 }

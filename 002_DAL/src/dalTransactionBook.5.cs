@@ -18,8 +18,8 @@ namespace DAL
             OracleTransaction objTRANS = null;
             // The backup, delete and insert statements all run on this one transaction, so a
             // failure at any step leaves the existing rows untouched.
-            objTRANS = ClobjEx.gcConn.BeginTransaction();
-            OracleCommand objCmd = ClobjEx.gcConn.CreateCommand();
+            objTRANS = _objLdcommon.gcConn.BeginTransaction();
+            OracleCommand objCmd = _objLdcommon.gcConn.CreateCommand();
             objCmd.Transaction = objTRANS;
             // With BindByName, placeholders are matched by parameter name rather than by the order
             // in which parameters are added.
@@ -153,7 +153,7 @@ namespace DAL
             {
                 // Runs on both success and failure, so the connection is released even when an
                 // exception is rethrown.
-                DBConnection.Kill(ClobjEx);
+                DBConnection.Kill(_objLdcommon);
             }
 
             return _SaveExchCollt;

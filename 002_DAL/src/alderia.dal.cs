@@ -19,7 +19,7 @@ namespace DAL
 
         Ldcommon.ldclasslibrary commonLD = new Ldcommon.ldclasslibrary();
 
-        private Model.modUser modUsr = new Model.modUser();
+        private Model.modUser modUsr { get { return objuser; } }
 
         private static string GetFileInFolder(string tcFolder, string tcFileName)
         {

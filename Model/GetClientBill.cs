@@ -10,7 +10,7 @@ namespace Model
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CBillnumber { get; set; }
-        public DateTime CBillDate { get; set; }
+        public DateTime? CBillDate { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public string CEXCH { get; set; }
         public string CBOOKTYPE { get; set; }

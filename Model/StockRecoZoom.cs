@@ -5,6 +5,7 @@ namespace Model
     /// <summary>StockRecoZoom: the values the BLL sets and reads on it.</summary>
     public class StockRecoZoom
     {
+        public string CCLIENTCODE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CEXCHCODE { get; set; }

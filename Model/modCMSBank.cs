@@ -57,7 +57,7 @@ namespace Model
         public int nfinancialyear { get; set; }
         public string cfirmnumber { get; set; }
         public bool isReadOnly { get; set; }
-        public short nRownumber { get; set; }
+        public int nRownumber { get; set; }
         public bool IsImage { get; set; }
         public string CCIRCULARID { get; set; }
         public string CRESEARCHID { get; set; }

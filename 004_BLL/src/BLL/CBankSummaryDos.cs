@@ -167,7 +167,7 @@ namespace BLL
             {
                 lnLenght = 100;
             }
-            GetPageBreak(lcChar, lnLenght, isvariablelength: true);
+            GetPageBreak(lcChar, lnLenght, true);
         }
 
         /// <summary>

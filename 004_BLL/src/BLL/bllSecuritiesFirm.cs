@@ -81,7 +81,7 @@ namespace BLL
             ldosDIS.tcOutputfile = (String.IsNullOrWhiteSpace(ctxtFileName) ? bllBase.getFileName() : ctxtFileName) + "TXT";
             ldosDIS.PrintBodySecurities(FileName, currUserobj.CompanyName, currUserobj.FinancialYear, TransactionText, ExpectedText, tnNoOfCopies, RunDate, RunTime);
             // Only the text file named in tcOutputfile is zipped and returned.
-            return fnZipData(ldosDIS.tcOutputfile);
+            return ServerZip.fnZipData(ldosDIS.tcOutputfile);
         }
     }
 }

@@ -3,7 +3,6 @@ namespace BLL
     using System;
     using System.Data;
     using Model;
-    using NISO = niso8583;
     using System.IO;
     using System.Diagnostics;
     using System.ComponentModel;

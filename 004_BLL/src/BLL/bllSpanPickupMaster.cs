@@ -281,7 +281,7 @@ namespace BLL
             DataTable dt = new DataTable();
             ds.Tables[0].DefaultView.Sort = "EXCHCODE";
             dt = ds.Tables[0].DefaultView.ToTable();
-            List<getExchangemaster> FilledExchangelookup = BLLTrialBalance.FillgetExchangemaster(dt);
+            List<getExchangemaster> FilledExchangelookup = bllCommon.FillgetExchangemasterSC(dt);
             return Compressor.Execute(FilledExchangelookup);
         }
 

@@ -1,3 +1,5 @@
+using Reports;
+
 namespace BLL.Helpers
 {
     /// <summary>

@@ -37,5 +37,51 @@ namespace Intersettle
                 "tdOldExecutiondate", tdOldExecutiondate, "tnOnlybentoclient", tnOnlybentoclient, "tnPledgeinstruction", tnPledgeinstruction);
             return loResult.Tables[0];
         }
+
+        /// <summary>The automatic hold instructions of the settlements between the dates, auctions left out when tnIgnoreauction is 1.</summary>
+        public DataTable Autoholdsettlementinstruction(int tnDatasessionid, DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
+            ldclasslibrary loAldeRia, ldclasslibrary loLdmasters, int tnIgnoreArstatus, DateTime tdExecutiondate, string tcDepository, int tnAcrossExchange,
+            int tnIgnoreauction)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Autoholdsettlementinstruction", new string[0], "tnDatasessionid", tnDatasessionid, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tnIgnoreArstatus", tnIgnoreArstatus, "tdExecutiondate", tdExecutiondate, "tcDepository", tcDepository,
+                "tnAcrossExchange", tnAcrossExchange, "tnIgnoreauction", tnIgnoreauction);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The inter-settlement deliveries of the settlements between the dates.</summary>
+        public DataTable InterSettledelivery(int tnDatasessionid, DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
+            ldclasslibrary loAldeRia, ldclasslibrary loLdmasters, int tnIgnoreArstatus, DateTime tdExecutiondate, string tcDepository, int tnAcrossExchange)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("InterSettledelivery", new string[0], "tnDatasessionid", tnDatasessionid, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tnIgnoreArstatus", tnIgnoreArstatus, "tdExecutiondate", tdExecutiondate, "tcDepository", tcDepository,
+                "tnAcrossExchange", tnAcrossExchange);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The inter-settlement instructions, summed (tnMode 1) or broken up (2), for the program code given.</summary>
+        public DataTable Intersettlementinstruction(int tnDatasessionid, string tcCashsettlementfilter, string tcPhysicalsettlementfilter,
+            string tcDematsettlementfilter, string tcProgramcode, DateTime tdExecutiondate, ldclasslibrary loLdcommon, string tcDematLesssettlementfilter,
+            ldclasslibrary loAldeRia, ldclasslibrary loLdmasters, int tnMode, string tcActioncashsettfilter, int tnCdslGrossPayin, int tnNsdlGrosspayin,
+            int tnBenTransfer, int tnPoaTransfer)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Intersettlementinstruction", new string[0], "tnDatasessionid", tnDatasessionid,
+                "tcCashsettlementfilter", tcCashsettlementfilter, "tcPhysicalsettlementfilter", tcPhysicalsettlementfilter,
+                "tcDematsettlementfilter", tcDematsettlementfilter, "tcProgramcode", tcProgramcode, "tdExecutiondate", tdExecutiondate,
+                "tcDematLesssettlementfilter", tcDematLesssettlementfilter, "tnMode", tnMode, "tcActioncashsettfilter", tcActioncashsettfilter,
+                "tnCdslGrossPayin", tnCdslGrossPayin, "tnNsdlGrosspayin", tnNsdlGrosspayin, "tnBenTransfer", tnBenTransfer, "tnPoaTransfer", tnPoaTransfer);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>Saves the automatic inter-settlement instructions of the summary and breakup XML files.</summary>
+        public string SaveAutointersettleinst(ldclasslibrary loLdcommon, string tcSummXmlFile, string tcBreakXmlFile, DateTime tdTransactiondate,
+            DateTime tdTransferdate, DateTime tdDoExecutiondt, DateTime tdPayoutdate, int tnOption, int tnCDSLgrosspayin, int tnNSDLgrosspayin,
+            int tnBeneficiaryTransfer)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("SaveAutointersettleinst", new string[0], "tcSummXmlFile", tcSummXmlFile, "tcBreakXmlFile", tcBreakXmlFile,
+                "tdTransactiondate", tdTransactiondate, "tdTransferdate", tdTransferdate, "tdDoExecutiondt", tdDoExecutiondt, "tdPayoutdate", tdPayoutdate,
+                "tnOption", tnOption, "tnCDSLgrosspayin", tnCDSLgrosspayin, "tnNSDLgrosspayin", tnNSDLgrosspayin, "tnBeneficiaryTransfer", tnBeneficiaryTransfer);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
+        }
     }
 }

@@ -301,5 +301,13 @@ namespace fundssecuritiesflush
                 "tnAngleselection", tnAngleselection, "tnTopclients", tnTopclients, "tcClientfile", tcClientfile);
             return loResult.Tables[0];
         }
+
+        /// <summary>The SEBI client finance report of the batch (and client) between the dates.</summary>
+        public DataTable SebiClientFinanceReport(ldclasslibrary loLdcommon, DateTime tdStartdate, int tnBatchnumber, string tcClientcode, DateTime tdEnddate)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("SebiClientFinanceReport", new string[0], "tdStartdate", tdStartdate, "tnBatchnumber", tnBatchnumber,
+                "tcClientcode", tcClientcode, "tdEnddate", tdEnddate);
+            return loResult.Tables[0];
+        }
     }
 }

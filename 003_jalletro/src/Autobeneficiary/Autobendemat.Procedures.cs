@@ -1,0 +1,102 @@
+using System;
+using System.Data;
+using Ldcommon;
+
+namespace Autobeneficiary
+{
+    /// <summary>
+    /// The Autobendemat jobs DAL runs in forms no file holds a body for: each hands its values to
+    /// the database procedure of its own name through the session (ldclasslibrary.Ld_Procedure) and
+    /// gives back what the procedure answers.
+    /// </summary>
+    public partial class Autobendemat : IDisposable
+    {
+        /// <summary>Autobendemat holds nothing of its own to free.</summary>
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
+        /// <summary>The clients of the CUSPA transfer to send an SMS or e-mail, by the filter given.</summary>
+        public DataTable CuspaSmsemail(int tnDisplaycm, string tcFilter, ldclasslibrary loLdcommon)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("CuspaSmsemail", new string[0], "tnDisplaycm", tnDisplaycm, "tcFilter", tcFilter);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The automatic beneficiary transfer, the MTF OTP status ignored when tlIgnoreOtpMtfstatus, with the CUSPA pledge transfer valued at the VaR date.</summary>
+        public DataTable Autobentransfer(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, int tnAngleselection,
+            DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances,
+            short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, ldclasslibrary loLdcommon,
+            string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, ldclasslibrary loAldeRia, int tnPoaAccounttransfer, int tnSipformula,
+            string tcBranchxmlfile, int tnHoldLasclient, int tnTransfermodeclearance, int tnPledgetransfer, string tcOtpfilter, bool tlIgnoreOtpMtfstatus,
+            int tnCuspaPledgetransfer, DateTime tdVardate)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Autobentransfer", new string[0], "tnDatasessionid", tnDatasessionid, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tnAngleselection", tnAngleselection, "tdEffectivedate", tdEffectivedate,
+                "tdFinupto", tdFinupto, "tnIgnoreamount", tnIgnoreamount, "tcDematsettlementfilter", tcDematsettlementfilter, "tcBackend", tcBackend,
+                "tnDisplayledgerbalances", tnDisplayledgerbalances, "tnClearbalance", tnClearbalance, "tnIgnorefirmnumber", tnIgnorefirmnumber,
+                "tcFirmfilter", tcFirmfilter, "tnIncludefobal", tnIncludefobal, "tcBranchFilter", tcBranchFilter, "tcDematdetails", tcDematdetails,
+                "tnIncludemargin", tnIncludemargin, "tcCashsettlementfilter", tcCashsettlementfilter, "tnPoaAccounttransfer", tnPoaAccounttransfer,
+                "tnSipformula", tnSipformula, "tcBranchxmlfile", tcBranchxmlfile, "tnHoldLasclient", tnHoldLasclient,
+                "tnTransfermodeclearance", tnTransfermodeclearance, "tnPledgetransfer", tnPledgetransfer, "tcOtpfilter", tcOtpfilter,
+                "tlIgnoreOtpMtfstatus", tlIgnoreOtpMtfstatus, "tnCuspaPledgetransfer", tnCuspaPledgetransfer, "tdVardate", tdVardate);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The automatic beneficiary formula with the cash margin, only the CUSPA benefit, and the lowest VaR first as asked.</summary>
+        public DataSet Autobenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate, DateTime tdEffectivedate, DateTime tdFinupto,
+            int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances, short tnClearbalance,
+            short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, ldclasslibrary loLdcommon, string tcDematdetails,
+            int tnIncludemargin, string tcCashsettlementfilter, ldclasslibrary loAldeRia, double tnHaircut, int tnIgnorevalfactor, string tcXmlFile,
+            int tnIgnorePartialdelivery, int tnPoaEffectivedate, DateTime tdPoaEffectivedate, int tnIgnoreBencredit, DateTime tdPoadate,
+            int tnAddPurchasehaircut, int tnIgnoreOspurchases, double tnOssalesper, double tnIgnorePoaamount, DateTime tdSpandate, int tnTransfermodeclearance,
+            double tnAdditionalfinper, double tnAdditionalspanper, int tnIgnoreSebimtf, int tnPoaAccounttransfer, int tnIncludecashmargin,
+            int tnOnlycuspabenefit, int tnLowestvarfirst)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Autobenformula", new string[0], "tnDatasessionid", tnDatasessionid, "tnAngleselection", tnAngleselection,
+                "tdTransactiondate", tdTransactiondate, "tdEffectivedate", tdEffectivedate, "tdFinupto", tdFinupto, "tnIgnoreamount", tnIgnoreamount,
+                "tcDematsettlementfilter", tcDematsettlementfilter, "tcBackend", tcBackend, "tnDisplayledgerbalances", tnDisplayledgerbalances,
+                "tnClearbalance", tnClearbalance, "tnIgnorefirmnumber", tnIgnorefirmnumber, "tcFirmfilter", tcFirmfilter, "tnIncludefobal", tnIncludefobal,
+                "tcBranchFilter", tcBranchFilter, "tcDematdetails", tcDematdetails, "tnIncludemargin", tnIncludemargin,
+                "tcCashsettlementfilter", tcCashsettlementfilter, "tnHaircut", tnHaircut, "tnIgnorevalfactor", tnIgnorevalfactor, "tcXmlFile", tcXmlFile,
+                "tnIgnorePartialdelivery", tnIgnorePartialdelivery, "tnPoaEffectivedate", tnPoaEffectivedate, "tdPoaEffectivedate", tdPoaEffectivedate,
+                "tnIgnoreBencredit", tnIgnoreBencredit, "tdPoadate", tdPoadate, "tnAddPurchasehaircut", tnAddPurchasehaircut,
+                "tnIgnoreOspurchases", tnIgnoreOspurchases, "tnOssalesper", tnOssalesper, "tnIgnorePoaamount", tnIgnorePoaamount, "tdSpandate", tdSpandate,
+                "tnTransfermodeclearance", tnTransfermodeclearance, "tnAdditionalfinper", tnAdditionalfinper, "tnAdditionalspanper", tnAdditionalspanper,
+                "tnIgnoreSebimtf", tnIgnoreSebimtf, "tnPoaAccounttransfer", tnPoaAccounttransfer, "tnIncludecashmargin", tnIncludecashmargin,
+                "tnOnlycuspabenefit", tnOnlycuspabenefit, "tnLowestvarfirst", tnLowestvarfirst);
+            return loResult;
+        }
+
+        /// <summary>Saves the automatic beneficiary transfer of the XML file, with the POA account and CUSPA pledge transfers.</summary>
+        public string SaveAutobentransfer(ldclasslibrary loLdcommon, string tcXmlFilename, DateTime tdTransactiondate, string tcExchBooktypefilter,
+            int tnPledgetransfer, string tcEntrydoneat, string tcMachineIp, int tnPoaaccounttransfer, int tnCuspaPledgetransfer)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("SaveAutobentransfer", new string[0], "tcXmlFilename", tcXmlFilename, "tdTransactiondate", tdTransactiondate,
+                "tcExchBooktypefilter", tcExchBooktypefilter, "tnPledgetransfer", tnPledgetransfer, "tcEntrydoneat", tcEntrydoneat, "tcMachineIp", tcMachineIp,
+                "tnPoaaccounttransfer", tnPoaaccounttransfer, "tnCuspaPledgetransfer", tnCuspaPledgetransfer);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
+        }
+
+        /// <summary>The POA transfer of the settlement, for NSDL (tnDepositorytype 0) or CDSL (1).</summary>
+        public DataTable PoaTransfer(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, int tnAngleselection,
+            string tcDematsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, DateTime tdTransactiondate, string tcDepository,
+            int tnDepositorytype)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("PoaTransfer", new string[0], "tnDatasessionid", tnDatasessionid, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tnAngleselection", tnAngleselection,
+                "tcDematsettlementfilter", tcDematsettlementfilter, "tdTransactiondate", tdTransactiondate, "tcDepository", tcDepository,
+                "tnDepositorytype", tnDepositorytype);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>Saves the POA transfer instructions of the XML file, for NSDL (tnDepositorytype 0) or CDSL (1). True when saved.</summary>
+        public bool PoaTransferadd(ldclasslibrary loLdcommon, string tcInstructionxmlfile, int tnDepositorytype)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("PoaTransferadd", new string[0], "tcInstructionxmlfile", tcInstructionxmlfile,
+                "tnDepositorytype", tnDepositorytype);
+            return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
+        }
+    }
+}

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 using System.Diagnostics ;
 namespace bitools
 {
-  public  class Bitools
+  public  partial class Bitools
     {
 
         public DataTable DailynoofUniqaccounts(DateTime tdTodaydate,DateTime tdPreviousdate, Ldcommon.ldclasslibrary loLdcommon, int tnIgnorefirmnumber, string tcFirmfilter , int tnAngleselection)

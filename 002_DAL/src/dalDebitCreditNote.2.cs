@@ -38,7 +38,7 @@ namespace DAL
                 string lcstartandenddate = "For the date from " + tdStartdate.ToString("dd/MM/yyyy") + " To " + tdEnddate.ToString("dd/MM/yyyy") + ".";
                 string lcParameter1 = "Journal Voucher";
                 int lnParam2 = 495;
-                var objBal = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj);
+                var objBal = new dalLDClassLibrary(currUserObj);
                 objBal.OptionHistory(lcParameter1, lcstartandenddate, lnParam2, "", "", "", 0, true, 1);
 
                 //some static variable
@@ -88,7 +88,7 @@ namespace DAL
                 string lcstartandenddate = "For the date from " + tdStartdate.ToString("dd/MM/yyyy") + " To " + tdEnddate.ToString("dd/MM/yyyy") + ".";
                 string lcParameter1 = "Journal Voucher";
                 int lnParam2 = 495;
-                var objBal = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj);
+                var objBal = new dalLDClassLibrary(currUserObj);
                 objBal.OptionHistory(lcParameter1, lcstartandenddate, lnParam2, "", "", "", 0, true, 1);
                 //-------Initializing the variable
 
@@ -113,7 +113,7 @@ namespace DAL
 
                 int lnNetvalue = 0;
                 //-------Getting Input Values
-                DataTable tblInputValues = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj).LD_DataTable(string.Format("Select LDoutputPath from LDclassLibrary Where Firmnumber = '{0}' and Username = '{1}'", (currUserObj.FirmNumber ?? "").Replace("'", "''"), (currUserObj.UserName ?? "").Replace("'", "''")), true);
+                DataTable tblInputValues = new dalLDClassLibrary(currUserObj).LD_DataTable(string.Format("Select LDoutputPath from LDclassLibrary Where Firmnumber = '{0}' and Username = '{1}'", (currUserObj.FirmNumber ?? "").Replace("'", "''"), (currUserObj.UserName ?? "").Replace("'", "''")), true);
                 if (tblInputValues != null && tblInputValues.Rows.Count > 0)
                     tcClearAllocationstatus = Convert.ToString(tblInputValues.Rows[0][0]).Trim();
                 //----getting values
@@ -236,7 +236,7 @@ namespace DAL
                     lcParameter1 = "Journal Voucher";
                     lnParam2 = 494;
                 }
-                var objBal = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj);
+                var objBal = new dalLDClassLibrary(currUserObj);
                 objBal.OptionHistory(lcParameter1, lcstartandenddate, lnParam2, "", "", "", 0, true, 1);
                 //-------Initializing the variable
                 string lcOptionName = "101111";//-----for cash and journal
@@ -298,7 +298,7 @@ namespace DAL
                     lcParameter1 = "Journal Voucher";
                     lnParam2 = 535;
                 }
-                var objBal = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj);
+                var objBal = new dalLDClassLibrary(currUserObj);
                 objBal.OptionHistory(lcParameter1, lcstartandenddate, lnParam2, "", "", "", 0, true, 1);
                 //-------Calling of methods
                 string lcOptionName = "101111";//-----for cash and journal
@@ -342,7 +342,7 @@ namespace DAL
                 {
                     #region
                     string lcLDOutputPath = string.Empty;
-                    DataTable ldtOutputPath = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj).LD_DataTable(string.Format("Select LDoutputPath from LDclassLibrary Where Firmnumber = '{0}' and Username = '{1}'", (currUserObj.FirmNumber ?? "").Replace("'", "''"), (currUserObj.UserName ?? "").Replace("'", "''")), true);
+                    DataTable ldtOutputPath = new dalLDClassLibrary(currUserObj).LD_DataTable(string.Format("Select LDoutputPath from LDclassLibrary Where Firmnumber = '{0}' and Username = '{1}'", (currUserObj.FirmNumber ?? "").Replace("'", "''"), (currUserObj.UserName ?? "").Replace("'", "''")), true);
                     if (ldtOutputPath != null && ldtOutputPath.Rows.Count > 0)
                         lcLDOutputPath = Convert.ToString(ldtOutputPath.Rows[0][0]).Trim();
 
@@ -474,7 +474,7 @@ namespace DAL
                     string lcDescription = "NBFCs Ledger Stock Report";
                     string lcParameter1 = "NBFCs Ledger Stock";
                     int lnParam2 = 2737;
-                    var objBal = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj);
+                    var objBal = new dalLDClassLibrary(currUserObj);
                     objBal.OptionHistory(lcParameter1, lcDescription, lnParam2, "", "", "", 0, true, 1);
                 }
 
@@ -569,7 +569,7 @@ namespace DAL
                     throw new System.Exception(lcErrorMessage);
                 }
                 //----OptionHistory(newQuery)
-                var objBal = new Operation.LDInitConnect.dalLDClassLibrary(currUserObj);
+                var objBal = new dalLDClassLibrary(currUserObj);
 
                 objBal.OptionHistory(lcParameter1, lcHistoryString + "| Records : " + Convert.ToString(ldrowcount) + ".", lnOptionSelection, "", "", "", 0, true, 1);
 

@@ -73,7 +73,7 @@ namespace AldeRia.Tests
             DataTable rows = new DataTable();
             rows.Columns.Add("cclientcode");
             rows.Rows.Add("C01");
-            OracleStandIn.Load("pkg_ashikadetails.NbfcLedgerstock", rows);
+            OracleStandIn.Load("NbfcLedgerstock", rows);
 
             DataSet result = new dalDebitCreditNote(User()).NBFCLedgerStock(new ModBankSumParamSC
             {
@@ -82,8 +82,8 @@ namespace AldeRia.Tests
             });
 
             Assert.Equal("C01", result.Tables[0].Rows[0]["cclientcode"]);
-            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "pkg_ashikadetails.NbfcLedgerstock");
-            Assert.Equal("2001", run["p_nbfcfirmnumber"]);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "NbfcLedgerstock");
+            Assert.Equal("2001", run["tcNbfcFirmnumber"]);
         }
 
         [Fact]

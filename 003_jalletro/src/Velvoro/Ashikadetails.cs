@@ -1,14 +1,13 @@
 using System;
 using System.Data;
 using Ldcommon;
-using OracleErrortrap;
 
 namespace Velvoro
 {
     /// <summary>
-    /// The NBFC ledger-and-stock report DAL asks Ashikadetails for. It runs its stored procedure
-    /// on the session's connection and returns the rows it gives (null when it fails); the status
-    /// is left in the session's gcErrormessage.
+    /// The NBFC ledger-and-stock report DAL asks Ashikadetails for. It runs the stored procedure
+    /// of its name through the session (ldclasslibrary.Ld_Procedure) and returns the rows it
+    /// gives; the status is left in the session's gcErrormessage.
     /// </summary>
     public class Ashikadetails : IDisposable
     {
@@ -19,9 +18,9 @@ namespace Velvoro
         public DataSet NbfcLedgerstock(string tdTransaction, string tdFinancialupto, string tcSecurityFirmnumber, string tcNbfcFirmnumber,
             ldclasslibrary loLdcommon, string tcIncludeMarginaccount, string tcClearbalance)
         {
-            return oraprocedure.FillSet(loLdcommon, "pkg_ashikadetails.NbfcLedgerstock", 1, "p_transaction", tdTransaction, "p_financialupto", tdFinancialupto,
-                "p_securityfirmnumber", tcSecurityFirmnumber, "p_nbfcfirmnumber", tcNbfcFirmnumber, "p_includemarginaccount", tcIncludeMarginaccount,
-                "p_clearbalance", tcClearbalance);
+            return loLdcommon.Ld_Procedure("NbfcLedgerstock", new string[0], "tdTransaction", tdTransaction, "tdFinancialupto", tdFinancialupto,
+                "tcSecurityFirmnumber", tcSecurityFirmnumber, "tcNbfcFirmnumber", tcNbfcFirmnumber, "tcIncludeMarginaccount", tcIncludeMarginaccount,
+                "tcClearbalance", tcClearbalance);
         }
 
         /// <summary>Ashikadetails holds nothing of its own to free.</summary>

@@ -71,10 +71,10 @@ namespace Bradelin
             return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
-        public DataTable Spandpc(ldclasslibrary loLdcommon, string tdStartdate, string tdEnddate,
+        public DataTable Spandpc(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate,
             string tnClearbalance, string tcDownloadPath, string tcSeriescode, string tcSeriestag,
             string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3,
-            string tcNarrationline4, string tcSpecialjv, string tcOffsetaccount, string tdJournaldate,
+            string tcNarrationline4, string tcSpecialjv, string tcOffsetaccount, DateTime tdJournaldate,
             string tcSpecialbooktypecode, string tnSpecialvallan, ref string tcOutputfile,
             string tcCgstoffsetaccount, string tcSgstoffsetaccount, string tcIgstoffsetaccount,
             string tcUgstoffsetaccount, string tnApplygst, string tcServicestate, string tnExcludePOA,

@@ -15,7 +15,7 @@ namespace cashandjournal
             GC.SuppressFinalize(this);
         }
 
-        public DataTable AsmVarmargin(string tdStartdate, string tdEnddate, string tnIntercharge,
+        public DataTable AsmVarmargin(DateTime tdStartdate, DateTime tdEnddate, string tnIntercharge,
             ldclasslibrary loLdcommon, int tnBrnchCode, string tcDownloadPath, string tcSeriescode,
             string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2,
             string tcNarrationline3, string tcNarrationline4, string tcOffsetaccount, out string tcOutputfile,

@@ -375,11 +375,11 @@ namespace contract
             return loResult;
         }
 
-        public DataTable contractcharges(string tdStartdate, string tdEnddate, ldclasslibrary loLdcommon,
+        public DataTable contractcharges(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
             int tnBrnchCode, string tnChargetype, string tcDownloadPath, string tcSeriescode,
             string tcSeriestag, string tcExchcode, string tcNarrationline1, string tcNarrationline2,
             string tcNarrationline3, string tcNarrationline4, string tcSpecialjv, string tcOffsetaccount,
-            string tdJournaldate, string tcSpecialbooktypecode, string tnSpecialvallan,
+            DateTime tdJournaldate, string tcSpecialbooktypecode, string tnSpecialvallan,
             ref string tcOutputfile, string tnActiveclients, string tcCgstoffsetaccount,
             string tcSgstoffsetaccount, string tcIgstoffsetaccount, string tcUgstoffsetaccount,
             string tcDematfilter, string tcServicestate)

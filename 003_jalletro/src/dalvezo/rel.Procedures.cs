@@ -210,12 +210,12 @@ namespace dalvezo
             return loResult.Tables[0];
         }
 
-        public DataTable Turnovercharges(string tdStartdate, string tdEnddate, ldclasslibrary loLdcommon,
+        public DataTable Turnovercharges(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
             int tnBrnchCode, string tcDownloadPath, string tcSeriescode, string tcSeriestag,
             string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3,
             string tcNarrationline4, string tcSpecialjv, string tcOffsetaccount, string tcBroksetoffacc,
-            string tdJournaldate, string tcSpecialbooktypecode, string tnSpecialvallan, string tcDematfilter,
-            string tnAngleSelection, ref string tcOutputfile, ref string tcJvOutputfile)
+            DateTime tdJournaldate, string tcSpecialbooktypecode, string tnSpecialvallan, string tcDematfilter,
+            int tnAngleSelection, ref string tcOutputfile, ref string tcJvOutputfile)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Turnovercharges",
                 new string[] { "tcOutputfile", "tcJvOutputfile" }, "tdStartdate", tdStartdate,

@@ -10,14 +10,14 @@ namespace Model
         public string JobName { get; set; }
         public string ExchangeCode { get; set; }
         public string BookTypeCode { get; set; }
-        public string SettlementNo { get; set; }
-        public string EmailDate { get; set; }
-        public string ToDate { get; set; }
+        public int SettlementNo { get; set; }
+        public DateTime EmailDate { get; set; }
+        public DateTime ToDate { get; set; }
         public string ClientCode { get; set; }
-        public int Status { get; set; }
+        public bool Status { get; set; }
         public string FamilyCode { get; set; }
         public string Recipient { get; set; }
-        public string TradeDate { get; set; }
+        public DateTime TradeDate { get; set; }
         public string TransactionID { get; set; }
         public string ErrorCode { get; set; }
         public string ContractNo { get; set; }

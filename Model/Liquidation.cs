@@ -6,7 +6,7 @@ namespace Model
     public class Liquidation
     {
         public string CLETTERNAME { get; set; }
-        public string CFOOTERBLOB { get; set; }
+        public byte[] CFOOTERBLOB { get; set; }
         public string CDEFAULT { get; set; }
     }
 }

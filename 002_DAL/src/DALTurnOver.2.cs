@@ -355,9 +355,9 @@ namespace DAL
                 // and disposes both query objects. The explicit casts throw InvalidCastException
                 // unless both objects derive from BLL.BllDisposable.
                 DBConnection.Kill(objErrRep);
-                ((DalDispose)Dal).Dispose();
+                ((IDisposable)Dal).Dispose();
                 Dal = null;
-                ((DalDispose)BrokDal).Dispose();
+                ((IDisposable)BrokDal).Dispose();
                 BrokDal = null;
             }
         }
@@ -432,7 +432,7 @@ namespace DAL
                 // Runs on success and on every throw, closing the connection tied to objErrRep and
                 // disposing the query object.
                 DBConnection.Kill(objErrRep);
-                ((DalDispose)Dal).Dispose();
+                ((IDisposable)Dal).Dispose();
                 Dal = null;
             }
         }

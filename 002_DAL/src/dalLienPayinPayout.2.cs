@@ -151,7 +151,7 @@ namespace DAL
                 // Both the connection and the lien object are released even when the export
                 // throws.
                 DBConnection.Kill(gobjNldcommon);
-                ((DalDispose)robjlien).Dispose();
+                ((IDisposable)robjlien).Dispose();
                 robjlien = null;
             }
         }

@@ -112,7 +112,7 @@ namespace DAL
 			{
 				// The pledge object is disposed even on failure, through its BllDisposable base.
 				DBConnection.Kill(objclsLdClasslib);
-				((DalDispose)pledge).Dispose();
+				((IDisposable)pledge).Dispose();
 				pledge = null;
 			}
 			return dataTable;
@@ -175,7 +175,7 @@ namespace DAL
 			finally
 			{
 				DBConnection.Kill(objclsLdClasslib);
-				((DalDispose)pledge).Dispose();
+				((IDisposable)pledge).Dispose();
 				pledge = null;
 			}
 			return lcErrormessage;

@@ -192,7 +192,7 @@ namespace DAL
             finally
             {
                DBConnection.Kill(ldLB);
-                ((DalDispose)objOutSource).Dispose();                
+                ((IDisposable)objOutSource).Dispose();                
                 objOutSource = null;
             }
             return ObjResult1;
@@ -272,7 +272,7 @@ namespace DAL
             finally
             { 
                 DBConnection.Kill(ldLB);
-                ((DalDispose)objOutSource).Dispose();
+                ((IDisposable)objOutSource).Dispose();
                 objOutSource = null;
                
             }           

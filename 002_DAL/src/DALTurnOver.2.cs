@@ -352,8 +352,7 @@ namespace DAL
             finally
             {
                 // Runs on success and on every throw. It closes the connection tied to objErrRep
-                // and disposes both query objects. The explicit casts throw InvalidCastException
-                // unless both objects derive from BLL.BllDisposable.
+                // and disposes both query objects.
                 DBConnection.Kill(objErrRep);
                 ((IDisposable)Dal).Dispose();
                 Dal = null;

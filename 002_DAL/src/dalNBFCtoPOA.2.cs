@@ -110,7 +110,7 @@ namespace DAL
 			}
 			finally
 			{
-				// The pledge object is disposed even on failure, through its BllDisposable base.
+				// The pledge object is disposed even on failure, through IDisposable.
 				DBConnection.Kill(objclsLdClasslib);
 				((IDisposable)pledge).Dispose();
 				pledge = null;

@@ -6,7 +6,7 @@ namespace Model
     public class ModNetPosParam
     {
         public DateTime dtTrans { get; set; }
-        public string tnAngleselection { get; set; }
+        public int tnAngleselection { get; set; }
         public string tcClientfilter { get; set; }
         public string tcScripfilter { get; set; }
         public string tcCashhavingfilter { get; set; }
@@ -16,7 +16,8 @@ namespace Model
         public string tcCashsettlementfilter { get; set; }
         public string tcFosettlementfilter { get; set; }
         public string tcNotionalfilter { get; set; }
-        public string tlIncludebf { get; set; }
-        public string tlBrowsedata { get; set; }
+        public bool tlIncludebf { get; set; }
+        public bool tlBrowsedata { get; set; }
+        public bool tlOptionsatprevclose { get; set; }
     }
 }

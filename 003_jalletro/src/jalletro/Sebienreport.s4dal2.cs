@@ -1,0 +1,44 @@
+using System;
+using System.Data;
+using Ldcommon;
+
+namespace jalletro
+{
+    /// <summary>
+    /// The enhanced cash-equivalent jobs DAL runs in this form: each hands its values to the
+    /// database procedure of its own name through the session (ldclasslibrary.Ld_Procedure) and
+    /// gives back the rows it answers.
+    /// </summary>
+    public partial class Sebienreport : IDisposable
+    {
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
+        public DataTable CashequivalentSummary(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, int tnMargin,
+            int tnCustodian, int tnExcludepro, int tnAngleselection, int tnIncludefdrandepi, string tcCommodityfirmnumber,
+            int tnGrossDebtorsCreditors, int tnEPN80, int tnExcludedvptrades)
+        {
+            return loLdcommon.Ld_Procedure("CashequivalentSummary", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnMargin", tnMargin, "tnCustodian", tnCustodian, "tnExcludepro", tnExcludepro, "tnAngleselection", tnAngleselection,
+                "tnIncludefdrandepi", tnIncludefdrandepi, "tcCommodityfirmnumber", tcCommodityfirmnumber,
+                "tnGrossDebtorsCreditors", tnGrossDebtorsCreditors, "tnEPN80", tnEPN80, "tnExcludedvptrades", tnExcludedvptrades).Tables[0];
+        }
+
+        public DataTable Cashequivalentsebimtfzoom(ldclasslibrary loLdcommon, DateTime tdTransactiondate)
+        {
+            return loLdcommon.Ld_Procedure("Cashequivalentsebimtfzoom", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0];
+        }
+
+        public DataTable Cashequivalentbalance(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, int tnMargin,
+            int tnCustodian, int tnExcludepro, string tcFirmfilter, int tnAngleselection, int tnIncludefdrandepi,
+            string tcCommodityfirm, int tnGrossDebtorsCreditors, int tnEPN80, int tnExcludedvptrades)
+        {
+            return loLdcommon.Ld_Procedure("Cashequivalentbalance", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnMargin", tnMargin, "tnCustodian", tnCustodian, "tnExcludepro", tnExcludepro, "tcFirmfilter", tcFirmfilter,
+                "tnAngleselection", tnAngleselection, "tnIncludefdrandepi", tnIncludefdrandepi, "tcCommodityfirm", tcCommodityfirm,
+                "tnGrossDebtorsCreditors", tnGrossDebtorsCreditors, "tnEPN80", tnEPN80, "tnExcludedvptrades", tnExcludedvptrades).Tables[0];
+        }
+    }
+}

@@ -352,12 +352,11 @@ namespace DAL
             finally
             {
                 // Runs on success and on every throw. It closes the connection tied to objErrRep
-                // and disposes both query objects. The explicit casts throw InvalidCastException
-                // unless both objects derive from BLL.BllDisposable.
+                // and disposes both query objects.
                 DBConnection.Kill(objErrRep);
-                ((DalDispose)Dal).Dispose();
+                ((IDisposable)Dal).Dispose();
                 Dal = null;
-                ((DalDispose)BrokDal).Dispose();
+                ((IDisposable)BrokDal).Dispose();
                 BrokDal = null;
             }
         }
@@ -432,7 +431,7 @@ namespace DAL
                 // Runs on success and on every throw, closing the connection tied to objErrRep and
                 // disposing the query object.
                 DBConnection.Kill(objErrRep);
-                ((DalDispose)Dal).Dispose();
+                ((IDisposable)Dal).Dispose();
                 Dal = null;
             }
         }

@@ -48,7 +48,7 @@ namespace BLL
                         CPOAACCOUNT = item.GetString("cpoaaccount"),
                         COUTWARDRESTRICT = item.GetString("coutwardrestrict"),
                         ISINCODE = item.GetString("isincode"),
-                        COMPCODE = item["compcode"].StringWithoutTrim(true),
+                        COMPCODE = item["compcode"].StringWithoutTrim(),
                         QUANTITY = item.GetDouble("QUANTITY"),
                         NREQUESTQTY = item.GetDouble("nRequestqty"),
                         SCRIPNAME = item.GetString("scripname"),

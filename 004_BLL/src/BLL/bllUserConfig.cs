@@ -811,7 +811,7 @@ namespace BLL
             if (!string.IsNullOrWhiteSpace(bllBase.WebConfigVal(_CurrentUser, "AdminPassword"))) serviceAdminPassword = Model.Encryption.EncryptionAlgorithm.Decrypt<AesManaged>(Convert.ToString(bllBase.WebConfigVal(_CurrentUser, "AdminPassword")));
             else throw new Exception("Error 0xFA2 Service not avaliable Please contact support");
 
-            string loginData = cPassword + "~" + _CurrentUser.DataString + "~" + cUserID + "~1";
+            string loginData = cPassword + "^$" + _CurrentUser.DataString + "^$" + cUserID + "^$1";
             result = new dalGroupMenuRoleUser(_CurrentUser, "Menu").UpdatePasswordExpired(loginData, serviceAdminId, serviceAdminPassword);
 
             return result;

@@ -165,5 +165,10 @@ namespace Model
         public string cNewTeqBldSubRef { get; set; }
         public DateTime? dModifiedDateTeqBldSubDate { get; set; }
         public string cModifiedDateTeqBldSubRef { get; set; }
+        public string MaskedUIDFH { get; set; }
+        public string MaskedUIDSH { get; set; }
+        public string nfhckycexportrefno { get; set; }
+        public string nshckycexportrefno { get; set; }
+        public string nthckycexportrefno { get; set; }
     }
 }

@@ -10,10 +10,10 @@ namespace Model
         public string tcXmlFile { get; set; }
         public int tnAngleselection { get; set; }
         public string StatusSelection { get; set; }
-        public string tdDoExecutiondt { get; set; }
-        public string tdPayoutdate { get; set; }
+        public DateTime tdDoExecutiondt { get; set; }
+        public DateTime tdPayoutdate { get; set; }
         public string tcAction { get; set; }
-        public string tnNoOfCopies { get; set; }
+        public int tnNoOfCopies { get; set; }
         public string tcOptiontyp { get; set; }
     }
 }

@@ -23,6 +23,7 @@ namespace Model
         {
             public const string CAREAMANAGERCODE = "CAREAMANAGERCODE";
             public const string CAREAMANAGERNAME = "CAREAMANAGERNAME";
+            public const string CBRANCHCODE = "CBRANCHCODE";
             public const string CBRANCHMANAGERCODE = "CBRANCHMANAGERCODE";
             public const string CBRANCHMANAGERNAME = "CBRANCHMANAGERNAME";
             public const string CBRANCHNAME = "CBRANCHNAME";
@@ -37,6 +38,7 @@ namespace Model
             public const string CFAMILYCODE = "CFAMILYCODE";
             public const string CFAMILYNAME = "CFAMILYNAME";
             public const string CFUTURESCLEARINGCODE = "CFUTURESCLEARINGCODE";
+            public const string CINTRODUCERCODE = "CINTRODUCERCODE";
             public const string CINTRODUCERNAME = "CINTRODUCERNAME";
             public const string CLIENTTYPE = "CLIENTTYPE";
             public const string CMEMBERSHIPCODE = "CMEMBERSHIPCODE";

@@ -5,10 +5,10 @@ namespace Model
     /// <summary>ScReciptImport: the values DAL and BLL set and read on it.</summary>
     public class ScReciptImport
     {
-        public string idVoucherDate { get; set; }
+        public DateTime idVoucherDate { get; set; }
         public string icclientcode { get; set; }
         public string icReChqNum { get; set; }
-        public string inAmount { get; set; }
+        public double inAmount { get; set; }
         public string lcAcBkCode { get; set; }
         public string icAccountNumber { get; set; }
         public string icBankCode { get; set; }
@@ -25,23 +25,24 @@ namespace Model
         public string icFiller2 { get; set; }
         public string icFiller3 { get; set; }
         public string icStatus { get; set; }
-        public string inBankReco { get; set; }
-        public string inChqBounStatus { get; set; }
-        public string inDepositamount { get; set; }
-        public string inEntryIndicator { get; set; }
-        public string inEntryUID { get; set; }
-        public string inFiller4 { get; set; }
-        public string inProdCode { get; set; }
-        public string inSelected { get; set; }
-        public string nEntryNumber { get; set; }
+        public int inBankReco { get; set; }
+        public int inChqBounStatus { get; set; }
+        public double inDepositamount { get; set; }
+        public int inEntryIndicator { get; set; }
+        public int inEntryUID { get; set; }
+        public int inFiller4 { get; set; }
+        public int inProdCode { get; set; }
+        public int inSelected { get; set; }
+        public double nEntryNumber { get; set; }
         public string icdrcrindicator { get; set; }
-        public string isCms { get; set; }
-        public string nPurposecode { get; set; }
+        public bool isCms { get; set; }
+        public int nPurposecode { get; set; }
         public string ModeofTransfer { get; set; }
         public string cUtrnumber { get; set; }
         public string icBankName { get; set; }
         public string inTokenNumber { get; set; }
         public bool isError { get; set; }
         public bool SourceUpdated { get; set; }
+        public bool AtomBankupdate { get; set; }
     }
 }

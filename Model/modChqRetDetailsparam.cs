@@ -13,5 +13,7 @@ namespace Model
         public string tnPreviousyear { get; set; }
         public int IndexSlcd { get; set; }
         public string AllFilter { get; set; }
+        public string ClCode { get; set; }
+        public string ChqNo { get; set; }
     }
 }

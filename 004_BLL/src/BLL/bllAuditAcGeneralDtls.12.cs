@@ -9,6 +9,10 @@ namespace BLL
     {
         private sealed partial class GeneralDetailsState
         {
+            // The next RowId to give, and the table whose columns the Read helpers check.
+            public int RecordCount;
+            public DataTable Records;
+
             /// <summary>
             /// Builds one audit record from a row that holds old and new values side by side. Each
             /// field is copied as an old/new pair, followed by a flag that is 0 when the two match

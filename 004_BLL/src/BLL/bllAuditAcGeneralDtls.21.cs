@@ -17,7 +17,7 @@ namespace BLL
         {
             // The column check is evaluated per row against the table schema, so the result is the
             // same for every row of a given table.
-            return ((IEnumerable<DataRow>)DT.Rows).Select<DataRow, tblOperatorSC>((Func<DataRow, tblOperatorSC>)(S => new tblOperatorSC()
+            return DT.Rows.Cast<DataRow>().Select<DataRow, tblOperatorSC>((Func<DataRow, tblOperatorSC>)(S => new tblOperatorSC()
             {
                 COPERATOR = DT.Columns.Contains("COPERATOR") ? bllBase.String((object)S["COPERATOR"], true) : ""
             })).ToList<tblOperatorSC>();
@@ -31,7 +31,7 @@ namespace BLL
             // check, so a table lacking it throws instead of defaulting. The old investor group
             // and old branch code come from CINVESTORGROUP and CBRANCHCODE, not COLD-prefixed
             // columns, and both stock-exchange codes are read as doubles into N-prefixed fields.
-            return ((IEnumerable<DataRow>)dt.Rows).Select<DataRow, AuditClientMasterSC>((Func<DataRow, AuditClientMasterSC>)(S => new AuditClientMasterSC()
+            return dt.Rows.Cast<DataRow>().Select<DataRow, AuditClientMasterSC>((Func<DataRow, AuditClientMasterSC>)(S => new AuditClientMasterSC()
             {
                 CCLIENTCODE = dt.Columns.Contains("CCLIENTCODE") ? bllBase.String((object)S["CCLIENTCODE"], true) : "",
                 COLDCLIENTCODE = dt.Columns.Contains("COLDCLIENTCODE") ? bllBase.String((object)S["COLDCLIENTCODE"], true) : "",

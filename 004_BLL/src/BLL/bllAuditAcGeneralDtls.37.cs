@@ -64,7 +64,7 @@ namespace BLL
 				// Errors are reported under the audit screen's name rather than rethrown. This
 				// includes a null table or a missing date column. Execution then continues with
 				// whatever the list holds.
-				bllBase.MessageInException(ex, "AuditAC_GenST");
+				bllBase.WriteErrorLog(ex, "AuditAC_GenST");
 			}
 			// After a failure this may be empty or hold only part of the rows, so callers cannot
 			// tell a failure from an empty history by the result alone.
@@ -124,7 +124,7 @@ namespace BLL
 			{
 				// Reported under the same screen name as the scheme-code history, so errors from
 				// either method show under one audit screen.
-				bllBase.MessageInException(ex, "AuditAC_GenST");
+				bllBase.WriteErrorLog(ex, "AuditAC_GenST");
 			}
 			// On error this holds zero or more rows converted before the failure.
 			return list;

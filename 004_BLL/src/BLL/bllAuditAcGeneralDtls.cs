@@ -12,6 +12,11 @@ namespace BLL
 {
     public partial class bllAuditAcGeneralDtls : BllDisposable
     {
+        // The option history entry of the screen's last view: code, text and option number.
+        private string OptionCode;
+        private string OptionDetail;
+        private int OptionId;
+
         #region AuditJournal
         public clsZipFile getAuditJournal(DateTime tdAuditstartdate, DateTime tdAuditenddate, int tnOperator, string tcOperatorCode, int tnVoucher
            , string tcVoucherFrom, string tcVoucherTo, int tnVoucherDate, int tnSortingFilter, string tcOperation)

@@ -313,8 +313,8 @@ public class bllAutoPayVoucher : BllDisposable
 			IEnumerable<DataRow> source = vDataTable.Rows.Cast<DataRow>();
 			list = source.Select((DataRow y) => new getClientlisttable
 			{
-				OOWNCODE = bllBase.String(y["Branch_code"], tblnk: true),
-				FIBSACCT = bllBase.String(y["ACCOUNTNO"], tblnk: true)
+				OOWNCODE = bllBase.String(y["Branch_code"], true),
+				FIBSACCT = bllBase.String(y["ACCOUNTNO"], true)
 			}).ToList();
 		}
 		finally
@@ -330,17 +330,17 @@ public class bllAutoPayVoucher : BllDisposable
 		{
 			result = vDataTable.Rows.Cast<DataRow>().Select((DataRow y) => new ModAutoPayVoucher
 			{
-				CCLIENTCODE = bllBase.String(y["CCLIENTCODE"], tblnk: true),
-				CCLIENTNAME = bllBase.String(y["CCLIENTNAME"], tblnk: true),
-				CBRCODE = bllBase.String(y["CBRCODE"], tblnk: true),
-				CFAMILYCODE = bllBase.String(y["CFAMILYCODE"], tblnk: true),
-				CTERMCODE = bllBase.String(y["CTERMCODE"], tblnk: true),
-				CSUBFAMILY = bllBase.String(y["CSUBFAMILY"], tblnk: true),
-				CDEALERCODE = bllBase.String(y["CDEALERCODE"], tblnk: true),
-				CTEAMLEADER = bllBase.String(y["CTEAMLEADER"], tblnk: true),
-				CINTRODUCERCODE = bllBase.String(y["CINTRODUCERCODE"], tblnk: true),
-				CRELATIONSHIPCODE = bllBase.String(y["CRELATIONSHIPCODE"], tblnk: true),
-				CBILLNUMBER = bllBase.String(y["CBILLNUMBER"], tblnk: true),
+				CCLIENTCODE = bllBase.String(y["CCLIENTCODE"], true),
+				CCLIENTNAME = bllBase.String(y["CCLIENTNAME"], true),
+				CBRCODE = bllBase.String(y["CBRCODE"], true),
+				CFAMILYCODE = bllBase.String(y["CFAMILYCODE"], true),
+				CTERMCODE = bllBase.String(y["CTERMCODE"], true),
+				CSUBFAMILY = bllBase.String(y["CSUBFAMILY"], true),
+				CDEALERCODE = bllBase.String(y["CDEALERCODE"], true),
+				CTEAMLEADER = bllBase.String(y["CTEAMLEADER"], true),
+				CINTRODUCERCODE = bllBase.String(y["CINTRODUCERCODE"], true),
+				CRELATIONSHIPCODE = bllBase.String(y["CRELATIONSHIPCODE"], true),
+				CBILLNUMBER = bllBase.String(y["CBILLNUMBER"], true),
 				NVOUAMOUNT = bllBase.Double(y["NVOUAMOUNT"]),
 				NADHOCAMT = bllBase.Double(y["NADHOCAMT"]),
 				NVOUAMOUNTACTUAL = bllBase.Double(y["NVOUAMOUNT"]),
@@ -350,13 +350,13 @@ public class bllAutoPayVoucher : BllDisposable
 				NFIREXBAL = bllBase.Double(y["NFIREXBAL"]),
 				NBILLCAMOUNT = bllBase.Double(y["NBILLCAMOUNT"]),
 				NSECEXBAL = bllBase.Double(y["NSECEXBAL"]),
-				CNARRAT1 = bllBase.String(y["CNARRAT1"], tblnk: true),
-				CNARRAT2 = bllBase.String(y["CNARRAT2"], tblnk: true),
-				CNARRAT3 = bllBase.String(y["CNARRAT3"], tblnk: true),
-				CNARRAT4 = bllBase.String(y["CNARRAT4"], tblnk: true),
+				CNARRAT1 = bllBase.String(y["CNARRAT1"], true),
+				CNARRAT2 = bllBase.String(y["CNARRAT2"], true),
+				CNARRAT3 = bllBase.String(y["CNARRAT3"], true),
+				CNARRAT4 = bllBase.String(y["CNARRAT4"], true),
 				NAPPROVEDADHOC = bllBase.Double(y["NAPPROVEDADHOC"]),
 				NPRODUCTCODE = bllBase.Int32(y["NPRODUCTCODE"]),
-				CPRODUCTDESCRIPTION = bllBase.String(y["CPRODUCTDESCRIPTION"], tblnk: true)
+				CPRODUCTDESCRIPTION = bllBase.String(y["CPRODUCTDESCRIPTION"], true)
 			}).ToList();
 		}
 		finally

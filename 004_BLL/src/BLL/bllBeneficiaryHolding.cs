@@ -36,6 +36,7 @@ namespace BLL
         }
         #endregion
         #region Events
+        public delegate void FileUploadStatus(string statusMessage);
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
         private FileUploadStatus fileUploadProgressHandler;
         public event FileUploadStatus FileUploadProgress

@@ -79,9 +79,9 @@ namespace BLL
 
             CentralLimitListData = loadDataTable.Rows.Cast<DataRow>().Select(x => new Model.GetBranchCTCLimitList()
             {
-                CBRANCHCODE = loadDataTable.Columns.Contains("CBRANCHCODE") ? bllBase.String(x["CBRANCHCODE"], trimBoth: true) : "",
+                CBRANCHCODE = loadDataTable.Columns.Contains("CBRANCHCODE") ? bllBase.String(x["CBRANCHCODE"], true) : "",
                 NPRODUCTCODE = loadDataTable.Columns.Contains("NPRODUCTCODE") ? bllBase.Double(x["NPRODUCTCODE"]) : 0.0,
-                CPRODUCTDESCRIPTION = loadDataTable.Columns.Contains("CPRODUCTDESCRIPTION") ? bllBase.String(x["CPRODUCTDESCRIPTION"], trimBoth: true) : "",                
+                CPRODUCTDESCRIPTION = loadDataTable.Columns.Contains("CPRODUCTDESCRIPTION") ? bllBase.String(x["CPRODUCTDESCRIPTION"], true) : "",                
                 NDEBITUPTO = loadDataTable.Columns.Contains("NDEBITUPTO") ? bllBase.Double(x["NDEBITUPTO"]) : 0.0,
                 NDRNETAVAILABLEMARGIN = loadDataTable.Columns.Contains("NDRNETAVAILABLEMARGIN") ? bllBase.Double(x["NDRNETAVAILABLEMARGIN"]) : 0.0,
                 NCREDITUPTO = loadDataTable.Columns.Contains("NCREDITUPTO") ? bllBase.Double(x["NCREDITUPTO"]) : 0.0,

@@ -26,7 +26,7 @@ namespace BLL
             }
             int rolecode = (returnType == "INTEREST") ? 3071 : 1831;
             RoleButton = null;
-            RoleButton = new dalLDClassLibrary(CurrUserObj).RolesCheck(rolecode,"Client", "frmClientMaster");
+            RoleButton = new dalLDClassLibrary(CurrUserObj).RolesCheck(Convert.ToString(rolecode),"Client", "frmClientMaster");
             DataSet ds = new dalBrokerageSharing(CurrUserObj).GetBrokerageSharingView(vRecordnumber, AllRecords, out vCount, SearchRecord, lcOownCode);
             if (ds.Tables.Count == 3)
             {

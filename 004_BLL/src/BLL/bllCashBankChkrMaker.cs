@@ -224,7 +224,7 @@ namespace BLL
                         bool gcSetUpRunDate = true;
                         bool gcSetUpRunTime = true;
 
-                        Ledger objcashbankchk = new Ledger(CurrUserObj);
+                        DosCashBankMakerChecker.Ledger objcashbankchk = new DosCashBankMakerChecker.Ledger(CurrUserObj);
 
                        
 

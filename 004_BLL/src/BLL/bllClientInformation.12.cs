@@ -22,14 +22,14 @@ namespace BLL
                 // e-mail masking takes no extra arguments.
                 var getSearchData = new Model.getSearchData
                 {
-                    CCLIENTCODE = bllBase.String(row[Reports.StringTable.Get(31232)], utrim: true),
-                    CCLIENTNAME = bllBase.String(row[Reports.StringTable.Get(31255)], utrim: true),
-                    CCOMMONBRANCHCODE = bllBase.String(row[Reports.StringTable.Get(1040344)], utrim: true),
-                    CTERMINALID = bllBase.String(row[Reports.StringTable.Get(1040379)], utrim: true),
-                    CPANNUMBER = !this.IsEnabled ? bllBase.MaskPANNumber(bllBase.String(row[Reports.StringTable.Get(316588)], utrim: true), 2, 3) : bllBase.String(row[Reports.StringTable.Get(316588)], utrim: true),
-                    CEMAILADDRESS = !this.IsEnabled ? bllBase.MaskEmailId(bllBase.String(row[Reports.StringTable.Get(776129)], utrim: true)) : bllBase.String(row[Reports.StringTable.Get(776129)], utrim: true),
-                    CMOBILENUMBER = !this.IsEnabled ? bllBase.MaskMobileNumber(bllBase.String(row[Reports.StringTable.Get(1040402)], utrim: true), 1, 2) : bllBase.String(row[Reports.StringTable.Get(1040402)], utrim: true),
-                    DACCOUNTOPENDON = bllBase.String(row[Reports.StringTable.Get(1040429)], utrim: true)
+                    CCLIENTCODE = bllBase.String(row[Reports.StringTable.Get(31232)], true),
+                    CCLIENTNAME = bllBase.String(row[Reports.StringTable.Get(31255)], true),
+                    CCOMMONBRANCHCODE = bllBase.String(row[Reports.StringTable.Get(1040344)], true),
+                    CTERMINALID = bllBase.String(row[Reports.StringTable.Get(1040379)], true),
+                    CPANNUMBER = !this.IsEnabled ? bllBase.MaskPANNumber(bllBase.String(row[Reports.StringTable.Get(316588)], true), 2, 3) : bllBase.String(row[Reports.StringTable.Get(316588)], true),
+                    CEMAILADDRESS = !this.IsEnabled ? bllBase.MaskEmailId(bllBase.String(row[Reports.StringTable.Get(776129)], true)) : bllBase.String(row[Reports.StringTable.Get(776129)], true),
+                    CMOBILENUMBER = !this.IsEnabled ? bllBase.MaskMobileNumber(bllBase.String(row[Reports.StringTable.Get(1040402)], true), 1, 2) : bllBase.String(row[Reports.StringTable.Get(1040402)], true),
+                    DACCOUNTOPENDON = bllBase.String(row[Reports.StringTable.Get(1040429)], true)
                 };
                 return getSearchData;
             }

@@ -2,9 +2,15 @@ using System;
 
 namespace Model
 {
-    /// <summary>Interest: the values BLL sets on an interest row (ledger zoom and interest report).</summary>
     public class Interest
     {
+        public string CCLIENTCODE { get; set; }
+        public DateTime DTRANDATE { get; set; }
+        public double NLEDBALANCE { get; set; }
+        public double NNOOFDAYS { get; set; }
+        public double NDEBITINTEREST { get; set; }
+        public double NCREDITINTEREST { get; set; }
+        public double NINTEREST { get; set; }
         public string pan { get; set; }
         public string branchcode { get; set; }
         public string clientcode { get; set; }
@@ -18,12 +24,5 @@ namespace Model
         public string voucherno { get; set; }
         public string narrationremarks { get; set; }
         public long uniqueno { get; set; }
-        public string CCLIENTCODE { get; set; }
-        public DateTime DTRANDATE { get; set; }
-        public double NLEDBALANCE { get; set; }
-        public double NNOOFDAYS { get; set; }
-        public double NDEBITINTEREST { get; set; }
-        public double NCREDITINTEREST { get; set; }
-        public double NINTEREST { get; set; }
     }
 }

@@ -50,23 +50,23 @@ namespace Model
         public string CNEWDDPIFLAG { get; set; }
         public string AccountCode { get; set; }
         public string AccountTitle { get; set; }
-        public string TbDate { get; set; }
-        public string TbAddedOn { get; set; }
+        public DateTime TbDate { get; set; }
+        public DateTime TbAddedOn { get; set; }
         public string TbAddedBy { get; set; }
-        public string TbModifiedOn { get; set; }
+        public DateTime TbModifiedOn { get; set; }
         public string TbModifiedBy { get; set; }
-        public string TbDelOn { get; set; }
+        public DateTime TbDelOn { get; set; }
         public string TbDelBy { get; set; }
-        public string TbUnDelOn { get; set; }
+        public DateTime TbUnDelOn { get; set; }
         public string TbUnDelBy { get; set; }
-        public string AccDate { get; set; }
-        public string AccAddedOn { get; set; }
+        public DateTime AccDate { get; set; }
+        public DateTime AccAddedOn { get; set; }
         public string AccAddedBy { get; set; }
-        public string AccModifiedOn { get; set; }
+        public DateTime AccModifiedOn { get; set; }
         public string AccModifiedBy { get; set; }
-        public string AccDelOn { get; set; }
+        public DateTime AccDelOn { get; set; }
         public string AccDelBy { get; set; }
-        public string AccUnDelOn { get; set; }
+        public DateTime AccUnDelOn { get; set; }
         public string AccUnDelBy { get; set; }
     }
 }

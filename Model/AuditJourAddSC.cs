@@ -21,12 +21,12 @@ namespace Model
         public string Voucher { get; set; }
         public string AccountCode { get; set; }
         public string AccountTitle { get; set; }
-        public string Debit { get; set; }
-        public string Credit { get; set; }
-        public string EntryDate { get; set; }
-        public string AddedOn { get; set; }
+        public decimal Debit { get; set; }
+        public decimal Credit { get; set; }
+        public DateTime EntryDate { get; set; }
+        public DateTime AddedOn { get; set; }
         public string AddedBy { get; set; }
-        public string ModifiedOn { get; set; }
+        public DateTime ModifiedOn { get; set; }
         public string ModifiedBy { get; set; }
         public string EntryDescription { get; set; }
         public string VoucherDescription { get; set; }

@@ -1,3 +1,4 @@
+using System;
 namespace Model
 {
     public class AuditUserLogonSC
@@ -16,7 +17,7 @@ namespace Model
         public string CLOGOFFTIME { get; set; }
         public string NELAPSEDMINUTES { get; set; }
         public string Username { get; set; }
-        public string Datetime { get; set; }
+        public DateTime Datetime { get; set; }
         public string Activity { get; set; }
         public string Ip { get; set; }
     }

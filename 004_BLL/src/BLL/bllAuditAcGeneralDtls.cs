@@ -12,6 +12,24 @@ namespace BLL
 {
     public partial class bllAuditAcGeneralDtls : BllDisposable
     {
+        private Model.modUser CurrUserObj { get; set; }
+        private dalAuditAcGeneralDtls auditDataAccess;
+
+        public bllAuditAcGeneralDtls(Model.modUser vCurrUserObj)
+        {
+            CurrUserObj = vCurrUserObj;
+        }
+
+        /// <summary>
+        /// Disposes the data access object of the last view and clears it, so a second call does
+        /// nothing.
+        /// </summary>
+        private void ReleaseResources()
+        {
+            if (auditDataAccess != null) auditDataAccess.Dispose();
+            auditDataAccess = null;
+        }
+
         // The option history entry of the screen's last view: code, text and option number.
         private string OptionCode;
         private string OptionDetail;

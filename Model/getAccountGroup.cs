@@ -13,6 +13,6 @@ namespace Model
         public string code { get; set; }
         public string SecondLevelGroupType { get; set; }
         public string ClientName { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
+using static BLL.bllBase;
 using System.Web;
 using System.Web.Security;
 using System.Web.UI;
@@ -58,7 +59,7 @@ namespace BLL
                 dsPaging = (new DAL.dalAccountGroup(currUserobj)).GetActGrpSearch();
                 lstPaging = FillPaging(dsPaging.Tables[0]);
             }
-            AccountGrp = Compressor.Execute(objAccountGroup, axCompress: true, axBase64: false, "");
+            AccountGrp = Compressor.Execute(objAccountGroup, true, false, "");
             List<clsZipFile> lstPage = null;
             if (OptionType == "IMPORT/EXPORT")
             {
@@ -68,13 +69,13 @@ namespace BLL
                 lstPage = Compressor.SerializeLargeData(ref chunkedData, "", true);
                 // For export the return value carries the serialized chunks, while the account
                 // group list itself goes out only through AccountGrp.
-                return Compressor.Execute(lstPage, axCompress: true, axBase64: false, "");
+                return Compressor.Execute(lstPage, true, false, "");
             }
             else
             {
                 List<ListContainer> oList = new List<ListContainer>();
                 oList = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(lstPaging, "") });
-                return Compressor.Execute(oList, axCompress: true, axBase64: false, "");
+                return Compressor.Execute(oList, true, false, "");
             }
         }
         public clsZipFile CheckGroupCodeDetails(string _ActGroupCode)
@@ -83,7 +84,7 @@ namespace BLL
             List<getAccountGroup> lstCheckGroupCode = FillAccountGroup(dsReturn.Tables[0]);
             List<ListContainer> oList = new List<ListContainer>();
             oList = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(lstCheckGroupCode, "") });
-            return Compressor.Execute(oList, axCompress: true, axBase64: false, "");
+            return Compressor.Execute(oList, true, false, "");
         }
         public clsZipFile GetGroupComboDetails()
         {
@@ -95,7 +96,7 @@ namespace BLL
             List<ListContainer> oList = new List<ListContainer>();
             oList = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(lstFillMain, ""),
                                                     Compressor.ExeByte(lstFillSecond, "") });
-            return Compressor.Execute(oList, axCompress: true, axBase64: false, "");
+            return Compressor.Execute(oList, true, false, "");
         }
         public string GetActGroupUpdate(getAccountGroup vActParam, string UserAction)
         {
@@ -159,7 +160,7 @@ namespace BLL
                                   ActGroupCode = String(x["ActGroupCode"]),
                                   ActGroupName = String(x["ActGroupName"]),
                                   MainLevelGroupType = String(x["MainLevelGroupType"]),
-                                  lnLevelno = Int32(x["lnLevelno"]),
+                                  lnLevelno = IntShort(x["lnLevelno"]),
                               }).ToList<getAccountGroup>();
             }
             finally { }

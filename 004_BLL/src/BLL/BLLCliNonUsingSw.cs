@@ -52,11 +52,11 @@ namespace BLL
             // lien-fund mapping.
             if (tcOptionType == "PaymentStop")
             {
-                return Model.Compressor.Execute(GetPaymentStopNonUsage(lcresTable));
+                return Compressor.Execute(GetPaymentStopNonUsage(lcresTable));
             }
             else
             {
-                return Model.Compressor.Execute(GetLienFundNonUsage(lcresTable));
+                return Compressor.Execute(GetLienFundNonUsage(lcresTable));
             }
 
 
@@ -95,10 +95,10 @@ namespace BLL
             // The three lists are packed in a fixed order: branch, then region, then zone. A
             // reader of the package that takes them by position depends on that order. Reordering
             // these calls changes which list appears at each position.
-            listdts = Model.Compressor.AddCollection(new byte[][] {
-                Model.Compressor.ExeByte(loRes),Model.Compressor.ExeByte(Region),Model.Compressor.ExeByte(zone)
+            listdts = Compressor.AddCollection(new byte[][] {
+                Compressor.ExeByte(loRes),Compressor.ExeByte(Region),Compressor.ExeByte(zone)
             });
-            return Model.Compressor.Execute(listdts);
+            return Compressor.Execute(listdts);
 
 
         }
@@ -127,37 +127,37 @@ namespace BLL
                     {
 
 
-                        CCLIENTCODE = Model.bllBase.String(dr["CCLIENTCODE"], true),
-                        CCLIENTNAME = Model.bllBase.String(dr["CCLIENTNAME"], true),
-                        CTERMCODE = Model.bllBase.String(dr["CTERMINALCODE"], true),
-                        CBRANCHCODE = Model.bllBase.String(dr["CBRCODE"], true),
-                        CBRANCHNAME = Model.bllBase.String(dr["CBRANCHNAME"], true),
-                        CROCODE = Model.bllBase.String(dr["CROCODE"], true),
-                        CRONAME = Model.bllBase.String(dr["CRONAME"], true),
-                        CZOCODE = Model.bllBase.String(dr["CZOCODE"], true),
-                        CZONAME = Model.bllBase.String(dr["CZONAME"], true),
+                        CCLIENTCODE = bllBase.String(dr["CCLIENTCODE"], true),
+                        CCLIENTNAME = bllBase.String(dr["CCLIENTNAME"], true),
+                        CTERMCODE = bllBase.String(dr["CTERMINALCODE"], true),
+                        CBRANCHCODE = bllBase.String(dr["CBRCODE"], true),
+                        CBRANCHNAME = bllBase.String(dr["CBRANCHNAME"], true),
+                        CROCODE = bllBase.String(dr["CROCODE"], true),
+                        CRONAME = bllBase.String(dr["CRONAME"], true),
+                        CZOCODE = bllBase.String(dr["CZOCODE"], true),
+                        CZONAME = bllBase.String(dr["CZONAME"], true),
 
-                        CFAMILY = lcresTable.Columns.Contains("CFAMILYNAME") ? Model.bllBase.String(dr["CFAMILYNAME"], true) ?? "" : "",
-                        CSUBFAMILYNAME = lcresTable.Columns.Contains("CSUBFAMILYNAME") ? Model.bllBase.String(dr["CSUBFAMILYNAME"], true) ?? "" : "",
-                        CDEALERNAME = lcresTable.Columns.Contains("CDEALERNAME") ? Model.bllBase.String(dr["CDEALERNAME"], true) ?? "" : "",
-                        CTEAMLEADERNAME = lcresTable.Columns.Contains("CTEAMLEADERNAME") ? Model.bllBase.String(dr["CTEAMLEADERNAME"], true) ?? "" : "",
-                        CINTRODUCERNAME = lcresTable.Columns.Contains("CINTRODUCERNAME") ? Model.bllBase.String(dr["CINTRODUCERNAME"], true) ?? "" : "",
-                        CRELATIONSHIPNAME = lcresTable.Columns.Contains("CRELATIONSHIPNAME") ? Model.bllBase.String(dr["CRELATIONSHIPNAME"], true) ?? "" : "",
-                        Cnationalheadcode = lcresTable.Columns.Contains("CNATIONALHEADCODE") ? Model.bllBase.String(dr["CNATIONALHEADCODE"], true) : "",
-                        Cnationalheadname = lcresTable.Columns.Contains("CNATIONALHEADNAME") ? Model.bllBase.String(dr["CNATIONALHEADNAME"], true) : "",
-                        Cregionalheadcode = lcresTable.Columns.Contains("CREGIONALHEADCODE") ? Model.bllBase.String(dr["CREGIONALHEADCODE"], true) : "",
-                        Cregionalheadname = lcresTable.Columns.Contains("CREGIONALHEADNAME") ? Model.bllBase.String(dr["CREGIONALHEADNAME"], true) : "",
-                        Cregionalmanagercode = lcresTable.Columns.Contains("CREGIONALMANAGERCODE") ? Model.bllBase.String(dr["CREGIONALMANAGERCODE"], true) : "",
-                        Cregionalmanagername = lcresTable.Columns.Contains("CREGIONALMANAGERNAME") ? Model.bllBase.String(dr["CREGIONALMANAGERNAME"], true) : "",
-                        Careamanagercode = lcresTable.Columns.Contains("CAREAMANAGERCODE") ? Model.bllBase.String(dr["CAREAMANAGERCODE"], true) : "",
-                        Careamanagername = lcresTable.Columns.Contains("CAREAMANAGERNAME") ? Model.bllBase.String(dr["CAREAMANAGERNAME"], true) : "",
-                        Cbranchmanagercode = lcresTable.Columns.Contains("CBRANCHMANAGERCODE") ? Model.bllBase.String(dr["CBRANCHMANAGERCODE"], true) : "",
-                        Cbranchmanagername = lcresTable.Columns.Contains("CBRANCHMANAGERNAME") ? Model.bllBase.String(dr["CBRANCHMANAGERNAME"], true) : "",
-                        Cclusterheadcode = lcresTable.Columns.Contains("CCLUSTERHEADCODE") ? Model.bllBase.String(dr["CCLUSTERHEADCODE"], true) : "",
-                        Cclusterheadname = lcresTable.Columns.Contains("CCLUSTERHEADNAME") ? Model.bllBase.String(dr["CCLUSTERHEADNAME"], true) : "",
-                        Cteammanagercode = lcresTable.Columns.Contains("CTEAMMANAGERCODE") ? Model.bllBase.String(dr["CTEAMMANAGERCODE"], true) : "",
-                        Cteammanagername = lcresTable.Columns.Contains("CTEAMMANAGERNAME") ? Model.bllBase.String(dr["CTEAMMANAGERNAME"], true) : "",
-                        NTOTALRECORDS = lcresTable.Columns.Contains("NTOTALRECORDS") ? Model.bllBase.Double(dr["NTOTALRECORDS"]) : 0,
+                        CFAMILY = lcresTable.Columns.Contains("CFAMILYNAME") ? bllBase.String(dr["CFAMILYNAME"], true) ?? "" : "",
+                        CSUBFAMILYNAME = lcresTable.Columns.Contains("CSUBFAMILYNAME") ? bllBase.String(dr["CSUBFAMILYNAME"], true) ?? "" : "",
+                        CDEALERNAME = lcresTable.Columns.Contains("CDEALERNAME") ? bllBase.String(dr["CDEALERNAME"], true) ?? "" : "",
+                        CTEAMLEADERNAME = lcresTable.Columns.Contains("CTEAMLEADERNAME") ? bllBase.String(dr["CTEAMLEADERNAME"], true) ?? "" : "",
+                        CINTRODUCERNAME = lcresTable.Columns.Contains("CINTRODUCERNAME") ? bllBase.String(dr["CINTRODUCERNAME"], true) ?? "" : "",
+                        CRELATIONSHIPNAME = lcresTable.Columns.Contains("CRELATIONSHIPNAME") ? bllBase.String(dr["CRELATIONSHIPNAME"], true) ?? "" : "",
+                        Cnationalheadcode = lcresTable.Columns.Contains("CNATIONALHEADCODE") ? bllBase.String(dr["CNATIONALHEADCODE"], true) : "",
+                        Cnationalheadname = lcresTable.Columns.Contains("CNATIONALHEADNAME") ? bllBase.String(dr["CNATIONALHEADNAME"], true) : "",
+                        Cregionalheadcode = lcresTable.Columns.Contains("CREGIONALHEADCODE") ? bllBase.String(dr["CREGIONALHEADCODE"], true) : "",
+                        Cregionalheadname = lcresTable.Columns.Contains("CREGIONALHEADNAME") ? bllBase.String(dr["CREGIONALHEADNAME"], true) : "",
+                        Cregionalmanagercode = lcresTable.Columns.Contains("CREGIONALMANAGERCODE") ? bllBase.String(dr["CREGIONALMANAGERCODE"], true) : "",
+                        Cregionalmanagername = lcresTable.Columns.Contains("CREGIONALMANAGERNAME") ? bllBase.String(dr["CREGIONALMANAGERNAME"], true) : "",
+                        Careamanagercode = lcresTable.Columns.Contains("CAREAMANAGERCODE") ? bllBase.String(dr["CAREAMANAGERCODE"], true) : "",
+                        Careamanagername = lcresTable.Columns.Contains("CAREAMANAGERNAME") ? bllBase.String(dr["CAREAMANAGERNAME"], true) : "",
+                        Cbranchmanagercode = lcresTable.Columns.Contains("CBRANCHMANAGERCODE") ? bllBase.String(dr["CBRANCHMANAGERCODE"], true) : "",
+                        Cbranchmanagername = lcresTable.Columns.Contains("CBRANCHMANAGERNAME") ? bllBase.String(dr["CBRANCHMANAGERNAME"], true) : "",
+                        Cclusterheadcode = lcresTable.Columns.Contains("CCLUSTERHEADCODE") ? bllBase.String(dr["CCLUSTERHEADCODE"], true) : "",
+                        Cclusterheadname = lcresTable.Columns.Contains("CCLUSTERHEADNAME") ? bllBase.String(dr["CCLUSTERHEADNAME"], true) : "",
+                        Cteammanagercode = lcresTable.Columns.Contains("CTEAMMANAGERCODE") ? bllBase.String(dr["CTEAMMANAGERCODE"], true) : "",
+                        Cteammanagername = lcresTable.Columns.Contains("CTEAMMANAGERNAME") ? bllBase.String(dr["CTEAMMANAGERNAME"], true) : "",
+                        NTOTALRECORDS = lcresTable.Columns.Contains("NTOTALRECORDS") ? bllBase.Double(dr["NTOTALRECORDS"]) : 0,
                     }
                 ).ToList();
 

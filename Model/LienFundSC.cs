@@ -33,7 +33,7 @@ namespace Model
         public string Cclusterheadname { get; set; }
         public string Cteammanagercode { get; set; }
         public string Cteammanagername { get; set; }
-        public string NTOTALRECORDS { get; set; }
+        public double NTOTALRECORDS { get; set; }
         public string CBOOKTYPECODE { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }

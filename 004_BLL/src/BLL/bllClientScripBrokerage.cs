@@ -6,6 +6,7 @@ using DAL;
 using System.Data;
 using System.IO;
 using Model;
+using AldeRia.bll;
 
 namespace BLL
 {
@@ -36,9 +37,9 @@ namespace BLL
 
             DataSet ds = null;
             if (lcDevice == "GEN")
-                ds = new dalClientScripBrokerage(CurrUserObj).GetClientScripBrokerageView(vRecordnumber, AllRecords, SearchRecord, lcOownCode, lcScripCode, ref vCount, ref vMaxBrok);
+                ds = new dalClientScripBrokerage(CurrUserObj).GetClientScripBrokerageView(vRecordnumber, AllRecords, SearchRecord, lcOownCode, lcScripCode, out vCount, out vMaxBrok);
             else if (lcDevice != "GEN")
-                ds = new dalClientScripBrokerage(CurrUserObj).GetClientScripBrokerageDeviceView(vRecordnumber, AllRecords, SearchRecord, lcOownCode, lcScripCode, lcDevice, ref vCount, ref vMaxBrok);
+                ds = new dalClientScripBrokerage(CurrUserObj).GetClientScripBrokerageDeviceView(vRecordnumber, AllRecords, SearchRecord, lcOownCode, lcScripCode, lcDevice, out vCount, out vMaxBrok);
 
             List<Model.ListContainer> zipCollection = new List<ListContainer>();
 

@@ -257,7 +257,7 @@ namespace BLL
 
        
 
-            string LoginQuery = new dalDealerMaster(this.CurrUserObj).Loginoperatorfilter(vmfoTitle: A.Crypts.Unhash("HBiauX47QE+4DmTiTvhEGw=="), vmfoCode: A.Crypts.Unhash("Km04OxwCDgVoSVmsGxHsLg=="), Fromclause: 1,true);
+            string LoginQuery = new dalDealerMaster(this.CurrUserObj).Loginoperatorfilter(tcTableName: A.Crypts.Unhash("HBiauX47QE+4DmTiTvhEGw=="), tcBrCode: A.Crypts.Unhash("Km04OxwCDgVoSVmsGxHsLg=="), tnSoftwareType: 1,true);
 
             string Query = "";
             Query += A.Crypts.Unhash("oqsxanGLBaIS+4cy5Kb/Dg==");
@@ -309,7 +309,7 @@ namespace BLL
 
                 DataTable TblForReport = new DataTable();
 
-                string LoginQuery = new dalDealerMaster(this.CurrUserObj).Loginoperatorfilter(vmfoTitle: A.Crypts.Unhash("HBiauX47QE+4DmTiTvhEGw=="), vmfoCode: A.Crypts.Unhash("Km04OxwCDgVoSVmsGxHsLg=="), Fromclause: 1, true);
+                string LoginQuery = new dalDealerMaster(this.CurrUserObj).Loginoperatorfilter(tcTableName: A.Crypts.Unhash("HBiauX47QE+4DmTiTvhEGw=="), tcBrCode: A.Crypts.Unhash("Km04OxwCDgVoSVmsGxHsLg=="), tnSoftwareType: 1, true);
 
                 var jjjj = int.Parse(CurrUserObj.FinancialYear.Substring(0, 4));
                 string Queryone = "";

@@ -5,7 +5,7 @@ namespace Model
     /// <summary>GetProductMaster: the values DAL and BLL set and read on it.</summary>
     public class GetProductMaster
     {
-        public string NPRODUCTCODE { get; set; }
+        public int NPRODUCTCODE { get; set; }
         public string CFIRMNUMBER { get; set; }
         public string CFINANCIALYEAR { get; set; }
         public string CPRODUCTDESCRIPTION { get; set; }
@@ -13,10 +13,10 @@ namespace Model
         public string CFTFRONTENDPRODCODE { get; set; }
         public string CPRODTYPE { get; set; }
         public string CASIANPROFILE { get; set; }
-        public string NASIANSUFFIX { get; set; }
-        public string NASIANDRBALANCE { get; set; }
+        public int NASIANSUFFIX { get; set; }
+        public int NASIANDRBALANCE { get; set; }
         public string CTRADESUFFIX { get; set; }
-        public string NEQUATEFRONTENDCODE { get; set; }
+        public int NEQUATEFRONTENDCODE { get; set; }
         public string ProdCode { get; set; }
         public string ProdDesc { get; set; }
         public string CASIANDRBALANCE { get; set; }

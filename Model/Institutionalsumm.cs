@@ -25,7 +25,7 @@ namespace Model
         public string cAddress1 { get; set; }
         public string cAddress2 { get; set; }
         public string cAddress3 { get; set; }
-        public string inInstMark { get; set; }
+        public int inInstMark { get; set; }
         public string icPartcode { get; set; }
         public DateTime PayoutDate { get; set; }
         public string icContract { get; set; }
@@ -33,7 +33,7 @@ namespace Model
         public double inMarketrat { get; set; }
         public double nBrokpshar { get; set; }
         public string icTrantype { get; set; }
-        public string inQuantity { get; set; }
+        public double inQuantity { get; set; }
         public double nMarketValue { get; set; }
         public double nSttAmount { get; set; }
         public double nServiceTax { get; set; }
@@ -62,7 +62,7 @@ namespace Model
         public string icSaudaType { get; set; }
         public string icScripGroup { get; set; }
         public string icExchOperation { get; set; }
-        public string inMarkupQty { get; set; }
+        public long inMarkupQty { get; set; }
         public double inInstitutionlot { get; set; }
         public double inBlockdeal { get; set; }
         public string icSelected { get; set; }

@@ -16,8 +16,8 @@ namespace Model
         public string icContractno { get; set; }
         public string icScripname { get; set; }
         public string inExpirydate { get; set; }
-        public string nBatchnumber { get; set; }
-        public string Netrate { get; set; }
+        public int nBatchnumber { get; set; }
+        public double Netrate { get; set; }
         public string cClientname { get; set; }
         public string Ordernumber { get; set; }
         public string cScripname { get; set; }

@@ -3,6 +3,7 @@ namespace Model
     /// <summary>PercOfExchTurnSC: the values the BLL sets and reads on it.</summary>
     public class PercOfExchTurnSC
     {
+        public string CLIENTCODE { get; set; }
         public string CLIENTNAME { get; set; }
         public string SCRIPTCODE { get; set; }
         public string SCRIPTNAME { get; set; }

@@ -10,7 +10,7 @@ namespace Model
         public DateTime DENDDATE { get; set; }
         public string CSTARTCLIENTCODE { get; set; }
         public string CENDCLIENTCODE { get; set; }
-        public string NNRICLIENT { get; set; }
+        public int NNRICLIENT { get; set; }
         public int CLASCLIENT { get; set; }
         public int CSEBIMTF { get; set; }
         public string CSTARTBRANCHCODE { get; set; }
@@ -18,8 +18,8 @@ namespace Model
         public string CSTARTFAMILYCODE { get; set; }
         public string CENDFAMILYCODE { get; set; }
         public string CSPECIALMESSAGE { get; set; }
-        public string PREPORTIMAGE { get; set; }
-        public string CMOBILEIMAGE { get; set; }
+        public byte[] PREPORTIMAGE { get; set; }
+        public byte[] CMOBILEIMAGE { get; set; }
         public string iccategorycode { get; set; }
         public string icfirmnumber { get; set; }
         public string iccategoryname { get; set; }

@@ -20,7 +20,7 @@ namespace Model
         public string CINTRODUCERCODE { get; set; }
         public string CRELATIONSHIPCODE { get; set; }
         public string CSCRIPCODE { get; set; }
-        public string NPRODUCTCODE { get; set; }
+        public int NPRODUCTCODE { get; set; }
         public long NMULTIPLIER { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
@@ -51,7 +51,7 @@ namespace Model
         public double NSALESVALUE { get; set; }
         public long NNETQTY { get; set; }
         public double NNETVALUE { get; set; }
-        public string NDELQUANTITY { get; set; }
+        public long NDELQUANTITY { get; set; }
         public string CSCRIPDOWNLOADCODE { get; set; }
         public long NTRADINGMEMBERCODE { get; set; }
         public double NHAVALARATE { get; set; }

@@ -4,6 +4,7 @@ using System.Data;
 using System.Linq;
 
 using Model;
+using DAL.DayToDay;
 
 namespace BLL.DayToDay.Demat_Stock_Transfer
 {

@@ -20,6 +20,6 @@ namespace Model
         public string ProdCode { get; set; }
         public string ProdDesc { get; set; }
         public string CASIANDRBALANCE { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

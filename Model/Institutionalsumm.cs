@@ -69,21 +69,21 @@ namespace Model
         public string cClearexchoperation { get; set; }
         public string _RowState { get; set; }
         public string icOptiontype { get; set; }
-        public string inStrikeprice { get; set; }
+        public double inStrikeprice { get; set; }
         public string icNet4 { get; set; }
         public string icMarket4 { get; set; }
         public string icMarketincrement { get; set; }
         public string icNetincrement { get; set; }
         public string icTerminalcode { get; set; }
-        public string inFinalrate { get; set; }
-        public string inTotbrok { get; set; }
-        public string nLotquantity { get; set; }
+        public double inFinalrate { get; set; }
+        public double inTotbrok { get; set; }
+        public double nLotquantity { get; set; }
         public string icBrok2dig { get; set; }
         public string nRevisedNetrate { get; set; }
         public string nRevisedtotbrok { get; set; }
         public string cBranchcode { get; set; }
         public string icTurnbrok { get; set; }
-        public string inProductcode { get; set; }
+        public int inProductcode { get; set; }
         public string icInstitute { get; set; }
         public string icFii { get; set; }
         public string icWarehouse { get; set; }
@@ -93,14 +93,14 @@ namespace Model
         public string icOrdcont { get; set; }
         public string icBrincdec { get; set; }
         public string icRoundoff { get; set; }
-        public string inRoundamt { get; set; }
+        public int inRoundamt { get; set; }
         public string icInclST { get; set; }
         public string icInclSTT { get; set; }
         public string icInclTurnover { get; set; }
         public string cContpagebreak { get; set; }
-        public string nOldProduct { get; set; }
+        public int nOldProduct { get; set; }
         public string cOldclientcode { get; set; }
-        public string nbrokdiff { get; set; }
+        public double nbrokdiff { get; set; }
         public string icCliexcode { get; set; }
         public string icChargestt { get; set; }
         public string icTradebreakup { get; set; }
@@ -117,13 +117,13 @@ namespace Model
         public string cClearbooktype { get; set; }
         public string cOptcontractbroke { get; set; }
         public string cFutcontractbrok { get; set; }
-        public string nPassonlotwise { get; set; }
+        public int nPassonlotwise { get; set; }
         public double nExLotQuantity { get; set; }
         public string icProductname { get; set; }
-        public string nExquantity { get; set; }
-        public string nExMarketTotal { get; set; }
-        public string nProfitLoss { get; set; }
-        public string nExMarketrate { get; set; }
+        public double nExquantity { get; set; }
+        public double nExMarketTotal { get; set; }
+        public double nProfitLoss { get; set; }
+        public double nExMarketrate { get; set; }
         public string cCTCLterminalid { get; set; }
         public string InstContract { get; set; }
         public string icTradertype { get; set; }
@@ -143,10 +143,10 @@ namespace Model
         public double nTurnMarketvalue { get; set; }
         public string CCLEARDESC { get; set; }
         public string CTRADEDESC { get; set; }
-        public string nMinTransaction { get; set; }
-        public string nMinSubtran { get; set; }
-        public string nPrevTotalbrok { get; set; }
-        public string nTotalBrkg { get; set; }
+        public long nMinTransaction { get; set; }
+        public long nMinSubtran { get; set; }
+        public double nPrevTotalbrok { get; set; }
+        public double nTotalBrkg { get; set; }
         public string icBSE6a7aexpstatus { get; set; }
         public double inInclStamp { get; set; }
         public double inInclServTax { get; set; }

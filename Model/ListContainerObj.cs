@@ -1,7 +1,7 @@
 namespace Model
 {
-    public class ListContainerObj
+    /// <summary>The lists a screen sends back in one serialized container, read by position.</summary>
+    public class ListContainerObj : System.Collections.Generic.List<object>
     {
-        public int Count { get; set; }
     }
 }

@@ -13,9 +13,9 @@ namespace Model
         public string CDPID { get; set; }
         public string CDPCODE { get; set; }
         public string CACCOUNTTYPE { get; set; }
-        public string NPLEDGEQUANTITY { get; set; }
-        public string NQUANTITY { get; set; }
-        public string DFROMDATE { get; set; }
-        public string DTODATE { get; set; }
+        public double NPLEDGEQUANTITY { get; set; }
+        public double NQUANTITY { get; set; }
+        public System.DateTime DFROMDATE { get; set; }
+        public System.DateTime DTODATE { get; set; }
     }
 }

@@ -33,21 +33,21 @@ namespace Model
         public string cClientName { get; set; }
         public string cFirmNumber { get; set; }
         public string cPanNo { get; set; }
-        public string dBirthDate { get; set; }
-        public string cQuestions { get; set; }
+        public System.DateTime dBirthDate { get; set; }
+        public System.Collections.Generic.List<modIpvQuestions> cQuestions { get; set; }
         public string cImageFileType { get; set; }
         public string cDocumentType { get; set; }
         public string cLastStatus { get; set; }
-        public string pVedioClip { get; set; }
+        public byte[] pVedioClip { get; set; }
         public string cVideoUrl { get; set; }
         public string cVideoFileName { get; set; }
-        public string pUploadedDoc { get; set; }
+        public byte[] pUploadedDoc { get; set; }
         public string cUploadedDocFileName { get; set; }
-        public string pClientImage { get; set; }
+        public byte[] pClientImage { get; set; }
         public string cClientImageFileName { get; set; }
-        public string pUploadPanCopy { get; set; }
+        public byte[] pUploadPanCopy { get; set; }
         public string pUploadPanFileName { get; set; }
-        public string pUploadProofCopy { get; set; }
+        public byte[] pUploadProofCopy { get; set; }
         public string pUploadProofFileName { get; set; }
     }
 }

@@ -15,6 +15,7 @@ namespace BLL
 
 		private sealed partial class InstitutionalSummMapper
 		{
+			public DataTable ResultTable;
 			/// <summary>
 			/// Maps a row of the institutional order data to an Institutionalsumm object
 			/// </summary>

@@ -14,6 +14,7 @@ namespace BLL
 
         private sealed partial class DealerRowMapper
         {
+            public DataTable DealerTable;
             /// <summary>
             /// Builds one physicalflag from a dealer report row. Each column is read only when
             /// DealerTable has it; an absent text column gives an empty string and an absent

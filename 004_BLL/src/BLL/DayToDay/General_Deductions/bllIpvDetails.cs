@@ -56,7 +56,7 @@ namespace BLL.DayToDay.General_Deductions
         public clsZipFile SetIpvDetails(DateTime dStartDate, DateTime dEndDate, string cClientCode, string cFileName)
         {
             byte[] inputBytes = Compressor.ConvertFileToByteArr(GetDownloadFilePath(cFileName));
-            byte[] data = Model.Compressor.getUncompressByteArray(inputBytes);
+            byte[] data = Compressor.getUncompressByteArray(inputBytes);
 
             List<modIpvDetails> list = Serialization.Server.Deserialize(data) as List<modIpvDetails>;
             if (list != null && list.Count > 0)

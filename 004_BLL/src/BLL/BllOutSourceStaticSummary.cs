@@ -44,7 +44,7 @@ namespace BLL
         {
             DataTable dt = null;
             int tnExchCode = 0;
-            dt = new BLL.DAL.DALOutSourceSummary(this.CurrUserObj).getOutSourceSummary(tcfirmnumber, tdfromdate, tnExchCode, tdLessdate, tcFileformat, tnCommodity);
+            dt = new DAL.DALOutSourceSummary(this.CurrUserObj).getOutSourceSummary(tcfirmnumber, tdfromdate, tnExchCode, tdLessdate, tcFileformat, tnCommodity);
             // The raw table is written out as XML before mapping, so a failure while mapping still
             // leaves the source rows on disk.
             XmlFileWriter.DataTableToXml(dt, "Data", true);

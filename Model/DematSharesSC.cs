@@ -5,12 +5,12 @@ namespace Model
     /// <summary>DematSharesSC: the values the BLL sets and reads on it.</summary>
     public class DematSharesSC
     {
-        public double NTRANSACTION { get; set; }
+        public double? NTRANSACTION { get; set; }
         public DateTime? DDEMATDATE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPECODE { get; set; }
-        public double NSETTLEMENT { get; set; }
+        public double? NSETTLEMENT { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CISINCODE { get; set; }
         public string CRECCLIENTCODE { get; set; }
@@ -18,20 +18,20 @@ namespace Model
         public string CRECDEPOSITORY { get; set; }
         public string CRECDPCODE { get; set; }
         public string CRECDPID { get; set; }
-        public double NRECDEMATTRANSACT { get; set; }
+        public double? NRECDEMATTRANSACT { get; set; }
         public string RGROUP { get; set; }
         public double? RVALLAN { get; set; }
-        public double NRECQTY { get; set; }
+        public double? NRECQTY { get; set; }
         public string CGIVCLIENTCODE { get; set; }
         public string CGIVCLIENTNAME { get; set; }
         public string CGIVDEPOSITORY { get; set; }
-        public double NGIVQTY { get; set; }
+        public double? NGIVQTY { get; set; }
         public string CGIVDPCODE { get; set; }
         public string CGIVDPID { get; set; }
         public string CTRANSFERFLAG { get; set; }
         public DateTime? DTRANSFERDATE { get; set; }
-        public double NCHEQUENO { get; set; }
-        public double NGIVDEMATTRANSACT { get; set; }
+        public double? NCHEQUENO { get; set; }
+        public double? NGIVDEMATTRANSACT { get; set; }
         public string GGROUP { get; set; }
         public double? NTRFVALLAN { get; set; }
         public string CGIVBRANCHCODE { get; set; }
@@ -53,8 +53,8 @@ namespace Model
         public string CRECBOOKTYPE { get; set; }
         public string CRECDEPOSITORYNAME { get; set; }
         public string CTRFBOOKTYPE { get; set; }
-        public long NGIVTOTAL { get; set; }
-        public long NRECTOTAL { get; set; }
+        public long? NGIVTOTAL { get; set; }
+        public long? NRECTOTAL { get; set; }
         public string TotalFlag { get; set; }
         public string CRECfamilyname { get; set; }
         public string CRECsubfamilyname { get; set; }

@@ -15,7 +15,7 @@ namespace Model
         public string CEXCH { get; set; }
         public string CBOOKTYPE { get; set; }
         public string NSETTLEMENT { get; set; }
-        public string NSTRIKPRICE { get; set; }
+        public double NSTRIKPRICE { get; set; }
         public string COPTIONTYPE { get; set; }
         public string CDRMARKER { get; set; }
         public string CCRMARKER { get; set; }
@@ -23,7 +23,7 @@ namespace Model
         public long? NCRAMOUNT { get; set; }
         public string NCRRATE { get; set; }
         public string PCSCRIPNAME { get; set; }
-        public string DEXPIRYDATE { get; set; }
+        public DateTime? DEXPIRYDATE { get; set; }
         public string NDRQTY { get; set; }
         public long? NDRAMOUNT { get; set; }
         public string NDRRATE { get; set; }

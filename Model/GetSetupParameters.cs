@@ -6,7 +6,7 @@ namespace Model
     public class GetSetupParameters
     {
         public string CHDFCepay { get; set; }
-        public long NNbfcNetWorth { get; set; }
+        public double NNbfcNetWorth { get; set; }
         public int NNbfcClientLimit { get; set; }
         public long NNbfcMinimumBalance { get; set; }
         public long NNbfcBreakupValue { get; set; }

@@ -17,7 +17,7 @@ namespace Model
         public string Character { get; set; }
         public string AppearanceString { get; set; }
         public string PerticularProduct { get; set; }
-        public string ProductDescription { get; set; }
+        public int ProductDescription { get; set; }
         public double LeftChar { get; set; }
         public decimal RightChar { get; set; }
         public string _ClientCode { get; set; }
@@ -29,7 +29,7 @@ namespace Model
         public string CTERMINALCODE { get; set; }
         public string cExchcode { get; set; }
         public string cTerminalid { get; set; }
-        public string nIgnoreCompletely { get; set; }
+        public int nIgnoreCompletely { get; set; }
         public string ProClientName { get; set; }
         public string DeliveryClientName { get; set; }
         public string Ctrmnalcode { get; set; }
@@ -145,7 +145,7 @@ namespace Model
         public bool lcNseConnect { get; set; }
         public string Cts1 { get; set; }
         public string CclientName { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
         public string ProductName { get; set; }
         public string CFIRMNUMBER { get; set; }
         public string brcode { get; set; }

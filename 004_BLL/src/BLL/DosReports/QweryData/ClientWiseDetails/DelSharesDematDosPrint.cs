@@ -130,8 +130,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                 {
                     lcDateFrom = lcCondensemode + "TRANS. DATE:" + tdStartdate.ToString("dd/MM/yyyy") + " EX. CODE : " + lcOperator;
                 }
-                this.GetHeading(_lcReportnumber: lcReportnumber, _lcReportHeading: lcReportHeading, _lcDataHeading: lcDataHeading, _lcDateFrom: lcDateFrom
-                    , nLineno: lnTotalLines, Btab: false, Bhead: true, blFootBlank: false, blFooterEventNo: false);
+                this.GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom
+                    , lnTotalLines, false, true, false, false);
                 // GetHeading has just written the title block, so eight lines are added to the
                 // line counter here. Callers that break pages mid-report overwrite this with a
                 // fixed start line (17 here, 16 for the client-wise layout), so that constant, not
@@ -663,8 +663,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
 
                 lcDateFrom = lcCondensemode + "TRANS. DATE:" + tdStartdate.ToString("dd/MM/yyyy");
 
-                this.GetHeading(_lcReportnumber: lcReportnumber, _lcReportHeading: lcReportHeading, _lcDataHeading: lcDataHeading, _lcDateFrom: lcDateFrom
-                    , nLineno: lnTotalLines, Btab: false, Bhead: true, blFootBlank: false, blFooterEventNo: false);
+                this.GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom
+                    , lnTotalLines, false, true, false, false);
                 // As in PrintHeading, callers overwrite the line counter after a mid-report page
                 // break. This layout uses line 16, giving 45 - 16 = 29 body lines per continuation
                 // page.

@@ -20,7 +20,7 @@ namespace Model
         public string CTERMINALNUMBER { get; set; }
         public string CBOOKTYPE { get; set; }
         public int NVALLAN { get; set; }
-        public DateTime DDTOFTRAN { get; set; }
+        public DateTime? DDTOFTRAN { get; set; }
         public string COPERATION { get; set; }
         public double NBFQTY { get; set; }
         public double NPURCHQTY { get; set; }
@@ -57,15 +57,15 @@ namespace Model
         public string COREDERNUMBER { get; set; }
         public string CSTKCODE { get; set; }
         public string CTRADENUMBER { get; set; }
-        public string FINALMARKETAMOUNT { get; set; }
-        public string FINALNETAMOUNT { get; set; }
-        public double NBROKERAGE { get; set; }
-        public double NBUYQTY { get; set; }
-        public double NFINALMARKETRATE { get; set; }
-        public double NFINALNETRATE { get; set; }
-        public double NMAXMARKET { get; set; }
-        public double NMINMARKET { get; set; }
-        public double NSELLQTY { get; set; }
-        public string STTAMT { get; set; }
+        public double? FINALMARKETAMOUNT { get; set; }
+        public double? FINALNETAMOUNT { get; set; }
+        public double? NBROKERAGE { get; set; }
+        public double? NBUYQTY { get; set; }
+        public double? NFINALMARKETRATE { get; set; }
+        public double? NFINALNETRATE { get; set; }
+        public double? NMAXMARKET { get; set; }
+        public double? NMINMARKET { get; set; }
+        public double? NSELLQTY { get; set; }
+        public double? STTAMT { get; set; }
     }
 }

@@ -84,5 +84,7 @@ namespace Model
         public string FromEmailDisplayName { get; set; }
         public string gcClient_filter { get; set; }
         public string gcBranch_filter { get; set; }
+        /// <summary>The address the application is reached at; download links are built on it.</summary>
+        public string MyUri { get; set; }
     }
 }

@@ -18,8 +18,8 @@ namespace Model
         public string Telephone3 { get; set; }
         public string Fax { get; set; }
         public string Mobile { get; set; }
-        public string Descriptionforpdf { get; set; }
-        public string Descriptionforxls { get; set; }
+        public byte[] Descriptionforpdf { get; set; }
+        public byte[] Descriptionforxls { get; set; }
         public string FSAaddress { get; set; }
         public string MailSubject { get; set; }
         public string MailBody { get; set; }

@@ -12,9 +12,6 @@ using System.IO.Pipes;
 using Microsoft.VisualBasic.CompilerServices;
 
 
-using static DAL.dalRegister;
-using static DAL.dalKYC;
-using static BLL.bllRegister;
 
 using System.Diagnostics;
 using Model.Encryption;

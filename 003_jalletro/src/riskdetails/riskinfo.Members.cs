@@ -154,5 +154,47 @@ namespace riskdetails
                 dtClientmaster.Dispose();
             GC.SuppressFinalize(this);
         }
+
+        /// <summary>The payment release of the normal clients, with the cash VaR margin, funded stocks and MTF ledger balance left out as asked, by the fast, intraday-margin, member-net and interest methods given.</summary>
+        public DataSet Paytoreleasenormal(string tcBackend, int tnDatasessionid, string tcDbfalias, double tnHaircut, DateTime tdStartdate,
+            double tnlosspercentage, double tnProfitpercentage, int tnExcludevb, int tnAngleselection, DateTime tdCashpayindate, DateTime tdFopayindate,
+            string tcMainstring, string tcSubstring, bool tlCategoryclient, int tnIgnorespan, int tnClearbalance, double tnOssalesper, int tnClearStocks,
+            string tcFirmFilter, string tcExchangeFilter, string tcDatacriteria, string tcFirmnumber, int tnBalancemargin, int tnProductgroup,
+            ldclasslibrary loLdcommon, int tnLoginfirm, string tcSeries, int tnClitypeusd, int tnProdtypeusd, int tnBdrcodeusd, int tnClicatusd,
+            int tnChargeInterest, int tnCreditInterest, DateTime tdIntstartdate, DateTime tdIntenddate, int tnExcludefo, int tnSetoff, string tcExchangecode,
+            double tnChargeabove, int tnIncludemargin, DateTime tdCommoditydate, string tcComFirmnumber, double tnSchemeper, int tnDelayedpaycharges,
+            int tnDpcharges, DateTime tdDpstartdate, DateTime tdDpenddate, double tnBentopoolcharge, double tnIntercharge, double tnOffmarket,
+            DateTime tdMarketdate, int tnInpercentage, int tnBothside, int tnPerscriponlyonce, string tcDematfilter, int tnIgnoremaxlogic,
+            int tnRtgsgeneratechequeno, string tcBankvouchxmlfile, string tcRtgsseries, int tnExcludepoa, ldclasslibrary loAldeRia, ldclasslibrary loLdmasters,
+            string tcPayxmlfile, string tcPaytrfxmlfile, int tnOnlyIntraday, int tnSpanchargecode, int tnFuturereceipt, int tnExcludesuspendedscrip,
+            DateTime tdSpandate, int tnIgnorePoabenefitflag, int tnTransfermodeclearance, int tnIgnoreAdhoc, int tnIgnorecusaaccount, int tnAboveage,
+            int tnIgnoreNriclient, int tnIgnorePoavaluation, int tnDeducttodayqty, DateTime tdPoadate, int tnIgnoreCashVarmargin, int tnIgnoreFundedstocks,
+            int tnExcludeSebimtfledgerbalance, int tnFastmethod, int tnIntradaymargin, int tnMembernetMargin, int tnInterestnetmethod, int tnInterest5050mtf)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Paytoreleasenormal", new string[0], "tcBackend", tcBackend, "tnDatasessionid", tnDatasessionid,
+                "tcDbfalias", tcDbfalias, "tnHaircut", tnHaircut, "tdStartdate", tdStartdate, "tnlosspercentage", tnlosspercentage,
+                "tnProfitpercentage", tnProfitpercentage, "tnExcludevb", tnExcludevb, "tnAngleselection", tnAngleselection, "tdCashpayindate", tdCashpayindate,
+                "tdFopayindate", tdFopayindate, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tlCategoryclient", tlCategoryclient,
+                "tnIgnorespan", tnIgnorespan, "tnClearbalance", tnClearbalance, "tnOssalesper", tnOssalesper, "tnClearStocks", tnClearStocks,
+                "tcFirmFilter", tcFirmFilter, "tcExchangeFilter", tcExchangeFilter, "tcDatacriteria", tcDatacriteria, "tcFirmnumber", tcFirmnumber,
+                "tnBalancemargin", tnBalancemargin, "tnProductgroup", tnProductgroup, "tnLoginfirm", tnLoginfirm, "tcSeries", tcSeries, "tnClitypeusd", tnClitypeusd,
+                "tnProdtypeusd", tnProdtypeusd, "tnBdrcodeusd", tnBdrcodeusd, "tnClicatusd", tnClicatusd, "tnChargeInterest", tnChargeInterest,
+                "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate, "tnExcludefo", tnExcludefo,
+                "tnSetoff", tnSetoff, "tcExchangecode", tcExchangecode, "tnChargeabove", tnChargeabove, "tnIncludemargin", tnIncludemargin,
+                "tdCommoditydate", tdCommoditydate, "tcComFirmnumber", tcComFirmnumber, "tnSchemeper", tnSchemeper, "tnDelayedpaycharges", tnDelayedpaycharges,
+                "tnDpcharges", tnDpcharges, "tdDpstartdate", tdDpstartdate, "tdDpenddate", tdDpenddate, "tnBentopoolcharge", tnBentopoolcharge,
+                "tnIntercharge", tnIntercharge, "tnOffmarket", tnOffmarket, "tdMarketdate", tdMarketdate, "tnInpercentage", tnInpercentage, "tnBothside", tnBothside,
+                "tnPerscriponlyonce", tnPerscriponlyonce, "tcDematfilter", tcDematfilter, "tnIgnoremaxlogic", tnIgnoremaxlogic,
+                "tnRtgsgeneratechequeno", tnRtgsgeneratechequeno, "tcBankvouchxmlfile", tcBankvouchxmlfile, "tcRtgsseries", tcRtgsseries,
+                "tnExcludepoa", tnExcludepoa, "tcPayxmlfile", tcPayxmlfile, "tcPaytrfxmlfile", tcPaytrfxmlfile, "tnOnlyIntraday", tnOnlyIntraday,
+                "tnSpanchargecode", tnSpanchargecode, "tnFuturereceipt", tnFuturereceipt, "tnExcludesuspendedscrip", tnExcludesuspendedscrip,
+                "tdSpandate", tdSpandate, "tnIgnorePoabenefitflag", tnIgnorePoabenefitflag, "tnTransfermodeclearance", tnTransfermodeclearance,
+                "tnIgnoreAdhoc", tnIgnoreAdhoc, "tnIgnorecusaaccount", tnIgnorecusaaccount, "tnAboveage", tnAboveage, "tnIgnoreNriclient", tnIgnoreNriclient,
+                "tnIgnorePoavaluation", tnIgnorePoavaluation, "tnDeducttodayqty", tnDeducttodayqty, "tdPoadate", tdPoadate,
+                "tnIgnoreCashVarmargin", tnIgnoreCashVarmargin, "tnIgnoreFundedstocks", tnIgnoreFundedstocks,
+                "tnExcludeSebimtfledgerbalance", tnExcludeSebimtfledgerbalance, "tnFastmethod", tnFastmethod, "tnIntradaymargin", tnIntradaymargin,
+                "tnMembernetMargin", tnMembernetMargin, "tnInterestnetmethod", tnInterestnetmethod, "tnInterest5050mtf", tnInterest5050mtf);
+            return loResult;
+        }
     }
 }

@@ -118,12 +118,12 @@ namespace BLL
                 var vList = dtb.Rows.Cast<DataRow>()
                  .Select(dr => new Model.GetRegionMaster
                  {
-                     CROCODE = bllBase.String(dr["CROCODE"], trim: true),
-                     CRONAME = bllBase.String(dr["CRONAME"], trim: true),
-                     CZOCODE = bllBase.String(dr["CZOCODE"], trim: true),
-                     CADDRESS1 = bllBase.String(dr["CADDRESS1"], trim: true),
-                     CADDRESS2 = bllBase.String(dr["CADDRESS2"], trim: true),
-                     CADDRESS3 = bllBase.String(dr["CADDRESS3"], trim: true),
+                     CROCODE = bllBase.String(dr["CROCODE"], true),
+                     CRONAME = bllBase.String(dr["CRONAME"], true),
+                     CZOCODE = bllBase.String(dr["CZOCODE"], true),
+                     CADDRESS1 = bllBase.String(dr["CADDRESS1"], true),
+                     CADDRESS2 = bllBase.String(dr["CADDRESS2"], true),
+                     CADDRESS3 = bllBase.String(dr["CADDRESS3"], true),
 
                  }).OrderBy(c => c.CROCODE).ToList();
                 return vList;

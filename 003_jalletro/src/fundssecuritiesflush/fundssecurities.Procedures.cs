@@ -302,14 +302,6 @@ namespace fundssecuritiesflush
             return loResult.Tables[0];
         }
 
-        /// <summary>The SEBI client finance report of the batch (and client) between the dates.</summary>
-        public DataTable SebiClientFinanceReport(ldclasslibrary loLdcommon, DateTime tdStartdate, int tnBatchnumber, string tcClientcode, DateTime tdEnddate)
-        {
-            DataSet loResult = loLdcommon.Ld_Procedure("SebiClientFinanceReport", new string[0], "tdStartdate", tdStartdate, "tnBatchnumber", tnBatchnumber,
-                "tcClientcode", tcClientcode, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
-        }
-
         /// <summary>The demat transactions of the pay-in (single, all or a settlement) limited to the clients of the code range and filters given.</summary>
         public DataTable demattransaction(ldclasslibrary loldclasslibrary, string tcDatacriteria, DateTime tdTodaydate, DateTime tdPayindate,
             int tnConsiderallsettle, int tnBatchnumber, int tnIgnoreSebimtfproduct, string tcClientfilter, string tcStartclientcode, string tcEndclientcode,

@@ -42,14 +42,14 @@ namespace Interestcalculation
             return loResult.Tables[0];
         }
 
-        public DataTable getClientlisttable(int tnAngleselection, int tnValue, string tcValue,
-            string tcOrderCriteria, string tcMainString, string tcValue2, string tcValue3,
+        public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias,
+            string tcOrderCriteria, string tcMainString, string tcSubstring, string tcBackend,
             ldclasslibrary loLdcommon, int tnMarkettype)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getClientlisttable", new string[0],
-                "tnAngleselection", tnAngleselection, "tnValue", tnValue, "tcValue", tcValue,
-                "tcOrderCriteria", tcOrderCriteria, "tcMainString", tcMainString, "tcValue2", tcValue2,
-                "tcValue3", tcValue3, "tnMarkettype", tnMarkettype);
+                "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid, "tcDbfalias", tcDbfalias,
+                "tcOrderCriteria", tcOrderCriteria, "tcMainString", tcMainString, "tcSubstring", tcSubstring,
+                "tcBackend", tcBackend, "tnMarkettype", tnMarkettype);
             return loResult.Tables[0];
         }
     }

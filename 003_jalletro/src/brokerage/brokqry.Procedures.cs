@@ -32,14 +32,14 @@ namespace brokerage
         public DataTable Gsttaxpayable(int tnEntireExchange, string tcExchange, DateTime tdStartDate,
             DateTime tdEndDate, int tnAngleselection, string tcMainstring, string tcSubstring,
             int tnEntireZone, string tcZone, int tnEntireRegion, string tcRegion, int tnEntireBranch,
-            string tcBranch, string tcValue, ldclasslibrary loLdcommon, int tnFinancePosting)
+            string tcBranch, string tcFirmfilter, ldclasslibrary loLdcommon, int tnFinancePosting)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Gsttaxpayable", new string[0],
                 "tnEntireExchange", tnEntireExchange, "tcExchange", tcExchange, "tdStartDate", tdStartDate,
                 "tdEndDate", tdEndDate, "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tnEntireZone", tnEntireZone, "tcZone", tcZone,
                 "tnEntireRegion", tnEntireRegion, "tcRegion", tcRegion, "tnEntireBranch", tnEntireBranch,
-                "tcBranch", tcBranch, "tcValue", tcValue, "tnFinancePosting", tnFinancePosting);
+                "tcBranch", tcBranch, "tcFirmfilter", tcFirmfilter, "tnFinancePosting", tnFinancePosting);
             return loResult.Tables[0];
         }
 

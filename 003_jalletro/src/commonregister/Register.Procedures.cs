@@ -35,10 +35,10 @@ namespace commonregister
             return loResult.Tables[0];
         }
 
-        public DataTable Malphodoexport(ldclasslibrary loLdcommon, string tcValue, string tcValue2)
+        public DataTable Malphodoexport(ldclasslibrary loLdcommon, string tcFileName, string tcFilepath)
         {
-            DataSet loResult = loLdcommon.Ld_Procedure("Malphodoexport", new string[0], "tcValue", tcValue,
-                "tcValue2", tcValue2);
+            DataSet loResult = loLdcommon.Ld_Procedure("Malphodoexport", new string[0], "tcFileName", tcFileName,
+                "tcFilepath", tcFilepath);
             return loResult.Tables[0];
         }
 

@@ -75,11 +75,11 @@ namespace directpayout
             return loResult;
         }
 
-        public DataTable CuspaSmsemail(int tnValue, string tcCashSettlementfilterExport,
-            ldclasslibrary loLdcommon, DateTime tdValue)
+        public DataTable CuspaSmsemail(int tnAngleselection, string tcCashSettlementfilterExport,
+            ldclasslibrary loLdcommon, DateTime tdTransactiondate)
         {
-            DataSet loResult = loLdcommon.Ld_Procedure("CuspaSmsemail", new string[0], "tnValue", tnValue,
-                "tcCashSettlementfilterExport", tcCashSettlementfilterExport, "tdValue", tdValue);
+            DataSet loResult = loLdcommon.Ld_Procedure("CuspaSmsemail", new string[0], "tnAngleselection", tnAngleselection,
+                "tcCashSettlementfilterExport", tcCashSettlementfilterExport, "tdTransactiondate", tdTransactiondate);
             return loResult.Tables[0];
         }
 

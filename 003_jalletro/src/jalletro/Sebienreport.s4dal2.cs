@@ -9,7 +9,7 @@ namespace jalletro
     /// database procedure of its own name through the session (ldclasslibrary.Ld_Procedure) and
     /// gives back the rows it answers.
     /// </summary>
-    public partial class Sebienreport : IDisposable
+    public partial class Sebienreport
     {
         public DataTable CashequivalentSummary(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, int tnMargin,
             int tnCustodian, int tnExcludepro, int tnAngleselection, int tnIncludefdrandepi, string tcCommodityfirmnumber,

@@ -8,7 +8,6 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Collections.Generic;
 using Ldcommon;
-using strings = ajaysharegroup.Commons.Constants.Global;
 
 
 namespace DAL

@@ -53,7 +53,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldLibrary);
-                ((DalDispose)delbkchk).Dispose();
+                ((IDisposable)delbkchk).Dispose();
                 delbkchk = null;
             }
             return ldtbl;

@@ -2,10 +2,7 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using spanmargin = SpanMargin;
-using scripbookactivation = ScripBookActivate;
 using DematInsertion;
-using ldmasters = Ldmasters;
 
 namespace DAL
 {

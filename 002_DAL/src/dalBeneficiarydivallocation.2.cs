@@ -34,7 +34,7 @@ namespace DAL
             lobj_ldclasslibrary = new Ldcommon.ldclasslibrary();
             CurrUserObj = vCurrUserObj;
             string isDBConn = DBConnection.Initconnection(CurrUserObj, lobj_ldclasslibrary, "");
-            dbORAFC = Ldcommon.DBHelper.GetDatabase(CurrUserObj);
+            dbORAFC = DBHelper.GetDatabase(CurrUserObj);
         }
         #endregion
 

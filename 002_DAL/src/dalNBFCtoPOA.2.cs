@@ -110,9 +110,9 @@ namespace DAL
 			}
 			finally
 			{
-				// The pledge object is disposed even on failure, through its BllDisposable base.
+				// The pledge object is disposed even on failure, through IDisposable.
 				DBConnection.Kill(objclsLdClasslib);
-				((DalDispose)pledge).Dispose();
+				((IDisposable)pledge).Dispose();
 				pledge = null;
 			}
 			return dataTable;
@@ -175,7 +175,7 @@ namespace DAL
 			finally
 			{
 				DBConnection.Kill(objclsLdClasslib);
-				((DalDispose)pledge).Dispose();
+				((IDisposable)pledge).Dispose();
 				pledge = null;
 			}
 			return lcErrormessage;

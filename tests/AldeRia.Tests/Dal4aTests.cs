@@ -99,5 +99,26 @@ namespace AldeRia.Tests
 
             Assert.Contains("No Records Found", error.Message);
         }
+
+        [Fact]
+        public void CrossMonthByBranchRunsTheBranchReportAndEmptyResultsFail()
+        {
+            OracleStandIn.Clear();
+            DataTable rows = new DataTable();
+            rows.Columns.Add("cbranchcode");
+            rows.Rows.Add("B01");
+            OracleStandIn.Load("getBranchcrossmonth", rows);
+            DateTime start = new DateTime(2026, 4, 1), end = new DateTime(2026, 6, 30);
+
+            DataTable result = new DALCrossMonth(User()).getCrossmonth(1, "NSE", 1, "N", 0, 0, start, end, 0, 1, 0, "", "", "", "", 0, 0, 0, 0,
+                1, "", 1, "", 1, "", "", "", 0, "Branch");
+
+            Assert.Equal("B01", result.Rows[0]["cbranchcode"]);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "getBranchcrossmonth");
+            Assert.Equal(start, run["tdStartdate"]);
+            Exception error = Assert.ThrowsAny<Exception>(() => new DALCrossMonth(User()).getCrossmonth(1, "NSE", 1, "N", 0, 0, start, end, 0, 1, 0, "", "", "", "",
+                0, 0, 0, 0, 1, "", 1, "", 1, "", "", "", 0, "Zone"));
+            Assert.Equal("NO DATA FOUND", error.Message);
+        }
     }
 }

@@ -25,7 +25,7 @@ namespace Model
         public string cAddress1 { get; set; }
         public string cAddress2 { get; set; }
         public string cAddress3 { get; set; }
-        public string inInstMark { get; set; }
+        public int inInstMark { get; set; }
         public string icPartcode { get; set; }
         public DateTime PayoutDate { get; set; }
         public string icContract { get; set; }

@@ -118,9 +118,9 @@ namespace DAL
                     mcsql += "and omgeolevlrec.optionname = appsecurity.tcOption(+) ";
                     mcsql += "and appsecurity.tnLogintype(+) = 2 ";
                     mcsql += ")";
-                    dbCmd = Gdbtrans.GetSqlStringCommand(mcsql);
+                    dbCmd = objDatabase.GetSqlStringCommand(mcsql);
                     DBHelper.AddCursor(ref dbCmd, "REFCURSOR");
-                    dtSet = Gdbtrans.ExecuteDataSet(dbCmd);
+                    dtSet = objDatabase.ExecuteDataSet(dbCmd);
 
                 }
             }
@@ -213,9 +213,9 @@ namespace DAL
                     mcsql = mcsql + "and xxscripcode = '" + EscapeSqlText(mList.icScripcode) + "' and xxinstmark = '" + EscapeSqlText(mList.Ordernumber.Trim().PadRight(1)) + "' and xxoldcontractnote = '" + EscapeSqlText(mList.Ordernumber) + "' ";
                     mcsql = mcsql + "and xxbatchnumber = '" + dcLib.gcFirmnumber + "' ";
                     mcsql = mcsql + "and xxtdate <= to_date('" + tdTransactionDate.ToString("dd-MM-yyyy") + "','dd-MM-yyyy')";
-                    dbCmd = Gdbtrans.GetSqlStringCommand(mcsql);
+                    dbCmd = objDatabase.GetSqlStringCommand(mcsql);
                     DBHelper.AddCursor(ref dbCmd, "REFCURSOR");
-                    dtSet = Gdbtrans.ExecuteDataSet(dbCmd);
+                    dtSet = objDatabase.ExecuteDataSet(dbCmd);
                     llContractno = Convert.ToInt64(dtSet.Tables[0].Rows[0]["xxcontractno"]);
                 }
             }
@@ -244,9 +244,9 @@ namespace DAL
                     mcsql += "xxocust5,xxocust6,xxocust7,xxocust8,xxocust9,xxocust10,xxocust11,xxocust12,xxocust13,xxocust14 ";
                     mcsql = mcsql + "from deal WHERE xxbatchnumber = '" + dcLib.gcFirmnumber + "' ";
                     mcsql = mcsql + "and xxclient = '" + EscapeSqlText(tcClientcode) + "' ";
-                    dbCmd = Gdbtrans.GetSqlStringCommand(mcsql);
+                    dbCmd = objDatabase.GetSqlStringCommand(mcsql);
                     DBHelper.AddCursor(ref dbCmd, "REFCURSOR");
-                    dtSet = Gdbtrans.ExecuteDataSet(dbCmd);
+                    dtSet = objDatabase.ExecuteDataSet(dbCmd);
                 }
             }
             catch (Exception ex)

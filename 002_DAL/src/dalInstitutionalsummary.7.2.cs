@@ -75,68 +75,68 @@ namespace DAL
                         // bills use the new brokerage.
                         if (tnTurnoverautorein == 1)
                         {
-                            dc = DB.GetStoredProcCommand("SP_INSERT_BRKSCHEME_STT");
-                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
-                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
-                            DB.AddInParameter(dc, "tcExchangecode", DbType.String, tcExchangecode);
-                            DB.AddInParameter(dc, "tcBooktype", DbType.String, tcBooktype);
-                            DB.AddInParameter(dc, "tnSettlement", DbType.Int32, tnSettlement);
-                            DB.AddInParameter(dc, "tnDaywise", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tcScheme", DbType.String, "ALL");
+                            dc = objDatabase.GetStoredProcCommand("SP_INSERT_BRKSCHEME_STT");
+                            objDatabase.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
+                            objDatabase.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
+                            objDatabase.AddInParameter(dc, "tcExchangecode", DbType.String, tcExchangecode);
+                            objDatabase.AddInParameter(dc, "tcBooktype", DbType.String, tcBooktype);
+                            objDatabase.AddInParameter(dc, "tnSettlement", DbType.Int32, tnSettlement);
+                            objDatabase.AddInParameter(dc, "tnDaywise", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tcScheme", DbType.String, "ALL");
 
-                            DB.AddInParameter(dc, "tcScheme1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tcScheme1", DbType.String, "ALL");
 
-                            DB.AddInParameter(dc, "tnCoscheme", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tccoscheme", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tccoscheme1", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tncatscheme", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tccatscheme", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnCoscheme", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tccoscheme", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tccoscheme1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tncatscheme", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tccatscheme", DbType.String, "ALL");
 
-                            DB.AddInParameter(dc, "tccatscheme1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tccatscheme1", DbType.String, "ALL");
 
-                            DB.AddInParameter(dc, "tnLiability", DbType.Int16, tnClearingmethod);
-                            int rows = DB.ExecuteNonQuery(dc);
+                            objDatabase.AddInParameter(dc, "tnLiability", DbType.Int16, tnClearingmethod);
+                            int rows = objDatabase.ExecuteNonQuery(dc);
                         }
 
                         // Bills are regenerated only when neither terminal breakup option is set.
                         if (tnTerminalbrkup == 0 && tnEltalioTerminalbreakup == 0)
                         {
-                            dc = DB.GetStoredProcCommand("SP_BILLGENERATION_INST_NSECASH_BUG");
-                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
-                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
-                            DB.AddInParameter(dc, "TCEXCHCODE", DbType.String, tcExchangecode.Trim().PadRight(4, ' '));
-                            DB.AddInParameter(dc, "Exchangenamenew", DbType.String, Exchangenamenew);
-                            DB.AddInParameter(dc, "TCEXCHBOOKTYPE", DbType.String, tcBooktype);
-                            DB.AddInParameter(dc, "TNSETTLENUMBER", DbType.Int32, tnSettlement);
-                            DB.AddInParameter(dc, "TDTRANSACTIONDATE", DbType.Date, tdTransactiondate);
-                            DB.AddInParameter(dc, "TNPRINTBOUNCECONTRACT", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "TNONLYFAILURES", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "TNMANUALOVERRIDE", DbType.Int32, tnManualoverride);
-                            DB.AddInParameter(dc, "TNmanual_Overrride", DbType.Int32, 1);
-                            DB.AddInParameter(dc, "tlContbillcombile", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "TCEXCHOPERATION", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "TCEXCHOPERATION1", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "TNSORTORDER", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "TNENTIRECONTRACT", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "TNENTIRECONTRACT1", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tnstartcontractno", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tnEndcontractno", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tnIgnoresubbrok", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tnIgnoreeconfirm", DbType.Int32, -1);
+                            dc = objDatabase.GetStoredProcCommand("SP_BILLGENERATION_INST_NSECASH_BUG");
+                            objDatabase.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
+                            objDatabase.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
+                            objDatabase.AddInParameter(dc, "TCEXCHCODE", DbType.String, tcExchangecode.Trim().PadRight(4, ' '));
+                            objDatabase.AddInParameter(dc, "Exchangenamenew", DbType.String, Exchangenamenew);
+                            objDatabase.AddInParameter(dc, "TCEXCHBOOKTYPE", DbType.String, tcBooktype);
+                            objDatabase.AddInParameter(dc, "TNSETTLENUMBER", DbType.Int32, tnSettlement);
+                            objDatabase.AddInParameter(dc, "TDTRANSACTIONDATE", DbType.Date, tdTransactiondate);
+                            objDatabase.AddInParameter(dc, "TNPRINTBOUNCECONTRACT", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "TNONLYFAILURES", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "TNMANUALOVERRIDE", DbType.Int32, tnManualoverride);
+                            objDatabase.AddInParameter(dc, "TNmanual_Overrride", DbType.Int32, 1);
+                            objDatabase.AddInParameter(dc, "tlContbillcombile", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "TCEXCHOPERATION", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "TCEXCHOPERATION1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "TNSORTORDER", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "TNENTIRECONTRACT", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "TNENTIRECONTRACT1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnstartcontractno", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tnEndcontractno", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnIgnoresubbrok", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnIgnoreeconfirm", DbType.Int32, -1);
                             // The family flag is set to 1 only when tnClearingmethod is 0.
-                            DB.AddInParameter(dc, "tnignorefamily", DbType.Int32, (tnClearingmethod == 0) ? 1 : 0);
+                            objDatabase.AddInParameter(dc, "tnignorefamily", DbType.Int32, (tnClearingmethod == 0) ? 1 : 0);
                             // The terminal breakup flags are bound to the parameters named
                             // tcSaudatype and tnTurnoverautorein. They are positional values for
                             // the procedure, and their names do not match their content.
-                            DB.AddInParameter(dc, "tcSaudatype", DbType.Int32, tnTerminalbrkup);
-                            DB.AddInParameter(dc, "tcOptionname", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tnTurnoverautorein", DbType.Int32, tnEltalioTerminalbreakup);
-                            DB.AddInParameter(dc, "tcOptionname1", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tcbookType_Code", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tcBookType_Code1", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tnterminalbreakup1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tcSaudatype", DbType.Int32, tnTerminalbrkup);
+                            objDatabase.AddInParameter(dc, "tcOptionname", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnTurnoverautorein", DbType.Int32, tnEltalioTerminalbreakup);
+                            objDatabase.AddInParameter(dc, "tcOptionname1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tcbookType_Code", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tcBookType_Code1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnterminalbreakup1", DbType.String, "ALL");
 
-                            int rows1 = DB.ExecuteNonQuery(dc);
+                            int rows1 = objDatabase.ExecuteNonQuery(dc);
                         }
                     }
                 }
@@ -189,35 +189,35 @@ namespace DAL
                         // date is today's calendar date.
                         if (tnRunlotforinstitution == 1 && tdTransactiondate.ToString("dd-MMM-yyyy") == DateTime.Today.ToString("dd-MMM-yyyy"))
                         {
-                            dc = DB.GetStoredProcCommand("SP_INSERT_BRKSCHEME_DER");
-                            DB.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
-                            DB.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
-                            DB.AddInParameter(dc, "tcExchangecode", DbType.String, tcExchangecode);
-                            DB.AddInParameter(dc, "Exchangenamenew", DbType.String, Exchangenamenew);
-                            DB.AddInParameter(dc, "tcBooktype", DbType.String, tcBooktype);
-                            DB.AddInParameter(dc, "tnSettlement", DbType.Int32, tnSettlement);
+                            dc = objDatabase.GetStoredProcCommand("SP_INSERT_BRKSCHEME_DER");
+                            objDatabase.AddInParameter(dc, "TCFIRMNUMBER", DbType.String, dcLib.gcFirmnumber);
+                            objDatabase.AddInParameter(dc, "TCFINANCIALYEAR", DbType.String, dcLib.gcFinancialyear);
+                            objDatabase.AddInParameter(dc, "tcExchangecode", DbType.String, tcExchangecode);
+                            objDatabase.AddInParameter(dc, "Exchangenamenew", DbType.String, Exchangenamenew);
+                            objDatabase.AddInParameter(dc, "tcBooktype", DbType.String, tcBooktype);
+                            objDatabase.AddInParameter(dc, "tnSettlement", DbType.Int32, tnSettlement);
                             // Derivative brokerage is refreshed day-wise (1), while the cash
                             // refresh above passes 0.
-                            DB.AddInParameter(dc, "tnDaywise", DbType.Int32, 1);
-                            DB.AddInParameter(dc, "TNMANUALOVERRIDE", DbType.Int32, tnManualoverride);
-                            DB.AddInParameter(dc, "TNmanual_Overrride", DbType.Int32, 1);
-                            DB.AddInParameter(dc, "tlContbillcombile", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tcScheme", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnDaywise", DbType.Int32, 1);
+                            objDatabase.AddInParameter(dc, "TNMANUALOVERRIDE", DbType.Int32, tnManualoverride);
+                            objDatabase.AddInParameter(dc, "TNmanual_Overrride", DbType.Int32, 1);
+                            objDatabase.AddInParameter(dc, "tlContbillcombile", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tcScheme", DbType.String, "ALL");
 
-                            DB.AddInParameter(dc, "tcScheme1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tcScheme1", DbType.String, "ALL");
 
-                            DB.AddInParameter(dc, "tnCoscheme", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tccoscheme", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tccoscheme1", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tncatscheme", DbType.Int32, 0);
-                            DB.AddInParameter(dc, "tccatscheme", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tccatscheme1", DbType.String, "ALL");
-                            DB.AddInParameter(dc, "tnBrokresetBeforeRun", DbType.Int32, -1);
+                            objDatabase.AddInParameter(dc, "tnCoscheme", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tccoscheme", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tccoscheme1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tncatscheme", DbType.Int32, 0);
+                            objDatabase.AddInParameter(dc, "tccatscheme", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tccatscheme1", DbType.String, "ALL");
+                            objDatabase.AddInParameter(dc, "tnBrokresetBeforeRun", DbType.Int32, -1);
 
-                            DB.AddInParameter(dc, "tnLiability", DbType.Int32, 1);
-                            DB.AddInParameter(dc, "tnLotrate", DbType.Double, 0);
-                            DB.AddInParameter(dc, "tcLotcategory", DbType.String, "ALL");
-                            int rows = DB.ExecuteNonQuery(dc);
+                            objDatabase.AddInParameter(dc, "tnLiability", DbType.Int32, 1);
+                            objDatabase.AddInParameter(dc, "tnLotrate", DbType.Double, 0);
+                            objDatabase.AddInParameter(dc, "tcLotcategory", DbType.String, "ALL");
+                            int rows = objDatabase.ExecuteNonQuery(dc);
 
 
                         }

@@ -64,8 +64,8 @@ namespace DAL
                     if (tlRunLotisebrok)
                     {
                         dbCommand = objDatabase.GetStoredProcCommand("FONETPOSITIONTOBROK_PROC");
-                        objDatabase.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, ObjLcsl.gcFirmnumber); //tcInvcode
-                        objDatabase.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, ObjLcsl.gcFinancialyear);  //tcCmpcode
+                        objDatabase.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, dcLib.gcFirmnumber); //tcInvcode
+                        objDatabase.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, dcLib.gcFinancialyear);  //tcCmpcode
                         objDatabase.AddInParameter(dbCommand, "PI_EXCHCODE", DbType.String, tcExchcode);
                         objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPE", DbType.String, tcBooktype);
                         objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPECODE", DbType.String, tcBooktypecode);
@@ -103,8 +103,8 @@ namespace DAL
                     else
                     {
                         dbCommand = objDatabase.GetStoredProcCommand("FONETPOSITIONTOBROK_PROC");
-                        objDatabase.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, ObjLcsl.gcFirmnumber); //tcInvcode
-                        objDatabase.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, ObjLcsl.gcFinancialyear);  //tcCmpcode
+                        objDatabase.AddInParameter(dbCommand, "PI_INVCODE", DbType.String, dcLib.gcFirmnumber); //tcInvcode
+                        objDatabase.AddInParameter(dbCommand, "PI_CMPCODE", DbType.String, dcLib.gcFinancialyear);  //tcCmpcode
                         objDatabase.AddInParameter(dbCommand, "PI_EXCHCODE", DbType.String, tcExchcode);
                         objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPE", DbType.String, tcBooktype);
                         objDatabase.AddInParameter(dbCommand, "PI_BOOKTYPECODE", DbType.String, tcBooktypecode);
@@ -144,12 +144,12 @@ namespace DAL
             {
                 // The log records the filters as passed in, plus which mode failed. The terminal,
                 // strike and time filters are not included in this text.
-                ObjLcsl.WriteToSqlLog("SP LD_FOPOSITIONSUMMARYTOBROK_PROC_Newfordelete Invcode=" + ObjLcsl.gcFirmnumber +
-                      " Cmpcode=" + ObjLcsl.gcFinancialyear + ",tcExchcode=" + tcExchcode + ",tcBooktype=" + tcBooktype + ",tcBooktypecode=" + tcBooktypecode + ",tnSettlement=" + tnSettlement.ToString() +
+                dcLib.WriteToSqlLog("SP LD_FOPOSITIONSUMMARYTOBROK_PROC_Newfordelete Invcode=" + dcLib.gcFirmnumber +
+                      " Cmpcode=" + dcLib.gcFinancialyear + ",tcExchcode=" + tcExchcode + ",tcBooktype=" + tcBooktype + ",tcBooktypecode=" + tcBooktypecode + ",tnSettlement=" + tnSettlement.ToString() +
                       ",tdTrandate=" + tdTrandate.ToString() + ",tnOptionpremiumcheck=" + tnOptionpremiumcheck.ToString() + ",tnIgnorecustodiantrad=" + tnIgnorecustodiantrad.ToString() +
                       ",tnManualoverride=" + tnManualoverride.ToString() + ",tnOnlyInst=" + tnOnlyInst.ToString() + ",tnOnlyFamily=" + tnOnlyFamily.ToString() + ",tcStartfamily=" + tcStartfamily + ",tcStartfamily=" + tcStartfamily +
                       ",tnOnlyClient=" + tnOnlyClient.ToString() + ",tcStartClient=" + tcStartClient + ",tcStartClient=" + tcStartClient + ",tnOnlyScrip=" + tnOnlyScrip.ToString() + ",tcStartscrip=" + tcStartscrip + ",tcStartscrip=" + tcStartscrip 
-                      + ",tnInstitutionalmarket=" + tnInstitutionalmarket.ToString(), ex.Message, tlRunLotisebrok ? "FONETPOSITIONTOBROK_PROC" : "FONETPOSITIONTOBROK_PROC for hierarchical position", ObjLcsl.gcFirmnumber, "", "");
+                      + ",tnInstitutionalmarket=" + tnInstitutionalmarket.ToString(), ex.Message, tlRunLotisebrok ? "FONETPOSITIONTOBROK_PROC" : "FONETPOSITIONTOBROK_PROC for hierarchical position", dcLib.gcFirmnumber, "", "");
 
                 // Callers detect failure by the "Error:" prefix on the returned string.
                 Retmessage = "Error:" + ex.Message;

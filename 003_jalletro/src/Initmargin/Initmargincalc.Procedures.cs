@@ -37,7 +37,7 @@ namespace Initmargin
         }
 
         /// <summary>The initial margin statement of the clients, with the values as the statement's parameters hold them.</summary>
-        public DataTable Initialmargin(string tnAngleselection, string tcClientfilter, string tcScripfilter, string tcCashhavingfilter,
+        public DataSet Initialmargin(string tnAngleselection, string tcClientfilter, string tcScripfilter, string tcCashhavingfilter,
             string tcFohavingfilter, string tlGlobalos, string tcBackend, string tcCashTransactiontype, string tcFoTransactiontype,
             string tcCashsettlementfilter, string tcFosettlementfilter, string tcFoBillchargesfilter, ldclasslibrary loLdcommon, string tcNotionalfilter,
             string tcFodbillsettlementfilter, string tcFocbillsettlementfilter, string tcMainstring, string tcSubstring, string tnMarkethistory,
@@ -55,7 +55,7 @@ namespace Initmargin
                 "tdTransactiondate", tdTransactiondate, "tcExchangecode", tcExchangecode, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
                 "tnOnlyliquid", tnOnlyliquid, "tnOnlyApproved", tnOnlyApproved, "tdIlliquiddate", tdIlliquiddate, "tdPreviousdate", tdPreviousdate,
                 "tcGlobalclientfilter", tcGlobalclientfilter, "tlScreenOutput", tlScreenOutput, "tnOnlyfostocks", tnOnlyfostocks);
-            return loResult.Tables[0];
+            return loResult;
         }
     }
 }

@@ -7,7 +7,7 @@ namespace Model
         public string CRemark { get; set; }
         public string lcpanstatus { get; set; }
         public string lcsegment { get; set; }
-        public string dcreatedate { get; set; }
+        public System.DateTime dcreatedate { get; set; }
         public string DRCRFLAG { get; set; }
         public string UNIQUEREFNO { get; set; }
         public string BENDOR { get; set; }

@@ -24,7 +24,7 @@ namespace Model
         public string CDEPOSITORY { get; set; }
         public string CSCRIPCODE { get; set; }
         public string ClientCode { get; set; }
-        public string DDTOFTRAN { get; set; }
+        public DateTime DDTOFTRAN { get; set; }
         public double NPLEDGEQUANTITY { get; set; }
         public string ClientName { get; set; }
         public string CTERMCODE { get; set; }

@@ -15,12 +15,6 @@ namespace BLL
         private sealed partial class AuditNoDeliveryRowMapper
         {
             /// <summary>
-            /// Must be set to the table the mapped rows come from before mapping, since column
-            /// presence is tested against it rather than against the row.
-            /// </summary>
-            public DataTable Table;
-
-            /// <summary>
             /// The seven date columns are read without a presence check, so a table lacking any of
             /// them makes the row indexer throw instead of defaulting.
             /// </summary>

@@ -71,15 +71,5 @@ namespace BLL
                 return hrtblockauditsc;
             }
         }
-
-        private sealed partial class AuditRowContext
-        {
-            /// <summary>
-            /// MapRow tests this table's Columns for optional fields, so it must be assigned before
-            /// mapping starts. For rows of a different table, the checks go by this table's schema,
-            /// not the row's.
-            /// </summary>
-            public DataTable SourceTable;
-        }
     }
 }

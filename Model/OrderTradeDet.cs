@@ -16,15 +16,15 @@ namespace Model
         public string icContractno { get; set; }
         public string icScripname { get; set; }
         public string inExpirydate { get; set; }
-        public string nBatchnumber { get; set; }
-        public string Netrate { get; set; }
+        public int nBatchnumber { get; set; }
+        public double Netrate { get; set; }
         public string cClientname { get; set; }
         public string Ordernumber { get; set; }
         public string cScripname { get; set; }
         public string cScripcode { get; set; }
-        public string Quantity { get; set; }
-        public string Marketrate { get; set; }
-        public string Instlot { get; set; }
+        public double Quantity { get; set; }
+        public double Marketrate { get; set; }
+        public int Instlot { get; set; }
         public string cInstcpcode { get; set; }
         public string Terminalcode { get; set; }
         public string sTerminal { get; set; }
@@ -37,11 +37,11 @@ namespace Model
         public string Tradenumber { get; set; }
         public string Tradedatetime { get; set; }
         public string cTerminalnumber { get; set; }
-        public string Transaction { get; set; }
-        public string Subtransaction { get; set; }
+        public long Transaction { get; set; }
+        public long Subtransaction { get; set; }
         public string Specialind { get; set; }
-        public string BrokCont { get; set; }
-        public string nMultiplier { get; set; }
+        public double BrokCont { get; set; }
+        public long nMultiplier { get; set; }
         public string cClientcode { get; set; }
         public string InstMark { get; set; }
         public string Servicetax { get; set; }

@@ -5,6 +5,7 @@ namespace Model
     /// <summary>GetScripChargesException: the values the BLL sets and reads on it.</summary>
     public class GetScripChargesException
     {
+        public string CSYMBOL { get; set; }
         public string NFUTCHARGES { get; set; }
         public string NOPTCHARGES { get; set; }
         public DateTime DVALIDUPTO { get; set; }
@@ -14,7 +15,7 @@ namespace Model
         public string SNAME { get; set; }
         public DateTime STARTDATE { get; set; }
         public DateTime ENDDATE { get; set; }
-        public DateTime RECORDDATE { get; set; }
+        public DateTime? RECORDDATE { get; set; }
         public double PURCHASERATE { get; set; }
         public double CUTOFFRATE { get; set; }
         public string CUTOFFRATETIME { get; set; }

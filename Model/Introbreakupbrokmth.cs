@@ -3,6 +3,7 @@ namespace Model
     /// <summary>Introbreakupbrokmth: the values the BLL sets and reads on it.</summary>
     public class Introbreakupbrokmth
     {
+        public string CMONTH { get; set; }
         public string CINTRODUCERCODE { get; set; }
         public string CINTRODUCERNAME { get; set; }
         public string CBRANCHCODE { get; set; }

@@ -3,6 +3,7 @@ namespace Model
     /// <summary>Introbrokmth: the values the BLL sets and reads on it.</summary>
     public class Introbrokmth
     {
+        public string CZOCODE { get; set; }
         public string CZONAME { get; set; }
         public double NTOTALINTRODUCER { get; set; }
         public double NTOTALCLIENTS { get; set; }

@@ -35,8 +35,8 @@ namespace Model
         public int nIncomeflag { get; set; }
         public long nInvoicenumber { get; set; }
         public long nRevInvoicenumber { get; set; }
-        public string dInvoicedate { get; set; }
-        public string IsImage { get; set; }
+        public DateTime? dInvoicedate { get; set; }
+        public bool IsImage { get; set; }
         public int NJOURNALTYPE { get; set; }
     }
 }

@@ -27,7 +27,7 @@ namespace Model
         public string strInitialMargin { get; set; }
         public string strAuthorizationType { get; set; }
         public string strNPOABENEFIT { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
         public string ConcateString { get; set; }
     }
 }

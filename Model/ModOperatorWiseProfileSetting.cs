@@ -5,6 +5,7 @@ namespace Model
     /// <summary>ModOperatorWiseProfileSetting: the values DAL and BLL set and read on it.</summary>
     public class ModOperatorWiseProfileSetting
     {
+        public string Operator { get; set; }
         public string ClientCode { get; set; }
         public string SetAsDefault { get; set; }
         public string Exchange { get; set; }

@@ -10,6 +10,6 @@ namespace Model
         public string APPLICATION { get; set; }
         public string LOGINLEVEL { get; set; }
         public string TRANSACTIONLEVEL { get; set; }
-        public string Status { get; set; }
+        public int Status { get; set; }
     }
 }

@@ -7,7 +7,7 @@ namespace Model
     {
         public string CLIENTCODE { get; set; }
         public int CASHEXIST { get; set; }
-        public string FOEXIST { get; set; }
+        public int FOEXIST { get; set; }
         public string INTERNALCODE { get; set; }
         public string CLIENTNAME { get; set; }
         public int NSHOWHEADER { get; set; }
@@ -18,7 +18,7 @@ namespace Model
         public string EXCHCODE { get; set; }
         public string BOOKTYPE { get; set; }
         public string EGROUP { get; set; }
-        public string SETTLEMENT { get; set; }
+        public double SETTLEMENT { get; set; }
         public string SEGMENT { get; set; }
         public bool TOSEND { get; set; }
         public bool lbClubfamily { get; set; }

@@ -3,6 +3,7 @@ namespace Model
     /// <summary>getFirmTurnplusbrok: the values the BLL sets and reads on it.</summary>
     public class getFirmTurnplusbrok
     {
+        public string DTRANSACTIONDATE { get; set; }
         public string header { get; set; }
         public string str1 { get; set; }
         public string str1L { get; set; }

@@ -9,7 +9,7 @@ namespace Model
         public string State { get; set; }
         public string Address { get; set; }
         public string cmicrcode { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
         public string RTGSBankName { get; set; }
     }
 }

@@ -92,7 +92,7 @@ namespace BLL
                     PROOFID = (dataTable.Columns.Contains("CPROOF_ID") ? BLL.bllBase.String(dr["CPROOF_ID"]) : "") ?? "",
                     FILENAME = (dataTable.Columns.Contains("CFILENAME") ? BLL.bllBase.String(dr["CFILENAME"]) : "") ?? "",
                     DOCUMENTID = (dataTable.Columns.Contains("CDOCUMENT_ID") ? BLL.bllBase.String(dr["CDOCUMENT_ID"]) : "") ?? "",
-                    HolderType= (dataTable.Columns.Contains("EHOLDER_TYPE") ? BLL.bllBase.Int32(dr["EHOLDER_TYPE"]) : 0)
+                    HolderType= (short)(dataTable.Columns.Contains("EHOLDER_TYPE") ? BLL.bllBase.Int32(dr["EHOLDER_TYPE"]) : 0)
                 }).ToList();
             }
             finally

@@ -5,7 +5,7 @@ namespace Model
     /// <summary>modStockReg: the values the BLL sets and reads on it.</summary>
     public class modStockReg
     {
-        public string INDEX { get; set; }
+        public int INDEX { get; set; }
         public string Clientocode { get; set; }
         public string ClientName { get; set; }
         public string BranchCode { get; set; }

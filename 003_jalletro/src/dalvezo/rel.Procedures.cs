@@ -210,12 +210,12 @@ namespace dalvezo
             return loResult.Tables[0];
         }
 
-        public DataTable Turnovercharges(string tdStartdate, string tdEnddate, ldclasslibrary loLdcommon,
+        public DataTable Turnovercharges(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
             int tnBrnchCode, string tcDownloadPath, string tcSeriescode, string tcSeriestag,
             string tcExchcode, string tcNarrationline1, string tcNarrationline2, string tcNarrationline3,
             string tcNarrationline4, string tcSpecialjv, string tcOffsetaccount, string tcBroksetoffacc,
-            string tdJournaldate, string tcSpecialbooktypecode, string tnSpecialvallan, string tcDematfilter,
-            string tnAngleSelection, ref string tcOutputfile, ref string tcJvOutputfile)
+            DateTime tdJournaldate, string tcSpecialbooktypecode, string tnSpecialvallan, string tcDematfilter,
+            int tnAngleSelection, ref string tcOutputfile, ref string tcJvOutputfile)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Turnovercharges",
                 new string[] { "tcOutputfile", "tcJvOutputfile" }, "tdStartdate", tdStartdate,
@@ -280,6 +280,14 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getReverspaymentdetails", new string[0],
                 "tcValue", tcValue);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The clients to mark dormant, institutional clients included when tnIncludeInstclient is 1.</summary>
+        public DataTable Clientmarkdormant(DateTime tdTransactiondate, ldclasslibrary loLdcommon, int tnTotaldays, bool tldormant, int tnIncludeInstclient)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Clientmarkdormant", new string[0], "tdTransactiondate", tdTransactiondate, "tnTotaldays", tnTotaldays,
+                "tldormant", tldormant, "tnIncludeInstclient", tnIncludeInstclient);
             return loResult.Tables[0];
         }
     }

@@ -13,7 +13,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace Dorvonex
 {
-    public class Selveto
+    public partial class Selveto
     {
 
 

@@ -268,5 +268,15 @@ namespace Inspection
                 "tdValue", tdValue, "tdValue2", tdValue2);
             return loResult.Tables[0];
         }
+
+        /// <summary>The register of securities limited to the products of tcProductfilter (every product when tnEntireProduct is 1).</summary>
+        public DataTable getregisterofsecurities(ldclasslibrary loLdcommon, DateTime tdStartDate, DateTime tdEndDate, string tcStartclientcode,
+            string tcEndclientcode, string tcClientfilter, int tnEntireProduct, string tcProductfilter)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("getregisterofsecurities", new string[0], "tdStartDate", tdStartDate, "tdEndDate", tdEndDate,
+                "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcClientfilter", tcClientfilter, "tnEntireProduct", tnEntireProduct,
+                "tcProductfilter", tcProductfilter);
+            return loResult.Tables[0];
+        }
     }
 }

@@ -129,5 +129,17 @@ namespace tranpluspos
         {
             GC.SuppressFinalize(this);
         }
+
+        /// <summary>The F&amp;O cash settlement of the clearing member's clients (tnClearingmember 1) in the cash book type given.</summary>
+        public DataSet focashsettle(int tnAngleselection, string tcClientfilter, string tcScripfilter, DateTime tdCloseoutdate, string tcFohavingfilter,
+            string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcFilepath, ldclasslibrary loLdcommon, int tnSeperatefile,
+            string tcCashexchangecode, int tnClearingmember, string tcCashbooktypecode)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("focashsettle", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
+                "tcScripfilter", tcScripfilter, "tdCloseoutdate", tdCloseoutdate, "tcFohavingfilter", tcFohavingfilter, "tcExchangecode", tcExchangecode,
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcFilepath", tcFilepath, "tnSeperatefile", tnSeperatefile,
+                "tcCashexchangecode", tcCashexchangecode, "tnClearingmember", tnClearingmember, "tcCashbooktypecode", tcCashbooktypecode);
+            return loResult;
+        }
     }
 }

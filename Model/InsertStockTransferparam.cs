@@ -7,7 +7,7 @@ namespace Model
     {
         public string ExchCode { get; set; }
         public string TransDate { get; set; }
-        public string SelectedBseEXchItem { get; set; }
+        public getSettlementMaster SelectedBseEXchItem { get; set; }
         public string Qty { get; set; }
     }
 }

@@ -5,7 +5,7 @@ namespace Model
     /// <summary>modInsertShareIOdetailsparam: the values DAL and BLL set and read on it.</summary>
     public class modInsertShareIOdetailsparam
     {
-        public string SelectedBseEXchItem { get; set; }
+        public getSettlementMaster SelectedBseEXchItem { get; set; }
         public DateTime Sharedt { get; set; }
         public string Code { get; set; }
         public string SecondCode { get; set; }

@@ -48,7 +48,7 @@ namespace Model
         public string tcEntryDoneAt { get; set; }
         public string tnOnlyunpledge { get; set; }
         public string creason { get; set; }
-        public string SelectedBseEXchItem { get; set; }
+        public getSettlementMaster SelectedBseEXchItem { get; set; }
         public string Poadate { get; set; }
         public int tnSebimtfshortageMovement { get; set; }
         public string tcStatusfilter { get; set; }

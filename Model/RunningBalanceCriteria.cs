@@ -5,20 +5,20 @@ namespace Model
     /// <summary>RunningBalanceCriteria: the values DAL and BLL set and read on it.</summary>
     public class RunningBalanceCriteria
     {
-        public string AngleSelection { get; set; }
-        public string Intstartdate { get; set; }
-        public string Intenddate { get; set; }
-        public string Includemargin { get; set; }
-        public string Excludefo { get; set; }
-        public string Setoff { get; set; }
+        public int AngleSelection { get; set; }
+        public DateTime Intstartdate { get; set; }
+        public DateTime Intenddate { get; set; }
+        public int Includemargin { get; set; }
+        public int Excludefo { get; set; }
+        public int Setoff { get; set; }
         public string Exchange { get; set; }
-        public string Chargeabove { get; set; }
-        public string CreditInterest { get; set; }
-        public string Productwise { get; set; }
-        public string ClearBalance { get; set; }
-        public string Ignoremutualfund { get; set; }
-        public string Receiptonrealized { get; set; }
-        public string tnMarkettype { get; set; }
+        public double Chargeabove { get; set; }
+        public int CreditInterest { get; set; }
+        public int Productwise { get; set; }
+        public int ClearBalance { get; set; }
+        public int Ignoremutualfund { get; set; }
+        public int Receiptonrealized { get; set; }
+        public int tnMarkettype { get; set; }
         public int PageSkipPerClient { get; set; }
     }
 }

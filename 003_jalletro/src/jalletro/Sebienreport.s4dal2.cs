@@ -9,8 +9,13 @@ namespace jalletro
     /// database procedure of its own name through the session (ldclasslibrary.Ld_Procedure) and
     /// gives back the rows it answers.
     /// </summary>
-    public partial class Sebienreport
+    public partial class Sebienreport : IDisposable
     {
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
         public DataTable CashequivalentSummary(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, int tnMargin,
             int tnCustodian, int tnExcludepro, int tnAngleselection, int tnIncludefdrandepi, string tcCommodityfirmnumber,
             int tnGrossDebtorsCreditors, int tnEPN80, int tnExcludedvptrades)

@@ -2,7 +2,7 @@ namespace Model
 {
     public class tblAuditcldetailSC
     {
-        public string RowId { get; set; }
+        public int RowId { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CINTERNALCODE { get; set; }

@@ -9,6 +9,10 @@ namespace BLL
     {
         private sealed partial class RowMapper4
         {
+            // The next RowId to give, and the table whose columns the mapping checks.
+            public int Position;
+            public DataTable Table;
+
             /// <summary>
             /// Maps one change-log row to a new audit record. Each field is guarded by its own
             /// Columns.Contains check, so a result set lacking a column still maps: a missing text

@@ -10,6 +10,11 @@ namespace BLL
     {
         private sealed partial class PortfolioRowContext
         {
+            // The report table whose columns are checked, and the value an empty amount takes
+            // (none, so a blank shows rather than 0).
+            public DataTable Table;
+            private static readonly double? EmptyNumber = null;
+
             /// <summary>
             /// Builds one position from a report row; column names come from the string table by
             /// key.

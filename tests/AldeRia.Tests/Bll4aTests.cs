@@ -133,5 +133,27 @@ namespace AldeRia.Tests
             Assert.NotNull(zip);
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("EXEC Ld_Checkviewallbuttons(" + role + ",'Client','frmClientMaster'"));
         }
+
+        // The category master screen, asked for its categories by option name, lists the firm's
+        // categories in the first slot and leaves the approved persons' slot empty.
+        [Fact]
+        public void CategoryMasterListsTheFirmsCategories()
+        {
+            Prepare();
+            DataTable rows = new DataTable();
+            foreach (string column in new[] { "CCATEGORYCODE", "CSUBCATEGORYCODE", "CSCHEME", "CCATEGORYDESCRIPTION" })
+                rows.Columns.Add(column, typeof(string));
+            rows.Rows.Add("RET", "R1", "GOLD", "RETAIL CLIENTS");
+            OracleStandIn.Load("FROM TBL_CATEGORYMASTER", rows);
+            string[] buttons;
+
+            clsZipFile zip = new bllCategoryMaster(User()).getCategoryDetails(EnumMaster.CategoryMasterType.ExCategory.ToString(), out buttons);
+
+            CategoryMasterSC category = Assert.Single(Unpack<CategoryMasterSC>(zip));
+            Assert.Equal("RET", category.CCATEGORYCODE);
+            Assert.Equal("RETAIL CLIENTS", category.CCATEGORYDESCRIPTION);
+            Assert.Empty(Unpack<ModApprovedpersonSC>(zip, 1));
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("WHERE TBL_CATEGORYMASTER.CFIRMNUMBER ='1001'"));
+        }
     }
 }

@@ -35,10 +35,10 @@ namespace commonregister
             return loResult.Tables[0];
         }
 
-        public DataTable Malphodoexport(ldclasslibrary loLdcommon, string tcValue, string tcValue2)
+        public DataTable Malphodoexport(ldclasslibrary loLdcommon, string tcFileName, string tcFilepath)
         {
-            DataSet loResult = loLdcommon.Ld_Procedure("Malphodoexport", new string[0], "tcValue", tcValue,
-                "tcValue2", tcValue2);
+            DataSet loResult = loLdcommon.Ld_Procedure("Malphodoexport", new string[0], "tcFileName", tcFileName,
+                "tcFilepath", tcFilepath);
             return loResult.Tables[0];
         }
 
@@ -299,6 +299,16 @@ namespace commonregister
                 "tnValue3", tnValue3, "tcValue2", tcValue2, "tnValue4", tnValue4, "tcValue3", tcValue3,
                 "tnValue5", tnValue5, "tcValue4", tcValue4, "tnValue6", tnValue6, "tcValue5", tcValue5,
                 "tcValue6", tcValue6);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The zero-brokerage register of the transaction type given.</summary>
+        public DataTable getBrokzeroregister(int tnAngleselection, DateTime tdStartTransactiondate, ldclasslibrary loLdcommon, int tnZeroBrokerage,
+            DateTime tdEndTransactiondate, string tcTransactiontype)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("getBrokzeroregister", new string[0], "tnAngleselection", tnAngleselection,
+                "tdStartTransactiondate", tdStartTransactiondate, "tnZeroBrokerage", tnZeroBrokerage, "tdEndTransactiondate", tdEndTransactiondate,
+                "tcTransactiontype", tcTransactiontype);
             return loResult.Tables[0];
         }
     }

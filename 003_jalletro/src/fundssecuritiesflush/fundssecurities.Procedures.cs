@@ -291,5 +291,27 @@ namespace fundssecuritiesflush
                 "tcMasterfilter", tcMasterfilter);
             return loResult;
         }
+
+        /// <summary>The quarterly SEBI inspection report limited to the clients of tcClientfile.</summary>
+        public DataTable SebiInspectionqtrReport(ldclasslibrary loLdcommon, DateTime tdStartfinancedate, DateTime tdEndfinancedate, DateTime tdStartsettledate,
+            DateTime tdEndsettledate, int tnAngleselection, int tnTopclients, string tcClientfile)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("SebiInspectionqtrReport", new string[0], "tdStartfinancedate", tdStartfinancedate,
+                "tdEndfinancedate", tdEndfinancedate, "tdStartsettledate", tdStartsettledate, "tdEndsettledate", tdEndsettledate,
+                "tnAngleselection", tnAngleselection, "tnTopclients", tnTopclients, "tcClientfile", tcClientfile);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The demat transactions of the pay-in (single, all or a settlement) limited to the clients of the code range and filters given.</summary>
+        public DataTable demattransaction(ldclasslibrary loldclasslibrary, string tcDatacriteria, DateTime tdTodaydate, DateTime tdPayindate,
+            int tnConsiderallsettle, int tnBatchnumber, int tnIgnoreSebimtfproduct, string tcClientfilter, string tcStartclientcode, string tcEndclientcode,
+            string tcMainclientfilter)
+        {
+            DataSet loResult = loldclasslibrary.Ld_Procedure("demattransaction", new string[0], "tcDatacriteria", tcDatacriteria, "tdTodaydate", tdTodaydate,
+                "tdPayindate", tdPayindate, "tnConsiderallsettle", tnConsiderallsettle, "tnBatchnumber", tnBatchnumber,
+                "tnIgnoreSebimtfproduct", tnIgnoreSebimtfproduct, "tcClientfilter", tcClientfilter, "tcStartclientcode", tcStartclientcode,
+                "tcEndclientcode", tcEndclientcode, "tcMainclientfilter", tcMainclientfilter);
+            return loResult.Tables[0];
+        }
     }
 }

@@ -70,8 +70,8 @@ namespace BLL
         // Only the monthly percentage and net percentage figures pass through Format4Number with
         // 4, after the Double conversion. An absent column still yields a plain 0.0 without
         // formatting.
-        familyCrossMonth.NJANPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(1365849)) ? BLLCrossMonth.Format4Number(bllBase.Double(row[StringTable.Get(1365849)]), 4) : 0.0;
-        familyCrossMonth.NJANNETPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(936450)) ? BLLCrossMonth.Format4Number(bllBase.Double(row[StringTable.Get(936450)]), 4) : 0.0;
+        familyCrossMonth.NJANPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(1365849)) ? BLLGetTurnOver.Format4Number(bllBase.Double(row[StringTable.Get(1365849)]), 4) : 0.0;
+        familyCrossMonth.NJANNETPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(936450)) ? BLLGetTurnOver.Format4Number(bllBase.Double(row[StringTable.Get(936450)]), 4) : 0.0;
         // February repeats January's field set and conversion rules in the same order, with its
         // own column keys.
         familyCrossMonth.NFEBNORMALBROK = SortTable.Columns.Contains(StringTable.Get(1358283)) ? bllBase.Double(row[StringTable.Get(1358283)]) : 0.0;
@@ -98,8 +98,8 @@ namespace BLL
         familyCrossMonth.NFEBSUBBROKERAGE = SortTable.Columns.Contains(StringTable.Get(1358888)) ? bllBase.Double(row[StringTable.Get(1358888)]) : 0.0;
         familyCrossMonth.NFEBINCLAMOUNT = SortTable.Columns.Contains(StringTable.Get(1359915)) ? bllBase.Double(row[StringTable.Get(1359915)]) : 0.0;
         familyCrossMonth.NFEBNETBROKERAGE = SortTable.Columns.Contains(StringTable.Get(1358921)) ? bllBase.Double(row[StringTable.Get(1358921)]) : 0.0;
-        familyCrossMonth.NFEBPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(1365878)) ? BLLCrossMonth.Format4Number(bllBase.Double(row[StringTable.Get(1365878)]), 4) : 0.0;
-        familyCrossMonth.NFEBNETPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(936494)) ? BLLCrossMonth.Format4Number(bllBase.Double(row[StringTable.Get(936494)]), 4) : 0.0;
+        familyCrossMonth.NFEBPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(1365878)) ? BLLGetTurnOver.Format4Number(bllBase.Double(row[StringTable.Get(1365878)]), 4) : 0.0;
+        familyCrossMonth.NFEBNETPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(936494)) ? BLLGetTurnOver.Format4Number(bllBase.Double(row[StringTable.Get(936494)]), 4) : 0.0;
         // March repeats the same field set and rules again, including Format4Number on its two
         // percentage fields.
         familyCrossMonth.NMARNORMALBROK = SortTable.Columns.Contains(StringTable.Get(1358954)) ? bllBase.Double(row[StringTable.Get(1358954)]) : 0.0;
@@ -126,8 +126,8 @@ namespace BLL
         familyCrossMonth.NMARSUBBROKERAGE = SortTable.Columns.Contains(StringTable.Get(1359559)) ? bllBase.Double(row[StringTable.Get(1359559)]) : 0.0;
         familyCrossMonth.NMARINCLAMOUNT = SortTable.Columns.Contains(StringTable.Get(1359944)) ? bllBase.Double(row[StringTable.Get(1359944)]) : 0.0;
         familyCrossMonth.NMARNETBROKERAGE = SortTable.Columns.Contains(StringTable.Get(1359592)) ? bllBase.Double(row[StringTable.Get(1359592)]) : 0.0;
-        familyCrossMonth.NMARPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(1365907)) ? BLLCrossMonth.Format4Number(bllBase.Double(row[StringTable.Get(1365907)]), 4) : 0.0;
-        familyCrossMonth.NMARNETPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(936538)) ? BLLCrossMonth.Format4Number(bllBase.Double(row[StringTable.Get(936538)]), 4) : 0.0;
+        familyCrossMonth.NMARPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(1365907)) ? BLLGetTurnOver.Format4Number(bllBase.Double(row[StringTable.Get(1365907)]), 4) : 0.0;
+        familyCrossMonth.NMARNETPERCENTAGE = SortTable.Columns.Contains(StringTable.Get(936538)) ? BLLGetTurnOver.Format4Number(bllBase.Double(row[StringTable.Get(936538)]), 4) : 0.0;
         // From here the fields are whole-period totals with no month prefix, still defaulting to
         // 0.0 when their column is absent.
         familyCrossMonth.NGROSSTURNOVER = SortTable.Columns.Contains(StringTable.Get(1350565)) ? bllBase.Double(row[StringTable.Get(1350565)]) : 0.0;

@@ -3,6 +3,7 @@ namespace Model
     /// <summary>NotionalProfitLossSummaryEntity: the values the BLL sets and reads on it.</summary>
     public class NotionalProfitLossSummaryEntity
     {
+        public string ClientCode { get; set; }
         public string ClientName { get; set; }
         public string TermCode { get; set; }
         public string Family { get; set; }

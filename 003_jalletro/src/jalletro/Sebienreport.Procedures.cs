@@ -9,8 +9,14 @@ namespace jalletro
     /// database procedure of its own name through the session (ldclasslibrary.Ld_Procedure) and
     /// gives back what the procedure answers.
     /// </summary>
-    public partial class Sebienreport
+    public partial class Sebienreport : IDisposable
     {
+        /// <summary>Sebienreport holds nothing of its own to free.</summary>
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
         /// <summary>The client funds held for margin up to the reconciliation date.</summary>
         public DataTable FundsforMarginpurpose(DateTime tdRecouptodate, int tnRecomade, ldclasslibrary loLdcommon, int tnAngleselection,
             int tnIncludebenmarginaccount, int tnReconciledbalanceonly, int tnIncludemarginaccount, int tnInExAsVal, int tnExcludecustodian, int tnMg13varfile)

@@ -71,7 +71,7 @@ namespace BLL
             // A null result is passed straight back to the caller with no error check.
             if (result != null)
             {
-                if (result.HasError(out sError))
+                if (ErrorHelper.HasError(result, out sError))
                 {
                     // An error reported by the data layer is raised as an exception, so the caller
                     // never gets back an error text as a normal result.
@@ -187,7 +187,7 @@ namespace BLL
                 {
                     EXCHCODE = bllBase.String(row["CEXCHANGECODE"], true),
                     GROUPCODE = bllBase.String(row["CGROUPCODE"], true),
-                    VALLAN = bllBase.Int32(row["NSETTLENO"])
+                    VALLAN = bllBase.Int32(row["NSETTLENO"]).ToString()
                 }).ToList();
             }
             finally

@@ -221,9 +221,9 @@ namespace BLL
             tcOutputfile = null;
             string lcPath = bllBase.getDownloadPath("");
 
-            // tcFileName is passed by ref, so after this call it holds whatever name or path the
+            // tcFileName is passed as out, so after this call it holds whatever name or path the
             // DAL set, not the caller's value.
-            ldt_result = new DAL.DALDuplicateEntryReports(this.CurrUserObj).getAFLFileExport(tdTransactionDate, tdFinancialDate, lcPath, tcSegmenttype, tnIgnoresuffix, ref tcFileName);
+            ldt_result = new DAL.DALDuplicateEntryReports(this.CurrUserObj).getAFLFileExport(tdTransactionDate, tdFinancialDate, lcPath, tcSegmenttype, tnIgnoresuffix, out tcFileName);
             // The export file is zipped only when rows came back, so tcOutputfile stays null on an
             // empty result and callers must check it before use. The row list is still compressed
             // and returned either way.
@@ -301,7 +301,7 @@ namespace BLL
             tcFileName = tcSegmenttype.Replace("Omnibus Trial", "").Trim() + tcFileName;
             // Same contract as the AFL export: tcFileName comes back changed by the DAL and is
             // then reduced to a bare name below.
-            ldt_result = new DAL.DALDuplicateEntryReports(this.CurrUserObj).getomnyfileexp(tdTransactionDate, tdFinancialDate, lcPath, tcSegmenttype, tnIgnoresuffix, ref tcFileName);
+            ldt_result = new DAL.DALDuplicateEntryReports(this.CurrUserObj).getomnyfileexp(tdTransactionDate, tdFinancialDate, lcPath, tcSegmenttype, tnIgnoresuffix, out tcFileName);
             if (ldt_result.Rows.Count > 0)
             {
                 string lcFilename = tcFileName.ToString().Replace(lcPath, "").Replace("/", "");

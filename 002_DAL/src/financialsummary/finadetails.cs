@@ -9,7 +9,7 @@ namespace DAL.financialsummary
     /// Account balances over the ledger (LEDGER: PARTYCODE, FIRMNUMBER, OPENING, AMOUNT; a
     /// negative amount is a debit), read through the session's connection.
     /// </summary>
-    public class finadetails : IDisposable
+    public partial class finadetails : IDisposable
     {
         /// <summary>
         /// The balance of one account, one row a firm (FMNumber, opbal, tranamt, ClosingBal);

@@ -11,7 +11,7 @@ namespace Model
         public string GROUPNAME { get; set; }
         public string GROUPCODE { get; set; }
         public double VALLAN { get; set; }
-        public string TDTRANSACTIONDATE { get; set; }
+        public DateTime TDTRANSACTIONDATE { get; set; }
         public string NEWFILENAME { get; set; }
         public string COOWNCODE { get; set; }
         public int NSPEEDAUTOUPLOAD { get; set; }

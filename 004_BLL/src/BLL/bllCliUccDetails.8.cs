@@ -1,3 +1,4 @@
+using static BLL.bllBase;
 using System;
 using System.Data;
 using DAL;

@@ -459,7 +459,7 @@ namespace DAL
            string tcClientfilter, string tcFirmFilter, string tcProductfilter, string tcScripFilter, string OptionType, int nAccessFrom = 1)
         {
             DataTable returnData = null;
-            globaltransaction.globtran _ObjUn = new globaltransaction.globtran();
+            globalreports.globaldetails _ObjUn = new globalreports.globaldetails();
             Ldcommon.ldclasslibrary _AldeRia = new Ldcommon.ldclasslibrary();
             try
             {

@@ -5,7 +5,6 @@ using System.Data.Common;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Alderia;
 using DAL;
 
 namespace DAL

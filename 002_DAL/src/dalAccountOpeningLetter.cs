@@ -8,6 +8,7 @@ using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
 using Ldcommon;
+using Openingletter;
 
 namespace DAL
 {

@@ -52,7 +52,7 @@ namespace DAL
                 string logstr = "Mothly Robrokage (" + tdStartdate.ToString("dd-MM-yyyy") + " to " + tdEnddate.ToString("dd-MM-yyyy") + ")";
                 // The history entry is written before the report runs, so a request that later
                 // fails is still logged.
-                new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
                 // This reconnect is required. A previous call's finally block may have killed the
                 // connection that the constructor opened.
                 string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");                
@@ -111,7 +111,7 @@ namespace DAL
                 string logstr = "Month Breakup and Total Brok (" + tdStartdate.ToString("dd-MM-yyyy") + " to " + tdEnddate.ToString("dd-MM-yyyy") + ")";
                 // This is logged under the same "Robrokmth" key as the monthly brokerage report,
                 // and only the text tells the two apart.
-                new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
                 string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");               
                 lrdatatable = lPSCMbroker.Fambrokmth(tcFirmfilter, tdStartdate, tdEnddate, tcBranchFilter, tcProductFilter,
                     tnFirstbrok, tnSecondbrok, tnThirdbrok, tnFourthbrok, tnFifthbrok, tnSixthbrok, castro);
@@ -149,7 +149,7 @@ namespace DAL
             try
             {
                 string logstr = "Crossmonth(" + tdStartdate.ToString("dd-MM-yyyy") + " to " + tdEnddate.ToString("dd-MM-yyyy") + ")";
-                new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("Robrokmth", logstr, 2069, "insert", "", "", 0, true, 1);
 
                 string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");
                 lrdatatable = lPSCMbroker.getFamilycrossmonth(tcFirmfilter, tdStartdate, tdEnddate, tcBranchFilter,
@@ -194,7 +194,7 @@ namespace DAL
             try
             {
                 string logstr = "Monthly Break up Broker(" + tdStartdate.ToString("dd-MM-yyyy") + " to " + tdEnddate.ToString("dd-MM-yyyy") + ")";
-                new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory("Tberokage", logstr, 2069, "insert", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory("Tberokage", logstr, 2069, "insert", "", "", 0, true, 1);
                 string lcconnectionstring = DBConnection.Initconnection(CurrUserObj, castro, "");
                 lrdatatable = lPSCMbroker.Fambreakupbrokmth(tcFirmfilter, tdStartdate, tdEnddate, tcBranchFilter, tcProductFilter,
                     tnFirstbrok, tnSecondbrok, tnThirdbrok, tnFourthbrok, tnFifthbrok, tnSixthbrok, castro);

@@ -1,4 +1,3 @@
-using Ldraakshak;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System;

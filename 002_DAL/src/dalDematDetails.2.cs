@@ -144,7 +144,7 @@ namespace DAL
                         string lcErrorMessage;
                         if (tcDematdetails == "PO")
                         {
-                            bool fu = objDematInsert.SavePayoutupload(tnDatasessionid, tcSource, loLdcommon,
+                            DataTable fu = objDematInsert.SavePayoutupload(tnDatasessionid, tcSource, loLdcommon,
                         tcFileDirectory,
                         tcExchangecode, tcBooktypecode,
                         tnSettlement, tcDepository, tdTransactiondate,

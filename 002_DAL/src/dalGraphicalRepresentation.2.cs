@@ -55,7 +55,7 @@ namespace DAL
                     menu_id = "659";
                     trans_id = 558;
                 }
-                new BLLDashboard.dalLDClassLibrary(CurrUserObj).OptionHistory(menu_id, sp_name, trans_id, "insert", "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(menu_id, sp_name, trans_id, "insert", "", "", 0, true, 1);
 
                 DataTable lrdatatable = new DataTable();
                 // tnAngleselection is passed after tnIgnorefirmnumber, in a different position

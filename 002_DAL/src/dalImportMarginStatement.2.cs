@@ -44,7 +44,7 @@ namespace DAL
 
         public string DirPath()
         {
-            return bllBase.getUploadPath();
+            return bllBase.getDownloadPath();
         }
 
         /// <summary>

@@ -6,6 +6,7 @@ using Model;
 using Serialization;
 using DAL;
 using static BLL.bllBase;
+using static Reports.DeliveryCheckReports;
 
 
 namespace BLL

@@ -5,10 +5,8 @@ using System.Text;
 using Model;
 using System.Data.SqlClient;
 using System.Windows.Forms;
-using LD = LDLibrary.LDFunctions;
 using Model.MainReport;
 using Reports;
-using static AldeRia.BLL.DynamicCapitalizedAddonVehicle1;
 
 public partial class CommonContractDosPrint
 {

@@ -3,8 +3,6 @@ using System.Data;
 using System.Windows.Forms;
 using Reports;
 
-namespace AldeRia.BLL
-{
     public partial class CommonContractDosPrint
     {
         public partial class Ledger : DosPrinting
@@ -65,7 +63,7 @@ namespace AldeRia.BLL
                         lnPlineno = 0;
                         lcPageno = lcPageno + 1.ToString();
                     }
-                    SetpageHeader(bpcreportinfo, CommRep, dc);
+                    PrintHeader(bpcreportinfo, CommRep, dc);
                     WritetoFile(1, new string(' ', 0));
                     // This counts the blank line written just after the header.
                     lnPlineno = lnPlineno + 1;
@@ -79,4 +77,3 @@ namespace AldeRia.BLL
             }
         }
     }
-}

@@ -24,7 +24,7 @@ namespace DAL
         public dalBranchOpSecurity(modUser m_currUser)
         {
             oldclasslibrary = new ldclasslibrary();
-            m_currUser = m_currUser;
+            this.m_currUser = m_currUser;
             db = DBHelper.GetDatabase(m_currUser);
             string connectionString = DBConnection.Initconnection(m_currUser, oldclasslibrary);
         }

@@ -28,7 +28,7 @@ namespace DAL
                 new DAL.dalLDClassLibrary(_ModUser).OptionHistory("Client Wise DP-Charges Summary", lcAsOnDate, 2100, "Opened", "", "", 0);
 
                 dalvezo.rel busObj = new dalvezo.rel();
-                loResult = busObj.Clientdpcsummary(tdStartdate, tdEnddate, _ClassLib, tnDatasessionid, tnCreditInterest, tnExcludefo, tnSetoff, tcExchangecode,tnIncludemargin,(double)tnChargeabove);
+                loResult = busObj.Clientdpcsummary(tdStartdate, tdEnddate, _ClassLib, tnDatasessionid, tnCreditInterest, tnExcludefo, tnSetoff, tcExchangecode,tnIncludemargin,tnChargeabove);
                 string lcErrorMsg = _ClassLib.gcErrormessage; 
                 if (ErrorHelper.HasError(lcErrorMsg))
                 {

@@ -2,16 +2,10 @@ using System;
 using System.Data;
 using System.Windows.Forms;
 using System.Data.Odbc;
-using CrystalDecisions.CrystalReports.Engine;
-using CrystalDecisions.Shared;
 using System.Data.OleDb;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
 using System.Text.RegularExpressions;
-using CrystalDecisions.Windows.Forms;
-using CrystalDecisions.Windows.Forms.Globalization;
-using CrystalDecisions.ReportAppServer.ClientDoc;
-using CrystalDecisions.Windows.Foundation;
 using System.ServiceModel;
 
 namespace DAL

@@ -58,5 +58,39 @@ namespace AldeRia.Tests
             Assert.Equal("bencharges.txt", run["_mfilen"]);
             Assert.Equal("/tmp/out/", run["path1"]);
         }
+
+        [Fact]
+        public void BackOfficeSmsGridReadsTheClientsRowsOfTheFirm()
+        {
+            OracleStandIn.Clear();
+            DataTable rows = new DataTable();
+            rows.Columns.Add("CLI_CODE");
+            rows.Columns.Add("STATUS");
+            rows.Rows.Add("C01", "SENT");
+            OracleStandIn.Load("FROM sms_master", rows);
+
+            DataTable result = new dalBackOffice(User("")).LDSmsGridInform("C01");
+
+            Assert.Equal("SENT", result.Rows.Cast<DataRow>().Single()["STATUS"]);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("sms_master"));
+            Assert.Equal("C01", run["clicode"]);
+        }
+
+        [Fact]
+        public void ClientWiseDPChargesSummaryRunsItsProcedureWithTheChargeAboveAmount()
+        {
+            OracleStandIn.Clear();
+            DataTable rows = new DataTable();
+            rows.Columns.Add("CLIENTCODE");
+            rows.Rows.Add("C01");
+            OracleStandIn.Load("Clientdpcsummary", rows);
+
+            DataTable result = new dalClientWiseDPCSummary(User("")).ClientDPCSummary(new System.DateTime(2026, 4, 1), new System.DateTime(2026, 4, 30), 7, 1, 0, 1, "NSE", 1, 500);
+
+            Assert.Equal("C01", result.Rows[0]["CLIENTCODE"]);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "Clientdpcsummary");
+            Assert.Equal(500, System.Convert.ToInt32(run["tnChargeabove"]));
+            Assert.Equal("NSE", run["tcExchangecode"]);
+        }
     }
 }

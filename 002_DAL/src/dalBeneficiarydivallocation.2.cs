@@ -388,7 +388,7 @@ namespace DAL
                 DataTable DT = new DataTable();
 
                 DividendAllocation objcorp = new DividendAllocation();
-                DT = (DataTable)objcorp.getPoaDivAllocation(lobj_ldclasslibrary, tcScripcode, tdRecorddate, tnRatepershare, tdEnddate, false, "", lobj_ldcommonlibrary);
+                DT = (DataTable)objcorp.getPoaDivAllocation(lobj_ldclasslibrary, tcScripcode, tdRecorddate, tnRatepershare, tdEnddate);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (gcMessage.Trim().IndexOf("POA entry close") > 0 && lbCalledfromBendiv)
                 {

@@ -828,9 +828,9 @@ namespace BLL
                             // The agreement mail goes without the attachment. Every other mode
                             // attaches FileName.
                             if (lcMailBody == "AgreementEmailSend")
-                                new SendEmail(CurrentUser).SendSingleEmail("", lcFromEmail, mToEmailId, lcSubject, lcBody, true, null, null, EmailBC, EmailCC, "", "", 0, "", "AccountOpening");
+                                new bllContractEmail(CurrentUser).SendSingleEmail("", lcFromEmail, mToEmailId, lcSubject, lcBody, true, null, null, EmailBC, EmailCC, "", "", 0, "", "AccountOpening");
                             else
-                                new SendEmail(CurrentUser).SendSingleEmail("", lcFromEmail, mToEmailId, lcSubject, lcBody, true, null, FileName, EmailBC, EmailCC, "", "", 0, "", "AccountOpening");
+                                new bllContractEmail(CurrentUser).SendSingleEmail("", lcFromEmail, mToEmailId, lcSubject, lcBody, true, null, FileName, EmailBC, EmailCC, "", "", 0, "", "AccountOpening");
                             // The send is logged as 0 (sent) for plain account-opening mails only.
                             // Agreement and KYC mails are not logged here.
                             if (lcMailBody != "AgreementEmailSend")
@@ -1518,7 +1518,7 @@ of flexibility.</p>" +
                             // Reached only after Send returns, so "S" is logged only for delivered
                             // handoffs.
                             EmailParam.SendStatus = "S";
-                            string lcMarginStatus = new dalLDClassLibrary(CurrentUser).InsertEmailLogDtls(EmailParam);
+                            string lcMarginStatus = new bllSMS(CurrentUser).InsertEmailLogDtls(EmailParam);
 
 
                         }
@@ -1532,7 +1532,7 @@ of flexibility.</p>" +
                         if (lcMailBody == "KYCPLEDGEEMAIL")
                         {
                             EmailParam.SendStatus = "F";
-                            string lcMarginStatus = new dalLDClassLibrary(CurrentUser).InsertEmailLogDtls(EmailParam);
+                            string lcMarginStatus = new bllSMS(CurrentUser).InsertEmailLogDtls(EmailParam);
                         }
 
                         throw exSendMail;
@@ -1548,7 +1548,7 @@ of flexibility.</p>" +
                 if (lcMailBody == "KYCPLEDGEEMAIL")
                 {
                     EmailParam.SendStatus = "F";
-                    string lcMarginStatus = new dalLDClassLibrary(CurrentUser).InsertEmailLogDtls(EmailParam);
+                    string lcMarginStatus = new bllSMS(CurrentUser).InsertEmailLogDtls(EmailParam);
                 }
                 // Only errors recognised by ErrorHelper reach the caller. All others are only
                 // written to the log, and the success text is returned.

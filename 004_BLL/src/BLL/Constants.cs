@@ -1,0 +1,14 @@
+namespace BLL
+{
+    /// <summary>
+    /// The constants the mail and letter jobs read. The date format is the data layer's
+    /// (DAL.DALResources.DateFormat); the log's file name and the application's name serve only as
+    /// names, so each holds its own member name.
+    /// </summary>
+    public static partial class Constants
+    {
+        public const string DateFormat = DAL.DALResources.DateFormat;
+        public const string ExceptionLog = "ExceptionLog";
+        public const string app_Name = "app_Name";
+    }
+}

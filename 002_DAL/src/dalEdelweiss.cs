@@ -1,6 +1,6 @@
 using System;
 using System.Data;
-using edelweiss = EdelweissExport;
+using edelweiss = Titan;
 
 
 namespace DAL

@@ -28,7 +28,7 @@ namespace DAL
                 // pass the start dealer code.
                 if (mMappingParamSC.COPTION == "STR_2107428")
                 {
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2107461", 2610, "STR_13356", "", "", 0, true, 1);
                     #region Nowprideren ELTALIO Export
                     nowprideren.now_prideren_ctclexport mBll = new nowprideren.now_prideren_ctclexport();
@@ -45,13 +45,13 @@ namespace DAL
                 {
                     if (mMappingParamSC.COPTION == "STR_2107650")
                     {
-                        dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                        dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                         mDalCS.OptionHistory("STR_10549", "STR_2107677", 2834, "STR_13356", "", "", 0, true, 1);
                     }
 
                     else
                     {
-                        dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                        dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                         mDalCS.OptionHistory("STR_10549", "STR_2107967", 2527, "STR_13356", "", "", 0, true, 1);
                     }
 
@@ -139,7 +139,7 @@ namespace DAL
                 }
                 else if (mMappingParamSC.COPTION == "STR_2108158")
                 {
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2108191", 2502, "STR_13356", "", "", 0, true, 1);
                     #region boltonweb Master Export
 
@@ -154,7 +154,7 @@ namespace DAL
                 }
                 else if (mMappingParamSC.COPTION == "STR_2108349")
                 {
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2108382", 2580, "STR_13356", "", "", 0, true, 1);
                     #region intellect Export
                     Intellect.Intellectfilexport mBol1 = new Intellect.Intellectfilexport();
@@ -166,7 +166,7 @@ namespace DAL
                 }
                 else if (mMappingParamSC.COPTION == "STR_2108536")
                 {
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2108563", 1751, "STR_13356", "", "", 0, true, 1);
                     #region DTCCEltalio
                     nowprideren.now_prideren_ctclexport mBol2 = new nowprideren.now_prideren_ctclexport();
@@ -178,7 +178,7 @@ namespace DAL
                 }
                 else if(mMappingParamSC.COPTION == "STR_2108727")
                 {
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     // This records the same history entry and number as the STR_2108536 branch, so
                     // usage of the two options cannot be told apart in the option history.
                     mDalCS.OptionHistory("STR_10549", "STR_2108563", 1751, "STR_13356", "", "", 0, true, 1);
@@ -196,7 +196,7 @@ namespace DAL
                 }
                 else if(mMappingParamSC.COPTION == "STR_2108760")
                 {
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2108787", 1617, "STR_13356", "", "", 0, true, 1);
 
                     #region NowpriderenHolding
@@ -212,7 +212,7 @@ namespace DAL
                 }
                 else if (mMappingParamSC.COPTION == "STR_2108941")
                 {
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2108968", 1892, "STR_13356", "", "", 0, true, 1);
 
                     #region NOWOMNESCommodityFinance
@@ -257,7 +257,7 @@ namespace DAL
                     #region DealerClmappingexport
 
                     brilarix.brilarix mDealerBol = new brilarix.brilarix();
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2109323", 3005, "STR_13356", "", "", 0, true, 1);
                     // The exporter is created before the history entry is written, unlike the
                     // other branches, where the history entry is written first.
@@ -275,7 +275,7 @@ namespace DAL
                     // This branch also catches every COPTION not matched above, so any unknown
                     // option is logged under this history entry and runs the Dealerclmapping
                     // export.
-                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mLogin);
+                    dalLDClassLibrary mDalCS = new dalLDClassLibrary(mCurrUser);
                     mDalCS.OptionHistory("STR_10549", "STR_2109465", 1861, "STR_13356", "", "", 0, true, 1);
                     // True only for STR_2109621, and passed to both exports below, so STR_2109648
                     // and every unmatched option export with the flag false.

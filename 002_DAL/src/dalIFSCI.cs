@@ -70,7 +70,7 @@ namespace DAL
                     // The backend reports failure through Ldobj.gcErrormessage rather than by
                     // throwing, so the message has to be read back after the call.
                     lcErr = Ldobj.gcErrormessage;
-                    if (DAL.DALQueryHelper.ErrorHelper.HasError(lcErr))
+                    if (ErrorHelper.HasError(lcErr))
                     {
 
                         // The backend message becomes the exception text; tblFilename has already

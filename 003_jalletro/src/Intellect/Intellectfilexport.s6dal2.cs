@@ -9,8 +9,13 @@ namespace Intellect
     /// its values to the database procedure of its own name through the session
     /// (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public partial class Intellectfilexport
+    public partial class Intellectfilexport : IDisposable
     {
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
         public DataTable Branchcreation(string tcFilepath, string tcFilename1, ldclasslibrary loLdcommon,
             out DataTable tblFilename, string tcFirmfilter)
         {

@@ -9,8 +9,13 @@ namespace boltonweb
     /// its values to the database procedure of its own name through the session
     /// (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public partial class boltfreectcl
+    public partial class boltfreectcl : IDisposable
     {
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
         public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
             string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
             string tcVersionnumber, int tnExportclearbalance, DateTime tdEnddate, string tcExchange,
@@ -42,6 +47,29 @@ namespace boltonweb
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutechangefile", null, "tcTrdstatfile", null);
             tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
             tcTrdstatfile = ldclasslibrary.Ld_Output<string>(loResult, "tcTrdstatfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
+            string tcVersionnumber, int tnExportclearbalance, DateTime tdEnddate, string tcExchange,
+            int tnSebiproductflag, string tcSebiproduct, bool tlFlag, int tnIgnoreprovider,
+            DateTime tdTransactiondate, int tnExcludesuspendedscrip, int tnLoginfirm, double tnHaircut, int tnValue,
+            string tcOnlyledgerbalance, string tcPoadate, string tcAboveage, string tcIncludenonpoastock,
+            string tcIgnorecusaaccount, string tcLedgerpluspledgeplusearly)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Financialposition", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tnExportclearbalance", tnExportclearbalance, "tdEnddate", tdEnddate, "tcExchange", tcExchange,
+                "tnSebiproductflag", tnSebiproductflag, "tcSebiproduct", tcSebiproduct, "tlFlag", tlFlag,
+                "tnIgnoreprovider", tnIgnoreprovider, "tdTransactiondate", tdTransactiondate,
+                "tnExcludesuspendedscrip", tnExcludesuspendedscrip, "tnLoginfirm", tnLoginfirm,
+                "tnHaircut", tnHaircut, "tnValue", tnValue, "tcOnlyledgerbalance", tcOnlyledgerbalance,
+                "tcPoadate", tcPoadate, "tcAboveage", tcAboveage, "tcIncludenonpoastock", tcIncludenonpoastock,
+                "tcIgnorecusaaccount", tcIgnorecusaaccount,
+                "tcLedgerpluspledgeplusearly", tcLedgerpluspledgeplusearly, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
             return loResult.Tables[0];
         }
     }

@@ -193,5 +193,42 @@ namespace nowprideren
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
             return loResult.Tables[0];
         }
+
+        public DataTable ClientDealermapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
+            string tcFirmfilter, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, int tnEntiredealer, string tcVersionnumber,
+            out string tcOutdealerfile, bool tlBisdealerpanexport, int tnIgnoreprovider, int tnDealeruserid,
+            int tnModifieddata, int tnDealerexchangeselection, int tnMapclientstoho, string tcUserdealerfrontcode)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("ClientDealermapping", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntirefirm", tnEntirefirm, "tcFirmfilter", tcFirmfilter,
+                "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tnEntiredealer", tnEntiredealer,
+                "tcVersionnumber", tcVersionnumber, "tlBisdealerpanexport", tlBisdealerpanexport,
+                "tnIgnoreprovider", tnIgnoreprovider, "tnDealeruserid", tnDealeruserid,
+                "tnModifieddata", tnModifieddata, "tnDealerexchangeselection", tnDealerexchangeselection,
+                "tnMapclientstoho", tnMapclientstoho, "tcUserdealerfrontcode", tcUserdealerfrontcode,
+                "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Dealerclmapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
+            string tcFirmfilter, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, int tnEntiredealer, string tcVersionnumber,
+            out string tcOutdealerfile, bool tlBisdealerpanexport, int tnIgnoreprovider, string tcUserdealerfrontcode)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Dealerclmapping", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntirefirm", tnEntirefirm, "tcFirmfilter", tcFirmfilter,
+                "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tnEntiredealer", tnEntiredealer,
+                "tcVersionnumber", tcVersionnumber, "tlBisdealerpanexport", tlBisdealerpanexport,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcUserdealerfrontcode", tcUserdealerfrontcode,
+                "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
     }
 }

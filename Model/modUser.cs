@@ -86,5 +86,7 @@ namespace Model
         public string gcBranch_filter { get; set; }
         /// <summary>The address the application is reached at; download links are built on it.</summary>
         public string MyUri { get; set; }
+        /// <summary>The segment the user works in; the exchange parameter setup logs its history under it.</summary>
+        public string VSEGMENTNAME { get; set; }
     }
 }

@@ -45,7 +45,7 @@ namespace DAL
             {
                 vdatabase = DBHelper.GetDatabase(currUserObj);
                 vcommand = vdatabase.GetSqlStringCommand(sqlQuery);
-                DALHelper.loadDataReader(vdatabase, vcommand, vBorrowReader);
+                DALHelper.BorrowDataReader(vdatabase, vcommand, vBorrowReader);
 
 
 

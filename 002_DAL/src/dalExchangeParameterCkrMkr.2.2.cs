@@ -31,7 +31,7 @@ namespace DAL
 
                         // One command carries every field as a "PC_"-prefixed parameter, so field
                         // names must match the procedure's parameter names.
-                        dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetStoredProcCommand("GUI_UDPSETUPECHRPRMTRSP");
+                        dbCmd = _database.GetStoredProcCommand("GUI_UDPSETUPECHRPRMTRSP");
                         int UpdatedRecords = 0;
                         foreach (Model.getExchangeParameterCheckerMaker gRecords in vExchangeParameterCkrMkrList)
                         {
@@ -43,13 +43,13 @@ namespace DAL
                                 if (0 <= vCnvrtFlds_YN20.IndexOf(gRecords.FIELDNAME.ToString().ToUpper().Trim()))
                                 {
                                    
-                                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "PC_" + gRecords.FIELDNAME.Trim(), DbType.Int32, gRecords.UPDATED.Trim() == "Y" ? "1" : "0");//checker&maker: if y then 1 else 0
+                                    _database.AddInParameter(dbCmd, "PC_" + gRecords.FIELDNAME.Trim(), DbType.Int32, gRecords.UPDATED.Trim() == "Y" ? "1" : "0");//checker&maker: if y then 1 else 0
                                 }
                                 else
                                 {
                                     // A null or blank value is sent as an empty string, and other
                                     // values are sent untrimmed.
-                                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "PC_" + gRecords.FIELDNAME.Trim(), DbType.String, string.IsNullOrWhiteSpace(gRecords.UPDATED) ? "" : gRecords.UPDATED);
+                                    _database.AddInParameter(dbCmd, "PC_" + gRecords.FIELDNAME.Trim(), DbType.String, string.IsNullOrWhiteSpace(gRecords.UPDATED) ? "" : gRecords.UPDATED);
 
                                 }
                                 UpdatedRecords++;
@@ -61,20 +61,20 @@ namespace DAL
                                 {
                                     // The inspection indicator is always sent as 0, whatever the
                                     // UI submitted.
-                                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "PC_INSPECTIONIND", DbType.Int32, 0);
+                                    _database.AddInParameter(dbCmd, "PC_INSPECTIONIND", DbType.Int32, 0);
                                 }
                                 else
                                 {
                                     // Formatting and re-parsing today's date drops the time, so
                                     // 14:30 becomes midnight of the same day.
-                                    c4a0177da92d6da3df93c3550f5ceb15f.AddInParameter(dbCmd, "PC_STATUS", DbType.Date, Convert.ToDateTime(System.DateTime.Now.ToString("dd/MMM/yyyy")));
+                                    _database.AddInParameter(dbCmd, "PC_STATUS", DbType.Date, Convert.ToDateTime(System.DateTime.Now.ToString("dd/MMM/yyyy")));
                                 }
                             }
                         }
 
                         // The affected-row count is not checked, so "DONE" only means the call did
                         // not throw.
-                        int effectedRows = c4a0177da92d6da3df93c3550f5ceb15f.ExecuteNonQuery(dbCmd);
+                        int effectedRows = _database.ExecuteNonQuery(dbCmd);
                         gMessage = "DONE";
                     }
                     else

@@ -55,7 +55,7 @@ namespace DAL
             {
                 //initializing new security API object
                 Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
-                customized.Veldevio.clientdetail ccustomized = new customized.Veldevio.clientdetail();
+                Veldevio.clientdetail ccustomized = new Veldevio.clientdetail();
                 string lcHistory = string.Empty;
                 int historyflag = 0;
 
@@ -115,7 +115,7 @@ namespace DAL
                 nowprideren.now_prideren_ctclexport cNow_prideren = new nowprideren.now_prideren_ctclexport();
                 //initializing new security API object
                 Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
-                customized.Veldevio.clientdetail ccustomized = new customized.Veldevio.clientdetail();
+                Veldevio.clientdetail ccustomized = new Veldevio.clientdetail();
                 string lcHistory = string.Empty;
                 int historyflag = 0;
 
@@ -169,7 +169,7 @@ namespace DAL
             try
             {
                 Prisavex.Dravano cAsian = new Prisavex.Dravano();
-                customized.Veldevio.clientdetail cCustomized = new customized.Veldevio.clientdetail();
+                Veldevio.clientdetail cCustomized = new Veldevio.clientdetail();
                 Ldcommon.ldclasslibrary lc1 = new Ldcommon.ldclasslibrary();
                 // "ASIAN" and "ASIAN_VERSION_CODE" both select the Asian exporter, and every other
                 // value goes to the customised one. The two take different argument lists.

@@ -75,5 +75,24 @@ namespace brilarix
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
             return loResult.Tables[0];
         }
+
+        public DataSet Brilarixmtfposition(int tnOptionselected, string tcFilepath, string tcFilename,
+            ldclasslibrary loLdcommon, int tnProductclassification, DateTime tdTransactiondate,
+            string tcVersioncontrol, string tcValue, ldclasslibrary loAldeRia, int tnIgnoreprovider,
+            DateTime tdTransactiondate2, int tnIpaddress, int tnVarmargin, int tnHasindicator, string tcExchangecode,
+            string tcBooktypecode, string tcExchangeoperation, int tnDealermaster, int tnDealerfrontcode,
+            int tnLowestdealer, int tnUsecommonscripmaster)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Brilarixmtfposition", new string[0],
+                "tnOptionselected", tnOptionselected, "tcFilepath", tcFilepath, "tcFilename", tcFilename,
+                "tnProductclassification", tnProductclassification, "tdTransactiondate", tdTransactiondate,
+                "tcVersioncontrol", tcVersioncontrol, "tcValue", tcValue, "tnIgnoreprovider", tnIgnoreprovider,
+                "tdTransactiondate2", tdTransactiondate2, "tnIpaddress", tnIpaddress, "tnVarmargin", tnVarmargin,
+                "tnHasindicator", tnHasindicator, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode,
+                "tcExchangeoperation", tcExchangeoperation, "tnDealermaster", tnDealermaster,
+                "tnDealerfrontcode", tnDealerfrontcode, "tnLowestdealer", tnLowestdealer,
+                "tnUsecommonscripmaster", tnUsecommonscripmaster);
+            return loResult;
+        }
     }
 }

@@ -476,27 +476,6 @@ namespace BLL
             return getCashSegmentIncl;
         }
 
-        /// <summary>
-        /// Returns minuend minus subtrahend, or 0.00 when either column is missing.
-        /// </summary>
-        private double GetColumnDifference(DataRow row, DataTable table, string minuendColumn, string subtrahendColumn)
-        {
-            if (table.Columns.Contains(subtrahendColumn) && table.Columns.Contains(minuendColumn))
-                return bllBase.Double((row[minuendColumn])) - bllBase.Double((row[subtrahendColumn]));
-            else
-                return 0.00;
-        }
-
-        /// <summary>
-        /// The value is rounded by formatting it with n and the digit count and then parsing it
-        /// back. For example, 1234.567 with 2 digits gives "1,234.57" and then 1234.57. The parse
-        /// must accept the group separator of the current culture.
-        /// </summary>
-        public static double FormatNumber(double value, int Digit)
-        {
-            return bllBase.Double(value.ToString("n" + Digit));
-        }
-
         public System.Collections.Generic.List<Model.CashSegmentCumulativeSC> FillCashSegment(System.Data.DataTable loDataTable)
         {
             System.Collections.Generic.List<Model.CashSegmentCumulativeSC> getCashSegment = null;

@@ -18,6 +18,6 @@ namespace Model
         public double TotalPayments { get; set; }
         public string icuact { get; set; }
         public string mError { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

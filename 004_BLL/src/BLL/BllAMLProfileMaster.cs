@@ -60,7 +60,7 @@ namespace BLL
                                  TotalReceipts = Convert.ToDouble(row["TotalReceipts"]),
                                  DailyPayments = Convert.ToDouble(row["DailyPayments"]),
                                  TotalPayments = Convert.ToDouble(row["TotalPayments"]),
-                                 NROWNUMBER = Int32(row["ROWNUMBER"]),
+                                 NROWNUMBER = bllBase.Int32(row["ROWNUMBER"]),
 
                              }).ToList();
             return tblbllAMLdata;

@@ -19,8 +19,8 @@ namespace Model
         public int Ntrannumber { get; set; }
         public string Cwmsflag { get; set; }
         public string BankCode { get; set; }
-        public string Nproductcode { get; set; }
-        public string Cdefault { get; set; }
+        public int Nproductcode { get; set; }
+        public bool Cdefault { get; set; }
         public string cNACHUMRN { get; set; }
         public string cupiid { get; set; }
         public string CActive { get; set; }

@@ -21,20 +21,20 @@ namespace Model
         public string Cinterestfrequency { get; set; }
         public string Cmsbank { get; set; }
         public string PriorityGrade { get; set; }
-        public string Ninterexchangeiv { get; set; }
+        public bool Ninterexchangeiv { get; set; }
         public string cchequprintname { get; set; }
         public string Nsdpid { get; set; }
         public string lcNsdlPoaDpcode { get; set; }
         public string Csdpid { get; set; }
         public string lcCdslPoaDpcode { get; set; }
-        public string NBankInvestClient { get; set; }
-        public string CHrtClient { get; set; }
-        public string nFointerestrate { get; set; }
-        public string nCurinterestrate { get; set; }
-        public string NCahmargin { get; set; }
-        public string NPledgebenefit { get; set; }
-        public string NEpibenefit { get; set; }
-        public string nBenefitpercentage { get; set; }
+        public int NBankInvestClient { get; set; }
+        public bool CHrtClient { get; set; }
+        public double nFointerestrate { get; set; }
+        public double nCurinterestrate { get; set; }
+        public int NCahmargin { get; set; }
+        public int NPledgebenefit { get; set; }
+        public int NEpibenefit { get; set; }
+        public int nBenefitpercentage { get; set; }
         public string cNsdlddpiDpId { get; set; }
         public string cNsdlddpiDpcode { get; set; }
         public string cCdslddpiDpId { get; set; }

@@ -17,12 +17,12 @@ namespace Model
         public string Cdefault { get; set; }
         public bool Ndefault { get; set; }
         public long Ndptransno { get; set; }
-        public string Productcode { get; set; }
+        public int Productcode { get; set; }
         public string CDpName { get; set; }
         public string CDprecoveryflag { get; set; }
-        public string ddtofDprecovery { get; set; }
-        public string nSpicepoa { get; set; }
-        public string nSpicenonpoa { get; set; }
+        public DateTime? ddtofDprecovery { get; set; }
+        public double nSpicepoa { get; set; }
+        public double nSpicenonpoa { get; set; }
         public string CDdpiflag { get; set; }
         public string nDdpipayintrf { get; set; }
         public string nDdpipledgetrf { get; set; }

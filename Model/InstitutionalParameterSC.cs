@@ -14,7 +14,7 @@ namespace Model
         public string Cnsecustodian { get; set; }
         public int Parentscheme { get; set; }
         public string Backofficecode { get; set; }
-        public string Ctaxesallinclusive { get; set; }
+        public bool Ctaxesallinclusive { get; set; }
         public string Cbankcode { get; set; }
         public string Cbsefocustodian { get; set; }
         public string Cnsefocustodian { get; set; }
@@ -26,15 +26,15 @@ namespace Model
         public string Clientexchangecode { get; set; }
         public string Custodiansebiregno { get; set; }
         public string Comgeoacronym { get; set; }
-        public string Stptradebreakup { get; set; }
+        public bool Stptradebreakup { get; set; }
         public string Sebiregistration { get; set; }
         public int Nmarginalclient { get; set; }
         public int Nomegoclient { get; set; }
         public string CFundManagerCode { get; set; }
         public string CDomicile { get; set; }
-        public string COutputflag { get; set; }
+        public bool COutputflag { get; set; }
         public int nTdsonbrokerage { get; set; }
-        public string InstPageBreak { get; set; }
+        public bool InstPageBreak { get; set; }
         public double nShowinclgstval { get; set; }
         public double nShowinclstampval { get; set; }
         public double nInstreporting { get; set; }

@@ -44,7 +44,7 @@ namespace Model
         public string CAmlcategory { get; set; }
         public string Cnriproofdesc { get; set; }
         public string CPoliticalExposed { get; set; }
-        public string CPoliticalRelation { get; set; }
+        public bool CPoliticalRelation { get; set; }
         public string Cresdistatus { get; set; }
         public string CCoraddressproofdesc { get; set; }
         public string Maskedaddressproofrefid { get; set; }

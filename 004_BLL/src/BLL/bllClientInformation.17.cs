@@ -1,6 +1,7 @@
 using Model;
 using System;
 using System.Data;
+using static BLL.bllBase;
 
 namespace BLL
 

@@ -21,6 +21,7 @@ namespace Model
         public string Str14 { get; set; }
         public string Str15 { get; set; }
         public string Str16 { get; set; }
+        public int NINT16 { get; set; }
         public DateTime Dt { get; set; }
         public DateTime Date { get; set; }
         public string ADDRESS { get; set; }

@@ -51,30 +51,30 @@ namespace Model
         public string NSEPERATEFILE { get; set; }
         public string FIBSACCT { get; set; }
         public string CSCRIPNAME { get; set; }
-        public string DOPDATE { get; set; }
+        public DateTime? DOPDATE { get; set; }
         public string cMainmember { get; set; }
         public string WapOperation { get; set; }
         public bool NCOMMONFILEFORMAT { get; set; }
         public string CSAUDAFILE { get; set; }
-        public string BSAUDAFILE { get; set; }
+        public bool BSAUDAFILE { get; set; }
         public string CNODELIVERYFILE { get; set; }
-        public string BNODELIVERYFILE { get; set; }
+        public bool BNODELIVERYFILE { get; set; }
         public string CHAVALAFILE { get; set; }
-        public string BHAVALAFILE { get; set; }
+        public bool BHAVALAFILE { get; set; }
         public string CDAILYMARGINFILE { get; set; }
-        public string BDAILYMARGINFILE { get; set; }
+        public bool BDAILYMARGINFILE { get; set; }
         public string CVOLATILITYFILE { get; set; }
         public bool BVOLATILITYFILE { get; set; }
         public string CBILLFILE { get; set; }
-        public string BBILLFILE { get; set; }
+        public bool BBILLFILE { get; set; }
         public string CSHAREIOFILE { get; set; }
-        public string BSHAREIOFILE { get; set; }
+        public bool BSHAREIOFILE { get; set; }
         public string CFINANCIALPOSTING { get; set; }
-        public string BFINANCIALPOSTING { get; set; }
+        public bool BFINANCIALPOSTING { get; set; }
         public string CDEMATIOFILE { get; set; }
-        public string BDEMATIOFILE { get; set; }
-        public string SETTLEVALLAN { get; set; }
-        public string DCLDATE { get; set; }
+        public bool BDEMATIOFILE { get; set; }
+        public int SETTLEVALLAN { get; set; }
+        public DateTime? DCLDATE { get; set; }
         public int NAPPROVEDSCRIPS { get; set; }
         public int NONLYCASHCOMPSCRIP { get; set; }
         public string NEXCHHAIRCUT { get; set; }

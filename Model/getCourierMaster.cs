@@ -13,7 +13,7 @@ namespace Model
         public string CADDRESS2 { get; set; }
         public string CADDRESS3 { get; set; }
         public string CCITY { get; set; }
-        public string NPINCODE { get; set; }
+        public int NPINCODE { get; set; }
         public string CSTATE { get; set; }
         public string CCOUNTRY { get; set; }
         public string NROWNUMBER { get; set; }

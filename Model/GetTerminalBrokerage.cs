@@ -7,7 +7,7 @@ namespace Model
         public string BROKNAME { get; set; }
         public string CCTCLTERMINAL { get; set; }
         public string BROKDEFAULT { get; set; }
-        public string NBROKDEFAULT { get; set; }
+        public int NBROKDEFAULT { get; set; }
         public double MINBROK { get; set; }
         public double NCONTRACTBROK { get; set; }
         public string CMINBOTHSIDE { get; set; }

@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     /// <summary>InspBookofAcctsSC: the values the BLL sets and reads on it.</summary>
@@ -6,8 +8,8 @@ namespace Model
         public string CBANKCODE { get; set; }
         public string CBANKNAME { get; set; }
         public string CBANKTYPE { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
-        public string DVALUEDATE { get; set; }
+        public DateTime? DTRANSACTIONDATE { get; set; }
+        public DateTime? DVALUEDATE { get; set; }
         public string CACCOUNTNAME { get; set; }
         public string CBANKACCTNO { get; set; }
         public string CCLIENTCODE { get; set; }

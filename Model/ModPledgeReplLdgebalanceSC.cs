@@ -10,7 +10,7 @@ namespace Model
         public string AccNo { get; set; }
         public string ISIN { get; set; }
         public string tradingDate { get; set; }
-        public string Qty { get; set; }
+        public long Qty { get; set; }
         public string TradeId { get; set; }
         public string ExpiryDate { get; set; }
         public double Strikeprice { get; set; }

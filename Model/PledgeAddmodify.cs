@@ -21,7 +21,7 @@ namespace Model
         public long CPRFNUMBER { get; set; }
         public DateTime DRETURNEDDATE { get; set; }
         public long NSEGMENTID { get; set; }
-        public long CSEGMENTID { get; set; }
+        public string CSEGMENTID { get; set; }
         public string CSTATUS { get; set; }
         public long NUNPLEDGECOUNTER { get; set; }
         public long NDPTRANSACTIONNO { get; set; }
@@ -31,9 +31,9 @@ namespace Model
         public long NMASTERTRANSACTIONNO { get; set; }
         public long NMASTERSUBTRANSACTIONNO { get; set; }
         public long NREPLEDGEMAINDPTRANSACTIONNO { get; set; }
-        public string IsAcceptedqtyenable { get; set; }
-        public string IsReturnedqtyenabled { get; set; }
-        public string IsReturneddtenable { get; set; }
+        public bool IsAcceptedqtyenable { get; set; }
+        public bool IsReturnedqtyenabled { get; set; }
+        public bool IsReturneddtenable { get; set; }
         public double NGROSSQTY { get; set; }
         public double NAVAILABLEQTY { get; set; }
         public string CAGREEMENTNO { get; set; }

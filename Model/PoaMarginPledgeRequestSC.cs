@@ -58,7 +58,7 @@ namespace Model
         public double NPLEDGEREPLEDGE { get; set; }
         public int NSRNO { get; set; }
         public string CCDSLSEGMENTTYPE { get; set; }
-        public int nPoastock { get; set; }
+        public double nPoastock { get; set; }
         public double nReturnedqty { get; set; }
         public double NSHORTAGE { get; set; }
         public string CBRANCHCODE { get; set; }

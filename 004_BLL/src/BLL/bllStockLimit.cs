@@ -47,7 +47,7 @@ namespace BLL
             {
                 // Only this branch sets tcXmlFileName and recordSet. On the cache path
                 // tcXmlFileName stays empty.
-                lReader = new DAL.dalStockLimit(this.CurrUserObj).getStockLimitDetails(tdTransactionDate, ref tcXmlFileName, ref recordSet);
+                lReader = new DAL.dalStockLimit(this.CurrUserObj).getStockLimitDetails(tdTransactionDate, out tcXmlFileName, out recordSet);
             }
              
            

@@ -5,6 +5,19 @@ namespace Model
     /// <summary>EmailLog: the values DAL and BLL set and read on it.</summary>
     public class EmailLog
     {
+        public EmailLog()
+        {
+        }
+
+        /// <summary>A copy of the given log's values; a null log gives an empty one.</summary>
+        public EmailLog(EmailLog log)
+        {
+            if (log == null)
+                return;
+            foreach (var p in typeof(EmailLog).GetProperties())
+                p.SetValue(this, p.GetValue(log));
+        }
+
         public string FirmNumber { get; set; }
         public string JobType { get; set; }
         public string JobName { get; set; }
@@ -24,8 +37,11 @@ namespace Model
         public string FormatNo { get; set; }
         public string Segment { get; set; }
         public string UserAction { get; set; }
-        public string Data { get; set; }
+        public byte[] Data { get; set; }
         public string ClientName { get; set; }
         public bool isResend { get; set; }
+        public string UserName { get; set; }
+        public string Password { get; set; }
+        public string Datastring { get; set; }
     }
 }

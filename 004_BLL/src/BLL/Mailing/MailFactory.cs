@@ -1,4 +1,5 @@
 using DAL;
+using DAL.Report;
 using MailMessageExtension;
 using Model;
 using System;

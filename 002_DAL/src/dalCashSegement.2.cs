@@ -88,7 +88,7 @@ namespace DAL
                 {
                     // The payable data is fetched and exported to XML before the voucher is built,
                     // because the voucher call reads that file from the download path.
-                    DataTable dtexcel = objgstTax.Gsttaxpayable(1, "", tdStartdate, tdEnddate, 10, "", "", lnEntireZone, lcZone,
+                    DataTable dtexcel = objbrockerqry.Gsttaxpayable(1, "", tdStartdate, tdEnddate, 10, "", "", lnEntireZone, lcZone,
                                                                 lnEntireRegion, lcRegion, lnEntireBranch, lcBranch, "", objLd, tnFinancePosting);
 
                     // The engine reports failures through gcErrormessage instead of throwing. It
@@ -99,7 +99,7 @@ namespace DAL
                     string FileName1 = bllBase.getFileName();
                     XmlFileWriter.DataTableToXml(dtexcel, FileName1, true);
 
-                    bool loSt = objgstTax.stategstchargesjv(tdStartdate, tdEnddate, objLd, tnDatasessionid,
+                    DataTable loSt = objbrockerqry.stategstchargesjv(tdStartdate, tdEnddate, objLd, tnDatasessionid,
                                                 bllBase.getDownloadPath(), tcSeriescode, tcSeriestag,
                                                 tcExchcode, tcExchangeoperation, tcNarrationline1,
                                                 tcNarrationline2, tcNarrationline3, tcNarrationline4,

@@ -1,6 +1,8 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
+using Oracle.ManagedDataAccess.Client;
 using BLL;
 using Model;
 using Xunit;
@@ -47,6 +49,35 @@ namespace AldeRia.Tests
             Assert.Contains("Balance B/F=", text);
             Assert.Contains("500.00 Dr.", text.Substring(text.IndexOf("Balance B/F=")));
             Assert.Contains("\f", text);
+        }
+
+        // The account-opening letters (the data the letter screen packs): the use of the option is
+        // logged first, then the letter library's procedure answers the letters' tables, the
+        // digital-book rows coming back as the table after them.
+        [Fact]
+        public void AccountOpeningLettersAreLoggedThenReadWithTheDigitalBook()
+        {
+            DataTable clients = new DataTable();
+            clients.Columns.Add("CLIENTCODE");
+            clients.Rows.Add("C001");
+            DataTable digibook = new DataTable();
+            digibook.Columns.Add("accountNumber");
+            digibook.Rows.Add("AC-9");
+            OracleStandIn.Clear();
+            DataTable none = new DataTable();
+            none.Columns.Add("CLIENTCODE");
+            OracleStandIn.Load("Openingletter", clients, none, none, none, none, none, digibook);
+
+            DataTable book;
+            DataSet letters = new DAL.dalAccountOpeningLetter(User()).Openingletter(new DateTime(2024, 4, 1), new DateTime(2024, 4, 30), "NSE", "01", "NSE", "01",
+                "NFO", "11", "C001", "A", "Z", "PDF", out book, "");
+
+            Assert.Equal("C001", letters.Tables[0].Rows[0]["CLIENTCODE"]);
+            Assert.Equal("AC-9", book.Rows[0]["accountNumber"]);
+            int history = OracleStandIn.Runs.ToList().FindIndex(r => r.CommandText.StartsWith("Insert into OPTIONHISTORY") && ((string)r["menu"]).StartsWith("Account Letter for PDF"));
+            int letter = OracleStandIn.Runs.ToList().FindIndex(r => r.CommandText == "Openingletter");
+            Assert.InRange(history, 0, letter - 1);
+            Assert.Equal("C001", OracleStandIn.Runs[letter]["tcClientfilter"]);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace DAL
             this.CurrUserObj = currUser;
             this.moInitClass = new ldclasslibrary();
             string str = DBConnection.Initconnection(this.CurrUserObj, this.moInitClass, "");
-            this.moFirmdatabase = DAL.Utilities62.DBHelper.GetDatabase(this.CurrUserObj);
+            this.moFirmdatabase = DBHelper.GetDatabase(this.CurrUserObj);
         }
 
         private static string EscapeSqlValue(string tcValue)

@@ -16,7 +16,7 @@ namespace DAL
             {
                 // Activity history is written only for the "Trade Settlement Wise" and "Sauda"
                 // views; cash segment logs under 1435, others under 1437.
-                if (!string.IsNullOrWhiteSpace(tcMenuOptiontype) && (tcMenuOptiontype == "Trade Settlement Wise" || tcMenuOptiontype == "Sauda")) new dalLDClassLibrary(CurrUserObj).OptionHistory("Process", "getOrderwisedet || " + tcExchangecode + "||" + tcBooktypecode + "||" + Convert.ToString(tnSettlement) + "||" + tcClientCode + "||" + tcScripCode + "||" + (tbCashSegment ? "C" : "D") + "||"+ Convert.ToString(tnInstMark) + (string.IsNullOrWhiteSpace(tcTerminal)? "" : "||" + tcTerminal), tbCashSegment ? 1435 : 1437, "C", eventlogdesc: "", tableName: "", instance: 0, loginlog: true, formId:1);
+                if (!string.IsNullOrWhiteSpace(tcMenuOptiontype) && (tcMenuOptiontype == "Trade Settlement Wise" || tcMenuOptiontype == "Sauda")) new dalLDClassLibrary(CurrUserObj).OptionHistory("Process", "getOrderwisedet || " + tcExchangecode + "||" + tcBooktypecode + "||" + Convert.ToString(tnSettlement) + "||" + tcClientCode + "||" + tcScripCode + "||" + (tbCashSegment ? "C" : "D") + "||"+ Convert.ToString(tnInstMark) + (string.IsNullOrWhiteSpace(tcTerminal)? "" : "||" + tcTerminal), tbCashSegment ? 1435 : 1437, "C", "", "", 0, true, 1);
                 DataSet roundoffsett = null;
                 DataTable granularLevel = null;
                 TradeTransfer tfr = new TradeTransfer();

@@ -15,6 +15,9 @@ namespace DAL
     {
         private Database _database;
 
+        // The first-rows limit of a listing that is not of all records (the older copy appends the same text).
+        private const string Condition = " AND ROWNUM <= 100";
+
         private Model.modUser _CurrUserObj;
         Ldcommon.ldclasslibrary _LDCommon = null;
         public dalScripChargesException(Model.modUser vCurrUserObj)

@@ -1,0 +1,16 @@
+using System.Diagnostics;
+
+namespace DAL
+{
+    public partial class dalUccRegrestartion
+    {
+        /// <summary>
+        /// Writes a line of the user-registration API run's log (transmission, users read, errors)
+        /// to the trace listeners; the task text, when given, goes before it.
+        /// </summary>
+        private void c6f9857c01a7d07aca1c9b7a69f23e024(string tcText, string tcTask)
+        {
+            Trace.WriteLine(string.IsNullOrEmpty(tcTask) ? tcText : tcTask + ": " + tcText);
+        }
+    }
+}

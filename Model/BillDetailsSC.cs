@@ -8,28 +8,28 @@ namespace Model
         public string Ccontractdelivery { get; set; }
         public string Cbilldelivery { get; set; }
         public string Csharesdelivery { get; set; }
-        public string Cprintbill { get; set; }
-        public string Cscripwisebill { get; set; }
-        public string Cconsolidatebill { get; set; }
-        public string Cchargecfmargininbill { get; set; }
-        public string Cshowmarginseperately { get; set; }
-        public string Cshowbadlaseperately { get; set; }
-        public string Cchargedailymargininbill { get; set; }
-        public string Cchargevolmargininbill { get; set; }
-        public string Ninterexchangeiv { get; set; }
-        public string Nconsolidate { get; set; }
+        public bool Cprintbill { get; set; }
+        public bool Cscripwisebill { get; set; }
+        public bool Cconsolidatebill { get; set; }
+        public bool Cchargecfmargininbill { get; set; }
+        public bool Cshowmarginseperately { get; set; }
+        public bool Cshowbadlaseperately { get; set; }
+        public bool Cchargedailymargininbill { get; set; }
+        public bool Cchargevolmargininbill { get; set; }
+        public bool Ninterexchangeiv { get; set; }
+        public bool Nconsolidate { get; set; }
         public string Ccashmarginac { get; set; }
-        public int Nvarpercentage { get; set; }
+        public double Nvarpercentage { get; set; }
         public int Nturnoverlimit { get; set; }
         public int Nturnovertimes { get; set; }
-        public int Nturnovermargin { get; set; }
-        public int Nmarktomarket { get; set; }
+        public double Nturnovermargin { get; set; }
+        public double Nmarktomarket { get; set; }
         public int Nnetexposure { get; set; }
-        public int Nnetmargin { get; set; }
-        public int Nnetworth { get; set; }
+        public double Nnetmargin { get; set; }
+        public double Nnetworth { get; set; }
         public string Cfinancialmargin { get; set; }
         public string Cauthorizationtype { get; set; }
-        public DateTime Dauthorizationdate { get; set; }
+        public DateTime? Dauthorizationdate { get; set; }
         public string Cstatus { get; set; }
         public string CPoacategoryname { get; set; }
         public string CPoacategorycode { get; set; }
@@ -89,7 +89,7 @@ namespace Model
         public bool IsPassword { get; set; }
         public string RMID { get; set; }
         public string RMDEALERCODE { get; set; }
-        public string IsKBATSegment { get; set; }
+        public bool IsKBATSegment { get; set; }
         public string IsLDAttached { get; set; }
         public string IsToHTML { get; set; }
     }

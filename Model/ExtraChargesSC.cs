@@ -5,33 +5,33 @@ namespace Model
     /// <summary>ExtraChargesSC: the values DAL and BLL set and read on it.</summary>
     public class ExtraChargesSC
     {
-        public string Conesidebrok { get; set; }
-        public string Cdeliverybrok { get; set; }
-        public string Cashturnoverbrok { get; set; }
-        public string Cfobrokerage { get; set; }
-        public string Cenablewriterbrok { get; set; }
-        public string Cfutcontractbrok { get; set; }
-        public string Coptioncontractbrok { get; set; }
-        public string Cexasapplydelbrok { get; set; }
-        public string Corderbrokerage { get; set; }
-        public string Cpassonlotwisebrok { get; set; }
-        public string Cchargebrokcess { get; set; }
-        public string Chargeservicetax { get; set; }
-        public string Chargeturnovertax { get; set; }
-        public string Cstampcharges { get; set; }
-        public string Cothercharges { get; set; }
-        public string Chargestttax { get; set; }
+        public bool Conesidebrok { get; set; }
+        public bool Cdeliverybrok { get; set; }
+        public bool Cashturnoverbrok { get; set; }
+        public bool Cfobrokerage { get; set; }
+        public bool Cenablewriterbrok { get; set; }
+        public bool Cfutcontractbrok { get; set; }
+        public bool Coptioncontractbrok { get; set; }
+        public bool Cexasapplydelbrok { get; set; }
+        public bool Corderbrokerage { get; set; }
+        public bool Cpassonlotwisebrok { get; set; }
+        public bool Cchargebrokcess { get; set; }
+        public bool Chargeservicetax { get; set; }
+        public bool Chargeturnovertax { get; set; }
+        public bool Cstampcharges { get; set; }
+        public bool Cothercharges { get; set; }
+        public bool Chargestttax { get; set; }
         public string OneSideOn { get; set; }
         public string Cbuytrades { get; set; }
         public string Csaletrades { get; set; }
-        public string Parentbrok { get; set; }
-        public string Mailinglistincl { get; set; }
-        public string Brokerageroundoff { get; set; }
+        public bool Parentbrok { get; set; }
+        public bool Mailinglistincl { get; set; }
+        public bool Brokerageroundoff { get; set; }
         public double Roundpoffby { get; set; }
         public string cOrderpercentagehighlow { get; set; }
-        public string Conlineorderbrok { get; set; }
-        public string Cdeorderbrokerage { get; set; }
-        public string cMinintradaybrok { get; set; }
+        public bool Conlineorderbrok { get; set; }
+        public bool Cdeorderbrokerage { get; set; }
+        public bool cMinintradaybrok { get; set; }
         public int Id { get; set; }
         public string Clientcode { get; set; }
         public string Gidocno { get; set; }

@@ -9,41 +9,41 @@ namespace Model
         public string Cnbfcfinancialpickup { get; set; }
         public int Ntotalsanctionedlimit { get; set; }
         public int Nlimitpendingperscrip { get; set; }
-        public string Cprintcontract { get; set; }
-        public string Cprintbill { get; set; }
-        public string Cowntradingac { get; set; }
-        public string Cinstitutionclient { get; set; }
-        public string Cfiiclient { get; set; }
-        public string Cwarehousingclient { get; set; }
-        public string Nchargeextraspanmargin { get; set; }
-        public string Cchargecarryforward { get; set; }
-        public string Nchargemtmmargin { get; set; }
-        public string Nstorenetratein4Digit { get; set; }
+        public bool Cprintcontract { get; set; }
+        public bool Cprintbill { get; set; }
+        public bool Cowntradingac { get; set; }
+        public bool Cinstitutionclient { get; set; }
+        public bool Cfiiclient { get; set; }
+        public bool Cwarehousingclient { get; set; }
+        public bool Nchargeextraspanmargin { get; set; }
+        public bool Cchargecarryforward { get; set; }
+        public bool Nchargemtmmargin { get; set; }
+        public bool Nstorenetratein4Digit { get; set; }
         public int Ntradingmember { get; set; }
-        public string Cposttomarginaccount { get; set; }
-        public string Cenableexchmarginrules { get; set; }
+        public bool Cposttomarginaccount { get; set; }
+        public bool Cenableexchmarginrules { get; set; }
         public int Ccashperratio { get; set; }
         public string Cclientmapinid { get; set; }
         public int Nconsolidate { get; set; }
-        public string Nignoreofflineactivity { get; set; }
-        public string Nsebimtfallowed { get; set; }
-        public string Nleinapplicable { get; set; }
-        public string Nbtstclient { get; set; }
-        public string Nnbfctransfer { get; set; }
-        public string Narbitageclient { get; set; }
-        public string Cmaintainportfolio { get; set; }
-        public string Neconfirmation { get; set; }
-        public string Ninternettradingclient { get; set; }
-        public string Nlasclient { get; set; }
+        public bool Nignoreofflineactivity { get; set; }
+        public bool Nsebimtfallowed { get; set; }
+        public bool Nleinapplicable { get; set; }
+        public bool Nbtstclient { get; set; }
+        public bool Nnbfctransfer { get; set; }
+        public bool Narbitageclient { get; set; }
+        public bool Cmaintainportfolio { get; set; }
+        public bool Neconfirmation { get; set; }
+        public bool Ninternettradingclient { get; set; }
+        public bool Nlasclient { get; set; }
         public string Cclientpaycategory { get; set; }
         public int Nclientriskprofile { get; set; }
         public string Cftpdir { get; set; }
         public int NInternetsoftware { get; set; }
-        public string Nriclient { get; set; }
-        public string NEFEFlag { get; set; }
+        public bool Nriclient { get; set; }
+        public bool NEFEFlag { get; set; }
         public long NEntityIdNo { get; set; }
-        public string NROclient { get; set; }
-        public string nAsbaclient { get; set; }
+        public bool NROclient { get; set; }
+        public bool nAsbaclient { get; set; }
         public bool CRemiAcc { get; set; }
         public string Cspanchargecode { get; set; }
         public int BfslcedentityId { get; set; }
@@ -118,20 +118,20 @@ namespace Model
         public string Industry { get; set; }
         public string Familynetprofitamt { get; set; }
         public string spanchargecode { get; set; }
-        public string NOrdHistory { get; set; }
-        public string NOptionCommodity { get; set; }
-        public string NDirectctclsebimtf { get; set; }
-        public string nIbtdotnet { get; set; }
-        public string nIbtdotnetlite { get; set; }
-        public string nIbtdotplus { get; set; }
-        public string nIbtlbs { get; set; }
-        public string nIbtdotnetapp { get; set; }
-        public string nIbtmobileex { get; set; }
-        public string nIbtdotnetht { get; set; }
-        public string nIbtdotnethttab { get; set; }
-        public string nIbtdotnethtmob { get; set; }
-        public string nWavemobile { get; set; }
-        public string nWavetablet { get; set; }
+        public bool NOrdHistory { get; set; }
+        public bool NOptionCommodity { get; set; }
+        public bool NDirectctclsebimtf { get; set; }
+        public bool nIbtdotnet { get; set; }
+        public bool nIbtdotnetlite { get; set; }
+        public bool nIbtdotplus { get; set; }
+        public bool nIbtlbs { get; set; }
+        public bool nIbtdotnetapp { get; set; }
+        public bool nIbtmobileex { get; set; }
+        public bool nIbtdotnetht { get; set; }
+        public bool nIbtdotnethttab { get; set; }
+        public bool nIbtdotnethtmob { get; set; }
+        public bool nWavemobile { get; set; }
+        public bool nWavetablet { get; set; }
         public double ndietcharges { get; set; }
         public string cSubCategoryCommodity { get; set; }
         public string ccategorydesc { get; set; }

@@ -7,48 +7,48 @@ namespace Model
     {
         public string Csubrok11 { get; set; }
         public string Csubrokname11 { get; set; }
-        public string Jobbingrate11 { get; set; }
+        public double Jobbingrate11 { get; set; }
         public string Jobbingtype11 { get; set; }
-        public string Deliveryrate11 { get; set; }
+        public double Deliveryrate11 { get; set; }
         public string Deltype11 { get; set; }
-        public string Futuresrate11 { get; set; }
+        public double Futuresrate11 { get; set; }
         public string Futtype11 { get; set; }
-        public string Optionrate11 { get; set; }
+        public double Optionrate11 { get; set; }
         public string Optiontype11 { get; set; }
         public string Csubrok12 { get; set; }
         public string Csubrokname12 { get; set; }
-        public string Jobbingrate12 { get; set; }
+        public double Jobbingrate12 { get; set; }
         public string Jobbingtype12 { get; set; }
-        public string Deliveryrate12 { get; set; }
+        public double Deliveryrate12 { get; set; }
         public string Deltype12 { get; set; }
-        public string Futuresrate12 { get; set; }
+        public double Futuresrate12 { get; set; }
         public string Futtype12 { get; set; }
-        public string Optionrate12 { get; set; }
+        public double Optionrate12 { get; set; }
         public string Opttype12 { get; set; }
         public string Subrok13 { get; set; }
         public string Csubrokname13 { get; set; }
-        public string Jobbingrate13 { get; set; }
+        public double Jobbingrate13 { get; set; }
         public string Jobbingtype13 { get; set; }
-        public string Deliveryrate13 { get; set; }
+        public double Deliveryrate13 { get; set; }
         public string Deltype13 { get; set; }
-        public string Futuresrate13 { get; set; }
+        public double Futuresrate13 { get; set; }
         public string Futtype13 { get; set; }
-        public string Optionrate13 { get; set; }
+        public double Optionrate13 { get; set; }
         public string Opttype13 { get; set; }
         public string Subrok14 { get; set; }
         public string Csubrokname14 { get; set; }
-        public string Jobbingrate14 { get; set; }
+        public double Jobbingrate14 { get; set; }
         public string Jobbingtype14 { get; set; }
-        public string Deliveryrate14 { get; set; }
+        public double Deliveryrate14 { get; set; }
         public string Deltype14 { get; set; }
-        public string Futuresrate14 { get; set; }
+        public double Futuresrate14 { get; set; }
         public string Futtype14 { get; set; }
-        public string Optionrate14 { get; set; }
+        public double Optionrate14 { get; set; }
         public string Opttype14 { get; set; }
         public string Baseorfloor { get; set; }
         public string Futbaseorfloor { get; set; }
         public string Optbaseorfloor { get; set; }
-        public string dtvalidupto { get; set; }
+        public DateTime? dtvalidupto { get; set; }
         public string cClientnotes { get; set; }
         public string cvolbrok11 { get; set; }
         public string cvolbrok12 { get; set; }

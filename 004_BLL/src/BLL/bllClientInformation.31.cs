@@ -2,6 +2,7 @@ using Model;
 
 using System;
 using System.Data;
+using static BLL.bllBase;
 using System.Linq;
 using System.Drawing.Printing;
 using System.CodeDom;

@@ -1,0 +1,21 @@
+using System;
+using System.Data;
+
+namespace BLL
+{
+    public partial class bllClientInformation
+    {
+        // The state BillDetailsMapper (bllClientInformation.31.cs) reads, declared as its sibling
+        // contexts declare theirs (BankDetailsContext, RemissierDetailRowContext): no piece holds it.
+        private sealed partial class BillDetailsMapper
+        {
+            /// <summary>The table the mapped rows come from; column presence is checked on it.</summary>
+            public DataTable Table;
+            public bllClientInformation Owner;
+            /// <summary>The authorisation date given when the row has none.</summary>
+            public DateTime? DefaultDate;
+            /// <summary>When true, the related PANs are given as read; when false, masked.</summary>
+            public bool IsSet;
+        }
+    }
+}

@@ -58,7 +58,7 @@ namespace Model
         public string CtypeOfEntitySpecifyOther { get; set; }
         public string BIsHaveCertificateOfIncorporation { get; set; }
         public string BIsUBO { get; set; }
-        public string CFatcaYMD { get; set; }
+        public System.DateTime? CFatcaYMD { get; set; }
         public string CTaxres { get; set; }
         public string CTinIssueCountry { get; set; }
         public string CTin1 { get; set; }

@@ -62,7 +62,7 @@ namespace Model
         public string BWhetherOldDocsAcceptedPriorToApr302012 { get; set; }
         public string CIsUBODocUploaded { get; set; }
         public string CCertificateOfIncorporationDocUploaded { get; set; }
-        public string DFatcaYmd2 { get; set; }
+        public System.DateTime? DFatcaYmd2 { get; set; }
         public string CTaxres2 { get; set; }
         public string CTinIssueCountry2 { get; set; }
         public string CTin2 { get; set; }

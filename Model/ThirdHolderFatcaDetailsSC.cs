@@ -66,7 +66,7 @@ namespace Model
         public string BSubmittedHoldersDecAckDuebyPOAHolder { get; set; }
         public string CIsUBODocUploaded { get; set; }
         public string CCertificateOfIncorporationDocUploaded { get; set; }
-        public string DFatcaYmd3 { get; set; }
+        public DateTime? DFatcaYmd3 { get; set; }
         public string CTaxres3 { get; set; }
         public string CTinIssueCountry3 { get; set; }
         public string CTin3 { get; set; }

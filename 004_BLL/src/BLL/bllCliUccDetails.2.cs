@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data;
 using DAL;
 using Model;
+using static BLL.bllBase;
 
 namespace BLL
 {
@@ -175,7 +176,7 @@ namespace BLL
         {
             dalCliuccdetails UpdateObj = new dalCliuccdetails(CurrUserObj);
             string r = UpdateObj.GetUccUpdate(vUccParam, UserAction);
-            String errMessage = String.Empty;
+            String errMessage = string.Empty;
             // HasError parses the data layer's result string. When it reports an error, nothing is
             // returned and the message becomes the exception text.
             if (ErrorHelper.HasError(r, out errMessage))
@@ -544,7 +545,7 @@ namespace BLL
         {
             dalCliuccdetails NomineeUpdatedata = new dalCliuccdetails(CurrUserObj);
             string r = NomineeUpdatedata.GetNomineeUpdate(vNomineeParam, UserAction);
-            String errMessage = String.Empty;
+            String errMessage = string.Empty;
             // An error found in the data layer's result ends the call here with an exception.
             if (ErrorHelper.HasError(r, out errMessage))
             {

@@ -83,7 +83,7 @@ namespace BLL
             // The record list is turned back into a table here so callers get a DataTable whose
             // columns come from ClientAGTSReportSC rather than from the sheet, even when the sheet
             // had extra or missing columns.
-            DataTable dtYourDataTable = CommonFunctions.ToDataTable(ClientAGTSReportSC);
+            DataTable dtYourDataTable = XmlFileWriter.ListToDataTable(ClientAGTSReportSC);
 
             return dtYourDataTable;
         }
@@ -118,7 +118,7 @@ namespace BLL
 
             // Output columns follow the getNBFCLedgerDtl record, so the returned table always has
             // the same shape whatever headers the imported sheet carried.
-            DataTable dtYourDataTable = CommonFunctions.ToDataTable(getNBFCLedgerDtl);
+            DataTable dtYourDataTable = XmlFileWriter.ListToDataTable(getNBFCLedgerDtl);
 
             return dtYourDataTable;
         }

@@ -16,6 +16,6 @@ namespace Model
         public int NPINCODE { get; set; }
         public string CSTATE { get; set; }
         public string CCOUNTRY { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

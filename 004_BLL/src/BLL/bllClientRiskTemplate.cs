@@ -626,7 +626,7 @@ namespace BLL
                                   cRelationshipCode = Convert.ToString(drow["RELATION"]),
 
 
-                                  rowState = System.Convert.ToBoolean(drow["IsAddNewClient"]) == true ? Model.DataRowState.Added.ToString() : Model.DataRowState.Unchanged.ToString()
+                                  rowState = System.Convert.ToBoolean(drow["IsAddNewClient"]) == true ? System.Data.DataRowState.Added.ToString() : System.Data.DataRowState.Unchanged.ToString()
                               }).ToList();
             }
             finally

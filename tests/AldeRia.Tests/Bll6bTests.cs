@@ -91,5 +91,52 @@ namespace AldeRia.Tests
             Assert.Equal(1, Convert.ToInt32(run["tnAngleselection"]));
             Assert.Equal("#EXCLRNGDET# = 12", run["tcSettlementfilter"]);
         }
+
+        private static DataTable Table(string[] columns, params object[] values)
+        {
+            DataTable table = new DataTable();
+            foreach (string column in columns)
+                table.Columns.Add(column, values[Array.IndexOf(columns, column)].GetType());
+            table.Rows.Add(values);
+            return table;
+        }
+
+        // The demat screen finds the client by its code, then reads the client's demat master for
+        // the client's group; the master row comes back with its grade, balance and product.
+        [Fact]
+        public void DematClientMasterDetailsReadsTheMasterForTheClientsGroup()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.Load("getClientlisttable", Table(new[] { "CCLIENTNAME", "CBRANCHCODE", "CGROUPCODE" }, "O'Neil Traders", "BR01", "G7"));
+            string[] master = { "CDEMATGRADE", "FINBALANCE", "CPAYOUTSTATUS", "CPOAACCOUNT", "CBENDPCODE", "CBENDPID", "CGIVDEPOSITORY", "CCLIENTDPCODE", "CCLIENTDPID", "CCLIENTGIVDEPOSITORY", "NPRODUCTCODE" };
+            OracleStandIn.Load("getClientmasterdetails", Table(master, "A", -2500.5d, "Y", "POA1", "IN300", "1234", "NSDL", "IN301", "5678", "CDSL", 3));
+
+            ModDematDetails details = new bllDematDetails(User()).getClientmasterdetails("NSE", "O'NEIL", 1, "NSDL", new DateTime(2026, 12, 11));
+
+            OracleRun lookup = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "getClientlisttable");
+            Assert.Equal("CCLIENTCODE='O''NEIL'", lookup["tcMainfilter"]);
+            OracleRun read = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "getClientmasterdetails");
+            Assert.Equal("G7", read["tcInternalcode"]);
+            Assert.Equal("O'Neil Traders", details.CCLIENTNAME);
+            Assert.Equal("BR01", details.CBRANCHCODE);
+            Assert.Equal("A", details.CDEMATGRADE);
+            Assert.Equal(-2500.5d, details.FINBALANCE);
+            Assert.Equal(3, details.NPRODUCTCODE);
+        }
+
+        // A code the client list does not know stops the screen before the master is read.
+        [Fact]
+        public void DematClientMasterDetailsRefusesAnUnknownClient()
+        {
+            OracleStandIn.Clear();
+            DataTable none = new DataTable();
+            foreach (string column in new[] { "CCLIENTNAME", "CBRANCHCODE", "CGROUPCODE" }) none.Columns.Add(column);
+            OracleStandIn.Load("getClientlisttable", none);
+
+            Exception error = Assert.Throws<Exception>(() => new bllDematDetails(User()).getClientmasterdetails("NSE", "X9", 1, "NSDL", DateTime.Today));
+
+            Assert.Equal("Client Not Found", error.Message);
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "getClientmasterdetails");
+        }
     }
 }

@@ -285,7 +285,7 @@ namespace BLL
                 // A single file is sent directly only when exactly one exchange produced exactly
                 // one file. Otherwise the client gets only the combined zip.
                 if (FileListNew.Count == 1 && FileListNew[0].Count() == 1)
-                    vSingleFile = bllCommon.getZipData(System.IO.Path.GetFileName(FileListNew[0][0].ToString()), mcSavePath);
+                    vSingleFile = bllCommon.getZipData(System.IO.Path.GetFileName(FileListNew[0][0].ToString()), mcSavePath, "");
                 else
                     vSingleFile = null;
 
@@ -461,7 +461,7 @@ namespace BLL
             String mcSavePath = bllBase.getDownloadPath("", false);
             // Returned directly only when exactly one exchange produced exactly one file.
             if (FileListNew.Count == 1 && FileListNew[0].Count() == 1)
-                vSingleFile = bllCommon.getZipData(System.IO.Path.GetFileName(FileListNew[0][0].ToString()), mcSavePath);
+                vSingleFile = bllCommon.getZipData(System.IO.Path.GetFileName(FileListNew[0][0].ToString()), mcSavePath, "");
             else
                 vSingleFile = null;
 
@@ -567,7 +567,7 @@ namespace BLL
 
 
             Int32 ProductClassification = 2;//Selecting Derivative product classification , product type is ALL producttype
-            List<Model.GetProductMaster> allproductdetail = bllCommon.FillGetProductMasterSC(new dalLDClassLibrary(CurrUserObj).GetProductMaster(ProductClassification, 0, "ALL"));
+            List<Model.GetProductMaster> allproductdetail = bllCommon.FillGetProductMasterSC(new dalLDClassLibrary(CurrUserObj).GetProductMaster(ProductClassification, 0, "ALL", "", ""));
 
             // vDs is used without a null check, and Tables[1] must be present for the book types.
             List<Model.getExchangemaster> Objresult = FillgetExchangemaster(vDs.Tables[0], pcTemp_benf);

@@ -103,7 +103,7 @@ namespace BLL
                 vSpecialTermsConditionBrokParam[0].icFiledirectory = vFiledir.DirPath;
                 // The directory path is written onto the caller's parameter object before the DAL
                 // call, so the caller's list is changed as a side effect.
-                string wError = new DAL.dalSpecialTermsConditionBrokerage(CurrUserObj).GetSpecialTermCondBrokerageUpdate(vSpecialTermsConditionBrokParam[0], cFileDir, ref dt);
+                string wError = new DAL.dalSpecialTermsConditionBrokerage(CurrUserObj).GetSpecialTermCondBrokerageUpdate(vSpecialTermsConditionBrokParam[0], cFileDir, out dt);
                 string errordetup = string.Empty;
                 if (DAL.ErrorHelper.HasError(wError, out errordetup))
                 {
@@ -123,7 +123,7 @@ namespace BLL
                     x.icFiledirectory = vFiledir.DirPath;
                     // The same dt is passed by ref to every call, so loGrid is built from whatever
                     // dt holds after the last call, not from a merge of all calls.
-                    string wError = new DAL.dalSpecialTermsConditionBrokerage(CurrUserObj).GetSpecialTermCondBrokerageUpdate(x, cFileDir, ref dt);
+                    string wError = new DAL.dalSpecialTermsConditionBrokerage(CurrUserObj).GetSpecialTermCondBrokerageUpdate(x, cFileDir, out dt);
                     string errordetup = string.Empty;
                     if (DAL.ErrorHelper.HasError(wError, out errordetup))
                     {

@@ -10,6 +10,7 @@ using Xunit;
 namespace AldeRia.Tests
 {
     /// <summary>Jobs of BLL's second half, run as the front end runs them.</summary>
+    [Collection("OracleStandIn")]
     public class BllLoginTests
     {
         private static modUser User()

@@ -129,10 +129,10 @@ namespace BLL
                 ldt = dataAccess.GetSMTPDetails();
                 if (ldt?.Rows.Count > 0)
                 {
-                    mModel.NetworkHost = ldt.Rows[0]["CSMTPSERVERADDRESS"].String(true);
-                    mModel.SMTPLoginName = ldt.Rows[0]["CEMAIL"].String(true);
-                    mModel.SMTPPassword = ldt.Rows[0]["CEMAILPASSWORD"].String(true);
-                    mModel.SMTPPortNo = ldt.Rows[0]["NPORTNO"].Int32();
+                    mModel.NetworkHost = bllBase.String(ldt.Rows[0]["CSMTPSERVERADDRESS"], true);
+                    mModel.SMTPLoginName = bllBase.String(ldt.Rows[0]["CEMAIL"], true);
+                    mModel.SMTPPassword = bllBase.String(ldt.Rows[0]["CEMAILPASSWORD"], true);
+                    mModel.SMTPPortNo = bllBase.String(ldt.Rows[0]["NPORTNO"], true);
 
                 }
                 return mModel;
@@ -165,8 +165,8 @@ namespace BLL
             try
             {
                 dsGetExchmst = dataAccess.GetExchangeDetails(0, nmode);
-                mList1 = dsGetExchmst.Tables[0].FillgetExchangemasterSC();
-                mList2 = dsGetExchmst.Tables[1].FillBooktypeSC();
+                mList1 = bllCommon.FillgetExchangemasterSC(dsGetExchmst.Tables[0]);
+                mList2 = bllCommon.FillBooktypeSC(dsGetExchmst.Tables[1]);
                 mListfi = Compressor.AddCollection(
                         mList1.ExeByte(),
                         mList2.ExeByte()

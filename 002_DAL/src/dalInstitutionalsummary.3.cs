@@ -166,14 +166,14 @@ namespace DAL
                         // plain strings here.
                         OracleCommand moSelectCommand = new OracleCommand(tmpSQLStmt, myConnection);
                         moSelectCommand.BindByName = true;
-                        BindText(moSelectCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                        BindText(moSelectCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                         BindText(moSelectCommand, "pExchcode", tcExchcode);
                         BindText(moSelectCommand, "pGroupcode", tcgroupcode);
                         BindText(moSelectCommand, "pScripcode", tcScripcode);
                         BindText(moSelectCommand, "pOldClientid", tcOldClientid);
                         BindText(moSelectCommand, "pBuysell", tcBuysell);
-                        mdm.moDataadapter = new OracleDataAdapter(moSelectCommand);
-                        int rowsAffected3 = mdm.moDataadapter.Fill(moDataTable);
+                        dcLib.moDataadapter = new OracleDataAdapter(moSelectCommand);
+                        int rowsAffected3 = dcLib.moDataadapter.Fill(moDataTable);
 
                         if (moDataTable.Rows.Count > 0)
                         {
@@ -196,8 +196,8 @@ namespace DAL
                                 // Rows[0] exists. Its values are written into the statement text,
                                 // not bound.
                                 tmpSQLStmt = "select sum(nNetrate+NBroken) NETRATE, sum(nInstmark) NINSTMARK from tblclientdemat ";
-                                mdm.moDataadapter = new OracleDataAdapter(tmpSQLStmt, myConnection);
-                                int rowsAffected4 = mdm.moDataadapter.Fill(moDataTable);
+                                dcLib.moDataadapter = new OracleDataAdapter(tmpSQLStmt, myConnection);
+                                int rowsAffected4 = dcLib.moDataadapter.Fill(moDataTable);
 
                                 tmpSQLStmt = " UPDATE ";
                                 tmpSQLStmt = tmpSQLStmt + "TBLSHARELEDGER A";
@@ -274,7 +274,7 @@ namespace DAL
                             myCommand.Parameters.Clear();
                             p12.Value = ldaCashrestArray1.ToArray();
                             myCommand.Parameters.Add(p12);
-                            BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                            BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                             BindText(myCommand, "pExchcode", tcExchcode);
                             BindText(myCommand, "pGroupcode", tcgroupcode);
                             BindText(myCommand, "pOldClientid", tcOldClientid);
@@ -296,7 +296,7 @@ namespace DAL
                             p13.Value = ldaCashrestArray2.ToArray();
                             myCommand.Parameters.Add(p12);
                             myCommand.Parameters.Add(p13);
-                            BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                            BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                             BindText(myCommand, "pExchcode", tcExchcode);
                             BindText(myCommand, "pGroupcode", tcgroupcode);
                             int rowsDeleted2 = myCommand.ExecuteNonQuery();
@@ -314,7 +314,7 @@ namespace DAL
                             myCommand.Parameters.Clear();
                             p3.Value = ldaCashrestArray1.ToArray();
                             myCommand.Parameters.Add(p12);
-                            BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                            BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                             BindText(myCommand, "pExchcode", tcExchcode);
                             BindText(myCommand, "pGroupcode", tcgroupcode);
                             int rowsDeleted = myCommand.ExecuteNonQuery();
@@ -368,7 +368,7 @@ namespace DAL
                     myCommand.Parameters.Add(p7);
                     OracleParameter p45 = myCommand.Parameters.Add(p8);
                     myCommand.Parameters.Add(p9);
-                    BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                    BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                     BindText(myCommand, "pExchcode", tcExchcode);
                     BindText(myCommand, "pGroupcode", tcgroupcode);
                     BindText(myCommand, "pBuysell", tcBuysell);
@@ -396,7 +396,7 @@ namespace DAL
                         myCommand.Parameters.Clear();
                         p1.Value = ldaCashrestArray8.ToArray();
                         myCommand.Parameters.Add(p1);
-                        BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                        BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                         int rowsClient = myCommand.ExecuteNonQuery();
                     }
 
@@ -414,7 +414,7 @@ namespace DAL
                         myCommand.Parameters.Clear();
                         p1.Value = ldaCashrestArray11.ToArray();
                         myCommand.Parameters.Add(p1);
-                        BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                        BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                         BindText(myCommand, "pScripcode", tcScripcode);
                         int rowsClientScrip = myCommand.ExecuteNonQuery();
                     }
@@ -435,7 +435,7 @@ namespace DAL
                     // makes BindText build one-element arrays, so the statement runs once.
                     myCommand.ArrayBindCount = 1;
                     myCommand.Parameters.Clear();
-                    BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                    BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                     // The delete and the copy below must pad the exchange and scrip codes the same
                     // way, or they select different rows. For example, "AB" is bound as "AB  " and
                     // as "AB" followed by eight spaces.
@@ -457,7 +457,7 @@ namespace DAL
                     myCommand.CommandText = tmpSQLStmt;
                     myCommand.ArrayBindCount = 1;
                     myCommand.Parameters.Clear();
-                    BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                    BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                     BindText(myCommand, "pExchcode", tcExchcode.PadRight(4, ' '));
                     BindText(myCommand, "pGroupcode", tcgroupcode);
                     BindText(myCommand, "pScripcode", tcScripcode.PadRight(10, ' '));
@@ -484,14 +484,14 @@ namespace DAL
                         tmpSQLStmt = tmpSQLStmt + " and cBuysell= :pBuysell";
                         OracleCommand moSelectCommand = new OracleCommand(tmpSQLStmt, myConnection);
                         moSelectCommand.BindByName = true;
-                        BindText(moSelectCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                        BindText(moSelectCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                         BindText(moSelectCommand, "pExchcode", tcExchcode);
                         BindText(moSelectCommand, "pGroupcode", tcgroupcode);
                         BindText(moSelectCommand, "pScripcode", tcScripcode);
                         BindText(moSelectCommand, "pOldClientid", tcOldClientid);
                         BindText(moSelectCommand, "pBuysell", tcBuysell);
-                        mdm.moDataadapter = new OracleDataAdapter(moSelectCommand);
-                        int rowsfilled = mdm.moDataadapter.Fill(moDataTable);
+                        dcLib.moDataadapter = new OracleDataAdapter(moSelectCommand);
+                        int rowsfilled = dcLib.moDataadapter.Fill(moDataTable);
 
                         if (moDataTable.Rows.Count > 0)
                         {
@@ -507,8 +507,8 @@ namespace DAL
                             {
                                 moDataTable.Clear();
                                 tmpSQLStmt = "select sum(nNetrate+NBroken) NETRATE, sum(nInstmark) NINSTMARK from tblclientdemat ";
-                                mdm.moDataadapter = new OracleDataAdapter(tmpSQLStmt, myConnection);
-                                int rowsAffected4 = mdm.moDataadapter.Fill(moDataTable);
+                                dcLib.moDataadapter = new OracleDataAdapter(tmpSQLStmt, myConnection);
+                                int rowsAffected4 = dcLib.moDataadapter.Fill(moDataTable);
 
                                 tmpSQLStmt = " UPDATE ";
                                 tmpSQLStmt = tmpSQLStmt + "TBLSHARELEDGER A";
@@ -577,7 +577,7 @@ namespace DAL
                             p13.Value = ldaCashrestArray2.ToArray();
                             myCommand.Parameters.Add(p12);
                             myCommand.Parameters.Add(p13);
-                            BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                            BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                             BindText(myCommand, "pExchcode", tcExchcode);
                             BindText(myCommand, "pGroupcode", tcgroupcode);
                             BindText(myCommand, "pOldClientid", tcOldClientid);
@@ -595,7 +595,7 @@ namespace DAL
                             myCommand.ArrayBindCount = Convert.ToInt16(ldaCashrestArray1.Count());
                             p3.Value = ldaCashrestArray1.ToArray();
                             myCommand.Parameters.Add(p3);
-                            BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                            BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                             BindText(myCommand, "pExchcode", tcExchcode);
                             BindText(myCommand, "pGroupcode", tcgroupcode);
                             myCommand.ExecuteNonQuery();
@@ -612,7 +612,7 @@ namespace DAL
                             myCommand.ArrayBindCount = Convert.ToInt16(ldaCashrestArray1.Count());
                             p3.Value = ldaCashrestArray1.ToArray();
                             myCommand.Parameters.Add(p3);
-                            BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                            BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                             BindText(myCommand, "pExchcode", tcExchcode);
                             BindText(myCommand, "pGroupcode", tcgroupcode);
                             myCommand.ExecuteNonQuery();
@@ -678,7 +678,7 @@ namespace DAL
                     OracleParameter p47 = myCommand.Parameters.Add(p9);
                     myCommand.Parameters.Add(p24);
                     OracleParameter p48 = myCommand.Parameters.Add(p23);
-                    BindText(myCommand, "pFirmnumber", Convert.ToString(mdm.gcFirmnumber));
+                    BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
                     BindText(myCommand, "pExchcode", tcExchcode);
                     BindText(myCommand, "pGroupcode", tcgroupcode);
                     BindText(myCommand, "pBuysell", tcBuysell);

@@ -94,5 +94,20 @@ namespace brilarix
                 "tnUsecommonscripmaster", tnUsecommonscripmaster);
             return loResult;
         }
+
+        public DataTable Bankmapping(int tnEntireclient, string tcClientcode, string tcFilepath, string tcFilename,
+            ldclasslibrary loLdcommon, out DataTable tblFilename, string tcFirmnumber, int tnIncludedormant,
+            int tnIgnoreprovider, int tnProductwisefile, int tnTimeselection, DateTime tdStartdate,
+            DateTime tdEnddate, int tnOnlymodified, int tnIgnoresuffix)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Bankmapping", new string[0],
+                "tnEntireclient", tnEntireclient, "tcClientcode", tcClientcode, "tcFilepath", tcFilepath,
+                "tcFilename", tcFilename, "tcFirmnumber", tcFirmnumber, "tnIncludedormant", tnIncludedormant,
+                "tnIgnoreprovider", tnIgnoreprovider, "tnProductwisefile", tnProductwisefile,
+                "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnOnlymodified", tnOnlymodified, "tnIgnoresuffix", tnIgnoresuffix);
+            tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
+            return loResult.Tables[0];
+        }
     }
 }

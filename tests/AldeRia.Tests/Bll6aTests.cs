@@ -59,5 +59,34 @@ namespace AldeRia.Tests
             Assert.Equal(12.3456d, rows[0].TOTALBROK);
             Assert.Equal(new DateTime(2026, 4, 2), rows[0].DDTOFTRAN);
         }
+
+        // The client master's other details come from the first row: a flag is set for a "Y",
+        // not for other text or a missing column; the gold-receipt flag wants an exact "Y" and
+        // the remisier-account flag a 1. No rows give no details.
+        [Fact]
+        public void ClientOtherDetailsReadTheFirstRowsFlags()
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add("cprintcontract", typeof(string));
+            dt.Columns.Add("cprintbill", typeof(string));
+            dt.Columns.Add("ntradingmember", typeof(int));
+            dt.Columns.Add("DDATEOFCLIENTSTATUS", typeof(DateTime));
+            dt.Columns.Add("CELECTRONICGOLDRECEIPT", typeof(string));
+            dt.Columns.Add("cclientbseexchactivate", typeof(string));
+            dt.Columns.Add("CREMIACC", typeof(short));
+            dt.Rows.Add("Y", "X", 3, new DateTime(2026, 5, 1), "y", " A ", (short)1);
+            dt.Rows.Add("N", "Y", 9, new DateTime(2026, 6, 1), "Y", "B", (short)0);
+
+            OtherDetailsSC details = new bllClientInformation().GetToOtherDetails(dt);
+
+            Assert.True(details.Cprintcontract);
+            Assert.False(details.Cprintbill);
+            Assert.False(details.Cowntradingac);
+            Assert.Equal(3, details.Ntradingmember);
+            Assert.False(details.NElectronilgoldreceipt);
+            Assert.True(details.CRemiAcc);
+            Assert.Equal("A", details.cClientBSEexchangeactivate);
+            Assert.Null(new bllClientInformation().GetToOtherDetails(dt.Clone()));
+        }
     }
 }

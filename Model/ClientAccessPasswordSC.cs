@@ -7,7 +7,7 @@ namespace Model
     {
         public string Clientlevelpassword { get; set; }
         public string Confirmclientpassword { get; set; }
-        public string Enableclientaccess { get; set; }
+        public bool Enableclientaccess { get; set; }
         public string DpID { get; set; }
         public string ClientID { get; set; }
         public string PortFolioCode { get; set; }

@@ -5,32 +5,32 @@ namespace Model
     /// <summary>ExtraDetailsSC: the values DAL and BLL set and read on it.</summary>
     public class ExtraDetailsSC
     {
-        public string Nspaninterest { get; set; }
-        public string Nifyspanbenifit { get; set; }
+        public double Nspaninterest { get; set; }
+        public double Nifyspanbenifit { get; set; }
         public string Oracleefinancialcode { get; set; }
         public string Clientmapping { get; set; }
         public string Cdomicile { get; set; }
         public string Atlasid { get; set; }
         public string Stateoforigin { get; set; }
         public string Spanintereston { get; set; }
-        public string Nsebi10000 { get; set; }
-        public string Externalinvac { get; set; }
+        public int Nsebi10000 { get; set; }
+        public int Externalinvac { get; set; }
         public string Positionheld { get; set; }
-        public string ActiveClient { get; set; }
+        public bool ActiveClient { get; set; }
         public string Nameofnonindclient { get; set; }
         public string Nameofcontactperson { get; set; }
-        public string Agreementdate { get; set; }
-        public string closuredate { get; set; }
-        public string dateofbirth { get; set; }
-        public string NIbtdiet { get; set; }
-        public string NIbtWebportal { get; set; }
-        public string NIbtmobile { get; set; }
-        public string NIbtablet { get; set; }
-        public string NAgeingclient { get; set; }
-        public string NMargin { get; set; }
-        public string NMarginplus { get; set; }
-        public string NPtst { get; set; }
-        public string NOmegoAuto { get; set; }
+        public DateTime? Agreementdate { get; set; }
+        public DateTime? closuredate { get; set; }
+        public DateTime? dateofbirth { get; set; }
+        public bool NIbtdiet { get; set; }
+        public bool NIbtWebportal { get; set; }
+        public bool NIbtmobile { get; set; }
+        public bool NIbtablet { get; set; }
+        public bool NAgeingclient { get; set; }
+        public bool NMargin { get; set; }
+        public bool NMarginplus { get; set; }
+        public bool NPtst { get; set; }
+        public bool NOmegoAuto { get; set; }
         public int Id { get; set; }
         public string VcExchCoor { get; set; }
         public string Email { get; set; }
@@ -78,14 +78,14 @@ namespace Model
         public string DocumentNo { get; set; }
         public string StatusFlag { get; set; }
         public string StatusResaon { get; set; }
-        public string reactivationdate { get; set; }
-        public string Dpoadatefunds { get; set; }
-        public string Dpoadatesecs { get; set; }
-        public string Nstockholddr { get; set; }
-        public string nSpanShortFallPer { get; set; }
+        public DateTime? reactivationdate { get; set; }
+        public DateTime? Dpoadatefunds { get; set; }
+        public DateTime? Dpoadatesecs { get; set; }
+        public double Nstockholddr { get; set; }
+        public double nSpanShortFallPer { get; set; }
         public string cChargeCode { get; set; }
         public string cFinityFisdomflag { get; set; }
-        public string dPanvalidationdt { get; set; }
+        public DateTime? dPanvalidationdt { get; set; }
         public string cVartemplatecode { get; set; }
     }
 }

@@ -10,9 +10,9 @@ namespace Model
         public string Incomingno3 { get; set; }
         public string Wappassword { get; set; }
         public string Wapconfirmpassword { get; set; }
-        public string Csendstockprice { get; set; }
-        public string Cenablereports { get; set; }
-        public string EnableWapService { get; set; }
+        public bool Csendstockprice { get; set; }
+        public bool Cenablereports { get; set; }
+        public bool EnableWapService { get; set; }
         public string MenuID { get; set; }
         public string ClientByPass { get; set; }
         public string AMCByPass { get; set; }

@@ -17,5 +17,14 @@ namespace BLL
             /// <summary>When true, the related PANs are given as read; when false, masked.</summary>
             public bool IsSet;
         }
+        // The state ClientLoadContext (bllClientInformation.35.cs) reads; no piece holds it.
+        private sealed partial class ClientLoadContext
+        {
+            /// <summary>The table the row comes from; column presence is checked on it.</summary>
+            public DataTable SourceTable;
+            public bllClientInformation Owner;
+            /// <summary>The date given when a date column is missing or empty.</summary>
+            public DateTime? DefaultDate;
+        }
     }
 }

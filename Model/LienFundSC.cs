@@ -67,7 +67,7 @@ namespace Model
         public string DCASHLASTDATE { get; set; }
         public double NCASHTOTALVALUE { get; set; }
         public string DFUTURESLASTDATE { get; set; }
-        public int NFUTURESTOTALVALUE { get; set; }
+        public double NFUTURESTOTALVALUE { get; set; }
         public string CTERMINALCODE { get; set; }
         public string CFAMILYNAME { get; set; }
         public string CNATIONALHEADCODE { get; set; }

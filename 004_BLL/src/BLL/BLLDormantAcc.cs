@@ -38,7 +38,7 @@ namespace BLL
         {
             string[] strArray = OptionType.Split(new string[] { "," }, StringSplitOptions.None);
             tcDormantAccfile = string.Empty;
-            var dt = new DALDormantAcc(CurrUserObj).getDormantaccountdetails(ldTranDate, tnTotaldays, tnIncludepreviousyear, OptionType, ref tcDormantAccfile, tldormant, tnIncludeInstclient);
+            var dt = new DALDormantAcc(CurrUserObj).getDormantaccountdetails(ldTranDate, tnTotaldays, tnIncludepreviousyear, OptionType, out tcDormantAccfile, tldormant, tnIncludeInstclient);
             // Only an empty table throws; a null table falls through to the branches below.
             if (dt != null && dt.Rows.Count == 0) throw new Exception("Not able to find dormant client's detail");
             if (strArray != null && strArray.Length > 1)

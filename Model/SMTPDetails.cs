@@ -4,9 +4,9 @@ namespace Model
     public class SMTPDetails
     {
 
-        public double NetworkHost { get; set; }
+        public string NetworkHost { get; set; }
         public string SMTPLoginName { get; set; }
         public string SMTPPassword { get; set; }
-        public string SMTPPortNo { get; set; }
+        public int SMTPPortNo { get; set; }
     }
 }

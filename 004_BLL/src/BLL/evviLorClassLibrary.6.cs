@@ -132,7 +132,7 @@ namespace BLL
                     mModel.NetworkHost = bllBase.String(ldt.Rows[0]["CSMTPSERVERADDRESS"], true);
                     mModel.SMTPLoginName = bllBase.String(ldt.Rows[0]["CEMAIL"], true);
                     mModel.SMTPPassword = bllBase.String(ldt.Rows[0]["CEMAILPASSWORD"], true);
-                    mModel.SMTPPortNo = bllBase.String(ldt.Rows[0]["NPORTNO"], true);
+                    mModel.SMTPPortNo = Convert.ToInt32(ldt.Rows[0]["NPORTNO"]);
 
                 }
                 return mModel;

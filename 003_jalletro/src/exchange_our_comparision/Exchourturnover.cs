@@ -26,5 +26,11 @@ namespace exchange_our_comparision
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter);
             return loResult.Tables[0];
         }
+
+        /// <summary>Exchourturnover holds nothing of its own to free; DAL disposes it after each report.</summary>
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
     }
 }

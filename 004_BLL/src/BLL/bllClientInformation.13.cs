@@ -1,5 +1,4 @@
 using DAL;
-using DAL.Common;
 using Model;
 using System;
 using System.Data;

@@ -26,5 +26,13 @@ namespace BLL
             /// <summary>The date given when a date column is missing or empty.</summary>
             public DateTime? DefaultDate;
         }
+        // The state ClientDetailsMapper (bllClientInformation.16.cs) reads; no piece holds it.
+        private sealed partial class ClientDetailsMapper
+        {
+            /// <summary>The table the row comes from; column presence is checked on it.</summary>
+            public DataTable ClientTable;
+            /// <summary>The date given when a date column is missing or empty.</summary>
+            public DateTime? LastUpdated;
+        }
     }
 }

@@ -147,6 +147,12 @@ namespace BLL
             else
                 return "";
         }
+        public static string GetString(this DataRow vDataRow, string vColumnName, bool vTrim)
+        {
+            if (!vTrim && vDataRow.Table.Columns.Contains(vColumnName))
+                return Model.ModelConverters.StringWithoutTrim(vDataRow[vColumnName]);
+            return GetString(vDataRow, vColumnName);
+        }
         public static string GetDateString(this DataRow vDataRow, string vColumnName)
         {
             try

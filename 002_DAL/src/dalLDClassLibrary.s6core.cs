@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Ldcommon;
 
 namespace DAL
 {
@@ -15,7 +16,7 @@ namespace DAL
         public string BranchFilter()
         {
             DataSet loResult = ProcedureSet("BranchFilter", new string[0]);
-            return ResultText(loResult);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public string Prideren_Stockfile(string tcFirmfilter, DateTime tdPoadate, string tcStockfile,
@@ -47,11 +48,11 @@ namespace DAL
                 "tnAboveage", tnAboveage, "tnIgnoreofferforbuy", tnIgnoreofferforbuy,
                 "tnIscollateral", tnIscollateral, "tnOnlydefaultproduct", tnOnlydefaultproduct,
                 "tnIgnorenriclients", tnIgnorenriclients, "tnIgnoreprovider", tnIgnoreprovider);
-            tblFilename = ResultTable(loResult, 1);
-            tblErrorlog = ResultTable(loResult, 2);
-            tblStockdetails = ResultTable(loResult, 3);
-            tblFinance = ResultTable(loResult, 4);
-            return ResultText(loResult);
+            tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
+            tblErrorlog = ldclasslibrary.Ld_Table(loResult, 2);
+            tblStockdetails = ldclasslibrary.Ld_Table(loResult, 3);
+            tblFinance = ldclasslibrary.Ld_Table(loResult, 4);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public string Stockfile(string tcDatacriteria, string tcFirmfilter, DateTime tdPoadate,
@@ -120,10 +121,10 @@ namespace DAL
                 "tn100Percenthaircut", tn100Percenthaircut, "tnCollateralaspledge", tnCollateralaspledge,
                 "tnSeperatenonpoafile", tnSeperatenonpoafile, "tnCostMarketaverage", tnCostMarketaverage,
                 "tcSymphonyversioncontrol", tcSymphonyversioncontrol, "tnExportposition", tnExportposition);
-            tblFilename = ResultTable(loResult, 1);
-            tblErrorlog = ResultTable(loResult, 2);
-            tblStockdetails = ResultTable(loResult, 3);
-            return ResultText(loResult);
+            tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
+            tblErrorlog = ldclasslibrary.Ld_Table(loResult, 2);
+            tblStockdetails = ldclasslibrary.Ld_Table(loResult, 3);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public string Melnorio_Stockfile(string tcFirmFilter, DateTime tdPOAdate, string tcFilepath,
@@ -156,11 +157,11 @@ namespace DAL
                 "tdEndTransactiondate", tdEndTransactiondate, "tnIgnoreSuffix", tnIgnoreSuffix,
                 "tnFastmethod", tnFastmethod, "tnCollateralaspledge", tnCollateralaspledge,
                 "tnMtfSeperatecollateral", tnMtfSeperatecollateral);
-            tcStockOutput = ResultTable(loResult, 1);
-            loDataTable = ResultTable(loResult, 2);
-            tblStockdetails = ResultTable(loResult, 3);
-            tblFinance = ResultTable(loResult, 4);
-            return ResultText(loResult);
+            tcStockOutput = ldclasslibrary.Ld_Table(loResult, 1);
+            loDataTable = ldclasslibrary.Ld_Table(loResult, 2);
+            tblStockdetails = ldclasslibrary.Ld_Table(loResult, 3);
+            tblFinance = ldclasslibrary.Ld_Table(loResult, 4);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public string Boltonweb_Stockfile(string tcFirmFilter, DateTime tdPOAdate, string tcFilepath,
@@ -179,11 +180,11 @@ namespace DAL
                 "tnIgnoreprovider", tnIgnoreprovider, "tdStarttransactiondate", tdStarttransactiondate,
                 "tdEndtransactiondate", tdEndtransactiondate, "tnPledgeinvocation", tnPledgeinvocation,
                 "tnUsecommonscripmaster", tnUsecommonscripmaster);
-            tcStockOutput = ResultTable(loResult, 1);
-            loDataTable = ResultTable(loResult, 2);
-            tblStockdetails = ResultTable(loResult, 3);
-            tblFinance = ResultTable(loResult, 4);
-            return ResultText(loResult);
+            tcStockOutput = ldclasslibrary.Ld_Table(loResult, 1);
+            loDataTable = ldclasslibrary.Ld_Table(loResult, 2);
+            tblStockdetails = ldclasslibrary.Ld_Table(loResult, 3);
+            tblFinance = ldclasslibrary.Ld_Table(loResult, 4);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public string getClientHolding(DateTime tdPOAdate, string tcExportdatafor, int tnTodelben,
@@ -209,14 +210,14 @@ namespace DAL
                 "lcFirstGenericFile", null, "lcSecondGenericFile", null, "lcThirdGenericFile", null,
                 "lcFourthGenericFile", null, "lcFifthGenericFile", null, "lcSixthGenericFile", null,
                 "lcSeventhGenericFile", null, "tnProvider", tnProvider);
-            lcFirstGenericFile = Convert.ToString(loResult.ExtendedProperties["lcFirstGenericFile"]);
-            lcSecondGenericFile = Convert.ToString(loResult.ExtendedProperties["lcSecondGenericFile"]);
-            lcThirdGenericFile = Convert.ToString(loResult.ExtendedProperties["lcThirdGenericFile"]);
-            lcFourthGenericFile = Convert.ToString(loResult.ExtendedProperties["lcFourthGenericFile"]);
-            lcFifthGenericFile = Convert.ToString(loResult.ExtendedProperties["lcFifthGenericFile"]);
-            lcSixthGenericFile = Convert.ToString(loResult.ExtendedProperties["lcSixthGenericFile"]);
-            lcSeventhGenericFile = Convert.ToString(loResult.ExtendedProperties["lcSeventhGenericFile"]);
-            return ResultText(loResult);
+            lcFirstGenericFile = ldclasslibrary.Ld_Output<string>(loResult, "lcFirstGenericFile");
+            lcSecondGenericFile = ldclasslibrary.Ld_Output<string>(loResult, "lcSecondGenericFile");
+            lcThirdGenericFile = ldclasslibrary.Ld_Output<string>(loResult, "lcThirdGenericFile");
+            lcFourthGenericFile = ldclasslibrary.Ld_Output<string>(loResult, "lcFourthGenericFile");
+            lcFifthGenericFile = ldclasslibrary.Ld_Output<string>(loResult, "lcFifthGenericFile");
+            lcSixthGenericFile = ldclasslibrary.Ld_Output<string>(loResult, "lcSixthGenericFile");
+            lcSeventhGenericFile = ldclasslibrary.Ld_Output<string>(loResult, "lcSeventhGenericFile");
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public string Intellect_Stockfile(string tcFirmFilter, DateTime tdPOAdate, string tcFilepath,
@@ -234,11 +235,11 @@ namespace DAL
                 "tcIsinHoldfile", tcIsinHoldfile, "tnEntirestock", tnEntirestock,
                 "tnCostaverageprice", tnCostaverageprice, "tcNonIsinHoldfile", tcNonIsinHoldfile,
                 "tnIgnoreProvider", tnIgnoreProvider);
-            tcStockOutput = ResultTable(loResult, 1);
-            loDataTable = ResultTable(loResult, 2);
-            tblStockdetails = ResultTable(loResult, 3);
-            tblFinance = ResultTable(loResult, 4);
-            return ResultText(loResult);
+            tcStockOutput = ldclasslibrary.Ld_Table(loResult, 1);
+            loDataTable = ldclasslibrary.Ld_Table(loResult, 2);
+            tblStockdetails = ldclasslibrary.Ld_Table(loResult, 3);
+            tblFinance = ldclasslibrary.Ld_Table(loResult, 4);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public DataTable Paymentrequest(string tcFirmselection, string tcCodeSelection, DateTime tdFirstdate,
@@ -305,8 +306,8 @@ namespace DAL
                 "tnTotaldays11", tnTotaldays11, "tnTotaldays12", tnTotaldays12,
                 "tnAgeingasperld", tnAgeingasperld, "tcFirmfilter", tcFirmfilter, "tcSebiageingdate", null,
                 "tnIncludepreviousyear", tnIncludepreviousyear);
-            tcSebiageingdate = Convert.ToString(loResult.ExtendedProperties["tcSebiageingdate"]);
-            return ResultTable(loResult, 0);
+            tcSebiageingdate = ldclasslibrary.Ld_Output<string>(loResult, "tcSebiageingdate");
+            return ldclasslibrary.Ld_Table(loResult, 0);
         }
 
         public DataTable Ageingacrossyear(int tnDatasessionid, DateTime tdTransactiondate,
@@ -351,13 +352,13 @@ namespace DAL
                 "tnAgeinginallbucket", tnAgeinginallbucket, "tnUserdefined1", tnUserdefined1,
                 "tnUserdefined2", tnUserdefined2, "tnUserdefined3", tnUserdefined3,
                 "tnUserdefined4", tnUserdefined4);
-            tcCashpayindate = Convert.ToString(loResult.ExtendedProperties["tcCashpayindate"]);
-            tcFopayindate = Convert.ToString(loResult.ExtendedProperties["tcFopayindate"]);
-            tcSebiageingdate = Convert.ToString(loResult.ExtendedProperties["tcSebiageingdate"]);
-            tcSebiageingdateMalphodo = Convert.ToString(loResult.ExtendedProperties["tcSebiageingdateMalphodo"]);
-            tcCashpayindateMalphodo = Convert.ToString(loResult.ExtendedProperties["tcCashpayindateMalphodo"]);
-            tcFopayindateMalphodo = Convert.ToString(loResult.ExtendedProperties["tcFopayindateMalphodo"]);
-            return ResultTable(loResult, 0);
+            tcCashpayindate = ldclasslibrary.Ld_Output<string>(loResult, "tcCashpayindate");
+            tcFopayindate = ldclasslibrary.Ld_Output<string>(loResult, "tcFopayindate");
+            tcSebiageingdate = ldclasslibrary.Ld_Output<string>(loResult, "tcSebiageingdate");
+            tcSebiageingdateMalphodo = ldclasslibrary.Ld_Output<string>(loResult, "tcSebiageingdateMalphodo");
+            tcCashpayindateMalphodo = ldclasslibrary.Ld_Output<string>(loResult, "tcCashpayindateMalphodo");
+            tcFopayindateMalphodo = ldclasslibrary.Ld_Output<string>(loResult, "tcFopayindateMalphodo");
+            return ldclasslibrary.Ld_Table(loResult, 0);
         }
 
         public DataTable AgeingBlockTemplate(int tnDatasessionid, DateTime tdTransactiondate,
@@ -382,9 +383,9 @@ namespace DAL
                 "tnTotaldays11", tnTotaldays11, "tnTotaldays12", tnTotaldays12,
                 "tnIncludepreviousyear", tnIncludepreviousyear, "tlPriderenfile", tlPriderenfile,
                 "tcBlockedclients", null, "tcUnblockedclients", null, "downloadPath", downloadPath);
-            tcBlockedclients = Convert.ToString(loResult.ExtendedProperties["tcBlockedclients"]);
-            tcUnblockedclients = Convert.ToString(loResult.ExtendedProperties["tcUnblockedclients"]);
-            return ResultTable(loResult, 0);
+            tcBlockedclients = ldclasslibrary.Ld_Output<string>(loResult, "tcBlockedclients");
+            tcUnblockedclients = ldclasslibrary.Ld_Output<string>(loResult, "tcUnblockedclients");
+            return ldclasslibrary.Ld_Table(loResult, 0);
         }
 
         public DataTable debtorminimumageing(int tnEntirebranch, int tnEntireproduct, string tcBranchcode,
@@ -414,7 +415,7 @@ namespace DAL
                 "lcSchemaPath", lcSchemaPath, "lcDatPath", lcDatPath, "lcTXTPath", lcTXTPath,
                 "OptionName", OptionName, "tnIgnoreprovider", tnIgnoreprovider, "tdFinancedate", tdFinancedate,
                 "lcFormname", lcFormname);
-            dt = ResultTable(loResult, 0);
+            dt = ldclasslibrary.Ld_Table(loResult, 0);
         }
 
         public DataTable MarginFundingriskfactor(string tcBackend, int tnDatasessionid, string tcDbfalias,
@@ -473,8 +474,8 @@ namespace DAL
                 "tcOption", tcOption, "tnRepledgevar", tnRepledgevar,
                 "tcDerivativesdepositfile", tcDerivativesdepositfile,
                 "tcComDerivativesdepositfile", tcComDerivativesdepositfile);
-            tblFilename = ResultTable(loResult, 1);
-            return ResultText(loResult);
+            tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public DataSet MarginFundingbreakup(string tcBackend, int tnDatasessionid, string tcDbfalias,
@@ -523,8 +524,8 @@ namespace DAL
                 "tcStartFamilyCode", tcStartFamilyCode, "tcEndFamilyCode", tcEndFamilyCode,
                 "tcBranchCode", tcBranchCode, "tnIgnoreNROAccount", tnIgnoreNROAccount,
                 "tcCrBankAccount", tcCrBankAccount);
-            tblNrifindet = ResultTable(loResult, 1);
-            return ResultTable(loResult, 0);
+            tblNrifindet = ldclasslibrary.Ld_Table(loResult, 1);
+            return ldclasslibrary.Ld_Table(loResult, 0);
         }
 
         public void Logout(string cOperator)
@@ -535,8 +536,8 @@ namespace DAL
         public string getLoginDateTime(out bool OleClass)
         {
             DataSet loResult = ProcedureSet("getLoginDateTime", new string[] { "OleClass" }, "OleClass", null);
-            OleClass = OutputFlag(loResult.ExtendedProperties["OleClass"]);
-            return ResultText(loResult);
+            OleClass = ldclasslibrary.Ld_Output<int>(loResult, "OleClass") != 0;
+            return ldclasslibrary.Ld_Firstvalue(loResult);
         }
 
         public void DuplicateChequeNo(string CashBank, string ChequeNo, string VoucherNo)
@@ -589,7 +590,7 @@ namespace DAL
         public int ZipFileCount(string ZipFileDet)
         {
             DataSet loResult = ProcedureSet("ZipFileCount", new string[0], "ZipFileDet", ZipFileDet);
-            string lcCount = ResultText(loResult);
+            string lcCount = ldclasslibrary.Ld_Firstvalue(loResult);
             return lcCount == "" ? 0 : Convert.ToInt32(lcCount);
         }
 
@@ -607,23 +608,6 @@ namespace DAL
             {
                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
-        }
-
-        private static DataTable ResultTable(DataSet toResult, int tnTable)
-        {
-            return toResult.Tables.Count > tnTable ? toResult.Tables[tnTable] : new DataTable();
-        }
-
-        private static string ResultText(DataSet toResult)
-        {
-            DataTable loTable = ResultTable(toResult, 0);
-            return loTable.Rows.Count > 0 && loTable.Columns.Count > 0 ? Convert.ToString(loTable.Rows[0][0]) : "";
-        }
-
-        private static bool OutputFlag(object toValue)
-        {
-            string lcValue = Convert.ToString(toValue).Trim();
-            return lcValue == "1" || lcValue.Equals("true", StringComparison.OrdinalIgnoreCase);
         }
     }
 }

@@ -78,5 +78,20 @@ namespace AldeRia.Tests
             Assert.Equal("secret", details.SMTPPassword);
             Assert.Equal(587, details.SMTPPortNo);
         }
+
+        // Transaction deletion takes its file from the download folder only: a name that climbs
+        // out of it, or a rooted path, is refused before anything is read or deleted.
+        [Theory]
+        [InlineData("../other/trades.txt")]
+        [InlineData("/etc/trades.txt")]
+        public void TransactionDeletionRefusesAFileOutsideTheDownloadFolder(string fileName)
+        {
+            OracleStandIn.Clear();
+
+            Exception error = Assert.Throws<Exception>(() => new bllTransactionDeletion(User()).setDelteFileName(fileName));
+
+            Assert.Equal("Invalid file name.", error.Message);
+            Assert.Empty(OracleStandIn.Runs);
+        }
     }
 }

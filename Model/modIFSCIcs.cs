@@ -3,6 +3,7 @@ namespace Model
     /// <summary>modIFSCIcs: the values the BLL sets and reads on it.</summary>
     public class modIFSCIcs
     {
+        public string CCLIENTCODE { get; set; }
         public string ADDTYPE { get; set; }
         public string ADD1 { get; set; }
         public string ADD2 { get; set; }

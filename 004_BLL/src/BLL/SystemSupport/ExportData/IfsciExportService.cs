@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Model;
+using DAL.SystemSupport.ExportData;
 
 
 namespace BLL.SystemSupport.ExportData
@@ -57,10 +58,10 @@ namespace BLL.SystemSupport.ExportData
 
             try
             {
-                // The data layer returns the main rows and fills dtbIFSCICount through the ref
+                // The data layer returns the main rows and fills dtbIFSCICount through the out
                 // parameter. The second table supplies the "filename" column used below, and its
                 // row count alone decides whether any records are mapped and exported.
-                dtbIfsci = objIfsci.getIFSCI(tcSelectionCriteria, ref dtbIFSCICount, tlOpeningDate, tlModifiedDate, tdStartdate, tdEnddate);
+                dtbIfsci = objIfsci.getIFSCI(tcSelectionCriteria, out dtbIFSCICount, tlOpeningDate, tlModifiedDate, tdStartdate, tdEnddate);
 
                 clsZipFile zipFile1 = new clsZipFile();
                 // Records are mapped only when the count table has rows. If it is null or empty,

@@ -14,6 +14,7 @@ namespace Example
         public static int Main(string[] args)
         {
             PrepareDownloadFolder();
+            Login(NewUser());
             LicenceMapping(Arg(args, 0, "1001"), Arg(args, 1, "HO"), Arg(args, 2, "ALDERIA"), Arg(args, 3, ""));
             CommodityScreen(NewUser());
             return 0;
@@ -28,6 +29,48 @@ namespace Example
         private static Model.modUser NewUser()
         {
             return new Model.modUser { FirmNumber = "1001", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA" };
+        }
+
+        // The login as the front end runs it once the user is known: bllUserConfig reads the company
+        // details (the user's row from the firm's user master, loaded first as the database would
+        // hold it), and a user found there goes through the licence mapping, which refuses.
+        private static void Login(Model.modUser user)
+        {
+            string[] columns = { "CFIRMNUMBER", "CFIRMCODE", "NSINGLELOGIN", "CLOGINCOMPUTER", "CLOGINCOMPUTERIP", "NWEBUSER", "CLICKEY", "NBRANCHUSER", "NFAMILYUSER" };
+            DataTable[] details = new DataTable[7];
+            for (int i = 0; i < details.Length; i++)
+            {
+                details[i] = new DataTable();
+                foreach (string column in columns)
+                    details[i].Columns.Add(column);
+            }
+            details[1].Rows.Add(user.FirmNumber, "AL", "N", "", "", "N", "", "N", "N");
+            details[3].Rows.Add(user.FirmNumber, "AL", "N", "", "", "N", "", "N", "N");
+            DataTable server = new DataTable();
+            server.Columns.Add("SERVER_DATE");
+            server.Columns.Add("DBNAME");
+            server.Rows.Add(DateTime.Today.ToString("yyyyMMdd"), user.DataString);
+            // The eight result sets of the company-details query, in its order; the firm add-on read
+            // again on its own; the user's branch map (option BOB).
+            OracleStandIn.Load("SELECT * FROM LD_AC_USERM WHERE", details[0], details[1], details[2], details[3], details[4], details[5], details[6], server);
+            OracleStandIn.Load("amaid_code AS FIRM_NAME", details[4]);
+            DataTable count = new DataTable();
+            count.Columns.Add("COUNT");
+            count.Rows.Add("0");
+            DataTable branches = new DataTable();
+            branches.Columns.Add("PARVALUE");
+            branches.Rows.Add("HO");
+            OracleStandIn.Load("OPTION_NAME = 'BOB'", count, branches);
+
+            try
+            {
+                Model.clsZipFile company = new BLL.bllUserConfig(user).GetCompanyMastertDetails();
+                Console.WriteLine("login of {0} (firm {1}): company details came back ({2})", user.UserName, user.FirmNumber, company);
+            }
+            catch (Exception refused)
+            {
+                Console.WriteLine("login of {0} (firm {1}): refused: {2}", user.UserName, user.FirmNumber, refused.Message);
+            }
         }
 
         // A DAL screen's list and save over the database stand-in: the rows its query answers
@@ -54,6 +97,7 @@ namespace Example
         private static void PrepareDownloadFolder()
         {
             Directory.CreateDirectory(bllBase.getDownloadPath());
+            Directory.CreateDirectory(BLL.bllBase.getDownloadPath(""));
         }
 
         // The licence mapping check of BLL's login (bllUserConfig), on the given arguments.

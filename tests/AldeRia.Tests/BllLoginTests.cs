@@ -10,11 +10,22 @@ using Xunit;
 namespace AldeRia.Tests
 {
     /// <summary>Jobs of BLL's second half, run as the front end runs them.</summary>
+    [Collection("OracleStandIn")]
     public class BllLoginTests
     {
         private static modUser User()
         {
             return new modUser { UserName = "ADMIN", Password = "ADMIN", FirmNumber = "00001", FinancialYear = "2024-2025", CompanyName = "ALDERIA SECURITIES" };
+        }
+
+        private static DataTable LoginRows(params string[][] rows)
+        {
+            DataTable table = new DataTable();
+            foreach (string column in new[] { "CFIRMNUMBER", "CFIRMCODE", "NSINGLELOGIN", "CLOGINCOMPUTER", "CLOGINCOMPUTERIP", "NWEBUSER", "CLICKEY", "NBRANCHUSER", "NFAMILYUSER" })
+                table.Columns.Add(column);
+            foreach (string[] row in rows)
+                table.Rows.Add(row);
+            return table;
         }
 
         private static DataTable CashBankRows(params double[][] amounts)
@@ -78,6 +89,40 @@ namespace AldeRia.Tests
             int letter = OracleStandIn.Runs.ToList().FindIndex(r => r.CommandText == "Openingletter");
             Assert.InRange(history, 0, letter - 1);
             Assert.Equal("C001", OracleStandIn.Runs[letter]["tcClientfilter"]);
+        }
+
+        // The login (the company details the front end asks for once the user is known): the
+        // user's row is read from the firm's user master, and a user found there goes through the
+        // licence mapping, which refuses a firm it doesn't list, so the login is refused.
+        [Fact]
+        public void LoginReadsTheUserAndIsRefusedByTheLicenceMapping()
+        {
+            Directory.CreateDirectory(bllBase.getDownloadPath(""));
+            Directory.CreateDirectory(AldeRia.Branch.bllBase.getDownloadPath());
+            string[] user = { "00001", "AL", "N", "", "", "N", "KEY-1", "N", "N" };
+            DataTable server = new DataTable();
+            server.Columns.Add("SERVER_DATE");
+            server.Columns.Add("DBNAME");
+            server.Rows.Add("20240401", "ALDERIA");
+            OracleStandIn.Clear();
+            // The eight result sets of the company-details query, in its order.
+            OracleStandIn.Load("SELECT * FROM LD_AC_USERM WHERE", LoginRows(), LoginRows(user), LoginRows(), LoginRows(user),
+                LoginRows(), LoginRows(), LoginRows(), server);
+            // The firm add-on read again on its own, and the user's branch map (option BOB).
+            OracleStandIn.Load("amaid_code AS FIRM_NAME", LoginRows());
+            DataTable count = new DataTable();
+            count.Columns.Add("COUNT");
+            count.Rows.Add("0");
+            DataTable branches = new DataTable();
+            branches.Columns.Add("PARVALUE");
+            branches.Rows.Add("HO");
+            OracleStandIn.Load("OPTION_NAME = 'BOB'", count, branches);
+
+            bllUserConfig login = new bllUserConfig(User());
+            Exception refused = Assert.ThrowsAny<Exception>(() => login.GetCompanyMastertDetails());
+
+            Assert.Contains("0xS3082", refused.Message);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("FROM LD_AC_USERM WHERE  AMUID_CODE = '00001' AND Upper(AMUID_UID) = 'ADMIN'"));
         }
     }
 }

@@ -214,6 +214,20 @@ namespace BLL
         {
             return Model.ModelConverters.Boolean(vDataRow[vColumnName]);
         }
+        public static bool GetBool(this DataRow vDataRow, string vColumnName)
+        {
+            if (vDataRow.Table.Columns.Contains(vColumnName))
+                return Model.ModelConverters.Boolean(vDataRow[vColumnName]);
+            else
+                return false;
+        }
+        public static byte GetButye(this DataRow vDataRow, string vColumnName)
+        {
+            if (vDataRow.Table.Columns.Contains(vColumnName))
+                return Convert.ToByte(Model.ModelConverters.Int16(vDataRow[vColumnName]));
+            else
+                return 0;
+        }
         public static string GetStringWithoutTrim(this DataRow vDataRow, int vColumnName)
         {
             return Model.ModelConverters.StringWithoutTrim(vDataRow[vColumnName]);

@@ -3,13 +3,13 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static Model.MainReport;
+using Model.MainReport;
 
 namespace BLL
 {
     public partial class bllContracts : BllDisposable 
     {
-        public List<MainReport.CpOpenPosition> FillContOpenPositionSC(DataTable vDataTable)
+        public List<Model.MainReport.CpOpenPosition> FillContOpenPositionSC(DataTable vDataTable)
         {
             var OpenPositionList = new List<CpOpenPosition>();
             // Every row becomes one position; the first row whose numeric column is empty, DBNull

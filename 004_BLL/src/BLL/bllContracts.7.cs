@@ -3,7 +3,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
-using static Model.MainReport;
+using Model.MainReport;
 
 namespace BLL
 {
@@ -18,7 +18,7 @@ namespace BLL
             // zeros drop out: "000123" becomes "123". Text that does not parse, including null or
             // empty, comes back as "0" because TryParse leaves the out value at zero. Other firms
             // get the input unchanged.
-            if (CurrUserObj.FirmNumber == Convert.ToInt32("464611"))
+            if (CurrUserObj.FirmNumber == "464611")
             {
                 long Cnvrtnotlong = 0;
                 bool converted = long.TryParse(Valid, out Cnvrtnotlong);
@@ -40,7 +40,7 @@ namespace BLL
                 DataTable dt;
                 // For this firm, selections 50 and 51 leave out rows whose CTYPE is TRF or CLS.
                 // ToTable copies the filtered view, so dt is a separate table from dtCont.
-                if (CurrUserObj.FirmNumber == Convert.ToInt32("413985") && (tnAnglselection == 50 || tnAnglselection == 51))
+                if (CurrUserObj.FirmNumber == "413985" && (tnAnglselection == 50 || tnAnglselection == 51))
                 {
                     dtCont.DefaultView.RowFilter = "CTYPE not in ('TRF','CLS')";
                     dt = dtCont.DefaultView.ToTable();
@@ -304,7 +304,7 @@ namespace BLL
 
                 // For this firm every NSellValue is negated once, after filtering and sorting.
                 // Running this step twice on the same list would restore the original signs.
-                if (CurrUserObj.FirmNumber == Convert.ToInt32("413202"))
+                if (CurrUserObj.FirmNumber == "413202")
                 {
                     foreach (CpmmonContractEntity Contrrow in list)
                     {

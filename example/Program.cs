@@ -17,6 +17,7 @@ namespace Example
             Login(NewUser());
             LicenceMapping(Arg(args, 0, "1001"), Arg(args, 1, "HO"), Arg(args, 2, "ALDERIA"), Arg(args, 3, ""));
             CommodityScreen(NewUser());
+            BankMasterScreen(NewUser());
             return 0;
         }
 
@@ -91,6 +92,15 @@ namespace Example
             string saved = screen.GetClientCommItemUpdate(new Model.modclientcommitemModificationgrd { CLIENTCODE = "C01", lcCommodityCategory = "MCX", csubcatdesc = "BULLION", lcCommItemUpdate = "SILVER" }, "U");
             OracleRun run = OracleStandIn.Runs.Last();
             Console.WriteLine("commodity save: message {0}; sent {1} with CCLIENTCODE={2}, lcCommItemUpdate={3}", saved, run.CommandText, run["CCLIENTCODE"], run["lcCommItemUpdate"]);
+        }
+
+        // A BLL screen's job: the bank master screen adds a bank for the signed-in firm; its data
+        // layer sends the insert procedure, printed here as the database stand-in received it.
+        private static void BankMasterScreen(Model.modUser user)
+        {
+            string result = new BLL.bllBankMaster(user).SetBankMaster("HDFC01", "5010", "Fort", "", "", "Mumbai", 400001, 14, "HDFC BANK", "NEFT", "ADD", "HDFC", "C1", 1, 0, 0, "", "HDFC0000001", "A1", "Y", 200000);
+            OracleRun run = OracleStandIn.Runs.Last();
+            Console.WriteLine("bank master save: result '{0}'; sent {1} with pc_FirmCode={2}, pc_CownCode={3}", result, run.CommandText, run["pc_FirmCode"], run["pc_CownCode"]);
         }
 
         // The checks append their logs to the download folder, which the front end creates.

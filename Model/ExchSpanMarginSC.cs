@@ -156,5 +156,8 @@ namespace Model
         public string cBSesebimtfapplicable { get; set; }
         public string nAdditionalmargin { get; set; }
         public int Nproductcode { get; set; }
+        public double Unitprice { get; set; }
+        public double PaymentAmount { get; set; }
+        public string TransactionType { get; set; }
     }
 }

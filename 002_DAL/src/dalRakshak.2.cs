@@ -7,6 +7,7 @@ using System.IO;
 using System.Reflection;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.SqlClient;
+using LDRakshakDll.Apex.LDRakshak.Dll;
 
 namespace DAL
 {

@@ -13,6 +13,18 @@ namespace pledgeholding
     public partial class pledge : IDisposable
     {
         /// <summary>
+        /// The form the newer NBFC-to-POA screen calls, which also names the segment the pledge
+        /// goes to. The pledge entries bind one segment, tnSegmentid, so this hands on to the
+        /// written form; tnToSegmentid is not bound by its statements.
+        /// </summary>
+        public string UpdateExchangeMarginPledge(ldclasslibrary loLdcommon, string tcMarginreqfile, string tcMachineIP, string tcEntryDoneAt, string tcFrompledgeedpid, string tcFrompledgeedpcode,
+            string tcToPledgeedpid, string tcToPledgeedpcode, int tnSegmentid, int tnExchangepledge, int tnSebimtfmarkup, int tnReversemarkup, int tnOnlyunpledge, int tnToSegmentid)
+        {
+            return UpdateExchangeMarginPledge(loLdcommon, tcMarginreqfile, tcMachineIP, tcEntryDoneAt, tcFrompledgeedpid, tcFrompledgeedpcode, tcToPledgeedpid, tcToPledgeedpcode,
+                tnSegmentid, tnExchangepledge, tnSebimtfmarkup, tnReversemarkup, tnOnlyunpledge);
+        }
+
+        /// <summary>
         /// The clients' pledged holdings up to the holding date, for transfer on the transfer
         /// date: of the scrips given, of every branch, region and zone or those given.
         /// </summary>
@@ -89,10 +101,10 @@ namespace pledgeholding
         /// two dates, for pay-out on the pay-out date. The clients chosen in tcXmlfile, when it
         /// is given, limit the rows.
         /// </summary>
-        public DataTable ExchangePledgemarkup(int tnAngleselection, DateTime tdExecutiondate, string tdMarketdate, ldclasslibrary loLdcommon, string tcFromdpid, string tcFromdpcode,
-            string tnPledgeamount, string tnExchangepledge, int tnSegmentid, string tnTurnovermarkup, DateTime tdStartdate, DateTime tdEnddate, string tnSpanmarkup,
-            string tnIgnoresebimtfclient, string tcTopledgeedpid, string tcTopledgeedpcode, string tnSebimtfmarkup, string tnApplyelmrate, string tnReversemarkup, string tcXmlfile,
-            string tnTosegmentid, string tnAboveamount, string tdPayoutdate, string tnAdditionalpercentage, string tnCompanyhaircut, string tnExcluderepledge,
+        public DataTable ExchangePledgemarkup(int tnAngleselection, DateTime tdExecutiondate, DateTime tdMarketdate, ldclasslibrary loLdcommon, string tcFromdpid, string tcFromdpcode,
+            double tnPledgeamount, int tnExchangepledge, int tnSegmentid, string tnTurnovermarkup, DateTime tdStartdate, DateTime tdEnddate, string tnSpanmarkup,
+            string tnIgnoresebimtfclient, string tcTopledgeedpid, string tcTopledgeedpcode, int tnSebimtfmarkup, string tnApplyelmrate, int tnReversemarkup, string tcXmlfile,
+            int tnTosegmentid, string tnAboveamount, string tdPayoutdate, double tnAdditionalpercentage, string tnCompanyhaircut, string tnExcluderepledge,
             string tnUseagreementnumber, string tnUsemtfpledgestk, string tnSpecialriskpolicy)
         {
             string lcXmldata = string.Empty;

@@ -194,7 +194,7 @@ namespace DAL
                 if (_oLD.gcConn.State == ConnectionState.Open)
                     _oLD.gcConn.Close();
 
-                errormsg = _oLD.gcErrormessage;
+                string errormsg = _oLD.gcErrormessage;
                 // When HasError reports the message, a new exception carrying only that text is
                 // thrown, and the error-log write and null return below are skipped.
                 if (ErrorHelper.HasError(errormsg)) { throw new Exception(errormsg); }

@@ -1,0 +1,72 @@
+using System;
+using System.IO;
+using System.Linq;
+using DAL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>DAL jobs brought in by s7dal (institutional KS client import, NBFC-to-POA ben-to-ben save, Rakshak snapshot) over the Oracle stand-in.</summary>
+    [Collection("OracleStandIn")]
+    public class S7DalTests
+    {
+        private static modUser User()
+        {
+            return new modUser { FirmNumber = "1001", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA" };
+        }
+
+        [Fact]
+        public void InstitutionalKsImportPushesTheBankDetailsOnlyWhenAsked()
+        {
+            OracleStandIn.Clear();
+
+            string result = new dalClientInformation(User()).importInstitutionalKsClient("42", "1", "0");
+
+            Assert.Equal("Successful", result);
+            OracleRun import = OracleStandIn.Runs.Single(r => r.CommandText == "PROCEDURE importinstclientbankdpdetails");
+            Assert.Equal("42", Convert.ToString(import["cinsertbatchnumber"]));
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PROCEDURE instclientbankimport");
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "PROCEDURE clientdpimport");
+        }
+
+        [Fact]
+        public void BenToBenSaveAddsTheTransfersUnderTheChosenSettlement()
+        {
+            OracleStandIn.Clear();
+            modNBFCtoPOAparam param = new modNBFCtoPOAparam
+            {
+                tcoption = "",
+                Transferdt = "2026-04-06",
+                Execdt = "2026-04-07",
+                creason = "MARGIN",
+                SelectedBseEXchItem = new getSettlementMaster { EXCHCODE = "BSE", GROUPCODE = "RL", VALLAN = "2026041" }
+            };
+
+            string status = new dalNBFCtoPOA(User()).SaveBentoBen("bentoben.xml", param, true);
+
+            Assert.Equal("000:Done", status);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "BentoBenAddition");
+            Assert.Equal(new DateTime(2026, 4, 6), run["tdTransferdate"]);
+            Assert.Equal(new DateTime(2026, 4, 7), run["tdExecutiondate"]);
+            Assert.Equal("2026041", run["tcVallan"]);
+            Assert.Equal(1, run["tlProductwiseentry"]);
+        }
+
+        [Fact]
+        public void RakshakSnapshotErrorReachesTheCallerAndItsLogHidesThePassword()
+        {
+            Directory.CreateDirectory(bllBase.getDownloadPath());
+
+            string error;
+            Exception thrown = Assert.Throws<Exception>(() => new dalRakshak(User()).GetClientSnapShot(new DateTime(2026, 4, 6), "C01", "HO",
+                true, false, "risk", "secret", "RKDB", out error));
+
+            Assert.StartsWith("GetClientSnapShot: RakShak Error: ", thrown.Message);
+            string log = File.ReadAllText(bllBase.getDownloadPath() + @"\Rakshak.txt");
+            Assert.StartsWith("risk!****!RKDB!NSECM!06-Apr-2026!C01!", log);
+            Assert.DoesNotContain("secret", log);
+        }
+    }
+}

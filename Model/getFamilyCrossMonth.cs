@@ -386,7 +386,7 @@ namespace Model
         public string ParentName { get; set; }
         public string TotalCount { get; set; }
         public string GrTotal { get; set; }
-        public string Deactive { get; set; }
+        public bool Deactive { get; set; }
         public string Branch { get; set; }
         public string BranchType { get; set; }
         public string Area { get; set; }

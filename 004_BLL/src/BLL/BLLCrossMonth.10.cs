@@ -11,6 +11,8 @@ namespace BLL
     {
         private sealed partial class ClientCrossMonthAltInner
         {
+            public int Month;
+            public CrossMonthContext Holder;
             /// <summary>
             /// Builds one cross-month record from a row: the December, January, February and March
             /// blocks, then the overall totals. Every value goes through the same lookup, so any

@@ -8,6 +8,7 @@ namespace BLL
         private sealed partial class CrossMonthContext2
         {
             public System.Data.DataTable Table;
+            public int MonthNumber;
             /// <summary>
             /// Builds one cross-month record from a row of this context's Table. Every column is
             /// optional: before reading, each field checks that Table has the column. A missing

@@ -18,7 +18,6 @@ namespace BLL
     /// </summary>
     public partial class BLLCrossMonth : BllDisposable
     {
-        private modUser CurrUserObj { get; set; }
         /// <summary>
         /// OptType chooses the grouping and data source. tcSorting "B" orders by login id within
         /// the group, and "C" orders by settlement date or scheme.
@@ -93,7 +92,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     PetBTFam = FillFamilyCrossMonth(dtdata);
@@ -114,7 +113,7 @@ namespace BLL
                         loDataTable.TableName = "GeneralReport";
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     PetBranchFam = FillBranchCrossMonth(dtdata);
@@ -134,7 +133,7 @@ namespace BLL
                         loDataTable.TableName = "GeneralReport";
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(loDataTable.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(loDataTable.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     SelectingSorting(loDataTable, tcSorting);
@@ -157,7 +156,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     getIntroducerFam = FillIntroCrossMonth(dtdata);
@@ -177,7 +176,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     PetTeamFam = FillTeamCrossMonth(dtdata);
@@ -197,7 +196,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     PetDealerFam = FillDealerCrossMonth(dtdata);
@@ -217,7 +216,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     PetRegionFam = FillRegionCrossMonth(dtdata);
@@ -237,7 +236,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     PetZonalFam = FillZonalCrossMonth(dtdata);
@@ -269,7 +268,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
 
                         return ServerZip.fnZipData(gui);
                     }
@@ -307,7 +306,7 @@ namespace BLL
                     {
                         string gui = "";
                         gui = Guid.NewGuid().ToString();
-                        bool xml = XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
+                        XmlFileWriter.DataTableToXml(dtdata.DefaultView.ToTable(), gui, true);
                         return ServerZip.fnZipData(gui);
                     }
                     getDailyCumCompSC = FillDailyCom(dtdata);

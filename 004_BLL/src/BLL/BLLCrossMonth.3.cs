@@ -836,7 +836,7 @@ namespace BLL
                 _dt = new dalLDClassLibrary(CurrUserObj).GetFirmMaster("");
                 List<Model.GetFirmMaster> loFirm = bllCommon.FillGetFirmMasterSC(_dt);
 
-                _dt = new dalLDClassLibrary(CurrUserObj).GetBranchMaster(intTabFlag, intConnFlag);
+                _dt = new dalLDClassLibrary(CurrUserObj).GetBranchMaster(intTabFlag, intConnFlag, "", "", "", "");
                 DataTable _drBranch = new DataTable();
                 // Branches are ordered by Branch_Status ascending, so the list is grouped by
                 // status.

@@ -288,8 +288,7 @@ namespace BLL
                 else
                 {
                     // Every OptType other than the instrument types and "StockReport" lands here,
-                    // including unknown values. getCrossmonth takes no tnEntireDate, and its
-                    // product filter parameter is spelled tcproductfilter.
+                    // including unknown values. getCrossmonth takes no tnEntireDate.
                     loDataTable = new DAL.DALCrossMonth(CurrUserObj).getCrossmonth(tnEntireexchange: tnEntireexchange,
                                           tcExchangecode: tcExchangecode,
                                           tnEntirebooktype: tnEntirebooktype,
@@ -312,7 +311,7 @@ namespace BLL
                                           tnEntireregion: tnEntireregion,
                                           tcRegionfilter: tcRegionfilter, tnEntirebranch: tnEntirebranch,
                                           tcBranchfilter: tcBranchfilter,
-                                          tcFirmFilter: tcFirmFilter, tcproductfilter: lcProductColFormat, tnInclstkprice: tnInclstkprice, OptType: OptType);
+                                          tcFirmFilter: tcFirmFilter, tcProductFilter: lcProductColFormat, tnInclstkprice: tnInclstkprice, OptType: OptType);
 
 
 

@@ -7,6 +7,8 @@ namespace BLL
 	{
 		private sealed partial class ClientCrossMonthInner
 		{
+			public int Month;
+			public CrossMonthContext Parent;
 			/// <summary>
 			/// Maps one report row to a getFamilyCrossMonth record. Each call consumes one value of
 			/// the Month counter, so the order in which rows are passed decides their RowId values.

@@ -14,7 +14,7 @@ namespace Model
         public string cClientCode { get; set; }
         public string cOccupation { get; set; }
         public string cResdstatuscode { get; set; }
-        public string nAnnualincome { get; set; }
+        public long nAnnualincome { get; set; }
         public string cGender { get; set; }
         public string cMaritalStatus { get; set; }
         public string cFatherspousename { get; set; }
@@ -24,7 +24,7 @@ namespace Model
         public string cPermaddresstypeflag { get; set; }
         public string cRiskcategory { get; set; }
         public string cDeclarationplace { get; set; }
-        public string dDeclarationdate { get; set; }
+        public DateTime dDeclarationdate { get; set; }
         public string cFhckycresponserefno { get; set; }
         public string cKraaddressipv { get; set; }
         public bool IsModified { get; set; }

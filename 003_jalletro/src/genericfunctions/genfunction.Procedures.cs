@@ -222,21 +222,21 @@ namespace genericfunctions
         }
 
         public string UpdateIpvDetails(ldclasslibrary loLdcommon, string tcClientCode, string tcOccupation,
-            string tcResdstatuscode, string tcAnnualincome, string tcGender, string tcMaritalStatus,
+            string tcResdstatuscode, long tnAnnualincome, string tcGender, string tcMaritalStatus,
             string tcFatherspousename, string tcMothername, string tcAccounttype,
             string tcCorresaddresstypeflag, string tcPermaddresstypeflag, string tcRiskcategory,
-            string tcDeclarationplace, string tcDeclarationdate, string tcFhckycresponserefno,
+            string tcDeclarationplace, DateTime tdDeclarationdate, string tcFhckycresponserefno,
             string tcCheckerName, string tcCheckerRemarks, DateTime tdCheckerDate, string tcCheckerIpAddress,
             string tcStatus, DateTime tdDateofReceipt, string tcKraaddressipv)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("UpdateIpvDetails", new string[0],
                 "tcClientCode", tcClientCode, "tcOccupation", tcOccupation,
-                "tcResdstatuscode", tcResdstatuscode, "tcAnnualincome", tcAnnualincome, "tcGender", tcGender,
+                "tcResdstatuscode", tcResdstatuscode, "tcAnnualincome", tnAnnualincome, "tcGender", tcGender,
                 "tcMaritalStatus", tcMaritalStatus, "tcFatherspousename", tcFatherspousename,
                 "tcMothername", tcMothername, "tcAccounttype", tcAccounttype,
                 "tcCorresaddresstypeflag", tcCorresaddresstypeflag,
                 "tcPermaddresstypeflag", tcPermaddresstypeflag, "tcRiskcategory", tcRiskcategory,
-                "tcDeclarationplace", tcDeclarationplace, "tcDeclarationdate", tcDeclarationdate,
+                "tcDeclarationplace", tcDeclarationplace, "tcDeclarationdate", tdDeclarationdate,
                 "tcFhckycresponserefno", tcFhckycresponserefno, "tcCheckerName", tcCheckerName,
                 "tcCheckerRemarks", tcCheckerRemarks, "tdCheckerDate", tdCheckerDate,
                 "tcCheckerIpAddress", tcCheckerIpAddress, "tcStatus", tcStatus,

@@ -181,7 +181,7 @@ namespace BLL
                 }
                 string digitalMarginExeFile = bllBase.getDownloadPath() + bllBase.getFileName() + "_DigitalMarginLDDb.Txt";
                 File.WriteAllText(digitalMarginExeFile, FinalMarginExeContract);
-                ClientDet = Model.Compressor.createZip(Path.GetFileNameWithoutExtension(digitalMarginExeFile), new string[] { digitalMarginExeFile });
+                ClientDet = Compressor.createZip(Path.GetFileNameWithoutExtension(digitalMarginExeFile), new string[] { digitalMarginExeFile });
 
                 for (int clientLoop = 0; clientLoop <= counter; clientLoop += 3)
                 {
@@ -223,7 +223,7 @@ namespace BLL
                 ((DAL.DalDispose)loDatabase).Dispose();
                 loDatabase = null;
             }
-            return Model.Compressor.Execute(serializeContainer);
+            return Compressor.Execute(serializeContainer);
         }
 
         public Model.clsZipFile Margincsvexport(Int32 tnDatasessionid, String tcBackend, DateTime tdEnddate, DateTime tdTodaydate, DateTime tdBentopooldate, DateTime tdMarketdate, DateTime tdVardate, String tcFilepath, out String tcCsvfile, int tnScripvarmargin, int tnIgnoreSEBIMTF)
@@ -236,12 +236,12 @@ namespace BLL
             DataTable loTable = null;
             tcFilepath = bllBase.getDownloadPath();
             loTable = new dalMarginStatus(CurrUserObj).Margincsvexport(tnDatasessionid, tcBackend, tdEnddate, tdTodaydate, tdBentopooldate, tdMarketdate, tdVardate, tcFilepath, out tcCsvfile, tnScripvarmargin, tnIgnoreSEBIMTF);
-            Model.clsZipFile ObjZipFile = Model.Compressor.createZip(bllBase.getFileName(), new string[] { tcCsvfile });
+            Model.clsZipFile ObjZipFile = Compressor.createZip(bllBase.getFileName(), new string[] { tcCsvfile });
             List<Model.ListContainer> serializeContainer = new List<Model.ListContainer>();
             List<Model.getMargincsvexport> getList;
             getList = GetMargincsvexport(loTable);
-            serializeContainer = Model.Compressor.AddCollection(new byte[][] { Model.Compressor.ExeByte(getList), Model.Compressor.ExeByte(ObjZipFile) });
-            return Model.Compressor.Execute(serializeContainer);
+            serializeContainer = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(getList), Compressor.ExeByte(ObjZipFile) });
+            return Compressor.Execute(serializeContainer);
         }
 
 
@@ -285,7 +285,7 @@ namespace BLL
                 return null;
             }
             List<Model.getMarginClientMaster> getList = GetMarginClientList(dtbl);
-            Model.clsZipFile ObjZipFile = Model.Compressor.Execute(getList);
+            Model.clsZipFile ObjZipFile = Compressor.Execute(getList);
             DisposeDataTable(ref dtbl);
             getList.Clear();
             getList = null;
@@ -295,10 +295,10 @@ namespace BLL
         {
             string loexceptiondetails = "";
             DataTable dtbl = null;
-            dtbl = new dalMarginStatus(CurrUserObj).Marginclientdigitallist(tdTransactiondate, tdTranlessdate, tnAngleselection, tnDatasessionid, tcClientfilter, tcClientnamefilter, tnExcludeeconfirm, tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, ref loexceptiondetails, tdVardate, tnSegment, tnExcludecommodityclients, tnIgnoreSEBIMTF);
+            dtbl = new dalMarginStatus(CurrUserObj).Marginclientdigitallist(tdTransactiondate, tdTranlessdate, tnAngleselection, tnDatasessionid, tcClientfilter, tcClientnamefilter, tnExcludeeconfirm, tcDigitalprovider, tcFilepath, tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, out loexceptiondetails, tdVardate, tnSegment, tnExcludecommodityclients, tnIgnoreSEBIMTF);
             Model.clsZipFile objLDZipFile = new Model.clsZipFile();
             if (!string.IsNullOrWhiteSpace(ExistingZipFileName))
-                objLDZipFile = Model.Compressor.AppendZip(ExistingZipFileName, new string[] { loexceptiondetails });
+                objLDZipFile = Compressor.AppendZip(ExistingZipFileName, new string[] { loexceptiondetails });
             else
                 objLDZipFile.ZipName = loexceptiondetails;
             DisposeDataTable(ref dtbl);
@@ -395,11 +395,11 @@ namespace BLL
             dtbl = new dalMarginStatus(CurrUserObj).GetMarginEmailDetails(tdTransDate);
             List<Model.ListContainer> serializeContainer = new List<Model.ListContainer>();
             var getList = GetMarginEmailDetails(dtbl);
-            serializeContainer = Model.Compressor.AddCollection(new byte[][] { Model.Compressor.ExeByte(getList) });
+            serializeContainer = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(getList) });
             DisposeDataTable(ref dtbl);
             getList.Clear();
             getList = null;
-            return Model.Compressor.Execute(serializeContainer);
+            return Compressor.Execute(serializeContainer);
         }
 
         private List<Model.getMarginEmailDetails> GetMarginEmailDetails(DataTable TL)
@@ -477,7 +477,7 @@ namespace BLL
             bllContracts BLoContract = new bllContracts(CurrUserObj);
             BLoContract.GetContractLogo(CurrUserObj.FirmNumber, CurrUserObj.FinancialYear, out lcCompanyDetails);
 
-            Ledger marginDeclarationObj = new Ledger(CurrUserObj);
+            DosMarginDeclaration.Ledger marginDeclarationObj = new DosMarginDeclaration.Ledger(CurrUserObj);
             marginDeclarationObj.tcReportselect = ((tnFileType == 0) ? "PDF" : ((tnFileType == 1) ? "XLS" : "DOCX"));
             marginDeclarationObj.tcOutputfile = (string.IsNullOrWhiteSpace(tcfilename) ? bllBase.getFileName() : tcfilename) + ".txt";
             marginDeclarationObj.tnTotcopies = tncopies;
@@ -505,7 +505,7 @@ namespace BLL
             DisposeDataSet(ref loDataSet);
             #endregion
 
-            Model.clsZipFile objLDZipFile = Model.ServerZip.fnZipData(marginDeclarationObj.tcOutputfile);
+            Model.clsZipFile objLDZipFile = ServerZip.fnZipData(marginDeclarationObj.tcOutputfile);
             return objLDZipFile;
         }
 

@@ -21,30 +21,30 @@ namespace Model
         public string CSUBFAMILY { get; set; }
         public string CTERMINALCODE { get; set; }
         public string CBRANCHCODE { get; set; }
-        public string NDRMARGIN { get; set; }
-        public string NCRMARGIN { get; set; }
-        public string NDIFFERENCE { get; set; }
+        public double NDRMARGIN { get; set; }
+        public double NCRMARGIN { get; set; }
+        public double NDIFFERENCE { get; set; }
         public string SUBCODE { get; set; }
-        public string NSPANMARGIN { get; set; }
-        public string NMVMMARGIN { get; set; }
-        public string NTOTALMARGIN { get; set; }
-        public string NSPANPER { get; set; }
-        public string NGROSSQTY { get; set; }
-        public string NBULLISHPOSITION { get; set; }
-        public string NBEARISHPOSITION { get; set; }
-        public string NNETQTY { get; set; }
-        public string NNETVALUE { get; set; }
-        public string NGRSEXPOSURE { get; set; }
-        public string NPROLOSS { get; set; }
-        public string NBULLBEAREXPOSURE { get; set; }
-        public string NBULLBEARNET { get; set; }
-        public string NEXPPER { get; set; }
+        public double NSPANMARGIN { get; set; }
+        public double NMVMMARGIN { get; set; }
+        public double NTOTALMARGIN { get; set; }
+        public double NSPANPER { get; set; }
+        public double NGROSSQTY { get; set; }
+        public double NBULLISHPOSITION { get; set; }
+        public double NBEARISHPOSITION { get; set; }
+        public double NNETQTY { get; set; }
+        public double NNETVALUE { get; set; }
+        public double NGRSEXPOSURE { get; set; }
+        public double NPROLOSS { get; set; }
+        public double NBULLBEAREXPOSURE { get; set; }
+        public double NBULLBEARNET { get; set; }
+        public double NEXPPER { get; set; }
         public double? NCLISTT { get; set; }
         public double? NEXCHANGESTT { get; set; }
         public double? NSTTDIFF { get; set; }
-        public string NDRPREVMARGIN { get; set; }
-        public string NCRPREVMARGIN { get; set; }
-        public string NPREVDIFFERENCE { get; set; }
+        public double NDRPREVMARGIN { get; set; }
+        public double NCRPREVMARGIN { get; set; }
+        public double NPREVDIFFERENCE { get; set; }
         public string Cfamilyname { get; set; }
         public string Csubfamilyname { get; set; }
         public string Cdealername { get; set; }
@@ -70,9 +70,9 @@ namespace Model
         public string CZOCODE { get; set; }
         public string CRONAME { get; set; }
         public string CZONAME { get; set; }
-        public string NCLISTAMP { get; set; }
-        public string NEXCHANGESTAMP { get; set; }
-        public string NSTAMPDIFF { get; set; }
+        public double NCLISTAMP { get; set; }
+        public double NEXCHANGESTAMP { get; set; }
+        public double NSTAMPDIFF { get; set; }
         public bool CMarginsep { get; set; }
         public bool CChargecf { get; set; }
         public bool CCspanextra { get; set; }

@@ -52,8 +52,8 @@ namespace DAL
                         string opertn = exchangeops[j];
                         tcExchangeOperation = (tnOnlcommodityclients == 1) ? opertn : "";
 
-                        dtlist[j] = getCashEquivalentBalance(tdStartdate, tdEnddate, tnMargin, tnCustodian, tnNewformat,
-                                                              tcCommodityfirmnumber, tnExcludepro, tnOnlcommodityclients, tcExchangeOperation, tnEPN80, tnExcludedvptrades, tnIncludeMTFcashmargin);
+                        dtlist[j] = Cashequivalentfootingbalance(tdStartdate, tdEnddate, tnMargin, tnCustodian, tnExcludepro,
+                                                              tcExchangeOperation, tnAngleselection, tnIncludefdrandepi, tcCommodityfirmnumber, tnGrossDebtorsCreditors, tnEPN80, tnExcludedvptrades);
                     }
                     catch (Exception ex)
                     {

@@ -11,6 +11,8 @@ using Autobeneficiary;
 
 namespace DAL
 {
+	using A = global::A.Strings;
+
 	public partial class dalAutoBeneficiary
 	{
 		private string gcErrormessage;

@@ -24,6 +24,22 @@ namespace Autobeneficiary
             return loResult.Tables[0];
         }
 
+        /// <summary>
+        /// The automatic beneficiary transfer in the form the older DAL piece calls, with no OTP
+        /// filter; the written form takes that filter but filters nothing by it.
+        /// </summary>
+        public DataTable Autobentransfer(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, int tnAngleselection,
+            DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances,
+            short tnClearbalance, short tnIgnorefirmnumber, string tcFirmfilter, short tnIncludefobal, string tcBranchFilter, ldclasslibrary loLdcommon,
+            string tcDematdetails, int tnIncludemargin, string tcCashsettlementfilter, ldclasslibrary loAldeRia, int tnPoaAccounttransfer, int tnSipformula,
+            string tcBranchxmlfile, int tnHoldLasclient, int tnTransfermodeclearance, int tnPledgetransfer)
+        {
+            return Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount,
+                tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter,
+                loLdcommon, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, loAldeRia, tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile,
+                tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer, "");
+        }
+
         /// <summary>The automatic beneficiary transfer, the MTF OTP status ignored when tlIgnoreOtpMtfstatus, with the CUSPA pledge transfer valued at the VaR date.</summary>
         public DataTable Autobentransfer(int tnDatasessionid, string tcExchangecode, string tcBooktypecode, int tnSettlement, int tnAngleselection,
             DateTime tdEffectivedate, DateTime tdFinupto, int tnIgnoreamount, string tcDematsettlementfilter, string tcBackend, short tnDisplayledgerbalances,

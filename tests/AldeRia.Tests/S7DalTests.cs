@@ -1,4 +1,5 @@
 using System;
+using System.Data;
 using System.IO;
 using System.Linq;
 using DAL;
@@ -8,7 +9,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>DAL jobs brought in by s7dal (institutional KS client import, NBFC-to-POA ben-to-ben save, Rakshak snapshot) over the Oracle stand-in.</summary>
+    /// <summary>DAL jobs brought in by s7dal (KS and institutional KS client imports, NBFC-to-POA ben-to-ben save, Rakshak snapshot) over the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class S7DalTests
     {
@@ -67,6 +68,24 @@ namespace AldeRia.Tests
             string log = File.ReadAllText(bllBase.getDownloadPath() + @"\Rakshak.txt");
             Assert.StartsWith("risk!****!RKDB!NSECM!06-Apr-2026!C01!", log);
             Assert.DoesNotContain("secret", log);
+        }
+
+        [Fact]
+        public void KsClientUpdateRunsEveryLoaderThenThePostSteps()
+        {
+            Directory.CreateDirectory(bllBase.getDownloadPath());
+            OracleStandIn.Clear();
+
+            DataTable response;
+            string result = new dalClientInformation(User()).importKsClient("77", out response, "U", "N");
+
+            Assert.Equal("Data Upload Success", result);
+            string[] runs = OracleStandIn.Runs.Select(r => r.CommandText).ToArray();
+            Assert.Equal(28, runs.Count(r => r.StartsWith("MASTERINITIALIZATION.ImportKs")));
+            Assert.Equal(5, runs.Count(r => r.StartsWith("MASTERINITIALIZATION.PostKs")));
+            Assert.True(Array.IndexOf(runs, "MASTERINITIALIZATION.PRC_KS_BACKUP_CLIENT") < Array.IndexOf(runs, "MASTERINITIALIZATION.ImportKsFamilyLink"));
+            Assert.True(Array.IndexOf(runs, "MASTERINITIALIZATION.PostKsOmnisysCm") < Array.IndexOf(runs, "MASTERINITIALIZATION.PRC_KS_POST_CLIENT"));
+            Assert.Equal("77", Convert.ToString(OracleStandIn.Runs.First(r => r.CommandText == "MASTERINITIALIZATION.ImportKsDpClientForm")["P_BATCHNUMBER"]));
         }
     }
 }

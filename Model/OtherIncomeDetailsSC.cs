@@ -6,8 +6,8 @@ namespace Model
     public class OtherIncomeDetailsSC
     {
         public string Cyear { get; set; }
-        public decimal Nincome { get; set; }
-        public decimal Nnetworth { get; set; }
+        public double Nincome { get; set; }
+        public double Nnetworth { get; set; }
         public int Namlprofile { get; set; }
         public DateTime? Dtnetworth { get; set; }
         public DateTime? Dtincome { get; set; }

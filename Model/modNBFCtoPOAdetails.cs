@@ -9,6 +9,7 @@ namespace Model
         public double NSETTLEMENT { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CISINCODE { get; set; }
+        public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CTERMCODE { get; set; }
         public string CFAMILY { get; set; }
@@ -52,6 +53,6 @@ namespace Model
         public string CPOACLIENTDPCODE { get; set; }
         public string CGIVDEPOSITORY { get; set; }
         public double NSTKPICKUP { get; set; }
-        public string Indexvalue { get; set; }
+        public int Indexvalue { get; set; }
     }
 }

@@ -25,5 +25,17 @@ namespace cashbankdetails
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter);
             return loResult.Tables[0];
         }
+
+        /// <summary>
+        /// The balance of the cash or bank account, for the operator who asks: the procedure's
+        /// first value, 0 when it gives none.
+        /// </summary>
+        public double showcash(string tcOperator, string tcCashbankcode, ldclasslibrary loLdcommon)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("showcash", new string[0], "tcOperator", tcOperator,
+                "tcCashbankcode", tcCashbankcode);
+            string lcBalance = ldclasslibrary.Ld_Firstvalue(loResult);
+            return lcBalance == "" ? 0 : Convert.ToDouble(lcBalance);
+        }
     }
 }

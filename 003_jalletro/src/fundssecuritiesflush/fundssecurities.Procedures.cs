@@ -17,6 +17,100 @@ namespace fundssecuritiesflush
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>
+        /// The funds and securities annexure in the newer statement's form, which also takes the
+        /// settlement date and the span master, fast method, odd-lot net-off and cash margin options.
+        /// </summary>
+        public DataSet fundsecannexure(int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcLedgerFilter,
+            DateTime tdTodaydate, int tnAngleselection, string tcClientFilter, string tcCollateralFilter,
+            string tcDbfalias, int tnScripvarmargin, int tnClearbalance, int tnEntireexchange, DateTime tdMarketdate,
+            DateTime tdPoadate, DateTime tdVoucherdate, int tnIgnoreIlliquid, double tnCloseout, double tnAdditionalmargin,
+            string tcDatacriteria, string tcFinancialyear, int tnChargeInterest, int tnCreditInterest,
+            DateTime tdIntstartdate, DateTime tdIntenddate, int tnIncludemargin, int tnExcludefo, int tnSetoff,
+            string tcExchangecode, ldclasslibrary loLdcommon, double tnChargeabove, int tnIgnoreHaircut,
+            short tnConsideralldone, DateTime tdPayindate, int tnApplyhaircuttorelstock, int tnBatchnumber,
+            DateTime tdIlliquiddate, int tnIgnoreSebimtfproduct, int tnIgnoreAdhoc, DateTime tdSettlementdate,
+            int tnIgnorespanmaster, int tnFastmethod, int tnOddlotnetoff, int tnIgnorecashmargin)
+        {
+            return loLdcommon.Ld_Procedure("fundsecannexure", new string[0],
+                "tnDatasessionid", tnDatasessionid, "tcBackend", tcBackend, "tcMainstring", tcMainstring,
+                "tcSubstring", tcSubstring, "tcLedgerFilter", tcLedgerFilter, "tdTodaydate", tdTodaydate,
+                "tnAngleselection", tnAngleselection, "tcClientFilter", tcClientFilter,
+                "tcCollateralFilter", tcCollateralFilter, "tcDbfalias", tcDbfalias,
+                "tnScripvarmargin", tnScripvarmargin, "tnClearbalance", tnClearbalance,
+                "tnEntireexchange", tnEntireexchange, "tdMarketdate", tdMarketdate, "tdPoadate", tdPoadate,
+                "tdVoucherdate", tdVoucherdate, "tnIgnoreIlliquid", tnIgnoreIlliquid, "tnCloseout", tnCloseout,
+                "tnAdditionalmargin", tnAdditionalmargin, "tcDatacriteria", tcDatacriteria,
+                "tcFinancialyear", tcFinancialyear, "tnChargeInterest", tnChargeInterest,
+                "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate,
+                "tnIncludemargin", tnIncludemargin, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff,
+                "tcExchangecode", tcExchangecode, "tnChargeabove", tnChargeabove, "tnIgnoreHaircut", tnIgnoreHaircut,
+                "tnConsideralldone", tnConsideralldone, "tdPayindate", tdPayindate,
+                "tnApplyhaircuttorelstock", tnApplyhaircuttorelstock, "tnBatchnumber", tnBatchnumber,
+                "tdIlliquiddate", tdIlliquiddate, "tnIgnoreSebimtfproduct", tnIgnoreSebimtfproduct,
+                "tnIgnoreAdhoc", tnIgnoreAdhoc, "tdSettlementdate", tdSettlementdate,
+                "tnIgnorespanmaster", tnIgnorespanmaster, "tnFastmethod", tnFastmethod,
+                "tnOddlotnetoff", tnOddlotnetoff, "tnIgnorecashmargin", tnIgnorecashmargin);
+        }
+
+        /// <summary>
+        /// The client's funds and securities flush-out in the newer statement's form, which also
+        /// takes the pay-in date.
+        /// </summary>
+        public DataSet clifundsecflushout(int tnDatasessionid, string tcBackend, string tcMainstring, string tcSubstring, string tcLedgerFilter,
+            DateTime tdTodaydate, int tnAngleselection, string tcClientFilter, string tcCollateralFilter,
+            string tcDbfalias, int tnScripvarmargin, int tnClearbalance, int tnEntireexchange, DateTime tdMarketdate,
+            DateTime tdPoadate, DateTime tdMaxdate, int tnIgnoreIlliquid, double tnCloseout, double tnAdditionalmargin,
+            string tcDatacriteria, string tcFinancialyear, int tnChargeInterest, int tnCreditInterest,
+            DateTime tdIntstartdate, DateTime tdIntenddate, int tnIncludemargin, int tnExcludefo, int tnSetoff,
+            string tcExchangecode, ldclasslibrary loLdcommon, double tnChargeabove, string tcClientcode,
+            string tcBranchcode, int tnIgnorehaircut, DateTime tdIlliquiddate, int tnIgnoreSebimtfproduct,
+            DateTime tdPayindate)
+        {
+            return loLdcommon.Ld_Procedure("clifundsecflushout", new string[0],
+                "tnDatasessionid", tnDatasessionid, "tcBackend", tcBackend, "tcMainstring", tcMainstring,
+                "tcSubstring", tcSubstring, "tcLedgerFilter", tcLedgerFilter, "tdTodaydate", tdTodaydate,
+                "tnAngleselection", tnAngleselection, "tcClientFilter", tcClientFilter,
+                "tcCollateralFilter", tcCollateralFilter, "tcDbfalias", tcDbfalias,
+                "tnScripvarmargin", tnScripvarmargin, "tnClearbalance", tnClearbalance,
+                "tnEntireexchange", tnEntireexchange, "tdMarketdate", tdMarketdate, "tdPoadate", tdPoadate,
+                "tdMaxdate", tdMaxdate, "tnIgnoreIlliquid", tnIgnoreIlliquid, "tnCloseout", tnCloseout,
+                "tnAdditionalmargin", tnAdditionalmargin, "tcDatacriteria", tcDatacriteria,
+                "tcFinancialyear", tcFinancialyear, "tnChargeInterest", tnChargeInterest,
+                "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate,
+                "tnIncludemargin", tnIncludemargin, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff,
+                "tcExchangecode", tcExchangecode, "tnChargeabove", tnChargeabove, "tcClientcode", tcClientcode,
+                "tcBranchcode", tcBranchcode, "tnIgnorehaircut", tnIgnorehaircut, "tdIlliquiddate", tdIlliquiddate,
+                "tnIgnoreSebimtfproduct", tnIgnoreSebimtfproduct, "tdPayindate", tdPayindate);
+        }
+
+        /// <summary>
+        /// The clients' financial statement in the newer statement's form, for the clients the
+        /// filters, the client code range and the main client filter choose.
+        /// </summary>
+        public DataSet getFinancialstatement(ldclasslibrary loldclasslibrary, string tcDatacriteria, DateTime tdTodaydate, DateTime tdPayindate,
+            string tcSortcriteria, int tnConsideralldone, bool tlIncludemarginaccount, int tnBatchnumber,
+            int tnIgnoreSebimtfproduct, int tnIncludepreviousyear, string tcClientfilter, string tcStartclientcode,
+            string tcEndclientcode, string tcMainclientfilter)
+        {
+            return loldclasslibrary.Ld_Procedure("getFinancialstatement", new string[0],
+                "tcDatacriteria", tcDatacriteria, "tdTodaydate", tdTodaydate, "tdPayindate", tdPayindate,
+                "tcSortcriteria", tcSortcriteria, "tnConsideralldone", tnConsideralldone,
+                "tlIncludemarginaccount", tlIncludemarginaccount, "tnBatchnumber", tnBatchnumber,
+                "tnIgnoreSebimtfproduct", tnIgnoreSebimtfproduct, "tnIncludepreviousyear", tnIncludepreviousyear,
+                "tcClientfilter", tcClientfilter, "tcStartclientcode", tcStartclientcode,
+                "tcEndclientcode", tcEndclientcode, "tcMainclientfilter", tcMainclientfilter);
+        }
+
+        /// <summary>
+        /// One part (annexure id, annexure type, IA code or product) of a SEBI product client's
+        /// financial statement key, as the procedure of this name gives it for the mode asked.
+        /// </summary>
+        private string mfannexurereceiptdata(string tcValue, int tnMode, ldclasslibrary loLdcommon)
+        {
+            return ldclasslibrary.Ld_Firstvalue(loLdcommon.Ld_Procedure("mfannexurereceiptdata", new string[0], "tcValue", tcValue, "tnMode", tnMode));
+        }
+
         public DataSet BradeLinfindemexport(DateTime tdStartdate, ldclasslibrary loLdcommon,
             string tcFilepath, string tcXmlFile, string tcBenholdingxmlfile, string tcExchangecode,
             string tcFinfilename, DateTime tdVoucherdate, DateTime tdTodaydate, DateTime tdPoadate,

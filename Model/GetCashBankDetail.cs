@@ -6,7 +6,7 @@ namespace Model
     public class GetCashBankDetail
     {
         public DateTime CB_DATE { get; set; }
-        public DateTime CBDATE { get; set; }
+        public string CBDATE { get; set; }
         public string CBNUMBER { get; set; }
         public string CHEQUE { get; set; }
         public string CACCEPTEDMODE { get; set; }
@@ -66,7 +66,7 @@ namespace Model
         public string Cteammanagername { get; set; }
         public string Cutrnumber { get; set; }
         public string CPURPOSE { get; set; }
-        public string IsImage { get; set; }
+        public bool IsImage { get; set; }
         public string CTRFBANKACCOUNTNUMBER { get; set; }
         public string CTRFBANKCODE { get; set; }
         public string CTRFBANKNAME { get; set; }
@@ -78,5 +78,11 @@ namespace Model
         public long nEntrytype { get; set; }
         public string BANKCODE { get; set; }
         public string BANKNAME { get; set; }
+        public string cNarration1 { get; set; }
+        public string cNarration2 { get; set; }
+        public string cNarration3 { get; set; }
+        public string cNarration4 { get; set; }
+        public string VdebitXml { get; set; }
+        public bool ChkGrdSelect { get; set; }
     }
 }

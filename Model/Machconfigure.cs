@@ -10,16 +10,16 @@ namespace Model
         public string CDNSSERVERIPADDRESS { get; set; }
         public string CMACADDRESS { get; set; }
         public string CFLOPPYDRIVENO { get; set; }
-        public string NPROCESSORSPEED { get; set; }
+        public int NPROCESSORSPEED { get; set; }
         public string CNETWORKCARDDESCRIPTION { get; set; }
-        public string NLARGEDISKSPACE { get; set; }
-        public string NMEMORYSIZE { get; set; }
-        public string NOSTYPE { get; set; }
-        public string NOSVERSION { get; set; }
-        public string NOSBUILD { get; set; }
-        public string NDRIVECAPACITY { get; set; }
-        public string NLOGICALDRIVECAPACITY { get; set; }
-        public string NCDROMPRESENT { get; set; }
+        public int NLARGEDISKSPACE { get; set; }
+        public int NMEMORYSIZE { get; set; }
+        public int NOSTYPE { get; set; }
+        public double NOSVERSION { get; set; }
+        public int NOSBUILD { get; set; }
+        public int NDRIVECAPACITY { get; set; }
+        public int NLOGICALDRIVECAPACITY { get; set; }
+        public int NCDROMPRESENT { get; set; }
         public string CBIOSVERSION { get; set; }
         public string CBIOSVENDOR { get; set; }
         public string CBIOSDATE { get; set; }

@@ -8,6 +8,7 @@ using Model;
 using Serialization;
 using DAL;
 using System.Xml.Serialization;
+using static BLL.bllBase;
 
 namespace BLL
 {

@@ -105,7 +105,7 @@ namespace BLL
                             {
                                 if (nchkEntNarr != 3)
                                 {
-                                    loNarration1 = StringTable.Get(475351) + row.JVNUMCHK.Trim() + StringTable.Get(475384);
+                                    loNarration1 = Reports.StringTable.Get(475351) + row.JVNUMCHK.Trim() + Reports.StringTable.Get(475384);
                                     loNarration2 = "";
                                     loNarration3 = "";
                                     loNarration4 = "";
@@ -118,7 +118,7 @@ namespace BLL
                                     loNarration4 = !string.IsNullOrWhiteSpace(row.cNarration4) ? row.cNarration4 : loNarration4;
                                 }
                             }
-                            lcdtMainString = lcdtMainString + loLastChqNo + ",," + (RevDtEntDt ? row.CB_DATE.ToString("dd/MM/yyyy") : DateTime.Today.ToString("dd/MM/yyyy")) + ",," + ccboCbcode + ",," + row.EXCHANGE.Trim() + ",," + row.BRANCHCODE.Trim() + ",," + (!string.IsNullOrWhiteSpace(row.CHEQUE) ? ("" + row.CHEQUE) : "") + ",," + ((double)row.CREDIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + row.CBOOWNCODE.Trim() + ",," + ((double)row.CREDIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + loNarration1.ToString() + ",," + loNarration2.ToString() + ",," + loNarration3.ToString() + ",," + loNarration4.ToString() + ",," + (string.IsNullOrWhiteSpace(lcCbNum) ? "*" : lcCbNum.ToString()) + ",," + Convert.ToString(row.NPRODUCTCODE) + ",," + 0 + "," + 0 + StringTable.Get(475449) + row.Cutrnumber + "," + "0;" + "\n";
+                            lcdtMainString = lcdtMainString + loLastChqNo + ",," + (RevDtEntDt ? row.CB_DATE.ToString("dd/MM/yyyy") : DateTime.Today.ToString("dd/MM/yyyy")) + ",," + ccboCbcode + ",," + row.EXCHANGE.Trim() + ",," + row.BRANCHCODE.Trim() + ",," + (!string.IsNullOrWhiteSpace(row.CHEQUE) ? ("" + row.CHEQUE) : "") + ",," + ((double)row.CREDIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + row.CBOOWNCODE.Trim() + ",," + ((double)row.CREDIT).ToString("#########0.00", CultureInfo.InvariantCulture) + ",," + loNarration1.ToString() + ",," + loNarration2.ToString() + ",," + loNarration3.ToString() + ",," + loNarration4.ToString() + ",," + (string.IsNullOrWhiteSpace(lcCbNum) ? "*" : lcCbNum.ToString()) + ",," + Convert.ToString(row.NPRODUCTCODE) + ",," + 0 + "," + 0 + Reports.StringTable.Get(475449) + row.Cutrnumber + "," + "0;" + "\n";
                         }
                         lcXmvFilePath = bllBase.getDownloadPath("", false) + ExpSeries;
                         using (StreamWriter outFile = new StreamWriter(lcXmvFilePath))
@@ -161,8 +161,8 @@ namespace BLL
                             {
                                 if (nchkEntNarr != 3)
                                 {
-                                    loNarration1 = StringTable.Get(475492) + row.JVNUMCHK.Trim() + StringTable.Get(475384);
-                                    loNarration2 = StringTable.Get(475525) + row.CHEQUE;
+                                    loNarration1 = Reports.StringTable.Get(475492) + row.JVNUMCHK.Trim() + Reports.StringTable.Get(475384);
+                                    loNarration2 = Reports.StringTable.Get(475525) + row.CHEQUE;
                                     loNarration3 = "";
                                     loNarration4 = "";
                                 }
@@ -554,7 +554,7 @@ namespace BLL
                 {
                     ldt_CBankSmary = objBank.RefreshCBankSmary(tcCashbankcode, tdStartdate, tdEnddate, 2, iFlag, lccoverhead, tnParticularexchange, tcExchangecode, tnEntirebranch, tcBranchcode, tnProductcode, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, "");
                     objGetCashBankDetailTocalListContainer = UDT_CBANKSUMMARYDOSDTLLIST(ldt_CBankSmary);
-                    ltManagerFilter = StringTable.Get(476354) + tdStartdate.ToString("dd/MM/yyyy") + " and " + tdEnddate.ToString("dd/MM/yyyy");
+                    ltManagerFilter = Reports.StringTable.Get(476354) + tdStartdate.ToString("dd/MM/yyyy") + " and " + tdEnddate.ToString("dd/MM/yyyy");
                 }
                 pdt = ldt_CBankSmary.DefaultView.ToTable();
                 if (pdt.Rows.Count > 0)
@@ -643,7 +643,7 @@ namespace BLL
         {
             List<Model.GetCashBankDetail> objGetCashBankList = new List<Model.GetCashBankDetail>();
             objGetCashBankList = (from DataRow row in otbl.Rows
-                                  select new Model.GetCashBankDetail { BANKCODE = otbl.Columns.Contains("Organisation") ? (bllBase.String(row["Organisation"], true) ?? "") : "", BANKNAME = otbl.Columns.Contains("OOwnName") ? (bllBase.String(row["OOwnName"], true) ?? "") : "", CACCEPTEDMODE = otbl.Columns.Contains(StringTable.Get(1181848)) ? (bllBase.String(row[StringTable.Get(1181848)], true) ?? "") : "", CBDATE = otbl.Columns.Contains(StringTable.Get(1053834)) ? (bllBase.String(row[StringTable.Get(1053834)], true) ?? "") : "", CREDIT = bllBase.Double(row["Credit"]), DEBIT = bllBase.Double(row["Debit"]), VDEBIT = bllBase.Double(row["VDebit"]), RUNNING = bllBase.Double(row["VCredit"]) }).ToList<Model.GetCashBankDetail>();
+                                  select new Model.GetCashBankDetail { BANKCODE = otbl.Columns.Contains("Organisation") ? (bllBase.String(row["Organisation"], true) ?? "") : "", BANKNAME = otbl.Columns.Contains("OOwnName") ? (bllBase.String(row["OOwnName"], true) ?? "") : "", CACCEPTEDMODE = otbl.Columns.Contains(Reports.StringTable.Get(1181848)) ? (bllBase.String(row[Reports.StringTable.Get(1181848)], true) ?? "") : "", CBDATE = otbl.Columns.Contains(Reports.StringTable.Get(1053834)) ? (bllBase.String(row[Reports.StringTable.Get(1053834)], true) ?? "") : "", CREDIT = bllBase.Double(row["Credit"]), DEBIT = bllBase.Double(row["Debit"]), VDEBIT = bllBase.Double(row["VDebit"]), RUNNING = bllBase.Double(row["VCredit"]) }).ToList<Model.GetCashBankDetail>();
             return objGetCashBankList;
         }
 
@@ -651,7 +651,7 @@ namespace BLL
         {
             List<Model.GetCashBankDetail> objGetCashBankList = new List<Model.GetCashBankDetail>();
             objGetCashBankList = (from DataRow row in otbl.Rows
-                                  select new Model.GetCashBankDetail { BANKCODE = otbl.Columns.Contains("Organisation") ? bllBase.String(row["Organisation"], true) : string.Empty, BANKNAME = otbl.Columns.Contains("OOwnName") ? bllBase.String(row["OOwnName"], true) : string.Empty, BRANCHCODE = bllBase.String(row[StringTable.Get(1053834)], true), CHEQUE = bllBase.String(row[StringTable.Get(1181848)], true), CREDIT = bllBase.Double(row["Credit"]), DEBIT = bllBase.Double(row["Debit"]), VDEBIT = bllBase.Double(row["VDebit"]), VCREDIT = bllBase.Double(row["VCredit"]) }).ToList<Model.GetCashBankDetail>();
+                                  select new Model.GetCashBankDetail { BANKCODE = otbl.Columns.Contains("Organisation") ? bllBase.String(row["Organisation"], true) : string.Empty, BANKNAME = otbl.Columns.Contains("OOwnName") ? bllBase.String(row["OOwnName"], true) : string.Empty, BRANCHCODE = bllBase.String(row[Reports.StringTable.Get(1053834)], true), CHEQUE = bllBase.String(row[Reports.StringTable.Get(1181848)], true), CREDIT = bllBase.Double(row["Credit"]), DEBIT = bllBase.Double(row["Debit"]), VDEBIT = bllBase.Double(row["VDebit"]), VCREDIT = bllBase.Double(row["VCredit"]) }).ToList<Model.GetCashBankDetail>();
             return objGetCashBankList;
         }
 

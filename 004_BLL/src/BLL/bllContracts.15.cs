@@ -9,6 +9,7 @@ namespace BLL
     {
         private sealed partial class ContractBuildState
         {
+            public DataRow DefaultRow;
             /// <summary>
             /// An empty group yields one DefaultRow, so every contract still produces an output
             /// row.

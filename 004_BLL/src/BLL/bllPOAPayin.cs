@@ -12,6 +12,7 @@ using System.Security.Cryptography.X509Certificates;
 using System.Net;
 using System.Reflection;
 using System.Text;
+using Reports;
 
 namespace BLL
 {

@@ -56,74 +56,74 @@ namespace Model
         public string Cteamleadername { get; set; }
         public string Cteammanagercode { get; set; }
         public string Cteammanagername { get; set; }
-        public DateTime DTRANSACTIONDATE { get; set; }
-        public double NAMOUNT { get; set; }
-        public double NBROKERAGE { get; set; }
+        public DateTime? DTRANSACTIONDATE { get; set; }
+        public double? NAMOUNT { get; set; }
+        public double? NBROKERAGE { get; set; }
         public double NCASHBUYVOL { get; set; }
         public double NCASHSALEVOL { get; set; }
-        public double NCURASOPTVOL { get; set; }
-        public double NCUREXOPTVOL { get; set; }
-        public double NCURFUTBROK { get; set; }
+        public double? NCURASOPTVOL { get; set; }
+        public double? NCUREXOPTVOL { get; set; }
+        public double? NCURFUTBROK { get; set; }
         public double NCURFUTBUYVOL { get; set; }
-        public double NCURFUTNETBROK { get; set; }
-        public double NCURFUTPER { get; set; }
-        public double NCURFUTREFUND { get; set; }
+        public double? NCURFUTNETBROK { get; set; }
+        public double? NCURFUTPER { get; set; }
+        public double? NCURFUTREFUND { get; set; }
         public double NCURFUTSELLVOL { get; set; }
-        public double NCURFUTVOL { get; set; }
-        public double NCUROPTBROK { get; set; }
+        public double? NCURFUTVOL { get; set; }
+        public double? NCUROPTBROK { get; set; }
         public double NCUROPTBUYVOL { get; set; }
-        public double NCUROPTNETBROK { get; set; }
-        public double NCUROPTPER { get; set; }
-        public double NCUROPTREFUND { get; set; }
+        public double? NCUROPTNETBROK { get; set; }
+        public double? NCUROPTPER { get; set; }
+        public double? NCUROPTREFUND { get; set; }
         public double NCUROPTSELLVOL { get; set; }
-        public double NCUROPTVOL { get; set; }
-        public double NDELBROK { get; set; }
-        public double NDELNETBROK { get; set; }
-        public double NDELPER { get; set; }
-        public double NDELREFUND { get; set; }
-        public double NDELVOL { get; set; }
-        public double NDESCRIPTTYPE { get; set; }
-        public double NEXOPTVOL { get; set; }
-        public double NEXOPTVOL1 { get; set; }
-        public double NFINAL_RAT1 { get; set; }
-        public double NFUTBROK { get; set; }
+        public double? NCUROPTVOL { get; set; }
+        public double? NDELBROK { get; set; }
+        public double? NDELNETBROK { get; set; }
+        public double? NDELPER { get; set; }
+        public double? NDELREFUND { get; set; }
+        public double? NDELVOL { get; set; }
+        public double? NDESCRIPTTYPE { get; set; }
+        public double? NEXOPTVOL { get; set; }
+        public double? NEXOPTVOL1 { get; set; }
+        public double? NFINAL_RAT1 { get; set; }
+        public double? NFUTBROK { get; set; }
         public double NFUTBUYVOL { get; set; }
-        public double NFUTNETBROK { get; set; }
-        public double NFUTPER { get; set; }
-        public double NFUTREFUND { get; set; }
+        public double? NFUTNETBROK { get; set; }
+        public double? NFUTPER { get; set; }
+        public double? NFUTREFUND { get; set; }
         public double NFUTSELLVOL { get; set; }
-        public double NFUTVOL { get; set; }
-        public double NINCLBROK { get; set; }
-        public double NINDICATOR { get; set; }
-        public double NJOBBROK { get; set; }
-        public double NJOBNETBROK { get; set; }
-        public double NJOBPER { get; set; }
-        public double NJOBREFUND { get; set; }
-        public double NJOBVOL { get; set; }
-        public double NMARKETRATE { get; set; }
-        public double NNETBROKERAGE { get; set; }
-        public double NNETCURFUTPER { get; set; }
-        public double NNETCUROPTPER { get; set; }
-        public double NNETDELPER { get; set; }
-        public double NNETFUTPER { get; set; }
-        public double NNETJOBPER { get; set; }
-        public double NNETOPTPER { get; set; }
-        public double NNETTOTPER { get; set; }
-        public double NOPTBROK { get; set; }
+        public double? NFUTVOL { get; set; }
+        public double? NINCLBROK { get; set; }
+        public double? NINDICATOR { get; set; }
+        public double? NJOBBROK { get; set; }
+        public double? NJOBNETBROK { get; set; }
+        public double? NJOBPER { get; set; }
+        public double? NJOBREFUND { get; set; }
+        public double? NJOBVOL { get; set; }
+        public double? NMARKETRATE { get; set; }
+        public double? NNETBROKERAGE { get; set; }
+        public double? NNETCURFUTPER { get; set; }
+        public double? NNETCUROPTPER { get; set; }
+        public double? NNETDELPER { get; set; }
+        public double? NNETFUTPER { get; set; }
+        public double? NNETJOBPER { get; set; }
+        public double? NNETOPTPER { get; set; }
+        public double? NNETTOTPER { get; set; }
+        public double? NOPTBROK { get; set; }
         public double NOPTBUYVOL { get; set; }
-        public double NOPTNETBROK { get; set; }
-        public double NOPTPER { get; set; }
-        public double NOPTREFUND { get; set; }
+        public double? NOPTNETBROK { get; set; }
+        public double? NOPTPER { get; set; }
+        public double? NOPTREFUND { get; set; }
         public double NOPTSELLVOL { get; set; }
-        public double NOPTVOL { get; set; }
-        public double NPRODUCTCODE { get; set; }
-        public double NQUANTITY { get; set; }
-        public double NREFUND { get; set; }
-        public double NRUNNINGBALANCE { get; set; }
-        public double NSETTLEMENT { get; set; }
-        public double NSTRIKEPRICE { get; set; }
-        public double NTOTALVOL { get; set; }
-        public double NTOTPER { get; set; }
+        public double? NOPTVOL { get; set; }
+        public double? NPRODUCTCODE { get; set; }
+        public double? NQUANTITY { get; set; }
+        public double? NREFUND { get; set; }
+        public double? NRUNNINGBALANCE { get; set; }
+        public double? NSETTLEMENT { get; set; }
+        public double? NSTRIKEPRICE { get; set; }
+        public double? NTOTALVOL { get; set; }
+        public double? NTOTPER { get; set; }
         public double NVALLAN { get; set; }
     }
 }

@@ -85,6 +85,23 @@ namespace AldeRia.Tests
             Assert.Equal(1, Convert.ToInt32(run["tnGrossDebtorsCreditors"]));
         }
 
+        // With commodity clients only, the balance is fetched once per exchange operation, each
+        // answer kept as a table of the returned set.
+        [Fact]
+        public void CashEquivalentBalanceGivesOneTablePerExchangeOperation()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.Load("Cashequivalentbalance", Table("CCLIENTCODE", "C1", "C2"));
+
+            DataSet balances = new dalTransactionBook(User()).getCashEquivalentBalance(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30),
+                0, 0, 0, "", 0, 0, 0, 0, 1, "NSE;MCX", 0, 0, 0, 0);
+
+            Assert.Equal(2, balances.Tables.Count);
+            Assert.All(balances.Tables.Cast<DataTable>(), table => Assert.Equal(2, table.Rows.Count));
+            Assert.Equal(new[] { "NSE", "MCX" }, OracleStandIn.Runs.Where(r => r.CommandText == "Cashequivalentbalance")
+                .Select(r => (string)r["tcFirmfilter"]).ToArray());
+        }
+
         // The demat request register is saved by its procedure for the user's firm and year into
         // the chosen folder.
         [Fact]

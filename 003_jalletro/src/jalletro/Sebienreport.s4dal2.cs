@@ -15,25 +15,35 @@ namespace jalletro
             int tnCustodian, int tnExcludepro, int tnAngleselection, int tnIncludefdrandepi, string tcCommodityfirmnumber,
             int tnGrossDebtorsCreditors, int tnEPN80, int tnExcludedvptrades)
         {
-            return loLdcommon.Ld_Procedure("CashequivalentSummary", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+            return Detached(loLdcommon.Ld_Procedure("CashequivalentSummary", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnMargin", tnMargin, "tnCustodian", tnCustodian, "tnExcludepro", tnExcludepro, "tnAngleselection", tnAngleselection,
                 "tnIncludefdrandepi", tnIncludefdrandepi, "tcCommodityfirmnumber", tcCommodityfirmnumber,
-                "tnGrossDebtorsCreditors", tnGrossDebtorsCreditors, "tnEPN80", tnEPN80, "tnExcludedvptrades", tnExcludedvptrades).Tables[0];
+                "tnGrossDebtorsCreditors", tnGrossDebtorsCreditors, "tnEPN80", tnEPN80, "tnExcludedvptrades", tnExcludedvptrades));
         }
 
         public DataTable Cashequivalentsebimtfzoom(ldclasslibrary loLdcommon, DateTime tdTransactiondate)
         {
-            return loLdcommon.Ld_Procedure("Cashequivalentsebimtfzoom", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0];
+            return Detached(loLdcommon.Ld_Procedure("Cashequivalentsebimtfzoom", new string[0], "tdTransactiondate", tdTransactiondate));
         }
 
         public DataTable Cashequivalentbalance(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, int tnMargin,
             int tnCustodian, int tnExcludepro, string tcFirmfilter, int tnAngleselection, int tnIncludefdrandepi,
             string tcCommodityfirm, int tnGrossDebtorsCreditors, int tnEPN80, int tnExcludedvptrades)
         {
-            return loLdcommon.Ld_Procedure("Cashequivalentbalance", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+            return Detached(loLdcommon.Ld_Procedure("Cashequivalentbalance", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnMargin", tnMargin, "tnCustodian", tnCustodian, "tnExcludepro", tnExcludepro, "tcFirmfilter", tcFirmfilter,
                 "tnAngleselection", tnAngleselection, "tnIncludefdrandepi", tnIncludefdrandepi, "tcCommodityfirm", tcCommodityfirm,
-                "tnGrossDebtorsCreditors", tnGrossDebtorsCreditors, "tnEPN80", tnEPN80, "tnExcludedvptrades", tnExcludedvptrades).Tables[0];
+                "tnGrossDebtorsCreditors", tnGrossDebtorsCreditors, "tnEPN80", tnEPN80, "tnExcludedvptrades", tnExcludedvptrades));
+        }
+
+        // The rows come back as a table of their own, as a table filled straight would: no data set
+        // and no name, so a caller can add several of them to one data set.
+        private static DataTable Detached(DataSet loResult)
+        {
+            DataTable loTable = loResult.Tables[0];
+            loResult.Tables.Remove(loTable);
+            loTable.TableName = "";
+            return loTable;
         }
     }
 }

@@ -305,12 +305,12 @@ namespace DAL
 				string sqlstr="select reason +'-'+ benccode as ids  from caclient3 a  "
 											+"left outer join  "
 											+"(select inscid  from tasktable "
-											+ @"where catdate ='"+ string.Format("{0:"+bllBase.DateFormat+"}",tdTransferdate)+"' and activityflag='X' and taskname='Rematching' and processownerfn<>'NJ') b "
+											+ @"where catdate ='"+ string.Format("{0:"+DALResources.DateFormat+"}",tdTransferdate)+"' and activityflag='X' and taskname='Rematching' and processownerfn<>'NJ') b "
 											+"on a.reason=b.inscid where "
 											+"reason is not null and "
 											+"not exists(select * from fingrouping "
 											+"where groupcode in ('SEACCT','CUACCT','CMAC','CLIACRGL','SEBAC','CUSPA') and  whichid=a.benccode and effdate<="
-											+ @"'" + string.Format("{0:"+bllBase.DateFormat+"}",tdTransferdate)+"') "+
+											+ @"'" + string.Format("{0:"+DALResources.DateFormat+"}",tdTransferdate)+"') "+
 									"and actiontime>getdate()-1 and taskname is null and a.firmnumber='"+mClassLibrary.gcFirmnumber+"' "
 									+"and cloffmarketbenaccountno in (0,2)   "
 									+"and auto='Manual' "+tcCusaidfilter;

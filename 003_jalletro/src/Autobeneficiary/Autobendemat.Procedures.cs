@@ -114,5 +114,68 @@ namespace Autobeneficiary
                 "tnDepositorytype", tnDepositorytype);
             return loLdcommon.gcErrormessage == ldclasslibrary.gcProcedureDone;
         }
+
+        /// <summary>
+        /// The margin formula of the automatic beneficiary transfer, in the form the beneficiary-to-client
+        /// screen calls.
+        /// </summary>
+        public DataSet Autobenmarginformula(string tcBackend, int tnDatasessionid, string tcDbfalias, double tnHaircut, DateTime tdStartdate,
+            double tnlosspercentage, double tnProfitpercentage, int tnExcludevb, int tnAngleselection,
+            DateTime tdCashpayindate, DateTime tdFopayindate, string tcMainstring, string tcSubstring,
+            bool tlCategoryclient, int tnIgnorespan, int tnClearbalance, double tnOssalesper, int tnClearStocks,
+            string tcFirmFilter, string tcExchangeFilter, string tcDatacriteria, string tcFirmnumber,
+            int tnBalancemargin, int tnProductgroup, ldclasslibrary loLdcommon, int tnLoginfirm, string tcSeries,
+            int tnClitypeusd, int tnProdtypeusd, int tnBdrcodeusd, int tnClicatusd, int tnChargeInterest,
+            int tnCreditInterest, DateTime tdIntstartdate, DateTime tdIntenddate, int tnExcludefo, int tnSetoff,
+            string tcExchangecode, double tnChargeabove, int tnIncludemargin, DateTime tdCommoditydate,
+            string tcComFirmnumber, double tnSchemeper, int tnDelayedpaycharges, int tnDpcharges,
+            DateTime tdDpstartdate, DateTime tdDpenddate, double tnBentopoolcharge, double tnIntercharge,
+            double tnOffmarket, DateTime tdMarketdate, int tnInpercentage, int tnBothside,
+            int tnPerscriponlyonce, string tcDematfilter, int tnIgnoremaxlogic, int tnExcludepoa,
+            string tcXmlFile, string tcReqXmlfile, bool tlRequested, int tnSpanchargecode, int tnFuturereceipt,
+            int tnExcludeSuspendedscrip, DateTime tdSpandate, int tnIgnorePoabenefitflag,
+            int tnTransfermodeclearance, int tnIgnorecusaaccount, int tnage, int tnIgnorePOAValuation,
+            int tnDeducttodayqty, DateTime tdPoadate, int tnIgnoreFundedstocks,
+            int tnExcludeSebimtfledgerbalance, int tnFastmethod, int tnIntradaymargin, int tnMembernetMargin,
+            ldclasslibrary loAldeRia, int tnPoaAccounttransfer, double tnIgnorePoaamount, int tnIgnoreamount,
+            int tnIgnorePartialdelivery, double tnAdditionalfinper, int tninterestnetmethod,
+            int tnIgnoreCashVarmargin, int tnInterest5050mtf)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Autobenmarginformula", new string[0],
+                "tcBackend", tcBackend, "tnDatasessionid", tnDatasessionid, "tcDbfalias", tcDbfalias,
+                "tnHaircut", tnHaircut, "tdStartdate", tdStartdate, "tnlosspercentage", tnlosspercentage,
+                "tnProfitpercentage", tnProfitpercentage, "tnExcludevb", tnExcludevb,
+                "tnAngleselection", tnAngleselection, "tdCashpayindate", tdCashpayindate,
+                "tdFopayindate", tdFopayindate, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring,
+                "tlCategoryclient", tlCategoryclient, "tnIgnorespan", tnIgnorespan, "tnClearbalance", tnClearbalance,
+                "tnOssalesper", tnOssalesper, "tnClearStocks", tnClearStocks, "tcFirmFilter", tcFirmFilter,
+                "tcExchangeFilter", tcExchangeFilter, "tcDatacriteria", tcDatacriteria, "tcFirmnumber", tcFirmnumber,
+                "tnBalancemargin", tnBalancemargin, "tnProductgroup", tnProductgroup, "tnLoginfirm", tnLoginfirm,
+                "tcSeries", tcSeries, "tnClitypeusd", tnClitypeusd, "tnProdtypeusd", tnProdtypeusd,
+                "tnBdrcodeusd", tnBdrcodeusd, "tnClicatusd", tnClicatusd, "tnChargeInterest", tnChargeInterest,
+                "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate,
+                "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff, "tcExchangecode", tcExchangecode,
+                "tnChargeabove", tnChargeabove, "tnIncludemargin", tnIncludemargin,
+                "tdCommoditydate", tdCommoditydate, "tcComFirmnumber", tcComFirmnumber, "tnSchemeper", tnSchemeper,
+                "tnDelayedpaycharges", tnDelayedpaycharges, "tnDpcharges", tnDpcharges,
+                "tdDpstartdate", tdDpstartdate, "tdDpenddate", tdDpenddate, "tnBentopoolcharge", tnBentopoolcharge,
+                "tnIntercharge", tnIntercharge, "tnOffmarket", tnOffmarket, "tdMarketdate", tdMarketdate,
+                "tnInpercentage", tnInpercentage, "tnBothside", tnBothside, "tnPerscriponlyonce", tnPerscriponlyonce,
+                "tcDematfilter", tcDematfilter, "tnIgnoremaxlogic", tnIgnoremaxlogic, "tnExcludepoa", tnExcludepoa,
+                "tcXmlFile", tcXmlFile, "tcReqXmlfile", tcReqXmlfile, "tlRequested", tlRequested,
+                "tnSpanchargecode", tnSpanchargecode, "tnFuturereceipt", tnFuturereceipt,
+                "tnExcludeSuspendedscrip", tnExcludeSuspendedscrip, "tdSpandate", tdSpandate,
+                "tnIgnorePoabenefitflag", tnIgnorePoabenefitflag, "tnTransfermodeclearance", tnTransfermodeclearance,
+                "tnIgnorecusaaccount", tnIgnorecusaaccount, "tnage", tnage,
+                "tnIgnorePOAValuation", tnIgnorePOAValuation, "tnDeducttodayqty", tnDeducttodayqty,
+                "tdPoadate", tdPoadate, "tnIgnoreFundedstocks", tnIgnoreFundedstocks,
+                "tnExcludeSebimtfledgerbalance", tnExcludeSebimtfledgerbalance, "tnFastmethod", tnFastmethod,
+                "tnIntradaymargin", tnIntradaymargin, "tnMembernetMargin", tnMembernetMargin,
+                "tnPoaAccounttransfer", tnPoaAccounttransfer, "tnIgnorePoaamount", tnIgnorePoaamount,
+                "tnIgnoreamount", tnIgnoreamount, "tnIgnorePartialdelivery", tnIgnorePartialdelivery,
+                "tnAdditionalfinper", tnAdditionalfinper, "tninterestnetmethod", tninterestnetmethod,
+                "tnIgnoreCashVarmargin", tnIgnoreCashVarmargin, "tnInterest5050mtf", tnInterest5050mtf);
+            return loResult;
+        }
     }
 }

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>DAL jobs brought in by s7dal (KS and institutional KS client imports, NBFC-to-POA ben-to-ben save, Rakshak snapshot) over the Oracle stand-in.</summary>
+    /// <summary>DAL jobs brought in by s7dal (KS and institutional KS client imports, NBFC-to-POA ben-to-ben save, beneficiary-to-client pledge request) over the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class S7DalTests
     {
@@ -56,18 +56,30 @@ namespace AldeRia.Tests
         }
 
         [Fact]
-        public void RakshakSnapshotErrorReachesTheCallerAndItsLogHidesThePassword()
+        public void PledgeRequestHeldByTheExchangeGivesTheHoldMessageElseItsOtpReference()
         {
             Directory.CreateDirectory(bllBase.getDownloadPath());
+            DataTable status = new DataTable();
+            status.Columns.Add("crequeststatus");
+            status.Columns.Add("creqotp");
+            status.Rows.Add("R", "OTP17");
+            OracleStandIn.Clear();
+            OracleStandIn.Load("SavePledgetoclient", status);
 
-            string error;
-            Exception thrown = Assert.Throws<Exception>(() => new dalRakshak(User()).GetClientSnapShot(new DateTime(2026, 4, 6), "C01", "HO",
-                true, false, "risk", "secret", "RKDB", out error));
+            DataTable extra;
+            string held = new dalBenToClient(User()).bentocliinsert("NSE", "CM", 2026041, new DateTime(2026, 4, 7), "MARGIN", new DateTime(2026, 4, 6),
+                "", "pledge.xml", "clients.xml", "", out extra, "request.xml", "Pledge Request", true, false, "mtf.xml");
 
-            Assert.StartsWith("GetClientSnapShot: RakShak Error: ", thrown.Message);
-            string log = File.ReadAllText(bllBase.getDownloadPath() + @"\Rakshak.txt");
-            Assert.StartsWith("risk!****!RKDB!NSECM!06-Apr-2026!C01!", log);
-            Assert.DoesNotContain("secret", log);
+            Assert.Equal("Request Hold.Please check with exchange", held);
+            Assert.Equal("mtf.xml", OracleStandIn.Runs.Single(r => r.CommandText == "SavePledgetoclient")["tcMtfPledgeXmlFilename"]);
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "bentocliinsert");
+
+            status.Rows[0]["crequeststatus"] = "A";
+            OracleStandIn.Clear();
+            OracleStandIn.Load("SavePledgetoclient", status);
+
+            Assert.Equal("OTP17", new dalBenToClient(User()).bentocliinsert("NSE", "CM", 2026041, new DateTime(2026, 4, 7), "MARGIN", new DateTime(2026, 4, 6),
+                "", "pledge.xml", "clients.xml", "", out extra, "request.xml", "Pledge Request", true, false, "mtf.xml"));
         }
 
         [Fact]

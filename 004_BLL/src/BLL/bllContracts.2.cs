@@ -89,7 +89,7 @@ namespace BLL
                             dt.Merge(dt4);
 
                         _con = new DAL.dalContracts(CurrUserObj);
-                        DataSet dts = _con.derivativescontract(enm.EXCHCODE, enm.GROUPCODE, enm.GROUPNAME, enm.VALLAN, tcClientfilter, tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine, tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno, tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter, tcStartClientCode, tcEndClientCode, out vXmlFileName, true, null);
+                        DataSet dts = _con.derivativescontract(enm.EXCHCODE, enm.GROUPCODE, enm.GROUPNAME, Convert.ToInt32(enm.VALLAN), tcClientfilter, tdTransactiondate, tnPrintbouncedcontract, tnOnlyfailures, tnAnglselection, tlContbillcombine, tcExchangeOperation, tcScripfilter, tnSortorder, tnEntirecontract, tnStartcontractno, tnEndcontractno, tnIgnoresubbroker, tnIgnoreeconfirm, tnIgnoreFamily, tcCliinstfilter, tcStartClientCode, tcEndClientCode, out vXmlFileName, true, null);
 
                         int dscount = 0;
                         foreach (DataTable dtr in dts.Tables)

@@ -64,6 +64,6 @@ namespace Model
         public double nStkpickupvalue { get; set; }
         public double nStkmovement { get; set; }
         public double NPLEDGEQTY { get; set; }
-        public string Indexvalue { get; set; }
+        public int Indexvalue { get; set; }
     }
 }

@@ -5,6 +5,7 @@ namespace Model
     /// <summary>ExchMargPledg: the values the BLL sets and reads on it.</summary>
     public class ExchMargPledg
     {
+        public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CAGREEMENTNUMBER { get; set; }
         public DateTime DTRANSACTIONDATE { get; set; }
@@ -45,6 +46,6 @@ namespace Model
         public string CPLEDGEEDPCODE { get; set; }
         public string CPLEDGEEDPID { get; set; }
         public double nPayinshort { get; set; }
-        public string Indexvalue { get; set; }
+        public int Indexvalue { get; set; }
     }
 }

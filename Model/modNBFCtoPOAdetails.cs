@@ -3,6 +3,7 @@ namespace Model
     /// <summary>modNBFCtoPOAdetails: the values the BLL sets and reads on it.</summary>
     public class modNBFCtoPOAdetails
     {
+        public string CCLIENTCODE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
@@ -52,6 +53,6 @@ namespace Model
         public string CPOACLIENTDPCODE { get; set; }
         public string CGIVDEPOSITORY { get; set; }
         public double NSTKPICKUP { get; set; }
-        public string Indexvalue { get; set; }
+        public int Indexvalue { get; set; }
     }
 }

@@ -3,13 +3,13 @@ namespace Model
     /// <summary>modNBFCtoPOAdetails: the values the BLL sets and reads on it.</summary>
     public class modNBFCtoPOAdetails
     {
-        public string CCLIENTCODE { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
         public double NSETTLEMENT { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CISINCODE { get; set; }
+        public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CTERMCODE { get; set; }
         public string CFAMILY { get; set; }

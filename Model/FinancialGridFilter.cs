@@ -10,26 +10,26 @@ namespace Model
         public string strMain { get; set; }
         public DateTime StartDate { get; set; }
         public DateTime EndDate { get; set; }
-        public string IgnoreFirmNumber { get; set; }
+        public int IgnoreFirmNumber { get; set; }
         public int AngleSelection { get; set; }
-        public string DataSessionID { get; set; }
+        public int DataSessionID { get; set; }
         public string strBackEnd { get; set; }
         public string strDbFalias { get; set; }
-        public string IgnoreStartDate { get; set; }
-        public string IgnoreExchange { get; set; }
-        public string PerticularExchange { get; set; }
+        public int IgnoreStartDate { get; set; }
+        public int IgnoreExchange { get; set; }
+        public int PerticularExchange { get; set; }
         public string ExchangeName { get; set; }
-        public string PerticularBranch { get; set; }
+        public int PerticularBranch { get; set; }
         public string BranchCode { get; set; }
         public string FirmCodes { get; set; }
-        public string tnEconfirmFlag { get; set; }
+        public int tnEconfirmFlag { get; set; }
         public string PreFinancialYear { get; set; }
         public string ReportOrderBy { get; set; }
-        public string tnOnlyactiveclients { get; set; }
+        public int tnOnlyactiveclients { get; set; }
         public string OptionName { get; set; }
         public int tnFinanceDematDos { get; set; }
         public string SendOuput { get; set; }
-        public string lstpOutPutLst { get; set; }
-        public string lstList { get; set; }
+        public System.Collections.Generic.List<string> lstpOutPutLst { get; set; }
+        public System.Collections.Generic.List<string> lstList { get; set; }
     }
 }

@@ -6,6 +6,9 @@ namespace Model
     public class FinancialGridFilter
     {
         public string OptionType { get; set; }
+        public string OOWNCODE { get; set; }
+        public bool IsDashBoad { get; set; }
+        public string acczoomoption { get; set; }
         public string strSub { get; set; }
         public string strMain { get; set; }
         public DateTime StartDate { get; set; }

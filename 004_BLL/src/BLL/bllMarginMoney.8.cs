@@ -129,13 +129,13 @@ namespace BLL
 
             internal void CalculateMargin(object sender, DoWorkEventArgs e)
             {
-                // breakupTable is passed by ref, so whatever the data layer assigns to it replaces
+                // breakupTable is passed as out, so whatever the data layer assigns to it replaces
                 // the field and is the table later handed to the export in SaveMarginResults.
                 CalcResult = new DAL.dalMarginMoney(owner.CurrUserObj).globalposmargincalc(fromDate, userId, clientCode, segmentCode, accountCode, productCode,
                                                  settlementFrom, settlementTo, valueDate, branchId, exchangeCode, yearId, monthId,
                                                  startDate, endDate, reportDate, currency, pageIndex, sortField, pageSize, filterText,
                                                  rowLimit, remarks, statusCode, depth, levelCode, asOfDate, groupCode, scripCode,
-                                                 instrumentType, marginType, maturityDate, ref breakupTable, tier, cycle, pass, mode,
+                                                 instrumentType, marginType, maturityDate, out breakupTable, tier, cycle, pass, mode,
                                                  tradeDate, lotSize, page, memberCode, dueDate, version, segmentName, clientName, count,
                                                  location, commodity, strikeIndex, lotNo, expiryDate, weight, lastDate, firstDate, openDate,
                                                  dayCount, hedgeFlag, spreadFlag, sessionNo, riskLevel, limitFlag, unitCode, holderName,

@@ -77,7 +77,7 @@ namespace AldeRia.Tests
             dt.Rows.Add("Y", "X", 3, new DateTime(2026, 5, 1), "y", " A ", (short)1);
             dt.Rows.Add("N", "Y", 9, new DateTime(2026, 6, 1), "Y", "B", (short)0);
 
-            OtherDetailsSC details = new bllClientInformation().GetToOtherDetails(dt);
+            OtherDetailsSC details = new bllClientInformation(null).GetToOtherDetails(dt);
 
             Assert.True(details.Cprintcontract);
             Assert.False(details.Cprintbill);
@@ -86,7 +86,7 @@ namespace AldeRia.Tests
             Assert.False(details.NElectronilgoldreceipt);
             Assert.True(details.CRemiAcc);
             Assert.Equal("A", details.cClientBSEexchangeactivate);
-            Assert.Null(new bllClientInformation().GetToOtherDetails(dt.Clone()));
+            Assert.Null(new bllClientInformation(null).GetToOtherDetails(dt.Clone()));
         }
     }
 }

@@ -26,10 +26,10 @@ namespace Model
         public string Cnomineefaxno { get; set; }
         public string cNomineeEmailid { get; set; }
         public string cNomineevid { get; set; }
-        public string nNomineesharepper { get; set; }
+        public double nNomineesharepper { get; set; }
         public string cNomineeProofID { get; set; }
-        public string NnmonineeOptedflag { get; set; }
-        public string NnmonineeOptedOutflag { get; set; }
+        public int NnmonineeOptedflag { get; set; }
+        public int NnmonineeOptedOutflag { get; set; }
         public string MaskedNomineepan { get; set; }
         public string nomineeStatetxt { get; set; }
         public string nomineeCitytxt { get; set; }
@@ -37,7 +37,7 @@ namespace Model
         public string cnomineecode { get; set; }
         public string cnomineedesc { get; set; }
         public string cNomineeauthmode { get; set; }
-        public string nFreezeaccount { get; set; }
+        public bool nFreezeaccount { get; set; }
         public string cNomineeProofNumber { get; set; }
         public string Crelationcode { get; set; }
         public string Minor { get; set; }

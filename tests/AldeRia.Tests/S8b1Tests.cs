@@ -119,5 +119,44 @@ namespace AldeRia.Tests
             OracleRun history = OracleStandIn.Runs.Single(r => r.CommandText.Contains("OPTIONHISTORY"));
             Assert.Contains(history.Parameters, p => Convert.ToString(p.Value) == "Derivative MVM (NSE)");
         }
+
+        // The delivery position logs the Excel run under the client filter, reads both positions
+        // with the screen's filters and keeps, when asked, only what is pending to deliver.
+        [Fact]
+        public void DeliveryPositionKeepsOnlyWhatIsPendingToDeliver()
+        {
+            Prepare();
+            DataTable position = new DataTable();
+            foreach (string column in new[] { "OOWNCODE", "CLIENTNAME", "I_ISIN", "SHORTSCRIP", "EXCHCODE", "CODE", "BOOKTYPE", "DIN", "ISINCODE", "CNDEL",
+                "C_CLIENTCODE", "NPURCHQTY", "NPURCHVALUE", "NSALESQTY", "NSALESVALUE", "NNETQTY", "NNETVALUE", "NDELQTY", "NDELVALUE", "NPHYSICALRECQTY",
+                "NNSDLRECQTY", "NCDSLRECQTY", "NRECTOTAL", "NPHYSICALGIVQTY", "NNSDLGIVQTY", "NCDSLGIVQTY", "NPAYTOTAL", "MOBILE", "CROCODE", "CRONAME",
+                "CZOCODE", "CZONAME", "BRNAME", "BRCODE", "C_FAMILYNAME", "C_SUBFAMILYNAME", "C_DEALERNAME", "C_TEAMLEADERNAME", "C_INTRODUCERNAME",
+                "C_RELATIONSHIPNAME", "C_NATIONALHEADCODE", "C_NATIONALHEADNAME", "C_REGIONALHEADCODE", "C_REGIONALHEADNAME", "C_REGIONALMANAGERCODE",
+                "C_REGIONALMANAGERNAME", "C_AREAMANAGERCODE", "C_AREAMANAGERNAME", "C_BRANCHMANAGERCODE", "C_BRANCHMANAGERNAME", "C_CLUSTERHEADCODE",
+                "C_CLUSTERHEADNAME", "C_TEAMMANAGERCODE", "C_TEAMMANAGERNAME" })
+                position.Columns.Add(column, typeof(string));
+            foreach (string[] line in new[] { new[] { "C1", "5" }, new[] { "C2", "-3" } })
+            {
+                DataRow row = position.NewRow();
+                row["OOWNCODE"] = line[0];
+                row["NDELQTY"] = line[1];
+                position.Rows.Add(row);
+            }
+            OracleStandIn.Load("USP_DELIVERYPOSITION_R", position);
+
+            string orderBy;
+            clsZipFile zip = new bllDeliveryPosition(User()).DeliveryPosition("S1", "C1", "", "", "", "", "", "", "", "Excel", "", "", "", "", "", "", "", "",
+                out orderBy, "Pending To Deliver");
+
+            NotionalProfitLossDerEntity kept = Assert.Single(Unpack<NotionalProfitLossDerEntity>(zip, 1));
+            Assert.Equal("C1", kept.OOWNCODE);
+            Assert.Equal(5d, kept.NDELQTY);
+            OracleRun receivable = OracleStandIn.Runs.Single(r => r.CommandText == "USP_DELIVERYPOSITION_R");
+            Assert.Equal("S1", receivable["ICDEMATSETTLEMENTFILTER"]);
+            Assert.Equal("Excel", receivable["ICOPTIONTYPE"]);
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText == "USP_DELIVERYPOSITION");
+            OracleRun history = OracleStandIn.Runs.Single(r => r.CommandText.Contains("OPTIONHISTORY"));
+            Assert.Contains(history.Parameters, p => Convert.ToString(p.Value) == "Period of Position as on : [C1]");
+        }
     }
 }

@@ -112,14 +112,14 @@ namespace BLL
 
                 // The detail rows are chunked and serialized, but only splitMst goes into the
                 // payload for "SC".
-                var rangeChunks = lstClientInterestMstdetailSc.SplitIntoChunks(50000);
+                var rangeChunks = Compressor.SplitIntoChunks(lstClientInterestMstdetailSc, 50000);
                 var splitRange = Compressor.SerializeLargeData(ref rangeChunks);
 
                 // Only mstcode and own_code_token are read here, so Tables[0] must also carry
                 // those columns.
                 lstClientInterestMstSc = ParseClientInterestsParallel(ds.Tables[0]);
 
-                var tblChunks = lstClientInterestMstSc.SplitIntoChunks(50000);
+                var tblChunks = Compressor.SplitIntoChunks(lstClientInterestMstSc, 50000);
                 var splitMst = Compressor.SerializeLargeData(ref tblChunks);
 
                 // "SC" always returns a single part, holding the chunked masters.
@@ -136,7 +136,7 @@ namespace BLL
                 // part.
                 lstClientInterestMstdetailSc = ParseClientInterestDetailsCached(ds.Tables[0]);
 
-                var rangeChunks = lstClientInterestMstdetailSc.SplitIntoChunks(50000);
+                var rangeChunks = Compressor.SplitIntoChunks(lstClientInterestMstdetailSc, 50000);
                 var splitRange = Compressor.SerializeLargeData(ref rangeChunks);
 
                 // The chunked masters are added as the second part only when the DataSet has
@@ -145,7 +145,7 @@ namespace BLL
                 {
                     lstClientInterestMstSc = ParseClientInterestsFromSecondTable(ds.Tables[1]);
 
-                    var tblChunks = lstClientInterestMstSc.SplitIntoChunks(50000);
+                    var tblChunks = Compressor.SplitIntoChunks(lstClientInterestMstSc, 50000);
                     var splitMst = Compressor.SerializeLargeData(ref tblChunks);
 
                     // This ensures both chunked datasets are returned as separate byte arrays

@@ -274,8 +274,8 @@ namespace BLL
             lst = (from c in dt.Rows.Cast<DataRow>()
                    select new Model.GetNormalBrokerageBrowse
                    {
-                       SEGMENT = BLLConverter.GetString(c, "ICSEGMENT", "", true).Trim(),
-                       VARIATION = BLLConverter.GetString(c, "ICVARIATION", "", true).Trim(),
+                       SEGMENT = BLLConverter.GetString(c, "ICSEGMENT", true).Trim(),
+                       VARIATION = BLLConverter.GetString(c, "ICVARIATION", true).Trim(),
                        BUYRATEUPTO = BLLConverter.GetDouble(c, "ICBUYRATEUPTO"),
                        BUYVALUETYPE = BLLConverter.GetInt32(c, "ICBUYVALUETYPE"),
                        BUYVALUE = BLLConverter.GetDouble(c, "ICBUYVALUE"),
@@ -364,7 +364,7 @@ namespace BLL
             }
             else
             {
-                BLL.DosNormalBrokerageMaster.Ledger ledger = new DosNormalBrokerageMaster.Ledger(CurrUserObj);
+                DosNormalBrokerageMaster.Ledger ledger = new DosNormalBrokerageMaster.Ledger(CurrUserObj);
 
                 ledger.tcReportselect = tnFileType == 0 ? "Rpgennrmlfinc" : "Rpgennrmlfincc";
 

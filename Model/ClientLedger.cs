@@ -142,7 +142,7 @@ namespace Model
         public double NSETTLEDDAYCREDIT { get; set; }
         public DateTime DREACTIVATIONDATE { get; set; }
         public DateTime DORIGINALOPENINGDATE { get; set; }
-        public string NFUNDRETAINCHK { get; set; }
+        public double NFUNDRETAINCHK { get; set; }
         public string CBRANCHNAME { get; set; }
         public string CROCODE { get; set; }
         public string CRONAME { get; set; }

@@ -31,5 +31,36 @@ namespace Model
         public string ThirdNRIVisa { get; set; }
         public string ThirdNREGACardNo { get; set; }
         public string ThirdNPR_RECNO { get; set; }
+        public string c3rdNomineeprefix { get; set; }
+        public string C3rdnomineename { get; set; }
+        public string Cnomineerelationship { get; set; }
+        public string C3rdnomineepanno { get; set; }
+        public string Masked3rdNomineepan { get; set; }
+        public DateTime? Dt3rdnomineedob { get; set; }
+        public int n3rdNnmonineeminorflag { get; set; }
+        public string C3rdnomineeaddress1 { get; set; }
+        public string C3rdnomineeaddress2 { get; set; }
+        public string C3rdnomineeaddress3 { get; set; }
+        public int n3rdNnomineepincode { get; set; }
+        public string C3rdnomineecity { get; set; }
+        public string C3rdnomineestate { get; set; }
+        public string nomineeState23txt { get; set; }
+        public string nomineecity23txt { get; set; }
+        public string C3rdnomineecountry { get; set; }
+        public string C3rdnomineepager { get; set; }
+        public string C3rdnomineemobile1 { get; set; }
+        public string Masked3rdnomineemobile { get; set; }
+        public string C3rdnomineetel1 { get; set; }
+        public string C3rdnomineetel2 { get; set; }
+        public string C3rdnomineetel3 { get; set; }
+        public string C3rdnomineefaxno { get; set; }
+        public double n3rdNomineesharepper { get; set; }
+        public string c3rdNomineeEmailid { get; set; }
+        public string c3rdNomineevid { get; set; }
+        public string c3rdNomineeProofID { get; set; }
+        public string cnomineecode { get; set; }
+        public string cnomineedesc { get; set; }
+        public string c3rdNomineeProofNo { get; set; }
+        public string Crelationcode { get; set; }
     }
 }

@@ -10,5 +10,68 @@ namespace BLL
         public const string DateFormat = DAL.DALResources.DateFormat;
         public const string ExceptionLog = "ExceptionLog";
         public const string app_Name = "app_Name";
+
+        // The second nominee's column names (bllClientInformation.21), a table that comes from the
+        // database: each holds its own member name. EmptyString is "", as its name says.
+        public const string EmptyString = "";
+        public const string EmailidColumn = "EmailidColumn";
+        public const string NomineeProofIDColumn = "NomineeProofIDColumn";
+        public const string NomineeProofNoColumn = "NomineeProofNoColumn";
+        public const string NomineeRelationColumn = "NomineeRelationColumn";
+        public const string NomineeaddressColumn = "NomineeaddressColumn";
+        public const string NomineecityColumn = "NomineecityColumn";
+        public const string NomineecountryColumn = "NomineecountryColumn";
+        public const string NomineedescColumn = "NomineedescColumn";
+        public const string NomineedobColumn = "NomineedobColumn";
+        public const string NomineefaxnoColumn = "NomineefaxnoColumn";
+        public const string NomineeminorflagColumn = "NomineeminorflagColumn";
+        public const string NomineemobileColumn = "NomineemobileColumn";
+        public const string NomineenameColumn = "NomineenameColumn";
+        public const string NomineepagerColumn = "NomineepagerColumn";
+        public const string NomineepannoColumn = "NomineepannoColumn";
+        public const string NomineepincodeColumn = "NomineepincodeColumn";
+        public const string NomineepperColumn = "NomineepperColumn";
+        public const string NomineeprefixColumn = "NomineeprefixColumn";
+        public const string NomineerelationshipColumn = "NomineerelationshipColumn";
+        public const string NomineestateColumn = "NomineestateColumn";
+        public const string NomineetelColumn = "NomineetelColumn";
+        public const string NomineevidColumn = "NomineevidColumn";
+        public const string UnitidColumn = "UnitidColumn";
+
+        // Column names of the segment-collateral export and retained-amount rows
+        // (bllBankRecoSummary.14), tables that come from the database: each holds its own member name.
+        public const string CBPCODEcolumn = "CBPCODEcolumn";
+        public const string CBRANCHCODEColumn = "CBRANCHCODEColumn";
+        public const string CBRANCHNAMEColumn = "CBRANCHNAMEColumn";
+        public const string CCLIENTCODEColumn = "CCLIENTCODEColumn";
+        public const string CCLIENTNAMEColumn = "CCLIENTNAMEColumn";
+        public const string CCOMPANYNOColumn = "CCOMPANYNOColumn";
+        public const string CDATEcolumn = "CDATEcolumn";
+        public const string CDEALERCODEcolumn = "CDEALERCODEcolumn";
+        public const string CDEALERNAMEColumn = "CDEALERNAMEColumn";
+        public const string CFAMILYCODEColumn = "CFAMILYCODEColumn";
+        public const string CFAMILYNAMEColumn = "CFAMILYNAMEColumn";
+        public const string CINTRODUCERCODEColumn = "CINTRODUCERCODEColumn";
+        public const string CINTRODUCERNAMEColumn = "CINTRODUCERNAMEColumn";
+        public const string CREGIONCODEColumn = "CREGIONCODEColumn";
+        public const string CREGIONNAMEColumn = "CREGIONNAMEColumn";
+        public const string CRELATIONSHIPCODEColumn = "CRELATIONSHIPCODEColumn";
+        public const string CRELATIONSHIPNAMEColumn = "CRELATIONSHIPNAMEColumn";
+        public const string CSEGMENT = "CSEGMENT";
+        public const string CSUBFAMILYColumn = "CSUBFAMILYColumn";
+        public const string CSUBFAMILYNAMECol = "CSUBFAMILYNAMECol";
+        public const string CTEAMLEADERColumn = "CTEAMLEADERColumn";
+        public const string CTEAMLEADERNAMEColumn = "CTEAMLEADERNAMEColumn";
+        public const string CTERMCODEColumn = "CTERMCODEColumn";
+        public const string CTMPANNOColumn = "CTMPANNOColumn";
+        public const string CZONALCODEColumn = "CZONALCODEColumn";
+        public const string CZONALNAMEColumn = "CZONALNAMEColumn";
+        public const string NAPRSTOCKCASHCOLLColumn = "NAPRSTOCKCASHCOLLColumn";
+        public const string NAPRSTOCKNONCASHCOLLColumn = "NAPRSTOCKNONCASHCOLLColumn";
+        public const string NCLEARBALANCEColumn = "NCLEARBALANCEColumn";
+        public const string NEPIAMOUNTColumn = "NEPIAMOUNTColumn";
+        public const string NLEDBALANCEColumn = "NLEDBALANCEColumn";
+        public const string NPOOLVALUEColumn = "NPOOLVALUEColumn";
+        public const string NUNAPRSTOCKCOLLColumn = "NUNAPRSTOCKCOLLColumn";
     }
 }

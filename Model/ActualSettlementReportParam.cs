@@ -8,13 +8,13 @@ namespace Model
         public string DTRANDATE { get; set; }
         public string NDEPOSITEFUND { get; set; }
         public string NDEPOSITEEXCHANGE { get; set; }
-        public string NTEMPDEPOSITEEXCHANGE { get; set; }
-        public string NTEMPDEPOSITEFUND { get; set; }
-        public string NCLRCLIENTBANKBAL { get; set; }
-        public string NTOTALCREDITOR { get; set; }
-        public string NBENVALUE { get; set; }
-        public string NCLRSETTLEBANKBAL { get; set; }
-        public string NTOTAL1 { get; set; }
-        public string NTOTAL2 { get; set; }
+        public double NTEMPDEPOSITEEXCHANGE { get; set; }
+        public double NTEMPDEPOSITEFUND { get; set; }
+        public double NCLRCLIENTBANKBAL { get; set; }
+        public double NTOTALCREDITOR { get; set; }
+        public double NBENVALUE { get; set; }
+        public double NCLRSETTLEBANKBAL { get; set; }
+        public double NTOTAL1 { get; set; }
+        public double NTOTAL2 { get; set; }
     }
 }

@@ -83,6 +83,6 @@ namespace Model
         public string MaskedPartnersUid { get; set; }
         public string CRealFamilycode { get; set; }
         public string CRealFamilyname { get; set; }
-        public string nFreezeaccount { get; set; }
+        public bool nFreezeaccount { get; set; }
     }
 }

@@ -413,7 +413,7 @@ namespace BLL
             }
             else
             {
-                JournalPrint.Ledger objprint = new JournalPrint.Ledger(CurrUserObj);
+                Reports.JournalPrint.Ledger objprint = new Reports.JournalPrint.Ledger(CurrUserObj);
                 objprint.tcReportselect = ((tnFileType == 1) ? "EXCEL" : (tnFileType == 0) ? "WORD" : "DOT MATRIX");
                 objprint.tcOutputfile = OutputFileName(tcfilename);
                 objprint.tnTotcopies = tncopies;

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using A = Addons.Properties;
+using AP = Addons.Properties;
 using Model;
 using System.Data.SqlClient;
 using System.IO;
@@ -39,12 +39,12 @@ namespace BLL
             List<Model.NEATrminalSC> NEATreaminalValues = FillNEATrminalSC(dt);
             RoleButton = null;
 
-            RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(A.Resources.NeatTerminal, A.Resources.DC, A.Resources.AmendID);
+            RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(AP.Resources.NeatTerminal, AP.Resources.DC, AP.Resources.AmendID);
 
 
             List<Model.ListContainer> Clist = new List<Model.ListContainer>();
-            Clist = Model.Compressor.AddCollection(new[] { Model.Compressor.ExeByte(NEATreaminalValues, "") });
-            return Model.Compressor.Execute(Clist, true, false);
+            Clist = Compressor.AddCollection(new[] { Compressor.ExeByte(NEATreaminalValues, "") });
+            return Compressor.Execute(Clist, true, false);
         }
 
         // Converts Datatable values to NEATrminalSC, ordered by computer
@@ -58,9 +58,9 @@ namespace BLL
                 // returns, so the client always gets a stable order.
                 NEATreaminalValues = mDataTable.Rows.Cast<DataRow>().Select(o => new Model.NEATrminalSC
                 {
-                    CCASHDERIVATIVES = bllBase.String(o[A.Resources.CASHDERIVATIVES], true),
-                    CCOMPUTER = bllBase.String(o[A.Resources.COMPUTER], true),
-                    CUSERID = bllBase.String(o[A.Resources.USERID], true)
+                    CCASHDERIVATIVES = bllBase.String(o[AP.Resources.CASHDERIVATIVES], true),
+                    CCOMPUTER = bllBase.String(o[AP.Resources.COMPUTER], true),
+                    CUSERID = bllBase.String(o[AP.Resources.USERID], true)
                 }).OrderBy(o => o.CCOMPUTER).ToList();
             }
             finally { }

@@ -31,5 +31,6 @@ namespace Model
         public string NOFFERFORSALE { get; set; }
         public string NTAKEOVER { get; set; }
         public string Ccashsearchcode { get; set; }
+        public string cExchcode { get; set; }
     }
 }

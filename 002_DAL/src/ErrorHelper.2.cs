@@ -2,7 +2,7 @@ using System;
 using Model;
 namespace DAL
 {
-    public class ErrorHelper : DalDispose
+    public partial class ErrorHelper : DalDispose
     {
         public ErrorHelper()
         {

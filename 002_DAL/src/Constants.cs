@@ -2,7 +2,8 @@ namespace DAL
 {
     /// <summary>
     /// The data layer's constants whose values no file shows, only the members the built files use.
-    /// Values fixed by the name itself: BLANKSTRING (""), SPACE (" "), CrLf ("\r\n").
+    /// Values fixed by the name itself: BLANKSTRING (""), SPACE (" "), CrLf ("\r\n"), vbTab ("\t", as
+    /// Visual Basic's vbTab).
     /// Names, which hold their own member name: the ref cursors (RESULTS_CUR, RESULTS_CUR1), the
     /// stored procedure USP_CLIENTDPID, the option-history captions (CLIENTCODE, DPMASTER,
     /// gccmManualPosting, MAKERMODULECODE) and operation kinds (MAKERFORMTYPE, API) the history
@@ -16,6 +17,7 @@ namespace DAL
         public const string BLANKSTRING = "";
         public const string SPACE = " ";
         public const string CrLf = "\r\n";
+        public const string vbTab = "\t";
 
         public const string RESULTS_CUR = "RESULTS_CUR";
         public const string RESULTS_CUR1 = "RESULTS_CUR1";

@@ -148,7 +148,7 @@ namespace DAL
             {
                 // For code "C01" and action "Edit" this logs "CODE:C01,Edit".
                 string strAudit = "CODE:" + vCourierParam.CCODE + "," + UserAction;
-                string strUserId = Alderia.GLOBLE.USERID; int Action = 1546;
+                string strUserId = GLOBLE.USERID; int Action = 1546;
                 dalLDClassLibrary objLdDal = new dalLDClassLibrary(this.CurrUserObj);
                 // History is written before the action check, so every call is logged, including
                 // an action that matches none of the constants.

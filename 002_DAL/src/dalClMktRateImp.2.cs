@@ -428,7 +428,7 @@ namespace DAL
                             scripbookactivation.scripbookactive objscripclo = new scripbookactivation.scripbookactive();
                             tblExchRmsImport1 = new DataTable();
                             // No upload on this path; the local copy in the backup folder is read.
-                            tblExchRmsImport1 = objscripclo.Rbiratemaster(tcPostingsno, tcExchange, lcbooktypecode, tempval.NSettlement, lcFrmDate,
+                            tblExchRmsImport1 = objscripclo.Rbiratemaster(tcPostingsno, tcExchange, lcbooktypecode, tempval.NSettlement.ToString(), lcFrmDate,
                             objLDcls, PathInFolder(lcdbpath, tcFileName), new Ldcommon.ldclasslibrary(), objLdMaster, tcOperation);
                             objscripclo.Dispose();
                             objscripclo = null;
@@ -445,7 +445,7 @@ namespace DAL
                             // they hold after the last record is what the out parameters return. A
                             // null COPTFILENAME resolves to the folder itself rather than failing
                             // in PathInFolder.
-                            bool ff = objrms.ImportRmsfeeexchangemargin(objLDcls, tcExchange, lcbooktypecode, tempval.NSettlement, tcOperation,
+                            bool ff = objrms.ImportRmsfeeexchangemargin(objLDcls, tcExchange, lcbooktypecode, tempval.NSettlement.ToString(), tcOperation,
                             lcFrmDate, PathInFolder(lcdbpath, tcFileName), tcPostingsno, ref tblExchRmsImport, ref tblRmsLevied, objldadon, tempval.tcMainFilename, PathInFolder(lcdbpath, tempval.COPTFILENAME));
 
                             // The error text is read before Dispose.

@@ -265,10 +265,10 @@ namespace DAL
                 moDatabase.AddInParameter(loCmd, "TRANDATE", DbType.String, TranDate);
                 // The four cursors come back as the result tables of the returned DataSet.
                 // oc_result is read once execution finishes.
-                DBHelper.AddInCursor(moDatabase, loCmd, "oc_polien");
-                DBHelper.AddInCursor(moDatabase, loCmd, "oc_debitfile");
-                DBHelper.AddInCursor(moDatabase, loCmd, "oc_creditfile");
-                DBHelper.AddInCursor(moDatabase, loCmd, "oc_difffile");
+                DBHelper.AddCursor(ref loCmd, "oc_polien");
+                DBHelper.AddCursor(ref loCmd, "oc_debitfile");
+                DBHelper.AddCursor(ref loCmd, "oc_creditfile");
+                DBHelper.AddCursor(ref loCmd, "oc_difffile");
                 
                 moDatabase.AddOutParameter(loCmd, "oc_result", DbType.String, 500);
                 moDatabase.AddInParameter(loCmd, "tcIgnoreOwnClient", DbType.String, tcIgnoreOwnClient);

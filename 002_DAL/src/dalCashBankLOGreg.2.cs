@@ -72,7 +72,7 @@ namespace DAL
                                                         string tcRegionfilter, string PreFinancialYear = "")
         {
             DataSet loDstable = null;
-            Ldcommon.ldclasslibrary vLdclasslibrary = new ldclasslibrary();
+            Ldcommon.ldclasslibrary vLdclasslibrary = new Ldcommon.ldclasslibrary();
             cashandjournal.cashjournal vcashbankloGreg = new cashandjournal.cashjournal();
             try
             {

@@ -1,0 +1,92 @@
+using System;
+using System.Data;
+using System.Linq;
+using DAL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>DAL jobs brought in by s8dal (client DP id save, financial balance update, cash bank receipt import, delivery brokerage save) over the Oracle stand-in.</summary>
+    [Collection("OracleStandIn")]
+    public class S8DalTests
+    {
+        private static modUser User()
+        {
+            return new modUser { FirmNumber = "1001", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA" };
+        }
+
+        [Fact]
+        public void ClientDpIdSaveRunsItsProcedureWithBlankIdsAsASpace()
+        {
+            OracleStandIn.Clear();
+            ClientmasterSplitdpid dp = new ClientmasterSplitdpid
+            {
+                icclientcode = "C001", icfirmnumber = "1001", icuseraction = "A", iccterminal = "T1",
+                icclientdpid = "IN300001", icclientdpcode = "", icholdingcost = 12.5
+            };
+
+            string result = new dalclientdpidmaster(User()).GetdpidDetails(dp, "A");
+
+            Assert.Equal(Constants.SUCCESSFULSAVE, result);
+            OracleRun save = OracleStandIn.Runs.Single(r => r.CommandText == "USP_CLIENTDPID");
+            Assert.Equal("IN300001", save["DPID"]);
+            Assert.Equal(" ", save["DPCODE"]);
+            Assert.Equal("2026", save["YEAR"]);
+            Assert.Equal(12.5, save["HOLDINGCOST"]);
+        }
+
+        [Fact]
+        public void FinancialBalanceRunsTheNewProcedureOnlyWhenAsked()
+        {
+            OracleStandIn.Clear();
+
+            new DALFinBalance(User()).getFinBal("A100", new DateTime(2026, 4, 1), 1);
+            new DALFinBalance(User()).getFinBal("A200", new DateTime(2026, 4, 1), 0);
+
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "spUpdateFinancialBalance_new");
+            Assert.Equal("A100", run["a_icAccCode"]);
+            Assert.Equal(new DateTime(2026, 4, 1), run["a_idtUserDate"]);
+            Assert.Equal("A200", OracleStandIn.Runs.Single(r => r.CommandText == "spUpdateFinancialBalance")["a_icAccCode"]);
+        }
+
+        [Fact]
+        public void CashBankImportRefusesAFileAlreadyUploadedElseSucceeds()
+        {
+            ReciptImportExcParam param = new ReciptImportExcParam { ICFIRMNUMBER = "1001", ICFINANCIALYEAR = "2026", ICIMPORTFILE = "bank.csv" };
+            DataTable uploaded = new DataTable();
+            uploaded.Columns.Add("FILENAME");
+            uploaded.Columns.Add("NEWFILENAME");
+            OracleStandIn.Clear();
+            OracleStandIn.Load("FROM LDFILEUPLOAD", uploaded);
+
+            Assert.Equal(M.successstatus.SUCCESS, new dalCashBankLOGreg(User()).ExeProcRecipImport(param, "I"));
+            Assert.Equal("bank.csv", OracleStandIn.Runs.Single(r => r.CommandText == "Cospreciptimport")["ICIMPORTFILE"]);
+
+            uploaded.Rows.Add("bank.csv", "bank_0401.csv");
+            OracleStandIn.Clear();
+            OracleStandIn.Load("FROM LDFILEUPLOAD", uploaded);
+
+            string refused = new dalCashBankLOGreg(User()).ExeProcRecipImport(param, "I");
+
+            Assert.StartsWith("This file is already imported on bank_0401.csv", refused);
+        }
+
+        [Fact]
+        public void DeliveryBrokerageSavePicksTheGeneralOrTheDeviceProcedure()
+        {
+            DeliveryBrokerageParam param = new DeliveryBrokerageParam { icbrokcode = "B1", icuseraction = "A", icdevice = "D9", incontractbrok = "0" };
+            OracleStandIn.Clear();
+
+            string general = new dalDeliveryBrokerage(User()).GetDeliveryBrokerageUpdate(param, LdConstants.ADD, LdConstants.strAddOnBrokerage);
+            string device = new dalDeliveryBrokerage(User()).GetDeliveryBrokerageUpdate(param, LdConstants.EDIT, "DEVICE");
+
+            Assert.Equal(LdMessage.strINFO001, general);
+            Assert.Equal(LdMessage.strINFO001, device);
+            Assert.Equal("B1", OracleStandIn.Runs.Single(r => r.CommandText == "AldeRia.PROC_GENERAL_BROKERAGE_UPDATION")["icbrokcode"]);
+            Assert.Equal("D9", OracleStandIn.Runs.Single(r => r.CommandText == "AldeRia.PROC_DEVICE_BROKERAGE_UPDATION")["icdevice"]);
+            Assert.NotEqual(LdMessage.strINFO001, new dalDeliveryBrokerage(User()).GetDeliveryBrokerageUpdate(param, "VIEW", ""));
+        }
+    }
+}

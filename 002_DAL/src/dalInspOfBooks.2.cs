@@ -13,7 +13,7 @@ namespace DAL
     /// <summary>
     /// Fetches inspection-of-books report data for the current user.
     /// </summary>
-    public class dalInspOfBooks : DalDispose
+    public partial class dalInspOfBooks : DalDispose
     {
         /// <summary>
         /// /// The Connection Object 

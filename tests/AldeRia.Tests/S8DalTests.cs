@@ -8,7 +8,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>DAL jobs brought in by s8dal (client DP id save, financial balance update, cash bank receipt import, delivery brokerage save) over the Oracle stand-in.</summary>
+    /// <summary>DAL jobs brought in by s8dal (client DP id save, financial balance update, cash bank receipt import, delivery brokerage save, state-wise stamp save) over the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class S8DalTests
     {
@@ -87,6 +87,29 @@ namespace AldeRia.Tests
             Assert.Equal("B1", OracleStandIn.Runs.Single(r => r.CommandText == "AldeRia.PROC_GENERAL_BROKERAGE_UPDATION")["icbrokcode"]);
             Assert.Equal("D9", OracleStandIn.Runs.Single(r => r.CommandText == "AldeRia.PROC_DEVICE_BROKERAGE_UPDATION")["icdevice"]);
             Assert.NotEqual(LdMessage.strINFO001, new dalDeliveryBrokerage(User()).GetDeliveryBrokerageUpdate(param, "VIEW", ""));
+        }
+
+        [Fact]
+        public void StateWiseStampSaveReplacesTheExchangesRow()
+        {
+            DataTable count = new DataTable();
+            count.Columns.Add("ncount", typeof(int));
+            count.Rows.Add(1);
+            OracleStandIn.Clear();
+            OracleStandIn.Load("select count(*) ncount from slsanscheme", count);
+            StateWiseStampSC row = new StateWiseStampSC
+            {
+                cExchcode = "NSE", Cstate = "MH ", Ccashsearchcode = "EQ", cStampon = "B", nJobstampcharges = "0.003", nDeliverystampcharges = "0.015",
+                nJobstampocharges = "0", nDeliverystampocharges = "0", nMinimumamount = "0", nMaximumamount = "0", nAgriJobstampcharges = "0",
+                nBondJobstampcharges = "0", nBondJobstampocharges = "0", nBondDeliverystampcharges = "0", nBondDeliverystampocharges = "0",
+                NDAYMINIMUMAMOUNT = "0", NDAYMAXIMUMAMOUNT = "0"
+            };
+
+            string result = new DALStateWiseStamp(User()).InsertUpdateComDet(new System.Collections.Generic.List<StateWiseStampSC> { row });
+
+            Assert.Equal("Info~Record Updated Successfully", result);
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("delete from slsanscheme") && r.CommandText.Contains("s.cexchangecode='NSE'"));
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("insert into slsanscheme") && r.CommandText.Contains("'NSE','MH','B',0.003,0.015"));
         }
     }
 }

@@ -9,8 +9,10 @@ namespace DAL
     /// gccmManualPosting, MAKERMODULECODE) and operation kinds (MAKERFORMTYPE, API) the history
     /// entries are written under, and the user actions a screen hands its save as text and that
     /// are compared for equality (ADDMODE, UPDATEMODE, DELETEMODE).
-    /// Message texts shown to the user, whose text no file shows, hold no text: SUCCESSFULSAVE and
-    /// the history texts' labels Exchangecode, CState, CAssetcode.
+    /// Message texts shown to the user, whose text no file shows, hold no text: the history texts'
+    /// labels Exchangecode, CState, CAssetcode. SUCCESSFULSAVE is the save's status, which its caller
+    /// hands to ErrorHelper.HasError: it holds "00", the data layer's own success status
+    /// (DBHelper's), the only status HasError counts as success.
     /// </summary>
     public static class Constants
     {
@@ -32,7 +34,7 @@ namespace DAL
         public const string UPDATEMODE = "UPDATEMODE";
         public const string DELETEMODE = "DELETEMODE";
 
-        public const string SUCCESSFULSAVE = "";
+        public const string SUCCESSFULSAVE = "00";
         public const string Exchangecode = "";
         public const string CState = "";
         public const string CAssetcode = "";

@@ -1,11 +1,12 @@
 namespace DAL
 {
     /// <summary>
-    /// Message texts shown to the user (the save's success text). No file shows their text, so
-    /// each holds none, as Errors.ERR_NORECORD.
+    /// strINFO001 is the save's success status, which its caller (bllDeliveryBrokerage) hands to
+    /// ErrorHelper.HasError: it holds "00", the data layer's own success status (DBHelper's), the
+    /// only status HasError counts as success.
     /// </summary>
     public static class LdMessage
     {
-        public const string strINFO001 = "";
+        public const string strINFO001 = "00";
     }
 }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>DAL jobs brought in by s8dal (client DP id save, financial balance update, cash bank receipt import, delivery brokerage save, state-wise stamp save) over the Oracle stand-in.</summary>
+    /// <summary>DAL jobs brought in by s8dal (client DP id save, zonal master save, financial balance update, cash bank receipt import, delivery brokerage save, state-wise stamp save) over the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class S8DalTests
     {
@@ -30,11 +30,28 @@ namespace AldeRia.Tests
             string result = new dalclientdpidmaster(User()).GetdpidDetails(dp, "A");
 
             Assert.Equal(Constants.SUCCESSFULSAVE, result);
+            Assert.False(ErrorHelper.HasError(result));
             OracleRun save = OracleStandIn.Runs.Single(r => r.CommandText == "USP_CLIENTDPID");
             Assert.Equal("IN300001", save["DPID"]);
             Assert.Equal(" ", save["DPCODE"]);
             Assert.Equal("2026", save["YEAR"]);
             Assert.Equal(12.5, save["HOLDINGCOST"]);
+        }
+
+        [Fact]
+        public void ZonalSaveAddsThroughOneProcedureAndDeletesByKeyAndSucceedsForItsScreen()
+        {
+            OracleStandIn.Clear();
+            ZonalParam zone = new ZonalParam { iczonalcode = "Z1", icfirmnumber = "1001", icfinancialyear = "2026", iczonalname = "West", icuseraction = "A" };
+
+            Assert.Equal("", new global::BLL.bllZonalMaster(User()).GetZoneDetails(zone, Commandaction.Add));
+            Assert.Equal("", new global::BLL.bllZonalMaster(User()).GetZoneDetails(zone, Commandaction.Delete));
+
+            OracleRun add = OracleStandIn.Runs.Single(r => r.CommandText == "USP_IUD_ZONALMASTER_RECORD");
+            Assert.Equal("West", add["ICZONALNAME"]);
+            Assert.Equal("A", add["ICUSERACTION"]);
+            OracleRun delete = OracleStandIn.Runs.Single(r => r.CommandText == "USP_DELETE_ZONALMASTER_RECORD");
+            Assert.Equal("Z1", delete["ICZONALCODE"]);
         }
 
         [Fact]

@@ -1,14 +1,13 @@
 namespace ILib
 {
     /// <summary>
-    /// The status texts bllCheckSettingOption shows for each setting it checks. No file shows
-    /// their text: as messages shown to the user they hold no text, as DAL.Errors.ERR_NORECORD
-    /// and the hidden strings do (README).
+    /// The statuses bllCheckSettingOption gives each setting it checks (normal, error, not
+    /// updated), which the screen tells apart. They serve as names: each holds its own member name.
     /// </summary>
     public static class SysMessage
     {
-        public const string Normal = "";
-        public const string ErrorMessage = "";
-        public const string No_Updated = "";
+        public const string Normal = "Normal";
+        public const string ErrorMessage = "ErrorMessage";
+        public const string No_Updated = "No_Updated";
     }
 }

@@ -5,7 +5,7 @@ namespace Model
     {
         public string CCLIENTCODE { get; set; }
         public int NEKYCDOUCMENTNO { get; set; }
-        public string DOCIMG { get; set; }
+        public byte[] DOCIMG { get; set; }
         public string CFILENAME { get; set; }
         public string cVideoUrl { get; set; }
     }

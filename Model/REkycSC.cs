@@ -5,7 +5,7 @@ namespace Model
     /// <summary>REkycSC: the values DAL and BLL set and read on it.</summary>
     public class REkycSC
     {
-        public string NEKYCDOUCMENTNO { get; set; }
+        public int NEKYCDOUCMENTNO { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CFIRMNUMBER { get; set; }
         public string FIBSACCT { get; set; }
@@ -14,8 +14,8 @@ namespace Model
         public string CEMAILADDRESS { get; set; }
         public string CREQUESTTYPE { get; set; }
         public string COL1 { get; set; }
-        public string dDATEOFBIRTH { get; set; }
-        public string ClientPhoto { get; set; }
+        public DateTime dDATEOFBIRTH { get; set; }
+        public byte[] ClientPhoto { get; set; }
         public string CESIGNDONEBY { get; set; }
         public bool IsReadOnly { get; set; }
     }

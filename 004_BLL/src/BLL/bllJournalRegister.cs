@@ -207,7 +207,7 @@ namespace BLL
         {
             DataTable dt = null;
 
-            dt = new DAL.dalJournalRegister(CurrUserObj).getBudgetDetails(Param.tnEntireexchange, Param.tcExchangecode, Param.tnEntirebranch, Param.tcBranchfilter, Param.tnEntireproduct, Param.tcProductfilter);
+            dt = new DAL.dalJournalRegister(CurrUserObj).getBudgetDetails(Param.tnEntireexchange, Param.tcExchangecode, Convert.ToInt32(Param.tnEntirebranch), Param.tcBranchfilter, Convert.ToInt32(Param.tnEntireproduct), Param.tcProductfilter);
             var list = CopyToModelModBudgetSC(dt);
 
 
@@ -236,7 +236,6 @@ namespace BLL
         public string SaveBudget(string tcFilename, int inapplybudget, string icstartmonth)
         {
             
-            bllOffsetDrCr obj = new bllOffsetDrCr(CurrUserObj);
             GetDirPath getDirPath = bllCommon.filedirectory(CurrUserObj);
 
 

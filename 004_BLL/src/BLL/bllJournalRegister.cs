@@ -236,6 +236,7 @@ namespace BLL
         public string SaveBudget(string tcFilename, int inapplybudget, string icstartmonth)
         {
             
+            bllOffsetDrCr obj = new bllOffsetDrCr(CurrUserObj);
             GetDirPath getDirPath = bllCommon.filedirectory(CurrUserObj);
 
 

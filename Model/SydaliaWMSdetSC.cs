@@ -29,7 +29,7 @@ namespace Model
         public string CBANKBRANCHCODE { get; set; }
         public string CMICRBANKCODE { get; set; }
         public string C2OR3INONE { get; set; }
-        public short tnFreezeaccount { get; set; }
-        public short tcFreezeaccstatus { get; set; }
+        public bool tnFreezeaccount { get; set; }
+        public string tcFreezeaccstatus { get; set; }
     }
 }

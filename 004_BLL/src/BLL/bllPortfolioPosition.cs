@@ -61,8 +61,8 @@ namespace BLL
             List<getExchangemaster> lst = new List<getExchangemaster>();
             string LocalFilePath = bllBase.getDownloadPath("", false);
             string localFileName = bllBase.getFileName();
-            // The returned status string is not checked here.
-            string result = new dalPortfolioPosition(currUserobj).Myportfoliotransfer(tnTrfsettlement, tnOnlyPortclient, tcExportcriteria, tcExchangecode, tcMethod, tnInternalcodecompare, LocalFilePath, tlOnlyFile, out localFileName);
+            // The returned status is not checked here.
+            bool result = new dalPortfolioPosition(currUserobj).Myportfoliotransfer(tnTrfsettlement, tnOnlyPortclient, tcExportcriteria, tcExchangecode, tcMethod, tnInternalcodecompare, LocalFilePath, tlOnlyFile, out localFileName);
             return Compressor.createZip(Path.GetFileNameWithoutExtension(localFileName), new[] { localFileName });
         }
     }

@@ -18,9 +18,9 @@ namespace Model
         public string CCLIENTSTATUS { get; set; }
         public string CCLSTATUSREMARK { get; set; }
         public string CACTIVEFLAG { get; set; }
-        public string DCLSTATUS { get; set; }
-        public string DLASTTRADEDT { get; set; }
-        public string DLASTTRANSDT { get; set; }
-        public string DOPENING { get; set; }
+        public DateTime DCLSTATUS { get; set; }
+        public DateTime DLASTTRADEDT { get; set; }
+        public DateTime DLASTTRANSDT { get; set; }
+        public DateTime DOPENING { get; set; }
     }
 }

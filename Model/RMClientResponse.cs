@@ -13,8 +13,8 @@ namespace Model
         public string NNAVVALUE { get; set; }
         public string CISINCODE { get; set; }
         public string CRETURNMESSAGE { get; set; }
-        public string PRETURNIMAGE { get; set; }
-        public string NTOKENNUMBER { get; set; }
+        public byte[] PRETURNIMAGE { get; set; }
+        public int NTOKENNUMBER { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CBRANCHCODE { get; set; }
@@ -23,12 +23,12 @@ namespace Model
         public string CRELATIONSHIPNAME { get; set; }
         public string CBRANCHNAME { get; set; }
         public string CRELATIONMOBILENO { get; set; }
-        public string NPARENTTOKENNUMBER { get; set; }
+        public int NPARENTTOKENNUMBER { get; set; }
         public string CSENDERMESSAGE { get; set; }
-        public string PSENDERIMAGE { get; set; }
-        public string DDATEOFRECEIPT { get; set; }
-        public string DRETURNDATE { get; set; }
-        public string NPENDINGDAYS { get; set; }
-        public string VFEdit { get; set; }
+        public byte[] PSENDERIMAGE { get; set; }
+        public DateTime DDATEOFRECEIPT { get; set; }
+        public DateTime DRETURNDATE { get; set; }
+        public int NPENDINGDAYS { get; set; }
+        public bool VFEdit { get; set; }
     }
 }

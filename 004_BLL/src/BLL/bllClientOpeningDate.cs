@@ -21,7 +21,7 @@ namespace BLL
 
         public bool checkUnmaskedrole()
         {
-            string roleQurey = string.Format("select * from TCUSTOMUSERDEN with(nolock) where CUSERCODE='{0}' AND CSYSTEMCODE='CLP1' and dbo.Decrypt(CSTATUS)='{1}' and dbo.Decrypt(CFUNCTIONCODE)='{2}'", (currentUserObj.UserCodeDisplay() ?? "").Replace("'", "''"), true, "DCO");
+            string roleQurey = string.Format("select * from TCUSTOMUSERDEN with(nolock) where CUSERCODE='{0}' AND CSYSTEMCODE='CLP1' and dbo.Decrypt(CSTATUS)='{1}' and dbo.Decrypt(CFUNCTIONCODE)='{2}'", (currentUserObj.UserCode ?? "").Replace("'", "''"), true, "DCO");
             DataTable careerdeviceIdList = new DAL.dalLDClassLibrary(currentUserObj).LD_DataTable(roleQurey, true);
             if (careerdeviceIdList.Rows.Count > 0)
             {

@@ -76,19 +76,8 @@ namespace DAL
             }
         }
 
-        public void writeProgresFile(String line)
-        {
-            String fileName = Ldcommon.Constants.s_PROGRESS_LOG;
-            string FilePath = String.Format("{0}{1}", AppDomain.CurrentDomain.BaseDirectory, "") + fileName.ToString().Trim();
-
-            // Opens in append mode, creating the file if absent. Disposing per call flushes each
-            // line immediately.
-            using (System.IO.StreamWriter file = new System.IO.StreamWriter(FilePath, true))
-            {
-                file.WriteLine(line);
-            }
-
-        }
+        // writeProgresFile is built in dalGroupMenuRoleUser.s4login.cs (this copy named its file by
+        // Ldcommon.Constants.s_PROGRESS_LOG, a file name no file shows).
 
         public string InsertChatMessage(string lcMessage)
         {

@@ -8,17 +8,17 @@ namespace Model
         public DateTime Startdate { get; set; }
         public DateTime Enddate { get; set; }
         public string cExchangecode { get; set; }
-        public string nEntireexchange { get; set; }
+        public int nEntireexchange { get; set; }
         public string cTransactiontype { get; set; }
         public string cDepository { get; set; }
-        public string nIncludedirectpayout { get; set; }
+        public int nIncludedirectpayout { get; set; }
         public string cScripfilter { get; set; }
         public string cClientfilter { get; set; }
-        public string nEntirebranch { get; set; }
+        public int nEntirebranch { get; set; }
         public string cBranchfilter { get; set; }
-        public string nEntireregion { get; set; }
+        public int nEntireregion { get; set; }
         public string cRegionfilter { get; set; }
-        public string nEntirezone { get; set; }
+        public int nEntirezone { get; set; }
         public string cZonefilter { get; set; }
         public string OutputType { get; set; }
         public string FileName { get; set; }

@@ -8,7 +8,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>DAL jobs brought in by s8r2d (the login security check and chat save of the menu/role screen, the pool details report, the contract-number run of bill generation) over the Oracle stand-in.</summary>
+    /// <summary>DAL jobs brought in by s8r2d (the login security check and chat save of the menu/role screen, the pool details report, the contract-number run of bill generation, the global charges save) over the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class S8r2DalTests
     {
@@ -83,6 +83,21 @@ namespace AldeRia.Tests
             Assert.Equal("1001", run[ENTITYCONTROL.FIRMNO]);
             Assert.Equal("BSE", run[BILLGENERATIONENTITY.EXCDESC]);
             Assert.Equal(2026041, run[BILLGENERATIONENTITY.SETTLEMENTNO]);
+        }
+
+        [Fact]
+        public void GlobalChargeSaveRunsTheChargeProcedureForTheScreensAction()
+        {
+            OracleStandIn.Clear();
+            getglobalcharges charge = new getglobalcharges { icuact = "A", CCHARGECODE = "IGR", CCHARGEDESC = "IGR tax", CDEFAULT = "Y", icgriddetails = "grid.xml" };
+
+            string result = new dalGlobalCharges(User()).GetGlobalChargeDetails(charge, DAL.Properties.CommonResEnglish.ADD);
+
+            Assert.Null(result);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "DAL.PRICALC_GLOBALCHARGE");
+            Assert.Equal("2026", run[DAL.Properties.CommonResEnglish._YEAR]);
+            Assert.Equal("IGR", run[DAL.Properties.CommonResEnglish._CCHARGECODE]);
+            Assert.Equal("grid.xml", run[DAL.Properties.CommonResEnglish._ICGRIDDETAILS]);
         }
     }
 }

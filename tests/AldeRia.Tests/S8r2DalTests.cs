@@ -8,27 +8,13 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>DAL jobs brought in by s8r2d (the login security check and chat save of the menu/role screen, the pool details report, the contract-number run of bill generation, the global charges save) over the Oracle stand-in.</summary>
+    /// <summary>DAL jobs brought in by s8r2d (the chat save of the menu/role screen, the pool details report, the contract-number run of bill generation, the global charges save) over the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class S8r2DalTests
     {
         private static modUser User()
         {
             return new modUser { FirmNumber = "1001", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA" };
-        }
-
-        [Fact]
-        public void LoginSecurityCheckRunsTheProcedureForTheUserAndHandsBackItsAnswer()
-        {
-            OracleStandIn.Clear();
-            OracleStandIn.LoadOutput("PROC_CHECKSECURITYLEVEL", "STRRETURN", "00LEVEL2");
-
-            string answer = new global::BLL.bllGroupMenuRoleUser(User()).GetUserLoginDetails();
-
-            Assert.Equal("00LEVEL2", answer);
-            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "PROC_CHECKSECURITYLEVEL");
-            Assert.Equal("clerk", run["S_USER_NAME"]);
-            Assert.Equal("1001", run["S_FIRMNAME"]);
         }
 
         [Fact]

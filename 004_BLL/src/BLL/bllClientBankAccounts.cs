@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data;
 using Model;
 using DAL;
+using static BLL.bllBase;
 
 namespace BLL
 {

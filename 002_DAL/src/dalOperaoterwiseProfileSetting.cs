@@ -1,5 +1,3 @@
-using AldeRia.CommonMethod;
-using AldeRia.Model;
 using System;
 using System.Data;
 using System.Data.Common;
@@ -9,9 +7,7 @@ using System.Text;
 using System.Web;
 using System.Web.UI;
 using System.Web.UI.WebControls;
-using BO.AldeRia.Model.Charts;
 using Oracle.ManagedDataAccess.Client;
-using Model.AldeRia;
 using Ldcommon;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 

@@ -1,4 +1,3 @@
-using LbDBTxLib;
 using System;
 using System.Data;
 using System.Data.Common;

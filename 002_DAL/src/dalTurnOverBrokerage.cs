@@ -4,7 +4,6 @@ using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
-using Core;
 #endregion
 
 namespace DAL

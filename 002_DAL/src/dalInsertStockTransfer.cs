@@ -73,7 +73,7 @@ namespace DAL
             // through gcErrormessage rather than an exception. That message is raised as an
             // exception here. TransDate and Qty are converted with the current culture, so values
             // that cannot be parsed throw before the save starts.
-            dt = objdalBse.Savestocktransfer(loldclasslibrary, tcSummXmlFilename, tcStockxmlfile, Convert.ToDateTime(param.TransDate), param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPNAME, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN,Convert.ToDouble(param.Qty));
+            dt = Savestocktransfer(loldclasslibrary, tcSummXmlFilename, tcStockxmlfile, Convert.ToDateTime(param.TransDate), param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPNAME, param.SelectedBseEXchItem.GROUPCODE, Convert.ToInt32(param.SelectedBseEXchItem.VALLAN),Convert.ToDouble(param.Qty));
              lsErrorMessage = loldclasslibrary.gcErrormessage;
             if (ErrorHelper.HasError(lsErrorMessage))
                 throw new Exception(lsErrorMessage);

@@ -6,8 +6,6 @@ using System.Data.SqlClient;
 using System.Data.Common;
 using Model;
 using Oracle.ManagedDataAccess.Client;
-using DataHelper;
-using LdCDSLSLDll;
 
 namespace DAL
 {

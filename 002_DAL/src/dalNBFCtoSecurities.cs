@@ -5,9 +5,14 @@ using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data.Common;
 using Model;
+using LdCDSLSL;
 using Nbfccontrolsheet;  
+using alderianbfc;
+using EasyBase;
+using ClassLibrary1;
   
 using Ldcommon;
+using Ldmasters;
 
 namespace DAL
 {

@@ -1,3 +1,4 @@
+using LbDBTxLib;
 using System;
 using System.Data;
 using System.Data.Common;

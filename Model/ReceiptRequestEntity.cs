@@ -16,7 +16,7 @@ namespace Model
         public string Chequeno { get; set; }
         public int nUniqAspID { get; set; }
         public long Reqcode { get; set; }
-        public string Requestdate { get; set; }
+        public DateTime Requestdate { get; set; }
         public string Depositmode { get; set; }
         public string Pifno { get; set; }
         public double AmountRequested { get; set; }

@@ -4,7 +4,6 @@ using System.Data.Common;
 using Ldcommon;
 using contract;
 using System.Net.Mail;
-using customized;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 namespace DAL

@@ -250,8 +250,8 @@ namespace DAL
                 Database.AddInParameter(objDbCommand, "loginFirmno", DbType.String, _objModuser.FirmNumber);
                 Database.AddInParameter(objDbCommand, "Tcliid", DbType.String, ClientCode);
                 Database.AddInParameter(objDbCommand, "Token", DbType.Int32, Token);
-                DBHelper.AddCursor(Database, objDbCommand, "userdata");
-                DBHelper.AddCursor(Database, objDbCommand, "userdata1");
+                DBHelper.AddCursor(ref objDbCommand, "userdata");
+                DBHelper.AddCursor(ref objDbCommand, "userdata1");
                 dsMain = Database.ExecuteDataSet(objDbCommand);
                 return dsMain;
             }
@@ -338,8 +338,8 @@ namespace DAL
                 Database.AddOutParameter(objDbCommand, "RecipNo", System.Data.DbType.Int32, 500);
                 int objReturn = Database.ExecuteNonQuery(objDbCommand);
 
-                errormsg = DBHelper.RetrieveParameterValue(Database, objDbCommand);
-                int tokenno = Convert.ToInt32(DBHelper.RetrieveParameterValue(Database, objDbCommand, "RecipNo"));
+                errormsg = Convert.ToString(DBHelper.GetParameterValue(Database, objDbCommand, "errormsg"));
+                int tokenno = Convert.ToInt32(DBHelper.GetParameterValue(Database, objDbCommand, "RecipNo"));
 
                 if (ErrorHelper.HasError(errormsg, out errormsg)) throw new Exception(errormsg);
 

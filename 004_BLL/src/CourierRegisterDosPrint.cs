@@ -134,10 +134,10 @@ public class CourierRegisterDosPrint
                                 // PadRight(40) followed by Substring(0, 40) fixes the store name
                                 // at exactly 40 characters. A short name is filled with spaces and
                                 // a longer name is cut off.
-                                lcrec = GetConstantVariables.lcCondensedOFF + Bold_On + "WELCOME STORE: " +
+                                lcrec = lcCondensemodeoff + Bold_On + "WELCOME STORE: " +
                                                                       lcHoldys.PadRight(40).Substring(0, 40) + "CODE:" +
-                                                                      lcHold.Trim() + GetConstantVariables.NormalWidth + Bold_Off +
-                                                                      GetConstantVariables.lcCondensedOFF;
+                                                                      lcHold.Trim() + lcHeaderend + Bold_Off +
+                                                                      lcCondensemodeoff;
                                 WritetoFile(lnSameLine, lcrec);
                                 lnPlineno += 1;
                             }
@@ -199,7 +199,7 @@ public class CourierRegisterDosPrint
                                             string.Format("{0:###,##0.00}", System.Convert.ToDouble(loRow["newvodash"])).PadLeft(13).Substring(0, 13) + ";" +
                                             string.Format("{0:###,##0.00}", System.Convert.ToDouble(loRow["independent"])).PadLeft(13).Substring(0, 13) + ";" +
                                             string.Format("{0:###,##0.00}", System.Convert.ToDouble(loRow["retail"])).PadLeft(13).Substring(0, 13) + ";" +
-                                            string.Format("{0:###,##0.00}", System.Convert.ToDouble(loRow["logistics"])).PadLeft(13).Substring(0, 13) + GetConstantVariables.lcCondensedOFF;
+                                            string.Format("{0:###,##0.00}", System.Convert.ToDouble(loRow["logistics"])).PadLeft(13).Substring(0, 13) + lcCondensemodeoff;
 
                             WritetoFile(lnSameLine, lcrec);
                             lcrec = "";
@@ -223,7 +223,7 @@ public class CourierRegisterDosPrint
                             {
                                 // Here the date is padded on the left but not cut, so a formatted
                                 // date longer than 10 characters makes the line wider.
-                                lcrec += Convert.ToDateTime(loRow["tdepartdate"]).ToString("dd MMMM yyyy").Trim().PadLeft(10) + GetConstantVariables.lcCondensedOFF;
+                                lcrec += Convert.ToDateTime(loRow["tdepartdate"]).ToString("dd MMMM yyyy").Trim().PadLeft(10) + lcCondensemodeoff;
                             }
 
                             WritetoFile(lnSameLine, lcrec);

@@ -225,7 +225,7 @@ namespace BLL.DosReports
 
                 // The closing page break is only written when page skip per client is off, because
                 // each client already ended with its own skip line.
-                if (tnPageskip == 0) WritetoFile(1, "".PadLeft(180, ' ') + lcPagebreak);
+                if (tnPageskip == 0) WritetoFile(1, "".PadLeft(180, ' ') + lcPageeject);
                 SW.Flush();
                 SW.Close();
             }

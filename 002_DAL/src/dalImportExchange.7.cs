@@ -20,7 +20,7 @@ namespace DAL
         public string ImportBenTransaction(string tcDepository, string lcFilename, string Directorypath, DateTime tdtransdate)
         {
             string lcErrorString = null;                       
-            DB = DBHelper.GetDatabase(CurrUserObj);
+            lDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand ldCmd = null;
             string lcResult = string.Empty;
             string strSql = string.Empty;
@@ -33,25 +33,25 @@ namespace DAL
 
                 if (tcDepository.Equals("NSCCL"))
                 {
-                    ldCmd = DB.GetStoredProcCommand(GlobalVariables.sGenericStoreProcName);
-                    DB.AddInParameter(ldCmd, "@psFirmcode", DbType.String, CurrUserObj.FirmNumber);
-                    DB.AddInParameter(ldCmd, "@psFinyear", DbType.String, CurrUserObj.FinancialYear);
-                    DB.AddInParameter(ldCmd, "@psfilepath", DbType.String, lcFilename);
-                    DB.AddInParameter(ldCmd, "@psdirName", DbType.String, Directorypath);
-                    // The error state is read from m_DALInitconnection before the procedure runs. A message
+                    ldCmd = lDatabase.GetStoredProcCommand(GlobalVariables.sGenericStoreProcName);
+                    lDatabase.AddInParameter(ldCmd, "@psFirmcode", DbType.String, CurrUserObj.FirmNumber);
+                    lDatabase.AddInParameter(ldCmd, "@psFinyear", DbType.String, CurrUserObj.FinancialYear);
+                    lDatabase.AddInParameter(ldCmd, "@psfilepath", DbType.String, lcFilename);
+                    lDatabase.AddInParameter(ldCmd, "@psdirName", DbType.String, Directorypath);
+                    // The error state is read from ldLibrary before the procedure runs. A message
                     // already held there aborts the import without executing anything.
-                    lcErrormessage = m_DALInitconnection.gcErrormessage;
+                    lcErrormsg = ldLibrary.gcErrormessage;
                    
-                    if (ErrorHelper.HasError(lcErrormessage, out lcResult))
-                        throw new Exception(lcErrormessage);
-                    DB.ExecuteNonQuery(ldCmd);
+                    if (ErrorHelper.HasError(lcErrormsg, out lcResult))
+                        throw new Exception(lcErrormsg);
+                    lDatabase.ExecuteNonQuery(ldCmd);
                 }
                 else
                 {
                     OracleTransaction objTransaction = null;
-                    // The transaction is begun on the shared m_DALInitconnection.gcConn connection. It is
+                    // The transaction is begun on the shared ldLibrary.gcConn connection. It is
                     // committed only after gcErrormessage shows no error.
-                    objTransaction = m_DALInitconnection.gcConn.BeginTransaction();
+                    objTransaction = ldLibrary.gcConn.BeginTransaction();
                     OracleCommand objCommand = new OracleCommand();
                     // errout is sized for 10000 characters and msgout for 10. Both output values
                     // come from the procedure, but only gcErrormessage is checked afterwards.
@@ -66,7 +66,7 @@ namespace DAL
 
                     objCommand.Parameters.Clear();
                     objCommand.CommandType = CommandType.StoredProcedure;
-                    objCommand.Connection = m_DALInitconnection.gcConn;
+                    objCommand.Connection = ldLibrary.gcConn;
                     objCommand.Transaction = objTransaction;
                     strSql = GlobalVariables.sUFSApplProcName;
                     // OracleCommand binds by position unless BindByName is set. These Add calls
@@ -80,9 +80,9 @@ namespace DAL
                     objCommand.CommandText = strSql;
 
                     int colCount1 = objCommand.ExecuteNonQuery();
-                    lcErrormessage = m_DALInitconnection.gcErrormessage;
-                    if (ErrorHelper.HasError(lcErrormessage, out lcResult))
-                        throw new Exception(lcErrormessage);
+                    lcErrormsg = ldLibrary.gcErrormessage;
+                    if (ErrorHelper.HasError(lcErrormsg, out lcResult))
+                        throw new Exception(lcErrormsg);
                     objTransaction.Commit();
                 }
                 lcErrorString = "Success";     
@@ -117,12 +117,12 @@ namespace DAL
                 scripbookactivation.scripbookactive scripactive = new scripbookactivation.scripbookactive();
                 string bViewLogString;              
                 if (Operation == "Nse") 
-                    UFSContractUploadData = scripactive.Indiainxscripmaster(0, tcExchangecode, lcContract, sec, m_DALInitconnection, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
+                    UFSContractUploadData = scripactive.Indiainxscripmaster(0, tcExchangecode, lcContract, sec, ldLibrary, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
                 else
-                    UFSContractUploadData = scripactive.Mcxscripmaster(0, tcExchangecode, lcContract, sec, m_DALInitconnection, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
-                lcErrormessage = m_DALInitconnection.gcErrormessage;
-                if (ErrorHelper.HasError(lcErrormessage))
-                    throw new Exception(lcErrormessage);
+                    UFSContractUploadData = scripactive.Mcxscripmaster(0, tcExchangecode, lcContract, sec, ldLibrary, tcfilePath, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary());
+                lcErrormsg = ldLibrary.gcErrormessage;
+                if (ErrorHelper.HasError(lcErrormsg))
+                    throw new Exception(lcErrormsg);
                  // The history entry is written only after the scrip master loads without an error
                  // message.
                  bViewLogString = "NSE Scrip Import";
@@ -138,14 +138,14 @@ namespace DAL
             {
                 // DBConnection.Kill runs on every path, including success, after the table has
                 // been built.
-                DBConnection.Kill(m_DALInitconnection);
+                DBConnection.Kill(ldLibrary);
             }
             return null;
         }
 
         /// <summary>
         /// Lists the import format names for the current firm in sno order, skipping null and
-        /// single-space names. It uses DB as already held by the instance. There is no
+        /// single-space names. It uses lDatabase as already held by the instance. There is no
         /// catch, so database errors reach the caller.
         /// </summary>
         public DataSet GetExcahgeDetails()
@@ -159,8 +159,8 @@ namespace DAL
                 strSql += " Where eximpname is not null and eximpname <> ' '";
                 strSql += "  and Firmcode='" + CurrUserObj.FirmNumber + "'";
                 strSql += " Order by sno";
-                ldCmd = DB.GetSqlStringCommand(strSql);
-                Exchangeds = DB.ExecuteDataSet(ldCmd);
+                ldCmd = lDatabase.GetSqlStringCommand(strSql);
+                Exchangeds = lDatabase.ExecuteDataSet(ldCmd);
                
             }
             finally
@@ -182,7 +182,7 @@ namespace DAL
         {
             string lcErrorString = null;
            
-            DB = DBHelper.GetDatabase(CurrUserObj);
+            lDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand ldCmd = null;
             string lcResult = string.Empty;
             string strSql = string.Empty;
@@ -190,30 +190,30 @@ namespace DAL
             {               
                 if (tcDepository.Equals("NSCCL"))
                 {
-                    ldCmd = DB.GetStoredProcCommand(GlobalVariables.sCDSLPoolStoreProcName);
-                    DB.AddInParameter(ldCmd, "@psFirmcode", DbType.String, CurrUserObj.FirmNumber);
-                    DB.AddInParameter(ldCmd, "@psFinyear", DbType.String, CurrUserObj.FinancialYear);
-                    DB.AddInParameter(ldCmd, "@psfilepath", DbType.String, lcFilename);
-                    DB.AddInParameter(ldCmd, "@psdirName", DbType.String, Directorypath);
-                    DB.AddInParameter(ldCmd, "@pnpayin", DbType.Int32, tnPayinFile);
+                    ldCmd = lDatabase.GetStoredProcCommand(GlobalVariables.sCDSLPoolStoreProcName);
+                    lDatabase.AddInParameter(ldCmd, "@psFirmcode", DbType.String, CurrUserObj.FirmNumber);
+                    lDatabase.AddInParameter(ldCmd, "@psFinyear", DbType.String, CurrUserObj.FinancialYear);
+                    lDatabase.AddInParameter(ldCmd, "@psfilepath", DbType.String, lcFilename);
+                    lDatabase.AddInParameter(ldCmd, "@psdirName", DbType.String, Directorypath);
+                    lDatabase.AddInParameter(ldCmd, "@pnpayin", DbType.Int32, tnPayinFile);
                     // Validation, hold and pay transfer are always passed as 0, and the
                     // application and file type as "CDSL".
-                    DB.AddInParameter(ldCmd, "@pnvalidate", DbType.Int32, 0);
-                    DB.AddInParameter(ldCmd, "@pcappltype", DbType.String, "CDSL");
-                    DB.AddInParameter(ldCmd, "@pnhold", DbType.Int32, 0);
-                    DB.AddInParameter(ldCmd, "@pnpaytrf", DbType.Int32, 0);
-                    DB.AddInParameter(ldCmd, "@pcfiletype", DbType.String, "CDSL");
-                    DB.AddInParameter(ldCmd, "@psfileDate", DbType.String, "CDSL");
-                    lcErrormessage = m_DALInitconnection.gcErrormessage;
+                    lDatabase.AddInParameter(ldCmd, "@pnvalidate", DbType.Int32, 0);
+                    lDatabase.AddInParameter(ldCmd, "@pcappltype", DbType.String, "CDSL");
+                    lDatabase.AddInParameter(ldCmd, "@pnhold", DbType.Int32, 0);
+                    lDatabase.AddInParameter(ldCmd, "@pnpaytrf", DbType.Int32, 0);
+                    lDatabase.AddInParameter(ldCmd, "@pcfiletype", DbType.String, "CDSL");
+                    lDatabase.AddInParameter(ldCmd, "@psfileDate", DbType.String, "CDSL");
+                    lcErrormsg = ldLibrary.gcErrormessage;
                   
-                    if (ErrorHelper.HasError(lcErrormessage, out lcResult))
-                        throw new Exception(lcErrormessage);
-                    int lnResult = DB.ExecuteNonQuery(ldCmd);
+                    if (ErrorHelper.HasError(lcErrormsg, out lcResult))
+                        throw new Exception(lcErrormsg);
+                    int lnResult = lDatabase.ExecuteNonQuery(ldCmd);
                 }
                 else
                 {
                     OracleTransaction objTransaction = null;
-                    objTransaction = m_DALInitconnection.gcConn.BeginTransaction();
+                    objTransaction = ldLibrary.gcConn.BeginTransaction();
                     OracleCommand objCommand = new OracleCommand();
                     OracleParameter lcErrorout = new OracleParameter("errout", OracleDbType.Char, 10000);
                     lcErrorout.Direction = ParameterDirection.Output;
@@ -225,7 +225,7 @@ namespace DAL
                     OracleParameter lcFinyear = new OracleParameter("pcFinyear", OracleDbType.Char, 4);
                     objCommand.Parameters.Clear();
                     objCommand.CommandType = CommandType.StoredProcedure;
-                    objCommand.Connection = m_DALInitconnection.gcConn;
+                    objCommand.Connection = ldLibrary.gcConn;
                     objCommand.Transaction = objTransaction;
                     // The Oracle pool procedure takes the same six parameters, in the same
                     // positional order, as the BEN import.
@@ -239,9 +239,9 @@ namespace DAL
                     objCommand.CommandText = strSql;
               
                     int colCount1 = objCommand.ExecuteNonQuery();
-                    lcErrormessage = m_DALInitconnection.gcErrormessage;
-                    if (ErrorHelper.HasError(lcErrormessage, out lcResult))
-                        throw new Exception(lcErrormessage);
+                    lcErrormsg = ldLibrary.gcErrormessage;
+                    if (ErrorHelper.HasError(lcErrormsg, out lcResult))
+                        throw new Exception(lcErrormsg);
                     objTransaction.Commit();
                 }
                 lcErrorString = "Success";                
@@ -268,16 +268,16 @@ namespace DAL
             {
                 DataTable dtResult = new DataTable();
                 genericfunctions.genfunction getfunction= new genericfunctions.genfunction();
-                dtResult = getfunction.FileImportExportstat(tnTransactiondate, tdStartdate, tdEnddate, m_DALInitconnection);
-                lcErrormessage = m_DALInitconnection.gcErrormessage;
+                dtResult = getfunction.FileImportExportstat(tnTransactiondate, tdStartdate, tdEnddate, ldLibrary);
+                lcErrormsg = ldLibrary.gcErrormessage;
                
-                if (ErrorHelper.HasError(lcErrormessage))
-                    throw new Exception(lcErrormessage);
+                if (ErrorHelper.HasError(lcErrormsg))
+                    throw new Exception(lcErrormsg);
                 return dtResult;
             }
             finally 
             {
-                DBConnection.Kill(m_DALInitconnection);
+                DBConnection.Kill(ldLibrary);
             }
         }
        

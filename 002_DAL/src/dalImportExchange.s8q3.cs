@@ -1,7 +1,8 @@
 // src/dalImportExchange.6.cs names three of dalImportExchange's fields by obfuscated names that no file
 // declares; its older and newer siblings (dalImportExchange.5.cs beside .5.2.cs) show they are the fields
 // that src/dalImportExchange.10.cs declares: the database DB, the session m_DALInitconnection and the
-// message lcErrormessage. These three names point at those fields.
+// message lcErrormessage. These three names point at those fields, and so do the names the older
+// src/dalImportExchange.7.cs gives them (lDatabase, ldLibrary, lcErrormsg), which no file declares.
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
@@ -11,5 +12,8 @@ namespace DAL
         private Database c4a0177da92d6da3df93c3550f5ceb15f { get { return DB; } set { DB = value; } }
         private Ldcommon.ldclasslibrary cb4c2e49d99991bd941af79c0ce3d649d { get { return m_DALInitconnection; } set { m_DALInitconnection = value; } }
         private string c4c6654ee609396e2b18ba649fc1f5a48 { get { return lcErrormessage; } set { lcErrormessage = value; } }
+        private Database lDatabase { get { return DB; } set { DB = value; } }
+        private Ldcommon.ldclasslibrary ldLibrary { get { return m_DALInitconnection; } set { m_DALInitconnection = value; } }
+        private string lcErrormsg { get { return lcErrormessage; } set { lcErrormessage = value; } }
     }
 }

@@ -19,7 +19,7 @@ namespace DAL
             string res = null;
             // This call is outside the try, so a failure here reaches the caller rather than the
             // error string.
-            objDatabase = DBHelper.GetDatabase(CurrUserObj);
+            oDatabase = DBHelper.GetDatabase(CurrUserObj);
             DbCommand oCommand = null;
 
             try
@@ -28,83 +28,83 @@ namespace DAL
                 // is 1. Otherwise a null tcOptionname throws.
                 if (tnNewFormat.Equals(1))
                 {
-                    oCommand = objDatabase.GetStoredProcCommand("PRC_POWERREPORTCONTRACTPRINTING");                    
-                    objDatabase.AddInParameter(oCommand, "pcfirmnumber", DbType.String, dcLib.gcFirmnumber);
-                    objDatabase.AddInParameter(oCommand, "pcfinyr", DbType.String, dcLib.gcFinancialyear);
+                    oCommand = oDatabase.GetStoredProcCommand("PRC_POWERREPORTCONTRACTPRINTING");                    
+                    oDatabase.AddInParameter(oCommand, "pcfirmnumber", DbType.String, oldclasslibrary.gcFirmnumber);
+                    oDatabase.AddInParameter(oCommand, "pcfinyr", DbType.String, oldclasslibrary.gcFinancialyear);
                     // PadRight only lengthens strings: "AB" becomes "AB  " for width 4, and longer
                     // codes pass through unchanged.
-                    objDatabase.AddInParameter(oCommand, "pcExch", DbType.String, tcExchcode.PadRight(4, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcBooktype", DbType.String, tcBooktypecode.PadRight(2, ' '));
-                    objDatabase.AddInParameter(oCommand, "pnsett", DbType.Int32, tnSettlement);
+                    oDatabase.AddInParameter(oCommand, "pcExch", DbType.String, tcExchcode.PadRight(4, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcBooktype", DbType.String, tcBooktypecode.PadRight(2, ' '));
+                    oDatabase.AddInParameter(oCommand, "pnsett", DbType.Int32, tnSettlement);
                     // Formatting and parsing again keeps only the calendar day, so a time such as
                     // 14:30 becomes midnight of the same day.
-                    objDatabase.AddInParameter(oCommand, "pddate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
-                    objDatabase.AddInParameter(oCommand, "pconlyclient", DbType.Int16, tnOnlyclient);
-                    objDatabase.AddInParameter(oCommand, "pcstartcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcendcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pddate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
+                    oDatabase.AddInParameter(oCommand, "pconlyclient", DbType.Int16, tnOnlyclient);
+                    oDatabase.AddInParameter(oCommand, "pcstartcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcendcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
 
-                    objDatabase.AddInParameter(oCommand, "pconlyscrip", DbType.Int16, tnOnlyScrip);
-                    objDatabase.AddInParameter(oCommand, "pcstartscrip", DbType.String, tcStartScrip.PadRight(10, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pconlyscrip", DbType.Int16, tnOnlyScrip);
+                    oDatabase.AddInParameter(oCommand, "pcstartscrip", DbType.String, tcStartScrip.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
 
-                    objDatabase.AddInParameter(oCommand, "pnusestrikeprice", DbType.Int32, tnUseStrikeprice);
-                    objDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Int32, tnStrikeprice);
+                    oDatabase.AddInParameter(oCommand, "pnusestrikeprice", DbType.Int32, tnUseStrikeprice);
+                    oDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Int32, tnStrikeprice);
                     // Only null or empty becomes empty here; a whitespace-only option type is
                     // passed as it is.
-                    objDatabase.AddInParameter(oCommand, "pcoptiontype", DbType.String, string.IsNullOrEmpty(tcOptiontype) ? string.Empty : tcOptiontype);
+                    oDatabase.AddInParameter(oCommand, "pcoptiontype", DbType.String, string.IsNullOrEmpty(tcOptiontype) ? string.Empty : tcOptiontype);
 
-                    objDatabase.AddInParameter(oCommand, "pnclimarker", DbType.Int32, tninstitutionmarker);                    
+                    oDatabase.AddInParameter(oCommand, "pnclimarker", DbType.Int32, tninstitutionmarker);                    
 
                 } else if (tcOptionname.ToUpperInvariant().Equals("XXX"))
                   {
-                    oCommand = objDatabase.GetStoredProcCommand("PRC_CONTRACTPRINTING");
-                    objDatabase.AddInParameter(oCommand, "pcfirmnumber", DbType.String, dcLib.gcFirmnumber);
-                    objDatabase.AddInParameter(oCommand, "pcfinyr", DbType.String, dcLib.gcFinancialyear);
-                    objDatabase.AddInParameter(oCommand, "pcExch", DbType.String, tcExchcode.PadRight(4, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcBooktype", DbType.String, tcBooktypecode.PadRight(2, ' '));
-                    objDatabase.AddInParameter(oCommand, "pnsett", DbType.Int32, tnSettlement);
-                    objDatabase.AddInParameter(oCommand, "pddate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
-                    objDatabase.AddInParameter(oCommand, "pconlyclient", DbType.Int16, tnOnlyclient);
-                    objDatabase.AddInParameter(oCommand, "pcstartcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcendcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
+                    oCommand = oDatabase.GetStoredProcCommand("PRC_CONTRACTPRINTING");
+                    oDatabase.AddInParameter(oCommand, "pcfirmnumber", DbType.String, oldclasslibrary.gcFirmnumber);
+                    oDatabase.AddInParameter(oCommand, "pcfinyr", DbType.String, oldclasslibrary.gcFinancialyear);
+                    oDatabase.AddInParameter(oCommand, "pcExch", DbType.String, tcExchcode.PadRight(4, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcBooktype", DbType.String, tcBooktypecode.PadRight(2, ' '));
+                    oDatabase.AddInParameter(oCommand, "pnsett", DbType.Int32, tnSettlement);
+                    oDatabase.AddInParameter(oCommand, "pddate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
+                    oDatabase.AddInParameter(oCommand, "pconlyclient", DbType.Int16, tnOnlyclient);
+                    oDatabase.AddInParameter(oCommand, "pcstartcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcendcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
 
-                    objDatabase.AddInParameter(oCommand, "pconlyscrip", DbType.Int16, tnOnlyScrip);
-                    objDatabase.AddInParameter(oCommand, "pcstartscrip", DbType.String, tcStartScrip.PadRight(10, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pconlyscrip", DbType.Int16, tnOnlyScrip);
+                    oDatabase.AddInParameter(oCommand, "pcstartscrip", DbType.String, tcStartScrip.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
 
-                    objDatabase.AddInParameter(oCommand, "pnclimarker", DbType.Int32, tninstitutionmarker);
+                    oDatabase.AddInParameter(oCommand, "pnclimarker", DbType.Int32, tninstitutionmarker);
 
                 }
                 else
                   {
-                    oCommand = objDatabase.GetStoredProcCommand("PRC_GETCUSIPCONECTRACTPRINT");                   
-                    objDatabase.AddInParameter(oCommand, "pcfirmnumber", DbType.String, dcLib.gcFirmnumber);
-                    objDatabase.AddInParameter(oCommand, "pcfinyr", DbType.String, dcLib.gcFinancialyear);
-                    objDatabase.AddInParameter(oCommand, "pcExch", DbType.String, tcExchcode.PadRight(4, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcBooktype", DbType.String, tcBooktypecode.PadRight(2, ' '));
-                    objDatabase.AddInParameter(oCommand, "pnsett", DbType.Int32, tnSettlement);
-                    objDatabase.AddInParameter(oCommand, "pddate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
+                    oCommand = oDatabase.GetStoredProcCommand("PRC_GETCUSIPCONECTRACTPRINT");                   
+                    oDatabase.AddInParameter(oCommand, "pcfirmnumber", DbType.String, oldclasslibrary.gcFirmnumber);
+                    oDatabase.AddInParameter(oCommand, "pcfinyr", DbType.String, oldclasslibrary.gcFinancialyear);
+                    oDatabase.AddInParameter(oCommand, "pcExch", DbType.String, tcExchcode.PadRight(4, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcBooktype", DbType.String, tcBooktypecode.PadRight(2, ' '));
+                    oDatabase.AddInParameter(oCommand, "pnsett", DbType.Int32, tnSettlement);
+                    oDatabase.AddInParameter(oCommand, "pddate", DbType.Date, Convert.ToDateTime(tdTrandate.ToString("dd/MMM/yyyy")));
                
-                    objDatabase.AddInParameter(oCommand, "pconlyclient", DbType.Int16, tnOnlyclient);
-                    objDatabase.AddInParameter(oCommand, "pcstartcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcendcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pconlyclient", DbType.Int16, tnOnlyclient);
+                    oDatabase.AddInParameter(oCommand, "pcstartcode", DbType.String, tcStartClientcode.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcendcode", DbType.String, tcEndClientcode.PadRight(10, ' '));
 
-                    objDatabase.AddInParameter(oCommand, "pconlyscrip", DbType.Int16, tnOnlyScrip);
-                    objDatabase.AddInParameter(oCommand, "pcstartscrip", DbType.String, tcStartScrip.PadRight(10, ' '));
-                    objDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pconlyscrip", DbType.Int16, tnOnlyScrip);
+                    oDatabase.AddInParameter(oCommand, "pcstartscrip", DbType.String, tcStartScrip.PadRight(10, ' '));
+                    oDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
 
-                    objDatabase.AddInParameter(oCommand, "pnusestrikeprice", DbType.Int32, tnUseStrikeprice);
-                    objDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Int32, tnStrikeprice);
+                    oDatabase.AddInParameter(oCommand, "pnusestrikeprice", DbType.Int32, tnUseStrikeprice);
+                    oDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Int32, tnStrikeprice);
                     // Here null, empty and whitespace-only option types all become empty.
-                    objDatabase.AddInParameter(oCommand, "pcoptiontype", DbType.String, string.IsNullOrWhiteSpace(tcOptiontype) ? string.Empty : tcOptiontype);
+                    oDatabase.AddInParameter(oCommand, "pcoptiontype", DbType.String, string.IsNullOrWhiteSpace(tcOptiontype) ? string.Empty : tcOptiontype);
 
-                    objDatabase.AddInParameter(oCommand, "pnclimarker", DbType.Int32, tninstitutionmarker);
+                    oDatabase.AddInParameter(oCommand, "pnclimarker", DbType.Int32, tninstitutionmarker);
 
                 }
 
                 // The affected row count is not checked; reaching the next line without an
                 // exception counts as success.
-                int retVal = objDatabase.ExecuteNonQuery(oCommand);
+                int retVal = oDatabase.ExecuteNonQuery(oCommand);
 
                 res = "SUCCESS";
             }

@@ -16,24 +16,6 @@ namespace boltonweb
             GC.SuppressFinalize(this);
         }
 
-        public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
-            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
-            string tcVersionnumber, int tnExportclearbalance, DateTime tdEnddate, string tcExchange,
-            int tnSebiproductflag, string tcSebiproduct, bool tlFlag, int tnIgnoreprovider,
-            DateTime tdTransactiondate, int tnExcludesuspendedscrip, int tnLoginfirm, double tnHaircut, int tnValue)
-        {
-            DataSet loResult = loLdcommon.Ld_Procedure("Financialposition", new string[] { "tcOutdealerfile" },
-                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
-                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
-                "tnExportclearbalance", tnExportclearbalance, "tdEnddate", tdEnddate, "tcExchange", tcExchange,
-                "tnSebiproductflag", tnSebiproductflag, "tcSebiproduct", tcSebiproduct, "tlFlag", tlFlag,
-                "tnIgnoreprovider", tnIgnoreprovider, "tdTransactiondate", tdTransactiondate,
-                "tnExcludesuspendedscrip", tnExcludesuspendedscrip, "tnLoginfirm", tnLoginfirm,
-                "tnHaircut", tnHaircut, "tnValue", tnValue, "tcOutdealerfile", null);
-            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
-        }
-
         public DataTable Clientexportenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
             string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutechangefile,
             string tcVersionnumber, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnModifieddata,

@@ -242,13 +242,13 @@ namespace chequeprint
           dataTable1.Rows[index]["ut_add2"] = Field_value4;
           if (Convert.ToString(dataTable1.Rows[index]["ut_autho"]).Trim() == "F")
           {
-            if (dataTable3.Rows.Count == 0 || string.IsNullOrWhiteSpace(Convert.ToString(dataTable3.Rows[0]["UT_FIRMLOGO"])))
+            if (dataTable2.Rows.Count == 0 || string.IsNullOrWhiteSpace(Convert.ToString(dataTable2.Rows[0]["UT_FIRMLOGO"])))
             {
               dataTable1.Rows[index]["UT_FIRMLOGO"] = ("TEXT;" + Convert.ToString(dataTable1.Rows[index]["ut_firmcode"]).Trim() + str2 + "\n;" + Convert.ToString(dataTable1.Rows[index]["ut_chqdt"]).Trim() + "\n;" + Convert.ToString(dataTable1.Rows[index]["ut_add2"]).Trim() + "\n;" + Convert.ToString(Convert.ToDouble(dataTable1.Rows[index]["UT_AMT"])) + "\n;" + str2 + "\n;" + str2).Replace("\r\n", "\n").Replace("\n\r", "\n").Replace("\r", "\n");
             }
             else
             {
-              lcFirmlogo = Convert.ToString(dataTable3.Rows[0]["UT_FIRMLOGO"]).Replace("XXAMTXX\n", Convert.ToString(dataTable1.Rows[index]["UT_AMT"]).Trim());
+              lcFirmlogo = Convert.ToString(dataTable2.Rows[0]["UT_FIRMLOGO"]).Replace("XXAMTXX\n", Convert.ToString(dataTable1.Rows[index]["UT_AMT"]).Trim());
               lcFirmlogo = lcFirmlogo.Replace("XXNAMEXX\n", Convert.ToString(dataTable1.Rows[index]["ut_bankadd1"]).Trim());
               lcFirmlogo = lcFirmlogo.Replace("XXBROKENINTERESTXX\n", Convert.ToString(dataTable1.Rows[index]["ut_add2"]).Trim());
               lcFirmlogo = lcFirmlogo.Replace("XXDATEXX\n", Convert.ToString(dataTable1.Rows[index]["ut_chqdt"]));

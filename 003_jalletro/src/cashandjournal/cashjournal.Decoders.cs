@@ -1,0 +1,18 @@
+using System.Security.Cryptography;
+using Ldcommon;
+
+namespace cashandjournal
+{
+    public partial class cashjournal
+    {
+        /// <summary>
+        /// The field decoder of the values this class reads stored encrypted. Its key is the host's and
+        /// is not in the source, so none is written here (as Model.Encryption.EncryptionAlgorithm): every
+        /// call fails as a call with a wrong key does.
+        /// </summary>
+        private string getlinkvalue(string tcValue, int tnMode, ldclasslibrary loLdcommon)
+        {
+            throw new CryptographicException("The decryption key is not available.");
+        }
+    }
+}

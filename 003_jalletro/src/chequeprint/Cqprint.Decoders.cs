@@ -1,0 +1,18 @@
+using System.Security.Cryptography;
+using Ldcommon;
+
+namespace chequeprint
+{
+    public partial class Cqprint
+    {
+        /// <summary>
+        /// The field decoder of the values this class reads stored encrypted. Its key is the host's and
+        /// is not in the source, so none is written here (as Model.Encryption.EncryptionAlgorithm): every
+        /// call fails as a call with a wrong key does.
+        /// </summary>
+        private string CMON(string tcValue, int tnMode, ldclasslibrary loLdcommon)
+        {
+            throw new CryptographicException("The decryption key is not available.");
+        }
+    }
+}

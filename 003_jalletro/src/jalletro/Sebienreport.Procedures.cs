@@ -17,6 +17,14 @@ namespace jalletro
             GC.SuppressFinalize(this);
         }
 
+        /// <summary>The depository (NSDL) downstream report between the dates, as at the DP date.</summary>
+        public DataTable Downstream(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdDpcdate, DateTime tdEnddate, int tnConsolidate)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Downstream", new string[0], "tdStartdate", tdStartdate, "tdDpcdate", tdDpcdate,
+                "tdEnddate", tdEnddate, "tnConsolidate", tnConsolidate);
+            return loResult.Tables[0];
+        }
+
         /// <summary>The client funds held for margin up to the reconciliation date.</summary>
         public DataTable FundsforMarginpurpose(DateTime tdRecouptodate, int tnRecomade, ldclasslibrary loLdcommon, int tnAngleselection,
             int tnIncludebenmarginaccount, int tnReconciledbalanceonly, int tnIncludemarginaccount, int tnInExAsVal, int tnExcludecustodian, int tnMg13varfile)

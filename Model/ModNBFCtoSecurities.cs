@@ -7,8 +7,8 @@ namespace Model
     {
         public string NBFCFundTrasnferCashBank { get; set; }
         public string NBFCFundTrasnferChequeDD { get; set; }
-        public string TransactionDate { get; set; }
-        public string FinancialUpto { get; set; }
+        public DateTime TransactionDate { get; set; }
+        public DateTime FinancialUpto { get; set; }
         public string SecurityFirmNumber { get; set; }
         public string NBFCNetworth { get; set; }
         public string CLLimit { get; set; }

@@ -1,3 +1,5 @@
+using System.Configuration;
+
 namespace DAL
 {
     /// <summary>
@@ -11,5 +13,17 @@ namespace DAL
         public const string sUFSApplProcName = "sUFSApplProcName";
         public const string sCDSLPoolStoreProcName = "sCDSLPoolStoreProcName";
         public const string sUFSApplPoolProcName = "sUFSApplPoolProcName";
+
+        // Values not in the source, written for this build: the firm's DP id and DP name, settings read from
+        // the host's appSettings entry of their own name ("" when the host gives none).
+        public static string gcDADematIDnumber
+        {
+            get { return ConfigurationManager.AppSettings["gcDADematIDnumber"] ?? ""; }
+        }
+
+        public static string gcDADematIdname
+        {
+            get { return ConfigurationManager.AppSettings["gcDADematIdname"] ?? ""; }
+        }
     }
 }

@@ -13,7 +13,7 @@ using System.Security.Cryptography;
 
 namespace DAL
 {
-    public class bllBase
+    public partial class bllBase
     {
 
         #region [Methods]

@@ -207,8 +207,8 @@ namespace DAL
             try
             {
                 DataTable DttDPID = new DataTable();
-                string DpIdNumber = BLL.GlobalVariables.gcDADematIDnumber;
-                string DpIDName = BLL.cmnFunctions.gcDADematIdname;
+                string DpIdNumber = GlobalVariables.gcDADematIDnumber;
+                string DpIDName = GlobalVariables.gcDADematIdname;
                 string strmessage = string.Empty;
                 string Remarks = string.Empty;
                 DataTable DtDownloadpath = new DataTable();

@@ -130,8 +130,8 @@ namespace DAL
                 OracleParameter paramarginamount = new OracleParameter("tnincludemargin", OracleDbType.NChar);
                 OraCmd.Parameters.Add(parafirm).Value = CurrUserObj.FirmNumber; //To firmnumber
                 OraCmd.Parameters.Add(parafinancial).Value = CurrUserObj.FinancialYear;
-                OraCmd.Parameters.Add(paratransdate).Value = Convert.ToDateTime(nbfc.TransactionDate.ToString(BLL.BllBase.CS_DBDATEFORMAT));
-                OraCmd.Parameters.Add(parafinancialupto).Value = Convert.ToDateTime(nbfc.FinancialUpto.ToString(BLL.BllBase.CS_DBDATEFORMAT));
+                OraCmd.Parameters.Add(paratransdate).Value = Convert.ToDateTime(nbfc.TransactionDate.ToString(bllBase.CS_DBDATEFORMAT));
+                OraCmd.Parameters.Add(parafinancialupto).Value = Convert.ToDateTime(nbfc.FinancialUpto.ToString(bllBase.CS_DBDATEFORMAT));
                 OraCmd.Parameters.Add(parasecuritiesfirmnumber).Value = nbfc.SecurityFirmNumber;
                 OraCmd.Parameters.Add(paranbfcnetworth).Value = Convert.ToInt64(nbfc.NBFCNetworth);
                 OraCmd.Parameters.Add(paracreditlimit).Value = Convert.ToDouble(nbfc.CLLimit);
@@ -233,7 +233,7 @@ namespace DAL
                 _database.AddInParameter(objWCmd, "tcnbfcvoucherseries", DbType.String, icnbfcvoucherseries);
                 _database.AddInParameter(objWCmd, "tcnbfcexchange", DbType.String, icnbfcexchange);
                 _database.AddInParameter(objWCmd, "tnnbfcvoucherno", DbType.Double, innbfcvoucherno);
-                _database.AddInParameter(objWCmd, "tdnbfcvoucherdate", DbType.Date, Convert.ToDateTime(idnbfcvoucherdate.ToString(BLL.BllBase.CS_DBDATEFORMAT)));
+                _database.AddInParameter(objWCmd, "tdnbfcvoucherdate", DbType.Date, Convert.ToDateTime(idnbfcvoucherdate.ToString(bllBase.CS_DBDATEFORMAT)));
                 _database.AddInParameter(objWCmd, "tcnbfccashbank", DbType.String, icnbfccashbank);
                 _database.AddInParameter(objWCmd, "tcnbfcchequenumber", DbType.String, icnbfcchequenumber);
                 _database.AddInParameter(objWCmd, "tcnbfcnarrationline1", DbType.String, icnbfcnarrationline1);
@@ -244,7 +244,7 @@ namespace DAL
                 _database.AddInParameter(objWCmd, "tcsecuritiesvoucherseries", DbType.String, icsecuritiesvoucherseries);
                 _database.AddInParameter(objWCmd, "tcsecuritiesexchange", DbType.String, icsecuritiesexchange);
                 _database.AddInParameter(objWCmd, "tnsecuritiesvoucherno", DbType.Double, insecuritiesvoucherno);
-                _database.AddInParameter(objWCmd, "tdsecuritiesvoucherdate", DbType.Date, Convert.ToDateTime(idsecuritiesvoucherdate.ToString(BLL.BllBase.CS_DBDATEFORMAT)));
+                _database.AddInParameter(objWCmd, "tdsecuritiesvoucherdate", DbType.Date, Convert.ToDateTime(idsecuritiesvoucherdate.ToString(bllBase.CS_DBDATEFORMAT)));
                 _database.AddInParameter(objWCmd, "tcsecuritiescashbank", DbType.String, icsecuritiescashbank);
                 _database.AddInParameter(objWCmd, "tcsecuritiesnarrationline1", DbType.String, icsecuritiesnarrationline1);
                 _database.AddInParameter(objWCmd, "tcsecuritiesnarrationline2", DbType.String, icsecuritiesnarrationline2);
@@ -277,7 +277,7 @@ namespace DAL
                     throw new Exception(errormessage);
                 }
 
-                return BLL.BllBase.CS_NORECORD;
+                return bllBase.CS_NORECORD;
 
             }
             catch (Exception mEx)
@@ -445,7 +445,7 @@ namespace DAL
                             throw new Exception(errormessage);
                     }
                     else { lcExportFilename = ""; }
-                    objcls.gcErrormessage = BLL.BllBase.CS_NORECORD;
+                    objcls.gcErrormessage = bllBase.CS_NORECORD;
                 }
 
                 mResult = "SUCCESS: " + lcExportFilename + ", " + ln_Exportrownumber.ToString() + ", " + lcpayoutOutputfile;
@@ -498,11 +498,11 @@ namespace DAL
                 OraCmd.Parameters.Add(new OracleParameter("tcfiledirectory", OracleDbType.Char)).Value = tcOutputlocation.DirPath;
                 OraCmd.Parameters.Add(new OracleParameter("tcfirmnumber", OracleDbType.Char)).Value = objcls.gcFirmnumber;
                 OraCmd.Parameters.Add(new OracleParameter("tcsecuritiesexchange", OracleDbType.Char)).Value = _InstitutionpayoutSC.cSecuritiesexchange;
-                OraCmd.Parameters.Add(new OracleParameter("ttransdate", OracleDbType.Date)).Value = Convert.ToDateTime(_InstitutionpayoutSC.dTransdate.ToString(BLL.BllBase.CS_DBDATEFORMAT));
+                OraCmd.Parameters.Add(new OracleParameter("ttransdate", OracleDbType.Date)).Value = Convert.ToDateTime(_InstitutionpayoutSC.dTransdate.ToString(bllBase.CS_DBDATEFORMAT));
                 OraCmd.Parameters.Add(new OracleParameter("tcsecuritiesvoucher", OracleDbType.Char)).Value = _InstitutionpayoutSC.cSecuritiesvoucher;
                 OraCmd.Parameters.Add(new OracleParameter("tnsecuritiesvoucherno", OracleDbType.Int32)).Value = _InstitutionpayoutSC.nSecuritiesvoucherno;
                 OraCmd.Parameters.Add(new OracleParameter("tdsecuritiesvoucherdate", OracleDbType.Date)).Value =
-                                                         System.DateTime.ParseExact(_InstitutionpayoutSC.dSecuritiesvoucherdate.ToString(BLL.BllBase.CS_DBDATEFORMAT),BLL.BllBase.CS_DBDATEFORMAT,new CultureInfo("en-US"));
+                                                         System.DateTime.ParseExact(_InstitutionpayoutSC.dSecuritiesvoucherdate.ToString(bllBase.CS_DBDATEFORMAT),bllBase.CS_DBDATEFORMAT,new CultureInfo("en-US"));
 
                 OraCmd.Parameters.Add(new OracleParameter("tcsecuritiescashbank", OracleDbType.Char)).Value = _InstitutionpayoutSC.cSecuritiescashbank;
                 OraCmd.Parameters.Add(new OracleParameter("tcsecnarration1", OracleDbType.Char)).Value = _InstitutionpayoutSC.cSecNarration1;
@@ -558,7 +558,7 @@ namespace DAL
                     }
                     else
                     {
-                        objcls.gcErrormessage = BLL.BllBase.CS_NORECORD;
+                        objcls.gcErrormessage = bllBase.CS_NORECORD;
                         lcExportFilename = "";
                     }
                 }
@@ -705,7 +705,7 @@ namespace DAL
                     }
                     else
                     {
-                        objcls.gcErrormessage = BLL.BllBase.CS_NORECORD;
+                        objcls.gcErrormessage = bllBase.CS_NORECORD;
                         lcExportFilename = "";
                     }
                 }

@@ -25,7 +25,7 @@ namespace DAL
             this.CurrUserObj = vCurrUserObj;
             this.vCom = DBHelper.GetDatabase(this.CurrUserObj);
             vLd = new ldclasslibrary();
-            this.DBConnection.Initconnection(CurrUserObj, vLd);
+            DBConnection.Initconnection(CurrUserObj, vLd);
         }
         public Model.modUser CurrUserObj
         {

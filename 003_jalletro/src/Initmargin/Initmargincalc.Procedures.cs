@@ -57,5 +57,17 @@ namespace Initmargin
                 "tcGlobalclientfilter", tcGlobalclientfilter, "tlScreenOutput", tlScreenOutput, "tnOnlyfostocks", tnOnlyfostocks);
             return loResult;
         }
+
+        /// <summary>The collateral confirmations of the clients in the code and name ranges, by status and exchange, between the dates.</summary>
+        public DataTable CollateralConfirmation(int tnAngleselection, string tcClientfilter, ldclasslibrary loLdcommon, string tcStartclientname,
+            string tcEndclientname, DateTime tdStartTransactiondate, DateTime tdEndTransactiondate, string tcStatus, string tcExchangecode,
+            string tcStartclientcode, string tcEndclientcode)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("CollateralConfirmation", new string[0], "tnAngleselection", tnAngleselection,
+                "tcClientfilter", tcClientfilter, "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname,
+                "tdStartTransactiondate", tdStartTransactiondate, "tdEndTransactiondate", tdEndTransactiondate, "tcStatus", tcStatus,
+                "tcExchangecode", tcExchangecode, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode);
+            return loResult.Tables[0];
+        }
     }
 }

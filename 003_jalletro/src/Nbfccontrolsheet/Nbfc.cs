@@ -165,7 +165,7 @@ namespace Nbfccontrolsheet
         }
 
         public DataTable SecuritiestoNbfc(string tcSecurityFirmNumber, ldclasslibrary loLdcommon,
-            string tcNBFCFundTrasnferPOABankCode, string tcIcfuture, string tcFinancialUpto, int tnValue)
+            string tcNBFCFundTrasnferPOABankCode, string tcIcfuture, DateTime tcFinancialUpto, int tnValue)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("SecuritiestoNbfc", new string[0],
                 "tcSecurityFirmNumber", tcSecurityFirmNumber,

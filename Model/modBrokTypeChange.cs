@@ -13,7 +13,7 @@ namespace Model
         public string cBrokCode { get; set; }
         public int NPRODUCTCODE { get; set; }
         public DateTime dCutOffDt { get; set; }
-        public string napprovedby { get; set; }
+        public int napprovedby { get; set; }
         public string cBrokCategory { get; set; }
         public string cClientname { get; set; }
         public string cBranchcode { get; set; }
@@ -21,8 +21,8 @@ namespace Model
         public string BookType { get; set; }
         public string CPRODUCTDESCRIPTION { get; set; }
         public string _nApprovedBy { get; set; }
-        public string nselected { get; set; }
-        public string nrecordidentifier { get; set; }
+        public int nselected { get; set; }
+        public int nrecordidentifier { get; set; }
         public string cyesno { get; set; }
         public string cBrokDesc { get; set; }
         public string dDate { get; set; }

@@ -8,7 +8,7 @@ namespace Model
         public string BRCODE { get; set; }
         public string CTERMCODE { get; set; }
         public string CSTATUS { get; set; }
-        public short NINTERNETSOFTWARE { get; set; }
+        public int NINTERNETSOFTWARE { get; set; }
         public double NLEDBAL { get; set; }
         public double NUNREALIZEDBAL { get; set; }
         public double NBENSTOCKS { get; set; }
@@ -66,7 +66,7 @@ namespace Model
         public double NMAXPOSBHCUTLIMIT { get; set; }
         public double NMFNOTIONAL { get; set; }
         public string CCTCLBRANCHCODE { get; set; }
-        public short NNRICLIENT { get; set; }
+        public int NNRICLIENT { get; set; }
         public double NPROFITLOSSFIGURE { get; set; }
         public double NODINMTF { get; set; }
         public double NODINMTM { get; set; }

@@ -26,5 +26,14 @@ namespace BLL
             string value = Convert.ToString(ColumnValue).Trim();
             return value == "1" || value.Equals("Y", StringComparison.OrdinalIgnoreCase) || value.Equals("True", StringComparison.OrdinalIgnoreCase);
         }
+
+        /// <summary>
+        /// The log form the report screens call with named flags: cLogDateHeader stamps the line
+        /// with the time, cNormalTextOnNewLine ends it with a new line.
+        /// </summary>
+        public static void WriteLog(string FileName, string Message, bool cLogDateHeader, bool cNormalTextOnNewLine)
+        {
+            WriteLog(FileName, Message, ".log", cLogDateHeader, cNormalTextOnNewLine);
+        }
     }
 }

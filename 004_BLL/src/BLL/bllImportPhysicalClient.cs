@@ -34,14 +34,14 @@ namespace BLL
 			// what it is passed to.
 			if (tcFormOption == StringTable.ccd1c3805b5781de7957985d36787f8bd(387946))
 			{
-				dataTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, ref dataTable2, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
+				dataTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, out dataTable2, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
 			}
 			else
 			{
-				dataTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, ref dataTable2, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
+				dataTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, out dataTable2, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
 			}
 			List<ModBankMapDetail> dataList = FillBankMaplist(dataTable);
-			// The second table is filled through the ref argument. Only when it has rows are its
+			// The second table is filled through the out argument. Only when it has rows are its
 			// file paths zipped as a separate package.
 			if (dataTable2 != null && dataTable2.Rows.Count > 0)
 			{

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Model;
+using DAL.DayToDay.General_Deductions;
 
 namespace BLL.DayToDay.General_Deductions
 {

@@ -193,14 +193,14 @@ namespace BLL
 				{
 					EXCHCODE = bllBase.String(Row["EXCHCODE"], true),
 					GROUPCODE = bllBase.String(Row["GROUPCODE"], true),
-					VALLAN = bllBase.Int32(Row["VALLAN"]),
-					SETTLEVALLAN = bllBase.Int32(Row["SETTLEVALLAN"]),
+					VALLAN = bllBase.Int32(Row["VALLAN"]).ToString(),
+					SETTLEVALLAN = bllBase.Int32(Row["SETTLEVALLAN"]).ToString(),
 					OPERATION = bllBase.String(Row["OPERATION"], true),
 					GROUPNAME = bllBase.String(Row["GROUPNAME"], true),
 					SEGMENTPERMITTED = bllBase.String(Row["SEGMENTPERMITTED"], true),
-					OP_DATE = bllBase.DateTime(Row["OP_DATE"]),
-					CL_DATE = bllBase.DateTime(Row["CL_DATE"]),
-					PAYOUT_DATE_S = bllBase.DateTime(Row["PAYOUT_DATE_S"]),
+					OP_DATE = bllBase.DateTime(Row["OP_DATE"]).ToString(),
+					CL_DATE = bllBase.DateTime(Row["CL_DATE"]).ToString(),
+					PAYOUT_DATE_S = bllBase.DateTime(Row["PAYOUT_DATE_S"]).ToString(),
 					SELECTOPDATE = bllBase.DateTime(Row["OP_DATE"]),
 					SELECTCLDATE = bllBase.DateTime(Row["PAYOUT_DATE_S"])
 				}).ToList<getSettlementMaster>();
@@ -222,7 +222,7 @@ namespace BLL
 				value.icexchcode = item.EXCHCODE;
 				value.icbooktype = item.GROUPNAME;
 				value.icbooktypecode = item.GROUPCODE;
-				value.insettlement = item.VALLAN;
+				value.insettlement = Convert.ToInt32(item.VALLAN);
 				// The procedure takes ISO dates here, unlike the dd/MM/yyyy text used in the
 				// history entries.
 				value.idstartdate = item.SELECTOPDATE.ToString("yyyy-MM-dd");
@@ -231,7 +231,7 @@ namespace BLL
 				string text2 = new dalDeleteDematDetail(this.CurrUserObj).ExProcDelDemEntry(value);
 				// History is written before the result is checked, so a failed settlement is still
 				// recorded.
-				new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BILL PROCESSES", "Delete Demat for " + tctransaction + " Transaction date " + tdTransactionDate.ToString("dd/MM/yyyy"), 799, Reports.StringTable.Get(109942), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
+				new dalLDClassLibrary(this.CurrUserObj).OptionHistory("BILL PROCESSES", "Delete Demat for " + tctransaction + " Transaction date " + tdTransactionDate.ToString("dd/MM/yyyy"), 799, Reports.StringTable.Get(109942), item.EXCHCODE, item.GROUPCODE, Convert.ToInt32(item.VALLAN), true, 1);
 				// Processing stops at the first error. Settlements already handled stay deleted.
 				if (ErrorHelper.HasError(text2, out text))
 				{

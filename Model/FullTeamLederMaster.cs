@@ -13,9 +13,9 @@ namespace Model
         public string CADDRESS2 { get; set; }
         public string CADDRESS3 { get; set; }
         public string CCITY { get; set; }
-        public string NPINCODE { get; set; }
+        public int NPINCODE { get; set; }
         public string CSTATE { get; set; }
         public string CCOUNTRY { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

@@ -1,9 +1,14 @@
 namespace Model
 {
-    /// <summary>LD: the values the BLL sets and reads on it.</summary>
+    /// <summary>LD: the role ids the screens check their buttons against.</summary>
+    // Values not in the source, written for this build: role ids, distinct numbers in declaration order.
     public class LD
     {
-
-        public string RolesMod { get; set; }
+        public enum RolesMod
+        {
+            Supervisor = 1,
+            RiskManager = 2,
+            Management = 3,
+        }
     }
 }

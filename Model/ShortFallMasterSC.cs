@@ -6,9 +6,9 @@ namespace Model
     public class ShortFallMasterSC
     {
         public string cChargeCode { get; set; }
-        public string nCashPercent { get; set; }
-        public string nCollatralPercent { get; set; }
-        public string nIncludePOAStock { get; set; }
+        public double nCashPercent { get; set; }
+        public double nCollatralPercent { get; set; }
+        public double nIncludePOAStock { get; set; }
         public string ShortFallCode { get; set; }
         public string ShortFallName { get; set; }
         public string cDescription { get; set; }

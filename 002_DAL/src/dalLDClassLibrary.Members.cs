@@ -130,5 +130,25 @@ namespace DAL
                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
         }
+    
+
+        /// <summary>The option history's caller: the host name is the machine's own name.</summary>
+        public static class OptionHistoryObj
+        {
+            public static string hostname
+            {
+                get { return Environment.MachineName; }
+            }
+        }
+    
+
+        /// <summary>
+        /// The add, edit and delete rights of one screen: each role is the screen's role id
+        /// followed by the action's id, checked as the three-role form checks them.
+        /// </summary>
+        public string[] RolesCheck(string tcScreenRole, string AddRole, string EditRole, string DeleteRole)
+        {
+            return RolesCheck(tcScreenRole + AddRole, tcScreenRole + EditRole, tcScreenRole + DeleteRole);
+        }
     }
 }

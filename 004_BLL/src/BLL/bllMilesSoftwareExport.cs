@@ -34,7 +34,7 @@ namespace BLL
     /// This class exports portfolio trades and master lists. Every DAL call receives the user
     /// passed to the constructor.
     /// </summary>
-    public class bllMilesSoftwareExport : BllDisposable
+    public partial class bllMilesSoftwareExport : BllDisposable
     {
         [System.Diagnostics.DebuggerBrowsable(DebuggerBrowsableState.Never)]
         public Model.modUser currUserobj { get; set; }
@@ -116,7 +116,7 @@ namespace BLL
                     // vFileName is passed by ref and replaced on each pass. After the loop it
                     // holds the name from the last segment exported, and that name is what gets
                     // zipped.
-                    lvTable = new dalMilesSoftwareExport(currUserobj).getPortfolioexport(tdStartDate, tdEndDate, lcFirmValues[lnCount], lcSegmentValues[lnCount], tnAngleSelection, tnEntireProduct, tcProduct, ref vFileName, vDownldPath, tnTerminalExport, tnOnlynbfc, tnEntirebranch, tcBranchfilter, tnIncludebf, ref vXMLFileName);
+                    lvTable = new dalMilesSoftwareExport(currUserobj).getPortfolioexport(tdStartDate, tdEndDate, lcFirmValues[lnCount], lcSegmentValues[lnCount], tnAngleSelection, tnEntireProduct, tcProduct, out vFileName, vDownldPath, tnTerminalExport, tnOnlynbfc, tnEntirebranch, tcBranchfilter, tnIncludebf, out vXMLFileName);
                     // The segment name is tested case-insensitively for "DERIVATIVE". Whichever
                     // branch runs, the XML name from this pass overwrites the earlier value in the
                     // same local.
@@ -169,7 +169,7 @@ namespace BLL
                         vTask.Add(Task.Factory.StartNew(x =>
                         {
                             int lnTempCount = (int)x;
-                            _DataTables[lnTempCount] = new dalMilesSoftwareExport(currUserobj).getPortfolioexport(tdStartDate, tdEndDate, tcClientFilter, lcSegmentValues[lnTempCount], tnAngleSelection, tnEntireProduct, tcProduct, ref vFileName, vDownldPath, tnTerminalExport, tnOnlynbfc, tnEntirebranch, tcBranchfilter, tnIncludebf, ref vXMLFileName);
+                            _DataTables[lnTempCount] = new dalMilesSoftwareExport(currUserobj).getPortfolioexport(tdStartDate, tdEndDate, tcClientFilter, lcSegmentValues[lnTempCount], tnAngleSelection, tnEntireProduct, tcProduct, out vFileName, vDownldPath, tnTerminalExport, tnOnlynbfc, tnEntirebranch, tcBranchfilter, tnIncludebf, out vXMLFileName);
 
                             // Only an exact, case-sensitive "CASH" fills the cash list. Every
                             // other segment value fills the derivative list.

@@ -1,9 +1,14 @@
 namespace Model
 {
-    /// <summary>LD: the values the BLL sets and reads on it.</summary>
+    /// <summary>LD: the role codes the BLL checks its buttons against.</summary>
     public class LD
     {
-
-        public string RolesMod { get; set; }
+        /// <summary>Values not in the source, written for this build: role ids, distinct numbers in the order declared.</summary>
+        public enum RolesMod
+        {
+            Supervisor,
+            RiskManager,
+            Management
+        }
     }
 }

@@ -13,7 +13,7 @@ namespace BLL //20/12/2024.
     /// object for the user passed in here, and every list it returns is packed through Compressor
     /// before it goes back.
     /// </summary>
-    public class BLLCTCLTerminalBrok : BllDisposable
+    public partial class BLLCTCLTerminalBrok : BllDisposable
     {
         /// <summary>
         /// Kept out of the debugger's variable windows. It is passed to every data-access object

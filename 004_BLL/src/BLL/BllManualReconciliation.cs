@@ -297,11 +297,11 @@ namespace BLL
                  (from DataRow row in sourceTable.Rows
                   select new Model.tblClSecurity()
                   {
-                      CCLIENTCODE = Convert.ToString(row["CCLIENTCODE"]),
-                      CADDDETAILS = Convert.ToString(row["CADDDETAILS"]),
-                      CEDITDETAILS = Convert.ToString(row["CEDITDETAILS"]),
-                      CDELETEDETAILS = Convert.ToString(row["CDELETEDETAILS"]),
-                      CVIEWDETAILS = Convert.ToString(row["CVIEWDETAILS"])
+                      CCLIENTCODE = BLLConverter.GetString(row, "CCLIENTCODE"),
+                      CADDDETAILS = Convert.ToString(row["CADDCONFIRMATION"]),
+                      CEDITDETAILS = Convert.ToString(row["CEDITCONFIRMATION"]),
+                      CDELETEDETAILS = Convert.ToString(row["CDELETECONFIRMATION"]),
+                      CVIEWDETAILS = Convert.ToString(row["CVIEWCONFIRMATION"])
 
                   }).ToList<Model.tblClSecurity>();
 

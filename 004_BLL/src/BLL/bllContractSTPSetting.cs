@@ -105,80 +105,79 @@ namespace BLL
             List<getContractSTPSetting> oLcontract = (from oRow in dtContractSTP.Rows.Cast<DataRow>()
                                                       select new getContractSTPSetting()
                                                       {
-                                                          // CFIRMNUMBER is read from the "icontractnumber"
-                                                          // column, not a firm-number column. The property
-                                                          // names here do not always match the column names,
-                                                          // so map by the column string when changing fields.
-                                                          CFIRMNUMBER = dtContractSTP.Columns.Contains("icontractnumber")
-                                                          ? bllBase.String(oRow["icontractnumber"]) : "",
-                                                          CLIENTNAME = dtContractSTP.Columns.Contains("cclientname")
-                                                          ? bllBase.String(oRow["cclientname"]) : "",
-                                                          CLIENTCODE = dtContractSTP.Columns.Contains("cclientcode")
-                                                          ? bllBase.String(oRow["cclientcode"]) : "",
-                                                          CTERMINAL = dtContractSTP.Columns.Contains("CTeminal_id")
-                                                          ? bllBase.String(oRow["CTeminal_id"]) : "",
-                                                          OWNTRADINGAC = dtContractSTP.Columns.Contains("bcmauid")
-                                                          ? bllBase.String(oRow["bcmauid"]) : "",
-                                                          INSTCLIENT = dtContractSTP.Columns.Contains("cnstauid")
-                                                          ? bllBase.String(oRow["cnstauid"]) : "",
-                                                          FIICLIENT = dtContractSTP.Columns.Contains("cfauid")
-                                                          ? bllBase.String(oRow["cfauid"]) : "",
-                                                          WAREHOUSINGCLIENT = dtContractSTP.Columns.Contains("whauid")
-                                                          ? bllBase.String(oRow["whauid"]) : "",
-                                                          TURNOVERTAX = dtContractSTP.Columns.Contains("to_tax")
-                                                          ? bllBase.String(oRow["to_tax"]) : "",
-                                                          SERVICETAX = dtContractSTP.Columns.Contains("service_tax")
-                                                          ? bllBase.String(oRow["service_tax"]) : "",
-                                                          STAMPCHARGES = dtContractSTP.Columns.Contains("stamp_charges")
-                                                          ? bllBase.String(oRow["stamp_charges"]) : "",
-                                                          OTHERCHARGES = dtContractSTP.Columns.Contains("other_charges")
-                                                          ? bllBase.String(oRow["other_charges"]) : "",
-                                                          STTTAXES = dtContractSTP.Columns.Contains("stttaxes")
-                                                          ? bllBase.String(oRow["stttaxes"]) : "",
-                                                          LINE1 = dtContractSTP.Columns.Contains("cline1")
-                                                          ? bllBase.String(oRow["cline1"]) : "",
-                                                          LINE2 = dtContractSTP.Columns.Contains("cline2")
-                                                          ? bllBase.String(oRow["cline2"]) : "",
-                                                          LINE3 = dtContractSTP.Columns.Contains("cline3")
-                                                          ? bllBase.String(oRow["cline3"]) : "",
-                                                          LINE4 = dtContractSTP.Columns.Contains("cline4")
-                                                          ? bllBase.String(oRow["cline4"]) : "",
-                                                          LINE5 = dtContractSTP.Columns.Contains("cline5")
-                                                          ? bllBase.String(oRow["cline5"]) : "",
-                                                          STPPROVIDER = dtContractSTP.Columns.Contains("ccompanytype")
-                                                          ? bllBase.String(oRow["ccompanytype"]) : "",
-                                                          CLIENTEXCHCD = dtContractSTP.Columns.Contains("ccompanyid")
-                                                          ? bllBase.String(oRow["ccompanyid"]) : "",
-                                                          FUNDSMANGERCODE = dtContractSTP.Columns.Contains("cfundmanagerid")
-                                                          ? bllBase.String(oRow["cfundmanagerid"]) : "",
-                                                          CUSTODIANSEBI = dtContractSTP.Columns.Contains("cmfcustodiancode")
-                                                          ? bllBase.String(oRow["cmfcustodiancode"]) : "",
-                                                          BSECUSTODIAN = dtContractSTP.Columns.Contains("cbsecustodiancode")
-                                                          ? bllBase.String(oRow["cbsecustodiancode"]) : "",
-                                                          NSECUSTODIAN = dtContractSTP.Columns.Contains("cnsecustodiancode")
-                                                          ? bllBase.String(oRow["cnsecustodiancode"]) : "",
-                                                          BSEFOCUSTODIAN = dtContractSTP.Columns.Contains("cbsefocustodiancode")
-                                                          ? bllBase.String(oRow["cbsefocustodiancode"]) : "",
-                                                          NSEFOCUSTODIAN = dtContractSTP.Columns.Contains("cnsefocustodiancode")
-                                                          ? bllBase.String(oRow["cnsefocustodiancode"]) : "",
-                                                          MCXCASHCUSTODIAN = dtContractSTP.Columns.Contains("cmcxfocustodiancode")
-                                                          ? bllBase.String(oRow["cmcxfocustodiancode"]) : "",
-                                                          MCXFOCUSTODIAN = dtContractSTP.Columns.Contains("cmcxfocustodiancode")
-                                                          ? bllBase.String(oRow["cnsefocustodiancode"]) : "",
-                                                          CPRINTBRANCHCONTRACT = dtContractSTP.Columns.Contains("cprintbranchcontract")
-                                                          ? bllBase.String(oRow["cprintbranchcontract"]) : "",
-                                                          CPRINTBRANCHBILL = dtContractSTP.Columns.Contains("cprintbranchbill")
-                                                          ? bllBase.String(oRow["cprintbranchbill"]) : "",
-                                                          CONTDELIVERY = dtContractSTP.Columns.Contains("ccontdelivery")
-                                                          ? bllBase.String(oRow["ccontdelivery"]) : "",
-                                                          CBANKCODE = dtContractSTP.Columns.Contains("cbankcode")
-                                                          ? bllBase.String(oRow["cbankcode"]) : "",
-                                                          CTAXINCL = dtContractSTP.Columns.Contains("ctaxincl")
-                                                          ? bllBase.String(oRow["ctaxincl"]) : "",
-                                                          CSBIREGISTRATION = dtContractSTP.Columns.Contains("csbiregistration")
-                                                          ? bllBase.String(oRow["csbiregistration"]) : "",
-                                                          INSTPAGEBREAK = dtContractSTP.Columns.Contains("cinstpagebreak")
-                                                          ? bllBase.String(oRow["cinstpagebreak"]) : "",
+                                                          // The property names here do not always match the
+                                                          // column names, so map by the column string when
+                                                          // changing fields.
+                                                          CFIRMNUMBER = dtContractSTP.Columns.Contains("idcfirmNumber")
+                                                          ? bllBase.String(oRow["idcfirmNumber"]) : "",
+                                                          CLIENTNAME = dtContractSTP.Columns.Contains("icclientname")
+                                                          ? bllBase.String(oRow["icclientname"]) : "",
+                                                          CLIENTCODE = dtContractSTP.Columns.Contains("icOnwnCode")
+                                                          ? bllBase.String(oRow["icOnwnCode"]) : "",
+                                                          CTERMINAL = dtContractSTP.Columns.Contains("ictermcode")
+                                                          ? bllBase.String(oRow["ictermcode"]) : "",
+                                                          OWNTRADINGAC = dtContractSTP.Columns.Contains("ictradeownac")
+                                                          ? bllBase.String(oRow["ictradeownac"]) : "",
+                                                          INSTCLIENT = dtContractSTP.Columns.Contains("icinstclient")
+                                                          ? bllBase.String(oRow["icinstclient"]) : "",
+                                                          FIICLIENT = dtContractSTP.Columns.Contains("icfiiclient")
+                                                          ? bllBase.String(oRow["icfiiclient"]) : "",
+                                                          WAREHOUSINGCLIENT = dtContractSTP.Columns.Contains("icwarehouseclient")
+                                                          ? bllBase.String(oRow["icwarehouseclient"]) : "",
+                                                          TURNOVERTAX = dtContractSTP.Columns.Contains("icturnovertax")
+                                                          ? bllBase.String(oRow["icturnovertax"]) : "",
+                                                          SERVICETAX = dtContractSTP.Columns.Contains("icservicetax")
+                                                          ? bllBase.String(oRow["icservicetax"]) : "",
+                                                          STAMPCHARGES = dtContractSTP.Columns.Contains("icstampcharges")
+                                                          ? bllBase.String(oRow["icstampcharges"]) : "",
+                                                          OTHERCHARGES = dtContractSTP.Columns.Contains("icothercharges")
+                                                          ? bllBase.String(oRow["icothercharges"]) : "",
+                                                          STTTAXES = dtContractSTP.Columns.Contains("icsttaxes")
+                                                          ? bllBase.String(oRow["icsttaxes"]) : "",
+                                                          LINE1 = dtContractSTP.Columns.Contains("iclien1")
+                                                          ? bllBase.String(oRow["iclien1"]) : "",
+                                                          LINE2 = dtContractSTP.Columns.Contains("iclien2")
+                                                          ? bllBase.String(oRow["iclien2"]) : "",
+                                                          LINE3 = dtContractSTP.Columns.Contains("iclien3")
+                                                          ? bllBase.String(oRow["iclien3"]) : "",
+                                                          LINE4 = dtContractSTP.Columns.Contains("iclien4")
+                                                          ? bllBase.String(oRow["iclien4"]) : "",
+                                                          LINE5 = dtContractSTP.Columns.Contains("iclien5")
+                                                          ? bllBase.String(oRow["iclien5"]) : "",
+                                                          STPPROVIDER = dtContractSTP.Columns.Contains("icstpprovider")
+                                                          ? bllBase.String(oRow["icstpprovider"]) : "",
+                                                          CLIENTEXCHCD = dtContractSTP.Columns.Contains("icexchcode")
+                                                          ? bllBase.String(oRow["icexchcode"]) : "",
+                                                          FUNDSMANGERCODE = dtContractSTP.Columns.Contains("icfundmgrcode")
+                                                          ? bllBase.String(oRow["icfundmgrcode"]) : "",
+                                                          CUSTODIANSEBI = dtContractSTP.Columns.Contains("iccustodiansebi")
+                                                          ? bllBase.String(oRow["iccustodiansebi"]) : "",
+                                                          BSECUSTODIAN = dtContractSTP.Columns.Contains("icbsecustodian")
+                                                          ? bllBase.String(oRow["icbsecustodian"]) : "",
+                                                          NSECUSTODIAN = dtContractSTP.Columns.Contains("icnsecustodian")
+                                                          ? bllBase.String(oRow["icnsecustodian"]) : "",
+                                                          BSEFOCUSTODIAN = dtContractSTP.Columns.Contains("icbsefocustodian")
+                                                          ? bllBase.String(oRow["icbsefocustodian"]) : "",
+                                                          NSEFOCUSTODIAN = dtContractSTP.Columns.Contains("icnsefocustodian")
+                                                          ? bllBase.String(oRow["icnsefocustodian"]) : "",
+                                                          MCXCASHCUSTODIAN = dtContractSTP.Columns.Contains("icmcxcashcustodian")
+                                                          ? bllBase.String(oRow["icmcxcashcustodian"]) : "",
+                                                          MCXFOCUSTODIAN = dtContractSTP.Columns.Contains("icmcxfocustodian")
+                                                          ? bllBase.String(oRow["icmcxfocustodian"]) : "",
+                                                          CPRINTBRANCHCONTRACT = dtContractSTP.Columns.Contains("icprintcontract")
+                                                          ? bllBase.String(oRow["icprintcontract"]) : "",
+                                                          CPRINTBRANCHBILL = dtContractSTP.Columns.Contains("icprintbill")
+                                                          ? bllBase.String(oRow["icprintbill"]) : "",
+                                                          CONTDELIVERY = dtContractSTP.Columns.Contains("iccontractdel")
+                                                          ? bllBase.String(oRow["iccontractdel"]) : "",
+                                                          CBANKCODE = dtContractSTP.Columns.Contains("icbankcode")
+                                                          ? bllBase.String(oRow["icbankcode"]) : "",
+                                                          CTAXINCL = dtContractSTP.Columns.Contains("ictaxincl")
+                                                          ? bllBase.String(oRow["ictaxincl"]) : "",
+                                                          CSBIREGISTRATION = dtContractSTP.Columns.Contains("icsebregino")
+                                                          ? bllBase.String(oRow["icsebregino"]) : "",
+                                                          INSTPAGEBREAK = dtContractSTP.Columns.Contains("icinstpagebreak")
+                                                          ? bllBase.String(oRow["icinstpagebreak"]) : "",
                                                           NSECURRCUSTODIAN = dtContractSTP.Columns.Contains("cnsecurrcustodiancode")
                                                           ? bllBase.String(oRow["cnsecurrcustodiancode"]) : "",
                                                           BSECURRCUSTODIAN = dtContractSTP.Columns.Contains("cbsecurrcustodiancode")

@@ -66,7 +66,7 @@ namespace BLL
                     if (vGlobalChrgParamDS.Tables[0].Rows.Count > 0)
                     {
                         vGlobalChrgGridDS = new DAL.dalGlobalCharges(CurrUserObj).GetGlobalChargesGrid
-                           (vGlobalChrgParamDS.Tables[0].Rows[0].ItemArray[0].ToString());
+                           (vGlobalChrgParamDS.Tables[0].Rows[0]["cClientCode"].ToString());
                         vGlobalChrgGridList = FillgetglobalchargesgridSC(vGlobalChrgGridDS.Tables[0]);
                     }
 
@@ -118,8 +118,7 @@ namespace BLL
         }
 
         /// <summary>
-        /// Missing columns map to empty strings; "ccchargecode" is cast directly, so a DBNull value
-        /// in that column throws instead of falling back.
+        /// Missing columns map to empty strings.
         /// </summary>
         private List<getglobalcharges> FillgetglobalchargesSC(System.Data.DataTable dt)
         {
@@ -129,8 +128,8 @@ namespace BLL
                 objects = dt.Rows.Cast<System.Data.DataRow>().Select
                    (row => new getglobalcharges
                    {
-                       CCHARGECODE = dt.Columns.Contains("ccchargecode") ? (string)row["ccchargecode"] ?? "" : "",
-                       CCHARGEDESC = dt.Columns.Contains("ccchargedesc") ? bllBase.String(row["ccchargedesc"]) ?? "" : "",
+                       CCHARGECODE = dt.Columns.Contains("cChargecode") ? bllBase.String(row["cChargecode"]) ?? "" : "",
+                       CCHARGEDESC = dt.Columns.Contains("cName") ? bllBase.String(row["cName"]) ?? "" : "",
                        CDEFAULT = dt.Columns.Contains("CDEFAULT") ? bllBase.String(row["CDEFAULT"]) ?? "" : "",
                      
                     }).ToList();
@@ -142,8 +141,7 @@ namespace BLL
 
         }
         /// <summary>
-        /// Nmin, Nmax, Nper and Crowid are read without a column check, so every table passed here
-        /// must contain them.
+        /// Missing columns map to empty strings or 0.
         /// </summary>
         private List<getglobalchargesgrid> FillgetglobalchargesgridSC(System.Data.DataTable dt)
         {
@@ -158,15 +156,15 @@ namespace BLL
                        CHARGECODE = dt.Columns.Contains("cchargecode") ? bllBase.String(row["cchargecode"]) ?? "" : "",
                        EXTRACHARG = dt.Columns.Contains("extrachrg") ? bllBase.String(row["extrachrg"]) ?? "" : "",
                        CCHARGEDESC = dt.Columns.Contains("ccchargedesc") ? bllBase.String(row["ccchargedesc"]) ?? "" : "",
-                       NMIN = bllBase.Double(row["Nmin"]),
-                       NMAX = bllBase.Double(row["Nmax"]),
-                       NPER = bllBase.Double(row["Nper"]),
+                       NMIN = dt.Columns.Contains("Nmin") ? bllBase.Double(row["Nmin"]) : 0,
+                       NMAX = dt.Columns.Contains("Nmax") ? bllBase.Double(row["Nmax"]) : 0,
+                       NPER = dt.Columns.Contains("IZonEPercentage") ? bllBase.Double(row["IZonEPercentage"]) : 0,
                        CACPOSTING = dt.Columns.Contains("CACPOSTING") ? bllBase.String(row["CACPOSTING"]) ?? "" : "",
                        EFFDATE = dt.Columns.Contains("EFFDATE") ? (bllBase.DateTime(row["EFFDATE"]) != DateTime.MinValue ?
                           (DateTime?)
                        (bllBase.DateTime(row["EFFDATE"])) : dtnull) : dtnull,
                        CDEFAULT = dt.Columns.Contains("CDEFAULT") ? bllBase.String(row["CDEFAULT"]) ?? "" : "",
-                       CROWID = bllBase.String(row["Crowid"]),
+                       CROWID = dt.Columns.Contains("ID") ? bllBase.String(row["ID"]) : "",
                        ENDDATE = dt.Columns.Contains("ENDDATE") ? (bllBase.DateTime(row["ENDDATE"]) != DateTime.MinValue ?
                           (DateTime?)
                        (bllBase.DateTime(row["ENDDATE"])) : dtnull) : dtnull,

@@ -65,8 +65,8 @@ namespace BLL
             // sets still map.
             Clist = IntroducerTable.Rows.Cast<DataRow>().Select(r => new FullIntroducerMaster
             {
-                CCODE = IntroducerTable.Columns.Contains("CCODE") ? bllBase.String(r["CCODE"], true) ?? "" : "",
-                CNAME = IntroducerTable.Columns.Contains("CNAME") ? bllBase.String(r["CNAME"], true) ?? "" : "",
+                CCODE = IntroducerTable.Columns.Contains("Code") ? bllBase.String(r["Code"], true) ?? "" : "",
+                CNAME = IntroducerTable.Columns.Contains("Name") ? bllBase.String(r["Name"], true) ?? "" : "",
                 CADDRESS1 = IntroducerTable.Columns.Contains("CADDRESS1") ? bllBase.String(r["CADDRESS1"], true) ?? "" : "",
                 CADDRESS2 = IntroducerTable.Columns.Contains("CADDRESS2") ? bllBase.String(r["CADDRESS2"], true) ?? "" : "",
                 CADDRESS3 = IntroducerTable.Columns.Contains("CADDRESS3") ? bllBase.String(r["CADDRESS3"], true) ?? "" : "",

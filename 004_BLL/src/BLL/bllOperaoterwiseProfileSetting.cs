@@ -59,29 +59,29 @@ namespace BLL
             lolist = (from DataRow dr in dtgetOperatorWiseProfileSetting.Rows
                       select new ModOperatorWiseProfileSetting
                       {
-                          // Operator and ClientName both read User_id, and ClientCode reads
-                          // Login_Name.
-                          Operator = BLL.bllBase.String(dr["User_id"], true),
-                          ClientCode = BLL.bllBase.String(dr["Login_Name"], true),
-                          ClientName = BLL.bllBase.String(dr["User_id"], true),
-                          Exchange = BLL.bllBase.String(dr["EXCH"], true),
-                          BookType = BLL.bllBase.String(dr["BOOK_TYPE"], true),
-                          SetAsDefault = BLL.bllBase.String(dr["SET_AS_DEFAULT"], true),
-                          Settlement = BLL.bllBase.String(dr["SETTMENT_NO"], true),
-                          PrintOrder = BLL.bllBase.String(dr["PRINT_ORDER"], true),
-                          DecimalPoint = BLL.bllBase.String(dr["DECI_POINT"], true),
-                          OutstandingPosition = BLL.bllBase.String(dr["OUTSTANDING_POS"], true),
-                          RunningBalance = BLL.bllBase.String(dr["RUNNING_BALANCE"], true),
-                          MarketRate = BLL.bllBase.String(dr["MARKET_RATE"], true),
-                          AllowZooming = BLL.bllBase.String(dr["ALLOW_ZOOMING"], true),
-                          DosFormat = BLL.bllBase.String(dr["DOS_FORMAT"], true),
-                          FinancialStatement = BLL.bllBase.String(dr["Financial_Statement"], true),
-                          XpTheme = BLL.bllBase.String(dr["XpTheme"], true),
-                          cemailaddress = BLL.bllBase.String(dr["emailaddress"], true),
-                          cdownloaddirectory = BLL.bllBase.String(dr["download"], true),
-                          cEscclose = BLL.bllBase.String(dr["CloseonEsc"], true),
-                          cXbarclose = BLL.bllBase.String(dr["Display_show_bar"], true),
-                          cDisGrap = BLL.bllBase.String(dr["DefaultChart"], true),
+                          // The list query selects only Pref_Name (the chart saved as DISGRAP)
+                          // and Pref_Csvalue2 (the default flag); the other settings read as empty.
+                          Operator = BLLConverter.GetString(dr, "User_id"),
+                          ClientCode = BLLConverter.GetString(dr, "Login_Name"),
+                          ClientName = BLLConverter.GetString(dr, "User_id"),
+                          Exchange = BLLConverter.GetString(dr, "EXCH"),
+                          BookType = BLLConverter.GetString(dr, "BOOK_TYPE"),
+                          SetAsDefault = BLL.bllBase.String(dr["Pref_Csvalue2"], true),
+                          Settlement = BLLConverter.GetString(dr, "SETTMENT_NO"),
+                          PrintOrder = BLLConverter.GetString(dr, "PRINT_ORDER"),
+                          DecimalPoint = BLLConverter.GetString(dr, "DECI_POINT"),
+                          OutstandingPosition = BLLConverter.GetString(dr, "OUTSTANDING_POS"),
+                          RunningBalance = BLLConverter.GetString(dr, "RUNNING_BALANCE"),
+                          MarketRate = BLLConverter.GetString(dr, "MARKET_RATE"),
+                          AllowZooming = BLLConverter.GetString(dr, "ALLOW_ZOOMING"),
+                          DosFormat = BLLConverter.GetString(dr, "DOS_FORMAT"),
+                          FinancialStatement = BLLConverter.GetString(dr, "Financial_Statement"),
+                          XpTheme = BLLConverter.GetString(dr, "XpTheme"),
+                          cemailaddress = BLLConverter.GetString(dr, "emailaddress"),
+                          cdownloaddirectory = BLLConverter.GetString(dr, "download"),
+                          cEscclose = BLLConverter.GetString(dr, "CloseonEsc"),
+                          cXbarclose = BLLConverter.GetString(dr, "Display_show_bar"),
+                          cDisGrap = BLL.bllBase.String(dr["Pref_Name"], true),
                           cGenPdfloc = BLLConverter.GetString(dr, "Previewpdf")
                       }).ToList();
 

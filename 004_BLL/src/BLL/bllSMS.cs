@@ -1136,15 +1136,15 @@ namespace BLL
             {
                 ListData = dtData.Rows.Cast<DataRow>().Select(e => new Model.SMSModel
                 {
-                    cSmsproviderlink = bllBase.String(e["CSMSPROVIDERLINK"], true),
-                    cSmsuseridcaption = bllBase.String(e["CSMSUSERIDCAPTION"], true),
-                    cSmsuserid = bllBase.String(e["CSMSUSERID"], true),
-                    cSmsuserpwdcaption = bllBase.String(e["CSMSUSERPWDCAPTION"], true),
-                    cSmsuserpwd = bllBase.String(e["CSMSUSERPWD"], true),
-                    cPhonenocaption = bllBase.String(e["CPHONENOCAPTION"], true),
-                    cTextcaption = bllBase.String(e["CTEXTCAPTION"], true),
-                    cMessagesender = bllBase.String(e["CMESSAGESENDER"], true),
-                    nFeedid = bllBase.Int32(e["NFEEDID"]),
+                    cSmsproviderlink = bllBase.String(e["NOM_URL"], true),
+                    cSmsuseridcaption = BLLConverter.GetString(e, "CSMSUSERIDCAPTION"),
+                    cSmsuserid = bllBase.String(e["NOM_USERID"], true),
+                    cSmsuserpwdcaption = BLLConverter.GetString(e, "CSMSUSERPWDCAPTION"),
+                    cSmsuserpwd = bllBase.String(e["NOM_PWD"], true),
+                    cPhonenocaption = BLLConverter.GetString(e, "CPHONENOCAPTION"),
+                    cTextcaption = BLLConverter.GetString(e, "CTEXTCAPTION"),
+                    cMessagesender = bllBase.String(e["NOM_MASTERCODE"], true),
+                    nFeedid = BLLConverter.GetInt32(e, "NFEEDID"),
 
                 }).ToList<Model.SMSModel>();
             }

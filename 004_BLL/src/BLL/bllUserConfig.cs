@@ -671,14 +671,11 @@ namespace BLL
             if (dtUserDetails != null && dtUserDetails.Rows.Count > 0)
             {
                 objUserDetails.cUserID = cUserID;
-                objUserDetails.cUserName = Convert.ToString(dtUserDetails.Rows[0]["CUSERNAME"]);
-                objUserDetails.cOldPassword = Convert.ToString(dtUserDetails.Rows[0]["CPASSWORD"]);
-                objUserDetails.cEmailID = Convert.ToString(dtUserDetails.Rows[0]["CEMAILID"]);
-                objUserDetails.cMobileNo = Convert.ToString(dtUserDetails.Rows[0]["CMOBILENO"]);
-                objUserDetails.cOtp = Convert.ToString(dtUserDetails.Rows[0]["COTP"]);
-                objUserDetails.cFirmNumber = Convert.ToString(dtUserDetails.Rows[0]["FIRMNO"]);
-                if (dtUserDetails.Rows[0]["DOTPVALIDTO"] != DBNull.Value && !string.IsNullOrWhiteSpace(Convert.ToString(dtUserDetails.Rows[0]["DOTPVALIDTO"])))
-                    objUserDetails.dOtpValidTo = Convert.ToDateTime(dtUserDetails.Rows[0]["DOTPVALIDTO"]);
+                objUserDetails.cUserName = Convert.ToString(dtUserDetails.Rows[0]["USER_NAME"]);
+                objUserDetails.cOldPassword = Convert.ToString(dtUserDetails.Rows[0]["PASSWORD"]);
+                objUserDetails.cEmailID = Convert.ToString(dtUserDetails.Rows[0]["EMAIL_ID"]);
+                objUserDetails.cMobileNo = Convert.ToString(dtUserDetails.Rows[0]["MOBILE_NO"]);
+                objUserDetails.cFirmNumber = Convert.ToString(dtUserDetails.Rows[0]["FASCIA"]);
             }
             else
                 throw new Exception("Invalid User Id");
@@ -841,9 +838,9 @@ namespace BLL
                 strOTP = GenerateOtp();
                 groupList.Add("Mobile", strOTP);
 
-                string MoblieNumber = Convert.ToString(dt.Rows[0]["CMOBILENO"]);
-                string EmailID = Convert.ToString(dt.Rows[0]["CEMAILID"]);
-                string UserName = Convert.ToString(dt.Rows[0]["CUSERNAME"]);
+                string MoblieNumber = Convert.ToString(dt.Rows[0]["MOBILE_NO"]);
+                string EmailID = Convert.ToString(dt.Rows[0]["EMAIL_ID"]);
+                string UserName = Convert.ToString(dt.Rows[0]["USER_NAME"]);
 
 
                 string strMessageBody = strOTP + " is your OTP for resetting your Password of userId " + cUserID;

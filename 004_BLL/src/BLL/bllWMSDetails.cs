@@ -56,7 +56,7 @@ namespace BLL
                 accstatus = Clientaccstatus.Rows[0]["caccountgroup"].ToString() == "AC" ? "Account:" : "Nominee:";
 
 
-            DataTable Uploaddbf = new DAL.dalWMSDetails(CurrUserObj).get2or3dpdetails(Clientcode, Option);
+            DataTable Uploaddbf = new DAL.dalWMSDetails(CurrUserObj).get2or3dpdetails(Clientcode, Option == "UMSU" ? "2or3indptrans" : Option == "DAS" ? "2or3inBank" : Option == "DR" ? "2or3inonedetails" : Option);
             
             if(Option == "UMSU")
             {

@@ -60,12 +60,12 @@ namespace BLL
                 // and a null from bllBase.String is also turned into an empty string.
                 zonalMasterSC = dataTable.Rows.Cast<System.Data.DataRow>().Select(zonalRow => new ZonalMasterSC
                 {
-                    CFIRMNUMBER = dataTable.Columns.Contains("CFIRMNUMBER") ? bllBase.String(zonalRow["CFIRMNUMBER"], true) ?? string.Empty : string.Empty,
-                    CZOCODE = dataTable.Columns.Contains("CZOCODE") ? bllBase.String(zonalRow["CZOCODE"], true) ?? string.Empty : string.Empty,
-                    CZONAME = dataTable.Columns.Contains("CZONAME") ? bllBase.String(zonalRow["CZONAME"], true) ?? string.Empty : string.Empty,
-                    CADDRESS1 = dataTable.Columns.Contains("CADDRESS1") ? bllBase.String(zonalRow["CADDRESS1"], true) ?? string.Empty : string.Empty,
-                    CADDRESS2 = dataTable.Columns.Contains("CADDRESS2") ? bllBase.String(zonalRow["CADDRESS2"], true) ?? string.Empty : string.Empty,
-                    CADDRESS3 = dataTable.Columns.Contains("CADDRESS3") ? bllBase.String(zonalRow["CADDRESS3"], true) ?? string.Empty : string.Empty,
+                    CFIRMNUMBER = dataTable.Columns.Contains("FIRMNUMBER") ? bllBase.String(zonalRow["FIRMNUMBER"], true) ?? string.Empty : string.Empty,
+                    CZOCODE = dataTable.Columns.Contains("ZONALCODE") ? bllBase.String(zonalRow["ZONALCODE"], true) ?? string.Empty : string.Empty,
+                    CZONAME = dataTable.Columns.Contains("ZONALNAME") ? bllBase.String(zonalRow["ZONALNAME"], true) ?? string.Empty : string.Empty,
+                    CADDRESS1 = dataTable.Columns.Contains("ZONALADDRESS1") ? bllBase.String(zonalRow["ZONALADDRESS1"], true) ?? string.Empty : string.Empty,
+                    CADDRESS2 = dataTable.Columns.Contains("ZONALADDRESS2") ? bllBase.String(zonalRow["ZONALADDRESS2"], true) ?? string.Empty : string.Empty,
+                    CADDRESS3 = dataTable.Columns.Contains("ZONALADDRESS3") ? bllBase.String(zonalRow["ZONALADDRESS3"], true) ?? string.Empty : string.Empty,
 
                     NROWNUMBER = dataTable.Rows.IndexOf(zonalRow)
                 }).ToList();

@@ -168,5 +168,8 @@ namespace Model
         public string icScripdownloadcode { get; set; }
         public string icDelmethod { get; set; }
         public double nBrokPlusChrg { get; set; }
+        public string trtype { get; set; }
+        public DateTime Entrydt { get; set; }
+        public string scrip_symb { get; set; }
     }
 }

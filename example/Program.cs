@@ -13,6 +13,9 @@ namespace Example
         // example.exe [firm code] [branch list] [database name] [company name]
         public static int Main(string[] args)
         {
+            // The front end hands the business layer its settings (bllBase.WebConfigVal reads
+            // them): those of its own configuration, App.config's appSettings.
+            BLL.ConfigurationManager.AppSettings = System.Configuration.ConfigurationManager.AppSettings;
             PrepareDownloadFolder();
             Login(NewUser());
             LicenceMapping(Arg(args, 0, "1001"), Arg(args, 1, "HO"), Arg(args, 2, "ALDERIA"), Arg(args, 3, ""));

@@ -202,7 +202,7 @@ namespace DAL
                   , tcReportingexchangesegment, tnIncludebentopoolstk, tdBentopoolstartdate, tdBentopoolenddate, tnIncludecashcollateral, tnIncludeInstclient, tnDaytodaypledge, tcCommodityfirmnumber);
 
                     result = ldLibrary.gcErrormessage;
-                    if (ErrorHelper.HasError(result))
+                    if (result != "Execution success" && ErrorHelper.HasError(result))
                         throw new Exception(result);
 
 

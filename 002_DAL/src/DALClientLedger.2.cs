@@ -373,7 +373,7 @@ namespace DAL
                 tnApplyhaircuttorelstock, tnBatchnumber, tdIlliquiddate, tnIgnoreSebimtfproduct, tnIgnoreAdhoc, tdSettlementdate,
                 tnIgnorespanmaster, tnFastmethod, tnOddlotnetoff, tnIgnorecashmargin);
                 connMessage = ldlibrary.gcErrormessage;
-                if (ErrorHelper.HasError(connMessage))
+                if (!connMessage.StartsWith("Data Successfully Generated") && ErrorHelper.HasError(connMessage))
                     throw new Exception(connMessage);
                 // A new GUID goes into each file name, so every annexure run leaves a separate XML
                 // file in the download folder.
@@ -403,7 +403,7 @@ namespace DAL
                 // Sorting is not a parameter. It comes from ldlibrary.gcFinancialsorting.
                 ladsFinancialStatement = (DataSet)objFlush.getFinancialstatement(ldlibrary, tcDatacriteria, tdTodaydate, tdVoucherDate, ldlibrary.gcFinancialsorting, tnConsiderallDone, tlIncludemarginaccount, tnBatchnumber, tnIgnoreSebimtfproduct, tnIncludepreviousyear, tcClientfilter, tcStartclientcode, tcEndclientcode, tcMainclientfilter);
                 connMessage = ldlibrary.gcErrormessage;
-                if (ErrorHelper.HasError(connMessage))
+                if (!connMessage.StartsWith("OK") && ErrorHelper.HasError(connMessage))
                     throw new Exception(connMessage);
                 return ladsFinancialStatement;
             }
@@ -604,7 +604,7 @@ namespace DAL
                 tdIntenddate, tnIncludemargin, tnExcludefo, tnSetoff, tcExchangecode, ldlibrary, tnChargeabove, tcClientcode, tcBranchcode, tnIgnoreHaircut,
                 tdIlliquiddate, tnIgnoreSebimtfproduct, tdPayindate);
                 connMessage = ldlibrary.gcErrormessage;
-                if (ErrorHelper.HasError(connMessage))
+                if (!connMessage.StartsWith("fetched ") && ErrorHelper.HasError(connMessage))
                     throw new Exception(connMessage);
                 return ClientDetailDS;
             }

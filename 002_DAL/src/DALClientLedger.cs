@@ -139,13 +139,13 @@ namespace DAL
 
                 // Timestamps written before and after the statement call go to a fixed log file
                 // and bracket how long getFinancialstatement takes.
-                bllBase.FileWrite("i:\\logfile1.txt", "Datetime 1:" + DateTime.Now.ToString() +Environment.NewLine);
+                bllBase.FileWrite("logfile1.txt", "Datetime 1:" + DateTime.Now.ToString() +Environment.NewLine);
                 // The sorting order comes from myclasslib.gcFinancialsorting, not from the caller.
                 ds = file.getFinancialstatement(myclasslib, tcDatacriteria, tdTodaydate, tdVoucherDate,
                                                 myclasslib.gcFinancialsorting, tnConsiderallDone, tlIncludemarginaccount, tnBatchnumber, tnIgnoreSebimtfproduct,tnIncludepreviousyear);
-                bllBase.FileWrite("i:\\logfile1.txt", "Datetime 2:" + DateTime.Now.ToString() + Environment.NewLine);
+                bllBase.FileWrite("logfile1.txt", "Datetime 2:" + DateTime.Now.ToString() + Environment.NewLine);
                 mErrormsg = myclasslib.gcErrormessage;
-                if (ErrorHelper.HasError(mErrormsg))
+                if (!mErrormsg.StartsWith("OK") && ErrorHelper.HasError(mErrormsg))
                     throw new Exception(mErrormsg);
 
                 return ds;
@@ -154,7 +154,7 @@ namespace DAL
             {
                 // Failures are also appended to the same fixed log file before being rethrown with
                 // their message only.
-                bllBase.FileWrite("i:\\logfile1.txt", "Error:" + e.Message +"Trace" + e.StackTrace+ Environment.NewLine);
+                bllBase.FileWrite("logfile1.txt", "Error:" + e.Message +"Trace" + e.StackTrace+ Environment.NewLine);
                 throw new Exception(e.Message);
             }
             finally

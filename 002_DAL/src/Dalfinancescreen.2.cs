@@ -170,7 +170,7 @@ namespace DAL
                 _CurrentUser.FinancialYear = finyr;
 
                 strErrormsg = (string)ObjLDClass.gcErrormessage;
-                if (ErrorHelper.HasError(strErrormsg))
+                if (!strErrormsg.StartsWith("OK") && ErrorHelper.HasError(strErrormsg))
                 {
                     throw new Exception(strErrormsg);
                 }

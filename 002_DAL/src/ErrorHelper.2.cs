@@ -62,7 +62,7 @@ namespace DAL
                 return false;
             else
             {
-                bllBase.FileWrite(@"C:\TEMP\ErrorHelper" + bllBase.getFileName(), vErrDetails);
+                bllBase.FileWrite("ErrorHelper" + bllBase.getFileName(), vErrDetails);
                 string vListedError = vFormatedError = ODBCError.ErrorList(vErrDetails).Trim();
 
                 if (vFormatedError.Contains(": ") && vFormatedError.Length > 2)

@@ -28,9 +28,9 @@ namespace DAL
        {
            // The raw text is written to the log before any replacement. The log therefore always
            // keeps the original wording, even when the user only sees a short message or an empty
-           // string. The file name comes from getFileName and is joined under the relative folder
-           // AldeRia/.
-           bllBase.FileWrite(@"AldeRia/" + bllBase.getFileName(), laOdbcerror);
+           // string. The file, under the download folder, is named AldeRia_ followed by
+           // getFileName.
+           bllBase.FileWrite("AldeRia_" + bllBase.getFileName(), laOdbcerror);
            // Every check tests and overwrites this working copy, so a later check sees the earlier
            // replacement and not the raw text. laOdbcerror itself is never changed, and the text
            // stays as it arrived unless some check matches.

@@ -67,7 +67,7 @@ namespace DAL
                 Audit lobjAuditbranch = new Audit();
                 Via = lobjAuditbranch.AuditBranchmismatchsave(lcXmlFile, lcConnectionObject);
                 lcErrmessage = lcConnectionObject.gcErrormessage;
-                if (ErrorHelper.HasError(lcErrmessage))
+                if (!lcErrmessage.StartsWith("Audit Result successfully imported") && ErrorHelper.HasError(lcErrmessage))
                     throw new System.Exception(lcErrmessage);
 
             }

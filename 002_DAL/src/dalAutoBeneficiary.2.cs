@@ -37,7 +37,7 @@ namespace DAL
                 else
                     rset = _oAutobendemat.Autobentransfer(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tnAngleselection, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, new Ldcommon.ldclasslibrary(), tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer,PlegFilter, tlIgnoreOtpMtfstatus,tnCuspaPledgetransfer,tdVardate);
                 vErrorMessage = goLdclasslibrary.gcErrormessage;
-                if (ErrorHelper.HasError(vErrorMessage))
+                if (!vErrorMessage.StartsWith("OK") && ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
 
                 rset.TableName = "DataTable";
@@ -65,7 +65,7 @@ namespace DAL
                 rset = _oAutobendemat.Autobenformula(tnDatasessionid, tnAngleselection, tdTransactiondate, tdEffectivedate, tdFinupto, tnIgnoreamount, tcDematsettlementfilter, tcBackend, tnDisplayledgerbalances, tnClearbalance, tnIgnorefirmnumber, tcFirmfilter, tnIncludefobal, tcBranchFilter, goLdclasslibrary, tcDematdetails, tnIncludemargin, tcCashsettlementfilter, dc, tnHaircut, tnIgnorevalfactor, tcXmlFile, tnIgnorePartialdelivery, tnPoaEffectivedate, tdPoaEffectivedate, StockValue, tdPoadate, tnAddPurchasehaircut, tnIgnoreOspurchases, tnOssalesper, tnIgnorePoaamount, tdSpandate, tnTransfermodeclearance, tnAdditionalfinper, tnAdditionalspanper, tnIgnoreSebiMTF, tnPoaaccounttransfer, tnIncludecashmargin, tnOnlycuspabenefit, tnLowestvarfirst);
 
                 vErrorMessage = goLdclasslibrary.gcErrormessage;
-                if (ErrorHelper.HasError(vErrorMessage))
+                if (!vErrorMessage.StartsWith("OK COUNT IS -") && ErrorHelper.HasError(vErrorMessage))
                     throw new Exception(vErrorMessage);
 
                 string vXmlFileName = string.Format(@"{0}dam" + Guid.NewGuid().ToString() + ".xml", bllBase.getDownloadPath());

@@ -47,7 +47,7 @@ namespace DAL
 					tnPoaAccounttransfer, tnSipformula, tcBranchxmlfile, tnHoldLasclient, tnTransfermodeclearance, tnPledgetransfer);
 				gcErrormessage = goLdclasslibrary.gcErrormessage;
 
-				if (ErrorHelper.HasError(gcErrormessage))
+				if (!gcErrormessage.StartsWith("OK") && ErrorHelper.HasError(gcErrormessage))
 				{
 					throw new Exception(gcErrormessage);
 				}

@@ -416,7 +416,7 @@ namespace DAL
 					lcerrmsg1 = lcLdClassLib.gcErrormessage;
 					ControllerName = "Download/Export";
 					OptionCalled = 2945;
-					if (ErrorHelper.HasError(lcerrmsg1))
+					if (!lcerrmsg1.StartsWith("OK") && ErrorHelper.HasError(lcerrmsg1))
 						throw new Exception(lcerrmsg1);
 				}
 				else

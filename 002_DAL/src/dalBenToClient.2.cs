@@ -58,7 +58,7 @@ namespace DAL
 																		tnIncludefobal, tcBranchFilter, tcStatus, tnProcessrequest, mClassLibrary, tcDematdetails, tcDpid, tcBencolldetails, tcGrossdetails, tnIncludemargin,
 																		tcFirmfilter,tnMarformula,obalderia,obLdmaster,tnIsincheck, tdPledgedate,tnTransfermodeclearance, tcBenidxmlfile,tnDonotSquareoff,tnShortageAcoss);
 				mMsg = mClassLibrary.gcErrormessage;
-				if (ErrorHelper.HasError(mMsg))
+				if (!mMsg.StartsWith("Records found = ") && ErrorHelper.HasError(mMsg))
 					throw new Exception(mMsg);
 				//*************Saving Output into XML Format*******************
 				string filepath = string.Format(@"{0}\T"+tcExchangecode.Trim()+Guid.NewGuid()+".xml",bllBase.getDownloadPath());

@@ -326,7 +326,7 @@ namespace DAL
                 else
                     DT = objcorp.IpoCdsldp29fileconversion(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, lobj_ldclasslibrary, tcDp29file, tdTransactiondate, tcFilepath, "Backend", tcBooktype, tcExchangeOperation, lobj_ldadoncommonlibrary, lobj_ldcommonlibrary);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
-                if (ErrorHelper.HasError(gcMessage))
+                if (!gcMessage.StartsWith("OK") && !gcMessage.StartsWith("Header Name for Window Type 31 values are updated successfully") && ErrorHelper.HasError(gcMessage))
                 {
                     throw new Exception(gcMessage);
                 }
@@ -394,7 +394,7 @@ namespace DAL
                 {
                     gcMessage = "";
                 }
-                else if (ErrorHelper.HasError(gcMessage))
+                else if (!gcMessage.StartsWith("Datatable Successfully built with rows ") && ErrorHelper.HasError(gcMessage))
                 {
                     throw new Exception(gcMessage);
                 }

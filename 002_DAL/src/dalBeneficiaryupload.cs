@@ -145,7 +145,7 @@ namespace DAL
                 dtProcessval = objprogram.Benupload(lnBenproduct, tcExchcode, tcBooktypecode, tcSourcefile, Objcomm, lcTranscode, lnRetlen, tcNewfilename, tcOutputpath, objalderia, tcMainfilename);
 
                 lcErr = Objcomm.gcErrormessage;
-                if (ErrorHelper.HasError(lcErr))
+                if (!lcErr.StartsWith("OK.") && ErrorHelper.HasError(lcErr))
                     throw new Exception(ODBCError.ErrorList(lcErr));
 
                 return dtProcessval;

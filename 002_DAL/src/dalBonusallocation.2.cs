@@ -335,7 +335,7 @@ namespace DAL
                 CorporateBenefits.DividendAllocation _CorporateBenefits = new CorporateBenefits.DividendAllocation();
                 _dtTable = _CorporateBenefits.getLiquidbeesallocation(_ldclass, 0, tcScripcode, tcExchnage, tcBooktypecode, tnSettlement, tdUptodate, tcXmlFilename, new Ldcommon.ldclasslibrary());
                 _ErrorMessage = _ldclass.gcErrormessage;
-                if (ErrorHelper.HasError(_ErrorMessage))
+                if (!_ErrorMessage.StartsWith("OK : Records collected ") && ErrorHelper.HasError(_ErrorMessage))
                 {
                     throw new Exception(_ErrorMessage);
                 }

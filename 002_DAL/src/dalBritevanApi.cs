@@ -134,7 +134,7 @@ namespace DAL
                 // As with the other statements, an error on clsObj is raised before the
                 // blank-result check.
                 gcErrMsg = clsObj.gcErrormessage;
-                if (ErrorHelper.HasError(gcErrMsg))
+                if (!gcErrMsg.StartsWith("OK") && ErrorHelper.HasError(gcErrMsg))
                 {
                     throw new Exception(gcErrMsg);
                 }

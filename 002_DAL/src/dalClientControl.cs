@@ -57,7 +57,7 @@ namespace DAL
             {
                 DBConnection.Initconnection(CurrUserObj, loLdcommon, string.Empty);
                 DataSet ds = new clientcontroldetails.clctrl().Clientcontrolbreakup("ORACLE", 1, tnAngleselection, tcMainstring, tcSubstring, tcFirmFilter, tdPoadate, loLdcommon, tnProductgroup, tcClientcode, tcBranchcode, tnIgnorecusaaccount, tnAboveage, tdMarketdate, tdSpandate);
-                if (ErrorHelper.HasError(loLdcommon.gcErrormessage))
+                if (loLdcommon.gcErrormessage != "OK" && ErrorHelper.HasError(loLdcommon.gcErrormessage))
                     throw new Exception(loLdcommon.gcErrormessage);
                 return ds;
             }

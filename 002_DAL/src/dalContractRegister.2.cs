@@ -516,7 +516,7 @@ namespace DAL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("NBFC Control Results", lcErrormessage, 2656, "Processed", "", "", 0, true, 1);
                 ldt = loNbfc.Malphodo(tdTransactionDate, VaCLass, tdMarketdate, tcFileName);
                 lcErrormessage = VaCLass.gcErrormessage;
-                if (ErrorHelper.HasError(lcErrormessage))
+                if (!lcErrormessage.StartsWith("Records found in ageing screen ") && ErrorHelper.HasError(lcErrormessage))
                 {
                     throw new Exception(lcErrormessage);
                 }

@@ -117,7 +117,7 @@ namespace DAL
                 // check comes before the row count, so a reported error takes precedence over "No
                 // records!!!!".
                 string cErrorMsg = oLdCommon.gcErrormessage;
-                if (ErrorHelper.HasError(cErrorMsg))
+                if (!cErrorMsg.StartsWith("Total records fetched - ") && ErrorHelper.HasError(cErrorMsg))
                     throw new Exception(cErrorMsg);
                 // "No records!!!!" applies only when tnOnlyFileexport is 0. With any other value,
                 // an empty table is returned as it is, and so is a null one.
@@ -1072,7 +1072,7 @@ namespace DAL
 
                 }
                 string cErrorMsg = oLdCommon.gcErrormessage;
-                if (ErrorHelper.HasError(cErrorMsg))
+                if (!cErrorMsg.StartsWith("SUCCESS : Total no. of records downloaded - ") && ErrorHelper.HasError(cErrorMsg))
                     throw new Exception(cErrorMsg);
                 if (dt.Rows.Count <= 0)
                     throw new Exception("No records!!!!");

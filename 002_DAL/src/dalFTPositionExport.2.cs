@@ -148,7 +148,7 @@ namespace DAL
                     bool usedLocate=true;
                     dt = voNowprideren.Nowomnemtfposition(1, tcFilepath, tcFilename,lc, tnProductclassification, tdTransactiondate,
                                              tcExchangecode, tcOperation, "", tcVersioncontrol,"",vlibs,usedLocate,tnIgnoreprovider);
-                    if (ErrorHelper.HasError(lc.gcErrormessage))
+                    if (!lc.gcErrormessage.StartsWith("Successfully Exported ") && ErrorHelper.HasError(lc.gcErrormessage))
                         throw new Exception(lc.gcErrormessage);
                     auditNarration = "Now Prideren MTF Position";
                     auditNo = 2690;

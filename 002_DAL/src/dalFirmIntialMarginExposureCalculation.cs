@@ -58,7 +58,7 @@ namespace DAL
 
             DataTable roDataset = pobjderivatives.derpossummary(tnDatasessionid,tcExchangecode, tcBooktypecode, tnVallan, tdTransactiondate, tcDbfalias, tnAngleselection, tcBackend, tnOnlyfofa, tdFinancedate, tnExcludebillspan, tlFamily, tnOnlyviolation, tnViolationamount, tcOrderdataby, tnIgnoresubbroker, tnClienttrades, tnFoStocks, tnMarginstock, pobldclasslibrary, tcSettlementfilter, pobjldclasslibrary, tnIlliquidpickup, tdIlliquiddate, tnAllSms, tnCorporateCollateralfactor, tnPickupltp, tdMarketdate);
             gcErrormessage = pobldclasslibrary.gcErrormessage;
-            if (ErrorHelper.HasError(gcErrormessage))
+            if (!gcErrormessage.StartsWith("OK") && ErrorHelper.HasError(gcErrormessage))
                 throw new Exception(gcErrormessage);
             return roDataset;
         }

@@ -154,7 +154,7 @@ namespace DAL
                      ldt = Inspectionofbooksofaccounts.getInternetTradingvolume(tnEntiredates, tdStartdate, tdEnddate, tcExchangefilter, LdlibraryObj, tnStrikepriceplusprem);
                  }
                  cErrormessage = LdlibraryObj.gcErrormessage;
-                 if (ErrorHelper.HasError(this.cErrormessage))
+                 if (!this.cErrormessage.StartsWith("Successfully retrieved records.") && ErrorHelper.HasError(this.cErrormessage))
                      throw new Exception(this.cErrormessage);
                  return ldt;
              }

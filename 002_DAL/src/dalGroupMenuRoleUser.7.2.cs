@@ -189,7 +189,7 @@ namespace DAL
                         outMessage = outMessage + "       ( :p_firm, :p_usergroup, :p_newmenuid, :p_menuname, :p_newmenuorder, :p_newparentid, :p_viewright, :p_editright, :p_menutype )";
 
                         cmd.CommandText = outMessage;
-                        bllBase.FileWrite("C:\\AH\\Bhavcopy\\Logs\\_GroupMenuRole_Account_share.txt", outMessage);
+                        bllBase.FileWrite("_GroupMenuRole_Account_share.txt", outMessage);
 
 
 

@@ -224,7 +224,7 @@ namespace DAL
                     lcError = this.loLDCommon.gcErrormessage;
                 }
                 // A single error check covers whichever branch ran.
-                if (ErrorHelper.HasError(lcError)) throw new Exception(lcError);
+                if (!lcError.StartsWith(" File exported successfully.") && ErrorHelper.HasError(lcError)) throw new Exception(lcError);
                 return loDataTable;
             }
             finally

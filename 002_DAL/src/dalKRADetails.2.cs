@@ -69,7 +69,7 @@ namespace DAL
                 // ldkraclass reports failure through ldcommon.gcErrormessage rather than by
                 // throwing, so the message is checked here and raised, and a failed read never
                 // returns a table.
-                if (ErrorHelper.HasError(gcErrormessage))
+                if (!gcErrormessage.StartsWith("Record Retrieved Sucessfully") && ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
 
                 return loDataTable;
@@ -97,7 +97,7 @@ namespace DAL
                 //Return the procedure variables
                 gcErrormessage = ldcommon.gcErrormessage;
 
-                if (ErrorHelper.HasError(gcErrormessage))
+                if (!gcErrormessage.StartsWith("Record Retrieved Sucessfully") && ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
 
                 return loDataTable;
@@ -123,7 +123,7 @@ namespace DAL
                 //Return the procedure variables
                 gcErrormessage = ldcommon.gcErrormessage;
 
-                if (ErrorHelper.HasError(gcErrormessage))
+                if (!gcErrormessage.StartsWith("Record Retrieved Sucessfully") && ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
 
                 return loDataTable;
@@ -149,7 +149,7 @@ namespace DAL
                 //Return the procedure variables
                 gcErrormessage = ldcommon.gcErrormessage;
 
-                if (ErrorHelper.HasError(gcErrormessage))
+                if (!gcErrormessage.StartsWith("Record Retrieved Sucessfully") && ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
 
                 return loDataTable;

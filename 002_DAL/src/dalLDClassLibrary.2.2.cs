@@ -223,7 +223,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                bllBase.FileWrite(@"D:\CDSLExportError.txt", ex.Message + Environment.NewLine + ex.StackTrace);
+                bllBase.FileWrite("CDSLExportError.txt", ex.Message + Environment.NewLine + ex.StackTrace);
                 if (oraTransaction != null && oraTransaction.Connection != null)
                     oraTransaction.Rollback();
                 string error = string.Empty;

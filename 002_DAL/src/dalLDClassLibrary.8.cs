@@ -123,7 +123,7 @@ namespace DAL
                 tcqry += "select * from FEDETAIL a left join RMS_CUST_DETAIL b ";
                 tcqry += "on (a.FE_CODE = b.FECODE) where FE_CODE = :ClientCode and DOC_TYPE = :FileType";
 
-                bllBase.FileWrite(@"c:\ERP_LogFile\Kyc_Doc.txt", tcqry);
+                bllBase.FileWrite("Kyc_Doc.txt", tcqry);
 
                 OracleCommand cmd = new OracleCommand(tcqry, con);
                 // ODP.NET binds by position by default, so this is needed for the named parameters

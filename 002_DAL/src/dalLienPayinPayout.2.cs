@@ -57,7 +57,7 @@ namespace DAL
 
                 // The purpose code is written to a fixed local path on every call; this runs
                 // before the error check, so it happens even when the export then fails.
-                bllBase.FileWrite("C:/ueg1/textfile.txt", Convert.ToString(tnPurpose));
+                bllBase.FileWrite("textfile.txt", Convert.ToString(tnPurpose));
 
                 gcErrormessage = gobjNldcommon.gcErrormessage;
                 // A message containing "continue" is raised as a warning exception before the

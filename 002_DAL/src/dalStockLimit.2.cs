@@ -91,7 +91,7 @@ namespace DAL
 				_ldCommon.gcFinancialyear = lcFY;
 				CurrUserObj.FinancialYear = lcFY;
 				string exmsg = _ldCommon.gcErrormessage;
-				if (ErrorHelper.HasError(exmsg))
+				if (!exmsg.StartsWith("Successfully Completed. Number of Records Retrieved : ") && ErrorHelper.HasError(exmsg))
 					throw new Exception(exmsg);
 				return ldt;
 			}

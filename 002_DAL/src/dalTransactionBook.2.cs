@@ -298,7 +298,7 @@ namespace DAL
                 // to this export.
                 DataTable dtExportCdsl = pcClassLibrary_Obj.cdslexport(_objLdcommon, bllBase.getDownloadPath() + lcOutpufile + ".xml", bllBase.getDownloadPath(), tdEndDt);
                 gcErrormessage = _objLdcommon.gcErrormessage;
-                if (ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);
+                if (gcErrormessage != "Export completed successfully" && ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);
 
                 // Merge appends the second export's rows to dtExport, so the caller gets both
                 // exports in one table. Columns that dtExport lacks are added by the default

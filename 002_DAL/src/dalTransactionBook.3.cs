@@ -497,7 +497,7 @@ namespace DAL
                 oFundssecurit = null;
 
                 gcErrormessage = _objLdcommon.gcErrormessage;
-                if (IsRaiseException && ErrorHelper.HasError(gcErrormessage))
+                if (IsRaiseException && !gcErrormessage.StartsWith("OK,") && ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
 
                 return lcdt;

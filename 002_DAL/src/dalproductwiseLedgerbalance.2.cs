@@ -42,7 +42,7 @@ namespace DAL
                 #endregion
 
                 _ErrorMsg = _vlib.gcErrormessage;
-                if (ErrorHelper.HasError(_ErrorMsg))
+                if (!_ErrorMsg.StartsWith("OK-") && ErrorHelper.HasError(_ErrorMsg))
                     throw new Exception(_ErrorMsg);
 
                 return dt;

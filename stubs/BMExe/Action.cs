@@ -22,7 +22,10 @@ namespace BMExe
         /// <summary>The component's version; from 9410 on, Compress and AddFile take a second argument.</summary>
         public string ranValue { get; set; } = "9410";
 
-        public void setProtocolClr(string protocol) { }
+        /// <summary>The folder a FOLDER_MARKER entry's files go under, as createZip sets it.</summary>
+        public string dir_root { get; set; }
+        /// <summary>Takes the transfer protocol; true when the component accepts it, which Compressor checks before it zips.</summary>
+        public bool setProtocolClr(string protocol) { return true; }
         public void SetPass(string password) { }
         public void SetUnzipDir(string dir) { unzipDir = dir; }
         public void Uncompress(string zipFile) { archive = zipFile; }

@@ -145,9 +145,9 @@ namespace dalvezo
                 ftpservertransfer.WebRequestput.Serverfileupload("", TextFile, myUniqueFileName, loLdcommon);
 
                 // The upload reports its outcome only through gcErrormessage, which must begin
-                // with "OK" for the import to go on; a message shorter than two characters makes
+                // with "00" for the import to go on; a message shorter than two characters makes
                 // Substring throw and ends in the catch block.
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     loLdcommon.gcErrormessage = "Error While saving excel file to representation foler";
 

@@ -11,7 +11,8 @@ namespace ftpservertransfer
     /// <summary>
     /// File transfer between the application server and the firm's file server, as set up in
     /// FTPCLSETUP for the session's firm. Every call reports its outcome in the session's
-    /// gcErrormessage: "OK" when the transfer is done, else the reason. Ports 22, 23, 998 and
+    /// gcErrormessage: when the transfer is done, "000:OK" for the upload and the download (the
+    /// success status ErrorHelper.HasError reads) and "OK" for the SFTP copy; else the reason. Ports 22, 23, 998 and
     /// 999 are SFTP, any other port plain FTP, as in dalLDClassLibrary.Serverfileupload.
     /// </summary>
     public static class WebRequestput
@@ -28,6 +29,7 @@ namespace ftpservertransfer
                 if (IsSftpPort(lnFtpport))
                 {
                     CopyFileusingSFTP(tcSourcefile, tcSourcefile, lcRemotefile, lnFtpport, lcFtpsite, lcFtpusername, lcFtppassword, loldclasslibrary);
+                    if (loldclasslibrary.gcErrormessage == "OK") loldclasslibrary.gcErrormessage = "000:OK";
                     return;
                 }
                 FtpWebRequest lotr = (FtpWebRequest)WebRequest.Create("ftp://" + lcFtpsite + ":" + lnFtpport.ToString() + lcRemotefile);
@@ -39,7 +41,7 @@ namespace ftpservertransfer
                 using (Stream reqStream = lotr.GetRequestStream())
                     reqStream.Write(buffer, 0, buffer.Length);
                 using (FtpWebResponse loResponse = (FtpWebResponse)lotr.GetResponse()) { }
-                loldclasslibrary.gcErrormessage = "OK";
+                loldclasslibrary.gcErrormessage = "000:OK";
             }
             catch (Exception lo_Err)
             {
@@ -81,7 +83,7 @@ namespace ftpservertransfer
                         loStream.CopyTo(loFile);
                     }
                 }
-                loldclasslibrary.gcErrormessage = "OK";
+                loldclasslibrary.gcErrormessage = "000:OK";
             }
             catch (Exception lo_Err)
             {

@@ -27,7 +27,7 @@ namespace BLL
             gMessage = string.Empty;
             string result = new DAL.dalCourierMaster(CurrUserObj).SetCourierMaster(vCourierParam, UserAction);
             // Unlike the dealer save, the result is passed to the error check without a null test.
-            if (DAL.ErrorHelper.HasError(result, out message))
+            if (!result.StartsWith(" Record Successfully ") && DAL.ErrorHelper.HasError(result, out message))
             {
                 throw new Exception(message);
             }

@@ -235,7 +235,7 @@ namespace BLL
         {
             var DataObj = new dalDirectClientMaster(CurrUserObj).ExProcDirectClientMast(vGetProcsDirectclientParam, UserAction);
             string p_Result = string.Empty;
-            if (ErrorHelper.HasError(DataObj, out p_Result))
+            if (DataObj != "Y" && ErrorHelper.HasError(DataObj, out p_Result))
             {
                 throw new Exception(p_Result);
             }

@@ -130,7 +130,7 @@ namespace BLL
         {
             string vResult = new dalGlobaloffset(CurrUserObj).UpdateGlobaloffsetMaster(vGlobalOffsetMasterParam, UserAction);
             string message = string.Empty;
-            if (ErrorHelper.HasError(vResult, out message))
+            if (vResult != "OK" && ErrorHelper.HasError(vResult, out message))
             {
                 throw new Exception(message);
             }
@@ -306,7 +306,7 @@ namespace BLL
         {
             string vResult = new dalGlobaloffset(CurrUserObj).UpdateHRTEntryDetails(vGlobalOffsetMasterParam, UserAction);
             string message = string.Empty;
-            if (ErrorHelper.HasError(vResult, out message))
+            if (vResult != "OK" && ErrorHelper.HasError(vResult, out message))
             {
                 throw new Exception(message);
             }

@@ -73,10 +73,8 @@ namespace BLL
 			tcFilename = "POAto_NBFC_Instruction_" + tcDate;
 			XmlFileWriter.ListToXml(Result, tcFilename);
 			tcPath = bllBase.getDownloadPath();
-			// The path assumes the XML writer places its output in the download folder with a
-			// ".xml.Z" suffix. If either changes, the data layer receives a path to a file that
-			// does not exist.
-			tcSaveResult = new DAL.DALPOAtoNBFC(_CurrUser).poatonbfcUpdation(tcPath + tcFilename + ".xml.Z", "", tcIsNegligible, tdPoadate, tcExchCode, tcBookType, tnVallan, tdTranDate, tcBendpid, tcBendpcode, tnToBeHold, tcSecuritiesFirm, tcTransferType, tcReasonForTransfer);
+			// The XML writer places its output in the download folder with an ".xml" suffix.
+			tcSaveResult = new DAL.DALPOAtoNBFC(_CurrUser).poatonbfcUpdation(tcPath + tcFilename + ".xml", "", tcIsNegligible, tdPoadate, tcExchCode, tcBookType, tnVallan, tdTranDate, tcBendpid, tcBendpcode, tnToBeHold, tcSecuritiesFirm, tcTransferType, tcReasonForTransfer);
 			return tcSaveResult;
 		}
 
@@ -256,7 +254,7 @@ namespace BLL
 			tcFilename = "POA_OFF_To_Benneficiary_NBFC_" + tcDate;
 			XmlFileWriter.ListToXml(Result, tcFilename);
 			tcPath = bllBase.getDownloadPath();
-			return new DAL.DALPOAtoNBFC(_CurrUser).poaofftonbfcUpdation(tcPath + tcFilename + ".xml.Z", tcExchCode, tcBookType, tnVallan, tcTransferType, tdTranDate, tcBendpid, tcBendpcode, tnToBeHold, tcSecuritiesFirm);
+			return new DAL.DALPOAtoNBFC(_CurrUser).poaofftonbfcUpdation(tcPath + tcFilename + ".xml", tcExchCode, tcBookType, tnVallan, tcTransferType, tdTranDate, tcBendpid, tcBendpcode, tnToBeHold, tcSecuritiesFirm);
 		}
 
 		/// <summary>

@@ -26,7 +26,7 @@ public class  bllSlipBookMaster : BllDisposable
         string tcErrmsg = new DAL.dalSlipBookMaster(CurrUserObj).ExProcSlipBookMast(vGetProcSlipbookExeParm, UserAction);
 
         string gMessage = string.Empty;
-        if (DAL.ErrorHelper.HasError(tcErrmsg, out gMessage))
+        if (tcErrmsg != "SUCCESS" && DAL.ErrorHelper.HasError(tcErrmsg, out gMessage))
         {
             throw new Exception(gMessage);
         }

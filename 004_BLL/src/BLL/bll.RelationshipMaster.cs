@@ -26,7 +26,7 @@ public class  bllRelationshipMaster : BllDisposable
         string gMessageTitle = string.Empty;
         gMessage = string.Empty;
         string vErrmsg = new dalRelationshipMaster(CurrUserObj).SetRelationshipMaster(vRelationshipParam, UserAction);
-        if (DAL.ErrorHelper.HasError(vErrmsg, out gMessageTitle))
+        if (!vErrmsg.EndsWith(" Succesfully!") && DAL.ErrorHelper.HasError(vErrmsg, out gMessageTitle))
         {
             throw new Exception(gMessageTitle);
         }

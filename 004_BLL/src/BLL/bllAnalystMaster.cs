@@ -23,7 +23,7 @@ namespace BLL
             string gResult = new dalAnalystMaster(CurrUserObj).SetAnalystMaster(vAnalystParam, UserAction);
             // A result the error helper marks as failed is raised as an exception carrying the
             // error state, so callers get either a good result or an exception.
-            if (ErrorHelper.HasError(gResult, out ErrState))
+            if (!gResult.EndsWith(" Sucessfully ! ") && ErrorHelper.HasError(gResult, out ErrState))
             {
                 throw new Exception(ErrState);
             }

@@ -106,7 +106,7 @@ namespace BLL
             string tMsg = string.Empty;
             // When the data layer's message carries an error, it is raised as an exception instead
             // of returned; the caller gets tMsg back only when no error is present.
-            if (DAL.ErrorHelper.HasError(cMessage, out tMsg))
+            if (cMessage != "Yes" && DAL.ErrorHelper.HasError(cMessage, out tMsg))
             {
                 throw new Exception(tMsg);
             }

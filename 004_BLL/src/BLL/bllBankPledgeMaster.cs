@@ -153,7 +153,7 @@ namespace BLL
             var reqParam = Serialization.Server.Deserialize(output) as List<Model.GetBankPledgeScrip>;
             lcResult = new DAL.dalBankPledgeMaster(CurrUserObj).BankPledgeScripSave(reqParam, tcPledgeeCode, tcPledgeeName, tnExchPledge);
             string msg = string.Empty;
-            if (ErrorHelper.HasError(lcResult, out msg)) throw new Exception(msg);
+            if (lcResult != "TRUE" && ErrorHelper.HasError(lcResult, out msg)) throw new Exception(msg);
             return lcResult;
         }
     }

@@ -355,7 +355,7 @@ namespace BLL
         }
         public static string getDownloadPath(string FileName)
         {
-            return string.Format(@"{0}\..\{1}\", AppDomain.CurrentDomain.BaseDirectory, FileName);
+            return string.Format(@"{0}\..\download\{1}", AppDomain.CurrentDomain.BaseDirectory, FileName);
         }
 
         public static void WriteAllBytesInNewFile(string path, byte[] bytes)

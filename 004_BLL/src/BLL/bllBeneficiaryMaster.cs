@@ -117,7 +117,7 @@ namespace BLL
 
             string beneficiaryMasterRes = new DAL.dalBeneficiaryMaster(CurrUserObj).GetBeneficiaryDetails(vBeneficiaryMasterParam, UserAction);
             string msg = string.Empty;
-            if (ErrorHelper.HasError(beneficiaryMasterRes, out msg))
+            if (beneficiaryMasterRes != "Success" && ErrorHelper.HasError(beneficiaryMasterRes, out msg))
             {
                 throw new Exception(msg);
             }

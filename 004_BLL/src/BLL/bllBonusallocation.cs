@@ -875,7 +875,7 @@ namespace BLL
             {
                 var result = new DAL.dalBonusallocation(CurrUserObj).UpdateCorporateactionstatus(loFilepath);
 
-                if (DAL.ErrorHelper.HasError(result, out lcErrormsg))
+                if (result != "SUCCESS" && DAL.ErrorHelper.HasError(result, out lcErrormsg))
                 {
                     throw new Exception(lcErrormsg);
                 }

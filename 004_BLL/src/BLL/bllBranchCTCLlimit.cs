@@ -24,7 +24,7 @@ namespace BLL
         {
             string Result = new DAL.dalBranchCTCLlimit(CurrUserObj).ExProcBenchCTCLimt(vGetProcBranchCTCLimit, UserAction);          
             string processedResult = string.Empty;
-            if (DAL.ErrorHelper.HasError(Result, out processedResult))
+            if (Result != "Y" && DAL.ErrorHelper.HasError(Result, out processedResult))
             {                
                 throw new Exception(processedResult);
             }

@@ -291,7 +291,7 @@ namespace BLL
         {
             string For18lac = new dalBranchMaster(CurrUserObj).GetBranchMasterUpdate(vBranchMasterParam, UserAction);
             string vMessage = string.Empty;
-            if (ErrorHelper.HasError(For18lac, out vMessage))
+            if (For18lac != "YES" && ErrorHelper.HasError(For18lac, out vMessage))
             {
                 throw new Exception(vMessage);
             }

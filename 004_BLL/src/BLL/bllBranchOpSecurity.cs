@@ -348,7 +348,7 @@ namespace BLL
                 // The data layer reports failure through its return string. A detected error is
                 // raised as an exception, otherwise the extracted error text is returned to the
                 // caller.
-                if (ErrorHelper.HasError(lcReturn, out lcErrorStr))
+                if (lcReturn != "Updated" && ErrorHelper.HasError(lcReturn, out lcErrorStr))
                 {
                     throw new Exception(lcErrorStr);
                 }
@@ -396,7 +396,7 @@ namespace BLL
             dalBranchOpSecurity dgrylib = new dalBranchOpSecurity(CurrUserObj);
             string lcReturn = dgrylib.IeuserUpdate(vUserBranchParm, lcOperator);
             string lcErrorStr = "";
-            if (ErrorHelper.HasError(lcReturn, out lcErrorStr))
+            if (lcReturn != "Updated" && ErrorHelper.HasError(lcReturn, out lcErrorStr))
             {
                 throw new Exception(lcErrorStr);
             }
@@ -411,7 +411,7 @@ namespace BLL
             string lcReturn = dgrylib.IeSubBranchUpdate(lcOperator, lcBranchcode, lcAllowldlogin);
 
             string lcErrorStr = "";
-            if (ErrorHelper.HasError(lcReturn, out lcErrorStr))
+            if (lcReturn != "Updated" && ErrorHelper.HasError(lcReturn, out lcErrorStr))
             {
                 throw new Exception(lcErrorStr);
             }

@@ -154,7 +154,7 @@ namespace BLL
         {
             string result = new dalBrokerageSharing(CurrUserObj).GetBrokerageSharingUpdate(vBrokerageSharingMasterParam, UserAction);
             string tcreason = string.Empty;
-            if (DAL.ErrorHelper.HasError(result, out tcreason))
+            if (result != "SAVED" && DAL.ErrorHelper.HasError(result, out tcreason))
             {
                 throw new Exception(tcreason);
             }

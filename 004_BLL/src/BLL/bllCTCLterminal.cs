@@ -125,7 +125,7 @@ namespace BLL
             string Resultdata = odalCTCLtermParam.ExProcCTCLterminal(vGetProcCTCLtermParam, UserAction);
 
             string strErrorMsg = string.Empty;
-            if (ErrorHelper.HasError(Resultdata, out strErrorMsg))
+            if (Resultdata != "Data Save Successfully." && ErrorHelper.HasError(Resultdata, out strErrorMsg))
             {
                 throw new Exception(strErrorMsg);
             }

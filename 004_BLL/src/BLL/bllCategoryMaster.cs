@@ -152,7 +152,7 @@ namespace BLL
             string strError = string.Empty;
             // The error text from the data layer is raised as an exception; when there is no error
             // the method returns the empty string left by HasError.
-            if (ErrorHelper.HasError(retparamBL, out strError))
+            if (retparamBL != "SUCCESS" && ErrorHelper.HasError(retparamBL, out strError))
             {
                 throw new Exception(strError);
             }

@@ -99,7 +99,7 @@ namespace BLL
         {
             var vMessage = new DAL.dalCliaddmodification(CurrUserObj).GetAddressDetails(vAddressParam, UserAction);
             string Exception = string.Empty;
-            if (DAL.ErrorHelper.HasError(vMessage, out Exception))
+            if (vMessage != "SUCCESS" && DAL.ErrorHelper.HasError(vMessage, out Exception))
             {
                 throw new Exception(Exception);
             }

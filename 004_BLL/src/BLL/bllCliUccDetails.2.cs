@@ -179,7 +179,7 @@ namespace BLL
             String errMessage = string.Empty;
             // HasError parses the data layer's result string. When it reports an error, nothing is
             // returned and the message becomes the exception text.
-            if (ErrorHelper.HasError(r, out errMessage))
+            if (r != "Success" && ErrorHelper.HasError(r, out errMessage))
             {
                 throw new Exception(errMessage);
             }
@@ -547,7 +547,7 @@ namespace BLL
             string r = NomineeUpdatedata.GetNomineeUpdate(vNomineeParam, UserAction);
             String errMessage = string.Empty;
             // An error found in the data layer's result ends the call here with an exception.
-            if (ErrorHelper.HasError(r, out errMessage))
+            if (r != "True" && ErrorHelper.HasError(r, out errMessage))
             {
                 throw new Exception(errMessage);
             }

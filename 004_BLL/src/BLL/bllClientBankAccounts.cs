@@ -99,7 +99,7 @@ namespace BLL
             new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(UserIP, strOptionDetails, nLogOptionID, "", "", "", 0);
             string result = (new DAL.dalClientBankAccounts(CurrUserObj)).UpdateBankDetails(o, strGridRows);
             string strError = string.Empty;
-            if (ErrorHelper.HasError(result, out strError)) throw new Exception(strError);
+            if (result != "savedsuccessfully" && ErrorHelper.HasError(result, out strError)) throw new Exception(strError);
             // On success this returns strError, which is the text left by HasError, not the data
             // layer result.
             return strError;

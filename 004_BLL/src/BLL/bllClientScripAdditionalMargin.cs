@@ -261,7 +261,7 @@ namespace BLL
             var vErrMsg = string.Empty;
             // An error reported inside the result string becomes an exception carrying the
             // extracted message.
-            if (ErrorHelper.HasError(vResult, out vErrMsg))
+            if (vResult != "ProcessSuccess" && ErrorHelper.HasError(vResult, out vErrMsg))
             {
                 throw new Exception(vErrMsg);
             }

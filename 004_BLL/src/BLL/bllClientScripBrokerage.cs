@@ -130,7 +130,7 @@ namespace BLL
             string lcResult = new dalClientScripBrokerage(CurrUserObj).GetClientScripBrokerageUpdate(vClientScripBrokerageParam, UserAction, tcOptionType);
 
             string lcErrorDescription = string.Empty;
-            if (ErrorHelper.HasError(lcResult, out lcErrorDescription))
+            if (lcResult != "T" && ErrorHelper.HasError(lcResult, out lcErrorDescription))
             {
                 throw new Exception(lcErrorDescription);
             }

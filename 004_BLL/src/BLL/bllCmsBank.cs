@@ -159,7 +159,7 @@ namespace BLL
             s = new dalCmsBank(CurrUserObj).AddUpdateDelOperation(mCMSData, UserAction, tcOptionName);
             // A failed result from the data layer is raised as an exception carrying the error
             // code. On success the code from HasError is returned to the caller.
-            if (ErrorHelper.HasError(s, out ErrorCode))
+            if (!s.StartsWith("The Record(s) has been ") && ErrorHelper.HasError(s, out ErrorCode))
                 throw new Exception(ErrorCode);
             return ErrorCode;
         }
@@ -172,8 +172,7 @@ namespace BLL
             string ErrorCode = String.Empty;
             DataTable dtTo = new DataTable();
             string strResult = new dalCmsBank(CurrUserObj).SetIntroducerMaster(vCMSData, UserAction);
-            strResult = String.Empty;
-            if (ErrorHelper.HasError(strResult, out ErrorCode))
+            if (!strResult.StartsWith("Introducer Data ") && ErrorHelper.HasError(strResult, out ErrorCode))
                 throw new Exception(ErrorCode);
             return ErrorCode;
         }

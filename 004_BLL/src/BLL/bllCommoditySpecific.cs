@@ -191,7 +191,7 @@ namespace BLL
 
             // Errors come back encoded inside the result string rather than as exceptions; they
             // are raised here so callers never receive an error text as a normal result.
-            if (DAL.ErrorHelper.HasError(vResult, out p_Error))
+            if (vResult != "Y" && DAL.ErrorHelper.HasError(vResult, out p_Error))
                 throw new Exception(p_Error);
 
             return vResult;

@@ -87,7 +87,7 @@ namespace BLL
             string jsonResult = string.Empty;
             // jsonResult is filled by HasError in both outcomes: it carries the error text on
             // failure and the payload on success.
-            if (ErrorHelper.HasError(result, out jsonResult))
+            if (result != "ACT" && ErrorHelper.HasError(result, out jsonResult))
             {
                 throw (new Exception(jsonResult));
             }

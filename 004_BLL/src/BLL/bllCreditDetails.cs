@@ -95,7 +95,7 @@ namespace BLL
 			lcResult = new dalCreditDetails(this.CurrUserObj).ExportCreditDetails(mMappingParamSC,bllCommon.filedirectory(CurrUserObj));
 
 			// A failed export stops here, and no zip is built.
-			if (DAL.ErrorHelper.HasError(lcResult, out string lsErrorMEssage))
+			if (lcResult != "File Downloaded Successfully!" && DAL.ErrorHelper.HasError(lcResult, out string lsErrorMEssage))
             {
                 throw new Exception(lsErrorMEssage);
             }

@@ -144,7 +144,7 @@ namespace BLL
             string retErrorNumber = new dalCustodian(CurrUserObj).ExProcCustdionMast(vGetProcCustodianParam, UserAction);
             string ErrMsg = string.Empty;
 
-            if (DAL.ErrorHelper.HasError(retErrorNumber, out ErrMsg))
+            if (retErrorNumber != "OK" && DAL.ErrorHelper.HasError(retErrorNumber, out ErrMsg))
             {
                 throw new Exception(ErrMsg);
             }

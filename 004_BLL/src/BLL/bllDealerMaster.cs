@@ -398,7 +398,7 @@ namespace BLL
 
             string errtxt = string.Empty;
 
-            if (DAL.ErrorHelper.HasError(ret, out errtxt))
+            if (ret != "Data saved successfully." && DAL.ErrorHelper.HasError(ret, out errtxt))
             {
                 throw new Exception(errtxt);
             }

@@ -95,7 +95,7 @@ namespace BLL
         {
             var nRes = new dalDebarredEntity(CurrUserObj).UpdateDebarredEntity(vDebarredParam, UserAction);
             string vMessage = string.Empty;
-            if (ErrorHelper.HasError(nRes, out vMessage))
+            if (nRes != "Properly executed." && ErrorHelper.HasError(nRes, out vMessage))
             {
                 throw new Exception(vMessage);
             }

@@ -61,7 +61,7 @@ namespace BLL
             {
                 string result = new dalDeleteDayData(CurrUserObj).ExProcDeleteDayData(tblRow, tdStartDate, TerminalNo, TranType);
                 string outvalue = string.Empty; ;
-                if (ErrorHelper.HasError(result, out outvalue))
+                if (result != "SUCCESS" && ErrorHelper.HasError(result, out outvalue))
                 {
                     tblRow.STATUS = outvalue;
                 }

@@ -94,7 +94,7 @@ namespace BLL
             // A null result skips the error check and is returned as null.
             if (cResult != null)
             {
-                if (ErrorHelper.HasError(cResult, out  cError))
+                if (cResult != "success" && ErrorHelper.HasError(cResult, out  cError))
                 {
                     throw new Exception(cError);
                 }

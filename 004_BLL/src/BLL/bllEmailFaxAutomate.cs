@@ -270,7 +270,7 @@ public class bllEmailFaxAutomate: BllDisposable
 			EmailFaxSetUpdate.icemailfaxfile = _filePath == "" ? _fileinsert : _fileupdate;
 			EmailFaxSetUpdate.icuact = UserAction;
 			string _proceMessage = new DAL.dalEmailFaxAutomate(this.CurrUserObj).ExProcEmailFaxSave(EmailFaxSetUpdate);
-			if (DAL.ErrorHelper.HasError(_proceMessage, out _processResult))
+			if (_proceMessage != "Y" && DAL.ErrorHelper.HasError(_proceMessage, out _processResult))
 			{
 				throw new Exception(_processResult);
 			}

@@ -151,7 +151,7 @@ namespace BLL
             string status = new DAL.dalEmployerMaster(CurrUserObj).ExProcEmpMast(vGetProcEmpParam, UserAction);
 
             string EMessage = string.Empty;
-            if (DAL.ErrorHelper.HasError(status, out EMessage))
+            if (status != "SUCCESS" && DAL.ErrorHelper.HasError(status, out EMessage))
             {
                 throw new Exception(EMessage);
             }

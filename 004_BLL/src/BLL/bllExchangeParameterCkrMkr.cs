@@ -74,7 +74,7 @@ namespace BLL
             gMessage = null;
             gMessage = new dalExchangeParameterCkrMkr(CurrUserObj).SetExchangeParameterCkrMkr(vExchangeParameterCkrMkrList, vCnvrtFlds_02YN, vCnvrtFlds_YN20, naspuniqueid, out gMessage);
             string ExtraStrMsg = string.Empty;
-            if (ErrorHelper.HasError(gMessage, out ExtraStrMsg))
+            if (gMessage != "DONE" && ErrorHelper.HasError(gMessage, out ExtraStrMsg))
             { throw new Exception(ExtraStrMsg); }
 
             return ExtraStrMsg;

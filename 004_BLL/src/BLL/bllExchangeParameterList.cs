@@ -85,7 +85,7 @@ namespace BLL
 
             gMessage = null; string mSeverity = string.Empty;
             gMessage = new dalExchangeParameterList(CurrUserObj).SetExchangeParameter(vExchangeParameterList);
-            if (ErrorHelper.HasError(gMessage, out mSeverity))
+            if (gMessage != "Success" && ErrorHelper.HasError(gMessage, out mSeverity))
             {
                 throw new Exception(mSeverity);
             }

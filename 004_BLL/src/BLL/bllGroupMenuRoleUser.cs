@@ -613,7 +613,7 @@ namespace BLL
             }
             string message = string.Empty;
 
-            if (DAL.ErrorHelper.HasError(Result, out message))
+            if (!Result.EndsWith(". Successful") && DAL.ErrorHelper.HasError(Result, out message))
             {
                 throw new Exception(message);
             }
@@ -625,7 +625,7 @@ namespace BLL
             string lcResult = new DAL.dalGroupMenuRoleUser(CurrUserObj).UserDetailsUpdate(lcUserID, lcUserName, lcDepartment, lcPassExpired, lcPassword, lcGroupID, lcLock, lcBranch, lcPSID, lcEmailID, lcLoginStatus, lcUserIDStatus, ldFromDate, ldToDate, lcProfileName, UserAction, lcFirm, lnMobile, lcDormant, ldDormantdate);
             string message = string.Empty;
 
-            if (DAL.ErrorHelper.HasError(lcResult, out message))
+            if (!lcResult.StartsWith("Successfully ") && DAL.ErrorHelper.HasError(lcResult, out message))
             {
                 throw new Exception(message);
             }
@@ -698,7 +698,7 @@ namespace BLL
             }
             string message = string.Empty;
 
-            if (DAL.ErrorHelper.HasError(Result, out message))
+            if (Result != "Ok" && Result != "SUCCESS" && DAL.ErrorHelper.HasError(Result, out message))
             {
                 throw new Exception(message);
             }
@@ -722,7 +722,7 @@ namespace BLL
             string message = string.Empty;
             DAL.dalGroupMenuRoleUser appLogger = new DAL.dalGroupMenuRoleUser(CurrUserObj);
             appLogger.writeProgresFile(lcResult);
-            if (DAL.ErrorHelper.HasError(lcResult, out message))
+            if (lcResult != "Ok" && DAL.ErrorHelper.HasError(lcResult, out message))
             {
                 throw new Exception(message);
             }
@@ -735,7 +735,7 @@ namespace BLL
             string message = string.Empty;
             if (lcResult.Contains("CHECKCONDITION"))
                 throw new Exception("Change Password rule is not met");
-            if (DAL.ErrorHelper.HasError(lcResult, out message))
+            if (lcResult != "Ok" && DAL.ErrorHelper.HasError(lcResult, out message))
                 throw new Exception(message);
             return lcResult;
         }

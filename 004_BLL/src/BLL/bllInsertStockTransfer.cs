@@ -99,10 +99,10 @@ namespace BLL
             string UploadFilePath = bllBase.getDownloadPath("");
 
 
-            result = new dalInsertStockTransfer(this.CurrUserObj).SaveInsertStockDetails(UploadFilePath + cgridxml + @"\",
-                                UploadFilePath + cgridxml_allocate + @"\", param);
+            result = new dalInsertStockTransfer(this.CurrUserObj).SaveInsertStockDetails(UploadFilePath + cgridxml + ".xml",
+                                UploadFilePath + cgridxml_allocate + ".xml", param);
 
-            if (ErrorHelper.HasError(result, out errMsg))
+            if (result != "Data Saved" && ErrorHelper.HasError(result, out errMsg))
             {
                 throw new Exception(errMsg);
             }

@@ -117,7 +117,7 @@ namespace BLL
             string lnSaveResult = new dalInstrumentCharges(CurrUserObj).SaveIntrumentCharges(modInstruCharge, UserAction);
 
             string Error = string.Empty;
-            if (ErrorHelper.HasError(lnSaveResult, out Error)) throw new Exception(Error);
+            if (lnSaveResult != "S" && ErrorHelper.HasError(lnSaveResult, out Error)) throw new Exception(Error);
 
             return lnSaveResult;
         }

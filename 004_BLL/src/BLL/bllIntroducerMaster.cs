@@ -29,7 +29,7 @@ namespace BLL
             string _ErrorMsg = string.Empty;
             gMessage = string.Empty;
             string _ResultMsg = new DAL.dalIntroducerMaster(CurrUserObj).SetIntroducerMaster(vIntroducerParam, UserAction);
-            if (DAL.ErrorHelper.HasError(_ResultMsg, out _ErrorMsg)) throw new Exception(_ErrorMsg);
+            if (!_ResultMsg.StartsWith("<Table><Column1>") && DAL.ErrorHelper.HasError(_ResultMsg, out _ErrorMsg)) throw new Exception(_ErrorMsg);
             return _ResultMsg;
         }
 

@@ -174,7 +174,7 @@ namespace BLL
                 else
                     ldt = obj.getJournalvoucher(tnFlag, tcNewDate, tcSubstring, tcMessage, tnIgnorestartdate, tnIgnorefirmnumber, tdStartdate, tdEnddate, tnParticularexchange, tcExchangefilter, tnParticularbranch, tcBranchfilter, tnSpecialjv, tnSortingType, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tcFirmfilter, PreFinancialYear);
 
-                XmlFileWriter.DataTableToXml(ldt, Environment.CurrentDirectory + "\\" + Guid.NewGuid().ToString(), true);
+                XmlFileWriter.DataTableToXml(ldt, Guid.NewGuid().ToString(), true);
 
                 var data = CopyToModelJournalRegSC(ldt);
 
@@ -265,7 +265,7 @@ namespace BLL
             string sReply = new dalJournalRegister(CurrUserObj).ExProcBudget(filename, getDirPath.DirPath, inapplybudget, icstartmonth);
 
             string result = "";
-            if (DAL.ErrorHelper.HasError(sReply, out result)) throw new Exception(result);
+            if (sReply != "" && DAL.ErrorHelper.HasError(sReply, out result)) throw new Exception(result);
             return result;
         }
 

@@ -74,10 +74,10 @@ namespace BLL
             // The DAL method is ExProcNeatermMast; its error string is turned into an exception so
             // callers see failures as exceptions.
             string dbError = new dalNEATterminal(CurrUserObj).ExProcNeatermMast(vGetProcNeatParam, UserAction);
-            string result;
+            string result = string.Empty;
 
             // Check if there is error from DAL
-            if (ErrorHelper.HasError(dbError, out result))
+            if (dbError != "S" && ErrorHelper.HasError(dbError, out result))
             {
                 throw new Exception(result);
             }

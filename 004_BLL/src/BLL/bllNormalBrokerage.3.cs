@@ -124,7 +124,7 @@ namespace BLL
 
 
 
-            if (DAL.ErrorHelper.HasError(p_Err, out lcMsg))
+            if (p_Err != "Data Updated Successfully.." && DAL.ErrorHelper.HasError(p_Err, out lcMsg))
             {
                 throw (new Exception(lcMsg));
             }

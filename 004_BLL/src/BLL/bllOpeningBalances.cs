@@ -168,7 +168,7 @@ namespace BLL
                     OpBalparam.icFiledirectory = dirfile.DirPath;
                     OpBalparam.inProductcode = tnProductcode;
                     string _Mess = new dalOpeningBalances(this.CurrUserObj).ExProcOpBalMast(OpBalparam);
-                    if (ErrorHelper.HasError(_Mess, out lcFaildesc))
+                    if (_Mess != "Y" && ErrorHelper.HasError(_Mess, out lcFaildesc))
                         throw new Exception(lcFaildesc);
                 }
                 else

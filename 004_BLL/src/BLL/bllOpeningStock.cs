@@ -358,7 +358,7 @@ namespace BLL
 				}
 			}
 			error = string.Empty;
-			if (DAL.ErrorHelper.HasError(res, out error))
+			if (res != "Inserted Successfully" && DAL.ErrorHelper.HasError(res, out error))
 				throw new Exception(error);
 			return res;
 		}

@@ -123,7 +123,7 @@ namespace BLL
         {
             string message = new dalOperaoterwiseProfileSetting(this.CurrUserObj).SaveOperatorWiseProfileSetting(lolist);
             string errormessage = string.Empty;
-            if (DAL.ErrorHelper.HasError(message, out errormessage))
+            if (message != "Save record successfully" && DAL.ErrorHelper.HasError(message, out errormessage))
             {
                 throw new Exception(errormessage);
             }

@@ -76,7 +76,7 @@ namespace BLL
             new dalLDClassLibrary(CurrUserObj).OptionHistory("FormOpen", "FormOpen", 1631, "ExProcPldgeeCharges", vGetWriteOffExProcExeParm.icexchangecode, "", 0, true, 1);
             string strErrMsg = string.Empty;
 
-            if (ErrorHelper.HasError(strResult, out strErrMsg))
+            if (strResult != "Success" && ErrorHelper.HasError(strResult, out strErrMsg))
                 throw new Exception(strErrMsg);
 
             string pStrCond = string.Empty;

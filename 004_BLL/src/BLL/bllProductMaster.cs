@@ -27,7 +27,7 @@ namespace BLL
             string gErrorDesc = string.Empty;
             gMessage = string.Empty;
             string msg = new DAL.dalProductMaster(CurrUserObj).SetProductMaster(vProductParam, UserAction);
-            if (DAL.ErrorHelper.HasError(msg, out gErrorDesc))
+            if (!msg.StartsWith("Successfully Record ") && DAL.ErrorHelper.HasError(msg, out gErrorDesc))
             {
                 throw new Exception(gErrorDesc);
             }

@@ -428,7 +428,7 @@ namespace BLL
                 vresult = new DAL.dalQueryFIIConfDetails(this.CurrUserObj).GetQueryFIIConfUpdate(vQueryFIIConfParam, downloadPath, newFileName, vGetDirPathSC, UserAction);
             }
             string lcResult = string.Empty;
-            if (DAL.ErrorHelper.HasError(vresult, out lcResult) == true)
+            if (vresult != "Record updated successfully." && DAL.ErrorHelper.HasError(vresult, out lcResult) == true)
             {
 
 

@@ -139,7 +139,7 @@ namespace BLL
             string vRetMsg = new dalRegionalMaster(CurrUserObj).ExProcRegionalMast(vGetProcRegionalParam, UserAction);
             string vInfoMsg = string.Empty;
 
-            if (ErrorHelper.HasError(vRetMsg, out vInfoMsg))
+            if (vRetMsg != "1" && ErrorHelper.HasError(vRetMsg, out vInfoMsg))
             {
                 // Any delete refusal is reported with one fixed message, hiding the detail the
                 // data layer returned.

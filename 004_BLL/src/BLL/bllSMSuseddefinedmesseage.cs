@@ -196,7 +196,7 @@ namespace BLL
                     StrBuildSave = new dalSMSuseddefindmessage(CurrUserObj).ExProcSMSusedMast(lobj);
                     // The procedure reports failure in its return text; HasError extracts the
                     // message and it is raised as an exception.
-                    if (HasError(StrBuildSave, out vMsg))
+                    if (StrBuildSave != "SUCCESS" && HasError(StrBuildSave, out vMsg))
                     {
                         throw new Exception(vMsg);
                     }
@@ -218,7 +218,7 @@ namespace BLL
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Save", MsgD, 2474, "");
                 StrBuildSave = new dalSMSuseddefindmessage(CurrUserObj).updateChargesLookup(oGetSMS);
 
-                if (HasError(StrBuildSave, out vMsg))
+                if (StrBuildSave != "SUCCESS" && HasError(StrBuildSave, out vMsg))
                 {
                     throw new Exception(vMsg);
                 }

@@ -164,7 +164,7 @@ namespace BLL
             var lcError = string.Empty;
             // An error reported by the data access layer becomes an exception. Otherwise the text
             // HasError gives back is returned to the caller.
-            if (ErrorHelper.HasError(lcErrorMessage, out lcError))
+            if (!lcErrorMessage.StartsWith("Your Record has been ") && ErrorHelper.HasError(lcErrorMessage, out lcError))
                 throw new Exception(lcError);
             else
                 return lcError;

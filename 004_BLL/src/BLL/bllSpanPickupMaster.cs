@@ -296,7 +296,7 @@ namespace BLL
             string vMsg = string.Empty;
             
             StrBuildSave = new dalSpanPickupMaster(CurrUserObj).AddUpdateDelOperation(_SpanData, UserOperation, strOldCCode);
-            if (HasError(StrBuildSave, out vMsg))
+            if (StrBuildSave != "Success" && HasError(StrBuildSave, out vMsg))
             {
                 throw new Exception(vMsg);
             }

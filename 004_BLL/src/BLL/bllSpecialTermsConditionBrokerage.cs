@@ -105,7 +105,7 @@ namespace BLL
                 // call, so the caller's list is changed as a side effect.
                 string wError = new DAL.dalSpecialTermsConditionBrokerage(CurrUserObj).GetSpecialTermCondBrokerageUpdate(vSpecialTermsConditionBrokParam[0], cFileDir, out dt);
                 string errordetup = string.Empty;
-                if (DAL.ErrorHelper.HasError(wError, out errordetup))
+                if (wError != "1" && DAL.ErrorHelper.HasError(wError, out errordetup))
                 {
                     throw new System.Exception(errordetup);
                 }
@@ -125,7 +125,7 @@ namespace BLL
                     // dt holds after the last call, not from a merge of all calls.
                     string wError = new DAL.dalSpecialTermsConditionBrokerage(CurrUserObj).GetSpecialTermCondBrokerageUpdate(x, cFileDir, out dt);
                     string errordetup = string.Empty;
-                    if (DAL.ErrorHelper.HasError(wError, out errordetup))
+                    if (wError != "1" && DAL.ErrorHelper.HasError(wError, out errordetup))
                     {
                         throw new System.Exception(errordetup);
                     }

@@ -422,7 +422,7 @@ namespace BLL
         /// Requires at least one entry in _listBookAc, because the Excel file name comes from the
         /// first entry's CACCOUNTNAME. An empty list throws. The returned archive is built from a
         /// list that is always empty. The exported file comes back through tcBookAcFile and
-        /// vFileDetail, and vFileDetail stays null unless the DAL reply starts with "OK".
+        /// vFileDetail, and vFileDetail stays null unless the DAL reply is "1", its success status.
         /// </summary>
         public Model.clsZipFile ExportInspBookofAccounts(List<Model.InspBookofAcctsSC> _listBookAc,out string tcBookAcFile,out Model.clsZipFile vFileDetail)
         {
@@ -439,9 +439,7 @@ namespace BLL
                 throw new ArgumentException("The account name does not form a valid export file name.", "_listBookAc");
             List<Model.ListContainer> _listContainer = new List<Model.ListContainer>();
             lsend = new DAL.dalStockLimit(this.CurrUserObj).ExportInspBookofAccounts(lcFilePath, lcSaveExcelFileName, out tcBookAcFile);
-            // The reply must have at least two characters, because Substring(0, 2) throws on
-            // anything shorter.
-            if (lsend.Substring(0, 2) == "OK")
+            if (lsend == "1")
             {
                 // Removes the folder and the extension to get the bare name that getZipData
                 // expects. For example, "C:\dl\Acct.xlsx" becomes "Acct".

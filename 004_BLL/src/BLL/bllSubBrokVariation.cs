@@ -171,7 +171,7 @@ namespace BLL
                         string result = new DAL.dalSubBrokVariation(CurrUserObj).GetSubBrokVarUpdate(vUccParam, UserAction);
                         // The first failing client stops the loop by throwing; clients earlier in
                         // the list have already been saved and are not rolled back here.
-                        if (DAL.ErrorHelper.HasError(result, out lcMsg))
+                        if (result != "Y" && DAL.ErrorHelper.HasError(result, out lcMsg))
                         {
                             throw new Exception(lcMsg);
                         }
@@ -184,8 +184,8 @@ namespace BLL
             else
             {
                 string result = new DAL.dalSubBrokVariation(CurrUserObj).GetSubBrokVarUpdate(vUccParam, UserAction);
-                string errmsg;
-                if (DAL.ErrorHelper.HasError(result, out errmsg))
+                string errmsg = string.Empty;
+                if (result != "Y" && DAL.ErrorHelper.HasError(result, out errmsg))
                 {
                     throw new Exception(errmsg);
                 }

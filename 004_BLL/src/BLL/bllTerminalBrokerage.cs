@@ -163,7 +163,7 @@ namespace BLL
         {
             var returns = new DAL.dalTerminalBrokerage(CurrUserObj).GetTerminalBrokerageUpdate(vTerminalBrokerageParam, UserAction);
             string errorMsg = string.Empty;
-            if (DAL.ErrorHelper.HasError(returns, out errorMsg))
+            if (returns != "" && DAL.ErrorHelper.HasError(returns, out errorMsg))
             {
                 throw new Exception(errorMsg);
             }

@@ -176,7 +176,7 @@ namespace BLL
             string error = string.Empty;
             // A DAL result that carries an error is raised as an exception, so callers get a
             // result string only on success.
-            if (DAL.ErrorHelper.HasError(result, out error))
+            if (result != "Completed Sucessfully..." && DAL.ErrorHelper.HasError(result, out error))
             {
                 throw new Exception(error);
             }

@@ -734,7 +734,7 @@ namespace BLL
                         vVerificationCode = Model.Encryption.EncryptionAlgorithm.Encrypt<AesManaged>(strOTP);
 
                         string msg = new dalUserConfig(_CurrentUser).UpdateOTP(cUserID, cFirmNumber, strOTP);
-                        if (!string.IsNullOrWhiteSpace(msg) && msg.Length >= 2 && msg.Substring(0, 2) == "00")
+                        if (msg == "OTP SENT TO YOUR MAIL ID")
                         {
                             string strMessageBody = strOTP + " is your OTP for resetting your Password of user Id " + cUserID + ", It will be valid for 20 minutes.";
                             if (objUser.cFirmNumber == "02104")

@@ -30,7 +30,7 @@ namespace BLL
             string Resultdata = odalVouSeriesMaster.ExProcVovSeriesMast(vGetProcVovSeriesMastExeParm, UserAction);
 
             string strErrorMsg = string.Empty;
-            if (ErrorHelper.HasError(Resultdata, out strErrorMsg))
+            if (Resultdata != "SUCCESS" && ErrorHelper.HasError(Resultdata, out strErrorMsg))
             {
                 throw new Exception(strErrorMsg);
             }

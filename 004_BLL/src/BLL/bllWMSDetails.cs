@@ -147,7 +147,7 @@ namespace BLL
             string ErrorMessage = string.Empty;
             // A failure reported by the data layer is raised as an exception, so a normal return
             // always carries an empty message.
-            if (DAL.ErrorHelper.HasError(MyError, out ErrorMessage))
+            if (MyError != "1~Updated Successfully" && DAL.ErrorHelper.HasError(MyError, out ErrorMessage))
                 throw new Exception(ErrorMessage);
 
             return ErrorMessage;

@@ -201,7 +201,7 @@ namespace BLL
             {
                 string Err = dataAccess.InsertLayout(mParam);
                 string Done = string.Empty;
-                if (ErrorHelper.HasError(Err, out Done))
+                if (Err != "Added" && Err != "Updated" && ErrorHelper.HasError(Err, out Done))
                 {
                     throw new Exception(Err);
                 }
@@ -241,7 +241,7 @@ namespace BLL
                         return stemp;
 
                     string done = string.Empty;
-                    if (ErrorHelper.HasError(stemp, out done))
+                    if (stemp != "Added" && stemp != "Updated" && ErrorHelper.HasError(stemp, out done))
                         throw new Exception(stemp);
                     return done;
                 }

@@ -132,7 +132,7 @@ namespace brilarix
                 {
                     // Each line holds three trimmed values separated by '#', and the file has no
                     // header row. A database null becomes an empty string.
-                    writer.WriteLine(Convert.ToString(table.Rows[i]["OPTIONNAME"]).Trim() + "#" + Convert.ToString(table.Rows[i]["OPTIONNAME"]).Trim() + "#" + Convert.ToString(table.Rows[i]["CADCONNTYPES"]).Trim() + "");
+                    writer.WriteLine(Convert.ToString(table.Rows[i]["tcname"]).Trim() + "#" + Convert.ToString(table.Rows[i]["tcname"]).Trim() + "#" + Convert.ToString(table.Rows[i]["tcTradertype"]).Trim() + "");
                     recordsexported += 1L;
                 }
                 if (writer != null)

@@ -1,0 +1,170 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using BLL;
+using DAL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The brokerage screens: delivery brokerage check and save, nil brokerage, order pass-on variation and the turnover brokerage save.</summary>
+    [Collection("OracleStandIn")]
+    public class BrokerageTests
+    {
+        private static void PrepareFirm(int cclPosting)
+        {
+            OracleStandIn.Clear();
+            global::BLL.ConfigurationManager.AppSettings = new System.Collections.Specialized.NameValueCollection();
+            DataTable firm = new DataTable();
+            firm.Columns.Add("NCCLPOSTING", typeof(int));
+            firm.Rows.Add(cclPosting);
+            OracleStandIn.Load("from MyFirmSoftwareBehaviour", firm);
+
+            DataTable rows = new DataTable();
+            foreach (string column in new[] { "oOWNCODE", "cExchCode", "cBookType", "cLIENTNAME", "COMPCODE", "COMPANYNAME", "CTERMCODE", "BRCODE", "cFAMILY", "CSUBCODE", "CSUBFAMILY", "CDEALERCODE", "cTeamLeader", "cIntroducerCode", "cRelationshipCode", "cBuySellIndicator", "cDelivery", "ActiveFlag", "cFII", "CINSTITUTE", "CWAREHOUSING", "cNoDelivery" })
+                rows.Columns.Add(column, typeof(string));
+            rows.Columns.Add("nSETTLEMENT", typeof(int));
+            rows.Columns.Add("NPRODUCTCODE", typeof(int));
+            rows.Columns.Add("DELIVERYQTY", typeof(double));
+            rows.Columns.Add("nDelAppQty", typeof(double));
+            rows.Columns.Add("MISMATCHQTY", typeof(double));
+            DataRow row = rows.NewRow();
+            foreach (DataColumn column in rows.Columns)
+                if (column.DataType == typeof(string)) row[column] = "";
+            row["oOWNCODE"] = " C100 ";
+            row["cExchCode"] = "NSE";
+            row["nSETTLEMENT"] = 2026123;
+            row["NPRODUCTCODE"] = 1;
+            row["DELIVERYQTY"] = 150d;
+            row["nDelAppQty"] = 100d;
+            row["MISMATCHQTY"] = 50d;
+            rows.Rows.Add(row);
+            OracleStandIn.Load("deliverybrokeragecheck", rows);
+        }
+
+        private static DataTable TextTable(string[] columns, params object[][] rows)
+        {
+            DataTable table = new DataTable();
+            foreach (string column in columns)
+                table.Columns.Add(column, typeof(string));
+            foreach (object[] row in rows)
+                table.Rows.Add(row);
+            return table;
+        }
+
+        // With clearing-level posting the check reads the second settlement table, and the
+        // filter's exchange placeholders are spelled out for it; each row comes back as a record.
+        [Fact]
+        public void DeliveryCheckWithClearingPostingReadsTheClearingSettlements()
+        {
+            PrepareFirm(1);
+
+            List<SCDelChk> list = Given.UnpackList<SCDelChk>(new BLLDelChk(Given.User()).getDeliverybrokeragecheck("#EXCLRNGDET# = 12"));
+
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "deliverybrokeragecheck");
+            Assert.Equal(2, Convert.ToInt32(run["tnAngleselection"]));
+            Assert.Equal("[Exch.ExClrngSettlementNo] = 12", run["tcSettlementfilter"]);
+            SCDelChk check = Assert.Single(list);
+            Assert.Equal("C100", check.OOWNCODE);
+            Assert.Equal(2026123, check.NSETTLEMENT);
+            Assert.Equal(150d, check.DELQTY);
+            Assert.Equal(50d, check.NMISMATCHQTY);
+        }
+
+        // Without it the plain settlement table is read and the filter goes through as given.
+        [Fact]
+        public void DeliveryCheckWithoutClearingPostingKeepsTheFilter()
+        {
+            PrepareFirm(0);
+
+            new BLLDelChk(Given.User()).getDeliverybrokeragecheck("#EXCLRNGDET# = 12");
+
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "deliverybrokeragecheck");
+            Assert.Equal(1, Convert.ToInt32(run["tnAngleselection"]));
+            Assert.Equal("#EXCLRNGDET# = 12", run["tcSettlementfilter"]);
+        }
+
+        // The remissier pass-on screen gets each client with the share passed on to each of
+        // its four sub-brokers.
+        [Fact]
+        public void OrderPassonVariationListsSubBrokerShares()
+        {
+            Given.Prepare();
+            string[] columns = { "CCLIENTCODE", "CCLIENTNAME", "CFAMILY", "CBRANCHCODE", "CSUBFAMILY", "CDEALERCODE", "CTEAMLEADER", "CINTRODUCERCODE", "CRELATIONSHIPCODE",
+                "CSUBBROKER1", "CSUBROKERNAME1", "NORDERPASSON1", "CSUBBROKER2", "CSUBROKERNAME2", "NORDERPASSON2",
+                "CSUBBROKER3", "CSUBROKERNAME3", "NORDERPASSON3", "CSUBBROKER4", "CSUBROKERNAME4", "NORDERPASSON4" };
+            OracleStandIn.Load("USP_GET_REMISSIERORDERPASSON", TextTable(columns,
+                new object[] { "C001", "Asha Traders", "F1", "B01", "", "D1", "T1", "I1", "R1", "SB1", "First Sub", "40", "SB2", "Second Sub", "10.5", "", "", "0", "", "", "0" }));
+
+            List<ModOrderPassonVariation> list = Given.UnpackList<ModOrderPassonVariation>(new bllOrderPassonVariation(Given.User()).Remissierorderpasson());
+
+            ModOrderPassonVariation client = Assert.Single(list);
+            Assert.Equal("C001", client.CCLIENTCODE);
+            Assert.Equal("SB2", client.CSUBBROKER2);
+            Assert.Equal(40.0, client.NORDERPASSON1);
+            Assert.Equal(10.5, client.NORDERPASSON2);
+            Assert.Equal(0.0, client.NORDERPASSON3);
+        }
+
+        [Fact]
+        public void NilBrokerageForTheYearRunsTheYearProcedureWithoutDays()
+        {
+            OracleStandIn.Clear();
+
+            string result = new dalOffsetDrCr(Given.User()).NilBrokerage("0");
+
+            Assert.Equal("EXECUTED PROCEDURE", result);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "SPSERVICENILBROKERAGEYEAR");
+            Assert.Equal("1001", run["ICFIRMNUMBER"]);
+            Assert.Equal("2026", run["ICFINANCIALYEAR"]);
+            Assert.DoesNotContain(run.Parameters, p => p.ParameterName == "NDAYS");
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "SPSERVICENILBROKERAGEDAYS");
+        }
+
+        [Fact]
+        public void NilBrokerageForSomeDaysSendsTheDaysToTheDaysProcedure()
+        {
+            OracleStandIn.Clear();
+
+            string result = new dalOffsetDrCr(Given.User()).NilBrokerage("15");
+
+            Assert.Equal("EXECUTED PROCEDURE", result);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "SPSERVICENILBROKERAGEDAYS");
+            Assert.Equal("15", run["NDAYS"]);
+        }
+
+        [Fact]
+        public void DeliveryBrokerageSavePicksTheGeneralOrTheDeviceProcedure()
+        {
+            DeliveryBrokerageParam param = new DeliveryBrokerageParam { icbrokcode = "B1", icuseraction = "A", icdevice = "D9", incontractbrok = "0" };
+            OracleStandIn.Clear();
+
+            string general = new dalDeliveryBrokerage(Given.User()).GetDeliveryBrokerageUpdate(param, LdConstants.ADD, LdConstants.strAddOnBrokerage);
+            string device = new dalDeliveryBrokerage(Given.User()).GetDeliveryBrokerageUpdate(param, LdConstants.EDIT, "DEVICE");
+
+            Assert.Equal(LdMessage.strINFO001, general);
+            Assert.Equal(LdMessage.strINFO001, device);
+            Assert.Equal("B1", OracleStandIn.Runs.Single(r => r.CommandText == "AldeRia.PROC_GENERAL_BROKERAGE_UPDATION")["icbrokcode"]);
+            Assert.Equal("D9", OracleStandIn.Runs.Single(r => r.CommandText == "AldeRia.PROC_DEVICE_BROKERAGE_UPDATION")["icdevice"]);
+            Assert.NotEqual(LdMessage.strINFO001, new dalDeliveryBrokerage(Given.User()).GetDeliveryBrokerageUpdate(param, "VIEW", ""));
+        }
+
+        [Fact]
+        public void TurnoverBrokerageSaveRunsTheDeviceProcedureOnlyForTheDeviceOption()
+        {
+            TurnOverBrokerageMasterParam scheme = new TurnOverBrokerageMasterParam { icbrokcode = "TB01", icbrokname = "Slab", icfirmnumber = "1001", icuseraction = "Add" };
+            OracleStandIn.Clear();
+
+            string done = new dalTurnOverBrokerage(Given.User()).GetTurnOverBrokerageUpdate(scheme, "Add", "Device");
+
+            Assert.Equal("Completed Sucessfully...", done);
+            OracleRun save = OracleStandIn.Runs.Single(r => r.CommandText == "LD_USP_TurnOverBrokerageUpdate_Device");
+            Assert.Equal("TB01", save["@icbrokcode"]);
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "LD_USP_TurnOverBrokerageUpdate");
+        }
+    }
+}

@@ -1,0 +1,462 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Ldcommon;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>Jobs of the 003 calculation libraries (ageing, cross-month, client dashboard, cheque print, exports, demat and pledge jobs), each run on a logged-on session over the Oracle stand-in with the rows it reads loaded there.</summary>
+    [Collection("OracleStandIn")]
+    public class CalculationLibraryJobTests
+    {
+        private static ldclasslibrary ClearedSession()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = new ldclasslibrary();
+            Assert.StartsWith("00", session.Initconnection("ALDERIA", "OPER1", "secret", "FIRM01", "201920", "", "", 0,
+                new DateTime(2019, 6, 3), "", false, "DESK7", 0));
+            session.gcBranchid = "H1B0001";
+            return session;
+        }
+
+        private static ldclasslibrary LoggedOnSession()
+        {
+            ldclasslibrary session = new ldclasslibrary();
+            string message = session.Initconnection("ALDERIA", "OPER1", "secret", "FIRM01", "201920", "", "", 0,
+                new DateTime(2019, 6, 3), "", false, "DESK7", 0);
+            Assert.StartsWith("00", message);
+            return session;
+        }
+
+        private static string TempFolder()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "jalletro2-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            return folder;
+        }
+
+        [Fact]
+        public void DorvonexExportsTheFirmsClientsInTheCodeRange()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("from ldclient@GT", Given.Table(new[] { "CLIENTNO", "CLIENTNAME" },
+                new object[] { "C001", "ASHA" }, new object[] { "C002", "RAVI" }));
+
+            DataSet clients = new Dorvonex.Selveto().getClientdetails(session, 0, "C001", "C009", "");
+
+            Assert.NotNull(clients);
+            Assert.Equal(new[] { "C001", "C002" }, clients.Tables["tblclient"].Rows.Cast<DataRow>().Select(r => (string)r["CLIENTNO"]));
+            OracleRun run = OracleStandIn.Runs.Last(r => r.CommandText.Contains("ldclient@GT"));
+            Assert.Contains("grp_code = 'FIRM01'", run.CommandText);
+            Assert.Equal("C001", run["startcode"]);
+            Assert.Equal("C009", run["endcode"]);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = ClearedSession();
+            Assert.Null(new Dorvonex.Selveto().getClientdetails(session, 1, "", "", ""));
+            Assert.Equal("No rows found from client", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void CrossmonthReportsDelayedChargesOfThePeriodAndTheYearBefore()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("from interest", Given.Table(new[] { "Client Code", "Charges" },
+                new object[] { "C001", 120m }, new object[] { "C002", 80m }));
+
+            DataTable charges = new crossmonth.crmth().getdelayaedchargescrossmonth(1, "", new DateTime(2019, 5, 1), new DateTime(2019, 5, 31),
+                1, 1, 0, "", "", "", "", 0, 2018, 1, "", 1, "", 1, "", "", session, "");
+
+            Assert.NotNull(charges);
+            Assert.Equal(2, charges.Rows.Count);
+            Assert.Equal("2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("from interest")).CommandText;
+            Assert.Contains("Date('2019-05-01')", sql);
+            Assert.Contains("Date('2018-05-01')", sql);
+            Assert.Contains("union all", sql);
+
+            session = ClearedSession();
+            Assert.Null(new crossmonth.crmth().getdelayaedchargescrossmonth(1, "", new DateTime(2019, 6, 1), new DateTime(2019, 5, 31),
+                1, 1, 0, "", "", "", "", 0, 2018, 1, "", 1, "", 1, "", "", session, ""));
+            Assert.Equal("Start Date should be Less than or Equal to End Date", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void ClientDashboardReadsTheClientsTradingVolumeOnTheChosenExchanges()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("from V_TRADE_TRANS", Given.Table(new[] { "CL_CODE", "MKT", "VOLTOCC" },
+                new object[] { "C001", "CME", 3.5m }, new object[] { "C001", "KCBT", 1m }));
+
+            DataTable volume = new clientdashboard.clientdashboard().getInternetTradingvolume(0, new DateTime(2019, 5, 1),
+                new DateTime(2019, 5, 31), "('CME','KCBT')", session, 0, "C001");
+
+            Assert.NotNull(volume);
+            Assert.Equal(new[] { "CME", "KCBT" }, volume.Rows.Cast<DataRow>().Select(r => (string)r["MKT"]));
+            Assert.Equal("Successfully retrieved records. Total returned rows :2", session.gcErrormessage);
+            OracleRun run = OracleStandIn.Runs.Last(r => r.CommandText.Contains("from V_TRADE_TRANS"));
+            Assert.Equal("FIRM01", run["firmno"]);
+            Assert.Equal("CME", run["exch0"]);
+            Assert.Equal("KCBT", run["exch1"]);
+            Assert.Contains("fss_date >= '01/May/2019'", run.CommandText);
+
+            session = ClearedSession();
+            Assert.Null(new clientdashboard.clientdashboard().getInternetTradingvolume(1, DateTime.Today, DateTime.Today, "", session, 0, ""));
+            Assert.StartsWith("Could not proceed, input Clientcode cannot be null", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void ChequeprintFreesTheBatchsVouchersForPrintingAgain()
+        {
+            ldclasslibrary session = ClearedSession();
+            string file = System.IO.Path.GetTempFileName();
+            try
+            {
+                DataTable batch = Given.Table(new[] { "acvoucherno", "xsrl" }, new object[] { "PV001", "3" }, new object[] { "PV002", "7" });
+                batch.TableName = "batch";
+                batch.WriteXml(file, XmlWriteMode.WriteSchema);
+
+                Assert.True(new chequeprint.Cqprint().ReinitBatch(session, file), session.gcErrormessage);
+
+                OracleRun run = OracleStandIn.Runs.Last(r => r.CommandText.Contains("update apvoucher set creationstat"));
+                Assert.EndsWith(" and stat is null", run.CommandText);
+                Assert.Equal(new[] { "PV001", "PV002" }, (string[])run["P1"]);
+                Assert.Equal(new long[] { 3, 7 }, (long[])run["P2"]);
+                Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])run["P3"]);
+                Assert.Equal(new[] { "2019", "2019" }, (string[])run["P4"]);
+            }
+            finally { System.IO.File.Delete(file); }
+
+            session = ClearedSession();
+            Assert.False(new chequeprint.Cqprint().ReinitBatch(session, file));
+            Assert.StartsWith("Cheque Print File Not Found", session.gcErrormessage);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
+
+        [Fact]
+        public void BrilarixWritesTheFirmsEnabledProductsToAFile()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcUserid = "OPER1";
+            string folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "brilarix" + Guid.NewGuid().ToString("N"));
+            OracleStandIn.Load("FROM products_view_exp", Given.Table(new[] { "tcname", "tcTradertype" },
+                new object[] { " EQUITY ", "TCP" }, new object[] { "DERIVATIVES", "UDP" }));
+            try
+            {
+                string file;
+                DataTable products = new brilarix.brilarix().Clientexchangeenabled(folder, session, 1, "", 1, "@FIRM01", "7", out file);
+
+                Assert.NotNull(products);
+                Assert.Equal("Record Count: 2", session.gcErrormessage);
+                Assert.Equal(new[] { "EQUITY#EQUITY#TCP", "DERIVATIVES#DERIVATIVES#UDP" }, System.IO.File.ReadAllLines(file));
+                Assert.Equal("FIRM01", OracleStandIn.Runs.Last(r => r.CommandText.Contains("products_view_exp"))["firmfilter"]);
+            }
+            finally { if (System.IO.Directory.Exists(folder)) System.IO.Directory.Delete(folder, true); }
+        }
+
+        [Fact]
+        public void AgeingListsTheBranchsLoansHeldBeyondTheAge()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchid = "1B01";
+            session.gcBranchcode = "B01";
+            OracleStandIn.Load("FROM SM$PAWN A", Given.Table(new[] { "PBRANCHNUMBER", "LOANTICKETNUMBER", "DAYSHELD", "STATUS" },
+                new object[] { "B01", "L100", 120m, "V" }, new object[] { "B01", "L101", 95m, "V" }));
+
+            DataTable loans = new Ageing.Ageingdetails().AgeViolation(session, 90);
+
+            Assert.NotNull(loans);
+            Assert.Equal(new[] { "L100", "L101" }, loans.Rows.Cast<DataRow>().Select(r => (string)r["LOANTICKETNUMBER"]));
+            Assert.Equal("OK-2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("SM$PAWN")).CommandText;
+            Assert.Contains("A.ifirm = 'FIRM01'", sql);
+            Assert.Contains("TRUNC(SYSDATE) - 90 AND A.pbranchnumber = 'B01'", sql);
+
+            session = ClearedSession();
+            Assert.Null(new Ageing.Ageingdetails().AgeViolation(session, 90));
+            Assert.Equal("Sales Query returned no data", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void LienExportWritesReceiptsAndDebitsAndRecordsThemInHtrnstart()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "H1B0001";
+            string root = TempFolder();
+            string exportFolder = Path.Combine(root, "lien");
+            session.gcOracledmpdir = Path.Combine(root, "srv");
+            Directory.CreateDirectory(Path.Combine(session.gcOracledmpdir, "lien"));
+            string[] columns = { "CUSTID", "SLTYPE", "SLDATE", "CASHCODE", "SOLAMOUNT", "FIRMNUMBER", "NAME", "STYPE", "SUBID", "BRANCH", "DEALER", "MINGLE" };
+            OracleStandIn.Load("FROM HSCHEMEDET", Given.Table(columns,
+                new object[] { "C001", "B", "31/05/2019", 7m, 78.75m, "FIRM01", "HDFC BANK", 2m, "S1", "B01", "D1", "M1" },
+                new object[] { "C002", "B", "31/05/2019", 8m, 0m, "FIRM01", "ICICI BANK", 2m, "S2", "B01", "D1", "M2" }));
+            OracleStandIn.Load("max(voucherno)", Given.Table(new[] { "VOUCHERNO" }, new object[] { 41m }));
+            OracleStandIn.Load("fn_get_receiptno", Given.Table(new[] { "RECEIPTNO" }, new object[] { 124m }));
+
+            string receiptFile, debitFile;
+            DataTable outLien;
+            DataTable result = new lienexport.lien().Hrrtlien("HRRT", new DateTime(2019, 5, 31), session, exportFolder, new DateTime(2019, 6, 3), "NSE",
+                new DateTime(2019, 6, 3), "BANK1", "Lien receipt", "", "", "", "SR1", out receiptFile, out debitFile, out outLien, new DateTime(2019, 6, 1), 2);
+
+            Assert.True(result != null, session.gcErrormessage);
+            Assert.Equal(2, result.Rows.Count);
+            string receipt = File.ReadAllLines(receiptFile).Single();
+            Assert.StartsWith("PVSR1  0000123,03-Jun-2019,BANK1,NSE,M1,,78.75,N,0,C001,78.75,SUN,Receipt No:41,", receipt);
+            string[] debit = File.ReadAllLines(debitFile);
+            Assert.Equal(3, debit.Length);
+            Assert.Equal("SD03-Jun-2019", debit[0]);
+            Assert.StartsWith("DTS1             Houses         31/05/2019C001BHDFC BANKB01D1", debit[1]);
+            Assert.Contains("0000000000000000000078.75", debit[1]);
+            Assert.Equal("TR0000000001", debit[2]);
+
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("insert into htrnstart"));
+            Assert.Contains("'FIRM01'", insert.CommandText);
+            Assert.Equal(new[] { "C001" }, (string[])insert["11"]);
+            Assert.Equal(new[] { 78.75 }, (double[])insert["15"]);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
+
+            [Fact]
+        public void DematTradesForDeleteReadsThePendingTradesOfTheChosenMethodAndDepository()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "H1B0001";
+            OracleStandIn.Load("TRADE.TRA_DETAIL", Given.Table(new[] { "TR_CLIENT1", "TR_SCRIPCD", "TR_QTY" },
+                new object[] { "C001", "INFY", 100m }, new object[] { "C001", "TCS", 25m }));
+
+            DataTable trades = new Manualdemat.dematdetails().getDemattradesfordelete(1, " AND tr.tr_sett_no='2019101'", session,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "O'NEIL", "", "Online List", "Buy", "NSDL");
+
+            Assert.True(trades != null, session.gcErrormessage);
+            Assert.Equal(new[] { "INFY", "TCS" }, trades.Rows.Cast<DataRow>().Select(r => (string)r["TR_SCRIPCD"]));
+            Assert.Equal("Total records found : 2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Single().CommandText;
+            Assert.Contains("tr2.tr_firmnumber='FIRM01' AND tr.tr_sett_no='2019101'", sql);
+            Assert.Contains("AND tr_client1='O''NEIL'", sql);
+            Assert.Contains("dmt.dmt_type='EN' AND dmt.dmt_method=3 ", sql);
+            Assert.Contains("tr.tr_tradedt >= to_date ('01/06/2019','DD/MM/YYYY')", sql);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            session.gcBranchid = "S00002";
+            session.gcBranchcode = "B01";
+            Assert.NotNull(new Manualdemat.dematdetails().getDemattradesfordelete(1, " AND tr.tr_sett_no='2019101'", session,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "", "", "Online List", "Buy", "NSDL"));
+            Assert.Contains("where 1=1 AND tr_branchcd='B01' ", OracleStandIn.Runs.Last().CommandText);
+        }
+
+            [Fact]
+        public void TwoFactorExportListsTheActiveClientsOfTheFirm()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("FROM t_clients", Given.Table(new[] { "CONTACTCONSENTNUMBER" }, new object[] { "C001" }, new object[] { "C002" }));
+
+            DataTable clients = new Veldevio.clientdetail().getRalnebex2faexport(session, "FIRM'01", 1, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 12, 100);
+
+            Assert.True(clients != null, session.gcErrormessage);
+            Assert.Equal(new[] { "C001", "C002" }, clients.Rows.Cast<DataRow>().Select(r => (string)r["CONTACTCONSENTNUMBER"]));
+            string sql = OracleStandIn.Runs.Single().CommandText;
+            Assert.Contains("AND A.FIRMNUMBER like 'FIRM''01'", sql);
+            Assert.Contains("exportbaseid = 12 AND CASE WHEN 100 IN (100,105,90)", sql);
+            Assert.DoesNotContain("PROCESS_DATE", sql);
+
+            OracleStandIn.Clear();
+            session = LoggedOnSession();
+            OracleStandIn.Load("FROM t_clients", Given.Table(new[] { "CONTACTCONSENTNUMBER" }, new object[] { "C001" }));
+            Assert.NotNull(new Veldevio.clientdetail().getRalnebex2faexport(session, "", 0, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 12, 100));
+            Assert.Contains("PROCESS_DATE >= to_date('2019-06-01','YYYY-MM-DD') AND t_actdtl.PROCESS_DATE <= to_date('2019-06-03','YYYY-MM-DD')",
+                OracleStandIn.Runs.Single().CommandText);
+
+            OracleStandIn.Clear();
+            session = LoggedOnSession();
+            Assert.Null(new Veldevio.clientdetail().getRalnebex2faexport(session, "", 1, DateTime.Today, DateTime.Today, 12, 100));
+            Assert.Equal("No records to process in T_CLIENTS", session.gcErrormessage);
+        }
+
+            [Fact]
+        public void SebiMtfBeneficiaryMismatchReadsTheBranchsHoldingsAsOfTheTransactionDate()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "1B";
+            session.gcBranchcode = "B'1";
+            OracleStandIn.Load("mf.amccontractmaster@nsdlmf", Given.Table(new[] { "CLIENTID", "ISINNO" }, new object[] { "C001", "INE002A01018" }));
+
+            DataTable positions = new sebimtf.Sebimtfdetails().Sebimtfbenmistmatchposition(session, new DateTime(2019, 6, 3), new DateTime(2019, 6, 5));
+
+            Assert.True(positions != null, session.gcErrormessage);
+            Assert.Equal("INE002A01018", positions.Rows.Cast<DataRow>().Single()["ISINNO"]);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains(" And Client.Broker='B''1' order by c.CLIENT_STD_MNEMONIC", query.CommandText);
+            Assert.Equal(new DateTime(2019, 6, 3), query["xTransdatefrom"]);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            Assert.Null(new sebimtf.Sebimtfdetails().Sebimtfbenmistmatchposition(session, new DateTime(2019, 6, 5), new DateTime(2019, 6, 5)));
+            Assert.StartsWith("Transactiondate(", session.gcErrormessage);
+        }
+
+            [Fact]
+        public void PayPendingUpdateMarksEveryPolicyOfTheFileInOneTransaction()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            DataTable pending = Given.Table(new[] { "POLICYNUMBER", "CONSUMERFILENUMBER", "FILERECEIPTDATE" },
+                new object[] { "P001", 11L, new DateTime(2019, 6, 1) }, new object[] { "P002", 12L, new DateTime(2019, 6, 2) });
+            pending.TableName = "PAYPENDING";
+            string file = Path.Combine(TempFolder(), "paypending.xml");
+            pending.WriteXml(file, XmlWriteMode.WriteSchema);
+
+            Assert.True(new riskdetails.riskinfo().UpdatePayPending(session, file), session.gcErrormessage);
+
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Update pv_transdetail"));
+            Assert.Contains("Set postingdate= sysdate where firmnumber = :firmnumber And", update.CommandText);
+            Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])update["firmnumber"]);
+            Assert.Equal(new[] { "P001", "P002" }, (string[])update["policynumber"]);
+            Assert.Equal(new[] { 11L, 12L }, (long[])update["consumerfilenumber"]);
+            Assert.Equal(new[] { new DateTime(2019, 6, 1), new DateTime(2019, 6, 2) }, (DateTime[])update["filereceiptdate"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+        }
+
+            [Fact]
+        public void LotTransactionSaveCorrectsOnlyTheWrongBetUnits()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string[] columns = { "BATCHMAILID", "LINENO", "Bettype", "BoardType", "Total", "Rate", "Permutation", "xdgamedynamicvalue1", "Units", "Pickmodel" };
+            DataTable lots = Given.Table(columns,
+                new object[] { "501", "1", "3XD", "", "100", "2", "3", "6", "90", "0" },
+                new object[] { "501", "2", "3XD", "", "100", "2", "3", "6", "100", "0" },
+                new object[] { "501", "3", "3XD", "", "100", "2", "3", "6", "90", "2" });
+            lots.TableName = "LOTS";
+            string file = Path.Combine(TempFolder(), "lots.xml");
+            lots.WriteXml(file, XmlWriteMode.WriteSchema);
+
+            DataTable saved = new tranpluspos.tranposplus().savelottransaction(1, session, file);
+
+            Assert.True(saved != null, session.gcErrormessage);
+            Assert.Equal(3, saved.Rows.Count);
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.Contains("coalesce(PICKMODEL,0)"));
+            Assert.Equal(new[] { 501L }, (long[])update[":tnGames"]);
+            Assert.Equal(new[] { 1L }, (long[])update[":tnPlays"]);
+            Assert.Equal(new[] { 100d }, (double[])update[":tnUnits"]);
+            OracleRun picks = OracleStandIn.Runs.Single(r => r.CommandText.Contains("LINENO, PICKMODEL) IN"));
+            Assert.Equal(new[] { 3L }, (long[])picks[":tnPlays"]);
+            Assert.Equal(new[] { 2L }, (long[])picks[":p1"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+        }
+
+            [Fact]
+        public void ScripBookAddNumbersTheBooksOfEachBrokerAndSavesThemInOneTransaction()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string[] columns = { "COMPANY", "BROKERSUBS", "BROKERBOOKNUMBER", "GROUPORINDIVIDUAL", "REGISTRATIONADDR1", "REGISTRATIONADDR2", "REGISTRATIONADDR3",
+                "REGISTRATIONADDR4", "MAILINGADDR1", "MAILINGADDR2", "MAILINGADDR3", "MAILINGADDR4", "NONZEROBALANCE" };
+            DataTable books = Given.Table(columns,
+                new object[] { "CO1", "1503", "42", "7", "A1", "A2", "A3", "A4", "M1", "M2", "M3", "M4", "1" },
+                new object[] { "CO1", "1502", "B7", "9", "A1", "A2", "A3", "A4", "M1", "M2", "M3", "M4", "0" });
+            books.TableName = "BOOKS";
+            string file = Path.Combine(TempFolder(), "books.xml");
+            books.WriteXml(file, XmlWriteMode.WriteSchema);
+
+            Assert.True(new scripbookactivation.scripbookactive().Scripexbooktypeadd("S1", file, session), session.gcErrormessage);
+
+            OracleRun brokers = OracleStandIn.Runs.Single(r => r.CommandText.Contains("INSERT INTO NXCONT.BROKDETL"));
+            Assert.Equal(new[] { "150300042", "B7".PadRight(12) }, (string[])brokers["newBankbooknum"]);
+            Assert.Equal(new[] { "7 ", "42" }, (string[])brokers["grouporindividual"]);
+            Assert.Equal(new[] { "Y", "N" }, (string[])brokers["nonzerobal"]);
+            Assert.Equal(new[] { "OPER1", "OPER1" }, (string[])brokers["userid"]);
+            Assert.Single(OracleStandIn.Runs.Where(r => r.CommandText.Contains("insert into oms.nranames")));
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+            Assert.Equal("COMPLETED SUCCESSFULLY RECORD PROCESSED ARE 2", session.gcErrormessage);
+        }
+
+            [Fact]
+        public void InvestorBranchChangeWritesTheMovedInvestorsOfTheChosenFirms()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            OracleStandIn.Load("FROM l$investor, l$account", Given.Table(new[] { "ICUSTNO", "ACCTNO", "ACCTNAME", "BRANCHC" },
+                new object[] { " 9001 ", "A1", "RAVI KUMAR", "B02" }));
+
+            string file;
+            DataTable moved = new nowprideren.now_prideren_ctclexport().Investorbranchchange(folder, session, "'F1','F2'", out file, "V1", false, 0,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1);
+
+            Assert.True(moved != null, session.gcErrormessage);
+            Assert.Equal(new[] { "9001|A1|RAVI KUMAR|B02|" }, File.ReadAllLines(file));
+            Assert.Equal("Successfully Completed. Row Count : 1", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.First(r => r.CommandText.Contains("FROM l$investor"));
+            Assert.Contains("(l$investor.firmno in (:firm0,:firm1))", query.CommandText);
+            Assert.Equal("F1", query["firm0"]);
+            Assert.Equal("F2", query["firm1"]);
+            Assert.Contains("l$investor.rectype in (0) ", query.CommandText);
+            Assert.Contains("TO_DATE('06/01/2019', 'MM/DD/YYYY')", query.CommandText);
+
+            session = LoggedOnSession();
+            Assert.NotNull(new nowprideren.now_prideren_ctclexport().Investorbranchchange(folder, session, "", out file, "V1", false, 0,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1));
+            query = OracleStandIn.Runs.Last(r => r.CommandText.Contains("FROM l$investor"));
+            Assert.Contains("(l$investor.firmno in (:firm0))", query.CommandText);
+            Assert.Equal("FIRM01", query["firm0"]);
+        }
+
+            [Fact]
+        public void BankPledgeWarningListsTheClientsNotYetWarnedForTheDay()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "H1B0001";
+            OracleStandIn.Load("from client_details a", Given.Table(new[] { "CUSTOMERCODE", "PHONENO" }, new object[] { "C001", "9800000001" }));
+
+            DataTable clients = new jalletro.Sebienreport().SebiBankPledge_unpledge(new DateTime(2019, 6, 3), new DateTime(2019, 5, 31), session, 2);
+
+            Assert.True(clients != null, session.gcErrormessage);
+            Assert.Equal("C001", clients.Rows.Cast<DataRow>().Single()["CUSTOMERCODE"]);
+            Assert.Equal("9999:No Error", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Equal("FIRM01", query["firmnumber"]);
+            Assert.Equal("31-May-2019", query["marketdate"]);
+            Assert.Equal("03-Jun-2019", query["transdate"]);
+            Assert.Contains("and pledgetype = 2) Order by 1", query.CommandText);
+
+            session = LoggedOnSession();
+            session.gcBranchid = "B01";
+            session.gcBranchcode = "B'1";
+            Assert.NotNull(new jalletro.Sebienreport().SebiBankPledge_unpledge(new DateTime(2019, 6, 3), new DateTime(2019, 5, 31), session, 2));
+            Assert.Contains("and pledgetype = 2) and a.branch_cd = 'B''1' Order by 1", OracleStandIn.Runs.Last().CommandText);
+        }
+
+            [Fact]
+        public void DematTransactionReadsTheUnsettledTradesOfTheFirmsBatch()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("FROM sett_mst_vw_tradetransactions_nsdl", Given.Table(new[] { "LARGROUPNUMBER", "LNTOTALQUANTITY" },
+                new object[] { "G1", 100m }, new object[] { "G2", 50m }));
+
+            DataTable trades = new fundssecuritiesflush.fundssecurities().demattransaction(session, "SINGLEPAY", new DateTime(2019, 6, 3),
+                new DateTime(2019, 6, 5), 0, 3, 0);
+
+            Assert.True(trades != null, session.gcErrormessage);
+            Assert.Equal(2, trades.Rows.Count);
+            Assert.Equal("No. of Rows :2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Equal("FIRM01", query["tcFirmnumber"]);
+            Assert.Contains("t.ltdTransactionDate<=CAST( '05-Jun-2019' AS DATE )", query.CommandText);
+            Assert.Contains("AND COALESCE(t.lcsebisettlementId,'')='' AND COALESCE(t.lnbatchnumber,0)=3 ", query.CommandText);
+
+            session = LoggedOnSession();
+            Assert.Null(new fundssecuritiesflush.fundssecurities().demattransaction(session, "PAYALL", DateTime.Today, DateTime.Today, 0, 3, 0));
+            Assert.StartsWith("Parameters not valid", session.gcErrormessage);
+        }
+    }
+}

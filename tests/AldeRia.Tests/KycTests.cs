@@ -1,0 +1,74 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using BLL;
+using BLL.DayToDay.General_Deductions;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The KYC checks: the re-KYC review and the IPV details.</summary>
+    [Collection("OracleStandIn")]
+    public class KycTests
+    {
+        // No IPV rows for the filter: the screen is told so instead of getting an empty list.
+        [Fact]
+        public void IpvDetailsWithoutRowsSayNoRecordsFound()
+        {
+            Given.Prepare();
+
+            Exception error = Assert.Throws<Exception>(() => new bllIpvDetails(Given.User()).GetIpvDetails(new DateTime(2026, 12, 1), new DateTime(2026, 12, 11), "C404", "PENDING"));
+
+            Assert.Equal("No records found", error.Message);
+        }
+
+        // The review list reads the pending requests with the screen's filters as parameters and
+        // hands back each request, read-only, with its document number, birth date and photo.
+        [Fact]
+        public void ReviewListGivesEachRequestWithItsDocumentNumberBirthDateAndPhoto()
+        {
+            Given.Prepare();
+            DataTable table = new DataTable();
+            table.Columns.Add("cclientcode");
+            table.Columns.Add("nekycdoucmentno", typeof(int));
+            table.Columns.Add("ddateofbirth", typeof(DateTime));
+            table.Columns.Add("clientphoto", typeof(byte[]));
+            table.Rows.Add("C001", 77, new DateTime(1980, 5, 17), new byte[] { 1, 2, 3 });
+            OracleStandIn.Load("from  rekyc_clientmaster where cqueue='LDELCL'", table);
+
+            clsZipFile zip = new EkycService(Given.User()).getEkycMainDetails(true, DateTime.Today, DateTime.Today, "1001", "", "C001", "P", "N");
+
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("rekyc_clientmaster"));
+            Assert.Equal("P", Convert.ToString(run["crequeststatus"]));
+            Assert.Equal("C001", Convert.ToString(run["cclientcode"]));
+            REkycSC request = Given.Unpack<REkycSC>(zip, 0).Single();
+            Assert.Equal("C001", request.CCLIENTCODE);
+            Assert.Equal(77, request.NEKYCDOUCMENTNO);
+            Assert.Equal(new DateTime(1980, 5, 17), request.dDATEOFBIRTH);
+            Assert.Equal(new byte[] { 1, 2, 3 }, request.ClientPhoto);
+            Assert.True(request.IsReadOnly);
+        }
+
+        // Approving a request runs SPARUP_APPROVE with the request's document number and client
+        // and hands back the procedure's result as it is.
+        [Fact]
+        public void ApprovalRunsTheApproveProcedureAndGivesItsResult()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.LoadOutput("SPARUP_APPROVE", "aceerrorcode", "Approved");
+            REkycSC request = new REkycSC { NEKYCDOUCMENTNO = 77, CCLIENTCODE = "C001", CFIRMNUMBER = "1001" };
+
+            string result = new EkycService(Given.User()).SaveREkycDetails("A", request, "");
+
+            Assert.Equal("Approved", result);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "SPARUP_APPROVE");
+            Assert.Equal("77", Convert.ToString(run["inekycdoucmentno"]));
+            Assert.Equal("A", Convert.ToString(run["ictype"]));
+            Assert.Equal("clerk", Convert.ToString(run["cusername"]));
+        }
+    }
+}

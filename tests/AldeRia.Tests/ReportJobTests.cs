@@ -1,0 +1,173 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Ldcommon;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+using static AldeRia.Tests.JalletroJob;
+
+namespace AldeRia.Tests
+{
+    /// <summary>
+    /// Report jobs of the 003 libraries (audit, reconciliation, registers, brokerage), run on a
+    /// logged-on session over the Oracle stand-in with the rows each reads loaded there.
+    /// </summary>
+    [Collection("OracleStandIn")]
+    public class ReportJobTests
+    {
+        [Fact]
+        public void UniqueAccountsCountsTheAccountsRegisteredTodayForTheChosenFirms()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("accountsregisteredtoday", Given.Table(new[] { "ACCOUNTSREGISTEREDTODAY" }, new object[] { 7m }));
+
+            DataTable counts = new bitools.Bitools().DailynoofUniqaccounts(new DateTime(2019, 6, 3), new DateTime(2019, 5, 31), session, 1, "('F1','F2')", 1);
+
+            Assert.True(counts != null, session.gcErrormessage);
+            Assert.Equal(7m, counts.Rows.Cast<DataRow>().Single()[0]);
+            OracleRun query = OracleStandIn.Runs.Last();
+            Assert.Contains("registered_on = to_date('03/06/2019','dd/mm/yyyy')where cgw_ref_no1 in (:firmfilter0,:firmfilter1)", query.CommandText);
+            Assert.Equal("F1", query["firmfilter0"]);
+            Assert.Equal("F2", query["firmfilter1"]);
+
+            session = LoggedOnSession();
+            Assert.NotNull(new bitools.Bitools().DailynoofUniqaccounts(new DateTime(2019, 6, 3), new DateTime(2019, 5, 31), session, 0, "", 1));
+            Assert.Equal("FIRM01", OracleStandIn.Runs.Last()["firmno"]);
+        }
+
+        [Fact]
+        public void ClientTradeTransferInsertsTheDailyTransactionsWithBrokerageTurnedIntoQuantityAndRefreshesTheTotals()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string[] columns = { "TRANDETAIL!TRANTYPE!NAME", "TRADE!QTY", "TRADEBOOK!MARKETRATE", "TRANDETAIL!TRANAMOUNT", "TRADEBOOK!EXCHANGERATE", "security!lotsize",
+                "DAILYTRANSERIALNUMBER", "MASSDAILYTRANSERIALNUMBER", "TRADEBOOK!SSN", "SECURITY!SYMBOL", "CLEARPARTY!CODE", "TRADEID", "TRADE!TRADEVALUE",
+                "TRADEBOOK!ORIGINALSETTLEMENTVALUE", "TRADEBOOK!ACLIENTCODE", "BUDGETNO", "TRADEBOOK!TRANSTOCKCODE", "SECURITY!JURISDICTIONCODE",
+                "CLEARPARTY!JURISDICTIONCODE", "CLEARPARTY!BREAKINGPARTY", "BOOKTYPE!ACCOUNTNAME", "TRANDETAIL!TRANTYPE!CODE", "NOTES", "TRANDATE", "LIVE",
+                "MATCHEDQTY", "HINSTITUTIONID" };
+            string file = XmlFile(Given.Table(columns,
+                new object[] { "Brokerage", 1000d, 0d, 0.5, 2d, 100d, 1L, 11L, "S1", "INFY", "CP1", 5, 200d, 180d, "C001", "BG1", "T1", "IN", "IN", "N", "AC1", "BR", "", new DateTime(2019, 6, 3), 1, 4d, "" },
+                new object[] { "Trade", 7d, 3d, 0d, 1d, 1d, 2L, 12L, "S1", "INFY", "CP1", 6, 21d, 20d, "C001", "BG1", "T1", "IN", "IN", "N", "AC1", "TR", "", new DateTime(2019, 6, 3), 1, 7d, "H9" }), "TRAN");
+
+            Assert.NotNull(new clitradestrf.clienttrades().UpdateClDailytranmodification("NSE", "V", 19101, file, session, "TRD", "NSE", "CL", 19102));
+
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Insert into clearparty.Clientdailytran"));
+            Assert.Equal(new[] { 10d, 7d }, (double[])insert[":PARM_QUANTITY"]);
+            Assert.Equal(new[] { 1000d, 3d }, (double[])insert[":PARM_MARKETRATE"]);
+            Assert.Equal(new[] { "None", "H9" }, (string[])insert[":PARM_HINSTITUTIONID"]);
+            Assert.Equal(new[] { "20190603", "20190603" }, (string[])insert[":PARM_TRANDATE"]);
+            Assert.Equal(new[] { "FIRM01", "FIRM01" }, (string[])insert[":PARM_FIRMNUMBER"]);
+            Assert.Contains("VALUES (:PARM_FIRMNUMBER, :PARM_EXCHCODE, :PARM_BOOKTYPECODE, 19101, ", insert.CommandText);
+            OracleRun ssb = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Update ssb"));
+            Assert.Contains("transgroup = 'SB'", ssb.CommandText);
+            Assert.Equal(new[] { "S1" }, (string[])ssb[":PARM_SSN"]);
+            Assert.Equal(new[] { "C001" }, (string[])OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("Update trade"))[":PARM_AC"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
+
+        [Fact]
+        public void DailyHitCountsTheOperatorsMenuUseInTheChosenPeriod()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("as JUNIORMENUHEADER, LOG_ENTRY_SYSTEMMENU AS MENUNUMBER", Given.Table(new[] { "JUNIORMENUHEADER", "MENUNUMBER", "C1" },
+                new object[] { "Login / Logout (\"101\")", "101", 4m }, new object[] { "Main Menu (\"100\")", "100", 2m }));
+
+            DataSet hits = new Auditreports.Audit().getDailhit(session, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "Login / Logout ('101')", 1, "", 0, "O'NEIL");
+
+            Assert.True(hits != null, session.gcErrormessage);
+            Assert.Equal(new[] { "Firing", "Voucher", "Allvoucher", "Servicevoucher", "Quotation", "Voucherfiling" }, hits.Tables.Cast<DataTable>().Select(t => t.TableName));
+            Assert.Equal(2, hits.Tables["Firing"].Rows.Count);
+            Assert.Equal("DataSet return ! Table row count : 2", session.gcErrormessage);
+            string sql = OracleStandIn.Runs.First().CommandText;
+            Assert.Contains("AND LOG_ENTRY_DATE >= to_date('01/06/2019', 'dd/mm/yyyy')AND LOG_ENTRY_DATE <= to_date('03/06/2019', 'dd/mm/yyyy')", sql);
+            Assert.Contains("AND LOG_ENTRY_JUNIORMENUGROUP = '8' AND LOG_ENTRY_OPERATOR = 'O''NEIL' ", sql);
+            Assert.Equal(6, OracleStandIn.Runs.Count);
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            Assert.Null(new Auditreports.Audit().getDailhit(session, new DateTime(2019, 6, 3), new DateTime(2019, 6, 1), "", 1, "", 1, ""));
+            Assert.Equal("Dail firing end date can't be smaller than start date", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void MarginPledgeRegisterListsTheSoldPledgesOfTheChosenScripsClientsAndBranch()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "2001";
+            OracleStandIn.Load("from conts2day.pledgereceipt_log@rlnksett", Given.Table(new[] { "ord", "party_code", "quantity" },
+                new object[] { "1", "C1", 100m }, new object[] { "2", "C1", 100m }));
+
+            DataTable register = new commonregister.Register().getMarginPledgeregister(1, session, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3),
+                "EQ,BE", "C1", false, " sold ");
+
+            Assert.True(register != null, session.gcErrormessage);
+            Assert.Equal("Total Number of Records : 2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains(" and series in (:scrip2,:scrip3) and party_code1 in (:client4) and ref_flag = 'OS'  and l.subbroker = :branchcode1", query.CommandText);
+            Assert.Contains(" and celldate between '01-Jun-2019' and '03-Jun-2019'", query.CommandText);
+            Assert.Equal(new object[] { "FIRM01", "B01", "EQ", "BE", "C1" },
+                new[] { "firmnumber0", "branchcode1", "scrip2", "scrip3", "client4" }.Select(p => query[p]));
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+        }
+
+        [Fact]
+        public void DeliveryTurnoverReadsTheBranchsTradesOfThePeriodWithTheirCommission()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "B01";
+            session.gcBranchcode = "B'1";
+            OracleStandIn.Load("from DRABEREN_DELTURNOVER_V1 a", Given.Table(new[] { "CLTCODE", "TRXAMT", "COMMAMT" },
+                new object[] { "C001", 10000m, 25m }, new object[] { "C002", 4000m, 10m }));
+
+            DataTable turnover = new brokerage.brokqry().getCommdelturnover(new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), session, 1);
+
+            Assert.True(turnover != null, session.gcErrormessage);
+            Assert.Equal(new[] { 25m, 10m }, turnover.Rows.Cast<DataRow>().Select(r => (decimal)r["COMMAMT"]));
+            string sql = OracleStandIn.Runs.Single().CommandText;
+            Assert.Contains("where a.FIRMNumber = 'FIRM01' and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE  and a.BRANCHID = 'B''1'", sql);
+            Assert.Contains("and TRADEDATE >= to_date('01/06/2019','dd/mm/yyyy')  and TRADEDATE <= to_date('03/06/2019','dd/mm/yyyy')", sql);
+        }
+
+        [Fact]
+        public void PoaDividendAllocationWorksOutEachHoldersNetDividendAndTaxAtTheRate()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("From ActHolders A, GenLedger B", Given.Table(new[] { "ACCOUNT_NUMBER", "R_BAL", "NETDIV" },
+                new object[] { "A1", 100m, 250m }, new object[] { "A2", 40m, 100m }));
+
+            DataTable allocation = new CorporateBenefits.DividendAllocation().getPoaDivAllocation(session, "INFY", new DateTime(2019, 5, 31), 2.5, new DateTime(2019, 6, 3));
+
+            Assert.True(allocation != null, session.gcErrormessage);
+            Assert.Equal("Datatable Successfully built with rows 2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains("(2.5 * Shrs_Owned_Bal) Netdiv, NULL Netdiv_2, ((2.5 * Shrs_Owned_Bal) * A.Pers_Optfld_3 / 100) Tax_Amt ", query.CommandText);
+            Assert.Contains("And Z.Effective_Date <= To_Date('2019-06-03', 'YYYY-MM-DD') ", query.CommandText);
+            Assert.Equal(new object[] { "FIRM01", "INFY", "FIRM01", "INFY" }, new[] { "firmnumber", "scripcode", "subfirmnumber", "subscripcode" }.Select(p => query[p]));
+            Assert.Equal(ConnectionState.Closed, session.gcConn.State);
+
+            session = LoggedOnSession();
+            Assert.Null(new CorporateBenefits.DividendAllocation().getPoaDivAllocation(session, "INFY", DateTime.Today, 2.5, DateTime.Today));
+            Assert.Equal("No Data to build correct allocation information }", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void ClientMtfStockMovementListsTheChosenClientsOfTheBranchMovedInThePeriod()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "*B1";
+            OracleStandIn.Load("FROM DOREMI.DORMEI_CLIENT firsticareclients", Given.Table(new[] { "CLIENTCODE", "CLIENT_NAME" },
+                new object[] { "C1", "ASHA" }, new object[] { "C2", "RAVI" }));
+
+            DataTable moved = new beneficiarytoclient.bentoclient().getClientmtfstockmovement(new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1, session, "'C1','C2'");
+
+            Assert.True(moved != null, session.gcErrormessage);
+            Assert.Equal("Change Details - Total Records:2", session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains("where firsticareclients.firmnumber ='FIRM01' and to_date(subbranchclients.mtfdate,'YYYY-MM-DD HH:MI:SS')  >= to_date('2019-06-01 00:00:00'", query.CommandText);
+            Assert.Contains(" and branchcode = 'B01' and firsticareclients.clientid in (:clientid0,:clientid1) order by firsticareclients.clientid", query.CommandText);
+            Assert.Equal("C1", query["clientid0"]);
+            Assert.Equal("C2", query["clientid1"]);
+        }
+    }
+}

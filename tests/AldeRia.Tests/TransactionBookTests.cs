@@ -1,0 +1,134 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using BLL;
+using DAL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The transaction book's pledge pick-up values, SEBI MTF OTP save, cash-equivalent and summary jobs.</summary>
+    [Collection("OracleStandIn")]
+    public class TransactionBookTests
+    {
+        private static modUser CompanyUser()
+        {
+            return new modUser { FirmNumber = "1001", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA", CompanyName = "ALDERIA SECURITIES" };
+        }
+
+        private static DataTable TextColumn(string column, params string[] values)
+        {
+            DataTable table = new DataTable();
+            table.Columns.Add(column, typeof(string));
+            foreach (string value in values)
+                table.Rows.Add(value);
+            return table;
+        }
+
+        // The pick-up values come back one a row, in the table's order, read by column name.
+        [Fact]
+        public void PledgePickupValuesKeepTheRowsAndTheirOrder()
+        {
+            DataTable t = new DataTable();
+            foreach (string c in new[] { "tots", "markval", "hcpick", "adddet" })
+                t.Columns.Add(c, typeof(double));
+            for (int i = 1; i <= 50; i++)
+                t.Rows.Add(i * 4.0, i * 1.0, i * 2.0, i * 3.0);
+
+            List<getpledgepickupvalue> list = new bllTransactionBook(CompanyUser()).Fillpledgepickupvalue(t);
+
+            Assert.Equal(50, list.Count);
+            Assert.Equal(7.0, list[6].markval);
+            Assert.Equal(14.0, list[6].hcpick);
+            Assert.Equal(21.0, list[6].adddet);
+            Assert.Equal(200.0, list[49].tots);
+        }
+
+        // A trade file name that leads out of the download folder is refused before any file is read.
+        [Fact]
+        public void SaveSebiMtfOtpRefusesAFileNameOutsideTheDownloadFolder()
+        {
+            ArgumentException ex = Assert.Throws<ArgumentException>(() => new bllTransactionBook(CompanyUser()).saveSEBIMtfOTP("../../../otp.obp", "10.0.0.1", "HO", null));
+            Assert.Equal("fileName", ex.ParamName);
+        }
+
+        // The summary hands the cash filter on as given and the rewritten one (firm, status and
+        // trade account read from their joined tables) as the settlement filter.
+        [Fact]
+        public void TransactionSummaryRewritesTheCashFilterForTheSettlementJoin()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.Load("Transactionsummary", TextColumn("CCLIENTCODE", "C1", "C2"));
+
+            DataTable summary = new dalTransactionBook(Given.User()).getTransactionsummary(1, "FIRM='1001' AND STATUS='A'", "FO", "BILL",
+                new DateTime(2026, 4, 1), new DateTime(2026, 4, 30));
+
+            Assert.Equal(2, summary.Rows.Count);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "Transactionsummary");
+            Assert.Equal("FIRM='1001' AND STATUS='A'", run["tcCashsettlementfilter"]);
+            Assert.Equal("F.FIRM='1001' AND AGSBAR.STATUS='A'", run["tcSettlementfilter"]);
+            Assert.Equal("FO", run["tcFosettlementfilter"]);
+        }
+
+        // With commodity clients only, each exchange operation gets its own export: the first
+        // under the given name, the next with the operation before it, and the files of both
+        // are gathered.
+        [Fact]
+        public void CashEquivalentExportRunsOncePerExchangeOperation()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.Load("ExportCashequivalent", TextColumn("RESULT", "/tmp/exp/done"), TextColumn("T", "/tmp/exp/cash.txt"));
+
+            string tcExportFlNm;
+            DataTable files;
+            string result = new dalTransactionBook(Given.User()).getExportCashequivalent("/tmp/exp/", "cash", new DateTime(2026, 4, 30),
+                out tcExportFlNm, out files, "/tmp/exp/summary.xml", 1, "NSE;MCX", 0);
+
+            Assert.Equal("/tmp/exp/done", result);
+            Assert.Equal("", tcExportFlNm);
+            OracleRun[] runs = OracleStandIn.Runs.Where(r => r.CommandText == "ExportCashequivalent").ToArray();
+            Assert.Equal(2, runs.Length);
+            Assert.Equal("/tmp/exp/cash.xml", runs[0]["tcXmlfilename"]);
+            Assert.Equal("NSE", runs[0]["tcExchangeOperation"]);
+            Assert.Equal("/tmp/exp/MCXcash.xml", runs[1]["tcXmlfilename"]);
+            Assert.Equal("MCX", runs[1]["tcExchangeOperation"]);
+            Assert.Equal(2, files.Rows.Count);
+        }
+
+        // Without the commodity-clients choice the operation is not handed on.
+        [Fact]
+        public void CashEquivalentExportOfAllClientsPassesNoExchangeOperation()
+        {
+            OracleStandIn.Clear();
+
+            string tcExportFlNm;
+            DataTable files;
+            new dalTransactionBook(Given.User()).getExportCashequivalent("/tmp/exp/", "cash", new DateTime(2026, 4, 30),
+                out tcExportFlNm, out files, "", 0, "NSE", 1);
+
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "ExportCashequivalent");
+            Assert.Equal("", run["tcExchangeOperation"]);
+            Assert.Equal(1, Convert.ToInt32(run["tnGrossDebtorsCreditors"]));
+        }
+
+        // With commodity clients only, the balance is fetched once per exchange operation, each
+        // answer kept as a table of the returned set.
+        [Fact]
+        public void CashEquivalentBalanceGivesOneTablePerExchangeOperation()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.Load("Cashequivalentbalance", TextColumn("CCLIENTCODE", "C1", "C2"));
+
+            DataSet balances = new dalTransactionBook(Given.User()).getCashEquivalentBalance(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30),
+                0, 0, 0, "", 0, 0, 0, 0, 1, "NSE;MCX", 0, 0, 0, 0);
+
+            Assert.Equal(2, balances.Tables.Count);
+            Assert.All(balances.Tables.Cast<DataTable>(), table => Assert.Equal(2, table.Rows.Count));
+            Assert.Equal(new[] { "NSE", "MCX" }, OracleStandIn.Runs.Where(r => r.CommandText == "Cashequivalentbalance")
+                .Select(r => (string)r["tcFirmfilter"]).ToArray());
+        }
+    }
+}

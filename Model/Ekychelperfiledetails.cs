@@ -6,10 +6,10 @@ namespace Model
     public class Ekychelperfiledetails
     {
         public string cUserAction { get; set; }
-        public string NPARENTID { get; set; }
+        public int NPARENTID { get; set; }
         public string COPTION { get; set; }
         public string CSUBOPTION { get; set; }
         public string CDESCRIPTION { get; set; }
-        public string NSUBOPTIONID { get; set; }
+        public int NSUBOPTIONID { get; set; }
     }
 }

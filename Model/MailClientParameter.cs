@@ -19,7 +19,7 @@ namespace Model
         public string TransReportPeriod { get; set; }
         public string MailBody { get; set; }
         public string MailSubject { get; set; }
-        public string jobType { get; set; }
+        public JobType jobType { get; set; }
         public bool IsSingle { get; set; }
         public string FilePath { get; set; }
         public string MailURL { get; set; }

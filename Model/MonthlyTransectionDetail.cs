@@ -20,7 +20,7 @@ namespace Model
         public string Matuerity { get; set; }
         public double PricePerYeild { get; set; }
         public string PrincipalAgent { get; set; }
-        public string Quantity { get; set; }
+        public int Quantity { get; set; }
         public string SCBEntry { get; set; }
         public string SecuritiesDescription { get; set; }
         public string ClientEmail { get; set; }
@@ -29,9 +29,9 @@ namespace Model
         public string FamEmail { get; set; }
         public DateTime SettlementDate { get; set; }
         public DateTime StartDate { get; set; }
-        public string StatementDate { get; set; }
+        public DateTime StatementDate { get; set; }
         public DateTime TradeDate { get; set; }
         public DateTime EndDate { get; set; }
-        public string IssueDate { get; set; }
+        public DateTime IssueDate { get; set; }
     }
 }

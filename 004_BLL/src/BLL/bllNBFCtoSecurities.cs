@@ -430,7 +430,7 @@ namespace BLL
             string exception = string.Empty;
             DataTable dtTable = new DataTable();
             dalNBFCtoSecurities DAL = new dalNBFCtoSecurities(CurrUserObj);
-            dtTable = DAL.insertInstitutionalpayout(lcJustfilename, lcoption, lcInstitutionalFile, _InstitutionpayoutSC, bllCommon.filedirectory(CurrUserObj), ref exception);
+            dtTable = DAL.insertInstitutionalpayout(lcJustfilename, lcoption, lcInstitutionalFile, _InstitutionpayoutSC, bllCommon.filedirectory(CurrUserObj), out exception);
             gridlist = FillGridDetails(dtTable);
 
             List<string> files = new List<string>();

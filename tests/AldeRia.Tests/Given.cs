@@ -43,5 +43,16 @@ namespace AldeRia.Tests
                 return Compressor.ProtoBufDeserial<List<T>>(containers[container].ListItem);
             }
         }
+
+        /// <summary>The list a screen hands back zipped on its own (Compressor.Execute of a list, not of containers).</summary>
+        public static List<T> Unpack<T>(clsZipFile zip)
+        {
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
+            using (var entry = new MemoryStream())
+            {
+                archive.GetInputStream(archive[0]).CopyTo(entry);
+                return Compressor.DecompExecute<List<T>>(entry.ToArray());
+            }
+        }
     }
 }

@@ -40,7 +40,8 @@ namespace Model
         public string ModeofTransfer { get; set; }
         public string cUtrnumber { get; set; }
         public string icBankName { get; set; }
-        public string inTokenNumber { get; set; }
+        public int inTokenNumber { get; set; }
+        public string icCheckedExist { get; set; }
         public bool isError { get; set; }
         public bool SourceUpdated { get; set; }
         public bool AtomBankupdate { get; set; }

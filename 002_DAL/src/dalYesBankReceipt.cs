@@ -6,9 +6,7 @@ using System.Data;
 using Model;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
-using dal;
 using System.Data;
-using LD;
 using Oracle.ManagedDataAccess.Client;
 
 
@@ -107,7 +105,7 @@ namespace DAL
                 new dalLDClassLibrary(currUser).OptionHistory("21", "21", 2189, "", "", "", 0, true);
 
                 dalvezo.rel lObj = new dalvezo.rel();
-                DataTable lDTable = lObj.AtomExportbankadd(tcYesbankXmlfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, ref tcVoucherfile, tnPurpose);
+                DataTable lDTable = lObj.AtomExportbankadd(tcYesbankXmlfile, objclscommon, new Ldcommon.ldclasslibrary(), new Ldcommon.ldclasslibrary(), tdVoucherdate, tcSeriescode, tcSeriestag, Narration1, Narration2, Narration3, Narration4, tcCashbankcode, tcExchangecode, tcFilepath, tdshortdate, out tcVoucherfile, tnPurpose);
                 errstr = objclscommon.gcErrormessage;
                 if (ErrorHelper.HasError(errstr))
                     throw new Exception(errstr);

@@ -16,7 +16,7 @@ using System.Data.Common;
 
 namespace DAL
 {
-    public class DALIequateScheduler : DalDispose
+    public partial class DALIequateScheduler : DalDispose
     {
 
         #region Local Variables

@@ -91,5 +91,34 @@ namespace Ldcommon
 		{
 			return toResult.Tables.Count > tnTable ? toResult.Tables[tnTable] : new DataTable();
 		}
+
+		/// <summary>
+		/// Runs the procedure on the session's connection, in the transaction when one is given, with
+		/// the values as its parameters in their order; gives back "000:Done", or the failure.
+		/// </summary>
+		public string LD_ExecProcedure(string tcProcedure, System.Collections.ArrayList taValues, int tnValue, OracleCommand toCommand, OracleTransaction toTransaction, ldclasslibrary loLdcommon)
+		{
+			ldclasslibrary loSession = loLdcommon ?? this;
+			try
+			{
+				loSession.gcErrormessage = "";
+				loSession.OpenConnection();
+				OracleCommand loCommand = toCommand ?? new OracleCommand();
+				loCommand.Connection = loSession.gcConn;
+				loCommand.Transaction = toTransaction;
+				loCommand.CommandText = tcProcedure;
+				loCommand.CommandType = CommandType.StoredProcedure;
+				loCommand.Parameters.Clear();
+				for (int lnValue = 0; lnValue < taValues.Count; lnValue++)
+					loCommand.Parameters.Add(new OracleParameter("p" + (lnValue + 1), taValues[lnValue] ?? DBNull.Value));
+				loCommand.ExecuteNonQuery();
+				loSession.gcErrormessage = gcProcedureDone;
+			}
+			catch (Exception ex)
+			{
+				loSession.gcErrormessage = "Error : " + ex.Message;
+			}
+			return loSession.gcErrormessage;
+		}
 	}
 }

@@ -30,7 +30,7 @@ namespace BLL
 
             // Writes the raw status string to a fixed local file on every call, whether or not it
             // holds an error.
-            XmlFileWriter.FileWrite("D:\\1.xml", result);
+            XmlFileWriter.FileWrite("1.xml", result);
             if (ErrorHelper.HasError(result, out outvalue))
             {
                 throw new Exception(outvalue);

@@ -1,0 +1,38 @@
+using System;
+using System.Linq;
+using DAL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The scheduler's FTP and mail details of a job, through its data layer over the Oracle stand-in.</summary>
+    [Collection("OracleStandIn")]
+    public class IequateSchedulerTests
+    {
+        // A job with no FTP row yet is inserted under its name, one that has one is updated in place;
+        // either way the mail details follow, with "$" for a job whose mail and SMS go out, and the
+        // screen is told the job is valid.
+        [Fact]
+        public void NewJobIsInsertedKnownJobUpdatedAndBothAreValid()
+        {
+            Given.Prepare();
+            ModelIequateScheduler job = new ModelIequateScheduler
+            {
+                JobName = "eodstock", jobtype = "D", OptionName = "STOCKEXPORT", FTPLocation = "ftp.example", FTPUserName = "up",
+                FTPPassword = "pw", JobStartDate = new DateTime(2026, 12, 14), JobStartTime = new DateTime(2026, 12, 14, 18, 30, 0), cemailsmssendon = "Yes"
+            };
+
+            Assert.Equal("Valid", new DALIequateScheduler(Given.User()).InsertFTPDetailsForJob(job));
+            OracleStandIn.Load("Select * from csbd_jobs_ftp where job= 'eodstock'", Given.Table(new[] { "JOB", "JOBPARAM" }, new object[] { "eodstock", null }));
+            Assert.Equal("Valid", new DALIequateScheduler(Given.User()).InsertFTPDetailsForJob(job));
+
+            OracleRun insert = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("INSERT INTO CMCS.CSBD_JOBS_FTP"));
+            Assert.Equal("eodstock", Convert.ToString(insert["NAME_BEFORE_CYCLE"]));
+            Assert.Equal("06:30:00 PM", Convert.ToString(insert["STARTTIME"]));
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("UPDATE CMCS.CSBD_JOBS_FTP SET ISRUN") && r.CommandText.EndsWith("WHERE JOB = 'eodstock'"));
+            Assert.Equal(2, OracleStandIn.Runs.Count(r => r.CommandText.Contains("CEMAILSMSSENDON = '$'")));
+        }
+    }
+}

@@ -40,6 +40,8 @@ namespace Model
         public string cemailsmssendon { get; set; }
         public DateTime JobEndDate { get; set; }
         public DateTime JobEndTime { get; set; }
-        public string jobFor { get; set; }
+        public int jobFor { get; set; }
+        public string Status { get; set; }
+        public string queryString { get; set; }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using BLL;
 using DAL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -33,6 +34,27 @@ namespace AldeRia.Tests
             Assert.Equal("06:30:00 PM", Convert.ToString(insert["STARTTIME"]));
             Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("UPDATE CMCS.CSBD_JOBS_FTP SET ISRUN") && r.CommandText.EndsWith("WHERE JOB = 'eodstock'"));
             Assert.Equal(2, OracleStandIn.Runs.Count(r => r.CommandText.Contains("CEMAILSMSSENDON = '$'")));
+        }
+
+        // Scheduling a daily job again clears the day's scheduled or failed runs of that job, for its
+        // parameters, daily type and start time, through the screen.
+        [Fact]
+        public void RescheduledDailyJobClearsItsPendingRunsOfTheDay()
+        {
+            Given.Prepare();
+            ModelIequateScheduler job = new ModelIequateScheduler
+            {
+                JobName = "stockexport", jobtype = "DAILY", url = "http://host/run?job=1", JobStartDate = new DateTime(2026, 12, 14),
+                JobStartTime = new DateTime(2026, 12, 14, 18, 30, 0), mcJobEndDateTime = new DateTime(2026, 12, 15)
+            };
+
+            new BLLIequateScheduler(Given.User()).InsertJobDetails(job, false);
+
+            OracleRun clear = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("TRUNC(schedule_start_time)"));
+            Assert.Contains("AND JOB = 'stockexport'", clear.CommandText);
+            Assert.Contains("AND job_param = 'http://host/run?job=1'", clear.CommandText);
+            Assert.Contains("AND  job_type = 'D'", clear.CommandText);
+            Assert.Contains("TO_DATE('14/12/2026 06:30:00 PM', 'DD/MM/YYYY hh:mi:ss AM')", clear.CommandText);
         }
     }
 }

@@ -1,0 +1,18 @@
+using Model;
+
+namespace BLL
+{
+    /// <summary>
+    /// The signed-in user the scheduler's pieces read and the constructor its callers use
+    /// (bllImportExchange.3), which no piece declares.
+    /// </summary>
+    public partial class BLLIequateScheduler
+    {
+        public BLLIequateScheduler(modUser vCurrUserObj)
+        {
+            CurrUserObj = vCurrUserObj;
+        }
+
+        private modUser CurrUserObj { get; set; }
+    }
+}

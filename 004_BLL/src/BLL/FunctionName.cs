@@ -1,0 +1,8 @@
+namespace BLL
+{
+    // Values not in the source, written for this build: the functions the option history names (read by name), numbered in order.
+    public enum FunctionName
+    {
+        IequateSchedulerAdd
+    }
+}

@@ -5,7 +5,7 @@ namespace DAL
     /// Values fixed by the name itself: BLANKSTRING (""), SPACE (" "), CrLf ("\r\n"), vbTab ("\t", as
     /// Visual Basic's vbTab), EMPTY_STRING ("").
     /// Names, which hold their own member name: the ref cursors (RESULTS_CUR, RESULTS_CUR1), the
-    /// stored procedure USP_CLIENTDPID, the option-history captions (CLIENTCODE, DPMASTER,
+    /// stored procedure USP_CLIENTDPID, the option-history captions (CLIENTCODE, DPMASTER, LANDGPROCESSES,
     /// gccmManualPosting, MAKERMODULECODE) and operation kinds (MAKERFORMTYPE, API) the history
     /// entries are written under, and the user actions a screen hands its save as text and that
     /// are compared for equality (ADDMODE, UPDATEMODE, DELETEMODE); the sub-broker posting
@@ -30,6 +30,7 @@ namespace DAL
         public const string DPMASTER = "DPMASTER";
         public const string gccmManualPosting = "gccmManualPosting";
         public const string MAKERMODULECODE = "MAKERMODULECODE";
+        public const string LANDGPROCESSES = "LANDGPROCESSES";
         public const string MAKERFORMTYPE = "MAKERFORMTYPE";
         public const string API = "API";
         public const string ADDMODE = "ADDMODE";

@@ -8,7 +8,7 @@ using Oracle.ManagedDataAccess.Client;
 
 namespace AldeRia.Tests
 {
-    /// <summary>What the tests share: the signed-in user, a clean database stand-in, tables to load and the zipped lists a screen hands back.</summary>
+    /// <summary>What the tests share: the signed-in user, a clean database stand-in, tables to load and the zipped lists a screen hands back (in containers, or one list alone).</summary>
     public static class Given
     {
         public static modUser User()
@@ -41,6 +41,16 @@ namespace AldeRia.Tests
                 archive.GetInputStream(archive[0]).CopyTo(entry);
                 List<ListContainer> containers = Compressor.DecompExecute<List<ListContainer>>(entry.ToArray());
                 return Compressor.ProtoBufDeserial<List<T>>(containers[container].ListItem);
+            }
+        }
+
+        public static List<T> UnpackList<T>(clsZipFile zip)
+        {
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
+            using (var entry = new MemoryStream())
+            {
+                archive.GetInputStream(archive[0]).CopyTo(entry);
+                return Compressor.DecompExecute<List<T>>(entry.ToArray());
             }
         }
     }

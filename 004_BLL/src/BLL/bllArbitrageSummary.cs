@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using Model;
 using DAL;
+using static BLL.bllBase;
 
 namespace BLL
 {

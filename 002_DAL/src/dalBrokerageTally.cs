@@ -5,6 +5,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Model;
 using System.Data.Common;
 
+using Obligation;
 using Intersettle;
 
 namespace DAL

@@ -83,5 +83,26 @@ namespace Intersettle
                 "tnOption", tnOption, "tnCDSLgrosspayin", tnCDSLgrosspayin, "tnNSDLgrosspayin", tnNSDLgrosspayin, "tnBeneficiaryTransfer", tnBeneficiaryTransfer);
             return ldclasslibrary.Ld_Firstvalue(loResult);
         }
+
+        /// <summary>The trades to move between book types for the settlement filters given.</summary>
+        public DataTable Autobooktypetransfer(int tnValue, string tcMainDematsettlementfilter, int tnAngleSelection, ldclasslibrary loLdcommon,
+            string tcCashsettlementfilter, string tcNodelsettlementfilter, string tcPhysicalsettlementfilter, string tcDematsettlementfilter,
+            string tcExCashSettlementfilter)
+        {
+            return loLdcommon.Ld_Procedure("Autobooktypetransfer", new string[0], "tnValue", tnValue,
+                "tcMainDematsettlementfilter", tcMainDematsettlementfilter, "tnAngleSelection", tnAngleSelection,
+                "tcCashsettlementfilter", tcCashsettlementfilter, "tcNodelsettlementfilter", tcNodelsettlementfilter,
+                "tcPhysicalsettlementfilter", tcPhysicalsettlementfilter, "tcDematsettlementfilter", tcDematsettlementfilter,
+                "tcExCashSettlementfilter", tcExCashSettlementfilter).Tables[0];
+        }
+
+        /// <summary>Saves the book type transfer of the files given; the procedure's first value comes back.</summary>
+        public string SaveAutobooktypetransfer(ldclasslibrary loLdcommon, string tcDelFilename, string tcToBeDelFilename,
+            DateTime tdExecutionDate, DateTime tdDoExecutionDate)
+        {
+            return ldclasslibrary.Ld_Firstvalue(loLdcommon.Ld_Procedure("SaveAutobooktypetransfer", new string[0],
+                "tcDelFilename", tcDelFilename, "tcToBeDelFilename", tcToBeDelFilename, "tdExecutionDate", tdExecutionDate,
+                "tdDoExecutionDate", tdDoExecutionDate));
+        }
     }
 }

@@ -326,7 +326,7 @@ namespace BLL
                 ds.Tables[0].DefaultView.Sort = "‮‬‬‬𝐄𝐗𝐂𝐇𝐍𝐀𝐌𝐄 asc";                                   // By this line, sorting is done according to EXCHNAME in ascending order
                 dt = ds.Tables[0].DefaultView.ToTable();                      // ds.Tables[0] => returns only the 1st table,  DefaultView-> to perform sorting,  ToTable is used to Create a DataTable
 
-                List<Model.getExchangemaster> objgetExchangemaster = BLLTrialBalance.FillgetExchangemaster(dt);
+                List<Model.getExchangemaster> objgetExchangemaster = bllCommon.FillgetExchangemasterSC(dt);
 
                 List<Model.ListContainer> container = new List<Model.ListContainer>();
                 container = Compressor.AddCollection(Compressor.ExeByte<List<Model.getExchangemaster>>(objgetExchangemaster));
@@ -369,7 +369,7 @@ namespace BLL
                 System.Data.DataSet ds2 = new System.Data.DataSet();
                 System.Collections.Generic.List<string> lcTableInfo = new System.Collections.Generic.List<string>();
                 ds1 = new DAL.dalBrokerageTally(CurrUserObj).getExchObligationData(loExchange, loSegmentPermitted,
-                    loExchangeOperation, tdStartDate, tdEndDate, tnIncludeCustodian, ref ds2, tnTransactiontype, WapOperation);
+                    loExchangeOperation, tdStartDate, tdEndDate, tnIncludeCustodian, out ds2, tnTransactiontype, WapOperation);
 
                 foreach (System.Data.DataTable dt in ds1.Tables)  // This forech loop is creating model object from the data table contain inside dataset obj
                 {
@@ -629,7 +629,7 @@ namespace BLL
             System.Data.DataSet ds1 = new System.Data.DataSet();
             System.Data.DataSet ds2 = new System.Data.DataSet();
             ds1 = new DAL.dalBrokerageTally(CurrUserObj).getExchObligationData(loExchange, loSegmentPermitted,
-                loExchangeOperation, tdStartDate, tdEndDate, tnIncludeCustodian, ref ds2, tnTransactiontype, WapOperation);
+                loExchangeOperation, tdStartDate, tdEndDate, tnIncludeCustodian, out ds2, tnTransactiontype, WapOperation);
 
             if (tnFileType == 3)
             {

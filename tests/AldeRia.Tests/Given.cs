@@ -33,6 +33,7 @@ namespace AldeRia.Tests
             return table;
         }
 
+        /// <summary>The list a screen hands back zipped on its own (Compressor.Execute of a list, not of containers).</summary>
         public static List<T> UnpackList<T>(clsZipFile zip)
         {
             using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
@@ -51,17 +52,6 @@ namespace AldeRia.Tests
                 archive.GetInputStream(archive[0]).CopyTo(entry);
                 List<ListContainer> containers = Compressor.DecompExecute<List<ListContainer>>(entry.ToArray());
                 return Compressor.ProtoBufDeserial<List<T>>(containers[container].ListItem);
-            }
-        }
-
-        /// <summary>The list a screen hands back zipped on its own (Compressor.Execute of a list, not of containers).</summary>
-        public static List<T> Unpack<T>(clsZipFile zip)
-        {
-            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
-            using (var entry = new MemoryStream())
-            {
-                archive.GetInputStream(archive[0]).CopyTo(entry);
-                return Compressor.DecompExecute<List<T>>(entry.ToArray());
             }
         }
     }

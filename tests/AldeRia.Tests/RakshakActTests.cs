@@ -22,10 +22,10 @@ namespace AldeRia.Tests
                 new object[] { "1001", "ALPHA", "2026", "2027" }));
             bllRakshakAct screen = new bllRakshakAct(Given.User());
 
-            RakshakActSC firm = Assert.Single(Given.Unpack<RakshakActSC>(screen.getFirmDetails()));
+            RakshakActSC firm = Assert.Single(Given.UnpackList<RakshakActSC>(screen.getFirmDetails()));
             Assert.Equal("2026-2027", firm.cfinancialyear);
 
-            List<RakshakActSC> saved = Given.Unpack<RakshakActSC>(screen.SaveRakshakDetails(new List<RakshakActSC>
+            List<RakshakActSC> saved = Given.UnpackList<RakshakActSC>(screen.SaveRakshakDetails(new List<RakshakActSC>
             {
                 new RakshakActSC { cuserfirmcode = "1001", nignorerisktrade = "1", nignoreriskfinancial = "0", nignoreriskbeneficiary = "0", nignoremasterpickup = "0", nignoreterminalpickup = "1" },
                 new RakshakActSC { cuserfirmcode = "1002", nignorerisktrade = "0", nignoreriskfinancial = "1", nignoreriskbeneficiary = "0", nignoremasterpickup = "0", nignoreterminalpickup = "0" }

@@ -77,7 +77,7 @@ namespace Model
         public string COTHERKYCDOCUMENT { get; set; }
         public string CFATHERSPOUSEFLAG { get; set; }
         public string CFATHERSPOUSEPREFIX { get; set; }
-        public string nUBOpercentage { get; set; }
+        public double nUBOpercentage { get; set; }
         public string cDirector { get; set; }
         public string cAuthorizesign { get; set; }
         public string cPrefix { get; set; }
@@ -92,6 +92,6 @@ namespace Model
         public string cMaskedproofdoc { get; set; }
         public string CMAINADDPROOFDESC { get; set; }
         public bool ReadOnly { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

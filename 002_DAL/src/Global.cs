@@ -8,7 +8,7 @@ namespace DAL
     /// host names its connection-string entry (DALHelper.CUST_DB_NAME): a number parsed, 0 when the
     /// host gives none; a code "" when the host gives none.
     /// </summary>
-    public static class Global
+    public static partial class Global
     {
         public static int LD_AD_Letters_Option
         {

@@ -150,5 +150,12 @@ namespace DAL
         {
             return RolesCheck(tcScreenRole + AddRole, tcScreenRole + EditRole, tcScreenRole + DeleteRole);
         }
+    
+
+        /// <summary>The add, edit and delete rights, the three roles given in that order.</summary>
+        public string[] RolesCheck(string[] tcRoles)
+        {
+            return RolesCheck(tcRoles[0], tcRoles[1], tcRoles[2]);
+        }
     }
 }

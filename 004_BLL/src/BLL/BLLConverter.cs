@@ -11,7 +11,7 @@ namespace BLL
     /// DataRow extension readers. Name-based overloads mostly return a default when the column is
     /// absent, while index-based overloads let an out-of-range index throw.
     /// </summary>
-    public static class BLLConverter
+    public static partial class BLLConverter
     {
 
         public static DateTime GetDateTime(this DataRow vDataRow, string vColumnName)
@@ -163,12 +163,12 @@ namespace BLL
                 {
                     return Model.ModelConverters.GetDateInStringFormat(Convert.ToString(vDataRow[vColumnName]));
                 }
-                return String.Empty;
+                return string.Empty;
 
             }
             catch (Exception)
             {
-                return String.Empty;
+                return string.Empty;
             }
         }
         public static string GetString(this DataRow vDataRow, int vColumnName)

@@ -6,5 +6,6 @@ namespace BLL
         CourierMaster = 1,
         SubFamilyMaster = 2,
         TradingMemberMaster = 3,
+        ReferenceMaster = 4,
     }
 }

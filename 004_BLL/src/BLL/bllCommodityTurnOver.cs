@@ -31,7 +31,7 @@ namespace BLL
             string FormName = Global.gcFormNameForCOMMODITY_TURN_OVER;
             int FormId = 1996;
 
-            Int16 Audit = new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(FormName, SystemName, FormId, Global.gcBrowse, "", "",
+            int Audit = new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(FormName, SystemName, FormId, Global.gcBrowse, "", "",
                 0, true, 1);
             RoleButton = null;
             RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(Global.gcFormNameForCOMMODITY_TURN_OVER, Global.gcControlNameForEmpty, "");
@@ -220,7 +220,7 @@ namespace BLL
 
             // The browse is written to the option history under the same form name and id as the
             // view, before the data is fetched.
-            Int16 Audit = new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(FormName, SystemName, FormId, Global.gcBrowse, "", "",
+            int Audit = new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(FormName, SystemName, FormId, Global.gcBrowse, "", "",
                 0, true, 1);
             DataTable dt = null;
 

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using Model;
 using BLL;
+using AldeRia;
 namespace BLL
 {
     public class bllFamilyMaster : BllDisposable
@@ -103,7 +104,7 @@ namespace BLL
             if (tcAction == AldeRia.enumm.export.Where() | tcAction == AldeRia.enumm.exporttoexcel.Where())
             {
                 dtGetfamily.TableName = "getFamilyMaster_Result";
-                dtGetfamily.WriteXml(bllBase.getDownloadPath(pUserID: "") + "temp.xml", System.Data.XmlWriteMode.WriteSchema);
+                dtGetfamily.WriteXml(bllBase.getDownloadPath() + "temp.xml", System.Data.XmlWriteMode.WriteSchema);
 
                 List<FullFamilyMaster> lstfamilymaster = bllCommon.FillFamilyMasterSC(dtGetfamily);
                 DataContainer = Compressor.AddCollection(
@@ -211,7 +212,7 @@ namespace BLL
             List<Model.ListContainer> DataContainer = new List<ListContainer>();
 
             tcFilters = ("cFamilyCode" + " = '" + (string.IsNullOrWhiteSpace(vFamilyCode) ? "" : vFamilyCode).Trim().Replace("'", "''") + "'");
-            dt = new dalLDClassLibrary(CurrUserObj).GetFamilySegmentActivation(0, tnAngleSelection, "", lStatus, tcFilters);
+            dt = new dalLDClassLibrary(CurrUserObj).GetFamilySegmentActivation(0, tnAngleSelection, "", lStatus, tcFilters, "");
 
 
             List<Model.getSegmentActivation> lstGetSegmentActivation = bllCommon.FillSegmentActivationSC(dt);
@@ -268,7 +269,7 @@ namespace BLL
                 if (ds.Tables[0].Rows.Count > 0)
                 {
                     tcFilters = ("cFamilyCode" + " = '" + (string.IsNullOrWhiteSpace(vFamilyCode) ? Convert.ToString(ds.Tables[0].Rows[0][0]) : vFamilyCode).Trim().Replace("'", "''") + "'");
-                    dt = new dalLDClassLibrary(CurrUserObj).GetFamilySegmentActivation(0, 1, "", "", tcFilters);
+                    dt = new dalLDClassLibrary(CurrUserObj).GetFamilySegmentActivation(0, 1, "", "", tcFilters, "");
 
 
                     if (tcOptionType == AldeRia.enumm.cTcOption.Where())
@@ -359,7 +360,7 @@ namespace BLL
                                         NROWNUMBER = vDataTable.Columns.Contains("NROWNUMBER") ? bllBase.Int32(vrow["NROWNUMBER"]) : 0,
                                         crealfamilycode = vDataTable.Columns.Contains("crealfamilycode") ? bllBase.String(vrow["crealfamilycode"]) ?? "" : "",
                                         crealfamilyname = vDataTable.Columns.Contains("crealfamilyname") ? bllBase.String(vrow["crealfamilyname"]) ?? "" : "",
-                                        NALLOWACC = vDataTable.Columns.Contains("NALLOWALLACC") ? bllBase.Int32(vrow["NALLOWALLACC"]).ToString().Trim() : "0",
+                                        NALLOWACC = vDataTable.Columns.Contains("NALLOWALLACC") ? bllBase.Int32(vrow["NALLOWALLACC"]) : 0,
                                         CPANNO = BLLConverter.GetString(vrow, "CPAN_NO"),
                                     }
                     ).ToList<FullFamilyMaster>();

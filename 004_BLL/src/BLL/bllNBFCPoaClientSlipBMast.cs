@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Data;
-using A = Addons.Properties;
+using AP = Addons.Properties;
 using Model;
 using System.Data.SqlClient;
 using DAL;
@@ -37,12 +37,12 @@ namespace BLL
             RoleButton = null;
 
             // Rights are checked against the client slip book option.
-            RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(A.Resources.ClientSlipBook, A.Resources.DC, A.Resources.AmendID);
+            RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(AP.Resources.ClientSlipBook, AP.Resources.DC, AP.Resources.AmendID);
 
 
             List<Model.ListContainer> Clist = new List<Model.ListContainer>();
-            Clist = Model.Compressor.AddCollection(new[] { Model.Compressor.ExeByte(NBFCpoaClientsliplist, "") });
-            return Model.Compressor.Execute(Clist, true, false);
+            Clist = Compressor.AddCollection(new[] { Compressor.ExeByte(NBFCpoaClientsliplist, "") });
+            return Compressor.Execute(Clist, true, false);
         }
 
         // For Getting NBFCPOA Clients
@@ -53,7 +53,7 @@ namespace BLL
             int n = 43;
             int tnDebtorsOnly = 0;
             string cAccountCode = "";
-            string cFirmCode = A.Resources.FirmCode;
+            string cFirmCode = AP.Resources.FirmCode;
             string cgroupcode = "";
             string cNbfcpoatype = "";
             DataTable dt = new DataTable();
@@ -62,8 +62,8 @@ namespace BLL
             List<Model.getClientlisttable> NBFCpoaClientsliplist = bllCommon.FillgetClientListTableSC(dt);
 
             List<Model.ListContainer> Clist = new List<Model.ListContainer>();
-            Clist = Model.Compressor.AddCollection(new[] { Model.Compressor.ExeByte(NBFCpoaClientsliplist, "") });
-            return Model.Compressor.Execute(Clist, true, false);
+            Clist = Compressor.AddCollection(new[] { Compressor.ExeByte(NBFCpoaClientsliplist, "") });
+            return Compressor.Execute(Clist, true, false);
         }
 
 
@@ -78,15 +78,15 @@ namespace BLL
                 // integers, so large cheque ranges do not overflow.
                 NBFCPOAslipbookSC = mDataTable.Rows.Cast<DataRow>().Select(o => new Model.getNBFCPoaClientSlipBMast
                 {
-                    OOWNCODE = bllBase.String(o[A.Resources.OWNCODE], true),
-                    FIBSACCT = bllBase.String(o[A.Resources.FIBSACCa], true),
-                    DEPOSITORY = bllBase.String(o[A.Resources.DEPOSITORY], true),
-                    BOOKNUMBER = bllBase.Int64(o[A.Resources.BOOKNUMBER]),
-                    STARTCHEQUENO = bllBase.Int64(o[A.Resources.STARTCHEQUENO]),
-                    ENDCHEQUENO = bllBase.Int64(o[A.Resources.ENDTCHEQUENO]),
-                    NENTRIESALLOWED = bllBase.Int64(o[A.Resources.ENTRIESALLOWED]),
-                    USED = bllBase.Int64(o[A.Resources.USED]),
-                    TOTPAGES = bllBase.Int64(o[A.Resources.TOTPGES])
+                    OOWNCODE = bllBase.String(o[AP.Resources.OWNCODE], true),
+                    FIBSACCT = bllBase.String(o[AP.Resources.FIBSACCa], true),
+                    DEPOSITORY = bllBase.String(o[AP.Resources.DEPOSITORY], true),
+                    BOOKNUMBER = bllBase.Int64(o[AP.Resources.BOOKNUMBER]),
+                    STARTCHEQUENO = bllBase.Int64(o[AP.Resources.STARTCHEQUENO]),
+                    ENDCHEQUENO = bllBase.Int64(o[AP.Resources.ENDTCHEQUENO]),
+                    NENTRIESALLOWED = bllBase.Int64(o[AP.Resources.ENTRIESALLOWED]),
+                    USED = bllBase.Int64(o[AP.Resources.USED]),
+                    TOTPAGES = bllBase.Int64(o[AP.Resources.TOTPGES])
                 }).ToList();
             }
             finally { }

@@ -5,7 +5,6 @@ using System.Data;
 using System.Linq;
 using System.Text;
 using Model;
-using BLLConverter = BLL.bllBase;
 #endregion NameSpace
 
 namespace BLL
@@ -13,7 +12,7 @@ namespace BLL
     /// <summary>
     /// Summary description for bllReferenceMaster.
     /// </summary>
-    public class bllReferenceMaster : BllDisposable
+    public partial class bllReferenceMaster : BllDisposable
     {
         /// <summary>
         /// The current user is kept for every data-layer call. Its firm number also decides whether

@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using static BLL.bllBase;
 using BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports;
 
 
@@ -159,7 +160,7 @@ namespace BLL
 
             if (dt != null)
             {
-                DateTime? vData = null;
+                DateTime vData = new DateTime();
                 // A null table yields a null list. Any column missing from the result gets an
                 // empty string or zero, so a report column can read blank or zero when the query
                 // does not return it.
@@ -238,7 +239,7 @@ namespace BLL
 
                 list = FillDelSharesDemat(dt);
 
-                Ledger objLedger = new Ledger(CurrUserObj);
+                GlobalDeliveryDosPrint.Ledger objLedger = new GlobalDeliveryDosPrint.Ledger(CurrUserObj);
                 // The suffix is appended with no dot, so a FileName of "REP" gives "REPCSV". The
                 // printers write to this path and the zip step reads the same path.
                 objLedger.tcOutputfile = objUltimateStatusDeliveryCriteria.FileName + "CSV";

@@ -7,6 +7,7 @@ using Newtonsoft.Json;
 using DAL;
 using static DAL.dalcommon;
 using static DAL.dalBase;
+using static BLL.bllBase;
 using Newtonsoft.Json.Linq;
 
 

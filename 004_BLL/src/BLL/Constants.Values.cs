@@ -1,8 +1,10 @@
 namespace BLL
 {
-    // Values not in the source, written for this build: the option-history menu name holds its own name; option types are distinct numbers in declaration order.
+    // Values not in the source, written for this build: the option-history menu name holds its own name; option types are distinct numbers in declaration order; the date that stands for no date is the "01/01/1900" the given code uses for it.
     public static partial class Constants
     {
+        public const string DATEZERO = "01/01/1900";
+
         public static class ModuleConstants
         {
             public const string FormLoad = "FormLoad";

@@ -4,6 +4,8 @@ using System.Linq;
 using Model;
 using System.Data;
 using Reports;
+using DAL;
+using static BLL.bllBase;
 
     namespace BLL
 {
@@ -93,9 +95,7 @@ using Reports;
             {
                 string XMLFilename = "";
                 XMLFilename = Guid.NewGuid().ToString();
-                // The XML file is marked for deletion once zipped, so XMLFilename is not valid
-                // after this call.
-                XmlFileWriter.DataTableToXml(dt.DefaultView.ToTable(), XMLFilename, boolDeleteXmlFile: true);
+                XmlFileWriter.DataTableToXml(dt.DefaultView.ToTable(), XMLFilename, true);
                 return ServerZip.fnZipData(XMLFilename);
             }
             else

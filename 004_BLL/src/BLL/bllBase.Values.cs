@@ -5,5 +5,18 @@ namespace BLL
     {
         // The date format the given SQL beside it writes its date literals in.
         public const string SqlDateFormat = "dd-MMM-yyyy";
+
+        /// <summary>
+        /// The folder, under the download folder, the exports' zips are written in (created when
+        /// missing), as a path relative to the download folder, as Compressor.createZip takes it.
+        /// </summary>
+        public static string ExportPath
+        {
+            get
+            {
+                System.IO.Directory.CreateDirectory(getDownloadPath() + "ExportPath");
+                return "ExportPath";
+            }
+        }
     }
 }

@@ -9,22 +9,22 @@ namespace Model
         public string CBANKNAME { get; set; }
         public string CBRANCHCODE { get; set; }
         public string CVOUCHERNUMBER { get; set; }
-        public string DVOUCHERDATE { get; set; }
+        public DateTime? DVOUCHERDATE { get; set; }
         public string CACCOUNTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
-        public string NVOUCHERAMOUNT { get; set; }
-        public string NVOUCHERDR { get; set; }
-        public string NVOUCHERCR { get; set; }
+        public double? NVOUCHERAMOUNT { get; set; }
+        public double? NVOUCHERDR { get; set; }
+        public double? NVOUCHERCR { get; set; }
         public string CHEQUENO { get; set; }
         public string CDESCRIPT1 { get; set; }
         public string CDESCRIPT2 { get; set; }
         public string CDESCRIPT3 { get; set; }
         public string CDESCRIPT4 { get; set; }
-        public string NCASHBANKTYPE { get; set; }
-        public string NTOKENNUMBER { get; set; }
+        public double? NCASHBANKTYPE { get; set; }
+        public double? NTOKENNUMBER { get; set; }
         public string CSTATUS { get; set; }
         public string CBOXNO { get; set; }
-        public string DCHEQUEDATE { get; set; }
+        public DateTime? DCHEQUEDATE { get; set; }
         public string CREASON { get; set; }
         public string txtFIRSTMESSAGE { get; set; }
         public string txtSECONDMESSAGE { get; set; }

@@ -10,7 +10,7 @@ using System.Text.RegularExpressions;
 
 namespace BLL
 {
-    public class bllChqRetDetails : BllDisposable
+    public partial class bllChqRetDetails : BllDisposable
     {
         ///<summary>
         ///Used for initializing modUser class object

@@ -17,8 +17,8 @@ namespace Model
         public string CREMARKS { get; set; }
         public string COLDCLIENTNAME { get; set; }
         public string COLDBRANCHNAME { get; set; }
-        public string DCHANGEDONEDATE { get; set; }
-        public string IsSent { get; set; }
+        public DateTime DCHANGEDONEDATE { get; set; }
+        public bool IsSent { get; set; }
         public string CNEWBRANCHNAME { get; set; }
         public string COLDSCRIPNAME { get; set; }
     }

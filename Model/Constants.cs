@@ -1,8 +1,7 @@
 namespace Model
 {
-    /// <summary>The delivery brokerage screen's option names, role ids and column names.</summary>
-    // Values not in the source, written for this build: option names compared for equality and column names hold their own names; role ids are distinct numbers in declaration order.
-    public static class Constants
+    // Values not in the source, written for this build: the delivery brokerage screen's option names compared for equality and column names hold their own names; role ids are distinct numbers in declaration order.
+    namespace Constants
     {
         public static class DeliveryBrokerageModuleConstants
         {

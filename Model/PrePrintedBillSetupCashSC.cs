@@ -11,7 +11,7 @@ namespace Model
         public string nColoftheCreditQty { get; set; }
         public string nColoftheCreditRate { get; set; }
         public string nLenoftheScrip { get; set; }
-        public string nColPosofScrip { get; set; }
+        public int nColPosofScrip { get; set; }
         public string nColofMultiplier { get; set; }
         public string nColoftheOptType { get; set; }
         public string nColoftheStrikePrice { get; set; }
@@ -48,49 +48,49 @@ namespace Model
         public string nspecifycolnodateonconsent { get; set; }
         public string BRANCHCODE { get; set; }
         public string CExchangeCode { get; set; }
-        public string nLenghtoftheBill { get; set; }
-        public string nPosofCrAmtCol { get; set; }
-        public string nPosofCrQtyCol { get; set; }
-        public string nPosofCrRateCol { get; set; }
-        public string nPosofCrDateCol { get; set; }
-        public string nPosofCrMktRateCol { get; set; }
-        public string nPosofCrBrokRateCol { get; set; }
-        public string nColof1stPos { get; set; }
-        public string nColof2ndPos { get; set; }
-        public string nColof3rdPos { get; set; }
-        public string nColof4thPos { get; set; }
-        public string nColof5thPos { get; set; }
-        public string nColOf6thPos { get; set; }
-        public string nLengthofScrip { get; set; }
-        public string nPosofDrAmtCol { get; set; }
-        public string nPosofDrQtyCol { get; set; }
-        public string nPosofDrRateCol { get; set; }
-        public string nPosofDrDateCol { get; set; }
-        public string nPosofDrMktRateCol { get; set; }
-        public string nPosofDrBrokRateCol { get; set; }
-        public string nColof1stPosDr { get; set; }
-        public string nColof2ndPosDr { get; set; }
-        public string nColof3rdPosDr { get; set; }
-        public string nColof4thPosDr { get; set; }
-        public string nColof5thPosDr { get; set; }
-        public string nColof6thPosDr { get; set; }
-        public string nColofBeginatCredit { get; set; }
-        public string nColofBeginatDebit { get; set; }
-        public string nHowManyTimestobeRepeated { get; set; }
-        public string nTopHowManyLinestobeLeft { get; set; }
-        public string nPosoftheBillNumber { get; set; }
-        public string nPosoftheBillDate { get; set; }
-        public string nPosoftheStartDate { get; set; }
-        public string nPosoftheEndDate { get; set; }
-        public string nColoftheBillNumber { get; set; }
-        public string nColoftheBillDate { get; set; }
-        public string nColoftheStartDate { get; set; }
-        public string nColoftheEndDate { get; set; }
-        public string nPageBreakatLineNumber { get; set; }
-        public string nLinestobeLeftafterBillHeader { get; set; }
-        public string nLinesbetweenNumberDate { get; set; }
-        public string nColNoofMesserstoBeginAt { get; set; }
-        public string nColNoofAddresstoBeginAt { get; set; }
+        public int nLenghtoftheBill { get; set; }
+        public int nPosofCrAmtCol { get; set; }
+        public int nPosofCrQtyCol { get; set; }
+        public int nPosofCrRateCol { get; set; }
+        public int nPosofCrDateCol { get; set; }
+        public int nPosofCrMktRateCol { get; set; }
+        public int nPosofCrBrokRateCol { get; set; }
+        public int nColof1stPos { get; set; }
+        public int nColof2ndPos { get; set; }
+        public int nColof3rdPos { get; set; }
+        public int nColof4thPos { get; set; }
+        public int nColof5thPos { get; set; }
+        public int nColOf6thPos { get; set; }
+        public int nLengthofScrip { get; set; }
+        public int nPosofDrAmtCol { get; set; }
+        public int nPosofDrQtyCol { get; set; }
+        public int nPosofDrRateCol { get; set; }
+        public int nPosofDrDateCol { get; set; }
+        public int nPosofDrMktRateCol { get; set; }
+        public int nPosofDrBrokRateCol { get; set; }
+        public int nColof1stPosDr { get; set; }
+        public int nColof2ndPosDr { get; set; }
+        public int nColof3rdPosDr { get; set; }
+        public int nColof4thPosDr { get; set; }
+        public int nColof5thPosDr { get; set; }
+        public int nColof6thPosDr { get; set; }
+        public int nColofBeginatCredit { get; set; }
+        public int nColofBeginatDebit { get; set; }
+        public int nHowManyTimestobeRepeated { get; set; }
+        public int nTopHowManyLinestobeLeft { get; set; }
+        public int nPosoftheBillNumber { get; set; }
+        public int nPosoftheBillDate { get; set; }
+        public int nPosoftheStartDate { get; set; }
+        public int nPosoftheEndDate { get; set; }
+        public int nColoftheBillNumber { get; set; }
+        public int nColoftheBillDate { get; set; }
+        public int nColoftheStartDate { get; set; }
+        public int nColoftheEndDate { get; set; }
+        public int nPageBreakatLineNumber { get; set; }
+        public int nLinestobeLeftafterBillHeader { get; set; }
+        public int nLinesbetweenNumberDate { get; set; }
+        public int nColNoofMesserstoBeginAt { get; set; }
+        public int nColNoofAddresstoBeginAt { get; set; }
         public string cCharacterStringsUsed { get; set; }
         public string cReferenceNametoPrinted { get; set; }
         public string cScripwiseTotalstoAppear { get; set; }
@@ -98,7 +98,7 @@ namespace Model
         public string cPrintCompanyNameTopofBill { get; set; }
         public string cPrintVBDetails { get; set; }
         public string cConsentBillNotetoPrinted { get; set; }
-        public string nLinestobeLeftforConsentNote { get; set; }
+        public int nLinestobeLeftforConsentNote { get; set; }
         public string cPrintPayinPayoutDateonBill { get; set; }
         public string cPrintDateinFullinBill { get; set; }
         public string cPrintFullTotalsinConsolidatedBill { get; set; }

@@ -5,33 +5,33 @@ namespace Model
     /// <summary>PrePrintedBillSetupSC: the values DAL and BLL set and read on it.</summary>
     public class PrePrintedBillSetupSC
     {
-        public string nLengthOfContract { get; set; }
-        public string nColoftheBillDt { get; set; }
-        public string nColoftheCreditCol { get; set; }
-        public string nColoftheCreditQty { get; set; }
-        public string nColoftheCreditRate { get; set; }
-        public string nLenoftheScrip { get; set; }
-        public string nColPosofScrip { get; set; }
-        public string nColofMultiplier { get; set; }
-        public string nColoftheOptType { get; set; }
-        public string nColoftheStrikePrice { get; set; }
-        public string nColoftheExpiryDt { get; set; }
-        public string nColoftheDebitAmt { get; set; }
-        public string nColOfDebitQty { get; set; }
-        public string nColOfDebitRate { get; set; }
-        public string nColOfBeginCredit { get; set; }
-        public string nColOfBeginDebit { get; set; }
-        public string nhowmanytimesrepeated { get; set; }
-        public string ntoplinestobeleft { get; set; }
-        public string nposofthebillnumber { get; set; }
-        public string nposofthebilldate { get; set; }
-        public string ncolofthebillnumber { get; set; }
-        public string ncolofthebilldate { get; set; }
-        public string npagebreakatlinenumber { get; set; }
-        public string nlinesleftafterbillheader { get; set; }
+        public int nLengthOfContract { get; set; }
+        public int nColoftheBillDt { get; set; }
+        public int nColoftheCreditCol { get; set; }
+        public int nColoftheCreditQty { get; set; }
+        public int nColoftheCreditRate { get; set; }
+        public int nLenoftheScrip { get; set; }
+        public int nColPosofScrip { get; set; }
+        public int nColofMultiplier { get; set; }
+        public int nColoftheOptType { get; set; }
+        public int nColoftheStrikePrice { get; set; }
+        public int nColoftheExpiryDt { get; set; }
+        public int nColoftheDebitAmt { get; set; }
+        public int nColOfDebitQty { get; set; }
+        public int nColOfDebitRate { get; set; }
+        public int nColOfBeginCredit { get; set; }
+        public int nColOfBeginDebit { get; set; }
+        public int nhowmanytimesrepeated { get; set; }
+        public int ntoplinestobeleft { get; set; }
+        public int nposofthebillnumber { get; set; }
+        public int nposofthebilldate { get; set; }
+        public int ncolofthebillnumber { get; set; }
+        public int ncolofthebilldate { get; set; }
+        public int npagebreakatlinenumber { get; set; }
+        public int nlinesleftafterbillheader { get; set; }
         public string clinesbetnumberdate { get; set; }
-        public string ncolnoofmessbeginat { get; set; }
-        public string ncolnoofaddressbeginat { get; set; }
+        public int ncolnoofmessbeginat { get; set; }
+        public int ncolnoofaddressbeginat { get; set; }
         public string ccharstringtobeused { get; set; }
         public string crefnametobeprinted { get; set; }
         public string cscripwisetottoappear { get; set; }
@@ -39,58 +39,58 @@ namespace Model
         public string cprintcompanynametopbill { get; set; }
         public string cprintvbdetailsinbill { get; set; }
         public string cconsentbillnotprinted { get; set; }
-        public string nlinestobeleftconsentnote { get; set; }
+        public int nlinestobeleftconsentnote { get; set; }
         public string cprintpayinoutdateonbill { get; set; }
         public string ctxtprintdtinfullbill { get; set; }
-        public string ncolofmarketrate { get; set; }
+        public int ncolofmarketrate { get; set; }
         public string cprintconsentnotehorizontal { get; set; }
-        public string nspecifycolnoclientcode { get; set; }
-        public string nspecifycolnodateonconsent { get; set; }
+        public int nspecifycolnoclientcode { get; set; }
+        public int nspecifycolnodateonconsent { get; set; }
         public string BRANCHCODE { get; set; }
         public string CExchangeCode { get; set; }
-        public string nLenghtoftheBill { get; set; }
-        public string nPosofCrAmtCol { get; set; }
-        public string nPosofCrQtyCol { get; set; }
-        public string nPosofCrRateCol { get; set; }
-        public string nPosofCrDateCol { get; set; }
-        public string nPosofCrMktRateCol { get; set; }
-        public string nPosofCrBrokRateCol { get; set; }
-        public string nColof1stPos { get; set; }
-        public string nColof2ndPos { get; set; }
-        public string nColof3rdPos { get; set; }
-        public string nColof4thPos { get; set; }
-        public string nColof5thPos { get; set; }
-        public string nColOf6thPos { get; set; }
-        public string nLengthofScrip { get; set; }
-        public string nPosofDrAmtCol { get; set; }
-        public string nPosofDrQtyCol { get; set; }
-        public string nPosofDrRateCol { get; set; }
-        public string nPosofDrDateCol { get; set; }
-        public string nPosofDrMktRateCol { get; set; }
-        public string nPosofDrBrokRateCol { get; set; }
-        public string nColof1stPosDr { get; set; }
-        public string nColof2ndPosDr { get; set; }
-        public string nColof3rdPosDr { get; set; }
-        public string nColof4thPosDr { get; set; }
-        public string nColof5thPosDr { get; set; }
-        public string nColof6thPosDr { get; set; }
-        public string nColofBeginatCredit { get; set; }
-        public string nColofBeginatDebit { get; set; }
-        public string nHowManyTimestobeRepeated { get; set; }
-        public string nTopHowManyLinestobeLeft { get; set; }
-        public string nPosoftheBillNumber { get; set; }
-        public string nPosoftheBillDate { get; set; }
-        public string nPosoftheStartDate { get; set; }
-        public string nPosoftheEndDate { get; set; }
-        public string nColoftheBillNumber { get; set; }
-        public string nColoftheBillDate { get; set; }
-        public string nColoftheStartDate { get; set; }
-        public string nColoftheEndDate { get; set; }
-        public string nPageBreakatLineNumber { get; set; }
-        public string nLinestobeLeftafterBillHeader { get; set; }
-        public string nLinesbetweenNumberDate { get; set; }
-        public string nColNoofMesserstoBeginAt { get; set; }
-        public string nColNoofAddresstoBeginAt { get; set; }
+        public int nLenghtoftheBill { get; set; }
+        public int nPosofCrAmtCol { get; set; }
+        public int nPosofCrQtyCol { get; set; }
+        public int nPosofCrRateCol { get; set; }
+        public int nPosofCrDateCol { get; set; }
+        public int nPosofCrMktRateCol { get; set; }
+        public int nPosofCrBrokRateCol { get; set; }
+        public int nColof1stPos { get; set; }
+        public int nColof2ndPos { get; set; }
+        public int nColof3rdPos { get; set; }
+        public int nColof4thPos { get; set; }
+        public int nColof5thPos { get; set; }
+        public int nColOf6thPos { get; set; }
+        public int nLengthofScrip { get; set; }
+        public int nPosofDrAmtCol { get; set; }
+        public int nPosofDrQtyCol { get; set; }
+        public int nPosofDrRateCol { get; set; }
+        public int nPosofDrDateCol { get; set; }
+        public int nPosofDrMktRateCol { get; set; }
+        public int nPosofDrBrokRateCol { get; set; }
+        public int nColof1stPosDr { get; set; }
+        public int nColof2ndPosDr { get; set; }
+        public int nColof3rdPosDr { get; set; }
+        public int nColof4thPosDr { get; set; }
+        public int nColof5thPosDr { get; set; }
+        public int nColof6thPosDr { get; set; }
+        public int nColofBeginatCredit { get; set; }
+        public int nColofBeginatDebit { get; set; }
+        public int nHowManyTimestobeRepeated { get; set; }
+        public int nTopHowManyLinestobeLeft { get; set; }
+        public int nPosoftheBillNumber { get; set; }
+        public int nPosoftheBillDate { get; set; }
+        public int nPosoftheStartDate { get; set; }
+        public int nPosoftheEndDate { get; set; }
+        public int nColoftheBillNumber { get; set; }
+        public int nColoftheBillDate { get; set; }
+        public int nColoftheStartDate { get; set; }
+        public int nColoftheEndDate { get; set; }
+        public int nPageBreakatLineNumber { get; set; }
+        public int nLinestobeLeftafterBillHeader { get; set; }
+        public int nLinesbetweenNumberDate { get; set; }
+        public int nColNoofMesserstoBeginAt { get; set; }
+        public int nColNoofAddresstoBeginAt { get; set; }
         public string cCharacterStringsUsed { get; set; }
         public string cReferenceNametoPrinted { get; set; }
         public string cScripwiseTotalstoAppear { get; set; }
@@ -98,7 +98,7 @@ namespace Model
         public string cPrintCompanyNameTopofBill { get; set; }
         public string cPrintVBDetails { get; set; }
         public string cConsentBillNotetoPrinted { get; set; }
-        public string nLinestobeLeftforConsentNote { get; set; }
+        public int nLinestobeLeftforConsentNote { get; set; }
         public string cPrintPayinPayoutDateonBill { get; set; }
         public string cPrintDateinFullinBill { get; set; }
         public string cPrintFullTotalsinConsolidatedBill { get; set; }

@@ -8,9 +8,9 @@ namespace Model
         public int ProductCode { get; set; }
         public int IntraDay { get; set; }
         public string ProductDesc { get; set; }
-        public double MaxPayout { get; set; }
-        public double LedgerBal { get; set; }
-        public double ClearBalance { get; set; }
+        public double? MaxPayout { get; set; }
+        public double? LedgerBal { get; set; }
+        public double? ClearBalance { get; set; }
         public double ReceivedAmt { get; set; }
         public int TokenNo { get; set; }
         public string BankCode { get; set; }
@@ -23,7 +23,7 @@ namespace Model
         public string AccountNo { get; set; }
         public string cLocationcode { get; set; }
         public int nClearbalance { get; set; }
-        public string bImage { get; set; }
+        public byte[] bImage { get; set; }
         public string cImage { get; set; }
     }
 }

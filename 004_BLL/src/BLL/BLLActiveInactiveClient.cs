@@ -62,9 +62,7 @@ namespace BLL
             string datPath = bllBase.getDownloadPath("", false);
             string setAName = string.Empty;
             string lcFileStr = @"ClientList_";
-            // The date is formatted with slashes, for example ClientList_05/03/2024, so whatever
-            // treats this name as a path sees directory separators.
-            var lcFileNm = lcFileStr + DateTime.Today.ToString("dd/MM/yyyy");
+            var lcFileNm = lcFileStr + DateTime.Today.ToString("ddMMyyyy");
             List<string> oLst = new List<string>();
             oLst = (new DAL.DALActiveInactiveClient(currUserObj)).getActInactClient(lcFileNm, datPath, bllCommon.filedirectory(currUserObj));
             return Compressor.Execute(oLst, true, false);

@@ -75,5 +75,10 @@ namespace BLL
         public const string NLEDBALANCEColumn = "NLEDBALANCEColumn";
         public const string NPOOLVALUEColumn = "NPOOLVALUEColumn";
         public const string NUNAPRSTOCKCOLLColumn = "NUNAPRSTOCKCOLLColumn";
+
+        // The mail screen's row states (bllSendEmail), not in the source and written for this
+        // build: distinct numbers in the order declared.
+        public const string RowState_Server_Safe_Unchanged = "1";
+        public const string RowState_Server_Ignore = "2";
     }
 }

@@ -8,5 +8,13 @@ namespace BLL
         {
             KYC
         }
+
+        // Separators the branch trade transfer splits its lock list on (bllAutoBrTransTransfer):
+        // C_COMMA and C_BLANK hold what their names say; C_INPUTFIELD, a separator no file shows,
+        // is "~", the separator the data layer's status texts use. Not in the source, written for
+        // this build.
+        public const string C_COMMA = ",";
+        public const string C_BLANK = "";
+        public const string C_INPUTFIELD = "~";
     }
 }

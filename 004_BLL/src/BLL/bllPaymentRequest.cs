@@ -13,7 +13,7 @@ using System.Globalization;
 
 namespace BLL
 {
-    public class bllPaymentRequest : BllDisposable
+    public partial class bllPaymentRequest : BllDisposable
     {
         private Model.modUser CurrUserObj { get; set; }
 

@@ -755,7 +755,7 @@ namespace BLL
                     // PrintReport makes to tcOutputfile.
                     return ServerZip.fnZipData(objProfitLossDOS.tcOutputfile);
                 }
-                Ledger objLedger = new Ledger(CurrUserObj, tcOptionType);
+                PLPeriodicalBalanceDosPrint.Ledger objLedger = new PLPeriodicalBalanceDosPrint.Ledger(CurrUserObj, tcOptionType);
                 switch (tnFileType)
                 {
                     case 0:

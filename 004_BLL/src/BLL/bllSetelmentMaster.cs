@@ -111,8 +111,8 @@ namespace BLL
             {
                 vList = vDataTable.Rows.Cast<DataRow>().Select(d => new getSettlementMaster
                 {
-                    OP_DATE = bllBase.DateTime(d["OP_DATE"]),
-                    NSEGMENT = bllBase.Int32(d["NSEGMENT"]),
+                    OP_DATE = bllBase.String(d["OP_DATE"]),
+                    NSEGMENT = bllBase.String(d["NSEGMENT"]),
                 }).ToList();
             }
             finally
@@ -135,21 +135,21 @@ namespace BLL
                     EXCHCODE = bllBase.String(d["EXCHCODE"], true),
                     GROUPNAME = bllBase.String(d["GROUPNAME"], true),
                     GROUPCODE = bllBase.String(d["GROUPCODE"], true),
-                    VALLAN = bllBase.Int32(d["VALLAN"]),
-                    SETTLEVALLAN = bllBase.Int32(d["SETTLEVALLAN"]),
+                    VALLAN = bllBase.String(d["VALLAN"]),
+                    SETTLEVALLAN = bllBase.String(d["SETTLEVALLAN"]),
                     OPERATION = bllBase.String(d["OPERATION"], true),
-                    OP_DATE = bllBase.DateTime(d["OP_DATE"]),
-                    CL_DATE = bllBase.DateTime(d["CL_DATE"]),
-                    PAYIN_DATE_S = bllBase.DateTime(d["PAYIN_DATE_S"]),
-                    PAYOUT_DATE_S = bllBase.DateTime(d["PAYOUT_DATE_S"]),
-                    PAYIN_DATE_F = bllBase.DateTime(d["PAYIN_DATE_F"]),
-                    PAYOUT_DATE_F = bllBase.DateTime(d["PAYOUT_DATE_F"]),
+                    OP_DATE = bllBase.String(d["OP_DATE"]),
+                    CL_DATE = bllBase.String(d["CL_DATE"]),
+                    PAYIN_DATE_S = bllBase.String(d["PAYIN_DATE_S"]),
+                    PAYOUT_DATE_S = bllBase.String(d["PAYOUT_DATE_S"]),
+                    PAYIN_DATE_F = bllBase.String(d["PAYIN_DATE_F"]),
+                    PAYOUT_DATE_F = bllBase.String(d["PAYOUT_DATE_F"]),
                     BILLPROCESSED = bllBase.String(d["BILLPROCESSED"], true),
                     SETASDEFAULT = bllBase.String(d["SETASDEFAULT"], true),
                     ClearingExchange = bllBase.String(d["CLEARINGEXCHANGE"], true),
                     ClearingBooktype = bllBase.String(d["ClearingBooktype"], true),
                     ClearingBooktypecode = bllBase.String(d["CLEARINGBOOKTYPECODE"], true),
-                    Clearvallan = bllBase.Int64(d["Clearvallan"])
+                    Clearvallan = bllBase.String(d["Clearvallan"])
                 }).ToList();
             }
             finally

@@ -5,6 +5,7 @@ namespace Model
     {
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPECODE { get; set; }
+        public string CBOOKTYPE { get; set; }
         public int NVALLAN { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }

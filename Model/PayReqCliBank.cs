@@ -8,7 +8,7 @@ namespace Model
         public int Token { get; set; }
         public string Clientcode { get; set; }
         public string ClientName { get; set; }
-        public DateTime RequestedDate { get; set; }
+        public DateTime? RequestedDate { get; set; }
         public string UserID { get; set; }
         public double ReceivedAmt { get; set; }
         public string Remark { get; set; }
@@ -26,14 +26,14 @@ namespace Model
         public string ApprovedBy { get; set; }
         public string BranchCode { get; set; }
         public string AcceptedMode { get; set; }
-        public string ClearBalance { get; set; }
+        public double ClearBalance { get; set; }
         public string PanNumber { get; set; }
-        public DateTime ApprovedDate { get; set; }
+        public DateTime? ApprovedDate { get; set; }
         public string cSource { get; set; }
         public string FirmBank { get; set; }
         public string Cmobilenumber { get; set; }
         public string Cemailaddress { get; set; }
-        public string bImage { get; set; }
+        public byte[] bImage { get; set; }
         public string cImage { get; set; }
     }
 }

@@ -5,16 +5,16 @@ namespace Model
     {
         public string Clientcode { get; set; }
         public string Clientname { get; set; }
-        public string Ledgeramount { get; set; }
-        public string Financeamount { get; set; }
-        public string Benstock { get; set; }
-        public string Poastock { get; set; }
-        public string nFreePoabvalue { get; set; }
-        public string Margin { get; set; }
-        public string Foexposure { get; set; }
-        public string Ossale { get; set; }
-        public string Netmargin { get; set; }
-        public string Netmarginb { get; set; }
-        public string Dpcharges { get; set; }
+        public double? Ledgeramount { get; set; }
+        public double? Financeamount { get; set; }
+        public double? Benstock { get; set; }
+        public double? Poastock { get; set; }
+        public double? nFreePoabvalue { get; set; }
+        public double? Margin { get; set; }
+        public double? Foexposure { get; set; }
+        public double? Ossale { get; set; }
+        public double? Netmargin { get; set; }
+        public double? Netmarginb { get; set; }
+        public double? Dpcharges { get; set; }
     }
 }

@@ -8,7 +8,10 @@ namespace BLL
     /// "Y", the value the given SQL compares its yes flags with; the derivative segment is "FO", the
     /// contract code the contract jobs compare for derivatives; column and document names hold their
     /// own names; charge lines use the "0.00" amount format the given code uses elsewhere; the suffix
-    /// firm is read from the host's appSettings entry of its own name, as Branch.CIMA.firm is.
+    /// firm is read from the host's appSettings entry of its own name, as Branch.CIMA.firm is. The
+    /// amount in words cuts the 13-digit rupees into the groups 2,2,2,2,2,1,2 (GetNoInWords' own
+    /// example: 12345 gives "12", "3", "45"), and each group's word is the Indian place that group
+    /// stands for (kharab, arab, crore, lakh, thousand, hundred), whatever its member's name says.
     /// </summary>
     public static class Currency
     {
@@ -42,15 +45,15 @@ namespace BLL
         public const string DCLIPAN = "DCLIPAN";
         public const string TCLIPAN = "TCLIPAN";
         public const string DerivativesDigitalContractPrint = "DerivativesDigitalContractPrint";
-        public const string crores = " Crores ";
-        public const string lakhs = " Lakhs ";
-        public const string thousands = " Thousand ";
-        public const string hundreds = " Hundred ";
-        public const string Millions = " Million ";
-        public const string Crore = " Crore ";
-        public const string paise = " Paise";
+        public const string crores = " Kharab ";
+        public const string lakhs = " Arab ";
+        public const string thousands = " Crore ";
+        public const string hundreds = " Lakh ";
+        public const string Millions = " Thousand ";
+        public const string Crore = " Hundred ";
+        public const string paise = " Paise ";
         public const string Dot = "and ";
-        public const string onlyeight = " Only)";
+        public const string onlyeight = "Only)";
 
         public static string SuffixFirmNumber
         {

@@ -8,7 +8,7 @@ using System.Collections.Generic;
 using DAL;
 namespace BLL
 {
-    public class bllIntraDayPayout : BllDisposable
+    public partial class bllIntraDayPayout : BllDisposable
     {
         private Model.modUser CurrUserObj { get; set; }
 

@@ -80,5 +80,12 @@ namespace BLL
         // build: distinct numbers in the order declared.
         public const string RowState_Server_Safe_Unchanged = "1";
         public const string RowState_Server_Ignore = "2";
+
+        // The delivery SEBI payout's document folder (bllDelSebiPayout), not in the source and
+        // written for this build: none is 0, bllBase.getDocumentPath's own default.
+        public static class CommunicationType
+        {
+            public const int none = 0;
+        }
     }
 }

@@ -13,5 +13,8 @@ namespace BLL
         public const string m_ca_NTEMPDEPOSITEEXCHANGE = "m_ca_NTEMPDEPOSITEEXCHANGE";
         public const string m_ca_NTEMPDEPOSITEFUND = "m_ca_NTEMPDEPOSITEFUND";
         public const string m_ca_NTOTCREDITORS = "m_ca_NTOTCREDITORS";
+        // The accrued brokerage rows' trade date (bllAccuredBrok), not in the source and written
+        // for this build: the DSAUDADATE column the rows' other columns sit beside.
+        public const string m_ca_f_dsaudate = "DSAUDADATE";
     }
 }

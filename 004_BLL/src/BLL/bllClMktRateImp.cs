@@ -10,7 +10,7 @@ using System.Linq;
 
 namespace BLL
 {
-    public class bllClMktRateImp
+    public partial class bllClMktRateImp
     {
         Model.modUser CurrUserObj { get; set; }
         public bllClMktRateImp(Model.modUser vCurrUserObj)
@@ -49,7 +49,7 @@ namespace BLL
                 foreach (var item in loMKT)
                 {
                     string lcfiletype = string.Empty;
-                    item.CFILENAME = new DAL.dalMarginMoney(CurrUserObj).getExchfilename(item.CEXCHANGE, tdTransactiondate, filename, item.CBOOKTYPECODE, "", "", out lcfiletype);
+                    item.CFILENAME = new DAL.dalMarginMoney(CurrUserObj).getExchfilename(item.CEXCHANGE, tdTransactiondate, filename, item.CBOOKTYPECODE, "", "", out lcfiletype, 0);
                     item.CFILETYPE = lcfiletype;
                 }
 
@@ -82,7 +82,7 @@ namespace BLL
                 {
                     string lcfiletype = string.Empty;
 
-                    item.CFILENAME = new DAL.dalMarginMoney(CurrUserObj).getExchfilename(item.CEXCHANGE, tdTransactiondate, "Bookfees", item.CBOOKTYPECODE, "", "", out lcfiletype);
+                    item.CFILENAME = new DAL.dalMarginMoney(CurrUserObj).getExchfilename(item.CEXCHANGE, tdTransactiondate, "Bookfees", item.CBOOKTYPECODE, "", "", out lcfiletype, 0);
                     item.CFILETYPE = lcfiletype;
 
                     bllBase.WriteLog("has meassge", $"    exchange-  {item.CEXCHANGE}    File Name -  {item.CFILENAME}", "modClMktRateImp", true, true);

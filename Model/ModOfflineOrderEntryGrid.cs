@@ -8,12 +8,12 @@ namespace Model
         public string ScriptCode { get; set; }
         public string clientCode { get; set; }
         public string BS { get; set; }
-        public string Quantity { get; set; }
-        public string Price { get; set; }
+        public double Quantity { get; set; }
+        public double Price { get; set; }
         public string OT { get; set; }
-        public string Market { get; set; }
+        public double Market { get; set; }
         public string clientName { get; set; }
         public string SecurityName { get; set; }
-        public string MarketValue { get; set; }
+        public double MarketValue { get; set; }
     }
 }

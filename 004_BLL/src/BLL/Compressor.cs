@@ -20,7 +20,7 @@ using static BLL.Compressor;
 
 
 namespace BLL {
-    public class Compressor:BllDisposable
+    public partial class Compressor:BllDisposable
     {
         public Compressor()
         {

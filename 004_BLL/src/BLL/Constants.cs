@@ -87,5 +87,10 @@ namespace BLL
         {
             public const int none = 0;
         }
+
+        // The offline order entry's option names are cipher texts it decrypts (Compressor.Decrypt):
+        // hidden strings, whose text is not in the source, so they hold none.
+        public const string offlineclient = "";
+        public const string SbOfflineOrderEntry = "";
     }
 }

@@ -161,7 +161,7 @@ namespace BLL
         public Model.clsZipFile getBenHolding(int tnEntireexchange, string tcExchange, DateTime tdTransactiondate, string tcBeneficiaryfilter, DateTime tdMarketdate)
         {
             DataTable resultDTable = new DataTable();
-            resultDTable = new dalBeneficiaryHolding(CurrUserObj).GetBeneficiaryholding(tnEntireexchange, tcExchange, tdTransactiondate, tcBeneficiaryfilter, 1, "", 1, "", 1, "", tdMarketdate, "");
+            resultDTable = new dalBeneficiaryHolding(CurrUserObj).GetBeneficiaryholding(tnEntireexchange, tcExchange, tdTransactiondate, tcBeneficiaryfilter, 1, "", 1, "", 1, "", tdMarketdate);
             // Unlike the other packages, the holding list goes straight to Execute without
             // AddCollection.
             return Compressor.Execute(GetBenHoldingList(resultDTable), true, false, "");

@@ -24,7 +24,7 @@ namespace AldeRia.Tests
 
             clsZipFile zip = new bllArbitrageSummary(User()).getArbitrageSummary(day, day, day, day, day, day, 10);
 
-            ArbitrageSummEntity row = Assert.Single(UnpackList<ArbitrageSummEntity>(zip));
+            ArbitrageSummEntity row = Assert.Single(Unpack<ArbitrageSummEntity>(zip));
             Assert.Equal("C001 ", row.CCLIENTCODE);
             Assert.Equal(1250.5, row.NCUR_TOTALPROLOSS);
             Assert.Equal(-300.0, row.NPREVIOUS_TOTALPROLOSS);

@@ -63,7 +63,7 @@ namespace AldeRia.Tests
         {
             PrepareFirm(1);
 
-            List<SCDelChk> list = Given.UnpackList<SCDelChk>(new BLLDelChk(Given.User()).getDeliverybrokeragecheck("#EXCLRNGDET# = 12"));
+            List<SCDelChk> list = Given.Unpack<SCDelChk>(new BLLDelChk(Given.User()).getDeliverybrokeragecheck("#EXCLRNGDET# = 12"));
 
             OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "deliverybrokeragecheck");
             Assert.Equal(2, Convert.ToInt32(run["tnAngleselection"]));
@@ -100,7 +100,7 @@ namespace AldeRia.Tests
             OracleStandIn.Load("USP_GET_REMISSIERORDERPASSON", TextTable(columns,
                 new object[] { "C001", "Asha Traders", "F1", "B01", "", "D1", "T1", "I1", "R1", "SB1", "First Sub", "40", "SB2", "Second Sub", "10.5", "", "", "0", "", "", "0" }));
 
-            List<ModOrderPassonVariation> list = Given.UnpackList<ModOrderPassonVariation>(new bllOrderPassonVariation(Given.User()).Remissierorderpasson());
+            List<ModOrderPassonVariation> list = Given.Unpack<ModOrderPassonVariation>(new bllOrderPassonVariation(Given.User()).Remissierorderpasson());
 
             ModOrderPassonVariation client = Assert.Single(list);
             Assert.Equal("C001", client.CCLIENTCODE);

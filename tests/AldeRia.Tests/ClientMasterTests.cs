@@ -258,7 +258,7 @@ namespace AldeRia.Tests
             string[] roles;
             clsZipFile zip = new bllClientBankAccounts(Given.User()).getClients(null, "C01", out total, out roles);
 
-            ClientDetailsForSearch client = Assert.Single(Given.UnpackList<ClientDetailsForSearch>(zip));
+            ClientDetailsForSearch client = Assert.Single(Given.Unpack<ClientDetailsForSearch>(zip));
             Assert.Equal("C01", client.ClientCode);
             Assert.Equal("Asha Rao", client.ClientName);
             Assert.Equal("T9", client.TermCode);

@@ -88,5 +88,15 @@ namespace AldeRia.Tests
             Assert.Equal("BSE", run[BILLGENERATIONENTITY.EXCDESC]);
             Assert.Equal(2026041, run[BILLGENERATIONENTITY.SETTLEMENTNO]);
         }
+
+        [Fact]
+        public void TheNetAmountIsRoundedToWholeRupeesBeforeItIsWrittenInWords()
+        {
+            Given.Prepare();
+
+            string words = new bllContracts(Given.User()).GetNoInWords(-1234567.5, "0", "N", "N", "N");
+
+            Assert.Equal("Twelve Lakh Thirty Four Thousand Five Hundred Sixty Eight, Only)", words);
+        }
     }
 }

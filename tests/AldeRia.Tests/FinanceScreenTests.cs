@@ -330,7 +330,7 @@ namespace AldeRia.Tests
             ModTurnoverSC param = new ModTurnoverSC { tnEntireexchange = 0, tcExchangecode = "NSE'C", tnEntirebranch = "1", tcBranchfilter = "", tnEntireproduct = "0", tcProductfilter = "3" };
             clsZipFile zip = new bllJournalRegister(Given.User()).getBudgetDetails(param);
 
-            ModBudgetSC budget = Assert.Single(Given.UnpackList<ModBudgetSC>(zip));
+            ModBudgetSC budget = Assert.Single(Given.Unpack<ModBudgetSC>(zip));
             Assert.Equal("E1001", budget.CACCOUNTCODE);
             Assert.Equal("HO", budget.CBRANCHCODE);
             Assert.Equal(3, budget.NPRODUCTCODE);

@@ -33,8 +33,8 @@ namespace AldeRia.Tests
             return table;
         }
 
-        /// <summary>The list a screen hands back zipped on its own (Compressor.Execute of a list, not of containers).</summary>
-        public static List<T> UnpackList<T>(clsZipFile zip)
+        /// <summary>The list a screen hands back zipped on its own, without containers.</summary>
+        public static List<T> Unpack<T>(clsZipFile zip)
         {
             using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
             using (var entry = new MemoryStream())

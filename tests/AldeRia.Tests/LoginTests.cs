@@ -159,7 +159,7 @@ namespace AldeRia.Tests
             rows.Rows.Add(row);
             OracleStandIn.Load("FROM IEMACHINFO", rows);
 
-            Machconfigure settings = Assert.Single(Given.UnpackList<Machconfigure>(new bllBranchOpSecurity(Given.User()).GetMachconfigure("DESK7")));
+            Machconfigure settings = Assert.Single(Given.Unpack<Machconfigure>(new bllBranchOpSecurity(Given.User()).GetMachconfigure("DESK7")));
 
             Assert.Equal("BRANCH-PC-07", settings.CCOMPUTERNAME);
             Assert.Equal(2400, settings.NPROCESSORSPEED);

@@ -38,7 +38,7 @@ namespace AldeRia.Tests
             rows.Rows.Add(2d, 12.5d, 50d, 7.25d, 100d, 3d, 4d, 18d);
             OracleStandIn.Load("select * from procselect", rows);
 
-            List<ProcessMasterSC> list = Given.UnpackList<ProcessMasterSC>(new bllRequestProcessMaster(Given.User()).GetData());
+            List<ProcessMasterSC> list = Given.Unpack<ProcessMasterSC>(new bllRequestProcessMaster(Given.User()).GetData());
 
             ProcessMasterSC row = Assert.Single(list);
             Assert.Equal(2d, row.lnminleg);
@@ -124,7 +124,7 @@ namespace AldeRia.Tests
             exchanges.Rows.Add("MCX", "Multi Commodity", "", "", "", "", "IN", "", "Y", "", "");
             OracleStandIn.Load("select * from exchangemaster", exchanges);
 
-            List<getExchangemaster> list = Given.UnpackList<getExchangemaster>(new bllSpanPickupMaster(Given.User()).getSpanPickUpDetails());
+            List<getExchangemaster> list = Given.Unpack<getExchangemaster>(new bllSpanPickupMaster(Given.User()).getSpanPickUpDetails());
 
             Assert.Equal(new[] { "BSE", "MCX", "NSE" }, list.Select(e => e.Exchcode).ToArray());
             Assert.Equal("Y", list[1].Locked);
@@ -146,7 +146,7 @@ namespace AldeRia.Tests
 
             clsZipFile zip = new BLLCTCLIPMaster(Given.User()).getCTCLIPMaster("optCtcLipMast");
 
-            List<BranchGrpMasterSC> list = Given.UnpackList<BranchGrpMasterSC>(zip);
+            List<BranchGrpMasterSC> list = Given.Unpack<BranchGrpMasterSC>(zip);
             Assert.Equal(new[] { 1, 2 }, list.Select(x => x.NROWNUMBER));
             Assert.Equal(new[] { "10.0.0.11", "10.0.0.12" }, list.Select(x => x.cEltalioIpAddress));
             Assert.Equal(new[] { "PUNE", "MUMBAI" }, list.Select(x => x.cEltalioBranchCode));

@@ -72,7 +72,7 @@ namespace AldeRia.Tests
             rows.Rows.Add(row);
             OracleStandIn.Load("getMarketrate", rows);
 
-            List<getMarketRateSC> list = Given.UnpackList<getMarketRateSC>(new bllMarketRate(Given.User()).getMarketRate(new DateTime(2026, 12, 1), new DateTime(2026, 12, 11), 1, "'INFY'"));
+            List<getMarketRateSC> list = Given.Unpack<getMarketRateSC>(new bllMarketRate(Given.User()).getMarketRate(new DateTime(2026, 12, 1), new DateTime(2026, 12, 11), 1, "'INFY'"));
 
             getMarketRateSC rate = Assert.Single(list);
             Assert.Equal("INFY ", rate.CSCRIPCODE);
@@ -91,7 +91,7 @@ namespace AldeRia.Tests
             Given.Prepare();
             OracleStandIn.Load("Clientjobdelvolcomparision", TurnoverRows());
 
-            List<PercOfExchTurnSC> list = Given.UnpackList<PercOfExchTurnSC>(new BLLPercOfExchTurn(Given.User()).getPercOfExchTurn(new DateTime(2026, 12, 1), new DateTime(2026, 12, 11), "PercentOfExchTurnNationwide"));
+            List<PercOfExchTurnSC> list = Given.Unpack<PercOfExchTurnSC>(new BLLPercOfExchTurn(Given.User()).getPercOfExchTurn(new DateTime(2026, 12, 1), new DateTime(2026, 12, 11), "PercentOfExchTurnNationwide"));
 
             PercOfExchTurnSC row = Assert.Single(list);
             Assert.Equal("C001", row.CLIENTCODE);
@@ -151,7 +151,7 @@ namespace AldeRia.Tests
             clsZipFile zip = new BLLBookTypeTotTurn(Given.User()).getBooktypeTurn("NSE~CM", 0, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30),
                 0, "", 1, 0, 0, "Turnover", "", 0);
 
-            BookTypeTotTurnSC line = Assert.Single(Given.UnpackList<BookTypeTotTurnSC>(zip));
+            BookTypeTotTurnSC line = Assert.Single(Given.Unpack<BookTypeTotTurnSC>(zip));
             Assert.Equal("C001", line.cClientcode);
             Assert.Equal("MUM", line.CBRANCHCODE);
             Assert.Equal(125000.50d, line.nDelturn);

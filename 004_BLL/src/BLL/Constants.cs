@@ -75,5 +75,22 @@ namespace BLL
         public const string NLEDBALANCEColumn = "NLEDBALANCEColumn";
         public const string NPOOLVALUEColumn = "NPOOLVALUEColumn";
         public const string NUNAPRSTOCKCOLLColumn = "NUNAPRSTOCKCOLLColumn";
+
+        // The mail screen's row states (bllSendEmail), not in the source and written for this
+        // build: distinct numbers in the order declared.
+        public const string RowState_Server_Safe_Unchanged = "1";
+        public const string RowState_Server_Ignore = "2";
+
+        // The delivery SEBI payout's document folder (bllDelSebiPayout), not in the source and
+        // written for this build: none is 0, bllBase.getDocumentPath's own default.
+        public static class CommunicationType
+        {
+            public const int none = 0;
+        }
+
+        // The offline order entry's option names are cipher texts it decrypts (Compressor.Decrypt):
+        // hidden strings, whose text is not in the source, so they hold none.
+        public const string offlineclient = "";
+        public const string SbOfflineOrderEntry = "";
     }
 }

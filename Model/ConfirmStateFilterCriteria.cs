@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     public class ConfirmStateFilterCriteria
@@ -6,7 +8,7 @@ namespace Model
         public string FileName { get; set; }
         public int NoOfCopies { get; set; }
         public string SendOptionTo { get; set; }
-        public string TransactionDate { get; set; }
+        public DateTime TransactionDate { get; set; }
         public int ExchTurn { get; set; }
         public int PageSkipPerClient { get; set; }
     }

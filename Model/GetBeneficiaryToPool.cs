@@ -45,8 +45,9 @@ namespace Model
         public string CMEMBERCODE { get; set; }
         public string nCdslusn1 { get; set; }
         public string CPREFIX { get; set; }
-        public string MaxEntries { get; set; }
-        public string NMISMATCHQTY { get; set; }
+        public int MaxEntries { get; set; }
+        public double NMISMATCHQTY { get; set; }
+        public string QuantityWords { get; set; }
         public string CCLIENTCODE { get; set; }
         public string COPERATION { get; set; }
         public string COTHERCMBPID { get; set; }
@@ -54,8 +55,8 @@ namespace Model
         public string CCLIENTNAME { get; set; }
         public string CBRANCHCODE { get; set; }
         public string NTOTALSHORTAGE { get; set; }
-        public string NSTKAVAILABLE { get; set; }
-        public string NSTKPICKUP { get; set; }
+        public double NSTKAVAILABLE { get; set; }
+        public double NSTKPICKUP { get; set; }
         public string NMARKETRATE { get; set; }
         public string CCDSLBOOKTYPECODE { get; set; }
         public string CCLEARINGCODE { get; set; }
@@ -131,6 +132,6 @@ namespace Model
         public string DDTOFTRAN { get; set; }
         public string NEXNETQTY { get; set; }
         public string NCLINETQTY { get; set; }
-        public string NPICKUPQTY { get; set; }
+        public double NPICKUPQTY { get; set; }
     }
 }

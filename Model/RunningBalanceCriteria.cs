@@ -20,5 +20,10 @@ namespace Model
         public int Receiptonrealized { get; set; }
         public int tnMarkettype { get; set; }
         public int PageSkipPerClient { get; set; }
+        public string FileName { get; set; }
+        public int NoOfCopies { get; set; }
+        public string SelectionCriteria { get; set; }
+        public string SortingBy { get; set; }
+        public string ReportType { get; set; }
     }
 }

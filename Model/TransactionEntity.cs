@@ -113,7 +113,7 @@ namespace Model
         public string cBsecode { get; set; }
         public string cIsincode { get; set; }
         public double nlot { get; set; }
-        public string INCLUDESERVICETAX { get; set; }
+        public double INCLUDESERVICETAX { get; set; }
         public double NINCLUDECESS { get; set; }
         public double NINCLUDESTAMPCHARGES { get; set; }
         public double NINCLUDESTTAMOUNT { get; set; }

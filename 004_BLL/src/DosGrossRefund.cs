@@ -5,7 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Globalization;
 
-public class DosGrossRefund
+public partial class DosGrossRefund
 {
     public DosGrossRefund()
     {

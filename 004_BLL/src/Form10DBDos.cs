@@ -8,7 +8,7 @@ using System.Data;
 
 
 
-public class Form10DBDos
+public partial class Form10DBDos
 {
     public Form10DBDos()
     {
@@ -136,7 +136,7 @@ public class Form10DBDos
                             // Each exchange/book-type heading is counted as 3 printed lines for
                             // the page-break check.
                             lnPlineno = lnPlineno + 3;
-                            lccheck = dosChar.BoldOn + "EXCHANGE" + dosChar.BoldOff + dosChar.dosSpace + dosChar.UndOn + lcoldexchcode + dosChar.dosSpace.PadLeft(8) + dosChar.UndOn + "BOOKTYPE:" + lcoldbooktype + dosChar.UndOff + dosChar.OnCont;
+                            lccheck = Bold_On + "EXCHANGE" + Bold_Off + dosChar.dosSpace + dosChar.UndOn + lcoldexchcode + dosChar.dosSpace.PadLeft(8) + dosChar.UndOn + "BOOKTYPE:" + lcoldbooktype + dosChar.UndOff + dosChar.OnCont;
                             WritetoFile(lnSameLine, lccheck);
                         }
                         var xpdt = SttData.NSTTPONDEL + SttData.NSTTSONDEL;
@@ -183,7 +183,7 @@ public class Form10DBDos
                     WritetoFile(lnSameLine, lccheck);
 
                     lccheck = dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOn + dosChar.UndOff + dosChar.OnCont;
-                    WritetoFile(lnSameLine, lccheck + dosChar.BoldOff);
+                    WritetoFile(lnSameLine, lccheck + Bold_Off);
 
 
 

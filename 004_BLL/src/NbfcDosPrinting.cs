@@ -143,7 +143,7 @@ public class NbfcDosPrinting
                 WritetoFile(1, lcPrintLine);
                 // The form feed ends this copy's last page, so the next copy starts on a fresh
                 // sheet.
-                WritetoFile(1, lcCpi12 + lcCondensemode + new string('-', 179) + BsimpleClass.BchrFF);
+                WritetoFile(1, lcCpi12 + lcCondensemode + new string('-', 179) + lcPageeject);
                 // Re-sends the printer init string between copies, so each copy begins in the same
                 // print mode.
                 WritetoFile(1, lcInitstring1);

@@ -48,12 +48,12 @@ namespace BLL
 
 
             string txn_datafilname = Convert.ToString(tcFileName);
-            byte[] arr2 = Utilities.Objects.Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + txn_datafilname);
-            List<ListContainer> fsx = Utilities.Objects.Compressor.DecompExecute<List<ListContainer>>(arr2, "");
+            byte[] arr2 = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + txn_datafilname);
+            List<ListContainer> fsx = Compressor.DecompExecute<List<ListContainer>>(arr2, "");
 
             // Only the first container is unpacked; an empty container list throws here before any
             // output is written.
-            List<NotionalTransferSC> nttype = Utilities.Objects.Compressor.DecompExecute<List<NotionalTransferSC>>(fsx[0].ListItem, "");
+            List<NotionalTransferSC> nttype = Compressor.DecompExecute<List<NotionalTransferSC>>(fsx[0].ListItem, "");
             GetOptionSelect(false);
             for (int i = 0; i <= tnTotcopies - 1; i++)
             {

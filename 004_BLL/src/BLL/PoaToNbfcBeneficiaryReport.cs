@@ -6,7 +6,7 @@ using Model;
 
 namespace BLL
 {
-    public class PoaToNbfcBeneficiaryReport : DosPrinting
+    public partial class PoaToNbfcBeneficiaryReport : DosPrinting
     {
         int iLineCount = 0;
         DosPrinting objDosPrinting = new DosPrinting();
@@ -95,7 +95,7 @@ namespace BLL
                         lnPlineno = lnPlineno + 1;
                         // Each row is followed by a 124-character separator, so every record uses
                         // two lines of lnPlineno.
-                        optAll = optAll + PrintLine(CD.Char_F, 124) + CD.NewLine; lnPlineno = lnPlineno + 1;
+                        optAll = optAll + PrintLine(CD.Char_F, 124) + lcCrlf; lnPlineno = lnPlineno + 1;
                         // count is an int sum across all clients in one copy; a very large total
                         // overflows silently unless checked arithmetic is enabled.
                         count = count + Convert.ToInt32(ilgiveqty);
@@ -136,29 +136,29 @@ namespace BLL
             // parts.
             String[] splitAddress = (Address.Length == 0) ? new string[] { "" } : Address.Split('#');
 
-            lcReportHeading = FirmName + NewLine;
+            lcReportHeading = FirmName + lcCrlf;
 
             if (!String.IsNullOrWhiteSpace(splitAddress[0]))
             {
-                lcReportHeading = lcReportHeading + PoaToNbfcBeneficiaryReport.SPACE + Address + CD.NewLine;
+                lcReportHeading = lcReportHeading + PoaToNbfcBeneficiaryReport.SPACE + Address + lcCrlf;
             }
             bllSerialPrefix prefixBSerial = new bllSerialPrefix();
             string lcPrefixSerial = prefixBSerial.GetSerialPrefix(lcNseralprefix, FirmName, Convert.ToString(lnNseRial));
-            lcReportHeading = lcReportHeading + CD.Char_F + NewLine;
-            lcReportHeading = lcReportHeading + "DP-CLIENT     " + lcNseralprefix + lcPrefixSerial + Convert.ToString(lnNseRial).PadRight(30) + NewLine;
-            lcReportHeading = lcReportHeading + "DP CODE       " + Convert.ToString(DPID + ClientID).PadRight(30) + NewLine;
-            lcReportHeading = lcReportHeading + "DP NAME       " + Depository + CD.NewLine;
-            lcReportHeading = lcReportHeading + "REPORT DATE   " + lcRunDate + CD.NewLine;
+            lcReportHeading = lcReportHeading + CD.Char_F + lcCrlf;
+            lcReportHeading = lcReportHeading + "DP-CLIENT     " + lcNseralprefix + lcPrefixSerial + Convert.ToString(lnNseRial).PadRight(30) + lcCrlf;
+            lcReportHeading = lcReportHeading + "DP CODE       " + Convert.ToString(DPID + ClientID).PadRight(30) + lcCrlf;
+            lcReportHeading = lcReportHeading + "DP NAME       " + Depository + lcCrlf;
+            lcReportHeading = lcReportHeading + "REPORT DATE   " + lcRunDate + lcCrlf;
             lcReportHeading = lcReportHeading + "EXECUTION DATE" + lcPrintDate.PadRight(30) + PoaToNbfcBeneficiaryReport.DOUBLELINE;
-            lcReportHeading = lcReportHeading + PrintLine(CD.Char_F, 124) + CD.NewLine;
+            lcReportHeading = lcReportHeading + PrintLine(CD.Char_F, 124) + lcCrlf;
 
 
-            lcDataHeading = CD.Char_F + NewLine;
+            lcDataHeading = CD.Char_F + lcCrlf;
 
-            lcDataHeading = lcDataHeading + PrintLine(CD.Char_F, 124) + CD.NewLine;
+            lcDataHeading = lcDataHeading + PrintLine(CD.Char_F, 124) + lcCrlf;
 
-            lcDataHeading = lcDataHeading + CD.Char_B + CD.Bold_Start + "SR NO  " + CD.Char_B +System.Convert.ToString(DosHubName.doshubnbfc) + " A/C NO.  " + CD.Char_B + "ISIN NO. " + CD.Char_B + "       TRANSFER NBFC  " + CD.Char_B
-                    + "      TRANSFERE NAME" + CD.Char_B + "     QUANTITY" + CD.Char_B + " IN WORDS" + CD.Bold_End + NewLine + CD.Char_F;
+            lcDataHeading = lcDataHeading + CD.Char_B + Bold_On + "SR NO  " + CD.Char_B +System.Convert.ToString(DosHubName.doshubnbfc) + " A/C NO.  " + CD.Char_B + "ISIN NO. " + CD.Char_B + "       TRANSFER NBFC  " + CD.Char_B
+                    + "      TRANSFERE NAME" + CD.Char_B + "     QUANTITY" + CD.Char_B + " IN WORDS" + Bold_Off + lcCrlf + CD.Char_F;
 
             lcDateFrom = null;
             GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 124, false, false, true, false);

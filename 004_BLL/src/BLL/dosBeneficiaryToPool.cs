@@ -138,14 +138,14 @@ namespace BLL
                                     // The all-# format prints zero as an empty string, so a zero
                                     // quantity leaves the column blank. The words column is padded
                                     // to 40 characters but not cut, so long text widens the line.
-                                    lcLine = (lnQuantity.ToString().PadLeft(7)) + HL + Convert.ToString(tlist[recCnt].CISINCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[recCnt].CSCRIPNAME).Trim().PadRight(20) + HL + tlist[recCnt].NMISMATCHQTY.ToString("###,###,###,###,###").Trim().PadLeft(14) + HL + Convert.ToString(tlist[recCnt].QuantityWords).Trim().PadRight(40) + NL;
+                                    lcLine = (lnQuantity.ToString().PadLeft(7)) + HL + Convert.ToString(tlist[recCnt].CISINCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[recCnt].CSCRIPNAME).Trim().PadRight(20) + HL + tlist[recCnt].NMISMATCHQTY.ToString("###,###,###,###,###").Trim().PadLeft(14) + HL + Convert.ToString(tlist[recCnt].QuantityWords).Trim().PadRight(40) + lcCrlf;
 
                                     // The running total covers only the rows on the current page.
                                     // It is printed and reset after each page's block.
                                     lnTotQuantity = lnTotQuantity + tlist[recCnt].NMISMATCHQTY;
 
                                     lcHeading = PrintLine("-", 140);
-                                    lcLine = lcLine + lcHeading + NL;
+                                    lcLine = lcLine + lcHeading + lcCrlf;
                                     WritetoFile(lnSameLine, lcLine);
                                     // Each row takes two printed lines, the data line plus the
                                     // dash rule under it.
@@ -154,7 +154,7 @@ namespace BLL
                                     recCnt++;
                                 }
 
-                                lcLine = "TOTAL : " + lnTotQuantity.ToString("###,###,###,###,###") + NL;
+                                lcLine = "TOTAL : " + lnTotQuantity.ToString("###,###,###,###,###") + lcCrlf;
 
                                 lcLine = lcLine + "***** CM : " + tcCompnayName + " ISSUED FOR CURRENT BILLING DATE *****" + HL;
                                 lnTotQuantity = 0;
@@ -179,7 +179,7 @@ namespace BLL
 
                         }
 
-                        WritetoFile(1, new string('-', 150) + Eject);
+                        WritetoFile(1, new string('-', 150) + lcPageeject);
 
                     }
                 }
@@ -215,19 +215,19 @@ namespace BLL
         {
 
             string lcHeading = string.Empty;
-            lcHeading = lcHeading + HL + ld[0].DepositoryName + NL;
-            lcHeading = lcHeading + HL + ld[0].Address1 + NL;
-            lcHeading = lcHeading + HL + ld[0].Address2 + HL + ld[0].Address3 + HL + ld[0].CITY + HL + ld[0].STATE + HL + ld[0].PINCODE + HL + "      Date :" + DateTime.Now.ToString("dd/MM/yyyy") + HL + NL;
+            lcHeading = lcHeading + HL + ld[0].DepositoryName + lcCrlf;
+            lcHeading = lcHeading + HL + ld[0].Address1 + lcCrlf;
+            lcHeading = lcHeading + HL + ld[0].Address2 + HL + ld[0].Address3 + HL + ld[0].CITY + HL + ld[0].STATE + HL + ld[0].PINCODE + HL + "      Date :" + DateTime.Now.ToString("dd/MM/yyyy") + HL + lcCrlf;
             var lcSegment = string.Empty;
 
             if (ld[0].CDepository == "CDSLU")
             {
                 lcSegment = ld[0].DEMPRINT;
-                lcHeading = lcHeading + "       DP ID :" + ld[0].CDPID + "    DP CODE :" + ld[0].CDPCODE + NL;
+                lcHeading = lcHeading + "       DP ID :" + ld[0].CDPID + "    DP CODE :" + ld[0].CDPCODE + lcCrlf;
             }
             else
             {
-                lcHeading = lcHeading + "         POOL AC NO :" + tc + NL;
+                lcHeading = lcHeading + "         POOL AC NO :" + tc + lcCrlf;
                 lcSegment = ld[0].CDSLBOOK;
             }
 
@@ -235,10 +235,10 @@ namespace BLL
 
             if (ld[0].CDepository == "CDSLU")
             {
-                lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL !" + NL;
+                lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL !" + lcCrlf;
                 // Padding then cutting makes the member name exactly 20 characters, truncating
                 // longer names.
-                lcHeading = lcHeading + HL + "  " + tcmname.PadRight(20).Substring(0, 20) + NL;
+                lcHeading = lcHeading + HL + "  " + tcmname.PadRight(20).Substring(0, 20) + lcCrlf;
             }
             else
             {
@@ -246,12 +246,12 @@ namespace BLL
                     lcCriteria = ld[0].Criteria.Trim();
                 // A criteria code other than H, N or A adds no title line.
                 if (lcCriteria == "H")
-                    lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL ! (Less Holidng Deposioted 3 in 1 day)" + NL;
+                    lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL ! (Less Holidng Deposioted 3 in 1 day)" + lcCrlf;
                 else if (lcCriteria == "N")
-                    lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL ! (11 AM Trades)" + NL;
+                    lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL ! (11 AM Trades)" + lcCrlf;
                 else if (lcCriteria == "A")
-                    lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL ! (AUCTION)" + NL;
-                lcHeading = lcHeading + HL + "      Clearing Memberid :" + ld[0].CCDSLCLEARINGMEMBERID + NL;
+                    lcHeading = lcHeading + lcHeaderstart + "Beneficiaries to POOL ! (AUCTION)" + lcCrlf;
+                lcHeading = lcHeading + HL + "      Clearing Memberid :" + ld[0].CCDSLCLEARINGMEMBERID + lcCrlf;
 
             }
             lnHeadingCount++;
@@ -259,7 +259,7 @@ namespace BLL
 
             // The printed serial is the prefix, then the lookup result, then the plain number.
             tcserial = Convert.ToString(ld[0].CPREFIX) + pp.GetSerialPrefix(Convert.ToString(ld[0].CPREFIX), Convert.ToString(ld[0].CDepository), Convert.ToString(tcserial)) + Convert.ToString(tcserial);
-            lcHeading = lcHeading + "    SERIAL NUMBER :" + tcserial + NL;
+            lcHeading = lcHeading + "    SERIAL NUMBER :" + tcserial + lcCrlf;
             string parm = string.Empty;
             if (ld[0].CDepository == "CDSLU")
                 parm = "     Pool Member ID :" + ld[0].CNSDLCMBPID;
@@ -270,17 +270,17 @@ namespace BLL
             else if (lcCriteria == "A")
                 parm = " Early Payin Ac No. :" + ld[0].CEARLYPAYINACCOUNTNUMBER;
 
-            lcHeading = lcHeading + parm + NL;
+            lcHeading = lcHeading + parm + lcCrlf;
 
             tcvalan = getNVALLAN(tcexcode, tcvalan, tcfy);
 
-            lcHeading = lcHeading + "        VALAN NO :" + tcvalan + NL;
+            lcHeading = lcHeading + "        VALAN NO :" + tcvalan + lcCrlf;
 
             lcHeading = lcHeading + "  SEGMENT :" + lcSegment + "      EXECUTION DATE :" + td1.ToString("dd/MM/yyyy");
 
             lcReportHeading = lcHeading;
-            lcDataHeading = NL;
-            lcDataHeading = lcDataHeading + "SRL. NO.  " + HL + "ISIN NUMBER" + HL + "COMMODITY NAME" + HL + "        QUANTITY" + HL + "   QTY(IN WORDS)" + NL;
+            lcDataHeading = lcCrlf;
+            lcDataHeading = lcDataHeading + "SRL. NO.  " + HL + "ISIN NUMBER" + HL + "COMMODITY NAME" + HL + "        QUANTITY" + HL + "   QTY(IN WORDS)" + lcCrlf;
             lcDataHeading = lcDataHeading + PrintLine("-", 150) + HL;
             lcDateFrom = null;
             GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 150, true, true, false, false);
@@ -368,7 +368,7 @@ namespace BLL
                         // after them. Single rows print alone.
                         if (tlist.Count > 1)
                         {
-                            lcHeading = NL;
+                            lcHeading = lcCrlf;
                             lnPlineno = lnPlineno + 1;
                         }
 
@@ -390,7 +390,7 @@ namespace BLL
                             var ln2 = tlist[j].NSTKPICKUP.ToString("###,###,###,###,###");
                             // The client name is padded and cut to exactly 24 characters to keep
                             // the columns aligned.
-                            lcHeading = lcHeading + lcCondensemode + HL + Convert.ToString(tlist[j].CDPCODE).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CDPID).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CISINCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CSCRIPCODE).Trim().PadRight(12) + HL + Convert.ToString(tlist[j].CSCRIPNAME).Trim().PadRight(21) + HL + Convert.ToString(tlist[j].CCLIENTCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CCLIENTNAME).Trim().PadRight(24).Substring(0, 24) + HL + ln1.Trim().PadLeft(11) + HL + ln2.Trim().PadLeft(10) + NL;
+                            lcHeading = lcHeading + lcCondensemode + HL + Convert.ToString(tlist[j].CDPCODE).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CDPID).Trim().PadRight(9) + HL + Convert.ToString(tlist[j].CISINCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CSCRIPCODE).Trim().PadRight(12) + HL + Convert.ToString(tlist[j].CSCRIPNAME).Trim().PadRight(21) + HL + Convert.ToString(tlist[j].CCLIENTCODE).Trim().PadRight(13) + HL + Convert.ToString(tlist[j].CCLIENTNAME).Trim().PadRight(24).Substring(0, 24) + HL + ln1.Trim().PadLeft(11) + HL + ln2.Trim().PadLeft(10) + lcCrlf;
                             // The total sums pickup quantity, not available quantity.
                             lnTotQuantity = lnTotQuantity + tlist[j].NSTKPICKUP;
 
@@ -404,7 +404,7 @@ namespace BLL
                         if (tlist.Count > 1)
                         {
                             var tnTotalQty = lnTotQuantity.ToString("###,###,###,###,###");
-                            lcHeading = "Total" + "  : " + tnTotalQty.ToString().PadLeft(15) + NL;
+                            lcHeading = "Total" + "  : " + tnTotalQty.ToString().PadLeft(15) + lcCrlf;
                             lnPlineno = lnPlineno + 1;
                             WritetoFile(lnSameLine, lcHeading);
                             lcHeading = "";
@@ -412,7 +412,7 @@ namespace BLL
 
                     }
 
-                    WritetoFile(1, new string('-', 150) + Eject);
+                    WritetoFile(1, new string('-', 150) + lcPageeject);
 
                 }
 
@@ -428,10 +428,10 @@ namespace BLL
             gcSetUpRunDate = true;
             gcSetUpRunTime = true;
             var lcHeading = string.Empty;
-            lcHeading = lcHeading + tcCompnayName + NL;
-            lcHeading = lcHeading + "***********************STATEMENT OF ISSUE CONSIGMENT**************************" + NL;
+            lcHeading = lcHeading + tcCompnayName + lcCrlf;
+            lcHeading = lcHeading + "***********************STATEMENT OF ISSUE CONSIGMENT**************************" + lcCrlf;
 
-            lcHeading = lcHeading + "   BOOKTYPE :" + tcexcode.PadRight(15) + "  EXCHANGE CODE :" + tcbooktype + "  VALAN NUMBER :" + tcvalan + NL;
+            lcHeading = lcHeading + "   BOOKTYPE :" + tcexcode.PadRight(15) + "  EXCHANGE CODE :" + tcbooktype + "  VALAN NUMBER :" + tcvalan + lcCrlf;
 
             lcHeading = lcHeading + "   DATE FROM :" + tcdate1.ToString("dd/MM/yyyy").PadRight(15) + "  TO :" + tcdate1.ToString("dd/MM/yyyy");
 

@@ -115,7 +115,7 @@ namespace BLL
 
 
 
-                            lnVarline = lnVarline + PrintLine(lcLinechar.ToString(), 124) + lcNewLine; ;
+                            lnVarline = lnVarline + PrintLine(lcLinechar.ToString(), 124) + lcCrlf; ;
                             lnPlineno += 1;
                             taqty += Convert.ToInt64(temp[i].NPICKUPQTY);
                             // Near the page end, with more rows still to come in the group, a
@@ -123,7 +123,7 @@ namespace BLL
                             // row starts a new page.
                             if (lnPlineno > lnPgbreak - 5 && i < temp.Count - 1)
                             {
-                                lnVarline = lnVarline + chr(34) + chr(34) + chr(32) + tcCompnayName + chr(34) + lcNewLine;
+                                lnVarline = lnVarline + chr(34) + chr(34) + chr(32) + tcCompnayName + chr(34) + lcCrlf;
                                 lnPlineno = lnPlineno + 5;
                             }
                             WritetoFile(lnSameLine, lnVarline);
@@ -141,13 +141,13 @@ namespace BLL
 
                         string cons; 
                         cons= PrintLine(lcLinechar.ToString(), 124);
-                        cons = cons + lcNewLine;
+                        cons = cons + lcCrlf;
                         
                         // This line replaces the separator built just above, so the separator is
                         // never written; only the totals line is printed.
                         cons = chr(34) + chr(32) +  taqty.ToString()  + chr(32) + chr(34) + 
                         chr(32) + chr(34) + trecord.ToString() + chr(34) + chr(32) + 
-                            chr(34)+  tcCompnayName + chr(34) + lcNewLine;
+                            chr(34)+  tcCompnayName + chr(34) + lcCrlf;
                        lnPlineno = lnPlineno + 7;
                         // The quantity total carries across groups and is reset only after each
                         // group's totals line is written.
@@ -201,34 +201,34 @@ namespace BLL
             // The address must hold at least six '#'-separated parts; fewer throws an index error
             // below.
             string[] addressParts = tcAddress.Split('#');
-            lcReportHeading = tcDpName + NEWLINE;
-            lcReportHeading = lcReportHeading + chr(34) + addressParts[0] + NEWLINE;
+            lcReportHeading = tcDpName + lcCrlf;
+            lcReportHeading = lcReportHeading + chr(34) + addressParts[0] + lcCrlf;
             lcReportHeading = lcReportHeading + chr(34) + addressParts[1] + chr(34) + addressParts[2] + chr(34);
-            lcReportHeading = lcReportHeading + chr(34) + addressParts[3] + chr(34) + addressParts[4] + chr(34) + addressParts[5] + NEWLINE;
-            lcReportHeading = lcReportHeading + chr(34) + chr(34) + NEWLINE + chr(34) + chr(34) + chr(34) + NEWLINE;
+            lcReportHeading = lcReportHeading + chr(34) + addressParts[3] + chr(34) + addressParts[4] + chr(34) + addressParts[5] + lcCrlf;
+            lcReportHeading = lcReportHeading + chr(34) + chr(34) + lcCrlf + chr(34) + chr(34) + chr(34) + lcCrlf;
             bllSerialPrefix admobj = new bllSerialPrefix();
             string lcSerialPrefix = admobj.GetSerialPrefix(tcPrefix, tcDepository, Convert.ToString(tcStartNoOfTheSlip));
-            lcReportHeading = lcReportHeading + chr(34) + tcPrefix + lcSerialPrefix + Convert.ToString(tcStartNoOfTheSlip).PadRight(24) + chr(34) + chr(32) + chr(32) + chr(32) + chr(34) + tcDpId + NEWLINE;
+            lcReportHeading = lcReportHeading + chr(34) + tcPrefix + lcSerialPrefix + Convert.ToString(tcStartNoOfTheSlip).PadRight(24) + chr(34) + chr(32) + chr(32) + chr(32) + chr(34) + tcDpId + lcCrlf;
             if (_listtemp[0].CDepository == "NSDL") lcReportHeading = lcReportHeading + chr(34) + chr(32) + _listtemp[0].CNSDLCLIENTID.PadRight(30); else lcReportHeading = lcReportHeading + chr(34) + chr(32) + _listtemp[0].CCDSLPRINCIPALACCOUNT.PadRight(30);
-            lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + tcCompany + NEWLINE;
-            lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + dtFrom.PadRight(30) + chr(34) + chr(32) + chr(34) + dtto + NEWLINE;
-            lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + lcDematAcNo.PadRight(30) + chr(34) + chr(32) + chr(34) + BatchNo + chr(34) + chr(34) + NEWLINE;
+            lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + tcCompany + lcCrlf;
+            lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + dtFrom.PadRight(30) + chr(34) + chr(32) + chr(34) + dtto + lcCrlf;
+            lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + lcDematAcNo.PadRight(30) + chr(34) + chr(32) + chr(34) + BatchNo + chr(34) + chr(34) + lcCrlf;
             // The row with CMAINMEMBER "P" gets a single filler line instead of the type-code
             // block.
             if (_listtemp[0].CMAINMEMBER == "P")
             {
-                lcReportHeading = lcReportHeading + chr(34) + chr(34) + NEWLINE;
+                lcReportHeading = lcReportHeading + chr(34) + chr(34) + lcCrlf;
             }
             else
             {
-                lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + NEWLINE;
+                lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + chr(32) + chr(34) + chr(34) + lcCrlf;
                 string TypeCode = string.Empty;
                 // Only the TRANSFER instruction type maps to D-O; any other value, including
                 // empty, prints R-O.
                 if (tcInstructionType == "TRANSFER") TypeCode = "D-O"; else TypeCode = "R-O";
-                lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + TypeCode + NEWLINE;
+                lcReportHeading = lcReportHeading + chr(34) + chr(32) + chr(34) + TypeCode + lcCrlf;
             }
-            lcReportHeading = lcReportHeading + chr(34) + chr(34) + chr(32) + NEWLINE;
+            lcReportHeading = lcReportHeading + chr(34) + chr(34) + chr(32) + lcCrlf;
             lcDataHeading = chr(34) + "ISINCODE" + chr(34) + chr(32);
             lcDataHeading = lcDataHeading + chr(34) + "SCRIPNAME" + chr(34) + chr(32);
             lcDataHeading = lcDataHeading + chr(34) + "QUANTITY" + chr(34) + chr(32);

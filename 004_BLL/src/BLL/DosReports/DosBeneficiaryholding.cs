@@ -96,13 +96,13 @@ namespace BLL.DosReports
                             // _skipEnd is a field starting at 1, so only the first holder of the
                             // first copy skips the blank separator line. Later copies keep the 0
                             // and start with a blank line.
-                            lsHolderNamePrint = _skipEnd == 0 ? NEWLINE : string.Empty;
+                            lsHolderNamePrint = _skipEnd == 0 ? lcCrlf : string.Empty;
                             if (_skipEnd == 0)
                                 lnPlineno = lnPlineno + 1;
 
-                            // The heading takes two printed lines when a separator NEWLINE
+                            // The heading takes two printed lines when a separator lcCrlf
                             // precedes it, which is why lnPlineno was already bumped once above.
-                            lsHolderNamePrint = lsHolderNamePrint + Bold_On + "Holder" + DELIMETER + LSerialNoPrinted + Bold_Off + NEWLINE;
+                            lsHolderNamePrint = lsHolderNamePrint + Bold_On + "Holder" + DELIMETER + LSerialNoPrinted + Bold_Off + lcCrlf;
                             _skipEnd = 0;
                             WritetoFile(lnSameLine, lsHolderNamePrint);
                             lnPlineno = lnPlineno + 1;
@@ -130,7 +130,7 @@ namespace BLL.DosReports
                         loDataTable.Rows[RowNo]["CBENDPCODE"].ToString().Trim().PadRight(27).Substring(0, 27) + DELIMETER +
                         loDataTable.Rows[RowNo]["CRD_DM_MODE"].ToString().Trim().PadLeft(7).Substring(0, 7) + DELIMETER +
                         loDataTable.Rows[RowNo]["NCLOSINGBALANCE"].ToString().Trim().PadLeft(8).Substring(0, 8) + DELIMETER +
-                        lsHoldingType.Trim().PadLeft(7).Substring(0, 7) + NEWLINE;
+                        lsHoldingType.Trim().PadLeft(7).Substring(0, 7) + lcCrlf;
                         WritetoFile(lnSameLine, lsISIN);
 
                         lnPlineno = lnPlineno + 1;
@@ -140,7 +140,7 @@ namespace BLL.DosReports
 
                     // The closing rule is 108 dashes, the same width passed to GetHeading, so it
                     // spans the report.
-                    WritetoFile(1, new string('-', 108) + CR_LF);
+                    WritetoFile(1, new string('-', 108) + lcCrlf);
 
 
                     #region 
@@ -208,7 +208,7 @@ namespace BLL.DosReports
 
             void FooterH(string vClientID, string vClientName, string vBrCode)
             {
-                WritetoFile(1, new string('-', 108) + CR_LF);
+                WritetoFile(1, new string('-', 108) + lcCrlf);
 
             }
         }
@@ -281,7 +281,7 @@ namespace BLL.DosReports
                         // The beneficiary heading line is not added to lnPlineno, nor is the
                         // dashed rule after each group, so pages run longer than lnPgbreak by
                         // those lines.
-                        lsHolderNamePrint = Bold_On + "Beneficiary : " + objBenificiaryList[0].CBENDPID.PadRight(20) + "Code : " + objBenificiaryList[0].CBENDPCODE + Bold_Off + NEWLINE;
+                        lsHolderNamePrint = Bold_On + "Beneficiary : " + objBenificiaryList[0].CBENDPID.PadRight(20) + "Code : " + objBenificiaryList[0].CBENDPCODE + Bold_Off + lcCrlf;
                         WritetoFile(lnSameLine, lsHolderNamePrint);
                     }
 
@@ -345,7 +345,7 @@ namespace BLL.DosReports
                                 ? string.Empty.PadLeft(10).Substring(0, 10) + DELIMITER
                                 : Convert.ToString(string.Format("{0:#,###,##0}", objBenificiaryList[x].NQUANTITY)).Trim().PadLeft(10).Substring(0, 10) + DELIMITER);
                         }
-                        objBenMac = objBenMac + Convert.ToString(objBenificiaryList[x].NNOOFDAYS).Trim().PadLeft(10).Substring(0, 10) + NEWLINE;
+                        objBenMac = objBenMac + Convert.ToString(objBenificiaryList[x].NNOOFDAYS).Trim().PadLeft(10).Substring(0, 10) + lcCrlf;
 
                         WritetoFile(lnSameLine, objBenMac);
 
@@ -353,7 +353,7 @@ namespace BLL.DosReports
                         #endregion
                     }
 
-                    WritetoFile(1, new string('-', 129) + CR_LF);
+                    WritetoFile(1, new string('-', 129) + lcCrlf);
                 }
 
             }
@@ -390,7 +390,7 @@ namespace BLL.DosReports
             lcDataHeading = "Shares Auto Dematerialised in the CM BSDA         ";
             lcDataHeading = lcDataHeading + "                                                                                     ";
 
-            lcDateFrom = "Balance as on " + dtUptoDate.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + NEWLINE + lcCondensemode + tcSpecialmessage;
+            lcDateFrom = "Balance as on " + dtUptoDate.ToString("dd-MM-yyyy", System.Globalization.CultureInfo.InvariantCulture) + lcCrlf + lcCondensemode + tcSpecialmessage;
 
             // 129 is the ageing report width and matches the page break and group rule widths.
             GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 129, true, true, false, false);

@@ -24,6 +24,9 @@ namespace Model
         public double NSELLQTY { get; set; }
         public double NSTTONEX { get; set; }
         public double NSTTONJOB { get; set; }
+        public double NSTTJOBVALUE { get; set; }
+        public double NSTTPDELVALUE { get; set; }
+        public double NSTTSDELVALUE { get; set; }
         public double NSTTONPREMEX { get; set; }
         public double NSTTPONDEL { get; set; }
         public double NSTTSONDEL { get; set; }

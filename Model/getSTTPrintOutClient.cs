@@ -12,10 +12,12 @@ namespace Model
         public string CCORRADDRESS1 { get; set; }
         public string CCORRADDRESS2 { get; set; }
         public string CCORRADDRESS3 { get; set; }
+        public string CCORRCOUNTRY { get; set; }
         public string CCORRSTATE { get; set; }
         public string CITY { get; set; }
         public string CITY1 { get; set; }
         public string CMAPINID { get; set; }
+        public string COUNTRY { get; set; }
         public string CPANGIR { get; set; }
         public string CPREFIX { get; set; }
         public string CSTATE { get; set; }

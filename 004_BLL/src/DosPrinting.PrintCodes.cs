@@ -11,7 +11,7 @@ public partial class DosPrinting
     public string lcCpi5 = "\x1BW1";
     public string lcPs = "\x1Bp1";
     public string lcPd = "\x1Bp0";
-    public string lcAlignPNums = "\x1Ba0";
+    public string lcAlignPNums = "\x1B" + "a0";
     public string lcNormalmodeOff = "\x12";
     public string gspsMode = "\x1BM\x0F";
     public string nC14 = "\x12";
@@ -53,16 +53,4 @@ public partial class DosPrinting
 
     /// <summary>The character of the given code, as the reports' Basic forebears wrote it.</summary>
     protected static string chr(int n) => ((char)n).ToString();
-}
-
-public partial class DosPrinting
-{
-    /// <summary>
-    /// The heading as the payout folio calls it: no page of its own (lanewpage), and condensed
-    /// for a long report (lalongreport).
-    /// </summary>
-    public void GetHeading(string lcReportNumber, string lcReportHeading, string lcDataHeading, string lcDateFrom, int lnRepeatNoOfChracter, bool lanewpage, bool lalongreport)
-    {
-        GetHeading(lcReportNumber, lcReportHeading, lcDataHeading, lcDateFrom, lnRepeatNoOfChracter, true, lalongreport);
-    }
 }

@@ -21,8 +21,8 @@ public partial class DosPrinting
     public string lcCancelingchar = "\x12";
     public string lcCpi10 = "\x1BP";
     public string lcCpi12 = "\x1BM";
-    public string Bold_On = "\x1BE";
-    public string Bold_Off = "\x1BF";
+    public string Bold_On = "\x1B" + "E";
+    public string Bold_Off = "\x1B" + "F";
     public string lcDoubstrikestart = "\x1BG";
     public string lcDoubstrikeend = "\x1BH";
     public string lcHeaderstart = "\x1BW1";

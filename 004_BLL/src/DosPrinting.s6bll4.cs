@@ -13,7 +13,7 @@ public partial class DosPrinting
         { "Enable Italics", "\x1B" + "4" },
         { "Disable Italics", "\x1B" + "5" },
     };
-    public string lcCloseBoldTag = "\x1BF";
+    public string lcCloseBoldTag = "\x1B" + "F";
 
     protected static string space(int n) => new string(' ', n);
 }

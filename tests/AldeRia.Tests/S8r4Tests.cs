@@ -54,7 +54,7 @@ namespace AldeRia.Tests
             string text = PrintRegister("s8r4courier_inout", "inout");
 
             Assert.Equal(1, text.Split(new[] { "WELCOME STORE: " }, StringSplitOptions.None).Length - 1);
-            Assert.Contains("\x12\x1BEWELCOME STORE: " + "NORTH STORE".PadRight(40) + "CODE:S01\x1BW0\x1BF\x12", text);
+            Assert.Contains("\x12\x1B" + "EWELCOME STORE: " + "NORTH STORE".PadRight(40) + "CODE:S01\x1BW0\x1B" + "F\x12", text);
             Assert.Contains("\x1BM\x0F" + "1,250.50".PadLeft(12) + ";INV1      ;", text);
             Assert.Contains(";WB101", text);
             OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "getCourierregister");

@@ -4,7 +4,7 @@ using Microsoft.VisualBasic.CompilerServices;
 
 namespace BLL
 {
-    public class StockValuationDOS : DosPrinting
+    public partial class StockValuationDOS : DosPrinting
     {
         private Model.modUser CurrUserObj { get; set; }
 
@@ -154,7 +154,7 @@ namespace BLL
                         // formatted value longer than 12 loses its rightmost characters instead of
                         // widening the line.
                         string lcprintline = modGbl.PRN_BLNKVAL + prodcode + modGbl.PRN_BLNKVAL + description + modGbl.PRN_BLNKVAL + lcTot_TotVal1.Trim().PadLeft(12).Substring(0, 12) + modGbl.PRN_BLNKVAL + lcTot_TotVal2.Trim().PadLeft(12).Substring(0, 12) + modGbl.PRN_BLNKVAL + lcTot_TotVal3.Trim().PadLeft(12).Substring(0, 12) + modGbl.PRN_BLNKVAL + lcSupValue1.Trim().PadLeft(12).Substring(0, 12) + modGbl.PRN_BLNKVAL + lcSupValue2.Trim().PadLeft(12).Substring(0, 12) + modGbl.PRN_BLNKVAL + lcSupValue3.Trim().PadLeft(12).Substring(0, 12) + modGbl.PRN_BLNKVAL + lcSupValue4.Trim().PadLeft(12).Substring(0, 12) + modGbl.PRN_BLNKVAL;
-                        WritetoFile(lnSameLine, lcprintline);
+                        WritetoFile(1, lcprintline);
                         // The line count rises only for item lines, the ones counted against
                         // lnPgbreak.
                         this.lnPlineno = this.lnPlineno + 1;

@@ -67,7 +67,7 @@ namespace Reports
                     // OOWNCODE and FIBSACCT have no separator between them.
                     string Data = "" + Seperator + Convert.ToString(marketList[row].OOWNCODE).Trim().PadRight(11).Substring(0, 11) + Convert.ToString(marketList[row].FIBSACCT).Trim().PadRight(20).Substring(0, 20) + Seperator + Convert.ToString(marketList[row].CSHORTNAME).Trim().PadRight(15).Substring(0, 15) + Seperator + Convert.ToString(marketList[row].MULTIPLIER).Trim().PadRight(0).PadLeft(7).Substring(0, 7) + Seperator + Convert.ToString(marketList[row].INSTRUTYP).Trim().PadLeft(0).PadRight(14).Substring(0, 14) + Seperator + Convert.ToString(marketList[row].NBASEUNIT).Trim().PadRight(0).PadLeft(8).Substring(0, 8) + Seperator + Convert.ToString(marketList[row].CUNITOFMEASUREMENT).Trim().PadRight(13).PadLeft(0).Substring(0, 13) + Seperator + Convert.ToString(marketList[row].CUNITOFTRADING).Trim().PadRight(13).Substring(0, 13) + Seperator + Convert.ToString(marketList[row].FOPERIOD).Trim().PadRight(0).PadLeft(10).Substring(0, 10) + Seperator + xpiryDate.PadRight(11) + Seperator + Convert.ToString(marketList[row].CCASHSEARCHCODE).Trim().PadRight(15).Substring(0, 15) + "|";
 
-                    WritetoFile(lnSameLine, Data);
+                    WritetoFile(1, Data);
                     lnPlineno = lnPlineno + 1;
 
 

@@ -195,7 +195,7 @@ namespace BLL.DosReports
                 {
                     lcDataHeading = "Trf.Date  Exch.RefNo  BenSerieNo BenBrName                    RefSr Flat           ClassC     BeneficBankName                                  SettINR    BenCode    RemSett FC         DcURR";
                     if (tcReportselect != "Summary") lcDataHeading = lcDataHeading + lcCpi12 + lcCondensemode;
-                    GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 179, lanewpage: false, lalongreport: true);
+                    GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 179, ShowCondense: true);
                 }
                 // Headings take 15 lines, so detail rows start counting from there.
                 lnPlineno = 15 + tnPageskip;

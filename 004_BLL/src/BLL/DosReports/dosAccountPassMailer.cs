@@ -54,15 +54,15 @@ namespace BLL.DosReports
                         lstsegmentclosure[fil].cnewpassword = pwd;
                     }
                     string Data = "|" + lstsegmentclosure[fil].CCLIENTNAME.PadRight(35) + "|";
-                    Data = Data + lstsegmentclosure[fil].CCLIENTCODE + Seperator;
-                    Data = Data + "|" + lstsegmentclosure[fil].CADDRESS1 + "|" + Seperator;
-                    Data = Data + "|" + lstsegmentclosure[fil].CADDRESS2 + Seperator;
+                    Data = Data + lstsegmentclosure[fil].CCLIENTCODE + lcCrlf;
+                    Data = Data + "|" + lstsegmentclosure[fil].CADDRESS1 + "|" + lcCrlf;
+                    Data = Data + "|" + lstsegmentclosure[fil].CADDRESS2 + lcCrlf;
 
-                    Data = Data + "|" + lstsegmentclosure[fil].CADDRESS3 + "|" + Seperator;
+                    Data = Data + "|" + lstsegmentclosure[fil].CADDRESS3 + "|" + lcCrlf;
 
-                    Data = Data + "|" + lstsegmentclosure[fil].CCITY + "," + lstsegmentclosure[fil].CPINCODE + "," + lstsegmentclosure[fil].CCOUNTRY + "|" + Seperator;
+                    Data = Data + "|" + lstsegmentclosure[fil].CCITY + "," + lstsegmentclosure[fil].CPINCODE + "," + lstsegmentclosure[fil].CCOUNTRY + "|" + lcCrlf;
 
-                    Data = Data + "|" + lstsegmentclosure[fil].cnewpassword + "|" + Seperator;
+                    Data = Data + "|" + lstsegmentclosure[fil].cnewpassword + "|" + lcCrlf;
 
 
 

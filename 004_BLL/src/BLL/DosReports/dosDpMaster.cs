@@ -81,7 +81,7 @@ namespace BLL.DosReports
 
                     // The printer codes are put before the data so the wide line prints in
                     // condensed pitch.
-                    WritetoFile(lnSameLine, lcCpi12 + lcCondensemode + Data);
+                    WritetoFile(1, lcCpi12 + lcCondensemode + Data);
                     lnPlineno = lnPlineno + 1;
                     
 
@@ -101,7 +101,7 @@ namespace BLL.DosReports
                             CCUSTODIAN = CCUSTODIAN + (row.Table.Columns.Contains("CDPCLIENT") ? row["CDPCLIENT"].ToString().Trim().PadRight(66).Substring(0, 66) : Seperator.PadRight(66).Substring(0, 66));
                             CCUSTODIAN = CCUSTODIAN + (row.Table.Columns.Contains("ACCTREGDATE") ? row["ACCTREGDATE"].ToString().Trim().PadRight(11).Substring(0, 11) : Seperator.PadRight(11).Substring(0, 11));
                             CCUSTODIAN = CCUSTODIAN + "|";
-                            WritetoFile(lnSameLine, CCUSTODIAN);
+                            WritetoFile(1, CCUSTODIAN);
                             
                             lnPlineno = lnPlineno + 1;
                         }
@@ -117,7 +117,7 @@ namespace BLL.DosReports
                             CDPCLIENT = CDPCLIENT + (row.Table.Columns.Contains("CDPCLIENT") ? row["CDPCLIENT"].ToString().Trim().PadRight(25).Substring(0, 25) : Seperator.PadRight(25).Substring(0, 25));
                             CDPCLIENT = CDPCLIENT + (row.Table.Columns.Contains("ACCTREGDATE") ? row["ACCTREGDATE"].ToString().Trim().PadRight(11).Substring(0, 11) : Seperator.PadRight(11).Substring(0, 11));
                             CDPCLIENT = CDPCLIENT + "|";
-                            WritetoFile(lnSameLine, CDPCLIENT);
+                            WritetoFile(1, CDPCLIENT);
                           
 
                             lnPlineno = lnPlineno + 1;
@@ -132,7 +132,7 @@ namespace BLL.DosReports
                             CBENEFICIARY = CBENEFICIARY + (row.Table.Columns.Contains("CBENEFICIARY") ? row["CBENEFICIARY"].ToString().Trim().PadRight(25).Substring(0, 25) : Seperator.PadRight(25).Substring(0, 25));
                           
                             CBENEFICIARY = CBENEFICIARY + "|";
-                            WritetoFile(lnSameLine, CBENEFICIARY);
+                            WritetoFile(1, CBENEFICIARY);
                           
 
                             lnPlineno = lnPlineno + 1;

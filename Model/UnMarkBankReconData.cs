@@ -8,5 +8,11 @@ namespace Model
         public string OPERATION { get; set; }
         public string FileImport { get; set; }
         public string Reason { get; set; }
+        public string BankCode { get; set; }
+        public bool isMutualFund { get; set; }
+        public string lcmainfilename { get; set; }
+        public bool NSelect { get; set; }
+        public string CFILETYPE { get; set; }
+        public string tcoutputfile { get; set; }
     }
 }

@@ -19,7 +19,7 @@ namespace Model
         public string CTEAMLEADER { get; set; }
         public string CRELATIONSHIPCODE { get; set; }
         public string CHEQUE { get; set; }
-        public string VOUAMT { get; set; }
+        public double VOUAMT { get; set; }
         public string RECPAY { get; set; }
         public string CBPOS { get; set; }
         public string DESC1 { get; set; }
@@ -28,6 +28,6 @@ namespace Model
         public string CBDESC3 { get; set; }
         public string CBDESC4 { get; set; }
         public string CUTRNUMBER { get; set; }
-        public string NCASHBANKTYPE { get; set; }
+        public double NCASHBANKTYPE { get; set; }
     }
 }

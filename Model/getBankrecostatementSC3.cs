@@ -2,6 +2,6 @@ namespace Model
 {
     public class getBankrecostatementSC3
     {
-        public string FINCLOSE { get; set; }
+        public double FINCLOSE { get; set; }
     }
 }

@@ -8,11 +8,11 @@ namespace Model
         public string DTRANDATE { get; set; }
         public string CPARTICULARS { get; set; }
         public string CCHEQUENO { get; set; }
-        public string NENTRYNUMBER { get; set; }
-        public string NDEBITAMOUNT { get; set; }
+        public long NENTRYNUMBER { get; set; }
+        public double NDEBITAMOUNT { get; set; }
         public string CDEPOSITBRANCH { get; set; }
         public string DVALUEDATE { get; set; }
-        public string NCREDITAMOUNT { get; set; }
+        public double NCREDITAMOUNT { get; set; }
         public string CUTRNUMBER { get; set; }
         public DateTime? VALUEDATE { get; set; }
     }

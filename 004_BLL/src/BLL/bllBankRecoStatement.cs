@@ -96,7 +96,7 @@ namespace BLL
                         // When no file name is given, the output is "Bankreconciliation" with no
                         // ".pdf" suffix. A given name always gets ".pdf", even for HTM or EXC
                         // output.
-                        Ledger objLedger = new Ledger(CurrUserObj)
+                        DosBankreco.Ledger objLedger = new DosBankreco.Ledger(CurrUserObj)
                         {
                             gcFinancialyear = PreFinancialYear,
                             tdMarketdate = tdOpendate,

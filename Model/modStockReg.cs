@@ -16,22 +16,22 @@ namespace Model
         public string Exchcode { get; set; }
         public string Egroup { get; set; }
         public string BookType { get; set; }
-        public int Vallan { get; set; }
+        public int? Vallan { get; set; }
         public DateTime Transferdate { get; set; }
         public string nOriginatedfrom { get; set; }
         public string BenAcc { get; set; }
         public string Dpcode { get; set; }
         public string Dpid { get; set; }
         public string cScripname { get; set; }
-        public double Givqty { get; set; }
-        public double Recqty { get; set; }
-        public double nBalance { get; set; }
+        public double? Givqty { get; set; }
+        public double? Recqty { get; set; }
+        public double? nBalance { get; set; }
         public string PREFIX { get; set; }
         public string ADDRESS1 { get; set; }
         public string ADDRESS2 { get; set; }
         public string ADDRESS3 { get; set; }
         public string CITY { get; set; }
-        public int PINCODE { get; set; }
+        public int? PINCODE { get; set; }
         public string COUNTRY { get; set; }
         public string TEL1 { get; set; }
         public string TEL2 { get; set; }
@@ -49,7 +49,7 @@ namespace Model
         public string CORRADDRESS2 { get; set; }
         public string CORRADDRESS3 { get; set; }
         public string CORRCITY { get; set; }
-        public int CORRPINCODE { get; set; }
+        public int? CORRPINCODE { get; set; }
         public string CORRCOUNTRY { get; set; }
         public string CORRSTATE { get; set; }
         public string CDESCRIPTION0 { get; set; }

@@ -3,7 +3,7 @@ using System;
 namespace Model
 {
     /// <summary>DelDemaEntyExParm: the values DAL and BLL set and read on it.</summary>
-    public class DelDemaEntyExParm
+    public struct DelDemaEntyExParm
     {
         public string icfirmnumber { get; set; }
         public string icexchcode { get; set; }

@@ -166,7 +166,7 @@ namespace DAL
                     //Define parameters with the parameter values.
                     Details.Value = arrRiskTemplateDetails;
                     oraCmd.Parameters.Add(Details);
-                    oraCmd.Parameters.Add(RiskTemplateCodeArray(Risktemplatecode, arrRiskTemplateDetails.Length));
+                    oraCmd.Parameters.Add(RiskTemplateCodeArray(Risktemplatecode, oraCmd.ArrayBindCount));
                     oraCmd.ExecuteNonQuery();     // Execute the insert
                 }
 
@@ -429,7 +429,7 @@ namespace DAL
                         //Define parameters with the parameter values.
                         Details.Value = arrRiskTemplateDetails;
                         oraCmd.Parameters.Add(Details);
-                        oraCmd.Parameters.Add(RiskTemplateCodeArray(Risktemplatecode, arrRiskTemplateDetails.Length));
+                        oraCmd.Parameters.Add(RiskTemplateCodeArray(Risktemplatecode, oraCmd.ArrayBindCount));
                         oraCmd.ExecuteNonQuery();     // Execute the insert
                     }
 

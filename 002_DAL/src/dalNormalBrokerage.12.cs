@@ -9,10 +9,11 @@ namespace DAL
     public partial class dalNormalBrokerage : DalDispose
     {
         /// <summary>
-        /// Each instance builds its own Database from the provider factory when it is constructed.
+        /// Each instance builds its own Database from the provider factory when it is first used.
         /// The name passed in picks the configured connection.
         /// </summary>
-        Database pdbAldeRia = new DatabaseProviderFactory().Create(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2689143));
+        Database mdbAldeRia;
+        Database pdbAldeRia => mdbAldeRia ?? (mdbAldeRia = new DatabaseProviderFactory().Create(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2689143)));
 
         #region Constructors Exposed Internal Members
 

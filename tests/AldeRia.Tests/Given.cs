@@ -33,6 +33,17 @@ namespace AldeRia.Tests
             return table;
         }
 
+        /// <summary>The list a screen hands back zipped on its own, not in containers.</summary>
+        public static List<T> Unpack<T>(clsZipFile zip)
+        {
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
+            using (var entry = new MemoryStream())
+            {
+                archive.GetInputStream(archive[0]).CopyTo(entry);
+                return Compressor.DecompExecute<List<T>>(entry.ToArray());
+            }
+        }
+
         public static List<T> Unpack<T>(clsZipFile zip, int container)
         {
             using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))

@@ -126,6 +126,9 @@ namespace Ldcommon
 		{
 			DataSet loSet = new DataSet();
 			loSet.Tables.Add(Masterlookup(loLdcommon, "exchangemaster"));
+			DataTable loBooktypes = Masterlookup(loLdcommon, "exchangebooktype");
+			loBooktypes.TableName = "exchangebooktype";
+			loSet.Tables.Add(loBooktypes);
 			return loSet;
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Ldcommon;
 using OracleErrortrap;
 
@@ -97,8 +98,8 @@ namespace Veldevio
         /// <summary>
         /// The clients' F&amp;O positions for the front office (every client or the one given; by
         /// product classification, option writers' exposure, exchange and operation; with the
-        /// dealer master options given), written to tcFilename in tcFilepath. Returns the
-        /// positions written.
+        /// dealer master options given), written to tcFilename in tcFilepath. Returns the file
+        /// written (FILENAME, first table), then the positions and the procedure's other tables.
         /// </summary>
         public DataSet Ftderivativesposition(int tnOptionselected, int tnEntireclients, string tcClientcode, string tcFilepath, string tcFilename, ldclasslibrary loLdcommon,
             int tnProductclassification, string tcOptionwriterexposure, string tcExchangecode, DateTime tdTransactiondate, string tcOperation, string tcExportdatafor, int tnDealermaster,
@@ -111,9 +112,18 @@ namespace Veldevio
                 "tnDealerfrontendcode", tnDealerfrontendcode, "tnDealerexchangeselection", tnDealerexchangeselection, "tcVersioncontrol", tcVersioncontrol,
                 "tnLowestdealer", tnLowestdealer, "tnIgnoreprovider", tnIgnoreprovider, "tnCommoninternetdealer", tnCommoninternetdealer, "tnGlobalnetaverage", tnGlobalnetaverage,
                 "tdRbirefdate", tdRbirefdate, "tnNsesymbol", tnNsesymbol, "tnBsestkcode", tnBsestkcode);
-            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",") == null)
+            string lcWritten = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, tcFilename, ",");
+            if (lcWritten == null)
                 return null;
-            return loDataset;
+            DataSet loResult = new DataSet();
+            loResult.Tables.Add("FILES").Columns.Add("FILENAME", typeof(string));
+            loResult.Tables[0].Rows.Add(lcWritten);
+            foreach (DataTable loTable in loDataset.Tables.Cast<DataTable>().ToList())
+            {
+                loDataset.Tables.Remove(loTable);
+                loResult.Tables.Add(loTable);
+            }
+            return loResult;
         }
 
         /// <summary>The F&amp;O scrips banned and no longer banned, for the front office (see oraprocedure.Bannedscrips).</summary>

@@ -36,8 +36,9 @@ namespace BLL
                 BillZoomTotalNet = string.Empty;
                 tcSettleDate = DateTime.Now.Date;
                 // Tables[0] holds the transaction rows and Tables[2] the totals; Tables[1] is not
-                // read. FullDS is never assigned in the shown code, so it must be filled before
-                // this call.
+                // read.
+                FullDS = new DAL.dalClientBillZoom(CurrUserObj).Olebilldisplay(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode,
+                    tnStartsettlement, tnEndSettlement, tnIgnorefirmnumber, tcMainstring, tnIgnoreexchange, tlFullscripname, tcClientcode, tcOperationtype, tcFirmValue);
                 List<getClientBillZoom> loTransactionsLst = FillgetClientBillZoomDS(FullDS.Tables[0]);
                 var loGetBillZoomTotals = FillgetBillZoomTotalsDS(FullDS.Tables[2]);
                 // FirstOrDefault on an empty totals table yields null, so a missing totals row

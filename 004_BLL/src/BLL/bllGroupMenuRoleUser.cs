@@ -604,7 +604,7 @@ namespace BLL
 
                 byte[] lcByteServerPath = Compressor.ConvertFileToByteArr(lcServerPath);
                 List<Model.StringArr> lclstStringArr = (List<Model.StringArr>)Serialization.Server.Deserialize(lcByteServerPath);
-                Result = new DAL.dalGroupMenuRoleUser(CurrUserObj).UpInMenusRoles(lcGroupID, lcGroupName, lcProfile, lcSoftwareType, lclstStringArr[0].strArr.ToArray(), lclstStringArr[1].IntArr.ToArray(), lclstStringArr[2].strArr.ToArray(), UserAction);
+                Result = new DAL.dalGroupMenuRoleUser(CurrUserObj).UpInMenusRoles(lcGroupID, lcGroupName, lcProfile, lcSoftwareType, lclstStringArr[0].strArr.ToArray(), lclstStringArr[1].IntArr.ToArray(), lclstStringArr[2].strArr.ToArray(), UserAction == "NEW" ? "ADD" : UserAction);
             }
             else
             {

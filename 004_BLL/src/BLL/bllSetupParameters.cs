@@ -358,7 +358,7 @@ namespace BLL
                             {
                                 // Returned as given by the helper. A null here is not replaced,
                                 // unlike the same field in FillSoft.
-                                CBackupDrive = bllBase.String(column["CBACKUPDRIVE"], true)
+                                CBackupDrive = bllBase.String(column["BACKUP"], true)
 
                             }).ToList();
             }
@@ -384,7 +384,7 @@ namespace BLL
                             {
                                 // Returned as given by the helper, so this value may be null,
                                 // unlike CASPEmail in FillSoft.
-                                CASPEmail = bllBase.String(column["CASPEMAIL"], true)
+                                CASPEmail = bllBase.String(column["ASPEMAILSENDER"], true)
 
                             }).ToList();
             }
@@ -411,12 +411,12 @@ namespace BLL
                             GetSetupParameters()
                             {
                                 // CCountryNname is the model property name as declared. It is read
-                                // from the CCOUNTRYNAME column, the same mapping FillSoft uses.
-                                CCountryNname = bllBase.String(column["CCOUNTRYNAME"], true),
+                                // from the ID1 column the description query selects.
+                                CCountryNname = bllBase.String(column["ID1"], true),
 
-                                CChargeCode= bllBase.String(column["CCHARGECODE"], true),
+                                CChargeCode= bllBase.String(column["CD1"], true),
 
-                                CExtracChgDescription = bllBase.String(column["CEXTRACHGDESCRIPTION"], true)
+                                CExtracChgDescription = bllBase.String(column["NAME"], true)
 
                             }).ToList();
             }

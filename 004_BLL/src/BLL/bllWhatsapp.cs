@@ -136,11 +136,14 @@ namespace BLL
             // string and no send is queued.
             if (mlog == null) return "";
 
-            string WhatsAppUrl = "";
+            string WhatsAppUrl = bllBase.WebConfigVal(mlog, "WhatsAppUrl");
 
             try
             {
                 BackgroundWorker bw = new BackgroundWorker();
+                Exception lexError = null;
+                System.Threading.ManualResetEvent loDone = new System.Threading.ManualResetEvent(false);
+                bw.RunWorkerCompleted += (sender, e) => { lexError = e.Error; loDone.Set(); };
                 bw.DoWork += (sender, e) =>
                 {
                     string lcMessagePay = string.Empty;
@@ -401,11 +404,11 @@ namespace BLL
                     bllBase.WriteLog("SEND_API_RESULT", string.Format("Acc_Year {0} FileName {1} Result {2} DirPath {3}", inServerType, FilePath, inResult, dirPath.DirPath));
                     object sendSmsZZQLD = new DAL.dalSendSMS(mlog).SMSLogWrite(inServerType, FilePath, inResult, dirPath.DirPath);
                 };
-                // The send runs on a background worker, so the caller gets "Success" once the work
-                // is queued, not when the gateway answers. An exception thrown inside DoWork is
-                // captured by the worker and never reaches the catch below, and no
-                // RunWorkerCompleted handler is attached.
+                // The send runs on a background worker; the caller waits for it, and an exception
+                // thrown inside DoWork is raised here, so it reaches the catch below.
                 bw.RunWorkerAsync();
+                loDone.WaitOne();
+                if (lexError != null) throw lexError;
 
             }
             catch (Exception ex)
@@ -413,9 +416,8 @@ namespace BLL
                 bllBase.WriteLog("Exception_SendWhatsApp", ex.Message + "Stack: " + ex.StackTrace);
                 return "Whatsapp Error";
             }
-            // This only means the worker started; the gateway's real status is written to the log
-            // and transfer record.
-            return "Success";
+            // The gateway's status, as written to the log and transfer record.
+            return returnvalue;
         }
 
         public class Payload

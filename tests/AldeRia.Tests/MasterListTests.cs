@@ -1,0 +1,182 @@
+using System;
+using System.Data;
+using System.Linq;
+using System.Text.RegularExpressions;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>
+    /// The masters' lists, each through its screen over the columns its data layer's query
+    /// selects: zonal, introducer, setup parameters, global charges, contract STP settings,
+    /// operator profile, turnover brokerage browse, demat charges' exchanges and book types.
+    /// </summary>
+    [Collection("OracleStandIn")]
+    public class MasterListTests
+    {
+        // The column names a query run through the stand-in selects (the last word of each item).
+        private static string[] Selected(string fragment)
+        {
+            string sql = OracleStandIn.Runs.First(r => r.CommandText.Contains(fragment)).CommandText;
+            return Regex.Match(sql, @"select (.*?) from", RegexOptions.Singleline | RegexOptions.IgnoreCase).Groups[1].Value
+                .Split(',').Select(c => c.Trim().Split(' ').Last()).ToArray();
+        }
+
+        // One row holding every selected column: dates for D*/id*, numbers for N*/in*, else "".
+        private static DataTable Row(string[] columns)
+        {
+            Func<string, bool> date = c => c.StartsWith("D") || c.StartsWith("id");
+            Func<string, bool> number = c => c.StartsWith("N") || c.StartsWith("in");
+            DataTable table = new DataTable();
+            foreach (string column in columns)
+                table.Columns.Add(column, date(column) ? typeof(DateTime) : number(column) ? typeof(double) : typeof(string));
+            table.Rows.Add(columns.Select(c => date(c) ? (object)new DateTime(2026, 4, 1) : number(c) ? (object)0d : "").ToArray());
+            return table;
+        }
+
+        [Fact]
+        public void ZonalListMapsTheZonalMasterColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM ZONALMASTER", Given.Table(new[] { "FIRMNUMBER", "ZONALCODE", "ZONALNAME", "ZONALADDRESS1" },
+                new object[] { "1001", "Z1", "West", "Fort" }));
+
+            int count;
+            ZonalMasterSC zone = Given.Unpack<ZonalMasterSC>(new bllZonalMaster(Given.User()).GetZonal(null, false, "Zonal", out count)).Single();
+
+            Assert.Equal("Z1", zone.CZOCODE);
+            Assert.Equal("West", zone.CZONAME);
+            Assert.Equal("Fort", zone.CADDRESS1);
+        }
+
+        [Fact]
+        public void IntroducerListMapsCodeAndName()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM Lmanro lma", Given.Table(new[] { "Code", "Name", "CCITY" }, new object[] { "I01", "North Traders", "Pune" }));
+
+            int count;
+            FullIntroducerMaster introducer = Given.Unpack<FullIntroducerMaster>(
+                new bllIntroducerMaster(Given.User()).GetIntroducerMaster(null, false, "", "Introducer", out count)).Single();
+
+            Assert.Equal("I01", introducer.CCODE);
+            Assert.Equal("North Traders", introducer.CNAME);
+            Assert.Equal("Pune", introducer.CCITY);
+        }
+
+        [Fact]
+        public void SetupParametersReadEveryColumnTheSetupQuerySelects()
+        {
+            Given.Prepare();
+            int count; string[] roles;
+            OracleStandIn.Load(".LDSETUP", Given.Table(new[] { "X" }));
+            OracleStandIn.Load("FROM LDBILLSTAXRATE", Given.Table(new[] { "X" }));
+            new bllSetupParameters(Given.User()).GetSetupParameters(null, false, out count, out roles);
+            DataTable setup = Row(Selected(".LDSETUP"));
+            setup.Rows[0]["CBACKUP_DRIVE"] = "E";
+            setup.Rows[0]["CTRADE_TIME_PRINTING"] = "Y";
+            setup.Rows[0]["CSTATEMENT2"] = "Margin note";
+            OracleStandIn.Clear();
+            OracleStandIn.Load(".LDSETUP", setup);
+            OracleStandIn.Load("FROM LDBILLSTAXRATE", Given.Table(new[] { "ID1", "CD1", "NAME" }, new object[] { "0", "ST", "ST - Service tax" }));
+
+            var zip = new bllSetupParameters(Given.User()).GetSetupParameters(null, false, out count, out roles);
+            GetSetupParameters stored = Given.Unpack<GetSetupParameters>(zip, 0).Single();
+
+            Assert.Equal("E", stored.CBackupDrive);
+            Assert.Equal("Y", stored.CTradeTimePrint);
+            Assert.Equal("Margin note", stored.CMarStatement2);
+            Assert.Equal("", stored.CChequePath);
+            Assert.Equal(new DateTime(2026, 4, 1), stored.DLDStartDate);
+            Assert.Equal("C:", Given.Unpack<GetSetupParameters>(zip, 1)[2].CBackupDrive);
+            Assert.Equal("ST - Service tax", Given.Unpack<GetSetupParameters>(zip, 3).Single().CExtracChgDescription);
+        }
+
+        [Fact]
+        public void GlobalChargesListTheClientsChargesAndItsGrid()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("nchargedec FROM ICUCHARGESDTL", Given.Table(new[] { "CNT", "cCode", "cName", "cClientCode", "cChargecode", "cDefault" },
+                new object[] { 1, "CL1", "Stamp duty", "CL1", "STMP", "Y" }));
+            OracleStandIn.Load("CCODE || ' ' || CCLIENTCODE", Given.Table(new[] { "X" }));
+            OracleStandIn.Load("Tejext, LAction", Given.Table(new[] { "Charge", "Cchargecode", "IZonEPercentage" }, new object[] { "CL1 - CGST - 18 %", "CGST", 9d }));
+
+            int count; string[] roles;
+            var zip = new bllGlobalCharges(Given.User()).GetGlobalChargesDetails(null, false, "", "Global", out count, out roles);
+
+            getglobalcharges charge = Given.Unpack<getglobalcharges>(zip, 0).Single();
+            Assert.Equal("STMP", charge.CCHARGECODE);
+            Assert.Equal("Stamp duty", charge.CCHARGEDESC);
+            getglobalchargesgrid line = Given.Unpack<getglobalchargesgrid>(zip, 1).Single();
+            Assert.Equal("CGST", line.CHARGECODE);
+            Assert.Equal(9d, line.NPER);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("idtl.cClientcode = 'CL1'"));
+        }
+
+        [Fact]
+        public void ContractStpSettingsMapTheClientsSettingColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("ContractSTP TI Left Join", Given.Table(new[] { "icOnwnCode", "icclientname", "ictermcode", "iclien1", "icstpprovider", "icmcxfocustodian" },
+                new object[] { "C1", "Mehta Funds", "T9", "Line one", "NSDL", "MCXFO" }));
+            OracleStandIn.Load("ContractSTP TI  Inner Join", Given.Table(new[] { "X" }));
+
+            int count; string[] roles;
+            getContractSTPSetting setting = Given.Unpack<getContractSTPSetting>(
+                new bllContractSTPSetting(Given.User()).GetContractSTPDetails(null, false, "C1", out count, out roles), 0).Single();
+
+            Assert.Equal("C1", setting.CLIENTCODE);
+            Assert.Equal("Mehta Funds", setting.CLIENTNAME);
+            Assert.Equal("T9", setting.CTERMINAL);
+            Assert.Equal("Line one", setting.LINE1);
+            Assert.Equal("NSDL", setting.STPPROVIDER);
+            Assert.Equal("MCXFO", setting.MCXFOCUSTODIAN);
+        }
+
+        [Fact]
+        public void OperatorProfileListReadsTheDefaultFlagAndChart()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("From Profilesettings", Given.Table(new[] { "Pref_Name", "Pref_Csvalue2" }, new object[] { "Bar", "Checked" }));
+
+            ModOperatorWiseProfileSetting profile = Given.Unpack<ModOperatorWiseProfileSetting>(
+                new bllOperaoterwiseProfileSetting(Given.User()).getOperatorWiseProfileSetting(), 0).Single();
+
+            Assert.Equal("Checked", profile.SetAsDefault);
+            Assert.Equal("Bar", profile.cDisGrap);
+        }
+
+        [Fact]
+        public void TurnoverBrokerageBrowseMapsTheSchemeColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM turnovermaster (NOLOCK)", Given.Table(new[] { "Code", "BrokerCode", "BrokerName", "Default", "MonthlyCharges", "ChargesInterval",
+                "FreeIntradayVolume", "FreeDeliveryVolume", "TurnSchemeType", "TurnInterval" }, new object[] { 1, "TB1", "Flat slab", "Y", 500d, "M", 0d, 0d, "T", "M" }));
+
+            string error = "";
+            GetTurnOverBrokerageBrowse scheme = Given.Unpack<GetTurnOverBrokerageBrowse>(new bllTurnOverBrokerage(Given.User())
+                .GetTurnOverBrokerageBrowse("icbrokcode = 'TB1'", "", "TURNOVER BROKERAGE SCHEME", "All", ref error), 0).Single();
+
+            Assert.Equal("TB1", scheme.BROKCODE);
+            Assert.Equal("Flat slab", scheme.BROKNAME);
+            Assert.Equal(1, scheme.NBROKDEFAULT);
+            Assert.Equal(500d, scheme.MONTHLYCHARGES);
+        }
+
+        [Fact]
+        public void DematChargesListTheExchangesBookTypes()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select * from exchangebooktype", Given.Table(new[] { "cptEXCHCODE", "cptBOOKTYPE", "cptGROUPCODE" },
+                new object[] { "NSE", "Rolling", "EQ" }));
+
+            getExchBookType bookType = Given.Unpack<getExchBookType>(new bllDematCharges(Given.User()).bllBenChargesFill(), 0).Single();
+
+            Assert.Equal("NSE", bookType.EXCHCODE);
+            Assert.Equal("Rolling", bookType.BOOKTYPE);
+        }
+    }
+}

@@ -1,0 +1,31 @@
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The wealth-management details screen (bllWMSDetails): its look-ups by screen option.</summary>
+    [Collection("OracleStandIn")]
+    public class WmsDetailsTests
+    {
+        [Fact]
+        public void DpOptionListsTheClientsDpDetails()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM account.cmm_client_acc_stat", Given.Table(new[] { "caccountgroup" }, new object[] { "AC" }));
+            OracleStandIn.Load("getWmsdpdetails", Given.Table(
+                new[] { "cclientcode", "cclientname", "cbranchcode", "ctermcode", "cfamily", "csubcode", "cgroupcode", "csubfamily", "cwmsflag", "ndptransactionno" },
+                new object[] { "C1", "Iyer", "B01", "T1", "F1", "S1", "G1", "SF1", "Y", 7d }));
+
+            var zip = new bllWMSDetails(Given.User()).get2or3dpdetails("C1", "UMSU");
+
+            SydaliaWMSdetSC detail = Given.Unpack<SydaliaWMSdetSC>(zip, 0).Single();
+            Assert.Equal("C1", detail.CCLIENTCODE);
+            Assert.Equal("Y", detail.CWMSFLAG);
+            Assert.Equal(7d, detail.NDPTRANSACTIONNO);
+            Assert.Equal("C1", Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("getWmsdpdetails"))["tcClientcode"]);
+        }
+    }
+}

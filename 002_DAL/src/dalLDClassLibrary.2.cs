@@ -214,7 +214,7 @@ namespace DAL
                 dtTable = cb4c2e49d99991bd941af79c0ce3d649d.Ld_Datatable(strSQL);
                 cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.Rows.Count.ToString());
 
-                if (dtTable != null && dtTable.Rows.Count > 0)
+                if (dtTable != null && dtTable.Rows.Count > 0 && dtTable.Columns.Contains("dtcreated"))
                 {
                     //Log
                     cb4c2e49d99991bd941af79c0ce3d649d.WriteToSqlLog("Load Financial Years", "", "", "", "", dtTable.AsEnumerable().Min(prop => prop.Field<DateTime>("dtcreated")).ToString("dd/MM/yyyy HH:mm:ss"));

@@ -178,5 +178,45 @@ namespace AldeRia.Tests
             Assert.Equal("NSE", bookType.EXCHCODE);
             Assert.Equal("Rolling", bookType.BOOKTYPE);
         }
+
+        [Fact]
+        public void BankMasterListGivesThePaymentModes()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM BANKMASTER A", Given.Table(new[] { "NotesPrefix" }, new object[] { "HD" }));
+
+            int count; string[] roles;
+            var zip = new bllBankMaster(Given.User()).GetNotesPrefix(null, false, "Bank", out count, out roles);
+
+            Assert.Equal("HD", Given.Unpack<getBankmaster>(zip, 0).Single().Oowncode);
+            Assert.Equal(new[] { "RTGS", "NEFT", "FT", "CHQ", "RTGS&NEFT", "C-RTGS" }, Given.Unpack<getBankmaster>(zip, 1).Select(m => m.PaymentMode));
+        }
+
+        [Fact]
+        public void BookTypeTurnoverListsTheFirmsExchanges()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM bookdtl", Given.Table(new[] { "lccode" }, new object[] { "NSE" }, new object[] { "BSE" }));
+
+            var exchanges = Given.Unpack<getSettlementMaster>(new BLLBookTypeTotTurn(Given.User()).getExchForBooktype());
+
+            Assert.Equal(new[] { "NSE", "BSE" }, exchanges.Select(e => e.EXCHCODE));
+        }
+
+        [Fact]
+        public void BrokerageSharingBrowseMapsTheSchemeColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM misbmaster", Given.Table(new[] { "BMN_OWNCODE", "FSL_NAME", "BMN_BROKERATE", "BMN_BROKAMT", "bmn_schemetype" },
+                new object[] { "BS1", "Share one", 0.25d, "R", "S" }));
+
+            string error = "";
+            GetBrokerageSharingBrowse scheme = Given.Unpack<GetBrokerageSharingBrowse>(
+                new bllBrokerageSharing(Given.User()).GetBrokerageSharingBrowse("", "", "V|BROKERAGE", ref error), 0).Single();
+
+            Assert.Equal("BS1", scheme.BROKCODE);
+            Assert.Equal(0.25d, scheme.BROKRATE);
+            Assert.Equal("S", scheme.BROKSCHEMETYPE);
+        }
     }
 }

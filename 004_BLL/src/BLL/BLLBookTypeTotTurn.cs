@@ -179,11 +179,11 @@ namespace BLL
 				lst = (from System.Data.DataRow r in dt.Rows
 					   select new getSettlementMaster()
 					   {
-						   // The exchange code is read from the CODE column and exposed as
-						   // EXCHCODE on the settlement model.
-						   EXCHCODE =bllBase.String (r["CODE"],true),
-						   GROUPCODE =bllBase.String (r["GROUPCODE"], true),
-						   GROUPNAME =bllBase.String (r["GROUPNAME"], true)
+						   // The exchange code is read from the lccode column and exposed as
+						   // EXCHCODE on the settlement model; the query selects no group.
+						   EXCHCODE =bllBase.String (r["lccode"],true),
+						   GROUPCODE =BLLConverter.GetString (r, "GROUPCODE"),
+						   GROUPNAME =BLLConverter.GetString (r, "GROUPNAME")
 					   }).ToList();
 				return lst;
 			}

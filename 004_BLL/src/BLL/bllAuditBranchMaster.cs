@@ -59,7 +59,7 @@ namespace BLL
         public List<getAuditBranchMaster> FillAuditBranchMast(DataTable vDataTable)
         {
             List<getAuditBranchMaster> lAuditBranchMast = null;
-            DateTime empty = DateTime.ParseExact("1-Jan-0001", "dd-MMM-yyyy", new System.Globalization.CultureInfo("en-IN"));
+            DateTime empty = DateTime.ParseExact("01-Jan-0001", "dd-MMM-yyyy", new System.Globalization.CultureInfo("en-IN"));
             short index = 0;
             try
             {

@@ -67,7 +67,7 @@ namespace BLL
                              select new getBankmaster
 
                              {
-                                 PaymentMode = bllBase.String(dr["PaymentMode"], true),
+                                 PaymentMode = bllBase.String(dr["PAYMODE"], true),
 
                              }).ToList();
 
@@ -87,7 +87,7 @@ namespace BLL
                         in notes.Rows
                         select new getBankmaster
                         {
-                            Oowncode = BLLConverter.GetString(dr, "Oowncode", true),
+                            Oowncode = BLLConverter.GetString(dr, "NotesPrefix", true),
                             Fibsacct = BLLConverter.GetString(dr, "Fibsacct", true),
                             Address1 = BLLConverter.GetString(dr, "Address1", true),
                             Address2 = BLLConverter.GetString(dr, "Address2", true),
@@ -100,13 +100,13 @@ namespace BLL
 
                             CODINBANKCODE = BLLConverter.GetString(dr, "CODINBANKCODE", true),
                             CLIENCODE = BLLConverter.GetString(dr, "CLIENCODE", true),
-                            NMAPPING = Convert.ToInt32(dr["NMAPPING"]),
-                            NDUALMAPPING = Convert.ToInt32(dr["NDUALMAPPING"]),
+                            NMAPPING = BLLConverter.GetInt32(dr, "NMAPPING"),
+                            NDUALMAPPING = BLLConverter.GetInt32(dr, "NDUALMAPPING"),
                             CCOMMONIFSCCODE = BLLConverter.GetString(dr, "CCOMMONIFSCCODE"),
                             CALPHAACCOUNT = GetHistoryFlag("calphaaccount", notes, dr),
 
 
-                            NROWNUMBER = bllBase.Int32(dr["nrownumber"])
+                            NROWNUMBER = BLLConverter.GetInt32(dr, "nrownumber")
                         }
                         ).ToList();
             }

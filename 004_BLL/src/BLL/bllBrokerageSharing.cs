@@ -194,20 +194,20 @@ namespace BLL
         {
             return dtTable.Rows.Cast<DataRow>().Select(row => new Model.GetBrokerageSharingBrowse
             {
-                BROKCODE = bllBase.String(row["BROKCODE"], true),
-                BROKNAME = bllBase.String(row["BROKCODE"], true),
-                CHARGESINTERVAL = bllBase.String(row["CHARGESINTERVAL"], true),
-                BROKSCHEMETYPE = bllBase.String(row["BROKSCHEMETYPE"], true),
-                STARTS = bllBase.Double(row["STARTS"]),
-                ENDRS = bllBase.Double(row["ENDRS"]),
-                BROKRATE = bllBase.Double(row["BROKRATE"]),
-                BROKRS = bllBase.String(row["BROKRS"], true),
-                DBROKRATE = bllBase.Double(row["DBROKRATE"]),
-                DBROKRS = bllBase.String(row["DBROKRS"], true),
-                FUTURESSHAREPER = bllBase.Double(row["FUTURESSHAREPER"]),
-                FUTRSORPER = bllBase.String(row["FUTRSORPER"], true),
-                OPTIONSSHAREPER = bllBase.Double(row["OPTIONSSHAREPER"]),
-                OPTRSORPER = bllBase.String(row["OPTRSORPER"], true)
+                BROKCODE = bllBase.String(row["BMN_OWNCODE"], true),
+                BROKNAME = bllBase.String(row["BMN_OWNCODE"], true),
+                CHARGESINTERVAL = BLLConverter.GetString(row, "CHARGESINTERVAL"),
+                BROKSCHEMETYPE = bllBase.String(row["bmn_schemetype"], true),
+                STARTS = BLLConverter.GetDouble(row, "STARTS"),
+                ENDRS = BLLConverter.GetDouble(row, "ENDRS"),
+                BROKRATE = bllBase.Double(row["BMN_BROKERATE"]),
+                BROKRS = bllBase.String(row["BMN_BROKAMT"], true),
+                DBROKRATE = BLLConverter.GetDouble(row, "DBROKRATE"),
+                DBROKRS = BLLConverter.GetString(row, "DBROKRS"),
+                FUTURESSHAREPER = BLLConverter.GetDouble(row, "FUTURESSHAREPER"),
+                FUTRSORPER = BLLConverter.GetString(row, "FUTRSORPER"),
+                OPTIONSSHAREPER = BLLConverter.GetDouble(row, "OPTIONSSHAREPER"),
+                OPTRSORPER = BLLConverter.GetString(row, "OPTRSORPER")
             }).ToList();
         }
 
@@ -215,16 +215,16 @@ namespace BLL
         {
             return dtTable.Rows.Cast<DataRow>().Select(row => new Model.GetInterestSharingBrowse
             {
-                BROKCODE = bllBase.String(row["BROKCODE"], true),
-                BROKNAME = bllBase.String(row["BROKCODE"], true),
-                CHARGESINTERVAL = bllBase.String(row["CHARGESINTERVAL"], true),
-                BROKSCHEMETYPE = bllBase.String(row["BROKSCHEMETYPE"], true),
-                STARTS = bllBase.Double(row["STARTS"]),
-                ENDRS = bllBase.Double(row["ENDRS"]),
-                BROKRATE = bllBase.Double(row["BROKRATE"]),
-                BROKRS = bllBase.String(row["BROKRS"], true),
-                DBROKRATE = bllBase.Double(row["DBROKRATE"]),
-                DBROKRS = bllBase.String(row["DBROKRS"], true)
+                BROKCODE = bllBase.String(row["BMN_OWNCODE"], true),
+                BROKNAME = bllBase.String(row["BMN_OWNCODE"], true),
+                CHARGESINTERVAL = BLLConverter.GetString(row, "CHARGESINTERVAL"),
+                BROKSCHEMETYPE = bllBase.String(row["bmn_schemetype"], true),
+                STARTS = BLLConverter.GetDouble(row, "STARTS"),
+                ENDRS = BLLConverter.GetDouble(row, "ENDRS"),
+                BROKRATE = bllBase.Double(row["BMN_BROKERATE"]),
+                BROKRS = bllBase.String(row["BMN_BROKAMT"], true),
+                DBROKRATE = BLLConverter.GetDouble(row, "DBROKRATE"),
+                DBROKRS = BLLConverter.GetString(row, "DBROKRS")
             }).ToList();
         }
 

@@ -218,5 +218,23 @@ namespace AldeRia.Tests
             Assert.Equal(0.25d, scheme.BROKRATE);
             Assert.Equal("S", scheme.BROKSCHEMETYPE);
         }
+
+        [Fact]
+        public void ClientScripBrokerageViewMapsTheClientAndScrip()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from lookupd where luh_type ='COREG'", Given.Table(new[] { "lua_code" }));
+            OracleStandIn.Load("LDBRCL.CLIENTCODE as OwnCode", Given.Table(new[] { "OwnCode", "OwnName", "ScripCode", "ScripName" },
+                new object[] { "C1", "Kapoor", "500325", "RELIANCE" }));
+
+            int count; double maxBrok; string[] roles;
+            var zip = new bllClientScripBrokerage(Given.User()).GetClientScripView(null, false, false, "", "", "GEN", "R", out count, out maxBrok, out roles);
+            GetClientScripBrokerage line = Given.Unpack<GetClientScripBrokerage>(zip, 0).Single();
+
+            Assert.Equal("C1", line.CLIENTCODE);
+            Assert.Equal("Kapoor", line.CLIENTNAME);
+            Assert.Equal("RELIANCE", line.SCRIPNAME);
+            Assert.Equal("C1", Given.Unpack<GetClientScripDetails>(zip, 1).Single().CLIENTCODE);
+        }
     }
 }

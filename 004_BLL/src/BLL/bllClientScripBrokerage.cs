@@ -63,14 +63,14 @@ namespace BLL
             try
             { getClientScripBrokerage = tablename.Rows.Cast<DataRow>().Select(x => new Model.GetClientScripBrokerage()
             {
-                CLIENTCODE = bllBase.String(x["CLIENTCODE"], true),
-                CLIENTNAME= bllBase.String(x["CLIENTNAME"], true),
-                BRCODE = bllBase.String(x["BRCODE"], true),
+                CLIENTCODE = bllBase.String(x["OwnCode"], true),
+                CLIENTNAME= bllBase.String(x["OwnName"], true),
+                BRCODE = BLLConverter.GetString(x, "BRCODE"),
                 SCRIPCODE = bllBase.String(x["SCRIPCODE"], true),
                 SCRIPNAME = bllBase.String(x["SCRIPNAME"], true),
-                DESCRIPTION= bllBase.String(x["DESCRIPTION"], true),
+                DESCRIPTION= BLLConverter.GetString(x, "DESCRIPTION"),
                 CDEVICE= BLLConverter.GetString(x, "CDEVICE"),
-                NROWNUMBER = bllBase.Int32(x["NROWNUMBER"])
+                NROWNUMBER = BLLConverter.GetInt32(x, "NROWNUMBER")
             }).ToList();
             }
             finally
@@ -87,19 +87,19 @@ namespace BLL
             {
                 getClientScripDetails = tablename.Rows.Cast<DataRow>().Select(x => new Model.GetClientScripDetails()
                 {
-                    CLIENTCODE = bllBase.String(x["CLIENTCODE"], true),
+                    CLIENTCODE = bllBase.String(x["OwnCode"], true),
                     SCRIPCODE = bllBase.String(x["SCRIPCODE"], true),
-                    STARTS = bllBase.Double(x["STARTS"]),
-                    ENDRS = bllBase.Double(x["ENDRS"]),
-                    BROKRATE = bllBase.Double(x["BROKRATE"]),
-                    BROKRS = bllBase.String(x["BROKRS"], true),
-                    DBROKRATE = bllBase.Double(x["DBROKRATE"]),
-                    DBROKRS = bllBase.String(x["DBROKRS"], true),
-                    VSQUARE = bllBase.Double(x["VSQUARE"]),
-                    VSQAURERS = bllBase.String(x["VSQAURERS"], true),
-                    OPENPOS = bllBase.Double(x["OPENPOS"]),
-                    OPPOSRS = bllBase.String(x["OPPOSRS"], true),
-                    ROWID = bllBase.String(x["ROWID"], true)
+                    STARTS = BLLConverter.GetDouble(x, "STARTS"),
+                    ENDRS = BLLConverter.GetDouble(x, "ENDRS"),
+                    BROKRATE = BLLConverter.GetDouble(x, "BROKRATE"),
+                    BROKRS = BLLConverter.GetString(x, "BROKRS"),
+                    DBROKRATE = BLLConverter.GetDouble(x, "DBROKRATE"),
+                    DBROKRS = BLLConverter.GetString(x, "DBROKRS"),
+                    VSQUARE = BLLConverter.GetDouble(x, "VSQUARE"),
+                    VSQAURERS = BLLConverter.GetString(x, "VSQAURERS"),
+                    OPENPOS = BLLConverter.GetDouble(x, "OPENPOS"),
+                    OPPOSRS = BLLConverter.GetString(x, "OPPOSRS"),
+                    ROWID = BLLConverter.GetString(x, "ROWID")
                 }).ToList();
             }
             finally
@@ -219,22 +219,22 @@ namespace BLL
             {
                 FuturechequeBrowse = tablename.Rows.Cast<DataRow>().Select(x => new Model.GetClientScripBrowse()
                 {
-                    CLIENTCODE = bllBase.String(x["CLIENTCODE"], true),
-                    CLIENTNAME = bllBase.String(x["CLIENTNAME"], true),
+                    CLIENTCODE = bllBase.String(x["OwnCode"], true),
+                    CLIENTNAME = bllBase.String(x["OwnName"], true),
                     SCRIPCODE = bllBase.String(x["SCRIPCODE"], true),
                     SCRIPNAME = bllBase.String(x["SCRIPNAME"], true),
-                    DESCRIPTION = bllBase.String(x["DESCRIPTION"], true),
+                    DESCRIPTION = BLLConverter.GetString(x, "DESCRIPTION"),
                     CDEVICE = BLLConverter.GetString(x, "CDEVICE"),
-                    STARTS = bllBase.Double(x["STARTS"]),
-                    ENDRS = bllBase.Double(x["ENDRS"]),
-                    BROKRATE = bllBase.Double(x["BROKRATE"]),
-                    BROKRS = bllBase.String(x["BROKRS"], true),
-                    DBROKRATE = bllBase.Double(x["DBROKRATE"]),
-                    DBROKRS = bllBase.String(x["DBROKRS"], true),
-                    VSQUARE = bllBase.Double(x["VSQUARE"]),
-                    VSQAURERS = bllBase.String(x["VSQAURERS"], true),
-                    OPENPOS = bllBase.Double(x["OPENPOS"]),
-                    OPPOSRS = bllBase.String(x["OPPOSRS"], true)
+                    STARTS = BLLConverter.GetDouble(x, "STARTS"),
+                    ENDRS = BLLConverter.GetDouble(x, "ENDRS"),
+                    BROKRATE = BLLConverter.GetDouble(x, "BROKRATE"),
+                    BROKRS = BLLConverter.GetString(x, "BROKRS"),
+                    DBROKRATE = BLLConverter.GetDouble(x, "DBROKRATE"),
+                    DBROKRS = BLLConverter.GetString(x, "DBROKRS"),
+                    VSQUARE = BLLConverter.GetDouble(x, "VSQUARE"),
+                    VSQAURERS = BLLConverter.GetString(x, "VSQAURERS"),
+                    OPENPOS = BLLConverter.GetDouble(x, "OPENPOS"),
+                    OPPOSRS = BLLConverter.GetString(x, "OPPOSRS")
                 }).ToList();
             }
             finally

@@ -550,15 +550,16 @@ namespace BLL
             {
                 // NSEFOLastOrderTime is today's short date in the current culture, then a space,
                 // then the column text. A column value of "15:30" gives the date followed by "
-                // 15:30". DBNull converts to "", so the result then ends in a single space. FirmId
-                // must be integer text, or int.Parse throws FormatException.
+                // 15:30". DBNull or a column the query does not select gives "", so the result then
+                // ends in a single space. FirmId (the firm number GCFirmno) must be integer text, or
+                // int.Parse throws FormatException.
                 vGetFirmMaster = vDataTable.Rows.Cast<DataRow>().Select(
                           row => new Model.GetFirmMaster()
                           {
                               FirmName = row["FirmName"].ToString(),
-                              FirmId = int.Parse(row["FirmId"].ToString()),
-                              Sebino = row["SebiNo"].ToString(),
-                              NSEFOLastOrderTime = DateTime.Now.ToShortDateString() + " " + (row["NSEFOLastOrderTime"] == null ? "" : row["NSEFOLastOrderTime"].ToString())
+                              FirmId = int.Parse(row["GCFirmno"].ToString()),
+                              Sebino = BLLConverter.GetString(row, "SebiNo"),
+                              NSEFOLastOrderTime = DateTime.Now.ToShortDateString() + " " + BLLConverter.GetString(row, "NSEFOLastOrderTime")
                           }).ToList();
             }
             finally

@@ -236,5 +236,20 @@ namespace AldeRia.Tests
             Assert.Equal("RELIANCE", line.SCRIPNAME);
             Assert.Equal("C1", Given.Unpack<GetClientScripDetails>(zip, 1).Single().CLIENTCODE);
         }
+
+        [Fact]
+        public void CorporateDealerListMapsTheGroupAndSegmentCodes()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select co.ccodeoncltcrmjv", Given.Table(new[] { "cgroupcode", "ccodeoncltse", "ccodeoncltcurr" }, new object[] { "G1", "D01", "CD01" }));
+
+            int count; string[] roles;
+            ModCorporateELTALIODealer dealer = Given.Unpack<ModCorporateELTALIODealer>(
+                new bllCorporateCtctlDealer(Given.User()).GetCorporateELTALIODealer(null, false, "V", out count, out roles)).Single();
+
+            Assert.Equal("G1", dealer.ELTALIOGroupCode);
+            Assert.Equal("D01", dealer.ELTALIODealerCode);
+            Assert.Equal("CD01", dealer.ELTALIOCurrDealerCode);
+        }
     }
 }

@@ -55,10 +55,10 @@ namespace BLL
             resultAddress = (from DataRow dr in dt.Rows
                              select new ModCorporateELTALIODealer()
                              {
-                                 ELTALIOGroupCode = bllBase.String(dr["ELTALIOGroupCode"], true),
-                                 ELTALIODealerCode = bllBase.String(dr["ELTALIODealerCode"], true),
-                                 ELTALIOCurrDealerCode = bllBase.String(dr["ELTALIOCurrDealerCode"], true),
-                                 NROWNUMBER = bllBase.Int32(dr["NROWNUMBER"])
+                                 ELTALIOGroupCode = bllBase.String(dr["cgroupcode"], true),
+                                 ELTALIODealerCode = bllBase.String(dr["ccodeoncltse"], true),
+                                 ELTALIOCurrDealerCode = bllBase.String(dr["ccodeoncltcurr"], true),
+                                 NROWNUMBER = BLLConverter.GetInt32(dr, "NROWNUMBER")
                              }).ToList();
             return resultAddress;
         }

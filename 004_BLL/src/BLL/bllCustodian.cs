@@ -115,13 +115,13 @@ namespace BLL
             lListcustodianSC = (from DataRow dr in ldtbl.Rows
                                 select new Model.CustodianSC
                                 {
-                                    CCUSTODIAN = bllBase.String(dr["CCUSTODIAN"], true),
-                                    CCUSTODIANNAME = bllBase.String(dr["CCUSTODIANNAME"], true),
-                                    CCUSTODIANCODE = bllBase.String(dr["CCUSTODIANCODE"], true),
-                                    CEXCHCODE = bllBase.String(dr["CEXCHCODE"], true),
-                                    CFIRMNUMBER = bllBase.String(dr["CFIRMNUMBER"], true),
-                                    CTERMINALCODE = bllBase.String(dr["CTERMINALCODE"], true),
-                                    FIBSACCT = bllBase.String(dr["CTYPE"], true),
+                                    CCUSTODIAN = bllBase.String(dr["ICCUSTODIAN"], true),
+                                    CCUSTODIANNAME = bllBase.String(dr["ICCUSTODIANNAME"], true),
+                                    CCUSTODIANCODE = bllBase.String(dr["ICCUSTODIANCODE"], true),
+                                    CEXCHCODE = bllBase.String(dr["ICEXCHCODE"], true),
+                                    CFIRMNUMBER = BLLConverter.GetString(dr, "CFIRMNUMBER"),
+                                    CTERMINALCODE = bllBase.String(dr["ICTERMINALCODE"], true),
+                                    FIBSACCT = BLLConverter.GetString(dr, "CTYPE"),
                                     CCUSTODIANPAN = BLLConverter.GetString(dr, "CCUSTODIANPAN"),
                                     CCUSTODIANEMAIL = BLLConverter.GetString(dr, "CCUSTODIANEMAIL"),
                                     CCUSTODIANADDRESS = BLLConverter.GetString(dr, "CCUSTODIANADDRESS"),

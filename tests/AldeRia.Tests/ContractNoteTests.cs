@@ -34,7 +34,7 @@ namespace AldeRia.Tests
             clients.Rows.Add("501", "PUNE", "a@example.com");
             OracleStandIn.Load("Contclifilter", clients);
 
-            ListContainer container = Assert.Single(Given.UnpackList<ListContainer>(Contclifilter("RAO; SHAH")));
+            ListContainer container = Assert.Single(Given.Unpack<ListContainer>(Contclifilter("RAO; SHAH")));
             List<getContractClientMaster> list = Compressor.DecompExecute<List<getContractClientMaster>>(container.ListItem);
 
             Assert.Equal(new long[] { 502, 501 }, list.Select(c => c.PERNR).ToArray());

@@ -38,7 +38,7 @@ namespace AldeRia.Tests
             EmailLog log = new EmailLog { FirmNumber = "1001", JobName = "CONTRACT", ClientCode = "C001", UserAction = "INSERT", Data = new byte[] { 1, 2, 3 },
                 UserName = "clerk", Password = "pw", Datastring = "ALDERIA" };
 
-            new MailFactory(CompanyUser()).InsertMailLog(true, log, "2026");
+            new global::BLL.Mailing.MailFactory(CompanyUser()).InsertMailLog(true, log, "2026");
 
             OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PRSENDMAILLOG");
             Assert.Equal(1, Convert.ToInt32(run["PSTATUS"]));
@@ -57,7 +57,7 @@ namespace AldeRia.Tests
             if (File.Exists(mailLog))
                 File.Delete(mailLog);
 
-            new MailFactory(CompanyUser()).SendEmail(new[] { "client@example.com" }, "", "Contract ##ClientCode##", "Body", new string[0], new EmailLog { ClientCode = "C001" });
+            new global::BLL.Mailing.MailFactory(CompanyUser()).SendEmail(new[] { "client@example.com" }, "", "Contract ##ClientCode##", "Body", new string[0], new EmailLog { ClientCode = "C001" });
 
             Assert.Contains("From MailID is null", File.ReadAllText(mailLog));
             Assert.Empty(OracleStandIn.Runs);

@@ -33,11 +33,11 @@ namespace BLL
                     
                 // A missing column yields DateTime.MinValue, so callers cannot tell it apart from
                 // a failed conversion.
-                return Convert.ToDateTime(DateTime.MinValue);
+                return Convert.ToDateTime(System.DateTime.MinValue);
             }
             catch (Exception)
             {
-                return Convert.ToDateTime(DateTime.MinValue);
+                return Convert.ToDateTime(System.DateTime.MinValue);
             }
         }
         public static DateTime GetDateTime(this DataRow vDataRow, int vColumnName)
@@ -55,7 +55,7 @@ namespace BLL
             }
             catch (Exception)
             {
-                return Convert.ToDateTime(DateTime.MinValue);
+                return Convert.ToDateTime(System.DateTime.MinValue);
             }
         }
         public static DateTime? GetNullableDateTime(this DataRow vDataRow, string vColumnName)
@@ -71,7 +71,7 @@ namespace BLL
             {
                 // A failure returns DateTime.MinValue, not null, so callers must test for both
                 // null and MinValue.
-                return Convert.ToDateTime(DateTime.MinValue);
+                return Convert.ToDateTime(System.DateTime.MinValue);
             }
         }
         public static DateTime? GetNullableDateTime(this DataRow vDataRow, int vColumnName)
@@ -85,7 +85,7 @@ namespace BLL
             }
             catch (Exception)
             {
-                return Convert.ToDateTime(DateTime.MinValue);
+                return Convert.ToDateTime(System.DateTime.MinValue);
             }
         }
 
@@ -163,12 +163,12 @@ namespace BLL
                 {
                     return Model.ModelConverters.GetDateInStringFormat(Convert.ToString(vDataRow[vColumnName]));
                 }
-                return string.Empty;
+                return System.String.Empty;
 
             }
             catch (Exception)
             {
-                return string.Empty;
+                return System.String.Empty;
             }
         }
         public static string GetString(this DataRow vDataRow, int vColumnName)
@@ -282,7 +282,7 @@ namespace BLL
             {
                 // TryParse leaves val at 0 on failure, so blank, DBNull or non-numeric text reads
                 // as 0 rather than throwing.
-                Int64.TryParse(Convert.ToString(vDataRow[vColumnName]), out val);
+                System.Int64.TryParse(Convert.ToString(vDataRow[vColumnName]), out val);
                 return val;
             }
             else

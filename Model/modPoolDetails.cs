@@ -5,19 +5,40 @@ namespace Model
     {
         public string CBENDPCODE { get; set; }
         public string CBENDPID { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
+        public System.DateTime? DTRANSACTIONDATE { get; set; }
         public string CEXCHCODE { get; set; }
         public string CBOOKTYPE { get; set; }
-        public string NSETTLEMENT { get; set; }
+        public double? NSETTLEMENT { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CISINCODE { get; set; }
-        public string NRECQTY { get; set; }
-        public string NGIVQTY { get; set; }
-        public string NDEMATTRANSACT { get; set; }
+        public double? NRECQTY { get; set; }
+        public double? NGIVQTY { get; set; }
+        public double? NDEMATTRANSACT { get; set; }
         public string CDESCRIPTION { get; set; }
-        public string NBALANCE { get; set; }
+        public double? NBALANCE { get; set; }
+
+        /// <summary>The result columns the fields are read from, by the fields' names.</summary>
+        public enum enmFields
+        {
+            CBENDPCODE,
+            CBENDPID,
+            DTRANSACTIONDATE,
+            CEXCHCODE,
+            CBOOKTYPE,
+            NSETTLEMENT,
+            CSCRIPCODE,
+            CSCRIPNAME,
+            CCLIENTCODE,
+            CCLIENTNAME,
+            CISINCODE,
+            NRECQTY,
+            NGIVQTY,
+            NDEMATTRANSACT,
+            CDESCRIPTION,
+            NBALANCE
+        }
     }
 }

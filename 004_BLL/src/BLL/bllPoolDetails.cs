@@ -40,7 +40,7 @@ namespace BLL
             dtbl = obj.getpooldetails(param);
             lstpooldata = prepareselective(dtbl);
             lstData = Compressor.AddCollection(new byte[][] { Compressor.ExeByte<List<Model.modPoolDetails>>(lstpooldata) });
-            return Compressor.Execute<List<ListContainer>>(lstData, vEncrypt: true, vZip: false);
+            return Compressor.Execute<List<ListContainer>>(lstData, true, false);
         }
         private List<Model.modPoolDetails> prepareselective(DataTable dtbl)
         {

@@ -55,7 +55,7 @@ namespace DAL
             }
         }
 
-        private static DbCommand Command(Database vDatabase, string vProcedure, object[] vParameters)
+        internal static DbCommand Command(Database vDatabase, string vProcedure, object[] vParameters)
         {
             DbCommand objDbCommand = vDatabase.GetStoredProcCommand(vProcedure);
             for (int i = 0; i + 1 < vParameters.Length; i += 2)

@@ -53,8 +53,8 @@ namespace BLL
             {
                 string fileName = string.Empty;
                 // Both calls fill fileName, but only the returned paths are kept.
-                FilePath = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, Reports.StringTable.mGetKeyValue(820069), "", "", "", out fileName);
-                FilePathMargPledge = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, Reports.StringTable.mGetKeyValue(820098), "", "", "", out fileName);
+                FilePath = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, Reports.StringTable.mGetKeyValue(820069), "", "", "", out fileName, 0);
+                FilePathMargPledge = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, Reports.StringTable.mGetKeyValue(820098), "", "", "", out fileName, 0);
             }
 
             List<Model.ListContainer> containerQList = new List<Model.ListContainer>();
@@ -85,9 +85,9 @@ namespace BLL
                 // All three text fields are trimmed as they are read.
                 lqDpMaster = dt.Rows.Cast<DataRow>().Select(r => new Model.DpMasterSC
                 {
-                    DpCode = bllBase.String(r[Reports.StringTable.mGetKeyValue(132611)], areTrimStringContent: true),
-                    DepositoryName = bllBase.String(r[Reports.StringTable.mGetKeyValue(107743)], areTrimStringContent: true),
-                    Depository = bllBase.String(r[Reports.StringTable.mGetKeyValue(1151746)], areTrimStringContent: true),
+                    DpCode = bllBase.String(r[Reports.StringTable.mGetKeyValue(132611)]),
+                    DepositoryName = bllBase.String(r[Reports.StringTable.mGetKeyValue(107743)]),
+                    Depository = bllBase.String(r[Reports.StringTable.mGetKeyValue(1151746)]),
                 }).ToList();
             }
             catch (Exception Ex)
@@ -366,17 +366,17 @@ namespace BLL
                 // parallel. Every text field is trimmed.
                 queryCompanyDpWise = dt.Rows.Cast<DataRow>().AsParallel().AsOrdered().Select(r => new Model.PoaBenfImpGridDataSC
                 {
-                    CCLICODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(482067)], areTrimStringContent: true),
-                    CCLINAME = bllBase.String(r[Reports.StringTable.mGetKeyValue(203993)], areTrimStringContent: true),
-                    CSCRIPCODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(204161)], areTrimStringContent: true),
-                    CSCRIPNAME = bllBase.String(r[Reports.StringTable.mGetKeyValue(204140)], areTrimStringContent: true),
-                    CISINCODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(204532)], areTrimStringContent: true),
-                    CDPCODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(256925)], areTrimStringContent: true),
-                    CDPID = bllBase.String(r[Reports.StringTable.mGetKeyValue(256940)], areTrimStringContent: true),
+                    CCLICODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(482067)]),
+                    CCLINAME = bllBase.String(r[Reports.StringTable.mGetKeyValue(203993)]),
+                    CSCRIPCODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(204161)]),
+                    CSCRIPNAME = bllBase.String(r[Reports.StringTable.mGetKeyValue(204140)]),
+                    CISINCODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(204532)]),
+                    CDPCODE = bllBase.String(r[Reports.StringTable.mGetKeyValue(256925)]),
+                    CDPID = bllBase.String(r[Reports.StringTable.mGetKeyValue(256940)]),
                     NQUANTITY = bllBase.Double(r[Reports.StringTable.mGetKeyValue(10432)]),
                     NPLEDGEQTY = bllBase.Double(r[Reports.StringTable.mGetKeyValue(1095318)]),
-                    CIMPFLAG = bllBase.String(r[Reports.StringTable.mGetKeyValue(1431635)], areTrimStringContent: true),
-                    CREASON = bllBase.String(r[Reports.StringTable.mGetKeyValue(733197)], areTrimStringContent: true)
+                    CIMPFLAG = bllBase.String(r[Reports.StringTable.mGetKeyValue(1431635)]),
+                    CREASON = bllBase.String(r[Reports.StringTable.mGetKeyValue(733197)])
                 }).ToList();
             }
             catch (Exception Ex)

@@ -3,9 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using Model;
-using ErrorLog;
-using DBconn;
-using Ftpserver_Transfer;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
@@ -241,7 +238,7 @@ namespace DAL
         public string ExProcMenuLvlSec(UserCreateParam vGetUserCreateParam, string UserAction)
         {
             string lsresult = null;
-            string strGetFilepath = gencommon.bllBase.getDownloadPath() + vGetUserCreateParam.icimportfile;
+            string strGetFilepath = bllBase.getDownloadPath() + vGetUserCreateParam.icimportfile;
             ftpservertransfer.WebRequestput.Serverfileupload("", strGetFilepath, vGetUserCreateParam.icimportfile, oErrorlog);
             strErrorMess = oErrorlog.gcErrormessage;
             if (ErrorHelper.HasError(strErrorMess))

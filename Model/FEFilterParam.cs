@@ -13,5 +13,6 @@ namespace Model
         public string SubFamilyFilter { get; set; }
         public string BranchFilter { get; set; }
         public string DealerFilter { get; set; }
+        public bool RecAddClient { get; set; }
     }
 }

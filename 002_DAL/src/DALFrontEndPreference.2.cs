@@ -41,7 +41,7 @@ namespace DAL
         {
             objclsLDClassLibrary = new Ldcommon.ldclasslibrary();
             objModUser = currUser;
-            ldconnection.DBConnection.Initconnection(currUser, objclsLDClassLibrary, "");
+            DBConnection.Initconnection(currUser, objclsLDClassLibrary, "");
             db = DBHelper.GetDatabase(objModUser);
         }
 
@@ -54,7 +54,7 @@ namespace DAL
             DataTable dtTempData = null;
             try
             {
-                ldconnection.DBConnection.Initconnection(objModUser, objclsLDClassLibrary, "");
+                DBConnection.Initconnection(objModUser, objclsLDClassLibrary, "");
                 string vssql = dbStrings.getInstrumentTempCode();
 
                 // Ld_Datatable reports failure through gcErrormessage rather than by throwing, so
@@ -77,7 +77,7 @@ namespace DAL
             }
             finally
             {
-                ldconnection.DBConnection.Kill(objclsLDClassLibrary);
+                DBConnection.Kill(objclsLDClassLibrary);
             }
         }
 
@@ -486,7 +486,7 @@ namespace DAL
         /// </summary>
         public string InsertPreferenceDetails(string filePath, string fileName, Model.GetDirPath tcOutputlocation)
         {
-            string ftpFilePath = ldconnection.DBConnection.Initconnection(objModUser, objclsLDClassLibrary, "");
+            string ftpFilePath = DBConnection.Initconnection(objModUser, objclsLDClassLibrary, "");
             // The upload reports failure through gcErrormessage, so it is checked before any
             // database work starts. The exception thrown here is a plain Exception, not a
             // FaultException.
@@ -613,7 +613,7 @@ namespace DAL
 
                 // Kill runs on success and on failure alike, so the next call must initialise the
                 // connection again.
-                ldconnection.DBConnection.Kill(objclsLDClassLibrary);
+                DBConnection.Kill(objclsLDClassLibrary);
             }
         }
 
@@ -728,7 +728,7 @@ namespace DAL
             }
             finally
             {
-                ldconnection.DBConnection.Kill(objclsLDClassLibrary);
+                DBConnection.Kill(objclsLDClassLibrary);
             }
         }
 

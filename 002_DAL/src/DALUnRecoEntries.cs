@@ -2,11 +2,9 @@ using System;
 using System.Data;
 using System.Data.Common;
 using Microsoft.Practices.EnterpriseLibrary.Data;
-using Microsoft.Practices.EnterpriseLibrary.Data.Sql;
 using System.IO;
 using System.Data.SqlClient;
 using Model;
-using Ldmasters;
 using Ldcommon;
 
 namespace DAL

@@ -58,7 +58,7 @@ namespace BLL
         private List<Model.GetTradingMember> FillClass(DataTable table)
         {
             List<Model.GetTradingMember> list = null;
-            list = table.Rows.Cast<DataRow>().Select(row => new Model.GetTradingMember() { Exchcode = bllBase.String(row["Exchcode"]), Tmcode = bllBase.String(row["Tmcode"]), Tmclicode = bllBase.String(row["Tmclicode"]), Clientcode = bllBase.String(row["Clientcode"]), ClientName = bllBase.String(row["Clientname"]) }).ToList();
+            list = table.Rows.Cast<DataRow>().Select(row => new Model.GetTradingMember() { Exchcode = bllBase.String(row["ICEXCHCODE"]), Tmcode = bllBase.String(row["ICTMCODE"]), Tmclicode = bllBase.String(row["ICTMCLICODE"]), Clientcode = bllBase.String(row["ICTMCLICODE"]), ClientName = bllBase.String(row["ICTMTMNAME"]) }).ToList();
             return list;
         }
 
@@ -67,7 +67,7 @@ namespace BLL
             string sResult = new dalTradingMemberMaster(CurrUserObj).ExProcTradingmemberMast(vGetProcsTradingMemParam, UserAction);
 
             string cErrMsg = string.Empty;
-            if (ErrorHelper.HasError(sResult, out cErrMsg))
+            if (sResult != "SUCCESS" && ErrorHelper.HasError(sResult, out cErrMsg))
             {
                 throw new Exception(cErrMsg);
             }

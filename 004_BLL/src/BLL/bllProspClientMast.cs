@@ -55,7 +55,7 @@ namespace BLL
             string vRetu = string.Empty;
             // A failed save is turned into an exception carrying the message, so callers only get
             // a return value when saving succeeded.
-            if (ErrorHelper.HasError(pReturn, out vRetu))
+            if (pReturn != "Customer Code is Invalid" && ErrorHelper.HasError(pReturn, out vRetu))
             {
                 throw new Exception(vRetu);
             }

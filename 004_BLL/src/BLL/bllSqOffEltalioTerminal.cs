@@ -121,7 +121,7 @@ namespace BLL
             String result = new DAL.dalSqOffEltalioTerminal(CurrUserObj).ExProcSqOffTermMast(vGetProcCategoryParam,OptionTyp);
 
             String llResult = string.Empty;
-            if (DAL.ErrorHelper.HasError(result, out llResult))
+            if (result != "S" && DAL.ErrorHelper.HasError(result, out llResult))
             {
                 // A failed procedure becomes an exception carrying the extracted message. On
                 // success, the extracted text is returned rather than the raw result.

@@ -155,7 +155,7 @@ namespace BLL
                 sResult = new dalSubGroupMaster(CurrUserObj).SetSubGroupMaster(vFamilyParam, UserAction);
             else
                 sResult = gMessage;
-            if (ErrorHelper.HasError(sResult, out cErrMsg))
+            if (!sResult.EndsWith(" Successfully") && ErrorHelper.HasError(sResult, out cErrMsg))
             {
                 throw new Exception(cErrMsg);
             }

@@ -22,7 +22,7 @@ namespace BLL
             string cErrMsg = string.Empty; gMessage = string.Empty;
             string sResult = new dalTeamLeaderMaster(CurrUserObj).SetTeamLeaderMaster(vTeamLeaderParam, UserAction);
 
-            if (ErrorHelper.HasError(sResult, out cErrMsg))
+            if (!sResult.StartsWith("Team Leader Master Record Has Been ") && ErrorHelper.HasError(sResult, out cErrMsg))
             {
                 throw new Exception(cErrMsg);
             }

@@ -77,10 +77,10 @@ namespace BLL
             {
                 lstShortFallMaster = dt.Rows.Cast<DataRow>().Select(x => new ShortFallMasterSC
                 {
-                    cChargeCode = bllBase.String(x["CCHARGECODE"], true),
-                    nCashPercent = bllBase.Double(x["NCASHPERCENT"]),
-                    nCollatralPercent = bllBase.Double(x["NCOLLATRALPERCENT"]),
-                    nIncludePOAStock = bllBase.Double(x["NINCLUDEPOASTOCK"])
+                    cChargeCode = bllBase.String(x["CHARGECODE"], true),
+                    nCashPercent = bllBase.Double(x["CASHPERCENT"]),
+                    nCollatralPercent = bllBase.Double(x["COLLATRALPERCENT"]),
+                    nIncludePOAStock = bllBase.Double(x["INCLUDEPOASTOCKS"])
                 }).ToList();
             }
             finally { }

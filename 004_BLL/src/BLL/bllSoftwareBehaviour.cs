@@ -83,10 +83,7 @@ namespace BLL
                 else
                 {
                     // Each row maps column by column, so a renamed or dropped column throws here
-                    // for the whole list. Some property names differ from their column names, for
-                    // example nTplus2ageing reads Tplus2ageing and SMTPLoginName reads
-                    // SMTPLoginUser. Check the column names here rather than the property names
-                    // when the schema changes.
+                    // for the whole list.
                     data = table.Rows.Cast<DataRow>().Select(information => new GetSoftwareBehaviour
                     {
                         PanCompulsory = Int32(information["PanCompulsory"]),
@@ -139,10 +136,10 @@ namespace BLL
                         IgnoreFirmName = Int32(information["IgnoreFirmName"]),
                         KycNumberOfDays=Int32(information["KycNumberOfDays"]),
                         CCMCheckerMaker =Int32(information["CCMCheckerMaker"]),
-                        DaysBeforeValidity =Int32(information["DaysBeingValidity"]),
+                        DaysBeforeValidity =Int32(information["DaysBeforeValidity"]),
                         RunSepForMut=Int32(information["RunSepForMut"]),
                         SMTPServer=String(information["SMTPServer"],true),
-                        SMTPLoginName=String(information["SMTPLoginUser"], true),
+                        SMTPLoginName=String(information["SMTPLoginName"], true),
                         SMTPLoginPassword=String(information["SMTPLoginPassword"], true),
                         SMTPPortNumber=Int32(information["SMTPPortNumber"]),
                         UnrealizedCredit = Double(information["UnrealizedCredit"]),
@@ -153,19 +150,19 @@ namespace BLL
                         IntSettleChg= Double(information["IntSettleChg"]),
                         PANVerifAddr= String(information["PANVerifAddr"],true),
                         GlobalProductCharge=Int32(information["GlobalProductCharge"]),
-                        nJvsegment=Int32(information["nJvsegment"]),
+                        nJvsegment=Int32(information["Jvsegment"]),
                         nAllowOtherIncomeinmis=Int32(information["nAllowOtherIncomeinmis"]),
                         HostName1 =String(information["HostName1"],true),
                         LoginUser1 = String(information["LoginUser1"], true),
                         LoginPassword1 = String(information["LoginPassword1"], true),
                         PortNumber1=Int32(information["PortNumber1"]),
-                        nTplus2ageing =Int32(information["Tplus2ageing"]),
-                        nTdspercentage= Double(information["Tdspercentage"]),
-                        dClientValidCutoffdate= DateTime(information["ClientValidCutoffdate"]),
-                        nCclposting= Int32(information["Cclposting"]),
-                        nSPLCLICustodian= Int32(information["SPLCLICustodian"]),
+                        nTplus2ageing =Int32(information["nTplus2AGEING"]),
+                        nTdspercentage= Double(information["nTDSPercentage"]),
+                        dClientValidCutoffdate= DateTime(information["DCLIENTVALIDCUTOFFDATE"]),
+                        nCclposting= Int32(information["NCCLPOSTING"]),
+                        nSPLCLICustodian= Int32(information["NSPLCLICUSTODIAN"]),
                         Cqrcodeprovider= BLLConverter.GetString(information, "Cqrcodeprovider"),
-                        nMultiDPOTP= Int32(information["MultiDPOTP"]),
+                        nMultiDPOTP= Int32(information["NMULTIDPOTP"]),
                         NMFSTTDISPLAY=Int32(information["NMFSTTDISPLAY"]),
                         NGLOBALSUBPOSTING=Int32(information["NGLOBALSUBPOSTING"]),
                         NRUNLOTFORINSTITUTION=Int32(information["NRUNLOTFORINSTITUTION"]),

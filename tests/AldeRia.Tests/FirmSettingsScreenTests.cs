@@ -31,7 +31,7 @@ namespace AldeRia.Tests
             OracleStandIn.Load("from MyFirmSoftwareBehaviour", settings);
             int count;
 
-            GetSoftwareBehaviour behaviour = Assert.Single(Given.UnpackList<GetSoftwareBehaviour>(new bllSoftwareBehaviour(Given.User()).GetSotwareBehaviour(null, true, out count)));
+            GetSoftwareBehaviour behaviour = Assert.Single(Given.Unpack<GetSoftwareBehaviour>(new bllSoftwareBehaviour(Given.User()).GetSotwareBehaviour(null, true, out count)));
 
             Assert.Equal(7, behaviour.DaysBeforeValidity);
             Assert.Equal("mailer", behaviour.SMTPLoginName);

@@ -18,7 +18,7 @@ namespace AldeRia.Tests
             Given.Prepare();
             OracleStandIn.Load("FROM TRN_CLTTRNOVERSTART A", Given.Table(new[] { "cagcode", "cname", "dstartdate", "clocation", "cgrpname" }, new object[] { "C001", "RAVI", new DateTime(2026, 4, 1), "PUNE", "GRP1" }));
 
-            List<modTurnOverBrokStartDt> list = Given.UnpackList<modTurnOverBrokStartDt>(new bllTurnOverBrokStartDt(Given.User()).GetTurnBrokClilist(""));
+            List<modTurnOverBrokStartDt> list = Given.Unpack<modTurnOverBrokStartDt>(new bllTurnOverBrokStartDt(Given.User()).GetTurnBrokClilist(""));
 
             modTurnOverBrokStartDt client = Assert.Single(list);
             Assert.Equal("C001", client.OOWNCODE);

@@ -251,5 +251,23 @@ namespace AldeRia.Tests
             Assert.Equal("D01", dealer.ELTALIODealerCode);
             Assert.Equal("CD01", dealer.ELTALIOCurrDealerCode);
         }
+
+        [Fact]
+        public void RiskTemplateListMapsTheRiskMasterColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from LDRMS.FT_T_RMTM", Given.Table(new[] { "RMT_RISK_CODE", "RMT_RISK_NARRATION", "RMT_NRMLLMT_COMMOD", "RMT_NRMLLMT_APPLIC",
+                "RMT_NRMLLMT_LASCLI", "RMT_NRMLLMT_NRICLI", "RMT_NRMLLMT_AGCLI", "RMT_FLTLLMT_MARGIN", "RMT_FLTLLMT_PTST", "RMT_MRGNPLUS", "RMT_INITIAL_MARGIN",
+                "RMT_AUTHORIZATION_TYPE", "RMT_NPOA_BENEFIT" }, new object[] { "R1", "Cautious", 1, 1, 0, 0, 1, 0, 0, 0, 1, 2, 0 }));
+
+            string[] roles;
+            ModFTPrefRiskTemplate template = Given.Unpack<ModFTPrefRiskTemplate>(
+                new bllFTPrefrenceRiskTempMaster(Given.User()).GetFTPrefrenceRiskTempMaster("V", out roles), 0).Single();
+
+            Assert.Equal("R1", template.TemplateCode);
+            Assert.Equal("Cautious", template.TemplateName);
+            Assert.Equal(2, template.AuthorizationType);
+            Assert.Equal("1", template.strAgeingClient);
+        }
     }
 }

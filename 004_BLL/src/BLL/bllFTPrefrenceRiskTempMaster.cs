@@ -54,34 +54,34 @@ namespace BLL
             try
             {
                 // Each flag column is read twice: once as an Int32 and once as a display string in
-                // the str* fields. The result set must therefore carry every one of these column
-                // names.
+                // the str* fields. The columns are those the template query selects; the others
+                // read as empty.
                 lst = dt.Rows.Cast<System.Data.DataRow>().Select(row => new Model.ModFTPrefRiskTemplate()
                 {
-                    TemplateCode = bllBase.String(row["TemplateCode"], true),
-                    TemplateName = bllBase.String(row["TemplateName"], true),
-                    Commodity = bllBase.Int32(row["Commodity"]),
-                    Applicable = bllBase.Int32(row["Applicable"]),
-                    LasClient = bllBase.Int32(row["LasClient"]),
-                    NriClient = bllBase.Int32(row["NriClient"]),
-                    AgeingClient = bllBase.Int32(row["AgeingClient"]),
-                    Margin = bllBase.Int32(row["Margin"]),
-                    Ptst = bllBase.Int32(row["Ptst"]),
-                    MarginPlus = bllBase.Int32(row["MarginPlus"]),
-                    InitialMargin = bllBase.Int32(row["InitialMargin"]),
-                    AuthorizationType = bllBase.Int32(row["AuthorizationType"]),
-                    NPOABENEFIT = bllBase.Int32(row["NPOABENEFIT"]),
-                    strLasClient = bllBase.String(row["LasClient"], true),
-                    strNriClient = bllBase.String(row["NriClient"], true),
-                    strAgeingClient = bllBase.String(row["AgeingClient"], true),
-                    strMargin = bllBase.String(row["Margin"], true),
-                    strPtst = bllBase.String(row["Ptst"], true),
-                    strMarginPlus = bllBase.String(row["MarginPlus"], true),
-                    strInitialMargin = bllBase.String(row["InitialMargin"], true),
-                    strAuthorizationType = bllBase.String(row["AuthorizationType"], true),
-                    strNPOABENEFIT = bllBase.String(row["NPOABENEFIT"], true),
-                    NROWNUMBER = bllBase.Int32(row["NROWNUMBER"]),
-                    ConcateString = bllBase.String(row["ConcateString"], true),
+                    TemplateCode = bllBase.String(row["RMT_RISK_CODE"], true),
+                    TemplateName = bllBase.String(row["RMT_RISK_NARRATION"], true),
+                    Commodity = bllBase.Int32(row["RMT_NRMLLMT_COMMOD"]),
+                    Applicable = bllBase.Int32(row["RMT_NRMLLMT_APPLIC"]),
+                    LasClient = bllBase.Int32(row["RMT_NRMLLMT_LASCLI"]),
+                    NriClient = bllBase.Int32(row["RMT_NRMLLMT_NRICLI"]),
+                    AgeingClient = bllBase.Int32(row["RMT_NRMLLMT_AGCLI"]),
+                    Margin = bllBase.Int32(row["RMT_FLTLLMT_MARGIN"]),
+                    Ptst = bllBase.Int32(row["RMT_FLTLLMT_PTST"]),
+                    MarginPlus = bllBase.Int32(row["RMT_MRGNPLUS"]),
+                    InitialMargin = bllBase.Int32(row["RMT_INITIAL_MARGIN"]),
+                    AuthorizationType = bllBase.Int32(row["RMT_AUTHORIZATION_TYPE"]),
+                    NPOABENEFIT = bllBase.Int32(row["RMT_NPOA_BENEFIT"]),
+                    strLasClient = bllBase.String(row["RMT_NRMLLMT_LASCLI"], true),
+                    strNriClient = bllBase.String(row["RMT_NRMLLMT_NRICLI"], true),
+                    strAgeingClient = bllBase.String(row["RMT_NRMLLMT_AGCLI"], true),
+                    strMargin = bllBase.String(row["RMT_FLTLLMT_MARGIN"], true),
+                    strPtst = bllBase.String(row["RMT_FLTLLMT_PTST"], true),
+                    strMarginPlus = bllBase.String(row["RMT_MRGNPLUS"], true),
+                    strInitialMargin = bllBase.String(row["RMT_INITIAL_MARGIN"], true),
+                    strAuthorizationType = bllBase.String(row["RMT_AUTHORIZATION_TYPE"], true),
+                    strNPOABENEFIT = bllBase.String(row["RMT_NPOA_BENEFIT"], true),
+                    NROWNUMBER = BLLConverter.GetInt32(row, "NROWNUMBER"),
+                    ConcateString = BLLConverter.GetString(row, "ConcateString"),
                 }).ToList();
             }
             finally

@@ -50,9 +50,9 @@ namespace BLL
 				lstIBT = (from rw in dInbuts.Rows.Cast<DataRow>()
 						  select new ScIBTLookup()
 						  {
-							  ExchangeOperation = bllBase.String(rw["ExchangeOperation"], true),
-							  ELTALIOTerminalID = bllBase.String(rw["ELTALIOTerminalID"], true),
-							  NROWNUMBER = bllBase.String(rw["NROWNUMBER"], true),
+							  ExchangeOperation = bllBase.String(rw["exchange_operation"], true),
+							  ELTALIOTerminalID = BLLConverter.GetString(rw, "ELTALIOTerminalID"),
+							  NROWNUMBER = BLLConverter.GetString(rw, "NROWNUMBER"),
 						  }).ToList();
 			}
 			finally

@@ -269,5 +269,19 @@ namespace AldeRia.Tests
             Assert.Equal(2, template.AuthorizationType);
             Assert.Equal("1", template.strAgeingClient);
         }
+
+        [Fact]
+        public void HsnListMapsTheCodeAndTaxRates()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from POSTOOB..vw_hsnmaster", Given.Table(new[] { "Code", "CGST", "SGST", "IGST", "UTGST" }, new object[] { "997152", "9", "9", "18", "0" }));
+
+            string[] roles;
+            getHSNMaster hsn = Given.Unpack<getHSNMaster>(new bllInstrumentMaster(Given.User()).getHSNDetails(out roles), 0).Single();
+
+            Assert.Equal(997152d, hsn.NHSNCODE);
+            Assert.Equal(9d, hsn.NCGSTPERCENT);
+            Assert.Equal(18d, hsn.NIGSTPERCENT);
+        }
     }
 }

@@ -92,15 +92,15 @@ namespace BLL
         {
             List<getHSNMaster> Clist = null;
             // Each numeric column goes through bllBase.Double, so codes and percentages arrive as
-            // doubles and the SQL column names must match these strings exactly.
+            // doubles; the names are those the HSN query selects (it gives no separate SAC code).
             Clist = _dtHSNDetails.Rows.Cast<DataRow>().Select(r => new getHSNMaster
             {
-                NHSNCODE = bllBase.Double(r["NHSNCODE"]),
-                NSACCODE = bllBase.Double(r["NSACCODE"]),
-                NCGSTPERCENT = bllBase.Double(r["NCGSTPERCENT"]),
-                NSGSTPERCENT = bllBase.Double(r["NSGSTPERCENT"]),
-                NIGSTPERCENT = bllBase.Double(r["NIGSTPERCENT"]),
-                NUGSTPERCENT = bllBase.Double(r["NUGSTPERCENT"]),
+                NHSNCODE = bllBase.Double(r["Code"]),
+                NSACCODE = BLLConverter.GetDouble(r, "NSACCODE"),
+                NCGSTPERCENT = bllBase.Double(r["CGST"]),
+                NSGSTPERCENT = bllBase.Double(r["SGST"]),
+                NIGSTPERCENT = bllBase.Double(r["IGST"]),
+                NUGSTPERCENT = bllBase.Double(r["UTGST"]),
             }).ToList();
             return Clist;
         }

@@ -46,7 +46,7 @@ namespace BLL
             {
                 _lst = vDataTable.Rows.Cast<DataRow>().Select(dr => new NetIncomeSC
                 {
-                    cFirmNum = bllBase.String(dr["cFirmNum"], true),
+                    cFirmNum = bllBase.String(dr["GCFirmno"], true),
                     NSelect = false,
                 }).ToList();
             }

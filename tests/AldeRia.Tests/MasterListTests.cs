@@ -283,5 +283,19 @@ namespace AldeRia.Tests
             Assert.Equal(9d, hsn.NCGSTPERCENT);
             Assert.Equal(18d, hsn.NIGSTPERCENT);
         }
+
+        [Fact]
+        public void ReceiptCodeListMapsTheCodeColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select a.tccode, a.tcdesc", Given.Table(new[] { "tccode", "tcdesc", "tnreprocess", "tnhoreprocess" }, new object[] { "RC1", "Cheque", 1, 0 }));
+
+            string[] roles;
+            ReciptExsitingSC code = Given.Unpack<ReciptExsitingSC>(new bllReciptExsiting(Given.User()).getReciptExsitingDetails(out roles), 0).Single();
+
+            Assert.Equal("RC1", code.CDESCCODE);
+            Assert.Equal("Cheque", code.CDESCRIPTION);
+            Assert.Equal(1, code.NREPROCESS);
+        }
     }
 }

@@ -175,8 +175,8 @@ namespace BLL
 				{
 					FillFirmResult = RF.Rows.Cast<DataRow>().Select(r => new POAtoNBFCSC
 					{
-						CFIRMNUMBER = bllBase.String(r["cFirmNumber"], true),
-						CFIRMNAME = bllBase.String(r["cFirmName"], true)
+						CFIRMNUMBER = bllBase.String(r["firmno"], true),
+						CFIRMNAME = BLLConverter.GetString(r, "cFirmName")
 					}).ToList();
 				}
 			}

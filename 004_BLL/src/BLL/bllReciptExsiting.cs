@@ -52,10 +52,10 @@ namespace BLL
             (
                 x => new Model.ReciptExsitingSC
                 {
-                    CDESCCODE = bllBase.String(x["CDESCCODE"], true),
-                    CDESCRIPTION = bllBase.String(x["CDESCRIPTION"], true),
-                    NHOREPROCESS = bllBase.Int32(x["NHOREPROCESS"]),
-                    NREPROCESS = bllBase.Int32(x["NREPROCESS"]),
+                    CDESCCODE = bllBase.String(x["tccode"], true),
+                    CDESCRIPTION = bllBase.String(x["tcdesc"], true),
+                    NHOREPROCESS = bllBase.Int32(x["tnhoreprocess"]),
+                    NREPROCESS = bllBase.Int32(x["tnreprocess"]),
 
                 }).ToList();
             }

@@ -26,7 +26,7 @@ namespace DAL
             this.CurrUserObj = vCurrUserObj;
             _Database = DBHelper.GetDatabase(CurrUserObj);
             string result = DBConnection.Initconnection(this.CurrUserObj, ldcls, "");
-            todaysDate = DateTime.ParseExact(DateTime.Now.ToString("d"), "d", new System.Globalization.CultureInfo("en-IN"));
+            todaysDate = DateTime.ParseExact(DateTime.Now.ToString("d", new System.Globalization.CultureInfo("en-IN")), "d", new System.Globalization.CultureInfo("en-IN"));
 
         }
         public DataTable GetTurnBrokClilist(String tcMainString)

@@ -297,5 +297,19 @@ namespace AldeRia.Tests
             Assert.Equal("Cheque", code.CDESCRIPTION);
             Assert.Equal(1, code.NREPROCESS);
         }
+
+        [Fact]
+        public void TurnoverStartDateJournalListsTheClientsStartDates()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Select DISTINCT A.cagcode,B.cname,A.dstartdate,C.clocation ", Given.Table(new[] { "cagcode", "cname", "dstartdate", "clocation" },
+                new object[] { "C1", "Kapoor", new DateTime(2026, 4, 1), "PUNE" }));
+
+            modTurnOverBrokStartDt line = Given.Unpack<modTurnOverBrokStartDt>(new bllTurnOverBrokStartDt(Given.User()).GetJournalDetail("J")).Single();
+
+            Assert.Equal("C1", line.OOWNCODE);
+            Assert.Equal("Kapoor", line.FIBSACCT);
+            Assert.Equal(new DateTime(2026, 4, 1), line.DSTARTDATE);
+        }
     }
 }

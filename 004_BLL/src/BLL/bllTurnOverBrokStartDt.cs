@@ -50,13 +50,13 @@ namespace BLL
                 .Select(Row => new modTurnOverBrokStartDt()
                 {
 
-                    OOWNCODE = bllBase.String(Row["OOWNCODE"], true),
+                    OOWNCODE = bllBase.String(Row["cagcode"], true),
 
-                    FIBSACCT = bllBase.String(Row["FIBSACCT"], true),
+                    FIBSACCT = bllBase.String(Row["cname"], true),
 
-                    TERMINALCODE = bllBase.String(Row["TERMINALCODE"], true),
+                    TERMINALCODE = BLLConverter.GetString(Row, "TERMINALCODE"),
 
-                    BRANCHCODE = bllBase.String(Row["BRANCHCODE"], true)
+                    BRANCHCODE = bllBase.String(Row["clocation"], true)
 
 
                 })
@@ -109,8 +109,8 @@ namespace BLL
             lst = dt.Rows.Cast<DataRow>()
                 .Select(Row => new modTurnOverBrokStartDt()
                 {
-                    OOWNCODE = bllBase.String(Row["OOWNCODE"], true),
-                    FIBSACCT = bllBase.String(Row["FIBSACCT"], true),
+                    OOWNCODE = bllBase.String(Row["cagcode"], true),
+                    FIBSACCT = bllBase.String(Row["cname"], true),
                     DSTARTDATE = bllBase.DateTime(Row["DSTARTDATE"]),
                 })
                 .ToList();

@@ -249,39 +249,39 @@ namespace DAL
                 // one "I" row carries the full summary total. For example, a total of 1000 with
                 // 600 requested gives 400 and 600, and a total of 300 with 500 requested gives a
                 // single row of 300.
-                if (Convert.ToDouble(loDataSets.Rows[0]["TotalTransferQuantity"]) > tnQtytobesplit)
+                if (Convert.ToDouble(loDataSets.Rows[0]["NGIVQTY"]) > tnQtytobesplit)
                 {
-                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
-                    lcTrfStkDpId.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkDpId"]));
-                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromDpId"]));
-                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromClientId"]));
-                    // TrfFromQty is read as Int32. A value outside that range throws and ends in
+                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
+                    lcTrfStkDpId.Add(Convert.ToInt64(loDataSets.Rows[0]["NSUBTRANS"]));
+                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["CDPCode"]));
+                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["CDPID"]));
+                    // NGIVQTY is read as Int32. A value outside that range throws and ends in
                     // the catch, and the transfer beneficiary fields read as Int16 behave the same
                     // way.
-                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["TrfFromQty"]));
-                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromISIN"]));
-                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["TrfHolder"]));
-                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["refno"]));
-                    // A blank TrfStkDate becomes an empty string instead of failing in
+                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["NGIVQTY"]));
+                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
+                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTNAME"]));
+                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["CODE"]));
+                    // A blank DTOFTRAN becomes an empty string instead of failing in
                     // Convert.ToDateTime. Dates are formatted as dd-MMM-yyyy HH:mm:ss, and the
                     // month abbreviation follows the current culture.
-                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["TrfStkDate"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["TrfStkDate"]).ToString("dd-MMM-yyyy HH:mm:ss")));
-                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["TrfdpName"]));
-                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["TrfAccountno"]));
-                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfStkClientId"]));
-                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiarygname"]));
-                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["error_strg"]));
-                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiaryhname"]));
-                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["TrfPkey"]));
-                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["TrfCommIssueid"]));
-                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["trnsdate"]).ToString("dd-MMM-yyyy HH:mm:ss"));
-                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["TrfBookType"]));
-                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfToISIN"]));
-                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["TrfQTY"]));
-                    lcTrnsstatus.Add(Convert.ToString(loDataSets.Rows[0]["Trnsstatus"]));
+                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["DTOFTRAN"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["DTOFTRAN"]).ToString("dd-MMM-yyyy HH:mm:ss")));
+                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["CDCNAME"]));
+                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["CDCCODE"]));
+                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTCODE"]));
+                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["NCUSPARECORD"]));
+                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["CDESC"]));
+                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["NORIGINATEDFROM"]));
+                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["CALLOCCODE"]));
+                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["CSCRIPCODE"]));
+                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["DEXECDATE"]).ToString("dd-MMM-yyyy HH:mm:ss"));
+                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["CBOOKTYPECODE"]));
+                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
+                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["NRECQTY"]));
+                    lcTrnsstatus.Add(Convert.ToString(loDataSets.Rows[0]["CFLAG"]));
                     // The remainder stays with the source: total minus requested, for example 1000
                     // - 600 = 400. The condition above keeps this value above zero.
-                    lcReceivepos.Add(Convert.ToDouble(loDataSets.Rows[0]["TotalTransferQuantity"]) - tnQtytobesplit);
+                    lcReceivepos.Add(Convert.ToDouble(loDataSets.Rows[0]["NGIVQTY"]) - tnQtytobesplit);
                     // The "S" row stays on BSE with settlement 0 and zero target stock numbers,
                     // whatever target the caller chose.
                     lcTrfToBooktypecode.Add("BSE");
@@ -292,106 +292,106 @@ namespace DAL
                     instruction.Add("S");
 
                     // In the "I" row of a split, the source and target stock DP id slots take pqty
-                    // from the query instead of the summary's TrfStkDpId.
-                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
+                    // from the query instead of the summary's NSUBTRANS.
+                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
                     lcTrfStkDpId.Add(Convert.ToInt64(loDataSets1.Rows[0]["pqty"]));
-                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromDpId"]));
-                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromClientId"]));
-                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["TrfFromQty"]));
-                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromISIN"]));
-                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["TrfHolder"]));
-                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["refno"]));
-                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["TrfStkDate"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["TrfStkDate"]).ToString("dd-MMM-yyyy HH:mm:ss")));
-                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["TrfdpName"]));
-                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["TrfAccountno"]));
-                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfStkClientId"]));
-                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiarygname"]));
-                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["error_strg"]));
-                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiaryhname"]));
-                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["TrfPkey"]));
-                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["TrfCommIssueid"]));
-                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["trnsdate"]).ToString("dd-MMM-yyyy HH:mm:ss"));
-                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["TrfBookType"]));
-                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfToISIN"]));
+                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["CDPCode"]));
+                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["CDPID"]));
+                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["NGIVQTY"]));
+                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
+                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTNAME"]));
+                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["CODE"]));
+                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["DTOFTRAN"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["DTOFTRAN"]).ToString("dd-MMM-yyyy HH:mm:ss")));
+                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["CDCNAME"]));
+                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["CDCCODE"]));
+                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTCODE"]));
+                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["NCUSPARECORD"]));
+                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["CDESC"]));
+                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["NORIGINATEDFROM"]));
+                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["CALLOCCODE"]));
+                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["CSCRIPCODE"]));
+                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["DEXECDATE"]).ToString("dd-MMM-yyyy HH:mm:ss"));
+                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["CBOOKTYPECODE"]));
+                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
                     lcTrnsstatus.Add("P");
-                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["TrfQTY"]));
+                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["NRECQTY"]));
                     // The second half of the split carries exactly the requested quantity, with
                     // status "P". It goes to the chosen book type code, exchange and settlement.
                     lcReceivepos.Add(tnQtytobesplit);
                     lcTrfToBooktypecode.Add(tcTrfBooktypecode);
                     Tradeexch.Add(tcTrfExchange);
                     lcTrfSettlement.Add(tnTrfSettlment);
-                    lcTrfToStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
+                    lcTrfToStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
                     lcTrfToStkDpId.Add(Convert.ToInt64(loDataSets1.Rows[0]["pqty"]));
                     instruction.Add("I");
                 }
                 else
-                    if (Convert.ToDouble(loDataSets.Rows[0]["TotalTransferQuantity"]) == tnQtytobesplit)
+                    if (Convert.ToDouble(loDataSets.Rows[0]["NGIVQTY"]) == tnQtytobesplit)
                 {
-                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
-                    lcTrfStkDpId.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkDpId"]));
-                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromDpId"]));
-                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromClientId"]));
-                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["TrfFromQty"]));
-                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromISIN"]));
-                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["TrfHolder"]));
-                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["refno"]));
-                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["TrfStkDate"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["TrfStkDate"]).ToString("dd-MMM-yyyy HH:mm:ss")));
-                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["TrfdpName"]));
-                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["TrfAccountno"]));
-                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfStkClientId"]));
-                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiarygname"]));
-                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["error_strg"]));
-                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiaryhname"]));
-                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["TrfPkey"]));
-                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["TrfCommIssueid"]));
-                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["trnsdate"]).ToString("dd-MMM-yyyy HH:mm:ss"));
-                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["TrfBookType"]));
-                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfToISIN"]));
+                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
+                    lcTrfStkDpId.Add(Convert.ToInt64(loDataSets.Rows[0]["NSUBTRANS"]));
+                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["CDPCode"]));
+                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["CDPID"]));
+                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["NGIVQTY"]));
+                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
+                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTNAME"]));
+                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["CODE"]));
+                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["DTOFTRAN"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["DTOFTRAN"]).ToString("dd-MMM-yyyy HH:mm:ss")));
+                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["CDCNAME"]));
+                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["CDCCODE"]));
+                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTCODE"]));
+                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["NCUSPARECORD"]));
+                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["CDESC"]));
+                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["NORIGINATEDFROM"]));
+                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["CALLOCCODE"]));
+                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["CSCRIPCODE"]));
+                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["DEXECDATE"]).ToString("dd-MMM-yyyy HH:mm:ss"));
+                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["CBOOKTYPECODE"]));
+                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
                     lcTrnsstatus.Add("P");
-                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["TrfQTY"]));
-                    lcReceivepos.Add(Convert.ToDouble(loDataSets.Rows[0]["TotalTransferQuantity"]));
+                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["NRECQTY"]));
+                    lcReceivepos.Add(Convert.ToDouble(loDataSets.Rows[0]["NGIVQTY"]));
                     lcTrfToBooktypecode.Add(tcTrfBooktypecode);
                     Tradeexch.Add(tcTrfExchange);
                     lcTrfSettlement.Add(tnTrfSettlment);
-                    lcTrfToStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
+                    lcTrfToStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
                     lcTrfToStkDpId.Add(Convert.ToInt64(loDataSets1.Rows[0]["pqty"]));
                     instruction.Add("I");
                 }
                 else
 
-                    if (Convert.ToDouble(loDataSets.Rows[0]["TotalTransferQuantity"]) < tnQtytobesplit)
+                    if (Convert.ToDouble(loDataSets.Rows[0]["NGIVQTY"]) < tnQtytobesplit)
                 {
-                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
-                    lcTrfStkDpId.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkDpId"]));
-                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromDpId"]));
-                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromClientId"]));
-                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["TrfFromQty"]));
-                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfFromISIN"]));
-                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["TrfHolder"]));
-                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["refno"]));
-                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["TrfStkDate"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["TrfStkDate"]).ToString("dd-MMM-yyyy HH:mm:ss")));
-                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["TrfdpName"]));
-                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["TrfAccountno"]));
-                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["TrfStkClientId"]));
-                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiarygname"]));
-                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["error_strg"]));
-                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["TrfBeneficiaryhname"]));
-                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["TrfPkey"]));
-                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["TrfCommIssueid"]));
-                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["trnsdate"]).ToString("dd-MMM-yyyy HH:mm:ss"));
-                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["TrfBookType"]));
-                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfToISIN"]));
+                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
+                    lcTrfStkDpId.Add(Convert.ToInt64(loDataSets.Rows[0]["NSUBTRANS"]));
+                    lcDpId.Add(Convert.ToString(loDataSets.Rows[0]["CDPCode"]));
+                    lcClientId.Add(Convert.ToString(loDataSets.Rows[0]["CDPID"]));
+                    lcquantity.Add(Convert.ToInt32(loDataSets.Rows[0]["NGIVQTY"]));
+                    lcTrfFromISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
+                    lcTrfHolder.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTNAME"]));
+                    lcrefno.Add(Convert.ToString(loDataSets.Rows[0]["CODE"]));
+                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loDataSets.Rows[0]["DTOFTRAN"])) ? "" : Convert.ToDateTime(loDataSets.Rows[0]["DTOFTRAN"]).ToString("dd-MMM-yyyy HH:mm:ss")));
+                    lcTrfdpName.Add(Convert.ToString(loDataSets.Rows[0]["CDCNAME"]));
+                    lcTrfAccountno.Add(Convert.ToString(loDataSets.Rows[0]["CDCCODE"]));
+                    lcTrfStkClientId.Add(Convert.ToString(loDataSets.Rows[0]["CCLIENTCODE"]));
+                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loDataSets.Rows[0]["NCUSPARECORD"]));
+                    lcTrfStkErrorString.Add(Convert.ToString(loDataSets.Rows[0]["CDESC"]));
+                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loDataSets.Rows[0]["NORIGINATEDFROM"]));
+                    lcTrfPkey.Add(Convert.ToString(loDataSets.Rows[0]["CALLOCCODE"]));
+                    lcTrfCommIssueid.Add(Convert.ToString(loDataSets.Rows[0]["CSCRIPCODE"]));
+                    lcTrnsdate.Add(Convert.ToDateTime(loDataSets.Rows[0]["DEXECDATE"]).ToString("dd-MMM-yyyy HH:mm:ss"));
+                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["CBOOKTYPECODE"]));
+                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
                     lcTrnsstatus.Add("P");
-                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["TrfQTY"]));
+                    lcCalQty.Add(Convert.ToDouble(loDataSets.Rows[0]["NRECQTY"]));
                     // When the total is smaller than requested, the receive position is the
                     // summary total rather than the requested quantity. So a request of 500
                     // against 300 writes 300.
-                    lcReceivepos.Add(Convert.ToDouble(loDataSets.Rows[0]["TotalTransferQuantity"]));
+                    lcReceivepos.Add(Convert.ToDouble(loDataSets.Rows[0]["NGIVQTY"]));
                     lcTrfToBooktypecode.Add(tcTrfBooktypecode);
                     Tradeexch.Add(tcTrfExchange);
                     lcTrfSettlement.Add(tnTrfSettlment);
-                    lcTrfToStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
+                    lcTrfToStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
                     lcTrfToStkDpId.Add(Convert.ToInt64(loDataSets1.Rows[0]["pqty"]));
                     instruction.Add("I");
                 }
@@ -405,7 +405,7 @@ namespace DAL
                     // the total exceeded the requested quantity. Every later pass queries again.
                     // Clear is needed because Fill appends to rows already in the table, and only
                     // Rows[0] is read.
-                    if (i > 0 || Convert.ToDouble(loDataSets.Rows[0]["TotalTransferQuantity"]) > tnQtytobesplit)
+                    if (i > 0 || Convert.ToDouble(loDataSets.Rows[0]["NGIVQTY"]) > tnQtytobesplit)
                     {
                         loDataSets1.Clear();
 
@@ -414,7 +414,7 @@ namespace DAL
                         loldclasslibrary.moDataadapter.Fill(loDataSets1);
                     }
 
-                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["TrfStkTrNo"]));
+                    lcTrfStkTrNo.Add(Convert.ToInt64(loDataSets.Rows[0]["NTRANSACTION"]));
                     lcTrfStkDpId.Add(Convert.ToInt64(loDataSets1.Rows[0]["pqty"]));
                     // In detail rows these three slots carry the target exchange, book type code
                     // and settlement number. Summary rows fill the same slots with the source DP
@@ -422,27 +422,27 @@ namespace DAL
                     lcDpId.Add(tcTrfExchange);
                     lcClientId.Add(tcTrfBooktypecode);
                     lcquantity.Add(tnTrfSettlment);
-                    lcTrfFromISIN.Add(Convert.ToString(loXmldt.Rows[i]["TrfFromISIN"]));
-                    lcTrfHolder.Add(Convert.ToString(loXmldt.Rows[i]["TrfHolder"]));
-                    lcrefno.Add(Convert.ToString(loXmldt.Rows[i]["refno"]));
-                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loXmldt.Rows[i]["TrfTransDate"])) ? "" : Convert.ToDateTime(loXmldt.Rows[i]["TrfTransDate"]).ToString("dd-MMM-yyyy HH:mm:ss")));
-                    lcTrfdpName.Add(Convert.ToString(loXmldt.Rows[i]["TrfdpName"]));
-                    lcTrfAccountno.Add(Convert.ToString(loXmldt.Rows[i]["TrfAccountno"]));
-                    lcTrfStkClientId.Add(Convert.ToString(loXmldt.Rows[i]["TrfStkClientId"]));
-                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loXmldt.Rows[i]["trfbooktype"]));
-                    lcTrfStkErrorString.Add(Convert.ToString(loXmldt.Rows[i]["error_strg"]));
-                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loXmldt.Rows[i]["TrfBeneficiaryhname"]));
-                    lcTrfPkey.Add(Convert.ToString(loXmldt.Rows[i]["TrfToPkey"]));
-                    lcTrfCommIssueid.Add(Convert.ToString(loXmldt.Rows[i]["TrfCommIssueid"]));
+                    lcTrfFromISIN.Add(Convert.ToString(loXmldt.Rows[i]["CISINCODE"]));
+                    lcTrfHolder.Add(Convert.ToString(loXmldt.Rows[i]["CCLIENTNAME"]));
+                    lcrefno.Add(Convert.ToString(loXmldt.Rows[i]["NSERIALNO"]));
+                    lcTrfTransDate.Add((string.IsNullOrWhiteSpace(Convert.ToString(loXmldt.Rows[i]["DTRANSFERDATE"])) ? "" : Convert.ToDateTime(loXmldt.Rows[i]["DTRANSFERDATE"]).ToString("dd-MMM-yyyy HH:mm:ss")));
+                    lcTrfdpName.Add(Convert.ToString(loXmldt.Rows[i]["CGIVDEPOSITORY"]));
+                    lcTrfAccountno.Add(Convert.ToString(loXmldt.Rows[i]["CDPID"]));
+                    lcTrfStkClientId.Add(Convert.ToString(loXmldt.Rows[i]["CCLIENTCODE"]));
+                    lcTrfBeneficiarygname.Add(Convert.ToInt16(loXmldt.Rows[i]["NSETTLEMENT"]));
+                    lcTrfStkErrorString.Add(Convert.ToString(loXmldt.Rows[i]["CTRANSFERFLAG"]));
+                    lcTrfBeneficiaryhname.Add(Convert.ToInt16(loXmldt.Rows[i]["NORIGINATEDFROM"]));
+                    lcTrfPkey.Add(Convert.ToString(loXmldt.Rows[i]["CALLOCCODE"]));
+                    lcTrfCommIssueid.Add(Convert.ToString(loXmldt.Rows[i]["CSCRIPCODE"]));
                     // Every detail row takes the caller's transfer date, not a date from the
                     // detail file.
                     lcTrnsdate.Add(tdTransferdate.ToString("dd-MMM-yyyy HH:mm:ss"));
-                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["TrfBookType"]));
-                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["TrfToISIN"]));
+                    lcTrfBookType.Add(Convert.ToString(loDataSets.Rows[0]["CBOOKTYPECODE"]));
+                    lcTrfToISIN.Add(Convert.ToString(loDataSets.Rows[0]["CISINCODE"]));
                     // Detail rows are written with status "I", receive position 0, and the fixed
                     // "BSE" exchange and book type code, whatever exchange the caller chose.
                     lcTrnsstatus.Add("I");
-                    lcCalQty.Add(Convert.ToDouble(loXmldt.Rows[i]["TotalTransferQuantity"]));
+                    lcCalQty.Add(Convert.ToDouble(loXmldt.Rows[i]["NGIVQTY"]));
                     lcReceivepos.Add(0);
                     lcTrfToBooktypecode.Add("BSE");
                     Tradeexch.Add("BSE");
@@ -450,7 +450,7 @@ namespace DAL
                     lcTrfToStkTrNo.Add(0);
                     lcTrfToStkDpId.Add(0);
                     instruction.Add("I");
-                    lnTrfQty = lnTrfQty + Convert.ToDouble(loXmldt.Rows[i]["TotalTransferQuantity"]);
+                    lnTrfQty = lnTrfQty + Convert.ToDouble(loXmldt.Rows[i]["NGIVQTY"]);
                     i++;
                 }
 

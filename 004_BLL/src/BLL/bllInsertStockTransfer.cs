@@ -99,8 +99,8 @@ namespace BLL
             string UploadFilePath = bllBase.getDownloadPath("");
 
 
-            result = new dalInsertStockTransfer(this.CurrUserObj).SaveInsertStockDetails(UploadFilePath + cgridxml + @"\",
-                                UploadFilePath + cgridxml_allocate + @"\", param);
+            result = new dalInsertStockTransfer(this.CurrUserObj).SaveInsertStockDetails(UploadFilePath + cgridxml_allocate + @"\",
+                                UploadFilePath + cgridxml + @"\", param);
 
             if (ErrorHelper.HasError(result, out errMsg))
             {

@@ -141,10 +141,7 @@ namespace BLL
             try
             {
                 BackgroundWorker bw = new BackgroundWorker();
-                Exception lexError = null;
-                System.Threading.ManualResetEvent loDone = new System.Threading.ManualResetEvent(false);
-                bw.RunWorkerCompleted += (sender, e) => { lexError = e.Error; loDone.Set(); };
-                bw.DoWork += (sender, e) =>
+                DoWorkEventHandler loSend = (sender, e) =>
                 {
                     string lcMessagePay = string.Empty;
                     string lcClientId = string.Empty;
@@ -404,11 +401,9 @@ namespace BLL
                     bllBase.WriteLog("SEND_API_RESULT", string.Format("Acc_Year {0} FileName {1} Result {2} DirPath {3}", inServerType, FilePath, inResult, dirPath.DirPath));
                     object sendSmsZZQLD = new DAL.dalSendSMS(mlog).SMSLogWrite(inServerType, FilePath, inResult, dirPath.DirPath);
                 };
-                // The send runs on a background worker; the caller waits for it, and an exception
-                // thrown inside DoWork is raised here, so it reaches the catch below.
-                bw.RunWorkerAsync();
-                loDone.WaitOne();
-                if (lexError != null) throw lexError;
+                // The send runs here, so the caller gets the gateway's status, and an exception
+                // thrown while sending reaches the catch below.
+                loSend(bw, new DoWorkEventArgs(null));
 
             }
             catch (Exception ex)

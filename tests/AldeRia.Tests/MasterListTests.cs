@@ -251,5 +251,65 @@ namespace AldeRia.Tests
             Assert.Equal("D01", dealer.ELTALIODealerCode);
             Assert.Equal("CD01", dealer.ELTALIOCurrDealerCode);
         }
+
+        [Fact]
+        public void RiskTemplateListMapsTheRiskMasterColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from LDRMS.FT_T_RMTM", Given.Table(new[] { "RMT_RISK_CODE", "RMT_RISK_NARRATION", "RMT_NRMLLMT_COMMOD", "RMT_NRMLLMT_APPLIC",
+                "RMT_NRMLLMT_LASCLI", "RMT_NRMLLMT_NRICLI", "RMT_NRMLLMT_AGCLI", "RMT_FLTLLMT_MARGIN", "RMT_FLTLLMT_PTST", "RMT_MRGNPLUS", "RMT_INITIAL_MARGIN",
+                "RMT_AUTHORIZATION_TYPE", "RMT_NPOA_BENEFIT" }, new object[] { "R1", "Cautious", 1, 1, 0, 0, 1, 0, 0, 0, 1, 2, 0 }));
+
+            string[] roles;
+            ModFTPrefRiskTemplate template = Given.Unpack<ModFTPrefRiskTemplate>(
+                new bllFTPrefrenceRiskTempMaster(Given.User()).GetFTPrefrenceRiskTempMaster("V", out roles), 0).Single();
+
+            Assert.Equal("R1", template.TemplateCode);
+            Assert.Equal("Cautious", template.TemplateName);
+            Assert.Equal(2, template.AuthorizationType);
+            Assert.Equal("1", template.strAgeingClient);
+        }
+
+        [Fact]
+        public void HsnListMapsTheCodeAndTaxRates()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from POSTOOB..vw_hsnmaster", Given.Table(new[] { "Code", "CGST", "SGST", "IGST", "UTGST" }, new object[] { "997152", "9", "9", "18", "0" }));
+
+            string[] roles;
+            getHSNMaster hsn = Given.Unpack<getHSNMaster>(new bllInstrumentMaster(Given.User()).getHSNDetails(out roles), 0).Single();
+
+            Assert.Equal(997152d, hsn.NHSNCODE);
+            Assert.Equal(9d, hsn.NCGSTPERCENT);
+            Assert.Equal(18d, hsn.NIGSTPERCENT);
+        }
+
+        [Fact]
+        public void ReceiptCodeListMapsTheCodeColumns()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select a.tccode, a.tcdesc", Given.Table(new[] { "tccode", "tcdesc", "tnreprocess", "tnhoreprocess" }, new object[] { "RC1", "Cheque", 1, 0 }));
+
+            string[] roles;
+            ReciptExsitingSC code = Given.Unpack<ReciptExsitingSC>(new bllReciptExsiting(Given.User()).getReciptExsitingDetails(out roles), 0).Single();
+
+            Assert.Equal("RC1", code.CDESCCODE);
+            Assert.Equal("Cheque", code.CDESCRIPTION);
+            Assert.Equal(1, code.NREPROCESS);
+        }
+
+        [Fact]
+        public void TurnoverStartDateJournalListsTheClientsStartDates()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Select DISTINCT A.cagcode,B.cname,A.dstartdate,C.clocation ", Given.Table(new[] { "cagcode", "cname", "dstartdate", "clocation" },
+                new object[] { "C1", "Kapoor", new DateTime(2026, 4, 1), "PUNE" }));
+
+            modTurnOverBrokStartDt line = Given.Unpack<modTurnOverBrokStartDt>(new bllTurnOverBrokStartDt(Given.User()).GetJournalDetail("J")).Single();
+
+            Assert.Equal("C1", line.OOWNCODE);
+            Assert.Equal("Kapoor", line.FIBSACCT);
+            Assert.Equal(new DateTime(2026, 4, 1), line.DSTARTDATE);
+        }
     }
 }

@@ -99,8 +99,8 @@ namespace BLL
             string UploadFilePath = bllBase.getDownloadPath("");
 
 
-            result = new dalInsertStockTransfer(this.CurrUserObj).SaveInsertStockDetails(UploadFilePath + cgridxml + ".xml",
-                                UploadFilePath + cgridxml_allocate + ".xml", param);
+            result = new dalInsertStockTransfer(this.CurrUserObj).SaveInsertStockDetails(UploadFilePath + cgridxml_allocate + ".xml",
+                                UploadFilePath + cgridxml + ".xml", param);
 
             if (result != "Data Saved" && ErrorHelper.HasError(result, out errMsg))
             {

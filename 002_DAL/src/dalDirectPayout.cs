@@ -155,9 +155,9 @@ namespace DAL
                        Convert.ToDateTime(param.DrCr),
                      Convert.ToInt32(param.igramt),
                       param.tcDematfilter, "SQL-TRANS",
-                      1, param.tnClearbalance, param.tnIgnorefirmnumber,
-                       param.tcFirmfilter, param.tnIncludefobal, "", gobjldcommon,
-                      param.tcDematfilter, param.tnIncludemargin, param.tcSettlementfilter, gobjalderia,
+                      1, Convert.ToInt16(param.tnClearbalance), Convert.ToInt16(param.tnIgnorefirmnumber),
+                       param.tcFirmfilter, Convert.ToInt16(param.tnIncludefobal), "", gobjldcommon,
+                      param.tcDematfilter, Convert.ToInt32(param.tnIncludemargin), param.tcSettlementfilter, gobjalderia,
                       Convert.ToDouble(param.haircut),
                       Convert.ToDouble(param.igramt),
                       tcXmlFile, (int)param.tnIgnorePartialdelivery  ,BrchXmlFile, (int)param.tnTransfermodeclearance);
@@ -186,7 +186,7 @@ namespace DAL
             // Calling ToString on EXCHCODE and GROUPCODE requires both to be non-null.
             dLd.OptionHistory(Constants.gccmManualPosting,
                  strDesc,
-                  22505, "", param.SelectedBseEXchItem.EXCHCODE.ToString(), param.SelectedBseEXchItem.GROUPCODE.ToString(), param.SelectedBseEXchItem.VALLAN, true);
+                  22505, "", param.SelectedBseEXchItem.EXCHCODE.ToString(), param.SelectedBseEXchItem.GROUPCODE.ToString(), Convert.ToDouble(param.SelectedBseEXchItem.VALLAN), true);
             Shortage.Shortdelivery gobjshortage = new Shortage.Shortdelivery();
             DataTable dtImportnotonallezdt = gobjshortage.Notionaldematfile(1, 1, "SQL-TRANS", "", "", "notionalexportdemat", param.SelectedBseEXchItem.EXCHCODE, param.SelectedBseEXchItem.GROUPCODE, param.SelectedBseEXchItem.VALLAN, param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, gobjldcommon, param.tcSettlementfilter, gobjalderia, out DtFile, path, Convert.ToDateTime(param.Trasdt));
 

@@ -34,6 +34,30 @@ namespace DAL
         }
 
         /// <summary>
+        /// Hands one mail (its addresses, subject, text, attachment, client, report code and
+        /// category) to the database's mail procedure and returns the status it leaves, the send
+        /// status the screens write against the client. With tlKillSession the session is closed
+        /// afterwards.
+        /// </summary>
+        public string SendEmail(Model.EmailParameter ep, bool tlKillSession = true)
+        {
+            try
+            {
+                cb4c2e49d99991bd941af79c0ce3d649d.Ld_Procedure("SendEmail", new string[0],
+                    "tcToaddress", ep.ToAddress, "tcCcaddress", ep.CcAddress, "tcBccaddress", ep.BccAddress,
+                    "tcSubject", ep.Subject, "tcMessage", ep.Message, "tcAttachmentpath", ep.AttachmentPath,
+                    "tcClientcode", ep.ClientCode, "tcReportcode", ep.ReportCode, "tcCategory", ep.Category,
+                    "tdTransactiondate", ep.TransactionDate);
+                return cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
+            }
+            finally
+            {
+                if (tlKillSession)
+                    DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
+            }
+        }
+
+        /// <summary>
         /// Records one file imported or exported (its date, type, name, exchange, operation, the
         /// records processed and saved and its size) and returns the status text.
         /// </summary>

@@ -252,5 +252,19 @@ namespace Shortage
         {
             GC.SuppressFinalize(this);
         }
+
+        /// <summary>Writes the notional demat file of the settlement into the folder given; DtFile holds the files written.</summary>
+        public DataTable Notionaldematfile(int tnDatasessionid, int tnAngleselection, string tcBackend, string tcMainstring, string tcSubstring,
+            string tcOption, string tcExchangecode, string tcBooktypecode, string tcSettlement, string tcNodelfilter, string tcPhysicalfilter,
+            string tcDematfilter, ldclasslibrary loLdcommon, string tcSettlementfilter, ldclasslibrary loAldeRia, out DataTable DtFile,
+            string tcFilepath, DateTime tdTransactiondate)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Notionaldematfile", new string[0], "tnAngleselection", tnAngleselection,
+                "tcOption", tcOption, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode, "tcSettlement", tcSettlement,
+                "tcNodelfilter", tcNodelfilter, "tcPhysicalfilter", tcPhysicalfilter, "tcDematfilter", tcDematfilter,
+                "tcSettlementfilter", tcSettlementfilter, "tcFilepath", tcFilepath, "tdTransactiondate", tdTransactiondate);
+            DtFile = ldclasslibrary.Ld_Table(loResult, 1);
+            return loResult.Tables[0];
+        }
     }
 }

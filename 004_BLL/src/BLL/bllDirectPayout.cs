@@ -106,13 +106,13 @@ namespace BLL
             DataTable dt = new DataTable();
             DataTable dt1 = new DataTable();
 
-            // The returned value is ignored; the call is made only for its effect on the
-            // settlement lock before the payout query runs.
-            var dummyvar = new dalLDClassLibrary(CurrUserObj).CheckLockSettlement(param.tcSettlementfilter);
+            // The call is made only for its effect on the settlement lock before the payout query
+            // runs; it gives nothing back.
+            new dalLDClassLibrary(CurrUserObj).CheckLockSettlement(param.tcSettlementfilter);
 
             // The DAL reads the branch list from the XML file just written; it gets the full
             // physical path (download root + \Files\name + ".xml").
-            dt = new dalDirectPayout(CurrUserObj).getDirectPayoutddetails(bsepath + serverFilePath + ".xml", param, ref dt1);
+            dt = new dalDirectPayout(CurrUserObj).getDirectPayoutddetails(bsepath + serverFilePath + ".xml", param, out dt1);
 
             // Only one of the two result lists is filled; the other goes back empty, but both are
             // always packed so the client sees a fixed two-container layout.

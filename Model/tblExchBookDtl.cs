@@ -6,15 +6,15 @@ namespace Model
     public class tblExchBookDtl
     {
         public string CGROUPCODE { get; set; }
-        public string DTRANDATE { get; set; }
-        public string DENDDATE { get; set; }
+        public DateTime DTRANDATE { get; set; }
+        public DateTime DENDDATE { get; set; }
         public string CEXCHCODE { get; set; }
         public string CGROUPNAME { get; set; }
-        public string NSETTLEMENT { get; set; }
+        public double NSETTLEMENT { get; set; }
         public string tnlevel1deduction { get; set; }
         public string SERIESCODE { get; set; }
         public string JVNUMBER { get; set; }
-        public string DJVDATE { get; set; }
+        public DateTime DJVDATE { get; set; }
         public string AccountCode { get; set; }
         public string CSUBBROKCODE2 { get; set; }
         public string CSUBBROKCODE3 { get; set; }
@@ -26,7 +26,7 @@ namespace Model
         public int NCOUNTER { get; set; }
         public string CFIRMNUMBER { get; set; }
         public string NarrationCode { get; set; }
-        public string DOPENINGDATE { get; set; }
+        public DateTime DOPENINGDATE { get; set; }
         public string DEFAULTSERIESCODE { get; set; }
         public string CSTATUS { get; set; }
     }

@@ -60,9 +60,10 @@ namespace DAL
                 // Failures are reported through gcErrormessage rather than thrown by the report
                 // library, so the message is checked after every call.
                 _ErrorMessage = _UserObj.gcErrormessage;
-                // With ShowMsg false an error message is ignored and whatever table came back is
-                // returned.
-                if (ShowMsg ? ErrorHelper.HasError(_ErrorMessage) : false)
+                // The report gives no table back on every failure, its message then being the
+                // reason; on success its message counts the rows. With ShowMsg false a failure is
+                // ignored and whatever table came back is returned.
+                if (ShowMsg ? _SourceData == null : false)
                     throw new Exception(_ErrorMessage);
             }
             finally

@@ -68,7 +68,7 @@ namespace DAL
 
 			new dalLDClassLibrary(CurrUserObj).OptionHistory("DP-Memory-calulate-button-click", strLog + " isotpverified", 2347, "", "", "", 0, true, 1);
 
-			param.tcOtpfilter = param.tcSettlementfilter.Replace("and Z.COnfirmed ='P'", "and Z.IsOtpverified <> 'V'").Replace("avail_ledbal_3", "AvailableLedgerBalance").Replace("CdsContractnote", "CdsContractnoteIsotpverified").Replace("CdsContractnote", "CdsContractnoteIsotpverified");
+			param.tcOtpfilter = param.tcSettlementfilter.Replace("and Z.COnfirmed ='P'", "and Z.IsOtpverified <> 'V'").Replace("avail_ledbal_3", "AvailableLedgerBalance").Replace("CdsContractnote", "CdsContractnoteIsotpverified");
 			if (param.tnSMSemailsend == 1)
 			{
 				data = Sp.CuspaSmsemail(1, param.tcCashSettlementfilterExport, gobjldcommon, Convert.ToDateTime(param.FromDate));

@@ -130,6 +130,8 @@ namespace DAL
 						break;
 				}
 				vmessage = LDClassLib.Initconnection(moduser.DataString, moduser.UserName, moduser.Password, moduser.FirmNumber, moduser.FinancialYear, clogindate, gcConnstring, inoofDigits, dServerDateAndTime, cconnName, gloleClass, cloginComputer, inofdaysinserver);
+				// The libraries tell a branch user's session from the head office's by its branch id.
+				LDClassLib.gcBranchid = moduser.BranchID ?? "";
 
 				// An error text left by the library becomes a fault even when the call returned
 				// normally. It is then logged and rethrown by the catch below.

@@ -48,7 +48,7 @@ namespace DAL
 
                 ds = loldparameterload.getJournalcheckermaker(param.tdStartdate, param.tdEnddate, 1, 0, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11384), "", "", "", param.tnParticularexchange, param.tcExchangecode, param.tnEntirebranch, param.tcBranchcode, param.tnProductcode, Convert.ToString(param.tcProductfilter), loldclasslibrary, param.tnOnlySpecialjv, param.tnVoucherfilter, param.tcStartjvnumber, param.tcEndjvnumber, param.tcFiltercriteria);
                 gcErrormessage = loldclasslibrary.gcErrormessage;
-                if (ErrorHelper.HasError(gcErrormessage))
+                if (ErrorHelper.HasErrorNoDet(gcErrormessage))
                 {
 
                     throw new Exception(gcErrormessage);

@@ -19,10 +19,10 @@ namespace AldeRia.Tests
         {
             ldclasslibrary session = JalletroJob.LoggedOnSession();
             session.gcBranchid = "HO";
-            OracleStandIn.Load("select * from setupparameters", JalletroJob.Table(new[] { "bolt55", "bolt18" }, new object[] { "N", "" }));
-            OracleStandIn.Load("from seed_table", JalletroJob.Table(new[] { "versiondate" }, new object[] { "2026-05-04" }));
-            OracleStandIn.Load("from scripmaster where firmnumber", JalletroJob.Table(new[] { "scripid", "history" }, new object[] { "S1", 3 }));
-            OracleStandIn.Load("from tbl_bpledge_master", JalletroJob.Table(new[] { "xmlstring", "transactionamt" },
+            OracleStandIn.Load("select * from setupparameters", Given.Table(new[] { "bolt55", "bolt18" }, new object[] { "N", "" }));
+            OracleStandIn.Load("from seed_table", Given.Table(new[] { "versiondate" }, new object[] { "2026-05-04" }));
+            OracleStandIn.Load("from scripmaster where firmnumber", Given.Table(new[] { "scripid", "history" }, new object[] { "S1", 3 }));
+            OracleStandIn.Load("from tbl_bpledge_master", Given.Table(new[] { "xmlstring", "transactionamt" },
                 new object[] { "C001|INE001", -1234567.5 }));
             string folder = JalletroJob.TempFolder();
             string file;

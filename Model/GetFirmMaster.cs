@@ -7,9 +7,9 @@ namespace Model
     {
         public string CUSERFIRMCODE { get; set; }
         public string CFIRMNAME { get; set; }
-        public int NCOMMODITY { get; set; }
+        public double NCOMMODITY { get; set; }
         public string CSHORTNAME { get; set; }
-        public string NNBFCFIRM { get; set; }
+        public int NNBFCFIRM { get; set; }
         public string cFirmnumber { get; set; }
         public string FirmName { get; set; }
         public int FirmId { get; set; }

@@ -11,5 +11,7 @@ namespace DAL
         public static string AP0021 { get { return string.Empty; } }
         public static string AP0023 { get { return string.Empty; } }
         public static string SystemInfo { get { return string.Empty; } }
+        public static string cLdTableNoTransactionData { get { return string.Empty; } }
+        public static string cErrMsgList { get { return string.Empty; } }
     }
 }

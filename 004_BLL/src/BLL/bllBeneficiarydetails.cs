@@ -137,7 +137,7 @@ namespace BLL
                 tnInclDirectpayout, tcUploadTrantype, tcScripfilter, tcClientfilter, tnEntirebranch, tcBranchfilter,
                 tnEntireregion, tcRegionfilter, tnEntirezone, tcZonefilter, tcOptionType, tdMarketdate, tnIncludenotionalentries);
 
-            Ledger _Ledger = new Ledger();
+            BLL.DosReports.dosBeneficiaryDetails.Ledger _Ledger = new BLL.DosReports.dosBeneficiaryDetails.Ledger();
             _Ledger.tcReportselect = p_OutputType;
             // The ".csv" extension is always appended, so tcFileName must be given without one;
             // the same path is then read back for zipping.

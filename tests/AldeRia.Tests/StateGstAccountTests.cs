@@ -1,0 +1,30 @@
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The hierarchy master's state GST accounts save, through its data layer over the Oracle stand-in.</summary>
+    [Collection("OracleStandIn")]
+    public class StateGstAccountTests
+    {
+        // Deleting a commodity's state GST accounts removes them for the commodity and exchange
+        // and copies none in; the save reports the action done.
+        [Fact]
+        public void DeleteRemovesTheCommoditysAccountsAndReportsIt()
+        {
+            Given.Prepare();
+
+            string status = new bllHirerchymaster(Given.User()).SaveStateGstAcc(new modStateGstAcc
+            {
+                tcOptionName = "STATE", cUserAction = "Delete", CCOMMODITYITEM = "GOLD", CEXCHANGECODE = "MCX"
+            });
+
+            Assert.Equal("Record Deleted Successfully", status);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.StartsWith("Delete from GSTACC WHERE CCOMMODITYITEM = :cCommodityItem"));
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.StartsWith("INSERT INTO GSTACC"));
+        }
+    }
+}

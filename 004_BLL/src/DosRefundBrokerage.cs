@@ -1,5 +1,6 @@
 using Model;
 using AldeRia.bll;
+using static AldeRia.bll.Constants;
 using System;
 using System.Collections.Generic;
 using System.Data;

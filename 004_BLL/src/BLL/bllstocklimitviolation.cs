@@ -34,7 +34,7 @@ namespace BLL
             List<GetFirmMaster> fillIRF = bllCommon.FillGetFirmMasterSC(dt);
             // Finance-company firms only, leaving out the user's own firm; codes are compared as
             // exact text against the firm number.
-            List<GetFirmMaster> SelectedbyIfNBFC = fillIRF.Where(x => x.NNBFCFIRM == "1" && !(x.CUSERFIRMCODE.Equals(Convert.ToString(CurrUserObj.FirmNumber)))).ToList();
+            List<GetFirmMaster> SelectedbyIfNBFC = fillIRF.Where(x => x.NNBFCFIRM == 1 && !(x.CUSERFIRMCODE.Equals(Convert.ToString(CurrUserObj.FirmNumber)))).ToList();
 
             // The firm master is read a second time so the second list holds every firm, without
             // the finance-company filter.

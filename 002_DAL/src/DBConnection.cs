@@ -129,6 +129,7 @@ namespace DAL
 						LDClassLib.glEnablesecurity = true;
 						break;
 				}
+				LDClassLib.gcBranchid = moduser.BranchID;
 				vmessage = LDClassLib.Initconnection(moduser.DataString, moduser.UserName, moduser.Password, moduser.FirmNumber, moduser.FinancialYear, clogindate, gcConnstring, inoofDigits, dServerDateAndTime, cconnName, gloleClass, cloginComputer, inofdaysinserver);
 
 				// An error text left by the library becomes a fault even when the call returned

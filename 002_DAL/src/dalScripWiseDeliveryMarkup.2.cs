@@ -127,7 +127,7 @@ namespace DAL
 
 
                     // The client list is always table 0 and the instrument list table 1.
-                    lc.Tables.Add(lcTable);
+                    lc.Tables.Add(lcTable.DefaultView.ToTable("Table"));
 
                     // Initializes the connection again so the second pick list is read on a
                     // freshly initialized connection.
@@ -149,7 +149,7 @@ namespace DAL
 
 
 
-                    lc.Tables.Add(lcTable1);
+                    lc.Tables.Add(lcTable1.DefaultView.ToTable("Table1"));
 
                 }
                 finally

@@ -27,5 +27,17 @@ namespace AldeRia.Tests
             Assert.Equal("Records Returned = 0", empty.Message);
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("client_list_debit.firm_Number = ( :pFirm )"));
         }
+
+        [Fact]
+        public void CustodianDvpListReadsClientsThenScripsByTheirAngles()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getClientlisttable", new DataTable());
+
+            clsZipFile zip = new bllCustodianDVPTradeBreakup(Given.User()).getCustodialClientlisttable("C", "F", 1, 2);
+
+            Assert.Empty(Given.Unpack<Scriplist>(zip, 1));
+            Assert.Equal(new object[] { 1, 2 }, OracleStandIn.Runs.Where(r => r.CommandText == "getClientlisttable").Select(r => r["tnAngleselection"]).ToArray());
+        }
     }
 }

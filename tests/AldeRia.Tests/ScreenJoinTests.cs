@@ -39,5 +39,20 @@ namespace AldeRia.Tests
             Assert.Empty(Given.Unpack<Scriplist>(zip, 1));
             Assert.Equal(new object[] { 1, 2 }, OracleStandIn.Runs.Where(r => r.CommandText == "getClientlisttable").Select(r => r["tnAngleselection"]).ToArray());
         }
+
+        [Fact]
+        public void MasterFileTransmissionListsTheTransmittedRows()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM NETTRF.IC_RDM_MONEYTRANSMIN", Given.Table(new[] { "IN_TRANSMITID", "IN_SERIALNO", "IN_APPLICANTNO", "IC_PANNO", "ID_BALDATE", "IC_REMARK" },
+                new object[] { 7m, 1m, 11m, "ABCDE1234F", new DateTime(2026, 4, 1), " SENT " }));
+
+            clsZipFile zip = new bllMasterFileTransmission(Given.User()).GetMasterFileTransmissionUpdate(new MasterFileTransmissionPara { icfirmnumber = "1001", icfinancialyear = "2026", icchecktransmission = "Y" });
+
+            ModMasterFileTransaction row = Given.Unpack<ModMasterFileTransaction>(zip, 0).Single();
+            Assert.Equal(7, row.SUBCODE);
+            Assert.Equal("SENT", row.OPERATIONNAME);
+            Assert.Equal(new DateTime(2026, 4, 1), row.STARTTIME);
+        }
     }
 }

@@ -50,29 +50,29 @@ namespace BLL
         {
             List<ModMasterFileTransaction> lstModMasterFileTransaction = null;
             // This parsed date is never used by the mapping below.
-            DateTime ls = DateTime.ParseExact("1-Jan-1980", @"dd-MMM-yyyy", new System.Globalization.CultureInfo("en-US"));
+            DateTime ls = DateTime.ParseExact("1-Jan-1980", @"d-MMM-yyyy", new System.Globalization.CultureInfo("en-US"));
 
-            // Maps each row to one progress entry. Every row needs all six columns, or the indexer
-            // throws; an empty table yields an empty list.
+            // Maps each row of the transmission query to one progress entry: its transmit id, remark
+            // and balance date; the query gives no end time, row total or duration, which stay empty.
             lstModMasterFileTransaction = dt.Rows.Cast<DataRow>().Select(r => new ModMasterFileTransaction
             {
                 SUBCODE = 
-                    bllBase.Int32(r["subcode"]),
+                    bllBase.Int32(r["IN_TRANSMITID"]),
 
                 OPERATIONNAME =
-                    bllBase.String(r["operationname"], true),
+                    bllBase.String(r["IC_REMARK"], true),
                     
                 STARTTIME =
-                    bllBase.DateTime(r["starttime"]) ,     
+                    bllBase.DateTime(r["ID_BALDATE"]) ,     
 
                 ENDTIME =
-                    bllBase.DateTime(r["endtime"]) ,  
+                    BLLConverter.GetDateTime(r, "endtime") ,  
 
                 TOTALROWS =
-                    bllBase.Double(r["totalrows"]) ,
+                    BLLConverter.GetDouble(r, "totalrows") ,
 
                 TIMEINSECONDS =
-                    bllBase.String(r["timeinseconds"], true),
+                    BLLConverter.GetString(r, "timeinseconds"),
 
             }).ToList();
 

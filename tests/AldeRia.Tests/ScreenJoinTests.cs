@@ -54,5 +54,25 @@ namespace AldeRia.Tests
             Assert.Equal("SENT", row.OPERATIONNAME);
             Assert.Equal(new DateTime(2026, 4, 1), row.STARTTIME);
         }
+
+        [Fact]
+        public void BranchMasterViewMarksSegmentsEndedBeforeToday()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from isbrmast ob", Given.Table(new[] { "icbranchcode" }));
+            int count;
+            new bllBranchMaster(Given.User()).GetBranchMasterView(null, false, "", out count, false, "");
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("from isbrmast ob")).CommandText;
+            string[] columns = Regex.Match(sql, @"select (.*?) from isbrmast", RegexOptions.Singleline).Groups[1].Value.Split(',').Select(c => c.Trim().Split(' ').Last()).ToArray();
+            Given.Prepare();
+            OracleStandIn.Load("from isbrmast ob", Given.Table(columns, columns.Select(c => c.StartsWith("id") ? (object)new DateTime(2026, 4, 1) : "1").ToArray()));
+            OracleStandIn.Load("from branchsegactivate", Given.Table(new[] { "bhvsegment", "code", "fromdate", "todate", "segmentdesccbj", "active" },
+                new object[] { "1", "NSE", "01/04/2020", DateTime.Today.AddDays(-2).ToString(), "CASH", "Y" },
+                new object[] { "2", "BSE", "01/04/2020", DateTime.Today.AddDays(30).ToString(), "CASH", "Y" }));
+
+            clsZipFile zip = new bllBranchMaster(Given.User()).GetBranchMasterView(null, false, "", out count, false, "");
+
+            Assert.Equal(new[] { 1, 0 }, Given.Unpack<getSegmentActivation>(zip, 1).Select(s => s.seqno).ToArray());
+        }
     }
 }

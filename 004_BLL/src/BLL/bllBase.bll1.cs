@@ -19,10 +19,12 @@ namespace BLL
             get { return string.Empty; }
         }
 
-        /// <summary>Hidden message text number tnMessageNo: not part of the source, returns "".</summary>
+        /// <summary>Numbered message tnMessageNo. Message 28045 is the reference (transaction) date the
+        /// masters' mappers parse as dd/MM/yyyy: a value not in the source, written for this build as
+        /// today's date. Other messages are hidden text: not part of the source, they return "".</summary>
         public static string GetErrorMsg(short tnMessageNo)
         {
-            return string.Empty;
+            return tnMessageNo == 28045 ? System.DateTime.Today.ToString("dd/MM/yyyy", new System.Globalization.CultureInfo("en-IN")) : string.Empty;
         }
 
         /// <summary>Hidden data-parameter text number tnParamNo: not part of the source, returns "".</summary>

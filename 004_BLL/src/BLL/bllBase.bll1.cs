@@ -3,7 +3,8 @@ namespace BLL
     /// <summary>
     /// Numbered message and data-parameter lookups of bllBase, and the marker and error-prefix
     /// texts the zip export returns in ZipName. Their text is hidden and not part of the source:
-    /// each holds no text and returns the empty string.
+    /// each holds no text and returns the empty string, but message 28045, the reference date, a
+    /// value not in the source and written for this build.
     /// </summary>
     public partial class bllBase
     {

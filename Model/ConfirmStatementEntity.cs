@@ -4,7 +4,7 @@ namespace Model
     public class ConfirmStatementEntity
     {
         public string ClientCode { get; set; }
-        public string ListOfTransactionEntity { get; set; }
-        public string ListOfNotionalProfitLoss { get; set; }
+        public System.Collections.Generic.List<TransactionEntity> ListOfTransactionEntity { get; set; }
+        public System.Collections.Generic.List<NotionalProfitLossDerEntity> ListOfNotionalProfitLoss { get; set; }
     }
 }

@@ -22,10 +22,10 @@ namespace Model
         public string ReportType { get; set; }
         public int ClientListAngleSelection { get; set; }
         public string SortingBy { get; set; }
-        public int tcClientfilter { get; set; }
+        public string tcClientfilter { get; set; }
         public int tnPrintbouncedContract { get; set; }
         public int tnOnlyFailure { get; set; }
-        public DateTime MergedContract { get; set; }
+        public int MergedContract { get; set; }
         public DateTime TransactionDate { get; set; }
         public string OperatorCriteria { get; set; }
         public bool tlIncludebf { get; set; }

@@ -81,7 +81,7 @@ namespace Model
         public double SQuantity { get; set; }
         public double SNetRate { get; set; }
         public double SAmount { get; set; }
-        public double BuySell { get; set; }
+        public string BuySell { get; set; }
         public string Cregioncode { get; set; }
         public string Cregionname { get; set; }
         public string Czonalcode { get; set; }

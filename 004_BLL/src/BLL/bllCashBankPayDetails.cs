@@ -624,7 +624,7 @@ namespace BLL
                                                 , Compressor.ExeByte<System.Collections.Generic.List<Model.getNarrationmaster>>(bllCommon.FillgetNarrationmasterSC(Table), "")
                                                 , Compressor.ExeByte<System.Collections.Generic.List<Model.BankDetails>>(tableModelPartner, "")
                                                 , Compressor.ExeByte<System.Collections.Generic.List<Model.Purposecode>>(tableModelPurpose, "")
-                                                , Compressor.ExeByte<System.Collections.Generic.List<Model.ChargeLabelPair>>(tablepaymode, "")
+                                                , Compressor.ExeByte<System.Collections.Generic.List<Model.tblld>>(tablepaymode, "")
 
                                                 );
 

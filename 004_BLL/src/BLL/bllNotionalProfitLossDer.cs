@@ -628,7 +628,7 @@ namespace BLL
             List<NotionalProfitLossDerEntity> vActAc = new List<NotionalProfitLossDerEntity>();
             DataTable dt = new DataTable();
             int angleSelection = 0;
-            Ledger print;
+            DosReports.QweryData.ClientWiseDetails.NotionalProfitLoss.NotionalProfitLossDosPrint.Ledger print;
 
             if (objNotionalPrfLossFilterCriteria.FormType == FormTypeName.ClientWise || objNotionalPrfLossFilterCriteria.FormType == FormTypeName.ScriptWise)
             {
@@ -659,7 +659,7 @@ namespace BLL
 
             vActAc = FillNotionalPrtLoss(dt);
 
-            print = new Ledger(CurrUserObj);
+            print = new DosReports.QweryData.ClientWiseDetails.NotionalProfitLoss.NotionalProfitLossDosPrint.Ledger(CurrUserObj);
             print.tcOutputfile = objNotionalPrfLossFilterCriteria.FileName + ".txt";
             print.tnTotcopies = objNotionalPrfLossFilterCriteria.NoOfCopies;
             print.gcFinancialyear = CurrUserObj.FinancialYear;

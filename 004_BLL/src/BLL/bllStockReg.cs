@@ -179,7 +179,7 @@ namespace BLL
                 }
                 List<List<modStockReg>> chunks = new List<List<modStockReg>>();
                 if (tnEntireClient == 1)
-                    chunks = new ReportHelper().LogicmodStockReg(lstdata);
+                    chunks = new Report.Helper.ReportHelper().LogicmodStockReg(lstdata);
                 else chunks.Add(lstdata);
 
                 foreach (var chunk in chunks)

@@ -4,7 +4,8 @@ namespace DAL
     /// The delivery brokerage screen's constants whose values no file shows.
     /// Names compared for equality, which hold their own member name: the user actions a screen
     /// hands its save as text (ADD, EDIT, DEL; as Literal), the browse's status filter keys
-    /// (strStatus, strNotStatus) and the option type (strAddOnBrokerage).
+    /// (strStatus, strNotStatus), the option type (strAddOnBrokerage) and the main menu the notional
+    /// profit and loss screen logs its history under (ModuleEquityDer).
     /// History texts' labels, whose text no file shows, hold no text: strADD, strEDIT, strDELETE.
     /// </summary>
     public static class LdConstants
@@ -19,5 +20,6 @@ namespace DAL
         public const string strADD = "";
         public const string strEDIT = "";
         public const string strDELETE = "";
+        public const string ModuleEquityDer = "ModuleEquityDer";
     }
 }

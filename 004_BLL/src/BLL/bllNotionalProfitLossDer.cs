@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using System.Data;
 using Model;
+using DAL;
 
 namespace BLL
 {

@@ -76,7 +76,7 @@ namespace DAL
             }
         }
 
-        // writeProgresFile is built in dalGroupMenuRoleUser.s4login.cs (this copy named its file by
+        // writeProgresFile is built in dalGroupMenuRoleUser.Members.cs (this copy named its file by
         // Ldcommon.Constants.s_PROGRESS_LOG, a file name no file shows).
 
         public string InsertChatMessage(string lcMessage)

@@ -37,5 +37,71 @@ namespace melnorio
         {
             GC.SuppressFinalize(this);
         }
-    }
+
+        // The exports DAL's dealer master export screen runs, in the forms it calls them: each hands
+        // its values to the database procedure of its own name through the session
+        // (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
+        public DataTable Dpidmapping(DateTime tdTransactiondate, string tcFilepath, string tcFilename1,
+            ldclasslibrary loLdcommon, out DataTable tblFilename, string tcFirmfilter)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Dpidmapping", new string[0],
+                "tdTransactiondate", tdTransactiondate, "tcFilepath", tcFilepath, "tcFilename1", tcFilename1,
+                "tcFirmfilter", tcFirmfilter);
+            tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
+            return loResult.Tables[0];
+        }
+
+        public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
+            string tcVersionnumber, int tnExportclearbalance, DateTime tdEnddate, string tcExchange,
+            int tnSebiproductflag, string tcSebiproduct, bool tlFlag, int tnIgnoreprovider,
+            DateTime tdTransactiondate, int tnExcludesuspendedscrip, int tnLoginfirm, double tnHaircut, int tnValue)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Financialposition", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tnExportclearbalance", tnExportclearbalance, "tdEnddate", tdEnddate, "tcExchange", tcExchange,
+                "tnSebiproductflag", tnSebiproductflag, "tcSebiproduct", tcSebiproduct, "tlFlag", tlFlag,
+                "tnIgnoreprovider", tnIgnoreprovider, "tdTransactiondate", tdTransactiondate,
+                "tnExcludesuspendedscrip", tnExcludesuspendedscrip, "tnLoginfirm", tnLoginfirm,
+                "tnHaircut", tnHaircut, "tnValue", tnValue, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Clientexportenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutechangefile,
+            string tcVersionnumber, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnModifieddata,
+            int tnMarketwatch, int tnCodefilter)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Clientexportenabled", new string[] { "tcOutechangefile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnModifieddata", tnModifieddata, "tnMarketwatch", tnMarketwatch, "tnCodefilter", tnCodefilter,
+                "tcOutechangefile", null);
+            tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
+            string tcVersionnumber, int tnExportclearbalance, DateTime tdEnddate, string tcExchange,
+            int tnSebiproductflag, string tcSebiproduct, bool tlFlag, int tnIgnoreprovider,
+            DateTime tdTransactiondate, int tnExcludesuspendedscrip, int tnLoginfirm, double tnHaircut, int tnValue,
+            string tcIncludeearlycredit)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Financialposition", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tnExportclearbalance", tnExportclearbalance, "tdEnddate", tdEnddate, "tcExchange", tcExchange,
+                "tnSebiproductflag", tnSebiproductflag, "tcSebiproduct", tcSebiproduct, "tlFlag", tlFlag,
+                "tnIgnoreprovider", tnIgnoreprovider, "tdTransactiondate", tdTransactiondate,
+                "tnExcludesuspendedscrip", tnExcludesuspendedscrip, "tnLoginfirm", tnLoginfirm,
+                "tnHaircut", tnHaircut, "tnValue", tnValue, "tcIncludeearlycredit", tcIncludeearlycredit,
+                "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+}
 }

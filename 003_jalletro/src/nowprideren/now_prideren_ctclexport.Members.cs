@@ -81,5 +81,228 @@ namespace nowprideren
         {
             GC.SuppressFinalize(this);
         }
-    }
+
+        // The exports DAL's dealer master export screen runs, in the forms it calls them: each hands
+        // its values to the database procedure of its own name through the session
+        // (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
+        public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcClientfilter, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
+            string tcVersionnumber, string tcPriderenfile, int tnExportclearbalance, DateTime tdEnddate,
+            string tcExchange, int tnSebiproductflag, string tcProductclassification, bool tlFlag,
+            int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Financialposition", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcClientfilter", tcClientfilter,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tcPriderenfile", tcPriderenfile, "tnExportclearbalance", tnExportclearbalance,
+                "tdEnddate", tdEnddate, "tcExchange", tcExchange, "tnSebiproductflag", tnSebiproductflag,
+                "tcProductclassification", tcProductclassification, "tlFlag", tlFlag,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
+            string tcVersionnumber, bool tlFlag, int tnExportclearbalance, DateTime tdEnddate, string tcExchange,
+            int tnSebiproductflag, string tcSebiproduct, bool tlFlag2, int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Financialposition", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tlFlag", tlFlag, "tnExportclearbalance", tnExportclearbalance, "tdEnddate", tdEnddate,
+                "tcExchange", tcExchange, "tnSebiproductflag", tnSebiproductflag, "tcSebiproduct", tcSebiproduct,
+                "tlFlag2", tlFlag2, "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable InvBoholding(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
+            string tcVersionnumber, bool tlFlag, DateTime tdEnddate, int tnCodefilter, int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("InvBoholding", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tlFlag", tlFlag, "tdEnddate", tdEnddate, "tnCodefilter", tnCodefilter,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable CommodityFinance(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutdealerfile,
+            string tcVersionnumber, bool tlFlag, int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("CommodityFinance", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tlFlag", tlFlag, "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Dealerclmapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
+            string tcFirmfilter, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, int tnEntiredealer, string tcVersionnumber,
+            out string tcOutdealerfile, bool tlExcludeclients, int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Dealerclmapping", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntirefirm", tnEntirefirm, "tcFirmfilter", tcFirmfilter,
+                "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tnEntiredealer", tnEntiredealer,
+                "tcVersionnumber", tcVersionnumber, "tlExcludeclients", tlExcludeclients,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Dealersegmentmapping(ldclasslibrary loLdcommon, string tcFilepath,
+            string tcEntiredealercode, string tcFromdealercode, string tcTodealercode, string tcVersionnumber,
+            bool tlFlag, int tnEntirefirm, string tcFirmfilter, out string tcOutdealerfile)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Dealersegmentmapping", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tcEntiredealercode", tcEntiredealercode,
+                "tcFromdealercode", tcFromdealercode, "tcTodealercode", tcTodealercode,
+                "tcVersionnumber", tcVersionnumber, "tlFlag", tlFlag, "tnEntirefirm", tnEntirefirm,
+                "tcFirmfilter", tcFirmfilter, "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Productenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutproductfile,
+            string tcVersionnumber, bool tlFlag, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate,
+            int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Productenabled", new string[] { "tcOutproductfile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tlFlag", tlFlag, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcOutproductfile", null);
+            tcOutproductfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutproductfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Invexchangeenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutexchangefile,
+            string tcVersionnumber, bool tlFlag, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate,
+            int tnEntiredealer, int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Invexchangeenabled", new string[] { "tcOutexchangefile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tlFlag", tlFlag, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnEntiredealer", tnEntiredealer, "tnIgnoreprovider", tnIgnoreprovider, "tcOutexchangefile", null);
+            tcOutexchangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutexchangefile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable OnlineOffline(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutechangefile,
+            string tcVersionnumber, bool tlFlag, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate,
+            int tnModifieddata, int tnProductenable, int tnBrokerid, string tcRolename, string tcRoletype,
+            int tnBranchid, int tnDecimalpref, string tcUserdefined7, string tcInvestclient, string tcBranchid,
+            int tnMarketwatch, int tnCodefilter, int tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("OnlineOffline", new string[] { "tcOutechangefile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tlFlag", tlFlag, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnModifieddata", tnModifieddata, "tnProductenable", tnProductenable, "tnBrokerid", tnBrokerid,
+                "tcRolename", tcRolename, "tcRoletype", tcRoletype, "tnBranchid", tnBranchid,
+                "tnDecimalpref", tnDecimalpref, "tcUserdefined7", tcUserdefined7, "tcInvestclient", tcInvestclient,
+                "tcBranchid", tcBranchid, "tnMarketwatch", tnMarketwatch, "tnCodefilter", tnCodefilter,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcOutechangefile", null);
+            tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Clientexportenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, string tcFirmfilter, out string tcOutechangefile,
+            string tcVersionnumber, bool tlFlag, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate,
+            int tnModifieddata, int tnProductenable, int tnBrokerid, string tcRolename, string tcRoletype,
+            int tnBranchid, int tnDecimalpref, string tcUserdefined7, string tcInvestclient, string tcBranchid,
+            int tnMarketwatch, int tnCodefilter, int tnIgnoreprovider, string tcFrequency, string tcSequence,
+            int tnUserdefined8, string tcInludenri, string tcAutotranpswreset, string tcResetansflag,
+            string tcEventforsmsandemail)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Clientexportenabled", new string[] { "tcOutechangefile" },
+                "tcFilepath", tcFilepath, "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
+                "tlFlag", tlFlag, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnModifieddata", tnModifieddata, "tnProductenable", tnProductenable, "tnBrokerid", tnBrokerid,
+                "tcRolename", tcRolename, "tcRoletype", tcRoletype, "tnBranchid", tnBranchid,
+                "tnDecimalpref", tnDecimalpref, "tcUserdefined7", tcUserdefined7, "tcInvestclient", tcInvestclient,
+                "tcBranchid", tcBranchid, "tnMarketwatch", tnMarketwatch, "tnCodefilter", tnCodefilter,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcFrequency", tcFrequency, "tcSequence", tcSequence,
+                "tnUserdefined8", tnUserdefined8, "tcInludenri", tcInludenri,
+                "tcAutotranpswreset", tcAutotranpswreset, "tcResetansflag", tcResetansflag,
+                "tcEventforsmsandemail", tcEventforsmsandemail, "tcOutechangefile", null);
+            tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Dealerinfo(ldclasslibrary loLdcommon, string tcFilepath, string tcEntiredealercode,
+            string tcFromdealercode, string tcTodealercode, string tcVersionnumber, bool tlFlag, string tcIgnorefirm,
+            out string tcOutdealerfile)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Dealerinfo", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tcEntiredealercode", tcEntiredealercode,
+                "tcFromdealercode", tcFromdealercode, "tcTodealercode", tcTodealercode,
+                "tcVersionnumber", tcVersionnumber, "tlFlag", tlFlag, "tcIgnorefirm", tcIgnorefirm,
+                "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable NowPriderendealerinfo(ldclasslibrary loLdcommon, string tcFilepath, string tcVersionnumber,
+            int tnEntirefirm, string tcFirmfilter, out string tcOutdealerfile, bool tlFlag, short tnIgnoreprovider)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("NowPriderendealerinfo", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tcVersionnumber", tcVersionnumber, "tnEntirefirm", tnEntirefirm,
+                "tcFirmfilter", tcFirmfilter, "tlFlag", tlFlag, "tnIgnoreprovider", tnIgnoreprovider,
+                "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable ClientDealermapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
+            string tcFirmfilter, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, int tnEntiredealer, string tcVersionnumber,
+            out string tcOutdealerfile, bool tlBisdealerpanexport, int tnIgnoreprovider, int tnDealeruserid,
+            int tnModifieddata, int tnDealerexchangeselection, int tnMapclientstoho, string tcUserdealerfrontcode)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("ClientDealermapping", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntirefirm", tnEntirefirm, "tcFirmfilter", tcFirmfilter,
+                "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tnEntiredealer", tnEntiredealer,
+                "tcVersionnumber", tcVersionnumber, "tlBisdealerpanexport", tlBisdealerpanexport,
+                "tnIgnoreprovider", tnIgnoreprovider, "tnDealeruserid", tnDealeruserid,
+                "tnModifieddata", tnModifieddata, "tnDealerexchangeselection", tnDealerexchangeselection,
+                "tnMapclientstoho", tnMapclientstoho, "tcUserdealerfrontcode", tcUserdealerfrontcode,
+                "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+
+        public DataTable Dealerclmapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
+            string tcFirmfilter, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnEntireclient,
+            string tcStartdealercode, int tnActiveclient, int tnEntiredealer, string tcVersionnumber,
+            out string tcOutdealerfile, bool tlBisdealerpanexport, int tnIgnoreprovider, string tcUserdealerfrontcode)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Dealerclmapping", new string[] { "tcOutdealerfile" },
+                "tcFilepath", tcFilepath, "tnEntirefirm", tnEntirefirm, "tcFirmfilter", tcFirmfilter,
+                "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
+                "tnEntireclient", tnEntireclient, "tcStartdealercode", tcStartdealercode,
+                "tnActiveclient", tnActiveclient, "tnEntiredealer", tnEntiredealer,
+                "tcVersionnumber", tcVersionnumber, "tlBisdealerpanexport", tlBisdealerpanexport,
+                "tnIgnoreprovider", tnIgnoreprovider, "tcUserdealerfrontcode", tcUserdealerfrontcode,
+                "tcOutdealerfile", null);
+            tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
+            return loResult.Tables[0];
+        }
+}
 }

@@ -1,10 +1,20 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Data;
 
 namespace BLL
 {
     public partial class bllBase
     {
+        /// <summary>
+        /// Maps each item of the sequence with the converter, in order, into a new list.
+        /// </summary>
+        public static List<TOut> Conv<TIn, TOut>(IEnumerable<TIn> items, Func<TIn, TOut> converter)
+        {
+            return items.Select(converter).ToList();
+        }
+
         /// <summary>
         /// The text of a row's column, trimmed when asked; a column the row's table lacks, or a
         /// DBNull, gives the empty string.
@@ -35,5 +45,5 @@ namespace BLL
         {
             WriteLog(FileName, Message, ".log", cLogDateHeader, cNormalTextOnNewLine);
         }
-    }
+}
 }

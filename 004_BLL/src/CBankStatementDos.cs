@@ -127,7 +127,7 @@ public class CBankStatementDos
                     // value stored as 0.00 still prints.
                     string lcBodyLine = lcCondensemode + Convert.ToDateTime(dr["Voucher_Date"]).ToString("dd/MM/yyyy").Trim().PadRight(10).Substring(0, 10) + cADDON_DELIMITER + ldVcDte.Trim().PadRight(10).Substring(0, 10) + cADDON_DELIMITER + dr["Entry_Serno"].ToString().Trim().PadRight(11).Substring(0, 11) + dr["Narration"].ToString().Trim().PadRight(41).Substring(0, 41) + cADDON_DELIMITER + (dr["Clearance_Ref"].ToString() == string.Empty ? cADDON_DELIMITER.ToString() : dr["Clearance_Ref"].ToString()).Trim().PadRight(20).Substring(0, 20) + cADDON_DELIMITER + (dr["Debit_Amt"].ToString() == "0" ? cADDON_DELIMITER.ToString() : Convert.ToDouble(dr["Debit_Amt"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).Trim().PadLeft(14).Substring(0, 14) + (dr["Credit_Amt"].ToString() == "0" ? cADDON_DELIMITER.ToString() : Convert.ToDouble(dr["Credit_Amt"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture)).Trim().PadLeft(14).Substring(0, 14) + cADDON_DELIMITER + (dr["Running_Amt"].ToString() == "0" ? cADDON_DELIMITER.ToString() : dr["Running_Amt"].ToString()).Trim().PadLeft(14).Substring(0, 14) + cADDON_DELIMITER + dr["Reference_Number"].ToString().Trim().PadRight(18).Substring(0, 18) + cADDON_DELIMITER;
 
-                    WritetoFile(lnSameLine, lcBodyLine);
+                    WritetoFile(1, lcBodyLine);
 
                     lnPlineno = lnPlineno + 1;
 

@@ -97,7 +97,7 @@ public class CashCompanyDosPrinting
                     // characters.
                     lcBodyLine += Convert.ToDouble(dr["Profit"]).ToString("0", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 2) + cADDON_DELIMITER + Convert.ToDouble(dr["OPbamt1"]).ToString("0", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 2) + cADDON_DELIMITER + Convert.ToDouble(dr["Debit_Amt"]).ToString("0", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 2) + cADDON_DELIMITER + Convert.ToDouble(dr["DR_Narations"]).ToString("0", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 2) + cADDON_DELIMITER + Convert.ToDouble(dr["Profit"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 7) + cADDON_DELIMITER + Convert.ToDouble(dr["OPbamt2"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 7) + cADDON_DELIMITER + dr["Ref_Number"].ToString().Trim().PadRight(22).Substring(0, 20) + cADDON_DELIMITER + dr["Ref_Nature"].ToString().Trim().PadRight(22).Substring(0, 10) + cADDON_DELIMITER + Convert.ToDouble(dr["OPramt1"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 7) + cADDON_DELIMITER + Convert.ToDouble(dr["OPramt2"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(18).Substring(0, 7) + cADDON_DELIMITER;
 
-                    WritetoFile(lnSameLine, lcBodyLine);
+                    WritetoFile(1, lcBodyLine);
                     lcBodyLine = "";
                     lnPlineno = lnPlineno + 1;
                 }

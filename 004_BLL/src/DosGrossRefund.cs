@@ -92,7 +92,7 @@ public partial class DosGrossRefund
 
                     string lcSubBrokerLine = string.Format("Sub Broker: {0}   {1}", i2.cSubBrokName, i2.cSubBrokCode);
 
-                    WritetoFile(lnSameLine, lcSubBrokerLine);
+                    WritetoFile(1, lcSubBrokerLine);
                     IsPageBreak = false;
 
                     foreach (var i in i2.lstGrossRefundDetails)
@@ -138,7 +138,7 @@ public partial class DosGrossRefund
                         //Column12
                         StringBuilder clrefund = PrintStrData.Append("|" + i.Refund.ToString(Control.GetControlInfo.dpQtysHash, CultureInfo.InvariantCulture).Trim().PadLeft(14) + "|");
 
-                        WritetoFile(lnSameLine, PrintStrData.ToString());
+                        WritetoFile(1, PrintStrData.ToString());
                         // Only one line is counted per client row. Page overflow is not checked
                         // inside the group, so a long group continues past the page length until
                         // its total.

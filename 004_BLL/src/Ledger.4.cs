@@ -337,7 +337,7 @@ public class InstrumentTurn
                     string lcPrintLine = Dr["clientcode"].ToString().Trim().PadRight(10).Substring(0, 10) + Dr["clientname"].ToString().Trim().PadRight(30).Substring(0, 30) + lcOpeningbranBags.PadLeft(13) + lcOpeningbranTons.PadLeft(14) + lcOpeningbranQuin.PadLeft(13) + lcOpeningQty.PadLeft(15) + lcOpeningRate.PadLeft(15) + lcOpeningLotsize.PadLeft(15) + lcOpeningBalAmt.PadLeft(15) + lcReceiptsBags.PadLeft(15) + lcReceiptsTons.PadLeft(15) + lcReceiptsQuin.PadLeft(15)
                         + lcReceipttQty.PadLeft(15) + "" + lcIssuesBags.PadLeft(53) + lcIssuesTons.PadLeft(14)+  lcIssuesQuin.PadLeft(13) + lcIssuesQty.PadLeft(15)
                         + lcClosingRate.PadLeft(15) + lcClosingLotsize.PadLeft(15) + lcClosingBalAmt.PadLeft(15) + lcClosingbalBags.PadLeft(15) + lcClosingbalTons.PadLeft(15) + lcClosingbalQuin.PadLeft(15) + lcClosingbalQty.PadLeft(15) + "";
-                    WritetoFile(lnSameLine, lcPrintLine);
+                    WritetoFile(1, lcPrintLine);
 
 
                     // Each running total adds two columns per row. For example, OpeningBags 10

@@ -94,7 +94,7 @@ public class NbfcDosPrinting
                                    + Convert.ToDouble(ld1["prmpltd"]).ToString(cnNumberformat, System.Globalization.CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8) + " "
                                    + Convert.ToDouble(ld1["arrcrold"]).ToString(cnNumberformat, System.Globalization.CultureInfo.InvariantCulture).PadLeft(6).Substring(0, 6)
                                    + "";
-                    WritetoFile(lnSameLine, lcRowLine);
+                    WritetoFile(1, lcRowLine);
                     lnPageBldramt = lnPageBldramt + Convert.ToDouble(ld1["bldramt"]);
                     lnTotBldramt = lnTotBldramt + Convert.ToDouble(ld1["bldramt"]);
                     lnPageDrint = lnPageDrint + Convert.ToDouble(ld1["drint"]);

@@ -116,7 +116,7 @@ namespace BLL
 
                     string tcHBuffer3 = lcCondensemode + new string('-', 176) + C.comma;
 
-                    this.WritetoFile(lnSameLine, tcHBuffer1 + tcHBuffer2 + tcHBuffer3);
+                    this.WritetoFile(1, tcHBuffer1 + tcHBuffer2 + tcHBuffer3);
                     // The three buffers are written in one call but counted as two lines toward
                     // lnPgbreak.
                     lnPlineno = lnPlineno + 2;

@@ -51,7 +51,7 @@ namespace BLL
                     // Rows for the current key; the list is scanned again for each group.
                     var pagebreak= FillNotional.Where(X => X.CEXCHCODE.Equals(loRow.CEXCHCODE) && X.CBOOKTYPE.Equals(loRow.CBOOKTYPE) && X.NSETTLEMENT.Equals(loRow.NSETTLEMENT)).ToList();
                         string groupHeader = lcHeaderstart + string.Format("SETTLEMENT NO-{2}" + CSTConstant.VbCr + " EXCHANGE CODE-{0}" + CSTConstant.VbCr + " BOOK TYPE-{1}" + CSTConstant.VbCr + "  " + CSTConstant.VbCr, loRow.CEXCHCODE, loRow.CBOOKTYPE, loRow.NSETTLEMENT);
-                        WritetoFile(lnSameLine, groupHeader);
+                        WritetoFile(1, groupHeader);
                         // The group header spans several printed lines but adds only one to the
                         // line count.
                         lnPlineno = lnPlineno + 1;
@@ -77,7 +77,7 @@ namespace BLL
 
                         detailRecord = detailRecord + CSTConstant.VbCr;
 
-                        WritetoFile(lnSameLine, detailRecord);
+                        WritetoFile(1, detailRecord);
 
                         lnPlineno = lnPlineno + 1;
                     }

@@ -99,7 +99,7 @@ namespace Reports
                             str += FreeTextFont.AcASUnderlined;
                         }
 
-                        this.WritetoFile(this.lnSameLine, str);
+                        this.WritetoFile(1, str);
                         this.lnPlineno++;
                     }
 

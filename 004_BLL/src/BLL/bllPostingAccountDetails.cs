@@ -76,7 +76,7 @@ namespace BLL
             List<GetExtraCodeMaster> lstpostingcode = FillExtraCodeMstSC(dt);
             // Exchange code 0 and type 2 are passed as fixed arguments to the terminal lookup;
             // only table 0 of its result is used.
-            DataSet dsDerivExBook = new dalTerminal(CurrUserObj).GetExchangeBookTypeDetails(lnExchangeCode, iLDFuture);
+            DataSet dsDerivExBook = new DAL.Masters.dalTerminal(CurrUserObj).GetExchangeBookTypeDetails(lnExchangeCode, iLDFuture);
             List<ExchangeMaster> lstExchangeMasterSC = bllEltalioTerminalMaster.FillgetExchangemasterSC(dsDerivExBook.Tables[0]);
             List<ListContainer> lstContainer = new List<ListContainer>();
             // The container order is charge codes first, then exchanges, and callers read them by

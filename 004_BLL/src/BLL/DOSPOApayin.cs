@@ -7,7 +7,7 @@ using static Model.BusinessProcessReports;
 
 namespace BLL
 {
-    public class DosPOApayin : DosPrinting
+    public partial class DosPOApayin : DosPrinting
     {
         private modUser CurrUserObj { get; set; }
         #region "Variable Declaration"

@@ -6,7 +6,7 @@ namespace BLL
         public string lcBackvalueBooktype = "1";
         public string lcDemtraBookType = "2";
         public string lcEmtracode = "3";
-        public string lcCancelmode = "\x12";
+        public string lcCancelmode = "\x12\r\n";
         public string lcDateformat = "dd/MM/yyyy";
         public string lcPagebreak = "\r\n";
         public string lcPagebreak3 = "\r\n";

@@ -12,7 +12,7 @@ namespace BLL
     /// the output writer SW come from DosPrinting. Every printed line is laid out for a 178-column
     /// page, which matches the separator width used throughout.
     /// </summary>
-    public class PortfolioPositionDOSPrint : DosPrinting
+    public partial class PortfolioPositionDOSPrint : DosPrinting
     {
         Model.modUser CurrUserObj;
         public int TotalExchPerClient { get; set; } = 0;
@@ -130,7 +130,7 @@ namespace BLL
                         ldTDiffAmt = 0.00;
 
                         lcPrintLine1 = Bold_On + string.Format("Client Code : {0} {1}", llClientCode[0].CCLIENTCODE, llClientCode[0].CCLIENTNAME) + Bold_Off;
-                        WritetoFile(lnSameLine, lcPrintLine1);
+                        WritetoFile(1, lcPrintLine1);
                         // The client header counts as two lines.
                         lnPlineno = lnPlineno + 2;
 
@@ -481,7 +481,7 @@ namespace BLL
                             // The default scrip header is not bolded, unlike the client header.
                             lcPrintLine1 = string.Format("Scrip Code : {0} {1}", llScripCode[0].CSCRIPCODE, llScripCode[0].CSCRIPNAME);
                         }
-                        WritetoFile(lnSameLine, lcPrintLine1);
+                        WritetoFile(1, lcPrintLine1);
                         lnPlineno = lnPlineno + 2;
 
                         foreach (PortfolioPositionSc item in llScripCode)

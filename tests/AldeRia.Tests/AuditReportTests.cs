@@ -19,26 +19,6 @@ namespace AldeRia.Tests
             return new modUser { FirmNumber = firm, FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA" };
         }
 
-        private static T UnpackAs<T>(clsZipFile zip)
-        {
-            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
-            using (var entry = new MemoryStream())
-            {
-                archive.GetInputStream(archive[0]).CopyTo(entry);
-                return Compressor.DecompExecute<T>(entry.ToArray());
-            }
-        }
-
-        private static DataTable TextTable(string[] columns, params object[][] rows)
-        {
-            DataTable table = new DataTable();
-            foreach (string column in columns)
-                table.Columns.Add(column);
-            foreach (object[] row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         // Asked for one client's cheque-return changes, the screen reads the firm's audit view for
         // that client only (quotes doubled) and returns the old and new values of each change.
         [Fact]
@@ -114,13 +94,13 @@ namespace AldeRia.Tests
         public void TransactionAuditListsOldAndNewValuesOfEachChangedTrade()
         {
             Given.Prepare();
-            OracleStandIn.Load("getAuditTransaction", TextTable(
+            OracleStandIn.Load("getAuditTransaction", Given.TextTable(
                 new[] { AuditTransationKeys.Clmn_Excheng_Code, AuditTransationKeys.Clmn_Book_Code, AuditTransationKeys.Clmn_Old_Client_Code, AuditTransationKeys.Clmn_New_Client_Code, AuditTransationKeys.Clmn_New_Qty, AuditTransationKeys.Clmn_Moddate },
                 new object[] { "NSE", "RL", "C001", "C002", "150", "2026-04-07" }));
 
             clsZipFile zip = new bllAuditBranchMaster(Given.User()).getAuditTransactionChanges(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), 0, "C001", 0, 1, "NSE", "RL", "", "Modify");
 
-            modAuditTransactionChanges change = UnpackAs<List<modAuditTransactionChanges>>(zip).Single();
+            modAuditTransactionChanges change = Given.UnpackAs<List<modAuditTransactionChanges>>(zip).Single();
             Assert.Equal("NSE", change.CEXCHCODE);
             Assert.Equal("RL", change.CBOOKTYPECODE);
             Assert.Equal("C001", change.COLDCLIENTCODE);

@@ -46,16 +46,6 @@ namespace AldeRia.Tests
             OracleStandIn.Load("deliverybrokeragecheck", rows);
         }
 
-        private static DataTable TextTable(string[] columns, params object[][] rows)
-        {
-            DataTable table = new DataTable();
-            foreach (string column in columns)
-                table.Columns.Add(column, typeof(string));
-            foreach (object[] row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         // With clearing-level posting the check reads the second settlement table, and the
         // filter's exchange placeholders are spelled out for it; each row comes back as a record.
         [Fact]
@@ -97,7 +87,7 @@ namespace AldeRia.Tests
             string[] columns = { "CCLIENTCODE", "CCLIENTNAME", "CFAMILY", "CBRANCHCODE", "CSUBFAMILY", "CDEALERCODE", "CTEAMLEADER", "CINTRODUCERCODE", "CRELATIONSHIPCODE",
                 "CSUBBROKER1", "CSUBROKERNAME1", "NORDERPASSON1", "CSUBBROKER2", "CSUBROKERNAME2", "NORDERPASSON2",
                 "CSUBBROKER3", "CSUBROKERNAME3", "NORDERPASSON3", "CSUBBROKER4", "CSUBROKERNAME4", "NORDERPASSON4" };
-            OracleStandIn.Load("USP_GET_REMISSIERORDERPASSON", TextTable(columns,
+            OracleStandIn.Load("USP_GET_REMISSIERORDERPASSON", Given.TextTable(columns,
                 new object[] { "C001", "Asha Traders", "F1", "B01", "", "D1", "T1", "I1", "R1", "SB1", "First Sub", "40", "SB2", "Second Sub", "10.5", "", "", "0", "", "", "0" }));
 
             List<ModOrderPassonVariation> list = Given.Unpack<ModOrderPassonVariation>(new bllOrderPassonVariation(Given.User()).Remissierorderpasson());

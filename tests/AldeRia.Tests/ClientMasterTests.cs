@@ -34,16 +34,6 @@ namespace AldeRia.Tests
             return new modUser { FirmNumber = "1001", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA", CompanyName = "ALDERIA SECURITIES" };
         }
 
-        private static DataTable TextTable(string[] columns, params object[][] rows)
-        {
-            DataTable table = new DataTable();
-            foreach (string column in columns)
-                table.Columns.Add(column);
-            foreach (object[] row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         private static modUser UserWithQuotedCode()
         {
             return new modUser { FirmNumber = "1001", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA", UserCode = "O'NEIL" };
@@ -223,7 +213,7 @@ namespace AldeRia.Tests
         [Fact]
         public void ThirdNomineeDetailsMaskThePanUnlessShownInFull()
         {
-            DataTable table = TextTable(new[] { AppMsg.ColNomineeName, AppMsg.ColNomineePANNo, AppMsg.ColNomineeMobile, AppMsg.ColNomineePin },
+            DataTable table = Given.TextTable(new[] { AppMsg.ColNomineeName, AppMsg.ColNomineePANNo, AppMsg.ColNomineeMobile, AppMsg.ColNomineePin },
                 new object[] { "ASHA RAO", "ABCDE1234F", "9876543210", "411001" });
             bllClientInformation client = new bllClientInformation(Given.User());
 

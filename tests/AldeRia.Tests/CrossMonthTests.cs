@@ -14,16 +14,6 @@ namespace AldeRia.Tests
     [Collection("OracleStandIn")]
     public class CrossMonthTests
     {
-        private static DataTable TextTable(string[] columns, params object[][] rows)
-        {
-            DataTable table = new DataTable();
-            foreach (string column in columns)
-                table.Columns.Add(column, typeof(string));
-            foreach (object[] row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         [Fact]
         public void CrossMonthByBranchRunsTheBranchReportAndEmptyResultsFail()
         {
@@ -50,7 +40,7 @@ namespace AldeRia.Tests
         [Fact]
         public void FamilyCrossMonthMapsEachRow()
         {
-            DataTable rows = TextTable(new[] { "ID", "Head", "ItemName", "TotalCount", "Deactive", "Broker", "Introducer" },
+            DataTable rows = Given.TextTable(new[] { "ID", "Head", "ItemName", "TotalCount", "Deactive", "Broker", "Introducer" },
                 new object[] { "7", " Family ", " Mehta Group ", "12", "Y", " B01 ", "I09" },
                 new object[] { "8", "Family", "Shah", "3", "N", "B02", "I10" });
 
@@ -70,7 +60,7 @@ namespace AldeRia.Tests
         [Fact]
         public void SecondFamilyGridLeavesBrokerAndIntroducerBlank()
         {
-            DataTable rows = TextTable(new[] { "ID", "Head", "Deactive", "Broker", "Introducer" },
+            DataTable rows = Given.TextTable(new[] { "ID", "Head", "Deactive", "Broker", "Introducer" },
                 new object[] { "1", "Family", "0", "B01", "I09" });
 
             getFamilyCrossMonth item = Assert.Single(BLLCrossMonth.FillFamilyCrossMonth1(rows));
@@ -84,7 +74,7 @@ namespace AldeRia.Tests
         [Fact]
         public void ExtraLeviesByDateAreOrderedByExchange()
         {
-            DataTable rows = TextTable(new[] { "Exchange", "LevyDt", "LevyAmt" },
+            DataTable rows = Given.TextTable(new[] { "Exchange", "LevyDt", "LevyAmt" },
                 new object[] { "NSE", "01/04/2026", "150.50" },
                 new object[] { "BSE", "02/04/2026", "20" });
 

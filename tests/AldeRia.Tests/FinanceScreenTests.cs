@@ -45,26 +45,6 @@ namespace AldeRia.Tests
             return new FinanceFilterCriteria { StartDate = new DateTime(2026, 4, 1), EndDate = new DateTime(2026, 6, 30), SortingBy = "Client Code", tnParticularExchange = 1, ExchangeName = "NSE" };
         }
 
-        private static T UnpackAs<T>(clsZipFile zip)
-        {
-            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
-            using (var entry = new MemoryStream())
-            {
-                archive.GetInputStream(archive[0]).CopyTo(entry);
-                return Compressor.DecompExecute<T>(entry.ToArray());
-            }
-        }
-
-        private static DataTable TextTable(string[] columns, params object[][] rows)
-        {
-            DataTable table = new DataTable();
-            foreach (string column in columns)
-                table.Columns.Add(column);
-            foreach (object[] row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         [Fact]
         public void NbfcLedgerStockWithNoRowsFailsWithItsMessage()
         {
@@ -203,13 +183,13 @@ namespace AldeRia.Tests
         public void ActualSettlementTotalsTheDaysBalances()
         {
             Given.Prepare();
-            OracleStandIn.Load("exec sp_accbill_GET_TRANS_DTL '2026-04-07'", TextTable(
+            OracleStandIn.Load("exec sp_accbill_GET_TRANS_DTL '2026-04-07'", Given.TextTable(
                 new[] { DalConstants.m_ca_NCLRCLIENTBANKBAL, DalConstants.m_ca_NCLRSETTLEBANKBAL, DalConstants.m_ca_NBENVALUE, DalConstants.m_ca_NTOTCREDITORS, DalConstants.m_ca_NTEMPDEPOSITEFUND, DalConstants.m_ca_NTEMPDEPOSITEEXCHANGE },
                 new object[] { "1000", "250.5", "100", "400", "30", "20" }));
 
             clsZipFile zip = new BLLActualsettlementReport(Given.User()).getDateforFundAndSecurity(new DateTime(2026, 4, 7, 15, 30, 0));
 
-            ActualSettlementReportParam day = UnpackAs<ActualSettlementReportParam>(zip);
+            ActualSettlementReportParam day = Given.UnpackAs<ActualSettlementReportParam>(zip);
             Assert.Equal(1350.5, day.NTOTAL1);
             Assert.Equal(500d, day.NTOTAL2);
             Assert.Equal(400d, day.NTOTALCREDITOR);

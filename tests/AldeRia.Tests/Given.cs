@@ -33,15 +33,32 @@ namespace AldeRia.Tests
             return table;
         }
 
-        /// <summary>The list a screen hands back zipped on its own, without containers.</summary>
-        public static List<T> Unpack<T>(clsZipFile zip)
+        /// <summary>A table whose columns all hold text.</summary>
+        public static DataTable TextTable(string[] columns, params object[][] rows)
+        {
+            DataTable table = new DataTable();
+            foreach (string column in columns)
+                table.Columns.Add(column);
+            foreach (object[] row in rows)
+                table.Rows.Add(row);
+            return table;
+        }
+
+        /// <summary>What a screen hands back zipped on its own (Compressor.Execute of one object, not of containers).</summary>
+        public static T UnpackAs<T>(clsZipFile zip)
         {
             using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zip.ZipStream)))
             using (var entry = new MemoryStream())
             {
                 archive.GetInputStream(archive[0]).CopyTo(entry);
-                return Compressor.DecompExecute<List<T>>(entry.ToArray());
+                return Compressor.DecompExecute<T>(entry.ToArray());
             }
+        }
+
+        /// <summary>The list a screen hands back zipped on its own, without containers.</summary>
+        public static List<T> Unpack<T>(clsZipFile zip)
+        {
+            return UnpackAs<List<T>>(zip);
         }
 
         public static List<T> Unpack<T>(clsZipFile zip, int container)

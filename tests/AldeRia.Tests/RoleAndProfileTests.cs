@@ -15,16 +15,6 @@ namespace AldeRia.Tests
     [Collection("OracleStandIn")]
     public class RoleAndProfileTests
     {
-        private static DataTable TextTable(string[] columns, params object[][] rows)
-        {
-            DataTable table = new DataTable();
-            foreach (string column in columns)
-                table.Columns.Add(column, typeof(string));
-            foreach (object[] row in rows)
-                table.Rows.Add(row);
-            return table;
-        }
-
         private static modUser UserWithTradeBranches(string tradeAllow)
         {
             return new modUser { FirmNumber = " 1001 ", FinancialYear = "2026", UserName = "clerk", Password = "pw", DataString = "ALDERIA", TradeAllow = tradeAllow };
@@ -44,7 +34,7 @@ namespace AldeRia.Tests
         [Fact]
         public void OperatorWiseSecurityFillsMissingRightsWithASpace()
         {
-            DataTable rows = TextTable(new[] { "oowncode", "clientname", "restrictionadd", "restrictionview", "OperatorName" },
+            DataTable rows = Given.TextTable(new[] { "oowncode", "clientname", "restrictionadd", "restrictionview", "OperatorName" },
                 new object[] { "C001 ", "Asha Traders", "Y", "N", "clerk" });
 
             List<getOperatorWiseSecurity> list = new bllOperatorWiseSecurity(Given.User()).getOperatorWiseSecurity(rows);

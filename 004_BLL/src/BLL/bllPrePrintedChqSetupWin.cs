@@ -209,7 +209,7 @@ namespace BLL
 
                 DataSet dtCharges = new DAL.dalAuditAcGeneralDtls(CurrUserObj).getAuditMasterDtls();
                 // Only the first table of the audit master data set is used for operator details.
-                OperationList = new bllAuditAcGeneralDtls(CurrUserObj)._OperatorDetails(dtCharges.Tables[0]);
+                OperationList = new bllAuditAcGeneralDtls(CurrUserObj).getOperCode(dtCharges.Tables[0]);
 
                 DataSet ds = new DAL.Masters.dalTerminal(CurrUserObj).GetExchangeBookTypeDetails(lnStatusCode, lnButtonNumber);
                 // Only the first table of the returned set is mapped to exchange items.

@@ -380,10 +380,10 @@ namespace BLL
 
             string vMsg = new DAL.DalPrePrintedChqSetupWin(CurrUserObj).BranchOptProfileUpdate(vSpecialTermsConditionBrokParam);
             string Message = string.Empty;
-            // HasError inspects the DAL's reply. When it reports an error, the message it extracts
-            // becomes the exception text, so callers never get an error string back as a normal
-            // return value.
-            if (DAL.ErrorHelper.HasError(vMsg, out Message))
+            // The DAL reports success as "Saved Successfully"; any other reply goes to HasError,
+            // whose extracted message becomes the exception text, so callers never get an error
+            // string back as a normal return value.
+            if (!vMsg.EndsWith(" Successfully") && DAL.ErrorHelper.HasError(vMsg, out Message))
             {
                 throw new Exception(Message);
             }

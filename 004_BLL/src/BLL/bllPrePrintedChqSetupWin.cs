@@ -209,7 +209,7 @@ namespace BLL
 
                 DataSet dtCharges = new DAL.dalAuditAcGeneralDtls(CurrUserObj).getAuditMasterDtls();
                 // Only the first table of the audit master data set is used for operator details.
-                OperationList = new bllAuditAcGeneralDtls(CurrUserObj)._OperatorDetails(dtCharges.Tables[0]);
+                OperationList = new bllAuditAcGeneralDtls(CurrUserObj).getOperCode(dtCharges.Tables[0]);
 
                 DataSet ds = new DAL.Masters.dalTerminal(CurrUserObj).GetExchangeBookTypeDetails(lnStatusCode, lnButtonNumber);
                 // Only the first table of the returned set is mapped to exchange items.
@@ -380,10 +380,10 @@ namespace BLL
 
             string vMsg = new DAL.DalPrePrintedChqSetupWin(CurrUserObj).BranchOptProfileUpdate(vSpecialTermsConditionBrokParam);
             string Message = string.Empty;
-            // HasError inspects the DAL's reply. When it reports an error, the message it extracts
-            // becomes the exception text, so callers never get an error string back as a normal
-            // return value.
-            if (DAL.ErrorHelper.HasError(vMsg, out Message))
+            // The DAL reports success as "Saved Successfully"; any other reply goes to HasError,
+            // whose extracted message becomes the exception text, so callers never get an error
+            // string back as a normal return value.
+            if (!vMsg.EndsWith(" Successfully") && DAL.ErrorHelper.HasError(vMsg, out Message))
             {
                 throw new Exception(Message);
             }

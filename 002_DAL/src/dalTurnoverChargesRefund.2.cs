@@ -630,7 +630,7 @@ namespace DAL
                         bool blError = false;
                         if (blError)
                         {
-                            dt_Chequebounce = generalcharge(logldclassLib, param.tnDatasessionid, outputfile, param.tcSeriescode, param.tcSeriestag, param.tcExchangecode, param.tcNarrationline1, param.tcNarrationline2, param.tcNarrationline3, param.tcNarrationline4, param.tcSpecialjv, param.tdJournaldate, param.tcSpecialbooktypecode, param.tnSpecialvallan, out tcOutputfile, param.tcCgstchargecode, param.tcSgstchargecode, param.tcIgstchargecode, param.tcUgstchargecode, outputfile + param.tcXmlFileName);
+                            dt_Chequebounce = generalcharge(logldclassLib, Convert.ToInt32(param.tnDatasessionid), outputfile, param.tcSeriescode, param.tcSeriestag, param.tcExchangecode, param.tcNarrationline1, param.tcNarrationline2, param.tcNarrationline3, param.tcNarrationline4, param.tcSpecialjv, Convert.ToDateTime(param.tdJournaldate), param.tcSpecialbooktypecode, Convert.ToInt32(param.tnSpecialvallan), out tcOutputfile, param.tcCgstchargecode, param.tcSgstchargecode, param.tcIgstchargecode, param.tcUgstchargecode, outputfile + param.tcXmlFileName);
                         }
                         else
                         {

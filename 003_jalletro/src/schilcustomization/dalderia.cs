@@ -15,7 +15,7 @@ namespace schilcustomization
             GC.SuppressFinalize(this);
         }
 
-        public DataTable Autodpcharges(string tcValue, ldclasslibrary loLdcommon, string tcValue2,
+        public DataTable Autodpcharges(string tcValue, ldclasslibrary loLdcommon, object tcValue2,
             string tcOutputfile, string tcSeriescode, string tcSeriestag, string tcExchangecode,
             string tcNarrationline1, string tcNarrationline2, string tcNarrationline3,
             string tcNarrationline4, string tcSpecialjv, string tcOffsetaccount, string tcValue3,

@@ -49,7 +49,7 @@ namespace DAL
                 string sMsg = "TransferDate:" + param.TransferDt.ToString() + " After PayoutPeriodDate:" + param.PayoutDt.ToString() + " ";
                 // The history entry is written before the report runs. A report that later fails
                 // still leaves an audit record.
-                new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ProbableShortageDelivery, sMsg, nEventCode, 
+                new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ProbableShortageDelivery).ToString(), sMsg, nEventCode, 
                     modClient.StributaryDetailMember.glogin_yn, "", "", 0, true, nAccessFrom);
 
                 if (param.OptionType == "X.CC-EXPORT")
@@ -129,7 +129,7 @@ namespace DAL
             {
                 int nEventCode = 1234;
                 string sMsg = "TransferDate:" + param.TransferDt.ToString() + " After PayoutPeriodDate:" + param.PayoutDt.ToString() + " ";
-                new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ProbExchBreak, sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn, "", "", 0, true);
+                new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ProbExchBreak).ToString(), sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn, "", "", 0, true);
                 if (param.OptionType == "X.CC-EXPORT")
                 {
                     // The export path always uses angle 3 or 4, whatever ShortageToFromExch holds.
@@ -207,7 +207,7 @@ namespace DAL
             {
                 int nEventCode = 1234;
                 string sMsg = "TransferDate:" + param.TransferDt.ToString() + " After PayoutPeriodDate:" + param.PayoutDt.ToString() + " ";
-                new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ProbPledgeBreakUp, sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn, "", "", 0, true);
+                new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ProbPledgeBreakUp).ToString(), sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn, "", "", 0, true);
                 if (param.OptionType == "X.CC-EXPORT")
                 {
                     // The export path always uses angle 1 or 2, whatever ShortageToFromExch holds.
@@ -307,7 +307,7 @@ namespace DAL
                 // The ledger date is logged as, for example, "05-Jan-2024". The other methods log
                 // the dates with their default ToString form.
                 string sMsg = "LedgerDate  " + tdMarketdate.ToString("dd-MMM-yyyy") + " ";
-                new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ShortageAndObligations, sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn, "", "", 0, true);
+                new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ShortageAndObligations).ToString(), sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn, "", "", 0, true);
                 // The two string.Empty arguments and tnDatasessionid are passed through unchanged,
                 // so callers control the session id. tdMarketdate both feeds the report and is
                 // logged.
@@ -381,7 +381,7 @@ namespace DAL
                     + " ";
 
                 int nEventCode = 1234;
-                new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ProbExchBreak, sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn,
+                new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ProbExchBreak).ToString(), sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn,
                     "", "", 0, true);
 
 
@@ -424,7 +424,7 @@ namespace DAL
                     + " ";
 
                 int nEventCode = 295;
-                new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ShortageAndObligations, sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn,
+                new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ShortageAndObligations).ToString(), sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn,
                     "", "", 0, true);
 
                 param.ZipFileName = bllBase.getDownloadPath() + param.ZipFileName.Replace(".zip", ".xlsx");
@@ -464,7 +464,7 @@ namespace DAL
                 {
                     int nEventCode = 1234;
                     sMsg = "TransferDate:" + param.TransferDt.ToString() + " After PayoutPeriodDate:" + param.PayoutDt.ToString() + " ";
-                    new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ProbPledgeBreakUp, sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn,
+                    new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ProbPledgeBreakUp).ToString(), sMsg, nEventCode, modClient.StributaryDetailMember.glogin_yn,
                         "", "", 0, true);
 
                     // Only the extension is changed here; the download path is not put in front of
@@ -489,7 +489,7 @@ namespace DAL
                 // This entry is written whether or not the export ran. After an export, the run
                 // therefore has two history entries with the same page id and event code.
                 sMsg = "TransferDate:" + param.TransferDt.ToString() + " After PayoutPeriodDate:" + param.PayoutDt.ToString()+" ";
-                new dalLDClassLibrary(_CurrentUser).OptionHistory((int)ReportPageIdEnum.ProbPledgeBreakUp, sMsg, 1234, modClient.StributaryDetailMember.glogin_yn,
+                new dalLDClassLibrary(_CurrentUser).OptionHistory(((int)ReportPageIdEnum.ProbPledgeBreakUp).ToString(), sMsg, 1234, modClient.StributaryDetailMember.glogin_yn,
                     "", "", 0, true);
 
                 return dt;

@@ -266,5 +266,19 @@ namespace Shortage
             DtFile = ldclasslibrary.Ld_Table(loResult, 1);
             return loResult.Tables[0];
         }
+
+        /// <summary>
+        /// The notional early pay-in export of a transaction date: runs the procedure of its name
+        /// through the session with the caller's values and returns the rows it gives.
+        /// </summary>
+        public DataTable NotionalEarlyPayinexport(string tcXmlFileName, ldclasslibrary loLdcommon, string tcFilePath, DateTime tdPrevtransactiondate,
+            string tcExchangecode, string tcExchangeoperation, string tcBackend, ldclasslibrary loAldeRia, int tnAngleselection, DateTime tdTransactiondate,
+            string tnProductbreakup)
+        {
+            return loLdcommon.Ld_Procedure("NotionalEarlyPayinexport", new string[0], "tcXmlFileName", tcXmlFileName, "tcFilePath", tcFilePath,
+                "tdPrevtransactiondate", tdPrevtransactiondate, "tcExchangecode", tcExchangecode, "tcExchangeoperation", tcExchangeoperation,
+                "tcBackend", tcBackend, "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate,
+                "tnProductbreakup", tnProductbreakup).Tables[0];
+        }
     }
 }

@@ -311,5 +311,41 @@ namespace AldeRia.Tests
             Assert.Equal("Kapoor", line.FIBSACCT);
             Assert.Equal(new DateTime(2026, 4, 1), line.DSTARTDATE);
         }
-    }
+    
+        [Fact]
+        public void ProspectiveClientsMapTheColumnsTheirQuerySelects()
+        {
+            Given.Prepare();
+            string[] roles;
+            new bllProspClientMast(Given.User()).getProspClientDetails(out roles);
+            DataTable rows = Row(Selected("FROM OCX.LDPROSPCLIENTMAST"));
+            rows.Rows[0]["ICPROSPCLIENTCODE"] = "P2";
+            rows.Rows.Add(rows.Rows[0].ItemArray);
+            rows.Rows[1]["ICPROSPCLIENTCODE"] = "P1";
+            rows.Rows[1]["ICPROSPCLIENTNAME"] = "Shah";
+            rows.Rows[1]["INPROSPCLIENTPINCODE"] = "395003";
+            OracleStandIn.Load("FROM OCX.LDPROSPCLIENTMAST", rows);
+
+            var clients = Given.Unpack<ProspClientMastSC>(new bllProspClientMast(Given.User()).getProspClientDetails(out roles), 0);
+
+            Assert.Equal(new[] { "P1", "P2" }, clients.Select(c => c.CPROSPCLIENTCODE));
+            Assert.Equal("Shah", clients[0].CPROSPCLIENTNAME);
+            Assert.Equal(395003L, clients[0].NPROSPCLIENTPINCODE);
+        }
+
+        [Fact]
+        public void AppWebSettingsMapKeyValueAndDescription()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM SHDEFADMIN.SHDEFADMIN", Given.Table(new[] { "CSOFWARETYPE", "CKEY", "CVALUE", "CDESCRIPTION" },
+                new object[] { "1", "LicUpdURL", "http://localhost/lic", "Licence update address" }));
+
+            modAppWebConfig setting = Given.Unpack<modAppWebConfig>(new bllAppWebConfig(Given.User()).GetAppWebConfig(1, "")).Single();
+
+            Assert.Equal("LicUpdURL", setting.cKey);
+            Assert.Equal("http://localhost/lic", setting.cValue);
+            Assert.Equal("Licence update address", setting.cDescription);
+            Assert.Equal(1, setting.nSoftwareType);
+        }
+}
 }

@@ -32,7 +32,7 @@ namespace BLL
                 // selected. An empty table gives an empty list.
                 vSC = vDataTable.Rows.Cast<DataRow>().Select(r => new DelInactiveClients()
                 {
-                    lcFirmNum = bllBase.String(r["FirmNum"], true),
+                    lcFirmNum = bllBase.String(r["GCFirmno"], true),
                     NSelect = false,
                 }).ToList();
             }

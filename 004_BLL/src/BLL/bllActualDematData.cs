@@ -88,7 +88,7 @@ namespace BLL
             {
                 vquery = vDataTable.Rows.Cast<DataRow>().Select(c => new GetInterSettlementTransfer()
                 {
-                    NSDLClientID = bllBase.String(c["NSDLClientID"], true),
+                    NSDLClientID = bllBase.String(c["npsaccno"], true),
                 }).ToList();
             }
             finally

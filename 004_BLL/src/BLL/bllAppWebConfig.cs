@@ -88,10 +88,10 @@ namespace BLL
             {
                 _Collection = dtAppWebConfig.Rows.Cast<DataRow>().Select(r => new modAppWebConfig()
                 {
-                    cDescription = bllBase.String(r["c_description"], true),
-                    cKey = bllBase.String(r["c_key"], true),
-                    cValue = bllBase.String(r["c_value"], true),
-                    nSoftwareType = bllBase.Int32(r["nSoftwareType"]),
+                    cDescription = bllBase.String(r["CDESCRIPTION"], true),
+                    cKey = bllBase.String(r["CKEY"], true),
+                    cValue = bllBase.String(r["CVALUE"], true),
+                    nSoftwareType = bllBase.Int32(r["CSOFWARETYPE"]),
                     cStatus = "",
                     cIsModified = "N"
                 }).ToList();

@@ -167,7 +167,7 @@ namespace BLL
             List<tblChqDetails> tblChqDetails = null;
             tblChqDetails = tbl.Rows.Cast<DataRow>().Select(c => new tblChqDetails
             {
-                CCHEQUE = bllBase.String(c["CCHEQUE"], true),
+                CCHEQUE = bllBase.String(c["Cheq_Dd_No"], true),
             }).ToList();
             return tblChqDetails;
         }

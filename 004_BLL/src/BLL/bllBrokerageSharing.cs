@@ -353,9 +353,7 @@ namespace BLL
         {
             return dtTable.Rows.Cast<DataRow>().Select(row => new Model.ChargeLabelPair
             {
-                Str1 = bllBase.String(row["Str1"], true),
-                Str2 = bllBase.String(row["Str2"], true),
-                Str3 = bllBase.String(row["Str3"], true)
+                Str1 = bllBase.String(row["UCCCODE"], true)
             }).ToList();
         }
     }

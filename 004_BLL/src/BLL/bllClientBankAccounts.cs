@@ -44,7 +44,7 @@ namespace BLL
                 objFillBanks = (from x in dt.AsEnumerable()
                                 select new BankNameDetalis
                                 {
-                                    BankName = String(x["BankName"]),
+                                    BankName = String(x["bank"]),
                                     BankCode = String(x["BankCode"]),
                                 }).ToList<BankNameDetalis>();
             }

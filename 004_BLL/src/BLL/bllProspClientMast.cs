@@ -75,18 +75,18 @@ namespace BLL
                 // never null.
                 lstdata = dt.Rows.Cast<DataRow>().Select(dr => new ProspClientMastSC()
                 {
-                    CPROSPCLIENTCODE = bllBase.String(dr["CPROSPCLIENTCODE"], true),
+                    CPROSPCLIENTCODE = bllBase.String(dr["ICPROSPCLIENTCODE"], true),
                     CPROSPCLIENTNAME = bllBase.String(dr[constDB.CPROSPCLIENTNAME], true),
-                    CPROSPCLIENTADDRESS1 = bllBase.String(dr["CPROSPCLIENTADDRESS1"], true),
-                    CPROSPCLIENTADDRESS2 = bllBase.String(dr["CPROSPCLIENTADDRESS2"], true),
-                    CPROSPCLIENTADDRESS3 = bllBase.String(dr["CPROSPCLIENTADDRESS3"], true),
-                    CPROSPCLIENTCITY = bllBase.String(dr["CPROSPCLIENTCITY"], true),
-                    CPROSPCLIENTCOUNTRY = bllBase.String(dr["CPROSPCLIENTCOUNTRY"], true),
-                    CPROSPCLIENTEMAILID = bllBase.String(dr["CPROSPCLIENTEMAILID"], true),
-                    CPROSPCLIENTSTATE = bllBase.String(dr["CPROSPCLIENTSTATE"], true),
-                    CMOBILENO = bllBase.String(dr["CMOBILENO"], true),
-                    CTELEPHONE1 = bllBase.String(dr["CTELEPHONE1"], true),
-                    NPROSPCLIENTPINCODE = bllBase.Int64(dr["NPROSPCLIENTPINCODE"])
+                    CPROSPCLIENTADDRESS1 = bllBase.String(dr["ICPROSPCLIENTADDRESS1"], true),
+                    CPROSPCLIENTADDRESS2 = bllBase.String(dr["ICPROSPCLIENTADDRESS2"], true),
+                    CPROSPCLIENTADDRESS3 = bllBase.String(dr["ICPROSPCLIENTADDRESS3"], true),
+                    CPROSPCLIENTCITY = bllBase.String(dr["ICPROSPCLIENTCITY"], true),
+                    CPROSPCLIENTCOUNTRY = bllBase.String(dr["ICPROSPCLIENTCOUNTRY"], true),
+                    CPROSPCLIENTEMAILID = bllBase.String(dr["ICPROSPCLIENTEMAILID"], true),
+                    CPROSPCLIENTSTATE = bllBase.String(dr["ICPROSPCLIENTSTATE"], true),
+                    CMOBILENO = bllBase.String(dr["ICMOBILENO"], true),
+                    CTELEPHONE1 = bllBase.String(dr["ICTELEPHONE1"], true),
+                    NPROSPCLIENTPINCODE = bllBase.Int64(dr["INPROSPCLIENTPINCODE"])
                 }).OrderBy(dr => dr.CPROSPCLIENTCODE).ToList();
 
             }

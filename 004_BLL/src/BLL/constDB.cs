@@ -1,8 +1,8 @@
 namespace BLL
 {
-    // Values not in the source, written for this build: column names of tables that come from the database, each holding its own name.
+    // Values not in the source, written for this build: column names of tables that come from the database, as the data layer's query selects them.
     public static class constDB
     {
-        public const string CPROSPCLIENTNAME = "CPROSPCLIENTNAME";
+        public const string CPROSPCLIENTNAME = "ICPROSPCLIENTNAME";
     }
 }

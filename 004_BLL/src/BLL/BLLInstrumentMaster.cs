@@ -110,7 +110,7 @@ namespace BLL
             List<getCheqBounceBoxMaster> Clist = null;
             Clist = _dtChequeBounceBoxDetails.Rows.Cast<DataRow>().Select(r => new getCheqBounceBoxMaster
             {
-                CBOXSERIES = bllBase.String(r["CBOXSERIES"], true),
+                CBOXSERIES = bllBase.String(r["code"], true),
                 NBOXFULL = bllBase.Int32(r["NBOXFULL"]),
                 NTOTALENTRIESALLOWED = bllBase.Int32(r["NTOTALENTRIESALLOWED"]),
             }).ToList();

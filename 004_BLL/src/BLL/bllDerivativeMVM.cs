@@ -316,8 +316,8 @@ namespace BLL
                 Model.GetDerivativeMVM obj = new Model.GetDerivativeMVM();
                 getDerivativeMVMCollection = pDataTable.Rows.Cast<DataRow>().Select(c => new GetDerivativeMVM
                 {
-                    SecurityName = bllBase.String(c[getDerivativeMVM.ColumnNames.SecurityName], true),
-                    SecurityCode = bllBase.String(c[getDerivativeMVM.ColumnNames.SecurityCode], true)
+                    SecurityName = bllBase.String(c["Sc_name"], true),
+                    SecurityCode = bllBase.String(c["Scrip_code"], true)
                 }).ToList();
 
             }

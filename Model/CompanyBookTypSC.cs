@@ -11,7 +11,7 @@ namespace Model
         public string cOperation { get; set; }
         public string cBooktypecode { get; set; }
         public string cBooktype { get; set; }
-        public string nBookexist { get; set; }
+        public int nBookexist { get; set; }
         public string cBrokshortbooktypecode { get; set; }
         public string cBrokbooktype { get; set; }
         public string cCategory { get; set; }

@@ -88,5 +88,62 @@ namespace Model
         public string MyUri { get; set; }
         /// <summary>The segment the user works in; the exchange parameter setup logs its history under it.</summary>
         public string VSEGMENTNAME { get; set; }
+
+        // Values not in the source, written for this build: the derivatives market screen's user actions
+        // (as its older copy compares them: "0" add, "1" delete, "2" edit), its blank and space texts, and the
+        // procedure, parameter, cursor and table names it reads off the user, each holding its own name.
+        public string ActionAdd { get; set; } = "0";
+        public string ActionDelete { get; set; } = "1";
+        public string ActionEdit { get; set; } = "2";
+        public string span { get; set; } = "";
+        public string spaceLiteral { get; set; } = " ";
+        public string AgriCommodity { get; set; } = "AgriCommodity";
+        public string BSEFTRADINGCODE { get; set; } = "BSEFTRADINGCODE";
+        public string Baseunit { get; set; } = "Baseunit";
+        public string BillContractAddSP { get; set; } = "BillContractAddSP";
+        public string Bloombergcode { get; set; } = "Bloombergcode";
+        public string BookFik { get; set; } = "BookFik";
+        public string CUSTODIANCODE { get; set; } = "CUSTODIANCODE";
+        public string Cashsearchcode { get; set; } = "Cashsearchcode";
+        public string ClBalValue { get; set; } = "ClBalValue";
+        public string CommodityT2T { get; set; } = "CommodityT2T";
+        public string Cusipcode { get; set; } = "Cusipcode";
+        public string DataBaseCursor { get; set; } = "DataBaseCursor";
+        public string Demat { get; set; } = "Demat";
+        public string Exchstockdetail { get; set; } = "Exchstockdetail";
+        public string ExcludeSTT { get; set; } = "ExcludeSTT";
+        public string GENERALDENOMINATOR { get; set; } = "GENERALDENOMINATOR";
+        public string GENERALNUMERATOR { get; set; } = "GENERALNUMERATOR";
+        public string Infoperiod { get; set; } = "Infoperiod";
+        public string Instrutype { get; set; } = "Instrutype";
+        public string Internalcode { get; set; } = "Internalcode";
+        public string Multiplier { get; set; } = "Multiplier";
+        public string NetSaudaPurchaseValue { get; set; } = "NetSaudaPurchaseValue";
+        public string NetSaudaSellValue { get; set; } = "NetSaudaSellValue";
+        public string NowCommodityGrp { get; set; } = "NowCommodityGrp";
+        public string OpBalValue { get; set; } = "OpBalValue";
+        public string Option { get; set; } = "Option";
+        public string Phyexpirydate { get; set; } = "Phyexpirydate";
+        public string Pricedenominator { get; set; } = "Pricedenominator";
+        public string Pricenumerator { get; set; } = "Pricenumerator";
+        public string Purssaleamt { get; set; } = "Purssaleamt";
+        public string Purssaleamtcd { get; set; } = "Purssaleamtcd";
+        public string Purssaleamtsl { get; set; } = "Purssaleamtsl";
+        public string RMSFEE { get; set; } = "RMSFEE";
+        public string Reuterscode { get; set; } = "Reuterscode";
+        public string Seedolcode { get; set; } = "Seedolcode";
+        public string Subinstrutype { get; set; } = "Subinstrutype";
+        public string Table { get; set; } = "Table";
+        public string Tradeablelot { get; set; } = "Tradeablelot";
+        public string Unitofmeasurement { get; set; } = "Unitofmeasurement";
+        public string Unitoftrading { get; set; } = "Unitoftrading";
+        public string clearingcode { get; set; } = "clearingcode";
+        public string exchangetoken { get; set; } = "exchangetoken";
+        public string exemptjournal { get; set; } = "exemptjournal";
+        public string physical { get; set; } = "physical";
+        public string scripcode { get; set; } = "scripcode";
+        public string scripexpirydate { get; set; } = "scripexpirydate";
+        public string scripname { get; set; } = "scripname";
+        public string shortscripname { get; set; } = "shortscripname";
     }
 }

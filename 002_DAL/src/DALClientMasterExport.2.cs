@@ -22,7 +22,7 @@ namespace DAL
 
         public DALClientMasterExport(Model.modUser currUser)
         {
-            llbDatabase = new llbDatabase.ldclasslibrary();
+            llbDatabase = new Ldcommon.ldclasslibrary();
             LUser = currUser;
             string lcConnstring = DBConnection.Initconnection(currUser, llbDatabase, "");
         }

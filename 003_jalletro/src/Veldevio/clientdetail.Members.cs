@@ -208,5 +208,42 @@ namespace Veldevio
                 "tnUsecommonscripmaster", tnUsecommonscripmaster, "tnPartialsquareoff", tnPartialsquareoff);
             return loResult;
         }
+
+        // The client exports DAL's client master export runs, in the forms it calls them: each hands
+        // its values to the database procedure of its own name through the session.
+
+        /// <summary>The bank details of the clients (every client or the one given) between the dates.</summary>
+        public DataTable getbankdetails(ldclasslibrary loLdcommon, int tnEntireclient, string tcClientcode, int tnTimeselection, string tcStartdate, string tcEnddate, string tcFirmfilter,
+            string tcExportcriteria)
+        {
+            return loLdcommon.Ld_Procedure("getbankdetails", new string[0], "tnEntireclient", tnEntireclient, "tcClientcode", tcClientcode, "tnTimeselection", tnTimeselection,
+                "tcStartdate", tcStartdate, "tcEnddate", tcEnddate, "tcFirmfilter", tcFirmfilter, "tcExportcriteria", tcExportcriteria).Tables[0];
+        }
+
+        /// <summary>
+        /// The client master export for the front office: returns the export's rows (given back in
+        /// toGrid too) and, in toTable, the procedure's second table.
+        /// </summary>
+        public DataTable Clientexport(string tcOptionselected, string tcEntireclient, string tcClientcode, string tcInternetclient, string tcExportdatafor, string tcIgnorefirmnumber,
+            string tcTimeselection, string tcExportcriteria, string tcStartdate, string tcEnddate, string tcFilepath, string tcFilename1, string tcFilename2, ldclasslibrary loLdcommon,
+            out DataTable toGrid, string tcFirmselection, string tcActiveclient, string tcVersioncontrol, string tcAutosurveillance, string tcSpanmargin, string tcBranchcode,
+            string tcSurveillance, string tcUccconfirmation, out DataTable toTable, string tcTransactiondate, string tcGlobalonlineclient, string tcGlobalofflineclient,
+            string tcConverttoonline, string tcClientvalidation, string tcMarginexportindicator, string tcUserdefined, string tcFilename3, int tnValue, string tcUserdefined1,
+            int tnValue2, string tcSecuritypoa, string tcCheckkrastatus, string tcIgnorepanstatusformcx, string tcIncludeslbm)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Clientexport", new string[0], "tcOptionselected", tcOptionselected, "tcEntireclient", tcEntireclient,
+                "tcClientcode", tcClientcode, "tcInternetclient", tcInternetclient, "tcExportdatafor", tcExportdatafor, "tcIgnorefirmnumber", tcIgnorefirmnumber,
+                "tcTimeselection", tcTimeselection, "tcExportcriteria", tcExportcriteria, "tcStartdate", tcStartdate, "tcEnddate", tcEnddate, "tcFilepath", tcFilepath,
+                "tcFilename1", tcFilename1, "tcFilename2", tcFilename2, "tcFirmselection", tcFirmselection, "tcActiveclient", tcActiveclient,
+                "tcVersioncontrol", tcVersioncontrol, "tcAutosurveillance", tcAutosurveillance, "tcSpanmargin", tcSpanmargin, "tcBranchcode", tcBranchcode,
+                "tcSurveillance", tcSurveillance, "tcUccconfirmation", tcUccconfirmation, "tcTransactiondate", tcTransactiondate,
+                "tcGlobalonlineclient", tcGlobalonlineclient, "tcGlobalofflineclient", tcGlobalofflineclient, "tcConverttoonline", tcConverttoonline,
+                "tcClientvalidation", tcClientvalidation, "tcMarginexportindicator", tcMarginexportindicator, "tcUserdefined", tcUserdefined, "tcFilename3", tcFilename3,
+                "tnValue", tnValue, "tcUserdefined1", tcUserdefined1, "tnValue2", tnValue2, "tcSecuritypoa", tcSecuritypoa, "tcCheckkrastatus", tcCheckkrastatus,
+                "tcIgnorepanstatusformcx", tcIgnorepanstatusformcx, "tcIncludeslbm", tcIncludeslbm);
+            toGrid = loResult.Tables[0];
+            toTable = ldclasslibrary.Ld_Table(loResult, 1);
+            return loResult.Tables[0];
+        }
 }
 }

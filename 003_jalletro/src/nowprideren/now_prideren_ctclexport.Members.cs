@@ -304,5 +304,74 @@ namespace nowprideren
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
             return loResult.Tables[0];
         }
+
+        // The client exports DAL's client master export runs: each hands its values to the database
+        // procedure of its own name, writes the rows to a file named after it in tcFilepath and gives
+        // back the file's full name; null when the procedure or the file failed (the reason in
+        // gcErrormessage).
+        public DataTable InvclientParticipantcode(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient, string tcClientlike, int tnOnlyactiveclient, string tcFirmfilter,
+            out string tcProductfile, string tcVersionnumber, bool tlPriderenfile, int tnTimeselection, DateTime tdStartdate, DateTime tdEnddate, int tnIgnoreprovider)
+        {
+            return Exportfile(loLdcommon, "InvclientParticipantcode", tcFilepath, out tcProductfile, "tnEntireclient", tnEntireclient, "tcClientlike", tcClientlike,
+                "tnOnlyactiveclient", tnOnlyactiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber, "tlPriderenfile", tlPriderenfile,
+                "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnIgnoreprovider", tnIgnoreprovider);
+        }
+
+        public DataTable InvautoSqroffenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient, string tcClientlike, int tnOnlyactiveclient, string tcFirmfilter,
+            out string tcProductfile, string tcVersionnumber, bool tlPriderenfile, int tnTimeselection, DateTime tdStartdate, DateTime tdEnddate, int tnOnlymodified, int tnIgnoreprovider)
+        {
+            return Exportfile(loLdcommon, "InvautoSqroffenabled", tcFilepath, out tcProductfile, "tnEntireclient", tnEntireclient, "tcClientlike", tcClientlike,
+                "tnOnlyactiveclient", tnOnlyactiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber, "tlPriderenfile", tlPriderenfile,
+                "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnOnlymodified", tnOnlymodified, "tnIgnoreprovider", tnIgnoreprovider);
+        }
+
+        public DataTable btstinfo(ldclasslibrary loLdcommon, int tnEntireclient, string tcClientlike, string tcFilepath, int tnTimeselection, DateTime tdStartdate, DateTime tdEnddate,
+            string tcVersionnumber, int tnOnlyactiveclient, int tnIgnorefirm, string tcFirmfilter, out string tcbtstfile, bool tlPriderenfile, int tnIgnoreprovider)
+        {
+            return Exportfile(loLdcommon, "btstinfo", tcFilepath, out tcbtstfile, "tnEntireclient", tnEntireclient, "tcClientlike", tcClientlike, "tnTimeselection", tnTimeselection,
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcVersionnumber", tcVersionnumber, "tnOnlyactiveclient", tnOnlyactiveclient, "tnIgnorefirm", tnIgnorefirm,
+                "tcFirmfilter", tcFirmfilter, "tlPriderenfile", tlPriderenfile, "tnIgnoreprovider", tnIgnoreprovider);
+        }
+
+        public DataTable Nowclearassign(ldclasslibrary loLdcommon, string tcFilepath, int tnIgnorefirm, int tnEntireclient, string tcClientlike, int tnOnlyactiveclient, int tnTimeselection,
+            DateTime tdStartdate, DateTime tdEnddate, int tnAcrossdealer, bool tlPriderenfile, out string tcNowclexchange)
+        {
+            return Exportfile(loLdcommon, "Nowclearassign", tcFilepath, out tcNowclexchange, "tnIgnorefirm", tnIgnorefirm, "tnEntireclient", tnEntireclient, "tcClientlike", tcClientlike,
+                "tnOnlyactiveclient", tnOnlyactiveclient, "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnAcrossdealer", tnAcrossdealer,
+                "tlPriderenfile", tlPriderenfile);
+        }
+
+        /// <summary>
+        /// The active clients (first table, to the file named in tcActivefile) and the inactive ones
+        /// (second table, to the file named in tcInactiveclient). Returns the active clients.
+        /// </summary>
+        public DataTable Nowinactiveclient(ldclasslibrary loLdcommon, string tcFilepath, int tnIgnorefirm, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, bool tlPriderenfile,
+            out string tcActivefile, out string tcInactiveclient)
+        {
+            tcActivefile = null;
+            tcInactiveclient = null;
+            DataSet loDataset = loLdcommon.Ld_Procedure("Nowinactiveclient", new string[0], "tnIgnorefirm", tnIgnorefirm, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tlPriderenfile", tlPriderenfile);
+            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
+                return null;
+            string lcActive = oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Nowactiveclient.txt", ",");
+            string lcInactive = lcActive == null ? null : oraprocedure.Writefile(loLdcommon, ldclasslibrary.Ld_Table(loDataset, 1), tcFilepath, "Nowinactiveclient.txt", ",");
+            if (lcInactive == null)
+                return null;
+            tcActivefile = lcActive;
+            tcInactiveclient = lcInactive;
+            return loDataset.Tables[0];
+        }
+
+        private static DataTable Exportfile(ldclasslibrary loLdcommon, string tcProcedure, string tcFilepath, out string tcFile, params object[] taValues)
+        {
+            tcFile = null;
+            DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], taValues).Tables[0];
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcProcedure + ".txt", ",");
+            if (lcFile == null)
+                return null;
+            tcFile = lcFile;
+            return loDatatable;
+        }
 }
 }

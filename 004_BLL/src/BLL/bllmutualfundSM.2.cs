@@ -189,63 +189,63 @@ namespace BLL
         {
             List<earlypyainutility3> eplist = new List<earlypyainutility3>();
             eplist = (from DataRow row in dtMaster.Rows
-                      select new earlypyainutility3(row)).ToList<earlypyainutility3>();
+                      select new RowMapper().MapEarlyPayIn(row)).ToList<earlypyainutility3>();
             return eplist;
         }
         private List<earlypyainutility3> ToEarlyPayInUtilityV2(DataTable dtMaster)
         {
             List<earlypyainutility3> eplist = new List<earlypyainutility3>();
             eplist = (from DataRow row in dtMaster.Rows
-                      select new earlypyainutility3(row)).ToList<earlypyainutility3>();
+                      select new RowMapper().MapEarlyPayIn(row)).ToList<earlypyainutility3>();
             return eplist;
         }
         private List<dealerpsw> ToDealerPswFromRows(DataTable dtMaster)
         {
             List<dealerpsw> dplist = new List<dealerpsw>();
             dplist = (from DataRow row in dtMaster.Rows
-                      select new dealerpsw(row)).ToList<dealerpsw>();
+                      select new RowMapper().MapDealerPassword(row)).ToList<dealerpsw>();
             return dplist;
         }
         private List<dealerpsw> ToDealerPswFromRowsV2(DataTable dtMaster)
         {
             List<dealerpsw> dplist = new List<dealerpsw>();
             dplist = (from DataRow row in dtMaster.Rows
-                      select new dealerpsw(row)).ToList<dealerpsw>();
+                      select new RowMapper().MapDealerPassword(row)).ToList<dealerpsw>();
             return dplist;
         }
         private List<regofsec> ToRegOfSecFromRows(DataTable dtMaster)
         {
             List<regofsec> rglist = new List<regofsec>();
             rglist = (from DataRow row in dtMaster.Rows
-                      select new regofsec(row)).ToList<regofsec>();
+                      select new RowMapper().MapRegOfSec(row)).ToList<regofsec>();
             return rglist;
         }
         private List<regofsec> ToRegOfSecFromRowsV3(DataTable dtMaster)
         {
             List<regofsec> rglist = new List<regofsec>();
             rglist = (from DataRow row in dtMaster.Rows
-                      select new regofsec(row)).ToList<regofsec>();
+                      select new RowMapper().MapRegOfSec(row)).ToList<regofsec>();
             return rglist;
         }
         private List<regofsec> ToRegOfSecFromRowsV2(DataTable dtMaster)
         {
             List<regofsec> rglist = new List<regofsec>();
             rglist = (from DataRow row in dtMaster.Rows
-                      select new regofsec(row)).ToList<regofsec>();
+                      select new RowMapper().MapRegOfSec(row)).ToList<regofsec>();
             return rglist;
         }
         private List<regofsec> ToRegOfSecDirect(DataTable dtMaster)
         {
             List<regofsec> rglist = new List<regofsec>();
             rglist = (from DataRow row in dtMaster.Rows
-                      select new regofsec(row)).ToList<regofsec>();
+                      select new RowMapper().MapRegOfSec(row)).ToList<regofsec>();
             return rglist;
         }
         private List<physicalflag> ToPhysicalFlagList2(DataTable dtMaster)
         {
             List<physicalflag> pflist = new List<physicalflag>();
             pflist = (from DataRow row in dtMaster.Rows
-                      select new physicalflag(row)).ToList<physicalflag>();
+                      select new RowMapper().MapPhysicalFlag2(row)).ToList<physicalflag>();
             return pflist;
         }
         /// <summary>

@@ -17,9 +17,11 @@ namespace Model
         public string MemberName { get; set; }
         public string CSEGMENTPERMITTED { get; set; }
         public string CRESPONSEMSG { get; set; }
-        public string DTRANDATE { get; set; }
+        public DateTime DTRANDATE { get; set; }
         public string cMainmember { get; set; }
         public bool NSelect { get; set; }
-        public string PAYOUT_DATE_S { get; set; }
+        public DateTime PAYOUT_DATE_S { get; set; }
+        public string tcPayoutFile { get; set; }
+        public string CNEWFILENAME { get; set; }
     }
 }

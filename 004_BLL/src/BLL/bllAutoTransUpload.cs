@@ -76,7 +76,7 @@ namespace BLL
                     }
                     catch (Exception ex)
                     {
-                        bllBase.WriteLog("getSettlementMaster", ex.Message, "bllAutoTransUpload.cs", printIt: true, true);
+                        bllBase.WriteLog("getSettlementMaster", ex.Message, "bllAutoTransUpload.cs", true, true);
                     }
                 }
 

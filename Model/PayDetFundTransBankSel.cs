@@ -26,5 +26,6 @@ namespace Model
         public double NREMPER { get; set; }
         public string CUSERNOTES { get; set; }
         public string CSTATUS { get; set; }
+        public string FILTERED { get; set; }
     }
 }

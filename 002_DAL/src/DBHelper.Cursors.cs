@@ -19,6 +19,9 @@ namespace DAL
         public const string cur6 = "cur6";
         public const string cur7 = "cur7";
         public const string cur8 = "cur8";
+        // The result and error cursors' names hold their own name (not in the source, written for this build).
+        public const string gcResultsParam = "gcResultsParam";
+        public const string gcResultsErrorsParam = "gcResultsErrorsParam";
 
         /// <summary>
         /// Adds the next ref cursor output parameter: Oracle binds them by position, so the n-th

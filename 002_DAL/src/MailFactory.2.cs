@@ -127,7 +127,7 @@ namespace DAL
 
             string Include_Saturday_Sunday = ",BYDAY=" + new DALIequateScheduler(currentuser).InclSatSunJob(mailClientParameter.JobName);
 
-            mailClientParameter.MailURL = String.Format("http://{0}/{1}.aspx?username={2}&Password={3}&dsn={4}&JobName={5}&jobType={6}&Firm={7}&FinancialYear={8}"
+            mailClientParameter.MailURL = String.Format("http://{0}/frmMessageBox.aspx?username={1}&Password={2}&dsn={3}&JobName={4}&jobType={5}&Firm={6}&FinancialYear={7}"
                   , mailClientParameter.TempUrl, System.Web.HttpUtility.UrlEncode(modUser.UserName), System.Web.HttpUtility.UrlEncode(modUser.Password), System.Web.HttpUtility.UrlEncode(modUser.DataString)
                   , System.Web.HttpUtility.UrlEncode(mailClientParameter.JobName), System.Web.HttpUtility.UrlEncode(mailClientParameter.jobType.ToString()),
                   System.Web.HttpUtility.UrlEncode(modUser.FirmNumber), System.Web.HttpUtility.UrlEncode(mailClientParameter.FinancialYear.ToString()));

@@ -12,7 +12,7 @@ namespace DAL
          /// <summary>
          /// database serves the command-based queries. ldDataAccess serves the browse methods.
          /// </summary>
-         Database database = LDDBDriver.DataBase.DBFactory.ClassDbObject();
+         Database database => DBHelper.GetDatabase(CurrUserObj);
          ldclasslibrary ldDataAccess = new ldclasslibrary();
         
         //Method for Getting/Browse Consolidated Scrip Brokerage Device Brokerage Details
@@ -81,8 +81,8 @@ namespace DAL
                 }
                 
                 dbCmd = database.GetSqlStringCommand(query);
-                DBHelper.AddCursor(ref dbCmd, LDDBDriver.DataBase.DBHelper.gcResultsParam);
-                DBHelper.AddCursor(ref dbCmd, LDDBDriver.DataBase.DBHelper.gcResultsErrorsParam);
+                DBHelper.AddCursor(ref dbCmd, DBHelper.gcResultsParam);
+                DBHelper.AddCursor(ref dbCmd, DBHelper.gcResultsErrorsParam);
                 result = database.ExecuteDataSet(dbCmd);
                 // The second table is added only when the main query returned rows, so callers
                 // must check that Tables[1] exists.
@@ -185,9 +185,10 @@ namespace DAL
                 query = query + " " + tcSubString + " ";
 
 
+                DBConnection.Initconnection(CurrUserObj, ldDataAccess, "");
                 dttemp = ldDataAccess.Ld_Datatable(query);
                 p_Error = ldDataAccess.gcErrormessage;
-                if (LDDBDriver.DataBase.ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
+                if (ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
                 return dttemp;
             }
             finally
@@ -251,9 +252,10 @@ namespace DAL
                 query = query + " " + tcSubString + " ";
 
 
+                DBConnection.Initconnection(CurrUserObj, ldDataAccess, "");
                 dttemp = ldDataAccess.Ld_Datatable(query);
                 p_Error = ldDataAccess.gcErrormessage;
-                if (LDDBDriver.DataBase.ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
+                if (ErrorHelper.HasError(p_Error)) throw new Exception(p_Error);
                 return dttemp;
             }
             finally

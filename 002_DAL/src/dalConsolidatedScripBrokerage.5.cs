@@ -99,6 +99,8 @@ namespace DAL
                 // starts with AND. An empty filter adds only spaces.
                 sql += " " + tcMainstring + " ";
                 sql += " " + tcSubString + " ";
+                _Ldc = new ldclasslibrary();
+                DBConnection.Initconnection(CurrUserObj, _Ldc, "");
                 _DT = _Ldc.Ld_Datatable(sql);
                 // Errors are reported through the library's error message rather than an
                 // exception, so the message is copied out and rethrown. p_Error is still set for

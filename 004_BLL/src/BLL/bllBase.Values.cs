@@ -6,6 +6,9 @@ namespace BLL
         // The date format the given SQL beside it writes its date literals in.
         public const string SqlDateFormat = "dd-MMM-yyyy";
 
+        // The space character that stands for a blank account code.
+        public const string SpaceChar = " ";
+
         /// <summary>
         /// The folder, under the download folder, the exports' zips are written in (created when
         /// missing), as a path relative to the download folder, as Compressor.createZip takes it.

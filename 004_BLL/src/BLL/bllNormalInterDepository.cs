@@ -37,7 +37,7 @@ namespace BLL
         {
             int ExchangeType = 0;
             int Option = 2;
-            DataSet dsExchangeCod = new dalTerminal(currUserobj).GetExchangeBookTypeDetails(ExchangeType, Option);
+            DataSet dsExchangeCod = new DAL.Masters.dalTerminal(currUserobj).GetExchangeBookTypeDetails(ExchangeType, Option);
             List<ExchangeMaster> ExchangeMasters = FillgetExchangemasterSC(dsExchangeCod.Tables[0]);
 
             List<Model.ListContainer> ListCollection = new List<Model.ListContainer>();

@@ -231,16 +231,16 @@ namespace BLL
 			{
 				result = new dalSubBrokPosting(CurrUserObj).fnExecuteProcedure(tcSubBrokFile, tcBrokPostingFile, tnEntirebranch, tcBranchcode, tnRegisteredsubroker, tnUseselectedSeries,
                     tnTdspercentage, tcTdsperaccount, false, tdStartdate, tdEnddate, tnApplygst, tcCgstAccountcode,
-                   tcSgstAccountcode, tcIgstAccountcode, tcUgstAccountcode, bllCommon.filedirectory(CurrUserObj), ref dtPosting);
+                   tcSgstAccountcode, tcIgstAccountcode, tcUgstAccountcode, bllCommon.filedirectory(CurrUserObj), out dtPosting);
 				List<string> paths = new List<string>();
-				// The procedure result is read as a '|'-separated string; when field 1 holds a
-				// file name, fields 1 and 3 are both zipped from the download folder. A result
-				// with fewer than two fields throws here, and one with fewer than four throws on
-				// the next line.
-				if (!string.IsNullOrWhiteSpace(result.Split('|')[1]))
+				// The procedure result is read as the ','-separated string the data layer gives
+				// ("OK,output file,row count,procedure file"); when field 1 holds a file name,
+				// fields 1 and 3 are both zipped from the download folder. A result with fewer
+				// than two fields throws here, and one with fewer than four throws on the next line.
+				if (!string.IsNullOrWhiteSpace(result.Split(',')[1]))
 				{
-					paths.Add(bllBase.getDownloadPath() + result.Split('|')[1]);
-					paths.Add(bllBase.getDownloadPath() + result.Split('|')[3]);
+					paths.Add(bllBase.getDownloadPath() + result.Split(',')[1]);
+					paths.Add(bllBase.getDownloadPath() + result.Split(',')[3]);
 				}
 				byte[] zipdata = null;
 
@@ -274,7 +274,7 @@ namespace BLL
 						CACCEPTEDMODE = fnRetAccount(tcSgstAccountcode),
 						CTRANSFERBANK = fnRetAccount(tcIgstAccountcode),
 						CTRANSFERTOBANK = fnRetAccount(tcUgstAccountcode),
-						NPRODUCTCODE = tnRegisteredsubroker
+						NPRODUCTCODE = tnRegisteredsubroker.ToString()
 					});
 					dttemp = new DALPaymentImport(CurrUserObj).CopytoServer("", bllCommon.filedirectory(CurrUserObj), tcSubBrokFile, out lnCount, "", BankSelList, "", "", "");
 					return Compressor.Execute<List<SCRptstatus>>(new BLLPaymentImport(CurrUserObj).FillPaymentStatus(dttemp));

@@ -154,7 +154,7 @@ namespace BLL.Mailing
             // does not collide with it. The CreateJob result is ignored.
             if (succ_msg.Contains("successfully"))
             {
-                MailFactory objMailFactory = new MailFactory(CurrUserObj);
+                DAL.MailFactory objMailFactory = new DAL.MailFactory(CurrUserObj);
                 DataTable dataTableJob = objMailFactory.checkJobExiste(modUser, MailClientParameter.JobName);
                 if (dataTableJob != null)
                 {

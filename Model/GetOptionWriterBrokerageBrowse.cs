@@ -6,7 +6,7 @@ namespace Model
         public string BROKCODE { get; set; }
         public string BROKNAME { get; set; }
         public string BROKDEFAULT { get; set; }
-        public string NBROKDEFAULT { get; set; }
+        public int NBROKDEFAULT { get; set; }
         public double MINBROK { get; set; }
         public double STARTS { get; set; }
         public double ENDRS { get; set; }

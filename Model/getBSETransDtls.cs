@@ -9,5 +9,7 @@ namespace Model
         public string NSTARTTRADES { get; set; }
         public string NENDTRADES { get; set; }
         public string NCHARGEINRS { get; set; }
+        public string OOWNCODE { get; set; }
+        public int NROWNUMBER { get; set; }
     }
 }

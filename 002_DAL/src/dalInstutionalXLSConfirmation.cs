@@ -8,7 +8,7 @@ using contract;
 
 namespace DAL
 {
-    public class dalInstutionalXLSConfirmation
+    public partial class dalInstutionalXLSConfirmation
     {
         private String gcErrormessage;
         private modUser moduserobj;

@@ -831,5 +831,17 @@ namespace DAL
         {
             return getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, "", "");
         }
+
+        /// <summary>
+        /// The clients whose statements are printed for the selection: runs getClientprintinformation
+        /// with the filter, sort order, period, angle, exchange and flags as parameters.
+        /// </summary>
+        public DataTable getClientprintinformation(string tcClientFilter, int tnSortOrder, DateTime tdStartdate, DateTime tdEnddate, int tnOnlyclients, int tnAngleSelection, string tcMainstring, int tnParticularexchange, string tcExchangecode, int tnPrintacctwithouttran, int tnEconfirmFlag, int tnOnlyactiveclients)
+        {
+            return ProcedureTable("getClientprintinformation", "tcClientFilter", tcClientFilter, "tnSortOrder", tnSortOrder,
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnOnlyclients", tnOnlyclients, "tnAngleSelection", tnAngleSelection,
+                "tcMainstring", tcMainstring, "tnParticularexchange", tnParticularexchange, "tcExchangecode", tcExchangecode,
+                "tnPrintacctwithouttran", tnPrintacctwithouttran, "tnEconfirmFlag", tnEconfirmFlag, "tnOnlyactiveclients", tnOnlyactiveclients);
+        }
 }
 }

@@ -72,5 +72,34 @@ namespace BLL
         {
             public DataTable Table;
         }
+
+        /// <summary>
+        /// The client master records of a client information table: one record a row, as
+        /// ClientInformationReader.ToClientInformation maps it; lbUnmask keeps the masked fields
+        /// unmasked. A null table gives an empty list.
+        /// </summary>
+        public System.Collections.Generic.List<Model.ClientInformationSC> FillClientMasterSC(DataTable vDataTable, bool lbUnmask)
+        {
+            if (vDataTable == null)
+                return new System.Collections.Generic.List<Model.ClientInformationSC>();
+            ClientInformationReader loReader = new ClientInformationReader { SourceTable = vDataTable, IsEnabled = lbUnmask, Owner = this };
+            return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<DataRow>(vDataTable.Rows), loReader.ToClientInformation));
+        }
+
+        /// <summary>The country, state and city lookups, as getCityStateLookupSC maps them.</summary>
+        public System.Collections.Generic.List<Model.getCityStateLookupSC> FillLookupMasterDetailsSC(DataTable vDataTable)
+        {
+            return getCityStateLookupSC(vDataTable);
+        }
+
+        /// <summary>
+        /// The firm's PAN verification setting for its year (cIgnorePanVerif of the setup
+        /// parameters' first row), "T" when the firm has none.
+        /// </summary>
+        public string IgnorePanVerification()
+        {
+            DataTable loSetup = new DAL.dalClientInformation(CurrUserObj).GetSetupParameters(CurrUserObj.FirmNumber, CurrUserObj.FinancialYear);
+            return loSetup != null && loSetup.Rows.Count > 0 ? Convert.ToString(loSetup.Rows[0]["cIgnorePanVerif"]) : "T";
+        }
 }
 }

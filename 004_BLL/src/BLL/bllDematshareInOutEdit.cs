@@ -155,14 +155,14 @@ namespace BLL
             System.Collections.Generic.List<Model.DematshareInOutEditDet> lstdematinoutDet = new System.Collections.Generic.List<Model.DematshareInOutEditDet>();
             lstdematinoutDet = System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<System.Data.DataRow>(dt.Rows), row => new Model.DematshareInOutEditDet
             {
-                NTRANSACTION = BLLConverter.GetInt64(row, "NTRANSACTION"),
-                NSUBTRANS = BLLConverter.GetInt64(row, "NSUBTRANS"),
-                DDTOFTRAN = BLLConverter.GetDateTime(row, "DTOFTRAN"),
+                NTRANSACTION = BLLConverter.GetInt64(row, "NTRANSACTION").ToString(),
+                NSUBTRANS = BLLConverter.GetInt64(row, "NSUBTRANS").ToString(),
+                DDTOFTRAN = BLLConverter.GetDateTime(row, "DTOFTRAN").ToString(),
                 CSCRIPCODE = BLLConverter.GetString(row, "CSCRIPCODE"),
                 CEXCHCODE = BLLConverter.GetString(row, "CEXCHCODE"),
                 CBOOKTYPECODE = BLLConverter.GetString(row, "CBOOKTYPECODE"),
                 CBOOKTYPE = BLLConverter.GetString(row, "CBOOKTYPE"),
-                NSETTLEMENT = BLLConverter.GetInt32(row, "NSETTLEMENT"),
+                NSETTLEMENT = BLLConverter.GetInt32(row, "NSETTLEMENT").ToString(),
                 CSCRIPNAME = BLLConverter.GetString(row, "CSCRIPNAME"),
                 CCLIENTCODE = BLLConverter.GetString(row, "CCLIENTCODE"),
                 CCLIENTNAME = BLLConverter.GetString(row, "CCLIENTNAME"),
@@ -179,22 +179,22 @@ namespace BLL
                 CALLOCCODE = BLLConverter.GetString(row, "CALLOCCODE"),
                 CDIRCLINT = BLLConverter.GetString(row, "CDIRCLINT"),
                 CDIRNAME = BLLConverter.GetString(row, "CDIRNAME"),
-                NRECQTY = BLLConverter.GetDouble(row, "NRECQTY"),
-                NGIVQTY = BLLConverter.GetDouble(row, "NGIVQTY"),
-                PERMITQTY = BLLConverter.GetDouble(row, "PERMITQTY"),
+                NRECQTY = BLLConverter.GetDouble(row, "NRECQTY").ToString(),
+                NGIVQTY = BLLConverter.GetDouble(row, "NGIVQTY").ToString(),
+                PERMITQTY = BLLConverter.GetDouble(row, "PERMITQTY").ToString(),
                 CTRANSFERFLAG = BLLConverter.GetString(row, "CTRANSFERFLAG"),
-                DTRANSFERDATE = BLLConverter.GetDateTime(row, "DTRANSFERDATE"),
+                DTRANSFERDATE = BLLConverter.GetDateTime(row, "DTRANSFERDATE").ToString(),
                 CDPCODE = BLLConverter.GetString(row, "CDPCODE"),
                 CDPID = BLLConverter.GetString(row, "CDPID"),
                 CISINCODE = BLLConverter.GetString(row, "CISINCODE"),
                 CDELETEFLAG = BLLConverter.GetString(row, "CDELETEFLAG"),
-                NPRODUCTCODE = BLLConverter.GetInt32(row, "NPRODUCTCODE"),
+                NPRODUCTCODE = BLLConverter.GetInt32(row, "NPRODUCTCODE").ToString(),
                 CPRODUCTDESCRIPTION = BLLConverter.GetString(row, "CPRODUCTDESCRIPTION"),
-                NORIGINATEDFROM = BLLConverter.GetInt32(row, "NORIGINATEDFROM"),
+                NORIGINATEDFROM = BLLConverter.GetInt32(row, "NORIGINATEDFROM").ToString(),
                 CDEMATSOURCE = BLLConverter.GetString(row, "CDEMATSOURCE"),
                 CEXCHOPERATION = BLLConverter.GetString(row, "CEXCHOPERATION"),
-                NDEMATTRANSACT = BLLConverter.GetInt64(row, "NDEMATTRANSACT"),
-                Ugrowhandle = Uarrgrowhandle++
+                NDEMATTRANSACT = BLLConverter.GetInt64(row, "NDEMATTRANSACT").ToString(),
+                Ugrowhandle = (Uarrgrowhandle++).ToString()
             }));
             return lstdematinoutDet;
         }

@@ -218,7 +218,7 @@ namespace BLL
                 {
                     if (results.Rows.Count != 0)
                     {
-                        BLL.DosOptionWriterBrokerage.Ledger myLedger = new BLL.DosOptionWriterBrokerage.Ledger(CurrUserObj);
+                        DosOptionWriterBrokerage.Ledger myLedger = new DosOptionWriterBrokerage.Ledger(CurrUserObj);
                         // This branch never sees file type 2, so the "optionwriterxml" arm is only
                         // reached for file types other than 0, 1 and 2.
                         myLedger.tcReportselect = (tnFileType == 0 ? "optionwriter" : tnFileType == 1 ? "mmoptionwriter" : "optionwriterxml");
@@ -362,9 +362,9 @@ namespace BLL
                                    {
                                        CEXCHANGECODE = bllBase.String(p[M.getBSETransDtlsBrowse.FLDCEXCHANGECODE], true),
                                        OOWNCODE = bllBase.String(p[M.getBSETransDtlsBrowse.FLDCEXCHANGECODE], true),
-                                       NSTARTTRADES = bllBase.Double(p[M.getBSETransDtlsBrowse.FLDNSTARTTRADES]),
-                                       NENDTRADES = bllBase.Double(p[M.getBSETransDtlsBrowse.FLDNENDTRADES]),
-                                       NCHARGEINRS = bllBase.Double(p[M.getBSETransDtlsBrowse.FLDNCHARGEINRS]),
+                                       NSTARTTRADES = bllBase.Double(p[M.getBSETransDtlsBrowse.FLDNSTARTTRADES]).ToString(),
+                                       NENDTRADES = bllBase.Double(p[M.getBSETransDtlsBrowse.FLDNENDTRADES]).ToString(),
+                                       NCHARGEINRS = bllBase.Double(p[M.getBSETransDtlsBrowse.FLDNCHARGEINRS]).ToString(),
                                        NROWNUMBER = dt.Columns.Contains(M.GetOptionWriterBrokerage.FLDROWNUMBER) ? bllBase.Int32(p[M.GetOptionWriterBrokerage.FLDROWNUMBER]) : 0
 
                                    }).ToList();

@@ -10,7 +10,7 @@ namespace Model
         public double StartNum { get; set; }
         public double EndNum { get; set; }
         public string icuact { get; set; }
-        public string NROWNUMBER { get; set; }
+        public int NROWNUMBER { get; set; }
         public string BankName { get; set; }
     }
 }

@@ -29,7 +29,7 @@ namespace DAL
 			// The connection is initialised only here, while each method kills it in finally. Use
 			// a new instance for each call.
 			objLdclasslibrary = new Ldcommon.ldclasslibrary();
-			m_objCurrUser = m_objCurrUser;
+			this.m_objCurrUser = m_objCurrUser;
 			DBConnection.Initconnection(m_objCurrUser,objLdclasslibrary);
 		}
 		/// <summary>
@@ -126,7 +126,7 @@ namespace DAL
         public dalBillFinancialDataCheck(Model.modUser m_objCurrUser)
         {
             objLdclasslibrary = new Ldcommon.ldclasslibrary();
-            m_objCurrUser = m_objCurrUser;
+            this.m_objCurrUser = m_objCurrUser;
             DBConnection.Initconnection(m_objCurrUser, objLdclasslibrary);
         }
 
@@ -196,7 +196,7 @@ namespace DAL
         public DALClientBrokerageSlabDetail(Model.modUser m_objCurrUser)
         {
             objLdclasslibrary = new Ldcommon.ldclasslibrary();
-            m_objCurrUser = m_objCurrUser;
+            this.m_objCurrUser = m_objCurrUser;
             DBConnection.Initconnection(m_objCurrUser, objLdclasslibrary);
         }
 

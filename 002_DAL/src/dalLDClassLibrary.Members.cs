@@ -831,5 +831,25 @@ namespace DAL
         {
             return getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, "", "");
         }
+
+        /// <summary>
+        /// The five-argument form bllFTBrokerageExport calls: the brokerage export of the
+        /// four-argument form; it writes one file, so the second file it gives back is none.
+        /// </summary>
+        public DataTable GetFTBrokerageExport(DateTime tdStartdate, DateTime tdEnddate, out string lcBrokerageOutputFilename, int tnProducttype, out string msFile)
+        {
+            msFile = string.Empty;
+            return GetFTBrokerageExport(tdStartdate, tdEnddate, out lcBrokerageOutputFilename, tnProducttype);
+        }
+
+        /// <summary>
+        /// The usage history's encoded form of a query text (dalArbitrage's brokerage slab, the
+        /// anti-money-laundering query): no file shows the encoding, so it is written for this
+        /// build as the text's UTF-8 bytes in Base64.
+        /// </summary>
+        public static string User_Enc(string tcText)
+        {
+            return Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(tcText ?? string.Empty));
+        }
 }
 }

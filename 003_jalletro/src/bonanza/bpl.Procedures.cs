@@ -28,5 +28,24 @@ namespace bonanza
                 "tcFosettlementfilter", tcFosettlementfilter);
             return loResult.Tables[0];
         }
+
+        /// <summary>The interest on arbitrage positions between the two dates, by the filters given.</summary>
+        public DataTable Arbitrageinterest(int tnCreditInterest, DateTime tdIntstartdate, DateTime tdIntenddate, int tnExcludefo, int tnSetoff, string tcExchangecode,
+            int tnIncludemargin, string tcFirmFilter, string tcClientfilter, ldclasslibrary loLdcommon)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("Arbitrageinterest", new string[0], "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate,
+                "tdIntenddate", tdIntenddate, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff, "tcExchangecode", tcExchangecode, "tnIncludemargin", tnIncludemargin,
+                "tcFirmFilter", tcFirmFilter, "tcClientfilter", tcClientfilter);
+            return loResult.Tables[0];
+        }
+
+        /// <summary>The institutional turnover brokerage between the two dates, by the filters given.</summary>
+        public DataTable getInstturnbrokerage(string tcFirmfilter, DateTime tdStartdate, DateTime tdEnddate, string tcBranchFilter, string tcProductFilter, int tnInclstkprice,
+            ldclasslibrary loLdcommon)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("getInstturnbrokerage", new string[0], "tcFirmfilter", tcFirmfilter, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tcBranchFilter", tcBranchFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice);
+            return loResult.Tables[0];
+        }
     }
 }

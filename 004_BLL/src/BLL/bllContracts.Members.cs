@@ -1,3 +1,5 @@
+using System.Data;
+
 namespace BLL
 {
     public partial class bllContracts
@@ -15,6 +17,26 @@ namespace BLL
             string[] tenth = { "", "", "Twenty", "Thirty", "Forty", "Fifty", "Sixty", "Seventy", "Eighty", "Ninety" };
             if (i < 20) return unit[i];
             return (tenth[i / 10] + " " + unit[i % 10]).Trim();
+        }
+
+        /// <summary>
+        /// Not in the source, written for this build from its callers: the one selector cache the
+        /// mappers' lookups read through.
+        /// </summary>
+        private sealed partial class SelectorCache
+        {
+            internal static readonly SelectorCache Instance = new SelectorCache();
+        }
+
+        /// <summary>
+        /// Not in the source, written for this build from its caller (FindFirstValue): keeps the
+        /// rows whose trading code (the column of that name) is the one given.
+        /// </summary>
+        private sealed class RowFilter
+        {
+            public string tradingCode;
+
+            internal bool RowHasTradingCode(DataRow row) => row.Field<string>("tradingCode") == tradingCode;
         }
     }
 }

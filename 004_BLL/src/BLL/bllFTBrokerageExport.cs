@@ -39,7 +39,7 @@ namespace BLL {
                 // The match is exact and case-sensitive; any other option name goes to the library
                 // export, which also fills msFile for the zip.
                 if (tcOptionName== "fundtransfer"){
-                      dt = new DAL.dalmutualfundSM(CurrUserObj).getFtcrptemplateExport(tdStartdate, tdEnddate,ref lcBrokerageOutputFilename
+                      dt = new DAL.dalmutualfundSM(CurrUserObj).getFtcrptemplateExport(tdStartdate, tdEnddate,out lcBrokerageOutputFilename
         )  ;
                 }else{
                     dt = oDalLdlib.GetFTBrokerageExport(tdStartdate, tdEnddate, out lcBrokerageOutputFilename, tnProducttype , out msFile);   

@@ -6,9 +6,9 @@ namespace Model
         public string ClientName { get; set; }
         public string ScripCode { get; set; }
         public string ScripName { get; set; }
-        public short MutualScrip { get; set; }
+        public string MutualScrip { get; set; }
         public string Approved { get; set; }
-        public double Illiquid { get; set; }
+        public string Illiquid { get; set; }
         public string ISINCode { get; set; }
         public double OpeningQty { get; set; }
         public double PurchaseQty { get; set; }

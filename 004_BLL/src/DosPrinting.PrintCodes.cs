@@ -32,6 +32,7 @@ public partial class DosPrinting
     public string nChar08 = " ";
     public string nChar11 = " ";
     public char lcLinechar = '-';
+    public string lcVbtab = "\t";
     #endregion
 
     #region Sign markers (a positive amount is a credit, as the data layer marks it "C")

@@ -144,10 +144,10 @@ public partial class DosPrinting
     /// Prints the page heading: run date, time, page and report number; the firm; the report's
     /// heading (with the financial year when ShowFinYear); the date line when given; then the
     /// column heading between two rules. A width of 156 stands for the default 150-column rule.
-    /// With gcFirmnameLAst the firm comes after the report's heading; with gcSetPageNumber the
+    /// With gcFirmnameLAst the firm comes after the report's heading, and without IsCompanyRequire it is left out; with gcSetPageNumber the
     /// page text already in lcPageno is kept.
     /// </summary>
-    public void GetHeading(string lcReportNumber, string lcReportHeading, string lcDataHeading, string lcDateFrom, int lnRepeatNoOfChracter = 156, bool ShowFinYear = true, bool ShowCondense = true, bool gcSetPageNumber = false, bool gcFirmnameLAst = false)
+    public void GetHeading(string lcReportNumber, string lcReportHeading, string lcDataHeading, string lcDateFrom, int lnRepeatNoOfChracter = 156, bool ShowFinYear = true, bool ShowCondense = true, bool gcSetPageNumber = false, bool gcFirmnameLAst = false, bool IsCompanyRequire = true)
     {
         int lnLineWidth = lnRepeatNoOfChracter != 156 ? lnRepeatNoOfChracter : 150;
         if (!gcSetPageNumber)
@@ -157,7 +157,9 @@ public partial class DosPrinting
         WritetoFile(1, ShowCondense ? lcCondensemode + lcTopLine : lcTopLine);
 
         string lcHeading = lcHeaderstart + lcReportHeading + (ShowFinYear ? gcFinancialyear : string.Empty) + lcHeaderend;
-        if (gcFirmnameLAst)
+        if (!IsCompanyRequire)
+            WritetoFile(1, lcHeading);
+        else if (gcFirmnameLAst)
         {
             WritetoFile(1, lcHeading);
             WritetoFile(1, lcHeaderstart + gcFirmname + lcHeaderend);

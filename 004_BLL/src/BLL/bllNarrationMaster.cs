@@ -51,8 +51,8 @@ namespace BLL
             List<Model.ListContainer> Clist = new List<Model.ListContainer>();
             // The list is wrapped as a single collection entry, so the client unpacks exactly one
             // list from the zip.
-            Clist = Model.Compressor.AddCollection(new[] { Model.Compressor.ExeByte(getNarrationmaster_Values, "") });
-            return Model.Compressor.Execute(Clist, true, false);
+            Clist = Compressor.AddCollection(new[] { Compressor.ExeByte(getNarrationmaster_Values, "") });
+            return Compressor.Execute(Clist, true, false);
         }
         // Retrive Cheque Bounce master
         public Model.clsZipFile getChqbouncemaster(out string[] RoleButton)
@@ -73,8 +73,8 @@ namespace BLL
 
 
             List<Model.ListContainer> Clist = new List<Model.ListContainer>();
-            Clist = Model.Compressor.AddCollection(new[] { Model.Compressor.ExeByte(ChqbouncemasterValues, "") });
-            return Model.Compressor.Execute(Clist, true, false);
+            Clist = Compressor.AddCollection(new[] { Compressor.ExeByte(ChqbouncemasterValues, "") });
+            return Compressor.Execute(Clist, true, false);
         }
 
         // Converts DataTable values to ChqbouncemasterSC
@@ -140,7 +140,7 @@ namespace BLL
                 int cCreatenthModule = (int)ModuleList.FIN;
                 // Records that the user opened this option in the option history before the data
                 // is read.
-                string text = new dalLDClassLibrary(CurrUserObj).OptionHistory(cLogUserName, lcOptionName, cCreatenthModule);
+                var text = new dalLDClassLibrary(CurrUserObj).OptionHistory(cLogUserName, lcOptionName, cCreatenthModule);
                 // for print-Start 
                 int n = 0;
                 string cFirmCode = A.Resources.FirmCode;

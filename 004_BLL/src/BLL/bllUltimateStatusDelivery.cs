@@ -79,7 +79,7 @@ namespace BLL
             // included.
             dtstocks = objUltimateStatusDelivery.getNetFinaldelivery(Angleselection, Firmfilter, Startdate, ProductGroup, Clientfilter, Scripfilter, LoginFirm, Productfilter, Onlymismatch);
             ((DAL.DalDispose)objUltimateStatusDelivery).Dispose(); objUltimateStatusDelivery = null;
-            return dtstocks.DataTableToJsonObj();
+            return bllCommon.DataTableToJsonObj(dtstocks);
         }
         public string getUltimateDelivery_Api(string tcClientcode)
         {
@@ -107,7 +107,7 @@ namespace BLL
 
             DAL.dalUltimateStatusDelivery objUltimateStatusDelivery = new DAL.dalUltimateStatusDelivery(CurrUserObj);
             dtstocks = objUltimateStatusDelivery.getNetFinaldelivery(Angleselection, Firmfilter, Startdate, ProductGroup, Clientfilter, Scripfilter, LoginFirm, Productfilter, Onlymismatch);
-            return dtstocks.DataTableToJsonObj();
+            return bllCommon.DataTableToJsonObj(dtstocks);
         }
         public clsZipFile getNetFinalDelivery(int tnAngleselection, string tcFirmFilter, DateTime tdStartdate, int tnProductgroup, string tcClientfilter, string tcScripfilter, int tnLoginfirm, string _ProductFilter, int tnOnlymismatch, bool IsDashBoad)
         {

@@ -103,7 +103,7 @@ namespace BLL.DosReports
                                 CultureInfo.InvariantCulture)).PadLeft(10)
                                     + "0"
                                     + Convert.ToString(s.OPTIONTYPE).PadRight(3).Substring(0, 3)
-                                    + (s.EXPIRYDATE.HasValue ? s.EXPIRYDATE.Value.ToString("ddMMMyy").Replace("-", "").Trim().PadRight(5).Substring(0, 5) : "0".PadRight(5).Substring(0, 5))
+                                    + (s.EXPIRYDATE != default(DateTime) ? s.EXPIRYDATE.ToString("ddMMMyy").Replace("-", "").Trim().PadRight(5).Substring(0, 5) : "0".PadRight(5).Substring(0, 5))
                                     + "0"
                                     + (Convert.ToDouble(s.NPURCHQTY).ToString("#.#########", CultureInfo.InvariantCulture) == "#.#########" ? "0" : Convert.ToDouble(s.NPURCHQTY).ToString("#.#########",
                                 CultureInfo.InvariantCulture)).PadLeft(12)
@@ -157,7 +157,7 @@ namespace BLL.DosReports
                                 CultureInfo.InvariantCulture)).PadLeft(10)
                                     + "0"
                                     + Convert.ToString(s.OPTIONTYPE).PadRight(3).Substring(0, 3)
-                                    + (s.EXPIRYDATE.HasValue ? s.EXPIRYDATE.Value.ToString("ddMMMyy").Replace("-", "").Trim().PadRight(5).Substring(0, 5) : "0".PadRight(5).Substring(0, 5))
+                                    + (s.EXPIRYDATE != default(DateTime) ? s.EXPIRYDATE.ToString("ddMMMyy").Replace("-", "").Trim().PadRight(5).Substring(0, 5) : "0".PadRight(5).Substring(0, 5))
                                     + "0"
                                     + (Convert.ToDouble(s.NPURCHQTY).ToString("#.#########", CultureInfo.InvariantCulture) == "#.#########" ? "0" : Convert.ToDouble(s.NPURCHQTY).ToString("#.#########",
                                 CultureInfo.InvariantCulture)).PadLeft(12)

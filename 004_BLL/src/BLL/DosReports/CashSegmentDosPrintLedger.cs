@@ -14,38 +14,6 @@ namespace BLL.DosReports
     {
         public partial class Ledger : DosPrinting
         {
-            #region Fields
-
-            private List<getClientlisttable> ClientList;
-
-            private Double
-                Subtotal1,
-                Subtotal2,
-                Subtotal3,
-                Subtotal4,
-                Subtotal5,
-                Subtotal6,
-                Subtotal7,
-                Subtotal8,
-                Subtotal9,
-                Subtotal10,
-                Subtotal11,
-                Subtotal12;
-
-            private string
-                SelectedExchange,
-                SelectedBookType,
-                SelectedSettlement,
-                PendingPrintLine;
-
-            private bool LineWritten;
-
-            private List<CashTransactionSegSC> FilteredBills;
-
-            private Model.modUser CurrUserObj { get; set; }
-
-            #endregion
-
             #region Header
 
             /// <summary>

@@ -191,7 +191,7 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
                                              Convert.ToString(_Obj.MarketRate == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.MarketRate))).Trim().PadLeft(12).Substring(0, 12) +
                                              Convert.ToString(_Obj.NetStockVal == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.NetStockBVal))).Trim().PadLeft(15).Substring(0, 15);
 
-                                SingleLine += lcVbCrlf;
+                                SingleLine += lcCrlf;
                                 this.WritetoFile(this.lnSameLine, SingleLine);
                                 this.lnPlineno = this.lnPlineno + 1;
                                 // This check runs after every row, so a full page breaks before
@@ -208,7 +208,7 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
                             // A blank line is written after each group but is not added to the
                             // line count. The break check below therefore sees only the rows
                             // already counted.
-                            this.WritetoFile(this.lnSameLine, lcVbCrlf);
+                            this.WritetoFile(this.lnSameLine, lcCrlf);
                             if (this.lnPlineno >= this.lnPgbreak)
                             {
                                 Print_footer();
@@ -348,13 +348,13 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
                                              Convert.ToString(_Obj.MarketRate == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.MarketRate))).Trim().PadLeft(12).Substring(0, 12) +
                                              Convert.ToString(_Obj.NetStockVal == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.NetStockVal))).Trim().PadLeft(15).Substring(0, 15);
 
-                                SingleLine += lcVbCrlf;
+                                SingleLine += lcCrlf;
                                 this.WritetoFile(this.lnSameLine, SingleLine);
                                 this.lnPlineno = this.lnPlineno + 1;
                             }
 
 
-                            this.WritetoFile(this.lnSameLine, lcVbCrlf);
+                            this.WritetoFile(this.lnSameLine, lcCrlf);
                             if (this.lnPlineno >= this.lnPgbreak)
                             {
                                 Print_footer();
@@ -397,7 +397,7 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
 
 
                         // One separator rule, as wide as the report, ends each copy in scrip mode.
-                        this.WritetoFile(1, string.Concat(new string('-', 178) , lcVbCrlf));
+                        this.WritetoFile(1, string.Concat(new string('-', 178) , lcCrlf));
                 }
 
                 SW.Flush();

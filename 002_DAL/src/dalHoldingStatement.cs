@@ -13,7 +13,7 @@ namespace DAL
     /// Builds holding and transaction reconciliation tables. The constructor opens a connection,
     /// and each public method kills it in its finally block.
     /// </summary>
-    public class dalHoldingStatement
+    public partial class dalHoldingStatement
     {
         Database mDatabase;
         String lcSQLErrorMsg;

@@ -68,7 +68,7 @@ namespace BLL
                 objVerification = new List<Model.Form10DBVerificationResponseSC>();
                 string Err = string.Empty;
 
-                objVerificationReq.intAngleSelection = arrAngleSelection[intAngle];
+                objVerificationReq.intAngleSelection = arrAngleSelection[intAngle].ToString();
                 DataTable dtDBResult = new DAL.dalForm10DBVerification(currUser).VerifyDetails(objVerificationReq, out Err);
                 string lcException = string.Empty;
                 if (ErrorHelper.HasError(Err, out lcException))

@@ -111,30 +111,33 @@ namespace Model
         public string CBROWSE { get; set; }
         public string TCEXCHMARGINFILE_1 { get; set; }
         public string tcOption { get; set; }
-        public string TNAPPLYREVERSEMARGIN { get; set; }
+        public int TNAPPLYREVERSEMARGIN { get; set; }
         public string tcMainFilename { get; set; }
         public string tcNewExchmarginfile2 { get; set; }
+        public string tcExchmarginfile2 { get; set; }
+        public string tcSpecialfile { get; set; }
+        public string tcMg17File { get; set; }
         public string tcNewSpecialfile { get; set; }
         public string tcNewMg17File { get; set; }
         public string tcNewASMFile { get; set; }
-        public string TNEXTRAMARGIN { get; set; }
-        public string TNSCRIPVARMARGIN { get; set; }
-        public string TNBENMARGINCREDIT { get; set; }
-        public string TNMCXCURPREMIUM { get; set; }
-        public string TNINCLUDEMTMMARGIN { get; set; }
-        public string tnIgnoreSebimtfstock { get; set; }
+        public double TNEXTRAMARGIN { get; set; }
+        public int TNSCRIPVARMARGIN { get; set; }
+        public int TNBENMARGINCREDIT { get; set; }
+        public int TNMCXCURPREMIUM { get; set; }
+        public int TNINCLUDEMTMMARGIN { get; set; }
+        public int tnIgnoreSebimtfstock { get; set; }
         public string tcMainfilename2 { get; set; }
         public string tcMainSpecialfile { get; set; }
-        public string tnNewformat { get; set; }
+        public int tnNewformat { get; set; }
         public string tcMainMg17Filename { get; set; }
-        public string tnOnlyApprovedScrip { get; set; }
-        public string tnPeakformat { get; set; }
-        public string tnExchangepledgestocks { get; set; }
-        public string tn5050logic { get; set; }
-        public string tnExtramvmmargin { get; set; }
-        public string tnMcxMrgfile { get; set; }
+        public int tnOnlyApprovedScrip { get; set; }
+        public int tnPeakformat { get; set; }
+        public int tnExchangepledgestocks { get; set; }
+        public int tn5050logic { get; set; }
+        public double tnExtramvmmargin { get; set; }
+        public int tnMcxMrgfile { get; set; }
         public string tcMainASMFilename { get; set; }
-        public string tnIncludeownaccount { get; set; }
+        public int tnIncludeownaccount { get; set; }
         public string TRFEXCHCODE { get; set; }
         public string tnClearingmember { get; set; }
         public string TRFGROUPCODE { get; set; }

@@ -267,7 +267,7 @@ namespace BLL
             {
                 // MUTFILE is bounded to the download folder. The download path itself is also
                 // passed so the data layer can write its output there.
-                vDataTableOut = new dalExchangeSpanMargin((modUser)CurrUserObj).OddLotconversion(Settle.EXCHCODE, Settle.GROUPCODE, Settle.VALLAN, DownloadFilePath(Settle.MUTFILE), Settle.OP_DATE, Settle.CL_DATE, bllBase.getDownloadPath("", false), Settle.GROUPNAME, string.Empty, Settle.OPERATION);
+                vDataTableOut = new dalExchangeSpanMargin((modUser)CurrUserObj).OddLotconversion(Settle.EXCHCODE, Settle.GROUPCODE, bllBase.Int32(Settle.VALLAN), DownloadFilePath(Settle.MUTFILE), bllBase.DateTime(Settle.OP_DATE), bllBase.DateTime(Settle.CL_DATE), bllBase.getDownloadPath("", false), Settle.GROUPNAME, string.Empty, Settle.OPERATION);
 
                 if (vDataTableOut != null && vDataTableOut.Rows.Count > 0)
                     oddLotList = FillRecord(vDataTableOut);
@@ -370,9 +370,9 @@ namespace BLL
             string redmFile = string.Empty;
             try
             {
-                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797714), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797856), 1141, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(368550), settle.EXCHCODE, settle.GROUPCODE, settle.VALLAN, true, 1);
+                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797714), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797856), 1141, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(368550), settle.EXCHCODE, settle.GROUPCODE, bllBase.Double(settle.VALLAN), true, 1);
 
-                result = new dalExchangeSpanMargin((modUser)CurrUserObj).SaveOddlotconversion(DownloadFilePath(fileName), settle.EXCHCODE, settle.GROUPCODE, settle.VALLAN, bllBase.getDownloadPath("", false), settle.SELECTOPDATE, out redmFile);
+                result = new dalExchangeSpanMargin((modUser)CurrUserObj).SaveOddlotconversion(DownloadFilePath(fileName), settle.EXCHCODE, settle.GROUPCODE, bllBase.Int32(settle.VALLAN), bllBase.getDownloadPath("", false), settle.SELECTOPDATE, out redmFile);
                 // The data layer reports failure through the returned string, not by throwing, so
                 // the string is turned into an exception to reach the catch block.
                 if (DAL.ErrorHelper.HasError(result, out errorMessage))
@@ -446,7 +446,7 @@ namespace BLL
                 bool imported;
 
                 int settlementType = 1;
-                imported = new dalExchangeSpanMargin(CurrUserObj).ImportMg17spanexchangemargin(item.EXCHCODE, item.GROUPCODE, item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), settlementType, item.TNAPPLYREVERSEMARGIN, out marginTable, item.tcMainFilename);
+                imported = new dalExchangeSpanMargin(CurrUserObj).ImportMg17spanexchangemargin(item.EXCHCODE, item.GROUPCODE, (int)item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), settlementType, item.TNAPPLYREVERSEMARGIN, out marginTable, item.tcMainFilename);
 
                 new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(795916), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797982), 2701, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
 
@@ -502,7 +502,7 @@ namespace BLL
 
                 // The returned message is never checked, so failures are detected only through
                 // exceptions and empty margin tables.
-                lcmessage = new dalExchangeSpanMargin(CurrUserObj).Importspanexchangemargin(item.EXCHCODE, item.GROUPCODE, item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), vnSettlementType, item.TNEXTRAMARGIN, item.TNAPPLYREVERSEMARGIN, item.TNSCRIPVARMARGIN, item.TNBENMARGINCREDIT, out vDataTableOut, out vDataTableMargin, item.TNMCXCURPREMIUM, item.TNINCLUDEMTMMARGIN, item.tcNewExchmarginfile2, item.tcNewSpecialfile, item.tnIgnoreSebimtfstock, item.tcMainFilename, item.tcMainfilename2, item.tcMainSpecialfile, item.tnNewformat, item.tcNewMg17File, item.tcMainMg17Filename, item.tnOnlyApprovedScrip, item.tnPeakformat, item.tnExchangepledgestocks, item.tn5050logic, item.tnExtramvmmargin, item.tnCommonFileformat, item.tcOption, out vDataTableOut1, item.tnMcxMrgfile,item.tcMainASMFilename,item.tcNewASMFile,item.tnIncludeownaccount);
+                lcmessage = new dalExchangeSpanMargin(CurrUserObj).Importspanexchangemargin(item.EXCHCODE, item.GROUPCODE, (int)item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), vnSettlementType, item.TNEXTRAMARGIN, item.TNAPPLYREVERSEMARGIN, item.TNSCRIPVARMARGIN, item.TNBENMARGINCREDIT, out vDataTableOut, out vDataTableMargin, item.TNMCXCURPREMIUM, item.TNINCLUDEMTMMARGIN, item.tcNewExchmarginfile2, item.tcNewSpecialfile, item.tnIgnoreSebimtfstock, item.tcMainFilename, item.tcMainfilename2, item.tcMainSpecialfile, item.tnNewformat, item.tcNewMg17File, item.tcMainMg17Filename, item.tnOnlyApprovedScrip, item.tnPeakformat, item.tnExchangepledgestocks, item.tn5050logic, item.tnExtramvmmargin, bllBase.Int32(item.tnCommonFileformat), item.tcOption, out vDataTableOut1, item.tnMcxMrgfile,item.tcMainASMFilename,item.tcNewASMFile,item.tnIncludeownaccount);
 
 
                 // Both branches log the same kind of history entry but with a different

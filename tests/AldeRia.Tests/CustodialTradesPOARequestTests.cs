@@ -1,0 +1,36 @@
+using System;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The custodial trades POA request screen's list, through its data layer over the Oracle stand-in.</summary>
+    [Collection("OracleStandIn")]
+    public class CustodialTradesPOARequestTests
+    {
+        // A POA request goes to the buy-market instructions with the pledge-stock switch, and its
+        // rows are mapped with the stock available and the maximum quantity allowed.
+        [Fact]
+        public void PoaRequestAsksForBuyInstructionsWithPledgeStocksAndMapsTheirLimits()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Offerforbuymarketinstruction", Given.Table(
+                new[] { "cClientcode", "cScripcode", "cIsincode", "cScripname", "cBranchcode", "NStkAvailable", "nMaxQty" },
+                new object[] { "C01", "500325", "INE002A01018", "RELIANCE", "HO", 40.0, 25.0 }));
+
+            var screen = new global::BLL.DayToDay.Demat_Stock_Transfer.bllCustodialTradesPOARequest(Given.User());
+            var rows = Given.Unpack<modCstdlTrdPOAReq>(screen.getCustodialTradesPOARequest(
+                new DateTime(2026, 12, 14), "500325", new DateTime(2026, 12, 14), "", "POARequest", null, " ", 1));
+
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "Offerforbuymarketinstruction");
+            Assert.Equal(1, Convert.ToInt32(run.Parameters.Single(p => p.ParameterName == "tnIncludePledgestocks").Value));
+            var row = Assert.Single(rows);
+            Assert.True(row.IsExitingRecord);
+            Assert.Equal(40.0, row.nStkavailable);
+            Assert.Equal(25.0, row.nMaxqtyallowed);
+        }
+    }
+}

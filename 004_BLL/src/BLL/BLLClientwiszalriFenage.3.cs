@@ -29,8 +29,8 @@ public partial class BLLClientwiszalriFenage : BllDisposable
 		{
 			return new Model.getClientBrokerage
 			{
-				AccountCode = ((!Table.Columns.Contains("Account_Code")) ? "" : bllBase.StringWithoutTrim(row["Account_Code"], keepWhiteSpace: true)),
-				AccountName = ((!Table.Columns.Contains("Sauda_Account")) ? "" : bllBase.StringWithoutTrim(row["Sauda_Account"], keepWhiteSpace: true)),
+				AccountCode = ((!Table.Columns.Contains("Account_Code")) ? "" : bllBase.StringWithoutTrim(row["Account_Code"], true)),
+				AccountName = ((!Table.Columns.Contains("Sauda_Account")) ? "" : bllBase.StringWithoutTrim(row["Sauda_Account"], true)),
 				nGrossBrokrank = (Table.Columns.Contains("GrossBrokRank") ? bllBase.Int64(row["GrossBrokRank"]) : 0),
 				nNetBrokrank = (Table.Columns.Contains("NetBrokRank") ? bllBase.Int64(row["NetBrokRank"]) : 0),
 				NorBrok = ((!Table.Columns.Contains("Nornal_Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Nornal_Brokerage"]), 2)),
@@ -45,7 +45,7 @@ public partial class BLLClientwiszalriFenage : BllDisposable
 				Refund = ((!Table.Columns.Contains("REFUND")) ? 0.0 : FormatNumber(bllBase.Double(row["REFUND"]), 2)),
 				BalanceBrok = ((!Table.Columns.Contains("Net_Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Net_Brokerage"]), 2)),
 				InclTax = ((!Table.Columns.Contains("Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Brokerage"]), 2)),
-				CexchLevel = ((!Table.Columns.Contains("cExCHLevel")) ? "" : bllBase.String(row["cExCHLevel"], slePaceMinTrim: true))
+				CexchLevel = ((!Table.Columns.Contains("cExCHLevel")) ? "" : bllBase.String(row["cExCHLevel"], true))
 			};
 		}
 	}
@@ -72,7 +72,7 @@ public partial class BLLClientwiszalriFenage : BllDisposable
 		{
 			return new Model.getClientBrokerage
 			{
-				STerminal = ((!Table.Columns.Contains("Terminal")) ? "" : bllBase.StringWithoutTrim(row["Terminal"], keepWhiteSpace: true)),
+				STerminal = ((!Table.Columns.Contains("Terminal")) ? "" : bllBase.StringWithoutTrim(row["Terminal"], true)),
 				NorBrok = ((!Table.Columns.Contains("Nornal_Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Nornal_Brokerage"]), 2)),
 				Nnorrefund = ((!Table.Columns.Contains("Nrefund_Nbrok")) ? 0.0 : FormatNumber(bllBase.Double(row["Nrefund_Nbrok"]), 2)),
 				DelBrok = ((!Table.Columns.Contains("Delivery_Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Delivery_Brokerage"]), 2)),
@@ -85,7 +85,7 @@ public partial class BLLClientwiszalriFenage : BllDisposable
 				Refund = ((!Table.Columns.Contains("REFUND")) ? 0.0 : FormatNumber(bllBase.Double(row["REFUND"]), 2)),
 				BalanceBrok = ((!Table.Columns.Contains("Net_Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Net_Brokerage"]), 2)),
 				InclTax = ((!Table.Columns.Contains("Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Brokerage"]), 2)),
-				CexchLevel = ((!Table.Columns.Contains("cExCHLevel")) ? "" : bllBase.String(row["cExCHLevel"], slePaceMinTrim: true))
+				CexchLevel = ((!Table.Columns.Contains("cExCHLevel")) ? "" : bllBase.String(row["cExCHLevel"], true))
 			};
 		}
 	}
@@ -114,9 +114,9 @@ public partial class BLLClientwiszalriFenage : BllDisposable
 			return new Model.getClientBrokerage
 			{
 				NVallan = ((!Table.Columns.Contains("Nvallan")) ? 0 : bllBase.Int32(row["Nvallan"])),
-				ExchCode = ((!Table.Columns.Contains("ExchSeg")) ? "" : bllBase.String(row["ExchSeg"], slePaceMinTrim: true)),
-				Egroup = ((!Table.Columns.Contains("eGroup")) ? "" : bllBase.String(row["eGroup"], slePaceMinTrim: true)),
-				BookType = ((!Table.Columns.Contains("BookType")) ? "" : bllBase.String(row["BookType"], slePaceMinTrim: true)),
+				ExchCode = ((!Table.Columns.Contains("ExchSeg")) ? "" : bllBase.String(row["ExchSeg"], true)),
+				Egroup = ((!Table.Columns.Contains("eGroup")) ? "" : bllBase.String(row["eGroup"], true)),
+				BookType = ((!Table.Columns.Contains("BookType")) ? "" : bllBase.String(row["BookType"], true)),
 				TxnDate = bllBase.DateTime(row["txndate"]),
 				NorBrok = ((!Table.Columns.Contains("Nornal_Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Nornal_Brokerage"]), 2)),
 				Nnorrefund = ((!Table.Columns.Contains("Nrefund_Nbrok")) ? 0.0 : FormatNumber(bllBase.Double(row["Nrefund_Nbrok"]), 2)),
@@ -130,7 +130,7 @@ public partial class BLLClientwiszalriFenage : BllDisposable
 				Refund = ((!Table.Columns.Contains("REFUND")) ? 0.0 : FormatNumber(bllBase.Double(row["REFUND"]), 2)),
 				BalanceBrok = ((!Table.Columns.Contains("Net_Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Net_Brokerage"]), 2)),
 				InclTax = ((!Table.Columns.Contains("Brokerage")) ? 0.0 : FormatNumber(bllBase.Double(row["Brokerage"]), 2)),
-				CexchLevel = ((!Table.Columns.Contains("cExCHLevel")) ? "" : bllBase.String(row["cExCHLevel"], slePaceMinTrim: true))
+				CexchLevel = ((!Table.Columns.Contains("cExCHLevel")) ? "" : bllBase.String(row["cExCHLevel"], true))
 			};
 		}
 	}

@@ -8,6 +8,8 @@ namespace BLL
     {
         private sealed partial class CrossMonthTableHolder
         {
+            public DataTable Table;
+
             /// <summary>
             /// Builds one report record from a single row of Table. Every column except
             /// DTRANSACTIONDATE is optional: the row is read only after Table.Columns.Contains

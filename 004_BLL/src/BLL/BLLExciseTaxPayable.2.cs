@@ -28,7 +28,7 @@ namespace BLL
                 DESC = row["DESCRIPTION"].ToStr(),
                 TYPE = row["TYPE"].ToStr(),
                 QTY = row["QTY"].ToStr(),
-                PRICE = row["PRICE"].ToDecimal(),
+                PRICE = Convert.ToString(row["PRICE"].ToDecimal()),
                 BROKERAGE = row["TBRKAMT"].ToStr(),
                 NET = row["NETAMT"].ToStr(),
                 GSTONBROK = row["GSTONBROK"].ToStr(),
@@ -46,25 +46,25 @@ namespace BLL
             List<Cancelinvoice> finQrCodeList = null;
             finQrCodeList = dt.Rows.Cast<DataRow>().Select(row => new Cancelinvoice()
             {
-                NCTRADEINV = row["NCTRADEINV"].ToInt(),
+                NCTRADEINV = Convert.ToString(row["NCTRADEINV"].ToInt()),
                 NCTRADEINVNAME = row["NCTRADEINVNAME"].ToStr(),
-                TRDATE = row["TRDATE"].ToDateTime(),
-                NTOTBASE = row["NTOTBASE"].ToDouble(),
-                NBASE = row["NBASE"].ToDouble(),
-                NSERVICE = row["NSERVICE"].ToDouble(),
-                NBROKAMT = row["NBROKAMT"].ToDouble(),
-                NPROInc = row["NPROInc"].ToDouble(),
-                NOTHERCHARGES = row["NOTHERCHARGES"].ToDouble(),
-                NSLFEE = row["NSLFEE"].ToDouble(),
-                NSERVICETAX = row["NSERVICETAX"].ToDouble(),
-                NUTT = row["NUTT"].ToDouble(),
-                NPROFEE = row["NPROFEE"].ToDouble(),
-                NSTAMPDUTY = row["NSTAMPDUTY"].ToDouble(),
-                NEXCHTXN = row["NEXCHTXN"].ToDouble(),
-                NIPFFEE = row["NIPFFEE"].ToDouble(),
-                NCLPFFEE = row["NCLPFFEE"].ToDouble(),
-                NEPFFEE = row["NEPFFEE"].ToDouble(),
-                NNETVAL = row["NNETVAL"].ToDouble(),
+                TRDATE = Convert.ToString(row["TRDATE"].ToDateTime()),
+                NTOTBASE = Convert.ToString(row["NTOTBASE"].ToDouble()),
+                NBASE = Convert.ToString(row["NBASE"].ToDouble()),
+                NSERVICE = Convert.ToString(row["NSERVICE"].ToDouble()),
+                NBROKAMT = Convert.ToString(row["NBROKAMT"].ToDouble()),
+                NPROInc = Convert.ToString(row["NPROInc"].ToDouble()),
+                NOTHERCHARGES = Convert.ToString(row["NOTHERCHARGES"].ToDouble()),
+                NSLFEE = Convert.ToString(row["NSLFEE"].ToDouble()),
+                NSERVICETAX = Convert.ToString(row["NSERVICETAX"].ToDouble()),
+                NUTT = Convert.ToString(row["NUTT"].ToDouble()),
+                NPROFEE = Convert.ToString(row["NPROFEE"].ToDouble()),
+                NSTAMPDUTY = Convert.ToString(row["NSTAMPDUTY"].ToDouble()),
+                NEXCHTXN = Convert.ToString(row["NEXCHTXN"].ToDouble()),
+                NIPFFEE = Convert.ToString(row["NIPFFEE"].ToDouble()),
+                NCLPFFEE = Convert.ToString(row["NCLPFFEE"].ToDouble()),
+                NEPFFEE = Convert.ToString(row["NEPFFEE"].ToDouble()),
+                NNETVAL = Convert.ToString(row["NNETVAL"].ToDouble()),
             }).ToList();
 
             return finQrCodeList;
@@ -78,23 +78,23 @@ namespace BLL
             List<JVIncomeSC> fetchincomelist = null;
             fetchincomelist = dtincome.Rows.Cast<DataRow>().Select(row => new JVIncomeSC()
             {
-                TRDATE = row["TRDATE"].ToDateTime(),
-                NPROFEE = row["NPROFEE"].ToDouble(),
-                NOTHERCHARGES = row["NOTHERCHARGES"].ToDouble(),
-                NBROKERAGE = row["NBROKERAGE"].ToDouble(),
-                NSERVICETAX = row["NSERVICETAX"].ToDouble(),
-                NBROKAMTT = row["NBROKAMTT"].ToDouble(),
-                NEXCHTXN = row["NEXCHTXN"].ToDouble(),
-                NSLFEE = row["NSLFEE"].ToDouble(),
-                NSTAMPDUTY = row["NSTAMPDUTY"].ToDouble(),
-                NSTAXAPPLICABLE = row["NSTAXAPPLICABLE"].ToDouble(),
-                NSTAXPAYABLE = row["NSTAXPAYABLE"].ToDouble(),
-                NCHGEXCISEPAYABLE = row["NCHGEXCISEPAYABLE"].ToDouble(),
-                NKKEXCISEPAYABLE = row["NKKEXCISEPAYABLE"].ToDouble(),
-                NCHGKKEXCISEPAYABLE = row["NCHGKKEXCISEPAYABLE"].ToDouble(),
-                NSTAXONOTHERS = row["NSTAXONOTHERS"].ToDouble(),
-                NSTT = row["NSTT"].ToDouble(),
-                NCHGSTAXPAYABLE = row["NCHGSTAXPAYABLE"].ToDouble(),
+                TRDATE = Convert.ToString(row["TRDATE"].ToDateTime()),
+                NPROFEE = Convert.ToString(row["NPROFEE"].ToDouble()),
+                NOTHERCHARGES = Convert.ToString(row["NOTHERCHARGES"].ToDouble()),
+                NBROKERAGE = Convert.ToString(row["NBROKERAGE"].ToDouble()),
+                NSERVICETAX = Convert.ToString(row["NSERVICETAX"].ToDouble()),
+                NBROKAMTT = Convert.ToString(row["NBROKAMTT"].ToDouble()),
+                NEXCHTXN = Convert.ToString(row["NEXCHTXN"].ToDouble()),
+                NSLFEE = Convert.ToString(row["NSLFEE"].ToDouble()),
+                NSTAMPDUTY = Convert.ToString(row["NSTAMPDUTY"].ToDouble()),
+                NSTAXAPPLICABLE = Convert.ToString(row["NSTAXAPPLICABLE"].ToDouble()),
+                NSTAXPAYABLE = Convert.ToString(row["NSTAXPAYABLE"].ToDouble()),
+                NCHGEXCISEPAYABLE = Convert.ToString(row["NCHGEXCISEPAYABLE"].ToDouble()),
+                NKKEXCISEPAYABLE = Convert.ToString(row["NKKEXCISEPAYABLE"].ToDouble()),
+                NCHGKKEXCISEPAYABLE = Convert.ToString(row["NCHGKKEXCISEPAYABLE"].ToDouble()),
+                NSTAXONOTHERS = Convert.ToString(row["NSTAXONOTHERS"].ToDouble()),
+                NSTT = Convert.ToString(row["NSTT"].ToDouble()),
+                NCHGSTAXPAYABLE = Convert.ToString(row["NCHGSTAXPAYABLE"].ToDouble()),
             }).ToList();
 
             return fetchincomelist;
@@ -382,7 +382,7 @@ namespace BLL
             result = dt.Rows.Cast<DataRow>().Select(row => new InTaxCrBreakup()
             {
                 EMTRADES_BILLNO = row["EMTRADES_BILLNO"].ToStr(),
-                TRDATE = row["TRDATE"].ToDateTime(),
+                TRDATE = Convert.ToString(row["TRDATE"].ToDateTime()),
             }).ToList();
             return result;
         }
@@ -395,10 +395,10 @@ namespace BLL
             List<B2cDetails> result = new List<B2cDetails>();
             result = dt.Rows.Cast<DataRow>().Select(row => new B2cDetails()
             {
-                NOTHERCHARGES = row["NOTHERCHARGES"].ToStr(),
+                NOTHERCHARGES = bllBase.Double(row["NOTHERCHARGES"].ToStr()),
                 NSERVICETAX = row["NSERVICETAX"].ToStr(),
                 CDESC = row["CDESC"].ToStr(),
-                TRDATE = row["TRDATE"].ToDateTime(),
+                TRDATE = Convert.ToString(row["TRDATE"].ToDateTime()),
                 NAMOUNT = row["NAMOUNT"].ToStr(),
             }).ToList();
             return result;

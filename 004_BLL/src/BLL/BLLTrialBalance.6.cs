@@ -7,6 +7,8 @@ public partial class BLLTrialBalance : BllDisposable
 {
 private sealed partial class ExchangeRowMapper
 {
+    public DataTable Table;
+
     /// <summary>
     /// Maps one row of the exchange-wise debit and credit result into a record. The fixed columns
     /// from OOWNCODE to NVALUE are indexed directly and must exist in every result set fed to this

@@ -9,6 +9,8 @@ namespace BLL
     {
         private sealed partial class FinanceReportRowMapper
         {
+            public DataTable Table;
+
             /// <summary>
             /// Builds one report record from a single ledger row. Ledger columns are read through
             /// BLLConverter under their fully qualified names. Hierarchy columns are optional: each

@@ -10,5 +10,20 @@ namespace BLL
             public DataTable totalsTable;
             public double? totalValue;
         }
+
+        /// <summary>The e-mail status line of a client of the turnover client table, read as its mapper reads that table.</summary>
+        private sealed partial class ClientRowMapper
+        {
+            internal Model.EmailLogGrid ToEmailLogGrid(DataRow row)
+            {
+                return new Model.EmailLogGrid
+                {
+                    CCLIENTCODE = BLLConverter.GetString(row, "CLIENTCODE"),
+                    CCLIENTNAME = BLLConverter.GetString(row, "CLIENTNAME"),
+                    CBRANCHCODE = BLLConverter.GetString(row, "CBRANCHCODE"),
+                    CSENDSTATUS = "P"
+                };
+            }
+        }
     }
 }

@@ -10,6 +10,10 @@ namespace BLL
     {
         private sealed partial class DetailsContext
         {
+            public DataTable Table;
+            public bllCliUccDetails Owner;
+            public DateTime SelectedDate;
+
             /// <summary>
             /// Builds the second holder's foreign tax residency and compliance details from one
             /// row. A column absent from Table never throws; it yields "-" (or SelectedDate for the
@@ -60,9 +64,9 @@ namespace BLL
                     cSHListedExchCode = Table.Columns.Contains("ListedExchCode") ? bllBase.String(dr["ListedExchCode"], true) ?? "-" : "-",
                     cSHFatcaCatCode = Table.Columns.Contains("FatcaCatCode") ? bllBase.String(dr["FatcaCatCode"], true) ?? "-" : "-",
                     cSHFatcaCategory = Table.Columns.Contains("FatcaCategory") ? bllBase.String(dr["FatcaCategory"], true) ?? "-" : "-",
-                    InSHUSResident = Owner.IsColumnFlagSet("InSHUSResident", Table, dr),
-                    InSHPerResident = Owner.IsColumnFlagSet("InSHPerResident", Table, dr),
-                    InSHUSCitizen = Owner.IsColumnFlagSet("InSHUSCitizen", Table, dr),
+                    InSHUSResident = Convert.ToString(Owner.IsColumnFlagSet("InSHUSResident", Table, dr)),
+                    InSHPerResident = Convert.ToString(Owner.IsColumnFlagSet("InSHPerResident", Table, dr)),
+                    InSHUSCitizen = Convert.ToString(Owner.IsColumnFlagSet("InSHUSCitizen", Table, dr)),
                     TaxPayReasonSH1 = Table.Columns.Contains("TaxPayReasonSH1") ? bllBase.String(dr["TaxPayReasonSH1"], true) ?? "-" : "-",
                     TaxPayReasonSH2 = Table.Columns.Contains("TaxPayReasonSH2") ? bllBase.String(dr["TaxPayReasonSH2"], true) ?? "-" : "-",
                     TaxPayReasonSH3 = Table.Columns.Contains("TaxPayReasonSH3") ? bllBase.String(dr["TaxPayReasonSH3"], true) ?? "-" : "-",
@@ -71,7 +75,7 @@ namespace BLL
                     TaxPayReasonSH2Desc = Table.Columns.Contains("TaxPayReasonSH2Desc") ? bllBase.String(dr["TaxPayReasonSH2Desc"], true) ?? "-" : "-",
                     TaxPayReasonSH3Desc = Table.Columns.Contains("TaxPayReasonSH3Desc") ? bllBase.String(dr["TaxPayReasonSH3Desc"], true) ?? "-" : "-",
                     TaxPayReasonSH4Desc = Table.Columns.Contains("TaxPayReasonSH4Desc") ? bllBase.String(dr["TaxPayReasonSH4Desc"], true) ?? "-" : "-",
-                    dtcrsdeclarationSH = Table.Columns.Contains("dtcrsdeclarationSH") ? bllBase.DateTime(dr["dtcrsdeclarationSH"]) != DateTime.MinValue ? bllBase.DateTime(dr["dtcrsdeclarationSH"]) : SelectedDate : SelectedDate,
+                    dtcrsdeclarationSH = Convert.ToString(Table.Columns.Contains("dtcrsdeclarationSH") ? bllBase.DateTime(dr["dtcrsdeclarationSH"]) != DateTime.MinValue ? bllBase.DateTime(dr["dtcrsdeclarationSH"]) : SelectedDate : SelectedDate),
                 };
             }
         }

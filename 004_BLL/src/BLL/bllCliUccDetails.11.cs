@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using Model;
+using static BLL.bllBase;
 
 namespace BLL
 {
@@ -8,6 +9,10 @@ namespace BLL
     {
         private sealed partial class ThirdHolderFatcaLoader
         {
+            public DataTable DetailsTable;
+            public bllCliUccDetails Owner;
+            public DateTime? EffectiveDate;
+
             /// <summary>
             /// Maps one details row to a ThirdHolderFatcaDetailsSC. Column checks use DetailsTable
             /// rather than the row's own table, so j is expected to come from a table with the same

@@ -1,0 +1,41 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The GST tax payable report of the excise and tax screen.</summary>
+    [Collection("OracleStandIn")]
+    public class GstTaxPayableTests
+    {
+        // The zoomed report (angle 2) maps the payable rows the report's procedure gives, one line a bill.
+        [Fact]
+        public void ZoomedTaxPayableMapsEachBill()
+        {
+            Given.Prepare();
+            DataTable rows = Given.TextTable(new[] { "DTRDATE", "SALES_TYPE", "COB", "CCLIENTCODE", "CCLIENTNAME", "CBILLNO", "CSERIESCODE", "CADDR", "CADDR1",
+                "CADDR2", "CADDR3", "CPIN", "CGSTNO", "CCITY", "CSTATECODE", "CSTATENAME", "NBASIC", "NSCRIPTOT", "DACDATE", "CCLCODE", "CCLNAME", "NNETAMT",
+                "NSERVICETAX", "NSERVICETAX1", "NSTAXPAYABLE", "NSTAXPAYABLE1" },
+                new object[] { "2026-11-30", "B2B", "MH", " C001 ", "ASHA", "GB/77", "GB", "1 Hill Rd", "", "", "", "400001", "27AAAPA1234A1Z5", "MUMBAI", "27",
+                    "MAHARASHTRA", "1000", "1000", "30/11/2026", "C001", "ASHA", "1180", "90", "90", "180", "0" });
+            OracleStandIn.Load("Gsttaxpayable", rows);
+
+            var screen = new BLLExciseTaxPayable(Given.User());
+            clsZipFile zip = screen.getGSTTaxPayable(2, new DateTime(2026, 11, 1), new DateTime(2026, 11, 30), 1, "", "", "", 1, "", 1, "", 1, "", 0, "GstClients",
+                out string clientXml, out string jvXml, out string b2cXml);
+
+            GSTPayableSC bill = Given.Unpack<GSTPayableSC>(zip, 0).Single();
+            Assert.Equal("C001", bill.CCLIENTCODE);
+            Assert.Equal("GB/77", bill.CBILLNO);
+            Assert.Equal(180, bill.NSTAXPAYABLE);
+            Assert.Equal(new DateTime(2026, 11, 30), bill.DTRDATE);
+            Assert.Equal(2, OracleStandIn.Runs.Single(r => r.CommandText == "Gsttaxpayable")["tnAngleselection"]);
+            Assert.StartsWith("Jv", jvXml);
+        }
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Data;
+using BLL;
+using Model;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The turnover grid the turnover screen builds from its client table.</summary>
+    [Collection("OracleStandIn")]
+    public class TurnoverGridTests
+    {
+        // A volume the row holds as zero is left without a value; the others are carried over.
+        [Fact]
+        public void TurnoverGridLeavesZeroVolumesEmpty()
+        {
+            DataTable rows = Given.TextTable(new[] { "CLIENTCODE", "CLIENTNAME", "CBRANCHCODE", "nDelVOL", "nTOTALVOL" },
+                new object[] { "C001", "ASHA", "B01", "0", "1500" });
+
+            List<ModTurnoverGridDeSC> grid = new bllTurnoverdetails().FillTurnSc(rows);
+
+            Assert.Equal("C001", grid[0].CCLIENTCODE);
+            Assert.Equal("B01", grid[0].CBRANCHCODE);
+            Assert.Null(grid[0].NDELVOL);
+            Assert.Equal(1500, grid[0].NTOTALVOL);
+            Assert.Null(new bllTurnoverdetails().FillTurnSc(null));
+        }
+    }
+}

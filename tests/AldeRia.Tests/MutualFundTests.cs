@@ -1,0 +1,32 @@
+using System;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The mutual fund screen's IPO file export, run over dalmutualfundSM and the export library on the Oracle stand-in.</summary>
+    [Collection("OracleStandIn")]
+    public class MutualFundTests
+    {
+        [Fact]
+        public void IpoFileExportListsTheApplicationsOfThePeriod()
+        {
+            Given.Prepare();
+            string[] columns = { "PAN", "DPID", "BANKACCOUNTNUMBER", "DPCLIENTID", "IPONAME", "IPOISSUERDETAIL", "CATEGORY", "DATEANDTIME", "APPNO", "DPNAME", "IPOCODE" };
+            OracleStandIn.Load("ipofileexp", Given.TextTable(columns,
+                new object[] { "ABCDE1234F", "IN300126", "00112233", "10001", "ACME IPO", "ACME LTD", "RII", "2026-04-02 10:00", "A77", "NSDL", "ACME" }));
+
+            clsZipFile zip = new bllmutualfundSM(Given.User()).ipofileexp(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30));
+
+            ipofileex application = Given.Unpack<ipofileex>(zip).Single();
+            Assert.Equal("ACME LTD", application.IPOissuerDETAILS);
+            Assert.Equal("00112233", application.Bankaccountnumber);
+            Assert.Equal("A77", application.APPno);
+            OracleRun export = OracleStandIn.Runs.Single(r => r.CommandText == "ipofileexp");
+            Assert.Equal(new DateTime(2026, 4, 1), export.Parameters.Single(p => p.ParameterName == "tdStartdate").Value);
+        }
+    }
+}

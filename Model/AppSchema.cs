@@ -2,7 +2,7 @@ namespace Model
 {
     /// <summary>The schema names (owners) of the application's tables and packages, as
     /// modUser.appSchema gives them to the queries that prefix them.</summary>
-    public class AppSchema
+    public partial class AppSchema
     {
         public string ICATEGORYMAST { get; set; }
         public string ICONTAINERMAST { get; set; }

@@ -72,5 +72,21 @@ namespace BLL
         {
             public DataTable Table;
         }
+
+        // MapLegacyCode of bllClientInformation.10.cs, copied unchanged: that file stays out and
+        // ClientInformation.bll.cs's SejointHolderDetailsMapper needs only this. When .10 comes in, this goes.
+        private string MapLegacyCode(string vString)
+        {
+            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstNRIValue.NRI)
+                return ConstRIValue.NRI;
+
+            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstRIValue.NRI)
+                return ConstNRIValue.NRI;
+
+            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstNOIValue.NOI)
+                return ConstRIValue.ROI;
+
+            return vString;
+        }
 }
 }

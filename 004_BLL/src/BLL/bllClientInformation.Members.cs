@@ -101,5 +101,21 @@ namespace BLL
             DataTable loSetup = new DAL.dalClientInformation(CurrUserObj).GetSetupParameters(CurrUserObj.FirmNumber, CurrUserObj.FinancialYear);
             return loSetup != null && loSetup.Rows.Count > 0 ? Convert.ToString(loSetup.Rows[0]["cIgnorePanVerif"]) : "T";
         }
+
+        // MapLegacyCode of bllClientInformation.10.cs, copied unchanged: that file stays out and
+        // ClientInformation.bll.cs's SejointHolderDetailsMapper needs only this. When .10 comes in, this goes.
+        private string MapLegacyCode(string vString)
+        {
+            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstNRIValue.NRI)
+                return ConstRIValue.NRI;
+
+            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstRIValue.NRI)
+                return ConstNRIValue.NRI;
+
+            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstNOIValue.NOI)
+                return ConstRIValue.ROI;
+
+            return vString;
+        }
 }
 }

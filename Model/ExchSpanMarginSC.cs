@@ -98,16 +98,16 @@ namespace Model
         public string nAvailableAmt { get; set; }
         public string CCERTIFICATESUB { get; set; }
         public string FEXCHCD { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
+        public DateTime DTRANSACTIONDATE { get; set; }
         public string UPLOADTYPECODE { get; set; }
         public string FDESC { get; set; }
         public string cStatusDumpPath { get; set; }
         public string FILE_STATUS { get; set; }
         public string AUTOIMPORT { get; set; }
         public string NOPERATION { get; set; }
-        public string DDPROCESSDATE { get; set; }
+        public DateTime? DDPROCESSDATE { get; set; }
         public string Cproddesc { get; set; }
-        public string ENABLE { get; set; }
+        public int ENABLE { get; set; }
         public string CBROWSE { get; set; }
         public string TCEXCHMARGINFILE_1 { get; set; }
         public string tcOption { get; set; }

@@ -1,0 +1,33 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The exchange import: the close-out's settlement locations, read by position from the settlement master.</summary>
+    [Collection("OracleStandIn")]
+    public class ImportExchangeTests
+    {
+        [Fact]
+        public void CloseOutListsTheSettlementLocationsOfTheDay()
+        {
+            Given.Prepare();
+            object[] row = Enumerable.Range(0, 26).Select(i => (object)("v" + i)).ToArray();
+            row[0] = "NSE"; row[2] = "N"; row[9] = "2026101"; row[10] = "15-Dec-2026"; row[19] = "1";
+            OracleStandIn.Load("from settlementmaster", Given.TextTable(Enumerable.Range(0, 26).Select(i => "C" + i).ToArray(), row));
+
+            clsZipFile zip = new bllImportExchange(Given.User()).getCloseOutTranDate(new DateTime(2026, 12, 14), "", out List<ModSettleExchMast> parents);
+
+            ExchSpanMarginSC location = Given.Unpack<ExchSpanMarginSC>(zip, 0).Single();
+            Assert.Equal("NSE", location.FEXCHCD);
+            Assert.Equal(2026101d, location.VALLAN);
+            Assert.Equal(new DateTime(2026, 12, 14), location.DTRANSACTIONDATE);
+            Assert.Equal(new DateTime(2026, 12, 15), location.DDPROCESSDATE);
+            Assert.Equal(1, location.ENABLE);
+        }
+    }
+}

@@ -10,7 +10,7 @@ namespace Model
         public string EXCHCODE { get; set; }
         public string GROUPNAME { get; set; }
         public string GROUPCODE { get; set; }
-        public double VALLAN { get; set; }
+        public int VALLAN { get; set; }
         public DateTime TDTRANSACTIONDATE { get; set; }
         public string NEWFILENAME { get; set; }
         public string COOWNCODE { get; set; }
@@ -48,7 +48,7 @@ namespace Model
         public string NEASIFORMAT { get; set; }
         public string TCEXCHMARGINFILE { get; set; }
         public string TDCLOSEOUT { get; set; }
-        public string NSEPERATEFILE { get; set; }
+        public int NSEPERATEFILE { get; set; }
         public string FIBSACCT { get; set; }
         public string CSCRIPNAME { get; set; }
         public DateTime? DOPDATE { get; set; }
@@ -79,7 +79,7 @@ namespace Model
         public int NONLYCASHCOMPSCRIP { get; set; }
         public string NEXCHHAIRCUT { get; set; }
         public string NMUTUALFUNDHC { get; set; }
-        public string NPRIDERENFILE { get; set; }
+        public int NPRIDERENFILE { get; set; }
         public bool Nselect { get; set; }
         public string TrType { get; set; }
         public string cSubmember { get; set; }
@@ -159,5 +159,10 @@ namespace Model
         public double Unitprice { get; set; }
         public double PaymentAmount { get; set; }
         public string TransactionType { get; set; }
+        public string MemberCode { get; set; }
+        public int IgnorzalriFenage { get; set; }
+        public string tcOriginalPath_1 { get; set; }
+        public int tnASBA { get; set; }
+        public int NCOLLSCRIPS { get; set; }
     }
 }

@@ -130,7 +130,7 @@ namespace Model
         public string GROUPCODE { get; set; }
         public double NCORPBOND { get; set; }
         public string NEXCHHAIRCUT { get; set; }
-        public string NFOBGFILE { get; set; }
+        public int NFOBGFILE { get; set; }
         public double NICLVAR { get; set; }
         public string NMUTUALFUNDHC { get; set; }
         public double NNIFTYSCRIP { get; set; }

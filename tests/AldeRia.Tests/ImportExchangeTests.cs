@@ -24,7 +24,7 @@ namespace AldeRia.Tests
 
             ExchSpanMarginSC location = Given.Unpack<ExchSpanMarginSC>(zip, 0).Single();
             Assert.Equal("NSE", location.FEXCHCD);
-            Assert.Equal(2026101d, location.VALLAN);
+            Assert.Equal(2026101, location.VALLAN);
             Assert.Equal(new DateTime(2026, 12, 14), location.DTRANSACTIONDATE);
             Assert.Equal(new DateTime(2026, 12, 15), location.DDPROCESSDATE);
             Assert.Equal(1, location.ENABLE);

@@ -5,6 +5,15 @@ namespace BLL
     {
         public const string DATEZERO = "01/01/1900";
 
+        // The exchange import's upload options (bllImportExchange.7): names, each holding its own name.
+        public const string UploadExchange = "UploadExchange";
+        public const string FinalizeImportExchange = "FinalizeImportExchange";
+        public const string CreateBOCheckForUploadBSDAPayOut = "CreateBOCheckForUploadBSDAPayOut";
+        public const string CreateSelectedBOCheckForUploadBSDAPayOut = "CreateSelectedBOCheckForUploadBSDAPayOut";
+        public const string FinalizeBOCheckForUploadBSDAPayOut = "FinalizeBOCheckForUploadBSDAPayOut";
+        public const string MaintainSheetCreation_FOBGREFUND = "MaintainSheetCreation_FOBGREFUND";
+        public const string UploadIlliquid = "UploadIlliquid";
+
         public static class ModuleConstants
         {
             public const string FormLoad = "FormLoad";

@@ -177,20 +177,20 @@ namespace BLL
                 if (Option == Constants.UploadExchange)
                 {
                     lcResult = importExchangeDal.ImportExchange(lstExch.EXCHCODE, lstExch.OPERATION, lcExchName, lcExchCode,
-                   lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, lstExch.NPRIDERENFILE, lstExch.tcOriginalPath, ref loResponse,
+                   lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, lstExch.NPRIDERENFILE, lstExch.tcOriginalPath, out loResponse,
                     lstExch.DOPDATE, lstExch.MemberCode, null, 0, 0, 0, "", "", 0);
                 }
                 else if (Option == Constants.FinalizeImportExchange)
                 {
                     lcResult = importExchangeDal.ImportExchange(lstExch.EXCHCODE, lstExch.OPERATION, lcExchName, lcExchCode,
-                   lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, lstExch.NPRIDERENFILE, lstExch.tcOriginalPath, ref loResponse, lstExch.DOPDATE, lstExch.MemberCode, null, 0, 0, 0, "", "", 0);
+                   lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, lstExch.NPRIDERENFILE, lstExch.tcOriginalPath, out loResponse, lstExch.DOPDATE, lstExch.MemberCode, null, 0, 0, 0, "", "", 0);
                     
 
                 }
                 else
                 {
                     lcResult = importExchangeDal.ImportExchange(lstExch.EXCHCODE, lstExch.OPERATION, lcExchName, lcExchCode,
-                   lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, lstExch.NPRIDERENFILE, lstExch.tcOriginalPath, ref loResponse, lstExch.DOPDATE, "", lstExch.WapOperation, lstExch.NAPPROVEDSCRIPS, lstExch.NSEPERATEFILE, lstExch.IgnorzalriFenage, lstExch.TCEXCHMARGINFILE_1, lstExch.tcOriginalPath_1, lstExch.tnASBA);
+                   lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, lstExch.NPRIDERENFILE, lstExch.tcOriginalPath, out loResponse, lstExch.DOPDATE, "", lstExch.WapOperation, lstExch.NAPPROVEDSCRIPS, lstExch.NSEPERATEFILE, lstExch.IgnorzalriFenage, lstExch.TCEXCHMARGINFILE_1, lstExch.tcOriginalPath_1, lstExch.tnASBA);
 
                     if (Option == Constants.CreateSelectedBOCheckForUploadBSDAPayOut || Option == Constants.CreateBOCheckForUploadBSDAPayOut)
                     {
@@ -302,7 +302,7 @@ namespace BLL
 
                 importExchangeDal = new dalImportExchange(CurrUserObj);
                 lcResult = importExchangeDal.ImportIlliquid(CurrUserObj.FirmNumber, CurrUserObj.FinancialYear, lstExch.EXCHCODE,
-                   lstExch.NEWFILENAME, Path, dtTransaction, lnType, lnCollector, Option, lstExch.tcOriginalPath, ref loResponse);
+                   lstExch.NEWFILENAME, Path, dtTransaction, lnType, lnCollector, Option, lstExch.tcOriginalPath, out loResponse);
                 if (Option == Constants.UploadIlliquid)
                 {
                     // Same "BO|..." layout as in ExchangeImport: index 1 and 3 name files that

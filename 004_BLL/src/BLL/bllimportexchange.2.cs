@@ -195,7 +195,7 @@ namespace BLL
                         // lookup runs with an empty filter. A non-blank product description from
                         // the lookup replaces the one read from the settlement row, trimmed of
                         // spaces.
-                        t.TCEXCHMARGINFILE = new dalMarginMoney(CurrUserObj).getExchfilename(t.EXCHCODE, tdTransactiondate, filterName, t.GROUPCODE, "", "", out CProdDesc, (int)t.VALLAN);
+                        t.TCEXCHMARGINFILE = new dalMarginMoney(CurrUserObj).getExchfilename(t.EXCHCODE, tdTransactiondate, filterName, t.GROUPCODE, "", "", out CProdDesc, t.VALLAN);
 
                         if (!string.IsNullOrWhiteSpace(CProdDesc))
                             t.Cproddesc = CProdDesc.Trim();
@@ -464,7 +464,7 @@ namespace BLL
                     FILE_STATUS = Convert.ToString(row[6]),
                     AUTOIMPORT = Convert.ToString(row[7]),
                     NOPERATION = Convert.ToString(row[8]),
-                    VALLAN = bllBase.Double(row[9]),
+                    VALLAN = bllBase.Int32(row[9]),
                     DDPROCESSDATE = getdtNullable(row),
                     Cproddesc = Convert.ToString(row[12]),
                     CCERTIFICATESUB = Convert.ToString(row[15]),

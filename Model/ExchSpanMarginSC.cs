@@ -10,7 +10,7 @@ namespace Model
         public string EXCHCODE { get; set; }
         public string GROUPNAME { get; set; }
         public string GROUPCODE { get; set; }
-        public double VALLAN { get; set; }
+        public int VALLAN { get; set; }
         public DateTime TDTRANSACTIONDATE { get; set; }
         public string NEWFILENAME { get; set; }
         public string COOWNCODE { get; set; }
@@ -48,7 +48,7 @@ namespace Model
         public string NEASIFORMAT { get; set; }
         public string TCEXCHMARGINFILE { get; set; }
         public string TDCLOSEOUT { get; set; }
-        public string NSEPERATEFILE { get; set; }
+        public int NSEPERATEFILE { get; set; }
         public string FIBSACCT { get; set; }
         public string CSCRIPNAME { get; set; }
         public DateTime? DOPDATE { get; set; }
@@ -79,7 +79,7 @@ namespace Model
         public int NONLYCASHCOMPSCRIP { get; set; }
         public string NEXCHHAIRCUT { get; set; }
         public string NMUTUALFUNDHC { get; set; }
-        public string NPRIDERENFILE { get; set; }
+        public int NPRIDERENFILE { get; set; }
         public bool Nselect { get; set; }
         public string TrType { get; set; }
         public string cSubmember { get; set; }
@@ -98,16 +98,16 @@ namespace Model
         public string nAvailableAmt { get; set; }
         public string CCERTIFICATESUB { get; set; }
         public string FEXCHCD { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
+        public DateTime DTRANSACTIONDATE { get; set; }
         public string UPLOADTYPECODE { get; set; }
         public string FDESC { get; set; }
         public string cStatusDumpPath { get; set; }
         public string FILE_STATUS { get; set; }
         public string AUTOIMPORT { get; set; }
         public string NOPERATION { get; set; }
-        public string DDPROCESSDATE { get; set; }
+        public DateTime? DDPROCESSDATE { get; set; }
         public string Cproddesc { get; set; }
-        public string ENABLE { get; set; }
+        public int ENABLE { get; set; }
         public string CBROWSE { get; set; }
         public string TCEXCHMARGINFILE_1 { get; set; }
         public string tcOption { get; set; }
@@ -162,5 +162,10 @@ namespace Model
         public double Unitprice { get; set; }
         public double PaymentAmount { get; set; }
         public string TransactionType { get; set; }
+        public string MemberCode { get; set; }
+        public int IgnorzalriFenage { get; set; }
+        public string tcOriginalPath_1 { get; set; }
+        public int tnASBA { get; set; }
+        public int NCOLLSCRIPS { get; set; }
     }
 }

@@ -464,7 +464,7 @@ namespace BLL
                     FILE_STATUS = Convert.ToString(row[6]),
                     AUTOIMPORT = Convert.ToString(row[7]),
                     NOPERATION = Convert.ToString(row[8]),
-                    VALLAN = Convert.ToString(row[9]),
+                    VALLAN = bllBase.Int32(row[9]),
                     DDPROCESSDATE = getdtNullable(row),
                     Cproddesc = Convert.ToString(row[12]),
                     CCERTIFICATESUB = Convert.ToString(row[15]),

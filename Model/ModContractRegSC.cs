@@ -41,20 +41,20 @@ namespace Model
         public string CBOOKTYPE { get; set; }
         public int NVALLAN { get; set; }
         public string CCONTRACT { get; set; }
-        public string NQUANTITY { get; set; }
+        public double NQUANTITY { get; set; }
         public string CBUYSELL { get; set; }
-        public string NMARKET { get; set; }
+        public double NMARKET { get; set; }
         public string NMARKETVALUE { get; set; }
-        public string NNETRATE { get; set; }
-        public string NNETVALUE { get; set; }
+        public double NNETRATE { get; set; }
+        public double NNETVALUE { get; set; }
         public string FAMILY { get; set; }
         public string CDOWNLOADCODE { get; set; }
-        public string NTOTBROK { get; set; }
-        public string NBROKPERSHARE { get; set; }
+        public double NTOTBROK { get; set; }
+        public double NBROKPERSHARE { get; set; }
         public string NFINALEVALUE { get; set; }
-        public string NSTT { get; set; }
-        public string NTURNTAX { get; set; }
-        public string NSTAMPTAX { get; set; }
+        public double NSTT { get; set; }
+        public double NTURNTAX { get; set; }
+        public double NSTAMPTAX { get; set; }
         public string NOTHERTAX { get; set; }
         public string CINCLSTT { get; set; }
         public string CINCLSTAX { get; set; }
@@ -80,7 +80,7 @@ namespace Model
         public string CTURNOVERTAX { get; set; }
         public string COTHERCHARGES { get; set; }
         public string CSTPPROVIDER { get; set; }
-        public string NSERVICETAX { get; set; }
+        public double NSERVICETAX { get; set; }
         public string NNETBROK { get; set; }
         public string CSELECTEDFLAG { get; set; }
         public string CEXCLUDESTT { get; set; }

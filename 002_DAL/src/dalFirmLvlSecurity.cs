@@ -154,7 +154,8 @@ namespace DAL
                      ldt = Inspectionofbooksofaccounts.getInternetTradingvolume(tnEntiredates, tdStartdate, tdEnddate, tcExchangefilter, LdlibraryObj, tnStrikepriceplusprem);
                  }
                  cErrormessage = LdlibraryObj.gcErrormessage;
-                 if (!this.cErrormessage.StartsWith("Successfully retrieved records.") && ErrorHelper.HasError(this.cErrormessage))
+                 // The built extraction library reports a good run with its row count ("No. of rows====> n").
+                 if (!this.cErrormessage.StartsWith("Successfully retrieved records.") && !this.cErrormessage.StartsWith("No. of rows") && ErrorHelper.HasError(this.cErrormessage))
                      throw new Exception(this.cErrormessage);
                  return ldt;
              }

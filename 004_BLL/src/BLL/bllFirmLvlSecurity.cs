@@ -239,7 +239,7 @@ namespace BLL
                 objDos.tdEnddate = tdEnddate;
                 objDos.tcExchangecode = tcExchangefilter;
                 objDos.gcFirmname = this.CurrUserObj.CompanyName;
-                objDos.PrintBody(null, usersList, "C:\\reports");
+                objDos.PrintBody(null, usersList, LDConstant.Constants.LogConstants.ContRegMem);
                 // p_OutputType is only set for the XML branch. Here it must still be assigned
                 // because it is an out parameter.
                 p_OutputType = string.Empty;

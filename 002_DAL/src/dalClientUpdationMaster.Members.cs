@@ -73,7 +73,10 @@ namespace DAL
             return tcFilename;
         }
 
-        /// <summary>The server copy with the direct-payout choice, handed on to the built copy.</summary>
+        /// <summary>
+        /// The server copy in the form the screen calls, handed on to the built copy; the built
+        /// copy's procedures take no direct-payout choice, so lndirectpayout goes no further.
+        /// </summary>
         public DataTable CopyToServer(string tcFileName, string tcBulkUpdateOption, GetDirPath tcOutputlocation, ref string cResult, string tcSourcefile, int lndirectpayout)
         {
             return CopyToServer(tcFileName, tcBulkUpdateOption, tcOutputlocation, out cResult, tcSourcefile);

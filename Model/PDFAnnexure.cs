@@ -4,11 +4,11 @@ namespace Model
     {
         public string CTERMINALCODE { get; set; }
         public string CCLIENTNAME { get; set; }
-        public string NFUNDSSETTLE { get; set; }
-        public string NSECURITIESSETTLE { get; set; }
-        public string NTOTALSETTLE { get; set; }
-        public string DTRANSACTIONDATE { get; set; }
-        public string DSENDDATE { get; set; }
+        public double NFUNDSSETTLE { get; set; }
+        public double NSECURITIESSETTLE { get; set; }
+        public double NTOTALSETTLE { get; set; }
+        public System.DateTime DTRANSACTIONDATE { get; set; }
+        public System.DateTime DSENDDATE { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CBRANCHCODE { get; set; }
         public string CPANGIR { get; set; }
@@ -17,64 +17,64 @@ namespace Model
         public string ADDRESS3 { get; set; }
         public string CSTATE { get; set; }
         public string CITY { get; set; }
-        public string PINCODE { get; set; }
+        public int PINCODE { get; set; }
         public string COUNTRY { get; set; }
         public string CDPID { get; set; }
         public string CDPCODE { get; set; }
         public string CMOBILE { get; set; }
         public string EMAIL { get; set; }
-        public string NFINANCIALBALANCE { get; set; }
-        public string NCOLLATERAL { get; set; }
-        public string NSECURITYBALANCE { get; set; }
-        public string NTOTALBALANCE { get; set; }
-        public string NDEMATMARGIN { get; set; }
-        public string NOSBALANCE { get; set; }
-        public string NSTOCKPAYIN { get; set; }
-        public string NFUNDRETAIN { get; set; }
-        public string NFUNDRETAINCLIENT { get; set; }
-        public string NFUNDSETTLE { get; set; }
-        public string NINTERESTAMOUNT { get; set; }
-        public string NCURBALANCE { get; set; }
-        public string NPLEDGEVALUE { get; set; }
+        public double NFINANCIALBALANCE { get; set; }
+        public double NCOLLATERAL { get; set; }
+        public double NSECURITYBALANCE { get; set; }
+        public double NTOTALBALANCE { get; set; }
+        public double NDEMATMARGIN { get; set; }
+        public double NOSBALANCE { get; set; }
+        public double NSTOCKPAYIN { get; set; }
+        public double NFUNDRETAIN { get; set; }
+        public double NFUNDRETAINCLIENT { get; set; }
+        public double NFUNDSETTLE { get; set; }
+        public double NINTERESTAMOUNT { get; set; }
+        public double NCURBALANCE { get; set; }
+        public double NPLEDGEVALUE { get; set; }
         public string CREMARKS { get; set; }
-        public string NCREDITMARGIN { get; set; }
-        public string NESTVALUE { get; set; }
-        public string NBANKGUARANTEE { get; set; }
-        public string NFDRVALUE { get; set; }
-        public string NNSEOSOBL { get; set; }
-        public string NNSEFOSOBL { get; set; }
-        public string NNSECUROSOBL { get; set; }
-        public string NOTHEROSOBL { get; set; }
-        public string NNSET1BAL { get; set; }
-        public string NNSEFT1BAL { get; set; }
-        public string NNSECURT1BAL { get; set; }
-        public string NOTHERT1BAL { get; set; }
-        public string NNSESPAN { get; set; }
-        public string NNSEFSPAN { get; set; }
-        public string NNSECURSPAN { get; set; }
-        public string NOTHERSPAN { get; set; }
-        public string NNSE50SPAN { get; set; }
-        public string NNSEF50SPAN { get; set; }
-        public string NNSECUR50SPAN { get; set; }
-        public string NOTHER50SPAN { get; set; }
-        public string NNSETURN { get; set; }
-        public string NNSEFTURN { get; set; }
-        public string NSECURTURN { get; set; }
-        public string NOTHERTURN { get; set; }
-        public string NFUTURESETTLE { get; set; }
-        public string NBALANCEMARGIN { get; set; }
-        public string NTOTALOSOBL { get; set; }
-        public string NTOTALSTOCKPAYIN { get; set; }
-        public string NTOTAL50SPAN { get; set; }
-        public string NTOTALSPAN { get; set; }
-        public string NCURBALANCEDR { get; set; }
-        public string NCURBALANCECR { get; set; }
-        public string UNENCUMBEDR { get; set; }
-        public string UNENCUMBECR { get; set; }
-        public string NTOTALDR { get; set; }
-        public string NTOTALCR { get; set; }
-        public string NTOTALDEBIT { get; set; }
-        public string NTOTALCREDIT { get; set; }
-        public string NFUNDRETAINED { get; set; }
+        public double NCREDITMARGIN { get; set; }
+        public double NESTVALUE { get; set; }
+        public double NBANKGUARANTEE { get; set; }
+        public double NFDRVALUE { get; set; }
+        public double NNSEOSOBL { get; set; }
+        public double NNSEFOSOBL { get; set; }
+        public double NNSECUROSOBL { get; set; }
+        public double NOTHEROSOBL { get; set; }
+        public double NNSET1BAL { get; set; }
+        public double NNSEFT1BAL { get; set; }
+        public double NNSECURT1BAL { get; set; }
+        public double NOTHERT1BAL { get; set; }
+        public double NNSESPAN { get; set; }
+        public double NNSEFSPAN { get; set; }
+        public double NNSECURSPAN { get; set; }
+        public double NOTHERSPAN { get; set; }
+        public double NNSE50SPAN { get; set; }
+        public double NNSEF50SPAN { get; set; }
+        public double NNSECUR50SPAN { get; set; }
+        public double NOTHER50SPAN { get; set; }
+        public double NNSETURN { get; set; }
+        public double NNSEFTURN { get; set; }
+        public double NSECURTURN { get; set; }
+        public double NOTHERTURN { get; set; }
+        public double NFUTURESETTLE { get; set; }
+        public double NBALANCEMARGIN { get; set; }
+        public double NTOTALOSOBL { get; set; }
+        public double NTOTALSTOCKPAYIN { get; set; }
+        public double NTOTAL50SPAN { get; set; }
+        public double NTOTALSPAN { get; set; }
+        public double NCURBALANCEDR { get; set; }
+        public double NCURBALANCECR { get; set; }
+        public double UNENCUMBEDR { get; set; }
+        public double UNENCUMBECR { get; set; }
+        public double NTOTALDR { get; set; }
+        public double NTOTALCR { get; set; }
+        public double NTOTALDEBIT { get; set; }
+        public double NTOTALCREDIT { get; set; }
+        public double NFUNDRETAINED { get; set; }
     }
 }

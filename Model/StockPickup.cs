@@ -10,6 +10,6 @@ namespace Model
         public double LMARGINACCOUNT { get; set; }
         public double NNBFCAPPROVEDSCRIPS { get; set; }
         public double NPRODUCTCODE { get; set; }
-        public string fileInByte { get; set; }
+        public byte[] fileInByte { get; set; }
     }
 }

@@ -4,6 +4,6 @@ namespace Model
     public class LienPayinPayoutSC
     {
 
-        public double NSELECT { get; set; }
+        public bool NSELECT { get; set; }
     }
 }

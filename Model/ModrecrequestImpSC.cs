@@ -6,7 +6,7 @@ namespace Model
     public class ModrecrequestImpSC
     {
         public long NTOKENNUMBER { get; set; }
-        public DateTime DREQUESTDATE { get; set; }
+        public DateTime? DREQUESTDATE { get; set; }
         public string CCLIENTCODE { get; set; }
         public int NREQCODE { get; set; }
         public string CDEPOSITMODE { get; set; }
@@ -18,10 +18,10 @@ namespace Model
         public string CSTATUS { get; set; }
         public string CMAKERCHEQUER { get; set; }
         public string CENTRYDONEBY { get; set; }
-        public DateTime DENTRYDONEON { get; set; }
+        public DateTime? DENTRYDONEON { get; set; }
         public string CENTRYMACHINEIP { get; set; }
         public string CCHECKEDBY { get; set; }
-        public DateTime DCHECKEDON { get; set; }
+        public DateTime? DCHECKEDON { get; set; }
         public string CCHECKEDMACHINEIP { get; set; }
         public string CBANKACCOUNTNUMBER { get; set; }
         public int NBANKRECO { get; set; }
@@ -30,7 +30,7 @@ namespace Model
         public string CVOUCHER { get; set; }
         public string CREJECTREASON { get; set; }
         public string CIMAGECHECKEDBY { get; set; }
-        public DateTime DIMAGECHECKEDON { get; set; }
+        public DateTime? DIMAGECHECKEDON { get; set; }
         public string CENTRYDONEAT { get; set; }
         public string CREALIZATIONSTATUS { get; set; }
         public string CCLIENTNAME { get; set; }

@@ -6,6 +6,7 @@ namespace Model
     public class PayDetFundTransBankSel
     {
         public string CVOUCHERSERIES { get; set; }
+        public string FILTERED { get; set; }
         public string CVOUCHERNUMBER { get; set; }
         public string icnarration4 { get; set; }
         public string CTRANSFERMODE { get; set; }

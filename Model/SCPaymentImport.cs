@@ -41,5 +41,6 @@ namespace Model
         public string BankName { get; set; }
         public string BankAcNo { get; set; }
         public string TokenNo { get; set; }
+        public string cUTRnumber { get; set; }
     }
 }

@@ -10,6 +10,6 @@ namespace Model
         public string CSUCCESS { get; set; }
         public string CDESCRIPTION { get; set; }
         public string CVALUE { get; set; }
-        public string NSUCCESS { get; set; }
+        public int NSUCCESS { get; set; }
     }
 }

@@ -62,5 +62,8 @@ namespace Model
         public string Company_Bankacno { get; set; }
         public string Company_Bankname { get; set; }
         public string Company_Ifsccode { get; set; }
+        public string icMakerChecker { get; set; }
+        public string icInvoiceNumber { get; set; }
+        public DateTime idInvoiceDate { get; set; }
     }
 }

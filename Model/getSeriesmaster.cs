@@ -5,13 +5,13 @@ namespace Model
     {
         public string SERIESCODE { get; set; }
         public string SERIESDESC { get; set; }
-        public int NCORRELATE { get; set; }
+        public string NCORRELATE { get; set; }
         public string SERIESTAG { get; set; }
         public string SERIESTYPE { get; set; }
         public string SERIESMONTH { get; set; }
         public string LASTSERIESNO { get; set; }
         public string EXCHCODE { get; set; }
-        public string SERIESDATE { get; set; }
+        public System.DateTime? SERIESDATE { get; set; }
         public string EXCOCDE { get; set; }
         public string BRCODE { get; set; }
         public string BANKCODE { get; set; }

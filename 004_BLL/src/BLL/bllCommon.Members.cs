@@ -125,5 +125,9 @@ namespace BLL
         public const string C_COMMA = ",";
         public const string C_BLANK = "";
         public const string C_INPUTFIELD = "~";
+
+        // The payment import option the payment import and lien screens compare with; it holds its
+        // own name. Not in the source, written for this build.
+        public const string optPayment = "optPayment";
 }
 }

@@ -6,6 +6,7 @@ namespace Model
     public class PayDetFundTransBankSel
     {
         public string CVOUCHERSERIES { get; set; }
+        public string FILTERED { get; set; }
         public string CVOUCHERNUMBER { get; set; }
         public string icnarration4 { get; set; }
         public string CTRANSFERMODE { get; set; }
@@ -26,6 +27,5 @@ namespace Model
         public double NREMPER { get; set; }
         public string CUSERNOTES { get; set; }
         public string CSTATUS { get; set; }
-        public string FILTERED { get; set; }
     }
 }

@@ -125,5 +125,6 @@ namespace BLL
         public const string C_COMMA = ",";
         public const string C_BLANK = "";
         public const string C_INPUTFIELD = "~";
+
 }
 }

@@ -113,7 +113,7 @@ namespace BLL
                 else
                     new dalImportExchange(CurrUserObj).UploadDataServer("", GetDownloadFilePath(tcBasketBreakUp.TCEXCHMARGINFILE), tcBasketBreakUp.NEWFILENAME);
                 dalBasketBreakupObj = new DAL.dalBasketBreakup(CurrUserObj);
-                lcErrorMeassage = dalBasketBreakupObj.getBasketBreakup(tcBasketBreakUp.TCEXCHMARGINFILE, tcBasketBreakUp.NEWFILENAME , tcBasketBreakUp.EXCHCODE, tcBasketBreakUp.GROUPNAME,tcBasketBreakUp.GROUPCODE, tcBasketBreakUp.VALLAN, tdTransActionDate, tcBasketBreakUp.COOWNCODE, bllCommon.filedirectory(CurrUserObj), tcBasketBreakUp.tcnstfilebasket, tcBasketBreakUp.tnClearingmethod);
+                lcErrorMeassage = dalBasketBreakupObj.getBasketBreakup(tcBasketBreakUp.TCEXCHMARGINFILE, tcBasketBreakUp.NEWFILENAME , tcBasketBreakUp.EXCHCODE, tcBasketBreakUp.GROUPNAME,tcBasketBreakUp.GROUPCODE, Convert.ToInt32(tcBasketBreakUp.VALLAN), tdTransActionDate, tcBasketBreakUp.COOWNCODE, bllCommon.filedirectory(CurrUserObj), tcBasketBreakUp.tcnstfilebasket, Convert.ToInt32(tcBasketBreakUp.tnClearingmethod));
                 string lcerrorMessage = string.Empty;
 
                 // An error reply is stored with the error prefix added, and any other reply is
@@ -186,7 +186,7 @@ namespace BLL
                                 // overwritten only when the lookup finds a row.
                                 DataTable lodt = new dalLDClassLibrary(CurrUserObj).getSettlementmaster( 0, 5,lobjShrtgeTrde.EXCHCODE,  "NSFO",lstShortageTrade[0].SETTLEVALLAN , DateTime.Today);
                                 if (lodt.Rows.Count > 0)
-                                    lobjShrtgeTrde.TDCLOSEOUT = bllBase.DateTime(lodt.Rows[0]["tdclose"]);
+                                    lobjShrtgeTrde.TDCLOSEOUT = bllBase.DateTime(lodt.Rows[0]["tdclose"]).ToString();
                             }
                         }
                         else
@@ -308,7 +308,7 @@ namespace BLL
             DateTime shortagedate = Convert.ToDateTime(tcArbitrialCloseOut.TDCLOSEOUT);
             DateTime DOPDate = Convert.ToDateTime(tcArbitrialCloseOut.DOPDATE);
             dalBasketBreakupObj = new DAL.dalBasketBreakup(CurrUserObj);
-            DataTable lodt = dalBasketBreakupObj.ArbitrageCloseOut(tcArbitrialCloseOut.EXCHCODE, tcArbitrialCloseOut.GROUPCODE, tcArbitrialCloseOut.VALLAN, Convert.ToDateTime(tcArbitrialCloseOut.TDCLOSEOUT), Convert.ToDateTime(tcArbitrialCloseOut.DOPDATE),1);
+            DataTable lodt = dalBasketBreakupObj.ArbitrageCloseOut(tcArbitrialCloseOut.EXCHCODE, tcArbitrialCloseOut.GROUPCODE, Convert.ToInt32(tcArbitrialCloseOut.VALLAN), Convert.ToDateTime(tcArbitrialCloseOut.TDCLOSEOUT), Convert.ToDateTime(tcArbitrialCloseOut.DOPDATE),1);
 
             return Compressor.Execute<List<ExchSpanMarginSC>>(FillArbitrialCloneing(lodt));
         }
@@ -374,7 +374,7 @@ namespace BLL
             {
                 string lcErrorMeassage = string.Empty;
                 dalBasketBreakupObj = new DAL.dalBasketBreakup(CurrUserObj);
-                lcErrorMeassage = dalBasketBreakupObj.GetNoDeliveryDetails(tcNoDelivery.NEWFILENAME, tdTransActionDate, tcNoDelivery.EXCHCODE, tcNoDelivery.GROUPCODE, tcNoDelivery.GROUPNAME, tcNoDelivery.VALLAN, tcNoDelivery.tcOriginalPath, bllCommon.filedirectory(CurrUserObj));
+                lcErrorMeassage = dalBasketBreakupObj.GetNoDeliveryDetails(tcNoDelivery.NEWFILENAME, tdTransActionDate, tcNoDelivery.EXCHCODE, tcNoDelivery.GROUPCODE, tcNoDelivery.GROUPNAME, Convert.ToInt32(tcNoDelivery.VALLAN), tcNoDelivery.tcOriginalPath, bllCommon.filedirectory(CurrUserObj));
                 string lcerrorMessage = string.Empty;
                 if (ErrorHelper.HasError(lcErrorMeassage, out lcerrorMessage))
                 {
@@ -434,8 +434,8 @@ namespace BLL
                 // becomes the row's ErrorFlag. The common-file-format flag is passed to the DAL as
                 // 0 or 1.
                 lcErrorMeassage = dalBasketBreakupObj.GetHavalaCopy(tcHavalaCopy.OPERATION, tcHavalaCopy.TCEXCHMARGINFILE, 
-                    tcHavalaCopy.Cproddesc, tcHavalaCopy.EXCHCODE, tcHavalaCopy.GROUPCODE, tcHavalaCopy.GROUPNAME, tcHavalaCopy.VALLAN, tcHavalaCopy.NVALUFACTR,
-                    tcHavalaCopy.NPREVYRSETT, tcHavalaCopy.tcOriginalPath, tcHavalaCopy.DOPDATE.Value,
+                    tcHavalaCopy.Cproddesc, tcHavalaCopy.EXCHCODE, tcHavalaCopy.GROUPCODE, tcHavalaCopy.GROUPNAME, Convert.ToInt32(tcHavalaCopy.VALLAN), Convert.ToDouble(tcHavalaCopy.NVALUFACTR),
+                    Convert.ToDouble(tcHavalaCopy.NPREVYRSETT), tcHavalaCopy.tcOriginalPath, tcHavalaCopy.DOPDATE.Value,
                     bllCommon.filedirectory(CurrUserObj), tcHavalaCopy.NCOMMONFILEFORMAT == false ? 0 : 1);
                 string lcerrorMessage = string.Empty;
                 if (ErrorHelper.HasError(lcErrorMeassage, out lcerrorMessage))
@@ -514,9 +514,9 @@ namespace BLL
                     tcCommditDel.EXCHCODE, 
                     tcCommditDel.GROUPCODE, 
                     tcCommditDel.GROUPNAME, 
-                    tcCommditDel.VALLAN, 
-                    tcCommditDel.NVALUFACTR,
-                    tcCommditDel.NPREVYRSETT,
+                    Convert.ToInt32(tcCommditDel.VALLAN), 
+                    Convert.ToDouble(tcCommditDel.NVALUFACTR),
+                    Convert.ToDouble(tcCommditDel.NPREVYRSETT),
                     tcCommditDel.tcOriginalPath, 
                     bllCommon.filedirectory(CurrUserObj), 
                     tcCommditDel.TDTRANSACTIONDATE
@@ -590,7 +590,7 @@ namespace BLL
        
                 // Only the exchange, group name and settlement number are sent for stock movement.
                 // The result is stored on the row exactly like the other per-row helpers.
-                lcErrorMeassage = dalBasketBreakupObj.GetProductStockMovement(tcProductStockMovement.EXCHCODE,  tcProductStockMovement.GROUPNAME, tcProductStockMovement.VALLAN, bllCommon.filedirectory(CurrUserObj));
+                lcErrorMeassage = dalBasketBreakupObj.GetProductStockMovement(tcProductStockMovement.EXCHCODE,  tcProductStockMovement.GROUPNAME, Convert.ToInt32(tcProductStockMovement.VALLAN), bllCommon.filedirectory(CurrUserObj));
                 string lcerrorMessage = string.Empty;
                 if (ErrorHelper.HasError(lcErrorMeassage, out lcerrorMessage))
                 {
@@ -711,20 +711,20 @@ namespace BLL
                         CSCRIPNAME = bllBase.String(row[Reports.StringTable.Get(741720)], true),
                         OPERATION = bllBase.String(row[Reports.StringTable.Get(1139653)], true),
                         VALLAN = bllBase.Int32(row[Reports.StringTable.Get(1139670)]),
-                        NVALUFACTR = bllBase.Int32(row[Reports.StringTable.Get(798936)]),
-                        TNEXTRAMARGIN = bllBase.Double(row[Reports.StringTable.Get(1139687)]),
-                        mtfvalfactor = BLLConverter.GetDouble(row, Reports.StringTable.Get(1139708)),
-                        corpfactor = bllBase.Double(row[Reports.StringTable.Get(1139733)]),
-                        personalfactor = bllBase.Double(row[Reports.StringTable.Get(1139754)]),
-                        elmrate = bllBase.Double(row[Reports.StringTable.Get(1139783)]),
-                        niftyscrip = bllBase.Int32(row[Reports.StringTable.Get(1139798)]),
+                        NVALUFACTR = Convert.ToString(bllBase.Int32(row[Reports.StringTable.Get(798936)])),
+                        TNEXTRAMARGIN = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139687)])),
+                        mtfvalfactor = Convert.ToString(BLLConverter.GetDouble(row, Reports.StringTable.Get(1139708))),
+                        corpfactor = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139733)])),
+                        personalfactor = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139754)])),
+                        elmrate = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139783)])),
+                        niftyscrip = Convert.ToString(bllBase.Int32(row[Reports.StringTable.Get(1139798)])),
                         cSebimtfapplicable = bllBase.String(row[Reports.StringTable.Get(1139819)], true),
-                        nImpactcost = bllBase.Int32(row[Reports.StringTable.Get(1139856)]),
-                        nSebiMtfHaircut = bllBase.Double(row[Reports.StringTable.Get(1139877)]),
-                        NMARKETRATE = bllBase.Double(row[Reports.StringTable.Get(211013)]),
-                        nMasterValFactor = vDataTable.Columns.Contains(Reports.StringTable.Get(1102998)) ? bllBase.Double(row[Reports.StringTable.Get(1102998)]) : 0d,
+                        nImpactcost = Convert.ToString(bllBase.Int32(row[Reports.StringTable.Get(1139856)])),
+                        nSebiMtfHaircut = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139877)])),
+                        NMARKETRATE = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(211013)])),
+                        nMasterValFactor = Convert.ToString(vDataTable.Columns.Contains(Reports.StringTable.Get(1102998)) ? bllBase.Double(row[Reports.StringTable.Get(1102998)]) : 0d),
                         cBSesebimtfapplicable = vDataTable.Columns.Contains(Reports.StringTable.Get(1139908)) ? bllBase.String(row[Reports.StringTable.Get(1139908)], true) : Reports.StringTable.Get(8730),
-                        nAdditionalmargin = bllBase.Double(row[Reports.StringTable.Get(1139951)])
+                        nAdditionalmargin = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139951)]))
                     }).ToList();
                 }// if (vDataTable != null)
 
@@ -762,8 +762,8 @@ namespace BLL
                         VALLAN = bllBase.Int32(row[Reports.StringTable.Get(369801)]),
                         OPERATION = bllBase.String(row[Reports.StringTable.Get(103447)], true),
                         CSCRIPNAME = bllBase.String(row[Reports.StringTable.Get(279643)], true),
-                        NVALUFACTR = bllBase.Double(row[Reports.StringTable.Get(1139498)]),
-                        NPREVYRSETT = bllBase.Double(row[Reports.StringTable.Get(1139529)]),
+                        NVALUFACTR = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139498)])),
+                        NPREVYRSETT = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139529)])),
                         TDTRANSACTIONDATE = bllBase.DateTime(row[Reports.StringTable.Get(1139560)]),
                         FIBSACCT = bllBase.String(row[Reports.StringTable.Get(1139577)], true),
                         CSCRIPCODE = bllBase.String(row[Reports.StringTable.Get(1139596)], true)

@@ -144,11 +144,11 @@ namespace BLL
                 // Order time, trade number and trade time are filled only for firm 60003 and only
                 // when NORDERNOPK is "N". Everyone else gets empty strings. The same condition is
                 // repeated on the next two lines and has to stay in step across all three.
-                CommonContractEntity.OrderTime = ((context.Contracts.CurrUserObj.FirmNumber == 60003L && bllBase.String(BLLConverter.GetString(dataRows.dataRows1, "NORDERNOPK"), true) == "N") ? BLLConverter.GetString(dataRows.dataRows1, "CINSTIME") : "");
+                CommonContractEntity.OrderTime = ((context.Contracts.CurrUserObj.FirmNumber == "60003" && bllBase.String(BLLConverter.GetString(dataRows.dataRows1, "NORDERNOPK"), true) == "N") ? BLLConverter.GetString(dataRows.dataRows1, "CINSTIME") : "");
                 // When CBOID is "CP", the trimmed CBOID itself is used as the trade number.
                 // Otherwise NRESNO is used.
-                CommonContractEntity.TradeNUmber = ((context.Contracts.CurrUserObj.FirmNumber == 60003L && bllBase.String(BLLConverter.GetString(dataRows.dataRows1, "NORDERNOPK"), true) == "N") ? ((BLLConverter.GetString(dataRows.dataRows1, "CBOID") == "CP") ? BLLConverter.GetString(dataRows.dataRows1, "CBOID").Trim() : BLLConverter.GetString(dataRows.dataRows1, "NRESNO")) : "");
-                CommonContractEntity.TradeTime = ((context.Contracts.CurrUserObj.FirmNumber == 60003L && bllBase.String(BLLConverter.GetString(dataRows.dataRows1, "NORDERNOPK"), true) == "N") ? BLLConverter.GetString(dataRows.dataRows1, "CTRADETIME") : "");
+                CommonContractEntity.TradeNUmber = ((context.Contracts.CurrUserObj.FirmNumber == "60003" && bllBase.String(BLLConverter.GetString(dataRows.dataRows1, "NORDERNOPK"), true) == "N") ? ((BLLConverter.GetString(dataRows.dataRows1, "CBOID") == "CP") ? BLLConverter.GetString(dataRows.dataRows1, "CBOID").Trim() : BLLConverter.GetString(dataRows.dataRows1, "NRESNO")) : "");
+                CommonContractEntity.TradeTime = ((context.Contracts.CurrUserObj.FirmNumber == "60003" && bllBase.String(BLLConverter.GetString(dataRows.dataRows1, "NORDERNOPK"), true) == "N") ? BLLConverter.GetString(dataRows.dataRows1, "CTRADETIME") : "");
                 CommonContractEntity.ScripCode = bllBase.String(BLLConverter.GetString(dataRows.dataRows1, "SCRIPCODE"), true);
                 // For the FO segment, the scrip name has CPRODCODE appended after a slash, for
                 // example "NIFTY/XX".
@@ -199,7 +199,7 @@ namespace BLL
                 // When NETT_T6 is zero, NETT_T7 is used and labelled as the gross settlement
                 // value. When it is non-zero, NETT_T6 is labelled as the net delivery value. The
                 // two lines must test the same condition.
-                CommonContractEntity.sttdelvalue = ((bllBase.Double(dataTable.Field<decimal>("NETT_T6")) == 0.0) ? bllBase.Double(dataTable.Field<decimal>("NETT_T7")) : bllBase.Double(dataTable.Field<decimal>("NETT_T6")));
+                CommonContractEntity.sttdelvalue = Convert.ToString((bllBase.Double(dataTable.Field<decimal>("NETT_T6")) == 0.0) ? bllBase.Double(dataTable.Field<decimal>("NETT_T7")) : bllBase.Double(dataTable.Field<decimal>("NETT_T6")));
                 CommonContractEntity.sttdeliver = ((bllBase.Double(dataTable.Field<decimal>("NETT_T6")) == 0.0) ? "Gross Settlement Value" : "Net Delivery Value");
                 CommonContractEntity.SettleDate = BLLConverter.GetDateTime(dataRows.dataRows1, "SETTDATE");
                 // CDERIVATIVE is read as a double here, while other lines compare it as a string
@@ -216,7 +216,7 @@ namespace BLL
                 CommonContractEntity.NetRate = ((BLLConverter.GetString(dataRows.dataRows1, "EXPIRYDATE") == "FO" || BLLConverter.GetString(dataRows.dataRows1, "EXPIRYDATE") == "FU") ? BLLConverter.GetDouble(dataRows.dataRows1, "NRATE_PER") : 0.0);
                 // The closing rate is shown only for segments other than FO and FU, and only when
                 // exchange code 2 is neither 50 nor 51.
-                CommonContractEntity.CLosingRate = ((BLLConverter.GetString(dataRows.dataRows1, "EXPIRYDATE") != "FO" && BLLConverter.GetString(dataRows.dataRows1, "EXPIRYDATE") != "FU" && context.ExchangeCode2 != 50 && context.ExchangeCode2 != 51) ? BLLConverter.GetDouble(dataRows.dataRows1, "NETT_EX") : 0.0);
+                CommonContractEntity.CLosingRate = Convert.ToString((BLLConverter.GetString(dataRows.dataRows1, "EXPIRYDATE") != "FO" && BLLConverter.GetString(dataRows.dataRows1, "EXPIRYDATE") != "FU" && context.ExchangeCode2 != 50 && context.ExchangeCode2 != 51) ? BLLConverter.GetDouble(dataRows.dataRows1, "NETT_EX") : 0.0);
                 CommonContractEntity.NetTotsl = bllBase.Double(BLLConverter.GetDouble(dataRows.dataRows1, "NET_OBLI"));
                 // The flags match client codes exactly. FII sets INSTITUTE, RFII sets WAREHOUSING
                 // and FTII sets FII.

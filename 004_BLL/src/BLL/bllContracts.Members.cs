@@ -1,3 +1,4 @@
+using System;
 using System.Data;
 
 namespace BLL
@@ -37,6 +38,32 @@ namespace BLL
             public string tradingCode;
 
             internal bool RowHasTradingCode(DataRow row) => row.Field<string>("tradingCode") == tradingCode;
+        }
+
+        /// <summary>
+        /// Not in the source, written for this build from its caller (BuildContractEntity): what
+        /// the contract builder reads besides its rows, the request it builds for and the table
+        /// whose columns it tests.
+        /// </summary>
+        private sealed partial class ContractBuildState
+        {
+            public ContractBuildContext context;
+            public DataTable table;
+        }
+
+        /// <summary>
+        /// Not in the source, written for this build from its caller (BuildContractEntity): the
+        /// contract request the builder reads; the screen, its contract mode and report type, the
+        /// default date and segment table, and the product table.
+        /// </summary>
+        private sealed class ContractBuildContext
+        {
+            public bllContracts Contracts;
+            public string ContractMode;
+            public DateTime DefaultDate;
+            public DataTable DefaultSegment;
+            public int ExchangeCode2;
+            public DataTable Table;
         }
     }
 }

@@ -37,7 +37,7 @@ namespace DAL
             // The constructor opens the connection once. Each method opens it again itself,
             // because its finally block kills it after every call.
             objLdclasslibrary = new Ldcommon.ldclasslibrary();
-            m_objCurrUser = m_objCurrUser;
+            this.m_objCurrUser = m_objCurrUser;
             DBConnection.Initconnection(m_objCurrUser, objLdclasslibrary);
         } 
 

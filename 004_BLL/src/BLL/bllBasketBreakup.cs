@@ -712,7 +712,7 @@ namespace BLL
                         OPERATION = bllBase.String(row[Reports.StringTable.Get(1139653)], true),
                         VALLAN = bllBase.Int32(row[Reports.StringTable.Get(1139670)]),
                         NVALUFACTR = Convert.ToString(bllBase.Int32(row[Reports.StringTable.Get(798936)])),
-                        TNEXTRAMARGIN = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139687)])),
+                        TNEXTRAMARGIN = bllBase.Double(row[Reports.StringTable.Get(1139687)]),
                         mtfvalfactor = Convert.ToString(BLLConverter.GetDouble(row, Reports.StringTable.Get(1139708))),
                         corpfactor = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139733)])),
                         personalfactor = Convert.ToString(bllBase.Double(row[Reports.StringTable.Get(1139754)])),

@@ -1,6 +1,6 @@
 namespace Model
 {
-    // The FLD* members are the names of its columns: values not in the source, written for this build (each the name of the value it fills).
+    // The FLD* members are the names of its columns: values not in the source, written for this build (the code, name and default its data layer selects as icbrokcode, icbrokname and icbrokdefault; the others each the name of the value it fills).
     /// <summary>GetOptionWriterBrokerage: the values the BLL sets and reads on it.</summary>
     public class GetOptionWriterBrokerage
     {
@@ -10,9 +10,9 @@ namespace Model
         public int NBROKDEFAULT { get; set; }
         public double MINBROK { get; set; }
         public int NROWNUMBER { get; set; }
-        public const string FLDBROKCODE = "BROKCODE";
-        public const string FLDBROKDEFAULT = "BROKDEFAULT";
-        public const string FLDBROKNAME = "BROKNAME";
+        public const string FLDBROKCODE = "icbrokcode";
+        public const string FLDBROKDEFAULT = "icbrokdefault";
+        public const string FLDBROKNAME = "icbrokname";
         public const string FLDBROKRATE = "BROKRATE";
         public const string FLDBROKRS = "BROKRS";
         public const string FLDENDRS = "ENDRS";

@@ -1,3 +1,5 @@
+using System;
+
 namespace Model
 {
     public class B2cDetails
@@ -5,7 +7,7 @@ namespace Model
         public double NOTHERCHARGES { get; set; }
         public string NSERVICETAX { get; set; }
         public string CDESC { get; set; }
-        public string TRDATE { get; set; }
+        public DateTime TRDATE { get; set; }
         public string NAMOUNT { get; set; }
         public string CPLACEOFSUPPLY { get; set; }
         public double NBROKERAGE { get; set; }

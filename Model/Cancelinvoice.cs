@@ -1,26 +1,28 @@
+using System;
+
 namespace Model
 {
     public class Cancelinvoice
     {
-        public string NCTRADEINV { get; set; }
+        public int NCTRADEINV { get; set; }
         public string NCTRADEINVNAME { get; set; }
-        public string TRDATE { get; set; }
-        public string NTOTBASE { get; set; }
-        public string NBASE { get; set; }
-        public string NSERVICE { get; set; }
-        public string NBROKAMT { get; set; }
-        public string NPROInc { get; set; }
-        public string NOTHERCHARGES { get; set; }
-        public string NSLFEE { get; set; }
-        public string NSERVICETAX { get; set; }
-        public string NUTT { get; set; }
-        public string NPROFEE { get; set; }
-        public string NSTAMPDUTY { get; set; }
-        public string NEXCHTXN { get; set; }
-        public string NIPFFEE { get; set; }
-        public string NCLPFFEE { get; set; }
-        public string NEPFFEE { get; set; }
-        public string NNETVAL { get; set; }
+        public DateTime TRDATE { get; set; }
+        public double NTOTBASE { get; set; }
+        public double NBASE { get; set; }
+        public double NSERVICE { get; set; }
+        public double NBROKAMT { get; set; }
+        public double NPROInc { get; set; }
+        public double NOTHERCHARGES { get; set; }
+        public double NSLFEE { get; set; }
+        public double NSERVICETAX { get; set; }
+        public double NUTT { get; set; }
+        public double NPROFEE { get; set; }
+        public double NSTAMPDUTY { get; set; }
+        public double NEXCHTXN { get; set; }
+        public double NIPFFEE { get; set; }
+        public double NCLPFFEE { get; set; }
+        public double NEPFFEE { get; set; }
+        public double NNETVAL { get; set; }
         public string CCLIENTCODE { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CEXCHCODE { get; set; }

@@ -10,7 +10,7 @@ namespace Model
         public string DESC { get; set; }
         public string TYPE { get; set; }
         public string QTY { get; set; }
-        public string PRICE { get; set; }
+        public decimal PRICE { get; set; }
         public string BROKERAGE { get; set; }
         public string NET { get; set; }
         public string GSTONBROK { get; set; }

@@ -5,7 +5,7 @@ namespace Model
     public class InTaxCrBreakup
     {
         public string EMTRADES_BILLNO { get; set; }
-        public string TRDATE { get; set; }
+        public DateTime TRDATE { get; set; }
         public DateTime Jvdate { get; set; }
         public string Jvnumber { get; set; }
         public string AccountCode { get; set; }

@@ -4,23 +4,23 @@ namespace Model
 {
     public class JVIncomeSC
     {
-        public string TRDATE { get; set; }
-        public string NPROFEE { get; set; }
-        public string NOTHERCHARGES { get; set; }
-        public string NBROKERAGE { get; set; }
-        public string NSERVICETAX { get; set; }
-        public string NBROKAMTT { get; set; }
-        public string NEXCHTXN { get; set; }
-        public string NSLFEE { get; set; }
-        public string NSTAMPDUTY { get; set; }
-        public string NSTAXAPPLICABLE { get; set; }
-        public string NSTAXPAYABLE { get; set; }
-        public string NCHGEXCISEPAYABLE { get; set; }
-        public string NKKEXCISEPAYABLE { get; set; }
-        public string NCHGKKEXCISEPAYABLE { get; set; }
-        public string NSTAXONOTHERS { get; set; }
-        public string NSTT { get; set; }
-        public string NCHGSTAXPAYABLE { get; set; }
+        public DateTime TRDATE { get; set; }
+        public double NPROFEE { get; set; }
+        public double NOTHERCHARGES { get; set; }
+        public double NBROKERAGE { get; set; }
+        public double NSERVICETAX { get; set; }
+        public double NBROKAMTT { get; set; }
+        public double NEXCHTXN { get; set; }
+        public double NSLFEE { get; set; }
+        public double NSTAMPDUTY { get; set; }
+        public double NSTAXAPPLICABLE { get; set; }
+        public double NSTAXPAYABLE { get; set; }
+        public double NCHGEXCISEPAYABLE { get; set; }
+        public double NKKEXCISEPAYABLE { get; set; }
+        public double NCHGKKEXCISEPAYABLE { get; set; }
+        public double NSTAXONOTHERS { get; set; }
+        public double NSTT { get; set; }
+        public double NCHGSTAXPAYABLE { get; set; }
         public string NINVOICENUMBER { get; set; }
         public string CACCOUNTCODE { get; set; }
         public string CACCOUNTNAME { get; set; }

@@ -147,7 +147,7 @@ namespace BLL
            tcExchcode, tcExchangeoperation, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tdJournaldate, out cFileName, tnAngleselection, tnBondstampcharges,
            tnIncludeauction, OptionName, lnEntireZone, lcZone, lnEntireBranch, lcBranch, lnEntireRegion, lcRegion, tnFinancePosting);
 
-            XmlFileWriter.DataTableToXml(dt, @"D:\cashSegmentLog.xml", true);
+            XmlFileWriter.DataTableToXml(dt, "cashSegmentLog", true);
 
             List<modCashSegment> lstCashSegment = new List<modCashSegment>();
             List<GSTPayableSC> lstGSTDet = new List<GSTPayableSC>();

@@ -395,7 +395,7 @@ namespace BLL
             List<B2cDetails> result = new List<B2cDetails>();
             result = dt.Rows.Cast<DataRow>().Select(row => new B2cDetails()
             {
-                NOTHERCHARGES = row["NOTHERCHARGES"].ToStr(),
+                NOTHERCHARGES = row["NOTHERCHARGES"].ToDouble(),
                 NSERVICETAX = row["NSERVICETAX"].ToStr(),
                 CDESC = row["CDESC"].ToStr(),
                 TRDATE = row["TRDATE"].ToDateTime(),

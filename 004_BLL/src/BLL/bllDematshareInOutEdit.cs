@@ -222,10 +222,9 @@ namespace BLL
              XmlFileWriter.ListToXml(lstsumdetail, XmlFilePath);
             string downloadpath = bllBase.getDownloadPath("", false);
             dalDematshareInOutEdit = new DAL.dalDematshareInOutEdit(CurrUserObj);
-            // The second argument joins the download path, the full XML file path and the file
-            // name again, so the data layer receives that combined string rather than the path the
-            // file was written to.
-            sOut = dalDematshareInOutEdit.SaveDematShareEditionDet(listDematEdititionparam, downloadpath + XmlFilePath + sFileName, param, downloadpath);
+            // The second argument is the XML file written above (in the download folder, ".xml"
+            // added).
+            sOut = dalDematshareInOutEdit.SaveDematShareEditionDet(listDematEdititionparam, downloadpath + XmlFilePath + ".xml", param, downloadpath);
             // The data object is released right after the call, but only when the save does not
             // throw, because there is no finally block here as the read methods have.
             DisposeLocalObjects();

@@ -143,5 +143,9 @@ namespace Model
         public string nBlockPercentage { get; set; }
         public string cCutOffTime { get; set; }
         public string cOnlyLedgerBalance { get; set; }
+        public string AccountCode { get; set; }
+        public string AccountName { get; set; }
+        public string Segment { get; set; }
+        public bool iApproval { get; set; }
     }
 }

@@ -125,6 +125,20 @@ namespace DAL
                 "tcMultiFirm", tcMultiFirm, "tcFinancialyear", tcFinancialyear);
         }
 
+        /// <summary>
+        /// The accounts a financial statement prints (code, name, branch, segment ...) for the client
+        /// filter, in the sort order given, between the two dates, by the angle, exchange and
+        /// print options the screen passes.
+        /// </summary>
+        public DataTable getClientprintinformation(string tcClientFilter, int tnSortOrder, DateTime tdStartdate, DateTime tdEnddate, int tnOnlyclients, int tnAngleSelection,
+            string tcMainstring, int tnParticularexchange, string tcExchangecode, int tnPrintacctwithouttran, int tnEconfirmFlag, int tnOnlyactiveclients)
+        {
+            return ProcedureTable("getClientprintinformation", "tcClientFilter", tcClientFilter, "tnSortOrder", tnSortOrder, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tnOnlyclients", tnOnlyclients, "tnAngleSelection", tnAngleSelection, "tcMainstring", tcMainstring,
+                "tnParticularexchange", tnParticularexchange, "tcExchangecode", tcExchangecode, "tnPrintacctwithouttran", tnPrintacctwithouttran,
+                "tnEconfirmFlag", tnEconfirmFlag, "tnOnlyactiveclients", tnOnlyactiveclients);
+        }
+
         /// <summary>The clients' debit balances between the two dates, with their overdue days.</summary>
         public DataTable getDebitBalance(DateTime tdStartdate, DateTime tdEnddate)
         {

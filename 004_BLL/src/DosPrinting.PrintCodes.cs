@@ -33,6 +33,9 @@ public partial class DosPrinting
     public string nChar11 = " ";
     public char lcLinechar = '-';
     public string lcVbtab = "\t";
+    // The financial statement's confirmation block: its two column lines, line ends as the lines beside them.
+    public string Columnconfir = "\n";
+    public string Columnconfir1 = "\n";
     #endregion
 
     #region Sign markers (a positive amount is a credit, as the data layer marks it "C")

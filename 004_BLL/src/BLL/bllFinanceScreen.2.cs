@@ -103,7 +103,7 @@ namespace BLL
                                        BRANCH_CODE = p.Field<string>("BRANCH_CODE"),
                                        Settm = p.Field<string>("Settm"),
                                        CDDTL = p.Field<string>("CDDTL"),
-                                       cType = p.Field<int>("cType")
+                                       cType = p.Field<int>("cType").ToString()
                                    }).ToList();
             }
             finally
@@ -133,7 +133,7 @@ namespace BLL
                                        BRANCH_CODE = p.Field<string>("BRANCH_CODE"),
                                        Settm = p.Field<string>("Settm"),
                                        CDDTL = p.Field<string>("CDDTL") == null ? "Cash" : p.Field<string>("CDDTL"),
-                                       cType = p.Field<int>("cType")
+                                       cType = p.Field<int>("cType").ToString()
                                    }).ToList();
                 }
             }
@@ -163,7 +163,7 @@ namespace BLL
                                        BRANCH_CODE = p.Field<string>("BRANCH_CODE") == null ? string.Empty : p.Field<string>("BRANCH_CODE"),
                                        Settm = p.Field<string>("Settm") == null ? string.Empty : p.Field<string>("Settm"),
                                        CDDTL = p.Field<string>("CDDTL") == null ? string.Empty : p.Field<string>("CDDTL"),
-                                       cType = p.IsNull("cType") ? 0 : p.Field<int>("cType"),
+                                       cType = (p.IsNull("cType") ? 0 : p.Field<int>("cType")).ToString(),
                                        userdirpath = p.Field<string>("USERDIRPATH") == null ? string.Empty : p.Field<string>("USERDIRPATH")
                                    }).ToList();
                 }

@@ -139,6 +139,47 @@ namespace DAL
                 "tnEconfirmFlag", tnEconfirmFlag, "tnOnlyactiveclients", tnOnlyactiveclients);
         }
 
+        /// <summary>
+        /// Signs tcSourcefile into a PKCS #7 signature file (.p7s) at tcDestinationfile, with the
+        /// certificate of the user's or the machine's personal store whose subject holds
+        /// tcCertificatesubject (with none given, the first that has its private key). The
+        /// certificate is the host's: where the stores hold none, nothing is written and the reason
+        /// is handed back in tcWarning. Returns whether the signature file was written.
+        /// </summary>
+        public bool CreateP7S(string tcSourcefile, string tcDestinationfile, out string tcWarning, string tcCertificatesubject = "")
+        {
+            tcWarning = string.Empty;
+            System.Security.Cryptography.X509Certificates.X509Certificate2 loCertificate = null;
+            foreach (var loLocation in new[] { System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser, System.Security.Cryptography.X509Certificates.StoreLocation.LocalMachine })
+            {
+                var loStore = new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.My, loLocation);
+                try
+                {
+                    loStore.Open(System.Security.Cryptography.X509Certificates.OpenFlags.ReadOnly);
+                    foreach (var loCandidate in loStore.Certificates)
+                        if (loCertificate == null && loCandidate.HasPrivateKey
+                            && (string.IsNullOrEmpty(tcCertificatesubject) || loCandidate.Subject.IndexOf(tcCertificatesubject, StringComparison.OrdinalIgnoreCase) >= 0))
+                            loCertificate = loCandidate;
+                }
+                catch (System.Security.Cryptography.CryptographicException)
+                {
+                }
+                finally
+                {
+                    loStore.Close();
+                }
+            }
+            if (loCertificate == null)
+            {
+                tcWarning = "No signing certificate " + tcCertificatesubject + " was found in the certificate stores.";
+                return false;
+            }
+            var loSigned = new System.Security.Cryptography.Pkcs.SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(System.IO.File.ReadAllBytes(tcSourcefile)));
+            loSigned.ComputeSignature(new System.Security.Cryptography.Pkcs.CmsSigner(loCertificate));
+            System.IO.File.WriteAllBytes(tcDestinationfile, loSigned.Encode());
+            return true;
+        }
+
         /// <summary>The clients' debit balances between the two dates, with their overdue days.</summary>
         public DataTable getDebitBalance(DateTime tdStartdate, DateTime tdEnddate)
         {

@@ -82,7 +82,7 @@ namespace BLL
 
             ListNotionalReasons = dtFillNotionalReasons.Rows.Cast<DataRow>().Select(row => new GetBeneficiaryToPool()
             {
-                NReasonCode = bllBase.Int32(row["nReasonCode"]),
+                NReasonCode = bllBase.Int32(row["nReasonCode"]).ToString(),
                 CReasonName = bllBase.String(row["cReasondesc"], true),
                 CDepository = bllBase.String(row["cDepository"], true),
             }).ToList();
@@ -222,12 +222,12 @@ namespace BLL
             {
                 EXCHCODE = bllBase.String(row["EXCHCODE"], true),
                 GROUPCODE = bllBase.String(row["GROUPCODE"], true),
-                VALLAN = bllBase.Int32(row["VALLAN"]),
+                VALLAN = bllBase.Int32(row["VALLAN"]).ToString(),
                 OPERATION = bllBase.String(row["OPERATION"], true),
                 GROUPNAME = bllBase.String(row["GROUPNAME"], true),
                 NSelect = false,
                 SEGMENTPERMITTED = bllBase.String(row["SegmentPermitted"], true),
-                OP_DATE = bllBase.DateTime(row["OP_DATE"])
+                OP_DATE = bllBase.DateTime(row["OP_DATE"]).ToString("dd/MM/yyyy")
 
             }).ToList();
 
@@ -340,8 +340,8 @@ namespace BLL
                     CEXCHCODE = bllBase.String(row["Cexchcode"], true),
                     CBOOKTYPECODE = bllBase.StringWithoutTrim(row["cBooktypecode"], true),
                     CBOOKTYPE = bllBase.String(row["cBooktype"], true),
-                    NVALLAN = bllBase.Int32(row["nValLAN"]),
-                    NSETTLEMENT = bllBase.Int32(row["nSettlement"]),
+                    NVALLAN = bllBase.Int32(row["nValLAN"]).ToString(),
+                    NSETTLEMENT = bllBase.Int32(row["nSettlement"]).ToString(),
                     CDPCODE = bllBase.String(row["cDPcode"], true),
                     CDPID = bllBase.String(row["cDpid"], true),
                     CBENDPID = bllBase.String(row["cDpid"], true),
@@ -350,10 +350,10 @@ namespace BLL
                     CSCRIPCODE = bllBase.String(row["CScripcode"], true),
                     CTERMCODE = vDataTable.Columns.Contains("cTermcode") ? bllBase.String(row["cTermcode"], true) : "",
                     CSCRIPNAME = bllBase.String(row["CScripname"], true),
-                    QUANTITY = bllBase.Int32(row["nMismatchQty"]),
+                    QUANTITY = bllBase.Int32(row["nMismatchQty"]).ToString(),
                     EXCHCODE = bllBase.String(row["Cexchcode"], true),
                     CMEMBERCODE = bllBase.String(row["Cexchcode"], true),
-                    nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1"),
+                    nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1").ToString(),
 
                 }).ToList();
             }
@@ -390,7 +390,7 @@ namespace BLL
                     NMISMATCHQTY = bllBase.Int32(row["nMismatchQty"]),
                     CBENDPID = bllBase.String(row["cDpid"], true),
                     CBENDPCODE = bllBase.String(row["cDpcode"], true),
-                    nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1"),
+                    nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1").ToString(),
 
                 }).ToList();
 
@@ -426,7 +426,7 @@ namespace BLL
                     CBOOKTYPECODE = bllBase.String(row["cBooktypecode"], true),
                     CBOOKTYPE = bllBase.String(row["cBooktype"], true),
                     
-                    NVALLAN = bllBase.Int32(row["nValLAN"]),
+                    NVALLAN = bllBase.Int32(row["nValLAN"]).ToString(),
 
                  COPERATION=bllBase.String(row["COperation"],true),
                  CDPCODE = bllBase.String(row["cDpcode"], true),
@@ -440,10 +440,10 @@ namespace BLL
                     CCLIENTNAME = bllBase.String(row["Cclientname"], true),
                     CBRANCHCODE = bllBase.String(row["cBranchcode"], true),
                     NMISMATCHQTY = bllBase.Double(row["nMismatchQty"]),
-                    NTOTALSHORTAGE = bllBase.Double(row["nTotalShortage"]),
+                    NTOTALSHORTAGE = bllBase.Double(row["nTotalShortage"]).ToString(),
                     NSTKAVAILABLE = bllBase.Double(row["nStkAvailable"]),
                     NSTKPICKUP = bllBase.Double(row["nStkPickup"]),
-                    NMARKETRATE = bllBase.Double(row["nMarketRate"]),
+                    NMARKETRATE = bllBase.Double(row["nMarketRate"]).ToString(),
 
                     CCDSLBOOKTYPECODE = bllBase.String(row["cCdslBooktypecode"], true),
                     CCLEARINGCODE = bllBase.String(row["cClearingCode"], true),
@@ -453,8 +453,8 @@ namespace BLL
                     CNSDLCLEARINGID = bllBase.String(row["cNsdlClearingid"], true),
                     CSTKCODE = vDataTable.Columns.Contains("cStocode") ? bllBase.String(row["cStocode"], true) : "",
 
-                    NBASEUNIT = bllBase.Double(row["nBaseUnit"]),
-                    NPRODUCTCODE = bllBase.Int32(row["nProductCode"]),
+                    NBASEUNIT = bllBase.Double(row["nBaseUnit"]).ToString(),
+                    NPRODUCTCODE = bllBase.Int32(row["nProductCode"]).ToString(),
                     CNSDLDPCODE = bllBase.String(row["cNsdlDpcode"], true),
                     cClientcode=BLLConverter.GetString(row,"CClientcode"),
                     cTerminalcode = vDataTable.Columns.Contains("cTermcode") ? bllBase.StringWithoutTrim(row["cTermcode"], true) : BLLConverter.GetString(row, "cTerminal"),
@@ -465,7 +465,7 @@ namespace BLL
 
                     cFromexchcode = vDataTable.Columns.Contains("cFromexchcode") ? bllBase.String(row["cFromexchcode"], true) : "",
                     cFrombooktype = vDataTable.Columns.Contains("cFrombooktype") ? bllBase.String(row["cFrombooktype"], true) : "",
-                    nFromSettlement = vDataTable.Columns.Contains("nFromSettlement") ? bllBase.Int32(row["nFromSettlement"]) : 0,
+                    nFromSettlement = (vDataTable.Columns.Contains("nFromSettlement") ? bllBase.Int32(row["nFromSettlement"]) : 0).ToString(),
                     Cfamilyname = vDataTable.Columns.Contains("Cfamilyname") ? bllBase.String(row["Cfamilyname"], true) : "",
                     Csubfamilyname = vDataTable.Columns.Contains("Csubfamilyname") ? bllBase.String(row["Csubfamilyname"], true) : "",
                     Cdealername = vDataTable.Columns.Contains("Cdealername") ? bllBase.String(row["Cdealername"], true) : "",
@@ -498,14 +498,14 @@ namespace BLL
                     Cdealercode = vDataTable.Columns.Contains("Cdealercode") ? bllBase.StringWithoutTrim(row["Cdealercode"], true) : "",
                     Cteamleadercode = vDataTable.Columns.Contains("Cteamleadercode") ? bllBase.StringWithoutTrim(row["Cteamleadercode"], true) : "",
 
-                    nGrossStkavailable = vDataTable.Columns.Contains("nGrossStkavailable") ? bllBase.Double(row["nGrossStkavailable"]) : 0,
-                    nPledgeqty = vDataTable.Columns.Contains("nPledgeqty") ? bllBase.Double(row["nPledgeqty"]) : 0,
+                    nGrossStkavailable = (vDataTable.Columns.Contains("nGrossStkavailable") ? bllBase.Double(row["nGrossStkavailable"]) : 0).ToString(),
+                    nPledgeqty = (vDataTable.Columns.Contains("nPledgeqty") ? bllBase.Double(row["nPledgeqty"]) : 0).ToString(),
                     CFROMNSDLBOOKTYPECODE = vDataTable.Columns.Contains("cFromNsdlBooktypecode") ? bllBase.StringWithoutTrim(row["cFromNsdlBooktypecode"], true) : "",
                     cFromdpmarkettype = vDataTable.Columns.Contains("cFromdpmarkettype") ? bllBase.StringWithoutTrim(row["cFromdpmarkettype"], true) : "",
-                    nFreeQuantity = vDataTable.Columns.Contains("nfreeqty") ? bllBase.Int32(row["nfreeqty"]) : 0,
-                    nGrpStkPickup = vDataTable.Columns.Contains("nGrpStkPickup") ? bllBase.Int32(row["nGrpStkPickup"]) : 0,
-                    nStkDifference = vDataTable.Columns.Contains("nStkDifference") ? bllBase.Int32(row["nStkDifference"]) : 0,
-                    nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1")
+                    nFreeQuantity = (vDataTable.Columns.Contains("nfreeqty") ? bllBase.Int32(row["nfreeqty"]) : 0).ToString(),
+                    nGrpStkPickup = (vDataTable.Columns.Contains("nGrpStkPickup") ? bllBase.Int32(row["nGrpStkPickup"]) : 0).ToString(),
+                    nStkDifference = (vDataTable.Columns.Contains("nStkDifference") ? bllBase.Int32(row["nStkDifference"]) : 0).ToString(),
+                    nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1").ToString()
                 }).ToList();
 
             }
@@ -531,8 +531,8 @@ namespace BLL
                     CEXCHCODE = bllBase.String(row["Cexchcode"], true),
                     CBOOKTYPECODE = bllBase.StringWithoutTrim(row["cBooktypecode"], true),
                     CBOOKTYPE = bllBase.String(row["cBooktype"], true),
-                    NVALLAN = bllBase.Int32(row["nValLAN"]),
-                    NSETTLEMENT= bllBase.Int32(row["nValLAN"]),
+                    NVALLAN = bllBase.Int32(row["nValLAN"]).ToString(),
+                    NSETTLEMENT= bllBase.Int32(row["nValLAN"]).ToString(),
 
                     CDPCODE = bllBase.String(row["cDPcode"],true),
                     CDPID = bllBase.String(row["cDpid"], true),
@@ -547,17 +547,17 @@ namespace BLL
                     NMISMATCHQTY = bllBase.Double(row["nMismatchQty"]),
 
                     EXCHCODE = bllBase.String(row["Cexchcode"], true),
-                    NSERIAL = bllBase.Int32(row["nSerialno"]),
+                    NSERIAL = bllBase.Int32(row["nSerialno"]).ToString(),
                     CPREFIX= bllBase.String(row["cPrefix"],true),
                     CMEMBERCODE = bllBase.String(row["Cexchcode"], true),
                     CEARLYPAYINNO = bllBase.String(row["CEarlypayinNo"], true),
                     CCDSLPRINCIPAL = bllBase.String(row["cCdslPrincipal"], true),
 
-                    QUANTITY = bllBase.Double(row["nMismatchQty"]),
+                    QUANTITY = bllBase.Double(row["nMismatchQty"]).ToString(),
                     NSTKPICKUP = bllBase.Double(row["nMismatchQty"]),
                     COPERATION = bllBase.String(row["COperation"], true),
                     CCDSLCLEARINGMEMBERID = bllBase.String(row["cCdslClearingMemberid"], true),
-                    NCDSLUSN = bllBase.Double(row["nCdslUsn"]),
+                    NCDSLUSN = bllBase.Double(row["nCdslUsn"]).ToString(),
 
                   cClientcode=BLLConverter.GetString(row,"cClientcode"),
                   cTerminalcode=BLLConverter.GetString(row,"cTerminal"),
@@ -568,9 +568,9 @@ namespace BLL
 
                   cFromexchcode = vDataTable.Columns.Contains("cFromexchcode") ? bllBase.String(row["cFromexchcode"], true) : "",
                   cFrombooktype = vDataTable.Columns.Contains("cFrombooktype") ? bllBase.String(row["cFrombooktype"], true) : "",
-                  nFromSettlement = vDataTable.Columns.Contains("nFromSettlement") ? bllBase.Int32(row["nFromSettlement"]) : 0,
+                  nFromSettlement = (vDataTable.Columns.Contains("nFromSettlement") ? bllBase.Int32(row["nFromSettlement"]) : 0).ToString(),
                   cFromdpmarkettype = vDataTable.Columns.Contains("cFromdpmarkettype") ? bllBase.String(row["cFromdpmarkettype"], true) : "",
-                  nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1"),
+                  nCdslusn1 = BLLConverter.GetDouble(row, "nCdslusn1").ToString(),
                   cUExchangeid=BLLConverter.GetString(row,"cUExchangeid"),  
                 }).ToList();
             }
@@ -592,7 +592,7 @@ namespace BLL
                 CEXCHCODE = bllBase.String(row["Cexchcode"], true),
                 CBOOKTYPECODE = bllBase.String(row["cBooktypecode"], true),
                 CBOOKTYPE = bllBase.String(row["cBooktype"], true),
-                NVALLAN = bllBase.Int32(row["nValLAN"]),
+                NVALLAN = bllBase.Int32(row["nValLAN"]).ToString(),
                 CDPCODE = bllBase.String(row["cDpcode"], true),
                 CDPID = bllBase.String(row["cDpid"], true),
                 CISINCODE = bllBase.String(row["cIsincode"], true),
@@ -1040,21 +1040,21 @@ namespace BLL
                             var so = _List.Where(xy => xy.CDPID == item.CDPID && xy.CDPCODE == item.CDPCODE && xy.CSCRIPCODE == item.CSCRIPCODE && xy.cFromexchcode == item.cFromexchcode && xy.cFrombooktype == item.cFrombooktype
                                                         && xy.nFromSettlement == item.nFromSettlement).Sum(x => x.NSTKPICKUP);
 
-                            item.NMISMATCHQTY= item.QUANTITY = item.NSTKPICKUP = so;
+                            item.NMISMATCHQTY = item.NSTKPICKUP = so; item.QUANTITY = Convert.ToString(so);
                           
                         }
                         else
                         {
                             var so = _List.Where(xy => xy.CDPID == item.CDPID && xy.CDPCODE == item.CDPCODE).Sum(x => x.NSTKPICKUP);
 
-                            item.NMISMATCHQTY = item.QUANTITY = item.NSTKPICKUP = so;
+                            item.NMISMATCHQTY = item.NSTKPICKUP = so; item.QUANTITY = Convert.ToString(so);
                            
                         }
                     }
                 }
                 else if (BentopoolFile.Contains("SolffPlus"))
                 {
-                    item.NMISMATCHQTY = item.QUANTITY = item.NSTKPICKUP = 0;
+                    item.NMISMATCHQTY = item.NSTKPICKUP = 0; item.QUANTITY = Convert.ToString(0);
                 }
 
             }
@@ -1289,17 +1289,17 @@ namespace BLL
                 CEXCHCODE = bllBase.String(row["Cexchcode"], true),
                 CBOOKTYPE = bllBase.String(row["CBooktype"], true),
                 CBOOKTYPECODE = bllBase.String(row["cBooktypecode"], true),
-                NVALLAN = bllBase.Int32(row["nValLAN"]),
-                DDTOFTRAN = bllBase.DateTime(row["DDTOFTran"]),
+                NVALLAN = bllBase.Int32(row["nValLAN"]).ToString(),
+                DDTOFTRAN = bllBase.DateTime(row["DDTOFTran"]).ToString("dd/MM/yyyy"),
                 CSCRIPCODE = bllBase.String(row["CScripcode"], true),
                 CSCRIPNAME = bllBase.String(row["CScripname"], true),
                 COPERATION = bllBase.String(row["COperation"], true),
                 CISINCODE = bllBase.String(row["CIsincode"], true),
-                NSERIAL = bllBase.Int64(row["nAllocationno"]),
+                NSERIAL = bllBase.Int64(row["nAllocationno"]).ToString(),
                 CPREFIX = bllBase.String(row["CPrefix"], true),
                 CDepository = bllBase.String(row["Cdepository"], true),
-                NEXNETQTY = bllBase.Int32(row["nExNetQty"]),
-                NCLINETQTY = bllBase.Int32(row["nClientQty"]),
+                NEXNETQTY = bllBase.Int32(row["nExNetQty"]).ToString(),
+                NCLINETQTY = bllBase.Int32(row["nClientQty"]).ToString(),
                 NPICKUPQTY = bllBase.Int32(row["Nquantity"]),
 
             }).ToList();

@@ -32,7 +32,7 @@ namespace AldeRia.Tests
         [Fact]
         public void TransactionRowsAreSplitIntoBuyAndSellSides()
         {
-            List<CashTransactionSegSC> rows = new bllCashSegmentCumulative().BuildListSeg(Trades());
+            List<CashTransactionSegSC> rows = new bllCashSegmentCumulative(Given.User()).BuildListSeg(Trades());
 
             Assert.Equal(2, rows.Count);
             Assert.Equal(" C001", rows[0].CCLIENTCODE);
@@ -54,7 +54,7 @@ namespace AldeRia.Tests
         [Fact]
         public void BrokerageIsRoundedToTwoPlacesButTheTotalIsNot()
         {
-            List<CashTransactionSegSC> rows = new bllCashSegmentCumulative().BuildListSeg(Trades());
+            List<CashTransactionSegSC> rows = new bllCashSegmentCumulative(Given.User()).BuildListSeg(Trades());
 
             Assert.Equal(12.35d, rows[0].BROKERAGE);
             Assert.Equal(12.3456d, rows[0].TOTALBROK);

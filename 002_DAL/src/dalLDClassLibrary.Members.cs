@@ -125,6 +125,61 @@ namespace DAL
                 "tcMultiFirm", tcMultiFirm, "tcFinancialyear", tcFinancialyear);
         }
 
+        /// <summary>
+        /// The accounts a financial statement prints (code, name, branch, segment ...) for the client
+        /// filter, in the sort order given, between the two dates, by the angle, exchange and
+        /// print options the screen passes.
+        /// </summary>
+        public DataTable getClientprintinformation(string tcClientFilter, int tnSortOrder, DateTime tdStartdate, DateTime tdEnddate, int tnOnlyclients, int tnAngleSelection,
+            string tcMainstring, int tnParticularexchange, string tcExchangecode, int tnPrintacctwithouttran, int tnEconfirmFlag, int tnOnlyactiveclients)
+        {
+            return ProcedureTable("getClientprintinformation", "tcClientFilter", tcClientFilter, "tnSortOrder", tnSortOrder, "tdStartdate", tdStartdate,
+                "tdEnddate", tdEnddate, "tnOnlyclients", tnOnlyclients, "tnAngleSelection", tnAngleSelection, "tcMainstring", tcMainstring,
+                "tnParticularexchange", tnParticularexchange, "tcExchangecode", tcExchangecode, "tnPrintacctwithouttran", tnPrintacctwithouttran,
+                "tnEconfirmFlag", tnEconfirmFlag, "tnOnlyactiveclients", tnOnlyactiveclients);
+        }
+
+        /// <summary>
+        /// Signs tcSourcefile into a PKCS #7 signature file (.p7s) at tcDestinationfile, with the
+        /// certificate of the user's or the machine's personal store whose subject holds
+        /// tcCertificatesubject (with none given, the first that has its private key). The
+        /// certificate is the host's: where the stores hold none, nothing is written and the reason
+        /// is handed back in tcWarning. Returns whether the signature file was written.
+        /// </summary>
+        public bool CreateP7S(string tcSourcefile, string tcDestinationfile, out string tcWarning, string tcCertificatesubject = "")
+        {
+            tcWarning = string.Empty;
+            System.Security.Cryptography.X509Certificates.X509Certificate2 loCertificate = null;
+            foreach (var loLocation in new[] { System.Security.Cryptography.X509Certificates.StoreLocation.CurrentUser, System.Security.Cryptography.X509Certificates.StoreLocation.LocalMachine })
+            {
+                var loStore = new System.Security.Cryptography.X509Certificates.X509Store(System.Security.Cryptography.X509Certificates.StoreName.My, loLocation);
+                try
+                {
+                    loStore.Open(System.Security.Cryptography.X509Certificates.OpenFlags.ReadOnly);
+                    foreach (var loCandidate in loStore.Certificates)
+                        if (loCertificate == null && loCandidate.HasPrivateKey
+                            && (string.IsNullOrEmpty(tcCertificatesubject) || loCandidate.Subject.IndexOf(tcCertificatesubject, StringComparison.OrdinalIgnoreCase) >= 0))
+                            loCertificate = loCandidate;
+                }
+                catch (System.Security.Cryptography.CryptographicException)
+                {
+                }
+                finally
+                {
+                    loStore.Close();
+                }
+            }
+            if (loCertificate == null)
+            {
+                tcWarning = "No signing certificate " + tcCertificatesubject + " was found in the certificate stores.";
+                return false;
+            }
+            var loSigned = new System.Security.Cryptography.Pkcs.SignedCms(new System.Security.Cryptography.Pkcs.ContentInfo(System.IO.File.ReadAllBytes(tcSourcefile)));
+            loSigned.ComputeSignature(new System.Security.Cryptography.Pkcs.CmsSigner(loCertificate));
+            System.IO.File.WriteAllBytes(tcDestinationfile, loSigned.Encode());
+            return true;
+        }
+
         /// <summary>The clients' debit balances between the two dates, with their overdue days.</summary>
         public DataTable getDebitBalance(DateTime tdStartdate, DateTime tdEnddate)
         {
@@ -830,18 +885,6 @@ namespace DAL
         public DataTable getExchangeparameter(int tnAngleselection, int tnDatasessionid, string tcMainstring, string tcSubstring, string tcBackend, string tcDbfalias)
         {
             return getExchangeparameter(tnAngleselection, tnDatasessionid, tcMainstring, tcSubstring, tcBackend, tcDbfalias, "", "");
-        }
-
-        /// <summary>
-        /// The clients whose statements are printed for the selection: runs getClientprintinformation
-        /// with the filter, sort order, period, angle, exchange and flags as parameters.
-        /// </summary>
-        public DataTable getClientprintinformation(string tcClientFilter, int tnSortOrder, DateTime tdStartdate, DateTime tdEnddate, int tnOnlyclients, int tnAngleSelection, string tcMainstring, int tnParticularexchange, string tcExchangecode, int tnPrintacctwithouttran, int tnEconfirmFlag, int tnOnlyactiveclients)
-        {
-            return ProcedureTable("getClientprintinformation", "tcClientFilter", tcClientFilter, "tnSortOrder", tnSortOrder,
-                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnOnlyclients", tnOnlyclients, "tnAngleSelection", tnAngleSelection,
-                "tcMainstring", tcMainstring, "tnParticularexchange", tnParticularexchange, "tcExchangecode", tcExchangecode,
-                "tnPrintacctwithouttran", tnPrintacctwithouttran, "tnEconfirmFlag", tnEconfirmFlag, "tnOnlyactiveclients", tnOnlyactiveclients);
         }
 
         /// <summary>

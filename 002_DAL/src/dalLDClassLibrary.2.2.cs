@@ -344,7 +344,7 @@ namespace DAL
                     Sqlstr += " TMPLCCODE Varchar(25);";
                     Sqlstr += " BEGIN";
 
-                    Sqlstr += $"	EXEC Ld_Checkviewallbuttons('{Convert.ToString(AddRole).Replace("'", "''")}','{Convert.ToString(EditRole).Replace("'", "''")}','{Convert.ToString(DeleteRole).Replace("'", "''")}','{Convert.ToString(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName).Replace("'", "''")}','',TMPLCCODE);";
+                    Sqlstr += $"	EXEC Ld_Checkviewallbuttons('{Convert.ToString((object)AddRole).Replace("'", "''")}','{Convert.ToString((object)EditRole).Replace("'", "''")}','{Convert.ToString((object)DeleteRole).Replace("'", "''")}','{Convert.ToString(c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName).Replace("'", "''")}','',TMPLCCODE);";
                     Sqlstr += " End;";
                     Sqlstr += " COMMIT;";
                     Sqlstr += " End;";
@@ -377,7 +377,7 @@ namespace DAL
                 }
                 else
                 {
-                    Sqlstr = string.Format("select user_new,p=void_flag from LIV_UMas where(void_flag = '*' or void_flag = 'P') and  user_new = '*' and User_Code in ('*','{0}','{1}','{2}')", Convert.ToString(AddRole).Replace("'", "''"), Convert.ToString(EditRole).Replace("'", "''"), Convert.ToString(DeleteRole).Replace("'", "''"));
+                    Sqlstr = string.Format("select user_new,p=void_flag from LIV_UMas where(void_flag = '*' or void_flag = 'P') and  user_new = '*' and User_Code in ('*','{0}','{1}','{2}')", Convert.ToString((object)AddRole).Replace("'", "''"), Convert.ToString((object)EditRole).Replace("'", "''"), Convert.ToString((object)DeleteRole).Replace("'", "''"));
                     dt = libraryDAL.LD_DataTable(Sqlstr, true);
                     foreach (DataRow dataRow in dt.Rows)
                     {

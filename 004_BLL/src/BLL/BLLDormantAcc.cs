@@ -117,7 +117,7 @@ namespace BLL
         /// </summary>
         public bool checkUnmaskedrole()
         {
-            string qry = String.Format("select A.cusercode from LMUSERROLE a left join LMRIGHTROLE b (NOLOCK) ON A.cusercode=B.cusercode and a.ccompanyid = b.ccompanyid and a.cdefaultcyear = b.cfinyear where isnull(A.CDELFLG,0)=0 AND B.CFORM ='Dprt' and b.crights like '%N%' and a.ccompanyid = '{0}' and  a.cusercode IN ({1})");
+            string qry = String.Format("select A.cusercode from LMUSERROLE a left join LMRIGHTROLE b (NOLOCK) ON A.cusercode=B.cusercode and a.ccompanyid = b.ccompanyid and a.cdefaultcyear = b.cfinyear where isnull(A.CDELFLG,0)=0 AND B.CFORM ='Dprt' and b.crights like '%N%' and a.ccompanyid = '{0}' and  a.cusercode IN ({1})", CurrUserObj.FirmNumber, "'" + CurrUserObj.UserName.Replace("'", "''") + "'");
             var dtRole = new dalLDClassLibrary(CurrUserObj).LD_DataTable(qry, true);
             if (dtRole.Rows.Count > 0)
             {

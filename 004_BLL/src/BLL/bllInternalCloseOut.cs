@@ -65,6 +65,7 @@ namespace BLL
 
             // The XML file name is the per-call name under the lock-trade temp folder; the writer
             // adds ".xml", so the existence check and the import path add it too.
+            System.IO.Directory.CreateDirectory(bllBase.getDownloadPath("", false) + @"\temp\locktrade\");
             XmlFileWriter.ListToXml<InternalCloseOutDetails>(listinternalCloseOut, strFileName);
             // The writer is given a relative path while the import needs the full one, so the
             // download root is put in front of the same name.

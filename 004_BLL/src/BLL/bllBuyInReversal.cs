@@ -138,6 +138,7 @@ namespace BLL
             string strFileName = @"\temp\CALLEZO\downloads\buyinrev\" + strhserID;
             // The writer adds ".xml" to the buy-in reversal folder name; the save passes the same
             // full path with the download root in front.
+            System.IO.Directory.CreateDirectory(bllBase.getDownloadPath("", false) + @"\temp\CALLEZO\downloads\buyinrev\");
             XmlFileWriter.ListToXml<BuyInReversal>(listBuyinRev, strFileName);
 
             string downloadedXml = bllBase.getDownloadPath("", false);

@@ -57,6 +57,7 @@ namespace BLL
             string xmlfilepath = @"LDDatabase\IICL" + "Upload" + uniqueFilename;
             // The XML is written to the relative path, but the data layer receives the download
             // path prefixed and ".xml" appended, so both must resolve to the same file.
+            System.IO.Directory.CreateDirectory(bllBase.getDownloadPath("", false) + @"LDDatabase\");
             XmlFileWriter.ListToXml(listDistinctiveDet, xmlfilepath);
             string path = bllBase.getDownloadPath("", false);
             #endregion

@@ -365,9 +365,9 @@ namespace BLL
             var Message = string.Empty;
             // The data layer is given the four file names set above together with the user's file
             // directory, so the names must be assigned before this call. The zip below expects
-            // files with these same names under the download path.
+            // files with these same names in the data layer's download folder.
             DataTable dsObligationInfo = new DAL.dalFTPositionFileExport(this.currUser).ObligationInformationExport(vFTPosFileParams, out Message, bllCommon.filedirectory(this.currUser));
-            // The zip is built from paths under the download folder using the names set above. For
+            // The zip is built from paths in the data layer's folder using the names set above. For
             // a POA date of 5 March 2024, the POA file is "NSE_POA_05-03-2024.txt", because the
             // dd-MM-yyyy format pads day and month to two digits.
             clsZipFile = Compressor.createZip
@@ -375,10 +375,10 @@ namespace BLL
                 bllBase.getFileName(),
                 new string[]
                 {
-                    bllBase.getDownloadPath("") + vFTPosFileParams.cFirstPosFile,
-                    bllBase.getDownloadPath("") + vFTPosFileParams.cSecondPosFile,
-                    bllBase.getDownloadPath("") + vFTPosFileParams.cPOAFile,
-                    bllBase.getDownloadPath("") + vFTPosFileParams.cBeneficiaryFile,
+                    DAL.bllBase.getDownloadPath() + vFTPosFileParams.cFirstPosFile,
+                    DAL.bllBase.getDownloadPath() + vFTPosFileParams.cSecondPosFile,
+                    DAL.bllBase.getDownloadPath() + vFTPosFileParams.cPOAFile,
+                    DAL.bllBase.getDownloadPath() + vFTPosFileParams.cBeneficiaryFile,
                 }
            );
 

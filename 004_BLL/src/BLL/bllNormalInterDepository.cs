@@ -241,7 +241,7 @@ namespace BLL
             {
                 vModelCollection = vDataTable.Rows.Cast<DataRow>().Select(row => new GetInterSettlementTransfer()
                 {
-                    NSDLClientID = bllBase.String(row["CNSDLClientID"])
+                    NSDLClientID = bllBase.String(row["npsaccno"])
 
                 }).ToList();
             }

@@ -119,8 +119,8 @@ namespace BLL.Mailing
                 List<FirmDetails> lstFirmDetails = new List<FirmDetails>();
                 lstFirmDetails = dtFirmDetails.Rows.Cast<DataRow>().Select(row => new FirmDetails
                 {
-                    FirmName =  bllBase.String(row["FIRM_NAME"], true),
-                    FirmNumber = bllBase.String(row["DPID"], true),
+                    FirmName =  bllBase.String(row["FIRMNAME"], true),
+                    FirmNumber = bllBase.String(row["FIRMNUMBER"], true),
                 }).ToList();
                 // Null is returned when the DAL gives no table. Otherwise a serialized list is
                 // returned, possibly empty.

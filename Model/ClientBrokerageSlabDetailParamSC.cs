@@ -27,5 +27,7 @@ namespace Model
         public string CBOOKNAME { get; set; }
         public string CPRODUCTNAME { get; set; }
         public string CTYPE { get; set; }
+        public int? OptOption { get; set; }
+        public string cFileName { get; set; }
     }
 }

@@ -89,9 +89,9 @@ namespace BLL
                 var ldReport = new SlabDetailReport(this.CurrUserObj);
                 ldReport.tcReportselect = mClientBrokerageParam.OptOption == 0 ? "LdReportlistclientbrokeragedetail" : mClientBrokerageParam.OptOption == 1 ? "LdReportlistserviczalrifenagedetail" : mClientBrokerageParam.OptOption == 3 ? "LdReportlistclientarrangmentbrokeragedetail": string.Empty;
                 ldReport.gcFinancialyear = this.CurrUserObj.FinancialYear;
-                ldReport.tdStartdate = mClientBrokerageParam.DSTARTDATE;
+                ldReport.tdStartdate = Convert.ToDateTime(mClientBrokerageParam.DSTARTDATE);
                 ldReport.tnTotcopies = 1;
-                ldReport.tdEnddate = mClientBrokerageParam.DENDDATE;
+                ldReport.tdEnddate = Convert.ToDateTime(mClientBrokerageParam.DENDDATE);
                 ldReport.gcFirmname = this.CurrUserObj.CompanyName;
                 // An empty cFileName gives the bare suffix as the file name, e.g. "ABC" gives
                 // "ABC_clientbrokeraagereport". A null name skips the empty check and appends the

@@ -4,16 +4,16 @@ namespace Model
     public class ManualSpanPnenatyJV
     {
         public string CEMAILADDRESS { get; set; }
-        public string NNSEFMAR { get; set; }
-        public string NNSEFMARCOLL { get; set; }
-        public string NNSEFSHORTMAR { get; set; }
+        public int NNSEFMAR { get; set; }
+        public int NNSEFMARCOLL { get; set; }
+        public int NNSEFSHORTMAR { get; set; }
         public string CTERMCODE { get; set; }
         public DateTime DTRANSACTIONDATE { get; set; }
         public string CMORETHAN5 { get; set; }
         public string CCONTI3TIMES { get; set; }
-        public string NTOTALMARGIN { get; set; }
-        public string NMARGINCOLL { get; set; }
-        public string NTOTALMARSHORT { get; set; }
+        public double NTOTALMARGIN { get; set; }
+        public double NMARGINCOLL { get; set; }
+        public double NTOTALMARSHORT { get; set; }
         public int NPENALTY { get; set; }
         public string Status { get; set; }
         public string cMailStatus { get; set; }

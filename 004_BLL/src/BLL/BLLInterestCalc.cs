@@ -352,11 +352,11 @@ namespace BLL
                                 lcOutPutFile = objDALInterestCalc.MarginInterest_GSTCalc(lcBranchCode, dtJournal, dtStartDate, dtEndDate, lnInterestAmt,
                                     lcSeriesCode, lcAccountCode, 0, "", lnSetOffExch, lcExchCode, lnExcludeDerivative, lnEntireFirm, lcFirmNum, lnSetOffCashAcc,
                                     lnEntireProduct, lnProductCode, lnCreditInterest, lcNarr1, lcNarr2, lcNarr3, lcNarr4, lnIgnoreFamily, lnFileGen,
-                                    lnProductInterest, lcProductString, lnInterestFreq, lnIgnoreInactive, lnclearbalance, lnIgnoreMutualfund, ref tcBlockOmgeo,
+                                    lnProductInterest, lcProductString, lnInterestFreq, lnIgnoreInactive, lnclearbalance, lnIgnoreMutualfund, out tcBlockOmgeo,
                                     tccgstaccount, tcsgstaccount, tcigstaccount, tcugstaccount, tnapplygst, tcProductcode,
                                     tcClientFilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname,
-                                    tcServicestate, tcIncomeIntoffsetaccount, ref dtblLocalDependant, ref lcOwnFile,
-                                    tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, ref dtJVBLL, ref dt2);
+                                    tcServicestate, tcIncomeIntoffsetaccount, out dtblLocalDependant, out lcOwnFile,
+                                    tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dt2);
 
 
                             // The non-validate, non-export mode writes both tables to XML under
@@ -424,11 +424,11 @@ namespace BLL
                             lcOutPutFile = objDALInterestCalc.MarginInterest_GSTCalc(lcBranchCode, dtJournal, dtStartDate, dtEndDate, lnInterestAmt, lcSeriesCode,
                                 lcAccountCode, 0, "", lnSetOffExch, lcExchCode, lnExcludeDerivative, lnEntireFirm, lcFirmNum, lnSetOffCashAcc, lnEntireProduct,
                                 lnProductCode, lnCreditInterest, lcNarr1, lcNarr2, lcNarr3, lcNarr4, lnIgnoreFamily, lnFileGen, lnProductInterest, lcProductString,
-                                lnInterestFreq, lnIgnoreInactive, lnclearbalance, lnIgnoreMutualfund, ref tcBlockOmgeo,
+                                lnInterestFreq, lnIgnoreInactive, lnclearbalance, lnIgnoreMutualfund, out tcBlockOmgeo,
                                 tccgstaccount, tcsgstaccount, tcigstaccount, tcugstaccount, tnapplygst, tcProductcode,
                                 tcClientFilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname,
-                                tcServicestate, tcIncomeIntoffsetaccount, ref dtblLocalDependant, ref lcOwnFile,
-                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, ref dtJVBLL, ref dt2);
+                                tcServicestate, tcIncomeIntoffsetaccount, out dtblLocalDependant, out lcOwnFile,
+                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dt2);
                         }
                     }
                     else
@@ -437,11 +437,11 @@ namespace BLL
                         lcOutPutFile = objDALInterestCalc.MarginInterest_GSTCalc(lcBranchCode, dtJournal, dtStartDate, dtEndDate, lnInterestAmt, lcSeriesCode,
                                 lcAccountCode, 0, "", lnSetOffExch, lcExchCode, lnExcludeDerivative, lnEntireFirm, lcFirmNum, lnSetOffCashAcc,
                                 lnEntireProduct, lnProductCode, lnCreditInterest, lcNarr1, lcNarr2, lcNarr3, lcNarr4, lnIgnoreFamily, lnFileGen,
-                                lnProductInterest, lcProductString, lnInterestFreq, lnIgnoreInactive, lnclearbalance, lnIgnoreMutualfund, ref tcBlockOmgeo,
+                                lnProductInterest, lcProductString, lnInterestFreq, lnIgnoreInactive, lnclearbalance, lnIgnoreMutualfund, out tcBlockOmgeo,
                                 tccgstaccount, tcsgstaccount, tcigstaccount, tcugstaccount, tnapplygst, tcProductcode,
                                 tcClientFilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname,
-                                tcServicestate, tcIncomeIntoffsetaccount, ref dtblLocalDependant, ref lcOwnFile,
-                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, ref dtJVBLL, ref dt2);
+                                tcServicestate, tcIncomeIntoffsetaccount, out dtblLocalDependant, out lcOwnFile,
+                                tnreceiptonrealized, tnMarkettype, bllCommon.filedirectory(currUserObj), tnUsePaymentstop, lnEntireBranch, tnNewformat, out dtJVBLL, out dt2);
                     }
                 }
                 else

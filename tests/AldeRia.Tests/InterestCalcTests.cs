@@ -32,5 +32,20 @@ namespace AldeRia.Tests
             Assert.Equal(18.0, rows[0].CCHARGEINTEREST);
             Assert.Equal(120.5, rows[0].NTOTALINTEREST);
         }
-    }
+    
+        // The firm and client look-ups read the columns their queries select.
+        [Fact]
+        public void FirmsAndClientNameReadTheirQueriesColumns()
+        {
+            Prepare();
+            OracleStandIn.Load("INNER JOIN GROUPS GF", Table(new[] { "GCFirmno", "Firmname" }, new object[] { "1001", "Main Firm" }));
+            OracleStandIn.Load("FROM MFSETTINGS.CLIENT1", Table(new[] { "LONG_NAME" }, new object[] { "Kumar Traders" }));
+
+            InterestCalcSC firm = UnpackAs<List<InterestCalcSC>>(new BLLInterestCalc(User()).getIntCalcFirm())[0];
+
+            Assert.Equal("1001", firm.CFIRMNUM);
+            Assert.Equal("Main Firm", firm.CFIRMNAME);
+            Assert.Equal("Kumar Traders", new BLLInterestCalc(User()).getClientName("C9"));
+        }
+}
 }

@@ -148,8 +148,8 @@ namespace BLL
             {
                 objListGetFirmMasterSC = vDataTable.Rows.Cast<DataRow>().Select(x => new InterestCalcSC
                 {
-                    CFIRMNUM = bllBase.String(x["ICFIRMNUM"], true),
-                    CFIRMNAME = bllBase.String(x["IVFIRMNAME"], true),
+                    CFIRMNUM = bllBase.String(x["GCFirmno"], true),
+                    CFIRMNAME = bllBase.String(x["Firmname"], true),
                     NSELECT = false
 
                 }).ToList();
@@ -798,7 +798,7 @@ namespace BLL
 
                 if (dt.Rows.Count > 0)
                 {
-                    lcClientName = bllBase.String(dt.Rows[0]["Client_Name"], true);
+                    lcClientName = bllBase.String(dt.Rows[0]["LONG_NAME"], true);
                 }
                 return lcClientName;
             }

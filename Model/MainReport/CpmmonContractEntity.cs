@@ -240,5 +240,22 @@ namespace Model.MainReport
         public string CCONTPAGEBREAK { get; set; }
         public string ContractPreference { get; set; }
         public string ClientCode { get; set; }
+
+        /// <summary>
+        /// The per-line institution charges under the names another version of the contract list
+        /// (bllContracts.FillContractList's group totals) reads; each is the NINST* value set here,
+        /// matched by the place each takes in BuildAmountSummary and BuildAdjustmentText.
+        /// </summary>
+        public double NSTSTAMPCHARGE => NINSTSTAMPCHARGE;
+        public double NSTSTTAMOUNT => NINSTSTTAMOUNT;
+        public double NSTTURNOVERTAX => NINSTTURNOVERTAX;
+        public double NSTOTHERCHARGE => NINSTOTHERCHARGE;
+        public double NSTSTATUTORYCUR => NINSTCESS;
+        public double NSTOTHERSTATUTORY => NINSTKKCESS;
+        public double NSTBROKERAGE => NINSTSERVICETAX;
+        public double NSTCGST => NINSTCGST;
+        public double NSTSGST => NINSTSGST;
+        public double NSTIGST => NINSTIGST;
+        public double NSTUGST => NINSTUGST;
     }
 }

@@ -95,8 +95,8 @@ namespace BLL
                 GROUPNAME = bllBase.String(row["tcGroupName"], true),
                 OPERATION = bllBase.String(row["tcOperation"], true),
                 WAPOPERATION = bllBase.String(row["tcWapOperation"], true),
-                VALLAN = bllBase.Int32(row["lnValLan"]),
-                OP_DATE = bllBase.DateTime(row["tdTranDate"])
+                VALLAN = bllBase.Int32(row["lnValLan"]).ToString(),
+                OP_DATE = bllBase.DateTime(row["tdTranDate"]).ToString()
             }).ToList();
             return lstSett;
         }
@@ -336,7 +336,7 @@ namespace BLL
 
                                 lstcp = new bllContracts(CurrUserObj).FillContractList(dset.Tables["tblcontract"], dset.Tables["PrdInst"], dset.Tables["tween"], dset.Tables["WapOprWap"], lstSettFinal[i].DateRange, 0, "", Reports.StringTable.Get(366271));
                                 if (lstcp != null && lstcp.Count > 0)
-                                    VFilePaths.Add(new ReportHelper().Logic(lstcp, tcReportLoc)[0]);
+                                    VFilePaths.Add(new Report.Helper.ReportHelper().Logic(lstcp, tcReportLoc)[0]);
                             }
                             else
                             {
@@ -371,7 +371,7 @@ namespace BLL
                     VOpenPosFile = string.Format(Reports.StringTable.Get(366324), bllBase.getDownloadPath("").Replace(Reports.StringTable.Get(366043), Reports.StringTable.Get(366052)).Replace(@"\Download\", Reports.StringTable.Get(366052)), bllBase.getFileName());
                     File.WriteAllBytes(VOpenPosFile, Server.Serialize(OpenPosition));
                 }
-                if (tnOnlyEConfirm != 1) VFilePaths = new ReportHelper().Logic22(lstcp, tcReportLoc);
+                if (tnOnlyEConfirm != 1) VFilePaths = new Report.Helper.ReportHelper().Logic22(lstcp, tcReportLoc);
 
                 listObj = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(lstClient) });
                 return Compressor.Execute<List<ListContainer>>(listObj);
@@ -550,7 +550,7 @@ namespace BLL
 
                                 lstcp = new bllContracts(CurrUserObj).FillContractList(tblContract, dset.Tables["PrdInst"], dset.Tables["tween"], dset.Tables["WapOprWap"], lstSettFinal[i].DateRange, 0, "", Reports.StringTable.Get(366271));
                                 if (lstcp != null && lstcp.Count > 0)
-                                    VFilePaths.Add(new ReportHelper().Logic(lstcp, tcReportLoc)[0]);
+                                    VFilePaths.Add(new Report.Helper.ReportHelper().Logic(lstcp, tcReportLoc)[0]);
                             }
                             else
                             {
@@ -588,7 +588,7 @@ namespace BLL
                     VOpenPosFile = string.Format(Reports.StringTable.Get(366324), bllBase.getDownloadPath("").Replace(@"\Download\", Reports.StringTable.Get(366052)).Replace(@"\Download\", Reports.StringTable.Get(366052)), bllBase.getFileName());
                     File.WriteAllBytes(VOpenPosFile, Server.Serialize(OpenPosition));
                 }
-                if (tnOnlyEConfirm != 1) VFilePaths = new ReportHelper().Logic(lstcp, tcReportLoc);
+                if (tnOnlyEConfirm != 1) VFilePaths = new Report.Helper.ReportHelper().Logic(lstcp, tcReportLoc);
 
                 listObj = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(lstClient) });
                 return "Success";
@@ -658,9 +658,9 @@ namespace BLL
                 string lExchange = lstFinalClient[i].EXCHCODE;
                 string lScripGroup = lstFinalClient[i].GROUPCODE;
                 string lReportTitle = lstFinalClient[i].GROUPNAME;
-                int lSettlementNo = lstFinalClient[i].VALLAN;
+                int lSettlementNo = bllBase.Int32(lstFinalClient[i].VALLAN);
                 string lerrorflag = lstFinalClient[i].ErrorFlag;
-                DateTime lOpeningDate = lstFinalClient[i].OP_DATE;
+                DateTime lOpeningDate = bllBase.DateTime(lstFinalClient[i].OP_DATE);
                 string lOperation = lstFinalClient[i].OPERATION;
                 string xmlname = "";
                 DataSet dset = new DataSet();

@@ -201,7 +201,7 @@ namespace BLL
                 commonContractEntity.NetRate = ((BLLConverter.GetString(row, "C_TRAN_TYPE") != Strings.Get(372739) && BLLConverter.GetString(row, "C_TRAN_TYPE") != Strings.Get(14870)) ? BLLConverter.GetDouble(row, Strings.Get(1106373)) : 0.0);
                 // The closing rate is also blanked for report types 50 and 51, in addition to the
                 // two special transaction types.
-                commonContractEntity.CLosingRate = ((BLLConverter.GetString(row, "C_TRAN_TYPE") != Strings.Get(372739) && BLLConverter.GetString(row, "C_TRAN_TYPE") != Strings.Get(14870) && Request.ReportType != 50 && Request.ReportType != 51) ? BLLConverter.GetDouble(row, "N_LASTRATE") : 0.0);
+                commonContractEntity.CLosingRate = Convert.ToString((BLLConverter.GetString(row, "C_TRAN_TYPE") != Strings.Get(372739) && BLLConverter.GetString(row, "C_TRAN_TYPE") != Strings.Get(14870) && Request.ReportType != 50 && Request.ReportType != 51) ? BLLConverter.GetDouble(row, "N_LASTRATE") : 0.0);
                 commonContractEntity.NetTotsl = bllBase.Double(BLLConverter.GetDouble(row, "N_NET_TOTSL"));
                 commonContractEntity.INSTITUTE = BLLConverter.GetString(row, Strings.Get(206002)) == Strings.Get(14870);
                 commonContractEntity.NRICLIENT = BLLConverter.GetInt16(row, "T4755159949b5c0464a9642cbfca0c3e9") == 1;

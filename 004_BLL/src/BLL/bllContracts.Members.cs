@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using Model.MainReport;
 
 namespace BLL
 {
@@ -21,12 +22,55 @@ namespace BLL
         }
 
         /// <summary>
+        /// Not in the source, written for this build from its caller (FillContractList): maps one
+        /// contract row through ContractFilterContext.ToContractEntity2, with the product table,
+        /// the segment table, the transaction date and the report type (tnAnglselection) the list
+        /// is built for; the call passes no contract code, so none is set.
+        /// </summary>
+        private CpmmonContractEntity CommonContractMapping(DataRow row, DataTable dtProd, DataTable dtEsetup, DateTime transactionDate, int tnAnglselection)
+        {
+            ContractFilterContext context = new ContractFilterContext
+            {
+                ContractTable = row.Table,
+                Request = new ContractFilterState { Owner = this, ContractCode = "", FromDate = transactionDate, ReportType = tnAnglselection, PrimaryTable = dtProd, SecondaryTable = dtEsetup }
+            };
+            return context.ToContractEntity2(row);
+        }
+
+        /// <summary>
+        /// Not in the source, written for this build from its caller (ToContractEntity2): matches
+        /// a product table row (NPRODCODE, as the built BuildContractEntity reads it) to the
+        /// contract row's product code (N_PRODUCTCODE), both converted to numbers.
+        /// </summary>
+        private sealed class ConvertedKeyMatcher
+        {
+            public DataRow targetRow;
+
+            internal bool MatchesConvertedKey(DataRow row) => Convert.ToInt32(row["NPRODCODE"]) == BLLConverter.GetInt16(targetRow, "N_PRODUCTCODE");
+
+            internal bool MatchesConvertedKeyAlt(DataRow row) => MatchesConvertedKey(row);
+
+            internal bool MatchesConvertedKeyThird(DataRow row) => MatchesConvertedKey(row);
+        }
+
+        /// <summary>
         /// Not in the source, written for this build from its callers: the one selector cache the
         /// mappers' lookups read through.
         /// </summary>
         private sealed partial class SelectorCache
         {
             internal static readonly SelectorCache Instance = new SelectorCache();
+
+            internal static Func<DataRow, string> RowTextSelector4;
+            internal static Func<DataRow, string> RowTextSelector5;
+            internal static Func<DataRow, string> RowTextSelector6;
+
+            /// <summary>The product description (CPRODDES) of a product table row, as BuildContractEntity reads it.</summary>
+            internal string GetRowText4(DataRow row) => BLLConverter.GetString(row, "CPRODDES");
+
+            internal string GetRowText5(DataRow row) => GetRowText4(row);
+
+            internal string GetRowText6(DataRow row) => GetRowText4(row);
         }
 
         /// <summary>

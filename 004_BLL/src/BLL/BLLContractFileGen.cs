@@ -60,7 +60,7 @@ namespace BLL
             List<ContractFileGenerationSc> lstCom = null;
             lstCom = tblDate.Rows.Cast<DataRow>().Select(row => new ContractFileGenerationSc()
             {
-                DateRange = bllBase.DateTime(row["dtTrandate"])
+                DateRange = bllBase.DateTime(Convert.ToString(row["range"]).Split('-')[0])
             }).ToList();
             return lstCom;
         }
@@ -231,7 +231,7 @@ namespace BLL
                 DataTable dt = new DALContractFileGen(CurrUserObj).getDateRange(ldStartDate, ldEndDate);
                 lstSettFinal = dt.Rows.Cast<DataRow>().Select(row => new ContractFileGenerationSc()
                 {
-                    DateRange = bllBase.DateTime(row["dtTrandate"])
+                    DateRange = bllBase.DateTime(Convert.ToString(row["range"]).Split('-')[0])
                 }).ToList();
                 string clientlist_new = string.Empty;
 
@@ -421,7 +421,7 @@ namespace BLL
                 DataTable dt = new DALContractFileGen(CurrUserObj).getDateRange(ldStartDate, ldEndDate);
                 lstSettFinal = dt.Rows.Cast<DataRow>().Select(row => new ContractFileGenerationSc()
                 {
-                    DateRange = bllBase.DateTime(row["dtTrandate"])
+                    DateRange = bllBase.DateTime(Convert.ToString(row["range"]).Split('-')[0])
                 }).ToList();
                 string clientlist_new = string.Empty;
 

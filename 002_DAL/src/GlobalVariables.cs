@@ -25,5 +25,17 @@ namespace DAL
         {
             get { return ConfigurationManager.AppSettings["gcDADematIdname"] ?? ""; }
         }
+
+        // Values not in the source, written for this build: the exchange codes of the cash (trade) and derivative
+        // segments, settings read from the host's appSettings entry of their own name ("" when the host gives none).
+        public static string gcTradeexchcode
+        {
+            get { return ConfigurationManager.AppSettings["gcTradeexchcode"] ?? ""; }
+        }
+
+        public static string gcDerivativeexchcode
+        {
+            get { return ConfigurationManager.AppSettings["gcDerivativeexchcode"] ?? ""; }
+        }
     }
 }

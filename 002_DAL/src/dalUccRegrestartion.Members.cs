@@ -1,3 +1,5 @@
+using System.Data;
+using System.Data.Common;
 using System.Diagnostics;
 
 namespace DAL
@@ -11,6 +13,19 @@ namespace DAL
         private void c6f9857c01a7d07aca1c9b7a69f23e024(string tcText, string tcTask)
         {
             Trace.WriteLine(string.IsNullOrEmpty(tcTask) ? tcText : tcTask + ": " + tcText);
+        }
+
+        /// <summary>
+        /// The firms' exchanges that take client registrations, with their operation code
+        /// (CUSERFIRMCODE, CEXCHANGECODE, OPERATION), from the procedure of that name.
+        /// </summary>
+        public DataTable GetExchwithFirmforUCC()
+        {
+            DbCommand loCmd = moDB.GetStoredProcCommand("GetExchwithFirmforUCC");
+            moDB.AddInParameter(loCmd, "tcfirmnumber", DbType.AnsiString, moProc.gcFirmnumber);
+            moDB.AddInParameter(loCmd, "tcfinancialyear", DbType.AnsiString, moProc.gcFinancialyear);
+            DBHelper.AddCursor(ref loCmd, "cur_result");
+            return moDB.ExecuteDataSet(loCmd).Tables[0];
         }
     }
 }

@@ -5,6 +5,7 @@ namespace DAL
     using System;
     using System.Linq;
     using System.Data;
+    using Ucc;
     #endregion NameSpace
 
     public partial class dalUccRegrestartion : DalDispose

@@ -28,7 +28,7 @@ namespace BLL
         }
         public Model.clsZipFile GetSearchClient(string tcfirmfilter, string tcfiletercond, string tcBranchFilter, string tcSubfilterstring="")
         {
-            DataTable ds = new DAL.dalUccRegrestartion(CurrUserObj).GetSearchclientlist(tcfirmfilter, tcfiletercond, tcBranchFilter, tcSubfilterstring);
+            DataTable ds = new DAL.dalBeneficiarydivallocation(CurrUserObj).GetSearchclientlist(tcfirmfilter, tcfiletercond, tcBranchFilter, tcSubfilterstring);
             var customerDataList = FillgetClientList(ds);
             var customergropped = customerDataList.GroupBy(c => new { c.CCLIENTCODE, c.CCLIENTNAME,c.CTERMINALID, c.CCOMMONBRANCHCODE, c.CPANNUMBER })
                                   .Select(g => new Model.getSearchData { CCLIENTCODE = g.Key.CCLIENTCODE, CCLIENTNAME = g.Key.CCLIENTNAME,CTERMINALID=g.Key.CTERMINALID,CCOMMONBRANCHCODE=g.Key.CCOMMONBRANCHCODE,CPANNUMBER=g.Key.CPANNUMBER }).ToList();           
@@ -388,7 +388,7 @@ namespace BLL
                     if (objExchTable != null && objExchTable.Rows.Count > 0) lcUserAuth = Convert.ToString(objExchTable.Rows[0][0]);
                     if (String.IsNullOrWhiteSpace(lcUserAuth)) throw new Exception("UserAuth Token is empty.");
                     string lcHistoryText = Reports.StringTable.Get(853984) + tcExchCode + Reports.StringTable.Get(854103);
-                    new evviLorClassLibrary(CurrUserObj).OptionHistory("9876538", lcHistoryText, 2349, "", "", "", 0, true, 1);
+                    new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("9876538", lcHistoryText, 2349, "", "", "", 0, true, 1);
                     if (string.IsNullOrWhiteSpace(lcServiceUrl) || string.IsNullOrWhiteSpace(lcUserId) || string.IsNullOrWhiteSpace(lcPassword) || (tcExchCode != Reports.StringTable.Get(480419) && string.IsNullOrWhiteSpace(lcPublicKey)))
                         throw new Exception(Reports.StringTable.Get(854130));
 
@@ -671,7 +671,7 @@ namespace BLL
                 string lcReqFilePath = Reports.StringTable.Get(385238);
                 filepath = bllCommon.CreateCSVFile(dt1, filePath1, outPath + strFilePath1, lcReqDirectoryPath, sScriptFile, lcReqFilePath, "", LDConstant.tPreFixVal, false, LDConstant.tMetadataFolderName, LDConstant.tSubjectName, "", true, false);
                 dt1 = new DataTable();
-                dt1 = new DAL.dalUccRegrestartion(CurrUserObj).CreateKraUccfile(tcExportType, tnClientSelection, strFilePath1, tnOnlyUnexported, tnEntireBranch, tcBranchcode, tcStartClient, tcEndClient, tnIgnoreInactivecl, tnonlyModified, xx, tlKra, tlFatca, tcClientCategory, ref lcOutFile, bllCommon.filedirectory(CurrUserObj));
+                dt1 = new DAL.dalUccRegrestartion(CurrUserObj).CreateKraUccfile(tcExportType, tnClientSelection, strFilePath1, tnOnlyUnexported, tnEntireBranch, tcBranchcode, tcStartClient, tcEndClient, tnIgnoreInactivecl, tnonlyModified, xx, tlKra, tlFatca, tcClientCategory, out lcOutFile, bllCommon.filedirectory(CurrUserObj));
                 string errorMessage = String.Empty;
                 if (DAL.ErrorHelper.HasError(filepath, out errorMessage)) throw new Exception(errorMessage);
                 var existlist = new List<Model.UccRegistration>(lstRejectedcl);

@@ -101,10 +101,10 @@ namespace BLL
             DAL.dalFTDealerMasterExport objSM = new DAL.dalFTDealerMasterExport(this.CurrUserObj);
             try
             {
-                // The DAL returns the data table and also fills three outputs by ref: an error
+                // The DAL returns the data table and also fills three outputs: an error
                 // table, the path of a written export file and its name. Which of these is filled
                 // decides the zip content below.
-                dtFTDelMastExport = objSM.getFTDetails(tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate, tcFilepath, tcFilename, ref dtError, tdTodaydate, tnExportactiveclients, tnMapclientacrossdealers, tcExportdatafor, tcFirmfilter, tnCntDealermapping, tnIgnoreprovider, tnDealerHomapping, OptionTyp, tnOnlyFileexport, ref lcOutFile, ref lcFileName, tcVersionnumber, tnOnlymodified, tncodefilter);
+                dtFTDelMastExport = objSM.getFTDetails(tnEntireclients, tcClientcode, tnIgnoreInternetclients, tnTimeselection, tdStartdate, tdEnddate, tcFilepath, tcFilename, out dtError, tdTodaydate, tnExportactiveclients, tnMapclientacrossdealers, tcExportdatafor, tcFirmfilter, tnCntDealermapping, tnIgnoreprovider, tnDealerHomapping, OptionTyp, tnOnlyFileexport, out lcOutFile, out lcFileName, tcVersionnumber, tnOnlymodified, tncodefilter);
                 Model.clsZipFile obclsZipFile = new Model.clsZipFile();
                 // Writing the XML copy is optional and uses the table before any Response column
                 // is added.
@@ -270,7 +270,7 @@ namespace BLL
                 case "SPOTDELIVERY_SYDERA":
                 case "PREDELIVERY_SYDERA":
                     dt_spotsegment = new DataTable();
-                    dtResult = new DAL.dalFTDealerMasterExport(this.CurrUserObj).GetDealerclmapping(mMappingParamSC, ref cClientid, ref dt_spotsegment);
+                    dtResult = new DAL.dalFTDealerMasterExport(this.CurrUserObj).GetDealerclmapping(mMappingParamSC, out cClientid, out dt_spotsegment);
                     // Nothing is returned for an empty result, even when the status table has
                     // messages.
                     if (dtResult != null && dtResult.Rows.Count > 0)
@@ -336,7 +336,7 @@ namespace BLL
                     // three labels in this group.
                     mMappingParamSC.isInvestClient = (mMappingParamSC.COPTION == "CLIENT_INFO_MAPPING" ||
                         mMappingParamSC.COPTION == "CLIENT_ASIAN_MAPPING" ||
-                        mMappingParamSC.COPTION == "CLIENT_WIMSSYSTEMINFORMATION") ? 0 : 1;
+                        mMappingParamSC.COPTION == "CLIENT_WIMSSYSTEMINFORMATION") ? "0" : "1";
                     if (mMappingParamSC.COPTION == "CLIENT_INFO_MAPPING" ||
                         mMappingParamSC.COPTION == "CLIENT_ASIAN_MAPPING" ||
                         mMappingParamSC.COPTION == "CLIENT_WIMSSYSTEMINFORMATION")
@@ -344,9 +344,9 @@ namespace BLL
                         // The fields are shifted in this exact order. NBRANCHID and NDECIMALPREF
                         // are copied into the role fields before they are overwritten, so
                         // reordering these lines would lose the original values.
-                        mMappingParamSC.NROLENAME = mMappingParamSC.NBRANCHID;
-                        mMappingParamSC.NROLETYPE = mMappingParamSC.NDECIMALPREF;
-                        mMappingParamSC.NBRANCHID = mMappingParamSC.NCLIENTTYPE;
+                        mMappingParamSC.NROLENAME = mMappingParamSC.NBRANCHID.ToString();
+                        mMappingParamSC.NROLETYPE = mMappingParamSC.NDECIMALPREF.ToString();
+                        mMappingParamSC.NBRANCHID = bllBase.Int32(mMappingParamSC.NCLIENTTYPE);
                         mMappingParamSC.NDECIMALPREF = mMappingParamSC.NDEALERUSERID;
                         // isspotclient is true only for the three options that had their fields
                         // shifted above.
@@ -375,9 +375,9 @@ namespace BLL
                 case "ANGEL_CLIENTMASTER":
                     // This is the same field shift as the spot-client options, and the same order
                     // rule applies.
-                    mMappingParamSC.NROLENAME = mMappingParamSC.NBRANCHID;
-                    mMappingParamSC.NROLETYPE = mMappingParamSC.NDECIMALPREF;
-                    mMappingParamSC.NBRANCHID = mMappingParamSC.NCLIENTTYPE;
+                    mMappingParamSC.NROLENAME = mMappingParamSC.NBRANCHID.ToString();
+                    mMappingParamSC.NROLETYPE = mMappingParamSC.NDECIMALPREF.ToString();
+                    mMappingParamSC.NBRANCHID = bllBase.Int32(mMappingParamSC.NCLIENTTYPE);
                     mMappingParamSC.NDECIMALPREF = mMappingParamSC.NDEALERUSERID;
                     // The DAL returns two file paths: the export in lcOutFile and a second file in
                     // cClientid. Both are packed into one zip.
@@ -445,14 +445,14 @@ namespace BLL
                     // Omny output is a .txt file dated with SystemDate in yyyyMMdd form; for
                     // example 5 March 2024 gives OMNY_CLT_MAP_20240305.txt. The zip name uses
                     // getFileName instead of the date.
-                    lcFilename = $"OMNY_CLT_MAP_" + mMappingParamSC.SystemDate.ToString(lsDatetimeFormat) + ".txt";
+                    lcFilename = $"OMNY_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + ".txt";
                     lcFilename3 = $"OMNY_CLT_MAP_" + bllBase.getFileName();
                 }
                 else if (mMappingParamSC.COPTION == "CLIENT_DEALERNEW_EXPORT")
                 {
                     // This is the same pattern as the Omny export, but with the M3IN prefix and a
                     // .dat extension.
-                    lcFilename = $"M3IN_CLT_MAP_" + mMappingParamSC.SystemDate.ToString(lsDatetimeFormat) + ".dat";
+                    lcFilename = $"M3IN_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + ".dat";
                     lcFilename3 = $"M3IN_CLT_MAP_" + bllBase.getFileName();
                 }
                 else if (mMappingParamSC.COPTION == "CLIENT_ASIAN_EXPORT")
@@ -460,8 +460,8 @@ namespace BLL
                     // The segment text is built into both the file name and the zip name, with
                     // part of it stripped out. These two lines must stay in step, so that the zip
                     // name matches the file it packs.
-                    lcFilename = $"ANG_CLT_MAP_" + mMappingParamSC.SystemDate.ToString(lsDatetimeFormat) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382544), string.Empty) + ".dat";
-                    lcFilename3 = $"ANG_CLT_MAP_" + mMappingParamSC.SystemDate.ToString(lsDatetimeFormat) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382544), string.Empty);
+                    lcFilename = $"ANG_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382544), string.Empty) + ".dat";
+                    lcFilename3 = $"ANG_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382544), string.Empty);
                     // The file name contains cSegment, which comes from the caller. It is resolved
                     // against the download folder before opAsianClient writes anything, so a
                     // segment value that steps outside that folder stops the export here.
@@ -498,8 +498,8 @@ namespace BLL
             {
                 // This option writes two dated files, the client master and the client-dealer map.
                 // Both names are passed through FileName1 and FileName2 before the DAL call.
-                lcFilename = $"CLT_MST_" + mMappingParamSC.SystemDate.ToString(lsDatetimeFormat) + ".txt";
-                lcFilename2 = $"CLT_DLR_MAP_" + mMappingParamSC.SystemDate.ToString(lsDatetimeFormat) + ".txt";
+                lcFilename = $"CLT_MST_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + ".txt";
+                lcFilename2 = $"CLT_DLR_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + ".txt";
                 mMappingParamSC.FileName1 = lcFilename;
                 mMappingParamSC.FileName2 = lcFilename2;
 
@@ -986,7 +986,7 @@ namespace BLL
                     CBOOKTYPE = sourceTable.Columns.Contains("CBOOKTYPE") ? bllBase.String(row["CBOOKTYPE"], true) : string.Empty,
                     CBOOKTYPECODE = sourceTable.Columns.Contains("CBOOKTYPECODE") ? bllBase.String(row["CBOOKTYPECODE"], true) : string.Empty,
                     NVALLAN = (sourceTable.Columns.Contains("NVALLAN") ? bllBase.Int32(row["NVALLAN"]) : 0),
-                    DDTOFTRAN = sourceTable.Columns.Contains("DDTOFTRAN") ? BLLConverter.GetDateTime(row, "DDTOFTRAN") : DateTime.Now,
+                    DDTOFTRAN = (sourceTable.Columns.Contains("DDTOFTRAN") ? BLLConverter.GetDateTime(row, "DDTOFTRAN") : System.DateTime.Now).ToString("dd/MM/yyyy"),
                     CSCRIPNAME = sourceTable.Columns.Contains("CSCRIPNAME") ? bllBase.String(row["CSCRIPNAME"], true) : string.Empty,
                     CSCRIPDOWNLOADCODE = sourceTable.Columns.Contains("CSCRIPDOWNLOADCODE") ? bllBase.String(row["CSCRIPDOWNLOADCODE"], true) : string.Empty,
                     COPERATION = sourceTable.Columns.Contains("COPERATION") ? bllBase.String(row["COPERATION"], true) : string.Empty,
@@ -1071,7 +1071,7 @@ namespace BLL
                 CCLIENTCODE1 = sourceTable.Columns.Contains("CCLIENTCODE1") ? BLLConverter.GetString(row, "CCLIENTCODE1") : string.Empty,
                 CDEPOSITORY = sourceTable.Columns.Contains("CDEPOSITORY") ? BLLConverter.GetString(row, "CDEPOSITORY") : string.Empty,
                 CBRCODE = sourceTable.Columns.Contains("CBRCODE") ? BLLConverter.GetString(row, "CBRCODE") : sourceTable.Columns.Contains("CBRANCHCODE") ? BLLConverter.GetString(row, "CBRANCHCODE") : string.Empty,
-                DDATEOFBIRTH = sourceTable.Columns.Contains("DDATEOFBIRTH") ? BLLConverter.GetDateTime(row, "DDATEOFBIRTH") : DateTime.Now,
+                DDATEOFBIRTH = (sourceTable.Columns.Contains("DDATEOFBIRTH") ? BLLConverter.GetDateTime(row, "DDATEOFBIRTH") : System.DateTime.Now).ToString("dd/MM/yyyy"),
                 CXUSERDEFINED1 = sourceTable.Columns.Contains("CXUSERDEFINED1") ? BLLConverter.GetString(row, "CXUSERDEFINED1") : string.Empty,
                 CXUSERDEFINED2 = sourceTable.Columns.Contains("CXUSERDEFINED2") ? BLLConverter.GetString(row, "CXUSERDEFINED2") : string.Empty,
                 CXUSERDEFINED3 = sourceTable.Columns.Contains("CXUSERDEFINED3") ? BLLConverter.GetString(row, "CXUSERDEFINED3") : string.Empty,

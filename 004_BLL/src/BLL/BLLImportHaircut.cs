@@ -626,7 +626,7 @@ namespace BLL
                        let rowId = rowNumber++
                        select new getOTRLdSC
                        {
-                           RowId = rowId,
+                           RowId = rowId.ToString(),
                            CRECTYPE = BLLConverter.GetString(row, "cRecType"),
                            CBUYSELL = BLLConverter.GetString(row, "cBuySell"),
                            CST = BLLConverter.GetString(row, "cST"),
@@ -745,7 +745,7 @@ namespace BLL
                            {
                                CCLIENTCODE = vDataTable.Columns.Contains("cclientcode") ? bllBase.StringWithoutTrim(row["cclientcode"], true) : string.Empty,
                                CTRANSACTIONID = vDataTable.Columns.Contains("ctransactionid") ? bllBase.String(row["ctransactionid"], true) : "",
-                               DTRANSACTIONDATE = BLLConverter.GetNullableDateTime(row, "dtransactiondate"),
+                               DTRANSACTIONDATE = BLLConverter.GetNullableDateTime(row, "dtransactiondate")?.ToString("dd/MM/yyyy"),
                                NAMOUNT = vDataTable.Columns.Contains("namount") ? bllBase.Double(row["namount"]) : 0,
                                CBANKCODE = vDataTable.Columns.Contains("cbankcode") ? bllBase.String(row["cbankcode"], true) : "",
                                NREFERENCENUMBER = vDataTable.Columns.Contains("nreferencenumber") ? bllBase.Double(row["nreferencenumber"]) : 0,
@@ -869,7 +869,7 @@ namespace BLL
                         CEXCHCODE = bllBase.String(row["cexchcode"], true),
                         CBOOKTYPE = bllBase.String(row["cBooktype"], true),
                         NVALLAN = bllBase.Double(row["nvallan"]),
-                        DDTOFTRAN = BLLConverter.GetNullableDateTime(row, "ddoftran"),
+                        DDTOFTRAN = BLLConverter.GetNullableDateTime(row, "ddoftran")?.ToString("dd/MM/yyyy"),
                         NSTRIKEPRICE = bllBase.Double(row["nstrikeprice"]),
                         COPTIONTYPE = bllBase.String(row["coptiontype"], true),
                         CINSTRUTYP = bllBase.String(row["cinstrutyp"], true),
@@ -881,7 +881,7 @@ namespace BLL
                         NPRICEDENOMINATOR = bllBase.Double(row["nPriceDenominator"]),
                         NGENERALNUMERATOR = bllBase.Double(row["nGeneralNumerator"]),
                         NGENERALDENOMINATOR = bllBase.Double(row["nGeneralDenominator"]),
-                        DEXPIRYDATE = BLLConverter.GetNullableDateTime(row, "dExpiryDate"),
+                        DEXPIRYDATE = BLLConverter.GetNullableDateTime(row, "dExpiryDate")?.ToString("dd/MM/yyyy"),
                         COPERATION = bllBase.String(row["cOperation"], true),
                         NTRADINGMEMBEREXIST = vDataTable.Columns.Contains("Ntradingmemberexist") ? bllBase.String(row["Ntradingmemberexist"], true) == "Y" ? "Y" : "N" : "N",
                         CFUTCLEARING = bllBase.String(row["CFUTCLEARING"], true),

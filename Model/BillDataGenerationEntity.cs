@@ -15,7 +15,7 @@ namespace Model
         public string GroupCode { get; set; }
         public DateTime FromDate { get; set; }
         public string SeriesCode { get; set; }
-        public string Number { get; set; }
+        public int Number { get; set; }
         public DateTime SubBrokDate { get; set; }
         public string LevelCode1 { get; set; }
         public string LevelCode2 { get; set; }
@@ -69,13 +69,13 @@ namespace Model
         public bool NewGuidLines { get; set; }
         public string cclearexchcode { get; set; }
         public int OrderFlag { get; set; }
-        public string ToSettlementIn { get; set; }
-        public string ToDate { get; set; }
+        public int ToSettlementIn { get; set; }
+        public DateTime ToDate { get; set; }
         public bool SelectExchange { get; set; }
-        public string BillDrPostingDate { get; set; }
-        public string BillCrPostingDate { get; set; }
+        public DateTime BillDrPostingDate { get; set; }
+        public DateTime BillCrPostingDate { get; set; }
         public string cclearbooktypecode { get; set; }
-        public string nclearvallan { get; set; }
+        public int nclearvallan { get; set; }
         public string CSEGMENTPERMITTED { get; set; }
         public string WAPOPERATION { get; set; }
         public bool EnableChgOrderBrokProsFees { get; set; }
@@ -93,7 +93,7 @@ namespace Model
         public bool SubscriptionEnable1 { get; set; }
         public bool PostingEnable1 { get; set; }
         public string SubscriptionSeriesName { get; set; }
-        public string nRowHandle { get; set; }
+        public int nRowHandle { get; set; }
         public bool FinPostingEnable1 { get; set; }
         public bool EnableChargeMinProsFees { get; set; }
         public bool RunCarryForBrok { get; set; }
@@ -105,7 +105,7 @@ namespace Model
         public bool EnableGenComContNo { get; set; }
         public bool EnableIncAucContGen { get; set; }
         public bool IncAucContGen { get; set; }
-        public string BillDataOption { get; set; }
+        public bool BillDataOption { get; set; }
         public string SubscriptionSeriesCode { get; set; }
         public string LevelName1 { get; set; }
         public string LevelName2 { get; set; }

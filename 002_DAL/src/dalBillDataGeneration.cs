@@ -193,7 +193,7 @@ namespace DAL
                 if (vRunContractNo)
                 {
                     ret += Execute_ContractNumber(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "")
@@ -201,16 +201,16 @@ namespace DAL
                     if (objBillDataGenerationEntity.RunOneSideBrok == true)
                     {
                         ret += Execute_OneSideBrok(objBillDataGenerationEntity);
-                        ret = ret.Replace(bllBase.strSuccessMessage, "");
+                        ret = ClearSuccess(ret);
                         ret += Execute_BrokProssingFees(objBillDataGenerationEntity);
-                        ret = ret.Replace(bllBase.strSuccessMessage, "");
+                        ret = ClearSuccess(ret);
                     }
                     else
                     {
                         if (objBillDataGenerationEntity.GroupCode.Trim() == "IP" || objBillDataGenerationEntity.GroupCode == "L3")
                         {
                             ret += Execute_BrokProssingFees(objBillDataGenerationEntity);
-                            ret = ret.Replace(bllBase.strSuccessMessage, "");
+                            ret = ClearSuccess(ret);
                         }
                     }
                 }
@@ -218,25 +218,25 @@ namespace DAL
                 if (ret == "" && objBillDataGenerationEntity.RunTurnBrok == true)
                 {
                     ret += Execute_TurnoverBrok(objBillDataGenerationEntity, _FirmBehaviourEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "" && objBillDataGenerationEntity.SubscriptionEnable == true)
                 {
                     ret += Execute_SubscriptionCharges(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "" && objBillDataGenerationEntity.RunDelBrok == true)
                 {
                     ret += Execute_DeliveryBrok(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "" && objBillDataGenerationEntity.RunOptWriteBrok == true)
                 {
                     ret += Execute_OptionWriterBrok(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "" && (objBillDataGenerationEntity._gcLicval == "CC" || objBillDataGenerationEntity._gcLicval == "D5" || objBillDataGenerationEntity._gcLicval == "D1"
@@ -246,26 +246,26 @@ namespace DAL
                         || ((objBillDataGenerationEntity.RunDelBrok && (objBillDataGenerationEntity.GroupCode.Trim() == "IP" || objBillDataGenerationEntity.GroupCode == "L3"))))
                     {
                         ret += Execute_cashordforabml(objBillDataGenerationEntity);
-                        ret = ret.Replace(bllBase.strSuccessMessage, "");
+                        ret = ClearSuccess(ret);
                     }
                 }
 
                 if (ret == "" && objBillDataGenerationEntity.RunMinBrok == true)
                 {
                     ret += Execute_MinimumBrok(objBillDataGenerationEntity, _FirmBehaviourEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "" && objBillDataGenerationEntity.IntradayzeroEnable)
                 {
                     ret += Execute_Intradayzero(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "" && objBillDataGenerationEntity.ProceeGlobalBillData == true && objBillDataGenerationEntity.ProcessGlobalBillDone == true)
                 {
                     ret += Execute_GlobalBill(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                     objLDUtility.WriteToErrorLog("Global Bill Completed", "", "", "", "", "");
                 }
                 else
@@ -273,20 +273,20 @@ namespace DAL
                     if (ret == "" && objBillDataGenerationEntity.ProceeBillData == true && objBillDataGenerationEntity.ProceeGlobalBillData == false)
                     {
                         ret += Execute_ProcessBillData(objBillDataGenerationEntity);
-                        ret = ret.Replace(bllBase.strSuccessMessage, "");
+                        ret = ClearSuccess(ret);
                     }
                 }
 
                 if (ret == "" && objBillDataGenerationEntity.FinPostingEnable && FinPosting)
                 {
                     ret += Execute_FinancialPosting(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
                 if (ret == "" && (objBillDataGenerationEntity.PostingEnable && FinPosting))
                 {
                     ret += Execute_SubBrokPosting(objBillDataGenerationEntity);
-                    ret = ret.Replace(bllBase.strSuccessMessage, "");
+                    ret = ClearSuccess(ret);
                 }
 
             }

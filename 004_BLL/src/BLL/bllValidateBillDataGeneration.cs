@@ -53,13 +53,13 @@ namespace BLL
                 if (_objBillDataGenerationEntity[i].FinPostingEnable == true)
                 {
                     _errMessage = new DAL.dalBillDataGeneration(CurrUserObj).Execute_FinancialPosting(_objBillDataGenerationEntity[i]);
-                    if (DAL.ErrorHelper.HasError(_errMessage)) throw new Exception((_errMessage));
+                    if (_errMessage != DAL.bllBase.strSuccessMessage && DAL.ErrorHelper.HasError(_errMessage)) throw new Exception((_errMessage));
                 }
 
                 if (_objBillDataGenerationEntity[i].PostingEnable == true)
                 {
                     _errMessage = new DAL.dalBillDataGeneration(CurrUserObj).Execute_SubBrokPosting(_objBillDataGenerationEntity[i]);
-                    if (DAL.ErrorHelper.HasError(_errMessage)) throw new Exception((_errMessage));
+                    if (_errMessage != DAL.bllBase.strSuccessMessage && DAL.ErrorHelper.HasError(_errMessage)) throw new Exception((_errMessage));
                 }
             }
 
@@ -225,9 +225,9 @@ namespace BLL
                 objeEBD.CGROUPNAME = _objBillDataGenerationEntity.BookType;
                 objeEBD.SERIESCODE = _objBillDataGenerationEntity.SeriesCode;
                 objeEBD.JVNUMBER = _objBillDataGenerationEntity.Number.ToString();
-                objeEBD.DJVDATE = _objBillDataGenerationEntity._FromDate;
-                objeEBD.DTRANDATE = _objBillDataGenerationEntity._FromDate;
-                objeEBD.DENDDATE = _objBillDataGenerationEntity._FromDate;
+                objeEBD.DJVDATE = _objBillDataGenerationEntity.FromDate;
+                objeEBD.DTRANDATE = _objBillDataGenerationEntity.FromDate;
+                objeEBD.DENDDATE = _objBillDataGenerationEntity.FromDate;
                 objeEBD.AccountCode = _objBillDataGenerationEntity.LevelCode1;
                 objeEBD.CSUBBROKCODE2 = _objBillDataGenerationEntity.LevelCode2;
                 objeEBD.CSUBBROKCODE3 = _objBillDataGenerationEntity.LevelCode3;
@@ -241,7 +241,7 @@ namespace BLL
                 DataTable dtSubBrokerage = new DataTable();
                 // The sub-brokerage result and error message are filled in by reference but are
                 // not checked afterwards in this method.
-                new DAL.dalSubBrokPosting(CurrUserObj).getSubBrokerage(objeEBD, 1, "", 1, 0, 0, System.DateTime.Today, System.DateTime.Today, ref errorMessage, ref dtSubBrokerage);
+                new DAL.dalSubBrokPosting(CurrUserObj).getSubBrokerage(objeEBD, 1, "", 1, 0, 0, System.DateTime.Today, System.DateTime.Today, ref errorMessage, out dtSubBrokerage);
             }
 
             if (this._objBillDataGenerationEntity.SubscriptionEnable == true)

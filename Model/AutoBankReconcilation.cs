@@ -13,7 +13,7 @@ namespace Model
         public bool isSelected { get; set; }
         public string receiptNo { get; set; }
         public string OptionType { get; set; }
-        public double nEntrynumber { get; set; }
+        public double? nEntrynumber { get; set; }
         public string bankCode { get; set; }
         public DateTime transactionDate { get; set; }
         public string cVouchernumber { get; set; }
@@ -63,5 +63,7 @@ namespace Model
         public string cUtrNumber { get; set; }
         public string cBankRecotime { get; set; }
         public string cReferenceNo { get; set; }
+        public string CMSMode { get; set; }
+        public string bankDesc { get; set; }
     }
 }

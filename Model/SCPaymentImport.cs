@@ -30,7 +30,7 @@ namespace Model
         public int icentryindicator { get; set; }
         public int nPurposecode { get; set; }
         public string icstatus { get; set; }
-        public string Charges { get; set; }
+        public double Charges { get; set; }
         public string iccFiller4 { get; set; }
         public int incFiller6 { get; set; }
         public string BankDesc { get; set; }

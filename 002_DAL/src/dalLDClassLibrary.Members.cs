@@ -779,6 +779,14 @@ namespace DAL
             return ldclasslibrary.Ld_Table(loResult, 0);
         }
 
+        /// <summary>The exchange the client is active on, the exchange given when the procedure names none.</summary>
+        public string getActiveExchange(string tcClientcode, string tcExchangecode)
+        {
+            string lcExchange = ldclasslibrary.Ld_Firstvalue(ProcedureSet("getActiveExchange", new string[0],
+                "tcClientcode", tcClientcode, "tcExchangecode", tcExchangecode));
+            return lcExchange == "" ? tcExchangecode : lcExchange;
+        }
+
         public void Logout(string cOperator)
         {
             ProcedureSet("Logout", new string[0], "cOperator", cOperator);

@@ -108,5 +108,6 @@ namespace Model
         public string tnIncludefdbg { get; set; }
         public string tnEquiteOrComm { get; set; }
         public string ExchProvider { get; set; }
+        public string CalledFrom { get; set; }
     }
 }

@@ -35,6 +35,29 @@ namespace BLL
             public const string FormLoad = "FormLoad";
         }
 
+        // The exchange API calls (bllBeneficiaryHolding): the log, option and setting names hold their own name; the content type and method are HTTP's; the gateway token is the host's, so none is written.
+        public const string API_LOG = "API_LOG";
+        public const string NSE_ReqDncrPtn = "NSE_ReqDncrPtn";
+        public const string BSE_ReqDncrPtn = "BSE_ReqDncrPtn";
+        public const string NSE_ReqDncrPtn_BC = "NSE_ReqDncrPtn_BC";
+        public const string NSE_ReqDncrPtn_LODR_ADDCT = "NSE_ReqDncrPtn_LODR_ADDCT";
+        public const string CLIENT_ID = "CLIENT_ID";
+        public const string CLIENT_SECRET = "CLIENT_SECRET";
+        public const string CONFIG_LODR_ONBOARD_VERSION = "CONFIG_LODR_ONBOARD_VERSION";
+        public const string Config_bsebankcipherkey = "Config_bsebankcipherkey";
+        public const string Config_bsebankserviceAPIID = "Config_bsebankserviceAPIID";
+        public const string webConfig_ProxyURL = "webConfig_ProxyURL";
+        public const string webConfig_Port = "webConfig_Port";
+        public const string webConfig_ProxyName = "webConfig_ProxyName";
+        public const string webConfig_ProxyPassword = "webConfig_ProxyPassword";
+        public const string webConfig_NSENetUserAgent = "webConfig_NSENetUserAgent";
+        public const string domainName = "domainName";
+        public const string NSE_API_GTTOKEN = "";
+        public const string contentTypeJson = "application/json";
+        public const string webrequestpost = "POST";
+        public const string UNREACHABLE_URL_ = "Unreachable URL : ";
+        public const string EMP_ALLOCENT_CNF_ISSUE = "Allocation setting missing in configuration";
+
         public enum Option_Type
         {
             Master = 1,

@@ -261,7 +261,7 @@ namespace BLL
                     tnCPMismatch = 1;
                     DataTable dtDVPFiles = new DataTable();
                     dalObj = new DAL.dalClientIdModification(CurrUserObj);
-                    DataTable dtFinalTrd = dalObj.DVPTrades(_FormTypeName, tnDatasessionid, tdTransactiondate, tcExchangeOperation, tcExchangecode, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tcFoBooktype, tnFoSettlement, tcString, tnCPMismatch, ref tcDVPFilename, ref tcCPUpdateOut, ref dtDVPFiles);
+                    DataTable dtFinalTrd = dalObj.DVPTrades(_FormTypeName, tnDatasessionid, tdTransactiondate, tcExchangeOperation, tcExchangecode, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tcFoExchangecode, tcFoBooktypecode, tcFoBooktype, tnFoSettlement, tcString, tnCPMismatch, out tcDVPFilename, out tcCPUpdateOut, out dtDVPFiles);
                     Model.clsZipFile objDVpzipfile = Compressor.createZip(bllBase.getFileName(), dtDVPFiles.AsEnumerable().Select(r => (string)r["filename"]).ToArray());
                     List<Model.clsZipFile> lstzipfile1 = new List<Model.clsZipFile>();
                     lstzipfile1.Add(objDVpzipfile);
@@ -297,7 +297,7 @@ namespace BLL
                 }
 
                 dalObj = new DAL.dalClientIdModification(CurrUserObj);
-                DataTable dtCashLeg = dalObj.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tdTransactiondate, tcTradefile, tnTerminalfile, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, tcString, ref tcNewFilename, _FormTypeName, tnNewformat, tcExTradefile, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnCPMismatch, false, ref tcCPUpdateOut, tnClearingmethod);
+                DataTable dtCashLeg = dalObj.Cpdeals(tnDatasessionid, tcExchangecode, tcBooktypecode, tnSettlement, tdTransactiondate, tcTradefile, tnTerminalfile, tcBooktype, tcExchangeOperation, tcOddlotbooktypecode, tcOddlotBooktype, tnOddlotSettlement, tcString, out tcNewFilename, _FormTypeName, tnNewformat, tcExTradefile, tcT1booktypecode, tnT1Settlement, tcOddlotT1booktypecode, tnT1OddlotSettlement, tnCPMismatch, false, out tcCPUpdateOut, tnClearingmethod);
 
                 // The FO leg is loaded only for client changes with CP mismatch. It uses the FO
                 // exchange and book, with odd-lot and T+1 values reset.
@@ -305,7 +305,7 @@ namespace BLL
                 {
                     string tcFoCPUpdateOut = string.Empty;
                     dalObj = new DAL.dalClientIdModification(CurrUserObj);
-                    dtFoLeg = dalObj.Cpdeals(tnDatasessionid, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement, tdTransactiondate, tcTradefile, tnTerminalfile, tcFoBooktype, tcExchangeOperation, StringTable.Get(8730), StringTable.Get(8730), 0, tcString, ref tcOutFilename, _FormTypeName, tnNewformat, tcExTradefile, StringTable.Get(8730), 0, "", 0, tnCPMismatch, true, ref tcFoCPUpdateOut, tnClearingmethod);
+                    dtFoLeg = dalObj.Cpdeals(tnDatasessionid, tcFoExchangecode, tcFoBooktypecode, tnFoSettlement, tdTransactiondate, tcTradefile, tnTerminalfile, tcFoBooktype, tcExchangeOperation, StringTable.Get(8730), StringTable.Get(8730), 0, tcString, out tcOutFilename, _FormTypeName, tnNewformat, tcExTradefile, StringTable.Get(8730), 0, "", 0, tnCPMismatch, true, out tcFoCPUpdateOut, tnClearingmethod);
                     // The error is raised only when both the cash and FO runs returned an update
                     // message, and it combines the two messages.
                     if (!string.IsNullOrWhiteSpace(tcFoCPUpdateOut) && !string.IsNullOrWhiteSpace(tcCPUpdateOut))

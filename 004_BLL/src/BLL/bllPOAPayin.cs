@@ -90,7 +90,7 @@ namespace BLL
             DataSet loReasons = new dalBenificiaryToPool(CurrUserObj).DpReasons();
             List<GetBeneficiaryToPool> loTempReasons = loReasons.Tables[0].AsEnumerable().Select(row => new GetBeneficiaryToPool
             {
-                NReasonCode = bllBase.Int32(row[StringTable.Get(1120536)]),
+                NReasonCode = bllBase.Int32(row[StringTable.Get(1120536)]).ToString(),
                 CReasonName = bllBase.String(row[StringTable.Get(1120559)], true),
                 CDepository = bllBase.String(row[StringTable.Get(1120582)], true)
             }).ToList();

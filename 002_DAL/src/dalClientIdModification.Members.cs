@@ -24,7 +24,7 @@ namespace DAL
                     "tcFilepath", tcFilepath, "tcFormname", _FormTypeName.ToString(), "tnNewformat", tnNewformat, "tcExTradefile", tcExTradefile,
                     "tcT1booktypecode", tcT1booktypecode, "tnT1Settlement", tnT1Settlement, "tcOddlotT1booktypecode", tcOddlotT1booktypecode,
                     "tnT1OddlotSettlement", tnT1OddlotSettlement, "tnCPMismatch", tnCPMismatch, "tnFocalling", lbFocalling ? 1 : 0,
-                    "tnClearingmethod", tnClearingmethod);
+                    "tnClearingmethod", tnClearingmethod, "tcClientcodeFiletoimport", null);
                 tcClientcodeFiletoimport = Ldcommon.ldclasslibrary.Ld_Output<string>(loResult, "tcClientcodeFiletoimport") ?? string.Empty;
                 if (ErrorHelper.HasError(gobjldcommon.gcErrormessage))
                 {

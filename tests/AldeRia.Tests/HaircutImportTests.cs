@@ -17,7 +17,7 @@ namespace AldeRia.Tests
         {
             Given.Prepare();
             OracleStandIn.Load("OtrFilecomparision", Given.TextTable(new[] { "cRecType" }), Given.TextTable(new[] { "cRecType" }));
-            OracleStandIn.Load("getMemberShipCode", Given.TextTable(new[] { "cTradingMemberCode" }, new object[] { "M1234 " }, new object[] { " M5678" }));
+            OracleStandIn.Load("FROM truendsedefaults", Given.TextTable(new[] { "mem_shipcode" }, new object[] { "M1234 " }, new object[] { " M5678" }));
 
             var codes = Given.Unpack<ChargeLabelPair>(new bllImportHairCut(Given.User()).getMemberShipCode("NSE", "otr_exch.csv|otr_ld.csv"), 0);
 

@@ -659,7 +659,7 @@ namespace BLL
             {
                 lst = (from DataRow row in tbl.Rows select new ChargeLabelPair
                 {
-                    Str1 = bllBase.String(row["cTradingMemberCode"], true),
+                    Str1 = bllBase.String(row["mem_shipcode"], true),
                 }).ToList();
             }
             catch (Exception ex)

@@ -22,7 +22,7 @@ namespace Model
         public double AmountRequested { get; set; }
         public string Bankcode { get; set; }
         public string BankAccountNumber { get; set; }
-        public string Chkimage { get; set; }
+        public byte[] Chkimage { get; set; }
         public string Docimage { get; set; }
         public string Ddconfirmletter { get; set; }
         public string Makerchequer { get; set; }

@@ -4,12 +4,12 @@ namespace Model
     public class modAtomBankReceipt
     {
         public string CMerchantName { get; set; }
-        public string NMerchantID { get; set; }
+        public int NMerchantID { get; set; }
         public string CClientCode { get; set; }
         public string CClientName { get; set; }
         public string cChequeno { get; set; }
         public string CMerchantTxnID { get; set; }
-        public string NINSTRUMENTAMOUNT { get; set; }
+        public double NINSTRUMENTAMOUNT { get; set; }
         public string DTxnDate { get; set; }
         public string Product { get; set; }
         public string CTxnType { get; set; }

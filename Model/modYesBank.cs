@@ -10,11 +10,11 @@ namespace Model
         public string NPICKUPPOINTCODE { get; set; }
         public string CPRODUCTCODE { get; set; }
         public string CPRODUCTDESCRIPTION { get; set; }
-        public string NDEPOSITNUMBER { get; set; }
-        public string DDEPOSITDATE { get; set; }
+        public int NDEPOSITNUMBER { get; set; }
+        public System.DateTime DDEPOSITDATE { get; set; }
         public string CCHEQUENO { get; set; }
-        public string DREQUESTDATE { get; set; }
-        public string NINSTRUMENTAMOUNT { get; set; }
+        public System.DateTime DREQUESTDATE { get; set; }
+        public double NINSTRUMENTAMOUNT { get; set; }
         public string CDRAWEEBANK { get; set; }
         public string CDRAWERDESCRIPTION { get; set; }
         public string CLOCATIONDESCRIPTION { get; set; }
@@ -25,11 +25,11 @@ namespace Model
         public string CACCOUNTNUMBER { get; set; }
         public string CCLIBANKCODE { get; set; }
         public string CLOCATIONNAME { get; set; }
-        public string image { get; set; }
+        public byte[] image { get; set; }
         public string cVoucher { get; set; }
         public string cDescription { get; set; }
         public string Difference { get; set; }
         public string cVouchervalue { get; set; }
-        public string CSTATUS { get; set; }
+        public int CSTATUS { get; set; }
     }
 }

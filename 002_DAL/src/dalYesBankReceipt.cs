@@ -191,7 +191,7 @@ namespace DAL
                     db.AddOutParameter(oCmd, "@nToken", DbType.Int32, 500);
                     int iExec = db.ExecuteNonQuery(oCmd);
                     cMasterErrmsg = DBHelper.GetParameterCustom(db, oCmd);
-                    nToken = Convert.ToInt32(DBHelper.GetParameterValue(db, oCmd, "@nToken"));
+                    nToken = Convert.ToInt32(oCmd.Parameters[oCmd.Parameters.Count - 1].Value); // the output @nToken, not the input of that name
                     cErrmsg = Convert.ToString(DBHelper.GetParameterValue(db, oCmd, "@cErrormsg"));
                     // On success the token is stored and any earlier message is cleared.
                     _list[i].inTokenNumber = nToken;

@@ -14,6 +14,7 @@ using System.Net.Http;
 using System.Web;
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
+using static BLL.bllBase;
 
 
 namespace BLL

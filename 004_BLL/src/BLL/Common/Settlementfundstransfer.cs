@@ -1,0 +1,94 @@
+// Its values are not in the source and were written for this build: column, table and file names are
+// their members' own names, but the client and bank-account columns, which getAccountNumber's query names.
+namespace BLL.Common
+{
+    public static class Settlementfundstransfer
+    {
+        public const string atombanktable = "atombanktable";
+        public const string atomchequecolumn = "cChequeno";
+        public const string atomchequeno = "chequeno";
+        public const string atomfield06 = "atomfield06";
+        public const string atomfield14 = "atomfield14";
+        public const string atomfield20 = "atomfield20";
+        public const string atomfield21 = "atomfield21";
+        public const string atomfield23 = "atomfield23";
+        public const string atomfield24 = "atomfield24";
+        public const string atomfield25 = "atomfield25";
+        public const string atomfield26 = "atomfield26";
+        public const string atomfield27 = "atomfield27";
+        public const string atomfield29 = "atomfield29";
+        public const string atomfield30 = "atomfield30";
+        public const string atomfield31 = "atomfield31";
+        public const string atomfield32 = "atomfield32";
+        public const string atomfield33 = "atomfield33";
+        public const string atomfield34 = "atomfield34";
+        public const string atomfield35 = "atomfield35";
+        public const string atomfield36 = "atomfield36";
+        public const string atomfield37 = "atomfield37";
+        public const string atomfield38 = "atomfield38";
+        public const string atomfield39 = "atomfield39";
+        public const string atomfield40 = "atomfield40";
+        public const string atomfield41 = "atomfield41";
+        public const string atomfield42 = "atomfield42";
+        public const string atomfield43 = "atomfield43";
+        public const string atomfield44 = "atomfield44";
+        public const string bankaccountnumber = "bankaccountnumber";
+        public const string bankcode = "Acbkcd";
+        public const string cAccountnumber = "cAccountnumber";
+        public const string cbankname = "cbankname";
+        public const string CBankName = "CBankName";
+        public const string cBRCODE = "cBRCODE";
+        public const string ccardnumber = "ccardnumber";
+        public const string CClientCode = "CClientCode";
+        public const string CClientName = "CClientName";
+        public const string ccorporationcode = "ccorporationcode";
+        public const string cdescription = "cdescription";
+        public const string CDISCRIMINATOR = "CDISCRIMINATOR";
+        public const string cdraweeacctno = "cdraweeacctno";
+        public const string cdrawerdescription = "cdrawerdescription";
+        public const string CDTxnDate = "CDTxnDate";
+        public const string cemitenure = "cemitenure";
+        public const string cfirmcode = "cfirmcode";
+        public const string chequeimage = "chequeimage";
+        public const string chequeno = "chequeno";
+        public const string cifsccode = "cifsccode";
+        public const string clicbkcode = "clicbkcode";
+        public const string clientcode = "StrCod";
+        public const string clientname = "StrNam";
+        public const string clocationdescription = "clocationdescription";
+        public const string clocationname = "clocationname";
+        public const string cmerchantname = "cmerchantname";
+        public const string cmerchanttxnid = "cmerchanttxnid";
+        public const string CMERCHANTTYPE = "CMERCHANTTYPE";
+        public const string cpickuplocationcode = "cpickuplocationcode";
+        public const string cproductcode = "cproductcode";
+        public const string cproductdescription = "cproductdescription";
+        public const string creconstatus = "creconstatus";
+        public const string croworcharacter = "BkAcAcNo";
+        public const string CSETTLEMENTDATE = "CSETTLEMENTDATE";
+        public const string cstatus = "cstatus";
+        public const string Ctxnstatus = "Ctxnstatus";
+        public const string CTxnType = "CTxnType";
+        public const string cvoucher = "cvoucher";
+        public const string cVouchervalue = "cVouchervalue";
+        public const string d_M_yyyy = "d/M/yyyy";
+        public const string dailyimergingstatus = "CLIENTCODE";
+        public const string datadegpaydate = "datadegpaydate";
+        public const string difference = "difference";
+        public const string icbankcode = "icbankcode";
+        public const string ndepositnumber = "ndepositnumber";
+        public const string NINSTRUMENTAMOUNT = "NINSTRUMENTAMOUNT";
+        public const string NMerchantID = "NMerchantID";
+        public const string npickuppointcode = "npickuppointcode";
+        public const string Product = "Product";
+        public const string requestamount = "requestamount";
+        public const string requestdate = "requestdate";
+        public const string ReturnValue = "ReturnValue";
+        public const string voucherno = "voucherno";
+        public const string VouchersCreated = "No vouchers created";
+        public const string yesbank = "yesbank";
+        public const string yesbankatombanktable = "yesbankatombanktable";
+        public const string yesbankdatatable = "yesbankdatatable";
+        public const string yesbankfile = "yesbankfile";
+    }
+}

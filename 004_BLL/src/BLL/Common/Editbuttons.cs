@@ -1,5 +1,4 @@
-// Its values are not in the source and were written for this build: the narration placeholders are
-// those BllAutoReconciliation's narrations use.
+// Its values are not in the source and were written for this build; the narration placeholders are BllAutoReconciliation's.
 namespace BLL.Common
 {
     public static class Editbuttons

@@ -1,5 +1,4 @@
-// Its values are not in the source and were written for this build: column, table and file names are
-// their members' own names, but the client and bank-account columns, which getAccountNumber's query names.
+// Its values are not in the source and were written for this build; names are the members' own but where getAccountNumber's query or modAtomBankReceipt names them.
 namespace BLL.Common
 {
     public static class Settlementfundstransfer

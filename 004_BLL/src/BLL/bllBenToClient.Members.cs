@@ -1,7 +1,8 @@
 using DAL;
 namespace BLL
 {
-    // The user and constructor every piece of bllBenToClient uses and no piece declares.
+    // The user and constructor every piece of bllBenToClient uses and no piece declares, and the
+    // report export that the contexts of bllBenToClient.5.cs call.
     public partial class bllBenToClient
     {
         public bllBenToClient(Model.modUser vCurrUserObj)
@@ -20,6 +21,17 @@ namespace BLL
         {
             string[] roles = new dalLDClassLibrary(this.CurrUserObj).RolesCheck("", Option, "");
             return (!string.IsNullOrEmpty(roles[1])).ToString();
+        }
+
+        /// <summary>
+        /// The report export the background save and export contexts of bllBenToClient.5.cs run:
+        /// writes the data set, with its schema, to the download folder as reportName.xml, as the
+        /// screen's other exports write theirs (XmlFileWriter). No file shows what the mode and the
+        /// two further numbers its callers pass (always 0) select, so the file is the same for each.
+        /// </summary>
+        private void ExportDataSet(System.Data.DataSet dataSet, string reportName, int mode, int firstOption, int secondOption)
+        {
+            XmlFileWriter.DataSetToXml(dataSet, reportName);
         }
 }
 }

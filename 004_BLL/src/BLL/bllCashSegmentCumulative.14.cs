@@ -38,7 +38,7 @@ namespace BLL
                     CSUBCODE = Table.Columns.Contains(MainBllIDataRow.CSUBCODE) ? bllBase.StringWithoutTrim(p_row[MainBllIDataRow.CSUBCODE], true) ?? "" : "",
                     NSETTLEMENT = Table.Columns.Contains(MainBllIDataRow.NSETTLEMENT) ? bllBase.Int32(p_row[MainBllIDataRow.NSETTLEMENT]) : 0,
                     DTRANSACTIONDATE = Table.Columns.Contains(MainBllIDataRow.DTRANSACTIONDATE) ? bllBase.DateTime(p_row[MainBllIDataRow.DTRANSACTIONDATE]) : DateTime.Now,
-                    EXPIRYDATE = Table.Columns.Contains(MainBllIDataRow.EXPIRYDATE) ? BLLConverter.GetNullableDateTime(p_row, MainBllIDataRow.EXPIRYDATE) : DateTime.Now,
+                    EXPIRYDATE = Table.Columns.Contains(MainBllIDataRow.EXPIRYDATE) ? BLLConverter.GetNullableDateTime(p_row, MainBllIDataRow.EXPIRYDATE).GetValueOrDefault() : DateTime.Now,
                     CTEAMLEADERCODE = Table.Columns.Contains(MainBllIDataRow.CTEAMLEADERCODE) ? bllBase.StringWithoutTrim(p_row[MainBllIDataRow.CTEAMLEADERCODE], true) ?? "" : "",
                     CINTRODUCERCODE = Table.Columns.Contains(MainBllIDataRow.CINTRODUCERCODE) ? bllBase.StringWithoutTrim(p_row[MainBllIDataRow.CINTRODUCERCODE], true) ?? "" : "",
                     NPURCHQTY = Table.Columns.Contains(MainBllIDataRow.NPURCHQTY) ? bllBase.Double(p_row[MainBllIDataRow.NPURCHQTY]) : 0,

@@ -3,7 +3,8 @@ using System.Data;
 namespace BLL
 {
     // The two helpers that pieces .13 to .17 call, taken out of bllCashSegmentCumulative.6.cs
-    // (which waits on DAL.dalCashSegmentCumulative), so one copy of each is built.
+    // (which waits on DAL.dalCashSegmentCumulative), so one copy of each is built; and the
+    // state of .14's mapper.
     public partial class bllCashSegmentCumulative
     {
         /// <summary>
@@ -25,6 +26,15 @@ namespace BLL
         public static double FormatNumber(double value, int Digit)
         {
             return bllBase.Double(value.ToString("n" + Digit));
+        }
+
+        // The state the row mapper of bllCashSegmentCumulative.14.cs reads, which no piece
+        // declares: the table its rows come from and the screen whose helpers it calls, as
+        // CashSegmentInclContext (bllCashSegmentCumulative.13.cs) holds them.
+        private sealed partial class CashSegmentContext
+        {
+            public bllCashSegmentCumulative Owner;
+            public System.Data.DataTable Table;
         }
     }
 }

@@ -21,23 +21,23 @@ namespace Model
         public string CTEAMLEADER { get; set; }
         public string CINTRODUCERCODE { get; set; }
         public string CRELATIONSHIPCODE { get; set; }
-        public string NSECAPPBENSTK { get; set; }
-        public string NAPPROVEDCOLLAT { get; set; }
-        public string NUNAPPROVEDCOLLAT { get; set; }
-        public string NCLIAPPPOASTOCK { get; set; }
-        public string NCLIUNAPPPOASTK { get; set; }
-        public string NNETLOANOS { get; set; }
-        public string NTOTALAPPSTK { get; set; }
-        public string NTOTALUNAPPSTK { get; set; }
-        public double NTOTALSTK { get; set; }
-        public string NAPPEXPOSURE { get; set; }
-        public string NTOTALEXPOSURE { get; set; }
-        public string NSECUNAPPBENSTK { get; set; }
-        public string NCASHMARGIN { get; set; }
-        public string NINTEREST { get; set; }
-        public string NLOANUTILISED { get; set; }
-        public string NTOTALLIMIT { get; set; }
-        public string NSECLEDBAL { get; set; }
+        public double? NSECAPPBENSTK { get; set; }
+        public double? NAPPROVEDCOLLAT { get; set; }
+        public double? NUNAPPROVEDCOLLAT { get; set; }
+        public double? NCLIAPPPOASTOCK { get; set; }
+        public double? NCLIUNAPPPOASTK { get; set; }
+        public double? NNETLOANOS { get; set; }
+        public double? NTOTALAPPSTK { get; set; }
+        public double? NTOTALUNAPPSTK { get; set; }
+        public double? NTOTALSTK { get; set; }
+        public double? NAPPEXPOSURE { get; set; }
+        public double? NTOTALEXPOSURE { get; set; }
+        public double? NSECUNAPPBENSTK { get; set; }
+        public double? NCASHMARGIN { get; set; }
+        public double? NINTEREST { get; set; }
+        public double? NLOANUTILISED { get; set; }
+        public double? NTOTALLIMIT { get; set; }
+        public double? NSECLEDBAL { get; set; }
         public string Cfamilyname { get; set; }
         public string Csubfamilyname { get; set; }
         public string Cdealername { get; set; }
@@ -63,10 +63,10 @@ namespace Model
         public string Czocode { get; set; }
         public string Czoname { get; set; }
         public string Cbranchname { get; set; }
-        public string NNBFCSECAPPBENSTK { get; set; }
-        public string NNBFCSECUNAPPBENSTK { get; set; }
-        public string NNBFCAPPROVEDCOLLAT { get; set; }
-        public string NNBFCUNAPPROVEDCOLLAT { get; set; }
+        public double? NNBFCSECAPPBENSTK { get; set; }
+        public double? NNBFCSECUNAPPBENSTK { get; set; }
+        public double? NNBFCAPPROVEDCOLLAT { get; set; }
+        public double? NNBFCUNAPPROVEDCOLLAT { get; set; }
         public string srno { get; set; }
         public string paymentdate { get; set; }
         public string receiptdate { get; set; }

@@ -343,7 +343,7 @@ namespace BLL
                             lcDetails.WriteXml(outputFile2, XmlWriteMode.WriteSchema);
                             DataTable lcTemp1 = new DataTable();
                             oL = new DALPaymentDetails(CurrUserObj);
-                            string FileMoveto = oL.Chequeexport(outputFile2, ocName, path, lcOwnCode, lcChqNo, tcRtgsFormat, demo2[0].tnUseTerminalcode, ref lcTemp1, demo2[0].tnDomainexport, Total_No_of_cheques);
+                            string FileMoveto = oL.Chequeexport(outputFile2, ocName, path, lcOwnCode, lcChqNo, tcRtgsFormat, demo2[0].tnUseTerminalcode, out lcTemp1, demo2[0].tnDomainexport, Total_No_of_cheques);
                             bool IsCompressRequired = false;
                             string pathHDF = !string.IsNullOrWhiteSpace(bllBase.WebConfigVal(CurrUserObj, "FILEUPLOADPATH")) ? bllBase.WebConfigVal(CurrUserObj, "FILEUPLOADPATH") : TransTable.FORCONFIGPATH;
                             foreach (DataRow dr in lcTemp1.Rows)

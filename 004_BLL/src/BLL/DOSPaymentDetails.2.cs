@@ -212,10 +212,10 @@ namespace BLL
                     else if (t == 1)
                         sb.Append(words11[u]);
                     else
-                        sb.Append(words21[t - 2] + words0[u]);
+                        sb.Append(words21[t - 2] + " " + words0[u]);
                 }
                 if (i != 0)
-                    sb.Append(words1[i - 1]);
+                    sb.Append(" " + words1[i - 1] + " ");
 
                 // With paise present every "and" is stripped on each pass, leaving the double
                 // spaces where it stood.
@@ -241,7 +241,7 @@ namespace BLL
             {
                 sb.Append(" Paise Only");
             }
-            return sb.ToString().TrimEnd();
+            return System.Text.RegularExpressions.Regex.Replace(sb.ToString(), " +", " ").TrimEnd();
         }
 
         private string AppendRepeated(int intspace, string lsstr)

@@ -49,8 +49,7 @@ namespace BLL
         {
             DataTable dt = new DataTable();
             dalCashEquivalents objDAL = new dalCashEquivalents(CurrUserObj);
-            string stdetails = objDAL.QuiryCashEquilant(lcClienCode, lcExchCode, lcGroupCode, lnProductCode, OptionName);
-            dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(stdetails);
+            dt = objDAL.QuiryCashEquilant(lcClienCode, lcExchCode, lcGroupCode, lnProductCode, OptionName);
 
             List<CollateralDetailSC> mlst = FillCollateralDetailSC(dt);
 
@@ -83,7 +82,7 @@ namespace BLL
                          NINSTNUMBER = vDataTable.Columns.Contains("NINSTNUMBER") ? bllBase.String(rw["NINSTNUMBER"]) : "",
                          DINSTDATE = vDataTable.Columns.Contains("DINSTDATE") ? bllBase.DateTime(rw["DINSTDATE"]) : (DateTime?)bllBase.DateTime(DateTime.Today),
                          NCOLLVALUE = vDataTable.Columns.Contains("NCOLLVALUE") ? bllBase.Double(rw["NCOLLVALUE"]) : 0,
-                         DEXPIRYDATE = (bllBase.DateTime(rw["DEXPIRYDATE"]) == Convert.ToDateTime("31/12/2040") ? ParsedDate : Convert.ToDateTime(rw["DEXPIRYDATE"])),
+                         DEXPIRYDATE = (bllBase.DateTime(rw["DEXPIRYDATE"]) == DateTime.ParseExact("31/12/2040", "dd/MM/yyyy", null) ? ParsedDate : Convert.ToDateTime(rw["DEXPIRYDATE"])),
                          CISSUEBANK = vDataTable.Columns.Contains("CISSUEBANK") ? bllBase.String(rw["CISSUEBANK"]) : string.Empty,
                          NESTVALUE = vDataTable.Columns.Contains("NESTVALUE") ? bllBase.Double(rw["NESTVALUE"]) : 0,
                          CCOLLATERALREMARKS = vDataTable.Columns.Contains("CCOLLATERALREMARKS") ? bllBase.String(rw["CCOLLATERALREMARKS"]) : string.Empty,
@@ -138,8 +137,7 @@ namespace BLL
         {
             DataTable dt = new DataTable();
             dalCashEquivalents objDAL = new dalCashEquivalents(CurrUserObj);
-            string stdetails = objDAL.getCompanyDetails(tcMainstring);
-            dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(stdetails);
+            dt = objDAL.getCompanyDetails(tcMainstring);
 
             List<MarketRateSC> mlst = FillMarketSC(dt);
 

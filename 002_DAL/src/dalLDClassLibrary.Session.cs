@@ -48,13 +48,16 @@ namespace DAL
         /// <summary>
         /// Writes one entry of the user's activity to OPTIONHISTORY, as the three-argument
         /// overload does: the firm and user, the main menu, the option and its number, the login
-        /// address and the operation; returns the rows written. With blnEntireoption (the caller's
-        /// KillSession) the session is closed afterwards.
+        /// address and the operation; returns the rows written. The session is opened again where an
+        /// earlier call closed it, as Ld_Datatable does; with blnEntireoption (the caller's
+        /// KillSession) it is closed afterwards.
         /// </summary>
         public int OptionHistory(string MainMenu, string MenuName, int nAspUniqueid, string OperationType = "V", string Exchange = "", string Booktypecode = "", double Settlement = 0, bool blnEntireoption = true, int OptionCalled = 1)
         {
             try
             {
+                if (cb4c2e49d99991bd941af79c0ce3d649d.gcConn.State != System.Data.ConnectionState.Open)
+                    cb4c2e49d99991bd941af79c0ce3d649d.gcConn.Open();
                 using (Oracle.ManagedDataAccess.Client.OracleCommand loCmd = cb4c2e49d99991bd941af79c0ce3d649d.gcConn.CreateCommand())
                 {
                     loCmd.CommandText = "Insert into OPTIONHISTORY values (SYSDATE,USER,:firm,:usr,:mainmenu,:menu,:aspid,:ip,:operation,'')";

@@ -1,6 +1,6 @@
 namespace BLL
 {
-    /// <summary>Values not in the source, written for this build: the payment details screen's captions, firm codes, export criteria, file names, formats and folders (files under the download folder, named after the member; dates as the screen's own "ddMMyyyy_hhmmss").</summary>
+    /// <summary>Values not in the source, written for this build: the payment details screen's captions, firm codes, export criteria, file names, formats and folders (files under the download folder, named after the member; dates as the screen's own "ddMMyyyy_hhmmss"; the cheque list's columns, those DALPaymentDetails.getChequeDetails selects).</summary>
     public static class TransTable
     {
         public const string FOpen = ".log";
@@ -11,8 +11,8 @@ namespace BLL
         public const string ADOLOGFILE = "ADOLOGFILE";
         public const string Heading_Unique_file = "Heading_Unique_file";
         public const string Details = "Details";
-        public const string CCHEQUE = "CCHEQUE";
-        public const string CCHEQUEPRINT = "CCHEQUEPRINT";
+        public const string CCHEQUE = "CHEQUENUMBER";
+        public const string CCHEQUEPRINT = "PARTICULARSHEADING";
         public const string T = "T";
         public const string RTGS_modbank = "RTGS";
         public const string NEFT_modbank = "NEFT";

@@ -1,0 +1,35 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The bank statement import screen: the list of own bank accounts to import for.</summary>
+    [Collection("OracleStandIn")]
+    public class BankRecoImportTests
+    {
+        // Accounts come sorted by their account code, each with today's statement file of its own
+        // code attached; an account without a bank of its own is listed under "BANKNAME".
+        [Fact]
+        public void ListSortsTheAccountsAndAttachesTodaysStatementFile()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select * from clientmaster", Given.Table(new[] { "cownname", "cabccode" },
+                new object[] { "HDFC01", "B200" }, new object[] { "ICIC01", "A100" }));
+            OracleStandIn.Load("select * from exchfilenames", Given.Table(new[] { "cownname", "NEWFILENAME", "CATYPE" },
+                new object[] { "HDFC01 ", "hdfc_stmt.xls ", "EXCEL" }));
+
+            List<BankRecoImportSC> accounts = Given.Unpack<BankRecoImportSC>(new bllBankRecoImport(Given.User()).getBankrecoimportDetail("PHILIPPINES"), 0);
+
+            Assert.Equal(new[] { "ICIC01", "HDFC01" }, accounts.Select(a => a.OOWNCODE).ToArray());
+            Assert.Equal("hdfc_stmt.xls", accounts[1].CFILENAME);
+            Assert.Null(accounts[0].CFILENAME);
+            Assert.All(accounts, a => Assert.Equal("BANKNAME", a.CBANKNAME));
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("FROM BANKRECOLOOKUP WHERE CCOUNTRY <> 'TURKEY'"));
+        }
+    }
+}

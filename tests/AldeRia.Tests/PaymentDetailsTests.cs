@@ -1,0 +1,36 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The payment details screen's cheque print.</summary>
+    [Collection("OracleStandIn")]
+    public class PaymentDetailsTests
+    {
+        // A cheque leaf: its number on a plain cheque, the date, the payee, the amount in words
+        // and in figures, the firm to sign for and a form feed; the payment is then marked printed.
+        [Fact]
+        public void ChequePrintWritesTheLeafAndMarksThePayment()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM FIRMMASTER", Given.Table(new[] { "PRINTNAME" }, new object[] { "ALDERIA SECURITIES" }));
+            XmlFileWriter.ListToXml(new List<PaymentDetailsSC> { new PaymentDetailsSC { OOWNCODE = "HDFC01", CCHEQUENO = "000123", CVOUCHERNUMBER = "PV001",
+                DTRANSACTIONDATE = new DateTime(2026, 4, 2), CCHEQUEPRINTNAME = "ASHA TRADERS", NDEBITAMOUNT = 12500 } }, "paymentdetailstests_cheques");
+            DOSPaymentDetails print = new DOSPaymentDetails(Given.User()) { tcOutputfile = "paymentdetailstests_cheque.txt" };
+
+            print.PrintChequeBody(bllBase.getDownloadPath("") + "paymentdetailstests_cheques.xml", "Post Print.V2", "1", "0", "0", "HDFC01");
+
+            string[] lines = File.ReadAllLines(bllBase.getDownloadPath("") + "paymentdetailstests_cheque.txt");
+            Assert.Equal(new[] { "     000123", "".PadLeft(60) + "02/04/2026", "", "".PadLeft(10) + "ASHA TRADERS",
+                "".PadLeft(15) + "Twelve Thousand Five Hundred Rupees Only", "     ", "     ", "".PadLeft(55) + "**12500.00", "",
+                "".PadLeft(50) + "For ALDERIA SECURITIES", "\f" }, lines);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("SET C.ACCOUNTTYPEPAYMENT = 'PM'") && r.CommandText.Contains("C.CASHBANKNO = 'PV001'"));
+        }
+    }
+}

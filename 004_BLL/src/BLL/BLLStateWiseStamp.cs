@@ -230,7 +230,7 @@ namespace BLL
         {
             string retErr = new DAL.DALStateWiseStamp(currUserObj).getGenerateJvInvoicenumber(tcState, tcFromDate, tcToDate);
             string display = string.Empty;
-            if (DAL.ErrorHelper.HasError(retErr, out display))
+            if (retErr != "Info~Record Updated Successfully" && DAL.ErrorHelper.HasError(retErr, out display))
             {
                 throw new Exception(display);
             }          

@@ -190,9 +190,9 @@ namespace BLL
         {
             string SQL = new dalChqRetDetails(CurrUserObj).SaveChqRetDetails(list, param);
             string strMessage = string.Empty;
-            // The DAL returns a message string, and an error in it is raised as an exception.
-            // Otherwise the message is passed back to the caller.
-            if (ErrorHelper.HasError(SQL, out strMessage))
+            // The DAL reports a good save as "Data saved successfully"; any other message is
+            // raised as an exception. Otherwise the message is passed back to the caller.
+            if (SQL != "Data saved successfully" && ErrorHelper.HasError(SQL, out strMessage))
                 throw new Exception(strMessage);
             return strMessage;
 

@@ -519,7 +519,8 @@ namespace BLL
         {
             string ReturnString = new DAL.dalClientMasterBrokerage(CurrUserObj).GetBrokUpdate(vUccParam, UserAction);
             string vError = string.Empty;
-            if (DAL.ErrorHelper.HasError(ReturnString, out vError))
+            // The DAL reports a good update as "True".
+            if (ReturnString != "True" && DAL.ErrorHelper.HasError(ReturnString, out vError))
             {
                 throw new Exception(vError);
             }

@@ -100,7 +100,7 @@ namespace BLL
             // An error is reported as a string from the data layer, not as an exception. HasError
             // pulls the message out, and it is then thrown so callers only get a return on
             // success. On success the returned message is the empty string.
-            if (DAL.ErrorHelper.HasError(result, out lcErrorMessage))
+            if (result != "Done" && DAL.ErrorHelper.HasError(result, out lcErrorMessage))
             {
                 throw new Exception(lcErrorMessage);
             }
@@ -415,7 +415,7 @@ String tcAction
 
             // The same rule applies as for the depository update: a failure string from the data
             // layer is raised as an exception, and success returns the empty string.
-            if (DAL.ErrorHelper.HasError(result, out lcErrorMessage))
+            if (result != "Done" && DAL.ErrorHelper.HasError(result, out lcErrorMessage))
             {
                 throw new Exception(lcErrorMessage);
             }

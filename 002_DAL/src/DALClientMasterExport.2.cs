@@ -326,7 +326,8 @@ namespace DAL
 
             lcError = llbDatabase.gcErrormessage;
 
-            if (ErrorHelper.HasError(lcError)) throw new Exception(lcError);
+            // The Prideren export reports a good run as "Processed Record Count: " and the count.
+            if (!lcError.StartsWith("Processed Record Count: ") && ErrorHelper.HasError(lcError)) throw new Exception(lcError);
             return dttable;
         }
         public DataTable btstinfo(string tcFilepath, int tnEntireclient, string tcClientlike, int tnOnlyactiveclient, string tcFirmfilter, out string tcbtstfile, string tcVersionnumber, int tnTimeselection, DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirm, bool tlPriderenfile, int tnIgnoreProvider)

@@ -130,10 +130,10 @@ namespace BLL
                             select new SpanPickup
                             {
                                 cChargeCode = bllBase.String(row["cChargeCode"], true),
-                                EXCHCODE = bllBase.String(row["EXCHCODE"], true),
-                                cInitialMargin = (bllBase.Int32(row["cInitialMargin"]) == 0 ? "SPAN" : "STNDLONE"),
-                                cMTMMargin = (bllBase.Int32(row["cMTMMargin"]) == 0 ? "SPAN" : "STNDLONE"),                                   
-                                NROWNUMBER = bllBase.Int64(row["NROWNUMBER"])
+                                EXCHCODE = bllBase.String(row["cExchid"], true),
+                                cInitialMargin = (bllBase.Int32(row["nInitialMargin"]) == 0 ? "SPAN" : "STNDLONE"),
+                                cMTMMargin = (bllBase.Int32(row["nMTMMargin"]) == 0 ? "SPAN" : "STNDLONE"),                                   
+                                NROWNUMBER = bllBase.Int64(row["RNO"])
 
                             }).ToList();
             }
@@ -163,7 +163,7 @@ namespace BLL
                            select new SpanPickup
                            {
                                cChargeCode = bllBase.String(row["cChargeCode"], true),
-                               NROWNUMBER = bllBase.Int64(row["NROWNUMBER"])
+                               NROWNUMBER = bllBase.Int64(row["RNO"])
                            }).ToList();
 
             }

@@ -82,6 +82,9 @@ namespace Model
         public int NPRIDERENFILE { get; set; }
         public bool Nselect { get; set; }
         public string TrType { get; set; }
+        public string Year { get; set; }
+        public int NAPPCOLHAIRCUT { get; set; }
+        public int NT2TSCRIP { get; set; }
         public string cSubmember { get; set; }
         public string cCMFlag { get; set; }
         public string cSegment { get; set; }

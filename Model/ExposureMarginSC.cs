@@ -7,7 +7,7 @@ namespace Model
         public string Title { get; set; }
         public string ISIN { get; set; }
         public string Unique_Scrip_Name { get; set; }
-        public string Exposure_Margin { get; set; }
+        public decimal Exposure_Margin { get; set; }
         public int NSRNO { get; set; }
         public string CSYMBOL { get; set; }
         public double NMARKPOSITION { get; set; }

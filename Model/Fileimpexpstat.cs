@@ -21,10 +21,10 @@ namespace Model
         public string cModulename { get; set; }
         public string cexchcode { get; set; }
         public string cexchfunc { get; set; }
-        public string iline { get; set; }
+        public decimal? iline { get; set; }
         public string csonline { get; set; }
         public string cactive { get; set; }
         public string cmessage { get; set; }
-        public string actiondate { get; set; }
+        public DateTime? actiondate { get; set; }
     }
 }

@@ -12,6 +12,7 @@ namespace Model
         public double NGROSSBROK { get; set; }
         public double NSUBBROKERAGE { get; set; }
         public double NNETBROKERAGE { get; set; }
+        public string scripname { get; set; }
         public string AsondateTime { get; set; }
         public string scripcode { get; set; }
         public string stockcode { get; set; }
@@ -21,24 +22,24 @@ namespace Model
         public string symbol { get; set; }
         public string exp_date { get; set; }
         public string option_type { get; set; }
-        public string strike_price { get; set; }
-        public string open_int { get; set; }
-        public string Last_trading_price { get; set; }
-        public string Duration { get; set; }
-        public string quoteval { get; set; }
-        public string closeval { get; set; }
-        public string Percentchang { get; set; }
+        public double strike_price { get; set; }
+        public double open_int { get; set; }
+        public double Last_trading_price { get; set; }
+        public double Duration { get; set; }
+        public double quoteval { get; set; }
+        public double closeval { get; set; }
+        public double Percentchang { get; set; }
         public string V_20Day { get; set; }
-        public string opens { get; set; }
-        public string highs { get; set; }
-        public string lows { get; set; }
-        public string prevoid { get; set; }
-        public string Avg { get; set; }
-        public string totqty_traded { get; set; }
-        public string totval_traded { get; set; }
-        public string best_buyqty { get; set; }
-        public string best_buyrate { get; set; }
-        public string best_sellqty { get; set; }
-        public string best_sellrate { get; set; }
+        public double opens { get; set; }
+        public double highs { get; set; }
+        public double lows { get; set; }
+        public double prevoid { get; set; }
+        public double Avg { get; set; }
+        public double totqty_traded { get; set; }
+        public double totval_traded { get; set; }
+        public int best_buyqty { get; set; }
+        public double best_buyrate { get; set; }
+        public int best_sellqty { get; set; }
+        public double best_sellrate { get; set; }
     }
 }

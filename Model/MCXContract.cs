@@ -14,32 +14,32 @@ namespace Model
         public int NLOT_QUANTITY { get; set; }
         public decimal NTICK_SIZE { get; set; }
         public string CBASEVALUE { get; set; }
-        public string NPLOT_PRICE { get; set; }
-        public string NBASEVALUE { get; set; }
-        public string NDELTA { get; set; }
-        public string NPRICE_FACTOR { get; set; }
+        public int NPLOT_PRICE { get; set; }
+        public int NBASEVALUE { get; set; }
+        public int NDELTA { get; set; }
+        public int NPRICE_FACTOR { get; set; }
         public string CTREATEON { get; set; }
         public string CDELETEflag { get; set; }
         public string Productcode { get; set; }
         public string dclosedate { get; set; }
         public string CHABEVENT { get; set; }
         public bool LEVENT { get; set; }
-        public string ILOT1 { get; set; }
-        public string ILOT2 { get; set; }
+        public int ILOT1 { get; set; }
+        public int ILOT2 { get; set; }
         public bool IISFIRSTLOT { get; set; }
-        public string WARNINGLIMIT { get; set; }
-        public string MARGIN1 { get; set; }
-        public string MARGIN2 { get; set; }
-        public string MARGIN3 { get; set; }
+        public int WARNINGLIMIT { get; set; }
+        public int MARGIN1 { get; set; }
+        public int MARGIN2 { get; set; }
+        public int MARGIN3 { get; set; }
         public int VALLAN { get; set; }
         public string GROUPCODE { get; set; }
         public string EXCHCODE { get; set; }
-        public string NSPAN_SPRD_CHRG_LEG { get; set; }
-        public string IBSEPROCESS { get; set; }
+        public int NSPAN_SPRD_CHRG_LEG { get; set; }
+        public int IBSEPROCESS { get; set; }
         public string DTM { get; set; }
         public string COPERATION { get; set; }
-        public string NHIGHPRICE { get; set; }
-        public string NLOWPRICE { get; set; }
+        public int NHIGHPRICE { get; set; }
+        public int NLOWPRICE { get; set; }
         public decimal NFREEZLIMIT { get; set; }
         public string NPRICE_UNIT { get; set; }
         public string NPRICE_QUOTE_UNIT { get; set; }

@@ -5,10 +5,11 @@ namespace Model
     /// <summary>ModelIequateScheduler: the values DAL and BLL set and read on it.</summary>
     public class ModelIequateScheduler
     {
+        public string PLANT_ID { get; set; }
         public string FIRMNO { get; set; }
         public string CLIENT_CODE { get; set; }
         public string DELETE_FLAG { get; set; }
-        public string ITYPE { get; set; }
+        public int ITYPE { get; set; }
         public string NSEODIN { get; set; }
         public string NCDXFut { get; set; }
         public string MCX { get; set; }

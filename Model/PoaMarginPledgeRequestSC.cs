@@ -23,6 +23,8 @@ namespace Model
         public string TASSOCIATE { get; set; }
         public DateTime DREQUESTDATE { get; set; }
         public string CCLIENTCODE { get; set; }
+        public string CCLIENTABBR { get; set; }
+        public string FIBSACCT { get; set; }
         public string CCLIENTNAME { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }

@@ -14,5 +14,8 @@ namespace BLL
         }
 
         private modUser CurrUserObj { get; set; }
+
+        // The scheduler's log, in the download folder (AppendLogLine): a file name not in the source, named after the member.
+        private const string logFileName = "logFileName.txt";
     }
 }

@@ -142,7 +142,7 @@ namespace BLL
             WriteToErrorLog(DateTime.Today.ToString(), "", "InsertEquateSpanfiledetails-09", "", "");
             // A scheduled run (Option null) passes the code returned by getExchangeCode. Any other
             // Option passes the caller's raw ExchangeCode.
-            string strMessage = new DAL.DALIequateScheduler(CurrUserObj).InsertEquateSpanfiledetails(Getfiledirectory.DirPath, filename3, filename, filename1, filename2, filename4, fname, Option == null ? ExchangeCode1 : ExchangeCode, path, filename5, dttransaction, infinalfile, Option);
+            string strMessage = new DAL.DALIequateScheduler(CurrUserObj).InsertEquateSpanfiledetails(Getfiledirectory.DirPath, filename3, filename, filename1, filename2, filename4, fname, Option == null ? ExchangeCode1 : ExchangeCode, new GetDirPath { DirPath = path }, filename5, dttransaction, infinalfile, Option);
             WriteToErrorLog(DateTime.Today.ToString(), "", "InsertEquateSpanfiledetails-10", "", "");
             return strMessage;
 

@@ -58,6 +58,20 @@ namespace BLL
         public const string UNREACHABLE_URL_ = "Unreachable URL : ";
         public const string EMP_ALLOCENT_CNF_ISSUE = "Allocation setting missing in configuration";
 
+
+        // The span scheduler's exchange identifiers (BLLIequateScheduler.2), compared with the participant code DALIequateScheduler.getExchangeCode reads: each holds its own name.
+        public const string C_NSEODIN = "NSEODIN";
+        public const string C_NCDXFut = "NCDXFut";
+        public const string C_NCDXOPT = "NCDXOPT";
+        public const string C_MCXODIN = "MCXODIN";
+        public const string C_MCXCDS = "MCXCDS";
+        public const string C_NSEC = "NSEC";
+        public const string C_BSEODIN = "BSEODIN";
+        // Its log messages, which hold no text, and the date format the given code writes dates with.
+        public const string C_AccessingIEquateService = "";
+        public const string C_ExchangeNotProvided = "";
+        public const string C_DateFormatDDMMYYYY = "dd/MM/yyyy";
+
         public enum Option_Type
         {
             Master = 1,

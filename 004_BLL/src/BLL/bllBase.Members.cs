@@ -45,5 +45,11 @@ namespace BLL
         {
             WriteLog(FileName, Message, ".log", cLogDateHeader, cNormalTextOnNewLine);
         }
-}
+
+        /// <summary>A setting of the host's configuration, read under its own name (null when absent).</summary>
+        public static string GetSetting(string tcName)
+        {
+            return System.Configuration.ConfigurationManager.AppSettings[tcName];
+        }
+    }
 }

@@ -126,5 +126,14 @@ namespace BLL
         public const string C_BLANK = "";
         public const string C_INPUTFIELD = "~";
 
-}
+
+        /// <summary>
+        /// A number setting of the host's configuration, read under its own name; tcField names
+        /// the part of it read (its value). An absent setting gives 0.
+        /// </summary>
+        public static int ConfigValue(string tcName, string tcField)
+        {
+            return Convert.ToInt32(System.Configuration.ConfigurationManager.AppSettings[tcName]);
+        }
+    }
 }

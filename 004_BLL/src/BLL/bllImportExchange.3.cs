@@ -74,6 +74,7 @@ namespace BLL
 
                 #region Upload All other Files and Export
                 List<Task> lstTask = new List<Task>();
+                importContext = new ImportContext { Owner = this, Records = lstExch, FileName = OptionName, OrderDetails = lstOrder, Containers = lstContainer, DownloadPaths = lstPoadocFile };
 
                 // One task per entry, including unselected ones, since no Nselect check is made
                 // here. The index is passed as task state instead of being captured, so each task
@@ -223,7 +224,7 @@ namespace BLL
                 }
 
                 #region "CD_TRANS_ARCHIVAL -  HISTORY"
-                new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("SYSTEM", sOperationName + " DATE " + lstExch.DOPDATE.ToString("dd/MM/yyyy HH:mm:ss"), operationId, "AUTO_IBGLOGIN", "", "", 0, true);
+                new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("SYSTEM", sOperationName + " DATE " + lstExch.DOPDATE?.ToString("dd/MM/yyyy HH:mm:ss"), operationId, "AUTO_IBGLOGIN", "", "", 0, true);
 
                 #endregion
 
@@ -240,7 +241,7 @@ namespace BLL
                 importExchangeDal = new dalImportExchange(CurrUserObj);
                 // A member code is passed only for the Eurex option. Other options send an empty
                 // string.
-                strResult = importExchangeDal.ImportExchange(lstExch.EXCHCODE, lstExch.OPERATION, lstExch.GROUPNAME, lstExch.GROUPCODE, lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, 0, lstExch.tcOriginalPath, ref dtBulk, lstExch.DEXCUTIONDT, ((Option == "IMP_BOLLORE_EUREX")) ? lstExch.MemberCode : "", null);
+                strResult = importExchangeDal.ImportExchange(lstExch.EXCHCODE, lstExch.OPERATION, lstExch.GROUPNAME, lstExch.GROUPCODE, lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, 0, lstExch.tcOriginalPath, out dtBulk, string.IsNullOrEmpty(lstExch.DEXCUTIONDT) ? (DateTime?)null : Convert.ToDateTime(lstExch.DEXCUTIONDT), ((Option == "IMP_BOLLORE_EUREX")) ? lstExch.MemberCode : "", null);
                 ReleaseDataAccess();
 
                 string errflag = string.Empty;
@@ -286,7 +287,7 @@ namespace BLL
                     importExchangeDal = new dalImportExchange(CurrUserObj);
                     // Unlike the order import, this passes DOPDATE as the date and does not pass a
                     // member code.
-                    strResult = importExchangeDal.ImportExchange(lstExch.EXCHCODE, lstExch.OPERATION, lstExch.GROUPNAME, lstExch.GROUPCODE, lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, 0, lstExch.tcOriginalPath, ref dtBulk, lstExch.DOPDATE);
+                    strResult = importExchangeDal.ImportExchange(lstExch.EXCHCODE, lstExch.OPERATION, lstExch.GROUPNAME, lstExch.GROUPCODE, lstExch.VALLAN, lstExch.CSEGMENTPERMITTED, lstExch.NEWFILENAME, Path, Option, 0, lstExch.tcOriginalPath, out dtBulk, lstExch.DOPDATE);
 
                     DisposeDataTable(ref dtBulk);
 
@@ -347,7 +348,7 @@ namespace BLL
 
                 BLLIequateScheduler objcrffj = new BLLIequateScheduler(CurrUserObj);
                 strResult = objcrffj.InsertEquateSpanfiledetails(arrplitFileName, exchSpanMargin.EXCHCODE,
-                         exchSpanMargin.DOPDATE, nInsertFlag, "CDSL");
+                         exchSpanMargin.DOPDATE, nInsertFlag, "Span");
 
                 string errflag = string.Empty;
                 if (DAL.ErrorHelper.HasError(strResult, out errflag))
@@ -442,7 +443,7 @@ namespace BLL
                 int isCheckTableLock = 0;
                 // A zero status means the table is locked. The entry is then flagged and skipped
                 // with no upload or import.
-                isCheckTableLock = new DAL.dalLDClassLibrary(CurrUserObj).checklockstatus("Continue Batch", lstExch.EXCHCODE, lstExch.GROUPCODE, lstExch.VALLAN, "CDS");
+                isCheckTableLock = new DAL.dalLDClassLibrary(CurrUserObj).checklockstatus("Continue Batch", lstExch.EXCHCODE, lstExch.GROUPCODE, lstExch.VALLAN, "CDS", DateTime.MinValue, false);
 
                 if (isCheckTableLock == 0)
                 {
@@ -463,9 +464,9 @@ namespace BLL
                     strResult = importExchangeDal.ImportVarMargin(lstExch.EXCHCODE,
                         lstExch.OPERATION, lstExch.GROUPNAME, lstExch.NEWFILENAME,
                         DirPath.ToString(), Convert.ToDateTime(lstExch.DOPDATE),
-                        lstExch.NVALUFACTR, lstExch.NMUTUALFUNDHC,
-                        lstExch.NAPPCOLHAIRCUT, lstExch.NEXCHHAIRCUT, lstExch.NT2TSCRIP
-                        , lstExch, ref tblResult);
+                        Convert.ToDouble(lstExch.NVALUFACTR), Convert.ToInt32(lstExch.NMUTUALFUNDHC),
+                        lstExch.NAPPCOLHAIRCUT, Convert.ToInt32(lstExch.NEXCHHAIRCUT), lstExch.NT2TSCRIP
+                        , lstExch, out tblResult);
 
                     ReleaseDataAccess();
 

@@ -64,7 +64,7 @@ namespace BLL
             try
             {
                 dalImportExchange _dalImportExchange = new dalImportExchange(CurrUserObj);
-                _ds = _dalImportExchange.focloseout(_foclose.COOWNCODE, _foclose.CSCRIPCODE, DtransctionDate, "", _foclose.EXCHCODE, _foclose.GROUPCODE, _foclose.VALLAN, Convert.ToString(bllBase.getDownloadPath()), _foclose.NSEPERATEFILE, _foclose.TRFEXCHCODE, _foclose.tcOption, _foclose.tnClearingmember, _foclose.OPERATION, _foclose.TRFGROUPCODE);
+                _ds = _dalImportExchange.focloseout(_foclose.COOWNCODE, _foclose.CSCRIPCODE, DtransctionDate, "", _foclose.EXCHCODE, _foclose.GROUPCODE, _foclose.VALLAN, Convert.ToString(bllBase.getDownloadPath()), _foclose.NSEPERATEFILE, _foclose.TRFEXCHCODE, _foclose.tcOption, Convert.ToInt32(_foclose.tnClearingmember), _foclose.OPERATION, _foclose.TRFGROUPCODE);
                 _dalImportExchange.Dispose();
                 _dalImportExchange = null;
 

@@ -59,9 +59,9 @@ namespace BLL
                     foreach (DataRow row in dt.Rows)
                     {
                         var msg = "Please execute Client Margin Pledge/ Re-pledge for the obligation data as received";
-                        msg = msg + Convert.ToString(row["INSTRUCTING PARTY CM_SPONSOR BO ID"]) + " dated " + _listExpDem[0].DEXCUTIONDT.ToString("dd/MM/yyyy") + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(805840);
+                        msg = msg + Convert.ToString(row["INSTRUCTING PARTY CM_SPONSOR BO ID"]) + " dated " + Convert.ToDateTime(_listExpDem[0].DEXCUTIONDT).ToString("dd/MM/yyyy") + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(805840);
 
-                        new bllWhatsapp(CurrUserObj).SendwhatsApp1(System.Convert.ToString(row["ISIN code"]), "", msg, Convert.ToString(row["CLIENT ID"]), _listExpDem[0].DEXCUTIONDT, Convert.ToString(row["TYPE OF PLEDGE TM_CM OBLIGATION"]));
+                        new bllWhatsapp(CurrUserObj).SendwhatsApp1(System.Convert.ToString(row["ISIN code"]), "", msg, Convert.ToString(row["CLIENT ID"]), Convert.ToDateTime(_listExpDem[0].DEXCUTIONDT), Convert.ToString(row["TYPE OF PLEDGE TM_CM OBLIGATION"]));
                     }
                 }
                 // This option always ends by throwing, even after every message was sent. It never
@@ -76,7 +76,7 @@ namespace BLL
                 if (ExpDem.Nselect)
                 {
                     PledgeType = ExpDem.PledgeMethod.Trim();
-                    ExecutionDate = ExpDem.DEXCUTIONDT;
+                    ExecutionDate = Convert.ToDateTime(ExpDem.DEXCUTIONDT);
                     strFIBSCode = ExpDem.FIBSACCT;
 
                     dsCommExchMarginFile = LoadPledgeSetup(ExpDem, OptionName);

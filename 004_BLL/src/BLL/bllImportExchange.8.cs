@@ -69,7 +69,7 @@ namespace BLL
                     DataTable dtCollection = new dalLDClassLibrary(CurrUserObj).getSampleFileFields("FromImportOptionMargin");
                     SampleObj = bllCommon.FillSampleFiles(dtCollection);
                 }
-                DataTable dtImportMargin = new dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, tbName);
+                DataTable dtImportMargin = new dalMarginMoney(CurrUserObj).getExchfilename("", DateTime.Now, tbName, "", "", "", 0);
                 if (dtImportMargin != null && dtImportMargin.Rows.Count > 0)
                 {
                     foreach (DataRow dr in dtImportMargin.Rows)
@@ -77,7 +77,7 @@ namespace BLL
                         // Copies each stored file directory onto the matching exchange row; rows
                         // with no match keep their directory, and with duplicate codes the last
                         // row read wins.
-                        var selRow = dataExchMstObj.Where(item => item.EXCHCODE == dr.Field<string>("CEXCHCODE")).FirstOrDefault();
+                        var selRow = dataExchMstObj.Where(item => item.Exchcode == dr.Field<string>("CEXCHCODE")).FirstOrDefault();
                         if (selRow != null)
                         {
                             selRow.FileDirectry = dr.Field<string>("FILEDIRECTORY").Trim();

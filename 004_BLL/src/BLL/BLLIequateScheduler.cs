@@ -61,7 +61,7 @@ namespace BLL
 
             string[] Files = null;
 
-            if (Option == "MANUALUPLOAD")
+            if (Option == "Span")
             {
                 List<string> lstFiles = new List<string>();
                 string fileExtracted = string.Empty;

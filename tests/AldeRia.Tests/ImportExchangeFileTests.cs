@@ -1,0 +1,78 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The exchange file imports of the import screen: span files, the F&amp;O close-out, exposure margins and the import log.</summary>
+    [Collection("OracleStandIn")]
+    public class ImportExchangeFileTests
+    {
+        // A span file of the NSE currency segment is split by the scheduler's workers into the four
+        // files the span procedure takes; their upload to the database server then stops on the
+        // host's FTP setup, which the file's row reports.
+        [Fact]
+        public void SpanFileIsSplitIntoTheFourSpanFilesBeforeTheirUpload()
+        {
+            Given.Prepare();
+            DateTime started = DateTime.Now.AddSeconds(-1);
+            string file = "nsecspan" + Guid.NewGuid().ToString("N") + ".xml";
+            File.WriteAllText(bllBase.getDownloadPath() + file, "<ROOT><SNAP_QUOTE_RESPONSE><UpdateID>14-Dec-2026</UpdateID></SNAP_QUOTE_RESPONSE></ROOT>");
+            OracleStandIn.Load("EXCHANGEMASTER", Given.Table(new[] { "PARTICIPANTCODE" }, new object[] { "NSEC" }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "7", NEWFILENAME = file, DOPDATE = new DateTime(2026, 12, 14) } };
+
+            clsZipFile zip = new bllImportExchange(Given.User()).ImportExchange(rows, "ConstExchangeOperDisclosure", out string error);
+
+            Assert.Equal("ERROR: FTP SETUP DETAIL NOT FOUND PLZ CHECK SETUP", error);
+            Assert.Equal(error, Given.Unpack<ExchSpanMarginSC>(zip, 0).Single().ErrorFlag);
+            foreach (string part in new[] { "FUTPF_NSEC", "OOPPF_NSEC", "CCDEF_NSEC", "Spread_NSEC" })
+                Assert.Contains(new DirectoryInfo(bllBase.getDownloadPath()).GetFiles(part + "*.txt"), f => f.LastWriteTime >= started);
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.StartsWith("CMVL2.IEQUATE_SPAN"));
+        }
+
+        // The exchange list of the margin import carries, for each exchange, the folder its margin
+        // files are read from; an exchange with no folder keeps none.
+        [Fact]
+        public void MarginImportListsEachExchangeWithItsFileFolder()
+        {
+            Given.Prepare();
+            string[] columns = { "Exchcode", "ExchangeName", "Addinfo", "Address1", "Address_2", "Address_3", "Country ", "Email", "Lock", "Phones", "Website" };
+            OracleStandIn.Load("from exchangemaster", Given.TextTable(columns, new object[] { "NSE", "National", "", "", "", "", "IN", "", "N", "", "" }, new object[] { "BSE", "Bombay", "", "", "", "", "IN", "", "N", "", "" }));
+            OracleStandIn.Load("from exchfilenames", Given.TextTable(new[] { "CEXCHCODE", "FILEDIRECTORY" }, new object[] { "NSE", " /imports/nse " }));
+
+            clsZipFile zip = new bllImportExchange(Given.User()).GetExchangeDetails("ImportMargin");
+
+            List<getExchangemaster> exchanges = Given.Unpack<getExchangemaster>(zip, 0);
+            Assert.Equal("/imports/nse", exchanges.Single(e => e.Exchcode == "NSE").FileDirectry);
+            Assert.Null(exchanges.Single(e => e.Exchcode == "BSE").FileDirectry);
+            OracleRun files = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("from exchfilenames"));
+            Assert.Equal("IMPORTMARGIN", Convert.ToString(files["filetype"]));
+        }
+
+        // The import and export log lists each exchange function with its line and the day of its
+        // last action; a function never run has neither.
+        [Fact]
+        public void ImportLogListsEachFunctionWithItsLineAndLastAction()
+        {
+            Given.Prepare();
+            var log = new System.Data.DataTable();
+            foreach (string column in new[] { "cexchcode", "cexchfunc", "iline", "csonline", "cactive", "cmessage", "actiondate" })
+                log.Columns.Add(column, column == "iline" ? typeof(decimal) : column == "actiondate" ? typeof(DateTime) : typeof(string));
+            log.Rows.Add("NSE", "BHAV", 3m, "Y", "Y", "done", new DateTime(2026, 12, 14));
+            log.Rows.Add("BSE", "SPAN", DBNull.Value, "N", "Y", "", DBNull.Value);
+            OracleStandIn.Load("FileImportExportstat", log);
+
+            clsZipFile zip = new bllImportExchange(Given.User()).FileImpExpstat(1, new DateTime(2026, 12, 1), new DateTime(2026, 12, 14));
+
+            List<Fileimpexpstat> lines = Given.Unpack<Fileimpexpstat>(zip);
+            Assert.Equal(new decimal?[] { 3m, null }, lines.Select(l => l.iline));
+            Assert.Equal(new DateTime?[] { new DateTime(2026, 12, 14), null }, lines.Select(l => l.actiondate));
+            Assert.Equal("BHAV", lines[0].cexchfunc);
+        }
+    }
+}

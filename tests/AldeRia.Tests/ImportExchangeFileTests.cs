@@ -74,5 +74,28 @@ namespace AldeRia.Tests
             Assert.Equal(new DateTime?[] { new DateTime(2026, 12, 14), null }, lines.Select(l => l.actiondate));
             Assert.Equal("BHAV", lines[0].cexchfunc);
         }
+
+        // The F&O close-out of a segment writes the day's close-out file, which comes back zipped,
+        // and the segment's row names it and reports the run done.
+        [Fact]
+        public void CloseOutHandsBackTheDaysCloseOutFile()
+        {
+            Given.Prepare();
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "site");
+            Directory.CreateDirectory(Path.Combine(site, "bin"));
+            foreach (string dll in new[] { "BMExe.dll", "BMExeX64.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(site, "bin", dll), true);
+            AppDomain.CurrentDomain.SetData(".appPath", site + Path.DirectorySeparatorChar);
+            OracleStandIn.Load("focloseout", Given.TextTable(new[] { "CCLIENTCODE", "CSCRIPCODE", "REMARKS" }, new object[] { "C001", "NIFTY", "closed" }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSEFO", GROUPCODE = "F", VALLAN = 1, tcOption = "", tnClearingmember = "0" } };
+
+            List<clsZipFile> zips = new bllImportExchange(Given.User()).focloseout(rows, new DateTime(2026, 12, 14));
+
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zips[0].ZipStream)))
+                Assert.Equal(new[] { "Focloseout_14122026.txt" }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => Path.GetFileName(e.Name)));
+            ExchSpanMarginSC segment = Given.Unpack<ExchSpanMarginSC>(zips[1], 1).Single();
+            Assert.Equal("S", segment.ErrorFlag);
+            Assert.Equal("Focloseout_14122026.txt", segment.NEWFILENAME);
+        }
     }
 }

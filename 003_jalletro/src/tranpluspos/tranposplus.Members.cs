@@ -111,7 +111,8 @@ namespace tranpluspos
         /// <summary>
         /// The F&amp;O close-out of the clients' open positions on the close-out date (by client,
         /// scrip and having filters) in the exchange, book type and settlement given, written
-        /// to a file in tcFilepath. Returns the close-out.
+        /// to a file in tcFilepath. Returns the close-out (tblFocloseTbl1) and the file's full name
+        /// (FileNames.FilePath).
         /// </summary>
         public DataSet focloseout(int tnAngleselection, string tcClientfilter, string tcScripfilter, DateTime tdCloseoutdate, string tcFohavingfilter, string tcExchangecode,
             string tcBooktypecode, int tnSettlement, string tcFilepath, ldclasslibrary loLdcommon, int tnSeperatefile, string tcExchangeoperation)
@@ -119,8 +120,14 @@ namespace tranpluspos
             DataSet loDataset = loLdcommon.Ld_Procedure("focloseout", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
                 "tcScripfilter", tcScripfilter, "tdCloseoutdate", tdCloseoutdate, "tcFohavingfilter", tcFohavingfilter, "tcExchangecode", tcExchangecode,
                 "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tnSeperatefile", tnSeperatefile, "tcExchangeoperation", tcExchangeoperation);
-            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Focloseout_" + tdCloseoutdate.ToString("ddMMyyyy") + ".txt", ",") == null)
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Focloseout_" + tdCloseoutdate.ToString("ddMMyyyy") + ".txt", ",");
+            if (lcFile == null)
                 return null;
+            // The close-out under the name the import screen reads it by, and the file written.
+            loDataset.Tables[0].TableName = "tblFocloseTbl1";
+            DataTable loFiles = loDataset.Tables.Add("FileNames");
+            loFiles.Columns.Add("FilePath");
+            loFiles.Rows.Add(lcFile);
             return loDataset;
         }
 

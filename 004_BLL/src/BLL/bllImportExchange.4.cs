@@ -94,10 +94,11 @@ namespace BLL
                     if (_ds.Tables["FileNames"] != null && _ds.Tables["FileNames"].Rows.Count > 0)
                     {
                         List<string> _fileNames = _ds.Tables["FileNames"].AsEnumerable().Select(row => Path.GetFileName(row.Field<string>("FilePath"))).ToList();
-                        // NEWFILENAME records only the first generated file, while every file name
-                        // goes into the shared list that is zipped later.
+                        // NEWFILENAME records only the first generated file, while every file (in
+                        // the download folder it was written to) goes into the shared list that is
+                        // zipped later.
                         _foclose.NEWFILENAME = Path.GetFileName(_fileNames[0]);
-                        fileNames.AddRange(_fileNames);
+                        fileNames.AddRange(_fileNames.Select(f => bllBase.getDownloadPath() + f));
                     }
                 }
                 else

@@ -97,5 +97,20 @@ namespace AldeRia.Tests
             Assert.Equal("S", segment.ErrorFlag);
             Assert.Equal("Focloseout_14122026.txt", segment.NEWFILENAME);
         }
+
+        // The demat export of a CDSL settlement hands back the instruction rows its export gives,
+        // in the container of CDSL rows.
+        [Fact]
+        public void DematExportHandsBackTheCdslInstructionRows()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("cdslexport", Given.TextTable(new[] { "TC_VALUE" }, new object[] { "IN0001" }, new object[] { "IN0002" }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSE", GROUPCODE = "N", VALLAN = 1, COOWNCODE = "CDS06", NDIRECTCDSLNSDL = 1, CDEPOSITORY = "CDSL", DEXCUTIONDT = "14-Dec-2026" } };
+
+            List<clsZipFile> zips = new bllImportExchange(Given.User()).getExpoDemattrans(rows, out string warning);
+
+            Assert.Equal(new[] { "IN0001", "IN0002" }, Given.Unpack<ModDematCDSLTab1>(zips[1], 1).Select(r => r.TC_VALUE));
+            Assert.Equal("", warning);
+        }
     }
 }

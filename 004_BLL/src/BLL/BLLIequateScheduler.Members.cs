@@ -4,7 +4,7 @@ namespace BLL
 {
     /// <summary>
     /// The error log and the unzip step the scheduler's pieces call, which no piece declares:
-    /// joined to the session object's error log and to SpanSplit's gzip reader.
+    /// joined to Ldcommon.ldclasslibrary's error log and to SpanSplit's gzip reader.
     /// </summary>
     public partial class BLLIequateScheduler
     {

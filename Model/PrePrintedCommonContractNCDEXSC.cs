@@ -5,40 +5,40 @@ namespace Model
     /// <summary>PrePrintedCommonContractNCDEXSC: the values DAL and BLL set and read on it.</summary>
     public class PrePrintedCommonContractNCDEXSC
     {
-        public string nLengthOfContract { get; set; }
-        public string nColOrdNo { get; set; }
+        public int nLengthOfContract { get; set; }
+        public int nColOrdNo { get; set; }
         public string nColNoOrdTime { get; set; }
-        public string nColNoTradeNo { get; set; }
-        public string nColNoTradeTime { get; set; }
+        public int nColNoTradeNo { get; set; }
+        public int nColNoTradeTime { get; set; }
         public string nColNoQuantity { get; set; }
         public string nColNoSecurity { get; set; }
-        public string nColNoPurchaseRate { get; set; }
+        public int nColNoPurchaseRate { get; set; }
         public string nColNoBrokerage { get; set; }
         public string nColNoRatzalriFenage { get; set; }
         public string nColNoAmountMarket { get; set; }
         public string nColNoClosingRate { get; set; }
         public string nColNoNetTotal { get; set; }
-        public string nColNoBuySell { get; set; }
+        public int nColNoBuySell { get; set; }
         public string nNoOfLines { get; set; }
         public string nFiller1 { get; set; }
         public string nFiller2 { get; set; }
-        public string nTopLinesLeft { get; set; }
-        public string nLinesAfterBillHeader { get; set; }
-        public string nPageBreakLineNo { get; set; }
-        public string nPositionofContractNo { get; set; }
-        public string nPositionofContractDt { get; set; }
+        public int nTopLinesLeft { get; set; }
+        public int nLinesAfterBillHeader { get; set; }
+        public int nPageBreakLineNo { get; set; }
+        public int nPositionofContractNo { get; set; }
+        public int nPositionofContractDt { get; set; }
         public string nPositionofSettlementNo { get; set; }
         public string nPositionofSettlementPeriod { get; set; }
         public string nColNoOfContractNo { get; set; }
         public string nColNoOfContractDt { get; set; }
         public string nColNoOfSettlementNo { get; set; }
         public string nColNoOfSettlementPeriod { get; set; }
-        public string nLinesLeftYesNo { get; set; }
-        public string nSepServiceTaxCol { get; set; }
+        public int nLinesLeftYesNo { get; set; }
+        public int nSepServiceTaxCol { get; set; }
         public string cConsentNotePrinted { get; set; }
-        public string nLinesConsentNote { get; set; }
-        public string nColNoMessersBeginAt { get; set; }
-        public string nColNoAddressBeginAt { get; set; }
+        public int nLinesConsentNote { get; set; }
+        public int nColNoMessersBeginAt { get; set; }
+        public int nColNoAddressBeginAt { get; set; }
         public string cPrintEntireOrdNo { get; set; }
         public string cPrintEntireTradeNo { get; set; }
         public string cPrintAvgRateEndEveryScrip { get; set; }
@@ -54,7 +54,7 @@ namespace Model
         public string cSpecifyDPDetailsPrintSideways { get; set; }
         public string cSpecifyPayInAndPayout { get; set; }
         public string cSpecifySideBoxPrintDates { get; set; }
-        public string nSpecifyColNoAddPrinted { get; set; }
+        public int nSpecifyColNoAddPrinted { get; set; }
         public string cSpecifyTerminalCodePrinted { get; set; }
         public string cSpecifyBrokTurnTotalPrinted { get; set; }
         public string cSpecifyTaxPrintedContract { get; set; }
@@ -80,17 +80,17 @@ namespace Model
         public string nGrossRateForeignCurrency { get; set; }
         public string BRANCHCODE { get; set; }
         public string cExchCode { get; set; }
-        public string nColNoBuyQuantity { get; set; }
-        public string nColNoPurchValue { get; set; }
-        public string nColNoBuyBrokerage { get; set; }
-        public string nColNoAmount { get; set; }
-        public string nColNoSellQuantity { get; set; }
-        public string nColNoOfSecurity { get; set; }
-        public string nColNoSaleRate { get; set; }
-        public string nColNoSaleBrok { get; set; }
-        public string nColNoSaleAmt { get; set; }
-        public string nColNoofContractNo { get; set; }
-        public string nColNoofContractDt { get; set; }
+        public int nColNoBuyQuantity { get; set; }
+        public int nColNoPurchValue { get; set; }
+        public int nColNoBuyBrokerage { get; set; }
+        public int nColNoAmount { get; set; }
+        public int nColNoSellQuantity { get; set; }
+        public int nColNoOfSecurity { get; set; }
+        public int nColNoSaleRate { get; set; }
+        public int nColNoSaleBrok { get; set; }
+        public int nColNoSaleAmt { get; set; }
+        public int nColNoofContractNo { get; set; }
+        public int nColNoofContractDt { get; set; }
         public string cPrintNetRateInsteadServiceTax { get; set; }
         public string cPrintFullAmtinBrokCol { get; set; }
         public string cPlusMinusColRightSide { get; set; }
@@ -99,9 +99,9 @@ namespace Model
         public string cSpecifyTaxShouldbePrinted { get; set; }
         public string cPrintFirmAddressonTop { get; set; }
         public string cSpecifyDoubleSidedContract { get; set; }
-        public string nColumnNoKindSecurity { get; set; }
+        public int nColumnNoKindSecurity { get; set; }
         public string cSpecifyCompGenStatPrinted { get; set; }
-        public string nColumnNoofSTT { get; set; }
+        public int nColumnNoofSTT { get; set; }
         public string BRANCHNAME { get; set; }
         public string CROCODE { get; set; }
         public string CRONAME { get; set; }

@@ -5,40 +5,40 @@ namespace Model
     /// <summary>PrePrintedCommonContractSC: the values DAL and BLL set and read on it.</summary>
     public class PrePrintedCommonContractSC
     {
-        public string nLengthOfContract { get; set; }
-        public string nColOrdNo { get; set; }
-        public string nColNoOrdTime { get; set; }
-        public string nColNoTradeNo { get; set; }
-        public string nColNoTradeTime { get; set; }
-        public string nColNoQuantity { get; set; }
-        public string nColNoSecurity { get; set; }
-        public string nColNoPurchaseRate { get; set; }
-        public string nColNoBrokerage { get; set; }
-        public string nColNoRatzalriFenage { get; set; }
-        public string nColNoAmountMarket { get; set; }
-        public string nColNoClosingRate { get; set; }
-        public string nColNoNetTotal { get; set; }
-        public string nColNoBuySell { get; set; }
-        public string nNoOfLines { get; set; }
-        public string nFiller1 { get; set; }
-        public string nFiller2 { get; set; }
-        public string nTopLinesLeft { get; set; }
-        public string nLinesAfterBillHeader { get; set; }
-        public string nPageBreakLineNo { get; set; }
-        public string nPositionofContractNo { get; set; }
-        public string nPositionofContractDt { get; set; }
-        public string nPositionofSettlementNo { get; set; }
-        public string nPositionofSettlementPeriod { get; set; }
-        public string nColNoOfContractNo { get; set; }
-        public string nColNoOfContractDt { get; set; }
-        public string nColNoOfSettlementNo { get; set; }
-        public string nColNoOfSettlementPeriod { get; set; }
-        public string nLinesLeftYesNo { get; set; }
-        public string nSepServiceTaxCol { get; set; }
+        public int nLengthOfContract { get; set; }
+        public int nColOrdNo { get; set; }
+        public int nColNoOrdTime { get; set; }
+        public int nColNoTradeNo { get; set; }
+        public int nColNoTradeTime { get; set; }
+        public int nColNoQuantity { get; set; }
+        public int nColNoSecurity { get; set; }
+        public int nColNoPurchaseRate { get; set; }
+        public int nColNoBrokerage { get; set; }
+        public int nColNoRatzalriFenage { get; set; }
+        public int nColNoAmountMarket { get; set; }
+        public int nColNoClosingRate { get; set; }
+        public int nColNoNetTotal { get; set; }
+        public int nColNoBuySell { get; set; }
+        public int nNoOfLines { get; set; }
+        public int nFiller1 { get; set; }
+        public int nFiller2 { get; set; }
+        public int nTopLinesLeft { get; set; }
+        public int nLinesAfterBillHeader { get; set; }
+        public int nPageBreakLineNo { get; set; }
+        public int nPositionofContractNo { get; set; }
+        public int nPositionofContractDt { get; set; }
+        public int nPositionofSettlementNo { get; set; }
+        public int nPositionofSettlementPeriod { get; set; }
+        public int nColNoOfContractNo { get; set; }
+        public int nColNoOfContractDt { get; set; }
+        public int nColNoOfSettlementNo { get; set; }
+        public int nColNoOfSettlementPeriod { get; set; }
+        public int nLinesLeftYesNo { get; set; }
+        public int nSepServiceTaxCol { get; set; }
         public string cConsentNotePrinted { get; set; }
-        public string nLinesConsentNote { get; set; }
-        public string nColNoMessersBeginAt { get; set; }
-        public string nColNoAddressBeginAt { get; set; }
+        public int nLinesConsentNote { get; set; }
+        public int nColNoMessersBeginAt { get; set; }
+        public int nColNoAddressBeginAt { get; set; }
         public string cPrintEntireOrdNo { get; set; }
         public string cPrintEntireTradeNo { get; set; }
         public string cPrintAvgRateEndEveryScrip { get; set; }
@@ -54,30 +54,30 @@ namespace Model
         public string cSpecifyDPDetailsPrintSideways { get; set; }
         public string cSpecifyPayInAndPayout { get; set; }
         public string cSpecifySideBoxPrintDates { get; set; }
-        public string nSpecifyColNoAddPrinted { get; set; }
+        public int nSpecifyColNoAddPrinted { get; set; }
         public string cSpecifyTerminalCodePrinted { get; set; }
         public string cSpecifyBrokTurnTotalPrinted { get; set; }
         public string cSpecifyTaxPrintedContract { get; set; }
         public string cSpecifyVallanPrintedDepository { get; set; }
         public string cSpecifyComputerStationaryPrint { get; set; }
         public string cSpecifyExtraLeviesPrinted { get; set; }
-        public string nSpecifyExtraLeviesLineLeftPrint { get; set; }
-        public string nLengthScripPurSide { get; set; }
-        public string nLengthScripSalesSide { get; set; }
+        public int nSpecifyExtraLeviesLineLeftPrint { get; set; }
+        public int nLengthScripPurSide { get; set; }
+        public int nLengthScripSalesSide { get; set; }
         public string cPrintCrDrAmountCol { get; set; }
         public string cPrintSTTAnnexPartContract { get; set; }
         public string cPrintImpInfoBold { get; set; }
         public string cPrintNetAmtDelItem { get; set; }
-        public string nBuySellProblem { get; set; }
-        public string nBrokPerShareColumn { get; set; }
+        public int nBuySellProblem { get; set; }
+        public int nBrokPerShareColumn { get; set; }
         public string cTelNumbersContract { get; set; }
         public string cPrintClientCodeInspite { get; set; }
         public string cPrintExtraInformInstClients { get; set; }
         public string cPrintOrdAnnexConsContract { get; set; }
-        public string nSpecifyColClientCodeConsentNote { get; set; }
-        public string nSpecifyColDateConsentNote { get; set; }
+        public int nSpecifyColClientCodeConsentNote { get; set; }
+        public int nSpecifyColDateConsentNote { get; set; }
         public string cCalBrokasPerMethod { get; set; }
-        public string nGrossRateForeignCurrency { get; set; }
+        public int nGrossRateForeignCurrency { get; set; }
         public string BRANCHCODE { get; set; }
         public string cExchCode { get; set; }
         public string nColNoBuyQuantity { get; set; }

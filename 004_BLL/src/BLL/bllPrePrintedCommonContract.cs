@@ -69,7 +69,7 @@ namespace BLL
                                                         Compressor.ExeByte(FillgetBranchData));
 
 
-            return Compressor.Execute(listZip, withCompress: true);
+            return Compressor.Execute(listZip, true);
 
         }
 
@@ -92,7 +92,7 @@ namespace BLL
             listZip = Compressor.AddCollection(Compressor.ExeByte(FillgetBranchDataNSDX), 
                                                                                   Compressor.ExeByte(FillgetBranchDataMCX));
 
-            return Compressor.Execute(listZip, withCompress: true);
+            return Compressor.Execute(listZip, true);
         }
 
         /// <summary>
@@ -106,11 +106,11 @@ namespace BLL
             dtGetContractSetUp = new DAL.DalPrePrintedCommonContract(CurrUserObj).getCommonContractSetup(tcExchCode, tcBranchCode);
 
             if (tcExchCode == "NSDX")
-                return Compressor.Execute(_dtSetupContractToNCDEXSCList(dtGetContractSetUp), withCompress: true);
+                return Compressor.Execute(_dtSetupContractToNCDEXSCList(dtGetContractSetUp), true);
             else if ( tcExchCode == "MCX")
-                return Compressor.Execute(_dtSetupContractToMCXSCList(dtGetContractSetUp), withCompress: true);
+                return Compressor.Execute(_dtSetupContractToMCXSCList(dtGetContractSetUp), true);
             else
-                return Compressor.Execute(_dtSetupContractToList(dtGetContractSetUp), withCompress: true);
+                return Compressor.Execute(_dtSetupContractToList(dtGetContractSetUp), true);
         }
 
         /// <summary>

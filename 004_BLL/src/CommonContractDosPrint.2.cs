@@ -106,7 +106,7 @@ public partial class Ledger : DosPrinting
         PrintMode = Convert.ToInt16(loDataTable.Rows[70][5]);
         Footer = Convert.ToString(loDataTable.Rows[71][5]);
 
-		string  strPath = BLL.bllBase.getDownloadPath("", false) + "c:\\Service_contract\\tmp";
+		string  strPath = BLL.bllBase.getDownloadPath("", false);
 
         File.AppendAllText(strPath + "Report.txt",
 

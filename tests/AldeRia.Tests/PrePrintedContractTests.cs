@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Linq;
+using BLL;
+using Model.MainReport;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The pre-printed contract note: the screen prints the contracts on the firm's saved layout.</summary>
+    [Collection("OracleStandIn")]
+    public class PrePrintedContractTests
+    {
+        // The saved layout, one setting a row in column 5: the page length, the column edges of
+        // the order, time, trade, scrip and amount columns, the page line limit and the flags.
+        private static DataTable Layout()
+        {
+            var values = Enumerable.Repeat("0", 73).ToArray();
+            int[] numbers = { 66, 1, 18, 28, 40, 100, 50, 100, 112, 124, 0, 136, 148, 85 };
+            for (int i = 0; i < numbers.Length; i++) values[i] = numbers[i].ToString();
+            values[19] = "60"; values[20] = "1"; values[21] = "2";
+            values[30] = "N"; values[33] = "5"; values[42] = "N"; values[49] = "10"; values[65] = "1";
+            foreach (int i in new[] { 34, 35, 36, 37, 38, 39, 40, 41, 43, 44, 45, 46, 47, 48, 50, 51, 52, 53, 54, 55, 59, 60, 61, 62, 66, 67, 68, 71 })
+                if (values[i] == "0") values[i] = "";
+            return Given.TextTable(new[] { "NMASTERID", "CFIRM", "CEXCH", "CBRANCH", "CNAME", "CVALUE" },
+                values.Select((v, i) => new object[] { i.ToString(), "1001", "NSE", "HO", "F" + i, v }).ToArray());
+        }
+
+        private static CpmmonContractEntity Trade(string contract, string client, string order, string scrip, string side, double qty, double rate, double net)
+        {
+            return new CpmmonContractEntity
+            {
+                Exchange = "NSE", BookType = "RL", SettlementNumber = 2026241, TradingCode = client, ContractNumber = contract,
+                TranType = "N", SettleDate = new DateTime(2026, 12, 11), SettlementDate = new DateTime(2026, 12, 11),
+                OrderNumber = order, OrderTime = "10:15:00", TradeNUmber = "T" + order, TradeTime = "10:15:05", cPrintscripname = scrip,
+                BuySellFlag = side, Quantity = qty, GrossRate = rate, NetRate = rate, CLosingRate = "0", NPRINTNETVALUE = net,
+                BuyNetTotsl = side == "B" ? net : 0, SellNetTotsl = side == "S" ? net : 0, NetTotslDueTo = net, NetTotsl = net,
+                CROUNDOFFNETAMOUNT = "", ClientName = "CLIENT " + client, ClientAddress = "", ClientPAN = "ABCDE1234F", ScripType = "", ReceiptCategory = "",
+            };
+        }
+
+        // Two contracts, on the layout of the licences that print through
+        // CommonContractDosBelrorelPrint: the second contract starts its own header block and
+        // closes with its own payable total, in double strike, and that total in words.
+        [Fact]
+        public void ContractPrintLaysOutEachContractsTradesAndTotals()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("1001NSEHO", Layout());
+            var trades = new List<CpmmonContractEntity>
+            {
+                Trade("C0001", "T01", "1001", "RELIANCE", "B", 10, 100, 1000),
+                Trade("C0001", "T01", "1002", "INFY", "B", 5, 100, 500),
+                Trade("C0002", "T02", "1003", "TCS", "S", 2, 300, 600),
+            };
+            var data = new DataSet();
+            data.Tables.Add(Given.Table(new[] { "TRADINGCODE", "AMOUNT" }, new object[] { "T01", 1500.0 }, new object[] { "T02", 600.0 }));
+            data.Tables.Add(Given.TextTable(new[] { "BANKOREXCHNAGENO", "BANKORExchange", "ddcharge", "UCCBROCODE" }, new object[] { "NSE-0001", "NSE", "", "" }));
+            data.Tables.Add(Given.TextTable(new[] { "SETTNO" }, new object[] { "2026241" }));
+            data.Tables.Add(Given.TextTable(new[] { "PINS_CHQ_NO" }, new object[] { "" }));
+            data.Tables[1].TableName = "CommonContractData";
+            data.Tables[2].TableName = "SettlementDetails";
+            data.Tables[3].TableName = "PRINT_INSTRUCTION";
+            string download = bllBase.getDownloadPath("");
+            var before = new HashSet<string>(Directory.GetFiles(download, "*.txt"));
+
+            var user = Given.User();
+            user.lcLicVal = "BelrorelPrint";
+            new bllPrePrintedCommonContract(user).getContractDosPrint("NSE", "HO", trades, data, "PDF", 1);
+
+            string text = File.ReadAllText(Directory.GetFiles(download, "*.txt").Single(f => !before.Contains(f) && Path.GetFileNameWithoutExtension(f).All(char.IsDigit)));
+            int second = text.IndexOf("\x0F: CLIENT T02 : T02");
+            Assert.True(second > 0);
+            Assert.Contains(" 1003             10:15:00  T1003       10:15:05  TCS", text.Substring(second));
+            Assert.Contains("\n" + new string(' ', 149) + "600.00\x1BH", text.Substring(second));
+            Assert.Contains("SIX Hundred ONLY", text.Substring(second));
+        }
+    }
+}

@@ -78,5 +78,24 @@ namespace AldeRia.Tests
             Assert.Contains("\n" + new string(' ', 149) + "600.00\x1BH", text.Substring(second));
             Assert.Contains("SIX Hundred ONLY", text.Substring(second));
         }
+
+        // The derivatives contract run hands back its clients and carries, for the print, the
+        // layout saved for the exchange under the non-OLE branch "N".
+        [Fact]
+        public void DerivativesContractCarriesTheSavedLayoutForThePrint()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("cashcontract", Given.TextTable(new[] { "PERNR", "BRANCH" }, new object[] { "502", "HO" }, new object[] { "501", "PUNE" }));
+            OracleStandIn.Load("1001NSEN", Layout());
+            DataSet data;
+            string xml;
+
+            var zip = new bllContracts(Given.User()).derivativescontract("NSE", "RL", "RL", 2026241, "", new DateTime(2026, 12, 11), 0, 0, 0, false, "", "", 0, 1, 0, 0, 0, 0, 0, "", "", "", "", null, 0, out data, out xml);
+
+            var clients = Compressor.DecompExecute<List<Model.getContractClientMaster>>(Assert.Single(Given.Unpack<Model.ListContainer>(zip)).ListItem);
+            Assert.Equal(new long[] { 502, 501 }, clients.Select(c => c.PERNR).ToArray());
+            Assert.Equal("66", data.Tables["PrintCommonContract"].Rows[0][5]);
+            Assert.True(File.Exists(xml));
+        }
     }
 }

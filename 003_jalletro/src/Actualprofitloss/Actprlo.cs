@@ -30,7 +30,7 @@ namespace Actualprofitloss
                 "tcFirmFilter", tcFirmFilter, "tcStartclientname", tcStartclientname,
                 "tcEndclientname", tcEndclientname, "tcStartclientcode", tcStartclientcode,
                 "tcEndclientcode", tcEndclientcode, "tdTransdate", tdTransdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getFinancialsummary(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber,
@@ -43,7 +43,7 @@ namespace Actualprofitloss
                 "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tcExchangecode", tcExchangecode, "tcFirmfilter", tcFirmfilter,
                 "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -42,7 +42,7 @@ namespace Ageing
             tcDebtor = ldclasslibrary.Ld_Output<string>(loResult, "tcDebtor");
             tcCreditor = ldclasslibrary.Ld_Output<string>(loResult, "tcCreditor");
             tcAgeingerror = ldclasslibrary.Ld_Output<string>(loResult, "tcAgeingerror");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Debtcredageing(int tnDatasessionid, DateTime tdTransactiondate,
@@ -65,7 +65,7 @@ namespace Ageing
                 "tnAgeingasperLD", tnAgeingasperLD, "tcFirmfilter", tcFirmfilter, "tcSebiageingdate", null,
                 "tnIncludepreviousyear", tnIncludepreviousyear);
             tcSebiageingdate = ldclasslibrary.Ld_Output<string>(loResult, "tcSebiageingdate");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string SaveMtfClientIgnore(ldclasslibrary loLdcommon, string tcXmlfile, DateTime tdTransdate)

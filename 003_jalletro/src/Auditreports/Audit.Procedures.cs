@@ -21,13 +21,13 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("AuditBranch", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnSelectioncriteria", tnSelectioncriteria, "tcOperator", tcOperator);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable AuditBranchmismatch(ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("AuditBranchmismatch", new string[0]);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable AuditJobbing(DateTime tdAuditstartdate, DateTime tdAuditenddate,
@@ -36,7 +36,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("AuditJobbing", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tnAcctorOperator", tnAcctorOperator, "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable AuditReceiptRequest(ldclasslibrary loLdcommon, DateTime tdStartdate,
@@ -45,7 +45,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("AuditReceiptRequest", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcOperator", tcOperator,
                 "tnEntireOperator", tnEntireOperator);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable AuditUserLogon(DateTime tdAuditstartdate, DateTime tdAuditenddate, string tcOperator,
@@ -54,7 +54,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("AuditUserLogon", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tcOperator", tcOperator);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable AuditUserModification(DateTime tdAuditstartdate, DateTime tdAuditenddate,
@@ -62,7 +62,7 @@ namespace Auditreports
         {
             DataSet loResult = loLdcommon.Ld_Procedure("AuditUserModification", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditAccEdit(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -81,7 +81,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditBenMaster", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getAuditBillSum(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -91,7 +91,7 @@ namespace Auditreports
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tnAcctorOperator", tnAcctorOperator, "tcAccountcode", tcAccountcode,
                 "tnIgnoreacctopname", tnIgnoreacctopname);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditCashBank(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -134,7 +134,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditDelBrokDevice", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tnAcctorOperator", tnAcctorOperator, "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getAuditDelivery(DateTime tdAuditstartdate, DateTime tdAuditenddate,
@@ -143,7 +143,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditDelivery", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tnAcctorOperator", tnAcctorOperator, "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditDemat(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -195,7 +195,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditHavala", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getAuditJobbingDevice(DateTime tdAuditstartdate, DateTime tdAuditenddate,
@@ -204,7 +204,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditJobbingDevice", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tnAcctorOperator", tnAcctorOperator, "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditJournal(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -226,7 +226,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditLockTable", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditMFNotional(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -245,7 +245,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditNoDelivery", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditOffOrderentry(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -264,7 +264,7 @@ namespace Auditreports
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tnAcctorOperator", tnAcctorOperator, "tcAccountcode", tcAccountcode,
                 "tnIgnoreacctopname", tnIgnoreacctopname);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditPhyCertificate(ldclasslibrary loLdcommon, DateTime tdAuditstartdate,
@@ -302,7 +302,7 @@ namespace Auditreports
             DataSet loResult = loLdcommon.Ld_Procedure("getAuditTerminalBrok", new string[0],
                 "tdAuditstartdate", tdAuditstartdate, "tdAuditenddate", tdAuditenddate,
                 "tnAcctorOperator", tnAcctorOperator, "tcAccountcode", tcAccountcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getAuditTransaction(ldclasslibrary loLdcommon, DateTime tdAuditStartDate,

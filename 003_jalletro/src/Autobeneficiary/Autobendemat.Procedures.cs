@@ -21,7 +21,7 @@ namespace Autobeneficiary
         public DataTable CuspaSmsemail(int tnDisplaycm, string tcFilter, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("CuspaSmsemail", new string[0], "tnDisplaycm", tnDisplaycm, "tcFilter", tcFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Autobeneficiary
                 "tnSipformula", tnSipformula, "tcBranchxmlfile", tcBranchxmlfile, "tnHoldLasclient", tnHoldLasclient,
                 "tnTransfermodeclearance", tnTransfermodeclearance, "tnPledgetransfer", tnPledgetransfer, "tcOtpfilter", tcOtpfilter,
                 "tlIgnoreOtpMtfstatus", tlIgnoreOtpMtfstatus, "tnCuspaPledgetransfer", tnCuspaPledgetransfer, "tdVardate", tdVardate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The automatic beneficiary formula with the cash margin, only the CUSPA benefit, and the lowest VaR first as asked.</summary>
@@ -104,7 +104,7 @@ namespace Autobeneficiary
                 "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tnAngleselection", tnAngleselection,
                 "tcDematsettlementfilter", tcDematsettlementfilter, "tdTransactiondate", tdTransactiondate, "tcDepository", tcDepository,
                 "tnDepositorytype", tnDepositorytype);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Saves the POA transfer instructions of the XML file, for NSDL (tnDepositorytype 0) or CDSL (1). True when saved.</summary>

@@ -32,7 +32,7 @@ namespace Bankreco
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Bankrecosum", new string[0],
                 "tdRecouptodate", tdRecouptodate, "tnRecomade", tnRecomade, "tnUsevaluedate", tnUsevaluedate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Bankstmt(string tcCashbankcode, DateTime tdStartdate, DateTime tdEnddate,
@@ -41,7 +41,7 @@ namespace Bankreco
             DataSet loResult = loLdcommon.Ld_Procedure("Bankstmt", new string[0],
                 "tcCashbankcode", tcCashbankcode, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnOpeningbalance", tnOpeningbalance);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable CmsBankstmt(string tcCashbankcode, DateTime tdStartdate, DateTime tdEnddate,
@@ -50,7 +50,7 @@ namespace Bankreco
             DataSet loResult = loLdcommon.Ld_Procedure("CmsBankstmt", new string[0],
                 "tcCashbankcode", tcCashbankcode, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnOpeningbalance", tnOpeningbalance);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

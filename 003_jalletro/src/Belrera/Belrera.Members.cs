@@ -41,7 +41,7 @@ namespace Belrera
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
             tblClientmaster = ldclasslibrary.Ld_Table(loResult, 1);
             tblPool = ldclasslibrary.Ld_Table(loResult, 2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

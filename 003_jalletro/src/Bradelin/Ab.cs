@@ -37,7 +37,7 @@ namespace Bradelin
                 "tcServicestate", tcServicestate, "tcIncomeIntoffsetaccount", tcIncomeIntoffsetaccount,
                 "tnIncludePeak", tnIncludePeak);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable McxPriderenPosition(int tnEntireexchange, string tcExchangecode,
@@ -60,7 +60,7 @@ namespace Bradelin
                 "tlIgnorebroughtforward", tlIgnorebroughtforward, "tcSzDownloadpath", tcSzDownloadpath,
                 "tcStockOutputFilename", tcStockOutputFilename, "tcPositionfile", tcPositionfile);
             tcStockOutputFilename = ldclasslibrary.Ld_Output<string>(loResult, "tcStockOutputFilename");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string SaveELTALIOApi(ldclasslibrary loLdcommon, DateTime tdTransactiondate,
@@ -94,7 +94,7 @@ namespace Bradelin
                 "tcServicestate", tcServicestate, "tnExcludePOA", tnExcludePOA,
                 "tcExchangeFilter", tcExchangeFilter);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable generalcharge(ldclasslibrary loLdcommon, string tnDatasessionid, string tcOutputfile,
@@ -115,7 +115,7 @@ namespace Bradelin
                 "tcSgstchargecode", tcSgstchargecode, "tcIgstchargecode", tcIgstchargecode,
                 "tcUgstchargecode", tcUgstchargecode, "tcValue", tcValue);
             tcOutputfile2 = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile2");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public void getClientHolding(int tnAngleselection, int tnProductcontrol, int tnEntirecompanies,
@@ -193,7 +193,7 @@ namespace Bradelin
                 "tcBackend", tcBackend, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring,
                 "tnIgnoreexchange", tnIgnoreexchange, "tnSebiturnover", tnSebiturnover,
                 "tnAdjustrefund", tnAdjustrefund);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable globalnetoutstandingposition(int tnEntireexchange, string tcExchangecode,
@@ -214,7 +214,7 @@ namespace Bradelin
                 "tnIgnoreexchange", tnIgnoreexchange, "tcTchavingfilter", tcTchavingfilter,
                 "tcTransactiontype", tcTransactiontype, "tlIgnorebroughtforward", tlIgnorebroughtforward,
                 "tcClientmasterfilter", tcClientmasterfilter, "tnIgnoreExtra", tnIgnoreExtra);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace ClientQuery
 
         public DataTable getClientQuery(string tcCountryname, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("getClientQuery", new string[0], "tcCountryname", tcCountryname).Tables[0];
+            return loLdcommon.Ld_Procedure("getClientQuery", new string[0], "tcCountryname", tcCountryname).Tables[0].Copy();
         }
 
         public DataTable getQueryDetails(DataTable toListtable, int tnChkbranch, string tcBranchcode, int tnChkclientcode,
@@ -34,7 +34,7 @@ namespace ClientQuery
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tcImportclientlist", tcImportclientlist, "tnEntireDate", tnEntireDate,
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnEntirefamily", tnEntirefamily,
-                "tcStartfamilycode", tcStartfamilycode, "tcEndFamilycode", tcEndFamilycode).Tables[0];
+                "tcStartfamilycode", tcStartfamilycode, "tcEndFamilycode", tcEndFamilycode).Tables[0].Copy();
         }
 
         private static string Xmltext(DataTable toTable)

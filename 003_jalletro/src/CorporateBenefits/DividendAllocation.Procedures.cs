@@ -20,7 +20,7 @@ namespace CorporateBenefits
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Dividendreconcilation", new string[0],
                 "tcClientcode", tcClientcode, "tdUptodate", tdUptodate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable IpoCdsldp28fileconversion(int tnDatasessionid, string tcExchangecode,
@@ -33,7 +33,7 @@ namespace CorporateBenefits
                 "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcDp29file", tcDp29file,
                 "tdTransactiondate", tdTransactiondate, "tcFilepath", tcFilepath, "tcValue", tcValue,
                 "tcBooktype", tcBooktype, "tcExchangeOperation", tcExchangeOperation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable IpoCommonfileconversion(int tnDatasessionid, string tcExchangecode,
@@ -46,7 +46,7 @@ namespace CorporateBenefits
                 "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcDp29file", tcDp29file,
                 "tdTransactiondate", tdTransactiondate, "tcFilepath", tcFilepath, "tcValue", tcValue,
                 "tcBooktype", tcBooktype, "tcExchangeOperation", tcExchangeOperation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string SavePoaDivAllocation(ldclasslibrary loLdcommon, DateTime tdRecorddate, string tcXmlfile,
@@ -122,7 +122,7 @@ namespace CorporateBenefits
             DataSet loResult = loLdcommon.Ld_Procedure("getPoolDivAllocation", new string[0],
                 "tcScripcode", tcScripcode, "tdRecorddate", tdRecorddate, "tnRatepershare", tnRatepershare,
                 "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getScripdemerger(ldclasslibrary loLdcommon, int tnValue, string tcScripcode,
@@ -135,7 +135,7 @@ namespace CorporateBenefits
                 "tnSettlement", tnSettlement, "tdUptodt", tdUptodt,
                 "tlMaincompanyclosure", tlMaincompanyclosure, "tcTcxmlFilename", tcTcxmlFilename,
                 "tlPoastock", tlPoastock, "tlOnlyPOA", tlOnlyPOA);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The bonus (or rights, with the rights file) allocation of the scrip, of the pool alone when tlOnlyPool, combined as tcCombineoption asks, T+1 outstanding included when tnIncludeT1os is 1.</summary>
@@ -149,7 +149,7 @@ namespace CorporateBenefits
                 "tdUptodt", tdUptodt, "tcXmlFilename", tcXmlFilename, "tlPoastock", tlPoastock, "tnPoolaccount", tnPoolaccount, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tlOnlyPOA", tlOnlyPOA, "tnAngleselection", tnAngleselection, "tlOnlyPool", tlOnlyPool, "tlRightsOption", tlRightsOption,
                 "tcRightsFilename", tcRightsFilename, "tcCombineoption", tcCombineoption, "tnIncludeT1os", tnIncludeT1os);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Saves the bonus allocation, the funded stocks moved to the exchange, book type and settlement given when tnFundedstock is 1.</summary>

@@ -40,7 +40,7 @@ namespace Cumballa
         private static DataTable Exportfile(ldclasslibrary loLdcommon, string tcProcedure, string tcFilepath, string tcFilename, out string tcFile, params object[] taValues)
         {
             tcFile = null;
-            DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], taValues).Tables[0];
+            DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], taValues).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
             if (lcFile == null)
                 return null;

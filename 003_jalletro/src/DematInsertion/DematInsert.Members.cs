@@ -32,7 +32,7 @@ namespace DematInsertion
                 "tnSettlementtype", tnSettlementtype, "tcMainFilename", tcMainFilename,
                 "tdTransactiondate", tdTransactiondate, "tcFilelocation", tcFilelocation,
                 "tnCommonFileformat", tnCommonFileformat, "tnAsbadetails", tnAsbadetails);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Saves the pay-in file's records; true when the procedure reports it done.</summary>

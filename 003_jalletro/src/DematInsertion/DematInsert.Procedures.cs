@@ -31,7 +31,7 @@ namespace DematInsertion
                 "tnDirectpayoutallocation", tnDirectpayoutallocation, "tcNsdlbooktype", tcNsdlbooktype,
                 "tcCdslbooktype", tcCdslbooktype, "tdPayoutDate", tdPayoutDate);
             tcFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcFiletoimport");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable BseAuctionFileconversion(int tnMarketlotfile, string tcExchangecode,
@@ -51,7 +51,7 @@ namespace DematInsertion
                 "tnChargeServicetax", tnChargeServicetax, "tnAspermarkup", tnAspermarkup, "tcFilename", null,
                 "tnAddDollar", tnAddDollar);
             tcFilename = ldclasslibrary.Ld_Output<string>(loResult, "tcFilename");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable NseAuctionFileconversion(int tnColor, string tcExchangecode, string tcBooktypecode,
@@ -74,7 +74,7 @@ namespace DematInsertion
                 "tcFobgfile", tcFobgfile, "tnCommonfileformat", tnCommonfileformat);
             loDataTablee = ldclasslibrary.Ld_Table(loResult, 1);
             tcFilename = ldclasslibrary.Ld_Output<string>(loResult, "tcFilename");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable NseSquareoffconversion(int tnTime, string tcExchangecode, string tcBooktypecode,
@@ -91,7 +91,7 @@ namespace DematInsertion
                 "tcExchangeOperation", tcExchangeOperation, "tnCreditcloseout", tnCreditcloseout,
                 "tcFiletoimport", null, "tnIgnoreStt", tnIgnoreStt, "tnCommonfileformat", tnCommonfileformat);
             tcFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcFiletoimport");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable OddLotconversion(int tnValue, string tcExchangecode, string tcBooktypecode,
@@ -104,7 +104,7 @@ namespace DematInsertion
                 "tnSettlement", tnSettlement, "tcOddlotfile", tcOddlotfile, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tcFilepath", tcFilepath, "tcValue", tcValue,
                 "tcBooktype", tcBooktype, "tcCdslbook", tcCdslbook, "tcExchangeOperation", tcExchangeOperation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet Payinupload(int tnDatasessionid, string tcCashsettlementfilter,
@@ -190,7 +190,7 @@ namespace DematInsertion
                 "tcCdslbooktype", tcCdslbooktype, "tdPayoutdate", tdPayoutdate,
                 "tnCommonFormat", tnCommonFormat);
             tcFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcFiletoimport");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string SaveOddlotconversion(ldclasslibrary loLdcommon, string tcOddlotfile,
@@ -249,7 +249,7 @@ namespace DematInsertion
                 "tnSettlement", tnSettlement, "tcDp9file", tcDp9file, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tcDestpath", tcDestpath, "tcValue", tcValue,
                 "tcBooktype", tcBooktype, "tcCdslbook", tcCdslbook);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientlisttable(int tnMultidptype, int tnValue, string tcValue,
@@ -258,7 +258,7 @@ namespace DematInsertion
             DataSet loResult = loLdcommon.Ld_Procedure("getClientlisttable", new string[0],
                 "tnMultidptype", tnMultidptype, "tnValue", tnValue, "tcValue", tcValue,
                 "tcMainfilter", tcMainfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientmasterdetails(string tcExchangecode, string tcClientcode, int tnProductcode,
@@ -268,7 +268,7 @@ namespace DematInsertion
                 "tcExchangecode", tcExchangecode, "tcClientcode", tcClientcode,
                 "tnProductcode", tnProductcode, "tcDepository", tcDepository, "tdLedgerupto", tdLedgerupto,
                 "tcInternalcode", tcInternalcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The notional pool-to-pool conversion, its files in the common file format when tnCommonFileformat is 1.</summary>
@@ -286,7 +286,7 @@ namespace DematInsertion
                 "tcFiletype", tcFiletype, "tnCommonFileformat", tnCommonFileformat);
             tcFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcFiletoimport");
             tblNotpltopl = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The notional demat export, its files in the common file format when tnCommonFileformat is 1.</summary>

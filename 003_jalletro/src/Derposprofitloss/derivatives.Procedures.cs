@@ -20,7 +20,7 @@ namespace Derposprofitloss
                 "tcExchangeoperation", tcExchangeoperation, "tnIgnoreProvider", tnIgnoreProvider,
                 "tcRiskfile", null);
             tcRiskfile = ldclasslibrary.Ld_Output<string>(loResult, "tcRiskfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

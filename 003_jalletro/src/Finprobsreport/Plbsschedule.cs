@@ -31,7 +31,7 @@ namespace Finprobsreport
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter,
                 "tnEntireexchange", tnEntireexchange, "tcExchangecode", tcExchangecode,
                 "tnPreviousyearcomparision", tnPreviousyearcomparision);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Profitloss(DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection,
@@ -50,7 +50,7 @@ namespace Finprobsreport
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter,
                 "tnEntireexchange", tnEntireexchange, "tcExchangecode", tcExchangecode,
                 "tnPreviousyearcomparision", tnPreviousyearcomparision);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Schedule(DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection,
@@ -69,7 +69,7 @@ namespace Finprobsreport
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter,
                 "tnEntireexchange", tnEntireexchange, "tcExchangecode", tcExchangecode,
                 "tnPreviousyearcomparision", tnPreviousyearcomparision);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

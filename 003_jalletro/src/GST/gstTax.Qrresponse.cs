@@ -15,7 +15,7 @@ namespace GST
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Qrresponsefile", new string[0], "tcFilename", tcFilename,
                 "tlPoatobligationSource", tlPoatobligationSource, "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -18,7 +18,7 @@ namespace Galvetro
         public DataTable Branchdatamap(ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Branchdatamap", new string[0]);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Interestcalculation_gst(DateTime tdStartDate, DateTime tdEndDate,
@@ -45,7 +45,7 @@ namespace Galvetro
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
             toTblClient = ldclasslibrary.Ld_Table(loResult, 1);
             toTblJvInterest = ldclasslibrary.Ld_Table(loResult, 2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Interestdigitalclifilter(DateTime tdStartDate, ldclasslibrary loLdcommon,
@@ -60,7 +60,7 @@ namespace Galvetro
                 "tnValue4", tnValue4, "tcValue5", tcValue5, "tcValue6", tcValue6, "tnValue5", tnValue5,
                 "tnValue6", tnValue6, "tnValue7", tnValue7, "tnValue8", tnValue8, "tnValue9", tnValue9,
                 "tnValue10", tnValue10, "tcValue7", tcValue7, "tnValue11", tnValue11, "tcValue8", tcValue8);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool Makesegmentzero(ldclasslibrary loLdcommon)
@@ -77,7 +77,7 @@ namespace Galvetro
                 "tdStartDt", tdStartDt, "tdEndDt", tdEndDt, "tcValue", tcValue, "tdTransdate", tdTransdate,
                 "tcOutputfile", null, "tcValue2", tcValue2, "tdSpandate", tdSpandate);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Galvinia
                 "tnIncludePeak", tnIncludePeak);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
             toTblClient = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Interestdigitalclifilter(DateTime tdStartDate, ldclasslibrary loLdcommon,
@@ -54,7 +54,7 @@ namespace Galvinia
                 "tnValue4", tnValue4, "tcValue5", tcValue5, "tcValue6", tcValue6, "tnValue5", tnValue5,
                 "tnValue6", tnValue6, "tnValue7", tnValue7, "tnValue8", tnValue8, "tnValue9", tnValue9,
                 "tnValue10", tnValue10, "tcValue7", tcValue7, "tnValue11", tnValue11, "tcValue8", tcValue8);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Greek
                 "tcFilepath", tcFilepath, "tcVersioncontrol", tcVersioncontrol,
                 "tdTransactiondate", tdTransactiondate, "tcHaircutfile", null);
             tcHaircutfile = ldclasslibrary.Ld_Output<string>(loResult, "tcHaircutfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -21,7 +21,7 @@ namespace Initmargin
                 "tcDbfalias", tcDbfalias, "tcOrdercriteria", tcOrdercriteria, "tcFostring", tcFostring, "tcProgramcode", tcProgramcode,
                 "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
                 "tcEndclientname", tcEndclientname, "tcClientfilter", tcClientfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The clients whose initial margin statement goes out digitally on the transaction date.</summary>
@@ -33,7 +33,7 @@ namespace Initmargin
                 "tnDatasessionid", tnDatasessionid, "tcDbfalias", tcDbfalias, "tcOrdercriteria", tcOrdercriteria, "tcFosettlementfilter", tcFosettlementfilter,
                 "tcProgramcode", tcProgramcode, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
                 "tcEndclientname", tcEndclientname, "tcClientfilter", tcClientfilter, "tcReportlocation", tcReportlocation, "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The initial margin statement of the clients, with the values as the statement's parameters hold them.</summary>
@@ -67,7 +67,7 @@ namespace Initmargin
                 "tcClientfilter", tcClientfilter, "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname,
                 "tdStartTransactiondate", tdStartTransactiondate, "tdEndTransactiondate", tdEndTransactiondate, "tcStatus", tcStatus,
                 "tcExchangecode", tcExchangecode, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

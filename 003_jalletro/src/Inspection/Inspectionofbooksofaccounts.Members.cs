@@ -18,7 +18,7 @@ namespace Inspection
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tcClientCode", tcClientCode,
                 "tcClientcodefilter", tcClientcodefilter, "tcProductfilter", tcProductfilter,
                 "tnVirtualLedger", tnVirtualLedger, "tnEPN80", tnEPN80, "tnIncludemarginacc", tnIncludemarginacc);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Brokerageplusdpc", new string[0],
                 "tdFromDate", tdFromDate, "tdToDate", tdToDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Feesplusturnpluscharge(DateTime tdDate, DateTime tdDate2, ldclasslibrary loLdcommon,
@@ -31,7 +31,7 @@ namespace Inspection
                 "tcReportingexchangecode", tcReportingexchangecode, "tnAngleselection", tnAngleselection,
                 "tcOtherchargecode", tcOtherchargecode, "tcClearingcode", tcClearingcode,
                 "tcTurnovercode", tcTurnovercode, "tcExchangefilter", tcExchangefilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Financedigitalclifilter(ldclasslibrary loLdcommon, string tcClientFilter,
@@ -48,7 +48,7 @@ namespace Inspection
                 "tnPrintonlyFailures", tnPrintonlyFailures, "tdTransactiondate", tdTransactiondate,
                 "tnIgnoreeconfirm", tnIgnoreeconfirm, "tnIncludeinstitution", tnIncludeinstitution,
                 "tnImportedfile", tnImportedfile, "tcValue2", tcValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBusinessvolume(int tnEntrireDate, DateTime tdStartdate, DateTime tdEnddate,
@@ -57,7 +57,7 @@ namespace Inspection
             DataSet loResult = loLdcommon.Ld_Procedure("getBusinessvolume", new string[0],
                 "tnEntrireDate", tnEntrireDate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcExchangeString", tcExchangeString, "tcProductString", tcProductString);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientSettleinformation(DateTime tdStartDate, DateTime tdEndDate,
@@ -68,7 +68,7 @@ namespace Inspection
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue,
                 "tnConsiderSet", tnConsiderSet, "tnIgnoreInst", tnIgnoreInst,
                 "tnIgnoreSubBrok", tnIgnoreSubBrok);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientaccountopeninformation(DateTime tdStartDate, DateTime tdEndDate,
@@ -77,21 +77,21 @@ namespace Inspection
             DataSet loResult = loLdcommon.Ld_Procedure("getClientaccountopeninformation", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue,
                 "tcStartCreationDate", tcStartCreationDate, "tcEndCreationDate", tcEndCreationDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDVPtradedetails(DateTime tdValue, DateTime tdValue2, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getDVPtradedetails", new string[0],
                 "tdValue", tdValue, "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getKycannexure(string tcExchangeCode, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getKycannexure", new string[0],
                 "tcExchangeCode", tcExchangeCode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getMonthlyTradingvolume(int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate,
@@ -100,14 +100,14 @@ namespace Inspection
             DataSet loResult = loLdcommon.Ld_Procedure("getMonthlyTradingvolume", new string[0],
                 "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcExchangefilter", tcExchangefilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getRegdofficedet(DateTime tdValue, DateTime tdValue2, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getRegdofficedet", new string[0], "tdValue", tdValue,
                 "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getRegdoffoceandbranchdet(DateTime tdValue, DateTime tdValue2,
@@ -115,7 +115,7 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getRegdoffoceandbranchdet", new string[0],
                 "tdValue", tdValue, "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getSebiTurnTab(int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate,
@@ -124,7 +124,7 @@ namespace Inspection
             DataSet loResult = loLdcommon.Ld_Procedure("getSebiTurnTab", new string[0],
                 "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcExchangefilter", tcExchangefilter, "tnIncludePrevYear", tnIncludePrevYear);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getSegmentwisedet(DateTime tdValue, DateTime tdValue2, ldclasslibrary loLdcommon,
@@ -139,21 +139,21 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getTop25Clients", new string[0], "tdValue", tdValue,
                 "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getTop25Commodity(DateTime tdValue, DateTime tdValue2, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getTop25Commodity", new string[0], "tdValue", tdValue,
                 "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getTop25spanmargin(DateTime tdFromDate, DateTime tdToDate, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getTop25spanmargin", new string[0],
                 "tdFromDate", tdFromDate, "tdToDate", tdToDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getTradeinformation(DateTime tdStartDate, DateTime tdEndDate,
@@ -161,7 +161,7 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getTradeinformation", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tcNaccountopencross", tcNaccountopencross);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getUcccategorywiseclcount(DateTime tdValue, DateTime tdValue2,
@@ -169,7 +169,7 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getUcccategorywiseclcount", new string[0],
                 "tdValue", tdValue, "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getUccmodificationinformation(DateTime tdStartDate, DateTime tdEndDate,
@@ -177,7 +177,7 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getUccmodificationinformation", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnNGroupID", tnNGroupID);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getUpfrontmargin(int tnStockTimes, DateTime tdStartdate, DateTime tdEnddate,
@@ -189,7 +189,7 @@ namespace Inspection
                 "tcExchangeFilter", tcExchangeFilter, "tcClientFilter", tcClientFilter,
                 "tcStartClientCode", tcStartClientCode, "tcEndClientCode", tcEndClientCode,
                 "tcStartClientName", tcStartClientName, "tcEndClientName", tcEndClientName);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getUtilisedbalance(DateTime tdToDate, string tcValue, int tnValue, int tnValue2,
@@ -202,7 +202,7 @@ namespace Inspection
                 "tnVersion", tnVersion, "tnValue7", tnValue7, "tnValue8", tnValue8, "tcSqlqry", null,
                 "tnValue9", tnValue9);
             tcSqlqry = ldclasslibrary.Ld_Output<string>(loResult, "tcSqlqry");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getWeeklyledger(ldclasslibrary loLdcommon, DateTime tdStartDate, DateTime tdEndDate,
@@ -216,7 +216,7 @@ namespace Inspection
                 "tnVirtualLedger", tnVirtualLedger, "tnEPN80", tnEPN80,
                 "tnIncludemarginacc", tnIncludemarginacc, "tnIncludereverseepi", tnIncludereverseepi,
                 "tnImportedfile", tnImportedfile, "tcValue2", tcValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getWeeklystock(ldclasslibrary loLdcommon, DateTime tdStartDate, DateTime tdEndDate,
@@ -236,14 +236,14 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getcategorycountdetails", new string[0],
                 "tdFromDate", tdFromDate, "tdToDate", tdToDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getcldetails(DateTime tdValue, DateTime tdValue2, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getcldetails", new string[0], "tdValue", tdValue,
                 "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getcldetailswithdpandbank(DateTime tdValue, DateTime tdValue2,
@@ -251,14 +251,14 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getcldetailswithdpandbank", new string[0],
                 "tdValue", tdValue, "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getturnoverofall(DateTime tdValue, DateTime tdValue2, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getturnoverofall", new string[0], "tdValue", tdValue,
                 "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getturnoverofcommoditymembers(DateTime tdValue, DateTime tdValue2,
@@ -266,7 +266,7 @@ namespace Inspection
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getturnoverofcommoditymembers", new string[0],
                 "tdValue", tdValue, "tdValue2", tdValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The register of securities limited to the products of tcProductfilter (every product when tnEntireProduct is 1).</summary>
@@ -276,7 +276,7 @@ namespace Inspection
             DataSet loResult = loLdcommon.Ld_Procedure("getregisterofsecurities", new string[0], "tdStartDate", tdStartDate, "tdEndDate", tdEndDate,
                 "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcClientfilter", tcClientfilter, "tnEntireProduct", tnEntireProduct,
                 "tcProductfilter", tcProductfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -34,7 +34,7 @@ namespace InstTradeTransfer
                 "tnProductcode", tnProductcode, "tlClientcodechange", tlClientcodechange,
                 "tcClientcode", tcClientcode, "tnIgnoreSpecialInd", tnIgnoreSpecialInd,
                 "tcStarttime", tcStarttime, "tcEndtime", tcEndtime, "tnClearingexchange", tnClearingexchange);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getCumulativeClientTrade(ldclasslibrary loLdcommon, string tcExchangecode,
@@ -65,7 +65,7 @@ namespace InstTradeTransfer
                 "tnProductcode", tnProductcode, "tlClientcodechange", tlClientcodechange,
                 "tcClientcode", tcClientcode, "tnIgnoreSpecialInd", tnIgnoreSpecialInd,
                 "tcStarttime", tcStarttime, "tcEndtime", tcEndtime, "tnClearingexchange", tnClearingexchange);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getLotwiszalrifenage(ldclasslibrary loLdcommon, string tcContractxmlfile,
@@ -73,7 +73,7 @@ namespace InstTradeTransfer
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getLotwiszalrifenage", new string[0],
                 "tcContractxmlfile", tcContractxmlfile, "tnBrokerageamount", tnBrokerageamount);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getOrderandTradedetails(ldclasslibrary loLdcommon, string tcExchangecode,
@@ -121,7 +121,7 @@ namespace InstTradeTransfer
                 "tnBlockdeal", tnBlockdeal, "tnInstMark", tnInstMark, "tcBuySell", tcBuySell,
                 "tnValue", tnValue, "tcValue", tcValue, "tlFbOption", tlFbOption,
                 "tnClearingmethod", tnClearingmethod);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool setDerBulkbrokerage(ldclasslibrary loLdcommon, string tcXmlFilename,

@@ -17,7 +17,7 @@ namespace Institutionsummary
         {
             return loLdcommon.Ld_Procedure("getInstsumfilter", new string[0], "tcExchgroupvallan", tcExchgroupvallan,
                 "tdTransactiondate", tdTransactiondate, "tnAngleselection", tnAngleselection, "tcFamily", tcFamily,
-                "tnClearingmethod", tnClearingmethod).Tables[0];
+                "tnClearingmethod", tnClearingmethod).Tables[0].Copy();
         }
 
         /// <summary>Updates the institutional rates of the cash trades in the contract file; true when the procedure ran.</summary>

@@ -22,7 +22,7 @@ namespace Intellect
             DataSet loResult = loLdcommon.Ld_Procedure("Branchcreation", new string[0],
                 "tcFilepath", tcFilepath, "tcFilename1", tcFilename1, "tcFirmfilter", tcFirmfilter);
             tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientbankcreation(string tcFilepath, string tcFilename1, ldclasslibrary loLdcommon,
@@ -31,7 +31,7 @@ namespace Intellect
             DataSet loResult = loLdcommon.Ld_Procedure("Clientbankcreation", new string[0],
                 "tcFilepath", tcFilepath, "tcFilename1", tcFilename1, "tcFirmfilter", tcFirmfilter);
             tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientexport(int tnValue, int tnEntireclient, string tcStartdealercode,
@@ -48,7 +48,7 @@ namespace Intellect
                 "tcFirmfilter", tcFirmfilter, "tnActiveclient", tnActiveclient, "tcVersionnumber", tcVersionnumber,
                 "tnEntiredealer", tnEntiredealer, "tcValue", tcValue);
             tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -39,7 +39,7 @@ namespace Interestcalculation
                 "tcServicestate", tcServicestate, "tcIncomeIntoffsetaccount", tcIncomeIntoffsetaccount,
                 "tnExcludeDerivative", tnExcludeDerivative, "tnTnreceiptonrealized", tnTnreceiptonrealized);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias,
@@ -50,7 +50,7 @@ namespace Interestcalculation
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid, "tcDbfalias", tcDbfalias,
                 "tcOrderCriteria", tcOrderCriteria, "tcMainString", tcMainString, "tcSubstring", tcSubstring,
                 "tcBackend", tcBackend, "tnMarkettype", tnMarkettype);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Intersettle
         {
             DataSet loResult = loLdcommon.Ld_Procedure("MainualIntersettlementinstruction", new string[0],
                 "tnDatasessionid", tnDatasessionid, "tcExchangecode", tcExchangecode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

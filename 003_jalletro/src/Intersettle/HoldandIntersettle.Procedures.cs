@@ -25,7 +25,7 @@ namespace Intersettle
                 "tnEntireserialno", tnEntireserialno, "tnStartserialno", tnStartserialno, "tnEndserialno", tnEndserialno, "tdOldExecutiondate", tdOldExecutiondate,
                 "tnPledgeinstruction", tnPledgeinstruction, "tnEntirebatch", tnEntirebatch, "tnStartbatchnumber", tnStartbatchnumber,
                 "tnEndbatchnumber", tnEndbatchnumber);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The instructions of the exchange whose execution date is to change, only beneficiary-to-client ones when tnOnlybentoclient is 1.</summary>
@@ -35,7 +35,7 @@ namespace Intersettle
             DataSet loResult = loLdcommon.Ld_Procedure("Changeexecutiondate", new string[0], "tnDatasessionid", tnDatasessionid, "tcDepository", tcDepository,
                 "tcExchangecode", tcExchangecode, "tnEntireserialno", tnEntireserialno, "tnStartserialno", tnStartserialno, "tnEndserialno", tnEndserialno,
                 "tdOldExecutiondate", tdOldExecutiondate, "tnOnlybentoclient", tnOnlybentoclient, "tnPledgeinstruction", tnPledgeinstruction);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The automatic hold instructions of the settlements between the dates, auctions left out when tnIgnoreauction is 1.</summary>
@@ -46,7 +46,7 @@ namespace Intersettle
             DataSet loResult = loLdcommon.Ld_Procedure("Autoholdsettlementinstruction", new string[0], "tnDatasessionid", tnDatasessionid, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tnIgnoreArstatus", tnIgnoreArstatus, "tdExecutiondate", tdExecutiondate, "tcDepository", tcDepository,
                 "tnAcrossExchange", tnAcrossExchange, "tnIgnoreauction", tnIgnoreauction);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The inter-settlement deliveries of the settlements between the dates.</summary>
@@ -56,7 +56,7 @@ namespace Intersettle
             DataSet loResult = loLdcommon.Ld_Procedure("InterSettledelivery", new string[0], "tnDatasessionid", tnDatasessionid, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tnIgnoreArstatus", tnIgnoreArstatus, "tdExecutiondate", tdExecutiondate, "tcDepository", tcDepository,
                 "tnAcrossExchange", tnAcrossExchange);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The inter-settlement instructions, summed (tnMode 1) or broken up (2), for the program code given.</summary>
@@ -70,7 +70,7 @@ namespace Intersettle
                 "tcDematsettlementfilter", tcDematsettlementfilter, "tcProgramcode", tcProgramcode, "tdExecutiondate", tdExecutiondate,
                 "tcDematLesssettlementfilter", tcDematLesssettlementfilter, "tnMode", tnMode, "tcActioncashsettfilter", tcActioncashsettfilter,
                 "tnCdslGrossPayin", tnCdslGrossPayin, "tnNsdlGrosspayin", tnNsdlGrosspayin, "tnBenTransfer", tnBenTransfer, "tnPoaTransfer", tnPoaTransfer);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Saves the automatic inter-settlement instructions of the summary and breakup XML files.</summary>
@@ -93,7 +93,7 @@ namespace Intersettle
                 "tcMainDematsettlementfilter", tcMainDematsettlementfilter, "tnAngleSelection", tnAngleSelection,
                 "tcCashsettlementfilter", tcCashsettlementfilter, "tcNodelsettlementfilter", tcNodelsettlementfilter,
                 "tcPhysicalsettlementfilter", tcPhysicalsettlementfilter, "tcDematsettlementfilter", tcDematsettlementfilter,
-                "tcExCashSettlementfilter", tcExCashSettlementfilter).Tables[0];
+                "tcExCashSettlementfilter", tcExCashSettlementfilter).Tables[0].Copy();
         }
 
         /// <summary>Saves the book type transfer of the files given; the procedure's first value comes back.</summary>

@@ -22,7 +22,7 @@ namespace Ldcommon
                 "tdTransactiondate", tdTransactiondate,
                 "tnIncludefinancialbalance", tnIncludefinancialbalance, "tnIncludeMargin", tnIncludeMargin,
                 "tnIncludefomarginaccount", tnIncludefomarginaccount);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ClientSecurity(DataTable tcCurdbfalias, int tnDatasessionid, int tnOperationtype,
@@ -34,14 +34,14 @@ namespace Ldcommon
                 "tcCallingprogram", tcCallingprogram, "tnAngleselection", tnAngleselection,
                 "tcTcfieldname", tcTcfieldname, "tlJustdownload", tlJustdownload, "tnSeclevel", tnSeclevel,
                 "tcAdditionalfilter", tcAdditionalfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Closingmarketrate(int tnValue, bool tlValue, int tnValue2)
         {
             DataSet loResult = this.Ld_Procedure("Closingmarketrate", new string[0], "tnValue", tnValue,
                 "tlValue", tlValue, "tnValue2", tnValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable beneficiaryholding(int tnValue, int tnValue2, string tcValue, string tcValue2,
@@ -55,7 +55,7 @@ namespace Ldcommon
                 "tnValue3", tnValue3, "tcValue6", tcValue6, "tcMainstring", tcMainstring,
                 "tnValue4", tnValue4, "tcValue7", tcValue7, "tdEnddate2", tdEnddate2,
                 "tdStartdate", tdStartdate, "tnEconfirmFlag", tnEconfirmFlag);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getAccountaddress(int tnValue, string tcMainstring, string tcValue, int tnValue2,
@@ -64,7 +64,7 @@ namespace Ldcommon
             DataSet loResult = (loLdcommon ?? this).Ld_Procedure("getAccountaddress", new string[0],
                 "tnValue", tnValue, "tcMainstring", tcMainstring, "tcValue", tcValue, "tnValue2", tnValue2,
                 "tcAccountFilter", tcAccountFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBillsummaryInformation(int tnEntireexchange, string tcExchangecode,
@@ -79,7 +79,7 @@ namespace Ldcommon
                 "tnAngleSelection", tnAngleSelection, "tnValue", tnValue, "tcUCASHLINE", tcUCASHLINE,
                 "tcValue", tcValue, "tcMainString", tcMainString, "tdStartDate", tdStartDate,
                 "tdEndDate", tdEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientSecurity(int tnValue, int tnValue2, string tcValue, int tnValue3,
@@ -88,7 +88,7 @@ namespace Ldcommon
             DataSet loResult = this.Ld_Procedure("getClientSecurity", new string[0], "tnValue", tnValue,
                 "tnValue2", tnValue2, "tcValue", tcValue, "tnValue3", tnValue3, "tcValue2", tcValue2,
                 "tlValue", tlValue, "tnValue4", tnValue4, "tcValue3", tcValue3);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getCollateraldetails(int tdAngleselection, string tcValue, string tcValue2,
@@ -99,7 +99,7 @@ namespace Ldcommon
                 "tdAngleselection", tdAngleselection, "tcValue", tcValue, "tcValue2", tcValue2,
                 "tcCollateralstatus", tcCollateralstatus, "tnEntireDates", tnEntireDates,
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getderivunderlyingposlimit(ldclasslibrary loLdcommon, string tcExchange,
@@ -107,7 +107,7 @@ namespace Ldcommon
         {
             DataSet loResult = (loLdcommon ?? this).Ld_Procedure("getderivunderlyingposlimit", new string[0],
                 "tcExchange", tcExchange, "tdExpiry", tdExpiry);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

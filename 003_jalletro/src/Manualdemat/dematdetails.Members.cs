@@ -19,7 +19,7 @@ namespace Manualdemat
         public DataTable getIntersettlefordelete(int tnAngleselection, string tcDematsettlementfilter, ldclasslibrary loldclasslibrary, DateTime tdStartdate, DateTime tdEnddate, string tcScripfilter)
         {
             return loldclasslibrary.Ld_Procedure("getIntersettlefordelete", new string[0], "tnAngleselection", tnAngleselection, "tcDematsettlementfilter", tcDematsettlementfilter,
-                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcScripfilter", tcScripfilter).Tables[0];
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcScripfilter", tcScripfilter).Tables[0].Copy();
         }
 
         /// <summary>Deletes the inter-settlement transfers of the XML file. True when deleted.</summary>
@@ -36,7 +36,7 @@ namespace Manualdemat
             ldclasslibrary loldclasslibrary, string tcMainstring)
         {
             return loldclasslibrary.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection, "tcOrdercriteria", tcOrdercriteria,
-                "tcCashstring", tcCashstring, "tcFostring", tcFostring, "tcMainstring", tcMainstring).Tables[0];
+                "tcCashstring", tcCashstring, "tcFostring", tcFostring, "tcMainstring", tcMainstring).Tables[0].Copy();
         }
 
         /// <summary>
@@ -47,7 +47,7 @@ namespace Manualdemat
             string tcClientfilter, string tcScripfilter)
         {
             return loldclasslibrary.Ld_Procedure("getPooltoPoolTransfer", new string[0], "tnAngleselection", tnAngleselection, "tcDematsettlementfilter", tcDematsettlementfilter,
-                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter).Tables[0];
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter).Tables[0].Copy();
         }
 
         /// <summary>Saves the pool-to-pool transfers of the XML file, executed on the date given. Returns the status.</summary>
@@ -76,7 +76,7 @@ namespace Manualdemat
             string tcClientfilter, string tcScripfilter)
         {
             return loldclasslibrary.Ld_Procedure("getPhysicalsharesfordelete", new string[0], "tnAngleselection", tnAngleselection, "tcPhysicalsettlementfilter", tcPhysicalsettlementfilter,
-                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter).Tables[0];
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter).Tables[0].Copy();
         }
 
         /// <summary>Deletes the physical share entries of the XML file. True when deleted.</summary>
@@ -93,7 +93,7 @@ namespace Manualdemat
             string tcScripcode, string tnTransaction)
         {
             return loldclasslibrary.Ld_Procedure("getDemattradesforeditzoom", new string[0], "tcClientcode", tcClientcode, "tcExchangecode", tcExchangecode,
-                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcScripcode", tcScripcode, "tnTransaction", tnTransaction).Tables[0];
+                "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcScripcode", tcScripcode, "tnTransaction", tnTransaction).Tables[0].Copy();
         }
 
         /// <summary>

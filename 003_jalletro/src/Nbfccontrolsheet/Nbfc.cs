@@ -20,14 +20,14 @@ namespace Nbfccontrolsheet
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Malphodo", new string[0],
                 "tdTransactionDate", tdTransactionDate, "tdMarketdate", tdMarketdate, "tcFileName", tcFileName);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Malphodoexport(ldclasslibrary loLdcommon, string tcFileName, string tcFilePath)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Malphodoexport", new string[0],
                 "tcFileName", tcFileName, "tcFilePath", tcFilePath);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Nbfcctrl(int tnClearbalance, int tnClearstocks, string tcFirmFilter, DateTime tdNow,
@@ -39,7 +39,7 @@ namespace Nbfccontrolsheet
                 "tcFirmFilter", tcFirmFilter, "tdNow", tdNow, "tcPoaFirmnumber", tcPoaFirmnumber,
                 "tdPoadate", tdPoadate, "tdFinancedate", tdFinancedate, "tdMarketdate", tdMarketdate,
                 "tnTransfermodeclearance", tnTransfermodeclearance);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Nbfcscripexposure(string tcTcfirmnumber, DateTime tdPOAdate, int tnIgnorefirm,
@@ -48,7 +48,7 @@ namespace Nbfccontrolsheet
             DataSet loResult = loLdcommon.Ld_Procedure("Nbfcscripexposure", new string[0],
                 "tcTcfirmnumber", tcTcfirmnumber, "tdPOAdate", tdPOAdate, "tnIgnorefirm", tnIgnorefirm,
                 "tcCtxtNBFCfirmnumber", tcCtxtNBFCfirmnumber, "tdGdSysdate", tdGdSysdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Nbfcsinglescripexposure(int tnDatasessionid, DateTime tdStartdate,
@@ -62,7 +62,7 @@ namespace Nbfccontrolsheet
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter,
                 "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
                 "tcMainstring", tcMainstring, "tcSubstring", tcSubstring);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable NbfctoPoa(int tnValue, int tnValue2, string tcValue, string tcValue2,
@@ -77,7 +77,7 @@ namespace Nbfccontrolsheet
                 "tcDematfilter", tcDematfilter, "tcSettlementfilter", tcSettlementfilter, "tdValue", tdValue,
                 "tdValue2", tdValue2, "tcFirmCode", tcFirmCode, "tdValue3", tdValue3, "tnValue3", tnValue3,
                 "tnValue4", tnValue4, "tcBeneficiaryfilter", tcBeneficiaryfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool NbfctoPoaAddition(ldclasslibrary loLdcommon, string tcXmlFile, DateTime tdValue,
@@ -94,7 +94,7 @@ namespace Nbfccontrolsheet
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Rbireport", new string[0], "tdTodayDate", tdTodayDate,
                 "tcNbfcFirmnumber", tcNbfcFirmnumber, "tnUserdefined", tnUserdefined);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Sebimtfctrl(int tnClearbalance, DateTime tdVardate, DateTime tdTodaydate,
@@ -129,7 +129,7 @@ namespace Nbfccontrolsheet
                 "tnPaymenttransfer", tnPaymenttransfer, "tnGrossPayin", tnGrossPayin,
                 "tcCashbankcode", tcCashbankcode, "tnUseCommonSequence", tnUseCommonSequence,
                 "tnMultiexchange", tnMultiexchange);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Sebimtfctrlbreakup(int tnClearbalance, DateTime tdVardate, DateTime tdTodaydate,
@@ -153,7 +153,7 @@ namespace Nbfccontrolsheet
                 "tnVaratlower", tnVaratlower, "tnIgnoreMTM", tnIgnoreMTM,
                 "tnMaximumMasterLimit", tnMaximumMasterLimit, "tnNewcircular", tnNewcircular,
                 "tnGrossPayin", tnGrossPayin, "tnMultiexchange", tnMultiexchange);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Sebimtfmalphodo(DateTime tdTodaydate, DateTime tdMarketdate,
@@ -161,7 +161,7 @@ namespace Nbfccontrolsheet
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Sebimtfmalphodo", new string[0],
                 "tdTodaydate", tdTodaydate, "tdMarketdate", tdMarketdate, "tnLeastmethod", tnLeastmethod);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable SecuritiestoNbfc(string tcSecurityFirmNumber, ldclasslibrary loLdcommon,
@@ -171,7 +171,7 @@ namespace Nbfccontrolsheet
                 "tcSecurityFirmNumber", tcSecurityFirmNumber,
                 "tcNBFCFundTrasnferPOABankCode", tcNBFCFundTrasnferPOABankCode, "tcIcfuture", tcIcfuture,
                 "tcFinancialUpto", tcFinancialUpto, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string UpdateSebimtfpayindet(DateTime tdTrandate, string tcDownloadPath,

@@ -35,7 +35,7 @@ namespace Openingletter
         public DataTable getClientlisttable(int tnAngleselection, ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
             return loLdcommon.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection,
-                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>The clients whose segments (or accounts) were closed in the period.</summary>
@@ -45,7 +45,7 @@ namespace Openingletter
         {
             return loLdcommon.Ld_Procedure("getClosingclients", new string[0], "tnEntireclient", tnEntireclient, "tcClientfilter", tcClientfilter,
                 "tcStartclient", tcStartclient, "tcEndclient", tcEndclient, "tnEntiredate", tnEntiredate, "tdStartclosedt", tdStartclosedt,
-                "tdEndclosedt", tdEndclosedt, "tcExchfilter", tcExchfilter, "tcSegmentfilter", tcSegmentfilter, "tbAcclosure", tbAcclosure).Tables[0];
+                "tdEndclosedt", tdEndclosedt, "tcExchfilter", tcExchfilter, "tcSegmentfilter", tcSegmentfilter, "tbAcclosure", tbAcclosure).Tables[0].Copy();
         }
 
         /// <summary>The clients' generated (or reset) passwords, by the rules given.</summary>
@@ -57,7 +57,7 @@ namespace Openingletter
                 "tcStartclient", tcStartclient, "tcEndclient", tcEndclient, "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tnResetpwd", tnResetpwd, "tnClicodeaspwd", tnClicodeaspwd, "tcClicodeselection", tcClicodeselection,
                 "tnPwdlength", tnPwdlength, "tnLowercasechar", tnLowercasechar, "tnNumericchar", tnNumericchar,
-                "tnUppercasechar", tnUppercasechar, "tnSpecialchar", tnSpecialchar, "tcClientcodefilter", tcClientcodefilter).Tables[0];
+                "tnUppercasechar", tnUppercasechar, "tnSpecialchar", tnSpecialchar, "tcClientcodefilter", tcClientcodefilter).Tables[0].Copy();
         }
     }
 }

@@ -76,7 +76,7 @@ namespace OracleErrortrap
                 return null;
             tcBannedscrips = lcBannedfile;
             tcUnbannedscrips = lcUnbannedfile;
-            return loDataset.Tables[0];
+            return loDataset.Tables[0].Copy();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Pelrovel
         public DataTable getBrokDetail(string tcBranchfilter, string tdStartdt, ldclasslibrary loLdcommon, string tcExchangefilter, string tcBooktypefilter, string tnVallan)
         {
             return loLdcommon.Ld_Procedure("getBrokDetail", new string[0], "tcBranchfilter", tcBranchfilter, "tdStartdt", tdStartdt,
-                "tcExchangefilter", tcExchangefilter, "tcBooktypefilter", tcBooktypefilter, "tnVallan", tnVallan).Tables[0];
+                "tcExchangefilter", tcExchangefilter, "tcBooktypefilter", tcBooktypefilter, "tnVallan", tnVallan).Tables[0].Copy();
         }
     }
 }

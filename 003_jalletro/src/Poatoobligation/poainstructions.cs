@@ -32,7 +32,7 @@ namespace Poatoobligation
                 "tcSecuritiesFirmnumber", tcSecuritiesFirmnumber, "tnOnlylasclient", tnOnlylasclient,
                 "tnSpicepoa", tnSpicepoa, "tnCheckholding", tnCheckholding, "tnMultiDP", tnMultiDP,
                 "tcResponseFile", tcResponseFile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Offerforbuymarketinstruction(DateTime tdPOADate, string tcScripfilter,
@@ -41,7 +41,7 @@ namespace Poatoobligation
             DataSet loResult = loLdcommon.Ld_Procedure("Offerforbuymarketinstruction", new string[0],
                 "tdPOADate", tdPOADate, "tcScripfilter", tcScripfilter, "tdFinancedate", tdFinancedate,
                 "tnIncludePledgestocks", tnIncludePledgestocks);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Offerforbuynonpoamarketinstruction(DateTime tdPOADate, DateTime tdPOADate2,
@@ -51,7 +51,7 @@ namespace Poatoobligation
             DataSet loResult = loLdcommon.Ld_Procedure("Offerforbuynonpoamarketinstruction", new string[0],
                 "tdPOADate", tdPOADate, "tdPOADate2", tdPOADate2, "tcScripFilter", tcScripFilter,
                 "tdFinanceDate", tdFinanceDate, "tcClientFilter", tcClientFilter, "tlIsNonPoa", tlIsNonPoa);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Offerforsellexport(DateTime tdPOADate, string tcScripfilter,
@@ -62,7 +62,7 @@ namespace Poatoobligation
                 "tdPOADate", tdPOADate, "tcScripfilter", tcScripfilter, "tcExchangeCode", tcExchangeCode,
                 "tcExchangeOperation", tcExchangeOperation, "tcFilePath", tcFilePath, "tcOutPutFile", null);
             tcOutPutFile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutPutFile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Offerforsellmarketinstruction(DateTime tdPOADate, string tcScripfilter,
@@ -70,7 +70,7 @@ namespace Poatoobligation
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Offerforsellmarketinstruction", new string[0],
                 "tdPOADate", tdPOADate, "tcScripfilter", tcScripfilter, "tcExchangeCode", tcExchangeCode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet Poabenformula(int tnDatasessionid, int tnAngleselection, DateTime tdTransactiondate,
@@ -101,7 +101,7 @@ namespace Poatoobligation
             DataSet loResult = loLdcommon.Ld_Procedure("Poastocksreco", new string[0],
                 "tdStartdate", tdStartdate, "tnTnreporttype", tnTnreporttype,
                 "tnIncludenotionalentries", tnIncludenotionalentries);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable PoatoMarginPledge(DateTime tdPoadate, string tcScripfilter, string tcClientfilter,
@@ -112,7 +112,7 @@ namespace Poatoobligation
                 "tdPoadate", tdPoadate, "tcScripfilter", tcScripfilter, "tcClientfilter", tcClientfilter,
                 "tdMarketdate", tdMarketdate, "tcPledgeedpcode", tcPledgeedpcode,
                 "tcPledgeedpid", tcPledgeedpid, "tnAngleselection", tnAngleselection, "tcXmlfile", tcXmlfile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Poatobenexport(string tcCertificateSubject, ldclasslibrary loLdcommon,
@@ -134,7 +134,7 @@ namespace Poatoobligation
                 "tcFilepath", tcFilepath, "tcReasoncode", tcReasoncode, "tcReasondesc", tcReasondesc,
                 "tnPhysicaltransfer", tnPhysicaltransfer, "tnPrefixformat", tnPrefixformat,
                 "tcPrefix", tcPrefix, "tcPoadpcode", tcPoadpcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string UpdatePoatoMarginPledge(ldclasslibrary loLdcommon, string tcPledgeeDpcode,
@@ -154,7 +154,7 @@ namespace Poatoobligation
             DataSet loResult = loLdcommon.Ld_Procedure("getCompanyListtable", new string[0],
                 "tnAngleselection", tnAngleselection, "tnValue", tnValue, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tdTransaction", tdTransaction);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable jvforblockfinance(ldclasslibrary loLdcommon, string tcXmlfile, string tcFilepath,
@@ -171,7 +171,7 @@ namespace Poatoobligation
                 "tcNarrationline4", tcNarrationline4, "tcDebitac", tcDebitac, "tcOutputfile", null,
                 "tcValue", tcValue);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable jvforreversalfinance(string tcStartJvnumber, string tcEndJvnumber,
@@ -188,7 +188,7 @@ namespace Poatoobligation
                 "tcNarrationline2", tcNarrationline2, "tcNarrationline3", tcNarrationline3,
                 "tcNarrationline4", tcNarrationline4, "tcOutputfile", null, "tcValue", tcValue);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable poaExport(int tnDatasessionid, ldclasslibrary loLdcommon,
@@ -218,7 +218,7 @@ namespace Poatoobligation
                 "tlValue", tlValue, "tcExchangeOperation", tcExchangeOperation, "tcDdpiPoaid", tcDdpiPoaid,
                 "tcDdpiPoacode", tcDdpiPoacode, "tnUccCompulsory", tnUccCompulsory,
                 "tnCommonformat", tnCommonformat);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable poaofftobeninstruction(int tnDatasessionid, DateTime tdPoadate, string tcDpid,
@@ -230,7 +230,7 @@ namespace Poatoobligation
                 "tnDatasessionid", tnDatasessionid, "tdPoadate", tdPoadate, "tcDpid", tcDpid,
                 "tcDepository", tcDepository, "tcBackend", tcBackend, "tdExecutiondate", tdExecutiondate,
                 "tcBendpid", tcBendpid, "tcBendpcode", tcBendpcode, "tcSecuritiesfirmno", tcSecuritiesfirmno);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string poaofftonbfcUpdation(string tcXmlFileName, string tcExchCode, string tcBookType,
@@ -249,7 +249,7 @@ namespace Poatoobligation
         {
             DataSet loResult = loLdcommon.Ld_Procedure("poatobenSms", new string[0],
                 "tcPoabenXmlfile", tcPoabenXmlfile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable poatobeninstruction(int tnDatasessionid, DateTime tdPoadate, string tcDpid,
@@ -273,7 +273,7 @@ namespace Poatoobligation
                 "tnProductpickup", tnProductpickup, "tcCashsettlementfilter", tcCashsettlementfilter,
                 "tcPhysicalsettlementfilter", tcPhysicalsettlementfilter,
                 "tcDematsettlementfilter", tcDematsettlementfilter, "tnPeakshortage", tnPeakshortage);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable poatobenmarginshortfall(string tcPoaxmlfile, ldclasslibrary loLdcommon,
@@ -282,7 +282,7 @@ namespace Poatoobligation
             DataSet loResult = loLdcommon.Ld_Procedure("poatobenmarginshortfall", new string[0],
                 "tcPoaxmlfile", tcPoaxmlfile, "tdPoadate", tdPoadate, "tnSpanshortfall", tnSpanshortfall,
                 "tnTnpeakshortage", tnTnpeakshortage);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable poatomarketinstruction(int tnDatasessionid, string tcCashsettlementfilter,
@@ -324,7 +324,7 @@ namespace Poatoobligation
                 "tdOtpdate", tdOtpdate, "tnIncludepledgestocks", tnIncludepledgestocks,
                 "tnNoTradeupload", tnNoTradeupload, "tcFilename", tcFilename,
                 "tnOnlydefaultproduct", tnOnlydefaultproduct);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string poatonbfcUpdation(string tcXmlFileName, string tcFilePath, DateTime tdPoadate,
@@ -355,7 +355,7 @@ namespace Poatoobligation
                 "tnSettlement", tnSettlement, "tnBenapprovedscrips", tnBenapprovedscrips,
                 "tcBendpid", tcBendpid, "tcBendpcode", tcBendpcode,
                 "tcSecuritiesFirmnumber", tcSecuritiesFirmnumber, "tnMarketcap", tnMarketcap);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool setOFSstatusupdate(string tcPoaxmlfile, ldclasslibrary loLdcommon, DateTime tdPoadate,

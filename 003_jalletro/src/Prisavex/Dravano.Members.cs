@@ -10,7 +10,7 @@ namespace Prisavex
         /// <summary>The IPO applications made between the two dates, for the registrar's file.</summary>
         public DataTable ipofileexp(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("ipofileexp", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("ipofileexp", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Prisavex
         {
             tcOutputfile = string.Empty;
             DataTable loDatatable = loLdcommon.Ld_Procedure("getHrrtLienfile", new string[0], "tdTodaydate", tdTodaydate, "tdFinancedate", tdFinancedate,
-                "tcSegmenttype", tcSegmenttype, "tnIgnoresuffix", tnIgnoresuffix).Tables[0];
+                "tcSegmenttype", tcSegmenttype, "tnIgnoresuffix", tnIgnoresuffix).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath,
                 "HRRT_CLTS" + (tcSegmenttype ?? "").Trim() + tdTodaydate.ToString("yyyyMMdd") + ".TXT", "|");
             if (lcFile == null)
@@ -63,7 +63,7 @@ namespace Prisavex
         {
             tcBenstkfile = string.Empty;
             DataTable loDatatable = loLdcommon.Ld_Procedure("MarginBenholding", new string[0], "tdBenstkdate", tdBenstkdate, "tnAngleselection", tnAngleselection,
-                "tnBenexchange", tnBenexchange, "tcFirmfilter", tcFirmfilter, "tcExchange", tcExchange).Tables[0];
+                "tnBenexchange", tnBenexchange, "tcFirmfilter", tcFirmfilter, "tcExchange", tcExchange).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Benholding_" + tdBenstkdate.ToString("ddMMyyyy") + ".txt", ",");
             if (lcFile == null)
                 return null;
@@ -90,7 +90,7 @@ namespace Prisavex
                 "tcClearingholiday", tcClearingholiday, "tcIgnoretodaybuy", tcIgnoretodaybuy,
                 "tcFilelocation", tcFilelocation, "tcExportdatafor", tcExportdatafor);
             tblLobtstdtls = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 }
 }

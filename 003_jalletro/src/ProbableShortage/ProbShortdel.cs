@@ -23,7 +23,7 @@ namespace ProbableShortage
                 "tcZipFileName_2", tcZipFileName_2, "tcValue", tcValue, "tdValue", tdValue,
                 "tcExchangeCode", tcExchangeCode, "tcOperationName", tcOperationName,
                 "tcGlogin_yn", tcGlogin_yn, "tnGrosslevelRRQ", tnGrosslevelRRQ);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ExportShortage(ldclasslibrary loLdcommon, string tcZipFileName, string tcValue,
@@ -32,7 +32,7 @@ namespace ProbableShortage
             DataSet loResult = loLdcommon.Ld_Procedure("ExportShortage", new string[0],
                 "tcZipFileName", tcZipFileName, "tcValue", tcValue, "tdValue", tdValue,
                 "tcOperationName", tcOperationName);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable PledgebreakExport(string tcZipFileName_2, ldclasslibrary loLdcommon, string tcValue,
@@ -52,7 +52,7 @@ namespace ProbableShortage
                 "tnInvokefileformat", tnInvokefileformat, "tnTransnetformat", tnTransnetformat,
                 "tnCommonfileformat", tnCommonfileformat, "tnDirectPayin", tnDirectPayin,
                 "tcPoadpid", tcPoadpid);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Pledgebreakup(int tnAngleSelection, int tnValue, string tcGlogin_yn, string tcValue,
@@ -74,7 +74,7 @@ namespace ProbableShortage
                 "tnIncludeNonPoastocks", tnIncludeNonPoastocks, "tnMarketHoursPayin", tnMarketHoursPayin,
                 "tcPoatomarketpayinsettlementfilter", tcPoatomarketpayinsettlementfilter,
                 "tlDeductrepledge", tlDeductrepledge);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string ProbableShortageExport(string tcZipFileName, ldclasslibrary loLdcommon, string tcValue)
@@ -101,7 +101,7 @@ namespace ProbableShortage
                 "tnIncludeNonPoastocks", tnIncludeNonPoastocks, "tnMarketHoursPayin", tnMarketHoursPayin,
                 "tcPoatomarketpayinsettlementfilter", tcPoatomarketpayinsettlementfilter,
                 "tdMarketdate", tdMarketdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace Ralletix
                 "tcServicestate", tcServicestate, "tcIncomeIntoffsetaccount", tcIncomeIntoffsetaccount,
                 "tnIncludePeak", tnIncludePeak, "tcInterestFreq", tcInterestFreq);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

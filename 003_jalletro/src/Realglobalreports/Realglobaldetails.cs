@@ -32,7 +32,7 @@ namespace Realglobalreports
                 "tcFirmFilter", tcFirmFilter, "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tlShowpendingtrades", tlShowpendingtrades, "tcScripfilter", tcScripfilter, "tnStrikeprice", tnStrikeprice,
                 "tcOptiontype", tcOptiontype, "tcSortorder", tcSortorder, "tnAscdesc", tnAscdesc);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

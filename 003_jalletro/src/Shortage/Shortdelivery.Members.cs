@@ -17,7 +17,7 @@ namespace Shortage
             ldclasslibrary loLdcommon, DateTime tdPoadate)
         {
             return loLdcommon.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection, "tcOrdercriteria", tcOrdercriteria,
-                "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tdPoadate", tdPoadate).Tables[0];
+                "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tdPoadate", tdPoadate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -34,7 +34,7 @@ namespace Shortage
                 "tnOnlymismatch", tnOnlymismatch, "tcShortagecriteria", tcShortagecriteria, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode,
                 "tnStartsettlement", tnStartsettlement, "tcNodelfilter", tcNodelfilter, "tcPhysicalfilter", tcPhysicalfilter, "tcDematfilter", tcDematfilter,
                 "tcSettlementfilter", tcSettlementfilter, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter, "tcFirmfilter", tcFirmfilter,
-                "tcProductfilter", tcProductfilter, "tdMarketdate", tdMarketdate).Tables[0];
+                "tcProductfilter", tcProductfilter, "tdMarketdate", tdMarketdate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -48,7 +48,7 @@ namespace Shortage
             return loLdcommon.Ld_Procedure("demattransaction", new string[0], "tcDematsettlementfilter", tcDematsettlementfilter, "tnAngleselection", tnAngleselection,
                 "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
                 "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcStartscripcode", tcStartscripcode, "tcEndscripcode", tcEndscripcode,
-                "tcStartscripname", tcStartscripname, "tcEndscripname", tcEndscripname).Tables[0];
+                "tcStartscripname", tcStartscripname, "tcEndscripname", tcEndscripname).Tables[0].Copy();
         }
 
         /// <summary>
@@ -60,7 +60,7 @@ namespace Shortage
         {
             return loLdcommon.Ld_Procedure("NetFinaldelivery", new string[0], "tnAngleselection", tnAngleselection, "tcFirmfilter", tcFirmfilter, "tdStartdate", tdStartdate,
                 "tnProductgroup", tnProductgroup, "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter, "tnLoginfirm", tnLoginfirm,
-                "tcProductfilter", tcProductfilter, "tnOnlymismatch", tnOnlymismatch).Tables[0];
+                "tcProductfilter", tcProductfilter, "tnOnlymismatch", tnOnlymismatch).Tables[0].Copy();
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Shortage
             return loLdcommon.Ld_Procedure("Buyreversal", new string[0], "tnAngleselection", tnAngleselection, "tnDratleastavg", tnDratleastavg,
                 "tnMarkuppercentage", tnMarkuppercentage, "tdTransactiondate", tdTransactiondate, "tdReversaldate", tdReversaldate, "tcBuyincode", tcBuyincode,
                 "tcTerminalnumber", tcTerminalnumber, "tnReversaltime", tnReversaltime, "tcStarttime", tcStarttime, "tcEndtime", tcEndtime,
-                "tcNseterminalnumber", tcNseterminalnumber, "tnInterexchangebuy", tnInterexchangebuy).Tables[0];
+                "tcNseterminalnumber", tcNseterminalnumber, "tnInterexchangebuy", tnInterexchangebuy).Tables[0].Copy();
         }
 
         /// <summary>
@@ -103,7 +103,7 @@ namespace Shortage
         {
             return loLdcommon.Ld_Procedure("InternalmarketShortage", new string[0], "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tnAllowreduction", tnAllowreduction, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement,
-                "tcNodelfilter", tcNodelfilter, "tcPhysicalfilter", tcPhysicalfilter, "tcDematfilter", tcDematfilter, "tcSettlementfilter", tcSettlementfilter).Tables[0];
+                "tcNodelfilter", tcNodelfilter, "tcPhysicalfilter", tcPhysicalfilter, "tcDematfilter", tcDematfilter, "tcSettlementfilter", tcSettlementfilter).Tables[0].Copy();
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace Shortage
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcXmlfilename);
             DataTable loDatatable = lcXmldata == null ? null : loLdcommon.Ld_Procedure("ExportInternalMktShortage", new string[0], "tcXmlfilename", lcXmldata,
-                "tcInternalcode", tcInternalcode).Tables[0];
+                "tcInternalcode", tcInternalcode).Tables[0].Copy();
             if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Internalshortage_" + tcInternalcode + ".txt", ",") == null)
                 return null;
             return loDatatable;
@@ -142,7 +142,7 @@ namespace Shortage
             return loLdcommon.Ld_Procedure("Provisionalauctiondr", new string[0], "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tnDratleastavg", tnDratleastavg, "tcInternalsettlementfilter", tcInternalsettlementfilter,
                 "tcCashsettlementfilter", tcCashsettlementfilter, "tnMarkuppercentage", tnMarkuppercentage, "tdTransactiondate", tdTransactiondate,
-                "tnApplystdrate", tnApplystdrate, "tnInternalshortage", tnInternalshortage).Tables[0];
+                "tnApplystdrate", tnApplystdrate, "tnInternalshortage", tnInternalshortage).Tables[0].Copy();
         }
 
         /// <summary>
@@ -154,7 +154,7 @@ namespace Shortage
         {
             return loLdcommon.Ld_Procedure("Provisionalcloseoutdr", new string[0], "tnAngleselection", tnAngleselection, "tnDratleastavg", tnDratleastavg,
                 "tnMarkuppercentage", tnMarkuppercentage, "tnApplystdrate", tnApplystdrate, "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode,
-                "tnSettlement", tnSettlement, "tcSecondbooktypecode", tcSecondbooktypecode, "tnNextsettlement", tnNextsettlement).Tables[0];
+                "tnSettlement", tnSettlement, "tcSecondbooktypecode", tcSecondbooktypecode, "tnNextsettlement", tnNextsettlement).Tables[0].Copy();
         }
 
         /// <summary>
@@ -187,7 +187,7 @@ namespace Shortage
             string tcDematsettlementfilter, ldclasslibrary loLdcommon, ldclasslibrary loAldeRia, string tcInternalcode)
         {
             return loLdcommon.Ld_Procedure("Dematreversal", new string[0], "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring,
-                "tcInternalfilter", tcInternalfilter, "tcDematsettlementfilter", tcDematsettlementfilter, "tcInternalcode", tcInternalcode).Tables[0];
+                "tcInternalfilter", tcInternalfilter, "tcDematsettlementfilter", tcDematsettlementfilter, "tcInternalcode", tcInternalcode).Tables[0].Copy();
         }
 
         /// <summary>
@@ -218,7 +218,7 @@ namespace Shortage
             if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, ldclasslibrary.Ld_Table(loDataset, 1), tcFilepath, "Shortagetrade_" + tdAuctiondate.ToString("ddMMyyyy") + ".txt", ",") == null)
                 return null;
             tblResult = ldclasslibrary.Ld_Table(loDataset, 1);
-            return loDataset.Tables[0];
+            return loDataset.Tables[0].Copy();
         }
 
         /// <summary>
@@ -234,7 +234,7 @@ namespace Shortage
             return loLdcommon.Ld_Procedure("Positioncloseout", new string[0], "tnAngleselection", tnAngleselection, "tcBackend", tcBackend, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tnDratleastavg", tnDratleastavg, "tcInternalfilter", tcInternalfilter, "tcCashsettlementfilter", tcCashsettlementfilter,
                 "tnMarkuppercentage", tnMarkuppercentage, "tdTransactiondate", tdTransactiondate, "tcCloseout", tcCloseout, "tdCloseoutdate", tdCloseoutdate,
-                "tnOnmarketrate", tnOnmarketrate).Tables[0];
+                "tnOnmarketrate", tnOnmarketrate).Tables[0].Copy();
         }
 
         /// <summary>Saves the internal close-out of the XML file, of the kind given, on the close-out date. True when saved.</summary>
@@ -264,7 +264,7 @@ namespace Shortage
                 "tcNodelfilter", tcNodelfilter, "tcPhysicalfilter", tcPhysicalfilter, "tcDematfilter", tcDematfilter,
                 "tcSettlementfilter", tcSettlementfilter, "tcFilepath", tcFilepath, "tdTransactiondate", tdTransactiondate);
             DtFile = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>
@@ -278,7 +278,7 @@ namespace Shortage
             return loLdcommon.Ld_Procedure("NotionalEarlyPayinexport", new string[0], "tcXmlFileName", tcXmlFileName, "tcFilePath", tcFilePath,
                 "tdPrevtransactiondate", tdPrevtransactiondate, "tcExchangecode", tcExchangecode, "tcExchangeoperation", tcExchangeoperation,
                 "tcBackend", tcBackend, "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate,
-                "tnProductbreakup", tnProductbreakup).Tables[0];
+                "tnProductbreakup", tnProductbreakup).Tables[0].Copy();
         }
     }
 }

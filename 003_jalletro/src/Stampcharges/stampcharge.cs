@@ -20,7 +20,7 @@ namespace Stampcharges
         {
             DataSet loResult = loLdcommon.Ld_Procedure("StampVerification", new string[0], "tnValue", tnValue,
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Stampcharges(int tnAngleSelection, int tnEntireExchange, string tcExchange,
@@ -32,14 +32,14 @@ namespace Stampcharges
                 "tcExchange", tcExchange, "tcStateselection", tcStateselection, "tdStartDate", tdStartDate,
                 "tdEndDate", tdEndDate, "tnBondstampcharges", tnBondstampcharges,
                 "tnIncludeauction", tnIncludeauction);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable StateStampduty(string tcExchCode, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("StateStampduty", new string[0],
                 "tcExchCode", tcExchCode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable statestampchargesjv(DateTime tdStartdate, DateTime tdEnddate,
@@ -59,7 +59,7 @@ namespace Stampcharges
                 "tnAngleselection", tnAngleselection, "tnBondstampcharges", tnBondstampcharges,
                 "tnIncludeauction", tnIncludeauction);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace Stockacrosscategories
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getStockLimitDetails", new string[0],
                 "tdTransactionDate", tdTransactionDate, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getStockacrosscategories(string tcExchangecode, string tcBendpcode, string tcBendpid,
@@ -47,7 +47,7 @@ namespace Stockacrosscategories
                 "tcStartscripcode", tcStartscripcode, "tcEndscripcode", tcEndscripcode,
                 "tnEntireproduct", tnEntireproduct, "tcProductcode", tcProductcode,
                 "tnSebimtfclients", tnSebimtfclients);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

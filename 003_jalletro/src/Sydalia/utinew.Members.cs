@@ -16,19 +16,19 @@ namespace Sydalia
         /// <summary>The domicile countries (tnAngleselection 1) or the delivery rules (2).</summary>
         public DataTable getScbdomiciledetails(int tnAngleselection, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("getScbdomiciledetails", new string[0], "tnAngleselection", tnAngleselection).Tables[0];
+            return loLdcommon.Ld_Procedure("getScbdomiciledetails", new string[0], "tnAngleselection", tnAngleselection).Tables[0].Copy();
         }
 
         /// <summary>The clients' funds as actually settled on the transaction date, at the market date.</summary>
         public DataTable Actualsettlementofclfund(ldclasslibrary loLdcommon, DateTime tdTransactiondate, DateTime tdMarketdate)
         {
-            return loLdcommon.Ld_Procedure("Actualsettlementofclfund", new string[0], "tdTransactiondate", tdTransactiondate, "tdMarketdate", tdMarketdate).Tables[0];
+            return loLdcommon.Ld_Procedure("Actualsettlementofclfund", new string[0], "tdTransactiondate", tdTransactiondate, "tdMarketdate", tdMarketdate).Tables[0].Copy();
         }
 
         /// <summary>The audit trail of an operator's (or every operator's) work between two dates.</summary>
         public DataTable AuditUsukdetails(DateTime tdStartdate, DateTime tdEnddate, int tnDatasessionid, string tcOperator, int tnAngleselection, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("AuditUsukdetails", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcOperator", tcOperator, "tnAngleselection", tnAngleselection).Tables[0];
+            return loLdcommon.Ld_Procedure("AuditUsukdetails", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcOperator", tcOperator, "tnAngleselection", tnAngleselection).Tables[0].Copy();
         }
 
         /// <summary>
@@ -38,13 +38,13 @@ namespace Sydalia
         public DataTable getNorkom(ldclasslibrary loLdcommon, int tnAngleselection, int tnEntiredate, DateTime tdFromdate, DateTime tdTodate, int tnEntiremodified, string tcBranchcode, string tcRegioncode)
         {
             return loLdcommon.Ld_Procedure("getNorkom", new string[0], "tnAngleselection", tnAngleselection, "tnEntiredate", tnEntiredate, "tdFromdate", tdFromdate, "tdTodate", tdTodate,
-                "tnEntiremodified", tnEntiremodified, "tcBranchcode", tcBranchcode, "tcRegioncode", tcRegioncode).Tables[0];
+                "tnEntiremodified", tnEntiremodified, "tcBranchcode", tcBranchcode, "tcRegioncode", tcRegioncode).Tables[0].Copy();
         }
 
         /// <summary>The positions the automatic square-off closed on a day, set against the trades.</summary>
         public DataTable Autopostionsqoffreconcile(ldclasslibrary loLdcommon, DateTime tdTransactiondate)
         {
-            return loLdcommon.Ld_Procedure("Autopostionsqoffreconcile", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0];
+            return loLdcommon.Ld_Procedure("Autopostionsqoffreconcile", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -57,7 +57,7 @@ namespace Sydalia
         {
             return loLdcommon.Ld_Procedure("AutoPositionSquareoff", new string[0], "tdTransactiondate", tdTransactiondate, "tdMarketdate", tdMarketdate, "tnMinbrokerage", tnMinbrokerage,
                 "tnBrokpercent", tnBrokpercent, "tnBelowmktpercent", tnBelowmktpercent, "tcSqoffmethod", tcSqoffmethod, "tnMinsquareoffdebit", tnMinsquareoffdebit,
-                "tnAngleselection", tnAngleselection, "tnPreviousyear", tnPreviousyear, "tnIgnoresebimtf", tnIgnoresebimtf, "tnSebimtfproductcode", tnSebimtfproductcode).Tables[0];
+                "tnAngleselection", tnAngleselection, "tnPreviousyear", tnPreviousyear, "tnIgnoresebimtf", tnIgnoresebimtf, "tnSebimtfproductcode", tnSebimtfproductcode).Tables[0].Copy();
         }
 
         /// <summary>The clients' positions due for square-off on the day, by market, illiquid and POA dates.</summary>
@@ -65,37 +65,37 @@ namespace Sydalia
             int tnSebimtfproductcode, int tnOnlysebimtf)
         {
             return loLdcommon.Ld_Procedure("PositionSquareoff", new string[0], "tdCurrentdate", tdCurrentdate, "tdMarketdate", tdMarketdate, "tdIlliquiddate", tdIlliquiddate, "tdPoadate", tdPoadate,
-                "tnPreviousyear", tnPreviousyear, "tnIgnoresebimtf", tnIgnoresebimtf, "tnSebimtfproductcode", tnSebimtfproductcode, "tnOnlysebimtf", tnOnlysebimtf).Tables[0];
+                "tnPreviousyear", tnPreviousyear, "tnIgnoresebimtf", tnIgnoresebimtf, "tnSebimtfproductcode", tnSebimtfproductcode, "tnOnlysebimtf", tnOnlysebimtf).Tables[0].Copy();
         }
 
         /// <summary>The market, illiquid and POA dates the square-off of the day works with.</summary>
         public DataTable PositionSquareoffdates(ldclasslibrary loLdcommon, DateTime tdCurrentdate, int tnPreviousyear)
         {
-            return loLdcommon.Ld_Procedure("PositionSquareoffdates", new string[0], "tdCurrentdate", tdCurrentdate, "tnPreviousyear", tnPreviousyear).Tables[0];
+            return loLdcommon.Ld_Procedure("PositionSquareoffdates", new string[0], "tdCurrentdate", tdCurrentdate, "tnPreviousyear", tnPreviousyear).Tables[0].Copy();
         }
 
         /// <summary>The client's depository accounts for his 2-or-3-in-one account.</summary>
         public DataTable getWmsdpdetails(string tcClientcode, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("getWmsdpdetails", new string[0], "tcClientcode", tcClientcode).Tables[0];
+            return loLdcommon.Ld_Procedure("getWmsdpdetails", new string[0], "tcClientcode", tcClientcode).Tables[0].Copy();
         }
 
         /// <summary>The client's bank accounts for his 2-or-3-in-one account.</summary>
         public DataTable getWmsbankdetails(string tcClientcode, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("getWmsbankdetails", new string[0], "tcClientcode", tcClientcode).Tables[0];
+            return loLdcommon.Ld_Procedure("getWmsbankdetails", new string[0], "tcClientcode", tcClientcode).Tables[0].Copy();
         }
 
         /// <summary>The client's 2-or-3-in-one account: trading, bank and depository together.</summary>
         public DataTable get2or3inonedetails(string tcClientcode, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("get2or3inonedetails", new string[0], "tcClientcode", tcClientcode).Tables[0];
+            return loLdcommon.Ld_Procedure("get2or3inonedetails", new string[0], "tcClientcode", tcClientcode).Tables[0].Copy();
         }
 
         /// <summary>The upfront brokerage received from the clients between the two dates.</summary>
         public DataTable Upfrontbrokerage(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("Upfrontbrokerage", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("Upfrontbrokerage", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>Saves the expiry date up to which the upfront brokerage of the exported file counts. True when saved.</summary>
@@ -120,7 +120,7 @@ namespace Sydalia
                 "tcSeriestag", tcSeriestag, "tcExchangefilter", tcExchangefilter, "tcNarrationline1", tcNarrationline1, "tcNarrationline2", tcNarrationline2,
                 "tcNarrationline3", tcNarrationline3, "tcNarrationline4", tcNarrationline4, "tcSpecialjv", tcSpecialjv, "tcOffsetaccount", tcOffsetaccount,
                 "tdJournaldate", tdJournaldate, "tcSpecialbooktypecode", tcSpecialbooktypecode, "tnSpecialvallan", tnSpecialvallan, "tcExportfile", tcExportfile,
-                "tcCgstoffsetaccount", tcCgstoffsetaccount, "tcSgstoffsetaccount", tcSgstoffsetaccount, "tcIgstoffsetaccount", tcIgstoffsetaccount).Tables[0];
+                "tcCgstoffsetaccount", tcCgstoffsetaccount, "tcSgstoffsetaccount", tcSgstoffsetaccount, "tcIgstoffsetaccount", tcIgstoffsetaccount).Tables[0].Copy();
             if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             string lcFile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Upfrontrefund_" + DateTime.Now.ToString("ddMMyyyyHHmmss") + ".txt", "|");
@@ -133,7 +133,7 @@ namespace Sydalia
         /// <summary>The clients' pledges set against their POA holdings on the day; only the mismatches when tnOnlyerror is 1.</summary>
         public DataTable PledgePoareconcilation(int tnAngleselection, DateTime tdTransactiondate, ldclasslibrary loLdcommon, int tnOnlyerror = 0)
         {
-            return loLdcommon.Ld_Procedure("PledgePoareconcilation", new string[0], "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate, "tnOnlyerror", tnOnlyerror).Tables[0];
+            return loLdcommon.Ld_Procedure("PledgePoareconcilation", new string[0], "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate, "tnOnlyerror", tnOnlyerror).Tables[0].Copy();
         }
 
         /// <summary>The balances of the client (SCSI) bank accounts up to the reconciliation date.</summary>
@@ -145,13 +145,13 @@ namespace Sydalia
         /// <summary>The clients' HRRT register between the two dates.</summary>
         public DataTable getHrrtRegister(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
-            return loLdcommon.Ld_Procedure("getHrrtRegister", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("getHrrtRegister", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>The GST details of the bills between the two dates, for the GST return.</summary>
         public DataTable gstExport(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
-            return loLdcommon.Ld_Procedure("gstExport", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("gstExport", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Sydalia
             string tdClientstatusto, ldclasslibrary loLdcommon)
         {
             return loLdcommon.Ld_Procedure("DormantSuspensionDetails", new string[0], "tnEntireopdate", tnEntireopdate, "tnEntireclstatus", tnEntireclstatus,
-                "tdOpeningfrom", tdOpeningfrom, "tdOpeningto", tdOpeningto, "tdClientstatusfrom", tdClientstatusfrom, "tdClientstatusto", tdClientstatusto).Tables[0];
+                "tdOpeningfrom", tdOpeningfrom, "tdOpeningto", tdOpeningto, "tdClientstatusfrom", tdClientstatusfrom, "tdClientstatusto", tdClientstatusto).Tables[0].Copy();
         }
 
         /// <summary>
@@ -174,7 +174,7 @@ namespace Sydalia
         public DataTable UpfrontIncome(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcReceiptno, string tcPangir, DataTable tblProducts, DataTable tblTerminals)
         {
             return loLdcommon.Ld_Procedure("UpfrontIncome", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcReceiptno", tcReceiptno, "tcPangir", tcPangir,
-                "tblProducts", Firstcolumn(tblProducts), "tblTerminals", Firstcolumn(tblTerminals)).Tables[0];
+                "tblProducts", Firstcolumn(tblProducts), "tblTerminals", Firstcolumn(tblTerminals)).Tables[0].Copy();
         }
 
         private static string Firstcolumn(DataTable loDatatable)
@@ -188,7 +188,7 @@ namespace Sydalia
         public DataTable Globalposaddition(string tcGlobalxmlfile, ldclasslibrary loLdcommon)
         {
             string lcXmldata = oraprocedure.Xmldata(loLdcommon, tcGlobalxmlfile);
-            return lcXmldata == null ? null : loLdcommon.Ld_Procedure("Globalposaddition", new string[0], "tcGlobalxmlfile", lcXmldata).Tables[0];
+            return lcXmldata == null ? null : loLdcommon.Ld_Procedure("Globalposaddition", new string[0], "tcGlobalxmlfile", lcXmldata).Tables[0].Copy();
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace Sydalia
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnIgnorefirmnumber", tnIgnorefirmnumber, "tnAngleselection", tnAngleselection, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tnIgnoreexchange", tnIgnoreexchange, "tcHavingfilter", tcHavingfilter, "tcTransactiontype", tcTransactiontype,
                 "tlIgnorebroughtforward", tlIgnorebroughtforward, "tcClientfilter", tcClientfilter, "tnIgnoreextra", tnIgnoreextra, "tnMarkethistory", tnMarkethistory,
-                "tdMarketdate", tdMarketdate, "tcFirmfilter", tcFirmfilter, "tcProductfilter", tcProductfilter, "tcScripfilter", tcScripfilter, "tlOntrade", tlOntrade).Tables[0];
+                "tdMarketdate", tdMarketdate, "tcFirmfilter", tcFirmfilter, "tcProductfilter", tcProductfilter, "tcScripfilter", tcScripfilter, "tlOntrade", tlOntrade).Tables[0].Copy();
         }
 
         /// <summary>
@@ -215,7 +215,7 @@ namespace Sydalia
         /// </summary>
         public DataTable ExportSCSIBank(ldclasslibrary loLdcommon, string tcFilepath, string tcFilename, DateTime tdTransactiondate)
         {
-            DataTable loDatatable = loLdcommon.Ld_Procedure("ExportSCSIBank", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0];
+            DataTable loDatatable = loLdcommon.Ld_Procedure("ExportSCSIBank", new string[0], "tdTransactiondate", tdTransactiondate).Tables[0].Copy();
             if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, System.IO.Path.GetFileName(tcFilename), ",") == null)
                 return null;
             return loDatatable;

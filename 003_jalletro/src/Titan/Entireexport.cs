@@ -28,7 +28,7 @@ namespace Titan
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getFinancialstatement", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getJournalvoucher(DateTime tdStartdate, DateTime tdEnddate, int tnValue,
@@ -36,7 +36,7 @@ namespace Titan
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getJournalvoucher", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getcashbankdetails(DateTime tdStartdate, DateTime tdEnddate, int tnValue,
@@ -44,7 +44,7 @@ namespace Titan
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getcashbankdetails", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -23,7 +23,7 @@ namespace Todeliverequalbenstock
                 "tdPayindate", tdPayindate, "tnAngleselection", tnAngleselection,
                 "tcClientcode", tcClientcode, "tcBranchcode", tcBranchcode, "tcScripcode", tcScripcode,
                 "tdAuctionPayindate", tdAuctionPayindate, "tdCloseoutdate", tdCloseoutdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string SaveSlbmRollover(ldclasslibrary loLdcommon, string tcFile, DateTime tdReversaldt,
@@ -40,7 +40,7 @@ namespace Todeliverequalbenstock
         {
             DataSet loResult = loLdcommon.Ld_Procedure("SlbmLetter", new string[0], "tnValue", tnValue,
                 "tcOperation", tcOperation, "tdDate", tdDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable SlbmRollover(int tnValue, ldclasslibrary loLdcommon, string tcExchange,
@@ -48,7 +48,7 @@ namespace Todeliverequalbenstock
         {
             DataSet loResult = loLdcommon.Ld_Procedure("SlbmRollover", new string[0], "tnValue", tnValue,
                 "tcExchange", tcExchange, "tdReversaldt", tdReversaldt);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Stockreco(DateTime tdPayindate, int tnAngleselection, ldclasslibrary loLdcommon,
@@ -57,7 +57,7 @@ namespace Todeliverequalbenstock
             DataSet loResult = loLdcommon.Ld_Procedure("Stockreco", new string[0], "tdPayindate", tdPayindate,
                 "tnAngleselection", tnAngleselection, "tdAuctionPayindate", tdAuctionPayindate,
                 "tdCloseoutdate", tdCloseoutdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

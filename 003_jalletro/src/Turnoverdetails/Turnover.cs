@@ -27,7 +27,7 @@ namespace Turnoverdetails
                 "tcMainstring", tcMainstring, "tnProductfilter", tnProductfilter, "tcProductfilter", tcProductfilter,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tnAngleselection", tnAngleselection, "tcFirmFilter", tcFirmFilter).Tables[0];
+                "tnAngleselection", tnAngleselection, "tcFirmFilter", tcFirmFilter).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each period (week, month or calendar period) with its cumulative total, compared across the periods.</summary>
@@ -47,7 +47,7 @@ namespace Turnoverdetails
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
                 "tnAngleselection", tnAngleselection, "tnIgnorefirmnumber", tnIgnorefirmnumber,
-                "tcFirmFilter", tcFirmFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
 
         public void Dispose()
@@ -75,7 +75,7 @@ namespace Turnoverdetails
                 "tcBranchfilter", tcBranchfilter, "tnEntireproduct", tnEntireproduct, "tcProductfilter", tcProductfilter,
                 "tcClientFilter", tcClientFilter, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
                 "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tnTurnonStrike", tnTurnonStrike,
-                "tlSummary", tlSummary).Tables[0];
+                "tlSummary", tlSummary).Tables[0].Copy();
         }
 
         /// <summary>The clients of the turnover screen, in the order asked.</summary>
@@ -86,7 +86,7 @@ namespace Turnoverdetails
             return loLdcommon.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection,
                 "tnDatasessionid", tnDatasessionid, "tcDbfalias", tcDbfalias, "tcOrdercriteria", tcOrdercriteria,
                 "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
-                "tcEndclientname", tcEndclientname, "tcClientfilter", tcClientfilter).Tables[0];
+                "tcEndclientname", tcEndclientname, "tcClientfilter", tcClientfilter).Tables[0].Copy();
         }
 
         /// <summary>The live summary statistics against the previous day's totals.</summary>
@@ -97,7 +97,7 @@ namespace Turnoverdetails
             return loLdcommon.Ld_Procedure("Livesumstatistics", new string[0], "tdPrevdate", tdPrevdate, "tnAngleselection", tnAngleselection,
                 "tnIgnorefirmnumber", tnIgnorefirmnumber, "tcFirmfilter", tcFirmfilter, "tnIncludestrikeprice", tnIncludestrikeprice,
                 "tnCashtotalturnover", tnCashtotalturnover, "tnFoTotalturnover", tnFoTotalturnover, "tcCashLastime", tcCashLastime,
-                "tcFoLasttime", tcFoLasttime).Tables[0];
+                "tcFoLasttime", tcFoLasttime).Tables[0].Copy();
         }
 
         /// <summary>The live statistics of the day.</summary>
@@ -105,7 +105,7 @@ namespace Turnoverdetails
             string tcFirmfilter, int tnIncludestrikeprice)
         {
             return loLdcommon.Ld_Procedure("Livestatistics", new string[0], "tdStartdate", tdStartdate, "tnAngleselection", tnAngleselection,
-                "tnIgnorefirmnumber", tnIgnorefirmnumber, "tcFirmfilter", tcFirmfilter, "tnIncludestrikeprice", tnIncludestrikeprice).Tables[0];
+                "tnIgnorefirmnumber", tnIgnorefirmnumber, "tcFirmfilter", tcFirmfilter, "tnIncludestrikeprice", tnIncludestrikeprice).Tables[0].Copy();
         }
     }
 }

@@ -38,7 +38,7 @@ namespace Ucc
             return loLdcommon.Ld_Procedure("getIncomeClientList", new string[0], "tcExchcode", tcExchcode, "tnEntireclient", tnEntireclient,
                 "tcStartClient", tcStartClient, "tcEndclient", tcEndclient, "tnentirebranch", tnentirebranch, "tcStartBranch", tcStartBranch,
                 "tcOpeningDatecriteria", tcOpeningDatecriteria, "tlEntireDate", tlEntireDate, "tlModifiedDate", tlModifiedDate,
-                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcfirmnumber", tcfirmnumber).Tables[0];
+                "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcfirmnumber", tcfirmnumber).Tables[0].Copy();
         }
 
         /// <summary>The clients whose accounts are to be closed at the exchange, by client and branch range and date.</summary>
@@ -48,7 +48,7 @@ namespace Ucc
         {
             return loLdcommon.Ld_Procedure("getCloseClientList", new string[0], "tcExchcode", tcExchcode, "tnEntireclient", tnEntireclient,
                 "tcStartClient", tcStartClient, "tcEndclient", tcEndclient, "tnentirebranch", tnentirebranch, "tcStartBranch", tcStartBranch,
-                "tcfirmnumber", tcfirmnumber, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tlEntireDate", tlEntireDate).Tables[0];
+                "tcfirmnumber", tcfirmnumber, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tlEntireDate", tlEntireDate).Tables[0].Copy();
         }
 
         /// <summary>The clients to register with the exchange (UCC), by the screen's choices.</summary>
@@ -63,7 +63,7 @@ namespace Ucc
                 "tcEndclient", tcEndclient, "tnentirebranch", tnentirebranch, "tcStartBranch", tcStartBranch,
                 "tcOpeningDatecriteria", tcOpeningDatecriteria, "tlEntireDate", tlEntireDate, "tlModifiedDate", tlModifiedDate,
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcfirmnumber", tcfirmnumber, "tcOperationCode", tcOperationCode,
-                "tlCashsegment", tlCashsegment, "tlFatca", tlFatca).Tables[0];
+                "tlCashsegment", tlCashsegment, "tlFatca", tlFatca).Tables[0].Copy();
         }
     }
 }

@@ -16,7 +16,7 @@ namespace Veldevio
         public DataTable ftBrokerageexport(DateTime tdStartdate, DateTime tdEnddate, string tcFilepath, out string tcOutputfile, string tcFilename, int tnProducttype, ldclasslibrary loLdcommon)
         {
             tcOutputfile = string.Empty;
-            DataTable loDatatable = loLdcommon.Ld_Procedure("ftBrokerageexport", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnProducttype", tnProducttype).Tables[0];
+            DataTable loDatatable = loLdcommon.Ld_Procedure("ftBrokerageexport", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnProducttype", tnProducttype).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
             if (lcFile == null)
                 return null;
@@ -64,7 +64,7 @@ namespace Veldevio
         public DataTable getFtcrptemplate(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcOutputfile, out string tcOutputfilename, string tcFilepath)
         {
             tcOutputfilename = string.Empty;
-            DataTable loDatatable = loLdcommon.Ld_Procedure("getFtcrptemplate", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            DataTable loDatatable = loLdcommon.Ld_Procedure("getFtcrptemplate", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcOutputfile, ",");
             if (lcFile == null)
                 return null;
@@ -92,7 +92,7 @@ namespace Veldevio
                 return null;
             tcHaircutfile = lcFile;
             tcCompanyhaircutfile = lcCompanyfile;
-            return loDataset.Tables[0];
+            return loDataset.Tables[0].Copy();
         }
 
         /// <summary>
@@ -141,7 +141,7 @@ namespace Veldevio
         public DataTable getOdin2faexport(ldclasslibrary loLdcommon, string tcFirmnumber, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, int tnVendornumber, int tnLoginlevel)
         {
             return loLdcommon.Ld_Procedure("getOdin2faexport", new string[0], "tcFirmnumber", tcFirmnumber, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate,
-                "tdEnddate", tdEnddate, "tnVendornumber", tnVendornumber, "tnLoginlevel", tnLoginlevel).Tables[0];
+                "tdEnddate", tdEnddate, "tnVendornumber", tnVendornumber, "tnLoginlevel", tnLoginlevel).Tables[0].Copy();
         }
 
         /// <summary>
@@ -159,7 +159,7 @@ namespace Veldevio
                 "tnEntirefamily", tnEntirefamily, "tcFamilyfilter", tcFamilyfilter, "tnEntiredealer", tnEntiredealer, "tcDealerfilter", tcDealerfilter,
                 "tnEntireteam", tnEntireteam, "tcTeamfilter", tcTeamfilter, "tnEntireintroducer", tnEntireintroducer, "tcIntrofilter", tcIntrofilter,
                 "tnEntirerelationship", tnEntirerelationship, "tcRelationfilter", tcRelationfilter, "tnEntiresubfamily", tnEntiresubfamily, "tcSubfamilyfilter", tcSubfamilyfilter,
-                "tnSoftwareprovider", tnSoftwareprovider, "tnIgnoreswprovider", (int)tnIgnoreswprovider).Tables[0];
+                "tnSoftwareprovider", tnSoftwareprovider, "tnIgnoreswprovider", (int)tnIgnoreswprovider).Tables[0].Copy();
         }
 
         /// <summary>clientdetail holds nothing of its own to free.</summary>
@@ -217,7 +217,7 @@ namespace Veldevio
             string tcExportcriteria)
         {
             return loLdcommon.Ld_Procedure("getbankdetails", new string[0], "tnEntireclient", tnEntireclient, "tcClientcode", tcClientcode, "tnTimeselection", tnTimeselection,
-                "tcStartdate", tcStartdate, "tcEnddate", tcEnddate, "tcFirmfilter", tcFirmfilter, "tcExportcriteria", tcExportcriteria).Tables[0];
+                "tcStartdate", tcStartdate, "tcEnddate", tcEnddate, "tcFirmfilter", tcFirmfilter, "tcExportcriteria", tcExportcriteria).Tables[0].Copy();
         }
 
         /// <summary>
@@ -243,7 +243,7 @@ namespace Veldevio
                 "tcIgnorepanstatusformcx", tcIgnorepanstatusformcx, "tcIncludeslbm", tcIncludeslbm);
             toGrid = loResult.Tables[0];
             toTable = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 }
 }

@@ -20,7 +20,7 @@ namespace beneficiaryholding
         {
             DataSet loResult = loLdcommon.Ld_Procedure("DematStockvalue", new string[0],
                 "tnAngleselection", tnAngleselection, "tdHoldingupto", tdHoldingupto);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable DematTransactionReconciliation(int tnAngleselection, DateTime tdStartdate,
@@ -31,7 +31,7 @@ namespace beneficiaryholding
                 "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcBeneficiaryfilter", tcBeneficiaryfilter, "tcScripfilter", tcScripfilter,
                 "tcDematfilter", tcDematfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable DematholdingReconciliation(int tnAngleSelection, DateTime tdStartdate,
@@ -42,7 +42,7 @@ namespace beneficiaryholding
                 "tnAngleSelection", tnAngleSelection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcBeneficiaryfilter", tcBeneficiaryfilter, "tcScripfilter", tcScripfilter,
                 "tnIncludenotionalentries", tnIncludenotionalentries);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable PoolTransactionReconciliation(int tnAngleselection, DateTime tdStartdate,
@@ -51,7 +51,7 @@ namespace beneficiaryholding
             DataSet loResult = loLdcommon.Ld_Procedure("PoolTransactionReconciliation", new string[0],
                 "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcScripfilter", tcScripfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getCuspaholding(int tnOperation, DateTime tdTransactiondate,
@@ -65,7 +65,7 @@ namespace beneficiaryholding
                 "tcBranchfilter", tcBranchfilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter,
                 "tdMarketdate", tdMarketdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDematbentransaction(int tnValue, int tnEntireexchange, string tcExchange,
@@ -83,7 +83,7 @@ namespace beneficiaryholding
                 "tcBranchfilter", tcBranchfilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter,
                 "tdMarketdate", tdMarketdate, "tnIncludenotionalentries", tnIncludenotionalentries);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDematholding(int tnValue, int tnEntireexchange, string tcExchange,
@@ -97,7 +97,7 @@ namespace beneficiaryholding
                 "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter,
                 "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter, "tdMarketdate", tdMarketdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPersonalPoatransaction(int tnValue, int tnEntireexchange, string tcExchange,
@@ -112,7 +112,7 @@ namespace beneficiaryholding
                 "tcClientfilter", tcClientfilter, "tnEntirebranch", tnEntirebranch,
                 "tcBranchfilter", tcBranchfilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPledgeholding(int tnPledgeminus1, DateTime tdTransactiondate,
@@ -126,7 +126,7 @@ namespace beneficiaryholding
                 "tcBranchfilter", tcBranchfilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter,
                 "tdMarketdate", tdMarketdate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPooltransaction(int tnValue, int tnValue2, string tcExchangecode,
@@ -141,7 +141,7 @@ namespace beneficiaryholding
                 "tcClientfilter", tcClientfilter, "tnValue4", tnValue4, "tcBranchfilter", tcBranchfilter,
                 "tnValue5", tnValue5, "tcRegionfilter", tcRegionfilter, "tnValue6", tnValue6,
                 "tcZonefilter", tcZonefilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getStockAgeing(int tnValue, int tnEntireexchange, string tcExchange,
@@ -155,7 +155,7 @@ namespace beneficiaryholding
                 "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter,
                 "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter, "tdMarketdate", tdMarketdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

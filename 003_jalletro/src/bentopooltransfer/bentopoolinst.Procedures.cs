@@ -72,7 +72,7 @@ namespace bentopooltransfer
                 "tnPhysicaltransfer", tnPhysicaltransfer, "tnOfferforbuy", tnOfferforbuy,
                 "tnCusaaccount", tnCusaaccount, "tcNseXmlfile", tcNseXmlfile, "tnEasiformat", tnEasiformat,
                 "tnUccFormat", tnUccFormat, "tnBlockwithearlypayin", tnBlockwithearlypayin);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool bentopoolnotional(string tcFilename, ldclasslibrary loLdcommon,

@@ -26,7 +26,7 @@ namespace billplusfinance
                 "tnEntireexchange", tnEntireexchange, "tcExchangecode", tcExchangecode, "tnAngleselection", tnAngleselection,
                 "tcLoginid", tcLoginid, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring, "tcClientfilter", tcClientfilter,
                 "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
-                "tcEndclientname", tcEndclientname).Tables[0];
+                "tcEndclientname", tcEndclientname).Tables[0].Copy();
         }
     }
 }

@@ -42,7 +42,7 @@ namespace billplusfinanceplustran
         {
             DataSet loResult = loLdcommon.Ld_Procedure("billplusfinance", new string[0],
                 "tnAngleSeletion", tnAngleSeletion, "tdStartDate", tdStartDate, "tdEndDate", tdEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -24,7 +24,7 @@ namespace bitools
             DataSet loResult = loLdcommon.Ld_Procedure("DailyAnalysis", new string[0], "tdRecouptodate", tdRecouptodate, "tdBentopoolenddate", tdBentopoolenddate,
                 "tdMarketdate", tdMarketdate, "tnIncludebenmarginaccount", tnIncludebenmarginaccount, "tcReportingexchangecode", tcReportingexchangecode,
                 "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -29,7 +29,7 @@ namespace boltonweb
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutechangefile", null, "tcTrdstatfile", null);
             tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
             tcTrdstatfile = ldclasslibrary.Ld_Output<string>(loResult, "tcTrdstatfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -52,7 +52,7 @@ namespace boltonweb
                 "tcIgnorecusaaccount", tcIgnorecusaaccount,
                 "tcLedgerpluspledgeplusearly", tcLedgerpluspledgeplusearly, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -26,7 +26,7 @@ namespace bonanza
                 "tcClientfilter", tcClientfilter, "tcScripfilter", tcScripfilter, "tcCashhavingfilter", tcCashhavingfilter, "tcFohavingfilter", tcFohavingfilter,
                 "tcCashTransactiontype", tcCashTransactiontype, "tcFoTransactiontype", tcFoTransactiontype, "tcCashsettlementfilter", tcCashsettlementfilter,
                 "tcFosettlementfilter", tcFosettlementfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The interest on arbitrage positions between the two dates, by the filters given.</summary>
@@ -36,7 +36,7 @@ namespace bonanza
             DataSet loResult = loLdcommon.Ld_Procedure("Arbitrageinterest", new string[0], "tnCreditInterest", tnCreditInterest, "tdIntstartdate", tdIntstartdate,
                 "tdIntenddate", tdIntenddate, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff, "tcExchangecode", tcExchangecode, "tnIncludemargin", tnIncludemargin,
                 "tcFirmFilter", tcFirmFilter, "tcClientfilter", tcClientfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The institutional turnover brokerage between the two dates, by the filters given.</summary>
@@ -45,7 +45,7 @@ namespace bonanza
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getInstturnbrokerage", new string[0], "tcFirmfilter", tcFirmfilter, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tcBranchFilter", tcBranchFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -43,7 +43,7 @@ namespace brilarix
                 "tcNriproductwise", tcNriproductwise, "tcIgnoresuffix", tcIgnoresuffix,
                 "tcProductseperatefile", tcProductseperatefile);
             tblExportfile = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientexchangeenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -58,7 +58,7 @@ namespace brilarix
                 "tdEnddate", tdEnddate, "tcOnlymodified", tcOnlymodified, "tcProductwisefile", tcProductwisefile,
                 "tcIgnoresuffix", tcIgnoresuffix, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Dealerclmapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
@@ -73,7 +73,7 @@ namespace brilarix
                 "tnActiveclient", tnActiveclient, "tnEntiredealer", tnEntiredealer,
                 "tcVersionnumber", tcVersionnumber, "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet Brilarixmtfposition(int tnOptionselected, string tcFilepath, string tcFilename,
@@ -107,7 +107,7 @@ namespace brilarix
                 "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnOnlymodified", tnOnlymodified, "tnIgnoresuffix", tnIgnoresuffix);
             tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

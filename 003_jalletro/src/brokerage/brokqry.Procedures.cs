@@ -26,7 +26,7 @@ namespace brokerage
                 "tcSubstring", tcSubstring, "tnEntireZone", tnEntireZone, "tcZone", tcZone,
                 "tnEntireRegion", tnEntireRegion, "tcRegion", tcRegion, "tnEntireBranch", tnEntireBranch,
                 "tcBranch", tcBranch, "tcValue", tcValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Gsttaxpayable(int tnEntireExchange, string tcExchange, DateTime tdStartDate,
@@ -40,7 +40,7 @@ namespace brokerage
                 "tcSubstring", tcSubstring, "tnEntireZone", tnEntireZone, "tcZone", tcZone,
                 "tnEntireRegion", tnEntireRegion, "tcRegion", tcRegion, "tnEntireBranch", tnEntireBranch,
                 "tcBranch", tcBranch, "tcFirmfilter", tcFirmfilter, "tnFinancePosting", tnFinancePosting);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Levelbrok(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype,
@@ -61,14 +61,14 @@ namespace brokerage
                 "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch,
                 "tcBranchfilter", tcBranchfilter, "tcFirmFilter", tcFirmFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getAutojvEntry(ldclasslibrary loLdcommon, DateTime tdStartDate, DateTime tdEndDate)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getAutojvEntry", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBooktypeTurn(string tcExchBooktypeFilter, int tnEntiredate, DateTime tdStartdate,
@@ -82,7 +82,7 @@ namespace brokerage
                 "tcFirmfilter", tcFirmfilter, "tnEntireproduct", tnEntireproduct,
                 "tnProductcode", tnProductcode, "tnOptTurn", tnOptTurn, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientBrokslabdtl(int tnNENTIREEXCHANGE, string tcCEXCHANGECODE,
@@ -102,7 +102,7 @@ namespace brokerage
                 "tcNENTIREREGION", tcNENTIREREGION, "tcCREGIONFILTER", tcCREGIONFILTER,
                 "tcNENTIREBRANCH", tcNENTIREBRANCH, "tcCBRANCHFILTER", tcCBRANCHFILTER,
                 "tcCFIRMFILTER", tcCFIRMFILTER);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientscripbrok(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype,
@@ -125,7 +125,7 @@ namespace brokerage
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch,
                 "tcBranchFilter", tcBranchFilter, "tcFirmFilter", tcFirmFilter,
                 "tcProductFilter", tcProductFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDealerPerformance(int tnEntireexchange, string tcExchangecode,
@@ -153,7 +153,7 @@ namespace brokerage
                 "tcProductFilter", tcProductFilter, "tnIncludeotherincome", tnIncludeotherincome,
                 "tnTopXnumber", tnTopXnumber, "tnValue", tnValue, "tcValue", tcValue,
                 "tnMethodtype", tnMethodtype);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getExtralevies(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype,
@@ -176,7 +176,7 @@ namespace brokerage
                 "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
                 "tcFirmFilter", tcFirmFilter, "tnEntireproduct", tnEntireproduct,
                 "tnProductcode", tnProductcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getSubbrokerGrossRefundcompare(int tnEntireexchange, string tcExchangecode,
@@ -201,7 +201,7 @@ namespace brokerage
                 "tcBranchfilter", tcBranchfilter, "tcFirmFilter", tcFirmFilter,
                 "tnEntireproduct", tnEntireproduct, "tcProductfilter", tcProductfilter,
                 "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getSubbrokerage(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype,
@@ -222,7 +222,7 @@ namespace brokerage
                 "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch,
                 "tcBranchfilter", tcBranchfilter, "tcFirmFilter", tcFirmFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getTurnplusbrok(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype,
@@ -250,7 +250,7 @@ namespace brokerage
                 "tcProductFilter", tcProductFilter, "tnIncludeotherincome", tnIncludeotherincome,
                 "tnTopXnumber", tnTopXnumber, "tnMethodtype", tnMethodtype, "tcValue", tcValue,
                 "tcValue2", tcValue2, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

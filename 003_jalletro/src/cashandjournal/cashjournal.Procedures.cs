@@ -30,7 +30,7 @@ namespace cashandjournal
                 "tcOutputfile", null, "tcValue", tcValue, "tcSpecialbooktypecode", tcSpecialbooktypecode,
                 "tnSpecialvallan", tnSpecialvallan, "tcSpecialjv", tcSpecialjv);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Chequebouncecharge(string tdStartdate, string tdEnddate, ldclasslibrary loLdcommon,
@@ -53,7 +53,7 @@ namespace cashandjournal
                 "tcSgstchargecode", tcSgstchargecode, "tcIgstchargecode", tcIgstchargecode,
                 "tcUgstchargecode", tcUgstchargecode, "tnUseChqbouncenarration", tnUseChqbouncenarration,
                 "tnSeperateentry", tnSeperateentry);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientgstcharges(ldclasslibrary loLdcommon, string tcClientcode,
@@ -61,7 +61,7 @@ namespace cashandjournal
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Clientgstcharges", new string[0],
                 "tcClientcode", tcClientcode, "tcServicestate", tcServicestate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Debitcreditdigitalclifilter(ldclasslibrary loLdcommon, int tnTransactionType,
@@ -80,7 +80,7 @@ namespace cashandjournal
                 "tcValue3", tcValue3, "tnNetvalue", tnNetvalue, "tcValue4", tcValue4,
                 "tcFiltercriteria", tcFiltercriteria, "tcValue5", tcValue5, "tcValue6", tcValue6,
                 "tnTransactiontaggingbasis", tnTransactiontaggingbasis);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Exchangerecpayconversion(int tnValue, ldclasslibrary loLdcommon, string tcRecpayfile,
@@ -89,7 +89,7 @@ namespace cashandjournal
             DataSet loResult = loLdcommon.Ld_Procedure("Exchangerecpayconversion", new string[0],
                 "tnValue", tnValue, "tcRecpayfile", tcRecpayfile, "tcExchangeOperation", tcExchangeOperation,
                 "tcBankcode", tcBankcode, "tcBankname", tcBankname);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable FrontendconvertoReceiptfile(int tnDatasessionid, ldclasslibrary loLdcommon,
@@ -117,7 +117,7 @@ namespace cashandjournal
                 "tnUsebackofficecode", tnUsebackofficecode);
             tcFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcFiletoimport");
             tcReversalfile = ldclasslibrary.Ld_Output<string>(loResult, "tcReversalfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable FundsPayoutdigitalclifilter(DateTime tdStartdate, ldclasslibrary loLdcommon,
@@ -133,7 +133,7 @@ namespace cashandjournal
                 "tnValue5", tnValue5, "tnValue6", tnValue6, "tnValue7", tnValue7, "tnValue8", tnValue8,
                 "tnValue9", tnValue9, "tnValue10", tnValue10, "tcValue6", tcValue6, "tnValue11", tnValue11,
                 "tcFileName", tcFileName);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable NriPinsexport(ldclasslibrary loLdcommon, string tcValue, string tcSrbworkpath,
@@ -142,7 +142,7 @@ namespace cashandjournal
             DataSet loResult = loLdcommon.Ld_Procedure("NriPinsexport", new string[0], "tcValue", tcValue,
                 "tcSrbworkpath", tcSrbworkpath, "tcBooktypefilter", tcBooktypefilter,
                 "tcBranchfilter", tcBranchfilter, "tdStartdt", tdStartdt, "tdEnddt", tdEnddt);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Physicalprintingcharges(ldclasslibrary loLdcommon, DateTime tdStartdate,
@@ -154,7 +154,7 @@ namespace cashandjournal
                 "tcSgstchargecode", tcSgstchargecode, "tcIgstchargecode", tcIgstchargecode,
                 "tcUgstchargecode", tcUgstchargecode, "tcExchangecode", tcExchangecode,
                 "tcBooktypecode", tcBooktypecode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable SaveChequebouncecharge(string tdStartdate, string tdEnddate,
@@ -180,7 +180,7 @@ namespace cashandjournal
                 "tcUgstchargecode", tcUgstchargecode, "tnUseChqbouncenarration", tnUseChqbouncenarration,
                 "tcChequexmlfile", tcChequexmlfile);
             tcJvOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcJvOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable SebiMtfOffsetdrcr(string tdTransactiondate, string tdEnddate,
@@ -199,7 +199,7 @@ namespace cashandjournal
                 "tcOutputfile", null, "tnINPRODUCTCODE", tnINPRODUCTCODE, "tcTCPRODUCTTYPE", tcTCPRODUCTTYPE,
                 "tcValue2", tcValue2);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Subscriptionchargesdebit(DateTime tdTransactiondate, ldclasslibrary loLdcommon,
@@ -217,7 +217,7 @@ namespace cashandjournal
                 "tdJournaldate", tdJournaldate, "tcSpecialbooktypecode", tcSpecialbooktypecode,
                 "tnSpecialvallan", tnSpecialvallan, "tcOutputfile", null, "tcChargesfilter", tcChargesfilter);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Subscriptionchargesstatus(DateTime tdTransactiondate, ldclasslibrary loLdcommon,
@@ -225,7 +225,7 @@ namespace cashandjournal
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Subscriptionchargesstatus", new string[0],
                 "tdTransactiondate", tdTransactiondate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Unregisteredsubbroker(DateTime tdStartdate, DateTime tdEndDate,
@@ -245,7 +245,7 @@ namespace cashandjournal
                 "tcOutputfile", null, "tnProductcode", tnProductcode, "tcProducttype", tcProducttype,
                 "tcBackend", tcBackend, "tcTransferxmlfile", tcTransferxmlfile);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Updateprintingcharges(ldclasslibrary loLdcommon, string tcTcxmlfilename,
@@ -261,7 +261,7 @@ namespace cashandjournal
                 "tdJvdate", tdJvdate, "tcExchcode", tcExchcode, "tcBooktype", tcBooktype,
                 "tcCgstchargecode", tcCgstchargecode, "tcSgstchargecode", tcSgstchargecode,
                 "tcIgstchargecode", tcIgstchargecode, "tcUgstchargecode", tcUgstchargecode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getCashbankcheckermaker(DateTime tdStartdate, DateTime tdEnddate,
@@ -278,7 +278,7 @@ namespace cashandjournal
                 "tnEntirebranch", tnEntirebranch, "tcBranchcode", tcBranchcode,
                 "tnProductcode", tnProductcode, "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter,
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getInvoicenumber(int tnAngleselection, string tcMainstring, string tcSubstring,
@@ -298,7 +298,7 @@ namespace cashandjournal
                 "tcRegionfilter", tcRegionfilter, "tcServicestate", tcServicestate,
                 "tcDigProvider", tcDigProvider, "tcFilePath", tcFilePath, "tlDebitNote", tlDebitNote);
             toDigTbl = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getJournalvoucher(int tnAngleSelection, string tcMainString, string tcSubString,
@@ -318,14 +318,14 @@ namespace cashandjournal
                 "tcAnotherMarketString", tcAnotherMarketString,
                 "tnAnothersubstringsel", tnAnothersubstringsel, "tcAnothersubstring", tcAnothersubstring,
                 "tcFirmnumber", tcFirmnumber, "tcFiltercriteria", tcFiltercriteria);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getNriPinsdetails(string tdStartdt, string tdEnddt, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getNriPinsdetails", new string[0],
                 "tdStartdt", tdStartdt, "tdEnddt", tdEnddt);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getVoucherdetails(int tnAngleselection, string tcMainstring, string tcSubstring,
@@ -342,7 +342,7 @@ namespace cashandjournal
                 "tcEndvoucherno", tcEndvoucherno, "tcClientfilter", tcClientfilter,
                 "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
                 "tcStartclientname", tcStartclientname, "tcEndClientName", tcEndClientName);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getcashbankdetails(string tcCashbankcode, DateTime tdStartdate, DateTime tdEnddate,

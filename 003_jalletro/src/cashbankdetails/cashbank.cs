@@ -23,7 +23,7 @@ namespace cashbankdetails
                 "tnEntirebranch", tnEntirebranch, "tcBranchcode", tcBranchcode,
                 "tnProductcode", tnProductcode, "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter,
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>

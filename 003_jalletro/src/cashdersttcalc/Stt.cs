@@ -23,7 +23,7 @@ namespace cashdersttcalc
                 "tcValue", tcValue, "tnAngleselection", tnAngleselection, "tnSortorder", tnSortorder,
                 "tcReportLocation", tcReportLocation, "tcDigitalprovider", tcDigitalprovider,
                 "tdEnddate", tdEnddate, "tcExchangeOperation", tcExchangeOperation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Form10dbverification(string tcAngleSelection, string tcFirmNumber,
@@ -32,7 +32,7 @@ namespace cashdersttcalc
             DataSet loResult = loLdcommon.Ld_Procedure("Form10dbverification", new string[0],
                 "tcAngleSelection", tcAngleSelection, "tcFirmNumber", tcFirmNumber,
                 "tdStartDate", tdStartDate, "tcEndDate", tcEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable SttVerification(int tnAngleselection, DateTime tdStartdate, DateTime tdEnddate,
@@ -40,7 +40,7 @@ namespace cashdersttcalc
         {
             DataSet loResult = loLdcommon.Ld_Procedure("SttVerification", new string[0],
                 "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Sttcalculation(int tnAngleSelection, int tnBookselection, string tcCompanyname,
@@ -60,7 +60,7 @@ namespace cashdersttcalc
                 "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
                 "tcEndclientname", tcEndclientname, "tcExchangeOperation", tcExchangeOperation,
                 "tdFoStartdate", tdFoStartdate, "tdFoenddate", tdFoenddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientprintinformation(ldclasslibrary loLdcommon, string tcClientFilter,
@@ -69,7 +69,7 @@ namespace cashdersttcalc
             DataSet loResult = loLdcommon.Ld_Procedure("getClientprintinformation", new string[0],
                 "tcClientFilter", tcClientFilter, "tnAngleSelection", tnAngleSelection,
                 "tnSortingOrder", tnSortingOrder, "tnIgnoreconfirm", tnIgnoreconfirm);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -19,7 +19,7 @@ namespace chequeprint
         {
             DataSet loResult = loLdcommon.Ld_Procedure("ChequeIssuemaster", new string[0],
                 "tnBatchnumber", tnBatchnumber);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Chequedetails(string tcStartchequeno, string tcEndchequeno,
@@ -35,7 +35,7 @@ namespace chequeprint
                 "tcAcceptedmode", tcAcceptedmode, "tnTnchqprintforreversal", tnTnchqprintforreversal,
                 "tnChequeOage", tnChequeOage, "tnTotalrecordstoexport", tnTotalrecordstoexport);
             tnTotalrecordstoexport = ldclasslibrary.Ld_Output<long>(loResult, "tnTotalrecordstoexport");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool Updatefiledetails(ldclasslibrary loLdcommon, string tcXmlfilename,
@@ -50,7 +50,7 @@ namespace chequeprint
         public DataTable getBatchdetails(ldclasslibrary loLdcommon, int tnBatch)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getBatchdetails", new string[0], "tnBatch", tnBatch);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -21,7 +21,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("CuspaSmsemail", new string[0],
                 "tnAngleselection", tnAngleselection, "tcCashsettlementfilter", tcCashsettlementfilter,
                 "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable DpTransaction(int tnAngleselection, DateTime tdTransactiondate,
@@ -32,14 +32,14 @@ namespace commonregister
                 "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate,
                 "tcIsincode", tcIsincode, "tcClientdpid", tcClientdpid, "tcClientdpcode", tcClientdpcode,
                 "tcPsnnumber", tcPsnnumber);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Malphodoexport(ldclasslibrary loLdcommon, string tcFileName, string tcFilepath)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Malphodoexport", new string[0], "tcFileName", tcFileName,
                 "tcFilepath", tcFilepath);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string MtfPledgereconciliation(ldclasslibrary loLdcommon, string tcXmlFile,
@@ -56,7 +56,7 @@ namespace commonregister
         {
             DataSet loResult = loLdcommon.Ld_Procedure("NegativePledgePoarecobreakup", new string[0],
                 "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable OurTransaction(int tnAngleselection, DateTime tdTransactiondate,
@@ -65,7 +65,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("OurTransaction", new string[0],
                 "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate,
                 "tcIsincode", tcIsincode, "tcClientcode", tcClientcode, "tcPsnnumber", tcPsnnumber);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable PledgePoarecobreakup(int tnValue, DateTime tdTransactiondate,
@@ -73,7 +73,7 @@ namespace commonregister
         {
             DataSet loResult = loLdcommon.Ld_Procedure("PledgePoarecobreakup", new string[0],
                 "tnValue", tnValue, "tdTransactiondate", tdTransactiondate, "tnOnlyError", tnOnlyError);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable PledgePoareconcilation(int tnAngleselection, DateTime tdTransactiondate,
@@ -82,7 +82,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("PledgePoareconcilation", new string[0],
                 "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate,
                 "tnOnlyError", tnOnlyError);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool Pledgepoarecoadd(ldclasslibrary loLdcommon, string tcValue, DateTime tdTransactiondate)
@@ -104,7 +104,7 @@ namespace commonregister
         {
             DataSet loResult = loLdcommon.Ld_Procedure("cdslexport", new string[0], "tcValue", tcValue,
                 "tcValue2", tcValue2, "tdEndDt", tdEndDt);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getAmlregister(int tnValue, DateTime tdTransactonDate, ldclasslibrary loLdcommon,
@@ -113,7 +113,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("getAmlregister", new string[0], "tnValue", tnValue,
                 "tdTransactonDate", tdTransactonDate, "tnValue2", tnValue2, "tcValue", tcValue,
                 "tnValue3", tnValue3, "tcValue2", tcValue2, "tnValue4", tnValue4, "tcValue3", tcValue3);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias,
@@ -124,7 +124,7 @@ namespace commonregister
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
                 "tcDbfalias", tcDbfalias, "tcOrdercriteria", tcOrdercriteria, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tcBackend", tcBackend);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientmarginpledgerepledge(ldclasslibrary loLdcommon, string tcTnangleselection,
@@ -133,7 +133,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("getClientmarginpledgerepledge", new string[0],
                 "tcTnangleselection", tcTnangleselection, "tdStartdt", tdStartdt, "tdEnddt", tdEnddt,
                 "tcPledgeId", tcPledgeId, "tcTnpledgeselction", tcTnpledgeselction);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getCourierregister(int tnAngleSelection, DateTime tdStartdate, DateTime tdEnddate,
@@ -147,7 +147,7 @@ namespace commonregister
                 "tnEntireBranch", tnEntireBranch, "tcBranchFilter", tcBranchFilter,
                 "tnEntireRegion", tnEntireRegion, "tcRegionFilter", tcRegionFilter,
                 "tnEntireZone", tnEntireZone, "tcZoneFilter", tcZoneFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getCusaregister(int tnAngleSelection, ldclasslibrary loLdcommon,
@@ -158,7 +158,7 @@ namespace commonregister
                 "tnAngleSelection", tnAngleSelection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcScripfilter", tcScripfilter, "tcClientfilter", tcClientfilter,
                 "tnTnchkIncomplete", tnTnchkIncomplete);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDematregister(int tnAngleselection, string tcSettlementfilter,
@@ -169,7 +169,7 @@ namespace commonregister
                 "tnAngleselection", tnAngleselection, "tcSettlementfilter", tcSettlementfilter,
                 "tcTransactiontype", tcTransactiontype, "tdDate", tdDate, "tdDate2", tdDate2,
                 "tcScripfilter", tcScripfilter, "tcClientfilter", tcClientfilter, "tlIsZoom", tlIsZoom);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDematrequestregister(int tnAngleselection, DateTime tdStartdate,
@@ -178,7 +178,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("getDematrequestregister", new string[0],
                 "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcValue", tcValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getEmailregister(int tnValue, DateTime tdValue, DateTime tdValue2,
@@ -189,14 +189,14 @@ namespace commonregister
                 "tdValue", tdValue, "tdValue2", tdValue2, "tnValue2", tnValue2, "tcValue", tcValue,
                 "tnValue3", tnValue3, "tcValue2", tcValue2, "tnValue4", tnValue4, "tcValue3", tcValue3,
                 "tnValue5", tnValue5, "tcValue4", tcValue4, "tcValue5", tcValue5);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getMutualfundNotionalregister(int tnValue, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getMutualfundNotionalregister", new string[0],
                 "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getNotionalregister(int tnAngleselection, string tcSettlementfilter,
@@ -205,7 +205,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("getNotionalregister", new string[0],
                 "tnAngleselection", tnAngleselection, "tcSettlementfilter", tcSettlementfilter,
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getOtpPledgeconfirmation(int tnAngleselection, ldclasslibrary loLdcommon,
@@ -216,14 +216,14 @@ namespace commonregister
                 "tnAngleselection", tnAngleselection, "tdStartDt", tdStartDt, "tdEndDt", tdEndDt,
                 "tcScripFilter", tcScripFilter, "tcClientFilter", tcClientFilter,
                 "tlIgnoreDate", tlIgnoreDate, "tcRecordType", tcRecordType);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPayoutregister(int tnValue, ldclasslibrary loLdcommon, DateTime tdStartDate)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getPayoutregister", new string[0], "tnValue", tnValue,
                 "tdStartDate", tdStartDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPhysicalregister(int tnValue, DateTime tdStartDate, DateTime tdEndDate,
@@ -231,7 +231,7 @@ namespace commonregister
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getPhysicalregister", new string[0],
                 "tnValue", tnValue, "tdStartDate", tdStartDate, "tdEndDate", tdEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPledgepickupvalue(int tnValue, DateTime tdTransactiondate,
@@ -239,7 +239,7 @@ namespace commonregister
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getPledgepickupvalue", new string[0],
                 "tnValue", tnValue, "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPledgeregister(int tnAngleselection, DateTime tdStartdate, DateTime tdEnddate,
@@ -247,7 +247,7 @@ namespace commonregister
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getPledgeregister", new string[0],
                 "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPledgerepledgebalance(int tnAngleselection, DateTime tdTransactiondate,
@@ -255,7 +255,7 @@ namespace commonregister
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getPledgerepledgebalance", new string[0],
                 "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPledgerepledgevalue(int tnAngleselection, DateTime tdStartdate,
@@ -266,7 +266,7 @@ namespace commonregister
                 "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tdMarketdate", tdMarketdate, "tnAddmethod", tnAddmethod, "tlValue", tlValue,
                 "tcValue", tcValue, "tcValue2", tcValue2, "tdVardate", tdVardate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPoatoNbfcregister(int tnAngleselection, string tcSettlementfilter,
@@ -275,7 +275,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("getPoatoNbfcregister", new string[0],
                 "tnAngleselection", tnAngleselection, "tcSettlementfilter", tcSettlementfilter,
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getSaudaregister(int tnAngleselection, string tcCashsettlementfilter,
@@ -286,7 +286,7 @@ namespace commonregister
                 "tnAngleselection", tnAngleselection, "tcCashsettlementfilter", tcCashsettlementfilter,
                 "tcFosettlementfilter", tcFosettlementfilter, "tdTransactiondate", tdTransactiondate,
                 "tnZeroBrokerage", tnZeroBrokerage);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getSmsregister(int tnValue, DateTime tdValue, DateTime tdValue2,
@@ -299,7 +299,7 @@ namespace commonregister
                 "tnValue3", tnValue3, "tcValue2", tcValue2, "tnValue4", tnValue4, "tcValue3", tcValue3,
                 "tnValue5", tnValue5, "tcValue4", tcValue4, "tnValue6", tnValue6, "tcValue5", tcValue5,
                 "tcValue6", tcValue6);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The zero-brokerage register of the transaction type given.</summary>
@@ -309,7 +309,7 @@ namespace commonregister
             DataSet loResult = loLdcommon.Ld_Procedure("getBrokzeroregister", new string[0], "tnAngleselection", tnAngleselection,
                 "tdStartTransactiondate", tdStartTransactiondate, "tnZeroBrokerage", tnZeroBrokerage, "tdEndTransactiondate", tdEndTransactiondate,
                 "tcTransactiontype", tcTransactiontype);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

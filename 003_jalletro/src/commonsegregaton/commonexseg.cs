@@ -94,14 +94,14 @@ namespace commonsegregaton
         {
             DataSet loResult = loLdcommon.Ld_Procedure("CommonSegregationshortreporting", new string[0],
                 "tdStartDate", tdStartDate, "tnN", tnN, "tcP", tcP);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ExchangeCollateral(DateTime tdTransactiondate, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("ExchangeCollateral", new string[0],
                 "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool Intraday_Allocationexport(DateTime tdTransactiondate, ldclasslibrary loLdcommon,
@@ -119,7 +119,7 @@ namespace commonsegregaton
             DataSet loResult = loLdcommon.Ld_Procedure("Intradayallocation_receipt", new string[0],
                 "tdDate", tdDate, "tnIgnoreRemisser", tnIgnoreRemisser,
                 "tnIncludemarginacc", tnIncludemarginacc, "tdDate2", tdDate2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string Sa04export(ldclasslibrary loLdcommon, string tcValue, string tcFilename)
@@ -142,7 +142,7 @@ namespace commonsegregaton
         {
             DataSet loResult = loLdcommon.Ld_Procedure("VariableNetworth", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool bod_Segregationexport(DateTime tdTransactiondate, ldclasslibrary loLdcommon,

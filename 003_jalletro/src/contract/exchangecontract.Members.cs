@@ -25,7 +25,7 @@ namespace contract
                 "tnOddlotsettlement", tnOddlotsettlement, "tcResponsefile", tcResponsefile,
                 "tcFilepath", tcFilepath, "tcBSE6a7afile", null, "tnNewFormat", tnNewFormat);
             tcBSE6a7afile = ldclasslibrary.Ld_Output<string>(loResult, "tcBSE6a7afile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The older form, without the clearing exchange, which answers a text.</summary>
@@ -75,7 +75,7 @@ namespace contract
                 "tcContractselfilter", tcContractselfilter, "tcFamilyfilter", tcFamilyfilter,
                 "tcCashclientfilter", tcCashclientfilter, "tcfoclientfilter", tcfoclientfilter,
                 "tcMainString", tcMainString, "tnGeneratebyfamily", tnGeneratebyfamily);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 }
 }

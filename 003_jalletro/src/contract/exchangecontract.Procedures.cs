@@ -25,7 +25,7 @@ namespace contract
             DataSet loResult = loLdcommon.Ld_Procedure("Basket", new string[0],
                 "tcExchgroupvallan", tcExchgroupvallan, "tcClientfilter", tcClientfilter,
                 "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable BlockOmgeobreakup(ldclasslibrary loLdcommon, string tcExchangecode,
@@ -41,7 +41,7 @@ namespace contract
                 "tcCashsettlementfilter", tcCashsettlementfilter, "tlLastTradetime", tlLastTradetime,
                 "tnClearingexchange", tnClearingexchange);
             tcBlockfile = ldclasslibrary.Ld_Output<string>(loResult, "tcBlockfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientcodechange(int tnDatasessionid, string tcExchangecode, string tcBooktypecode,
@@ -57,7 +57,7 @@ namespace contract
                 "tcExchangeOperation", tcExchangeOperation, "tcOddlotbooktypecode", tcOddlotbooktypecode,
                 "tcOddlotBooktype", tcOddlotBooktype, "tnOddlotSettlement", tnOddlotSettlement,
                 "tnIgnoreInstitution", tnIgnoreInstitution, "tnFamilyinstmovement", tnFamilyinstmovement);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientcodechangeexport(int tnDatasessionid, string tcExchangecode,
@@ -77,7 +77,7 @@ namespace contract
                 "tnOddlotSettlement", tnOddlotSettlement, "tnIgnoreInstitution", tnIgnoreInstitution,
                 "tnFamilyinstmovement", tnFamilyinstmovement, "tcClichnXmlfile", tcClichnXmlfile);
             tcClientcodeFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcClientcodeFiletoimport");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Contclifilter(ldclasslibrary loLdcommon, string tcClientfilter,
@@ -96,7 +96,7 @@ namespace contract
                 "tnIgnoreeconfirm", tnIgnoreeconfirm, "tnIgnoreFamily", tnIgnoreFamily,
                 "tcCashClientFilter", tcCashClientFilter, "tcFutureClientFilter", tcFutureClientFilter,
                 "tcDigitalClientFilter", tcDigitalClientFilter, "tcNameFilter", tcNameFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Contdigitalclifilter(DateTime tdTransactiondate, ldclasslibrary loLdcommon,
@@ -123,7 +123,7 @@ namespace contract
                 "tcSelsubtype", tcSelsubtype, "tnGlobalcontract", tnGlobalcontract,
                 "tnIgnoreinstitution", tnIgnoreinstitution, "tnSegment", tnSegment,
                 "tnOnlyQrcodeclients", tnOnlyQrcodeclients, "tnOnlycommodityclients", tnOnlycommodityclients);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ContractAnnexure(ldclasslibrary loLdcommon, string tcCashsettlementfilter,
@@ -135,7 +135,7 @@ namespace contract
                 "tcFosettlementfilter", tcFosettlementfilter, "tcSettlementfilter", tcSettlementfilter,
                 "tcClientfilter", tcClientfilter, "tcContractAnnexureStr", tcContractAnnexureStr,
                 "tcContractAnnexureStr1", tcContractAnnexureStr1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Contractcancellation(ldclasslibrary loLdcommon, DateTime tdStartdate,
@@ -143,14 +143,14 @@ namespace contract
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Contractcancellation", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Contractregister(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Contractregister", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Cpdeals(int tnDatasessionid, string tcExchangecode, string tcBooktypecode,
@@ -168,7 +168,7 @@ namespace contract
                 "tcOddlotBooktype", tcOddlotBooktype, "tnOddlotSettlement", tnOddlotSettlement,
                 "tcFilepath", tcFilepath, "tcClientcodeFiletoimport", tcClientcodeFiletoimport);
             tcClientcodeFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcClientcodeFiletoimport");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Custmarkupsum(ldclasslibrary loLdcommon, string tcClientfilter,
@@ -177,7 +177,7 @@ namespace contract
             DataSet loResult = loLdcommon.Ld_Procedure("Custmarkupsum", new string[0],
                 "tcClientfilter", tcClientfilter, "tdTransactiondate", tdTransactiondate,
                 "tcCashclientfilter", tcCashclientfilter, "tcTrantype", tcTrantype);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable FoTradeconfirmation(int tnDatasessionid, string tcExchangecode,
@@ -190,7 +190,7 @@ namespace contract
                 "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement,
                 "tdTransactiondate", tdTransactiondate, "tcTradefile", tcTradefile, "tcBooktype", tcBooktype,
                 "tcExchangeOperation", tcExchangeOperation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet Mergecontract(ldclasslibrary loLdcommon, string tcCashsettlementfilter,
@@ -331,7 +331,7 @@ namespace contract
                 "tcOddlotBooktype", tcOddlotBooktype, "tnOddlotSettlement", tnOddlotSettlement,
                 "tcFilepath", tcFilepath, "tcClientcodeFiletoimport", tcClientcodeFiletoimport);
             tcClientcodeFiletoimport = ldclasslibrary.Ld_Output<string>(loResult, "tcClientcodeFiletoimport");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public void UpdateCustmakupsum(ldclasslibrary loLdcommon, string tcExchange, string tcBooktype,
@@ -397,7 +397,7 @@ namespace contract
                 "tcIgstoffsetaccount", tcIgstoffsetaccount, "tcUgstoffsetaccount", tcUgstoffsetaccount,
                 "tcDematfilter", tcDematfilter, "tcServicestate", tcServicestate);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet derivativescontract(ldclasslibrary loLdcommon, string tcExchangecode,
@@ -429,7 +429,7 @@ namespace contract
                 "tdValue2", tdValue2, "tcCashsettlementfilter", tcCashsettlementfilter,
                 "tcFosettlementfilter", tcFosettlementfilter, "tcTrantype", tcTrantype,
                 "tcClientCode", tcClientCode, "tcScripCode", tcScripCode, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -21,7 +21,7 @@ namespace contractreg
             DataSet loResult = loLdcommon.Ld_Procedure("Contractregister", new string[0], "tdDate", tdDate,
                 "tdDate2", tdDate2, "tnFortyMarker", tnFortyMarker, "tnFortyAccountType", tnFortyAccountType,
                 "tlOntheflycalculation", tlOntheflycalculation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ContractregisterInterop(ldclasslibrary loLdcommon, DateTime tdDate, DateTime tdDate2,
@@ -30,7 +30,7 @@ namespace contractreg
             DataSet loResult = loLdcommon.Ld_Procedure("ContractregisterInterop", new string[0],
                 "tdDate", tdDate, "tdDate2", tdDate2, "tnFortyMarker", tnFortyMarker,
                 "tnFortyAccountType", tnFortyAccountType, "tlOntheflycalculation", tlOntheflycalculation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool UpdateContractdetails(ldclasslibrary loLdcommon, string tcXmlFile)

@@ -34,7 +34,7 @@ namespace costbasis
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate, "tlTlontrade", tlTlontrade,
                 "tcProductfilter", tcProductfilter, "tnShowpendingtrades", tnShowpendingtrades,
                 "tcValue", tcValue, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

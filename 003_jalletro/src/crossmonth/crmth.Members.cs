@@ -31,7 +31,7 @@ namespace crossmonth
                 "tnSebiturnover", tnSebiturnover, "tnAdjustrefund", tnAdjustrefund, "tnPreviousyear", tnPreviousyear,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each branch month by month across the period.</summary>
@@ -54,7 +54,7 @@ namespace crossmonth
                 "tnSebiturnover", tnSebiturnover, "tnAdjustrefund", tnAdjustrefund, "tnPreviousyear", tnPreviousyear,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each client month by month across the period.</summary>
@@ -78,7 +78,7 @@ namespace crossmonth
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
                 "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice,
-                "tnCrossmonthoption", tnCrossmonthoption).Tables[0];
+                "tnCrossmonthoption", tnCrossmonthoption).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each introducer month by month across the period.</summary>
@@ -101,7 +101,7 @@ namespace crossmonth
                 "tnSebiturnover", tnSebiturnover, "tnAdjustrefund", tnAdjustrefund, "tnPreviousyear", tnPreviousyear,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each team leader month by month across the period.</summary>
@@ -124,7 +124,7 @@ namespace crossmonth
                 "tnSebiturnover", tnSebiturnover, "tnAdjustrefund", tnAdjustrefund, "tnPreviousyear", tnPreviousyear,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each dealer month by month across the period.</summary>
@@ -147,7 +147,7 @@ namespace crossmonth
                 "tnSebiturnover", tnSebiturnover, "tnAdjustrefund", tnAdjustrefund, "tnPreviousyear", tnPreviousyear,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each region month by month across the period.</summary>
@@ -170,7 +170,7 @@ namespace crossmonth
                 "tnSebiturnover", tnSebiturnover, "tnAdjustrefund", tnAdjustrefund, "tnPreviousyear", tnPreviousyear,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
 
         /// <summary>The turnover of each zone month by month across the period.</summary>
@@ -193,7 +193,7 @@ namespace crossmonth
                 "tnSebiturnover", tnSebiturnover, "tnAdjustrefund", tnAdjustrefund, "tnPreviousyear", tnPreviousyear,
                 "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter, "tnEntireregion", tnEntireregion,
                 "tcRegionfilter", tcRegionfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
-                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0];
+                "tcFirmFilter", tcFirmFilter, "tcProductFilter", tcProductFilter, "tnInclstkprice", tnInclstkprice).Tables[0].Copy();
         }
     }
 }

@@ -20,7 +20,7 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("ChangePayReqStatus", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Chqbouncerequest(DateTime tdValue, DateTime tdValue2, ldclasslibrary loLdcommon,
@@ -33,7 +33,7 @@ namespace dalvezo
                 "tcValue3", tcValue3, "tnValue2", tnValue2, "tnValue3", tnValue3, "tcValue4", tcValue4,
                 "tcValue5", tcValue5, "tnValue4", tnValue4, "tcValue6", tcValue6, "tcValue7", tcValue7,
                 "tnPreviousyear", tnPreviousyear);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientdpcsummary(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
@@ -45,7 +45,7 @@ namespace dalvezo
                 "tnCreditInterest", tnCreditInterest, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff,
                 "tcExchangecode", tcExchangecode, "tnIncludemargin", tnIncludemargin,
                 "tnChargeabove", tnChargeabove);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string Clientmarkdormantsave(string tcDormantAccfile, ldclasslibrary loLdcommon,
@@ -63,7 +63,7 @@ namespace dalvezo
             DataSet loResult = loLdcommon.Ld_Procedure("CommodityOutsourcestaticwithnewformat", new string[0],
                 "tdTdfromdate", tdTdfromdate, "tdTdtodate", tdTdtodate, "tnDatasessionid", tnDatasessionid,
                 "tcImportClientList", tcImportClientList, "tnBounceContract", tnBounceContract);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Commodity_Outsourcestaticsummary_newformat(DateTime tdTdfromdate,
@@ -72,7 +72,7 @@ namespace dalvezo
             DataSet loResult = loLdcommon.Ld_Procedure("Commodity_Outsourcestaticsummary_newformat",
                 new string[0], "tdTdfromdate", tdTdfromdate, "tdLessdate", tdLessdate,
                 "tnDatasessionid", tnDatasessionid);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet Dalvezo_Client_Details(string tcClientcode, ldclasslibrary loLdcommon)
@@ -87,7 +87,7 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Dalvezo_Client_Previous_PayDetails", new string[0],
                 "tcClientcode", tcClientcode, "tcFormstatus", tcFormstatus, "tcValue", tcValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool Dalvezo_PaymentReq_Save(string tcValue, string tcEntryMethod, string tcRequestedBy,
@@ -104,7 +104,7 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Dormantdigitalclifilter", new string[0],
                 "tdStartdate", tdStartdate, "tcFileName", tcFileName);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet ExportReversepayment(ldclasslibrary loLdcommon, string tcPaymentfile, string tcDebitAc,
@@ -141,7 +141,7 @@ namespace dalvezo
             DataSet loResult = loLdcommon.Ld_Procedure("Outsourcestatic", new string[0],
                 "tdTdfromdate", tdTdfromdate, "tdTdtodate", tdTdtodate, "tnDatasessionid", tnDatasessionid,
                 "tcImportClientList", tcImportClientList);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable OutsourcestaticSummary(DateTime tdTdfromdate, ldclasslibrary loLdcommon,
@@ -149,7 +149,7 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("OutsourcestaticSummary", new string[0],
                 "tdTdfromdate", tdTdfromdate, "tnDatasessionid", tnDatasessionid);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Outsourcestaticsummarynewformat(DateTime tdTdfromdate, DateTime tdLessdate,
@@ -157,7 +157,7 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Outsourcestaticsummarynewformat", new string[0],
                 "tdTdfromdate", tdTdfromdate, "tdLessdate", tdLessdate, "tnDatasessionid", tnDatasessionid);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Outsourcestaticwithnewformat(DateTime tdTdfromdate, DateTime tdTdtodate,
@@ -167,7 +167,7 @@ namespace dalvezo
             DataSet loResult = loLdcommon.Ld_Procedure("Outsourcestaticwithnewformat", new string[0],
                 "tdTdfromdate", tdTdfromdate, "tdTdtodate", tdTdtodate, "tnDatasessionid", tnDatasessionid,
                 "tcImportClientList", tcImportClientList, "tnBounceContract", tnBounceContract);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet Paymentrelease(DateTime tdFromDate, string tcClientcode, ldclasslibrary loLdcommon,
@@ -188,7 +188,7 @@ namespace dalvezo
                 "tcReceiptstatus", tcReceiptstatus, "tcMainString", tcMainString,
                 "tnEntirerefno", tnEntirerefno, "tcReferencenumber", tcReferencenumber,
                 "tcFromEmailAddress", tcFromEmailAddress);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable SpanInterestdigitalclifilter(DateTime tdToday, ldclasslibrary loLdcommon,
@@ -207,7 +207,7 @@ namespace dalvezo
                 "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff, "tnOption1", tnOption1,
                 "tnOption2", tnOption2, "tdChargeabove", tdChargeabove, "tnChargeabove", tnChargeabove,
                 "tcJVFile", tcJVFile, "tnApplygst", tnApplygst, "tcSpanIntxmlfile", tcSpanIntxmlfile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Turnovercharges(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
@@ -230,7 +230,7 @@ namespace dalvezo
                 "tcOutputfile", tcOutputfile, "tcJvOutputfile", tcJvOutputfile);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
             tcJvOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcJvOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string UpdateReversalpaymentrequesy(string tcPaymentfile, ldclasslibrary loLdcommon)
@@ -245,7 +245,7 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Yesbank", new string[0],
                 "tcYesbankfile", tcYesbankfile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBrokerageonlineoffline(string tcFirmfilter, DateTime tdStartdate,
@@ -256,14 +256,14 @@ namespace dalvezo
                 "tcFirmfilter", tcFirmfilter, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcBranchFilter", tcBranchFilter, "tcProductFilter", tcProductFilter, "tcValue", tcValue,
                 "tcValue2", tcValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientdefaulter(ldclasslibrary loLdcommon, DateTime tdTrDate)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getClientdefaulter", new string[0],
                 "tdTrDate", tdTrDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getOrderAssistcharges(string tcFirmfilter, DateTime tdStartdate, DateTime tdEnddate,
@@ -273,14 +273,14 @@ namespace dalvezo
                 "tcFirmfilter", tcFirmfilter, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcBranchFilter", tcBranchFilter, "tcProductFilter", tcProductFilter,
                 "tnInclstkprice", tnInclstkprice);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getReverspaymentdetails(string tcValue, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getReverspaymentdetails", new string[0],
                 "tcValue", tcValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The clients to mark dormant, institutional clients included when tnIncludeInstclient is 1.</summary>
@@ -288,7 +288,7 @@ namespace dalvezo
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Clientmarkdormant", new string[0], "tdTransactiondate", tdTransactiondate, "tnTotaldays", tnTotaldays,
                 "tldormant", tldormant, "tnIncludeInstclient", tnIncludeInstclient);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -15,7 +15,7 @@ namespace daytodaymasters
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getBadlarate", new string[0],
                 "tcSettlementfilter", tcSettlementfilter, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDailymargin(string tcSettlementfilter, int tnAngleselection,
@@ -23,7 +23,7 @@ namespace daytodaymasters
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getDailymargin", new string[0],
                 "tcSettlementfilter", tcSettlementfilter, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getNoDeliveryInformation(string tcSettlementfilter, int tnAngleselection,
@@ -31,7 +31,7 @@ namespace daytodaymasters
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getNoDeliveryInformation", new string[0],
                 "tcSettlementfilter", tcSettlementfilter, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getVolatilityrate(string tcSettlementfilter, int tnAngleselection,
@@ -39,7 +39,7 @@ namespace daytodaymasters
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getVolatilityrate", new string[0],
                 "tcSettlementfilter", tcSettlementfilter, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

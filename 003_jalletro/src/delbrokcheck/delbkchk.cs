@@ -15,7 +15,7 @@ namespace delbrokcheck
         {
             DataSet loResult = loLdcommon.Ld_Procedure("deliverybrokeragecheck", new string[0],
                 "tcSettlementfilter", tcSettlementfilter, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -76,7 +76,7 @@ namespace dematInstructions
                 "tnPhysicaltransfer", tnPhysicaltransfer, "tcDepository", tcDepository,
                 "tcTransfercriteria", tcTransfercriteria, "tcInstructiontype", tcInstructiontype,
                 "tnFreezerecords", tnFreezerecords);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet Payininstruction(ldclasslibrary loLdcommon, string tcFilepath, string tcDpid,
@@ -98,7 +98,7 @@ namespace dematInstructions
                 "tnEntireserial", tnEntireserial, "tnStartserialno", tnStartserialno,
                 "tnEndserialno", tnEndserialno, "tdExecutiondate", tdExecutiondate,
                 "tdMarketdate", tdMarketdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable StockstoUnpledge(ldclasslibrary loLdcommon, int tnValue, int tnValue2,
@@ -115,7 +115,7 @@ namespace dematInstructions
                 "tcDematfilter", tcDematfilter, "tcSettlementfilter", tcSettlementfilter, "tcDpid", tcDpid,
                 "tdHoldingupto", tdHoldingupto, "tcBentopoolFilter", tcBentopoolFilter,
                 "tnShortagebuffer", tnShortagebuffer);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable cdslprincipalexport(string tcValue, DataTable toTblbentopool,
@@ -126,7 +126,7 @@ namespace dematInstructions
                 "tcValue", tcValue, "tdExecutiondate", tdExecutiondate, "tnDirectexport", tnDirectexport,
                 "tcValue2", tcValue2, "tcDpCode", tcDpCode, "tnPrefixformat", tnPrefixformat,
                 "tnPhysicaltransfer", tnPhysicaltransfer, "tnEasiformat", tnEasiformat);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The early pay-in export with the daily scrip master, the SLBM reversal pay-in and the demat settlements of the exchange and operation.</summary>
@@ -140,7 +140,7 @@ namespace dematInstructions
                 "tdExecutiondate", tdExecutiondate, "tnNsdledpm", tnNsdledpm, "tcDepository", tcDepository, "tnTransnet", tnTransnet,
                 "tdPreviousexecutiondate", tdPreviousexecutiondate, "tnDailyscripmaster", tnDailyscripmaster, "tdTransactiondate", tdTransactiondate,
                 "tnSLBMrevpaying", tnSLBMrevpaying, "tcDematsettlementfilter", tcDematsettlementfilter, "tcExchange", tcExchange, "tcOperation", tcOperation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -26,7 +26,7 @@ namespace dematconfirmation
                 "tcSubstring", tcSubstring, "tcBackend", tcBackend, "tcReportLocation", tcReportLocation,
                 "tcDigitalprovider", tcDigitalprovider, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnAllclients", tnAllclients);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable dematpluspledgeholding(ldclasslibrary loLdcommon, DateTime tdStartdate,
@@ -40,7 +40,7 @@ namespace dematconfirmation
                 "tcEndclientnamefilter", tcEndclientnamefilter, "tcStartclientcode", tcStartclientcode,
                 "tcEndclientcode", tcEndclientcode, "tnPickupLtp", tnPickupLtp, "tdMarketdate", tdMarketdate,
                 "tlMargin", tlMargin, "tnProductbreakup", tnProductbreakup, "tdVardate", tdVardate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable demattransaction(ldclasslibrary loLdcommon, string tcDatacriteria,
@@ -55,7 +55,7 @@ namespace dematconfirmation
                 "tcStartclientnamefilter", tcStartclientnamefilter,
                 "tcEndclientnamefilter", tcEndclientnamefilter, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tnEconfirmFlag", tnEconfirmFlag);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientlisttable(int tnAngleselection, int tnValue, string tcSTRING_CHR124,
@@ -66,7 +66,7 @@ namespace dematconfirmation
                 "tnAngleselection", tnAngleselection, "tnValue", tnValue, "tcSTRING_CHR124", tcSTRING_CHR124,
                 "tcOrdercriteria", tcOrdercriteria, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring,
                 "tcSEPARATOR", tcSEPARATOR);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -80,7 +80,7 @@ namespace directpayout
         {
             DataSet loResult = loLdcommon.Ld_Procedure("CuspaSmsemail", new string[0], "tnAngleselection", tnAngleselection,
                 "tcCashSettlementfilterExport", tcCashSettlementfilterExport, "tdTransactiondate", tdTransactiondate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ExportDirectNewpayout(ldclasslibrary loLdcommon, string tcCashSettlementfilterExport,
@@ -92,7 +92,7 @@ namespace directpayout
                 "tdTransactiondate", tdTransactiondate, "tnUseCommonScripMaster", tnUseCommonScripMaster,
                 "tnOnlyMTFPosition", tnOnlyMTFPosition, "tnOnlyCUSPAposition", tnOnlyCUSPAposition);
             toDtFile = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ExportDirectpayout(ldclasslibrary loLdcommon, string tcCashSettlementfilterExport,
@@ -101,7 +101,7 @@ namespace directpayout
             DataSet loResult = loLdcommon.Ld_Procedure("ExportDirectpayout", new string[0],
                 "tcCashSettlementfilterExport", tcCashSettlementfilterExport, "tcPath", tcPath);
             toDtFile = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Payouttransfer(int tnValue, string tcEXCHCODE, string tcGROUPCODE, string tcVALLAN,
@@ -127,7 +127,7 @@ namespace directpayout
                 "tnNewformat", tnNewformat, "tcOtpfilter", tcOtpfilter,
                 "tlIgnoreOtpMtfstatus", tlIgnoreOtpMtfstatus, "tnIgnoreNriaccount", tnIgnoreNriaccount,
                 "tnDisplayledgerbalance", tnDisplayledgerbalance);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string SaveDirectpayout(ldclasslibrary loLdcommon, string tcXmlfile, DateTime tdValue,

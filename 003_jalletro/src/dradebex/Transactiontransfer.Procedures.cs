@@ -43,7 +43,7 @@ namespace dradebex
                 "tnIncluderepledge", tnIncluderepledge, "tcT1Booktypecode", tcT1Booktypecode, "tnT1Settlement", tnT1Settlement,
                 "tcT1Sqbooktypcode", tcT1Sqbooktypcode, "tnT1Sqsettlement", tnT1Sqsettlement, "tnEltalioDefaultSquareoff", tnEltalioDefaultSquareoff,
                 "tnExcludedirectclients", tnExcludedirectclients);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The MTF global positions of the product between the global start and transaction dates.</summary>
@@ -58,7 +58,7 @@ namespace dradebex
                 "tnSqsettlement", tnSqsettlement, "tdGlobalstartdate", tdGlobalstartdate, "tnMarksebimtffirst", tnMarksebimtffirst,
                 "tdFundedstockdate", tdFundedstockdate, "tdSqoffdate", tdSqoffdate, "tcT1Booktypecode", tcT1Booktypecode, "tnT1Settlement", tnT1Settlement,
                 "tcT1Sqbooktypcode", tcT1Sqbooktypcode, "tnT1Sqsettlement", tnT1Sqsettlement);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The MTF funded stocks of the product as on the funded-stock date, at cost when tnFundedstockatcost is 1.</summary>
@@ -68,7 +68,7 @@ namespace dradebex
             DataSet loResult = loLdcommon.Ld_Procedure("Sebimtffundedstocks", new string[0], "tnProductcode", tnProductcode, "tcProducttype", tcProducttype,
                 "tdTransactiondate", tdTransactiondate, "tdVardate", tdVardate, "tdSqoffdate", tdSqoffdate, "tdFundedstockdate", tdFundedstockdate,
                 "tnFundedstockatcost", tnFundedstockatcost);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The MTF collateral of the product valued at the VaR date.</summary>
@@ -77,7 +77,7 @@ namespace dradebex
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Sebimtfcollateral", new string[0], "tnProductcode", tnProductcode, "tcProducttype", tcProducttype,
                 "tdTransactiondate", tdTransactiondate, "tnApplyelmonNormalstk", tnApplyelmonNormalstk, "tdVardate", tdVardate, "tdPoadate", tdPoadate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The normal stocks that count for the MTF product valued at the VaR date.</summary>
@@ -87,7 +87,7 @@ namespace dradebex
             DataSet loResult = loLdcommon.Ld_Procedure("Sebimtfnormalstocks", new string[0], "tnProductcode", tnProductcode, "tcProducttype", tcProducttype,
                 "tnApplyelmonNormalstk", tnApplyelmonNormalstk, "tdVardate", tdVardate, "tnIncludenormalstk", tnIncludenormalstk,
                 "tnIncludemarginbenstocks", tnIncludemarginbenstocks, "tnIncludenoneligible", tnIncludenoneligible);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The span margin of the MTF product on the span date.</summary>
@@ -97,7 +97,7 @@ namespace dradebex
             DataSet loResult = loLdcommon.Ld_Procedure("Sebimtfspanmargin", new string[0], "tnProductcode", tnProductcode, "tcProducttype", tcProducttype,
                 "tdTransactiondate", tdTransactiondate, "tnClearBalance", tnClearBalance, "tdFinancedate", tdFinancedate, "tdSpandate", tdSpandate,
                 "tnIncludefo", tnIncludefo, "tnIncludemarginac", tnIncludemarginac);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The POA stocks that count for the MTF product valued at the VaR date.</summary>
@@ -107,7 +107,7 @@ namespace dradebex
             DataSet loResult = loLdcommon.Ld_Procedure("Sebimtfpoastocks", new string[0], "tnProductcode", tnProductcode, "tcProducttype", tcProducttype,
                 "tdTransactiondate", tdTransactiondate, "tdVardate", tdVardate, "tdPoadate", tdPoadate, "tnApplyelmonNormalstk", tnApplyelmonNormalstk,
                 "tnIncludenoneligible", tnIncludenoneligible, "tnIncludenormalstk", tnIncludenormalstk, "tnIncluderepledge", tnIncluderepledge);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The CTCL default square-off of the exchange, book type and settlement (and its T+1 book).</summary>
@@ -116,7 +116,7 @@ namespace dradebex
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Ctcldefaultsqoff", new string[0], "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode,
                 "tnSettlement", tnSettlement, "tcT1Booktypecode", tcT1Booktypecode, "tnT1Settlement", tnT1Settlement, "tdFundedstockdate", tdFundedstockdate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The MTF positions to square off between the book types and settlements given.</summary>
@@ -128,7 +128,7 @@ namespace dradebex
                 "tcExchangecode", tcExchangecode, "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tcSqExchangecode", tcSqExchangecode,
                 "tcSqbooktypcode", tcSqbooktypcode, "tnSqsettlement", tnSqsettlement, "tnIgnoremargincheck", tnIgnoremargincheck, "tnSebimtfinboth", tnSebimtfinboth,
                 "tcT1Booktypecode", tcT1Booktypecode, "tnT1Settlement", tnT1Settlement, "tcT1Sqbooktypcode", tcT1Sqbooktypcode, "tnT1Sqsettlement", tnT1Sqsettlement);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Saves the MTF square-off between the book types and settlements given.</summary>
@@ -141,7 +141,7 @@ namespace dradebex
                 "tnProductcode", tnProductcode, "tdTransactiondate", tdTransactiondate, "tnIgnoremargincheck", tnIgnoremargincheck,
                 "tnSebimtfinbothexchng", tnSebimtfinbothexchng, "tcT1Booktypecode", tcT1Booktypecode, "tnT1Settlement", tnT1Settlement,
                 "tcT1Sqbooktypcode", tcT1Sqbooktypcode, "tnT1Sqsettlement", tnT1Sqsettlement);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Moves the MTF sale positions; the trades moved and the normal trades come back in the tables given.</summary>
@@ -173,7 +173,7 @@ namespace dradebex
                 "tnSqsettlement", tnSqsettlement, "tcDirectXmlfile", tcDirectXmlfile, "tnIgnoremargincheck", tnIgnoremargincheck,
                 "tnSebimtfinbothexchng", tnSebimtfinbothexchng, "tcT1Booktypecode", tcT1Booktypecode, "tnT1Settlement", tnT1Settlement,
                 "tcT1Sqbooktypcode", tcT1Sqbooktypcode, "tnT1Sqsettlement", tnT1Sqsettlement);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The MTF positions to square off for want of the clients' OTP confirmation.</summary>
@@ -182,7 +182,7 @@ namespace dradebex
         {
             DataSet loResult = loLdcommon.Ld_Procedure("SebimtfOtpSquareoffposition", new string[0], "tdTransactiondate", tdTransactiondate,
                 "tcCashsettlementfilter", tcCashsettlementfilter, "tnIgnoreOpening", tnIgnoreOpening, "tdSqoffdate", tdSqoffdate, "tcStatuscheck", tcStatuscheck);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Posts the journal of the OTP square-off of the XML file, written to tcOutputfile. True when posted.</summary>
@@ -205,7 +205,7 @@ namespace dradebex
         {
             DataSet loResult = loLdcommon.Ld_Procedure("SebimtfOtpTradeSquareoff", new string[0], "tdTransactiondate", tdTransactiondate,
                 "tcCashsettlementfilter", tcCashsettlementfilter, "tcStatuscheck", tcStatuscheck, "tcCashsettlementfilter1", tcCashsettlementfilter1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Saves the OTP square-off trades of the XML file.</summary>
@@ -223,7 +223,7 @@ namespace dradebex
                 "tdTranDate", tdTranDate, "tdT2date", tdT2date, "tcselection", tcselection, "tnZeroBrokerage", tnZeroBrokerage,
                 "tdTransactiondate", tdTransactiondate, "tnIgnoreLMS", tnIgnoreLMS, "tnIgnoreNRI", tnIgnoreNRI, "tnIgnoreSEBIMTF", tnIgnoreSEBIMTF,
                 "tnIgnoreNRIUCC", tnIgnoreNRIUCC);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Saves the OTP pledge confirmations of the XML file, with the agreement number when tnIncludeagreeno is 1.</summary>
@@ -263,7 +263,7 @@ namespace dradebex
             tcJournalfile = ldclasslibrary.Ld_Output<string>(loResult, "tcJournalfile");
             tblSebimtfmaster = ldclasslibrary.Ld_Table(loResult, 1);
             tblSebimtfultil = ldclasslibrary.Ld_Table(loResult, 2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

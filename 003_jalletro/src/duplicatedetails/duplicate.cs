@@ -19,7 +19,7 @@ namespace duplicatedetails
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getDuplicateemail", new string[0],
                 "tcFirmfilter", tcFirmfilter, "tnEntireFirm", tnEntireFirm);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDuplicateid(int tnAngleselection, int tnEntireBranch, string tcBranchcode,
@@ -28,14 +28,14 @@ namespace duplicatedetails
             DataSet loResult = loLdcommon.Ld_Procedure("getDuplicateid", new string[0],
                 "tnAngleselection", tnAngleselection, "tnEntireBranch", tnEntireBranch,
                 "tcBranchcode", tcBranchcode, "tnEntireFamily", tnEntireFamily, "tcFamily", tcFamily);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDuplicatemobile(string tcFirmfilter, int tnEntireFirm, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getDuplicatemobile", new string[0],
                 "tcFirmfilter", tcFirmfilter, "tnEntireFirm", tnEntireFirm);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

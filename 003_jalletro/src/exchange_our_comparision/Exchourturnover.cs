@@ -24,7 +24,7 @@ namespace exchange_our_comparision
                 "tnInclstkprice", tnInclstkprice, "tnEntirebranch", tnEntirebranch,
                 "tcBranchfilter", tcBranchfilter, "tnEntireZone", tnEntireZone, "tcZonefilter", tcZonefilter,
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>Exchourturnover holds nothing of its own to free; DAL disposes it after each report.</summary>

@@ -26,7 +26,7 @@ namespace exportdemat
                 "tcCOOWNCODE", tcCOOWNCODE,
                 "tcCSCRIPCODE", tcCSCRIPCODE, "tcDdpiPoaid", tcDdpiPoaid, "tcDdpiPoacode", tcDdpiPoacode, "tcNNSDLEDPM", tcNNSDLEDPM);
             toTbloutexportpledge = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable NsdlPledgeExport(string tcNENTIRESERIES, string tcNSTARTSERIES,
@@ -43,7 +43,7 @@ namespace exportdemat
                 "tcCOOWNCODE", tcCOOWNCODE,
                 "tcNNSDLEDPM", tcNNSDLEDPM, "tnCommonFileformat", tnCommonFileformat);
             toTbloutexportpledge = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable NsdlUnPledgeExport(string tcNENTIRESERIES, string tcNSTARTSERIES,
@@ -60,7 +60,7 @@ namespace exportdemat
                 "tcCOOWNCODE", tcCOOWNCODE,
                 "tcNCDSLPOCKENBL", tcNCDSLPOCKENBL, "tcNNSDLEDPM", tcNNSDLEDPM, "tnCommonFileformat", tnCommonFileformat);
             toTbloutexportunpledge = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable CdslPledgeExport(string tcNENTIRESERIES, string tcNSTARTSERIES,
@@ -77,7 +77,7 @@ namespace exportdemat
                 "tcCOOWNCODE", tcCOOWNCODE,
                 "tcNBENACCTRANSF", tcNBENACCTRANSF, "tcDdpiPoaid", tcDdpiPoaid, "tcDdpiPoacode", tcDdpiPoacode, "tcNNSDLEDPM", tcNNSDLEDPM, "tnCommonFileformat", tnCommonFileformat);
             toTbloutexportpledge = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable CdslUnPledgeExport(string tcNENTIRESERIES, string tcNSTARTSERIES,
@@ -94,7 +94,7 @@ namespace exportdemat
                 "tcCOOWNCODE", tcCOOWNCODE,
                 "tcNBENACCTRANSF", tcNBENACCTRANSF, "tcNCDSLPOCKENBL", tcNCDSLPOCKENBL, "tnCommonFileformat", tnCommonFileformat, "tnDirectPayin", tnDirectPayin);
             toTbloutexportunpledge = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

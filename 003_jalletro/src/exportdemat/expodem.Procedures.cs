@@ -28,7 +28,7 @@ namespace exportdemat
                 "tcEXCHCODE", tcEXCHCODE, "tcOPERATION", tcOPERATION, "tcValue", tcValue,
                 "tcCOOWNCODE", tcCOOWNCODE, "tcNCDSLPOCKENBL", tcNCDSLPOCKENBL, "tcNNSDLEDPM", tcNNSDLEDPM);
             toTbloutexportunpledge = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet cdslexport(string tcNENTIRESERIES, string tcNSTARTSERIES, string tcNENDSERIES,

@@ -29,7 +29,7 @@ namespace financialstatement
                 "tcExchangeCode", tcExchangeCode, "tnMergeclientmargin", tnMergeclientmargin,
                 "tnPrintacctwithouttran", tnPrintacctwithouttran,
                 "tnIgnoreinactiveclient", tnIgnoreinactiveclient);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Financedigitalclifilter(ldclasslibrary loLdcommon, string tcSub, int tnValue,
@@ -45,7 +45,7 @@ namespace financialstatement
                 "tcExchangeName", tcExchangeName, "tnIncludeMargin", tnIncludeMargin,
                 "tnPrintacctwithouttran", tnPrintacctwithouttran,
                 "tnIgnoreinactiveclient", tnIgnoreinactiveclient);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool Financialstatementnonencrypt(ldclasslibrary loLdcommon, int tnValue)
@@ -63,7 +63,7 @@ namespace financialstatement
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
                 "tcDbfalias", tcDbfalias, "tcOrderCriteria", tcOrderCriteria, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tcBackend", tcBackend);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientsegactivate(int tnAngleselection, int tnDatasessionid, string tcDbfalias,
@@ -78,7 +78,7 @@ namespace financialstatement
                 "tnParticularExchange", tnParticularExchange, "tcExchange", tcExchange,
                 "tnEconfirmFlag", tnEconfirmFlag, "tnPrintacctwithouttran", tnPrintacctwithouttran,
                 "tnOnlyactiveclients", tnOnlyactiveclients);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientsubInformation(int tnAngleselection, int tnDatasessionid, string tcDbfalias,
@@ -87,7 +87,7 @@ namespace financialstatement
             DataSet loResult = loLdcommon.Ld_Procedure("getClientsubInformation", new string[0],
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
                 "tcDbfalias", tcDbfalias, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getFinancialstatement(DateTime tdStartdate, DateTime tdEnddate, int tnFinanceformat,

@@ -194,7 +194,7 @@ namespace fundssecuritiesflush
             DataSet loResult = loLdcommon.Ld_Procedure("SebiClientSettleReport", new string[0],
                 "tnConsiderassettle", tnConsiderassettle, "tnIgnoreinstitution", tnIgnoreinstitution,
                 "tnIgnoreSubbroker", tnIgnoreSubbroker, "tnIgnoreclientwithzero", tnIgnoreclientwithzero);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public void SebiQtrExport(string tcFirmfilter, string tcDownloadPath, out DataTable toReturnDt,
@@ -214,14 +214,14 @@ namespace fundssecuritiesflush
             DataSet loResult = loLdcommon.Ld_Procedure("SebiQtrSummaryReport", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnAngleselection", tnAngleselection,
                 "tcExchangecode", tcExchangecode, "tnAllclients", tnAllclients);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable SebiqtrReport(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("SebiqtrReport", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet clientlist(ldclasslibrary loLdcommon, string tcDataCriteria, DateTime tdTdtodayDate,
@@ -241,7 +241,7 @@ namespace fundssecuritiesflush
                 "tdTdtodayDate", tdTdtodayDate, "tnBatchnumber", tnBatchnumber,
                 "tcClientfilter", tcClientfilter, "tcStartCode", tcStartCode, "tcEndCode", tcEndCode,
                 "tcMasterfilter", tcMasterfilter, "tcFileLocation", tcFileLocation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet findemexport(DateTime tdVoucherdate, DateTime tdStartdate, ldclasslibrary loLdcommon,
@@ -356,14 +356,14 @@ namespace fundssecuritiesflush
                 "tnSaveProvisional", tnSaveProvisional, "tnOddlotnetoff", tnOddlotnetoff,
                 "tnTransfermodeclearance", tnTransfermodeclearance, "tnIgnorecashmargin", tnIgnorecashmargin,
                 "tnIntradaymargin", tnIntradaymargin);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getQfosmsdetails(ldclasslibrary loLdcommon, DateTime tdTodaydate, int tnBatchnumber)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getQfosmsdetails", new string[0],
                 "tdTodaydate", tdTodaydate, "tnBatchnumber", tnBatchnumber);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string lastchequeno(string tcAccounttype, string tcCashbankcode, string tcSeriescode,
@@ -393,7 +393,7 @@ namespace fundssecuritiesflush
             DataSet loResult = loLdcommon.Ld_Procedure("SebiInspectionqtrReport", new string[0], "tdStartfinancedate", tdStartfinancedate,
                 "tdEndfinancedate", tdEndfinancedate, "tdStartsettledate", tdStartsettledate, "tdEndsettledate", tdEndsettledate,
                 "tnAngleselection", tnAngleselection, "tnTopclients", tnTopclients, "tcClientfile", tcClientfile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The demat transactions of the pay-in (single, all or a settlement) limited to the clients of the code range and filters given.</summary>
@@ -405,7 +405,7 @@ namespace fundssecuritiesflush
                 "tdPayindate", tdPayindate, "tnConsiderallsettle", tnConsiderallsettle, "tnBatchnumber", tnBatchnumber,
                 "tnIgnoreSebimtfproduct", tnIgnoreSebimtfproduct, "tcClientfilter", tcClientfilter, "tcStartclientcode", tcStartclientcode,
                 "tcEndclientcode", tcEndclientcode, "tcMainclientfilter", tcMainclientfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -21,7 +21,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("Apclientsdetails", new string[0],
                 "tnIgnoreInst", tnIgnoreInst, "tdStartDate", tdStartDate, "tdEndDate", tdEndDate,
                 "tnConsiderSet", tnConsiderSet, "tcOperation", tcOperation);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string ApdetailsExport(string tcFile, ldclasslibrary loLdcommon, string tcValue,
@@ -37,7 +37,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Apdetailsverification", new string[0],
                 "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string BulkExport(string tcXmlFileName, ldclasslibrary loLdcommon, string tcFilePath,
@@ -65,7 +65,7 @@ namespace genericfunctions
                 "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnEntirebranch", tnEntirebranch, "tcBranchcode", tcBranchcode, "tdTodaydate", tdTodaydate,
                 "tnAcrosssegment", tnAcrosssegment);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientjobdelvolcomparision(DateTime tdStartDate, DateTime tdEndDate, int tnTenant,
@@ -73,7 +73,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Clientjobdelvolcomparision", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnTenant", tnTenant);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientopening(DateTime tdStartDate, DateTime tdEndDate, string tcStatus,
@@ -81,7 +81,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Clientopening", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tcStatus", tcStatus);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientpiecomparision(DateTime tdStartdate, DateTime tdEnddate,
@@ -95,7 +95,7 @@ namespace genericfunctions
                 "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter,
                 "tnEntireregion", tnEntireregion, "tcRegionfilter", tcRegionfilter,
                 "tnEntirezone", tnEntirezone, "tcZonefilter", tcZonefilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable EltalioExport(ldclasslibrary loLdcommon, string tcExchange, string tcOperation,
@@ -104,7 +104,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("EltalioExport", new string[0],
                 "tcExchange", tcExchange, "tcOperation", tcOperation,
                 "tnTnchkSuccessflag", tnTnchkSuccessflag, "tcGcDownloadPath", tcGcDownloadPath);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable FileImportExportstat(int tnTransactiondate, DateTime tdStartdate, DateTime tdEnddate,
@@ -112,14 +112,14 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("FileImportExportstat", new string[0],
                 "tnTransactiondate", tnTransactiondate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable IllquidScrip(DateTime tdStartDate, DateTime tdEndDate, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("IllquidScrip", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool ImpSEBIMTF(ldclasslibrary loLdcommon, string tcExchange, string tcValue,
@@ -136,7 +136,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("ItTurnover", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnAngleselection", tnAngleselection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ItrAis(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon,
@@ -144,7 +144,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("ItrAis", new string[0], "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tcClientcode", tcClientcode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable MissingPan(DateTime tdStartDate, DateTime tdEndDate, int tnValue, string tcValue,
@@ -153,7 +153,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("MissingPan", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue, "tcValue", tcValue,
                 "tcValue2", tcValue2, "tnMissingPan", tnMissingPan);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Neatregistrationexport(string tcEntireClient, string tcClientCode,
@@ -171,7 +171,7 @@ namespace genericfunctions
                 "tcFirmSelection", tcFirmSelection, "tcActiveClient", tcActiveClient,
                 "tcVersionControl", tcVersionControl);
             toTable = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string OTPNonConfSqOffsave(ldclasslibrary loLdcommon, string tcSebimtfxmlfile,
@@ -191,7 +191,7 @@ namespace genericfunctions
         public DataTable Rmmessagerequest(string tcStatus, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Rmmessagerequest", new string[0], "tcStatus", tcStatus);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Sendbirthdaysms(DateTime tdStartDate, string tcAngleSelection,
@@ -200,7 +200,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("Sendbirthdaysms", new string[0],
                 "tdStartDate", tdStartDate, "tcAngleSelection", tcAngleSelection,
                 "tcIgnoreFirmNumber", tcIgnoreFirmNumber, "tcFirmNumber", tcFirmNumber);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Simplybuysell(DateTime tdStartdate, DateTime tdEnddate, DateTime tdLedgerdate,
@@ -209,7 +209,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("Simplybuysell", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tdLedgerdate", tdLedgerdate,
                 "tcLoc_message", tcLoc_message);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable TradingStatistics(DateTime tdStartDate, DateTime tdEndDate, int tnDatasessionid,
@@ -218,7 +218,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("TradingStatistics", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnDatasessionid", tnDatasessionid,
                 "tcBackend", tcBackend, "tcMainstring", tcMainstring, "tnAcrosssegment", tnAcrosssegment);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string UpdateIpvDetails(ldclasslibrary loLdcommon, string tcClientCode, string tcOccupation,
@@ -263,7 +263,7 @@ namespace genericfunctions
                 "tnAngleselection", tnAngleselection, "tcCashfilter", tcCashfilter, "tcFofilter", tcFofilter,
                 "tcEquityFilter", tcEquityFilter, "tcSebiFilter", tcSebiFilter, "tcMFFilter", tcMFFilter,
                 "tcValue", tcValue, "tnIncludecustodian", tnIncludecustodian);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable generalcharge(ldclasslibrary loLdcommon, string tnDatasessionid, string tcOutputfile,
@@ -286,7 +286,7 @@ namespace genericfunctions
                 "tcIgstchargecode", tcIgstchargecode, "tcUgstchargecode", tcUgstchargecode,
                 "tcServicestate", tcServicestate, "tcXmlFileName", tcXmlFileName);
             tcOutputfile2 = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile2");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBranchIncome(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber,
@@ -298,7 +298,7 @@ namespace genericfunctions
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
                 "tcBackend", tcBackend, "tcDbfalias", tcDbfalias, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tcFirmfilter", tcFirmfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBranchexpense(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber,
@@ -310,7 +310,7 @@ namespace genericfunctions
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
                 "tcBackend", tcBackend, "tcDbfalias", tcDbfalias, "tcMainstring", tcMainstring,
                 "tcSubstring", tcSubstring, "tcFirmfilter", tcFirmfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBudgetDetails(int tnEntireexchange, string tcValue, int tnEntirebranch,
@@ -321,7 +321,7 @@ namespace genericfunctions
                 "tnEntireexchange", tnEntireexchange, "tcValue", tcValue, "tnEntirebranch", tnEntirebranch,
                 "tcBranchcode", tcBranchcode, "tnEntireProduct", tnEntireProduct,
                 "tcProductcode", tcProductcode, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBulkdealdetails(string tcCashSettFilter, int tnAngleSelection, double tnBulkPerc,
@@ -330,13 +330,13 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getBulkdealdetails", new string[0],
                 "tcCashSettFilter", tcCashSettFilter, "tnAngleSelection", tnAngleSelection,
                 "tnBulkPerc", tnBulkPerc, "tcMainString", tcMainString, "tcSubstring", tcSubstring);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getCirculardetails(int tnValue, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getCirculardetails", new string[0], "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string getCirculardownload(ldclasslibrary loLdcommon, string tcTccircularid, string tcFilename,
@@ -352,7 +352,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getClientDPIDCreation", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientInternalTrades(DateTime tdStartDate, DateTime tdEndDate,
@@ -360,7 +360,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getClientInternalTrades", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientLevelnonusage(int tnValue, ldclasslibrary loLdcommon, int tnEntireBranch,
@@ -371,7 +371,7 @@ namespace genericfunctions
                 "tnValue", tnValue, "tnEntireBranch", tnEntireBranch, "tcBranchFilter", tcBranchFilter,
                 "tnEntireRegion", tnEntireRegion, "tcRegionFilter", tcRegionFilter,
                 "tnEntireZone", tnEntireZone, "tcZoneFilter", tcZoneFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getDormantaccountdetails(DateTime tdTranDate, int tnEntirefirm,
@@ -383,7 +383,7 @@ namespace genericfunctions
                 "tcValue", tcValue, "tnValue2", tnValue2, "tcValue2", tcValue2, "tnValue3", tnValue3,
                 "tcValue3", tcValue3, "tnTotaldays", tnTotaldays,
                 "tnIncludepreviousyear", tnIncludepreviousyear);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getEarlypayindetails(DateTime tdStartDate, DateTime tdEndDate, int tnValue,
@@ -391,7 +391,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getEarlypayindetails", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getFinEarlypayindetails(DateTime tdStartDate, DateTime tdEndDate, int tnValue,
@@ -399,7 +399,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getFinEarlypayindetails", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getIncomedtexprydetails(DateTime tdTranDate, int tnValue, ldclasslibrary loLdcommon,
@@ -410,7 +410,7 @@ namespace genericfunctions
                 "tdTranDate", tdTranDate, "tnValue", tnValue, "tnValue2", tnValue2, "tcValue", tcValue,
                 "tnValue3", tnValue3, "tcValue2", tcValue2, "tnValue4", tnValue4, "tcValue3", tcValue3,
                 "tnTotaldays", tnTotaldays, "tnIncludepreviousyear", tnIncludepreviousyear);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getIpvDetails(ldclasslibrary loLdcommon, DateTime tdStartDate, DateTime tdEndDate,
@@ -419,7 +419,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getIpvDetails", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tcClientCode", tcClientCode,
                 "tcStatus", tcStatus);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getLiendetails(int tnEntireDate, DateTime tdStartDate, DateTime tdEndDate,
@@ -430,7 +430,7 @@ namespace genericfunctions
                 "tnEntireDate", tnEntireDate, "tdStartDate", tdStartDate, "tdEndDate", tdEndDate,
                 "tnValue", tnValue, "tnValue2", tnValue2, "tcValue", tcValue, "tnValue3", tnValue3,
                 "tcValue2", tcValue2, "tnValue4", tnValue4, "tcValue3", tcValue3);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getMargindetails(DateTime tdStartdate, DateTime tdEnddate, int tnValue,
@@ -439,7 +439,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getMargindetails", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnValue", tnValue, "tcValue", tcValue,
                 "tcValue2", tcValue2, "tcValue3", tcValue3);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getMarketrate(DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection,
@@ -448,14 +448,14 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getMarketrate", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnAngleselection", tnAngleselection,
                 "tcScripfilter", tcScripfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getMissingmarketrate(int tnReporttype, ldclasslibrary loLdcommon, DateTime tdNow)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getMissingmarketrate", new string[0],
                 "tnReporttype", tnReporttype, "tdNow", tdNow);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getPaymentstopdetails(DateTime tdStartDate, DateTime tdEndDate, int tnValue,
@@ -463,7 +463,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getPaymentstopdetails", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string getPledgeExecutiondt(ldclasslibrary loLdcommon)
@@ -475,7 +475,7 @@ namespace genericfunctions
         public DataTable getResearchdetails(ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getResearchdetails", new string[0]);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string getResearchdetdownload(ldclasslibrary loLdcommon, string tcCscripcode,
@@ -490,7 +490,7 @@ namespace genericfunctions
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getSubbrokeragecheck", new string[0],
                 "tcAngleSelection", tcAngleSelection);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getThirdPartychequedetails(DateTime tdStartDate, DateTime tdEndDate, int tnEntire,
@@ -499,13 +499,13 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getThirdPartychequedetails", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnEntire", tnEntire, "tcValue", tcValue,
                 "tcValue2", tcValue2, "tnReversal", tnReversal);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getTradingcalldetails(ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getTradingcalldetails", new string[0]);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string getTradingcalldetdownload(ldclasslibrary loLdcommon, string tcCscripcode,
@@ -523,7 +523,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getpoanonpoastock", new string[0],
                 "tcClientcode", tcClientcode, "tcClientdpid", tcClientdpid, "tcClientdpcode", tcClientdpcode,
                 "tcPoaflag", tcPoaflag, "tdTransactiondate", tdTransactiondate, "tnAuditpickup", tnAuditpickup);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getpoanonpoastock(ldclasslibrary loLdcommon, string tcClientcode,
@@ -533,14 +533,14 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getpoanonpoastock", new string[0],
                 "tcClientcode", tcClientcode, "tcBranchcode", tcBranchcode, "tcCBUYSELL", tcCBUYSELL,
                 "tcCACTIVE", tcCACTIVE, "tdStartDate", tdStartDate, "tnAuditpickup", tnAuditpickup);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getreferral(ldclasslibrary loLdcommon, string tcBrcodefilter)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getreferral", new string[0],
                 "tcBrcodefilter", tcBrcodefilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getusedunusedchequedetails(int tnAngleselection, int tnDatasessionid,
@@ -549,7 +549,7 @@ namespace genericfunctions
             DataSet loResult = loLdcommon.Ld_Procedure("getusedunusedchequedetails", new string[0],
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
                 "tcDbfalias", tcDbfalias, "tcMainstring", tcMainstring, "tcSubstring", tcSubstring);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string updatepoanonpoastock(ldclasslibrary loLdcommon, string tcFilePath, string tcPoaflag,

@@ -28,7 +28,7 @@ namespace globalmarginreporting
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Btstcalc", new string[0], "tdStartDate", tdStartDate,
                 "tdEndDate", tdEndDate, "tnOnlyTdaybalance", tnOnlyTdaybalance);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool Btstcalccloseout(string tcMarginreqfile, ldclasslibrary loLdcommon,
@@ -145,7 +145,7 @@ namespace globalmarginreporting
                 "tcBsecomexchange", tcBsecomexchange, "tcNsecashexchange", tcNsecashexchange,
                 "tcBsecashexchange", tcBsecashexchange, "tnSnapshotpeakcalc", tnSnapshotpeakcalc);
             toTblMtmwithmargin = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet margin(DateTime tdSqlDate, int tnDatasessionid, ldclasslibrary loLdcommon,
@@ -203,7 +203,7 @@ namespace globalmarginreporting
                 "tcNse12marginfile", tcNse12marginfile, "tnSnapshotpeakcalc", tnSnapshotpeakcalc);
             toTblMtmrepsmod = ldclasslibrary.Ld_Table(loResult, 1);
             loMarginset = loResult;
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -27,7 +27,7 @@ namespace globalreports
                 "tcFilepath", tcFilepath, "tnPrintonlybounced", tnPrintonlybounced,
                 "tnPrintonlyFailures", tnPrintonlyFailures, "tnIgnoreeconfirm", tnIgnoreeconfirm,
                 "tnIgnoreFamily", tnIgnoreFamily, "tnOnlyQrcodeclients", tnOnlyQrcodeclients);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Portfolioposition(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber,
@@ -43,7 +43,7 @@ namespace globalreports
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tcFirmfilter", tcFirmfilter, "tcClientfilter2", tcClientfilter2, "tcValue", tcValue,
                 "tcValue2", tcValue2, "tcValue3", tcValue3, "tcValue4", tcValue4);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getClientlisttable(int tnAngleselection, int tnDatasessionid, string tcDbfalias,
@@ -54,7 +54,7 @@ namespace globalreports
                 "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
                 "tcDbfalias", tcDbfalias, "tcOrdercriteria", tcOrdercriteria, "tcMainString", tcMainString,
                 "tcSubstring", tcSubstring, "tcBackend", tcBackend, "tcTcFirmFilter", tcTcFirmFilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable geteachtranprofitloss(int tnEntireExchange, string tcEXchangeCode,
@@ -76,7 +76,7 @@ namespace globalreports
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tlIsSpecificScrip", tlIsSpecificScrip, "tcProductfilter", tcProductfilter,
                 "tnShowpendingtrades", tnShowpendingtrades);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable globalcashplusfotransaction(int tnEntireExchange, string tcEXchangeCode,
@@ -100,7 +100,7 @@ namespace globalreports
                 "tlIgnorebroughtforward", tlIgnorebroughtforward, "tcClientfilter", tcClientfilter,
                 "tcFirmFilter", tcFirmFilter, "tcProductfilter", tcProductfilter,
                 "tcScripFilter", tcScripFilter, "tlCashTransactionType", tlCashTransactionType);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable globalnetoutstandingposition(int tnEntireExchange, string tcEXchangeCode,
@@ -125,7 +125,7 @@ namespace globalreports
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tcFirmFilter", tcFirmFilter, "tcProductfilter", tcProductfilter,
                 "tcScripFilter", tcScripFilter, "tlIsGroupByScrip", tlIsGroupByScrip);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable globalnetoutstandingposition_incl(int tnEntireExchange, string tcEXchangeCode,
@@ -150,7 +150,7 @@ namespace globalreports
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tcFirmFilter", tcFirmFilter, "tcProductfilter", tcProductfilter,
                 "tcScripFilter", tcScripFilter, "tlIsGroupByScrip", tlIsGroupByScrip);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace graph
                 "tnAngleselection", tnAngleselection, "tcFirmfilter", tcFirmfilter,
                 "tnEntireproduct", tnEntireproduct, "tcProductfilter", tcProductfilter,
                 "tnTurnonstrike", tnTurnonstrike, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

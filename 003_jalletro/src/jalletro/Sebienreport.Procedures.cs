@@ -22,7 +22,7 @@ namespace jalletro
         {
             DataSet loResult = loLdcommon.Ld_Procedure("Downstream", new string[0], "tdStartdate", tdStartdate, "tdDpcdate", tdDpcdate,
                 "tdEnddate", tdEnddate, "tnConsolidate", tnConsolidate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The client funds held for margin up to the reconciliation date.</summary>
@@ -33,7 +33,7 @@ namespace jalletro
                 "tnAngleselection", tnAngleselection, "tnIncludebenmarginaccount", tnIncludebenmarginaccount, "tnReconciledbalanceonly", tnReconciledbalanceonly,
                 "tnIncludemarginaccount", tnIncludemarginaccount, "tnInExAsVal", tnInExAsVal, "tnExcludecustodian", tnExcludecustodian,
                 "tnMg13varfile", tnMg13varfile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The client funds used for the firm's own purpose up to the reconciliation date.</summary>
@@ -43,7 +43,7 @@ namespace jalletro
             DataSet loResult = loLdcommon.Ld_Procedure("FundsforOwnpurpose", new string[0], "tdRecouptodate", tdRecouptodate, "tnRecomade", tnRecomade,
                 "tnAngleselection", tnAngleselection, "tnIncludebenmarginaccount", tnIncludebenmarginaccount, "tnInExAsVal", tnInExAsVal,
                 "tnExcludecustodian", tnExcludecustodian);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The ledger balances up to the reconciliation date.</summary>
@@ -52,7 +52,7 @@ namespace jalletro
         {
             DataSet loResult = loLdcommon.Ld_Procedure("JalletroLedgerbalance", new string[0], "tdRecouptodate", tdRecouptodate, "tnRecomade", tnRecomade,
                 "tnAngleselection", tnAngleselection, "tnIncludemarginaccount", tnIncludemarginaccount, "tnReconciledbalanceonly", tnReconciledbalanceonly);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The client assets for the BSE return up to the reconciliation date.</summary>
@@ -64,7 +64,7 @@ namespace jalletro
                 "tnIncludemarginaccount", tnIncludemarginaccount, "tnReconciledbalanceonly", tnReconciledbalanceonly, "tnInExAsVal", tnInExAsVal,
                 "tnIncludebenmarginaccount", tnIncludebenmarginaccount, "tnAngleselection", tnAngleselection, "tnExcludecustodian", tnExcludecustodian,
                 "tnExcludePro", tnExcludePro, "tnMg13varfile", tnMg13varfile);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -26,7 +26,7 @@ namespace lienexport
                 "tnIgnoresuffix", tnIgnoresuffix, "tcReceiptfile", null, "tcDebitfile", null);
             tcReceiptfile = ldclasslibrary.Ld_Output<string>(loResult, "tcReceiptfile");
             tcDebitfile = ldclasslibrary.Ld_Output<string>(loResult, "tcDebitfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -47,7 +47,7 @@ namespace lienexport
             tcPaymentfile = ldclasslibrary.Ld_Output<string>(loResult, "tcPaymentfile");
             tcDebitfile = ldclasslibrary.Ld_Output<string>(loResult, "tcDebitfile");
             tcCreditfile = ldclasslibrary.Ld_Output<string>(loResult, "tcCreditfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -14,7 +14,7 @@ namespace lockunlockdetails
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getlockunlockDetails", new string[0],
                 "tdFrom", tdFrom, "tdTo", tdTo);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string updateLockUnlock(ldclasslibrary loLdcommon, string tcTcxmlFilename, int tnChkDinCrit,

@@ -25,7 +25,7 @@ namespace marginstatement
                 "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter, "tcClientnamefilter", tcClientnamefilter, "tnExcludeeconfirm", tnExcludeeconfirm,
                 "tcDigitalprovider", tcDigitalprovider, "tnPrintonlybounced", tnPrintonlybounced, "tnPrintonlyfailures", tnPrintonlyfailures,
                 "tnIgnoreinstitution", tnIgnoreinstitution, "tdVardate", tdVardate, "tnSegment", tnSegment, "tnExcludecommodityclients", tnExcludecommodityclients,
-                "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0];
+                "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0].Copy();
         }
 
         /// <summary>The clients the margin statement of the transaction date covers.</summary>
@@ -36,7 +36,7 @@ namespace marginstatement
             return loLdcommon.Ld_Procedure("Marginclientlist", new string[0], "tdTransactiondate", tdTransactiondate, "tdTranlessdate", tdTranlessdate,
                 "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter, "tcClientnamefilter", tcClientnamefilter, "tnExcludeeconfirm", tnExcludeeconfirm,
                 "tnPrintonlybounced", tnPrintonlybounced, "tnPrintonlyfailures", tnPrintonlyfailures, "tnIgnoreinstitution", tnIgnoreinstitution, "tdVardate", tdVardate,
-                "tnSegment", tnSegment, "tnExcludecommodityclients", tnExcludecommodityclients, "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0];
+                "tnSegment", tnSegment, "tnExcludecommodityclients", tnExcludecommodityclients, "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0].Copy();
         }
 
         /// <summary>
@@ -106,7 +106,7 @@ namespace marginstatement
             tcCsvfile = string.Empty;
             DataTable loDatatable = loLdcommon.Ld_Procedure("Margincsvexport", new string[0], "tcBackend", tcBackend, "tdEnddate", tdEnddate,
                 "tdTodaydate", tdTodaydate, "tdBentopooldate", tdBentopooldate, "tdMarketdate", tdMarketdate, "tdVardate", tdVardate, "tnScripvarmargin", tnScripvarmargin,
-                "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0];
+                "tnIgnoresebimtf", tnIgnoresebimtf).Tables[0].Copy();
             if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             tcCsvfile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Marginstatement_" + tdEnddate.ToString("ddMMyyyy") + ".csv", ",");

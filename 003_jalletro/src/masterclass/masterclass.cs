@@ -13,7 +13,7 @@ namespace masterclass
         public DataTable getMasterLabelidentifier(ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getMasterLabelidentifier", new string[0]);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public string updateMasterlabel(ldclasslibrary loLdcommon, string tcTcxmlFilename)

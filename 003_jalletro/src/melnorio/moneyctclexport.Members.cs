@@ -21,7 +21,7 @@ namespace melnorio
             DataTable loDatatable = loLdcommon.Ld_Procedure("dealermapping", new string[0], "tnOptionselected", tnOptionselected, "tnEntireclients", tnEntireclients,
                 "tcClientcode", tcClientcode, "tnIgnoreinternetclients", tnIgnoreinternetclients, "tnTimeselection", tnTimeselection, "tdStartdate", tdStartdate,
                 "tdEnddate", tdEnddate, "tdTodaydate", tdTodaydate, "tnExportactiveclients", tnExportactiveclients, "tnMapclientacrossdealers", tnMapclientacrossdealers,
-                "tcExportdatafor", tcExportdatafor, "tcFirmfilter", tcFirmfilter, "tnCntdealermapping", tnCntdealermapping).Tables[0];
+                "tcExportdatafor", tcExportdatafor, "tcFirmfilter", tcFirmfilter, "tnCntdealermapping", tnCntdealermapping).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcFilename, ",");
             if (lcFile == null)
                 return null;
@@ -48,7 +48,7 @@ namespace melnorio
                 "tdTransactiondate", tdTransactiondate, "tcFilepath", tcFilepath, "tcFilename1", tcFilename1,
                 "tcFirmfilter", tcFirmfilter);
             tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -66,7 +66,7 @@ namespace melnorio
                 "tnExcludesuspendedscrip", tnExcludesuspendedscrip, "tnLoginfirm", tnLoginfirm,
                 "tnHaircut", tnHaircut, "tnValue", tnValue, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientexportenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -81,7 +81,7 @@ namespace melnorio
                 "tnModifieddata", tnModifieddata, "tnMarketwatch", tnMarketwatch, "tnCodefilter", tnCodefilter,
                 "tcOutechangefile", null);
             tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -101,7 +101,7 @@ namespace melnorio
                 "tnHaircut", tnHaircut, "tnValue", tnValue, "tcIncludeearlycredit", tcIncludeearlycredit,
                 "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 }
 }

@@ -43,7 +43,7 @@ namespace nowprideren
                 return null;
             tcMtfhaircutfile = lcFile;
             tcSpecialproductfile = lcSpecialfile;
-            return loDataset.Tables[0];
+            return loDataset.Tables[0].Copy();
         }
 
         /// <summary>The ISINs' haircuts for the front office, written as Haircut writes its file.</summary>
@@ -57,7 +57,7 @@ namespace nowprideren
         {
             tcFile = string.Empty;
             DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], "tcOperation", tcOperation, "tcVersioncontrol", tcVersioncontrol, "tlLocate", tlLocate,
-                "tdTransactiondate", tdTransactiondate).Tables[0];
+                "tdTransactiondate", tdTransactiondate).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcName + "_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", ",");
             if (lcFile == null)
                 return null;
@@ -99,7 +99,7 @@ namespace nowprideren
                 "tcProductclassification", tcProductclassification, "tlFlag", tlFlag,
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Financialposition(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -114,7 +114,7 @@ namespace nowprideren
                 "tcExchange", tcExchange, "tnSebiproductflag", tnSebiproductflag, "tcSebiproduct", tcSebiproduct,
                 "tlFlag2", tlFlag2, "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable InvBoholding(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -127,7 +127,7 @@ namespace nowprideren
                 "tlFlag", tlFlag, "tdEnddate", tdEnddate, "tnCodefilter", tnCodefilter,
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable CommodityFinance(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -139,7 +139,7 @@ namespace nowprideren
                 "tnActiveclient", tnActiveclient, "tcFirmfilter", tcFirmfilter, "tcVersionnumber", tcVersionnumber,
                 "tlFlag", tlFlag, "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Dealerclmapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
@@ -155,7 +155,7 @@ namespace nowprideren
                 "tcVersionnumber", tcVersionnumber, "tlExcludeclients", tlExcludeclients,
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Dealersegmentmapping(ldclasslibrary loLdcommon, string tcFilepath,
@@ -168,7 +168,7 @@ namespace nowprideren
                 "tcVersionnumber", tcVersionnumber, "tlFlag", tlFlag, "tnEntirefirm", tnEntirefirm,
                 "tcFirmfilter", tcFirmfilter, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Productenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -182,7 +182,7 @@ namespace nowprideren
                 "tlFlag", tlFlag, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutproductfile", null);
             tcOutproductfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutproductfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Invexchangeenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -196,7 +196,7 @@ namespace nowprideren
                 "tlFlag", tlFlag, "tnEntiredate", tnEntiredate, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tnEntiredealer", tnEntiredealer, "tnIgnoreprovider", tnIgnoreprovider, "tcOutexchangefile", null);
             tcOutexchangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutexchangefile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable OnlineOffline(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -216,7 +216,7 @@ namespace nowprideren
                 "tcBranchid", tcBranchid, "tnMarketwatch", tnMarketwatch, "tnCodefilter", tnCodefilter,
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutechangefile", null);
             tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Clientexportenabled(string tcFilepath, ldclasslibrary loLdcommon, int tnEntireclient,
@@ -241,7 +241,7 @@ namespace nowprideren
                 "tcAutotranpswreset", tcAutotranpswreset, "tcResetansflag", tcResetansflag,
                 "tcEventforsmsandemail", tcEventforsmsandemail, "tcOutechangefile", null);
             tcOutechangefile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutechangefile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Dealerinfo(ldclasslibrary loLdcommon, string tcFilepath, string tcEntiredealercode,
@@ -254,7 +254,7 @@ namespace nowprideren
                 "tcVersionnumber", tcVersionnumber, "tlFlag", tlFlag, "tcIgnorefirm", tcIgnorefirm,
                 "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable NowPriderendealerinfo(ldclasslibrary loLdcommon, string tcFilepath, string tcVersionnumber,
@@ -265,7 +265,7 @@ namespace nowprideren
                 "tcFirmfilter", tcFirmfilter, "tlFlag", tlFlag, "tnIgnoreprovider", tnIgnoreprovider,
                 "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ClientDealermapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
@@ -285,7 +285,7 @@ namespace nowprideren
                 "tnMapclientstoho", tnMapclientstoho, "tcUserdealerfrontcode", tcUserdealerfrontcode,
                 "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Dealerclmapping(ldclasslibrary loLdcommon, string tcFilepath, int tnEntirefirm,
@@ -302,7 +302,7 @@ namespace nowprideren
                 "tnIgnoreprovider", tnIgnoreprovider, "tcUserdealerfrontcode", tcUserdealerfrontcode,
                 "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         // The client exports DAL's client master export runs: each hands its values to the database
@@ -360,13 +360,13 @@ namespace nowprideren
                 return null;
             tcActivefile = lcActive;
             tcInactiveclient = lcInactive;
-            return loDataset.Tables[0];
+            return loDataset.Tables[0].Copy();
         }
 
         private static DataTable Exportfile(ldclasslibrary loLdcommon, string tcProcedure, string tcFilepath, out string tcFile, params object[] taValues)
         {
             tcFile = null;
-            DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], taValues).Tables[0];
+            DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], taValues).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, tcProcedure + ".txt", ",");
             if (lcFile == null)
                 return null;

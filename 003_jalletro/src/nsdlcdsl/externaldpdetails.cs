@@ -22,7 +22,7 @@ namespace nsdlcdsl
             DataSet loResult = loLdcommon.Ld_Procedure("getNSDLBillDetails", new string[0],
                 "tnVoucherno", tnVoucherno, "tnFees", tnFees, "tcClientcode", tcClientcode,
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getCDSLBillDetails(int tnVoucherno, int tnFees, string tcClientcode, DateTime tdStartdate,
@@ -31,7 +31,7 @@ namespace nsdlcdsl
             DataSet loResult = loLdcommon.Ld_Procedure("getCDSLBillDetails", new string[0],
                 "tnVoucherno", tnVoucherno, "tnFees", tnFees, "tcClientcode", tcClientcode,
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The voucher's details; its grid rows come back in the table given.</summary>
@@ -41,7 +41,7 @@ namespace nsdlcdsl
             DataSet loResult = loLdcommon.Ld_Procedure("getNSDLVoucherDetails", new string[0],
                 "tcFinyear", tcFinyear, "tcVoucherno", tcVoucherno, "tcClientcode", tcClientcode);
             tblGriddetail = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>The voucher's details; its grid rows come back in the table given.</summary>
@@ -51,7 +51,7 @@ namespace nsdlcdsl
             DataSet loResult = loLdcommon.Ld_Procedure("getCDSLVoucherDetails", new string[0],
                 "tcFinyear", tcFinyear, "tcVoucherno", tcVoucherno, "tcClientcode", tcClientcode);
             tblGriddetail = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -23,7 +23,7 @@ namespace paymentrelease
             if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, ldclasslibrary.Ld_Table(loDataset, 1), tcFilepath, "EPI_" + tdExchangedate.ToString("ddMMyyyy") + ".txt", ",") == null)
                 return null;
             tblExport = ldclasslibrary.Ld_Table(loDataset, 1);
-            return loDataset.Tables[0];
+            return loDataset.Tables[0].Copy();
         }
 
         /// <summary>Sends the clients of the XML file the SMS of their early pay-in on the exchange date. True when sent.</summary>
@@ -44,7 +44,7 @@ namespace paymentrelease
             int tnAllguys, int tnClientinit)
         {
             return loLdcommon.Ld_Procedure("Epifunds", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnConsolidate", tnConsolidate,
-                "tnAngleselection", tnAngleselection, "tcCdsldate", tcCdsldate, "tnGenprs", tnGenprs, "tnAllguys", tnAllguys, "tnClientinit", tnClientinit).Tables[0];
+                "tnAngleselection", tnAngleselection, "tcCdsldate", tcCdsldate, "tnGenprs", tnGenprs, "tnAllguys", tnAllguys, "tnClientinit", tnClientinit).Tables[0].Copy();
         }
 
         /// <summary>paymentdetermination holds nothing of its own to free.</summary>

@@ -33,7 +33,7 @@ namespace pledgeholding
         {
             return loLdcommon.Ld_Procedure("Pledgesummary", new string[0], "tnAngleselection", tnAngleselection, "tdHoldingupto", tdHoldingupto, "tdTransferdate", tdTransferdate,
                 "tcScripfilter", tcScripfilter, "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter, "tnEntireregion", tnEntireregion, "tcRegion", tcRegion,
-                "tnEntirezone", tnEntirezone, "tcZone", tcZone).Tables[0];
+                "tnEntirezone", tnEntirezone, "tcZone", tcZone).Tables[0].Copy();
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace pledgeholding
         /// <summary>The securities re-pledged with the exchange between the two dates.</summary>
         public DataTable ExchangeRepledgedetails(int tnAngleselection, DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("ExchangeRepledgedetails", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("ExchangeRepledgedetails", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -120,7 +120,7 @@ namespace pledgeholding
                 "tnIgnoresebimtfclient", tnIgnoresebimtfclient, "tcTopledgeedpid", tcTopledgeedpid, "tcTopledgeedpcode", tcTopledgeedpcode, "tnSebimtfmarkup", tnSebimtfmarkup,
                 "tnApplyelmrate", tnApplyelmrate, "tnReversemarkup", tnReversemarkup, "tcXmlfile", lcXmldata, "tnTosegmentid", tnTosegmentid, "tnAboveamount", tnAboveamount,
                 "tdPayoutdate", tdPayoutdate, "tnAdditionalpercentage", tnAdditionalpercentage, "tnCompanyhaircut", tnCompanyhaircut, "tnExcluderepledge", tnExcluderepledge,
-                "tnUseagreementnumber", tnUseagreementnumber, "tnUsemtfpledgestk", tnUsemtfpledgestk, "tnSpecialriskpolicy", tnSpecialriskpolicy).Tables[0];
+                "tnUseagreementnumber", tnUseagreementnumber, "tnUsemtfpledgestk", tnUsemtfpledgestk, "tnSpecialriskpolicy", tnSpecialriskpolicy).Tables[0].Copy();
         }
 
         /// <summary>pledge holds nothing of its own to free.</summary>

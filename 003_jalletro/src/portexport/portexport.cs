@@ -27,7 +27,7 @@ namespace portexport
                 "tnExportTerminal", tnExportTerminal, "tnOnlynbfc", tnOnlynbfc,
                 "tnEntirebranch", tnEntirebranch, "tcBranchfilter", tcBranchfilter, "tnIncludebf", tnIncludebf);
             tcOutputFile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputFile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool UpdatePortfoliodetails(ldclasslibrary loLdcommon, string tcClientFilter, bool tlIstextfile)
@@ -45,7 +45,7 @@ namespace portexport
                 "tnAngleselection", tnAngleselection, "tnValue", tnValue, "tcValue", tcValue,
                 "tcOrdercriteria", tcOrdercriteria, "tcMainString", tcMainString, "tcValue2", tcValue2,
                 "tcValue3", tcValue3, "tcTcFirmFilter", tcTcFirmFilter, "tnOnlynbfc", tnOnlynbfc);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

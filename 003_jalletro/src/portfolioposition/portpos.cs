@@ -37,7 +37,7 @@ namespace portfolioposition
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tcFirmfilter", tcFirmfilter, "tcProductfilter", tcProductfilter,
                 "tcScripfilter", tcScripfilter, "tnExcludeOptionsbf", tnExcludeOptionsbf);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Portfolioposition(DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber,
@@ -51,7 +51,7 @@ namespace portfolioposition
                 "tcSubstring", tcSubstring, "tcClientfilter", tcClientfilter,
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tcFirmfilter", tcFirmfilter, "tcClientfilter2", tcClientfilter2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataSet getglobalportfolio(DateTime tdStartdate, DateTime tdEnddate, DateTime tdPoadate,

@@ -29,7 +29,7 @@ namespace portopen
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getportfolioopen", new string[0],
                 "tcClientCode", tcClientCode, "tcBranchCode", tcBranchCode, "tcStockCtgry", tcStockCtgry);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -18,7 +18,7 @@ namespace raga
                 "tcFirmfilter", tcFirmfilter, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
                 "tcBranchFilter", tcBranchFilter, "tcProductFilter", tcProductFilter,
                 "tnInclstkprice", tnInclstkprice);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

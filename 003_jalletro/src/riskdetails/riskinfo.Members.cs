@@ -52,7 +52,7 @@ namespace riskdetails
                 "tdIntstartdate", tdIntstartdate, "tdIntenddate", tdIntenddate, "tnExcludefo", tnExcludefo, "tnSetoff", tnSetoff, "tcExchangecode", tcExchangecode,
                 "tnChargeabove", tnChargeabove, "tnIncludemargin", tnIncludemargin, "tnTransfermodeclearance", tnTransfermodeclearance,
                 "tlCalculateinterest", tlCalculateinterest, "tnIgnoreAdhoc", tnIgnoreAdhoc, "tnIgnorecusaaccount", tnIgnorecusaaccount, "tnAboveage", tnAboveage,
-                "tnIgnorePoavaluation", tnIgnorePoavaluation, "tnDeducttodayqty", tnDeducttodayqty, "tdPoadate", tdPoadate).Tables[0];
+                "tnIgnorePoavaluation", tnIgnorePoavaluation, "tnDeducttodayqty", tnDeducttodayqty, "tdPoadate", tdPoadate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -86,7 +86,7 @@ namespace riskdetails
                 "tnExcludepoa", tnExcludepoa, "tnLoginfirm", tnLoginfirm, "tnSpanchargecode", tnSpanchargecode, "tnFuturereceipt", tnFuturereceipt, "tdSpandate", tdSpandate,
                 "tnIgnorecusaaccount", tnIgnorecusaaccount, "tnIgnorePoabenefitflag", tnIgnorePoabenefitflag, "tnAboveage", tnAboveage, "tnDeducttodayqty", tnDeducttodayqty,
                 "tdPoadate", tdPoadate, "tnIgnorefundedstocks", tnIgnorefundedstocks, "tnExcludesebimtfledgerbalance", tnExcludesebimtfledgerbalance,
-                "tnFastmethod", tnFastmethod, "tnIntradaymargin", tnIntradaymargin).Tables[0];
+                "tnFastmethod", tnFastmethod, "tnIntradaymargin", tnIntradaymargin).Tables[0].Copy();
         }
 
         /// <summary>
@@ -128,7 +128,7 @@ namespace riskdetails
                 loLdcommon.gcErrormessage = "File: '" + tcFilename + "' not found";
                 return null;
             }
-            DataTable loDatatable = loLdcommon.Ld_Procedure("RtgsNeftImport", new string[0], "tnAngleselection", tnAngleselection, "tcFilename", System.IO.File.ReadAllText(tcFilename)).Tables[0];
+            DataTable loDatatable = loLdcommon.Ld_Procedure("RtgsNeftImport", new string[0], "tnAngleselection", tnAngleselection, "tcFilename", System.IO.File.ReadAllText(tcFilename)).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Rtgsneft_" + System.IO.Path.GetFileName(tcFilename), ",");
             if (lcFile == null)
                 return null;
@@ -139,7 +139,7 @@ namespace riskdetails
         /// <summary>The cheques accepted from the clients of the firms in the filter, for export.</summary>
         public DataTable CqAcceptexport(string tcFirmfilter, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("CqAcceptexport", new string[0], "tcFirmfilter", tcFirmfilter).Tables[0];
+            return loLdcommon.Ld_Procedure("CqAcceptexport", new string[0], "tcFirmfilter", tcFirmfilter).Tables[0].Copy();
         }
 
 

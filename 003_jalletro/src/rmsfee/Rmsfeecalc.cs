@@ -34,7 +34,7 @@ namespace rmsfee
         {
             DataSet loResult = loLdcommon.Ld_Procedure("RmsFeeverification", new string[0],
                 "tnValue", tnValue, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Turnchargerefund(string tdStartdate, string tdEnddate, ldclasslibrary loLdcommon,
@@ -55,7 +55,7 @@ namespace rmsfee
                 "tnSpecialvallan", tnSpecialvallan, "tcOutputfile2", tcOutputfile2,
                 "tcExchangeoperation", tcExchangeoperation, "tcSegmentpermitted", tcSegmentpermitted);
             tcOutputfile2 = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile2");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -34,7 +34,7 @@ namespace schilcustomization
                 "tdFindate", tdFindate);
             tcOutputfile2 = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile2");
             tcExportfile = ldclasslibrary.Ld_Output<string>(loResult, "tcExportfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Ctclcharge(string tdJournaldate, ldclasslibrary loLdcommon, string tnDatasessionid,
@@ -61,7 +61,7 @@ namespace schilcustomization
                 "tcServicestate", tcServicestate, "tnUsemastersetting", tnUsemastersetting,
                 "tnAcrosssegment", tnAcrosssegment);
             tcOutputfile2 = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile2");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Dealernationalranking(ldclasslibrary loLdcommon, string tdStartdt, string tdEnddt,
@@ -78,7 +78,7 @@ namespace schilcustomization
                 "tnEntireExchange", tnEntireExchange, "tcExchangefilter", tcExchangefilter,
                 "tnEntireBooktype", tnEntireBooktype, "tcBooktypefilter", tcBooktypefilter,
                 "tcProductfilter", tcProductfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public void Payrequestreinitialize(ldclasslibrary loLdcommon, string tcPayxmlfile)
@@ -108,7 +108,7 @@ namespace schilcustomization
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate,
                 "tcFirmFilter", tcFirmFilter, "tcProductfilter", tcProductfilter,
                 "tcScripFilter", tcScripFilter, "tlTlontrade", tlTlontrade);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Portfolioexport(ldclasslibrary loLdcommon, string tcGlobalxmlfile,
@@ -117,7 +117,7 @@ namespace schilcustomization
             DataSet loResult = loLdcommon.Ld_Procedure("Portfolioexport", new string[] { "tcOutputfile" },
                 "tcGlobalxmlfile", tcGlobalxmlfile, "tcOutputfile", tcOutputfile, "tcValue", tcValue);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Regionnationalranking(ldclasslibrary loLdcommon, string tdStartdt, string tdEnddt,
@@ -134,14 +134,14 @@ namespace schilcustomization
                 "tnEntireExchange", tnEntireExchange, "tcExchangefilter", tcExchangefilter,
                 "tnEntireBooktype", tnEntireBooktype, "tcBooktypefilter", tcBooktypefilter,
                 "tcProductfilter", tcProductfilter);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ReverseBankentries(string tcClientcode, ldclasslibrary loLdcommon, DateTime tdEnddate)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("ReverseBankentries", new string[0],
                 "tcClientcode", tcClientcode, "tdEnddate", tdEnddate);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool SaveReceiptentries(ldclasslibrary loLdcommon, string tcReceiptSpanXmlFile)
@@ -172,7 +172,7 @@ namespace schilcustomization
                 new string[] { "tcOutputfile" }, "tcGlobalxmlfile", tcGlobalxmlfile,
                 "tcOutputfile", tcOutputfile, "tcValue", tcValue);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ftfrontendportfolio(int tnEntireExchange, string tcEXchangeCode,
@@ -193,14 +193,14 @@ namespace schilcustomization
                 "tcTchavingfilter", tcTchavingfilter, "tcFirmFilter", tcFirmFilter,
                 "tnMarkethistory", tnMarkethistory, "tdMarketdate", tdMarketdate, "tlTlontrade", tlTlontrade,
                 "tcProductfilter", tcProductfilter, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getBankentries(string tcClientCode, ldclasslibrary loLdcommon)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getBankentries", new string[0],
                 "tcClientCode", tcClientCode);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -16,13 +16,13 @@ namespace scripbookactivation
         /// <summary>The exchanges and book types the scrip is active in.</summary>
         public DataTable getScripexbooktype(string tcScripcode, int tnAngleselection, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("getScripexbooktype", new string[0], "tcScripcode", tcScripcode, "tnAngleselection", tnAngleselection).Tables[0];
+            return loLdcommon.Ld_Procedure("getScripexbooktype", new string[0], "tcScripcode", tcScripcode, "tnAngleselection", tnAngleselection).Tables[0].Copy();
         }
 
         /// <summary>The client's own valuation of his scrips.</summary>
         public DataTable Clispecificvaluation(string tcClientcode, ldclasslibrary loLdcommon, int tnAngleselection)
         {
-            return loLdcommon.Ld_Procedure("Clispecificvaluation", new string[0], "tcClientcode", tcClientcode, "tnAngleselection", tnAngleselection).Tables[0];
+            return loLdcommon.Ld_Procedure("Clispecificvaluation", new string[0], "tcClientcode", tcClientcode, "tnAngleselection", tnAngleselection).Tables[0].Copy();
         }
 
         /// <summary>Saves the client's scrip valuations of the XML file. Returns the status.</summary>
@@ -40,7 +40,7 @@ namespace scripbookactivation
         /// </summary>
         public bool Bloombergcode(ldclasslibrary loLdcommon, ref string tcPath, string tcDownloadpath)
         {
-            DataTable loDatatable = loLdcommon.Ld_Procedure("Bloombergcode", new string[0]).Tables[0];
+            DataTable loDatatable = loLdcommon.Ld_Procedure("Bloombergcode", new string[0]).Tables[0].Copy();
             string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDatatable, tcDownloadpath, "Bloombergcode.csv", ",");
             if (lcFile == null)
                 return false;
@@ -90,7 +90,7 @@ namespace scripbookactivation
         /// <summary>The scrips common to the exchanges, traded between the two dates.</summary>
         public DataTable getCommonscripdetails(DateTime tdStartdate, DateTime tdEnddate, ldclasslibrary loLdcommon)
         {
-            return loLdcommon.Ld_Procedure("getCommonscripdetails", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("getCommonscripdetails", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         // Hands the lines of an exchange's file to the procedure that loads them (tcFilename),
@@ -107,7 +107,7 @@ namespace scripbookactivation
             laValues[0] = "tcFilename";
             laValues[1] = File.ReadAllText(tcFilename);
             taValues.CopyTo(laValues, 2);
-            return loLdcommon.Ld_Procedure(tcProcedure, new string[0], laValues).Tables[0];
+            return loLdcommon.Ld_Procedure(tcProcedure, new string[0], laValues).Tables[0].Copy();
         }
 
         /// <summary>scripbookactive holds nothing of its own to free.</summary>
@@ -128,7 +128,7 @@ namespace scripbookactivation
                 "tcBsebhavcopycsvfile", tcBsebhavcopycsvfile, "tcExchangegsmfile", tcExchangegsmfile,
                 "tcDwpath", tcDwpath);
             tblFilename = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 }
 }

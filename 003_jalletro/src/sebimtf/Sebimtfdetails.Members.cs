@@ -17,20 +17,20 @@ namespace sebimtf
         public DataTable Sebimtfencrichmentstatus(ldclasslibrary loLdcommon, DateTime tdTransactiondate, DateTime tdTminus1date, string tcExchangeoperation)
         {
             return loLdcommon.Ld_Procedure("Sebimtfencrichmentstatus", new string[0], "tdTransactiondate", tdTransactiondate, "tdTminus1date", tdTminus1date,
-                "tcExchangeoperation", tcExchangeoperation).Tables[0];
+                "tcExchangeoperation", tcExchangeoperation).Tables[0].Copy();
         }
 
         /// <summary>The MTF clients' funded positions against their ledger, for the pay-in and auction pay-in dates.</summary>
         public DataTable SebimtfLedgerfundedposition(ldclasslibrary loLdcommon, DateTime tdPayindate, DateTime tdAuctionpayindate, int tnAngleselection)
         {
             return loLdcommon.Ld_Procedure("SebimtfLedgerfundedposition", new string[0], "tdPayindate", tdPayindate, "tdAuctionpayindate", tdAuctionpayindate,
-                "tnAngleselection", tnAngleselection).Tables[0];
+                "tnAngleselection", tnAngleselection).Tables[0].Copy();
         }
 
         /// <summary>The bonus shares due on the MTF product's funded positions, for the square-off of the user's choice.</summary>
         public DataTable SebimtfBonusrefresh(ldclasslibrary loLdcommon, string tcSebimtfsqoff, string tcProducttype, int tnProductcode)
         {
-            return loLdcommon.Ld_Procedure("SebimtfBonusrefresh", new string[0], "tcSebimtfsqoff", tcSebimtfsqoff, "tcProducttype", tcProducttype, "tnProductcode", tnProductcode).Tables[0];
+            return loLdcommon.Ld_Procedure("SebimtfBonusrefresh", new string[0], "tcSebimtfsqoff", tcSebimtfsqoff, "tcProducttype", tcProducttype, "tnProductcode", tnProductcode).Tables[0].Copy();
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace sebimtf
         {
             return loLdcommon.Ld_Procedure("SebimtfRealizedprofitloss", new string[0], "tnSebimtfproductcode", tnSebimtfproductcode, "tcProducttype", tcProducttype,
                 "tdFinancedate", tdFinancedate, "tdVardate", tdVardate, "tnAngleselection", tnAngleselection, "tlMarketrate", tlMarketrate,
-                "tnTransfertomarginaccount", tnTransfertomarginaccount).Tables[0];
+                "tnTransfertomarginaccount", tnTransfertomarginaccount).Tables[0].Copy();
         }
 
         /// <summary>
@@ -118,7 +118,7 @@ namespace sebimtf
             DataTable loDatatable = loLdcommon.Ld_Procedure(tcProcedure, new string[0], "tcXmlfile", lcXmldata, "tnAngleselection", tnAngleselection, "tdTransactiondate", tdTransactiondate,
                 "tcSeriescode", tcSeriescode, "tcSeriestag", tcSeriestag, "tcExchcode", tcExchcode, "tcNarrationline1", tcNarrationline1, "tcNarrationline2", tcNarrationline2,
                 "tcNarrationline3", tcNarrationline3, "tcNarrationline4", tcNarrationline4, "tcDebitac", tcDebitac, "tnSebimtfproduct", tnSebimtfproduct, "tcOption", tcOption,
-                tcFlagname, tnFlag).Tables[0];
+                tcFlagname, tnFlag).Tables[0].Copy();
             if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone)
                 return null;
             string lcFile = oraprocedure.Writefile(loLdcommon, loDatatable, tcFilepath, "Sebimtfjv_" + tdTransactiondate.ToString("ddMMyyyy") + ".txt", "|");
@@ -165,7 +165,7 @@ namespace sebimtf
                 "tcBackend", tcBackend, "tnUseMarginaccount", tnUseMarginaccount, "tlValue", tlValue, "tnNewcircular", tnNewcircular, "tdTplus1date", tdTplus1date,
                 "tnGrossPayin", tnGrossPayin);
             tcOutputfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutputfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         /// <summary>

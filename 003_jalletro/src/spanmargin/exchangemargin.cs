@@ -33,7 +33,7 @@ namespace spanmargin
             DataSet loResult = loLdcommon.Ld_Procedure("ExchangePeakdebit", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnCurrentsetting", tnCurrentsetting,
                 "tcExchane", tcExchane, "tcOperation", tcOperation, "tnOnlyothershort", tnOnlyothershort);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ExchangeSpandebit(DateTime tdStartDate, DateTime tdEndDate, int tnCurrentsetting,
@@ -42,7 +42,7 @@ namespace spanmargin
             DataSet loResult = loLdcommon.Ld_Procedure("ExchangeSpandebit", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnCurrentsetting", tnCurrentsetting,
                 "tcExchane", tcExchane);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool ImportMg17spanexchangemargin(ldclasslibrary loLdcommon, string tcExchangecode,
@@ -163,7 +163,7 @@ namespace spanmargin
             DataSet loResult = loLdcommon.Ld_Procedure("PeakMargin", new string[0], "tdTranDate", tdTranDate,
                 "tdT2date", tdT2date, "tnAngleselection", tnAngleselection, "tnPlusPay", tnPlusPay,
                 "tcFirmFilter", tcFirmFilter, "tnInt1", tnInt1, "tnInt2", tnInt2, "tnInt3", tnInt3);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable ProbableSpanmargin(DateTime tdStartDate, DateTime tdEndDate, int tnValue,
@@ -171,7 +171,7 @@ namespace spanmargin
         {
             DataSet loResult = loLdcommon.Ld_Procedure("ProbableSpanmargin", new string[0],
                 "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public bool SaveCalcspanexchangemargin(ldclasslibrary loLdcommon, string tcExchange,
@@ -218,7 +218,7 @@ namespace spanmargin
             DataSet loResult = loLdcommon.Ld_Procedure("Spanconcentration", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnAngleselection", tnAngleselection,
                 "tcValue", tcValue, "tcValue2", tcValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable Todaymargin(DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection,
@@ -227,7 +227,7 @@ namespace spanmargin
             DataSet loResult = loLdcommon.Ld_Procedure("Todaymargin", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnAngleselection", tnAngleselection,
                 "tcValue", tcValue, "tcValue2", tcValue2);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
 
         public DataTable getSpanmarginVerification(DateTime tdStartdate, DateTime tdEnddate, int tnValue,
@@ -235,7 +235,7 @@ namespace spanmargin
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getSpanmarginVerification", new string[0],
                 "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tnValue", tnValue);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -37,7 +37,7 @@ namespace subbrokerageposting
                 "tcSgstAccountcode", tcSgstAccountcode, "tcIgstAccountcode", tcIgstAccountcode, "tcUgstAccountcode", tcUgstAccountcode,
                 "tnUseStoreddata", tnUseStoreddata);
             tbltempJourImportStatus = ldclasslibrary.Ld_Table(loResult, 1);
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

@@ -28,7 +28,7 @@ namespace symphony
                 "tnSebiproductflag", tnSebiproductflag, "tcSebiproduct", tcSebiproduct, "tlFlag", tlFlag,
                 "tnIgnoreprovider", tnIgnoreprovider, "tcOutdealerfile", null);
             tcOutdealerfile = ldclasslibrary.Ld_Output<string>(loResult, "tcOutdealerfile");
-            return loResult.Tables[0];
+            return loResult.Tables[0].Copy();
         }
     }
 }

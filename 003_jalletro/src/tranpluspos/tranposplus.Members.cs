@@ -24,7 +24,7 @@ namespace tranpluspos
             return loLdcommon.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection, "tcOrdercriteria", tcOrdercriteria,
                 "tcCashstring", tcCashstring, "tcFostring", tcFostring, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
                 "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcClientfilter", tcClientfilter, "tnPrintbouncedcontract", tnPrintbouncedcontract,
-                "tnOnlyfailure", tnOnlyfailure, "tcGroupcriteria", tcGroupcriteria, "tnMergedcontract", tnMergedcontract, "tdTransactiondate", tdTransactiondate).Tables[0];
+                "tnOnlyfailure", tnOnlyfailure, "tcGroupcriteria", tcGroupcriteria, "tnMergedcontract", tnMergedcontract, "tdTransactiondate", tdTransactiondate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace tranpluspos
             return loLdcommon.Ld_Procedure("cashplusfonetoutstandingposition", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
                 "tcScripfilter", tcScripfilter, "tcCashhavingfilter", tcCashhavingfilter, "tcFohavingfilter", tcFohavingfilter, "tcCashtransactiontype", tcCashtransactiontype,
                 "tcFotransactiontype", tcFotransactiontype, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter,
-                "tcNotionalfilter", tcNotionalfilter, "tlIncludebf", tlIncludebf, "tlBrowsedata", tlBrowsedata, "tlOptionsatprevclose", tlOptionsatprevclose).Tables[0];
+                "tcNotionalfilter", tcNotionalfilter, "tlIncludebf", tlIncludebf, "tlBrowsedata", tlBrowsedata, "tlOptionsatprevclose", tlOptionsatprevclose).Tables[0].Copy();
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace tranpluspos
         /// </summary>
         public DataTable updatelottransaction(int tnAngleselection, ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
-            return loLdcommon.Ld_Procedure("updatelottransaction", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("updatelottransaction", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace tranpluspos
         {
             return loLdcommon.Ld_Procedure("Contractdetails", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
                 "tcContractsettlementfilter", tcContractsettlementfilter, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
-                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter).Tables[0];
+                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter).Tables[0].Copy();
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace tranpluspos
                 "tcScripfilter", tcScripfilter, "tcCashhavingfilter", tcCashhavingfilter, "tcFohavingfilter", tcFohavingfilter, "tcCashtransactiontype", tcCashtransactiontype,
                 "tcFotransactiontype", tcFotransactiontype, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter,
                 "tnStockexchangecode", tnStockexchangecode, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
-                "tcEndclientname", tcEndclientname, "tlStellar", tlStellar).Tables[0];
+                "tcEndclientname", tcEndclientname, "tlStellar", tlStellar).Tables[0].Copy();
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace transum
             return loLdcommon.Ld_Procedure("Transactionsummary", new string[0], "tnAngleselection", tnAngleselection,
                 "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter,
                 "tcBillsettlementfilter", tcBillsettlementfilter, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate,
-                "tcSettlementfilter", tcSettlementfilter).Tables[0];
+                "tcSettlementfilter", tcSettlementfilter).Tables[0].Copy();
         }
 
         /// <summary>transumdetails holds nothing of its own to free.</summary>

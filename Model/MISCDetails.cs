@@ -20,5 +20,11 @@ namespace Model
         public System.DateTime DFinStdate { get; set; }
         public System.DateTime DFinEnddate { get; set; }
         public string tcFirmFilter { get; set; }
+        public string BillingStatus { get; set; }
+        public string BillingDate { get; set; }
+        public string BillingPeriod { get; set; }
+        public string Parameter { get; set; }
+        public string Value { get; set; }
+        public string FlatFeeAmount { get; set; }
     }
 }

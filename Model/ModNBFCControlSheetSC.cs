@@ -21,18 +21,18 @@ namespace Model
         public string CTEAMLEADER { get; set; }
         public string CINTRODUCERCODE { get; set; }
         public string CRELATIONSHIPCODE { get; set; }
-        public string NSECAPPBENSTK { get; set; }
-        public string NAPPROVEDCOLLAT { get; set; }
-        public string NUNAPPROVEDCOLLAT { get; set; }
-        public string NCLIAPPPOASTOCK { get; set; }
-        public string NCLIUNAPPPOASTK { get; set; }
+        public double? NSECAPPBENSTK { get; set; }
+        public double? NAPPROVEDCOLLAT { get; set; }
+        public double? NUNAPPROVEDCOLLAT { get; set; }
+        public double? NCLIAPPPOASTOCK { get; set; }
+        public double? NCLIUNAPPPOASTK { get; set; }
         public string NNETLOANOS { get; set; }
-        public string NTOTALAPPSTK { get; set; }
-        public string NTOTALUNAPPSTK { get; set; }
-        public double NTOTALSTK { get; set; }
+        public double? NTOTALAPPSTK { get; set; }
+        public double? NTOTALUNAPPSTK { get; set; }
+        public double? NTOTALSTK { get; set; }
         public string NAPPEXPOSURE { get; set; }
         public string NTOTALEXPOSURE { get; set; }
-        public string NSECUNAPPBENSTK { get; set; }
+        public double? NSECUNAPPBENSTK { get; set; }
         public string NCASHMARGIN { get; set; }
         public string NINTEREST { get; set; }
         public string NLOANUTILISED { get; set; }
@@ -63,10 +63,10 @@ namespace Model
         public string Czocode { get; set; }
         public string Czoname { get; set; }
         public string Cbranchname { get; set; }
-        public string NNBFCSECAPPBENSTK { get; set; }
-        public string NNBFCSECUNAPPBENSTK { get; set; }
-        public string NNBFCAPPROVEDCOLLAT { get; set; }
-        public string NNBFCUNAPPROVEDCOLLAT { get; set; }
+        public double? NNBFCSECAPPBENSTK { get; set; }
+        public double? NNBFCSECUNAPPBENSTK { get; set; }
+        public double? NNBFCAPPROVEDCOLLAT { get; set; }
+        public double? NNBFCUNAPPROVEDCOLLAT { get; set; }
         public string srno { get; set; }
         public string paymentdate { get; set; }
         public string receiptdate { get; set; }
@@ -278,14 +278,14 @@ namespace Model
         public double nMinbalancetransfer { get; set; }
         public string DocType { get; set; }
         public string DocumentNo { get; set; }
-        public string DocumentDate { get; set; }
-        public string Debit { get; set; }
-        public string Credit { get; set; }
-        public string NbfcGlLedgerRefno { get; set; }
-        public string NBFCLedgerBal { get; set; }
-        public string COMPGLDebit { get; set; }
-        public string COMPGLCredit { get; set; }
-        public string COMPGLLedgerBal { get; set; }
+        public DateTime DocumentDate { get; set; }
+        public double Debit { get; set; }
+        public double Credit { get; set; }
+        public int NbfcGlLedgerRefno { get; set; }
+        public double? NBFCLedgerBal { get; set; }
+        public int COMPGLDebit { get; set; }
+        public int COMPGLCredit { get; set; }
+        public double? COMPGLLedgerBal { get; set; }
         public string Different { get; set; }
         public string DiffAmount { get; set; }
         public string COMPGLRefNo { get; set; }
@@ -293,8 +293,8 @@ namespace Model
         public string RefNo { get; set; }
         public string Reocvcongl { get; set; }
         public string DiffType { get; set; }
-        public string NQUANTITY { get; set; }
+        public double NQUANTITY { get; set; }
         public string cNbfceligible { get; set; }
-        public string NVALFACTOR { get; set; }
+        public double NVALFACTOR { get; set; }
     }
 }

@@ -9,5 +9,10 @@ namespace Model
         public double NJOBBMIN { get; set; }
         public double nlotbrok { get; set; }
         public double nfarlotbrok { get; set; }
+        public string ExchangeCode { get; set; }
+        public string Segment { get; set; }
+        public string BrokerageSchCode { get; set; }
+        public string EffectiveDate { get; set; }
+        public string BrokerageSchemeName { get; set; }
     }
 }

@@ -26,5 +26,12 @@ namespace Model
         public string DELIVERY { get; set; }
         public double nlotbrok { get; set; }
         public double nfarlotbrok { get; set; }
+        public string ExchangeCode { get; set; }
+        public string ConsBrokerageScheme { get; set; }
+        public string ConsBrokerageSchemeCode { get; set; }
+        public string ConsSchemeEffectiveDate { get; set; }
+        public string ConsUDFClient1 { get; set; }
+        public string ConsUDFClient2 { get; set; }
+        public string ConsUDFClient3 { get; set; }
     }
 }

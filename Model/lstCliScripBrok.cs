@@ -15,5 +15,11 @@ namespace Model
         public string CSQBROKRS { get; set; }
         public double NOPENPOSRATE { get; set; }
         public string COPENBROKRS { get; set; }
+        public string ExchangeCode { get; set; }
+        public string ScheduleType { get; set; }
+        public string CommonCode { get; set; }
+        public string ScripCode { get; set; }
+        public string EffectiveDate { get; set; }
+        public string BrokerageSlabPerCr { get; set; }
     }
 }

@@ -11,8 +11,8 @@ namespace Model
         public string tcClient { get; set; }
         public string ImageUploadType { get; set; }
         public string ApplicationName { get; set; }
-        public string DailyDocID { get; set; }
-        public string DailyDate { get; set; }
+        public int DailyDocID { get; set; }
+        public DateTime DailyDate { get; set; }
         public string DocumentType { get; set; }
         public string Remarks { get; set; }
         public string CustomerID { get; set; }

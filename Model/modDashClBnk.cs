@@ -12,5 +12,11 @@ namespace Model
         public string CNACHNO { get; set; }
         public string CMICRBANKCODE { get; set; }
         public string CCHEQUEPRINTNAME { get; set; }
+        public string UCCCode { get; set; }
+        public string BankName { get; set; }
+        public string BankAccount { get; set; }
+        public string BankAccountType { get; set; }
+        public string BankIfscCode { get; set; }
+        public string BankMicr { get; set; }
     }
 }

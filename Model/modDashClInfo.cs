@@ -69,5 +69,36 @@ namespace Model
         public bool NIBTDOTNETHTMOB { get; set; }
         public bool NWAVEMOBILE { get; set; }
         public bool NWAVETABLET { get; set; }
+        public string ClientName { get; set; }
+        public string ClientAdd1 { get; set; }
+        public string ClientAdd2 { get; set; }
+        public string ClientAdd3 { get; set; }
+        public string ClientCity { get; set; }
+        public string ClientState { get; set; }
+        public string ClientCountry { get; set; }
+        public string ClientPin { get; set; }
+        public string ClientPan { get; set; }
+        public string RelationshipManager { get; set; }
+        public string ClientEmailId { get; set; }
+        public string ClientMobNo { get; set; }
+        public string ClientDpType { get; set; }
+        public string ClientFaName { get; set; }
+        public string ClientFaPanNo { get; set; }
+        public string ClientFaDateOfBirth { get; set; }
+        public string ClientSaName { get; set; }
+        public string ClientSaPanNo { get; set; }
+        public string ClientSaDateOfBirth { get; set; }
+        public string CLIENT_CODE { get; set; }
+        public string SUB_BROKER { get; set; }
+        public string EXCHANGE { get; set; }
+        public string SEGMENT { get; set; }
+        public string SHORT_NAME { get; set; }
+        public string CLIENT_CONSENT { get; set; }
+        public string SettlementMode { get; set; }
+        public string ClientFirstHolderAadhaar { get; set; }
+        public string ClientSecondHolderAadhaar { get; set; }
+        public string ClientLangProName { get; set; }
+        public string ClientStatus { get; set; }
+        public string BranchCode { get; set; }
     }
 }

@@ -9,5 +9,7 @@ namespace Model
         public string NPERCENTAGE { get; set; }
         public string NMINIMUM { get; set; }
         public string NMAXIMUM { get; set; }
+        public string NomineeName { get; set; }
+        public string NomineeAuthOption { get; set; }
     }
 }

@@ -8,5 +8,7 @@ namespace Model
         public string DAGREEMENTDATE { get; set; }
         public string DCLOSUREDATE { get; set; }
         public string CREASONFORACTDEACT { get; set; }
+        public string Segment { get; set; }
+        public string SubSegment { get; set; }
     }
 }

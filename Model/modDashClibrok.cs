@@ -20,5 +20,19 @@ namespace Model
         public string DELIVERY { get; set; }
         public double nlotbrok { get; set; }
         public double nfarlotbrok { get; set; }
+        public string ExchangeCode { get; set; }
+        public string BrokerageScheme { get; set; }
+        public string BrokerageSchemeCode { get; set; }
+        public string SchemeEffectiveDate { get; set; }
+        public string UDFClient1 { get; set; }
+        public string UDFClient2 { get; set; }
+        public string UDFClient3 { get; set; }
+        public string UDFClient4 { get; set; }
+        public string UDFClient5 { get; set; }
+        public string UDFClient6 { get; set; }
+        public string UDFClient7 { get; set; }
+        public string UDFClient8 { get; set; }
+        public string UDFClient9 { get; set; }
+        public string UDFClient10 { get; set; }
     }
 }

@@ -18,5 +18,14 @@ namespace Model
         public string Description { get; set; }
         public string StartTime { get; set; }
         public string CallingNumber { get; set; }
+        public string ClientId { get; set; }
+        public string SourceName { get; set; }
+        public string TypeName { get; set; }
+        public string MobileNo { get; set; }
+        public string ReqDateTime { get; set; }
+        public string StatusName { get; set; }
+        public string InputBy { get; set; }
+        public string Parameter { get; set; }
+        public int Count { get; set; }
     }
 }

@@ -4,6 +4,18 @@ namespace Model
 {
     public class modGridDataSource
     {
+        public modGridDataSource()
+        {
+        }
+
+        /// <summary>A row given in order: the index, then the texts of CSTRING_0, CSTRING_1, ...</summary>
+        public modGridDataSource(int vIndex, params string[] vValues)
+        {
+            NINT_0 = vIndex;
+            for (int i = 0; i < vValues.Length; i++)
+                typeof(modGridDataSource).GetProperty("CSTRING_" + i).SetValue(this, vValues[i], null);
+        }
+
         public int NINT_0 { get; set; }
         public string CSTRING_0 { get; set; }
         public string CSTRING_1 { get; set; }
@@ -77,26 +89,26 @@ namespace Model
         public int SLNO { get; set; }
         public string Description { get; set; }
         public string InsType { get; set; }
-        public string InsAmount { get; set; }
-        public string TranDate { get; set; }
+        public double InsAmount { get; set; }
+        public DateTime TranDate { get; set; }
         public string Narration { get; set; }
-        public string OverDue { get; set; }
-        public string Debit { get; set; }
+        public double OverDue { get; set; }
+        public double Debit { get; set; }
         public string CustId { get; set; }
         public string CustName { get; set; }
-        public string Credit { get; set; }
-        public string Balance { get; set; }
+        public double Credit { get; set; }
+        public double Balance { get; set; }
         public int OrderByColumn { get; set; }
         public string CLMN1 { get; set; }
-        public string DataVal1 { get; set; }
-        public string DataVal2 { get; set; }
-        public string DataVal3 { get; set; }
-        public string DataVal4 { get; set; }
-        public string DataVal5 { get; set; }
-        public string DataVal6 { get; set; }
-        public string DataVal7 { get; set; }
-        public string DataVal8 { get; set; }
-        public string DataVal9 { get; set; }
+        public double DataVal1 { get; set; }
+        public double DataVal2 { get; set; }
+        public double DataVal3 { get; set; }
+        public double DataVal4 { get; set; }
+        public double DataVal5 { get; set; }
+        public double DataVal6 { get; set; }
+        public double DataVal7 { get; set; }
+        public double DataVal8 { get; set; }
+        public double DataVal9 { get; set; }
         public string BOID { get; set; }
         public long NINT_64_0 { get; set; }
         public long NINT_64_2 { get; set; }

@@ -15,11 +15,11 @@ namespace Model
         public string cEmail { get; set; }
         public string cEmailCc { get; set; }
         public string cEmailBcc { get; set; }
-        public string SrNo { get; set; }
+        public int SrNo { get; set; }
         public string MobileSMSDetails { get; set; }
         public string Mobileno { get; set; }
         public string SendDate { get; set; }
         public string DocType { get; set; }
-        public string SrNo1 { get; set; }
+        public int SrNo1 { get; set; }
     }
 }

@@ -11,11 +11,11 @@ namespace Model
         public string cReportName { get; set; }
         public int nMessageType { get; set; }
         public string cSendByUser { get; set; }
-        public string SrNo { get; set; }
+        public int SrNo { get; set; }
         public string MobileSMSDetails { get; set; }
         public string Mobileno { get; set; }
         public string SendDate { get; set; }
         public string DocType { get; set; }
-        public string SrNo1 { get; set; }
+        public int SrNo1 { get; set; }
     }
 }

@@ -111,6 +111,22 @@ namespace DAL
             return ProcedureTable("GetFirmbehaviour", "tcFirmnumber", c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber);
         }
 
+        /// <summary>The client groups (GROUPDESC, ...) by the angle, code and conditions given.</summary>
+        public DataTable getGroupDetails(int tnAngleselection, int tnDatasessionid, string tcOneandexpression, string tcCode, string tcItem1)
+        {
+            return ProcedureTable("getGroupDetails", "tnAngleselection", tnAngleselection, "tnDatasessionid", tnDatasessionid,
+                "tcOneandexpression", tcOneandexpression, "tcCode", tcCode, "tcItem1", tcItem1);
+        }
+
+        /// <summary>
+        /// The option history of a run over a client and a period: the option text records the
+        /// client and the two dates beside the option's name; written as the nine-argument form.
+        /// </summary>
+        public int OptionHistory(string MainMenu, string MenuName, string ClientCode, string FromDate, string ToDate, int nAspUniqueid, string OperationType)
+        {
+            return OptionHistory(MainMenu, MenuName + ":" + ClientCode + ":" + FromDate + ":" + ToDate, nAspUniqueid, OperationType);
+        }
+
         /// <summary>The receipt purpose codes.</summary>
         public DataTable getrecpurposecode()
         {

@@ -1,5 +1,6 @@
 // BLLConverter's readers of a column's value that its callers use and no file of the source holds,
-// written for this build: they read as bllBase's readers of the same names do; AppendQuote names a
+// written for this build: they read as bllBase's readers of the same names do (Dbl_N, Int_N and
+// StrToDate as its Double, Int32 and DateTime, Str as its String); AppendQuote names a
 // Model field's column.
 namespace BLL
 {
@@ -29,6 +30,29 @@ namespace BLL
         public static System.DateTime DateTime(object vValue)
         {
             return bllBase.DateTime(vValue);
+        }
+
+        /// <summary>A value as a number; null, DBNull or blank gives 0 (the "_N" readers are null-safe).</summary>
+        public static double Dbl_N(object vValue)
+        {
+            return vValue == null ? 0 : bllBase.Double(vValue);
+        }
+
+        public static int Int_N(object vValue)
+        {
+            return vValue == null ? 0 : bllBase.Int32(vValue);
+        }
+
+        /// <summary>A date given as text; blank text gives the empty date, as bllBase.DateTime does.</summary>
+        public static System.DateTime StrToDate(string vValue)
+        {
+            return bllBase.DateTime(vValue);
+        }
+
+        /// <summary>A column's value as trimmed text; DBNull gives "".</summary>
+        public static string Str(System.Data.DataRow vDataRow, string vColumnName)
+        {
+            return bllBase.String(vDataRow[vColumnName]);
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 namespace BLL
 {
-    // Values not in the source, written for this build: formats, file names, paths and the blank-code character bllBase's callers use.
+    // Values not in the source, written for this build: formats, file names, paths, the blank-code character and the option-history menu name bllBase's callers use.
     public partial class bllBase
     {
         // The date format the given SQL beside it writes its date literals in.
@@ -8,6 +8,12 @@ namespace BLL
 
         // The space character that stands for a blank account code.
         public const string SpaceChar = " ";
+
+        // The main menu the finance screen's option history is written under: it holds its own name.
+        public static string HistoryUIDMTWithAccess()
+        {
+            return "HistoryUIDMTWithAccess";
+        }
 
         /// <summary>
         /// The folder, under the download folder, the exports' zips are written in (created when

@@ -117,5 +117,29 @@ namespace BLL
 
             return vString;
         }
+
+        // The KRA and central KYC readers the dashboard's client information calls, as the pieces
+        // that hold them (.8 and .6, which stay out) read them.
+        public System.Collections.Generic.List<Model.KraClientDetailsSC> FillKRADetailsISC(DataTable vDataTable)
+        {
+            System.Collections.Generic.List<Model.KraClientDetailsSC> brokList = new System.Collections.Generic.List<Model.KraClientDetailsSC>();
+            if (vDataTable != null)
+                foreach (DataRow row in vDataTable.Rows)
+                    brokList.Add(new Model.KraClientDetailsSC { KraMaintenance = row["KraMaintenance"].ToString() });
+            return brokList;
+        }
+
+        public System.Collections.Generic.List<Model.CentralKycDetailsSC> FillCentralKycDetailsSC(DataTable vDataTable, bool lbUnmask)
+        {
+            System.Collections.Generic.List<Model.CentralKycDetailsSC> lgetCentralKycDetails = new System.Collections.Generic.List<Model.CentralKycDetailsSC>();
+            if (vDataTable != null)
+                foreach (DataRow x in vDataTable.Rows)
+                    lgetCentralKycDetails.Add(new Model.CentralKycDetailsSC
+                    {
+                        CKey = x.Field<string>(Model.CentralKycDetailsSC.DataPropertyName.CKey),
+                        CValue = x.Field<string>(Model.CentralKycDetailsSC.DataPropertyName.CValue)
+                    });
+            return lgetCentralKycDetails;
+        }
 }
 }

@@ -58,12 +58,12 @@ namespace DAL
 
         public DataSet GetClientInformation(string vClientCode, string Optype)
         {
-            return Set("USP_DASH_CLIENTINFORMATION", 4, "ICCLIENTCODE", vClientCode, "ICOPTYPE", Optype);
+            return Set("USP_DASH_CLIENTINFORMATION", 12, "ICCLIENTCODE", vClientCode, "ICOPTYPE", Optype);
         }
 
         public DataSet IVRLogDetails(DateTime tdStartDate, DateTime tdEndDate, string LDClientCode, string CDSLCode, string NSDLCode)
         {
-            return Set("USP_DASH_IVRLOG", 1, "IDSTARTDATE", tdStartDate, "IDENDDATE", tdEndDate, "ICLDCLIENTCODE", LDClientCode, "ICCDSLCODE", CDSLCode, "ICNSDLCODE", NSDLCode);
+            return Set("USP_DASH_IVRLOG", 2, "IDSTARTDATE", tdStartDate, "IDENDDATE", tdEndDate, "ICLDCLIENTCODE", LDClientCode, "ICCDSLCODE", CDSLCode, "ICNSDLCODE", NSDLCode);
         }
         #endregion
 
@@ -80,7 +80,7 @@ namespace DAL
 
         public DataSet getLedgerBraekup(string tcClientCode, DateTime tdStartDate, DateTime tdEndDate, string tcFirmFilter)
         {
-            return Set("USP_DASH_LEDGERBREAKUP", 2, "ICCLIENTCODE", tcClientCode, "IDSTARTDATE", tdStartDate, "IDENDDATE", tdEndDate, "ICFIRMFILTER", tcFirmFilter);
+            return Set("USP_DASH_LEDGERBREAKUP", 3, "ICCLIENTCODE", tcClientCode, "IDSTARTDATE", tdStartDate, "IDENDDATE", tdEndDate, "ICFIRMFILTER", tcFirmFilter);
         }
 
         public DataTable getMiscTranProfitloss(MISCDetails vMiscDetails)
@@ -128,7 +128,7 @@ namespace DAL
 
         public DataSet NSDLClientWiseHolding(DateTime p_HoldingDate, DateTime p_ClosingDate, bool p_IsClosingDate, bool p_EntireClient, string p_BranchCode, string p_FromFamilyCode, string p_ToFamilyCode, string p_GroupCode, string p_UDSClientId, string p_FromClientName, string p_ToClientName, string p_FromClientCode, string p_ToClientCode, long p_SortOrder, string p_FinYear, string p_FiredFrom, bool p_Ledgerbal, bool p_NoHolding, int vFirmNumber, string p_ReportOption, out string vError)
         {
-            return Set(out vError, "USP_DASH_NSDL_HOLDING", 1, "IDHOLDINGDATE", p_HoldingDate, "IDCLOSINGDATE", p_ClosingDate, "INISCLOSINGDATE", p_IsClosingDate,
+            return Set(out vError, "USP_DASH_NSDL_HOLDING", new[] { "DASHBOARD_HOLDING" }, "IDHOLDINGDATE", p_HoldingDate, "IDCLOSINGDATE", p_ClosingDate, "INISCLOSINGDATE", p_IsClosingDate,
                 "INENTIRECLIENT", p_EntireClient, "ICBRANCHCODE", p_BranchCode, "ICFROMFAMILYCODE", p_FromFamilyCode, "ICTOFAMILYCODE", p_ToFamilyCode,
                 "ICGROUPCODE", p_GroupCode, "ICUDSCLIENTID", p_UDSClientId, "ICFROMCLIENTNAME", p_FromClientName, "ICTOCLIENTNAME", p_ToClientName,
                 "ICFROMCLIENTCODE", p_FromClientCode, "ICTOCLIENTCODE", p_ToClientCode, "INSORTORDER", p_SortOrder, "ICFINYEAR", p_FinYear,
@@ -141,7 +141,7 @@ namespace DAL
         /// </summary>
         public DataSet NSDLClientWiseTransaction(DateTime p_FromTransactionDate, DateTime p_ToTransactionDate, bool p_EntireClient, string p_BranchCode, string p_FromFamilyCode, string p_ToFamilyCode, string p_GroupCode, string p_UDSClientId, string p_FromClientName, string p_ToClientName, string p_FromClientCode, string p_ToClientCode, int p_SortOrder, string p_FinYear, string p_FiredFrom, bool p_IsLedgerBalance, bool p_UnBilledClient, bool p_OmitTransaction, string p_ReportOption, bool p_AllHolding, bool p_NSDLFormat, string p_IsinCode, bool p_IsBounce, DateTime p_BounceDateFrom, DateTime p_BounceDateTo, int vFirmNumber, out string vError)
         {
-            return Set(out vError, "USP_DASH_NSDL_TRANSACTION", 1, "IDFROMDATE", p_FromTransactionDate, "IDTODATE", p_ToTransactionDate, "INENTIRECLIENT", p_EntireClient,
+            return Set(out vError, "USP_DASH_NSDL_TRANSACTION", new[] { "IncomeExpense" }, "IDFROMDATE", p_FromTransactionDate, "IDTODATE", p_ToTransactionDate, "INENTIRECLIENT", p_EntireClient,
                 "ICBRANCHCODE", p_BranchCode, "ICFROMFAMILYCODE", p_FromFamilyCode, "ICTOFAMILYCODE", p_ToFamilyCode, "ICGROUPCODE", p_GroupCode,
                 "ICUDSCLIENTID", p_UDSClientId, "ICFROMCLIENTNAME", p_FromClientName, "ICTOCLIENTNAME", p_ToClientName,
                 "ICFROMCLIENTCODE", p_FromClientCode, "ICTOCLIENTCODE", p_ToClientCode, "INSORTORDER", p_SortOrder, "ICFINYEAR", p_FinYear, "ICFIREDFROM", p_FiredFrom,
@@ -153,7 +153,7 @@ namespace DAL
         /// <summary>The ledger of a client range, in the report's terms; as for the transactions, the screen's fields go in the same places.</summary>
         public DataSet NSDLClientWiseLedger(DateTime p_FromTransactionDate, DateTime p_ToTransactionDate, bool p_EntireClient, string p_BranchCode, string p_FromFamilyCode, string p_ToFamilyCode, string p_GroupCode, string p_UDSClientId, string p_FromClientName, string p_ToClientName, string p_FromClientCode, string p_ToClientCode, long p_SortOrder, string p_FinancialYear, string p_FiredFrom, int vFirmNumber, out string vError)
         {
-            return Set(out vError, "USP_DASH_NSDL_LEDGER", 1, "IDFROMDATE", p_FromTransactionDate, "IDTODATE", p_ToTransactionDate, "INENTIRECLIENT", p_EntireClient,
+            return Set(out vError, "USP_DASH_NSDL_LEDGER", new[] { "Summary" }, "IDFROMDATE", p_FromTransactionDate, "IDTODATE", p_ToTransactionDate, "INENTIRECLIENT", p_EntireClient,
                 "ICBRANCHCODE", p_BranchCode, "ICFROMFAMILYCODE", p_FromFamilyCode, "ICTOFAMILYCODE", p_ToFamilyCode, "ICGROUPCODE", p_GroupCode,
                 "ICUDSCLIENTID", p_UDSClientId, "ICFROMCLIENTNAME", p_FromClientName, "ICTOCLIENTNAME", p_ToClientName,
                 "ICFROMCLIENTCODE", p_FromClientCode, "ICTOCLIENTCODE", p_ToClientCode, "INSORTORDER", p_SortOrder, "ICFINANCIALYEAR", p_FinancialYear,
@@ -171,7 +171,7 @@ namespace DAL
         /// <summary>The parts of a client's depository account the flags ask for, one table a part.</summary>
         public DataSet NSDLClientInformation(string p_ClientCode, bool p_IsHolding, bool p_IsTransaction, bool p_IsLedgerBalance, bool p_IsInstruction, bool p_IsFees, bool p_IsSignature, bool p_IsDemat, bool p_IsRemat, string p_FinancialYear, string p_SecretKey, int vFirmNumber, out string vError)
         {
-            return Set(out vError, "USP_DASH_NSDL_CLIENTINFORMATION", 8, "ICCLIENTCODE", p_ClientCode, "INISHOLDING", p_IsHolding, "INISTRANSACTION", p_IsTransaction,
+            return Set(out vError, "USP_DASH_NSDL_CLIENTINFORMATION", new[] { "AllData", "IncomeExpense", "Summary", "Fee", "Instruction", "Signature" }, "ICCLIENTCODE", p_ClientCode, "INISHOLDING", p_IsHolding, "INISTRANSACTION", p_IsTransaction,
                 "INISLEDGERBALANCE", p_IsLedgerBalance, "INISINSTRUCTION", p_IsInstruction, "INISFEES", p_IsFees, "INISSIGNATURE", p_IsSignature,
                 "INISDEMAT", p_IsDemat, "INISREMAT", p_IsRemat, "ICFINANCIALYEAR", p_FinancialYear, "ICSECRETKEY", p_SecretKey, "INFIRMNUMBER", vFirmNumber);
         }
@@ -213,13 +213,13 @@ namespace DAL
 
         public DataSet GetCDSLHolding(int vFirmNumber, string vClientCode, DateTime vHoldingDate, DateTime vClosingDate, string vFinancialYear, string p_cBoidMultiple)
         {
-            return Set("USP_DASH_CDSL_HOLDING", 1, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDHOLDINGDATE", vHoldingDate, "IDCLOSINGDATE", vClosingDate,
+            return Set("USP_DASH_CDSL_HOLDING", new[] { "CDSLHolding" }, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDHOLDINGDATE", vHoldingDate, "IDCLOSINGDATE", vClosingDate,
                 "ICFINANCIALYEAR", vFinancialYear, "ICBOIDMULTIPLE", p_cBoidMultiple);
         }
 
         public DataSet GetCDSLTransaction(int vFirmNumber, string vClientCode, DateTime vFromDate, DateTime vToDate, string vFinancialYear, bool vAllHolding)
         {
-            return Set("USP_DASH_CDSL_TRANSACTION", 1, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDFROMDATE", vFromDate, "IDTODATE", vToDate,
+            return Set("USP_DASH_CDSL_TRANSACTION", new[] { "TransInfo" }, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDFROMDATE", vFromDate, "IDTODATE", vToDate,
                 "ICFINANCIALYEAR", vFinancialYear, "INALLHOLDING", vAllHolding);
         }
 
@@ -230,13 +230,13 @@ namespace DAL
 
         public DataSet GetCDSLFinancialStatement(int vFirmNumber, string vClientCode, DateTime vFromDate, DateTime vToDate, string vFinancialYear)
         {
-            return Set("USP_DASH_CDSL_FINANCIALSTATEMENT", 1, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDFROMDATE", vFromDate, "IDTODATE", vToDate,
+            return Set("USP_DASH_CDSL_FINANCIALSTATEMENT", new[] { "AO" }, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDFROMDATE", vFromDate, "IDTODATE", vToDate,
                 "ICFINANCIALYEAR", vFinancialYear);
         }
 
         public DataSet GetCDSLClientInformation(int vFirmNumber, string vClientCode, DateTime vFromDate, DateTime vToDate, string vFinancialYear)
         {
-            return Set("USP_DASH_CDSL_CLIENTINFORMATION", 4, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDFROMDATE", vFromDate, "IDTODATE", vToDate,
+            return Set("USP_DASH_CDSL_CLIENTINFORMATION", new[] { "BO", "BO1", "BO2", "Signature", "AO1" }, "INFIRMNUMBER", vFirmNumber, "ICCLIENTCODE", vClientCode, "IDFROMDATE", vFromDate, "IDTODATE", vToDate,
                 "ICFINANCIALYEAR", vFinancialYear);
         }
 
@@ -259,6 +259,29 @@ namespace DAL
             return dalProcedure.Query(moDatabase, vProcedure, lcCursors, vParameters);
         }
 
+        /// <summary>The result sets on cursors of the given names, each table named as its cursor, as the screen reads them.</summary>
+        private DataSet Set(string vProcedure, string[] vTables, params object[] vParameters)
+        {
+            DataSet ds = dalProcedure.Query(moDatabase, vProcedure, vTables, vParameters);
+            for (int i = 0; i < vTables.Length && i < ds.Tables.Count; i++)
+                ds.Tables[i].TableName = vTables[i];
+            return ds;
+        }
+
+        private DataSet Set(out string vError, string vProcedure, string[] vTables, params object[] vParameters)
+        {
+            vError = string.Empty;
+            try
+            {
+                return Set(vProcedure, vTables, vParameters);
+            }
+            catch (Exception Ex)
+            {
+                vError = Ex.Message;
+                return new DataSet();
+            }
+        }
+
         private DataTable Table(out string vError, string vProcedure, params object[] vParameters)
         {
             vError = string.Empty;
@@ -270,20 +293,6 @@ namespace DAL
             {
                 vError = Ex.Message;
                 return new DataTable();
-            }
-        }
-
-        private DataSet Set(out string vError, string vProcedure, int vTables, params object[] vParameters)
-        {
-            vError = string.Empty;
-            try
-            {
-                return Set(vProcedure, vTables, vParameters);
-            }
-            catch (Exception Ex)
-            {
-                vError = Ex.Message;
-                return new DataSet();
             }
         }
     }

@@ -47,6 +47,21 @@ namespace AldeRia.Tests
             Assert.Equal("2026 AMC 1250.5 12.25 1250.5 -1250.5 2026-04-05", $"{row.SLNO} {row.InsType} {row.InsAmount} {row.OverDue} {row.Debit} {row.Balance} {row.TranDate:yyyy-MM-dd}");
         }
 
+        // A client's documents are those of its own rows whose firm type is one of the row's firms.
+        [Fact]
+        public void ClientImagesKeepTheClientsRowsOfItsFirms()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("USP_DASH_CLIENTIMAGES", Given.Table(new[] { "mFIRMNAME", "tcClient", "FIRMTYPE", "mFileName" },
+                new object[] { "1001,1002", "A1", "1002", "pan.jpg" },
+                new object[] { "1001", "A1", "1003", "old.jpg" },
+                new object[] { "1001", "B2", "1001", "other.jpg" }));
+
+            clsZipFile zip = new bllDashBoard(Given.User()).GetClientImages("A1", 1001, "", "LD");
+
+            Assert.Equal(new[] { "pan.jpg" }, Given.Unpack<modDashBoardImages>(zip).Select(i => i._2FileNameOrApdID));
+        }
+
         // A user without the unmasked role sees the client's PAN, e-mail and mobile masked; the bank comes under the screen's names.
         [Fact]
         public void ClientInformationMasksThePanMailAndMobile()

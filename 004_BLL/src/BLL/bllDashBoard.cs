@@ -95,13 +95,14 @@ namespace BLL
                 List<Model.modDashBoardImages> ListContainer = new List<Model.modDashBoardImages>();
 
                 // A software type outside these branches still produces a payload, a compressed
-                // empty list.
+                // empty list. The image readers keep the rows of the client given last (the slot
+                // before it, their firm filter, they don't read).
                 if (vSoftwareType == SOFTWARE_TYPE.LD.ToString() || vSoftwareType == SOFTWARE_TYPE.LDCdsl.ToString())
-                    ListContainer = GetDashBoardImages(ds.Tables[0], vClientCode, vSoftwareType);
+                    ListContainer = GetDashBoardImages(ds.Tables[0], vSoftwareType, vClientCode);
                 else if (vSoftwareType == SOFTWARE_TYPE.LDT.ToString())
-                    ListContainer = GetVisibleDashBoardImages(ds.Tables[0], vClientCode, vSoftwareType);
+                    ListContainer = GetVisibleDashBoardImages(ds.Tables[0], vSoftwareType, vClientCode);
                 else if (vSoftwareType == SOFTWARE_TYPE.CTL.ToString() || vSoftwareType == SOFTWARE_TYPE.Intelliwin.ToString() || vSoftwareType == SOFTWARE_TYPE.LDComp.ToString())
-                    ListContainer = GetDashBoardImagesWithErrorLog(ds.Tables[0], vClientCode, vSoftwareType);
+                    ListContainer = GetDashBoardImagesWithErrorLog(ds.Tables[0], vSoftwareType, vClientCode);
 
                 ZipFile = Compressor.Execute(ListContainer, true, false, "BllDashBoard");
             }

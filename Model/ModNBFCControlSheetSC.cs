@@ -26,18 +26,18 @@ namespace Model
         public double? NUNAPPROVEDCOLLAT { get; set; }
         public double? NCLIAPPPOASTOCK { get; set; }
         public double? NCLIUNAPPPOASTK { get; set; }
-        public string NNETLOANOS { get; set; }
+        public double? NNETLOANOS { get; set; }
         public double? NTOTALAPPSTK { get; set; }
         public double? NTOTALUNAPPSTK { get; set; }
         public double? NTOTALSTK { get; set; }
-        public string NAPPEXPOSURE { get; set; }
-        public string NTOTALEXPOSURE { get; set; }
+        public double? NAPPEXPOSURE { get; set; }
+        public double? NTOTALEXPOSURE { get; set; }
         public double? NSECUNAPPBENSTK { get; set; }
-        public string NCASHMARGIN { get; set; }
-        public string NINTEREST { get; set; }
-        public string NLOANUTILISED { get; set; }
-        public string NTOTALLIMIT { get; set; }
-        public string NSECLEDBAL { get; set; }
+        public double? NCASHMARGIN { get; set; }
+        public double? NINTEREST { get; set; }
+        public double? NLOANUTILISED { get; set; }
+        public double? NTOTALLIMIT { get; set; }
+        public double? NSECLEDBAL { get; set; }
         public string Cfamilyname { get; set; }
         public string Csubfamilyname { get; set; }
         public string Cdealername { get; set; }

@@ -64,7 +64,7 @@ namespace BLL
             try
             {
                 dalImportExchange _dalImportExchange = new dalImportExchange(CurrUserObj);
-                _ds = _dalImportExchange.focloseout(_foclose.COOWNCODE, _foclose.CSCRIPCODE, DtransctionDate, "", _foclose.EXCHCODE, _foclose.GROUPCODE, _foclose.VALLAN, Convert.ToString(bllBase.getDownloadPath()), _foclose.NSEPERATEFILE, _foclose.TRFEXCHCODE, _foclose.tcOption, _foclose.tnClearingmember, _foclose.OPERATION, _foclose.TRFGROUPCODE);
+                _ds = _dalImportExchange.focloseout(_foclose.COOWNCODE, _foclose.CSCRIPCODE, DtransctionDate, "", _foclose.EXCHCODE, _foclose.GROUPCODE, _foclose.VALLAN, Convert.ToString(bllBase.getDownloadPath()), _foclose.NSEPERATEFILE, _foclose.TRFEXCHCODE, _foclose.tcOption, Convert.ToInt32(_foclose.tnClearingmember), _foclose.OPERATION, _foclose.TRFGROUPCODE);
                 _dalImportExchange.Dispose();
                 _dalImportExchange = null;
 
@@ -94,10 +94,11 @@ namespace BLL
                     if (_ds.Tables["FileNames"] != null && _ds.Tables["FileNames"].Rows.Count > 0)
                     {
                         List<string> _fileNames = _ds.Tables["FileNames"].AsEnumerable().Select(row => Path.GetFileName(row.Field<string>("FilePath"))).ToList();
-                        // NEWFILENAME records only the first generated file, while every file name
-                        // goes into the shared list that is zipped later.
+                        // NEWFILENAME records only the first generated file, while every file (in
+                        // the download folder it was written to) goes into the shared list that is
+                        // zipped later.
                         _foclose.NEWFILENAME = Path.GetFileName(_fileNames[0]);
-                        fileNames.AddRange(_fileNames);
+                        fileNames.AddRange(_fileNames.Select(f => bllBase.getDownloadPath() + f));
                     }
                 }
                 else

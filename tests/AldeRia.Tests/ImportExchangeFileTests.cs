@@ -1,0 +1,116 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The exchange file imports of the import screen: span files, the F&amp;O close-out, exposure margins and the import log.</summary>
+    [Collection("OracleStandIn")]
+    public class ImportExchangeFileTests
+    {
+        // A span file of the NSE currency segment is split by the scheduler's workers into the four
+        // files the span procedure takes; their upload to the database server then stops on the
+        // host's FTP setup, which the file's row reports.
+        [Fact]
+        public void SpanFileIsSplitIntoTheFourSpanFilesBeforeTheirUpload()
+        {
+            Given.Prepare();
+            DateTime started = DateTime.Now.AddSeconds(-1);
+            string file = "nsecspan" + Guid.NewGuid().ToString("N") + ".xml";
+            File.WriteAllText(bllBase.getDownloadPath() + file, "<ROOT><SNAP_QUOTE_RESPONSE><UpdateID>14-Dec-2026</UpdateID></SNAP_QUOTE_RESPONSE></ROOT>");
+            OracleStandIn.Load("EXCHANGEMASTER", Given.Table(new[] { "PARTICIPANTCODE" }, new object[] { "NSEC" }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "7", NEWFILENAME = file, DOPDATE = new DateTime(2026, 12, 14) } };
+
+            clsZipFile zip = new bllImportExchange(Given.User()).ImportExchange(rows, "ConstExchangeOperDisclosure", out string error);
+
+            Assert.Equal("ERROR: FTP SETUP DETAIL NOT FOUND PLZ CHECK SETUP", error);
+            Assert.Equal(error, Given.Unpack<ExchSpanMarginSC>(zip, 0).Single().ErrorFlag);
+            foreach (string part in new[] { "FUTPF_NSEC", "OOPPF_NSEC", "CCDEF_NSEC", "Spread_NSEC" })
+                Assert.Contains(new DirectoryInfo(bllBase.getDownloadPath()).GetFiles(part + "*.txt"), f => f.LastWriteTime >= started);
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.StartsWith("CMVL2.IEQUATE_SPAN"));
+        }
+
+        // The exchange list of the margin import carries, for each exchange, the folder its margin
+        // files are read from; an exchange with no folder keeps none.
+        [Fact]
+        public void MarginImportListsEachExchangeWithItsFileFolder()
+        {
+            Given.Prepare();
+            string[] columns = { "Exchcode", "ExchangeName", "Addinfo", "Address1", "Address_2", "Address_3", "Country ", "Email", "Lock", "Phones", "Website" };
+            OracleStandIn.Load("from exchangemaster", Given.TextTable(columns, new object[] { "NSE", "National", "", "", "", "", "IN", "", "N", "", "" }, new object[] { "BSE", "Bombay", "", "", "", "", "IN", "", "N", "", "" }));
+            OracleStandIn.Load("from exchfilenames", Given.TextTable(new[] { "CEXCHCODE", "FILEDIRECTORY" }, new object[] { "NSE", " /imports/nse " }));
+
+            clsZipFile zip = new bllImportExchange(Given.User()).GetExchangeDetails("ImportMargin");
+
+            List<getExchangemaster> exchanges = Given.Unpack<getExchangemaster>(zip, 0);
+            Assert.Equal("/imports/nse", exchanges.Single(e => e.Exchcode == "NSE").FileDirectry);
+            Assert.Null(exchanges.Single(e => e.Exchcode == "BSE").FileDirectry);
+            OracleRun files = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("from exchfilenames"));
+            Assert.Equal("IMPORTMARGIN", Convert.ToString(files["filetype"]));
+        }
+
+        // The import and export log lists each exchange function with its line and the day of its
+        // last action; a function never run has neither.
+        [Fact]
+        public void ImportLogListsEachFunctionWithItsLineAndLastAction()
+        {
+            Given.Prepare();
+            var log = new System.Data.DataTable();
+            foreach (string column in new[] { "cexchcode", "cexchfunc", "iline", "csonline", "cactive", "cmessage", "actiondate" })
+                log.Columns.Add(column, column == "iline" ? typeof(decimal) : column == "actiondate" ? typeof(DateTime) : typeof(string));
+            log.Rows.Add("NSE", "BHAV", 3m, "Y", "Y", "done", new DateTime(2026, 12, 14));
+            log.Rows.Add("BSE", "SPAN", DBNull.Value, "N", "Y", "", DBNull.Value);
+            OracleStandIn.Load("FileImportExportstat", log);
+
+            clsZipFile zip = new bllImportExchange(Given.User()).FileImpExpstat(1, new DateTime(2026, 12, 1), new DateTime(2026, 12, 14));
+
+            List<Fileimpexpstat> lines = Given.Unpack<Fileimpexpstat>(zip);
+            Assert.Equal(new decimal?[] { 3m, null }, lines.Select(l => l.iline));
+            Assert.Equal(new DateTime?[] { new DateTime(2026, 12, 14), null }, lines.Select(l => l.actiondate));
+            Assert.Equal("BHAV", lines[0].cexchfunc);
+        }
+
+        // The F&O close-out of a segment writes the day's close-out file, which comes back zipped,
+        // and the segment's row names it and reports the run done.
+        [Fact]
+        public void CloseOutHandsBackTheDaysCloseOutFile()
+        {
+            Given.Prepare();
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "site");
+            Directory.CreateDirectory(Path.Combine(site, "bin"));
+            foreach (string dll in new[] { "BMExe.dll", "BMExeX64.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(site, "bin", dll), true);
+            AppDomain.CurrentDomain.SetData(".appPath", site + Path.DirectorySeparatorChar);
+            OracleStandIn.Load("focloseout", Given.TextTable(new[] { "CCLIENTCODE", "CSCRIPCODE", "REMARKS" }, new object[] { "C001", "NIFTY", "closed" }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSEFO", GROUPCODE = "F", VALLAN = 1, tcOption = "", tnClearingmember = "0" } };
+
+            List<clsZipFile> zips = new bllImportExchange(Given.User()).focloseout(rows, new DateTime(2026, 12, 14));
+
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(zips[0].ZipStream)))
+                Assert.Equal(new[] { "Focloseout_14122026.txt" }, archive.Cast<ICSharpCode.SharpZipLib.Zip.ZipEntry>().Select(e => Path.GetFileName(e.Name)));
+            ExchSpanMarginSC segment = Given.Unpack<ExchSpanMarginSC>(zips[1], 1).Single();
+            Assert.Equal("S", segment.ErrorFlag);
+            Assert.Equal("Focloseout_14122026.txt", segment.NEWFILENAME);
+        }
+
+        // The demat export of a CDSL settlement hands back the instruction rows its export gives,
+        // in the container of CDSL rows.
+        [Fact]
+        public void DematExportHandsBackTheCdslInstructionRows()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("cdslexport", Given.TextTable(new[] { "TC_VALUE" }, new object[] { "IN0001" }, new object[] { "IN0002" }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSE", GROUPCODE = "N", VALLAN = 1, COOWNCODE = "CDS06", NDIRECTCDSLNSDL = 1, CDEPOSITORY = "CDSL", DEXCUTIONDT = "14-Dec-2026" } };
+
+            List<clsZipFile> zips = new bllImportExchange(Given.User()).getExpoDemattrans(rows, out string warning);
+
+            Assert.Equal(new[] { "IN0001", "IN0002" }, Given.Unpack<ModDematCDSLTab1>(zips[1], 1).Select(r => r.TC_VALUE));
+            Assert.Equal("", warning);
+        }
+    }
+}

@@ -278,14 +278,14 @@ namespace Model
         public double nMinbalancetransfer { get; set; }
         public string DocType { get; set; }
         public string DocumentNo { get; set; }
-        public string DocumentDate { get; set; }
-        public string Debit { get; set; }
-        public string Credit { get; set; }
-        public string NbfcGlLedgerRefno { get; set; }
-        public string NBFCLedgerBal { get; set; }
-        public string COMPGLDebit { get; set; }
-        public string COMPGLCredit { get; set; }
-        public string COMPGLLedgerBal { get; set; }
+        public DateTime DocumentDate { get; set; }
+        public double Debit { get; set; }
+        public double Credit { get; set; }
+        public int NbfcGlLedgerRefno { get; set; }
+        public double? NBFCLedgerBal { get; set; }
+        public int COMPGLDebit { get; set; }
+        public int COMPGLCredit { get; set; }
+        public double? COMPGLLedgerBal { get; set; }
         public string Different { get; set; }
         public string DiffAmount { get; set; }
         public string COMPGLRefNo { get; set; }
@@ -293,8 +293,8 @@ namespace Model
         public string RefNo { get; set; }
         public string Reocvcongl { get; set; }
         public string DiffType { get; set; }
-        public string NQUANTITY { get; set; }
+        public double NQUANTITY { get; set; }
         public string cNbfceligible { get; set; }
-        public string NVALFACTOR { get; set; }
+        public double NVALFACTOR { get; set; }
     }
 }

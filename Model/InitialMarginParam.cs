@@ -38,11 +38,11 @@ namespace Model
         public string tcGlobalclientfilter { get; set; }
         public string tlScreenOutput { get; set; }
         public string tnOnlyfostocks { get; set; }
-        public string NPrintSripSpan { get; set; }
-        public string NPrintTrans { get; set; }
-        public string NPrintNetOSSumm { get; set; }
-        public string NPrintBullBear { get; set; }
+        public int NPrintSripSpan { get; set; }
+        public int NPrintTrans { get; set; }
+        public int NPrintNetOSSumm { get; set; }
+        public int NPrintBullBear { get; set; }
         public string UDSSelect { get; set; }
-        public string NPAGEBREAK { get; set; }
+        public int NPAGEBREAK { get; set; }
     }
 }

@@ -25,7 +25,7 @@ namespace Model
         public string RowId { get; set; }
         public string cMainmember { get; set; }
         public bool NSelect { get; set; }
-        public DateTime PAYOUT_DATE_Str { get; set; }
+        public string PAYOUT_DATE_Str { get; set; }
         public int orgcode { get; set; }
         public int sborgcode { get; set; }
         public int MONTH { get; set; }

@@ -7,7 +7,7 @@ namespace Model
         public string cScripcode { get; set; }
         public string cScripname { get; set; }
         public double nQuantity { get; set; }
-        public string dExpirydate { get; set; }
+        public System.DateTime? dExpirydate { get; set; }
         public double nHaircut { get; set; }
         public double nMarketrate { get; set; }
         public double nMarketvalue { get; set; }

@@ -17,8 +17,8 @@ namespace Model
         public DateTime dDtoftran { get; set; }
         public string cScripname { get; set; }
         public string cScripcode { get; set; }
-        public string nMultiplier { get; set; }
-        public string nStrikeprice { get; set; }
+        public double nMultiplier { get; set; }
+        public double nStrikeprice { get; set; }
         public string cClientname { get; set; }
         public string cBranchcode { get; set; }
         public string cDealercode { get; set; }
@@ -30,33 +30,33 @@ namespace Model
         public string cOptiontype { get; set; }
         public string cOperation { get; set; }
         public string cInstrutyp { get; set; }
-        public string nBaseunit { get; set; }
+        public double nBaseunit { get; set; }
         public string cUnitofmeasurement { get; set; }
         public string cUnitoftrading { get; set; }
-        public string nTradeablelot { get; set; }
-        public string nPricenumerator { get; set; }
-        public string nPricedenominator { get; set; }
-        public string nGeneralnumerator { get; set; }
-        public string nGeneraldenominator { get; set; }
-        public string nPurchqty { get; set; }
+        public double nTradeablelot { get; set; }
+        public double nPricenumerator { get; set; }
+        public double nPricedenominator { get; set; }
+        public double nGeneralnumerator { get; set; }
+        public double nGeneraldenominator { get; set; }
+        public double nPurchqty { get; set; }
         public double nPurchvalue { get; set; }
-        public string nSalesqty { get; set; }
+        public double nSalesqty { get; set; }
         public double nSalesvalue { get; set; }
-        public string nNetqty { get; set; }
-        public string nNetvalue { get; set; }
-        public string nPurchavg { get; set; }
-        public string nSalesavg { get; set; }
-        public string nNetaverage { get; set; }
-        public string nMarket { get; set; }
-        public string nPrvcloseprice { get; set; }
-        public string nHighprice { get; set; }
-        public string nLowprice { get; set; }
-        public string nOpenprice { get; set; }
-        public string nLowercircuitlimit { get; set; }
-        public string nUppercircuitlimit { get; set; }
-        public string nNooftrades { get; set; }
-        public string nVoltradedtoday { get; set; }
-        public string nMarkvalue { get; set; }
+        public double nNetqty { get; set; }
+        public double nNetvalue { get; set; }
+        public double nPurchavg { get; set; }
+        public double nSalesavg { get; set; }
+        public double nNetaverage { get; set; }
+        public double nMarket { get; set; }
+        public double nPrvcloseprice { get; set; }
+        public double nHighprice { get; set; }
+        public double nLowprice { get; set; }
+        public double nOpenprice { get; set; }
+        public double nLowercircuitlimit { get; set; }
+        public double nUppercircuitlimit { get; set; }
+        public double nNooftrades { get; set; }
+        public double nVoltradedtoday { get; set; }
+        public double nMarkvalue { get; set; }
         public double nProloss { get; set; }
         public long nPurchLot { get; set; }
         public long nSalesLot { get; set; }
@@ -66,16 +66,16 @@ namespace Model
         public string CMOBILE { get; set; }
         public string CNSESYMBOL { get; set; }
         public string CSMSMESSAGE { get; set; }
-        public string NBFAVERAGE { get; set; }
-        public string NBFQTY { get; set; }
-        public string NBFVALUE { get; set; }
-        public string NVALUE { get; set; }
+        public double NBFAVERAGE { get; set; }
+        public double NBFQTY { get; set; }
+        public double NBFVALUE { get; set; }
+        public double NVALUE { get; set; }
         public string CSENDSMS { get; set; }
-        public string NBROKERAGE { get; set; }
-        public string nVolquantity { get; set; }
+        public double NBROKERAGE { get; set; }
+        public double nVolquantity { get; set; }
         public DateTime dlastupdatedate { get; set; }
-        public string n52weekhigh { get; set; }
-        public string n52weeklow { get; set; }
+        public double n52weekhigh { get; set; }
+        public double n52weeklow { get; set; }
         public string CISINCODE { get; set; }
         public string cNseseries { get; set; }
         public string cBsecode { get; set; }

@@ -6,6 +6,6 @@ namespace Model
         public string cClientcode { get; set; }
         public string cDescription { get; set; }
         public string cExchange { get; set; }
-        public string nAmount { get; set; }
+        public double? nAmount { get; set; }
     }
 }

@@ -37,7 +37,7 @@ namespace Model
         public double nPricedenominator { get; set; }
         public double nGeneralnumerator { get; set; }
         public double nGeneraldenominator { get; set; }
-        public string dExpirydate { get; set; }
+        public DateTime? dExpirydate { get; set; }
         public string cOperation { get; set; }
         public double nFoposition { get; set; }
         public double nQuantity { get; set; }

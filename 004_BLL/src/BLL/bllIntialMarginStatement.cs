@@ -42,7 +42,7 @@ namespace BLL
             }
             else
             {
-                getClien = new bllCashSegmentCumulative(CurrUserObj).FillAccounts(dataTableClient);
+                getClien = FillAccounts(dataTableClient);
             }
 
             return Compressor.Execute(getClien, true, false, "");
@@ -131,13 +131,13 @@ namespace BLL
                 {
                     EXCHCODE = bllBase.String(dr["EXCHCODE"], true),
                     GROUPCODE = bllBase.String(dr["GROUPCODE"], true),
-                    VALLAN = bllBase.Int32(dr["VALLAN"]),
+                    VALLAN = bllBase.Int32(dr["VALLAN"]).ToString(),
                     OPERATION = bllBase.String(dr["OPERATION"], true),
                     GROUPNAME = bllBase.String(dr["GROUPNAME"], true),
                     NSelect = true,
                     SEGMENTPERMITTED = bllBase.String(dr["SEGMENTPERMITTED"], true),
-                    OP_DATE = bllBase.DateTime(dr["OP_DATE"]),
-                    PAYOUT_DATE_S = bllBase.DateTime(dr["PAYOUT_DATE_S"]),
+                    OP_DATE = bllBase.DateTime(dr["OP_DATE"]).ToString(),
+                    PAYOUT_DATE_S = bllBase.DateTime(dr["PAYOUT_DATE_S"]).ToString(),
                     PAYOUT_DATE_Str = Convert.ToDateTime(dr["PAYOUT_DATE_S"]).ToString("dd/MM/yyyy"),
                 }).ToList().Where(a => a.GROUPCODE == "ALL").ToList();
             }
@@ -156,7 +156,7 @@ namespace BLL
             DataSet loInitialMarStat = new DataSet();
             List<Model.EmailLogGrid> lstEmailLog = new List<Model.EmailLogGrid>();
             
-            loInitialMarStat = new dalIntialMarginStatement(CurrUserObj).Initialmargin(tcInitialMarginParam, nAccessFrom);
+            loInitialMarStat = new dalIntialMarginStatement(CurrUserObj).Initialmargin(tcInitialMarginParam);
             DataTable dataTable = new dalIntialMarginStatement(CurrUserObj).InitialMarginClientlist(1, "", tcInitialMarginParam.tcFosettlementfilter, tcInitialMarginParam.tcStartclientcode, tcInitialMarginParam.tcEndclientcode, tcInitialMarginParam.tcStartclientname, tcInitialMarginParam.tcEndclientname, tcInitialMarginParam.tcClientfilter);
             
             loInitialMarStat.Tables[3].DefaultView.Sort = "cScripname";
@@ -242,7 +242,7 @@ namespace BLL
                     loIML.tcOutputfile = tcfilename == string.Empty ? "InitMargStatOutput" : tcfilename + "Out";
                     loIML.tnTotcopies = tncopies;
                     loIML.gcFirmname = CurrUserObj.CompanyName;
-                    loIML.tdStartdate = tcInitialMarginParam.tdTransactiondate;
+                    loIML.tdStartdate = Convert.ToDateTime(tcInitialMarginParam.tdTransactiondate);
                     loIML.tcExchangecode = tcInitialMarginParam.tcExchangecode;
 
                     loIML.PrintBody(lstClient, lstModIntialmargstat, lstModColl, lstSpanUti, lstModAllocate, lstinitmargstmt, lstTransactiondet, lstOsDetail, lstBullBear, tcInitialMarginParam.NPAGEBREAK);
@@ -270,7 +270,7 @@ namespace BLL
 
         public string GetInitialStmtDatFiles(string tcFosettlementfilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname, string tcEndclientname, string tcFileLocation, DateTime trasdt)
         {
-            string mclsZipFile = new dalIntialMarginStatement(CurrUserObj).GetInitialMarginStmtDatFiles(tcFosettlementfilter, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname, tcFileLocation, trasdt, "");
+            string mclsZipFile = new dalIntialMarginStatement(CurrUserObj).GetMarginStatDatFiles(new Model.InitialMarginParam { tcFosettlementfilter = tcFosettlementfilter, tcStartclientcode = tcStartclientcode, tcEndclientcode = tcEndclientcode, tcStartclientname = tcStartclientname, tcEndclientname = tcEndclientname }, tcFileLocation, trasdt, "");
             return mclsZipFile;
         }
 
@@ -278,7 +278,7 @@ namespace BLL
         {            
             DataSet dataSetInitialmarginstat = new DataSet();
 
-            dataSetInitialmarginstat = new dalIntialMarginStatement(CurrUserObj).Initialmargin(tcInitialMarginParam, 1);
+            dataSetInitialmarginstat = new dalIntialMarginStatement(CurrUserObj).Initialmargin(tcInitialMarginParam);
             
             List<Model.modIntialMargStatPosition> initialmPositionData = new List<Model.modIntialMargStatPosition>();
             List<Model.modIntialMargStatCollShare> lstmodIntialMargStatCollShare = new List<Model.modIntialMargStatCollShare>();

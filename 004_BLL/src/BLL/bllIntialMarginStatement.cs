@@ -175,7 +175,7 @@ namespace BLL
             if (dataTable != null && dataTable.Rows.Count > 0 && !string.IsNullOrEmpty(tcInitialMarginParam.UDSSelect))
                 ldvClientList.RowFilter = "OOWNCODE IN (" + tcInitialMarginParam.UDSSelect + ")";
 
-            loInitialMarStat.Tables.Add(ldvClientList.ToTable().Copy());
+            loInitialMarStat.Tables.Add(ldvClientList.ToTable("tmpgrid").Copy());
 
             loInitialMarStat.Tables[8].TableName = "tmpgrid";
 

@@ -10,6 +10,11 @@ namespace BLL
         public const string PartialPayment = "PartialPayment";
         public const string ImportNetbanking = "ImportNetbanking";
         public const string JVonlPayment = "JVonlPayment";
+        // The margin fetch's option-history menu, options and status.
+        public const string c_Client = "Client";
+        public const string c_margin_Fetch = "Margin Fetch";
+        public const string c_vt_Margin_Fetch = "VT Margin Fetch";
+        public const string c_Success = "Success";
         public const string importjv = "importjv";
         public const string ImportRecphase = "ImportRecphase";
         public const string importReceipt = "importReceipt";

@@ -84,7 +84,7 @@ namespace BLL
             // Every margin file name below keeps only its file-name part and is re-rooted under
             // this download path. Any directory the caller supplied is dropped, and the data layer
             // receives tcpath, not tcFilepath, as the folder.
-            string tcpath = bllTransactionIntegration.getDownloadPath("", false);
+            string tcpath = bllBase.getDownloadPath("", false);
             DAL.dalLDClassLibrary lodalLDClassLibrary = new DAL.dalLDClassLibrary(this.CurrUserObj);
             // The history entry is written before the export runs, with a success status. It is
             // recorded even when the export or the missing-file check below throws.
@@ -143,7 +143,7 @@ namespace BLL
                 // Each row's tcfiledirectry value is taken as a file path to put in the zip. A
                 // null value is passed through unchanged.
                 string[] tcNconexfiles = Exchangequery.AsEnumerable().Select(x => x.Field<string>("tcfiledirectry")).ToArray();
-                loRetData.Add(Compressor.createZip(bllBase.getDownloadPath("", false) + bllTransactionIntegration.getFileName(), tcNconexfiles));
+                loRetData.Add(Compressor.createZip(bllBase.getDownloadPath("", false) + bllBase.getFileName(), tcNconexfiles));
             }
             else
             { throw new Exception("MARGIN FILE COULD BE FOUND"); }
@@ -208,7 +208,7 @@ namespace BLL
             marginXmlTable.Columns["MarginFile"].ColumnName = "UDF_MarginFile";
             marginXmlTable.Columns["TableName"].ColumnName = "UDF_Table";
             marginXmlTable.Columns["TableIndex"].ColumnName = "Index";
-            string tcMarginxmlfile = "marginfiles" + bllTransactionIntegration.getFileName();
+            string tcMarginxmlfile = "marginfiles" + bllBase.getFileName();
             XmlFileWriter.DataTableToXml(marginXmlTable, tcMarginxmlfile, true);
             // The data layer gets a full path: the download path, then the same name passed to
             // DataTableToXml, then ".xml". This must stay in step with the name used on the line

@@ -1,6 +1,9 @@
 // Members of bllMarginMoney that its pieces call and no file of the source holds, written for this
-// build from their callers.
+// build from their callers; the procedure FOCalculator runs and its parameters are not in the source.
 using System;
+using System.ComponentModel;
+using System.IO;
+using System.Threading;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
@@ -48,6 +51,66 @@ namespace BLL
             db.AddInParameter(cmd, "dduedate", DbType.Date, tdDuedate.Date);
             DataSet ds = db.ExecuteDataSet(cmd);
             return ds.Tables.Count > 0 ? ds.Tables[0] : new DataTable();
+        }
+
+        /// <summary>
+        /// Gathers the F&amp;O balance of the run (its first part, beside the CSV loader): the firm's
+        /// t_fobodbalance rows of the exchange codes given, due on the transaction date. Both
+        /// events are set when it ends, also when it fails, so the run never waits for ever.
+        /// </summary>
+        private void CollectionHel(string tcBackend, string tcNsefocode, string tcMcxcurcode, string tcNsecurcode, string tcBsefocode, string tcMcxfocode,
+            string tcBsecurcode, string tcMcxcomexchange, string tcNcdexcomexchange, string tcNmceexchange, string tcIcexexchangecode, string tcBsecomexchange,
+            string tcNsecomexchange, string tcBsecashexchange, string tcNsecashexchange, int tnDatasessionid, DateTime tdTransactiondate,
+            ref AutoResetEvent[] GetArg, string tcFilepath, ref DataTable toFoBodBalance)
+        {
+            try
+            {
+                List<string> codes = new[] { tcNsefocode, tcMcxcurcode, tcNsecurcode, tcBsefocode, tcMcxfocode, tcBsecurcode, tcMcxcomexchange, tcNcdexcomexchange,
+                    tcNmceexchange, tcIcexexchangecode, tcBsecomexchange, tcNsecomexchange, tcBsecashexchange, tcNsecashexchange }
+                    .Where(c => !string.IsNullOrWhiteSpace(c)).ToList();
+                if (codes.Count > 0)
+                    toFoBodBalance = FoBodBalance("select *", codes, tdTransactiondate);
+            }
+            finally
+            {
+                GetArg[0].Set();
+                GetArg[1].Set();
+            }
+        }
+
+        /// <summary>
+        /// The run's calculation: hands the F&amp;O balance, the collected tables and the margin
+        /// file's tables (in that order in the list), each as XML with its schema, to the
+        /// database procedure FOCalculator, which works out the margins.
+        /// </summary>
+        private void FOCalculator(List<object> toData)
+        {
+            DataTable balance = (DataTable)toData[0];
+            DataSet collection = (DataSet)toData[1];
+            DataSet marginFile = (DataSet)toData[2];
+            var db = DAL.DBConnection.GetDatabase(CurrUserObj);
+            DbCommand cmd = db.GetStoredProcCommand("FOCalculator");
+            db.AddInParameter(cmd, "tcFobodbalance", DbType.String, Xml(w => balance.WriteXml(w, XmlWriteMode.WriteSchema)));
+            db.AddInParameter(cmd, "tcCollection", DbType.String, Xml(w => collection.WriteXml(w, XmlWriteMode.WriteSchema)));
+            db.AddInParameter(cmd, "tcMarginfile", DbType.String, Xml(w => marginFile.WriteXml(w, XmlWriteMode.WriteSchema)));
+            db.ExecuteNonQuery(cmd);
+        }
+
+        private static string Xml(Action<StringWriter> write)
+        {
+            using (StringWriter writer = new StringWriter())
+            {
+                write(writer);
+                return writer.ToString();
+            }
+        }
+
+        /// <summary>Releases a worker of the run once it has ended, logging the error it ended with, if any.</summary>
+        private void MySubAsyncCompletedHandler(object sender, RunWorkerCompletedEventArgs e)
+        {
+            if (e != null && e.Error != null)
+                bllBase.WriteLog("Span Binary Formatter :: globalposmargincalc", e.Error.Message, "Exceptions", true, true);
+            (sender as BackgroundWorker).Dispose();
         }
     }
 }

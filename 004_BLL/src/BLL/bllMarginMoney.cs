@@ -245,7 +245,7 @@ namespace BLL
             }
             bllBase.WriteLog("Span Binary Formatter :: globalposmargincalc", "Collecting  Non-Span Part 1 End     :" + DateTime.Now, "Exceptions", true, true);
 
-            vXmlFileName = string.Format("_FO_" + System.Guid.NewGuid().ToString() + ".xml", bllBase.getDownloadPath("", false));
+            vXmlFileName = string.Format("{0}_FO_" + System.Guid.NewGuid().ToString() + ".xml", bllBase.getDownloadPath("", false));
 
             
 

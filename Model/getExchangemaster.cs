@@ -56,5 +56,7 @@ namespace Model
         public string firmname { get; set; }
         public string FileDirectry { get; set; }
         public string MarginFile { get; set; }
+        public string TableName { get; set; }
+        public int TableIndex { get; set; }
     }
 }

@@ -17,7 +17,7 @@ namespace BLL
             string lcMessage = string.Empty;
             foreach (var lodata in lolist)
             {
-                lcfilename = new DAL.dalMarginMoney(CurrUserObj).getExchfilename(lodata.CODE, tdTransactiondate, tcFileType, tcBooktypecode, tcBankcode, tcBankfileformat, out lcMessage);
+                lcfilename = new DAL.dalMarginMoney(CurrUserObj).getExchfilename(lodata.CODE, tdTransactiondate, tcFileType, tcBooktypecode, tcBankcode, tcBankfileformat, out lcMessage, 0);
 
                 if (!string.IsNullOrEmpty(lcfilename))
                 {
@@ -40,7 +40,7 @@ namespace BLL
 
                 }
             }
-            return Common.Compression.Compressor.Execute(lolist, true, false);
+            return Compressor.Execute(lolist, true, false);
         }
     }
 }

@@ -144,7 +144,7 @@ namespace globalmarginreporting
                 "tcIcexexchange", tcIcexexchange, "tcNsecomexchange", tcNsecomexchange,
                 "tcBsecomexchange", tcBsecomexchange, "tcNsecashexchange", tcNsecashexchange,
                 "tcBsecashexchange", tcBsecashexchange, "tnSnapshotpeakcalc", tnSnapshotpeakcalc);
-            toTblMtmwithmargin = ldclasslibrary.Ld_Table(loResult, 1);
+            toTblMtmwithmargin = ldclasslibrary.Ld_Table(loResult, 1).Copy();
             return loResult.Tables[0];
         }
 
@@ -201,7 +201,7 @@ namespace globalmarginreporting
                 "tcBsecashexchange", tcBsecashexchange, "tcBsecashexchangefile", tcBsecashexchangefile,
                 "tnCommonfileformat", tnCommonfileformat, "tnMarginbasedpeak", tnMarginbasedpeak,
                 "tcNse12marginfile", tcNse12marginfile, "tnSnapshotpeakcalc", tnSnapshotpeakcalc);
-            toTblMtmrepsmod = ldclasslibrary.Ld_Table(loResult, 1);
+            toTblMtmrepsmod = ldclasslibrary.Ld_Table(loResult, 1).Copy();
             loMarginset = loResult;
             return loResult.Tables[0];
         }

@@ -24,7 +24,7 @@ namespace tranpluspos
             return loLdcommon.Ld_Procedure("getClientlisttable", new string[0], "tnAngleselection", tnAngleselection, "tcOrdercriteria", tcOrdercriteria,
                 "tcCashstring", tcCashstring, "tcFostring", tcFostring, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
                 "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcClientfilter", tcClientfilter, "tnPrintbouncedcontract", tnPrintbouncedcontract,
-                "tnOnlyfailure", tnOnlyfailure, "tcGroupcriteria", tcGroupcriteria, "tnMergedcontract", tnMergedcontract, "tdTransactiondate", tdTransactiondate).Tables[0];
+                "tnOnlyfailure", tnOnlyfailure, "tcGroupcriteria", tcGroupcriteria, "tnMergedcontract", tnMergedcontract, "tdTransactiondate", tdTransactiondate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -40,7 +40,7 @@ namespace tranpluspos
             return loLdcommon.Ld_Procedure("cashplusfonetoutstandingposition", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
                 "tcScripfilter", tcScripfilter, "tcCashhavingfilter", tcCashhavingfilter, "tcFohavingfilter", tcFohavingfilter, "tcCashtransactiontype", tcCashtransactiontype,
                 "tcFotransactiontype", tcFotransactiontype, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter,
-                "tcNotionalfilter", tcNotionalfilter, "tlIncludebf", tlIncludebf, "tlBrowsedata", tlBrowsedata, "tlOptionsatprevclose", tlOptionsatprevclose).Tables[0];
+                "tcNotionalfilter", tcNotionalfilter, "tlIncludebf", tlIncludebf, "tlBrowsedata", tlBrowsedata, "tlOptionsatprevclose", tlOptionsatprevclose).Tables[0].Copy();
         }
 
         /// <summary>
@@ -62,7 +62,7 @@ namespace tranpluspos
         /// </summary>
         public DataTable updatelottransaction(int tnAngleselection, ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate)
         {
-            return loLdcommon.Ld_Procedure("updatelottransaction", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0];
+            return loLdcommon.Ld_Procedure("updatelottransaction", new string[0], "tnAngleselection", tnAngleselection, "tdStartdate", tdStartdate, "tdEnddate", tdEnddate).Tables[0].Copy();
         }
 
         /// <summary>
@@ -74,7 +74,7 @@ namespace tranpluspos
         {
             return loLdcommon.Ld_Procedure("Contractdetails", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
                 "tcContractsettlementfilter", tcContractsettlementfilter, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode,
-                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter).Tables[0];
+                "tcStartclientname", tcStartclientname, "tcEndclientname", tcEndclientname, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter).Tables[0].Copy();
         }
 
         /// <summary>
@@ -89,7 +89,7 @@ namespace tranpluspos
                 "tcScripfilter", tcScripfilter, "tcCashhavingfilter", tcCashhavingfilter, "tcFohavingfilter", tcFohavingfilter, "tcCashtransactiontype", tcCashtransactiontype,
                 "tcFotransactiontype", tcFotransactiontype, "tcCashsettlementfilter", tcCashsettlementfilter, "tcFosettlementfilter", tcFosettlementfilter,
                 "tnStockexchangecode", tnStockexchangecode, "tcStartclientcode", tcStartclientcode, "tcEndclientcode", tcEndclientcode, "tcStartclientname", tcStartclientname,
-                "tcEndclientname", tcEndclientname, "tlStellar", tlStellar).Tables[0];
+                "tcEndclientname", tcEndclientname, "tlStellar", tlStellar).Tables[0].Copy();
         }
 
         /// <summary>
@@ -111,7 +111,8 @@ namespace tranpluspos
         /// <summary>
         /// The F&amp;O close-out of the clients' open positions on the close-out date (by client,
         /// scrip and having filters) in the exchange, book type and settlement given, written
-        /// to a file in tcFilepath. Returns the close-out.
+        /// to a file in tcFilepath. Returns the close-out (tblFocloseTbl1) and the file's full name
+        /// (FileNames.FilePath).
         /// </summary>
         public DataSet focloseout(int tnAngleselection, string tcClientfilter, string tcScripfilter, DateTime tdCloseoutdate, string tcFohavingfilter, string tcExchangecode,
             string tcBooktypecode, int tnSettlement, string tcFilepath, ldclasslibrary loLdcommon, int tnSeperatefile, string tcExchangeoperation)
@@ -119,8 +120,14 @@ namespace tranpluspos
             DataSet loDataset = loLdcommon.Ld_Procedure("focloseout", new string[0], "tnAngleselection", tnAngleselection, "tcClientfilter", tcClientfilter,
                 "tcScripfilter", tcScripfilter, "tdCloseoutdate", tdCloseoutdate, "tcFohavingfilter", tcFohavingfilter, "tcExchangecode", tcExchangecode,
                 "tcBooktypecode", tcBooktypecode, "tnSettlement", tnSettlement, "tnSeperatefile", tnSeperatefile, "tcExchangeoperation", tcExchangeoperation);
-            if (loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone || oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Focloseout_" + tdCloseoutdate.ToString("ddMMyyyy") + ".txt", ",") == null)
+            string lcFile = loLdcommon.gcErrormessage != ldclasslibrary.gcProcedureDone ? null : oraprocedure.Writefile(loLdcommon, loDataset.Tables[0], tcFilepath, "Focloseout_" + tdCloseoutdate.ToString("ddMMyyyy") + ".txt", ",");
+            if (lcFile == null)
                 return null;
+            // The close-out under the name the import screen reads it by, and the file written.
+            loDataset.Tables[0].TableName = "tblFocloseTbl1";
+            DataTable loFiles = loDataset.Tables.Add("FileNames");
+            loFiles.Columns.Add("FilePath");
+            loFiles.Rows.Add(lcFile);
             return loDataset;
         }
 

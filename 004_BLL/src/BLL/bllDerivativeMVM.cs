@@ -198,8 +198,8 @@ namespace BLL
                 Model.GetDerivativeMVM obj = new Model.GetDerivativeMVM();
                 getDerivativeMVMCollection = pDataTable.Rows.Cast<DataRow>().Select(c => new GetDerivativeMVM
                 {
-                    SecurityCode = bllBase.String(c[getDerivativeMVM.ColumnNames.SecurityCode], true),
-                    SecurityName = bllBase.String(c[getDerivativeMVM.ColumnNames.SecurityName], true)
+                    SecurityCode = bllBase.String(c["scripcode"], true),
+                    SecurityName = bllBase.String(c["sc_name"], true)
                 }).ToList();
 
             }

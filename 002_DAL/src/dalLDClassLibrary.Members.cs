@@ -219,7 +219,7 @@ namespace DAL
                 c4c6654ee609396e2b18ba649fc1f5a48 = cb4c2e49d99991bd941af79c0ce3d649d.gcErrormessage;
                 if (ErrorHelper.HasError(c4c6654ee609396e2b18ba649fc1f5a48))
                     throw new Exception(c4c6654ee609396e2b18ba649fc1f5a48);
-                return loResult.Tables.Count > 0 ? loResult.Tables[0] : new DataTable();
+                return loResult.Tables.Count > 0 ? loResult.Tables[0].Copy() : new DataTable();
             }
             finally
             {

@@ -122,8 +122,8 @@ namespace BLL //20/12/2024.
                 List = (from rw in vDataTable.Rows.Cast<System.Data.DataRow>()
                         select new GetProductMaster
                         {
-                            NPRODUCTCODE = bllBase.Int32(rw["NPRODUCTCODE"]),
-                            CPRODUCTDESCRIPTION = bllBase.String(rw["CPRODUCTDESCRIPTION"], true),
+                            NPRODUCTCODE = bllBase.Int32(rw["prfi_product"]),
+                            CPRODUCTDESCRIPTION = bllBase.String(rw["prfi_descript"], true),
                         }).ToList();
             }
             finally
@@ -140,8 +140,8 @@ namespace BLL //20/12/2024.
                 List = (from rw in vDataTable.Rows.Cast<System.Data.DataRow>()
                         select new GetBranchMaster
                         {
-                            BRANCHCODE = bllBase.String(rw["BRANCHCODE"], true),
-                            BRANCHNAME = bllBase.String(rw["BRANCHNAME"], true),
+                            BRANCHCODE = bllBase.String(rw["msbr_branchcode"], true),
+                            BRANCHNAME = bllBase.String(rw["msbr_name"], true),
                         }).ToList();
             }
             finally

@@ -44,11 +44,11 @@ namespace BLL
             try
             {
                 // Empty input yields an empty list, not null, because the query always runs before
-                // return; a missing DateCategory column throws.
+                // return; a missing Description column throws.
                 varlist = (from DataRow dr in dt.Rows
                            select new DataCategory()
                            {
-                               STR1 = bllBase.String(dr["DateCategory"])
+                               STR1 = bllBase.String(dr["Description"])
                            }).ToList();
             }
             finally

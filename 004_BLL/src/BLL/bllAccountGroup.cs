@@ -122,7 +122,7 @@ namespace BLL
                 stResponse = (from x in dt.AsEnumerable()
                               select new getAccountGroup
                               {
-                                  MainLevelGroupType = String(x["MainLevelGroupType"]),
+                                  MainLevelGroupType = String(x["VALUE"]),
                               }).ToList<getAccountGroup>();
             }
             finally { }
@@ -141,7 +141,7 @@ namespace BLL
                 stResponse = (from x in dt.AsEnumerable()
                               select new getAccountGroup
                               {
-                                  SecondLevelGroupType = String(x["ActGroupName"]),
+                                  SecondLevelGroupType = String(x["DISPLAY"]),
                               }).ToList<getAccountGroup>();
             }
             finally { }

@@ -133,7 +133,7 @@ namespace BLL
             dt = new dalLDClassLibrary(CurrUserObj).getSettlementmaster(tnDatasessionid, tnAngleselection, tcExchangecode, tcBooktypecode, tnSettlement, tdTransactiondate, true);
             DataSet dsCommodity = new DALManualTransEntryMTC(CurrUserObj).getCommodity();
             if (dsCommodity.Tables[0] != null && dsCommodity.Tables[0].Rows.Count > 0)
-                nCommodity = Convert.ToInt16(dsCommodity.Tables[0].Rows[0]["ncommodity"]);
+                nCommodity = Convert.ToInt16(dsCommodity.Tables[0].Rows[0]["commoditycode"]);
 
             return Compressor.Execute<List<BillDataGenerationEntity>>(bllBillDataGeneration.FillSettlementData(dt));
         }

@@ -124,10 +124,10 @@ namespace BLL
             resultAddress = (from DataRow dr in dt.Rows
                              select new ModCorporateELTALIODealer()
                              {
-                                 ELTALIODealerCode = bllBase.String(dr["ELTALIODealerCode"], true),
-                                 ELTALIOCurrDealerCode = bllBase.String(dr["ELTALIODealerCode"], true),
-                                 DealerCode = bllBase.String(dr["ELTALIODealerCode"], true),
-                                 CURRDealerCode = bllBase.String(dr["ELTALIODealerCode"], true),
+                                 ELTALIODealerCode = bllBase.String(dr["ccodeonclt"], true),
+                                 ELTALIOCurrDealerCode = bllBase.String(dr["ccodeonclt"], true),
+                                 DealerCode = bllBase.String(dr["ccodeonclt"], true),
+                                 CURRDealerCode = bllBase.String(dr["ccodeonclt"], true),
                              }).ToList();
             return resultAddress;
         }

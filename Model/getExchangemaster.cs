@@ -37,6 +37,9 @@ namespace Model
         public string Website { get; set; }
         public string About { get; set; }
         public string EXCHANGE { get; set; }
+        // The finance screen's weekly pieces read the exchange under this name; it is the EXCHANGE the built fillers set.
+        public string Exchange { get => EXCHANGE; set => EXCHANGE = value; }
+        public string SEBINO { get; set; }
         public int TotalRows { get; set; }
         public int RTEtcode { get; set; }
         public string RTEtname { get; set; }

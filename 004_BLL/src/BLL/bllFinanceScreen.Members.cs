@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 
@@ -34,6 +35,39 @@ namespace BLL
             public List<string> ColumnNames;
 
             public List<string> RowKeys;
+        }
+
+        // Its value is not in the source and was written for this build: the client segments'
+        // column BuildVoucherFiles sorts them by first, ClientCode as Model.ClientSegmentSC names it.
+        private const string tcBranchDPIDColumn = "ClientCode";
+
+        // The digital statement files of the weekly ledger (bllFinanceScreen.7.cs), which the data
+        // layer writes in chunks under the download folder and names.
+        public List<string> Financedigitalclifilter(DateTime tdStartDate, DateTime tdEndDate, string tcClientCode, string tcClientcodefilter, string FileName, int tnPrintonlybounced, int tnPrintonlyFailures, DateTime tdTransactiondate, int tnIgnoreeconfirm, int chunksize, string lcDownloadDir, int tnIncludeinstitution, int tnImportedfile, string tcImportedfile)
+        {
+            financeScreenDal = new DAL.dalFinanceScreen(CurrUserObj);
+            try
+            {
+                return financeScreenDal.Financedigitalclifilter(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, FileName, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, chunksize, lcDownloadDir, tnIncludeinstitution, tnImportedfile, tcImportedfile);
+            }
+            finally
+            {
+                DisposeDataAccess();
+            }
+        }
+
+        // The background write of WriteDataSetInBackground (bllFinanceScreen.7.cs): the data set
+        // and the file it goes to, written with its schema.
+        private sealed class DataSetWriteState
+        {
+            public DataSet DataSet;
+
+            public string FilePath;
+
+            public void WriteSchemaToFile(object state)
+            {
+                DataSet.WriteXml(FilePath, XmlWriteMode.WriteSchema);
+            }
         }
     }
 }

@@ -547,11 +547,13 @@ namespace DAL
                     if (ErrorHelper.HasError(retstring) && !retstring.Contains("NO DATA FOUND"))
                         throw new Exception(retstring);
 
-                    dtResult.Tables.Add(dtDigitaldetails);
-                    dtResult.Tables.Add(clLedger);
-                    dtResult.Tables.Add(clStock);
-                    dtResult.Tables.Add(dsGetView.Tables[0].Copy());
-                    dtResult.Tables.Add(dsGetView.Tables[1].Copy());
+                    // The procedures' tables come back under the same default names; the set
+                    // names them afresh, as its callers read them by position.
+                    foreach (DataTable loTable in new[] { dtDigitaldetails, clLedger, clStock, dsGetView.Tables[0].Copy(), dsGetView.Tables[1].Copy() })
+                    {
+                        loTable.TableName = "";
+                        dtResult.Tables.Add(loTable);
+                    }
 
                     dsGetView = new DataSet();
                     dsGetView = dtResult;

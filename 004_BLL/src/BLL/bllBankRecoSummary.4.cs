@@ -15,7 +15,6 @@ namespace BLL
 {
     public partial class bllBankRecoSummary : BllDisposable
     {
-        private modUser CurrUserObj { get; set; }
 
         private clsZipFile BuildBankRecoZip(DataSet RawData43A, ModBankSumParamSC filterObj, string FrimNumberConUnit)
         {

@@ -34,3 +34,56 @@ namespace BLL
         }
     }
 }
+
+namespace BLL
+{
+    // The states and workers of the reconciliation summary's exports that no piece declares, written
+    // for this build from their users (getBankrecoSummaryDetails, BuildBankRecoZip and the workers of
+    // bllBankRecoSummary.21.cs and .22.cs): the fields those read and set.
+    public partial class bllBankRecoSummary
+    {
+        /// <summary>The request, the screen and the file names that travel to the export workers.</summary>
+        private sealed class ExportContext
+        {
+            public Model.ModBankSumParamSC Parameters;
+            public bllBankRecoSummary Owner;
+            public string FirstValue;
+            public string SecondValue;
+        }
+
+        /// <summary>The context and the loaded data set the load steps read.</summary>
+        private sealed class LoadContext
+        {
+            public ExportContext Context;
+            public System.Data.DataSet Data;
+        }
+
+        private sealed partial class ChunkedExportWorker
+        {
+            public LoadContext Context;
+            public System.Collections.Generic.List<Model.CommonSegregationallocation> Allocations, PreviousAllocations, PledgeAllocations,
+                CashCollateralAllocations, BufferedRows, SortedRows, FilteredRows, MergedAllocations, ExtraAllocations, ExportRows;
+            public System.Collections.Generic.List<Model.CommSegAllDash> DashRows;
+            public System.Collections.Generic.List<Model.modSumledbrkup> SummaryBreakups;
+            public System.Collections.Generic.List<Model.modEnhancedcr> EnhancedRecords;
+            public string FileName;
+            public Model.clsZipFile ZipArchive;
+            public string AllocationXmlPath;
+            public string MergedXmlPath;
+            public System.ComponentModel.DoWorkEventHandler DoWorkHandler;
+        }
+
+        /// <summary>The data set BuildBankRecoZip exports and the name it is saved under.</summary>
+        private sealed class ExportState
+        {
+            public System.Data.DataSet SourceData;
+            public string FileName;
+
+            /// <summary>Saves the data set, with its schema, as FileName.xml in the download folder.</summary>
+            internal void WriteXml(object state)
+            {
+                XmlFileWriter.DataSetToXml(SourceData, FileName);
+            }
+        }
+    }
+}

@@ -1,11 +1,13 @@
+using System;
 using System.Linq;
 using BLL;
+using Model;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The bank reconciliation summary's setup look-ups: the member code its export files are named after.</summary>
+    /// <summary>The bank reconciliation summary's setup look-ups: the member code its export files are named after, and the financial years and products it offers.</summary>
     [Collection("OracleStandIn")]
     public class BankRecoSummaryTests
     {
@@ -21,6 +23,21 @@ namespace AldeRia.Tests
 
             Assert.Equal("4521", code);
             Assert.EndsWith(" and parameter = 'Bank''Code'", OracleStandIn.Runs.Last().CommandText);
+        }
+
+        // The firm's financial years come back first, their dates read from the list; only the
+        // "LDBC" option reads products, so any other packs an empty product list second.
+        [Fact]
+        public void FinancialYearsComeFirstAndProductsOnlyForLdbc()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FRMPARTY", Given.Table(new[] { "FromDate", "ToDate" }, new object[] { "2026-04-01", "2027-03-31" }));
+
+            clsZipFile zip = new bllBankRecoSummary(Given.User()).getPreFinancialYear("NSE");
+
+            GetSetupParameters year = Given.Unpack<GetSetupParameters>(zip, 0).Single();
+            Assert.Equal(new DateTime(2027, 3, 31), year.ToDate);
+            Assert.Empty(Given.Unpack<ProductMaster>(zip, 1));
         }
     }
 }

@@ -153,7 +153,7 @@ namespace BLL
                     // AsOrdered keeps the output in the same order as the rows even though mapping
                     // runs in parallel. Each mapper must not depend on shared mutable state.
                     lstsegment = (from s in t.Rows.AsParallel().AsOrdered().Cast<DataRow>()
-                                  select MapSegregationAllocation(s)).ToList();
+                                  select RowMappers.Instance.MapSegregationAllocation(s)).ToList();
                 }
             }
 
@@ -173,7 +173,7 @@ namespace BLL
                 if (t.TableName == Reports.StringTable.Get(444314))
                 {
                     lstsegment = (from s in t.Rows.AsParallel().AsOrdered().Cast<DataRow>()
-                                  select MapFullAllocation(s)).ToList();
+                                  select RowMappers.Instance.MapFullAllocation(s)).ToList();
                 }
             }
 
@@ -189,7 +189,7 @@ namespace BLL
                 if (t.TableName == Reports.StringTable.Get(445803))
                 {
                     lstsegment = (from s in t.Rows.AsParallel().AsOrdered().Cast<DataRow>()
-                                  select MapCashAllocation(s)).ToList();
+                                  select RowMappers.Instance.MapCashAllocation(s)).ToList();
                 }
             }
 
@@ -205,7 +205,7 @@ namespace BLL
                 if (t.TableName == Reports.StringTable.Get(446866))
                 {
                     lstsegment = (from s in t.Rows.AsParallel().AsOrdered().Cast<DataRow>()
-                                  select MapMarginAllocation(s)).ToList();
+                                  select RowMappers.Instance.MapMarginAllocation(s)).ToList();
                 }
             }
 
@@ -221,7 +221,7 @@ namespace BLL
                 if (t.TableName == Reports.StringTable.Get(447726))
                 {
                     lstsegment = (from s in t.Rows.AsParallel().AsOrdered().Cast<DataRow>()
-                                  select MapTodayAllocation(s)).ToList();
+                                  select RowMappers.Instance.MapTodayAllocation(s)).ToList();
                 }
             }
 
@@ -237,7 +237,7 @@ namespace BLL
                 if (t.TableName == Reports.StringTable.Get(448494))
                 {
                     lstsegment = (from s in t.Rows.AsParallel().AsOrdered().Cast<DataRow>()
-                                  select MapPrefAllocation(s)).ToList();
+                                  select RowMappers.Instance.MapPrefAllocation(s)).ToList();
                 }
             }
 

@@ -87,3 +87,34 @@ namespace BLL
         }
     }
 }
+
+namespace BLL
+{
+    // The row mappers of the segregation lists (bllBankRecoSummary.11.cs) that no piece holds, written
+    // for this build from their callers: each fills its record from the columns named after its
+    // properties, as CommonMethods.ColToList reads a table.
+    public partial class bllBankRecoSummary
+    {
+        private Model.CommonSegregationallocation MapSegregationAllocation2(System.Data.DataRow row) => MapByName<Model.CommonSegregationallocation>(row);
+        private Model.CommSegAllDash MapAllDashboard(System.Data.DataRow row) => MapByName<Model.CommSegAllDash>(row);
+        private Model.CommonSegregationallocation MapAllocation(System.Data.DataRow row) => MapByName<Model.CommonSegregationallocation>(row);
+        private Model.CommonSegregationallocation MapClientAllocation(System.Data.DataRow row) => MapByName<Model.CommonSegregationallocation>(row);
+        private Model.CommonSegregationallocation MapClientDetail(System.Data.DataRow row) => MapByName<Model.CommonSegregationallocation>(row);
+        private Model.modSumledbrkup MapLedgerSummary(System.Data.DataRow row) => MapByName<Model.modSumledbrkup>(row);
+        private Model.modEnhancedcr MapEnhancedCr(System.Data.DataRow row) => MapByName<Model.modEnhancedcr>(row);
+        private Model.modKSdatamigrate MapDataMigrate(System.Data.DataRow row) => MapByName<Model.modKSdatamigrate>(row);
+
+        private static T MapByName<T>(System.Data.DataRow row) where T : new()
+        {
+            T item = new T();
+            foreach (System.Reflection.PropertyInfo prop in typeof(T).GetProperties())
+            {
+                if (!prop.CanWrite || !row.Table.Columns.Contains(prop.Name) || row[prop.Name] == DBNull.Value)
+                    continue;
+                Type type = Nullable.GetUnderlyingType(prop.PropertyType) ?? prop.PropertyType;
+                prop.SetValue(item, Convert.ChangeType(row[prop.Name], type));
+            }
+            return item;
+        }
+    }
+}

@@ -2,5 +2,7 @@ namespace Model
 {
     public class ExchangeMember
     {
+        public string ExchProvider { get; set; }
+        public string tcMemberId { get; set; }
     }
 }

@@ -278,5 +278,41 @@ namespace Inspection
                 "tcProductfilter", tcProductfilter);
             return loResult.Tables[0].Copy();
         }
+            /// <summary>The holding of one day in the form DAL's beneficiary holding calls it (with the remisier, single-pro and depository choices).</summary>
+        public DataTable benholding(ldclasslibrary loLdcommon, DateTime tdTransactiondate, int tnPledgetminus1, string tcExchangeOperation,
+            int tnIncludeOwnPoaccount, int tnNewformat, string tcExchangecode, DateTime tdEnddate, int tnIgnoreRemissier,
+            int tnSingleproaccount, int tnIncludeCdsl, int tnIncludensdl)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("benholding", new string[0], "tdTransactiondate", tdTransactiondate,
+                "tnPledgetminus1", tnPledgetminus1, "tcExchangeOperation", tcExchangeOperation, "tnIncludeOwnPoaccount", tnIncludeOwnPoaccount,
+                "tnNewformat", tnNewformat, "tcExchangecode", tcExchangecode, "tdEnddate", tdEnddate, "tnIgnoreRemissier", tnIgnoreRemissier,
+                "tnSingleproaccount", tnSingleproaccount, "tnIncludeCdsl", tnIncludeCdsl, "tnIncludensdl", tnIncludensdl);
+            return loResult.Tables[0].Copy();
+        }
+
+        /// <summary>The zero holding of one day in the form DAL's beneficiary holding calls it (with the remisier choice).</summary>
+        public DataTable benholdingzero(ldclasslibrary loLdcommon, DateTime tdTransactiondate, int tnPledgetminus1, string tcExchangeOperation,
+            int tnIncludeOwnPoaccount, int tnIgnoreRemissier)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("benholdingzero", new string[0], "tdTransactiondate", tdTransactiondate,
+                "tnPledgetminus1", tnPledgetminus1, "tcExchangeOperation", tcExchangeOperation, "tnIncludeOwnPoaccount", tnIncludeOwnPoaccount,
+                "tnIgnoreRemissier", tnIgnoreRemissier);
+            return loResult.Tables[0].Copy();
+        }
+
+        /// <summary>The holding file export in the form DAL's beneficiary holding calls it (it also names the clearing export file).</summary>
+        public string benfileexport(ldclasslibrary loLdcommon, string tcFilepath, string tcXmlfilename, DateTime tdTransactiondate,
+            out string tcExportfile, string tcOperation, string tcExchangecode, ldclasslibrary loAldeRia, int tnOldformat,
+            out string tcCmExportFile, out string tcClearExportfile)
+        {
+            DataSet loResult = loLdcommon.Ld_Procedure("benfileexport", new string[] { "tcExportfile", "tcCmExportFile", "tcClearExportfile" },
+                "tcFilepath", tcFilepath, "tcXmlfilename", tcXmlfilename, "tdTransactiondate", tdTransactiondate, "tcExportfile", null,
+                "tcOperation", tcOperation, "tcExchangecode", tcExchangecode, "tnOldformat", tnOldformat, "tcCmExportFile", null,
+                "tcClearExportfile", null);
+            tcExportfile = ldclasslibrary.Ld_Output<string>(loResult, "tcExportfile");
+            tcCmExportFile = ldclasslibrary.Ld_Output<string>(loResult, "tcCmExportFile");
+            tcClearExportfile = ldclasslibrary.Ld_Output<string>(loResult, "tcClearExportfile");
+            return ldclasslibrary.Ld_Firstvalue(loResult);
+        }
     }
 }

@@ -11,6 +11,7 @@ using System.Net.WebSockets;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Security.Cryptography.X509Certificates;
+using Model;
 
 namespace BLL
 {

@@ -98,12 +98,9 @@ namespace BLL
 
         private static List<GetBenMaster> ToBenMasterList(System.Data.DataTable benMasterTable)
         {
-            BenMasterRowMapper mapper = new BenMasterRowMapper();
-            mapper.BenMasterTable = benMasterTable;
-
-            // The mapper is given the table first and then converts each row in table order, so
-            // the returned list keeps the query's ordering.
-            return mapper.BenMasterTable.Rows.Cast<System.Data.DataRow>().Select(r => mapper.ToBenMaster(r)).ToList();
+            // The beneficiary master's mapper converts each row in table order, so the returned
+            // list keeps the query's ordering.
+            return bllCommon.FillGetBenMasterSC(benMasterTable);
         }
 
         public clsZipFile GetMasterDetails(string selectionCriteria, string vOptionName = "")

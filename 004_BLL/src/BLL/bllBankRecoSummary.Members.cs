@@ -1,38 +1,88 @@
-// getSeqNo of bllBankRecoSummary.8.cs, copied unchanged: that piece stays out (bllBeneficiaryHolding's
-// getToken, callasync and test_2, and TableToText, which no file holds) and bllPOAPayin calls only this
-// member. When that piece comes in, getSeqNo goes. ResponseStatus of bllBankRecoSummary.10.cs, copied
-// unchanged: that piece stays out and bllBeneficiaryHolding.SendPostRequest calls only this member of it;
-// when that piece comes in, ResponseStatus goes.
+// FormatCell and TableToText of bllBankRecoSummary.11.cs, copied unchanged: that piece stays out (row
+// mappers no piece holds) and bllBankRecoSummary.8 calls only these members of it; when that piece comes
+// in, they go. ResponseStatus of bllBankRecoSummary.10.cs, copied unchanged: that piece stays out and
+// bllBeneficiaryHolding.SendPostRequest calls only this member of it; when that piece comes in, it goes.
 using System;
+using System.Data;
+using System.Text;
 
 namespace BLL
 {
     public partial class bllBankRecoSummary
     {
-        public int getSeqNo(string FileName = "SegAlloc")
+        /// <summary>
+        /// Builds one attribute fragment: a leading quote, then name, equals sign and the value
+        /// wrapped in addString, then a trailing space. For example ("HH", "10", "\"") gives
+        /// "HH="10.30" with a quote in front and a space at the end.
+        /// </summary>
+        string FormatCell(string strXMLColumn, string strTBCol, string addString)
         {
-            int mySeqNo = 1;
-            string f = @"{0}seqno{1}.txt".Replace("seqno", FileName);
-            string d = AppDomain.CurrentDomain.BaseDirectory;
-            string strPath = ""; System.DateTime d1 = DateTime.Now;
-            strPath = string.Format(f, d, d1.ToString("yyyyMMdd"));
-            if (System.IO.File.Exists(strPath))
-            {
-                string strText = System.IO.File.ReadAllText(strPath);
-                if (!string.IsNullOrWhiteSpace(strText))
-                {
-                    // If the text is not a number, TryParse leaves 0, so the counter restarts at
-                    // 1. A file holding only whitespace is never updated, and 1 is returned each
-                    // time.
-                    bool b = int.TryParse(strText, out mySeqNo);
-                    mySeqNo += 1;
-                    System.IO.File.WriteAllText(strPath, mySeqNo.ToString());
-                }
+            // Only the HH column has its value rewritten. "10" becomes "10.30", "2.30" and "3.00"
+            // stay as they are, and any other value, including empty, becomes the literal text
+            // "HH".
+            if (strXMLColumn == "HH") {
+                if (strTBCol == "10") strTBCol = "10.30";
+                else if(strTBCol == "2.30") strTBCol = "2.30";
+                else if(strTBCol == "3.00") strTBCol = "3.00";
+                else strTBCol = "HH";
+            
             }
-            else
-                System.IO.File.WriteAllText(strPath, mySeqNo.ToString());
 
-            return mySeqNo;
+            return @"""" + strXMLColumn + "=" + addString + strTBCol + addString + " ";
+        }
+
+        /// <summary>
+        /// Returns null when the table has no rows, so callers must handle null as well as text.
+        /// Rows come out in table order and columns in column order.
+        /// </summary>
+        string TableToText(DataTable dt)
+        {
+            DataSet ds = new DataSet();
+            // Merging copies the table into a fresh DataSet, so ds.Tables[0] below refers to that
+            // copy.
+            ds.Merge(dt);
+            StringBuilder builder = new StringBuilder();
+            if (ds != null && ds.Tables[0].Rows.Count > 0)
+            {
+                builder.Append(@"<Tables2>
+                                                    <Table ");
+                for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
+                {
+                    StringBuilder builder2 = builder.Append("<Table ");
+                    for (int j = 0; j < ds.Tables[0].Columns.Count; j++)
+                    {
+                        string addString = "";
+                        addString = @"""";
+                        // Every column except the last goes through FormatCell, which adds the
+                        // trailing space and applies the HH rewrite.
+                        if (j < ds.Tables[0].Columns.Count - 1)
+                        {
+                            StringBuilder builder3 = builder.Append(FormatCell(ds.Tables[0].Columns[j].ColumnName.ToString().Trim(), ds.Tables[0].Rows[i][j].ToString().Trim(), addString));
+                        }
+                        else if (j == ds.Tables[0].Columns.Count - 1)
+                        {
+                            // The last column is written inline, with no trailing space and no HH
+                            // rewrite, so that the closing "></Table>" sits directly after its
+                            // quote.
+                            builder.Append(@"""" + ds.Tables[0].Columns[j].ColumnName.ToString().Trim() + "=" + addString + ds.Tables[0].Rows[i][j].ToString().Trim() + addString);
+                        }
+                    }
+                    // Rows are joined by "></Table><Table ". Only the final row gets just
+                    // "></Table>" before the closing "</Tables2>".
+                    if (i == ds.Tables[0].Rows.Count - 1)
+                    {
+                        builder.Append("></Table>");
+                    }
+                    else
+                    {
+                        builder.Append("></Table><Table ");
+                    }
+
+                }
+                StringBuilder builder4 = builder.Append(@"</Tables2>");
+                return builder.ToString();
+            }
+            return null;
         }
     
 

@@ -51,5 +51,25 @@ namespace AldeRia.Tests
             Assert.Contains("10000001 Asha Rao", text);
             Assert.Contains("Infosys", text);
         }
+
+        // The holding account fetches each day's holdings and writes the day's zero holdings stamped with their day.
+        [Fact]
+        public void HoldingAccountWritesEachDaysHolding()
+        {
+            Given.Prepare();
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "site");
+            Directory.CreateDirectory(Path.Combine(site, "bin"));
+            foreach (string dll in new[] { "BMExe.dll", "BMExeX64.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(site, "bin", dll), true);
+            AppDomain.CurrentDomain.SetData(".appPath", site + Path.DirectorySeparatorChar);
+            OracleStandIn.Load("benholding", Given.Table(new[] { "ISIN", "QTY" }, new object[] { "INE009A01021", 40m }));
+            OracleStandIn.Load("benholdingzero", Given.Table(new[] { "ISIN", "QTY" }, new object[] { "INE467B01029", 0m }));
+
+            new bllBeneficiaryHolding(Given.User()).getbenaccount(new DateTime(2026, 12, 1), new DateTime(2026, 12, 1), 0, "C", 0, "benacc", 1, "NSE", new DateTime(2026, 12, 1), 0, 0, 1, 1);
+
+            string text = File.ReadAllText(bllBase.getDownloadPath() + "Beneficiaryholdtbenacc.xml");
+            Assert.Contains("<ISIN>INE467B01029</ISIN>", text);
+            Assert.Contains("<clientdate>01122026</clientdate>", text);
+        }
     }
 }

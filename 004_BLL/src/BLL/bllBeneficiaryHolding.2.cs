@@ -46,6 +46,12 @@ namespace BLL
                     listOftd.Add(new DataTable());
                     listOfxmltd.Add(new DataTable());
                 }
+
+                // Each day's task fetches that day's holding and zero-holding tables into its own slot.
+                HoldingFetchState fetch = new HoldingFetchState { Owner = this, Dates = dtList, HoldingResults = listOftd, ZeroResults = listOfxmltd,
+                    FirstCode = tnPledgetminus1, FirstName = tcExchangeOperation, SecondCode = tnIncludeOwnPoaccount, SecondName = lcFileName,
+                    ThirdCode = tnNewFormat, ThirdName = tcExchangecode, EffectiveDate = tcEndDate, FirstFlag = tnIgnoreRemissier,
+                    SecondFlag = tnSingleproaccount, ThirdFlag = tnIncludeCdsl, FourthFlag = tnIncludensdl };
                 
                 for (int i = 0; i < noOfDays + 1; i++)
                 {
@@ -63,6 +69,7 @@ namespace BLL
                                 // The state arrives boxed as object and is unboxed back to the int
                                 // index passed in above.
                                 int nocal = (int)state;
+                                fetch.FetchHoldingData(state);
                             }
                             catch (Exception ex)
                             {

@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The beneficiary holding screen: the stock ageing list and the holding's printed report.</summary>
+    /// <summary>The beneficiary holding screen: the stock ageing list, the holding's printed report and the holding account's day files.</summary>
     [Collection("OracleStandIn")]
     public class BeneficiaryHoldingTests
     {

@@ -72,7 +72,7 @@ namespace DAL
                     tcExchOperation = getExchOperation(tcExch);
 
                     scripbookactivation.scripbookactive lmfsontime = new scripbookactivation.scripbookactive();
-                    lcErrorMessage = lmfsontime.exbooktypeforscrips(@lcDBfilepath + tcFilename, tcExch, tcExchOperation, tnCorporateaction, objcommon, ref odt_tbltemp_Ex_Scrip);
+                    lcErrorMessage = lmfsontime.exbooktypeforscrips(@lcDBfilepath + tcFilename, tcExch, tcExchOperation, tnCorporateaction, objcommon, out odt_tbltemp_Ex_Scrip);
                     lmfsontime.Dispose();
                     lmfsontime = null;
 

@@ -49,7 +49,7 @@ namespace BLL
             try
             {
                 lcErrorMeassge = new DAL.dalNSEBooktypetransfer(CurrUserObj).updateNsebooktype(tcFilename, tcExch, tcExchOperation, tnCorporateaction, OptionName, tcBooktype, dtTrans,
-                        ref ldtData, dirPath, lcXmlInstr, ref ldtResdata, ref ltdFoexFormatData, 0, 0);
+                        out ldtData, dirPath, lcXmlInstr, out ldtResdata, out ltdFoexFormatData, 0, 0);
             }
             catch (Exception ex)
             {
@@ -75,7 +75,7 @@ namespace BLL
             if (OptionName == "CKYCCitibank")
             {
                 lcXmlInstr = new DAL.dalNSEBooktypetransfer(CurrUserObj).updateNsebooktype(tcFilename, tcExch, tcExchOperation, tnCorporateaction, OptionName, tcBooktype, dtTrans,
-                    ref ldtData, dirPath, tcSegment, ref ldtResdata, ref ltdFoexFormatData, 0, 0);
+                    out ldtData, dirPath, tcSegment, out ldtResdata, out ltdFoexFormatData, 0, 0);
             }
             else
             {
@@ -140,7 +140,7 @@ namespace BLL
                 }
                 else
                     lcXmlInstr = new DAL.dalNSEBooktypetransfer(CurrUserObj).updateNsebooktype(tcFilename, tcExch, tcExchOperation, tnCorporateaction, OptionName, tcBooktype, dtTrans,
-                        ref ldtData, dirPath, tcSegment, ref ldtResdata, ref ltdFoexFormatData, tnCommonEpi, tnslbmfile);
+                        out ldtData, dirPath, tcSegment, out ldtResdata, out ltdFoexFormatData, tnCommonEpi, tnslbmfile);
 
                 #region NSELarge Exchange file filling
 

@@ -144,22 +144,22 @@ namespace BLL
                         // Table and StatusMessage are single fields on the shared state object, so
                         // each call overwrites whatever an earlier call stored there.
                         Context.Table = lcDal.getNSEExchangePanStatus(Path.GetFileName(FilePaths[id]), id, DirPath, out Context.StatusMessage);
-                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRowsAlternate(Context.Table), 100000);
+                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRows(Context.Table), 100000);
                     }
                     else if (id <= 13)
                     {
                         Context.Table = lcDal.getBSEExchangePanStatus(Path.GetFileName(FilePaths[id]), "", id, bllCommon.filedirectory(Context.Owner.CurrUserObj), out Context.StatusMessage);
-                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRowsOrdered(Context.Table), 100000);
+                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRows(Context.Table), 100000);
                     }
                     else if (id == 14)
                     {
                         Context.Table = lcDal.getMCXExchangePanStatus(Context.Selection.lcFileMCX, bllCommon.filedirectory(Context.Owner.CurrUserObj), out Context.StatusMessage);
-                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRowsWithContext(Context.Table), 100000);
+                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRows(Context.Table), 100000);
                     }
                     else
                     {
                         Context.Table = lcDal.getNCDXExchangePanStatus(Context.Selection.lcFileNCDX, bllCommon.filedirectory(Context.Owner.CurrUserObj), out Context.StatusMessage);
-                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRowsWithContextCopy(Context.Table), 100000);
+                        lc = Compressor.SplitIntoChunks<modCitiBanPankSC>(Context.Owner.ParseCitiBanPankRows(Context.Table), 100000);
                     }
                     // The parsed rows are split into chunks of 100000, so 250000 rows become three
                     // chunks (100000, 100000, 50000) before serialization. The result is stored in

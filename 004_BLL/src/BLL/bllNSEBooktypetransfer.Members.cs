@@ -81,6 +81,55 @@ namespace BLL
                     }).ToList();
         }
 
+        /// <summary>
+        /// The exchange's PAN status rows, one record a row: the depository instruction columns,
+        /// each from the column of its own name (as the other version's mapper names them).
+        /// </summary>
+        private List<Model.modCitiBanPankSC> ParseCitiBanPankRows(DataTable dt)
+        {
+            return (from DataRow row in dt.Rows
+                    select new Model.modCitiBanPankSC
+                    {
+                        DRCRFLAG = BLLConverter.GetString(row, "DRCRFlag"),
+                        UNIQUEREFNO = BLLConverter.GetString(row, "UNIQUEREFNO"),
+                        BENDOR = BLLConverter.GetString(row, "BENDOR"),
+                        FROMBOID = BLLConverter.GetString(row, "FROMBOID"),
+                        TOBOID = BLLConverter.GetString(row, "TOBOID"),
+                        TRFQLTY = BLLConverter.GetString(row, "TRFQLTY"),
+                        BROKERSETNO = BLLConverter.GetString(row, "BROKERSETNO"),
+                        CLRGORG = BLLConverter.GetString(row, "CLRGORG"),
+                        CLRGCODE = BLLConverter.GetString(row, "CLRGCODE"),
+                        BENACCTNO = BLLConverter.GetString(row, "BENACCTNO"),
+                        BRANCHCODE = BLLConverter.GetString(row, "BRANCHCODE"),
+                        TRDDTIME = BLLConverter.GetString(row, "TRDDTIME"),
+                        ISIN = BLLConverter.GetString(row, "ISIN"),
+                        TRADETYPE = BLLConverter.GetString(row, "TRADETYPE"),
+                        ORDERNO = BLLConverter.GetString(row, "ORDERNO"),
+                        TRADENO = BLLConverter.GetString(row, "TRADENO"),
+                        TRDQTY = BLLConverter.GetString(row, "TRDQTY"),
+                        TRFSOURCE = BLLConverter.GetString(row, "TRFSOURCE"),
+                        TRFREASON = BLLConverter.GetString(row, "TRFREASON"),
+                        TRFTYPE = BLLConverter.GetString(row, "TRFTYPE"),
+                        DELVRYTYPE = BLLConverter.GetString(row, "DELVRYTYPE"),
+                        TRTYPE = BLLConverter.GetString(row, "TRTYPE"),
+                        PAYBY = BLLConverter.GetString(row, "PAYBY"),
+                        PAYOPT = BLLConverter.GetString(row, "PAYOPT"),
+                        ACCTYPE = BLLConverter.GetString(row, "ACCTYPE"),
+                        PAYBNK = BLLConverter.GetString(row, "PAYBNK"),
+                        TOSTTBOID = BLLConverter.GetString(row, "TOSTTBOID"),
+                        TOSTTBROKERID = BLLConverter.GetString(row, "TOSTTBROKERID"),
+                        NSECLRMEMID = BLLConverter.GetString(row, "NSECLRMEMID"),
+                        BOTOBOTRDTYPE = BLLConverter.GetString(row, "BOTOBOTRDTYPE"),
+                        ALLOCID = BLLConverter.GetString(row, "ALLOCID"),
+                        PERSONALISEDNAME = BLLConverter.GetString(row, "PERSONALISEDNAME"),
+                        NOOFCERTIFICATE = BLLConverter.GetString(row, "NOOFCERTIFICATE"),
+                        NOOFDELVRYDONE = BLLConverter.GetString(row, "NOOFDELVRYDONE"),
+                        TYPOFTRANS = BLLConverter.GetString(row, "TYPOFTRANS"),
+                        ISSUECOMMENT = BLLConverter.GetString(row, "ISSUECOMMENT"),
+                        FREE1 = BLLConverter.GetString(row, "FREE1"),
+                    }).ToList();
+        }
+
         private sealed partial class RowMapper
         {
             internal static readonly RowMapper Instance = new RowMapper();

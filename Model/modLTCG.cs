@@ -41,7 +41,7 @@ namespace Model
         public string ContinuationInd { get; set; }
         public string ValuationFlag { get; set; }
         public DateTime AgreementSigningDate { get; set; }
-        public DateTime ScheduledModificationDate { get; set; }
+        public DateTime? ScheduledModificationDate { get; set; }
         public string ScheduledModificationTime { get; set; }
         public string SpecialInstructions { get; set; }
         public string Filler1 { get; set; }

@@ -127,6 +127,12 @@ namespace DAL
             return OptionHistory(MainMenu, MenuName + ":" + ClientCode + ":" + FromDate + ":" + ToDate, nAspUniqueid, OperationType);
         }
 
+        /// <summary>The option history of an action run under an option: the option and the action, under no menu number.</summary>
+        public int OptionHistory(string MainMenu, string MenuName)
+        {
+            return OptionHistory(MainMenu, MenuName, 0);
+        }
+
         /// <summary>The receipt purpose codes.</summary>
         public DataTable getrecpurposecode()
         {

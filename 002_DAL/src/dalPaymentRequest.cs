@@ -9,7 +9,8 @@ namespace DAL
     /// The payment request: the requests of the day for the filters given (or of one client), the
     /// SCSI pay process rows, the client look-up, the firm's and the client's banks, and the saves,
     /// updates and deletions of requests, the saves handed the XML file the business layer writes
-    /// in the download folder. Lists of keys go in as one comma-separated text.
+    /// in the download folder. Lists of keys go in as one comma-separated text. The interest master
+    /// file's lines go in as one text, a line each.
     /// </summary>
     public class dalPaymentRequest : DalDispose
     {
@@ -89,6 +90,12 @@ namespace DAL
         public DataTable GetClientName(string tcClientCode)
         {
             return dalProcedure.Table(moDatabase, "USP_GET_CLIENTNAME", "ICFIRMNUMBER", CurrUserObj.FirmNumber, "ICCLIENTCODE", tcClientCode);
+        }
+
+        /// <summary>The interest master file's rows (client type, valid from, valid to, rate) as the procedure takes them in.</summary>
+        public DataTable getInteresetMaster(string[] tcLines)
+        {
+            return dalProcedure.Table(moDatabase, "USP_GET_INTERESTMASTER", "ICFIRMNUMBER", CurrUserObj.FirmNumber, "ICLINES", string.Join(Environment.NewLine, tcLines), "ICUSER", CurrUserObj.UserName);
         }
 
         public string deleteBankstatment(string[] tcBankcodes, string[] tcEntrynumbers)

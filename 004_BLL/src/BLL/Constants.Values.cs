@@ -35,6 +35,35 @@ namespace BLL
         public const string MaintainSheetCreation_FOBGREFUND = "MaintainSheetCreation_FOBGREFUND";
         public const string UploadIlliquid = "UploadIlliquid";
 
+        // The NSE book type transfer's exchange and depository file options (bllNSEBooktypetransfer.2): names, each holding its own name; the pledgee code of the warehouse receipt file likewise.
+        public const string CITIBANK = "CITIBANK";
+        public const string CITIBANKDIGITALLIEN = "CITIBANKDIGITALLIEN";
+        public const string NSEINTERESTMASTER = "NSEINTERESTMASTER";
+        public const string NSEWAREHOUSE = "NSEWAREHOUSE";
+        public const string NSESCHBNPRPL = "NSESCHBNPRPL";
+        public const string NSEINVL = "NSEINVL";
+        public const string NSEPLIA = "NSEPLIA";
+        public const string NSEPLRA = "NSEPLRA";
+        public const string NSEMARA = "NSEMARA";
+        public const string NSEMIAA = "NSEMIAA";
+        public const string NSEPLACI = "NSEPLACI";
+        public const string NSEPLACS = "NSEPLACS";
+        public const string NSEPLAC = "NSEPLAC";
+        public const string NSEPLMTF = "NSEPLMTF";
+        public const string NSEWAC = "NSEWAC";
+        public const string NSEWICF = "NSEWICF";
+        public const string NSERAC = "NSERAC";
+        public const string NSEWERF = "NSEWERF";
+        public const string NSERADEF = "NSERADEF";
+        public const string NSERACF = "NSERACF";
+        public const string NSEWACF = "NSEWACF";
+        public const string NSEWIR = "NSEWIR";
+        public const string NSEREACF = "NSEREACF";
+        public const string NSEMIRRSWS = "NSEMIRRSWS";
+        public const string NSEMIRSWS = "NSEMIRSWS";
+        public const string NSEBIR = "NSEBIR";
+        public const string NSEWERFPLEDGEECODE = "NSEWERFPLEDGEECODE";
+
         public static class ModuleConstants
         {
             public const string FormLoad = "FormLoad";

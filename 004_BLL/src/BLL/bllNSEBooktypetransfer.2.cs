@@ -21,8 +21,8 @@ namespace BLL
                 var lcMessage = string.Empty;
                 DataTable dtResponseFiles = new DataTable(), dtUploadMessageId = new DataTable();
                 dtResponseFiles = new DAL.dalNSEBooktypetransfer(CurrUserObj).GetCitiBankLienDetails(lcfilename,
-                             OptionName, bllCommon.filedirectory(CurrUserObj), dtTrans, tcpledgeedpid, tcpledgeedpcode, lnclearingtype, tnCommRepledge, ref lcMessage, ref dtUploadMessageId, mselection);
-                lsUploads = ParseCitiBankRowsSimple(dtResponseFiles);
+                             OptionName, bllCommon.filedirectory(CurrUserObj), dtTrans, tcpledgeedpid, tcpledgeedpcode, lnclearingtype, tnCommRepledge, out lcMessage, out dtUploadMessageId, mselection);
+                lsUploads = ParseCitiBankRows(dtResponseFiles);
                 return Compressor.Execute<List<Model.modCitiBankSC>>(lsUploads, true, false, "");
             }
             #endregion Citi bank
@@ -136,14 +136,14 @@ namespace BLL
             {
                 lcMessageOut = new DAL.dalNSEBooktypetransfer(CurrUserObj).updateDistrictMaster(lcfilename);
             }
-            else dtError = new DAL.dalNSEBooktypetransfer(CurrUserObj).GetCitiBankLienDetails(lcfilename, OptionName, bllCommon.filedirectory(CurrUserObj), dtTrans, tcpledgeedpid, tcpledgeedpcode, lnclearingtype, tnCommRepledge, ref lcMessageOut, ref dtOut, mselection);
+            else dtError = new DAL.dalNSEBooktypetransfer(CurrUserObj).GetCitiBankLienDetails(lcfilename, OptionName, bllCommon.filedirectory(CurrUserObj), dtTrans, tcpledgeedpid, tcpledgeedpcode, lnclearingtype, tnCommRepledge, out lcMessageOut, out dtOut, mselection);
 
             #endregion NSE API Call Upload
 
             #region Formating Csv Output
             if (OptionName == Constants.CITIBANK)
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsFromSource(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
             }
             else if (OptionName == Constants.NSEINTERESTMASTER)
             {
@@ -151,15 +151,15 @@ namespace BLL
             }
             else if (OptionName == Constants.NSEINVL)
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsFromSource(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
             }
             else if (OptionName == Constants.NSEPLIA)
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsAlternate(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
             }
             else if (OptionName == Constants.NSEPLRA)
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsFiltered(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
             }
             else if (OptionName == Constants.NSEMARA)
             {
@@ -167,7 +167,7 @@ namespace BLL
             }
             else if (OptionName == Constants.NSEMIAA)
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsExtended(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
             }
             else if (OptionName == Constants.NSEPLACI)
             {
@@ -179,11 +179,11 @@ namespace BLL
             }
             else if (OptionName == Constants.NSEPLAC)
             {
-                lsAuctionDetail = ParseSlbmAuctionRowsDirect(dtError);
+                lsAuctionDetail = ParseSlbmAuctionRows(dtError);
             }
             else if (OptionName == Constants.NSEPLMTF)
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsVariant(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
                 // dtOut is filled by the DAL only for some options, so it is checked before
                 // parsing.
                 if (dtOut != null && dtOut.Rows.Count > 0)
@@ -199,7 +199,7 @@ namespace BLL
                 || OptionName == Constants.NSERAC
                 )
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsDirect(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
             }
             else if (OptionName == Constants.NSEWERF
                 )
@@ -212,7 +212,7 @@ namespace BLL
             }
             else if (OptionName != Constants.NSESCHBNPRPL)
             {
-                lsPledgeOpenAccess = ParseCitiBankRowsParallel(dtError);
+                lsPledgeOpenAccess = ParseCitiBankRows(dtError);
             }
 
             // These options return a pair of the parsed records and a zip of the files named in

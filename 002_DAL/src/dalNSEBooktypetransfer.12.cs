@@ -27,6 +27,10 @@ namespace DAL
 			// Reads objuser, so it must stay after the assignment above.
 			Dataprovider = DBHelper.GetDatabase(objuser);
 			DBConnection.Initconnection(currUser, objcommon, "");
+			// The other pieces' members reach the same database, session and user under their own names.
+			gobjDatabase = DB = Dataprovider;
+			gobjLDClassLibrary = goloadfile = gcon = lcLDCommon = mObjldClass = objcommon;
+			gmodUser = muser = objUser = loUser = mObjmodUser = objuser;
 		}
 	}
 }

@@ -35,5 +35,25 @@ namespace AldeRia.Tests
             OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "CkycStatusUpdate");
             Assert.EndsWith("booktype.txt", Convert.ToString(run["tcValue2"]));
         }
+            // The notice issued file: a header, then six fields a row (ISIN first, symbol fifth); the
+        // scrips go to the scrip status table, one bound row each.
+        [Fact]
+        public void NoticeIssuedFileMarksItsScripsInTheScripStatus()
+        {
+            Prepare();
+            string notice = "ISIN,A,B,C,SYMBOL,D\r\nINE001A01036,x,x,x,RELIANCE,x\r\nINE009A01021,x,x,x,INFY,x\r\n";
+            File.WriteAllText(bllBase.getDownloadPath("") + "notice.csv", notice);
+            // The data layer logs the import with the file's size, from its own download folder.
+            File.WriteAllText(DAL.bllBase.getDownloadPath() + "notice.csv", notice);
+
+            List<BookTypeTransfer> scrips;
+            clsZipFile zip;
+            string result = new bllNSEBooktypetransfer(User()).TransferNSEbooktype("notice.csv", "N", "", 0, "NoticeIssued", "", new DateTime(2026, 5, 4), out scrips, "", out zip, 0, 0);
+
+            Assert.Equal("0", result);
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.Contains("INSERT INTO SEGSCRIPSTATUS"));
+            Assert.Equal(new[] { "INE001A01036", "INE009A01021" }, (string[])insert["isin"]);
+            Assert.Equal(new[] { "RELIANCE", "INFY" }, (string[])insert["sec_isin"]);
+        }
     }
 }

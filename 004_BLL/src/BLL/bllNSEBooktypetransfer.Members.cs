@@ -19,7 +19,8 @@ namespace BLL
                         ccl_name = bllBase.String(row["NAME"])
                     }).ToList();
         }
-            /// <summary>
+
+        /// <summary>
         /// The depository instruction rows of the DIS options, one record a row, each field from
         /// the column of its own name (as the other version's mapper names them).
         /// </summary>
@@ -415,6 +416,7 @@ namespace BLL
         {
             internal static readonly RowMapper Instance = new RowMapper();
 
+            /// <summary>A depository instruction row of the DIS options (the common-EP file's rows too).</summary>
             internal Model.modCitiBankSC MapCitiBankTransaction2(DataRow row)
             {
                 return new Model.modCitiBankSC

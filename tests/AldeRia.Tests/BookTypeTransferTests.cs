@@ -1,0 +1,59 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+using static AldeRia.Tests.Given;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The NSE book type transfer screen over its data layer's status update.</summary>
+    [Collection("OracleStandIn")]
+    public class BookTypeTransferTests
+    {
+        // The status file (named in the exchange's place; no upload without a file name) goes to
+        // the status update; its detail rows come back as the scrips' book types, its first value
+        // as the result.
+        [Fact]
+        public void StatusUpdateHandsBackTheScripsBookTypes()
+        {
+            Prepare();
+            OracleStandIn.Load("CkycStatusUpdate",
+                Table(new[] { "RESULT" }, new object[] { "00 Updated Successfully" }),
+                Table(new[] { "CSCRIPCODE", "CBOOKTYPE", "CEXCHANGE" }, new object[] { "500325", "EQ", "N" }, new object[] { "532540", "BE", "N" }));
+
+            List<BookTypeTransfer> scrips;
+            clsZipFile zip;
+            string result = new bllNSEBooktypetransfer(User()).TransferNSEbooktype("", "booktype.txt", "CKYC", 0, "BinaryFilegenerate", "EQ",
+                new DateTime(2026, 5, 4), out scrips, "", out zip, 0, 0);
+
+            Assert.Equal("00 Updated Successfully", result);
+            Assert.Equal(new[] { "500325:EQ", "532540:BE" }, scrips.Select(s => s.CSCRIPCODE + ":" + s.CBOOKTYPE));
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "CkycStatusUpdate");
+            Assert.EndsWith("booktype.txt", Convert.ToString(run["tcValue2"]));
+        }
+            // The notice issued file: a header, then six fields a row (ISIN first, symbol fifth); the
+        // scrips go to the scrip status table, one bound row each.
+        [Fact]
+        public void NoticeIssuedFileMarksItsScripsInTheScripStatus()
+        {
+            Prepare();
+            string notice = "ISIN,A,B,C,SYMBOL,D\r\nINE001A01036,x,x,x,RELIANCE,x\r\nINE009A01021,x,x,x,INFY,x\r\n";
+            File.WriteAllText(bllBase.getDownloadPath("") + "notice.csv", notice);
+            // The data layer logs the import with the file's size, from its own download folder.
+            File.WriteAllText(DAL.bllBase.getDownloadPath() + "notice.csv", notice);
+
+            List<BookTypeTransfer> scrips;
+            clsZipFile zip;
+            string result = new bllNSEBooktypetransfer(User()).TransferNSEbooktype("notice.csv", "N", "", 0, "NoticeIssued", "", new DateTime(2026, 5, 4), out scrips, "", out zip, 0, 0);
+
+            Assert.Equal("0", result);
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.Contains("INSERT INTO SEGSCRIPSTATUS"));
+            Assert.Equal(new[] { "INE001A01036", "INE009A01021" }, (string[])insert["isin"]);
+            Assert.Equal(new[] { "RELIANCE", "INFY" }, (string[])insert["sec_isin"]);
+        }
+    }
+}

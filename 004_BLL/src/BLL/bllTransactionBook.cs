@@ -123,7 +123,7 @@ namespace BLL
                     transactionBookDal = new dalTransactionBook(CurrUserObj);
 
                     string arrExportFilePath = transactionBookDal.getExportCashequivalent(
-                                bllBase.getDownloadPath("",false), XMLFileName, tdEnddate, ref ExpFileName, ref dtUcccData,
+                                bllBase.getDownloadPath("",false), XMLFileName, tdEnddate, out ExpFileName, out dtUcccData,
                                 strSummaryFilePath,tnOnlcommodityclients, tcExchangeOperation, tnGrossDebtorsCreditors);
 
                     // If Data exists in file then continue
@@ -215,17 +215,17 @@ namespace BLL
                         SummarySets.Add(new DataSet());
                     }
                     bllBase.WriteLog(StringTable.Get(506184), StringTable.Get(506197) + DateTime.Now.ToString(), StringTable.Get(14588), true, true);
-                    
+                    var job = new BalanceExportJob { Dates = Dates, BalanceSets = BalanceSets, SummarySets = SummarySets, Context = new ExportScope { PeriodCount = totaldays, Export = new CashEquivalentRequest { BaseDate = tdStartdate, Owner = this, FilterCodeOne = tnMargin, FilterCodeTwo = tnCustodian, FilterCodeThree = tnNewformat, FilterText = tcCommodityfirmnumber, ExportMode = tnSummaryfile, FilterCodeFour = tnExcludepro, FilterCodeFive = tnIncludefdrandepi, FilterCodeSix = tnOnlcommodityclients, FilterName = tcExchangeOperation, FilterCodeSeven = tnGrossDebtorsCreditors, FilterCodeEight = tnEPN80, FilterCodeNine = tnExcludedvptrades, FilterCodeTen = tnIncludeMTFcashmargin, BalanceTable = BalanceTable, BalanceSummaryTable = BalanceSummaryTable } } };
                     // Code to run as many as date for which we need to run the report
                     for (int i = 0; i <= totaldays; i++)
                     {
                         // The index is passed as task state rather than captured, so every task
                         // keeps its own day even though the loop variable changes.
-                        t1.Add(Task.Factory.StartNew(ComputeBalance, i));
+                        t1.Add(Task.Factory.StartNew(job.ComputeBalance, i));
                     }
                     for (int i = 0; i <= totaldays; i++)
                     {
-                        t2.Add(Task.Factory.StartNew(ComputeSummary, i));
+                        t2.Add(Task.Factory.StartNew(job.ComputeSummary, i));
                     }
 
                     try
@@ -310,7 +310,8 @@ namespace BLL
                     string FileKey = XMLFileName = bllBase.getFileName();
 
                     BackgroundWorker bw1 = new BackgroundWorker();
-                    bw1.DoWork += WriteXmlFiles;
+                    job.FileKey = FileKey; job.DetailTable = DetailTable; job.ClientTable = ClientTable;
+                    bw1.DoWork += job.WriteXmlFiles;
                     // The worker is neither awaited nor observed, so the report returns at once
                     // and an error in writing shows up only inside the worker.
                     bw1.RunWorkerAsync();
@@ -326,7 +327,7 @@ namespace BLL
             finally
             {
                 // Dispose runs on every path, including the early returns and the retry branch.
-                dispose();
+                Dispose();
             }
         }
 

@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Data;
+using System.Linq;
+using Model;
 
 namespace BLL
 {
@@ -12,6 +15,28 @@ namespace BLL
             public DataTable Table;
 
             public double? NullAmount;
+        }
+
+        // The list makers bllContractRegister.cs and .5 call, which no piece holds under these names:
+        // each hands the table's rows to the mapper the pieces hold for that sheet.
+        private List<ModbrokdatecompareSC> ToBrokerDateCompareList(DataTable dt)
+        {
+            return dt.AsEnumerable().Select(new BrokerDateState().MapBrokerCompare).ToList();
+        }
+
+        public static List<ModNBFCControlSheetSC> FillNBFCControlSC(DataTable dt)
+        {
+            return dt.AsEnumerable().Select(new ContractLoadState { Table = dt }.MapToSheet).ToList();
+        }
+
+        private List<ModNBFCControlSheetSC> ToControlSheetList(DataTable dt)
+        {
+            return GetNBFCControlSheettList(dt);
+        }
+
+        private static string GetBookTypeName(Booktype booktype)
+        {
+            return booktype.BookType;
         }
     }
 }

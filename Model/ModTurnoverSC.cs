@@ -8,7 +8,7 @@ namespace Model
         public DateTime tdStartdate { get; set; }
         public string tnProductcode { get; set; }
         public string tcProducttype { get; set; }
-        public string tdEnddate { get; set; }
+        public DateTime tdEnddate { get; set; }
         public string tcClientFilter { get; set; }
         public string tcStartclientcode { get; set; }
         public string tcEndclientcode { get; set; }
@@ -41,17 +41,17 @@ namespace Model
         public string tcExchangecode { get; set; }
         public int tnEntirebooktype { get; set; }
         public string tcBooktypecode { get; set; }
-        public string tnStartsettlement { get; set; }
-        public string tnEndSettlement { get; set; }
-        public string tnIgnorefirmnumber { get; set; }
-        public string tnDatasessionid { get; set; }
+        public int tnStartsettlement { get; set; }
+        public int tnEndSettlement { get; set; }
+        public int tnIgnorefirmnumber { get; set; }
+        public int tnDatasessionid { get; set; }
         public string tcSubstring { get; set; }
         public string tcProductfilter { get; set; }
         public string tnPageSkip { get; set; }
         public string tnEntirebranch { get; set; }
         public string tcBranchfilter { get; set; }
         public string tnEntireproduct { get; set; }
-        public string tnTradePending { get; set; }
+        public int tnTradePending { get; set; }
         public string tcClientCode { get; set; }
         public string tnIgnoreexchange { get; set; }
         public string tnSebiturnover { get; set; }

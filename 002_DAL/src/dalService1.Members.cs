@@ -30,5 +30,15 @@ namespace DAL
                 _database.ExecuteNonQuery(insert);
             }
         }
+
+        /// <summary>
+        /// Runs a query and hands back its rows. The screens pass the signed-in user's name,
+        /// password and data string, which are this object's user's: the query runs in that session.
+        /// Written for this build: no file holds it.
+        /// </summary>
+        public DataTable LDDataTable(string tcUserName, string tcPassword, string tcDataString, string tcSql)
+        {
+            return new dalLDClassLibrary(CurrUserObj).LD_DataTable(tcSql, true);
+        }
     }
 }

@@ -173,7 +173,7 @@ namespace sebimtf
         /// this name, with the values as the turnover screen's parameters hold them.
         /// </summary>
         public DataSet Sebimtfclientreport(ldclasslibrary loLdcommon, string tnProductcode, string tcProducttype, DateTime tdStartdate,
-            string tdEnddate, string tcClientFilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname,
+            DateTime tdEnddate, string tcClientFilter, string tcStartclientcode, string tcEndclientcode, string tcStartclientname,
             string tcEndclientname, string tcFirmFilter, string tnManualvalfactor, string tnRiskpercentage, string tdFoPayindate,
             int tnAngleselection, string tdFopayoutdate, string tnIncludefobalance, string tnIncludemarginaccount, string tnClearbalance,
             string tnTransfermodeclearance, string tnFundedstockatcost, string tnIgnoreelm, string tnUseAgreementnumber,

@@ -28,5 +28,16 @@ namespace BLL
         {
             return bllBase.DateTime(voValue);
         }
+
+        /// <summary>isDate and isInt, which the cash segment screen's mappers call on a row's values: whether the value reads as a date, or as a whole number.</summary>
+        public static bool isDate(this object voValue)
+        {
+            return voValue != null && !(voValue is System.DBNull) && (voValue is System.DateTime || System.DateTime.TryParse(System.Convert.ToString(voValue), out _));
+        }
+
+        public static bool isInt(this object voValue)
+        {
+            return voValue != null && !(voValue is System.DBNull) && int.TryParse(System.Convert.ToString(voValue), out _);
+        }
     }
 }

@@ -16,6 +16,15 @@ namespace BLL
         }
 
         /// <summary>
+        /// The value of a row's column, as the cash segment screen's mappers read it; a column the
+        /// row's table lacks gives null.
+        /// </summary>
+        public static object getDataRow(DataRow row, string column)
+        {
+            return row.Table.Columns.Contains(column) ? row[column] : null;
+        }
+
+        /// <summary>
         /// The text of a row's column, trimmed when asked; a column the row's table lacks, or a
         /// DBNull, gives the empty string.
         /// </summary>

@@ -6,6 +6,9 @@ namespace BLL
         // The date format the given SQL beside it writes its date literals in.
         public const string SqlDateFormat = "dd-MMM-yyyy";
 
+        // The report angles the cash segment screen compares its angle selection with: distinct numbers in the order declared.
+        public enum tenrSelectAngle { rFYEAR, rBranch, rProduct }
+
         // The space character that stands for a blank account code.
         public const string SpaceChar = " ";
 

@@ -307,14 +307,14 @@ namespace BLL
                 if (FormRt == "2.24" && InwardID == "1.01") 
                 {
                     cashSegmentDal = new dalCashSegmentCumulative(CurrUserObj);
-                    ExpFileName = cashSegmentDal.getGlobalposadditionStr(Xmlfilepath, OptionType, ref tcoutputfile);
+                    ExpFileName = cashSegmentDal.getGlobalposadditionStr(Xmlfilepath, OptionType, out tcoutputfile);
                     return Compressor.createZip(Path.GetFileNameWithoutExtension(ExpFileName), new[] { ExpFileName });
                 }
                 else
                 {
 
                     cashSegmentDal = new dalCashSegmentCumulative(CurrUserObj);
-                    DataTable dtReco = cashSegmentDal.getGlobalposaddition(Xmlfilepath, OptionType, ref tcoutputfile, ref oRes);
+                    DataTable dtReco = cashSegmentDal.getGlobalposaddition(Xmlfilepath, OptionType, out tcoutputfile, out oRes);
 
                     if (FormRt == "2.24" && InwardID == "1.02")
                     {

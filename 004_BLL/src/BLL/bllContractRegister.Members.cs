@@ -34,9 +34,10 @@ namespace BLL
             return GetNBFCControlSheettList(dt);
         }
 
+        // The book type code FillBooktypeSC fills, by which the comparison screen lists the book types.
         private static string GetBookTypeName(Booktype booktype)
         {
-            return booktype.BookType;
+            return booktype.Booktype1;
         }
     }
 }

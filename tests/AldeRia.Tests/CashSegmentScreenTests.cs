@@ -8,7 +8,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The cash segment cumulative screen's look-ups.</summary>
+    /// <summary>The cash segment cumulative screen's look-ups and its cost basis report.</summary>
     [Collection("OracleStandIn")]
     public class CashSegmentScreenTests
     {
@@ -26,6 +26,24 @@ namespace AldeRia.Tests
 
             Assert.Equal(new[] { "NSE", "NFO" }, Given.Unpack<getExchangemaster>(zip, 0).Select(e => e.exchangecode).ToArray());
             Assert.Equal(new[] { "N1", "T2" }, Given.Unpack<Booktype>(zip, 1).Select(b => b.Booktype1).ToArray());
+        }
+
+        // The cost basis report rounds the quantity to two places and the cost price to four.
+        [Fact]
+        public void CostBasisRoundsTheQuantityAndTheCostPrice()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("geteachtranprofitloss", Given.Table(
+                new[] { "buysell", "clientcode", "clientname", "partticode", "buyrate", "salerate", "exchangecode", "typecode", "instrumenttype", "trdqty", "costprc", "purchaserate" },
+                new object[] { "B", "C001", "ASHA RAO", "P1", 101, 0, "NSE", "N1", "EQ", 150.456, 101.123456, 100.5 }));
+
+            clsZipFile zip = new bllCashSegmentCumulative(Given.User()).getCashSegmentCostBasis(1, "NSE", 1, "N1", 1, 9999999, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30),
+                0, 1, 0, "", "", "", "", "1001", 0, new DateTime(2026, 4, 30), "", 0);
+
+            CashSegmentCostPriceSC row = Given.Unpack<CashSegmentCostPriceSC>(zip).Single();
+            Assert.Equal("C001", row.clientcode);
+            Assert.Equal(150.46, row.trdqty);
+            Assert.Equal(101.1235, row.costprc);
         }
     }
 }

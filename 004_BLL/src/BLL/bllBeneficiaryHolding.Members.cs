@@ -1,7 +1,8 @@
 // Members of bllBeneficiaryHolding that its pieces call and no file holds, written from their callers.
 // Its values are not in the source and were written for this build: the log extension the log
 // writer's own default, the upload's form field and content type the plain ones, the client
-// instruction columns those the other version's mapping (bllBeneficiaryHolding.6.cs) reads.
+// instruction columns those the other version's mapping (bllBeneficiaryHolding.6.cs) reads;
+// getBSEApiCall's address the host's setting under its own name.
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -129,6 +130,17 @@ namespace BLL
                 CDESCRIPTION = BLLConverter.GetString(row, @"CDESCRIPTION"),
                 CDEPOSITORYNAME = BLLConverter.GetString(row, @"CDEPOSITORYNAME")
             }).ToList();
+        }
+
+        /// <summary>Uploads the file to the exchange's service at the address the setting "getBSEApiCall" holds, with its date and type.</summary>
+        public void getBSEApiCall(string tcFileName, DateTime tdDate, string tcType)
+        {
+            using (var webClient = new System.Net.WebClient())
+            {
+                webClient.QueryString.Add("date", tdDate.ToString("yyyyMMdd"));
+                webClient.QueryString.Add("type", tcType);
+                webClient.UploadFile(bllBase.WebConfigVal(CurrentUser, "getBSEApiCall"), tcFileName);
+            }
         }
     }
 }

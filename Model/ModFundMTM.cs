@@ -21,8 +21,8 @@ namespace Model
         public string cNseSymbol { get; set; }
         public string cBsecode { get; set; }
         public string PARTY_CODE { get; set; }
-        public string mtm { get; set; }
-        public string tdaycred { get; set; }
-        public string tdaydeb { get; set; }
+        public double mtm { get; set; }
+        public double tdaycred { get; set; }
+        public double tdaydeb { get; set; }
     }
 }

@@ -53,13 +53,13 @@ namespace Model
         public string tnEntireproduct { get; set; }
         public int tnTradePending { get; set; }
         public string tcClientCode { get; set; }
-        public string tnIgnoreexchange { get; set; }
-        public string tnSebiturnover { get; set; }
-        public string tnAdjustrefund { get; set; }
-        public string tnEntireZone { get; set; }
+        public int tnIgnoreexchange { get; set; }
+        public int tnSebiturnover { get; set; }
+        public int tnAdjustrefund { get; set; }
+        public int tnEntireZone { get; set; }
         public string tcZonefilter { get; set; }
-        public string tnEntireregion { get; set; }
+        public int tnEntireregion { get; set; }
         public string tcRegionfilter { get; set; }
-        public string tnTurnonStrike { get; set; }
+        public int tnTurnonStrike { get; set; }
     }
 }

@@ -140,7 +140,8 @@ namespace DAL
                 DataTable loTable = null;
                 loTable = Sebimtfclient.getClientlisttable(tnAngleselection, 0, string.Empty, tcOrdercriteria, tcMainstring, tcSubstring, CurrUserObj.LoginId, _LdClassLibrary, tcFirmFilter, tnEconfirmflag, tnPrintonlybounced, tnPrintonlyFailures, tcClientfilter, tcClientnamefilter,tdTransactiondate);
                 _ErrorMessage = _LdClassLibrary.gcErrormessage;
-                if (ErrorHelper.HasError(_ErrorMessage))
+                // The library reports a good run as "Returned Records: " and the count.
+                if (!_ErrorMessage.StartsWith("Returned Records: ") && ErrorHelper.HasError(_ErrorMessage))
                 {
                     throw new Exception(_ErrorMessage);
                 }

@@ -276,7 +276,7 @@ namespace BLL
             {
                 if (_Turnover.OptionTyp.Equals("NewTurnOverZip"))
                 {
-                    _ClientTurn = new dalTurnoverdetails(CurrUserObj).getBillplusfinance(_Turnover.tdStartdate, _Turnover.tdEnddate, _Turnover.tdFoPayindate, _Turnover.tdFopayoutdate, _Turnover.tnEntireexchange, _Turnover.tcExchangecode, _Turnover.tnAngleselection, _Turnover.tcMainstring, _Turnover.tcSubstring, _Turnover.tcClientFilter, _Turnover.tcStartclientcode, _Turnover.tcEndclientcode, _Turnover.tcStartclientname, _Turnover.tcEndclientname, 1);
+                    _ClientTurn = new dalTurnoverdetails(CurrUserObj).getBillplusfinance(_Turnover.tdStartdate, _Turnover.tdEnddate, Convert.ToDateTime(_Turnover.tdFoPayindate), Convert.ToDateTime(_Turnover.tdFopayoutdate), _Turnover.tnEntireexchange, _Turnover.tcExchangecode, _Turnover.tnAngleselection, _Turnover.tcMainstring, _Turnover.tcSubstring, _Turnover.tcClientFilter, _Turnover.tcStartclientcode, _Turnover.tcEndclientcode, _Turnover.tcStartclientname, _Turnover.tcEndclientname, 1);
                 }
                 else
                 {
@@ -298,7 +298,7 @@ namespace BLL
                         gnOptionID = 265;
                     }
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("Internal Turnover", gcOption, gnOptionID, "");
-                    _ClientTurn = new dalTurnoverdetails(CurrUserObj).getClientTurnplusbrok(_Turnover.tnEntireexchange, _Turnover.tcExchangecode, _Turnover.tnEntirebooktype, _Turnover.tcBooktypecode, _Turnover.tnStartsettlement, _Turnover.tnEndSettlement, _Turnover.tdStartdate, _Turnover.tdEnddate, _Turnover.tnIgnorefirmnumber, _Turnover.tnAngleselection, _Turnover.tnDatasessionid, _Turnover.tcMainstring, _Turnover.tcSubstring, _Turnover.tnIgnoreexchange, _Turnover.tnSebiturnover, _Turnover.tnAdjustrefund, _Turnover.tcFirmFilter, _Turnover.tnEntireZone, _Turnover.tcZonefilter, _Turnover.tnEntireregion, _Turnover.tcRegionfilter, _Turnover.tnEntirebranch, _Turnover.tcBranchfilter, _Turnover.tnEntireproduct, _Turnover.tcProductfilter, _Turnover.tcClientFilter, _Turnover.tcStartclientcode, _Turnover.tcEndclientcode, _Turnover.tcStartclientname, _Turnover.tcEndclientname, _Turnover.tnTurnonStrike);
+                    _ClientTurn = new dalTurnoverdetails(CurrUserObj).getClientTurnplusbrok(_Turnover.tnEntireexchange, _Turnover.tcExchangecode, _Turnover.tnEntirebooktype, _Turnover.tcBooktypecode, _Turnover.tnStartsettlement, _Turnover.tnEndSettlement, _Turnover.tdStartdate, _Turnover.tdEnddate, _Turnover.tnIgnorefirmnumber, _Turnover.tnAngleselection, _Turnover.tnDatasessionid, _Turnover.tcMainstring, _Turnover.tcSubstring, _Turnover.tnIgnoreexchange, _Turnover.tnSebiturnover, _Turnover.tnAdjustrefund, _Turnover.tcFirmFilter, _Turnover.tnEntireZone, _Turnover.tcZonefilter, _Turnover.tnEntireregion, _Turnover.tcRegionfilter, Convert.ToInt32(_Turnover.tnEntirebranch), _Turnover.tcBranchfilter, Convert.ToInt32(_Turnover.tnEntireproduct), _Turnover.tcProductfilter, _Turnover.tcClientFilter, _Turnover.tcStartclientcode, _Turnover.tcEndclientcode, _Turnover.tcStartclientname, _Turnover.tcEndclientname, _Turnover.tnTurnonStrike);
                 }
 
 

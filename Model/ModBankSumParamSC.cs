@@ -63,6 +63,7 @@ namespace Model
         public string tnAutoabsallocate { get; set; }
         public string tnViewOnlySegregation { get; set; }
         public string tnFastExportMethod { get; set; }
+        public string tnGlobalcsv { get; set; }
         public string tnPeakMtfcashcoll { get; set; }
         public string tn5050logic { get; set; }
         public string tnTimebasedsegregation { get; set; }

@@ -1,5 +1,8 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
+using System.IO;
+using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL
 {
@@ -28,6 +31,43 @@ namespace DAL
                 tdBentopoolstartdate, tdBentopoolenddate, tnIncludecashcollateral, tnIncludeInstclient, tnExcludebill,
                 tnExcludePro, tcOtherchargecode, tcClearingcode, tcTurnovercode, tcExchangefilter, tnDaytodaypledge,
                 tcCommodityfirmnumber, PreFinancialYear, tnMg13varfile);
+        }
+
+        /// <summary>Runs the common segregation and allocation step chosen by tcOption; its tables come back on the RESULT cursor.</summary>
+        public DataSet GetCommonSegreggation(DateTime tdtrans, int tnIgnoreRemisser, int tnIncludemarginacc, DateTime dtmkt, DateTime dtEPI, string tcOption, string tcXmlfile, int tnUseAgreementnumber, int tnAllocationasperCCFile, int tnfullrepledgebenefit, int tnBodallocation, int tnAutoPropFundAloc, double tnAdditionalpercentage, int tnNewFormat, DateTime tdLastsett, DateTime tdStartsett, DateTime tdEndsett, int tnIncludeMtfcashcollateral, double tnEpibenefitpercentage, DateTime tdSpan, int tnPickNMaskMargin, int tnEpn80, int tnTransfermodeclearance, int tnMTFcashcallalloc, int tnOnlyAllocation, int tnOnlySegregation, int tnUseBodmargin, int tnIncludeMTFcashmargin, int tnAutoabsallocate, int tnViewOnlySegregation, int tnFastExportMethod, int tnPeakMtfcashcoll, int tn5050logic, int tnTimebasedsegregation, string tcCutofftime, DateTime dtCutoff, int tnIncludeunclearcheque, int tnFuturecreditpercentage, int tnLedbalasAllocation, DateTime tdVardate)
+        {
+            return dalProcedure.Query(DBHelper.GetDatabase(CurrUserObj), "GetCommonSegreggation", new[] { "RESULT" }, "tdtrans", tdtrans, "tnIgnoreRemisser", tnIgnoreRemisser, "tnIncludemarginacc", tnIncludemarginacc, "dtmkt", dtmkt, "dtEPI", dtEPI, "tcOption", tcOption, "tcXmlfile", tcXmlfile, "tnUseAgreementnumber", tnUseAgreementnumber, "tnAllocationasperCCFile", tnAllocationasperCCFile, "tnfullrepledgebenefit", tnfullrepledgebenefit, "tnBodallocation", tnBodallocation, "tnAutoPropFundAloc", tnAutoPropFundAloc, "tnAdditionalpercentage", tnAdditionalpercentage, "tnNewFormat", tnNewFormat, "tdLastsett", tdLastsett, "tdStartsett", tdStartsett, "tdEndsett", tdEndsett, "tnIncludeMtfcashcollateral", tnIncludeMtfcashcollateral, "tnEpibenefitpercentage", tnEpibenefitpercentage, "tdSpan", tdSpan, "tnPickNMaskMargin", tnPickNMaskMargin, "tnEpn80", tnEpn80, "tnTransfermodeclearance", tnTransfermodeclearance, "tnMTFcashcallalloc", tnMTFcashcallalloc, "tnOnlyAllocation", tnOnlyAllocation, "tnOnlySegregation", tnOnlySegregation, "tnUseBodmargin", tnUseBodmargin, "tnIncludeMTFcashmargin", tnIncludeMTFcashmargin, "tnAutoabsallocate", tnAutoabsallocate, "tnViewOnlySegregation", tnViewOnlySegregation, "tnFastExportMethod", tnFastExportMethod, "tnPeakMtfcashcoll", tnPeakMtfcashcoll, "tn5050logic", tn5050logic, "tnTimebasedsegregation", tnTimebasedsegregation, "tcCutofftime", tcCutofftime, "dtCutoff", dtCutoff, "tnIncludeunclearcheque", tnIncludeunclearcheque, "tnFuturecreditpercentage", tnFuturecreditpercentage, "tnLedbalasAllocation", tnLedbalasAllocation, "tdVardate", tdVardate);
+        }
+
+        /// <summary>Applies the uploaded bank account balances (the XML file) for the exchange and record date.</summary>
+        public string UpdateBankAccount(string tcFileName, string tcExchangecode, DateTime tdRecorddate)
+        {
+            return dalProcedure.Execute(DBHelper.GetDatabase(CurrUserObj), "UpdateBankAccount", "tcFileName", tcFileName, "tcExchangecode", tcExchangecode, "tdRecorddate", tdRecorddate);
+        }
+
+        /// <summary>Saves the SLBM rollover rows of the XML file for the exchange, reversal and payout dates.</summary>
+        public string saveSLBMRollover(string tcExchange, DateTime Reversaldt, DateTime payoutdt, string tcFile, int settlement)
+        {
+            return dalProcedure.Execute(DBHelper.GetDatabase(CurrUserObj), "saveSLBMRollover", "tcExchange", tcExchange, "Reversaldt", Reversaldt, "payoutdt", payoutdt, "tcFile", tcFile, "settlement", settlement);
+        }
+
+        /// <summary>Locks or unlocks the mobile login of each listed code (client codes or reference numbers, by tcSelection); the codes' rows come back in tblclcode.</summary>
+        public string saveunlockclmoblogin(string lcClientcode, string tcSelection, List<string> _ModBankSumParamSC, string tcclselect, out DataTable tblclcode)
+        {
+            Database loDatabase = DBHelper.GetDatabase(CurrUserObj);
+            string lcResult = string.Empty;
+            foreach (string lcCode in _ModBankSumParamSC)
+                lcResult = dalProcedure.Execute(loDatabase, "saveunlockclmoblogin", "lcClientcode", lcCode, "tcSelection", tcSelection, "tcclselect", tcclselect);
+            tblclcode = dalProcedure.Table(loDatabase, "getunlockclmoblogin", "lcClientcode", lcClientcode, "tcSelection", tcSelection);
+            return lcResult;
+        }
+
+        /// <summary>Exports the client fund file and the segregation file for the date; the fast method's client fund table goes in as its rows' XML.</summary>
+        public DataSet Exportcommonsegregationallocation(DateTime tdTransactiondate, string tcXmlFileName, string tcfinalsegall, int tnNewformat, string tcoptiontype, int tnFastmethod, DataTable tblClifundfastexp, string lcFileExtName, int tnTimebasedsegregation)
+        {
+            StringWriter loXml = new StringWriter();
+            if (tblClifundfastexp != null) { if (string.IsNullOrEmpty(tblClifundfastexp.TableName)) tblClifundfastexp.TableName = "tblClifundfastexp"; tblClifundfastexp.WriteXml(loXml); }
+            return dalProcedure.Query(DBHelper.GetDatabase(CurrUserObj), "Exportcommonsegregationallocation", new[] { "RESULT" }, "tdTransactiondate", tdTransactiondate, "tcXmlFileName", tcXmlFileName, "tcfinalsegall", tcfinalsegall, "tnNewformat", tnNewformat, "tcoptiontype", tcoptiontype, "tnFastmethod", tnFastmethod, "lcFileExtName", lcFileExtName, "tnTimebasedsegregation", tnTimebasedsegregation, "tblClifundfastexp", loXml.ToString());
         }
     }
 }

@@ -87,8 +87,8 @@ namespace BLL
                 // Only the first angle selection is used here, so tnAngleselection must have at
                 // least one element. tcCsvName is cleared first so FundsSegregate gets no upload
                 // file for this option.
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, _Param.tnAngleselection[0], _Param.tnIncludemarginaccountSeg, _Param.tnFundsamount, _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, _Param.tnUseAgreementnumber, ref lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, _Param.tdIssuedate, _Param.tdExpirydate, _Param.tcIssuebank, _Param.tcRemarks, _Param.tnIgnoresubbroker, _Param.tdMarketdate, _Param.tnCorporatevaluation, _Param.tnIncludeMtfcashcollateral, _Param.tdEpndate);
-                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getFundSummdetails(mydatatable), "") });
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, _Param.tnAngleselection[0], Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModCollExpZoomDt(mydatatable), "") });
                 if (mydatatable != null)
                 {
                     // Rows and columns are cleared before Dispose so the table's contents can be
@@ -103,8 +103,8 @@ namespace BLL
             else if (_Param.tcOption.Equals(liCollExposure))
             {
                 _Param.tcCsvName = "";
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment,_Param.tnAngleselection[0] ,_Param.tnIncludemarginaccountSeg ,_Param.tnFundsamount, _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  _Param.tnUseAgreementnumber,ref lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, _Param.tdIssuedate, _Param.tdExpirydate, _Param.tcIssuebank, _Param.tcRemarks, _Param.tnIgnoresubbroker, _Param.tdMarketdate, _Param.tnCorporatevaluation, _Param.tnIncludeMtfcashcollateral, _Param.tdEpndate);
-                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getFundSummdetails(mydatatable), "") });
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment,_Param.tnAngleselection[0] ,Convert.ToInt32(_Param.tnIncludemarginaccountSeg) ,Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber),out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModCollExpZoomDt(mydatatable), "") });
                 if (mydatatable != null)
                 {
                     mydatatable.Rows.Clear();
@@ -117,8 +117,8 @@ namespace BLL
             else if (_Param.tcOption.Equals(liCollExposureSummary))
             {
                 _Param.tcCsvName = "";
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode ,_Param.tcSegment ,_Param.tnAngleselection[0] ,_Param.tnIncludemarginaccountSeg ,_Param.tnFundsamount , _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  _Param.tnUseAgreementnumber, ref lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, _Param.tdIssuedate, _Param.tdExpirydate, _Param.tcIssuebank, _Param.tcRemarks, _Param.tnIgnoresubbroker, _Param.tdMarketdate, _Param.tnCorporatevaluation, _Param.tnIncludeMtfcashcollateral, _Param.tdEpndate);
-                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getFundSummdetails(mydatatable), "") });
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode ,_Param.tcSegment ,_Param.tnAngleselection[0] ,Convert.ToInt32(_Param.tnIncludemarginaccountSeg) ,Convert.ToDouble(_Param.tnFundsamount) , _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModCollExpZoomDt(mydatatable), "") });
                 if (mydatatable != null)
                 {
                     mydatatable.Rows.Clear();
@@ -131,10 +131,10 @@ namespace BLL
             else if (_Param.tcOption.Equals(liFundsRetained))
             {
                 _Param.tcCsvName = "";
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, _Param.tnAngleselection[0], _Param.tnIncludemarginaccountSeg, _Param.tnFundsamount, _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, _Param.tnUseAgreementnumber, ref lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, _Param.tdIssuedate, _Param.tdExpirydate, _Param.tcIssuebank, _Param.tcRemarks, _Param.tnIgnoresubbroker, _Param.tdMarketdate, _Param.tnCorporatevaluation, _Param.tnIncludeMtfcashcollateral, _Param.tdEpndate);
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, _Param.tnAngleselection[0], Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
                 // Same call as the other FundsSegregate branches, but the rows are mapped with
                 // getModFundsRetained instead of getFundSummdetails.
-                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getModFundsRetained(mydatatable), "") });
+                destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModFundsRetainedZoomDt(mydatatable), "") });
                 if (mydatatable != null)
                 {
                     mydatatable.Rows.Clear();
@@ -164,14 +164,14 @@ namespace BLL
                     // which is the download path plus the same name plus ".xml".
                     XmlFileWriter.ListToXml(slbmRolloverList, filename1);
                     exportContext.FirstValue = filename1;
-                    string lcmessage = new dalBankRecoSummary(CurrUserObj).saveSLBMRollover(_Param.tcReportingexchangecode, _Param.tdMarketdate, _Param.tdEpndate, bllBase.getDownloadPath() + filename1 + ".xml", _Param.tcsettlement);
+                    string lcmessage = new dalBankRecoSummary(CurrUserObj).saveSLBMRollover(_Param.tcReportingexchangecode, Convert.ToDateTime(_Param.tdMarketdate), Convert.ToDateTime(_Param.tdEpndate), bllBase.getDownloadPath() + filename1 + ".xml", Convert.ToInt32(_Param.tcsettlement));
 
                     destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(lcmessage) });
                 }
                 else
                 {
-                    mydatatable = new dalBankRecoSummary(CurrUserObj).SLBMRollover(_Param.tcReportingexchangecode, _Param.tdMarketdate, _Param.tdEpndate);
-                    destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getModSLBMRollover(mydatatable)) });
+                    mydatatable = new dalBankRecoSummary(CurrUserObj).SLBMRollover(_Param.tcReportingexchangecode, Convert.ToDateTime(_Param.tdMarketdate), Convert.ToDateTime(_Param.tdEpndate));
+                    destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModSLBMRolloverDt(mydatatable)) });
                     if (mydatatable != null)
                     {
                         mydatatable.Rows.Clear();
@@ -187,8 +187,8 @@ namespace BLL
                 DataTable myalldata = new DataTable();
                 // myalldata is filled through the ref argument. The reply holds the DAL message
                 // first and the mapped unlock list second.
-                string cMessage = new dalBankRecoSummary(CurrUserObj).saveunlockclmoblogin(_Param.tcClientcode, _Param.tcSelection, _Param._mobbranchunlock, _Param.tcclickselect, ref myalldata);
-                List<mobbranchunlock> _mobunlocklist = getMobunlocklist(myalldata);
+                string cMessage = new dalBankRecoSummary(CurrUserObj).saveunlockclmoblogin(_Param.tcClientcode, _Param.tcSelection, _Param._mobbranchunlock.Split(',').ToList(), _Param.tcclickselect, out myalldata);
+                List<mobbranchunlock> _mobunlocklist = GetmobloccodemappingDt(myalldata);
                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(cMessage), Compressor.ExeByte(_mobunlocklist) });
                 return Compressor.Execute(destListContainer, true, false, "");
             }
@@ -250,13 +250,13 @@ namespace BLL
 
                             // For liUploadSegParams the XML file drives UpdateBankAccount. No data
                             // is loaded, and control falls through to the option checks below.
-                            string lcMessage = new dalBankRecoSummary(CurrUserObj).UpdateBankAccount(bllBase.getDownloadPath() + filename + ".xml", _Param.lcExchcode, _Param.tdRecorddate);
+                            string lcMessage = new dalBankRecoSummary(CurrUserObj).UpdateBankAccount(bllBase.getDownloadPath() + filename + ".xml", _Param.lcExchcode, Convert.ToDateTime(_Param.tdRecorddate));
                         }
                         else
                         {
                             // The upload options pass the XML written above as the file argument.
                             // The full segregation load further down passes tcCsvName as given.
-                            loadContext.Data = new dalBankRecoSummary(CurrUserObj).GetCommonSegreggation(_Param.tdRecouptodate, _Param.tnIncludemarginaccountSeg, _Param.tnIgnoresubbroker, _Param.tdEndDate, _Param.tdEPIDate, _Param.tcOption, bllBase.getDownloadPath() + filename + ".xml", _Param.tnUseAgreementnumber, _Param.tnCorporatevaluation, _Param.tnIncludeMtfcashcollateral, _Param.tnBodallocation, _Param.tnAutoPropFundAloc, _Param.tnAdditionalpercentage, _Param.tnNewformat, _Param.tdLastsett, _Param.tdStartsett, _Param.tdEndsett, _Param.tnIncludeMtfcashcollateral, _Param.tnEpibenefitpercentage, _Param.tdSpan, _Param.tnPickNMaskMargin, _Param.tnEpn80, _Param.tnTransfermodeclearance, _Param.tnMTFcashcallalloc, _Param.tnOnlyAllocation, _Param.tnOnlySegregation, _Param.tnUseBodmargin, _Param.tnIncludeMTFcashmargin, _Param.tnAutoabsallocate, _Param.tnViewOnlySegregation, _Param.tnFastExportMethod, _Param.tnPeakMtfcashcoll, _Param.tn5050logic, _Param.tnTimebasedsegregation, _Param.tcCutofftime, _Param.dtCutoff, _Param.tnIncludeunclearcheque, _Param.tnFuturecreditpercentage, _Param.tnLedbalasAllocation, _Param.tdVardate);
+                            loadContext.Data = new dalBankRecoSummary(CurrUserObj).GetCommonSegreggation(_Param.tdRecouptodate, Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToInt32(_Param.tnIgnoresubbroker), _Param.tdEndDate, Convert.ToDateTime(_Param.tdEPIDate), _Param.tcOption, bllBase.getDownloadPath() + filename + ".xml", Convert.ToInt32(_Param.tnUseAgreementnumber), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToInt32(_Param.tnBodallocation), Convert.ToInt32(_Param.tnAutoPropFundAloc), Convert.ToDouble(_Param.tnAdditionalpercentage), Convert.ToInt32(_Param.tnNewformat), Convert.ToDateTime(_Param.tdLastsett), Convert.ToDateTime(_Param.tdStartsett), Convert.ToDateTime(_Param.tdEndsett), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDouble(_Param.tnEpibenefitpercentage), Convert.ToDateTime(_Param.tdSpan), Convert.ToInt32(_Param.tnPickNMaskMargin), Convert.ToInt32(_Param.tnEpn80), Convert.ToInt32(_Param.tnTransfermodeclearance), Convert.ToInt32(_Param.tnMTFcashcallalloc), Convert.ToInt32(_Param.tnOnlyAllocation), Convert.ToInt32(_Param.tnOnlySegregation), Convert.ToInt32(_Param.tnUseBodmargin), Convert.ToInt32(_Param.tnIncludeMTFcashmargin), Convert.ToInt32(_Param.tnAutoabsallocate), Convert.ToInt32(_Param.tnViewOnlySegregation), Convert.ToInt32(_Param.tnFastExportMethod), Convert.ToInt32(_Param.tnPeakMtfcashcoll), Convert.ToInt32(_Param.tn5050logic), Convert.ToInt32(_Param.tnTimebasedsegregation), _Param.tcCutofftime, Convert.ToDateTime(_Param.dtCutoff), Convert.ToInt32(_Param.tnIncludeunclearcheque), Convert.ToInt32(_Param.tnFuturecreditpercentage), Convert.ToInt32(_Param.tnLedbalasAllocation), Convert.ToDateTime(_Param.tdVardate));
                             if (_Param.tcOption.Equals(liTimeAvg))
                             { 
                                 // Only liTimeAvg returns here. The first table is also saved as
@@ -283,7 +283,7 @@ namespace BLL
                         if (File.Exists(bllBase.getDownloadPath() + "CommonSegregation.xml"))
                             loadContext.Data.ReadXml(bllBase.getDownloadPath() + "CommonSegregation.xml");
                         else
-                            loadContext.Data = new dalBankRecoSummary(CurrUserObj).GetCommonSegreggation(_Param.tdRecouptodate, _Param.tnIncludemarginaccountSeg, _Param.tnIgnoresubbroker, _Param.tdEndDate, _Param.tdEPIDate, _Param.tcOption, _Param.tcCsvName, _Param.tnUseAgreementnumber, _Param.tnCorporatevaluation, _Param.tnIncludeMtfcashcollateral, _Param.tnBodallocation, _Param.tnAutoPropFundAloc, _Param.tnAdditionalpercentage, _Param.tnNewformat, _Param.tdLastsett, _Param.tdStartsett, _Param.tdEndsett, _Param.tnIncludeMtfcashcollateral, _Param.tnEpibenefitpercentage, _Param.tdSpan, _Param.tnPickNMaskMargin, _Param.tnEpn80, _Param.tnTransfermodeclearance, _Param.tnMTFcashcallalloc, _Param.tnOnlyAllocation, _Param.tnOnlySegregation, _Param.tnUseBodmargin, _Param.tnIncludeMTFcashmargin, _Param.tnAutoabsallocate, _Param.tnViewOnlySegregation, _Param.tnFastExportMethod, _Param.tnPeakMtfcashcoll, _Param.tn5050logic, _Param.tnTimebasedsegregation, _Param.tcCutofftime, _Param.dtCutoff, _Param.tnIncludeunclearcheque, _Param.tnFuturecreditpercentage, _Param.tnLedbalasAllocation, _Param.tdVardate);
+                            loadContext.Data = new dalBankRecoSummary(CurrUserObj).GetCommonSegreggation(_Param.tdRecouptodate, Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToInt32(_Param.tnIgnoresubbroker), _Param.tdEndDate, Convert.ToDateTime(_Param.tdEPIDate), _Param.tcOption, _Param.tcCsvName, Convert.ToInt32(_Param.tnUseAgreementnumber), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToInt32(_Param.tnBodallocation), Convert.ToInt32(_Param.tnAutoPropFundAloc), Convert.ToDouble(_Param.tnAdditionalpercentage), Convert.ToInt32(_Param.tnNewformat), Convert.ToDateTime(_Param.tdLastsett), Convert.ToDateTime(_Param.tdStartsett), Convert.ToDateTime(_Param.tdEndsett), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDouble(_Param.tnEpibenefitpercentage), Convert.ToDateTime(_Param.tdSpan), Convert.ToInt32(_Param.tnPickNMaskMargin), Convert.ToInt32(_Param.tnEpn80), Convert.ToInt32(_Param.tnTransfermodeclearance), Convert.ToInt32(_Param.tnMTFcashcallalloc), Convert.ToInt32(_Param.tnOnlyAllocation), Convert.ToInt32(_Param.tnOnlySegregation), Convert.ToInt32(_Param.tnUseBodmargin), Convert.ToInt32(_Param.tnIncludeMTFcashmargin), Convert.ToInt32(_Param.tnAutoabsallocate), Convert.ToInt32(_Param.tnViewOnlySegregation), Convert.ToInt32(_Param.tnFastExportMethod), Convert.ToInt32(_Param.tnPeakMtfcashcoll), Convert.ToInt32(_Param.tn5050logic), Convert.ToInt32(_Param.tnTimebasedsegregation), _Param.tcCutofftime, Convert.ToDateTime(_Param.dtCutoff), Convert.ToInt32(_Param.tnIncludeunclearcheque), Convert.ToInt32(_Param.tnFuturecreditpercentage), Convert.ToInt32(_Param.tnLedbalasAllocation), Convert.ToDateTime(_Param.tdVardate));
                         bllBase.WriteLog("Segregation", " segregation fetch end " + DateTime.Now);
                         // All thirteen lists must exist before the load steps start, because each
                         // step writes into these shared instances.
@@ -473,7 +473,7 @@ namespace BLL
                     // The log category "Erroe" is used as it stands, so these entries only match a
                     // search on that exact text.
                     bllBase.WriteLog("Erroe", " in update account " + DateTime.Now);
-                    string cMessage = new dalClientInformation(CurrUserObj).importKsClient(_Param.tcBatchnumber, ref ds,_Param.tcCrudstatus, _Param.tcIgnorevalidation);
+                    string cMessage = new dalClientInformation(CurrUserObj).importKsClient(_Param.tcBatchnumber, out ds,_Param.tcCrudstatus, _Param.tcIgnorevalidation);
                     bllBase.WriteLog("Erroe", "import finish time start " + DateTime.Now);
                     // An error reply from importKsClient stops the import only when it is not a
                     // validation error or a duplicate-clients error. Those two still return the
@@ -518,7 +518,7 @@ namespace BLL
                     if (dt != null && dt.Rows.Count > 0)
                     {
                         StreamWriter writer = null;
-                        dataCollec = getBrloccodemap(dt);
+                        dataCollec = GetmodBrloccodemapDt(dt);
                         List<List<modBrloccodemap>>   modBrloccodemapSplitted = Compressor.SplitIntoChunks(dataCollec, 50000);
                          _filesList = Compressor.SerializeLargeData(ref modBrloccodemapSplitted, "commonSegregationallocationtemp", true);
                         // The CSV name carries the time to the second on a 12-hour clock, so
@@ -584,20 +584,20 @@ namespace BLL
                         // (1000 - 400) / 2 + 200 / 2 = 400, and "DR" or any other type gives 1000
                         // + 200 = 1200.
                         if (string.IsNullOrWhiteSpace(_Param.tcCsvName) && _Param.tcTypeofinstrument == "CR")
-                            _Param.tnFundsamount = (Creditor - TotalLedgbal) / 2 + _Param.tnFundsamount / 2;
+                            _Param.tnFundsamount = Convert.ToString((Creditor - TotalLedgbal) / 2 + Convert.ToDouble(_Param.tnFundsamount) / 2);
                         else if (string.IsNullOrWhiteSpace(_Param.tcCsvName) && _Param.tcTypeofinstrument == "DR")
-                            _Param.tnFundsamount = Creditor + _Param.tnFundsamount;
+                            _Param.tnFundsamount = Convert.ToString(Creditor + Convert.ToDouble(_Param.tnFundsamount));
                         else if (string.IsNullOrWhiteSpace(_Param.tcCsvName))
-                            _Param.tnFundsamount = _Param.tnFundsamount + Creditor;
+                            _Param.tnFundsamount = Convert.ToString(Convert.ToDouble(_Param.tnFundsamount) + Creditor);
                     }
-                    mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment , _Param.tnAngleselection[0], _Param.tnIncludemarginaccountSeg, _Param.tnFundsamount, _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  _Param.tnUseAgreementnumber, ref lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, _Param.tdIssuedate, _Param.tdExpirydate, _Param.tcIssuebank, _Param.tcRemarks, _Param.tnIgnoresubbroker, _Param.tdMarketdate, _Param.tnCorporatevaluation, _Param.tnIncludeMtfcashcollateral, _Param.tdEpndate);
+                    mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment , _Param.tnAngleselection[0], Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
                     if (_Param.tcOption.Equals(liCollRegister))
                     {
                         List<CollRegHead> _CollRegHead=new List<CollRegHead>();
                             // The collateral register reply holds the rows first and the headers
                             // second. The headers come back through getCollRegister's out
                             // argument.
-                            destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getCollRegister(mydatatable, out _CollRegHead)), Compressor.ExeByte(_CollRegHead) });
+                            destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetClassData(mydatatable, out _CollRegHead)), Compressor.ExeByte(_CollRegHead) });
                             return Compressor.Execute(destListContainer, true, false, "");
                     }
                     else
@@ -611,15 +611,15 @@ namespace BLL
                             cFileName1 = cChunkFileName1;  
                             if(_Param.tcOption.Equals(liSegrstk))
                             {
-                                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getModSegCollData(mydatatable)) });
+                                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModSegCollExportDt(mydatatable)) });
                             }
                             else if(_Param.tcOption.Equals(liClientOutstanding))
                             {
-                                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getModSegAllocData(mydatatable)) });
+                                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModSegAllocDt(mydatatable)) });
                             }
                             else if(_Param.tcOption.Equals(liSegrexcel))
                             {
-                                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getSaveRetained(mydatatable)) }); 
+                                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetSaveRetainedDt(mydatatable)) }); 
                             }
                             return Compressor.Execute(destListContainer, true, false, "");
                         }
@@ -628,7 +628,7 @@ namespace BLL
                             // Default reply for this group: mapped rows first, then the single-row
                             // totals built above, which are empty when no summary or detail table
                             // applied.
-                            destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(getBankrecoSummaryloadcsvdata(mydatatable, new DateTime())), Compressor.ExeByte(mydataCollec) });
+                            destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(SummaryListbyDt(mydatatable, new DateTime())), Compressor.ExeByte(mydataCollec) });
                             return Compressor.Execute(destListContainer, true, false, "");
                         }
                        
@@ -693,7 +693,7 @@ namespace BLL
                     }
                     for (int i = 0; i < exchangeWorker.BankrecoTables.Count(); i++)
                     {
-                        mydataCollec = getBankrecoSummaryloadcsvdata(exchangeWorker.BankrecoTables[i], new DateTime());
+                        mydataCollec = SummaryListbyDt(exchangeWorker.BankrecoTables[i], new DateTime());
                         if (mydataCollec != null && mydataCollec.Count > 0)
                             mydataCollec[0].CEXCHCODE = exchangeWorker.FileNames[i];
                         destListContainer.Add(new ListContainer { ListItem = Compressor.ExeByte(mydataCollec) });
@@ -797,7 +797,7 @@ namespace BLL
                         for (int countnum = 0; countnum <= lnDateDifference; countnum++)
                         {
                             if (dateRangeWorker.Tables[countnum] != null && dateRangeWorker.Tables[countnum].Rows.Count > 0)
-                                mydataCollec.AddRange(getBankrecoSummaryloadcsvdata(dateRangeWorker.Tables[countnum], dateRangeWorker.Dates[countnum]));
+                                mydataCollec.AddRange(SummaryListbyDt(dateRangeWorker.Tables[countnum], dateRangeWorker.Dates[countnum]));
                         }
 
                         // The two extra blocks are always empty in this branch. They are sent so
@@ -826,7 +826,7 @@ namespace BLL
                             // sent.
                             foreach (int angleSelection in _Param.tnAngleselection)
                             {
-                                mydatatable = new dalBankRecoSummary(CurrUserObj).BankrecoSummary(_Param.tdRecouptodate, _Param.tnRecomade, _Param.tcOption, angleSelection, _Param.tnIncludemarginaccount, _Param.tnReconciledbalanceonly, _Param.tnIncludebenmarginaccount, _Param.tdMarketdate, _Param.tnInExAsVal, _Param.tcOperation, _Param.tcReportingexchangecode, _Param.tnExcludecustodian, _Param.tcReportingexchangesegment, _Param.tnIncludebentopoolstk, _Param.tdBentopoolstartdate, _Param.tdBentopoolenddate, _Param.tnIncludecashcollateral, _Param.tnIncludeInstclient, _Param.tnExcludebill, _Param.tnExcludePro, _Param.tcOtherchargecode, _Param.tcClearingcode, _Param.tcTurnovercode, _Param.tcExchangefilter, _Param.tnDaytodaypledge, _Param.tcCommodityfirmnumber, _Param.PreFinancialYear, _Param.tnMg13varfile, _Param.tnOnlyUccRegistered, _Param.tnGrossDebtorsCreditors, _Param.tnIncludeccpledgestocks, _Param.tnUsevaluedate, _Param.tnIncludefdbg);
+                                mydatatable = new dalBankRecoSummary(CurrUserObj).BankrecoSummary(_Param.tdRecouptodate, Convert.ToInt32(_Param.tnRecomade), _Param.tcOption, angleSelection, Convert.ToInt32(_Param.tnIncludemarginaccount), Convert.ToInt32(_Param.tnReconciledbalanceonly), Convert.ToInt32(_Param.tnIncludebenmarginaccount), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnInExAsVal), _Param.tcOperation, _Param.tcReportingexchangecode, Convert.ToInt32(_Param.tnExcludecustodian), _Param.tcReportingexchangesegment, Convert.ToInt32(_Param.tnIncludebentopoolstk), Convert.ToDateTime(_Param.tdBentopoolstartdate), Convert.ToDateTime(_Param.tdBentopoolenddate), Convert.ToInt32(_Param.tnIncludecashcollateral), Convert.ToInt32(_Param.tnIncludeInstclient), Convert.ToInt32(_Param.tnExcludebill), Convert.ToInt32(_Param.tnExcludePro), _Param.tcOtherchargecode, _Param.tcClearingcode, _Param.tcTurnovercode, _Param.tcExchangefilter, Convert.ToInt32(_Param.tnDaytodaypledge), _Param.tcCommodityfirmnumber, _Param.PreFinancialYear, Convert.ToInt32(_Param.tnMg13varfile), Convert.ToInt32(_Param.tnOnlyUccRegistered), Convert.ToInt32(_Param.tnGrossDebtorsCreditors), Convert.ToInt32(_Param.tnIncludeccpledgestocks), Convert.ToInt32(_Param.tnUsevaluedate), Convert.ToInt32(_Param.tnIncludefdbg));
                                 mydataset.Tables.Add(mydatatable);
                             }
                         }
@@ -835,42 +835,42 @@ namespace BLL
 
                         if (_Param.tcOption.Equals(liDPclosing))
                         {
-                            mydataCollec = getDphsummaryloadcsvdata(mydataset.Tables[0]);
+                            mydataCollec = ToSummaryList(mydataset.Tables[0]);
                         }
                         else if (_Param.tcOption.Equals(liBrsSumDataNCL) || _Param.tcOption == liSTCIbankbalance)
                         {
                             if (_Param.tcOption == liSTCIbankbalance)
                             {
-                                mydataCollec = getBankrecoSummaryloadcsvdata(mydataset.Tables[0]);
+                                mydataCollec = SummaryListbyDt(mydataset.Tables[0], null);
                                 if (mydataset.Tables[1].Rows.Count> 0)
                                     DLPdataCollec = ToSummaryList(mydataset.Tables[1]);
                             }
                             else
-                                mydataCollec = getBankrecoSummaryloadcsvdata(mydataset.Tables[0]);
+                                mydataCollec = SummaryListbyDt(mydataset.Tables[0], null);
                         }
                         else
                         {
                             // Only this default mapping stamps the rows with tdRecouptodate. The
                             // other mappings pass no date or an empty DateTime.
-                            mydataCollec = getBankrecoSummaryloadcsvdata(mydataset.Tables[0], _Param.tdRecouptodate);
+                            mydataCollec = SummaryListbyDt(mydataset.Tables[0], _Param.tdRecouptodate);
                         }
 
                         // The second selection feeds the second block. DP closing uses the DP
                         // mapping for it.
                         if (_Param.tnAngleselection.Count() > 1 && _Param.tcOption.Equals(liDPclosing))
-                            DLPdataCollec = getDphsummaryloadcsvdata(mydataset.Tables[1]);
+                            DLPdataCollec = ToSummaryList(mydataset.Tables[1]);
                         else if (_Param.tnAngleselection.Count() > 1)
-                            DLPdataCollec = getBankrecoSummaryloadcsvdata(mydataset.Tables[1], new DateTime());
+                            DLPdataCollec = SummaryListbyDt(mydataset.Tables[1], new DateTime());
 
                         // A third block is filled only for these three options, and only when at
                         // least three selections were given. Otherwise it goes out empty.
                         if (_Param.tnAngleselection.Count() > 2 && (_Param.tcOption.Equals(liBrsOption) || _Param.tcOption.Equals(liBrsCumSaucer) || _Param.tcOption.Equals(liSaucerOption)))
-                            DBdataCollec = getBankrecoSummaryloadcsvdata(mydataset.Tables[2], new DateTime());
+                            DBdataCollec = SummaryListbyDt(mydataset.Tables[2], new DateTime());
 
                         // Synopsis replaces the three-block layout with one block of EOD rows.
                         if (_Param.tcOption.Equals(liBrsSynopsis))
                         {
-                            lcSynEodData = getSynopsisEODdetails(mydataset.Tables[0]);
+                            lcSynEodData = GetDayBrokSummarySC(mydataset.Tables[0]);
                             destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(lcSynEodData) });
                             cFileName1 = exportContext.FirstValue;
                             return Compressor.Execute(destListContainer, true, false, "");
@@ -881,7 +881,7 @@ namespace BLL
                             // This export sets exportContext.FirstValue through its out argument.
                             // FirstValue later becomes cFileName1 unless the NCL or SYDALIA step
                             // below overwrites it.
-                            ExportReconciliationSummary(mydataset.Tables[0], _Param.tcCsvName, _Param.tcOption, _Param.tcOperation, _Param.tnEquiteOrComm, _Param.tdRecouptodate, _Param.tcReportingexchangecode, out exportContext.FirstValue);
+                            ExportReconciliationSummary(mydataset.Tables[0], _Param.tcCsvName, _Param.tcOption, _Param.tcOperation, Convert.ToInt32(_Param.tnEquiteOrComm), _Param.tdRecouptodate, _Param.tcReportingexchangecode, out exportContext.FirstValue);
                         }
 
                         if (_Param.tcOption.Equals(liBrsSumDataNCL) || _Param.tcOption == liSTCIbankbalance)

@@ -6,7 +6,6 @@ using System.ComponentModel;
 using DAL;
 using Model;
 using System.IO;
-using static Model.clsCommon;
 using static Model.clsDateTime;
 using Microsoft.VisualBasic;
 using Reports;
@@ -80,7 +79,7 @@ namespace BLL
                             break;
                         case 13:
                             // The zip is built only when the global CSV flag is 1.
-                            if (bankParam.tnGlobalcsv == 1)
+                            if (Convert.ToInt32(bankParam.tnGlobalcsv) == 1)
                             {
                                 ZipArchive = owner.BuildBankRecoZip(data, bankParam, FileName);
                             }
@@ -107,9 +106,9 @@ namespace BLL
                 DataSet data = (DataSet)args[1];
                 var bankParam = Context.Context.Parameters;
 
-                if (bankParam.tnFastExportMethod == 1 && data.Tables[StringTable.Get(440219)] != null)
+                if (Convert.ToInt32(bankParam.tnFastExportMethod) == 1 && data.Tables[StringTable.Get(440219)] != null)
                 {
-                    data = new dalBankRecoSummary(user).Exportcommonsegregationallocation(bankParam.tdRecouptodate, "", "", bankParam.tnNewformat, bankParam.tcOption, bankParam.tnFastExportMethod, data.Tables[StringTable.Get(440219)], FileName, bankParam.tnTimebasedsegregation);
+                    data = new dalBankRecoSummary(user).Exportcommonsegregationallocation(bankParam.tdRecouptodate, "", "", Convert.ToInt32(bankParam.tnNewformat), bankParam.tcOption, Convert.ToInt32(bankParam.tnFastExportMethod), data.Tables[StringTable.Get(440219)], FileName, Convert.ToInt32(bankParam.tnTimebasedsegregation));
                     XmlFileWriter.DataSetToXml(data, StringTable.Get(470441) + FileName);
                 }
 
@@ -195,7 +194,7 @@ namespace BLL
                     // such a key.
                     string[] tableernalam1 = RequestKeys[index].Split(':');
 
-                    BankrecoTables[index] = (new dalBankRecoSummary(Parameters.Owner.CurrUserObj)).BankrecoSummary(BankParam.tdRecouptodate, BankParam.tnRecomade, BankParam.tcOption, BankParam.tnAngleselection[0], BankParam.tnIncludemarginaccount, BankParam.tnReconciledbalanceonly, BankParam.tnIncludebenmarginaccount, BankParam.tdMarketdate, BankParam.tnInExAsVal, tableernalam1[0].Trim(), BankParam.tcReportingexchangecode, BankParam.tnExcludecustodian, BankParam.tcReportingexchangesegment, BankParam.tnIncludebentopoolstk, BankParam.tdBentopoolstartdate, BankParam.tdBentopoolenddate, BankParam.tnIncludecashcollateral, BankParam.tnIncludeInstclient, BankParam.tnExcludebill, BankParam.tnExcludePro, BankParam.tcOtherchargecode, BankParam.tcClearingcode, BankParam.tcTurnovercode, BankParam.tcExchangefilter, BankParam.tnDaytodaypledge, BankParam.tcCommodityfirmnumber, BankParam.PreFinancialYear, BankParam.tnMg13varfile, BankParam.tnOnlyUccRegistered, BankParam.tnGrossDebtorsCreditors, BankParam.tnIncludeccpledgestocks, 0, BankParam.tnIncludefdbg);
+                    BankrecoTables[index] = (new dalBankRecoSummary(Parameters.Owner.CurrUserObj)).BankrecoSummary(BankParam.tdRecouptodate, Convert.ToInt32(BankParam.tnRecomade), BankParam.tcOption, BankParam.tnAngleselection[0], Convert.ToInt32(BankParam.tnIncludemarginaccount), Convert.ToInt32(BankParam.tnReconciledbalanceonly), Convert.ToInt32(BankParam.tnIncludebenmarginaccount), Convert.ToDateTime(BankParam.tdMarketdate), Convert.ToInt32(BankParam.tnInExAsVal), tableernalam1[0].Trim(), BankParam.tcReportingexchangecode, Convert.ToInt32(BankParam.tnExcludecustodian), BankParam.tcReportingexchangesegment, Convert.ToInt32(BankParam.tnIncludebentopoolstk), Convert.ToDateTime(BankParam.tdBentopoolstartdate), Convert.ToDateTime(BankParam.tdBentopoolenddate), Convert.ToInt32(BankParam.tnIncludecashcollateral), Convert.ToInt32(BankParam.tnIncludeInstclient), Convert.ToInt32(BankParam.tnExcludebill), Convert.ToInt32(BankParam.tnExcludePro), BankParam.tcOtherchargecode, BankParam.tcClearingcode, BankParam.tcTurnovercode, BankParam.tcExchangefilter, Convert.ToInt32(BankParam.tnDaytodaypledge), BankParam.tcCommodityfirmnumber, BankParam.PreFinancialYear, Convert.ToInt32(BankParam.tnMg13varfile), Convert.ToInt32(BankParam.tnOnlyUccRegistered), Convert.ToInt32(BankParam.tnGrossDebtorsCreditors), Convert.ToInt32(BankParam.tnIncludeccpledgestocks), 0, Convert.ToInt32(BankParam.tnIncludefdbg));
                 }
                 catch (Exception ex)
                 {
@@ -240,7 +239,7 @@ namespace BLL
                 {
                     // The CSV base name comes back through Parameters.FirstValue. It is
                     // overwritten on each loop pass, so it must be read before the next call.
-                    Parameters.Owner.ExportReconciliationSummary(BankrecoTables[i], PramDwldQdata.tcCsvName, PramDwldQdata.tcOption, PramDwldQdata.tcOperation, PramDwldQdata.tnEquiteOrComm, PramDwldQdata.tdRecouptodate, FileNames[i].Split(':')[1], out Parameters.FirstValue);
+                    Parameters.Owner.ExportReconciliationSummary(BankrecoTables[i], PramDwldQdata.tcCsvName, PramDwldQdata.tcOption, PramDwldQdata.tcOperation, Convert.ToInt32(PramDwldQdata.tnEquiteOrComm), PramDwldQdata.tdRecouptodate, FileNames[i].Split(':')[1], out Parameters.FirstValue);
                     // The full CSV path is the download folder, the returned base name and ".csv".
                     csvWithPath.Add(bllBase.getDownloadPath("", false) + Parameters.FirstValue + ".csv");
                 }

@@ -39,5 +39,22 @@ namespace AldeRia.Tests
             Assert.Equal(new DateTime(2027, 3, 31), year.ToDate);
             Assert.Empty(Given.Unpack<ProductMaster>(zip, 1));
         }
+
+        // The SLBM rollover view runs the rollover for the exchange and market date and packs its
+        // rows, mapped by name, as the summary's first block.
+        [Fact]
+        public void SlbmRolloverViewPacksTheRolloverRowsForTheExchange()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("SlbmRollover", Given.Table(new[] { "branchname", "gstinnumber", "Remarks", "DocDate" }, new object[] { "Fort", "27AAACX1234F1Z5", "Rolled", "01/12/2026" }));
+            ModBankSumParamSC param = new ModBankSumParamSC { tcOption = "liSLBMRollover", tcReportingexchangecode = "NSE", tdMarketdate = "2026-12-01", tdEpndate = "2026-12-02" };
+            string lcStatus = "";
+
+            clsZipFile zip = new bllBankRecoSummary(Given.User()).getBankrecoSummaryDetails(param, out string file, out string allocation, ref lcStatus);
+
+            modSLBMRollover row = Given.Unpack<modSLBMRollover>(zip, 0).Single();
+            Assert.Equal("Fort", row.branchname);
+            Assert.Equal("Rolled", row.Remarks);
+        }
     }
 }

@@ -87,7 +87,7 @@ namespace BLL
                 // Only the first angle selection is used here, so tnAngleselection must have at
                 // least one element. tcCsvName is cleared first so FundsSegregate gets no upload
                 // file for this option.
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, _Param.tnAngleselection[0], Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, Convert.ToInt32(_Param.tnAngleselection.Split(',')[0]), Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModCollExpZoomDt(mydatatable), "") });
                 if (mydatatable != null)
                 {
@@ -103,7 +103,7 @@ namespace BLL
             else if (_Param.tcOption.Equals(liCollExposure))
             {
                 _Param.tcCsvName = "";
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment,_Param.tnAngleselection[0] ,Convert.ToInt32(_Param.tnIncludemarginaccountSeg) ,Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber),out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment,Convert.ToInt32(_Param.tnAngleselection.Split(',')[0]) ,Convert.ToInt32(_Param.tnIncludemarginaccountSeg) ,Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber),out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModCollExpZoomDt(mydatatable), "") });
                 if (mydatatable != null)
                 {
@@ -117,7 +117,7 @@ namespace BLL
             else if (_Param.tcOption.Equals(liCollExposureSummary))
             {
                 _Param.tcCsvName = "";
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode ,_Param.tcSegment ,_Param.tnAngleselection[0] ,Convert.ToInt32(_Param.tnIncludemarginaccountSeg) ,Convert.ToDouble(_Param.tnFundsamount) , _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode ,_Param.tcSegment ,Convert.ToInt32(_Param.tnAngleselection.Split(',')[0]) ,Convert.ToInt32(_Param.tnIncludemarginaccountSeg) ,Convert.ToDouble(_Param.tnFundsamount) , _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModCollExpZoomDt(mydatatable), "") });
                 if (mydatatable != null)
                 {
@@ -131,7 +131,7 @@ namespace BLL
             else if (_Param.tcOption.Equals(liFundsRetained))
             {
                 _Param.tcCsvName = "";
-                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, _Param.tnAngleselection[0], Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate, _Param.tcCccode, _Param.tcSegment, Convert.ToInt32(_Param.tnAngleselection.Split(',')[0]), Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption, Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
                 // Same call as the other FundsSegregate branches, but the rows are mapped with
                 // getModFundsRetained instead of getFundSummdetails.
                 destListContainer = Compressor.AddCollection(new Byte[][] { Compressor.ExeByte(GetModFundsRetainedZoomDt(mydatatable), "") });
@@ -590,7 +590,7 @@ namespace BLL
                         else if (string.IsNullOrWhiteSpace(_Param.tcCsvName))
                             _Param.tnFundsamount = Convert.ToString(Convert.ToDouble(_Param.tnFundsamount) + Creditor);
                     }
-                    mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment , _Param.tnAngleselection[0], Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
+                    mydatatable = new dalBankRecoSummary(CurrUserObj).FundsSegregate(_Param.tdRecouptodate,_Param.tcCccode,_Param.tcSegment , Convert.ToInt32(_Param.tnAngleselection.Split(',')[0]), Convert.ToInt32(_Param.tnIncludemarginaccountSeg), Convert.ToDouble(_Param.tnFundsamount), _Param.tcCsvName, _Param.tdEndDate, _Param.tcOption,  Convert.ToInt32(_Param.tnUseAgreementnumber), out lcStrng, _Param.tcTypeofinstrument, _Param.tcInstrumentnumber, Convert.ToDateTime(_Param.tdIssuedate), Convert.ToDateTime(_Param.tdExpirydate), _Param.tcIssuebank, _Param.tcRemarks, Convert.ToInt32(_Param.tnIgnoresubbroker), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnCorporatevaluation), Convert.ToInt32(_Param.tnIncludeMtfcashcollateral), Convert.ToDateTime(_Param.tdEpndate));
                     if (_Param.tcOption.Equals(liCollRegister))
                     {
                         List<CollRegHead> _CollRegHead=new List<CollRegHead>();
@@ -824,7 +824,7 @@ namespace BLL
                             // One table is added per angle selection, in the order given.
                             // Tables[1] and Tables[2] only exist when two or three selections were
                             // sent.
-                            foreach (int angleSelection in _Param.tnAngleselection)
+                            foreach (int angleSelection in _Param.tnAngleselection.Split(',').Select(int.Parse))
                             {
                                 mydatatable = new dalBankRecoSummary(CurrUserObj).BankrecoSummary(_Param.tdRecouptodate, Convert.ToInt32(_Param.tnRecomade), _Param.tcOption, angleSelection, Convert.ToInt32(_Param.tnIncludemarginaccount), Convert.ToInt32(_Param.tnReconciledbalanceonly), Convert.ToInt32(_Param.tnIncludebenmarginaccount), Convert.ToDateTime(_Param.tdMarketdate), Convert.ToInt32(_Param.tnInExAsVal), _Param.tcOperation, _Param.tcReportingexchangecode, Convert.ToInt32(_Param.tnExcludecustodian), _Param.tcReportingexchangesegment, Convert.ToInt32(_Param.tnIncludebentopoolstk), Convert.ToDateTime(_Param.tdBentopoolstartdate), Convert.ToDateTime(_Param.tdBentopoolenddate), Convert.ToInt32(_Param.tnIncludecashcollateral), Convert.ToInt32(_Param.tnIncludeInstclient), Convert.ToInt32(_Param.tnExcludebill), Convert.ToInt32(_Param.tnExcludePro), _Param.tcOtherchargecode, _Param.tcClearingcode, _Param.tcTurnovercode, _Param.tcExchangefilter, Convert.ToInt32(_Param.tnDaytodaypledge), _Param.tcCommodityfirmnumber, _Param.PreFinancialYear, Convert.ToInt32(_Param.tnMg13varfile), Convert.ToInt32(_Param.tnOnlyUccRegistered), Convert.ToInt32(_Param.tnGrossDebtorsCreditors), Convert.ToInt32(_Param.tnIncludeccpledgestocks), Convert.ToInt32(_Param.tnUsevaluedate), Convert.ToInt32(_Param.tnIncludefdbg));
                                 mydataset.Tables.Add(mydatatable);
@@ -857,14 +857,14 @@ namespace BLL
 
                         // The second selection feeds the second block. DP closing uses the DP
                         // mapping for it.
-                        if (_Param.tnAngleselection.Count() > 1 && _Param.tcOption.Equals(liDPclosing))
+                        if (_Param.tnAngleselection.Split(',').Count() > 1 && _Param.tcOption.Equals(liDPclosing))
                             DLPdataCollec = ToSummaryList(mydataset.Tables[1]);
-                        else if (_Param.tnAngleselection.Count() > 1)
+                        else if (_Param.tnAngleselection.Split(',').Count() > 1)
                             DLPdataCollec = SummaryListbyDt(mydataset.Tables[1], new DateTime());
 
                         // A third block is filled only for these three options, and only when at
                         // least three selections were given. Otherwise it goes out empty.
-                        if (_Param.tnAngleselection.Count() > 2 && (_Param.tcOption.Equals(liBrsOption) || _Param.tcOption.Equals(liBrsCumSaucer) || _Param.tcOption.Equals(liSaucerOption)))
+                        if (_Param.tnAngleselection.Split(',').Count() > 2 && (_Param.tcOption.Equals(liBrsOption) || _Param.tcOption.Equals(liBrsCumSaucer) || _Param.tcOption.Equals(liSaucerOption)))
                             DBdataCollec = SummaryListbyDt(mydataset.Tables[2], new DateTime());
 
                         // Synopsis replaces the three-block layout with one block of EOD rows.
@@ -876,7 +876,7 @@ namespace BLL
                             return Compressor.Execute(destListContainer, true, false, "");
                         }
 
-                        if ((_Param.tcOption.Equals(liSaucerOption) && _Param.tnAngleselection[0].Equals(1) && mydataset.Tables[0].Rows.Count > 0) || _Param.tcOption.Equals(liBrsreports) || _Param.tcOption.Equals(liSegrData))
+                        if ((_Param.tcOption.Equals(liSaucerOption) && Convert.ToInt32(_Param.tnAngleselection.Split(',')[0]).Equals(1) && mydataset.Tables[0].Rows.Count > 0) || _Param.tcOption.Equals(liBrsreports) || _Param.tcOption.Equals(liSegrData))
                         {
                             // This export sets exportContext.FirstValue through its out argument.
                             // FirstValue later becomes cFileName1 unless the NCL or SYDALIA step

@@ -1,3 +1,4 @@
+// The procedure names the segregation, bank account, SLBM rollover and mobile login members call are not in the source; they were written for this build.
 using System;
 using System.Collections.Generic;
 using System.Data;

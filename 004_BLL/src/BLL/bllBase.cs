@@ -333,8 +333,8 @@ namespace BLL
 
         public static string getDirPath(string FolderName)
         {
-            FolderCreater(string.Format(@"{0}\..\{1}\", AppDomain.CurrentDomain.BaseDirectory, FolderName));
-            return string.Format(@"{0}\..\{1}\", AppDomain.CurrentDomain.BaseDirectory, FolderName);
+            FolderCreater(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Format(@"..\{0}\", FolderName)));
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, string.Format(@"..\{0}\", FolderName));
         }
 
         public static string getDownloadPath(string DefaultPath="", bool Create= false)
@@ -342,7 +342,7 @@ namespace BLL
           
             if (!string.IsNullOrWhiteSpace(DefaultPath))
                 return DefaultPath;
-            return string.Format(@"{0}\..\download\", AppDomain.CurrentDomain.BaseDirectory);
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\download\");
         }
         public static string PathCombine(string FullPath, string FileName)
         {
@@ -355,7 +355,7 @@ namespace BLL
         }
         public static string getDownloadPath(string FileName)
         {
-            return string.Format(@"{0}\..\download\{1}", AppDomain.CurrentDomain.BaseDirectory, FileName);
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\download\" + FileName);
         }
 
         public static void WriteAllBytesInNewFile(string path, byte[] bytes)
@@ -373,7 +373,7 @@ namespace BLL
 
         public static string getDefSettingPath()
         {
-            return string.Format(@"{0}\..\Download\", AppDomain.CurrentDomain.BaseDirectory);
+            return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\Download\");
         }
 
         public static FileInfo[] getFileDet(string lcDirDet, string FileDet)
@@ -453,7 +453,7 @@ namespace BLL
         {
 
             string sErrorLogFolderPath = string.Empty;
-            sErrorLogFolderPath = AppDomain.CurrentDomain.BaseDirectory + @"\..\Error_Logging\";
+            sErrorLogFolderPath = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, @"..\Error_Logging\");
 
 
             if (Directory.Exists(sErrorLogFolderPath))

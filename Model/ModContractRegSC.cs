@@ -6,19 +6,19 @@ namespace Model
     public class ModContractRegSC
     {
         public string Cmasterid { get; set; }
-        public string Dtrade_Date { get; set; }
-        public string Dpayin_Date { get; set; }
+        public DateTime Dtrade_Date { get; set; }
+        public DateTime Dpayin_Date { get; set; }
         public string Cptcltradeno { get; set; }
         public string Cscrip_Cd { get; set; }
         public string Cbookcode { get; set; }
         public string Ctradeid { get; set; }
         public string Cactacname { get; set; }
-        public string Nnetrate { get; set; }
-        public string Ntradeqty { get; set; }
-        public string Nnetqty { get; set; }
-        public string Nsalvalue { get; set; }
-        public string Nsalbillvalue { get; set; }
-        public string Nsalval { get; set; }
+        public double Nnetrate { get; set; }
+        public int Ntradeqty { get; set; }
+        public int Nnetqty { get; set; }
+        public double Nsalvalue { get; set; }
+        public double Nsalbillvalue { get; set; }
+        public double Nsalval { get; set; }
         public string Cbktype { get; set; }
         public string Cscrip_Nse { get; set; }
         public string Cscrip_Bse { get; set; }
@@ -27,7 +27,7 @@ namespace Model
         public string Cbranchid { get; set; }
         public string Cuserid { get; set; }
         public string Ccont_Code { get; set; }
-        public string Dlasttrade { get; set; }
+        public DateTime Dlasttrade { get; set; }
         public string Cusercode { get; set; }
         public string Ccontractno { get; set; }
         public string Cprotype { get; set; }

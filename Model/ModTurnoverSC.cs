@@ -47,7 +47,7 @@ namespace Model
         public int tnDatasessionid { get; set; }
         public string tcSubstring { get; set; }
         public string tcProductfilter { get; set; }
-        public string tnPageSkip { get; set; }
+        public int tnPageSkip { get; set; }
         public string tnEntirebranch { get; set; }
         public string tcBranchfilter { get; set; }
         public string tnEntireproduct { get; set; }

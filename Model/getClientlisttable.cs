@@ -8,6 +8,8 @@ namespace Model
         public string icClientValuecode { get; set; }
         public string icClientValuename { get; set; }
         public string OOWNCODE { get; set; }
+        public string TRADEACCNT { get; set; }
+        public string SCRIP_CD { get; set; }
         public string FIBSACCT { get; set; }
         public string BRCODE { get; set; }
         public string CTERMCODE { get; set; }

@@ -243,7 +243,7 @@ namespace BLL
                     // same file from the download path, with .xml appended.
                     XmlFileWriter.DataTableToXml(dt, tcFilename, Model.modPubVar.gbUseArrayType);
                     cashSegmentDal = new dalCashSegmentCumulative(CurrUserObj);
-                    dt = cashSegmentDal.getGlobalposaddition(bllBase.getDownloadPath() + tcFilename + ".xml", "", ref tableval, ref dtSYDALIA);
+                    dt = cashSegmentDal.getGlobalposaddition(bllBase.getDownloadPath() + tcFilename + ".xml", "", out tableval, out dtSYDALIA);
                     // "Y" means success. Any other return value is a message that includes the
                     // requested dates in dd/MM/yyyy format.
                     return "Y";

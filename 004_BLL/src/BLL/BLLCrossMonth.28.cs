@@ -4,6 +4,7 @@ using System.Text;
 using System.Data;
 using System.Data.SqlClient;
 using Model;
+using DAL;
 
 namespace BLL
 { 

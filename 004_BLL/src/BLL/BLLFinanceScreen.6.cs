@@ -111,6 +111,12 @@ namespace BLL
                     return lstTemp;
                 }
 
+                // The state each segment's work (Division) shares: the screen's filter, the table
+                // slots it fills, the firm and setup tables, and the file lists it adds to.
+                segmentLoad = new ReportLoadContext { ScreenState = new FilterContext { GridFilter = objFinanceGridCriteria, Criteria = objFinanceFilterCriteria, Owner = this },
+                    FinanceTables = lstDTable1.ToArray(), LedgerTables = lstDTable2.ToArray(), ResultTables = lstDTable3.ToArray(), SummaryTables = lstDTable4.ToArray(), ExtraTables = lstDTable5.ToArray(),
+                    SummaryTable = dtFirmDetails, DetailTable = dtmasterloadallsetup, ReportTitle = whereClause, ReportCode = lcRunId, ColumnNames = lstTemp, RowKeys = lstTemp2 };
+
                 // Additional Line for Parallel Processing
                 var datatasktypeCollection = new List<Task>();
 

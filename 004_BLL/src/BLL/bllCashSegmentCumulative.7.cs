@@ -194,34 +194,34 @@ namespace BLL
             {
                 // The query runs only for client, scrip, client-scrip and bank grouping. Any other
                 // option type skips it entirely.
-                if (objCashPlusTransCriteria.OptionType == DAL.Int32_ClientWise || objCashPlusTransCriteria.OptionType == DAL.Int32_ScripWise || objCashPlusTransCriteria.OptionType == DAL.Int32_CliScipWise || objCashPlusTransCriteria.OptionType == DAL.Int32_BankWise)
+                if (objCashPlusTransCriteria.OptionType == Int32_ClientWise || objCashPlusTransCriteria.OptionType == Int32_ScripWise || objCashPlusTransCriteria.OptionType == Int32_CliScipWise || objCashPlusTransCriteria.OptionType == Int32_BankWise)
                 {
                     int lnOptWise = 0;
                     string _actCode = string.Empty;
                     string _DtFrmCode = string.Empty;
 
-                    if (_listParam.OptType == DAL.Int32_ClientWise)
+                    if (_listParam.OptType == Int32_ClientWise)
                     {
                         lnOptWise = 1;
                         // For client grouping the account filter is the own code joined with the
                         // third-broker firm number, the branch code and the cash firm number, in
                         // that order. Changing the order changes the filter value sent to the
                         // query.
-                        _actCode = objCashPlusTransCriteria.OOWNCODE + DAL.ThirdBrokFirmNumber + objCashPlusTransCriteria.BrCode + DAL.CashFirmNumber;
+                        _actCode = objCashPlusTransCriteria.OOWNCODE + ThirdBrokFirmNumber + objCashPlusTransCriteria.BrCode + CashFirmNumber;
                     }
-                    else if (_listParam.OptType == DAL.Int32_ScripWise)
+                    else if (_listParam.OptType == Int32_ScripWise)
                     {
                         lnOptWise = 3;
                         // Scrip grouping passes the code through the second filter argument and
                         // leaves the account filter empty.
                         _DtFrmCode = objCashPlusTransCriteria.OOWNCODE;
                     }
-                    else if (_listParam.OptType == DAL.Int32_CliScipWise)
+                    else if (_listParam.OptType == Int32_CliScipWise)
                     {
                         lnOptWise = 4;
                         _actCode = objCashPlusTransCriteria.OOWNCODE;
                     }
-                    else if (_listParam.OptType == DAL.Int32_BankWise)
+                    else if (_listParam.OptType == Int32_BankWise)
                     {
                         lnOptWise = 2;
                         _actCode = objCashPlusTransCriteria.OOWNCODE;
@@ -255,18 +255,18 @@ namespace BLL
                     ledgerActi.TransactionType = _listParam.tcFoTransactiontype;
                 // Only the R report selection is passed through. Every other value, including
                 // null, is printed as N.
-                if (objCashPlusTransCriteria.ReportType == DAL.Con_R)
+                if (objCashPlusTransCriteria.ReportType == Con_R)
                     ledgerActi.tcReportselect = objCashPlusTransCriteria.ReportType;
                 else
-                    ledgerActi.tcReportselect = DAL.Con_N;
+                    ledgerActi.tcReportselect = Con_N;
 
                 // Bank grouping reuses the client body layout. For any other option type no body
                 // print call is made before zipping.
-                if (objCashPlusTransCriteria.OptionType == DAL.Int32_ClientWise || objCashPlusTransCriteria.OptionType == DAL.Int32_CliScipWise)
+                if (objCashPlusTransCriteria.OptionType == Int32_ClientWise || objCashPlusTransCriteria.OptionType == Int32_CliScipWise)
                     ledgerActi.PrintBodyByClient(transactionList, objCashPlusTransCriteria, ClientCode);
-                else if (objCashPlusTransCriteria.OptionType == DAL.Int32_ScripWise)
+                else if (objCashPlusTransCriteria.OptionType == Int32_ScripWise)
                     ledgerActi.PrintBodyByScrip(transactionList, objCashPlusTransCriteria, ClientCode);
-                else if (objCashPlusTransCriteria.OptionType == DAL.Int32_BankWise)
+                else if (objCashPlusTransCriteria.OptionType == Int32_BankWise)
                     ledgerActi.PrintBodyByClient(transactionList, objCashPlusTransCriteria, ClientCode);
                 // The zip is built before the finally block runs, so the disposal below does not
                 // affect the returned file.

@@ -284,31 +284,6 @@ namespace BLL
             return lcPath;
         }
 
-        private List<ModbrokdatecompareSC> ToBrokerDateCompareList(DataTable loAdapter)
-        {
-
-            List<ModbrokdatecompareSC> loModelColl = new List<ModbrokdatecompareSC>();
-
-            try
-            {
-                loModelColl = loAdapter.Rows.Cast<DataRow>().Select(loTaxTable => new ModbrokdatecompareSC()
-                {
-                    GRECORDID = loTaxTable.Field<Nullable<Int64>>("GRECORDID") == null ? Int64.MinValue : loTaxTable.Field<Int64>("GRECORDID"),
-
-                }).ToList();
-                
-                
-            }
-            finally
-            {
-
-            }
-
-            return loModelColl;
-        }
-
-
-
         public static List<ModContractRegSC> FillContractRegSC(DataTable vDataTable)
         {
             List<ModContractRegSC> loModelColl = null;
@@ -503,30 +478,9 @@ namespace BLL
             return loModelColl;
         }
 
-        public static List<ModNBFCControlSheetSC> FillNBFCControlSC(DataTable vDataTable)
-        {
-            List<ModNBFCControlSheetSC> loModelColl = null;
-
-            try
-            {
-
-
-                loModelColl = vDataTable.Rows.Cast<System.Data.DataRow>().Select(loTaxTable => new ModNBFCControlSheetSC()
-                {
-                    GRECORDID = loTaxTable.Field<Nullable<Int64>>("GRECORDID") == null ? Int64.MinValue : loTaxTable.Field<Int64>("GRECORDID"),
-                }).ToList();
-            }
-            finally
-            {
-
-            }
-
-            return loModelColl;
-        }
-
         private List<ModContractRegSC> ToContractRegList( System.Data.DataTable vDataTable)
         {
-            return vDataTable.Rows.Cast<System.Data.DataRow>().Select(CreateItemFrom).ToList();
+            return vDataTable.Rows.Cast<System.Data.DataRow>().Select(CreateItemFromRowContractRegSC).ToList();
         }
 
 

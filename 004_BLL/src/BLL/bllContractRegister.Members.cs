@@ -17,8 +17,10 @@ namespace BLL
             public double? NullAmount;
         }
 
-        // The list makers bllContractRegister.cs and .5 call, which no piece holds under these names:
-        // each hands the table's rows to the mapper the pieces hold for that sheet.
+        // The list makers bllContractRegister.cs and .5 call: each hands the table's rows to the
+        // mapper the pieces hold for that sheet. bllContractRegister.4.cs held other copies that
+        // mapped only the record id; these, the fullest, are the ones built, as the sheets' lists
+        // and prints read every column.
         private List<ModbrokdatecompareSC> ToBrokerDateCompareList(DataTable dt)
         {
             return dt.AsEnumerable().Select(new BrokerDateState().MapBrokerCompare).ToList();

@@ -41,19 +41,15 @@ namespace BLL
         // column BuildVoucherFiles sorts them by first, ClientCode as Model.ClientSegmentSC names it.
         private const string tcBranchDPIDColumn = "ClientCode";
 
-        // The digital statement files of the weekly ledger (bllFinanceScreen.7.cs), which the data
-        // layer writes in chunks under the download folder and names.
-        public List<string> Financedigitalclifilter(DateTime tdStartDate, DateTime tdEndDate, string tcClientCode, string tcClientcodefilter, string FileName, int tnPrintonlybounced, int tnPrintonlyFailures, DateTime tdTransactiondate, int tnIgnoreeconfirm, int chunksize, string lcDownloadDir, int tnIncludeinstitution, int tnImportedfile, string tcImportedfile)
+        // The work of one segment of the finance demat report (GetFinanceDematReport of
+        // BLLFinanceScreen.6.cs), which no piece holds: the segment's batch of the DP confirmation
+        // loader of bllFinanceScreen.15.cs, which builds the same lettered segments (A, D, G ...,
+        // nine at most) over the state the report sets before its parallel loop.
+        private ReportLoadContext segmentLoad;
+
+        private void Division(int segment)
         {
-            financeScreenDal = new DAL.dalFinanceScreen(CurrUserObj);
-            try
-            {
-                return financeScreenDal.Financedigitalclifilter(tdStartDate, tdEndDate, tcClientCode, tcClientcodefilter, FileName, tnPrintonlybounced, tnPrintonlyFailures, tdTransactiondate, tnIgnoreeconfirm, chunksize, lcDownloadDir, tnIncludeinstitution, tnImportedfile, tcImportedfile);
-            }
-            finally
-            {
-                DisposeDataAccess();
-            }
+            segmentLoad.ProcessChunk(segment);
         }
 
         // The background write of WriteDataSetInBackground (bllFinanceScreen.7.cs): the data set

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -499,6 +500,70 @@ namespace BLL
                     CBROKSHORT = BLLConverter.GetString(row, "CBROKSHORT"),
                 };
             }
+        }
+
+        // getsplitvalue and getsplitdate of bllNSEBooktypetransfer.3.cs, copied unchanged (its
+        // StringTable named as Reports.StringTable, which .3 imports): .3 stays out (another
+        // version's mappers) and the PAN mappers of .9 call these two readers. When .3 comes in,
+        // these copies go.
+        /// <summary>
+        /// Returns one '~'-separated part of cDescription, chosen by which column name is asked
+        /// for. The parts are counted from zero: a name matching string 369217 takes part 1, a name
+        /// matching string 369228 takes part 0, and any other name takes part 3. A blank or
+        /// whitespace part, or a missing part 3, gives string 8730. For example, "A~B~C~D" gives
+        /// "B" for the 369217 name, "A" for the 369228 name and "D" for any other name.
+        /// </summary>
+        public string getsplitvalue(string cDescription, string columnname)
+        {
+            // cDescription must not be null, or Split throws NullReferenceException. String.Split
+            // keeps empty parts, so "A~~C" still yields three parts and part 1 is "".
+            string[] values = cDescription.Split('~');
+            // The names are compared with ordinal, case-sensitive string equality. A name that
+            // differs only in case falls through to the part-3 branch.
+            if (columnname == Reports.StringTable.Get(369217))
+            {
+                // This branch reads index 1 without checking the length. The input must contain at
+                // least one '~', or IndexOutOfRangeException is thrown.
+                if (!string.IsNullOrWhiteSpace(values[1])) return values[1]; else return Reports.StringTable.Get(8730);
+            }
+            else if (columnname == Reports.StringTable.Get(369228))
+            {
+                // Index 0 always exists after Split, even for an empty input. An empty or
+                // whitespace first part gives string 8730.
+                if (!string.IsNullOrWhiteSpace(values[0])) return values[0]; else return Reports.StringTable.Get(8730);
+            }
+            else
+            {
+                // Part 3 is read only when there are exactly four parts. Three parts, or five and
+                // more, both give string 8730 rather than a value.
+                if (values.Length == 4)
+                {
+                    if (!string.IsNullOrWhiteSpace(values[3])) return values[3]; else return Reports.StringTable.Get(8730);
+                }
+                else return Reports.StringTable.Get(8730);
+            }
+        }
+        /// <summary>
+        /// Reads part 2 of a '~'-separated description as a date. It falls back to the current
+        /// local time when that part is blank or equals string 8730. For example, "A~B~C~D" parses
+        /// "C".
+        /// </summary>
+        public DateTime getsplitdate(string cDescription)
+        {
+            // The input must contain at least two '~' separators, so that index 2 exists, or
+            // IndexOutOfRangeException is thrown.
+            string[] values = cDescription.Split('~');
+            // Both checks are needed. The blank test covers an empty part, and the comparison
+            // skips string 8730, which getsplitvalue also returns when a part is missing.
+            if (!string.IsNullOrWhiteSpace(values[2]) && values[2] != Reports.StringTable.Get(8730))
+            {
+                // Convert.ToDateTime parses with the current thread culture. The same text can
+                // therefore give a different day and month on another locale. Text it cannot parse
+                // throws FormatException instead of using the fallback.
+                DateTime splitDate = Convert.ToDateTime(values[2]);
+                return splitDate;
+            }
+            else return DateTime.Now;
         }
     }
 }

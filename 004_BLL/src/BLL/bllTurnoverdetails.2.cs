@@ -37,7 +37,7 @@ namespace BLL
                 tnOptionvalue = 1469;
                 new dalLDClassLibrary(CurrUserObj).OptionHistory(G.CtypeConstant, tcOptionname, tnOptionvalue, G.uiType, "", "", 0, true, nAccessFrom);
 
-                context.clientTable = new dalTurnoverdetails(CurrUserObj).getBillplusfinance(doTurnover.tdStartdate, doTurnover.tdEnddate, doTurnover.tdFoPayindate, doTurnover.tdFopayoutdate,
+                context.clientTable = new dalTurnoverdetails(CurrUserObj).getBillplusfinance(doTurnover.tdStartdate, doTurnover.tdEnddate, Convert.ToDateTime(doTurnover.tdFoPayindate), Convert.ToDateTime(doTurnover.tdFopayoutdate),
                         doTurnover.tnEntireexchange, doTurnover.tcExchangecode,
                         doTurnover.tnAngleselection, doTurnover.tcMainstring, doTurnover.tcSubstring, doTurnover.tcClientFilter,
                         doTurnover.tcStartclientcode, doTurnover.tcEndclientcode,
@@ -101,7 +101,7 @@ namespace BLL
                     // This assumes at least one product matches the description. If none matches,
                     // FirstOrDefault returns null and reading NPRODUCTCODE throws a
                     // NullReferenceException.
-                    doTurnover.tnProductcode = res.FirstOrDefault().NPRODUCTCODE;
+                    doTurnover.tnProductcode = res.FirstOrDefault().NPRODUCTCODE.ToString();
                     doTurnover.tcProducttype = res.FirstOrDefault().CPRODTYPE;
                     businessFinanceList = null;
                 }
@@ -205,7 +205,7 @@ namespace BLL
                             doTurnover.tnIgnorefirmnumber, doTurnover.tnAngleselection, doTurnover.tnDatasessionid, doTurnover.tcMainstring,
                             doTurnover.tcSubstring, doTurnover.tnIgnoreexchange, doTurnover.tnSebiturnover, doTurnover.tnAdjustrefund,
                             doTurnover.tcFirmFilter, doTurnover.tnEntireZone, doTurnover.tcZonefilter, doTurnover.tnEntireregion,
-                            doTurnover.tcRegionfilter, doTurnover.tnEntirebranch, doTurnover.tcBranchfilter, doTurnover.tnEntireproduct,
+                            doTurnover.tcRegionfilter, Convert.ToInt32(doTurnover.tnEntirebranch), doTurnover.tcBranchfilter, Convert.ToInt32(doTurnover.tnEntireproduct),
                             doTurnover.tcProductfilter, doTurnover.tcClientFilter, doTurnover.tcStartclientcode, doTurnover.tcEndclientcode,
                             doTurnover.tcStartclientname, doTurnover.tcEndclientname, doTurnover.tnTurnonStrike);
 
@@ -254,7 +254,7 @@ namespace BLL
                     objDos.tdStartdate = doTurnover.tdStartdate;
                     objDos.tdEnddate = doTurnover.tdEnddate;
                     objDos.tcProductcode = doTurnover.tcProducttype;
-                    objDos.tcFamilyCode = _TUR_898 + doTurnover.tdFopayoutdate.ToString(_TUR_361);
+                    objDos.tcFamilyCode = _TUR_898 + Convert.ToDateTime(doTurnover.tdFopayoutdate).ToString(_TUR_361);
                     objDos.PrintBody(accountList, gridDt, clientList, fundList, sellList, 0);
 
                     zipFiles.Add(ServerZip.fnZipData(objDos.tcOutputfile));
@@ -318,9 +318,9 @@ namespace BLL
                         // A value of 1 in tnEntireexchange means all exchanges, so the fixed label
                         // replaces the selected exchange code.
                         objDos.tcExchangecode = doTurnover.tnEntireexchange == 1 ? _TUR_5348 : doTurnover.tcExchangecode;
-                        objDos.tcFamilyCode = _TUR_903 + doTurnover.tdFoPayindate.ToString(_TUR_361)
+                        objDos.tcFamilyCode = _TUR_903 + Convert.ToDateTime(doTurnover.tdFoPayindate).ToString(_TUR_361)
                             + _TUR_904
-                            + doTurnover.tdFopayoutdate.ToString(_TUR_361);
+                            + Convert.ToDateTime(doTurnover.tdFopayoutdate).ToString(_TUR_361);
                         // Page numbering continues across chunks. lnPage starts at 1, and after
                         // each chunk the pages PrintBody leaves in lnPageno are added to it. For
                         // example, if the first chunk reports 40 pages, the next chunk starts at

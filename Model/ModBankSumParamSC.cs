@@ -62,11 +62,11 @@ namespace Model
         public string tnIncludeMTFcashmargin { get; set; }
         public string tnAutoabsallocate { get; set; }
         public string tnViewOnlySegregation { get; set; }
-        public string tnFastExportMethod { get; set; }
+        public int tnFastExportMethod { get; set; }
         public string tnGlobalcsv { get; set; }
         public string tnPeakMtfcashcoll { get; set; }
         public string tn5050logic { get; set; }
-        public string tnTimebasedsegregation { get; set; }
+        public int tnTimebasedsegregation { get; set; }
         public string tcCutofftime { get; set; }
         public string dtCutoff { get; set; }
         public string tnIncludeunclearcheque { get; set; }
@@ -109,6 +109,10 @@ namespace Model
         public string tnIncludefdbg { get; set; }
         public string tnEquiteOrComm { get; set; }
         public string ExchProvider { get; set; }
+        public string tcMemberId { get; set; }
+        public string tcReceipttime { get; set; }
+        public int tnNESTLimitUpdate { get; set; }
+        public string lcMsgId { get; set; }
         public string CalledFrom { get; set; }
     }
 }

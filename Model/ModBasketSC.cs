@@ -14,6 +14,7 @@ namespace Model
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }
         public string CISINCODE { get; set; }
+        public string ISIN { get; set; }
         public string CSYMBOL { get; set; }
         public string CNAME { get; set; }
         public int Angalselection { get; set; }

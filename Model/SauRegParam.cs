@@ -6,7 +6,7 @@ namespace Model
     public class SauRegParam
     {
 
-        public string LedPosDate { get; set; }
+        public DateTime LedPosDate { get; set; }
         public DateTime dSqOffDate { get; set; }
         public string tcExchcode { get; set; }
         public string tcNarrationline1 { get; set; }

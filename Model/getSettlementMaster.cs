@@ -43,23 +43,23 @@ namespace Model
         public string OldRate { get; set; }
         public string NewRate { get; set; }
         public string GraceDays { get; set; }
-        public string Prty { get; set; }
+        public int Prty { get; set; }
         public string Code { get; set; }
         public string Review_part { get; set; }
         public string Title { get; set; }
         public double Amount { get; set; }
-        public string Cash { get; set; }
-        public string Fno { get; set; }
-        public string Cds { get; set; }
-        public string Com { get; set; }
+        public double Cash { get; set; }
+        public double Fno { get; set; }
+        public double Cds { get; set; }
+        public double Com { get; set; }
         public string accno { get; set; }
         public string note { get; set; }
         public string accunderpool { get; set; }
         public string Sybbolname { get; set; }
         public string pan { get; set; }
-        public string calldate { get; set; }
+        public DateTime? calldate { get; set; }
         public string shortname { get; set; }
-        public string marginDueDate { get; set; }
+        public DateTime? marginDueDate { get; set; }
         public string MUTFILE { get; set; }
         public string ErrorFlag { get; set; }
         public string REDMFILE { get; set; }

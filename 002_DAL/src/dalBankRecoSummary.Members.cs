@@ -1,7 +1,8 @@
-// The procedure names the segregation, bank account, SLBM rollover and mobile login members call are not in the source; they were written for this build.
+// The procedure names the segregation, bank account, SLBM rollover, mobile login, export and summary list members call are not in the source; they were written for this build.
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Data.Common;
 using System.IO;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
@@ -69,6 +70,70 @@ namespace DAL
             StringWriter loXml = new StringWriter();
             if (tblClifundfastexp != null) { if (string.IsNullOrEmpty(tblClifundfastexp.TableName)) tblClifundfastexp.TableName = "tblClifundfastexp"; tblClifundfastexp.WriteXml(loXml); }
             return dalProcedure.Query(DBHelper.GetDatabase(CurrUserObj), "Exportcommonsegregationallocation", new[] { "RESULT" }, "tdTransactiondate", tdTransactiondate, "tcXmlFileName", tcXmlFileName, "tcfinalsegall", tcfinalsegall, "tnNewformat", tnNewformat, "tcoptiontype", tcoptiontype, "tnFastmethod", tnFastmethod, "lcFileExtName", lcFileExtName, "tnTimebasedsegregation", tnTimebasedsegregation, "tblClifundfastexp", loXml.ToString());
+        }
+
+        /// <summary>A data layer with no signed-in user: GetData reads the customer database (DALHelper.CUST_DB_NAME).</summary>
+        public dalBankRecoSummary()
+        {
+        }
+
+        /// <summary>The summary's rows for the date, the kind of date and the branch scope; a failure is told in vError, not thrown.</summary>
+        public DataSet GetData(DateTime vDateValue, Model.DateTypeEnum vDateType, Model.BranchTypeEnum vBranchType, out Model.CommonFun.ErrorInfo vError)
+        {
+            vError = new Model.CommonFun.ErrorInfo();
+            try
+            {
+                return dalProcedure.Query(DatabaseFactory.CreateDatabase(DALHelper.CUST_DB_NAME), "GetData", new[] { "RESULT" }, "DateValue", vDateValue, "DateType", (int)vDateType, "BranchType", (int)vBranchType);
+            }
+            catch (Exception ex)
+            {
+                vError.IsError = true;
+                vError.ErrorMessage = ex.Message;
+                return null;
+            }
+        }
+
+        /// <summary>
+        /// Exports the option's bank, circular or research file for the date: the procedure's result text is
+        /// the exported file's name, and the files it wrote come back on the RESULT cursor in DtFile.
+        /// </summary>
+        public string ExportExcBankAccBal(DateTime tdTransactiondate, string tcFilename, string tccircularid, string tcDocpath, string tcoptiontype, out string tcExpfile, out string tcExportfile, string cscripcode, out string tcMcxExportfile, out string tcNcdexExportfile, out DataTable DtFile)
+        {
+            tcNcdexExportfile = tcMcxExportfile = tcExportfile = tcExpfile = string.Empty;
+            Database loDatabase = DBHelper.GetDatabase(CurrUserObj);
+            DbCommand loCommand = dalProcedure.Command(loDatabase, "ExportExcBankAccBal", new object[] { "tdTransactiondate", tdTransactiondate, "tcFilename", tcFilename, "tccircularid", tccircularid, "tcDocpath", tcDocpath, "tcoptiontype", tcoptiontype, "cscripcode", cscripcode });
+            try
+            {
+                DBHelper.AddCursor(ref loCommand, "RESULT");
+                loDatabase.AddRetValParam(loCommand);
+                DataSet loData = loDatabase.ExecuteDataSet(loCommand);
+                DtFile = loData.Tables.Count > 0 ? loData.Tables[0] : new DataTable();
+                return loDatabase.GetReturnValue(loCommand);
+            }
+            finally
+            {
+                loCommand.Dispose();
+            }
+        }
+
+        /// <summary>Writes the BOD EPI export of the file's rows; returns the file written.</summary>
+        public string bodepiexport(string tcFileName)
+        {
+            return dalProcedure.Execute(DBHelper.GetDatabase(CurrUserObj), "bodepiexport", "tcFileName", tcFileName);
+        }
+
+        /// <summary>Saves the ELTALIO receipts of the date received by the time given; returns the procedure's report.</summary>
+        public string SaveELTALIOApi(DateTime tdTransactiondate, string tcReceipttime)
+        {
+            return dalProcedure.Execute(DBHelper.GetDatabase(CurrUserObj), "SaveELTALIOApi", "tdTransactiondate", tdTransactiondate, "tcReceipttime", tcReceipttime);
+        }
+
+        /// <summary>Marks each client's ELTALIO voucher (the pairs at the same places in the two lists) as reported.</summary>
+        public void UpdateFlagEltalioApi(List<string> lcClient, List<string> lcVoucherNo)
+        {
+            Database loDatabase = DBHelper.GetDatabase(CurrUserObj);
+            for (int i = 0; i < lcClient.Count; i++)
+                dalProcedure.Execute(loDatabase, "UpdateFlagEltalioApi", "TSCODE", lcClient[i], "TSSIRANO", lcVoucherNo[i]);
         }
     }
 }

@@ -17,7 +17,7 @@ namespace BLL
     /// Business layer for the interest run. Each public call builds its own DAL objects, and the
     /// shared DAL field holds at most one at a time, cleared after use.
     /// </summary>
-    public class BLLInterestCalc : BllDisposable
+    public partial class BLLInterestCalc : BllDisposable
     {
         /// <summary>
         /// The fixed flags passed to the lookups: the entire branch is included, the entire client

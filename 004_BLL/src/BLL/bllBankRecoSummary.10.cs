@@ -133,7 +133,7 @@ namespace BLL
             }
             else if (tcoptiontype == "DLT" || tcoptiontype == "TDR")
             {
-                DataTable ds = _objDAL.FundsSegregate(tdTransactiondate, tccircularid, "", 1, 0, 0d, tcXmlFile, default(DateTime), tcoptiontype, 0, ref lcdata, "", "", default(DateTime), default(DateTime), "", "", 0, default(DateTime), 0, 0, default(DateTime));
+                DataTable ds = _objDAL.FundsSegregate(tdTransactiondate, tccircularid, "", 1, 0, 0d, tcXmlFile, default(DateTime), tcoptiontype, 0, out lcdata, "", "", default(DateTime), default(DateTime), "", "", 0, default(DateTime), 0, 0, default(DateTime));
                 _objDAL.Dispose();
                 _objDAL = null;
                 if (tcoptiontype == "DLT")
@@ -203,7 +203,7 @@ namespace BLL
             if (tcoptiontype == "PET" || tcoptiontype == "PEF" || tcoptiontype == "PES" || tcoptiontype == "PECD" || tcoptiontype == "PMPD" || tcoptiontype == "POFD")
             {
                 vFileDetail = new Model.clsZipFile();
-                string lcExportFile = _objDAL.ExportExcBankAccBal(tdTransactiondate, lcUserPath, tccircularid, tcDocpath, tcoptiontype, ref XmlData, ref lcdata, cscripcode, ref lcispath, ref vFilepath, ref vdtExport);
+                string lcExportFile = _objDAL.ExportExcBankAccBal(tdTransactiondate, lcUserPath, tccircularid, tcDocpath, tcoptiontype, out XmlData, out lcdata, cscripcode, out lcispath, out vFilepath, out vdtExport);
                 _objDAL.Dispose();
                 _objDAL = null;
                 string lcExportPath = bllBase.getDownloadPath("", false) + lcExportFile;
@@ -211,7 +211,7 @@ namespace BLL
             }
             else
             {
-                string lcExportFile = _objDAL.ExportExcBankAccBal(tdTransactiondate, tcXmlFile + ".xml", tccircularid, tcDocpath, tcoptiontype, ref XmlData, ref lcdata, cscripcode, ref lcispath, ref vFilepath, ref vdtExport);
+                string lcExportFile = _objDAL.ExportExcBankAccBal(tdTransactiondate, tcXmlFile + ".xml", tccircularid, tcDocpath, tcoptiontype, out XmlData, out lcdata, cscripcode, out lcispath, out vFilepath, out vdtExport);
                 _objDAL.Dispose();
                 _objDAL = null;
 

@@ -1,3 +1,4 @@
+using DAL;
 using Model;
 using System;
 using System.Collections;

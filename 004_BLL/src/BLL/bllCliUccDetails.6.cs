@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
+using static BLL.bllBase;
 
 namespace BLL
 {
@@ -366,9 +367,9 @@ namespace BLL
                         CTaxDescription = (dt.Columns.Contains("CTAXDESCRIPTION")) ? String(dr["CTAXDESCRIPTION"], true) ?? AldeRiaConstant.NA : AldeRiaConstant.NA
                     }).FirstOrDefault();
 
-                    // The single record, or null when no row matched, is stored using the key pair
-                    // shown here.
-                    bllClientDetails.Dependency.SetValue(oTaxExemption, "CliTaxExemption", "getTaxExemption");
+                    // The single record, or null when no row matched, is stored under the key pair
+                    // and the date it was read for.
+                    bllClientDetails.Dependency.SetValue(oTaxExemption, "CliTaxExemption", "getTaxExemption", oInArr);
                     return oTaxExemption;
                 }
             }

@@ -111,7 +111,7 @@ namespace BLL
                     case "3081":
                         new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory("bllTransactionBook", "getSaudaregisterRefresh", 3081, bllBase.getClientIp(), "", "", 0, true);
                         Model.clsZipFile mPayoutFile = new Model.clsZipFile();
-                        dtSauReg = transactionBookDal.getPayoutRequestdata(tdTransactiondate, DtStartDate, DtEndDate, ref payPath, dtSpandate);
+                        dtSauReg = transactionBookDal.getPayoutRequestdata(tdTransactiondate, DtStartDate, DtEndDate, out payPath, dtSpandate);
                         pyaout = ToPayoutRequestList(dtSauReg);
                         var pyout = Compressor.SplitIntoChunks(pyaout, 50000);
 
@@ -230,7 +230,7 @@ namespace BLL
                         tcCurdata = "Fill Zero Brok";
                         break;
                     case "891":
-                        dtSauReg = transactionBookDal.getOtpnonconfirmationsqoff(tcCashsettlementfilter, tdTransactiondate, _SauRegParam.tcSeriescode, _SauRegParam.tcSeriestag, _SauRegParam.tcExchcode, _SauRegParam.tcNarrationline1, _SauRegParam.tcNarrationline2, _SauRegParam.tcNarrationline3, _SauRegParam.tcNarrationline4, _SauRegParam.tcOffsetaccount, ref strOtpFilePath, _SauRegParam.tnProductcode, _SauRegParam.dSqOffDate, _SauRegParam.tnIgnoreOpening, tcFosettlementfilter, _SauRegParam.LedPosDate);
+                        dtSauReg = transactionBookDal.getOtpnonconfirmationsqoff(tcCashsettlementfilter, tdTransactiondate, _SauRegParam.tcSeriescode, _SauRegParam.tcSeriestag, _SauRegParam.tcExchcode, _SauRegParam.tcNarrationline1, _SauRegParam.tcNarrationline2, _SauRegParam.tcNarrationline3, _SauRegParam.tcNarrationline4, _SauRegParam.tcOffsetaccount, out strOtpFilePath, _SauRegParam.tnProductcode, _SauRegParam.dSqOffDate, _SauRegParam.tnIgnoreOpening, tcFosettlementfilter, _SauRegParam.LedPosDate);
                         otpnonconfirmation = FillOtpnonconfirmationsqoff(dtSauReg);
                         List<Model.ScJvImport> list = new List<Model.ScJvImport>();
                         if (!string.IsNullOrWhiteSpace(strOtpFilePath))

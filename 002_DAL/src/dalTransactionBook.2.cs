@@ -72,8 +72,8 @@ namespace DAL
                 ///To get Error Message from dll
                 gcErrormessage = _objLdcommon.gcErrormessage;
 
-                ///Checking if Error found
-                if (ErrorHelper.HasError(gcErrormessage))
+                ///Checking if Error found (the register reports its row count on success)
+                if (!(gcErrormessage ?? "").StartsWith("Total Number of Records") && ErrorHelper.HasError(gcErrormessage))
                 {
                     throw new Exception(gcErrormessage);
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -55,6 +56,51 @@ namespace AldeRia.Tests
             modSLBMRollover row = Given.Unpack<modSLBMRollover>(zip, 0).Single();
             Assert.Equal("Fort", row.branchname);
             Assert.Equal("Rolled", row.Remarks);
+        }
+
+        // The summary list is read from the customer database for the date and its rows mapped:
+        // the branch and bank columns by name, and the date given, not read.
+        [Fact]
+        public void SummaryListMapsTheRowsForTheDate()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("GetData", Given.Table(new[] { "NSRNO", "BRCODE", "CBANKCODE", "NOURBALANCE", "CLIENTCODE" }, new object[] { 1, "HO", "HDFC", 2500.5, "C001" }));
+            DateTime day = new DateTime(2026, 12, 11);
+
+            bllBankRecoSummary screen = new bllBankRecoSummary(Given.User());
+            BankrecoSummarySC row = screen.GetList(day, default(DateTypeEnum), default(BranchTypeEnum)).Single();
+
+            Assert.Equal("HO", row.BRCODE);
+            Assert.Equal("HDFC", row.CBANKCODE);
+            Assert.Equal(2500.5, row.NOURBALANCE);
+            Assert.Equal("C001", row.OOWNCODE);
+            Assert.Equal(day, row.dTranDate);
+            Assert.Null(screen.ErrorInfo);
+            Assert.Equal(day, Assert.Single(OracleStandIn.Runs, r => r.CommandText == "GetData").Parameters.Single(p => p.ParameterName == "DateValue").Value);
+        }
+
+        // The bank account balance export ("PET") zips the file the export procedure reports it
+        // wrote in the download folder.
+        [Fact]
+        public void BankBalanceExportZipsTheFileTheProcedureWrote()
+        {
+            Given.Prepare();
+            // The export is zipped by the site's zip component, loaded from its bin folder.
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "site");
+            Directory.CreateDirectory(Path.Combine(site, "bin"));
+            foreach (string dll in new[] { "BMExe.dll", "BMExeX64.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(site, "bin", dll), true);
+            AppDomain.CurrentDomain.SetData(".appPath", site + Path.DirectorySeparatorChar);
+            string file = "PETBankBalance.txt";
+            File.WriteAllText(bllBase.getDownloadPath("", false) + file, "HDFC,2500.50");
+            OracleStandIn.LoadOutput("ExportExcBankAccBal", "ocresult", file);
+
+            new bllBankRecoSummary(Given.User()).ExportExcBankAccBal(new DateTime(2026, 12, 11), "bank", "", "", "PET", "", 0, new ModBankSumParamSC(), out clsZipFile detail, "");
+
+            using (var archive = new ICSharpCode.SharpZipLib.Zip.ZipFile(new MemoryStream(detail.ZipStream)))
+                Assert.Equal(file, Path.GetFileName(archive[0].Name));
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "ExportExcBankAccBal");
+            Assert.Equal("PET", run.Parameters.Single(p => p.ParameterName == "tcoptiontype").Value);
         }
     }
 }

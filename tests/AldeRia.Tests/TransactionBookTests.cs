@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Collections.Generic;
 using System.Data;
 using System.Linq;
@@ -129,6 +130,41 @@ namespace AldeRia.Tests
             Assert.All(balances.Tables.Cast<DataTable>(), table => Assert.Equal(2, table.Rows.Count));
             Assert.Equal(new[] { "NSE", "MCX" }, OracleStandIn.Runs.Where(r => r.CommandText == "Cashequivalentbalance")
                 .Select(r => (string)r["tcFirmfilter"]).ToArray());
+        }
+
+        // The screen's summary option ("5") packs the summary's rows, each field from the column
+        // of its name.
+        [Fact]
+        public void SummaryOptionPacksTheSummaryRowsByColumnName()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Transactionsummary", Given.Table(new[] { "CCLIENTCODE", "NBROKERAGE", "DTRANSACTIONDATE" }, new object[] { "C1", 12.5, new DateTime(2026, 12, 10) }));
+            DateTime day = new DateTime(2026, 12, 10);
+
+            clsZipFile zip = new bllTransactionBook(CompanyUser()).getSaudaregisterRefresh(1, "FIRM='1001'", "FO", day, "5", 0, day, day, false, 0, 0, 0, 0, null, 0, day);
+
+            modTransactionSummary row = Given.Unpack<modTransactionSummary>(zip, 0).Single();
+            Assert.Equal("C1", row.CCLIENTCODE);
+            Assert.Equal(12.5, row.NBROKERAGE);
+            Assert.Equal(day, row.DTRANSACTIONDATE);
+        }
+
+        // The margin pledge register prints each row of the register, a line a row, under the
+        // report's heading, to the file named, and hands it back zipped.
+        [Fact]
+        public void MarginPledgeRegisterPrintsEachRowToTheNamedFile()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("scripisin,tscode,tslot", Given.TextTable(new[] { "party_code", "scrip_name", "quantity" }, new object[] { "C001", "INFOSYS", "150" }));
+            DateTime day = new DateTime(2026, 12, 10);
+
+            modUser user = CompanyUser();
+            user.BranchID = "1000";
+
+            clsZipFile zip = new bllTransactionBook(user).getDosSaudaregister(1, "", "", day, "2026-12-31", "E", 1, 1, "marginpledge", "Dos_MARGINPLEDGE", 0, out string outputType, 0, day);
+
+            Assert.NotNull(zip);
+            Assert.Contains("C001 INFOSYS 150", File.ReadAllText(global::BLL.bllBase.getDownloadPath("", false) + "marginpledge.Dat"));
         }
     }
 }

@@ -1,8 +1,6 @@
 namespace DAL
 {
-    // Values not in the source, written for this build: the database and user ids are distinct numbers in
-    // declared order; the column names are those the client information's KYC row mapper reads for the same
-    // fields, and hcNull is the empty text it gives a field whose column is missing.
+    // Values not in the source, written for this build: ids in declared order; the KYC columns and hcNull ("") as bllClientInformation's KYC row mapper reads and fills the same fields.
     public static class GlobalConstant
     {
         /// <summary>The databases DatabaseCommon connects to; each is the host's connection-string entry of its name.</summary>

@@ -1,7 +1,4 @@
-// The row mappers, the column-name holder and the download folder the transaction book's pieces read and no
-// file holds, written for this build from their callers: each mapper fills its record from the columns named
-// after its properties; the holder's column names hold their own names, and the row state it gives every
-// record is that of a row read unchanged (UITables.g_DMSTenPayrowUnchanged).
+// Values not in the source, written for this build: the mappers read the columns named after their properties; varname's column names hold their own names and its ROWSTATE is UITables.g_DMSTenPayrowUnchanged.
 using System;
 using System.Collections.Generic;
 using System.Data;

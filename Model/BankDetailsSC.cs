@@ -27,7 +27,7 @@ namespace Model
         public string cOptforupi { get; set; }
         public string BankCurrencyCode { get; set; }
         public string BankSegmentCode { get; set; }
-        public DateTime BankStartDate { get; set; }
+        public DateTime? BankStartDate { get; set; }
         public string BankAccNo { get; set; }
         public string BankAccType { get; set; }
         public string BankAdd1 { get; set; }
@@ -47,6 +47,6 @@ namespace Model
         public string IPAddress { get; set; }
         public string IssuingMobNo { get; set; }
         public string IssuingMpin { get; set; }
-        public string Cdelbankflag { get; set; }
+        public bool Cdelbankflag { get; set; }
     }
 }

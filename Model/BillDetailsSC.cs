@@ -91,6 +91,6 @@ namespace Model
         public string RMDEALERCODE { get; set; }
         public bool IsKBATSegment { get; set; }
         public string IsLDAttached { get; set; }
-        public string IsToHTML { get; set; }
+        public bool IsToHTML { get; set; }
     }
 }

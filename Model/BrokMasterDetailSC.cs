@@ -9,7 +9,7 @@ namespace Model
         public string Cbooktypecode { get; set; }
         public string Cbooktype { get; set; }
         public string Cproddesc { get; set; }
-        public string Nprodcode { get; set; }
+        public int Nprodcode { get; set; }
         public string Cbrokcode { get; set; }
         public string Cbrokname { get; set; }
     }

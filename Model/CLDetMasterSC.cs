@@ -40,5 +40,6 @@ namespace Model
         public string Str3 { get; set; }
         public string Str4 { get; set; }
         public string Str5 { get; set; }
+        public System.Collections.Generic.List<ModADMDpIdDepository> listModADMSC { get; set; }
     }
 }

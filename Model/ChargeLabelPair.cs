@@ -35,5 +35,39 @@ namespace Model
         public string PHONE5 { get; set; }
         public string PHONE6 { get; set; }
         public string WEBSITE { get; set; }
+        public int TempID { get; set; }
+        public string ClientCode { get; set; }
+        public string ClientName { get; set; }
+        public int LDID { get; set; }
+        public int VersionID { get; set; }
+        public string Version { get; set; }
+        public string finalDate { get; set; }
+        public string billDate { get; set; }
+        public string ldFile { get; set; }
+        public string pdFIle { get; set; }
+        public string receiptEntryDate { get; set; }
+        public string emailBounced { get; set; }
+        public string reference1 { get; set; }
+        public string reference2 { get; set; }
+        public string reference3 { get; set; }
+        public string reference4 { get; set; }
+        public string reference5 { get; set; }
+        public string CreatedBy { get; set; }
+        public string CreatedDateTime { get; set; }
+        public string UpdatedBy { get; set; }
+        public string UpdatedDateTime { get; set; }
+        public string RMID { get; set; }
+        public string RMDEALERCODE { get; set; }
+        public string ProjectCode { get; set; }
+        public string CINNO { get; set; }
+        public string CompanyGSTNNO { get; set; }
+        public string CompanyCODNO { get; set; }
+        public string CompanyCODDEALERCODE { get; set; }
+        public string BTAX { get; set; }
+        public string DPTYPE { get; set; }
+        public string CLIPWARNING { get; set; }
+        public decimal BROKDRAWPER { get; set; }
+        public string exchange { get; set; }
+        public string segment { get; set; }
     }
 }

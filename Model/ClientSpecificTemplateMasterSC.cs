@@ -19,17 +19,17 @@ namespace Model
         public string TemplateNameFieldValue { get; set; }
         public string LDFieldName { get; set; }
         public string ValueFieldValue { get; set; }
-        public string IsVariableToValue { get; set; }
+        public bool IsVariableToValue { get; set; }
         public string VariableFieldValue { get; set; }
         public string ToValueFieldValue { get; set; }
         public string AddFieldNameFieldValue { get; set; }
         public string InvModeVariableMode { get; set; }
-        public string IsBoldFieldValue { get; set; }
-        public string IsItalicFieldValue { get; set; }
-        public string IsUnderlineFieldValue { get; set; }
-        public string IsStrikeoutFieldValue { get; set; }
+        public bool IsBoldFieldValue { get; set; }
+        public bool IsItalicFieldValue { get; set; }
+        public bool IsUnderlineFieldValue { get; set; }
+        public bool IsStrikeoutFieldValue { get; set; }
         public string ConstFontFamilyFieldValue { get; set; }
-        public string IsNumericClientCodeFieldValue { get; set; }
+        public bool IsNumericClientCodeFieldValue { get; set; }
         public int Cust_FontSize { get; set; }
         public int Cust_ForecolorA { get; set; }
         public int Cust_ForecolorR { get; set; }

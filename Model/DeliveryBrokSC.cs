@@ -8,9 +8,9 @@ namespace Model
         public string Cexchange { get; set; }
         public string Cbooktypecode { get; set; }
         public string BrokCode { get; set; }
-        public string Dtdelvalidupto { get; set; }
-        public string NBroktransno { get; set; }
-        public string NProductcode { get; set; }
+        public DateTime Dtdelvalidupto { get; set; }
+        public int NBroktransno { get; set; }
+        public int NProductcode { get; set; }
         public string Clientcode { get; set; }
         public string Date { get; set; }
         public string Symbol { get; set; }
@@ -37,5 +37,6 @@ namespace Model
         public string Rowid { get; set; }
         public string Cbooktype { get; set; }
         public string Cproddesc { get; set; }
+        public int Id { get; set; }
     }
 }

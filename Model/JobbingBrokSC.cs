@@ -8,9 +8,9 @@ namespace Model
         public string Cexchange { get; set; }
         public string Cbooktypecode { get; set; }
         public string BrokCode { get; set; }
-        public string Dtjobvalidupto { get; set; }
-        public string NBroktransno { get; set; }
-        public string NProductcode { get; set; }
+        public DateTime Dtjobvalidupto { get; set; }
+        public int NBroktransno { get; set; }
+        public int NProductcode { get; set; }
         public string Sr_No { get; set; }
         public int CompCode { get; set; }
         public string Cmpg { get; set; }

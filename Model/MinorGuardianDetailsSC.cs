@@ -39,7 +39,7 @@ namespace Model
         public string GuardianPinCode { get; set; }
         public string GuardianMobileNo { get; set; }
         public string GuardianEmail { get; set; }
-        public DateTime GuardianDOB { get; set; }
+        public DateTime? GuardianDOB { get; set; }
         public string GaurdianON { get; set; }
         public string GPASSPORTNO { get; set; }
         public string G_PASSPORT_VALIDTILL { get; set; }
@@ -49,7 +49,7 @@ namespace Model
         public string G_UIDNO { get; set; }
         public string G_DOCTYPE { get; set; }
         public string G_DOC_ISSUE_COUNTRY { get; set; }
-        public DateTime DOCEXPIREDATE { get; set; }
+        public DateTime? DOCEXPIREDATE { get; set; }
         public string G_NRIVISANO { get; set; }
         public string G_NREGAJOBCARDNO { get; set; }
         public string NPR_RECNO { get; set; }

@@ -41,9 +41,9 @@ namespace Model
         public string cNomineeProofNumber { get; set; }
         public string Crelationcode { get; set; }
         public string Minor { get; set; }
-        public string NOMINEE_HOLDING { get; set; }
-        public DateTime MINORAGEUPTO { get; set; }
-        public DateTime MINORDOB { get; set; }
+        public decimal NOMINEE_HOLDING { get; set; }
+        public DateTime? MINORAGEUPTO { get; set; }
+        public DateTime? MINORDOB { get; set; }
         public string NomineePAN { get; set; }
         public string PinCode { get; set; }
         public string MobileNo { get; set; }
@@ -64,7 +64,7 @@ namespace Model
         public string UIDNO { get; set; }
         public string DOCTYPE { get; set; }
         public string DOC_ISSUE_COUNTRY { get; set; }
-        public DateTime DOC_EXPIRE_DATE { get; set; }
+        public DateTime? DOC_EXPIRE_DATE { get; set; }
         public string NRIVISANO { get; set; }
         public string NREGAJOBCARDNO { get; set; }
         public string NPR_RECNO { get; set; }

@@ -146,5 +146,6 @@ namespace Model
         public string cIPAddress { get; set; }
         public string cLatitude { get; set; }
         public string cLogitude { get; set; }
+        public int Id { get; set; }
     }
 }

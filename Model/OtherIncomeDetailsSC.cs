@@ -89,5 +89,13 @@ namespace Model
         public string Natpastamt { get; set; }
         public string Sccmchgeamt { get; set; }
         public string ccmtyprofcategcode { get; set; }
+        public bool Cbankrupt { get; set; }
+        public bool Cappearedbefore { get; set; }
+        public string Ctotalasset { get; set; }
+        public string cincomebracket { get; set; }
+        public string Cusdollartxt { get; set; }
+        public string Cjobtitle { get; set; }
+        public string Cprefixkin { get; set; }
+        public string Ckinname { get; set; }
     }
 }

@@ -84,5 +84,10 @@ namespace Model
         public string CRealFamilycode { get; set; }
         public string CRealFamilyname { get; set; }
         public bool nFreezeaccount { get; set; }
+        public static class DataPropertyName
+        {
+            public const string CGroupcode = "CGroupcode";
+            public const string CGroupname = "CGroupname";
+        }
     }
 }

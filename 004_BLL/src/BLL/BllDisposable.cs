@@ -81,6 +81,24 @@ namespace BLL
             list = null;
         }
 
+        /// <summary>
+        /// A text's whole number read in the given base (as parseInt reads it), as text; a blank
+        /// or non-numeric text gives the empty string.
+        /// </summary>
+        public string StringToNumeric(string vText, int vBase)
+        {
+            long lnValue;
+            try
+            {
+                lnValue = Convert.ToInt64((vText ?? string.Empty).Trim(), vBase);
+            }
+            catch (Exception)
+            {
+                return string.Empty;
+            }
+            return lnValue.ToString();
+        }
+
         public void Dispose()
         {
             this.Dispose(true);

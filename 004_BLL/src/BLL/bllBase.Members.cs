@@ -8,6 +8,26 @@ namespace BLL
     public partial class bllBase
     {
         /// <summary>
+        /// A column's whole number as text, as the client information's look-up readers take it;
+        /// a blank value or DBNull gives the empty string (a space when Nullval is false).
+        /// </summary>
+        public static string Integer(object ColumnValue, bool Nullval = true)
+        {
+            string lcValue = String(ColumnValue, Nullval);
+            return string.IsNullOrWhiteSpace(lcValue) ? lcValue : Convert.ToInt32(Convert.ToDecimal(lcValue)).ToString();
+        }
+
+        /// <summary>
+        /// A column's date as text, "dd/MM/yyyy" as the screens print dates; a blank value or DBNull
+        /// gives the empty string (a space when Nullval is false).
+        /// </summary>
+        public static string Date(object ColumnValue, bool Nullval = true)
+        {
+            string lcValue = String(ColumnValue, Nullval);
+            return string.IsNullOrWhiteSpace(lcValue) ? lcValue : Convert.ToDateTime(ColumnValue).ToString("dd/MM/yyyy");
+        }
+
+        /// <summary>
         /// Maps each item of the sequence with the converter, in order, into a new list.
         /// </summary>
         public static List<TOut> Conv<TIn, TOut>(IEnumerable<TIn> items, Func<TIn, TOut> converter)

@@ -194,9 +194,9 @@ namespace BLL
                         ?? AppConstants.DEFAULT_INDIVIDUAL
                 : AppConstants.DEFAULT_INDIVIDUAL,
 
-                    InSHUSResident = Owner.HasAcceptableColumnValue(CDSProperties.secondHolderCompliance.InSHUSResident, Table, row),
-                    InSHPerResident = Owner.HasAcceptableColumnValue(CDSProperties.secondHolderCompliance.InSHPerResident, Table, row),
-                    InSHUSCitizen = Owner.HasAcceptableColumnValue(CDSProperties.secondHolderCompliance.InSHUSCitizen, Table, row),
+                    InSHUSResident = Convert.ToString(Owner.HasAcceptableColumnValue(CDSProperties.secondHolderCompliance.InSHUSResident, Table, row)),
+                    InSHPerResident = Convert.ToString(Owner.HasAcceptableColumnValue(CDSProperties.secondHolderCompliance.InSHPerResident, Table, row)),
+                    InSHUSCitizen = Convert.ToString(Owner.HasAcceptableColumnValue(CDSProperties.secondHolderCompliance.InSHUSCitizen, Table, row)),
 
                     TaxPayReasonSH1 = Table.Columns.Contains(CDSProperties.secondHolderCompliance.TaxPayReasonSH1)
                         ? bllBase.String(row[CDSProperties.secondHolderCompliance.TaxPayReasonSH1], true)
@@ -238,11 +238,11 @@ namespace BLL
                         ?? AppConstants.DEFAULT_INDIVIDUAL
                 : AppConstants.DEFAULT_INDIVIDUAL,
 
-                    dtcrsdeclarationSH = Table.Columns.Contains(CDSProperties.secondHolderCompliance.dtcrsdeclarationSH)
+                    dtcrsdeclarationSH = Convert.ToString(Table.Columns.Contains(CDSProperties.secondHolderCompliance.dtcrsdeclarationSH)
                         ? (bllBase.DateTime(row[CDSProperties.secondHolderCompliance.dtcrsdeclarationSH]) != System.DateTime.MinValue
                             ? bllBase.DateTime(row[CDSProperties.secondHolderCompliance.dtcrsdeclarationSH]) as System.DateTime?
                             : DefaultDate)
-                        : DefaultDate
+                        : DefaultDate)
                 };
             }
         }

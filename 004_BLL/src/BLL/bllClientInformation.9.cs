@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using Model;
+using static BLL.bllBase;
 
 namespace BLL
 {

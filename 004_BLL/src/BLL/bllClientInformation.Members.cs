@@ -74,72 +74,38 @@ namespace BLL
         }
 
         /// <summary>
-        /// The client master records of a client information table: one record a row, as
-        /// ClientInformationReader.ToClientInformation maps it; lbUnmask keeps the masked fields
-        /// unmasked. A null table gives an empty list.
+        /// A flag column as the client information's readers of .8 keep it: "Y" when the value is
+        /// Y, 1 or true, else "N".
         /// </summary>
-        public System.Collections.Generic.List<Model.ClientInformationSC> FillClientMasterSC(DataTable vDataTable, bool lbUnmask)
+        private static string bln(object vValue)
         {
-            if (vDataTable == null)
-                return new System.Collections.Generic.List<Model.ClientInformationSC>();
-            ClientInformationReader loReader = new ClientInformationReader { SourceTable = vDataTable, IsEnabled = lbUnmask, Owner = this };
-            return System.Linq.Enumerable.ToList(System.Linq.Enumerable.Select(System.Linq.Enumerable.Cast<DataRow>(vDataTable.Rows), loReader.ToClientInformation));
+            string lcValue = bllBase.String(vValue).ToUpperInvariant();
+            return bllBase.BooltoString(lcValue == "Y" || lcValue == "1" || lcValue == "TRUE");
         }
 
-        /// <summary>The country, state and city lookups, as getCityStateLookupSC maps them.</summary>
-        public System.Collections.Generic.List<Model.getCityStateLookupSC> FillLookupMasterDetailsSC(DataTable vDataTable)
+        /// <summary>A PAN as the readers of .8 show it to a user without the unmask right, masked as bllBase.MaskPANNumber masks.</summary>
+        private static string MaskValue(string vValue)
         {
-            return getCityStateLookupSC(vDataTable);
+            return bllBase.MaskPANNumber(vValue);
         }
 
         /// <summary>
-        /// The firm's PAN verification setting for its year (cIgnorePanVerif of the setup
-        /// parameters' first row), "T" when the firm has none.
+        /// A date column's text as .9's turnover reader keeps it, "dd/MM/yyyy" as the screens print
+        /// dates; a text that is no date comes back as it is.
         /// </summary>
-        public string IgnorePanVerification()
+        private static string ConvertToDateTime(string vText)
         {
-            DataTable loSetup = new DAL.dalClientInformation(CurrUserObj).GetSetupParameters(CurrUserObj.FirmNumber, CurrUserObj.FinancialYear);
-            return loSetup != null && loSetup.Rows.Count > 0 ? Convert.ToString(loSetup.Rows[0]["cIgnorePanVerif"]) : "T";
+            DateTime ldDate;
+            return DateTime.TryParse(vText, out ldDate) ? ldDate.ToString("dd/MM/yyyy") : vText;
         }
 
-        // MapLegacyCode of bllClientInformation.10.cs, copied unchanged: that file stays out and
-        // ClientInformation.bll.cs's SejointHolderDetailsMapper needs only this. When .10 comes in, this goes.
-        private string MapLegacyCode(string vString)
+        /// <summary>
+        /// The data layer that bllClientInformation.11.cs's look-ups call by this name, for the
+        /// signed-in user: a new one each call, as the other pieces create theirs.
+        /// </summary>
+        private DAL.dalClientInformation dalClientInformation
         {
-            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstNRIValue.NRI)
-                return ConstRIValue.NRI;
-
-            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstRIValue.NRI)
-                return ConstNRIValue.NRI;
-
-            if (!string.IsNullOrWhiteSpace(vString) && vString == ConstNOIValue.NOI)
-                return ConstRIValue.ROI;
-
-            return vString;
+            get { return new DAL.dalClientInformation(CurrUserObj); }
         }
-
-        // The KRA and central KYC readers the dashboard's client information calls, as the pieces
-        // that hold them (.8 and .6, which stay out) read them.
-        public System.Collections.Generic.List<Model.KraClientDetailsSC> FillKRADetailsISC(DataTable vDataTable)
-        {
-            System.Collections.Generic.List<Model.KraClientDetailsSC> brokList = new System.Collections.Generic.List<Model.KraClientDetailsSC>();
-            if (vDataTable != null)
-                foreach (DataRow row in vDataTable.Rows)
-                    brokList.Add(new Model.KraClientDetailsSC { KraMaintenance = row["KraMaintenance"].ToString() });
-            return brokList;
-        }
-
-        public System.Collections.Generic.List<Model.CentralKycDetailsSC> FillCentralKycDetailsSC(DataTable vDataTable, bool lbUnmask)
-        {
-            System.Collections.Generic.List<Model.CentralKycDetailsSC> lgetCentralKycDetails = new System.Collections.Generic.List<Model.CentralKycDetailsSC>();
-            if (vDataTable != null)
-                foreach (DataRow x in vDataTable.Rows)
-                    lgetCentralKycDetails.Add(new Model.CentralKycDetailsSC
-                    {
-                        CKey = x.Field<string>(Model.CentralKycDetailsSC.DataPropertyName.CKey),
-                        CValue = x.Field<string>(Model.CentralKycDetailsSC.DataPropertyName.CValue)
-                    });
-            return lgetCentralKycDetails;
-        }
-}
+    }
 }

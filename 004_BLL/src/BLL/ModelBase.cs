@@ -1,0 +1,8 @@
+// The values of these constants are not in the source; they were written for this build (the text the client information mappers beside them give a missing field, "NA").
+namespace BLL
+{
+    public static class ModelBase
+    {
+        public const string Null = "NA";
+    }
+}

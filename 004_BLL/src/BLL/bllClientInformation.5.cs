@@ -422,7 +422,7 @@ namespace BLL
 
             // A null result is read as success. In that case, as when no error is found, the
             // method returns an empty string.
-            if (tcErrormsg != null)
+            if (tcErrormsg != null && tcErrormsg != "done")
             {
                 // If an error is found, it is raised as an exception rather than returned, so
                 // callers only ever receive the empty string.

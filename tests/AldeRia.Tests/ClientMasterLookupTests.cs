@@ -29,5 +29,22 @@ namespace AldeRia.Tests
             Assert.Equal("1001", read["ICFIRMNUMBER"]);
             Assert.Equal("2026", read["ICFINANCIALYEAR"]);
         }
+
+        // The duplicate PAN check: the clients already holding the PAN come back with their code,
+        // name and days since opening.
+        [Fact]
+        public void DuplicatePanListsTheClientsHoldingIt()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("CheckDuplicatePanCard", Given.Table(new[] { "cclientcode", "clientfullname", "cpanno", "ccountry", "NoOfDays" },
+                new object[] { "C001", "ASHA RAO", "ABCDE1234F", "INDIA", 12 }));
+
+            getClientDetailsSC client = Assert.Single(Given.Unpack<getClientDetailsSC>(new bllClientInformation(Given.User()).getDuplicatePan("ABCDE1234F")));
+
+            Assert.Equal("C001", client.cclientcode);
+            Assert.Equal("ASHA RAO", client.clientfullname);
+            Assert.Equal(12, client.NoOfDays);
+            Assert.Equal("ABCDE1234F", OracleStandIn.Runs.Single(r => r.CommandText == "CheckDuplicatePanCard")["PanCardNo"]);
+        }
     }
 }

@@ -5,8 +5,8 @@ namespace Model
     /// <summary>LoginMessageMaster: the values DAL and BLL set and read on it.</summary>
     public class LoginMessageMaster
     {
-        public string tdStartdt { get; set; }
-        public string tdEnddt { get; set; }
+        public DateTime tdStartdt { get; set; }
+        public DateTime tdEnddt { get; set; }
         public string LoginMessage { get; set; }
         public string cLoginmessageFor { get; set; }
         public string Lognname { get; set; }

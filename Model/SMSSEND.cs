@@ -15,5 +15,6 @@ namespace Model
         public string CONTENT { get; set; }
         public string PARTY { get; set; }
         public string DpPmsCode { get; set; }
+        public bool sent { get; set; }
     }
 }

@@ -34,9 +34,9 @@ namespace Model
         public string Price { get; set; }
         public bool Show_Id { get; set; }
         public string UserPwd { get; set; }
-        public string callowclient { get; set; }
-        public string NALLOWUSERTOSAVE { get; set; }
-        public string NALLOWREGISTEREDLOGIN { get; set; }
+        public int callowclient { get; set; }
+        public int NALLOWUSERTOSAVE { get; set; }
+        public int NALLOWREGISTEREDLOGIN { get; set; }
         public string CREGISTEREDNUMBER { get; set; }
         public string CDEVICEINFO { get; set; }
         public string CUSERNAME { get; set; }

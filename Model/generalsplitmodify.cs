@@ -7,11 +7,11 @@ namespace Model
     {
         public string CLIENTCODE { get; set; }
         public string CFATHERHUSBANDNAME { get; set; }
-        public string CINCOME { get; set; }
-        public string NNETWORTH { get; set; }
+        public long CINCOME { get; set; }
+        public double NNETWORTH { get; set; }
         public string CGENDER { get; set; }
         public DateTime DDATEOFBIRTH { get; set; }
-        public string nisdnumber { get; set; }
+        public long nisdnumber { get; set; }
         public string _Telphone1cor { get; set; }
         public string CUCCSERVICEREQUIRED { get; set; }
         public string icreferredcode { get; set; }
@@ -51,9 +51,9 @@ namespace Model
         public string LoginMode { get; set; }
         public string EmpSplitPath { get; set; }
         public bool MeTallyCredits { get; set; }
-        public string nFreezeaccount { get; set; }
+        public bool nFreezeaccount { get; set; }
         public string OOWNCODE { get; set; }
         public string CREFERREDCODE1 { get; set; }
-        public string NOOFDIRECTORS { get; set; }
+        public int NOOFDIRECTORS { get; set; }
     }
 }

@@ -38,6 +38,10 @@ namespace Model
         public string CINDICATOR { get; set; }
         public string CMOBILE { get; set; }
         public string CSENDSMS { get; set; }
+        public double currbal { get; set; }
+        public string contactvch { get; set; }
+        public string sms { get; set; }
+        public string dpc { get; set; }
         public double NVALUE { get; set; }
         public string Careamanagercode { get; set; }
         public string Careamanagername { get; set; }

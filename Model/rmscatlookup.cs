@@ -9,23 +9,23 @@ namespace Model
         public string CACTIVE { get; set; }
         public string tcoldchequeno { get; set; }
         public string tcreceiptno { get; set; }
-        public string Naccountopencross { get; set; }
+        public int Naccountopencross { get; set; }
         public DateTime tdStartDate { get; set; }
         public string tcoptname { get; set; }
         public string Cincentivetype { get; set; }
         public string userstate { get; set; }
-        public string STARTS { get; set; }
-        public string ENDRS { get; set; }
-        public string Nincentiverate { get; set; }
-        public string Naccountopen { get; set; }
+        public double STARTS { get; set; }
+        public double ENDRS { get; set; }
+        public double Nincentiverate { get; set; }
+        public int Naccountopen { get; set; }
         public string CALLLEVELCATEGORY { get; set; }
-        public string NPRODUCTCODE { get; set; }
+        public double NPRODUCTCODE { get; set; }
         public string CUSERLEVELCATEGORY { get; set; }
         public string CUCCCATEGORY { get; set; }
-        public string NEXPOSURELIMIT { get; set; }
-        public string NTURNOVERLIMIT { get; set; }
-        public string NGROSSEXPOSUREDERLIMIT { get; set; }
-        public string NCOMBINEDLIMIT { get; set; }
+        public double NEXPOSURELIMIT { get; set; }
+        public double NTURNOVERLIMIT { get; set; }
+        public double NGROSSEXPOSUREDERLIMIT { get; set; }
+        public double NCOMBINEDLIMIT { get; set; }
         public DateTime tdEndDate { get; set; }
         public string tnIgnoreInst { get; set; }
         public string tnConsiderSet { get; set; }
@@ -38,12 +38,12 @@ namespace Model
         public string CBUYSELL { get; set; }
         public string tnAuditpickup { get; set; }
         public string cPangir { get; set; }
-        public DataTable CPRODUCTDESCRIPTION { get; set; }
-        public DataTable cTermcode { get; set; }
+        public string CPRODUCTDESCRIPTION { get; set; }
+        public string cTermcode { get; set; }
         public string cClientCode { get; set; }
-        public string nBork { get; set; }
-        public string ncharges { get; set; }
-        public string nPrice { get; set; }
+        public double nBork { get; set; }
+        public double ncharges { get; set; }
+        public double nPrice { get; set; }
         public string cAppannumber { get; set; }
         public string cTerminalcode { get; set; }
         public string Fibsacct { get; set; }
@@ -57,20 +57,20 @@ namespace Model
         public string cClientpanno { get; set; }
         public string cSegment { get; set; }
         public string cContacperson { get; set; }
-        public DataTable cclientname { get; set; }
-        public string dTradeDate { get; set; }
-        public string image { get; set; }
+        public string cclientname { get; set; }
+        public DateTime dTradeDate { get; set; }
+        public byte[] image { get; set; }
         public string cUccClientcategory { get; set; }
-        public DataTable cCommodity { get; set; }
-        public DataTable cContractSpec { get; set; }
-        public DataTable CMOBILE { get; set; }
-        public DataTable CPANGIR { get; set; }
-        public DataTable CEMAIL { get; set; }
-        public DataTable CBANKACCOUNTNUMBER { get; set; }
-        public DataTable DPID { get; set; }
-        public DataTable DPCODE { get; set; }
-        public string dlastdate { get; set; }
-        public string dsettledate { get; set; }
+        public string cCommodity { get; set; }
+        public string cContractSpec { get; set; }
+        public string CMOBILE { get; set; }
+        public string CPANGIR { get; set; }
+        public string CEMAIL { get; set; }
+        public string CBANKACCOUNTNUMBER { get; set; }
+        public string DPID { get; set; }
+        public string DPCODE { get; set; }
+        public DateTime dlastdate { get; set; }
+        public DateTime dsettledate { get; set; }
         public string Cfirmnumber { get; set; }
         public string compcode { get; set; }
         public string compname { get; set; }
@@ -161,18 +161,18 @@ namespace Model
         public string AccountType { get; set; }
         public string taxstateCode { get; set; }
         public string cVersion { get; set; }
-        public string ndocid { get; set; }
+        public int ndocid { get; set; }
         public string cocode { get; set; }
         public string cofirmno { get; set; }
-        public string coallowshare { get; set; }
-        public string nunitdocID { get; set; }
-        public string ndpid { get; set; }
+        public int coallowshare { get; set; }
+        public int nunitdocID { get; set; }
+        public int ndpid { get; set; }
         public string cchequeno { get; set; }
         public string cchequebarcode { get; set; }
         public string cchequedepoid { get; set; }
         public string chandovercode { get; set; }
         public string chrkfile { get; set; }
-        public string tdscandate { get; set; }
+        public DateTime tdscandate { get; set; }
         public string Offilecomplete { get; set; }
         public string ncontractno { get; set; }
         public string ccontractno { get; set; }
@@ -181,29 +181,29 @@ namespace Model
         public string nTradeNo { get; set; }
         public string nOrderNo { get; set; }
         public string buysell { get; set; }
-        public string nQty { get; set; }
-        public string ctt { get; set; }
-        public string NMARKETRATE { get; set; }
-        public string NFINALSTAMPCHG { get; set; }
-        public string NSTRIKEPRICE { get; set; }
+        public long nQty { get; set; }
+        public double ctt { get; set; }
+        public double NMARKETRATE { get; set; }
+        public double NFINALSTAMPCHG { get; set; }
+        public double NSTRIKEPRICE { get; set; }
         public string COPTIONTYPE { get; set; }
-        public string DEXPIRYDATE { get; set; }
+        public DateTime DEXPIRYDATE { get; set; }
         public string CBANKCODE { get; set; }
         public string CACCOUNTNUMBER { get; set; }
-        public string DTRANDATE { get; set; }
+        public DateTime DTRANDATE { get; set; }
         public string CCHEQUENO { get; set; }
         public string CPARTICULARS { get; set; }
-        public string NDEBITAMOUNT { get; set; }
-        public string NCREDITAMOUNT { get; set; }
+        public double NDEBITAMOUNT { get; set; }
+        public double NCREDITAMOUNT { get; set; }
         public string CDEPOSITBRANCH { get; set; }
         public string CVOUCHERNUMBER { get; set; }
-        public string NENTRYNUMBER { get; set; }
-        public string NBANKRECO { get; set; }
+        public long NENTRYNUMBER { get; set; }
+        public long NBANKRECO { get; set; }
         public string CPREVIOUSYEAR { get; set; }
-        public string DVALUEDATE { get; set; }
+        public DateTime DVALUEDATE { get; set; }
         public string CUTRNUMBER { get; set; }
         public string CCLIENTCODE { get; set; }
-        public string NFINANCIALYEAR { get; set; }
+        public long NFINANCIALYEAR { get; set; }
         public string CREFERENCENUMBER { get; set; }
         public string CBANKVOUCHERNUMBER { get; set; }
         public string CBANKRECOTIME { get; set; }

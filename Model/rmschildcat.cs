@@ -10,22 +10,22 @@ namespace Model
         public string tcreceiptno { get; set; }
         public string tcoldchequeno { get; set; }
         public string CALLLEVELCATEGORY { get; set; }
-        public string NPRODUCTCODE { get; set; }
+        public double NPRODUCTCODE { get; set; }
         public string CCHILDLEVELCATEGORY { get; set; }
         public string CUCCCATEGORY { get; set; }
-        public string NEXPOSURELIMIT { get; set; }
-        public string NTURNOVERLIMIT { get; set; }
-        public string NGROSSEXPOSUREDERLIMIT { get; set; }
-        public string NCOMBINEDLIMIT { get; set; }
+        public double NEXPOSURELIMIT { get; set; }
+        public double NTURNOVERLIMIT { get; set; }
+        public double NGROSSEXPOSUREDERLIMIT { get; set; }
+        public double NCOMBINEDLIMIT { get; set; }
         public string CSEGMENT { get; set; }
         public string CPRODUCTDESCRIPTION { get; set; }
-        public string dTransactionDate { get; set; }
+        public DateTime dTransactionDate { get; set; }
         public string cOrderId { get; set; }
-        public string cOrderTransDate { get; set; }
-        public string cDate { get; set; }
+        public DateTime cOrderTransDate { get; set; }
+        public DateTime cDate { get; set; }
         public string CPRODUCTCODE { get; set; }
         public string cScripCode { get; set; }
-        public string nQuantity { get; set; }
+        public double nQuantity { get; set; }
         public string cLedgerCode { get; set; }
         public string cPAN { get; set; }
         public string cAccountCode { get; set; }

@@ -10,7 +10,7 @@ namespace DAL
     /// run option in history, may switch to an earlier financial year for the fetch, and throws
     /// when the library reports an error or when no rows come back.
     /// </summary>
-    public class DALTrialBalance : DalDispose
+    public partial class DALTrialBalance : DalDispose
     {
         private Model.modUser mCurrUserObj;
         private Model.modUser CurrUserObj

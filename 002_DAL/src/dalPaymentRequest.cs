@@ -98,7 +98,7 @@ namespace DAL
             return dalProcedure.Table(moDatabase, "USP_GET_INTERESTMASTER", "ICFIRMNUMBER", CurrUserObj.FirmNumber, "ICLINES", string.Join(Environment.NewLine, tcLines), "ICUSER", CurrUserObj.UserName);
         }
 
-        public string deleteBankstatment(string[] tcBankcodes, string[] tcEntrynumbers)
+        public string deleteBankstatment(string[] tcBankcodes, long[] tcEntrynumbers)
         {
             return dalProcedure.Execute(moDatabase, "USP_DELETE_BANKSTATEMENT",
                 "ICFIRMNUMBER", CurrUserObj.FirmNumber, "ICBANKCODES", string.Join(",", tcBankcodes),

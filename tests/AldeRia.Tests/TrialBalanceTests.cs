@@ -1,4 +1,7 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
+using BLL;
 using DAL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -6,7 +9,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>An account's balance over the ledger, as the cash/bank screen reads it.</summary>
+    /// <summary>The trial balance: an account's balance over the ledger, as the cash/bank screen reads it, and the trial balance screen's report.</summary>
     [Collection("OracleStandIn")]
     public class TrialBalanceTests
     {
@@ -30,6 +33,28 @@ namespace AldeRia.Tests
             Assert.Equal(300m, balance.Rows[0]["TotalCreditBalance"]);
             Assert.Equal(-1200m, balance.Rows[0]["ClosingBal"]);
             Assert.Contains(OracleStandIn.Runs, r => "BANK01".Equals(r["PARTYCODE"]));
+        }
+    }
+
+        // The trial balance report hands back, zipped, one line per account the procedure gives,
+        // sorted by account, each column in the line's field of the same name.
+        [Fact]
+        public void TrialBalanceListsEachAccountsAmountsSortedByAccount()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getFinancialsummary", Given.Table(
+                new[] { "dpc", "CODE", "ACCTNAME", "drcr", "curbal", "DRAMOUNT", "CRAMOUNT" },
+                new object[] { "B", "C002", "Second client", "Cr", 40m, 0m, 40m },
+                new object[] { "A", "C001", "First client", "Dr", 250.5m, 250.5m, 0m }));
+
+            clsZipFile zip = new BLLTrialBalance(Given.User()).getFinancialsummary(new DateTime(2026, 4, 1), new DateTime(2026, 12, 14), 0,
+                1, 0, "", "TB", "", "", 0, 0, "", 1, "", "", 1, "", 1, "", "ALDERIA", "N", "", "TrailBalance", 0, 0, "", 0, 1, 0);
+
+            List<getFinancialSummary> lines = Given.Unpack<getFinancialSummary>(zip, 0);
+            Assert.Equal(new[] { "C001", "C002" }, lines.ConvertAll(l => l.CODE));
+            Assert.Equal(250.5m, lines[0].DRAMOUNT);
+            Assert.Equal(40m, lines[1].CRAMOUNT);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText == "getFinancialsummary");
         }
     }
 }

@@ -157,10 +157,10 @@ namespace Inspection
         }
 
         public DataTable getTradeinformation(DateTime tdStartDate, DateTime tdEndDate,
-            ldclasslibrary loLdcommon, string tcNaccountopencross)
+            ldclasslibrary loLdcommon, int tnNaccountopencross)
         {
             DataSet loResult = loLdcommon.Ld_Procedure("getTradeinformation", new string[0],
-                "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tcNaccountopencross", tcNaccountopencross);
+                "tdStartDate", tdStartDate, "tdEndDate", tdEndDate, "tnNaccountopencross", tnNaccountopencross);
             return loResult.Tables[0].Copy();
         }
 

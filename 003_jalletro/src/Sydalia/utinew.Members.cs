@@ -168,20 +168,12 @@ namespace Sydalia
 
         /// <summary>
         /// The upfront income received between the two dates: of the receipt and PAN given, for
-        /// the products and terminals chosen (the first column of each table; every one when the
-        /// table is empty or not given).
+        /// the products and terminals chosen (every one when none is given).
         /// </summary>
-        public DataTable UpfrontIncome(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcReceiptno, string tcPangir, DataTable tblProducts, DataTable tblTerminals)
+        public DataTable UpfrontIncome(ldclasslibrary loLdcommon, DateTime tdStartdate, DateTime tdEnddate, string tcReceiptno, string tcPangir, string tcProducts, string tcTerminals)
         {
             return loLdcommon.Ld_Procedure("UpfrontIncome", new string[0], "tdStartdate", tdStartdate, "tdEnddate", tdEnddate, "tcReceiptno", tcReceiptno, "tcPangir", tcPangir,
-                "tblProducts", Firstcolumn(tblProducts), "tblTerminals", Firstcolumn(tblTerminals)).Tables[0].Copy();
-        }
-
-        private static string Firstcolumn(DataTable loDatatable)
-        {
-            if (loDatatable == null || loDatatable.Columns.Count == 0)
-                return string.Empty;
-            return string.Join(",", loDatatable.Rows.Cast<DataRow>().Select(r => Convert.ToString(r[0]).Trim()));
+                "tcProducts", tcProducts, "tcTerminals", tcTerminals).Tables[0].Copy();
         }
 
         /// <summary>Adds the global positions of the XML file to the clients' positions. Returns the positions added.</summary>

@@ -23,7 +23,7 @@ namespace BLL
         {
             string errLog1 = new DAL.Masters.dalTerminal(CurrUserObj).InsertTerminal(o);
             string errLog2 = string.Empty;
-            if (DAL.ErrorHelper.HasError(errLog1, out errLog2))
+            if (errLog1 != "Executed Successfully" && DAL.ErrorHelper.HasError(errLog1, out errLog2))
                 throw new Exception(errLog2);
             return errLog1;
         }
@@ -34,7 +34,7 @@ namespace BLL
         {
             string errLog1 = new DAL.Masters.dalTerminal(CurrUserObj).UpdateTerminal(o);
             string errLog2 = string.Empty;
-            if (DAL.ErrorHelper.HasError(errLog1, out errLog2))
+            if (errLog1 != "" && DAL.ErrorHelper.HasError(errLog1, out errLog2))
                 throw new Exception(errLog2);
             return errLog2;
         }
@@ -45,7 +45,7 @@ namespace BLL
         {
             string errLog1 = new DAL.Masters.dalTerminal(CurrUserObj).DeleteTerminal(o);
             string errLog2 = string.Empty;
-            if (DAL.ErrorHelper.HasError(errLog1, out errLog2))
+            if (errLog1 != "" && DAL.ErrorHelper.HasError(errLog1, out errLog2))
                 throw new Exception(errLog2);
             return errLog2;
         }

@@ -248,7 +248,7 @@ namespace BLL
                 TCTable.TableName = "data";
 
                 // single list of all bill count information
-                string tcOutputFile = this.bllBase.getDownloadPath("") + clsZipObj.ZipName.Remove(clsZipObj.ZipName.IndexOf('.')) + ".xml";
+                string tcOutputFile = bllBase.getDownloadPath("") + clsZipObj.ZipName.Remove(clsZipObj.ZipName.IndexOf('.')) + ".xml";
                 // WriteSchema keeps the column types, so the XML can be read back into a DataTable
                 // with the same shape.
                 TCTable.WriteXml(tcOutputFile, System.Data.XmlWriteMode.WriteSchema);
@@ -397,7 +397,7 @@ namespace BLL
                 tcSource1.TableName = "data";
 
                 // single list of all bill count information
-                string tcOutputFile = this.bllBase.getDownloadPath("") + clsZipObj.ZipName.Remove(clsZipObj.ZipName.IndexOf('.')) + ".xml";
+                string tcOutputFile = bllBase.getDownloadPath("") + clsZipObj.ZipName.Remove(clsZipObj.ZipName.IndexOf('.')) + ".xml";
 
                 tcSource1.WriteXml(tcOutputFile, System.Data.XmlWriteMode.WriteSchema);
 
@@ -506,7 +506,7 @@ namespace BLL
                 tcSource.TableName = "data";
 
                 // single list of all bill count information
-                string tcOutputFile = this.bllBase.getDownloadPath("") + clsZipObj.ZipName.Remove(clsZipObj.ZipName.IndexOf('.')) + ".xml";
+                string tcOutputFile = bllBase.getDownloadPath("") + clsZipObj.ZipName.Remove(clsZipObj.ZipName.IndexOf('.')) + ".xml";
 
                 tcSource.WriteXml(tcOutputFile, System.Data.XmlWriteMode.WriteSchema);
 

@@ -1,0 +1,56 @@
+using System;
+using System.Data;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The terminal master screen: its list of the firm's terminal rules and their save.</summary>
+    [Collection("OracleStandIn")]
+    public class TerminalTests
+    {
+        // The printable list holds the signed-in firm's terminal rules as the query gives them.
+        [Fact]
+        public void ListHoldsTheFirmsTerminalRules()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM terminalmaster where firmnumber=", Given.TextTable(
+                new[] { "FIRMNUMBER", "EXCHANGE", "TERMINALNAME", "CLIENTCODE" },
+                new object[] { "1001", "NSE", "T100", "C001" },
+                new object[] { "1001", "BSE", "T200", "C002" }));
+
+            DataTable list = new bllTerminal(Given.User()).getTerminalDetailsForPrinting();
+
+            Assert.Equal(2, list.Rows.Count);
+            Assert.Equal("T200", list.Rows[1]["TERMINALNAME"]);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("firmnumber='1001'"));
+        }
+
+        // A new rule goes to the terminal master procedure with the screen's values, an edit to
+        // the update procedure; both report a good save instead of an error.
+        [Fact]
+        public void AddedRuleIsSavedAndEditedRuleUpdated()
+        {
+            Given.Prepare();
+            bllTerminal screen = new bllTerminal(Given.User());
+            TerminalEntity rule = new TerminalEntity
+            {
+                FirmNumber = "1001", Exchange = "NSE", TerminalName = "T100", IntenalTerminal = "0", IncludeExclude = "I",
+                TransactionBeginWith = "", ClientCode = "C001", Character = "", AppearanceString = "", DeliveryClientCode = "",
+                PerticularProduct = "0", ProductDescription = 1, LeftChar = 2, RightChar = 3, ProClientCode = ""
+            };
+
+            Assert.Equal("Executed Successfully", screen.InsertTerminal(rule));
+            rule.ClientCode = "C009";
+            Assert.Equal("", screen.UpdateTerminal(rule));
+
+            OracleRun insert = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PRCIUPDELTERMINALMASTER");
+            Assert.Equal("T100", Convert.ToString(insert["P_TERMINALNAME"]));
+            Assert.Equal("C001", Convert.ToString(insert["P_CLIENTCODE"]));
+            OracleRun update = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "cps_updateTerminalWiseAddition");
+            Assert.Equal("C009", Convert.ToString(update["pClientCode"]));
+        }
+    }
+}

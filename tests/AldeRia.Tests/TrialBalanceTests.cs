@@ -34,7 +34,6 @@ namespace AldeRia.Tests
             Assert.Equal(-1200m, balance.Rows[0]["ClosingBal"]);
             Assert.Contains(OracleStandIn.Runs, r => "BANK01".Equals(r["PARTYCODE"]));
         }
-    }
 
         // The trial balance report hands back, zipped, one line per account the procedure gives,
         // sorted by account, each column in the line's field of the same name.

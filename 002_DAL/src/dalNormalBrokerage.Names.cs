@@ -9,5 +9,11 @@ namespace DAL
         {
             get { return objLDDB; }
         }
+
+        /// <summary>The same database, under the name the brokerage save reads it by.</summary>
+        private Database DB
+        {
+            get { return objLDDB; }
+        }
     }
 }

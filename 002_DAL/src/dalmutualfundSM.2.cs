@@ -18,7 +18,7 @@ namespace DAL
     /// such message is not rethrown, and the method returns its current result, often the empty
     /// table created at the start.
     /// </summary>
-    public class dalmutualfundSM : DalDispose
+    public partial class dalmutualfundSM : DalDispose
     {
 
 

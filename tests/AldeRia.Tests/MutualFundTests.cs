@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The mutual fund screen's IPO file export, run over dalmutualfundSM and the export library on the Oracle stand-in.</summary>
+    /// <summary>The mutual fund screen's IPO file export and transfer charge report, run over dalmutualfundSM and the export library on the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class MutualFundTests
     {
@@ -27,6 +27,22 @@ namespace AldeRia.Tests
             Assert.Equal("A77", application.APPno);
             OracleRun export = OracleStandIn.Runs.Single(r => r.CommandText == "ipofileexp");
             Assert.Equal(new DateTime(2026, 4, 1), export.Parameters.Single(p => p.ParameterName == "tdStartdate").Value);
+        }
+
+        // The transfer charge report lists the period's charged trades as the procedure gives them.
+        [Fact]
+        public void TransferChargeReportListsThePeriodsTrades()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("GetTransferChargeReport", Given.Table(new[] { "DTRADEDATE", "CCLIENTCODE", "CCLIENTNAME", "CBRANCHCODE" },
+                new object[] { new DateTime(2026, 4, 3), "C001", "First client", "HO" }));
+
+            regofsec trade = new bllmutualfundSM(Given.User()).GetTransferChargeReport(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30)).Single();
+
+            Assert.Equal("C001", trade.CCLIENTCODE);
+            Assert.Equal("HO", trade.CBRANCHCODE);
+            OracleRun report = OracleStandIn.Runs.Single(r => r.CommandText == "GetTransferChargeReport");
+            Assert.Equal(new DateTime(2026, 4, 30), report["ttDate"]);
         }
     }
 }

@@ -205,7 +205,7 @@ namespace BLL
         {
             var result = new dalNormalBrokerage(CurrUserObj).GetSourceNormalDeliveryBrokerageUpdate(vSourceNormalBrokerageParam1, vSourceDeliveryBrokerageParam1, vSourceNormalBrokerageParam2, vSourceDeliveryBrokerageParam2, vSourceNormalBrokerageParam3, vSourceDeliveryBrokerageParam3, vSourceNormalBrokerageParam4, vSourceNormalBrokerageParam5, vSourceNormalBrokerageParam6, UserAction, tcOptionType);
             string msg = string.Empty;
-            if (ErrorHelper.HasError(result, out msg))
+            if (result != "Saved Successfully..." && ErrorHelper.HasError(result, out msg))
             {
                 throw new Exception(msg);
             }

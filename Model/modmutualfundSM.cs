@@ -33,22 +33,22 @@ namespace Model
         public string cschemename { get; set; }
         public string cpurchaseallowed { get; set; }
         public string cpurtransactionmode { get; set; }
-        public string nminpurchaseamt { get; set; }
-        public string naddtionpuramtmultiple { get; set; }
-        public string nmaxpurchaseamt { get; set; }
-        public string npuramtmultiplier { get; set; }
+        public long nminpurchaseamt { get; set; }
+        public long naddtionpuramtmultiple { get; set; }
+        public long nmaxpurchaseamt { get; set; }
+        public long npuramtmultiplier { get; set; }
         public string cpurcutofftime { get; set; }
         public string credemptionallowed { get; set; }
         public string credemtransactionmode { get; set; }
-        public string nminredemptionqty { get; set; }
-        public string nredemqtymultiplier { get; set; }
-        public string nmaxredemptionqty { get; set; }
-        public string nminredemptionamt { get; set; }
-        public string nmaxredemptionamt { get; set; }
-        public string nredemptionmultiple { get; set; }
+        public long nminredemptionqty { get; set; }
+        public long nredemqtymultiplier { get; set; }
+        public long nmaxredemptionqty { get; set; }
+        public long nminredemptionamt { get; set; }
+        public long nmaxredemptionamt { get; set; }
+        public long nredemptionmultiple { get; set; }
         public string credemptioncutofftime { get; set; }
         public string crtaagentcode { get; set; }
-        public string namcactiveflag { get; set; }
+        public int namcactiveflag { get; set; }
         public string cdivireinvestflag { get; set; }
         public string csipflag { get; set; }
         public string cstpflag { get; set; }
@@ -56,13 +56,13 @@ namespace Model
         public string cswitchflag { get; set; }
         public string csettlementtype { get; set; }
         public string camcind { get; set; }
-        public string nfacevalue { get; set; }
-        public string dstartdate { get; set; }
-        public string denddate { get; set; }
+        public long nfacevalue { get; set; }
+        public DateTime dstartdate { get; set; }
+        public DateTime denddate { get; set; }
         public string cexitloadflag { get; set; }
         public string cexitload { get; set; }
         public string clockinperflag { get; set; }
-        public string nlockinperiod { get; set; }
+        public long nlockinperiod { get; set; }
         public string cchannelpartner { get; set; }
     }
 }

@@ -61,6 +61,9 @@ namespace Model
         public DateTime DTOFTRAN { get; set; }
         public string OOWNCODE { get; set; }
         public string FIBSACCT { get; set; }
+        public double BRKAMT { get; set; }
+        public string myname { get; set; }
+        public double TAXAMTSGN { get; set; }
         public string SYMBOL { get; set; }
         public string STRIKEPRICE { get; set; }
         public string CEXPDATE { get; set; }

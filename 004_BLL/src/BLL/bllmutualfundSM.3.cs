@@ -35,7 +35,7 @@ namespace BLL
             if (vparam.tcoptname == "interest" && (vparam.tcoutputselc == "Overview" || vparam.tcoutputselc == "Excel"))
             {
 
-                tcdealerdatatable = new DAL.dalmutualfundSM(currUserobj).getexportupfront(vparam,ref lcFilename);
+                tcdealerdatatable = new DAL.dalmutualfundSM(currUserobj).getexportupfront(vparam,out lcFilename);
 
                 if (vparam.tcoutputselc == "Excel")
                 {
@@ -116,8 +116,8 @@ namespace BLL
                 DataTable lcMWPLfinalfile = new DataTable();
                 List<string> lclistoffiles = new List<string>();
                 // The returned string is pipe-delimited. Fields 1 and 3 name extra files under the
-                // download path. lcFilename and lcMWPLfinalfile are filled through ref.
-                lcMWPLfile = new DAL.dalmutualfundSM(currUserobj).setMWPLRisk(vparam.tdStartdt, vparam.passCSVFile, vparam.tcFileName, dirPath, ref lcFilename, ref lcMWPLfinalfile);
+                // download path. lcFilename and lcMWPLfinalfile are filled through out.
+                lcMWPLfile = new DAL.dalmutualfundSM(currUserobj).setMWPLRisk(Convert.ToDateTime(vparam.tdStartdt), vparam.passCSVFile, vparam.tcFileName, dirPath, out lcFilename, out lcMWPLfinalfile);
                 tcdealerfile = Compressor.createZip(bllBase.getDownloadPath("MWPL Risk Management") + bllBase.getFileName(), new string[] { lcFilename });
                 vregofsec = ToRegOfSecFromRowsV2(lcMWPLfinalfile);
                 // Fields 1 and 3 are only added when field 1 is non-blank. A string with fewer
@@ -152,7 +152,7 @@ namespace BLL
 
                     // The interest option reaches this point only when the output is neither
                     // Overview nor Excel, because those two were handled earlier.
-                    tcdealerdatatable = new DAL.dalmutualfundSM(currUserobj).getregofsec(vparam.tdStartdt, vparam.tdEnddt, "", "", "", vparam.tcoptname, 0, "");
+                    tcdealerdatatable = new DAL.dalmutualfundSM(currUserobj).getregofsec(Convert.ToDateTime(vparam.tdStartdt), Convert.ToDateTime(vparam.tdEnddt), "", "", "", vparam.tcoptname, 0, "");
                     XmlFileWriter.DataTableToXml(tcdealerdatatable, lcFilename, false);
                     // The two options map rows with different converters, although both end up in
                     // the same regofsec slot.
@@ -165,7 +165,7 @@ namespace BLL
                 {
                     if (vparam.tcoptname == "midfile Upload")
                     {
-                        lcFilename = new DAL.dalmutualfundSM(currUserobj).exportfile(bllBase.getDownloadPath() + vparam.passCSVFile + ".txt", vparam.tnIntraDayReporting);
+                        lcFilename = new DAL.dalmutualfundSM(currUserobj).exportfile(bllBase.getDownloadPath() + vparam.passCSVFile + ".txt", Convert.ToInt32(vparam.tnIntraDayReporting));
                         tcdealerfile = Compressor.createZip(bllBase.getDownloadPath("MidfileUpload") + bllBase.getFileName(), new string[] { lcFilename });
                     }
                     else

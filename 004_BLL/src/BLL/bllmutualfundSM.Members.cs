@@ -1,3 +1,4 @@
+// Values not in the source, written for this build: the B and C format files' header lists and formats (DtlFormat*) are empty.
 using System.Collections.Generic;
 
 namespace BLL
@@ -17,9 +18,8 @@ namespace BLL
             }
         }
 
-        // Values not in the source, written for this build: the B and C format files' header lists and
-        // date formats are empty, so the files are headed by their tables' column names and dates
-        // are written as they read.
+        // The B and C format files' header lists and date formats are empty, so the files are
+        // headed by their tables' column names and dates are written as they read.
         private const string DtlFormatbValue = "";
         private const string DtlFormatCValue = "";
         private const string DtlFormatTCMidFileValue = "";

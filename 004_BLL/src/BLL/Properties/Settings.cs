@@ -1,9 +1,9 @@
+// Values not in the source, written for this build: each setting is read from the business layer's settings under its own name.
 namespace BLL.Properties
 {
     /// <summary>
-    /// Values not in the source, written for this build: the settings the trial balance reads,
-    /// each read from the business layer's settings under its own name. ServerDataDownloadPath,
-    /// the server's download root, is the download folder when the host sets none.
+    /// The settings the trial balance reads. ServerDataDownloadPath, the server's download root,
+    /// is the download folder when the host sets none.
     /// </summary>
     public sealed class Settings
     {

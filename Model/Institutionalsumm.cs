@@ -84,6 +84,8 @@ namespace Model
         public string cBranchcode { get; set; }
         public string icTurnbrok { get; set; }
         public int inProductcode { get; set; }
+        public int iTradetype { get; set; }
+        public int iBrokeragecalcmtd { get; set; }
         public string icInstitute { get; set; }
         public string icFii { get; set; }
         public string icWarehouse { get; set; }

@@ -4,7 +4,7 @@ namespace Model
     {
         public double YDEXCD { get; set; }
         public string YDBOOK { get; set; }
-        public string YDSETTNO { get; set; }
+        public int YDSETTNO { get; set; }
         public string YDSETTTYPE { get; set; }
         public double YDTOTDUTY { get; set; }
         public double YDBROK { get; set; }
@@ -20,7 +20,7 @@ namespace Model
         public double YDSUBBROKMIN { get; set; }
         public double BROKAMT { get; set; }
         public string BROKAMTTYPE { get; set; }
-        public string SCALENO { get; set; }
+        public int SCALENO { get; set; }
         public string Cclientcode { get; set; }
         public string Cclientname { get; set; }
         public string Cbranchcode { get; set; }

@@ -10,6 +10,6 @@ namespace Model
         public string lcFilename { get; set; }
         public string lcExchOperation { get; set; }
         public string lcAnnexureFileName { get; set; }
-        public string lodosfile { get; set; }
+        public clsZipFile lodosfile { get; set; }
     }
 }

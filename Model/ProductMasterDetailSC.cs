@@ -9,18 +9,18 @@ namespace Model
         public string Productname { get; set; }
         public string Cprodflag { get; set; }
         public string Cproductcode { get; set; }
-        public string nSrNo { get; set; }
-        public string nRecontype { get; set; }
-        public string nProductcode { get; set; }
-        public string dTransfromdt { get; set; }
-        public string dTranstodt { get; set; }
-        public string nSubrecode { get; set; }
+        public int nSrNo { get; set; }
+        public int nRecontype { get; set; }
+        public int nProductcode { get; set; }
+        public DateTime dTransfromdt { get; set; }
+        public DateTime dTranstodt { get; set; }
+        public int nSubrecode { get; set; }
         public string cSubdescripshort { get; set; }
         public string cSubdescriplong { get; set; }
         public string cFrequency { get; set; }
         public string cOptionname { get; set; }
         public string cWhatfor { get; set; }
-        public string nSegcode { get; set; }
+        public int nSegcode { get; set; }
         public string cSupername { get; set; }
         public string cTradglimit { get; set; }
         public string cVoucherlim { get; set; }
@@ -28,8 +28,8 @@ namespace Model
         public string cOTBChrg { get; set; }
         public string cOTGRecovInd { get; set; }
         public string cOTGCharge { get; set; }
-        public string nOTGDays { get; set; }
-        public string nOTGActiveDays { get; set; }
+        public int nOTGDays { get; set; }
+        public int nOTGActiveDays { get; set; }
         public string cBFind { get; set; }
         public string cBrokInstrument { get; set; }
         public string cBalOnDeliv { get; set; }

@@ -77,7 +77,7 @@ namespace Model
         public string BookType { get; set; }
         public int NVallan { get; set; }
         public string ExchCode { get; set; }
-        public string FIRMNO { get; set; }
+        public long FIRMNO { get; set; }
         public string PARTY { get; set; }
         public string Clientname { get; set; }
         public double YDBROK { get; set; }
@@ -90,7 +90,7 @@ namespace Model
         public double YDBROKPLOTS { get; set; }
         public double YDBROKPCRORE { get; set; }
         public string YDDALY { get; set; }
-        public string TRADEDATE { get; set; }
+        public DateTime TRADEDATE { get; set; }
         public string LEVEL1CODE { get; set; }
         public string LEVEL2CODE { get; set; }
         public double FILLEDBRKPCT { get; set; }
@@ -98,7 +98,7 @@ namespace Model
         public double FRWDBRKPCT { get; set; }
         public double UNSETTLEBAL { get; set; }
         public double BRKFRWFLOW { get; set; }
-        public string SCALENO { get; set; }
+        public int SCALENO { get; set; }
         public string BRKFRWDET { get; set; }
         public string DESCRIPTION { get; set; }
         public string MOBILE_NO { get; set; }
@@ -106,7 +106,7 @@ namespace Model
         public double PlatFee_Rate { get; set; }
         public double PlatFee_Trades { get; set; }
         public double PlatFee_Amt { get; set; }
-        public string SETTNO { get; set; }
+        public int SETTNO { get; set; }
         public string REMARK { get; set; }
         public string BSESYMB { get; set; }
         public string NSESYMB { get; set; }
@@ -115,7 +115,7 @@ namespace Model
         public string ISIN { get; set; }
         public string IDD { get; set; }
         public string BACKOFFICECODE { get; set; }
-        public string YDCONTRACTNO { get; set; }
+        public int YDCONTRACTNO { get; set; }
         public string YDBOOK { get; set; }
         public double YDEXCD { get; set; }
         public string YDSERIES { get; set; }
@@ -126,13 +126,13 @@ namespace Model
         public string YDSPCLINSTYPE { get; set; }
         public double YDSTRIKEPRICE { get; set; }
         public string YDOPTTYPE { get; set; }
-        public string YDMATURITY { get; set; }
+        public DateTime YDMATURITY { get; set; }
         public string YDSCRIPNARRATION { get; set; }
         public string YDSCRIPGRP { get; set; }
         public string YDINSTYPE { get; set; }
-        public string YDSECCD { get; set; }
-        public string YDDATE { get; set; }
-        public string YDROWNO { get; set; }
+        public long YDSECCD { get; set; }
+        public DateTime YDDATE { get; set; }
+        public int YDROWNO { get; set; }
         public string SETTYPE { get; set; }
         public string YDPARTY { get; set; }
         public string Egroup { get; set; }

@@ -147,5 +147,6 @@ namespace Model
         public string AccountName { get; set; }
         public string Segment { get; set; }
         public bool iApproval { get; set; }
+        public string CFIRM_CODE { get; set; }
     }
 }

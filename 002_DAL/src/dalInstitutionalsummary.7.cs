@@ -244,11 +244,11 @@ namespace DAL
         }
 
         public string UpdtCustMrkupsum(string tcExchange, string tcBooktype, string tnSettlement, DateTime tdTrandate,
-            string tcSaudaType, string tcXmlFilename, string tcClientfilter, string tcscripfilter)
+            string tcSaudaType, string tcXmlFilename, string tcClientfilter, string tcscripfilter, int tnClearingexchange)
         {
             exchangecontract objeconnect = new exchangecontract();
-            string result = objeconnect.UpdateCustmakupsum(ObjLdCommon, tcExchange, tcBooktype, tnSettlement, tdTrandate,
-                tcSaudaType, tcXmlFilename, tcClientfilter, tcscripfilter);
+            objeconnect.UpdateCustmakupsum(ObjLdCommon, tcExchange, tcBooktype, tnSettlement, tdTrandate,
+                tcSaudaType, tcXmlFilename, tcClientfilter, tcscripfilter, tnClearingexchange);
             errormsg = ObjLdCommon.gcErrormessage;
             if (ErrorHelper.HasError(errormsg))
             {

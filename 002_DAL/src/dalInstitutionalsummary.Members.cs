@@ -1,3 +1,4 @@
+using System.Data;
 using System.IO;
 using System.Diagnostics;
 using Ldcommon;
@@ -32,5 +33,24 @@ namespace DAL
         private string errormsg;
         private Database oDatabase { get => objDatabase; set => objDatabase = value; }
         private ldclasslibrary oldclasslibrary => dcLib;
-}
+
+        // The three reads below run procedures named after the members; those names are not in the source and were written for this build.
+        /// <summary>The exchanges matching the region filter (e.g. "Region='N'") and the exchange code, if one is given.</summary>
+        public DataTable getExxchangeName(string tcRegionfilter, string tcExchangecode)
+        {
+            return dalProcedure.Table(objDatabase, "getExxchangeName", "tcRegionfilter", tcRegionfilter, "tcExchangecode", tcExchangecode);
+        }
+
+        /// <summary>The company's own details (name, address, registration numbers) printed on the ledger reports.</summary>
+        public DataTable getCompanyDetails()
+        {
+            return dalProcedure.Table(objDatabase, "getCompanyDetails", "tcFirmnumber", CurrUserObj.FirmNumber);
+        }
+
+        /// <summary>The details of the clients the client filter selects.</summary>
+        public DataTable getclientdet(string tcClientfilter)
+        {
+            return dalProcedure.Table(objDatabase, "getclientdet", "tcClientfilter", tcClientfilter);
+        }
+    }
 }

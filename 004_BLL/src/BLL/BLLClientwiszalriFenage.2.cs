@@ -14,7 +14,6 @@ namespace BLL
     /// </summary>
     public partial class BLLClientwiszalriFenage:BllDisposable
     {
-        private Model.modUser CurrUserObj { get; set; }
 
         //Client Brokerage
         public clsZipFile getDosFile(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartsettlement, int tnEndSettlement, DateTime tdStartdate, DateTime tdEnddate, int tnIgnorefirmnumber, int tnAngleselection,
@@ -48,13 +47,13 @@ namespace BLL
                 lcFirmFilter,tnEntireproduct ,tcProductfilter, OptionType,"");
                 }
                
-                LevelBrok.Ledger xy;
+                AldeRia.bll.LevelBrok.Ledger xy;
                 string nmj;
                 // Each report branch returns early. The order of these checks decides which ledger
                 // prints, and anything not matched falls through to the client-wise ledger.
                 if (OptionType == "Subbroker Brokerage Payable")
                 {
-                    xy = new LevelBrok.Ledger(CurrUserObj);
+                    xy = new AldeRia.bll.LevelBrok.Ledger(CurrUserObj);
                     nmj = lcReportOutput;
                     xy.lcReportNo = lcReportNo;
                     xy.tcReportselect = lcReportSelect;

@@ -329,7 +329,7 @@ namespace BLL
                 tdMarketdate = tnMarkethistory == 2 ? tdEnddate : tdMarketdate;
                 if (!(iCount == 26 && (tcMainString == DVEncrypt10 || tcMainString == "DirV4" || tcMainString == "AGTSByClient" || tcMainString == "AGTSDetailsByClient")))
                 {
-                    PeriodOrderby = Common.DetailedVersion5;
+                    PeriodOrderby = DetailedVersion5;
 
                     if (!String.IsNullOrWhiteSpace(tcClientfilter))
                     {
@@ -351,7 +351,7 @@ namespace BLL
                 _dalInstitutionalsummary.Dispose();
                 _dalInstitutionalsummary = null;
                 if (dtDefalutPdfInsisnts != null) DefaultPdfdownloadfile = dtDefalutPdfInsisnts.Rows[0][0].ToString().Trim();
-                GetDs[iCount] = new dalDebitCreditNote(CurrUserObj).getClientAGTSReport(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleSelection, tcModule, tcSubString, tnIgnoreexchange, tcHavingfilter, tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcProductfilter, tcScripfilter, tnNonemailclientonly, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname, PeriodOrderby, DefaultPdfdownloadfile, iCount);
+                GetDs[iCount] = new dalDebitCreditNote(CurrUserObj).getClientAGTSReport(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleSelection, tcModule, tcSubString, tnIgnoreexchange, tcHavingfilter, tcTransactiontype, tlIgnorebroughtforward, tcClientfilter, tnIgnoreExtra, tnMarkethistory, tdMarketdate, tcProductfilter, tcScripfilter, tnNonemailclientonly, tcStartclientcode, tcEndclientcode, tcStartclientname, tcEndclientname, PeriodOrderby, DefaultPdfdownloadfile);
 
                 if (tnNonemailclientonly == 3 || tnNonemailclientonly == 5)
                 {

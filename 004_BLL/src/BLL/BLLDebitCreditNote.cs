@@ -129,7 +129,7 @@ namespace BLL
                         // finish.
                         lstTask.Add(Task.Factory.StartNew(objFL3.createPDF, 0));
                         string pstrMessage = string.Empty;
-                        objFL3.dtblFL3Details = new dalDebitCreditNote(CurrUserObj).getJournalVoucherDAT(tnAngleSelection, tcXMLMainstring, tcSubString, tdStartdate, tdEnddate, tcFiltercriteria, ref pstrMessage, true);
+                        objFL3.dtblFL3Details = new dalDebitCreditNote(CurrUserObj).getJournalVoucherDAT(tnAngleSelection, tcXMLMainstring, tcSubString, tdStartdate, tdEnddate, tcFiltercriteria, out pstrMessage, true);
                         // These columns are renamed to the ledger headings before the e-mail
                         // status task is started on this table.
                         if (objFL3.dtblFL3Details.Columns.Contains("Client Code")) objFL3.dtblFL3Details.Columns["Client Code"].ColumnName = "Ledger Code";
@@ -152,7 +152,7 @@ namespace BLL
                         // tcXMLFileName is passed by ref as the DAL message. A non-blank value
                         // after the call is treated as the path of an XML file already written,
                         // and that file is zipped and returned in place of the table.
-                        ldtbl = dalDBobj.getJournalVoucherDAT(tnAngleSelection, tcXMLMainstring, tcSubString, tdStartdate, tdEnddate, tcFiltercriteria, ref tcXMLFileName, true);
+                        ldtbl = dalDBobj.getJournalVoucherDAT(tnAngleSelection, tcXMLMainstring, tcSubString, tdStartdate, tdEnddate, tcFiltercriteria, out tcXMLFileName, true);
                         dalDBobj.Dispose();
                         dalDBobj = null;
 

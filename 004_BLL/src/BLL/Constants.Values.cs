@@ -1,6 +1,6 @@
 namespace BLL
 {
-    // Values not in the source, written for this build: the option-history menu name and the payment import's option names hold their own name; its files are named after the member (in the download folder); the yes flag is the "Y" the given code compares flags with; option types are distinct numbers in declaration order; the date that stands for no date is the "01/01/1900" the given code uses for it.
+    // Values not in the source, written for this build: the option-history menu name and the payment import's option names hold their own name; its files are named after the member (in the download folder); the yes flag is the "Y" the given code compares flags with; option types are distinct numbers in declaration order; the output types are the one-letter codes the screens compare the output with ("D" download, "C" common); the date that stands for no date is the "01/01/1900" the given code uses for it.
     public static partial class Constants
     {
         public const string DATEZERO = "01/01/1900";
@@ -111,5 +111,7 @@ namespace BLL
             Master = 1,
             GoldDelivery = 2,
         }
+        public const string TYPE_DOWNLOAD = "D";
+        public const string TYPE_COMMON = "C";
     }
 }

@@ -135,7 +135,7 @@ namespace BLL
                         if (objFL3.dtblFL3Details.Columns.Contains("Client Code")) objFL3.dtblFL3Details.Columns["Client Code"].ColumnName = "Ledger Code";
                         if (objFL3.dtblFL3Details.Columns.Contains("Client Name")) objFL3.dtblFL3Details.Columns["Client Name"].ColumnName = "Ledger Name";
                         lstTask.Add(Task.Factory.StartNew(objFL3.checkEmailPDFSendStatus, 0));
-                        ledgerlist = fnEmailStatusSC(objFL3.dtblFL3Details);
+                        ledgerlist = fnEmailStatusPDFSC(objFL3.dtblFL3Details.DefaultView.ToTable(true, new string[] { "Ledger Code", "Email" }));
                         List<ListContainer> lstObject = new List<ListContainer>();
                         lstObject = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(ledgerlist) });
                         return Compressor.Execute(lstObject, true, false, "");

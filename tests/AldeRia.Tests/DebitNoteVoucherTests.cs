@@ -1,0 +1,45 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
+using System.Threading;
+using BLL;
+using Model;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The FL3 journal voucher of the debit and credit note screen, printed to PDF.</summary>
+    [Collection("OracleStandIn")]
+    public class DebitNoteVoucherTests
+    {
+        // The FL3 PDF run prints the vouchers to a PDF beside the file name it hands back, and lists
+        // each ledger of the voucher file once with its e-mail address.
+        [Fact]
+        public void Fl3PdfVoucherIsPrintedAndItsLedgersListedForMail()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getJournalvoucher", Given.TextTable(new[] { "Ledger Code", "Ledger Name", "Voucher No", "Amount", "Email" },
+                new object[] { "1001", "ACME TRADERS", "JV/1", "1500.00", "acme@example.com" },
+                new object[] { "1002", "BETA CORP", "JV/2", "250.00", "" }));
+            OracleStandIn.Load("Debitcreditdigitalclifilter", Given.TextTable(new[] { "vouchernumber", "vouchertype", "cltcode", "debitcreditindicator", "branchcode",
+                    "vouchervaluedate", "clearingorclosing", "transactionnumber", "reasoncode", "amount", "yourrefdate", "yourrefnumber", "CrTrnNarration",
+                    "DrTrnNarration", "BankDescription", "BankBranchName", "CustAccountCode", "InstrumentDate", "InstrumentNumber", "Client Code", "Client Name", "Email" },
+                new object[] { "JV/1", "JV", "1001", "D", "HO", "2026-12-01", "C", "1", "1", "1500.00", "", "", "", "", "", "", "", "", "", "1001", "ACME TRADERS", "acme@example.com" },
+                new object[] { "JV/2", "JV", "1002", "C", "HO", "2026-12-01", "C", "2", "1", "250.00", "", "", "", "", "", "", "", "", "", "1002", "BETA CORP", "" }));
+            DateTime day = new DateTime(2026, 12, 1);
+            string fileName;
+
+            clsZipFile zip = new BLLDebitCreditNote(Given.User()).getJournalVoucher(0, "pdf[pdfstring]X[pdfstring]FL3", "", day, day, out fileName, "consilidatebs");
+
+            List<EmailLogGrid> ledgers = Given.Unpack<EmailLogGrid>(zip, 0);
+            Assert.Equal(new[] { 1001, 1002 }, ledgers.ConvertAll(l => l.billtoclcode));
+            Assert.Equal("acme@example.com", ledgers[0].email);
+            string pdf = bllBase.getDownloadPath("", false) + Path.ChangeExtension(fileName, ".pdf");
+            for (int i = 0; i < 100 && !File.Exists(pdf); i++)
+                Thread.Sleep(100);
+            Assert.True(File.Exists(pdf));
+        }
+    }
+}

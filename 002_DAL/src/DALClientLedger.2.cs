@@ -571,6 +571,8 @@ namespace DAL
 
                 DataSet Bradelindmatransctioncsv = new DataSet();
                 Ldcommon.ldclasslibrary objLdclassLibrary = new Ldcommon.ldclasslibrary();
+                Bradelindmatransctioncsv = objFlush.BradeLinfindemexport(tdStartdate, ldlibrary, tcFilepath, tcXmlFile, tcBenholdingxmlfile, tcExchangecode, tcFinfilename, tdVoucherdate, tdTodaydate, tdPoadate, tdMarketdate,
+                    tcDatacriteria, tnClearstocks, tnCollateraladd, tnApplyhaircut, objLdclassLibrary, tnConsideralldone, tnScripvarmargin, tnBatchnumber, tdIlliquiddate, tnIgnoreSebimtfproduct, tnPledgeignore, tdPledgedate, tnExcludeFutureoffmarket, tnIgnorecusaaccount);
 
                 lcExceptmessage = ldlibrary.gcErrormessage;
 

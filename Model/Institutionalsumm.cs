@@ -61,6 +61,7 @@ namespace Model
         public double inBrokpercontract { get; set; }
         public string icSaudaType { get; set; }
         public string icScripGroup { get; set; }
+        public string icPSType { get; set; }
         public string icExchOperation { get; set; }
         public long inMarkupQty { get; set; }
         public double inInstitutionlot { get; set; }

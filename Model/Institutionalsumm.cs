@@ -62,6 +62,18 @@ namespace Model
         public string icSaudaType { get; set; }
         public string icScripGroup { get; set; }
         public string icPSType { get; set; }
+        public int iBuysellindicator { get; set; }
+        public string clearBookTypecode { get; set; }
+        public string cClearbooktypeoption { get; set; }
+        public int iGSTcontract { get; set; }
+        public int iClearvallan { get; set; }
+        public bool bBlanketFlag { get; set; }
+        public string cColletralbooktype { get; set; }
+        public string cColletralbooktypecode { get; set; }
+        public double nColletralvallan { get; set; }
+        public string cScripCode { get; set; }
+        public string cExchCode { get; set; }
+        public string cExchOperation { get; set; }
         public string icExchOperation { get; set; }
         public long inMarkupQty { get; set; }
         public double inInstitutionlot { get; set; }

@@ -194,7 +194,7 @@ namespace BLL
                     DateTime strMethodIsEnd = DateTime.Now;
                     AppendToLogFile("GetInstrateupdate Method Start EndCall:" + strMethodIsEnd.ToString("yyyy-MM-dd HH:mm:ss.fffffff"));
 
-                    if (result == "0")
+                    if (result == "0" || result == "True")
                     {
                         DataTable dtFirmbehaviour = new dalLDClassLibrary(CurrUserObj).GetFirmbehaviour();
                        
@@ -356,7 +356,7 @@ namespace BLL
                     result = new dalInstitutionalsummary(CurrUserObj).GetSetinstrateupdate(filename, "", "", "", clientList, "", insrateupqry, tlTerminal, tlEltalioTerminal, tcStarttime, tcEndtime, tnClearingmethod);
                     string strMethodEnd = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss.fffffff");
                     AppendToLogFile("GetInstrateupdate Method End" + strMethodEnd);
-                    if (result != "0")
+                    if (result != "0" && result != "True")
                     {
                         if (ErrorHelper.HasError(result, out lcRetVal))
                         {

@@ -1,3 +1,4 @@
+// The procedure names getExxchangeName, getCompanyDetails and getclientdet run are not in the source; they were written for this build.
 using System.Data;
 using System.IO;
 using System.Diagnostics;
@@ -34,7 +35,6 @@ namespace DAL
         private Database oDatabase { get => objDatabase; set => objDatabase = value; }
         private ldclasslibrary oldclasslibrary => dcLib;
 
-        // The three reads below run procedures named after the members; those names are not in the source and were written for this build.
         /// <summary>The exchanges matching the region filter (e.g. "Region='N'") and the exchange code, if one is given.</summary>
         public DataTable getExxchangeName(string tcRegionfilter, string tcExchangecode)
         {

@@ -21,7 +21,7 @@ namespace Model
         public string CCORRADDRESS1 { get; set; }
         public string CCORRADDRESS2 { get; set; }
         public string CCORRADDRESS3 { get; set; }
-        public string NCOMMODITY { get; set; }
+        public int NCOMMODITY { get; set; }
         public string CEMAILID { get; set; }
         public string CFAXNUMBER { get; set; }
         public string CTELENUMBER { get; set; }
@@ -32,8 +32,8 @@ namespace Model
         public string CTECHEMAILID { get; set; }
         public string CCUSTEMAILID { get; set; }
         public string CCUSTTELNUMBER { get; set; }
-        public string NCLIENTLEVEL { get; set; }
-        public string CCOMPANYLOGO { get; set; }
+        public int NCLIENTLEVEL { get; set; }
+        public byte[] CCOMPANYLOGO { get; set; }
         public bool ISLOGOUPDATED { get; set; }
     }
 }

@@ -5,6 +5,6 @@ namespace Model
         public string BenDPCode { get; set; }
         public string BenDPId { get; set; }
         public string Depositoryname { get; set; }
-        public string Productcode { get; set; }
+        public int Productcode { get; set; }
     }
 }

@@ -11,5 +11,6 @@ namespace Model
         public string ExchSeg { get; set; }
         public string Booktype1 { get; set; }
         public string Description { get; set; }
+        public string FileName { get; set; }
     }
 }

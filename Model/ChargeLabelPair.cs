@@ -22,6 +22,7 @@ namespace Model
         public string Str15 { get; set; }
         public string Str16 { get; set; }
         public int NINT16 { get; set; }
+        public int NINT17 { get; set; }
         public DateTime Dt { get; set; }
         public DateTime Date { get; set; }
         public string ADDRESS { get; set; }

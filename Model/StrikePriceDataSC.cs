@@ -63,22 +63,22 @@ namespace Model
         public string CZONALCODE { get; set; }
         public string CZONALNAME { get; set; }
         public string CBRANCHNAME { get; set; }
-        public string DOPENINGDATE { get; set; }
-        public string DPREV1QTRDAY { get; set; }
-        public string DPREV2QTRDAY { get; set; }
-        public string DPREV3QTRDAY { get; set; }
-        public string DPREVLASTDAY { get; set; }
+        public DateTime? DOPENINGDATE { get; set; }
+        public DateTime? DPREV1QTRDAY { get; set; }
+        public DateTime? DPREV2QTRDAY { get; set; }
+        public DateTime? DPREV3QTRDAY { get; set; }
+        public DateTime? DPREVLASTDAY { get; set; }
         public double NPREVQTR4DAYS { get; set; }
-        public string D1QTRDAY { get; set; }
+        public DateTime? D1QTRDAY { get; set; }
         public double NQTR1DAYS { get; set; }
         public double NPENDINGQTR1DAYS { get; set; }
-        public string D2QTRDAY { get; set; }
+        public DateTime? D2QTRDAY { get; set; }
         public double NQTR2DAYS { get; set; }
         public double NPENDINGQTR2DAYS { get; set; }
-        public string D3QTRDAY { get; set; }
+        public DateTime? D3QTRDAY { get; set; }
         public double NQTR3DAYS { get; set; }
         public double NPENDINGQTR3DAYS { get; set; }
-        public string D4QTRDAY { get; set; }
+        public DateTime? D4QTRDAY { get; set; }
         public double NQTR4DAYS { get; set; }
         public double NPENDINGQTR4DAYS { get; set; }
         public string Cfamilyname { get; set; }

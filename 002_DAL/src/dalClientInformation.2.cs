@@ -50,7 +50,7 @@ namespace DAL
             clsClientInformation objclsClientInformation = new clsClientInformation();
             objCommoDetails = objclsClientInformation.getCommodityItemdet(cClientcode, _oLD);
             lcErrorMsg = _oLD.gcErrormessage;
-            if (ErrorHelper.HasErrorNoDet(lcErrorMsg))
+            if (!lcErrorMsg.StartsWith("Records Fetched") && ErrorHelper.HasErrorNoDet(lcErrorMsg))
             {
                 throw new Exception(lcErrorMsg);
             }

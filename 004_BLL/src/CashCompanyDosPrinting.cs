@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 /// Outer holder for the cash company ledger printer; it keeps no state of its own and only nests
 /// Ledger.
 /// </summary>
-public class CashCompanyDosPrinting
+public partial class CashCompanyDosPrinting
 {
     #region CashCompanyDosPrinting:Constructors-Public
     public CashCompanyDosPrinting()
@@ -16,7 +16,7 @@ public class CashCompanyDosPrinting
 
     #region Ledger
 
-    public class Ledger : DosPrinting
+    public partial class Ledger : DosPrinting
     {
         #region Class Private Variables
 

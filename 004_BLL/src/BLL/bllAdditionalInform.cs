@@ -83,7 +83,7 @@ namespace BLL
             // arguments changes which list sits at each position in the package.
             _ListA = Compressor.AddCollection(Compressor.ExeByte(list_aut), Compressor.ExeByte(LRelSHp), Compressor.ExeByte(LPep),
                 Compressor.ExeByte(LAddrType), Compressor.ExeByte(LState), Compressor.ExeByte(LCountry), Compressor.ExeByte(LOccCode), Compressor.ExeByte(LIdProof));
-            return Compressor.Execute(_ListA, isGetZip: true, isSendCompress: false);
+            return Compressor.Execute(_ListA, true, false);
         }
         public static List<ChargeLabelPair> FillAddressSC(DataTable vDataTable)
         {

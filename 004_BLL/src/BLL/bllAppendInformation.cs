@@ -1,3 +1,4 @@
+using IBLL = BLL;
 using System;
 using System.Collections.Generic;
 using System.Data;

@@ -69,7 +69,7 @@ public class bllAutoPayVoucher : BllDisposable
 		string tcXmlFile2 = "PAYAUTO_" + bllBase.getFileName();
 		dt = XmlFileWriter.ListToDataTable(tlPayAutoVouchers);
 		dt.Columns["CBRCODE"].ColumnName = "RESULT";
-		XmlFileWriter.DataTableToXml(dt, tcXmlFile2, isWrite: true);
+		XmlFileWriter.DataTableToXml(dt, tcXmlFile2, true);
 		DataTable paymentImportDetails = dalAutoPayVoucher.Payautosave(tdVoucherdate, tdStartdate, tcXmlFile2 + ".XML", tcSeriescode, tcSeriestag, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcCashbankcode, tcExchangecode, tnCqddno, tlAutoBankpickup, text, text2, tnRtgsgeneratechequeno, tcCliTransferfile, tnProducbreakup, tnPaymentpurpose);
 		byte[] array = null;
 		if (paymentImportDetails != null && paymentImportDetails.Rows.Count > 0 && File.Exists(paymentImportDetails.Rows[0]["Filepath"].ToString()))
@@ -199,7 +199,7 @@ public class bllAutoPayVoucher : BllDisposable
 		DataTable dataTable2 = new dalAutoPayVoucher(CurrUserObj).payauto(tdVoucherdate, tdEffectivedate, tdLastdate, tnDatasessionid, tnIgnoreamount, tcSeriescode, tcBackend, tnSeriescorrelate, tcExchangecode, tcBooktype, tcBooktypecode, tnSettlement, tnSettleselect, tnVoucherno, tcCqddno, tcClientcategory, tcBankcode, tnIncludefobal, tcBranchFile, tnClearbalance, tnIncludemargin, tnEntirebank, tcClientbankcode, tcNarrationline1, tcNarrationline2, tcNarrationline3, tcNarrationline4, tcCashsettlementfilter, tnEntireOperation, tcOperationcode, tnIgnoreAdhoc, tnProducbreakup, tnIgnoreNriclient, tnNRILogic, tnIgnoresebimtf);
 		if (bllBase.WriteXmlFlag())
 		{
-			XmlFileWriter.DataTableToXml(dataTable2, "AUTO_CLIENT_PAYMENT.XML", isWrite: true);
+			XmlFileWriter.DataTableToXml(dataTable2, "AUTO_CLIENT_PAYMENT.XML", true);
 		}
 		lcFirstex = getDefaultExchangeCode(tcExchangecode, out lcSecondex);
 		clsZipFile result = Compressor.Execute(FillAutoPayVoucher(dataTable2));

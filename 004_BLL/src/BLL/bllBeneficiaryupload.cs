@@ -97,9 +97,9 @@ namespace BLL
             {
                 lBranchcode = vDatatable.Rows.Cast<DataRow>().Select(cr => new Model.BenIDList
                 {
-                    BenDPCode = cr["nDpCode"].String(true),
-                    BenDPId = cr["cDpId"].String(true),
-                    Depositoryname = cr["cDpName"].String(true),
+                    BenDPCode = cr["nDpCode"].String(),
+                    BenDPId = cr["cDpId"].String(),
+                    Depositoryname = cr["cDpName"].String(),
                     Productcode = cr["nProductcode"].Int32()
                 }).ToList();
             }
@@ -152,28 +152,28 @@ namespace BLL
                 {
                     dTransactiondate = cr["dcreatedat"].DateTime(),
                     nDematTransact = cr["nDematno"].Int64(),
-                    cIsincode = cr["isin_symbol"].String(true),
-                    cRecFromdpid = cr["trmid"].String(true),
-                    cRecFromdpcode = cr["clientid"].String(true),
+                    cIsincode = cr["isin_symbol"].String(),
+                    cRecFromdpid = cr["trmid"].String(),
+                    cRecFromdpcode = cr["clientid"].String(),
                     nErrorstatus = cr["errstatus"].Int32(),
-                    cMessage = "Failed (" + cr["errdesc"].String(true),
+                    cMessage = "Failed (" + cr["errdesc"].String(),
                     nDematgivsubnumber = cr["nDematgivsubno"].Int64(),
                     nDematrecsubnumber = cr["nDematrecsubno"].Int64(),
                     nDematmainnumber = cr["nDematmainno"].Int64(),
-                    cGivdepository = cr["cGivDepository"].String(true),
-                    cScripname = cr["cScripname"].String(true),
-                    cScripcode = cr["cScripcode"].String(true),
-                    cBranchcode = cr["cBranchcode"].String(true),
-                    cSubfamily = cr["Family"].String(true),
-                    cRelationshipcode = cr["cRelationshipcode"].String(true),
-                    cIntroducercode = cr["cIntroducercode"].String(true),
-                    cTeamleader = cr["teamleadercode"].String(true),
-                    cDealercode = cr["saleperscode"].String(true),
-                    cTermcode = cr["cterminalcode"].String(true),
-                    cFamilycode = cr["cfamilycode"].String(true),
+                    cGivdepository = cr["cGivDepository"].String(),
+                    cScripname = cr["cScripname"].String(),
+                    cScripcode = cr["cScripcode"].String(),
+                    cBranchcode = cr["cBranchcode"].String(),
+                    cSubfamily = cr["Family"].String(),
+                    cRelationshipcode = cr["cRelationshipcode"].String(),
+                    cIntroducercode = cr["cIntroducercode"].String(),
+                    cTeamleader = cr["teamleadercode"].String(),
+                    cDealercode = cr["saleperscode"].String(),
+                    cTermcode = cr["cterminalcode"].String(),
+                    cFamilycode = cr["cfamilycode"].String(),
                     nQuantity = cr["nQuantity"].Double(),
-                    cClientcode = cr["clientcode"].String(true),
-                    cClientname = cr["cClientname"].String(true),
+                    cClientcode = cr["clientcode"].String(),
+                    cClientname = cr["cClientname"].String(),
                     _RowState = "None",
                 }).ToList();
             }

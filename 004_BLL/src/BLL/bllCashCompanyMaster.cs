@@ -138,8 +138,8 @@ namespace BLL
 			                         	cSymbol  = bllBase.String(x["CSYMBOL"],true),
 			                         	cSeries  = bllBase.String(x["CSERIES"],true),
 			                         	
-			                         	cWapoperation = DAL.BLLConverter.GetString(x, "cwapoperation"),
-										cMutualfundcode = DAL.BLLConverter.GetString(x, "cMutualfundcode"),                         	
+			                         	cWapoperation = BLLConverter.GetString(x, "cwapoperation"),
+										cMutualfundcode = BLLConverter.GetString(x, "cMutualfundcode"),                         	
 			                         	cbookequalbrokerage = StkarbeDataTable.Columns.Contains("cbookequalbrokerage") ? bllBase.String(x["cbookequalbrokerage"],true) : string.Empty,
 			                         }).OrderBy(x => x.cExchcode + x.cBooktype).ToList();
 
@@ -236,7 +236,7 @@ namespace BLL
                             NT1SCRIP = StkarbeDataTable.Columns.Contains("nt1scrip") ? bllBase.Int32(x["nt1scrip"]) : 0,                        
                             NWARRANTSCRIP = StkarbeDataTable.Columns.Contains("nwarrantscrip") ? bllBase.Int32(x["nwarrantscrip"]) : 0, 
 	                        NNONTRDMFSCRIP = StkarbeDataTable.Columns.Contains("nnontrdmfscrip") ? bllBase.Int32(x["nnontrdmfscrip"]) : 0,
-		                    CCASHBLOOMBERGCODE = DAL.BLLConverter.GetString(x, "ccashbloombergcode"),
+		                    CCASHBLOOMBERGCODE = BLLConverter.GetString(x, "ccashbloombergcode"),
 		                    NGOVTSECTBILLS =  StkarbeDataTable.Columns.Contains("NGOVTSECTBILLS") ? bllBase.Int32(x["NGOVTSECTBILLS"]) : 0,            
                             NSPLMTFVALFACTOR = bllBase.Double(x["NSPLMTFVALFACTOR"]),       
                             
@@ -758,7 +758,7 @@ namespace BLL
 			string lcErrors = l_dalCashCompanyMaster.GetCashCompanyMasterUpdate(vCashCompanyMasterParam,UserAction,lCompanyBookTypSC);
 			string lcErrorMessage=string.Empty;
 
-			if (DAL.ErrorHelper.HasError(lcErrors, out lcErrorMessage))
+			if (lcErrors != "0" && DAL.ErrorHelper.HasError(lcErrors, out lcErrorMessage))
 			{
 				
 				XmlFileWriter.FileWrite("CashCompany", lcErrors);

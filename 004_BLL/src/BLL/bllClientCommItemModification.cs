@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data;
+using static BLL.bllBase;
 
 namespace BLL
 {
@@ -146,7 +147,7 @@ namespace BLL
             string message = string.Empty;
             // The DAL reports success or failure inside its returned string. HasError extracts the
             // message, which is thrown on failure and returned on success.
-            if (ErrorHelper.HasError(Result, out message))
+            if (Result != "1898" && ErrorHelper.HasError(Result, out message))
             {
                 throw new Exception(message);
             }

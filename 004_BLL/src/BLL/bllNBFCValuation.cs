@@ -51,9 +51,9 @@ namespace BLL
 
             // The rows are serialized in chunks of 50,000, so a result of 120,000 rows travels as
             // three chunks: 50,000, 50,000 and 20,000.
-            List<List<NBFCValData>> Chunks = Model.Compressor.SplitIntoChunks(AllData, 50000);
-            var Zipped = Model.Compressor.SerializeLargeData(ref Chunks, "");
-            return Model.Compressor.Execute(Zipped);
+            List<List<NBFCValData>> Chunks = Compressor.SplitIntoChunks(AllData, 50000);
+            var Zipped = Compressor.SerializeLargeData(ref Chunks, "");
+            return Compressor.Execute(Zipped);
         }
 
 
@@ -63,8 +63,8 @@ namespace BLL
             string tcForm = "frmnbfcvaluation";
             new dalLDClassLibrary(CurrUserObj).OptionHistory("PROCESS", tcForm, 1875, "View", "", "", 0, true);
 
-            byte[] fileBytes = Model.Compressor.ConvertFileToByteArr(DownloadFilePath(bllBase.getDownloadPath(""), StrFileNAme));
-            var scriptCsv = Model.Compressor.getUncompressByteArray(fileBytes, "");
+            byte[] fileBytes = Compressor.ConvertFileToByteArr(DownloadFilePath(bllBase.getDownloadPath(""), StrFileNAme));
+            var scriptCsv = Compressor.getUncompressByteArray(fileBytes, "");
             // The upload must deserialize to a list of NBFCValData. isSelected is a grid-only
             // flag, and it is removed so the CSV columns match what UpdateNBFCData expects.
             var importScriptFileDt = XmlFileWriter.ListToDataTable(Serialization.Server.Deserialize(scriptCsv) as List<NBFCValData>);
@@ -96,9 +96,9 @@ namespace BLL
              }
             ).ToList();
 
-            List<List<NBFCValData>> Chunks = Model.Compressor.SplitIntoChunks(AllData, 50000);
-            var Zipped = Model.Compressor.SerializeLargeData(ref Chunks, "");
-            return Model.Compressor.Execute(Zipped);
+            List<List<NBFCValData>> Chunks = Compressor.SplitIntoChunks(AllData, 50000);
+            var Zipped = Compressor.SerializeLargeData(ref Chunks, "");
+            return Compressor.Execute(Zipped);
         }
 
 
@@ -124,7 +124,7 @@ namespace BLL
 
             // The input list is echoed back unchanged; the file name returned by the save is not
             // used.
-            return Model.Compressor.Execute(lstMisMarketRate);
+            return Compressor.Execute(lstMisMarketRate);
 
         }
 
@@ -136,7 +136,7 @@ namespace BLL
         {
             DataTable loDT = new dalNBFCValuation(CurrUserObj).getStrikePriceDtls(tcExchangeCode, tcBookType, tnSettlement, tcCompCode);
             List<StrikePriceDtlsSC> loStrikePriceExpLst = StrikePriceDtlsSC(loDT);
-            return Model.Compressor.Execute(loStrikePriceExpLst);
+            return Compressor.Execute(loStrikePriceExpLst);
         }
 
         private List<StrikePriceDtlsSC> StrikePriceDtlsSC(DataTable loDT)
@@ -172,7 +172,7 @@ namespace BLL
            tcFohavingfilter, tcCashTransactiontype, tcFoTransactiontype, tcCashsettlementfilter, tcFosettlementfilter, tcNotionalfilter, tlIncludebf, tlOptionsatprevclose);
 
             List<StrikePriceDataSC> lstStrikepricedata = StrikepriceData(loDT);
-            return Model.Compressor.Execute(lstStrikepricedata);
+            return Compressor.Execute(lstStrikepricedata);
 
         }
 
@@ -291,17 +291,17 @@ namespace BLL
             DataTable retValue = new DataTable();
 
             string fileName = DownloadFilePath(bllBase.getDownloadPath(), tcXmlFilename);
-            byte[] fileBytes = Model.Compressor.ConvertFileToByteArr(fileName);
-            byte[] uncompressed = Model.Compressor.getUncompressByteArray(fileBytes, "");
+            byte[] fileBytes = Compressor.ConvertFileToByteArr(fileName);
+            byte[] uncompressed = Compressor.getUncompressByteArray(fileBytes, "");
             // Same two-slot layout as the MTF upload: index 0 holds the strike price exception
             // list and index 1 holds the refreshed strike data. The caller of SaveStrikePrice must
             // package them in that order.
             List<ListContainer> lsItem = Serialization.Server.Deserialize(uncompressed) as List<ListContainer>;
 
             List<StrikePriceDtlsSC> StrikePriceExpLst =
-            Serialization.Server.Deserialize(Model.Compressor.getUncompressByteArray(lsItem[0].ListItem, "")) as List<StrikePriceDtlsSC>;
+            Serialization.Server.Deserialize(Compressor.getUncompressByteArray(lsItem[0].ListItem, "")) as List<StrikePriceDtlsSC>;
             List<StrikePriceDataSC> StrikePriceData =
-            Serialization.Server.Deserialize(Model.Compressor.getUncompressByteArray(lsItem[1].ListItem, "")) as List<StrikePriceDataSC>;
+            Serialization.Server.Deserialize(Compressor.getUncompressByteArray(lsItem[1].ListItem, "")) as List<StrikePriceDataSC>;
             // A missing exception list becomes an empty typed list, so the details file always has
             // columns. The data file below falls back to a column-less table instead.
             if (StrikePriceExpLst == null) StrikePriceExpLst = new List<StrikePriceDtlsSC>();
@@ -333,14 +333,14 @@ namespace BLL
             // The quarterly summary reuses StrikePriceDataSC as its carrier type, filled by the
             // summary mapper rather than the strike data mapper.
             List<StrikePriceDataSC> loStrikePriceExpLst = StrikePriceDataSC(loDT);
-            return Model.Compressor.Execute(loStrikePriceExpLst);
+            return Compressor.Execute(loStrikePriceExpLst);
         }
 
         public clsZipFile getSEBIMTFDetails(int tnProductcode, string tcProducttype, DateTime tdTransactiondate, string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcSecExchangecode, string tcSecBooktypecode, int tnSecSettlement, string tcBuyExchangecode, string tcBuyBooktypecode, int tnBuySettlement, string tcSecBuyExchangecode, string tcSecBuyBooktypecode, int tnSecBuySettlement, int tnIgnorePrevioustrades, DateTime tdPreviousdate, int tnPartialsquareoff, string tcT1Booktypecode, int tnT1Settlement, string tcT1SqBooktypecode, int tnT1SqSettlement, string tcExchangeOperation, int tnStoredOpeningposition, int tnMultiexchange, int tnNewCircular)
         {
             DataTable loDT = new dalNBFCValuation(CurrUserObj).getSEBIMTFDetails(tnProductcode, tcProducttype, tdTransactiondate, tcExchangecode, tcBooktypecode, tnSettlement, tcSecExchangecode, tcSecBooktypecode, tnSecSettlement, tcBuyExchangecode, tcBuyBooktypecode, tnBuySettlement, tcSecBuyExchangecode, tcSecBuyBooktypecode, tnSecBuySettlement, tnIgnorePrevioustrades, tdPreviousdate, tnPartialsquareoff, tcT1Booktypecode, tnT1Settlement, tcT1SqBooktypecode, tnT1SqSettlement, tcExchangeOperation, tnStoredOpeningposition, tnMultiexchange, tnNewCircular);
             List<SebiMTFSC> lstSebimtfDetails = SebiMTFSC(loDT);
-            return Model.Compressor.Execute(lstSebimtfDetails);
+            return Compressor.Execute(lstSebimtfDetails);
         }
 
         private List<SebiMTFSC> SebiMTFSC(DataTable loDT)
@@ -579,15 +579,15 @@ namespace BLL
             // The upload name comes from the client and is confined to the download directory
             // before it is read.
             string fileName = DownloadFilePath(bllBase.getDownloadPath(), tcXmlFilename);
-            byte[] fileBytes = Model.Compressor.ConvertFileToByteArr(fileName);
-            byte[] uncompressed = Model.Compressor.getUncompressByteArray(fileBytes, "");
+            byte[] fileBytes = Compressor.ConvertFileToByteArr(fileName);
+            byte[] uncompressed = Compressor.getUncompressByteArray(fileBytes, "");
             // The package must hold at least two containers: index 0 is the feed list and index 1
             // is the stored MTF list. Fewer entries throw an index error.
             List<ListContainer> lsItem = Serialization.Server.Deserialize(uncompressed) as List<ListContainer>;
             List<FinsourceSC> Sqffeed =
-                Serialization.Server.Deserialize(Model.Compressor.getUncompressByteArray(lsItem[0].ListItem, "")) as List<FinsourceSC>;
+                Serialization.Server.Deserialize(Compressor.getUncompressByteArray(lsItem[0].ListItem, "")) as List<FinsourceSC>;
             List<SebiMTFSC> StoreditemsData =
-                Serialization.Server.Deserialize(Model.Compressor.getUncompressByteArray(lsItem[1].ListItem, "")) as List<SebiMTFSC>;
+                Serialization.Server.Deserialize(Compressor.getUncompressByteArray(lsItem[1].ListItem, "")) as List<SebiMTFSC>;
             // An empty or wrong-typed feed list still produces a table file with schema, so the
             // data layer always gets a readable file path for both inputs.
             if (Sqffeed == null) Sqffeed = new List<FinsourceSC>();
@@ -629,7 +629,7 @@ namespace BLL
                 loDT = new dalLDClassLibrary(CurrUserObj).GetProductMaster(typecode, type, "", "", "");
 
                 List<Model.GetProductMaster> lstProductMaster = BLL.bllCommon.FillGetProductMasterSC(loDT);
-                return Model.Compressor.Execute(lstProductMaster);
+                return Compressor.Execute(lstProductMaster);
               }
             catch (Exception ex)
             {
@@ -740,8 +740,8 @@ namespace BLL
                 List<getotpnonconfirmationsqoff>
                 lstnonconfirmationsqoff = new List<getotpnonconfirmationsqoff>();
                 DataTable nonconfirmationsqoffDT = new DataTable();
-                byte[] fileBytes = Model.Compressor.ConvertFileToByteArr(DownloadFilePath(bllBase.getDownloadPath(), tcFileName));
-                byte[] uncompressed = Model.Compressor.getUncompressByteArray(fileBytes, "");
+                byte[] fileBytes = Compressor.ConvertFileToByteArr(DownloadFilePath(bllBase.getDownloadPath(), tcFileName));
+                byte[] uncompressed = Compressor.getUncompressByteArray(fileBytes, "");
                 List<getotpnonconfirmationsqoff> retValue = Serialization.Server.Deserialize(uncompressed) as List<getotpnonconfirmationsqoff>;
                 DataTable dt = XmlFileWriter.ListToDataTable(retValue);
                 // These computed columns are removed only when the table has rows. The column set
@@ -770,8 +770,8 @@ namespace BLL
             {
                 List<SebiMtfSOP> lstSqrOff = new List<SebiMtfSOP>();
                 DataTable nonconfirmationsqoffDT = new DataTable();
-                byte[] fileBytes = Model.Compressor.ConvertFileToByteArr(DownloadFilePath(bllBase.getDownloadPath(), tcFileName));
-                byte[] uncompressed = Model.Compressor.getUncompressByteArray(fileBytes, "");
+                byte[] fileBytes = Compressor.ConvertFileToByteArr(DownloadFilePath(bllBase.getDownloadPath(), tcFileName));
+                byte[] uncompressed = Compressor.getUncompressByteArray(fileBytes, "");
                 List<SebiMtfSOP> retValue = Serialization.Server.Deserialize(uncompressed) as List<SebiMtfSOP>;
                 DataTable dt = XmlFileWriter.ListToDataTable(retValue);
                 if (dt != null && dt.Rows.Count > 0)
@@ -955,7 +955,7 @@ namespace BLL
                 // and the ".xml" extension; for example "C:\dl\abc.xml" becomes "abc". Replace
                 // removes every occurrence, not just the prefix or suffix.
                 string xmlfilename = tcOutputfile.ToString().Replace(fileDirectory, "").Replace(".xml", "");
-                vFileDetail = bllCommon.getZipData(xmlfilename, fileDirectory);
+                vFileDetail = bllCommon.getZipData(xmlfilename, fileDirectory, ".xml");
             }
 
             return Compressor.Execute(lsItems);
@@ -1005,7 +1005,7 @@ namespace BLL
             DataTable loDT = new DataTable();
             loDT = new dalNBFCValuation(CurrUserObj).mtfstockmovement(tdStartdate, tdEnddate, tnAngleselection, tcClientfilter);
             List<mtfstockmovement> lstmtfstockmovement = mtfstockmovementSC(loDT);
-            return Model.Compressor.Execute(lstmtfstockmovement);
+            return Compressor.Execute(lstmtfstockmovement);
         }
 
         private List<mtfstockmovement> mtfstockmovementSC(DataTable tdBLstData)

@@ -1,3 +1,4 @@
+using dal = DAL;
 using System;
 using System.Collections.Generic;
 using System.Linq;

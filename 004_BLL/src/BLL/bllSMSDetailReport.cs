@@ -55,7 +55,7 @@ namespace BLL
                 list = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(getBranches), Compressor.ExeByte(getmslseg), Compressor.ExeByte(getZonals), Compressor.ExeByte(getRegions), Compressor.ExeByte(getentity) });
             else
                 list = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(getBranches), Compressor.ExeByte(getZonals), Compressor.ExeByte(getRegions), Compressor.ExeByte(getfamily), Compressor.ExeByte(getsubfamily) });
-            return Compressor.Execute(list, zip: true, deleteFile: false);
+            return Compressor.Execute(list, false);
         }
         /// <summary>
         /// Maps message rows to code and name pairs sorted by name, so the client list shows in
@@ -67,8 +67,8 @@ namespace BLL
             List<modMSgFill> lstmsgfill = null;
             lstmsgfill = dt.Rows.Cast<DataRow>().Select(s => new modMSgFill
             {
-                MsgCode = s["cMessageCode"].String(true),
-                MsgType = s["cMessageName"].String(true)
+                MsgCode = s["cMessageCode"].String(),
+                MsgType = s["cMessageName"].String()
             }).OrderBy(a => a.MsgType).ToList();
             return lstmsgfill;
         }
@@ -88,9 +88,9 @@ namespace BLL
             if (getClientlist== null || getClientlist.Rows.Count == 0) throw new Exception("Records Not found.");
 
 
-            getClientlist_Gets = BLLClientwiszalriFenage.FillgetClientListSC(getClientlist);
+            getClientlist_Gets = bllSubBrokVariation.FillgetClientListSC(getClientlist);
             list = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(getClientlist_Gets) });
-            return Compressor.Execute(list, zip: true, deleteFile: false);
+            return Compressor.Execute(list, false);
 
 
         }
@@ -105,7 +105,7 @@ namespace BLL
             if (dataTable == null || dataTable.Rows.Count == 0) throw new Exception("Transactions Not found.");
             List<modSMSDetailReport> SMSDetailReportGets = new List<modSMSDetailReport>();
             SMSDetailReportGets = FillgetSMSDetailReport(dataTable);
-            return Compressor.Execute(SMSDetailReportGets, zip: true, deleteFile: false);           
+            return Compressor.Execute(SMSDetailReportGets, false);           
         }
         /// <summary>
         /// Columns from cRegionCode onward are optional and are read only when present in the
@@ -118,60 +118,60 @@ namespace BLL
             List<modSMSDetailReport> templist = new List<modSMSDetailReport>();
             templist = dt.Rows.Cast<DataRow>().Select(s => new modSMSDetailReport()
             {
-                DSMSDATE = s["dSMSDATE"].String(true)==null? string.Empty: Convert.ToDateTime(s["dSMSDATE"].String(true)).ToString("dd/MM/yyyy"),
-                CCLIENTCODE= s["cClientCode"].String(true),
-                CCLIENTNAME = s["cClientName"].String(true),
-                CMOBILENO = s["cMobileno"].String(true),
-                CSMSSTATUS = s["cSMSstatus"].String(true),
-                CTERMCODE = s["cTermCode"].String(true),
-                CBRCODE = s["cBrCode"].String(true),
-                CFAMILY = s["cFamily"].String(true),
-                CSUBCODE = s["cSubCode"].String(true),
-                CSUBFAMILY = s["cSubFamily"].String(true),
-                CDEALERCODE = s["cDealerCode"].String(true),
-                CTEAMLEADER = s["cTeamleader"].String(true),
-                CINTRODUCERCODE = s["cIntroducerCode"].String(true),
-                CRELATIONSHIPCODE = s["cRelationshipCode"].String(true),
-                CMESSAGEDESC = s["cMessageDesc"].String(true),               
-                CREPORTNAME = s["cReportName"].String(true),
+                DSMSDATE = s["dSMSDATE"].String()==null? string.Empty: Convert.ToDateTime(s["dSMSDATE"].String()).ToString("dd/MM/yyyy"),
+                CCLIENTCODE= s["cClientCode"].String(),
+                CCLIENTNAME = s["cClientName"].String(),
+                CMOBILENO = s["cMobileno"].String(),
+                CSMSSTATUS = s["cSMSstatus"].String(),
+                CTERMCODE = s["cTermCode"].String(),
+                CBRCODE = s["cBrCode"].String(),
+                CFAMILY = s["cFamily"].String(),
+                CSUBCODE = s["cSubCode"].String(),
+                CSUBFAMILY = s["cSubFamily"].String(),
+                CDEALERCODE = s["cDealerCode"].String(),
+                CTEAMLEADER = s["cTeamleader"].String(),
+                CINTRODUCERCODE = s["cIntroducerCode"].String(),
+                CRELATIONSHIPCODE = s["cRelationshipCode"].String(),
+                CMESSAGEDESC = s["cMessageDesc"].String(),               
+                CREPORTNAME = s["cReportName"].String(),
                 NMESSAGETYPE= (s["nMessageType"]).Int64(),
-                CSENDBYUSER= s["cSendByUser"].String(true),
+                CSENDBYUSER= s["cSendByUser"].String(),
 
                 Cregioncode = dt.Columns.Contains("cRegionCode")
-              ? s["cRegionCode"].String(true) ?? string.Empty
+              ? s["cRegionCode"].String() ?? string.Empty
               : string.Empty,
                 Czonalcode = dt.Columns.Contains("cZonalCode")
-              ? s["cZonalCode"].String(true) ?? string.Empty
+              ? s["cZonalCode"].String() ?? string.Empty
               : string.Empty,
                 Cregionname = dt.Columns.Contains("cRegionName")
-            ? s["cRegionName"].String(true) ?? string.Empty
+            ? s["cRegionName"].String() ?? string.Empty
             : string.Empty,
                 Czonalname = dt.Columns.Contains("cZonalName")
-            ? s["cZonalName"].String(true) ?? string.Empty
+            ? s["cZonalName"].String() ?? string.Empty
             : string.Empty,
 
-                Cbranchname = dt.Columns.Contains("cBranchName") ? s["cBranchName"].String(true) ?? string.Empty : string.Empty,
-                Cfamilyname = dt.Columns.Contains("cFamilyName") ? s["cFamilyName"].String(true) ?? string.Empty : string.Empty,
-                Csubfamilyname = dt.Columns.Contains("cSubFamilyName") ? s["cSubFamilyName"].String(true) ?? string.Empty : string.Empty,
-                Cteamleadername = dt.Columns.Contains("cTeamLeaderName") ? s["cTeamLeaderName"].String(true) ?? string.Empty : string.Empty,
-                Cintroducername = dt.Columns.Contains("cIntroducerName") ? s["cIntroducerName"].String(true) ?? string.Empty : string.Empty,
-                Crelationshipname = dt.Columns.Contains("cRelationshipName") ? s["cRelationshipName"].String(true) ?? string.Empty : string.Empty,
-                Cdealername = dt.Columns.Contains("cDealerName") ? s["cDealerName"].String(true) ?? string.Empty : string.Empty,
+                Cbranchname = dt.Columns.Contains("cBranchName") ? s["cBranchName"].String() ?? string.Empty : string.Empty,
+                Cfamilyname = dt.Columns.Contains("cFamilyName") ? s["cFamilyName"].String() ?? string.Empty : string.Empty,
+                Csubfamilyname = dt.Columns.Contains("cSubFamilyName") ? s["cSubFamilyName"].String() ?? string.Empty : string.Empty,
+                Cteamleadername = dt.Columns.Contains("cTeamLeaderName") ? s["cTeamLeaderName"].String() ?? string.Empty : string.Empty,
+                Cintroducername = dt.Columns.Contains("cIntroducerName") ? s["cIntroducerName"].String() ?? string.Empty : string.Empty,
+                Crelationshipname = dt.Columns.Contains("cRelationshipName") ? s["cRelationshipName"].String() ?? string.Empty : string.Empty,
+                Cdealername = dt.Columns.Contains("cDealerName") ? s["cDealerName"].String() ?? string.Empty : string.Empty,
 
-                Cnationalheadcode  = dt.Columns.Contains("cNationalHeadCode") ? s["cNationalHeadCode"].String(true) : "",
-                Cnationalheadname  =  dt.Columns.Contains("cNationalHeadName") ? s["cNationalHeadName"].String(true) : "",
-                Cregionalheadcode  = dt.Columns.Contains("cRegionalHeadCode") ? s["cRegionalHeadCode"].String(true) : "",
-                Cregionalheadname  = dt.Columns.Contains("cRegionalHeadName") ? s["cRegionalHeadName"].String(true) : "",
-                Cregionalmanagercode = dt.Columns.Contains("cRegionalManagerCode") ? s["cRegionalManagerCode"].String(true) : "",
-                Cregionalmanagername = dt.Columns.Contains("cRegionalManagerName") ? s["cRegionalManagerName"].String(true) : "",
-                Careamanagercode = dt.Columns.Contains("cAreaManagerCode") ? s["cAreaManagerCode"].String(true) : "",
-                Careamanagername = dt.Columns.Contains("cAreaManagerName") ? s["cAreaManagerName"].String(true) : "",
-                Cbranchmanagercode = dt.Columns.Contains("cBranchManagerCode") ? s["cBranchManagerCode"].String(true) : "",
-                Cbranchmanagername = dt.Columns.Contains("cBranchManagerName") ? s["cBranchManagerName"].String(true) : "",
-                Cclusterheadcode = dt.Columns.Contains("cClusterHeadCode") ? s["cClusterHeadCode"].String(true) : "",
-                Cclusterheadname = dt.Columns.Contains("cClusterHeadName") ? s["cClusterHeadName"].String(true) : "",
-                Cteammanagercode = dt.Columns.Contains("cTeamManagerCode") ? s["cTeamManagerCode"].String(true) : "",
-                Cteammanagername = dt.Columns.Contains("cTeamManagerName") ? s["cTeamManagerName"].String(true) : "",
+                Cnationalheadcode  = dt.Columns.Contains("cNationalHeadCode") ? s["cNationalHeadCode"].String() : "",
+                Cnationalheadname  =  dt.Columns.Contains("cNationalHeadName") ? s["cNationalHeadName"].String() : "",
+                Cregionalheadcode  = dt.Columns.Contains("cRegionalHeadCode") ? s["cRegionalHeadCode"].String() : "",
+                Cregionalheadname  = dt.Columns.Contains("cRegionalHeadName") ? s["cRegionalHeadName"].String() : "",
+                Cregionalmanagercode = dt.Columns.Contains("cRegionalManagerCode") ? s["cRegionalManagerCode"].String() : "",
+                Cregionalmanagername = dt.Columns.Contains("cRegionalManagerName") ? s["cRegionalManagerName"].String() : "",
+                Careamanagercode = dt.Columns.Contains("cAreaManagerCode") ? s["cAreaManagerCode"].String() : "",
+                Careamanagername = dt.Columns.Contains("cAreaManagerName") ? s["cAreaManagerName"].String() : "",
+                Cbranchmanagercode = dt.Columns.Contains("cBranchManagerCode") ? s["cBranchManagerCode"].String() : "",
+                Cbranchmanagername = dt.Columns.Contains("cBranchManagerName") ? s["cBranchManagerName"].String() : "",
+                Cclusterheadcode = dt.Columns.Contains("cClusterHeadCode") ? s["cClusterHeadCode"].String() : "",
+                Cclusterheadname = dt.Columns.Contains("cClusterHeadName") ? s["cClusterHeadName"].String() : "",
+                Cteammanagercode = dt.Columns.Contains("cTeamManagerCode") ? s["cTeamManagerCode"].String() : "",
+                Cteammanagername = dt.Columns.Contains("cTeamManagerName") ? s["cTeamManagerName"].String() : "",
             }).ToList();
             return templist;
         }
@@ -225,7 +225,7 @@ namespace BLL
                 {
                     List<ListContainer> list = new List<ListContainer>();
                     p_OutputType = string.Empty;
-                    return Compressor.Execute(list, zip: true, deleteFile: false);
+                    return Compressor.Execute(list, false);
                 }
             }
         }

@@ -76,7 +76,7 @@ namespace BLL
             }).ToList();
 
             ListContainer = Compressor.AddCollection(Compressor.ExeByte(lst));
-            return Compressor.Execute(cList: ListContainer);
+            return Compressor.Execute(ListContainer);
           }
 
         public Model.clsZipFile getpledgeSummaryDetails(Model.modPledgeRequestparam param)
@@ -126,10 +126,10 @@ namespace BLL
                 }).ToList();
 
                 var collectionList = Compressor.SplitIntoChunks(lst, 50000);
-                var clZipCollection = Serialization.Compressor.SerializeLargeData(ref collectionList);
+                var clZipCollection = Compressor.SerializeLargeData(ref collectionList);
 
                 ListContainer = Compressor.AddCollection(Compressor.ExeByte(clZipCollection));
-                return Compressor.Execute(cList: ListContainer);
+                return Compressor.Execute(ListContainer);
             }
             catch (Exception ex)
             {
@@ -147,8 +147,8 @@ namespace BLL
         public string SavepledgeSummaryDetails(string fileName)
         {
 
-            var bytearr = Serialization.Compressor.ConvertFileToByteArr(GetUploadedFilePath(fileName));
-            var byteArray = Serialization.Compressor.getUncompressByteArray(bytearr);
+            var bytearr = Compressor.ConvertFileToByteArr(GetUploadedFilePath(fileName));
+            var byteArray = Compressor.getUncompressByteArray(bytearr);
 
             bytearr = null;
 
@@ -165,7 +165,7 @@ namespace BLL
                 string content = $"Brkreq_{filenam}";
 
 
-                Serialization.XmlFileWriter.ListToXml(lst, content);
+                XmlFileWriter.ListToXml(lst, content);
 
                 var filepath = bllBase.getDownloadPath("", false);
 
@@ -195,8 +195,8 @@ namespace BLL
 
         public string SavePledgeResponce(string fileName)
         {
-            var bytearr = Serialization.Compressor.ConvertFileToByteArr(GetUploadedFilePath(fileName));
-            var byteArray = Serialization.Compressor.getUncompressByteArray(bytearr);
+            var bytearr = Compressor.ConvertFileToByteArr(GetUploadedFilePath(fileName));
+            var byteArray = Compressor.getUncompressByteArray(bytearr);
 
             List<Model.ListContainer> ListContainer = new System.Collections.Generic.List<Model.ListContainer>();
             ListContainerObj ListObj = Serialization.Server.Deserialize(byteArray) as ListContainerObj;
@@ -210,7 +210,7 @@ namespace BLL
                 string content = param.FormType == "BrkrResponce" ? "Brkreq_" : $"Brkreq_{bllBase.getFileName()}";
                
 
-                Serialization.XmlFileWriter.ListToXml(lst, content);
+                XmlFileWriter.ListToXml(lst, content);
 
                 var filepath = bllBase.getDownloadPath("", false);
 
@@ -298,7 +298,7 @@ namespace BLL
 
                 ListContainer = Compressor.AddCollection(Compressor.ExeByte(lst), Compressor.ExeByte(Unpledgelst));
 
-                return Compressor.Execute(cList: ListContainer);
+                return Compressor.Execute(ListContainer);
             }
             catch (Exception ex)
             {
@@ -312,8 +312,8 @@ namespace BLL
 
         public string UpdateUnpledgerequest(string fileName)
         {
-            var bytearr = Serialization.Compressor.ConvertFileToByteArr(GetUploadedFilePath(fileName));
-            var byteArray = Serialization.Compressor.getUncompressByteArray(bytearr);
+            var bytearr = Compressor.ConvertFileToByteArr(GetUploadedFilePath(fileName));
+            var byteArray = Compressor.getUncompressByteArray(bytearr);
 
             List<Model.ListContainer> ListContainer = new System.Collections.Generic.List<Model.ListContainer>();
             ListContainerObj ListObj = Serialization.Server.Deserialize(byteArray) as ListContainerObj;
@@ -327,7 +327,7 @@ namespace BLL
             string content = $"Updbrkreq_{filenam}";
 
 
-            Serialization.XmlFileWriter.ListToXml(lst, content);
+            XmlFileWriter.ListToXml(lst, content);
 
             var filepath = bllBase.getDownloadPath("", false);
 

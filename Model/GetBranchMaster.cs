@@ -13,5 +13,7 @@ namespace Model
         public string CZOCODE { get; set; }
         public string CZONAME { get; set; }
         public int NACTIVATION { get; set; }
+        public string BRMCSYSKEY { get; set; }
+        public string INVADDR { get; set; }
     }
 }

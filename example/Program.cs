@@ -77,24 +77,33 @@ namespace Example
             }
         }
 
-        // A DAL screen's list and save over the database stand-in: the rows its query answers
-        // with are loaded first, as the database would hold them.
+        // The commodity screen's list and save through its business layer over the database
+        // stand-in: the client's row and its items are loaded first, as the database would hold them.
         private static void CommodityScreen(Model.modUser user)
         {
-            DataTable items = new DataTable();
-            items.Columns.Add("lcCommItemUpdate");
-            items.Columns.Add("csubcatdesc");
-            items.Rows.Add("GOLD", "BULLION");
-            OracleStandIn.Load("FROM    COMMODITYMASTER", items);
+            OracleStandIn.Load("CLIENTCODE ='C01'", Table(new[] { "CLIENTNAME", "CLIENTCODE" }, "Asha", "C01"));
+            OracleStandIn.Load("FROM tbl_commitemposition", Table(new[] { "CCOMMITEM", "CFLAG", "CEXCHANGECODE" }, "GOLD", "Y", "MCX"));
 
-            var screen = new DAL.dalClientCommodityItemModification(user);
+            var screen = new BLL.bllClientCommItemModification(user);
             int count;
-            DataSet list = screen.GetClientCommID(null, true, "C01", out count);
-            Console.WriteLine("commodity list for C01: {0} row(s), first item {1}", list.Tables[0].Rows.Count, list.Tables[0].Rows[0]["lcCommItemUpdate"]);
+            string[] roles;
+            Model.clsZipFile list = screen.GetClientCommId(null, false, "C01", out count, out roles);
+            var containers = BLL.Compressor.DecompExecute<System.Collections.Generic.List<Model.ListContainer>>(BLL.Compressor.getUncompressByteArray(list.ZipStream));
+            var items = BLL.Compressor.ProtoBufDeserial<System.Collections.Generic.List<Model.modclientcommitemModificationgrd>>(containers[1].ListItem);
+            Console.WriteLine("commodity list for C01: {0} item(s), first item {1}", items.Count, items[0].cCommitem);
 
             string saved = screen.GetClientCommItemUpdate(new Model.modclientcommitemModificationgrd { CLIENTCODE = "C01", lcCommodityCategory = "MCX", csubcatdesc = "BULLION", lcCommItemUpdate = "SILVER" }, "U");
             OracleRun run = OracleStandIn.Runs.Last();
-            Console.WriteLine("commodity save: message {0}; sent {1} with CCLIENTCODE={2}, lcCommItemUpdate={3}", saved, run.CommandText, run["CCLIENTCODE"], run["lcCommItemUpdate"]);
+            Console.WriteLine("commodity save: message '{0}'; sent {1} with CCLIENTCODE={2}, lcCommItemUpdate={3}", saved, run.CommandText, run["CCLIENTCODE"], run["lcCommItemUpdate"]);
+        }
+
+        private static DataTable Table(string[] columns, params object[] row)
+        {
+            DataTable table = new DataTable();
+            foreach (string column in columns)
+                table.Columns.Add(column);
+            table.Rows.Add(row);
+            return table;
         }
 
         // A BLL screen's job: the bank master screen adds a bank for the signed-in firm; its data

@@ -1,14 +1,7 @@
 using Model;
 using Ldcommon;
-using OPTEODAL;
 using riskdetails;
-using FTCom;
-using Ldclient.bll;
-using Ldclient.Models.customizedmodels.RakshakDDPI;
-using Ldclient.Models.customizedmodels.RakshakDDPI.LDRakshakDll;
 using LDRakshakDll;
-using FrontEndCloudDemo;
-using AldeRiaFTP;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Microsoft.Practices.EnterpriseLibrary.Data.Oracle;
 using System;
@@ -26,7 +19,6 @@ using Oracle.ManagedDataAccess.Client;
 using System.Security.AccessControl;
 using System.Security.Authentication;
 using System.Security.Cryptography.X509Certificates;
-using LdCDSLSLDll;
 
 namespace DAL
 {

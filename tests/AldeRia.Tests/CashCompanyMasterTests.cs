@@ -23,7 +23,7 @@ namespace AldeRia.Tests
             bllCashCompanyMaster screen = new bllCashCompanyMaster(Given.User());
 
             clsZipFile codes = screen.GetCashCompanyNewInternalCode();
-            string saved = screen.GetCashCompanyMasterUpdate(new CashCompanyMasterParam { icfirmnumber = "1001", icscripcode = "RELIANCE", icinternalcode = "INT0001", iccompanyname = "Reliance Industries" }, "Edit");
+            string saved = screen.GetCashCompanyMasterUpdate(new CashCompanyMasterParam { icfirmnumber = "1001", icscripcode = "RELIANCE", icinternalcode = "INT0001", iccompanyname = "Reliance Industries", icscriptype = "EQ" }, "Edit");
 
             Assert.Equal(new[] { "INT0001", "INT0002" }, Given.Unpack<ChargeLabelPair>(codes, 0).Select(c => c.Str1));
             Assert.Equal("", saved);

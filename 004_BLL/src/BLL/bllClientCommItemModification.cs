@@ -145,8 +145,8 @@ namespace BLL
         {
             string Result = new dalClientCommodityItemModification(CurrUserObj).GetClientCommItemUpdate(vParam, UserAction);
             string message = string.Empty;
-            // The DAL reports success or failure inside its returned string. HasError extracts the
-            // message, which is thrown on failure and returned on success.
+            // The DAL reports success with its own status ("1898") or failure inside its returned
+            // string. HasError extracts the failure's message, which is thrown.
             if (Result != "1898" && ErrorHelper.HasError(Result, out message))
             {
                 throw new Exception(message);

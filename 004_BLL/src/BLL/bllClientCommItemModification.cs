@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.Data;
+using static BLL.bllBase;
 
 namespace BLL
 {
@@ -144,9 +145,9 @@ namespace BLL
         {
             string Result = new dalClientCommodityItemModification(CurrUserObj).GetClientCommItemUpdate(vParam, UserAction);
             string message = string.Empty;
-            // The DAL reports success or failure inside its returned string. HasError extracts the
-            // message, which is thrown on failure and returned on success.
-            if (ErrorHelper.HasError(Result, out message))
+            // The DAL reports success with its own status ("1898") or failure inside its returned
+            // string. HasError extracts the failure's message, which is thrown.
+            if (Result != "1898" && ErrorHelper.HasError(Result, out message))
             {
                 throw new Exception(message);
             }

@@ -90,7 +90,7 @@ namespace Model
         public double YDBROKPLOTS { get; set; }
         public double YDBROKPCRORE { get; set; }
         public string YDDALY { get; set; }
-        public DateTime TRADEDATE { get; set; }
+        public string TRADEDATE { get; set; }
         public string LEVEL1CODE { get; set; }
         public string LEVEL2CODE { get; set; }
         public double FILLEDBRKPCT { get; set; }
@@ -126,12 +126,12 @@ namespace Model
         public string YDSPCLINSTYPE { get; set; }
         public double YDSTRIKEPRICE { get; set; }
         public string YDOPTTYPE { get; set; }
-        public DateTime YDMATURITY { get; set; }
+        public string YDMATURITY { get; set; }
         public string YDSCRIPNARRATION { get; set; }
         public string YDSCRIPGRP { get; set; }
         public string YDINSTYPE { get; set; }
         public long YDSECCD { get; set; }
-        public DateTime YDDATE { get; set; }
+        public string YDDATE { get; set; }
         public int YDROWNO { get; set; }
         public string SETTYPE { get; set; }
         public string YDPARTY { get; set; }

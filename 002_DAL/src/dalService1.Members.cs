@@ -1,3 +1,4 @@
+// The procedure names GetRequestToken and DeleteRequestToken run are not in the source; they were written for this build.
 using System.Configuration;
 using System.Data;
 using System.Data.Common;
@@ -39,6 +40,55 @@ namespace DAL
         public DataTable LDDataTable(string tcUserName, string tcPassword, string tcDataString, string tcSql)
         {
             return new dalLDClassLibrary(CurrUserObj).LD_DataTable(tcSql, true);
+        }
+
+        /// <summary>
+        /// Opens the signed-in user's connection to see that the database can be reached: true
+        /// when it opens; else false, with the reason after p_Error's "LD-". Written for this
+        /// build: no file holds it.
+        /// </summary>
+        public bool LD_Connect(string tcUserName, string tcPassword, string tcDataString, ref string p_Error, bool tlCloseConnection)
+        {
+            DbConnection loConnection = null;
+            try
+            {
+                _database = DBHelper.GetDatabase(CurrUserObj);
+                loConnection = _database.CreateConnection();
+                loConnection.Open();
+                return true;
+            }
+            catch (System.Exception ex)
+            {
+                p_Error = "LD-" + ex.Message;
+                return false;
+            }
+            finally
+            {
+                if (loConnection != null && tlCloseConnection)
+                    loConnection.Dispose();
+            }
+        }
+
+        /// <summary>
+        /// The stored token rows of a report's request (report, request token, firm, client and
+        /// software type), each with the columns the service maps. Written for this build.
+        /// </summary>
+        public DataTable GetRequestToken(string tcReportName, string tcRequestToken, string tcFirmNumber, string tcClientCode, string tcSoftwareType)
+        {
+            return dalProcedure.Table(DBHelper.GetDatabase(CurrUserObj), "GetRequestToken", "tcReportName", tcReportName, "tcRequestToken", tcRequestToken, "tcFirmNumber", tcFirmNumber, "tcClientCode", tcClientCode, "tcSoftwareType", tcSoftwareType);
+        }
+
+        /// <summary>
+        /// Deletes a report's used token and hands back the number of rows the procedure removed.
+        /// Written for this build.
+        /// </summary>
+        public int DeleteRequestToken(string tcReportName, string tcToken, string tcFirmNumber, string tcClientCode, string tcSoftwareType)
+        {
+            Microsoft.Practices.EnterpriseLibrary.Data.Database loDatabase = DBHelper.GetDatabase(CurrUserObj);
+            using (DbCommand loCommand = dalProcedure.Command(loDatabase, "DeleteRequestToken", new object[] { "tcReportName", tcReportName, "tcToken", tcToken, "tcFirmNumber", tcFirmNumber, "tcClientCode", tcClientCode, "tcSoftwareType", tcSoftwareType }))
+            {
+                return loDatabase.ExecuteNonQuery(loCommand);
+            }
         }
     }
 }

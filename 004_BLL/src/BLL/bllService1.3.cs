@@ -302,7 +302,7 @@ namespace BLL
             catch (Exception ex)
             {
                 p_Error = "Exception: " + ex.Message;
-                this.WriteToErrorLog(ex.Message, ex.StackTrace, "OTP_TOKEN", p_SQL, p_UserName);
+                WriteToErrorLog(ex.Message, ex.StackTrace, "OTP_TOKEN", p_SQL, p_UserName);
                 return null;
             }
         }

@@ -1,29 +1,34 @@
-// getLicDate of bllService1.2.cs, which stays out (bllPOAPayin, dalService1.LDDataTable), copied
-// unchanged for bllAutoTransUpload, which calls it; when that piece comes in, this piece goes.
-// It reads the licence date from the licence check (bllUserConfig.CheckLic), which refuses when
-// the licence service does: the check stays in force.
-using System;
-
 namespace BLL
 {
     public partial class bllService1
     {
-        public string getLicDate()
+        // The state ExportRowContext (bllService1.9.cs) reads, declared as its sibling contexts
+        // declare theirs (ExportContext, ExportWorkerState in bllService1.10.cs): no piece holds it.
+        private sealed partial class ExportRowContext
         {
-            string tConfigFile = new bllUserConfig(this.CurrentUser).CheckLic();
-            if (tConfigFile.Contains("@#^") && !(tConfigFile.Split('~').Length < 3))
+            /// <summary>The result table the rows come from; optional columns are checked on it.</summary>
+            public System.Data.DataTable Table;
+            /// <summary>The broker account number a SELL row takes.</summary>
+            public string ClientCode;
+            /// <summary>The broker account number any other row takes.</summary>
+            public string Note;
+            /// <summary>The bank name every row takes.</summary>
+            public string BankName;
+            public bllService1 Owner;
+        }
+
+        /// <summary>
+        /// Matches the licence entries (FindMatchingEntry, bllService1.3.cs) against the values of
+        /// the firm number: an entry matches when one of the values is its Str2. No piece holds it.
+        /// </summary>
+        private sealed class EntryMatcher
+        {
+            public string[] Values;
+
+            public bool MatchesStr2(Model.ChargeLabelPair vEntry)
             {
-                return tConfigFile.Split('~')[2].Replace("DATEEXP.", "").Split('|')[0];
+                return vEntry != null && Values != null && System.Array.IndexOf(Values, vEntry.Str2) >= 0;
             }
-            else if (tConfigFile.Contains("EXP:"))
-            {
-                string tlicdtStr = "";
-                DateTime tlicdt = Convert.ToDateTime(tConfigFile.Replace("EXP:", ""));
-                tlicdtStr = tlicdt.ToString("dd-MMM-yyyy").Split('|')[0];
-                bllBase.WriteLog("getLicDate", "Service Value return old config (Hard Lock version) " + tlicdtStr, "Data", true, true);
-                return tlicdtStr;
-            }
-            return "";
         }
     }
 }

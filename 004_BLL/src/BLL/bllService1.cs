@@ -16,6 +16,7 @@ using System.Net.Http.Headers;
 using System.Security.Principal;
 using System.Data;
 using System.ComponentModel;
+using LDClassLibrary.Classes;
 
 
 namespace BLL
@@ -348,14 +349,14 @@ namespace BLL
         #endregion
 
 
-        public void LdapIsAuthenticated(out string EmployeeID, out string Employeepass, out List<Model.tblld> tblOTPDet)
+        public void LdapIsAuthenticated(out string EmployeeID, out string Employeepass, out List<Model.ChargeLabelPair> tblOTPDet)
         {
             string userName, password, Employeename;
             EmployeeID = Employeepass = string.Empty;
               userName = CurrentUser.UserName;
             password = CurrentUser.Password;
             Employeename = string.Empty;
-            tblOTPDet = new List<Model.tblld>();
+            tblOTPDet = new List<Model.ChargeLabelPair>();
 
             try
             {

@@ -10,5 +10,19 @@ namespace Serialization
         {
             return Server.Serialize(mData);
         }
+
+        public static object Deserialize(byte[] mData)
+        {
+            return Server.Deserialize(mData);
+        }
+
+        public static object Deserialize(System.IO.Stream vStream)
+        {
+            using (System.IO.MemoryStream ms = new System.IO.MemoryStream())
+            {
+                vStream.CopyTo(ms);
+                return Server.Deserialize(ms.ToArray());
+            }
+        }
     }
 }

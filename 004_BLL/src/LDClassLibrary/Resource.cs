@@ -37,8 +37,9 @@ namespace LDClassLibrary.Classes
         public const string strApplicationNumber = "strApplicationNumber";
         public const string strTypeString = "strTypeString";
 
-        // the service's own assembly, whose version GetVersion reads
-        public const string strDllNameToCopyf = "BLL.dll";
+        // the service's own assembly, whose version GetVersion reads; it and the error log's
+        // folder stand beside the application's base directory, joined as getDownloadPath joins it
+        public const string strDllNameToCopyf = @"\BLL.dll";
 
         // settings, read under their own name
         public const string strAppSettingstblMailBeeBccId = "strAppSettingstblMailBeeBccId";
@@ -70,8 +71,8 @@ namespace LDClassLibrary.Classes
         public const string strPath = "{0}" + strPDSBranch + ".xml";
         public const string strFileLogCAS = "strFileLogCAS.txt";
         public const string strZalraNixMailLogTxt = "strZalraNixMailLogTxt.txt";
-        public const string strUserSettings = "strUserSettings";
-        public const string strErrorLoglf = strUserSettings + "/strErrorLoglf.txt";
+        public const string strUserSettings = @"\strUserSettings";
+        public const string strErrorLoglf = strUserSettings + @"\strErrorLoglf.txt";
 
         // the error log's lines
         public const string strRClientCode = "Client code: ";

@@ -6,6 +6,7 @@ namespace Model
     public class getClientlisttable
     {
         public string icClientValuecode { get; set; }
+        public string Shortname { get; set; }
         public string icClientValuename { get; set; }
         public string OOWNCODE { get; set; }
         public string FIBSACCT { get; set; }

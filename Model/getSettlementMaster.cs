@@ -6,6 +6,7 @@ namespace Model
     public class getSettlementMaster
     {
         public string EXCHCODE { get; set; }
+        public string Booktypecode { get; set; }
         public string GROUPNAME { get; set; }
         public string VALLAN { get; set; }
         public string GROUPCODE { get; set; }

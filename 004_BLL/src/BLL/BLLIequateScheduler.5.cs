@@ -17,7 +17,7 @@ namespace BLL
         /// <summary>
         /// Sends spSMSText to spPhoneNumber through the gateway configured for the company, one
         /// HTTP request per chunk. It returns an INVALID or EXPIRED licence status name, the
-        /// no-provider message, "(Accepted)" when the delivery log is stored with "SUCCESS", or an
+        /// no-provider message, "(Accepted)" when the delivery log is stored ("Saved"), or an
         /// empty string otherwise. GetResponse throws on a non-success HTTP status, so a failed
         /// chunk stops the loop; later chunks are not sent and no log file is written.
         /// </summary>
@@ -485,11 +485,11 @@ namespace BLL
                         // file was written.
                         if (lcFile != null && lcFile.Trim().Length > 0)
                         {
-                            // "(Accepted)" is returned only when the log is stored with "SUCCESS".
-                            // Any other reply leaves stReturn empty, even though the messages were
-                            // already sent.
+                            // "(Accepted)" is returned when the log is stored ("Saved", the data
+                            // layer's answer); any other reply leaves stReturn empty, even though the
+                            // messages were already sent.
                             string retMsg = WriteSmsLog(nSmsCode, lcFile, lstrFileName, result);
-                            if(retMsg == Convert.ToString("SUCCESS"))
+                            if(retMsg == "Saved" || retMsg == Convert.ToString("SUCCESS"))
                             {
                                 stReturn = Convert.ToString("(Accepted)");
                             }

@@ -26,7 +26,7 @@ namespace BLL
             POADate = string.Empty;
             if (lcSubOption != "INI")
             {
-                POADate = new dalLDClassLibrary(CurrUserObj).LastTradedDate(TranDate);
+                POADate = new dalLDClassLibrary(CurrUserObj).LastTradedDate(TranDate, 1);
                 // FinDrCr gets the traded date five trading days after TranDate, as computed by
                 // NextTradedDate.
                 FinDrCr = new dalLDClassLibrary(CurrUserObj).NextTradedDate(TranDate, 5);

@@ -298,7 +298,7 @@ namespace BLL
                     if (File.Exists(poaPayinFile))
                     {
                         DataSet DsBenpol = new DataSet();
-                        System.Xml.XmlReadMode status1 = DsBenpol.ReadXml(poaPayinFile);
+                        System.Data.XmlReadMode status1 = DsBenpol.ReadXml(poaPayinFile);
                         {
                             // The three named tables must all exist in the POAPayin file, or the
                             // indexer returns null and Copy throws.
@@ -345,7 +345,7 @@ namespace BLL
                 DataTable ddtt = new DataTable();
                 DAL.dalBenToClient _aobj = new DAL.dalBenToClient(CurrUserObj);
                 rtnMsg = _aobj.bentocliinsert(tcExchcode, tcBooktypecode, tnSettlement, tdExecutiondate, tcReasonfortransfer,
-                    tdTransferdate, TmpFolder, BentoDT, PledgeDT, xmlFile, ref ddtt,
+                    tdTransferdate, TmpFolder, BentoDT, PledgeDT, xmlFile, out ddtt,
                     PleReleDT, tcOption, tlGeneratepledgerequest, tlGenerateonlyotp, PCdt);
                 // The data-layer object is disposed right after the insert returns. If the insert
                 // throws, it is not disposed here.

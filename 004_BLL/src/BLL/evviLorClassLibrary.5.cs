@@ -50,7 +50,7 @@ namespace BLL
                         string text2 = Convert.ToString(dataTable.Rows[0][1]).Trim();
                         dataAccess = new dalLDClassLibrary(CurrUserObj);
 
-                        dataAccess.OptionHistory(text2, mainMenu, num, Reports.StringTable.Get(11423), "", "", 0, aKillSession: true, 1);
+                        dataAccess.OptionHistory(text2, mainMenu, num, Reports.StringTable.Get(11423), "", "", 0, true, 1);
                     }
                 }
             }

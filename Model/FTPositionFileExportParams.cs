@@ -19,12 +19,12 @@ namespace Model
         public string cClientFilter { get; set; }
         public string cExchangeCode { get; set; }
         public string cBookTypeCode { get; set; }
-        public string nInVarMargin { get; set; }
+        public int nInVarMargin { get; set; }
         public string cVersionControl { get; set; }
         public string cSelectedFirms { get; set; }
-        public string nIgnoreFirm { get; set; }
-        public string lMarginacrosscompanies { get; set; }
-        public string lPoastockacrosscompanies { get; set; }
-        public string lIgnoreprodr { get; set; }
+        public int nIgnoreFirm { get; set; }
+        public bool lMarginacrosscompanies { get; set; }
+        public bool lPoastockacrosscompanies { get; set; }
+        public bool lIgnoreprodr { get; set; }
     }
 }

@@ -5,8 +5,9 @@ namespace DAL
 {
     /// <summary>
     /// The position exports of dalLDClassLibrary that the service (bllService1) calls and no piece
-    /// holds: each runs its library's routine of the same name on the session's connection and
-    /// hands back the session's message.
+    /// holds: each runs its library's routine of the same name on the session's connection (or,
+    /// where no library holds one, the procedure under the member's own name, as its siblings in
+    /// dalLDClassLibrary.Members.cs do) and hands back the session's message.
     /// </summary>
     public partial class dalLDClassLibrary
     {
@@ -28,6 +29,20 @@ namespace DAL
             {
                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
+        }
+
+        /// <summary>
+        /// The Tradelabs stock and POA files: the procedure of this name writes them into
+        /// tcFilepath; tblFilename lists the files written, tblErrorlog the errors and
+        /// tblStockdetails the position rows; its message comes back.
+        /// </summary>
+        public string Tradelabs_Stockfile(string tcDatacriteria, string tcFirmfilter, DateTime tdPoadate, string tcStockfile, string tcPoafile, string tcFilepath, string tcExportdatafor, int tnPoaseperatefile, int tnTodelben, int tnIgnoresales, string tcVersioncontrol, int tnBranchsort, int tnEntirestock, ref DataTable tblFilename, ref DataTable tblErrorlog, int tnExternalpoa, int tnDeducttodayqty, int tnStocklogic, int tnIpaddress, ref DataTable tblStockdetails, int tnLoginFirm, int tnSoftwareprovider, int tnActiveclients, int tnNriclearstocks, int tnIgnorePoabenefitflag, int tnIgnoreprovider, int tnIncludemarginstock, int tnProductenabled, int tnCostaverageprice, int tnIgnoreSebimtfmarginstock, int tnIncludeSebimtfmarginstock, int tnStockbifurcation, string tcOssalesfile, int tnGlobalaverageprice, int tnPortfolioprice, int tnPoabankseperatefile, double tnPoabankhaircut, int tnClearstocksfornonpoa, int tnAboveage, int tnPledgeinvocation, DateTime tdTransactiondate, int tnIgnoreofferforbuy, DateTime tdTranminusdate, int tnIncludenonpoa, int tnIgnorecusastocks, DateTime tdEndTransactiondate, int tnIncludenonpoafreestocks)
+        {
+            DataSet loResult = ProcedureSet("Tradelabs_Stockfile", new string[0], "tcDatacriteria", tcDatacriteria, "tcFirmfilter", tcFirmfilter, "tdPoadate", tdPoadate, "tcStockfile", tcStockfile, "tcPoafile", tcPoafile, "tcFilepath", tcFilepath, "tcExportdatafor", tcExportdatafor, "tnPoaseperatefile", tnPoaseperatefile, "tnTodelben", tnTodelben, "tnIgnoresales", tnIgnoresales, "tcVersioncontrol", tcVersioncontrol, "tnBranchsort", tnBranchsort, "tnEntirestock", tnEntirestock, "tnExternalpoa", tnExternalpoa, "tnDeducttodayqty", tnDeducttodayqty, "tnStocklogic", tnStocklogic, "tnIpaddress", tnIpaddress, "tnLoginFirm", tnLoginFirm, "tnSoftwareprovider", tnSoftwareprovider, "tnActiveclients", tnActiveclients, "tnNriclearstocks", tnNriclearstocks, "tnIgnorePoabenefitflag", tnIgnorePoabenefitflag, "tnIgnoreprovider", tnIgnoreprovider, "tnIncludemarginstock", tnIncludemarginstock, "tnProductenabled", tnProductenabled, "tnCostaverageprice", tnCostaverageprice, "tnIgnoreSebimtfmarginstock", tnIgnoreSebimtfmarginstock, "tnIncludeSebimtfmarginstock", tnIncludeSebimtfmarginstock, "tnStockbifurcation", tnStockbifurcation, "tcOssalesfile", tcOssalesfile, "tnGlobalaverageprice", tnGlobalaverageprice, "tnPortfolioprice", tnPortfolioprice, "tnPoabankseperatefile", tnPoabankseperatefile, "tnPoabankhaircut", tnPoabankhaircut, "tnClearstocksfornonpoa", tnClearstocksfornonpoa, "tnAboveage", tnAboveage, "tnPledgeinvocation", tnPledgeinvocation, "tdTransactiondate", tdTransactiondate, "tnIgnoreofferforbuy", tnIgnoreofferforbuy, "tdTranminusdate", tdTranminusdate, "tnIncludenonpoa", tnIncludenonpoa, "tnIgnorecusastocks", tnIgnorecusastocks, "tdEndTransactiondate", tdEndTransactiondate, "tnIncludenonpoafreestocks", tnIncludenonpoafreestocks);
+            tblFilename = Ldcommon.ldclasslibrary.Ld_Table(loResult, 1);
+            tblErrorlog = Ldcommon.ldclasslibrary.Ld_Table(loResult, 2);
+            tblStockdetails = Ldcommon.ldclasslibrary.Ld_Table(loResult, 3);
+            return Ldcommon.ldclasslibrary.Ld_Firstvalue(loResult);
         }
     }
 }

@@ -342,7 +342,7 @@ namespace BLL
                                 stkCusOutput = new bllFTPositionFileExport().LD_StkBifurcation(ldt_Srcip);
                         }
                         else
-                            stkCusOutput = new Branch.bllFTPositionFileExport().LD_PositionFileExport(ldSet);
+                            stkCusOutput = new bllFTPositionFileExport().LD_PositionFileExport(ldSet);
                         toGridVal.ZipName = stkCusOutput.ZipName;
                         toGridVal.ZipStream = stkCusOutput.ZipStream;
                         // The tables can be released here because the display output is already

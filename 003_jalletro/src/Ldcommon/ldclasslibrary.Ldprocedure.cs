@@ -86,10 +86,10 @@ namespace Ldcommon
 			return Convert.ToString(loTable.Rows[0][0]);
 		}
 
-		/// <summary>The procedure's table at that place (its detail rows), empty when it gave none there.</summary>
+		/// <summary>The procedure's table at that place (its detail rows), free of the procedure's data set (a copy), empty when it gave none there.</summary>
 		public static DataTable Ld_Table(DataSet toResult, int tnTable)
 		{
-			return toResult.Tables.Count > tnTable ? toResult.Tables[tnTable] : new DataTable();
+			return toResult.Tables.Count > tnTable ? toResult.Tables[tnTable].Copy() : new DataTable();
 		}
 
 		/// <summary>

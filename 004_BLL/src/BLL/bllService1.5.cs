@@ -222,7 +222,7 @@ namespace BLL
                         BLL.bllBase.WriteLog("Export time", "Velocity export process is stat at :" + DateTime.Now.ToString(), "7", true, true);
                         // FILE_VARN goes through the Prideren routine. Every other version control
                         // goes through the general Stockfile routine.
-                        if (tcVersioncontrol == AldeRia.DAL.Constant.FILE_VARN)
+                        if (tcVersioncontrol == Constant.FILE_VARN)
                             p_Error = new BLL.evviLorClassLibrary(CurrentUser).Prideren_Stockfile(tcFirmFilter, tdPOAdate, tcStockfile, tcPOAFile, bllBase.getDownloadPath(), tnVarmargin, tcVersioncontrol, out ldt_AND, out ldt_Grp, tnDeducttodayqty, tnIpaddress, out ldt_Srcip, tnLoginFirm, tnActiveclients, lc_sroRowfilter, lc_Newsrofilter, lc_sroAufilter, lc_NewsroAufilter, lc_StockRowfilter, lc_StockAufilter, tnProductcontrol, out ldt_Cl, lc_NewClFilter, lc_ClearEnAufilter, tnEntirestock, tnPoaSeperateFile, lc_ClearEnRowfilter, true, tnIgnorePoabenefitflag, tnIgnoresales, tnIgnoreSebimtfmarginstock, tnSeperateT1stock, lc_NewClearEnRowfilter, tnNriclearstocks, lc_HrclAufilter, tnAboveage, tnIgnoreofferforbuy, tnIscollateral, tnOnlydefaultproduct, tnIgnorenriclients, tnIgnoreprovider);
                         else
                             p_Error = new BLL.evviLorClassLibrary(CurrentUser).Stockfile(tcDataCriteria, tcFirmFilter, tdPOAdate, tcStockfile, tcPOAFile, bllBase.getDownloadPath(), tcExportdatafor, tnPoaSeperateFile, tnTodelben, tnIgnoresales, tnVarmargin, tnCreditforsalehaircut, tcVersioncontrol, tnBranchsort, tnEntirestock, out ldt_AND, out ldt_Grp, tnExternalpoa, tnDeducttodayqty, tnStocklogic, tnCfshaircut, tnIpaddress, out ldt_Srcip, tnLoginFirm, tnSoftwareprovider, tnActiveclients, tnNricfs, tnHasindicator, tnNriclearstocks, tnIgnorePoabenefitflag, tnIgnoreprovider, tnPersonalhaircut, tnIncludemarginstock, tnIscollateral, tnCostaverageprice, tnIgnoreSebimtfmarginstock, tnStockbifurcation, lcFileName, tnGlobalaverageprice, tnPortfolioprice, tnPoabankseperatefile, tnPoabankhaircut, tnClearstocksfornonpoa, tnAboveage, tnVaratcfhaircut, tnPledgeinvocation, tcStockOutputFilename, tdTransactiondate, tnIgnoreofferforbuy, tdTranminusdate, tnPledgenosell, tnIncludenonpoa, tnIgnorecusastocks, tnSarsforsalehaircut, tdEndTransactiondate, tnIncludenonpoafreestocks, tnIgnoreSebimtf, tnProductbreakup, tnGlobalnetaverage, tnOnlybencusaccount, Tplus5stockenabled, tnFastmethod, tnOptType, tcPriderenversioncontrol, tcBrilarixversioncontrol, tnIgnoreCashapprovedscrip, tnFreePoaseperatefile, tcGreekversioncontrol, tcExchangeCode, tnCuspaCfshaircut, tcItmsversioncontrol, tcHawkeyeversioncontrol, tnCcCollateralbenefit, tnCcAdditionalhaircut, _param.tnIncrementalFile, tcCumballaVersion, tn100Percenthaircut, tnCollateralaspledge, tnSeperatenonpoafile, tnCostMarketaverage, tcSymphonyversioncontrol, tnExportposition);
@@ -252,7 +252,7 @@ namespace BLL
                         // Extra server files are fetched only for Deynamix under these six version
                         // controls, or for RMS under FILE_VARN. Other provider and version pairs
                         // add nothing here.
-                        if (tcVersioncontrol == AldeRia.DAL.Constant.FILE_VLAT || tcVersioncontrol == AldeRia.DAL.Constant.FILE_3C || tcVersioncontrol == AldeRia.DAL.Constant.FILE_6FIELD || tcVersioncontrol == AldeRia.DAL.Constant.FILE_NSEFO || tcVersioncontrol == AldeRia.DAL.Constant.FILE_NSEHUB || tcVersioncontrol == AldeRia.DAL.Constant.FILE_BSEHUB)
+                        if (tcVersioncontrol == Constant.FILE_VLAT || tcVersioncontrol == Constant.FILE_3C || tcVersioncontrol == Constant.FILE_6FIELD || tcVersioncontrol == Constant.FILE_NSEFO || tcVersioncontrol == Constant.FILE_NSEHUB || tcVersioncontrol == Constant.FILE_BSEHUB)
                         {
                             if (tnSoftwareprovider == (int)LDProvider.Deynamix)
                             {
@@ -281,7 +281,7 @@ namespace BLL
 
 
                         }
-                        else if (tcVersioncontrol == AldeRia.DAL.Constant.FILE_VARN)
+                        else if (tcVersioncontrol == Constant.FILE_VARN)
                         {
                             if (tnSoftwareprovider == (int)LDProvider.RMS)
                             {

@@ -1,8 +1,7 @@
-// The values of this class are not in the source: they were written for this build; names that serve only as names hold their own name.
-namespace AldeRia.DAL
+namespace BLL
 {
-    /// <summary>The version controls of the position export that the service (bllService1.LD_PositionFileExport) tells apart.</summary>
-    public static class Constant
+    // Its values are not in the source and were written for this build: the position export's version controls (bllService1.LD_PositionFileExport), names holding their own name.
+    public static partial class Constant
     {
         public const string FILE_VARN = "FILE_VARN";
         public const string FILE_VLAT = "FILE_VLAT";

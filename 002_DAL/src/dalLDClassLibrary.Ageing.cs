@@ -1,3 +1,4 @@
+// The procedure names CreditorFundrelease and CuspaAgeing run are not in the source; they were written for this build.
 using System;
 using System.Data;
 

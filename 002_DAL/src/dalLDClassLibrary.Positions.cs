@@ -1,3 +1,4 @@
+// The procedure name Tradelabs_Stockfile runs is not in the source; it was written for this build.
 using System;
 using System.Data;
 

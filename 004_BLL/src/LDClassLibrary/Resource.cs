@@ -38,7 +38,7 @@ namespace LDClassLibrary.Classes
         public const string strTypeString = "strTypeString";
 
         // the service's own assembly, whose version GetVersion reads; it and the error log's
-        // folder stand beside the application's base directory, joined as getDownloadPath joins it
+        // folder stand beside the application's base directory, which may end without a separator
         public const string strDllNameToCopyf = @"\BLL.dll";
 
         // settings, read under their own name

@@ -178,13 +178,13 @@ namespace Model
         public double nSpecialFinalvalue { get; set; }
         public double nSpecialvalfinalvalue { get; set; }
         public double NOVERALLBALANCEQTY { get; set; }
-        public string Errorstatus { get; set; }
+        public int Errorstatus { get; set; }
         public string Ledgerbalance { get; set; }
-        public string Marketdate { get; set; }
+        public DateTime Marketdate { get; set; }
         public double No_of_acc_via_nse { get; set; }
         public string Reporatedledbalance { get; set; }
         public string Reporationacccode { get; set; }
-        public string Tails { get; set; }
+        public bool Tails { get; set; }
         public string Txnids { get; set; }
     }
 }

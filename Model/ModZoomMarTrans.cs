@@ -5,80 +5,92 @@ namespace Model
     {
         public string Aselectioninfo { get; set; }
         public string Trantype { get; set; }
-        public string Actualbookingqty { get; set; }
-        public string Tocloseqty { get; set; }
-        public string Booktime { get; set; }
-        public string Transtype { get; set; }
-        public string Tra_fromacccode { get; set; }
-        public string Tra_toacccode { get; set; }
-        public string Tra_trantype { get; set; }
-        public string Tra_transno { get; set; }
-        public string Dpid { get; set; }
-        public string Taxstatus { get; set; }
-        public string Tfirmid { get; set; }
-        public string Tdpid { get; set; }
-        public string Tclid { get; set; }
-        public string Tdpslno { get; set; }
-        public string Eisin { get; set; }
-        public string Transnumb { get; set; }
-        public string Dptranstype { get; set; }
+        public double Actualbookingqty { get; set; }
+        public int Tocloseqty { get; set; }
+        public int Booktime { get; set; }
+        public int Transtype { get; set; }
+        public int Tra_fromacccode { get; set; }
+        public int Tra_toacccode { get; set; }
+        public int Tra_trantype { get; set; }
+        public int Tra_transno { get; set; }
+        public int Dpid { get; set; }
+        public int Taxstatus { get; set; }
+        public int Tfirmid { get; set; }
+        public int Tdpid { get; set; }
+        public int Tclid { get; set; }
+        public int Tdpslno { get; set; }
+        public int Eisin { get; set; }
+        public int Transnumb { get; set; }
+        public int Dptranstype { get; set; }
         public string Cotraccnfrmtn { get; set; }
-        public string Cancel { get; set; }
-        public string J { get; set; }
-        public string Repid { get; set; }
-        public string Projfirmid { get; set; }
+        public int Cancel { get; set; }
+        public int J { get; set; }
+        public int Repid { get; set; }
+        public int Projfirmid { get; set; }
         public string Unlockverification { get; set; }
         public string MethodofSubmission { get; set; }
-        public string Islocked { get; set; }
-        public string PoaQty { get; set; }
+        public int Islocked { get; set; }
+        public int PoaQty { get; set; }
         public string Poatype { get; set; }
-        public string Aqty { get; set; }
+        public int Aqty { get; set; }
         public string ALink { get; set; }
-        public string Aval { get; set; }
-        public string Aerrstatus { get; set; }
+        public int Aval { get; set; }
+        public int Aerrstatus { get; set; }
         public string BdrRemarks { get; set; }
         public string Aremarks { get; set; }
         public string Taddress { get; set; }
         public string Eaddress { get; set; }
         public string POAchangedate { get; set; }
-        public string Transref { get; set; }
+        public int Transref { get; set; }
         public string SellerDescription { get; set; }
         public string BuyerDescription { get; set; }
-        public string Collateralsecurityqty { get; set; }
+        public int Collateralsecurityqty { get; set; }
         public string Stockcertificateno { get; set; }
         public string Fromdate { get; set; }
         public string Todate { get; set; }
         public string Type { get; set; }
-        public string Quantity { get; set; }
+        public int Quantity { get; set; }
         public string Clientname { get; set; }
         public string Transactionid { get; set; }
-        public string Tot_amt { get; set; }
-        public string Tot_scrip { get; set; }
-        public string Transactioncapmode { get; set; }
+        public int Tot_amt { get; set; }
+        public int Tot_scrip { get; set; }
+        public int Transactioncapmode { get; set; }
         public string Transactioncode { get; set; }
         public string CtrltypeDesc { get; set; }
         public string Groups { get; set; }
         public string Groupsdesc { get; set; }
-        public string Groupqty { get; set; }
+        public int Groupqty { get; set; }
         public string Assettypedesc { get; set; }
-        public string Error_Status { get; set; }
+        public int Error_Status { get; set; }
         public string Dptrans_type { get; set; }
-        public string Non_pay_status { get; set; }
+        public int Non_pay_status { get; set; }
         public string Typeheader { get; set; }
-        public string Targetfirmid { get; set; }
+        public int Targetfirmid { get; set; }
         public string Targetcpname { get; set; }
         public string Targetdisplayname { get; set; }
         public string ScripName { get; set; }
         public string Rectify { get; set; }
         public string CtrlNo { get; set; }
         public string CtrlType { get; set; }
-        public string PoaQtyValue { get; set; }
+        public int PoaQtyValue { get; set; }
         public string PoaSellerDescription { get; set; }
         public string PoaBuyerDescription { get; set; }
-        public string PoaErrorStatus { get; set; }
+        public int PoaErrorStatus { get; set; }
         public string AcType { get; set; }
-        public string JobPlanningId { get; set; }
-        public string ChargeScheduleId { get; set; }
-        public string Rowcount { get; set; }
+        public int JobPlanningId { get; set; }
+        public int ChargeScheduleId { get; set; }
+        public int Rowcount { get; set; }
+        public string Instruction_no { get; set; }
+        public string Executiontime { get; set; }
+        public string Targetqty { get; set; }
+        public string Actqty { get; set; }
+        public string Eligibleqty { get; set; }
+        public string Mismatchqty { get; set; }
+        public int Postran_status { get; set; }
+        public long Cifirmid { get; set; }
+        public string Cifirmname { get; set; }
+        public string Ciclid { get; set; }
+        public string Disputecode { get; set; }
+        public string TxnId { get; set; }
     }
 }

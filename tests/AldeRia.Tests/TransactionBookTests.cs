@@ -149,6 +149,25 @@ namespace AldeRia.Tests
             Assert.Equal(day, row.DTRANSACTIONDATE);
         }
 
+        // The subscription charges' status packs each row of the day's status, the account,
+        // trade, side, quantity and DP joined by "~", with its status code and flag.
+        [Fact]
+        public void SubscriptionChargesStatusPacksTheDaysRows()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Subscriptionchargesstatus", Given.TextTable(new[] { "accnoarr", "tradeid", "buysellarr", "qtyarr", "dpidarr", "settnoarr", "machineID", "statuscode", "subcharstatus" },
+                new object[] { "A1", "T9", "B", "100", "IN300", "2026235", "M1", "2", "E" }));
+            DateTime day = new DateTime(2026, 12, 10);
+
+            clsZipFile zip = new bllTransactionBook(CompanyUser()).Subscriptionchargesstatus(day, day, day, day, "Subscription charges and status", 0, 0, "", day);
+
+            ModSubCharStatus row = Given.Unpack<ModSubCharStatus>(zip).Single();
+            Assert.Equal("A1~T9~B~100~IN300~", row.buyorsell1);
+            Assert.Equal(2, row.Statuscode);
+            Assert.Equal('E', row.SubCharStatus);
+            Assert.Equal(day, OracleStandIn.Runs.Single(r => r.CommandText == "Subscriptionchargesstatus")["tdTransactiondate"]);
+        }
+
         // The margin pledge register prints each row of the register, a line a row, under the
         // report's heading, to the file named, and hands it back zipped.
         [Fact]

@@ -186,11 +186,7 @@ namespace BLL
                                     try
                                     {
                                         dtblMain = new dalTransactionBook(CurrUserObj).Subscriptionchargesstatus(
-                                            type,
-                                            mytransactiontime,
-                                            myonlyerror,
-                                            "",
-                                            tcSelection
+                                            mytransactiontime
                                         );
                                     }
                                     catch (Exception ex)
@@ -211,7 +207,7 @@ namespace BLL
                                     catch (Exception ex)
                                     {
                                         ex.WriteErrorInEventViewer();
-                                        bllBase.WriteLog("FcMViewError", "Project : " + CurrUserObj.RealClientName + ", Sp : sp_ShowFees, Erorr : " + ex.ToString() + DateTime.Now.ToString(), "TransactionBook", true, true); ;
+                                        bllBase.WriteLog("FcMViewError", "Project : " + CurrUserObj.CompanyName + ", Sp : sp_ShowFees, Erorr : " + ex.ToString() + DateTime.Now.ToString(), "TransactionBook", true, true); ;
                                     }
                                 }
                                 , 1),
@@ -311,8 +307,8 @@ namespace BLL
                 }
 
                 // For "Subscription and Charges", dtbl is not assigned in this method, and that
-                // branch's data comes from dtblMain below.
-                List<ModPledgeReplLdgebalanceSC> dostransferrecords = ToPledgeReplBalanceList(dtbl);
+                // branch's data comes from dtblMain below; an empty table stands in for it.
+                List<ModPledgeReplLdgebalanceSC> dostransferrecords = ToPledgeReplBalanceList(dtbl ?? new DataTable());
                 List<ModPledgeReplLdgebalanceSC> transferrecords = new List<ModPledgeReplLdgebalanceSC>();
 
                 // A fresh GUID per call. It keys both the XML dump file names and the compressed

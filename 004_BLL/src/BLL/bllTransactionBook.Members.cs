@@ -1,4 +1,4 @@
-// FillCashEquivalentBalance, FillCashequivalentsebimtfzoom and AddColumntodataRowwise: their logic and
+// FillCashEquivalentBalance, FillCashequivalentsebimtfzoom, AddColumntodataRowwise and CleanBase: their logic and
 // the added file's name are not in the source and were written for this build from their callers.
 using System;
 using System.Collections.Generic;
@@ -65,6 +65,12 @@ namespace BLL
             }
             File.WriteAllLines(path, lines);
             return path;
+        }
+
+        /// <summary>Lets the screen's data access object go once a job has finished.</summary>
+        private void CleanBase()
+        {
+            transactionBookDal = null;
         }
     }
 }

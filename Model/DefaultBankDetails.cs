@@ -22,5 +22,8 @@ namespace Model
         public bool Locked { get; set; }
         public string MICRCode { get; set; }
         public string SeCode { get; set; }
+        public int SrNo { get; set; }
+        public int BlockCallAuction { get; set; }
+        public System.DateTime BillDate { get; set; }
     }
 }

@@ -67,9 +67,9 @@ namespace Model
         public double? NNBFCSECUNAPPBENSTK { get; set; }
         public double? NNBFCAPPROVEDCOLLAT { get; set; }
         public double? NNBFCUNAPPROVEDCOLLAT { get; set; }
-        public string srno { get; set; }
-        public string paymentdate { get; set; }
-        public string receiptdate { get; set; }
+        public long srno { get; set; }
+        public System.DateTime paymentdate { get; set; }
+        public System.DateTime receiptdate { get; set; }
         public string pptybankcode { get; set; }
         public string pptybankname { get; set; }
         public string pptyclientid { get; set; }
@@ -77,7 +77,7 @@ namespace Model
         public string pptymarketcode { get; set; }
         public string pptynarration { get; set; }
         public string pptytrancode { get; set; }
-        public string pptyvalue { get; set; }
+        public decimal pptyvalue { get; set; }
         public string pptyadd1 { get; set; }
         public string pptyadd2 { get; set; }
         public string pptyadd3 { get; set; }
@@ -88,8 +88,8 @@ namespace Model
         public string pptyifsc3 { get; set; }
         public string pptyifsc4 { get; set; }
         public string pptyifsc5 { get; set; }
-        public string pptymicr { get; set; }
-        public string pptypinno { get; set; }
+        public decimal pptymicr { get; set; }
+        public decimal pptypinno { get; set; }
         public string rcvbankcode { get; set; }
         public string rcvbankname { get; set; }
         public string rcvclientid { get; set; }
@@ -106,43 +106,43 @@ namespace Model
         public string rcvifsc3 { get; set; }
         public string rcvifsc4 { get; set; }
         public string rcvifsc5 { get; set; }
-        public string rcvmicr { get; set; }
-        public string rcvpinno { get; set; }
+        public decimal rcvmicr { get; set; }
+        public decimal rcvpinno { get; set; }
         public string rcvtrancode { get; set; }
-        public string selectvalue { get; set; }
+        public decimal selectvalue { get; set; }
         public string partflagext { get; set; }
         public string paystatus { get; set; }
         public string receivestatus { get; set; }
         public string Fillercolumn { get; set; }
-        public string gripcredit { get; set; }
-        public string presuspense { get; set; }
-        public string selectquantity { get; set; }
+        public decimal gripcredit { get; set; }
+        public decimal presuspense { get; set; }
+        public decimal selectquantity { get; set; }
         public string pptypayinnature { get; set; }
         public string rcvpayinnature { get; set; }
-        public string selectrecord { get; set; }
-        public string selectrecordqty { get; set; }
-        public string pptydpclmasterid { get; set; }
-        public string pptydpinternalid { get; set; }
-        public string rcvdpclmasterid { get; set; }
-        public string rcvdpinternalid { get; set; }
+        public decimal selectrecord { get; set; }
+        public decimal selectrecordqty { get; set; }
+        public decimal pptydpclmasterid { get; set; }
+        public decimal pptydpinternalid { get; set; }
+        public decimal rcvdpclmasterid { get; set; }
+        public decimal rcvdpinternalid { get; set; }
         public string tokencode { get; set; }
         public string setptype { get; set; }
-        public string setpno { get; set; }
-        public string CashCategory { get; set; }
+        public decimal setpno { get; set; }
+        public decimal CashCategory { get; set; }
         public string GtoRec { get; set; }
         public string SellpayinnatureDeliveryMethod { get; set; }
         public string BuypayinnatureDeliveryMethod { get; set; }
-        public string BlockCallAuction { get; set; }
-        public string BlockId { get; set; }
-        public string BankFees { get; set; }
-        public string BrokFees { get; set; }
-        public string SebiFees { get; set; }
-        public string Levis { get; set; }
-        public string BillAmount { get; set; }
-        public string BillDiscCharges { get; set; }
-        public string BillDiscInterest { get; set; }
-        public string BillDiscQty { get; set; }
-        public string BillDiscDays { get; set; }
+        public int BlockCallAuction { get; set; }
+        public int BlockId { get; set; }
+        public decimal BankFees { get; set; }
+        public decimal BrokFees { get; set; }
+        public decimal SebiFees { get; set; }
+        public decimal Levis { get; set; }
+        public decimal BillAmount { get; set; }
+        public decimal BillDiscCharges { get; set; }
+        public decimal BillDiscInterest { get; set; }
+        public decimal BillDiscQty { get; set; }
+        public decimal BillDiscDays { get; set; }
         public string cExchange { get; set; }
         public string CSCRIPCODE { get; set; }
         public string CSCRIPNAME { get; set; }

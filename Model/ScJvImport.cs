@@ -28,11 +28,11 @@ namespace Model
         public int inPrintChrg2 { get; set; }
         public long inPrintChrg3 { get; set; }
         public bool SourceUpdated { get; set; }
-        public string CreationDateTime { get; set; }
+        public System.DateTime CreationDateTime { get; set; }
         public string Slipnumber { get; set; }
         public string Seriesdesc { get; set; }
-        public string Tradingdate { get; set; }
-        public string Transactiondate { get; set; }
+        public System.DateTime Tradingdate { get; set; }
+        public System.DateTime Transactiondate { get; set; }
         public string Fromclientacctype { get; set; }
         public string Fromclientsubtype { get; set; }
         public string Fromclientcode { get; set; }
@@ -45,19 +45,19 @@ namespace Model
         public string ISIN { get; set; }
         public string Security_Description { get; set; }
         public string Security_Category { get; set; }
-        public string Rate { get; set; }
-        public string Quantity { get; set; }
-        public string Amount { get; set; }
+        public decimal Rate { get; set; }
+        public decimal Quantity { get; set; }
+        public decimal Amount { get; set; }
         public string Systemrefno { get; set; }
         public string Client_refno { get; set; }
-        public string Rate2 { get; set; }
-        public string Amount2 { get; set; }
-        public string Charges { get; set; }
-        public string Interest { get; set; }
-        public string ClosegRate { get; set; }
-        public string ClosingObligation { get; set; }
-        public string Dailymarketto_market { get; set; }
-        public string Netclosingobligation { get; set; }
+        public decimal Rate2 { get; set; }
+        public decimal Amount2 { get; set; }
+        public decimal Charges { get; set; }
+        public decimal Interest { get; set; }
+        public decimal ClosegRate { get; set; }
+        public decimal ClosingObligation { get; set; }
+        public decimal Dailymarketto_market { get; set; }
+        public decimal Netclosingobligation { get; set; }
         public string Company_Bankacname { get; set; }
         public string Company_Bankacno { get; set; }
         public string Company_Bankname { get; set; }

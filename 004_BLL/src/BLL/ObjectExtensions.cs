@@ -1,7 +1,7 @@
 namespace BLL
 {
     /// <summary>ToStr, which the screens call on values and names and no file holds: the value as text ("" for null or DBNull).</summary>
-    public static class ObjectExtensions
+    public static partial class ObjectExtensions
     {
         public static string ToStr(this object voValue)
         {

@@ -111,14 +111,14 @@ namespace BLL
                 // A null list from the parser is treated the same as an empty one.
                 if(_listPayment == null || _listPayment.Count==0)
                     throw new Exception("Nothing to Export");
-                return Compressor.Execute<List<Model.SCPaymentImport>>(_listPayment, allDecompress: true, isCompress: false);
+                return Compressor.Execute<List<Model.SCPaymentImport>>(_listPayment);
             }
             else
             {                
                 // Every other option returns journal-voucher rows mapped from the data layer's
                 // table instead of a payment file.
                 List<Model.ScJvImport> list_scJvType = ToScJvImportList(ldt_BondDetails);
-                return Compressor.Execute<List<Model.ScJvImport>>(list_scJvType, allDecompress: true, isCompress: false);
+                return Compressor.Execute<List<Model.ScJvImport>>(list_scJvType);
             }
         }
 
@@ -310,7 +310,7 @@ namespace BLL
             // outer compression, so the caller unpacks two layers.
             l_contractReg = Compressor.AddCollection(Compressor.ExeByte<List<Model.ModContractRegSC>>(contractRegSctype));
 
-            return Compressor.Execute<List<Model.ListContainer>>(l_contractReg, allDecompress: true, isCompress: false);
+            return Compressor.Execute<List<Model.ListContainer>>(l_contractReg);
         }
 
 

@@ -31,11 +31,6 @@ namespace BLL
             return dt.AsEnumerable().Select(new ContractLoadState { Table = dt }.MapToSheet).ToList();
         }
 
-        private List<ModNBFCControlSheetSC> ToControlSheetList(DataTable dt)
-        {
-            return GetNBFCControlSheettList(dt);
-        }
-
         // The book type code FillBooktypeSC fills, by which the comparison screen lists the book types.
         private static string GetBookTypeName(Booktype booktype)
         {

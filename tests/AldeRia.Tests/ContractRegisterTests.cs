@@ -58,5 +58,56 @@ namespace AldeRia.Tests
             Assert.Contains("Settlement no  :Y", text);
             Assert.Matches(@"C001 *,ASHA RAO *,[ ,]*50000,", text);
         }
+
+        // The register of processed contracts lists each contract with its trade date, quantity and rate.
+        [Fact]
+        public void RegisterListsTheProcessedContracts()
+        {
+            Given.Prepare();
+            string[] columns = { "Cmasterid", "Dtrade_Date", "Dpayin_Date", "Cptcltradeno", "Cscrip_Cd", "Cbookcode", "Ctradeid", "Cactacname", "Nnetrate", "Ntradeqty", "Nnetqty",
+                "Nsalvalue", "Nsalbillvalue", "Nsalval", "Cbktype", "Cscrip_Nse", "Cscrip_Bse", "Cscripname", "Cisin", "Cbranchid", "Cuserid", "Ccont_Code", "Dlasttrade", "Cusercode",
+                "Ccontractno", "Cprotype", "CUSERREMARKS" };
+            OracleStandIn.Load("Contractregister", Given.Table(columns, new object[] { "M1", new DateTime(2026, 4, 1), new DateTime(2026, 4, 2), "T1", "500209", "BK", "TR1", "ASHA RAO",
+                1520.5, 10, 10, 15205.0, 15205.0, 15205.0, "N", "INFY", "500209", "INFOSYS", "INE009A01021", "B1", "U1", "C001", new DateTime(2026, 4, 1), "clerk", "CN0001", "P", "" }));
+
+            ModContractRegSC row = Given.Unpack<ModContractRegSC>(new bllContractRegister(Given.User()).Contractregister(new DateTime(2026, 4, 1), new DateTime(2026, 4, 1),
+                "ProcessContract", false, false), 0).Single();
+
+            Assert.Equal("CN0001", row.Ccontractno);
+            Assert.Equal(new DateTime(2026, 4, 1), row.Dtrade_Date);
+            Assert.Equal(10, row.Ntradeqty);
+            Assert.Equal(1520.5, row.Nnetrate);
+        }
+
+        // The reversal-finance JV hands the control sheet's rows to the data layer as BONDJV and lists the vouchers it makes.
+        [Fact]
+        public void ReversalFinanceJvListsTheVouchersOfTheControlSheet()
+        {
+            Given.Prepare();
+            List<ModNBFCControlSheetSC> sheet = new List<ModNBFCControlSheetSC> { new ModNBFCControlSheetSC { pptyclientid = "C001", pptyvalue = 2500m, paymentdate = new DateTime(2026, 4, 1) } };
+            File.WriteAllBytes(bllBase.getDownloadPath("", false) + "ControlSheet", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(sheet)));
+            string[] columns = { "CreationDateTime", "Slipnumber", "Seriesdesc", "Tradingdate", "Transactiondate", "Fromclientacctype", "Fromclientsubtype", "Fromclientcode", "Fromclientname",
+                "Toclientacctype", "Toclientsubtype", "Toclientcode", "Toclientname", "Securitycode", "ISIN", "Security_Description", "Security_Category", "Rate", "Quantity", "Amount",
+                "Systemrefno", "Client_refno", "Rate2", "Amount2", "Charges", "Intereset", "ClosingRate", "ClosingObligation", "Dailymarkettomarket", "Netclosingobligation",
+                "Company_Bankacname", "Company_Bankacno", "Company_Bankname", "Company_IFSCCode" };
+            object[] voucher = columns.Select(c => (object)"").ToArray();
+            voucher[0] = voucher[3] = voucher[4] = new DateTime(2026, 4, 1);
+            voucher[1] = "JV0001"; voucher[7] = "C001"; voucher[11] = "MARGIN";
+            for (int i = 17; i <= 29; i++) if (i != 20 && i != 21) voucher[i] = 0m;
+            voucher[19] = 2500m;
+            OracleStandIn.Load("jvforreversalfinance", Given.Table(columns, voucher));
+            string outputFile;
+
+            ScJvImport row = Given.Unpack<ScJvImport>(new bllContractRegister(Given.User()).getJvdetaforreversalfin("ControlSheet", new DateTime(2026, 4, 1), "JV", "J", "NSE",
+                "Reversal", "", "", "", "D001", 1, out outputFile, 0, "REVERSAL", 1, new DateTime(2026, 4, 2), 0, "", 0, 0, 0)).Single();
+
+            Assert.Equal("JV0001", row.Slipnumber);
+            Assert.Equal("MARGIN", row.Toclientcode);
+            Assert.Equal(2500m, row.Amount);
+            string bondFile = (string)Assert.Single(OracleStandIn.Runs, r => r.CommandText == "jvforreversalfinance").Parameters.Single(p => p.ParameterName == "tcXmlfile").Value;
+            DataSet bond = new DataSet();
+            bond.ReadXml(bondFile);
+            Assert.Equal("C001", bond.Tables["BONDJV"].Rows[0]["pptyclientid"]);
+        }
     }
 }

@@ -115,6 +115,29 @@ namespace AldeRia.Tests
             Assert.Equal("No data to display.", none.Message);
         }
 
+        // The state audit reads the states and their stamp duty slabs in one call and hands them
+        // back as two lists, the states first.
+        [Fact]
+        public void StateAuditListsTheStatesAndTheirStampDutySlabs()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getAuditStateDetails",
+                Given.Table(new[] { "NStateNo", "CstateCode", "CStateName" }, new object[] { 27, "MH", "MAHARASHTRA" }),
+                Given.Table(new[] { "cStatecode", "NMinAmt", "NMaxAmt", "NStampAmt", "NStampAmtPer", "NStampMinAmt", "NStampMaxAmt" },
+                    new object[] { "MH", 0m, 100000m, 0m, 0.015m, 1m, 1500m }));
+
+            clsZipFile zip = new bllAuditAcGeneralDtls(Given.User()).getAuditStateDtls(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), "");
+
+            AuditStateLookupSC state = Assert.Single(Given.Unpack<AuditStateLookupSC>(zip, 0));
+            Assert.Equal(27, state.Nstateno);
+            Assert.Equal("MAHARASHTRA", state.Cstatename);
+            AuditStateStampDutySC slab = Assert.Single(Given.Unpack<AuditStateStampDutySC>(zip, 1));
+            Assert.Equal("MH", slab.Cstatecode);
+            Assert.Equal(0.015m, slab.Nstampamtper);
+            Assert.Equal(1500m, slab.Nstampmaxamt);
+            Assert.Equal("", OracleStandIn.Runs.Single(r => r.CommandText == "getAuditStateDetails")["tcAccountcode"]);
+        }
+
         [Fact]
         public void BranchRequestAuditFlagsTheChangedClientName()
         {

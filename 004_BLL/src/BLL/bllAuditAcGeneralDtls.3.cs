@@ -623,6 +623,7 @@ namespace BLL
                 auditDataAccess = new DAL.dalAuditAcGeneralDtls(CurrUserObj);
                 // The table fetched here is disposed in the finally block.
                 dtHavala = auditDataAccess.getAuditHavala(tdAuditstartdate, tdAuditenddate, tcAccountcode);
+                lstHavala = this._FillHavala(dtHavala);
                 lstcontainer = Compressor.AddCollection(lstHavala.ExeByte(""));
                 return Compressor.Execute(lstcontainer);
             }
@@ -994,7 +995,7 @@ namespace BLL
                                                            CqtybreakupbuyFinal = row.Field<string>("cqtybreakupbuyfinal"),
                                                            CqtybreakupsaleFinal = row.Field<string>("cqtybreakupsalefinal"),
                                                            Nallownumberofwithdrawlstatusupdation = row.Field<decimal>("NallownumberofwithdrawlstatusupdationflagLDTRV"),
-                                                           BLdMentionRemarks = row.Field<decimal>("BLdMentionRemarks)"),
+                                                           BLdMentionRemarks = row.Field<decimal>("BLdMentionRemarks"),
                                                            CLdRemarks = row.Field<string>("CLdRemarks"),
                                                            CclBSEgrossTnovr = row.Field<decimal>("CclBSEgrossTnovr"),
                                                            Cimsflag = row.Field<string>("Cimsflag"),

@@ -6,7 +6,7 @@ namespace Model
     /// One depository/margin account change. Fields in pairs hold the value before (OLD) and after
     /// (NEW) the change.
     /// </summary>
-    public class AuditBenMasterSC
+    public partial class AuditBenMasterSC
     {
         /// <summary>
         /// String fields start as "" so that consumers never see null, matching the mapper's
@@ -51,7 +51,7 @@ namespace Model
     /// One settlement's lock-setting change, keyed by exchange, book type and settlement number,
     /// with old and new value pairs per file or entry type.
     /// </summary>
-    public class AuditLockTableSC
+    public partial class AuditLockTableSC
     {
         public string CEXCHANGE { get; set; } = "";
         public string CBOOKTYPECODE { get; set; } = "";
@@ -101,7 +101,7 @@ namespace Model
     /// One change to a client's opening balance in a given exchange, branch, product and
     /// sub-product.
     /// </summary>
-    public class AuditOpenBalSC
+    public partial class AuditOpenBalSC
     {
         /// <summary>
         /// Keeps surrounding spaces as stored, since the mapper reads this field without trimming.

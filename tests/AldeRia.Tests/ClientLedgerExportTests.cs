@@ -36,5 +36,36 @@ namespace AldeRia.Tests
             OracleRun export = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "BradeLinfindemexport");
             Assert.Equal("FIN.txt", Convert.ToString(export["tcXmlFile"]));
         }
+
+        // The SEBI annexure rounds each obligation to 2 places and drops its sign, stamps the
+        // period's dates, adds 100 to the margin read from the table, and hands the screen's
+        // filters to its procedure.
+        [Fact]
+        public void SebiAnnexureRoundsTheFiguresAndStampsThePeriod()
+        {
+            Given.Prepare();
+            string[] figures = { "NNSEOSOBL", "NNSEFOSOBL", "NNSECUROSOBL", "NOTHEROSOBL", "NNSET1BAL", "NNSEFT1BAL", "NNSECURT1BAL", "NOTHERT1BAL",
+                "NNSESPAN", "NNSEFSPAN", "NNSECURSPAN", "NOTHERSPAN", "NNSETURN", "NNSEFTURN", "NSECURTURN", "NOTHERTURN", "NFUTURESETTLE" };
+            List<string> columns = new List<string> { "BRANCH_CD", "AMOUNT", "NCURBALANCE" };
+            columns.AddRange(figures);
+            List<object> row = new List<object> { "C001", 5d, -250d };
+            foreach (string figure in figures)
+                row.Add(-1234.567d);
+            OracleStandIn.Load("getSebiAnnexure", Given.Table(columns.ToArray(), row.ToArray()));
+
+            List<SebiAnnexure> rows = new BLLClientLedger(Given.User()).getSebiAnnexure(new DateTime(2026, 12, 1), new DateTime(2026, 12, 3), "BR1", 2, true, "C001");
+
+            SebiAnnexure client = Assert.Single(rows);
+            Assert.Equal("C001", client.ClientCode);
+            Assert.Equal(1234.57, client.NNSEOSOBL);
+            Assert.Equal(1234.57, client.NFUTURESETTLE);
+            Assert.Equal(-250d, client.NCURBALANCE);
+            Assert.Equal(105d, client.NMARGIN);
+            Assert.Equal("01/12/2026", client.transactionDate);
+            Assert.Equal("03/12/2026", client.SettPayout);
+            OracleRun annexure = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "getSebiAnnexure");
+            Assert.Equal("BR1", Convert.ToString(annexure["cBranchCode"]));
+            Assert.Equal(1, Convert.ToInt32(annexure["lCons"]));
+        }
     }
 }

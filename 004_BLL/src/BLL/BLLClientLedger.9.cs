@@ -4,6 +4,7 @@ using System.Linq;
 using System.Data;
 using DAL;
 using System.Net.NetworkInformation;
+using static BLL.bllBase;
 
 namespace BLL
 {

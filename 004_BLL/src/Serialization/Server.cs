@@ -1,5 +1,8 @@
 using System;
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.Serialization;
 using System.Xml;
 
@@ -7,8 +10,9 @@ namespace Serialization
 {
     /// <summary>
     /// Turns the objects the BLL hands to the screens (lists of Model rows, tables, byte blocks)
-    /// into bytes and back. The bytes carry the object's type name, so Deserialize needs no type
-    /// from its caller; the object itself is written by the data contract serializer in its
+    /// into bytes and back. The bytes carry the object's type name, then the type names of a list's
+    /// items (the known types a list of objects needs to be read back), so Deserialize needs no
+    /// type from its caller; the object itself is written by the data contract serializer in its
     /// binary XML form.
     /// </summary>
     public static class Server
@@ -22,10 +26,16 @@ namespace Serialization
             {
                 BinaryWriter bw = new BinaryWriter(ms);
                 bw.Write(vType.AssemblyQualifiedName);
+                List<Type> vItemTypes = mData is IList && !(mData is Array)
+                    ? ((IList)mData).Cast<object>().Where(o => o != null).Select(o => o.GetType()).Distinct().ToList()
+                    : new List<Type>();
+                bw.Write(vItemTypes.Count);
+                foreach (Type vItemType in vItemTypes)
+                    bw.Write(vItemType.AssemblyQualifiedName);
                 bw.Flush();
                 using (XmlDictionaryWriter xw = XmlDictionaryWriter.CreateBinaryWriter(ms, null, null, false))
                 {
-                    new DataContractSerializer(vType).WriteObject(xw, mData);
+                    new DataContractSerializer(vType, vItemTypes).WriteObject(xw, mData);
                 }
                 return ms.ToArray();
             }
@@ -37,10 +47,14 @@ namespace Serialization
                 return null;
             using (MemoryStream ms = new MemoryStream(mData))
             {
-                Type vType = Type.GetType(new BinaryReader(ms).ReadString(), true);
+                BinaryReader br = new BinaryReader(ms);
+                Type vType = Type.GetType(br.ReadString(), true);
+                Type[] vItemTypes = new Type[br.ReadInt32()];
+                for (int i = 0; i < vItemTypes.Length; i++)
+                    vItemTypes[i] = Type.GetType(br.ReadString(), true);
                 using (XmlDictionaryReader xr = XmlDictionaryReader.CreateBinaryReader(ms, XmlDictionaryReaderQuotas.Max))
                 {
-                    return new DataContractSerializer(vType).ReadObject(xr);
+                    return new DataContractSerializer(vType, vItemTypes).ReadObject(xr);
                 }
             }
         }

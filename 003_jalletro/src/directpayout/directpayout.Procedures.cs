@@ -8,8 +8,14 @@ namespace directpayout
     /// The directpayout jobs DAL runs: each hands its values to the database procedure of its own name
     /// through the session (ldclasslibrary.Ld_Procedure) and gives back what the procedure answers.
     /// </summary>
-    public partial class directpayout
+    public partial class directpayout : IDisposable
     {
+        /// <summary>directpayout holds nothing of its own to free.</summary>
+        public void Dispose()
+        {
+            GC.SuppressFinalize(this);
+        }
+
         public DataSet Autobenmarginformula(string tcBackend, int tnDatasessionid, string tcDbfalias,
             double tnHaircut, DateTime tdStartdate, double tnTnlosspercentage, double tnProfitpercentage,
             int tnExcludevb, int tnAngleselection, DateTime tdCashpayindate, DateTime tdFopayindate,

@@ -260,13 +260,13 @@ namespace DAL
             {
                 int lnLine = 0;
 
-                // Takes the number after " :line" from the stack trace for the error message.
+                // Takes the line number at the end of the stack trace for the error message.
                 // lnLine stays 0 when the trace does not end in digits.
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, @"\d+\s*$"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @"\d+\s*$").Index > 0)
                     {
-                        lnLine = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(" :line", 0) + 6));
+                        lnLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, @"\d+\s*$").Value);
                     }
                 }
 

@@ -56,6 +56,28 @@ namespace AldeRia.Tests
             Assert.Equal("fileName", ex.ParamName);
         }
 
+        // A row the quarterly file cannot be written from ends the export with false and the
+        // reason, its line number read from the end of the stack trace.
+        [Fact]
+        public void SebiQuarterlyExportReportsAFailedRowInsteadOfThrowing()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.Load("from company", TextColumn("xchange", "X"));
+            string folder = Path.Combine(Path.GetTempPath(), "seiqtr" + Guid.NewGuid().ToString("N")) + Path.DirectorySeparatorChar;
+            Directory.CreateDirectory(folder);
+            DataTable rows = TextColumn("Scheme", "EQ");
+            rows.TableName = "Qtr";
+            rows.WriteXml(folder + "qtr.xml", XmlWriteMode.WriteSchema);
+            Ldcommon.ldclasslibrary session = new Ldcommon.ldclasslibrary();
+            session.Initconnection("ALDERIA", "clerk", "pw", "1001", "2026", "", "", 0, new DateTime(2026, 3, 31), "", false, "", 0);
+            DataTable files;
+
+            bool done = new dalTransactionBook(Given.User()).SebiQtrExport("", folder, out files, session, folder + "qtr.xml", new DateTime(2026, 3, 31), "BSE", new DateTime(2026, 3, 31));
+
+            Assert.False(done);
+            Assert.StartsWith("Error : ", session.gcErrormessage);
+        }
+
         // The summary hands the cash filter on as given and the rewritten one (firm, status and
         // trade account read from their joined tables) as the settlement filter.
         [Fact]

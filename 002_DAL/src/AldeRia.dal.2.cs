@@ -165,6 +165,8 @@ namespace DAL
                 // entry.
                 strstrAdhocClntDtls.AppendLine("	fptdat.getadhocclientdtls('" + tdStartdate.ToString("dd-MM-yyyy") + "'");
                 strstrAdhocClntDtls.AppendLine("	, '" + tdEnddate.ToString("dd-MM-yyyy") + "'");
+                strstrAdhocClntDtls.AppendLine("	);");
+                strstrAdhocClntDtls.AppendLine("END;");
 
                 dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(strstrAdhocClntDtls.ToString(), true);
 
@@ -332,9 +334,9 @@ namespace DAL
             DbCommand cmd = null;
             DataSet ds = null;
             string path = string.Empty;
-            // currentDatabase is static, so every instance and thread shares it and each call
-            // replaces it. LastTradeDate sets it again from the same arguments.
-            currentDatabase = DBConnection.GetDatabase(UserName, Password, Datastring, ReportingDbConstants.ReportingDb);
+            // currentDatabase is local to this call. LastTradeDate opens its own from the same
+            // arguments.
+            Database currentDatabase = DBConnection.GetDatabase(UserName, Password, Datastring, ReportingDbConstants.ReportingDb);
             ds = new DataSet();
             // This log write sits outside the try, so an I/O failure here reaches the caller
             // as-is, not as a FaultException. Nothing separates this entry from the previous one.
@@ -426,7 +428,7 @@ namespace DAL
             {
                 DataSet ds = null;
                 StringBuilder sbMain = new StringBuilder();
-                currentDatabase = DBConnection.GetDatabase(UserName, Password, DataString, ReportingDbConstants.ReportingDb);
+                Database currentDatabase = DBConnection.GetDatabase(UserName, Password, DataString, ReportingDbConstants.ReportingDb);
                 sbMain.Append("select distinct xdate from trnover where branchcode like :branchcode order by xdate desc");
                 DbCommand cmd = currentDatabase.GetSqlStringCommand(Convert.ToString(sbMain));
                 // Leading wildcard only, so the pattern matches branch codes that end with the
@@ -438,11 +440,11 @@ namespace DAL
                 if (ds != null)
                 {
                     DataTable dt_2 = ds.Tables[0];
-                    // Steps back one day at a time while dt is a Saturday or Sunday or equals an
+                    // Steps back one day at a time while dt is a Saturday or Sunday or matches no
                     // xdate row. Weekends are always skipped, so a Sunday start ends on Friday at
                     // the earliest. Equality compares the full DateTime, so a time part on dt
                     // never matches a row. A null xdate makes Field<DateTime> throw.
-                    while ((dt_2.Rows.Count > 0 ? dt_2.AsEnumerable().Any((DataRow row) => dt.Equals(row.Field<DateTime>("xdate"))) : false) || dt.DayOfWeek == DayOfWeek.Sunday || dt.DayOfWeek == DayOfWeek.Saturday)
+                    while ((dt_2.Rows.Count > 0 ? !dt_2.AsEnumerable().Any((DataRow row) => dt.Equals(row.Field<DateTime>("xdate"))) : false) || dt.DayOfWeek == DayOfWeek.Sunday || dt.DayOfWeek == DayOfWeek.Saturday)
                     {
                         dt = dt.AddDays(-1);
                     }

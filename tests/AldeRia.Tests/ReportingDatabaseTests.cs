@@ -11,11 +11,11 @@ namespace AldeRia.Tests
     [Collection("OracleStandIn")]
     public class ReportingDatabaseTests
     {
-        // A back-office import is staged for the last working day before the transaction date that has
-        // no trades yet: weekends and days already in the turnover are stepped over, and the CSV is named
-        // and headed by that day, with the row count at its end.
+        // A back-office import is staged for the last trade date before the transaction date: weekends
+        // and days with no turnover are stepped over, and the CSV is named and headed by that day, with
+        // the row count at its end.
         [Fact]
-        public void BackOfficeImportIsStagedForTheLastOpenWorkingDay()
+        public void BackOfficeImportIsStagedForTheLastTradeDate()
         {
             Given.Prepare();
             OracleStandIn.Load("select distinct xdate from trnover", Given.Table(new[] { "xdate" }, new object[] { new DateTime(2026, 12, 11) }));
@@ -27,14 +27,14 @@ namespace AldeRia.Tests
             new PetraReportbl(Given.User()).GetPetraReport("clerk", "pw", "ALDERIA", "1001", new DateTime(2026, 12, 14), global::BLL.Global.DataImport, new EmailLog { FirmNumber = "1001", JobName = "PETRA" }, "2026");
 
             OracleRun staging = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "USP_STAGING_PETRA_REPORTS");
-            Assert.Equal(new DateTime(2026, 12, 10), Convert.ToDateTime(staging["XTRAN_DATE"]));
+            Assert.Equal(new DateTime(2026, 12, 11), Convert.ToDateTime(staging["XTRAN_DATE"]));
             Assert.Equal(1, Convert.ToInt32(staging["XtradeTag"]));
-            string[] lines = File.ReadAllLines(Directory.GetFiles(folder, "BranchPetra-10-12-2026.csv", SearchOption.AllDirectories)[0]);
-            Assert.Equal("10-12-2026", lines[0]);
+            string[] lines = File.ReadAllLines(Directory.GetFiles(folder, "BranchPetra-11-12-2026.csv", SearchOption.AllDirectories)[0]);
+            Assert.Equal("11-12-2026", lines[0]);
             Assert.Equal("MUM,1500", lines[2]);
             Assert.Equal("2", lines[4]);
             OracleRun mailLog = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PRSENDMAILLOG");
-            Assert.StartsWith("10-Dec-2026", Convert.ToString(mailLog["PTRADEDATE"]));
+            Assert.StartsWith("11-Dec-2026", Convert.ToString(mailLog["PTRADEDATE"]));
         }
     }
 }

@@ -51,7 +51,7 @@ namespace DAL
                 new dalLDClassLibrary(this.CurrUserObj).OptionHistory("REPORT", sdescription, 1688, "2738", "", "", 0, true);
                 if (ErrorHelper.HasError(griderrormsg))
                 {
-                    throw new Exception(griderrormsg);                    
+                    throw new Exception(griderrormsg.Substring(3));                    
                 }
 
                 // An empty result is raised as an error, so callers never receive a table with no
@@ -63,9 +63,9 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // The first three characters of the inner message are dropped before rethrowing,
-                // so the caller sees only the remaining message text.
-                throw new Exception(ex.Message.Substring(3).ToString());
+                // The first three characters of the library error message are dropped where it is
+                // raised, so the caller sees only the remaining message text.
+                throw new Exception(ex.Message);
             }
             finally
             {

@@ -80,10 +80,10 @@ namespace DAL
 
             foreach (var Code in strArray)
             {
-                // RLIKE treats each code as an unanchored regular expression, so it can also match
-                // longer account codes; only quotes are escaped. The account master table is
+                // RLIKE treats each code as a regular expression anchored to the whole account
+                // code; only quotes are escaped. The account master table is
                 // chosen by firm number, and only DERIVATIVES accounts count.
-                dtCode = new dalLDClassLibrary(currUserObj).LD_DataTable("SELECT TACCHO.TACC_ACCCODE FROM ADMIN02.CUSTOM_ACCOUNTCODE TACCHO LEFT JOIN TACCTMASTER" + CurrUserObj.FirmNumber + " TACCACC ON TACCHO.TACC_ACCCODE=TACCACC.TACC_ACCCODE WHERE TACCHO.TACC_ACCCODE RLIKE '" + Code.Replace("'", "''") + "' AND TACCHO.TACC_MKTTYPE='DERIVATIVES' ", cConnectionstr: true);
+                dtCode = new dalLDClassLibrary(currUserObj).LD_DataTable("SELECT TACCHO.TACC_ACCCODE FROM ADMIN02.CUSTOM_ACCOUNTCODE TACCHO LEFT JOIN TACCTMASTER" + CurrUserObj.FirmNumber + " TACCACC ON TACCHO.TACC_ACCCODE=TACCACC.TACC_ACCCODE WHERE TACCHO.TACC_ACCCODE RLIKE '^(" + Code.Replace("'", "''") + ")$' AND TACCHO.TACC_MKTTYPE='DERIVATIVES' ", cConnectionstr: true);
 
                 // Only the first row returned counts for each code. Codes with no match are
                 // dropped without notice, and duplicate inputs repeat. Example: A1,ZZ with no ZZ

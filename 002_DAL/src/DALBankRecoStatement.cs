@@ -63,11 +63,11 @@ namespace DAL
                     , string PreFinancialYear = "")
         {
             DataSet po_table_aRecords = null;
+            var l_cfinyear = this.CurrUserObj.FinancialYear;
 
             try
             {
                 #region PreFinYear
-                var l_cfinyear = this.CurrUserObj.FinancialYear;
                 // Switching changes the caller's modUser object and reconnects under the earlier
                 // year. A blank PreFinancialYear, or one equal to the current year, keeps the
                 // current connection.
@@ -110,6 +110,8 @@ namespace DAL
             finally
             {
                 // Runs on success and on throw alike.
+                objLdlibrary.gcFinancialyear = l_cfinyear;
+                this.CurrUserObj.FinancialYear = l_cfinyear;
                 DBConnection.Kill(objLdlibrary);
             }
         }

@@ -116,7 +116,7 @@ namespace DAL
                         dalLDClassLibrary loDallib = new dalLDClassLibrary(modusr);
                         loDallib.OptionHistory("Admin", tcOptionfunctionality, optioncode, "V", string.Empty, string.Empty, 0, true);
 
-                        Sql = "INSERT INTO syac_bookbranch(cFirmNumber,ctclbranchcode,cagrpcode)";
+                        Sql = "INSERT INTO syac_bookbranch(cFirmNumber,cctclbranchcode,cagrpcode)";
                         string Sql1 = Sql;
                         Sql = Sql1 + " VALUES (@cFirmNumber,@cctclbranchcode,@cagrpcode)";
                     }

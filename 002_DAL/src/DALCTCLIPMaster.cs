@@ -96,9 +96,8 @@ namespace DAL
                     strDataEntryID = 1954;
                     dalLDClassLibrary obrdal = new dalLDClassLibrary(this._CurrentUser);
                     obrdal.OptionHistory(strControlDesc, strComment, strDataEntryID);
-                    // Only E and D build new query text. Other actions run whatever strQry held
-                    // from an earlier call on this instance.
-                    if (tcAction == "E")
+                    // Any action other than D builds the insert/update call; D builds its own text.
+                    if (tcAction != "D")
                     {
                         tcIpAddr = tcIpAddr == "" ? "" : tcIpAddr;
                         strQry = "Procld_Insupd_CtcLipMaster ";
@@ -125,7 +124,7 @@ namespace DAL
                     strDataEntryID = 1958;
                     dalLDClassLibrary obrdal = new dalLDClassLibrary(this._CurrentUser);
                     obrdal.OptionHistory(strControlDesc, strComment, strDataEntryID);                                                            
-                    if (tcAction == "E")
+                    if (tcAction != "D")
                     {
                         strQry = "Procld_getCTCLIPMaster @pcFileTable = 'CTCLIPMAST',";
                         strQry = strQry + "@pcFirmNumber=" + _CurrentUser.FirmNumber + ",@pcFilterCTCSELTBTC=";

@@ -153,6 +153,17 @@ namespace AldeRia.Tests
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("@pcFilterControlDescription='LDCPMAST',@pcFirmNumber=1001,"));
         }
 
+        // Adding an address runs the insert/update procedure with it.
+        [Fact]
+        public void CtclIpMasterAddSavesTheAddress()
+        {
+            Given.Prepare();
+
+            Assert.Equal("Saved Successfully", new BLLCTCLIPMaster(Given.User()).SaveCTCLIPMast("optCtcLipMast", "A", "10.0.0.13", ""));
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText == "Procld_Insupd_CtcLipMaster @pcFirmNumber=1001,@pcIpAddress='10.0.0.13'");
+        }
+
         [Fact]
         public void CorporateDealerSaveWithoutGroupSendsTheLDDGroupAndTheYearsFirstFourDigits()
         {

@@ -326,6 +326,12 @@ namespace DAL
             catch (Exception ex)
             {
                 // Errors go back through p_Error and the return value; they are not thrown.
+                if (oCmd != null)
+                {
+                    try { oTrans.Rollback(); } catch (Exception) { }
+                    oCmd.Dispose();
+                    oCmd = null;
+                }
                 p_Error = ex.Message;
             }
             return p_Error;

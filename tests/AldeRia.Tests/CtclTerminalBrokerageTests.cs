@@ -1,3 +1,4 @@
+using System.Linq;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -26,6 +27,21 @@ namespace AldeRia.Tests
             Assert.Equal("Equity delivery", product.CPRODUCTDESCRIPTION);
             GetBranchMaster branch = Assert.Single(Unpack<GetBranchMaster>(zip, 1));
             Assert.Equal(new[] { "BR01", "Fort branch" }, new[] { branch.BRANCHCODE, branch.BRANCHNAME });
+        }
+
+        // A request row the save cannot update undoes the rows updated before it.
+        [Fact]
+        public void PayoutRequestSaveRollsBackWhenARowFails()
+        {
+            Prepare();
+            string error = "";
+
+            Assert.ThrowsAny<System.Exception>(() => new BLLCTCLTerminalBrok(User()).SaveChangePymtReqStatus("U1||C9||11-Dec-2026$$U2||C7$$", ref error));
+
+            string[] runs = OracleStandIn.Runs.Select(r => r.CommandText).ToArray();
+            Assert.Single(runs, t => t.Contains("UPDATE ldmi.TBL_PAYOUT_REQ_AUTH"));
+            Assert.Contains("ROLLBACK", runs);
+            Assert.DoesNotContain("COMMIT", runs);
         }
     }
 }

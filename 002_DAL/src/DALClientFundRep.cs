@@ -56,8 +56,8 @@ namespace DAL
                     OracleParameter lopardtStartDate = new OracleParameter("P_START_DATE", OracleDbType.Date, 10);
                     OracleParameter lopardtEndDate = new OracleParameter("P_END_DATE", OracleDbType.Date, 10);
                     OracleParameter lopartnFileGen = new OracleParameter("P_FILE_GEN", OracleDbType.Int32, 10);
-                    OracleParameter lopartcFileName = new OracleParameter("P_FILE_NAME", OracleDbType.Char, 10);
-                    OracleParameter loparcOutLocation = new OracleParameter("P_OUTPUT_LOCATION", OracleDbType.Char, 20);
+                    OracleParameter lopartcFileName = new OracleParameter("P_FILE_NAME", OracleDbType.Char);
+                    OracleParameter loparcOutLocation = new OracleParameter("P_OUTPUT_LOCATION", OracleDbType.Char);
                     OracleParameter lopartnIgnoreFO = new OracleParameter("P_IGNORE_FO", OracleDbType.Int32, 10);
                     OracleParameter lopartnLedgerBal = new OracleParameter("P_LEDGER_BAL", OracleDbType.Int32, 10);
                     loCmd.Parameters.Clear();

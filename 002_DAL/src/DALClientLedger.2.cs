@@ -106,6 +106,8 @@ namespace DAL
                 ladtQFOQTRReport = objFlush.demattransaction(ldlibrary, tcDatacriteria, tdTodaydate, tdVoucherDate, tnConsiderallsettle, tnBatchnumber,
                     tnIgnoreSebimtfproduct, tcClientfilter, tcStartclientcode, tcEndclientcode, tcMainclientfilter);
                 connMessage = ldlibrary.gcErrormessage;
+                if (ErrorHelper.HasError(connMessage))
+                    throw new Exception(connMessage);
                 return ladtQFOQTRReport;
             }
             catch (Exception ex)
@@ -753,6 +755,7 @@ namespace DAL
                 cmd.Parameters.Add(paraOutputlocation);
 
                 int transferresult = cmd.ExecuteNonQuery();
+                txn.Commit();
 
                 lcMessage = "Success";
 

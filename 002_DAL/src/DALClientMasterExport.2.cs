@@ -150,7 +150,7 @@ namespace DAL
                 // SQL literal, and a null code becomes an empty one. FirmNo goes in without
                 // quotes, so it must hold a plain number.
                 string lcSafeClientCode = (ClientCode ?? "").Replace("'", "''");
-                System.Data.DataTable dtClient = new dalLDClassLibrary(LUser).LD_DataTable("select client_id,Active_Inactive,group_id from clientdetails where Firm_Number=" + FirmNo + " and Client_code='" + lcSafeClientCode + "' and (Active_Inactive='Active' or online_transaction_Date = '" + lcSafeClientCode + "')", true);
+                System.Data.DataTable dtClient = new dalLDClassLibrary(LUser).LD_DataTable("select client_id,Active_Inactive,group_id from clientdetails where Firm_Number=" + FirmNo + " and Client_code='" + lcSafeClientCode + "' and (Active_Inactive='Active' or online_transaction_Date is not null)", true);
 
                 // When no active row matches, GroupId stays empty and the limit request is still
                 // sent with an empty group.
@@ -170,7 +170,7 @@ namespace DAL
                 string tcSegmentCode = sClientCode1;
                 // The lookup connects with the Rakshak credentials and uses the ssourl setting as
                 // its data string. It returns an empty string when nothing matches.
-                string tcMobileNo = GetGroupIDDetails(UserName, UserPassword, RakshakData, GroupId);
+                string tcMobileNo = GetGroupIDDetails(UserName, UserPassword, RakshakData, ClientCode);
                 double tnAdhocLimit = AdHocLimit;
 
                 // The API reply replaces "Success", so the caller sees exactly what the trading

@@ -150,9 +150,9 @@ namespace DAL
                     // ["B1", "B2", ""] gives "and branchcode = 'B1' or branchcode = 'B2'".
                     if (ObjlclsClass.gnSubho == 1)
                     {
-                        cCurrBranchcondition = "and";
-                        cCurrsubBranchcondition = "and";
-                        cBranchall = "and";
+                        cCurrBranchcondition = "and (";
+                        cCurrsubBranchcondition = "and (";
+                        cBranchall = "and (";
                         for (i = 0; i < ObjlclsClass.gaSubbranchho.Length; i++)
                         {
                             cCurrBranchcondition = cCurrBranchcondition + " branchcode = '" + ObjlclsClass.gaSubbranchho[i] + "' ";
@@ -176,6 +176,9 @@ namespace DAL
                                 }
                             }
                         }
+                        cCurrBranchcondition = cCurrBranchcondition + ")";
+                        cCurrsubBranchcondition = cCurrsubBranchcondition + ")";
+                        cBranchall = cBranchall + ")";
                     }
                     else
                     {
@@ -190,11 +193,11 @@ namespace DAL
 
 
 
-                ssql = " select items from";
+                ssql = " select exposuredate items from (";
                 ssql = ssql + " (select distinct to_char(exposuredate,'dd/Mon/yyyy') || '_' || nvl(r1.exchange,ccseg) as exposuredate from client_master rl ";
                 ssql = ssql + " left outer join cmbp_mtfexposure r1 on rl.firmno = r1.firmno and rl.cl_code= r1.clientcode ";
-                ssql = ssql + " where rl.firmno = " + CurrUserObj.FirmNumber + " and to_char(exposuredate,'dd/Mon/yyyy') between '" + startDate.ToString("dd/MMM/yyyy") + "'";
-                ssql = ssql + " and '" + endDate.ToString("dd/MMM/yyyy") + "' " + cCurrsubBranchcondition + ")";
+                ssql = ssql + " where rl.firmno = " + CurrUserObj.FirmNumber + " and trunc(exposuredate) between to_date('" + startDate.ToString("yyyyMMdd") + "','yyyymmdd')";
+                ssql = ssql + " and to_date('" + endDate.ToString("yyyyMMdd") + "','yyyymmdd') " + cCurrsubBranchcondition + ")";
 
 
                 // UNION removes keys that occur in both sources.
@@ -203,8 +206,8 @@ namespace DAL
 
                 ssql = ssql + " (select distinct to_char(exposuredate,'dd/Mon/yyyy') || '_' || nvl(r1.exchange,ccseg) as exposuredate from loansec_client_master rl ";
                 ssql = ssql + " left outer join mtmproc_loan_details r1 on rl.clientcode = r1.clientcode ";
-                ssql = ssql + " where rl.firmno = " + CurrUserObj.FirmNumber + " and to_char(exposuredate,'dd/Mon/yyyy') between '" + startDate.ToString("dd/MMM/yyyy") + "'";
-                ssql = ssql + " and '" + endDate.ToString("dd/MMM/yyyy") + "' " + cBranchall + ")";
+                ssql = ssql + " where rl.firmno = " + CurrUserObj.FirmNumber + " and trunc(exposuredate) between to_date('" + startDate.ToString("yyyyMMdd") + "','yyyymmdd')";
+                ssql = ssql + " and to_date('" + endDate.ToString("yyyyMMdd") + "','yyyymmdd') " + cBranchall + ")";
 
 
                 ssql = ssql + " ) ";

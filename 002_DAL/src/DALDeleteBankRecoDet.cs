@@ -98,6 +98,8 @@ namespace DAL
 
                 {
                     OracleCommand sqlCommand;
+                    if (oClsLdclasslibrary.gcConn.State != ConnectionState.Open)
+                        oClsLdclasslibrary.gcConn.Open();
                     // This branch takes firm number from gcFirmnumber and adds the user's
                     // financial year. tcFirmNumber is used only by the SQL branch.
                     sqlCommand = oClsLdclasslibrary.gcConn.CreateCommand();
@@ -134,6 +136,11 @@ namespace DAL
             catch (Exception lxc)
             {
                 gcError = lxc.Message;
+            }
+            finally
+            {
+                if (oClsLdclasslibrary.gcConn != null)
+                    oClsLdclasslibrary.gcConn.Close();
             }
 
             return gcError;

@@ -229,14 +229,14 @@ namespace DAL
                     string errors = string.Empty;
                     foreach (Exception innerException in ex.InnerExceptions)
                     {
-                        // All inner exceptions are joined into one message, each with its stack
-                        // trace. This lets the "No Data Found" check see every failure.
+                        // Inner exceptions other than "No Data Found" are joined into one message,
+                        // each with its stack trace.
+                        if (innerException.Message.Contains("No Data Found")) continue;
                         errors = errors + innerException.Message + "\n" + innerException.StackTrace;
                     }
-                    // If any collected message contains "No Data Found", every task error is
-                    // dropped. Tables from failed tasks then keep the empty DataTable they were
-                    // created with.
-                    if (!errors.Contains("No Data Found")) throw (new Exception(errors));
+                    // Any other collected error is raised. Tables from tasks that found no data
+                    // keep the empty DataTable they were created with.
+                    if (errors.Length > 0) throw (new Exception(errors));
                 }
                 // After the parallel queries, the library's own error message is checked as well.
                 // A failure recorded there is raised even if no task threw.

@@ -137,9 +137,10 @@ namespace DAL
                             {
                                 strSql += FIRM_NAME_FILTER;
                                 strSql += CLIENT_MAPPER_FILTER;
+                                strSql += " )";
                             }
 
-                            strSql += " And zmst_user_pref_settings.Segment In (Select Segment From ZMST_SEGMENT_MAP) )";
+                            strSql += " And zmst_user_pref_settings.Segment In (Select Segment From ZMST_SEGMENT_MAP)";
 
                             // An IgnoreSoftProv of 0 limits the rows to clients with collateral
                             // value above zero and an expiry date still in the future. Any other
@@ -292,6 +293,7 @@ namespace DAL
 
                             if (!string.IsNullOrWhiteSpace(oFEFilter.ZoneFilter) || !string.IsNullOrWhiteSpace(oFEFilter.RegionFilter))
                             {
+                                strSql += FIRM_NAME_FILTER;
                                 strSql += CLIENT_MAPPER_FILTER;
                             }
 
@@ -627,6 +629,7 @@ namespace DAL
             string strerr = string.Empty;
             string strSql = string.Empty;
             System.Data.Common.DbCommand p_SqlServerCmd = null;
+            System.Data.Common.DbCommand deleteCmd = null;
             int jrnlCode = 2642;
             try
             {
@@ -678,15 +681,15 @@ namespace DAL
                         throw new Exception(vserr);
                     }
 
-                    // A modify is done as delete then insert. The delete runs at once, outside any
-                    // transaction shown here, so the template is gone if the insert then fails. A
+                    // A modify is done as delete then insert. Both run in one transaction, so the
+                    // template is kept if the insert then fails. A
                     // missing template is simply inserted.
                     if (tempData.Rows.Count > 0)
                     {
                         strSql = " Delete from Zmst_user_temp_settings Where  " + " c_template_code =  :p0";
                         p_SqlServerCmd = db.GetSqlStringCommand(strSql);
                         p_SqlServerCmd.Parameters.Add(new OracleParameter("p0", (object)modTempSetting.cTemplateCode ?? DBNull.Value));
-                        db.ExecuteNonQuery(p_SqlServerCmd);
+                        deleteCmd = p_SqlServerCmd;
                     }
 
                     strSql = " Insert Into Zmst_user_temp_settings" + " (";
@@ -710,7 +713,23 @@ namespace DAL
 
                 if (string.IsNullOrWhiteSpace(strerr))
                 {
-                    db.ExecuteNonQuery(p_SqlServerCmd);
+                    if (deleteCmd != null)
+                    {
+                        using (System.Data.Common.DbConnection conn = db.CreateConnection())
+                        {
+                            conn.Open();
+                            using (System.Data.Common.DbTransaction tran = conn.BeginTransaction())
+                            {
+                                db.ExecuteNonQuery(deleteCmd, tran);
+                                db.ExecuteNonQuery(p_SqlServerCmd, tran);
+                                tran.Commit();
+                            }
+                        }
+                    }
+                    else
+                    {
+                        db.ExecuteNonQuery(p_SqlServerCmd);
+                    }
                     // The result is read from the shared library's gcErrormessage, which these db
                     // commands do not set. The success text is returned only when that message
                     // equals the success constant exactly.

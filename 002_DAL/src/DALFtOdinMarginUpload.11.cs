@@ -101,15 +101,15 @@ namespace DAL
 
                         for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                         {
-                            lcSubbranchStr = lcSubbranchStr + ",'" + loLdcommon.gaSubbranchho[i] + "'";
+                            lcSubbranchStr = lcSubbranchStr + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchho[i] + "'";
 
-                            lcBranchlogin = lcBranchlogin + ",'" + loLdcommon.gaSubbranchho[i] + "'";
+                            lcBranchlogin = lcBranchlogin + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchho[i] + "'";
 
-                            lcBranchstring = lcBranchstring + ",'" + loLdcommon.gaSubbranchho[i] + "'";
+                            lcBranchstring = lcBranchstring + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchho[i] + "'";
 
-                            lcSupersubstr = lcSupersubstr + ",'" + loLdcommon.gaSubbranchho[i] + "'";
+                            lcSupersubstr = lcSupersubstr + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchho[i] + "'";
 
-                            lcSuperbranch = lcSuperbranch + ",'" + loLdcommon.gaSubbranchho[i] + "'";
+                            lcSuperbranch = lcSuperbranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchho[i] + "'";
 
                             if (((i + 1) <= (loLdcommon.gaSubbranchho.Length - 1)))
                             {
@@ -142,6 +142,19 @@ namespace DAL
                             }
                         }
 
+                        if (!lcSubbranchStr.EndsWith(")"))
+                        {
+                            lcSubbranchStr += ")";
+
+                            lcBranchlogin += ")";
+
+                            lcBranchstring += ")";
+
+                            lcSupersubstr += ")";
+
+                            lcSuperbranch += ")";
+                        }
+
                         if ((loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1
                             || loLdcommon.gnCurDealerfilter == 1))
                         {
@@ -153,31 +166,31 @@ namespace DAL
                             {
                                 if (loLdcommon.gnFamilyfilter == 1)
 
-                                    lcFamilybranch = lcFamilybranch + ",'" + loLdcommon.gaSubbranchcode[i] + "'";
+                                    lcFamilybranch = lcFamilybranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchcode[i] + "'";
 
                                 else if (loLdcommon.gnSubFamilyfilter == 1)
 
-                                    lcFamilybranch = lcFamilybranch + ",'" + loLdcommon.gaSubbranchcode[i] + "'";
+                                    lcFamilybranch = lcFamilybranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchcode[i] + "'";
 
                                 else if (loLdcommon.gnDealerfilter == 1)
 
-                                    lcFamilybranch = lcFamilybranch + ",'" + loLdcommon.gaSubbranchcode[i] + "'";
+                                    lcFamilybranch = lcFamilybranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchcode[i] + "'";
 
                                 else if (loLdcommon.gnCurDealerfilter == 1)
 
-                                    lcFamilybranch = lcFamilybranch + ",'" + loLdcommon.gaSubbranchcode[i] + "'";
+                                    lcFamilybranch = lcFamilybranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchcode[i] + "'";
 
                                 else if (loLdcommon.gnTeamleaderfilter == 1)
 
-                                    lcFamilybranch = lcFamilybranch + ",'" + loLdcommon.gaSubbranchcode[i] + "'";
+                                    lcFamilybranch = lcFamilybranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchcode[i] + "'";
 
                                 else if (loLdcommon.gnIntroducerfilter == 1)
 
-                                    lcFamilybranch = lcFamilybranch + ",'" + loLdcommon.gaSubbranchcode[i] + "'";
+                                    lcFamilybranch = lcFamilybranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchcode[i] + "'";
 
                                 else
 
-                                    lcFamilybranch = lcFamilybranch + ",'" + loLdcommon.gaSubbranchcode[i] + "'";
+                                    lcFamilybranch = lcFamilybranch + (i == 0 ? ",'" : "'") + loLdcommon.gaSubbranchcode[i] + "'";
 
                                 if (((i + 1) <= (loLdcommon.gaSubbranchcode.Length - 1)))
                                 {
@@ -192,6 +205,11 @@ namespace DAL
                                         break;
                                     }
                                 }
+                            }
+
+                            if (!lcFamilybranch.EndsWith(")"))
+                            {
+                                lcFamilybranch += ")";
                             }
                         }
                     }

@@ -311,7 +311,7 @@ namespace DAL
 
                 tblFilename = new DataTable();
 
-                loStrsql = "SELECT 'download || VFT_UPLOADNAME || VFT_ZIPFLAG' AS filename FROM NFIRMUPLOAD T WHERE    VFT_UPLOADNAME='NRIPIS' AND VFT_UPLOADABLEFLAG =1 ";
+                loStrsql = "SELECT 'download' || VFT_UPLOADNAME || VFT_ZIPFLAG AS filename FROM NFIRMUPLOAD T WHERE    VFT_UPLOADNAME='NRIPIS' AND VFT_UPLOADABLEFLAG =1 ";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(loStrsql, loLdcommon.gcConn);
 

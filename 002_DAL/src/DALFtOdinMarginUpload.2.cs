@@ -92,7 +92,7 @@ namespace DAL
 
                     lcFirmfilter += tcFirmfilter.Replace("And firm_id In (", "And p.firm_id In (") + ")";
 
-                    lcSql = "Select lc.bank_code, bank_branch_code As bank_branch_code,account_name, customerid,account_number  ,direct_type  ";
+                    lcSql = "Select bank_code, bank_branch_code As bank_branch_code,account_name, customerid,account_number  ,direct_type  ";
                     lcSql += " 	From ft_t_otoc oc  	join ft_t_oltc ol on oc.trf_no=ol.trf_no join ft_t_litc li on (li.trf_no=ol.trf_no and li.erpclientcode=oc.erpclientcode) ";
                     lcSql += " and li.filename=ol.filename   Where direct_type is not null and direct_type <> '' And Actiontype in ('NEW','AMEND') and status_flag in('COMPLETED','UNDER_PROCESS') ";
                     
@@ -116,6 +116,7 @@ namespace DAL
                         return;
                     }
                     
+                    ltblDirectFirmData = ltblDirectFirmData.DefaultView.ToTable(true, "customerid");
                     ltblDirectFirmData.PrimaryKey = new DataColumn[1] { ltblDirectFirmData.Columns["customerid"] };
 
                     string lcDestFile;
@@ -254,7 +255,7 @@ namespace DAL
                     {
                         if (Regex.Match(ex.StackTrace, @":line").Index > 0)
                         {
-                            lnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                            int.TryParse(Regex.Match(ex.StackTrace, @":line\s*(\d+)").Groups[1].Value, out lnlinenumber);
                         }
                     }
 
@@ -342,7 +343,7 @@ namespace DAL
 
                     lcFirmfilter += tcFirmfilter.Replace("And firm_id In (", "And p.firm_id In (") + ")";
 
-                    lcSql = "Select lc.bank_code, bank_branch_code As bank_branch_code,account_name, customerid,account_number  ,direct_type  ";
+                    lcSql = "Select bank_code, bank_branch_code As bank_branch_code,account_name, customerid,account_number  ,direct_type  ";
                     lcSql += " 	From ft_t_otoc oc  	join ft_t_oltc ol on oc.trf_no=ol.trf_no join ft_t_litc li on (li.trf_no=ol.trf_no and li.erpclientcode=oc.erpclientcode) ";
                     lcSql += " and li.filename=ol.filename   Where direct_type is not null and direct_type <> '' And Actiontype in ('NEW','AMEND') and status_flag in('COMPLETED','UNDER_PROCESS') ";
                     
@@ -365,6 +366,7 @@ namespace DAL
                         tblFilename = null;
                         return;
                     }
+                    ltblDirectFirmData = ltblDirectFirmData.DefaultView.ToTable(true, "customerid");
                     ltblDirectFirmData.PrimaryKey = new DataColumn[1] { ltblDirectFirmData.Columns["customerid"] };
                     string lcDestFile;
 
@@ -455,7 +457,7 @@ namespace DAL
                     {
                         if (Regex.Match(ex.StackTrace, @":line").Index > 0)
                         {
-                            lnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                            int.TryParse(Regex.Match(ex.StackTrace, @":line\s*(\d+)").Groups[1].Value, out lnlinenumber);
                         }
                     }
 

@@ -80,7 +80,7 @@ namespace DAL
                     if (llCreate == false) { tblFilename = null; return; }
                 }
                 string lcFilepath = lcFilename + "\\" + tcDirectdepositfile;
-                strsqlcmd = "SELECT Bank_aM AS CLIENT_BANK_NAME,acct_no AS BANK_ACCT_NO,Ifsc_code AS BANK_IFSC_CODE,@ AS TOKENNUMBER ,@ AS CHEQUENUMBER ,@ AS CLIENT_CODE ";
+                strsqlcmd = "SELECT Bank_aM AS CLIENT_BANK_NAME,acct_no AS BANK_ACCT_NO,Ifsc_code AS BANK_IFSC_CODE,'' AS TOKENNUMBER ,'' AS CHEQUENUMBER ,'' AS CLIENT_CODE ";
                 strsqlcmd += "FROM MSAJAG.client_cm_swt WHERE NOT_RELATION_TYPE = 0";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(strsqlcmd, loLdcommon.gcConn);                    
@@ -134,7 +134,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        line = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf(":line", 0) + 6)));
+                        line = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
 
                     }
                 }

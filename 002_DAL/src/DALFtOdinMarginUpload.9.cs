@@ -189,12 +189,12 @@ left outer JOIN
 case when nvl(cls.custodian_code,'0') = '0' then case when nvl(cds.custodian_code,'0') = '0' then css.custodian_id else cds.custodian_id end else  cls.custodian_id end as cust_id,
 bo_acct_id,BO_ACCT_CD,BO_CD2 from 
 ( select bo_acct_id,BO_ACCT_CD,BO_CD2,
-(Case when bo_acct_catg = '2' then (select custodian_code || '' where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd=ICA. bo_cd2))    
- when bo_acct_catg = '2' Then (select custodian_code || '' where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd IN ('CDSL','NSDL')))    
+(Case when bo_acct_catg = '2' then (select custodian_code || '' from cust_auth_mstr where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd=ICA. bo_cd2))    
+ when bo_acct_catg = '2' Then (select custodian_code || '' from cust_auth_mstr where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd IN ('CDSL','NSDL')))    
  when bo_acct_catg = '5' Then (select custodian_code || '' from cust_auth_mstr where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp ))
  end) as custodian_code ,
-(Case when bo_acct_catg = '2' then (select custodian_id || '' where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd=ICA. bo_cd2))    
- when bo_acct_catg = '2' Then (select custodian_id || '' where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd IN ('CDSL','NSDL')))    
+(Case when bo_acct_catg = '2' then (select custodian_id || '' from cust_auth_mstr where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd=ICA. bo_cd2))    
+ when bo_acct_catg = '2' Then (select custodian_id || '' from cust_auth_mstr where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp and dpm_excsm_id_cd IN ('CDSL','NSDL')))    
  when bo_acct_catg = '5' Then (select custodian_id || '' from cust_auth_mstr where cust_auth_id = ( select custodian_id from dpm_dp_mstr where dpm_id=ICA.default_dp ))
  end) as custodian_id
  ,bo_firm_id from idx_client_address_detl ICA 

@@ -218,7 +218,7 @@ namespace DAL
                 {
                     if (Regex.Match(loException.StackTrace, @":line \d+").Index > 0)
                     {
-                        LineNumber = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line", 0) + 6));
+                        LineNumber = Convert.ToInt32(Regex.Match(loException.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 

@@ -171,7 +171,7 @@ namespace DAL
                 dBCommand = dbInstance.GetStoredProcCommand("LOC_QUICK_XMLTOGTT");
                 dbInstance.AddInParameter(dBCommand, "PCFILENAME", DbType.String, fileName);
                 dbInstance.AddInParameter(dBCommand, "PCPATH", DbType.String, tcOutputlocation.DirPath);
-                dbInstance.AddInParameter(dBCommand, "PCFIRMNO", DbType.String,"01001");
+                dbInstance.AddInParameter(dBCommand, "PCFIRMNO", DbType.String, CurrUserObj.FirmNumber);
                 dbInstance.AddInParameter(dBCommand, "PCFIRMNO_NOT_USED", DbType.String, CurrUserObj.FirmNumber);
                 int RowsEffected = dbInstance.ExecuteNonQuery(dBCommand);
                 lcMessage = "SUCCESS";

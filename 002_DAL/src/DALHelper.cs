@@ -2,6 +2,7 @@ using System;
 using System.Data.Common;
 using System.Text;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using System.Web;
@@ -179,7 +180,7 @@ namespace DAL
                     if ( (dr != null) && (dr.Rows.Count > 0))
                     {
                         string[] tcColumnNames = dr.GetColumnNames();
-                        for (int cs = 0; cs < dr.Columns.Count - 1; cs++)
+                        for (int cs = 0; cs < dr.Columns.Count; cs++)
                         {
                             DataColumn column = dr.Columns[cs];
 
@@ -305,7 +306,7 @@ namespace DAL
         public static DataTable RemoveSpaceFromColumnName(this DataTable vDataTable)
         {
             string[] tcColumnNames = vDataTable.GetColumnNames();
-            for (int cs = 0; cs < vDataTable.Columns.Count - 1; cs++)
+            for (int cs = 0; cs < vDataTable.Columns.Count; cs++)
             {
                 DataColumn column = vDataTable.Columns[cs];
 
@@ -335,7 +336,7 @@ namespace DAL
             // Single quotes are doubled so a value with an apostrophe stays inside the SQL
             // literal. A null type becomes ''.
             mcCmd.AppendFormat("WHERE DOCUMENT_TYPE = '{0}' ", (vFileType ?? String.Empty).Replace("'", "''"));
-            mcCmd.AppendFormat("AND CONVERT(DATE, TRANSACTION_DATE, 103) = '{0}' ", vTransactionDate);
+            mcCmd.AppendFormat("AND CONVERT(DATE, TRANSACTION_DATE, 103) = '{0}' ", vTransactionDate.ToString("yyyyMMdd", CultureInfo.InvariantCulture));
             // The file name is lowercased and quote-escaped before the comparison. A null file
             // name throws NullReferenceException.
             mcCmd.AppendFormat("AND FILE_NAME = '{0}'  ", vFileName.ToLower().Replace("'", "''"));

@@ -815,7 +815,7 @@ namespace DAL
                     qry += " AND job_start_date IS NOT NULL";
                     qry += " AND job_type IS NOT NULL";
                     qry += " AND job_status <> 'DELETED'";
-                    qry = qry + CLogicalAnd + " JOB_STATUS = " + "'SUCCESSFULLY COMPLETED'";
+                    qry = qry + CLogicalAnd + " JOB_STATUS <> " + "'SUCCESSFULLY COMPLETED'";
 
                     bllBase.FileWrite("IEQUATE_JOB_QUERY", qry);
                     cmd = new OracleCommand(qry, oraConn);
@@ -840,6 +840,7 @@ namespace DAL
             {
                 DBConnection.Kill(loginDBConnection);
                 CmdDispose(ref cmd);
+                oraConn.Dispose();
             }
 
         }
@@ -999,6 +1000,7 @@ namespace DAL
                 qry += " WHERE OPTIONS = '" + EscapeSql(param.OptionName) + "'";
 
                 ldCmd.CommandText = qry;
+                ldCmd.Parameters.Clear();
                 int rows = ldCmd.ExecuteNonQuery();
 
                 return COk;
@@ -1012,12 +1014,14 @@ namespace DAL
             {
                 DBConnection.Kill(loginDBConnection);
                 CmdDispose(ref ldCmd);
+                oConnection.Dispose();
             }
 
         }
         public string InsertFinishedJobDetails(Model.IequateFinishJobLog param)
         {
             OracleCommand ldCmd = null;
+            OracleConnection oraConn = null;
             try
             {
                 string lnCon = null;
@@ -1025,7 +1029,7 @@ namespace DAL
                 lnCon = CMDATA_SOURCE + logindetails.DataString + CMUSER_ID + logindetails.UserName + CMPASSWORD + logindetails.Password + CONORAPOOLING;
                 lnCon += "; Connection Lifetime = 1024; Connection Timeout = 1024";
 
-                OracleConnection oraConn = new OracleConnection();
+                oraConn = new OracleConnection();
                 oraConn = new OracleConnection(lnCon);
 
                 if (oraConn.State == System.Data.ConnectionState.Closed)
@@ -1112,6 +1116,8 @@ namespace DAL
             {
                 DBConnection.Kill(loginDBConnection);
                 CmdDispose(ref ldCmd);
+                if (oraConn != null)
+                    oraConn.Dispose();
             }
 
         }

@@ -36,6 +36,19 @@ namespace AldeRia.Tests
             Assert.Equal(2, OracleStandIn.Runs.Count(r => r.CommandText.Contains("CEMAILSMSSENDON = '$'")));
         }
 
+        // The mail details of a job are saved by a statement of their own, with none of the FTP
+        // statement's values still bound to it.
+        [Fact]
+        public void MailDetailsAreSavedWithoutTheFtpValues()
+        {
+            Given.Prepare();
+            ModelIequateScheduler job = new ModelIequateScheduler { JobName = "eodstock", jobtype = "D", OptionName = "STOCKEXPORT", cemailsmssendon = "Yes" };
+
+            Assert.Equal("Valid", new DALIequateScheduler(Given.User()).InsertFTPDetailsForJob(job));
+
+            Assert.Empty(Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("CEMAILSMSSENDON")).Parameters);
+        }
+
         // Scheduling a daily job again clears the day's scheduled or failed runs of that job, for its
         // parameters, daily type and start time, through the screen.
         [Fact]

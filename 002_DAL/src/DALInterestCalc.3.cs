@@ -43,7 +43,7 @@ namespace DAL
                     // The history entry is recorded before the statement runs.
                     new dalLDClassLibrary(currUserObj).OptionHistory("Interest Calculation", lcremarks, lcmoduleid, "", "", "", 0, true, 1);
 
-                    strSQL = "SELECT ID FROM TBLINTRESTCALCRATE WHERE ID = :ID ";
+                    strSQL = "DELETE FROM TBLINTRESTCALCRATE WHERE ID = :ID ";
                     strSQL = strSQL + " AND FIRM_NO = '" + currUserObj.FirmNumber + "'";
                 }
                 else
@@ -75,7 +75,7 @@ namespace DAL
                         strSQL += @" when not matched then insert(FIRM_NO,
                                     FYEAR, FromDate,TODATE,RATE ,CREATEDBY , CREATED_DATE ,Active ,Status )   ";
                         strSQL = strSQL + " values(" + currUserObj.FirmNumber + ", source.FYEAR , source.FromDate, source.TODATE ,source.RATE, ";
-                        strSQL += @" source.CREATEDBY,SYSDATE , 1 , 'ACTIVE')
+                        strSQL += @" source.MODIFIEDBY,SYSDATE , 1 , 'ACTIVE')
                                 ";
                         }
 

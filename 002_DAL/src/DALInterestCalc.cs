@@ -37,6 +37,12 @@ namespace DAL
             string lcmessage = DBConnection.Initconnection(currUserObj, ldobj, "");
         }
 
+        ~DALInterestCalc()
+        {
+            if (ldobj != null)
+                DBConnection.Kill(ldobj);
+        }
+
         /// <summary>
         /// Gets the InerestCalc
         /// </summary>

@@ -66,6 +66,8 @@ namespace DAL
 
         public string SaveManualTransEntry(string tcExchangecode, string tcBooktypecode, int tnSettlement, string tcTradesxmlfile, string tcOperation, DateTime tdTransactiondate, string tcFilepath, string tcBooktype, int tnConvertqty, string tcMembercode, bool tlClienttoclient, string tcClearoperation)
         {
+            try
+            {
             contract.exchangecontract conex = new contract.exchangecontract();
             Boolean lreturn = conex.Tradeupload(myldclasslib, tcExchangecode, tcBooktypecode, tnSettlement, tcTradesxmlfile, tcOperation, tdTransactiondate, tcFilepath, tcBooktype, tnConvertqty, tcMembercode, tlClienttoclient, tcClearoperation);
 
@@ -86,7 +88,11 @@ namespace DAL
             {
                 return "Save process not happen";
             }
-
+            }
+            finally
+            {
+                DBConnection.Kill(myldclasslib);
+            }
         }
 
         public DataSet getCommodity()

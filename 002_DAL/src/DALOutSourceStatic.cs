@@ -116,8 +116,10 @@ namespace DAL
                 if (tcfirmnumber.Trim() != cModLDUsers.FirmNumber.Trim())
                 {
                     var modLDUserss = cModLDUsers;
+                    var lcOrigFirmNumber = modLDUserss.FirmNumber;
                     modLDUserss.FirmNumber = tcfirmnumber;                    
-                    var connResult = DBConnection.Initconnection(modLDUserss, cLDExceptions);
+                    try { var connResult = DBConnection.Initconnection(modLDUserss, cLDExceptions); }
+                    finally { modLDUserss.FirmNumber = lcOrigFirmNumber; }
                 }
                 var sFromDate = tdfromdate.ToString("dd/MM/yyyy");
                 var sToDate = tdtodate.ToString("dd/MM/yyyy");
@@ -193,11 +195,13 @@ namespace DAL
 
 
         /// <summary>
-        /// Runs no SQL of its own, does not switch firms and does not call DBConnection.Kill. It
+        /// Runs no SQL of its own and does not switch firms; it calls DBConnection.Kill when done. It
         /// records the enquiry with the file format and a New marker, then picks a builder.
         /// </summary>
         public DataTable getOutSourceStaticwithnewformat(string tcfirmnumber, DateTime tdfromdate, DateTime tdtodate, int tnDatasessionid, int tncommodity, string tcImportClientList, int tnBounceContract, string FileFormat)
         {
+            try
+            {
             DataTable objDT = new DataTable();
             dalvezo.rel relOutSource = new dalvezo.rel();
             
@@ -223,6 +227,11 @@ namespace DAL
                 throw new Exception(vErr);
 
             return objDT;
+            }
+            finally
+            {
+                DBConnection.Kill(cLDExceptions);
+            }
         }
     }
 }

@@ -39,6 +39,7 @@ namespace DAL
             var objDT = new DataTable();
             var vError = cLDExceptions.gcErrormessage;
             objDT = null;
+            string lcOrigFirmNumber = null;
             try
             {
                 var strBuffer = tdfromdate.ToString("yyyy-MM-dd") + "|" + tdLessdate.ToString("yyyy-MM-dd") + "|" + tcFileformat + "|New";
@@ -50,6 +51,7 @@ namespace DAL
                 if (tcfirmnumber.Trim() != cModLDUsers.FirmNumber.Trim())
                 {
                     var modLDUserss = cModLDUsers;
+                    lcOrigFirmNumber = modLDUserss.FirmNumber;
                     modLDUserss.FirmNumber = tcfirmnumber;
                     var connResult = DBConnection.Initconnection(modLDUserss, cLDExceptions);
                 }
@@ -92,6 +94,8 @@ namespace DAL
             {
                 // Runs after success or failure, before the return below.
                 DBConnection.Kill(cLDExceptions);
+                if (lcOrigFirmNumber != null)
+                    cModLDUsers.FirmNumber = lcOrigFirmNumber;
             }
             return objDT;
 

@@ -115,7 +115,7 @@ namespace DAL
             {
                 // Rows where bencode equals trfbankno sort first. For example, decode gives 1 for
                 // a match and 2 otherwise, so the transfer bank's own DP heads the table.
-                dtDPDetails = ln.getBenmaster(1, 0, "And B.BendpId=''", "","", " decode(b.bencode,s.trfbankno,1,2) ", lcl);
+                dtDPDetails = ln.getBenmaster(1, 0, "And B.BendpId is null", "","", " decode(b.bencode,s.trfbankno,1,2) ", lcl);
             }
             catch (System.Exception ex)
             {

@@ -551,7 +551,7 @@ namespace DAL
                     var NTOKENNUMBER_para_ = lcmda.Parameters.Add(NTOKENNUMBER_);
                     lcmda.Parameters.Add(CSTATUS_);
                     lcmda.Parameters.Add(CCLIENTCODE_);
-                    int row_cnts = lcmda.ExecuteNonQuery();
+                    if (NTOKENNUMBER_lckrst.Count > 0) lcmda.ExecuteNonQuery();
                 }
                 txn.Commit();
             }
@@ -765,10 +765,11 @@ namespace DAL
             valRes = Lc.gcErrormessage;
             // The procedure named by the option must exist. An empty result throws with that name
             // in the message.
-            if (ErrorHelper.HasError(lcErrmsg)) throw new Exception(lcErrmsg);
+            if (ErrorHelper.HasError(lcErrmsg)) { txn.Rollback(); DBConnection.Kill(Lc); throw new Exception(lcErrmsg); }
             else if (dtDetails.Rows.Count == 0)
             {
                 lcErrmsg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346339) + proname + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346418);
+                txn.Rollback(); DBConnection.Kill(Lc);
                 throw new Exception(lcErrmsg);
             }
 
@@ -779,7 +780,7 @@ namespace DAL
             {
                 WebRequestput.Serverfileupload("", Path, tcFilename, Lc);
                 valRes = Lc.gcErrormessage;
-                if (ErrorHelper.HasError(valRes)) throw new Exception(valRes);
+                if (ErrorHelper.HasError(valRes)) { txn.Rollback(); DBConnection.Kill(Lc); throw new Exception(valRes); }
             }
             // The loop runs at most twice: a successful pass returns, the catch continues once for
             // a matching message, and otherwise it throws.

@@ -185,7 +185,7 @@ namespace DAL
                 // row matches, Oracle rejects the insert with a single-row subquery error.
                 lc_Query = lc_Query + ",(SELECT NSETTINGID FROM FINSETTINGS WHERE UPPER(NVALUE) = 'PAYSLIPMODIFY' AND CVALUE = 'Y') ";
                 lc_Query = lc_Query + ",'PaymentRequestFrom' || " +
-                                        "case ( SELECT NSETTINGID FROM FINSETTINGS WHERE UPPER(NVALUE) = 'PAYSLIPMODIFY' AND CVALUE = 'Y') when NULL then 'Account' else 'Payslip' end ";
+                                        "case when ( SELECT NSETTINGID FROM FINSETTINGS WHERE UPPER(NVALUE) = 'PAYSLIPMODIFY' AND CVALUE = 'Y') IS NULL then 'Account' else 'Payslip' end ";
                 lc_Query = lc_Query + ")";
                 cmd.CommandText = lc_Query;
                 cmd.Parameters.Clear();
@@ -540,7 +540,7 @@ namespace DAL
                     cmd1.Parameters.Add(oraPayMode);
                     cmd1.Parameters.Add(Oradistbank);
 
-                    cmd1.ExecuteNonQuery();
+                    if (nPayTokenNo.Count > 0) cmd1.ExecuteNonQuery();
                 }
 
                 pTransaction.Commit();
@@ -977,7 +977,7 @@ namespace DAL
 
                         // Apostrophes in the batch number are doubled because the list goes into
                         // the SQL text.
-                        lcBatch = lcBatch + (string.IsNullOrEmpty(lcBatch) ? gctsinglequote : gctcomma) + gctsinglequote + lcBatchno.Replace("'", "''") + gctsinglequote;
+                        lcBatch = lcBatch + (string.IsNullOrEmpty(lcBatch) ? string.Empty : gctcomma) + gctsinglequote + lcBatchno.Replace("'", "''") + gctsinglequote;
 
                     }
                     if (!string.IsNullOrEmpty(lcBatch))

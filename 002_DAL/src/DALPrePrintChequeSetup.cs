@@ -26,7 +26,6 @@ namespace DAL
             objldclasslibrary = new ldclasslibrary();
             this.currUser = currUser;
             _objDB = DBHelper.GetDatabase(this.currUser);
-            string result = DBConnection.Initconnection(currUser, objldclasslibrary, "");
         }
 
         /// <summary>
@@ -35,6 +34,7 @@ namespace DAL
         /// </summary>
         public string SaveChequeSetup(List<Model.PrePrintChequeSetupSC> lst, List<Model.PrePrintChequeSetupSC> lstBank, List<Model.PrePrintChequeSetupSC> lstBranch, bool isGlobalSetting)
         {
+            string connResult = DBConnection.Initconnection(currUser, objldclasslibrary, "");
             OracleCommand cmd = objldclasslibrary.gcConn.CreateCommand();
 
             List<string> lstBankCode = new List<string>();

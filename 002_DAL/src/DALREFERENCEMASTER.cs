@@ -286,7 +286,7 @@ namespace DAL
                     }
                     else
                     {
-                        vQuery += String.Format(") where firm_number = {0} ", CurrUserObj.FirmNumber);
+                        vQuery += ") where 1>0 ";
                         // The number is quoted and compared against the generated Recordnumber as
                         // text.
                         vQuery += String.Format(" and Recordnumber = '{0}'", vRecordnumber);

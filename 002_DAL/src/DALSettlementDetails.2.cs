@@ -40,7 +40,7 @@ namespace DAL
             "                            EXCH_RATE        = SEG_UD.SEG_UND_ACT_PRICE," +
             "                            OUR_SCRIP_CODE	=	UD_UND_EXCH_CODE," +
             "                            OUR_SCRIP_SYMBOL = UD.UD_UND_ACT_SYMBOL," +
-            "                            OUR_EXPIRYDATE	=	CONVERT(VARCHAR,UND_EXPIRYDATE,103)," +
+            "                            OUR_EXPIRYDATE	=	CONVERT(VARCHAR,UD_EXPIRYDATE,103)," +
             "                            OUR_STRIKEPRICE	=	UD_STRIKEPRICE," +
             "                            OUR_BUYSELLFLAG =  UD_BUYSELLFLAG," +
             "                            OUR_MARKETTYPE  = UD.UD_MARKETTYPE," +

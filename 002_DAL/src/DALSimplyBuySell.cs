@@ -192,6 +192,11 @@ namespace DAL
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcFamilyFilter += " ) ";
+                                    lcFamilyFilter1 += " ) ";
+                                }
                             }
                         }
                         else
@@ -240,6 +245,10 @@ namespace DAL
                                         lcSubFamilyFilter += " ) ";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcSubFamilyFilter += " ) ";
                                 }
                             }
 

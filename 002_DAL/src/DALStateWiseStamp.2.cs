@@ -146,7 +146,7 @@ namespace DAL
                     cmd.Parameters.Add(dnBondJobstampocharges).Value = lstState[i].nBondJobstampocharges;
                     cmd.Parameters.Add(dnBondDeliverystampcharges).Value = lstState[i].nBondDeliverystampcharges;
                     cmd.Parameters.Add(dNBONDJOBSTAMPOCHARGES).Value = lstState[i].nBondJobstampcharges;
-                    cmd.Parameters.Add(dNBONDDELIVERYSTAMPOCHARGES).Value = lstState[i].nBondDeliverystampcharges;
+                    cmd.Parameters.Add(dNBONDDELIVERYSTAMPOCHARGES).Value = lstState[i].nBondDeliverystampocharges;
                     cmd.Parameters.Add(dNDAYMINIMUMAMOUNT).Value = lstState[i].NDAYMINIMUMAMOUNT;
                     cmd.Parameters.Add(dNDAYMAXIMUMAMOUNT).Value = lstState[i].NDAYMAXIMUMAMOUNT;
                     cmd.Parameters.Add(dingstapplicable).Value = lstState[i].ingstapplicable;
@@ -314,6 +314,8 @@ namespace DAL
             string sqlText = string.Empty;
             var logMessage = "State Wise Charges FOR-" + lstDetails[0].cExchcode;
             const int FORMID = 2614;
+            DbConnection conn = null;
+            DbTransaction tran = null;
             try
             {
                 new dalLDClassLibrary(currUserObj).OptionHistory("Save", logMessage, FORMID, "StateWiseStamp");
@@ -323,6 +325,9 @@ namespace DAL
                 sqlText = sqlText + " and s.cstate='" + SqlQuote(lstDetails[0].Cstate) + "'";
                 sqlText = sqlText + " and s.ccashsearchcode='" + SqlQuote(lstDetails[0].Ccashsearchcode) + "'";
                 lsttable = new dalLDClassLibrary(currUserObj).LD_DataTable(sqlText, true);
+                conn = db.CreateConnection();
+                conn.Open();
+                tran = conn.BeginTransaction();
                 // count(*) returns one row even when the count is zero, so this branch always
                 // runs. A delete that matches no row leaves the table unchanged.
                 if (lsttable.Rows.Count > 0)
@@ -333,7 +338,7 @@ namespace DAL
                     sqlText = sqlText + " and s.ccashsearchcode='" + SqlQuote(lstDetails[0].Ccashsearchcode) + "'";
 
                     cmd = db.GetSqlStringCommand(sqlText);
-                    db.ExecuteNonQuery(cmd);
+                    db.ExecuteNonQuery(cmd, tran);
                 }
 
                 sqlText = "insert into slsanscheme (ccompanycode,cexchangecode,cstate,cstampon,njobstampcharges,ndeliverystampcharges,njobstampocharges,";
@@ -352,7 +357,10 @@ namespace DAL
                                         + SqlQuote(lstDetails[0].Ccashsearchcode) + "')";
 
                 cmd = db.GetSqlStringCommand(sqlText);
-                db.ExecuteNonQuery(cmd);
+                db.ExecuteNonQuery(cmd, tran);
+                tran.Commit();
+                tran.Dispose();
+                tran = null;
 
                 errormessage = objld.gcErrormessage;
                 if (ErrorHelper.HasError(errormessage)) { throw new Exception(errormessage); }
@@ -360,6 +368,8 @@ namespace DAL
             }
             finally
             {
+                if (tran != null) { tran.Rollback(); tran.Dispose(); }
+                if (conn != null) { conn.Dispose(); }
                 DBConnection.Kill(objld);
             }
             return errormessage;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Data;
 using System.Linq;
 using BLL;
@@ -39,6 +40,21 @@ namespace AldeRia.Tests
             Assert.Equal("0.003", state.nJobstampcharges);
             Assert.Equal("1", state.ingstapplicable);
             Assert.Equal("NSE", OracleStandIn.Runs.Single(r => r.CommandText == "StateStampduty")["tcExchCode"]);
+        }
+
+        // Saving a state sends each of its four bond rates to the stamp procedure.
+        [Fact]
+        public void SavingAStateSendsEachOfItsBondRates()
+        {
+            Given.Prepare();
+            StateWiseStampSC state = new StateWiseStampSC { Cstate = "MH", cStateName = "MAHARASHTRA", nBondJobstampcharges = "0.1",
+                nBondJobstampocharges = "0.2", nBondDeliverystampcharges = "0.3", nBondDeliverystampocharges = "0.4" };
+
+            new BLLStateWiseStamp(Given.User()).SetStateWiseStamp(new List<StateWiseStampSC> { state }, "NSE", "");
+
+            OracleRun save = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PR_STATE_WISE_STAMP");
+            foreach (string rate in new[] { "0.1", "0.2", "0.3", "0.4" })
+                Assert.Contains(save.Parameters, p => rate.Equals(p.Value));
         }
     }
 }

@@ -139,9 +139,9 @@ namespace DAL
           cmdz.Parameters.Add(paraNMaximumamount).Value = lstState[i].nMaximumamount;
           cmdz.Parameters.Add(paraNagrijobStampCharges).Value = lstState[i].nAgriJobstampcharges;
           cmdz.Parameters.Add(paraFyear).Value = currUserObj.FinancialYear;
-          cmdz.Parameters.Add(paraNbondjobStampCharges).Value = lstState[i].nBondJobstampocharges;
+          cmdz.Parameters.Add(paraNbondjobStampCharges).Value = lstState[i].nBondJobstampcharges;
           cmdz.Parameters.Add(paraNbonddeliveryStampCharges).Value = lstState[i].nBondDeliverystampcharges;
-          cmdz.Parameters.Add(paraNbondjobStampOCharges).Value = lstState[i].nBondJobstampcharges;
+          cmdz.Parameters.Add(paraNbondjobStampOCharges).Value = lstState[i].nBondJobstampocharges;
           cmdz.Parameters.Add(paraNbonddeliveryStampOCharges).Value = lstState[i].nBondDeliverystampocharges;
           cmdz.Parameters.Add(paraNdayminimumAmount).Value = lstState[i].NDAYMINIMUMAMOUNT;
           cmdz.Parameters.Add(paraNdaymaximumAmount).Value = lstState[i].NDAYMAXIMUMAMOUNT;

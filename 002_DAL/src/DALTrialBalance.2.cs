@@ -591,7 +591,7 @@ namespace DAL
                 }
                 // Each row is judged on the previous row's Balance, not its own. So the order the
                 // rows arrive in decides which rows are flagged.
-                if (Convert.ToString(dt.Rows[i]["LocalControlBalColumn"]) == "Dr" && Convert.ToDouble(dt.Rows[i - 1]["Balance"]) > 0)
+                if (i > 0 && Convert.ToString(dt.Rows[i]["LocalControlBalColumn"]) == "Dr" && Convert.ToDouble(dt.Rows[i - 1]["Balance"]) > 0)
                 {
                     dt.Rows[i]["Balancetype"] = true;
                 }

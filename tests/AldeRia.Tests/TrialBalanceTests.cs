@@ -55,5 +55,19 @@ namespace AldeRia.Tests
             Assert.Equal(40m, lines[1].CRAMOUNT);
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText == "getFinancialsummary");
         }
+
+        // A group summary whose first line is a Dr control line comes back whole.
+        [Fact]
+        public void GroupSummaryStartingWithADrControlLineComesBack()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getFinGroupsummary", Given.Table(new[] { "dpc", "CODE", "LocalControlBalColumn", "Balance" },
+                new object[] { "A", "G001", "Dr", 100m }, new object[] { "B", "G002", "Cr", 40m }));
+
+            clsZipFile zip = new BLLTrialBalance(Given.User()).getFinancialsummary(new DateTime(2026, 4, 1), new DateTime(2026, 12, 14), 0,
+                1, 0, "", "TB", "", "", 0, 0, "", 1, "", "", 1, "", 1, "", "ALDERIA", "N", "", "Selectall", 0, 0, "", 0, 1, 0);
+
+            Assert.Equal(new[] { "G001", "G002" }, Given.Unpack<getFinancialSummary>(zip, 0).ConvertAll(l => l.CODE));
+        }
     }
 }

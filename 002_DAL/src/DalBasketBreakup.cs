@@ -168,7 +168,7 @@ namespace DAL
 
                 gcDataBase.AddInParameter(lcDbCmd, "@tcfirmno", DbType.String, lcCurrUserObj.FirmNumber);
                 gcDataBase.AddInParameter(lcDbCmd, "@tcyear", DbType.String, lcCurrUserObj.FinancialYear);
-                gcDataBase.AddInParameter(lcDbCmd, "@tcyear", DbType.String, strExchange);
+                gcDataBase.AddInParameter(lcDbCmd, "@tc_exchcode", DbType.String, strExchange);
                 gcDataBase.AddInParameter(lcDbCmd, "@tc_booktype", DbType.String, tcBookType);
                 gcDataBase.AddInParameter(lcDbCmd, "@tc_series", DbType.String, tcBooktypeCode);
                 gcDataBase.AddInParameter(lcDbCmd, "@tn_settno", DbType.Decimal, tcSettlement);

@@ -130,6 +130,8 @@ namespace DAL
             List<string> lcScripcode = new List<string>();
             List<double> lnIssuesize = new List<double>();
 
+            try
+            {
             // Remarks are rewritten on the caller's list: matched rows end with an empty remark,
             // and unmatched rows with a message naming the code.
             List<Model.ScripIssueSizeSC> lstScripissueSize =
@@ -217,6 +219,7 @@ namespace DAL
                     otran.Rollback();
                 }
             }
+            }
             finally
             {
                 DBConnection.Kill(lib);
@@ -225,8 +228,8 @@ namespace DAL
         }
 
         /// <summary>
-        /// Same flow as CompanyIssueDetails, but rows are matched by symbol and updated by the
-        /// symbol column, with no padding of codes.
+        /// Same flow as CompanyIssueDetails, but rows are matched by symbol and scrip code and
+        /// updated by the stored scrip code, with no padding of codes.
         /// </summary>
         public string CompanyIssueDetailsforNSE(List<Model.ScripIssueSizeSC> lstScripissueDet, string tcExchangecode,
             string tcMainfilename, long lnFilesize)
@@ -243,6 +246,8 @@ namespace DAL
             List<string> lcScripcode = new List<string>();
             List<double> lnIssuesize = new List<double>();
 
+            try
+            {
             List<Model.ScripIssueSizeSC> lstScripissueSize =
               CheckSymbol(lstScripissueDet, tcExchangecode);
             foreach (var _lstScripissueSize in lstScripissueSize)
@@ -251,8 +256,8 @@ namespace DAL
                 if (_lstScripissueSize.CRemark == "SUCCESS")
                 {
                     lnsuccesscount++;
-                    // Holds the stored scrip code set by CheckSymbol, yet it is bound against the
-                    // symbol column in the update below.
+                    // Holds the stored scrip code set by CheckSymbol, which is bound against the
+                    // scrip_cd column in the update below.
                     lcScripcode.Add(Convert.ToString(_lstScripissueSize.CScripCode));
                     lnIssuesize.Add(_lstScripissueSize.NCapital);
                     _lstScripissueSize.CRemark = "";
@@ -279,7 +284,7 @@ namespace DAL
 
                     ocmd.CommandText = "update issue_size set i_issue_size=:i_issue_size " +
                      " where firm_number=:firm_number" +
-                     " and symbol=:lcScripcode ";
+                     " and scrip_cd=:lcScripcode ";
                     ocmd.CommandType = CommandType.Text;
                     ocmd.BindByName = true;
                     ocmd.ArrayBindCount = Convert.ToInt32(lnIssuesize.Count);
@@ -315,6 +320,7 @@ namespace DAL
                 {
                     otran.Rollback();
                 }
+            }
             }
 
             finally
@@ -665,6 +671,13 @@ namespace DAL
             filename = "C6Trans.sql";
             ftpservertransfer.WebRequestput.Serverfileupload("", Path + "\\outbound\\" + filename, filename, lib);
 
+            // This throw happens before any connection is opened.
+            gcErrormessage = lib.gcErrormessage;
+            if (ErrorHelper.HasError(gcErrormessage))
+            {
+                throw new Exception(gcErrormessage);
+            }
+
 
 
             string lcmessage = String.Empty;
@@ -687,14 +700,6 @@ namespace DAL
 
             OracleCommand cmd = new OracleCommand();
             cmd.Connection = conn2;
-
-            // This throw happens outside the try, so the two open connections are not closed on
-            // this path.
-            gcErrormessage = lib.gcErrormessage;
-            if (ErrorHelper.HasError(gcErrormessage))
-            {
-                throw new Exception(gcErrormessage);
-            }
 
             try
             {

@@ -35,6 +35,7 @@ namespace DAL
             UploadFile file;
 
             int EPComit = 0;
+            OracleConnection conn = null;
 
             try
             {
@@ -46,7 +47,6 @@ namespace DAL
 
                 strconn += ";Connection Timeout=600";
 
-                OracleConnection conn;
 
 
                 conn = new OracleConnection();
@@ -140,9 +140,9 @@ namespace DAL
                     }
 
                     sSqlCommand = "";
-                    // Only the LAYOUT blob of the row matched by user, report and layout name is
-                    // replaced. The layout name itself is never changed here.
-                    sSqlCommand += " Update LayOut Set LAYOUT = :LAYOUT ";
+                    // Only the LAYOUT blob and default flag of the row matched by user, report and
+                    // layout name are replaced. The layout name itself is never changed here.
+                    sSqlCommand += " Update LayOut Set LAYOUT = :LAYOUT, LC_DEFAULT = :LC_DEFAULT ";
                     sSqlCommand += " where (USER_ID = :USER_ID) and (REP_ID = :REP_ID) and (LAYOUT_NAME = :LAYOUT_NAME)";
 
                     cmd = new OracleCommand(sSqlCommand, conn);
@@ -178,6 +178,13 @@ namespace DAL
                 // All failures, including connection errors, come back as text, so callers must
                 // check the returned string rather than catch exceptions.
                 sErrormsg = " There are some errors whilst saving customised layout."+ Environment.NewLine + e.Message;
+            }
+            finally
+            {
+                if (conn != null)
+                {
+                    conn.Dispose();
+                }
             }
 
             return sErrormsg;

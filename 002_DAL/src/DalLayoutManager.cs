@@ -45,6 +45,7 @@ namespace DAL
             string cSQLString = string.Empty;
             UploadFile objUploadFile = null;
             int responseData = 0;
+            OracleConnection cn = null;
             try
             {
                 String cDSN = null;
@@ -52,7 +53,7 @@ namespace DAL
                 // With pooling off, every Open creates a new physical session instead of reusing
                 // one.
                 cDSN = cDSN + "Pooling=false;";
-                OracleConnection cn = new OracleConnection();
+                cn = new OracleConnection();
 
                 cn = new OracleConnection(cDSN);
 
@@ -64,10 +65,10 @@ namespace DAL
                 // Status is compared case-sensitively, and any other value runs no statement.
                 if (layout.Status == "ADD")
                 {
-                    // When the layout being saved carries "N", every layout of this company and
+                    // When the layout being saved carries "Y", every layout of this company and
                     // report code is first set to 'N'. The statement that follows then writes this
                     // row's own flag from LCDefault.
-                    if (layout.LCDefault == "N")
+                    if (layout.LCDefault == "Y")
                     {
                         cSQLString = "";
                         cSQLString += "update LAYOUT_MANAGER set LAYOUT_SET_AS_DEFAULT=";
@@ -138,7 +139,7 @@ namespace DAL
                 }
                 else if (layout.Status == "EDIT")
                 {
-                    if (layout.LCDefault == "N")
+                    if (layout.LCDefault == "Y")
                     {
                         cSQLString = "";
                         cSQLString += "update LAYOUT_MANAGER set LAYOUT_SET_AS_DEFAULT=";
@@ -228,6 +229,13 @@ namespace DAL
             catch (Exception e)
             {
                 strMsg = "An error occurred : " + System.Environment.NewLine + e.Message;
+            }
+            finally
+            {
+                if (cn != null)
+                {
+                    cn.Dispose();
+                }
             }
             return strMsg;
         }

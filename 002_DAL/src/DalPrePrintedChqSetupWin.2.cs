@@ -71,6 +71,8 @@ namespace DAL
             string lcSql = string.Empty;
 
             Oracle.ManagedDataAccess.Client.OracleTransaction sTrans = null;
+            DbConnection dbConn = null;
+            DbTransaction dbTrans = null;
 
             try
             {
@@ -81,22 +83,28 @@ namespace DAL
                 lObj.OptionHistory("ept.aspx", "412E2D232F001F61151E8C0D34414A652F5E2F780E40", 2494, "0", "", "", 0, true, 1);
 
 
+                dbConn = mDataBase.CreateConnection();
+                dbConn.Open();
+
                 // Global mode copies the single layout in lst to every bank in lstBank, and only
                 // the bank code comes from the list item. An empty list runs no statement and the
                 // method returns null, not "Y".
                 if (ChkGlobalCheck == true)
                 {
-                    // Each delete and insert runs as its own statement. An exception ends the
-                    // loop, so banks already handled keep the new layout and the rest keep their
-                    // old one.
+                    // Each bank's delete and insert run in a transaction of their own. An exception
+                    // rolls back that bank and ends the loop, so banks already handled keep the new
+                    // layout and the rest keep their old one.
                     foreach (var lstBk in lstBank)
                     {
-                        // Removes every row for this bank code, whatever its branch, so after the
+                        // Removes every row for this bank code in this company and firm, whatever
+                        // its branch, so after the
                         // insert below the bank has only that one row. Saving again replaces the
                         // layout instead of adding a second row.
+                        dbTrans = dbConn.BeginTransaction();
                         strSql = "Delete from LD_PREPRINTEDCHEQUESETUP WHERE CBankCode = '" + SqlText(lstBk.cBankCode.Trim()) + "'";
+                        strSql = strSql + " AND NCOMPID = " + mDbConnDAL.gcCompID + " AND NFIRMNO = '" + _currentUser.FirmNumber + "'";
                         dbCmd = mDataBase.GetSqlStringCommand(strSql);
-                        mDataBase.ExecuteNonQuery(dbCmd);
+                        mDataBase.ExecuteNonQuery(dbCmd, dbTrans);
 
                         strSql = "INSERT INTO LD_PREPRINTEDCHEQUESETUP( NCOMPID, NFIRMNO, CBANKCODE, BRANCHCODE, CHEQUEHEIGHT";
                         strSql = strSql + ", CHEQUEWIDTH, CHEQUE_DTXPOSITION, CHEQUE_DTYPOSITION, CHEQUE_PAYEEXPOSITION, CHEQUE_PAYEEYPOSITION ";
@@ -124,7 +132,9 @@ namespace DAL
                         strSql = strSql + ", sysdate)";
 
                         dbCmd = mDataBase.GetSqlStringCommand(strSql);
-                        int intCnt = mDataBase.ExecuteNonQuery(dbCmd);
+                        int intCnt = mDataBase.ExecuteNonQuery(dbCmd, dbTrans);
+                        dbTrans.Commit();
+                        dbTrans = null;
                         // This is set on every pass, but it only holds once the loop finishes,
                         // because a later failure replaces it with the exception message in the
                         // catch.
@@ -135,10 +145,12 @@ namespace DAL
                 {
                     // Single-bank mode uses lst's own bank code for both the delete and the
                     // insert.
+                    dbTrans = dbConn.BeginTransaction();
                     strSql = "Delete from LD_PREPRINTEDCHEQUESETUP WHERE CBankCode = '" + SqlText(lst.cBankCode.Trim()) + "'";
+                    strSql = strSql + " AND NCOMPID = " + mDbConnDAL.gcCompID + " AND NFIRMNO = '" + _currentUser.FirmNumber + "'";
                     dbCmd = mDataBase.GetSqlStringCommand(strSql);
 
-                    int intCnt = mDataBase.ExecuteNonQuery(dbCmd);
+                    int intCnt = mDataBase.ExecuteNonQuery(dbCmd, dbTrans);
 
                     strSql = "INSERT INTO LD_PREPRINTEDCHEQUESETUP( NCOMPID, NFIRMNO, CBANKCODE, BRANCHCODE, CHEQUEHEIGHT";
                     strSql = strSql + ", CHEQUEWIDTH, CHEQUE_DTXPOSITION, CHEQUE_DTYPOSITION, CHEQUE_PAYEEXPOSITION, CHEQUE_PAYEEYPOSITION ";
@@ -159,7 +171,9 @@ namespace DAL
                     strSql = strSql + ", sysdate)";
 
                     dbCmd = mDataBase.GetSqlStringCommand(strSql);
-                    int intCnt1 = mDataBase.ExecuteNonQuery(dbCmd);
+                    int intCnt1 = mDataBase.ExecuteNonQuery(dbCmd, dbTrans);
+                    dbTrans.Commit();
+                    dbTrans = null;
 
                     strRetVal = "Y";
 
@@ -171,11 +185,17 @@ namespace DAL
                 // can tell success apart only by the value "Y". A null bank code fails at Trim and
                 // is reported this way.
                 strRetVal = ex.Message.ToString();
+                if (dbTrans != null)
+                {
+                    try { dbTrans.Rollback(); } catch (Exception) { }
+                }
             }
             finally
             {
                 if (dbCmd != null)
                     dbCmd.Dispose();
+                if (dbConn != null)
+                    dbConn.Dispose();
             }
 
             return strRetVal;

@@ -47,7 +47,9 @@ namespace DAL
                 {
                     foreach (PrePrintedChqWinSC item in lstBank)
                     {
-                        lssql2 = "DELETE  FROM NCHQSETUP WHERE CBANKCODE ='" + item.cBankCode.Trim() + "'";
+                        using (TransactionScope scope = new TransactionScope())
+                        {
+                        lssql2 = "DELETE  FROM NCHQSETUP WHERE CBANKCODE ='" + item.cBankCode.Trim().Replace("'", "''") + "'";
                         cmd = db.GetSqlStringCommand(lssql2);
                         int ret = db.ExecuteNonQuery(cmd);
 
@@ -55,19 +57,23 @@ namespace DAL
                         lssql2 = lssql2 + "(DT,FIRMNUMBER,CBANKCODE,CBRANCHCODE,CHQSIZEFORM,CHQSIZEWIDTH,CDATEXPOS,CDATEYPOS,CPAYEEXPOS,CPAYEEYPOS,";
                         lssql2 = lssql2 + " CAMOUNTXPOS,CAMOUNTYPOS,CAMOUNTWXPOS,CAMOUNTWYPOS,CAMOUNTWXPOS2,CAMOUNTWYPOS2,";
                         lssql2 = lssql2 + " CBEARERXPOS,CBEARERYPOS,CAPXPOS,CAPYPOS,CAPPRINT,CBEARERPRINT)";
-                        lssql2 = lssql2 + " VALUES(SYSDATE,'" + gobjUserdata.FirmNumber + "','" + item.cBankCode.Trim() + "','" + lst.BRANCHCODE + "'," + lst.cChequeHeight + "," + lst.cChequeWidth + ",";
+                        lssql2 = lssql2 + " VALUES(SYSDATE,'" + gobjUserdata.FirmNumber + "','" + item.cBankCode.Trim().Replace("'", "''") + "','" + SqlLiteral(lst.BRANCHCODE) + "'," + lst.cChequeHeight + "," + lst.cChequeWidth + ",";
                         lssql2 += " " + lst.cChequeDtXPosition + "," + lst.cChequeDtYPosition + "," + lst.cChequePayeeXPosition + "," + lst.cChequePayeeYPosition + ",";
                         lssql2 += " " + lst.cChequeAmtXPosition + "," + lst.cChequeAmtYPosition + "," + lst.cChequeAmtinWordXPosition + "," + lst.cChequeAmtinWordYPosition + ",";
                         lssql2 += " " + lst.cChequeAmtinWordXPosition1 + "," + lst.cChequeAmtinWordYPosition1 + "," + lst.cChequeBearerXPosition + "," + lst.cChequeBearerYPosition + ",";
                         lssql2 += " " + lst.cAccountPayableXPosition + "," + lst.cAccountPayableYPosition + ",'" + (lst.cAccountPayablePrint == "Y" ? "Y" : " ") + "','" + (lst.cChequeBearerPrint == "Y" ? "Y" : " ") + "')";
                         cmd = db.GetSqlStringCommand(lssql2);
                         db.ExecuteNonQuery(cmd);
+                        scope.Complete();
+                        }
                         result = "Setting Updated Successfully.";
                     }
                 }
                 else
                 {
-                    lssql2 = "DELETE  FROM NCHQSETUP WHERE CBANKCODE ='" + lst.cBankCode.Trim() + "'";
+                    using (TransactionScope scope = new TransactionScope())
+                    {
+                    lssql2 = "DELETE  FROM NCHQSETUP WHERE CBANKCODE ='" + lst.cBankCode.Trim().Replace("'", "''") + "'";
                     cmd = db.GetSqlStringCommand(lssql2);
                     db.ExecuteNonQuery(cmd);
 
@@ -75,13 +81,15 @@ namespace DAL
                     lssql2 = lssql2 + "(DT,FIRMNUMBER,CBANKCODE,CBRANCHCODE,CHQSIZEFORM,CHQSIZEWIDTH,CDATEXPOS,CDATEYPOS,CPAYEEXPOS,CPAYEEYPOS,";
                     lssql2 = lssql2 + " CAMOUNTXPOS,CAMOUNTYPOS,CAMOUNTWXPOS,CAMOUNTWYPOS,CAMOUNTWXPOS2,CAMOUNTWYPOS2,";
                     lssql2 = lssql2 + " CBEARERXPOS,CBEARERYPOS,CAPXPOS,CAPYPOS,CAPPRINT,CBEARERPRINT)";
-                    lssql2 = lssql2 + " VALUES(SYSDATE,'" + gobjUserdata.FirmNumber + "','" + lst.cBankCode.Trim() + "','" + lst.BRANCHCODE + "'," + lst.cChequeHeight + "," + lst.cChequeWidth + ",";
+                    lssql2 = lssql2 + " VALUES(SYSDATE,'" + gobjUserdata.FirmNumber + "','" + lst.cBankCode.Trim().Replace("'", "''") + "','" + SqlLiteral(lst.BRANCHCODE) + "'," + lst.cChequeHeight + "," + lst.cChequeWidth + ",";
                     lssql2 += " " + lst.cChequeDtXPosition + "," + lst.cChequeDtYPosition + "," + lst.cChequePayeeXPosition + "," + lst.cChequePayeeYPosition + ",";
                     lssql2 += " " + lst.cChequeAmtXPosition + "," + lst.cChequeAmtYPosition + "," + lst.cChequeAmtinWordXPosition + "," + lst.cChequeAmtinWordYPosition + ",";
                     lssql2 += " " + lst.cChequeAmtinWordXPosition1 + "," + lst.cChequeAmtinWordYPosition1 + "," + lst.cChequeBearerXPosition + "," + lst.cChequeBearerYPosition + ",";
                     lssql2 += " " + lst.cAccountPayableXPosition + "," + lst.cAccountPayableYPosition + ",'" + (lst.cAccountPayablePrint == "Y" ? "Y" : " ") + "','" + (lst.cChequeBearerPrint == "Y" ? "Y" : " ") + "')";
                     cmd = db.GetSqlStringCommand(lssql2);
                     db.ExecuteNonQuery(cmd);
+                    scope.Complete();
+                    }
                     result = "Setting Updated Successfully.";
                 }
             }
@@ -99,6 +107,10 @@ namespace DAL
         {
             Double result;
             return Double.TryParse(val, NumberStyle, System.Globalization.CultureInfo.CurrentCulture, out result);
+        }
+        private static string SqlLiteral(object value)
+        {
+            return Convert.ToString(value).Replace("'", "''");
         }
         public DataTable getChequeSetup(string tcBankCode,string tcBranchCode)
         {
@@ -141,7 +153,7 @@ namespace DAL
                 lssqlcommand = lssqlcommand + "CAPPRINT,";
                 lssqlcommand = lssqlcommand + "CBEARERPRINT";
                 lssqlcommand = lssqlcommand + " FROM NCHQSETUP";
-                lssqlcommand = lssqlcommand + " WHERE CBANKCODE='" + tcBankCode + "'";
+                lssqlcommand = lssqlcommand + " WHERE CBANKCODE='" + SqlLiteral(tcBankCode) + "'";
                 cmd = db.GetSqlStringCommand(lssqlcommand);
 
                 lods = db.ExecuteDataSet(cmd);
@@ -231,7 +243,7 @@ namespace DAL
                         + "CALLOWSERIESACROSSBRANCH,"
                         + "CCONTRACTPRINTOUT"
                         + " FROM NBRANCHOPERATOR WHERE FIRMNUMBER='" + gobjUserdata.FirmNumber + "'"
-                        + " AND COPERATOR='" + tcOperator + "'";
+                        + " AND COPERATOR='" + SqlLiteral(tcOperator) + "'";
 
                 ret = gobjaldeRiasL.Ld_Datatable(lssqlcommand);
                 vlsErrorMessage = gobjaldeRiasL.gcErrormessage;
@@ -267,7 +279,7 @@ namespace DAL
                                 lsSqlCmd = string.Empty
                                         + " MERGE INTO NBRANCHOPERATOR A"
                                         + " USING DUAL ON (A.FIRMNUMBER='" + gobjUserdata.FirmNumber + "'"
-                                        + " AND A.COPERATOR='" + vBranchOperatorProfileParam.COPERATOR.PadRight(30, ' ') + "')"
+                                        + " AND A.COPERATOR='" + vBranchOperatorProfileParam.COPERATOR.PadRight(30, ' ').Replace("'", "''") + "')"
                                         + " WHEN MATCHED THEN UPDATE SET";
 
 
@@ -283,22 +295,22 @@ namespace DAL
                                         + ",CALLOWBANKDETAILS='" + vBranchOperatorProfileParam.CALLOWBANKDETAILS + "'"
                                         + ",CUCCCOMPULSORY='" + vBranchOperatorProfileParam.CUCCCOMPULSORY + "'"
                                         + ",NUSEFIRSTBENACCOUNT=" + vBranchOperatorProfileParam.NUSEFIRSTBENACCOUNT + ""
-                                        + ",CBENFIRSTEXCHANGE='" + vBranchOperatorProfileParam.CBENFIRSTEXCHANGE + "'"
-                                        + ",CBENDPCODE='" + vBranchOperatorProfileParam.CBENDPCODE + "'"
-                                        + ",CBENDPID='" + vBranchOperatorProfileParam.CBENDPID + "'"
+                                        + ",CBENFIRSTEXCHANGE='" + SqlLiteral(vBranchOperatorProfileParam.CBENFIRSTEXCHANGE) + "'"
+                                        + ",CBENDPCODE='" + SqlLiteral(vBranchOperatorProfileParam.CBENDPCODE) + "'"
+                                        + ",CBENDPID='" + SqlLiteral(vBranchOperatorProfileParam.CBENDPID) + "'"
                                         + ",NUSESECBENACCOUNT=" + vBranchOperatorProfileParam.NUSESECBENACCOUNT + ""
-                                        + ",CBENSECEXCHANGE='" + vBranchOperatorProfileParam.CBENSECEXCHANGE + "'"
-                                        + ",CSECBENDPCODE='" + vBranchOperatorProfileParam.CSECBENDPCODE + "'"
-                                        + ",CSECBENDPID='" + vBranchOperatorProfileParam.CSECBENDPID + "'"
-                                        + ",CEMAILTO='" + vBranchOperatorProfileParam.CEMAILTO + "'"
-                                        + ",CEMAILCC='" + vBranchOperatorProfileParam.CEMAILCC + "'"
-                                        + ",CEMAILBC='" + vBranchOperatorProfileParam.CEMAILBC + "'"
+                                        + ",CBENSECEXCHANGE='" + SqlLiteral(vBranchOperatorProfileParam.CBENSECEXCHANGE) + "'"
+                                        + ",CSECBENDPCODE='" + SqlLiteral(vBranchOperatorProfileParam.CSECBENDPCODE) + "'"
+                                        + ",CSECBENDPID='" + SqlLiteral(vBranchOperatorProfileParam.CSECBENDPID) + "'"
+                                        + ",CEMAILTO='" + SqlLiteral(vBranchOperatorProfileParam.CEMAILTO) + "'"
+                                        + ",CEMAILCC='" + SqlLiteral(vBranchOperatorProfileParam.CEMAILCC) + "'"
+                                        + ",CEMAILBC='" + SqlLiteral(vBranchOperatorProfileParam.CEMAILBC) + "'"
                                         + ",CNEWCLIENTADDED='" + vBranchOperatorProfileParam.CNEWCLIENTADDED + "'"
                                         + ",CCLIENTSLABCHANGE='" + vBranchOperatorProfileParam.CCLIENTSLABCHANGE + "'"
                                         + ",CSAUDARATECHANGE='" + vBranchOperatorProfileParam.CSAUDARATECHANGE + "'"
                                         + ",CCLIENTCODECHANGE='" + vBranchOperatorProfileParam.CCLIENTCODECHANGE + "'"
                                         + ",CDEMATTRANSFERFLAG='" + vBranchOperatorProfileParam.CDEMATTRANSFERFLAG + "'"
-                                        + ",CBENTOCLIENTID='" + vBranchOperatorProfileParam.CBENTOCLIENTID + "'"
+                                        + ",CBENTOCLIENTID='" + SqlLiteral(vBranchOperatorProfileParam.CBENTOCLIENTID) + "'"
                                         + ",CCASHBANKRECEIPTEDIT='" + vBranchOperatorProfileParam.CCASHBANKRECEIPTEDIT + "'"
                                         + ",CCASHBANKRECEIPTDELETE='" + vBranchOperatorProfileParam.CCASHBANKRECEIPTDELETE + "'"
                                         + ",CCASHBANKPAYMENTEDIT='" + vBranchOperatorProfileParam.CCASHBANKPAYMENTEDIT + "'"
@@ -341,7 +353,7 @@ namespace DAL
                                         + " NJOURNALDAYSADD,NJOURNALDAYSEDIT,NJOURNALDAYSDELETE,NCONTRACTDAYPRINT,"
                                         + " CDISALLOWTHIRDPARTYCHEQUE,CCASHBANKRECEIPTCHECKERMAKER,CCASHBANKPAYMENTCHECKERMAKER,CALLOWCLIENTMASTEREXCEL,"
                                         + " CDEMATPAYOUTSTATUSQUO,CALLOWTRAVERSEINCLIENTMASTER,CDEMATDPIDALLOWTOEDIT,CALLOWSERIESACROSSBRANCH,CCONTRACTPRINTOUT)"
-                                        + " VALUES('" + gobjUserdata.FirmNumber + "','" + vBranchOperatorProfileParam.COPERATOR + "','" + vBranchOperatorProfileParam.CMARKCLIENTACTIVE + "','"
+                                        + " VALUES('" + gobjUserdata.FirmNumber + "','" + vBranchOperatorProfileParam.COPERATOR.Replace("'", "''") + "','" + vBranchOperatorProfileParam.CMARKCLIENTACTIVE + "','"
                                         + vBranchOperatorProfileParam.CALLOWCLIENTBROKEDIT + "','"
                                         + vBranchOperatorProfileParam.CALLOWNAMECHANGE + "','"
                                         + vBranchOperatorProfileParam.CALLOWSUBBROKDETAILSCHANGE + "','"
@@ -352,22 +364,22 @@ namespace DAL
                                         + vBranchOperatorProfileParam.CALLOWBANKDETAILS + "','"
                                         + vBranchOperatorProfileParam.CUCCCOMPULSORY + "',"
                                         + vBranchOperatorProfileParam.NUSEFIRSTBENACCOUNT + ",'"
-                                        + vBranchOperatorProfileParam.CBENFIRSTEXCHANGE + "','"
-                                        + vBranchOperatorProfileParam.CBENDPCODE + "','"
-                                        + vBranchOperatorProfileParam.CBENDPID + "',"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CBENFIRSTEXCHANGE) + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CBENDPCODE) + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CBENDPID) + "',"
                                         + vBranchOperatorProfileParam.NUSESECBENACCOUNT + ",'"
-                                        + vBranchOperatorProfileParam.CBENSECEXCHANGE + "','"
-                                        + vBranchOperatorProfileParam.CSECBENDPCODE + "','"
-                                        + vBranchOperatorProfileParam.CSECBENDPID + "','"
-                                        + vBranchOperatorProfileParam.CEMAILTO + "','"
-                                        + vBranchOperatorProfileParam.CEMAILCC + "','"
-                                        + vBranchOperatorProfileParam.CEMAILBC + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CBENSECEXCHANGE) + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CSECBENDPCODE) + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CSECBENDPID) + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CEMAILTO) + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CEMAILCC) + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CEMAILBC) + "','"
                                         + vBranchOperatorProfileParam.CNEWCLIENTADDED + "','"
                                         + vBranchOperatorProfileParam.CCLIENTSLABCHANGE + "','"
                                         + vBranchOperatorProfileParam.CSAUDARATECHANGE + "','"
                                         + vBranchOperatorProfileParam.CCLIENTCODECHANGE + "','"
                                         + vBranchOperatorProfileParam.CDEMATTRANSFERFLAG + "','"
-                                        + vBranchOperatorProfileParam.CBENTOCLIENTID + "','"
+                                        + SqlLiteral(vBranchOperatorProfileParam.CBENTOCLIENTID) + "','"
                                         + vBranchOperatorProfileParam.CCASHBANKRECEIPTEDIT + "','"
                                         + vBranchOperatorProfileParam.CCASHBANKRECEIPTDELETE + "','"
                                         + vBranchOperatorProfileParam.CCASHBANKPAYMENTEDIT + "','"

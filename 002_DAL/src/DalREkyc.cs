@@ -150,7 +150,7 @@ namespace DAL
                 {
                     if (Regex.Match(lex.StackTrace, "line").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(lex.StackTrace.Substring(lex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lex.StackTrace, @"line (\d+)").Groups[1].Value, out lnLineNo);
                     }
                 }
                 _oLdclass.gcErrormessage = "Exception: " + lex.Message + Environment.NewLine + "Error Module Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line No: " + lnLineNo.ToString();
@@ -228,7 +228,7 @@ namespace DAL
                 {
                     if (Regex.Match(lex.StackTrace, "line").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(lex.StackTrace.Substring(lex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lex.StackTrace, @"line (\d+)").Groups[1].Value, out lnLineNo);
                     }
                 }
                 _oLdclass.gcErrormessage = "Exception: " + lex.Message + Environment.NewLine + "Error Module Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line No: " + lnLineNo.ToString();
@@ -284,13 +284,15 @@ namespace DAL
                     string strImgName = string.Empty;
                     foreach (DataRow row in dtdata.Rows)
                     {
+                        if (row["ffiledata"] == DBNull.Value)
+                            continue;
                         string strfilename = Convert.ToString(row["cfilename"]).ToLower();
                         // The name is lower-cased first so that ".PDF" is caught too, giving
                         // exactly one ".pdf" suffix. For example, "Aof.PDF" becomes "aof.pdf" and
                         // "aof" becomes "aof.pdf". Replace removes every occurrence, so
                         // "a.pdf.pdf" also becomes "a.pdf".
                         strfilename = strfilename.Replace(".pdf", "") + ".pdf";
-                        FileStream customerfs = new FileStream(tcFileLocation + @"\" + strfilename, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                        FileStream customerfs = new FileStream(tcFileLocation + @"\" + strfilename, FileMode.Create, FileAccess.ReadWrite);
                         StreamWriter sw = new StreamWriter(customerfs, Encoding.UTF8);
                         // Under the DetailsFull filter every row has non-null ffiledata, so this
                         // cast has a value for that document type.
@@ -378,7 +380,7 @@ namespace DAL
                 {
                     if (Regex.Match(lex.StackTrace, "line").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(lex.StackTrace.Substring(lex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lex.StackTrace, @"line (\d+)").Groups[1].Value, out lnLineNo);
                     }
                 }
                 _oLdclass.gcErrormessage = "Exception: " + lex.Message + Environment.NewLine + "Error Module Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line No: " + lnLineNo.ToString();
@@ -476,12 +478,16 @@ namespace DAL
                 {
                     if (Regex.Match(lex.StackTrace, "line").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(lex.StackTrace.Substring(lex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lex.StackTrace, @"line (\d+)").Groups[1].Value, out lnLineNo);
                     }
                 }
                 _oLdclass.gcErrormessage = "Exception: " + lex.Message + Environment.NewLine + "Error Module Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line No: " + lnLineNo.ToString();
                 _oLdclass.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, lex.StackTrace, _oLdclass.gcErrormessage, _oLdclass.gcFirmnumber, _oLdclass.gcUserid, StrBuilder.ToString());
                 return null;
+            }
+            finally
+            {
+                DBConnection.Kill(_oLdclass);
             }
         }
 
@@ -620,12 +626,16 @@ namespace DAL
                 {
                     if (Regex.Match(lex.StackTrace, "line").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(lex.StackTrace.Substring(lex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lex.StackTrace, @"line (\d+)").Groups[1].Value, out lnLineNo);
                     }
                 }
                 _oLdclass.gcErrormessage = "Exception: " + lex.Message + Environment.NewLine + "Error Module Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line No: " + lnLineNo.ToString();
                 _oLdclass.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, lex.StackTrace, _oLdclass.gcErrormessage, _oLdclass.gcFirmnumber, _oLdclass.gcUserid, StrBuilder.ToString());
                 return null;
+            }
+            finally
+            {
+                DBConnection.Kill(_oLdclass);
             }
         }
         public DataSet getEkycDematDetails(Model.REkycSC _EkycSC)
@@ -659,12 +669,16 @@ namespace DAL
                 {
                     if (Regex.Match(lex.StackTrace, "line").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(lex.StackTrace.Substring(lex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lex.StackTrace, @"line (\d+)").Groups[1].Value, out lnLineNo);
                     }
                 }
                 _oLdclass.gcErrormessage = "Exception: " + lex.Message + Environment.NewLine + "Error Module Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", Line No: " + lnLineNo.ToString();
                 _oLdclass.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, lex.StackTrace, _oLdclass.gcErrormessage, _oLdclass.gcFirmnumber, _oLdclass.gcUserid, StrBuilder.ToString());
                 return null;
+            }
+            finally
+            {
+                DBConnection.Kill(_oLdclass);
             }
         }
 

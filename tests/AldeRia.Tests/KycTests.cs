@@ -53,6 +53,40 @@ namespace AldeRia.Tests
             Assert.True(request.IsReadOnly);
         }
 
+        // A stored PDF replaces an older, longer file of the same name whole.
+        [Fact]
+        public void StoredPdfReplacesAnOlderLongerFileOfItsName()
+        {
+            Given.Prepare();
+            File.WriteAllBytes(bllBase.getDownloadPath("", false) + "aof77.pdf", new byte[] { 9, 9, 9, 9, 9, 9 });
+            DataTable docs = new DataTable();
+            docs.Columns.Add("cfilename");
+            docs.Columns.Add("ffiledata", typeof(byte[]));
+            docs.Rows.Add("AOF77.PDF", new byte[] { 1, 2, 3 });
+            OracleStandIn.Load("from rekyc_rdoc", docs);
+
+            clsZipFile pdf = new EkycService(Given.User()).getEkycpdfDocDetails("C001", 77, "DetailsFull");
+
+            Assert.Equal(new byte[] { 1, 2, 3 }, pdf.ZipStream);
+        }
+
+        // A document row without stored file data writes no file, and the screen gets no
+        // document rather than an error.
+        [Fact]
+        public void DocumentRowWithoutFileDataGivesNoDocument()
+        {
+            Given.Prepare();
+            DataTable docs = new DataTable();
+            docs.Columns.Add("cfilename");
+            docs.Columns.Add("ffiledata", typeof(byte[]));
+            docs.Rows.Add("idfront77", DBNull.Value);
+            OracleStandIn.Load("from rekyc_rdoc", docs);
+
+            clsZipFile doc = new EkycService(Given.User()).getEkycpdfDocDetails("C001", 77, "IDFRONT");
+
+            Assert.Null(doc.ZipStream);
+        }
+
         // Approving a request runs SPARUP_APPROVE with the request's document number and client
         // and hands back the procedure's result as it is.
         [Fact]

@@ -85,6 +85,8 @@ namespace DAL
                 DBHelper.AddCursor(ref dbCommand, "TEAMLEADERMASTERCV");
                 DBHelper.AddCursor(ref dbCommand, "TEAMLEADERMASTERCVP");
                 dsTeamLeaderMasterDNGM = database.ExecuteDataSet(dbCommand);
+                if (dsTeamLeaderMasterDNGM.Tables.Count > 0 && dsTeamLeaderMasterDNGM.Tables[0].Rows.Count > 0)
+                    Count = Convert.ToInt32(dsTeamLeaderMasterDNGM.Tables[0].Rows[0][0]);
 
             }
             finally

@@ -201,7 +201,8 @@ namespace DAL
                 LdDbCommandNew.Parameters.Add(new OracleParameter("p_Settls_Number", OracleDbType.NChar)).Value = objBillDataGenerationEntity.Settlement;
                 LdDbCommandNew.Parameters.Add(new OracleParameter("p_SettlesMismatch", OracleDbType.NChar)).Value = pSettlesMismatch;
 
-                LdDbCommandNew.ExecuteNonQuery();
+                try { LdDbCommandNew.ExecuteNonQuery(); }
+                catch { Mytransaction.Rollback(); throw; }
                 // The commit happens before the end history entry, so a missing "api end" record
                 // does not mean the procedure's work was lost.
                 Mytransaction.Commit();

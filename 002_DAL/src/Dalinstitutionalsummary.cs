@@ -136,6 +136,7 @@ namespace DAL
                 // the breakup procedure has returned. An exception from either call skips the
                 // select below.
                 lOracleCommand.CommandText = "LSERVERDEV.EOD_TRANDATE_PACK.INSERTDATE";
+                lOracleCommand.Parameters.Clear();
                 lOracleCommand.Parameters.Add(lParam1);
                 lOracleCommand.Parameters.Add(lParam2);
                 lOracleCommand.Parameters.Add(lParam3);
@@ -196,6 +197,7 @@ namespace DAL
             catch (Exception Ex)
             {
                 vcLastOperation = "Deltrf " + Ex.Message;
+                throw;
             }
             finally
             {

@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -31,6 +33,24 @@ namespace AldeRia.Tests
             Assert.True(row.IsExitingRecord);
             Assert.Equal(40.0, row.nStkavailable);
             Assert.Equal(25.0, row.nMaxqtyallowed);
+        }
+
+        // A save on the last day, past the cut-off, is refused: the server's date and time are
+        // read and compared with the end date and the cut-off.
+        [Fact]
+        public void SaveOnTheLastDayPastTheCutOffIsRefused()
+        {
+            Given.Prepare();
+            File.WriteAllBytes(bllBase.getDownloadPath() + "poarequest.list", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(new List<modCstdlTrdPOAReq>())));
+            OracleStandIn.Load("TO_CHAR(SYSDATE,'DD/MM/YYYY')", Given.TextTable(new[] { "D" }, new object[] { "14/12/2026" }));
+            OracleStandIn.Load("TO_CHAR(SYSDATE,'HH:MI:SS PM')", Given.TextTable(new[] { "T" }, new object[] { "04:00:00 PM" }));
+            OracleStandIn.Load("TO_CHAR(SYSDATE,'HH24:MI:SS')", Given.TextTable(new[] { "T" }, new object[] { "16:00:00" }));
+            var screen = new global::BLL.DayToDay.Demat_Stock_Transfer.bllCustodialTradesPOARequest(Given.User());
+
+            Exception refused = Assert.ThrowsAny<Exception>(() => screen.setCustodialTradesPOARequest(
+                "poarequest.list", new DateTime(2026, 12, 14), new DateTime(2026, 12, 14), "15:00:00", true));
+
+            Assert.Contains("no longer eligible", refused.Message);
         }
     }
 }

@@ -83,8 +83,9 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
                 TimeSpan cServertime;
                 // A string that TryParse rejects leaves the value at TimeSpan.Zero.
                 TimeSpan.TryParse(GetServerTime(false), out cServertime);
-                TimeSpan cCuttime;
-                TimeSpan.TryParse(cCutOffTime, out cCuttime);
+                // The cut-off comes as 24-hour or 12-hour text ("15:30:00", "03:30 PM"); one
+                // that can't be read, or midnight, sets no limit.
+                TimeSpan cCuttime = DateTime.TryParse(cCutOffTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dCutOff) && dCutOff.TimeOfDay > TimeSpan.Zero ? dCutOff.TimeOfDay : TimeSpan.MaxValue;
                 // A buyback with an end date is blocked only on or after that date and only once
                 // the cut-off time has passed. Every other case is blocked on any day once the
                 // cut-off time has passed.
@@ -94,7 +95,7 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
                     // Formatting and reparsing drops the time of day, so an end date carrying
                     // 14:30 compares as midnight of the same day.
                     DateTime? MergeDate = DateTime.ParseExact(setMaturityDate.ToString("dd/MMM/yyyy"), "dd/MMM/yyyy", new CultureInfo("en-IN"));
-                    DateTime dtsysDate = DateTime.ParseExact(GetServerTime(true), "dd/MMM/yyyy", new CultureInfo("en-IN"));
+                    DateTime dtsysDate = DateTime.ParseExact(GetServerTime(true), "dd/MM/yyyy", CultureInfo.InvariantCulture);
                     if (dtsysDate >= MergeDate && cServertime > cCuttime)
                         throw new Exception(@"Selected company " + cScripfilter + " no longer eligible for POA Processing.  Kindly contact back office team for further processing.");
                 }
@@ -192,13 +193,14 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
             {
                 TimeSpan cServertime;
                 TimeSpan.TryParse(GetServerTime(false), out cServertime);
-                TimeSpan cCuttime;
-                TimeSpan.TryParse(cCutOffTime, out cCuttime);
+                // The cut-off comes as 24-hour or 12-hour text ("15:30:00", "03:30 PM"); one
+                // that can't be read, or midnight, sets no limit.
+                TimeSpan cCuttime = DateTime.TryParse(cCutOffTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dCutOff) && dCutOff.TimeOfDay > TimeSpan.Zero ? dCutOff.TimeOfDay : TimeSpan.MaxValue;
                 if (dEndDate != null)
                 {
                     DateTime setMaturityDate = Convert.ToDateTime(dEndDate);
                     DateTime? MergeDate = DateTime.ParseExact(setMaturityDate.ToString("dd/MMM/yyyy"), "dd/MMM/yyyy", new CultureInfo("en-IN"));
-                    DateTime dtsysDate = DateTime.ParseExact(GetServerTime(true), "dd/MMM/yyyy", new CultureInfo("en-IN"));
+                    DateTime dtsysDate = DateTime.ParseExact(GetServerTime(true), "dd/MM/yyyy", CultureInfo.InvariantCulture);
                     if (dtsysDate >= MergeDate && cServertime > cCuttime)
                         throw new Exception("Selected company no longer eligible for NON POA Processing.  Kindly contact back office team for further processing.");
                 }
@@ -252,10 +254,11 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
                         if (!vOfferForSaleData.IsExitingRecord)
                         {
                             str.Append("MERGE INTO  DPOAMPLEDGE_POADET a USING (SELECT 1 FROM dual) ");
-                            // The NMSTATUS condition holds for every row, so a row with any
-                            // status, including a soft-deleted one, counts as matched.
-                            str.Append(" ON (a.cdpid = :cdpid AND a.cbenefAccno = :cbenefaccno AND a.cscripcode = :cscripcode AND a.cisincode = :cisincode AND DPREFERENCEDATE = :dpreferencedate  AND (a.NMSTATUS IS NULL OR a.NMSTATUS IS NOT NULL))");
-                            str.Append(" WHEN MATCHED THEN UPDATE SET cqtyreq = :nstkpickup, cqtypoaoffered = :nstkpickup, nBidrate = :nbidrate, ccategory = :ccategory, cdefaultexchange = :cdefaultexchange ");
+                            // A row with any status, including a soft-deleted one, counts as
+                            // matched, and its NMSTATUS goes back to the column default. The ON
+                            // clause leaves NMSTATUS out, as Oracle updates no column it names.
+                            str.Append(" ON (a.cdpid = :cdpid AND a.cbenefAccno = :cbenefaccno AND a.cscripcode = :cscripcode AND a.cisincode = :cisincode AND DPREFERENCEDATE = :dpreferencedate)");
+                            str.Append(" WHEN MATCHED THEN UPDATE SET cqtyreq = :nstkpickup, cqtypoaoffered = :nstkpickup, nBidrate = :nbidrate, ccategory = :ccategory, cdefaultexchange = :cdefaultexchange, NMSTATUS = DEFAULT ");
                             str.Append(" WHEN NOT MATCHED THEN INSERT (cDpId, cBenefAccno, cScripcode, cIsincode, DPREFERENCEDATE, cqtyreq,cqtypoaoffered, nBidrate, ccategory, cdefaultexchange) ");
                             str.Append(" VALUES (:cdpid, :cbenefaccno, :cscripcode, :cisincode, :dpreferencedate, :nstkpickup, :nstkpickup, :nbidrate, :ccategory, :cdefaultexchange)");
                         }
@@ -331,7 +334,7 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
                 if (IsDate)
                     str.Append("SELECT TO_CHAR(SYSDATE,'DD/MM/YYYY') FROM DUAL");
                 else
-                    str.Append("SELECT TO_CHAR(SYSDATE,'HH:MI:SS PM') FROM DUAL");
+                    str.Append("SELECT TO_CHAR(SYSDATE,'HH24:MI:SS') FROM DUAL");
 
                 resultList = objLD.Ld_Datatable(str.ToString());
                 strERRStackTrace = objLD.gcErrormessage;

@@ -283,7 +283,7 @@ namespace DAL.DayToDay.General_Deductions
                 // The filters match those in GetIpvDetails, so only rows that GetIpvDetails lists
                 // can be updated.
                 stringBuilder.Append("WHERE   FIRM_NO = :pFirmNumber and CLIENT_CODE = :pClientCode and PRINTFLAG = '*' AND OFF_SOFF = 'OFF' ");
-                stringBuilder.AppendFormat("AND     DATEOFRECEIPT = '{0}'      ", vIpvDetails.dDateofReceipt.ToString("dd/MM/yyyy"));
+                stringBuilder.AppendFormat("AND     DATEOFRECEIPT = TO_DATE('{0}','dd/mm/yyyy')      ", vIpvDetails.dDateofReceipt.ToString("dd/MM/yyyy"));
                 stringBuilder.Append("AND     statusfilter like 'INW%'      ");
                 oDbCommand = LDAdminDB.GetSqlStringCommand(stringBuilder.ToString());
                 // Parameters are added in the order their placeholders appear in the text. Keep

@@ -36,8 +36,7 @@ namespace DAL
             string errmesg = DBConnection.Initconnection(currUser, _Ldclasslibrary, "");
         }
         /// <summary>
-        /// Static, so every instance shares one database; InsertDomicileCountryLookup replaces it
-        /// on each call.
+        /// Static, so every instance shares one database.
         /// </summary>
         public static Database currentDatabase
         {
@@ -94,7 +93,7 @@ namespace DAL
             string strMsg = null;
             try
             {
-                currentDatabase = DBConnection.GetDatabase(_modUser);
+                Database currentDatabase = DBConnection.GetDatabase(_modUser);
                 command = currentDatabase.GetStoredProcCommand("DOMICILEDESCRIPTION.SP_INSERTDOMICILE");
                 currentDatabase.AddInParameter(command, "FIRMNUMBER", DbType.String, FirmNumber);
                 currentDatabase.AddInParameter(command, "FINYEAR", DbType.String, FinYear);
@@ -155,8 +154,7 @@ namespace DAL
             }
             finally
             {
-                // Disposes the command on success and failure alike; the database object itself
-                // stays in the static field.
+                // Disposes the command on success and failure alike.
                 if (command != null) command.Dispose();
             }
             return strMsg;

@@ -27,8 +27,8 @@ namespace DAL
 
         /// <summary>
         /// This is static and shared across all instances in the app domain.
-        /// InsertDomicileCountryLookup reassigns it on every call, so it always holds the database
-        /// of the most recent caller.
+        /// InsertDomicileCountryLookup resolves its database into a local variable and does not
+        /// assign it.
         /// </summary>
         public static Database currentDatabase
         {
@@ -97,9 +97,9 @@ namespace DAL
 
             try
             {
-                // The database is resolved afresh for this user on each insert and stored in the
-                // shared static before use.
-                currentDatabase = DBConnection.GetDatabase(gUsrObj);
+                // The database is resolved afresh for this user on each insert and held in a
+                // local variable for this call only.
+                Database currentDatabase = DBConnection.GetDatabase(gUsrObj);
                 cmd = currentDatabase.GetStoredProcCommand("SP_SBBHDOMICILECOUNTRYLOOKUP");
                 currentDatabase.AddInParameter(cmd, "VC_FIRMNO", DbType.String, FirmNumber);
                 currentDatabase.AddInParameter(cmd, "VC_FINYEAR", DbType.String, FinYear);

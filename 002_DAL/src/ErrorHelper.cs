@@ -52,7 +52,7 @@ namespace DAL
             {
                 if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [\\d-]").Index >0)
                 {
-                    vLine = Convert.ToInt32(ex.StackTrace.Substring( ex.StackTrace.IndexOf("line",0)+6));
+                    int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line (-?\\d+)").Groups[1].Value, out vLine);
                 }
             }
             return "00 " + ex.Message + System.Environment.NewLine + " In ClassMethod :" + MethodName + " Line No : " + vLine;

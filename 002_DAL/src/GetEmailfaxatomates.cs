@@ -61,7 +61,7 @@ namespace DAL
             lcSqlstring += Environment.NewLine;
             lcSqlstring += " LEFT JOIN ATOM ATOM ON c.ATOMID_REUPD=ATOM.ATOMID_REUPD and trim(gemm.group_code)=trim(ATOM.group_code) and trim(gemm.exch_code) = trim(ATOM.exch_code) and trim(gemm.exch_type)=trim(ATOM.exch_type) and trim(gemm.sett_type)=trim(ATOM.sett_type)";
             lcSqlstring += Environment.NewLine;
-            lcSqlstring += " LEFT JOIN (select distinct user_code,user_password from userdl ) i on trim(gemm.cltcode)=trim(i.user_code)";
+            lcSqlstring += " LEFT JOIN (select distinct user_code,user_password,uname,username from userdl ) i on trim(gemm.cltcode)=trim(i.user_code)";
             lcSqlstring += "  LEFT JOIN (SELECT distinct employee_code,employee_name FROM empmst ) hrms ON i.username=hrms.employee_code ";
             lcSqlstring += Environment.NewLine;
             lcSqlstring += " left join  (select SEC_SCAN_EMAILID as emailid,USER_CODE from USER_INFO) book on trim(gemm.cltcode)=trim(book.user_code)";
@@ -72,7 +72,10 @@ namespace DAL
             {
                 lcSqlstring += tcMainstring; 
             }
-            loldclasslibrary.moDataadapter = new OracleDataAdapter(lcSqlstring, loldclasslibrary.gcConn);
+            lcSqlstring += ";" + Environment.NewLine + "END;";
+            OracleDataAdapter loAdapter = new OracleDataAdapter(lcSqlstring, loldclasslibrary.gcConn);
+            loAdapter.SelectCommand.Parameters.Add("tlmain", OracleDbType.RefCursor, ParameterDirection.Output);
+            loldclasslibrary.moDataadapter = loAdapter;
             int lnCount = loldclasslibrary.moDataadapter.Fill(dt1);
             loldclasslibrary.gcErrormessage = "Rows Count:" + dt1.Rows.Count;//Assign Last Error Message here.
             return dt1;

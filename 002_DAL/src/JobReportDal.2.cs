@@ -14,13 +14,14 @@ namespace DAL
 {
     /// <summary>
     /// Every method opens its own Database through DBConnection.GetDatabase against "CentralDB" and
-    /// stores it in the static currentDatabase, so all instances and threads share whichever
-    /// connection the most recent call assigned.
+    /// stores it in the static currentDatabase, which is kept per thread, so each thread sees
+    /// the connection its own most recent call assigned.
     /// </summary>
     public class JobReportDal:DalDispose
     {
 
         [DebuggerBrowsable(DebuggerBrowsableState.Never)]
+        [ThreadStatic]
         private static Database _currentDatabase;
 
         public JobReportDal()
@@ -124,7 +125,7 @@ namespace DAL
 
 
         /// <summary>
-        /// Sends one command text that holds a select, two updates and the commits between them.
+        /// Runs a select, then sends one block that holds two updates and the commits between them.
         /// The second update only touches rows whose basisofan is still null after the first, so an
         /// 'EXCHA' backup value takes precedence over an 'EXCHI' one. MAX makes the second update
         /// pick a single value when several 'EXCHI' rows match.
@@ -140,14 +141,14 @@ namespace DAL
                 // The version is built from substrings 7–10, 4–5 and 1–2 of the getLtd result,
                 // joined in that order. For example, a result shaped like dd/mm/yyyy becomes
                 // yyyymmdd.
-                sb.Append("from dbo.cg_ref_master master, view_countryGroup grp, view_Countrygroup lgrp  where grp.CG_REF_ID = MASTER.CG_REF_ID and master.cg_ref_id = lgrp.CG_REF_ID  and master.EXCH = grp.EXCH and master.EXCH = lgrp.EXCH and lgrp.cg_lgrp_cls = 'FULL_COUNTRY_NAME' and grp.cg_grp_cls = 'PORTFOLIO_COUNTRY' and master.CG_REF_TYPE IN (SELECT delimitedvalues FROM `tbl_config_param` WHERE PARAMNAME = 'POST_CIW_COUNTRY_KEY'  AND FIRMNUMBER=:frmnumber AND FINYEAR=19)  and master.CG_REF_VER = substr(getLtd(:rptdate, 'P'), 7, 4) ||  substr(getLtd(:rptdate, 'P'), 4, 2) ||  substr(getLtd(:rptdate, 'P'), 1, 2) and trunc(grp.effective_from) <= getLTD(:rptdate, 'P') AND (grp.effective_to IS NULL OR trunc(grp.effective_to) >= getLTD(:rptdate, 'P')) and trunc(lGrp.effective_from) <= getLTD(:rptdate, 'P') AND (lGrp.effective_to IS NULL OR trunc(lGrp.effective_to) >= getLTD(:rptdate, 'P')); ");
-                sb.Append("commit;");
-                sb.Append(" ");
-                sb.Append(@"UPDATE trades t SET basisofan = (SELECT BASISOFANALYSIS FROM tbl_back_ups B  WHERE Exchange=:frmnumber AND POOLACCOUNT='EXCHA' AND B.CONTRACTDATE = T.CONTRACTDATE AND B.CONTRACTNOPREFIX = T.CONTRACTNOPREFIX AND B.CONTRACTNOSUFFIX = T.CONTRACTNOSUFFIX AND B.SERIALNO = T.SERIALNO) WHERE frmnumber=:frmnumber AND basisofan IS NULL AND (Sett_No,Sett_type) IN (SELECT SETT_NO,SETT_TYPE FROM SETT_MST WHERE frmnumber =:frmnumber AND settlmenttype IN ('E','A') AND settype ='D' AND Contractdate BETWEEN FromDATE AND ToDATE); ");
-                sb.Append("commit;");
-                sb.Append(" ");
-                sb.Append(@"UPDATE trades t SET basisofan = (SELECT MAX(b.BASISOFANALYSIS) BASISOFANALYSIS FROM tbl_Back_Ups B WHERE B.Exchange=:frmnumber AND B.POOLACCOUNT='EXCHI' AND B.CONTRACTDATE = T.CONTRACTDATE AND B.CONTRACTNOPREFIX = T.CONTRACTNOPREFIX AND B.CONTRACTNOSUFFIX = T.CONTRACTNOSUFFIX AND B.SERIALNO = T.SERIALNO) WHERE frmnumber=:frmnumber AND basisofan IS NULL AND (Sett_No,Sett_type) IN (SELECT SETT_NO,SETT_TYPE FROM SETT_MST WHERE frmnumber =:frmnumber AND settlmenttype IN ('E','A') AND settype ='D' AND Contractdate BETWEEN FromDATE AND ToDATE); ");
-                sb.Append("commit;");
+                sb.Append("from dbo.cg_ref_master master, view_countryGroup grp, view_Countrygroup lgrp  where grp.CG_REF_ID = MASTER.CG_REF_ID and master.cg_ref_id = lgrp.CG_REF_ID  and master.EXCH = grp.EXCH and master.EXCH = lgrp.EXCH and lgrp.cg_lgrp_cls = 'FULL_COUNTRY_NAME' and grp.cg_grp_cls = 'PORTFOLIO_COUNTRY' and master.CG_REF_TYPE IN (SELECT delimitedvalues FROM tbl_config_param WHERE PARAMNAME = 'POST_CIW_COUNTRY_KEY'  AND FIRMNUMBER=:frmnumber AND FINYEAR=19)  and master.CG_REF_VER = substr(getLtd(:rptdate, 'P'), 7, 4) ||  substr(getLtd(:rptdate, 'P'), 4, 2) ||  substr(getLtd(:rptdate, 'P'), 1, 2) and trunc(grp.effective_from) <= getLTD(:rptdate, 'P') AND (grp.effective_to IS NULL OR trunc(grp.effective_to) >= getLTD(:rptdate, 'P')) and trunc(lGrp.effective_from) <= getLTD(:rptdate, 'P') AND (lGrp.effective_to IS NULL OR trunc(lGrp.effective_to) >= getLTD(:rptdate, 'P'))");
+                var ub = new StringBuilder();
+                ub.Append("BEGIN ");
+                ub.Append(@"UPDATE trades t SET basisofan = (SELECT BASISOFANALYSIS FROM tbl_back_ups B  WHERE Exchange=:frmnumber AND POOLACCOUNT='EXCHA' AND B.CONTRACTDATE = T.CONTRACTDATE AND B.CONTRACTNOPREFIX = T.CONTRACTNOPREFIX AND B.CONTRACTNOSUFFIX = T.CONTRACTNOSUFFIX AND B.SERIALNO = T.SERIALNO) WHERE frmnumber=:frmnumber AND basisofan IS NULL AND (Sett_No,Sett_type) IN (SELECT SETT_NO,SETT_TYPE FROM SETT_MST WHERE frmnumber =:frmnumber AND settlmenttype IN ('E','A') AND settype ='D' AND Contractdate BETWEEN FromDATE AND ToDATE); ");
+                ub.Append("commit;");
+                ub.Append(" ");
+                ub.Append(@"UPDATE trades t SET basisofan = (SELECT MAX(b.BASISOFANALYSIS) BASISOFANALYSIS FROM tbl_Back_Ups B WHERE B.Exchange=:frmnumber AND B.POOLACCOUNT='EXCHI' AND B.CONTRACTDATE = T.CONTRACTDATE AND B.CONTRACTNOPREFIX = T.CONTRACTNOPREFIX AND B.CONTRACTNOSUFFIX = T.CONTRACTNOSUFFIX AND B.SERIALNO = T.SERIALNO) WHERE frmnumber=:frmnumber AND basisofan IS NULL AND (Sett_No,Sett_type) IN (SELECT SETT_NO,SETT_TYPE FROM SETT_MST WHERE frmnumber =:frmnumber AND settlmenttype IN ('E','A') AND settype ='D' AND Contractdate BETWEEN FromDATE AND ToDATE); ");
+                ub.Append("commit; END;");
                 currentDatabase = DBConnection.GetDatabase(UserName, Password, DataString, "CentralDB");
                 var cmd = currentDatabase.GetSqlStringCommand(sb.ToString());
                 ((OracleCommand)cmd).BindByName = true;
@@ -158,6 +159,10 @@ namespace DAL
                 // rptdate is passed as text in dd/MMM/yyyy form rather than as a DbType.Date.
                 currentDatabase.AddInParameter(cmd, "rptdate", DbType.String, currDate.Date.ToString("dd/MMM/yyyy"));
                 ds = currentDatabase.ExecuteDataSet(cmd);
+                var ucmd = currentDatabase.GetSqlStringCommand(ub.ToString());
+                ((OracleCommand)ucmd).BindByName = true;
+                currentDatabase.AddInParameter(ucmd, "frmnumber", DbType.String, FirmNumber);
+                currentDatabase.ExecuteNonQuery(ucmd);
             }
             catch (Exception ep)
             {
@@ -283,8 +288,8 @@ namespace DAL
         /// When Fromdate is null, the period end becomes the day before the issue day. If today's
         /// day of month has not yet reached the issue day, that end falls in the previous month.
         /// Example: with issue day 10, running on the 4th gives an end on the 9th of the previous
-        /// month, and running on the 15th gives the 9th of this month. The issue day must exist in
-        /// the target month, otherwise the DateTime constructor throws.
+        /// month, and running on the 15th gives the 9th of this month. An issue day past the end of
+        /// the previous month, such as the 31st, is taken as that month's last day.
         /// </summary>
         public DataTable getStatement(modUser mmodUser, DateTime issueDate, string Frequency, int FinYear, out DateTime outFromdate, DateTime? Fromdate = null)
         {
@@ -294,7 +299,7 @@ namespace DAL
             {
                 if (DateTime.Now.Date.Day < issueDate.Day)
                 {
-                    issueDate = new DateTime(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month, issueDate.Day).AddDays(-1);
+                    issueDate = new DateTime(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month, Math.Min(issueDate.Day, DateTime.DaysInMonth(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month))).AddDays(-1);
                 }
                 else
                 {

@@ -15,10 +15,11 @@ namespace DAL
     public class JobReportDal
     {
         #region DB
+        [ThreadStatic]
         private static Database database;
 
         /// <summary>
-        /// The backing field is static, so all instances share one Database. Every method assigns
+        /// The backing field is thread-static, so all instances on one thread share one Database. Every method assigns
         /// it from its own credentials before building a command.
         /// </summary>
         public static Database currentDatabase
@@ -53,10 +54,13 @@ namespace DAL
             // In Oracle, concatenating NULL leaves '%%', so a null JobName matches every job with
             // a non-null name.
             strQry.Append("update nsejob set last_execution_time = sysdate where job_name like '%' || :JobName || '%' ");
+            DbCommand updCommand = currentDatabase.GetSqlStringCommand(Convert.ToString(strQry));
+            currentDatabase.AddInParameter(updCommand, "JobName", DbType.String, JobName);
+            currentDatabase.ExecuteNonQuery(updCommand);
+            strQry.Clear();
             strQry.Append("select last_execution_time Exe_date, status Status from nsejob where job_type = :JobType and firm_number = :FirmNumber and financial_year = :FinancialYear ");
 
             DbCommand sqlstring = currentDatabase.GetSqlStringCommand(Convert.ToString(strQry));
-            currentDatabase.AddInParameter(sqlstring, "JobName", DbType.String, JobName);
             currentDatabase.AddInParameter(sqlstring, "JobType", DbType.String, jobtype);
             currentDatabase.AddInParameter(sqlstring, "FirmNumber", DbType.String, FirmNumber);
             currentDatabase.AddInParameter(sqlstring, "FinancialYear", DbType.Int32, FinancialYear);
@@ -249,13 +253,12 @@ namespace DAL
             DateTime frmDt =new DateTime();
             if (Fromdate == null)
             {
-                // new DateTime throws ArgumentOutOfRangeException when issueDate.Day does not
-                // exist in the target month, such as day 31 in a 30-day month. This happens
-                // outside the try, so it is not logged.
+                // When issueDate.Day does not exist in the target month, such as day 31 in a
+                // 30-day month, the last day of that month is used instead.
                 if (System.DateTime.Now.Day >= issueDate.Day)
-                    issueDate = new DateTime(DateTime.Now.Year, System.DateTime.Now.Month, issueDate.Day).AddDays(-1);
+                    issueDate = new DateTime(DateTime.Now.Year, System.DateTime.Now.Month, Math.Min(issueDate.Day, DateTime.DaysInMonth(DateTime.Now.Year, DateTime.Now.Month))).AddDays(-1);
                 else
-                    issueDate = new DateTime(DateTime.Now.AddMonths(-1).Year, System.DateTime.Now.AddMonths(-1).Month, issueDate.Day).AddDays(-1);
+                    issueDate = new DateTime(DateTime.Now.AddMonths(-1).Year, System.DateTime.Now.AddMonths(-1).Month, Math.Min(issueDate.Day, DateTime.DaysInMonth(DateTime.Now.AddMonths(-1).Year, DateTime.Now.AddMonths(-1).Month))).AddDays(-1);
                 // Frequency is matched case-sensitively, and any other value falls back to a
                 // one-month period.
                 switch (Frequency)

@@ -57,7 +57,7 @@ namespace DAL
                 strSql = strSql + "AND holder_status_indi is null ";
                 strSql = strSql + "and (trans_status_flag is null or trans_status_flag ='E') ";
                 strSql = strSql + "and CLOSURE_DATE is null ";
-                strSql = strSql + "and dpm_id= :firm_number ";
+                strSql = strSql + "and a.dpm_id= :firm_number ";
                 strSql = strSql + "and a.client_id = :client_code ";
 
                 // BindByName lets the Add order below differ from the placeholder order in the

@@ -64,7 +64,9 @@ namespace DAL
                 #endregion
 
                 #region code For Getting Records
-                lccommand =  "select  settedcode,exchange,client1.cashaccountcode,client1.cashinstructioncode, currency,'X' as deleted from sett_mst inner join settexch_det  using(settno,settype,firmno) " +
+                lccommand =  "select  settedcode,exchange,client1.cashaccountcode,client1.cashinstructioncode, currency,'X' as deleted" +
+                                ", min(settdate) over () as " + KeyReference.COLUMN_MIN + ", max(settdate) over () as " + KeyReference.COLUMN_MAX +
+                                " from sett_mst inner join settexch_det  using(settno,settype,firmno) " +
                                 " join client1 on (firmnumber=firmno and cashaccountcode=clicode) " +
 
                                 " where firmnumber=:FirmNo " +
@@ -130,6 +132,8 @@ on (LEDGERBAL.code=substr(SETTLEMENTCODE,3,3) )
 )LEDGERBAL on (settlementcode=settexchangecode) order by cashcode,trdate
 
  ";
+
+                    lccommand = lccommand.Replace("@@DelvDate", string.Empty);
 
                     loldclasslibrary.WriteToSqlLog(MethodBase.GetCurrentMethod().Name, lccommand, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, KeyReference.CONSTANT_SETUP, lccommand);
 

@@ -71,8 +71,8 @@ namespace DAL
                     finfromdate = Convert.ToDateTime(lcDatasetotherMenu.Rows[0]["FINFROMYEAR"]);
                     finenddate = Convert.ToDateTime(lcDatasetotherMenu.Rows[0]["FINTOYEAR"]);
 
-                    // Four branches: ledger rows from the start date, APPLCON rows from the start
-                    // date, ledger rows up to the end date, and APPLCON rows up to the end date.
+                    // Four branches: ledger rows from the start date to before the end date, APPLCON
+                    // rows for the same span, ledger rows on the end date, and APPLCON rows on the end date.
                     // The two APPLCON branches are limited to codes tied to the client for the
                     // year found: through OP and its year start, and through APPLCON and its year
                     // end.
@@ -85,6 +85,7 @@ namespace DAL
                                           " FROM GLEDG gledg" +
                                           " Where gledg.FIRMNUMBER = '" + loldclasslibrary.gcFirmnumber + "'";
                     lcactualfinfromdate = lcactualfinfromdate + " and gledg.TRANDATE >= to_date('" + tdTransactiondate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
+                                          " and gledg.TRANDATE < to_date('" + tdEndTrandate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
                                           " AND gledg.POSTEDIN IN ('S') AND (gledg.POSTING= '1' AND gledg.POSTING IS NOT NULL)";
                     // The :clicode placeholder appears four times. BindByName is set to true
                     // below, so the single "clicode" parameter fills all four. Binding by position
@@ -96,7 +97,8 @@ namespace DAL
                                           "applcon.AMOUNT,applcon.ACTUALDATE as TRANDATE,applcon.DRCRFLAG,NULL,NULL,applcon.CLICODE,applcon.ACTUALDATE" +
                                           " from APPLCON applcon" +
                                           " Where applcon.FIRMNUMBER = '" + loldclasslibrary.gcFirmnumber + "'";
-                    lcactualfinfromdate = lcactualfinfromdate + " and applcon.ACTUALDATE >= to_date('" + tdTransactiondate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')";
+                    lcactualfinfromdate = lcactualfinfromdate + " and applcon.ACTUALDATE >= to_date('" + tdTransactiondate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
+                                          " and applcon.ACTUALDATE < to_date('" + tdEndTrandate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')";
                     lcactualfinfromdate = lcactualfinfromdate + " and applcon.APPLICODE in (select op.ACCODE from OP op" +
                                           " where op.FIRMNUMBER = '" + loldclasslibrary.gcFirmnumber + "'";
                     lcactualfinfromdate = lcactualfinfromdate + " and op.CLICODE = :clicode";
@@ -108,13 +110,17 @@ namespace DAL
                                           " FROM GLEDG gledg" +
                                           " Where gledg.FIRMNUMBER = '" + loldclasslibrary.gcFirmnumber + "'";
                     lcactualfinfromdate = lcactualfinfromdate + " and gledg.TRANDATE <= to_date('" + tdEndTrandate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
+                                          " and gledg.TRANDATE >= to_date('" + tdEndTrandate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
+                                          " and gledg.TRANDATE >= to_date('" + tdTransactiondate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
                                           " AND gledg.POSTEDIN IN ('S') AND (gledg.POSTING= '1' AND gledg.POSTING IS NOT NULL)";
                     lcactualfinfromdate = lcactualfinfromdate + " and gledg.CLICODE = :clicode";
                     lcactualfinfromdate = lcactualfinfromdate + " UNION ALL SELECT applcon.FIRMNUMBER,applcon.APPLICODE as ACCODE,NULL,NULL,NULL,NULL,NULL,NULL,NULL," +
                                           "applcon.AMOUNT,applcon.ACTUALDATE as TRANDATE,applcon.DRCRFLAG,NULL,NULL,applcon.CLICODE,applcon.ACTUALDATE" +
                                           " from APPLCON applcon" +
                                           " Where applcon.FIRMNUMBER = '" + loldclasslibrary.gcFirmnumber + "'";
-                    lcactualfinfromdate = lcactualfinfromdate + " and applcon.ACTUALDATE <= to_date('" + tdEndTrandate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')";
+                    lcactualfinfromdate = lcactualfinfromdate + " and applcon.ACTUALDATE <= to_date('" + tdEndTrandate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
+                                          " and applcon.ACTUALDATE >= to_date('" + tdEndTrandate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')" +
+                                          " and applcon.ACTUALDATE >= to_date('" + tdTransactiondate.ToString("dd/MMM/yyyy") + "','dd/mon/yyyy')";
                     lcactualfinfromdate = lcactualfinfromdate + " and applcon.APPLICODE in (select ap.APPLICODE from APPLCON ap" +
                                           " where ap.FIRMNUMBER = '" + loldclasslibrary.gcFirmnumber + "'";
                     lcactualfinfromdate = lcactualfinfromdate + " and ap.CLICODE = :clicode";

@@ -16,6 +16,7 @@ namespace DAL
 
         private string objRijndael;
         [System.Diagnostics.DebuggerBrowsable(System.Diagnostics.DebuggerBrowsableState.Never)]
+        [ThreadStatic]
         private static Database m_CurrentDatabase;
         ldclasslibrary ldclass = null;
         modUser currentuser = null;
@@ -125,7 +126,8 @@ namespace DAL
             currentDatabase = DBConnection.GetDatabase(modUser);
             int repeatinterval = 1;
 
-            string Include_Saturday_Sunday = ",BYDAY=" + new DALIequateScheduler(currentuser).InclSatSunJob(mailClientParameter.JobName);
+            string Include_Saturday_Sunday = new DALIequateScheduler(currentuser).InclSatSunJob(mailClientParameter.JobName);
+            if (Include_Saturday_Sunday != "") Include_Saturday_Sunday = ";BYDAY=" + Include_Saturday_Sunday;
 
             mailClientParameter.MailURL = String.Format("http://{0}/frmMessageBox.aspx?username={1}&Password={2}&dsn={3}&JobName={4}&jobType={5}&Firm={6}&FinancialYear={7}"
                   , mailClientParameter.TempUrl, System.Web.HttpUtility.UrlEncode(modUser.UserName), System.Web.HttpUtility.UrlEncode(modUser.Password), System.Web.HttpUtility.UrlEncode(modUser.DataString)

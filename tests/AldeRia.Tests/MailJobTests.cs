@@ -32,5 +32,24 @@ namespace AldeRia.Tests
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText == "dbms_scheduler.drop_job" && (string)r["Job_name"] == "SCHEDULER.DAILYBILL");
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("DBMS_SCHEDULER.CREATE_JOB ( job_name => 'DailyBill'") && r.CommandText.Contains("FREQ=DAILY;INTERVAL=1;BYHOUR=18;BYMINUTE=30"));
         }
+
+        // A weekly job gets a calendar the scheduler reads: its parts are joined by semicolons,
+        // and no day list is named when none is set.
+        [Fact]
+        public void AWeeklyJobIsScheduledWithAWellFormedCalendar()
+        {
+            Prepare();
+            OracleStandIn.LoadOutput("PRSENDMAILINSERTDATA", "vRETURNMESSAGE", "Job saved successfully");
+            OracleStandIn.Load("user_scheduler_jobs", Table(new[] { "JOB_NAME" }));
+            MailClientParameter job = new MailClientParameter
+            {
+                JobName = "WeeklyBill", FirmName = "1001", FinancialYear = 2026, Frequency = "Weekly", JobStartTime = "2026-04-01 18:30:00",
+                JobStartDate = new DateTime(2026, 4, 1), JobEndDate = new DateTime(2026, 12, 31), jobType = JobType.EMAILCONTRACT
+            };
+
+            new MailSending(User()).InsertJobMaster(User(), job);
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("repeat_interval => 'FREQ=Weekly;BYHOUR=18;BYMINUTE=30'"));
+        }
     }
 }

@@ -53,7 +53,7 @@ namespace DAL
 
             StringBuilder sbQuery = new System.Text.StringBuilder();
 
-            currentDatabase = DBConnection.GetDatabase(modUser);
+            Database currentDatabase = DBConnection.GetDatabase(modUser);
 
             sbQuery.Append(string.Format(Query.checkJobExiste, JobName.ToUpperInvariant().Replace("'", "''")));
             DbCommand dbCMD = currentDatabase.GetSqlStringCommand(Convert.ToString(sbQuery));
@@ -68,7 +68,7 @@ namespace DAL
             string TransactionNumberTemp = null;
             try
             { 
-                currentDatabase = DBConnection.GetDatabase(modUser);
+                Database currentDatabase = DBConnection.GetDatabase(modUser);
                 dbcmd = currentDatabase.GetStoredProcCommand(SP.USP_LEFT_ATTENDANCE_SCHEDULE);
                 currentDatabase.AddInParameter(dbcmd, "@FirmNumber", System.Data.DbType.String, modUser.FirmNumber);
                 currentDatabase.AddInParameter(dbcmd, "@FinancialYear", System.Data.DbType.Int32, int.Parse(modUser.FinancialYear.Split('-')[0].ToString()));
@@ -117,9 +117,9 @@ namespace DAL
             DbCommand dbcmd = null;
             try
             {
-                currentDatabase = DBConnection.GetDatabase(modUser);
+                Database currentDatabase = DBConnection.GetDatabase(modUser);
                 dbcmd = currentDatabase.GetStoredProcCommand("DBMS_SCHEDULER.drop_job");
-                currentDatabase.AddInParameter(dbcmd, "job_name", DbType.String, "\"" + JobName.ToUpperInvariant());
+                currentDatabase.AddInParameter(dbcmd, "job_name", DbType.String, JobName.ToUpperInvariant());
                 int intOuput = currentDatabase.ExecuteNonQuery(dbcmd);
             }
             catch (Exception ex)
@@ -133,7 +133,7 @@ namespace DAL
         {
             StringBuilder sb = new StringBuilder();
 
-            currentDatabase = DBConnection.GetDatabase(modUser);
+            Database currentDatabase = DBConnection.GetDatabase(modUser);
             int repeatInterval = 1;
             mailClientParameter.MailURL = string.Format("{0}/frmMessageBox.aspx?Username={1}&Password={2}&DataSource={3}&JobName={4}&JobType={5}&FirmNo={6}&FinYear={7}",
                 mailClientParameter.TempUrl,

@@ -98,8 +98,9 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // Any exception ends in null. gcErrormessage keeps whatever an earlier call left
-                // in it, and the connection is left as it was.
+                // Any exception ends in null. gcErrormessage is set to the exception message,
+                // and the connection is left as it was.
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnFilelineno = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":FÝ|:Àýª¥|:Àýª¸|:Àýª»|:Àýª¼|:Àýª·|:Àýª½|:Àýª¾|:Àýª¹|:Àýª«|:Àýª«|:Àýª¬|:Àýª®|:Àýª­|:Àýªµ|:Àýª·|:Àýª»|:Àýª¿|:Àýª¾|:Àýª²|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý©«DÀ°|:Àý«D"))
                 {
@@ -182,6 +183,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnFilelineno = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":FÝ|:Àýª¥|:Àýª¸|:Àýª»|:Àýª¼|:Àýª·|:Àýª½|:Àýª¾|:Àýª¹|:Àýª«|:Àýª«|:Àýª¬|:Àýª®|:Àýª­|:Àýªµ|:Àýª·|:Àýª»|:Àýª¿|:Àýª¾|:Àýª²|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý©«DÀ°|:Àý«D"))
                 {
@@ -257,6 +259,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnFilelineno = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":FÝ|:Àýª¥|:Àýª¸|:Àýª»|:Àýª¼|:Àýª·|:Àýª½|:Àýª¾|:Àýª¹|:Àýª«|:Àýª«|:Àýª¬|:Àýª®|:Àýª­|:Àýªµ|:Àýª·|:Àýª»|:Àýª¿|:Àýª¾|:Àýª²|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý©«DÀ°|:Àý«D"))
                 {
@@ -328,6 +331,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnFilelineno = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":FÝ|:Àýª¥|:Àýª¸|:Àýª»|:Àýª¼|:Àýª·|:Àýª½|:Àýª¾|:Àýª¹|:Àýª«|:Àýª«|:Àýª¬|:Àýª®|:Àýª­|:Àýªµ|:Àýª·|:Àýª»|:Àýª¿|:Àýª¾|:Àýª²|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý©«DÀ°|:Àý«D"))
                 {
@@ -387,6 +391,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnFilelineno = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":FÝ|:Àýª¥|:Àýª¸|:Àýª»|:Àýª¼|:Àýª·|:Àýª½|:Àýª¾|:Àýª¹|:Àýª«|:Àýª«|:Àýª¬|:Àýª®|:Àýª­|:Àýªµ|:Àýª·|:Àýª»|:Àýª¿|:Àýª¾|:Àýª²|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý«|:Àý©«DÀ°|:Àý«D"))
                 {

@@ -52,5 +52,17 @@ namespace AldeRia.Tests
             OracleRun update = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "cps_updateTerminalWiseAddition");
             Assert.Equal("C009", Convert.ToString(update["pClientCode"]));
         }
+
+        // The shortage lookup hands back the rows of the query it builds.
+        [Fact]
+        public void ShortageLookupReturnsItsRows()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM RMSLOOKUP", Given.TextTable(new[] { "ROWNO", "VAL" }, new object[] { "-1", "All" }, new object[] { "2", "NSE" }));
+
+            DataTable rows = new DAL.Masters.dalTerminal(Given.User()).getrmscatlookup(new rmscatlookup { tcoptname = "SHORTAGES", userstate = "SELF" });
+
+            Assert.Equal(2, rows.Rows.Count);
+        }
     }
 }

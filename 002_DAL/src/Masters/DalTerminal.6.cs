@@ -36,7 +36,7 @@ namespace DAL.Masters
                            + " Contactpersonname,Vccltphnfaxoff Address1,Vccltphnfaxres Address2,Vccltaddrdsrc Address3,Vccltpin pincode,";
                     // MTM sums podesamc only for clients whose vccltpin is 'M' or null.
                     strSql = strSql + "sum(Podesclosingbal) Closetdor, Sum(case when (vccltpin='M' or vccltpin is null) then podesamc else 0 end) MTM,";
-                    strSql = strSql + " sum(case when ((vccltpin='M' or vccltpin is null) and  ((Podesclosingbal-podesamc<0  and (nvl(podesamc,0<=0) and  nvl(podesamc,0 <>0)) and SIGN(Podesclosingbal)<>SIGN(nvl(podesamc,0))) or (Podesclosingbal-podesamc>0  and  (nvl(podesamc,0>=0) and  nvl(podesamc,0 <>0)) AND SIGN(Podesclosingbal)<>SIGN(nvl(podesamc,0)))))  then Podesclosingbal+podesamc else Podesclosingbal end) Netamt ";
+                    strSql = strSql + " sum(case when ((vccltpin='M' or vccltpin is null) and  ((Podesclosingbal-podesamc<0  and (nvl(podesamc,0)<=0 and  nvl(podesamc,0) <>0) and SIGN(Podesclosingbal)<>SIGN(nvl(podesamc,0))) or (Podesclosingbal-podesamc>0  and  (nvl(podesamc,0)>=0 and  nvl(podesamc,0) <>0) AND SIGN(Podesclosingbal)<>SIGN(nvl(podesamc,0)))))  then Podesclosingbal+podesamc else Podesclosingbal end) Netamt ";
                     strSql = strSql + " ,VCCLTEMLWRK Email  FROM client_details  "
                            + " left outer Join Enterprisefirmtenant o on vccltenantcode=vcenttercode "
                            + " left outer Join Branch B ON BR_CD=VCBORCD "
@@ -177,9 +177,9 @@ namespace DAL.Masters
                     #endregion
                 }
 
-                // This whole condition holds only when the option is DPHOLDINGINFO.
+                // This whole condition holds only for options that built a query here and did not run it.
                 if (rmscat.tcoptname != "GenerateIncomeDetail" && rmscat.tcoptname != "Clientaccountopeninformation" && rmscat.tcoptname != "GenerateVoucherRegister" && rmscat.tcoptname != "GetUCCMODIFICATIONINFORMATION" && rmscat.tcoptname != "UPFRONTINCOMEDETAIL" && rmscat.tcoptname != "converttowinsappfiles" && rmscat.tcoptname != "Tagdetailsfromhringforonline"
-                    && rmscat.tcoptname == "DPHOLDINGINFO")
+                    && rmscat.tcoptname != "GETMARGINSTMT" && strSql != string.Empty)
                     dtbData = LDCommon.Ld_Datatable(strSql);
                 // The message is read even after success, so a stale helper error still aborts the
                 // call.

@@ -75,7 +75,7 @@ namespace DAL.Masters
                       .Append("terminalmaster.character, terminalmaster.appearancestring, ")
                       .Append("terminalmaster.deliveryclientcode, terminalmaster.perticularproduct, ")
                       .Append("terminalmaster.productdescription, terminalmaster.leftchar, ")
-                      .Append("terminalmaster.rightchar,TERMINALMASTER.proclientcode,cm.clname,cm2.clname as proname,cm3.clname as deliveryname,sum(terminalmaster.rightchar) ");
+                      .Append("terminalmaster.rightchar,TERMINALMASTER.proclientcode,cm.clname,cm2.clname as proname,cm3.clname as deliveryname,sum(terminalmaster.rightchar) over () ");
                 if (!vRecordnumber.HasValue)
                 {
                     tstrqry.Append(" FROM terminalmaster left outer join CLIENTMASTER  Cm on (terminalmaster.firmnumber=cm.firmnumber and terminalmaster.clientcode=cm.clientcode) left outer join CLIENTMASTER  cm2 on (terminalmaster.firmnumber=cm2.firmnumber and terminalmaster.proclientcode=cm2.clientcode) left outer join CLIENTMASTER  cm3 on (terminalmaster.firmnumber=cm3.firmnumber and terminalmaster.deliveryclientcode=cm3.clientcode) where terminalmaster.firmnumber='" + _CurrentUser.FirmNumber + "'");
@@ -85,8 +85,8 @@ namespace DAL.Masters
                 }
                 else
                 {
-                    tstrqry.Append(" FROM terminalmaster left outer join CLIENTMASTER  Cm on (terminalmaster.firmnumber=cm.firmnumber and terminalmaster.clientcode=cm.clientcode) left outer join CLIENTMASTER  cm2 on (terminalmaster.firmnumber=cm2.firmnumber and terminalmaster.proclientcode=cm2.clientcode) left outer join CLIENTMASTER  cm3 on (terminalmaster.firmnumber=cm3.firmnumber and terminalmaster.deliveryclientcode=cm3.clientcode) where terminalmaster.firmnumber='" + _CurrentUser.FirmNumber + "' and (s.rownum=" + vRecordnumber);
-                    tstrfincqry = tstrqry.ToString();
+                    tstrqry.Append(" FROM terminalmaster left outer join CLIENTMASTER  Cm on (terminalmaster.firmnumber=cm.firmnumber and terminalmaster.clientcode=cm.clientcode) left outer join CLIENTMASTER  cm2 on (terminalmaster.firmnumber=cm2.firmnumber and terminalmaster.proclientcode=cm2.clientcode) left outer join CLIENTMASTER  cm3 on (terminalmaster.firmnumber=cm3.firmnumber and terminalmaster.deliveryclientcode=cm3.clientcode) where terminalmaster.firmnumber='" + _CurrentUser.FirmNumber + "' order by terminalmaster.exchange,terminalmaster.terminalname");
+                    tstrfincqry = "select * from (select s1.*, rownum as rn from (" + tstrqry.ToString() + ") s1) s where s.rn=" + vRecordnumber;
                 }
 
                 dbCommand = db.GetSqlStringCommand(tstrfincqry);

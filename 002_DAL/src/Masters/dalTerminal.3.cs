@@ -49,8 +49,8 @@ namespace DAL.Masters
                 }
                 else if (tcoptname == "UPDTRMSLBSETTING")
                 {
-                    loSQL = " Select Mq_Firmnumber,Mq_Isind,Mq_Dfltpostaccounts,Mq_Sldfltcntrlid,Mq_Sltrantype,Mq_Slreacccocode ";
-                    loSQL = loSQL + " ,Mq_Slrecntrlcode,Mq_Silendaccocode,Mq_Silendntrlcode,Mq_Silborrowaccocode,Mq_Silborrowntrlcode ";
+                    loSQL = " Select Mq_Firmnumber,Mq_Isind,Mq_Dfltpostaccounts,Mq_Sldfltcntrlid,Mq_Sltrantype,Mq_Slrecaccocode ";
+                    loSQL = loSQL + " ,Mq_Slrecntrlcode,Mq_Slilendaccocode,Mq_Slilendntrlcode,Mq_Slilborrowaccocode,Mq_Slilborrowntrlcode ";
                     loSQL = loSQL + " ,Mq_Slpendingalotedtrmid,Mq_Slpendingntrlid,Mq_Slcollateralaccocode,Mq_Slcltrlid,Mq_Slinstrecid ";
                     loSQL = loSQL + " ,Mq_Slinstrecpendid,Mq_Slinslendtrmid,Mq_Slinsborrowtrmid,Mq_Addon ";
                     loSQL = loSQL + " ,Mq_Adduser,Mq_Dfltsettlever,Mq_Addbrowsername,Mq_Addbrowsermac,Mq_Addbrowserip,Mq_Adddatetime,Mq_Pinid ";
@@ -94,7 +94,7 @@ namespace DAL.Masters
                     loSQL = loSQL + " from p5exma a ";
                     loSQL = loSQL + " left outer join p5exma b on b.ma_firmnumber = a.ma_firmnumber and b.ma_frmmemberproid = a.ma_frmmemberproid";
                     loSQL = loSQL + " and b.ma_exgcode = a.ma_exgcode and b.ma_marketcode = '0000'";
-                    loSQL = loSQL + " Where a.Ma_Firmnumber = @Firm  and a.Ma_Exgcode != '0000'  and a.Ma_Marketcode != '0000' ";
+                    loSQL = loSQL + " Where a.Ma_Firmnumber = '" + LDCommon.gcFirmnumber + "'  and a.Ma_Exgcode != '0000'  and a.Ma_Marketcode != '0000' ";
                     if ((!String.IsNullOrWhiteSpace(tcterminalcode)) && (tcterminalcode != "MTF"))
                         loSQL = loSQL + " and a.Ma_Frmmemberproid = '" + lcTermCode + "'";
                 }

@@ -89,8 +89,8 @@ namespace DAL.Masters
                     new DAL.dalLDClassLibrary(_CurrentUser).OptionHistory("RMS", "MakerAuthorication", 2755, "ENTRY", "", "", 0, true, 1);
                     // Authorising sets BENABLED=1, which is the flag the deactivate branch
                     // requires.
-                    lcSql = "UPDATE DCLRMSCHILDLEVEL@DCMSPREPROD SET BENABLED=1 WHERE CUSERNAME=:pallcat";
-                    lcSql += " AND CCHILDLEVELCATEGORY=:pproduct AND NPRODUCTCODE=:psegment";
+                    lcSql = "UPDATE DCLRMSCHILDLEVEL@DCMSPREPROD SET BENABLED=1 WHERE CALLLEVELCATEGORY=:pallcat";
+                    lcSql += " AND NPRODUCTCODE=:pproduct AND CSEGMENT=:psegment";
                     loInsert.Parameters.Add("pallcat", rmschild.CALLLEVELCATEGORY);
                     loInsert.Parameters.Add("pproduct", rmschild.NPRODUCTCODE.ToString());
                     loInsert.Parameters.Add("psegment", rmschild.CSEGMENT);

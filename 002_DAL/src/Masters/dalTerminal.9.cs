@@ -159,12 +159,12 @@ namespace DAL.Masters
                 // any existing row with the same key (firmnumber, chrmastcd, mkrid, portid,
                 // proxymastcd), then inserts that row, so duplicate keys in the file end with the
                 // last occurrence stored. The delete is restricted to the current user's firm.
-                // Because the delete matches on proxymastcd, a null proxymastcd never matches, so
-                // existing null-keyed rows are not removed by it.
+                // A null proxymastcd is compared as a single space, so it matches existing rows
+                // stored with a null or a space proxymastcd.
                 stmt = " ";
                 stmt = stmt + "  BEGIN";
-                stmt = stmt + "   DELETE proxydetails where firmnumber = :curfirmnumber and (firmnumber,chrmastcd,mkrid,portid,proxymastcd) in ";
-                stmt = stmt + "   (select :firmnumber,:chrmastcd,:mkrid,:portid,:proxymastcd from dual)  ;";
+                stmt = stmt + "   DELETE proxydetails where firmnumber = :curfirmnumber and (firmnumber,chrmastcd,mkrid,portid,nvl(proxymastcd,' ')) in ";
+                stmt = stmt + "   (select :firmnumber,:chrmastcd,:mkrid,:portid,nvl(:proxymastcd,' ') from dual)  ;";
                 stmt = stmt + "   INSERT INTO proxydetails";
                 stmt = stmt + "   (FIRMNUMBER, CHRMASTCD,MKRID, MKRDATE, NAME,  TYPEOFRELATION,  ISADMIN, ";
                 stmt = stmt + "   PORTID,MDFRID,MDFRDATE,  PROXYCLASS, ETOMALGO, ALLOWTOP, ALLOWPAYOUT, ";

@@ -107,15 +107,12 @@ namespace DAL.Masters
                 {
                     strQuery.Append(@" and t#firmnumber ='" + _CurrentUser.FirmNumber + @"'
                                       order by t.t#terminalcode ");
-                    if (!AllRecords)
-                    {
-                        strQuery.Append(@")");
-                    }
+                    strQuery.Append(@")");
                     syntax = DBHelper.QueryCreator(strQuery.ToString(), @"select count(*) as count  from  term t where t#firmnumber ='" + _CurrentUser.FirmNumber + @"'");
                 }
                 else
                 {
-                    strQuery.Append(@" and t#firmnumber ='" + _CurrentUser.FirmNumber + @"' and t#terminalcode = " + vRecordnumber);
+                    strQuery.Append(@" and t#firmnumber ='" + _CurrentUser.FirmNumber + @"' and t#terminalcode = " + vRecordnumber + @")");
                     syntax = strQuery.ToString();
                 }
                 dbCommand = mDatabase.GetSqlStringCommand(syntax);
@@ -470,7 +467,7 @@ TRIM(T#SHORT2) MSPRTCDL
                     lcsql = lcsql + @",t#talphachar tctalphachar,t#cpostcharges tccpostcharges,t#csign tccsign,t#cintersettle tccintersettle";
                     lcsql = lcsql + @",t#ddate tcddate,t#cexpiry tccexpiry,t#cterminalgenerated tccterminalgenerated,t#destroyercheck tcdestroyercheck";
                     lcsql = lcsql + @",t#deletionflag tcdeletionflag,t#processflag tcprocessflag,t#dprocessdate tcdprocessdate,t#dprocesstime tcdprocesstime";
-                    lcsql = lcsql + @",t#prefillindexcheck tcprefillindexcheck,t#cauditby tccauditby,n#nsortno_seqno lnsortno_seqno,t#titurnover tctitturnover";
+                    lcsql = lcsql + @",t#prefillindexcheck tcprefillindexcheck,t#cauditby tccauditby,t#nsortno_seqno lnsortno_seqno,t#titurnover tctitturnover";
                     lcsql = lcsql + @",t#proclientname tcproclientname,t#delclientname tcdelclientname from ";
                     lcsql = lcsql + @"(select * from vwrmscatinformation)x";
                 }
@@ -601,7 +598,7 @@ TRIM(T#SHORT2) MSPRTCDL
                     mDatabase.AddInParameter(dbCommand, "pcFName", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CFATHERHUSBANDNAME) ? splitmodify.CFATHERHUSBANDNAME : "BLANK");
                     mDatabase.AddInParameter(dbCommand, "pcIncome", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.CINCOME.ToString()) ? splitmodify.CINCOME : 0);
                     mDatabase.AddInParameter(dbCommand, "pcNetWorth", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.NNETWORTH.ToString()) ? splitmodify.NNETWORTH : 0);
-                    mDatabase.AddInParameter(dbCommand, "pcGender", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CGENDER.Substring(0, 1)) ? splitmodify.CGENDER.Substring(0, 1) : "BLANK");
+                    mDatabase.AddInParameter(dbCommand, "pcGender", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CGENDER) && !string.IsNullOrWhiteSpace(splitmodify.CGENDER.Substring(0, 1)) ? splitmodify.CGENDER.Substring(0, 1) : "BLANK");
                     mDatabase.AddInParameter(dbCommand, "pcPMagDt", DbType.DateTime, splitmodify.DDATEOFBIRTH);
                     mDatabase.AddInParameter(dbCommand, "pcNISDN", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.nisdnumber.ToString()) ? splitmodify.nisdnumber : 0);
                     mDatabase.AddInParameter(dbCommand, "pcTel", DbType.String, !string.IsNullOrWhiteSpace(splitmodify._Telphone1cor) ? splitmodify._Telphone1cor : "BLANK");
@@ -824,7 +821,10 @@ TRIM(T#SHORT2) MSPRTCDL
                         lcsql = "Delete from axfiletrans";
                         lcsql = lcsql + " where m#firmnumber='" + EscapeSql(filedirec.cFirmnumber) + "'";
                         lcsql = lcsql + " and CUSERNAME='" + EscapeSql(filedirec.tcoperator) + "'";
+                        Cmd.CommandText = lcsql;
+                        result = Cmd.ExecuteNonQuery();
                     }
+                    tran.Commit();
                 }
                 else
                 {
@@ -849,11 +849,14 @@ TRIM(T#SHORT2) MSPRTCDL
             catch (Exception e)
             {
                 returnresult = "An error Occured " + e.Message;
+                tran.Rollback();
             }
             finally
             {
                 if (dbcommand != null)
                     dbcommand.Dispose();
+                Cmd.Dispose();
+                tran.Dispose();
             }
             return returnresult;
         }
@@ -870,8 +873,8 @@ TRIM(T#SHORT2) MSPRTCDL
                     lcsql = @"select m#firmnumber tcfirmnumber,t#finyr tcfinyr,t#unqsrno tcunqsrno,t#clloginname tcclloginname,t#ccomproocop tcccomproocop
                              ,t#cclientname tccclientname,t#cclientcode tccclientcode,t#ccocop tcccocop,t#cdelclientname tccdelclientname from";
                     lcsql = lcsql + @"(select M#FIRMNUMBER,M#CLIENTCODE,T#UNQSRNO,T#FINYR,T#CLLOGINNAME,T#CCOMPROOCOP,T#CCLIENTNAME,T#CCLIENTCODE,
-                                        T#CCOCOP,T#CDELCLIENTNAME FROM VWRMSCATINFORMATION group by M#FIRMNUMBER,M#CLIENTCODE,T#UNQSRNO,T#FINYR,T#CLLOGINNAME,T#CCOMPROOCOP,
-                                        T#CCLIENTNAME,T#CCLIENTCODE,T#CCOCOP,T#CDELCLIENTNAME) where t#unqsrno='" + EscapeSql(rmscat.tcreceiptno) + @"' and t#cclientucc='" + EscapeSql(rmscat.tcoldchequeno) + @"'";
+                                        T#CCOCOP,T#CDELCLIENTNAME,T#CCLIENTUCC FROM VWRMSCATINFORMATION group by M#FIRMNUMBER,M#CLIENTCODE,T#UNQSRNO,T#FINYR,T#CLLOGINNAME,T#CCOMPROOCOP,
+                                        T#CCLIENTNAME,T#CCLIENTCODE,T#CCOCOP,T#CDELCLIENTNAME,T#CCLIENTUCC) where t#unqsrno='" + EscapeSql(rmscat.tcreceiptno) + @"' and t#cclientucc='" + EscapeSql(rmscat.tcoldchequeno) + @"'";
                     lcsql = lcsql + @" order by 1";
                 }
                 else if (rmscat.tcoptname == "RMSENGINE")
@@ -880,7 +883,7 @@ TRIM(T#SHORT2) MSPRTCDL
                     {
                         lcsql = @"select m#firmnumber tcfirmnumber,t#calllevelcategory tccalllevelcategory,t#nproductcode,p#shortname,p#productname 
                             ,p#stormsaccountcode from mprodmast right outer join vwrmscpseinformation on t#nproductcode = p#cproductcode 
-                            and m#firmnumber='" + _CurrentUser.FirmNumber + "'";
+                            where m#firmnumber='" + _CurrentUser.FirmNumber + "'";
                     }
                 }
                 else
@@ -926,7 +929,7 @@ TRIM(T#SHORT2) MSPRTCDL
             {
                 if (rmscat.tcoptname == "RMSENGINE")
                 {
-                    lcsql = "delete from live.mpcincmain where m#cincentivetype='" + EscapeSql(rmscat.Cincentivetype) + "'";
+                    lcsql = "delete from live.mpcincmain where m#cincentivetype='" + EscapeSql(rmscat.Cincentivetype) + "' and m#firmnumber='" + _CurrentUser.FirmNumber + "'";
                     Cmd.CommandText = lcsql;
                     int iresult = Cmd.ExecuteNonQuery();
                     Cmd.CommandType = CommandType.Text;
@@ -1023,7 +1026,7 @@ TRIM(T#SHORT2) MSPRTCDL
             string lcsql = string.Empty;
             try
             {
-                var lcSql = @"select *,CALLLEVELCATEGORY||' - '||CPRODUCTNAME CALLLEVELCATEGORY1 from(
+                var lcSql = @"select y.*,tccalllevelcategory||' - '||tcproducttname CALLLEVELCATEGORY1 from(
                             select m#firmnumber tccompcode,t#calllevelcategory tccalllevelcategory,t#nproductcode tcproductcode
                             ,p#shortname tcproductshortname,p#productname tcproducttname,t#cusergrp tcUserCategory
                             ,t#cuccgrp tcucccategory,P#CUSERCATEGORYNAME tcusernamedesc
@@ -1033,7 +1036,7 @@ TRIM(T#SHORT2) MSPRTCDL
                             ,t#nsrno 
                             from
                             (select * from vwrmscpseinformation)x
-                            )";
+                            ) y";
                 dt = objldDB.Ld_Datatable(lcSql);
                 lcErrorMsg = objldDB.gcErrormessage;
                 if (ErrorHelper.HasError(lcErrorMsg))

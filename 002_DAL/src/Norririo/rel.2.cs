@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
 using Ldcommon;
@@ -155,7 +156,7 @@ namespace Norririo
                             // its format must suit the session's numeric settings.
                             lchaircutFrom0To5Debit = lchaircutFrom0To5Debit + "TO_NUMBER(" + BindValue(loParameters, "NVALUE", Convert.ToString(ldttable.Rows[i]["nvalue"])) + ") ";
                             lchaircutFrom0To5Debit = lchaircutFrom0To5Debit + "AS MARGINCASHAMT, UPPER(" + BindValue(loParameters, "CDRCR", Convert.ToString(ldttable.Rows[i]["cdrcr"])) + ") ";
-                            lchaircutFrom0To5Debit = lchaircutFrom0To5Debit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"])) + " ";
+                            lchaircutFrom0To5Debit = lchaircutFrom0To5Debit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"]), CultureInfo.InvariantCulture) + " ";
                             blnfirstdebit = true;
                         }
                         else
@@ -170,7 +171,7 @@ namespace Norririo
                             }
                             lchaircutFrom0To5credit = lchaircutFrom0To5credit + "TO_NUMBER(" + BindValue(loParameters, "NVALUE", Convert.ToString(ldttable.Rows[i]["nvalue"])) + ") ";
                             lchaircutFrom0To5credit = lchaircutFrom0To5credit + "AS MARGINCASHAMT, UPPER(" + BindValue(loParameters, "CDRCR", Convert.ToString(ldttable.Rows[i]["cdrcr"])) + ") ";
-                            lchaircutFrom0To5credit = lchaircutFrom0To5credit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"])) + " ";
+                            lchaircutFrom0To5credit = lchaircutFrom0To5credit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"]), CultureInfo.InvariantCulture) + " ";
                             blnfirstcredit = true;
                         }
                     }
@@ -216,7 +217,7 @@ namespace Norririo
                             }
                             lchaircutWithoutDebit = lchaircutWithoutDebit + "TO_NUMBER(" + BindValue(loParameters, "NVALUE", Convert.ToString(ldttable.Rows[i]["nvalue"])) + ") ";
                             lchaircutWithoutDebit = lchaircutWithoutDebit + "AS MARGINCASHAMT, UPPER(" + BindValue(loParameters, "CDRCR", Convert.ToString(ldttable.Rows[i]["cdrcr"])) + ") ";
-                            lchaircutWithoutDebit = lchaircutWithoutDebit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"])) + " ";
+                            lchaircutWithoutDebit = lchaircutWithoutDebit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"]), CultureInfo.InvariantCulture) + " ";
                             blnfirstdebit = true;
                         }
                         else
@@ -231,7 +232,7 @@ namespace Norririo
                             }
                             lchaircutWithoutCredit = lchaircutWithoutCredit + "TO_NUMBER(" + BindValue(loParameters, "NVALUE", Convert.ToString(ldttable.Rows[i]["nvalue"])) + ") ";
                             lchaircutWithoutCredit = lchaircutWithoutCredit + "AS MARGINCASHAMT, UPPER(" + BindValue(loParameters, "CDRCR", Convert.ToString(ldttable.Rows[i]["cdrcr"])) + ") ";
-                            lchaircutWithoutCredit = lchaircutWithoutCredit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"])) + " ";
+                            lchaircutWithoutCredit = lchaircutWithoutCredit + "AS FLDCASHDRCR, " + Convert.ToString(Convert.ToDouble(ldttable.Rows[i]["nhaircut"]), CultureInfo.InvariantCulture) + " ";
                             blnfirstcredit = true;
                         }
                     }
@@ -255,11 +256,11 @@ namespace Norririo
                     // with BindByName one parameter of each name fills every occurrence. Each
                     // clause keeps only rows whose firm name differs from the given value, which
                     // is upper-cased before the comparison.
-                    lcWhereDrcr = lcWhereDrcr + "WHERE  RIGHT TRIM(T.FIRMNAME) <> UPPER(:FIRMNAME) ";
-                    lcWhereclosingdrcr = lcWhereclosingdrcr + "WHERE  RIGHT TRIM(T.FIRMNAME) <> UPPER(:CLOSINGFIRMNAME) ";
-                    lcWhereHaircutFrom0To5 = lcWhereHaircutFrom0To5 + "WHERE  RIGHT TRIM(TEMPMARSHO.FIRMNAME) <> UPPER(:FIRMNAME) ";
-                    lcWhereHaircutWithout = lcWhereHaircutWithout + "WHERE  RIGHT TRIM(TEMPMARSHO.FIRMNAME) <> UPPER(:FIRMNAME) ";
-                    lcWhereclosingHaircutWithout = lcWhereclosingHaircutWithout + "WHERE  RIGHT TRIM(CLOSINGMARGIN.FIRMNAME) <> UPPER(:CLOSINGFIRMNAME) ";
+                    lcWhereDrcr = lcWhereDrcr + "WHERE  RTRIM(T.FIRMNAME) <> UPPER(:FIRMNAME) ";
+                    lcWhereclosingdrcr = lcWhereclosingdrcr + "WHERE  RTRIM(T.FIRMNAME) <> UPPER(:CLOSINGFIRMNAME) ";
+                    lcWhereHaircutFrom0To5 = lcWhereHaircutFrom0To5 + "WHERE  RTRIM(TEMPMARSHO.FIRMNAME) <> UPPER(:FIRMNAME) ";
+                    lcWhereHaircutWithout = lcWhereHaircutWithout + "WHERE  RTRIM(TEMPMARSHO.FIRMNAME) <> UPPER(:FIRMNAME) ";
+                    lcWhereclosingHaircutWithout = lcWhereclosingHaircutWithout + "WHERE  RTRIM(CLOSINGMARGIN.FIRMNAME) <> UPPER(:CLOSINGFIRMNAME) ";
 
                     lcQuery = string.Empty;
                     lcQuery += "SELECT ";
@@ -473,8 +474,8 @@ namespace Norririo
                         lcQuery += "THEN 'CHARGE' ";
                         lcQuery += "ELSE 'DIVIDEND' END ";
                         lcQuery += "AS FLDLEFTCASHCHARGE, ";
-                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "H.HAIRCUT, ";
+                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "CM.CLIENTMARGIN - ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS LEFTOVERMONEY ";
                         lcQuery += "FROM TEMPMARSHO T ";
                         lcQuery += lcWhereclosingdrcr;
@@ -510,8 +511,8 @@ namespace Norririo
                         lcQuery += "THEN 'CHARGE' ";
                         lcQuery += "ELSE 'DIVIDEND' END ";
                         lcQuery += "AS FLDLEFTCASHCHARGE, ";
-                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "0.00 AS HAIRCUT, ";
+                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "CM.CLIENTMARGIN - ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS LEFTOVERMONEY ";
                         lcQuery += "FROM TEMPMARSHO T ";
                         lcQuery += lcWhereclosingdrcr;
@@ -642,8 +643,8 @@ namespace Norririo
                         lcQuery += "THEN 'CHARGE' ";
                         lcQuery += "ELSE 'DIVIDEND' END ";
                         lcQuery += "AS FLDLEFTCASHCHARGE, ";
-                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "H.HAIRCUT, ";
+                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "CM.CLIENTMARGIN - ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS LEFTOVERMONEY ";
                         lcQuery += "FROM TEMPMARSHO T ";
                         lcQuery += lcWhereclosingdrcr;
@@ -675,8 +676,8 @@ namespace Norririo
                         lcQuery += "THEN 'CHARGE' ";
                         lcQuery += "ELSE 'DIVIDEND' END ";
                         lcQuery += "AS FLDLEFTCASHCHARGE, ";
-                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "0.00 AS HAIRCUT, ";
+                        lcQuery += "ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS MARGINCASHAMT, ";
                         lcQuery += "CM.CLIENTMARGIN - ROUND(CM.CLIENTMARGIN*(H.HAIRCUT/100.00),2) AS LEFTOVERMONEY ";
                         lcQuery += "FROM TEMPMARSHO T ";
                         lcQuery += lcWhereclosingdrcr;

@@ -130,13 +130,13 @@ namespace DAL
         
             }
             // By this point any text that still holds "0 1826" carried no driver tag, since the
-            // chain above would already have replaced it. The text needs at least two lines, or
-            // ls[1] throws IndexOutOfRangeException. For example, a second line of
+            // chain above would already have replaced it. The second line is used when present,
+            // otherwise the only line. For example, a second line of
             // "[Microsoft][ODBC Informiks driver]ASE error = (1826) text" becomes "text".
             if (lsOdbcerror.Contains("0 1826"))
             {
                 ls = lsOdbcerror.Split('\n');
-                lsOdbcerror = ls[1].Replace("[Microsoft][ODBC Informiks driver]", "").Replace("ASE error = ", "");
+                lsOdbcerror = ls[ls.Length > 1 ? 1 : 0].Replace("[Microsoft][ODBC Informiks driver]", "").Replace("ASE error = ", "");
                 lsOdbcerror = lsOdbcerror.Replace("(1826) ", "");
             }
             // Replaces the whole text with a fixed message, dropping any detail that follows.
@@ -145,15 +145,17 @@ namespace DAL
             if (lsOdbcerror.Contains("Input string was not in a correct format"))
                 lsOdbcerror="Input string was not in a correct format";
 
-            // The Substring below needs the marker to appear at least twice, with at least three
-            // characters between the two starts. With a single occurrence the length is -3 and
-            // Substring throws ArgumentOutOfRangeException.
+            // The trimming below applies when the marker appears at least twice. With a single
+            // occurrence the text from the marker to the end is kept.
             if (lsOdbcerror.Contains("Error message from server:"))
             {
                 // Keeps the text from the first marker, including the marker itself, up to three
                 // characters before the last one, then adds a period. For example, with markers at
                 // 10 and 60 this keeps 47 characters starting at index 10.
-                lsOdbcerror = lsOdbcerror.Substring(lsOdbcerror.IndexOf("Error message from server:"), lsOdbcerror.LastIndexOf("Error message from server:") - lsOdbcerror.IndexOf("Error message from server:") - 3).ToString() + "."; ;
+                if (lsOdbcerror.LastIndexOf("Error message from server:") > lsOdbcerror.IndexOf("Error message from server:"))
+                    lsOdbcerror = lsOdbcerror.Substring(lsOdbcerror.IndexOf("Error message from server:"), lsOdbcerror.LastIndexOf("Error message from server:") - lsOdbcerror.IndexOf("Error message from server:") - 3).ToString() + "."; ;
+                else
+                    lsOdbcerror = lsOdbcerror.Substring(lsOdbcerror.IndexOf("Error message from server:"));
 
             }
             // These checks run on the text as already rewritten above, not on the original input.

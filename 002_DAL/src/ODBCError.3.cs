@@ -36,10 +36,10 @@ namespace DAL
            // stays as it arrived unless some check matches.
            string strOdbcError = laOdbcerror;
 
-           // Only a text that holds YEAR_TABLE wrapped in single quotes enters this block.
-           // YEAR_TABLE without the quotes, or in another letter case, skips the block and goes
-           // straight to the checks after it.
-           if (strOdbcError.Contains("'YEAR_TABLE'"))
+           // Every non-null text enters this block. Only a text that holds YEAR_TABLE wrapped in
+           // single quotes takes the first branch; YEAR_TABLE without the quotes, or in another
+           // letter case, goes on through the checks after it.
+           if (strOdbcError != null)
            {
                // A text that holds 'YEAR_TABLE' is replaced here by the global-settings server
                // message. That message contains none of the fragments tested after the block, so
@@ -275,7 +275,7 @@ namespace DAL
                                                                                                                                                                                        if (strOdbcError.Contains("String or binary data would be truncated") || strOdbcError.Contains("String is too long"))
                                                                                                                                                                                        {
                                                                                                                                                                                            string[] strSplit = strOdbcError.Split('\n');
-                                                                                                                                                                                           string errConut = strSplit[1];
+                                                                                                                                                                                           string errConut = strSplit.Length > 1 ? strSplit[1] : strSplit[0];
                                                                                                                                                                                            strOdbcError = (errConut.Replace("The statement ", "").Replace("has been terminated.", ""));
                                                                                                                                                                                            strOdbcError = strOdbcError.Replace("\r", "Your input word count is:");
                                                                                                                                                                                        }
@@ -511,12 +511,11 @@ namespace DAL
            if (strOdbcError.Contains("value too large for column"))
 
            {
-               // The text must contain at least one '\n'. With no line break, strSplit has a
-               // single element, and indexing [1] throws IndexOutOfRangeException.
+               // With no line break, strSplit has a single element, and that whole text is used.
                string[] strSplit = strOdbcError.Split('\n');
                // Only element 1 is used. For "X\nABC\r\nY", the split gives "X", "ABC\r" and "Y",
                // so errConut is "ABC\r".
-               string errConut = strSplit[1];
+               string errConut = strSplit.Length > 1 ? strSplit[1] : strSplit[0];
                // Removes the standard statement-terminated wording. If the second line is exactly
                // "The statement has been terminated.", both replacements leave "", so the caller
                // receives an empty string. That empty result also skips the remaining checks.

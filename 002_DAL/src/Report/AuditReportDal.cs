@@ -12,11 +12,12 @@ namespace DAL.Report
 
     /// <summary>
     /// Data access for the audit report, operator list and bounced mails. currentDatabase is static
-    /// and shared by all instances, so each method reassigns it from the current user before use.
+    /// and per thread, and each method reassigns it from the current user before use.
     /// </summary>
     public class AuditReportDal : DalDispose
     {
         private string lastErrorMessage;
+        [ThreadStatic]
         private static Database mstrCurDB;
         private ldclasslibrary commonclass = null;
         private modUser currentUser = null;

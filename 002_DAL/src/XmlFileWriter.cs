@@ -121,10 +121,10 @@ namespace DAL
 
             // XDocument.Parse throws on text that is not well-formed XML, before the file is
             // touched.
-            string t = System.IO.File.ReadAllText(tcfilepath, ansi);
+            string t = System.IO.File.ReadAllText(tcfilepath, utf8WithoutBom);
             XDocument xDoc = XDocument.Parse(t);
             // XDocument.ToString omits the declaration, so it is prepended by hand.
-            System.IO.File.WriteAllText(tcfilepath, @"<?xml version='1.0' encoding='windows-1252'?>" + Environment.NewLine + xDoc.ToString(), utf8WithoutBom);
+            System.IO.File.WriteAllText(tcfilepath, @"<?xml version='1.0' encoding='windows-1252'?>" + Environment.NewLine + xDoc.ToString(), ansi);
         }
     }
 }

@@ -132,7 +132,7 @@ namespace DAL
 
                     GST.gstTax objgst = new GST.gstTax();
 
-                    dt = objgst.Qrresponsefile(commonLD, lcFileLocation + tcBseFilename, lPoatobligationSource, dtTransDate);
+                    dt = objgst.Qrresponsefile(commonLD, String.IsNullOrWhiteSpace(tcBseFilename) ? lcFileLocation + tcBseFilename : GetFileInFolder(lcFileLocation, tcBseFilename), lPoatobligationSource, dtTransDate);
                 }
                 else if (OptionName == "VALIDATEMAX")
                 {

@@ -179,13 +179,13 @@ namespace DAL
                 // dash, then three starting 5 from the end. '12345678' becomes '12-456'.
                 sOutput = sOutput.Replace("C.SETTNO", "SUBSTR(C.SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(C.SETTNO,-5,3) COLLATE \"BINARY\"");
                 sOutput = sOutput.Replace("=C.SETTNO", "= SUBSTR(C.SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(C.SETTNO,-5,3) COLLATE \"BINARY\"");
-                sOutput = sOutput.Replace("(C.SETTNO", "(SUBSTR(C.SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(C.SETTNO,-5,3) COLLATE \"BINARY\")");
+                sOutput = Regex.Replace(sOutput, @"(?<!SUBSTR)\(C\.SETTNO", "(SUBSTR(C.SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(C.SETTNO,-5,3) COLLATE \"BINARY\")");
             }
             else
             {
                 sOutput = sOutput.Replace("SETTNO", "SUBSTR(SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(SETTNO,-5,3) COLLATE \"BINARY\"");
                 sOutput = sOutput.Replace("= SETTNO", "= SUBSTR(SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(SETTNO,-5,3) COLLATE \"BINARY\"");
-                sOutput = sOutput.Replace("(SETTNO", "(SUBSTR(SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(SETTNO,-5,3) COLLATE \"BINARY\")");
+                sOutput = Regex.Replace(sOutput, @"(?<!SUBSTR)\(SETTNO", "(SUBSTR(SETTNO,-8,2) COLLATE \"BINARY\" || '-' || SUBSTR(SETTNO,-5,3) COLLATE \"BINARY\")");
             }
 
             return sOutput;

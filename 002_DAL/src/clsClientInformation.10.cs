@@ -81,7 +81,7 @@ namespace DAL
                     {
                         // The number is read from the text after the first ":line ", and 6 is the
                         // length of that marker. For example, "...cs:line 53" gives 53.
-                        nLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line ") + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line ") + 6), @"^\d+").Value, out nLine);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error(1) :" + ex.Message + Environment.NewLine + "LDB_ERROR_NO: " + MethodBase.GetCurrentMethod().Name + "(" + nLine.ToString();
@@ -146,7 +146,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line ").Index > 0)
                     {
-                        nLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line ") + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line ") + 6), @"^\d+").Value, out nLine);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error(1) :" + ex.Message + Environment.NewLine + "LDB_ERROR_NO: " + MethodBase.GetCurrentMethod().Name + "(" + nLine.ToString();

@@ -73,7 +73,7 @@ namespace DAL
                         else
                         {
                             loSqlText.Append("    SELECT company AS firmno, company AS companycd, A.branch AS branchcd, scrip_id AS scripid ");
-                            loSqlText.Append("                 , A.dpid AS beneficiaryid, A.benf_acctno AS beneficiaryfname ");
+                            loSqlText.Append("                 , A.dpid, A.benf_acctno AS beneficiaryid, A.benf_hd_nm AS beneficiaryfname ");
                             loSqlText.Append("                 , A.benf_dp_id AS boid, '' AS settlementno, scrip_cd AS scripcd ");
                             loSqlText.Append("                 , transaction_type AS tradetype, A.benf_acctno AS acctno, A.transaction_no AS billno ");
                             loSqlText.Append("                 , isin, A.quantity AS postquantity, A.rate, A.total AS taxablevalue, A.charges AS brokerage, A.total AS netamount ");
@@ -135,7 +135,7 @@ namespace DAL
                         {
                             if (Regex.Match(E.StackTrace, "ldclasslibrary").Index > 0)
                             {
-                                llError = Convert.ToInt32(E.StackTrace.Substring(E.StackTrace.IndexOf("ldclasslibrary", 0) + 6));
+                                int.TryParse(E.StackTrace.Substring(E.StackTrace.IndexOf("ldclasslibrary", 0) + 6), out llError);
                             };
                         };
 

@@ -86,7 +86,7 @@ namespace DAL
                     {
                         if (Regex.Match(ex.StackTrace, ".cs\\:line").Index > 0)
                         {
-                            int1 = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                            int.TryParse(Regex.Match(ex.StackTrace, ".cs\\:line (\\d+)").Groups[1].Value, out int1);
                         }
                         else
                         {

@@ -146,12 +146,10 @@ namespace DAL
                 loSql.Append("	( ");
                 // Maps the account group code to a label: '8' gives Hni; DEM, DER, DERR and DEMR
                 // give Inst; any other code gives Retail.
-                loSql.Append("		SELECT	(CASE accgrpcd WHEN '8' THEN 'Hni' WHEN 9 THEN 'Ri' WHEN 'DEM' THEN 'Inst' WHEN 'DER' THEN 'Inst' WHEN 'DERR' THEN 'Inst' WHEN 'DEMR' THEN 'Inst' else 'Retail'	END)	accgrpcd	 ");
+                loSql.Append("		SELECT	MIN(CASE accgrpcd WHEN '8' THEN 'Hni' WHEN '9' THEN 'Ri' WHEN 'DEM' THEN 'Inst' WHEN 'DER' THEN 'Inst' WHEN 'DERR' THEN 'Inst' WHEN 'DEMR' THEN 'Inst' else 'Retail'	END) KEEP (DENSE_RANK FIRST ORDER BY (CASE accgrpcd WHEN '8' THEN 'Hni' WHEN '9' THEN 'Ri' WHEN 'DEM' THEN 'Inst' WHEN 'DER' THEN 'Inst' WHEN 'DERR' THEN 'Inst' WHEN 'DEMR' THEN 'Inst' else 'Retail'	END), accopendt ASC)	accgrpcd	 ");
                 loSql.Append("		FROM "+loldclasslibrary.gcFirmnumber+".multisubbrokerac WHERE pid=a.pid  ");
                 // Accounts with group '12' or with any close date are left out of TERMSCODE.
                 loSql.Append("		AND pid NOT IN ( SELECT pid FROM "+loldclasslibrary.gcFirmnumber+".multisubbrokerac WHERE (accgrpcd='12') OR accclosedt IS NOT NULL) ");
-                loSql.Append("		AND ROWNUM = 1 ");
-                loSql.Append("		ORDER BY (CASE accgrpcd WHEN '8' THEN 'Hni' WHEN 9 THEN 'Ri' WHEN 'DEM' THEN 'Inst' WHEN 'DER' THEN 'Inst' WHEN 'DERR' THEN 'Inst' WHEN 'DEMR' THEN 'Inst' else 'Retail'	END), accopendt ASC ");
                 loSql.Append("	) TERMSCODE,  ");
                 // Counts the depository statuses that start with 'A' across c, D and E. A total of
                 // 0 selects the registered address set from g, and any other total selects the
@@ -189,13 +187,11 @@ namespace DAL
                 loSql.Append("WHERE  a.fkclientid=b.CLICTBID AND b.CLICTBID=:cInternalCode ");
                 // Account groups 8, 9 or INS* are eligible only if open today. A null close date
                 // counts as open until 2071.
-                loSql.Append("AND a.pid=(SELECT pid ");
+                loSql.Append("AND a.pid=(SELECT MIN(pid) KEEP (DENSE_RANK FIRST ORDER BY ( ( CASE NVL(g.subgrpcode,'R') WHEN 'I' THEN '2' ELSE '1' END ) || ( CASE b.lsubbrokerid WHEN 'A' THEN '1' WHEN 'N' THEN '4' ELSE '2' END )  || ( CASE WHEN (pid = a.fkprimacid) THEN '2' ELSE '1' END )  || ( CASE (default_pid) WHEN 1 THEN '2' ELSE '3' END ) ),accopendt ASC) ");
                 loSql.Append("			FROM " + loldclasslibrary.gcFirmnumber + ".multisubbrokerac ");
                 loSql.Append("			WHERE bsenetclicode=a.clicode  AND fkclientid=a.fkclientid AND (accgrpcd IN ('8','9') OR accgrpcd like 'INS%')  ");
                 loSql.Append("			AND pid NOT IN (SELECT pid FROM " + loldclasslibrary.gcFirmnumber + ".multisubbrokerac WHERE accgrpcd='12' AND accclosedt IS NOT NULL)  ");
-                loSql.Append("			AND SYSDATE BETWEEN accopendt AND NVL(accclosedt,'31-DEC-2071') ");
-                loSql.Append("			AND ROWNUM=1   ");
-                loSql.Append("			ORDER BY ( ( CASE NVL(g.subgrpcode,'R') WHEN 'I' THEN '2' ELSE '1' END ) || ( CASE b.lsubbrokerid WHEN 'A' THEN '1' WHEN 'N' THEN '4' ELSE '2' END )  || ( CASE WHEN (pid = a.fkprimacid) THEN '2' ELSE '1' END )  || ( CASE (default_pid) WHEN 1 THEN '2' ELSE '3' END ) ),accopendt ASC) ");
+                loSql.Append("			AND SYSDATE BETWEEN accopendt AND NVL(accclosedt,'31-DEC-2071')) ");
                 loSql.Append("AND g.clicode=a.clicode ");
                 loSql.Append("AND h.clio10code=a.clicode ");
                 // Only the client5 row with the latest ACTIVEFROM is joined. Rows that tie on that

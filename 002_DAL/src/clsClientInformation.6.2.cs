@@ -60,10 +60,10 @@ namespace DAL
                         // Brokerage counts for FUTSTK rows with COMPLIANCE_BLOCK 1, and otherwise
                         // only where BROKAPPLIED is 1.
                         moSB.Append(" ,sum(decode(REMARKS,'credit',CASE WHEN INSTRUMENT_TYPE='FUTSTK' AND COMPLIANCE_BLOCK=1 THEN brokvalue else (case when BROKAPPLIED=1 THEN brokvalue else 0 end) end,0))-sum(decode(REMARKS,'debit',CASE WHEN INSTRUMENT_TYPE='FUTSTK' AND COMPLIANCE_BLOCK=1 THEN brokvalue else (case when BROKAPPLIED=1 THEN brokvalue else 0 end)end,0)) brokvalue ");
-                        moSB.Append(" from 其他部分 a,COMMONREGISTER..brokmatrix b ");
+                        moSB.Append(" from 其他部分 a,COMMONREGISTER.brokmatrix b ");
                         // Only the matrix rows carrying the highest EDITNUM for their exchange and
                         // segment take part.
-                        moSB.Append(" where trim(a.Exchange)||trim(A.segment)=trim(b.exchange)||'-'||trim(B.segment) AND EDITNUM=(SELECT MAX(EDITNUM) FROM COMMONREGISTER..BROKMATRIX WHERE TRIM(EXCHANGE)=TRIM(B.EXCHANGE) AND TRIM(SEGMENT)=TRIM(B.SEGMENT) AND ROWNUM<=1) ");
+                        moSB.Append(" where trim(a.Exchange)||trim(A.segment)=trim(b.exchange)||trim(B.segment) AND EDITNUM=(SELECT MAX(EDITNUM) FROM COMMONREGISTER.BROKMATRIX WHERE TRIM(EXCHANGE)=TRIM(B.EXCHANGE) AND TRIM(SEGMENT)=TRIM(B.SEGMENT)) ");
                         moSB.Append(" and trim(A.trcode) in (:pFirmnumber) and trim(a.petran) in (:pInternalcode)");
                         if (lcSPNSETUP == "CONSOLSETUP.")
                         {
@@ -86,7 +86,7 @@ namespace DAL
                         {
                             moSB.Append(" AND CD IN ()");
                         }
-                        moSB.Append(" GROUP BY EXCHANGE_CODE || ':' || SEGMENT_CODE,EXCHANGE_CODE || ' - ' || SEGMENT_CODE,RCPARTY");
+                        moSB.Append(" GROUP BY EXCHANGE_CODE || ':' || SEGMENT_CODE,EXCHANGE_CODE || ' - ' || SEGMENT_CODE,RCPARTY,PROCESSTOUCH");
                     }
 
                     OracleDataAdapter loAdapter = new OracleDataAdapter(moSB.ToString(), loldclasslibrary.gcConn);
@@ -131,7 +131,7 @@ namespace DAL
 
                         if (Regex.Match(ex.StackTrace, @".*:(?<num>\d+)$").Index > 0)
                         {
-                            lnrowno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                            lnrowno = Convert.ToInt32(Regex.Match(ex.StackTrace, @".*:(?<num>\d+)$").Groups["num"].Value);
                         }
                     }
 

@@ -63,7 +63,7 @@ namespace DAL
               lcSqlStatement.Append(" from credco a , credparty b ,  ");
               // A branch code of '-' also disables the branch filter, so rows from every branch of
               // the firm match.
-              lcSqlStatement.Append("  glstate c ,  gencountry d where a.chsmancode=b.chsmancode and a.cbranchcd=b.cbranchcd and (a.chsmancode=:firmnumber or :firmnumber='')  and b.ccptycode= :clientcode and (a.cbranchcd=:branchcode or :branchcode=''  or :branchcode='-') and b.cstatecode=c.ccode and b.ccountrycd=d.ccountrycd  order by b.ccptyname ");
+              lcSqlStatement.Append("  glstate c ,  gencountry d where a.chsmancode=b.chsmancode and a.cbranchcd=b.cbranchcd and (a.chsmancode=:firmnumber or :firmnumber is null)  and b.ccptycode= :clientcode and (a.cbranchcd=:branchcode or :branchcode is null  or :branchcode='-') and b.cstatecode=c.ccode and b.ccountrycd=d.ccountrycd  order by b.ccptyname ");
 
               OracleDataAdapter loDataadapter = new OracleDataAdapter(lcSqlStatement.ToString(), loldclasslibrary.gcConn);
               // BindByName is required because :firmnumber and :branchcode each appear more than

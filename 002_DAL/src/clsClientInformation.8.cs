@@ -63,7 +63,7 @@ namespace DAL
                                 "  SELECT " +
                                 "  COUNT (1) OVER (PARTITION BY PAN_NO) TOTAL_COUNT,'' a," +
                                 "  '' a1, '' a2, '' a3, '' a4, PAN_NO," +
-                                "  LEFT_TOBE_LINKED,  invhdr.DP_TYPE,'' sb,'' dob,'' ddd" +
+                                "  LEFT_TOBE_LINKED,  invhdr.DP_TYPE,'' sb,'' dob,'' ddd,'' dde" +
           " FROM (  SELECT DISTINCT a2.CLIENT_PAN_NO PAN_NO" +
           " FROM CLIENT_SEBI_ACTIVATION_DET a1" +
           " JOIN EXC_DET_MC_SB_XREF_SEBI a2" +
@@ -71,7 +71,7 @@ namespace DAL
                        " AND a1.sub_broker = a2.sub_broker" +
                        " AND a1.firm_name = a2.firm_name" +
          " WHERE     a2.firm_name = :firmnumber " +
-               "   AND a2.CLIENT_PAN_NO = (SELECT PAN_NO FROM sebi_activation_hdr WHERE internal_code=:internalcode)      AND a1.status <> 'Deactivation' OR a1.status IS NULL) invhdr" +
+               "   AND a2.CLIENT_PAN_NO = (SELECT PAN_NO FROM sebi_activation_hdr WHERE internal_code=:internalcode)      AND (a1.status <> 'Deactivation' OR a1.status IS NULL)) invhdr" +
                                 "  LEFT JOIN" +
                                 "  (  SELECT DISTINCT BO_PAIDIN_DATE, " +
                                 "  i.exchange_code,i.sub_broker,i.mc_code,clo.tm_no," +

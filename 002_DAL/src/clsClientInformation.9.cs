@@ -109,7 +109,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(";line") + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 // Replaces any earlier status text. The method name comes from reflection, e.g.
@@ -210,7 +210,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(";line") + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error Message:" + ex.Message + Environment.NewLine + "Error Method: " + MethodBase.GetCurrentMethod().Name + "Error Line: " + lnErrorLineNumber;
@@ -290,7 +290,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(";line") + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error Message:" + ex.Message + Environment.NewLine + "Error Method: " + MethodBase.GetCurrentMethod().Name + "Error Line: " + lnErrorLineNumber;
@@ -361,7 +361,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(";line") + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error Message:" + ex.Message + Environment.NewLine + "Error Method: " + MethodBase.GetCurrentMethod().Name + "Error Line: " + lnErrorLineNumber;
@@ -437,7 +437,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(";line") + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error Message:" + ex.Message + Environment.NewLine + "Error Method: " + MethodBase.GetCurrentMethod().Name + "Error Line: " + lnErrorLineNumber;
@@ -518,7 +518,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(";line") + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error Message:" + ex.Message + Environment.NewLine + "Error Method: " + MethodBase.GetCurrentMethod().Name + "Error Line: " + lnErrorLineNumber;
@@ -602,7 +602,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(";line") + 6));
+                        lnErrorLineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error Message:" + ex.Message + Environment.NewLine + "Error Method: " + MethodBase.GetCurrentMethod().Name + "Error Line: " + lnErrorLineNumber;

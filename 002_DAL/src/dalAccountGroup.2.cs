@@ -71,7 +71,8 @@ namespace DAL
                     }
                     else
                     {
-                        SqlString = SqlString + "<PARAM Name=\"FIRMNO\" Value=\"" + CurrUserObj.FirmNumber + "\" Datatype=\"String\" Qual=\"=\"/><PARAM Name=\"RECORDNO\" Value=\"" + RecordNum;
+                        SqlString = SqlString + "<PARAM Name=\"FIRMNO\" Value=\"" + CurrUserObj.FirmNumber + "\" Datatype=\"String\" Qual=\"=\"/><PARAM Name=\"RECORDNO\" Value=\"" + RecordNum + "\" Datatype=\"String\" Qual=\"=\"/></WHERE>";
+                        SqlString = DBHelper.QueryCreator(SqlString, "<WHERE><PARAM Name=\"FIRMNO\" Value=\"" + CurrUserObj.FirmNumber + "\" Datatype=\"String\" Qual=\"=\"/>");
 
                     }
                 }
@@ -271,7 +272,7 @@ namespace DAL
                 SqlString = "<TABLE schema=\"signature\" override_table=\"ACTIVITYGROUP\">";
                 // The aliases become the column names of the returned table. Renaming an alias
                 // renames that column.
-                SqlString = SqlString + "<FLD Name=\"ACTGROUPCODE as AccountGroupCode\"/>";
+                SqlString = SqlString + "<FLD Name=\"ACCOUNTGROUPCODE as AccountGroupCode\"/>";
                 SqlString = SqlString + "<FLD Name=\"STRUCTNO as StructNo\"/>";
                 SqlString = SqlString + "<FLD Name=\"LEVELNO as LevelNo\"/>";
                 SqlString = SqlString + "<FLD Name=\"ACTGROUPNAME as AccountGroupName\"/>";

@@ -23,10 +23,10 @@ namespace DAL
         {
             DataSet loDataset = null;
             bkreco myBllClass = new bkreco();
+            // Keep the current year so it can be put back once the report has run.
+            string CurentFinancilaYear = CurrUserObj.FinancialYear;
             try
             {
-                // Keep the current year so it can be put back once the report has run.
-                string CurentFinancilaYear = CurrUserObj.FinancialYear;
                 // Switch only for a non-blank year that differs from the current one. Otherwise
                 // the connection opened in the constructor is used.
                 if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
@@ -61,6 +61,8 @@ namespace DAL
             finally
             {
                 // Runs on every path, so the connection is killed even when the report fails.
+                objLdlibrary.gcFinancialyear = CurentFinancilaYear;
+                CurrUserObj.FinancialYear = CurentFinancilaYear;
                 DBConnection.Kill(objLdlibrary);
                 myBllClass.Dispose();
                 myBllClass = null;

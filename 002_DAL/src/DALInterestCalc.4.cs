@@ -33,6 +33,13 @@ namespace DAL
             DBConnection.Initconnection(currUserObj, objldclasslibrary, "");
         }
 
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                DBConnection.Kill(objldclasslibrary);
+            base.Dispose(disposing);
+        }
+
         /// <summary>
         /// Calculates interest over the date range, optionally with GST. The calculation path is
         /// chosen by the user's licence value.

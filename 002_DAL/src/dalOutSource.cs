@@ -95,8 +95,10 @@ namespace DAL
                 if (tcfirmnumber.Trim() != currentUser.FirmNumber.Trim())
                 {
                     Model.modUser p_User = currentUser;
+                    string lcOrigFirmNumber = p_User.FirmNumber;
                     p_User.FirmNumber = tcfirmnumber;
-                    string rcDbConnection1 = DBConnection.Initconnection(p_User, ldLB);
+                    try { string rcDbConnection1 = DBConnection.Initconnection(p_User, ldLB); }
+                    finally { p_User.FirmNumber = lcOrigFirmNumber; }
                 }
                 
                 string fromdt;
@@ -235,8 +237,10 @@ namespace DAL
                     if (tcfirmnumber.Trim() != currentUser.FirmNumber.Trim())
                     {
                         Model.modUser p_User = currentUser;
+                        string lcOrigFirmNumber = p_User.FirmNumber;
                         p_User.FirmNumber = tcfirmnumber;
-                        string rcDbConnection1 = DBConnection.Initconnection(p_User, ldLB);
+                        try { string rcDbConnection1 = DBConnection.Initconnection(p_User, ldLB); }
+                        finally { p_User.FirmNumber = lcOrigFirmNumber; }
                     }
                     var ldAdd = new Ldcommon.ldclasslibrary()
                     ;

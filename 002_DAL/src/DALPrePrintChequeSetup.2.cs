@@ -22,7 +22,6 @@ namespace DAL
             cls = new ldclasslibrary();
             user = currUser;
             db = DBHelper.GetDatabase(user);
-            string Porvider = DBConnection.Initconnection(currUser, this.cls, "");
         }
 
         #region "PrePrint Cheque"
@@ -35,6 +34,7 @@ namespace DAL
         /// </summary>
         public string SaveChequeSetup(List<Model.PrePrintChequeSetupSC> lst, List<Model.PrePrintChequeSetupSC> lstBank, List<Model.PrePrintChequeSetupSC> lstBranch, bool isGlobalSetting)
         {
+            string Porvider = DBConnection.Initconnection(user, this.cls, "");
             OracleCommand SQLCmd = cls.gcConn.CreateCommand();
 
             List<String> c_expblock = new List<String>();

@@ -114,7 +114,7 @@ namespace DAL
 					oCmd = gcDataBase.GetStoredProcCommand("usppasstradesintoscbasketbreakup");
 					gcDataBase.AddInParameter(oCmd, "tcFirm", DbType.String, lcCurrUserObj.FirmNumber);
 					gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, lcCurrUserObj.FinancialYear);
-					gcDataBase.AddInParameter(oCmd, "tcFinYear", DbType.String, strExchange);
+					gcDataBase.AddInParameter(oCmd, "tcExchange", DbType.String, strExchange);
 					gcDataBase.AddInParameter(oCmd, "tcBookType", DbType.String, tcBookType);
 					gcDataBase.AddInParameter(oCmd, "tcBooktypeCode", DbType.String, tcBooktypeCode);
 					gcDataBase.AddInParameter(oCmd, "tcSettNo", DbType.Decimal, tcSettlement);

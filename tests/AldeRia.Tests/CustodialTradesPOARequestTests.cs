@@ -35,6 +35,25 @@ namespace AldeRia.Tests
             Assert.Equal(25.0, row.nMaxqtyallowed);
         }
 
+        // A 12-hour cut-off blocks POA requests only once the server's time has passed it.
+        [Fact]
+        public void TwelveHourCutOffBlocksPoaRequestsOnlyOnceItHasPassed()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Offerforbuymarketinstruction", Given.Table(
+                new[] { "cClientcode", "cScripcode", "cIsincode", "cScripname", "cBranchcode", "NStkAvailable", "nMaxQty" },
+                new object[] { "C01", "500325", "INE002A01018", "RELIANCE", "HO", 40.0, 25.0 }));
+            OracleStandIn.Load("TO_CHAR(SYSDATE,'HH24:MI:SS')", Given.TextTable(new[] { "T" }, new object[] { "10:00:00" }));
+            var screen = new global::BLL.DayToDay.Demat_Stock_Transfer.bllCustodialTradesPOARequest(Given.User());
+
+            screen.getCustodialTradesPOARequest(new DateTime(2026, 12, 14), "500325", new DateTime(2026, 12, 14), "03:00 PM", "POARequest", null, " ", 1);
+            OracleStandIn.Load("TO_CHAR(SYSDATE,'HH24:MI:SS')", Given.TextTable(new[] { "T" }, new object[] { "16:00:00" }));
+            Exception blocked = Assert.ThrowsAny<Exception>(() => screen.getCustodialTradesPOARequest(
+                new DateTime(2026, 12, 14), "500325", new DateTime(2026, 12, 14), "03:00 PM", "POARequest", null, " ", 1));
+
+            Assert.Contains("has been blocked", blocked.Message);
+        }
+
         // A save on the last day, past the cut-off, is refused: the server's date and time are
         // read and compared with the end date and the cut-off.
         [Fact]

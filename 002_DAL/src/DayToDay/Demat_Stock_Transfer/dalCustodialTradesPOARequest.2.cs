@@ -43,11 +43,10 @@ namespace DAL.DayToDay.Demat_Stock_Transfer
             if ((OptionName == Option.OfferForSaleInstructions || OptionName == Option.CstlPOAReq) && !string.IsNullOrWhiteSpace(cCutOffTime) && cCutOffTime != "12:00 AM")
             {
                 TimeSpan tServerCurrentTime;
-                // TryParse results are not checked, so a string that does not parse leaves the
-                // value at TimeSpan.Zero and the comparison runs on that.
+                // A server time that does not parse leaves the value at TimeSpan.Zero. The cut-off
+                // comes as 12-hour or 24-hour text; one that can't be read, or midnight, sets no limit.
                 var boolServerCurrentTime = TimeSpan.TryParse(GetServerTime(false), out tServerCurrentTime);
-                TimeSpan tCutOffTime;
-                var boolCutOffTime = TimeSpan.TryParse(cCutOffTime, out tCutOffTime);
+                TimeSpan tCutOffTime = DateTime.TryParse(cCutOffTime, CultureInfo.InvariantCulture, DateTimeStyles.None, out DateTime dCutOff) && dCutOff.TimeOfDay > TimeSpan.Zero ? dCutOff.TimeOfDay : TimeSpan.MaxValue;
 
                 // With an end date, POA requests are blocked only when the server date is on or
                 // after that date and the server time is past the cut-off. On the day before the

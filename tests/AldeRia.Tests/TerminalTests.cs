@@ -64,5 +64,19 @@ namespace AldeRia.Tests
 
             Assert.Equal(2, rows.Rows.Count);
         }
+
+        // A split save for a client with no gender given reaches the split procedure with "NULL"
+        // for it, as for every other blank field.
+        [Fact]
+        public void SplitSaveWithoutGenderSendsNull()
+        {
+            Given.Prepare();
+
+            string result = new bllTerminal(Given.User()).setTerm(new TerminalEntity(), "U", "webLogicSplit", new generalsplitmodify { CLIENTCODE = "C001" }, new LoginMessageMaster());
+
+            Assert.Equal("Saved Successfully", result);
+            OracleRun split = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "SP_WEBLOGIN_SPLIT_UPDATE");
+            Assert.Equal("NULL", Convert.ToString(split["pGender"]));
+        }
     }
 }

@@ -50,9 +50,9 @@ namespace DAL.Masters
                     // as 0. The same rule applies to pNetWorth and pNISDNumber.
                     db.AddInParameter(dbCommand, "pIncome", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.CINCOME.ToString()) ? splitmodify.CINCOME : 0);
                     db.AddInParameter(dbCommand, "pNetWorth", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.NNETWORTH.ToString()) ? splitmodify.NNETWORTH : 0);
-                    // Only the first character of CGENDER is sent. A null or empty CGENDER throws
-                    // before the blank check can substitute "NULL".
-                    db.AddInParameter(dbCommand, "pGender", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CGENDER.Substring(0, 1)) ? splitmodify.CGENDER.Substring(0, 1) : "NULL");
+                    // Only the first character of CGENDER is sent. A null or empty CGENDER is sent
+                    // as "NULL".
+                    db.AddInParameter(dbCommand, "pGender", DbType.String, !string.IsNullOrWhiteSpace(splitmodify.CGENDER) && !string.IsNullOrWhiteSpace(splitmodify.CGENDER.Substring(0, 1)) ? splitmodify.CGENDER.Substring(0, 1) : "NULL");
                     // The date of birth is passed as it is, with no blank or default handling.
                     db.AddInParameter(dbCommand, "pDOB", DbType.DateTime, splitmodify.DDATEOFBIRTH);
                     db.AddInParameter(dbCommand, "pNISDNumber", DbType.Int64, !string.IsNullOrWhiteSpace(splitmodify.nisdnumber.ToString()) ? splitmodify.nisdnumber : 0);

@@ -78,5 +78,19 @@ namespace AldeRia.Tests
             OracleRun split = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "SP_WEBLOGIN_SPLIT_UPDATE");
             Assert.Equal("NULL", Convert.ToString(split["pGender"]));
         }
+
+        // Saving an incentive level's slabs first removes that type's slabs of the signed-in firm
+        // only, as the slabs put back are the firm's own.
+        [Fact]
+        public void IncentiveSlabsAreReplacedForTheFirmOnly()
+        {
+            Given.Prepare();
+            var slabs = new System.Collections.Generic.List<rmscatlookup> { new rmscatlookup { STARTS = 0, ENDRS = 100000, Nincentiverate = 2 } };
+
+            new bllTerminal(Given.User()).setrmscatlookup(new rmscatlookup { tcoptname = "Incentive Level", Cincentivetype = "INC1" }, "Save", slabs);
+
+            OracleRun delete = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("DELETE FROM ApexRMSCATEGORYMAP"));
+            Assert.Equal("1001", Convert.ToString(delete["pfirmnumber"]));
+        }
     }
 }

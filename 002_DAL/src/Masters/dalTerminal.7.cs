@@ -45,10 +45,11 @@ namespace DAL.Masters
                     // transaction: old rows are deleted, then each listselected entry is inserted.
                     // With userstate "delete" only the delete runs, and an empty list also leaves
                     // the type with no slabs.
-                    lcsql = "DELETE FROM ApexRMSCATEGORYMAP WHERE Cincentivetype = :pcincentivetype";
+                    lcsql = "DELETE FROM ApexRMSCATEGORYMAP WHERE Cincentivetype = :pcincentivetype AND FirmNumber = :pfirmnumber";
                     moCmd.CommandText = lcsql;
                     moCmd.Parameters.Clear();
                     moCmd.Parameters.Add("pcincentivetype", DbText(rmscat.Cincentivetype));
+                    moCmd.Parameters.Add("pfirmnumber", DbText(_CurrentUser.FirmNumber));
                     int N = moCmd.ExecuteNonQuery();
                     moCmd.CommandType = CommandType.Text;
                     if (rmscat.userstate != "delete")

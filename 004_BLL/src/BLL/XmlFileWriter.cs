@@ -138,20 +138,19 @@ namespace BLL
         }
 
         /// <summary>
-        /// The file is read as code page 1252 and rewritten as UTF-8 without a BOM, under an
-        /// ISO-8859-1 declaration. Characters above 127 are stored as multi-byte UTF-8, so they
-        /// will not match the declared encoding.
+        /// The file is read as UTF-8 and rewritten in code page 1252, under an ISO-8859-1
+        /// declaration.
         /// </summary>
         public static void ChangeEncodingToAnsi(string tcfilepath)
         {
            
             Encoding utf8NoBom = new UTF8Encoding(false);
             Encoding convert = Encoding.GetEncoding(1252);
-            string profileFileContent = File.ReadAllText(tcfilepath, convert);
+            string profileFileContent = File.ReadAllText(tcfilepath, utf8NoBom);
             // Parsing throws on malformed XML before the file is overwritten, so a bad file is
             // left as it was.
             var xDoc = XDocument.Parse(profileFileContent);
-            File.WriteAllText(tcfilepath, "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>" + Environment.NewLine + xDoc.ToString(), utf8NoBom);
+            File.WriteAllText(tcfilepath, "<?xml version=\"1.0\" encoding=\"ISO-8859-1\"?>" + Environment.NewLine + xDoc.ToString(), convert);
         }
         #endregion
     }

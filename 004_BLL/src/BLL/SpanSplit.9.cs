@@ -64,17 +64,16 @@ namespace BLL
                                 lcDetails_MCXD += ",\'\',\'\',";
                                 lcDetails_MCXD += "," + loOPInstrumentDetailsNode_MCXD["INSTRUMENT_STATE_CDE"].InnerText;
                                 XmlNode loXMLNextInstrStatus_MCXD;
-                                // The path starts with "//", so it searches the whole document
-                                // from the root, not this detail node; every row gets the first
-                                // NEXT_INSTRUMENT_STATUS element in the file.
-                                loXMLNextInstrStatus_MCXD = loOPInstrumentDetailsNode_MCXD.SelectSingleNode("//NEXT_INSTRUMENT_STATUS");
+                                // The path starts with ".//", so it searches below this detail
+                                // node only; each row gets its own NEXT_INSTRUMENT_STATUS element.
+                                loXMLNextInstrStatus_MCXD = loOPInstrumentDetailsNode_MCXD.SelectSingleNode(".//NEXT_INSTRUMENT_STATUS");
                                 lcDetails_MCXD += ",";
                                 int liForEachCounter_MCXD;
                                 liForEachCounter_MCXD = 0;
                                 // Walks every child of that status element but skips index 0; each
                                 // later child's inner XML is appended with a trailing comma, so
                                 // three children add two columns.
-                                for (; !(liForEachCounter_MCXD > loXMLNextInstrStatus_MCXD.ChildNodes.Count - 1); liForEachCounter_MCXD += 1)
+                                for (; loXMLNextInstrStatus_MCXD != null && !(liForEachCounter_MCXD > loXMLNextInstrStatus_MCXD.ChildNodes.Count - 1); liForEachCounter_MCXD += 1)
                                 {
                                     if (liForEachCounter_MCXD > 0)
                                     {
@@ -98,6 +97,7 @@ namespace BLL
                     // Set first, so the waiter is released even if the stack-trace lookup below
                     // throws.
                     _doneEvent[1].Set();
+                    Trace.TraceError(ex.ToString());
                     int pnLineNumber_FLEI;
                     pnLineNumber_FLEI = 0;
                     var st = new StackTrace(ex, true);

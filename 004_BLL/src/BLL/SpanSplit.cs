@@ -304,7 +304,7 @@ namespace BLL
                         StreamWriter streamWriter = null;
                         // Opened in append mode with today's date in the name, so repeated
                         // failures on one day gather in one file.
-                        String lcFileToRecord = String.Format(@"{0}/BHAVError_{1}.txt", bllBase.getDownloadPath("", false), System.DateTime.Today);
+                        String lcFileToRecord = String.Format(@"{0}/BHAVError_{1:yyyyMMdd}.txt", bllBase.getDownloadPath("", false), System.DateTime.Today);
                         streamWriter = new StreamWriter(@lcFileToRecord, true);
                         streamWriter.WriteLine("Data Corrept OR null");
                         streamWriter.Close();
@@ -370,7 +370,7 @@ namespace BLL
                                 lock (lockObject)
                                 {
                                     StreamWriter streamWriter = null;
-                                    String lcFileToRecord = String.Format(@"{0}/INSTRUMENTError_{1}.txt", bllBase.getDownloadPath("", false), System.DateTime.Today);
+                                    String lcFileToRecord = String.Format(@"{0}/INSTRUMENTError_{1:yyyyMMdd}.txt", bllBase.getDownloadPath("", false), System.DateTime.Today);
                                     streamWriter = new StreamWriter(@lcFileToRecord, true);
                                     streamWriter.WriteLine("Data Corrept OR null" + lsSymbol);
                                     streamWriter.Close();

@@ -89,7 +89,6 @@ namespace BLL.SystemSupport
                 dr["CSERVICENAME"] = fd.CSERVICENAME;
                 dr["SERVICE_NAME"] = fd.CSERVICENAME;
                 dr["firm_name"] = fd.firm_name;
-                newDT.Rows.Add(dr);
 
                 if (!fd.EXITINGRECROD)
                 {
@@ -102,6 +101,9 @@ namespace BLL.SystemSupport
                         fd.CMESSAGE = "EXISTING FOLDER AVAILABLE";
                         
                 }
+
+                if (fd.EXITINGRECROD || fd.CMESSAGE == "Success" || fd.CMESSAGE == "EXISTING FOLDER AVAILABLE")
+                    newDT.Rows.Add(dr);
             }
             if (newDT == null) { throw new Exception("Error Contact to IT and Send the Screet Shot"); }
             if (newDT.Rows.Count > 0)

@@ -280,10 +280,17 @@ namespace BLL
                 if (tnPageskip == 1) lnPlineno = 0;
 
                 GetHeader();
+                bool llNewClientPage = false;
                 // Clients are grouped on CCLIENTCODE without trimming, and the first row of each
                 // group supplies the name and branch for the header.
                 foreach (var _ClientObj in _Turnover.GroupBy(cd => cd.CCLIENTCODE).Select(cg => cg.First()))
                 {
+                    if (llNewClientPage)
+                    {
+                        lnPageno = lnPageno + 1;
+                        GetHeader();
+                    }
+                    llNewClientPage = true;
                     var _listTurnOverClient = _Turnover.Where(c => c.CCLIENTCODE.Equals(_ClientObj.CCLIENTCODE)).ToList();
                     // EQ, CM and FO show the name before the code. EQ leaves out the branch. Any
                     // other type, such as CD, shows the code first and has no branch.
@@ -323,7 +330,7 @@ namespace BLL
                                 llBottomconfirmation = false;
 
                                 printLine = lcCondensemode +
-                                             Convert.ToDateTime(_TurnObj.DTRANSACTIONDATE).ToString("dd-MMM-yyyy").Trim().PadRight(10).Substring(0, 10) + "|" +
+                                             Convert.ToDateTime(_TurnObj.DTRANSACTIONDATE).ToString("dd-MMM-yy").Trim().PadRight(10).Substring(0, 10) + "|" +
                                              Convert.ToString(_TurnObj.CSCRIPCODE).Trim().PadRight(10).Substring(0, 10) + "|" +
                                              Convert.ToString(_TurnObj.CSCRIPNAME).Trim().PadRight(16).Substring(0, 16) + "|" +
                                              ((Convert.ToDouble(_TurnObj.NSTRIKEPRICE) != 0) ? Convert.ToDouble(_TurnObj.NSTRIKEPRICE).ToString("#0.00", CultureInfo.InvariantCulture).Trim() : "").PadLeft(8).Substring(0, 8) + "|" +
@@ -389,7 +396,7 @@ namespace BLL
                                 }
                                 llBottomconfirmation = false;
 
-                                printLine = Convert.ToDateTime(_TurnObj.DTRANSACTIONDATE).ToString("dd-MMM-yyyy").Trim().PadRight(10).Substring(0, 10) + "|" +
+                                printLine = Convert.ToDateTime(_TurnObj.DTRANSACTIONDATE).ToString("dd-MMM-yy").Trim().PadRight(10).Substring(0, 10) + "|" +
                                              Convert.ToString(_TurnObj.CEXCHCODE).Trim().PadRight(5).Substring(0, 5) + "|" +
                                              Convert.ToString(_TurnObj.CBOOKTYPE).Trim().PadRight(14).Substring(0, 14) + "|" +
                                              Convert.ToString(_TurnObj.NSETTLEMENT).Trim().PadLeft(12).Substring(0, 12) + "|" +
@@ -448,7 +455,7 @@ namespace BLL
                                 }
                                 llBottomconfirmation = false;
 
-                                printLine = Convert.ToDateTime(_TurnObj.DTRANSACTIONDATE).ToString("dd-MMM-yyyy").Trim().PadRight(10).Substring(0, 10) + "|" +
+                                printLine = Convert.ToDateTime(_TurnObj.DTRANSACTIONDATE).ToString("dd-MMM-yy").Trim().PadRight(10).Substring(0, 10) + "|" +
                                              Convert.ToString(_TurnObj.CEXCHCODE).Trim().PadRight(5).Substring(0, 5) + "|" +
                                              Convert.ToString(_TurnObj.CBOOKTYPE).Trim().PadRight(14).Substring(0, 14) + "|" +
                                              Convert.ToString(_TurnObj.NSETTLEMENT).Trim().PadLeft(12).Substring(0, 12) + "|" +
@@ -487,10 +494,10 @@ namespace BLL
                     // its own page.
                     GetEndText();
                 }
-                // The writer is flushed and closed at the end of each copy's pass.
-                SW.Flush();
-                SW.Close();
             }
+            // The writer is flushed and closed after the last copy's pass.
+            SW.Flush();
+            SW.Close();
         }
 
         /// <summary>

@@ -38,7 +38,7 @@ namespace BLL
             }
             else if (tcUserState == "Template")
             {
-                lcSql += "Select  cletterbody, cLetterFooter from tblmailformat ";
+                lcSql += "Select  cletterbody, cLetterFooter as cfooter, loginid, nSerialNo from tblmailformat ";
                 // Single quotes are doubled so that a letter name with an apostrophe still matches
                 // as one literal. For example, O'Brien becomes O''Brien. A null name is searched
                 // as an empty name.
@@ -142,7 +142,7 @@ namespace BLL
             var boCommon = new bllCommon();
             string LcSql = string.Empty;
 
-            LcSql = "Select CDEFAULT From tblPrintingSettings ";
+            LcSql = "Select CLETTERNAME, CDEFAULT, CFOOTERBLOB From tblPrintingSettings ";
             LcSql += "Where CNTYPEID = '50' And cStatus Not In ( 'D','R') And cSetting = 'Yes'";
 
             boDatatable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(LcSql, true);

@@ -39,7 +39,7 @@ namespace BLL
             // Role buttons are looked up only on the first load, when no record number is given;
             // paged requests leave RoleButton null.
             if ((RecordNum == null))
-                RoleButton = new DAL.dalLDClassLibrary(currUserobj).RolesCheck("PNCACTGRP101", "PNCACTGRP002", "PNCACTGRP003");
+                RoleButton = new DAL.dalLDClassLibrary(currUserobj).RolesCheck("PNCACTGRP001", "PNCACTGRP002", "PNCACTGRP003");
             DataSet ds = new DAL.dalAccountGroup(currUserobj).GetAccountGroupDetail(RecordNum, AllRecords,out vcount);
             if (ds.Tables.Count > 1)
             {

@@ -841,8 +841,8 @@ namespace BLL
                         catch (Exception exemail)
                         {
                             // Only an exception whose message contains this text is raised again.
-                            // Any other send error is logged as -1 and swallowed, so the method
-                            // still returns "Email sent successfully".
+                            // Any other send error is logged as -1, and the method returns the
+                            // failure text.
                             if (exemail.Message.Contains("failure in sending email"))
                                 throw new Exception("failure in sending email");
 
@@ -850,6 +850,7 @@ namespace BLL
                                 if (lcMailBody != "KYCPLEDGEEMAIL")
                                     if (EmailDet != null)
                                         new dalMarginStatus(CurrentUser).MarginEmailDetails(tcClientcode, FileName, mToEmailId, -1, EmailDet, "AccountOpening", 0);
+                            lcResult = "failure in sending email";
                         }
 
                     }
@@ -1550,8 +1551,9 @@ of flexibility.</p>" +
                     EmailParam.SendStatus = "F";
                     string lcMarginStatus = new bllSMS(CurrentUser).InsertEmailLogDtls(EmailParam);
                 }
-                // Only errors recognised by ErrorHelper reach the caller. All others are only
-                // written to the log, and the success text is returned.
+                // Only errors recognised by ErrorHelper reach the caller. All others are
+                // written to the log, and the failure text is returned.
+                lcResult = "failure in sending email";
                 if (DAL.ErrorHelper.HasError(ex.Message))
                     throw new Exception(ex.Message);
             }

@@ -162,7 +162,7 @@ namespace BLL
                                            CEXCHANGE = bllBase.String(dr["CEXCHANGE"], true),
                                            CBOOKTYPE = bllBase.String(dr["CBOOKTYPE"], true),
                                            NVALLAN = bllBase.Double(dr["NVALLAN"]),
-                                           DSAUDADATE = bllBase.String(dr[DalConstants.m_ca_f_dsaudate], true),
+                                           DSAUDADATE = BLLConverter.GetDateTime(dr, DalConstants.m_ca_f_dsaudate).ToString("yyyy-MM-dd"),
                                            NBFBROK = bllBase.Double(dr["NBFBROK"]),
                                            NNORMBROK = bllBase.Double(dr["NNORMBROK"]),
                                            NCFBROK = bllBase.Double(dr["NCFBROK"]),

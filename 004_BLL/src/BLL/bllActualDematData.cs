@@ -122,8 +122,8 @@ namespace BLL
             byte[] objData = Compressor.ConvertFileToByteArr(ResolveDownloadFile(_ListFilename));
             List<ListContainer> tmp = Compressor.DecompExecute<List<ListContainer>>(objData);
             List<GetInterSettlementTransfer> vQuery = Compressor.DecompExecute<List<GetInterSettlementTransfer>>(tmp[0].ListItem);
-            string[] tmpFName = cOutputFileName.Split(new char[] { '+' });
-            dosActualDematData.Ledger objProcess = new dosActualDematData.Ledger() { tcReportselect = tcAction, tnTotcopies = tnNoOfCopies, tcOutputfile = (string.IsNullOrWhiteSpace(cOutputFileName) ? bllBase.getFileName() : cOutputFileName) + "This_is_your_auditor_copy.xml" };
+            string[] tmpFName = (cOutputFileName ?? string.Empty).Split(new char[] { '+' });
+            dosActualDematData.Ledger objProcess = new dosActualDematData.Ledger() { tcReportselect = tcAction, tnTotcopies = tnNoOfCopies, tcOutputfile = (string.IsNullOrWhiteSpace(cOutputFileName) ? bllBase.getFileName() : cOutputFileName) };
             objProcess.PrintBody(vQuery, Depositor, DPID, ExecutionDate, Operation, this.currUserobj.FinancialYear, this.currUserobj.CompanyName, ExtraBlankLine, Address, DepositoryName);
             return ServerZip.fnZipData(objProcess.tcOutputfile);
         }

@@ -152,7 +152,7 @@ namespace BLL
                  NPROLOSS = vDataTable.Columns.Contains("NPROLOSS") ? bllBase.Double(dr["NPROLOSS"]) : 0,
                  NFOBOOKEDPROLOSS = vDataTable.Columns.Contains("NFOBOOKEDPROLOSS") ? bllBase.Double(dr["NFOBOOKEDPROLOSS"]) : 0,
                  NUNBOOKEDPROLOSS = vDataTable.Columns.Contains("NUNBOOKEDPROLOSS") ? bllBase.Double(dr["NUNBOOKEDPROLOSS"]) : 0,
-                 NTOTALPROLOSS = bllBase.Double(dr["NPROLOSS"]) + bllBase.Double(dr["NFOBOOKEDPROLOSS"]) + bllBase.Double(dr["NUNBOOKEDPROLOSS"]),
+                 NTOTALPROLOSS = (vDataTable.Columns.Contains("NPROLOSS") ? bllBase.Double(dr["NPROLOSS"]) : 0) + (vDataTable.Columns.Contains("NFOBOOKEDPROLOSS") ? bllBase.Double(dr["NFOBOOKEDPROLOSS"]) : 0) + (vDataTable.Columns.Contains("NUNBOOKEDPROLOSS") ? bllBase.Double(dr["NUNBOOKEDPROLOSS"]) : 0),
                  NOPTBOOKEDPROLOSS = vDataTable.Columns.Contains("NOPTBOOKEDPROLOSS") ? bllBase.Double(dr["NOPTBOOKEDPROLOSS"]) : 0,
                  NFUTUNBOOKEDPROLOSS = vDataTable.Columns.Contains("NFUTUNBOOKEDPROLOSS") ? bllBase.Double(dr["NFUTUNBOOKEDPROLOSS"]) : 0,
                  NOPTMARKUNBOOKEDPROLOSS = vDataTable.Columns.Contains("NOPTMARKUNBOOKEDPROLOSS") ? bllBase.Double(dr["NOPTMARKUNBOOKEDPROLOSS"]) : 0,

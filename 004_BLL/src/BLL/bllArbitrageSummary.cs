@@ -141,10 +141,10 @@ namespace BLL
                         // besides 2 reaches the printer with an empty selection.
                         _dosArbitragesummary.tcReportselect = tnFileType == 0 ? "A" : tnFileType == 1 ? "B" : tnFileType == 3 ? "C" : "";
                         _dosArbitragesummary.gcFinancialyear = CurrUserObj.FinancialYear;
-                        // An empty file name falls back to a fixed default name; otherwise only
+                        // An empty file name gets a generated file name; otherwise only
                         // the file part of the given path is kept, so a supplied directory is
                         // discarded before ".prn" is appended.
-                        _dosArbitragesummary.tcOutputfile = tcfilename == string.Empty ? "ArbitrageSummary.241107102257" : (Path.GetFileName(tcfilename) + ".prn");
+                        _dosArbitragesummary.tcOutputfile = (tcfilename == string.Empty ? bllBase.getFileName() : Path.GetFileName(tcfilename)) + ".prn";
                         _dosArbitragesummary.tnTotcopies = tncopies;
                         // The header repeats all six dates as dd-MM-yyyy, for example "Trading
                         // Dates 01-04-2024 To 30-04-2024 Close Prices 30-04-2024", followed by the

@@ -32,9 +32,9 @@ namespace BLL
                 // and 1 otherwise.
                 mdlAudit.NVALCONVERTER240 = bllBase.String(dr["CTINISSUINGCOUNTRY"], true) == bllBase.String(dr["CTINISSUINGCOUNTRY_NEW"], true) ? 0 : 1;
 
-                mdlAudit.OLDCPERMADDRESSTYPEFLAG = Table.Columns.Contains("CPRESENTADDRESSTYPEFLAG") ? bllBase.String(dr["CPRESENTADDRESSTYPEFLAG"], true) : "";
-                mdlAudit.NEWCPERMADDRESSTYPEFLAG = Table.Columns.Contains("NEWCPRESENTADDRESSTYPEFLAG") ? bllBase.String(dr["NEWCPRESENTADDRESSTYPEFLAG"], true) : "";
-                mdlAudit.NVALCONVERTER241 = bllBase.String(dr["CPRESENTADDRESSTYPEFLAG"], true) == bllBase.String(dr["NEWCPRESENTADDRESSTYPEFLAG"], true) ? 0 : 1;
+                mdlAudit.OLDCPERMADDRESSTYPEFLAG = Table.Columns.Contains("CPERMADDRESSTYPEFLAG") ? bllBase.String(dr["CPERMADDRESSTYPEFLAG"], true) : "";
+                mdlAudit.NEWCPERMADDRESSTYPEFLAG = Table.Columns.Contains("NEWCPERMADDRESSTYPEFLAG") ? bllBase.String(dr["NEWCPERMADDRESSTYPEFLAG"], true) : "";
+                mdlAudit.NVALCONVERTER241 = bllBase.String(dr["CPERMADDRESSTYPEFLAG"], true) == bllBase.String(dr["NEWCPERMADDRESSTYPEFLAG"], true) ? 0 : 1;
 
                 mdlAudit.OLDCCORRESADDRESSTYPEFLAG = Table.Columns.Contains("CCORRESADDRESSTYPEFLAG") ? bllBase.String(dr["CCORRESADDRESSTYPEFLAG"], true) : "";
                 mdlAudit.NEWCCORRESADDRESSTYPEFLAG = Table.Columns.Contains("NEWCCORRESADDRESSTYPEFLAG") ? bllBase.String(dr["NEWCCORRESADDRESSTYPEFLAG"], true) : "";

@@ -14,7 +14,7 @@ namespace BLL {
         {
             // Calls the overload that takes the account code and language ID as plain values; an
             // empty account code is passed when no token is given.
-            DataTable pDT = GetAuditUserModiSC((pModelInfoToken != null) ? pModelInfoToken.CAcctFullCode : "", pModelInfoToken.CLangID, pDFilter, pDAccountDate);
+            DataTable pDT = GetAuditUserModiSC((pModelInfoToken != null) ? pModelInfoToken.CAcctFullCode : "", (pModelInfoToken != null) ? pModelInfoToken.CLangID : default, pDFilter, pDAccountDate);
             // Only the first row is mapped, and the result is null when the table has no rows.
             // Missing text columns fall back to an empty string, but the three date columns are
             // read without a Contains check, so the query must always return DLOCKDATE,
@@ -35,7 +35,7 @@ namespace BLL {
         {
             // Same argument handling as the account-change lookup: the account code falls back to
             // an empty string when there is no token.
-            DataTable pDT = GetAuditUserLogonSC((pModelInfoToken != null) ? pModelInfoToken.CAcctFullCode : "", pModelInfoToken.CLangID, pDFilter, pDAccountDate);
+            DataTable pDT = GetAuditUserLogonSC((pModelInfoToken != null) ? pModelInfoToken.CAcctFullCode : "", (pModelInfoToken != null) ? pModelInfoToken.CLangID : default, pDFilter, pDAccountDate);
             // Yields null when no session row comes back, and only the first row is used. Missing
             // text columns become an empty string and missing numeric columns become 0. DLOGONDAY
             // and DLOGOFFDAY have no Contains guard, so they must always be in the result set.

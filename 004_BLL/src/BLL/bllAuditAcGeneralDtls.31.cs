@@ -31,9 +31,8 @@ namespace BLL
 				// Text fields are mostly trimmed through bllBase.String, but CSCRIPCODE and
 				// CCLIENTCODE go through bllBase.StringWithoutTrim, so padding in those codes is
 				// kept as stored and a lookup on them must match it exactly. NVALLAN is read with
-				// bllBase.Int32 while its default is 0.0, so a fractional value in that column
-				// loses its fraction before being stored, while the other numeric columns use
-				// bllBase.Double and keep it. Both ternary styles appear, with and without a
+				// bllBase.Double like the other numeric columns, so a fractional value in that
+				// column keeps its fraction. Both ternary styles appear, with and without a
 				// leading negation, and they behave the same: the present branch reads the row,
 				// the absent branch gives the default. Fields the table has no column for are
 				// never left unset, which keeps the report layer from meeting null text.
@@ -41,7 +40,7 @@ namespace BLL
 				{
 					CEXCHCODE = ((!SourceTable.Columns.Contains(Reports.StringTable.Get(204031))) ? "" : bllBase.String(dr[Reports.StringTable.Get(204031)], true)),
 					CBOOKTYPE = (SourceTable.Columns.Contains(Reports.StringTable.Get(204071)) ? bllBase.String(dr[Reports.StringTable.Get(204071)], true) : string.Empty),
-					NVALLAN = (SourceTable.Columns.Contains(Reports.StringTable.Get(205014)) ? bllBase.Int32(dr[Reports.StringTable.Get(205014)]) : 0.0),
+					NVALLAN = (SourceTable.Columns.Contains(Reports.StringTable.Get(205014)) ? bllBase.Double(dr[Reports.StringTable.Get(205014)]) : 0.0),
 					CSCRIPCODE = (SourceTable.Columns.Contains(Reports.StringTable.Get(204161)) ? bllBase.StringWithoutTrim(dr[Reports.StringTable.Get(204161)], true) : string.Empty),
 					CSCRIPNAME = (SourceTable.Columns.Contains(Reports.StringTable.Get(204140)) ? bllBase.String(dr[Reports.StringTable.Get(204140)], true) : string.Empty),
 					CCLIENTCODE = (SourceTable.Columns.Contains(Reports.StringTable.Get(31232)) ? bllBase.StringWithoutTrim(dr[Reports.StringTable.Get(31232)], true) : string.Empty),

@@ -46,7 +46,7 @@ namespace BLL
                 cl2.NEWCGPADDRESSTYPE = (Table.Columns.Contains("CFGPADDRTYPE") ? bllBase.String(drCurrent["CFGPADDRTYPE"], true) : "");
                 cl2.OLDCGPPLACEOFBIRTH = (Table.Columns.Contains("COLDCFGPPLACEOFBIRTH") ? bllBase.String(drCurrent["COLDCFGPPLACEOFBIRTH"], true) : "");
                 cl2.NEWCGPPLACEOFBIRTH = (Table.Columns.Contains("CFGPPLACEOFBIRTH") ? bllBase.String(drCurrent["CFGPPLACEOFBIRTH"], true) : "");
-                cl2.OLDCGPCOUNTRYOFBIRTH = (Table.Columns.Contains("CFGPCOUNTRYOFBIRTH") ? bllBase.String(drCurrent["CFGPCOUNTRYOFBIRTH"], true) : "");
+                cl2.OLDCGPCOUNTRYOFBIRTH = (Table.Columns.Contains("COLDCFGPCOUNTRYOFBIRTH") ? bllBase.String(drCurrent["COLDCFGPCOUNTRYOFBIRTH"], true) : "");
                 cl2.NEWCGPCOUNTRYOFBIRTH = (Table.Columns.Contains("CFGPCOUNTRYOFBIRTH") ? bllBase.String(drCurrent["CFGPCOUNTRYOFBIRTH"], true) : "");
                 // The tax residence, taxpayer ID, ID type, reason and remark groups repeat for
                 // slots 1 to 4. A fifth slot would need its own pair of lines, because nothing

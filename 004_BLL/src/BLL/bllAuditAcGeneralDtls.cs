@@ -55,12 +55,12 @@ namespace BLL
                 // thread.
                 string optionHistoryString = @"'startdate':" + System.Convert.ToString(tdAuditstartdate) + @", 'enddate':" + System.Convert.ToString(tdAuditenddate) + @",'OperatorCode':" + (string.IsNullOrWhiteSpace(tcOperatorCode) ? "''" : tcOperatorCode);
 
-                if (tcOperation == "Add")
+                if (tcOperation == "Delete")
                 {
                     OptionDetail = @"View Deleted Entires from Audit Journal: ";
                     OptionId = 1659;
                 }
-                else if(tcOperation == "Edit")
+                else if(tcOperation == "Add")
                 {
                     OptionDetail = @"View Added Entires from Audit Journal: ";
                     OptionId = 1661;
@@ -356,12 +356,12 @@ namespace BLL
                 // filters are written as two quote characters.
                 string optionHistoryString = @"'startdate':" + System.Convert.ToString(tdAuditstartdate) + @", 'enddate':" + System.Convert.ToString(tdAuditenddate) + @",'Acctcode':" + (string.IsNullOrWhiteSpace(tcAccountFilter) ? "''" : tcAccountFilter);
 
-                if (tcOperation == "Add")
+                if (tcOperation == "Delete")
                 {
                     OptionDetail = @"View Deleted Entires from Cash/Bank Transactions : ";
                     OptionId = 1714;
                 }
-                else if (tcOperation == "Edit")
+                else if (tcOperation == "Add")
                 {
                     OptionDetail = @"View Added Entires from Cash/Bank Transactions : ";
                     OptionId = 1716;

@@ -32,7 +32,9 @@ namespace AldeRia.Tests
 
             clsZipFile zip = new bllAutoBrTransTransfer(Given.User()).getOFSTrntrfdet(settlements, day, "C001", "500325", "B", "FIFO");
 
-            ModOFSTransTransfer trade = Given.Unpack<ModOFSTransTransfer>(zip).Single();
+            List<ModOFSTransTransfer> trades = Given.Unpack<ModOFSTransTransfer>(zip);
+            Assert.Equal(2, trades.Count);
+            ModOFSTransTransfer trade = trades[0];
             Assert.Equal("BR2", trade.CTrfBRANCHCODE);
             Assert.Equal("NotEdited", trade._RowState);
             Assert.Equal(5d, trade.NRUNQTY);

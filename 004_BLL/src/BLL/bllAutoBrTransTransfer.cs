@@ -36,7 +36,7 @@ namespace BLL
                 if (!string.IsNullOrWhiteSpace(lcFilter) && lcFilter.Contains("V.CSCRIPCODE"))
                     lcCondition = " AND V." + lcFilter + ")";
                 else if (!string.IsNullOrWhiteSpace(lcFilter) && lcFilter.Contains("S.CSCRIPCODE"))
-                    lcCondition = " AND S.";
+                    lcCondition = " AND S." + lcFilter + ")";
                 else if (!string.IsNullOrWhiteSpace(lcFilter) && lcFilter != "")
                     lcCondition = " AND T." + lcFilter + ")";
                 if (tcOption == "Tools")
@@ -263,14 +263,15 @@ namespace BLL
             bytes = null;
             List<model.ModAutoBrTransTransfer> loStt = Serialization.Server.Deserialize(bytesAfterCompress) as List<model.ModAutoBrTransTransfer>;
             bytesAfterCompress = null;
+            string lcOrigReplaceClientCode = cReplaceClientCode;
             foreach (model.ModAutoBrTransTransfer trn in loStt)
             {
-                if (OptionName.IndexOf("Edited") > 0)
+                if (OptionName.IndexOf("Edited") > 0 && OptionName.IndexOf("NotEdited") < 0)
                 {
                     if (OptionName.Contains("Instwise"))
                     {
-                        cReplaceClientCode = string.IsNullOrEmpty(cReplaceClientCode) ? trn.CCLIENTCODE : cReplaceClientCode;
-                        nReplaceProductCode = string.IsNullOrEmpty(cReplaceClientCode) ? trn.NPRODUCTCODE : nReplaceProductCode;
+                        cReplaceClientCode = string.IsNullOrEmpty(lcOrigReplaceClientCode) ? trn.CCLIENTCODE : lcOrigReplaceClientCode;
+                        nReplaceProductCode = string.IsNullOrEmpty(lcOrigReplaceClientCode) ? trn.NPRODUCTCODE : nReplaceProductCode;
                     }
                     lcReplacecode = cReplaceClientCode;
                     lcExchcode = trn.CEXCHCODE;
@@ -402,14 +403,14 @@ namespace BLL
             DataTable loForigtable = new DataTable();
             foreach (var item in mList)
             {
-                loForigtable = new dal.dalAutoBrTransTransfer(CurrUserObj).getOFSTrandet(item.EXCHCODE,
+                loForigtable.Merge(new dal.dalAutoBrTransTransfer(CurrUserObj).getOFSTrandet(item.EXCHCODE,
                                     item.GROUPCODE,
                                     item.VALLAN,
                                     tdTransactiondate,
                                     tcClientcode,
                                     tcScripcode,
                                     tcBuysell,
-                                    tcAllocationmethod);
+                                    tcAllocationmethod));
             }
             List<model.ModOFSTransTransfer> loStt = ConvertDToFs(loForigtable);
             return Compressor.Execute<List<model.ModOFSTransTransfer>>(loStt);
@@ -476,6 +477,8 @@ namespace BLL
                                     m.VALLAN,
                                     m.GROUPCODE,
                                     tdTrandate);
+                if (DAL.ErrorHelper.HasError(retServer, out errMsg))
+                    throw new Exception(errMsg);
             }
 
             bool retBool = ((DAL.ErrorHelper.HasError(retServer, out errMsg)));

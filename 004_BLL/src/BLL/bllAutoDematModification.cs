@@ -200,7 +200,7 @@ namespace BLL
 
                 }
                 if (tcClientfilter.Length > 3)
-                    tcClientfilter = tcClientfilter.Substring(0, tcClientfilter.Length - 1);
+                    tcClientfilter = tcClientfilter.Substring(0, tcClientfilter.Length - 4);
             }
 
             DataTable dtDemat = new DataTable();

@@ -277,7 +277,7 @@ public class bllAutoPayVoucher : BllDisposable
 		List<getNarrationmaster> list5 = bllCommon.FillgetNarrationmasterSC(dataTable);
 		DataSet exchangeDetails = new dalLDClassLibrary(CurrUserObj).GetExchangeDetails(0, 2);
 		List<getExchangemaster> list6 = bllCommon.FillgetExchangemasterSC(exchangeDetails.Tables[0]);
-		DataTable cSeriesCode = exchangeDetails.Tables[0].DefaultView.ToTable(distinct: true, "Exchangecode");
+		DataTable cSeriesCode = exchangeDetails.Tables[0].DefaultView.ToTable(distinct: true, "Exchangecode", "Defexchange");
 		cSeriesCode.DefaultView.Sort = "Defexchange ASC";
 		cSeriesCode = cSeriesCode.DefaultView.ToTable();
 		List<getExchangemaster> list7 = bllCommon.FillgetExchangemasterSC(cSeriesCode);

@@ -142,13 +142,15 @@ namespace BLL
             else
                 throw new Exception("Client is not found....");
 
-            string cs = "exec lcal_calc_eod_calc_proc '" + CurrUserObj.FirmNumber + "','" + CurrUserObj.FinancialYear + "'";
+            string cs = "declare @netrate float" + System.Environment.NewLine;
+            cs = cs + "exec lcal_calc_eod_calc_proc '" + CurrUserObj.FirmNumber + "','" + CurrUserObj.FinancialYear + "'";
             cs = cs + ",'" + SqlText(icexchcode) + "','" + SqlText(icexchangeoperation) + "'";
             cs = cs + ",'" + SqlText(icbooktypecode) + "'," + inproductcode.ToString() + ",'" + SqlText(icclientcode) + "'";
             cs = cs + ",'" + SqlText(icinternalclientcode) + "','" + SqlText(icscripcode) + "','" + idtransactiondate.ToString("dd/MMM/yyyy") + "'";
             cs = cs + ",'" + SqlText(icbuyselltype) + "'," + inmarketrate.ToString() + "," + instrikeprice.ToString() + ",'" + SqlText(icinstrumenttype) + "'";
             cs = cs + "," + inquantity.ToString() + ",";
             cs += "@netrate out";
+            cs += System.Environment.NewLine + "select @netrate";
             dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(cs, true);
             if (dt != null && dt.Rows.Count > 0)
                 return sbrok + "#" + dt.Rows[0][0].ToString() + "#" + sBrok2;
@@ -259,7 +261,8 @@ namespace BLL
             }
 
             List<ListContainer> lcListContainer = new List<ListContainer>();
-            dtResList = new List<DataTable>();
+            dtResList = new List<DataTable>(clAutoTradeUpload.Count);
+            err.Capacity = clAutoTradeUpload.Count;
             List<Task> tasklist = new List<Task>();
             string filename = "";
             string csvFilePath = "";

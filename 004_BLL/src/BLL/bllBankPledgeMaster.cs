@@ -45,7 +45,7 @@ namespace BLL
             lcCommand += " SELECT INSTR('\".LD_DATADIRECTORY.\"TBLBANKPLEDGEMASTER', CPLEDGEECODE) AS SrNo,";
             lcCommand += " TBLBANKPLEDGEMASTER.*,CDESCRIPTION FROM \".LD_DATADIRECTORY.\"TBLBANKPLEDGEMASTER";
             lcCommand += " Left join tblDepository on tblDepository.CDEPCODE = TBLBANKPLEDGEMASTER.cPledgeDpCode";
-            lcCommand += " Left join " + CurrUserObj.FirmNumber + "_TBLDPPOAMASTER on TBLDPPOAMASTER.CDPCODE = tblDepository.CDEPCODE and TBLDPPOAMASTER.CDPID = TBLBANKPLEDGEMASTER.CPLEDGEDPID";
+            lcCommand += " Left join " + CurrUserObj.FirmNumber + "_TBLDPPOAMASTER TBLDPPOAMASTER on TBLDPPOAMASTER.CDPCODE = tblDepository.CDEPCODE and TBLDPPOAMASTER.CDPID = TBLBANKPLEDGEMASTER.CPLEDGEDPID";
             lcCommand += " WHERE CPLEDGEECODE||''= ''";
             lcCommand += lcSubString;
 

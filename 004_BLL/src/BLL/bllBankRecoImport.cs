@@ -12,9 +12,9 @@ using Model;
 namespace BLL
 {
     /// <summary>
-    /// Lists client bank accounts and imports their statement files. The grid lists are instance
-    /// fields that are never cleared, so each call adds to what earlier calls on the same instance
-    /// left behind.
+    /// Lists client bank accounts and imports their statement files. The container lists are
+    /// instance fields that are never cleared, so each call adds to what earlier calls on the same
+    /// instance left behind.
     /// </summary>
     public class bllBankRecoImport : BllDisposable
     {
@@ -153,7 +153,7 @@ namespace BLL
                     ,
                     CSOURCEBANK = table.Columns.Contains("FIBSACCT") ? bllBase.String(row["FIBSACCT"], true) : ""
                     ,
-                    IsFileExists = table.Columns.Contains("FIBSACCT") ? System.Convert.ToBoolean(row["FIBSACCT"]) : false
+                    IsFileExists = table.Columns.Contains("FIBSACCT") ? "true".Equals(bllBase.String(row["FIBSACCT"], true), StringComparison.OrdinalIgnoreCase) : false
                 }).OrderBy(row => row.FIBSACCT).ToList();
             }
             catch (Exception ex)
@@ -190,6 +190,8 @@ namespace BLL
         {
             DataSet ldsResult = null;
             lcError = string.Empty;
+            ListTable1 = new List<BankImportFiledsGridTable1>();
+            ListTable2 = new List<BankImportFiledsGridTable2>();
             try
             {
                 string lcDownloadPath = bllBase.getDownloadPath("");
@@ -212,14 +214,12 @@ namespace BLL
                 {
                     if (ldsResult.Tables["Table"] != null && ldsResult.Tables["Table"].Rows.Count > 0)
                     {
-                        // When "Table" is missing or empty, ListTable1 is not replaced and keeps
-                        // the rows from the previous file. Those rows are then compressed again
-                        // for this file.
+                        // When "Table" is missing or empty, ListTable1 stays empty for this file.
                         ListTable1 = getListBankImportFiledsGridTable1(ldsResult.Tables["Table"], vParam.OOWNCODE);
                     }
                     if (ldsResult.Tables["Table1"] != null && ldsResult.Tables["Table1"].Rows.Count > 0)
                     {
-                        // The same carry-over applies to ListTable2 when "Table1" has no rows.
+                        // ListTable2 likewise stays empty when "Table1" has no rows.
                         ListTable2 = getListBankImportFiledsGridTable2(ldsResult.Tables["Table1"], vParam.OOWNCODE);
                     }
                 }
@@ -239,7 +239,7 @@ namespace BLL
 
                 lcError = "Imported File" + vParam.OOWNCODE + " - " + ex.Message.ToString();
                 // The error row is appended to the list as it stands. The grid sent for a failed
-                // file can therefore also contain rows left from an earlier file.
+                // file can therefore also contain rows read for this file before the failure.
                 ListTable1.Add(new BankImportFiledsGridTable1
                 {
                     ERROR = "Imported File" + vParam.OOWNCODE + " - " + ex.Message.ToString()

@@ -401,7 +401,7 @@ namespace BLL
 			new System.Threading.Thread(delegate (object state)
 			{
 				// save as XML for Getting the information
-				XmlFileWriter.DataSetToXml(ds, DAL.A.s("GLOBAL", "PROP_FILE") + sFileName);
+				XmlFileWriter.DataSetToXml(ds, (isProp == 0 ? strTempPath : DAL.A.s("GLOBAL", "PROP_FILE")) + sFileName);
 			}).Start();
 		}
 	}

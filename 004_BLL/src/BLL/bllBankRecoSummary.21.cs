@@ -116,8 +116,9 @@ namespace BLL
                 {
                     XmlFileWriter.DataTableToXml(data.Tables[StringTable.Get(447726)], StringTable.Get(464655) + FileName, false);
                     // The table found under one key is renamed to another key, so later lookups by
-                    // that key resolve to this table. The rename throws if the first table is
-                    // missing or the target name is already taken in the set.
+                    // that key resolve to this table. The table already holding the target name is
+                    // first given a unique name. The rename throws if the first table is missing.
+                    data.Tables[StringTable.Get(447726)].TableName = Guid.NewGuid().ToString();
                     data.Tables[StringTable.Get(38718)].TableName = StringTable.Get(447726);
                 }
 

@@ -25,6 +25,7 @@ namespace BLL
             {
                 List<Task> writeXmlTasks = new List<Task>();
                 writeXmlTasks.Add(Task.Factory.StartNew(exportState.WriteXml, 0));
+                Task.WaitAll(writeXmlTasks.ToArray());
             }
 
             string downloadPath = bllBase.getDownloadPath();
@@ -273,11 +274,11 @@ namespace BLL
 
             List<string> filePath = new List<string>();
 
-            filePath.Add(downloadPath + LCOfflineRequestFile);
-            filePath.Add(downloadPath + LCOfflineResponseFile);
+            if (filterObj.tnViewOnlyAloc == 0) filePath.Add(downloadPath + LCOfflineRequestFile);
+            if (filterObj.tnViewOnlyAloc == 0) filePath.Add(downloadPath + LCOfflineResponseFile);
             filePath.Add(downloadPath + OfflineRequestFile);
-            filePath.Add(downloadPath + OfflineResponseFile);
-            filePath.Add(downloadPath + ProcessOfflineRequestFile);
+            if (filterObj.tnViewOnlyAloc == 0) filePath.Add(downloadPath + OfflineResponseFile);
+            if (filterObj.tnViewOnlyAloc == 0) filePath.Add(downloadPath + ProcessOfflineRequestFile);
             filePath.Add(downloadPath + ProcessOfflineResponseFile);
             filePath.Add(downloadPath + ProcessOnlineRequestFile);
             filePath.Add(downloadPath + ProcessOnlineResponseFile);

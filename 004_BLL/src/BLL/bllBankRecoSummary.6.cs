@@ -77,7 +77,7 @@ namespace BLL
                               IntermediaryCorpAccountCr = row["intermediaryCorpAccountCr"].ToString(),
                               InstrumentType = row["instrumentType"].ToString(),
                               InstrumentNo = row["instrumentNo"].ToString(),
-                              ChequeDate = Convert.ToDateTime(row["chequeDate"].ToString()),
+                              ChequeDate = string.IsNullOrWhiteSpace(row["chequeDate"].ToString()) ? default(DateTime) : Convert.ToDateTime(row["chequeDate"].ToString()),
                               ChequeOwnerName = row["chequeOwnerName"].ToString(),
                               DepositorLocation = row["depositorLocation"].ToString(),
                               CommunicationMode = row["communicationMode"].ToString(),

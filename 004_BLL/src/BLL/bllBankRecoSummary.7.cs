@@ -130,9 +130,8 @@ namespace BLL
                         }
                         bllBase.WriteLog("[SegreAllocation] " + DateTime.Today.ToString("yyyyMMdd"), lsResp, "", true, true);
 
-                        // The "02" response is read as a dictionary only to log Content when
-                        // Status is null. In that case dt1 stays as it was, so the Status == "1"
-                        // check below uses the previous value.
+                        // The "02" response is read as a dictionary. Content is logged when Status
+                        // is null, and Status "1" marks a rejection that stops the run.
                         if (objParam.ExchProvider == "02")
                         {
                             System.Collections.Generic.IDictionary<string, object> objResponse = Newtonsoft.Json.JsonConvert.DeserializeObject<System.Collections.Generic.IDictionary<string, object>>(lsResp);
@@ -142,6 +141,12 @@ namespace BLL
                             {
                                 object objValue2 = objResponse["Content"];
                                 bllBase.WriteLog("[SegreAllocation] " + DateTime.Today.ToString("yyyyMMdd"), "Response Message = " + (objValue2 != null ? objValue2.ToString() : null), "", true, true);
+                            }
+                            else if (Convert.ToString(objValue) == "1")
+                            {
+                                object objMessage;
+                                objResponse.TryGetValue("Message", out objMessage);
+                                throw new Exception(ResponseStatus(Convert.ToString(objMessage)));
                             }
                         }
                         else

@@ -37,18 +37,17 @@ namespace BLL
 
 
                 CryptoStream cs = new CryptoStream(new FileStream(SourceFile, FileMode.Open, FileAccess.Read), DES.CreateDecryptor(DES.Key, DES.IV), CryptoStreamMode.Read);
-                StreamReader sr = new StreamReader(cs);
-                StreamWriter sw = new StreamWriter(DestFile);
-                sw.Write(sr.ReadToEnd());
+                FileStream fsOut = new FileStream(DestFile, FileMode.Create, FileAccess.Write);
+                cs.CopyTo(fsOut);
                 cs.Close();
-                sr.Close();
-                sw.Close();
+                fsOut.Close();
 
 
             }
             catch (Exception ex)
             {
                 Console.WriteLine(ex.ToString());
+                throw;
             }
         }
 
@@ -351,7 +350,7 @@ namespace BLL
         public static void getBackUp(string SourceDet)
         {
             string lcDirDet = getDirPath("Log");
-            File.Copy(SourceDet, lcDirDet + Path.GetFileName(SourceDet));
+            File.Copy(SourceDet, lcDirDet + Path.GetFileName(SourceDet), true);
         }
         public static string getDownloadPath(string FileName)
         {
@@ -471,10 +470,10 @@ namespace BLL
                 string sNewErrorLogFilePath = string.Empty;
                 if (bwriteXML)
                 {
-                    sNewErrorLogFilePath = string.Format(@"{0}Error_{1}.xml", sErrorLogFolderPath, System.DateTime.Now);
+                    sNewErrorLogFilePath = string.Format(@"{0}Error_{1}.xml", sErrorLogFolderPath, System.DateTime.Now.ToString("yyyyMMdd_HHmmss"));
                 }
                 else
-                    sNewErrorLogFilePath = string.Format(@"{0}Error_{1}.txt", sErrorLogFolderPath, System.DateTime.Now);
+                    sNewErrorLogFilePath = string.Format(@"{0}Error_{1}.txt", sErrorLogFolderPath, System.DateTime.Now.ToString("yyyyMMdd_HHmmss"));
 
                 if (!File.Exists(sNewErrorLogFilePath))
                 {

@@ -469,7 +469,7 @@ namespace BLL
                                    BENEFICIARIES_CODE1 = _aobj.DatatableDecimalColumnValue("BENEFICIARIES_CODE1"),
                                    BENEFICIARIES_NAME1 = _aobj.DatatableStringColumnValue("BENEFICIARIES_NAME1"),
                                    SHARETYPE = _aobj.DatatableStringColumnValue("SHARETYPE"),
-                                   Quantity2 = _aobj.DatatableDecimalColumnValue("QUANTITY"),
+                                   Quantity2 = _aobj.DatatableDecimalColumnValue("QUANTITY2"),
                                    PLEDGE_IN_DATE = _aobj.DatatableDateColumnValue("PLEDGE_IN_DATE"),
                                    PLEDGE_OUT_DATE = _aobj.DatatableStringColumnValue("PLEDGE_OUT_DATE"),
                                    PLEDGE_GIVE_FLAG = _aobj.DatatableStringColumnValue("PLEDGE_GIVE_FLAG"),

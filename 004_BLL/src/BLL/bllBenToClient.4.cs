@@ -226,7 +226,7 @@ namespace BLL
                         CGIVDEPOSITORY = item.GetString("cgivdepository"),
                         CRECDEPOSITORY = item.GetString("crecdepository"),
                         CMARGINACCOUNT = item.GetString("cmarginaccount"),
-                        CROCODE = item.GetString("croocode"),
+                        CROCODE = item.GetString("crocode"),
                         CRONAME = item.GetString("croname"),
                         CZOcode = item.GetString("czocode"),
                         CZONAME = item.GetString("czoname"),

@@ -463,9 +463,11 @@ namespace BLL {
 
                         if (Option == StringTable.Get(240848)
                             || Option == StringTable.Get(30050)
-                            || Option == InterfaceNames.AgeingReportSetting)
+                            || Option == InterfaceNames.AgeingReportSetting
+                            || Option == StringTable.Get(241443))
                         {
-                            if (Option == StringTable.Get(30050) || Option == InterfaceNames.AgeingReportSetting)
+                            if (Option == StringTable.Get(30050) || Option == InterfaceNames.AgeingReportSetting
+                                || Option == StringTable.Get(241443))
                                 bankReco.DateSetting = dtI;
                             bankReco.DisableCtrl = isDisableControl;
                             outR = Serialization.Client.Serialize(bankReco);

@@ -19,15 +19,15 @@ namespace BLL
     public partial class bllBeneficiaryHolding : BllDisposable
     {
         /// <summary>
-        /// When the table has a settlement_no column, every colName gets that row's settlement_no;
+        /// When the table has a colName column, that row's value for colName is returned;
         /// a string[] value yields its first element. Otherwise colName itself is returned.
         /// </summary>
         private string GetRowString(DataTable dataTable, DataRow row, string colName)
         {
-            if (dataTable.Columns.Contains("settlement_no"))
+            if (dataTable.Columns.Contains(colName))
             {
-                var settlement_no = row["settlement_no"] as string[];
-                return settlement_no?.Length > 0 ? settlement_no[0] : Convert.ToString(row["settlement_no"]);
+                var settlement_no = row[colName] as string[];
+                return settlement_no?.Length > 0 ? settlement_no[0] : Convert.ToString(row[colName]);
             }
 
             return colName;
@@ -104,7 +104,7 @@ namespace BLL
             DataTable dataTable = new DataTable();
             // Square brackets are removed before splitting, so each resulting chunk is treated as
             // one record and becomes one row.
-            string[] jsonStringArray = Regex.Split(jsonString.Replace("[", "").Replace("]", ""), "(?==\")");
+            string[] jsonStringArray = Regex.Split(jsonString.Replace("[", "").Replace("]", ""), "(?<=})\\s*,");
             List<string> ColumnsName = new List<string>();
 
             foreach (string jSA in jsonStringArray)

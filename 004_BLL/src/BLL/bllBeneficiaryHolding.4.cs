@@ -128,6 +128,8 @@ namespace BLL
                     streamReader.BaseStream.CopyTo(memstream);
                     decodedByte = memstream.ToArray();
                 }
+                streamReader.Close();
+                httpResponse.Close();
                 bllBase.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name, "Response decodedByte" + decodedByte.Length.ToString(), Constants.API_LOG);
 
                 data = string.Empty;
@@ -135,9 +137,10 @@ namespace BLL
                     data = Encoding.UTF8.GetString(decodedByte);
                 else
                 {
-                    data = GunUnZip(decodedByte, "");
+                    byte[] unzippedByte = GunUnZipBytes(decodedByte);
+                    data = Encoding.UTF8.GetString(unzippedByte);
                     if (!data.Contains("{"))
-                        data = GunUnZip(Encoding.UTF8.GetBytes(data), "");
+                        data = GunUnZip(unzippedByte, "");
                 }
 
                 bllBase.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name, "Response JSON Data" + data, Constants.API_LOG);
@@ -220,10 +223,11 @@ namespace BLL
                     switch (HttpStatusCode.OK)
                     {
                         case HttpStatusCode.OK:
-                            data = GunUnZip(decodedByte,"");
+                            byte[] unzippedSum = GunUnZipBytes(decodedByte);
+                            data = Encoding.UTF8.GetString(unzippedSum);
 
                             if (!data.Contains("{"))
-                                data = GunUnZip(Encoding.UTF8.GetBytes(data), "");
+                                data = GunUnZip(unzippedSum, "");
                             break;
                         case HttpStatusCode.ExpectationFailed:
                             data = Encoding.UTF8.GetString(decodedByte);
@@ -237,10 +241,11 @@ namespace BLL
                     switch (HttpStatusCode.OK)
                     {
                         case HttpStatusCode.OK:
-                            data = GunUnZip(decodedByte, "");
+                            byte[] unzippedAcc = GunUnZipBytes(decodedByte);
+                            data = Encoding.UTF8.GetString(unzippedAcc);
 
                             if (!data.Contains("{"))
-                                data = GunUnZip(Encoding.UTF8.GetBytes(data), "");
+                                data = GunUnZip(unzippedAcc, "");
                             break;
                         case HttpStatusCode.ExpectationFailed:
                             data = Encoding.UTF8.GetString(decodedByte);
@@ -343,6 +348,16 @@ namespace BLL
             return Encoding.UTF8.GetString(ScriptBytes);
         }
 
+        private byte[] GunUnZipBytes(byte[] savedFile)
+        {
+            using (MemoryStream output = new MemoryStream())
+            using (GZipStream dStream = new GZipStream(new MemoryStream(savedFile), CompressionMode.Decompress))
+            {
+                dStream.CopyTo(output);
+                return output.ToArray();
+            }
+        }
+
         //A. Encryption Function to Stream
         public byte[] Encrypt(byte[] data, byte[] key)
         {
@@ -363,7 +378,7 @@ namespace BLL
 
         private string EncryptToBase64(string inputstr, string inputkey)
         {
-            bllBase.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name, inputstr, Constants.API_LOG);
+            bllBase.WriteLog(MethodBase.GetCurrentMethod().DeclaringType.Name, "Encrypt input length : " + inputstr.Length.ToString(), Constants.API_LOG);
             byte[] bytestr = Encoding.UTF8.GetBytes(inputstr);
             byte[] key = Convert.FromBase64String(inputkey);
             byte[] encbytestr = Encrypt(bytestr, key);

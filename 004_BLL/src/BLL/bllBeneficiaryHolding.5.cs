@@ -45,7 +45,6 @@ namespace BLL
 
 			byte[] lcData = null;
 			FileInfo lcfile = null;
-			File.AppendAllText(ltcFileName, ltcResp);
 
 			string lcGzipExt = @"\Request.json.gz";
 			string dataRes = string.Empty;
@@ -57,9 +56,12 @@ namespace BLL
 			}
 			else
 			{
+				File.AppendAllText(ltcFileName, ltcResp);
 				lcfile = new FileInfo(ltcFileName);
 				string lcResp = GunZip(lcfile);
 				lcData = File.ReadAllBytes(ltcFileName + lcGzipExt);
+				if (File.Exists(ltcFileName)) File.Delete(ltcFileName);
+				if (File.Exists(ltcFileName + lcGzipExt)) File.Delete(ltcFileName + lcGzipExt);
 				dataRes = CallApi(lcData, lcCdsURL + "authreq", "", tcExchangecode);
             }
 
@@ -136,7 +138,12 @@ namespace BLL
 
 					if (dt1 != null && dt1.Rows.Count > 0)
 					{
-						if (CurrentUser.lcLicVal == "BEF20858") dt1 = dt1.AsEnumerable().Where(row => !(string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "011", StringComparison.OrdinalIgnoreCase) || string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "021", StringComparison.OrdinalIgnoreCase))).CopyToDataTable();
+						if (CurrentUser.lcLicVal == "BEF20858")
+						{
+							List<DataRow> lstRows = dt1.AsEnumerable().Where(row => !(string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "011", StringComparison.OrdinalIgnoreCase) || string.Equals(row.Field<string>("Beneficiary_Holder_Category"), "021", StringComparison.OrdinalIgnoreCase))).ToList();
+							if (lstRows.Count == 0) continue;
+							dt1 = lstRows.CopyToDataTable();
+						}
 
 						apiMessageCode = string.Empty;
 
@@ -167,7 +174,7 @@ namespace BLL
 								{
 									DataTable dt2 = drow;
 
-									I = (int)Convert.ToDateTime(messageCode).DayOfWeek;
+									I = (int)Convert.ToDateTime(lcDate).DayOfWeek;
 									string ltcJson;
 									string lcFileNameGzip;
 									string ltcResponse;
@@ -207,7 +214,7 @@ namespace BLL
 										if (File.Exists(lcTxtFileName.Replace(".txt", "_Response.gz"))) File.Delete(lcTxtFileName.Replace(".txt", "_Response.gz"));
 										File.AppendAllText(lcTxtFileName.Replace(".txt", "_Response.gz"), ltcResponse);
 
-										if (ltcResponse.Contains("Status 0 It was not possible to reach the desired address")) { I++; }
+										if (ltcResponse.Contains("Status 0 It was not possible to reach the desired address")) { I++; throw new Exception(ltcResponse); }
 										else
 										{
 											dt3 = new bllPOAPayin(CurrentUser).JsonStringToDataTable(ltcResponse);
@@ -230,6 +237,7 @@ namespace BLL
 												break;
 											}
 											I++;
+											break;
 										}
 									}
 									string ltcResult = ltcResponse;

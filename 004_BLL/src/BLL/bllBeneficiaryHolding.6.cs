@@ -85,13 +85,13 @@ namespace BLL
                 // The "OR 'x' = '0'" half can never be true here, because this block only runs
                 // when the code is not "0". The filter therefore always narrows to the given
                 // region.
-                condistring += "and (Mbroking.dbo.BRANCHMST.REGIONCODE = '" + EscapeSql(Regioncode) + "' OR '" + EscapeSql(Regioncode) + "' = '0') " + Environment.NewLine;
+                condistring += "and (modbranch.REGIONCODE = '" + EscapeSql(Regioncode) + "' OR '" + EscapeSql(Regioncode) + "' = '0') " + Environment.NewLine;
 
             }
 
             if (Zonalcode != "0" && Zonalcode.ToLower() != "all")
 
-                condistring += "and (Mbroking.dbo.BranchMst.ZONALCODE = '" + EscapeSql(Zonalcode) + "' OR '" + EscapeSql(Zonalcode) + "' = '0') " + Environment.NewLine;
+                condistring += "and (modbranch.ZONALCODE = '" + EscapeSql(Zonalcode) + "' OR '" + EscapeSql(Zonalcode) + "' = '0') " + Environment.NewLine;
 
             // From here on the "All" test is case-sensitive. "ALL" or "all" is treated as a real
             // code, which then fails SqlNumber for the numeric filters.
@@ -120,7 +120,7 @@ namespace BLL
             }
             if (RelationShipCode != "0" && RelationShipCode != "All")
             {
-                condistring += " and fclient.relationship = " + SqlNumber(RelationShipCode) + " ";
+                condistring += " and ClientMst.relationship = " + SqlNumber(RelationShipCode) + " ";
             }
             if (SubBrokerCode != "0" && SubBrokerCode != "All")
             {
@@ -136,11 +136,11 @@ namespace BLL
             }
             if (DPCode != "0" && DPCode.ToUpper() != "ALL")
             {
-                condistring += " and fcloppbalance.DPCode = '" + EscapeSql(DPCode) + "' ";
+                condistring += " and ClientDPMST.DPCode = '" + EscapeSql(DPCode) + "' ";
             }
             if (DPID != "0" && DPID.ToUpper() != "ALL")
             {
-                condistring += " and fcloppbalance.DPID = '" + EscapeSql(DPID) + "' ";
+                condistring += " and ClientDPMST.DPId = '" + EscapeSql(DPID) + "' ";
             }
 
             StringBuilder Query = new StringBuilder();
@@ -161,11 +161,11 @@ namespace BLL
                 Query.Append("ScripFamily.Familyname as cFamilyName,ScripSubFamily.SubFamilyname as CSubFamilyName, ");
                 Query.Append("SubCodeMst.CodeName ci1 , SubCodeMst1.CodeName ci2,SubCodeMst2.CodeName ci3,modbranch.cbranchname as cbranchname, ");
                 Query.Append("moddepository.MarketRate as nmarketrate,modregion.cregioncode ,modregion.cregionname ,modzone.czonalcode ,modzone.czonalname ");
-                Query.Append("from MDepmsgDB.dbo.fLdmstpdpSTKHoldSumm as fcloppbalance   ");
-                Query.Append("inner join MDepmsgDB.dbo.FCLModMainAll as moddepository on fcloppbalance.ISIN = moddepository.isincode   ");
+                Query.Append("from MDepmsgDB.dbo.fLdmstpdpSTKHoldSumm as floppbalance   ");
+                Query.Append("inner join MDepmsgDB.dbo.FCLModMainAll as moddepository on floppbalance.ISIN = moddepository.isincode   ");
                 // Joins only the most recent actdate row per ISIN. Without it, an ISIN with
                 // several dated rows would multiply the holding lines.
-                Query.Append("And moddepository.actdate =(select top 1 pr.actdate from MDepmsgDB.dbo.FCLModMainAll pr where fcloppbalance.ISIN = pr.isincode  order by pr.actdate desc )   ");
+                Query.Append("And moddepository.actdate =(select top 1 pr.actdate from MDepmsgDB.dbo.FCLModMainAll pr where floppbalance.ISIN = pr.isincode  order by pr.actdate desc )   ");
                 Query.Append("left join Mbroking.dbo.vw_ScripFamily on moddepository.isincode = Mbroking.dbo.vw_ScripFamily.isincode and vw_ScripFamily.exchangecode = '34' ");
                 Query.Append("left outer join Mbroking.dbo.ClientDPMst on floppbalance.cdpid = ClientDPMst.DPId  and  floppbalance.cclientcode= ClientDPMst.clientcode  and Clientdpmst.DPCode = floppbalance.cdpcode ");
                 Query.Append("LEFT JOIN Mbroking.dbo.ClientMst ON  floppbalance.cclientcode = ClientMst.ClientCode ");
@@ -259,7 +259,7 @@ namespace BLL
                 string strGroupBy = string.Empty;
                 if (GroupBy == "ClientCode")
                 {
-                    strGroupBy = ",fcloppbalance.cclientcode";
+                    strGroupBy = ",floppbalance.cclientcode";
                 }
                 else if (GroupBy == "ScripCode")
                 {
@@ -267,11 +267,11 @@ namespace BLL
                 }
                 else if (GroupBy == "DPCode")
                 {
-                    strGroupBy = ",fcloppbalance.cdpcode";
+                    strGroupBy = ",floppbalance.cdpcode";
                 }
                 else if (GroupBy == "DPID")
                 {
-                    strGroupBy = ",fcloppbalance.cdpid";
+                    strGroupBy = ",floppbalance.cdpid";
                 }
                 else
                 {
@@ -421,7 +421,7 @@ namespace BLL
             }
             if (Regioncode != "0" && Regioncode.ToLower() != "all")
             {
-                stbCondition.AppendLine("and (BRANCHMST.REGIONCODE = '" + EscapeSql(Regioncode) + "' OR '" + EscapeSql(Regioncode) + "' = '0') "); 
+                stbCondition.AppendLine("and (modbranch.REGIONCODE = '" + EscapeSql(Regioncode) + "' OR '" + EscapeSql(Regioncode) + "' = '0') "); 
             }
 
             if (TeamLeaderCode != "0" && TeamLeaderCode != "All")
@@ -463,17 +463,17 @@ namespace BLL
             }
             if (DPCode != "0" && DPCode.ToUpper() != "ALL")
             {
-                stbCondition.AppendLine(" and fcloppbalance.DPCode = '" + EscapeSql(DPCode) + "' "); 
+                stbCondition.AppendLine(" and floppbalance.cdpcode = '" + EscapeSql(DPCode) + "' "); 
             }
             if (DPID != "0" && DPID.ToUpper() != "ALL")
             {
-                stbCondition.AppendLine(" and fcloppbalance.DPID = '" + EscapeSql(DPID) + "' "); 
+                stbCondition.AppendLine(" and floppbalance.cdpid = '" + EscapeSql(DPID) + "' "); 
             }
 
             string strGroupBy = string.Empty;
             if (GroupBy == "ClientCode")
             {
-                strGroupBy = ",fcloppbalance.cclientcode";
+                strGroupBy = ",floppbalance.cclientcode";
             }
             else if (GroupBy == "ScripCode")
             {
@@ -481,11 +481,11 @@ namespace BLL
             }
             else if (GroupBy == "DPCode")
             {
-                strGroupBy = ",fcloppbalance.cdpcode";
+                strGroupBy = ",floppbalance.cdpcode";
             }
             else if (GroupBy == "DPID")
             {
-                strGroupBy = ",fcloppbalance.cdpid";
+                strGroupBy = ",floppbalance.cdpid";
             }
 
             StringBuilder sbrQuery = new StringBuilder();
@@ -579,7 +579,7 @@ namespace BLL
                     SERIAL = BLLConverter.GetDouble(row, @"nserialnoto"),
                     GIVDEPOSITORY = BLLConverter.GetString(row, @"gCDPCODE"),
                     RECDEPOSITORY = BLLConverter.GetString(row, @"CDPCODE"),
-                    CPREFIX = bllBase.String(row[@"nmepid"], true),
+                    CPREFIX = bllBase.String(row[@"prefixcode"], true),
                     DPCODE = BLLConverter.GetString(row, @"CDPCODE"),
                     DPID = BLLConverter.GetString(row, @"CDPID"),
                     CLIENTOCODE = BLLConverter.GetString(row, @"CLIENTCODE"),

@@ -56,7 +56,7 @@ namespace BLL
                 form.Add(fileToUpload, "File", Path.GetFileName(filePath));
 
                 // Add HTTP headers
-                httpClient.DefaultRequestHeaders.Add("Content-Type", "multipart/form-data");
+                form.Headers.ContentType.MediaType = "multipart/form-data";
                 httpClient.DefaultRequestHeaders.Add("Accept", "application/json");
                 httpClient.DefaultRequestHeaders.Add("Accept-Encoding", "gzip");
 

@@ -208,8 +208,8 @@ namespace BLL
                 dtbenupl.Columns["cRecFromdpcode"].ColumnName = "clientid";
                 dtbenupl.Columns["nErrorstatus"].ColumnName = "errstatus";
                 dtbenupl.Columns["cMessage"].ColumnName = "errdesc";
-                dtbenupl.Columns["nDematgivsubnumber"].ColumnName = "nDematgivsubnumber";
-                dtbenupl.Columns["nDematrecsubnumber"].ColumnName = "nDematrecsubnumber";
+                dtbenupl.Columns["nDematgivsubnumber"].ColumnName = "nDematgivsubno";
+                dtbenupl.Columns["nDematrecsubnumber"].ColumnName = "nDematrecsubno";
                 dtbenupl.Columns["nDematmainnumber"].ColumnName = "nDematmainno";
                 dtbenupl.Columns["cGivdepository"].ColumnName = "cGivDepository";
                 dtbenupl.Columns["cScripname"].ColumnName = "cScripname";

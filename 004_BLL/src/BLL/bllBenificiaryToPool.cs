@@ -1104,9 +1104,9 @@ namespace BLL
                             // 3, StartSerial 100 and a first group of five rows: rows 0 to 2 get
                             // 100 and rows 3 and 4 get 101 (3 / 3 = 1, 4 / 3 = 1). A second group
                             // of two rows then has CIndex 1 and lnDetailRuns 5, so (0 + 5) / (3 +
-                            // 1) = 1 and both its rows get 100 + 1 + 1 = 102. MaxEntries 0 on a DP
-                            // key's first group divides by zero.
-                            CMaxIndex = (i + lnDetailRuns) / (itemone[0].MaxEntries + CIndex);
+                            // 1) = 1 and both its rows get 100 + 1 + 1 = 102. A zero divisor
+                            // (MaxEntries 0 on a DP key's first group) leaves CMaxIndex at 0.
+                            CMaxIndex = (itemone[0].MaxEntries + CIndex) == 0 ? 0 : (i + lnDetailRuns) / (itemone[0].MaxEntries + CIndex);
                            
                             // lnDetailBreaks is set once the first row of this DP key has taken
                             // the bare StartSerial. After that, while lnDetailRuns is still below

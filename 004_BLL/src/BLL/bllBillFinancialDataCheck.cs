@@ -129,7 +129,7 @@ namespace BLL
                 XmlFileWriter.DataTableToXml(dt.DefaultView.ToTable(), filename, true);
                 return ServerZip.fnZipData(filename);
             }
-            else if (ReportType.ToUpper() == "XMLFILE" && Settlement == "Settlement")
+            else if (ReportType.ToUpper() == "XMLFILE" && Settlement != "Settlement")
             {
                 dt = new dalBillFinancialDataCheck(CurrUserObj).billplusfinance(vdStartDate, vdEndDate, 2);
                 if (dt != null && dt.Rows.Count == 0)

@@ -282,10 +282,14 @@ namespace BLL
                 // capped at 1000. npara is a constant 1 for every row.
                 sqlQuery += @"select b.cbranchcode,b.cbranchname,1 as npara from itblBranchMaster as b where b.ffirmnumber=" + CurrUserObj.FirmNumber + @" and cbranchstatus ='A' order by b.cbranchcode limit 1000"; ;
                 System.Data.DataTable loDataTable = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(sqlQuery, true);
-                // FillHeaderExpense reads only oownercode and acctname, and this query selects
-                // neither. Each branch row therefore yields an item with empty code and name, so
-                // the list length equals the branch count.
-                List<Model.getBranchwiseExpense> loGetHeadExpense = FillHeaderExpense(loDataTable);
+                // Each branch row yields an item with its branch code and name, kept in query
+                // order, so the list length equals the branch count.
+                List<Model.getBranchwiseExpense> loGetHeadExpense = (from DataRow dr in loDataTable.Rows
+                                                                     select new Model.getBranchwiseExpense()
+                                                                     {
+                                                                         CBRANCHCODE = bllBase.StringWithoutTrim(dr["cbranchcode"], true),
+                                                                         CBRANCHNAME = bllBase.String(dr["cbranchname"], true),
+                                                                     }).ToList();
 
                 System.Data.DataTable tcGetFinancialyear = new DAL.dalLDClassLibrary(CurrUserObj).getFinancialyearlist(CurrUserObj.FirmNumber);
                 List<Model.GetSetupParameters> loGetFinancialyear = bllCommon.FillGetFinancialyear(tcGetFinancialyear);

@@ -414,8 +414,8 @@ namespace BLL
                         GroupCode = dr["GroupCode"].ToString(),
                         cBrokCode = dr["cBrokCode"].ToString(),
                         NPRODUCTCODE = Convert.ToInt32(dr["nProductCode"]),
-                        dDate = dr["cUserName"].ToString(),
-                        cRemark = dr["dDate"].ToString()
+                        dDate = dr["dDate"].ToString(),
+                        cRemark = dr["cUserName"].ToString()
                     };
                     lstclient.Add(Cls);
                 }
@@ -486,7 +486,7 @@ namespace BLL
             // Rejects any segment made only of dots (two or more, e.g. ".." or "..."), and any
             // path that resolves outside the download folder. The prefix test compares
             // case-insensitively, as Windows paths do.
-            if (hasParentSegment || !fileFull.StartsWith(baseFull, StringComparison.OrdinalIgnoreCase))
+            if (hasParentSegment || !fileFull.StartsWith(baseFull + Path.DirectorySeparatorChar, StringComparison.OrdinalIgnoreCase))
                 throw new ArgumentException("Invalid file name.", "fileName");
             return fullPath;
         }

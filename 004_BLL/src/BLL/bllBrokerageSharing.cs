@@ -267,7 +267,7 @@ namespace BLL
                         }
                         DosBrokerageSharingMaster.Ledger objLedger = new DosBrokerageSharingMaster.Ledger(CurrUserObj);
                         objLedger.tcReportselect = tnFileType == 0 ? "BrokerageSharingPdf" : "BrokerageSharingDos";
-                        objLedger.tcOutputfile = String.IsNullOrWhiteSpace(tcfilename) ? bllBase.getFileName() : tcfilename;
+                        tcfilename = String.IsNullOrWhiteSpace(tcfilename) ? bllBase.getFileName() : tcfilename;
                         objLedger.tcOutputfile = tcfilename;
                         objLedger.tnTotcopies = tncopies;
                         objLedger.gcFinancialyear = CurrUserObj.FinancialYear;
@@ -325,7 +325,7 @@ namespace BLL
                 {
                     tcCriteria = "SELECT DISTINCT UCCCODE ";
                     tcCriteria += " FROM CLARSNBKRGMST A";
-                    tcCriteria += " WHERE COMPANYNAME='" + CurrUserObj.FirmNumber + "%'";
+                    tcCriteria += " WHERE COMPANYNAME like'" + CurrUserObj.FirmNumber + "%'";
                     tcCriteria += " AND A.UCCCODE IN (SELECT UCCCODE FROM CLSUBMST";
                     tcCriteria += " WHERE clientstatus   in ( 'ACTIVE') ";
                     tcCriteria += loginoprfilter;

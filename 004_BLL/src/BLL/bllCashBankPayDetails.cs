@@ -64,7 +64,7 @@ namespace BLL
             lcsql = lcsql + "temptran ON TEMPTRAN.CVOUCHERNUMBER = TEMPTRANS.CVOUCHERNUMBER INNER JOIN ";
             lcsql = lcsql + "TEMPMAIN ON TEMPTRANS.CVOUCHERNUMBER = TEMPMAIN.CVOUCHERNUMBER WHERE ";
             lcsql = lcsql + " (LTRIM(RTRIM(TEMPTRANS.CACCODE)) IN (SELECT CACCODE FROM CASHBANK WHERE LTRIM(RTRIM(CURRUSER))=" + "'" + this.CurrUserObj.FirmNumber + "')) ";
-            lcsql = lcsql + "AND CSOURCE='CB' AND TEMPTRAN.CVOUCHERNUMBER='" + SqlLiteral(vVoucherNO) + "' and temptran.cserial = '" + SqlLiteral(vVoucherNO.Substring(0, 1)) + "' AND LENMID(1,4,CDATE)='" + SqlLiteral(tcfinyear.Substring(0, 4)) + "' " + " order by NSERIESORDER";
+            lcsql = lcsql + "AND CSOURCE='CB' AND TEMPTRAN.CVOUCHERNUMBER='" + SqlLiteral(vVoucherNO) + "' and temptran.cserial = '" + SqlLiteral(vVoucherNO.Substring(0, 1)) + "' AND LEFT(CDATE,4)='" + SqlLiteral(tcfinyear.Substring(0, 4)) + "' " + " order by NSERIESORDER";
             var vdal = new DAL.dalLDClassLibrary(this.CurrUserObj);
             System.Data.DataTable objDt = vdal.LD_DataTable(lcsql);
             string User = string.Empty;

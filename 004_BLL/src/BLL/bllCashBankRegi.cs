@@ -90,7 +90,7 @@ namespace BLL
                             string lcLastNo_Series = lcSeries;
                             string lcLastNo_ZTag = "JV";
                             string lcgetLastserieno = string.Empty;
-                            lcgetLastserieno = lcgetLastserieno + "select ifnull(max(LASTSERIESNO+1),0) NLASTSERIESNO   from LD_SERIESLINK  where FIRMNO=" + this.CurrUserObj.FirmNumber + " and ZFINYR=" + this.CurrUserObj.FinancialYear + " and COMPANYCODE=" + lcLastNo_Series + " and ZTAG= " + lcLastNo_ZTag + " GROUP BY COMPANYCODE, ZTAG ";
+                            lcgetLastserieno = lcgetLastserieno + "select ifnull(max(LASTSERIESNO+1),0) NLASTSERIESNO   from LD_SERIESLINK  where FIRMNO=" + this.CurrUserObj.FirmNumber + " and ZFINYR=" + this.CurrUserObj.FinancialYear + " and COMPANYCODE='" + lcLastNo_Series + "' and ZTAG= '" + lcLastNo_ZTag + "' GROUP BY COMPANYCODE, ZTAG ";
                             Model.GetLastNo getLastSeries = this.UDT_TO_GETLASTSERIES(new DAL.dalLDClassLibrary(this.CurrUserObj).LD_DataTable(lcgetLastserieno, true));
                             if (getLastSeries != null)
                             {
@@ -146,7 +146,7 @@ namespace BLL
                             string lcLastNo_Series = lcSeries;
                             string lcLastNo_ZTag = "CP";
                             string lcgetLastserieno = string.Empty;
-                            lcgetLastserieno = lcgetLastserieno + "select ifnull(max(LASTSERIESNO+1),0) NLASTSERIESNO   from LD_SERIESLINK  where FIRMNO=" + this.CurrUserObj.FirmNumber + " and ZFINYR=" + this.CurrUserObj.FinancialYear + " and COMPANYCODE=" + lcLastNo_Series + " and ZTAG= " + lcLastNo_ZTag + " GROUP BY COMPANYCODE, ZTAG ";
+                            lcgetLastserieno = lcgetLastserieno + "select ifnull(max(LASTSERIESNO+1),0) NLASTSERIESNO   from LD_SERIESLINK  where FIRMNO=" + this.CurrUserObj.FirmNumber + " and ZFINYR=" + this.CurrUserObj.FinancialYear + " and COMPANYCODE='" + lcLastNo_Series + "' and ZTAG= '" + lcLastNo_ZTag + "' GROUP BY COMPANYCODE, ZTAG ";
                             Model.GetLastNo getLastSeries = this.UDT_TO_GETLASTSERIES(new DAL.dalLDClassLibrary(this.CurrUserObj).LD_DataTable(lcgetLastserieno, true));
                             if (getLastSeries != null)
                             {
@@ -256,6 +256,10 @@ namespace BLL
 
         private Model.GetLastNo UDT_TO_GETLASTSERIES(DataTable otbl)
         {
+            if (otbl.Rows.Count == 0)
+            {
+                return null;
+            }
             Model.GetLastNo objgetlastsereis = new Model.GetLastNo {
                 NLASTSERIESNO = otbl.Rows[0][0].ToString()
             };

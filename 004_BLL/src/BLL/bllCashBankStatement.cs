@@ -54,8 +54,11 @@ namespace BLL
 
             //for Year Dropdown binding
             List<GetSetupParameters> ObjgetFinancialyear = new List<GetSetupParameters>();
-            // This second data access object is created inline and is not disposed here.
-            DataTable tsGetFinancialyear = new dalLDClassLibrary(CurrUserObj).getFinancialyearlist(CurrUserObj.FirmNumber);
+            // A second data access object reads the financial years and is disposed after the read.
+            objdalLD = new dalLDClassLibrary(CurrUserObj);
+            DataTable tsGetFinancialyear = objdalLD.getFinancialyearlist(CurrUserObj.FirmNumber);
+            objdalLD.Dispose();
+            objdalLD = null;
             ObjgetFinancialyear = bllCommon.FillGetFinancialyear(tsGetFinancialyear);
 
             // The client list goes first and the financial years second, and the client unpacks

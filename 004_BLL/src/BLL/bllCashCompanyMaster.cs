@@ -427,7 +427,7 @@ namespace BLL
 			}
 			else
 			{
-				if (!string.IsNullOrEmpty(lcSearchstring) ||  lcSearchstring != "BSECCode")
+				if (string.IsNullOrEmpty(lcSearchstring) ||  lcSearchstring != "BSECCode")
 				{
 					lcCommandText = "";
 					lcCommandText += "select ";

@@ -389,7 +389,7 @@ namespace BLL
             }).ToList();
 
             // The caller receives the first mapped row only.
-            return list[0];
+            return list.FirstOrDefault();
         }
 
 

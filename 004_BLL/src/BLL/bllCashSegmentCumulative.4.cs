@@ -189,9 +189,9 @@ namespace BLL
                     dtOutputFromBefore.TableName = "TableFromDT";
                     this.SwapColumnNames(ref dtOutputFromBefore);
 
-                    // The single-client output always goes to this fixed name, so each call
-                    // overwrites the last; its existence also steers the no-filter branch above.
-                    string sFileName = string.Format("cashSegmentCostBasis_single_Out147898.xml", new object[] { });
+                    // Each single-client output gets its own name, so calls do not overwrite one
+                    // another.
+                    string sFileName = string.Format("cashSegmentCostBasis_single_Out{0}.xml", new object[] { Guid.NewGuid().ToString() });
                     string str3 = bllBase.getDownloadPath("", false) + sFileName;
                     dtOutputFromBefore.WriteXml(str3, XmlWriteMode.WriteSchema);
                     lstPath.Add(str3);

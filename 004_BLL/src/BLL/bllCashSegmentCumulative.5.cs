@@ -58,7 +58,7 @@ namespace BLL
                                 startchar = i * 3;
                                 string regymex = @"^[" + ((char)('A' + startchar)) + @"][0-9]";
                                 regymex += "|^[" + ((char)('A' + startchar + 1)) + @"][0-9]";
-                                if (i != 8) regymex += "|^[" + ((char)('A' + startchar + 2)) + @"][0-9][0-9]"; else regymex += @"[0-9]{3,}";
+                                if (i != 8) regymex += "|^[" + ((char)('A' + startchar + 2)) + @"][0-9][0-9]"; else regymex += @"|^[0-9]{3,}";
                                 if (EntireClients == 1)
                                 {
                                     objclientcode = regymex;
@@ -89,11 +89,12 @@ namespace BLL
                                                       join y in oclnt.AsEnumerable() on x.Field<string>("clientcode") equals y.Field<string>("clientcode")
                                                       select new
                                                       {
+                                                          row = x,
                                                           schemename = y != null ? Convert.ToString(y["schemename"]) : null
-                                                      });
+                                                      }).ToList();
                                         for (int i1 = 0; i1 < iQuery.Count(); i1++)
                                         {
-                                            dtcashsegment.Rows[i1].SetField("scheme", iQuery.ElementAt(i1).schemename);
+                                            iQuery[i1].row.SetField("scheme", iQuery[i1].schemename);
                                         }
                                     }
                                 }
@@ -128,11 +129,12 @@ namespace BLL
                                           join y in oclnt.AsEnumerable() on x.Field<string>("clientcode") equals y.Field<string>("clientcode")
                                           select new
                                           {
+                                              row = x,
                                               schemename = y != null ? Convert.ToString(y["schemename"]) : null
-                                          });
+                                          }).ToList();
                             for (int i1 = 0; i1 < iQuery.Count(); i1++)
                             {
-                                dtcashsegment.Rows[i1].SetField("scheme", iQuery.ElementAt(i1).schemename);
+                                iQuery[i1].row.SetField("scheme", iQuery[i1].schemename);
                             }
                         }
                     }

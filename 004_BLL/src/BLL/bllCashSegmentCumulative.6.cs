@@ -269,7 +269,7 @@ namespace BLL
                 // element name in the file.
                 dt.TableName = "xxclientlist";
 
-                string xmlstring = string.Format("<bllCashSegmentCumulative guid={0}>", Guid.NewGuid()) + "<pcBackend>";
+                string xmlstring = string.Format("bllCashSegmentCumulative_{0}", Guid.NewGuid()) + ".xml";
                 string _outfilename = bllBase.getDownloadPath("", false) + xmlstring;
 
                 // The schema is written with the data so the file can be read back into a typed

@@ -93,7 +93,7 @@ namespace BLL
                 dtClientList = cashSegmentDal.getClientList(objCashSegCriteria.ClientAngleSelection, "", _listParam.tcMainstring, _listParam.tcFirmFilter);
                 objlist = new bllCashSegmentCumulative(CurrUserObj).FillAccounts(dtClientList);
 
-                if (objCashSegCriteria.OptionType == "CashTransactionBillBenposBSE" || objCashSegCriteria.OptionType == "CashTransactionBillBenposBSENSDL" || objCashSegCriteria.OptionType == "CashTransactionBillBenposBSECDSL" || objCashSegCriteria.OptionType == "cash_transaction_bill_register" || objCashSegCriteria.OptionType == "cash_transaction_bill" || objCashSegCriteria.OptionType == "cash_transaction_bill_benpos" || objCashSegCriteria.OptionType == "cash_transaction_bill_benpos_nsdl" || objCashSegCriteria.OptionType == "cash_transaction_bill_BSE" || objCashSegCriteria.OptionType == "trade_observation_conf_cash_BSE_NSDL" || objCashSegCriteria.OptionType == "trade_observation_conf_cash_BSE_CDSL" || objCashSegCriteria.OptionType == "arbitrage-observation-conf-bill" || objCashSegCriteria.OptionType == "cash_transaction_bill_benpos_cdsl" || objCashSegCriteria.OptionType == "cash_transaction_bill_arbitrage")
+                if (objCashSegCriteria.OptionType == "CashTransactionBillBenposBSE" || objCashSegCriteria.OptionType == "CashTransactionBillBenposBSENSDL" || objCashSegCriteria.OptionType == "CashTransactionBillBenposBSECDSL" || objCashSegCriteria.OptionType == "cash_transaction_bill_register" || objCashSegCriteria.OptionType == "cash_transaction_bill" || objCashSegCriteria.OptionType == "cash_transaction_bill_benpos" || objCashSegCriteria.OptionType == "cash_transaction_bill_benpos_nsdl" || objCashSegCriteria.OptionType == "cash_transaction_bill_BSE" || objCashSegCriteria.OptionType == "trade_observation_conf_cash_BSE_NSDL" || objCashSegCriteria.OptionType == "trade_observation_conf_cash_BSE_CDSL" || objCashSegCriteria.OptionType == "arbitrage-observation-conf-bill" || objCashSegCriteria.OptionType == "cash_transaction_bill_benpos_cdsl" || objCashSegCriteria.OptionType == "cash_transaction_bill_arbitrage" || objCashSegCriteria.OptionType == "cash_transaction_BSE_segment")
                 {
                     if (objCashSegCriteria.OptionType == "cash_transaction_BSE_segment")
                     {
@@ -163,7 +163,8 @@ namespace BLL
                 {
                     foreach (var filEnt in lstdbill)
                     {
-                        var lstClFoundd = objlist.Where(t => t.TRADEACCNT.ToUpper() == filEnt.CCLIENTCODE.ToString().Trim().ToUpper()).First();
+                        var lstClFoundd = objlist.Where(t => t.TRADEACCNT.ToUpper() == filEnt.CCLIENTCODE.ToString().Trim().ToUpper()).FirstOrDefault();
+                        if (lstClFoundd == null) continue;
                         filEnt.CCLIENTNAME = lstClFoundd.FIBSACCT;
                         filEnt.BrCode = lstClFoundd.BRCODE;
                     }

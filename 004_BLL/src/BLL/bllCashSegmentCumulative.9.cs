@@ -312,7 +312,7 @@ namespace BLL
                                           DIClearingCharges = (dr["dcler"].ToString() == "") ? 0 : Convert.ToDouble(dr["dcler"].ToString()),
                                           DIOtherCharges = (dr["dothers"].ToString() == "") ? 0 : Convert.ToDouble(dr["dothers"].ToString()),
                                           DPInExpenses = (dr["dexpn"].ToString() == "") ? 0 : Convert.ToDouble(dr["dexpn"].ToString()),
-                                          DIGst = (dr["ctr"].ToString() == "") ? 0 : Convert.ToDouble(dr["dgst"].ToString()),
+                                          DIGst = (dr["dgst"].ToString() == "") ? 0 : Convert.ToDouble(dr["dgst"].ToString()),
                                           DIMisc = (dr["dmsc"].ToString() == "") ? 0 : Convert.ToDouble(dr["dmsc"].ToString()),
                                           TotImp = (dr["tot_imp"].ToString() == "") ? 0 : Convert.ToDouble(dr["tot_imp"].ToString()) == 0 ? 0 : Convert.ToDouble(dr["tot_imp"].ToString()),
                                           TotDif = (dr["tot_dif"].ToString() == "") ? 0 : Convert.ToDouble(dr["tot_dif"].ToString()) == 0 ? 0 : Convert.ToDouble(dr["tot_dif"].ToString()),

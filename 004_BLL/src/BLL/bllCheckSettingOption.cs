@@ -34,7 +34,7 @@ namespace BLL
             modCheckSettingOptionList = settingoptions; //參數讓其他函式使用
             if (FtpPath) CheckingFtp();
             if (Email) CheckingEmail();
-            if (SeverMapPath) CheckingServerFile(@"DealerProfiles/", @"Cyrilin@mail.veltevik.com.tw", @"D032_cyrilin");
+            if (SeverMapPath) CheckingServerFile(@"DealerProfiles/", bllBase.WebConfigVal(CurrUserObj, "FileServerUser"), bllBase.WebConfigVal(CurrUserObj, "FileServerPass"));
             if (AppDependencies) CheckingDependencies();
             if (PortNo) CheckingConn(settingoptions[0].DomainHost, Convert.ToInt32(bllBase.WebConfigVal(CurrUserObj, "ServerPort"))); //2019-10-25
             if (settingoptions[0].ConnTime > 0)

@@ -629,7 +629,7 @@ namespace BLL
                         msgbody += currentUserObj.CompanyName+"<br />";
                     }
                     vmail.Body = msgbody;
-                    vmail.IsBodyHtml = false;
+                    vmail.IsBodyHtml = true;
                     objSmtp.DeliveryMethod = SmtpDeliveryMethod.Network;
                     objSmtp.Host = objSmtpSection.Network.Host;
                     objSmtp.Port = objSmtpSection.Network.Port;

@@ -39,12 +39,12 @@ namespace BLL
             if (param.SelecnStatus == 1)
             {
 
-                // SelecnStatus 1 filters by modification date; BETWEEN includes both ends. Each
+                // SelecnStatus 1 filters by modification date; the range includes both end days. Each
                 // date is formatted as text with no time part, for example "05-Mar-2024".
-                sb.AppendFormat($"{" AND DMODDATE BETWEEN '{0}' "}", Convert.ToDateTime(param.FromDate).ToString("dd-MMM-yyyy"));
-                // The upper bound also carries no time, so it stands for the very start of that
-                // day.
-                sb.AppendFormat($"{" AND '{0}' "}", Convert.ToDateTime(param.ToDate).ToString("dd-MMM-yyyy"));
+                sb.AppendFormat($"{" AND DMODDATE >= '{0}' "}", Convert.ToDateTime(param.FromDate).ToString("dd-MMM-yyyy"));
+                // The upper bound is the start of the day after the end date, so the whole end
+                // day is included.
+                sb.AppendFormat($"{" AND DMODDATE < '{0}' "}", Convert.ToDateTime(param.ToDate).AddDays(1).ToString("dd-MMM-yyyy"));
             }
             else if (param.SelecnStatus == 2)
             {

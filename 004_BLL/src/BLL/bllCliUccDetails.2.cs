@@ -440,11 +440,11 @@ namespace BLL
                                 from DataRow dr in dataTable.Rows
                                 select new SecondHolderFatcaDetailsSC()
                                 {
-                                    // The date is read through OraDBNull2ValueType only when
-                                    // IsColumnFlagSet is true; in every other case, including a
+                                    // The date is read through OraDBNull2ValueType only when the
+                                    // column exists and IsColumnFlagSet is false; in every other case, including a
                                     // table with no D_FATCA_YMD2 column, the field takes Fixdate,
                                     // which stays null.
-                                    DFatcaYmd2 = IsColumnFlagSet("D_FATCA_YMD2", dataTable, dr) ? AppGlobal.OraDBNull2ValueType<DateTime>(dr["D_FATCA_YMD2"], null) : Fixdate,
+                                    DFatcaYmd2 = dataTable.Columns.Contains("D_FATCA_YMD2") && !IsColumnFlagSet("D_FATCA_YMD2", dataTable, dr) ? AppGlobal.OraDBNull2ValueType<DateTime>(dr["D_FATCA_YMD2"], null) : Fixdate,
                                     CTaxres2 = String(dr["C_TAX_RES2"]),
                                     CTinIssueCountry2 = String(dr["C_TIN_ISSUE_COUNTRY2"]),
                                     CTin2 = String(dr["C_TIN2"]),
@@ -478,9 +478,9 @@ namespace BLL
                                 select new ThirdHolderFatcaDetailsSC()
                                 {
                                     // Same rule as the second holder: the date comes from
-                                    // D_FATCA_YMD3 only when IsColumnFlagSet is true, otherwise it
+                                    // D_FATCA_YMD3 only when the column exists and IsColumnFlagSet is false, otherwise it
                                     // is the null Fixdate.
-                                    DFatcaYmd3 = IsColumnFlagSet("D_FATCA_YMD3", dataTable, dr) ? AppGlobal.OraDBNull2ValueType<DateTime>(dr["D_FATCA_YMD3"], null) : Fixdate,
+                                    DFatcaYmd3 = dataTable.Columns.Contains("D_FATCA_YMD3") && !IsColumnFlagSet("D_FATCA_YMD3", dataTable, dr) ? AppGlobal.OraDBNull2ValueType<DateTime>(dr["D_FATCA_YMD3"], null) : Fixdate,
                                     CTaxres3 = String(dr["C_TAX_RES3"]),
                                     CTinIssueCountry3 = String(dr["C_TIN_ISSUE_COUNTRY3"]),
                                     CTin3 = String(dr["C_TIN3"]),

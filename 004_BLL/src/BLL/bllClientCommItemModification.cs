@@ -46,12 +46,14 @@ namespace BLL
                     DataTable resultGrd = new DataTable();
                     olist = new List<modclientcommitemModificationgrd>();
                     // The grid is loaded only for a single-client request that returned at least
-                    // one row. An empty result and an AllRecords request both end in the no-item
-                    // error, even when AllRecords finds rows.
-                    if (Resultcl.Tables[0].Rows.Count > 0 && !AllRecords)
+                    // one row. An empty result ends in the no-item error.
+                    if (Resultcl.Tables[0].Rows.Count > 0)
                     {
-                        resultGrd = new dalClientInformation(CurrUserObj).Commodityitemdet(cclientcode);
-                        olist = GetcGridItem(resultGrd);
+                        if (!AllRecords)
+                        {
+                            resultGrd = new dalClientInformation(CurrUserObj).Commodityitemdet(cclientcode);
+                            olist = GetcGridItem(resultGrd);
+                        }
                     }
                     else
                     {

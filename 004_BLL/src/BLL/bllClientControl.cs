@@ -277,7 +277,6 @@ namespace BLL
                 Compressor.ExeByte(_FillZonalMaster, ""),
                 Compressor.ExeByte(_FillBranchMaster, ""),
                 Compressor.ExeByte(_FillFirmMaster, ""),
-                Compressor.ExeByte(_FillFirmMaster, ""),
                 Compressor.ExeByte(_FillFamilyMaster, ""),
                 Compressor.ExeByte(_FillSubfamily, ""),
                 Compressor.ExeByte(_FillTeamLeaderMaster, ""),

@@ -34,11 +34,11 @@ namespace BLL
                 Nomineemapping.C2ndnomineename = DetailsTable.Columns.Contains(Constants.NomineenameColumn) ? bllBase.String(rw[Constants.NomineenameColumn], true) ?? Constants.EmptyString : Constants.EmptyString;
                 Nomineemapping.Cnomineerelationship = DetailsTable.Columns.Contains(Constants.NomineerelationshipColumn) ? bllBase.String(rw[Constants.NomineerelationshipColumn], true) ?? Constants.EmptyString : Constants.EmptyString;
                 Nomineemapping.C2ndnomineepanno = DetailsTable.Columns.Contains(Constants.NomineepannoColumn) ? bllBase.String(rw[Constants.NomineepannoColumn], true) ?? Constants.EmptyString : Constants.EmptyString;
-                // The masked tax number is masked only when MaskSensitive is false; when it is
-                // true this field carries the raw value, the same as C2ndnomineepanno. The mask
+                // The masked tax number is masked only when MaskSensitive is true; when it is
+                // false this field carries the raw value, the same as C2ndnomineepanno. The mask
                 // call takes the arguments 2 and 3, and a null result becomes an empty string.
                 Nomineemapping.Masked2ndNomineepan = DetailsTable.Columns.Contains(Constants.NomineepannoColumn) ?
-                        MaskSensitive == false ? bllBase.MaskPANNumber(bllBase.String(rw[Constants.NomineepannoColumn], true), 2, 3) ?? Constants.EmptyString
+                        MaskSensitive == true ? bllBase.MaskPANNumber(bllBase.String(rw[Constants.NomineepannoColumn], true), 2, 3) ?? Constants.EmptyString
                         : bllBase.String(rw[Constants.NomineepannoColumn], true) : Constants.EmptyString;
                 // A date that converts to DateTime.MinValue is treated as blank and replaced by
                 // FallbackDob, as is a missing column. The row value is converted twice, once to
@@ -65,7 +65,7 @@ namespace BLL
                 // The masked mobile follows the same rule as the masked tax number, with the
                 // arguments 1 and 2. The unmasked value stays in C2ndnomineemobile1 either way.
                 Nomineemapping.Masked2ndnomineemobile = DetailsTable.Columns.Contains(Constants.NomineemobileColumn) ?
-                        MaskSensitive == false ? bllBase.MaskMobileNumber(bllBase.String(rw[Constants.NomineemobileColumn], true), 1, 2) ?? Constants.EmptyString
+                        MaskSensitive == true ? bllBase.MaskMobileNumber(bllBase.String(rw[Constants.NomineemobileColumn], true), 1, 2) ?? Constants.EmptyString
                         : bllBase.String(rw[Constants.NomineemobileColumn], true) : Constants.EmptyString;
                 Nomineemapping.C2ndnomineetel1 = DetailsTable.Columns.Contains(Constants.NomineetelColumn) ? bllBase.String(rw[Constants.NomineetelColumn], true) ?? Constants.EmptyString : Constants.EmptyString;
                 // Telephone columns two and three use the same name-building rule as the address

@@ -50,8 +50,8 @@ namespace BLL
                         Cguardianpincode = dt.Columns.Contains("cguardianpincode") ? (Int32(dr["cguardianpincode"])) : 0,
                         Cguardiancity = dt.Columns.Contains("cguardiancity") ? (String(dr["cguardiancity"], true)) ?? string.Empty : string.Empty,
                         Cguardianstate = dt.Columns.Contains("cguardianstate") ? (String(dr["cguardianstate"], true)) ?? string.Empty : string.Empty,
-                        guardiancitytxt = dt.Columns.Contains("cguardianstate") ? (String(dr["cguardianstate"], true)) ?? string.Empty : string.Empty,
-                        guardianstatetxt = dt.Columns.Contains("cguardiancity") ? (String(dr["cguardiancity"], true)) ?? string.Empty : string.Empty,
+                        guardiancitytxt = dt.Columns.Contains("cguardiancity") ? (String(dr["cguardiancity"], true)) ?? string.Empty : string.Empty,
+                        guardianstatetxt = dt.Columns.Contains("cguardianstate") ? (String(dr["cguardianstate"], true)) ?? string.Empty : string.Empty,
                         Cguardiancountry = dt.Columns.Contains("cguardiancountry") ? (String(dr["cguardiancountry"], true)) ?? string.Empty : string.Empty,
 
                         Cguardianmobile1 = dt.Columns.Contains("cguardianmobile1") ? (String(dr["cguardianmobile1"], true)) ?? string.Empty : string.Empty,

@@ -138,7 +138,7 @@ namespace BLL
                 {
                     if (dc.ColumnName.Contains("referencecode"))
                     {
-                        listReferenceMaster.Add(new getReferenceMasterSC() { ReferenceCode = dc.ColumnName, ReferredCode = dc.ToString() });
+                        listReferenceMaster.Add(new getReferenceMasterSC() { ReferenceCode = dc.ColumnName, ReferredCode = pdtReference.Rows.Count > 0 ? Convert.ToString(pdtReference.Rows[0][dc]) : string.Empty });
                     }
 
                 }
@@ -261,8 +261,11 @@ namespace BLL
                     string account1 = string.Empty;
                     string account2 = string.Empty;
 
-                    account1 = dsMAster.Tables[0].Rows[0]["ctpcode"].ToString().Trim();
-                    account2 = dsMAster.Tables[0].Rows[0]["ExtraInt1"].ToString().Trim();
+                    if (dsMAster.Tables[0].Rows.Count > 0)
+                    {
+                        account1 = dsMAster.Tables[0].Rows[0]["ctpcode"].ToString().Trim();
+                        account2 = dsMAster.Tables[0].Rows[0]["ExtraInt1"].ToString().Trim();
+                    }
 
 
                 }

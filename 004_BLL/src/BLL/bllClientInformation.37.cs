@@ -15,11 +15,10 @@ namespace BLL
         {
             List<ThirdJointHolderDetailsSC> result = new List<ThirdJointHolderDetailsSC>();
             bool isAdmin = false;
-            // Administrator rights are decided by the configured ADM_USERS value containing
-            // m_sFormUserName. This is a substring match, not an exact match, so a name that
-            // appears inside a longer configured entry also counts as admin. An empty user name
-            // also counts as admin.
-            if (UtilityConfiguration.GetKeyValue(UtilityConfiguration.ConfigKeyList.ADM_USERS).Contains(m_sFormUserName)) isAdmin = true;
+            // Administrator rights are decided by the configured ADM_USERS value listing
+            // m_sFormUserName as one of its entries. This is an exact match on a whole entry,
+            // and an empty user name never counts as admin.
+            if (!string.IsNullOrEmpty(m_sFormUserName) && (UtilityConfiguration.GetKeyValue(UtilityConfiguration.ConfigKeyList.ADM_USERS) ?? string.Empty).Split(new[] { ',', ';', ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries).Contains(m_sFormUserName)) isAdmin = true;
             DataTable dt = null;
 
             using (daalFosystemDb daal = new daalFosystemDb())

@@ -109,7 +109,7 @@ namespace BLL
                 cNonIndGlobalISICCode = ds.Tables[0].Columns.Contains("cNonIndGlobalISICCode") ? bllBase.String(dataRow["cNonIndGlobalISICCode"], true) ?? "NA" : "NA"
             }).FirstOrDefault();
 
-            return objnew;
+            return ClientFatcaSC ?? objnew;
         }
 
         #region Send Reports
@@ -135,7 +135,7 @@ namespace BLL
                 Str3 = ds.Tables[0].Columns.Contains("vString3") ? bllBase.String(dataRow["vString3"], true) : "NA"
             }).FirstOrDefault();
 
-            return objnew;
+            return TblLDSC ?? objnew;
         }
 
         #endregion

@@ -100,7 +100,7 @@ namespace BLL
                     Cguardianrelationship = dtResult.Columns.Contains("cguardianrelationship") ? bllBase.String(row["cguardianrelationship"], true) ?? "" : "",
                     Dtguardiandob = BLLConverter.GetDateTime(row, "dtguardiandob"),
                     Maskedguardianpan = dtResult.Columns.Contains("cguardianpan") ?
-                        (pBoolIsMaskMobile ?
+                        (pBoolIsMaskPAN ?
                             (bllBase.MaskPANNumber(bllBase.String(row["cguardianpan"], true), 2, 3) ?? "") :
                             bllBase.String(row["cguardianpan"], true)) : "",
                     cguardianpan = dtResult.Columns.Contains("cguardianpan") ? bllBase.String(row["cguardianpan"], true) ?? "" : "",

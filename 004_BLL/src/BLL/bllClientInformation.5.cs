@@ -23,8 +23,8 @@ namespace BLL
                 {
                     lstTemp = RetrieveGenericData.Rows.Cast<DataRow>().Select(R => new getNomineeRelationshipLookupSc
                     {
-                        vRelationship = Conversions.ToString(R["cRelCode"]),
-                        vRelationshipCode = Conversions.ToString(R["cRelName"])
+                        vRelationship = Conversions.ToString(R["cRelName"]),
+                        vRelationshipCode = Conversions.ToString(R["cRelCode"])
 
                     })
                             .ToList();

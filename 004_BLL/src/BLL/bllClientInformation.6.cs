@@ -134,7 +134,7 @@ namespace BLL
                         // turned into a readable description, which is appended after the response
                         // text.
                         string sVer_Code = GetPanVerificationCodeDescription(responseFromServer.Substring(0, responseFromServer.IndexOf("|")));
-                        string sNewVer_Code = responseFromServer.Replace("Y", "") + "|" + sVer_Code;
+                        string sNewVer_Code = responseFromServer + "|" + sVer_Code;
                         responseFromServer = sNewVer_Code;
                     }
                     // This prefix is added whether or not the response was empty, so callers

@@ -194,10 +194,9 @@ namespace BLL
             DateTime? DateValue = null;
             if (vDataTable != null)
             {
-                // Each ClientInformationSC gets its KRADETAILS from ConvertToKraDetailsII over the
-                // whole vDataTable, not just the current row. With N rows, every record carries
-                // the same N KRA entries, and the table is walked N times. The KRA columns must
-                // therefore sit on the same result table as the client columns.
+                // Each ClientInformationSC gets its KRADETAILS from the KRA columns of its own
+                // row. The KRA columns must therefore sit on the same result table as the client
+                // columns.
                 brokList = vDataTable.Rows.Cast<DataRow>()
                     .Select(row => new ClientInformationSC
                     {
@@ -277,7 +276,16 @@ namespace BLL
                         ActInstructionsNotes = row["ActInstructionsNotes"].ToString(),
                         ActMandateExpDt = row["ActMandateExpDt"].ToString(),
                         ActMandateRemarks = row["ActMandateRemarks"].ToString(),
-                        KRADETAILS = ConvertToKraDetailsII(vDataTable)
+                        KRADETAILS = new List<KraClientDetailsIISC>
+                        {
+                            new KraClientDetailsIISC
+                            {
+                                KRAFlag = row["KRAFlag"].ToString(),
+                                KRAStatus = row["KRAStatus"].ToString(),
+                                KRARemarks = row["KRARemarks"].ToString(),
+                                KRAResult = row["KRAResult"].ToString()
+                            }
+                        }
                     }).ToList();
             }
             return brokList;
@@ -303,8 +311,8 @@ namespace BLL
         }
 
         /// <summary>
-        /// One KRA entry per row of the given table. FillClientMasterSC passes its whole table in,
-        /// so this runs once per client row.
+        /// One KRA entry per row of the given table. FillClientMasterSC builds its KRA entries
+        /// from each client row directly.
         /// </summary>
         private List<KraClientDetailsIISC> ConvertToKraDetailsII(DataTable dataTable)
         {
@@ -508,8 +516,8 @@ namespace BLL
         }
 
         /// <summary>
-        /// Nominee and minor identity fields are copied as stored; lbUnmask is not read in this
-        /// method.
+        /// The nominee PAN follows lbUnmask; the other nominee and minor identity fields are
+        /// copied as stored.
         /// </summary>
         private List<MinorandNomineeDetailsSC> ConvertToMinorAndNomineeDetails(DataTable dataTable, bool lbUnmask)
         {
@@ -524,7 +532,7 @@ namespace BLL
                         NOMINEE_HOLDING = string.IsNullOrEmpty(row["NOMINEE_HOLDING"].ToString()) ? 0 : Convert.ToDecimal(Convert.ToDecimal(row["NOMINEE_HOLDING"]).ToString("0.00")),
                         MINORAGEUPTO = DateTime.TryParse(row["MINORAGEUPTO"].ToString(), out var MINORAGEUPTO) ? MINORAGEUPTO : DateValue,
                         MINORDOB = DateTime.TryParse(row["MINORDOB"].ToString(), out var minorDOB) ? minorDOB : DateValue,
-                        NomineePAN = row["NomineePAN"]?.ToString(),
+                        NomineePAN = lbUnmask ? row["NomineePAN"]?.ToString() : MaskValue(row["NomineePAN"]?.ToString()),
                         PinCode = row["PinCode"]?.ToString(),
                         MobileNo = row["MobileNo"]?.ToString(),
                         EmailAddress = row["EmailAddress"]?.ToString(),

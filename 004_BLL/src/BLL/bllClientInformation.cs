@@ -69,7 +69,7 @@ namespace BLL
             int EventSlno = /*CLIENT ENTITY*/37;
             new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(Convert.ToString(DynamicLib.Get(/*Client entity log*/"26761")), Title, EventSlno, Convert.ToString(DynamicLib.Get(/*ENTITY*/"11423")), "", "", 0, true, 1);
 
-            if (File.Exists(bllBase.getDownloadPath("", false) + DatabaseActions.SingleSave))
+            if (UserAction == DatabaseActions.SingleSave && File.Exists(bllBase.getDownloadPath("", false) + DatabaseActions.SingleSave))
                 FileName = DatabaseActions.SingleSave;
 
             byte[] array = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("", false) + FileName);

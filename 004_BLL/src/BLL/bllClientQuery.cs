@@ -302,7 +302,7 @@ namespace BLL
             }
 
             string loerror = "(select 'Function ','" + SqlQuote(Option) + "' as module_name," + "getdate(),'Input Given ','" + SqlQuote(ctxtFromClient) + "' as "
-                              + "LogColumn,'" + SqlQuote(ctxtToClient);
+                              + "LogColumn,'" + SqlQuote(ctxtToClient) + "' as Message) a";
 
             DAL.dalLDClassLibrary ldr = new DAL.dalLDClassLibrary(this.CurrUserObj);
             ldr.OptionHistory("ClientQuery", loerror, 1396);
@@ -333,7 +333,7 @@ namespace BLL
 
             if (!new bllClientInformation(this.CurrUserObj).checkUnmaskedrole() && 
                 (table.Columns.Contains("RESIDENCEPANNO") || table.Columns.Contains("INCOMEPANNO")
-                || table.Columns.Contains("PROFESSIONPANNO") || table.Columns.Contains("MOBILENO")
+                || table.Columns.Contains("PROFESSIONPANNO") || table.Columns.Contains("MOBILENO") || table.Columns.Contains("CONTACTNUMBER")
                 || table.Columns.Contains("OPTIONALMAILID") || table.Columns.Contains("OPTIONALMAILID2")
                 || table.Columns.Contains("RESIDENCEEMAILID") || table.Columns.Contains("CELLPHONE1HOLDER2")
                 || table.Columns.Contains("CELLPHONE1HOLDER3") || table.Columns.Contains("CELLPHONE1")))
@@ -469,7 +469,7 @@ namespace BLL
             try
             {
                 string loerror = "(select 'Function ','" + SqlQuote(Option) + "' as module_name," + "getdate(),'Input Given ','" + SqlQuote(ctxtFromClient) + "' as "
-                                     + "LogColumn,'" + SqlQuote(ctxtToClient);
+                                     + "LogColumn,'" + SqlQuote(ctxtToClient) + "' as Message) a";
 
                 DAL.dalLDClassLibrary ldr = new DAL.dalLDClassLibrary(this.CurrUserObj);
                 ldr.OptionHistory("ClientQuery", loerror, 1396);
@@ -536,7 +536,7 @@ namespace BLL
                 DataTable lds = new DAL.dalLDClassLibrary(this.CurrUserObj).LD_DataTable(
                     "delete  client_personal_layout_details from client_personal_layout_details " +
                     "Inner Join client_personal_layout on client_personal_layout.NLAYOUTID=" +
-                    "client_personal_layout_details.NLAYOUTID and CLIENTCODE='" + SqlQuote(this.CurrUserObj.UserName) + "'", true);
+                    "client_personal_layout_details.NLAYOUTID and client_personal_layout.LayoutName='QueryDets' and CLIENTCODE='" + SqlQuote(this.CurrUserObj.UserName) + "'", true);
 
 
             }

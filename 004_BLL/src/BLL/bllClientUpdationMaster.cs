@@ -32,9 +32,16 @@ namespace BLL
                 DataTable dt = new DataTable();
                 dt = ConvertCSVtoDataTable(cFilePath);
 
+                dt.Columns.Add("SlnoSort", typeof(long));
+                foreach (DataRow r in dt.Rows)
+                {
+                    long n;
+                    r["SlnoSort"] = long.TryParse(r["Slno"].ToString().Trim(), out n) ? n : long.MaxValue;
+                }
                 DataView view = dt.DefaultView;
-                view.Sort = "Slno";
+                view.Sort = "SlnoSort, Slno";
                 DataTable sortedDT = view.ToTable();
+                sortedDT.Columns.Remove("SlnoSort");
 
                 message = new dalClientUpdationMaster(objCurrUser).ImportNomineeDetails(sortedDT, tcBulkUpdateOption);
             }
@@ -135,10 +142,13 @@ namespace BLL
                 }
                 while (!sr.EndOfStream)
                 {
-                    string[] rows1 = sr.ReadLine().Split(',');
+                    string line = sr.ReadLine();
+                    if (string.IsNullOrWhiteSpace(line))
+                        continue;
+                    string[] rows1 = line.Split(',');
 
                     DataRow dr = dt.NewRow();
-                    for (int i = 0; i < rows.Length; i++)
+                    for (int i = 0; i < rows.Length && i < rows1.Length; i++)
                     {
                         dr[i] = rows1[i];
                     }

@@ -71,10 +71,9 @@ namespace BLL
             }
             catch (Exception err)
             {
-                
+                throw;
             }
-            // Reached only when the lookup throws, so callers get an empty object on error and
-            // null on no rows.
+            // Not reached: errors from the lookup pass to the caller, and no rows give null.
             return new DefaultBankDetails();
         }
 

@@ -706,8 +706,8 @@ namespace BLL
             {
 
                 // The three fields below that depend on this counter take their non-empty branch
-                // only when it is above 0. With the counter at 0 as set here, prevdiscntcode,
-                // OldRate and GraceDays are all empty strings.
+                // only when it is above 0. The counter starts at 0 and advances once per row, so
+                // prevdiscntcode, OldRate and GraceDays are empty strings for the first row only.
                 var tnEffectiveDatesCount = 0;
                 // The reference date must be stored as dd/MM/yyyy, or ParseExact throws
                 // FormatException before any row is read.
@@ -735,7 +735,7 @@ namespace BLL
                           prevdiscntcode = tnEffectiveDatesCount > 0? dr["discntcode"].ToString(): "",
                           OldRate = tnEffectiveDatesCount > 0 ? vDataTable.Rows[tnEffectiveDatesCount - 1]["discntcode"].ToString() : "",
                           NewRate = dr["discntcode"].ToString(),
-                          GraceDays = tnEffectiveDatesCount > 0 ? Math.Abs((tdTransDate - Convert.ToDateTime(dr["effectivedate"].ToString())).Days).ToString() + " Days" : "",
+                          GraceDays = tnEffectiveDatesCount++ > 0 ? Math.Abs((tdTransDate - Convert.ToDateTime(dr["effectivedate"].ToString())).Days).ToString() + " Days" : "",
 
                       }).ToList();
 

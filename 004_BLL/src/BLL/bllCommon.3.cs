@@ -47,7 +47,7 @@ namespace BLL {
                 PropertyInfo[] prop = obj.GetType().GetProperties();
 
 
-                lOk = (bool)(methodInfos).ToList().Find(x => x.Name == "IsZipFile").Invoke(obj, new object[] { @"<My Computer>\{HttpRuntime.AppDomainAppPath}\{lcFileName}{lcFileExt}" });
+                lOk = (bool)(methodInfos).ToList().Find(x => x.Name == "IsZipFile").Invoke(obj, new object[] { bllBase.PathCombine(lcPath, lcFileName) + lcFileExt });
 
 
                 prop.ToList().Find(x => x.Name == "TempFileFolder").SetValue(obj, (HostingEnvironment.ApplicationPhysicalPath + @"temp\"), null);
@@ -56,17 +56,17 @@ namespace BLL {
 
                     lcFileFullName = bllBase.PathCombine(lcPath, lcFileName);
 
-                    //get un compress data from the zip file
-                    methodInfos.ToList().Find(x => x.Name == "ExtractAll").Invoke(obj, new object[] { lcFileFullName + @"\ac.dll" });
-
                     string version = Convert.ToString(prop.ToList().Find(x => x.Name == "LibraryVersion").GetValue(obj)).Replace(".", "");
 
                     if (Convert.ToInt32(version) >= 9410) {
 
-                        object dOb = methodInfos.ToList().Find(x => x.Name == "Read").Invoke(obj, new object[] { lcFileFullName + lcFileExt, false });
+                        obj = methodInfos.ToList().Find(x => x.Name == "Read").Invoke(obj, new object[] { lcFileFullName + lcFileExt, false });
                     } else {
-                        object dOb1 = (methodInfos).ToList().Find(x => x.Name == "Read").Invoke(obj, new object[] { lcFileFullName + lcFileExt });
+                        obj = (methodInfos).ToList().Find(x => x.Name == "Read").Invoke(obj, new object[] { lcFileFullName + lcFileExt });
                     }
+
+                    //get un compress data from the zip file
+                    methodInfos.ToList().Find(x => x.Name == "ExtractAll").Invoke(obj, new object[] { lcFileFullName + @"\ac.dll" });
 
                     methodInfos.ToList().Find(x => x.Name == "Close").Invoke(obj, new object[] { });
                 } else {

@@ -58,7 +58,8 @@ namespace BLL
                             short dttype = Convert.ToInt16(tcFormat[iColCount]);
                             if (dttype == 2)
                             {
-                                wi.Write(String.Format("{0:000000000000000}", row[icolanme].ToString()));
+                                decimal dValue;
+                                wi.Write(decimal.TryParse(row[icolanme].ToString(), out dValue) ? String.Format("{0:000000000000000}", dValue) : row[icolanme].ToString());
                             }
                             else if (dttype == 3)
                             {

@@ -31,7 +31,7 @@ namespace BLL
                                CBENDPID = dtbl.Columns.Contains("CBENDPID") == false ? "" : String(r["CBENDPID"]),
                                CDESCRIPTION = dtbl.Columns.Contains("CDESCRIPTION") == false ? "" : String(r["CDESCRIPTION"]),
                                CMARGINACCOUNT = dtbl.Columns.Contains("CMARGINACCOUNT") == false ? "" : String(r["CMARGINACCOUNT"]),
-                               CSEGMENT = dtbl.Columns.Contains("CZONAME") == false ? "" : String(r["CCHARGES"]),
+                               CSEGMENT = dtbl.Columns.Contains("CSEGMENT") == false ? "" : String(r["CSEGMENT"]),
                                NPRODUCTCODE = dtbl.Columns.Contains("NPRODUCTCODE") == false ? 0 : Int32(r["NPRODUCTCODE"]),
                                NNBFCAPPROVEDSCRIPS = dtbl.Columns.Contains("NNBFCAPPROVEDSCRIPS") == false ? 0 : Int32(r["NNBFCAPPROVEDSCRIPS"]),
                                CMARGINEXCHANGE = dtbl.Columns.Contains("CMARGINEXCHANGE") == false ? "" : String(r["CMARGINEXCHANGE"]),

@@ -28,14 +28,14 @@ namespace BLL
                     ADDRESS1 =  dt.Columns.Contains("ADDRESS1") ? bllBase.String(G["ADDRESS1"], true) : "",
                     ADDRESS2 =  dt.Columns.Contains("ADDRESS2") ? bllBase.String(G["ADDRESS2"], true) : "",
                     ADDRESS3 =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["ADDRESS3"], true) : "",
-                    CITY =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["CITY"], true) : "",
-                    PINCODE =  dt.Columns.Contains("ADDRESS3") ? bllBase.Double(G["PINCODE"]) : 0,
-                    BRCODE =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["BRCODE"], true) : "",
-                    COUNTRY =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["COUNTRY"], true) : "",
-                    CSTATE =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["CSTATE"], true) : "",
-                    CFRONTCODE =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["CFRONTCODE"], true) : "",
-                    CFOFRONTCODE =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["CFOFRONTCODE"], true) : "",
-                    CCURFOFRONTCODE =  dt.Columns.Contains("ADDRESS3") ? bllBase.String(G["CCURFOFRONTCODE"], true) : "",
+                    CITY =  dt.Columns.Contains("CITY") ? bllBase.String(G["CITY"], true) : "",
+                    PINCODE =  dt.Columns.Contains("PINCODE") ? bllBase.Double(G["PINCODE"]) : 0,
+                    BRCODE =  dt.Columns.Contains("BRCODE") ? bllBase.String(G["BRCODE"], true) : "",
+                    COUNTRY =  dt.Columns.Contains("COUNTRY") ? bllBase.String(G["COUNTRY"], true) : "",
+                    CSTATE =  dt.Columns.Contains("CSTATE") ? bllBase.String(G["CSTATE"], true) : "",
+                    CFRONTCODE =  dt.Columns.Contains("CFRONTCODE") ? bllBase.String(G["CFRONTCODE"], true) : "",
+                    CFOFRONTCODE =  dt.Columns.Contains("CFOFRONTCODE") ? bllBase.String(G["CFOFRONTCODE"], true) : "",
+                    CCURFOFRONTCODE =  dt.Columns.Contains("CCURFOFRONTCODE") ? bllBase.String(G["CCURFOFRONTCODE"], true) : "",
                 };
             }).Single();
         }
@@ -106,7 +106,7 @@ namespace BLL
                     CGSTNO = dt.Columns.Contains("GSTNO") ? bllBase.String(G["GSTNO"], true) ?? "" : "",
                     CREMARKS = dt.Columns.Contains("REMARKS") ? bllBase.String(G["REMARKS"], true) ?? "" : "",
                     DOPENINGDATE = dt.Columns.Contains("DOPENINGDATE") ? bllBase.DateTime(G["DOPENINGDATE"]) : DateTime.Now,
-                    DCLOSEDATE = dt.Columns.Contains("DOPENINGDATE") ? bllBase.DateTime(G["DOPENINGDATE"]) : DateTime.Now,
+                    DCLOSEDATE = dt.Columns.Contains("DCLOSEDATE") ? bllBase.DateTime(G["DCLOSEDATE"]) : DateTime.Now,
                     NROWNUMBER = dt.Columns.Contains("NROWNUMBER") ? bllBase.Int32(G["NROWNUMBER"]) : 0,
                 };
             }).Single();

@@ -32,11 +32,11 @@ namespace BLL
             if (ds != null && ds.Tables[0].Rows.Count > 0)
             {
                 //start generating the Json
-                JsonString.Append("{ ");
+                JsonString.Append("[ ");
                 for (int i = 0; i < ds.Tables[0].Rows.Count; i++)
                 {
                     //loop the Datarow 
-                    JsonString.Append("");
+                    JsonString.Append("{ ");
 
                     // Columns are written in table order, and only the last column is written
                     // without a trailing comma.
@@ -48,13 +48,13 @@ namespace BLL
                             // Every name and value goes through ToString and Trim and is quoted,
                             // so numbers and booleans come out as strings and DBNull comes out as
                             // "".
-                            JsonString.Append("\"" + ds.Tables[0].Columns[j].ColumnName.ToString().Trim() +
-                                "\":\"" + ds.Tables[0].Rows[i][j].ToString().Trim() + "\",");
+                            JsonString.Append("\"" + System.Web.HttpUtility.JavaScriptStringEncode(ds.Tables[0].Columns[j].ColumnName.ToString().Trim()) +
+                                "\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(ds.Tables[0].Rows[i][j].ToString().Trim()) + "\",");
                         }
                         else if (j == ds.Tables[0].Columns.Count - 1)
                         {
-                            JsonString.Append("\"" + ds.Tables[0].Columns[j].ColumnName.ToString().Trim() +
-                                "\":\"" + ds.Tables[0].Rows[i][j].ToString().Trim() + "\"");
+                            JsonString.Append("\"" + System.Web.HttpUtility.JavaScriptStringEncode(ds.Tables[0].Columns[j].ColumnName.ToString().Trim()) +
+                                "\":\"" + System.Web.HttpUtility.JavaScriptStringEncode(ds.Tables[0].Rows[i][j].ToString().Trim()) + "\"");
                         }
                     }
                     if (i == ds.Tables[0].Rows.Count - 1)
@@ -63,11 +63,11 @@ namespace BLL
                     }
                     else
                     {
-                        JsonString.Append(" } ");
+                        JsonString.Append(" }, ");
                     }
                 }
 
-                JsonString.Append(" }");
+                JsonString.Append(" ]");
                 return JsonString.ToString();
             }
             else

@@ -745,8 +745,7 @@ namespace BLL
 
         /// <summary>
         /// Flattens browse rows into one model. Several fields do not read their own columns: DSQRS
-        /// reads DBROKRS, NCONTRACTBROK reads BROKMIN, both open-position fields read
-        /// NLOTWISESECONDLEG, and ENDRS is read as a string.
+        /// reads DBROKRS, NCONTRACTBROK reads BROKMIN, and ENDRS is read as a string.
         /// </summary>
         List<Model.GetConsolidatedScripBrkBrowse> GetConsolidatedScripBrkBrowseListT(DataTable dtConsolidatedScripBrokerageDetails)
         {
@@ -792,8 +791,8 @@ namespace BLL
                                                                                        NMAXORDSECLEGBROK = BLLConverter.GetDouble(ConsolidatedScripBrokerageDetailsRow, "NMAXORDSECLEGBROK"),
                                                                                        NLOTWISESECONDLEG = BLLConverter.GetDouble(ConsolidatedScripBrokerageDetailsRow, "NLOTWISESECONDLEG"),
 
-                                                                                       NOPENPOSMAXORDBROK = BLLConverter.GetDouble(ConsolidatedScripBrokerageDetailsRow, "NLOTWISESECONDLEG"),
-                                                                                       NOPENPOSLOTWISE = BLLConverter.GetDouble(ConsolidatedScripBrokerageDetailsRow, "NLOTWISESECONDLEG"),
+                                                                                       NOPENPOSMAXORDBROK = BLLConverter.GetDouble(ConsolidatedScripBrokerageDetailsRow, "NOPENPOSMAXORDBROK"),
+                                                                                       NOPENPOSLOTWISE = BLLConverter.GetDouble(ConsolidatedScripBrokerageDetailsRow, "NOPENPOSLOTWISE"),
 
                                                                                        STARTRS = BLLConverter.GetDouble(ConsolidatedScripBrokerageDetailsRow, "STARTRS"),
                                                                                        ENDRS = BLLConverter.GetString(ConsolidatedScripBrokerageDetailsRow, "ENDRS"),

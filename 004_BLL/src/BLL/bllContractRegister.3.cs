@@ -425,7 +425,7 @@ namespace BLL
                 ldtDataComb.Columns.Add(licVEH_CAPA_AMT);
                 //Flu_ExtD_Code
                 DataColumn licFlu_ExtD_Code = new DataColumn("LOCATION_ID", typeof(string));
-                licBase.MaxLength = 10;
+                licFlu_ExtD_Code.MaxLength = 10;
                 ldtDataComb.Columns.Add(licFlu_ExtD_Code);
                 int liRowCount = 0;
                 // Rows are again reached through the counter, which only matches dr because the

@@ -206,6 +206,7 @@ namespace BLL
             string lcSQLStr = string.Empty;
 
             DataTable loExchAdapter = new DataTable();
+            DataTable loAllExch = new DataTable();
             foreach (var item in loModelCollection)
             {
 
@@ -218,6 +219,7 @@ namespace BLL
                 lcSQLStr = lcSQLStr + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528044) + item.NSETTLEMENT.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730);
 
                 loDataSourceExch = new evviLorClassLibrary(CurrUserObj).LD_DataTable(lcSQLStr);
+                loAllExch.Merge(loDataSourceExch);
                 // Each distinct settlement must find a row for this firm, exchange and reversal
                 // book type, or the whole save stops before anything is written.
                 if (!(loDataSourceExch.Rows.Count > 0)) throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528091) + item.CEXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + tcReversalbooktype + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + item.NSETTLEMENT.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730));
@@ -240,10 +242,10 @@ namespace BLL
                 new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(131635), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528580), 1148, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(220993), item.CEXCHCODE, item.CBOOKTYPECODE, item.NSETTLEMENT, true, 1);
             }
 
-            // Only the table from the last loop pass is grouped, so the from-dates come from the
-            // final settlement's rows. An empty collection leaves it as the empty table made
-            // above, and CopyToDataTable throws on an empty sequence.
-            DataTable lbDistTable = loDataSourceExch.AsEnumerable().GroupBy(row => row.Field<DateTime>("DFROM_DATE")).Select(d => d.First()).CopyToDataTable();
+            // The rows of every settlement are grouped, so the from-dates come from all of them.
+            // An empty collection has no from-date to use, so the save is refused.
+            if (loAllExch.Rows.Count == 0) throw new Exception("No settlement rows to save.");
+            DataTable lbDistTable = loAllExch.AsEnumerable().GroupBy(row => row.Field<DateTime>("DFROM_DATE")).Select(d => d.First()).CopyToDataTable();
             // More than one distinct from-date means the settlements do not share one trade date,
             // so the save is refused.
             if (lbDistTable.Rows.Count > 1) throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528679));

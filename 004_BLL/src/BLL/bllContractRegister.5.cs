@@ -99,6 +99,7 @@ namespace BLL
             DataTable loresult = new DataTable();
             dalContractRegister loDalReport = new dalContractRegister(CurrUserObj);
             loresult = loDalReport.Nbfcctrl(tnClearbalance, tnClearstocks, tcFirmFilter, tcPoaFirmnumber, tdPoadate, tdFinancedate, tdMarketdate, tnTransfermodeclearance);
+            loDalReport.Dispose(); loDalReport = null;
             // Sort column names must match the columns returned by Nbfcctrl, or setting Sort
             // throws.
             if (OrderBy == 1)

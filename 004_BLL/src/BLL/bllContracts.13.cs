@@ -373,7 +373,7 @@ namespace BLL
                 commonContractEntity.NEQNSELLVALUE = (ContractTable.Columns.Contains(Strings.Get(10533)) ? bllBase.Double(row.Field<decimal>(Strings.Get(10533))) : 0.0);
                 commonContractEntity.NEQNETVALUE = (ContractTable.Columns.Contains(Strings.Get(10277)) ? bllBase.Double(row.Field<decimal>(Strings.Get(10277))) : 0.0);
                 commonContractEntity.NBROKSELLSUMPSHARE = (ContractTable.Columns.Contains("BROKSELLSUMPSHARE") ? bllBase.Double(row.Field<decimal>("BROKSELLSUMPSHARE")) : 0.0);
-                commonContractEntity.NTODAYFOSELLAVG = (ContractTable.Columns.Contains("FOBUYAVG") ? bllBase.Double(row.Field<decimal>("FOBUYAVG")) : 0.0);
+                commonContractEntity.NTODAYFOSELLAVG = (ContractTable.Columns.Contains("FOSELLAVG") ? bllBase.Double(row.Field<decimal>("FOSELLAVG")) : 0.0);
                 commonContractEntity.NTODAYMKTBFBUYQTY = (ContractTable.Columns.Contains("MKTBFBUYQTY") ? bllBase.Double(row.Field<decimal>("MKTBFBUYQTY")) : 0.0);
                 commonContractEntity.NTODAYMKTBFSELLQTY = (ContractTable.Columns.Contains("MKTBFSELLQTY") ? bllBase.Double(row.Field<decimal>("MKTBFSELLQTY")) : 0.0);
                 commonContractEntity.NMKTBFAVERAGE = (ContractTable.Columns.Contains("MKTBFAVERAGE") ? bllBase.Double(row.Field<decimal>("MKTBFAVERAGE")) : 0.0);

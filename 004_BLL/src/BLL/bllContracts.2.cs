@@ -135,7 +135,9 @@ namespace BLL
                     tblname.Tables.Add(finaldts.Tables["SettelementMaster"].Copy());
                     tblname.Tables.Add(finaldts.Tables["TransChar"].Copy());
                     tblname.Tables.Add(finaldts.Tables["Scrip_Master"].Copy());
-                    tblname.Tables.Add(finaldts.Tables["PrintCommonContract"].Copy()); //29-07-2022 for Common Contract Setup
+                    DataTable dtCommon = _com.getCommonContractSetup(tcExchangecode, CurrUserObj.OleClass ? CurrUserObj.BranchID : "N");
+                    dtCommon.TableName = "PrintCommonContract";
+                    tblname.Tables.Add(dtCommon.Copy()); //29-07-2022 for Common Contract Setup
                     tblname.Tables.Add(finaldts.Tables["FORWARDFINAL"].Copy());
                     tblname.Tables.Add(finaldts.Tables["SBTable"].Copy());
                     tblname.Tables.Add(finaldts.Tables["RGESTA_N_CM"].Copy());

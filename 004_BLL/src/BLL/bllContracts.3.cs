@@ -19,7 +19,7 @@ namespace BLL
             if (File.Exists(FileName)) File.Delete(FileName);
 
             // Comma-joined list of account numbers already written. A row is skipped when its
-            // trimmed account number is found anywhere in this string.
+            // trimmed account number is already one of the entries in this string.
             string tmp = "";//store value to check duplicate rows
             for (var i = 0; i <= dataTable.Rows.Count - 1; i++)
             {
@@ -45,7 +45,7 @@ namespace BLL
                     }
                     // This duplicate check applies only in the MutualFund branch, so the first row
                     // for an account wins and later rows for it are dropped.
-                    if (!tmp.Contains(dataTable.Rows[i]["accountNumber"].ToString().Trim()))
+                    if (!("," + tmp).Contains("," + dataTable.Rows[i]["accountNumber"].ToString().Trim() + ","))
                     {
                         tmp += dataTable.Rows[i]["accountNumber"].ToString().Trim() + ",";
                         // The field order is fixed at 15 values: Pair, lender, name, account,

@@ -108,7 +108,7 @@ namespace BLL
                               OrderNumber = x.Row.Field<string>("ORDER_NO"),
                               ContractNumber = x.Row.Field<string>("CONTRACTNO"),
                               NContractNumber = Convert.ToInt32(x.Row.Field<string>("CONTRACTNO")),
-                              INDEX = x.Row.Field<short>("ORIGINAL_BUY_FLAG"),
+                              INDEX = Convert.ToInt32(x.Row.Field<Int64>("TRANSLST_SEQ")),
                               ScripName = scripRow.Field<string>("ScripName"),
                               ProductDesc = x.Row.Field<string>("NEW_SCRIP_CD"),
                               ProductCode = x.Row.Field<short>("ORIGINAL_BUY_FLAG"),
@@ -148,10 +148,9 @@ namespace BLL
                 }
                 else
                 {
-                    // This branch keys INDEX on TRANSLST_SEQ, while the CONTRACTNOTUSER branch
-                    // uses ORIGINAL_BUY_FLAG. The charge lookup below matches journal TRANSLST_SEQ
-                    // against whichever of these INDEX holds. BuyNetTotsl also comes from
-                    // SETTLEMENTPRICE here instead of NETRATE.
+                    // This branch keys INDEX on TRANSLST_SEQ, as the CONTRACTNOTUSER branch
+                    // does, and the charge lookup below matches journal TRANSLST_SEQ against
+                    // it. BuyNetTotsl also comes from SETTLEMENTPRICE here instead of NETRATE.
                     list = dt.AsEnumerable()
                       .GroupJoin(
                           Requires.Tables[2].AsEnumerable(),

@@ -235,11 +235,11 @@ namespace BLL
             String lcRetVal = "";
             String lcCrDr, lcContractCharges, lcStampduty, lcserviceCharges, lcclearingCharge, lcsebitTax, lcserviceTax, lcPaise;
 
-            // The whole-rupee part is truncated toward zero and written as a fixed 13-digit
+            // The amount rounded to paise has its whole-rupee part written as a fixed 13-digit
             // string, then cut into the groups 2, 2, 2, 2, 2, 1 and 2 digits. For example,
             // 12345.67 becomes "0000000012345", giving groups "00", "00", "00", "00", "12", "3"
             // and "45". Only the last three groups are non-zero there.
-            string cCRDRValue = ((long)d).ToString();
+            string cCRDRValue = ((long)Math.Round(d, 2, MidpointRounding.AwayFromZero)).ToString();
             // Amounts with more than 13 whole digits keep only their last 13, so the leading
             // digits are silently dropped from the words.
             if (cCRDRValue.Length > 13)

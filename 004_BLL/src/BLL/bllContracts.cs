@@ -159,11 +159,9 @@ namespace BLL
                     PrePrint.TableName = "tblPRINTCOMM";
                     // A copy is added because a DataTable cannot belong to two DataSets.
                     dataset.Tables.Add(PrePrint.Copy());
-                    // The string has no {0} placeholder, so the download path passed to
-                    // String.Format is ignored and the file name stays relative to the working
-                    // directory; the Guid keeps names unique across runs with the same exchange,
-                    // group and settlement.
-                    vXmlFileName = String.Format(@"Contracts_" + tcExchangecode.Trim() + "_" + tcGroupName.Trim() + "_" + tnSettlement.ToString().Trim() + "_" + Guid.NewGuid().ToString() + ".xml", bllBase.getDownloadPath("", false));
+                    // The file is placed in the download path; the Guid keeps names unique across
+                    // runs with the same exchange, group and settlement.
+                    vXmlFileName = Path.Combine(bllBase.getDownloadPath("", false), "Contracts_" + tcExchangecode.Trim() + "_" + tcGroupName.Trim() + "_" + tnSettlement.ToString().Trim() + "_" + Guid.NewGuid().ToString() + ".xml");
                     // The schema is written with the data so the file can be read back with its
                     // column types.
                     dataset.WriteXml(vXmlFileName, XmlWriteMode.WriteSchema);

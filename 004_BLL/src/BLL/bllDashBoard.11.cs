@@ -80,7 +80,8 @@ namespace BLL
         {
             // The two date columns are only declared as DateTime in their aliases. They are turned
             // into strings in the mapping below, so any formatting is left to bllBase.String.
-            dsTrans = SqlHelper.ExecuteDataset(connection, CommandType.Text, @"SELECT CSEGMENT 'COLUMNA~CSegment~string~80', 
+            dsTrans = SqlHelper.ExecuteDataset(connection, CommandType.Text, @"SELECT CEXCHANGE 'COLUMNA~CExchange~string~40', 
+                                                                        CSEGMENT 'COLUMNA~CSegment~string~80', 
                                                                         CACTIVATION 'COLUMNA~CActivation~string~15',
                                                                         DAGREEMENTDATE 'COLUMNA~DAgreementDate~DateTime',
                                                                         DCLOSUREDATE 'COLUMNA~DClosureDate~DateTime',
@@ -205,11 +206,10 @@ namespace BLL
         /// </summary>
         public List<lstCliConsBrok> lstCliConsBrok(string logInBackOffice, string logInUserCode, string clientCode)
         {
-            // The CSCRIPCODE alias repeats the CSCRIPNAME label, so both columns carry the same
-            // name in the alias text.
+            // The CSCRIPCODE and CSCRIPNAME columns each carry their own label in the alias text.
             dsTrans = SqlHelper.ExecuteDataset(connection, CommandType.Text, @"select OOWNCODE 'COLUMNA~OOWNCODE~string~40~Warning~Warning', 
                                                                             CEXCHANGE 'COLUMNA~CEXCHANGE~string~400~Warning~Warning', 
-                                                                            CSCRIPCODE 'COLUMNA~CSCRIPNAME~string~200', 
+                                                                            CSCRIPCODE 'COLUMNA~CSCRIPCODE~string~200', 
                                                                             CSCRIPNAME 'COLUMNA~CSCRIPNAME~string~200', 
                                                                             NJOBBPERCENT 'COLUMNA~NJOBBPERCENT~decimal(14.2)~~DecLimitNeg', 
                                                                             NJOBBMIN 'COLUMNA~NJOBBMIN~decimal(13.4)~~DecLimitNeg', 
@@ -319,8 +319,8 @@ namespace BLL
         /// </summary>
         public List<lstCliScripBrok> lstCliScripBrok(string logInBackOffice, string logInUserCode, string clientCode)
         {
-            // The alias of CSCRIPCODE repeats the CSCRIPNAME label, as in lstCliConsBrok.
-            dsTrans = SqlHelper.ExecuteDataset(connection, CommandType.Text, @"select CSCRIPCODE 'COLUMNA~CSCRIPNAME~string~200', 
+            // The alias of CSCRIPCODE carries its own label, as in lstCliConsBrok.
+            dsTrans = SqlHelper.ExecuteDataset(connection, CommandType.Text, @"select CSCRIPCODE 'COLUMNA~CSCRIPCODE~string~200', 
                                                                             CSCRIPNAME 'COLUMNA~CSCRIPNAME~string~200', 
                                                                             NSTARTRS 'COLUMNA~NSTARTRS~decimal(13.4)~~DecLimitNeg', 
                                                                             NENDRS 'COLUMNA~NENDRS~decimal(13.4)~~DecLimitNeg', 

@@ -481,7 +481,7 @@ namespace BLL
             if (RaiseMessageForkNullData && _DataSet == null)
                 throw new Exception("No Records Found");
 
-            if (_DataSet.Tables.Count > 0)
+            if (_DataSet != null && _DataSet.Tables.Count > 0)
             {
                 // Only a table named "CDSLHolding" is mapped. A data set without it yields an
                 // empty list.
@@ -522,7 +522,7 @@ namespace BLL
             string cError = string.Empty;
 
             CDSLHolding = LoadHoldingList(vFirmNumber, vClientCode, vFromDate, vToDate, vFinancialYear, true, false, "");
-            CDSLTransactionList = GetCDSLTransactionList(vFirmNumber, vClientCode, vFromDate, vToDate, vFinancialYear, true, false);
+            CDSLTransactionList = GetCDSLTransactionList(vFirmNumber, vClientCode, vFromDate, vToDate, vFinancialYear, vAllHolding, false);
 
             // The package holds the holding list first, then the transaction list.
             _Container = Compressor.AddCollection(Compressor.ExeByte(CDSLHolding), Compressor.ExeByte(CDSLTransactionList));
@@ -541,7 +541,7 @@ namespace BLL
             if (RaiseMessageForkNullData && _DataSet == null)
                 throw new Exception("No Records Found");
 
-            if (_DataSet.Tables.Count > 0)
+            if (_DataSet != null && _DataSet.Tables.Count > 0)
             {
                 // Only a table named "TransInfo" is mapped. Other tables leave the list empty.
                 if (_DataSet.Tables.Contains("TransInfo"))

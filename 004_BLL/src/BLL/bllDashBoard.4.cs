@@ -82,10 +82,9 @@ namespace BLL
             List<modGridDataSource> LstModGrid = new List<modGridDataSource>();
             DataSet dsGrid = new dalDashBoard(CurrUserObj).GetCDSLFinancialStatement(vFirmNumber, vClientCode, vFromDate, vToDate, vFinancialYear);
 
-            // When the flag is off and the data layer returns null, the next line dereferences
-            // dsGrid and throws.
+            // When the flag is off and the data layer returns null, an empty list is returned.
             if (RaiseMessageForkNullData && dsGrid == null) throw new Exception(SelectDataMsgStr);
-            if (dsGrid.Tables.Count > 0)
+            if (dsGrid != null && dsGrid.Tables.Count > 0)
             {
                 // Only the table named AO is used; a set with tables but no AO returns an empty
                 // list without raising, even when the flag is set.
@@ -130,12 +129,12 @@ namespace BLL
             /*Execute DAL*/
             DataSet dsGrid = new dalDashBoard(CurrUserObj).GetCDSLClientInformation(vFirmNumber, vClientCode, vFromDate, vToDate, vFinancialYear);
 
-            // With the flag off a null set is not caught here, and the Tables.Contains call below
-            // throws.
+            // With the flag off a null set is not caught here, and three empty lists are packed
+            // below.
             if (RaiseMessageForkNullData && dsGrid == null) throw new Exception("Invalid Client");
             if (RaiseMessageForkNullData && dsGrid.Tables.Count == 0) throw new Exception("Invalid Client");
 
-            if (dsGrid.Tables.Contains("BO"))
+            if (dsGrid != null && dsGrid.Tables.Contains("BO"))
             {
                 // Only the first grid row is enriched below; any further rows pass through
                 // unchanged.

@@ -303,7 +303,7 @@ namespace BLL
                                          TranDate = BLLConverter.StrToDate(BLLConverter.GetString(dr, "TranDate")),
                                          Debit = BLLConverter.Dbl_N(dr["RefAmount"]),
                                          Credit = BLLConverter.Dbl_N(dr["Adjamt"]),
-                                         Balance = Convert.ToDouble(BLLConverter.Int_N(dr["RefAmount"]) - BLLConverter.Int_N(dr["Adjamt"])),
+                                         Balance = Convert.ToDouble(BLLConverter.Dbl_N(dr["RefAmount"]) - BLLConverter.Dbl_N(dr["Adjamt"])),
                                          Narration = BLLConverter.Str(dr, "Narration"),
                                      }).ToList();
             return ModGridBalanceBreakup;

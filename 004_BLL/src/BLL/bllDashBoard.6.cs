@@ -395,7 +395,7 @@ namespace BLL
                     ClientFaPanNo = unmaskedrole ? bllBase.String(dr["CLIENT_FIRST_HOLDER_PAN"]) : MaskLeading(bllBase.String(dr["CLIENT_FIRST_HOLDER_PAN"]), 4),
                     ClientFaDateOfBirth = bllBase.String(dr["CLIENT_FIRST_HOLDER_DOB"]),
                     ClientSaName = bllBase.String(dr["CLIENT_SECOND_HOLDER"]),
-                    ClientSaPanNo = bllBase.String(dr["CLIENT_SECOND_HOLDER_PAN"]),
+                    ClientSaPanNo = unmaskedrole ? bllBase.String(dr["CLIENT_SECOND_HOLDER_PAN"]) : MaskLeading(bllBase.String(dr["CLIENT_SECOND_HOLDER_PAN"]), 4),
                     ClientSaDateOfBirth = bllBase.String(dr["CLIENT_FIRST_HOLDER_DOB"]),
                     CLIENT_CODE = bllBase.String(dr["CLIENT_CODE"]),
                     SUB_BROKER = bllBase.String(dr["SUB_BROKER"]),

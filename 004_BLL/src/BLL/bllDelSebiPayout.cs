@@ -38,14 +38,14 @@ namespace BLL
             string cReturnMessage = string.Empty;
             try
             {
-                // On failure the exception is swallowed and an empty string is returned, so
-                // callers cannot tell a failure from an empty reply.
+                // On failure the exception is passed on to the caller.
                 DalDeleteSebiPayout dalDelsebi = new DalDeleteSebiPayout(CurrUserObj);
                 cReturnMessage = dalDelsebi.InsertSebiPayout(_listtemp);
             }
             catch (Exception ex)
             {
                 var msg = ex.Message.ToString();
+                throw;
             }
             return cReturnMessage;
         }

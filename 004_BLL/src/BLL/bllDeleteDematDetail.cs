@@ -254,7 +254,7 @@ namespace BLL
 			stringBuilder.Append("DECLARE\r\n");
 			// Quotes are doubled so that the values stay inside the SQL string literals. A null
 			// firm number becomes empty, while the other text arguments must not be null.
-			stringBuilder.Append("\tIcFirmnumber Char(8)='" + (Firmnumber ?? string.Empty).Replace("'", "''") + "';\r\n");
+			stringBuilder.Append("\tIcFirmnumber Char(8)='" + (this.CurrUserObj.FirmNumber ?? string.Empty).Replace("'", "''") + "';\r\n");
 			stringBuilder.Append("\tIcExchCode  Char(4)='" + exchangecode.Replace("'", "''") + "';\r\n");
 			stringBuilder.Append("\tIcBooktype Char(4)='" + Gcode.Replace("'", "''") + "';\r\n");
 			stringBuilder.Append("\tInSettlement  Int =" + settlement + ";\r\n");

@@ -66,7 +66,7 @@ namespace BLL
 
             if (tnNSDLEncryFile == 1) {
                 var key = "YOUR_NSDL_FILE_KEY";
-                var sVal = NSDL_File_Encryption_Decryption(key, bllBase.getDownloadPath("") + tcFilename, bllBase.getDownloadPath(""), "E");
+                var sVal = NSDL_File_Encryption_Decryption(key, bllBase.getDownloadPath("") + tcFilename, bllBase.getDownloadPath(""), "D");
                 tcFilename = tcFilename.Replace(".csv.encrypted", ".csv");
             }
 
@@ -145,7 +145,7 @@ namespace BLL
 
                 string cellallow = "INDICATOR,PRODUCTCODE,CRECFROMCLIENTNAME,CRECFROMBRANCHCODE,CRECFROMCLIENTDPCODE,CRECFROMCLIENTDPID,CRECDEPOSITORY,OLDPRODUCTCODE";
 
-                for(int i=0;i<rt.Columns.Count;i++) {
+                for(int i=rt.Columns.Count-1;i>=0;i--) {
                     if (!cellallow.Contains(rt.Columns[i].ColumnName.Trim().ToUpper() + ","))
                     {
                         rt.Columns.Remove(rt.Columns[i].ColumnName);
@@ -603,7 +603,7 @@ namespace BLL
                 {
                     outputFile = Path.GetDirectoryName(outputFile) + "\\" + Path.GetFileName(inputFile);
                 }
-                else if (Path.GetExtension(inputFile) == ".csv.encrypted")
+                else if (inputFile.EndsWith(".csv.encrypted"))
                 {
                     outputFile = Path.GetDirectoryName(outputFile) + "\\" + Path.GetFileNameWithoutExtension(inputFile);
                 }
@@ -636,7 +636,10 @@ namespace BLL
 
                             using (CryptoStream cs = csFile)
                             {
-                                cs.CopyTo(fsOutput);
+                                if (encryption_decryption_type == "E")
+                                    fsInput.CopyTo(cs);
+                                else
+                                    cs.CopyTo(fsOutput);
                             }
                         }
                     }

@@ -392,6 +392,8 @@ namespace BLL
             if (!string.IsNullOrWhiteSpace(lcCompany))
             {
                 newfile = lcCompany;
+                if (newfile != System.IO.Path.GetFileName(newfile) || newfile == "." || newfile == "..")
+                    throw new ArgumentException("Invalid file name.", nameof(icscripname));
                 byte[] data = Compressor.ConvertFileToByteArr(bllBase.getDownloadPath("") + newfile);
                 byte[] dataout = Compressor.getUncompressByteArray(data);
                 _CompanyBookTypSC = Serialization.Server.Deserialize(dataout) as List<Model.CompanyBookTypSC>;

@@ -30,10 +30,10 @@ namespace BLL
             {
                 vdataTable = (new DAL.dalDigitalContract(CurrUserObj)).getDigitalContractClient(StartDate, EndDate, lcSelect);
                 // With no client code given, the first column of the first row is used as the
-                // client code. An empty result makes Rows[0] throw.
-                tcClientCode = Convert.ToString(vdataTable.Rows[0][0]);
+                // client code. An empty result leaves no client code and no contracts.
+                tcClientCode = vdataTable.Rows.Count > 0 ? Convert.ToString(vdataTable.Rows[0][0]) : null;
             }
-            DataTable vtabDigtalContract = (new DAL.dalDigitalContract(CurrUserObj)).getDigitalContract(tcClientCode, StartDate, EndDate, lcSelect);
+            DataTable vtabDigtalContract = tcClientCode == null ? new DataTable() : (new DAL.dalDigitalContract(CurrUserObj)).getDigitalContract(tcClientCode, StartDate, EndDate, lcSelect);
 
             List<ListContainer> lclistContainer = new List<ListContainer>();
             // The client list and the contract list are serialized separately and then bundled

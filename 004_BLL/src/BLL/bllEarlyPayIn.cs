@@ -311,7 +311,7 @@ namespace BLL
             // download path is returned.
             if (bllBase.getDownloadPath("", false).ToUpper().Contains("DDPI/DOWNLOAD") && File.Exists(bllBase.getDownloadPath("", false) + filename))
             {
-                File.Copy(bllBase.getDownloadPath("", false) + filename, bllBase.getDownloadPath("", false).ToUpper().Replace("DDPI/DOWNLOAD", "/LORVOVANAngularApp/TEMP") + filename);
+                File.Copy(bllBase.getDownloadPath("", false) + filename, bllBase.getDownloadPath("", false).ToUpper().Replace("DDPI/DOWNLOAD", "/LORVOVANAngularApp/TEMP") + filename, true);
             }
             return bllBase.getDownloadPath("", false) + filename;
         }

@@ -180,7 +180,7 @@ namespace BLL
             }
             if (ds.Tables[0] != null && ds.Tables[0].Rows.Count > 0)
                 lst = Fill2(ds.Tables[0]);
-            else
+            else if (ds.Tables[0] == null)
                 throw new Exception("Invalid DataTable!");
             return Compressor.Execute(lst);
         }

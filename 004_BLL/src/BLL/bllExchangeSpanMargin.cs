@@ -30,8 +30,8 @@ namespace BLL
         #endregion
 
         /// <summary>
-        /// This list is replaced when a row succeeds and appended to when a row fails. As a result,
-        /// an error entry is added to whatever list the previous settlement left behind.
+        /// This list is replaced for each settlement, whether the row succeeds or fails, so an
+        /// error entry starts a fresh list of its own.
         /// </summary>
         private List<ModODDLotConv>  oddLotList = new List<ModODDLotConv>();
         private List<string> saveErrorList = new List<string>();
@@ -282,6 +282,7 @@ namespace BLL
             catch (Exception Ex)
             {
                 Settle.ErrorFlag = Ex.Message;
+                oddLotList = new List<ModODDLotConv>();
                 oddLotList.Add(new ModODDLotConv
                 {
                     ErrorFlag = Settle.EXCHCODE  + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12527) + Settle.GROUPCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12527) + Settle.VALLAN.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
@@ -465,6 +466,7 @@ namespace BLL
             catch (Exception Ex)
             {
                 item.ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message;
+                exspanMarginList = new List<tblExspanmarginSC>();
                 exspanMarginList.Add(new tblExspanmarginSC
                 {
                     ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
@@ -517,11 +519,12 @@ namespace BLL
                 // even when the import produced no margin rows.
                 XmlFileWriter.DataTableToXml(vDataTableOut1, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798348), true);
 
-                // If there are no collateral rows, collateralList keeps whatever an earlier item
-                // left in it, and that content is serialized again for this item. The same is true
-                // of extraCollateralList.
+                // If there are no collateral rows, collateralList is replaced with an empty list
+                // for this item. The same is true of extraCollateralList.
                 if (vDataTableOut != null && vDataTableOut.Rows.Count > 0)
                     collateralList = FillRecord(vDataTableOut, item.EXCHCODE);
+                else
+                    collateralList = new List<tblCollateralSC>();
                 // Only the margin table is required. If it is empty, the item fails after its
                 // history entry has already been written.
                 if (vDataTableMargin != null && vDataTableMargin.Rows.Count > 0)
@@ -531,6 +534,8 @@ namespace BLL
 
                 if (vDataTableOut1 != null && vDataTableOut1.Rows.Count > 0)
                     extraCollateralList = FillRecord(vDataTableOut1, item.EXCHCODE);
+                else
+                    extraCollateralList = new List<tblCollateralSC>();
 
                 mainContainerList.Add(new ListContainer
                 {
@@ -552,16 +557,20 @@ namespace BLL
             }
             catch (Exception Ex)
             {
+                item.ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message;
+                collateralList = new List<tblCollateralSC>();
                 collateralList.Add(new tblCollateralSC
                 {
                     ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
                 });
 
+                exspanMarginList = new List<tblExspanmarginSC>();
                 exspanMarginList.Add(new tblExspanmarginSC
                 {
                     ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
                 });
 
+                extraCollateralList = new List<tblCollateralSC>();
                 extraCollateralList.Add(new tblCollateralSC
                 {
                     ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message

@@ -616,7 +616,7 @@ namespace BLL
                             CINTRODUCERCODE = bllBase.String(dr["INTRODUCER"], true),
                             CTEAMLEADER = bllBase.String(dr["CTEAMLEADER"], true),
                             CRELATIONSHIPCODE = bllBase.String(dr["RELATIONSHIPCODE"], true),
-                            CSCRIPDOWNLOADCODE = bllBase.String(dr[""], true),
+                            CSCRIPDOWNLOADCODE = "",
                             NTOTQUANTITY = (bllBase.Double(dr["TOTQUANTITY"])),
                             NTOTVALUE = (bllBase.Double(dr["TOTVALUE"])),
                             EXCHANGE = ExchangeArray[i],
@@ -830,7 +830,7 @@ namespace BLL
                         select new Model.getExchangemaster
                         {
                             CODE = bllBase.String(dr["CODE"], true),
-                            OPERATION = bllBase.String(dr[""], true),
+                            OPERATION = "",
                             SegmentType = ""
 
                         }

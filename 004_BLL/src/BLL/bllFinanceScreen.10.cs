@@ -64,26 +64,26 @@ namespace BLL
                 nStartIndex2 = tenBranchSegmentMember.Where(x => x[tcSegmentCDSLBranchColumn].ToString() == tdtBatchPrefDetail.Rows[nFirstRow][tcBatchCodeColumn].ToString())
                     .Select(row => row.Field<int>(XMLTABLE.xtcSerialNoColMain)).FirstOrDefault() - 1;
 
-                // For any batch after the first, a start of 0 means this code had no rows here.
+                // For any batch after the first, a negative start means this code had no rows here.
                 // The forward search then looks at the following preference rows for one that
                 // does.
-                if (nLoopCount != 0 && nStartIndex == 0) // If clients of particular branch were not found
-                    nStartIndex = FindNextPageStart(nFirstRow,
+                if (nLoopCount != 0 && nStartIndex < 0) // If clients of particular branch were not found
+                    nStartIndex = Math.Max(FindNextPageStart(nFirstRow,
                         tnRecordPerBatch,
                         tenBranch,
                         tdtBatchPrefDetail,
                         tcBatchCodeColumn,
                         tcCDSLBranchColumn,
-                        tcBatchFile);
+                        tcBatchFile) - 1, 0);
 
-                if (nLoopCount != 0 && nStartIndex2 == 0) // If clients of particular branch were not found
-                    nStartIndex2 = FindNextPageStart(nFirstRow,
+                if (nLoopCount != 0 && nStartIndex2 < 0) // If clients of particular branch were not found
+                    nStartIndex2 = Math.Max(FindNextPageStart(nFirstRow,
                         tnRecordPerBatch,
                         tenBranchSegmentMember,
                         tdtBatchPrefDetail,
                         tcBatchCodeColumn,
                         tcSegmentCDSLBranchColumn,
-                        tcBatchFile);
+                        tcBatchFile) - 1, 0);
 
                 int nLastRow = nLoopCount + tnRecordPerBatch;
                 if (nLastRow > tdtBatchPrefDetail.Rows.Count - 1) nLastRow = tdtBatchPrefDetail.Rows.Count - 1;
@@ -303,8 +303,8 @@ namespace BLL
             List<ListContainer> dtExportInvoice = new List<ListContainer>();
 
             dtFin = new DAL.dalFinanceScreen(CurrUserObj).getNSDLVoucherDetails(tcNSDL_CDSL, tcFinYear, tcVoucherNo, tcClientCode, tnFees, tdStartDt, tdEndDt, out dtFinErr);
-            // The voucher number must be at least two characters long, or Substring throws.
-            string lcForm = tcVoucherNo.Substring(0, 2);
+            // A voucher number shorter than two characters is kept whole.
+            string lcForm = tcVoucherNo.Length >= 2 ? tcVoucherNo.Substring(0, 2) : tcVoucherNo;
 
             // A new Guid in the name keeps repeated exports for the same depository from
             // overwriting each other.

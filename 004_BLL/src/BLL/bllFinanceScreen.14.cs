@@ -159,10 +159,9 @@ namespace BLL
 				Fin.Product = (SourceTable.Columns.Contains(Reports.StringTable.GetString(483689)) ? bllBase.Int32(row[Reports.StringTable.GetString(483689)]) : 0);
 				Fin.Descript = (SourceTable.Columns.Contains(Reports.StringTable.GetString(748251)) ? bllBase.Int32(row[Reports.StringTable.GetString(748251)]) : 0);
 				Fin.EntryCode = BLLConverter.GetInt32(row, Reports.StringTable.GetString(1139458));
-				// Unlike the debit assignment above, this reads the first debit column directly
-				// with no fallback, so a table that only has the alternate debit column fails
-				// here.
-				Fin.DrCrCombine = Convert.ToString(bllBase.Double(row[Reports.StringTable.GetString(492799)])) + Reports.StringTable.GetString(34794) + Convert.ToString(bllBase.Double(row[Reports.StringTable.GetString(492816)]));
+				// This reuses the debit amount resolved above, so the alternate debit column is
+				// honoured here as well.
+				Fin.DrCrCombine = Convert.ToString(DrAmt) + Reports.StringTable.GetString(34794) + Convert.ToString(bllBase.Double(row[Reports.StringTable.GetString(492816)]));
 				// A missing branch column yields a fixed string-table default rather than an empty
 				// string.
 				Fin.CBRANCHCODE = (SourceTable.Columns.Contains(Reports.StringTable.GetString(107871)) ? bllBase.String(row[Reports.StringTable.GetString(107871)], true) : Reports.StringTable.GetString(8730));

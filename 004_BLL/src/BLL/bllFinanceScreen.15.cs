@@ -103,8 +103,9 @@ namespace BLL
                     // so the batch's array slots keep their earlier contents.
                     if (dt.Rows.Count > 0)
                     {
+                        string strMainFilter = ScreenState.GridFilter.strMain;
                         if (ScreenState.Criteria.EntireAccounts == 1)
-                            ScreenState.GridFilter.strMain = strMainOnly;
+                            ScreenState.GridFilter.strMain = strMainFilter = strMainOnly;
                         else
                         {
                             string dpc = string.Empty;
@@ -160,16 +161,16 @@ namespace BLL
                                 foreach (DataRow dr in dt.Rows)
                                 {
                                     // This branch trims each ID, which the branch above does not.
-                                    // Remove(Length - 2) cuts both the final quote and the comma,
-                                    // so the format string adds the closing quote back.
+                                    // Remove(Length - 1) cuts only the trailing comma, so the
+                                    // closing quote of the last ID stays.
                                     dpc += string.Format("'{0}',", Convert.ToString(dr["DPM_DPID"]).Trim().Replace("'", "''"));
                                 }
                                 if (dpc.Length > 0)
-                                    dpc = string.Format(" DPM_DPID IN ({0})", dpc.Remove(dpc.Length - 2, 2));
+                                    dpc = string.Format(" DPM_DPID IN ({0})", dpc.Remove(dpc.Length - 1, 1));
                             }
 
 
-                            ScreenState.GridFilter.strMain += dpc;
+                            strMainFilter += dpc;
                         }
 
                         // With AngleSelection 13 the exchange literals in the filter are rewritten
@@ -177,12 +178,12 @@ namespace BLL
                         // client-table join for 13.
                         if (ScreenState.Criteria.EntireAccounts == 0 && ScreenState.GridFilter.AngleSelection == 13)
                         {
-                            ScreenState.GridFilter.strMain = ScreenState.GridFilter.strMain.Replace(@"'NSDL'", @"'CDSL'");
-                            ScreenState.GridFilter.strMain = ScreenState.GridFilter.strMain.Replace(@"'IN0'", @"'CDSL'");
+                            strMainFilter = strMainFilter.Replace(@"'NSDL'", @"'CDSL'");
+                            strMainFilter = strMainFilter.Replace(@"'IN0'", @"'CDSL'");
                         }
 
                         ds = new bllFinanceScreen(ScreenState.Owner.CurrUserObj).getFinstatementWindow(ScreenState.GridFilter.StartDate, ScreenState.GridFilter.EndDate, ScreenState.GridFilter.IgnoreFirmNumber, ScreenState.GridFilter.AngleSelection,
-                            ScreenState.GridFilter.DataSessionID, ScreenState.GridFilter.strBackEnd, ScreenState.GridFilter.strDbFalias, ScreenState.GridFilter.strMain, "", ScreenState.GridFilter.IgnoreStartDate, ScreenState.GridFilter.IgnoreExchange,
+                            ScreenState.GridFilter.DataSessionID, ScreenState.GridFilter.strBackEnd, ScreenState.GridFilter.strDbFalias, strMainFilter, "", ScreenState.GridFilter.IgnoreStartDate, ScreenState.GridFilter.IgnoreExchange,
                             ScreenState.GridFilter.PerticularExchange, ScreenState.GridFilter.ExchangeName, ScreenState.GridFilter.PerticularBranch, ScreenState.GridFilter.BranchCode, ScreenState.GridFilter.FirmCodes, ScreenState.GridFilter.tnEconfirmFlag,
                             ScreenState.Criteria.PrintWithoutTxn, ScreenState.GridFilter.PreFinancialYear, 0);
 
@@ -244,9 +245,9 @@ namespace BLL
                                 // ReportTitle text is removed from the filter before the segment
                                 // query.
                                 if (ReportTitle.Length > 0)
-                                    strSegment = ScreenState.GridFilter.strMain.Replace(ReportTitle, "");
+                                    strSegment = strMainFilter.Replace(ReportTitle, "");
                                 else
-                                    strSegment = ScreenState.GridFilter.strMain;
+                                    strSegment = strMainFilter;
                                 strSegment = strSegment.Replace(@"'NSDL'", Reports.StringTable.Get(1188227));
                             }
                             else

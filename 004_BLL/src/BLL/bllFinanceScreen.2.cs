@@ -334,7 +334,8 @@ namespace BLL
                         {
                             string FirmCriteria = string.Format(" AND J.FIRM='{0}' ", EscapeSqlLiteral(firmNo.Firmnumber));
 
-                            strFinalSumQuery += FirmCriteria;
+                            string TermYearCriteria = string.Format(" AND J.TERMYEAR='{0}' ", CurrUserObj.FinancialYear.Substring(0, 4));
+                            strFinalSumQuery = strFinalSumQuery.Replace(TermYearCriteria, TermYearCriteria + FirmCriteria);
 
                             dt = new DAL.dalFinanceScreen(CurrUserObj).getFinalSumAccCriteria(strFinalSumQuery);
 
@@ -449,7 +450,7 @@ namespace BLL
                                     dlr_serial_amt = p.Table.Columns.Contains("dlr_serial_amt") == true ? p.Field<string>("dlr_serial_amt") : string.Empty,
                                     dlr_status = p.Table.Columns.Contains("dlr_status") == true ? p.Field<string>("dlr_status") : string.Empty,
                                     dlr_code = p.Table.Columns.Contains("dlr_code") == true ? p.Field<string>("dlr_code") : string.Empty,
-                                    Expirydate = p.Table.Columns.Contains("expirydate") == true ? ((p.Field<DateTime>("expirydate") == new DateTime(1970, 1, 1)) ? "" : p.Field<DateTime?>("expirydate").GetValueOrDefault().ToString("dd/MM/yyyy")) : string.Empty,
+                                    Expirydate = p.Table.Columns.Contains("expirydate") == true ? (((p.Field<DateTime?>("expirydate") ?? new DateTime(1970, 1, 1)) == new DateTime(1970, 1, 1)) ? "" : p.Field<DateTime?>("expirydate").GetValueOrDefault().ToString("dd/MM/yyyy")) : string.Empty,
                                     TICKER = p.Table.Columns.Contains("TICKER") == true ? p.Field<string>("TICKER") : string.Empty,
                                     PinCode = p.Table.Columns.Contains("PINCODE") == true ? p.Field<string>("PINCODE") : string.Empty,
                                     EmailId = p.Table.Columns.Contains("EMAILID") == true ? p.Field<string>("EMAILID") : string.Empty,

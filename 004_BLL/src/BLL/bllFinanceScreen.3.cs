@@ -161,7 +161,7 @@ namespace BLL
         /// <returns></returns>
         public string GetFinancialReportNameBll(Model.FinanceFilterCriteria objFinanceFilterCriteria, Model.FinancialGridFilter objFinanceGridCriteria)
         {
-            string fileGuid = string.Format("{0}{1}{2}", DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
+            string fileGuid = Guid.NewGuid().ToString("N");
             DataTable dtClient = new DataTable();
             DataTable dtResult = new DataTable();
             DataSet dsExecuteData = new DataSet();
@@ -185,7 +185,7 @@ namespace BLL
                     }
 
                     if (sClientCodes.Length > 0)
-                        sClientCodes = string.Format("( {0} )", sClientCodes.Remove(sClientCodes.Length - 2, 2));
+                        sClientCodes = string.Format("( {0} )", sClientCodes.Remove(sClientCodes.Length - 1, 1));
                     objFinanceGridCriteria.strMain += sClientCodes;
                 }
 
@@ -271,6 +271,11 @@ namespace BLL
                             objDTget = new dalFinanceScreen(this.CurrUserObj).getFinalSumAccCriteria(sqlSelect);
                         }
                     }
+                    else
+                    {
+                        sqlSelect += string.Format(" union All SELECT DOPENING AS OPENING FROM  FinalSum  WHERE CGROP<>'{0}'", clientCode);
+                        objDTget = new dalFinanceScreen(this.CurrUserObj).getFinalSumAccCriteria(sqlSelect);
+                    }
                 }
                 else
                 {
@@ -305,7 +310,7 @@ namespace BLL
                     }
 
                     if (sClientCodes.Length > 0)
-                        sClientCodes = string.Format("( {0} )", sClientCodes.Remove(sClientCodes.Length - 2, 2));
+                        sClientCodes = string.Format("( {0} )", sClientCodes.Remove(sClientCodes.Length - 1, 1));
                     objFinancialGridFilter.strMain += sClientCodes;
                 }
 
@@ -323,13 +328,13 @@ namespace BLL
                            lstBalanceSelect.Add(new Model.FinancialReportEntity
                            {
                                CSGROP = gp.CSGROP,
-                               SegmentName = string.IsNullOrEmpty(objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP).Segment) ? "---NO SEGMENT ASSOCIATED---" : objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP).Segment,
-                               AccountName = string.IsNullOrEmpty(gp.CGROP) ? string.Empty : gp.CGROP.Trim() + " - " + objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP).AccountName,
+                               SegmentName = string.IsNullOrEmpty(objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP)?.Segment) ? "---NO SEGMENT ASSOCIATED---" : objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP).Segment,
+                               AccountName = string.IsNullOrEmpty(gp.CGROP) ? string.Empty : gp.CGROP.Trim() + " - " + objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP)?.AccountName,
                                OpeningBalance = gp.DOPENING,
                                DRAmount = gp.DTDMDR,
                                CRAmount = gp.DTDMCR,
                                CloseBalance = gp.DTDCLOSE,
-                               Approval = objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP).iApproval != false ? 1 : 0,
+                               Approval = objgetClientlisttableList.Find(x => x.AccountCode == gp.CGROP)?.iApproval == true ? 1 : 0,
                            });
 
                        });

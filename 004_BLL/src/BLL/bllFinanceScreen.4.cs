@@ -33,8 +33,8 @@ namespace BLL
 
             if (useInternalCode)
             {
-                // When the internal code applies but the ledger table is not used, no client
-                // condition is added at all.
+                // When the internal code applies but the ledger table is not used, the same
+                // client condition as the lookup fallback is added.
                 if (IsLedgerTableUsed)
                 {
                     // The client code is escaped before it goes into this query text, so a quote
@@ -54,6 +54,8 @@ namespace BLL
                     else
                         txnFineFilter += string.Format(StringTable.Get(491567), safeClientCode, safeClientCode);
                 }
+                else
+                    txnFineFilter += string.Format(StringTable.Get(491567), safeClientCode, safeClientCode);
             }
             else
                 txnFineFilter += string.Format(StringTable.Get(491709), safeClientCode);

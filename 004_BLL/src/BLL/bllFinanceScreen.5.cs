@@ -173,9 +173,11 @@ namespace BLL
                             string Dosstr = string.Empty;
                             foreach (System.Data.DataRow rows in dtGridDetails.Rows)
                             {
-                                Dosstr = new bllFinanceScreen(CurrUserObj).getFilterString(objFinanceFilterCriteria, Convert.ToString(rows["CLICODE"]), true, objFinanceGridCriteria);
+                                // Each client's conditions form one group and the groups are joined with or,
+                                // so every listed client is read.
+                                Dosstr += (Dosstr.Length > 0 ? " or " : "") + "(1=1" + new bllFinanceScreen(CurrUserObj).getFilterString(objFinanceFilterCriteria, Convert.ToString(rows["CLICODE"]), true, objFinanceGridCriteria) + ")";
                             }
-                            objFinanceGridCriteria.strMain += Dosstr;
+                            objFinanceGridCriteria.strMain += " and (" + Dosstr + ")";
                         }
 
                         if (objFinanceFilterCriteria.ProductSelection == 1)

@@ -320,7 +320,7 @@ namespace BLL
 
         /// <summary>
         /// Builds the seven-table exchange ledger set, and for non-virtual ledgers also writes it
-        /// to a GUID-named XML without waiting.
+        /// to a GUID-named XML before returning.
         /// </summary>
         public DataSet getWeeklyLedgerPDF(DateTime tdStartDate, DateTime tdEndDate, string tcClientCode, string tcClientcodefilter, string PreFinancialYear, int tnVirtualLedger, out string p_OutputType, out string p_SEBINo, int tnPrintonlybounced, int tnPrintonlyFailures, DateTime tdTransactiondate, int tnIgnoreeconfirm, int tnEPN80 , int tnIncludemarginacc, int tnIncludeinstitution, int tnIncludereverseepi, int tnImportedfile, string tcImportedfile)
         {
@@ -379,9 +379,8 @@ namespace BLL
                     string lcFile = string.Format("DailyBhavcopy_{0}.xml", Guid.NewGuid());
                     string lcOutputFile = string.Format(@"{0}{1}", bllBase.getDownloadPath("", false), lcFile);
                     p_OutputType = bllBase.getDownloadPath("", false) + lcFile;
-                    // The write runs on a thread-pool task that is never awaited, so exceptions
-                    // there are not seen by the caller and the file may be incomplete when this
-                    // returns.
+                    // The write runs on a thread-pool task that is waited on, so the file is
+                    // complete when this returns.
                     WriteDataSetInBackground(lcOutputFile, FinNSECMStockTable);
                 }
                 return FinNSECMStockTable;
@@ -419,8 +418,7 @@ namespace BLL
         }
 
         /// <summary>
-        /// Starts the schema-included write on a background task and returns at once; the task list
-        /// is not kept.
+        /// Starts the schema-included write on a background task and waits for it to finish.
         /// </summary>
         private void WriteDataSetInBackground(string filename, DataSet flDataset)
         {
@@ -429,6 +427,7 @@ namespace BLL
             writeState.FilePath = filename;
             List<Task> tasks = new List<Task>();
             tasks.Add(Task.Factory.StartNew(new Action<object>(writeState.WriteSchemaToFile), 0));
+            Task.WaitAll(tasks.ToArray());
         }
         /// <summary>
         /// Maps each row to an e-mail log entry; a null table yields an empty list, but a missing

@@ -268,7 +268,7 @@ namespace BLL
                 tcOneandexpression = string.Empty;
                 lcDrColorIndicator = "LimeGreen";
                 lcCrColorIndicator = "Tomato";
-                DataTable _tempTable1 = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable("Select RTrim(NVL(Debit_bal_color,'LimeGreen'), Credit_bal_color,'Tomato') From LDFIN_APPLICALBE Where FirmCode = " + CurrUserObj.FirmNumber + "", true);
+                DataTable _tempTable1 = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable("Select RTrim(NVL(Debit_bal_color,'LimeGreen')), RTrim(NVL(Credit_bal_color,'Tomato')) From LDFIN_APPLICALBE Where FirmCode = " + CurrUserObj.FirmNumber + "", true);
                 if (_tempTable1 != null && _tempTable1.Rows.Count > 0)
                 {
                     lcDrColorIndicator = !string.IsNullOrWhiteSpace(_tempTable1.Rows[0][0].ToString()) ? _tempTable1.Rows[0][0].ToString() : "";

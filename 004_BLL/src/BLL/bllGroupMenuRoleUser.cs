@@ -60,7 +60,7 @@ namespace BLL
             lcl_table = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(lcQuiry);
             List<Model.GroupUserDetailSC> Out_UseDeSc = null;
             if (CurrUserObj.FirmNumber.Equals("999999"))
-                Out_UseDeSc = fnGroupUserDetailSC(lcl_table.Select("CAPPROVED = '' or CAPPROVED = 'U'").CopyToDataTable());
+                Out_UseDeSc = fnGroupUserDetailSC(fnCopyRows(lcl_table.Select("CAPPROVED = '' or CAPPROVED = 'U'"), lcl_table));
             else
                 Out_UseDeSc = fnGroupUserDetailSC(lcl_table);
 
@@ -92,7 +92,7 @@ namespace BLL
             List<Model.GroupUserDetailSC> Out_UseDeSc = null;
             
             if (CurrUserObj.FirmNumber.Equals("999999"))
-                Out_UseDeSc = fnGroupUserDetailSC(lcl_table.Select("CAPPROVED = '' or CAPPROVED = 'U'").CopyToDataTable());
+                Out_UseDeSc = fnGroupUserDetailSC(fnCopyRows(lcl_table.Select("CAPPROVED = '' or CAPPROVED = 'U'"), lcl_table));
             else
                 Out_UseDeSc = fnGroupUserDetailSC(lcl_table).Where(Fnd => Fnd.CAPPROVED == "A").ToList();
 
@@ -713,6 +713,11 @@ namespace BLL
             if (!lcFullPath.StartsWith(lcFullBase, StringComparison.OrdinalIgnoreCase) || lcFullPath.Length == lcFullBase.Length)
                 throw new UnauthorizedAccessException("Invalid file name");
             return lcBase + tcFileName;
+        }
+
+        private static DataTable fnCopyRows(DataRow[] tRows, DataTable tSource)
+        {
+            return tRows.Length > 0 ? tRows.CopyToDataTable() : tSource.Clone();
         }
 
         public string ProfileDetailsUpdate(string lcprofileid, string lcfaillogattempt, string lcpwdlifetime, string lcpwdreusetime, string lcpwdreusemax, string lcpwdlocktime, string lcpwdgracetime, string lcapproved, int lnminpswlength, string lcconcurrentsession, string UserAction)

@@ -180,10 +180,10 @@ namespace BLL
                                 lock (lockObject)
                                 {
                                     StreamWriter oCCDEFThread_StreamWriter = null;
-                                    // The file name is the download path plus DateTime.Today in
-                                    // its default string form, with ".TXT" added. Failures while
-                                    // logging are swallowed so the record is still written.
-                                    string lcLogFile = String.Format("{0}{1}.TXT", bllBase.getDownloadPath("", false), System.DateTime.Today);
+                                    // The file name is the download path plus DateTime.Today as
+                                    // yyyyMMdd, with ".TXT" added. Failures while logging are
+                                    // swallowed so the record is still written.
+                                    string lcLogFile = String.Format("{0}{1:yyyyMMdd}.TXT", bllBase.getDownloadPath("", false), System.DateTime.Today);
                                     oCCDEFThread_StreamWriter = new System.IO.StreamWriter(lcLogFile, true);
                                     oCCDEFThread_StreamWriter.WriteLine("BSEAddon-PhysicalDemat-BSEImpl-CCDEFThread-" + lcCPCode);
                                     oCCDEFThread_StreamWriter.Close();

@@ -1,5 +1,8 @@
 using System;
+using System.IO;
 using System.Linq;
+using System.Threading;
+using System.Xml;
 using BLL;
 using DAL;
 using Model;
@@ -68,6 +71,27 @@ namespace AldeRia.Tests
             Assert.Contains("AND job_param = 'http://host/run?job=1'", clear.CommandText);
             Assert.Contains("AND  job_type = 'D'", clear.CommandText);
             Assert.Contains("TO_DATE('14/12/2026 06:30:00 PM', 'DD/MM/YYYY hh:mi:ss AM')", clear.CommandText);
+        }
+
+        // The MCX option split writes a row for each instrument with the next status given under
+        // that instrument.
+        [Fact]
+        public void McxOptionSplitGivesEachInstrumentItsOwnNextStatus()
+        {
+            Given.Prepare();
+            string file = global::BLL.bllBase.getDownloadPath("") + "iequateschedulertests_ooppf_mcx.txt";
+            Func<string, string, string> details = (code, status) => "<OP_INSTRUMENT_DETAILS><INSTRUMENT_CDE>" + code + "</INSTRUMENT_CDE><INSTRUMENT_SUB_TYPE_CDE>S</INSTRUMENT_SUB_TYPE_CDE>"
+                + "<INSTRUMENT_STATE_CDE>1</INSTRUMENT_STATE_CDE><NEXT_INSTRUMENT_STATUS><CODE>N</CODE><STATE>" + status + "</STATE></NEXT_INSTRUMENT_STATUS></OP_INSTRUMENT_DETAILS>";
+            XmlDocument document = new XmlDocument();
+            document.LoadXml("<ROOT><OP_INSTRUMENT_ATTRIBUTE><OP_INSTRUMENT_LEGS><INSTRUMENT_TYPE_CDE>OPT</INSTRUMENT_TYPE_CDE></OP_INSTRUMENT_LEGS><OP_INSTRUMENT_TITLE>"
+                + "<INSTRUMENT_PICKLIST_CDE>P</INSTRUMENT_PICKLIST_CDE>" + details("GOLD", "A") + details("SILVER", "B") + "</OP_INSTRUMENT_TITLE></OP_INSTRUMENT_ATTRIBUTE></ROOT>");
+
+            new SpanSplit { moXmlDocument_MCXD = document, mcTranDate_MCXD = "20261201", moOOPPFThread_MCXD_StreamWriter = new StreamWriter(file),
+                _doneEvent = new[] { new ManualResetEvent(false), new ManualResetEvent(false) } }.OOPPFThread_MCXD();
+
+            string[] lines = File.ReadAllLines(file);
+            Assert.Contains("'G',,OPT,GOLD,S,P,20261201,'','',,'','',,1,A,,,,,''''''", lines);
+            Assert.Contains("'G',,OPT,SILVER,S,P,20261201,'','',,'','',,1,B,,,,,''''''", lines);
         }
     }
 }

@@ -71,5 +71,18 @@ namespace AldeRia.Tests
             Assert.Contains("<ISIN>INE467B01029</ISIN>", text);
             Assert.Contains("<clientdate>01122026</clientdate>", text);
         }
+
+        // A JSON array of two records is read as two rows, each with its own values.
+        [Fact]
+        public void JsonArrayGivesOneRowARecord()
+        {
+            Given.Prepare();
+
+            System.Data.DataTable table = new bllBeneficiaryHolding(Given.User()).JsonStringToDataTable("[{\"Isin\":\"INE009A01021\",\"Qty\":\"40\"},{\"Isin\":\"INE467B01029\",\"Qty\":\"15\"}]");
+
+            Assert.Equal(2, table.Rows.Count);
+            Assert.Equal("INE009A01021", table.Rows[0]["Isin"]);
+            Assert.Equal("15", table.Rows[1]["Qty"]);
+        }
     }
 }

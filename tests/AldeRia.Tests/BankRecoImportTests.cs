@@ -31,5 +31,20 @@ namespace AldeRia.Tests
             Assert.All(accounts, a => Assert.Equal("BANKNAME", a.CBANKNAME));
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("FROM BANKRECOLOOKUP WHERE CCOUNTRY <> 'TURKEY'"));
         }
+
+        // Accounts whose bank column holds the bank's name, or nothing, are listed under that
+        // name or "BANKNAME".
+        [Fact]
+        public void ListNamesEachAccountsOwnBank()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select * from clientmaster", Given.Table(new[] { "cownname", "cabccode", "FIBSACCT" },
+                new object[] { "HDFC01", "B200", "HDFC Bank" }, new object[] { "ICIC01", "A100", DBNull.Value }));
+
+            List<BankRecoImportSC> accounts = Given.Unpack<BankRecoImportSC>(new bllBankRecoImport(Given.User()).getBankrecoimportDetail("PHILIPPINES"), 0);
+
+            Assert.Equal(new[] { "ICIC01", "HDFC01" }, accounts.Select(a => a.OOWNCODE).ToArray());
+            Assert.Equal(new[] { "BANKNAME", "HDFC Bank" }, accounts.Select(a => a.CBANKNAME).ToArray());
+        }
     }
 }

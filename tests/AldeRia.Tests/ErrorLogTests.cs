@@ -27,5 +27,20 @@ namespace AldeRia.Tests
             string log = Assert.Single(Directory.GetFiles(Path.GetDirectoryName(logs), Path.GetFileName(logs) + "*").Except(before));
             Assert.Contains("length", File.ReadAllText(log));
         }
+
+        // A failure handed to the error log is written to a file of the error log's folder.
+        [Fact]
+        public void FailureIsWrittenToTheErrorLog()
+        {
+            Given.Prepare();
+            Exception failure = null;
+            try { throw new InvalidOperationException("posting failed"); }
+            catch (Exception ex) { failure = ex; }
+
+            Assert.True(bllBase.WriteErrorLog(failure, "Posting", "clerk", "2026"));
+
+            string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "Error_Logging");
+            Assert.Contains(Directory.GetFiles(folder, "Error_*.txt"), f => File.ReadAllText(f).Contains("posting failed"));
+        }
     }
 }

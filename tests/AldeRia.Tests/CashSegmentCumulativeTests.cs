@@ -61,6 +61,24 @@ namespace AldeRia.Tests
             Assert.Equal(new DateTime(2026, 4, 2), rows[0].DDTOFTRAN);
         }
 
+        // Rows without a quantity column still map: they count as bought, with no net rate on
+        // either side.
+        [Fact]
+        public void RowsWithoutAQuantityColumnMapWithNoNetRates()
+        {
+            DataTable dt = new DataTable();
+            dt.Columns.Add("NCCLIENTCODE", typeof(string));
+            dt.Columns.Add("DDTOFTRAN", typeof(DateTime));
+            dt.Columns.Add("NFINALRATE", typeof(double));
+            dt.Rows.Add("C001", new DateTime(2026, 4, 2), 101.25d);
+
+            CashTransactionSegSC row = Assert.Single(new bllCashSegmentCumulative(Given.User()).BuildListSeg(dt));
+
+            Assert.Equal("<buy-code>", row.BUYSELL);
+            Assert.Equal(0d, row.BNETRATE);
+            Assert.Equal(0d, row.SNETRATE);
+        }
+
         // The client master's other details come from the first row: a flag is set for a "Y",
         // not for other text or a missing column; the gold-receipt flag wants an exact "Y" and
         // the remisier-account flag a 1. No rows give no details.

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -31,6 +32,23 @@ namespace AldeRia.Tests
             Assert.Equal(new object[] { "NSE", 19101, 1500.0, 100.0 }, new object[] { bill.CExchCode, bill.NSettlement, bill.NDebitValue, bill.NDifference });
             Assert.Equal(new object[] { "C001", "ASHA", "B1", "S1" }, new object[] { client.CClientCode, client.CClientName, client.CBranchCode, client.CSubFamily });
             Assert.Equal(new object[] { 1, 2 }, OracleStandIn.Runs.Where(r => r.CommandText.EndsWith("billplusfinance")).Select(r => (object)Convert.ToInt32(r["tnAngleSeletion"])).ToArray());
+        }
+
+        // An XML file asked for the client-wise data is built from the client-wise angle.
+        [Fact]
+        public void ClientWiseXmlFileIsBuiltFromTheClientAngle()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("billplusfinance", Given.Table(new[] { "cclientcode", "ndifference" }, new object[] { "C001", 100m }));
+            List<ListContainer> saved = Compressor.AddCollection(new byte[][] {
+                Compressor.ExeByte(new List<modBillFinancialDataCheck>(), ""), Compressor.ExeByte(new List<modBillFinancialDataCheck>(), "") });
+            File.WriteAllBytes(bllBase.getDownloadPath("") + "billfinance.list", Compressor.ExeByte(saved, ""));
+
+            clsZipFile zip = new bllBillFinancialDataCheck(Given.User()).getBillFinancialFile("", "NSE|N|2026-12-01|2026-12-05|Client|XmlFile", 1, "Firm", "", 0, "billfinance.list");
+
+            Assert.NotNull(zip);
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText.EndsWith("billplusfinance"));
+            Assert.Equal(2, Convert.ToInt32(run["tnAngleSeletion"]));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Data;
 using System.Linq;
 using BLL;
 using Model;
@@ -44,6 +45,24 @@ namespace AldeRia.Tests
             Assert.Equal("C001", row.clientcode);
             Assert.Equal(150.46, row.trdqty);
             Assert.Equal(101.1235, row.costprc);
+        }
+
+        // With the new file-name option each client's scheme goes on that client's own row; a
+        // client missing from the client list gets none.
+        [Fact]
+        public void CostBasisReportPutsEachSchemeOnItsOwnClientsRow()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("geteachtranprofitloss", Given.TextTable(new[] { "clientcode", "clientname" },
+                new object[] { "C009", "NEW CLIENT" }, new object[] { "C001", "ASHA RAO" }));
+            OracleStandIn.Load("getClientlisttable", Given.TextTable(new[] { "clientcode", "clientname", "pan", "InvType", "emailid", "CCEmailId", "BMEmailId", "schemename" },
+                new object[] { "C001", "ASHA RAO", "ABCDE1234F", "I", "", "", "", "GOLD" }));
+
+            DataTable rows = new bllCashSegmentCumulative(Given.User()).getCashSegmentCostBasisReport(1, "NSE", 1, "N1", 1, 9999999, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30),
+                0, 1, 0, "", "C001", "", "", "1001", 0, new DateTime(2026, 4, 30), 0, "xml", "FileName_New", "", 0);
+
+            Assert.Equal(DBNull.Value, rows.Rows[0]["scheme"]);
+            Assert.Equal("GOLD", rows.Rows[1]["scheme"]);
         }
     }
 }

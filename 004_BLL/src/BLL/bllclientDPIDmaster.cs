@@ -59,13 +59,15 @@ namespace BLL
 
                     DataSet dsgrid = new DataSet();
                     lstclimastdpidgrid = new List<getclimastdpidgrid>();
-                    // A client code with no matching row, or any call with AllRecords set, ends in
-                    // this exception, so the grid is only ever loaded for a single found client
-                    // and built from the first row's RECORDNUMBER.
-                    if (ds.Tables[0].Rows.Count > 0 && !AllRecords)
+                    // A client code with no matching row ends in this exception; the grid is only
+                    // loaded for a single found client and built from the first row's RECORDNUMBER.
+                    if (ds.Tables[0].Rows.Count > 0)
                     {
-                        dsgrid = new DAL.dalclientdpidmaster(CurrUserObj).GetDPMasterGrid(Convert.ToString(ds.Tables[0].Rows[0]["RECORDNUMBER"]));
-                        lstclimastdpidgrid = Fillclimastdpidgrid(dsgrid.Tables[0]);
+                        if (!AllRecords)
+                        {
+                            dsgrid = new DAL.dalclientdpidmaster(CurrUserObj).GetDPMasterGrid(Convert.ToString(ds.Tables[0].Rows[0]["RECORDNUMBER"]));
+                            lstclimastdpidgrid = Fillclimastdpidgrid(dsgrid.Tables[0]);
+                        }
                     }
                     else
                     {

@@ -31,5 +31,20 @@ namespace AldeRia.Tests
             Assert.Equal("Asha", saves[0]["ICNOMINEENAME"]);
             Assert.Equal("C002", saves[1]["ICCLIENTCODE"]);
         }
+
+        // Serial numbers are ordered as numbers, so row 9 is saved before row 10.
+        [Fact]
+        public void NomineeImportOrdersTheSerialsAsNumbers()
+        {
+            Prepare();
+            OracleStandIn.LoadOutput("ImportNomineeDetails", "ocresult", "00 saved");
+            string file = "nominees" + Guid.NewGuid().ToString("N") + ".csv";
+            File.WriteAllText(bllBase.getDownloadPath() + file, "Slno,ClientCode,NomineeName\n10,C010,Ravi\n9,C009,Asha\n");
+
+            new bllClientUpdationMaster(User()).UpdateClientMaster(file, cHRD.NominationDetailsImport);
+
+            var saves = OracleStandIn.Runs.Where(r => r.CommandText == "ImportNomineeDetails").ToList();
+            Assert.Equal(new[] { "C009", "C010" }, saves.Select(s => s["ICCLIENTCODE"]));
+        }
     }
 }

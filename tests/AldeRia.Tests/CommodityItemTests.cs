@@ -37,5 +37,20 @@ namespace AldeRia.Tests
             Assert.Equal("SILVER", Convert.ToString(save["lcCommItemUpdate"]));
             Assert.ThrowsAny<Exception>(() => screen.GetClientCommId(null, false, "C99", out count, out roles));
         }
+
+        // Asked for all records, a client that is found is listed, with no item grid.
+        [Fact]
+        public void AllRecordsListTheFoundClient()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("CLIENTCODE ='C01'", Given.TextTable(new[] { "CLIENTNAME", "CLIENTCODE", "NFREEZEACCOUNT" }, new object[] { "Asha", "C01", "0" }));
+            int count;
+            string[] roles;
+
+            clsZipFile list = new bllClientCommItemModification(Given.User()).GetClientCommId(null, true, "C01", out count, out roles);
+
+            Assert.Equal("Asha", Assert.Single(Given.Unpack<modclientcommitemModification>(list, 0)).CLIENTNAME);
+            Assert.Empty(Given.Unpack<modclientcommitemModificationgrd>(list, 1));
+        }
     }
 }

@@ -50,5 +50,17 @@ namespace AldeRia.Tests
             DataRow row = result.Rows[0];
             Assert.Equal("A1 ASHA M01 AB*****34F asha@x.in", $"{row["CLCODE"]} {row["CLNAME"]} {row["MEMCODE"]} {row["RESIDENCEPANNO"]} {row["CONTACTMAILID"]}");
         }
+
+        // Resetting the query layout clears the details of the user's query layout only.
+        [Fact]
+        public void ResetClearsOnlyTheQueryLayout()
+        {
+            Given.Prepare();
+
+            new bllClientQuery(Given.User()).ClientQuerySave("Reset");
+
+            OracleRun delete = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("delete  client_personal_layout_details"));
+            Assert.Contains("client_personal_layout.LayoutName='QueryDets'", delete.CommandText);
+        }
     }
 }

@@ -58,6 +58,26 @@ namespace AldeRia.Tests
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("AND CCHEQUENO = '778899'"));
         }
 
+        // A search by modification date takes in the whole of its last day: the upper bound is the
+        // start of the day after it.
+        [Fact]
+        public void ChequeReturnAuditByDateTakesInTheWholeLastDay()
+        {
+            Given.Prepare();
+            DataTable rows = new DataTable();
+            rows.Columns.Add("CCLIENTCODE", typeof(string));
+            rows.Columns.Add("DMODDATE", typeof(DateTime));
+            rows.Columns.Add("NVOUCHERAMOUNT", typeof(double));
+            rows.Rows.Add("C1001", new DateTime(2026, 4, 30, 15, 20, 0), 1200d);
+            OracleStandIn.Load("from VIEW_CHQRET_AUDIT_DETAILS", rows);
+
+            new bllChqRetAuditDetails(UserOfFirm()).getChqRetAuditDetails(new modChqRetDetailsparam { SelecnStatus = 1, FromDate = "2026-04-01", ToDate = "2026-04-30" });
+
+            OracleRun query = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("VIEW_CHQRET_AUDIT_DETAILS"));
+            Assert.Contains("AND DMODDATE >= '" + new DateTime(2026, 4, 1).ToString("dd-MMM-yyyy") + "'", query.CommandText);
+            Assert.Contains("AND DMODDATE < '" + new DateTime(2026, 5, 1).ToString("dd-MMM-yyyy") + "'", query.CommandText);
+        }
+
         // The audit journal's added entries come back typed: amounts as decimals, dates as dates,
         // a missing user as "" and a missing amount as 0.
         [Fact]

@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BLL;
 using Model;
+using Newtonsoft.Json.Linq;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
 
@@ -26,6 +28,19 @@ namespace AldeRia.Tests
             Assert.Equal("Yes", row.MutualScrip);
             Assert.Equal("No", row.Approved);
             Assert.Equal(25.0, row.NetStock);
+        }
+
+        // The delivery read for one client comes back as a JSON array with one object a stock.
+        [Fact]
+        public void DeliveryOfAClientComesBackAsAJsonArrayOfItsStocks()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("NetFinaldelivery", Given.Table(new[] { "ClientCode", "ScripCode", "NetStock" },
+                new object[] { "C1", "S1", 25.0 }, new object[] { "C1", "S2", 10.0 }));
+
+            JArray rows = JArray.Parse(new bllUltimateStatusDelivery(Given.User()).getUltimateDelivery("C1"));
+
+            Assert.Equal(new[] { "S1 25", "S2 10" }, rows.Select(r => $"{r["ScripCode"]} {r["NetStock"]}"));
         }
     }
 }

@@ -98,5 +98,17 @@ namespace AldeRia.Tests
 
             Assert.Equal("Twelve Lakh Thirty Four Thousand Five Hundred Sixty Eight, Only)", words);
         }
+
+        // An amount with a fraction of a paisa is brought to whole rupees by the round-off
+        // difference, and the words name that whole amount.
+        [Fact]
+        public void AnAmountInPaiseFractionsIsWrittenAsTheWholeRupeesItRoundsTo()
+        {
+            Given.Prepare();
+
+            string words = new bllContracts(Given.User()).GetNoInWords(1234.567, "0", "N", "N", "N");
+
+            Assert.Equal("One Thousand Two Hundred Thirty Five, Only)", words);
+        }
     }
 }

@@ -47,6 +47,21 @@ namespace AldeRia.Tests
             Assert.Equal("2026 AMC 1250.5 12.25 1250.5 -1250.5 2026-04-05", $"{row.SLNO} {row.InsType} {row.InsAmount} {row.OverDue} {row.Debit} {row.Balance} {row.TranDate:yyyy-MM-dd}");
         }
 
+        // The CDSL client information reads the demand and the adjusted amount with their paise, and its balance is their difference.
+        [Fact]
+        public void CdslClientInformationKeepsThePaiseOfTheBalance()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("USP_DASH_CDSL_CLIENTINFORMATION", Given.Table(new[] { "InsNo", "DemandRef", "TranDate", "RefAmount", "Adjamt", "Narration" },
+                new object[] { 1, "AMC", "2026-04-05", 1250.75, 500.5, "Annual fee" }));
+            byte[] signature;
+
+            clsZipFile zip = new bllDashBoard(Given.User()).CDSLClientInformation(1001, "1201", new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), "2026", false, out signature);
+
+            modGridDataSource row = Given.Unpack<modGridDataSource>(zip, 0).Single();
+            Assert.Equal("1250.75 500.5 750.25", $"{row.Debit} {row.Credit} {row.Balance}");
+        }
+
         // A client's documents are those of its own rows whose firm type is one of the row's firms.
         [Fact]
         public void ClientImagesKeepTheClientsRowsOfItsFirms()

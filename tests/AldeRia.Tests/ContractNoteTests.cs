@@ -99,6 +99,25 @@ namespace AldeRia.Tests
             Assert.Equal("Twelve Lakh Thirty Four Thousand Five Hundred Sixty Eight, Only)", words);
         }
 
+        // The mutual fund file writes one line an account, also for an account whose number lies
+        // inside the number of an account written before it.
+        [Fact]
+        public void MutualFundFileWritesEachAccountOnce()
+        {
+            Given.Prepare();
+            string[] columns = { "lender", "otherCustName", "accountNumber", "otherCustEmail", "openDate", "accEntity", "edge_AF_no", "client_edge_ref",
+                "Address1", "Address2", "Address3", "Address4", "PostCode", "broker" };
+            DataTable accounts = Given.TextTable(columns,
+                new object[] { "L1", "ASHA RAO", "112345", "", "01/04/2026", "", "", "", "", "", "", "", "411001", "B1" },
+                new object[] { "L1", "RAVI RAO", "12345", "", "01/04/2026", "", "", "", "", "", "", "", "411001", "B1" },
+                new object[] { "L1", "ASHA RAO", "112345", "", "01/04/2026", "", "", "", "", "", "", "", "411001", "B1" });
+            string file = global::BLL.bllBase.getDownloadPath("", false) + "MutualFund.txt";
+
+            new bllContracts(Given.User()).DigitalDatFile(accounts, file, true);
+
+            Assert.Equal(new[] { "112345", "12345" }, File.ReadAllLines(file).Select(l => l.Split(',')[3]));
+        }
+
         // An amount with a fraction of a paisa is brought to whole rupees by the round-off
         // difference, and the words name that whole amount.
         [Fact]

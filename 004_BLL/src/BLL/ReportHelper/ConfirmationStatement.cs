@@ -44,7 +44,7 @@ namespace BLL.ReportHelper
             }
             if (st.Length > 0)
             {
-                st = st.Substring(0, st.Length - 2);
+                st = st.Substring(0, st.Length - 1);
                 st = string.Format("({0})", st);
             }
 
@@ -57,7 +57,7 @@ namespace BLL.ReportHelper
 
             #region Function Object Decalaration
             Model.NotionalPrfLossFilterCriteria reportFilterCriteria = (Model.NotionalPrfLossFilterCriteria)Serialization.Server.Deserialize(ServiceReply);
-            string fileName = string.Format("lr1{0}{1}{2}", System.DateTime.Now.Hour, System.DateTime.Now.Minute, System.DateTime.Now.Second);
+            string fileName = string.Format("lr1{0}", System.Guid.NewGuid().ToString("N"));
 
 
             int vnLogType = 4;

@@ -386,12 +386,12 @@ namespace BLL
 
 		/// <summary>
 		/// Writes the filtered transactions as XML with schema and returns the base name of the
-		/// report. The name carries only hour, minute and second, for example 14:05:09 gives
-		/// "Contract_140509", so two runs within the same second write to the same file.
+		/// report. The name carries a new Guid, so two runs within the same second write to
+		/// files of their own.
 		/// </summary>
 		public string GetTxnReportName(Model.NotionalPrfLossFilterCriteria objNotionalProfitLoss)
 		{
-			string tcReportname = string.Format("Contract_{0:00}{1:00}{2:00}", DateTime.Now.Hour, DateTime.Now.Minute, DateTime.Now.Second);
+			string tcReportname = string.Format("Contract_{0}", Guid.NewGuid().ToString("N"));
 			DataTable dtTemp = new DataTable();
 			int tnAngleselection = 0;
 			string gcClientCode = string.Empty;

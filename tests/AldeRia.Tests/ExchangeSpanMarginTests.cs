@@ -31,5 +31,19 @@ namespace AldeRia.Tests
             Assert.Equal(new DateTime(2026, 12, 10), run["tdStartdate"]);
             Assert.Equal(new DateTime(2026, 12, 11), run["tdEnddate"]);
         }
+
+        // A span import that brings back no margin rows fails, and the message handed back names
+        // the exchange that failed.
+        [Fact]
+        public void SpanImportWithoutMarginRowsReportsItsFailure()
+        {
+            Given.Prepare();
+            var item = new ExchSpanMarginSC { EXCHCODE = "NSEFO", GROUPCODE = "F", VALLAN = 2026231, OPERATION = "FO", NEWFILENAME = "span.spn", tcOption = "" };
+            string error;
+
+            new bllExchangeSpanMargin(Given.User()).Importspanexchangemargin(new List<ExchSpanMarginSC> { item }, new DateTime(2026, 12, 14), out error);
+
+            Assert.Contains("NSEFO", error);
+        }
     }
 }

@@ -34,5 +34,19 @@ namespace AldeRia.Tests
             Assert.Equal("C1", company.ccl_code);
             Assert.Equal("ALDERIA SECURITIES", company.ccl_name);
         }
+
+        // Before any employee target is set, the targets view opens on an empty list.
+        [Fact]
+        public void EmployeeTargetsViewWithNoTargetsYetIsEmpty()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM LDempagrwisetarget", Given.TextTable(new[] { "FIRMNUMBER", "cDesignation" }));
+            int records;
+            string[] roles;
+
+            clsZipFile zip = new bllExchangeMaster(Given.User()).GetEmployeeMaster(null, true, "SE", out records, out roles);
+
+            Assert.Empty(Given.Unpack<EmployeeTargetMaster>(zip));
+        }
     }
 }

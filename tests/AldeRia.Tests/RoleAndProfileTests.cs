@@ -151,5 +151,20 @@ namespace AldeRia.Tests
             Assert.Equal("clerk", run["Sender"]);
             Assert.Equal("market opens late", run["MessageText"]);
         }
+
+        // For the master firm the approval list holds the users awaiting approval; when every user
+        // is approved it comes back empty.
+        [Fact]
+        public void MasterFirmApprovalListIsEmptyWhenNoUserAwaitsApproval()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from alderia.dbo.users", Given.TextTable(new[] { "CUSERID", "CAPPROVED" }, new object[] { "clerk", "A" }));
+            modUser master = Given.User();
+            master.FirmNumber = "999999";
+
+            clsZipFile zip = new global::BLL.bllGroupMenuRoleUser(master).getUserAprrovDetails();
+
+            Assert.Empty(Given.Unpack<GroupUserDetailSC>(zip, 0));
+        }
     }
 }

@@ -646,23 +646,21 @@ namespace BLL
                                                                          TODPCODE = bllBase.String(dr["TODPCODE"], true),
                                                                          TASSOCIATE = bllBase.String(dr["TASSOCIATE"], true)
                                                                      }).ToList();
-                // First throws InvalidOperationException when no kept row has exactly this segment
-                // type. A file therefore needs at least one "PLEDGE INITIATION REQUEST" row with
-                // NVERREJ equal to 1 to get past this point. When it doesn't, the catch stores the
-                // message and rethrows.
+                // FirstOrDefault gives null when no kept row has exactly this segment type, and
+                // the file still goes on to the comparison below.
                 var Selecteddata = (from s in exchSpanMarginList
                                     where s.CCDSLSEGMENTTYPE == "PLEDGE INITIATION REQUEST"
-                                    select s).First();
+                                    select s).FirstOrDefault();
                 // The same rule applies to "POA MARGIN INITIATION REQUEST": with no such row among
-                // the kept records, First throws before the comparison below runs.
+                // the kept records, Selecteddata2 is null.
                 var Selecteddata2 = (from s in exchSpanMarginList
                                      where s.CCDSLSEGMENTTYPE == "POA MARGIN INITIATION REQUEST"
-                                     select s).First();
+                                     select s).FirstOrDefault();
                 // The upload is skipped with "No value to import" only when both hold: no two
                 // records in the list are equal under the record type's own equality, and the
                 // first pledge-initiation record equals the first POA-margin-initiation record.
                 // Every other combination is sent to POA_Margin_Pledge_Upload.
-                if (exchSpanMarginList.Count == exchSpanMarginList.Distinct().Count() && Selecteddata.Equals(Selecteddata2))
+                if (exchSpanMarginList.Count == exchSpanMarginList.Distinct().Count() && object.Equals(Selecteddata, Selecteddata2))
                 {
                     um.MsgOutParam = "No value to import";
                 }

@@ -15,8 +15,8 @@ namespace BLL
                 int index = (int)state;
                 ExchSpanMarginSC item = Records[index];
                 // For span upload, a row with NEWFILENAME is imported and its contract rows queued
-                // here regardless of Nselect, so a selected row with a file name is imported
-                // twice.
+                // here regardless of Nselect; the selected-row step below does not import it
+                // again.
                 if (FileName == ClsAccessRights.ConstExchangeOperSpanUpload)
                 {
                     if (!string.IsNullOrEmpty(item.NEWFILENAME))
@@ -44,11 +44,14 @@ namespace BLL
                 {
                     if (FileName == ClsAccessRights.ConstExchangeOperSpanUpload || FileName == ClsAccessRights.ConstExchangeOperProSpanUpload || FileName == ClsAccessRights.ConstExchangeOperExplSpanuplaod)
                     {
-                        Owner.ExchangeImport(item, FileName, Owner.dirPathInfo.DirPath, out SourceTable, out ContractTable);
-                        Containers.Add(new ListContainer
+                        if (FileName != ClsAccessRights.ConstExchangeOperSpanUpload || string.IsNullOrEmpty(item.NEWFILENAME))
                         {
-                            ListItem = Compressor.ExeByte(Owner.BuildCusaRows(ContractTable, item), "")
-                        });
+                            Owner.ExchangeImport(item, FileName, Owner.dirPathInfo.DirPath, out SourceTable, out ContractTable);
+                            Containers.Add(new ListContainer
+                            {
+                                ListItem = Compressor.ExeByte(Owner.BuildCusaRows(ContractTable, item), "")
+                            });
+                        }
                         // Both paths are added only when the id is present; the code value is
                         // appended even if it is empty, giving a bare download folder path.
                         if (!string.IsNullOrWhiteSpace(item.tcDdpiPoaid))

@@ -55,7 +55,7 @@ namespace BLL
 
 
         /// <summary>
-        /// Sets ErrorFlag to "S" on success and otherwise to the trimmed exception message; either
+        /// Sets ErrorFlag to "S" on success and otherwise to the exception message; either
         /// way a snapshot of closeRecords is added to pendingContainers.
         /// </summary>
         private void ProcessFocloseEntry(ExchSpanMarginSC _foclose, DateTime DtransctionDate)
@@ -73,9 +73,7 @@ namespace BLL
                 if (_foclose.tcOption == "PLWHTHDR")
                 {
                     string _queryVarTable = "Declare @SEGMENTS TTBLSTRINGS Insert Into @SEGMENTS(Segment) Values ('NSE-FO') Insert Into @SEGMENTS(Segment) Values ('NSE-CURR') Insert Into @SEGMENTS(Segment) Values ('NSE-EQ')";
-                    _queryVarTable = _queryVarTable + " SELECT COUNT(*) RW FROM @SEGMENTS WHERE SEGMENT='" + EscapeSqlText(CurrUserObj.FirmNumber) + ":" + DtransctionDate.ToString("yyyyMMdd") + "'";
-                    _queryVarTable = _queryVarTable + " AND SEGMENT='" + DtransctionDate.ToString("yyyyMMdd") + "'";
-                    _queryVarTable = _queryVarTable + " AND SEGMENT='" + EscapeSqlText(_foclose.TRFEXCHCODE) + ":" + EscapeSqlText(_foclose.TRFGROUPCODE) + ":" + _foclose.TRFVALLAN.ToString() + "'";
+                    _queryVarTable = _queryVarTable + " SELECT SEGMENT FROM @SEGMENTS WHERE SEGMENT='" + EscapeSqlText(_foclose.TRFEXCHCODE) + "'";
                     _queryVarTable = _queryVarTable + "";
 
                     DataTable _dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(_queryVarTable, true);
@@ -90,6 +88,8 @@ namespace BLL
                     // segment's rows are carried forward.
                     if (_ds.Tables["tblFocloseTbl1"] != null && _ds.Tables["tblFocloseTbl1"].Rows.Count > 0)
                         closeRecords = BuildFocloseRows(_ds.Tables["tblFocloseTbl1"], _foclose.EXCHCODE);
+                    else
+                        closeRecords.Clear();
 
                     if (_ds.Tables["FileNames"] != null && _ds.Tables["FileNames"].Rows.Count > 0)
                     {
@@ -112,10 +112,10 @@ namespace BLL
             }
             catch (Exception ex)
             {
-                // Drops the first three characters of the exception message before it is stored as
-                // the error flag and in the error row prefixed with the exchange code.
-                _foclose.ErrorFlag = ex.Message.Remove(0, 3);
-                closeRecords.Add(new tblFocloseTbl1SC { errorflag = _foclose.EXCHCODE + ":" + ex.Message.Remove(0, 3) });
+                // Stores the exception message as the error flag and in the error row prefixed
+                // with the exchange code.
+                _foclose.ErrorFlag = ex.Message;
+                closeRecords.Add(new tblFocloseTbl1SC { errorflag = _foclose.EXCHCODE + ":" + ex.Message });
                 pendingContainers.Add(new ListContainer { ListItem = Compressor.ExeByte(closeRecords, string.Empty) });
             }
         }

@@ -196,6 +196,11 @@ namespace BLL
                                     lstPledgees = lstFinalPldgees;
                                 }
 
+                                if (lstPledgees != null && CurrUserObj.lcLicVal == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(414006))
+                                {
+                                    lstPledgees = lstPledgees.Where(x => x.CCLIENTABBR != "FII" && x.CCLIENTABBR != "FPI" && x.CCLIENTABBR != "SCOTT" && x.CCLIENTABBR != "CPU" && x.CCLIENTABBR != "BRK" && x.CCLIENTABBR != "COMP").Select(x => x).ToList();
+                                }
+
                                 if (lstPledgees != null && lstPledgees.Count > 0)
                                 {
                                     #region Generate Dmats Letters
@@ -203,11 +208,6 @@ namespace BLL
                                     DevExpress.XtraRichEdit.RichEditDocumentServer edit = new DevExpress.XtraRichEdit.RichEditDocumentServer();
                                     DevExpress.XtraRichEdit.RichEditDocumentServer resultDoc = new DevExpress.XtraRichEdit.RichEditDocumentServer();
                                     edit.LoadDocument(memoryStream, DevExpress.XtraRichEdit.DocumentFormat.Doc);
-
-                                    if (CurrUserObj.lcLicVal == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(414006))
-                                    {
-                                        lstPledgees = lstPledgees.Where(x => x.CCLIENTABBR != "FII" && x.CCLIENTABBR != "FPI" && x.CCLIENTABBR != "SCOTT" && x.CCLIENTABBR != "CPU" && x.CCLIENTABBR != "BRK" && x.CCLIENTABBR != "COMP").Select(x => x).ToList();
-                                    }
 
                                     // Only the rows of the first client code in the list are
                                     // merged, and only that first row gets the FIBS account.
@@ -246,7 +246,7 @@ namespace BLL
 
                                 dsPledge.Dispose();
                                 dsPledge = null;
-                                lstPledgees.Clear();
+                                if (lstPledgees != lstAllPldgees && lstPledgees != lstFinalPldgees) lstPledgees.Clear();
                                 lstPledgees = null;
                                 result16.Clear();
                                 result16 = null;

@@ -151,16 +151,15 @@ namespace BLL
                     DataSet exportData = ExportDematData(objexppay);
                     if (exportData != null && exportData.Tables.Count > 0)
                     {
-                        // Each selected settlement with rows replaces these lists rather than
-                        // adding to them. Only the last settlement that has rows is kept in the
-                        // final container.
+                        // Each selected settlement with rows adds them to these lists, so every
+                        // settlement that has rows is kept in the final container.
                         if ((exportData.Tables[Reports.StringTable.EXCHHEADER(807382)] != null) && (exportData.Tables[Reports.StringTable.EXCHHEADER(807382)].Rows.Count > 0))
                         {
-                            _listBenfCDSL = ConvertCusaRows(exportData.Tables[Reports.StringTable.EXCHHEADER(807382)]);
+                            _listBenfCDSL.AddRange(ConvertCusaRows(exportData.Tables[Reports.StringTable.EXCHHEADER(807382)]));
                         }
                         if ((exportData.Tables[Reports.StringTable.EXCHHEADER(807415)] != null) && (exportData.Tables[Reports.StringTable.EXCHHEADER(807415)].Rows.Count > 0))
                         {
-                            _listAllbFlatCDSL = ConvertCusaRows(exportData.Tables[Reports.StringTable.EXCHHEADER(807415)]);
+                            _listAllbFlatCDSL.AddRange(ConvertCusaRows(exportData.Tables[Reports.StringTable.EXCHHEADER(807415)]));
                         }
                     }
                 }

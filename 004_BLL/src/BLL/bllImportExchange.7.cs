@@ -252,6 +252,7 @@ namespace BLL
                             lcMsg = lcMsg + @" as tc_firmno , '" + (lstExch.EXCHCODE ?? String.Empty).Replace("'", "''") + @"'";
                             lcMsg = lcMsg + @" as tc_exchcode , '" + (lstExch.GROUPCODE ?? String.Empty).Replace("'", "''") + @"'";
                             lcMsg = lcMsg + @" as e_group , " + lstExch.VALLAN.ToString() + @" as vallan from [CUSA_FOBG_REFUND_MASTER]";
+                            lcMsg = lcMsg + @") select * from tbla";
                         }
                         else if (lstExch.CSEGMENTPERMITTED == "C")
                         {
@@ -265,6 +266,7 @@ namespace BLL
                             lcMsg = lcMsg + @" as tc_firmno , '" + (lstExch.EXCHCODE ?? String.Empty).Replace("'", "''") + @"'";
                             lcMsg = lcMsg + @" as tc_exchcode , '" + (lstExch.GROUPCODE ?? String.Empty).Replace("'", "''") + @"'";
                             lcMsg = lcMsg + @" as e_group , " + lstExch.VALLAN.ToString() + @" as vallan from [CUSA_FOBG_REFUND_MASTER]";
+                            lcMsg = lcMsg + @") select * from tbla";
                         }
                         CAFoTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcMsg, true);
                     }

@@ -313,6 +313,7 @@ namespace BLL
             {
                 DListUni = pDt.AsEnumerable().Select(x => new ExposureMarginSC
                 {
+                    SettCat = lcSettCat,
                     Title = x.Field<string>("Title") != null ? x.Field<string>("Title").Trim() : "",
                     ISIN = "",
                     Unique_Scrip_Name = x.Field<string>("Scrip").Trim(),

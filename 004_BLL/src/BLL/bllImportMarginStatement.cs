@@ -293,7 +293,8 @@ namespace BLL
                 loListGetClientListTableSC = bllCommon.FillgetClientListTableSC(Ftable);
                 string lcHideDrCr = "";
                 // Bank Balance
-                getLastChqNoWithDRCR(loListGetClientListTableSC[0].OOWNCODE, loListSeriesmasterSC[0].SERIESCODE,out LastChqNo, out lcHideDrCr);
+                if (loListGetClientListTableSC != null && loListGetClientListTableSC.Count > 0 && loListSeriesmasterSC != null && loListSeriesmasterSC.Count > 0)
+                    getLastChqNoWithDRCR(loListGetClientListTableSC[0].OOWNCODE, loListSeriesmasterSC[0].SERIESCODE,out LastChqNo, out lcHideDrCr);
                 TableNo = 2;
                 System.Data.DataSet loDataset = new DAL.dalLDClassLibrary(CurrUserObj).GetExchangeDetails(0, TableNo);
                 // GetExchangeDetails is asked for two tables: table 0 holds the exchanges and

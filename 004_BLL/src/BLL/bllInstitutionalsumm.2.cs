@@ -42,7 +42,8 @@ namespace BLL
                     if (hasColumn) liststrtodt.Columns["iBuysellindicator"].ColumnName = "BuySell";
                     liststrtodt.Columns["cClearbooktypeoption"].ColumnName = "ClearbookType";
 
-                    liststrtodt.Columns["ClearBookTypecode"].ColumnName = "cClearbooktypecode";
+                    if (!liststrtodt.Columns.Contains("cClearbooktypecode"))
+                        liststrtodt.Columns["ClearBookTypecode"].ColumnName = "cClearbooktypecode";
                     liststrtodt.Columns["ClearBookType"].ColumnName = "cClearbooktypeoption";
                     liststrtodt.Columns["iGSTcontract"].ColumnName = "IsGSTcontract";
 
@@ -50,7 +51,8 @@ namespace BLL
                     {
                         liststrtodt.Columns["cTerminalid"].ColumnName = "Terminal id";
                     }
-                    liststrtodt.Columns["clearBookTypecode"].ColumnName = "cClearbooktypecode";
+                    if (!liststrtodt.Columns.Contains("cClearbooktypecode"))
+                        liststrtodt.Columns["clearBookTypecode"].ColumnName = "cClearbooktypecode";
                     liststrtodt.Columns["cClearbooktypeoption"].ColumnName = "cClearbooktypeoption";
                     liststrtodt.Columns["iClearvallan"].ColumnName = "cClearvallan";
                     liststrtodt.Columns["cClearexchcode"].ColumnName = "cClearexchcode";
@@ -302,11 +304,12 @@ namespace BLL
                         liststrtodt.Columns["cTerminalid"].ColumnName = "Terminal id";
                     }
                     liststrtodt.Columns["clearBookTypecode"].ColumnName = "ClearBookTypeCode";
-                    bool hasColumn = liststrtodt.Columns.Contains("cClearbooktypecode");
+                    bool hasColumn = liststrtodt.Columns.Contains("cClearbooktypecode") && !liststrtodt.Columns.Contains("ClearBookTypeCode");
                     if (hasColumn) liststrtodt.Columns["cClearbooktypecode"].ColumnName = "ClearBookTypeCode";
                     liststrtodt.Columns["cClearbooktypeoption"].ColumnName = "ClearbookType";
                     liststrtodt.Columns["ClearBookType"].ColumnName = "cClearbooktypeoption";
-                    liststrtodt.Columns["ClearBookTypecode"].ColumnName = "cClearbooktypecode";
+                    if (!liststrtodt.Columns.Contains("cClearbooktypecode"))
+                        liststrtodt.Columns["ClearBookTypecode"].ColumnName = "cClearbooktypecode";
                     liststrtodt.Columns["iGSTcontract"].ColumnName = "IsGSTcontract";
 
                     liststrtodt.Columns["cColletralbooktype"].ColumnName = "cBdpBookType";
@@ -425,6 +428,7 @@ namespace BLL
                             tblist = new List<string>();
                             tglist = new List<string>();
                             tcExch = _listcontract[row].icExchCode;
+                            tcBooktypecode = string.Empty;
                             tcLdExchCode = _listcontract[row].icExchOperation;
                             string tccestCode = _listcontract[row].cClearexchcode;
                             string tccestcode = _listcontract[row].cClearbooktypecode;
@@ -454,6 +458,7 @@ namespace BLL
                                     tglist = new List<string>();
                                     tcBooktypecode = emptyclientsbooktype[pbcnt].icBooktypecode;
                                     tcBooktype = emptyclientsbooktype[pbcnt].icBooktype;
+                                    tcLdExchCode = _listcontract[row].icExchOperation;
                                     double val = emptyclientsbooktype[pbcnt].inVallan;
                                     tnvallan = Convert.ToInt32(val);
 

@@ -63,7 +63,7 @@ namespace BLL
                      box1 += "<Scripcode>" +Dat.Rows[cnt]["symbol"].ToString().PadRight(6, ' ');
                              }
 
-                box1 += "</Scripcode><Buy>" + Convert.ToString(Dat.Rows[cnt]["BUY"]) + "</Buy><Broksym>" + Dat.Rows[cnt]["BROKSYM"]?.ToString()+ "</Broksym></Product>";                    
+                box1 += (tlTerminal ? "</Scripcode>" : "") + "<Buy>" + Convert.ToString(Dat.Rows[cnt]["BUY"]) + "</Buy><Broksym>" + Dat.Rows[cnt]["BROKSYM"]?.ToString()+ "</Broksym></Product>";                    
                }
             }
             else
@@ -81,7 +81,7 @@ namespace BLL
                     {
                         box1 += "<Scripcode>" + Dat.Rows[cnt]["symbol"].ToString().PadRight(6, ' ');                       
                     }
-                  box1 += "</Scripcode><Buy>" + Convert.ToString(Dat.Rows[cnt]["BUY"]) + "</Buy><Broksym>" + Dat.Rows[cnt]["BROKSYM"]?.ToString() + "</Broksym></Product>";
+                  box1 += (tlTerminal ? "</Scripcode>" : "") + "<Buy>" + Convert.ToString(Dat.Rows[cnt]["BUY"]) + "</Buy><Broksym>" + Dat.Rows[cnt]["BROKSYM"]?.ToString() + "</Broksym></Product>";
  
                }
             }

@@ -19,6 +19,7 @@ namespace BLL
                 // Parameters are added before dsGetDataSet runs, because the procedure call picks
                 // up whatever has been added at that point.
                 AddParameter("@dFrDDMMMYYYY", dFRDDMMMYYYY);
+                AddParameter("@dToDDMMMYYYY", dTODDMMMYYYY);
 
                 ds = dsGetDataSet("APIChargeToRegenarate");
 
@@ -103,18 +104,17 @@ namespace BLL
             }
             catch (Exception ex)
             {
+                throw;
             }
-            // Reached on success and after any exception, because the catch block is empty. A
-            // missing table, a missing column or a database error therefore comes back as an empty
-            // list, or as the list built before the failure. It never surfaces as an exception to
-            // the caller.
+            // Reached only on success. A missing table, a missing column or a database error
+            // surfaces as an exception to the caller.
             return objList;
         }
 
 		/// <summary>
 		/// Loads client-wise brokerage with tax percentages. Both dates are bound, and each
 		/// parameter name carries the DDMMMYYYY form the procedure expects. As above, any failure
-		/// yields an empty list rather than an exception.
+		/// surfaces as an exception to the caller.
 		/// </summary>
 		public List<Model.Institutionalsumm> GetClientWiseCharge(string dFRDDMMMYYYY, string dTODDMMMYYYY)
         {
@@ -172,6 +172,7 @@ namespace BLL
             }
             catch (Exception ex)
             {
+                throw;
             }
             return objList;
         }
@@ -186,8 +187,7 @@ namespace BLL
             List<Model.Institutionalsumm> objList = new List<Model.Institutionalsumm>();
             try
             {
-                // An exception here, or an absent Tables[0], is absorbed by the empty catch block,
-                // and the method returns the empty list created above.
+                // An exception here, or an absent Tables[0], is passed on to the caller.
                 ds = dsGetDataSet("CorpBizActiveclt");
                 if (ds.Tables[0].Rows.Count > 0)
                 {
@@ -202,8 +202,9 @@ namespace BLL
             }
             catch (Exception ex)
             {
+                throw;
             }
-            // Always a non-null list, empty when there are no rows or when the load fails.
+            // A non-null list, empty when there are no rows.
             return objList;
         }
     }

@@ -108,7 +108,7 @@ namespace BLL
            int rowindex = 0;
            #endregion declaretion
 
-           vFIISelected.ForEach(delegate (getFIIXLSClientDetail row)
+           vFIISelected.ToList().ForEach(delegate (getFIIXLSClientDetail row)
            {
                DataSet ldsresult = new DataSet();
                ldsresult = new dalInstutionalXLSConfirmation(mCurrUserObj).InsertFIIXLSConfirmation(row.INTERNALCODE, tdTransactiondate, tnAnglselection, tcContractselfilter, tcFamilyfilter, true, tcCashclientfilter, tcfoclientfilter, row.CLIENTNAME,tnClearingmethod);

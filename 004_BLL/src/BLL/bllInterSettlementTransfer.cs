@@ -375,7 +375,7 @@ namespace BLL
             m_PrintString.gcFinancialyear = "";
             m_PrintString.tcOutputfile = OutputFileName(cOutputFileName);
 
-            m_PrintString.PrintBody(FileName, Depositor, DPID, ExecutionDate, currUserobj.CompanyName, currUserobj.FinancialYear, ExtraBlankLine, "Pledgee Instruction");
+            m_PrintString.PrintBody(FileName, Depositor, DPID, ExecutionDate, currUserobj.CompanyName, currUserobj.FinancialYear, ExtraBlankLine, "UnPledgee Instruction");
             return ServerZip.fnZipData(m_PrintString.tcOutputfile);
         }
 

@@ -36,6 +36,8 @@ namespace BLL
         private static string ResolveDownloadFile(string baseDir, string fileName)
         {
             baseDir = baseDir ?? "";
+            if (baseDir.Length > 0 && !baseDir.EndsWith(Path.DirectorySeparatorChar.ToString()) && !baseDir.EndsWith(Path.AltDirectorySeparatorChar.ToString()))
+                baseDir += Path.DirectorySeparatorChar;
             // Appending a character and taking its directory gives the normalized folder itself
             // even when the base path lacks a trailing separator.
             string root = Path.GetDirectoryName(Path.GetFullPath(baseDir + "_"));

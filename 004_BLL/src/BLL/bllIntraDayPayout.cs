@@ -329,9 +329,9 @@ namespace BLL
             byte[] decompressArr = Compressor.getUncompressByteArray(byteArr);
             byteArr = null;
             List<IntraCliVeri> objVerif = (Serialization.Server.Deserialize(decompressArr) as List<IntraCliVeri>);
-            // The file name carries only the date, so a second save on the same day overwrites the
-            // first XML before it is handed to the data layer.
-            string Filename = DateTime.Now.ToString("ddMMyyyy");
+            // The GUID keeps two saves on the same day from overwriting each other's XML files
+            // before they are handed to the data layer.
+            string Filename = DateTime.Now.ToString("ddMMyyyy") + "_" + Guid.NewGuid().ToString();
             string tcsFile = @"PayRequest" + Filename;
             XmlFileWriter.ListToXml(objVerif, tcsFile);
             string Result = new dalIntraDayPayout(CurrUserObj).IntraDayVeriSave(tcsFile + ".xml", out tnBatchNo) ? "TRUE" : "FALSE";
@@ -458,9 +458,9 @@ namespace BLL
             String Result = !string.IsNullOrEmpty(status_intrapay) ? "TRUE" : "FALSE";
 
             // Result is only ever "TRUE" or "FALSE", so this comparison depends on what
-            // Captions.Zero holds; an empty status from the data layer yields "FALSE" rather than
+            // Captions.Zero holds; an empty status from the data layer yields "FALSE" and raises
             // an exception here.
-            if (Result.Substring(0, 3).Equals(Captions.Zero))
+            if (Result == "FALSE" || Result.Substring(0, 3).Equals(Captions.Zero))
             {
                 throw new Exception(Result);
             }

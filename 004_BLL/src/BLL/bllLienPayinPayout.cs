@@ -240,6 +240,8 @@ namespace BLL
             // files therefore end up holding only the vouchers written below.
             sWriterReceipt = new StreamWriter(lcReceiptfile);
             sWriterPayment = new StreamWriter(lcPaymentfile);
+            try
+            {
 
             string Ssubbrokercode = string.Empty;
             // Only rows with response code "000" are kept. CopyToDataTable throws
@@ -261,10 +263,10 @@ namespace BLL
                 // sum to 12550, which gives 125.5.
                 double TotalAmount = (rec.Select(p => (double)p.Field<double>("Amount"))).Sum() / 100;
 
-                // The first line in each file that contains "~" followed by the ID is used. Lines
-                // are "~"-delimited, and the fields used depend on that layout.
-                var getRecDetails = recList.Where(p => p.Contains("~" + BillSplitID)).FirstOrDefault();
-                var getPayDetails = payList.Where(p => p.Contains("~" + BillSplitID)).FirstOrDefault();
+                // The first line in each file that holds the ID as one of its "~"-delimited fields
+                // after the first is used, and the fields used depend on that layout.
+                var getRecDetails = recList.Where(p => p.Split('~').Skip(1).Contains(BillSplitID)).FirstOrDefault();
+                var getPayDetails = payList.Where(p => p.Split('~').Skip(1).Contains(BillSplitID)).FirstOrDefault();
 
                 // A receipt match wins. The payment file is consulted only when no receipt line
                 // matched, so one split never yields both voucher types.
@@ -286,10 +288,14 @@ namespace BLL
                 }
 
             }
-            // Closing flushes the buffered lines to disk. If an exception is thrown inside the
-            // loop, these Close calls are not reached.
+            }
+            finally
+            {
+            // Closing flushes the buffered lines to disk. The Close calls run even when an
+            // exception is thrown.
             sWriterPayment.Close();
             sWriterReceipt.Close();
+            }
         }
 
         /// <summary>
@@ -331,10 +337,10 @@ namespace BLL
                                             + '" + (Segment ?? string.Empty).Replace("'", "''") + @"'";
             ssql1 += ",cBankcode='" + (BankCode ?? string.Empty).Replace("'", "''") + "'";
             var dt = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(ssql1);
-            // "D000" is the fallback company code when the query returns no row, or returns an
-            // empty CMPCODE.
+            // "D000" is the fallback company code when the query returns no row, no CMPCODE
+            // column, or an empty CMPCODE.
             var cmpCode = "D000";
-            if (dt != null && dt.Rows.Count > 0 && !string.IsNullOrWhiteSpace(Convert.ToString(dt.Rows[0]["CMPCODE"])))
+            if (dt != null && dt.Rows.Count > 0 && dt.Columns.Contains("CMPCODE") && !string.IsNullOrWhiteSpace(Convert.ToString(dt.Rows[0]["CMPCODE"])))
                 cmpCode = Convert.ToString(dt.Rows[0]["CMPCODE"]);
 
             // The code is the bank code, then the segment padded right to 5, then the company code

@@ -90,9 +90,8 @@ namespace BLL
             WriteCsv(posBreakupSet.Tables[Text(831044)], 851545, 851171, 851355, 247390);
             WriteCsv(posBreakupSet.Tables[Text(830994)], 852276, 851562, 851884, 838105);
 
-            // The zip list always names all 22 paths, including optional sections that may not
-            // have been written this run, and 841288 (reportTable8) is absent from it, so that
-            // file stays in the folder but outside the archive.
+            // The zip list always names all 23 paths, including optional sections that may not
+            // have been written this run.
             Model.clsZipFile zipFile = Compressor.createZip(fileKey, new string[] {
                     CsvPath(836317),
                     CsvPath(844206),
@@ -115,7 +114,8 @@ namespace BLL
                     CsvPath(838174),
                     CsvPath(842133),
                     CsvPath(837182),
-                    CsvPath(840446) });
+                    CsvPath(840446),
+                    CsvPath(841288) });
         }
     }
 }

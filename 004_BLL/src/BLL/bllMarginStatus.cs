@@ -77,8 +77,9 @@ namespace BLL
                                 if (letter == 91)
                                     FilePath[letter - alfabet] = Reports.StringTable.Get(491885);
                             }
-                            loDatabase = new dalMarginStatus(CurrUserObj);
-                            DataSet marginexcircall = loDatabase.Marginexcircall(tnLatestcircular, tdEnddate, tcMainstring, tcSubstring, tcClispecfilter, tdTodaydate, tdBentopooldate, tnAngleselection, tcClientfilterInternal, tnIncludePoastocks, tnScripvarmargin, tnPersonalstocks, tdT1receiptsdate, tnClearbalance, tnEntireexchange, tcExchangetype, tdMarketdate, tdVardate, tnMasterstock, new DataTable(), exchParamDataset, FilePath[letter - alfabet], tnExcludeeconfirm, ((char)letter).ToString() + Reports.StringTable.Get(31326) + FileMiddleName, tnCustomreport, tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, tnMasterAsAddition, tnBenToPoolActual, tnIgnorecusaaccount, tdBentopoolenddate, tnIncludelasclientstock, out tcOutFileName, tnSegment, tnPersonalvalfactor, tnUseAgreementNumber, fileSaveToPath, tnExcludecommodityclients, tnIgnoreSEBIMTF, tnEarlyPayinatfullvalue, tnTransfermodeclearance);
+                            DAL.dalMarginStatus loLetterDatabase = new dalMarginStatus(CurrUserObj);
+                            DataSet marginexcircall = loLetterDatabase.Marginexcircall(tnLatestcircular, tdEnddate, tcMainstring, tcSubstring, tcClispecfilter, tdTodaydate, tdBentopooldate, tnAngleselection, tcClientfilterInternal, tnIncludePoastocks, tnScripvarmargin, tnPersonalstocks, tdT1receiptsdate, tnClearbalance, tnEntireexchange, tcExchangetype, tdMarketdate, tdVardate, tnMasterstock, new DataTable(), exchParamDataset, FilePath[letter - alfabet], tnExcludeeconfirm, ((char)letter).ToString() + Reports.StringTable.Get(31326) + FileMiddleName, tnCustomreport, tnPrintonlybounced, tnPrintonlyFailures, tnIgnoreinstitution, tnMasterAsAddition, tnBenToPoolActual, tnIgnorecusaaccount, tdBentopoolenddate, tnIncludelasclientstock, out tcOutFileName, tnSegment, tnPersonalvalfactor, tnUseAgreementNumber, fileSaveToPath, tnExcludecommodityclients, tnIgnoreSEBIMTF, tnEarlyPayinatfullvalue, tnTransfermodeclearance);
+                            ((DAL.DalDispose)loLetterDatabase).Dispose();
                         }
                         catch (Exception ex)
                         {
@@ -376,7 +377,7 @@ namespace BLL
 
         public Model.clsZipFile MarginStatusDeclarationDet(out string DownLoadLocation)
         {
-            var lcSQL = "SELECT CDOWNLOADLOCATION FROM V_OUTPUTDOWNLOADLOGDET WHERE NFIRMNO=" + CurrUserObj.FirmNumber + "AND CUSER='" + (CurrUserObj.UserName ?? "").Replace("'", "''") + "' AND CEXCHANGE = 'MARGIN' AND NCOUNT = (SELECT MAX(NCOUNT) FROM V_OUTPUTDOWNLOADLOGDET)";
+            var lcSQL = "SELECT CDOWNLOADLOCATION FROM V_OUTPUTDOWNLOADLOGDET WHERE NFIRMNO=" + CurrUserObj.FirmNumber + " AND CUSER='" + (CurrUserObj.UserName ?? "").Replace("'", "''") + "' AND CEXCHANGE = 'MARGIN' AND NCOUNT = (SELECT MAX(L.NCOUNT) FROM V_OUTPUTDOWNLOADLOGDET L WHERE L.NFIRMNO = V_OUTPUTDOWNLOADLOGDET.NFIRMNO AND L.CUSER = V_OUTPUTDOWNLOADLOGDET.CUSER AND L.CEXCHANGE = V_OUTPUTDOWNLOADLOGDET.CEXCHANGE)";
             DownLoadLocation = "";
             DataTable dtbl = null;
             dtbl = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSQL);

@@ -38,7 +38,7 @@ namespace BLL
                 string lcSQLstr = string.Empty;
                 lcSQLstr += Data.BEGINSP;
                 lcSQLstr += Data.SP_MenuLevelSecurities;
-                lcSQLstr = lcSQLstr + Data.SPMENU_USERNAME + CurrUserObj.UserName + Data.SPMENU_FIRMNO + CurrUserObj.FirmNumber + Data.SingleQuote;
+                lcSQLstr = lcSQLstr + Data.SPMENU_USERNAME + EscapeSqlText(CurrUserObj.UserName) + Data.SPMENU_FIRMNO + EscapeSqlText(CurrUserObj.FirmNumber) + Data.SingleQuote;
                 lcSQLstr += Data.COMMA;
                 lcSQLstr += Data.NOLOCK;
                 #endregion
@@ -56,6 +56,11 @@ namespace BLL
                 System.IO.File.WriteAllText(bllBase.getDownloadPath("", false) + Data.MENULOG, Data.ErrMsg + ex.Message);
                 throw new Exception(ex.Message);
             }
+        }
+
+        static string EscapeSqlText(object value)
+        {
+            return Convert.ToString(value).Replace("'", "''");
         }
 
         static string RemoveRadManager(string Str)

@@ -845,7 +845,7 @@ namespace BLL
                      nSqsecquantity = BLLConverter.GetDouble(dr, "nSqsecquantity"),
                      nTdayLedgerTotal = BLLConverter.GetDouble(dr, "nTdayLedgerTotal"),
                      CSCRIPNAME = BLLConverter.GetString(dr, "CSCRIPNAME"),
-                     NSQOFFVALUE = BLLConverter.GetDouble(dr, "nTdayLedgerTotal"),
+                     NSQOFFVALUE = BLLConverter.GetDouble(dr, "nSqoffvalue"),
                      NCLIENTSUMTOTAL = BLLConverter.GetDouble(dr, "nClientsumtotal"),
                  }
                      ).ToList();

@@ -439,7 +439,7 @@ namespace BLL
                 ValuationFlag = a.ItemArray[34].ToString(),
                 AgreementSigningDate = DateTime.ParseExact(a.ItemArray[35].ToString(), "yyyyMMdd", CultureInfo.InvariantCulture),
                 ScheduledModificationDate = a.ItemArray[36].ToString() != string.Empty ? DateTime.ParseExact(a.ItemArray[36].ToString(), "yyyyMMdd", CultureInfo.InvariantCulture) : (DateTime?)null,
-                ScheduledModificationTime = a.ItemArray[37].ToString() != string.Empty ? DateTime.ParseExact(a.ItemArray[37].ToString(), "yyyyMMdd", CultureInfo.InvariantCulture).ToString().Substring(11) : string.Empty,
+                ScheduledModificationTime = a.ItemArray[37].ToString(),
                 SpecialInstructions = a.ItemArray[38].ToString(),
                 Filler1 = a.ItemArray[39].ToString(),
                 Filler2 = a.ItemArray[40].ToString(),

@@ -302,7 +302,7 @@ namespace BLL
             // ddt.Year is at or below its value; otherwise it is NBALBOOKFROM for that year. The
             // upper bound is dbo.ufn_LTCG_lpe() when the year is below it; otherwise it is one day
             // before nbalbookto, so an nbalbookto of day D makes day D-1 the last included day.
-            string cWhereClause = $"SELECT dDtoftran of tran,ddelivered deliv,ctmcode,CCLIENTCODE,CISINCODE,CSCRIPCODE,nquantity, [no] no" +
+            string cWhereClause = $"SELECT dDtoftran,ddelivered deliv,ctmcode,CCLIENTCODE,CISINCODE,CSCRIPCODE,nquantity, [no] no" +
               ",CDRCR,CDESCRIPTION FROM LTCG where 1=1 and ccategorycode in ('L','M') and cscripcode Not IN (SELECT Cscripcode FROM  companyscript WHERE NTRANSFERTONORMAL=1) and cscripcode like 'MF%'" +
               $" and " +
                              $" ddtoftran>=case when '{ddt.Year}' <=dbo.ufn_LTCG_fpe('{cSafeDBType}')  then dbo.ufn_LTCG_fpe('{cSafeDBType}') " +

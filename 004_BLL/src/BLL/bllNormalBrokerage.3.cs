@@ -368,7 +368,7 @@ namespace BLL
 
                 ledger.tcReportselect = tnFileType == 0 ? "Rpgennrmlfinc" : "Rpgennrmlfincc";
 
-                ledger.tcOutputfile = string.IsNullOrWhiteSpace(tcfilename) ? bllBase.getFileName() + ".frx" : tcfilename + ".frx";
+                ledger.tcOutputfile = string.IsNullOrWhiteSpace(tcfilename) ? bllBase.getFileName() + ".frx" : Path.GetFileName(tcfilename) + ".frx";
 
                 ledger.tnTotcopies = tncopies;
                 ledger.tnEntireexchange = 0;

@@ -3,6 +3,7 @@ using Model;
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.Linq;
 
 namespace BLL
@@ -181,7 +182,7 @@ namespace BLL
                         DENDDATE = BLLConverter.GetDateTime(item , StringTable.GetString(1120649));
                         nrownum = BLLConverter.GetInt32(item , StringTable.GetString(1229984));
 
-                        cqry = "Insert into SBROKERAGESCHEME(CBROKERCODE,CEXCHCODE,CCLIENTCODE,CCLIENTNAME,NNORMALINTEREST,NCREDITINTEREST,NMTFINTEREST,NSPANINTEREST,DSTARTDATE,DENDDATE,TTIME,NSR) Values('" + SqlText(brokerid) + "','" + SqlText(contraxtid) + "','" + SqlText(cCLIENTCODE) + "','" + SqlText(cCLIENTNAME) + "'," + NNORMALINTEREST + "," + NCREDITINTEREST + "," + NMTFINTEREST + "," + NSPANINTEREST + ",'" + DSTARTDATE + "','" + DENDDATE + "',getdate()," + nrownum + ")";
+                        cqry = "Insert into SBROKERAGESCHEME(CBROKERCODE,CEXCHCODE,CCLIENTCODE,CCLIENTNAME,NNORMALINTEREST,NCREDITINTEREST,NMTFINTEREST,NSPANINTEREST,DSTARTDATE,DENDDATE,TTIME,NSR,OCODE) Values('" + SqlText(brokerid) + "','" + SqlText(contraxtid) + "','" + SqlText(cCLIENTCODE) + "','" + SqlText(cCLIENTNAME) + "'," + NNORMALINTEREST + "," + NCREDITINTEREST + "," + NMTFINTEREST + "," + NSPANINTEREST + ",'" + DSTARTDATE.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "','" + DENDDATE.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture) + "',getdate()," + nrownum + ",'" + SqlText(ocode) + "')";
                         msql.SqlCommandText = cqry;
                         msql.SqlCommandType = System.Data.CommandType.Text;
                         ldone += msql.ExecuteNonQuery();

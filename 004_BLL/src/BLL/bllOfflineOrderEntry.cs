@@ -108,7 +108,7 @@ namespace BLL
 
 
         /// <summary>
-        /// Quantity, Price and Market are read as whole numbers here, while holdings read them as
+        /// Quantity and Market are read as whole numbers here, while holdings read them as
         /// doubles, so fractional values are cut to the Int32 conversion in this list.
         /// </summary>
         public static List<ModOfflineOrderEntryGrid> GetOffline(DataTable vDataTable)
@@ -123,7 +123,7 @@ namespace BLL
                               ScriptCode = bllBase.String(dr["ScriptCode"], true),
                               BS = bllBase.String(dr["BS"], true),
                               Quantity = bllBase.Int32(dr["Quantity"]),
-                              Price = bllBase.Int32(dr["Price"]),
+                              Price = bllBase.Double(dr["Price"]),
                               OT = bllBase.String(dr["OT"], true),
                                 Market = bllBase.Int32(dr["Market"]),
                                 clientName = bllBase.String(dr["clientName"], true),

@@ -68,6 +68,8 @@ namespace BLL
 			{
 				string path = GetDownloadFilePath(param.filename);
 				StreamReader sr = new StreamReader(path);
+				try
+				{
 				int index = 0;
 				if (string.IsNullOrWhiteSpace(param.OptionClicked))
 					new dalLDClassLibrary(CurrUserObj).OptionHistory("Data Provider", "View Bhavcopy", 80, "APP", "", "", 0, true, 1);
@@ -178,8 +180,16 @@ namespace BLL
 						};
 						listdemat.Add(scrip);
 					}
+					else
+						sr.ReadLine();
 					index++;
 
+				}
+				}
+				finally
+				{
+					if (sr != null)
+						sr.Close();
 				}
 			}
 			DataTable dt = new dalOpeningStock(CurrUserObj).getOpeningStockdetails(param);

@@ -103,7 +103,7 @@ namespace BLL
             byte[] logsfromuploadFileBuffer = Compressor.ConvertFileToByteArr((_downloadPath));
             List<Model.ModOrderPassonUpload> Plist = (List<Model.ModOrderPassonUpload>)Serialization.Server.Deserialize(logsfromuploadFileBuffer);
             XmlFileWriter.ListToXml<Model.ModOrderPassonUpload>(Plist, lcFileName.Remove(lcFileName.LastIndexOf('.')));
-            string lfFinalfilename = "";
+            string lfFinalfilename = lcFileName;
             var lcfullfilepath = (bllBase.getDownloadPath("", false) + lfFinalfilename);
             string Filedata = string.Empty;
             string responseString = string.Empty;

@@ -152,9 +152,9 @@ namespace BLL
         }           
 
         /// <summary>
-        /// Deserialises the uploaded request list and rewrites it as XML under a per-year name such
-        /// as "UploadedDocs/Pay2025". Two saves in the same year reuse that path, so the database
-        /// step must consume the file before the next save.
+        /// Deserialises the uploaded request list and rewrites it as XML under a per-call name such
+        /// as "UploadedDocs/Pay2025_" followed by a GUID, so saves in the same year do not share a
+        /// file before the database step reads it.
         /// </summary>
         public string PaymentReq_Save(string _XmlDocument, string tcEntryDoneAt, string tcRequestedBy, string UserAction, string OptionCalled)
         {
@@ -164,7 +164,7 @@ namespace BLL
             List<PaymentRequestEntity> ModList = Serialization.Server.Deserialize(loByte) as List<PaymentRequestEntity>;
             string lcYear;
             DateTime dt = System.DateTime.Now; lcYear = dt.ToString("yyyy");
-            string lcPath = "UploadedDocs/Pay" + lcYear;            
+            string lcPath = "UploadedDocs/Pay" + lcYear + "_" + Guid.NewGuid().ToString("N");            
             XmlFileWriter.ListToXml <PaymentRequestEntity>((ModList), lcPath);
           // Returns "OK" or "ERROR" from the save result rather than throwing on a failed save.
           string lcResult = new dalPaymentDetail(CurrUserObj).paysave(lcPath + ".excelxml", tcEntryDoneAt, tcRequestedBy, UserAction, OptionCalled) ? "OK" : "ERROR";                                   

@@ -207,7 +207,7 @@ namespace BLL
                 NRETURNEDQUANTITY = BLLConverter.GetDouble(row, "NRETURNEDQUANTITY"),
                 CPRFNUMBER = BLLConverter.GetInt64(row, "CPRFNUMBER"),
 
-                DRETURNEDDATE =BLLConverter.GetDateTime(row, "DPLEDGEDDATE"),
+                DRETURNEDDATE =BLLConverter.GetDateTime(row, "DRETURNEDDATE"),
                 NSEGMENTID = BLLConverter.GetInt64(row, "NSEGMENTID"),
                 CSEGMENTID = GetSegment(BLLConverter.GetInt64(row, "NSEGMENTID")),
                 CSTATUS = BLLConverter.GetString(row, "CSTATUS"),

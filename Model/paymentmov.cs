@@ -10,7 +10,7 @@ namespace Model
         public string cAccountcode { get; set; }
         public string cAccountname { get; set; }
         public double nDramount { get; set; }
-        public int nCramount { get; set; }
+        public double nCramount { get; set; }
         public string cDescript1 { get; set; }
         public string cDescript2 { get; set; }
         public string cDescript3 { get; set; }

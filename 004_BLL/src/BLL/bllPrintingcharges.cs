@@ -278,7 +278,7 @@ namespace BLL
                          cAccountcode = bllBase.String(objEntity["CCLIENTCODE"]),
                          cAccountname = bllBase.String(objEntity["CCLIENTNAME"]),
                          nDramount = bllBase.Double(objEntity["NDRAMOUNT"]),
-                         nCramount = bllBase.Int32(objEntity["NCRAMOUNT"]),
+                         nCramount = bllBase.Double(objEntity["NCRAMOUNT"]),
                          cDescript1 = bllBase.String(objEntity["CNARRATION1"]),
                          cDescript2 = bllBase.String(objEntity["CNARRATION2"]),
                          cDescript3 = bllBase.String(objEntity["CNARRATION3"]),

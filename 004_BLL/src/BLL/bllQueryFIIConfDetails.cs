@@ -502,7 +502,7 @@ namespace BLL
                 dtCombo = new DAL.dalLDClassLibrary(this.CurrUserObj).LD_DataTable(sqlComm, true);
 
                 if (dtCombo != null && dtCombo.Rows.Count > 0)
-                    tnNextFormatNo = Convert.ToInt32(dtCombo.Rows[0]["NFormatNumber"]);
+                    tnNextFormatNo = Convert.ToInt32(dtCombo.Rows[0]["NFormatNumber"]) + 1;
 
 
                 whereCondition1 = " and csegment ='" + tcSegment.Substring(0, 1).Replace("'", "''") + "'";
@@ -521,7 +521,7 @@ namespace BLL
                 dtCombo = new DAL.dalLDClassLibrary(this.CurrUserObj).LD_DataTable(sqlComm, true);
 
                 if (dtCombo != null && dtCombo.Rows.Count > 0)
-                    tnNextFormatNo = Convert.ToInt32(dtCombo.Rows[0]["NFormatNumber"]);
+                    tnNextFormatNo = Convert.ToInt32(dtCombo.Rows[0]["NFormatNumber"]) + 1;
 
 
                 whereCondition1 = " and csegment ='" + tcSegment.Substring(0, 1).Replace("'", "''") + "'";

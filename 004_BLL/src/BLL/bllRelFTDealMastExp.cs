@@ -76,7 +76,11 @@ namespace BLL
                     ltblDelete = MapDeletions(ldtDataDelete);
 
                 if (ldtDatafile != null && ldtDatafile.Rows.Count > 0)
+                {
+                    if (ldtDataReady == null)
+                        ldtDataReady = new DataTable();
                     ldtDataReady.Merge(ldtDatafile);
+                }
             }
 
 

@@ -496,7 +496,7 @@ namespace BLL
                     NBENBVALUE = bllBase.Double(r["DRBEN_VALUE"]),
                     NBENBRELVALUE = bllBase.Double(r["DRBEN_REL_VALUE"]),
                     NBENVALUE = bllBase.Double(r["DRBEN_AMT"]),
-                    NBENRELVALUE = bllBase.Double(r["DRBEN_REL_VAlUE"]),
+                    NBENRELVALUE = bllBase.Double(r["DRBEN_REL_AMT"]),
                     NMAXPOSBHCUTLIMIT = bllBase.Double(r["MaxLimit"]),
                     NMAXPOSSTOCKLIMIT = bllBase.Double(r["StkLimit"]),
                     NPOABVALUE = bllBase.Double(r["CDSL_HOLD_BAL_VALUE"]),

@@ -136,7 +136,7 @@ namespace BLL
                 {
                     List<Model.SMSSEND> ListSMS1 = new List<Model.SMSSEND>();
                     DataTable dtdata = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(@"SELECT A.CMOBILE,A.CCLIENTCODE,A.CMESSAGE,A.CMESSAGE1 FROM ASP.SMSSEND A WITH(NOLOCK) WHERE A.CSTATUS='' ", true);
-                    if (dtdata == null || dtdata.Rows.Count == 0)
+                    if ((ListSMS == null || ListSMS.Count == 0) && (dtdata == null || dtdata.Rows.Count == 0))
                         throw new Exception("No data available to send SMS");
                     if (ListSMS != null && ListSMS.Count > 0)
                     {
@@ -596,7 +596,7 @@ namespace BLL
 
                 }
                 if (lcSend.Contains("textit"))
-                    request.Headers.Add("Content-type", smsHeader);
+                    request.ContentType = smsHeader;
                 if (!string.IsNullOrWhiteSpace(lcProxyServer) && !string.IsNullOrWhiteSpace(lcProxyPort))
                 {
                     request.UseDefaultCredentials = true;
@@ -855,8 +855,8 @@ namespace BLL
                     else
                     {
                         JavaScriptSerializer serializer = new JavaScriptSerializer();
-                        IDictionary<string, object> Result = (IDictionary<string, object>)serializer.DeserializeObject(Response);
-                        cStatus = "Exception:" + Result["message"]?.ToString();
+                        IDictionary<string, object> Result = GetResponseDictionary(serializer, Response);
+                        cStatus = "Exception:" + (Result != null && Result.ContainsKey("message") ? Convert.ToString(Result["message"]) : Response);
                         nErrNumber = 1;
                         nResponseCode = 1;
                     }
@@ -869,8 +869,8 @@ namespace BLL
                     else
                     {
                         JavaScriptSerializer serializer = new JavaScriptSerializer();
-                        IDictionary<string, object> Result = (IDictionary<string, object>)serializer.DeserializeObject(Response);
-                        cStatus = "Exception:" + Result["message"]?.ToString();
+                        IDictionary<string, object> Result = GetResponseDictionary(serializer, Response);
+                        cStatus = "Exception:" + (Result != null && Result.ContainsKey("message") ? Convert.ToString(Result["message"]) : Response);
                         nErrNumber = 1;
                         nResponseCode = 1;
                     }
@@ -899,6 +899,22 @@ namespace BLL
                     break;
             }
             return cStatus.Replace("|", "") + "|" + nErrNumber.ToString() + "|" + nResponseCode.ToString();
+        }
+
+        private IDictionary<string, object> GetResponseDictionary(JavaScriptSerializer serializer, string Response)
+        {
+            try
+            {
+                return serializer.DeserializeObject(Response) as IDictionary<string, object>;
+            }
+            catch (ArgumentException)
+            {
+                return null;
+            }
+            catch (InvalidOperationException)
+            {
+                return null;
+            }
         }
 
         public bool AcceptAllCertifications(object sender, X509Certificate certification, X509Chain chain, SslPolicyErrors sslPolicyErrors)
@@ -999,9 +1015,13 @@ namespace BLL
                     List<Model.SMSSEND> UpdateSMS = null;
                     string ErrorMsg = string.Empty;
                     List<Model.SMSSEND> smssend = new List<Model.SMSSEND>();
-                    smssend.Add(new Model.SMSSEND { CMOBILE = mobNo, CCLIENTCODE = CurrUserObj.UserName, CMESSAGE = Data });
+                    // The master firm's send hands each message back to SendLoginOTP, so its entry stays
+                    // unselected rather than going round without end.
+                    smssend.Add(new Model.SMSSEND { CMOBILE = mobNo, CCLIENTCODE = CurrUserObj.UserName, CMESSAGE = Data, NSelect = CurrUserObj.FirmNumber != "MASTER" });
 
                     new bllSMS(CurrUserObj).bllSMSSENDZIP(1, string.Empty, out UpdateSMS, out ErrorMsg, smssend);
+                    if (!string.IsNullOrEmpty(ErrorMsg))
+                        throw new Exception(ErrorMsg);
 
                     Modeltble.Add(new Model.ChargeLabelPair() { Str2 = OTP });
                     return Modeltble;

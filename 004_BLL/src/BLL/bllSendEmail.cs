@@ -34,7 +34,7 @@ namespace BLL
 						FROM ENTMAST ";
 					lcSQL += @"WHERE ReportType IN('EST')";
 					lcSQL += @"AND cStatus = 'A'  UNION 
-                    SELECT Convert(bit,0) Send, 'D00041' cReportCode, 'Fund-Wise Abstract' cReportName, cast('' AS CHAR(3)) as cRights, 'A' cStatus, '' rowstate";
+                    SELECT 'D00041' cReportCode, 'Fund-Wise Abstract' cReportName, 'A' cStatus, cast('' AS CHAR(3)) as cRights, '' rowstate";
 				}
 				else
 				{

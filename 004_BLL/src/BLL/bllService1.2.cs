@@ -183,7 +183,7 @@ namespace BLL
                 {
                     lComputerLoginID = CurrentUser.cLoginComputer.Split(',')[0];
                 }
-                string post_xml = @"{""ExcludedPersonLoginID"":""" + CurrentUser.UserName + @""",""Password"":""" + CurrentUser.Password + @""",""deviceId"":""" + bllBase.WebConfigDirectVal("KSASADAPPKEY") + @""",""ComputerLoginID"":""" + lComputerLoginID + @""",""appKey"":""""}";
+                string post_xml = @"{""ExcludedPersonLoginID"":""" + CurrentUser.UserName?.Replace("\\", "\\\\").Replace("\"", "\\\"") + @""",""Password"":""" + CurrentUser.Password?.Replace("\\", "\\\\").Replace("\"", "\\\"") + @""",""deviceId"":""" + bllBase.WebConfigDirectVal("KSASADAPPKEY") + @""",""ComputerLoginID"":""" + lComputerLoginID + @""",""appKey"":""""}";
 
                 string Urlpath = bllBase.WebConfigDirectVal("KSASADSERVICEURL");
                 string tResultVals = String.Empty;
@@ -251,7 +251,7 @@ namespace BLL
                     lcADUsr = CurrentUser.UserName;
                 }
 
-                DataTable tminsttbl = LDDataTable("USP_LDsPRsUser", "USP_LDsPRsUser", CurrentUser.DataString, string.Format(@"UPDATE modUser SET cLoginTime = GETDATE(), cLoginMac='{1}' WHERE FNAME='{0}'", CurrentUser.UserName?.Replace("'", "''"), CurrentUser.Password?.Replace("'", "''")));
+                DataTable tminsttbl = LDDataTable("USP_LDsPRsUser", "USP_LDsPRsUser", CurrentUser.DataString, string.Format(@"UPDATE modUser SET cLoginTime = GETDATE(), cLoginMac='{1}' WHERE FNAME='{0}'", CurrentUser.UserName?.Replace("'", "''"), CurrentUser.cLoginComputer?.Replace("'", "''")));
             }
             catch (Exception ex)
             {

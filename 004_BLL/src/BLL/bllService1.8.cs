@@ -149,7 +149,7 @@ namespace BLL
 
 
                         // Only a SUCCESS status leaves the message empty. Any other status is
-                        // logged, and an empty string is still returned.
+                        // logged and returned as an error message.
                         if (Convert.ToString(lcDT.Rows[0]["status"]).Trim().ToUpper() == "SUCCESS")
                         {
                             lcErrorMsg = "";
@@ -157,6 +157,7 @@ namespace BLL
                         else
                         {
                             bllBase.WriteLog("SetDirectLimit", "(lcDT.Rows[0][status]).Trim().ToUpper() :->" + Convert.ToString(lcDT.Rows[0]["status"]).Trim().ToUpper(), true, true);
+                            lcErrorMsg = "Limit Set Failed : " + Convert.ToString(lcDT.Rows[0]["status"]).Trim();
                         }
 
 
@@ -297,7 +298,7 @@ namespace BLL
                             {
                                 // The deletion count is not checked, so true is returned even when
                                 // no row was removed.
-                                int lnResult = new DAL.dalService1(CurrentUser).DeleteRequestToken(CurrentToken.cReportName,CurrentToken.cToken,CurrentToken.cFirmNumber,CurrentToken.cClientCode,CurrentToken.cSoftwareType);
+                                int lnResult = new DAL.dalService1(CurrentUser).DeleteRequestToken(CurrentToken.cReportName,CurrentToken.cRequestToken,CurrentToken.cFirmNumber,CurrentToken.cClientCode,CurrentToken.cSoftwareType);
                                 
                                 lbResult = true;
                             }

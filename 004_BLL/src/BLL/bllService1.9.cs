@@ -150,10 +150,10 @@ namespace BLL
                 // Only the rounded part is limited to 2 places; the STT allocation is added or
                 // subtracted after Math.Round, so the result can carry more decimals. With 100 ×
                 // 25.50, brokerage 5.00, total allocation 12.50 and STT 4.00, a non-SELL row gives
-                // round(2550 − 5 − 12.5 − 4) − 4 = 2524.50, and a SELL row gives round(2550 + 5 +
+                // round(2550 − 5 − 12.5 + 4) − 4 = 2532.50, and a SELL row gives round(2550 + 5 +
                 // 12.5 − 4) + 4 = 2567.50.
                 if (!(BLLConverter.GetString(row,"CBUYSELL") == "SELL"))
-                    exactAmountPaid = System.Math.Round(BLLConverter.GetDouble(row,"NQUANTITY") * BLLConverter.GetDouble(row,"NMARKET") - BLLConverter.GetDouble(row,"NTOTBROK") - BLLConverter.GetDouble(row,"NTOTALCHGALLOC") - BLLConverter.GetDouble(row,"NSTTCHGALLOC"),2) - BLLConverter.GetDouble(row,"NSTTCHGALLOC");
+                    exactAmountPaid = System.Math.Round(BLLConverter.GetDouble(row,"NQUANTITY") * BLLConverter.GetDouble(row,"NMARKET") - BLLConverter.GetDouble(row,"NTOTBROK") - BLLConverter.GetDouble(row,"NTOTALCHGALLOC") + BLLConverter.GetDouble(row,"NSTTCHGALLOC"),2) - BLLConverter.GetDouble(row,"NSTTCHGALLOC");
                 else 
                     exactAmountPaid = System.Math.Round(BLLConverter.GetDouble(row,"NQUANTITY") * BLLConverter.GetDouble(row,"NMARKET") + BLLConverter.GetDouble(row,"NTOTBROK") + BLLConverter.GetDouble(row,"NTOTALCHGALLOC") - BLLConverter.GetDouble(row,"NSTTCHGALLOC"),2) + BLLConverter.GetDouble(row,"NSTTCHGALLOC");
                 grid.NEXACTAMOUNTPAID=exactAmountPaid;

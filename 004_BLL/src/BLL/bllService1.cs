@@ -74,11 +74,11 @@ namespace BLL
                     dtRes.DefaultView.RowFilter = LDClassLibrary.Classes.Resource.strclientcode + drDistinctCustomers[LDClassLibrary.Classes.Resource.strClientCode] + LDClassLibrary.Classes.Resource.strQquote;
                     ProcessLiquidations(dtRes.DefaultView.ToTable(), reportTypeName, modLiquidation);
 
-                    if (dtRes.Rows[0][LDClassLibrary.Classes.Resource.strEmailIDsToSendEmailInLoop].ToString().Trim() != string.Empty)
+                    if (dtRes.DefaultView[0][LDClassLibrary.Classes.Resource.strEmailIDsToSendEmailInLoop].ToString().Trim() != string.Empty)
                     {
                         string lcPdfFile = filePath + drDistinctCustomers[LDClassLibrary.Classes.Resource.strClientEmailId].ToString().Trim().Replace(Resource.strcomma, Resource.strunderscore) + Resource.strpdfExt;
                         string lcAttachmentName = tab[9];
-                        SendEmail(drDistinctCustomers[LDClassLibrary.Classes.Resource.strClientCode].ToString(), dtRes.Rows[0][LDClassLibrary.Classes.Resource.strEmailIDsToSendEmailInLoop].ToString(), dtRes.Rows[0][LDClassLibrary.Classes.Resource.strApprovedChannel].ToString(), dtRes.Rows[0][LDClassLibrary.Classes.Resource.strConnectedEmail].ToString(), reportTypeName, lcPdfFile, lcAttachmentName);
+                        SendEmail(drDistinctCustomers[LDClassLibrary.Classes.Resource.strClientCode].ToString(), dtRes.DefaultView[0][LDClassLibrary.Classes.Resource.strEmailIDsToSendEmailInLoop].ToString(), dtRes.DefaultView[0][LDClassLibrary.Classes.Resource.strApprovedChannel].ToString(), dtRes.DefaultView[0][LDClassLibrary.Classes.Resource.strConnectedEmail].ToString(), reportTypeName, lcPdfFile, string.Empty);
                     }
                     dtRes.DefaultView.RowFilter = "";
                 }
@@ -158,7 +158,7 @@ namespace BLL
                         mailMessage.Bcc.Add(new System.Net.Mail.MailAddress(mailbcc[i].ToString()));
 
                 string ldBccEmailId = bllBase.WebConfigVal(CurrentUser, LDClassLibrary.Classes.Resource.strAppSettingstblMailBeeBccId);
-                if (!string.IsNullOrWhiteSpace(ldBccEmailId) && ldBccEmailId.IndexOf(Resource.strcomma) > 0)
+                if (!string.IsNullOrWhiteSpace(ldBccEmailId))
                 {
                     string[] ldBccEmailIds = ldBccEmailId.Split(new string[] { Resource.strcomma }, StringSplitOptions.None);
                     for (int i = 0; i < ldBccEmailIds.Length; i++)

@@ -183,15 +183,15 @@ namespace BLL
 
             foreach (ShortageAllocation item in qry)
             {
-                // Only the two recognised operations produce content. Any other operation leaves
-                // finalPath at its previous value, because it is reset only inside this branch.
+                // finalPath and FileContent are cleared per group, so a group writes only its own
+                // lines and a group without company data still gets a freshly built name rather
+                // than the previous group's.
+                companyCode = finalPath = FileContent = string.Empty;
+                // Only the two recognised operations produce content; any other writes no file.
                 if (item.cOperation.Trim() == StringTable.Get(207291) || item.cOperation.Trim() == StringTable.Get(32440))
                 {
                     var ShortList = lstShortage.Where(g => g.cExchcode.Equals(item.cExchcode) && g.cBooktypecode.Equals(item.cBooktypecode) && g.nVallan.Equals(item.nVallan)).ToList();
                     dtTransCode = new dalLDClassLibrary(currUserobj).getExchangeparameter(1, 0, string.Empty, string.Empty, StringTable.Get(10962), string.Empty, item.cExchcode, item.cOperation);
-                    // finalPath is cleared per group so that a group without company data still
-                    // gets a freshly built name rather than the previous group's.
-                    companyCode = finalPath = string.Empty;
 
                     if (dtTransCode != null && dtTransCode.Rows.Count > 0)
                         companyCode = Convert.ToString(dtTransCode.Rows[0][StringTable.Get(231146)]).Trim().PadLeft(4, '0').Trim();
@@ -219,8 +219,8 @@ namespace BLL
                                 // The quantity is left-padded to eight digits, so 150 becomes
                                 // "00000150". Values longer than eight digits are not truncated.
                                 TransactionCode = Convert.ToString(i.nIntSell).Trim().PadLeft(8, '0');
-                                // FileContent is never reset between groups, so each file written
-                                // also contains the lines of every earlier group.
+                                // FileContent is reset per group, so each write carries only the
+                                // lines of its own group.
                                 FileContent = FileContent + companyCode + StringTable.Get(231223) + i.cBsedownloadcode.Trim() + TransactionCode + Environment.NewLine;
                             }
                             else if (item.cOperation.Trim() == StringTable.Get(32440))
@@ -234,12 +234,11 @@ namespace BLL
                     }
                 }
 
-                // A file is written only when a path was built. Because finalPath persists across
-                // iterations, an unmatched operation after a matched one rewrites the previous
-                // path.
+                // A file is written only when a path was built; the lines of a group whose path an
+                // earlier group already wrote are added to that file.
                 if (!String.IsNullOrWhiteSpace(finalPath))
                 {
-                    StreamWriter objSW = new StreamWriter(finalPath);
+                    StreamWriter objSW = new StreamWriter(finalPath, lstFiles.Contains(finalPath));
                     Byte[] FileInBytes = System.Text.Encoding.UTF8.GetBytes(FileContent);
                     objSW.Write(FileContent);
 

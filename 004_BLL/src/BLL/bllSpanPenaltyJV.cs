@@ -77,7 +77,7 @@ namespace BLL
             {
                 int nAngleSelection = 2;
                 int nDataSessionId = 0;
-                string tcMainstring = "nsettlementno,ddate";
+                string tcMainstring = "cexchange,cbooktypecode,nsettlementno";
                 // Single quotes in exchange and book type are doubled, and a null becomes an empty
                 // string, because the values are spliced into a quoted filter. For exchange O'X
                 // and book type N with settlement 12 this gives 'O''X','N',12.

@@ -57,7 +57,7 @@ namespace BLL
             // The comparison is exact and case-sensitive. Any other value, including the empty
             // string, selects the book-of-accounts mapping.
             if (recordSet == "NEW")
-                lList = getStockLimitDetails(lReader, true);
+                lList = getStockLimitDetails(lReader, blkotak);
             else
                 lList = getInspBookofAccounts(lReader);
 
@@ -455,11 +455,11 @@ namespace BLL
         /// </summary>
         private static bool IsWithinFolder(string tcFolder, string tcPath)
         {
-            // Appending "_" and then taking the directory name gives the folder itself whether or
+            // Combining the folder with "_" and then taking the directory name gives the folder itself whether or
             // not it ends with a separator. For example, "C:\dl\" becomes "C:\dl\_", which gives
             // "C:\dl". The separator added back makes "C:\dl\" the required prefix, so a sibling
             // path such as "C:\dl2\x" does not match.
-            string lcFolder = Path.GetDirectoryName(Path.GetFullPath(tcFolder + "_")).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+            string lcFolder = Path.GetDirectoryName(Path.GetFullPath(Path.Combine(tcFolder, "_"))).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string lcFullPath = Path.GetFullPath(tcPath);
             return lcFullPath.StartsWith(lcFolder, StringComparison.OrdinalIgnoreCase);
         }

@@ -355,7 +355,7 @@ namespace BLL
                     if (tcReportOutput == "Stockwise")
                         ResultDataTable.DefaultView.Sort = "cOwnerType";
                     else if (tcReportOutput == "Code Wise")
-                        ResultDataTable.DefaultView.Sort = "nNationalHeadCode,Cregionalheadcode,Cregionalmanagercode,Careamanagercode,Cbranchmanagercode,Cclusterheadcode,Cteammanagercode";
+                        ResultDataTable.DefaultView.Sort = "Cnationalheadcode,Cregionalheadcode,Cregionalmanagercode,Careamanagercode,Cbranchmanagercode,Cclusterheadcode,Cteammanagercode";
 
                 }
 

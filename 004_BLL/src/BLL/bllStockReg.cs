@@ -36,12 +36,12 @@ namespace BLL
             {
                 if (lcFilter.Contains("CITYCODE"))
                 {
-                    tcWhereclause = tcWhereclause + " and A.CCITY in('" + lcFilter.Replace("'", "''") + "')";
+                    tcWhereclause = tcWhereclause + " and A.CCITY in('" + lcFilter.Replace("CITYCODE", "").Trim().Replace("'", "''") + "')";
                 }
 
                 if (lcFilter.Contains("GROUPCODE"))
                 {
-                    tcWhereclause += " and ootec.codegrp in (select codegrp from client1 where long1 in (select groupcode from tclientgroup where lcflag=0 and cgroup in (select cgroup from eclientgrptrn where codegrp = '')))";
+                    tcWhereclause += " and ootec.codegrp in (select codegrp from client1 where long1 in (select groupcode from tclientgroup where lcflag=0 and cgroup in (select cgroup from eclientgrptrn where codegrp = '" + lcFilter.Replace("GROUPCODE", "").Trim().Replace("'", "''") + "')))";
                 }
             }
 

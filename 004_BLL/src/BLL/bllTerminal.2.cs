@@ -129,8 +129,8 @@ namespace BLL
             try
             {
 
-                // The three entry dates are read as non-nullable DateTime. A row with a null
-                // inactive date makes the whole conversion throw.
+                // The three entry dates are read as DateTime. A null inactive date is mapped to
+                // the default DateTime value.
                 lfd = dt.Rows.Cast<DataRow>().Select(R =>
                     new TerminalEntity
                     {
@@ -156,7 +156,7 @@ namespace BLL
                         Password_Deletor= R.Field<double>("PWD_DELETOR_ID"),
                         Entdt = R.Field<DateTime>("ENT_DT"),
                         ENT_ACTIVE_DT = R.Field<DateTime>("ENT_ACTIVE_DT"),
-                        ENT_INACTIVE_DT = R.Field<DateTime>("ENT_INACTIVE_DT")
+                        ENT_INACTIVE_DT = R.Field<DateTime?>("ENT_INACTIVE_DT") ?? default(DateTime)
                     }).ToList();
             }
             finally

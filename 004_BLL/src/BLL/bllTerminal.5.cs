@@ -44,7 +44,7 @@ namespace BLL
                                  cIsincode = dt.Columns.Contains("isincode") ? bllBase.String(q["isincode"]) : "",
                                  cClientdpcode = dt.Columns.Contains("cbenefcm") ? bllBase.String(q["cbenefcm"]) : "",
                                  cClientdpid = dt.Columns.Contains("cbenefid") ? bllBase.String(q["cbenefid"]) : "",
-                                 dDtoftran = bllBase.DateTime(q["DTOFTRAN"]),
+                                 dDtoftran = dt.Columns.Contains("DTOFTRAN") ? bllBase.DateTime(q["DTOFTRAN"]) : default(DateTime),
                                  nQuantity = dt.Columns.Contains("TRANQTY") ? bllBase.Double(q["TRANQTY"]) : (double)0,
                                  nPayinstock = dt.Columns.Contains("CTRANTYPE") ? bllBase.Double(q["CTRANTYPE"]) : (double)0,
                                  nProductcode = dt.Columns.Contains("dpbalqty") ? bllBase.Int32(q["dpbalqty"]) : 0,

@@ -499,7 +499,7 @@ namespace BLL
             DataTable ds = new DataTable();
             if (tcoptname == "TERMINAL_CODE")
                 RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(ObjGlobal.OptSuperadmin, ObjGlobal.OptSuperadmin, ObjGlobal.OptSuperadmin);
-            if (tcoptname == "BROKER INFO")
+            else if (tcoptname == "BROKER INFO")
                 RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(ObjGlobal.OptSuperadmin, "", ObjGlobal.OptSuperadmin);
             else if (tcoptname != "NSEmkt+shft")
                 RoleButton = new DAL.dalLDClassLibrary(CurrUserObj).RolesCheck(ObjGlobal.OptAdmin, ObjGlobal.OptClyterminal, ObjCoreEqt.Access_TerminalSave);

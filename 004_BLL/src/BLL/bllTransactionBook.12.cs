@@ -186,9 +186,8 @@ namespace BLL
                 p.NEXCHCMSTOCKVALE = BLLConverter.GetDouble(dr, "NEXCHCMSTOCKVALE");
                 p.NEXCHTMSTOCKVALE = BLLConverter.GetDouble(dr, "NEXCHTMSTOCKVALE");
                 p.NEXCHCOVERBGAMT = BLLConverter.GetDouble(dr, "NEXCHCOVERBGAMT");
-                // NEXCHCMUNUSED is filled from the NCREDITORS column, so it always equals
-                // NCREDITORS on the same record.
-                p.NEXCHCMUNUSED = BLLConverter.GetDouble(dr, "NCREDITORS");
+                // NEXCHCMUNUSED is filled from its own NEXCHCMUNUSED column.
+                p.NEXCHCMUNUSED = BLLConverter.GetDouble(dr, "NEXCHCMUNUSED");
                 p.NEXCHTMUNUSED = BLLConverter.GetDouble(dr, "NEXCHTMUNUSED");
                 p.NCLIENTMARGINUSED = BLLConverter.GetDouble(dr, "NCLIENTMARGINUSED");
                 p.NCLIENTMARGIN = BLLConverter.GetDouble(dr, "NCLIENTMARGIN");

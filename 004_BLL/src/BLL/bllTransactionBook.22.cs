@@ -46,7 +46,7 @@ namespace BLL
 					CPLEDGORDPCODE = (SourceTable.Columns.Contains("CPLEDGORDPCODE") ? bllBase.String(row["CPLEDGORDPCODE"], true) : ""),
 					CPLEDGORDPID = (SourceTable.Columns.Contains("CPLEDGORDPID") ? bllBase.String(row["CPLEDGORDPID"], true) : ""),
 					DREQUESTDATE1 = BLLConverter.GetDateTime(row, "DREQUESTDATE1"),
-					CAGREEMENTNUMBER = BLLConverter.GetString(row, "GETSCHEMENAME "),
+					CAGREEMENTNUMBER = BLLConverter.GetString(row, "GETSCHEMENAME"),
 					NREQUESTEDQTY = (SourceTable.Columns.Contains("NREQUESTEDQTY") ? bllBase.Double(row["NREQUESTEDQTY"]) : 0.0),
 					NACCEPTEDQTY = (SourceTable.Columns.Contains("NACCEPTEDQTY") ? bllBase.Double(row["NACCEPTEDQTY"]) : 0.0),
 					NINTERNALREQUESTNO = (SourceTable.Columns.Contains("NINTERNALREQUESTNO") ? bllBase.Double(row["NINTERNALREQUESTNO"]) : 0.0),

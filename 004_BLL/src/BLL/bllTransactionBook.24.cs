@@ -67,7 +67,7 @@ namespace BLL
                                                         Careamanagername = dtFCStock.Columns.Contains("Cao_Name") ? bllBase.String(dr["Cao_Name"], true) : "",
                                                         Cbranchmanagercode = dtFCStock.Columns.Contains("Cbm") ? bllBase.String(dr["Cbm"], true) : "",
                                                         Cbranchmanagername = dtFCStock.Columns.Contains("Cbm_Name") ? bllBase.String(dr["Cbm_Name"], true) : "",
-                                                        Cclusterheadcode = dtFCStock.Columns.Contains("Climit") ? bllBase.String(dr["Climit"], true) : "",
+                                                        Cclusterheadcode = dtFCStock.Columns.Contains("CLH") ? bllBase.String(dr["CLH"], true) : "",
                                                         Cclusterheadname = dtFCStock.Columns.Contains("CLH_Name") ? bllBase.String(dr["CLH_Name"], true) : "",
                                                         Cteammanagercode = dtFCStock.Columns.Contains("Ctm") ? bllBase.String(dr["Ctm"], true) : "",
                                                         Cteammanagername = dtFCStock.Columns.Contains("Ctm_Name") ? bllBase.String(dr["Ctm_Name"], true) : "",

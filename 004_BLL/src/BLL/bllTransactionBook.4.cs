@@ -177,7 +177,7 @@ namespace BLL
                         transactiondata = FillTrnasaction(dtSauReg);
                         tcngname = "Transaction Book Data";
                         tcCurdata = "Fill Trnasaction";
-                        new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(tcCurdata, tcngname, Convert.ToInt32(Option), bllBase.getClientIp(), "", "", 0, true);
+                        new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(tcCurdata, tcngname, ToOptionNo(Option), bllBase.getClientIp(), "", "", 0, true);
                         var tranaactionlst = Compressor.SplitIntoChunks(transactiondata, 100000);
                         var translist = Compressor.SerializeLargeData(ref tranaactionlst, "getTransactionBookSC", true);
                         pkg = Compressor.AddCollection(new byte[][]
@@ -273,7 +273,7 @@ namespace BLL
                         break;
                 }
                 if (Option != "893")
-                    new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(tcCurdata, tcngname, Convert.ToInt32(Option), bllBase.getClientIp(), "", "", 0, true);
+                    new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(tcCurdata, tcngname, ToOptionNo(Option), bllBase.getClientIp(), "", "", 0, true);
                 if (Option == "6")
                 {
                     exportState.Table = dtSauReg;
@@ -308,6 +308,19 @@ namespace BLL
             ((DAL.DalDispose)objClsBasket).Dispose();
             objClsBasket = null;
             return dtReturn;
+        }
+
+        private static int ToOptionNo(string option)
+        {
+            switch (option)
+            {
+                case "come":
+                    return 4;
+                case "141213151643":
+                    return 6;
+                default:
+                    return Convert.ToInt32(option);
+            }
         }
     }
 }

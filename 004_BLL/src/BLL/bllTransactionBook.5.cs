@@ -68,6 +68,7 @@ namespace BLL
                 else if (OptionType.Equals("Dos_POAOutput") || OptionType.Equals("Dos_POAOutput_summation"))
                 {
                     int vCharge = OptionType.Equals("Dos_POAOutput_summation") ? 2 : 1;
+                    tableaudaregister = transactionBookDal.getpledgerepledgebalance(vCharge, tdTransactiondate);
                 }
                 else if (OptionType.Equals("Dos_POAReconciliationOutput"))
                 {

@@ -282,9 +282,9 @@ namespace BLL
                         final += "Select a.repledcustid ,repledcustname ,bal ,bankcust ,dbankaccnumReg ,marketdate ,expired ,blocked ,date1 ,date2";
                         final += ",cbackstng ,invStng ,intransit ,unlockverification  ,unlockQty ,depository ,dpid ,clid ,taxstatus";
                         final += " From [view_rPOA] as a";
-                        final += " left outer join";
-                        // The customer names are limited to the current firm. Because of the left
-                        // join, POA rows for other firms still appear, just without a name.
+                        final += " inner join";
+                        // The customer names are limited to the current firm. Because of the inner
+                        // join, only POA rows of the current firm's customers appear.
                         final += "(Select repledcustid,customerfullname [RePledName] from [view_customers] where repledid = " + CurrUserObj.FirmNumber + ")";
                         final += " as b on a.repledcustid = b.repledcustid";
 

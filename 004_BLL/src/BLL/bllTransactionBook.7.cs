@@ -100,7 +100,7 @@ namespace BLL
         {
             if (sourceTable.Columns.Contains("UNQID"))
                 sourceTable.Columns["UNQID"].ColumnName = "UNQ";
-            XmlFileWriter.DataTableToXml(sourceTable, "F:\\FTPTEST104\\" + bllBase.getFileName(), true);
+            XmlFileWriter.DataTableToXml(sourceTable, bllBase.getFileName(), true);
 
             DateTime start = DateTime.Now;
             //Parallel.LINQ With Query Syntax.

@@ -150,7 +150,7 @@ namespace BLL
             tchecklockstatus = tchecklockstatus.Replace(Reports.StringTable.Get(197804), "");
             tchecklockstatus = tchecklockstatus.Replace(Reports.StringTable.Get(197833), "");
             tchecklockstatus = tchecklockstatus.Replace(Reports.StringTable.Get(10841), "");
-            lcclientrecs = tchecklockstatus.Split(new string[] { Reports.StringTable.Get(34794) }, StringSplitOptions.None);
+            lcclientrecs = tchecklockstatus.Split(new string[] { Reports.StringTable.Get(34794) }, StringSplitOptions.RemoveEmptyEntries);
 
 
             foreach (string lcclientrec in lcclientrecs)

@@ -45,6 +45,7 @@ namespace BLL
 		/// </summary>
 		private ManualResetEvent[] _doneEvents;
 		object lockTransactionsRead = new object();
+		Exception loadException;
 
 		//thread safe
 		public void getFillTransaction(object counter)
@@ -61,8 +62,10 @@ namespace BLL
 					dt = (new DAL.dalNotionalProfitLossDer(CurrUserObj)).getTransactions(objNotionalTransactionFilterCriteria.NotationalAngleSelection, gcClientCode, gcSecurityCode, "", "", "", "", objNotionalTransactionFilterCriteria.CashString, objNotionalTransactionFilterCriteria.FoString, objNotionalTransactionFilterCriteria.StockExchangeCode, objNotionalTransactionFilterCriteria.tcStartclientcode, objNotionalTransactionFilterCriteria.tcEndclientcode, objNotionalTransactionFilterCriteria.tcStartclientname, objNotionalTransactionFilterCriteria.tcEndclientname);
 					objTransactions = FillTransactions(dt, true);
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					if (loadException == null)
+						loadException = ex;
 					// The event is set on failure too, so WaitAll in getConfirmation cannot hang.
 					// objTransactions then keeps whatever it held before.
 					this._doneEvents[0].Set();
@@ -87,8 +90,10 @@ namespace BLL
 					dt = (new DAL.dalNotionalProfitLossDer(CurrUserObj)).getNotionalProfitLoss(1, gcClientCode, gcSecurityCode, "", "", "", "", objNotionalTransactionFilterCriteria.CashString, objNotionalTransactionFilterCriteria.FoString, false, objNotionalTransactionFilterCriteria.tlOptionsatprevclose);
 					objNotionalProfitLossDerList = (new bllNotionalProfitLossDer(CurrUserObj)).FillNotionalPrtLoss(dt);
 				}
-				catch (Exception)
+				catch (Exception ex)
 				{
+					if (loadException == null)
+						loadException = ex;
 					// Signalled on failure so the waiter is released. objNotionalProfitLossDerList
 					// then keeps its earlier contents.
 					bool tltest = this._doneEvents[1].Set();
@@ -122,6 +127,8 @@ namespace BLL
 			objNotionalTransactionFilterCriteria.FoString = tcFosettlementfilter;
 			// Events are created before each thread starts, because each thread signals its own
 			// slot.
+			loadException = null;
+			objConfirmStatement = new List<ConfirmStatementEntity>();
 			_doneEvents = new ManualResetEvent[2];
 			Thread tth1 = new Thread(getFillTransaction);
 			_doneEvents[0] = new ManualResetEvent(false);
@@ -134,6 +141,8 @@ namespace BLL
 			WaitHandle[] waitHandles = _doneEvents;
 			// Blocks until both loaders have signalled, on success or failure.
 			WaitHandle.WaitAll(waitHandles);
+			if (loadException != null)
+				throw new Exception("Loading confirmation data failed.", loadException);
 
 			// The key is ClientCode exactly as read, untrimmed, so codes that differ only in
 			// padding form separate groups.
@@ -145,8 +154,8 @@ namespace BLL
 				var transactions = objTransactions.Where(x => (x.ClientCode.Equals(c.ClientCode))).ToList();
 				var notionalPL = objNotionalProfitLossDerList.Where(x => (x.ClientCode.Equals(c.ClientCode))).ToList();
 				
-				// Entries are appended to the instance list, which is never cleared, so a second
-				// call on the same instance adds to the earlier results.
+				// Entries are appended to the instance list, which each call replaces with a new
+				// list before loading.
 				objConfirmStatement.Add(new ConfirmStatementEntity
 				{
 					ClientCode = c.ClientCode,

@@ -50,9 +50,8 @@ namespace BLL
                 {
                     tcDbfalias = lcValues[0];
                     // After a split on "_Zip" the second element never contains the marker itself.
-                    // That means IsShowzip == "_Zip" below can only hold if the marker appeared
-                    // twice in the alias.
-                    IsShowzip = lcValues[1];
+                    // So IsShowzip is set to the marker directly whenever the split found it.
+                    IsShowzip = "_Zip";
                 }
 
                 DataTable tcSource = new DataTable();
@@ -329,7 +328,7 @@ namespace BLL
                 if (lcValues != null && lcValues.Length > 1)
                 {
                     tcDbfalias = lcValues[0];
-                    IsShowzip = lcValues[1];
+                    IsShowzip = "_Zip";
                 }
 
                 DataTable tcSource = new DataTable();

@@ -321,13 +321,17 @@ namespace BLL
         }
 
         /// <summary>
-        /// tcOptionType is not used here: the plain scheme browse is always called, and tcOrderBy
+        /// tcOptionType selects the plain scheme browse or the device browse, and tcOrderBy
         /// is passed where the browse expects its substring argument. Any error text is dropped.
         /// </summary>
         public DataTable getTurnOverBrokerageForPrinting(string tcFilterString, string tcOrderBy, string tcOptionType)
         {
             string error = string.Empty;
-            DataTable dt = new DAL.dalTurnOverBrokerage(CurrUserObj).GetTurnOverBrokerageBrowse(tcFilterString, tcOrderBy, ref error);
+            DataTable dt = null;
+            if (tcOptionType == "TURNOVER BROKERAGE SCHEME")
+                dt = new DAL.dalTurnOverBrokerage(CurrUserObj).GetTurnOverBrokerageBrowse(tcFilterString, tcOrderBy, ref error);
+            else
+                dt = new DAL.dalTurnOverBrokerage(CurrUserObj).GetTurnOverDeviczalriFenageBrowse(tcFilterString, tcOrderBy, ref error);
 
             return dt;
         }

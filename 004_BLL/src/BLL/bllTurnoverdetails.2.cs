@@ -118,10 +118,10 @@ namespace BLL
 
                 taskList.Add(Task.Factory.StartNew(new Action<object>(loader.LoadClientList), 0));
 
-                // Waits for the client list only when a table is already present and a single
-                // client code was given. Only then is the firm-and-client filter rebuilt from its
-                // rows before the SEBI report task starts. Otherwise both tasks run side by side.
-                if (context.clientTable != null && context.clientTable.Rows.Count > 0 && !string.IsNullOrWhiteSpace(doTurnover.tcClientCode))
+                // Waits for the client list only when a single client code was given. Then, if the
+                // loaded table has rows, the firm-and-client filter is rebuilt from them before the
+                // SEBI report task starts. Otherwise both tasks run side by side.
+                if (!string.IsNullOrWhiteSpace(doTurnover.tcClientCode))
                 {
                     try
                     {
@@ -142,10 +142,13 @@ namespace BLL
                             throw new Exception(_error);
                     }
 
-                    var firmCode = string.Empty;
-                    foreach (DataRow dr in context.clientTable.Rows)
-                        firmCode += dr[_TUR_883].ToString().Trim() + _TUR_550 + dr[_TUR_857].ToString().Trim() + _TUR_884;
-                    doTurnover.tcClientFilter = firmCode;
+                    if (context.clientTable != null && context.clientTable.Rows.Count > 0)
+                    {
+                        var firmCode = string.Empty;
+                        foreach (DataRow dr in context.clientTable.Rows)
+                            firmCode += dr[_TUR_883].ToString().Trim() + _TUR_550 + dr[_TUR_857].ToString().Trim() + _TUR_884;
+                        doTurnover.tcClientFilter = firmCode;
+                    }
                 }
 
                 taskList.Add(Task.Factory.StartNew(new Action<object>(context.RunSebiClientReport), 0));

@@ -69,10 +69,12 @@ namespace BLL
             // Client code and firm number are quoted into the SQL text, so every single quote is
             // doubled before the values are inserted; rows with status 'D' are excluded.
             var dt = objDAL.LD_DataTable("select cclintfirmnumber from client_v_brief (nolock) where firmno = '" + EscapeSqlLiteral(CurrUserObj.FirmNumber) + "' and clcd = '" + EscapeSqlLiteral(tcClientcode) + "' and (cclstatus <> 'D')", true);
-            // If the client is unknown or has status 'D', Clientfilter stays empty and the query
-            // below runs with no client filter.
+            // If the client is unknown or has status 'D', an empty result is returned and the
+            // query below is not run.
             if (dt!=null && dt.Rows.Count>0)
                 Clientfilter = dt.Rows[0][0].ToString();
+            else
+                return bllCommon.DataTableToJsonObj(dtstocks);
 
             DAL.dalUltimateStatusDelivery objUltimateStatusDelivery = new DAL.dalUltimateStatusDelivery(CurrUserObj);
             // Fixed arguments: angle 1, today's date, product group 0, and every mismatch row
@@ -104,6 +106,8 @@ namespace BLL
             var dt = objDAL.LD_DataTable("select cclintfirmnumber from client_v_brief (nolock) where firmno = '" + EscapeSqlLiteral(CurrUserObj.FirmNumber) + "' and clcd = '" + EscapeSqlLiteral(tcClientcode) + "' and (cclstatus <> 'D')", true);
             if (dt != null && dt.Rows.Count > 0)
                 Clientfilter = dt.Rows[0][0].ToString();
+            else
+                return bllCommon.DataTableToJsonObj(dtstocks);
 
             DAL.dalUltimateStatusDelivery objUltimateStatusDelivery = new DAL.dalUltimateStatusDelivery(CurrUserObj);
             dtstocks = objUltimateStatusDelivery.getNetFinaldelivery(Angleselection, Firmfilter, Startdate, ProductGroup, Clientfilter, Scripfilter, LoginFirm, Productfilter, Onlymismatch);

@@ -211,9 +211,8 @@ namespace BLL
                 OleDbDataAdapter dataAdapter = new OleDbDataAdapter(string.Format("select * from [{0}]", workSheet), connectionstring);
                 schemaTable = new DataTable();
                 dataAdapter.Fill(schemaTable);
-                // Output goes beside the source file as "<path with Txt replaced by csv>.csv". The
-                // method's return value only replaces "Txt", so it names a different file than the
-                // one written here.
+                // Output goes beside the source file as "<path with Txt replaced by csv>.csv". This
+                // branch returns the same name relative to the download folder.
                 var writer = new StreamWriter(string.Format(@"{0}.csv", fle.Replace("Txt", "csv")));
                 string line = "";
                 foreach (DataRow dr in schemaTable.Rows)
@@ -235,6 +234,7 @@ namespace BLL
                 }
                 connection.Close();
                 writer.Close();
+                return string.Format(@"{0}.csv", lcfilename.Replace("Txt", "csv"));
             }
             // Returns the name relative to the download folder, with "Txt" swapped for "csv". The
             // replace is case-sensitive, so names without exactly "Txt" come back unchanged.

@@ -62,7 +62,7 @@ namespace BLL
             }
             else
             {
-                sqlstring = "select distinct CBENDPCODE a from " + CurrUserObj.FirmNumber + "T_BENDP where CTYPE='CPC'";
+                sqlstring = "select distinct CBENDPCODE CPLEDGECODE from " + CurrUserObj.FirmNumber + "T_BENDP where CTYPE='CPC'";
             }
 
             DataTable dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(sqlstring, true);
@@ -207,7 +207,7 @@ namespace BLL
             {
                 string retunvalue = string.Empty;
 
-                string content = param.FormType == "BrkrResponce" ? "Brkreq_" : $"Brkreq_{bllBase.getFileName()}";
+                string content = $"Brkreq_{bllBase.getFileName()}";
                
 
                 XmlFileWriter.ListToXml(lst, content);

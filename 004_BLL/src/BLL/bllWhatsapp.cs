@@ -118,6 +118,7 @@ namespace BLL
                 // The body is read from the error response so the caller gets the gateway's own
                 // error text instead of an exception.
                 var resp = (HttpWebResponse)ex.Response;
+                if (resp == null) return ex.Message;
                 var stream = resp.GetResponseStream();
                 var streamReader = new StreamReader(stream);
 

@@ -555,7 +555,8 @@ namespace BLL
                 using (MemoryStream chequeImageStream = new MemoryStream(chequeImageBlob))
                 {
                     chequeImageStream.Write(chequeImageBlob, 0, chequeImageBlob.Length);
-                    tchequeImagepath = Path;
+                    chequeImageStream.Position = 0;
+                    tchequeImagepath = Path + Name;
                     var image = Image.FromStream(chequeImageStream, true);
                     image.Save(tchequeImagepath, ImageFormat.Png);
                 }

@@ -94,10 +94,11 @@ namespace BLL
 
                     catch (Exception ex)
                     {
-                        // Only the invalid-address error is raised again here. Any other failure
-                        // from this block is swallowed.
+                        // The invalid-address error is raised again with its fixed text. Any other
+                        // failure from this block is raised as it is.
                         if (ex.Message.Contains("The specified string is not in the form required for an e-mail address"))
                             throw new Exception("The specified string is not in the form required for an e-mail address");
+                        throw;
                     }
                 }
 
@@ -254,7 +255,7 @@ namespace BLL
                     mess.Headers.Add("X-MSYS-API", string.Format("{{\"tags\" : [\"{0}\"],\"options\" : {{ \"click_tracking\": {1}, \"open_tracking\": {1} }}}}", ts, "\"" + "APIEmail" + "\""));
                 }
                 bllBase.WriteLog("Main Service", "Send Single EmailCompleted");
-                // Any failure, including a failed send, is only logged and never reaches the
+                // Any failure, including a failed send, is logged and then raised to the
                 // caller.
                 smtp.Send(mess);
             }
@@ -262,6 +263,7 @@ namespace BLL
             catch (Exception ex)
             {
                 bllBase.WriteLog("Main Service", ex.Message + "\n" + ex.StackTrace);
+                throw;
             }
 
         }

@@ -45,8 +45,9 @@ namespace BLL
                 _ListContainer = Compressor.AddCollection(new byte[][] { Compressor.ExeByte<List<Model.SampleFiles>>(_SampleFiles, "") });
                 DisposeDataTable(ref dtSample);
                 DisposeGenericList<SampleFiles>(ref _SampleFiles);
+                List<ListContainer> _Result = new List<Model.ListContainer>(_ListContainer);
                 DisposeGenericList<ListContainer>(ref _ListContainer);
-                return _ListContainer;
+                return _Result;
             }
             else
             {
@@ -288,7 +289,7 @@ namespace BLL
                 // that slot holds null.
                 if (OptionName == "Q")
                 {
-                    vExchSetting = new bllBenToClient(CurrUserObj).getDefaultSetting(OptionName.Substring(2), DateTime.Today);
+                    vExchSetting = new bllBenToClient(CurrUserObj).getDefaultSetting(vExchanges, DateTime.Today);
                 }
 
 

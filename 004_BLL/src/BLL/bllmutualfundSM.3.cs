@@ -234,8 +234,8 @@ namespace BLL
                             
                             List<FIIBrokSummary> tcbrokfiles = new List<FIIBrokSummary>();
 
-                            // Fields are filled from differently named locals. IGST is IGST plus
-                            // the INTTRNFEE amount, and that same amount is used again in
+                            // Fields are filled from differently named locals. IGST is the IGST
+                            // amount alone, and the INTTRNFEE amount is reported in
                             // OTHERCHARGES. BROKPLUSCHARGES adds every collected value exactly
                             // once. For example, brokerage 100 with 5, 18 and 2 for INTTRNFEE,
                             // INTIGST and INTSF gives 125.
@@ -246,7 +246,7 @@ namespace BLL
                                 OOWNCODE = tcoowncode,
                                 EXCHANGE = tcsegment,
                                 BROKERAGE = tcbrokeragef,
-                                IGST = tcigstf + tcstampchargesf,
+                                IGST = tcigstf,
                                 TURNOVERTAX = tcturnovertaxf,
                                 STTCHARGES = tcsttchargesf,
                                 OTHERCHARGES = tcstampchargesf,

@@ -31,7 +31,7 @@ namespace BLL
             // check still holds for the final file as long as the suffix adds no separators.
             EnsureInsideFolder(lcpath, lcpath + pcsvName);
 
-            double BseSum = dt.AsEnumerable().Sum(row => Convert.ToDouble(row.Field<string>(StringTable.cast(12295))));
+            double BseSum = dt.AsEnumerable().Where(row => row.Field<string>(StringTable.cast(12300)) != StringTable.cast(1)).Sum(row => Convert.ToDouble(row.Field<string>(StringTable.cast(12295))));
             double NSESum = dt.AsEnumerable().Where(row => row.Field<string>(StringTable.cast(12300)) == StringTable.cast(1)).Sum(row => Convert.ToDouble(row.Field<string>(StringTable.cast(12295))));
             double NetTotal = BseSum + NSESum;
 
@@ -102,6 +102,8 @@ namespace BLL
             string lcpath = string.Empty;
             string site = string.Format(StringTable.cast(202083), bllBase.getDownloadPath(""));
             DataTable dt = new dalmutualfundSM(currUserobj).getdealerranking(param);
+            // The check runs before the table is used, so an empty or missing result writes no file.
+            if (dt == null || dt.Rows.Count == 0) throw new Exception(StringTable.cast(10623));
             dt.TableName = StringTable.cast(546701);
             // The caller's file name is joined directly onto the download path; EnsureInsideFolder
             // below is what keeps it from leaving that folder.
@@ -111,9 +113,6 @@ namespace BLL
             // with matching column types; the table name set above becomes the element name for
             // each row.
             dt.WriteXml(cfilename, XmlWriteMode.WriteSchema);
-            // The check runs only after the file has already been written, and dt was dereferenced
-            // earlier, so an empty result still produces an XML file before this line is reached.
-            if (dt == null && dt.Rows.Count == 0) throw new Exception(StringTable.cast(10623));
             return cfilename;
         }
 

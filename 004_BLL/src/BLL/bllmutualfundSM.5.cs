@@ -102,9 +102,9 @@ namespace BLL
             /// </summary>
             internal Model.paymentmov MapPaymentMovement(DataRow r)
             {
-                // The debit and credit fields are read with different helpers, Double and Int32.
-                // Anything that consumes the credit amount gets whatever bllBase.Int32 produces
-                // from the cell, not a fractional value.
+                // The debit and credit fields are both read with bllBase.Double.
+                // Anything that consumes the credit amount gets whatever bllBase.Double produces
+                // from the cell, fraction included.
                 return new Model.paymentmov
                 {
                     dTransactiondate = bllBase.DateTime(r[Reports.StringTable.Get(276087)]),
@@ -112,7 +112,7 @@ namespace BLL
                     cAccountcode = bllBase.String(r[Reports.StringTable.Get(277648)], true),
                     cAccountname = bllBase.String(r[Reports.StringTable.Get(277535)], true),
                     nDramount = bllBase.Double(r[Reports.StringTable.Get(1191158)]),
-                    nCramount = bllBase.Int32(r[Reports.StringTable.Get(1191158)]),
+                    nCramount = bllBase.Double(r[Reports.StringTable.Get(1191158)]),
                     cDescript1 = bllBase.String(r[Reports.StringTable.Get(1191158)], true),
                     cDescript2 = bllBase.String(r[Reports.StringTable.Get(1191158)], true),
                     cDescript3 = bllBase.String(r[Reports.StringTable.Get(1191158)], true),

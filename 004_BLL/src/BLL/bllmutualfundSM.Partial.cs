@@ -36,7 +36,7 @@ namespace BLL
                     nGrossRangeMatched = String(r["nGrossRangeMatched"], true), cClientStatus = String(r["cClientStatus"], true),
                     cUccClientStatus = String(r["cUccClientStatus"], true), cClientStatusMatched = String(r["cClientStatusMatched"], true),
                     nTelIsd = String(r["nTelIsd"], true), nUccTelIsd = String(r["nUccTelIsd"], true), nTelIsdMatched = String(r["nTelIsdMatched"], true),
-                    cTelStd = String(r["cTelStd"], true), cUccTelStd = String(r["cUccTelStd"], true), cTelStdMatched = String(r["cUccTelStd"], true),
+                    cTelStd = String(r["cTelStd"], true), cUccTelStd = String(r["cUccTelStd"], true), cTelStdMatched = String(r["cTelStdMatched"], true),
                     cTelNo = String(r["cTelNo"], true), cUccTelNo = String(r["cUccTelNo"], true), cTelNoMatched = String(r["cTelNoMatched"], true),
                     nOffcIsd = String(r["nOffcIsd"], true), nUccOffcIsd = String(r["nUccOffcIsd"], true), nOffcIsdMatched = String(r["nOffcIsdMatched"], true),
                     cOffcStd = String(r["cOffcStd"], true), cUccOffcStd = String(r["cUccOffcStd"], true), cOffcStdMatched = String(r["cOffcStdMatched"], true),

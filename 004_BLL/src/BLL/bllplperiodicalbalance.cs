@@ -518,7 +518,7 @@ namespace BLL
                                     NPREVNETFIGURE = bllBase.Double(dr["NPREVNETFIGURE"]),
                                     NPREVFINALFIGURE = bllBase.Double(dr["NPREVFINALFIGURE"]),
                                     NVARIANCE = bllBase.Double(dr["NVARIANCE"]),
-                                    NROWINDICATOR = bllBase.Double(dr["NNETFIGURE"])
+                                    NROWINDICATOR = bllBase.Double(dr["NROWINDICATOR"])
                                 }).ToList();
             }
             finally

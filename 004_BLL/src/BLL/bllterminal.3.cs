@@ -119,7 +119,7 @@ namespace BLL
                 // throwing.
                 list2 = Serialization.Server.Deserialize(uncompressedByteArr) as List<Model.regofsec>;
                 string text = bllBase.getDownloadPath() + "/testdocGetscan.xml";
-                XmlFileWriter.ListToXml<Model.regofsec>(list2, "D:\\EBANK_UAT_TEST\\Bin\\DownloadCentre\\TestRead.xml");
+                XmlFileWriter.ListToXml<Model.regofsec>(list2, "testdocGetscan");
                 // tcoldchequeno is overwritten here, so the data layer receives the path built
                 // above, not the uploaded file name.
                 rmscat.tcoldchequeno = text;
@@ -144,10 +144,9 @@ namespace BLL
             // the prefix check below. An empty base path falls back to the current directory.
             string root = Path.GetFullPath(string.IsNullOrEmpty(basePath) ? "." : basePath)
                 .TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            // The file name is appended straight after the base path with no separator added
-            // between them. Path.GetFullPath then collapses any relative segments before the
-            // check.
-            string fullPath = Path.GetFullPath(basePath + fileName);
+            // The file name is joined to the base path with a separator between them.
+            // Path.GetFullPath then collapses any relative segments before the check.
+            string fullPath = Path.GetFullPath(Path.Combine(basePath ?? string.Empty, fileName));
             // The comparison ignores case, which matches the case-insensitive file system on
             // Windows under .NET Framework.
             if (!fullPath.StartsWith(root, StringComparison.OrdinalIgnoreCase))

@@ -64,16 +64,16 @@ namespace BLL
 
                     foreach (var ISIN in InterISINGroup)
                     {
-                        // Rows are picked by Serial but grouped by InterSerial, so a group can
-                        // come out empty and the [0] reads on the next line would then throw.
-                        var IntersettlementList = _listInterSettlement.Where(P => P.Serial == ISIN.InterSerial).ToList();
+                        // Rows are picked by the same InterSerial they are grouped by, so every
+                        // group holds at least one row for the [0] reads below.
+                        var IntersettlementList = _listInterSettlement.Where(P => P.InterSerial == ISIN.InterSerial).ToList();
 
                         lnPlineno = 15;
                         mTotalCount = 0;
 
-                        // Unlike the page-break heading, this first heading takes its prefix from
-                        // the first row of the whole list, not of the group.
-                        PrintReportHeading(DepositoryName, Depositor, Convert.ToInt64(IntersettlementList[0].InterSerial), DPID, IntersettlementList[0].CPrincipal, IntersettlementList[0].CMAINMEMBER, IntersettlementList[0].Market1, Convert.ToString(IntersettlementList[0].Vallan), ExecutionDate,IntersettlementList[0].Exchcode, FinancialYear, IntersettlementList[0].Exchcode, FirmName, Address,_listInterSettlement[0].ICPREFIX);
+                        // Like the page-break heading, this first heading takes its prefix from
+                        // the first row of the group.
+                        PrintReportHeading(DepositoryName, Depositor, Convert.ToInt64(IntersettlementList[0].InterSerial), DPID, IntersettlementList[0].CPrincipal, IntersettlementList[0].CMAINMEMBER, IntersettlementList[0].Market1, Convert.ToString(IntersettlementList[0].Vallan), ExecutionDate,Operation, FinancialYear, IntersettlementList[0].Exchcode, FirmName, Address,IntersettlementList[0].ICPREFIX);
 
                         for (int ii = 0; (ii <= (IntersettlementList.Count - 1)); ii++)
                         {
@@ -212,9 +212,8 @@ namespace BLL
                     lcReportHeading = lcReportHeading + char.ConvertFromUtf32(194);
                     string _Exchange = string.Empty;
 
-                    // The DVP label depends only on the Operation argument, so the first and later
-                    // headings of one group can differ: the first call passes Exchcode, the
-                    // page-break call passes Operation.
+                    // The DVP label depends only on the Operation argument, which the first and
+                    // page-break headings both pass from PrintBody's Operation.
                     if (Operation == "IN301039") _Exchange = "DVP"; else _Exchange = "NON DVP";
 
                     lcReportHeading = lcReportHeading + char.ConvertFromUtf32(179) + _Exchange + char.ConvertFromUtf32(195);

@@ -134,10 +134,9 @@ namespace BLL
            string ForOnly, string FinYear, string lcExchange, string Nationality, string lcPrincipalAccount, string lcPrefex, string Givedepository)
         {
 
-            // Given must contain '%', and Poolselection below must as well, or index 1 throws. The
-            // caller builds them as "Vallan/Trfvallan" and "Market2/POOLTOPOOL", so the '%' has to
-            // come from the field values themselves.
-            string[] ecFinalGivenNSE = Given.Split('%');
+            // Given and Poolselection below are split on '/'. The caller builds them as
+            // "Vallan/Trfvallan" and "Market2/POOLTOPOOL".
+            string[] ecFinalGivenNSE = Given.Split('/');
             String FinalGivenNSE = getNVALLAN(lcExchange, ecFinalGivenNSE[0], FinYear);
             String FinalGivenNSDL = getNVALLAN(lcExchange, ecFinalGivenNSE[1], FinYear);
 
@@ -145,7 +144,7 @@ namespace BLL
             // fields.
             String[] _DPDetails = Nationality.Split('#');
 
-            string[] _PoolBasis = Poolselection.Split('%');
+            string[] _PoolBasis = Poolselection.Split('/');
             String MarketType = _PoolBasis[0];
             String ConNoType = _PoolBasis[1];
 
@@ -204,10 +203,10 @@ namespace BLL
             if (Exchange == "NSE")
             {
                 string CORP = String.Empty;
-                // A two-digit value is left-padded to three digits, so "45" becomes "045". A
-                // one-digit value is not padded, so the indexing below throws for it.
-                if (NVALLAN.Length == 2)
-                    NVALLAN = "0" + NVALLAN; //VALLAN is "3" so BINTOC makes it three digit by appending "0" as preceeding digit. my clinte needs is "003"
+                // A value shorter than three digits is left-padded to three digits, so "45"
+                // becomes "045" and "3" becomes "003".
+                if (NVALLAN.Length < 3)
+                    NVALLAN = NVALLAN.PadLeft(3, '0'); //VALLAN is "3" so BINTOC makes it three digit by appending "0" as preceeding digit. my clinte needs is "003"
                 var CHA = NVALLAN.Select(c => c.ToString()).ToArray();
                 // Keeps the last three characters. With year part "2324" and "045", the result is
                 // "2324045".

@@ -217,10 +217,9 @@ namespace BLL
                     poData = poData + Convert.ToString(string.IsNullOrEmpty(Convert.ToString(CashFnoEntity.NSALESNETVALUE)) ? "|" :
                         ((double)(CashFnoEntity.NSALESNETVALUE)).ToString("#0.00")).Trim().PadLeft(14) + "|";
 
-                    // The null check tests NTOTALAMOUNT, but the value printed is NFONETQTY, so
-                    // the check and the printed figure come from different fields.
+                    // The null check and the printed value both use NTOTALAMOUNT.
                     poData = poData + Convert.ToString(string.IsNullOrEmpty(Convert.ToString(CashFnoEntity.NTOTALAMOUNT)) ? "|" :
-                        ((double)(CashFnoEntity.NFONETQTY)).ToString("#0.00")).Trim().PadLeft(15) + "∑";
+                        ((double)(CashFnoEntity.NTOTALAMOUNT)).ToString("#0.00")).Trim().PadLeft(15) + "∑";
 
                     WritetoFile(lnSameLine, poData);
 

@@ -70,7 +70,7 @@ namespace BLL
                 base.gcSetUpRunDate = ((RunDate == "T") ? true : false);
                 base.gcSetUpRunTime = ((runtime == "T") ? true : false);
                 base.lcReportHeading = "B A N K   M A S T E R  L E D G E R";
-                base.lcDataHeading = "" + "Party-Code    " + "Party-Name                      " + "Address                                 " + "City/Place " + "Country      " + "ContactPerson " + "Phone-No     " + "Email-Id          " + "GSTINNo";
+                base.lcDataHeading = "" + "Party-Code    " + "Party-Name                      " + "City/Place".PadRight(0x37) + "ContactPerson" + "Phone-No    " + "Email-Id          " + "GSTINNo";
                 // This report has no date-range line.
                 base.lcDateFrom = null;
                 base.lcReportnumber = "BMSM";

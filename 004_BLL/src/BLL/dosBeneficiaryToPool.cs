@@ -102,9 +102,8 @@ namespace BLL
 
                         TotalExchPerClient = tlist.GroupBy(x => new { x.CEXCHCODE, x.CBOOKTYPE, x.NVALLAN }).Select(y => new { y.Key.CEXCHCODE, y.Key.CBOOKTYPE, y.Key.NVALLAN }).Count();
 
-                        // The client code is taken by copy index, so the list needs at least
-                        // tnTotcopies rows.
-                        tcClientcode = _listtemp[lnCopycount].DepositoryName;
+                        // The client code is taken from the first row of the group.
+                        tcClientcode = tlist[0].CCLIENTCODE;
 
                         int lnMaxEntries = tlist[0].MaxEntries;
 
@@ -169,10 +168,9 @@ namespace BLL
                                 lnPageno = lnPageno + 1;
                                 lnQuantity = 1;
                                 lnPageSerial++;
-                                // A continuation page takes StartSerial plus the count of pages
-                                // added within this DP ID. That count is independent of the offset
-                                // used for the first page of each group.
-                                string lcPageSerial = Convert.ToString(tlist[0].StartSerial + lnPageSerial);
+                                // A continuation page takes StartSerial plus the same running
+                                // offset used for the first page of each group.
+                                string lcPageSerial = Convert.ToString(Convert.ToInt64(tlist[0].StartSerial) + tempI);
                                 tempI++;
                                 printheading(tlist, Convert.ToString(_objdpid.DPID), _obj1.CEXCHCODE.ToString(), _obj1.CBOOKTYPE.ToString(), _obj1.NVALLAN.ToString(), lcPageSerial, FinancialYear, ExecutionDate, tcCompnayName);
                             }
@@ -471,7 +469,7 @@ namespace BLL
                 // With "2023-2024", a two-digit number "45" becomes "2324045". This branch also
                 // runs for one-digit numbers and replaces the result built above.
                 if (NVALLAN.ToString().Length <= 3)
-                    outputString = FinancialYear.Substring(2, 2) + FinancialYear.Substring(7, 2) + (NVALLAN.ToString().Length == 2 ? "0" + Convert.ToString(NVALLAN) : Convert.ToString(NVALLAN));
+                    outputString = FinancialYear.Substring(2, 2) + FinancialYear.Substring(7, 2) + (NVALLAN.ToString().Length == 1 ? "00" + Convert.ToString(NVALLAN) : NVALLAN.ToString().Length == 2 ? "0" + Convert.ToString(NVALLAN) : Convert.ToString(NVALLAN));
                 // Only the last three digits are kept. With "2023-2024", "12345" becomes
                 // "2324345".
                 if (NVALLAN.ToString().Length > 3)

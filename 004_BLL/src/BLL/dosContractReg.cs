@@ -47,7 +47,7 @@ namespace BLL
                     foreach (var dtRow in lstContRegSC)
                     {
                         // Print Top Confirmation
-                        var lstCont = lstContReg.Where(_ => _.CCLIENTCODE == dtRow.CCLIENTCODE).ToList();
+                        var lstCont = lstContReg.Where(_ => _.CCLIENTCODE.Trim() == dtRow.CCLIENTCODE.Trim()).ToList();
                         lcString = LDConstant.Constants.LogConstants.ScripCHeader + dtRow.CCLIENTNAME + LDConstant.Constants.LogConstants.ScripClient + dtRow.CCLIENTCODE
                             + LDConstant.Constants.LogConstants.Custodian + dtRow.CCUSTODIAN + LDConstant.Constants.LogConstants.Exchange + dtRow.CEXCHCODE
                             + LDConstant.Constants.LogConstants.NetObligation + dtRow.CINCLSTT + LDConstant.Constants.LogConstants.ServTax + dtRow.CINCLSTAX
@@ -100,7 +100,7 @@ namespace BLL
                         // The totals row starts with a TAB instead of the scrip, name and exchange
                         // columns, and its widths follow the amount columns from net value onward.
                         lcString = lcCondensemode + LDConstant.Constants.LogConstants.TAB + lcCondensemode + LDConstant.Constants.LogConstants.TotalValues
-                            + lcSum_nMarket.PadLeft(10).Substring(0, 10) + LDConstant.Constants.LogConstants.TAB + lcSum_nNetValue.PadLeft(12).Substring(0, 12) + LDConstant.Constants.LogConstants.TAB + lcSum_nTotBroking.PadLeft(10).Substring(0, 10)
+                            + lcSum_nMarket.PadLeft(12).Substring(0, 12) + LDConstant.Constants.LogConstants.TAB + lcSum_nNetValue.PadLeft(12).Substring(0, 12) + LDConstant.Constants.LogConstants.TAB + lcSum_nTotBroking.PadLeft(10).Substring(0, 10)
                             + LDConstant.Constants.LogConstants.TAB + lcSum_nStt.PadLeft(12).Substring(0, 12) + LDConstant.Constants.LogConstants.TAB + lcSum_nService.PadLeft(10).Substring(0, 10)
                             + LDConstant.Constants.LogConstants.TAB + lcSum_nTurntax.PadLeft(10).Substring(0, 10) + LDConstant.Constants.LogConstants.TAB + lcSum_nStampax.PadLeft(10).Substring(0, 10) + LDConstant.Constants.LogConstants.NewLine + lcCondensemode + LDConstant.Constants.LogConstants.NewLine;
                         WritetoFile(lnSameLine, lcString);

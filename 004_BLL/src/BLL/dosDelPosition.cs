@@ -246,11 +246,11 @@ namespace BLL
             if (Exchange == "BSEFO")
             {
                 string VALLAN = string.Empty;
-                // A two-digit batch number gets a leading zero so the last-three-digit pick below
-                // has three characters; a single digit still fails there.
-                if (NVALLAN.Length == 2)
+                // A batch number shorter than three digits gets leading zeros so the
+                // last-three-digit pick below has three characters.
+                if (NVALLAN.Length < 3)
                 {
-                    NVALLAN = "0" + NVALLAN;
+                    NVALLAN = NVALLAN.PadLeft(3, '0');
                 }
                 string[] seribal = NVALLAN.Select(x => x.ToString()).ToArray();
                 // Only the last three digits of the batch number are kept, so 1234 gives 234.

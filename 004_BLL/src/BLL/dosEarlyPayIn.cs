@@ -96,7 +96,7 @@ namespace BLL
                             }
                             tcTempBuffer = tcTempBuffer + PrintLine("_", 124) + "\n";
                             lnPlineno = lnPlineno + 1;
-                            totalQty = totalQty + Convert.ToInt32(ven[j].NSPLITQTY);
+                            totalQty = totalQty + totinvqty;
 
                             // Keeps five lines free at the bottom of the page. The page-quantity
                             // line is only added when more rows of this serial follow. The last
@@ -195,12 +195,12 @@ namespace BLL
             if (Exchange == "BSE")
             {
                 string finalVoucherNumber = string.Empty;
-                // A two-character settlement number is padded to three with a leading zero, so
-                // "45" becomes "045". A one-character or empty value is not padded, and indexing
+                // A one- or two-character settlement number is padded to three with leading zeros, so
+                // "45" becomes "045". An empty value is not padded, and indexing
                 // Length - 3 below then throws IndexOutOfRangeException.
-                if (NVALLAN.Length == 2)
+                if (NVALLAN.Length == 1 || NVALLAN.Length == 2)
                 {
-                    NVALLAN = "0" + NVALLAN;
+                    NVALLAN = NVALLAN.PadLeft(3, '0');
                 }
                 var contentNamallan = NVALLAN.Select(x => x.ToString()).ToArray();
                 // Keeps only the last three characters of the settlement number. For example,

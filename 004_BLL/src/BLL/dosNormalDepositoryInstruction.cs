@@ -39,9 +39,9 @@ namespace BLL
 
                 string clientId = string.Empty;
                 if (Depository == "NSDL")
-                    clientId = _listInterSettlementmain[i].NSDLClientID;
+                    clientId = _listInterSettlementmain[0].NSDLClientID;
                 else
-                    clientId = _listInterSettlementmain[i].CSDLDPID + _listInterSettlementmain[i].CSDLClientID;
+                    clientId = _listInterSettlementmain[0].CSDLDPID + _listInterSettlementmain[0].CSDLClientID;
 
                 if (tnPageskip == 1)
                 {
@@ -56,6 +56,11 @@ namespace BLL
                 foreach (var serial in serials)
                 {
                     List<GetInterSettlementTransfer> _listSlip = _listInterSettlementmain.Where(x => x.InterSerial.Equals(serial.InterSerial)).ToList();
+
+                    if (Depository == "NSDL")
+                        clientId = _listSlip[0].NSDLClientID;
+                    else
+                        clientId = _listSlip[0].CSDLDPID + _listSlip[0].CSDLClientID;
 
                     // The heading takes its market, vallan, exchange and prefix from the slip's
                     // first row, so all rows of one slip are expected to share them.
@@ -85,7 +90,7 @@ namespace BLL
                             if (Depository == "NSDL")
                                 clientId = _listSlip[j].NSDLClientID;
                             else
-                                clientId = _listSlip[j].CSDLClientID;
+                                clientId = _listSlip[j].CSDLDPID + _listSlip[j].CSDLClientID;
                             generateHEadingLine(temp, Convert.ToInt64(_listSlip[j].InterSerial), DPID, clientId, _listSlip[j].Market1, Convert.ToString(_listSlip[j].Vallan), ExecutionDate, ForLast, FinancialYear, _listSlip[j].Exchcode, Address, Depository, _listSlip[j].ICPREFIX, OptionName);
                             lnPlineno = 0;
                         }

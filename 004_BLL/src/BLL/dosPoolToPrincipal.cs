@@ -155,15 +155,15 @@ namespace BLL
             if (Exchange == "Depository")
             {
                 string first = string.Empty;
-                if (NVALLAN.Length == 2)
+                if (NVALLAN.Length < 3)
                 {
-                    // Pad a two-character run number to three with a leading zero.
-                    NVALLAN = 0 + NVALLAN;
+                    // Pad a shorter run number to three characters with leading zeros.
+                    NVALLAN = NVALLAN.PadLeft(3, '0');
                 }
                 string[] nv = NVALLAN.Select(x => x.ToString()).ToArray();
                 // Keep only the last three characters of the padded run number. With "45" padded
                 // to "045" and a year of "2023-2024", the result is "2324" + "045" = "2324045". A
-                // one-character run number makes the index negative and throws.
+                // one-character run number is padded to three first.
                 first = nv[NVALLAN.Length - 3] + nv[NVALLAN.Length - 2] + nv[NVALLAN.Length - 1];
                 string second = FinancialYear;
                 string[] PDC1 = second.Select(x => x.ToString()).ToArray();

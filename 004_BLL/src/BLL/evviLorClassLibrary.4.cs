@@ -407,7 +407,10 @@ namespace BLL
             dataAccess = new dalLDClassLibrary(CurrUserObj);
             DataTable Dt = dataAccess.LD_DataTable(sql, true);
             if (Dt != null && Dt.Rows.Count > 0)
+            {
+                ReleaseDataAccess();
                 return Dt.Rows[0]["image"] as byte[];
+            }
 
             else
             {
@@ -509,7 +512,14 @@ namespace BLL
         public DataTable LD_DataTable(string Sql)
         {
             dataAccess = new dalLDClassLibrary(CurrUserObj);
-            return dataAccess.LD_DataTable(Sql, true);
+            try
+            {
+                return dataAccess.LD_DataTable(Sql, true);
+            }
+            finally
+            {
+                ReleaseDataAccess();
+            }
         }
 
         public clsZipFile GetLoginFirm(string DataTablePath)

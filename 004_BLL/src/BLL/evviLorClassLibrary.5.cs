@@ -530,16 +530,18 @@ namespace BLL
                 dataTableResult = dataAccess.getChequeDeposit_Ralletix(tdStartdate, tdEnddate);
                 if (tlDeposit)
                 {
-                    DataTable dataTable2 = (from row in dataTableResult.AsEnumerable()
+                    DataRow[] rows = (from row in dataTableResult.AsEnumerable()
                                             where !string.IsNullOrEmpty(Convert.ToString(row[Reports.StringTable.Get(16109)])) && !Convert.ToBoolean(row[Reports.StringTable.Get(16119)])
-                                            select row).CopyToDataTable();
+                                            select row).ToArray();
+                    DataTable dataTable2 = rows.Length > 0 ? rows.CopyToDataTable() : dataTableResult.Clone();
                     dataTable = dataTable2;
                 }
                 else
                 {
-                    DataTable dataTable2 = (from row in dataTableResult.AsEnumerable()
+                    DataRow[] rows = (from row in dataTableResult.AsEnumerable()
                                             where Convert.ToBoolean(row[Reports.StringTable.Get(16119)])
-                                            select row).CopyToDataTable();
+                                            select row).ToArray();
+                    DataTable dataTable2 = rows.Length > 0 ? rows.CopyToDataTable() : dataTableResult.Clone();
                     dataTable = dataTable2;
                 }
 

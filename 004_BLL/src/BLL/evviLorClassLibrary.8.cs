@@ -18,12 +18,12 @@ namespace BLL
         public bool InsertAgeingAcrossYear(Int32 lngAcYear, string sClntList, DateTime sToDate, Int32 lngExCode, string strCardx, DateTime ASONDATE)
         {
             DataSet ds = new DataSet();
-            bool returnvalue;
+            bool returnvalue = true;
             Int32 intuid;
             ds = GetAgeingAcrossYear(lngAcYear, sClntList, sToDate, lngExCode, strCardx, 0);
-            // Reads iID from the first row before any count check, so an empty first table throws
-            // here instead of returning. Every row is assumed to carry the same iID.
-            intuid = Convert.ToInt32(ds.Tables[0].Rows[0]["iID"]);
+            // Reads iID from the first row when there is one; an empty first table maps nothing.
+            // Every row is assumed to carry the same iID.
+            intuid = ds.Tables[0].Rows.Count > 0 ? Convert.ToInt32(ds.Tables[0].Rows[0]["iID"]) : 0;
 
             List<Model.AgeingAcrossYearSC> accounts = new List<Model.AgeingAcrossYearSC>();
             foreach (DataRow row in ds.Tables[0].Rows)
@@ -94,9 +94,9 @@ namespace BLL
             }
 
 
-            // Returns true on every path, including when no rows were mapped; returnvalue from the
-            // insert is never passed back to the caller.
-            return true;
+            // Returns true when no rows were mapped; otherwise returnvalue from the insert is
+            // passed back to the caller.
+            return returnvalue;
 
         }
     }

@@ -81,9 +81,9 @@ public class BillfortheEntireYear
                     // counter is not exactly 18. At exactly 18 the current page is reused.
                     if (tnPageSkipPerClient == 1 && lnPlineno != 18)
                     {
-                        GetPageBreak1(listClientBill[0].CSCRIPCODE, listClientBill[0].CSCRIPNAME, "");
+                        GetPageBreak2(string.Empty, 107, true);
                         lnPageno = lnPageno + 1;
-                        GetHeading(listClientBill[0].CCLIENTCODE, listClientBill[0].CCLIENTNAME, listClientBill[0].CBRANCHCODE, loDataTable);
+                        GetHeading(billdetails[0].CCLIENTCODE, billdetails[0].CCLIENTNAME, billdetails[0].CBRANCHCODE, loDataTable);
                     }
                     foreach (var varsecondary in billdetails.GroupBy(g => new { g.CEXCH, g.CBOOKTYPE, g.NSETTLEMENT }).Select(s => s.Key))
                     {
@@ -137,6 +137,7 @@ public class BillfortheEntireYear
                             foreach (var varfourtiary in billdetails2.Where(t => t.PCSCRIPNAME.Equals(varthrtiary.PCSCRIPNAME) &
                              t.NSTRIKPRICE.Equals(varthrtiary.NSTRIKPRICE) &
                              t.COPTIONTYPE.Equals(varthrtiary.COPTIONTYPE) &
+                             t.CSCRIPCODE.Equals(varthrtiary.CSCRIPCODE) &
                              t.CSCRIPNAME.Equals(varthrtiary.CSCRIPNAME)).ToList())
                             {
                                 // The page break is checked before each line is written, so a page
@@ -387,10 +388,10 @@ public class BillfortheEntireYear
                 (new dalCliaddmodification(currentUser)).GetAddClientBill(lcClientCd); 
                 lnExtraline = 0;
             WritetoFile(1, lcHeaderstart + CurrUserObj.CompanyName + lcHeaderend);
-            // The contract note number and date come from the first bill in the whole list, not
-            // from the current client.
-            WritetoFile(1, CurrUserObj.CompanyAddress1.PadRight(80) + "        "  +"CONTRACT NOTE NO. :"+ listClientBill[0].CBillnumber);
-            WritetoFile(1, CurrUserObj.CompanyAddress2.PadRight(80) + "         DATE " +  Convert.ToDateTime(listClientBill[0].CBillDate).ToString("dd-MM-yyyy"));
+            // The contract note number and date come from the current client's first bill.
+            var clientBill = listClientBill.FirstOrDefault(t => t.CCLIENTCODE.Equals(lcClientCd)) ?? listClientBill[0];
+            WritetoFile(1, CurrUserObj.CompanyAddress1.PadRight(80) + "        "  +"CONTRACT NOTE NO. :"+ clientBill.CBillnumber);
+            WritetoFile(1, CurrUserObj.CompanyAddress2.PadRight(80) + "         DATE " +  Convert.ToDateTime(clientBill.CBillDate).ToString("dd-MM-yyyy"));
             WritetoFile(1, "---------------------------------------------------------------------------------------------------------------------------");
             WritetoFile(1, Convert.ToString(loDS.Tables[0].Rows[0]["Cln_mobile_remark"]).Trim().PadRight(50)  +"PAN No : " + Convert.ToString(loDS.Tables[0].Rows[0]["Cln_mobile_accnt"]).PadRight(10));
             WritetoFile(1, Convert.ToString(loDS.Tables[0].Rows[0]["cln_name"]).PadRight(80) + "For the period     " + Convert.ToDateTime(tdStartdate).ToString("dd-MM-yyyy"));

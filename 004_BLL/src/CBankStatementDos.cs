@@ -61,6 +61,7 @@ public class CBankStatementDos
                 lnPlineno = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
+                lnDebitTotal = lnCreditTotal = 0;
 
                 // Taken from the first row so the first page header shows the first account before
                 // any row is printed.

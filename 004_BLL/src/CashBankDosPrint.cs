@@ -80,7 +80,7 @@ public class CashBankDosPrint
                                 lnTotalDR += Convert.ToDouble(s["NBALANCE"]);
 
                             }
-                            WritetoFile(1, lcPrintLine);
+                            if (Convert.ToDouble(s["NBALANCE"]) != 0) WritetoFile(1, lcPrintLine);
                         }
                     }
                 }
@@ -210,6 +210,10 @@ public class CashBankDosPrint
 
                 WritetoFile(1, lcCpi12 +  new String('-', 180));
                // Each copy ends with the balance accumulated through its final row.
+               lnBalAmt = lnTotalDR - lnTotalCR;
+               if (lnBalAmt > 0) loDrCrTotal = Math.Abs(Convert.ToDouble(lnBalAmt)).ToString("F2", CultureInfo.InvariantCulture) + "DR";
+               else if (lnBalAmt < 0) loDrCrTotal = Math.Abs(Convert.ToDouble((lnBalAmt)*(-1))).ToString("F2", CultureInfo.InvariantCulture) + "CR";
+               else loDrCrTotal =  "0.00";
                lcPrintLine = lcCpi12 + ("Closing Balance") +loDrCrTotal.PadLeft(157);
                 WritetoFile(1, lcPrintLine);
                 WritetoFile(1, lcCpi12+ new String('-', 180)+ "\n");

@@ -141,7 +141,7 @@ public class CashBankLogRegDosPrint
 
 					// Print body of report
 					string lcBodyLine = lcCpi12 + lcCondensemode
-						+ lcTransDate.Trim().PadRight(6).Substring(0, 6)
+						+ lcTransDate.Trim().PadRight(8).Substring(0, 8)
 						+ Convert.ToString(dr["voucherno"]).Trim().PadRight(15).Substring(0, 15)
 						+ Convert.ToString(dr["referenceno"]).Trim().PadRight(11).Substring(0, 11)
 						+ Convert.ToString(dr["remarks"]).Trim().PadRight(16).Substring(0, 16)
@@ -194,8 +194,12 @@ public class CashBankLogRegDosPrint
 						// positive amount labelled Cr.
 						loDrCrTotal = Math.Abs(Convert.ToDouble(_loCrAmtAmt * -1)).ToString("N2", System.Globalization.CultureInfo.InvariantCulture) + " Cr.";
 					}
+					else
+					{
+						loDrCrTotal = "0.00";
+					}
 
-					// loDrCrTotal stays null until a row leaves a nonzero balance, and it is not
+					// loDrCrTotal stays null until a row is printed, and it is not
 					// reset per copy, so later copies start from the previous copy's last balance
 					// until a row changes it.
 					if (loDrCrTotal == null)

@@ -45,13 +45,14 @@ public class ClbrSegment
                 loDataTable.Columns["agentname"].ColumnName = "lcWhsename";
             }
 
-            // Each copy is rebuilt from scratch. The line count, page number and opening totals
-            // are reset so that copy two does not carry copy one's figures. Other running totals
-            // are not reset here and keep adding up from copy to copy.
+            // Each copy is rebuilt from scratch. The line count, page number and running totals
+            // are reset so that copy two does not carry copy one's figures.
             for (int i = 0; i <= tnTotcopies - 1; i++)
             {
                 lnPlineno = 0;
                 lnTotopeningcr = 0; lnTotopeningdr = 0;
+                lnTotclosingcr = 0; lnTotclosingdr = 0; lnTotcurramt = 0; lnTotcurrmargin = 0; lnTotlng = 0; lnTottotalcross = 0; lnTotprofit = 0; lnTotloss = 0; lnTotcrossarea = 0;
+                lnTotpositivesettleamt = 0; lnTotnegativesettleamt = 0; lcTotpositivepr = 0; lcTotnegativepr = 0; lcTotprtotal = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
 
@@ -127,6 +128,7 @@ public class ClbrSegment
                             Convert.ToDouble(ldrow["lnTloss"]).ToString("N2", System.Globalization.CultureInfo.InvariantCulture).PadLeft(16) +
                             Convert.ToDouble(ldrow["lnTotcrossarea"]).ToString("N3", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10) +
                             " ";
+                        lnPlineno++;
 
                     }
 

@@ -138,13 +138,27 @@ public class ClientBifurcation
             string lcColumn14 = Reports.StringTable.Get(291271);
             string lcColumn15 = Reports.StringTable.Get(1002945);
 
-            // Every copy walks the whole table again. Per copy, only the line counter, page
-            // number, page total 1 and grand total 1 are reset here.
+            // Every copy walks the whole table again. Per copy, the line counter, page number
+            // and all page and grand totals are reset here.
             for (int i = 0; i <= tnTotcopies - 1; i++)
             {
                 lnPlineno = 0;
                 lnPageTotal1 = 0.00;
                 lnGrandTotal1 = 0.00;
+                lnPageTotal2 = 0.00; lnGrandTotal2 = 0.00;
+                lnPageTotal3 = 0.00; lnGrandTotal3 = 0.00;
+                lnPageTotal4 = 0.00; lnGrandTotal4 = 0.00;
+                lnPageTotal5 = 0.00; lnGrandTotal5 = 0.00;
+                lnPageTotal6 = 0.00; lnGrandTotal6 = 0.00;
+                lnPageTotal7 = 0.00; lnGrandTotal7 = 0.00;
+                lnPageTotal8 = 0.00; lnGrandTotal8 = 0.00;
+                lnPageTotal9 = 0.00; lnGrandTotal9 = 0.00;
+                lnPageTotal10 = 0.00; lnGrandTotal10 = 0.00;
+                lnPageTotal11 = 0.00; lnGrandTotal11 = 0.00;
+                lnPageTotal12 = 0.00; lnGrandTotal12 = 0.00;
+                lnPageTotal13 = 0.00; lnGrandTotal13 = 0.00;
+                lnPageTotal14 = 0.00; lnGrandTotal14 = 0.00;
+                lnPageTotal15 = 0.00; lnGrandTotal15 = 0.00;
                 lnPageno = 1;
                 tnPageskip = 0;
 
@@ -430,12 +444,13 @@ public class ClientBifurcation
 
             GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, pnPagewidth, true, true, false, false);
 
-            // From page 2 on, only page totals 1, 4, 7, 10 and 13 are zeroed here. Those are the
-            // five values on the first line of the 112 and 113 total blocks. The other ten page
-            // totals keep accumulating.
+            // From page 2 on, all fifteen page totals are zeroed here.
             if (lnPageno >= 2)
             {
                 lnPageTotal1 = 0.00;
+                lnPageTotal2 = 0.00; lnPageTotal3 = 0.00; lnPageTotal5 = 0.00; lnPageTotal6 = 0.00;
+                lnPageTotal8 = 0.00; lnPageTotal9 = 0.00; lnPageTotal11 = 0.00; lnPageTotal12 = 0.00;
+                lnPageTotal14 = 0.00; lnPageTotal15 = 0.00;
                 lnPageTotal4 = 0.00;
                 lnPageTotal7 = 0.00;
                 lnPageTotal10 = 0.00;

@@ -99,13 +99,17 @@ public class ClientBillCashDos
                             // header.
                             if (objClientBillFilterCriteria.PageSkipPerClient == 1 && lnPageno != 1)
                             {
+                                if (!(string.IsNullOrWhiteSpace(lcDetailLine)))
+                                {
+                                    PageBreak();
+                                    lnPageno = lnPageno + 1;
+                                }
                                 PrintHeader(objClientBillFilterCriteria, _listGetClientBill, items[0].CCLIENTCODE, item.CEXCH, item.CBOOKTYPECODE);
                             }
 
-                            // The match is on exchange, book type and settlement only, not book
-                            // type code. Rows that share these three but differ in code all land
-                            // in this segment.
-                            var itemSegWise = items.Where(x => x.CEXCH.Equals(item.CEXCH) && x.CBOOKTYPE.Equals(item.CBOOKTYPE) && x.NSETTLEMENT.Equals(item.NSETTLEMENT)).ToList();
+                            // The match is on exchange, book type, settlement and book type code,
+                            // so each segment holds only its own rows.
+                            var itemSegWise = items.Where(x => x.CEXCH.Equals(item.CEXCH) && x.CBOOKTYPE.Equals(item.CBOOKTYPE) && x.NSETTLEMENT.Equals(item.NSETTLEMENT) && x.CBOOKTYPECODE == item.CBOOKTYPECODE).ToList();
 
                             string Segment = "";
                             Segment = "Exchange : " + item.CEXCH + "    Book Type : " + item.CBOOKTYPE + "    Settlement :" + item.NSETTLEMENT.ToString() + "    BranchCode :" + CurrUserObj.BranchID + "                                 Financial Year:";

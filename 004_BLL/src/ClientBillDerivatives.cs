@@ -40,9 +40,9 @@ public class ClientBillDerivatives
                  _listGetClientBill.Where(x => x.CBOOKTYPECODE == Convert.ToString("LEDG")).FirstOrDefault().CCLIENTCODE,
                     _listGetClientBill.Where(x => x.CBOOKTYPECODE == Convert.ToString("LEDG")).FirstOrDefault().CEXCH,
                      _listGetClientBill.Where(x => x.CBOOKTYPECODE == Convert.ToString("LEDG")).FirstOrDefault().CBOOKTYPECODE);
-                // Clients are distinct code and name pairs, so a code listed under two names is
-                // visited twice, printing its rows under each.
-                var clienttop = _listGetClientBill.GroupBy(x => new { x.CCLIENTCODE, x.CCLIENTNAME }).Select(Grp => Grp.Key);
+                // Clients are distinct codes, so each code is visited once whatever names its rows
+                // carry.
+                var clienttop = _listGetClientBill.GroupBy(x => new { x.CCLIENTCODE }).Select(Grp => Grp.Key);
                 lcCloseBalDr = _listGetClientBill.FirstOrDefault().CEXCH.ToString();
                 lcCloseBalCr = _listGetClientBill.FirstOrDefault().CBOOKTYPECODE.ToString();
                 // The loop body always ends in the break below, so it runs exactly once per copy.
@@ -66,8 +66,9 @@ public class ClientBillDerivatives
                             {
                                 GetPageBreak();
                                 lnPageno = lnPageno + 1;
-                                GetClientHeading(objClientBillFilterCriteria, _listGetClientBill, _listGetClientBill.FirstOrDefault().CCLIENTCODE, _listGetClientBill.FirstOrDefault().CEXCH,
-                                _listGetClientBill.FirstOrDefault().CBOOKTYPECODE);
+                                var lcHeadRow = listGlientBill1.FirstOrDefault(x => x.CBOOKTYPECODE == Convert.ToString("LEDG")) ?? listGlientBill1[0];
+                                GetClientHeading(objClientBillFilterCriteria, _listGetClientBill, lcHeadRow.CCLIENTCODE, lcHeadRow.CEXCH,
+                                lcHeadRow.CBOOKTYPECODE);
                                 // The row counter resumes at 17 after this heading, one more than
                                 // the 16 used after the other mid-report breaks.
                                 lnPlineno = 17;
@@ -84,7 +85,7 @@ public class ClientBillDerivatives
                             {
                                 // With one page per client, every client after the first page gets
                                 // its own heading before its segment lines.
-                                if (objClientBillFilterCriteria.PageSkipPerClient == 1 && lnPageno != 1)
+                                if (objClientBillFilterCriteria.PageSkipPerClient == 1 && lnPageno != 1 && bookclientgrp.Equals(bookclients.First()))
                                 {
                                     GetClientHeading(objClientBillFilterCriteria, _listGetClientBill, listGlientBill1[0].CCLIENTCODE, bookclientgrp.CEXCH,
                                     bookclientgrp.CBOOKTYPECODE);
@@ -193,8 +194,8 @@ public class ClientBillDerivatives
                                 {
                                     GetPageBreak();
                                     lnPageno = lnPageno + 1;
-                                    GetClientHeading(objClientBillFilterCriteria, _listGetClientBill, _listGetClientBill[0].CCLIENTCODE,
-                                    _listGetClientBill[0].CEXCH, _listGetClientBill[0].CBOOKTYPECODE);
+                                    GetClientHeading(objClientBillFilterCriteria, _listGetClientBill, listGlientBill1[0].CCLIENTCODE,
+                                    bookclientgrp.CEXCH, bookclientgrp.CBOOKTYPECODE);
                                     lnPlineno = 16;
                                 }
                                 // Totals are printed once per segment block, over that block's

@@ -105,6 +105,21 @@ public class ClientBrok
                 lnPageno = 1;
                 lnExchtotqty = 0.00;
                 lnExchtotval = 0.00;
+                lnZonetotqty = 0.00;
+                lnZonetotval = 0.00;
+                lnRegtotqty = 0.00;
+                lnRegtotval = 0.00;
+                lnBrtotqty = 0.00;
+                lnBrtotval = 0.00;
+                lnProdtotqty = 0.00;
+                lnProdtotval = 0.00;
+                lnTrantotqty = 0.00;
+                lnTrantotval = 0.00;
+                lnBooktotqty = 0.00;
+                lnBooktotval = 0.00;
+                lnFirmtotqty = 0.00;
+                lnFirmtotval = 0.00;
+                lcPrintLine1 = string.Empty;
                 tnPageskip = 0;
                 // The first heading is printed with lnPageno at 1. This is the only page that
                 // shows the filter block.

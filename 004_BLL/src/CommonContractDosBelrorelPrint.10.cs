@@ -8,7 +8,7 @@ public partial class CommonContractDosBelrorelPrint
     {
         public string GetNoInWords(double no)
         {
-            no = Math.Abs(no);
+            no = Math.Round(Math.Abs(no), 2, MidpointRounding.AwayFromZero);
             string ret = "";
             string pais;
 
@@ -43,9 +43,9 @@ public partial class CommonContractDosBelrorelPrint
             i = Convert.ToInt16(ld);
             if (i > 0) ret = ret + GetDigitInWords(i) + (i > 1 ? " LAKHS" : " LAKHS");
             i = Convert.ToInt16(md);
-            if (i > 0) ret = ret + GetDigitInWords(i) + (i > 1 ? " Thousand" : " Thousand");
+            if (i > 0) ret = ret + GetDigitInWords(i) + (i > 1 ? " CRORES" : " CRORES");
             i = Convert.ToInt16(nd);
-            if (i > 0) ret = ret + GetDigitInWords(i) + (i > 1 ? " Hundred" : " Hundred");
+            if (i > 0) ret = ret + GetDigitInWords(i) + (i > 1 ? " LAKHS" : " LAKHS");
             i = Convert.ToInt16(od);
             if (i > 0) ret = ret + GetDigitInWords(i) + (i > 1 ? " Thousand" : " Thousand");
             i = Convert.ToInt16(pd);

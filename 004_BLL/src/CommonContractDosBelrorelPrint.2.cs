@@ -251,10 +251,12 @@ public partial class CommonContractDosBelrorelPrint
                             zoneText = item1.INSTITUTE ? "Y" : "N";
 
                             // A contract number of "=" ends the whole method at once. It skips
-                            // later rows, later copies, the final closing writes and the flush and
-                            // close of SW.
+                            // later rows, later copies and the final closing writes. SW is still
+                            // flushed and closed first.
                             if (item1.ContractNumber.Trim().ToString() == "=")
                             {
+                                SW.Flush();
+                                SW.Close();
                                 return;
                             }
                             // The single | and & evaluate both sides. A new page starts when the

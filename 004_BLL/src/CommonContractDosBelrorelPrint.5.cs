@@ -216,11 +216,10 @@ public partial class CommonContractDosBelrorelPrint {
                 int referencePad = (CurrUserObj.FirmNumber.ToString() == "1242" ? 188 : 231) - referenceLabel.ToString().Length - marginTop - 4;
                 // rowHeightMm is printed under referenceLabel when it is non-zero.
                 if (!(rowHeightMm == 0d)) {
-                    // When a new page is started here, the else branch is skipped, so reportHeader
-                    // keeps its earlier value and that stale text is what gets written below.
+                    // A new page is started here first when the line counter has reached linesPerPage.
                     if (!tlOlereports && !(lnPlineno < linesPerPage))
                         PrintContractPage(table, contract, dataSet);
-                    else {
+                    {
                         bool isListedFirm;
                         if (!(CurrUserObj.FirmNumber.ToString() == "1202") && !(CurrUserObj.FirmNumber.ToString() == "1305") && !(CurrUserObj.FirmNumber.ToString() == "1308")) isListedFirm = CurrUserObj.FirmNumber.ToString() == "1333"; else isListedFirm = true;
                         if (isListedFirm) {
@@ -231,11 +230,9 @@ public partial class CommonContractDosBelrorelPrint {
                             // Both arms of this conditional build the same string, so the sign of
                             // rowHeightMm does not affect the output.
                             reportHeader = rowHeightMm <= 0d ? "".PadLeft(marginTop) + referenceLabel + Convert.ToDouble(rowHeightMm).ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(referencePad) : "".PadLeft(marginTop) + referenceLabel + Convert.ToDouble(rowHeightMm).ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(referencePad);
+                            WritetoFile(1, reportHeader);
                         }
                     }
-                    // For listed firms this writes reportHeader as well, in addition to the
-                    // FormatReportLine call above.
-                    WritetoFile(1, reportHeader);
                 }
                 int nsdlPad = 0;
                 if (CurrUserObj.FirmNumber.ToString() == "1242") {
@@ -315,9 +312,8 @@ public partial class CommonContractDosBelrorelPrint {
                 if (!(amountTotal == 0d)) {
                     if (!tlOlereports && !(lnPlineno < linesPerPage))
                         PrintContractPage(table, contract, dataSet);
-                    // partyBText is only refreshed for positive amounts. For a negative amount,
-                    // the non-listed write below reuses whatever partyBText held before.
-                    if (amountTotal > 0d)
+                    // partyBText is refreshed for any non-zero amount before the non-listed write below.
+                    if (!(amountTotal == 0d))
                         partyBText = "".PadLeft(marginTop) + nameLabel + Convert.ToDouble(amountTotal).ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(chargesPad);
                     if (CurrUserObj.FirmNumber.ToString() == "1242") {
                         int lineCount = 1;
@@ -363,9 +359,8 @@ public partial class CommonContractDosBelrorelPrint {
                 if (!(taxRate == 0d)) {
                     if (!tlOlereports && !(lnPlineno < linesPerPage))
                         PrintContractPage(table, contract, dataSet);
-                    // As with the charges line, termsText is only rebuilt for a positive tax, so a
-                    // negative tax on a non-listed firm writes the earlier termsText.
-                    if (taxRate > 0d)
+                    // As with the charges line, termsText is rebuilt for any non-zero tax.
+                    if (!(taxRate == 0d))
                         termsText = "".PadLeft(marginTop) + "TOTAL TAXES:" + Convert.ToDouble(taxRate).ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(taxesPad);
                     Model.modUser user = CurrUserObj;
                     if (user.FirmNumber.ToString() == "1242") {

@@ -328,8 +328,9 @@ public partial class CommonContractDosBelrorelPrint
                 if (!this.tlOlereports && this.lnPlineno >= this.linesPerPage)
                 {
                     this.lnPlineno = 0;
-                    // This is string concatenation, so a page number of "2" becomes "21".
-                    this.lcPageno = this.lcPageno + "1";
+                    // The page number is incremented numerically, so "2" becomes "3" and an
+                    // empty one "1".
+                    this.lcPageno = ((string.IsNullOrEmpty(this.lcPageno) ? 0 : Convert.ToInt32(this.lcPageno)) + 1).ToString();
                     this.PrintContractPage(dtPrintInstr, this.scratchEntity, dsMain);
                 }
 

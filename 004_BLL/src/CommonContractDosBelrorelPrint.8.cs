@@ -21,7 +21,7 @@ public partial class CommonContractDosBelrorelPrint
                     while (!(lnPlineno > linesPerPage))
                     {
                         WritetoFile(lnSameLine, String.Empty.PadLeft(0));
-
+                        lnPlineno++;
                     }
                 }
 

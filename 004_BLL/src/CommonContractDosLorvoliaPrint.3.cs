@@ -110,6 +110,7 @@ public partial class CommonContractDosLorvoliaPrint
                     else
                         lineBuffer = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930689) + amountText.PadLeft(num2) + lcDoubstrikeend;
                 }
+                WritetoFile(1, lineBuffer);
             }
             else
             {

@@ -46,10 +46,10 @@ public partial class CommonContractDosLorvoliaPrint
             {
                 if (!string.IsNullOrWhiteSpace(rptCns.BranchAdress))
                 {
-                    // Convert.ToString(32) is the text "32", not a space, so every PadLeft(n) here
-                    // yields "32" right-aligned in an n-wide field. Each "~" in the address is
+                    // Convert.ToString((char)32) is a single space, so every PadLeft(n) here
+                    // yields an n-wide blank indent. Each "~" in the address is
                     // followed by the same indent so wrapped address lines line up.
-                    string lineadd1 = Convert.ToString(32).PadLeft(countValue35) + rptCns.BranchAdress.Replace("~", ("~" + Convert.ToString(32).PadLeft(countValue35)));
+                    string lineadd1 = Convert.ToString((char)32).PadLeft(countValue35) + rptCns.BranchAdress.Replace("~", ("~" + Convert.ToString((char)32).PadLeft(countValue35)));
 
                     // The header text is written countValue19 times, once for each line reserved
                     // above.

@@ -74,7 +74,9 @@ public partial class CommonContractDosLorvoliaPrint
                 {
                     lnPlineno = 0;
 
-                    lcPageno = lcPageno + 1.ToString();
+                    // The label starts empty, which counts as 0.
+                    int.TryParse(lcPageno, out int pageNo);
+                    lcPageno = (pageNo + 1).ToString();
                 }
 
                 // The next page's heading is printed only when flagValue03 is false.

@@ -386,9 +386,9 @@ public partial class CommonContractDosLorvoliaPrint
                 }
                 if (!string.IsNullOrWhiteSpace(TotalWoCharges.ToString()))
                 {
-                    // The amount in words is built from TotalWoCharges alone, after 24 spaces of
+                    // The amount in words is built from TotalWoCharges plus amountValue21, after 24 spaces of
                     // indent and the word "Rupees".
-                    amountInWordsLine = string.Concat(" ".PadLeft(24), "Rupees", GetNoInWords(Convert.ToDouble(TotalWoCharges)));
+                    amountInWordsLine = string.Concat(" ".PadLeft(24), "Rupees", GetNoInWords(Convert.ToDouble(TotalWoCharges + amountValue21)));
                     WritetoFile(1, amountInWordsLine.PadLeft(countValue01));
                     if (lnPlineno >= countValue21)
                     {

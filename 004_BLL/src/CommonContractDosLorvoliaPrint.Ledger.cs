@@ -108,7 +108,7 @@ public partial class CommonContractDosLorvoliaPrint
             // Each gap is the next column's start minus this column's start minus the text length.
             // If the text would overrun, the gap falls back to the plain column distance. Example:
             // countValue04 = 30, apiGapPaise = 2, a 16-character order number gives a gap of 12.
-            apiGapMyValue = countValue04 - objContract.OrderNumber.Length - apiGapPaise < 0 ? countValue04 - apiGapPaise : countValue04 - objContract.OrderNumber.Length - apiGapPaise;
+            apiGapMyValue = countValue04 - orderNumberToDisplay.Length - apiGapPaise < 0 ? countValue04 - apiGapPaise : countValue04 - orderNumberToDisplay.Length - apiGapPaise;
 
             apiGapMyValue1 = countValue05 - orderTimeToDisplay.Length - countValue04 < 0 ? countValue05 - countValue04 : countValue05 - orderTimeToDisplay.Length - countValue04;
 
@@ -173,7 +173,7 @@ public partial class CommonContractDosLorvoliaPrint
                         // the stored order and trade width plus 3, and the last column gets 2
                         // extra places.
                         textValue71 = " ".PadRight(Convert.ToInt32(amountValue22) + 3)
-                                 + objContract.cPrintscripname.PadRight(tnCharacters, ' ').Substring(0, tnCharacters)
+                                 + displayScripName.PadRight(tnCharacters, ' ').Substring(0, tnCharacters)
                                  + " ".PadRight(apiGapMyValue5)
                                  + ((objContract.BuySellFlag == string.Empty) ? " " : objContract.BuySellFlag)
                                  + " "
@@ -195,7 +195,7 @@ public partial class CommonContractDosLorvoliaPrint
                              + " ".PadRight(apiGapMyValue2)
                              + tradeTime
                              + " ".PadLeft(apiGapMyValue3)
-                             + objContract.cPrintscripname.PadRight(tnCharacters, ' ').Substring(0, tnCharacters)
+                             + displayScripName.PadRight(tnCharacters, ' ').Substring(0, tnCharacters)
                              + " ".PadRight(apiGapMyValue5)
                              + ((objContract.BuySellFlag == string.Empty) ? " " : objContract.BuySellFlag)
                              + " "
@@ -225,7 +225,7 @@ public partial class CommonContractDosLorvoliaPrint
                          + " ".PadRight(apiGapMyValue2)
                          + tradeTime
                          + " ".PadLeft(apiGapMyValue3)
-                         + objContract.cPrintscripname.PadRight(tnCharacters, ' ').Substring(0, tnCharacters)
+                         + displayScripName.PadRight(tnCharacters, ' ').Substring(0, tnCharacters)
                          + " ".PadRight(apiGapMyValue5)
                          + ((objContract.BuySellFlag == string.Empty) ? " " : objContract.BuySellFlag)
                          + " "

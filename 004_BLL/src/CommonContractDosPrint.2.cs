@@ -212,10 +212,14 @@ public partial class Ledger : DosPrinting
               else Item34Name = ( Align.Left);
 
               // This return leaves the whole method, not just this loop. Any remaining trades and
-              // copies are not printed, and the final section, summary, flush and close are
-              // skipped.
+              // copies are not printed, and the final section and summary are skipped; the writer
+              // is flushed and closed first.
               if (rTrCday.ContractNumber.Trim() == "0000000")
+              {
+                SW.Flush();
+                SW.Close();
                 return;
+              }
 
               // A new block starts when the page reaches PageLineLimit or the contract number
               // differs from Item42Name. An empty Item42Name means no contract has been seen yet,
@@ -306,7 +310,8 @@ public partial class Ledger : DosPrinting
             {
                 if (Regex.Match(ex.StackTrace, RegText.sTxtLine).Index > 0)
                 {
-                    currentLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(RegText.stxtLine, 0) + 6));
+                    string lineText = Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(RegText.stxtLine, 0) + 6), @"\d+").Value;
+                    int.TryParse(lineText, out currentLine);
                 }
             }
 

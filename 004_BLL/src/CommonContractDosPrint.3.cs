@@ -85,7 +85,7 @@ public partial class CommonContractDosPrint
                 // width is dropped from the sum and the gap becomes the full distance. For
                 // example, with RowIndex 20, CopyCount 2 and a 12-character order number the gap
                 // is 6; with a 25-character order number it is 18.
-                orderspace = RowIndex - ent.OrderNumber.Length - CopyCount < 0 ? RowIndex - CopyCount : RowIndex - ent.OrderNumber.Length - CopyCount;
+                orderspace = RowIndex - OrderNO.Length - CopyCount < 0 ? RowIndex - CopyCount : RowIndex - OrderNO.Length - CopyCount;
                 dtSpace = ColumnIndex - OrderTime.Length - RowIndex < 0 ? ColumnIndex - RowIndex : ColumnIndex - OrderTime.Length - RowIndex;
                 Trnospace = LineCount - TradeNo.Length - ColumnIndex < 0 ? LineCount - ColumnIndex : LineCount - TradeNo.Length - ColumnIndex;
 
@@ -158,6 +158,7 @@ public partial class CommonContractDosPrint
                 }
                 string sMessage = $"{e.Message}{Environment.NewLine}" +
                     $"Function Name: {MethodBase.GetCurrentMethod().Name}-Line no:" + line.ToString();
+                File.AppendAllText(BLL.bllBase.getDownloadPath("", false) + "LedgerPrint.log", sMessage + Environment.NewLine);
             }
 
             if (Convert.ToDouble(ent.BuyQuantity) != 0)

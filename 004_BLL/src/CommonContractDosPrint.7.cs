@@ -63,19 +63,19 @@ public partial class CommonContractDosPrint
 
             val = Convert.ToInt16(ThousondStr);
             if (val > 0)
-                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " THOUSAND" : " THOUSAND");
+                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " CRORE " : " CRORE ");
 
             val = Convert.ToInt16(hundredStr);
             if (val > 0)
-                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " HUNDRED" : " HUNDRED");
+                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " LAKH " : " LAKH ");
 
             val = Convert.ToInt16(tensStr);
             if (val > 0)
-                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " THOUSAND" : " THOUSAND");
+                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " THOUSAND " : " THOUSAND ");
 
             val = Convert.ToInt16(oneStr);
             if (val > 0)
-                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " HUNDRED" : " HUNDRED");
+                strCurrency = strCurrency + GetDigitInWords(val) + (val > 1 ? " HUNDRED " : " HUNDRED ");
 
             val = Convert.ToInt16(unitsStr);
             if (val > 0)

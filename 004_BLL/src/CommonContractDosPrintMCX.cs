@@ -228,8 +228,10 @@ public class CommonContractDosPrintMCX
 		{
 			for (int i = 0; i <= boDataTable.Rows.Count - 1; i++)
 			{
-				int nextIndex = 0;
+				int nextIndex = i - 1;
 				DataRow dataRow = boDataTable.Rows[i];
+				variable_ncvalue = string.Empty;
+				variable_fcvalue = string.Empty;
 				string pcode = dataRow.Field<string>("PCODE").Trim();
 				string contractNo = dataRow.Field<string>("Contract_No").Trim();
 				string expiryDate = dataRow.Field<string>("Expiry_Daten").Trim();
@@ -278,9 +280,8 @@ public class CommonContractDosPrintMCX
 				variable_BROKRATELen = tnbrokrateCHARGESLen - tnNETLen;
 				variable_CHARGESRATELen = tnfr_taxLen - tnbrokrateCHARGESLen;
 				double amount;
-				// A row enters the NC block when its own book type is NC or when the row at index
-				// 1 of the group is NC. In that second case, the formatted values still come from
-				// the locals read from row i.
+				// A row enters the NC block when its own book type is NC, and the FC block when
+				// it is FC; nextIndex + 1 is the current row.
 				if (bookType == "NC" || (boDataTable.Rows.Count > 1 && boDataTable.Rows[nextIndex + 1]["Book_Type"].ToString() == "NC"))
 				{
 					if (boDataTable.Rows.Count > 1 && boDataTable.Rows[nextIndex + 1]["Book_Type"].ToString() == "NC")
@@ -470,7 +471,7 @@ public class CommonContractDosPrintMCX
 			}
 			string refLine = "".PadLeft(tnContractnolength) + " " + tradeBp + "" + scripCode + "".PadLeft(tnContractnolength) + tradingId + "" + "".PadLeft(tnContractnolength) + ucc + (" " + Convert.ToString(array[1])).PadLeft(refPadding) + ((tcprintaddress == "Y") ? "" : "");
 			WritetoFile(lnPlineno, refLine);
-			string taxStatus = loDataRow.Field<string>("Tax_Status");
+			string taxStatus = loDataRow.Field<string>("Tax_Status") ?? string.Empty;
 			int statusPadding;
 			// When the tax status is blank, the padding is 60 characters minus its length.
 			// Otherwise the row spacing setting is used.
@@ -502,8 +503,8 @@ public class CommonContractDosPrintMCX
 			}
 			string statusLine = "".PadLeft(tnStatusrowSpace) + taxStatus + "".PadLeft(statusPadding) + pageText + (" " + Convert.ToString(array[2])).PadLeft(size) + "";
 			WritetoFile(lnPlineno, statusLine);
-			string tradeMode = loDataRow.Field<string>("Trade_Mod");
-			int modePadding = (tradeMode == string.Empty) ? (tnStatusrowSpace + 60) : (tradeMode.Length - tnStatusrowSpace);
+			string tradeMode = loDataRow.Field<string>("Trade_Mod") ?? string.Empty;
+			int modePadding = Math.Max(0, (tradeMode == string.Empty) ? (tnStatusrowSpace + 60) : (tradeMode.Length - tnStatusrowSpace));
 			string settlementLine = "".PadLeft(tnStatusrowSpace) + tradeMode + "".PadLeft(modePadding) + "SETT.NO." + loDataRow.Field<string>(StringTable.Get(480720)) + "";
 			WritetoFile(lnPlineno, settlementLine);
 			string panLine = "".PadLeft(tnStatusrowSpace) + loDataRow.Field<string>("Pan") + "";
@@ -540,6 +541,7 @@ public class CommonContractDosPrintMCX
 					while (lnPlineno <= tnContractdetailslengthmcx)
 					{
 						WritetoFile(lnSameLine, new string(' ', 0));
+						lnPlineno++;
 					}
 				}
 				else

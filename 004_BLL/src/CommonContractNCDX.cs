@@ -341,10 +341,15 @@ public class CommonContractNCDX
 
         private void printDtlRpt(DataTable dt,DataRow dr,DataTable dtTerms,DataTable dtInst)
         {
+            lnNoTotBal = 0.0;
+            lnNoTrTotBal = 0.0;
+            lcTldrtot = string.Empty;
+            lcTlcrtot = string.Empty;
             for (int counter = 0; counter <= dt.Rows.Count - 1; counter++)
             {
-                int lnNext = 0;
                 DataRow loRrow = dt.Rows[counter];
+                lcSubTrTotBalText = string.Empty;
+                lcTrTotBalText = string.Empty;
                 // Every per-row field is read with Field<T>; a DBNull in a value column throws,
                 // and a null string throws on Trim.
                 string lcRef1 = loRrow.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(206114)).Trim();
@@ -394,10 +399,8 @@ public class CommonContractNCDX
                 lnPlines94 = lnPlines42 - lnPlines39;
 
                 string lcDebit = StringTable.ccd1c3805b5781de7957985d36787f8bd(207291);
-                // lnNext stays 0, so the look-ahead always checks the second row of the invoice,
-                // not the row after the current one. A row is also formatted as debit when that
-                // second row is a debit.
-                if (lcDrCr == lcDebit || (dt.Rows.Count > 1 && dt.Rows[lnNext + 1][StringTable.ccd1c3805b5781de7957985d36787f8bd(205829)].ToString() == lcDebit))
+                // Each row is formatted on the side given by its own debit or credit mark.
+                if (lcDrCr == lcDebit)
                 {
                     // Quantity is printed as an absolute value; the sign is carried only by which
                     // side the line appears on.
@@ -405,7 +408,7 @@ public class CommonContractNCDX
                                         Convert.ToDouble(lnCharges).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines85) +
                                         lcLot.Trim().PadLeft(lnPlines106) +
                                         Convert.ToDouble(lnDrRate).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines86) +
-                                        Convert.ToDouble(lcPrice).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines87) +
+                                        Convert.ToDouble(lcPrice, System.Globalization.CultureInfo.InvariantCulture).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines87) +
                                         Convert.ToDouble(lnAmount).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines88);
 
                     // Only non-zero amounts are added to the running debit total; a zero amount
@@ -422,7 +425,7 @@ public class CommonContractNCDX
                 }
 
                 string lcCredit = StringTable.ccd1c3805b5781de7957985d36787f8bd(220993);
-                if (lcDrCr == lcCredit || (dt.Rows.Count > 1 && dt.Rows[lnNext + 1][StringTable.ccd1c3805b5781de7957985d36787f8bd(205829)].ToString() == lcCredit))
+                if (lcDrCr == lcCredit)
                 {
                     // The credit side mirrors the debit side with the credit quantity, rate and
                     // widths.
@@ -430,7 +433,7 @@ public class CommonContractNCDX
                                      Convert.ToDouble(lnCharges).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines91) +
                                      lcLot.Trim().PadLeft(lnPlines95) +
                                      Convert.ToDouble(lnCrRate).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines92) +
-                                     Convert.ToDouble(lcPrice).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines93) +
+                                     Convert.ToDouble(lcPrice, System.Globalization.CultureInfo.InvariantCulture).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines93) +
                                      Convert.ToDouble(lnAmount).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines94);
 
                     if (lnAmount != decimal.Zero)
@@ -450,8 +453,8 @@ public class CommonContractNCDX
                     ? "".PadLeft(lnPlines83 + lnPlines85 + lnPlines106 + lnPlines86 + lnPlines87 + lnPlines88)
                     : lcSubTrTotBalText;
 
-                // lcSubTrTotBalText and lcTrTotBalText are fields and keep their value from
-                // earlier rows, so a row without a debit or credit part reprints the previous one.
+                // lcSubTrTotBalText and lcTrTotBalText are cleared at the start of each row, so a
+                // row without a debit or credit part leaves that side blank.
                 lnVarline = lcRef1.PadLeft(lnPlines77) +
                             lcRef2.PadLeft(lnPlines79) +
                             lcRef3.PadLeft(lnPlines80) +
@@ -502,8 +505,8 @@ public class CommonContractNCDX
             if (lnPlineno >= lnPlines49)
                 printReport(dr, dtComp);
 
-            // The net is the running debit total minus the running credit total across all
-            // invoices printed so far, since these totals are never reset.
+            // The net is the running debit total minus the running credit total of the current
+            // invoice block; these totals are reset at the start of each block.
             double lnDiff = lnNoTotBal - lnNoTrTotBal;
             string tscTltheline = (lnDiff.ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(lnAmtPad) +
                                   "".PadLeft(lnPlines89) +
@@ -516,7 +519,7 @@ public class CommonContractNCDX
             if (!string.IsNullOrWhiteSpace(tscTltheline.ToString()))
             {
                 string tscTltheLine = "".PadLeft(24) +
-                                      "TOTAL: " + GetNoInWords(Convert.ToDouble(Math.Abs(lnDiff).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture)));
+                                      "TOTAL: " + GetNoInWords(Convert.ToDouble(Math.Abs(lnDiff).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture), System.Globalization.CultureInfo.InvariantCulture));
                 WritetoFile(1, tscTltheLine.PadLeft(lnPlines76));
                 if (lnPlineno >= lnPlines49)
                     printReport(dr, dtComp);
@@ -580,9 +583,9 @@ public class CommonContractNCDX
                             (lcTlcondoff == "Y" ? StringTable.ccd1c3805b5781de7957985d36787f8bd(109889) : "");
             WritetoFile(lnPlineno, tscTlleft);
 
-            string lcPhone = dr.Field<string>("Phone");
-            // A blank phone gives lnPlines75 + 60 spaces of padding; a null phone throws on
-            // Length.
+            string lcPhone = dr.Field<string>("Phone") ?? string.Empty;
+            // A blank or null phone gives 60 spaces of padding less its length; any other phone
+            // gives lnPlines75.
             int lnPhoneLen = (string.IsNullOrWhiteSpace(lcPhone) ? lnPlines75 + 60 - (lcPhone.Length + lnPlines75) : lnPlines75);
             int lnPadNo = 0;
 
@@ -608,8 +611,8 @@ public class CommonContractNCDX
             WritetoFile(lnPlineno, tscTlright);
             string lcPtype = dr.Field<string>("PrintName");
             // An empty print name gives lnPlines75 + 60 spaces; otherwise the padding is the name
-            // length minus lnPlines75 and throws if that is negative.
-            int lnPTypeLen = lcPtype == string.Empty ? lnPlines75 + 60 : lcPtype.Length - lnPlines75;
+            // length minus lnPlines75, and never less than zero.
+            int lnPTypeLen = lcPtype == string.Empty ? lnPlines75 + 60 : Math.Max(0, lcPtype.Length - lnPlines75);
             string tscTlanother = "".PadLeft(lnPlines75) + 
                                    lcPtype +
                                    "".PadLeft(lnPTypeLen) + 

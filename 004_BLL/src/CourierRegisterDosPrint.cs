@@ -76,6 +76,7 @@ public class CourierRegisterDosPrint
                     lnPlineno = 0;
                     lnPageno = 1;
                     tnPageskip = 0;
+                    sameProvinceTotal = independentTotal = allWeatherTotal = newBrandTotal = newVodashTotal = secondIndependentTotal = retailTotal = logisticsTotal = 0;
                     GetHeaderBody();
 
                     string lcHold = string.Empty;
@@ -161,8 +162,8 @@ public class CourierRegisterDosPrint
 
                         if (optionType == "sendper")
                         {
-                            // These running totals are fields and are never reset inside this
-                            // method. Each later copy adds onto the sums from the earlier copies.
+                            // These running totals are fields and are reset at the start of each
+                            // copy, so every copy shows only its own sums.
                             sameProvinceTotal = sameProvinceTotal + System.Convert.ToDouble(loRow["sameprovince"]);
                             independentTotal = independentTotal + System.Convert.ToDouble(loRow["independent"]);
                             allWeatherTotal = allWeatherTotal + System.Convert.ToDouble(loRow["allweather"]);
@@ -183,7 +184,7 @@ public class CourierRegisterDosPrint
                             }
                             else
                             {
-                                lcrec = lcrec + System.Convert.ToDateTime(loRow["pgcreceipted"]).ToString("dd MMMM yyyy").Trim().PadRight(10).Substring(0, 10) + ";";
+                                lcrec = lcrec + System.Convert.ToDateTime(loRow["pgcreceipted"]).ToString("dd-MM-yyyy").Trim().PadRight(10).Substring(0, 10) + ";";
                             }
 
                             // Each amount is formatted and then padded left to 13 characters, so
@@ -254,7 +255,7 @@ public class CourierRegisterDosPrint
                 {
                     lcReportnumber = "REPCCRCRCR";
                     lcReportHeading = "COURIER TRANSACTIONS BILLING SUMMARY REPORT";
-                    lcDateFrom = string.Concat(new[] { lcCondensemode, "From Date:", tdStartdate.ToString("dd MMMM yyyy").Trim().PadRight(10).Substring(0, 10), " To ", tdEnddate.ToString("dd MMMM yyyy").Trim().PadRight(10).Substring(0, 10) });
+                    lcDateFrom = string.Concat(new[] { lcCondensemode, "From Date:", tdStartdate.ToString("dd-MM-yyyy").Trim().PadRight(10).Substring(0, 10), " To ", tdEnddate.ToString("dd-MM-yyyy").Trim().PadRight(10).Substring(0, 10) });
                     lcDataHeading = lcCondensemode + "Process    Waybill    Invoice    Detail                                    Same       Inner      Wflow      Newbran    Newvodash  Logistics  External   Branch     Terminal   Transport";
                     // The pitch and condensed codes are added to the heading only when
                     // tcReportselect is not "SUMMARY".
@@ -296,7 +297,8 @@ public class CourierRegisterDosPrint
                                   ";" + string.Format("{0:###,##0.00}", newBrandTotal).PadLeft(13).Substring(0, 13) +
                                   ";" + string.Format("{0:###,##0.00}", newVodashTotal).PadLeft(13).Substring(0, 13) +
                                   ";" + string.Format("{0:###,##0.00}", secondIndependentTotal).PadLeft(13).Substring(0, 13) +
-                                  ";" + string.Format("{0:###,##0.00}", retailTotal).PadLeft(13).Substring(0, 13);
+                                  ";" + string.Format("{0:###,##0.00}", retailTotal).PadLeft(13).Substring(0, 13) +
+                                  ";" + string.Format("{0:###,##0.00}", logisticsTotal).PadLeft(13).Substring(0, 13);
                 }
                 // The page width here must match the width given to GetHeading in GetHeaderBody
                 // for the same mode.

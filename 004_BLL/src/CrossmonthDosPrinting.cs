@@ -131,7 +131,7 @@ public class CrossmonthDosPrinting
                                        + Convert.ToDouble(lo_dr["ForfeitAmt"]).ToString("N2", CultureInfo.InvariantCulture).PadLeft(15).Substring(0, 15) + Convert.ToDouble(lo_dr["ForfeitBFAmt"]).ToString("N2", CultureInfo.InvariantCulture).PadLeft(12).Substring(0, 12) + Convert.ToDouble(lo_dr["ForfeitProp"]).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8) + WriteSpool["Disable Italics"]
                                        + Convert.ToDouble(Convert.ToDouble(lo_dr["ChargeAmt"]) + Convert.ToDouble(lo_dr["CommissionAmt"]) + Convert.ToDouble(lo_dr["ForfeitAmt"])).ToString("N2", CultureInfo.InvariantCulture).PadLeft(15).Substring(0, 15)
                                        + Convert.ToDouble(Convert.ToDouble(lo_dr["ChargeBFAmt"]) + Convert.ToDouble(lo_dr["CommissionBFAmt"]) + Convert.ToDouble(lo_dr["ForfeitBFAmt"])).ToString("N2", CultureInfo.InvariantCulture).PadLeft(12).Substring(0, 12)
-                                       + (Convert.ToDouble(Convert.ToDouble(lo_dr["ChargeBFAmt"]) + Convert.ToDouble(lo_dr["CommissionBFAmt"]) + Convert.ToDouble(lo_dr["ForfeitBFAmt"])) / (Convert.ToDouble(lo_dr["ChargeAmt"]) + Convert.ToDouble(lo_dr["CommissionAmt"]) + Convert.ToDouble(lo_dr["ForfeitAmt"])) * 100).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8);
+                                       + ((Convert.ToDouble(lo_dr["ChargeAmt"]) + Convert.ToDouble(lo_dr["CommissionAmt"]) + Convert.ToDouble(lo_dr["ForfeitAmt"])) == 0 ? 0 : Convert.ToDouble(Convert.ToDouble(lo_dr["ChargeBFAmt"]) + Convert.ToDouble(lo_dr["CommissionBFAmt"]) + Convert.ToDouble(lo_dr["ForfeitBFAmt"])) / (Convert.ToDouble(lo_dr["ChargeAmt"]) + Convert.ToDouble(lo_dr["CommissionAmt"]) + Convert.ToDouble(lo_dr["ForfeitAmt"])) * 100).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8);
                     }
 
 
@@ -149,7 +149,7 @@ public class CrossmonthDosPrinting
                             + Convert.ToDouble(lo_dr["VatTax"]).ToString("N2", CultureInfo.InvariantCulture).PadLeft(15).Substring(0, 15) + Convert.ToDouble(lo_dr["VATTaxBF"]).ToString("N2", CultureInfo.InvariantCulture).PadLeft(12).Substring(0, 12) + Convert.ToDouble(lo_dr["StampDuty"]).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8) + WriteSpool["Disable Italics"]
                             + (Convert.ToDouble(Convert.ToDouble(lo_dr["WithTax"]) + Convert.ToDouble(lo_dr["ExcTax"]) + Convert.ToDouble(lo_dr["VatTax"]))).ToString("N2", CultureInfo.InvariantCulture).PadLeft(15).Substring(0, 15)
                              + Convert.ToDouble(Convert.ToDouble(lo_dr["WithTaxBF"]) + Convert.ToDouble(lo_dr["ExcTaxBF"]) + Convert.ToDouble(lo_dr["VATTaxBF"])).ToString("N2", CultureInfo.InvariantCulture).PadLeft(12).Substring(0, 12)
-                             + (Convert.ToDouble(Convert.ToDouble(lo_dr["WithTaxBF"]) + Convert.ToDouble(lo_dr["ExcTaxBF"]) + Convert.ToDouble(lo_dr["VATTaxBF"])) / (Convert.ToDouble(lo_dr["WithTax"]) + Convert.ToDouble(lo_dr["ExcTax"]) + Convert.ToDouble(lo_dr["VatTax"])) * 100).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8);
+                             + ((Convert.ToDouble(lo_dr["WithTax"]) + Convert.ToDouble(lo_dr["ExcTax"]) + Convert.ToDouble(lo_dr["VatTax"])) == 0 ? 0 : Convert.ToDouble(Convert.ToDouble(lo_dr["WithTaxBF"]) + Convert.ToDouble(lo_dr["ExcTaxBF"]) + Convert.ToDouble(lo_dr["VATTaxBF"])) / (Convert.ToDouble(lo_dr["WithTax"]) + Convert.ToDouble(lo_dr["ExcTax"]) + Convert.ToDouble(lo_dr["VatTax"])) * 100).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8);
                     }
 
                     // The carry-forward, squaring and rebate sub-line follows the same six-field
@@ -163,7 +163,7 @@ public class CrossmonthDosPrinting
                                            + Convert.ToDouble(lo_dr["ComRebAmt"]).ToString("N2", CultureInfo.InvariantCulture).PadLeft(15).Substring(0, 15) + Convert.ToDouble(lo_dr["ComRebBF"]).ToString("N2", CultureInfo.InvariantCulture).PadLeft(12).Substring(0, 12) + Convert.ToDouble(lo_dr["OLTAmt"]).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8) + WriteSpool["Disable Italics"]
                                            + Convert.ToDouble(Convert.ToDouble(lo_dr["CarryforwAmt"]) + Convert.ToDouble(lo_dr["SquaringAmt"]) + Convert.ToDouble(lo_dr["ComRebAmt"])).ToString("N2", CultureInfo.InvariantCulture).PadLeft(15).Substring(0, 15)
                                            + Convert.ToDouble(Convert.ToDouble(lo_dr["CarryForwardBF"]) + Convert.ToDouble(lo_dr["SquaringBF"]) + Convert.ToDouble(lo_dr["ComRebBF"])).ToString("N2", CultureInfo.InvariantCulture).PadLeft(12).Substring(0, 12)
-                                           + (Convert.ToDouble(Convert.ToDouble(lo_dr["CarryForwardBF"]) + Convert.ToDouble(lo_dr["SquaringBF"]) + Convert.ToDouble(lo_dr["ComRebBF"])) / (Convert.ToDouble(lo_dr["CarryforwAmt"]) + Convert.ToDouble(lo_dr["SquaringAmt"]) + Convert.ToDouble(lo_dr["ComRebAmt"])) * 100).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8);
+                                           + ((Convert.ToDouble(lo_dr["CarryforwAmt"]) + Convert.ToDouble(lo_dr["SquaringAmt"]) + Convert.ToDouble(lo_dr["ComRebAmt"])) == 0 ? 0 : Convert.ToDouble(Convert.ToDouble(lo_dr["CarryForwardBF"]) + Convert.ToDouble(lo_dr["SquaringBF"]) + Convert.ToDouble(lo_dr["ComRebBF"])) / (Convert.ToDouble(lo_dr["CarryforwAmt"]) + Convert.ToDouble(lo_dr["SquaringAmt"]) + Convert.ToDouble(lo_dr["ComRebAmt"])) * 100).ToString("0.00", CultureInfo.InvariantCulture).PadLeft(8).Substring(0, 8);
                     }
 
 
@@ -227,8 +227,8 @@ public class CrossmonthDosPrinting
 
                     string lcxxTotal = string.Empty;
                     // When the debit-side sum is zero, the division yields infinity or NaN, and
-                    // the cell prints 0.00 instead. Only this main-line percentage is checked this
-                    // way.
+                    // the cell prints 0.00 instead. The sub-line percentages also print 0.00
+                    // when their current sum is zero.
                     if (lcTotal.Contains("Infinity") || lcTotal.Contains("NaN"))
                     {
                         var percentage = Convert.ToString("0.00", CultureInfo.InvariantCulture);
@@ -249,6 +249,7 @@ public class CrossmonthDosPrinting
                        + Convert.ToDouble(Convert.ToDouble(lo_dr["CrBFAmt"]) + Convert.ToDouble(lo_dr["WithTaxCharge"]) + Convert.ToDouble(lo_dr["charge_wht_tax"])).ToString("N2", CultureInfo.InvariantCulture).PadLeft(12).Substring(0, 12) + lcxxTotal + WriteSpool["Disable Italics"];
 
                     WritetoFile(lnSameLine, lcPrintLineitem);
+                    lnPlineno = lnPlineno + 1;
 
                     // A page may fill after the main line is written, so the limit is checked
                     // again before the sub-lines.

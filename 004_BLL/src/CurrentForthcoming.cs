@@ -61,6 +61,8 @@ public class CurrentForthcoming
                 lnPlineno = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
+                lnGrandBalGroRem = lnTotBalGroRem = lnGrandGroAmount = lnTotGroAmount = lnGrandGroType = lnTotGroType = lnGrandGroAdvance = lnTotGroAdvance = 0;
+                lnGrandBalTotal = lnTotBalTotal = lnGrandTotGroPay = lnTotTotGroPay = lnGrandBalGroPay = lnTotBalGroPay = 0;
                 PrintHeader(tcClientcode, tcClientName, tcBrCode);
                 // If the heading routine flagged a page skip, the counters are reset again so the
                 // first page still counts as page 1.

@@ -61,9 +61,14 @@ public class DosTurnOverBrokerage
                 String lcEquityrqty = string.Empty;
                 String lcLine = string.Empty;
 
-                // The first row seeds the current party, so an empty table throws here before
-                // anything is printed; rows must arrive grouped by PARTYID, or a party that recurs
+                // An empty table prints only the heading and the closing rule. The first row seeds
+                // the current party; rows must arrive grouped by PARTYID, or a party that recurs
                 // gets a fresh header each time it comes back.
+                if (loDataTable.Rows.Count == 0)
+                {
+                    WritetoFile(1, new string('-', 90) + "");
+                    continue;
+                }
                 lcPartyid = loDataTable.Rows[0]["PARTYID"].ToString().Trim();
                 lcPartyname = loDataTable.Rows[0]["PARTYNAME"].ToString().Trim();
                 lcBankbranch = loDataTable.Rows[0]["bankbranch"].ToString().Trim();
@@ -137,9 +142,8 @@ public class DosTurnOverBrokerage
                         // is printed without stars.
                         string lcStar = new string('*', 45).Replace(@"\0", "");
 
-                        // Unlike the first header, these fields are joined with no separating
-                        // spaces, so neighbouring values run together in the output.
-                        lcLine = "" + lcStar + "" + lcPartyname + "" + lcBankbranch + "" + lcEquityoo + "" + lcBankacno + "" + lcEquitycc + "" + lcEquityct + "" + lcEquityrqty + "" + lcEquitygqty + "" + lcEquitysettle + "";
+                        // Like the first header, these fields are separated by single spaces.
+                        lcLine = "" + lcStar + " " + lcPartyname + " " + lcBankbranch + " " + lcEquityoo + " " + lcBankacno + " " + lcEquitycc + " " + lcEquityct + " " + lcEquityrqty + " " + lcEquitygqty + " " + lcEquitysettle + "";
                         WritetoFile(lnSameLine, lcLine);
 
                         lnPlineno = lnPlineno + 9;

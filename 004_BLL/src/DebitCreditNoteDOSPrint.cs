@@ -115,9 +115,9 @@ public class DebitCreditNoteDOSPrint
                         // The heading block is rebuilt from this row, so later page headers show
                         // the current party rather than the first one.
                         lcPrintBlock = Convert.ToString(dataRow["partyname"]).Trim().PadRight(40).Substring(0, 40) + Strings.Space(20) + "Party :" + lcNartionDesc.PadRight(10).Substring(0, 10) + Strings.Space(20) + "Voucher   :" + Convert.ToString(dataRow["voccode"]).Trim().PadRight(4).Substring(0, 4);
-                        // The reference number is still taken from Rows[0], so every party heading
-                        // shows the first row's reference.
-                        lcPrintBlock1 = Convert.ToString(dataRow["accountname"]).Trim().PadRight(40).Substring(0, 40) + Strings.Space(57) + "Account :" + Convert.ToString(dataRow["accountcode"]).Trim().PadRight(40).Substring(0, 40) + Strings.Space(57) + "Ref.Date :" + Convert.ToDateTime(dataRow["refdate"]).ToString("dd/MM/yyyy").Trim().PadLeft(10) + Strings.Chr(15) + (string.IsNullOrWhiteSpace(Convert.ToString(loDataTable.Rows[0]["refno"]).Trim()) ? "" : Convert.ToString(loDataTable.Rows[0]["refno"]).Trim()) + Strings.Chr(18);
+                        // The reference number is also taken from this row, so each party heading
+                        // shows its own reference.
+                        lcPrintBlock1 = Convert.ToString(dataRow["accountname"]).Trim().PadRight(40).Substring(0, 40) + Strings.Space(57) + "Account :" + Convert.ToString(dataRow["accountcode"]).Trim().PadRight(40).Substring(0, 40) + Strings.Space(57) + "Ref.Date :" + Convert.ToDateTime(dataRow["refdate"]).ToString("dd/MM/yyyy").Trim().PadLeft(10) + Strings.Chr(15) + (string.IsNullOrWhiteSpace(Convert.ToString(dataRow["refno"]).Trim()) ? "" : Convert.ToString(dataRow["refno"]).Trim()) + Strings.Chr(18);
 
                         // lnNrtncnt is always 1 inside this block, so the else branch never runs.
                         if (lnNrtncnt == 1)
@@ -157,20 +157,25 @@ public class DebitCreditNoteDOSPrint
                     if (!string.IsNullOrEmpty(Convert.ToString(dataRow["description1"])))
                     {                     
                         lcNartionPrintBlock = lcNartionPrintBlock + Strings.Space(22) + Convert.ToString(dataRow["description1"]).Trim().PadRight(60).Substring(0, 60) + Strings.Chr(15);
+                        lnPlineno = lnPlineno + 1;
                     }
                     if (!string.IsNullOrEmpty(Convert.ToString(dataRow["description2"])))
                     {                        
                         lcNartionPrintBlock = lcNartionPrintBlock + Strings.Space(22) + Convert.ToString(dataRow["description2"]).Trim().PadRight(60).Substring(0, 60) + Strings.Chr(15);
+                        lnPlineno = lnPlineno + 1;
                     }
                     if (!string.IsNullOrEmpty(Convert.ToString(dataRow["description3"])))
                     {                       
                         lcNartionPrintBlock = lcNartionPrintBlock + Strings.Space(22) + Convert.ToString(dataRow["description3"]).Trim().PadRight(60).Substring(0, 60) + Strings.Chr(15);
+                        lnPlineno = lnPlineno + 1;
                     }
                     WritetoFile(lnSameLine, lcNartionPrintBlock);
-                    // This counts one line per row even when up to three description lines were
-                    // appended.
+                    // This counts the row's own line; description lines were counted as appended.
                     lnPlineno = lnPlineno + 1;
                 }
+
+                lcPrintTemp = new string('-', 117) + Strings.Chr(15) + Strings.Space(75) + "Page No. :" + lnCramount.ToString(string.Format("##########.00"), System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + Strings.Chr(15) + new string('-', 117) + Strings.Chr(17) + "**********************************               *********************************" + Strings.Chr(15);
+                WritetoFile(lnSameLine, lcPrintTemp);
             }
 
             // The writer is closed here, so PrintBody cannot be called a second time on the same

@@ -302,7 +302,7 @@ public class DosBankreco
         GetPageBreakLine();
 
         // Adjusted ledger balance
-        double lnLedgerbalance = Convert.ToDouble(lcOpeningBalance) + cLedgerbal - loReversbal + lo_ennumber - lnNoreconbal;
+        double lnLedgerbalance = (lcOpeningBalance.Length == 0 ? 0d : Convert.ToDouble(lcOpeningBalance, CultureInfo.InvariantCulture)) + cLedgerbal - loReversbal + lo_ennumber - lnNoreconbal;
         lcLine = StringTable.Get(946230) + lnLedgerbalance.ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(128) + StringTable.Get(946281);
         WritetoFile(lnSameLine, lcLine);
         lnPlineno = lnPlineno + 2;

@@ -93,13 +93,12 @@ public class DosCarryForwardBrokerage
                         {
                                 lc = "".PadLeft(42, '*') + "\\par";
                         }
-                        // The amount and type in the block header come from the first row of the
-                        // whole table, not from the current row, so every block shows the same
-                        // values. An empty table never reaches this line.
+                        // The amount and type in the block header come from the current row, the
+                        // first row of this security. An empty table never reaches this line.
                         lcPLine = "~" + lc + "\\par" + "\u2265" + lcISIN + "\u2265" + lcTmp + "\u2265" +
                                   "S" + "\u2265" + 
-                                  Convert.ToDouble(loDataTable.Rows[0]["fnamt"]).ToString("0.000", CultureInfo.InvariantCulture).Trim().PadLeft(8).Substring(0, 8) + "\u2265" + "DB" + "\u2265" +
-                                  loDataTable.Rows[0]["fctype"].ToString().Trim() + "~";
+                                  Convert.ToDouble(loRow["fnamt"]).ToString("0.000", CultureInfo.InvariantCulture).Trim().PadLeft(8).Substring(0, 8) + "\u2265" + "DB" + "\u2265" +
+                                  loRow["fctype"].ToString().Trim() + "~";
                         WritetoFile(lnSameLine, lcPLine);
                         // The block header counts as seven lines toward the page limit.
                         lnPlineno = lnPlineno + 7;

@@ -47,18 +47,20 @@ public class DosCommoditySpecific
                 String lcScrip = string.Empty;
                 String lcLine = string.Empty;
 
-                // An empty table throws here, and rows must be grouped by PARTYID for each party
-                // to get a single header.
-                lcPartyid = loDataTable.Rows[0]["PARTYID"].ToString().Trim();
-                lcScrip = loDataTable.Rows[0]["COMPCODE"].ToString().Trim();
-                lcPartycode = loDataTable.Rows[0]["PARTYID"].ToString().Trim();
-                // The labels and values are crossed over: "Comm:" is followed by the party id,
-                // "Party:" by COMPCODE, and "Party ID:" by compcat.
-                lcLine = "" + ",Comm:" + lcPartycode + ",Party:" + lcScrip + ",Party ID:" + loDataTable.Rows[0]["compcat"].ToString().Trim() + "";
-                WritetoFile(lnSameLine, lcLine);
-                // The first header counts as four lines toward the page limit, while later party
-                // headers count as six.
-                lnPlineno += 4;
+                // Rows must be grouped by PARTYID for each party to get a single header.
+                if (loDataTable.Rows.Count > 0)
+                {
+                    lcPartyid = loDataTable.Rows[0]["PARTYID"].ToString().Trim();
+                    lcScrip = loDataTable.Rows[0]["COMPCODE"].ToString().Trim();
+                    lcPartycode = loDataTable.Rows[0]["PARTYID"].ToString().Trim();
+                    // The labels and values are crossed over: "Comm:" is followed by the party id,
+                    // "Party:" by COMPCODE, and "Party ID:" by compcat.
+                    lcLine = "" + ",Comm:" + lcPartycode + ",Party:" + lcScrip + ",Party ID:" + loDataTable.Rows[0]["compcat"].ToString().Trim() + "";
+                    WritetoFile(lnSameLine, lcLine);
+                    // The first header counts as four lines toward the page limit, while later party
+                    // headers count as six.
+                    lnPlineno += 4;
+                }
 
                 foreach (DataRow row in loDataTable.Rows)
                 {

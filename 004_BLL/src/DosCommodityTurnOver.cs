@@ -51,9 +51,11 @@ public class DosCommodityTurnOver
                 string lcCommodityCode = string.Empty;                
                 string lcCommotyname = string.Empty;
                 string lcPrintLine = string.Empty;
-                // The first row seeds the commodity key, so an empty table throws here before
-                // anything is written. The key is named lcClientCode, but it holds the commodity
+                // The first row seeds the commodity key; an empty table skips the commodity
+                // heading. The key is named lcClientCode, but it holds the commodity
                 // code and is compared with each row's commodity code.
+                if (loDataTable.Rows.Count > 0)
+                {
                 lcClientCode = loDataTable.Rows[0]["commodity_code"].ToString().Trim();
                 lcCommotyname = loDataTable.Rows[0]["display_name"].ToString().Trim();
                 lcCommodityCode = loDataTable.Rows[0]["commodity_code"].ToString().Trim();
@@ -64,6 +66,7 @@ public class DosCommodityTurnOver
                 // The commodity heading is counted as four printed lines toward the page-break
                 // limit.
                 lnPlineno = lnPlineno + 4;
+                }
                 foreach (DataRow row in loDataTable.Rows)
                 {
                     llBottomconfirmation = false;

@@ -146,6 +146,7 @@ public class DosConsolidatedScripBrokerage
 
                             }
 
+                            lcPlainLine = string.Empty;
                             if (dr["ScripQty"].ToString().Trim() != string.Empty)
                             {
                                 // The "#########" format rounds to a whole number and prints

@@ -99,7 +99,7 @@ class dosDealerMaster
         {
             lcReportnumber = "Report : 011";
             lcReportHeading = lcCpi12 + lcCondensemode + tcFirmCode + "\r\n" + "<= DEALER MASTER REPORT FOR THE FINANCIAL YEAR : ";
-            lcDataHeading = lcCpi12 + lcCondensemode + "<--Code-->  <-------- Dealer Name ------->  <Branch>  <--- City ---->  <----- State ------>  <-- Country -->  <- Curr F & O ->  <-  ELTALIO Cash ->  <- ELTALIO F & O ->";
+            lcDataHeading = lcCpi12 + lcCondensemode + "<--Code-->  <-------- Dealer Name ------->  <Branch>  <--- City ---->  <----- State ------>  <-- Country -->  <-  ELTALIO Cash ->  <- ELTALIO F & O ->  <- Curr F & O ->";
 
             GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 162, true, true, false,false);
             // The heading is taken to fill 12 lines plus any extra lines.

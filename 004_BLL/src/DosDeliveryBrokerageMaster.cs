@@ -132,10 +132,10 @@ public class DosDeliveryBrokerageMaster
                         }
 
                         // The quantity and settlement number on this header line are read from the
-                        // table's first row.
+                        // group's first row.
                         lcPlainLine = "\t" + lcstarline + "\t" + "" + lcrows2 + "\t" + lcsub2 + "\t" +
-                        Convert.ToDouble(loDataTable.Rows[0]["ScripQty"]).ToString("#########", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(8).Substring(0, 8) + "\t" +
-                        loDataTable.Rows[0]["SettNo"].ToString().Trim() + "\n";
+                        Convert.ToDouble(dr["ScripQty"]).ToString("#########", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(8).Substring(0, 8) + "\t" +
+                        dr["SettNo"].ToString().Trim() + "\n";
                         
                         WritetoFile(lnSameLine, lcPlainLine);
                         // Adds seven to the line count for the group header, so fewer detail rows

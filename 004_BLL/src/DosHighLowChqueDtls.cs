@@ -51,7 +51,7 @@ public class DosHighLowChqueDtls
                 string lcPrintBlock = string.Empty;
                 int lcnrtn = 0;
                 int lcnrtn1 = 0;
-                string loslno = new string('*', 45).Replace("", Strings.Chr(15).ToString()) + Strings.Chr(15);
+                string loslno = new string('*', 45) + Strings.Chr(15);
 
                 foreach (DataRow loDataRow in loDataTable.Rows)
                 {
@@ -102,7 +102,7 @@ public class DosHighLowChqueDtls
                         }
                         else
                         {
-                            loslno = new string('*', 45).Replace("", Strings.Chr(15).ToString()) + Strings.Chr(15);
+                            loslno = new string('*', 45) + Strings.Chr(15);
                         }
 
                         // The separator is left out for the first group because the page header

@@ -49,7 +49,7 @@ public class DosNormalBrokerageMaster
                 // The grouping state is declared inside the copy loop. Without this, the first row
                 // of a later copy would match the last group of the previous copy and print no
                 // group header.
-                string StockType = string.Empty, lcAccountname = string.Empty, StockItem = string.Empty, lcParticulars = string.Empty; int lnCount = 0, lnSubCount = 0;
+                string StockType = string.Empty, lcAccountname = string.Empty, StockItem = string.Empty, lcParticulars = string.Empty; int lnCount = 0, lnSubCount = 0; double lnTotAmt6 = 0, lnTotAmt7 = 0;
                 foreach (DataRow dr in loDataTable.Rows)
                 {
                     llBottomconfirmation = false;
@@ -105,14 +105,15 @@ public class DosNormalBrokerageMaster
                                 // decimal mark is always '.'. It is then padded to 12 and cut to
                                 // 12 characters. For example, 1234.5 becomes "     1234.50", while
                                 // a longer number keeps only its first 12 characters. The total
-                                // figures come from columns 6 and 7 of the current row.
-                                lcPrintLine += "Total:" + new string('=', 66) + Convert.ToDouble(dr[6]).ToString("0.00", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + " " + Convert.ToDouble(dr[7]).ToString("0.00", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + ">";
+                                // figures are the sums of columns 6 and 7 over the group just finished.
+                                lcPrintLine += "Total:" + new string('=', 66) + lnTotAmt6.ToString("0.00", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + " " + lnTotAmt7.ToString("0.00", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + ">";
                                 lcPrintLine += new string('=', 115) + Environment.NewLine;
                                 WritetoFile(lnSameLine, lcPrintLine);
                                 // The total block counts as three lines toward the page-break
                                 // limit.
                                 lnPlineno = lnPlineno + 3;
                             }
+                            lnTotAmt6 = 0; lnTotAmt7 = 0;
                             lcPrintLine = " *** " + "Product:" + StockType + ", Stock:" + StockItem + "***" + Environment.NewLine;
                             WritetoFile(lnSameLine, lcPrintLine);
                             lnPlineno += 3;
@@ -141,6 +142,7 @@ public class DosNormalBrokerageMaster
 
                         WritetoFile(lnSameLine, lcPrintLine);
                         lnPlineno = lnPlineno + 1;
+                        lnTotAmt6 += Convert.ToDouble(dr[6]); lnTotAmt7 += Convert.ToDouble(dr[7]);
                     }
                     else
                     {
@@ -194,6 +196,14 @@ public class DosNormalBrokerageMaster
                         WritetoFile(lnSameLine, lcPrintLine);
                         lnPlineno += 1;
                     }
+                }
+                if (lcOptionName == "MasterBN (C)" && lnSubCount > 0)
+                {
+                    lcPrintLine = new string('-', 115) + Environment.NewLine;
+                    lcPrintLine += "Total:" + new string('=', 66) + lnTotAmt6.ToString("0.00", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + " " + lnTotAmt7.ToString("0.00", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + ">";
+                    lcPrintLine += new string('=', 115) + Environment.NewLine;
+                    WritetoFile(lnSameLine, lcPrintLine);
+                    lnPlineno = lnPlineno + 3;
                 }
             }
             // The writer is closed only after the copy loop, so all copies go into one file.

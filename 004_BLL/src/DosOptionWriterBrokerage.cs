@@ -46,8 +46,10 @@ public class DosOptionWriterBrokerage
       lpBrokerCode = "";
       lpBrokerUserCode = "";
 
-      // Rows[0] is read before the loop, so an empty table throws here; the first broker's header
+      // Rows[0] is read before the loop only when the table has rows; the first broker's header
       // is printed once up front and the loop only prints a new header when the broker id changes.
+      if (loDataTable.Rows.Count > 0)
+      {
       lpBrokerId = loDataTable.Rows[0]["loBrokerId"].ToString().Trim();
       lpBrokerCode = loDataTable.Rows[0]["BrokerCode"].ToString().Trim();
       lpBrokerUserCode = loDataTable.Rows[0]["BrokerUserCode"].ToString().Trim();
@@ -57,6 +59,7 @@ public class DosOptionWriterBrokerage
       WritetoFile(lnSameLine, lpLine);
 
       lnPlineno = lnPlineno + 4;
+      }
 
       foreach (DataRow dr in loDataTable.Rows)
       {
@@ -90,9 +93,9 @@ public class DosOptionWriterBrokerage
         }
 
         // Each numeric column is fixed at 12 characters; for example -45 with format
-        // "-############" prints as "         -45", and the market lot is padded or cut to exactly
+        // "############" prints as "         -45", and the market lot is padded or cut to exactly
         // 3 characters.
-        lpLine = "|" + ((Convert.ToDouble(dr["flEntryCount32"]))).ToString("-############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue02"]))).ToString("-############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue05"]))).ToString("################", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + Convert.ToString(dr["flMarketLot"]).Trim().PadRight(3).Substring(0, 3) + "";
+        lpLine = "|" + ((Convert.ToDouble(dr["flEntryCount32"]))).ToString("############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue02"]))).ToString("############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue05"]))).ToString("################", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + Convert.ToString(dr["flMarketLot"]).Trim().PadRight(3).Substring(0, 3) + "";
         WritetoFile(lnSameLine, lpLine);
         lnPlineno = lnPlineno + 1;
 

@@ -171,10 +171,10 @@ public class DosShortLongTermCapitalSumm
 
                             lcFacode = dr_Dtl["folio_no"].ToString().Trim();
                             lnFgcount = 1;
-                            lnTotMclbalance = 0;
-                            lnTotFcyamt = 0;
-                            lnTotbjamt = 0;
-                            lnTotfjamt = 0;
+                            lnTotMclbalance = GetAmount(dr_Dtl["TRN_BALANCE"]);
+                            lnTotFcyamt = GetAmount(dr_Dtl["stcl"]);
+                            lnTotbjamt = GetAmount(dr_Dtl["BV"]);
+                            lnTotfjamt = GetAmount(dr_Dtl["ltcl"]);
                         }
                     }
                     else
@@ -196,10 +196,10 @@ public class DosShortLongTermCapitalSumm
                         lnFacount = lnFacount + 1;
                         lnFgcount = 1;
 
-                        lnTotMclbalance = 0;
-                        lnTotFcyamt = 0;
-                        lnTotbjamt = 0;
-                        lnTotfjamt = 0;
+                        lnTotMclbalance = GetAmount(dr_Dtl["TRN_BALANCE"]);
+                        lnTotFcyamt = GetAmount(dr_Dtl["stcl"]);
+                        lnTotbjamt = GetAmount(dr_Dtl["BV"]);
+                        lnTotfjamt = GetAmount(dr_Dtl["ltcl"]);
 
                         #endregion Totaling step On New client
                     }
@@ -275,7 +275,7 @@ public class DosShortLongTermCapitalSumm
 
                     if (!string.IsNullOrWhiteSpace(Convert.ToString(dr_Dtl["retearning"]).Trim()) &&
                                                    !(Convert.ToString(dr_Dtl["retearning"]).Trim() == "0.00"))
-                        lcPrintData = lcPrintData + Convert.ToDouble(dr_Dtl["retearning"]).ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(11).Substring(0, 11) + "|";
+                        lcPrintData = lcPrintData + Convert.ToDouble(dr_Dtl["retearning"]).ToString("#,##0.00", System.Globalization.CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "|";
                     else
                         lcPrintData = lcPrintData + "    N/A     |";
 
@@ -314,13 +314,13 @@ public class DosShortLongTermCapitalSumm
                     // BV, lnBvalue sums ltcl, lnStcl sums reserves_ld, and so on, and the total
                     // line pads them to fit under the printed columns. Keep the pairing and the
                     // padding together when moving a column.
-                    lnAccbalance = lnAccbalance + Convert.ToDouble(dr_Dtl["BV"]);
-                    lnBvalue = lnBvalue + Convert.ToDouble(dr_Dtl["ltcl"]);
-                    lnStcl = lnStcl + Convert.ToDouble(dr_Dtl["reserves_ld"]);
-                    lnLtcl = lnLtcl + Convert.ToDouble(dr_Dtl["retearning"]);
-                    lnReserves = lnReserves + Convert.ToDouble(dr_Dtl["TotalCapital1"]);
-                    lnRetearning = lnRetearning + Convert.ToDouble(dr_Dtl["FC2"]);
-                    lnTotalcapital2 = lnTotalcapital2 + Convert.ToDouble(dr_Dtl["BJ2"]);
+                    lnAccbalance = lnAccbalance + GetAmount(dr_Dtl["BV"]);
+                    lnBvalue = lnBvalue + GetAmount(dr_Dtl["ltcl"]);
+                    lnStcl = lnStcl + GetAmount(dr_Dtl["reserves_ld"]);
+                    lnLtcl = lnLtcl + GetAmount(dr_Dtl["retearning"]);
+                    lnReserves = lnReserves + GetAmount(dr_Dtl["TotalCapital1"]);
+                    lnRetearning = lnRetearning + GetAmount(dr_Dtl["FC2"]);
+                    lnTotalcapital2 = lnTotalcapital2 + GetAmount(dr_Dtl["BJ2"]);
 
                     WritetoFile(lnSameLine, lcPrintData);
                     lnPlineno = lnPlineno + 1;
@@ -378,6 +378,11 @@ public class DosShortLongTermCapitalSumm
         private void GetPageBreak()
         {
             GetPageBreakCustom(lcPrintLine, 181, false);
+        }
+
+        private static double GetAmount(object loValue)
+        {
+            return string.IsNullOrWhiteSpace(Convert.ToString(loValue).Trim()) ? 0 : Convert.ToDouble(loValue);
         }
 
         public void GetHeadingCustom(string lcReportNumber, string lcReportHeading, string lcDataHeading, string lcDateFrom, int lnRepeatNoOfChracter = 156, bool ShowFinYear = true, bool ShowCondense = true, bool gcSetPageNumber = false, bool gcFirmnameLAst = false)

@@ -46,7 +46,9 @@ public void PrintBody(DataTable loDataTable)
     lpBrokerUserCode = "";
     
 
-    // An empty table throws here because the first row is read before any check.
+    // The first row is read only when the table has rows.
+    if (loDataTable.Rows.Count > 0)
+    {
     lpBrokerId = loDataTable.Rows[0]["loBrokerId"].ToString().Trim();
     lpBrokerCode = loDataTable.Rows[0]["BrokerCode"].ToString().Trim();
     lpBrokerUserCode = loDataTable.Rows[0]["BrokerUserCode"].ToString().Trim();
@@ -57,6 +59,7 @@ public void PrintBody(DataTable loDataTable)
     lpLine = lpLine + "  S.AmtRate : (" + loDataTable.Rows[0]["flValue04"].ToString().Trim() + ") Max : (" + ((Convert.ToDouble(loDataTable.Rows[0]["flValue05"]))).ToString("################", CultureInfo.InvariantCulture).Trim().PadLeft(8).Substring(0, 8) + "";
     WritetoFile(lnSameLine, lpLine);
     lnPlineno = lnPlineno + 4;
+    }
 
     foreach (DataRow dr in loDataTable.Rows)
     {
@@ -91,7 +94,7 @@ public void PrintBody(DataTable loDataTable)
         lnPlineno = lnPlineno + 6;
       }
 
-      lpLine = "|" + ((Convert.ToDouble(dr["flEntryCount32"]))).ToString("-############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue02"]))).ToString("-############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue05"]))).ToString("################", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + Convert.ToString(dr["flMarketLot"]).Trim().PadRight(3).Substring(0, 3) + "";
+      lpLine = "|" + ((Convert.ToDouble(dr["flEntryCount32"]))).ToString("############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue02"]))).ToString("############", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + ((Convert.ToDouble(dr["flValue05"]))).ToString("################", CultureInfo.InvariantCulture).Trim().PadLeft(12).Substring(0, 12) + "" + Convert.ToString(dr["flMarketLot"]).Trim().PadRight(3).Substring(0, 3) + "";
       WritetoFile(lnSameLine, lpLine);
       lnPlineno = lnPlineno + 1;
     }

@@ -318,10 +318,10 @@ namespace BLL
             }
             catch (Exception ex)
             {
-                // The stored error text drops the first three characters of the exception message;
-                // a failed settlement is reported through ErrorFlag and the method returns
-                // whatever data it holds instead of rethrowing.
-                objexppay.ErrorFlag = ex.Message.Remove(0, 3);
+                // The exception message is stored as the error text; a failed settlement is
+                // reported through ErrorFlag and the method returns whatever data it holds instead
+                // of rethrowing.
+                objexppay.ErrorFlag = ex.Message;
             }
             return data;
         }

@@ -112,5 +112,18 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "IN0001", "IN0002" }, Given.Unpack<ModDematCDSLTab1>(zips[1], 1).Select(r => r.TC_VALUE));
             Assert.Equal("", warning);
         }
+
+        // A selected file of the span upload is imported once: one set of contract rows comes
+        // back for it.
+        [Fact]
+        public void SelectedSpanUploadFileIsImportedOnce()
+        {
+            Given.Prepare();
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSE", NEWFILENAME = "nsespan.spn", DOPDATE = new DateTime(2026, 12, 14) } };
+
+            clsZipFile zip = new bllImportExchange(Given.User()).ImportExchange(rows, "ConstExchangeOperSpanUpload", out string error);
+
+            Assert.Single(Given.Unpack<ListContainer>(zip, 3));
+        }
     }
 }

@@ -125,5 +125,29 @@ namespace AldeRia.Tests
 
             Assert.Single(Given.Unpack<ListContainer>(zip, 3));
         }
+
+        // A close-out of the PLWHTHDR option with no transfer segment chosen asks for one on the
+        // segment's row, in full.
+        [Fact]
+        public void CloseOutWithoutATransferSegmentAsksForOne()
+        {
+            Given.Prepare();
+            PlaceZipComponent();
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSEFO", GROUPCODE = "F", VALLAN = 1, tcOption = "PLWHTHDR", tnClearingmember = "0" } };
+
+            List<clsZipFile> zips = new bllImportExchange(Given.User()).focloseout(rows, new DateTime(2026, 12, 14));
+
+            Assert.Equal("Please Select Transfer Segment.", Given.Unpack<ExchSpanMarginSC>(zips[1], 1).Single().ErrorFlag);
+        }
+
+        // The close-out's files are zipped by the site's zip component, loaded from its bin folder.
+        private static void PlaceZipComponent()
+        {
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "site");
+            Directory.CreateDirectory(Path.Combine(site, "bin"));
+            foreach (string dll in new[] { "BMExe.dll", "BMExeX64.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(site, "bin", dll), true);
+            AppDomain.CurrentDomain.SetData(".appPath", site + Path.DirectorySeparatorChar);
+        }
     }
 }

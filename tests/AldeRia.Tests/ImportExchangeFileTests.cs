@@ -140,6 +140,27 @@ namespace AldeRia.Tests
             Assert.Equal("Please Select Transfer Segment.", Given.Unpack<ExchSpanMarginSC>(zips[1], 1).Single().ErrorFlag);
         }
 
+        // Each segment of a close-out leaves its own rows: a segment with none, after one with
+        // rows, leaves none.
+        [Fact]
+        public void CloseOutSegmentWithoutRowsLeavesNone()
+        {
+            Given.Prepare();
+            PlaceZipComponent();
+            OracleStandIn.Load("focloseout", Given.TextTable(new[] { "CCLIENTCODE", "CSCRIPCODE", "REMARKS" }, new object[] { "C001", "NIFTY", "closed" }));
+            var rows = new List<ExchSpanMarginSC>
+            {
+                new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSEFO", GROUPCODE = "F", VALLAN = 1, tcOption = "", tnClearingmember = "0" },
+                new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSEFO", GROUPCODE = "F", VALLAN = 1, tcOption = "ExportCashSettle", tnClearingmember = "0" }
+            };
+
+            List<clsZipFile> zips = new bllImportExchange(Given.User()).focloseout(rows, new DateTime(2026, 12, 14));
+
+            List<ListContainer> segments = Given.Unpack<ListContainer>(zips[1], 0);
+            Assert.Equal("closed", Compressor.ProtoBufDeserial<List<tblFocloseTbl1SC>>(segments[0].ListItem).Single().Remarks);
+            Assert.Empty(Compressor.ProtoBufDeserial<List<tblFocloseTbl1SC>>(segments[1].ListItem) ?? new List<tblFocloseTbl1SC>());
+        }
+
         // The close-out's files are zipped by the site's zip component, loaded from its bin folder.
         private static void PlaceZipComponent()
         {

@@ -161,6 +161,19 @@ namespace AldeRia.Tests
             Assert.Empty(Compressor.ProtoBufDeserial<List<tblFocloseTbl1SC>>(segments[1].ListItem) ?? new List<tblFocloseTbl1SC>());
         }
 
+        // The exposure margin rows of a margin file carry the exchange they were imported for.
+        [Fact]
+        public void ExposureMarginRowsCarryTheirExchange()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("ImportMvmmargin", Given.TextTable(new[] { "X" }), Given.Table(new[] { "Title", "Scrip", "Exp.Margin" }, new object[] { "ACME LTD", "ACME", 12.5m }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "CDSLNSEX", NEWFILENAME = "margin.csv" } };
+
+            clsZipFile zip = new bllImportExchange(Given.User()).ImportExposureMargin(rows, new DateTime(2026, 12, 14), "ImportMargin");
+
+            Assert.Equal("CDSLNSEX", Given.Unpack<ExposureMarginSC>(zip, 1).Single().SettCat);
+        }
+
         // The close-out's files are zipped by the site's zip component, loaded from its bin folder.
         private static void PlaceZipComponent()
         {

@@ -29,5 +29,18 @@ namespace AldeRia.Tests
             Assert.Equal(new DateTime(2026, 12, 15), location.DDPROCESSDATE);
             Assert.Equal(1, location.ENABLE);
         }
+
+        // The sample file option hands back the sample file types of the exchange it names.
+        [Fact]
+        public void SampleFileOptionHandsBackTheExchangesSampleFiles()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getSampleFileType", Given.TextTable(new[] { "Description", "format", "name", "path", "sascode" }, new object[] { "Bhav copy", "csv", "bhav", "/imports", "B1" }));
+
+            List<ListContainer> bundle = new bllImportExchange(Given.User()).getImportExchangeTransdate("BP~NSE", new DateTime(2026, 12, 14));
+
+            Assert.Equal("bhav", Compressor.ProtoBufDeserial<List<SampleFiles>>(bundle.Single().ListItem).Single().Name);
+            Assert.Equal("NSE", Convert.ToString(Assert.Single(OracleStandIn.Runs, r => r.CommandText == "getSampleFileType")["tcExchanges"]));
+        }
     }
 }

@@ -42,5 +42,16 @@ namespace AldeRia.Tests
             Assert.Equal("bhav", Compressor.ProtoBufDeserial<List<SampleFiles>>(bundle.Single().ListItem).Single().Name);
             Assert.Equal("NSE", Convert.ToString(Assert.Single(OracleStandIn.Runs, r => r.CommandText == "getSampleFileType")["tcExchanges"]));
         }
+
+        // The default setting option reads the user's setting for the exchange it names.
+        [Fact]
+        public void DefaultSettingOptionReadsTheNamedExchangesSetting()
+        {
+            Given.Prepare();
+
+            new bllImportExchange(Given.User()).getImportExchangeTransdate("Q~NSE", new DateTime(2026, 12, 14));
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("from UserSetting") && r.CommandText.Contains("Sub_Sub_Type='NSE'"));
+        }
     }
 }

@@ -26,5 +26,19 @@ namespace AldeRia.Tests
             Assert.Equal("HDFC01", row.BankCode);
             Assert.Equal(1, row.NROWNUMBER);
         }
+
+        // With no cheque series or bank client set up yet, the printing charges master still
+        // loads, and the last cheque number stays 0.
+        [Fact]
+        public void PrintingChargesMasterLoadsWithNoChequeSeries()
+        {
+            Given.Prepare();
+
+            int lastChequeNo;
+            var zip = new bllImportMarginStatement(Given.User()).getPrintingChargesMaster("charges", out lastChequeNo);
+
+            Assert.Equal(0, lastChequeNo);
+            Assert.NotNull(zip.ZipStream);
+        }
     }
 }

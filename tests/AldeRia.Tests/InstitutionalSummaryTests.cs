@@ -34,5 +34,18 @@ namespace AldeRia.Tests
             Assert.Equal(1, Convert.ToInt32(run["tnClearingexchange"]));
             Assert.Contains("<UD_ACSHORTNAME>C002</UD_ACSHORTNAME>", File.ReadAllText(Convert.ToString(run["tcXmlFilename"])));
         }
+
+        // The rate update of the institutional option hands the trades to the rate procedure.
+        [Fact]
+        public void RateUpdateHandsTheTradesToTheRateProcedure()
+        {
+            Given.Prepare();
+            var trades = new List<Institutionalsumm> { new Institutionalsumm { icClientcode = "C001", icExchCode = "NSE", icBooktypecode = "N", inVallan = 2026123, icScripcode = "ACME" } };
+
+            new bllInstitutionalsumm(Given.User()).GetInstrateupdate(trades, new DateTime(2026, 12, 14), "E", 0, 0, 0, "", 0, "", 0, 0, 1, 0, "I", false, 1, 0, "", 0, false, false, "", "", 0, 0, 0);
+
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "setDerInstrateupdate");
+            Assert.Contains("C001", Convert.ToString(run["tcCashsettlementfilter"]));
+        }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -49,6 +50,26 @@ namespace AldeRia.Tests
             Assert.Equal(1, client.CASHEXIST);
             Assert.Equal("XLSX", client.FILETYPE);
             Assert.False(client.TOSEND);
+        }
+
+        // The Excel confirmation is built for every selected client, not only the first.
+        [Fact]
+        public void ConfirmationIsBuiltForEverySelectedClient()
+        {
+            Given.Prepare();
+            // The confirmations are zipped by the site's zip component, loaded from its bin folder.
+            string site = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "site");
+            Directory.CreateDirectory(Path.Combine(site, "bin"));
+            foreach (string dll in new[] { "BMExe.dll", "BMExeX64.dll" })
+                File.Copy(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, dll), Path.Combine(site, "bin", dll), true);
+            AppDomain.CurrentDomain.SetData(".appPath", site + Path.DirectorySeparatorChar);
+            DataTable trades = Given.TextTable(new[] { "CLIENTCODE", "QtyMulPriceInPaisa", "ContractDate", "OtherChargesINR", "Quantity", "QtyMulPriceInPaisaV1", "segment", "GrossValue", "OthersAmountPerUnit", "fill_id", "GrossRate" });
+            OracleStandIn.Load("InsertFIIXLSConfirmation", trades, Given.TextTable(new[] { "BOOKNAME" }), Given.TextTable(new[] { "INTERNALCODE" }), Given.TextTable(new[] { "CLIENTCODE" }));
+            var selected = new System.Collections.Generic.List<getFIIXLSClientDetail> { new getFIIXLSClientDetail { INTERNALCODE = "FII01" }, new getFIIXLSClientDetail { INTERNALCODE = "FII02" } };
+
+            new bllInstutionalXLSConfirmation(Given.User()).Instexcelreport(selected, new DateTime(2026, 12, 11), 1, "", "", "", "", "", "", "", false, false, "", 0);
+
+            Assert.Equal(new[] { "FII01", "FII02" }, OracleStandIn.Runs.Where(r => r.CommandText == "InsertFIIXLSConfirmation").Select(r => Convert.ToString(r["tcInternalcode"])));
         }
     }
 }

@@ -1,4 +1,6 @@
 using System;
+using System.IO;
+using System.Linq;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -30,6 +32,27 @@ namespace AldeRia.Tests
             Assert.Equal("true", series.NCORRELATE);
             Assert.Equal(new DateTime(2026, 12, 1), series.SERIESDATE);
             Assert.Equal("HDFC01", series.BANKCODE);
+        }
+
+        // Each split the bank accepted is posted as a receipt voucher from its own line (split 1
+        // not from split 10's), once the narration code comes back.
+        [Fact]
+        public void EachAcceptedSplitIsPostedFromItsOwnLine()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("NextNarrationcode", Given.TextTable(new[] { "NextNarrationcode", "cBankcode" }, new object[] { "10012626R", "Receipt" }));
+            string file = bllBase.getDownloadPath() + Guid.NewGuid().ToString("N");
+            File.WriteAllText(file + ".res", "");
+            File.WriteAllLines(file + ".dr", new[] { "D~REF10~10~C010~~~~NEFT", "D~REF1~1~C001~~~~RTGS" });
+            File.WriteAllText(file + ".cr", "");
+            var response = Given.Table(new[] { "ResponseCode", "BillSplitID", "Amount" }, new object[] { "000", "1", 10000d });
+
+            new bllLienPayinPayout(Given.User()).LienVouchEntry(file + ".res", file + ".dr", file + ".cr", "R", "P", "HDFC01", "NSE", "", "", "", "", "", "", "", "",
+                file + ".rec", file + ".pay", response, 1);
+
+            string[] voucher = File.ReadAllLines(file + ".rec").Single().Split('~');
+            Assert.Equal("RTGS", voucher[4]);
+            Assert.Equal("REF1", voucher[8]);
         }
     }
 }

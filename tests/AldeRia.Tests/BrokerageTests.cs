@@ -100,6 +100,26 @@ namespace AldeRia.Tests
             Assert.Equal(0.0, client.NORDERPASSON3);
         }
 
+        // An uploaded pass-on list is written out under the upload's name, which the upload
+        // procedure is given.
+        [Fact]
+        public void RemissierOrderUploadWritesTheListUnderTheUploadsName()
+        {
+            Given.Prepare();
+            byte[] list = Serialization.Server.Serialize(new List<ModOrderPassonUpload> { new ModOrderPassonUpload { CCLIENTCODE = "C001", NORDERPASSON1 = 40 } });
+            using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(global::BLL.bllBase.getDownloadPath("", false) + "remi.zip")))
+            {
+                zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("remi.dat"));
+                zip.Write(list, 0, list.Length);
+            }
+
+            new bllOrderPassonVariation(Given.User()).RemissierOrderUpload("remi.txt", "remi.xls");
+
+            Assert.StartsWith("C001|40|0|0|0|", File.ReadAllText(global::BLL.bllBase.getDownloadPath("", false) + "remi.txt"));
+            OracleRun upload = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "USP_UPLOAD_REMIORDERPASSON");
+            Assert.Equal("remi.txt", Convert.ToString(upload["ICFILENAME"]));
+        }
+
         [Fact]
         public void NilBrokerageForTheYearRunsTheYearProcedureWithoutDays()
         {

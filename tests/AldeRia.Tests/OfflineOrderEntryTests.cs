@@ -26,5 +26,20 @@ namespace AldeRia.Tests
             Assert.Equal(25005d, holding.MarketValue);
             Assert.Equal("RELIANCE", holding.SecurityName);
         }
+
+        // A refreshed order keeps the paise of its price.
+        [Fact]
+        public void RefreshedOrdersKeepTheirPrice()
+        {
+            Given.Prepare();
+            DateTime day = new DateTime(2026, 12, 1);
+            OracleStandIn.Load(day.ToString(), Given.Table(
+                new[] { "clientCode", "ScriptCode", "BS", "Quantity", "Price", "OT", "Market", "clientName", "SecurityName" },
+                new object[] { "C001", "500325", "B", 10d, 2500.55d, "L", 1d, "Client One", "RELIANCE" }));
+
+            ModOfflineOrderEntryGrid order = Given.Unpack<ModOfflineOrderEntryGrid>(new bllOfflineOrderEntry(Given.User()).RefereshData(day), 0).Single();
+
+            Assert.Equal(2500.55d, order.Price);
+        }
     }
 }

@@ -95,7 +95,7 @@ namespace BLL
                     SEGMENTPERMITTED = bllBase.String(row["SEGMENTPERMITTED"], true), 
                     OP_DATE = bllBase.DateTime(row["OP_DATE"]), 
                     PAYIN_DATE_S = bllBase.DateTime(row["PAYIN_DATE_S"]), 
-                    PAYOUT_DATE_S = bllBase.DateTime(row["PAYIN_DATE_S"]), 
+                    PAYOUT_DATE_S = bllBase.DateTime(row["PAYOUT_DATE_S"]), 
                     SELECTOPDATE = bllBase.DateTime(row["OP_DATE"]), 
                     SELECTCLDATE = bllBase.DateTime(row["PAYIN_DATE_S"]) 
                 };

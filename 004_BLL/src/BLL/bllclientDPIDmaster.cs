@@ -319,7 +319,7 @@ namespace BLL
                            NDDPIMFTRF = String(rw["NDDPIMFTRF"], true) == "Y" ? "Yes" : "No",
                            NDDPIPLEDGETRF = String(rw["NDDPIPLEDGETRF"], true) == "Y" ? "Yes" : "No",
                            NDDPIOFSTRF = String(rw["NDDPIOFSTRF"], true) == "Y" ? "Yes" : "No",
-                           NDDPIPAYINTRF = String(rw["NDDPIMFTRF"], true) == "Y" ? "Yes" : "No",
+                           NDDPIPAYINTRF = String(rw["NDDPIPAYINTRF"], true) == "Y" ? "Yes" : "No",
                            CSTANDINGINSTRUCTION = BLLConverter.GetString(rw, "CSTANDINGINSTRUCTION"),
                            NFREEZEACCOUNT = String(rw["NFREEZEACCOUNT"], true) == "Y" ? "Yes" : "No",
                        }).ToList();

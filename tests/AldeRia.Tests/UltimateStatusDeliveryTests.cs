@@ -35,12 +35,25 @@ namespace AldeRia.Tests
         public void DeliveryOfAClientComesBackAsAJsonArrayOfItsStocks()
         {
             Given.Prepare();
+            OracleStandIn.Load("from client_v_brief", Given.Table(new[] { "cclintfirmnumber" }, new object[] { "1001C1" }));
             OracleStandIn.Load("NetFinaldelivery", Given.Table(new[] { "ClientCode", "ScripCode", "NetStock" },
                 new object[] { "C1", "S1", 25.0 }, new object[] { "C1", "S2", 10.0 }));
 
             JArray rows = JArray.Parse(new bllUltimateStatusDelivery(Given.User()).getUltimateDelivery("C1"));
 
             Assert.Equal(new[] { "S1 25", "S2 10" }, rows.Select(r => $"{r["ScripCode"]} {r["NetStock"]}"));
+        }
+
+        // A client the firm doesn't have gets no stocks (no rows, as for a client without
+        // stocks), not the delivery of every client.
+        [Fact]
+        public void DeliveryOfAnUnknownClientGivesNoStocks()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("NetFinaldelivery", Given.Table(new[] { "ClientCode", "ScripCode", "NetStock" },
+                new object[] { "C1", "S1", 25.0 }, new object[] { "C2", "S2", 10.0 }));
+
+            Assert.Null(new bllUltimateStatusDelivery(Given.User()).getUltimateDelivery("C9"));
         }
     }
 }

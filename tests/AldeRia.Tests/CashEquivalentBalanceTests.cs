@@ -13,13 +13,13 @@ namespace AldeRia.Tests
     public class CashEquivalentBalanceTests
     {
         // The summary option asks for the summary once per angle, 2 to 5, and hands back one package
-        // each, the rows mapped with the exchange's unused amount taken from the creditors.
+        // each, the rows mapped with the exchange's unused amount taken from its own column.
         [Fact]
         public void SummaryOptionGivesOnePackagePerAngleWithTheRowsMapped()
         {
             Given.Prepare();
-            OracleStandIn.Load("CashequivalentSummary", Given.Table(new[] { "OOWNCODE", "CCLIENTNAME", "NBALANCE", "NCREDITORS" },
-                new object[] { "C001", "ASHA RAO", 1500.5, 320.0 }));
+            OracleStandIn.Load("CashequivalentSummary", Given.Table(new[] { "OOWNCODE", "CCLIENTNAME", "NBALANCE", "NCREDITORS", "NEXCHCMUNUSED" },
+                new object[] { "C001", "ASHA RAO", 1500.5, 320.0, 75.0 }));
 
             string xmlFileName, expFileName;
             clsZipFile zip = new bllTransactionBook(Given.User()).getCashEquivalentBalance(new DateTime(2026, 4, 1), new DateTime(2026, 4, 1), 0, 0,
@@ -30,7 +30,7 @@ namespace AldeRia.Tests
             CashEquivalentBalance row = Assert.Single(rows);
             Assert.Equal("C001", row.OOWNCODE);
             Assert.Equal(1500.5, row.NBALANCE);
-            Assert.Equal(320.0, row.NEXCHCMUNUSED);
+            Assert.Equal(75.0, row.NEXCHCMUNUSED);
             Assert.Equal(DateTime.Today, row.DTRANSDATE);
         }
     }

@@ -207,5 +207,19 @@ namespace AldeRia.Tests
             Assert.NotNull(zip);
             Assert.Contains("C001 INFOSYS 150", File.ReadAllText(global::BLL.bllBase.getDownloadPath("", false) + "marginpledge.Dat"));
         }
+
+        // The POA output prints the pledgee/repledgee balance of the day, a line a row.
+        [Fact]
+        public void PoaOutputPrintsTheDaysPledgeBalance()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("getPledgerepledgebalance", Given.TextTable(new[] { "party_code", "scrip_name", "quantity" }, new object[] { "C002", "WIPRO", "40" }));
+            DateTime day = new DateTime(2026, 12, 10);
+
+            clsZipFile zip = new bllTransactionBook(CompanyUser()).getDosSaudaregister(1, "", "", day, "", "", 1, 1, "poabalance", "Dos_POAOutput", 0, out string outputType, 0, day);
+
+            Assert.NotNull(zip);
+            Assert.Contains("C002 WIPRO 40", File.ReadAllText(global::BLL.bllBase.getDownloadPath("", false) + "poabalance.Dat"));
+        }
     }
 }

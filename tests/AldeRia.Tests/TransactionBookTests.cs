@@ -221,5 +221,19 @@ namespace AldeRia.Tests
             Assert.NotNull(zip);
             Assert.Contains("C002 WIPRO 40", File.ReadAllText(global::BLL.bllBase.getDownloadPath("", false) + "poabalance.Dat"));
         }
+
+        // The transaction book asked for by its named option ("come") runs as option 4 and is
+        // recorded under it.
+        [Fact]
+        public void TransactionBookByItsNamedOptionIsRecordedAsOptionFour()
+        {
+            Given.Prepare();
+            DateTime day = new DateTime(2026, 12, 10);
+
+            clsZipFile zip = new bllTransactionBook(CompanyUser()).getSaudaregisterRefresh(1, "FIRM='1001'", "FO", day, "come", 0, day, day, false, 0, 0, 0, 0, null, 0, day);
+
+            Assert.NotNull(zip);
+            Assert.Equal(new[] { 4 }, OracleStandIn.Runs.Where(r => r.CommandText.StartsWith("Insert into OPTIONHISTORY")).Select(r => Convert.ToInt32(r["aspid"])).Distinct());
+        }
     }
 }

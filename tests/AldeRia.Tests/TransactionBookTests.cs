@@ -235,5 +235,22 @@ namespace AldeRia.Tests
             Assert.NotNull(zip);
             Assert.Equal(new[] { 4 }, OracleStandIn.Runs.Where(r => r.CommandText.StartsWith("Insert into OPTIONHISTORY")).Select(r => Convert.ToInt32(r["aspid"])).Distinct());
         }
+
+        // The uploaded own transactions come back as ledger lines, read by column name.
+        [Fact]
+        public void UploadedOwnTransactionsComeBackAsLedgerLines()
+        {
+            Given.Prepare();
+            string[] columns = { "dpid", "clientid", "isin", "trandate", "trandesc", "settno", "settletype", "orderno", "ordertype", "drcr", "trdqty", "value", "balance", "unqid" };
+            OracleStandIn.Load("OurTransaction", Given.TextTable(columns, new object[] { "IN300126", "10000001", "INE009A01021", "10/12/2026", "PLEDGE", "2026235", "N", "O1", "B", "D", "25", "1500", "75", "U1" }));
+            DateTime day = new DateTime(2026, 12, 10);
+
+            clsZipFile zip = new bllTransactionBook(CompanyUser()).Subscriptionchargesstatus(day, day, day, day, "Uploaded Ax Own Trans,INE009A01021,10000001", 0, 0, "", day);
+
+            MarPOAPLedZoom line = Given.Unpack<MarPOAPLedZoom>(zip).Single();
+            Assert.Equal("INE009A01021", line.ISIN);
+            Assert.Equal("25", line.Qty);
+            Assert.Equal("U1", line.Unq);
+        }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -29,6 +30,22 @@ namespace AldeRia.Tests
             OracleRun call = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("cashplusfotransaction"));
             Assert.Equal(2, Convert.ToInt32(call["tnAngleselection"]));
             Assert.Equal("BSE~2026001", Convert.ToString(call["tcCashsettlementfilter"]));
+        }
+
+        // Asked twice on the same screen, the confirmation lists each client once, not again
+        // beside the first answer's.
+        [Fact]
+        public void ConfirmationAskedTwiceListsEachClientOnce()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("cashplusfotransaction", Given.Table(new[] { "ClientCode", "ScripCode", "Quantity", "NetRate", "Amount" },
+                new object[] { "KV01", "RELIANCE", -10d, 250d, -2500d }));
+            bllTransactions screen = new bllTransactions(Given.User());
+
+            screen.getConfirmation(1, "KV01", "", "", "", "", "", "NSE~2026001", "", 0);
+            List<ConfirmStatementEntity> second = screen.getConfirmation(1, "KV01", "", "", "", "", "", "NSE~2026001", "", 0);
+
+            Assert.Equal("KV01", Assert.Single(second).ClientCode);
         }
     }
 }

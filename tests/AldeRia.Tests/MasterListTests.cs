@@ -166,6 +166,18 @@ namespace AldeRia.Tests
             Assert.Equal(500d, scheme.MONTHLYCHARGES);
         }
 
+        // Printing a device scheme reads the device browse, with the device slabs.
+        [Fact]
+        public void TurnoverBrokeragePrintingOfADeviceSchemeReadsTheDeviceBrowse()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("[inslab1equzerounits]", Given.Table(new[] { "BrokerCode", "Device", "inslab1equzerounits" }, new object[] { "TB1", "M", 2.5 }));
+
+            DataTable rows = new bllTurnOverBrokerage(Given.User()).getTurnOverBrokerageForPrinting("icbrokcode = 'TB1'", "", "TURNOVER BROKERAGE DEVICE");
+
+            Assert.Equal("M", rows.Rows.Cast<DataRow>().Single()["Device"]);
+        }
+
         [Fact]
         public void DematChargesListTheExchangesBookTypes()
         {

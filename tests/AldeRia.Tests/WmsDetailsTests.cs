@@ -27,5 +27,23 @@ namespace AldeRia.Tests
             Assert.Equal(7d, detail.NDPTRANSACTIONNO);
             Assert.Equal("C1", Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("getWmsdpdetails"))["tcClientcode"]);
         }
+
+        // The DP option keeps each row's DP code, DP id and internal code, the keys its saved
+        // flags are written back under.
+        [Fact]
+        public void DpOptionKeepsTheKeysTheFlagsAreSavedUnder()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM account.cmm_client_acc_stat", Given.Table(new[] { "caccountgroup" }, new object[] { "AC" }));
+            OracleStandIn.Load("getWmsdpdetails", Given.Table(
+                new[] { "cclientcode", "cclientname", "cbranchcode", "ctermcode", "cfamily", "csubcode", "cgroupcode", "csubfamily", "cclidpcode", "cclidpid", "cinternalcode" },
+                new object[] { "C1", "Iyer", "B01", "T1", "F1", "S1", "G1", "SF1", "12345678", "IN300126", "I1" }));
+
+            SydaliaWMSdetSC detail = Given.Unpack<SydaliaWMSdetSC>(new bllWMSDetails(Given.User()).get2or3dpdetails("C1", "UMSU"), 0).Single();
+
+            Assert.Equal("12345678", detail.CCLIDPCODE);
+            Assert.Equal("IN300126", detail.CCLIDPID);
+            Assert.Equal("I1", detail.CINTERNALCODE);
+        }
     }
 }

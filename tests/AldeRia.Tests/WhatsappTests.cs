@@ -42,5 +42,16 @@ namespace AldeRia.Tests
             Assert.Contains("\"mobile\":\"+919800000001\"", posted);
             Assert.Contains("\"body\":\"C1\"", posted);
         }
+
+        // A gateway that can't be reached gives back the failure's text.
+        [Fact]
+        public void UnreachableGatewayGivesBackTheFailure()
+        {
+            Given.Prepare();
+
+            string status = new bllWhatsapp(Given.User()).SendWhatsApp(bllWhatsapp.WhatsAppMessageType.Text, "http://127.0.0.1:1/whatsapp/", "id", "secret", "9800000001", "Statement sent");
+
+            Assert.False(string.IsNullOrWhiteSpace(status));
+        }
     }
 }

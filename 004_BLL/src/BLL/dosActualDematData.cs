@@ -251,16 +251,15 @@ namespace BLL
                 {
                     String Temp = string.Empty;
 
-                    // Only a two-character value is padded, so "45" becomes "045" before the
-                    // last-three slice below.
-                    if (NVALLAN.Length == 2)
+                    // A value shorter than three characters is padded, so "45" becomes "045" and
+                    // "3" becomes "003" before the last-three slice below.
+                    if (NVALLAN.Length < 3)
                     {
-                        NVALLAN = "0" + NVALLAN;
+                        NVALLAN = NVALLAN.PadLeft(3, '0');
                     }
 
                     var VallanChar = NVALLAN.Select(x => x.ToString()).ToArray();
-                    // Keeps the last three characters, e.g. "12345" gives "345"; a settlement
-                    // number shorter than two characters makes the index negative and throws.
+                    // Keeps the last three characters, e.g. "12345" gives "345".
                     Temp = VallanChar[(NVALLAN.Length) - 3] + VallanChar[(NVALLAN.Length) - 2] + VallanChar[(NVALLAN.Length) - 1];
 
                     var Year = FinancialYear;

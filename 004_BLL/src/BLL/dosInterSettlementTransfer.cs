@@ -361,14 +361,13 @@ namespace BLL
                 if (Exchange == "NSE")
                 {
                     string SecondPortion = string.Empty;
-                    if (NVALLAN.Length == 2)
+                    if (NVALLAN.Length < 3)
                     {
-                        NVALLAN = "0" + NVALLAN;
+                        NVALLAN = NVALLAN.PadLeft(3, '0');
                     }
                     string[] arr = NVALLAN.Select(x => x.ToString()).ToArray();
-                    // Keeps the last three characters of the padded settlement number. A length of
-                    // 2 is zero-padded to 3 first. Length 1 or 0 has no such padding, so the
-                    // negative index throws.
+                    // Keeps the last three characters of the settlement number, zero-padded to 3
+                    // first when shorter.
                     SecondPortion = arr[NVALLAN.Length - 3] + arr[NVALLAN.Length - 2] + arr[NVALLAN.Length - 1];
 
                     string firstportion = FinancialYear;

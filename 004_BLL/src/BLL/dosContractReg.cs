@@ -119,7 +119,7 @@ namespace BLL
                     foreach (var dtRow in lstIntTrdVol)
                     {
                         // Print Top Confirmation
-                        var lstTrdVol = _lstIntTrdVol.Where(_ => _.CCLIENTCODE == dtRow.CCLIENTCODE).ToList();
+                        var lstTrdVol = _lstIntTrdVol.Where(_ => _.CCLIENTCODE.Trim() == dtRow.CCLIENTCODE.Trim()).ToList();
 
                         lcString = LDConstant.Constants.LogConstants.ScripCHeader + dtRow.CCLIENTNAME + LDConstant.Constants.LogConstants.ScripClient
                                  + dtRow.CCLIENTCODE + LDConstant.Constants.LogConstants.VolAddress + dtRow.CADDRESS + LDConstant.Constants.LogConstants.NewLine;

@@ -109,5 +109,21 @@ namespace AldeRia.Tests
             bond.ReadXml(bondFile);
             Assert.Equal("C001", bond.Tables["BONDJV"].Rows[0]["pptyclientid"]);
         }
+
+        // The register's summary print lists every contract of a client, whether or not its code
+        // carries trailing spaces.
+        [Fact]
+        public void SummaryPrintListsEveryContractOfTheClient()
+        {
+            Given.Prepare();
+            var contracts = new List<ModContractRegSC>();
+            foreach (string[] contract in new[] { new[] { "C001", "SCRIPONE" }, new[] { "C001  ", "SCRIPTWO" } })
+                contracts.Add(new ModContractRegSC { CCLIENTCODE = contract[0], CSCRIPCODE = contract[1], CSCRIPNAME = contract[1], CEXCHCODE = "NSE", CBOOKTYPE = "N",
+                    NVALLAN = 101, CCONTRACT = "CN1", NQUANTITY = 10, CBUYSELL = "B", NNETVALUE = 1000 });
+
+            new DosContractReg(Given.User()) { tcOutputfile = "contractregister_summary.txt" }.PrintBody(contracts, null, LDConstant.Constants.LogConstants.ContRegSum);
+
+            Assert.Contains(File.ReadAllLines(bllBase.getDownloadPath("") + "contractregister_summary.txt"), l => l.Contains("SCRIPTWO"));
+        }
     }
 }

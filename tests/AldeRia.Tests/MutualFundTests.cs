@@ -7,7 +7,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The mutual fund screen's IPO file export and transfer charge report, run over dalmutualfundSM and the export library on the Oracle stand-in.</summary>
+    /// <summary>The mutual fund screen's IPO file export, transfer charge report and dealer-marked list, run over dalmutualfundSM and the export library on the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class MutualFundTests
     {
@@ -43,6 +43,24 @@ namespace AldeRia.Tests
             Assert.Equal("HO", trade.CBRANCHCODE);
             OracleRun report = OracleStandIn.Runs.Single(r => r.CommandText == "GetTransferChargeReport");
             Assert.Equal(new DateTime(2026, 4, 30), report["ttDate"]);
+        }
+
+        // The dealer-marked list pairs each client's telephone STD code with the exchange's and
+        // carries the column that says whether they agree.
+        [Fact]
+        public void DealerMarkedListCarriesTheStdCodeMatch()
+        {
+            Given.Prepare();
+            string[] columns = typeof(dealerpsw).GetProperties().Select(p => p.Name).ToArray();
+            object[] row = columns.Select(c => (object)"").ToArray();
+            row[Array.IndexOf(columns, "cTelStd")] = "022";
+            row[Array.IndexOf(columns, "cUccTelStd")] = "022";
+            row[Array.IndexOf(columns, "cTelStdMatched")] = "Y";
+            OracleStandIn.Load("GetDealerMarkedPsw", Given.TextTable(columns, row));
+
+            dealerpsw client = new bllmutualfundSM(Given.User()).GetDealerMarkedPsw().Single();
+
+            Assert.Equal("Y", client.cTelStdMatched);
         }
     }
 }

@@ -74,7 +74,7 @@ public class BillfortheEntireYear
 
                 }
 
-                foreach (var varprimary in listClientBill.GroupBy(g => new { g.CCLIENTCODE, g.CCLIENTNAME }).Select(s => s.Key))
+                foreach (var varprimary in listClientBill.GroupBy(g => new { g.CCLIENTCODE }).Select(s => s.Key))
                 {
                     var billdetails = listClientBill.Where(t => t.CCLIENTCODE.Equals(Convert.ToString(varprimary.CCLIENTCODE))).ToList();
                     // A client gets its own page only when per-client skipping is on and the line

@@ -45,7 +45,6 @@ public class ClientBillCashDos
                 var grouped = _listGetClientBill.GroupBy(row => new
                 {
                     row.CCLIENTCODE,
-                    row.CCLIENTNAME,
 
                 }).Select(custom => custom.Key);
 

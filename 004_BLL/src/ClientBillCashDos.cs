@@ -211,7 +211,7 @@ public class ClientBillCashDos
                             {
                                 PageBreak();
                                 lnPageno = lnPageno + 1;
-                                PrintHeader(objClientBillFilterCriteria, _listGetClientBill, items[0].CCLIENTCODE, items[0].CEXCH, items[0].CBOOKTYPECODE);
+                                PrintHeader(objClientBillFilterCriteria, _listGetClientBill, items[0].CCLIENTCODE, item.CEXCH, item.CBOOKTYPECODE);
                                 lnPlineno = 16;
                             }
                             PrintFooter(itemSegWise, lstSebiRegino);

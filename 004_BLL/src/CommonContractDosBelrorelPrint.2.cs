@@ -274,7 +274,7 @@ public partial class CommonContractDosBelrorelPrint
                                 }
                                 lnPlineno = 0;
                                 PrintContractPage(loDataTable, item1, dataSet);
-                                lcPageno = lcPageno + 1;
+                                lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : Convert.ToInt32(lcPageno)) + 1).ToString();
                             }
 
                             // This is the settlement line. "Y" is right-aligned in a field

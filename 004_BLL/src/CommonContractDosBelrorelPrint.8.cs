@@ -70,7 +70,7 @@ public partial class CommonContractDosBelrorelPrint
 
                     // Restarts line counting for the new page.
                     lnPlineno = 0;
-                    lcPageno = lcPageno + 1;
+                    lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : Convert.ToInt32(lcPageno)) + 1).ToString();
                 }
                 else
                 {

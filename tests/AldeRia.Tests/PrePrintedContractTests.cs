@@ -42,6 +42,39 @@ namespace AldeRia.Tests
             };
         }
 
+        // Prints the trades on the saved layout through CommonContractDosBelrorelPrint, each
+        // trading code's amount as its net, and gives back the printed file.
+        private static string Print(params CpmmonContractEntity[] trades)
+        {
+            Given.Prepare();
+            OracleStandIn.Load("1001NSEHO", Layout());
+            var data = new DataSet();
+            data.Tables.Add(Given.Table(new[] { "TRADINGCODE", "AMOUNT" }, trades.Select(t => new object[] { t.TradingCode, t.NetTotsl }).ToArray()));
+            data.Tables.Add(Given.TextTable(new[] { "BANKOREXCHNAGENO", "BANKORExchange", "ddcharge", "UCCBROCODE" }, new object[] { "NSE-0001", "NSE", "", "" }));
+            data.Tables.Add(Given.TextTable(new[] { "SETTNO" }, new object[] { "2026241" }));
+            data.Tables.Add(Given.TextTable(new[] { "PINS_CHQ_NO" }, new object[] { "" }));
+            data.Tables[1].TableName = "CommonContractData";
+            data.Tables[2].TableName = "SettlementDetails";
+            data.Tables[3].TableName = "PRINT_INSTRUCTION";
+            string download = bllBase.getDownloadPath("");
+            var before = new HashSet<string>(Directory.GetFiles(download, "*.txt"));
+            var user = Given.User();
+            user.lcLicVal = "BelrorelPrint";
+
+            new bllPrePrintedCommonContract(user).getContractDosPrint("NSE", "HO", trades.ToList(), data, "PDF", 1);
+
+            return File.ReadAllText(Directory.GetFiles(download, "*.txt").Single(f => !before.Contains(f) && Path.GetFileNameWithoutExtension(f).All(char.IsDigit)));
+        }
+
+        // A contract of fifteen lakh rupees is spelled in lakhs.
+        [Fact]
+        public void ContractPrintSpellsFifteenLakhRupeesInLakhs()
+        {
+            string text = Print(Trade("C0001", "T01", "1001", "RELIANCE", "B", 10, 100, 1000), Trade("C0002", "T02", "1002", "TCS", "S", 1500, 1000, 1500000));
+
+            Assert.Contains("FIFTEEN LAKHS ONLY", text);
+        }
+
         // Two contracts, on the layout of the licences that print through
         // CommonContractDosBelrorelPrint: the second contract starts its own header block and
         // closes with its own payable total, in double strike, and that total in words.

@@ -75,6 +75,15 @@ namespace AldeRia.Tests
             Assert.Contains("FIFTEEN LAKHS ONLY", text);
         }
 
+        // A contract numbered "=" ends the print, and what was printed before it stays in the file.
+        [Fact]
+        public void ContractPrintKeepsTheContractsBeforeAnEndingOne()
+        {
+            string text = Print(Trade("C0001", "T01", "1001", "RELIANCE", "B", 10, 100, 1000), Trade("=", "T02", "1002", "INFY", "B", 5, 100, 500));
+
+            Assert.Contains(" 1001             10:15:00  T1001       10:15:05  RELIANCE", text);
+        }
+
         // Two contracts, on the layout of the licences that print through
         // CommonContractDosBelrorelPrint: the second contract starts its own header block and
         // closes with its own payable total, in double strike, and that total in words.

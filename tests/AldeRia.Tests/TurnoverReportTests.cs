@@ -12,7 +12,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The turnover reports: market rates, the percent of exchange turnover, the book-type turnover and the firm's turnover chart.</summary>
+    /// <summary>The turnover reports: market rates, the percent of exchange turnover, the book-type turnover, the firm's turnover chart and the Reliance-style statement's print.</summary>
     [Collection("OracleStandIn")]
     public class TurnoverReportTests
     {
@@ -159,6 +159,22 @@ namespace AldeRia.Tests
             OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText == "getBooktypeTurn");
             Assert.Equal(CommandType.StoredProcedure, run.CommandType);
             Assert.Contains(run.Parameters, p => p.ParameterName == "tcExchBooktypeFilter" && (string)p.Value == "NSE~CM");
+        }
+
+        // The Reliance-style turnover statement in two copies: each copy totals its own rows.
+        [Fact]
+        public void RelianceStyleStatementTotalsEachCopyOnItsOwn()
+        {
+            Given.Prepare();
+            ClbrSegment.Ledger report = new ClbrSegment.Ledger(Given.User()) { tcOutputfile = "turnoverreporttests_statement.prn", tnTotcopies = 2, tnOptionselect = 21 };
+            string[] columns = { "lcKey", "lnTotopeningcr", "lnTotcurramt", "lnTotcurrmargin", "lnTotsquareqty", "lnTotclosingcr", "lnTotopeningdr", "lnTcurramt",
+                "lnTcurrmarginclear", "lnTotclosingdr", "lnTclosingamount", "lnTprofit", "lnTloss", "lnTotcrossarea" };
+
+            report.PrintBody(Given.Table(columns, new object[] { new DateTime(2026, 12, 1), 100.0, 200.0, 10.0, 5.0, 1.0, 50.0, 80.0, 4.0, 2.0, 1.0, 30.0, 20.0, 0.5 }), "");
+
+            string[] totals = File.ReadAllLines(global::BLL.bllBase.getDownloadPath("") + "turnoverreporttests_statement.prn").Where(l => l.StartsWith("Total")).ToArray();
+            Assert.Equal(4, totals.Length);
+            Assert.Equal(totals.Take(2), totals.Skip(2));
         }
     }
 }

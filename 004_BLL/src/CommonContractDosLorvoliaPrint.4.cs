@@ -63,7 +63,7 @@ public partial class CommonContractDosLorvoliaPrint
                 }
                 else if (!rptCns.OrderNumber.Contains("Duplicate"))
                 {
-                    string lineadd1 = Convert.ToString(32).PadLeft(countValue35) + CurrUserObj.CompanyAddress1.Trim() + Convert.ToString(32) + CurrUserObj.CompanyAddress2.Trim();
+                    string lineadd1 = Convert.ToString((char)32).PadLeft(countValue35) + CurrUserObj.CompanyAddress1.Trim() + Convert.ToString((char)32) + CurrUserObj.CompanyAddress2.Trim();
 
                     for (int i = 0; i < countValue19; i++) WritetoFile(i, headerText);
 
@@ -76,7 +76,7 @@ public partial class CommonContractDosLorvoliaPrint
                 // never fails, because the line always holds the padding and the "Branch" label.
                 if (!rptCns.INSTITUTE)
                 {
-                    string lineadd1 = Convert.ToString(32).PadLeft(countValue35) + "Branch  : " + dsTerminalData.ElementAt(0).Field<string>("Branch_Name").Trim() + "~";
+                    string lineadd1 = Convert.ToString((char)32).PadLeft(countValue35) + "Branch  : " + dsTerminalData.ElementAt(0).Field<string>("Branch_Name").Trim() + "~";
                     if (!string.IsNullOrWhiteSpace(lineadd1))
                     {
                         WritetoFile(lnPlineno, lineadd1);
@@ -122,15 +122,15 @@ public partial class CommonContractDosLorvoliaPrint
             // always added here.
             if (textValue17 == "Yes")
             {
-                lineadd = string.Empty.PadLeft(countValue33) + "Contract#  : " + rptCns.ClientName + Convert.ToString(32).PadLeft(countValue33) + "Trading Code# : " + rptCns.TradingCode + Convert.ToString(32) +
-                            (textValue17 == "Yes" ? Convert.ToString(32).PadLeft(countValue33) + "UCC CODE : " + rptCns.UccCode : Convert.ToString(32).PadLeft(countValue33)) +
-                            Convert.ToString(32) + Convert.ToString(32).PadLeft(countValue33) + rptCns.BranchCode;
+                lineadd = string.Empty.PadLeft(countValue33) + "Contract#  : " + rptCns.ClientName + Convert.ToString((char)32).PadLeft(countValue33) + "Trading Code# : " + rptCns.TradingCode + Convert.ToString((char)32) +
+                            (textValue17 == "Yes" ? Convert.ToString((char)32).PadLeft(countValue33) + "UCC CODE : " + rptCns.UccCode : Convert.ToString((char)32).PadLeft(countValue33)) +
+                            Convert.ToString((char)32) + Convert.ToString((char)32).PadLeft(countValue33) + rptCns.BranchCode;
 
                 WritetoFile(lnPlineno, lineadd);
             }
             else
             {
-                lineadd = Convert.ToString(32).PadLeft(countValue33) + rptCns.ClientName + Convert.ToString(32).PadLeft(countValue33) + "Client Code : " + rptCns.TradingCode + Convert.ToString(32) + Convert.ToString(32).PadLeft(countValue33) + rptCns.BranchCode + "~";
+                lineadd = Convert.ToString((char)32).PadLeft(countValue33) + rptCns.ClientName + Convert.ToString((char)32).PadLeft(countValue33) + "Client Code : " + rptCns.TradingCode + Convert.ToString((char)32) + Convert.ToString((char)32).PadLeft(countValue33) + rptCns.BranchCode + "~";
 
                 WritetoFile(lnPlineno, lineadd);
             }
@@ -196,7 +196,7 @@ public partial class CommonContractDosLorvoliaPrint
                                 if (!string.IsNullOrWhiteSpace(rptCns.CPARTICIPANT))
                                 {
                                     lninstwanumber = @"Wa Number : " + rptCns.CPARTICIPANT;
-                                    datewa = (!tlOlereports ? lninstwanumber + " Page No# " + lnPageno : Convert.ToString(32).PadLeft(countValue34 + 60) + lninstwanumber + " Page No# " + lcPageno) + " Page No# ";
+                                    datewa = (!tlOlereports ? lninstwanumber + " Page No# " + lnPageno : Convert.ToString((char)32).PadLeft(countValue34 + 60) + lninstwanumber + " Page No# " + lcPageno) + " Page No# ";
                                 }
                             }
                             else
@@ -204,14 +204,14 @@ public partial class CommonContractDosLorvoliaPrint
                                 datewa = (!tlOlereports ? @" Page No# " + lnPageno : @" Page No# " + lcPageno) + " Page No# ";
                             }
 
-                            var prtKycExp_date = ClientAddress[i].Trim() == "~" ? String.Empty.PadLeft(countValue34) : ClientAddress[i].Replace("~", "~" + Convert.ToString(32).PadLeft(countValue34));
+                            var prtKycExp_date = ClientAddress[i].Trim() == "~" ? String.Empty.PadLeft(countValue34) : ClientAddress[i].Replace("~", "~" + Convert.ToString((char)32).PadLeft(countValue34));
 
                             int padkycname = prtKycExp_date == string.Empty ? countValue34 + 60 : 20;
                             // dduration can go negative on long lines, so Math.Abs below turns an
                             // overflow into a positive gap instead of an exception.
                             int dduration = countValue27 - ClientAddress[i].Length - datewa.Length - countValue34 - padkycname;
 
-                            string lineadd_kyc = Convert.ToString(32).PadLeft(countValue34) + prtKycExp_date + String.Empty.PadLeft(padkycname) + datewa + String.Empty.PadLeft(Math.Abs(dduration)) + temp_String;
+                            string lineadd_kyc = Convert.ToString((char)32).PadLeft(countValue34) + prtKycExp_date + String.Empty.PadLeft(padkycname) + datewa + String.Empty.PadLeft(Math.Abs(dduration)) + temp_String;
 
                             WritetoFile(lnPlineno, lineadd_kyc);
                         }
@@ -237,26 +237,26 @@ public partial class CommonContractDosLorvoliaPrint
                             }
 
                             // An address part of exactly "(R)" is replaced by blank padding.
-                            var prtKycExp_date = ClientAddress[i].Trim() == "(R)" ? String.Empty.PadLeft(countValue34) : ClientAddress[i].Replace("~", "~" + Convert.ToString(32).PadLeft(countValue34));
+                            var prtKycExp_date = ClientAddress[i].Trim() == "(R)" ? String.Empty.PadLeft(countValue34) : ClientAddress[i].Replace("~", "~" + Convert.ToString((char)32).PadLeft(countValue34));
 
                             // Math.Abs is used below because ClientAddress[i].Length -
                             // countValue34 is negative for short parts.
                             int padkycname = prtKycExp_date == string.Empty ? countValue34 + 60 : ClientAddress[i].Length - countValue34;
 
-                            lninstcldatewa = Convert.ToString(32).PadLeft(countValue34) + prtKycExp_date + String.Empty.PadLeft(Math.Abs(padkycname)) + delmode;
+                            lninstcldatewa = Convert.ToString((char)32).PadLeft(countValue34) + prtKycExp_date + String.Empty.PadLeft(Math.Abs(padkycname)) + delmode;
 
                             WritetoFile(lnPlineno, lninstcldatewa);
                         }
                         else
                         {
-                            lninstcldatewa = Convert.ToString(32).PadLeft(countValue34) + ClientAddress[i].Replace("~", "~" + Convert.ToString(32).PadLeft(countValue34));
+                            lninstcldatewa = Convert.ToString((char)32).PadLeft(countValue34) + ClientAddress[i].Replace("~", "~" + Convert.ToString((char)32).PadLeft(countValue34));
                             WritetoFile(lnPlineno, lninstcldatewa);
                         }
                     }
                 }
                 else
                 {
-                    datewa = (!tlOlereports ? Convert.ToString(32).PadLeft(countValue34 + 60) + " Page No# " + lnPageno : Convert.ToString(32).PadLeft(countValue34 + 60) + " Page No# " + lnPageno) + " Page No# " + temp_String;
+                    datewa = (!tlOlereports ? Convert.ToString((char)32).PadLeft(countValue34 + 60) + " Page No# " + lnPageno : Convert.ToString((char)32).PadLeft(countValue34 + 60) + " Page No# " + lnPageno) + " Page No# " + temp_String;
 
                     WritetoFile(lnPlineno, datewa);
 
@@ -281,7 +281,7 @@ public partial class CommonContractDosLorvoliaPrint
 
                         if (i == 0)
                         {
-                            var prtKycExp_date = ClientAddress[i].Trim() == "~" ? Convert.ToString(32).PadLeft(countValue34) : ClientAddress[i].Replace("~", "~" + Convert.ToString(32).PadLeft(countValue34));
+                            var prtKycExp_date = ClientAddress[i].Trim() == "~" ? Convert.ToString((char)32).PadLeft(countValue34) : ClientAddress[i].Replace("~", "~" + Convert.ToString((char)32).PadLeft(countValue34));
                             // With a blank first address part, the padding tries to reach column
                             // countValue34 + 60, less what is already written.
                             int padkycname = string.IsNullOrWhiteSpace(prtKycExp_date) ? countValue34 + 60 - (ClientAddress[i].Length + countValue34) : countValue34;
@@ -295,13 +295,13 @@ public partial class CommonContractDosLorvoliaPrint
                             if (dduration < 0)
                                 dduration = countValue27;
 
-                            KycExp_date = Convert.ToString(32).PadLeft(countValue34) + prtKycExp_date + String.Empty.PadLeft(padkycname) + datewa + Convert.ToString(32).PadLeft(Math.Abs(dduration)) + temp_String;
+                            KycExp_date = Convert.ToString((char)32).PadLeft(countValue34) + prtKycExp_date + String.Empty.PadLeft(padkycname) + datewa + Convert.ToString((char)32).PadLeft(Math.Abs(dduration)) + temp_String;
 
                             WritetoFile(lnPlineno, KycExp_date);
                         }
                         else
                         {
-                            KycExp_date = Convert.ToString(32).PadLeft(countValue34) + ClientAddress[i].Replace("~", "~" + Convert.ToString(32).PadLeft(countValue34));
+                            KycExp_date = Convert.ToString((char)32).PadLeft(countValue34) + ClientAddress[i].Replace("~", "~" + Convert.ToString((char)32).PadLeft(countValue34));
 
                             WritetoFile(lnPlineno, KycExp_date);
                         }
@@ -312,7 +312,7 @@ public partial class CommonContractDosLorvoliaPrint
                 // offset of countValue34 + 55.
                 if (textValue14 == "Yes" && textValue06 == "Yes")
                 {
-                    var wanum = Convert.ToString(32).PadLeft(countValue34 + 10 + 45) + "Depository Participant Id  : " + dsTerminalData.ElementAt(0).Field<string>("Depository_Participant_Id");
+                    var wanum = Convert.ToString((char)32).PadLeft(countValue34 + 10 + 45) + "Depository Participant Id  : " + dsTerminalData.ElementAt(0).Field<string>("Depository_Participant_Id");
 
                     WritetoFile(lnSameLine, wanum);
                 }
@@ -328,7 +328,7 @@ public partial class CommonContractDosLorvoliaPrint
             // address.
             if (chktnGSTContract == 1)
             {
-                gstline = "~" + Convert.ToString(32).PadLeft(countValue34) + "Invoice No : " + rptCns.CINVOICENUMBER + "  GSTIN : " + rptCns.CGSTNO.Trim() + "  State : " + rptCns.CGSTSTATE + "  State Code : " + rptCns.NGSTSTATECODE.ToString();
+                gstline = "~" + Convert.ToString((char)32).PadLeft(countValue34) + "Invoice No : " + rptCns.CINVOICENUMBER + "  GSTIN : " + rptCns.CGSTNO.Trim() + "  State : " + rptCns.CGSTSTATE + "  State Code : " + rptCns.NGSTSTATECODE.ToString();
 
                 WritetoFile(countValue34, gstline);
             }
@@ -349,7 +349,7 @@ public partial class CommonContractDosLorvoliaPrint
                 {
                     panline = "Tel : " + rptCns.ClientTelephone + "  PAN : " + rptCns.ClientPAN;
 
-                    WritetoFile(countValue34, Convert.ToString(32).PadLeft(countValue34) + panline.Trim());
+                    WritetoFile(countValue34, Convert.ToString((char)32).PadLeft(countValue34) + panline.Trim());
                 }
             }
             else
@@ -364,7 +364,7 @@ public partial class CommonContractDosLorvoliaPrint
             {
                 if (textValue14 == "Yes" && textValue06 == "Yes")
                 {
-                    var wanum = Convert.ToString(32).PadLeft(countValue34 + 10 + 45) + "Client Type   : " + dsTerminalData.ElementAt(0).Field<string>("Client_Type");
+                    var wanum = Convert.ToString((char)32).PadLeft(countValue34 + 10 + 45) + "Client Type   : " + dsTerminalData.ElementAt(0).Field<string>("Client_Type");
 
                     WritetoFile(lnPlineno, wanum);
                 }
@@ -372,7 +372,7 @@ public partial class CommonContractDosLorvoliaPrint
 
             if (!string.IsNullOrWhiteSpace(rptCns.ClientSebiRegNo) && rptCns.INSTITUTE)
             {
-                string sebiregno = Convert.ToString(32).PadLeft(sebipadduration) + "SEBI Registration#  : " + rptCns.ClientSebiRegNo;
+                string sebiregno = Convert.ToString((char)32).PadLeft(sebipadduration) + "SEBI Registration#  : " + rptCns.ClientSebiRegNo;
 
                 WritetoFile(sebipadduration, sebiregno);
             }
@@ -387,7 +387,7 @@ public partial class CommonContractDosLorvoliaPrint
                     {
                         WritetoFile(lnPlineno, string.Empty);
 
-                        var wanum = Convert.ToString(32).PadLeft(countValue34) + "Wa Number : " + rptCns.CPARTICIPANT + "~";
+                        var wanum = Convert.ToString((char)32).PadLeft(countValue34) + "Wa Number : " + rptCns.CPARTICIPANT + "~";
 
                         WritetoFile(lnPlineno, wanum);
                     }

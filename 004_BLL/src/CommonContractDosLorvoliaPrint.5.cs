@@ -16,6 +16,7 @@ public partial class CommonContractDosLorvoliaPrint
                     while (lnPlineno <= countValue21)
                     {
                         WritetoFile(lnSameLine, new string(' ', 0));
+                        lnPlineno++;
                     }
                 }
                 else

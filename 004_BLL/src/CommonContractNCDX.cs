@@ -263,11 +263,10 @@ public class CommonContractNCDX
             {
                 if (!tlOlereports)
                 {
-                    // In this branch lnPlineno is not advanced here, so the loop ends only if
-                    // WritetoFile moves the line counter itself.
                     while (lnPlineno <= lnPlines49)
                     {
                         WritetoFile(lnSameLine, "".PadLeft(0));
+                        lnPlineno += 1;
                     }
                 }
                 else
@@ -284,11 +283,11 @@ public class CommonContractNCDX
                 else
                     lnLinestoskip = lnPlines66 - (lnPlineno - (lnPlines49 + 1));
 
-                // This loop ends only if WritetoFile decrements lnLinestoskip.
                 while (lnLinestoskip != 0)
                 {
 
                     WritetoFile(lnSameLine, "".PadLeft(0));
+                    lnLinestoskip -= 1;
                 }
             }
 

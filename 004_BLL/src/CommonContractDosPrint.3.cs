@@ -131,13 +131,13 @@ public partial class CommonContractDosPrint
                 {
                     // This layout replaces the order and trade columns with blank indentation, so
                     // detail rows without an order line up under the scrip column.
-                    Item35Name = " ".PadLeft(Convert.ToInt32(BaseAmount) + 3) + ent.cPrintscripname.PadRight(DetailsLen, ' ').Substring(0, DetailsLen) + " ".PadRight(boysellspcae) + (ent.BuySellFlag == string.Empty ? " " : ent.BuySellFlag) + " " + Item36Name.PadLeft(QTYSpace) + Item37Name.PadLeft(dblRateSpace) + Item38Name.PadLeft(ValueSpace) + Item39Name.PadLeft(NetrateSpace) + Item40Name.PadLeft(ClosingRateSpace) + Item41Name.PadLeft(NetValueSapce + 2) + "";
+                    Item35Name = " ".PadLeft(Convert.ToInt32(BaseAmount) + 3) + ScripName.PadRight(DetailsLen, ' ').Substring(0, DetailsLen) + " ".PadRight(boysellspcae) + (ent.BuySellFlag == string.Empty ? " " : ent.BuySellFlag) + " " + Item36Name.PadLeft(QTYSpace) + Item37Name.PadLeft(dblRateSpace) + Item38Name.PadLeft(ValueSpace) + Item39Name.PadLeft(NetrateSpace) + Item40Name.PadLeft(ClosingRateSpace) + Item41Name.PadLeft(NetValueSapce + 2) + "";
                 }
                 else
                 {
                     // The scrip name is padded and then cut to exactly DetailsLen characters, so a
                     // long name cannot shift the columns that follow it.
-                    Item35Name = " ".PadRight(MinEmpty) + OrderNO + " ".PadRight(orderspace) + OrderTime + " ".PadRight(dtSpace) + TradeNo + " ".PadRight(Trnospace) + TradeTime + " ".PadLeft(InterSpace) + ent.cPrintscripname.PadRight(DetailsLen, ' ').Substring(0, DetailsLen) + " ".PadRight(boysellspcae) + (ent.BuySellFlag == string.Empty ? " " : ent.BuySellFlag) + " " + Item36Name.PadLeft(QTYSpace) + Item37Name.PadLeft(dblRateSpace) + Item38Name.PadLeft(ValueSpace) + Item39Name.PadLeft(NetrateSpace) + Item40Name.PadLeft(ClosingRateSpace) + Item41Name.PadLeft(NetValueSapce) + "";
+                    Item35Name = " ".PadRight(MinEmpty) + OrderNO + " ".PadRight(orderspace) + OrderTime + " ".PadRight(dtSpace) + TradeNo + " ".PadRight(Trnospace) + TradeTime + " ".PadLeft(InterSpace) + ScripName.PadRight(DetailsLen, ' ').Substring(0, DetailsLen) + " ".PadRight(boysellspcae) + (ent.BuySellFlag == string.Empty ? " " : ent.BuySellFlag) + " " + Item36Name.PadLeft(QTYSpace) + Item37Name.PadLeft(dblRateSpace) + Item38Name.PadLeft(ValueSpace) + Item39Name.PadLeft(NetrateSpace) + Item40Name.PadLeft(ClosingRateSpace) + Item41Name.PadLeft(NetValueSapce) + "";
                 }
 
                 WritetoFile(lnPlineno, Item35Name);

@@ -57,8 +57,7 @@ public partial class CommonContractDosBelrorelPrint
             string ordernumber = idr.OrderNumber;
 
             // Under the 8-character title mode, an order number longer than 8 keeps only what
-            // follows its first 8 characters, so "1234567890" becomes "90". The gaps below still
-            // use the full OrderNumber length.
+            // follows its first 8 characters, so "1234567890" becomes "90".
             if (titleText == ConstantValues.DOS_ALPHANUMERIC_SIZE_8 && (idr.OrderNumber.Count() > 8))
             {
                 ordernumber = idr.OrderNumber.Substring(8);
@@ -71,7 +70,7 @@ public partial class CommonContractDosBelrorelPrint
             spacebetweenscrip = rowCount;
             // Example: startOffset 20, rowCount 2 and a 10-character order number give 20 - 10 - 2
             // = 8 spaces. A 25-character order number would give -7, so 20 - 2 = 18 is used.
-            spacebetweentrade = (startOffset - (idr.OrderNumber.Length) - rowCount < 0 ? (startOffset - rowCount) : (startOffset - (idr.OrderNumber.Length) - rowCount));
+            spacebetweentrade = (startOffset - (ordernumber.Length) - rowCount < 0 ? (startOffset - rowCount) : (startOffset - (ordernumber.Length) - rowCount));
 
             spacebetweenqnt = (endOffset - (Ordertime.Length) - startOffset < 0 ? endOffset - startOffset : endOffset - (Ordertime.Length) - startOffset);
 

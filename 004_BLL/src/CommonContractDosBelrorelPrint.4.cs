@@ -141,10 +141,9 @@ public partial class CommonContractDosBelrorelPrint
                     // column is padded 2 wider than in the full row.
                     if (string.IsNullOrWhiteSpace(ordernumber) && string.IsNullOrWhiteSpace(Ordertime))
                     {
-                        // This path reads idr.cPrintscripname and idr.BuySellFlag directly, not
-                        // the blank-guarded copies. A null scrip name therefore throws here.
+                        // This path reads idr.BuySellFlag directly, not the blank-guarded copy.
                         groupText = " ".PadLeft(Convert.ToInt32(totalWeight) + 3) +
-                                          idr.cPrintscripname.PadRight(scriptlength, ' ').Substring(0, scriptlength) +
+                                          scrip.PadRight(scriptlength, ' ').Substring(0, scriptlength) +
                                          " ".PadRight(spacebetweenclrate) +
                                          (idr.BuySellFlag == string.Empty ? " " : idr.BuySellFlag) +
                                          " " +
@@ -162,7 +161,7 @@ public partial class CommonContractDosBelrorelPrint
                         groupText = " ".PadRight(spacebetweenscrip) + ordernumber + " ".PadRight(spacebetweentrade) +
                                  Ordertime + " ".PadRight(spacebetweenqnt) + tradeno + " ".PadRight(spacebetweensell)
                                 + tradetime + " ".PadLeft(spacebetweennsevalue)
-                                + idr.cPrintscripname.PadRight(scriptlength, ' ').Substring(0, scriptlength) +
+                                + scrip.PadRight(scriptlength, ' ').Substring(0, scriptlength) +
                                          " ".PadRight(spacebetweenclrate) +
                                          (idr.BuySellFlag == string.Empty ? " " : idr.BuySellFlag) +
                                          " " +
@@ -190,7 +189,7 @@ public partial class CommonContractDosBelrorelPrint
                                             + Ordertime.PadRight(8).Substring(0, 8) + " "
                                             + tradeno.PadRight(14).Substring(0, 14) + " "
                                             + tradetime.PadRight(8).Substring(0, 8) + " "
-                                            + idr.cPrintscripname.PadRight(30).Substring(0, 30) + " "
+                                            + scrip.PadRight(30).Substring(0, 30) + " "
                                             + (idr.BuySellFlag == string.Empty ? "" : idr.BuySellFlag).PadLeft(10)
                                             + classText.PadLeft(12).Substring(0, 12) + " "
                                             + subcategoryText.PadLeft(10) + " "
@@ -206,7 +205,7 @@ public partial class CommonContractDosBelrorelPrint
                                             + Ordertime.PadRight(8).Substring(0, 8) + " "
                                             + tradeno.PadRight(14).Substring(0, 14) + " "
                                             + tradetime.PadRight(8).Substring(0, 8) + " "
-                                            + idr.cPrintscripname.PadRight(30).Substring(0, 30) + " "
+                                            + scrip.PadRight(30).Substring(0, 30) + " "
                                             + (idr.BuySellFlag == string.Empty ? " " : idr.BuySellFlag).PadLeft(6)
                                             + classText.PadLeft(12).Substring(0, 12) + " "
                                             + subcategoryText.PadLeft(12) + " "
@@ -223,7 +222,7 @@ public partial class CommonContractDosBelrorelPrint
                                         + Ordertime.PadRight(8).Substring(0, 8) + " "
                                         + tradeno.PadRight(15).Substring(0, 15) + " "
                                         + tradetime.PadRight(8).Substring(0, 8) + " "
-                                        + idr.cPrintscripname.PadRight(33).Substring(0, 33) + " "
+                                        + scrip.PadRight(33).Substring(0, 33) + " "
                                         + (idr.BuySellFlag == string.Empty ? " " : idr.BuySellFlag).PadLeft(8)
                                         + classText.PadLeft(12).Substring(0, 12) + " "
                                         + categoryText.PadLeft(10) + " "
@@ -238,7 +237,7 @@ public partial class CommonContractDosBelrorelPrint
                     groupText = " ".PadRight(spacebetweenscrip) + ordernumber + " ".PadRight(spacebetweentrade) +
                     Ordertime + " ".PadRight(spacebetweenqnt) + tradeno + " ".PadRight(spacebetweensell)
                     + tradetime + " ".PadLeft(spacebetweennsevalue)
-                    + idr.cPrintscripname.PadRight(scriptlength, ' ').Substring(0, scriptlength) +
+                    + scrip.PadRight(scriptlength, ' ').Substring(0, scriptlength) +
                     " ".PadRight(spacebetweenclrate) +
                     (idr.BuySellFlag == string.Empty ? " " : idr.BuySellFlag) +
                     " " +

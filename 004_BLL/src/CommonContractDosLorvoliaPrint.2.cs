@@ -196,9 +196,11 @@ public partial class CommonContractDosLorvoliaPrint
                             currentEntity = dprV;
                             textValue70 = dprV.INSTITUTE ? "*" : " ";
                             // This marker row ends the whole method at once. No later rows,
-                            // footers or EOF marker are written, and SW is not closed here.
+                            // footers or EOF marker are written; SW is flushed and closed first.
                             if (dprV.ContractNumber.Trim() == "*** Contract MisMatch Report - Start ***")
                             {
+                                SW.Flush();
+                                SW.Close();
                                 return;
                             }
                             // A new page starts when the line count reaches countValue21 or when

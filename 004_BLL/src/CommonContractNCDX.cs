@@ -235,14 +235,12 @@ public class CommonContractNCDX
 
                 int n = 0;
 
-                // The line number is taken from the stack trace text after " line";
-                // Convert.ToInt32 throws if anything follows the digits, which replaces the
-                // original exception.
+                // The line number is the first number in the stack trace text after " line".
                 if (Regex.IsMatch(ex.StackTrace, @"line+\s+\d"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line+\s+\d").Index > 0)
                     {
-                        n = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(" line") + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(" line") + 6), @"\d+").Value, out n);
                     }
                 }
 

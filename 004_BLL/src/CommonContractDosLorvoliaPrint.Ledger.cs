@@ -262,7 +262,7 @@ public partial class CommonContractDosLorvoliaPrint
                 {
                     if (Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        lineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        lineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.LastIndexOf(":line") + 6));
                     }
                 }
 

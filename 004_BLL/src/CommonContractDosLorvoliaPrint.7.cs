@@ -51,16 +51,16 @@ public partial class CommonContractDosLorvoliaPrint
             if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "lakh " : "lakh ");
 
             Count = Convert.ToInt16(Tens);
-            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "thousand " : "thousand ");
+            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "crore " : "crore ");
 
             Count = Convert.ToInt16(Thousand);
-            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "hundred" : "hundred");
+            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "lakh " : "lakh ");
 
             Count = Convert.ToInt16(Hundred);
-            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "" : "");
+            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "thousand " : "thousand ");
 
             Count = Convert.ToInt16(Lakh);
-            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? " and" : " and");
+            if (Count > 0) word += GetDigitInWords(Count) + ((Count > 1) ? "hundred " : "hundred ");
 
             Count = Convert.ToInt16(Crore);
             if (Count > 0) word += GetDigitInWords(Count) + " " + ((Count > 0) ? "" : "");

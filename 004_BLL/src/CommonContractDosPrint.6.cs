@@ -368,12 +368,12 @@ public partial class CommonContractDosPrint
                 if (!(lnPlineno < PageLineLimit))
                     WriteContractBlock(_REPORTING_PARAMS, CurrentEntry, ds);
                 // A double's ToString is never empty or whitespace, so the amount in words is
-                // always printed, including for zero. The words come from dGSTNetSumSum without
-                // OverdueAmount.
+                // always printed, including for zero. The words come from dGSTNetSumSum plus
+                // OverdueAmount, as the due or receivable line above.
                 if (!string.IsNullOrWhiteSpace(dGSTNetSumSum.ToString()))
                 {
                     // The words line starts with a fixed 24-column indent instead of TotalItems.
-                    Item25Name = ((Reports.StringTable.GetString(8730)).PadLeft(24) + (Reports.StringTable.GetString(930825)) + GetNoInWords(Convert.ToDouble(dGSTNetSumSum)));
+                    Item25Name = ((Reports.StringTable.GetString(8730)).PadLeft(24) + (Reports.StringTable.GetString(930825)) + GetNoInWords(Convert.ToDouble(dGSTNetSumSum + OverdueAmount)));
                     WritetoFile(1, (Item25Name.PadLeft(TotalItems)));
                     if (!(lnPlineno < PageLineLimit))
                         WriteContractBlock(_REPORTING_PARAMS, CurrentEntry, ds);

@@ -121,6 +121,40 @@ namespace AldeRia.Tests
             Assert.Contains("SIX Hundred ONLY", text.Substring(second));
         }
 
+        // The licence that prints through CommonContractDosLorvoliaPrint: an institutional
+        // client's contract prints every trade, one without a print name of its scrip too, and
+        // closes with the net amount in double strike.
+        [Fact]
+        public void InstitutionalContractOnTheFenrevelLayoutPrintsEveryTradeAndTheNetAmount()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("1001NSEHO", Layout());
+            var trades = new List<CpmmonContractEntity>
+            {
+                Trade("C0001", "T01", "1001", "RELIANCE", "B", 10, 100, 1000),
+                Trade("C0001", "T01", "1002", null, "B", 5, 100, 500),
+            };
+            trades.ForEach(t => t.INSTITUTE = true);
+            var data = new DataSet();
+            data.Tables.Add(Given.Table(new[] { "TRADINGCODE", "AMOUNT" }, new object[] { "T01", 1500.0 }));
+            data.Tables.Add(Given.TextTable(new[] { "ldAgentPrefix" }, new object[] { "NONE" }));
+            data.Tables.Add(Given.TextTable(new[] { "Branch_Name" }, new object[] { "HO" }));
+            data.Tables.Add(Given.TextTable(new[] { "NOTE" }));
+            data.Tables[1].TableName = "tbldoctags";
+            data.Tables[2].TableName = "Sauda_Remarks";
+            data.Tables[3].TableName = "ReportData";
+            string download = bllBase.getDownloadPath("");
+            var before = new HashSet<string>(Directory.GetFiles(download, "*.txt"));
+
+            var user = Given.User();
+            user.lcLicVal = "FENREVEL";
+            new bllPrePrintedCommonContract(user).getContractDosPrint("NSE", "HO", trades, data, "PDF", 1);
+
+            string text = File.ReadAllText(Directory.GetFiles(download, "*.txt").Single(f => !before.Contains(f) && Path.GetFileNameWithoutExtension(f).Length > 0 && Path.GetFileNameWithoutExtension(f).All(char.IsDigit)));
+            Assert.Contains(" 1002             10:15:00  T1002       10:15:05", text);
+            Assert.Matches(@"\n +\d+\.\d\d\x1BH", text);
+        }
+
         // The derivatives contract run hands back its clients and carries, for the print, the
         // layout saved for the exchange under the non-OLE branch "N".
         [Fact]

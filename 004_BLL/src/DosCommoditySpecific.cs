@@ -92,9 +92,8 @@ public class DosCommoditySpecific
 
                         string lcStar = new string('*', 42).Replace(@"\0", "");
 
-                        // compcat is always read from the first row, so every party header repeats
-                        // the first party's value.
-                        lcLine = "" + lcStar + ",Comm:" + lcPartycode + ",Party:" + lcScrip + ",Party ID:" + loDataTable.Rows[0]["compcat"].ToString().Trim() + "";
+                        // compcat is read from this row, so each party header shows its own value.
+                        lcLine = "" + lcStar + ",Comm:" + lcPartycode + ",Party:" + lcScrip + ",Party ID:" + row["compcat"].ToString().Trim() + "";
                         WritetoFile(lnSameLine, lcLine);
                         lnPlineno += 6;
                     }

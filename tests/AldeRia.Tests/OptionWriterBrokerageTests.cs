@@ -1,4 +1,5 @@
 using System.Data;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -29,6 +30,21 @@ namespace AldeRia.Tests
             Assert.Equal("BSE", slab.OOWNCODE);
             Assert.Equal(500d, slab.NENDTRADES);
             Assert.Equal(2.5, slab.NCHARGEINRS);
+        }
+
+        // The DOS print gives each broker's entry count and value with their own sign: positive
+        // figures print without a minus.
+        [Fact]
+        public void DosPrintShowsPositiveCountsAndValuesWithoutAMinus()
+        {
+            Given.Prepare();
+            DosOptionWriterBrokerage.Ledger report = new DosOptionWriterBrokerage.Ledger(Given.User()) { tcOutputfile = "optionwriter_print.txt" };
+
+            report.PrintBody(Given.Table(new[] { "loBrokerId", "BrokerCode", "BrokerUserCode", "FolioRatzalriFen", "Name", "flEntryCount32", "flValue02", "flValue05", "flMarketLot" },
+                new object[] { "1", "B1", "U1", 10d, "ALPHA", 45d, 1200d, 0d, "50" }));
+
+            string text = File.ReadAllText(bllBase.getDownloadPath("") + "optionwriter_print.txt");
+            Assert.Contains("|" + "45".PadLeft(12) + "1200".PadLeft(12), text);
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -6,7 +7,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The normal brokerage screen's save of a brokerage scheme.</summary>
+    /// <summary>The normal brokerage screen's save of a brokerage scheme and its DOS print.</summary>
     [Collection("OracleStandIn")]
     public class NormalBrokerageTests
     {
@@ -30,6 +31,26 @@ namespace AldeRia.Tests
             Assert.Equal("Add", Convert.ToString(save["PIC_USERACTION"]));
             Assert.Equal("SCH1", Convert.ToString(save["PIC_CODE"]));
             Assert.Equal("Retail", Convert.ToString(save["PIC_BROKNAME"]));
+        }
+
+        // The periodical layout closes each product with the sums of its amounts, the last
+        // product too.
+        [Fact]
+        public void PeriodicalPrintTotalsEachProduct()
+        {
+            Given.Prepare();
+            DosNormalBrokerageMaster.Ledger report = new DosNormalBrokerageMaster.Ledger(Given.User()) { tcOutputfile = "normalbrokerage_print.frx" };
+            DateTime day = new DateTime(2026, 12, 1);
+            string[] columns = { "product", "stock", "trandate", "c3", "c4", "c5", "amount", "brokerage", "net", "c9", "c10", "rate", "c12", "c13", "c14" };
+
+            report.PrintBody(Given.Table(columns,
+                new object[] { "P1", "S1", day, "", "", "", 100d, 10d, 0d, "", "", 1d, "", "", "" },
+                new object[] { "P1", "S1", day, "", "", "", 50d, 5d, 0d, "", "", 1d, "", "", "" },
+                new object[] { "P2", "S2", day, "", "", "", 200d, 20d, 0d, "", "", 1d, "", "", "" }), "MasterBN (C)");
+
+            string text = File.ReadAllText(bllBase.getDownloadPath("") + "normalbrokerage_print.frx");
+            Assert.Contains("Total:" + new string('=', 66) + "150.00".PadLeft(12) + " " + "15.00".PadLeft(12) + ">", text);
+            Assert.Contains("Total:" + new string('=', 66) + "200.00".PadLeft(12) + " " + "20.00".PadLeft(12) + ">", text);
         }
     }
 }

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The FL3 journal voucher of the debit and credit note screen, printed to PDF.</summary>
+    /// <summary>The journal voucher of the debit and credit note screen, printed to PDF (FL3) and to the DOS printer.</summary>
     [Collection("OracleStandIn")]
     public class DebitNoteVoucherTests
     {
@@ -40,6 +40,26 @@ namespace AldeRia.Tests
             for (int i = 0; i < 100 && !File.Exists(pdf); i++)
                 Thread.Sleep(100);
             Assert.True(File.Exists(pdf));
+        }
+
+        // The DOS print heads each party with its own reference and closes each party, the last
+        // one too, with its total.
+        [Fact]
+        public void DosPrintHeadsEachPartyWithItsReferenceAndTotalsTheLast()
+        {
+            Given.Prepare();
+            DebitCreditNoteDOSPrint.Ledger report = new DebitCreditNoteDOSPrint.Ledger(Given.User()) { tcOutputfile = "journalvoucher_print.txt" };
+            DateTime day = new DateTime(2026, 12, 1);
+            string[] columns = { "partyname", "partycode", "voccode", "accountname", "accountcode", "refdate", "refno", "Dramount", "Cramount",
+                "holder", "narration", "description1", "description2", "description3" };
+
+            report.PrintBody(Given.Table(columns,
+                new object[] { "ACME TRADERS", "1001", "JV", "SALES", "4001", day, "REF-A", 100d, 0d, "", "Charges", "", "", "" },
+                new object[] { "BETA CORP", "1002", "JV", "SALES", "4001", day, "REF-B", 250d, 0d, "", "Charges", "", "", "" }));
+
+            string text = File.ReadAllText(bllBase.getDownloadPath("") + "journalvoucher_print.txt");
+            Assert.Contains("REF-B", text);
+            Assert.Contains("Page No. :" + "250.00".PadLeft(12), text);
         }
     }
 }

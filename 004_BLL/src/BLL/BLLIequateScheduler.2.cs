@@ -72,23 +72,23 @@ namespace BLL
                     objSplit._doneEvent = new ManualResetEvent[4];
 
                     Thread moFUTPFThread_NSE = new Thread(objSplit.FUTPFThread_NSE);
-                    moFUTPFThread_NSE.Start();
                     objSplit._doneEvent[0] = new ManualResetEvent(false);
+                    moFUTPFThread_NSE.Start();
 
                     AppendLogLine("Started OOPPFThread_NSE Thread " + DateTime.Now.ToString());
                     Thread moOOPPFThread_NSE = new Thread(objSplit.OOPPFThread_NSE);
-                    moOOPPFThread_NSE.Start();
                     objSplit._doneEvent[1] = new ManualResetEvent(false);
+                    moOOPPFThread_NSE.Start();
 
                     AppendLogLine("Started CCDEFThread_NSE Thread " + DateTime.Now.ToString());
                     Thread moCCDEFThread_NSE = new Thread(objSplit.CCDEFThread_NSE);
-                    moCCDEFThread_NSE.Start();
                     objSplit._doneEvent[2] = new ManualResetEvent(false);
+                    moCCDEFThread_NSE.Start();
 
                     AppendLogLine("Started SpreadThread_NSE Thread " + DateTime.Now.ToString());
                     Thread moSpreadThread_NSE = new Thread(objSplit.SpreadThread_NSE);
-                    moSpreadThread_NSE.Start();
                     objSplit._doneEvent[3] = new ManualResetEvent(false);
+                    moSpreadThread_NSE.Start();
 
                     AppendLogLine("Waiting for all threads " + DateTime.Now.ToString());
                     // WaitAll returns only when every event in _doneEvent is signalled. Every slot
@@ -161,24 +161,24 @@ namespace BLL
                     objSplit.moSpreadThread_New_MCX_StreamWriter = new System.IO.StreamWriter(string.Format("{0}{1}", bllBase.getDownloadPath("", false), objSplit.mcSpreadThread_New_MCX));
 
                     Thread moFUTPFThread_MCX = new Thread(objSplit.FUTPFThread_MCX);
-                    moFUTPFThread_MCX.Start();
                     objSplit._doneEvent[0] = new ManualResetEvent(false);
+                    moFUTPFThread_MCX.Start();
 
                     Thread moOOPPFThread_MCX = new Thread(objSplit.OOPPFThread_MCX);
-                    moOOPPFThread_MCX.Start();
                     objSplit._doneEvent[1] = new ManualResetEvent(false);
+                    moOOPPFThread_MCX.Start();
 
                     Thread moCCDEFThread_MCX = new Thread(objSplit.CCDEFThread_MCX);
-                    moCCDEFThread_MCX.Start();
                     objSplit._doneEvent[2] = new ManualResetEvent(false);
+                    moCCDEFThread_MCX.Start();
 
                     Thread moSpreadThread_MCX = new Thread(objSplit.SpreadThread_MCX);
-                    moSpreadThread_MCX.Start();
                     objSplit._doneEvent[3] = new ManualResetEvent(false);
+                    moSpreadThread_MCX.Start();
 
                     Thread moSpreadThread_New_MCX = new Thread(objSplit.SpreadThread_New_MCX);
-                    moSpreadThread_New_MCX.Start();
                     objSplit._doneEvent[4] = new ManualResetEvent(false);
+                    moSpreadThread_New_MCX.Start();
 
                     WaitHandle.WaitAll(objSplit._doneEvent);
                 }
@@ -211,20 +211,20 @@ namespace BLL
                     objSplit.moSpreadThread_MCXC_StreamWriter = new System.IO.StreamWriter(string.Format("{0}{1}", bllBase.getDownloadPath("", false), objSplit.mcSpreadThread_MCXC));
 
                     Thread moFUTPFThread_MCXC = new Thread(objSplit.FUTPFThread_MCXC);
-                    moFUTPFThread_MCXC.Start();
                     objSplit._doneEvent[0] = new ManualResetEvent(false);
+                    moFUTPFThread_MCXC.Start();
 
                     Thread moOOPPFThread_MCXC = new Thread(objSplit.OOPPFThread_MCXC);
-                    moOOPPFThread_MCXC.Start();
                     objSplit._doneEvent[1] = new ManualResetEvent(false);
+                    moOOPPFThread_MCXC.Start();
 
                     Thread moCCDEFThread_MCXC = new Thread(objSplit.CCDEFThread_MCXC);
-                    moCCDEFThread_MCXC.Start();
                     objSplit._doneEvent[2] = new ManualResetEvent(false);
+                    moCCDEFThread_MCXC.Start();
 
                     Thread moSpreadThread_MCXC = new Thread(objSplit.SpreadThread_MCXC);
-                    moSpreadThread_MCXC.Start();
                     objSplit._doneEvent[3] = new ManualResetEvent(false);
+                    moSpreadThread_MCXC.Start();
 
                     WaitHandle.WaitAll(objSplit._doneEvent);
 
@@ -255,20 +255,20 @@ namespace BLL
                     objSplit.moSpreadThread_NSEC_StreamWriter = new System.IO.StreamWriter(string.Format("{0}{1}", bllBase.getDownloadPath("", false), objSplit.mcSpreadThread_NSEC));
 
                     Thread moFUTPFThread_NSEC = new Thread(objSplit.FUTPFThread_NSEC);
-                    moFUTPFThread_NSEC.Start();
                     objSplit._doneEvent[0] = new ManualResetEvent(false);
+                    moFUTPFThread_NSEC.Start();
 
                     Thread moOOPPFThread_NSEC = new Thread(objSplit.OOPPFThread_NSEC);
-                    moOOPPFThread_NSEC.Start();
                     objSplit._doneEvent[1] = new ManualResetEvent(false);
+                    moOOPPFThread_NSEC.Start();
 
                     Thread moCCDEFThread_NSEC = new Thread(objSplit.CCDEFThread_NSEC);
-                    moCCDEFThread_NSEC.Start();
                     objSplit._doneEvent[2] = new ManualResetEvent(false);
+                    moCCDEFThread_NSEC.Start();
 
                     Thread moSpreadThread_NSEC = new Thread(objSplit.SpreadThread_NSEC);
-                    moSpreadThread_NSEC.Start();
                     objSplit._doneEvent[3] = new ManualResetEvent(false);
+                    moSpreadThread_NSEC.Start();
 
                     WaitHandle.WaitAll(objSplit._doneEvent);
                 }
@@ -295,20 +295,20 @@ namespace BLL
                     objSplit.moSpreadThread_BSE_StreamWriter = new System.IO.StreamWriter(string.Format("{0}{1}", bllBase.getDownloadPath("", false), objSplit.mcSpreadThread_BSE));
 
                     Thread moFUTPFThread_BSE = new Thread(objSplit.FUTPFThread_BSE);
-                    moFUTPFThread_BSE.Start();
                     objSplit._doneEvent[0] = new ManualResetEvent(false);
+                    moFUTPFThread_BSE.Start();
 
                     Thread moOOPPFThread_BSE = new Thread(objSplit.OOPPFThread_BSE);
-                    moOOPPFThread_BSE.Start();
                     objSplit._doneEvent[1] = new ManualResetEvent(false);
+                    moOOPPFThread_BSE.Start();
 
                     Thread moCCDEFThread_BSE = new Thread(objSplit.CCDEFThread_BSE);
-                    moCCDEFThread_BSE.Start();
                     objSplit._doneEvent[2] = new ManualResetEvent(false);
+                    moCCDEFThread_BSE.Start();
 
                     Thread moSpreadThread_BSE = new Thread(objSplit.SpreadThread_BSE);
-                    moSpreadThread_BSE.Start();
                     objSplit._doneEvent[3] = new ManualResetEvent(false);
+                    moSpreadThread_BSE.Start();
 
                     WaitHandle.WaitAll(objSplit._doneEvent);
 

@@ -186,5 +186,45 @@ namespace Model
         public string trtype { get; set; }
         public DateTime Entrydt { get; set; }
         public string scrip_symb { get; set; }
+        // The product brokerage upload's columns, which the bulk brokerage and lot brokerage jobs read.
+        public string branch_code { get; set; }
+        public string family { get; set; }
+        public string exch { get; set; }
+        public string excd { get; set; }
+        public string trmid_exch { get; set; }
+        public string SA { get; set; }
+        public string symbol { get; set; }
+        public string BUY { get; set; }
+        public string BROKSYM { get; set; }
+        public string clexch { get; set; }
+        public string clexcd { get; set; }
+        public string POA_id { get; set; }
+        public string MapinSaarenId { get; set; }
+        public string Saarenid { get; set; }
+        public string Commgivinsaarenid { get; set; }
+        public string CommgetinsaarenId { get; set; }
+        public string trmid_honbse { get; set; }
+        public string scripname { get; set; }
+        public string expirydt { get; set; }
+        public string instrument { get; set; }
+        public string strprice { get; set; }
+        public string maxlot { get; set; }
+        public string uniqueid { get; set; }
+        public string BRANCHNAME { get; set; }
+        public string STR_BIGF2 { get; set; }
+        public string LCBPDPID { get; set; }
+        public string CUNITTYPE { get; set; }
+        public string FR_GRP_VAL { get; set; }
+        public string TGSTPER { get; set; }
+        public string cTmpFieldname { get; set; }
+        public string cltdptid { get; set; }
+        public string total { get; set; }
+        public string BROKFLAGC { get; set; }
+        public string canclbrok { get; set; }
+        public string STANDOFF { get; set; }
+        public string PRODGRP { get; set; }
+        public string Brokerage { get; set; }
+        public string steamid { get; set; }
+        public string Multiplier { get; set; }
     }
 }

@@ -47,5 +47,23 @@ namespace AldeRia.Tests
             OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "setDerInstrateupdate");
             Assert.Contains("C001", Convert.ToString(run["tcCashsettlementfilter"]));
         }
+
+        // The lot brokerage upload hands its products to the procedure as an XML file under the
+        // procedure's column names.
+        [Fact]
+        public void LotBrokerageUploadWritesEachProductUnderItsColumnNames()
+        {
+            Given.Prepare();
+            var products = new List<Institutionalsumm> { new Institutionalsumm { branch_code = "B1", family = "F1", exch = "NS", excd = "EQ", BUY = "0.05" } };
+            File.WriteAllBytes(bllBase.getDownloadPath("", false) + "lots.xml", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(products)));
+            OracleStandIn.Load("setLotwiszalrifenage", Given.Table(new[] { "RESULT" }, new object[] { "00 Saved" }));
+
+            new bllInstitutionalsumm(Given.User()).setLotbrok("lots.xml", false, 1);
+
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "setLotwiszalrifenage");
+            string xml = File.ReadAllText(Convert.ToString(run["tcContractxmlfile"]));
+            Assert.Contains("<BRANCH_CODE>B1</BRANCH_CODE>", xml);
+            Assert.Contains("<EXCH>NS</EXCH>", xml);
+        }
     }
 }

@@ -191,7 +191,7 @@ namespace BLL
                 if (!string.IsNullOrWhiteSpace(bllBase.WebConfigDirectVal("KSASADTOKENURL")))
 				{
                     post_xml = @"{""appId"":""" + bllBase.WebConfigDirectVal("KSASADAPPKEY") + @""",""Body"": {""appKey"":"""",""txnCoreelation"": """ +
-                                CurrentUser.UserName + @""",""Password"": """ + CurrentUser.Password + @"""}}";
+                                CurrentUser.UserName?.Replace("\\", "\\\\").Replace("\"", "\\\"") + @""",""Password"": """ + CurrentUser.Password?.Replace("\\", "\\\\").Replace("\"", "\\\"") + @"""}}";
 
                     tResultVals = SendHttpPost(post_xml, "", bllBase.WebConfigDirectVal("KSASADTOKENURL"), "");
                 }

@@ -30,5 +30,20 @@ namespace AldeRia.Tests
             OracleRun delete = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "DeleteRequestToken");
             Assert.Equal("T-42", Convert.ToString(delete["tcToken"]));
         }
+
+        // A request carries its token as the request token alone; the stored token it matched is
+        // the one deleted, so it cannot pass again.
+        [Fact]
+        public void MatchedRequestTokenIsTheOneDeleted()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("GetRequestToken", Given.TextTable(new[] { "cSoftwareType", "cClientCode", "cFirmNumber", "cReportName", "cToken" },
+                new object[] { "WEB", "C001", "1001", "LEDGER", "T-42" }));
+
+            Assert.True(bllService1.VerifyRequestToken(Given.User(), new modReportToken { cReportName = "LEDGER", cRequestToken = "T-42", cFirmNumber = "1001", cClientCode = "C001", cSoftwareType = "WEB" }));
+
+            OracleRun delete = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "DeleteRequestToken");
+            Assert.Equal("T-42", Convert.ToString(delete["tcToken"]));
+        }
     }
 }

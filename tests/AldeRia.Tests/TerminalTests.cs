@@ -92,5 +92,20 @@ namespace AldeRia.Tests
             OracleRun delete = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("DELETE FROM ApexRMSCATEGORYMAP"));
             Assert.Equal("1001", Convert.ToString(delete["pfirmnumber"]));
         }
+
+        // A scan save reads the uploaded scan list and hands the data layer the XML file it wrote
+        // of it.
+        [Fact]
+        public void ScanSaveHandsOnTheFileItWroteOfTheScans()
+        {
+            Given.Prepare();
+            var scans = new System.Collections.Generic.List<regofsec> { new regofsec { CCLIENTCODE = "C001", ISINCODE = "INE001A01036", NDELQTY = 10 } };
+            System.IO.File.WriteAllBytes(bllBase.getDownloadPath() + "scans.zip", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(scans)));
+            rmscatlookup scan = new rmscatlookup { tcoptname = "SAVE_RMSSCAN", tcoldchequeno = "scans.zip" };
+
+            new bllTerminal(Given.User()).setrmscatlookup(scan, "Save", new System.Collections.Generic.List<rmscatlookup>());
+
+            Assert.Contains("INE001A01036", System.IO.File.ReadAllText(scan.tcoldchequeno));
+        }
     }
 }

@@ -107,5 +107,19 @@ namespace AldeRia.Tests
 
             Assert.Contains("INE001A01036", System.IO.File.ReadAllText(scan.tcoldchequeno));
         }
+
+        // The terminal code screen asks for the super administrator's rights alone: a super
+        // administrator gets its buttons.
+        [Fact]
+        public void TerminalCodeScreenGivesTheSuperAdministratorItsButtons()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("from LIV_UMas", Given.TextTable(new[] { "user_new", "p" }, new object[] { ObjGlobal.OptSuperadmin, "" }));
+            string[] buttons;
+
+            new bllTerminal(Given.User()).getTerm("", 0, "", out buttons, "TERMINAL_CODE");
+
+            Assert.Equal(new[] { "", "", "" }, buttons);
+        }
     }
 }

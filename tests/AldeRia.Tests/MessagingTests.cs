@@ -113,5 +113,24 @@ namespace AldeRia.Tests
             OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("sms_master"));
             Assert.Equal("C01", run["clicode"]);
         }
+
+        // An SMS run given its own messages goes on to the firm's SMS provider though no message
+        // waits in the pending table; a provider link the run has no sender for is answered so.
+        [Fact]
+        public void SmsRunWithItsOwnMessagesGoesOnToTheProvider()
+        {
+            Given.Prepare();
+            Directory.CreateDirectory(global::BLL.bllBase.getDownloadPath("") + "SMSLog");
+            OracleStandIn.Load("from setupparameters", Given.TextTable(new[] { "CSMSPROVIDER", "NPARAMVALUE" }, new object[] { "3", "1" }));
+            OracleStandIn.Load("NISE_MAST_OTP_LOGIN", Given.TextTable(new[] { "NOM_URL", "NOM_USERID", "NOM_PWD", "NOM_MASTERCODE" }, new object[] { "http://sms.example/send?", "u", "p", "ALDR" }),
+                Given.TextTable(new[] { "MESSAGE" }, new object[] { "OK" }));
+            System.Collections.Generic.List<SMSSEND> sent;
+            string error;
+
+            string result = new bllSMS(Given.User()).bllSMSSENDZIP(1, "", out sent, out error,
+                new System.Collections.Generic.List<SMSSEND> { new SMSSEND { CMOBILE = "9820000000", CCLIENTCODE = "C001", CMESSAGE = "Bill ready", NSelect = true } });
+
+            Assert.Equal("SMS RESOURCES ARE NOT AVAILABLE.....UNABLE TO SEND SMS", result);
+        }
     }
 }

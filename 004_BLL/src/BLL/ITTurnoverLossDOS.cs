@@ -137,7 +137,7 @@ namespace BLL
                     // Grouping on code and name together means a client code that appears with two
                     // different names yields two groups, yet the Where below filters by code only,
                     // so both groups print every row for that code.
-                    var groupedItems = _listITTurnover.GroupBy(x => new { x.CCLIENTCODE, x.CCLIENTNAME }).Select(group => group.Key);
+                    var groupedItems = _listITTurnover.GroupBy(x => new { x.CCLIENTCODE }).Select(group => group.Key);
                     totcount = groupedItems.Count();
 
                     foreach (var grtc in groupedItems)

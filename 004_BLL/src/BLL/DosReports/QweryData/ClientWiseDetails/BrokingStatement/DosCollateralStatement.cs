@@ -74,14 +74,14 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.BrokingStatement
 
                     // Groups are keyed on code and name together, so a code with two different
                     // names gives two groups, and each of them prints every row for that code.
-                    var grp = _listCollatStateEntity.GroupBy(t => new { t.CCLIENTCODE, t.CCLIENTNAME }).Select(t => t.Key);
+                    var grp = _listCollatStateEntity.GroupBy(t => new { t.CCLIENTCODE }).Select(t => t.Key);
                     m_iddlcounter = grp.Count();
 
                     foreach (var _grp in grp)
                     {
                         lnCount++;
-                        // Rows are picked by client code only, so the row list for a group can
-                        // come from more than one client name.
+                        // Rows are picked by client code, each code once, whatever names its rows
+                        // carry.
                         var curListBranch = _listCollatStateEntity.Where(t => t.CCLIENTCODE.Equals(Convert.ToString(_grp.CCLIENTCODE))).ToList();
 
                         if (curListBranch.Count == 0)

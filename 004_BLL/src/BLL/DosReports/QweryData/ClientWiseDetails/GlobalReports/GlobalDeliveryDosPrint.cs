@@ -97,12 +97,11 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
 
                     PrintHeading(_UltimateStatusDeliveryCriteria);
 
-                    var grpItems = _listNotionalDeliveryEntity.GroupBy(x => new { x.ClientCode, x.ClientName }).Select(p => p.Key);
+                    var grpItems = _listNotionalDeliveryEntity.GroupBy(x => new { x.ClientCode }).Select(p => p.Key);
 
                     foreach (var grpItem in grpItems)
                     {
-                        // Rows are matched by client code alone, so two groups sharing a code but
-                        // differing in name each print every row of that code, and the banner
+                        // Rows are matched by client code alone, each code once, and the banner
                         // shows the name from the first matching row.
                         var lstNPFinalByClients = _listNotionalDeliveryEntity
                             .Where(x => x.ClientCode.Equals(Convert.ToString(grpItem.ClientCode)))

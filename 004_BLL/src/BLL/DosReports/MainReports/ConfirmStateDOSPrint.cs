@@ -374,7 +374,7 @@ namespace BLL.DosReports.MainReports
             {
                 // Groups by code and name, but the rows below are refetched by code alone. So each
                 // group's list holds every row of that code, whatever the name.
-                var vClientWiseGroup = _listTransactionEntity.GroupBy(x => new { x.ClientCode, x.ClientName });
+                var vClientWiseGroup = _listTransactionEntity.GroupBy(x => new { x.ClientCode });
 
                 foreach (var vClient in vClientWiseGroup)
                 {

@@ -193,7 +193,7 @@ namespace BLL.DosReports
                     GetHeadingDetails(_objNotionalPrfLossFilterCriteria);
 
                     // report body summary of client
-                    var EachClientTotalList = _listTransactionEntity.GroupBy(p => new { p.CCLIENTCODE, p.CCLIENTNAME }).Select(g => g.Key).ToList();
+                    var EachClientTotalList = _listTransactionEntity.GroupBy(p => new { p.CCLIENTCODE }).Select(g => g.Key).ToList();
                     foreach (var item in EachClientTotalList)
                     {
                         var SameClientList = _listTransactionEntity.Where(x => x.CCLIENTCODE.Equals(Convert.ToString(item.CCLIENTCODE))).ToList();

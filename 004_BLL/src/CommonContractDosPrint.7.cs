@@ -14,7 +14,7 @@ public partial class CommonContractDosPrint
         public string GetNoInWords(double intCurrency)
         {
             // The sign is dropped, so a debit and a credit of the same size give the same words.
-            intCurrency = Math.Abs(intCurrency);
+            intCurrency = Math.Round(Math.Abs(intCurrency), 2, MidpointRounding.AwayFromZero);
             string  strCurrency;
             string ThousondStr, croreStr, Decimal, hundredStr, tensStr, oneStr ,tenCroreStr, unitsStr;
             // Casting to Int64 drops the paise; they are read separately below from the two-place

@@ -12,7 +12,7 @@ public partial class CommonContractDosLorvoliaPrint
         public string GetNoInWords(double num)
         {
             // Sign is dropped, so negative amounts print the same words as positive ones.
-            num = Math.Abs(num);
+            num = Math.Round(Math.Abs(num), 2, MidpointRounding.AwayFromZero);
             string word = "";
             string Paise, Crore, Lakh, Thousand, Hundred, Tens, Pages, Unit;
 

@@ -25,7 +25,7 @@ namespace BLL
         /// </summary>
         public static string GetNoInWords(double d)
         {
-            d = System.Math.Abs(d);
+            d = System.Math.Round(System.Math.Abs(d), 2, System.MidpointRounding.AwayFromZero);
             string words = "", fraction, lastTwo, taka, mon, dmon, hajar, lakh, shata;
             string number = ((long)d).ToString();
             // Digits above the thirteenth are dropped, so only the lowest 13 digits are spelled.
@@ -43,8 +43,8 @@ namespace BLL
             lakh = number.Substring(8, 2);
             shata = number.Substring(10, 1);
             lastTwo = number.Substring(11, 2);
-            // The fraction comes from the N2 text, so it is rounded to two places after the cast
-            // to long has truncated the whole part; 12.345 gives "35".
+            // The fraction comes from the N2 text of the amount, rounded to two places before the
+            // cast to long took the whole part; 12.345 gives "35".
             if (d.ToString().Contains("."))
                 fraction = String.Format("{0:N2}", d).Substring(String.Format("{0:N2}", d).IndexOf('.') + 1);
             else fraction = "00";

@@ -167,7 +167,7 @@ namespace BLL
             string lcPath = "UploadedDocs/Pay" + lcYear + "_" + Guid.NewGuid().ToString("N");            
             XmlFileWriter.ListToXml <PaymentRequestEntity>((ModList), lcPath);
           // Returns "OK" or "ERROR" from the save result rather than throwing on a failed save.
-          string lcResult = new dalPaymentDetail(CurrUserObj).paysave(lcPath + ".excelxml", tcEntryDoneAt, tcRequestedBy, UserAction, OptionCalled) ? "OK" : "ERROR";                                   
+          string lcResult = new dalPaymentDetail(CurrUserObj).paysave(lcPath + ".xml", tcEntryDoneAt, tcRequestedBy, UserAction, OptionCalled) ? "OK" : "ERROR";                                   
             return lcResult;
         }
 

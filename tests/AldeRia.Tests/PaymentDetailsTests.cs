@@ -9,7 +9,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The payment details screen's cheque print.</summary>
+    /// <summary>The payment details screen's cheque print and payment request save.</summary>
     [Collection("OracleStandIn")]
     public class PaymentDetailsTests
     {
@@ -31,6 +31,22 @@ namespace AldeRia.Tests
                 "".PadLeft(15) + "Twelve Thousand Five Hundred Rupees Only", "     ", "     ", "".PadLeft(55) + "**12500.00", "",
                 "".PadLeft(50) + "For ALDERIA SECURITIES", "\f" }, lines);
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("SET C.ACCOUNTTYPEPAYMENT = 'PM'") && r.CommandText.Contains("C.CASHBANKNO = 'PV001'"));
+        }
+
+        // A payment request upload is saved by handing the procedure the XML file written of it.
+        [Fact]
+        public void PaymentRequestSaveHandsTheProcedureTheFileItWrote()
+        {
+            Given.Prepare();
+            var requests = new List<PaymentRequestEntity> { new PaymentRequestEntity { Token = 1, Clientcode = "C001", MaxPayout = 2500 } };
+            Directory.CreateDirectory(bllBase.getDownloadPath("", false) + "UploadedDocs");
+            File.WriteAllBytes(bllBase.getDownloadPath("", false) + "payreq.excelxml", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(requests)));
+
+            new bllPaymentDetail(Given.User()).PaymentReq_Save("payreq.enc", "B", "U1", "N", "Branch");
+
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "Dalvezo_PaymentReq_Save");
+            string written = bllBase.getDownloadPath("", false) + "UploadedDocs/" + Path.GetFileName(Convert.ToString(run["tcValue"]));
+            Assert.Contains("<Clientcode>C001</Clientcode>", File.ReadAllText(written));
         }
     }
 }

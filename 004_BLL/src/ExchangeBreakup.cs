@@ -56,14 +56,28 @@ public class ExchangeBreakup
             GetRundate(CurrUserObj);
 
             // Each pass writes one full copy of the report to the same output.
+            string lcDateFromGiven = lcDateFrom;
             for (int i = 0; i <= tnTotcopies - 1; i++)
             {
                 lnPlineno = 0;
-                // Only the card amount totals are reset per copy; the other seven totals carry on
-                // from the previous copy, so from the second copy onward their totals include
-                // earlier copies.
+                lcDateFrom = lcDateFromGiven;
+                // All totals are reset per copy, so each copy starts its totals from zero.
                 _CardamntTotalSB = 0;
                 _CardamntTotalSBCum = 0;
+                _CardcomsnTotalSB = 0;
+                _CardcomsnTotalSBCum = 0;
+                _CarddiscntTotalSB = 0;
+                _CarddiscntTotalSBCum = 0;
+                _CardTaxTotalSB = 0;
+                _CardTaxTotalSBCum = 0;
+                _CardNetTotalSB = 0;
+                _CardNetTotalSBCum = 0;
+                _CardNetTotalDY = 0;
+                _CardNetTotalDYCum = 0;
+                _CardTaxTotalDY = 0;
+                _CardTaxTotalDYCum = 0;
+                _CarddiscntTotalDY = 0;
+                _CarddiscntTotalDYCum = 0;
 
                 lnPageno = 1;
                 tnPageskip = 0;
@@ -352,8 +366,8 @@ public class ExchangeBreakup
             }
 
 
-            // The zone, region and firm line is added to lcDateFrom only on page 1. The value
-            // keeps what was added before, so every page-1 heading, one per copy, adds it again.
+            // The zone, region and firm line is added to lcDateFrom only on page 1; each copy
+            // starts again from the value the report was given.
             if (lnPageno == 1)
             {
                 lcDateFrom = lcDateFrom + lcCpi12 + lcCondensemode + "Zone : " + tcZcode + ",  Region : "

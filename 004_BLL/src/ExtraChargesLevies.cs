@@ -47,6 +47,7 @@ public class ExtraChargesLevies
                 lnPlineno = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
+                totalnet = 0;
                 PrintHeading((tcClientcode), tcClientName, tcBrCode, tnAngleselection);
                 foreach (DataRow oRow in loDataTable.Rows)
                 {
@@ -200,7 +201,7 @@ public class ExtraChargesLevies
                     //Get InvstTotal 
                     string invstotal = string.Empty;
                     double invtotal = 0;
-                    if (Convert.ToDouble(oRow["SBCrTotalAmt"]) == 0)
+                    if (Convert.ToDouble(oRow["SBCrTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBDrTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBavgTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBDebitIntTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBEcsTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBEMITotalAmt"]) == 0 && Convert.ToDouble(oRow["SbLnIntTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBMinChgTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBLFTotalAmt"]) == 0 && Convert.ToDouble(oRow["SBIOTAmt"]) == 0)
                     {
                         invstotal = "";
                     }

@@ -51,9 +51,10 @@ public partial class Form10DBDos
             for (int loc = 0; loc <= tnTotcopies - 1; loc++)
             {
                 string lccheck;
-                // lnFirst is a field and is only incremented, so this header is built only on the
-                // first pass through a Ledger instance. Later copies reuse whatever lcPartyHead
-                // was last built.
+                lnFirst = 1;
+                lcnt = 0;
+                // lnFirst and lcnt are reset for each copy, so this header is built from the
+                // first client row on every pass.
                 if (lnFirst == 1)
                 {
                     // When CCORRADDRESS1 is non-blank, the correspondence address lines,
@@ -123,16 +124,12 @@ public partial class Form10DBDos
                     double ldstampsudstt = 0;
                     foreach (getSTTAnnexurePrintOut SttData in lstdata)
                     {
-                        if (SttData.EXCHCODE != lcoldexchcode && SttData.BOOKTYPE != lcoldbooktype)
+                        if (SttData.EXCHCODE != lcoldexchcode || SttData.BOOKTYPE != lcoldbooktype)
                         {
                             lcoldexchcode = SttData.EXCHCODE;
                             lcoldbooktype = SttData.BOOKTYPE;
                             ldvallan = SttData.VALLAN;
                             lccont = SttData.CCONTRACT;
-                            ldexchSTT = 0;
-                            ldsrvexchSTT = 0;
-                            ldchgexchSTT = 0;
-                            ldstampsudstt = 0;
                             // Each exchange/book-type heading is counted as 3 printed lines for
                             // the page-break check.
                             lnPlineno = lnPlineno + 3;
@@ -197,11 +194,9 @@ public partial class Form10DBDos
                     // row as clientData in the foreach.
                     lcnt++;
                 }
-                SW.Flush();
-                SW.Close();
-
-
             }
+            SW.Flush();
+            SW.Close();
 
 
 

@@ -28,14 +28,13 @@ public class ISINDosPrint
                 foreach (DataRow loDataRow in loDataTable.Rows)
                 {
                     // SLBStat 0 prints "Standing" and 1 prints "Expired". For any other value,
-                    // lcExpiry keeps the text from the previous row or copy, because the field is
-                    // not cleared. If no row has set it yet, it is null and Trim throws. A DBNull
-                    // status fails in Convert.ToInt32.
-                    if (Convert.ToInt32(loDataRow["SLBStat"]) == 0)
+                    // or a DBNull status, the Expiry column is left blank.
+                    lcExpiry = "";
+                    if (loDataRow["SLBStat"] != DBNull.Value && Convert.ToInt32(loDataRow["SLBStat"]) == 0)
                     {
                         lcExpiry = "Standing";
                     }
-                    if (Convert.ToInt32(loDataRow["SLBStat"]) == 1)
+                    if (loDataRow["SLBStat"] != DBNull.Value && Convert.ToInt32(loDataRow["SLBStat"]) == 1)
                     {
                         lcExpiry = "Expired";
                     }

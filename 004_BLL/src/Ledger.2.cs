@@ -219,9 +219,9 @@ public partial class CommonContractDosPrint
                             FooterRight = "".PadLeft(TotalItems) + StringTable.Get(930063) + Convert.ToDouble(InsuranceAmount).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(tempdigit3);
                         else
                             FooterRight = "".PadLeft(TotalItems) + StringTable.Get(934930) + Convert.ToDouble(InsuranceAmount).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(tempdigit3);
-                    }
 
-                    WritetoFile(1, FooterRight);
+                        WritetoFile(1, FooterRight);
+                    }
                 }
 
                 int tempdigit4 = 0;
@@ -233,9 +233,11 @@ public partial class CommonContractDosPrint
                 if (!(ServiceAmount == 0))
                 {
                     if (!tlOlereports && lnPlineno >= PageLineLimit) WriteContractBlock(dt, cpmmoncontractview, objGetAddress);
-                    // For other firms, Item4Name is rebuilt only for a positive amount. The write
-                    // below still happens for any nonzero amount.
+                    // For other firms, Item4Name is rebuilt for any nonzero amount. The write
+                    // below happens for any nonzero amount.
                     if (ServiceAmount > 0)
+                        Item4Name = "".PadLeft(TotalItems) + ClauseSix + Convert.ToDouble(ServiceAmount).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(tempdigit4);
+                    else
                         Item4Name = "".PadLeft(TotalItems) + ClauseSix + Convert.ToDouble(ServiceAmount).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(tempdigit4);
 
                     if (CurrUserObj.FirmNumber.ToString() == "2003")
@@ -258,6 +260,8 @@ public partial class CommonContractDosPrint
                 {
                     if (!tlOlereports && lnPlineno >= PageLineLimit) WriteContractBlock(dt, cpmmoncontractview, objGetAddress);
                     if (InstallmentAmount > 0)
+                        Item5Name = "".PadLeft(TotalItems) + StringTable.Get(930139) + Convert.ToDouble(InstallmentAmount).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(tempdigit5);
+                    else
                         Item5Name = "".PadLeft(TotalItems) + StringTable.Get(930139) + Convert.ToDouble(InstallmentAmount).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(tempdigit5);
 
                     if (CurrUserObj.FirmNumber.ToString() == "2003")

@@ -339,10 +339,9 @@ public partial class CommonContractDosLorvoliaPrint
                     if (!tlOlereports && lnPlineno >= countValue21)
                         this.WriteContractDetail(DetailAdmin, commonContractList, ds);
 
-                    // textValue40 is set only for positive amounts. A negative amountValue12
-                    // writes whatever textValue40 held from an earlier block, unless the firm is
-                    // 23329.
-                    if (amountValue12 > 0d)
+                    // textValue40 is rebuilt for every non-zero amount, and is written unless
+                    // the firm is 23329.
+                    if (amountValue12 != 0d)
                     {
                         this.textValue40 = Constants.SPACE.PadLeft(countValue01) + textValue85 + Convert.ToDouble(amountValue12).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(totalWidth);
                     }
@@ -364,7 +363,7 @@ public partial class CommonContractDosLorvoliaPrint
                     if (!tlOlereports && lnPlineno >= countValue21)
                         this.WriteContractDetail(DetailAdmin, commonContractList, ds);
 
-                    if (amountValue13 > 0d)
+                    if (amountValue13 != 0d)
                     {
                         this.textValue41 = Constants.SPACE.PadLeft(countValue01) + StringTable.Get(930139) + Convert.ToDouble(amountValue13).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture).PadLeft(totalWidth);
                     }

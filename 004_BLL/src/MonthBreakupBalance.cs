@@ -64,18 +64,18 @@ class MonthBreakupBalance
                         // quarter total fills 7 plus 18. Amounts longer than the field are cut
                         // from the right, so 17 characters hold values up to 14 digits before the
                         // point.
-                        if (Convert.ToDouble(roelDr["NJULDRCR"]) != 0 || Convert.ToDouble(roelDr["NAUGDRCR"]) != 0 || Convert.ToDouble(roelDr["NSEPDRCR"]) != 0)
-                            lcJulLin = " ".PadLeft(44) + "   Jul" + (Convert.ToDouble(roelDr["NJULDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Aug" + Convert.ToDouble(roelDr["NAUGDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Sep" + Convert.ToDouble(roelDr["NSEPDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Qtr2" + Convert.ToDouble(roelDr["NQTR2DRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
+                        if (ToAmount(roelDr["NJULDRCR"]) != 0 || ToAmount(roelDr["NAUGDRCR"]) != 0 || ToAmount(roelDr["NSEPDRCR"]) != 0)
+                            lcJulLin = " ".PadLeft(44) + "   Jul" + (ToAmount(roelDr["NJULDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Aug" + ToAmount(roelDr["NAUGDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Sep" + ToAmount(roelDr["NSEPDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Qtr2" + ToAmount(roelDr["NQTR2DRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                     }
                     if (!string.IsNullOrWhiteSpace(roelDr["NOCTDRCR"].ToString()) || !string.IsNullOrWhiteSpace(roelDr["NNOVDRCR"].ToString()) || !string.IsNullOrWhiteSpace(roelDr["NDECDRCR"].ToString()))
                     {
-                        if (Convert.ToDouble(roelDr["NOCTDRCR"]) != 0 || Convert.ToDouble(roelDr["NNOVDRCR"]) != 0 || Convert.ToDouble(roelDr["NDECDRCR"]) != 0)
-                            lcOctLine = " ".PadLeft(44) + "   Oct" + (Convert.ToDouble(roelDr["NOCTDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Nov" + Convert.ToDouble(roelDr["NNOVDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Dec" + Convert.ToDouble(roelDr["NDECDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Qtr3" + Convert.ToDouble(roelDr["NQTR3DRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
+                        if (ToAmount(roelDr["NOCTDRCR"]) != 0 || ToAmount(roelDr["NNOVDRCR"]) != 0 || ToAmount(roelDr["NDECDRCR"]) != 0)
+                            lcOctLine = " ".PadLeft(44) + "   Oct" + (ToAmount(roelDr["NOCTDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Nov" + ToAmount(roelDr["NNOVDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Dec" + ToAmount(roelDr["NDECDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Qtr3" + ToAmount(roelDr["NQTR3DRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                     }
                     if (!string.IsNullOrWhiteSpace(roelDr["NJANDRCR"].ToString()) || !string.IsNullOrWhiteSpace(roelDr["NFEBDRCR"].ToString()) || !string.IsNullOrWhiteSpace(roelDr["NMARDRCR"].ToString()))
                     {
-                        if (Convert.ToDouble(roelDr["NJANDRCR"]) != 0 || Convert.ToDouble(roelDr["NFEBDRCR"]) != 0 || Convert.ToDouble(roelDr["NMARDRCR"]) != 0)
-                            lcJanLin = " ".PadLeft(44) + "   Jan" + (Convert.ToDouble(roelDr["NJANDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Feb" + Convert.ToDouble(roelDr["NFEBDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Mar" + Convert.ToDouble(roelDr["NMARDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Qtr4" + Convert.ToDouble(roelDr["NQTR4DRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
+                        if (ToAmount(roelDr["NJANDRCR"]) != 0 || ToAmount(roelDr["NFEBDRCR"]) != 0 || ToAmount(roelDr["NMARDRCR"]) != 0)
+                            lcJanLin = " ".PadLeft(44) + "   Jan" + (ToAmount(roelDr["NJANDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Feb" + ToAmount(roelDr["NFEBDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Mar" + ToAmount(roelDr["NMARDRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17) + "   Qtr4" + ToAmount(roelDr["NQTR4DRCR"]).ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                     }
 
                     #region
@@ -253,6 +253,11 @@ class MonthBreakupBalance
         private void LedPageBreak()
         {
             GetPageBreak(string.Empty, 139, false);
+        }
+
+        private static double ToAmount(object loValue)
+        {
+            return string.IsNullOrWhiteSpace(Convert.ToString(loValue)) ? 0 : Convert.ToDouble(loValue);
         }
     }
 }

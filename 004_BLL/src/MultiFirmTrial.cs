@@ -75,6 +75,10 @@ public class MultiFirmTrial
                 lnPlineno = 0;
                 tnTotAdDr = 0;
                 tnTotAdDr_Curr = 0;
+                tnTotAdCr = tnTotAdCr_Curr = tnTotOpnDr = tnTotOpnDr_Curr = tnTotOpnCr = tnTotOpnCr_Curr = 0;
+                tnTotDr = tnTotDr_Curr = tnTotCr = tnTotCr_Curr = tnTotClsDr = tnTotClsDr_Curr = tnTotClsCr = tnTotClsCr_Curr = 0;
+                tnTotClsBalDr = tnTotClsBalDr_Curr = tnTotClsBalCr = tnTotClsBalCr_Curr = 0;
+                tnTotHdOffAmt = tnTotHdOffAmt_Curr = tnTotBrOffAmt = tnTotBrOffAmt_Curr = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
                 showheader(tcClientcode, tcClientName, tcBrCode);

@@ -44,9 +44,14 @@ public class NbfcDosPrinting
             // written, but the writer is still flushed and closed.
             for (int i = 0; i <= tnTotcopies - 1; i++)
             {
-                // Line number, page number and the bldramt accumulators restart for each copy.
+                // Line number, page number and all page and running accumulators restart for each copy.
                 // They must be set before the header, because the header reads lnPageno.
                 lnPlineno = 0; lnPageno = 1; lnPageBldramt = 0; lnTotBldramt = 0;
+                lnPageDrint = 0; lnTotDrint = 0; lnPageCrint = 0; lnTotCrint = 0;
+                lnPageTotdr = 0; lnTotTotdr = 0; lnPageBldrbal = 0; lnTotBldrbal = 0;
+                lnPageCrbodramt = 0; lnTotCrbodramt = 0; lnPageCrbals = 0; lnTotCrbals = 0;
+                lnPageArrdbold = 0; lnTotArrdbold = 0; lnPagePrmpltd = 0; lnTotPrmpltd = 0;
+                lnPageArrcrold = 0; lnTotArrcrold = 0;
                 tnPageskip = 0;
                 PrintPageHeader(tcClientcode, tcClientName, tcBrCode);
 

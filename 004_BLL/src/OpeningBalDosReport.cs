@@ -88,6 +88,8 @@ public class OpeningBalDosReport
                 lcPrintLine = lcCpi12 + "     Total  :              " + ldDebitTot.ToString("#,###,##0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(47) +
                     ldCreditTot.ToString("#,###,##0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17);
                 WritetoFile(1, lcPrintLine);
+                ldDebitTot = 0;
+                ldCreditTot = 0;
                 WritetoFile(1, lcCpi12 + new string('-', 114) + lcPrintCrLf);
             }
             SW.Flush();

@@ -57,10 +57,19 @@ namespace Reports
                 this.GetRundate(this.CurrUserObj);
                 this.GetOptionSelect(false, "");
                 string text = string.Empty;
-                // Each pass prints one full copy. The line and page counters restart at the top of
-                // each copy, but the running totals do not.
+                // Each pass prints one full copy. The line and page counters and the running totals
+                // restart at the top of each copy.
                 for (int i = 0; i <= this.tnTotcopies - 1; i++)
                 {
+                    this.tnTotdrLC = 0.0;
+                    this.tnTotdrFC = 0.0;
+                    this.tnTotdrEQ = 0.0;
+                    this.tnTotcrLC = 0.0;
+                    this.tnTotcrFC = 0.0;
+                    this.tnTotcrEQ = 0.0;
+                    this.tnTotbaLC = 0.0;
+                    this.tnTotbaFC = 0.0;
+                    this.tnTotbaEQ = 0.0;
                     this.lnPlineno = 0;
                     this.lnPageno = 1;
                     this.tnPageskip = 0;
@@ -164,11 +173,13 @@ namespace Reports
                         this.WritetoFile(this.lnSameLine, str);
                         this.lnPlineno++;
                     }
+
+                    // The last copy's footer breaks no page, so the closing rule follows its totals.
+                    this.PrintFooter(i < this.tnTotcopies - 1);
                 }
 
-                // The closing rule and the return to normal font come once, after all copies. No
-                // footer with totals is printed for the last page, so totals after the final page
-                // break never appear.
+                // The closing rule and the return to normal font come once, after all copies. Each
+                // copy ends with a footer with the totals for its last page.
                 this.WritetoFile(1, new string('-', 175) + FreeTextFont.Normal);
                 this.SW.Flush();
                 // Closing the writer ends the output. A second call to PrintReport on the same
@@ -192,7 +203,7 @@ namespace Reports
                 this.GetHeading(this.lcReportnumber, this.lcReportHeading, this.lcDataHeading, this.lcDateFrom, 175, true, true, false, false);
             }
 
-            private void PrintFooter()
+            private void PrintFooter(bool tlPageBreak = true)
             {
                 // The totals line uses its own column offsets rather than the row widths. The
                 // first total is padded to 45, which covers the 10+20 key columns plus the first
@@ -216,7 +227,7 @@ namespace Reports
                 num = this.lnPlineno;
                 this.lnPlineno = num + 1;
                 // Only the six debit and credit totals are cleared here, so the three balance
-                // totals keep growing across pages and copies.
+                // totals keep growing across the pages of a copy.
                 this.tnTotdrLC = 0.0;
                 this.tnTotdrFC = 0.0;
                 this.tnTotdrEQ = 0.0;
@@ -226,7 +237,8 @@ namespace Reports
                 this.lcPrintLine = string.Empty;
                 // Resetting to 0 here is what makes the 62-row limit apply per page.
                 this.lnPlineno = 0;
-                this.GetPageBreak(this.lcPrintLine, this.lnLinecode, true);
+                if (tlPageBreak)
+                    this.GetPageBreak(this.lcPrintLine, this.lnLinecode, true);
             }
         }
     }

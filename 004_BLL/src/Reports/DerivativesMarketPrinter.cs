@@ -94,7 +94,7 @@ namespace Reports
 
                 lcReportnumber = "GL-RPT-0007";
                 lcReportHeading = "Positional Limits & Risk Reports";
-                lcDataHeading = "CETF|INSTRUMENT TYPE|UNDRLY_A/C|EXPRY|CCASHSEARCHCODE|STRIKE_PRICE|    OPEN_POS    |   OPEN_VALUE   |OPENIN_DAYLIMIT|CLOSINGDAY_VALUE|                              |";
+                lcDataHeading = "|" + "OWNCODE    FIBSACCT".PadRight(31) + "|" + "SHORT NAME".PadRight(15) + "|" + "MULT".PadLeft(7) + "|" + "INSTRUMENT TYP".PadRight(14) + "|" + "BASEUNIT".PadLeft(8) + "|" + "UNIT MEASURE".PadRight(13) + "|" + "UNIT TRADING".PadRight(13) + "|" + "PERIOD".PadLeft(10) + "|" + "EXPIRY DATE".PadRight(11) + "|" + "CASHSEARCHCODE".PadRight(15) + "|";
             lcDateFrom = null;
 
 

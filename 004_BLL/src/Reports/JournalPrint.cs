@@ -43,13 +43,13 @@ namespace Reports
 
                 // One full pass of the report is written per copy, so each copy restarts line and
                 // page-skip counters but keeps lnPageno running.
-                for (int counting = 0; counting <= tnTotcopies - 1; counting++)
+                for (int counting = 0; counting <= tnTotcopies - 1 && loDataView.Count > 0; counting++)
                 {
                     // Reinitialise line number and page skip.
                     lnPlineno = 0;
                     tnPageskip = 0;
-                    // Reading row 0 assumes the table has at least one row; an empty table throws
-                    // here.
+                    // Reading row 0 needs at least one row; the copy loop is skipped for an
+                    // empty table.
                     string _ledgerCode = Convert.ToString(loDataView[0]["group_code"]).Trim();
                     DateTime _voucherDate = Convert.ToDateTime(loDataView[0]["dt_voucher"]);
                     string _narration = Convert.ToString(loDataView[0]["vm_narr"]).Trim();
@@ -78,6 +78,8 @@ namespace Reports
                             // Page skip
                             lnPageno = lnPageno + 1;
 
+                            GetHeading(_ledgerCode, _voucherDate, _narration);
+
                             // Reset lines
                             lnPlineno = 0;
                         }
@@ -103,9 +105,9 @@ namespace Reports
                             WritetoFile(lnSameLine, _printLine);
 
                             PrintLine();
-                            // The heading still uses the previous group's code, date and
-                            // narration; they are updated only below when _printTotalCounter is 1.
-                            GetHeading(_ledgerCode, _voucherDate, _narration);
+                            // The heading takes the new group's code, date and narration from
+                            // this row; the stored values are updated below when _printTotalCounter is 1.
+                            GetHeading(Convert.ToString(dataRow["group_code"]).Trim(), Convert.ToDateTime(dataRow["dt_voucher"]), Convert.ToString(dataRow["vm_narr"]).Trim());
 
                             lnPlineno = 0;
                             _prevLedgerCode = dataRow["group_code"].ToString().Trim();

@@ -118,10 +118,13 @@ namespace Reports
                 this.lcReportHeading = "LAPSED DEPOSIT MASTER FILE REPORT";
                 if (this.tcReportselect != "SUMMARISED")
                 {
-                    // lcDataHeading is appended to rather than assigned. When the selection is
-                    // "SUMMARISED", the column captions add to whatever value the field already
-                    // holds.
+                    // lcDataHeading is set here and the column captions are appended below. When
+                    // the selection is "SUMMARISED", the field starts empty.
                     this.lcDataHeading = this.lcCpi12 + this.lcCondensemode;
+                }
+                else
+                {
+                    this.lcDataHeading = "";
                 }
 
                 this.lcDataHeading += "LP       ACCT NO  BR.   SQ     TIN_NO       SHRT TITLE              NAT PRIM_NAIDNO  PROD_COD    OLD ACC  R SX TEL_NO        SPOUSE_NAME    TP N.ID_NO     SPONSOR NA   C SPONSOR SN";

@@ -35,6 +35,7 @@ namespace Reports
                 {
                     //Check and assign the default value
                     lnPlineno = 0;
+                    lnPageno = 1;
                     // Reset before the header so the check below sees zero and never changes the
                     // page number.
                     tnPageskip = 0;
@@ -60,9 +61,9 @@ namespace Reports
                             lnPageno = lnPageno + 1;
                             //Call Footer Generation Program
                             GetReportFooter();
+                            lnPlineno = 0;
                             //Call Header Generation Program
                             GetReportHeader(tcClientcode, tcClientName, tcBrCode, RunDate, RunTime);
-                            lnPlineno = 0;
                         }
                         llBottomconfirmation = false;
                         // TransDate must convert to a DateTime; DBNull or unparsable text throws
@@ -106,6 +107,8 @@ namespace Reports
                 lcReportnumber = "(DAMPRTBL)";
                 // The width 121 must agree with the rule and the footer.
                 GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 121, true, true, false, false);
+                // The heading's lines count toward the page, so rows are counted from there.
+                lnPlineno = 12 + lnExtraline;
 
             }//?_header
             private void GetReportFooter()

@@ -101,9 +101,9 @@ namespace Reports
                                 // The line is also skipped when all three amounts are exactly
                                 // zero, so a row of zeroes prints no summary line even though its
                                 // cells are filled.
-                                if (!(Convert.ToDouble(row[StringTable.Get(1009128)]) == 0.0 
-                                    && Convert.ToDouble(row[StringTable.Get(1009145)]) == 0.0 
-                                    && Convert.ToDouble(row[StringTable.Get(1009162)]) == 0.0))
+                                if (!(AmountOrZero(row[StringTable.Get(1009128)]) == 0.0 
+                                    && AmountOrZero(row[StringTable.Get(1009145)]) == 0.0 
+                                    && AmountOrZero(row[StringTable.Get(1009162)]) == 0.0))
                                 {
                                     // Each amount is padded to 17 characters and then cut to 17,
                                     // so a longer formatted value loses its rightmost characters
@@ -113,11 +113,11 @@ namespace Reports
                                     this.firstBuffer = string.Concat(
                                         StringTable.Get(8730).PadLeft(44), 
                                         StringTable.Get(1009179),
-                                        Convert.ToDouble(row[StringTable.Get(1009128)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009128)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009192), 
-                                        Convert.ToDouble(row[StringTable.Get(1009145)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009145)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009205),
-                                        Convert.ToDouble(row[StringTable.Get(1009162)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009162)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009218), 
                                         Convert.ToDouble(row[StringTable.Get(1009233)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                                 }
@@ -126,17 +126,17 @@ namespace Reports
                                 && String.IsNullOrWhiteSpace(row[StringTable.Get(1009269)].ToString()) && String.IsNullOrWhiteSpace(row[
                                 StringTable.Get(1009286)].ToString())))
                             {
-                                if (!(Convert.ToDouble(row[StringTable.Get(1009252)]) == 0.0 
-                                    && Convert.ToDouble(row[StringTable.Get(1009269)]) == 0.0 
-                                    && Convert.ToDouble(row[StringTable.Get(1009286)]) == 0.0))
+                                if (!(AmountOrZero(row[StringTable.Get(1009252)]) == 0.0 
+                                    && AmountOrZero(row[StringTable.Get(1009269)]) == 0.0 
+                                    && AmountOrZero(row[StringTable.Get(1009286)]) == 0.0))
                                 {
                                     this.secondBuffer = string.Concat(StringTable.Get(8730).PadLeft(44),
                                         StringTable.Get(1009303), 
-                                        Convert.ToDouble(row[StringTable.Get(1009252)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009252)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009316),
-                                        Convert.ToDouble(row[StringTable.Get(1009269)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009269)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009329),
-                                        Convert.ToDouble(row[StringTable.Get(1009286)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009286)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009342), 
                                         Convert.ToDouble(row[StringTable.Get(1009357)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                                 }
@@ -145,17 +145,17 @@ namespace Reports
                                 && String.IsNullOrWhiteSpace(row[StringTable.Get(1009393)].ToString()) 
                                 && String.IsNullOrWhiteSpace(row[StringTable.Get(1009410)].ToString())))
                             {
-                                if (!(Convert.ToDouble(row[StringTable.Get(1009376)]) == 0.0 
-                                    && Convert.ToDouble(row[StringTable.Get(1009393)]) == 0.0 
-                                    && Convert.ToDouble(row[StringTable.Get(1009410)]) == 0.0))
+                                if (!(AmountOrZero(row[StringTable.Get(1009376)]) == 0.0 
+                                    && AmountOrZero(row[StringTable.Get(1009393)]) == 0.0 
+                                    && AmountOrZero(row[StringTable.Get(1009410)]) == 0.0))
                                 {
                                     this.thirdBuffer = string.Concat(StringTable.Get(8730).PadLeft(44),
                                         StringTable.Get(1009427),
-                                        Convert.ToDouble(row[StringTable.Get(1009376)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009376)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009440),
-                                        Convert.ToDouble(row[StringTable.Get(1009393)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009393)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009453),
-                                        Convert.ToDouble(row[StringTable.Get(1009410)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
+                                        AmountOrZero(row[StringTable.Get(1009410)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(17).Substring(0, 17),
                                         StringTable.Get(1009466), 
                                         Convert.ToDouble(row[StringTable.Get(1009481)]).ToString(StringTable.Get(110904), (IFormatProvider)System.Globalization.CultureInfo.InvariantCulture).PadLeft(18).Substring(0, 18));
                                 }
@@ -404,6 +404,11 @@ namespace Reports
             private void PrintPageBreak()
             {
                 this.GetPageBreak(string.Empty, 139, false);
+            }
+
+            private static double AmountOrZero(object value)
+            {
+                return String.IsNullOrWhiteSpace(Convert.ToString(value)) ? 0.0 : Convert.ToDouble(value);
             }
         }
     }

@@ -38,7 +38,7 @@ namespace Reports
                 {
                     // The column width is the caption length plus 5 characters of padding.
                     int len = 5 + headerCodes[i].Length;
-                    Column column = new SolvoRa.bll.Helper.CustomColumn((uint)(i + 1), (uint)(numberOfColumns + 1), len);
+                    Column column = new SolvoRa.bll.Helper.CustomColumn((uint)(i + 1), (uint)(i + 1), len);
                     columns.Append(column);
                 }
 

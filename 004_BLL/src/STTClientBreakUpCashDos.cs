@@ -132,11 +132,11 @@ if (tnPageskip == 1)
                     // built only when the code differs from the previous one, so repeated codes
                     // reuse the same header. The header string is only printed at the next page
                     // break.
-                    if (objsttnew.CCLIENTCODE != _clientcode)
+                    if (objsttnew.CCLIENTCODE.Trim() != _clientcode)
                     {
 
 
-                        _clientcode =  objsttnew.CCLIENTCODE;
+                        _clientcode =  objsttnew.CCLIENTCODE.Trim();
 
 ClientAdress1 =
 
@@ -234,7 +234,7 @@ llBottomconfirmation = false;
                         // sharing exchange, book type, session and contract sit together. The
                         // group-change test further down needs that order. Without it, one group
                         // would print its heading and total several times. The client code is
-                        // trimmed here but not on the header side, so codes stored with trailing
+                        // trimmed here and on the header side, so codes stored with trailing
                         // spaces still match.
                         var lstData = lstSTTData.Where(cd => cd.CCLIENTCODE.Trim() == _clientcode)
                             .OrderBy(c => c.EXCHCODE)
@@ -545,15 +545,15 @@ llBottomconfirmation = false;
                     WritetoFile(lnSameLine, lcPrintLine);
                     totalamt = 0;
                 }
-                // The writer is flushed and closed inside the copies loop. When tnTotcopies is
-                // greater than 1, later copies write to SW after it has been closed.
+                // The writer is flushed inside the copies loop and closed once all copies are
+                // written.
                 WritetoFile(lnSameLine, Environment.NewLine);
 
 
                 SW.Flush();
-                SW.Close();
 
             }
+            SW.Close();
 
         }
 

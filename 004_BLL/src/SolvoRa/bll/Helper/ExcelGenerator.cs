@@ -68,7 +68,7 @@ namespace SolvoRa.bll.Helper
                         int colwidth = HeaderColumns[i].Length + 5;
                         // Width is the header text length plus 5 characters. For example, "Price"
                         // (5 characters) gives a width of 10.
-                        var column = new CustomColumn((uint)(i + 1), (uint)(totalColumns + 1), colwidth);
+                        var column = new CustomColumn((uint)(i + 1), (uint)(i + 1), colwidth);
 
                         columns.Append(column);
 
@@ -145,7 +145,7 @@ namespace SolvoRa.bll.Helper
                     {
 
                         int colwidth = HeaderColumns[i].Length + 5;
-                        var column = new CustomColumn((uint)(i + 1), (uint)(totalColumns + 1), colwidth);
+                        var column = new CustomColumn((uint)(i + 1), (uint)(i + 1), colwidth);
 
                         columns.Append(column);
 
@@ -196,10 +196,10 @@ namespace SolvoRa.bll.Helper
             // Letters for the first 1000 column positions are built once per sheet. A table with
             // more than 1000 columns makes the GetRange call below throw.
             List<string> listExcelColumns = Enumerable.Range(0, 1000).Select(pos => GetColumnAlphabeticIndex(pos)).ToList();
-            // Letters are taken by the table's column count, not by the header list. A
-            // pipe-separated Header with more entries than the table has columns makes the header
-            // loop below index past this list.
-            var colHeaders = listExcelColumns.GetRange(0, dt.Columns.Count);
+            // Letters are taken by the larger of the table's column count and the header list
+            // count, so a pipe-separated Header with more entries than the table has columns
+            // still has a letter for each header cell.
+            var colHeaders = listExcelColumns.GetRange(0, Math.Max(dt.Columns.Count, HeaderColumns.Count));
 
             int rwCount = dt.Rows.Count;
             int clCount = dt.Columns.Count;
@@ -580,10 +580,10 @@ namespace SolvoRa.bll.Helper
             {
                 sTotal = BLL.bllBase.String((object)table.Rows.Cast<DataRow>().AsEnumerable().Sum(c => BLL.bllBase.Double(c[column])), true);
             }
-            else if (arrAverageReturn.Contains(column.ColumnName.ToUpperInvariant()))
+            else if (table.Rows.Count > 0 && arrAverageReturn.Contains(column.ColumnName.ToUpperInvariant()))
             {
-                // Enumerable.Average throws on an empty sequence. A table with no rows would fail
-                // here for any averaged column, while a summed column yields 0.
+                // Enumerable.Average throws on an empty sequence, so a table with no rows leaves
+                // an averaged column's total blank, while a summed column yields 0.
                 sTotal = BLL.bllBase.String((object)table.Rows.Cast<DataRow>().AsEnumerable().Average(c => BLL.bllBase.Double(c[column])), true);
             }
 

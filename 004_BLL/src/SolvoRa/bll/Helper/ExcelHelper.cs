@@ -47,7 +47,7 @@ namespace SolvoRa.bll.Helper
                     // Each column's width comes from its header text plus 5, so a header "Amount"
                     // gives width 11 whatever the data length.
                     int width = (headerNames[i].Length + 5);
-                    CustomColumn column = new CustomColumn((UInt32)(i + 1), (UInt32)(CellCount + 1), width);
+                    CustomColumn column = new CustomColumn((UInt32)(i + 1), (UInt32)(i + 1), width);
                     columns.Append(column);
                 }
                 worksheet.Append(columns);
@@ -143,7 +143,7 @@ namespace SolvoRa.bll.Helper
                                 }
                                 else if (value.GetType() == typeof(decimal) || value.GetType() == typeof(double))
                                 {
-                                    FormatedNumberCell cell = new FormatedNumberCell(lst[j].ToString(), value.ToString(), index);
+                                    FormatedNumberCell cell = new FormatedNumberCell(lst[j].ToString(), Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), index);
                                     dataRow.Append(cell);
                                 }
                                 else

@@ -1,6 +1,7 @@
 using DocumentFormat.OpenXml.Spreadsheet;
 using DocumentFormat.OpenXml;
 using System;
+using System.Globalization;
 
 namespace SolvoRa.bll.Helper
 {
@@ -83,12 +84,12 @@ namespace SolvoRa.bll.Helper
         /// </summary>
         public DateCell(string header, DateTime dateTime, int index)
         {
-            this.DataType = CellValues.Date;
+            this.DataType = CellValues.Number;
             this.CellReference = header + index;
             this.StyleIndex = 1;
 
             CellValue c = new CellValue();
-            c.Text = dateTime.ToOADate().ToString();
+            c.Text = dateTime.ToOADate().ToString(CultureInfo.InvariantCulture);
             this.CellValue = c;
         }
     }

@@ -187,10 +187,10 @@ public class StockLimitViolationDosPrint
 
                     if (!string.IsNullOrWhiteSpace(Convert.ToString(row["SLVM_NS_CODE"])))
                     {
-                        // The NS code is printed as a grouped number, so 12345 appears as
-                        // "12,345". Its field is cut to the first 7 characters, which drops the
+                        // The NS code is printed as stored, so leading zeros are kept and no
+                        // grouping is added. Its field is cut to the first 7 characters, which drops the
                         // end of a longer value.
-                        lcPrNscode = Convert.ToDouble(row["SLVM_NS_CODE"]).ToString("#,##0", CultureInfo.InvariantCulture);
+                        lcPrNscode = Convert.ToString(row["SLVM_NS_CODE"]).Trim();
                     }
                     else
                         lcPrNscode = "";

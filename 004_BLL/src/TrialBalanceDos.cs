@@ -138,9 +138,9 @@ public class TrialBalanceDos
                             OppsGLName = Convert.ToDouble(row[StringTable.Get(517288)]).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture);
                     }
                     string amountthree = string.Empty;
+                    tcprint = string.Empty;
                     // When tcoption matches this value, the last two columns are not formatted for
-                    // the row. In the non-breakup branch they are also left out of lnTotAmt and
-                    // lnTotBal.
+                    // the row. They are also left out of lnTotAmt and lnTotBal.
                     if (tcoption != StringTable.Get(488454))
                     {
                         if (Convert.ToString(row[StringTable.Get(517324)]) != string.Empty)
@@ -170,12 +170,15 @@ public class TrialBalanceDos
 
                         lnPlineno++;
 
-                        // The breakup branch adds the last two amounts whether or not tcoption
-                        // matched, unlike the non-breakup branch.
-                        lnTotAmt = lnTotAmt + (Convert.ToString(row[StringTable.Get(517324)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517324)]) : 0);
-                        lnTotAmtsr = lnTotAmtsr + (Convert.ToString(row[StringTable.Get(517324)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517324)]) : 0);
-                        lnTotBal = lnTotBal + (Convert.ToString(row[StringTable.Get(517362)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517362)]) : 0);
-                        lnTotBalsr = lnTotBalsr + (Convert.ToString(row[StringTable.Get(517362)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517362)]) : 0);
+                        // The breakup branch adds the last two amounts only when tcoption did not
+                        // match, as the non-breakup branch does.
+                        if (tcoption != StringTable.Get(488454))
+                        {
+                            lnTotAmt = lnTotAmt + (Convert.ToString(row[StringTable.Get(517324)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517324)]) : 0);
+                            lnTotAmtsr = lnTotAmtsr + (Convert.ToString(row[StringTable.Get(517324)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517324)]) : 0);
+                            lnTotBal = lnTotBal + (Convert.ToString(row[StringTable.Get(517362)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517362)]) : 0);
+                            lnTotBalsr = lnTotBalsr + (Convert.ToString(row[StringTable.Get(517362)]) != string.Empty ? Convert.ToDouble(row[StringTable.Get(517362)]) : 0);
+                        }
                     }
                     else
                     {

@@ -44,9 +44,8 @@ public class UseUnusedChequeDosPrinting
 					WritetoFile(lnSameLine, pcStringToBeTakenOut);
 					lnPlineno = lnPlineno + 1;
 				} // datarow
-				// Keys.Control | Keys.M is 0x20000 | 0x4D; the char cast keeps the low 16 bits,
-				// 0x4D, the letter "M", not a control character.
-				WritetoFile(1, new string('-', 153) + unchecked((char)(Keys.Control | Keys.M)).ToString());
+				// The closing rule line ends with a carriage return control character.
+				WritetoFile(1, new string('-', 153) + "\r");
 			}
 			// The writer is closed after all copies, so this method can only print once per
 			// instance.

@@ -23,6 +23,7 @@ using System.Web;
             double ldTotaltama = 0; double ldTotaltaem = 0;
             double ldActualper = 0; double ldExchangevar = 0;
             public int tnOptionselect;
+            private string lcBaseDataHeading = null;
             #endregion
 
             public Ledger(Model.modUser vCurrUserObj)
@@ -132,6 +133,8 @@ using System.Web;
                 {
                     lnPlineno = 0;
                     ldTotalmemdr = ldTotalmemcr = 0;
+                    ldTotalpyramd = ldTotalpyramc = ldTotaldema = ldTotaldsma = ldTotaldena = ldTotaldsna = 0;
+                    ldTotaldua = ldTotaldrafta = ldTotaldeva = ldTotaldesa = ldTotalcsa = ldTotalcse = ldTotaltama = ldTotaltaem = 0;
                     lnPageno = 1;
                     tnPageskip = 0;
                     PrintPageHeader(tcClientcode, tcClientName, tcBrCode);
@@ -550,8 +553,8 @@ using System.Web;
                              + lcRegionvalstr + "  Branch: " + lcBrvalstr + "  Firm: "
                              + tcFirmCode + "  Product: " + lcProductvalstr + lcValue;
 
-                // Options 355 and 356 do not reset the base column heading here. They only add
-                // their own text below to whatever heading is already held.
+                // Options 355 and 356 do not reset the base column heading here. They keep the
+                // heading held before their first page and add their own text below to it.
                 if(tnOptionselect != 355 && tnOptionselect != 356)
                 lcDataHeading = "|---------clcode--|-" +
                                 "---------client---------|-cardno------|-" +
@@ -559,6 +562,11 @@ using System.Web;
                                 "-------memd--|----------bal1--|-" +
                                 "------pyram--|---------bal2--|--" +
                                 "actual%--|-----------bal3--|-smog--";
+                else
+                {
+                    if (lcBaseDataHeading == null) lcBaseDataHeading = lcDataHeading ?? string.Empty;
+                    lcDataHeading = lcBaseDataHeading;
+                }
 
 
                 // The closing text appended to the heading differs by option, so the heading line
@@ -618,10 +626,10 @@ using System.Web;
                     GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 165, true, true, false, false);
                 else
                     GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 156, true, true, false, false);
-                // From page 2 on, the page-total fields are cleared so each page footer shows only
+                // From page 2 on, except for options 355 and 356, the page-total fields are cleared so each page footer shows only
                 // that page's rows. The running-total fields are not cleared, so the closing
                 // totals still cover every page.
-                if (lnPageno >= 2)
+                if (lnPageno >= 2 && tnOptionselect != 355 && tnOptionselect != 356)
                 {
                     ldTotalmemdr = 0; ldTotalpyramd = 0; ldTotaldema = 0;
                     ldTotaldena = 0; ldTotaldua = 0; ldTotaldeva = 0;
@@ -647,9 +655,9 @@ using System.Web;
                                 ldTotaldema.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17) +
                                 ldTotaldena.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(14) +
                                 ldTotaldua.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(12) +
-                                ldTotaldesa.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10) +
+                                ldTotaldeva.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10) +
                                 ldTotalcsa.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(14) +
-                                ldTotaltaem.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10);
+                                ldTotaltama.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10);
                 // The footer line is laid out to 156 columns for every option, including the wider
                 // option 356.
                 GetPageBreak(lcPrintLine, 156, true);

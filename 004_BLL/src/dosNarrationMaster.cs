@@ -49,12 +49,13 @@ public class dosNarrationMaster
                          loDataRow["Inline"].ToString().Trim().PadRight(47).Substring(0, 47) +
                          loDataRow["D_CNline"].ToString().Trim().PadRight(46).Substring(0, 46) + "" + lcPrintLf;
                     // A second line is printed only when CNline1 is non-empty. It is indented 11
-                    // spaces so it sits under the Instruction column. The page-line counter still
-                    // advances once per row, whether one or two lines were written.
+                    // spaces so it sits under the Instruction column. The page-line counter
+                    // advances once for each line written.
                     if (loDataRow["CNline1"].ToString() != "")
                     {
                         lcDataString = lcDataString + lcCpi12 + "".PadLeft(11) + loDataRow["CNline1"].ToString().Trim().PadRight(47).Substring(0, 47) +
                             loDataRow["CNline2"].ToString().Trim().PadRight(46).Substring(0, 46) + "" + lcPrintLf;
+                        lnPlineno += 1;
                     }
                     WritetoFile(lnSameLine, lcDataString);
                     lnPlineno += 1;

@@ -45,13 +45,20 @@ public class TerminalTurn
         {
             GetOptionSelect(false, "");
             GetRundate(CurrUserObj);
-            // Each copy restarts the line and page counters and totLimit, so every copy begins on
+            // Each copy restarts the line and page counters and all sums, so every copy begins on
             // page 1.
             for (int i = 0; i <= tnTotcopies - 1; i++)
             {
                 lnPlineno = 0;
                 pageLimit = 0;
                 totLimit = 0;
+                pageProfit = 0; totProfit = 0;
+                pageCommProfit = 0; totCommProfit = 0;
+                pageCommission = 0; totCommission = 0;
+                pageAmt = 0; totAmt = 0;
+                pageDebitCardFees = 0; totDebitCardFees = 0;
+                pageCreditCardFees = 0; totCreditCardFees = 0;
+                pageTotAmt = 0; totTotAmt = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
                 PrintHeading(tcClientcode, tcClientName, tcBrCode);

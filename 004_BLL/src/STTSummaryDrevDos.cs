@@ -31,9 +31,9 @@ public class STTSummaryDrevDos
             
             for (int i = 0; i <= this.tnTotcopies - 1; i++)
             {
-                // The client counter is only ever incremented, so the header is built from the
-                // first client row only on the first copy; later copies start with whatever header
-                // the last client of the previous copy left behind.
+                // The client counter is reset for each copy, so every copy builds its header from
+                // the first client row.
+                lnClientCnt = 1;
                 if (lnClientCnt == 1)
                 {
                     // If the correspondence address line 1 is blank, the permanent address, city,
@@ -141,11 +141,9 @@ public class STTSummaryDrevDos
 
                     foreach (Model.getSTTAnnexurePrintOut dRow in dsFilterdata)
                     {
-                        // The test uses && so a new subtotal block starts only when both the
-                        // exchange and the book type differ from the previous row; a row that
-                        // changes just one of them continues the current block without a heading
-                        // or subtotal.
-                        if (dRow.EXCHCODE != lcExchcode && dRow.BOOKTYPE != lcBooktype)
+                        // A new subtotal block starts when the exchange or the book type differs
+                        // from the previous row.
+                        if (dRow.EXCHCODE != lcExchcode || dRow.BOOKTYPE != lcBooktype)
                         {
                             if (tcSegment == "E")
 
@@ -180,7 +178,9 @@ public class STTSummaryDrevDos
                             tnTotalPAvalue = 0;
                             tnTotalPAInterestamt = 0;
                             tnTotalPAInterestday = 0;
-                            tnTotalPAAmount = 0;
+                            // The other segment prints this total once, for all of the client's
+                            // blocks, so only segment "E" starts it again for each block.
+                            if (tcSegment == "E") tnTotalPAAmount = 0;
                             // Each block heading is counted as 3 lines.
                             lnPlineno += 3;
                             lcDetailLine = "Exchange : " + lcExchcode + " ".PadLeft(8) + " Type : " + lcBooktype + " ".PadLeft(8) + " Section : " + lcProdctdescription + " ";
@@ -286,12 +286,10 @@ public class STTSummaryDrevDos
                     WritetoFile(this.lnSameLine, lcDetailLine);
                 }
                 WritetoFile(this.lnSameLine, " ");
-                // The writer is flushed and closed at the end of every copy, so any copy after the
-                // first depends on the writer being valid again.
-                SW.Flush();
-                SW.Close();
-
             }
+            // The writer is flushed and closed once, after every copy is written.
+            SW.Flush();
+            SW.Close();
         }
         /// <summary>
         /// This sets the fixed report number and title and prints the heading at a width of 120

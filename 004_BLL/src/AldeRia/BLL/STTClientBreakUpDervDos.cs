@@ -47,7 +47,8 @@ namespace AldeRia.BLL
                 for (Int32 i = 0; i <= tnTotcopies - 1; i++)
                 {
                     // lstSTTClient[0] is read here, so an empty client list throws on the first
-                    // copy.
+                    // copy. StartClient is reset so that every copy starts from the first client.
+                    StartClient = 1;
                     if (StartClient == 1)
                     {
                         ClientPrint = lstSTTClient[0].CPREFIX.Trim() + '|' + lstSTTClient[0].CCLIENTNAME.Trim().PadRight(50) + '|' + lstSTTClient[0].CCLIENTCODE.PadRight(12) + '|' + lstSTTClient[0].CTERMCODE.PadRight(12) +
@@ -83,8 +84,6 @@ namespace AldeRia.BLL
                             lnPlineno = 0;
                         }
 
-                        // StartClient stays above 1 for the rest of the object's life, so later
-                        // copies reuse the header text of the client printed last.
                         if (StartClient == 1)
                         {
                             StartClient = StartClient + 1;
@@ -135,11 +134,9 @@ namespace AldeRia.BLL
                             // writing a total for an empty group.
                             if (!string.IsNullOrWhiteSpace(ltEXCHCODE) && !string.IsNullOrWhiteSpace(ltBOOKTYPE))
                             {
-                                // Group rows are written only when exchange, book type, settlement
-                                // and contract all differ from the previous row at once; if any
-                                // one field matches, no total or group row is written and the
-                                // running total keeps growing.
-                                if (ByLedSt.EXCHCODE != ltEXCHCODE && ByLedSt.BOOKTYPE != ltBOOKTYPE && ByLedSt.VALLAN != ltVALLAN && ByLedSt.CCONTRACT != ltCCONTRACT)
+                                // A total and a group row are written when the exchange, book
+                                // type, settlement or contract differs from the previous row.
+                                if (ByLedSt.EXCHCODE != ltEXCHCODE || ByLedSt.BOOKTYPE != ltBOOKTYPE || ByLedSt.VALLAN != ltVALLAN || ByLedSt.CCONTRACT != ltCCONTRACT)
                                 {
                                     ltEXCHCODE = ByLedSt.EXCHCODE;
                                     ltBOOKTYPE = ByLedSt.BOOKTYPE;

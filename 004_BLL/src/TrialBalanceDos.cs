@@ -362,6 +362,7 @@ public class TrialBalanceDos
                             OppsGLName = Convert.ToDouble(row[StringTable.Get(517288)]).ToString(StringTable.Get(110904), CultureInfo.InvariantCulture);
                     }
                     string amountthree = string.Empty;
+                    tcprint = string.Empty;
                     if (Convert.ToString(row[StringTable.Get(517324)]) != string.Empty)
                     {
                         if (Convert.ToDouble(row[StringTable.Get(517324)]) == 0)

@@ -77,6 +77,7 @@ public class VoucherPrint
                     {
                         PrintFooter();
                         lnPageno = lnPageno + 1;
+                        PrintReceiptHead(lcBankcode, lcBankname, lcChequeNo, lcEntryDate, lcTrantype, lcAmtType);
                         lnPlineno = 0;
                     }
                     // The same reference keeps counting within the group. A different one resets

@@ -64,7 +64,7 @@ public class UseUnusedChequeDosPrinting
 
 		private void Ledger_BottomTextBox(string pcClientcode, string pcClientName, String pcBrCode)
 		{
-			GetPageBreak(unchecked((char)(Keys.Control | Keys.M)).ToString(), 156, true);
+			GetPageBreak("\r", 156, true);
 		} // function bottomtextbox
 	}
 }

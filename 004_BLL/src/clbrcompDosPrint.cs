@@ -364,9 +364,9 @@ using System.Web;
                                         ldTotaldema.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(17) +
                                         ldTotaldena.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(14) +
                                         ldTotaldua.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(12) +
-                                        ldTotaldesa.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10) +
+                                        ldTotaldeva.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10) +
                                         ldTotalcsa.ToString("000000.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(14) +
-                                        ldTotaltaem.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10);
+                                        ldTotaltama.ToString("000.0000", System.Globalization.CultureInfo.InvariantCulture).PadLeft(10);
                         WritetoFile(1, lcPrintLine);
                         WritetoFile(1, new string('-', 151));
                         WritetoFile(1, new string('-', 151));

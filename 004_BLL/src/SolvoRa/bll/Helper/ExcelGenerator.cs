@@ -279,7 +279,7 @@ namespace SolvoRa.bll.Helper
                         {
                             if (column.IsNumeric() || column.IsDouble())
                             {
-                                string value = BLL.bllBase.String(dr[column], true);
+                                string value = Convert.ToString(dr[column], System.Globalization.CultureInfo.InvariantCulture).Trim();
 
                                 
                                 NumberCell num = new NumberCell(colHeaders[i].ToString(), value, rowIndex);
@@ -366,7 +366,7 @@ namespace SolvoRa.bll.Helper
                         {
                             if (column.IsDouble() || column.IsNumeric())
                             {
-                                string value = BLL.bllBase.String(dr[column], true);
+                                string value = Convert.ToString(dr[column], System.Globalization.CultureInfo.InvariantCulture).Trim();
                                 NumberCell n = new NumberCell(colHeaders[i].ToString(), value, rowIndex);
                                 row.Append(n);
                             }
@@ -578,13 +578,13 @@ namespace SolvoRa.bll.Helper
 
             if (arrWatchedReturn.Contains(column.ColumnName.ToUpperInvariant()))
             {
-                sTotal = BLL.bllBase.String((object)table.Rows.Cast<DataRow>().AsEnumerable().Sum(c => BLL.bllBase.Double(c[column])), true);
+                sTotal = Convert.ToString(table.Rows.Cast<DataRow>().AsEnumerable().Sum(c => BLL.bllBase.Double(c[column])), System.Globalization.CultureInfo.InvariantCulture);
             }
             else if (table.Rows.Count > 0 && arrAverageReturn.Contains(column.ColumnName.ToUpperInvariant()))
             {
                 // Enumerable.Average throws on an empty sequence, so a table with no rows leaves
                 // an averaged column's total blank, while a summed column yields 0.
-                sTotal = BLL.bllBase.String((object)table.Rows.Cast<DataRow>().AsEnumerable().Average(c => BLL.bllBase.Double(c[column])), true);
+                sTotal = Convert.ToString(table.Rows.Cast<DataRow>().AsEnumerable().Average(c => BLL.bllBase.Double(c[column])), System.Globalization.CultureInfo.InvariantCulture);
             }
 
             return sTotal;

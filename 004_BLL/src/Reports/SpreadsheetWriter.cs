@@ -141,7 +141,7 @@ namespace Reports
                                 }
                                 else if (value.GetType() == typeof(decimal) || value.GetType() == typeof(double))
                                 {
-                                    SolvoRa.bll.Helper.FormatedNumberCell formattedCell = new SolvoRa.bll.Helper.FormatedNumberCell(alphabetsCustom[j].ToString(), value.ToString(), rowIndex);
+                                    SolvoRa.bll.Helper.FormatedNumberCell formattedCell = new SolvoRa.bll.Helper.FormatedNumberCell(alphabetsCustom[j].ToString(), Convert.ToString(value, System.Globalization.CultureInfo.InvariantCulture), rowIndex);
                                     row.Append(formattedCell);
                                 }
                                 else if (long.TryParse(value.ToString(), out long parsed))

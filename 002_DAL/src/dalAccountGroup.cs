@@ -82,8 +82,9 @@ namespace DAL
                     strqry += " , ACCTGROUPTYPE,SHOWFORLOGIN , ' '";
                     if (RecordNum == null)
                     {
-                        strqry = strqry + " FROM " + CurrUserObj.FirmNumber + "_SETUP.ACCOUNTGROUPMASTER ORDER BY ACCTGROUPCODE ASC";
+                        strqry = strqry + " FROM " + CurrUserObj.FirmNumber + "_SETUP.ACCOUNTGROUPMASTER a";
                         if (AllRecords == false) { strqry += " WHERE a.ACCTGROUPCODE = 'Hello'"; }
+                        strqry += " ORDER BY ACCTGROUPCODE ASC";
                         string[] strLQry = { strqry, "Select Count(*) as CNT from " + CurrUserObj.FirmNumber + "_SETUP.ACCOUNTGROUPMASTER" };
                         strqry = DBHelper.QueryCreator(strLQry);
                     }
@@ -91,7 +92,8 @@ namespace DAL
                     {
                         // With a record number, only a single statement is built and no count
                         // query is added.
-                        strqry = strqry + " FROM " + CurrUserObj.FirmNumber + "_SETUP.ACCOUNTGROUPMASTER WHERE ROWNUM =" + RecordNum;
+                        strqry = strqry + " FROM " + CurrUserObj.FirmNumber + "_SETUP.ACCOUNTGROUPMASTER WHERE ROWID = (SELECT RID FROM (SELECT RID, ROWNUM RN FROM (SELECT ROWID RID FROM "
+                            + CurrUserObj.FirmNumber + "_SETUP.ACCOUNTGROUPMASTER ORDER BY ACCTGROUPCODE ASC)) WHERE RN =" + RecordNum + ")";
                     }
                 }
                 dcmd = Conn.GetSqlStringCommand(strqry);

@@ -91,8 +91,10 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // Drops the first three characters of the message. A message shorter than three
-                // characters makes Substring throw ArgumentOutOfRangeException instead.
+                // Drops the first three characters of the message. The empty-result message and
+                // any message shorter than three characters are passed on whole.
+                if (ex.Message == "No Records to Export" || ex.Message.Length < 3)
+                    throw new Exception(ex.Message);
                 throw new Exception(ex.Message.Substring(3).ToString());
             }
             finally

@@ -140,7 +140,6 @@ namespace DAL
                 loDB.AddInParameter(loCmd, "ip_firmnumber", DbType.String, CurrUserObj.FirmNumber);
                 loDB.AddInParameter(loCmd, "ip_exchange", DbType.String, Exchange);
                 loDB.AddInParameter(loCmd, "ip_financialyear", DbType.String, CurrUserObj.FinancialYear);
-                DBHelper.AddCursor(ref loCmd, "cur_output");
                 loDs = loDB.ExecuteDataSet(loCmd);
             }
             finally

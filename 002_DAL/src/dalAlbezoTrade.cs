@@ -53,7 +53,7 @@ namespace DAL
                 finalfilterdatas = "AND Account.accountcode='" + EscapeSql(tcClientcode) + "'";
                 if (tnEntireproduct == 0)
                 {
-                    finalfilterdatas = finalfilterdatas + " AND Account.product='" + EscapeSql(tcProductcode.Replace("~~", ",")) + "')";
+                    finalfilterdatas = finalfilterdatas + " AND Account.product='" + EscapeSql(tcProductcode.Replace("~~", ",")) + "'";
                 }
                 int productwise = 0;
                 int exchangewise = 0;
@@ -115,8 +115,8 @@ namespace DAL
                 lcSqlQry = lcSqlQry + "WHERE DEALER.DEALER_TYPE='AD' ";
                 lcSqlQry = lcSqlQry + "UNION SELECT ACCOUNT.ACCOUNTNAME AS BROKERNAME,ACCOUNT.ADDRESS1 as DEALDESC1,ACCOUNT.ADDRESS2 as DEALDESC2,ACCOUNT.CITY as STATE1,ACCOUNT.EMAILADD AS EMAILADD,ACCOUNT.EMAILADDA AS EMAILADDA,";
                 lcSqlQry = lcSqlQry + "ACCOUNT.ACCOUNTCODE AS BROKERCODE,ACCOUNT.CHEQUEPAYTO as AREADESC FROM ACCOUNT  WHERE ACCOUNT.ACCOUNTCODE='" + EscapeSql(tcClientcode) + "' AND  TAG2='1' AND ACCOUNT.EDULEVEL in ('3','P') ";
-                lcSqlQry = lcSqlQry + "UNION SELECT PRINCIPAL.CPFORENAME AS BROKERNAME,PRINCIPAL.ADDRESS1 as DEALDESC1,PRINCIPAL.ADDRESS2 as DEALDESC2,PRINCIPAL.STATE1 as STATE1,PRINCIPAL.EMAILADD AS EMAILADD,PRINCIPAL.ACCOUNTCODE AS BROKERCODE ,PRINCIPAL.CHEQUEPAYTO as AREADESC FROM PRINCIPAL WHERE ACCOUNTCODE = '" + lodrillClass.gcFirmnumber + "'";
-                lcSqlQry = lcSqlQry + "UNION SELECT PRINCIPAL.CPSURNAME AS BROKERNAME,PRINCIPAL.ADDRESS1 as DEALDESC1,PRINCIPAL.ADDRESS2 as DEALDESC2,PRINCIPAL.STATE1 as STATE1,PRINCIPAL.EMAILADD AS EMAILADD,PRINCIPAL.ACCOUNTCODE AS BROKERCODE,PRINCIPAL.CHEQUEPAYTO as AREADESC  FROM PRINCIPAL WHERE ACCOUNTCODE = '" + lodrillClass.gcFirmnumber + "'";
+                lcSqlQry = lcSqlQry + "UNION SELECT PRINCIPAL.CPFORENAME AS BROKERNAME,PRINCIPAL.ADDRESS1 as DEALDESC1,PRINCIPAL.ADDRESS2 as DEALDESC2,PRINCIPAL.STATE1 as STATE1,PRINCIPAL.EMAILADD AS EMAILADD,NULL AS EMAILADDA,PRINCIPAL.ACCOUNTCODE AS BROKERCODE ,PRINCIPAL.CHEQUEPAYTO as AREADESC FROM PRINCIPAL WHERE ACCOUNTCODE = '" + lodrillClass.gcFirmnumber + "'";
+                lcSqlQry = lcSqlQry + "UNION SELECT PRINCIPAL.CPSURNAME AS BROKERNAME,PRINCIPAL.ADDRESS1 as DEALDESC1,PRINCIPAL.ADDRESS2 as DEALDESC2,PRINCIPAL.STATE1 as STATE1,PRINCIPAL.EMAILADD AS EMAILADD,NULL AS EMAILADDA,PRINCIPAL.ACCOUNTCODE AS BROKERCODE,PRINCIPAL.CHEQUEPAYTO as AREADESC  FROM PRINCIPAL WHERE ACCOUNTCODE = '" + lodrillClass.gcFirmnumber + "'";
 
                 lodrillClass.moDataadapter = new OracleDataAdapter(lcSqlQry, lodrillClass.gcConn);
                 lodrillClass.moDataadapter.Fill(ld);
@@ -313,7 +313,7 @@ namespace DAL
                 objConnection = new OracleConnection(lcConnstring);
                 objConnection.Open();
                  string lcSQL = string.Empty;
-                 lcSQL = lcSQL + "SELECT CONTDATE, CLIENTCODE, EXCHANGE, CONTRACT, PRODUCT FROM KMDS.CONTRACT WHERE FIRMNUMBER = '" + lActiveUser.FirmNumber + "' AND CLIENTCODE = '"+ EscapeSql(_DigCont[0].Clientcode) + "'";
+                 lcSQL = lcSQL + "SELECT CONTDATE, CLIENTCODE, EXCHANGE, CONTRACT, PRODUCT, FILE_NAME, BILLFILE FROM KMDS.CONTRACT WHERE FIRMNUMBER = '" + lActiveUser.FirmNumber + "' AND CLIENTCODE = '"+ EscapeSql(_DigCont[0].Clientcode) + "'";
                 lcSQL = lcSQL + " AND ( ";
                foreach(Model.DigitalContract item in _DigCont)
                 {

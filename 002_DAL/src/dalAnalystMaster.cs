@@ -77,18 +77,18 @@ namespace DAL
                      // The first four characters of FinancialYear name the schema, so "ABCD1234"
                      // reads IBG_ABCD.ldanalystmaster. A shorter value throws
                      // ArgumentOutOfRangeException.
-                     strSQL = "SELECT Count(*) Cnt From IBG_" + CurrUserObj.FinancialYear.Substring(0, 4) + ".ldanalystmaster A";
+                     strSQL = "SELECT Count(*) Cnt From IBG_" + CurrUserObj.FinancialYear.Substring(0, 4) + ".ldanalystmaster A Where (cFirmno1 is null or cFirmno1 = '" + fncSqlStr(CurrUserObj.FirmNumber) + "')";
                     strSQL += " Union ALL ";
                     strSQL += " SELECT Count(*) Cnt From IBG_VALDARIO.ldanalystmaster B Where 1 = 1 ";
-                    // This WHERE belongs only to the second SELECT of the UNION ALL. Rows from the
-                    // year schema are not filtered by firm.
+                    // This WHERE belongs only to the second SELECT of the UNION ALL. The first
+                    // SELECT carries its own firm filter.
                     strSQL = strSQL + " And (cFirmno1 is null or cFirmno1 = '" + fncSqlStr(CurrUserObj.FirmNumber) + "') ";
                     string[] vCountQryArr = { strSQL, "Select Count(*) CNT From Dual Where Dummy <> '" + fncSqlStr(CurrUserObj.FirmNumber) + "'" };
                     strSQL = DBHelper.QueryCreator(vCountQryArr);
                 }
                 else
                 {
-                    strSQL = "SELECT ROWNUM SRNO,A.* From IBG_" + CurrUserObj.FinancialYear.Substring(0, 4) + ".ldanalystmaster A";
+                    strSQL = "SELECT ROWNUM SRNO,A.* From IBG_" + CurrUserObj.FinancialYear.Substring(0, 4) + ".ldanalystmaster A Where (cFirmno1 is null or cFirmno1 = '" + fncSqlStr(CurrUserObj.FirmNumber) + "')" + (vRecordnumber.HasValue ? " AND mClosingdate1 = " + vRecordnumber : "");
                     strSQL += " Union ALL ";
                     strSQL += " SELECT ROWNUM SRNO,B.* From IBG_VALDARIO.ldanalystmaster B Where 1 = 1 ";
                     if (!vRecordnumber.HasValue)  
@@ -108,8 +108,8 @@ namespace DAL
                     }
                     else
                     {
-                        // As in the list query, the firm and record filters bind only to the
-                        // second SELECT.
+                        // The first SELECT carries the same firm and record filters; these bind
+                        // only to the second SELECT.
                         strSQL = strSQL + " And (cFirmno1 is null or cFirmno1 = '" + fncSqlStr(CurrUserObj.FirmNumber) + "')";
 
                         strSQL = strSQL + " AND mClosingdate1 = " + vRecordnumber;
@@ -316,12 +316,14 @@ namespace DAL
 
             string outparamvalue = "Saved Successfully !";
             OracleTransaction tran = null;
+            if (clsLD.gcConn == null || clsLD.gcConn.State != ConnectionState.Open)
+                DBConnection.Initconnection(CurrUserObj, clsLD, "");
             try
             {
                 lcQry = string.Empty;
                 // The transaction uses clsLD.gcConn rather than database, so it depends on the
                 // connection that clsLD was given through DBConnection.Initconnection in the
-                // constructor.
+                // constructor, or again above when that connection is no longer open.
                 tran = clsLD.gcConn.BeginTransaction(); //Transaction Starts..
                 OracleCommand Command = clsLD.gcConn.CreateCommand();
                 Command.Transaction = tran;

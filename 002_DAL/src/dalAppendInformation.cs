@@ -99,6 +99,7 @@ namespace DAL
                 strSql = "";
                 strSql = strSql + "INSERT INTO LDMASTER";
                 strSql += " (CFIRMCODE,CHASHKEY,IMAGE,CCLIENTLETTER,CBROKERLETTER,LOGO)";
+                strSql += " VALUES (:CFIRMCODE,:CHASHKEY,:IMAGE,:CCLIENTLETTER,:CBROKERLETTER,:LOGO)";
                 cmd = new OracleCommand(strSql, Obj.gcConn);
                 DBParam = new OracleParameter();
                 DBParam.OracleDbType = OracleDbType.Char;
@@ -123,12 +124,12 @@ namespace DAL
                 DBParam = new OracleParameter();
                 DBParam.OracleDbType = OracleDbType.Blob;
                 DBParam.ParameterName = "CBROKERLETTER";
-                DBParam.Value = Logo;
+                DBParam.Value = b;
                 OracleParameter param3 = cmd.Parameters.Add(DBParam);
                 DBParam = new OracleParameter();
                 DBParam.OracleDbType = OracleDbType.Blob;
                 DBParam.ParameterName = "LOGO";
-                DBParam.Value = b;
+                DBParam.Value = Logo;
                 OracleParameter param21 = cmd.Parameters.Add(DBParam);
                 cmd.ExecuteNonQuery();
             }
@@ -216,7 +217,7 @@ namespace DAL
                 StringBuilder StrSql = new StringBuilder();
                 StringBuilder strb = StrSql.AppendFormat(@"select CFIRMCODE,CFIRMNAME,CADDRESS1,CADDRESS2,CADDRESS3,CBACKUPREMINDER,CENDFY,CCONNECTION,CSTARTFY,CUSERFIRMCODE,CDATASTORE, 
                                         COALESCE(SHORTNAME,'')SHORTNAME  , COALESCE(CCORRADDRESS1,'') CCORRADDRESS1, COALESCE(CCORRADDRESS2,'') CCORRADDRESS2, COALESCE(CCORRADDRESS3,'')CCORRADDRESS3
-sample, CCUSTEMAILID, COALESCE(CCUSTCONTACTPERSON,'') CCUSTCONTACTPERSON, COALESCE(CCUSTTELENO,'') CCUSTTELENO, COALESCE(CCUSTMOBILENO,'') CCUSTMOBILENO, COALESCE(CTELENUMBER,'') CTELENUMBER , COALESCE(CCUSTCONTACTPERSON2,'') CCUSTCONTACTPERSON2, 
+, CCUSTEMAILID, COALESCE(CCUSTCONTACTPERSON,'') CCUSTCONTACTPERSON, COALESCE(CCUSTTELENO,'') CCUSTTELENO, COALESCE(CCUSTMOBILENO,'') CCUSTMOBILENO, COALESCE(CTELENUMBER,'') CTELENUMBER , COALESCE(CCUSTCONTACTPERSON2,'') CCUSTCONTACTPERSON2, 
                                         COALESCE(CCUSTTELENO2,'') CCUSTTELENO2, COALESCE(CCUSTMOBILENO2,'') CCUSTMOBILENO2, COALESCE(NCLIENTLEVEL,'1') NCLIENTLEVEL, COALESCE(CDATASOURCENAME,'') CDATASOURCENAME 
                                         from LDMASTER WHERE CUSERNAME='{0}'
                                         order by CFIRMCODE", EscapeSql(CurrUserObj.UserName));
@@ -251,8 +252,8 @@ sample, CCUSTEMAILID, COALESCE(CCUSTCONTACTPERSON,'') CCUSTCONTACTPERSON, COALES
                 // are null or whitespace only are written as empty text, while the other fields
                 // are passed as given.
                 StringBuilder strL = strb.AppendFormat(@" UPDATE LDMASTER SET CADDRESS1='{0}',CADDRESS2='{1}',CADDRESS3='{2}',CCORRADDRESS1='{3}',CCORRADDRESS2='{4}',
-                                                CSHORTNAME='{7}',COALESCE(CCUSTCONTACTPERSON,'')=,'{10}',CCOMPLIANCEOFFICER='{8}',CCOMPLIANCEMAILID='{9}',COALESCE(CCUSTTELENO,'')='{11}',
-                                                CCUSTEMAILID='{12}',NCLIENTLEVEL='{13}'  where CUSERFIRMCODE='{14}'", EscapeSql(mData.CADDRESS1), EscapeSql(mData.CADDRESS2), EscapeSql(mData.CADDRESS3), EscapeSql(string.IsNullOrWhiteSpace(mData.CCORRADDRESS1) ? "" : mData.CCORRADDRESS1)
+                                                CCORRADDRESS3='{5}',CSHORTNAME='{6}',CCUSTCONTACTPERSON='{9}',CCOMPLIANCEOFFICER='{7}',CCOMPLIANCEMAILID='{8}',CCUSTTELENO='{13}',
+                                                CCUSTEMAILID='{12}',NCLIENTLEVEL='{14}'  where CUSERFIRMCODE='{15}'", EscapeSql(mData.CADDRESS1), EscapeSql(mData.CADDRESS2), EscapeSql(mData.CADDRESS3), EscapeSql(string.IsNullOrWhiteSpace(mData.CCORRADDRESS1) ? "" : mData.CCORRADDRESS1)
                                                 , EscapeSql(string.IsNullOrWhiteSpace(mData.CCORRADDRESS2) ? "" : mData.CCORRADDRESS2)
                                                 , EscapeSql(string.IsNullOrWhiteSpace(mData.CCORRADDRESS3) ? "" : mData.CCORRADDRESS3), EscapeSql(mData.CSHORTNAME),
                                                   EscapeSql(mData.CCOMPLIANCEOFFICER), EscapeSql(mData.CCOMPLIANCEEMAILID), EscapeSql(mData.CCOMPLIANCECONTACT), EscapeSql(mData.CTECHTELNUMBER), EscapeSql(mData.CTECHEMAILID), EscapeSql(mData.CCUSTEMAILID),

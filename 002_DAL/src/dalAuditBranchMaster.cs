@@ -152,6 +152,8 @@ namespace DAL
         public DataSet getAuditTransactionChanges(DateTime vAuditStartDate, DateTime vAuditEndDate, int vOperator, string vAccountFilter, int vIgnoreAcctOpnName, int vAcctorOperator, string vExchangeFilter, string vBookTypeFilter, string vSettlementFilter, string vOperation)
         {
             DataSet loData_dt = new DataSet();
+            try
+            {
 
             // This report's function code is text, unlike the numeric codes used by the other
             // reports.
@@ -171,6 +173,11 @@ namespace DAL
             if (ErrorHelper.HasError(mErrorMessage))
             {
                 throw new Exception(mErrorMessage);
+            }
+            }
+            finally
+            {
+                DBConnection.Kill(cls);
             }
             return loData_dt;
 

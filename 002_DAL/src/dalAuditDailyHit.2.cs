@@ -28,9 +28,8 @@ namespace DAL
 
         public dalAuditDailyHit(modUser currUser)
         {
-            // The connection opened here is the only one getDailhit uses, because that method does
-            // not reopen it. Every method kills the connection in its finally block, so getDailhit
-            // should be the first call on an instance.
+            // Every method opens the connection again before its query, which replaces the one
+            // opened here, and kills it in its finally block.
             lclibobj = new ldclasslibrary();
             currentuser = currUser;
             string err = DBConnection.Initconnection(currUser, lclibobj, "");
@@ -242,8 +241,9 @@ namespace DAL
                         tcOperatorNameTemp = tcOperatorNameTemp.Substring((0), tcOperatorNameTemp.Length - 1);
 
                 }
-                // No Initconnection is called here; this call runs on the connection opened in the
-                // constructor. A list whose entire flag is not 0 is passed empty.
+                // The connection is reopened here because an earlier call on this instance may have
+                // killed the one from the constructor. A list whose entire flag is not 0 is passed empty.
+                string ErrorMessage = DBConnection.Initconnection(currentuser, lclibobj, "");
                 dsDailyhitdetails = audipobj.getDailhit(loldclasslibrary: lclibobj, tdDailstarthitdate: DailyHitParam.tdDailstarthitdate, tdDailendhitdate: DailyHitParam.tdDailendhitdate, tcFiredfrom: DailyHitParam.tcFiredfrom, tnEntiremenu: DailyHitParam.tnEntiremenu, tcMenuoption: tcMenuoptionTemp, tnEntireoperator: DailyHitParam.tnEntireoperator, tcOperatorname: tcOperatorNameTemp);
                 cErrormsg = lclibobj.gcErrormessage;
                 if (ErrorHelper.HasError(cErrormsg))

@@ -116,7 +116,7 @@ namespace DAL
                     menusplitoption = DailyHitParam.tcMenuoption.Split(new string[] { "," }, StringSplitOptions.None);
                     for (int i = 0; i < menusplitoption.Length; i++)
                     {
-                        menusplit = "'" + menusplitoption[i] + "',";
+                        menusplit = "'" + menusplitoption[i].Replace("'", "''") + "',";
                         if (i == 0)
                         { menuoption = menusplit; }
                         else
@@ -125,7 +125,7 @@ namespace DAL
                 }
                 else
                 {
-                    menuoption = "'" + DailyHitParam.tcMenuoption + "'";
+                    menuoption = "'" + DailyHitParam.tcMenuoption.Replace("'", "''") + "'";
                 }
                 if (menuoption.Contains(","))
                     menuoption = menuoption.Substring(0, menuoption.Length - 1);

@@ -301,6 +301,7 @@ namespace DAL
                 mySQLString += "vCursor); End;";
                 mySQLString += "select Itemvalue as DetailType from LTEMP_ACTBILL inner join client";
                 mySQLString = mySQLString + " on Firm_no = Clfirmnumber where Firm_no = '" + fnQuote(CurrUserObj.FirmNumber) + "'";
+                mySQLString = mySQLString + " and cd_no = '" + fnQuote(tcClientCode) + "'";
                 mySQLString += " and cd_no = client.clcode union ";
                 mySQLString += "select Itemvalue as DetailType from LTEMP_ACTBILL inner join mcashbank on FIRM_NO = ";
                 mySQLString = mySQLString + "clfirmnumber where Firm_no = '" + fnQuote(CurrUserObj.FirmNumber) + "'";
@@ -330,7 +331,7 @@ namespace DAL
             {
                 mySQLString = mySQLString + "SELECT ACCODE ,CashBank.NARRATION ,CASHBANK.PAY_CLCODE ,CashBank.Cheq_Dd_No ,";
                 mySQLString = mySQLString + "CashBank.Pay_Bank_Srno ,CashBank.Mode_Pay_Rec ,CashBank.Cheq_Dd_Dt ,CashBank.BANKSRNO,CashBank.SERIESBRCODE ";
-                mySQLString = mySQLString + "FROM MCashbank  CashBank WHERE Cheq_Dd_No<>'' And Acc_FirmNumber = '" + fnQuote(CurrUserObj.FirmNumber) + "'";
+                mySQLString = mySQLString + "FROM MCashbank  CashBank WHERE Cheq_Dd_No IS NOT NULL And Acc_FirmNumber = '" + fnQuote(CurrUserObj.FirmNumber) + "'";
                 mySQLString = mySQLString + " And AcCode = '" + fnQuote(tcAcCode) + "'";
                 mySQLString = mySQLString + " And Cheq_Dd_No = '" + fnQuote(tcCheque) + "' And PAY_REC_DT >= '01-APR-" + fnQuote(CurrUserObj.FinancialYear.Substring(0, 4)) + "'";
                 myTable = myLDClassLibrary.Ld_Datatable(mySQLString);

@@ -123,9 +123,9 @@ namespace DAL
 				string tcComponents = p_str;
 				string[] tcComponent =tcComponents.Split(new string[] { "~" },StringSplitOptions.None);
 
-				string sClientCode=tcComponent[0];
-				string sExpiryDate=tcComponent[1];
-				string sMinBalance=tcComponent[2];
+				string sClientCode=fnSqlText(tcComponent[0]);
+				string sExpiryDate=fnSqlText(tcComponent[1]);
+				string sMinBalance=fnSqlText(tcComponent[2]);
 				string status= tcComponent[3].ToString();
 
 
@@ -293,9 +293,10 @@ namespace DAL
 			tcCommand = "SELECT RowHandle, GlAcHead, AcDesc, AcNature, Dr=CASE WHEN DC='D' THEN "+tnRowHandle+" ELSE 0 END, AmCR=Space(50), Remarks, Amount, \n";
 			tcCommand = tcCommand+" CLOSINGBAL,MINBALTEXT,EXPIRETEXT,DATEDIFF(DD,EXPIRYDATE,MIN(TERMDATE))DAYSTOGO,Phone,fonoNew,LAC.LINK LEDGERLINK, GLACCOUNT.EXPIRYDATE ,GLACCOUNT.VERIFIED from GLACCOUNT INNER JOIN folaccaSh LAC ON GLACCOUNT.AC=LAC.Ac AND GLACCOUNT.BRANCHLINK=LAC.BRANCHLINK LEFT JOIN ARMLITEFO MIT ON GLACCOUNT.BRANCHLINK=MIT.INTERBRANCH AND GLACCOUNT.AC=MIT.AC \n";
 			tcCommand = tcCommand+" where GLACCOUNT.BranchLink = '"+ CurrUserObj.FirmNumber +"' \t\t\n";
-			tcCommand = tcCommand+" and LAC.Ac = '"+ tcClientCode+"' AND lac.OD!='1' \n";
+			tcCommand = tcCommand+" and LAC.Ac = '"+ fnSqlText(tcClientCode)+"' AND lac.OD!='1' \n";
 			tcCommand = tcCommand+" \n";
 			tcCommand = tcCommand+ lclsLDClassLibrary.Loginoperatorfilter("glaccountuserprev","glaccount",1,true);
+			tcCommand = tcCommand+" GROUP BY RowHandle, GlAcHead, AcDesc, AcNature, DC, Remarks, Amount, CLOSINGBAL, MINBALTEXT, EXPIRETEXT, EXPIRYDATE, Phone, fonoNew, LAC.LINK, GLACCOUNT.EXPIRYDATE, GLACCOUNT.VERIFIED \n";
 			
 			dtValidate_New = lclsLDClassLibrary.Ld_Datatable(tcCommand);
 			
@@ -352,8 +353,8 @@ namespace DAL
 			string tcCommand=string.Empty;
 
 			tcCommand = tcCommand + "SELECT BankCode,AcCode,ChequeNo,ChequeAmt,DEPOSITED FROM CBCHEQUEBOOK							\n WHERE BranchCode  = '" + CurrUserObj.FirmNumber  + "'								\n";
-			tcCommand = tcCommand + "AND AcCode = '"+tcAcCode+"'								\n";
-			tcCommand = tcCommand + "AND ChequeNo = '"+tcCheque+"'	AND FinYear='"+ CurrUserObj.FinancialYear.Substring(0,4)+"'							\n";
+			tcCommand = tcCommand + "AND AcCode = '"+fnSqlText(tcAcCode)+"'								\n";
+			tcCommand = tcCommand + "AND ChequeNo = '"+fnSqlText(tcCheque)+"'	AND FinYear='"+ CurrUserObj.FinancialYear.Substring(0,4)+"'							\n";
 
 			dtValidate_New = lclsLDClassLibrary.Ld_Datatable(tcCommand);
 			tcErrorForFoot  =  lclsLDClassLibrary.gcErrormessage; 
@@ -449,11 +450,11 @@ namespace DAL
 
 					string SqlCommand = "SELECT closeac  FROM Folacca WITH (NOLOCK) WHERE Branch = "  ;
 
-					SqlCommand = SqlCommand + "'" + CommonArray[0] + "'" ;
+					SqlCommand = SqlCommand + "'" + fnSqlText(CommonArray[0]) + "'" ;
 					SqlCommand = SqlCommand + " AND YearCode = "  ;
-					SqlCommand = SqlCommand + "'" + CommonArray[1] + "'" ;
+					SqlCommand = SqlCommand + "'" + fnSqlText(CommonArray[1]) + "'" ;
 					SqlCommand = SqlCommand + " AND BranchLink = "  ;
-					SqlCommand = SqlCommand + "'" + CommonArray[2] + "'" ;
+					SqlCommand = SqlCommand + "'" + fnSqlText(CommonArray[2]) + "'" ;
 
 					gDtMaster = new dalLDClassLibrary(CurrUserObj).LD_DataTable(SqlCommand,true);
 
@@ -548,6 +549,11 @@ namespace DAL
 					p_str = p_str +p_fill;
 			}
 			return  p_str ;
+		}
+
+		private static string fnSqlText(string p_str)
+		{
+			return p_str == null ? p_str : p_str.Replace("'", "''");
 		}
 	}
 

@@ -157,6 +157,9 @@ namespace DAL
             }
             finally
             {
+                objTransaction.Dispose();
+                oraCmd.Dispose();
+                oraCon.Dispose();
                 DBConnection.Kill(_objLDClassLib);
             }
 

@@ -56,8 +56,8 @@ namespace DAL
             {
                 if (RecordNum == null)
                 {
-                    strSQL = strSQL + "HAVING Firmnumber=" + CurrUserObj.FirmNumber + " " + "Financialyear=" + 1;
-                    string[] f = { strSQL, " Order By NotesPrefix " + CurrUserObj.FirmNumber + " " };
+                    strSQL = strSQL + "HAVING Firmnumber=" + CurrUserObj.FirmNumber + " " + "AND Financialyear=" + 1;
+                    string[] f = { strSQL, " Order By NotesPrefix " };
                     strSQL = DBHelper.QueryCreator(f);
                 }
                 else
@@ -67,8 +67,8 @@ namespace DAL
             }
             else
             {
-                strSQL = strSQL + " WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " ";
-                string[] f = { strSQL, " Order By NotesPrefix " + CurrUserObj.FirmNumber + " " };
+                strSQL = strSQL.Replace("GROUP BY ", "WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " GROUP BY ");
+                string[] f = { strSQL, " Order By NotesPrefix " };
                 strSQL = DBHelper.QueryCreator(f);
             }
             try

@@ -350,9 +350,9 @@ namespace DAL
                     g_sqlstr = g_sqlstr + " NPREFERENCE = " + tnPreference;
                     g_sqlstr += " WHEN NOT MATCHED THEN";
                     g_sqlstr += " INSERT";
-                    g_sqlstr += " (CENTCD, CPLEDGEECODE, CPLEDGEENAME, NFUNDING, CAGREEMENTNO, CAGREEMENTCLOSUREDATE, CPLEDGEEDPID, CPLEDGEECLTID, NPREFERENCE, NEXCH)";
+                    g_sqlstr += " (CENTCD, NFINYEAR, CPLEDGEECODE, CPLEDGEENAME, NFUNDING, CAGREEMENTNO, CAGREEMENTCLOSUREDATE, CPLEDGEEDPID, CPLEDGEECLTID, NPREFERENCE, NEXCH)";
                     g_sqlstr += " VALUES";
-                    g_sqlstr = g_sqlstr + " ('" + CurrUserObj.FirmNumber + "','" + SqlText(tcPledgeCode) + "','" + SqlText(tcPledgeName) + "'," + tnFunding +
+                    g_sqlstr = g_sqlstr + " ('" + CurrUserObj.FirmNumber + "'," + lnfirstyear + ",'" + SqlText(tcPledgeCode) + "','" + SqlText(tcPledgeName) + "'," + tnFunding +
                                ",'" + SqlText(tcAgreementNo) + "',to_date('" + tdClosureDt.ToString("dd/MMM/yyyy") + "'),'" + SqlText(tcDpCode) +
                                "','" + SqlText(tcDpId) + "'," + tnPreference + "," + tnExchange + ")";
 

@@ -382,6 +382,9 @@ namespace DAL
                 tctrddptranssta = new List<string>();
                 tntrdseriesnumber = new List<int>();
                 tcapoid = new List<string>();
+                tcbuyercpid = new List<string>();
+                tcselclientcd = new List<string>();
+                tcinstsubtype = new List<string>();
                 // The session value is queried again per row, inside the transaction begun above.
                 for (int i = 0; i < dt1.Rows.Count; i++)
                 {
@@ -804,7 +807,10 @@ namespace DAL
             {
                 // The finally block runs after every return, including the early validation exits.
                 // It releases the data adapter and the connection held on loLdcommon.
-                loLdcommon.moDataadapter.Dispose();
+                if (loLdcommon.moDataadapter != null)
+                {
+                    loLdcommon.moDataadapter.Dispose();
+                }
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;

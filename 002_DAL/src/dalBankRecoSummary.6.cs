@@ -375,9 +375,9 @@ namespace DAL
                     if (Regex.Match(ex.StackTrace, @"line...").Index > 0)
                     {
                         // Takes the text after the line marker in the stack trace as the line
-                        // number. If that text is not a plain integer, Convert throws inside this
-                        // catch.
-                        errorline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line...", 0) + 6));
+                        // number. If that text is not a plain integer, the line number is left as
+                        // 0.
+                        int.TryParse(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line...", 0) + 6), out errorline);
                     }
                 }
                 // Because the message starts with "HO0001-", a check that only compares the first

@@ -251,13 +251,12 @@ namespace DAL
                     DataTable _Ejv = rsout.Tables.Add(vResultFile);
                     string _vResultFile = string.Format("{0}TurnOverCharges_{1}.xml", bllBase.getDownloadPath(), Guid.NewGuid().ToString());
                     rsout.WriteXml(_vResultFile, XmlWriteMode.WriteSchema);
-                    // When a fixed-name TurnOverCharges.xml exists in the download folder, its
-                    // contents replace every table built above, and that DataSet is what gets
-                    // returned.
-                    if (File.Exists(bllBase.getDownloadPath() + "TurnOverCharges.xml"))
+                    // The DataSet is read back from the XML file just written above, and that
+                    // copy is what gets returned.
+                    if (File.Exists(_vResultFile))
                     {
                         rsout = new DataSet();
-                        rsout.ReadXml(bllBase.getDownloadPath() + "TurnOverCharges.xml", XmlReadMode.Auto);
+                        rsout.ReadXml(_vResultFile, XmlReadMode.Auto);
                     }
                 }
                 else if (OptionName == "03")
@@ -401,6 +400,8 @@ namespace DAL
                 // the file name (@OrderFile) and reads the uploaded copy.
                 ftpservertransfer.WebRequestput.Serverfileupload("", tcOutputfile, vFileName, ldClass);
                 lcstrSPName = ldClass.gcErrormessage;
+                if (ErrorHelper.HasError(lcstrSPName))
+                    throw new Exception(lcstrSPName);
 
                 // db is fetched again for this call, replacing the instance set in the
                 // constructor.
@@ -421,6 +422,8 @@ namespace DAL
                         else
                             cmd = db.GetStoredProcCommand("FTP_ServicechargesJVEjv");
                     }
+                    else
+                        cmd = db.GetStoredProcCommand("usp_mcxservice_upload");
 
                     db.AddInParameter(cmd, "@firm_number", DbType.String, CurrUserObj.FirmNumber.Trim());
                     db.AddInParameter(cmd, "@finyear", DbType.String, vFinyear);
@@ -567,9 +570,9 @@ namespace DAL
                 SQlstr.Append(" (RTRIM(LTRIM(CONVERT(VARCHAR(100), REGCOMPADDLINE1))) + ' ' + RTRIM(LTRIM(CONVERT(VARCHAR(100), REGCOMPADDLINE2))) +  ");
                 SQlstr.Append(" ' ' + RTRIM(LTRIM(CONVERT(VARCHAR(100), REGCOMPADDLINE3))) + ' ' +RTRIM(LTRIM(CONVERT(VARCHAR(100), REGCOMPADDLINE4))) + ' City-' +  ");
                 SQlstr.Append(" RTRIM(LTRIM(CONVERT(VARCHAR(100), REGCOMPCITY))) + ' State-' + RTRIM(LTRIM(CONVERT(VARCHAR(100), REGCOMPSTATE))) + ' - ' + RTRIM(LTRIM(CONVERT(VARCHAR(100), REGCOMPPIN)))) AS address_val,  ");
-                // SQL substring is 1-based, so this takes characters 2 and 3 of the trimmed
-                // registration number, e.g. "ABCD..." gives "BC".
-                SQlstr.Append(" LTRIM(RTRIM(substring(RTRIM(LTRIM(CONVERT(varchar(100), regcompstcregnum))), 2, 2))) as state_code,  ");
+                // SQL substring is 1-based, so this takes characters 1 and 2 of the trimmed
+                // registration number, e.g. "ABCD..." gives "AB".
+                SQlstr.Append(" LTRIM(RTRIM(substring(RTRIM(LTRIM(CONVERT(varchar(100), regcompstcregnum))), 1, 2))) as state_code,  ");
                 // The registration number is cut to its first 15 characters.
                 SQlstr.Append(" left(RTRIM(LTRIM(CONVERT(VARCHAR(100), regcompstcregnum))),15) as GSTIN_COMPANY_REGISTRATION_NUMBER from  ");
                 SQlstr.Append(" EXCHCOMPMST WHERE firmnumber = ");

@@ -81,7 +81,7 @@ namespace DAL
                 // Only rows where bo_id is not '0' and equals brokercode qualify. The trimmed
                 // bo_id becomes dpid and cdslbook becomes dpcode.
                 strsql += " , (Select firmno as firmcode , exchangecode , trim(bo_id) as dpid , cdslbook as dpcode from bsedb.scbclientheist ";
-                strsql += " where bo_id <> '0' and brokercode=bo_id) as d ";
+                strsql += " where bo_id <> '0' and brokercode=bo_id) d ";
                 strsql += " where a.Firmcode = b.firmcode and a.Exchangecode = b.Exchangecode and a.Branchcode = b.Branchcode and b.status <> 'X'";
                 strsql += " and a.Exchangecode = c.exchangecode and d.firmcode = a.Firmcode and d.exchangecode = a.Exchangecode ";
                 strsql += " and a.ExchangeCode||a.branchcode||a.benificiarycode not in (Select  exchangecode||branchcode||beneficiarycode from bsedb.scbbeneidmap)";

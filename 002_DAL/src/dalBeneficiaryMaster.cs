@@ -56,7 +56,7 @@ namespace DAL
                 {
                     lcStrSql = lcStrSql + " WHERE FCBENDPCODE = '" + CurrUserObj.FirmNumber + "' ";
                     lcStrSql = lcStrSql + " AND ( NLBENDPCODE ||NLBENDPID ) IS NOT NULL";
-                    lcStrSql = lcStrSql + " AND NLBENDPCODE = '"+ EscapeSqlLiteral(lcBendpid) +"' AND VCBENDPID= '"+ EscapeSqlLiteral(lcBendpcode) +"' ";
+                    lcStrSql = lcStrSql + " AND NLBENDPCODE = '"+ EscapeSqlLiteral(lcBendpcode) +"' AND VCBENDPID= '"+ EscapeSqlLiteral(lcBendpid) +"' ";
                 }
                 else
                 {

@@ -204,7 +204,7 @@ namespace DAL
             {
                 DataTable DT = new DataTable();
                 DividendAllocation objcorp = new DividendAllocation();
-                DateTime transdt = DateTime.ParseExact(tdTransactiondt.ToString("dd/MM/yyyy"), "dd/MM/yyyy", new CultureInfo("en-US"));
+                DateTime transdt = DateTime.ParseExact(tdTransactiondt.ToString("dd/MM/yyyy", new CultureInfo("en-US")), "dd/MM/yyyy", new CultureInfo("en-US"));
                 DT = (DataTable)objcorp.getBeneficiaryDivAllocation(lobj_ldclasslibrary, tcScripcode, transdt, tnRatepershare, tnDebitqtyforDiv, tcxmlfilename, tlAllocationbyqty, tnAngleselction);
                 gcMessage = lobj_ldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcMessage))
@@ -519,6 +519,7 @@ namespace DAL
                     loScripAdapter.SelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                     loLdcommon.moDataadapter = loScripAdapter;
                     int lnCltScrtable = loLdcommon.moDataadapter.Fill(DTCLTscrip);
+                    lcquery = string.Empty;
                     DTCLTscrip.PrimaryKey = new DataColumn[] { DTCLTscrip.Columns["FOLIONUMBER"] };
                     DtCLTScripimport.PrimaryKey = new DataColumn[] { DtCLTScripimport.Columns["FOLIONUMBER"] };
 
@@ -587,6 +588,15 @@ namespace DAL
                         }
                         lcUptTnxscrip?.Dispose();
                     }
+                    if (string.IsNullOrEmpty(lcquery))
+                    {
+                        loLdcommon.gcErrormessage = "No POA clients found";
+                        if (loLdcommon.gcConn.State == ConnectionState.Open)
+                        {
+                            loLdcommon.gcConn.Close();
+                        }
+                        return null;
+                    }
                 }
 
                 OracleDataAdapter loPoaAdapter = new OracleDataAdapter(lcquery, loLdcommon.gcConn);
@@ -646,7 +656,7 @@ namespace DAL
             }
             finally
             {
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;

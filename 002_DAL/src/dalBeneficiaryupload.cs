@@ -12,7 +12,7 @@ namespace DAL
 {
     /// <summary>
     /// Every public method except DirPath releases Objcomm's connection in its finally block. Only
-    /// the constructor and Executebenuplodproc call Initconnection.
+    /// the constructor, Executebenuplodproc and SaveInvalidBeneficiaryRec call Initconnection.
     /// </summary>
     public class dalBeneficiaryupload
     {
@@ -215,6 +215,7 @@ namespace DAL
             string processPath = string.Empty;
             try
             {
+                DBConnection.Initconnection(CurrUserObj, Objcomm, "");
                 processPath = AppDomain.CurrentDomain.BaseDirectory.ToString() + "DownLoadFile";
 
                 ftpservertransfer.WebRequestput.Serverfileupload("", processPath + lcfilename, lcfilename, Objcomm);

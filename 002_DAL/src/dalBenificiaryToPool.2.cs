@@ -299,7 +299,7 @@ namespace DAL
                 if (_SelectedString == ("ALL"))
                 {
                     sqlCommand = "SELECT DP_CLTNO AS CLIENTCODE,DP_NAMESH AS CLIENTNAME,dp_clttype as CLIENTTYPE,i_clttype1 as CLIENTCLASSNO,  dptype||dp_conper AS DPIDClientid,  DP_DPID || DP_CLTNO AS DISTR04,DP_DPID as dIstr05,";
-                    sqlCommand = sqlCommand + "(CASE (DpType)  WHEN 'N' THEN 'NSDL'  WHEN 'C' THEN 'CDSL' END) AS DepoType, DP_CONPER AS DP_CLTNO from DpMaster A, CLTDPLINK B, boreport C";
+                    sqlCommand = sqlCommand + "(CASE (DpType)  WHEN 'N' THEN 'NSDL'  WHEN 'C' THEN 'CDSL' END) AS DepoType, DP_CONPER AS DP_CLTNO from DpMaster A, CLTDPLINK B, boreport";
                     sqlCommand = sqlCommand + " where BOREPORT.FIRMNO = " + CurrUserObj.FirmNumber + " AND BOREPORT.cBOType = 'DP' AND BOREPORT.cCategory = '2' AND BOREPORT.DPID = A.DP_DPID AND BOREPORT.DPCLTNO = A.DP_CLTNO";
                     sqlCommand = sqlCommand + " AND BOREPORT.DPID = B.i_CDSLDPno AND BOREPORT.DPCLTNO = B.vcBOID AND B.FIRMNO = " + CurrUserObj.FirmNumber + " AND A.Ctyp = 2 AND B.cexchcd = 'Z'";
                     sqlCommand = sqlCommand + " ORDER BY 1";
@@ -315,7 +315,7 @@ namespace DAL
                         inPrefix = "cltno";
 
                         sqlCommand = "SELECT DP_CLTNO AS CLIENTCODE,DP_NAMESH AS CLIENTNAME,dp_clttype as CLIENTTYPE,i_clttype1 as CLIENTCLASSNO,  dptype||dp_conper AS DPIDClientid,  DP_DPID || DP_CLTNO AS DISTR04,DP_DPID as dIstr05,";
-                        sqlCommand = sqlCommand + " (CASE (DpType)  WHEN 'N' THEN 'NSDL'  WHEN 'C' THEN 'CDSL' END) AS DepoType, DP_CONPER AS DP_CLTNO from DpMaster A, CLTDPLINK B, boreport C";
+                        sqlCommand = sqlCommand + " (CASE (DpType)  WHEN 'N' THEN 'NSDL'  WHEN 'C' THEN 'CDSL' END) AS DepoType, DP_CONPER AS DP_CLTNO from DpMaster A, CLTDPLINK B, boreport";
                         sqlCommand = sqlCommand + " where BOREPORT.FIRMNO = " + CurrUserObj.FirmNumber + " AND BOREPORT.cBOType = 'DP' AND BOREPORT.cCategory = '2' AND BOREPORT.DPID = A.DP_DPID AND  BOREPORT.DPCLTNO = A.DP_CLTNO";
                         sqlCommand = sqlCommand + " AND BOREPORT.DPID = B.i_CDSLDPno AND BOREPORT.DPCLTNO = B.vcBOID AND B.FIRMNO = " + CurrUserObj.FirmNumber + " AND A.Ctyp = 2";
                         sqlCommand = sqlCommand + " AND B.cexchcd = 'Z' and BOREPORT.DPCLTNO IN (" + InListPlaceholders(inPrefix, inValues.Count) + ") ORDER BY 1";
@@ -329,7 +329,7 @@ namespace DAL
                         inPrefix = "clttype";
 
                         sqlCommand = "SELECT DP_CLTNO AS CLIENTCODE,DP_NAMESH AS CLIENTNAME,dp_clttype as CLIENTTYPE,i_clttype1 as CLIENTCLASSNO, dptype||DP_CONPER AS DPIDClientid ,DP_DPID || DP_CLTNO AS DISTR04, DP_DPID as dIstr05,";
-                        sqlCommand = sqlCommand + " (CASE (DpType)  WHEN 'N' THEN 'NSDL'  WHEN 'C' THEN 'CDSL' END) AS DepoType, DP_CONPER AS DP_CLTNO from DpMaster A, CLTDPLINK B, boreport C";
+                        sqlCommand = sqlCommand + " (CASE (DpType)  WHEN 'N' THEN 'NSDL'  WHEN 'C' THEN 'CDSL' END) AS DepoType, DP_CONPER AS DP_CLTNO from DpMaster A, CLTDPLINK B, boreport";
                         sqlCommand = sqlCommand + " where BOREPORT.FIRMNO = " + CurrUserObj.FirmNumber + " AND BOREPORT.cBOType = 'DP' AND BOREPORT.cCategory = '2' AND BOREPORT.DPID = A.DP_DPID AND BOREPORT.DPCLTNO = A.DP_CLTNO";
                         sqlCommand = sqlCommand + " AND BOREPORT.DPID = B.i_CDSLDPno AND BOREPORT.DPCLTNO = B.vcBOID AND B.FIRMNO =" + CurrUserObj.FirmNumber + " AND A.Ctyp = 2 AND B.cexchcd = 'Z' and dp_clttype in (" + InListPlaceholders(inPrefix, inValues.Count) + ")  ORDER BY 1";
                     }

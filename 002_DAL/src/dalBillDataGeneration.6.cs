@@ -34,8 +34,8 @@ namespace DAL
                     mvarDB.AddInParameter(cmdStoredProc, "P_FROM_DATE", DbType.Date, objBillDataGenerationEntity.FromDate);
 
                     int retValPIF = mvarDB.ExecuteNonQuery(cmdStoredProc);
-                    // Success text is appended once per procedure, so a full run returns
-                    // DatabaseSuccess repeated twice, not a single DatabaseSuccess.
+                    // Success text is set after each procedure, so a full run returns a single
+                    // DatabaseSuccess.
                     retVal = _CurrentUser.DatabaseSuccess;
 
                     // If the first procedure throws, this second one never runs and the caller
@@ -48,7 +48,7 @@ namespace DAL
                     mvarDB.AddInParameter(cmdStoredProc, "P_SETTLEMENT", DbType.Int32, objBillDataGenerationEntity.Settlement);
 
                     int retValMBF = mvarDB.ExecuteNonQuery(cmdStoredProc);
-                    retVal += _CurrentUser.DatabaseSuccess;
+                    retVal = _CurrentUser.DatabaseSuccess;
                 }
             }
             catch (Exception ex)

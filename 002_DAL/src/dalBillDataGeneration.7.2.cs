@@ -134,7 +134,7 @@ namespace DAL
                                 m_objDb.AddInParameter(objStorProc, "PGroup", DbType.String, objBillDataGenerationEntity.GroupCode);
                                 m_objDb.AddInParameter(objStorProc, "PSettlNo", DbType.Int32, objBillDataGenerationEntity.Settlement);
                                 m_objDb.AddInParameter(objStorProc, "POutValue", DbType.Int32, iOutParameter);
-                                m_objDb.AddInParameter(objStorProc, "POutValue", DbType.Int32, iOutParameter);
+                                m_objDb.AddInParameter(objStorProc, "IPassVisibility", DbType.Int32, 0);
 
                                 m_objDb.ExecuteNonQuery(objStorProc);
                                 strGeneratedBillNo = "2";

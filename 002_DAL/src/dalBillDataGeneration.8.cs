@@ -162,7 +162,7 @@ namespace DAL
                 // row. In Oracle, if the subquery finds no row, both columns of every targeted row
                 // are set to NULL. If it finds more than one row, the statement fails with a
                 // single-row subquery error.
-                strSql = @"UPDATE FIRM_BBBILL_PREFIX  (gl)
+                strSql = @"UPDATE FIRM_BBBILL_PREFIX  gl
                                                     SET (DR_PREFIX, CR_PREFIX) = ( SELECT DR_PREFIX, CR_PREFIX 
                                                                                    FROM   FIRM_BBBILL_PREFIX_ONL FBPO
                                                                                    WHERE  FBPO.GC_BILL_DATE     = :BILL_DATE_1

@@ -71,6 +71,7 @@ namespace DAL
             DbCommand vDBCommand = null;
             try
             {
+                _JVNumber = (_JVNumber ?? string.Empty).Replace("'", "''");
                 vQry1 = "SELECT MST_TRN_SUB.CMBP_CODE,MST_PARTY.CMBP_NAME, MST_TRN_SUB.JOURNALVOUCHER_BROKAMT,MST_TRN_SUB.JOURNALVOUCHER_SERVICETAX,MST_TRN_SUB.JOURNALVOUCHER_PARTICULARS";
                 vQry1 += " FROM MST_TRN_MAIN,MST_TRN_SUB,MST_PARTY";
                 vQry1 += " WHERE MST_TRN_MAIN.FIRM_NUMBER='" + _CurrentUser.FirmNumber + "'";

@@ -91,7 +91,7 @@ namespace DAL
                     {
                         // Next-page read: only rows with ROWID above vRecordnumber, at most 100 of
                         // them.
-                        strSQLQry += " WHERE ob.ibfirmnumber='" + CurrUserObj.FirmNumber + "'" + objLDD.Loginoperatorfilter("IBBRANCHCODE", "IBBRANCHCODE", 1) + " AND ob.rowid>" + vRecordnumber + " and rownum<=100 ORDER BY ob.rowid";
+                        strSQLQry += " WHERE ob.ibfirmnumber='" + CurrUserObj.FirmNumber + "'" + objLDD.Loginoperatorfilter("IBBRANCHCODE", "IBBRANCHCODE", 1) + " AND ob.rowid>" + vRecordnumber + " ORDER BY ob.rowid OFFSET 0 ROWS FETCH NEXT 100 ROWS ONLY";
                     }
                 }
 
@@ -106,6 +106,7 @@ namespace DAL
             {
                 // The command is disposed even when execution throws.
                 if (DBC != null) DBC.Dispose();
+                DBConnection.Kill(objLDD);
             }
             return ds;
         }
@@ -155,7 +156,7 @@ namespace DAL
             strQueries[1] += "LOCATION WHERE A.FIRMLOCATION=AREA.AREACODE ";
             strQueries[1] += "AND AREA.LOCATIONCODE=LOCATION.LOCATIONCODE AND ";
             // MIN(ROWID) keeps only one FIRM row per firm number.
-            strQueries[1] += "FIRM.ROWID=(SELECT MIN(ROWID) FROM FIRM WHERE FIRMNUMBER=A.FIRMNUMBER)  ";
+            strQueries[1] += "A.ROWID=(SELECT MIN(ROWID) FROM FIRM WHERE FIRMNUMBER=A.FIRMNUMBER)  ";
             strQueries[2] = "SELECT RPAD(A.FIRMNUMBER,10) ICFIRMNUMBER ,";
             strQueries[2] += "RPAD(A.ISPINTERNALSERVICECODE,25) ICSERVICECODE ,";
             // The service flag 1 becomes 'TRUE'; any other value becomes 'FALSE'.
@@ -181,7 +182,7 @@ namespace DAL
             strQueries[6] = "SELECT RPAD(NVL(ISGCAOWNCODE,''),5,' ') ISGCAOWNCODE, ";
             strQueries[6] += "RPAD(NVL(ISGCLOWNCODE,''),5,' ') ISGCLOWNCODE, ";
             strQueries[6] += "ISGCLCATEGORY FROM ISGCLIENTSETTINGS ";
-            strQueries[6] += "ROWID=(SELECT MIN(ROWID) FROM ISGCLIENTSETTINGS )";
+            strQueries[6] += "WHERE ROWID=(SELECT MIN(ROWID) FROM ISGCLIENTSETTINGS )";
             try
             {
                 strSQLQry += DBHelper.QueryCreator(strQueries);

@@ -30,6 +30,11 @@ namespace DAL
         }
         #endregion
 
+        private static string MaskValue(string value)
+        {
+            return string.IsNullOrEmpty(value) ? value : "****";
+        }
+
         private static void SetBindByName(DbCommand dbCommand)
         {
             OracleCommand oracleCommand = dbCommand as OracleCommand;
@@ -286,7 +291,7 @@ namespace DAL
 
 
                 query += @" union all";
-                query += @" select distinct clbrokmst.cname || ' [' || ccndycloginlmt.cbranchcode|| ']' as cname,  ccndycloginlmt.cbranchcode,' ' as cnsdlparty,' ' as cdpparty, '0' as csystemhold from ccndycloginlmt,clbrokmst where";
+                query += @" select distinct clbrokmst.cname || ' [' || ccndycloginlmt.cbranchcode|| ']' as cname,  ccndycloginlmt.cbranchcode,' ' as cnsdlparty,' ' as cdpparty, (case when clbrokmst.cactivestatus='Y' then '1' else '2' end) as cactivestatus, '0' as csystemhold from ccndycloginlmt,clbrokmst where";
                 query += @" clbrokmst.cbranchcode=ccndycloginlmt.cbranchcode and ccndycloginlmt.ccompanyparty='000054' ";
                 query += @" and ccndycloginlmt.cfirmnumber='" + m_currUser.FirmNumber + @"' and clbrokmst.cfirmnumber=ccndycloginlmt.cfirmnumber and ccndycloginlmt.cbranchcode is not null";
 
@@ -304,7 +309,7 @@ namespace DAL
                 query += @" (ccndycloginlmt.cloginid = :tcoperator or ccndycloginlmt.cloginid in (select cluserid from csubbrokermst where cfirmnumber='" + m_currUser.FirmNumber + @"') )";
 
                 query += @" union all";
-                query += @" select distinct clbrokmst.cname || ' [' || brokpermission.cbranchcode|| ']' as cname,  brokpermission.cbranchcode,' ' as cnsdlparty,' ' as cdpparty, '0' as csystemhold from ccndycloginlmt,clbrokmst,brokpermission where";
+                query += @" select distinct clbrokmst.cname || ' [' || brokpermission.cbranchcode|| ']' as cname,  brokpermission.cbranchcode,' ' as cnsdlparty,' ' as cdpparty, (case when clbrokmst.cactivestatus='Y' then '1' else '2' end) as cactivestatus, '0' as csystemhold from ccndycloginlmt,clbrokmst,brokpermission where";
                 query += @" clbrokmst.cfirmnumber=brokpermission.cfirmnumber and clbrokmst.cbranchcode=brokpermission.cbranchcode and brokpermission.ccompanyparty='000054'  and ccndycloginlmt.ccompanyparty=brokpermission.ccompanyparty  ";
                 query += @" and brokpermission.cfirmnumber='" + m_currUser.FirmNumber + @"' ";
 
@@ -428,7 +433,8 @@ namespace DAL
                 else
                     lcfilepath = "";
             }
-            throw new Exception(lcErrMsg);
+            if (ErrorHelper.HasError(lcErrMsg))
+                throw new Exception(lcErrMsg);
         }
 
         public DataSet GetMachconfigure(string lcOperator, GetDirPath tcOutputLocation)
@@ -652,15 +658,15 @@ namespace DAL
                     using (StreamWriter sw = new StreamWriter(string.Format(@"{0}logger.txt", AppDomain.CurrentDomain.BaseDirectory), true))
                     {
                         sw.WriteLine("FirmFilter " + tcFirmFilter);
-                        sw.WriteLine("Operator   " + tcOperator);
+                        sw.WriteLine("Operator   " + MaskValue(tcOperator));
                         sw.WriteLine("Accountcodeprefix " + tcAccountcodeprefix);
                         sw.WriteLine("Allowldlogin " + tnAllowldlogin.ToString());
-                        sw.WriteLine("ComputerName " + tcComputername);
+                        sw.WriteLine("ComputerName " + MaskValue(tcComputername));
                         sw.WriteLine("Fileextension " + tcFileextension);
-                        sw.WriteLine("Ipaddress " + tcIpaddress);
+                        sw.WriteLine("Ipaddress " + MaskValue(tcIpaddress));
                         sw.WriteLine("Ipfilter " + tnIpfilter.ToString());
-                        sw.WriteLine("Logincreatedby " + tcLogincreatedby);
-                        sw.WriteLine("Macaddress " + tcMacaddress);
+                        sw.WriteLine("Logincreatedby " + MaskValue(tcLogincreatedby));
+                        sw.WriteLine("Macaddress " + MaskValue(tcMacaddress));
                         sw.WriteLine("VpnLogin " + tnVpnLogin.ToString());
                         sw.WriteLine("VpnLoginBranch " + tcVpnLogin);
                         sw.WriteLine("standardversion " + tnStandardversion.ToString());
@@ -668,8 +674,8 @@ namespace DAL
                         sw.WriteLine("string " + tcString);
                         sw.WriteLine("string2 " + tcString2);
                         sw.WriteLine("Broker " + tcBrokString);
-                        sw.WriteLine("Mobileno " + tcMobileno);
-                        sw.WriteLine("cEmail " + tcEmail);
+                        sw.WriteLine("Mobileno " + MaskValue(tcMobileno));
+                        sw.WriteLine("cEmail " + MaskValue(tcEmail));
                     }
                     dbCommand = db.GetStoredProcCommand("LDCommon.iduserbranchparminsertion");
                     db.AddInParameter(dbCommand, "TCFIRMNUMBER", DbType.String, tcFirmFilter);

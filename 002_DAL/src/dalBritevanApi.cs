@@ -255,7 +255,7 @@ namespace DAL
                     attachmentStream.Close();
                     attachmentStream = null;
 
-                    filepath.Add(lcNaming  + fileinfo["file_name"]);
+                    filepath.Add(imagePath);
 
                 }
 

@@ -115,7 +115,7 @@ namespace DAL
             this.glbSQLStatement = this.glbSQLStatement + " ))";
 
             this.glbSQLStatement = this.glbSQLStatement + " group by Cfilename,NUSERCODE,CINPUTTIMESTAMP,Cnodefilepath";
-            this.glbSQLStatement = this.glbSQLStatement + " order by to_date(pv,'yyyy-MM-dd hh24:mi:ss') desc";
+            this.glbSQLStatement = this.glbSQLStatement + " order by CINPUTTIMESTAMP desc";
 
             this.glbDataTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(this.glbSQLStatement, true);
 
@@ -323,7 +323,7 @@ namespace DAL
                 dtTemp7 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(glbSQLStatement, true);
                 if (dtTemp7.Rows.Count > 0)
                 {
-                    glbSQLStatement = "DELETE FROM BrokerProg.Broktypechange";
+                    glbSQLStatement = "DELETE FROM BrokerProg.Broktypechange WHERE CFIRMNO = " + CurrUserObj.FirmNumber + " AND CCLIENTCODE = '" + EscapeSql(vBrokTypeParam.cClientcode) + "'";
                     dbcmd = db.GetSqlStringCommand(glbSQLStatement);
                     db.ExecuteNonQuery(dbcmd);
                 }
@@ -377,8 +377,7 @@ namespace DAL
 
             this.glbSQLStatement = this.glbSQLStatement + "from BrokerProg.CLIENTSEGBROKEPRODUCT ";
             this.glbSQLStatement = this.glbSQLStatement + "Where Cfirmno = " + CurrUserObj.FirmNumber + " ";
-            this.glbSQLStatement = this.glbSQLStatement + "and CEXCHCD = '" + EscapeSql(StartDate.Substring(0, 10)) + "' ";
-            this.glbSQLStatement = this.glbSQLStatement + "and CSEGMNTCD = '" + EscapeSql(StartDate.Substring(0, 10)) + "' ";
+            this.glbSQLStatement = this.glbSQLStatement + "and DSAVEDATE = '" + EscapeSql(StartDate.Substring(0, 10)) + "' ";
             this.glbSQLStatement = this.glbSQLStatement + "and CProcessFlag = 'W'";
 
             this.glbDataTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(this.glbSQLStatement, true);
@@ -401,7 +400,7 @@ namespace DAL
                 foreach (Model.modBrokTypeChange s in lstmain)
                 {
                     glbSQLStatement = "UPDATE brokerprog.clientsegbrokeproduct SET cRemark = '" + EscapeSql(s.cRemark) + "'";
-                    glbSQLStatement = glbSQLStatement + " WHERE CEXCHCD = '" + EscapeSql(StartDate.Substring(0, 10)) + "'";
+                    glbSQLStatement = glbSQLStatement + " WHERE CFIRMNO = " + CurrUserObj.FirmNumber;
                     glbSQLStatement = glbSQLStatement + " and DSAVEDATE = '" + EscapeSql(StartDate.Substring(0, 10)) + "'";
                     glbSQLStatement = glbSQLStatement + " and CLIENTCODE = '" + EscapeSql(s.cClientcode) + "'";
 
@@ -415,6 +414,7 @@ namespace DAL
             catch (System.Exception ex)
             {
                 _StrSQL = ex.Message;
+                throw new System.ServiceModel.FaultException(ex.Message);
             }
             finally
             {

@@ -48,22 +48,22 @@ namespace DAL
                     sql = "SELECT LdMasters.Brokcode,";
                     sql += "LdMasters.Brokname,";
                     sql += "LdMasters.Chargesinterval,";
-                    sql += "LdMasters.Brokschemetype,";
+                    sql += "LdMasters.Brokschemetype";
                     if (!vRecordnumber.HasValue)
                     {
                         sql += " FROM openquery(LDDB,'SELECT * FROM BROKSHARE WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + "'";
-                        sql += ") LdMasters WHERE ";
+                        sql += ") LdMasters";
                         if (!AllRecords)
-                            sql += " DELETED=0";
-                        sql = DBHelper.QueryCreator(new string[] { sql, "select brokdetail from  broksharec WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + "'" });
+                            sql += " WHERE DELETED=0";
+                        sql = DBHelper.QueryCreator(new string[] { sql, "select brokdetail from  broksharec WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber });
                     }
                     else
                     {
                         if (SearchRecord)
                         {
                             sql += " FROM openquery(LDDB,'SELECT * FROM BROKSHARE WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + "'";
-                            sql += " and owncode='" + lcOownCode.Replace("'", "''") + "'";
                             sql += ") LdMasters";
+                            sql += " WHERE owncode='" + lcOownCode.Replace("'", "''") + "'";
                         }
                         else
                         {
@@ -76,9 +76,9 @@ namespace DAL
                     DBHelper.AddCursor(ref cmdselect, "REF_CURSOR");
                     dtselect = oDatabase.ExecuteDataSet(cmdselect);
                     sql = "select (CASE WHEN OWNNAME LIKE'%Asset Management Corporation%'AND OWNTYPE= 'NPACTYPE' THEN 0 ELSE 1 END) AS OWNTYPE,OWNCODE ,(  CASE WHEN OWNNAME LIKE'%Asset Management Corporation%'AND OWNTYPE= 'NPACTYPE' THEN 'Sample Capital Co' " +
-                            " ELSE OWNNAME END ) AS OWNNAME FROM openquery(LDDB, 'SELECT distinct(OWNCODE),OWNNAME,OWNTYPE FROM OWNER WHERE firmnumber=" + CurrUserObj.FirmNumber + "') OWNER WHERE OWNER.OWNTYPE='COORG' OR (OWNER.OWNTYPE='NPACTYPE' AND OWNER.OWNNAME NOT LIKE 'Alpha Trading Co') OR (OWNER.OWNTYPE='NPACTYPE' AND OWNER.OWNNAME NOT LIKE 'Beta Derivatives Co') OR (OWNER.OWNTYPE='NPACTYPE' AND OWNER.OWNNAME NOT LIKE 'Alpha Holdings Co')";
+                            " ELSE OWNNAME END ) AS OWNNAME FROM openquery(LDDB, 'SELECT distinct(OWNCODE),OWNNAME,OWNTYPE FROM OWNER WHERE firmnumber=" + CurrUserObj.FirmNumber + "') OWNER WHERE OWNER.OWNTYPE='COORG' OR (OWNER.OWNTYPE='NPACTYPE' AND OWNER.OWNNAME NOT LIKE 'Alpha Trading Co' AND OWNER.OWNNAME NOT LIKE 'Beta Derivatives Co' AND OWNER.OWNNAME NOT LIKE 'Alpha Holdings Co')";
                     if (dtselect.Tables[0].Rows.Count > 0) sql = sql + "OR OWNER.OWNCODE in (" + dtselect.Tables[0].Rows[0][0]?.ToString() + ")";
-                    sql += " ORDER BY OWAME ASC";
+                    sql += " ORDER BY OWNNAME ASC";
                     dtable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(sql, true);
                     dtselect.Tables.Add(dtable);
                 }
@@ -88,25 +88,25 @@ namespace DAL
                     sql = "SELECT LdMasters.Brokcode,";
                     sql += "LdMasters.Brokname,";
                     sql += "LdMasters.Chargesinterval,";
-                    sql += "LdMasters.Brokschemetype,";
+                    sql += "LdMasters.Brokschemetype";
                     if (!vRecordnumber.HasValue)
                     {
                         sql += " FROM BROKSHARE LdMasters WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + "";
-                        sql += " and ";
+                        sql += " and 1=1";
                         if (!AllRecords)
-                            sql += " DELETED=0";
-                        sql = DBHelper.QueryCreator(new string[] { sql, "select brokdetail from  broksharec WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + "'" });
+                            sql += " and DELETED=0";
+                        sql = DBHelper.QueryCreator(new string[] { sql, "select brokdetail from  broksharec WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber });
                     }
                     else
                     {
                         if (SearchRecord)
                         {
-                            sql += " FROM BROKSHARE WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + "";
+                            sql += " FROM BROKSHARE LdMasters WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + "";
                             sql += " and owncode='" + lcOownCode.Replace("'", "''") + "'";
                         }
                         else
                         {
-                            sql += " FROM  BROKSHARE WHERE firmnumber=" + CurrUserObj.FirmNumber + "";
+                            sql += " FROM  BROKSHARE LdMasters WHERE firmnumber=" + CurrUserObj.FirmNumber + "";
                             sql += " and recordnumber =" + vRecordnumber + "";
                         }
                     }
@@ -118,9 +118,9 @@ namespace DAL
                     {
                         sql = "select (CASE WHEN OWNNAME LIKE '%Asset Management Corporation%' AND OWNTYPE= 'NPACTYPE' THEN 0 ELSE 1 END) AS OWNTYPE,OWNCODE ,( CASE " +
                                 "WHEN OWNNAME LIKE'%Asset Management Corporation%'AND OWNTYPE= 'NPACTYPE' THEN 'Gamma Systems Co' " +
-                                "ELSE OWNNAME END ) AS OWNNAME  FROM OWNER WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " and OWNTYPE='COORG' OR (OWNTYPE='NPACTYPE' AND OWNNAME NOT LIKE 'Alpha Trading Co') OR (OWNTYPE='NPACTYPE' AND OWNNAME NOT LIKE 'Beta Derivatives Co') OR (OWNTYPE='NPACTYPE' AND OWNNAME NOT LIKE 'Alpha Holdings Co')";
-                        sql = sql + "OR OWNCODE in (" + dtselect.Tables[0].Rows[0][0]?.ToString() + ")";
-                        sql += " ORDER BY OWAME ASC";
+                                "ELSE OWNNAME END ) AS OWNNAME  FROM OWNER WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " and (OWNTYPE='COORG' OR (OWNTYPE='NPACTYPE' AND OWNNAME NOT LIKE 'Alpha Trading Co' AND OWNNAME NOT LIKE 'Beta Derivatives Co' AND OWNNAME NOT LIKE 'Alpha Holdings Co')";
+                        sql = sql + "OR OWNCODE in (" + dtselect.Tables[0].Rows[0][0]?.ToString() + "))";
+                        sql += " ORDER BY OWNNAME ASC";
 
                         dtable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(sql, true);
                         dtselect.Tables.Add(dtable);
@@ -174,7 +174,7 @@ namespace DAL
                 if (tcMainstring.Trim() != string.Empty)
                 {
                     string[] lcArrValue = tcMainstring.Split(new string[] {"||" }, StringSplitOptions.None);
-                    if (lcArrValue[0].Trim() != string.Empty && lcArrValue[1].Trim() != string.Empty)
+                    if (lcArrValue.Length >= 2 && lcArrValue[0].Trim() != string.Empty && lcArrValue[1].Trim() != string.Empty)
                         tcMainstring = " and [TRADINGDATE] BETWEEN " + "'" + lcArrValue[0] + "' and " + "'" + lcArrValue[1] + "'";
 
                 }
@@ -199,7 +199,7 @@ namespace DAL
                     sql += "LdMasters.MODIFYDATE ";
                     sql += " from openquery(LDDB,'SELECT * FROM BROKSHARE WHERE firmnumber=" + CurrUserObj.FirmNumber + "'";
                     sql += ") LdMasters WHERE ";
-                    sql = sql + " [LdMasters.Brokcode] = " + "'" + tcMainstring.Replace("'", "''") + "'";
+                    sql = sql + " LdMasters.Brokcode = " + "'" + tcMainstring.Replace("'", "''") + "'";
                     sql += " Order By LdMasters.Brokcode";
                 }
                 else

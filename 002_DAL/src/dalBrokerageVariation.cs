@@ -98,8 +98,8 @@ namespace DAL
                     ln = string.IsNullOrWhiteSpace(listallcode[i].CNEWTURNCODE) ? ln : ln + 1;
                     ln = string.IsNullOrWhiteSpace(listallcode[i].CNEWCARRYCODE) ? ln : ln + 1;
 
-                    // The type for pass j is the first non-blank code from the j-th position
-                    // onward in the fixed order jobbing, delivery, carry, turnover. With all four
+                    // The type for pass j is the next non-blank code after the previous pass's
+                    // type in the fixed order jobbing, delivery, carry, turnover. With all four
                     // filled, the passes send CJOB, CDEL, CCAR and CTUR. With only turnover
                     // filled, the single pass sends CTUR.
                     for (int j = 0; j < ln; j++)
@@ -118,16 +118,16 @@ namespace DAL
                         }
                         if (j == 1)
                         {
-                            if (!string.IsNullOrWhiteSpace(listallcode[i].CNEWDELIVERYCODE))
+                            if (lcCodeType == "CJOB" && !string.IsNullOrWhiteSpace(listallcode[i].CNEWDELIVERYCODE))
                                 lcCodeType = "CDEL";
-                            else if (!string.IsNullOrWhiteSpace(listallcode[i].CNEWCARRYCODE))
+                            else if (lcCodeType != "CCAR" && !string.IsNullOrWhiteSpace(listallcode[i].CNEWCARRYCODE))
                                 lcCodeType = "CCAR";
                             else if (!string.IsNullOrWhiteSpace(listallcode[i].CNEWTURNCODE))
                                 lcCodeType = "CTUR";
                         }
                         if (j == 2)
                         {
-                            if (!string.IsNullOrWhiteSpace(listallcode[i].CNEWCARRYCODE))
+                            if (lcCodeType == "CDEL" && !string.IsNullOrWhiteSpace(listallcode[i].CNEWCARRYCODE))
                                 lcCodeType = "CCAR";
                             else if (!string.IsNullOrWhiteSpace(listallcode[i].CNEWTURNCODE))
                                 lcCodeType = "CTUR";

@@ -3,6 +3,7 @@ using Oracle.ManagedDataAccess.Client;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using System.Data;
 using System.Data.Common;
+using System.Text.RegularExpressions;
 using Model;
 
 namespace DAL
@@ -161,8 +162,10 @@ namespace DAL
                 string[] tmpArray;
                 if ((tcMainstring.Trim() != string.Empty)) {
                     tmpArray = tcMainstring.Split(new string[] { "|" }, StringSplitOptions.None);
-                    if ((tmpArray[0].Trim() != string.Empty & tmpArray[1].Trim() != string.Empty)) {
+                    if ((tmpArray.Length > 1 && tmpArray[0].Trim() != string.Empty & tmpArray[1].Trim() != string.Empty && Regex.IsMatch(tmpArray[0], @"^\s*[A-Za-z_][A-Za-z0-9_.$#]*\s*$"))) {
                         tcMainstring = Resources.LDResource.GetCarryForwardBrokerageBrowse1 + tmpArray[0] + Resources.LDResource.GetCarryForwardBrokerageBrowse2 + tmpArray[1].Replace("'", "''") + Resources.LDResource.GetCarryForwardBrokerageView6;
+                    } else {
+                        tcMainstring = string.Empty;
                     }
                 }
 

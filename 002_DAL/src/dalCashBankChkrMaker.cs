@@ -30,8 +30,8 @@ namespace DAL
         public System.Data.DataTable getCashbankcheckermaker(DateTime tdStartdate, DateTime tdEnddate, int tnAngleselection, int tnDatasessionid, string tcBackend, string tcDbfalias, string tcMainstring, string tcSubstring, int tnParticularexchange, string tcExchangecode, int tnEntirebranch, string tcBranchcode, int tnProductcode, int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter,string PreFinancialYear="")
         {
             DataTable dt = null;
-            try {
             string tempFinancialYear = CurrUserObj.FinancialYear;
+            try {
             // CurrUserObj is the caller's object, so the caller sees the changed year until it is
             // restored below. The connection is rebuilt only for a non-blank year that differs
             // from the current one.
@@ -63,6 +63,7 @@ namespace DAL
             return dt;
             }
             finally {
+            CurrUserObj.FinancialYear = tempFinancialYear;
             DBConnection.Kill(objldclass);
             }
         }

@@ -94,13 +94,13 @@ namespace DAL
 
                     if (!vRecordnumber.HasValue)
                     {
-                        lcSPQry += " ORDER BY a.ICInternalScripCode";
+                        lcSPQry += " ) drr ORDER BY drr.ICInternalScripCode";
                     }
                     else
                     {
                         if (SearchRecord)
                         {
-                            lcSPQry += " AND a.icscripcode='" + lcOownCode?.Replace("'", "''") + "'";
+                            lcSPQry += " ) drr WHERE drr.ICInternalScripCode IN (SELECT ICInternalScripCode FROM CashCompanyMaster WHERE ICFirmNumber = " + CurrUserObj.FirmNumber + " AND icscripcode='" + lcOownCode?.Replace("'", "''") + "')";
                         }
                         else
                         {
@@ -110,7 +110,7 @@ namespace DAL
 
                     objResultDT = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSPQry, true);
                     if (objResultDT.Rows.Count > 0 & SearchRecord)
-                        SearchRecNo = System.Convert.ToInt32(objResultDT.Rows[0][1]);
+                        SearchRecNo = System.Convert.ToInt32(objResultDT.Rows[0][0]);
 
 
                     if (objResultDT.Rows.Count > 0)
@@ -121,7 +121,7 @@ namespace DAL
                         lcSPQry += "INSPECIALMARGIN as SpecialMargin,INADDITIONALSPECIALMARGIN as AdditionalSpecialMargin,inderivativesvarmargin,innonfnovarmargin,";
                         lcSPQry += "INVARMARGIN as Varmargin,INADHOCVARMARGIN as AdhocMargin,INELMMARGIN as ELM,INNONMARGINABLE,INEXPOSURELIMIT,INENABLESHORTSELL,";
                         lcSPQry += "INNONDELETE as IsNonDelete,inclosingmargin,INVALFACTORELM  FROM CashCompanyMargin WHERE ICFirmNumber = " + CurrUserObj.FirmNumber + "";
-                        lcSPQry += "  and ICInternalScripCode='" + objResultDT.Rows[0][0].ToString() + "'";
+                        lcSPQry += "  and ICInternalScripCode='" + objResultDT.Rows[0]["ICInternalScripCode"].ToString() + "'";
                         lcSPQry += "  order by ICInternalScripCode";
                         objResultDT1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSPQry, true);
                         if (objResultDT1.Rows.Count > 0)
@@ -132,13 +132,13 @@ namespace DAL
                             lcSPQry += "SELECT cc.ICInternalScripCode InternalScripcode,icmarket Market,ictype BookType,IDTxDate TransferDate,IDTxDate ExDate,ccp.ICInternalScripCode TempScrip, ";
                             lcSPQry += "   IDTxDate PaymentDate, '' Currency FROM CashCompanyPlusExBook ccp JOIN  CashCompanyMaster cc ON ccp.ICInternalScripCode = cc.ICInternalScripCode ";
                             lcSPQry += "   WHERE ccp.ICFirmNumber = " + CurrUserObj.FirmNumber + " ";
-                            lcSPQry += "  and ccp.icinternalscripcode='" + objResultDT.Rows[0][2]?.ToString() + "' Order by ICInternalScripCode";
+                            lcSPQry += "  and ccp.icinternalscripcode='" + objResultDT.Rows[0]["ICInternalScripCode"]?.ToString() + "' Order by ICInternalScripCode";
                             objResultDT1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSPQry, true);
 
                             objResultDS.Tables.Add(objResultDT1);
                         }
 
-                        string lcScripCode = Convert.ToString(objResultDT.Rows[0][0]);
+                        string lcScripCode = Convert.ToString(objResultDT.Rows[0]["ICInternalScripCode"]);
 
 
                         scripbookactive objGetScripExBook = new scripbookactive();
@@ -231,13 +231,13 @@ namespace DAL
 
                     if (!vRecordnumber.HasValue)
                     {
-                        lcSPQry += " ORDER BY a.ICInternalScripCode";
+                        lcSPQry += " ) drr ORDER BY drr.ICInternalScripCode";
                     }
                     else
                     {
                         if (SearchRecord)
                         {
-                            lcSPQry += " AND a.icscripcode='" + lcOownCode?.Replace("'", "''") + "'";
+                            lcSPQry += " ) drr WHERE drr.ICInternalScripCode IN (SELECT ICInternalScripCode FROM CashCompanyMaster WHERE ICFirmNumber = " + CurrUserObj.FirmNumber + " AND icscripcode='" + lcOownCode?.Replace("'", "''") + "')";
                         }
                         else
                         {
@@ -247,7 +247,7 @@ namespace DAL
 
                     objResultDT = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSPQry, true);
                     if (objResultDT.Rows.Count > 0 & SearchRecord)
-                        SearchRecNo = System.Convert.ToInt32(objResultDT.Rows[0][1]);
+                        SearchRecNo = System.Convert.ToInt32(objResultDT.Rows[0][0]);
 
                     if (objResultDT.Rows.Count > 0)
                     {
@@ -256,7 +256,7 @@ namespace DAL
                         lcSPQry += "INSPECIALMARGIN as SpecialMargin,INADDITIONALSPECIALMARGIN as AdditionalSpecialMargin,inderivativesvarmargin,innonfnovarmargin,";
                         lcSPQry += "INVARMARGIN as Varmargin,INADHOCVARMARGIN as AdhocMargin,INELMMARGIN as ELM,INNONMARGINABLE,INEXPOSURELIMIT,INENABLESHORTSELL,";
                         lcSPQry += "INNONDELETE as IsNonDelete,inclosingmargin,INVALFACTORELM  FROM CashCompanyMargin WHERE ICFirmNumber = " + CurrUserObj.FirmNumber + "";
-                        lcSPQry += "  and ICInternalScripCode='" + objResultDT.Rows[0][0].ToString() + "'";
+                        lcSPQry += "  and ICInternalScripCode='" + objResultDT.Rows[0]["ICInternalScripCode"].ToString() + "'";
                         lcSPQry += "  order by ICInternalScripCode";
                         objResultDT1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSPQry, true);
 
@@ -269,7 +269,7 @@ namespace DAL
                             lcSPQry += "select cc.ICInternalScripCode InternalScripcode,icmarket Market,ictype BookType,IDTxDate TransferDate,IDTxDate ExDate,ccp.ICInternalScripCode TempScrip,";
                             lcSPQry += "   IDTxDate PaymentDate, '' Currency FROM CashCompanyPlusExBook ccp JOIN  CashCompanyMaster cc ON ccp.ICInternalScripCode = cc.ICInternalScripCode ";
                             lcSPQry += "   WHERE ccp.ICFirmNumber = " + CurrUserObj.FirmNumber + " ";
-                            lcSPQry += "  and ccp.icinternalscripcode='" + objResultDT.Rows[0][2]?.ToString() + "' Order by ICInternalScripCode";
+                            lcSPQry += "  and ccp.icinternalscripcode='" + objResultDT.Rows[0]["ICInternalScripCode"]?.ToString() + "' Order by ICInternalScripCode";
                             objResultDT1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSPQry, true);
 
                             objResultDS.Tables.Add(objResultDT1);
@@ -358,7 +358,7 @@ namespace DAL
                 {
 
                     string lcQryStr = string.Empty;
-                   lcQryStr = "select icinternalscripcode,icscripcode from cashcompanymaster ";
+                   lcQryStr = "select icinternalscripcode,icscripcode from cashcompanymaster where icscripcode='" + vscrip?.Replace("'", "''") + "' ";
                     ldtscripdetails = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcQryStr, true);
                 }
                 if ((ldtscripdetails != null && ldtscripdetails.Rows.Count > 0) && UserAction.Equals("Add"))

@@ -106,7 +106,7 @@ namespace DAL
                     // The GST data path is the download path plus the file name with .xml added.
                     lds = obrokqry.stategstchargesjv(tdStartdate, tdEnddate, objClsLib, tnDatasessionid, bllBase.getDownloadPath(), tcSeriescode, tcSeriestag,
                                                tcExchcode, tcExchangeoperation, tcNarrationline1, tcNarrationline2,
-                                               tcNarrationline4, tcNarrationline3, tdJournaldate, out tcOutputfile, tnAngleselection,
+                                               tcNarrationline3, tcNarrationline4, tdJournaldate, out tcOutputfile, tnAngleselection,
                                                tnBondstampcharges, tnIncludeauction, bllBase.getDownloadPath() + XmlFileName + ".xml");
                     lcErrorMessage = objClsLib.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrorMessage))

@@ -377,6 +377,10 @@ namespace DAL
                             tnDatasessionid, tcBackend, tcClientfilter, tcSubstring, tchavingfilter, objLDCommon, tcFirmFilter, _AldeRia, tnMarkethistory, tdMarketdate, tlontrade, tcProductfilter, tnShowpendingtrades);
 
                 string gcErrormessage = objLDCommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                {
+                    throw new Exception(gcErrormessage);
+                }
 
                 string tcExeModuleName = string.Empty;   string tcExeMenuitemname = string.Empty;    int tcExeMenutype = 0;
                 if (tnAngleselection == 2 || tnAngleselection == 200 || tnAngleselection == 92 || tnAngleselection == 93)
@@ -570,6 +574,8 @@ namespace DAL
                 returnData = _ObjGlobal.getClientlisttable(_Angleselection, 0, "", _Ordercriteria, _MainString, "", "", objLDCommon, _tcFirmFilter);
 
                 string gcErrormessage = objLDCommon.gcErrormessage;
+                if (ErrorHelper.HasError(gcErrormessage))
+                    throw new Exception(gcErrormessage);
                 
                 return returnData;
                 

@@ -758,11 +758,13 @@ namespace DAL
 
         #region Get Bill Summary
         /// <summary>
-        /// Bill summary. No finally block here, so this method leaves the constructor's session
-        /// open. Option history is recorded before the fetch.
+        /// Bill summary. The finally block ends the constructor's session after this call.
+        /// Option history is recorded before the fetch.
         /// </summary>
         public DataTable getBillsummaryInformation(int tnEntireexchange, string tcExchangecode, int tnEntirebooktype, string tcBooktypecode, int tnStartvallan, int tnEndvallan, string MainString, DateTime tdStartDate , DateTime tdEndDate, string OptionType)
         {
+            try
+            {
             // A blank main string logs the generic 181 entry, whatever the option. Only a
             // non-blank main string selects by option.
             if (string.IsNullOrWhiteSpace(MainString))
@@ -823,6 +825,11 @@ namespace DAL
             }
 
             return _DTResult;
+            }
+            finally
+            {
+                DBConnection.Kill(objLDCommon);
+            }
         }
         #endregion
 

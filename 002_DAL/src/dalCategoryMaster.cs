@@ -404,13 +404,15 @@ namespace DAL
                         Mysql = "";
                         Mysql = "SELECT COUNT(0) FROM TBL_CHQRETURNSMASTER WHERE";
                         Mysql = Mysql + " INDEFAULTSTATUS=:INDEFAULTSTATUS AND CFIRMNUMBER =:CFIRMNUMBER";
+                        Mysql = Mysql + " AND ICCHQRETURNCODE<>:ICCHQRETURNCODE";
                         checkCmd.CommandText = Mysql;
                         checkCmd.Parameters.Clear();
                         AddParam(checkCmd, "INDEFAULTSTATUS", DefaultStatus);
                         AddParam(checkCmd, "CFIRMNUMBER", CurrUserObj.FirmNumber);
+                        AddParam(checkCmd, "ICCHQRETURNCODE", returncode);
                         ChkResultdefault = Convert.ToInt32(checkCmd.ExecuteScalar());
-                        // Same default rule as on insert: 1 needs no existing default, 0 always
-                        // passes, and any other value throws "Record Already Default exist".
+                        // Same default rule as on insert: 1 needs no default on another row, 0
+                        // always passes, and any other value throws "Record Already Default exist".
                         if (ChkResultdefault == 0 && DefaultStatus == 1)
                         {
                             Mysql = "";

@@ -179,7 +179,7 @@ namespace DAL
                     // example, "CDSL||x||0||2||z||YC" gives tnGenprs=2, tnConsolidate=1,
                     // tnAllguys=0 and tnClientInit=1. A "Y" here overrides the consolidate value
                     // read from part 2.
-                    if (tcMasterString.Length >= 5 && tcClientcode == "CDSL")
+                    if (tcMasterString.Length >= 6 && tcClientcode == "CDSL")
                     {
                         tnGenprs = Convert.ToInt32(tcMasterString[3]);
                         tnConsolidate = Convert.ToString(tcMasterString[5]).Contains("Y") ? 1 : 0;

@@ -194,6 +194,7 @@ namespace DAL
                         tcToSegment = tempval.CSEGMENTPERMITTED.Trim().ToUpper();
                         tcOperation = tempval.COPERATION.Trim().ToUpper();
                         lcFrmDate = tempval.DTRANDATE;
+                        strProcName = string.Empty;
                         lctoDate = tempval.DENDDATE;
                         lcbooktypecode = tempval.CBOOKTYPECODE.Trim().ToUpper();
                         lcactualbooktype = tempval.CFILETYPE;
@@ -520,6 +521,7 @@ namespace DAL
                             tcOperation = tempval.COPERATION.Trim().ToUpper();
                             tcFromdate = tempval.DTRANDATE;
                             var tcToDate = tempval.DENDDATE;
+                            strProcName = string.Empty;
                             lcbooktypecode = tempval.CBOOKTYPECODE.Trim().ToUpper();
                             lcactualbooktype = tempval.CFILETYPE;
                             lcOriginalFileName = tempval.CORIGINALFileName;

@@ -176,12 +176,12 @@ namespace DAL
                                     "Inner Join ST_STATE m1  On B1.TABSDSDPOCODE_STATE = m1.ST_CODE Inner Join ST_STATE m2 On " +
                                     " cng_some_function(TABCDSL_BO_STATE_CODE,12)  =  m2.ST_CODENPS2 Where TF.TABCDSL_FIRM_NUMBER =" + CurrUserObj.FirmNumber + "  And TF.TABCDSL_SLIP_SERIAL_NO=1" +
                                     ""  +
-                                    "union" +
+                                    " union " +
                                     "select TAB_DPM_COLL_CODE As DPID_nps1,TABCDSL_DPAM_SBAC_NO  As DPid_nps1,ST_CODE As CLIENTSTATECODE_nps1, " +
                                     "ST_DESCRIPTION ST_DESCRIPTION_nps1,ST_DESCRIPTION ST_DESCRIPTION_nps11,TABCDSL_FIRST_HOLDER_NAME AS CLIENTNAME, TAB_FIRM_NUMBER From VW_CDSL_DP_DETAILS TF Inner Join TABCDSL_IDENTIFY TI On TI.TABCDSL_DEMATACCT_NO=TF.TABCDSL_DEMATACCT_NO " +
                                     "Inner Join MST_CLIENT MSTC ON MSTC.MST_FIRM_NUMBER=TF.TAB_FIRM_NUMBER And MSTC.MST_CLIENT_CODE=TI.TABCDSL_CLIENT_CODE  " +
                                     "Inner Join ST_STATE ST On  cng_some_function_nsdl(TABCDSL_BO_STATE_CODE,12)  =  ST.ST_CODENPS2 Where TF.TAB_FIRM_NUMBER =" + CurrUserObj.FirmNumber + "  " +
-                                    "union" +
+                                    " union " +
                                     "select TAB_DP_ID AS DPID_nps,TAB_CLIENT_ID  As DPid_nps2,ST_CODE As CLIENTSTATECODE_nps, " +
                                     "ST_DESCRIPTION As ST_DESCRIPTION_nps,ST_DESCRIPTION As ST_DESCRIPTION_nps11,TAB_DPNAME  AS CLIENTNAME,TAB_FIRM_NUMBER From TABCDSL_NSDLDPMASTER " +
                                     "Inner Join MST_CLIENT MSTC ON MSTC.MST_FIRM_NUMBER=TAB_FIRM_NUMBER And MSTC.MST_CLIENT_CODE=TAB_CLIENT_ID " +
@@ -211,12 +211,12 @@ namespace DAL
                                     "Inner Join ST_STATE m1  On B1.TABSDSDPOCODE_STATE = m1.ST_CODE Inner Join ST_STATE m2 On " +
                                     " cng_some_function(TABCDSL_BO_STATE_CODE,12)  =  m2.ST_CODENPS2 Where TF.TABCDSL_FIRM_NUMBER =" + CurrUserObj.FirmNumber + "  And TF.TABCDSL_SLIP_SERIAL_NO=1" +
                                     ""  +
-                                    "union" +
+                                    " union " +
                                     "select TAB_DPM_COLL_CODE As DPID_nps1,TABCDSL_DPAM_SBAC_NO  As DPid_nps1,ST_CODE As CLIENTSTATECODE_nps1, " +
                                     "ST_DESCRIPTION ST_DESCRIPTION_nps1,ST_DESCRIPTION ST_DESCRIPTION_nps11,TABCDSL_FIRST_HOLDER_NAME AS CLIENTNAME, TAB_FIRM_NUMBER From VW_CDSL_DP_DETAILS TF Inner Join TABCDSL_IDENTIFY TI On TI.TABCDSL_DEMATACCT_NO=TF.TABCDSL_DEMATACCT_NO " +
                                     "Inner Join MST_CLIENT MSTC ON MSTC.MST_FIRM_NUMBER=TF.TAB_FIRM_NUMBER And MSTC.MST_CLIENT_CODE=TI.TABCDSL_CLIENT_CODE  " +
                                     "Inner Join ST_STATE ST On  cng_some_function_nsdl(TABCDSL_BO_STATE_CODE,12)  =  ST.ST_CODENPS2 Where TF.TAB_FIRM_NUMBER =" + CurrUserObj.FirmNumber + "  " +
-                                    "union" +
+                                    " union " +
                                     "select TAB_DP_ID AS DPID_nps,TAB_CLIENT_ID  As DPid_nps1,ST_CODE As CLIENTSTATECODE_nps, " +
                                     "ST_DESCRIPTION As ST_DESCRIPTION_nps,ST_DESCRIPTION As ST_DESCRIPTION_nps11,TAB_DPNAME  AS CLIENTNAME,TAB_FIRM_NUMBER From TABCDSL_NSDLDPMASTER " +
                                     "Inner Join MST_CLIENT MSTC ON MSTC.MST_FIRM_NUMBER=TAB_FIRM_NUMBER And MSTC.MST_CLIENT_CODE=TAB_CLIENT_ID " +

@@ -82,7 +82,7 @@ namespace DAL
                     strQuery = strQuery + "nvl(icCorrAddressproofrefid,chr(32)) || '-' || nvl(icCorrAddproofdate,sysdate) ";
                     strQuery = strQuery + "AS ICA_RECORD ";
                     strQuery = strQuery + "FROM cliaddress)QRY1 , ";
-                    strQuery = strQuery + "(SELECT DECODE(icuseraction,'U','Updated','D','Deleted','A','Added' || '-'|| " ;
+                    strQuery = strQuery + "(SELECT DECODE(icuseraction,'U','Updated','D','Deleted','A','Added') || '-'|| " ;
                     strQuery = strQuery + "icuseraction || '-' || ictime || ' ' || ictimeam || ' ' || ictimedesc || '-' || " ;
                     strQuery = strQuery + "iuser_name || '-' || idate) AS LASTUPDATED,";
                     // This key has the same client-firm-address prefix that ICA_RECORD starts
@@ -199,11 +199,10 @@ namespace DAL
                 if (UserAction == "Update")
                 {
                     // Round-tripping through dd-MMM-yyyy drops the time, so a value carrying 15:30
-                    // comes back at midnight of the same day. The text is produced in the current
-                    // culture but parsed as en-GB, so a current culture with other month names
-                    // raises FormatException, which ends up as the returned message.
-                    DateTime dtperproofdate=DateTime.ParseExact(vAddressParam.icPerAddproofdate.ToString("dd-MMM-yyyy"),"dd-MMM-yyyy",new System.Globalization.CultureInfo("en-gb"));
-                    DateTime dtCorrproofdate=DateTime.ParseExact(vAddressParam.icCorrAddproofdate.ToString("dd-MMM-yyyy"),"dd-MMM-yyyy",new System.Globalization.CultureInfo("en-gb"));
+                    // comes back at midnight of the same day. The text is produced and parsed
+                    // as en-GB, so the current culture's month names do not affect it.
+                    DateTime dtperproofdate=DateTime.ParseExact(vAddressParam.icPerAddproofdate.ToString("dd-MMM-yyyy",new System.Globalization.CultureInfo("en-gb")),"dd-MMM-yyyy",new System.Globalization.CultureInfo("en-gb"));
+                    DateTime dtCorrproofdate=DateTime.ParseExact(vAddressParam.icCorrAddproofdate.ToString("dd-MMM-yyyy",new System.Globalization.CultureInfo("en-gb")),"dd-MMM-yyyy",new System.Globalization.CultureInfo("en-gb"));
                 objCommand = _objDb.GetStoredProcCommand("CHETNA.UPD_PRO_CLIENT_ADDRESSNEW_MOD");
 
                 _objDb.AddInParameter(objCommand,"ICFIRMNUMBER", DbType.String,vAddressParam.icfirmnumber);

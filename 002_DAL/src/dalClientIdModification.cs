@@ -251,10 +251,9 @@ namespace DAL
                 loOraCommand.Parameters.Add(p_exchange);
 
                 OracleParameter p_transactiondate = new OracleParameter("p_transactiondate", OracleDbType.Date, 15);
-                // Formatting to "MM/dd/yyyy" and parsing back drops the time of day, so any time
-                // becomes midnight of the same date. Convert.ToDateTime parses with the current
-                // culture, so this round trip holds only where that culture reads the month first.
-                p_transactiondate.Value = Convert.ToDateTime(tdTransactiondate.ToString("MM/dd/yyyy"));
+                // Taking the Date part drops the time of day, so any time becomes midnight of the
+                // same date, whatever the current culture.
+                p_transactiondate.Value = tdTransactiondate.Date;
                 loOraCommand.Parameters.Add(p_transactiondate);
 
                 OracleParameter p_filename = new OracleParameter("p_filename", OracleDbType.Char, 100);
@@ -271,6 +270,7 @@ namespace DAL
                 loOraCommand.Parameters.Add(p_tnterminalfile);
 
                 int jRet = loOraCommand.ExecuteNonQuery();
+                loOraTran.Commit();
 
                 // Overwrites the upload's message with "NO_ERR", so callers checking the "NO"
                 // prefix see success.

@@ -58,9 +58,13 @@ namespace DAL
                 #region Client
                 nError = bllBase.Int32(oDb.GetParameterValue(oCmd, "PNERRORNO"));
                 cError = bllBase.String(oDb.GetParameterValue(oCmd, "PCERRDESC"));
+                if (nError != 0)
+                {
+                    throw new Exception(cError);
+                }
 
                 // Only the first result table is mapped. If no table comes back, this indexer
-                // throws and the catch returns an empty list.
+                // throws and the exception reaches the caller.
                 DataTable dtClient = oDs.Tables[0];
                 // The list is replaced only once ToList has finished. A failing row therefore
                 // never leaves a partly built list behind.
@@ -110,10 +114,9 @@ namespace DAL
             }
             catch (Exception oEx)
             {
-                // Every exception ends here. Because the assignment above happens only after a
-                // full mapping, this always returns the empty list created at the start, and the
-                // caller cannot tell a failure from a client with no rows.
-                return oClientInfo;
+                // Every exception is passed on to the caller, so a failure is never mistaken for
+                // a client with no rows.
+                throw;
             }
             finally
             {

@@ -24,11 +24,11 @@ namespace DAL{
           // result row. When Datacheck lacks the name, the property gets empty text and the row is
           // not read for it. When Datacheck has the name, the result row must also have that
           // column, or the indexer throws. Columns read without a check, such as Ntradingmember or
-          // NEntityIdNo, must always be in the result. Nnbfcpaymentratio goes through Int32 before
-          // the cast to double, so any fractional part is not kept: a value read as 2 becomes 2.0.
+          // NEntityIdNo, must always be in the result. Nnbfcpaymentratio is read as a double, so
+          // any fractional part is kept.
           return  DataService.ExecuteList("Fap_parammaster_sp", CommandType.StoredProcedure, Datacheck).AsEnumerable().Select(s => new OtherDetailsSC
             {
-                Nnbfcpaymentratio = (double)bllBase.Int32(s["Nnbfcpaymentratio"]),
+                Nnbfcpaymentratio = (double)bllBase.Double(s["Nnbfcpaymentratio"]),
                 Cnbfcfinancialpickup = bllBase.String(s["Cnbfcfinancialpickup"]),
                 Ntotalsanctionedlimit = bllBase.Int32(s["Ntotalsanctionedlimit"]),
                 Nlimitpendingperscrip = bllBase.Int32(s["Nlimitpendingperscrip"]),

@@ -70,6 +70,8 @@ namespace DAL
 
                     OracleConnection  oconn;
                     oconn = new OracleConnection(connectionstring);
+                    using (oconn)
+                    {
                     oconn.Open();
                     string sqlstring;
                     OracleCommand cmd = new OracleCommand();
@@ -81,6 +83,9 @@ namespace DAL
                     // row written here gets 'PANVERIFICATION'.
                     sqlstring = sqlstring + ("(:PAN_STATUS,:PAN_VERIFICATION_ERR,:PAN_FROM_SERVER,:PAN_DESCRIPTION,:PAN_ExceptionFlag,:PAN_MESSAGECODE,:PAN_LASTUPDATED_DATE,:PAN_MESSAGE_DESCRIPTION,'PANVERIFICATION',:SCROSSREF,:WORKSTATIONID,:INTERNALREF)");
                     cmd = new OracleCommand(sqlstring, oconn);
+                    using (cmd)
+                    {
+                    cmd.BindByName = true;
 
                     param = new OracleParameter();
                     param.OracleDbType = OracleDbType.Varchar2;
@@ -142,7 +147,15 @@ namespace DAL
                     param.Value = updateddateupdatetime;
                     cmd.Parameters.Add(param);
 
+                    param = new OracleParameter();
+                    param.OracleDbType = OracleDbType.Varchar2;
+                    param.ParameterName = "INTERNALREF";
+                    param.Value = pan;
+                    cmd.Parameters.Add(param);
+
                     cmd.ExecuteNonQuery();
+                    }
+                    }
 
 
                 }
@@ -154,7 +167,9 @@ namespace DAL
 
             catch (Exception ex)
             {
-
+                // The reason comes back in place of the empty success text, so the caller can
+                // see that nothing was stored.
+                functionReturnValue = ex.Message;
             }
 
             return functionReturnValue;

@@ -47,7 +47,7 @@ namespace DAL
 
                 try
                 {
-                    Cmd.CommandText = "PROCEDURE importinstclientbankdpdetails";
+                    Cmd.CommandText = "importinstclientbankdpdetails";
                     Cmd.CommandType = CommandType.StoredProcedure;
                     Cmd.Transaction = Trans;
                     Cmd.Parameters.Clear();
@@ -91,7 +91,7 @@ namespace DAL
                         Cmdoci1.Transaction = Transoci1;
                         Cmdoci1.CommandType = CommandType.StoredProcedure;
 
-                        Cmdoci1.CommandText = "PROCEDURE instclientbankimport";
+                        Cmdoci1.CommandText = "instclientbankimport";
                         Cmdoci1.CommandType = CommandType.StoredProcedure;
 
                         Cmdoci1.Parameters.Clear();
@@ -141,7 +141,7 @@ namespace DAL
 
 
 
-                        Cmdoci2.CommandText = "PROCEDURE clientdpimport";
+                        Cmdoci2.CommandText = "clientdpimport";
                         Cmdoci2.CommandType = CommandType.StoredProcedure;
 
                         Cmdoci2.Parameters.Clear();

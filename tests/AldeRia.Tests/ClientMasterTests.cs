@@ -163,10 +163,10 @@ namespace AldeRia.Tests
             string result = new dalClientInformation(Given.User()).importInstitutionalKsClient("42", "1", "0");
 
             Assert.Equal("Successful", result);
-            OracleRun import = OracleStandIn.Runs.Single(r => r.CommandText == "PROCEDURE importinstclientbankdpdetails");
+            OracleRun import = OracleStandIn.Runs.Single(r => r.CommandText == "importinstclientbankdpdetails");
             Assert.Equal("42", Convert.ToString(import["cinsertbatchnumber"]));
-            Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PROCEDURE instclientbankimport");
-            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "PROCEDURE clientdpimport");
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText == "instclientbankimport");
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "clientdpimport");
         }
 
         [Fact]

@@ -105,6 +105,7 @@ namespace DAL
                         + "(select cmd_br_name from cmm_cdsl_mtf_bank_dp_id where cmd_cr_stamp<(unix_timestamp(current_date)+86399)   {1} and (cmd_exp_stamp>=(unix_timestamp(current_date)+86399) or cmd_exp_stamp is NULL ) and cmd_bank_cd!='9999' limit 1) as dcm_branch_cd,"
                         + "dcm_participant_id ,dcm_depository_id "
                         + "from doclientmstr_cdsl left outer join mmi_dp on dcm_participant_id=DPM_DPID and DPM_CR_STAMP<(unix_timestamp(current_date)+86399) AND (DPM_EXP_STAMP>=(unix_timestamp(current_date)+86399) or DPM_EXP_STAMP is NULL) ";
+                    sqlQuery = string.Format(sqlQuery, string.Empty, string.Empty);
                     sqlQuery = sqlQuery + "left outer join doclientsegcontrol_cdsl on doc_bo_id=dcm_obo_client_id where dcm_firm_no='" + CurrUserObj.FirmNumber + "'";
                     sqlQuery = sqlQuery + ldclslib.Loginoperatorfilter("dcm", "dcm", 1, true);
                     sqlQuery = sqlQuery + " and dcm_bo_id='" + SqlText(ccliencode) + "'";
@@ -521,7 +522,7 @@ namespace DAL
                     // The procedure gets the raw '|' and '~' strings, trailing character included,
                     // not the parsed lists.
                     sqlcommand.CommandText = "BEGIN FIRMMGMT.USP_DOD_ENTP_JOB_BROK(:iFirm_no1,:FINANCIALYEAR,:iterminal,:vrecode_JOBBROK,:vrecode_DELBROK,:vrecode_CARRYBROK,:vrecode_TURNBROK,:vrecode_BROKII,:Errorout); END;";
-                    sqlcommand.CommandType = CommandType.StoredProcedure;
+                    sqlcommand.CommandType = CommandType.Text;
                     sqlcommand.Connection = ldClassLibrary.gcConn;
                     sqlcommand.Transaction = sqltransaction;
                     // The MERGE left ArrayBindCount at the row count; resetting it to 0 makes the
@@ -544,6 +545,9 @@ namespace DAL
                     sqlcommand.Parameters.Add(p6).Value = vUccParam.icCarryBrok;
                     sqlcommand.Parameters.Add(p7).Value = vUccParam.icTurnBrok;
                     sqlcommand.Parameters.Add(p8).Value = vUccParam.icBrokII;
+                    OracleParameter p9 = new OracleParameter("Errorout", OracleDbType.Varchar2, 32767);
+                    p9.Direction = ParameterDirection.Output;
+                    sqlcommand.Parameters.Add(p9);
                     // The raw input strings are logged against the terminal before the procedure
                     // runs.
                     ldClassLibrary.WriteToErrorLog("Trigger JobBrok: " + vUccParam.icJobBrok, "", vUccParam.iccterminal, "", "", "");
@@ -567,6 +571,7 @@ namespace DAL
             }
             finally
             {
+                if (sqltransaction != null) sqltransaction.Dispose();
             }
 
             return brokerrecord;

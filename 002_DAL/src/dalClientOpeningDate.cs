@@ -228,7 +228,7 @@ namespace DAL
                     lcAction = "Update";
                 new dalLDClassLibrary(CurrUserObj).OptionHistory("Setup/NAV Rate", "Nav Rate " + lcAction, 2637, "F");
 
-                myTran = lcLdclass.gcConn.BeginTransaction();
+                myTran = myconn.BeginTransaction();
                 objCmd.Transaction = myTran;
                 foreach (var item in lstNav)
                 {
@@ -274,12 +274,12 @@ namespace DAL
                 OracleParameter banBra = new OracleParameter("cAction", OracleDbType.Char);
                 OracleParameter banDat = new OracleParameter("nNavValue", OracleDbType.NChar);
 
-                banNo.Value = cExchCode.ToArray();
-                banNam.Value = cSymbol.ToArray();
-                banNam1.Value = cAction.ToArray();
+                banNo.Value = cISINCode.ToArray();
+                banNam.Value = cExchCode.ToArray();
+                banNam1.Value = cSymbol.ToArray();
                 banNam2.Value = cSeries.ToArray();
                 banNam3.Value = dNavDate.ToArray();
-                banBra.Value = cISINCode.ToArray();
+                banBra.Value = cAction.ToArray();
                 banDat.Value = nNavValue.ToArray();
 
                 objCmd.Parameters.Clear();
@@ -301,6 +301,10 @@ namespace DAL
             catch (Exception ex)
             {
                 lcErrorMessage = ex.Message.ToString();
+                myconn.Close();
+            }
+            finally
+            {
                 myconn.Close();
             }
 
@@ -331,7 +335,7 @@ namespace DAL
                     throw new Exception(lcErrorMessage);
                 }
                 
-                if ((ld_dt_tmp == null && ld_dt_tmp.Rows.Count == 0))
+                if ((ld_dt_tmp == null || ld_dt_tmp.Rows.Count == 0))
                     throw new Exception("No data is found");
                 
             }

@@ -63,20 +63,22 @@ namespace DAL
             try
             {
                 strSql = "select CLIENTCODE, CLIENTNAME, a.BRANCHCODE,BRANCHNAME,a.FAMILYCODE ";
-                strSql = strSql + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
+                strSql = strSql + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,a.FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
                 strSql = strSql + " ,b.INTRODUCERCODE,INTRODUCERNAME,RELATIONSHIPCODE,RELMANAGERNAME,TEAMLEADERCODE,TEAMMEMBERNAME ";
                 strSql = strSql + " ,DTAVAILABLEACC,DTAVAILABLENET,a.SWPROVIDER,RISKTEMPLATE ";
 
                 strSql = strSql + " from dmattable a  left OUTER JOIN ";
                 strSql = strSql + " dmatintroducer b   ";
                 strSql = strSql + "ON a.FIRMNUMBER = b.FIRMNUMBER  AND a.INTRODUCER = b.INTRODUCERCODE  AND b.STATUSCODE NOT IN ('FD', 'AC')  ";
+                strSql = strSql + " left OUTER JOIN dmatrelmanagertable l ON l.RELMANAGERCODE = a.RELATIONSHIPCODE ";
+                strSql = strSql + " left OUTER JOIN dmatteammembertable m ON m.TEAMMEMBERCODE = a.TEAMLEADERCODE ";
                 strSql = strSql + " ,dmatbranchtable g, dmataccounttype h,dmatzonaltable i ";
                 strSql = strSql + " ,dmatregiontable j,dmatfamilytable k  ";
-                strSql = strSql + " ,dmatrelmanagertable l,dmatteammembertable m, dmatstatustable n  ";
+                strSql = strSql + " ,dmatstatustable n  ";
                 strSql = strSql + " where  a.firmnumber ='" + currUser.FirmNumber + "' ";
                 strSql = strSql + "and    g.BRANCHCODE = a.branchcode ";
                 strSql = strSql + "  and    h.FIRMNUMBER = a.firmnumber " + "and    h.ACCOUNTTYPE = 'G' " + " and    i.FIRMNUMBER = a.firmnumber " + "and    i.ZONALCODE = a.ZONALCODE" + " and    j.FIRMNUMBER = a.firmnumber " + " and    j.REGIONCODE = a.REGIONCODE"
-                    + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    l.RELMANAGERCODE(+) = a.RELATIONSHIPCODE " + " and    m.TEAMMEMBERCODE(+) = a.TEAMLEADERCODE and    n.STATUSCODE = a.STATUSCODE ";
+                    + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    n.STATUSCODE = a.STATUSCODE ";
 
                 strSql = strSql + "ORDER BY CLIENTCODE DESC ";
 
@@ -338,17 +340,17 @@ namespace DAL
                 dalLib.OptionHistory("MF-16-01", optDesc, OptionID, Constants.API, "", "", 0, true, 1);
 
                 string strClientCode;
-                if (!string.IsNullOrWhiteSpace(ClientCode)) strClientCode = " and   CLIENTCODE  in ('" + ClientCode.Replace(",", "','") + "' )"; else strClientCode = "";
+                if (!string.IsNullOrWhiteSpace(ClientCode)) strClientCode = " and   CLIENTCODE  in ('" + ClientCode.Replace("'", "''").Replace(",", "','") + "' )"; else strClientCode = "";
                 string strBranch, strFamily, strRegion, strZonal, strDealer, strSubfamily, strIntroducer, strRelatioship, strTeamleader;
-                strBranch = string.IsNullOrWhiteSpace(tcBranchfilter) ? "" : " and   Branchcode  in ('" + tcBranchfilter.Replace(",", "','") + "' )";
-                strFamily = string.IsNullOrWhiteSpace(tcFamilyfilter) ? "" : " and   Familycode  in ('" + tcFamilyfilter.Replace(",", "','") + "' )";
-                strRegion = string.IsNullOrWhiteSpace(tcRegionfilter) ? "" : " and   regioncode  in ('" + tcRegionfilter.Replace(",", "','") + "' )";
-                strZonal = string.IsNullOrWhiteSpace(tcZonalfilter) ? "" : " and   zonalcode in ('" + tcZonalfilter.Replace(",", "','") + "' )";
-                strDealer = string.IsNullOrWhiteSpace(tcDealerfilter) ? "" : " and   tradercode in ('" + tcDealerfilter.Replace(",", "','") + "' )";
-                strSubfamily = string.IsNullOrWhiteSpace(tcSubfamilyfilter) ? "" : " and   SUBFAMILY in ('" + tcSubfamilyfilter.Replace(",", "','") + "' )";
-                strIntroducer = string.IsNullOrWhiteSpace(tcIntroducerfilter) ? "" : " and   INTRODUCER in ('" + tcIntroducerfilter.Replace(",", "','") + "' )";
-                strRelatioship = string.IsNullOrWhiteSpace(tcRelatioshipfilter) ? "" : " and   Relationshipcode in ('" + tcRelatioshipfilter.Replace(",", "','") + "' )";
-                strTeamleader = string.IsNullOrWhiteSpace(tcTeamleaderfilter) ? "" : " and   TEAMLEADERCODE in ('" + tcTeamleaderfilter.Replace(",", "','") + "' )";
+                strBranch = string.IsNullOrWhiteSpace(tcBranchfilter) ? "" : " and   Branchcode  in ('" + tcBranchfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strFamily = string.IsNullOrWhiteSpace(tcFamilyfilter) ? "" : " and   Familycode  in ('" + tcFamilyfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strRegion = string.IsNullOrWhiteSpace(tcRegionfilter) ? "" : " and   regioncode  in ('" + tcRegionfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strZonal = string.IsNullOrWhiteSpace(tcZonalfilter) ? "" : " and   zonalcode in ('" + tcZonalfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strDealer = string.IsNullOrWhiteSpace(tcDealerfilter) ? "" : " and   tradercode in ('" + tcDealerfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strSubfamily = string.IsNullOrWhiteSpace(tcSubfamilyfilter) ? "" : " and   SUBFAMILY in ('" + tcSubfamilyfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strIntroducer = string.IsNullOrWhiteSpace(tcIntroducerfilter) ? "" : " and   INTRODUCER in ('" + tcIntroducerfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strRelatioship = string.IsNullOrWhiteSpace(tcRelatioshipfilter) ? "" : " and   Relationshipcode in ('" + tcRelatioshipfilter.Replace("'", "''").Replace(",", "','") + "' )";
+                strTeamleader = string.IsNullOrWhiteSpace(tcTeamleaderfilter) ? "" : " and   TEAMLEADERCODE in ('" + tcTeamleaderfilter.Replace("'", "''").Replace(",", "','") + "' )";
 
                 oraCmd.Transaction = oraTran;
                 oraCmd.Connection = ldcon.gcConn;
@@ -459,6 +461,7 @@ namespace DAL
                     oraCmd.Parameters.Add(tnIgnoreswproviders).Value = tnIgnoreswprovider;
                     int i = oraCmd.ExecuteNonQuery();
                 }
+                oraTran.Commit();               // Commit the transaction
 
 
 
@@ -494,20 +497,22 @@ namespace DAL
             try
             {
                     strSql = "select CLIENTCODE, CLIENTNAME, a.BRANCHCODE,BRANCHNAME,a.FAMILYCODE ";
-                    strSql = strSql + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
+                    strSql = strSql + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,a.FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
                     strSql = strSql + " ,b.INTRODUCERCODE,INTRODUCERNAME,RELATIONSHIPCODE,RELMANAGERNAME,TEAMLEADERCODE,TEAMMEMBERNAME ";
                     strSql = strSql + " ,DTAVAILABLEACC,DTAVAILABLENET,a.SWPROVIDER,RISKTEMPLATE ";
 
                     strSql = strSql + " from dmattable a  left OUTER JOIN ";
                     strSql = strSql + " dmatintroducer b  ";
                     strSql = strSql + "ON a.FIRMNUMBER = b.FIRMNUMBER  AND a.INTRODUCER = b.INTRODUCERCODE  AND b.STATUSCODE NOT IN ('FD', 'AC')  ";
+                    strSql = strSql + " left OUTER JOIN dmatrelmanagertable l ON l.RELMANAGERCODE = a.RELATIONSHIPCODE ";
+                    strSql = strSql + " left OUTER JOIN dmatteammembertable m ON m.TEAMMEMBERCODE = a.TEAMLEADERCODE ";
                     strSql = strSql + " ,dmatbranchtable g, dmataccounttype h,dmatzonaltable i ";
                     strSql = strSql + " ,dmatregiontable j,dmatfamilytable k  ";
-                    strSql = strSql + " ,dmatrelmanagertable l,dmatteammembertable m, dmatstatustable n  ";
+                    strSql = strSql + " ,dmatstatustable n  ";
                     strSql = strSql + " where  a.firmnumber ='" + currUser.FirmNumber + "' ";
                     strSql = strSql + "and    g.BRANCHCODE = a.branchcode ";
                     strSql = strSql + "  and    h.FIRMNUMBER = a.firmnumber " + "and    h.ACCOUNTTYPE = 'G' " + " and    i.FIRMNUMBER = a.firmnumber " + "and    i.ZONALCODE = a.ZONALCODE" + " and    j.FIRMNUMBER = a.firmnumber " + " and    j.REGIONCODE = a.REGIONCODE"
-                        + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    l.RELMANAGERCODE(+) = a.RELATIONSHIPCODE " + " and    m.TEAMMEMBERCODE(+) = a.TEAMLEADERCODE and    n.STATUSCODE = a.STATUSCODE ";
+                        + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    n.STATUSCODE = a.STATUSCODE ";
 
                     strSql = strSql + "ORDER BY CLIENTCODE DESC ";
 
@@ -544,7 +549,7 @@ namespace DAL
 
                 
                 strsql =   " SELECT ClIENTCODE ,CLIENTNAME,a.BRANCHCODE,BRANCHNAME ,a.FAMILYCODE ,FAMILYNAME, a.REGIONCODE, REGIONNAME, a.ZONALCODE ";
-                strsql = strsql + " ,ZONALNAME ,SUBBROKERCODE,FAMILYCODE as SUBFAMILY ,TRADERCODE ,a.STATUSCODE ,STATUSNAME, B.INTRODUCERCODE, INTRODUCERNAME, RELATIONSHIPCODE ";
+                strsql = strsql + " ,ZONALNAME ,SUBBROKERCODE,a.FAMILYCODE as SUBFAMILY ,TRADERCODE ,a.STATUSCODE ,STATUSNAME, B.INTRODUCERCODE, INTRODUCERNAME, RELATIONSHIPCODE ";
                 strsql = strsql + " ,RELMANAGERNAME ,TEAMLEADERCODE ,TEAMMEMBERNAME ,DTAVAILABLEACC ,DTAVAILABLENET ,a.SWPROVIDER ,RISKTEMPLATE ";
                 strsql = strsql + " from dmattable  a left outer join dmatintroducer b on a.FIRMNUMBER =b.FIRMNUMBER and a.INTRODUCER = B.INTRODUCERCODE and b.STATUSCODE not in ('FD','AC') ";
                 strsql = strsql + " left outer join dmatrelmanagertable RM on a.FIRMNUMBER = RM.FIRMNUMBER and a.RELATIONSHIPCODE = RM.RELMANAGERCODE and RM.STATUSCODE = 'A'";
@@ -581,20 +586,22 @@ namespace DAL
             try
             {
                 strSQL = "select CLIENTCODE, CLIENTNAME, a.BRANCHCODE,BRANCHNAME,a.FAMILYCODE ";
-                strSQL = strSQL + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
+                strSQL = strSQL + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,a.FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
                 strSQL = strSQL + " ,b.INTRODUCERCODE,INTRODUCERNAME,RELATIONSHIPCODE,RELMANAGERNAME,TEAMLEADERCODE,TEAMMEMBERNAME ";
                 strSQL = strSQL + " ,DTAVAILABLEACC,DTAVAILABLENET,a.SWPROVIDER,RISKTEMPLATE ";
 
                 strSQL = strSQL + " from dmattable a  left OUTER JOIN ";
                 strSQL = strSQL + " dmatintroducer b  ";
                 strSQL = strSQL + "ON a.FIRMNUMBER = b.FIRMNUMBER  AND a.INTRODUCER = b.INTRODUCERCODE  AND b.STATUSCODE NOT IN ('FD', 'AC')  ";
+                strSQL = strSQL + " left OUTER JOIN dmatrelmanagertable l ON l.RELMANAGERCODE = a.RELATIONSHIPCODE ";
+                strSQL = strSQL + " left OUTER JOIN dmatteammembertable m ON m.TEAMMEMBERCODE = a.TEAMLEADERCODE ";
                 strSQL = strSQL + " ,dmatbranchtable g, dmataccounttype h,dmatzonaltable i ";
                 strSQL = strSQL + " ,dmatregiontable j,dmatfamilytable k  ";
-                strSQL = strSQL + " ,dmatrelmanagertable l,dmatteammembertable m, dmatstatustable n  ";
+                strSQL = strSQL + " ,dmatstatustable n  ";
                 strSQL = strSQL + " where  a.firmnumber ='" + currUser.FirmNumber + "' ";
                 strSQL = strSQL + "and    g.BRANCHCODE = a.branchcode ";
                 strSQL = strSQL + "  and    h.FIRMNUMBER = a.firmnumber " + "and    h.ACCOUNTTYPE = 'G' " + " and    i.FIRMNUMBER = a.firmnumber " + "and    i.ZONALCODE = a.ZONALCODE" + " and    j.FIRMNUMBER = a.firmnumber " + " and    j.REGIONCODE = a.REGIONCODE"
-                    + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    l.RELMANAGERCODE(+) = a.RELATIONSHIPCODE " + " and    m.TEAMMEMBERCODE(+) = a.TEAMLEADERCODE and    n.STATUSCODE = a.STATUSCODE ";
+                    + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    n.STATUSCODE = a.STATUSCODE ";
 
 
                 if (tnIgnoreswprovider == 0)
@@ -602,17 +609,17 @@ namespace DAL
                     strSQL = strSQL + " and a.SWPROVIDER !='Y' ";
                 }
 
-                strSQL = strSQL + " AND NOT EXISTS( SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND CLIENTCODE=DMATTABLE.CLIENTCODE )";
-                strSQL = strSQL + " AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + "  AND BRANCHCODE=DMATTABLE.BRANCHCODE AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=DMATTABLE.FAMILYCODE AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=DMATTABLE.REGIONCODE AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=DMATTABLE.ZONALCODE AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=DMATTABLE.FAMILYCODE  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=DMATTABLE.TRADERCODE AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=DMATTABLE.INTRODUCER AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=DMATTABLE.RELATIONSHIPCODE AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=DMATTABLE.TEAMLEADERCODE AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=DMATTABLE.STATUSCODE )";
+                strSQL = strSQL + " AND NOT EXISTS( SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND CLIENTCODE=a.CLIENTCODE )";
+                strSQL = strSQL + " AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + "  AND BRANCHCODE=a.BRANCHCODE AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=a.FAMILYCODE AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=a.REGIONCODE AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=a.ZONALCODE AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=a.FAMILYCODE  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=a.TRADERCODE AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=a.INTRODUCER AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=a.RELATIONSHIPCODE AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=a.TEAMLEADERCODE AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=a.STATUSCODE )";
 
 
 
@@ -641,37 +648,39 @@ namespace DAL
             try
             {
                 strSQL = "select CLIENTCODE, CLIENTNAME, a.BRANCHCODE,BRANCHNAME,a.FAMILYCODE ";
-                strSQL = strSQL + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
+                strSQL = strSQL + " ,FAMILYNAME,a.REGIONCODE,REGIONNAME,a.ZONALCODE,ZONALNAME,a.SUBBROKERCODE,a.FAMILYCODE as SUBFAMILY ,TRADERCODE,a.STATUSCODE,STATUSNAME ";
                 strSQL = strSQL + " ,b.INTRODUCERCODE,INTRODUCERNAME,RELATIONSHIPCODE,RELMANAGERNAME,TEAMLEADERCODE,TEAMMEMBERNAME ";
                 strSQL = strSQL + " ,DTAVAILABLEACC,DTAVAILABLENET,a.SWPROVIDER,RISKTEMPLATE ";
 
                 strSQL = strSQL + " from dmattable a  left OUTER JOIN ";
                 strSQL = strSQL + " dmatintroducer b  ";
                 strSQL = strSQL + "ON a.FIRMNUMBER = b.FIRMNUMBER  AND a.INTRODUCER = b.INTRODUCERCODE  AND b.STATUSCODE NOT IN ('FD', 'AC')  ";
+                strSQL = strSQL + " left OUTER JOIN dmatrelmanagertable l ON l.RELMANAGERCODE = a.RELATIONSHIPCODE ";
+                strSQL = strSQL + " left OUTER JOIN dmatteammembertable m ON m.TEAMMEMBERCODE = a.TEAMLEADERCODE ";
                 strSQL = strSQL + " ,dmatbranchtable g, dmataccounttype h,dmatzonaltable i ";
                 strSQL = strSQL + " ,dmatregiontable j,dmatfamilytable k  ";
-                strSQL = strSQL + " ,dmatrelmanagertable l,dmatteammembertable m, dmatstatustable n  ";
+                strSQL = strSQL + " ,dmatstatustable n  ";
                 strSQL = strSQL + " where  a.firmnumber ='"+currUser.FirmNumber+"' ";
                 strSQL = strSQL + "and    g.BRANCHCODE = a.branchcode ";
                 strSQL = strSQL + "  and    h.FIRMNUMBER = a.firmnumber " + "and    h.ACCOUNTTYPE = 'G' " + " and    i.FIRMNUMBER = a.firmnumber " + "and    i.ZONALCODE = a.ZONALCODE" + " and    j.FIRMNUMBER = a.firmnumber " + " and    j.REGIONCODE = a.REGIONCODE"
-                    + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    l.RELMANAGERCODE(+) = a.RELATIONSHIPCODE " + " and    m.TEAMMEMBERCODE(+) = a.TEAMLEADERCODE and    n.STATUSCODE = a.STATUSCODE ";
+                    + " and    k.FIRMNUMBER = a.firmnumber" + " and    k.FAMILYCODE = a.FAMILYCODE" + " and    n.STATUSCODE = a.STATUSCODE ";
 
 
                 if (tnIgnoreswprovider == 0)
                 {
                     strSQL = strSQL + " and a.SWPROVIDER !='Y' ";
                 }
-                strSQL = strSQL + " AND NOT EXISTS ( SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND CLIENTCODE=DMATTABLE.CLIENTCODE )";
-                strSQL = strSQL + " AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + "  AND BRANCHCODE=DMATTABLE.BRANCHCODE AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=DMATTABLE.FAMILYCODE AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=DMATTABLE.REGIONCODE AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=DMATTABLE.ZONALCODE AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=DMATTABLE.FAMILYCODE  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=DMATTABLE.TRADERCODE AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=DMATTABLE.INTRODUCER AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=DMATTABLE.RELATIONSHIPCODE AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=DMATTABLE.TEAMLEADERCODE AND STATUSCODE=' ' )";
-                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=DMATTABLE.STATUSCODE )";
+                strSQL = strSQL + " AND NOT EXISTS ( SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND CLIENTCODE=a.CLIENTCODE )";
+                strSQL = strSQL + " AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + "  AND BRANCHCODE=a.BRANCHCODE AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=a.FAMILYCODE AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=a.REGIONCODE AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=a.ZONALCODE AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=a.FAMILYCODE  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=a.TRADERCODE AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=a.INTRODUCER AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=a.RELATIONSHIPCODE AND TEAMLEADERCODE=' 'AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=a.TEAMLEADERCODE AND STATUSCODE=' ' )";
+                strSQL = strSQL + "AND NOT EXISTS (SELECT 1 FROM DMATRISKDETAILS WHERE FIRMNUMBER =" + ldcon.gcFirmnumber + " AND BRANCHCODE=' ' AND CLIENTCODE = ' ' AND FAMILYCODE=' ' AND REGIONCODE=' ' AND ZONALCODE=' ' AND SUBFAMILY=' '  AND TRADERCODE=' ' AND INTRODUCER=' ' AND RELATIONSHIPCODE=' ' AND TEAMLEADERCODE=' 'AND STATUSCODE=a.STATUSCODE )";
 
                 
 

@@ -152,6 +152,11 @@ namespace DAL
                 pcCmdtxt1 = DBHelper.QueryCreator(pArrWhere);
 
                 }
+                else
+                {
+                    lcInnerQuery.Append(string.Format(@" FETCH FIRST {0} ROWS ONLY ", vRecordnumber));
+                    pcCmdtxt1 = lcInnerQuery.ToString();
+                }
 
                 }
                 else

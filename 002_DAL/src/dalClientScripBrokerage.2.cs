@@ -125,7 +125,7 @@ namespace DAL
                     query = query + " and LDBRCL.CLIENTCODE = GEN.CODE ";
                     query = query + " and LDBRCL.CLIENTCODE ='" + custRows.Tables[0].Rows[0][0] + "'";
                     query = query + " and LDBRCL.SCRIP ='" + custRows.Tables[0].Rows[0][2] + "'";
-                    query = query + " and LDBRCL.DEVICE ='" + custRows.Tables[0].Rows[0][3] + "'";
+                    query = query + " and LDBRCL.DEVICE ='" + custRows.Tables[0].Rows[0][4] + "'";
                     lcTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(query, true);
                     custRows.Tables.Add(lcTable);
                 }
@@ -133,6 +133,7 @@ namespace DAL
             finally
             {
                 if (dbcmd != null) dbcmd.Dispose();
+                DBConnection.Kill(ldcommonclass);
             }
             return custRows;
         }
@@ -235,6 +236,7 @@ namespace DAL
             finally
             {
                 if (dbcmd != null) dbcmd.Dispose();
+                DBConnection.Kill(ldcommonclass);
             }
             return custRows;
         }
@@ -283,7 +285,7 @@ namespace DAL
                 query += ldcommonclass.Loginoperatorfilter("Gen", "Ldbrcl", 1, true);
                 if (!string.IsNullOrEmpty(tcMainstring))
                 {
-                    query = query + " and Ldbrcl.Recordnumber<" + tcMainstring + "";
+                    query = query + " and Ldbrcl.Recordnumber<" + long.Parse(tcMainstring.Trim()) + "";
                 }
                 else
                 {
@@ -307,6 +309,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(this.ldcommonclass);
+                DBConnection.Kill(ldcommonclass);
             }
         }
 
@@ -340,7 +343,7 @@ namespace DAL
                 query += " Where LDBRCL.Scrip = SCRIP.Scrip";
                 query += " and Ldbrcl.Clientcode=Client1.Cl_Code (+)";
                 query += " and Ldbrcl.Clientcode=Client2.Party_Code (+)";
-                query += " and LDEVICE.Device=LDBRCL.DEVICE ";
+                query += " and LDBRCL.DEVICE IS NOT NULL ";
                 query += " and LDBRCL.CLIENTCODE = GEN.CODE";
                 query += ldcommonclass.Loginoperatorfilter("Gen", "Ldbrcl", 1, true);
                 if (!string.IsNullOrEmpty(tcMainstring))
@@ -369,6 +372,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(this.ldcommonclass);
+                DBConnection.Kill(ldcommonclass);
             }
         }
 
@@ -482,6 +486,7 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(this.ldcommonclass);
+                DBConnection.Kill(ldcommonclass);
             }
         }
 

@@ -31,7 +31,7 @@ namespace DAL
         #region Public Method
         /// <summary>
         /// Sets up the ld connection that the Oracle commands use, and a separate Enterprise
-        /// Library database that only the nominee serial lookup uses.
+        /// Library database.
         /// </summary>
         public dalClientUpdationMaster(Model.modUser currUser)
         {
@@ -708,22 +708,22 @@ namespace DAL
                     // each pass, so it includes rows inserted earlier in this transaction.
                     string sqlserialcount = "SELECT TO_CHAR(COUNT(1)) SERIALNO FROM T3MCLIENTNOMINEE WHERE T3_CLIENTUNIQUECODE=:p_clientcode" +
                                              " AND T2_FIRMNUMBER=" + muser.FirmNumber + "";
-                    DbCommand objcommand = _driver.GetSqlStringCommand(sqlserialcount);
-                    _driver.AddInParameter(objcommand, "p_clientcode", DbType.String, lcOldClientUniqueCode);
-                    DBHelper.AddCursor(ref objcommand, "ds");
-                    DataSet dscount = _driver.ExecuteDataSet(objcommand);
+                    objOracleCommand.Parameters.Clear();
+                    objOracleCommand.CommandText = sqlserialcount;
+                    objOracleCommand.Parameters.Add("p_clientcode", Convert.ToString(row["CLIENTACCNUMBER"]).Trim().PadRight(10, ' '));
+                    DataSet dscount = new DataSet();
+                    new OracleDataAdapter(objOracleCommand).Fill(dscount);
                    
                     if (dscount != null && dscount.Tables[0].Rows.Count > 0)
                         lcNomineeSerial = Convert.ToString(dscount.Tables[0].Rows[0]["SERIALNO"]);
 
 
-                    // The condition only compares row 0 with itself, so only count decides. The
-                    // first row gets action 1 and every later row gets action 2, because count
-                    // drops to 0 and stays there.
-                    if (Convert.ToString(tblNomineeDtls.Rows[0]["CLIENTACCNUMBER"]).Trim().PadRight(10, ' ') == lcOldClientUniqueCode && count == 1)
+                    // The first row of each client gets action 1 and that client's later rows
+                    // get action 2.
+                    if (Convert.ToString(row["CLIENTACCNUMBER"]).Trim().PadRight(10, ' ') != lcOldClientUniqueCode || count == 1)
                     {
                         i = 1;
-                        count++;
+                        count = 0;
                     }
                     else
                     {
@@ -743,8 +743,7 @@ namespace DAL
                     strSql = strSql + " WHERE T2_FIRMNUMBER=" + muser.FirmNumber + "";
                     strSql += " AND T3_CLIENTUNIQUECODE=:p_clientcode";
                     strSql += " AND NVL(T3_NOMINEESERIAL,'***')=NVL(:p_nomineeserial,'***')";
-                    // The update uses each row's own client code, while the insert below always
-                    // uses the code taken from row 0.
+                    // The update and the insert below both use each row's own client code.
                     objOracleCommand.Parameters.Add("p_clientcode", Convert.ToString(row["CLIENTACCNUMBER"]).PadRight(10, ' '));
                     objOracleCommand.Parameters.Add("p_nomineeserial", Convert.ToString(row["NOMINEE_SERIALNO"]));
 
@@ -786,7 +785,7 @@ namespace DAL
                     strSql += ",:p_guardianaadhar";
                     strSql += ",:p_guardianpan";
                     strSql += ")";
-                    objOracleCommand.Parameters.Add("p_clientcode", lcOldClientUniqueCode);
+                    objOracleCommand.Parameters.Add("p_clientcode", Convert.ToString(row["CLIENTACCNUMBER"]).Trim().PadRight(10, ' '));
                     objOracleCommand.Parameters.Add("p_nomineeserial", lcNomineeSerial);
                     objOracleCommand.Parameters.Add("p_nomineename", Convert.ToString(row["NOMINEE_NAME"]));
                     objOracleCommand.Parameters.Add("p_guardianname", Convert.ToString(row["NOMINEE_GUARDIAN_NAME"]));
@@ -813,7 +812,7 @@ namespace DAL
                     objOracleCommand.Parameters.Add("p_guardianpan", (!string.IsNullOrWhiteSpace(Convert.ToString(row["GUARDIAN_PAN"])) ? Convert.ToString(row["GUARDIAN_PAN"]) + "" : ""));
                     objOracleCommand.CommandText = strSql;
                     int result2 = objOracleCommand.ExecuteNonQuery();
-                    lcOldClientUniqueCode = Convert.ToString(tblNomineeDtls.Rows[0]["CLIENTACCNUMBER"]).Trim().PadRight(10, ' ');
+                    lcOldClientUniqueCode = Convert.ToString(row["CLIENTACCNUMBER"]).Trim().PadRight(10, ' ');
                 }
                 
                 // Logged before the commit, so the end entry is written before the commit runs.

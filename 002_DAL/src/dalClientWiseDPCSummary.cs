@@ -22,12 +22,13 @@ namespace DAL
             int tnCreditInterest, int tnExcludefo, int tnSetoff, string tcExchangecode,int tnIncludemargin,int tnChargeabove)
         {
             DataTable loResult = new DataTable();
+            dalvezo.rel busObj = null;
             try
             {
                 string lcAsOnDate = "From " + tdStartdate.ToString("dd/MM/yyyy") + " To " + tdEnddate.ToString("dd/MM/yyyy") + " ";
                 new DAL.dalLDClassLibrary(_ModUser).OptionHistory("Client Wise DP-Charges Summary", lcAsOnDate, 2100, "Opened", "", "", 0);
 
-                dalvezo.rel busObj = new dalvezo.rel();
+                busObj = new dalvezo.rel();
                 loResult = busObj.Clientdpcsummary(tdStartdate, tdEnddate, _ClassLib, tnDatasessionid, tnCreditInterest, tnExcludefo, tnSetoff, tcExchangecode,tnIncludemargin,tnChargeabove);
                 string lcErrorMsg = _ClassLib.gcErrormessage; 
                 if (ErrorHelper.HasError(lcErrorMsg))
@@ -46,6 +47,14 @@ namespace DAL
             catch (Exception ex)
             {
                 throw new Exception(ex.Message.Substring(3).ToString());
+            }
+            finally
+            {
+                IDisposable loDisposable = busObj as IDisposable;
+                if (loDisposable != null)
+                {
+                    loDisposable.Dispose();
+                }
             }
         }
     }

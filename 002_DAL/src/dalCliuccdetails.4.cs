@@ -191,8 +191,8 @@ namespace DAL
                     database.AddInParameter(cmd, "@pTaxExempCode", DbType.String, string.IsNullOrWhiteSpace(vUccParam.icTaxExempCode) ? "" : vUccParam.icTaxExempCode);
                     database.AddInParameter(cmd, "@pGIIFlag", DbType.String, string.IsNullOrWhiteSpace(vUccParam.icGIIFlag) ? "" : vUccParam.icGIIFlag);
                     database.AddInParameter(cmd, "@pGIINo", DbType.String, string.IsNullOrWhiteSpace(vUccParam.icGIINo) ? "" : vUccParam.icGIINo);
-                    // These five parameters, and the one after nature of business, are fixed to
-                    // "NA" whatever the input holds.
+                    // These five parameters, and the one after nature of business, are added as
+                    // "NA"; @pnameasperpan and @pOrgpersonipv are given input values further down.
                     database.AddInParameter(cmd, "@pILPAN", DbType.String, "NA");
                     database.AddInParameter(cmd, "@pnameasperpan", DbType.String, "NA");
                     database.AddInParameter(cmd, "@pFathername", DbType.String, "NA");
@@ -408,8 +408,8 @@ namespace DAL
                     database.AddInParameter(cmd, "@pCUidaadharSH", DbType.String, (!string.IsNullOrWhiteSpace(vUccParam.UidaadharSH) ? vUccParam.UidaadharSH : ""));
                     database.AddInParameter(cmd, "@pCCoraddressproofcodeSH", DbType.String, (!string.IsNullOrWhiteSpace(vUccParam.CCoraddressproofcodeSH) ? vUccParam.CCoraddressproofcodeSH : ""));
                     database.AddInParameter(cmd, "@pCaddressproofcodeSH", DbType.String, (!string.IsNullOrWhiteSpace(vUccParam.CaddressproofcodeSH) ? vUccParam.CaddressproofcodeSH : ""));
-                    database.AddInParameter(cmd, "@pOrgpersonipv", DbType.String, (!string.IsNullOrWhiteSpace(vUccParam.Orgpersonipv) ? vUccParam.Orgpersonipv : ""));
-                    database.AddInParameter(cmd, "@pnameasperpan", DbType.String, (!string.IsNullOrWhiteSpace(vUccParam.icnameasperpan) ? vUccParam.icnameasperpan : ""));
+                    database.SetParameterValue(cmd, "@pOrgpersonipv", (!string.IsNullOrWhiteSpace(vUccParam.Orgpersonipv) ? vUccParam.Orgpersonipv : ""));
+                    database.SetParameterValue(cmd, "@pnameasperpan", (!string.IsNullOrWhiteSpace(vUccParam.icnameasperpan) ? vUccParam.icnameasperpan : ""));
 
                 }
 

@@ -132,7 +132,7 @@ CCRECWEFR START_DATE  ,
 UGECodeName as CCBS,
 substr(RTRIM(:Ugstgstin_sCbscode,','),9,2) STCBSCODE,
 ccpenno occupator,
-(SUBSTR(CCSWD,7,2)or substr(CCSWD,1,2)) TITLE,
+NVL(SUBSTR(CCSWD,7,2), substr(CCSWD,1,2)) TITLE,
 regexp_replace(CCACDTLS, '[<20><>]+', '') RESSTD,
 RTRIM(:Ugstgstin_sCbscode,',') CBSCODE
 --CCCATEGORY,

@@ -168,7 +168,7 @@ namespace DAL
                     strCommandText = strCommandText + " AND NCMSTYPE = :pncmstype";
                     // The delete must match all five columns, so the caller has to pass the row
                     // exactly as stored.
-                    strCommandText = strCommandText + " AND CCMSBANKCODE = :pcmsbankcode";
+                    strCommandText = strCommandText + " AND (CCMSBANKCODE = :pcmsbankcode OR (CCMSBANKCODE IS NULL AND :pcmsbankcode IS NULL))";
                     _ObjCmd.Parameters.Add("pfirmnumber", (object)CurrUserObj.FirmNumber ?? DBNull.Value);
                     _ObjCmd.Parameters.Add("powncode", mCMSData.OOWNCODE.Trim());
                     _ObjCmd.Parameters.Add("pbanktype", mCMSData.cbanktype.Trim());

@@ -173,6 +173,7 @@ namespace DAL
                         {
                             sqlStmt = "SELECT NVL(CCIDNO,'') as ErrorOut ";
                             sqlStmt += "FROM MA_CLIENTMASTER ";
+                            sqlStmt += "WHERE CFIRM_CODE = '" + EscapeSql(CurrUserObj.FirmNumber) + "' AND TRIM(CPARTY_CODE) = '" + EscapeSql(vCodeChangeParam.COLDCLIENTCODE.Trim()) + "' AND CCIDNO IS NOT NULL ";
                             //Data available in Dataset?						
                             objldclasslibrary.moDataadapter = new OracleDataAdapter(sqlStmt, objldclasslibrary.gcConn);
                             objldclasslibrary.moDataadapter.Fill(dtCodeChange);
@@ -204,6 +205,7 @@ namespace DAL
                     {
                         sqlStmt = "SELECT NVL(CCIDNO,'') as ErrorOut ";
                         sqlStmt += "FROM MA_CLIENTMASTER ";
+                        sqlStmt += "WHERE CFIRM_CODE = '" + EscapeSql(CurrUserObj.FirmNumber) + "' AND TRIM(CPARTY_CODE) = '" + EscapeSql(vCodeChangeParam.COLDCLIENTCODE.Trim()) + "' AND CCIDNO IS NOT NULL ";
                         // Data available in Dataset?						
                         objldclasslibrary.moDataadapter = new OracleDataAdapter(sqlStmt, objldclasslibrary.gcConn);
                         int lnRow = objldclasslibrary.moDataadapter.Fill(dtCodeChange);
@@ -227,12 +229,14 @@ namespace DAL
                             lcResultMessage = "Old Branch Code does not exists in LMS";
                         else
                             lcResultMessage += e.Message;
+                        objTran.Rollback();
                         return lcResultMessage;
                     }
                     else
                     {
                         lcResultMessage += e.Message;
 
+                        objTran.Rollback();
                         return lcResultMessage;
                     }
                 }
@@ -242,9 +246,9 @@ namespace DAL
                 string lctrace = "InnerException: " + gcErrormessage + Environment.NewLine + ex.Message + Environment.NewLine + ex.StackTrace;
                 XmlFileWriter.FileWrite(@"C:\WINDOWS\Temp\CodeChange.log", lctrace);
                 lcResultMessage = lcResultMessage + ex.Message;
+                objTran.Rollback();
                 if (ErrorHelper.HasError(ex.Message, out lcResultMessage))
                     throw new Exception(lcResultMessage);
-                objTran.Rollback();
                 return lcResultMessage;
             }
             finally
@@ -267,7 +271,7 @@ namespace DAL
                     sqlStmt = "UPDATE MA_CODECHANGE_HEADER SET CSTATUS = '" + EscapeSql(vCodeChangeParam.CSTATUS) + "' " +
                               ",CREMARKS = '" + EscapeSql(vCodeChangeParam.CREMARKS) + "' ";
                     sqlStmt = sqlStmt + " WHERE CFIRM_CODE = '" + EscapeSql(CurrUserObj.FirmNumber) + "'";
-                    sqlStmt = sqlStmt + " AND CEXGCODEOLD = '" + EscapeSql(vCodeChangeParam.COLDBRANCHCODE) + "' " +
+                    sqlStmt = sqlStmt + " AND CEXGCODEOLD = '" + EscapeSql(vCodeChangeParam.COLDCLIENTCODE) + "' " +
                                    "AND CEXGCODENEW = '" + EscapeSql(vCodeChangeParam.CNEWBRANCHCODE) + "' ";
                 }
                else if (OptionName == "BranchCdChange")
@@ -276,7 +280,7 @@ namespace DAL
                               ",CREMARKS = '" + EscapeSql(vCodeChangeParam.CREMARKS) + "' ";
                     sqlStmt = sqlStmt + " WHERE CFIRM_CODE = '" + EscapeSql(CurrUserObj.FirmNumber) + "' AND CFINYEAR > " +
                                " To_Char(Sysdate,'yyyy') AND CCODECHGOPT = 'BRNCHCODCHN' ";
-                    sqlStmt = sqlStmt + " AND CEXGCODEOLD = '" + EscapeSql(vCodeChangeParam.COLDBRANCHCODE) + "' " +
+                    sqlStmt = sqlStmt + " AND CEXGCODEOLD = '" + EscapeSql(vCodeChangeParam.COLDCLIENTCODE) + "' " +
                                    "AND CEXGCODENEW = '" + EscapeSql(vCodeChangeParam.CNEWBRANCHCODE) + "' ";
                 }
                 else if (OptionName == "ScripCdChange")
@@ -305,7 +309,7 @@ namespace DAL
             catch (Exception SqlEx)
             {
                 gcResultMessage = SqlEx.Message;
-
+                throw;
             }
             finally
             {
@@ -413,7 +417,7 @@ namespace DAL
                 strComm += "VALUES (";
                 strComm = strComm + "'" + EscapeSql(CurrUserObj.FirmNumber) + "',:cCCLCode,:cCNewBrCode,";
                 strComm = strComm + "'" + EscapeSql(CurrUserObj.UserName) + "','" + jobStartDate.ToString("yyyy/MM/dd") +
-                          "',:cOldBrCode,:cCReamarks,'" + lcFirmNumber + "')";
+                          "',:cOldBrCode,:cCReamarks,'BRNCHCODCHN')";
 
 
                 cmd.CommandText = strComm;
@@ -746,7 +750,7 @@ namespace DAL
                     {
                         EnumerableRowCollection<DataRow> query =
                                                            from order in dtClientdetails.AsEnumerable()
-                                                           where order.Field<string>("CPARTY_CODE").Trim() == mClientCodes[loopIndex].CNEWCLIENTCODE.Trim()
+                                                           where order.Field<string>("CPARTY_CODE").Trim() == mClientCodes[loopIndex].COLDCLIENTCODE.Trim()
                                                            select order;
 
                         DataRow clientrow = query.FirstOrDefault();
@@ -799,13 +803,6 @@ namespace DAL
 
             int lcrows = cmd.ExecuteNonQuery();
 
-            // Execute Deletion Sql
-            cmd.CommandText = "DELETE FROM TMPCLNTCDCHNGTBL";
-            cmd.Parameters.Clear();
-            cmd.ArrayBindCount = 0;
-            cmd.CommandType = CommandType.Text;
-            int count = cmd.ExecuteNonQuery();
-
             DataTable dt = new DataTable();
 
             if (OptionName == "ClntCodeChange")
@@ -823,6 +820,13 @@ namespace DAL
             // Data available in Dataset?						
             objldclasslibrary.moDataadapter = new OracleDataAdapter(lcSQL, objldclasslibrary.gcConn);
             objldclasslibrary.moDataadapter.Fill(dt);
+
+            // Execute Deletion Sql
+            cmd.CommandText = "DELETE FROM TMPCLNTCDCHNGTBL";
+            cmd.Parameters.Clear();
+            cmd.ArrayBindCount = 0;
+            cmd.CommandType = CommandType.Text;
+            int count = cmd.ExecuteNonQuery();
 
             return dt;
         }
@@ -943,7 +947,7 @@ namespace DAL
                 lcsql = lcsql + " WHERE cfirm_code = '" + EscapeSql(CurrUserObj.FirmNumber) + "' " + lcTranCondition + " ";
                 lcsql += " and MOD(C.CCLASSTATUS,10) not in (5,6)";
                 lcsql += " and C.NBALANCE >0";
-                sqlStmt += objldclasslibrary.Loginoperatorfilter("LOGIN_NAME", "BRANCH_CD", 1, true);
+                lcsql += objldclasslibrary.Loginoperatorfilter("LOGIN_NAME", "BRANCH_CD", 1, true);
 
                 if (!string.IsNullOrEmpty(arrSplitChar[0]))
                 {

@@ -43,7 +43,7 @@ namespace DAL
                     strQuery += " (concat(icstampcode,icdemasharenumber,icpanno) like '%'+@condition+'%')";
                     if (!AllRecords)
                     {
-                        strQuery += " (icid between @start and @end)";
+                        strQuery += " AND (icid between @start and @end)";
                     }
 
                     string[] Querystr = new string[] { strQuery, "order by " + CurrUserObj.FirmNumber + "_Desc" };
@@ -55,11 +55,11 @@ namespace DAL
                     {
                         string[] Key = lcOownCode.Split(new string[] { "~" }, StringSplitOptions.None);
 
+                        strQuery = strQuery + " Where icfirmnumber=" + CurrUserObj.FirmNumber + " AND ";
+                        strQuery += " ( icuseraction IS NULL OR icuseraction !='DELETE' ) ";
                         if(Key[0]!= string.Empty && Key[1]!= string.Empty)
                         {
-                        strQuery = strQuery + " Where icfirmnumber=" + CurrUserObj.FirmNumber + " AND ";
-                        strQuery += " ( icuseraction IS NULL OR icuseraction !='DELETE' ) AND";
-                        strQuery += " ( icuseraction IS NULL OR icuseraction !='DELETE' ) AND ";
+                        strQuery += " AND ( icuseraction IS NULL OR icuseraction !='DELETE' ) AND ";
                         strQuery = strQuery + " (icstampcode ='" + Key[0].Replace("'", "''") + "') ";
                         strQuery = strQuery + " and (iccompcode= '" + Key[1].Replace("'", "''") + "') ";
                         }
@@ -171,7 +171,8 @@ namespace DAL
                 lcQry += " Left join ld_iccompany_vfp (nolock) on iccompname = iccompcode";
                 lcQry = lcQry + " Where icfirmnumber =" + CurrUserObj.FirmNumber + "";
                 lcQry += "  AND ( icuseraction IS NULL OR icuseraction !='DELETE' ) ";
-                lcQry = lcQry + " and " + tcMainstring + " ";
+                if (tcMainstring.Trim() != string.Empty)
+                    lcQry = lcQry + " and " + tcMainstring + " ";
                 lcQry = lcQry + " " + tcSubString + " ";
 
                 LdResultDataSet = m_ldclasslibrary.Ld_Datatable(lcQry);

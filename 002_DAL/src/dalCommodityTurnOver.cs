@@ -61,7 +61,7 @@ namespace DAL
                     {
                         lcSQL += " and ccm.iccuserid='" + CurrUserObj.UserId + "'";
                     }
-                    string[] tcFieldNames = { lcSQL, " ) WHERE OwnCode = '" + CurrUserObj.FirmNumber + "' ORDER BY icccommoditydesc" };
+                    string[] tcFieldNames = { lcSQL, " ) ORDER BY icccommoditydesc" };
                     lcSQL = DBHelper.QueryCreator(tcFieldNames);
                 }
                 else
@@ -80,6 +80,7 @@ namespace DAL
                             lcSQL += " AND cseg.peatedtimestamp in (SELECT MAX(D.peatedtimestamp) FROM alderia.Tblcommodityseg D WHERE D.peatedon = cseg.peatedon AND D.channel_code = 'IN' and D.component_code = 1) ";
                             lcSQL = lcSQL + " and LOWER(cseg.isscsegments) in (" + lstr[0] + ")";
                             lcSQL = lcSQL + " and LOWER(ccm.iccturnovercode) in (" + lstr[1] + ")";
+                            lcSQL += " )";
                         }
                     }
                     else
@@ -91,7 +92,7 @@ namespace DAL
                         lcSQL += " AND ccm.peatedtimestamp in (SELECT MAX(b.peatedtimestamp) FROM alderia.Tblcomturnovercode b WHERE b.peatedon = ccm.peatedon AND b.channel_code = 'IN' and b.component_code = 1) ";
                         lcSQL += " AND cseg.peatedon IN (SELECT MAX(C.Peatedon) FROM alderia.tblcommodityseg C WHERE C.channel_code = 'IN' and C.component_code = 1)  ";
                         lcSQL += " AND cseg.peatedtimestamp in (SELECT MAX(D.peatedtimestamp) FROM alderia.Tblcommodityseg D WHERE D.peatedon = cseg.peatedon AND D.channel_code = 'IN' and D.component_code = 1) ";
-                        lcSQL = lcSQL + " and ccm.REC_ID <= " + vRecordnumber + " ORDER BY ccm.iccturnovercode,Details";
+                        lcSQL = lcSQL + " and ccm.REC_ID <= " + vRecordnumber + " ) ORDER BY iccturnovercode,Details";
                     }
                 }
 
@@ -113,9 +114,9 @@ namespace DAL
                     lcSQL += " AND cseg.peatedon IN (SELECT MAX(C.Peatedon) FROM alderia.tblcommodityseg C WHERE C.channel_code = 'IN' and C.component_code = 1) ";
                     lcSQL += " AND cseg.peatedtimestamp in (SELECT MAX(D.peatedtimestamp) FROM alderia.Tblcommodityseg D WHERE D.peatedon = cseg.peatedon AND D.channel_code = 'IN' and D.component_code = 1) ";
                     lcSQL = lcSQL + " GROUP BY ccm.masterfirmcode||ccm.iccuserid, ccm.iccuserid, ccm.masterfirmcode ) ";
-                    lcSQL = lcSQL + " WHERE OwnCode = '" + CurrUserObj.FirmNumber + "'";
-                    lcSQL = lcSQL + " and iccuserid = '" + dsObj.Tables[0].Rows[0][0] + "'";
-                    lcSQL += " and masterfirmcode =" + dsObj.Tables[0].Rows[0][2];
+                    lcSQL = lcSQL + " WHERE OwnCode = '" + CurrUserObj.FirmNumber + CurrUserObj.UserId + "'";
+                    lcSQL = lcSQL + " and iccuserid = '" + CurrUserObj.UserId + "'";
+                    lcSQL += " and masterfirmcode =" + CurrUserObj.FirmNumber;
                     dtserachResult = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSQL, true);
                     dsObj.Tables.Add(dtserachResult);
                 }
@@ -165,7 +166,7 @@ namespace DAL
                     lstr = tcMainstring.Split(new string[] { "∟" }, StringSplitOptions.None);
                     if (lstr[0].Trim() != string.Empty & lstr[1].Trim() != string.Empty)
                     {
-                        string[] lFieldNames = { " and LOWER(cseg.isscsegments) in (", lstr[0], ",", lstr[1], ")" };
+                        string[] lFieldNames = { " and LOWER(cseg.isscsegments) in (", lstr[0], ") and LOWER(ccm.iccturnovercode) in (", lstr[1], ")" };
                         tcMainstring = string.Concat(lFieldNames);
                     }
                 }

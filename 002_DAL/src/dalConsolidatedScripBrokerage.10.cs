@@ -49,11 +49,11 @@ namespace DAL
                     // the set silently, and nothing tells the caller it was ignored.
                     if (!string.IsNullOrWhiteSpace( vConsScripParam1.icbrokcode) &&  !string.IsNullOrWhiteSpace( vConsScripParam1.icbrokname)&& !string.IsNullOrWhiteSpace( vConsScripParam1.icbrokdetail))
                     {
-                        // The standard set is matched on broker code and firm only, without a
-                        // device. The firm number comes from the logged-in user, while the
+                        // The standard set is matched on broker code and firm among rows that
+                        // carry no device. The firm number comes from the logged-in user, while the
                         // procedure below takes the firm from the parameter object, so the lookup
                         // and the write can refer to different firms.
-                        lcSqlString = "select * from consscripbrokerage where icbrokcode='" + EscapeSqlLiteral(vConsScripParam1.icbrokcode) + "'" + " and  icfirmnumber ='"+CurrUserObj.FirmNumber+"'";
+                        lcSqlString = "select * from consscripbrokerage where icbrokcode='" + EscapeSqlLiteral(vConsScripParam1.icbrokcode) + "'" + " and (icdevice is null or icdevice='') and  icfirmnumber ='"+CurrUserObj.FirmNumber+"'";
                         dtResult = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSqlString, true);
                         // The caller's action is reconciled with the table. A Modify with no
                         // existing row is sent as "refresh". The override is written in lower case
@@ -283,11 +283,10 @@ namespace DAL
                         int lnRowCount = cDatabase.ExecuteNonQuery(cmd);
                     }
                     // The percentage set uses the same lookup as the standard set, by code and
-                    // firm without a device. As a result, its Add/Modify reconciliation counts
-                    // rows of every kind for that broker.
+                    // firm among rows that carry no device.
                     if (!string.IsNullOrWhiteSpace( vConsScripParam2.icbrokcode) &&  !string.IsNullOrWhiteSpace( vConsScripParam2.icbrokname) && !string.IsNullOrWhiteSpace( vConsScripParam2.icbrokdetail))
                     {
-                        lcSqlString = "select * from consscripbrokerage where icbrokcode='" + EscapeSqlLiteral(vConsScripParam2.icbrokcode) + "'" + " and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        lcSqlString = "select * from consscripbrokerage where icbrokcode='" + EscapeSqlLiteral(vConsScripParam2.icbrokcode) + "'" + " and (icdevice is null or icdevice='') and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dtResult = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSqlString, true);
                         if (dtResult != null && dtResult.Rows.Count == 0 && UserAction == "Modify") vConsScripParam2.icuseraction = "refresh";
                         // With both standard and percentage rows present for a broker, the count

@@ -73,7 +73,7 @@ namespace DAL
                 QuerySelect = "";
                 // The ISNULL turns a missing CHECKDPID into 0, so the value read back by position
                 // later never comes back as DBNull.
-                QuerySelect = "SELECT ISNULL(CHECKDPID,0) FROM ALDERIASETTINGS";
+                QuerySelect = "SELECT ISNULL(CHECKDPID,0) CHECKDPID FROM ALDERIASETTINGS";
 
                 // Without a record number, the query filters by firm only. When all records are
                 // not requested, it also narrows to the brokerage setting row.
@@ -328,6 +328,7 @@ namespace DAL
                 QuerySelect = "SELECT CLEARERDPID,CLEARERCBPID,CLEARERCLID FROM ALDERIASETTINGS";
                 if (!vRecordnumber.HasValue)
                 {
+                    QuerySelect = QuerySelect + " WHERE FIRMNO = " + CurrUserObj.FirmNumber + "";
                     QuerySelect = QuerySelect + " AND RECORDNO=" + Convert.ToString(dsEqSumData.Tables[0].Rows[0][0]).Trim() + "";
                     QuerySelect = QuerySelect + " AND (CLEARERDPID<> '' AND CLEARERDPID IS NOT NULL)";
                     if (!AllRecords)

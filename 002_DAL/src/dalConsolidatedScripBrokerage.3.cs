@@ -10,7 +10,7 @@ namespace DAL
 {
     public partial class dalConsolidatedScripBrokerage
     {
-        Database DB;
+        Database DB { get { return cDatabase; } }
 
         private static string EscapeSql(string value)
         {
@@ -185,7 +185,7 @@ namespace DAL
                     lcSQL += " from ld_account_information t2 ";
                     lcSQL = lcSQL + "     where t2.oown_code like '%'||'" + lcFirmNumber + "'||'%' " ;
                     lcSQL = lcSQL + "      and t2.oown_code = '" + EscapeSql(Convert.ToString(ds.Tables[0].Rows[0][0])) + "' ";
-                    lcSQL = lcSQL + "     and t2.mob_int = '" + EscapeSql(Convert.ToString(ds.Tables[0].Rows[0][2])) + "' ";
+                    lcSQL = lcSQL + "     and t2.mob_int = (select m.mob_int from ld_account_information m where m.oown_code = '" + EscapeSql(Convert.ToString(ds.Tables[0].Rows[0][0])) + "' and m.record_number = " + EscapeSql(Convert.ToString(ds.Tables[0].Rows[0]["record_number"])) + ") ";
                     lcSQL = lcSQL + "      and rownum <= 20 " + " order by 1 ";
 
                     dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSQL, true);

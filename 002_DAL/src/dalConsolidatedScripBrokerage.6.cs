@@ -18,14 +18,15 @@ namespace DAL
             try
             {
                 #region Ld_Scripwisebrokrep
-                if (tcSubString != null && tcSubString.Trim() != "B" && tcSubString.Trim() != "E") tcSubString = string.Empty;
+                if (tcSubString == null || tcSubString.Trim() != "B" && tcSubString.Trim() != "E") tcSubString = string.Empty;
 
                 if (tcMainstring.Trim() != string.Empty)
                 {
                     tcmain = tcMainstring.Split(new string[] { "->" }, StringSplitOptions.None);
                     for (int i = 0; i < tcmain.Length; i++) tcmain[i] = tcmain[i].Replace("'", "''");
-                    if (tcmain[0].Trim() != string.Empty && tcmain[1].Trim() != string.Empty)
+                    if (tcmain.Length > 1 && tcmain[0].Trim() != string.Empty && tcmain[1].Trim() != string.Empty)
                     { tcMainstring = "AND SETT_NO BETWEEN '" + tcmain[0] + "' AND '" + tcmain[1] + "' "; }
+                    else tcMainstring = string.Empty;
                 }
 
                 lcQry = "SELECT CB, FIRM_NO, STTZ_CODE, ROUND (SUM (SHARE_QTY), 0) SHARE_QTY, ROUND (SUM (SHARE_BROK), 2) SHARE_BROK ";
@@ -55,7 +56,7 @@ namespace DAL
                 lcQry += "GROUP BY GROUP_CODE, CB,SL_FLAG,Group_code,Client_Code,TRUNK_NO,Multi_UCC_Trunk_No,Multi_UCC_Client_Code,STTZ_CODE,FIRM_NO) ";
                 lcQry += "GROUP BY CB, TRUNK_NO, FIRM_NO, STTZ_CODE ";
                 lcQry += "UNION ALL ";
-                lcQry += "SELECT FIRM_NO CB, FIRM_NO CLIENT_CODE, FIRM_NO CLIENT_TYPE, FIRM_NO, '0' STTZ_CODE, 0 SHARE_QTY, 0 SHARE_BROK ";
+                lcQry += "SELECT FIRM_NO CB, FIRM_NO, '0' STTZ_CODE, 0 SHARE_QTY, 0 SHARE_BROK ";
                 lcQry += "FROM  FIRM ";
                 lcQry += " " + tcMainstring + " ";
                 lcQry += " " + tcSubString + " ";
@@ -401,7 +402,7 @@ namespace DAL
                 lcQry += "FROM (SELECT CASE WHEN GROUP_CODE > 900 THEN CLIENT_CODE ";
                 lcQry += "ELSE  CASE WHEN SL_FLAG = 'S' THEN TO_CHAR(TRUNK_NO) ";
                 lcQry += "Else Case when nmstrequpd.gf_Relation_with_Scrip_Type_new('BSE_Multiple_UpdateGroup_Remove_for_Brokerage','Utilities','11/08/2021') = 1 and nmstbroktable.BROK_APPL_PAN = FIRM_NO and group_code not like '9%'then trunk_no else GROUP_CODE end  END END CB ";
-                lcQry += "TRUNK_NO,FIRM_NO,STTZ_CODE,ROUND(SUM(SHARE_QTY),5) SHARE_QTY, ROUND(SUM(SHARE_BROK),5) SHARE_BROK ";
+                lcQry += ",TRUNK_NO,FIRM_NO,STTZ_CODE,ROUND(SUM(SHARE_QTY),5) SHARE_QTY, ROUND(SUM(SHARE_BROK),5) SHARE_BROK ";
                 lcQry += ",DP_ID,CLIENT_ID,CLIENT_ID CLIENT_CODE ";
                 lcQry += ",ACTUAL_SERIES SERIES ";
                 lcQry += "FROM( SELECT lf.FIRM_NO Group_code,lf.CLIENT_CODE,lf.TRUNK_NO,lf.SL_FLAG,SCRIP_CD STTZ_CODE ";
@@ -429,7 +430,7 @@ namespace DAL
                 lcQry += "WHERE SAUDA.STATUS = 'N' ";
                 lcQry += "AND CLIENT_CODE LIKE '%' ";
                 lcQry += "GROUP BY REMISIER_CD,CLIENT_CODE,TRUNK_NO,SAUDA.SL_FLAG,SETT_NO||SETT_TYPE||ACTUAL_SERIES,CASE WHEN MOF.DP_ID = 'NSDL' THEN DPID ELSE CONCAT('IN', DPID) END,TRADE_DATE,MOF.CLIENT_ID,PRODUCT_CODE,ACTUAL_SERIES) NMSTBROKTABLE ";
-                lcQry += ") ";
+                lcQry += ") SERIESTABLE ";
                 lcQry += "LEFT JOIN INSTRUMENT ON ltrim(rtrim(SCRIP_CD)) = STTZ_CODE ";
                 lcQry += "GROUP BY CLIENT_CODE,TRUNK_NO,STTZ_CODE,SL_FLAG,CASE WHEN SL_FLAG ='S' THEN 2 ELSE CASE WHEN PRODUCT_CODE ='INDE' THEN 3 ELSE 1 END END ";
                 lcQry += ",GROUP_CODE,TRUNK_NO,CLIENT_ID,DP_ID,ACTUAL_SERIES,PRODUCT_CODE,Multi_UCC_Trunk_No,Multi_UCC_Client_Code,FIRM_NO,SERIESTABLE.PMetric)GROUPSETTNO ";

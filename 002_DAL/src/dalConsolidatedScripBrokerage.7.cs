@@ -53,7 +53,7 @@ namespace DAL
 
                         // Single quotes in the broker code are doubled because the value is
                         // concatenated into the SQL text.
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam1.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam1.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         // The action sent to the procedure may be rewritten. Edit with no matching
                         // row becomes NEW, and Add with exactly one row becomes UPDATE. In every
@@ -86,7 +86,7 @@ namespace DAL
                     // rewrite as the first and calls the same procedure.
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam11.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam11.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam11.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam11.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam11.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam11.icuseraction = "NEW";
@@ -109,7 +109,7 @@ namespace DAL
                     // same lookup against intconsbrok to decide the action.
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam2.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam2.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam2.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam2.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam2.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if ((dt1.Rows.Count == 0) && (UserAction == "Edit"))
                             vConsScripParam2.icuseraction = "NEW";
@@ -137,7 +137,7 @@ namespace DAL
                     // parameter order: 22, 3, 33, 4, 44, 5, 55, 6, 66.
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam22.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam22.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam22.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam22.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam22.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam22.icuseraction = "NEW";
@@ -159,7 +159,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam3.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam3.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam3.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam3.icuseraction = "NEW";
@@ -181,7 +181,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam33.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam33.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam33.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam33.icuseraction = "NEW";
@@ -203,7 +203,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam4.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam4.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam4.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam4.icuseraction = "NEW";
@@ -225,7 +225,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam44.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam44.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam44.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam44.icuseraction = "NEW";
@@ -247,7 +247,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam5.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam5.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam5.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam5.icuseraction = "NEW";
@@ -269,7 +269,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam55.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam55.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam55.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam55.icuseraction = "NEW";
@@ -291,7 +291,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam6.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam6.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam6.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam6.icuseraction = "NEW";
@@ -313,7 +313,7 @@ namespace DAL
 
                     if ((!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokcode)) && (!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokname)) && (!string.IsNullOrWhiteSpace(vConsScripParam66.icbrokdetail)))
                     {
-                        selectsql = "select icfirmnumber from intconsbrok  where icfirmnumber='" + vConsScripParam66.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
+                        selectsql = "select icfirmnumber from intconsbrok  where icbrokcode='" + vConsScripParam66.icbrokcode.Replace("'", "''") + "' and icfirmnumber ='" + CurrUserObj.FirmNumber + "'";
                         dt1 = new dalLDClassLibrary(CurrUserObj).LD_DataTable(selectsql, true);
                         if (dt1.Rows.Count == 0 && UserAction == "Edit")
                             vConsScripParam66.icuseraction = "NEW";

@@ -67,7 +67,7 @@ namespace DAL
 
                     dsReturn = new dalBrokerageSharing(CurrUserObj).GetBrokerageSharingOtherDetails();
                     if (dsReturn.Tables[0].Rows.Count > 0)
-                        MaxBrok = Convert.ToInt32(dsReturn.Tables[0].Rows[0][0]);
+                        MaxBrok = Convert.ToDouble(dsReturn.Tables[0].Rows[0][0]);
                 }
 
                 lcStrSql = dbq(82,2916308);
@@ -122,7 +122,7 @@ namespace DAL
                 if (!string.IsNullOrEmpty(lcOownCode))
                     lcSqlQry = lcSqlQry + dbq(82,2919970) + sqlText(lcOownCode) + dbq(82,15714);
                 else
-                    lcSqlQry = lcSqlQry + dbq(82,2920037) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,56015);
+                    lcSqlQry = lcSqlQry + dbq(82,2920037) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,56015);
 
                 if (vRetValue.Tables[0].Rows.Count > 0)
                     lcSqlQry += dbq(82,2920108);
@@ -143,7 +143,7 @@ namespace DAL
                     lcSqlQry += dbq(82,2921036);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2886975) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2886975) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2921121);
                     }
@@ -183,7 +183,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2924576) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2924576) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2924653);
                 }
                 dtReturn = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSqlQry, true);
@@ -197,13 +197,13 @@ namespace DAL
 
                 if (vRecordnumber == null)
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2886975) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2886975) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                     lcSqlQry += dbq(82,2924761);
 
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2924852) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2924852) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2924761);
                     }
@@ -244,7 +244,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2924576) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2924576) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2925467);
                     lcSqlQry += dbq(82,2925556);
                 }
@@ -266,7 +266,7 @@ namespace DAL
 
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2924852) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2924852) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2925709);
                     }
@@ -308,7 +308,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2924576) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2924576) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2926212);
                     lcSqlQry += dbq(82,2925556);
                 }
@@ -329,7 +329,7 @@ namespace DAL
                     lcSqlQry += dbq(82,2921036);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2924852) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2924852) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2926316);
                     }
@@ -371,7 +371,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2924576) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2924576) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2926782);
                     lcSqlQry += dbq(82,2925556);
                 }
@@ -392,7 +392,7 @@ namespace DAL
                     lcSqlQry += dbq(82,2921036);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2924852) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2924852) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2926886);
                     }
@@ -434,7 +434,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2924576) + Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2924576) + (vRetValue.Tables[0].Rows.Count > 0 ? Convert.ToString(vRetValue.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2927344);
                     lcSqlQry += dbq(82,2925556);
                 }
@@ -506,7 +506,7 @@ namespace DAL
                     if (!string.IsNullOrEmpty(lcOownCode))
                         lcSqlQry = lcSqlQry + dbq(82,2931724) + sqlText(lcOownCode) + dbq(82,15714);
                     else
-                        lcSqlQry = lcSqlQry + dbq(82,2931801) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,56015);
+                        lcSqlQry = lcSqlQry + dbq(82,2931801) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,56015);
                 }
                 dtReturn = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSqlQry, true);
                 dtReturn.TableName = dbq(82,2932209);
@@ -524,7 +524,7 @@ namespace DAL
                     lcSqlQry += dbq(82,2933273);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2886975) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2886975) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2933368);
                     }
@@ -564,7 +564,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2937348) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2937348) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2937435);
                 }
                 lcSqlQry += dbq(82,2937538);
@@ -580,12 +580,12 @@ namespace DAL
 
                 if (vRecordnumber == null)
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2886975) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2886975) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                     lcSqlQry += dbq(82,2937812);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2937913) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2937913) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2937812);
                     }
@@ -627,7 +627,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2937348) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2937348) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2938467);
                     lcSqlQry += dbq(82,2938566);
                 }
@@ -648,7 +648,7 @@ namespace DAL
                     lcSqlQry += dbq(82,2933273);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2937913) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2937913) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2938741);
                     }
@@ -692,7 +692,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2937348) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2937348) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2939208);
                     lcSqlQry += dbq(82,2938566);
                 }
@@ -713,7 +713,7 @@ namespace DAL
                     lcSqlQry += dbq(82,2933273);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2937913) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2937913) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2939324);
                     }
@@ -757,7 +757,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2937348) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2937348) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2939791);
                     lcSqlQry += dbq(82,2938566);
                 }
@@ -778,7 +778,7 @@ namespace DAL
                     lcSqlQry += dbq(82,2933273);
                     if (AllRecords == false)
                     {
-                        lcSqlQry = lcSqlQry + dbq(82,2937913) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                        lcSqlQry = lcSqlQry + dbq(82,2937913) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
 
                         lcSqlQry += dbq(82,2939907);
                     }
@@ -822,7 +822,7 @@ namespace DAL
                 }
                 else
                 {
-                    lcSqlQry = lcSqlQry + dbq(82,2937348) + Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() + dbq(82,15714);
+                    lcSqlQry = lcSqlQry + dbq(82,2937348) + (VRetValue_ETaxSTTAddTo.Tables[0].Rows.Count > 0 ? Convert.ToString(VRetValue_ETaxSTTAddTo.Tables[0].Rows[0][0]).Trim() : string.Empty) + dbq(82,15714);
                     lcSqlQry += dbq(82,2940368);
                     lcSqlQry += dbq(82,2938566);
                 }

@@ -145,7 +145,7 @@ namespace DAL
                     // added.
                     string[] parsestr = tcMainstring.Split(new string[] { "(+)" }, StringSplitOptions.None);
 
-                    if (parsestr[0].Trim() != "" && parsestr[1].Trim() != "")
+                    if (parsestr.Length > 1 && parsestr[0].Trim() != "" && parsestr[1].Trim() != "")
                     {
                         string lcColumn = GetBrowseColumn(parsestr[0]);
                         if (lcColumn != null)

@@ -218,8 +218,8 @@ namespace DAL
                 if (tcClient.Count > 0)
                 {
                     OracleParameter p1 = new OracleParameter("entryclient", OracleDbType.Char, 10, ParameterDirection.Input);
-                    OracleParameter p2 = new OracleParameter("waenrno", OracleDbType.Char, 10, ParameterDirection.Input);
-                    OracleParameter p3 = new OracleParameter("masterdpam", OracleDbType.Char, 10, ParameterDirection.Input);
+                    OracleParameter p2 = new OracleParameter("masterdpam", OracleDbType.Char, 10, ParameterDirection.Input);
+                    OracleParameter p3 = new OracleParameter("waenrno", OracleDbType.Char, 10, ParameterDirection.Input);
                     OracleParameter p4 = new OracleParameter("openning", OracleDbType.NChar, ParameterDirection.Input);
                     OracleParameter p5 = new OracleParameter("openningdp", OracleDbType.NChar, ParameterDirection.Input);
                     OracleParameter p6 = new OracleParameter("qold", OracleDbType.NChar, ParameterDirection.Input);
@@ -691,10 +691,15 @@ namespace DAL
             lcsqlstr = "Begin";
             // Order matters: the first update copies nreversecollateral into nshortdematstk, the
             // second zeroes nreversecollateral, and only then are the per-client values written.
-            // With array binding, the whole block runs once for each bound element, so the two
-            // firm-and-date-wide updates run again for every element.
+            // The two firm-and-date-wide updates run once, before the array-bound block is
+            // executed for each bound element.
             lcsqlstr = lcsqlstr + " Update sebimtfpayindet Set nshortdematstk = nreversecollateral where cfirmnumber='" + VaCLass.gcFirmnumber + "' and dpmkttransdate = to_date('" + pdTransactiondate.ToString("dd/MM/yyyy") + "','dd/MM/yyyy') ; ";
             lcsqlstr = lcsqlstr + "Update sebimtfpayindet Set nreversecollateral = 0 where cfirmnumber='" + VaCLass.gcFirmnumber + "' and dpmkttransdate = to_date('" + pdTransactiondate.ToString("dd/MM/yyyy") + "','dd/MM/yyyy') ; ";
+            lcsqlstr = lcsqlstr + " end;";
+            loComm1.CommandText = lcsqlstr;
+            loComm1.ExecuteNonQuery();
+
+            lcsqlstr = "Begin";
             lcsqlstr = lcsqlstr + " Update Sebimtfpayindet set nreversecollateral = :openning, ";
             lcsqlstr = lcsqlstr + " nshortdematstk = :qold,  ";
             lcsqlstr = lcsqlstr + " fsebimtfundamt = :openningdp ";
@@ -863,7 +868,7 @@ namespace DAL
                     // 100000, 100000 and then the remaining 50000 after the loop.
                     if ((SpcCodelist.Count == 100000))
                     {
-                        TstReversecollatupdation(loTrandate, SpcCodelist, ReverseQty, NReverseCollateral, ShortMtfFundAmt, ShortMtfQty);
+                        TstReversecollatupdation(loTrandate, SpcCodelist, ReverseQty, NReverseCollateral, ShortMtfQty, ShortMtfFundAmt);
                         SpcCodelist.Clear();
                         ReverseQty.Clear();
                         NReverseCollateral.Clear();
@@ -883,7 +888,7 @@ namespace DAL
                 // Flushes the remaining rows that did not fill a full batch of 100000.
                 if (SpcCodelist.Count > 0)
                 {
-                    TstReversecollatupdation(loTrandate, SpcCodelist, ReverseQty, NReverseCollateral, ShortMtfFundAmt, ShortMtfQty);
+                    TstReversecollatupdation(loTrandate, SpcCodelist, ReverseQty, NReverseCollateral, ShortMtfQty, ShortMtfFundAmt);
                     SpcCodelist.Clear();
                     ReverseQty.Clear();
                     NReverseCollateral.Clear();
@@ -1562,7 +1567,7 @@ namespace DAL
 
                 loComm1.Parameters.Clear();
                 loComm1.BindByName = true;
-                OracleParameter NCaseddnobind = loComm1.Parameters.Add("nvouchno", lnVouchno);
+                OracleParameter NCaseddnobind = loComm1.Parameters.Add("nvouchno", lnVouchno - 1);
                 loComm1.Parameters.Add("cvoucherseries", OracleDbType.Char).Value = tcSeriescode;
                 loComm1.Parameters.Add("cvouchertag", OracleDbType.Char).Value = tcSeriestag;
                 int result = Convert.ToInt32(loComm1.ExecuteNonQuery());

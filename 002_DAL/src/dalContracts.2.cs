@@ -103,8 +103,11 @@ namespace DAL
 
         public void GlobalDigitalDatFile(DataTable dataTable, string FileName, string tcFilePath = "")
         {
+            if (dataTable.Rows.Count == 0)
+                return;
+
             dataTable = (from row in dataTable.AsEnumerable()
-                         select row).Distinct().CopyToDataTable();
+                         select row).Distinct(DataRowComparer.Default).CopyToDataTable();
 
             string str = string.Empty;
             if (File.Exists(FileName))
@@ -544,7 +547,7 @@ namespace DAL
 
                 if (!string.IsNullOrWhiteSpace(tcBillChargesFilter))
                 {
-                    contcutoff = tcBillChargesFilter.ToUpper().Replace(" 1=1 or", " 1=0 and");
+                    contcutoff = tcBillChargesFilter.ToUpper().Replace(" 1=1 OR", " 1=0 AND");
                     selsubtype = tcBillChargesFilter.ToUpper().Replace(" 1=1 or", " 1=1 or");
 
                     contcutoff = contcutoff.Replace("C.", "LTT.");
@@ -561,8 +564,8 @@ namespace DAL
                     }
                     else
                     {
-                        bSettlementfilter = tcSettlementfilter.ToUpper().Replace("c.CSETTNO", "cSettNo");
-                        sSettlementfilter = tcSettlementfilter.ToUpper().Replace("c.CSETTNO", "cSettNo");
+                        bSettlementfilter = tcSettlementfilter.ToUpper().Replace("C.CSETTNO", "cSettNo");
+                        sSettlementfilter = tcSettlementfilter.ToUpper().Replace("C.CSETTNO", "cSettNo");
                     }
 
                     bSettlementfilter = bSettlementfilter.Replace("LAST_CSETTNO", "tcCashSettlementNo");

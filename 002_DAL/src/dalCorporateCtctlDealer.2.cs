@@ -45,7 +45,7 @@ namespace DAL
                 _Q = "select co.ccodeoncltcrmjv,co.ccodeoncltse,co.ccodeoncltfo,co.ccodeoncltcurr,co.ccodeoncltcds,co.ccodeonnsecm  ";
                 // The same date is returned twice: dactiveon_g with a time part and dactiveon_d
                 // with the date only.
-                _Q += ",to_char(co.dactiveon,'dd/MM/yyyy hh:mm:ss') as dactiveon_g,to_char(co.dactiveon,'dd/MM/yyyy') as dactiveon_d  ";
+                _Q += ",to_char(co.dactiveon,'dd/MM/yyyy hh24:mi:ss') as dactiveon_g,to_char(co.dactiveon,'dd/MM/yyyy') as dactiveon_d  ";
                 _Q += ",co.cgroupcode,cg.cgroupname,cusagetype,cg.cactive ";
                 if (AllRecords)
                 {

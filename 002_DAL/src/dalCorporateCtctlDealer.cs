@@ -74,7 +74,7 @@ namespace DAL
                     if (RecordNum == null)
                     {
                         strSQLQuery = strSQLQuery + " And FIRMNUMBER='" + CurrUserObj.FirmNumber + "'" +
-                                     " and CFINANCIALYEAR=:CFINANCIALYEAR and sm.dealer_code is not null ";
+                                     " and sm.CFINANCIALYEAR=:CFINANCIALYEAR and sm.dealer_code is not null ";
                         if (!AllRecords)
                         {
                             // There is no ORDER BY, so Oracle decides which rows ROWNUM keeps.
@@ -84,7 +84,7 @@ namespace DAL
                     else
                     {
                         strSQLQuery = strSQLQuery + " And FIRMNUMBER='" + CurrUserObj.FirmNumber + "'" +
-                                   " and CFINANCIALYEAR=:CFINANCIALYEAR And ROWNUM <= " + RecordNum;
+                                   " and sm.CFINANCIALYEAR=:CFINANCIALYEAR And ROWNUM <= " + RecordNum;
                     }
                 }
 

@@ -144,6 +144,7 @@ namespace DAL
             }
             catch (Exception)
             {
+                throw;
 
 
             }

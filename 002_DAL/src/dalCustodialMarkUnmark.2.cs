@@ -1854,7 +1854,8 @@ namespace DAL
                 // Runs on every exit, including the early returns. The shared adapter and
                 // connection on loLdcommon are disposed and set to null, so a later call needs a
                 // new connection.
-                loLdcommon.moDataadapter.Dispose();
+                if (loLdcommon.moDataadapter != null)
+                    loLdcommon.moDataadapter.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;

@@ -45,7 +45,8 @@ namespace DAL
                 // Quotes in the firm number are doubled to keep it one Oracle string literal; a
                 // null firm number is sent as an empty literal.
                 lsSQL += " FIRMNUMBER => " + "'" + (tcFirmNumber ?? "").Replace("'", "''") + "'" + ",";
-                lsSQL += " OPTIONFLAG => '0' ); END;";
+                lsSQL += " OPTIONFLAG => '0' ,";
+                lsSQL += " P_RESULT => :p_result ); END;";
 
                 loCmd = db.GetSqlStringCommand(lsSQL);
                 File.AppendAllText(string.Format(bllBase.getDownloadPath()), "****** Start DalvezoInterface log for " + DateTime.Today.ToLongTimeString() + "******");

@@ -57,10 +57,10 @@ namespace DAL
                 strSql += " ROUND(FIN1.TCGRAUDUALBALANCE,2) TURNOVERBalance,";
                 strSql += " ROUND(FIN1.TCSHORTTOGIVEBALANCE,2) EARNINEVSEXP,";
                 strSql += " NVL(ROUND(CHARGES.DELIVERYCHARGES,2),0) TOTAL_EXPENSE,";
-                strSql += " GENSTT.TOTAL_AMT TOTAL_TAX,";
+                strSql += " GENSTT.NC2AMT TOTAL_TAX,";
                 // TOTAL_ADDITIONS adds trading charges to the FIN2 balance rounded to 2 places,
                 // treating null as 0. For example, 50 + ROUND(12.345, 2) gives 62.35.
-                strSql += " NVL(CHARGES1.TRADINGCHARGES,0) + ROUND(NVL(FIN2.TCGRAUDUALBALANCE,0), 2) TOTAL_ADDITIONS,";
+                strSql += " NVL(CHARGES1.TOTAL_BROK,0) + ROUND(NVL(FIN2.TCGRAUDUALBALANCE,0), 2) TOTAL_ADDITIONS,";
                 strSql += " BROK.TOTAL_BROK TRADINGCHARGES,";
                 // DEBIT_BALANCE treats a null FIN2 balance as 0, so accounts without FIN2 rows
                 // show 0 rather than null.
@@ -122,7 +122,7 @@ namespace DAL
                 strSql += " ,(NVL(ca.TNTURNOVERCHARGES,0) + NVL(ca.TNFUTURECHARGES,0)) TNFUTURETURNOVERCHARGES";
                 strSql += " ,NVL(ca.TNCESS,0) TNCESS ,NVL(ca.TNSERVICETAX,0) TNSERVICETAX from CONTRACT_MST ca";
                 strSql += " where ";
-                strSql += " and ca.D2T0Date=TRUNC(null)";
+                strSql += " ca.D2T0Date=TRUNC(null)";
                 strSql += " AND ca.D2T0DATE=TRUNC(NULL)";
                 strSql += " AND ca.CH_CONTRACTF_D2T0DATE=(SELECT MIN(CH_CONTRACTF_D2T0DATE) FROM CONTRACT_MST WHERE C2CONTRACTSTATUS NOT IN ('6','7') AND NC2BROKERAGE<>0) and ca.ch_contractf_d2t0date=(SELECT MIN(CH_CONTRACTF_D2T0DATE) FROM CONTRACT_MST WHERE C2CONTRACTSTATUS NOT IN ('6','7') AND NC2BROKERAGE<>0))";
                 strSql += " GROUP BY vc2accountno,";
@@ -130,7 +130,10 @@ namespace DAL
                 strSql += " WHERE MASTERDERIV.VC2ACCOUNTNO=DERIVTAX.VC2ACCOUNTNO";
                 strSql += " AND MASTERDERIV.C2CONTRACTSTATUS NOT IN ('6','7')";
                 strSql += " GROUP BY MASTERDERIV.VC2ACCOUNTNO,TNOTHERCHARGES,TNFUTURETURNOVERCHARGES,TNSTT,TNCESS,TNSERVICETAX ,";
-                strSql += " case when MASTERDERIV.vc2sett_type ='11' and MASTERDERIV.TNBROKERAGE=0 and INSTR(MASTERDERIV.C2CONTRACTCODE,'0000')=0   THEN '0000' ELSE '7777' end";
+                strSql += " case when MASTERDERIV.vc2sett_type = '11' and MASTERDERIV.TNBROKERAGE = '0' and";
+                strSql += " INSTR('CAL,CAS,EXO,FDX,FPT,FUT,IBK,IDE,IDF,IEC,INF,IRC,IRP,OGE,OGI,OPF,OPL,OPR,POI,ROE,SSI,SSO',";
+                strSql += " MASTERDERIV.C2CONTRACTCODE,1,LENGTH(MASTERDERIV.C2CONTRACTCODE)-4)<>0 THEN '0000'";
+                strSql += " ELSE '7777' end";
                 strSql += " ) ";
                 strSql += " GROUP BY VC2ACCOUNTNO, DECODE (TCSEGMENTCODE,'0000','DELIVERY','7777','FUTURES', 'TRADING') , TCSEGMENTCODE";
                 strSql += " ) GENSTT";
@@ -193,7 +196,7 @@ namespace DAL
                 strSql += " AND REMAP.tcCONFIGURATIONVALUE = 'COM_EQ'";
                 strSql += " AND REMAP.tcBOOKEXTRACTTYPE = 'SC'";
                 strSql += " AND REMAP.TCSELECT = 'Y'";
-                strSql += " ORDER BY 1,SUBSTR(ACCOUNT.TCACCOUNTNO, 1, 8), TO_NUMBER(GENSTT.CHARGE_TYPE)";
+                strSql += " ORDER BY 1,SUBSTR(ACCOUNT.TCACCOUNTNO, 1, 8), GENSTT.CHARGE_TYPE";
                 cmd = ldDB.GetSqlStringCommand(strSql);
                 // Appends start and end lines to the file at getDownloadPath, with the end line
                 // carrying gcErrormessage. An I/O failure here ends the call with an exception.

@@ -95,12 +95,17 @@ namespace DAL
                         }
                         else
                         {
-                            conditionstring += " BY own_ownercode NULLS FIRST OFFSET " + vRecordnumber;
+                            conditionstring += " BY own_ownercode NULLS FIRST OFFSET " + vRecordnumber + " ROWS";
                         }
                     }
                     vdataTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(conditionstring, true);
                     if (vdataTable.Rows.Count > 0 & (SearchRecord == true))
-                        SearchRecNo = Convert.ToInt32(vdataTable.Rows[0][2]);
+                    {
+                        cmdObj = DBObj.GetSqlStringCommand("select Count(*) from own_master where own_firmnumber = :firmnumber" + cmdstring + " and own_ownercode < :ownercode");
+                        DBObj.AddInParameter(cmdObj, "firmnumber", DbType.String, CurrUserObj.FirmNumber);
+                        DBObj.AddInParameter(cmdObj, "ownercode", DbType.String, Convert.ToString(vdataTable.Rows[0][0]));
+                        SearchRecNo = Convert.ToInt32(DBObj.ExecuteScalar(cmdObj));
+                    }
                     if (vdataTable.Rows.Count > 0)
                     {
                         conditionstring = "";

@@ -195,7 +195,7 @@ namespace DAL
                 //----------copy the file to user defined path
                 //----------Copy to the intranet folder
                 if (!(string.IsNullOrWhiteSpace(tcDownloadPth)))
-                    if (!string.IsNullOrWhiteSpace(tcDownloadPth) && !System.IO.File.Exists(tcDownloadPth + System.IO.Path.GetFileName(fileName)))
+                    if (!string.IsNullOrWhiteSpace(tcDownloadPth))
                         System.IO.File.Copy(fileName, tcDownloadPth + System.IO.Path.GetFileName(fileName), true);
                 return fileName;
             }

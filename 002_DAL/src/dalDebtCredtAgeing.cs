@@ -160,7 +160,21 @@ namespace DAL
             catch (Exception ex)
             {
                 p_Error = ex.Message;
+                try
+                {
+                    Trans.Rollback();
+                }
+                catch (Exception)
+                {
+                }
 
+            }
+            finally
+            {
+                if (Command != null)
+                    Command.Dispose();
+                Trans.Dispose();
+                DBConnection.Kill(ldlibAddon);
             }
 
             return p_Error;

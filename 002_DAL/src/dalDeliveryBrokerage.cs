@@ -129,7 +129,7 @@ namespace DAL
                     lcQuery += " (select TP_BROKCODE,TP_BROKNAME,TP_BROKDEFAULTBROK,TP_CONTRACTBROK,TP_BROKDETAIL,TP_MaxOrderbrok";
                     lcQuery = lcQuery + " from AldeRia.TP_ADDONBROKERAGE where TP_FIRMNUMBER = " + CurrUserObj.FirmNumber + "";
 
-                    lcQuery = lcQuery + " and TP_BROKCODE = '" + ldsResult.Tables[0].Rows[0][0] + "'";
+                    lcQuery = lcQuery + " and TP_BROKCODE = '" + Convert.ToString(ldsResult.Tables[0].Rows[0][0]).Replace("'", "''") + "'";
                     lcQuery = lcQuery + ") a order by TP_BROKCODE ";
 
                     
@@ -170,12 +170,14 @@ namespace DAL
                         Count = Convert.ToInt32(ldtTemp.Rows[0][0]);
 
 
-                    DataSet lmds = new dalNormalBrokerage(CurrUserObj).GetNormalBrokerageOtherDetails();
+                    dbcommand = db.GetSqlStringCommand("select MAX(TB_DEFAULTBROK) from AldeRia.TB_ADDONDEVICZALRIFENAGE where TB_FIRMNUMBER = :firmnumber");
+                    db.AddInParameter(dbcommand, "firmnumber", DbType.String, CurrUserObj.FirmNumber);
+                    object loMax = db.ExecuteScalar(dbcommand);
+                    dbcommand.Dispose();
 
-                    // This takes the maximum from dalNormalBrokerage, not from this class.
-                    // Convert.ToInt32 rounds half to even, so 2.5 becomes 2 and 3.5 becomes 4.
-                    if (lmds.Tables[0].Rows.Count > 0)
-                        MaxBrok = Convert.ToInt32(lmds.Tables[0].Rows[0][0]);
+                    // This takes the highest default rate from the device table.
+                    if (loMax != null && loMax != DBNull.Value)
+                        MaxBrok = Convert.ToDouble(loMax);
                 }
 
                
@@ -230,10 +232,10 @@ namespace DAL
                     lcQuery += " (select TB_BROKCODE,TB_DEVICE,TB_BROKNAME,TB_DEFAULTBROK,TB_CONTRACTBROK,TB_BROKDETAIL,TB_MaxOrderbrok";
                     lcQuery = lcQuery + " from AldeRia.TB_ADDONDEVICZALRIFENAGE where TB_FIRMNUMBER = " + CurrUserObj.FirmNumber + "";
 
-                    lcQuery = lcQuery + " and TB_BROKCODE = '" + ldsResult.Tables[0].Rows[0][0] + "'";
+                    lcQuery = lcQuery + " and TB_BROKCODE = '" + Convert.ToString(ldsResult.Tables[0].Rows[0][0]).Replace("'", "''") + "'";
                     // The extra device table is matched on both the code and the device of the
                     // first row.
-                    lcQuery = lcQuery + " and TB_DEVICE = '" + ldsResult.Tables[0].Rows[0][1] + "'";
+                    lcQuery = lcQuery + " and TB_DEVICE = '" + Convert.ToString(ldsResult.Tables[0].Rows[0][1]).Replace("'", "''") + "'";
                     lcQuery = lcQuery + ") a order by TB_BROKCODE ";
 
                     

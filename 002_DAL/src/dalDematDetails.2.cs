@@ -135,6 +135,11 @@ namespace DAL
                     {
                       genericfunctions.genfunction  Glb = new genericfunctions.genfunction();
                       string File = Glb.UpdateValuationRange(tcPayoutxmlfile, loLdcommon, tcExchangecode);
+                      string lcValuationError = loLdcommon.gcErrormessage;
+                      if (ErrorHelper.HasError(lcValuationError))
+                      {
+                          throw new System.Exception(lcValuationError);
+                      }
                       return loSub;
                     }
                         
@@ -168,7 +173,7 @@ namespace DAL
                         bllBase.FileWrite("ChecksumDematasitypodata.txt", "SAVEMASTERUPLOADBROKERPAYOUT QUERYEXECUTION ENDED------" + DateTime.Now);
 
 
-                    if (tcBooktypecode == "CU" && loLdcommon.gcErrormessage.Substring(0, 2) == "04")
+                    if (tcBooktypecode == "CU" && loLdcommon.gcErrormessage != null && loLdcommon.gcErrormessage.StartsWith("04"))
                     {
                         Int32 lnOraErrCount = 0;
                         string lcOraSql = string.Empty;
@@ -603,6 +608,7 @@ namespace DAL
                     lcSql = lcSql + "FACEVAL, ";
                     lcSql = lcSql + "EQUALIZATION, ";
                     lcSql = lcSql + "SHORTNAME, ";
+                    lcSql = lcSql + " NVL(TODAYCLO,0), ";
                     lcSql = lcSql + " NVL(PREVCLOSE,0), ";
                     lcSql = lcSql + "CASE WHEN CONVRATE=' ' OR CONVRATE IS NULL THEN 0 ELSE TO_NUMBER(CONVRATE) END NCNVRATE,";
                     lcSql = lcSql + "TO_DATE(TODAYLDATE, 'DD/MM/YYYY') NLISTINGDATE,'C' CFILETYPE ";
@@ -632,8 +638,8 @@ namespace DAL
 
                     loOraCommand.BindByName = true;
 
-                    OracleParameter nClosePriceValue = loOraCommand.Parameters.Add("PREVCLOSE", nClosePrice.ToArray());
-                    OracleParameter nPrevClosePriceValue = loOraCommand.Parameters.Add("TODAYCLO", nPrevClosePrice.ToArray());
+                    OracleParameter nClosePriceValue = loOraCommand.Parameters.Add("TODAYCLO", nClosePrice.ToArray());
+                    OracleParameter nPrevClosePriceValue = loOraCommand.Parameters.Add("PREVCLOSE", nPrevClosePrice.ToArray());
                     OracleParameter nCnvRateValue = loOraCommand.Parameters.Add("CONVRATE", nCnvRate.ToArray());
 
                     int loUpdateVal = loOraCommand.ExecuteNonQuery();
@@ -661,7 +667,7 @@ namespace DAL
                 {
                     if (Regex.Match(e.StackTrace, "at DAL.dalDematDetails.UpdateValuationRange(.*)").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(e.StackTrace, @"UpdateValuationRange.*?:line (\d+)").Groups[1].Value, out lnLineNo);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error: " + e.Message + Environment.NewLine + "In Line No:" + System.Reflection.MethodBase.GetCurrentMethod().Name + " LineNo.:" + lnLineNo.ToString();
@@ -676,7 +682,7 @@ namespace DAL
             finally
             {
                 
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;

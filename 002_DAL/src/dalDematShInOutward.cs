@@ -306,7 +306,7 @@ namespace DAL
 
 
             }
-            catch (Exception) { }
+            catch (Exception) { throw; }
             return bResult;
         }
     }

@@ -221,7 +221,7 @@ namespace DAL
                     {
                         // Single quotes are doubled so the text stays inside the literal, for
                         // example it's becomes it''s.
-                        sFilter = "(upper(modicom.name) LIKE '%" + (SearchFilter ?? string.Empty).Replace("'", "''") + "%' ) AND";
+                        sFilter = "(upper(modicom.name) LIKE '%" + (SearchFilter ?? string.Empty).ToUpper().Replace("'", "''") + "%' ) AND";
                     }
                 }
                 Query += sFilter;

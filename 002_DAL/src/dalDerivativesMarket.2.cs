@@ -66,7 +66,7 @@ namespace DAL
                 QueryString = DBHelper.QueryCreator(new string[] { QueryString, "" + CurrUserObj.FirmNumber + "" });
             }
             else
-                QueryString += " (SELECT SETTORROWID FROM SETTLEMENTORDER WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' and SETTORROWNUM = '" + RecordNum;
+                QueryString += " (SELECT SETTORROWID FROM SETTLEMENTORDER WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' and SETTORROWNUM = '" + RecordNum + "')))";
 
             sqlCommand = dDB.GetSqlStringCommand(QueryString);
             DBHelper.AddCursor(ref sqlCommand, CurrUserObj.DataBaseCursor);
@@ -429,9 +429,11 @@ namespace DAL
                                  DERSCRIP.GENERALDENOMINATOR,DERSCRIP.BLOOMBERGCODE,DERSCRIP.CUSIPCODE,DERSCRIP.SEDOLCODE,DERSCRIP.REUTERSCODE,DERSCRIP.COMMODITYT2T,DERSCRIP.EXCLUDESTT,DERSCRIP.EXCHSTOCKDETAIL,
                                  DERSCRIP.RMSFEE,DERSCRIP.AGRICOMMODITY,DERSCRIP.NOWCOMMODITYGRP,DERSCRIP.PHYSICAL,DERSCRIP.SHORTSCRIPNAME,DERSCRIP.CLEARINGCODE,DERSCRIP.BSEFTRADINGCODE,
                                  DERSCRIP.EXCHANGETOKEN FROM DERSCRIP,SCRIPCLIENT,CLIENT1,SETTLEMENTORDER WHERE DERSCRIP.SCRIPCODE = SCRIPCLIENT.SCRIPCODE AND SCRIPCLIENT.CLICODE = CLIENT1.CLICODE AND
-                                 CLIENT1.SETTORSTLMNT = SETTLEMENTORDER.SETTORROWID AND Firmnumber = '" + CurrUserObj.FirmNumber + "' AND " + str;
+                                 CLIENT1.SETTORSTLMNT = SETTLEMENTORDER.SETTORROWID AND Firmnumber = '" + CurrUserObj.FirmNumber + "' AND DERSCRIP.SCRIPCODE = :SCRIPCODE";
+                string lcScripCode = str;
                 str = string.Empty;
                 sqlCommand = dDB.GetSqlStringCommand(QueryString);
+                dDB.AddInParameter(sqlCommand, "SCRIPCODE", DbType.String, lcScripCode);
                 DBHelper.AddCursor(ref sqlCommand, CurrUserObj.DataBaseCursor);
                 Derivatedetailprint = dDB.ExecuteDataSet(sqlCommand);
             }

@@ -203,7 +203,7 @@ namespace DAL
                 string lcSql = string.Empty;
 
                 DataTable dtBankMaster = new DataTable();
-                lcSql = "select rtrim(REPLACE(civkyccode,'.0','') ) from CLIENT1 where firmnumber = " + CurrUserObj.FirmNumber +
+                lcSql = "select rtrim(REPLACE(civkyccode,'.0','') ) as kycnumber from CLIENT1 where firmnumber = " + CurrUserObj.FirmNumber +
                     "  and clientcode = '" + SqlText(Convert.ToString(_DigCont[0].Clientcode)) + "'";
 
                 dtBankMaster = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSql, true);
@@ -231,13 +231,14 @@ namespace DAL
                 // Replaces the trailing comma with the closing parenthesis. This relies on at
                 // least one item, because otherwise the opening "(" is cut instead.
                 lcReportTypes = lcReportTypes.Substring(0, lcReportTypes.Length - 1) + ")";
-                lcSql = lcSql.Substring(0, lcSql.Length - 1) + ") AND rptype IN " + lcReportTypes;
+                lcSql = lcSql.Substring(0, lcSql.Length - 1) + ") AND rptype IN " + lcReportTypes + " AND clientcode = :clientcode";
 
                 // The complete statement is logged before it runs.
                 XmlFileWriter.FileWrite("DigitalContract", lcSql + Environment.NewLine);
 
                 moDataadapter = new OracleDataAdapter(lcSql, con);
-                // This is the only parameter, so positional binding still matches ":clientcode".
+                // Bound by name, so the one parameter serves both uses of ":clientcode".
+                moDataadapter.SelectCommand.BindByName = true;
                 moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("clientcode", _DigCont[0].Clientcode));
                 DataTable paytblAllocation = new DataTable();
                 int lncnt = moDataadapter.Fill(paytblAllocation);
@@ -249,7 +250,7 @@ namespace DAL
                 byte[] compdata;
                 foreach (DataRow row in paytblAllocation.Rows)
                 {
-                    FileStream str1 = new FileStream(tcFileLocation + @"\" + row["filename"]?.ToString(), System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+                    FileStream str1 = new FileStream(tcFileLocation + @"\" + row["filename"]?.ToString(), System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
                     // The report column must come back as a byte array, and a DBNull value fails
                     // this cast.
                     compdata = (byte[])(row["base64string"]);

@@ -50,10 +50,11 @@ namespace DAL
                 tcCmdTxt = "SELECT 2003 AS COPTION,DISTVAL_ID AS CPRIMARYID,B.TRN_DATE AS TRN_DATE,";
                 tcCmdTxt += "B.SECURITY_CD AS SECURITY_CD,B.SERIES AS SERIES,DATEFROM AS DATEFROM,DATETO AS DATETO,";
                 tcCmdTxt += "DISTVALUE_FL AS DISTVALUE_FL,VALUATION AS VALUATION,B.FIRM_NO AS FIRM_NO,BROKERTYPE AS BROKERTYPE  ";
-                // The first branch of the UNION ALL joins the F&O price file with no firm filter;
-                // only the second branch is limited to the current user's firm.
+                // The first branch of the UNION ALL joins the F&O price file; both branches
+                // are limited to the current user's firm.
                 tcCmdTxt += " FROM CONMST_DIS_VAL A,EXMST_BOLT_BHAV_FO B ";
                 tcCmdTxt += " WHERE A.SERIES = B.SERIES AND A.SECURITY_CD = B.SECURITY_CD";
+                tcCmdTxt = tcCmdTxt + " AND B.FIRM_NO='" + CurrUserObj.FirmNumber + "'";
                 tcCmdTxt += " UNION ALL SELECT 2003 AS COPTION,DISTVAL_ID AS CPRIMARYID,B.TRN_DATE AS TRN_DATE,";
                 tcCmdTxt += "B.SECURITY_CD AS SECURITY_CD,B.SERIES AS SERIES,DATEFROM AS DATEFROM,DATETO AS DATETO,";
                 tcCmdTxt += "DISTVALUE_FL AS DISTVALUE_FL,VALUATION AS VALUATION,B.FIRM_NO AS FIRM_NO,BROKERTYPE AS BROKERTYPE  ";

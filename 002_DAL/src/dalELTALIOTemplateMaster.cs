@@ -424,8 +424,9 @@ namespace DAL
                 // WHERE is written if any filter is set. Unused filters must be passed as
                 // string.Empty, because a null is not equal to string.Empty and counts as set.
                 if (Code != string.Empty || Symbol != string.Empty ||
-                    Series != string.Empty || InstrumntName != string.Empty || ExpiryDate != string.Empty ||
-                    OptionType != string.Empty || StrikePriceFrom > 0 || StrikePriceTo > 0 || Segment != string.Empty)
+                    Series != string.Empty || InstrumntName != string.Empty || (ExpiryDate != string.Empty && (Segment.Equals("FO") || Segment.Equals("CD") || Segment.Equals("CM"))) ||
+                    OptionType != string.Empty || StrikePriceFrom > 0 || StrikePriceTo > 0 ||
+                    Segment.Equals("FO") || Segment.Equals("CD") || Segment.Equals("CM") || Segment.Equals("FNO"))
                     sbCommand.Append(" WHERE ");
                 // count records whether a first predicate has been written, so every later
                 // predicate after it is prefixed with AND.
@@ -490,15 +491,15 @@ namespace DAL
                         count++;
                     }
                 }
-                // The range applies when either bound is positive, and both bounds are written as
-                // quoted literals.
+                // The range applies when either bound is positive, and the bounds are written as
+                // quoted literals. With no positive upper bound, only the lower bound applies.
                 if (StrikePriceFrom > 0 || StrikePriceTo > 0)
                 {
                     if (count > 0)
-                        sbCommand.Append(" AND IT_STRIKE_PRICE BETWEEN '" + StrikePriceFrom + "' AND '" + StrikePriceTo + "'");
+                        sbCommand.Append(" AND IT_STRIKE_PRICE " + (StrikePriceTo > 0 ? "BETWEEN '" + StrikePriceFrom + "' AND '" + StrikePriceTo + "'" : ">= '" + StrikePriceFrom + "'"));
                     else
                     {
-                        sbCommand.Append(" IT_STRIKE_PRICE BETWEEN '" + StrikePriceFrom + "' AND '" + StrikePriceTo + "'");
+                        sbCommand.Append(" IT_STRIKE_PRICE " + (StrikePriceTo > 0 ? "BETWEEN '" + StrikePriceFrom + "' AND '" + StrikePriceTo + "'" : ">= '" + StrikePriceFrom + "'"));
                         count++;
                     }
 

@@ -1111,7 +1111,7 @@ namespace DAL
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, "line ").Index) > 0)
                     {
-                        lnStackLenth = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line ", 0) + 6)));
+                        int.TryParse(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnStackLenth);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error: [Message] " + ex.Message + Environment.NewLine + "[Stack Trace] " + MethodBase.GetCurrentMethod().Name + StringTable.Get(15719) + lnStackLenth.ToString();

@@ -236,6 +236,14 @@ namespace DAL
                 // dropped.
                 throw new Exception(ex.Message);
             }
+            finally
+            {
+                if (Cmd != null)
+                {
+                    Cmd.Dispose();
+                }
+                Conn.Dispose();
+            }
 
             return ErMsg;
         }

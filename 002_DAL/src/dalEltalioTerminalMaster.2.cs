@@ -65,22 +65,22 @@ namespace DAL
                         if (tcOptionType == "Add")
                         {
                             sql = "SELECT COUNT(*) FROM CMN.CTCLBROKERCODE "
-                            + "WHERE FIRMROWORDER=" + CurrUserObj.FirmNumber + " "
+                            + "WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " "
                             + "AND EXCHCD='" + tcExchange + "' "
                             + "AND EXCHCODE='" + tcTerminalID + "'";
                             if (lcOptionType == "CommandOnDemand")
                                 sql = "SELECT COUNT(*) FROM CMN.CTCLBROKERCODE "
-                                + "WHERE FIRMROWORDER=" + CurrUserObj.FirmNumber + " "
+                                + "WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " "
                                 + "AND EXCHCD='" + tcExchange + "' "
                                 + "AND EXCHANGETRADERID='" + tcTerminalID + "'";
                             else if (lcOptionType == "SearchTerminalID")
                                 sql = "SELECT COUNT(*) FROM CMN.CTCLBROKERCODE "
-                                + "WHERE FIRMROWORDER=" + CurrUserObj.FirmNumber + " "
+                                + "WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " "
                                 + "AND EXCHCD='" + tcExchange + "' "
                                 + "AND EXCHANGETRADERID='" + tcTerminalID + "'";
                             else if (lcOptionType == "CodeEdit")
                                 sql = "SELECT COUNT(*) FROM CMN.CTCLBROKERCODE "
-                                + "WHERE FIRMROWORDER=" + CurrUserObj.FirmNumber + " "
+                                + "WHERE FIRMNUMBER=" + CurrUserObj.FirmNumber + " "
                                 + "AND EXCHCD='" + tcExchange + "' "
                                 + "AND EXCHCODE='" + tcTerminal + "'";
                             oCmd.CommandText = sql;
@@ -299,7 +299,7 @@ namespace DAL
                         {
                             sql = string.Empty;
                             sql = sql + "SELECT COUNT(*) FROM CMN.CTCLBROKERCODE ";
-                            sql = sql + "WHERE FIRMROWORDER = " + CurrUserObj.FirmNumber + " ";
+                            sql = sql + "WHERE FIRMNUMBER = " + CurrUserObj.FirmNumber + " ";
                             sql = sql + "AND EXCHCD = '" + tcExchange + "' ";
                             sql = sql + "AND EXCHCODE = '" + tcTerminalID + "'  ";
                             sql = sql + "AND DEALERCODE = '" + tcDealercode + "' ";
@@ -369,27 +369,27 @@ namespace DAL
 
                     if (lcOptionType == "CodeEdit")
                         sql = sql + "UPDATE CMN.CTCLBROKERCODE SET STATUS = '-' "
-                        + "WHERE FIRMROWORDER = '" + CurrUserObj.FirmNumber + "' "
+                        + "WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' "
                         + "AND EXCHCD = '" + tcExchange.Trim() + "' "
                         + "AND EXCHCODE = '" + tcTerminal + "' ";
                     else if (lcOptionType == "SearchTraderCode")
                         sql = sql + "UPDATE CMN.CTCLBROKERCODE SET STATUS = 'X' "
-                        + "WHERE FIRMROWORDER = '" + CurrUserObj.FirmNumber + "' "
+                        + "WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' "
                         + "AND EXCHCD = '" + tcExchange.Trim() + "' "
                         + "AND EXCHCODE = '" + tcTerminalID + "' ";
                     else if (lcOptionType == "SearchTerminalID")
                         sql = sql + "UPDATE CMN.CTCLBROKERCODE SET STATUS = 'X' "
-                        + "WHERE FIRMROWORDER = '" + CurrUserObj.FirmNumber + "' "
+                        + "WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' "
                         + "AND EXCHCD = '" + tcExchange.Trim() + "' "
                         + "AND EXCHCODE = '" + tcTerminalID + "' ";
                     else if (lcOptionType == "CommandOnDemand")
                         sql = sql + "UPDATE CMN.CTCLBROKERCODE SET STATUS = 'X' "
-                        + "WHERE FIRMROWORDER = '" + CurrUserObj.FirmNumber + "' "
+                        + "WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' "
                         + "AND EXCHCD = '" + tcExchange.Trim() + "' "
                         + "AND EXCHANGETRADERID = '" + tcTerminalID + "' ";
                     else
                         sql = sql + "UPDATE CMN.CTCLBROKERCODE SET STATUS = 'X' "
-                        + "WHERE FIRMROWORDER = '" + CurrUserObj.FirmNumber + "' "
+                        + "WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "' "
                         + "AND EXCHCD = '" + tcExchange.Trim() + "' "
                         + "AND EXCHANGETRADERID = '" + tcTerminal + "' "
                         + "AND EXCHCODE = '" + tcTerminalID + "' "

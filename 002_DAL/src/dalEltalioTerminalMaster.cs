@@ -97,7 +97,9 @@ namespace DAL
                     sqlCommand = sqlCommand + " CTCLMAP.EXCHANGE EXCHANGE,CTCLMAP.TERMINAL TERMINAL,CTCLMAP.CTCLPANNUM ClientCode,CLTDETAILS.AC_NAME2 ClientName,";
                     sqlCommand = sqlCommand + " CTCLMAP.CTCLREPLACECODE ReplaceCode,CTCLMAP.PROD_CODE ProductCode,PRODUCTCD.PROD_NAME ProductName";
                     sqlCommand = sqlCommand + " from LD_ELTALIO_TERM_MAP CTCLMAP,LD_ELTALIO_PAN CTCLPAN,GL_CLIENT CLTDETAILS,GB_EXCHANGE_PRODUCT PRODUCTCD";
-                    sqlCommand = sqlCommand + " WHERE CTCLMAP.FIRM_NO = '" + SqlText(CurrUserObj.FirmNumber) + "'";
+                    sqlCommand = sqlCommand + " WHERE CTCLMAP.FIRM_NO = '" + SqlText(CurrUserObj.FirmNumber) + "'"
+                        + " and CTCLMAP.CTCLPANNUM = CTCLPAN.CTCLPAN(+) and CLTDETAILS.AC_CODE = nvl(CTCLMAP.ctclpannum,'000')"
+                        + " and CTCLPAN.STATUS = '1' and CTCLMAP.PROD_CODE = PRODUCTCD.PROD_CODE";
                 }
                 cmdCommand = cpDBConfig.GetSqlStringCommand(sqlCommand);
                 DBHelper.AddCursor(ref cmdCommand, "p_rowset");

@@ -116,11 +116,9 @@ namespace DAL
                                 strQuery = strQuery + " and icemployercode = '" + SqlText(vGetProcEmpParam.icemployercode) + "';";
                                 strQuery = strQuery + "Insert into Employer_Master";
                                 strQuery = strQuery + "(icfirmnumber,icfinancialyear,icemployercode,icemployername,icemployeraddress1,icemployeraddress2,";
-                                strQuery = strQuery + " icemployeraddress3,icemployercity,inemployerpincode,icemployercountry,icemployerstate,";
-                                strQuery = strQuery + " con_add_1,con_add_2,con_add_3,con_pincode,";
-                                strQuery = strQuery + " ictelephone1,ictelephone2,icmobileno,icfaxnumber,";
-                                strQuery = strQuery + " icemailadd,icemailaddcc,icemailaddbcc,insalary,instatus,";
-                                strQuery = strQuery + " increatedby,icdateofjoining,icdateofresignation,inupdatestatus,drupdatedon,";
+                                strQuery = strQuery + " icemployeraddress3,icmobileno,insalary,";
+                                strQuery = strQuery + " icemailadd,icemailaddcc,icemailaddbcc,instatus,";
+                                strQuery = strQuery + " icdateofjoining,icdateofresignation,";
                                 strQuery = strQuery + " cremark,cpannumber,ctradeapproval)";
                                 strQuery = strQuery + " Values ("+ CurrUserObj.FirmNumber;
                                 strQuery = strQuery + @","+CurrUserObj.FinancialYear.Substring(0, 4)+",";

@@ -33,5 +33,31 @@ namespace AldeRia.Tests
             OracleRun logo = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("Update LDMASTER Set Logo"));
             Assert.Equal("1002", Convert.ToString(logo["CFIRMCODE"]));
         }
+
+        // A new firm's logo is stored in its LOGO column; the broker letter stays empty.
+        [Fact]
+        public void ANewFirmsLogoIsStoredAsItsLogo()
+        {
+            Given.Prepare();
+            byte[] logo = { 7, 8 };
+
+            new bllAppendInformation(Given.User()).CreateFirm(new AppendInformationSC { CFIRMCODE = "1003", CUSERFIRMCODE = "1003", CCOMPANYLOGO = logo });
+
+            OracleRun insert = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("INSERT INTO LDMASTER"));
+            Assert.Equal(logo, insert["LOGO"]);
+            Assert.Null(insert["CBROKERLETTER"]);
+        }
+
+        // A save updates the firm whose code it carries, whatever its client level.
+        [Fact]
+        public void ASaveUpdatesTheFirmOfItsCode()
+        {
+            Given.Prepare();
+
+            new bllAppendInformation(Given.User()).SaveFirmList(new AppendInformationSC { CUSERFIRMCODE = "1002", CADDRESS1 = "Fort", NCLIENTLEVEL = 2 });
+
+            OracleRun update = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("UPDATE LDMASTER SET"));
+            Assert.EndsWith("where CUSERFIRMCODE='1002'", update.CommandText);
+        }
     }
 }

@@ -33,5 +33,18 @@ namespace AldeRia.Tests
             Assert.Equal(20.0, row.NNETDIFF);
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText == "Accruedrealized");
         }
+
+        // A comparison with no rows tells the user there is nothing to export.
+        [Fact]
+        public void AnEmptyComparisonSaysThereAreNoRecordsToExport()
+        {
+            Prepare();
+            string error = "";
+            DateTime day = new DateTime(2026, 3, 31);
+
+            Exception ex = Assert.ThrowsAny<Exception>(() => new bllAccuredBrok(User()).getAccruedrealized(1, "", 1, "", 1, 999, day, day, "", "", 1, ref error));
+
+            Assert.Equal("No Records to Export", ex.Message);
+        }
     }
 }

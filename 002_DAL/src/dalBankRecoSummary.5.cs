@@ -775,12 +775,12 @@ namespace DAL
             catch (Exception ex)
             {
                 // The line number is read from the stack trace text. It stays 0 when the trace
-                // carries no ":line" marker.
+                // carries no ":line" marker, or when more text follows the first one's number.
                 int lnErrLineNom = 0;
                 if (Regex.IsMatch(ex.StackTrace, @":line\s(\d+)"))
                 {
                     if (Regex.Match(ex.StackTrace, @":line\s(\d+)").Index > 0)
-                    { lnErrLineNom = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6)); }
+                    { int.TryParse(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6), out lnErrLineNom); }
                 }
 
                 // The error text is stored before the rollback and close, so the caller can read

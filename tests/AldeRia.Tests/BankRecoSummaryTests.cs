@@ -102,5 +102,31 @@ namespace AldeRia.Tests
             OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "ExportExcBankAccBal");
             Assert.Equal("PET", run.Parameters.Single(p => p.ParameterName == "tcoptiontype").Value);
         }
+
+        // The SLBM rollover save writes, for each row of its file, one reversal and one delivery:
+        // the delivery inserts bind one value a row, as the reversals do.
+        [Fact]
+        public void SlbmRolloverSaveBindsOneDeliveryValueForEachRowOfItsFile()
+        {
+            Given.Prepare();
+            modUser user = Given.User();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "startdate" }, new object[] { new DateTime(2026, 12, 1) }));
+            OracleStandIn.Load("SYS_CONTEXT", Given.Table(new[] { "tncltdpamc", "tncltdpmc" }, new object[] { 77L, 77L }));
+            System.Data.DataTable rows = Given.Table(new[] { "isin", "sellercltdpid", "cltdpcmctc", "cltdpid", "qoe", "TRANREF", "tradereqid", "partyid" },
+                new object[] { "INE001A01036", "1203", "CM01", "1204", 10.0, "5", "REQ1", "PTY1" });
+            rows.TableName = "rollover";
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "slbmrollover.xml");
+            rows.WriteXml(file, System.Data.XmlWriteMode.WriteSchema);
+            Ldcommon.ldclasslibrary session = new Ldcommon.ldclasslibrary();
+            DAL.DBConnection.Initconnection(user, session);
+
+            string result = new DAL.dalBankRecoSummary(user).SaveSlbmRollover(session, file, new DateTime(2026, 12, 2), new DateTime(2026, 12, 3), 2026101, new Ldcommon.ldclasslibrary());
+
+            Assert.Equal("OK", result);
+            OracleRun delivery = OracleStandIn.Runs.First(r => r.CommandText.StartsWith("insert into delvin"));
+            Assert.Equal(new[] { "REQ1" }, delivery["tcbuyer"]);
+            Assert.Equal(new[] { "PTY1" }, delivery["tcselclient"]);
+            Assert.Equal(new[] { "PTY1" }, delivery["tcinstsubtype"]);
+        }
     }
 }

@@ -37,6 +37,31 @@ namespace AldeRia.Tests
             Assert.Equal("/tmp/out/", run["path1"]);
         }
 
+        // The turnover charges' "02" run hands back the tables it built, whatever file an earlier
+        // run left in the download folder.
+        [Fact]
+        public void TurnoverChargesRunReturnsItsOwnTablesNotAnEarlierFile()
+        {
+            Given.Prepare();
+            string earlier = DAL.bllBase.getDownloadPath() + "TurnOverCharges.xml";
+            DataSet old = new DataSet();
+            old.Tables.Add(Given.Table(new[] { "REMARKS" }, new object[] { "earlier run" }));
+            old.Tables[0].TableName = "EarlierRun";
+            old.WriteXml(earlier, XmlWriteMode.WriteSchema);
+            try
+            {
+                DataSet result = new dalBeneficaryCharges(Given.User()).dpcharges(new BenCharParam { tdStartdate = new DateTime(2026, 12, 1) }, "02", "1",
+                    out string status, out string output, out string jv, new GetDirPath { DirPath = "/tmp/out/" });
+
+                Assert.False(result.Tables.Contains("EarlierRun"));
+                Assert.Contains(result.Tables.Cast<DataTable>(), t => t.TableName.Contains("TurnOver_"));
+            }
+            finally
+            {
+                File.Delete(earlier);
+            }
+        }
+
         // The demat request register is saved by its procedure for the user's firm and year into
         // the chosen folder.
         [Fact]

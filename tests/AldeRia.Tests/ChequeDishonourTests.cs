@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using chequeprint;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
@@ -30,6 +31,22 @@ namespace AldeRia.Tests
             Assert.Equal(1, rows.Rows.Count);
             Assert.Equal("Pay 1500 to HDFC", Convert.ToString(rows.Rows[0]["UT_FIRMLOGO"]));
             Assert.Equal("Report Generated SuccessFully. No Of Records - 1", session.gcErrormessage);
+        }
+
+        // A CDSL selection that carries no flags part still runs the early pay-in funds report,
+        // with the CDSL date and consolidate value it gives.
+        [Fact]
+        public void CdslSelectionWithoutItsFlagsRunsTheEarlyPayInFunds()
+        {
+            Prepare();
+            OracleStandIn.Load("Epifunds", Table(new[] { "CCLIENTCODE" }, new object[] { "C1" }));
+
+            DataTable rows = new DAL.dalChequesDishonour(User()).GetVarMarginDetails(new DateTime(2026, 5, 1), new DateTime(2026, 5, 31), "CDSL||01/05/2026||1||2||Z");
+
+            Assert.Equal("C1", Convert.ToString(Assert.Single(rows.Rows.Cast<DataRow>())["CCLIENTCODE"]));
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "Epifunds");
+            Assert.Equal("01/05/2026", Convert.ToString(run["tcCdsldate"]));
+            Assert.Equal(1, Convert.ToInt32(run["tnConsolidate"]));
         }
     }
 }

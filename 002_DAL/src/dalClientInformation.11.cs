@@ -70,7 +70,7 @@ namespace DAL
                 // never leaves a partly built list behind.
                 oClientInfo = dtClient.AsEnumerable().Select(drClient => new Model.OtherDetailsSC
                 {
-                    Nnbfcpaymentratio = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199438)]),
+                    Nnbfcpaymentratio = bllBase.Double(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199438)]),
                     Cnbfcfinancialpickup = bllBase.String(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199473)]),
                     Ntotalsanctionedlimit = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199514)]),
                     Nlimitpendingperscrip = bllBase.Int32(drClient[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2199557)]),

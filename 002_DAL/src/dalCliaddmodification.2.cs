@@ -337,12 +337,11 @@ namespace DAL
                     {
                         // The date is formatted to day, month and year and parsed back, so any
                         // time of day is dropped; a value at 14:30 becomes midnight of the same
-                        // day. Formatting uses the current culture and parsing uses en-GB, so both
-                        // must produce the same month abbreviations, or ParseExact throws and its
-                        // message is returned. A null value converts to DateTime.MinValue, not to
-                        // a null parameter.
-                        DateTime? icPerAddproofdate = DateTime.ParseExact(Convert.ToDateTime(vAddressParam.icPerAddproofdate).ToString("dd-MMM-yyyy"), "dd-MMM-yyyy", new System.Globalization.CultureInfo("en-GB"));
-                        DateTime? icCorrAddproofdate = DateTime.ParseExact(Convert.ToDateTime(vAddressParam.icCorrAddproofdate).ToString("dd-MMM-yyyy"), "dd-MMM-yyyy", new System.Globalization.CultureInfo("en-GB"));
+                        // day. Both formatting and parsing use en-GB, so the current culture's
+                        // month names do not affect it. A null value converts to DateTime.MinValue,
+                        // not to a null parameter.
+                        DateTime? icPerAddproofdate = DateTime.ParseExact(Convert.ToDateTime(vAddressParam.icPerAddproofdate).ToString("dd-MMM-yyyy", new System.Globalization.CultureInfo("en-GB")), "dd-MMM-yyyy", new System.Globalization.CultureInfo("en-GB"));
+                        DateTime? icCorrAddproofdate = DateTime.ParseExact(Convert.ToDateTime(vAddressParam.icCorrAddproofdate).ToString("dd-MMM-yyyy", new System.Globalization.CultureInfo("en-GB")), "dd-MMM-yyyy", new System.Globalization.CultureInfo("en-GB"));
                         // The parameter names must match those of CMN_BANKING_ADDRESSDEPO_UPDATE.
                         vUDbCommandWrapper = vLudProcessingDB.GetStoredProcCommand("CMN_BANKING_ADDRESSDEPO_UPDATE");
                         vLudProcessingDB.AddInParameter(vUDbCommandWrapper, "p_firm_no", DbType.String, vAddressParam.icfirmnumber);

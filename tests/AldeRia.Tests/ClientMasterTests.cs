@@ -169,6 +169,22 @@ namespace AldeRia.Tests
             Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText == "clientdpimport");
         }
 
+        // The PAN verification answer is stored with every field bound by name, the PAN itself
+        // as the internal reference.
+        [Fact]
+        public void PanVerificationAnswerIsStoredFieldByField()
+        {
+            OracleStandIn.Clear();
+
+            string result = new dalClientInformation(Given.User()).InsertPanVerification("ABCDE1234F|ASHA RAO|0|T77|Valid|N|1|03/04/2026|Found");
+
+            Assert.Equal("", result);
+            OracleRun insert = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("insert into S_PANVERIFICATION"));
+            Assert.Equal("ABCDE1234F", insert["INTERNALREF"]);
+            Assert.Equal("ASHA RAO", insert["SCROSSREF"]);
+            Assert.Equal("T77", insert["PAN_FROM_SERVER"]);
+        }
+
         [Fact]
         public void KsClientUpdateRunsEveryLoaderThenThePostSteps()
         {

@@ -1,4 +1,7 @@
+using System;
+using System.Globalization;
 using System.Linq;
+using System.Threading;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -25,6 +28,29 @@ namespace AldeRia.Tests
             Assert.Equal("Kapoor", address.CLIENTNAME);
             Assert.Equal(411001, address.PINCODE);
             Assert.Equal("020-555", address.TEL1);
+        }
+
+        // An address update keeps the proof dates whatever the server's culture, here one whose
+        // month names are not English.
+        [Fact]
+        public void AddressUpdateSendsTheProofDatesUnderAnyCulture()
+        {
+            Given.Prepare();
+            CliAddModificationParam address = new CliAddModificationParam { icfirmnumber = "1001", icowncode = "C1", icPerAddproofdate = new DateTime(2026, 4, 3), icCorrAddproofdate = new DateTime(2026, 5, 7) };
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+            try
+            {
+                new bllCliaddmodification(Given.User()).GetAddressDetails(address, "Update");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            OracleRun update = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "CMN_BANKING_ADDRESSDEPO_UPDATE");
+            Assert.Equal(new DateTime(2026, 4, 3), update["lglPerAddproofdate"]);
+            Assert.Equal(new DateTime(2026, 5, 7), update["lglCorrAddproofdate"]);
         }
 
         [Fact]

@@ -128,6 +128,7 @@ namespace DAL
             {
                 if (cmdselect != null)
                         cmdselect.Dispose();
+                DBConnection.Kill(liblocal);
             }
 
             return MyDataSet;

@@ -138,7 +138,7 @@ namespace DAL
                 if (tcMainstring.Trim() != string.Empty)
                 {
                     string[] arrayMain = tcMainstring.Split('~');
-                    if (arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
+                    if (arrayMain.Length > 1 && arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
                     {
                         tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
                     }
@@ -206,7 +206,7 @@ namespace DAL
                 if (tcMainstring.Trim() != string.Empty)
                 {
                     string[] arrayMain = tcMainstring.Split('~');
-                    if (arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
+                    if (arrayMain.Length > 1 && arrayMain[0].Trim() != string.Empty && arrayMain[1].Trim() != string.Empty)
                     {
                         tcMainstring = " CSC_SETTLE_DT BETWEEN '" + arrayMain[0].Replace("'", "''") + "' AND '" + arrayMain[1].Replace("'", "''") + "' ";
                     }

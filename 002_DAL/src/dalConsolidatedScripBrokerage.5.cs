@@ -18,12 +18,11 @@ namespace DAL
             {
                 if (tcMainstring.Trim() != String.Empty)
                 {
-                    // The range must contain a dash. Without one, splitOnDash has a single element
-                    // and reading index 1 throws. If either side of the dash is blank, the
+                    // Without a dash, or if either side of the dash is blank, the
                     // settlement filter is dropped entirely instead of becoming an open-ended
                     // range. For example, "101-110" becomes Settno Between '101' And '110'.
                     string[] splitOnDash = tcMainstring.Split('-');
-                    if (splitOnDash[0].Trim() != String.Empty && splitOnDash[1].Trim() != String.Empty)
+                    if (splitOnDash.Length > 1 && splitOnDash[0].Trim() != String.Empty && splitOnDash[1].Trim() != String.Empty)
                     {
                         // Single quotes are doubled and backslashes doubled because both bounds
                         // are concatenated into the SQL text rather than passed as parameters.

@@ -19,10 +19,11 @@ namespace DAL
                 if (tcMainstring.Trim() != string.Empty)
                 {
                     lcBhavDate = tcMainstring.Split('~');
-                    if (lcBhavDate[0].Trim() != string.Empty && lcBhavDate[1].Trim() != string.Empty)
+                    if (lcBhavDate.Length > 1 && lcBhavDate[0].Trim() != string.Empty && lcBhavDate[1].Trim() != string.Empty)
                     {
                         tcMainstring = " And Convert(VarChar(10),TranDate,112) Between '" + lcBhavDate[0] + "' And '" + lcBhavDate[1] + "' and ";
                     }
+                    else tcMainstring = string.Empty;
 
                 }
 
@@ -331,7 +332,6 @@ namespace DAL
 
                 if (tcMainstring.Trim() != string.Empty)
                 {
-                    lcBhavDate = tcMainstring.Split('~');
                     if (lcBhavDate[0].Trim() != string.Empty && lcBhavDate[1].Trim() != string.Empty)
                     {
                         tcMainstring = " And Convert(VarChar(10),TranDate,112) Between '" + lcBhavDate[0] + "' And '" + lcBhavDate[1] + "' and ";

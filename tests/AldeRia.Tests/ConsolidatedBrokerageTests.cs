@@ -8,7 +8,7 @@ using static AldeRia.Tests.Given;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The consolidated scrip brokerage screens' browse, device-wise, over its data layer.</summary>
+    /// <summary>The consolidated scrip brokerage screens' browse, device-wise, and save, over its data layer.</summary>
     [Collection("OracleStandIn")]
     public class ConsolidatedBrokerageTests
     {
@@ -29,6 +29,38 @@ namespace AldeRia.Tests
             Assert.Equal(1, row.NBROKDEFAULT);
             Assert.Equal("25", row.CMINBROK);
             Assert.Equal(10.0, row.NCONTRACTBROK);
+        }
+
+        // The device-wise browse given a single settle date, with no "~" before an end date,
+        // lists the rows without a date filter.
+        [Fact]
+        public void DeviceWiseBrowseWithOneDateListsTheRows()
+        {
+            Prepare();
+            OracleStandIn.Load("FROM TBL_CSC_BRKG_SETTLE", Table(new[] { "BROKCODE", "MINBROK", "BROKDEFAULT", "BROKMIN" },
+                new object[] { "B01", 25.0, "Y", 10.0 }));
+            string error = "";
+
+            clsZipFile zip = new bllConsolidatedScripBrokerage(User()).GetConsolidatedScripBrkBrowse("01/04/2026", "", "EXCLUSIVE", "EXCLUSIVE", ref error);
+
+            Assert.Equal("B01", Assert.Single(Unpack<GetConsolidatedScripBrkBrowse>(zip, 0)).BROKCODE);
+        }
+
+        // A save of a broker the firm already holds turns the Add into an update, for both
+        // consolidated sets.
+        [Fact]
+        public void AddOfAHeldBrokerIsSavedAsUpdate()
+        {
+            Prepare();
+            OracleStandIn.Load("from intconsbrok  where icbrokcode='B01'", Table(new[] { "ICFIRMNUMBER" }, new object[] { "1001" }));
+            Func<ConsolidatedScripBrkParam> set = () => new ConsolidatedScripBrkParam { icbrokcode = "B01", icbrokname = "Broker one", icbrokdetail = "D", icuseraction = "ADD", icfirmnumber = "1001" };
+            Func<ConsolidatedScripBrkParam> none = () => new ConsolidatedScripBrkParam();
+
+            string result = new DAL.dalConsolidatedScripBrokerage(User()).GetConsolidatedBrokAllUpdate(set(), set(), none(), none(), none(), none(),
+                none(), none(), none(), none(), none(), none(), "Add", "");
+
+            Assert.Equal("Sucess", result);
+            Assert.Equal(new object[] { "UPDATE", "UPDATE" }, OracleStandIn.Runs.Where(r => r.CommandText == "intconsbrok_proc").Select(r => r["icuseraction"]));
         }
     }
 }

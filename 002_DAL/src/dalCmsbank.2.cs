@@ -766,7 +766,8 @@ namespace DAL
                         lcStroedProcedureName = lcStroedProcedureName + " COWNCODE='" + mCMSData.OOWNCODE.Trim() + "' AND";
                         lcStroedProcedureName = lcStroedProcedureName + " CBANKTYPE='" + mCMSData.cbanktype.Trim() + "' AND";
                         lcStroedProcedureName = lcStroedProcedureName + " NCMSTYPE=" + CMSBANKType.ToString() + " AND";
-                        lcStroedProcedureName = lcStroedProcedureName + " CCMSBANKCODE='" + mCMSData.ccmsbankcode + "' AND";
+                        lcStroedProcedureName = lcStroedProcedureName + " (CCMSBANKCODE = :pcmsbankcode OR (CCMSBANKCODE IS NULL AND :pcmsbankcode IS NULL)) AND";
+                        myCommand.Parameters.Add("pcmsbankcode", (object)mCMSData.ccmsbankcode ?? DBNull.Value);
                         lcStroedProcedureName = lcStroedProcedureName + " CACCOUNTCODE='" + mCMSData.cAccountcode + "' AND";
                         lcStroedProcedureName = lcStroedProcedureName + " CPRODUCTCODE='" + mCMSData.cProductcode + "'";
                     }

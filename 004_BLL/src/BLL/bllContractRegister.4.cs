@@ -76,7 +76,7 @@ namespace BLL
                 // query.
                 lcRetMessage = loDAL.SaveSebiMTFshortfall(loModelCollection, tdTransactiondate, tnNewcircular, tcXmlFilename,tnGrossPayin,tnMultiexchange);
                 string errorMessage = string.Empty;
-                if (DAL.ErrorHelper.HasError(lcRetMessage, out errorMessage))
+                if (lcRetMessage != "Operation Successfull" && DAL.ErrorHelper.HasError(lcRetMessage, out errorMessage))
                 {
                     throw new Exception(errorMessage);
                 }

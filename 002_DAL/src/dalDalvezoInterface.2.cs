@@ -49,11 +49,11 @@ namespace DAL
                 lsSQL += " P_RESULT => :p_result ); END;";
 
                 loCmd = db.GetSqlStringCommand(lsSQL);
-                File.AppendAllText(string.Format(bllBase.getDownloadPath()), "****** Start DalvezoInterface log for " + DateTime.Today.ToLongTimeString() + "******");
+                File.AppendAllText(string.Format("{0}DalvezoInterface.log", bllBase.getDownloadPath()), "****** Start DalvezoInterface log for " + DateTime.Today.ToLongTimeString() + "******");
                 // The p_result cursor must be bound before execution; its rows become Tables[0].
                 DBHelper.AddCursor(ref loCmd, "p_result");
                 ds = db.ExecuteDataSet(loCmd);
-                File.AppendAllText(string.Format(bllBase.getDownloadPath()), "msg :=" + _ldClassLibrary.gcErrormessage + "********* end log for " + DateTime.Today.ToLongTimeString() + "******");
+                File.AppendAllText(string.Format("{0}DalvezoInterface.log", bllBase.getDownloadPath()), "msg :=" + _ldClassLibrary.gcErrormessage + "********* end log for " + DateTime.Today.ToLongTimeString() + "******");
                 var lsErr = _ldClassLibrary.gcErrormessage;
                 // The routine reports errors through gcErrormessage, so a set message throws even
                 // when rows came back.

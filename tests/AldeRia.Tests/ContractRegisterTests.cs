@@ -125,5 +125,40 @@ namespace AldeRia.Tests
 
             Assert.Contains(File.ReadAllLines(bllBase.getDownloadPath("") + "contractregister_summary.txt"), l => l.Contains("SCRIPTWO"));
         }
+
+        // The MTF shortfall save writes each client's shortfall amount to its fund amount.
+        [Fact]
+        public void ShortfallSaveWritesTheShortfallAmountAsTheFundAmount()
+        {
+            Given.Prepare();
+            var sheet = new List<ModNBFCControlSheetSC> { new ModNBFCControlSheetSC { CCLIENTCODE = "C001", nReversecollateral = 5, NSHORTLEDBALANCE = 700, NSHORTFALLAMT = 300 } };
+            File.WriteAllBytes(bllBase.getDownloadPath("", false) + "ShortfallSheet", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(sheet)));
+
+            new bllContractRegister(Given.User()).SaveSebiMTFshortfall("ShortfallSheet", new DateTime(2026, 4, 1), new DateTime(2026, 4, 1), 0, 0, 0, 0);
+
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("fsebimtfundamt = :openningdp"));
+            Assert.Equal(new[] { 300d }, (double[])run["openningdp"]);
+        }
+
+        // The MTF pay-in update matches each client's row by its beneficiary and agreement numbers.
+        [Fact]
+        public void PayinUpdateMatchesTheBeneficiaryAndAgreementNumbers()
+        {
+            Given.Prepare();
+            string[] columns = { "CCLIENTCODE", "CDPBENEFINO", "CAGREEMENTNO", "NREVERSECOLLATERAL", "NSHORTDEMATSTK", "NSHORTFALLAMT", "NSHORTLEDBALANCE", "NSHORTPOASTOCK",
+                "NMTFSHORTFALLPOASTOCK", "NSHORTMTFPOASTOCK", "NAVBLMTFPOASTOCK" };
+            DataTable shortfall = Given.Table(columns, new object[] { "C001", "12345678", "AG1", 1, 2, 3, 4.5, 5, 6.5, 7.5, 8.5 });
+            shortfall.TableName = "Shortfall";
+            string file = bllBase.getDownloadPath("", false) + "MtfShortfall.xml";
+            shortfall.WriteXml(file, XmlWriteMode.WriteSchema);
+            var session = new Ldcommon.ldclasslibrary();
+            DAL.DBConnection.Initconnection(Given.User(), session);
+
+            Assert.Equal("OPERATION SUCCESSFULL", new DAL.dalContractRegister(Given.User()).UpdateSebimtfpayindet(new DateTime(2026, 4, 1), file, session));
+
+            OracleRun run = OracleStandIn.Runs.First(r => r.CommandText.Contains("cdpbenefino = :masterdpam"));
+            Assert.Equal(new[] { "12345678  " }, (string[])run["masterdpam"]);
+            Assert.Equal(new[] { "AG1 " }, (string[])run["waenrno"]);
+        }
     }
 }

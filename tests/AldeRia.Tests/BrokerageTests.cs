@@ -163,6 +163,23 @@ namespace AldeRia.Tests
             Assert.NotEqual(LdMessage.strINFO001, new dalDeliveryBrokerage(Given.User()).GetDeliveryBrokerageUpdate(param, "VIEW", ""));
         }
 
+        // The device brokerage view's first load hands back the highest default rate of the
+        // firm's device rates, fraction and all, not the normal brokerage's maximum.
+        [Fact]
+        public void DeviceBrokerageViewHandsBackTheHighestDeviceDefaultRate()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select MAX(TB_DEFAULTBROK) from AldeRia.TB_ADDONDEVICZALRIFENAGE", Given.Table(new[] { "MAXBROK" }, new object[] { 2.5m }));
+            OracleStandIn.Load("Select Maxnormalbrok from firmdetails", Given.Table(new[] { "MAXNORMALBROK" }, new object[] { 9m }));
+            OracleStandIn.Load("Select TB_BROKCODE,TB_DEVICE", Given.TextTable(new[] { "TB_BROKCODE", "TB_DEVICE" }, new object[] { "12", "D1" }));
+            int count;
+            double maxBrokerage;
+
+            new dalDeliveryBrokerage(Given.User()).GetDeliveryDeviczalriFenageView(null, false, false, "", "", out count, out maxBrokerage);
+
+            Assert.Equal(2.5, maxBrokerage);
+        }
+
         [Fact]
         public void TurnoverBrokerageSaveRunsTheDeviceProcedureOnlyForTheDeviceOption()
         {

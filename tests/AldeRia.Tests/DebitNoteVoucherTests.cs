@@ -61,5 +61,31 @@ namespace AldeRia.Tests
             Assert.Contains("REF-B", text);
             Assert.Contains("Page No. :" + "250.00".PadLeft(12), text);
         }
+
+        // The voucher file made again for the same day replaces the copy in the user's output
+        // folder.
+        [Fact]
+        public void VoucherFileMadeAgainReplacesTheUsersCopy()
+        {
+            Given.Prepare();
+            string userFolder = Path.Combine(bllBase.getDownloadPath("", false), "UserOutput") + Path.DirectorySeparatorChar;
+            if (Directory.Exists(userFolder))
+                Directory.Delete(userFolder, true);
+            Directory.CreateDirectory(userFolder);
+            OracleStandIn.Load("Select LDoutputPath from LDclassLibrary", Given.TextTable(new[] { "LDoutputPath" }, new object[] { userFolder }));
+            string[] columns = { "vouchernumber", "vouchertype", "cltcode", "debitcreditindicator", "branchcode", "vouchervaluedate", "clearingorclosing",
+                "transactionnumber", "reasoncode", "amount", "yourrefdate", "yourrefnumber", "CrTrnNarration", "DrTrnNarration", "BankDescription",
+                "BankBranchName", "CustAccountCode", "InstrumentDate", "InstrumentNumber" };
+            DateTime day = new DateTime(2026, 12, 1);
+            string fileName = null;
+            foreach (string voucher in new[] { "JV/1", "JV/2" })
+            {
+                OracleStandIn.Load("Debitcreditdigitalclifilter", Given.TextTable(columns,
+                    new object[] { voucher, "JV", "1001", "D", "HO", "2026-12-01", "C", "1", "1", "1500.00", "", "", "", "", "", "", "", "", "" }));
+                new DAL.dalDebitCreditNote(Given.User()).getJournalVoucherDAT(0, "X", "", day, day, "consilidatebs", out fileName);
+            }
+
+            Assert.StartsWith("\"JV/2\"", File.ReadAllText(userFolder + Path.GetFileName(fileName)));
+        }
     }
 }

@@ -85,8 +85,8 @@ namespace DAL
                         // so this path keeps their stored values.
                         strParam += " update employermaster set IEMPLOYERNAME=@EmployerName ,IEMPLOYERADDRESS1=@EmployerAdd1 ,IEMPLOYERADDRESS2=@EmployerAdd2 ,IEMPLOYERADDRESS3=@EmployerAdd3 ,IMOBILENO=@EmployerMobileNo ,ISALARY=@Salary ,IEMAILADD=@EmailAdd ,IEMAILADDCC=@EmailAddCC ,IEMAILADDBCC=@EmailAddBCC ,ISTATUS=@Status ,IDATEOFJOINING=@DateOfJoining ,IDATEOFRESIGNATION=@DateOfResignation ,CREMARK=@Remark";
                         strParam += " where IFIRMNUMBER=@IFirmNumber and IFINANCIALYEAR=@IFinancialYear and IEMPLOYERCODE=@EmployerCode";
-                        strParam += " else insert into employermaster (IFIRMNUMBER ,IEMPLOYERCODE ,IEMPLOYERNAME ,IEMPLOYERADDRESS1 ,IEMPLOYERADDRESS2 ,IEMPLOYERADDRESS3 ,IMOBILENO ,ISALARY ,IEMAILADD ,IEMAILADDCC ,IEMAILADDBCC ,ISTATUS ,IDATEOFJOINING ,IDATEOFRESIGNATION ,CREMARK)";
-                        strParam += " values (@IFirmNumber ,@EmployerCode ,@EmployerName ,@EmployerAdd1 ,@EmployerAdd2 ,@EmployerAdd3 ,@EmployerMobileNo ,@Salary ,@EmailAdd ,@EmailAddCC ,@EmailAddBCC ,@Status ,@DateOfJoining ,@DateOfResignation ,@Remark)";
+                        strParam += " else insert into employermaster (IFIRMNUMBER ,IFINANCIALYEAR ,IEMPLOYERCODE ,IEMPLOYERNAME ,IEMPLOYERADDRESS1 ,IEMPLOYERADDRESS2 ,IEMPLOYERADDRESS3 ,IMOBILENO ,ISALARY ,IEMAILADD ,IEMAILADDCC ,IEMAILADDBCC ,ISTATUS ,IDATEOFJOINING ,IDATEOFRESIGNATION ,CREMARK)";
+                        strParam += " values (@IFirmNumber ,@IFinancialYear ,@EmployerCode ,@EmployerName ,@EmployerAdd1 ,@EmployerAdd2 ,@EmployerAdd3 ,@EmployerMobileNo ,@Salary ,@EmailAdd ,@EmailAddCC ,@EmailAddBCC ,@Status ,@DateOfJoining ,@DateOfResignation ,@Remark)";
                         dbCmd = db.GetSqlStringCommand(strParam);
                         // In this branch the firm number and financial year come from the current
                         // user, not from vGetProcEmpParam.

@@ -84,7 +84,10 @@ namespace DAL
                     }
                     else
                     {
-                        strSql = strSql + "ENTRYAT,ENTRYBY,CLIENTIP,ISDELETED  from T_EXCH_BOOKTYPE WHERE   ISDELETED = 'N'  AND  CLIENTIP IN ('ALL','" + CurrUserObj.FirmNumber + "')) where RowNumber=" + RecordNum;
+                        strSql = strSql + "ENTRYAT,ENTRYBY,CLIENTIP,ISDELETED  from T_EXCH_BOOKTYPE WHERE   ISDELETED = 'N'  AND  CLIENTIP IN ('ALL','" + CurrUserObj.FirmNumber + "')) where RowNumber=" + RecordNum + ";";
+                        strSql = strSql + "  ? := cur; ";
+                        strSql = strSql + "end;";
+                        strSql = DBHelper.QueryCreator(new string[] { strSql, "SELECT 1 Count  from T_EXCH_BOOKTYPE WHERE   ISDELETED = 'N'  AND  CLIENTIP IN ('ALL','" + CurrUserObj.FirmNumber + "')" });
                     }
                 }
                 XmlFileWriter.FileWrite("GetExchBookTypeDet :", strSql);

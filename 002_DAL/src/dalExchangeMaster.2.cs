@@ -186,14 +186,14 @@ namespace DAL
 
                 if (AllRecords)
                 {
-                 query = "  SELECT FIRMNUMBER, cDesignation, 'BKPYEAR'" + CurrUserObj.FinancialYear.Substring(0, 4) + "' , TRAN_CDATE, ACT_DATE,nNooftimes,nNoofacccounts,nAUM,nIncentive,nnoofsip,nMFlumpsum,cRemark ";
+                 query = "  SELECT FIRMNUMBER, cDesignation, '" + CurrUserObj.FinancialYear.Substring(0, 4) + "' as BKPYEAR , TRAN_CDATE, ACT_DATE,nNooftimes,nNoofacccounts,nAUM,nIncentive,nnoofsip,nMFlumpsum,cRemark ";
                  query = query + " FROM LDempagrwisetarget ";
                  query = query + " WHERE FIRMNUMBER ='" + CurrUserObj.FirmNumber + "'";
                  query = DBHelper.QueryCreator(new string[] { query, " WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "'" });
                 }
                 else
                 {
-                 query = "  SELECT FIRMNUMBER, cDesignation, 'BKPYEAR'" + CurrUserObj.FinancialYear.Substring(0, 4) + "' , TRAN_CDATE, ACT_DATE,nNooftimes,nNoofacccounts,nAUM,nIncentive,nnoofsip,nMFlumpsum,cRemark ";
+                 query = "  SELECT FIRMNUMBER, cDesignation, '" + CurrUserObj.FinancialYear.Substring(0, 4) + "' as BKPYEAR , TRAN_CDATE, ACT_DATE,nNooftimes,nNoofacccounts,nAUM,nIncentive,nnoofsip,nMFlumpsum,cRemark ";
                  query = query + " FROM LDempagrwisetarget ";
 
                     if (RecordNum == null)

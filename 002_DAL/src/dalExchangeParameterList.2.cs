@@ -150,8 +150,8 @@ namespace DAL
                 objDataBase.AddInParameter(objCommand, "CFMCMEMBERSHIP", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CFMCMEMBERSHIP) ? "Y" : vExchangeParameterList.CFMCMEMBERSHIP);
                 objDataBase.AddInParameter(objCommand, "LTRADINGMEMBEREXIST", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.LTRADINGMEMBEREXIST) ? "Y" : vExchangeParameterList.LTRADINGMEMBEREXIST);
                 objDataBase.AddInParameter(objCommand, "NCESSCHARGES", DbType.Double, string.IsNullOrEmpty(vExchangeParameterList.NCESSCHARGES) ? "0.00" : vExchangeParameterList.NCESSCHARGES);
-                objDataBase.AddInParameter(objCommand, "NSERVTAXONTURN", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONTURN) ? "Y" : vExchangeParameterList.NSERVTAXONTURN);
-                objDataBase.AddInParameter(objCommand, "NSERVTAXONOTHERS", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONOTHERS) ? "Y" : vExchangeParameterList.NSERVTAXONOTHERS);
+                objDataBase.AddInParameter(objCommand, "NSERVTAXONTURN", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONTURN) ? "0" : vExchangeParameterList.NSERVTAXONTURN);
+                objDataBase.AddInParameter(objCommand, "NSERVTAXONOTHERS", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONOTHERS) ? "0" : vExchangeParameterList.NSERVTAXONOTHERS);
                 objDataBase.AddInParameter(objCommand, "CCOMPLIANCEOFFICER", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CCOMPLIANCEOFFICER) ? "Y" : vExchangeParameterList.CCOMPLIANCEOFFICER);
                 objDataBase.AddInParameter(objCommand, "CCOMPLIANCEEMAILID", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CCOMPLIANCEEMAILID) ? "Y" : vExchangeParameterList.CCOMPLIANCEEMAILID);
                 objDataBase.AddInParameter(objCommand, "CCOMPALIANCECONTACT", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CCOMPALIANCECONTACT) ? "Y" : vExchangeParameterList.CCOMPALIANCECONTACT);

@@ -161,8 +161,8 @@ namespace DAL
                 ldDB.AddInParameter(cmd, "CFMCMEMBERSHIP", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CFMCMEMBERSHIP) ? "N" : vExchangeParameterList.CFMCMEMBERSHIP);
                 ldDB.AddInParameter(cmd, "LTRADINGMEMBEREXIST", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.LTRADINGMEMBEREXIST) ? "N" : vExchangeParameterList.LTRADINGMEMBEREXIST);
                 ldDB.AddInParameter(cmd, "NCESSCHARGES", DbType.Double, string.IsNullOrEmpty(vExchangeParameterList.NCESSCHARGES) ? "0" : vExchangeParameterList.NCESSCHARGES);
-                ldDB.AddInParameter(cmd, "NSERVTAXONTURN", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONTURN) ? "N" : vExchangeParameterList.NSERVTAXONTURN);
-                ldDB.AddInParameter(cmd, "NSERVTAXONOTHERS", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONOTHERS) ? "N" : vExchangeParameterList.NSERVTAXONOTHERS);
+                ldDB.AddInParameter(cmd, "NSERVTAXONTURN", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONTURN) ? "0" : vExchangeParameterList.NSERVTAXONTURN);
+                ldDB.AddInParameter(cmd, "NSERVTAXONOTHERS", DbType.Int32, string.IsNullOrEmpty(vExchangeParameterList.NSERVTAXONOTHERS) ? "0" : vExchangeParameterList.NSERVTAXONOTHERS);
                 ldDB.AddInParameter(cmd, "CCOMPLIANCEOFFICER", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CCOMPLIANCEOFFICER) ? "N" : vExchangeParameterList.CCOMPLIANCEOFFICER);
                 ldDB.AddInParameter(cmd, "CCOMPLIANCEEMAILID", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CCOMPLIANCEEMAILID) ? "N" : vExchangeParameterList.CCOMPLIANCEEMAILID);
                 ldDB.AddInParameter(cmd, "CCOMPALIANCECONTACT", DbType.String, string.IsNullOrEmpty(vExchangeParameterList.CCOMPALIANCECONTACT) ? "N" : vExchangeParameterList.CCOMPALIANCECONTACT);

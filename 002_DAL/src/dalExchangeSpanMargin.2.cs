@@ -51,15 +51,15 @@ namespace DAL
                                 lcBranchs = lcBranchs + "," + BindValue(loCommand, loLdcommon.gaSubbranchho[indx]);
                                 if ((indx + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
                                 {
-                                    if (loLdcommon.gaSubbranchho[indx + 1].Trim() != String.Empty)
-                                    {
-                                        lcBranchs += ",";
-                                    }
-                                    else
+                                    if (loLdcommon.gaSubbranchho[indx + 1].Trim() == String.Empty)
                                     {
                                         lcBranchs += " )";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcBranchs += " )";
                                 }
                             }
 
@@ -87,15 +87,15 @@ namespace DAL
                                         lcBranchc = lcBranchc + "," + BindValue(loCommand, loLdcommon.gaSubbranchcode[indx]);
                                     if ((indx + 1) <= (loLdcommon.gaSubbranchcode.Length - 1))
                                     {
-                                        if (loLdcommon.gaSubbranchcode[indx + 1].Trim() != String.Empty)
-                                        {
-                                            lcBranchc += ",";
-                                        }
-                                        else
+                                        if (loLdcommon.gaSubbranchcode[indx + 1].Trim() == String.Empty)
                                         {
                                             lcBranchc += " )";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchc += " )";
                                     }
                                 }
                             }
@@ -135,13 +135,13 @@ namespace DAL
                         lscSql += "order by FilterOrder,client_name ";
                         break;
                     case 18://Curr And Future 
-                        lscSql = "select to_char('**Select All**') client_code,to_char('**Select All**') as client_name,0 as FilterOrder From dual ";
+                        lscSql = "select to_char('**Select All**') client_code,to_char('**Select All**') as client_name,'0' as FilterOrder From dual ";
                         lscSql += "union ";
                         lscSql += "Select a.CLIENT_CODE,to_char(a.CLIENT_CODE) as client_name ,'1' as FilterOrder ";
                         lscSql += "From SCRIP_MAINTENANCE a,Acct_Profile b Where a.client_code=b.client_code and b.firm_number=a.trf_num ";
                         lscSql += "Group by a.CLIENT_CODE ";
                         lscSql += "Union ";
-                        lscSql += "select to_char('**Combined Display Data**') as client_code,to_char('**Combined Display Data**') as client_name,2 as FilterOrder From dual ";
+                        lscSql += "select to_char('**Combined Display Data**') as client_code,to_char('**Combined Display Data**') as client_name,'2' as FilterOrder From dual ";
                         lscSql += "union ";
                         lscSql += "select a.CLIENT_CODE,a.CLIENT_NAME,'3' as FilterOrder ";
                         lscSql += "From v_acct_profile a, v_fetch_login b ";
@@ -152,14 +152,14 @@ namespace DAL
                         lscSql = "Select client_code,client_name,FilterOrder ";
                         lscSql += "From ";
                         lscSql += "( ";
-                        lscSql += "Select A.CLIENT_CODE,'**Select All**' as client_name,0 as FilterOrder From Dual ";
+                        lscSql += "Select to_char('**Select All**') as client_code,'**Select All**' as client_name,'0' as FilterOrder From Dual ";
                         lscSql += "Union ";
                         lscSql += "Select b.client_code,a.client_name ,'1' as FilterOrder ";
                         lscSql += "From tbl_clientmaster a,EXCHANGETEMP_SENSEX b ";
                         lscSql += "WHERE a.firm_number=" + BindValue(loCommand, loLdcommon.gcFirmnumber) + " and a.client_code=b.client_code and trunc(b.expiry_date)>trunc(sysdate) and b.Option_Type='D' ";
                         lscSql += ") ";
                         lscSql += "Union ";
-                        lscSql += "select '**Combined Display**' as client_code,'**Combined Display**' as client_name,2 as FilterOrder From dual ";
+                        lscSql += "select '**Combined Display**' as client_code,'**Combined Display**' as client_name,'2' as FilterOrder From dual ";
                         lscSql += "union ";
                         lscSql += "Select client_code,client_name,FilterOrder ";
                         lscSql += "From ";

@@ -232,8 +232,15 @@ namespace DAL
 
             // The source path is the download path joined directly to the file name, with no
             // separator added.
-            ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + tcFileName, tcFileName, dalExchangeSpanMarginObj);
-            errorMessage = dalExchangeSpanMarginObj.gcErrormessage;
+            try
+            {
+                ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + tcFileName, tcFileName, dalExchangeSpanMarginObj);
+                errorMessage = dalExchangeSpanMarginObj.gcErrormessage;
+            }
+            finally
+            {
+                DBConnection.Kill(dalExchangeSpanMarginObj);
+            }
             if (ErrorHelper.HasError(errorMessage)) throw new Exception(errorMessage);
 
             string strErrMsg = string.Empty;
@@ -252,7 +259,7 @@ namespace DAL
                 database.AddInParameter(dbCmd, "pc_fieldname", DbType.String, "appro_date");
                 database.AddInParameter(dbCmd, "pc_filename", DbType.String, tcFileName);
                 database.AddInParameter(dbCmd, "pc_pathname", DbType.String, tcFiledirectory.DirPath);
-                database.AddInParameter(dbCmd, "pc_transactiondate", DbType.Date, tdTransaction.ToString("dd/MM/yyyy"));
+                database.AddInParameter(dbCmd, "pc_transactiondate", DbType.Date, tdTransaction.Date);
                 database.AddInParameter(dbCmd, "pn_type", DbType.Int16, 2);
                 int intval = database.ExecuteNonQuery(dbCmd);
 

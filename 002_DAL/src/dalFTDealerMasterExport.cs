@@ -602,7 +602,7 @@ namespace DAL
                     cErrorMsg = oLdCommon.gcErrormessage;
                 }
                 //Boltonweb
-                if (mMappingParamSC.COPTION.Equals("BOLTONWEB"))
+                else if (mMappingParamSC.COPTION.Equals("BOLTONWEB"))
                 {
                     brilarix.brilarix objFT = new brilarix.brilarix();
                     // BOLTONWEB is exported by the brilarix class and writes no OptionHistory

@@ -178,7 +178,6 @@ namespace DAL
                     //fetching data of Client Detail               
                     lodset = cAsian.Asianderivativesposition(tnOptionselected, tnEntireclients, tcClientcode, tcFilepath, tcFilename, lc, tnProductclassification, tcOptionwriterexposure, tcExchangecode, tdTransactiondate,
                                                       tcOperation, tcExportdatafor, tcVersioncontrol, "", lc1);
-                    DALHelper.DataSetToXml(@"E:\dataset.xml", lodset);
 
                 }
                 else

@@ -67,6 +67,8 @@ namespace DAL
         {
 
             DataTable loDatatable = null;
+            OracleConnection conn = null;
+            OracleCommand locmd1 = null;
 
             try
             {
@@ -117,13 +119,13 @@ namespace DAL
                 int lnLogOpt = 0;
                 string lcconnection = string.Empty;
                 lcconnection = DBHelper.GetMyconn(moCurrUserObj);
-                OracleConnection conn = new OracleConnection(lcconnection);
+                conn = new OracleConnection(lcconnection);
                 conn.Open();
                 OracleTransaction tran = null;
                 // Both procedure calls below run on this one transaction through
                 // locmd1.Transaction.
                 tran = conn.BeginTransaction();
-                OracleCommand locmd1 = new OracleCommand();
+                locmd1 = new OracleCommand();
 
                 writeProgresFile("call stp_createpositiondata");
                 locmd1.Connection = conn;
@@ -297,6 +299,7 @@ namespace DAL
 
                 // This call runs for every option, unlike the first procedure.
                 int lnresult = locmd1.ExecuteNonQuery();
+                tran.Commit();
                 
                 writeProgresFile("Completed proc to create file");
 
@@ -353,6 +356,10 @@ namespace DAL
             {
                 // Runs on both success and failure, so the library connection never outlives this
                 // call.
+                if (locmd1 != null)
+                    locmd1.Dispose();
+                if (conn != null)
+                    conn.Dispose();
                 DBConnection.Kill(moLdclasslibraryObj);
             }
         }

@@ -122,8 +122,9 @@ namespace DAL
             {
                 SBQuery.Append("Select count(*) as ROW_CNT from LDRMS.FT_T_RMTM where RMT_INVST_CLIENT <> " +
                               "4 and RMT_INVST_CLIENT <> '2' and ");
-                SBQuery.Append("RMT_INVST_CLIENT||RMT_PMLA_CLIENT||RMT_SPL_DEPSTAND||RMT_DEMAT_ALLOW||RMT_OFFMKTDEMAT_ALLOW||RMT_DMATLIMIT_APPLI||RMT_CASHLIMIT_APPLI||RMT_COMM_DMATCLIENT||RMT_COMM_CASHCLIENT like '%%'");
+                SBQuery.Append("RMT_INVST_CLIENT||RMT_PMLA_CLIENT||RMT_SPL_DEPSTAND||RMT_DEMAT_ALLOW||RMT_OFFMKTDEMAT_ALLOW||RMT_DMATLIMIT_APPLI||RMT_CASHLIMIT_APPLI||RMT_COMM_DMATCLIENT||RMT_COMM_CASHCLIENT like '%' || :VP_CONCATESTRING || '%'");
                 dbCommand = _DBFORTEST.GetSqlStringCommand(SBQuery.ToString());
+                _DBFORTEST.AddInParameter(dbCommand, "VP_CONCATESTRING", DbType.String, ConcateString);
                 DBHelper.AddCursor(ref dbCommand, "MASTER_CUR");
                 myDS = _DBFORTEST.ExecuteDataSet(dbCommand);
 

@@ -80,7 +80,7 @@ namespace DAL
                         tcQuery = tcQuery + "and a.cfirmnumber=" + CurrUserObj.FirmNumber + " ";
                         tcQuery = tcQuery + ldCommon.Loginoperatorfilter("a.cfibsacct", "@^LOGINBANKACCOUNT^@", 1, true);
                         tcQuery = tcQuery + "order by a.dClosedate desc";
-                        string[] querycreator = { tcQuery, "SELECT cName OwnNameAlias,cValue2 OwnCodeAlias FROM TOTABLEPREF WHERE CFIRMNUMBER=" + CurrUserObj.FirmNumber + "  AND cgroupnme='FAMILYSETUP'" + ldCommon.Loginoperatorfilter("a.cfibsacct", "@^LOGINBANKACCOUNT^@", 1, true) };
+                        string[] querycreator = { tcQuery, "SELECT cName OwnNameAlias,cValue2 OwnCodeAlias FROM TOTABLEPREF a WHERE CFIRMNUMBER=" + CurrUserObj.FirmNumber + "  AND cgroupnme='FAMILYSETUP'" + ldCommon.Loginoperatorfilter("a.cfibsacct", "@^LOGINBANKACCOUNT^@", 1, true) };
                         tcQuery = DBHelper.QueryCreator(querycreator);
                     }
                     else
@@ -101,7 +101,7 @@ namespace DAL
                             {
                                 tcQuery = tcQuery + " ORDER BY A.COWNCODE";
                             }
-                            string[] querycreator = { tcQuery, "SELECT cName OwnNameAlias,cValue2 OwnCodeAlias FROM TOTABLEPREF WHERE CFIRMNUMBER=" + CurrUserObj.FirmNumber + "  AND cgroupnme='FAMILYSETUP'" + ldCommon.Loginoperatorfilter("a.cfibsacct", "@^LOGINBANKACCOUNT^@", 1, true) };                            
+                            string[] querycreator = { tcQuery, "SELECT cName OwnNameAlias,cValue2 OwnCodeAlias FROM TOTABLEPREF a WHERE CFIRMNUMBER=" + CurrUserObj.FirmNumber + "  AND cgroupnme='FAMILYSETUP'" + ldCommon.Loginoperatorfilter("a.cfibsacct", "@^LOGINBANKACCOUNT^@", 1, true) };                            
                             tcQuery = DBHelper.QueryCreator(querycreator);
                         }
                         else
@@ -127,6 +127,7 @@ namespace DAL
             {
                 if (Cmd != null)
                     Cmd.Dispose();
+                DBConnection.Kill(ldCommon);
             }
             return ds;
         }
@@ -135,10 +136,10 @@ namespace DAL
         {            
             string tcQuery = string.Empty;
             DataTable ldtFamily = new DataTable();
+            Ldcommon.ldclasslibrary ldCommon = new Ldcommon.ldclasslibrary();
             try
             {
                 #region tcQueryString..
-                Ldcommon.ldclasslibrary ldCommon = new Ldcommon.ldclasslibrary();
                 string tcConnectionStatus = DBConnection.Initconnection(CurrUserObj, ldCommon, "");
                 tcQuery = "SELECT ";
                 tcQuery = tcQuery + " A.cfinancialyear,A.cfirmnumber,A.cownCode,b.cfullname as cownName,A.cfibsacct, ";
@@ -149,7 +150,7 @@ namespace DAL
                 tcQuery = tcQuery + " JOIN OwnCode B ON A.CFIRMNUMBER = B.CFIRMNUMBER AND A.COWNCODE=B.COWNCODE ";
                 tcQuery = tcQuery + " WHERE a.cfirmnumber=" + CurrUserObj.FirmNumber + " ";
                 tcQuery = tcQuery + ldCommon.Loginoperatorfilter("a.cfibsacct", "@^LOGINBANKACCOUNT^@", 1, true) + " AND " ;
-                tcQuery = tcQuery + tcMainString + " ORDER BY ";
+                tcQuery = tcQuery + tcMainString + " ORDER BY A.COWNCODE";
                 #endregion 
                 ldtFamily = new dalLDClassLibrary(CurrUserObj).LD_DataTable(tcQuery, true);                
 
@@ -172,6 +173,7 @@ namespace DAL
             }
             finally
             {
+                DBConnection.Kill(ldCommon);
             }
             return ldtFamily;
         }
@@ -189,7 +191,7 @@ namespace DAL
                 lcsql = "select ''cfirmnumber, ''cownCode, ''cSegment ,''cSegExch, ''cExch ,''cSegmentRMSCode , ''dRmsActdDate ,''dRmsCnclDate , ''cReason, ''cManControl, ";
                 lcsql = lcsql + "''cManAuto, ''cRmsSegAccActiveInDays,''cRmsSegmentStatus,''cUserId, ''cAuthUser , ''cCreUser , ''cModiUser, ";
                 lcsql = lcsql + "''cexchsgmentstatus , ''nExsmktsegid,''cSegactRemark,sceactreason sReactRemarks,sceactremainactreason remainReactRemarks,sdempanelmentstatus,sresetdeact ";
-                lcsql = lcsql + ",''trim(0||cFibsAcct) cfibsacct, '0'nfincact, '1800/01/01' dFinActvtnDate, '1800/01/01' dFinDeactvtnDate, ";
+                lcsql = lcsql + ",trim(0||cFibsAcct) cfibsacct, '0'nfincact, '1800/01/01' dFinActvtnDate, '1800/01/01' dFinDeactvtnDate, ";
                 lcsql = lcsql + "trim(0||cFinActionReason) cFinActionReason, nSegStatus   FROM FAMILYSEGMENTACTIVATION where cfirmnumber='" + CurrUserObj.FirmNumber + "'";
                 ldtFamily = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcsql, true);
                 strErrormessage = ldCommon.gcErrormessage;

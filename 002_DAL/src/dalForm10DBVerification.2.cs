@@ -103,6 +103,7 @@ namespace DAL
             finally
             {
                 if (dbcmd != null) dbcmd.Dispose();
+                DBConnection.Kill(clsLib);
             }
             return LASResult;
         }

@@ -341,8 +341,8 @@ namespace DAL
                           " cast(0 AS BIT) as Y_STT_FUT_OPT_EQ, cast(0 AS BIT) as Y_STT_NSE_EQ, cast(0 AS BIT) as Y_STT_NSE_SX, " +
                           " cast(0 AS BIT) as Y_STT_OPT, cast(0 AS BIT) as Y_TS1, cast(0 AS BIT) as Y_TS2, cast(0 AS BIT) as Y_TS3, cast(0 AS BIT) as Y_TS4, cast(0 AS BIT) as Y_TS5, " +
                           " cast(0 AS BIT) as Y_WAVE_OFF_CHG from saddal_CLIENT_details scd left join sglobalcharges sgc on scd.CLIENT_CODE=sgc.CLIENT_CODE " +
-                          " and scd.dpmid ='0' and scd.cltdpid = sgc.cltdpid " +
-                          " AND scd.CLIENT_CODE='" + (lcClientCode ?? string.Empty).Replace("'", "''") + "' and sgc.CFINYEAR='" + CurrUserObj.FirmNumber +
+                          " and scd.cltdpid = sgc.cltdpid and sgc.CFINYEAR='" + CurrUserObj.FirmNumber + "' " +
+                          " WHERE scd.dpmid ='0' AND scd.CLIENT_CODE='" + (lcClientCode ?? string.Empty).Replace("'", "''") +
                           "' ORDER BY scd.CLIENT_CODE,sgc.CCHARGECODE ";
 
 

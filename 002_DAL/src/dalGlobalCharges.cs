@@ -68,7 +68,7 @@ namespace DAL
                                 
                                 if (!AllRecords)
                                 {
-                                    qry = qry + " ) WHERE SLNO <= " + 1;
+                                    qry = qry + " AND ROWNUM <= " + 1;
                                 }
       
                                 qry = DBHelper.QueryCreator(qry, " and CFIRMNO = '" + CurrUserObj.FirmNumber + "' ");
@@ -180,12 +180,12 @@ namespace DAL
             string strLatlong = string.Empty;
             try
             {
-                qry = "SELECT Count(1) Over () CNT, Case  When Next = '0 N' Then sLNO||' N' Else sLNO || '  0' End sLNO, "; 
+                qry = "SELECT Count(1) Over () CNT, Case  When Next = '0 N' Then No||' N' Else No || '  0' End sLNO, "; 
                 qry=qry+" DESCRIPTION, CCODE || ' ' || CCLIENTCODE  KEY , TEJEXT, CCODE, "; 
                 qry=qry+" CCLIENTCODE , CDEFAULT  , nzone, NVALUE,"; 
                 qry=qry+" NMIN  , NMAX , CCLIENTLEVEL ,"; 
                 qry=qry+" MCALCMTHD , nchargedec AS NDISPLAYDECIMAL , MREFVARIABLE, CSTATUS, "; 
-                qry=qry+" AGAINST , MACTUALRATEVARIABLE ,  ISNULL(NGST, 0) NGST, NORDER , crowOrder , npaise "; 
+                qry=qry+" AGAINST , MACTUALRATEVARIABLE ,  NVL(NGST, 0) NGST, NORDER , crowOrder , npaise "; 
                 qry=qry+" FROM ( "; 
                 qry=qry+" SELECT Row_Number() Over(Order by Case when  upper(icuchargesmst.cname) = 'MISC' then 999999 else  idtl.crowOrder end, icuchargesmst.cname) No,"; 
                 qry=qry+" icm1.cname Tejext, icuchargesmst.cname DESCRIPTION, "; 
@@ -199,7 +199,7 @@ namespace DAL
                 qry=qry+" FROM ICUCHARGESDTL idtl, "; 
                 qry=qry+ " ICUCHARGESMST icm1, icuchargesmst";
                 qry=qry+" WHERE icm1.cCode = idtl.cChargeCode"; 
-                qry=qry+" AND idtl.cclientcode = icm1.cCode(+)"; 
+                qry=qry+" AND idtl.cclientcode = icuchargesmst.cCode(+)"; 
                 qry=qry+" AND idtl.cfirmno = '" + CurrUserObj.FirmNumber + "'  "; 
                 qry=qry+" AND idtl.cFirmno = icuchargesmst.cFirmno(+) "; 
                 qry=qry+" AND( idtl.cChargeCode = icm1.cCode(+)) "; 

@@ -57,15 +57,16 @@ namespace DAL
                 Oracle.ManagedDataAccess.Client.OracleDataReader dr;
 
                 dr = cmd.ExecuteReader();
-                dr.Read();
-                Oracle.ManagedDataAccess.Types.OracleClob oclobSQL = dr.GetOracleClob(0);
-                string Message = oclobSQL.Value;
+                bool hasRow = dr.Read();
+                Oracle.ManagedDataAccess.Types.OracleClob oclobSQL = hasRow ? dr.GetOracleClob(0) : null;
+                string Message = hasRow ? oclobSQL.Value : string.Empty;
 
 
                 objclass.gcConn.Close();
                 cmd.Dispose();
                 dr.Dispose();
-                oclobSQL.Dispose();
+                if (oclobSQL != null)
+                    oclobSQL.Dispose();
 
                 strReturn = String.Empty;
                 return Message;
@@ -104,14 +105,14 @@ namespace DAL
             {
                 strSQLCodeAPP_MASTER = "INSERT INTO HPS_CHAT_MESSAGES ";
 
-                // The send time is local application time embedded as text in dd-MMM-yyyy hh:mm
+                // The send time is local application time embedded as text in dd-MMM-yyyy HH:mm
                 // form. Only sender and message text are bound.
                 strSQLCodeAPP_MASTER = strSQLCodeAPP_MASTER
                                        + " (Message_Sent_Time"
                                        + " ,Sender"
                                        + " ,Message_Text)"
                                        + " VALUES("
-                                       + " '" + DateTime.Now.ToString("dd-MMM-yyyy hh:mm") + "'"
+                                       + " '" + DateTime.Now.ToString("dd-MMM-yyyy HH:mm") + "'"
                                        + " ,:Sender"
                                        + " ,:MessageText"
                                        + " )";

@@ -41,7 +41,7 @@ namespace DAL
             m_xStatement += "and usercode + (date1) + ([password]) + (EventExe) in (select usercode + (date1) + ([password]) + (EventExe) from userog where Left(usercode, 4) not in ('BSE_', 'NSE_') ";
             m_xStatement += "and usercode <> 'DSE' and upper(usercode) <> 'MGR' and upper(hostname) <> 'LDSMSSERVERCOLL' and eventExe <> 'ALLOCATION CONFIRM' ";
             m_xStatement += "and upper(hostname) not like 'BATCH%' and upper(hostname) not like 'SERVER%' ";
-            m_xStatement += "and userlog.date1 between '12-Oct-2016' and '15-Nov-2016' and upper(hostname) <> 'TESTPC.EXAMPLE' ";
+            m_xStatement += "and upper(hostname) <> 'TESTPC.EXAMPLE' ";
             if (ChkDate == "TRUE")
             {
                 // Dates are formatted as dd-MMM-yyyy, so the month abbreviation follows the
@@ -67,7 +67,7 @@ namespace DAL
             m_xStatement += "(select usercode + (date1) + ([password]) +(EventExe)  from userog where Left(usercode, 4) not in ('BSE_', 'NSE_') ";
             m_xStatement += "and usercode <> 'DSE' and upper(usercode) <> 'MGR' and upper(hostname) <> 'LDSMSSERVERCOLL' and eventExe <> 'ALLOCATION CONFIRM' ";
             m_xStatement += "and upper(hostname) not like 'BATCH%' and upper(hostname) not like 'SERVER%' ";
-            m_xStatement += "and userlog.date1 between '12-Oct-2016' and '15-Nov-2016' and upper(hostname) <> 'TESTPC.EXAMPLE' ";
+            m_xStatement += "and upper(hostname) <> 'TESTPC.EXAMPLE' ";
             if (ChkDate == "TRUE")
             {
                 m_xStatement = m_xStatement + " and userlog.date1 >= '" + DtFrom.ToString("dd-MMM-yyyy") + "'";
@@ -87,11 +87,11 @@ namespace DAL
             m_xStatement += "(select usercode + (date1) + ([password]) +(EventExe)  from userog where Left(usercode, 4) not in ('BSE_', 'NSE_') ";
             m_xStatement += "and usercode <> 'DSE' and upper(usercode) <> 'MGR' and upper(hostname) <> 'LDSMSSERVERCOLL' and eventExe <> 'ALLOCATION CONFIRM' ";
             m_xStatement += "and upper(hostname) not like 'BATCH%' and upper(hostname) not like 'SERVER%' ";
-            m_xStatement += "and userlog.date1 between '12-Oct-2016' and '15-Nov-2016' and upper(hostname) <> 'TESTPC.EXAMPLE' ";
+            m_xStatement += "and upper(hostname) <> 'TESTPC.EXAMPLE' ";
             if (ChkDate == "TRUE")
             {
-                m_xStatement = m_xStatement + " and userlog.date1 >= '" + DtFrom.ToString("dd-MMM-yyyy") + "'";
-                m_xStatement = m_xStatement + " and userlog.date1 <= '" + DtTo.ToString("dd-MMM-yyyy") + "'";
+                m_xStatement = m_xStatement + " and userlogdays30.date1 >= '" + DtFrom.ToString("dd-MMM-yyyy") + "'";
+                m_xStatement = m_xStatement + " and userlogdays30.date1 <= '" + DtTo.ToString("dd-MMM-yyyy") + "'";
             }
 
             m_xStatement += " ) ";

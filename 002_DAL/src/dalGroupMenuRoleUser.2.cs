@@ -87,7 +87,7 @@ namespace DAL
 
             strSql = strSql + " UNION ";
 
-            strSql = strSql + "  SELECT B.USERNAME,B.Insert_DateTime,'' AS EntmName, '' AS BranchCode, '' AS BranchName  FROM (SELECT TRIM(USERNAME) AS USERNAME,MAX(LANDINGTIME) AS Insert_DateTime";
+            strSql = strSql + "  SELECT B.USERNAME,TO_CHAR(B.Insert_DateTime,'DD/MM/YYYY hh:mi:ss') AS Insert_DateTime,'' AS EntmName, '' AS BranchCode, '' AS BranchName  FROM (SELECT TRIM(USERNAME) AS USERNAME,MAX(LANDINGTIME) AS Insert_DateTime";
 
             strSql = strSql + " FROM ( SELECT USERNAME,LANDINGTIME FROM CLASSLIB.USERLANDINGDET";
 

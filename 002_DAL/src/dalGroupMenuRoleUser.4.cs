@@ -77,6 +77,7 @@ namespace DAL
                                               ON RGPM.ACCESS_ID = syA.ACCESS_ID
                                               WHERE RFP.ROLE_PROFILE_STATUS<>'DF'
                                               AND RFP.ROLE_PROFILE_STATUS<>'PA' ";
+                GroupMenuRoleUserSelectQuery += @" AND syu.FIRM_NUMBER = '" + CurrUserObj.FirmNumber.Replace("'", "''") + "' ";
             }
             if (CurrUserObj.FirmNumber.Equals("999"))
             {

@@ -186,7 +186,7 @@ namespace DAL
                         lcStrSQL += "(:BranchCode_p, :GroupID_p, :EditUser_p, SYSDATE, '" + TreeFlag + "')";
 
                         cmd.CommandText = lcStrSQL;
-                        cmd.ArrayBindCount = Convert.ToInt32(lcGroupID.Count());
+                        cmd.ArrayBindCount = Convert.ToInt32(lcRestrictUpdate.Count());
                         int iUpLeftTree = cmd.ExecuteNonQuery();
                     }
                     #endregion;

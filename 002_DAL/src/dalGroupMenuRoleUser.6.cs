@@ -155,7 +155,7 @@ namespace DAL
                         // values are bound. The command keeps the parameters added above, and this
                         // statement refers to USERNAME and GROUPID.
                         lcSqlStatement = "UPDATE " + lcMerFileName + " SET data_inserted = sysdate, username = :USERNAME WHERE " + lcMerInsKey + " = :GROUPID ";
-                        dbCommand.ArrayBindCount = Convert.ToInt32(lcGroupID.Count());
+                        dbCommand.ArrayBindCount = lnBindCount;
                         dbCommand.CommandText = lcSqlStatement;
                         int lnExeTestOut = dbCommand.ExecuteNonQuery();
                     }
@@ -243,6 +243,10 @@ namespace DAL
                 // becomes the returned status.
                 dbTransaction.Rollback();
                 lcRetVal = ex.Message;
+            }
+            finally
+            {
+                dbTransaction.Dispose();
             }
 
             return lcRetVal;

@@ -200,8 +200,8 @@ namespace DAL
 
                         OracleParameter lcgrpMenuOrder = new OracleParameter("p_menuorder", OracleDbType.Int32, 3, ParameterDirection.Input);
                         OracleParameter lcgrpParentID = new OracleParameter("p_parentid", OracleDbType.Char, 10, ParameterDirection.Input);
-                        OracleParameter lcgrpMenuID = new OracleParameter("p_menuid", OracleDbType.Char, 1, ParameterDirection.Input);
-                        OracleParameter lcgrpNewMenuID = new OracleParameter("p_newmenuid", OracleDbType.Char, 1, ParameterDirection.Input);
+                        OracleParameter lcgrpMenuID = new OracleParameter("p_menuid", OracleDbType.Char, ParameterDirection.Input);
+                        OracleParameter lcgrpNewMenuID = new OracleParameter("p_newmenuid", OracleDbType.Char, ParameterDirection.Input);
                         OracleParameter lcgrpMenuName = new OracleParameter("p_menuname", OracleDbType.Char, 50, ParameterDirection.Input);
                         OracleParameter lcgrpNewMenuOrder = new OracleParameter("p_newmenuorder", OracleDbType.Int32, 3, ParameterDirection.Input);
                         OracleParameter lcgrpNewParentID = new OracleParameter("p_newparentid", OracleDbType.Char, 10, ParameterDirection.Input);
@@ -318,7 +318,7 @@ namespace DAL
                             condition = 0;
                             condition = Convert.ToInt32(cmd.ExecuteScalar());
 
-                            if (condition == 1)
+                            if (condition > 0)
                             {
                                 outMessage = string.Empty;
                                 outMessage = outMessage + " DELETE FROM GroupMenurole where Usergroup=:p_userid ";

@@ -74,8 +74,8 @@ namespace DAL
                     strSql = strSql + " AND CFWVIEWRPT IS NOT NULL";
                     strSql = strSql + " AND CPMISETUP IS NOT NULL";
                     strSql = strSql + " AND CHOD IS NOT NULL";
-                    strSql = strSql + " AND CFWUSERSETUP = '" + temp + "',:compName";
-                    SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userFirmCode", item.CUSERFIRMCODE, "finYear", CurrUserObj.FinancialYear.Trim(), "compName", CurrUserObj.CompanyName.Trim());
+                    strSql = strSql + " AND CFWUSERSETUP = '" + temp + "'";
+                    SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userFirmCode", item.CUSERFIRMCODE, "finYear", CurrUserObj.FinancialYear.Trim());
                     writeProgresFile(strSql);
                     int tmpIns2 = sqlComm.ExecuteNonQuery();
                     writeProgresFile("Progress 3 SaveUsers Now " + Convert.ToString(DateTime.Now));
@@ -114,10 +114,9 @@ namespace DAL
                         if (oracleSeqCount > 0)
                         {
                             strSql = string.Empty;
-                            strSql = "DELETE FROM FW_MENUROLES WHERE ";
+                            strSql = "SELECT CUSERFIRMCODE FROM FW_MENUROLES WHERE ";
                             strSql = strSql + " CUSERID= :userId";
                             SetCommandText(sqlComm, strSql, "userId", item.CUSERID);
-                            int deltableaccess1 = sqlComm.ExecuteNonQuery();
                             OracleDataReader drsp;
                             drsp = sqlComm.ExecuteReader();
                             string sCmdproText = string.Empty;
@@ -127,6 +126,10 @@ namespace DAL
 
                             }
                             drsp.Close();
+                            strSql = "DELETE FROM FW_MENUROLES WHERE ";
+                            strSql = strSql + " CUSERID= :userId";
+                            SetCommandText(sqlComm, strSql, "userId", item.CUSERID);
+                            int deltableaccess1 = sqlComm.ExecuteNonQuery();
                             strSql = string.Empty;
                             strSql = strSql + "INSERT INTO FW_MENUROLES (CUSERFIRMCODE,CUSERID,CCENTERCODE, CDATASTRING,CLOGIN) SELECT :menuFirmCode,CUSERID,CCENTERCODE,";
                             strSql = strSql + " CDATASTRING,CLOGIN FROM TMFSEC  where  CUSERID = :userId";
@@ -170,8 +173,13 @@ namespace DAL
                             strSql = strSql + ", CUSERLOCK = 'N'";
                             strSql = strSql + ",CPASSWORD = :userPassword";
                             strSql = strSql + ",CPROFILE = :userProfile";
-                            strSql = strSql + strPassExp;
-                            SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userPassword", (decodePwd == string.Empty ? "~" : decodePwd), "userProfile", item.CPROFILE);
+                            if (!string.IsNullOrEmpty(strPassExp))
+                                strSql = strSql + ",CSTATUSMSG = :statusMsg";
+                            strSql = strSql + " WHERE CUSERID = :userId";
+                            if (!string.IsNullOrEmpty(strPassExp))
+                                SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userPassword", (decodePwd == string.Empty ? "~" : decodePwd), "userProfile", item.CPROFILE, "statusMsg", strPassExp);
+                            else
+                                SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userPassword", (decodePwd == string.Empty ? "~" : decodePwd), "userProfile", item.CPROFILE);
                             writeProgresFile(MaskSecret(strSql, decodePwd));
                             sqlComm.ExecuteNonQuery();
                             writeProgresFile("Progress 1 apru Now " + Convert.ToString(DateTime.Now));
@@ -200,7 +208,7 @@ namespace DAL
                             drsp = sqlComm.ExecuteReader();
                             while (drsp.Read())
                             {
-                                strEmailId = Convert.ToString(drsp[0]);
+                                strEmailId = string.IsNullOrEmpty(strEmailId) ? Convert.ToString(drsp[0]) : strEmailId + "^" + Convert.ToString(drsp[0]);
 
                             }
                             drsp.Close();
@@ -223,7 +231,7 @@ namespace DAL
                             {
                                 string[] saApprovedUsers = item.CUSEREMAILID.Split(new string[] { "^" }, StringSplitOptions.None);
 
-                                strSql = "sp_AppRemainder '', 'APPROVED User', :approvedMsg,:userId,'N'";
+                                strSql = "BEGIN sp_AppRemainder('', 'APPROVED User', :approvedMsg,:userId,'N'); END;";
                                 SetCommandText(sqlComm, strSql, "approvedMsg", "Users Approved are " + item.CUSERID, "userId", item.CUSERID);
                                 writeProgresFile(strSql);
                                 int spAppRemainder = sqlComm.ExecuteNonQuery();
@@ -238,6 +246,7 @@ namespace DAL
                                 strSql = string.Empty;
                                 strSql = strSql + " UPDATE TMFSEC SET CUSERID = :userId";
                                 strSql = strSql + ", CPSWDEXPIRED = 'X'";
+                                strSql = strSql + " WHERE CUSERID = :userId";
                                 SetCommandText(sqlComm, strSql, "userId", item.CUSERID);
                                 writeProgresFile(strSql);
                                 int drUpdate5 = sqlComm.ExecuteNonQuery();
@@ -254,6 +263,7 @@ namespace DAL
                                     strSql = strSql + ",CPASSWORD = :userPassword";
 
                                 strSql = strSql + ", CPSWDEXPIRED = 'X', CUSERLOCK = 'X'";
+                                strSql = strSql + " WHERE CUSERID = :userId";
                                 if (!string.IsNullOrEmpty(decodePwd))
                                     SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userPassword", decodePwd);
                                 else
@@ -273,6 +283,7 @@ namespace DAL
                                     strSql = strSql + ",CPASSWORD = :userPassword";
 
                                 strSql = strSql + ", CPSWDEXPIRED = 'X', CUSERLOCK = 'N'";
+                                strSql = strSql + " WHERE CUSERID = :userId";
 
                                 if (!string.IsNullOrEmpty(decodePwd))
                                     SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userPassword", decodePwd);
@@ -292,12 +303,9 @@ namespace DAL
                             {
                                 strSql = string.Empty;
                                 writeProgresFile("Progress AAA NOW " + Convert.ToString(DateTime.Now));
-                                strSql = "DELETE FROM FW_MENUROLES WHERE ";
+                                strSql = "SELECT CUSERFIRMCODE FROM FW_MENUROLES WHERE ";
                                 strSql = strSql + " CUSERID= :userId ";
                                 SetCommandText(sqlComm, strSql, "userId", item.CUSERID);
-                                writeProgresFile(strSql);
-                                sqlComm.ExecuteNonQuery();
-                                writeProgresFile("Progress Menu XX " + Convert.ToString(DateTime.Now));
                                 OracleDataReader drs;
                                 drs = sqlComm.ExecuteReader();
                                 strEmailId = string.Empty;
@@ -306,6 +314,12 @@ namespace DAL
                                     strEmailId = Convert.ToString(drs[0]);
                                 }
                                 drs.Close();
+                                strSql = "DELETE FROM FW_MENUROLES WHERE ";
+                                strSql = strSql + " CUSERID= :userId ";
+                                SetCommandText(sqlComm, strSql, "userId", item.CUSERID);
+                                writeProgresFile(strSql);
+                                sqlComm.ExecuteNonQuery();
+                                writeProgresFile("Progress Menu XX " + Convert.ToString(DateTime.Now));
                                 strSql = string.Empty;
                                 writeProgresFile("Progress BBB NOW " + Convert.ToString(DateTime.Now));
                                 strSql = strSql + "INSERT INTO FW_MENUROLES (CUSERFIRMCODE,CUSERID,CCENTERCODE, CDATASTRING,CLOGIN) SELECT :menuFirmCode,CUSERID,CCENTERCODE,";
@@ -398,7 +412,7 @@ namespace DAL
                             if (CurrUserObj.FirmNumber == "002" || CurrUserObj.FirmNumber == "003" || CurrUserObj.FirmNumber == "004")
                             {
                                 strSql = string.Empty;
-                                strSql = strSql + " SELECT TO_NUMBER(CUSERID) FROM FW_TOPF WHERE CUSERID= :userId AND CUSERFIRMCODE = :userFirmCode";
+                                strSql = strSql + " SELECT COUNT(CUSERID) FROM FW_TOPF WHERE CUSERID= :userId AND CUSERFIRMCODE = :userFirmCode";
                                 SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userFirmCode", item.CUSERFIRMCODE);
                                 int SqlExists = Convert.ToInt32(sqlComm.ExecuteScalar());
                                 if (SqlExists == 0)
@@ -422,7 +436,7 @@ namespace DAL
                                     writeProgresFile("Progress FW_TOPF Now " + Convert.ToString(DateTime.Now));
                                 }
                                 strSql = string.Empty;
-                                strSql = strSql + " SELECT TO_NUMBER(CUSERID) FROM FW_TOPF WHERE CUSERID= :userId AND CUSERFIRMCODE = :userFirmCode";
+                                strSql = strSql + " SELECT COUNT(CUSERID) FROM FW_TOPF WHERE CUSERID= :userId AND CUSERFIRMCODE = :userFirmCode";
                                 SetCommandText(sqlComm, strSql, "userId", item.CUSERID, "userFirmCode", item.CUSERFIRMCODE);
                                 int loginCount = Convert.ToInt32(sqlComm.ExecuteScalar());
                                 if (loginCount == 1)

@@ -141,7 +141,7 @@ namespace DAL
                         lcSql = string.Empty;
                         lcSql = "SELECT GROUP_MENUS.GROUP_ID,USER_MASTER.USER_NAME,";
                         // Rows of this group are tagged 'ABC' and all others 'PQR'.
-                        lcSql = lcSql + "CASE WHEN GROUP_ID=" + ToSqlLiteral(kvp.Key);
+                        lcSql = lcSql + "CASE WHEN GROUP_MENUS.GROUP_ID=" + ToSqlLiteral(kvp.Key);
                         lcSql = lcSql + "    THEN 'ABC' ";
                         lcSql = lcSql + "    ELSE 'PQR' ";
                         lcSql = lcSql + "END AS RESULT ";
@@ -177,11 +177,11 @@ namespace DAL
                             {
                                 groupIDUpdate.Add(Convert.ToString(myDt.Rows[i]["GROUP_ID"]));
                                 groupRemarksUpdate.Add(Convert.ToString(myDt.Rows[i]["USER_NAME"]));
-                                menuCodeUpdate.Add(Convert.ToInt16(myDt.Rows[i]["USER_GROUP"]));
+                                menuCodeUpdate.Add(myDt.Rows[i]["USER_GROUP"] == DBNull.Value ? 0 : Convert.ToInt16(myDt.Rows[i]["USER_GROUP"]));
                                 userUpdate.Add(Convert.ToString(myDt.Rows[i]["RESULT"]));
-                                addOnUpdate.Add(Convert.ToInt16(myDt.Rows[i]["ADD_ON"]));
-                                indentUpdate.Add(Convert.ToInt16(myDt.Rows[i]["INDENT"]));
-                                typeUpdate.Add(Convert.ToString(myDt.Rows[i]["TYPE"]));
+                                addOnUpdate.Add(myDt.Columns.Contains("ADD_ON") ? Convert.ToInt16(myDt.Rows[i]["ADD_ON"]) : 0);
+                                indentUpdate.Add(myDt.Columns.Contains("INDENT") ? Convert.ToInt16(myDt.Rows[i]["INDENT"]) : 0);
+                                typeUpdate.Add(myDt.Columns.Contains("TYPE") ? Convert.ToString(myDt.Rows[i]["TYPE"]) : string.Empty);
                             }
                             lcSql = string.Empty;
                             lcSql += "SELECT USER_ID,group_id from user_master ";
@@ -227,7 +227,7 @@ namespace DAL
                                     OracleParameter ParamGroupUpdIndent = new OracleParameter(":UIndent", OracleDbType.Char, 1, ParameterDirection.Input);
 
                                     ParamGroupUpdUserID.Value = menuCodeUpdate.ToArray();
-                                    ParamGoupUpdGroupID.Value = userUpdate.ToArray();
+                                    ParamGoupUpdGroupID.Value = Enumerable.Repeat(kvp.Key, groupIDUpdate.Count).ToArray();
                                     ParamGoupUpdFirmNo.Value = groupIDUpdate.ToArray();
                                     ParamGoupUpdAllowCess.Value = groupIDUpdate.ToArray();
                                     ParamGoupUpdAccess.Value = groupRemarksUpdate.ToArray();
@@ -250,6 +250,8 @@ namespace DAL
 
                                     writeProgresFile(lcSql + "\nExecute Query");
                                     mycomm.ExecuteNonQuery();
+                                    mycomm.Parameters.Clear();
+                                    mycomm.ArrayBindCount = 0;
                                     // Each user's links are committed at once and a new
                                     // transaction is started. A failure on a later user keeps the
                                     // earlier ones.
@@ -343,6 +345,7 @@ namespace DAL
                 }
 
                 
+                myTx.Commit();
                 mycomm.Dispose();
                 mycomm = null;
 

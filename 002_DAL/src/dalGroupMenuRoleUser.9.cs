@@ -87,7 +87,7 @@ namespace DAL
                     //Check for dependency                    
                     int ShowTable = 0;
                     lSQLQuery = string.Empty;
-                    lSQLQuery = lSQLQuery + " SELECT COUNT(1) FROM USERPROFILE(NOLOCK) WHERE CPROFILEID=:CPROFILEID AND ROWNUM=1";
+                    lSQLQuery = lSQLQuery + " SELECT COUNT(1) FROM USERPROFILE WHERE CPROFILEID=:CPROFILEID AND ROWNUM=1";
                     lCommand.CommandText = lSQLQuery;
                     lCommand.Parameters.Add("CPROFILEID", lcprofileid.Trim());
 
@@ -171,7 +171,7 @@ namespace DAL
                     if (lStatus == "1")
                     {
                         lSQLQuery = string.Empty;
-                        lSQLQuery = lSQLQuery + " SELECT COUNT(1) FROM SCHEMAORACLE(NOLOCK) WHERE CPROFILEID=:CPROFILEID AND CFILETYPE='M' AND ROWNUM=1";
+                        lSQLQuery = lSQLQuery + " SELECT COUNT(1) FROM SCHEMAORACLE WHERE CPROFILEID=:CPROFILEID AND CFILETYPE='M' AND ROWNUM=1";
                         lCommand.CommandText = lSQLQuery;
                         lCommand.Parameters.Clear();
                         lCommand.Parameters.Add("CPROFILEID", row.CPROFILEID);

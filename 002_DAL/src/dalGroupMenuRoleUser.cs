@@ -137,7 +137,7 @@ namespace DAL
             if (!String.IsNullOrWhiteSpace(UserAppr))
             {
                 lcSql = lcSql + "select alderia.dbo.users.Login,convert(varchar,alderia.dbo.Users.firm) + '-' + alderia.dbo.Users.firmname AS firm,";
-                lcSql = lcSql + " case when alderia.dbo.Users.LAST_LOGIN_DATE is null then Left(13,4) End as LAST_LOGIN_DATE , Case When alderia.dbo.Users.LAST_LOGIN_DATE is NULL then Right(13,4) End as STARTEDON ";
+                lcSql = lcSql + " case when alderia.dbo.Users.LAST_LOGIN_DATE is null then Left(13,4) else convert(varchar, alderia.dbo.Users.LAST_LOGIN_DATE) End as LAST_LOGIN_DATE , Case When alderia.dbo.Users.LAST_LOGIN_DATE is NULL then Right(13,4) End as STARTEDON ";
                 lcSql = lcSql + "from alderia.dbo.users ";
                 // Only firm "1" is limited to its own users and to Status other than 'X'. Any
                 // other firm gets every row of users.
@@ -156,7 +156,7 @@ namespace DAL
                 // Each temp table is dropped first so the batch can run again in a session where
                 // an earlier run left it behind.
                 lcSql = lcSql + "  Drop Table #temp";
-                lcSql = lcSql + "  Create Table #temp(Left Varchar(20), Right Varchar(25))";
+                lcSql = lcSql + "  Create Table #temp([Left] Varchar(20), [Right] Varchar(25))";
                 // With ten logins, @Middle starts at 10 % 2 = 0.
                 lcSql = lcSql + "  set @Middle = @totalLogins%2";
                 lcSql = lcSql + "  while @cnt<@totalLogins";
@@ -196,15 +196,16 @@ namespace DAL
                 lcSql = lcSql + "  from alderia.dbo.Users inner join #temp ";
                 // isnull maps a NULL LAST_LOGIN_DATE to '', so users who never logged in can still
                 // match a #temp row whose Left value is empty.
-                lcSql = lcSql + " on isnull(users.LAST_LOGIN_DATE,'') = #temp.Left  ";
-                lcSql = lcSql + " and users.firm = #temp.Right ";
+                lcSql = lcSql + " on isnull(users.LAST_LOGIN_DATE,'') = #temp.[Left]  ";
+                lcSql = lcSql + " and users.firm = #temp.[Right] ";
                 lcSql = lcSql + " if OBJECT_ID('tempdb..#temp3') is not null";
                 lcSql = lcSql + "  Drop Table #temp3";
                 lcSql = lcSql + "  create table #temp3(Login Varchar(128), firm varchar(128), STARTEDON varchar(128), LAST_LOGIN_DATE varchar(128))";
                 lcSql = lcSql + "  insert into #temp3 select users.login, ";
-                if (CurrUserObj.FirmNumber.Equals("1")) lcSql = lcSql + "case when convert(varchar,alderia.dbo.Users.firm) = '" + CurrUserObj.FirmNumber + "' then 'ALL'";
+                if (CurrUserObj.FirmNumber.Equals("1")) lcSql = lcSql + "case when convert(varchar,alderia.dbo.Users.firm) = '" + CurrUserObj.FirmNumber + "' then 'ALL' else";
+                else lcSql = lcSql + "case when 1 = 0 then '' else";
                 lcSql = lcSql + " convert(varchar,alderia.dbo.Users.firm) + '-' + alderia.dbo.users.firmname  end firm,";
-                lcSql = lcSql + " case when alderia.dbo.Users.LAST_LOGIN_DATE is Null then 13";
+                lcSql = lcSql + " case when alderia.dbo.Users.LAST_LOGIN_DATE is Null then 13 end, case when alderia.dbo.Users.LAST_LOGIN_DATE is Null then '13' else convert(varchar, alderia.dbo.Users.LAST_LOGIN_DATE) end";
                 lcSql = lcSql + "  from alderia.dbo.Users inner join #temp2";
                 // A login passes only when its status is 'A' or it has logged in at least once.
                 lcSql = lcSql + "  ON (users.STATUS='A' OR users.LAST_LOGIN_DATE is Not NULL) and users.LOGIN = #temp2.LogInDetails";
@@ -267,8 +268,8 @@ namespace DAL
             lcSql = lcSql + " Create Table #firmlogin (Firm_ID integer, Login_ID varchar(50), Login varchar(50), RowNum Integer)";
             lcSql = lcSql + " DECLARE Cite_Names CURSOR";
             lcSql = lcSql + " Forward_only Static For";
-            lcSql = lcSql + " Select DISTINCT(Login) from #firmtable";
-            lcSql = lcSql + " order by login";
+            lcSql = lcSql + " Select DISTINCT(Login_ID) from #firmtable";
+            lcSql = lcSql + " order by login_ID";
             lcSql = lcSql + " DECLARE @Login varchar(50)";
             lcSql = lcSql + "  DECLARE	@Firm_ID Integer,";
             lcSql = lcSql + "   @Login_ID varchar(50),";
@@ -279,10 +280,10 @@ namespace DAL
             lcSql = lcSql + " BEGIN";
             lcSql = lcSql + "  INSERT INTO #firmlogin";
             lcSql = lcSql + "  (";
-            lcSql = lcSql + "  SELECT TOP (1)" + "Firm_ID" + ", " + "Login_ID" + " , '" + "Login" + "', " + "RowNum" + "";
+            lcSql = lcSql + "  SELECT TOP (1)" + "Firm_ID" + ", " + "Login_ID" + " , " + "@Login" + ", " + "RowNum" + "";
             lcSql = lcSql + "  From (";
             lcSql = lcSql + "  Select row_number() over(Partition by Login_ID order by Firm_ID asc) as Rownum, #firmtable.*From  #firmtable";
-            lcSql = lcSql + "  Where #firmtable.Login_ID ='" + "Login" + "'";
+            lcSql = lcSql + "  Where #firmtable.Login_ID = " + "@Login" + "";
             lcSql = lcSql + "  ) #firmtable";
             lcSql = lcSql + "  ORDER BY Firm_ID asc";
             lcSql = lcSql + " )";
@@ -292,13 +293,15 @@ namespace DAL
             // Closing and deallocating frees the cursor name, so a later batch in the same session
             // can declare it again.
             lcSql = lcSql + " DEALLOCATE Cite_Names";
-            lcSql = lcSql + " Insert Into #firmtable1 Select " + "#firmlogin" + "." + "RowNum" + ",";
+            lcSql = lcSql + " SET IDENTITY_INSERT #firmtable1 ON";
+            lcSql = lcSql + " Insert Into #firmtable1 (RowNum, Login_ID, Status, Name, Last_Login, Firm_ID) Select " + "#firmlogin" + "." + "RowNum" + ",";
             lcSql = lcSql + " #firmlogin.Login_ID, #firmtable.Status, #firmtable.Name, #firmtable.Last_Login, " + "#firmlogin." + "Firm_ID" + " from #firmtable , #firmlogin";
-            lcSql = lcSql + " where #firmtable.Login_ID = '" + "#firmlogin" + "." + "Login" + "' and #firmtable.Firm_ID = '" + "#firmlogin" + "." + "Firm_ID" + "'";
-            lcSql = lcSql + " Order by Firm_ID";
+            lcSql = lcSql + " where #firmtable.Login_ID = " + "#firmlogin" + "." + "Login" + " and #firmtable.Firm_ID = " + "#firmlogin" + "." + "Firm_ID" + "";
+            lcSql = lcSql + " Order by #firmlogin.Firm_ID";
+            lcSql = lcSql + " SET IDENTITY_INSERT #firmtable1 OFF";
             lcSql = lcSql + " if OBJECT_ID('tempdb..#firmfinal') is not null";
             lcSql = lcSql + "  Drop Table #firmfinal";
-            lcSql = lcSql + "  Create Table #firmfinal(Row_Num Integer, LoginFinal_ID varchar(256), Status varchar(1), Name varchar(128), Last_Login varchar(30), Firm_ID integer, All_Firm varchar(128));";
+            lcSql = lcSql + "  Create Table #firmfinal(RowNum Integer, LoginFinal_ID varchar(256), Status varchar(1), Name varchar(128), Last_Login varchar(30), Firm_ID integer, All_Firm varchar(128));";
             // STATIC copies the rows at OPEN, so inserts made inside the loop do not change what
             // is fetched. The rows come in RowNum order.
             lcSql = lcSql + "  DECLARE Firm_Name CURSOR";
@@ -308,7 +311,7 @@ namespace DAL
             lcSql = lcSql + "  ORDER BY RowNum";
             lcSql = lcSql + " Declare @Firm_Name_ID integer";
             lcSql = lcSql + "  Declare	@Row_Num integer";
-            lcSql = lcSql + "  Declare	@Login_ID varchar(256),";
+            lcSql = lcSql + "  Declare";
             lcSql = lcSql + "  @Name  varchar(128),";
             lcSql = lcSql + "  @Last_Login varchar(30),";
             lcSql = lcSql + "  @ALL_Firm   varchar(128),";
@@ -362,7 +365,7 @@ namespace DAL
             lcSql = lcSql + " DEALLOCATE Firm_Name";
             lcSql = lcSql + "  if OBJECT_ID('tempdb..#firmfinal1') is not null";
             lcSql = lcSql + "  Drop Table #firmfinal1";
-            lcSql = lcSql + "  Create Table #firmfinal1(Row_Num Integer, LoginFinal_ID varchar(256), Status varchar(1), Name varchar(128), Last_Login varchar(30), Firm_ID integer, All_Firm varchar(128));";
+            lcSql = lcSql + "  Create Table #firmfinal1(RowNum Integer, LoginFinal_ID varchar(256), Status varchar(1), Name varchar(128), Last_Login varchar(30), Firm_ID integer, All_Firm varchar(128));";
             lcSql = lcSql + "  DECLARE Firm_Details CURSOR";
             lcSql = lcSql + "  FORWARD_ONLY STATIC FOR";
             lcSql = lcSql + "  select *";

@@ -363,6 +363,8 @@ namespace DAL
                             query = query + " WHERE " + cFirmnoName1 + ".FIRMNO IN('" + CurrUserObj.FirmNumber + "') AND ROWNUM <= " + vRecordnumber;
                         else
                             query = query + " WHERE " + cFirmnoName1 + ".FIRMNO IN('" + CurrUserObj.FirmNumber + "') AND " + cFirmnoName3 + " = '" + cRelationCode.Replace("'", "''") + "'";
+                        if (OptionType != "NATIONHEAD")
+                            query = query + " AND " + cFirmnoName1 + ".FIRMNO = " + cFirmnoName2 + ".FIRMNO AND " + cFirmnoName1 + "." + cOptionName5 + " = " + cFirmnoName2 + "." + cOptionName3;
                     }
                 }
                 dbCommand = db.GetSqlStringCommand(query);
@@ -783,7 +785,7 @@ namespace DAL
                 if (!string.IsNullOrWhiteSpace(tcSearchKey))
                     if (tcSearchKey != "[SEARCHKEY]")
                     {
-                        lcSql = "SELECT * FROM ( " + lcSql + ") WHERE firmno IN " + QuoteInList(tcSearchKey);
+                        lcSql = "SELECT * FROM ( " + lcSql.Replace(" FROM ", ",firmno FROM ") + ") WHERE firmno IN " + QuoteInList(tcSearchKey);
 
                     }
 
@@ -918,7 +920,7 @@ namespace DAL
                     int nAffected = db.ExecuteNonQuery(dbCommand);
 
                     cMessage = "Record " + param.cUserAction + "d Successfully";
-                    if (cMessage.Contains("Success"))
+                    if (param.cUserAction.Substring(0, 1) == "D" && cMessage.Contains("Success"))
                     {
                         lcQuery = "Delete FROM StateGstAcc where nacctype = " + param.nAccType;
                         lcQuery = lcQuery + " and firmno = '" + CurrUserObj.FirmNumber + "' and acccode = :cAccCode";
@@ -937,6 +939,12 @@ namespace DAL
             {
                 throw new Exception(ex.StackTrace);
 
+            }
+            finally
+            {
+                if (lcOtran != null) { lcOtran.Rollback(); lcOtran.Dispose(); }
+                if (lcOcmd != null) lcOcmd.Dispose();
+                if (dbCommand != null) dbCommand.Dispose();
             }
         }
 
@@ -987,7 +995,7 @@ namespace DAL
                     {
                         query = "SELECT STATEGSTACC.*,'" + CurrUserObj.FinancialYear.Substring(0, 4) + "' AS CFINYEAR,'ADD' AS CUSERACTION,";
                         query += "FCTABLES.CUSEROPT AS CACCTYPENAME,CSTATE AS CSTATENAME FROM StateGstAcc,FCTABLES,STATE ";
-                        query += "WHERE NVL(STATEGSTACC.STATE,' ') = NVL(STATE.CSTATE,' ') AND NVL(FCTABLES.NVALUES ,1)= NVL(StateGstAcc.NACCTYPE,2) AND NSERIALNO = 162 AND CUSERACTION = 'GST ACCOUNT' ";
+                        query += "WHERE NVL(STATEGSTACC.STATE,' ') = NVL(STATE.CSTATE,' ') AND NVL(FCTABLES.NVALUES ,1)= NVL(StateGstAcc.NACCTYPE,2) AND NSERIALNO = 162 AND CUSEROPT = 'GST ACCOUNT' ";
                         query = query + "AND STATEGSTACC.FIRMNO IN('" + CurrUserObj.FirmNumber + "') ";
                         lcQueryList = new string[2];
                         lcQueryList[0] = query;
@@ -998,7 +1006,7 @@ namespace DAL
                     {
                         query = "SELECT STATEGSTACC.*,'" + CurrUserObj.FinancialYear.Substring(0, 4) + "' AS CFINYEAR,'ADD' AS CUSERACTION,";
                         query += "FCTABLES.CUSEROPT AS CACCTYPENAME,CSTATE AS CSTATENAME FROM StateGstAcc,FCTABLES,STATE ";
-                        query += "WHERE NVL(STATEGSTACC.STATE,' ') = NVL(STATE.CSTATE,' ') AND NVL(FCTABLES.NVALUES ,1)= NVL(StateGstAcc.NACCTYPE,2) AND NSERIALNO = 162 AND CUSERACTION = 'GST ACCOUNT' ";
+                        query += "WHERE NVL(STATEGSTACC.STATE,' ') = NVL(STATE.CSTATE,' ') AND NVL(FCTABLES.NVALUES ,1)= NVL(StateGstAcc.NACCTYPE,2) AND NSERIALNO = 162 AND CUSEROPT = 'GST ACCOUNT' ";
                         if (!RecordNum.HasValue)
                         {
                             query = query + "AND STATEGSTACC.FIRMNO IN ('" + CurrUserObj.FirmNumber + "') ";

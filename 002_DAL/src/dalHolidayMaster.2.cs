@@ -167,17 +167,17 @@ namespace DAL
 
                     if (UserAction == Constants.ADDMODE)
                     {
-                        myQuery = " Insert into LDINTRANET.FT_T_HOLI (HOL_FIRM_NO,HOL_DATE,HOL_DESC) ";
-                        myQuery = myQuery + " values ( '" + CurrUserObj.FirmNumber + "','" + HoliDate.ToString("dd/MMM/yyyy") + "','" + EscapeSql(HoliDesc) + "')";
+                        myQuery = " Insert into LDINTRANET.FT_T_HOLI (HOL_FIRM_NO,HOL_DATE,HOL_DESC,HOL_MARKET) ";
+                        myQuery = myQuery + " values ( '" + CurrUserObj.FirmNumber + "','" + HoliDate.ToString("dd/MMM/yyyy") + "','" + EscapeSql(HoliDesc) + "','" + EscapeSql(HoliMarket) + "')";
                     }
                     else if (UserAction == Constants.DELETEMODE)
                     {
-                        myQuery = "Delete from LDINTRANET.FT_T_HOLI where HOL_FIRM_NO='" + CurrUserObj.FirmNumber + "' and HOL_DATE='" + HoliDate.ToString("dd/MMM/yyyy") + "'";
+                        myQuery = "Delete from LDINTRANET.FT_T_HOLI where HOL_FIRM_NO='" + CurrUserObj.FirmNumber + "' and HOL_DATE='" + HoliDate.ToString("dd/MMM/yyyy") + "' and HOL_MARKET='" + EscapeSql(HoliMarket) + "'";
                     }
                     else
                     {
                         myQuery = "update LDINTRANET.FT_T_HOLI set HOL_DESC = '" + EscapeSql(HoliDesc) + "'";
-                        myQuery = myQuery + " where HOL_FIRM_NO='" + CurrUserObj.FirmNumber + "' and HOL_DATE='" + HoliDate.ToString("dd/MMM/yyyy") + "'";
+                        myQuery = myQuery + " where HOL_FIRM_NO='" + CurrUserObj.FirmNumber + "' and HOL_DATE='" + HoliDate.ToString("dd/MMM/yyyy") + "' and HOL_MARKET='" + EscapeSql(HoliMarket) + "'";
                     }
                     dbCommand = _DBFORTEST.GetSqlStringCommand(myQuery);
                     DBHelper.AddCursor(ref dbCommand, "MASTER_CUR");

@@ -42,7 +42,7 @@ namespace DAL
                     dsFetch = obj.nsdlexport(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES, _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today, _ExcportDemat.CORDERBY, _ExcportDemat.CSETTLOFF, _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, m_DALInitconnection, clsAlderia, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL, Convert.ToString(_ExcportDemat.NREASONCODE), _ExcportDemat.CNINERESON, _ExcportDemat.NPHYBATCHTRF, _ExcportDemat.NPRIFXFORMAT, _ExcportDemat.NUCCCOMPULSORY, _ExcportDemat.tnCuspaPledgetransfer, _ExcportDemat.tnCommonFileformat);
                 }
                 else 
-                if (_ExcportDemat.NDIRECTCDSLNSDL == 1 && (_ExcportDemat.COOWNCODE.Trim() == "CDS34" || _ExcportDemat.COOWNCODE.Trim() == "CDS61" || _ExcportDemat.COOWNCODE.Trim() == "CDS64" || _ExcportDemat.COOWNCODE.Trim() == "CDS99" || _ExcportDemat.COOWNCODE.Trim() == "CDS06" || _ExcportDemat.COOWNCODE.Trim().Substring(0,3) == "CDS"))
+                if (_ExcportDemat.NDIRECTCDSLNSDL == 1 && (_ExcportDemat.COOWNCODE.Trim() == "CDS34" || _ExcportDemat.COOWNCODE.Trim() == "CDS61" || _ExcportDemat.COOWNCODE.Trim() == "CDS64" || _ExcportDemat.COOWNCODE.Trim() == "CDS99" || _ExcportDemat.COOWNCODE.Trim() == "CDS06" || _ExcportDemat.COOWNCODE.Trim().StartsWith("CDS", StringComparison.Ordinal)))
                 {
 
                     // This branch runs only when NDIRECTCDSLNSDL is 1. Any trimmed code starting

@@ -79,7 +79,7 @@ namespace DAL
                         else
                             lcprocname = "Proc_Import_Exchng_BG_FO";
                     }
-                    else if (Operation.ToUpper().Equals("R-NSE_FUTURE") && WapOperation.ToUpper().Equals("SEBI"))
+                    else if (Operation.ToUpper().Equals("R-NSE_FUTURE") && (WapOperation ?? "").ToUpper().Equals("SEBI"))
                         lcprocname = "Proc_Import_Exchng_BG_FO_DUMMY";
                     else if (GroupCode.ToUpper().Equals("NSE") && Operation.ToUpper().Equals("R-NSE_FUTURE"))
                         lcprocname = "Proc_Import_Nse_Cash_Fo_r";
@@ -412,6 +412,7 @@ namespace DAL
                     // The commit happens before the output file download, so a download failure
                     // later is reported through the catch but cannot undo the imported data.
                     objTran.Commit();
+                    objTran = null;
                     bllBase.FileWrite("ImportExchange", "After Execute");
                     if (ldsret != null && ldsret.Tables.Count > 0 && ldsret.Tables[0] != null)
                         loResponse = ldsret.Tables[0];
@@ -466,8 +467,8 @@ namespace DAL
                     tranDate + "," + FileName + "," + ex.Message + "," + ex.StackTrace);
 
                 // objTran is null when an upload failed, so rollback is attempted only once a
-                // transaction exists. A failure after a commit has already happened, such as in
-                // the output download, makes Rollback throw here.
+                // transaction exists. It is also cleared after the commit, so a failure in the
+                // output download attempts no rollback here.
                 if (objTran != null)
                     objTran.Rollback();
                 // On failure the exception message is returned in place of a status, so callers

@@ -28,9 +28,9 @@ namespace DAL
                 {
                     // This test comes before every other limit branch, so an INSERT with
                     // WapOperation UPDATEINSERT goes to this procedure whatever the GroupCode.
-                    // WapOperation is upper-cased whenever Operation is INSERT, so it must not be
-                    // null then.
-                    if (Operation.ToUpper().Equals(CommonBase.INSERT) && WapOperation.ToUpper().Equals(CommonBase.UPDATEINSERT))
+                    // A null WapOperation does not match UPDATEINSERT and falls through to the
+                    // later branches.
+                    if (Operation.ToUpper().Equals(CommonBase.INSERT) && WapOperation != null && WapOperation.ToUpper().Equals(CommonBase.UPDATEINSERT))
                     {
                         DetailCmd = lDatabase.GetStoredProcCommand("[PKG_IMPORTLTCM.SP_IMPORT_LITMIIMPORT]");
                     }

@@ -42,7 +42,7 @@ namespace DAL
                     // timestamp is sent as midnight of the same day. Both steps use the current
                     // culture, so the month abbreviation parses back.
                     db.AddInParameter(dbComLd, "@processdate", System.Data.DbType.Date, Convert.ToDateTime((tdTransaction.ToString("dd MMM yyyy"))));
-                    db.AddInParameter(dbComLd, "@mfpercentage", System.Data.DbType.Int64, lnMutvarpercentage);
+                    db.AddInParameter(dbComLd, "@mfpercentage", System.Data.DbType.Double, lnMutvarpercentage);
                     int retVal = (int)db.ExecuteNonQuery(dbComLd);
 
                 }

@@ -278,9 +278,12 @@ namespace DAL
                             item.ErrorFlag = exp.Message;
                         }
                         // Failures in the block above are caught into item.ErrorFlag and do not
-                        // propagate, so this commit runs whether the procedure and horizon read
-                        // succeeded or not.
-                        myTrans.Commit();
+                        // propagate, so the work is committed only when the procedure and horizon
+                        // read succeeded, and rolled back otherwise.
+                        if (item.ErrorFlag == "Y")
+                            myTrans.Commit();
+                        else
+                            myTrans.Rollback();
                     }
                     else
                     {
@@ -293,10 +296,12 @@ namespace DAL
                         if (bPass == true)
                         {
                             item.ErrorFlag = "Y";
+                            myTrans.Commit();
                         }
                         else
                         {
                             item.ErrorFlag = GetErr;
+                            myTrans.Rollback();
                         }
                     }
 
@@ -315,6 +320,10 @@ namespace DAL
                 {
                     throw new Exception(ex.Message);
                 }
+            }
+            finally
+            {
+                if (myTrans != null) myTrans.Dispose();
             }
             return dt;
         }

@@ -52,9 +52,11 @@ namespace DAL
                     // The transaction is begun on the shared ldLibrary.gcConn connection. It is
                     // committed only after gcErrormessage shows no error.
                     objTransaction = ldLibrary.gcConn.BeginTransaction();
+                    try
+                    {
                     OracleCommand objCommand = new OracleCommand();
                     // errout is sized for 10000 characters and msgout for 10. Both output values
-                    // come from the procedure, but only gcErrormessage is checked afterwards.
+                    // come from the procedure. errout and gcErrormessage are checked afterwards.
                     OracleParameter lcErrorout = new OracleParameter("errout", OracleDbType.Char, 10000);
                     lcErrorout.Direction = ParameterDirection.Output;
                     OracleParameter lcSucessOut = new OracleParameter("msgout", OracleDbType.NChar, 10);
@@ -80,10 +82,24 @@ namespace DAL
                     objCommand.CommandText = strSql;
 
                     int colCount1 = objCommand.ExecuteNonQuery();
+                    // A null errout reads as "null" through the client's own string type.
+                    string lcProcError = Convert.ToString(lcErrorout.Value).Trim();
+                    if (lcProcError != string.Empty && lcProcError != "null" && ErrorHelper.HasError(lcProcError, out lcResult))
+                        throw new Exception(lcProcError);
                     lcErrormsg = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormsg, out lcResult))
                         throw new Exception(lcErrormsg);
                     objTransaction.Commit();
+                    }
+                    catch
+                    {
+                        objTransaction.Rollback();
+                        throw;
+                    }
+                    finally
+                    {
+                        objTransaction.Dispose();
+                    }
                 }
                 lcErrorString = "Success";     
 
@@ -214,6 +230,8 @@ namespace DAL
                 {
                     OracleTransaction objTransaction = null;
                     objTransaction = ldLibrary.gcConn.BeginTransaction();
+                    try
+                    {
                     OracleCommand objCommand = new OracleCommand();
                     OracleParameter lcErrorout = new OracleParameter("errout", OracleDbType.Char, 10000);
                     lcErrorout.Direction = ParameterDirection.Output;
@@ -239,10 +257,24 @@ namespace DAL
                     objCommand.CommandText = strSql;
               
                     int colCount1 = objCommand.ExecuteNonQuery();
+                    // A null errout reads as "null" through the client's own string type.
+                    string lcProcError = Convert.ToString(lcErrorout.Value).Trim();
+                    if (lcProcError != string.Empty && lcProcError != "null" && ErrorHelper.HasError(lcProcError, out lcResult))
+                        throw new Exception(lcProcError);
                     lcErrormsg = ldLibrary.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormsg, out lcResult))
                         throw new Exception(lcErrormsg);
                     objTransaction.Commit();
+                    }
+                    catch
+                    {
+                        objTransaction.Rollback();
+                        throw;
+                    }
+                    finally
+                    {
+                        objTransaction.Dispose();
+                    }
                 }
                 lcErrorString = "Success";                
             }

@@ -598,6 +598,7 @@ namespace DAL
 				List<long> lnNewSeqNo = new List<long>();
 				string lnFirmnumberSlipno="";
 				int tnCountUpdateSlip=0;
+				int lnFirstUnsent=-1;
 				for (int i = 0; i <= oblDatatable.Rows.Count - 1; ++i)
 				{
 					// An updatecount of 0 marks a record not yet sent; those go into the first set
@@ -606,6 +607,7 @@ namespace DAL
 					if (Convert.ToInt16(oblDatatable.Rows[i]["updatecount"]) == 0)
 					{
 						//update the hldgsl
+						if(lnFirstUnsent<0) lnFirstUnsent=i;
 						lnTransnoslsUpdateSlipbook.Add(Convert.ToInt64(oblDatatable.Rows[i]["ledger_transno"]));
 						lnSlipnosUpdateSlipbook.Add(Convert.ToInt64(oblDatatable.Rows[i]["slipno"]));
 						tnCountUpdateSlip++;
@@ -703,9 +705,9 @@ namespace DAL
 						System.Convert.ToString(oblDataTable.Rows[0]["depository"]).Trim().PadRight(8,' ')+
 						ResourceManagerDAL.GetString("NSDLUNPLEMSTRINGEMPTY").PadLeft(2,' '));	
 					// start creating the data line
-					int lnI = System.Convert.ToInt32(oblDatatable.Rows[0]["updatecount"]);
-                    string lcPrevString = System.Convert.ToString(oblDatatable.Rows[0]["accountno"]);
-                    string lcPrevStringdp = System.Convert.ToString(oblDatatable.Rows[0]["acctdpid"]);
+					int lnI = System.Convert.ToInt32(oblDatatable.Rows[lnFirstUnsent]["updatecount"]);
+                    string lcPrevString = System.Convert.ToString(oblDatatable.Rows[lnFirstUnsent]["accountno"]);
+                    string lcPrevStringdp = System.Convert.ToString(oblDatatable.Rows[lnFirstUnsent]["acctdpid"]);
 					string lcAccountNo=ResourceManagerDAL.GetString("NSDLUNPLEMSTRINGEMPTY");
 					double lnTotqty = 0.00;
 					int lnBatchNo = 1;
@@ -895,6 +897,7 @@ namespace DAL
 				// records already sent once: generate the unpledge slips
 				lnFirmnumberSlipno="";
 				tnCountUpdateSlip=0;
+				int lnFirstSent=-1;
 				for (int i = 0; i <= oblDatatable.Rows.Count - 1; ++i)
 				{
 					if (Convert.ToInt16(oblDatatable.Rows[i]["updatecount"]) == 1)
@@ -902,6 +905,7 @@ namespace DAL
 						// Rows with updatecount 1 are appended after all updatecount 0 rows. The
 						// second file loop appends their slip numbers in the same order, which
 						// keeps the three lists the same length and aligned.
+						if(lnFirstSent<0) lnFirstSent=i;
 						lnTransnoslsUpdateSlipbook.Add(Convert.ToInt64(oblDatatable.Rows[i]["ledger_transno"]));
 						lnSlipnosUpdateSlipbook.Add(Convert.ToInt64(oblDatatable.Rows[i]["slipno"]));
 						tnCountUpdateSlip++;
@@ -980,8 +984,8 @@ namespace DAL
 						System.DateTime.Now.ToString("hhmmss")+
 						loLdcommon.gcUserid.Trim().PadRight(8,' ').Substring(0,8)+
 						ResourceManagerDAL.GetString("NSDLUNPLEMSTRINGEMPTY").PadLeft(2,' '));
-					int lnUpdateCount=System.Convert.ToInt32(oblDatatable.Rows[0]["updatecount"]);
-					string lcPrevAccount=System.Convert.ToString(oblDatatable.Rows[0]["accountno"]);
+					int lnUpdateCount=System.Convert.ToInt32(oblDatatable.Rows[lnFirstSent]["updatecount"]);
+					string lcPrevAccount=System.Convert.ToString(oblDatatable.Rows[lnFirstSent]["accountno"]);
 					string lcAccountNoUnpledge=string.Empty;
 					double lnTotqtyUnpledge=0.00;
 					int lnBatchNoUnpledge=1;
@@ -2013,9 +2017,9 @@ namespace DAL
 				{
 					if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@"(\.cs|\.vb)((:line )|(:)|(:Z)|( in )|(Z Z Z )|(Z Z in )|(Z Z:Z ))(\d+)",RegexOptions.IgnoreCase).Index>0)
 					{
-						// The line number is read from the stack-trace text after the first space
-						// and is added to the error message.
-						lnErrorline=Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(" ",0)+6));
+						// The line number is read from the matched stack-trace position and is
+						// added to the error message.
+						lnErrorline=Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace,@"(\.cs|\.vb)((:line )|(:)|(:Z)|( in )|(Z Z Z )|(Z Z in )|(Z Z:Z ))(\d+)",RegexOptions.IgnoreCase).Groups[10].Value);
 					}
 				}
 				loLdcommon.gcErrormessage=ResourceManagerDAL.GetString("ERROR")+ex.Message+Environment.NewLine+ResourceManagerDAL.GetString("METHOD")+MethodBase.GetCurrentMethod().Name+ResourceManagerDAL.GetString("ATLINE")+lnErrorline.ToString();
@@ -2023,7 +2027,15 @@ namespace DAL
 				// The open transaction is rolled back, and the connection and any open file are
 				// closed, before null is returned.
 				if(odbtrans!=null)
-					odbtrans.Rollback();
+				{
+					try
+					{
+						odbtrans.Rollback();
+					}
+					catch(InvalidOperationException)
+					{
+					}
+				}
 				if(loLdcommon.gcConn.State==ConnectionState.Open)
 					loLdcommon.gcConn.Close();
 				if(loTextfile!=null)

@@ -91,9 +91,9 @@ namespace DAL
             string lcQuery = string.Empty;
             try
             {
-                lcQuery = "select exchange from exchangeindb where booktype=''";
+                lcQuery = "select exchange from exchangeindb where booktype is null";
                 lcQuery += " union select defaultvalue exchange from truendsedefaults";
-                lcQuery += " where firmnumber=''";
+                lcQuery += " where firmnumber is null";
                 lcQuery += " and defaultgroup='TRUEND_POS_DOWNLOAD'";
                 lcQuery += " and defaultcode in('EXCHG_BSE','EXCHG_NSE','EXCHG_MCX','EXCHG_NCX','EXCHG_MCD')";
                 lcQuery += " and activeyn='Y' and sequencenumber<>9999";

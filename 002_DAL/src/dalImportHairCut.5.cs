@@ -232,14 +232,22 @@ namespace DAL
                 int gnrows = loLdcommon.moDataadapter.Fill(dt_StockHaircut);
 
                 gsquery = string.Empty;
-                gsquery = "select trim(client1), trim(isin) isin, sharesheld, acctype from tblpersondetails ";
+                gsquery = "select trim(client1) client1, trim(isin) isin, sharesheld, acctype from tblpersondetails ";
                 // For each refno, only the latest batch of reportable and certified rows is kept.
                 gsquery = gsquery + "where (batchno, refno) in (select max(batchno), refno from tblpersondetails ";
                 gsquery = gsquery + "where whetreportable = 1 and iscertified = 1 ";
                 gsquery = gsquery + "group by refno) ";
                 loLdcommon.moDataadapter = new OracleDataAdapter(gsquery, loLdcommon.gcConn);
+                DataTable dt_Holding = new DataTable();
+                int gnrows1 = loLdcommon.moDataadapter.Fill(dt_Holding);
                 DataTable dt_SquareoffSheet = new DataTable();
-                int gnrows1 = loLdcommon.moDataadapter.Fill(dt_SquareoffSheet);
+                dt_SquareoffSheet.Columns.Add("ScripCode");
+                dt_SquareoffSheet.Columns.Add("Symbol");
+                dt_SquareoffSheet.Columns.Add("Clientcode");
+                dt_SquareoffSheet.Columns.Add("Rateperguy");
+                dt_SquareoffSheet.Columns.Add("VolumeSettled");
+                dt_SquareoffSheet.Columns.Add("Settlementamt");
+                dt_SquareoffSheet.Columns.Add("Marginamt");
 
                 loStrReader = File.OpenText(tcPrnfile);
                 // The first line is read and not stored, so it is treated as a header. A file with
@@ -439,7 +447,7 @@ namespace DAL
                         // The holdings are looked up with the row's ScripCode value used as the
                         // client. When no holding matches, one line is written for the whole
                         // settled volume, with no account type.
-                        loRowselor = dt_StockHaircut.Select("CLIENT1 = '" + Convert.ToString(dt_SquareoffSheet.Rows[sn]["ScripCode"]) + "'");
+                        loRowselor = dt_Holding.Select("CLIENT1 = '" + Convert.ToString(dt_SquareoffSheet.Rows[sn]["ScripCode"]) + "'");
                         if (loRowselor.Length != 0)
                         {
                             for (int k = 0; k <= loRowselor.Length - 1; k++)
@@ -456,7 +464,7 @@ namespace DAL
                                         + "," + Convert.ToString(dt_SquareoffSheet.Rows[sn]["ScripCode"]) + ","
                                         + Convert.ToString(dt_SquareoffSheet.Rows[sn]["Symbol"]) + ","
                                         + lcisin + "," + alcolu + "," + (tnCreditcloseout == 0 ? "S" : "B") + ","
-                                        + Convert.ToString(loRowselor[k]["VolumeSettled"]).Trim() + ","
+                                        + Convert.ToString(loRowselor[k]["sharesheld"]).Trim() + ","
                                         + Convert.ToString(dt_SquareoffSheet.Rows[sn]["Settlementamt"]).Trim() + ","
                                         + Convert.ToString(loRowselor[k]["acctype"]).Trim() + ","
                                         + Convert.ToString(dt_gttExchangeparameter.Rows[0]["INSTRUMENTIDENTIFIER"]).Trim() + ","
@@ -621,7 +629,7 @@ namespace DAL
             {
                 // The adapter and the connection are disposed and set to null on every path. The
                 // caller must open a new connection before calling again.
-                loLdcommon.moDataadapter.Dispose();
+                loLdcommon.moDataadapter?.Dispose();
                 loLdcommon.moDataadapter = null;
                 loLdcommon.gcConn.Dispose();
                 loLdcommon.gcConn = null;

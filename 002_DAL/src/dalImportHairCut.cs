@@ -100,10 +100,10 @@ namespace DAL
                     #region Query
                     lcResult = string.Empty;
                     lcResult += "                select A.payload_id payloadid,to_char(A.req_seq_num) reqseqnum               \r\n";
-                    lcResult += "                      ,to_char(A.FORM_SUBMISSON_DATETIME,'dd/mm/yyyy HH:MM:SS') formsubdatetime              \r\n";
-                    lcResult += "                      ,to_char(A.POI_SUBMISSION_DATETIME,'dd/mm/yyyy HH:MM:SS') poisubdatetime              \r\n";
-                    lcResult += "                      ,to_char(A.POA_SUBMISSION_DATETIME,'dd/mm/yyyy HH:MM:SS') poasubdatetime              \r\n";
-                    lcResult += "                      ,to_char(A.IPV_DATETIME,'dd/mm/yyyy HH:MM:SS') ipvdatetime \r\n";
+                    lcResult += "                      ,to_char(A.FORM_SUBMISSON_DATETIME,'dd/mm/yyyy HH24:MI:SS') formsubdatetime              \r\n";
+                    lcResult += "                      ,to_char(A.POI_SUBMISSION_DATETIME,'dd/mm/yyyy HH24:MI:SS') poisubdatetime              \r\n";
+                    lcResult += "                      ,to_char(A.POA_SUBMISSION_DATETIME,'dd/mm/yyyy HH24:MI:SS') poasubdatetime              \r\n";
+                    lcResult += "                      ,to_char(A.IPV_DATETIME,'dd/mm/yyyy HH24:MI:SS') ipvdatetime \r\n";
                     lcResult += "                      ,A.NAME name              \r\n";
                     lcResult += "                      ,A.PAN pan              \r\n";
                     lcResult += "                      ,A.DOB dob              \r\n";
@@ -124,11 +124,11 @@ namespace DAL
                     lcResult += "                      ,A.PHOTO_SOURCE photosource              \r\n";
                     lcResult += "                      ,A.FACE_MATCH_PERCENTAGE faceMatchingPercentage              \r\n";
                     lcResult += "                      ,A.NONELECSIGN nonelecsign              \r\n";
-                    lcResult += "                      ,to_char(A.FORM_SUBMISSON_DATETIME,'dd/mm/yyyy HH:MM:SS') formsubmissondatetime              \r\n";
+                    lcResult += "                      ,to_char(A.FORM_SUBMISSON_DATETIME,'dd/mm/yyyy HH24:MI:SS') formsubmissondatetime              \r\n";
                     lcResult += "                      ,A.IN_POI_STATUS inpoistatus              \r\n";
                     lcResult += "                      ,A.O_IN_POI_FAILURE_REASON  oinpoifailurerea              \r\n";
-                    lcResult += "                      ,to_char(A.POI_SUBMISSION_DATETIME,'dd/mm/yyyy HH:mm:ss') poisubmissiondatetime              \r\n";
-                    lcResult += "                      ,to_char(A.IPV_DATETIME,'dd/mm/yyyy HH:mm:ss') ipvdatetime              \r\n";
+                    lcResult += "                      ,to_char(A.POI_SUBMISSION_DATETIME,'dd/mm/yyyy HH24:MI:SS') poisubmissiondatetime              \r\n";
+                    lcResult += "                      ,to_char(A.IPV_DATETIME,'dd/mm/yyyy HH24:MI:SS') ipvdatetime              \r\n";
                     lcResult += "                      ,A.UPDATE_DP_ON_EKYC_FLAG dpprimaryupdate              \r\n";
                     lcResult += "               from CMN_EKYC_DETAILS_MST A \r\n";
                     // The XML file name value is matched against the trimmed beneficiary account
@@ -336,6 +336,11 @@ namespace DAL
                 l_error = ex.Message;
                 if (ErrorHelper.HasError(l_error)) throw new Exception(l_error);
             }
+            finally
+            {
+                if (cmd1 != null) cmd1.Dispose();
+                DBConnection.Kill(ldobjclass);
+            }
             return lcRetVal;
         }
 
@@ -385,6 +390,10 @@ namespace DAL
                 l_error = ex.Message;
                 if (ErrorHelper.HasError(l_error)) throw new Exception(l_error);
             }
+            finally
+            {
+                DBConnection.Kill(ldobjclass);
+            }
             return lcRetVal;
         }
 
@@ -430,6 +439,10 @@ namespace DAL
             {
                 l_error = ex.Message;
                 if (ErrorHelper.HasError(l_error)) throw new Exception(l_error);
+            }
+            finally
+            {
+                DBConnection.Kill(ldobjclass);
             }
             return lcRetVal;
         }
@@ -486,9 +499,13 @@ namespace DAL
             catch (Exception ex)
             {
                 l_error = ex.Message;
-                if (ErrorHelper.HasError(l_error)) throw new Exception(l_error);
+                throw new Exception(l_error);
             }
-            // The same message is returned whenever no flagged error was thrown.
+            finally
+            {
+                DBConnection.Kill(ldobjclass);
+            }
+            // The same message is returned whenever no error was thrown.
             return "POA Registered Successfully!";
         }
 
@@ -534,7 +551,11 @@ namespace DAL
             catch (Exception ex)
             {
                 l_error = ex.Message;
-                if (ErrorHelper.HasError(l_error)) throw new Exception(l_error);
+                throw new Exception(l_error);
+            }
+            finally
+            {
+                DBConnection.Kill(ldobjclass);
             }
             return "POA Registered Successfully!";
         }
@@ -593,8 +614,8 @@ namespace DAL
                 locml += " from exg_exchgroup_mst where";
                 // Each value is quote-doubled before concatenation, and a null value becomes an
                 // empty string.
-                locml = locml + "  exg_exchcode='" + (gobjuser.FirmNumber ?? string.Empty).Replace("'", "''") + "'";
-                locml = locml + " and exgm_exgroup='" + (tcExchange ?? string.Empty).Replace("'", "''") + "'";
+                locml = locml + "  exg_exchcode='" + (tcExchange ?? string.Empty).Replace("'", "''") + "'";
+                locml = locml + " and exgm_exgroup='" + (gobjuser.FirmNumber ?? string.Empty).Replace("'", "''") + "'";
                 locml = locml + " and finyear='" + (gobjuser.FinancialYear ?? string.Empty).Replace("'", "''") + "'";
 
                 dtMembershipcode = ldobjclass.Ld_Datatable(locml);

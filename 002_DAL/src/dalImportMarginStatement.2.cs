@@ -385,9 +385,8 @@ namespace DAL
                     case "PosttoPTI":
                         moDb.AddInParameter(dbCommand, "TCFIRMNO", DbType.String, loLDCommon.gcFirmnumber);
                         moDb.AddInParameter(dbCommand, "TCFYEAR", DbType.String, loLDCommon.gcYear);
-                        // Formatting as MM/dd/yyyy and parsing back under the current culture
-                        // removes the time of day before the value is bound.
-                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("MM/dd/yyyy")));
+                        // Taking the date part removes the time of day before the value is bound.
+                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, tdTransactionDate.Date);
                         moDb.AddInParameter(dbCommand, "TCFILENAME", DbType.String, tcFilename);
                         moDb.AddInParameter(dbCommand, "TCOUTPUTFILENAME", DbType.String, lcIncFilename);
                         moDb.AddInParameter(dbCommand, "TCPATH", DbType.String, lcDirpath);
@@ -753,8 +752,8 @@ namespace DAL
             List<string> lstStateCode = new List<string>();
             List<string> lstCityCode = new List<string>();
 
-            lcQuery1 = "SELECT STATENAME,STATECODE FROM DPSTATEMASTER";
-            lcQuery1 = lcQuery1 + " WHERE COUNTRYCODE = 'IN' AND STATECODE <> '08' ORDER BY STATENAME";
+            lcQuery1 = "SELECT CITYCODE,CITYNAME FROM CITYMASTERIMPORT";
+            lcQuery1 = lcQuery1 + " WHERE 1=2";
             loLDCommon.moDataadapter = new OracleDataAdapter(lcQuery1, loLDCommon.gcConn);
             int lcRowsAffected = loLDCommon.moDataadapter.Fill(dt);
 
@@ -1022,6 +1021,9 @@ namespace DAL
                     {
                         loLdcommon.gcConn.Close();
                     }
+                    objWriter.Close();
+                    objReader.Close();
+                    return null;
                 }
                 for (int p = 0; p <= dtstring.Rows.Count - 1; p++)
                 {
@@ -1055,7 +1057,7 @@ namespace DAL
                 {
                     if (Regex.Match(e.StackTrace, @"line\s\d+").Index > 0)
                     {
-                        getLineNumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        getLineNumber = Convert.ToInt32(Regex.Match(e.StackTrace, @"line\s(\d+)").Groups[1].Value);
                     }
                 }
 

@@ -152,6 +152,7 @@ namespace DAL
                 StringBuilder sb = new StringBuilder();
                 sb.Append("SELECT * FROM TABLE  (DAL.DALImportMarginStatement.ViewContract2(:pcType)) ");
                 moOraConnection.moDataadapter = new OracleDataAdapter(sb.ToString(), moOraConnection.gcConn);
+                moOraConnection.moDataadapter.SelectCommand.Parameters.Add(new OracleParameter("pcType", OracleDbType.Varchar2, tcOptionName, ParameterDirection.Input));
                 int i2 = moOraConnection.moDataadapter.Fill(ldatatable);
 
                 // The commit happens before the error message check, so the import stays committed

@@ -134,6 +134,7 @@ namespace DAL
                 string lcFolderPath = bllBase.getDownloadPath();
                 tcContactfile = CombineInFolder(lcFolderPath + "ODIN/Export/", tcContactfile);
 
+                lcErrorMsg = DBConnection.Initconnection(goCurrUser, goCommonFunction, "");
                 // An error already pending in the shared library object stops the export before it
                 // runs.
                 lcErrorMsg = goCommonFunction.gcErrormessage;

@@ -72,7 +72,7 @@ namespace DAL
                 mlcUpdCmd.CommandType = CommandType.Text;
                 mlcUpdCmd.BindByName = true;
                 mlcUpdCmd.ArrayBindCount = Convert.ToInt16(mcParty.Count());
-                OracleParameter mlpartycode = new OracleParameter("partycode", OracleDbType.NChar, 1, System.Data.ParameterDirection.Input);
+                OracleParameter mlpartycode = new OracleParameter("partycode", OracleDbType.NChar, 10, System.Data.ParameterDirection.Input);
                 OracleParameter mlexchcode = new OracleParameter("exchcode", OracleDbType.Char, 4, System.Data.ParameterDirection.Input);
                 OracleParameter mlbooktype = new OracleParameter("booktype", OracleDbType.Char, 2, System.Data.ParameterDirection.Input);
                 OracleParameter mlquantity = new OracleParameter("quantity", OracleDbType.NChar, 7, System.Data.ParameterDirection.Input);
@@ -210,7 +210,7 @@ namespace DAL
                 {
                     mcsql = "select xxcontractno from deal ";
                     mcsql = mcsql + "where xxclient = '" + EscapeSqlText(mList.icClientcode) + "' and xxexchcode = '" + EscapeSqlText(mList.icExchCode) + "' and xxbooktype = '" + EscapeSqlText(mList.icBooktypecode) + "' and xxvallan = " + mList.inVallan.ToString() + " ";
-                    mcsql = mcsql + "and xxscripcode = '" + EscapeSqlText(mList.icScripcode) + "' and xxinstmark = '" + EscapeSqlText(mList.Ordernumber.Trim().PadRight(1)) + "' and xxoldcontractnote = '" + EscapeSqlText(mList.Ordernumber) + "' ";
+                    mcsql = mcsql + "and xxscripcode = '" + EscapeSqlText(mList.icScripcode) + "' and xxinstmark = '" + Convert.ToInt16(mList.inInstMark).ToString() + "' and xxoldcontractnote = '" + EscapeSqlText(mList.Ordernumber) + "' ";
                     mcsql = mcsql + "and xxbatchnumber = '" + dcLib.gcFirmnumber + "' ";
                     mcsql = mcsql + "and xxtdate <= to_date('" + tdTransactionDate.ToString("dd-MM-yyyy") + "','dd-MM-yyyy')";
                     dbCmd = objDatabase.GetSqlStringCommand(mcsql);

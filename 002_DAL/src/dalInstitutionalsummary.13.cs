@@ -136,13 +136,13 @@ namespace DAL
                          + " AND SUB_BROKER IN (SELECT cl_code FROM MSAJAG.client_master WHERE b_category<>'I' AND status<>'I' AND ltrim(rtrim(trantype))=ltrim(rtrim(cl_type))))";
                     if (tnClearingexchange == 0)
                     {
-                        lcSqlStr += " AND (EXCHANGE IN('NSE','BSE','NSX') AND SCRIP_CD NOT IN(SELECT SYMBOL FROM MSAJAG.ANAND1 WHERE INSTRUMENT!='EQ'))";
-                        lcSqlStr += " OR (EXCHANGE IN('NSEFO','BSEFO','NSX') AND SCRIP_CD NOT IN(SELECT ANAND_CODE FROM MSAJAG.ANAND1 WHERE INSTRUMENT='EQ'))";
+                        lcSqlStr += " AND ((EXCHANGE IN('NSE','BSE','NSX') AND SCRIP_CD NOT IN(SELECT SYMBOL FROM MSAJAG.ANAND1 WHERE INSTRUMENT!='EQ'))";
+                        lcSqlStr += " OR (EXCHANGE IN('NSEFO','BSEFO','NSX') AND SCRIP_CD NOT IN(SELECT ANAND_CODE FROM MSAJAG.ANAND1 WHERE INSTRUMENT='EQ')))";
                     }
                     else
                     {
-                        lcSqlStr += " AND (EXCHANGE IN('NSE','BSE','NSX') AND SCRIP_CD IN(SELECT ANAND_CODE FROM MSAJAG.ANAND1 WHERE INSTRUMENT='EQ'))";
-                        lcSqlStr += " OR (EXCHANGE IN('NSEFO','BSEFO','NSX') AND SCRIP_CD IN(SELECT SYMBOL FROM MSAJAG.ANAND1 WHERE INSTRUMENT!='EQ'))";
+                        lcSqlStr += " AND ((EXCHANGE IN('NSE','BSE','NSX') AND SCRIP_CD IN(SELECT ANAND_CODE FROM MSAJAG.ANAND1 WHERE INSTRUMENT='EQ'))";
+                        lcSqlStr += " OR (EXCHANGE IN('NSEFO','BSEFO','NSX') AND SCRIP_CD IN(SELECT SYMBOL FROM MSAJAG.ANAND1 WHERE INSTRUMENT!='EQ')))";
                     }
                     if (string.IsNullOrWhiteSpace(tcStarttime) == false
                         && string.IsNullOrWhiteSpace(tcEndtime) == false)
@@ -152,7 +152,8 @@ namespace DAL
                     // This shape projects fixed values: SauDatedCode 0, Productfrom 'N' and
                     // TranType 'XX'. The exchanges BSE, NSE and NSX are folded into 'B', and their
                     // SAUDATE is replaced by the :Settlement value.
-                    lcSqlStr += "SELECT PARTY_CODE,0 AS SauDatedCode,'N' AS Productfrom,'XX' AS TranType,:Settlement as Segment,SEGMENT_TYPE AS Segmenttype,years";
+                    lcSqlStr += " UNION ALL";
+                    lcSqlStr += " SELECT PARTY_CODE,0 AS SauDatedCode,'N' AS Productfrom,'XX' AS TranType,:Settlement as Segment,SEGMENT_TYPE AS Segmenttype,years";
                     lcSqlStr += ",CASE WHEN exchange IN ('BSE','NSE','NSX') THEN :Settlement ELSE SAUDATE END AS SAUDATE";
                     lcSqlStr += ",CASE WHEN exchange IN ('BSE','NSE','NSX') THEN 'N' ELSE 'Y' end AS IsCurrMember,dayclose,dealingtime,synchtime";
                     lcSqlStr += ",CASE WHEN exchange IN ('BSE','NSE','NSX') THEN 'B' else Exchange end as Exchange,COALESCE(TURNOVERTAX,0)AS TURNOVERTAX";

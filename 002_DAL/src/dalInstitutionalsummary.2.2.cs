@@ -124,7 +124,7 @@ namespace DAL
                     lnBlockdeal1.Value = lnBlock.ToArray();
                     lcScripCode1.Value = lcScripLst.ToArray();
                     lnInstMark.Value = lnMark.ToArray();
-                    lclnVallan.Value = lnMark.ToArray();
+                    lclnVallan.Value = lnVallanLst.ToArray();
 
                     // Only a clearing method of exactly 0 takes this branch, and every other value
                     // goes to the else branch.
@@ -138,7 +138,7 @@ namespace DAL
                         objLDClassLibrary.OptionHistory("Auto admin", "Contract  for" + lcExchangeLst[0] + "  " + lcBookLst[0] + " " + Convert.ToString(lnVallanLst[0]) + "  " + lnContractLst[0].ToString() + "", tnZoomMenuUniqueID, "", "", "", 0, true, 1);
 
                         lcQuery = "Update Contract  set BuySell=" + ":pcBuysell " + " , Rate=0 , ActualRate=0, QuantityTraded=" + ":pnQty ";
-                        lcQuery = lcQuery + " where Exchange=" + ":pcExchange" + " and Booktype=" + ":pcBook" + " and InstrumentType='FS' and " + "and Vallan=" + ":pnVallan";
+                        lcQuery = lcQuery + " where Exchange=" + ":pcExchange" + " and Booktype=" + ":pcBook" + " and InstrumentType='FS' " + "and Vallan=" + ":pnVallan";
                         lcQuery = lcQuery + " and Contract=" + ":pnContract" + " and SCRIPCODE=" + ":pcScripcode" + " and   Client1=" + ":pcClientcode" + "  and CharField3 = 'Y'";
                         lcQuery = lcQuery + " and Explode=0  and Series =" + ":pcSegment" + "  and ProductType=" + ":pnProduct" + "  and InstitutionLot=" + ":pnInstitutionlot";
                         lcQuery = lcQuery + " and BlockDeal =" + ":pnBlockdeal" + " and CTCLID=" + ":pcCTCLID" + " and BuySell= " + ":pcBuysell";
@@ -166,7 +166,7 @@ namespace DAL
                         cmd.ExecuteNonQuery();
                         // This second update runs on the same command and transaction. It resets
                         // the permit rows for each cancelled contract and clears their flag field.
-                        lcQuery = "Update Permit  Set QuantityTraded=0,CharField1='" + "','" + "'" + "";
+                        lcQuery = "Update Permit  Set QuantityTraded=0,CharField1='" + "'" + "";
                         lcQuery = lcQuery + " WHERE EXCHANGE =" + ":pcExchange" + " AND BOOKTYPE=" + ":pcBook" + " AND VALLAN=" + ":pnVallan" + " AND CONTRACT=" + ":pnContract";
                         lcQuery = lcQuery + " AND SCRIPCODE=" + ":pcScripcode" + " and CHARFIELD1 = 'Y'  and  CLIENT1=" + ":pcClientcode" + "";
                         lcQuery = lcQuery + " and FIRMNUMBER =" + dcLib.gcFirmnumber + "";
@@ -178,8 +178,7 @@ namespace DAL
                         cmd.Parameters.Add(lnVallan);
                         cmd.Parameters.Add(lcClientCode);
                         cmd.Parameters.Add(lcScripCode);
-                        cmd.Parameters.Add(lnProduct);
-                        cmd.Parameters.Add(clctlid);
+                        cmd.Parameters.Add(lnContract);
                         cmd.ExecuteNonQuery();
 
 
@@ -219,7 +218,7 @@ namespace DAL
 
 
                         cmd.ExecuteNonQuery();
-                        lcQuery = "Update Permit  Set QuantityTraded=0,CharField1='" + "','" + "'" + "";
+                        lcQuery = "Update Permit  Set QuantityTraded=0,CharField1='" + "'" + "";
                         lcQuery = lcQuery + " WHERE EXCHANGE =" + ":pcExchange" + " AND BOOKTYPE=" + ":pcBook" + " AND VALLAN=" + ":pnVallan" + " AND CONTRACT=" + ":pnContract";
                         lcQuery = lcQuery + " AND SCRIPCODE=" + ":pcScripcode" + " and CHARFIELD1 = 'Y'  and  CLIENT1=" + ":pcClientcode" + "";
                         lcQuery = lcQuery + " and FIRMNUMBER =" + dcLib.gcFirmnumber + "";

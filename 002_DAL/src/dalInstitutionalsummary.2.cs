@@ -48,7 +48,7 @@ namespace DAL
                     oDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
 
                     oDatabase.AddInParameter(oCommand, "pnusestrikeprice", DbType.Int32, tnUseStrikeprice);
-                    oDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Int32, tnStrikeprice);
+                    oDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Double, tnStrikeprice);
                     // Only null or empty becomes empty here; a whitespace-only option type is
                     // passed as it is.
                     oDatabase.AddInParameter(oCommand, "pcoptiontype", DbType.String, string.IsNullOrEmpty(tcOptiontype) ? string.Empty : tcOptiontype);
@@ -94,7 +94,7 @@ namespace DAL
                     oDatabase.AddInParameter(oCommand, "pcendscrip", DbType.String, tcEndScrip.PadRight(10, ' '));
 
                     oDatabase.AddInParameter(oCommand, "pnusestrikeprice", DbType.Int32, tnUseStrikeprice);
-                    oDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Int32, tnStrikeprice);
+                    oDatabase.AddInParameter(oCommand, "pnstrikeprice", DbType.Double, tnStrikeprice);
                     // Here null, empty and whitespace-only option types all become empty.
                     oDatabase.AddInParameter(oCommand, "pcoptiontype", DbType.String, string.IsNullOrWhiteSpace(tcOptiontype) ? string.Empty : tcOptiontype);
 

@@ -215,7 +215,7 @@ namespace DAL
                                 myCommand.Parameters.Add("tnVallan", ldaCashrestArray1[ix]);
                                 myCommand.Parameters.Add("tninstmark", tninstmark[ix]);
                                 myCommand.Parameters.Add("tnMarket", tnNetrate[ix]);
-                                myCommand.Parameters.Add("tnInstmark", tnNetrate[ix]);
+                                myCommand.Parameters.Add("tnInstmark", tninstmark[ix]);
                                 int row = myCommand.ExecuteNonQuery();
 
                                 tmpSQLStmt = "";
@@ -235,7 +235,7 @@ namespace DAL
                                 tmpSQLStmt = tmpSQLStmt + " UPDATE ";
                                 tmpSQLStmt = tmpSQLStmt + " TBLSHARELEDGER2 A";
                                 tmpSQLStmt = tmpSQLStmt + " SET A.NNETRATE=";
-                                tmpSQLStmt = tmpSQLStmt + "  A.NNETRATE -" + moDataTable.Rows[0]["NETRATE"] + " + :tnMarket";
+                                tmpSQLStmt = tmpSQLStmt + "  A.NNETRATE + :tnMarket";
                                 tmpSQLStmt = tmpSQLStmt + " ,A.NINSTMARK=";
                                 tmpSQLStmt = tmpSQLStmt + "  A.NINSTMARK -" + moDataTable.Rows[0]["NINSTMARK"] + " + :tnInstmark";
                                 tmpSQLStmt = tmpSQLStmt + " WHERE A.CCLIENT1= :tnVallan";
@@ -247,7 +247,7 @@ namespace DAL
                                 myCommand.Parameters.Add("tnVallan", ldaCashrestArray1[ix]);
                                 myCommand.Parameters.Add("tninstmark", tninstmark[ix]);
                                 myCommand.Parameters.Add("tnMarket", tnNetrate[ix]);
-                                myCommand.Parameters.Add("tnInstmark", tnNetrate[ix]);
+                                myCommand.Parameters.Add("tnInstmark", tninstmark[ix]);
                                 int rowww = myCommand.ExecuteNonQuery();
 
                             }
@@ -523,7 +523,7 @@ namespace DAL
                                 myCommand.CommandText = tmpSQLStmt;
                                 myCommand.Parameters.Clear();
                                 myCommand.Parameters.Add("tnMarket", tnNetrate[ix]);
-                                myCommand.Parameters.Add("tnInstmark", tnNetrate[ix]);
+                                myCommand.Parameters.Add("tnInstmark", tninstmark[ix]);
                                 myCommand.Parameters.Add("tnVallan", ldaCashrestArray1[ix]);
                                 myCommand.Parameters.Add("tninstmark", tninstmark[ix]);
                                 int row = myCommand.ExecuteNonQuery();
@@ -545,7 +545,7 @@ namespace DAL
                                 tmpSQLStmt = tmpSQLStmt + " UPDATE ";
                                 tmpSQLStmt = tmpSQLStmt + " TBLSHARELEDGER2 A";
                                 tmpSQLStmt = tmpSQLStmt + " SET A.NNETRATE=";
-                                tmpSQLStmt = tmpSQLStmt + "  A.NNETRATE -" + moDataTable.Rows[0]["NETRATE"] + " + :tnMarket";
+                                tmpSQLStmt = tmpSQLStmt + "  A.NNETRATE + :tnMarket";
                                 tmpSQLStmt = tmpSQLStmt + " ,A.NINSTMARK=";
                                 tmpSQLStmt = tmpSQLStmt + "  A.NINSTMARK -" + moDataTable.Rows[0]["NINSTMARK"] + " + :tnInstmark";
                                 tmpSQLStmt = tmpSQLStmt + " WHERE A.CCLIENT1= :tnVallan";
@@ -555,7 +555,7 @@ namespace DAL
                                 myCommand.CommandText = tmpSQLStmt;
                                 myCommand.Parameters.Clear();
                                 myCommand.Parameters.Add("tnMarket", tnNetrate[ix]);
-                                myCommand.Parameters.Add("tnInstmark", tnNetrate[ix]);
+                                myCommand.Parameters.Add("tnInstmark", tninstmark[ix]);
                                 myCommand.Parameters.Add("tnVallan", ldaCashrestArray1[ix]);
                                 myCommand.Parameters.Add("tninstmark", tninstmark[ix]);
                                 int rowww = myCommand.ExecuteNonQuery();
@@ -573,6 +573,7 @@ namespace DAL
                             tmpSQLStmt = tmpSQLStmt + "  AND CCLIENT1  <> :pOldClientid";
                             myCommand.CommandText = tmpSQLStmt;
                             myCommand.ArrayBindCount = Convert.ToInt16(ldaCashrestArray1.Count());
+                            myCommand.Parameters.Clear();
                             p12.Value = ldaCashrestArray1.ToArray();
                             p13.Value = ldaCashrestArray2.ToArray();
                             myCommand.Parameters.Add(p12);
@@ -593,6 +594,7 @@ namespace DAL
                             tmpSQLStmt = tmpSQLStmt + "  AND CCLIENT1 = :tnTransaction";
                             myCommand.CommandText = tmpSQLStmt;
                             myCommand.ArrayBindCount = Convert.ToInt16(ldaCashrestArray1.Count());
+                            myCommand.Parameters.Clear();
                             p3.Value = ldaCashrestArray1.ToArray();
                             myCommand.Parameters.Add(p3);
                             BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
@@ -610,6 +612,7 @@ namespace DAL
                             tmpSQLStmt = tmpSQLStmt + "  AND CCLIENT1 = :tnTransaction";
                             myCommand.CommandText = tmpSQLStmt;
                             myCommand.ArrayBindCount = Convert.ToInt16(ldaCashrestArray1.Count());
+                            myCommand.Parameters.Clear();
                             p3.Value = ldaCashrestArray1.ToArray();
                             myCommand.Parameters.Add(p3);
                             BindText(myCommand, "pFirmnumber", Convert.ToString(dcLib.gcFirmnumber));
@@ -665,6 +668,7 @@ namespace DAL
 
                     // Parameters are added out of placeholder order; p24 goes before p23. This
                     // works only because of BindByName.
+                    myCommand.Parameters.Clear();
                     OracleParameter p35 = myCommand.Parameters.Add(p3);
                     OracleParameter p36 = myCommand.Parameters.Add(p4);
                     OracleParameter p40 = myCommand.Parameters.Add(p1);

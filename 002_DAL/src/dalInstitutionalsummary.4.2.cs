@@ -633,6 +633,7 @@ namespace DAL
                             }
                             command.CommandText = ccomand;
                             command.ArrayBindCount = Convert.ToInt16(llTransactionchk.Count());
+                            command.Parameters.Clear();
                             oPCTranlist.Value = llTransactionchk.ToArray();
                             oPCSubtranlist.Value = llSubTransactionchk.ToArray();
                             command.Parameters.Add(oPCTranlist);
@@ -659,13 +660,14 @@ namespace DAL
                             }
                             command.CommandText = ccomand;
                             command.ArrayBindCount = Convert.ToInt16(llTransactionchk.Count());
+                            command.Parameters.Clear();
                             oPCTransaction.Value = llTransactionchk.ToArray();
                             command.Parameters.Add(oPCTransaction);
                             command.ExecuteNonQuery();
 
                             if (tnClearingmethod == 0)
                             {
-                                ccomand += WStrings.Get(1434637);
+                                ccomand = WStrings.Get(1434637);
                                 ccomand = ccomand + WStrings.Get(1434732) + CommFields.gcFirmnumber + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1434807) + tcExchcode + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1434886) + tcgroupcode + WStrings.Get(15714);
@@ -674,7 +676,7 @@ namespace DAL
                             }
                             else
                             {
-                                ccomand += WStrings.Get(1434637);
+                                ccomand = WStrings.Get(1434637);
                                 ccomand = ccomand + WStrings.Get(1434732) + CommFields.gcFirmnumber + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1435155) + tcExchcode + WStrings.Get(15714);
                                 ccomand = ccomand + WStrings.Get(1435236) + tcgroupcode + WStrings.Get(15714);
@@ -683,6 +685,7 @@ namespace DAL
                             }
                             command.CommandText = ccomand;
                             command.ArrayBindCount = Convert.ToInt16(llTransactionchk.Count());
+                            command.Parameters.Clear();
                             oPCTransaction.Value = llTransactionchk.ToArray();
                             command.Parameters.Add(oPCTransaction);
                             command.ExecuteNonQuery();
@@ -984,6 +987,13 @@ namespace DAL
                 mTrans.Rollback();
                 bllBase.FileWrite(WStrings.Get(1440782), exp.Message + WStrings.Get(342093) + exp.StackTrace);
                 busyDesc = exp.Message;
+            }
+            catch (Exception)
+            {
+                mTrans?.Rollback();
+                dbConn.Close();
+                dbConn.Dispose();
+                throw;
             }
             dbConn.Close();
             dbConn.Dispose();

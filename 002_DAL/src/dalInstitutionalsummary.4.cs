@@ -33,7 +33,7 @@ namespace DAL
                 lcsql = lcsql + "         where accountid=:tcNewClientCode ";
                 lcsql = lcsql + "       and drcr='D' and status=1 and ";
                 lcsql = lcsql + "        firmnumber= " + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + " and ";
-                lcsql = lcsql + "		 exchangecode=:tcExchangecode and clientcode='" + cb4c2e49d99991bd941af79c0ce3d649d.gcFirmnumber + "' and ";
+                lcsql = lcsql + "		 exchangecode=:tcExchangecode and clientcode=:tcClientcode and ";
                 lcsql = lcsql + "        FINANCIALYEAR=" + cb4c2e49d99991bd941af79c0ce3d649d.gnFinancialyear + " and ";
                 lcsql = lcsql + "        booktype=:tcBooktypecode and productname=:tnProduct and scripcode=:tcScripCode ";
                 // to_date with this mask gives midnight, and the comparison is strict. So trades
@@ -44,6 +44,7 @@ namespace DAL
                 dbCmd = c4a0177da92d6da3df93c3550f5ceb15f.GetSqlStringCommand(lcsql);
                 DBHelper.AddInParameter(ref dbCmd, "tcNewClientCode", DbType.String, tcNewClientCode);
                 DBHelper.AddInParameter(ref dbCmd, "tcExchangecode", DbType.String, tcExchangecode);
+                DBHelper.AddInParameter(ref dbCmd, "tcClientcode", DbType.String, tcNewClientCode);
                 DBHelper.AddInParameter(ref dbCmd, "tcBooktypecode", DbType.String, tcBooktypecode);
                 DBHelper.AddInParameter(ref dbCmd, "tnProduct", DbType.Int32, tnProduct);
                 DBHelper.AddInParameter(ref dbCmd, "tcScripCode", DbType.String, tcScripCode);

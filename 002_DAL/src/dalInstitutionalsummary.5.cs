@@ -197,7 +197,7 @@ namespace DAL
                 bool tlUpdate = false;
 
                 exchangecontract CurrObj = new exchangecontract();
-                if (tcOptionname.ToUpperInvariant().Equals("DerInstClaim"))
+                if (tcOptionname.ToUpperInvariant().Equals("DERINSTCLAIM"))
                 {
                     tlUpdate = CurrObj.setInstrateupdate(CurrLdObj, tccontractfile, tcClientcode, tcScripcode,
                                                          tcBuysellindicator, tcCashsettlementfilter);

@@ -86,7 +86,7 @@ namespace DAL
                 db.AddInParameter(cmd, "TCCLIENTCODE", DbType.String, tcClientcode);
                 db.AddInParameter(cmd, "TCSCRIP", DbType.String, tcScripcode);
                 db.AddInParameter(cmd, "TCBUYSELL", DbType.String, tcBuySell);
-                db.AddInParameter(cmd, "TCSTRIKEPRICE", DbType.Int32, tnStrikePrice);
+                db.AddInParameter(cmd, "TCSTRIKEPRICE", DbType.Double, tnStrikePrice);
                 db.AddInParameter(cmd, "TCOPTIONTYPE", DbType.String, tcOptiontype);
                 db.AddInParameter(cmd, "TCINSTITUTIONMARKER", DbType.Int32, tninstitutionmarker);
 

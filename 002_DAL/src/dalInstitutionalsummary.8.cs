@@ -76,7 +76,7 @@ namespace DAL
                 lcmd.BindByName = true;
                 lcmd.ArrayBindCount = Convert.ToInt16(tcClientcode.Count());
 
-                POclientcode = new OracleParameter(":POCLIENTCODE", OracleDbType.NChar, 1, ParameterDirection.Input);
+                POclientcode = new OracleParameter(":POCLIENTCODE", OracleDbType.Char, 10, ParameterDirection.Input);
                 POexchcd = new OracleParameter(":POEXCD", OracleDbType.Char, 4, ParameterDirection.Input);
                 POsegm = new OracleParameter(":POSEGM", OracleDbType.Char, 2, ParameterDirection.Input);
                 POquantity = new OracleParameter(":POQUANTITY", OracleDbType.NChar, 7, ParameterDirection.Input);
@@ -276,9 +276,9 @@ namespace DAL
                 loSql = loSql + "  And COALESCE(Less_Only, 0) = 0 ";
                 loSql = loSql + "  And le_ForceFully_Inactive = 0 ";
                 loSql = loSql + "  And (Case When COALESCE(MintActiveDate, TO_DATE('01-01-1900', 'dd-mm-yyyy')) <>  TO_DATE('01-01-1900', 'dd-mm-yyyy')  ";
-                loSql = loSql + " Then  Case When (SELECT TO_DATE(sysdate,'dd-mm-yyyy') FROM DUAL) < MintActiveDate Then 0 Else 1 End Else 1 End) =  1  ";
+                loSql = loSql + " Then  Case When (SELECT TRUNC(sysdate) FROM DUAL) < MintActiveDate Then 0 Else 1 End Else 1 End) =  1  ";
                 loSql = loSql + " And(Case When COALESCE(MaxActiveDate, TO_DATE('01-01-1900', 'dd-mm-yyyy')) <>  TO_DATE('01-01-1900', 'dd-mm-yyyy')  ";
-                loSql = loSql + " Then  Case When (SELECT TO_DATE(sysdate,'dd-mm-yyyy') FROM DUAL) <= MaxActiveDate Then 1 Else 0 End Else 1 End) = 1  ";
+                loSql = loSql + " Then  Case When (SELECT TRUNC(sysdate) FROM DUAL) <= MaxActiveDate Then 1 Else 0 End Else 1 End) = 1  ";
                 dbCommand = moDatabase.GetSqlStringCommand(loSql);
                 DBHelper.AddCursor(ref dbCommand, "o_cursor");
                 dataSet = moDatabase.ExecuteDataSet(dbCommand);

@@ -159,7 +159,7 @@ namespace DAL
                         {
                             if (tmpLdDataTable.Rows.Count > 0)
                             {
-                                if (Convert.ToInt16(tmpLdDataTable.Rows[0].ItemArray[0]) == 1)
+                                if (Convert.ToInt32(tmpLdDataTable.Rows[0].ItemArray[0]) > 0)
                                 {
                                     throw new Exception("Changes are not possible as Charges are already have been processed in EasyDetails Screen ");
                                 }
@@ -167,7 +167,7 @@ namespace DAL
                         }
                     }
                     SqlStr = "DELETE FROM INSTRUMENTCHARGES WHERE CEXCHCODE='" + SqlQuote(modInstruCharge.cExchcode) + "' AND  CINSTRUMENTTYPE='" + SqlQuote(modInstruCharge.cIntstrumentType);
-                    SqlStr += "' AND DSTARTDATE<=TO_DATE('" + modInstruCharge.dStartDate.ToString("dd/MMM/yyyy") + "','DD/MON/yyyy') AND   CCHARGECODE='" + SqlQuote(modInstruCharge.CHARGECODE) + "' AND FIRMID='" + CurrUserObj.FirmNumber + "'";
+                    SqlStr += "' AND DSTARTDATE=TO_DATE('" + modInstruCharge.dStartDate.ToString("dd/MMM/yyyy") + "','DD/MON/yyyy') AND   CCHARGECODE='" + SqlQuote(modInstruCharge.CHARGECODE) + "' AND FIRMID='" + CurrUserObj.FirmNumber + "';";
 
                     //' DELETE THE DATA FOR THE SPECIFIED DATE
                     SqlStr += " DELETE FROM INSTRUCHARGEANNEXURE WHERE CEXCHCODE='" + SqlQuote(modInstruCharge.cExchcode) + "' AND  CINSTRUMENTTYPE='" + SqlQuote(modInstruCharge.cIntstrumentType);
@@ -187,7 +187,7 @@ namespace DAL
                     SqlStr += "CCREDITACCOUNTCODE,CDEBITACCOUNTCODE1, CCREDITACCOUNTCODE1, CMEMORANDUMACCOUNTCODE,NAMOUNT,NHIGH,NMINIMUM,CCOMMON1,CCOMMON2,CCOMMON3,CCOMMON4,CCOMMON5,FIRMID,exchgSettlType)  ";
                     SqlStr += "Values ('" + SqlQuote(modInstruCharge.cExchcode)  + "','" + SqlQuote(modInstruCharge.cIntstrumentType) + "',";
                     SqlStr += "'" + SqlQuote(modInstruCharge.CHARGECODE) + "',TO_DATE('" + modInstruCharge.dStartDate.ToString("dd/MMM/yyyy") + "','DD/MON/YYYY'),'" + "000" +  "','" + 0;
-                    SqlStr = SqlStr + "',TO_DATE('" + modInstruCharge.dEndDate.ToString("dd/MMM/yyyy") + "','DD/MON/YYYY'),'" + "000" +  "','00','';";
+                    SqlStr = SqlStr + "',TO_DATE('" + modInstruCharge.dEndDate.ToString("dd/MMM/yyyy") + "','DD/MON/YYYY'),'" + "000" +  "','00','','',0,0,0,'0','0','0','0','0','" + CurrUserObj.FirmNumber + "',NULL);";
 
                     SqlStr += "INSERT INTO INSTRUCHARGEANNEXURE  (CEXCHCODE,CINSTRUMENTTYPE,CCHARGECODE,DSTARTDATE,	CDEBITACCOUNTCODE,NPERCENTAGE,dEndDate,";
                     SqlStr += "CCREDITACCOUNTCODE,CDEBITACCOUNTCODE1,CCREDITACCOUNTCODE1,CMEMORANDUMACCOUNTCODE,NAMOUNT,NHIGH,NMINIMUM,CCOMMON1,CCOMMON2,CCOMMON3,CCOMMON4,CCOMMON5,FIRMID,exchgSettlType)  ";

@@ -122,11 +122,11 @@ namespace DAL
                     if (UserAction == "A") //Only Add
                     {
                         vQuery = string.Empty;
-                        vQuery = vQuery + " SELECT COUNT(*) FROM LDINSTRUCHARGESDETAIL WHERE CEXCHCODE='" + SqlText(modInstruCharge.cExchcode)
+                        vQuery = vQuery + " SELECT COUNT(*) FROM LDINSTRUCHARGESDETAIL" + CurrUserObj.FirmNumber + " WHERE CEXCHCODE='" + SqlText(modInstruCharge.cExchcode)
                         + "' AND CINTSTRUMENTTYPE='" + SqlText(modInstruCharge.cIntstrumentType)
                         + "' AND DSTARTDATE=TO_DATE('" + modInstruCharge.dStartDate.ToString("dd-MMM-yyyy")
                         + "') AND CCHARGECODE='" + SqlText(modInstruCharge.CHARGECODE)
-                        + "' AND CDEALPERSON='MIBETIX" + CurrUserObj.FirmNumber + "'";
+                        + "'";
                         DBConnection.Initconnection(CurrUserObj, ld, "");
                         var vIsExist = ld.Ld_Datatable(vQuery);
                         if (Convert.ToInt16(vIsExist.Rows[0].ItemArray[0]) == 1)

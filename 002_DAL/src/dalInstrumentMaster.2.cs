@@ -79,7 +79,7 @@ namespace DAL
 
                 // Missing values come back as '0'. Callers read the columns under the aliases
                 // Code, CGST, SGST, IGST and UTGST.
-                nsqlsp += "select ISNULL(HSNSAC,'0') As Code,ISNULL(CGSTPER,'0') AS CGST,ISNULL(SGSTPER,'0') AS SGST,ISNULL(IGSTPER,'0') AS IGST,ISNULL(UTGST,'0') As UTGST from POSTOOB..vw_hsnmaster";
+                nsqlsp += "select NVL(HSNSAC,'0') As Code,NVL(CGSTPER,'0') AS CGST,NVL(SGSTPER,'0') AS SGST,NVL(IGSTPER,'0') AS IGST,NVL(UTGST,'0') As UTGST from POSTOOB.vw_hsnmaster";
 
                 odtbl = objldclass.Ld_Datatable(nsqlsp);
 

@@ -286,7 +286,7 @@ namespace AldeRia.Tests
         public void HsnListMapsTheCodeAndTaxRates()
         {
             Given.Prepare();
-            OracleStandIn.Load("from POSTOOB..vw_hsnmaster", Given.Table(new[] { "Code", "CGST", "SGST", "IGST", "UTGST" }, new object[] { "997152", "9", "9", "18", "0" }));
+            OracleStandIn.Load("from POSTOOB.vw_hsnmaster", Given.Table(new[] { "Code", "CGST", "SGST", "IGST", "UTGST" }, new object[] { "997152", "9", "9", "18", "0" }));
 
             string[] roles;
             getHSNMaster hsn = Given.Unpack<getHSNMaster>(new bllInstrumentMaster(Given.User()).getHSNDetails(out roles), 0).Single();

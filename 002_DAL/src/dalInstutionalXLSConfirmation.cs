@@ -89,7 +89,7 @@ namespace DAL
                 mcQuery += "";
                 mcQuery += "";
                 mcQuery += "";
-                mcQuery += "LEFT OUTER JOIN INTARANCHAR10" + CurrUserObj.FirmNumber + " bjv ON bjv.tr_code = transaction.tr_code ";
+                mcQuery += "LEFT OUTER JOIN INTARANCHAR10" + CurrUserObj.FirmNumber + " bjvfo ON bjvfo.tr_code = transaction.tr_code ";
                 mcQuery += "LEFT OUTER JOIN VW_CHARGES_RETRIEVAL CHARGESFO ON CHARGESFO.CO_PREFIX = TRANSACTION.CO_PREFIX " + tcfoclientfilter;
                 mcQuery += "";
                 mcQuery += "LEFT OUTER JOIN INTFEELDETAIL10" + CurrUserObj.FirmNumber + " AS FEEL ON FEEL.PARTY_CODE = TRANSACTION.partyname and FEEL.START_DATE <= TRANSACTION.TRANSACTIONDATE";

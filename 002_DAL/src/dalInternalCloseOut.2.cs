@@ -69,9 +69,10 @@ namespace DAL
                 // skips a marker at position 0.
                 if (strMessage.IndexOf("|~|") > 0)
                 {
-                    // The second Substring argument is a length, not an end index, so the slice
-                    // spans the marker's offset counted from "MESSAGE,".
-                    string strMsg = strMessage.Substring(strMessage.IndexOf("MESSAGE,"), strMessage.IndexOf("|~|"));
+                    // The slice runs from "MESSAGE," (or the start of the text) up to the next marker.
+                    int nMsgStart = Math.Max(strMessage.IndexOf("MESSAGE,"), 0);
+                    int nMsgEnd = strMessage.IndexOf("|~|", nMsgStart);
+                    string strMsg = nMsgEnd >= 0 ? strMessage.Substring(nMsgStart, nMsgEnd - nMsgStart) : strMessage.Substring(nMsgStart);
                     string ErrorMessage = strMsg;
                     if (strMsg.Contains("|~|")) ErrorMessage = strMsg.Substring(strMsg.IndexOf("MESSAGE,"), strMsg.IndexOf("|~|"));
                     throw new Exception(ErrorMessage);

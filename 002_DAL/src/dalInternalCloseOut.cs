@@ -78,11 +78,18 @@ namespace DAL
             // through to the general check below.
             if (lcErrMsg.IndexOf("ErrorNo:") > 0)
             {
-                string lcerr1 = lcErrMsg.Substring(lcErrMsg.IndexOf("jf"), lcErrMsg.IndexOf("ErrorNo:"));
+                int lnStart = lcErrMsg.IndexOf("jf");
+                int lnEnd = lcErrMsg.IndexOf("ErrorNo:");
+                string lcerr1 = (lnStart >= 0 && lnStart < lnEnd) ? lcErrMsg.Substring(lnStart, lnEnd - lnStart) : lcErrMsg;
                 string g = lcerr1;
                 if (lcerr1.Contains("ErrorNo:"))
                 {
-                    g = lcerr1.Substring(lcerr1.IndexOf("jf"), lcerr1.IndexOf("ErrorNo:"));
+                    int lnStart2 = lcerr1.IndexOf("jf");
+                    int lnEnd2 = lcerr1.IndexOf("ErrorNo:");
+                    if (lnStart2 >= 0 && lnStart2 < lnEnd2)
+                    {
+                        g = lcerr1.Substring(lnStart2, lnEnd2 - lnStart2);
+                    }
                 }
 
                 throw new Exception(g);

@@ -67,7 +67,7 @@ namespace DAL
                             + "AME, CPRIVATECODE, cAddress1, cAddress2, cAddress3, CCITY, NPINCODE, CSTATE, CCOUNTRY ";
                         mCommandString = mCommandString + "FROM Lmanro lma, ";
                         mCommandString = mCommandString + " rmanro rma, ";
-                        mCommandString = mCommandString + "lClassification where rma.ccode = lma.cinvesclass ";
+                        mCommandString = mCommandString + "lClassification where rma.ccode = lma.cinvesclass and SUBSTR(lClassification.ccode,1,1) =  SUBSTR( lma.CINVESCLASS,1,1) ";
                         if (!vRecordnumber.HasValue)
                         {
                             mCommandString = mCommandString + string.Format("and lma.cbranchcode = {0} ", CurrUserObj.FirmNumber);

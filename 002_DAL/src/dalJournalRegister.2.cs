@@ -24,12 +24,12 @@ namespace DAL
         {
             DataTable resultDataTable = null;
             cashandjournal.cashjournal cashjournalObj = new cashandjournal.cashjournal();
+            string gcemenci_currentownyear = CurrUserObj.FinancialYear;
             try
             {
-                string gcemenci_currentownyear = CurrUserObj.FinancialYear;
                 // Switching to an earlier year rewrites the shared user's FinancialYear and
                 // reconnects, so the library object now points at that year's data. The saved year
-                // is put back only after the fetch succeeds.
+                // is put back whether or not the fetch succeeds.
                 if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != CurrUserObj.FinancialYear)
                 {
                     CurrUserObj.FinancialYear = PreFinancialYear;
@@ -40,7 +40,7 @@ namespace DAL
 
                 // Both the library's year and the user's year are restored before the error check,
                 // so a library error still leaves the caller on its own year. An exception thrown
-                // by the fetch itself skips this restore.
+                // by the fetch itself is covered by the restore in the finally block.
                 gundyyyyy_classlibraryObj.gcFinancialyear = gcemenci_currentownyear;
                 CurrUserObj.FinancialYear = gcemenci_currentownyear;
                 gcDalerrmessage = gundyyyyy_classlibraryObj.gcErrormessage;
@@ -52,6 +52,8 @@ namespace DAL
             }
             finally
             {
+                gundyyyyy_classlibraryObj.gcFinancialyear = gcemenci_currentownyear;
+                CurrUserObj.FinancialYear = gcemenci_currentownyear;
                 cashjournalObj.Dispose(); cashjournalObj = null;
                 // The connection opened in the constructor or by the year switch is dropped after
                 // every call, whether or not the fetch succeeded.

@@ -40,11 +40,11 @@ namespace DAL
   int tnSpecialjv, int tnDatasessionid, int tnEntireZone, string tcZonefilter, int tnEntireregion, string tcRegionfilter, string tcFirmfilter, string PreFinancialYear="")
     {
       DataTable dt = null;
+      // The user's own year is kept here so it can be put back after a query against an earlier
+      // year.
+      string OrgFinYear = this.CurrUserObj.FinancialYear;
       try
       {
-        // The user's own year is kept here so it can be put back after a query against an earlier
-        // year.
-        string OrgFinYear = this.CurrUserObj.FinancialYear;
 
         if (!string.IsNullOrWhiteSpace(PreFinancialYear))
         {
@@ -84,7 +84,9 @@ namespace DAL
 
       finally
       {
-        // Runs on success and on error, so the connection is released either way.
+        // Runs on success and on error, so the year is restored and the connection released either way.
+        ldSX3_Init.gcFinancialyear = OrgFinYear;
+        this.CurrUserObj.FinancialYear = OrgFinYear;
         DBConnection.Kill(this.ldSX3_Init);
       }
 

@@ -69,6 +69,8 @@ namespace DAL
 
             StringBuilder strParameterNames = new StringBuilder();
             string loConStr = string.Empty;
+            try
+            {
             orTransaction = ldclassobj.gcConn.BeginTransaction();
             LDCommand.Parameters.Clear();
             LDCommand.CommandType = CommandType.StoredProcedure;
@@ -87,6 +89,15 @@ namespace DAL
             // Convert.ToInt32 returns 0 for a null scalar but throws for DBNull.
             nTotalCnt = Convert.ToInt32(dbConn.ExecuteScalar(dcmd));
             return nTotalCnt;
+            }
+            finally
+            {
+                if (orTransaction != null)
+                {
+                    orTransaction.Dispose();
+                }
+                LDCommand.Dispose();
+            }
 
         }
         /// <summary>
@@ -181,6 +192,7 @@ namespace DAL
                 {
                     orTransaction.Rollback();
                 }
+                throw;
             }
             finally
             {

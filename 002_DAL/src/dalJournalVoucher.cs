@@ -76,6 +76,8 @@ namespace DAL
             StringBuilder sbSettlement = new StringBuilder();
             string pHistoryDt = string.Empty;
             transaction = LDNFGCClss.gcConn.BeginTransaction();
+            try
+            {
 
             Cmd.Parameters.Clear();
             Cmd.CommandType = System.Data.CommandType.StoredProcedure;
@@ -89,12 +91,17 @@ namespace DAL
             // A null firm number becomes empty, and single quotes are doubled inside the quoted
             // literals. FinancialYear must have at least four characters or Substring throws.
             pCommandTxt = pCommandTxt + " '" + (CurrUserObj.FirmNumber ?? string.Empty).Replace("'", "''") + "'," +
-                    "'" + CurrUserObj.FinancialYear.Substring(0, 4).Replace("'", "''") + "',";
+                    "'" + CurrUserObj.FinancialYear.Substring(0, 4).Replace("'", "''") + "'";
 
             dbcmd = database.GetSqlStringCommand(pCommandTxt);
             // If the query returns no row, ExecuteScalar gives null and Convert.ToInt32 turns it
             // into 0.
             IFTotAmnt = Convert.ToInt32(database.ExecuteScalar(dbcmd));
+            }
+            finally
+            {
+                transaction.Rollback();
+            }
             return IFTotAmnt;
         }
         /// <summary>
@@ -204,6 +211,7 @@ namespace DAL
                 {
                     transaction.Rollback();
                 }
+                throw;
             }
             finally
             {

@@ -38,6 +38,10 @@ namespace DAL
                 lcSql = lcSql + " Nvl(Trim(fsetport),' ') as Port,";
                 lcSql = lcSql + " Nvl(Trim(fsetftp),' ') as Password,";
                 lcSql = lcSql + " Nvl(Trim(fsetdefault),' ') as KeyFilelocation,";
+                lcSql = lcSql + " Trim(ftpcpath) as ftpcpath,";
+                lcSql = lcSql + " Trim(fsetcuserid) as fsetcuserid,";
+                lcSql = lcSql + " Trim(fsetcpass) as fsetcpass,";
+                lcSql = lcSql + " Trim(fsetcport) as fsetcport,";
                 lcSql = lcSql + " Nvl(fsetdefault,0) as Default1  ";
                 lcSql = lcSql + " From ";
                 lcSql = lcSql + " FTPCLSETUP ";
@@ -83,17 +87,17 @@ namespace DAL
 
                 if (loldclasslibrary.gcFirmnumber.Substring(0, 3) == "362" || loldclasslibrary.gcFirmnumber.Substring(0, 3) == "363" || loldclasslibrary.gcFirmnumber.Substring(0, 3) == "364")
                 {
-                    // The table is emptied and refilled with the Rcode = 'Y' query. From here on
-                    // loFtpset holds only the ftpSite column of that result, not the setup row.
-                    loFtpset.Clear();
+                    // The Rcode = 'Y' query is read into a separate table, so loFtpset still
+                    // holds the setup row.
+                    DataTable loRcodeset = new DataTable();
                     lcSql = "Select  Nvl(fsetftpsite,' ') as ftpSite  From FTPCLSETUP Where Rcode = 'Y'";
                     loldclasslibrary.moDataadapter = new OracleDataAdapter(lcSql, loldclasslibrary.gcConn);
-                    loldclasslibrary.moDataadapter.Fill(loFtpset);
+                    loldclasslibrary.moDataadapter.Fill(loRcodeset);
                     // The site is overridden only when a flagged row exists and its site is not
                     // blank; otherwise the setup row's site stays.
-                    if (loFtpset.Rows.Count != 0 && Convert.ToString(loFtpset.Rows[0]["ftpSite"]).Trim() != string.Empty)
+                    if (loRcodeset.Rows.Count != 0 && Convert.ToString(loRcodeset.Rows[0]["ftpSite"]).Trim() != string.Empty)
                     {
-                        lcFtpsite = Convert.ToString(loFtpset.Rows[0]["ftpSite"]);
+                        lcFtpsite = Convert.ToString(loRcodeset.Rows[0]["ftpSite"]);
                     }
                 }
 
@@ -172,7 +176,7 @@ namespace DAL
                         loldclasslibrary.moDataadapter.Fill(loFtpset);
                         if (loFtpset.Rows.Count != 0 && Convert.ToString(loFtpset.Rows[0]["ftpSite"]).Trim() != string.Empty)
                         {
-                            lcFtpsite = Convert.ToString(loFtpset.Rows[0]["ftpcpath"]);
+                            lcFtpsite = Convert.ToString(loFtpset.Rows[0]["ftpSite"]);
                         }
                     }
 
@@ -223,7 +227,7 @@ namespace DAL
                 {
                     if (Conversion.Val(Regex.Match(lo_Err.StackTrace, @"line\s*\w*").Index) > 0)
                     {
-                        lnerrorline = Convert.ToInt32(lo_Err.StackTrace.Substring(lo_Err.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lo_Err.StackTrace.Substring(lo_Err.StackTrace.IndexOf("line", 0) + 4), @"^\s*\d+").Value, out lnerrorline);
                     }
                 }
                 loldclasslibrary.gcErrormessage = ("ERROR - " + lo_Err.Message + Environment.NewLine + "ERROR LINE - " + MethodBase.GetCurrentMethod().Name + " : " + lnerrorline.ToString());
@@ -321,7 +325,7 @@ namespace DAL
                 {
                     if (Conversion.Val(Regex.Match(lo_Err.StackTrace, @"line\s*\w*").Index) > 0)
                     {
-                        lnerrorline = Convert.ToInt32(lo_Err.StackTrace.Substring(lo_Err.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(lo_Err.StackTrace.Substring(lo_Err.StackTrace.IndexOf("line", 0) + 4), @"^\s*\d+").Value, out lnerrorline);
                     }
                 }
                 loldclasslibrary.gcErrormessage = ("ERROR - " + lo_Err.Message + Environment.NewLine + "ERROR LINE - " + MethodBase.GetCurrentMethod().Name + " : " + lnerrorline.ToString());

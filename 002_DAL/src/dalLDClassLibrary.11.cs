@@ -47,17 +47,19 @@ namespace DAL
                         lcSubranchselect = "(TRIM(BRANCH_INDEX) IN('";
                         for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                         {
-                            lcSubranchselect = lcSubranchselect + "B-" + loLdcommon.gaSubbranchho[i] + "','";
+                            lcSubranchselect = lcSubranchselect + "B-" + loLdcommon.gaSubbranchho[i];
                             if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                             {
                                 if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
                                     lcSubranchselect += "','";
                                 else
                                 {
-                                    lcSubranchselect += "') ";
+                                    lcSubranchselect += "')) ";
                                     break;
                                 }
                             }
+                            else
+                                lcSubranchselect += "')) ";
                         }
                         if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1)
                         {
@@ -147,16 +149,20 @@ namespace DAL
                 }
 
                 lcSqlRLPCommand += " union ";
-                lcSqlRLPCommand += "Select dat.firmname as \"BranchName\",dat.branchshiftdate as \"BranchshiftDate\",'' as \"ClientCode\",'' as \"ClientName\",'' as \"clientSgpbId\", ";
+                lcSqlRLPCommand += "Select dat.firmname as \"BranchName\",dat.branchshiftdate as \"BranchshiftDate\",'' as \"ClientCode\",'' as \"ClientName\", ";
+                if (tnAngleselection == 2)
+                    lcSqlRLPCommand += "NULL,NULL, ";
                 lcSqlRLPCommand += "'' as \"Segment\",0 as \"CLIHOLDING\",HLD.branch_index as \"BranchIndex\",HLD.last_branch_index as \"LastBranchIndex\","; 
+                if (tnAngleselection == 2)
+                    lcSqlRLPCommand += "NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,NULL,";
 				
                 lcSqlRLPCommand += "DAT.FIRMNAME AS \"NEW BRANCH NAME\",'' as \"REMARKS\" ,'' as dp_cltcd from ldm_branch dat,";
                 lcSqlRLPCommand += "(Select * from ldm_branch where identifier1 not like '%F' and identifier1 not like '%S' and identifier1 not like '%D' and identifier1 not like '%C' and identifier1 not like '%T' and identifier1 not like '%I' and identifier1 not like '%R' ";
                 lcSqlRLPCommand += ") hld ";
                 lcSqlRLPCommand += "where (dat.branchcode = hld.identifier1 or dat.branchcode ||'F' = hld.identifier1 or dat.branchcode ||'S' = hld.identifier1 or dat.branchcode||'D' = hld.identifier1  or dat.branchcode ||'C' = hld.identifier1  or dat.branchcode ||'T' = hld.identifier1 or dat.branchcode ||'I' = hld.identifier1 or dat.branchcode ||'R' = hld.identifier1) ";
                 lcSqlRLPCommand += "and dat.branchshiftdate is not null  and dat.firmnumber = :firmnumber and dat.branchid not like 'H%' ";
-                lcSqlRLPCommand += lcSubranchselect + lcLastSubbranchselect + lcBranchFilter;
-                lcSqlRLPCommand += " ORDER BY \"BranchIndex\",\"ClientCode\" ";
+                lcSqlRLPCommand += (lcSubranchselect != string.Empty ? " AND " + lcSubranchselect : "") + (lcLastSubbranchselect != string.Empty ? " AND " + lcLastSubbranchselect : "") + lcBranchFilter;
+                lcSqlRLPCommand += " ORDER BY \"BRANCHINDEX\",\"CLIENTCODE\" ";
 
                 OracleCommand loCommand = new OracleCommand(lcSqlRLPCommand, loLdcommon.gcConn);
                 loCommand.BindByName = true;
@@ -209,7 +215,7 @@ namespace DAL
                     dr["FIRMNUMBER"] = loLdcommon.gcFirmnumber;
                     dr["FINYEAR"] = loLdcommon.gcFinancialyear;
                     dr["DP_ID"] = dt.Rows[i]["CLIENTCODE"];
-                    dr["DP_CLTCD"] = dt.Rows[i]["CLIENTNAME"];
+                    dr["DP_CLTCD"] = dt.Rows[i]["DP_CLTCD"];
                     dr["FIELD_NAME"] = "dim_rc_val";
                     dr["BRANCHSHIFT_DATE_TO"] = tdTransactiondate;
                     dr["OLD_VALUE"] = "";

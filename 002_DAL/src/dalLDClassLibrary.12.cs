@@ -94,7 +94,7 @@ namespace DAL
 
 
 
-                strSQL += " and firmnumber = '" + gobjUser.FirmNumber + "'";
+                strSQL += " and firmnumber = '" + gobjUser.FirmNumber + "'" + vBranchCode;
                 strSQL += " " + vOleFilter + "" + vFilter + " ";
 
                 strSQL += " UNION ALL ";

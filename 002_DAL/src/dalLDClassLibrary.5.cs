@@ -73,20 +73,22 @@ namespace DAL
                     imgParam.Dispose();
                 if (mcmd != null)
                     mcmd.Dispose();
+                if (Conn_Oracle != null)
+                    Conn_Oracle.Dispose();
                 DBConnection.Kill(dblayer);
             }
 
         }
         public string DeleteFooterDetail(LetterLayout lcLayout)
         {
+            OracleCommand mcmd = null;
+            OracleConnection Conn_Oracle = new OracleConnection();
             try
             {
                 string retResult = string.Empty;
                 string sqlQuery = string.Empty;
                 sqlQuery = "Delete crdbexp.ltrlayout where layoutname = :LayoutName And NREPORTCODE = :ReportCode";
                 string strConn = null;
-                OracleCommand mcmd = null;
-                OracleConnection Conn_Oracle = new OracleConnection();
 
                 strConn = "Data Source=" + gmodUser.DataString + ";User ID=" + gmodUser.UserName + ";Password=" + gmodUser.Password;
                 strConn = strConn + ";Connection Timeout=600;Pooling=true;";
@@ -108,6 +110,10 @@ namespace DAL
             }
             finally
             {
+                if (mcmd != null)
+                    mcmd.Dispose();
+                if (Conn_Oracle != null)
+                    Conn_Oracle.Dispose();
                 
                 DBConnection.Kill(dblayer);
             }
@@ -126,10 +132,9 @@ namespace DAL
             string tcMailBody = MailBody;
             string tcreportCode = reportCode;
             string FirmNumber = gmodUser.FirmNumber;
-            // Existence is checked per firm only. Once a firm has any template row, every save
-            // takes the update branch, which also matches on report code, so a report code with no
-            // row affects zero rows. A null table also goes to the update branch.
-            if (ldt_MailBody != null && ldt_MailBody.Rows.Count == 0)
+            // Existence is checked per firm and report code. A null table also goes to the update
+            // branch.
+            if (ldt_MailBody != null && !HasReportRow(ldt_MailBody, tcreportCode))
             {
                 tcSql = "Insert into crdbexp.mailbodytemplet (FIRM_NUMBER, NREPORTCODE, MAILBODY)";
                 tcSql = tcSql + " Values( :firmNumber,:reportCode , :MailBody)";
@@ -204,6 +209,15 @@ namespace DAL
                 Conn_Oracle.Dispose();
             }
             return retResult;
+        }
+
+        private static bool HasReportRow(DataTable dt, string reportCode)
+        {
+            string code = (reportCode ?? string.Empty).Trim();
+            foreach (DataRow row in dt.Rows)
+                if (Convert.ToString(row["NREPORTCODE"]).Trim() == code)
+                    return true;
+            return false;
         }
 
         public DataTable GetSMTPDetails()

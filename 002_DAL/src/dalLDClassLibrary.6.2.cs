@@ -49,7 +49,7 @@ namespace DAL
                     // Single quotes are doubled so they stay inside the SQL literal, e.g. O'Brien
                     // becomes O''Brien. A null name becomes an empty literal through the + ""
                     // concatenation.
-                    string chkString = "SELECT LAYOUTNAME FROM LAYOUTS where GCUSERNAME= '" + (layout.gcUserName + "").Replace("'", "''") + "' AND  SOFTWARETYPE = '" + (layout.cSoftwaretype + "").Replace("'", "''") + "' AND NREPORTCODE= " + layout.NReportCode.ToString() + " AND LAYOUTNAME='" + (layout.LayoutName + "").Replace("'", "''") + "'";
+                    string chkString = "SELECT LAYOUTNAME FROM LAYOUTS where GCUSERNAME= '" + (layout.gcUserName + "").Replace("'", "''") + "' AND  SOFTWARETYPE = '" + softwareType.Replace("'", "''") + "' AND NREPORTCODE= " + layout.NReportCode.ToString() + " AND LAYOUTNAME='" + (layout.LayoutName + "").Replace("'", "''") + "'";
                     objCmd = currentDatabase.GetSqlStringCommand(chkString);
                     DBHelper.AddCursor(ref objCmd, "cursor1");
                     var dt = currentDatabase.ExecuteDataSet(objCmd);

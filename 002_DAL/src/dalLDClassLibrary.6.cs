@@ -297,6 +297,7 @@ namespace DAL
                 lcSQLStr = lcSQLStr + "'',";
                 lcSQLStr = lcSQLStr + "'',";
                 lcSQLStr = lcSQLStr + "'',";
+                lcSQLStr = lcSQLStr + "'','',";
                 lcSQLStr = lcSQLStr + "to_date('31-jan-2021'),";
                 lcSQLStr = lcSQLStr + "to_date('31-jan-2021'),";
                 lcSQLStr = lcSQLStr + "to_date('31-jan-2021')";

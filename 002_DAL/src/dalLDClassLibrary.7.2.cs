@@ -66,13 +66,13 @@ namespace DAL
             try
             {
                 Dt = new DataTable();
-                string lcsp = "sp_contractnet";
+                string lcsp = "sp_contractnet ";
 
                 lcsp += "'" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber + "',";
                 lcsp += "'" + c8d82dc5e96f52d45aaaf5c7a133f39ac.FinancialYear + "',";
                 lcsp += "'" + EscapeSqlLiteral(icexchcode) + "','" + EscapeSqlLiteral(icexchangeoperation) + "',";
                 lcsp += "'" + EscapeSqlLiteral(icbooktypecode) + "'," + inproductcode + ",'" + EscapeSqlLiteral(icclientcode) + "',";
-                lcsp += "'" + EscapeSqlLiteral(icinternalclientcode) + "','" + EscapeSqlLiteral(icscripcode) + "','" + idtransactiondate.ToString("@yyyy/MM/dd") + "',";
+                lcsp += "'" + EscapeSqlLiteral(icinternalclientcode) + "','" + EscapeSqlLiteral(icscripcode) + "','" + idtransactiondate.ToString("yyyy/MM/dd") + "',";
                 lcsp += "'" + EscapeSqlLiteral(icbuyselltype) + "'," + inmarketrate + "," + instrikeprice + ",'" + EscapeSqlLiteral(icinstrumenttype) + "',";
                 lcsp += inquantity + ",'p'";
 

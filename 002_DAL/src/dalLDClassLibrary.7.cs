@@ -131,13 +131,13 @@ namespace DAL
                             front = front.Replace(constants.ccd1c3805b5781de7957985d36787f8bd(0x521ea), "") + constants.ccd1c3805b5781de7957985d36787f8bd(0x521c4);
                         }
 
-                        FileStream stream = new FileStream(tcFileLocation + constants.ccd1c3805b5781de7957985d36787f8bd(0x4aeea) + front, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                        FileStream stream = new FileStream(tcFileLocation + constants.ccd1c3805b5781de7957985d36787f8bd(0x4aeea) + front, FileMode.Create, FileAccess.ReadWrite);
                         // A null blob is DBNull and fails this cast with InvalidCastException.
                         byte[] buffer = (byte[]) row[constants.ccd1c3805b5781de7957985d36787f8bd(0x521f3)];
                         stream.Write(buffer, 0, buffer.Length);
                         stream.Close();
                         stream = null;
-                        str6 = tcFileLocation + front;
+                        str6 = tcFileLocation + constants.ccd1c3805b5781de7957985d36787f8bd(0x4aeea) + front;
                     }
                     // Every row is written, but only the path built for the last row is returned.
                     return str6;

@@ -26,6 +26,7 @@ namespace DAL
             tchecklockstatus = tchecklockstatus.Replace("SAVE/INSERT", "");
             tchecklockstatus = tchecklockstatus.Replace("MODIFY/UPDATE", "|");
             tchecklockstatus = tchecklockstatus.Replace("IMPORT", ",");
+            tchecklockstatus = tchecklockstatus.Replace("DELETE DEMAT", "");
             tchecklockstatus = tchecklockstatus.Replace("DELETE", "");
             tchecklockstatus = tchecklockstatus.Replace("ADMINISTRATION", "");
             tchecklockstatus = tchecklockstatus.Replace("EXPORT", "");

@@ -106,6 +106,14 @@ namespace DAL
                 if (ErrorHelper.HasError(lcErrormessage))
                     throw new Exception(lcErrormessage);
 
+                if (ldt_ret != null && ldt_ret.Rows.Count == 0 && ldt_ret.Columns.Contains("CHEQUENO") && ldt_ret.Columns.Contains("CREDIT"))
+                {
+                    DataRow ldr_New = ldt_ret.NewRow();
+                    ldr_New["CHEQUENO"] = 1;
+                    ldr_New["CREDIT"] = 0;
+                    ldt_ret.Rows.Add(ldr_New);
+                }
+
                 return ldt_ret;
             }
             finally

@@ -59,7 +59,7 @@ namespace DAL
                 // branches and the result message read the rewritten Status.
                 if (layout.Status == "Up")
                 {
-                    string cQry = "select * from tblLayoutData where cUsername='" + EscapeSql(layout.gcUserName) + "' and cSoftwaretype='" + EscapeSql(layout.cSoftwaretype) + "' and NReportCode ='" + EscapeSql(layout.NReportCode) + "' and LayoutName ='" + EscapeSql(layout.LayoutName) + "'";
+                    string cQry = "select * from tblLayoutData where cUsername='" + EscapeSql(layout.gcUserName) + "' and cSoftwaretype='" + EscapeSql(oSoftType) + "' and NReportCode ='" + EscapeSql(layout.NReportCode) + "' and LayoutName ='" + EscapeSql(layout.LayoutName) + "'";
                     dbCmd = currentDatabase.GetSqlStringCommand(cQry);
                     DBHelper.AddCursor(ref dbCmd);
                     DataSet d = currentDatabase.ExecuteDataSet(dbCmd);
@@ -118,6 +118,7 @@ namespace DAL
                     strtemp += "INSERT INTO TblLayoutData (cUsername,cSoftwaretype,NReportCode,LayoutName,LayoutStream,LCDefault,SERIES) ";
                     strtemp += "values (:oUsrName,:oSoftType,:oNreportCode,:oLayoutName,:oLayoutStream,:oDefaultLayout,:oSeriesType)";
                     oCmd = new OracleCommand(strtemp, Program.gcConn);
+                    oCmd.BindByName = true;
 
                     dlParam = new OracleParameter();
                     dlParam.OracleDbType = OracleDbType.Char;
@@ -153,6 +154,12 @@ namespace DAL
                     dlParam.OracleDbType = OracleDbType.Char;
                     dlParam.ParameterName = "oSoftType";
                     dlParam.Value = oSoftType;
+                    oCmd.Parameters.Add(dlParam);
+
+                    dlParam = new OracleParameter();
+                    dlParam.OracleDbType = OracleDbType.Varchar2;
+                    dlParam.ParameterName = "oSeriesType";
+                    dlParam.Value = DBNull.Value;
                     oCmd.Parameters.Add(dlParam);
 
                     rowsAffected = oCmd.ExecuteNonQuery();

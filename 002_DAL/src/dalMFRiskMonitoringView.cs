@@ -58,10 +58,11 @@ namespace DAL
             string Errmsg = string.Empty;
             try
             {
-                // The SQL selects every matching date with no max or ordering, so "first row" is
-                // whichever the database returns first.
+                // The SQL orders matching dates newest first, so the first row holds the latest
+                // date.
                 string strSQL = "select esh.sh_transactiondate as MaxTransdate " +
-                " from final.tblanssharepoolholding esh where esh.sh_firm = " + gobjLdclasslib.gcFirmnumber + " and nvl(esh.sh_total,0)  > 0";
+                " from final.tblanssharepoolholding esh where esh.sh_firm = " + gobjLdclasslib.gcFirmnumber + " and nvl(esh.sh_total,0)  > 0" +
+                " order by esh.sh_transactiondate desc";
 
                 oDt = gobjLdclasslib.Ld_Datatable(strSQL);
                 Errmsg = gobjLdclasslib.gcErrormessage;
@@ -78,6 +79,7 @@ namespace DAL
                 Errmsg = gobjLdclasslib.gcErrormessage;
                 if (Errmsg.HasError())
                     throw new Exception(Errmsg);
+                throw;
             }
             finally
             {

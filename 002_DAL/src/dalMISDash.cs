@@ -307,6 +307,9 @@ namespace DAL
 
                 int lnTurnnumber = 0;
 
+                Ortrn = loLdcommon.gcConn.BeginTransaction();
+                Orcmd.Transaction = Ortrn;
+
                 if (tlFirsttime)
                 {
                     System.Data.DataTable tbTranothers_table;
@@ -316,10 +319,11 @@ namespace DAL
                     // sequence number.
                     lcQuery = "select lastnumber from wscript.wtablenumber where TABLENAME = 'REPORTGENSTATS' for update ";
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
+                    loLdcommon.moDataadapter.SelectCommand.Transaction = Ortrn;
                     loLdcommon.moDataadapter.Fill(tbTranothers_table);
-                    // The "for update" row lock on the wtablenumber row is held only by this
-                    // statement's implicit work; no transaction is open yet, so the number read
-                    // here is not reserved against concurrent callers.
+                    // The "for update" row lock on the wtablenumber row is held until the
+                    // transaction opened above ends, so concurrent callers wait for the number
+                    // to be advanced.
                     lnTurnnumber = Convert.ToInt32(tbTranothers_table.Rows[0]["lastnumber"]);
                     // A zero last number is treated as "not available" and stops the insert, so
                     // zero can never be recorded as a sequence number. An empty result throws at
@@ -330,6 +334,8 @@ namespace DAL
                         if (((System.Data.Common.DbConnection)(loLdcommon.gcConn)).State == ConnectionState.Open) { ((System.Data.Common.DbConnection)(loLdcommon.gcConn)).Close(); }
                         return 0;
                     }
+                    ((System.Data.Common.DbCommand)(Orcmd)).CommandText = "update wscript.wtablenumber set lastnumber = lastnumber + 1 where TABLENAME = 'REPORTGENSTATS' ";
+                    ((System.Data.Common.DbCommand)(Orcmd)).ExecuteNonQuery();
                     tbTranothers_table?.Rows.Clear();
                     tbTranothers_table?.Dispose();
                     tbTranothers_table = null;
@@ -340,9 +346,6 @@ namespace DAL
                     // came from an earlier first call.
                     lnTurnnumber = tnSequencenumber;
                 }
-
-                Ortrn = loLdcommon.gcConn.BeginTransaction();
-                Orcmd.Transaction = Ortrn;
 
                 lcQuery = "insert into mis.reportgenstats( ";
                 lcQuery = lcQuery + "firmnumber" + ", transactiondate" + ", reporttype" + ", sequencenumber" + ", userid" + ", totalrecords" + ", totalfailurerecords" + ", totalsucessrecords" + ", upcbase" + ", partcode" + ", generateby" + ", generatedate" + ", generatetime" + ", remarks" + ", transactiontime" + ", nosettflag" + ", passwordvalue" + ", reporttypedescription" + ", protectpassword" + ", path" + ", passwordenable" + ", activeflag" + ", constraintname" + ", constrainstartdate" + ", constrainnumberrenewal" + ", obreporttype" + ", significantlongflag" + ", export" ;
@@ -355,7 +358,7 @@ namespace DAL
                 // These literals fill the trailing columns with fixed blanks and zeros in the same
                 // order as the column list above; adding a column means adding a value at the
                 // matching position.
-                lcQuery = lcQuery + ", 0" + ",' '" + ", ' '" + ", 0" + ", ' '" + ", 0" + ", 0" + ", ' '"+    ", 0"+", 0"+", 0";
+                lcQuery = lcQuery + ", 0" + ",' '" + ", ' '" + ", 0" + ", ' '" + ", 0" + ", 0" + ", ' '"+    ", 0"+", 0"+", 0"+", 0"+", 0";
 
                 lcQuery = lcQuery + ")";
 

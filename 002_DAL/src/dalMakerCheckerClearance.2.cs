@@ -41,6 +41,7 @@ namespace DAL
 
         public DataSet getJVCheckerMakerData(modMakerCheckerClearanceparam param)
         {
+            DBConnection.Initconnection(currUserObj, loldclasslibrary, "");
             cashandjournal.cashjournal loldparameterload = new cashandjournal.cashjournal();
             DataSet ds = new DataSet();
             try

@@ -35,6 +35,9 @@ namespace DAL
         /// </summary>
         public DataSet getJVCheckerMakerData(modMakerCheckerClearanceparam param)
         {
+            string ret = DBConnection.Initconnection(CurrUserObj, clsldLibrary, "");
+            try
+            {
             cashandjournal.cashjournal clsopt = new cashandjournal.cashjournal();
             DataSet dsjvData = new DataSet();
             dsjvData = clsopt.getJournalcheckermaker(param.tdStartdate, param.tdEnddate, 1, 0, PublicFunctions.gfnGetMyFixLengthString(UserConstants.packStringLength, ""),
@@ -46,6 +49,11 @@ namespace DAL
             if (ErrorHelper.HasError(gcErrormessage)) throw new Exception(gcErrormessage);
 
             return dsjvData;
+            }
+            finally
+            {
+                DBConnection.Kill(clsldLibrary);
+            }
         }
         /// <summary>
         /// Runs ldmakercheckerinsert for the current firm and year. Failures come back as the

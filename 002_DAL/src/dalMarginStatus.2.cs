@@ -149,6 +149,7 @@ namespace DAL
                 sql = sql + ",FileName = SUBSTRING(FileName,22,LEN(FileName))";
                 sql = sql + " FROM " + guser.FirmNumber + "" + guser.FinancialYear + ".[dbo].[LDMarginRegLogFile]";
                 sql = sql + " WHERE ReportName = 'MarginStmt'";
+                sql = sql + " AND CAST(TransDate AS DATE) = '" + tdTransDate.ToString("yyyyMMdd") + "'";
                 lDataTable = gddbconnection.Ld_Datatable(sql);
 
                 gcErrormsg = gddbconnection.gcErrormessage;

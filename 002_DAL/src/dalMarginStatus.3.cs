@@ -444,9 +444,9 @@ namespace DAL
                         lcStringsql1 += "             AND TML_ACC_NO=MS.PARTYCODE";
                         lcStringsql1 += "             AND PS.PACKVERSION=MS.PACKVERSION";
                         lcStringsql1 += "    UNION ALL";
-                        lcStringsql1 += "      SELECT TML_ACC_NO, TML_NAME, TML_NEW_PAN, NULL, NULL, NULL, NULL, TML_BRANCH FROM Trading_Limits";
+                        lcStringsql1 += "      SELECT TML_ACC_NO, TML_NAME, TML_NEW_PAN, NULL, NULL, NULL, NULL, TML_BRANCH FROM Trading_Limits WHERE TML_ACC_NO IS NOT NULL";
                         if (((tnExcludecommodityclients == 1) || (tnExcludecommodityclients == 2))) {
-                            lcStringsql1 += "             WHERE TML_ACC_NO NOT IN (SELECT TML_ACC_NO FROM Trading_Limits";
+                            lcStringsql1 += "             AND TML_ACC_NO NOT IN (SELECT TML_ACC_NO FROM Trading_Limits";
                             lcStringsql1 += "                 WHERE TML_EXCHANGE_CODE IN (\'MCX\',\'NCDEX\')";
                             lcStringsql1 += "                 AND TML_STATUS_CLIENT=\'A\'";
                             if ((tnExcludecommodityclients == 1)) {
@@ -494,7 +494,7 @@ namespace DAL
                         lcStringsql1 += "         FROM Trading_Limits";
                         lcStringsql1 += "         WHERE TML_ACC_NO IS NOT NULL";
                         if (((tnExcludecommodityclients == 1) || (tnExcludecommodityclients == 2))) {
-                            lcStringsql1 += "             WHERE TML_ACC_NO NOT IN (SELECT TML_ACC_NO FROM Trading_Limits";
+                            lcStringsql1 += "             AND TML_ACC_NO NOT IN (SELECT TML_ACC_NO FROM Trading_Limits";
                             lcStringsql1 += "                 WHERE TML_EXCHANGE_CODE IN (\'MCX\',\'NCDEX\')";
                             lcStringsql1 += "                 AND TML_STATUS_CLIENT=\'A\'";
                             if ((tnExcludecommodityclients == 1)) {
@@ -512,7 +512,7 @@ namespace DAL
                         lcStringsql1 += "             AND TML_ACC_NO=MS.PARTYCODE (+)";
                         lcStringsql1 += "             AND PS.PACKVERSION=MS.PACKVERSION";
                         lcStringsql1 += "    UNION";
-                        lcStringsql1 += "      SELECT TC.Party_Code, NULL, NULL, NULL, NULL, NULL, NULL, TC.Branch_Cd FROM MARGIN_TRADES_BSE TC";
+                        lcStringsql1 += "      SELECT TC.Party_Code, NULL, NULL, TC.Branch_Cd FROM MARGIN_TRADES_BSE TC";
                         lcStringsql1 = lcStringsql1 + "             WHERE TC.FIRMNUMBER=\'" + loLdcommon.gcFirmnumber + "\'";
                         lcStringsql1 += "             AND TC.Party_Code IS NOT NULL";
                         lcStringsql1 = lcStringsql1 + "             " + tcClientnamefilter;
@@ -699,6 +699,9 @@ namespace DAL
                     
                     lcSql = lcSql + "             WHERE MS.FIRMNUMBER=\'" + loLdcommon.gcFirmnumber + "\'";
                     lcSql += "             AND MS.PARTYCODE=TMP1.CLIENT1(+)";
+                    if ((tnSegment != 0)) {
+                        lcSql += "             AND SG.PARTYCODE=MS.PARTYCODE AND SG.TRAN_DATE=MS.TRAN_DATE AND SG.MARGINSEGMENT=MS.MARGINSEGMENT";
+                    }
                     lcSql = lcSql + "             " + lcFClientselectiontot + lcFClientaccountun;
                     lcSql += "             AND TMP1.TMARGIN_DATE(+)=MS.TRAN_DATE";
                     lcSql += "             AND TMPINN.IGNORE_INTT(+)=0";
@@ -747,6 +750,9 @@ namespace DAL
                     
                     lcSql = lcSql + "             WHERE MS.FIRMNUMBER=\'" + loLdcommon.gcFirmnumber + "\'";
                     lcSql = lcSql + "             " + lcFClientselectiontot + lcFClientaccountun + tcClientnamefilter;
+                    if ((tnSegment != 0)) {
+                        lcSql += "             AND SG.PARTYCODE=MS.PARTYCODE AND SG.TRAN_DATE=MS.TRAN_DATE AND SG.MARGINSEGMENT=MS.MARGINSEGMENT";
+                    }
                     lcSql += "             AND MS.UNDERBR IS NOT NULL";
                     lcSql += "             AND PS.PACKVERSION=MS.PACKVERSION";
                     if ((tnEconfirmflag == 1)) {

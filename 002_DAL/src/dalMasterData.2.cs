@@ -179,7 +179,7 @@ namespace DAL
                 dalLDClassLibrary obillrptdal = new dalLDClassLibrary(CurrUserObj);
                 obillrptdal.OptionHistory("AllClientList", 5, "-1");
                 loSql.Append("SELECT COUNT(*) AS TOTALCOUNT");
-                loSql.Append(" FROM TH_CLIENT WHERE FIRMNO = :FIRMNO AND CLIENTCODE NOT LIKE '\"JUMMYTEST%' AND CLIENTCODE <> 'JUMMYTEST'");
+                loSql.Append(" FROM TH_CLIENT WHERE FIRMNO = :FIRMNO AND CLIENTCODE NOT LIKE 'JUMMYTEST%' AND CLIENTCODE <> 'JUMMYTEST'");
                 if (!CurrentRecord.HasValue)
                 {
                     if (!AllRecords)
@@ -201,7 +201,7 @@ namespace DAL
                 else
                 {
                     
-                    loSql.Append("  OFFSET " + CurrentRecord.ToString());
+                    loSql.Append("  OFFSET " + CurrentRecord.ToString() + " ROWS");
                     LdCommonObj.moDataadapter = GetFirmAdapter(loSql.ToString());
 
                     int recordsAffected = LdCommonObj.moDataadapter.Fill(dt);
@@ -288,7 +288,7 @@ namespace DAL
                     //cheking index of .cs is greater than zero or not.
                     if (System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, ".cs").Index > 0)
                     {
-                        lnLineNumber = Convert.ToInt32(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(".cs", 0) + 6));
+                        int.TryParse(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(".cs", 0) + 6), out lnLineNumber);
                     }
 
                 }

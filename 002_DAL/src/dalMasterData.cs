@@ -227,7 +227,8 @@ namespace DAL
                 }
                 else
                 {
-                    vcsql.Append(" AND ROWNUM > " + CurrentRecord);
+                    vcsql.Insert(0, "SELECT \"Name\",\"Code\",\"Typenumber\",\"FirmId\",\"Currencyid\",\"CaNo\",\"Historyid\",\"Countryid\",\"Jointid\",\"Methodid\" FROM (SELECT b.*, ROWNUM AS rnum FROM (");
+                    vcsql.Append(") b) WHERE rnum > " + CurrentRecord);
                     objInitConnect.moDataadapter = new odp.OracleDataAdapter(vcsql.ToString(), objInitConnect.gcConn);
                     int vDataCount = objInitConnect.moDataadapter.Fill(vdtable);
                     vdset.Tables.Add(vdtable);

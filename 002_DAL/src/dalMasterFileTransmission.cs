@@ -136,6 +136,8 @@ namespace DAL
 
                 int j = dbDataAdapter.Fill( tbltempJourImportStatus);
 
+                oraTx.Commit();
+
                 // The row count is traced when rows came back. Otherwise only an end time is
                 // written.
                 if (tbltempJourImportStatus != null && tbltempJourImportStatus.Rows.Count > 0)
@@ -155,7 +157,8 @@ namespace DAL
             catch (Exception loException)
             {
                 
-                // On failure the status rows are still read and the export adapter still prepared.
+                // On failure the status rows are still read, where the connection is open, and the
+                // export adapter still prepared.
                 // The message is returned, not thrown.
                 bllBase.FileWrite("100-CountGlobal.txt", "Error Date:" + loException.Message + " -- " + System.DateTime.Now.ToString());
                 string strTempJourImport = GetMasterFileTransmissionResult();
@@ -164,7 +167,10 @@ namespace DAL
 
                 objLDClassLibrary.moDataadapter = dbDataAdapter;
 
-                dbDataAdapter.Fill(tbltempJourImportStatus);
+                if (conn != null && conn.State == ConnectionState.Open)
+                {
+                    dbDataAdapter.Fill(tbltempJourImportStatus);
+                }
 
                 string strQryExportToCSVOfTransaction = strQryExport;
 

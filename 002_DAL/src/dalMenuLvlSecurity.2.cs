@@ -51,6 +51,7 @@ namespace DAL
         public string RoleQuiry(string lcRole)
         {
             string returnfunds = string.Empty;
+            lcRole = (lcRole ?? "").Replace("'", "''");
             returnfunds = global::cashjournal.dal.dalvsecuritymenulvl.operirights();
             returnfunds += global::cashjournal.dal.dalvsecuritymenulvl.operirightswhere();
             returnfunds = returnfunds + global::cashjournal.dal.dalvsecuritymenulvl.operwhereusername + lcRole + global::cashjournal.dal.dalvsecuritymenulvl.closeInvCrit;
@@ -96,6 +97,7 @@ namespace DAL
             }
             else
             {
+                lcOperator = (lcOperator ?? "").Replace("'", "''");
                 returnfunds = returnfunds + global::cashjournal.dal.dalvsecuritymenulvl.saouncosselect + this.CurrUserObj.FirmNumber + global::cashjournal.dal.dalvsecuritymenulvl.seosouaddupmanageroperator;
                 returnfunds = returnfunds + global::cashjournal.dal.dalvsecuritymenulvl.nrcontinimportann + lcOperator + global::cashjournal.dal.dalvsecuritymenulvl.seleofradoperator;
                 returnfunds += global::ageing.bll.bllDefinitionMasters.pgitypeneleccient;
@@ -188,11 +190,11 @@ namespace DAL
 
                     if (vGetUserCreateParam.icUpdateOnlyRole == false && (UserAction == global::cashjournal.dal.dalvsecuritymenulvl.setupmnu || UserAction == global::cashjournal.dal.dalvsecuritymenulvl.zeybekoptypevalueparam))
                     {
-                        string lcuser = vGetUserCreateParam.icusername.Trim();
+                        string lcuser = vGetUserCreateParam.icusername.Trim().Replace("'", "''");
                         string lcFirm = this.CurrUserObj.FirmNumber.Trim();
-                        string lcPassword = string.IsNullOrWhiteSpace(vGetUserCreateParam.icpassword) ? lcuser : vGetUserCreateParam.icpassword;
+                        string lcPassword = string.IsNullOrWhiteSpace(vGetUserCreateParam.icpassword) ? lcuser : vGetUserCreateParam.icpassword.Replace("'", "''");
                         double lnMobile = !string.IsNullOrWhiteSpace(vGetUserCreateParam.icmobile) ? Convert.ToDouble(vGetUserCreateParam.icmobile) : 0;
-                        string lcEmail = !string.IsNullOrWhiteSpace(vGetUserCreateParam.icemailid) ? vGetUserCreateParam.icemailid : global::cashjournal.dal.dalvsecuritymenulvl.deleditpaymentrcnt;
+                        string lcEmail = !string.IsNullOrWhiteSpace(vGetUserCreateParam.icemailid) ? vGetUserCreateParam.icemailid.Replace("'", "''") : global::cashjournal.dal.dalvsecuritymenulvl.deleditpaymentrcnt;
                         using (Oracle.ManagedDataAccess.Client.OracleCommand gcInsertCmd = ldDBUtil.gcConn.CreateCommand())
                         {
                             string lcSqlStr = string.Empty;
@@ -657,6 +659,8 @@ namespace DAL
             gcCommonCmd.BindByName = true;
             gcCommonCmd.CommandType = System.Data.CommandType.Text;
             string lcSqlStr = string.Empty;
+            regedno = (regedno ?? "").Replace("'", "''");
+            deviceinfo = (deviceinfo ?? "").Replace("'", "''");
             foreach (string lcFm in lcFirmArry)
             {
                 foreach (string lcOp in lcoperator)

@@ -145,6 +145,14 @@ namespace DAL
                             selcmd += " WHERE FIRMNUMBER = :in_firmnumber AND FINYEAR = :in_finyear AND EXCHCODE = :in_exchange  AND GROUPNAME = :in_group_name AND GROUPCODE = :in_group_code AND SETTDATE = :in_Tradedate and PRO_TRADE_FLAG = :inn_pro_trade_flag";
 
                             OracleDataAdapter daa = new OracleDataAdapter(selcmd, myCon);
+                            daa.SelectCommand.BindByName = true;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_firmnumber", OracleDbType.Char)).Value = CurrUserObj.FirmNumber;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_finyear", OracleDbType.Char)).Value = CurrUserObj.FinancialYear;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_exchange", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).EXCHCODE;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_group_name", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).GROUPNAME;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_group_code", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).GROUPCODE;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_Tradedate", OracleDbType.Date)).Value = ldTransactiondate;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("inn_pro_trade_flag", OracleDbType.Char)).Value = lnProvisiontrade;
                             int p = daa.Fill(ldt);
 
 
@@ -161,10 +169,10 @@ namespace DAL
                             IdbCmd.Parameters.Add(new OracleParameter("in_group_code", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).GROUPCODE;
                             IdbCmd.Parameters.Add(new OracleParameter("in_nNse_Val", OracleDbType.Int32)).Value = _objSelectionDetail.ElementAt(recFetch).VALLAN;
                             IdbCmd.Parameters.Add(new OracleParameter("in_Tradedate", OracleDbType.Date)).Value = ldTransactiondate;                                                    
-                            IdbCmd.Parameters.Add(new OracleParameter("inn_pro_trade_flag", OracleDbType.Char)).Value = lnProvisiontrade;
                             IdbCmd.Parameters.Add(new OracleParameter("in_mutfile", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).MUTFILE;
                             IdbCmd.Parameters.Add(new OracleParameter("in_redmfile", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).REDMFILE;
                             IdbCmd.Parameters.Add(new OracleParameter("in_Filepath", OracleDbType.Char)).Value = tcFileDirectory.DirPath;
+                            IdbCmd.Parameters.Add(new OracleParameter("inn_pro_trade_flag", OracleDbType.Char)).Value = lnProvisiontrade;
                             IdbCmd.Parameters.Add(new OracleParameter("ou_mutualtrade", OracleDbType.Char)).Value = lnallotmenttrade;
 
 
@@ -178,6 +186,13 @@ namespace DAL
                             selcmd += " WHERE FIRMNUMBER = :in_firmnumber AND FINYEAR = :in_finyear AND EXCHCODE = :in_exchange  AND GROUPNAME = :in_group_name AND GROUPCODE = :in_group_code AND SETTDATE = :in_Tradedate ";
 
                             OracleDataAdapter daa = new OracleDataAdapter(selcmd, myCon);
+                            daa.SelectCommand.BindByName = true;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_firmnumber", OracleDbType.Char)).Value = CurrUserObj.FirmNumber;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_finyear", OracleDbType.Char)).Value = CurrUserObj.FinancialYear;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_exchange", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).EXCHCODE;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_group_name", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).GROUPNAME;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_group_code", OracleDbType.Char)).Value = _objSelectionDetail.ElementAt(recFetch).GROUPCODE;
+                            daa.SelectCommand.Parameters.Add(new OracleParameter("in_Tradedate", OracleDbType.Date)).Value = ldTransactiondate;
                             daa.Fill(ldt);
                         }
 
@@ -186,6 +201,7 @@ namespace DAL
                     }
                 }
 
+                myTran.Commit();
                 lcResult = "TradeTrace";
                 // This is reached only after every group has uploaded and run without an
                 // exception. The date is logged as day, three-letter month and four-digit year.
@@ -200,6 +216,10 @@ namespace DAL
             {
                 if (lDbc != null)
                     lDbc.Dispose();
+                // Disposing an uncommitted transaction rolls it back.
+                if (myTran != null)
+                    myTran.Dispose();
+                myCon.Dispose();
             }
             return lDs;
         }

@@ -161,6 +161,7 @@ namespace DAL
                     int x = tblresult.Rows.Count;
                 }
 
+                trans.Commit();
                 lcResult = "Trade files Uploaded successfully";
                 dalLDClassLibrary objAuditlog = new dalLDClassLibrary(CurrUserObj);
                 // Reached only after every selection has completed. The date is written as a
@@ -175,6 +176,8 @@ namespace DAL
             finally
             {
                 if (cmd != null) cmd.Dispose();
+                if (trans != null) trans.Dispose();
+                if (cn != null) cn.Dispose();
             }
             return loDataSet1;
 

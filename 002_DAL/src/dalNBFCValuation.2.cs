@@ -369,7 +369,7 @@ namespace DAL
                 if (lcTrans != null) lcTrans.Rollback();
             }
 
-            return string.Empty;
+            return result == "Ok" ? string.Empty : result;
         }
 
 
@@ -649,7 +649,7 @@ namespace DAL
             {
                 // Formatting to a date string and parsing it back drops the time of day. The
                 // date-only value goes to the mismatch and square-off routines.
-                DateTime ametranstdate = DateTime.ParseExact(tdTransactiondate.ToString("dd-MMM-yyyy"), "dd-MMM-yyyy", new System.Globalization.CultureInfo("fr-FR"));
+                DateTime ametranstdate = DateTime.ParseExact(tdTransactiondate.ToString("dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture), "dd-MMM-yyyy", System.Globalization.CultureInfo.InvariantCulture);
                 if (OptionName == "Prepare Beneficiary And Fundstock Mismatch")
                 {
                     lstrOptionSql = "Interim page - Prepare Beneficiary And Fundstock Mismatch";
@@ -740,7 +740,7 @@ namespace DAL
                 dalLDClassLibrary lcbllobj = new dalLDClassLibrary(CurrUserObj);
                 lcbllobj.OptionHistory("Intellisense : SEBI MTF", loOptionSql, 2667, "");
                 // This round trip through a date string also keeps the date only.
-                DateTime ametranstdate = DateTime.ParseExact(tdTransactiondate.ToString("dd/MMM/yyyy"), "dd/MMM/yyyy", new System.Globalization.CultureInfo("fr-FR"));
+                DateTime ametranstdate = DateTime.ParseExact(tdTransactiondate.ToString("dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture), "dd/MMM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                 // The result table is returned empty. The only output is tcFundstockrelease, which
                 // is filled by the save.

@@ -57,7 +57,7 @@ namespace DAL
                 tcCommand = string.Empty;
                 // Every scrip from the segment list (A) is kept by the left join. Scrips with no
                 // stored factor come back with null valuationfactor, updatedon and Updatedby.
-                tcCommand = " select  A.Scripcode,b.scripname, B.valuationfactor, to_date(B.updatedon,'dd/mm/yyyy') updatedon, B.Updatedby ";
+                tcCommand = " select  A.Scripcode,C.scripname, B.valuationfactor, to_date(B.updatedon,'dd/mm/yyyy') updatedon, B.Updatedby ";
                 tcCommand = tcCommand + " from ";
                 tcCommand = tcCommand + " (select scripcode, 0 valuationfactor, 'System' USERNAME, 0 LIVEDAYS, 'N' ACTIVETRADE from table(pkgsc_scrip.fn_getscriptblsegment(1,:pc_firm1,0,0,'N','','N',0,'','','',-1)))   A ";
                 tcCommand = tcCommand + " left join ";
@@ -224,6 +224,7 @@ namespace DAL
 			}
 			catch(Exception e)
 			{
+				lcMarketData = null;
 			 
 			}
 			return lcMarketData;
@@ -300,7 +301,7 @@ namespace DAL
 					
 			}
 
-			return string.Empty;
+			return errmsg;
 
 		}
         /// <summary>

@@ -93,16 +93,24 @@ namespace DAL
                 Int32 nchq = Convert.ToInt32(nbfc.NBFCFundTrasnferChequeDD);
                 if (nchq != 0)
                 {
+                    bool lOutofrange = false;
                     for (int i = 0; i < dtchqbook.Rows.Count; i++)
                     {
                         if (dtchqbook.Rows[i]["firmnumber"].ToString() == nbfc.NBFCFundTrasnferCashBank)
                         {
-                            if (nchq < Convert.ToInt32(dtchqbook.Rows[i]["chqstart"]) && nchq > Convert.ToInt32(dtchqbook.Rows[i]["chqend"]))
+                            if (nchq < Convert.ToInt32(dtchqbook.Rows[i]["chqstart"]) || nchq > Convert.ToInt32(dtchqbook.Rows[i]["chqend"]))
                             {
-                                throw new Exception("Duplicate cheque number entered, Please enter a valid cheque number");
+                                lOutofrange = true;
+                            }
+                            else
+                            {
+                                lOutofrange = false;
+                                break;
                             }
                         }
                     }
+                    if (lOutofrange)
+                        throw new Exception("Duplicate cheque number entered, Please enter a valid cheque number");
                 }
 
                 //-------------------- Cheque duplicacy check code end-----------------
@@ -723,7 +731,7 @@ namespace DAL
                 {
                     if (System.Text.RegularExpressions.Regex.Match(mEx.StackTrace, ":line").Index > 0)
                     {
-                        iErrLine = Convert.ToInt32(mEx.StackTrace.Substring(mEx.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(new string(mEx.StackTrace.Substring(mEx.StackTrace.IndexOf(":line", 0) + 6).TakeWhile(char.IsDigit).ToArray()), out iErrLine);
                     }
                 }
 

@@ -91,7 +91,7 @@ namespace DAL
 
                 cLib.moDataadapter = new OracleDataAdapter(countCmd);
                 cLib.moDataadapter.Fill(ldtResult);
-                int lnCount = Convert.ToInt32(ldtResult.Rows[0]["COUNT"]);
+                int lnCount = Convert.ToInt32(ldtResult.Rows[0][0]);
                 if (lnCount > 0)
                 {
                     throw new Exception("Cheque No. Already Exists");
@@ -118,6 +118,7 @@ namespace DAL
                     int chequeNo = Convert.ToInt32(nbfc.NBFCFundTrasnferChequeDD);
                     if (chequeNo != 0)
                     {
+                        bool lOutofrange = false;
                         for (int i = 0; i < dtchequebook.Rows.Count; i++)
                         {
                             // Only cheque books of the chosen cash/bank code take part in the
@@ -125,14 +126,21 @@ namespace DAL
                             if (dtchequebook.Rows[i]["CASHBANK_CODE"].ToString() == nbfc.NBFCFundTrasnferCashBank)
                             {
                                 if (chequeNo < Convert.ToInt32(dtchequebook.Rows[i]["START_CHEQUE_NO"])
-                                    && chequeNo > Convert.ToInt32(dtchequebook.Rows[i]["END_CHEQUE_NO"]))
+                                    || chequeNo > Convert.ToInt32(dtchequebook.Rows[i]["END_CHEQUE_NO"]))
                                 {
-                                    throw new Exception("Enter Valid Cheque No.");
+                                    lOutofrange = true;
+                                }
+                                else
+                                {
+                                    lOutofrange = false;
+                                    break;
                                 }
 
                             }
 
                         }
+                        if (lOutofrange)
+                            throw new Exception("Enter Valid Cheque No.");
                     }
 
                     objCmd.CommandText = "PR_INSERT_NBFC_TO_SECURITIES";
@@ -182,7 +190,7 @@ namespace DAL
 
 
 
-                    lcSql = "select sec.firm_number \"CA_FIRM_NUMBER\",trail.teller_no \"CA_CHEQUEDD_NO\",trail.series_code \"CA_SERIES_CODE\",";
+                    lcSql = "select firm.firm_number \"CA_FIRM_NUMBER\",trail.teller_no \"CA_CHEQUEDD_NO\",trail.series_code \"CA_SERIES_CODE\",";
                     lcSql += " trail.exchange_code \"CA_EXCHANGE_CODE\", trail.bank_code \"CA_BANK_CODE\",coown.exchange_code \"CB_EXCHANGE_CODE\",";
                     lcSql += " coown.series \"CB_SERIES_CODE\", tsec.bankcha \"CA_NBFCDP_ID\",";
                     lcSql += " tsec.id \"NFIN_ID\", tsec.transdate \"NFIN_ENTRY_DATE\", '01-04-2019' \"NFIN_ENTRY_UPTO\", firm1.NUMBER \"NFIN_FIRM_NUMBER\",";
@@ -212,9 +220,9 @@ namespace DAL
                     lcSql += " and nvl(tsec.islock,0) = 0 and NVL(tsec.ISFREEZE,0) = 0";
                     lcSql += " and secu.NFT_TYPE = 0";
                     lcSql += " and nvl(tsec.DELFLAG,0) = 0";
-                    lcSql += " and fsers.fy = '2020'";
+                    lcSql += " and fsers.fy = :fy ";
                     lcSql += "and nvl(trail.delflag,0)=0 and nvl(trail.AUTOJV_ID,0)<>0 ";
-                    lcSql += "and sec.user_appr is not null ";
+                    lcSql += "and firm.user_appr is not null ";
                     lcSql += "and firm1.firm_number = :firm_number";
 
                     DataTable dt1 = new DataTable();
@@ -223,6 +231,7 @@ namespace DAL
                     OracleCommand queryCmd = new OracleCommand(lcSql, cLib.gcConn);
                     queryCmd.BindByName = true;
                     queryCmd.Parameters.Add("firm_number", OracleDbType.Varchar2).Value = (object)CurrUserObj.FirmNumber ?? DBNull.Value;
+                    queryCmd.Parameters.Add("fy", OracleDbType.Varchar2).Value = CurrUserObj.FinancialYear.Substring(0, 4);
                     cLib.moDataadapter = new OracleDataAdapter(queryCmd);
                     gcErrormessage = cLib.gcErrormessage;
                     if (ErrorHelper.HasError(gcErrormessage))

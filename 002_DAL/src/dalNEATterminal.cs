@@ -59,9 +59,9 @@ namespace DAL
            DbCommand Command = null;
            try
            {
-               // The audit entry is written only for actions other than AddNewRecord, CopyRecord
+               // The audit entry is written only for the actions AddNewRecord, CopyRecord
                // and Modify.
-               if (!(UserAction == "AddNewRecord" || UserAction == "CopyRecord" || UserAction == "Modify"))
+               if (UserAction == "AddNewRecord" || UserAction == "CopyRecord" || UserAction == "Modify")
                {
                    string stk1 = "exec ProcNEATerminalMaster " + vGetProcNeatParam.iccomputer +(UserAction == "AddNewRecord" ? " '':" : " ':");
                    string stkformtype_id = "276";

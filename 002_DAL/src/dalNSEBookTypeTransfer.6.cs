@@ -129,7 +129,10 @@ namespace DAL
                         if (loDS != null && loDS.Tables.Count > 0 && loDS.Tables[0] != null)
                             loResponse = loDS.Tables[0];
                     }
-                    int result = database.ExecuteNonQuery(cmd);
+                    else
+                    {
+                        int result = database.ExecuteNonQuery(cmd);
+                    }
                     // Only "*.txt" and unrecognised NSE file types read the out parameters here.
                     // N14 and N15 commands never declare them, and "*.xml" is also excluded even
                     // though it declares them.
@@ -186,7 +189,7 @@ namespace DAL
                     database.AddInParameter(cmd, "p_FinancialYear", System.Data.DbType.String, loModUser.FinancialYear);
                     database.AddInParameter(cmd, "p_sourceFile", System.Data.DbType.String, tcFile);
                     database.AddOutParameter(cmd, "v_count", System.Data.DbType.AnsiString, 2000);
-                    database.AddOutParameter(cmd, "FileName_Path", System.Data.DbType.Int32, 2000);
+                    database.AddOutParameter(cmd, "FileName_Path", System.Data.DbType.AnsiString, 2000);
                     database.AddOutParameter(cmd, "p_file_flag", System.Data.DbType.AnsiString, 500);
                     if (!string.IsNullOrWhiteSpace(cursorName))
                     {
@@ -195,7 +198,10 @@ namespace DAL
                         if (loDS != null && loDS.Tables.Count > 0 && loDS.Tables[0] != null)
                             loResponse = loDS.Tables[0];
                     }
-                    int result = database.ExecuteNonQuery(cmd);
+                    else
+                    {
+                        int result = database.ExecuteNonQuery(cmd);
+                    }
                     lcFilename2 = Convert.ToString(database.GetParameterValue(cmd, "p_file_flag"));
                     lcFilename = Convert.ToString(database.GetParameterValue(cmd, "v_count"));
                     lcFilename1 = Convert.ToString(database.GetParameterValue(cmd, "FileName_Path"));
@@ -237,10 +243,11 @@ namespace DAL
 
 
 
-                // Every path that finishes without an exception returns this text, and it replaces
-                // the "Option~" value built above. Only the catch block returns anything else,
-                // which is the exception message.
-                returnValue = "Download Completed";
+                // Every path that finishes without an exception and has not built an "Option~"
+                // value returns this text. Otherwise the "Option~" value is returned, and the
+                // catch block returns the exception message.
+                if (returnValue == null)
+                    returnValue = "Download Completed";
             
             }
             catch (Exception ex)

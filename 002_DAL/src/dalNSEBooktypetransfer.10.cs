@@ -181,6 +181,8 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                try { trans.Rollback(); } catch { }
+                trans.Dispose();
                 // Only the message is carried forward; the original exception type and stack trace
                 // are not kept.
                 throw new Exception(ex.Message);
@@ -348,6 +350,8 @@ namespace DAL
             }
             catch (Exception excpError)
             {
+                try { trans.Rollback(); } catch { }
+                trans.Dispose();
                 throw new Exception(excpError.Message);
             }
             return dt;
@@ -484,6 +488,8 @@ namespace DAL
             }
             catch (Exception excpError)
             {
+                try { trans.Rollback(); } catch { }
+                trans.Dispose();
                 throw new Exception(excpError.Message);
             }
             return dt;

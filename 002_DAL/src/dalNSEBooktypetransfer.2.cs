@@ -170,7 +170,6 @@ namespace DAL
                     Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcErrorMessage, System.Data.DbType.String, string.Empty);
 
 
-                    int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
                     lcErrorMessage = "Updated Successfully";
 
 
@@ -183,7 +182,6 @@ namespace DAL
                     Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcFinancialYear, DbType.String, objuser.FinancialYear);
                     Dataprovider.AddInParameter(loCommand, DataAccessConstants.pctcFilename, DbType.String, tcFilename);
                     Dataprovider.AddInParameter(loCommand, DataAccessConstants.pcOutputlocation, DbType.String, tcOutputlocation.DirPath);
-                    int lnrowseffected = Dataprovider.ExecuteNonQuery(loCommand);
 
                     lcErrorMessage = "Updated Successfully";
                 }
@@ -594,11 +592,9 @@ namespace DAL
 
 
                 }
-                // This block completes a command prepared by an earlier branch. Only
-                // BOOKTYPEFEEDBACKNSBM and "1468" set loCommand before this point, and both have
-                // already executed it. BOOKTYPEFEEDBACK leaves loCommand null here, so the null
-                // check skips it. Parameters added here are appended after the first execution and
-                // the command is run a second time.
+                // This block completes and runs a command prepared by an earlier branch. Only
+                // BOOKTYPEFEEDBACKNSBM and "1468" set loCommand before this point, without running
+                // it. BOOKTYPEFEEDBACK leaves loCommand null here, so the null check skips it.
                 if ((OptionName == "BOOKTYPEFEEDBACK" || OptionName == "BOOKTYPEFEEDBACKNSBM" || OptionName == "1468") && loCommand != null)
                 {
                     if (OptionName == "BOOKTYPEFEEDBACK" && tnCorporateaction == 1)

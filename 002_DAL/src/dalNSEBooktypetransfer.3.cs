@@ -28,6 +28,8 @@ namespace DAL
             string line;
             string[] values;
             StreamReader objSR = null;
+            try
+            {
             objSR = File.OpenText(bllBase.getDownloadPath() + tcFilename);
             // The first line is a header and is discarded.
             string lcheaderRow = objSR.ReadLine();
@@ -44,8 +46,6 @@ namespace DAL
                     distid.Add(values[3]);
             }
             objSR.Close();
-            try
-            {
                 transLocal = this.gobjLDClassLibrary.gcConn.BeginTransaction();
                 transCommand.Transaction = transLocal;
                 transCommand.CommandText = "MERGE INTO nnf_district_mast nd ";
@@ -88,6 +88,8 @@ namespace DAL
             }
             finally
             {
+                if (objSR != null)
+                    objSR.Close();
                 DBConnection.Kill(this.gobjLDClassLibrary);
             }
             return retmsg;

@@ -277,6 +277,7 @@ namespace DAL
                 loParam9.Value = tnMethodtype;
                 loCommd.Parameters.Add(loParam9);
                 loCommd.ExecuteNonQuery();
+                lotransaction.Commit();
                 // Callers read gcErrormessage after this call to decide success. Overwriting it
                 // here replaces the upload's status, so GetAutoStrikemodification's HasError check
                 // sees this value on success.
@@ -423,6 +424,7 @@ namespace DAL
                 loParam3.Direction = ParameterDirection.Output;
                 loCommand.Parameters.Add(loParam3);
                 int lnnooftranserecords = loCommand.ExecuteNonQuery();
+                loTrans.Commit();
                 int lnerrorcode = 0;
                 string lcreponsefilename = Convert.ToString(loParam.Value).Trim();
                 // If the output code is not a number, TryParse leaves lnerrorcode at 0.

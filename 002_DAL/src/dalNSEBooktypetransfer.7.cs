@@ -38,7 +38,8 @@ namespace DAL
 
                 // File reading runs before the try block, so a missing file or a row with too few
                 // fields throws to the caller instead of coming back as a message.
-                tcFile = System.IO.File.OpenText(tcFilename);
+                using (tcFile = System.IO.File.OpenText(tcFilename))
+                {
                 // Drops the first line as a header.
                 string lineData = tcFile.ReadLine();
                 if (tcExch == "N")
@@ -70,6 +71,7 @@ namespace DAL
 
                     }
 
+                }
                 }
             }
             else
@@ -114,10 +116,10 @@ namespace DAL
                         tran = gcon.gcConn.BeginTransaction();
                         lcmd.Transaction = tran;
                         lcmd.CommandText = " INSERT INTO SEGSCRIPSTATUS (ISIN ,STATUS ,DATE_IMP ,SEC_ISIN,SCRIP_SYM) " +
-                                                " VALUES(:isin,:status,:date_imp,:sec_isin,:scrip_sym)";
-                        lcmd.CommandText += "\r\n                        and not exists (SELECT sec_isin FROM SEGSCRIPSTATUS WHERE sec_isin=:sec_isin1)  ";
-                        lcmd.CommandText = lcmd.CommandText + "\t\t\t\t\t\t\r\n                                and not exists (SELECT a.sec_isin \t\t\t\t\t\t\t\t\t\t\t\t\t\t\tFROM " + this.objUser.FirmNumber + "_seocache.secMaster a  \r\n                                 WHERE a.sec_code = ':sec_isin2') ";
-                        lcmd.CommandText += "\r\n                                   and not exists (SELECT ISIN \t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t      \t\t\t\t      \t\t\t\t\t\t\t\t \r\n                                      FROM SECSYMNSEMAP     \t\t\t\t\t      \t\t\t   WHERE isin=:isin3 and scrip_sym=':scrip_sym'  or scrip_sym=':scrip_sym1' ) ";
+                                                " SELECT :isin,:status,:date_imp,:sec_isin,:scrip_sym FROM dual";
+                        lcmd.CommandText += "\r\n                        where not exists (SELECT sec_isin FROM SEGSCRIPSTATUS WHERE sec_isin=:sec_isin1)  ";
+                        lcmd.CommandText = lcmd.CommandText + "\t\t\t\t\t\t\r\n                                and not exists (SELECT a.sec_isin \t\t\t\t\t\t\t\t\t\t\t\t\t\t\tFROM " + this.objUser.FirmNumber + "_seocache.secMaster a  \r\n                                 WHERE a.sec_code = :sec_isin2) ";
+                        lcmd.CommandText += "\r\n                                   and not exists (SELECT ISIN \t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t\t      \t\t\t\t      \t\t\t\t\t\t\t\t \r\n                                      FROM SECSYMNSEMAP     \t\t\t\t\t      \t\t\t   WHERE isin=:isin3 and scrip_sym=:scrip_sym  or scrip_sym=:scrip_sym1 ) ";
                         lcmd.CommandText += "\r\n                                 and not exists (SELECT isin \t\t\t\r\n                                      FROM proothercp     \t\t\t      WHERE isin=:isin4)";
                     }
                     lcmd.CommandType = CommandType.Text;

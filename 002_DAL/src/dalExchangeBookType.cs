@@ -80,6 +80,8 @@ namespace DAL
                         {
                             strSql = strSql + " and RowNumber=" + 1;
                         }
+                        strSql = strSql + ";  ? := cur; ";
+                        strSql = strSql + "end;";
                         strSql = DBHelper.QueryCreator(new string[] { strSql, "SELECT 1 Count  from T_EXCH_BOOKTYPE WHERE   ISDELETED = 'N'  AND  CLIENTIP IN ('ALL','" + CurrUserObj.FirmNumber + "')" });
                     }
                     else

@@ -97,6 +97,7 @@ private  string Errmsg;
             finally
             {
                 if (dbCmd != null) dbCmd.Dispose();
+                DBConnection.Kill(lobjldclasslibrary);
             }
             return oDs;
         }
@@ -105,9 +106,10 @@ private  string Errmsg;
         {
             string sql = string.Empty;
             DataTable pFamilyDT = new DataTable();
+            Ldcommon.ldclasslibrary lobjldclasslibrary = new Ldcommon.ldclasslibrary();
             try
             {
-                Ldcommon.ldclasslibrary lobjldclasslibrary = new Ldcommon.ldclasslibrary();                string PsConenct = DBConnection.Initconnection(CurrUserObj, lobjldclasslibrary, "");
+                string PsConenct = DBConnection.Initconnection(CurrUserObj, lobjldclasslibrary, "");
 
                 sql = "SELECT NRECORDID ";
                 sql += "FROM FAMILY ";

@@ -106,7 +106,7 @@ namespace DAL
             {
                 strErrorMsg = ex.Message;
             }
-            finally { if (dbCommand != null) dbCommand.Dispose(); }
+            finally { if (dbCommand != null) dbCommand.Dispose(); DBConnection.Kill(objLDClass); }
 
             // Null means the procedure ran; otherwise this holds the exception message.
             return strErrorMsg;

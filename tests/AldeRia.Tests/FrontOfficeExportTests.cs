@@ -53,5 +53,20 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "DN_DP_05-03-2024.txt", "DN_NSE_05-03-2024.txt", "NSE_POA_05-03-2024.txt" },
                 new[] { "tcfirstposfilename", "tcsecposfilename", "tcpoafilename" }.Select(p => Convert.ToString(files[p]).Trim()));
         }
+
+        // The export commits what the position procedures wrote before it fetches their files,
+        // so the work stands though the fetch then fails.
+        [Fact]
+        public void ObligationExportCommitsTheProceduresWork()
+        {
+            Given.Prepare();
+            FTPositionFileExportParams request = new FTPositionFileExportParams { cExchangeCode = "DN", dPOADate = new DateTime(2024, 3, 5), tnOptTyp = 1 };
+            clsZipFile positions;
+
+            Assert.Throws<Exception>(() => new bllFTPositionFileExport(Given.User()).getObligationInfo(request, out positions));
+
+            Assert.Equal(new[] { "stp_createpositiondata", "stp_CreatefilePosition", "COMMIT" },
+                OracleStandIn.Runs.Select(r => r.CommandText).Where(t => t.StartsWith("stp_") || t == "COMMIT"));
+        }
     }
 }

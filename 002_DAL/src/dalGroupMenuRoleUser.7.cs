@@ -350,7 +350,7 @@ namespace DAL
                             drsEmail = sqlComm.ExecuteReader();
                             while (drsEmail.Read())
                             {
-                                strEmailId = Convert.ToString(drsEmail[0]);
+                                strEmailId = string.IsNullOrEmpty(strEmailId) ? Convert.ToString(drsEmail[0]) : strEmailId + "^" + Convert.ToString(drsEmail[0]);
                             }
                             drsEmail.Close();
                             strSql = string.Empty;

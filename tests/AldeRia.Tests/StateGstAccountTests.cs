@@ -26,5 +26,22 @@ namespace AldeRia.Tests
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.StartsWith("Delete from GSTACC WHERE CCOMMODITYITEM = :cCommodityItem"));
             Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.StartsWith("INSERT INTO GSTACC"));
         }
+
+        // Updating a state GST account of an account type saves it through the procedure and
+        // leaves it in place: the row is not deleted after the save.
+        [Fact]
+        public void UpdateOfAnAccountTypesAccountKeepsTheSavedRow()
+        {
+            Given.Prepare();
+
+            string status = new bllHirerchymaster(Given.User()).SaveStateGstAcc(new modStateGstAcc
+            {
+                tcOptionName = "GST", cUserAction = "Update", cState = "MAHARASHTRA", cAccCode = "GST01", nAccType = 2
+            });
+
+            Assert.Equal("Record Updated Successfully", status);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText == "SP_NSTATEGSTACCINSERTUPDATE");
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.StartsWith("Delete FROM StateGstAcc"));
+        }
     }
 }

@@ -166,5 +166,26 @@ namespace AldeRia.Tests
 
             Assert.Empty(Given.Unpack<GroupUserDetailSC>(zip, 0));
         }
+
+        // Approving a pending user who has request history moves his menu role rows under the
+        // firm code they were stored with.
+        [Fact]
+        public void UserApprovalKeepsTheMenuRolesFirmCode()
+        {
+            Given.Prepare();
+            List<GroupUserDetailSC> users = new List<GroupUserDetailSC> { new GroupUserDetailSC { CUSERID = "U7", CUSERFIRMCODE = "1001", CAPPROVED = "0", CPSWDEXPIRED = "X", CUSERLOCK = "X" } };
+            File.WriteAllBytes(global::BLL.bllBase.getDownloadPath("") + "approve.zip", global::BLL.Compressor.GetCompressedByteArray(Serialization.Server.Serialize(users)));
+            OracleStandIn.Load("SELECT COUNT(CREQID) FROM THM", Given.Table(new[] { "N" }, new object[] { 1 }));
+            OracleStandIn.Load("SELECT COUNT(CUSERID) FROM FW_MENUROLES", Given.Table(new[] { "N" }, new object[] { 1 }));
+            OracleStandIn.Load("SELECT CUSERFIRMCODE FROM FW_MENUROLES", Given.TextTable(new[] { "CUSERFIRMCODE" }, new object[] { "F01" }));
+
+            modUser clerk = Given.User();
+            clerk.CompanyName = "Alderia Broking";
+
+            string result = new global::BLL.bllGroupMenuRoleUser(clerk).UpdateUserApproval("approve.txt", "Modify Users");
+
+            Assert.Equal("SUCCESS", result);
+            Assert.Equal("F01", OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO FW_MENUROLES"))["menuFirmCode"]);
+        }
     }
 }

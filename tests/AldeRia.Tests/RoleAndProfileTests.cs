@@ -187,5 +187,29 @@ namespace AldeRia.Tests
             Assert.Equal("SUCCESS", result);
             Assert.Equal("F01", OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO FW_MENUROLES"))["menuFirmCode"]);
         }
+
+        // Approving a group flagged T links the users of that group to it, and to no other group.
+        [Fact]
+        public void GroupApprovalLinksTheGroupsUsersToThatGroup()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("END AS RESULT", Given.TextTable(new[] { "GROUP_ID", "USER_NAME", "RESULT", "USER_GROUP" },
+                new object[] { "G1", "asha", "ABC", null }, new object[] { "G2", "asha", "PQR", "1" }));
+            OracleStandIn.Load("SELECT USER_ID,group_id from user_master", Given.TextTable(new[] { "USER_ID", "GROUP_ID" }, new object[] { "7", "G1" }));
+
+            List<StringArr> groups = new List<StringArr> { new StringArr { strArr = new List<string> { "G1" } }, new StringArr { strArr = new List<string> { "T" } } };
+            using (var zip = new ICSharpCode.SharpZipLib.Zip.ZipOutputStream(File.Create(global::BLL.bllBase.getDownloadPath("") + "groups.zip")))
+            {
+                zip.PutNextEntry(new ICSharpCode.SharpZipLib.Zip.ZipEntry("groups.txt"));
+                byte[] body = Serialization.Server.Serialize(groups);
+                zip.Write(body, 0, body.Length);
+            }
+
+            string result = new global::BLL.bllGroupMenuRoleUser(Given.User()).UpdateUserApproval("groups.txt", "GROUP PARAMETER SETUP");
+
+            Assert.Equal("Completed", result);
+            Assert.Equal(new[] { "G1", "G1" }, (string[])OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO USER_GROUP"))[":UGroupID"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText);
+        }
     }
 }

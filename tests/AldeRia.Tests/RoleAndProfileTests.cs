@@ -211,5 +211,18 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "G1", "G1" }, (string[])OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO USER_GROUP"))[":UGroupID"]);
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText);
         }
+
+        // Deleting a user removes all his menu rights, however many rows he has.
+        [Fact]
+        public void UserDeletionRemovesEveryMenuRightsRow()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("select count(*) from GroupMenurole", Given.Table(new[] { "N" }, new object[] { 3 }));
+
+            string result = new global::BLL.bllGroupMenuRoleUser(Given.User()).UserDetailsUpdate("U7", "Asha", "", "N", "", "G1", "N", "", "", "", "", "", "", "", "", "Delete", "1001", 0, "N", "");
+
+            Assert.Equal("Successfully Updated of Data", result);
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("DELETE FROM GroupMenurole"));
+        }
     }
 }

@@ -87,7 +87,7 @@ namespace DAL
                 objDatabase.AddInParameter(loCommand, "@tcclientcode", DbType.String, tcClientcode);
                 objDatabase.AddInParameter(loCommand, "@tcscripcode", DbType.String, tcScripcode);
                 objDatabase.AddInParameter(loCommand, "@tcbuysell", DbType.String, tcBuySell);
-                objDatabase.AddInParameter(loCommand, "@tnStrikePrice", DbType.Int32, tnStrikePrice);
+                objDatabase.AddInParameter(loCommand, "@tnStrikePrice", DbType.Double, tnStrikePrice);
                 objDatabase.AddInParameter(loCommand, "@tcOptiontype", DbType.String, tcOptiontype);
                 objDatabase.AddInParameter(loCommand, "@Tninstitutionmarker", DbType.Int32, tninstitutionmarker);
                 objDatabase.AddInParameter(loCommand, "@TnTerminalfilter", DbType.Int32, lnTerminalfilter);

@@ -714,6 +714,13 @@ namespace DAL
                 bllBase.FileWrite("exception.txt", vEx.Message + "------------------" + vEx.StackTrace);
                 a = vEx.Message;
             }
+            catch (Exception)
+            {
+                myTxn?.Rollback();
+                myConnection.Close();
+                myConnection.Dispose();
+                throw;
+            }
             // Reached after a commit or after a caught OracleException.
             myConnection.Close();
             myConnection.Dispose();

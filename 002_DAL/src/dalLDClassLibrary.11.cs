@@ -68,19 +68,19 @@ namespace DAL
                             for (i = 0; i <= loLdcommon.gaSubbranchcode.Length - 1; i++)
                             {
                                 if (loLdcommon.gnFamilyfilter == 1)
-                                    lcLastSubbranchselect = lcLastSubbranchselect + "F-" + loLdcommon.gaSubbranchcode[i] + "','";
+                                    lcLastSubbranchselect = lcLastSubbranchselect + "F-" + loLdcommon.gaSubbranchcode[i];
                                 else if (loLdcommon.gnSubFamilyfilter == 1)
-                                    lcLastSubbranchselect = lcLastSubbranchselect + "S-" + loLdcommon.gaSubbranchcode[i] + "','";
+                                    lcLastSubbranchselect = lcLastSubbranchselect + "S-" + loLdcommon.gaSubbranchcode[i];
                                 else if (loLdcommon.gnDealerfilter == 1)
-                                    lcLastSubbranchselect = lcLastSubbranchselect + "D-" + loLdcommon.gaSubbranchcode[i] + "','";
+                                    lcLastSubbranchselect = lcLastSubbranchselect + "D-" + loLdcommon.gaSubbranchcode[i];
                                 else if (loLdcommon.gnCurDealerfilter == 1)
-                                    lcLastSubbranchselect = lcLastSubbranchselect + "C-" + loLdcommon.gaSubbranchcode[i] + "','";
+                                    lcLastSubbranchselect = lcLastSubbranchselect + "C-" + loLdcommon.gaSubbranchcode[i];
                                 else if (loLdcommon.gnTeamleaderfilter == 1)
-                                    lcLastSubbranchselect = lcLastSubbranchselect + "T-" + loLdcommon.gaSubbranchcode[i] + "','";
+                                    lcLastSubbranchselect = lcLastSubbranchselect + "T-" + loLdcommon.gaSubbranchcode[i];
                                 else if (loLdcommon.gnIntroducerfilter == 1)
-                                    lcLastSubbranchselect = lcLastSubbranchselect + "I-" + loLdcommon.gaSubbranchcode[i] + "','";
+                                    lcLastSubbranchselect = lcLastSubbranchselect + "I-" + loLdcommon.gaSubbranchcode[i];
                                 else
-                                    lcLastSubbranchselect = lcLastSubbranchselect + "R-" + loLdcommon.gaSubbranchcode[i] + "','";
+                                    lcLastSubbranchselect = lcLastSubbranchselect + "R-" + loLdcommon.gaSubbranchcode[i];
 
                                 if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                 {
@@ -88,10 +88,12 @@ namespace DAL
                                         lcLastSubbranchselect += "','";
                                     else
                                     {
-                                        lcLastSubbranchselect += "') ";
+                                        lcLastSubbranchselect += "')) ";
                                         break;
                                     }
                                 }
+                                else
+                                    lcLastSubbranchselect += "')) ";
                             }
                         }
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Linq;
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Oracle.ManagedDataAccess.Client;
 
@@ -57,6 +58,7 @@ namespace DAL
             {
                 p2.Dispose();
                 cmd.Dispose();
+                conn.Dispose();
                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
         }
@@ -67,6 +69,8 @@ namespace DAL
         /// </summary>
         public string DeleteFooterDetail(Model.LetterLayout lcLayout)
         {
+            OracleCommand cmd = null;
+            OracleConnection conn = new OracleConnection();
             try
             {
                 string Retstatus = string.Empty;
@@ -75,8 +79,6 @@ namespace DAL
                 strSQL = "Delete from LDLETTERLAYOUT where LAYOUT_NAME=:p_layoutname and NREPORTCODE= :p_nreportcode";
 
                 string Status = null;
-                OracleCommand cmd = null;
-                OracleConnection conn = new OracleConnection();
                 Status = "Data Source=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.DataString + ";User ID=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.UserName + ";Password=" + c8d82dc5e96f52d45aaaf5c7a133f39ac.Password + "";
                 Status += ";Pooling=True;Connection Timeout=36000;Connection Lifetime=90000";
                 conn = new OracleConnection(Status);
@@ -101,6 +103,9 @@ namespace DAL
             }
             finally
             {
+                if (cmd != null)
+                    cmd.Dispose();
+                conn.Dispose();
                 DBConnection.Kill(cb4c2e49d99991bd941af79c0ce3d649d);
             }
         }
@@ -110,9 +115,8 @@ namespace DAL
             string status = string.Empty;
 
             string strSQL = string.Empty;
-            // Any existing row for the firm number sends the call to the update path. The update
-            // also matches on letter code, so a new letter code for such a firm updates nothing
-            // and returns the error message.
+            // An existing row for the firm number and letter code sends the call to the update
+            // path.
             strSQL = "select * from LDMailbody where NREPORTCODE = '" + EscapeSqlLiteral(c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber) + "'";
             DataTable dt = new dalLDClassLibrary(c8d82dc5e96f52d45aaaf5c7a133f39ac).LD_DataTable(strSQL, true);
             strSQL = "";
@@ -120,8 +124,8 @@ namespace DAL
             string strMailBody = MailBody;
             string strReportcode = reportCode;
             string strFirmNo = c8d82dc5e96f52d45aaaf5c7a133f39ac.FirmNumber;
-            // A null table also takes the update path; only an empty result inserts.
-            if (dt != null && dt.Rows.Count == 0)
+            // A null table also takes the update path.
+            if (dt != null && !dt.AsEnumerable().Any(r => Convert.ToString(r["LETTER_CODE"]).Trim() == (strReportcode + "").Trim()))
             {
                 // The firm number is stored in NREPORTCODE and the reportCode argument in
                 // LETTER_CODE.

@@ -186,7 +186,7 @@ namespace DAL
 
                     // Only the last row's path is returned. Files written for earlier rows stay on
                     // disk.
-                    File_Path = tcFileLocation + tgposition ;
+                    File_Path = tcFileLocation + "\\" + tgposition ;
 
                 }
 

@@ -104,5 +104,23 @@ namespace AldeRia.Tests
             Assert.Equal("A", Convert.ToString(run["ictype"]));
             Assert.Equal("clerk", Convert.ToString(run["cusername"]));
         }
+
+        // The client's KYC image is written to the KYC folder and the screen gets its bytes back.
+        [Fact]
+        public void KycImageComesBackAsStored()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM sysAppWebConfig", Given.TextTable(new[] { "c_key", "c_value" }, new object[] { "KYC", "kyc" }));
+            DataTable docs = new DataTable();
+            docs.Columns.Add("POSITION");
+            docs.Columns.Add("FILETYPE");
+            docs.Columns.Add("FEDOC_IMAGE", typeof(byte[]));
+            docs.Rows.Add("PHOTO1", "JPEG", new byte[] { 7, 8, 9 });
+            OracleStandIn.Load("from FEDETAIL", docs);
+
+            clsZipFile image = new evviLorClassLibrary(Given.User()).getKycDoc("C001", "photo");
+
+            Assert.Equal(new byte[] { 7, 8, 9 }, image.ZipStream);
+        }
     }
 }

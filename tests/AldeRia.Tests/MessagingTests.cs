@@ -132,5 +132,20 @@ namespace AldeRia.Tests
 
             Assert.Equal("SMS RESOURCES ARE NOT AVAILABLE.....UNABLE TO SEND SMS", result);
         }
+
+        // A firm that keeps a mail body for one letter gets the body of another letter stored as a
+        // new row.
+        [Fact]
+        public void MailBodyOfAnotherLetterIsInserted()
+        {
+            OracleStandIn.Clear();
+            OracleStandIn.Load("select * from LDMailbody", Given.TextTable(new[] { "NREPORTCODE", "LETTER_CODE", "MAILBODY" }, new object[] { "1001", "L01", "Dear client" }));
+
+            new evviLorClassLibrary(CompanyUser()).SaveMailBody("Dear member", "L02");
+
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("insert into LDMailbody"));
+            Assert.Equal("L02", run["LETTER_CODE"]);
+            Assert.Equal("Dear member", run["MAILBODY"]);
+        }
     }
 }

@@ -666,7 +666,7 @@ namespace DAL
                 foreach (string lcOp in lcoperator)
                 {
                     lcSqlStr = global::ageing.bll.bllDefinitionMasters.dmscpipdzispestonvalsemenddaordertyms;
-                    lcSqlStr = lcSqlStr + global::cashjournal.dal.dalvsecuritymenulvl.mlsspuervpmacsaseotwhere + lcFm.ToString().Trim() + global::cashjournal.dal.dalvsecuritymenulvl.gafraidkepgandwhereusername + lcOp.ToString() + global::ageing.bll.bllDefinitionMasters.drscpcscnvsysadprofilenmsempsmoncrefsnoslon;
+                    lcSqlStr = lcSqlStr + global::cashjournal.dal.dalvsecuritymenulvl.mlsspuervpmacsaseotwhere + lcFm.ToString().Trim() + global::cashjournal.dal.dalvsecuritymenulvl.gafraidkepgandwhereusername + lcOp.Replace("'", "''") + global::ageing.bll.bllDefinitionMasters.drscpcscnvsysadprofilenmsempsmoncrefsnoslon;
                     lcSqlStr += global::cashjournal.dal.dalvsecuritymenulvl.impincreoper1masbed;
                     lcSqlStr += global::cashjournal.dal.dalvsecuritymenulvl.codfirmlitnotuse;
                     lcSqlStr += global::cashjournal.dal.dalvsecuritymenulvl.simpaydocsnakstop;
@@ -676,7 +676,7 @@ namespace DAL
                     lcSqlStr += global::ageing.bll.bllDefinitionMasters.seleofradoper1oper2lan;
                     lcSqlStr += "";
                     lcSqlStr += global::cashjournal.dal.dalvsecuritymenulvl.donastrtcarrboss;
-                    lcSqlStr = lcSqlStr + global::cashjournal.dal.dalvsecuritymenulvl.mnrodcossousaoneownerwhere + lcFm.ToString().Trim() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + lcOp.ToString() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + allowclient.ToString() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + allowusr2save.ToString() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + regloginno.ToString() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + regedno + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + deviceinfo + global::ageing.bll.bllDefinitionMasters.codfirmlitnotuse;
+                    lcSqlStr = lcSqlStr + global::cashjournal.dal.dalvsecuritymenulvl.mnrodcossousaoneownerwhere + lcFm.ToString().Trim() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + lcOp.Replace("'", "''") + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + allowclient.ToString() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + allowusr2save.ToString() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + regloginno.ToString() + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + regedno + global::cashjournal.dal.dalvsecuritymenulvl.prancifcharcoverarkus + deviceinfo + global::ageing.bll.bllDefinitionMasters.codfirmlitnotuse;
                     gcCommonCmd.CommandText = lcSqlStr;
                     int rowUpdate = gcCommonCmd.ExecuteNonQuery();
                 }

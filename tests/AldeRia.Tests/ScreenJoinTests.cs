@@ -56,6 +56,16 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void MasterFileTransmissionCommitsTheProcedureRun()
+        {
+            Given.Prepare();
+
+            new bllMasterFileTransmission(Given.User()).GetMasterFileTransmissionUpdate(new MasterFileTransmissionPara { icfirmnumber = "1001", icfinancialyear = "2026", icchecktransmission = "Y" });
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText == "COMMIT");
+        }
+
+        [Fact]
         public void BranchMasterViewMarksSegmentsEndedBeforeToday()
         {
             Given.Prepare();

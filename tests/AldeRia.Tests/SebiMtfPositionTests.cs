@@ -34,5 +34,20 @@ namespace AldeRia.Tests
             Assert.Equal("T1", Convert.ToString(run["tcT1Booktypecode"]));
             Assert.Equal(2026240, Convert.ToInt32(run["tnSettlement"]));
         }
+
+        // The square-off list is asked for the trade day, whatever the server's culture.
+        [Fact]
+        public void SquareOffPositionsAreListedForTheDay()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("SebimtfSquareoffposition", Given.TextTable(new[] { "CCLIENTCODE", "CSCRIPCODE" }, new object[] { "C01", "RELIANCE" }));
+            DateTime day = new DateTime(2026, 4, 14);
+            string result;
+
+            List<SebiMtfSOP> positions = Given.UnpackAs<List<SebiMtfSOP>>(new bllNBFCValuation(Given.User()).getSebiMtfSqrOff(1, "MTF", day, day, 0, "Normal", 0, 0, day.AddDays(-1), 0, 0, "", "NSE", "NC", "", "T1", 2026240, 0, out result));
+
+            Assert.Equal("C01", positions.Single().CCLIENTCODE);
+            Assert.Equal(day, OracleStandIn.Runs.Single(r => r.CommandText == "SebimtfSquareoffposition")["tdTransactiondate"]);
+        }
     }
 }

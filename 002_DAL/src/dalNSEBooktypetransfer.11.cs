@@ -146,6 +146,8 @@ namespace DAL
             }
             catch (Exception err)
             {
+                try { lcTrans.Rollback(); } catch { }
+                lcTrans.Dispose();
                 // Only the message is rethrown, so the original stack trace and exception type are
                 // lost to callers.
                 throw new Exception(err.Message);

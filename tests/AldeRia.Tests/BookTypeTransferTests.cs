@@ -55,5 +55,20 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "INE001A01036", "INE009A01021" }, (string[])insert["isin"]);
             Assert.Equal(new[] { "RELIANCE", "INFY" }, (string[])insert["sec_isin"]);
         }
+
+        // The NSE feedback file is generated once, and its row count comes back in the result.
+        [Fact]
+        public void FeedbackGenerationRunsOnceAndHandsBackItsRowCount()
+        {
+            Prepare();
+            OracleStandIn.LoadOutput("UspNSEB_Mar_feedbackgeneration", "pnOutputRowCount", 7);
+
+            List<BookTypeTransfer> scrips;
+            clsZipFile zip;
+            string result = new bllNSEBooktypetransfer(User()).TransferNSEbooktype("", "N", "", 0, "BOOKTYPEFEEDBACKNSBM", "", new DateTime(2026, 5, 4), out scrips, "", out zip, 0, 0);
+
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText == "UspNSEB_Mar_feedbackgeneration");
+            Assert.Equal("7", result.Split('@')[3]);
+        }
     }
 }

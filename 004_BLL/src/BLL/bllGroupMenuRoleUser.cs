@@ -698,7 +698,7 @@ namespace BLL
             }
             string message = string.Empty;
 
-            if (Result != "Ok" && Result != "SUCCESS" && DAL.ErrorHelper.HasError(Result, out message))
+            if (Result != "Ok" && Result != "SUCCESS" && Result != "Completed" && DAL.ErrorHelper.HasError(Result, out message))
             {
                 throw new Exception(message);
             }

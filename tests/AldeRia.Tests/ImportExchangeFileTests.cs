@@ -174,6 +174,18 @@ namespace AldeRia.Tests
             Assert.Equal("CDSLNSEX", Given.Unpack<ExposureMarginSC>(zip, 1).Single().SettCat);
         }
 
+        // The exposure margins read from the file stay in the database: their import is committed.
+        [Fact]
+        public void ExposureMarginImportIsCommitted()
+        {
+            Given.Prepare();
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "CDSLNSEX", NEWFILENAME = "margin.csv" } };
+
+            new bllImportExchange(Given.User()).ImportExposureMargin(rows, new DateTime(2026, 12, 14), "ImportMargin");
+
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText);
+        }
+
         // The close-out's files are zipped by the site's zip component, loaded from its bin folder.
         private static void PlaceZipComponent()
         {

@@ -186,6 +186,21 @@ namespace AldeRia.Tests
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText);
         }
 
+        // A BEN file the import procedure rejects through its error output is reported with that
+        // error, and nothing of it is kept. (The screen first uploads the file to the firm's
+        // server, which a test can't reach, so the import is run on the data layer.)
+        [Fact]
+        public void BenImportRejectedByTheProcedureReportsItsError()
+        {
+            Given.Prepare();
+            OracleStandIn.LoadOutput("sUFSApplProcName", "errout", "Invalid BEN file format");
+
+            string result = new DAL.dalImportExchange(Given.User()).ImportBenTransaction("CDSL", "ben.txt", "/imports", new DateTime(2026, 12, 14));
+
+            Assert.Equal("Invalid BEN file format", result);
+            Assert.Equal("ROLLBACK", OracleStandIn.Runs.Last().CommandText);
+        }
+
         // The close-out's files are zipped by the site's zip component, loaded from its bin folder.
         private static void PlaceZipComponent()
         {

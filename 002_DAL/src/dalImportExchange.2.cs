@@ -124,14 +124,12 @@ namespace DAL
                       _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);
                 }
                 else if (_ExcportDemat.COOWNCODE.Trim() == "IN301485" || _ExcportDemat.COOWNCODE.Trim() == "IN301549" || _ExcportDemat.COOWNCODE.Trim() == "IN301771"
-                    || _ExcportDemat.COOWNCODE.Trim() == "IN301330" || _ExcportDemat.COOWNCODE.Trim().Substring(0, 3) == "SIR" || _ExcportDemat.COOWNCODE.Trim().Substring(0, 3) == "MTF"
+                    || _ExcportDemat.COOWNCODE.Trim() == "IN301330" || _ExcportDemat.COOWNCODE.Trim().StartsWith("SIR") || _ExcportDemat.COOWNCODE.Trim().StartsWith("MTF")
                     )
                 {
-                    // A trimmed code shorter than three characters that no earlier branch took
-                    // makes the Substring(0, 3) test above throw ArgumentOutOfRangeException. Such
-                    // a code never reaches dpexport. Inside this group the club flag is checked
-                    // first, so NCLUBCOMMISIN == 1 overrides NDIRECTCDSLNSDL. cdslexport runs only
-                    // when the club flag is not 1 and the direct flag is 1.
+                    // Inside this group the club flag is checked first, so NCLUBCOMMISIN == 1
+                    // overrides NDIRECTCDSLNSDL. cdslexport runs only when the club flag is not 1
+                    // and the direct flag is 1.
                     if (_ExcportDemat.NCLUBCOMMISIN == 1) loDS = loExport.mangalexportclub(_ExcportDemat.NENTIRESERIES, _ExcportDemat.NSTARTSERIES, _ExcportDemat.NENDSERIES,
                       _ExcportDemat.NSTOCKHOLTRANS, _ExcportDemat.DEXCUTIONDT, _ExcportDemat.EXCHCODE, _ExcportDemat.OPERATION, _ExcportDemat.NCLUBCOMMISIN, _ExcportDemat.GROUPCODE, _ExcportDemat.VALLAN, _ExcportDemat.CDEPOSITORY, System.DateTime.Today,
                      _ExcportDemat.CORDERBY, "True", _ExcportDemat.COOWNCODE.Trim(), _ExcportDemat.NBENACCTRANSF, tcFilepath, cb4c2e49d99991bd941af79c0ce3d649d, aldeRiaClassLibrary, _ExcportDemat.NDIRECTCDSLNSDL, _ExcportDemat.NNSDLEDPM, _ExcportDemat.NCDSLPOCKENBL);

@@ -46,7 +46,7 @@ namespace DAL
                     // Formatting and reparsing the date drops the time of day. For example, a
                     // value at 14:30 on a given day reaches the procedure as midnight of that day.
                     DB.AddInParameter(cmd, "tdTransactDate", DbType.Date, Convert.ToDateTime(tdTransaction.ToString("dd-MMM-yyyy")));
-                    DB.AddInParameter(cmd, "MUTVARPERCENTAGE", DbType.Int64, lnMutvarpercentage);
+                    DB.AddInParameter(cmd, "MUTVARPERCENTAGE", DbType.Double, lnMutvarpercentage);
                 }
                 else
                 {

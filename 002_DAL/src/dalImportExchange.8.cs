@@ -31,8 +31,8 @@ namespace DAL
                 # region  Option History
 
                 // The transaction is started before the option history entry. The outer catch
-                // rolls it back only when it is non-null. Only the INFO branch commits it, so on
-                // the other paths it stays open on the shared connection.
+                // rolls it back only when it is non-null. Each path below commits it when its
+                // import succeeded and rolls it back otherwise.
                 oTransaction = m_DALInitconnection.gcConn.BeginTransaction();
                 using(var cmd = new Oracle.ManagedDataAccess.Client.OracleCommand())
                 {
@@ -129,17 +129,16 @@ namespace DAL
                             var int_res = m_DALInitconnection.moDataadapter.Fill(loDT);
                             lcErrormessage = m_DALInitconnection.gcErrormessage;
                             if (ErrorHelper.HasError(lcErrormessage)) { throw (new Exception(lcErrormessage)); };
-
+                            item.ErrorFlag = "Success";
+                            oTransaction.Commit();
                         }
                         catch (Exception ex)
                         {
-                            // This message is overwritten right after the catch, so ErrorFlag
-                            // always ends as "Success" here. A failed procedure or fill also still
-                            // leads to a commit.
+                            // A failed procedure or fill is reported in ErrorFlag and its work is
+                            // rolled back.
                             item.ErrorFlag = ex.Message;
+                            oTransaction.Rollback();
                         }
-                        item.ErrorFlag = "Success";
-                        oTransaction.Commit();
 
                     }
                     #endregion
@@ -155,8 +154,8 @@ namespace DAL
 
                         oexchangemargin.Dispose(); oexchangemargin = null;
 
-                        if (lofalg) { item.ErrorFlag = "Success"; }
-                        else { item.ErrorFlag = _Err; }
+                        if (lofalg) { item.ErrorFlag = "Success"; oTransaction.Commit(); }
+                        else { item.ErrorFlag = _Err; oTransaction.Rollback(); }
                     }
                 }
             }
@@ -169,6 +168,10 @@ namespace DAL
                 // Messages that HasError rejects are swallowed, so the caller receives whatever
                 // loDT holds, and it may be empty.
                 if (ErrorHelper.HasError(ex.Message)) { throw (new Exception(ex.Message)); };
+            }
+            finally
+            {
+                if (oTransaction != null) oTransaction.Dispose();
             }
 
             return loDT;
@@ -213,10 +216,11 @@ namespace DAL
                 else
                 {
                     Oracle.ManagedDataAccess.Client.OracleTransaction oTransaction = null;
-                    // If ExecuteNonQuery or the error check throws, this transaction is neither
-                    // committed nor rolled back, and ol_cmd is not disposed. The finally block
-                    // disposes only cmd.
+                    // If ExecuteNonQuery or the error check throws, this transaction is rolled
+                    // back; it is disposed on every path.
                     oTransaction = m_DALInitconnection.gcConn.BeginTransaction();
+                    try
+                    {
                     Oracle.ManagedDataAccess.Client.OracleCommand ol_cmd = new Oracle.ManagedDataAccess.Client.OracleCommand();
                     // The output parameters are added first but are bound by position, so their
                     // order must match the procedure signature. o_msg and o_ret_stat are never
@@ -248,6 +252,16 @@ namespace DAL
                     lcErrormessage = m_DALInitconnection.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormessage, out lcErrorText)) { throw (new Exception(lcErrormessage)); };
                     oTransaction.Commit();
+                    }
+                    catch
+                    {
+                        oTransaction.Rollback();
+                        throw;
+                    }
+                    finally
+                    {
+                        oTransaction.Dispose();
+                    }
                 }
                 // Callers receive the literal "Success" or the exception message. No exception
                 // leaves this method.
@@ -412,9 +426,11 @@ namespace DAL
                 else
                 {
                     Oracle.ManagedDataAccess.Client.OracleTransaction oTransaction = null;
-                    // As in ImportBenTransaction, a failure before Commit leaves this transaction
-                    // open and the command undisposed.
+                    // As in ImportBenTransaction, a failure before Commit rolls this transaction
+                    // back.
                     oTransaction = m_DALInitconnection.gcConn.BeginTransaction();
+                    try
+                    {
                     Oracle.ManagedDataAccess.Client.OracleCommand ol_cmd = new Oracle.ManagedDataAccess.Client.OracleCommand();
                     Oracle.ManagedDataAccess.Client.OracleParameter op_result = new Oracle.ManagedDataAccess.Client.OracleParameter("o_msg", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 10000);
                     op_result.Direction = ParameterDirection.Output;
@@ -444,6 +460,16 @@ namespace DAL
                     lcErrormessage = m_DALInitconnection.gcErrormessage;
                     if (ErrorHelper.HasError(lcErrormessage, out lcErrorText)) { throw (new Exception(lcErrormessage)); };
                     oTransaction.Commit();
+                    }
+                    catch
+                    {
+                        oTransaction.Rollback();
+                        throw;
+                    }
+                    finally
+                    {
+                        oTransaction.Dispose();
+                    }
                 }
 
                 _Err = "Success";

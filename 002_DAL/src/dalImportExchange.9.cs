@@ -674,7 +674,7 @@ namespace DAL
 					// catch block only reaches whichever transaction odbtrans holds at that point.
 					odbtrans.Commit();
 					// unique file name 
-					lcFileName=lcFilepath+ResourceManagerDAL.GetString("NSDLUNPLEMFILENAME")+tcExchangecode.Trim()+(System.Convert.ToInt16(oblDatatable.Rows[0]["updatecount"])==0?ResourceManagerDAL.GetString("NSDLUNPLINITIAL"):ResourceManagerDAL.GetString("NSDLUNPLEMFEEDBACK"))+ResourceManagerDAL.GetString("NSDLUNPLEMUNDERSCORE");
+					lcFileName=lcFilepath+ResourceManagerDAL.GetString("NSDLUNPLEMFILENAME")+tcExchangecode.Trim()+(System.Convert.ToInt16(oblDatatable.Rows[lnFirstUnsent]["updatecount"])==0?ResourceManagerDAL.GetString("NSDLUNPLINITIAL"):ResourceManagerDAL.GetString("NSDLUNPLEMFEEDBACK"))+ResourceManagerDAL.GetString("NSDLUNPLEMUNDERSCORE");
 					lcFileName=lcFileName+Path.GetRandomFileName()+ResourceManagerDAL.GetString("NSDLUNPLEMFILENAMEEXT");
 					// create a writer and open the file
 					try
@@ -959,7 +959,7 @@ namespace DAL
 					cmd.ExecuteNonQuery();
 					odbtrans.Commit();
 					// unique file name
-					lcFileName=lcFilepath+ResourceManagerDAL.GetString("NSDLUNPLEMFILENAME1")+tcExchangecode.Trim()+(System.Convert.ToInt16(oblDatatable.Rows[0]["updatecount"])==0?ResourceManagerDAL.GetString("NSDLUNPLINITIAL"):ResourceManagerDAL.GetString("NSDLUNPLEMFEEDBACK"))+ResourceManagerDAL.GetString("NSDLUNPLEMUNDERSCORE");
+					lcFileName=lcFilepath+ResourceManagerDAL.GetString("NSDLUNPLEMFILENAME1")+tcExchangecode.Trim()+(System.Convert.ToInt16(oblDatatable.Rows[lnFirstSent]["updatecount"])==0?ResourceManagerDAL.GetString("NSDLUNPLINITIAL"):ResourceManagerDAL.GetString("NSDLUNPLEMFEEDBACK"))+ResourceManagerDAL.GetString("NSDLUNPLEMUNDERSCORE");
 					lcFileName=lcFileName+Path.GetRandomFileName()+ResourceManagerDAL.GetString("NSDLUNPLEMFILENAMEEXT");
 					try
 					{

@@ -393,7 +393,7 @@ namespace DAL
                         break;
                     case "PosttoPTS":
                         moDb.AddInParameter(dbCommand, "TCFIRMNO", DbType.String, loLDCommon.gcFirmnumber);
-                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("MM/dd/yyyy")));
+                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, tdTransactionDate.Date);
                         moDb.AddInParameter(dbCommand, "TCDPID", DbType.String, tcBenDPID);
                         moDb.AddInParameter(dbCommand, "TCFILENAME", DbType.String, tcFilename);
                         moDb.AddInParameter(dbCommand, "TCPATH", DbType.String, lcDirpath);
@@ -429,7 +429,7 @@ namespace DAL
                         break;
                     case "PTIDeactivate":
                         moDb.AddInParameter(dbCommand, "TCFIRMNO", DbType.String, loLDCommon.gcFirmnumber);
-                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("MM/dd/yyyy")));
+                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, tdTransactionDate.Date);
                         moDb.AddInParameter(dbCommand, "TCFILENAME", DbType.String, tcFilename);
                         moDb.AddInParameter(dbCommand, "TCPATH", DbType.String, lcDirpath);
                         break;
@@ -440,7 +440,7 @@ namespace DAL
                         break;
                     case "AgeingPoolRefresh":
                         moDb.AddInParameter(dbCommand, "tcfirmno", DbType.String, loLDCommon.gcFirmnumber);
-                        moDb.AddInParameter(dbCommand, "tdtrandate", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("MM/dd/yyyy")));
+                        moDb.AddInParameter(dbCommand, "tdtrandate", DbType.DateTime, tdTransactionDate.Date);
                         moDb.AddInParameter(dbCommand, "tcfilename", DbType.String, tcFilename);
                         moDb.AddInParameter(dbCommand, "tcpath", DbType.String, lcDirpath);
                         break;
@@ -478,7 +478,7 @@ namespace DAL
                         moDb.AddInParameter(dbCommand, "TCFILENAME", DbType.String, tcFilename);
                         moDb.AddInParameter(dbCommand, "TCFIRMNO", DbType.String, loLDCommon.gcFirmnumber);
                         moDb.AddInParameter(dbCommand, "TCFYEAR", DbType.String, loLDCommon.gcYear);
-                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("MM/dd/yyyy")));
+                        moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, tdTransactionDate.Date);
                         moDb.AddOutParameter(dbCommand, "TCOPTIONSTATUS", DbType.AnsiString, 500);
                         break;
                 }
@@ -695,7 +695,7 @@ namespace DAL
                 dbCommand = moDb.GetStoredProcCommand(tcStored);
                 moDb.AddInParameter(dbCommand, "TCFIRMNO", DbType.String, mUser.FirmNumber);
                 moDb.AddInParameter(dbCommand, "TCFYEAR", DbType.String, mUser.FinancialYear);
-                moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, Convert.ToDateTime(tdTransactionDate.ToString("MM/dd/yyyy")));
+                moDb.AddInParameter(dbCommand, "TDTRANDATE", DbType.DateTime, tdTransactionDate.Date);
                 moDb.AddInParameter(dbCommand, "TCFILENAME", DbType.String, tcFilename);
                 moDb.AddInParameter(dbCommand, "TCOUTPUTFILENAME", DbType.String, lcOutputFilename);
                 moDb.AddInParameter(dbCommand, "TCPATH", DbType.String, lcDirpath);

@@ -127,6 +127,10 @@ namespace DAL
                 if (ErrorHelper.HasError(lcError))
                     throw new Exception(lcError);
             }
+            finally
+            {
+                DBConnection.Kill(gobjConn);
+            }
 
             return lcFileName;
         }
@@ -181,6 +185,10 @@ namespace DAL
 
                 if (ErrorHelper.HasError(lcError))
                     throw new Exception(lcError);
+            }
+            finally
+            {
+                DBConnection.Kill(gobjConn);
             }
 
             return lcMsg;
@@ -268,6 +276,10 @@ namespace DAL
 
                 if (ErrorHelper.HasError(lcError))
                     throw new Exception(lcError);
+            }
+            finally
+            {
+                DBConnection.Kill(gobjConn);
             }
 
             return lcFileName;
@@ -369,6 +381,10 @@ namespace DAL
 
                 if (ErrorHelper.HasError(lcError))
                     throw new Exception(lcError);
+            }
+            finally
+            {
+                DBConnection.Kill(gobjConn);
             }
 
             return "";

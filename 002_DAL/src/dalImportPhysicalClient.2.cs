@@ -138,6 +138,7 @@ namespace DAL
                         throw new Exception("Invalid file name.");
                     }
 
+                    lcError = DBConnection.Initconnection(this.loCurrUser, this.loLDCommon, string.Empty);
                     // Any error already left on the shared library object stops the export before
                     // it runs.
                     lcError = this.loLDCommon.gcErrormessage;

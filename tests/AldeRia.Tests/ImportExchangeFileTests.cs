@@ -113,6 +113,21 @@ namespace AldeRia.Tests
             Assert.Equal("", warning);
         }
 
+        // A direct-depository owner code too short for any prefix rule falls through to the
+        // default depository export, whose rows come back.
+        [Fact]
+        public void DematExportOfAShortOwnerCodeHandsBackTheDefaultExportRows()
+        {
+            Given.Prepare();
+            PlaceZipComponent();
+            OracleStandIn.Load("dpexport", Given.TextTable(new[] { "TC_VALUE" }, new object[] { "IN0001" }));
+            var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSE", GROUPCODE = "N", VALLAN = 1, COOWNCODE = "CD", NDIRECTCDSLNSDL = 1, CDEPOSITORY = "CDSL", DEXCUTIONDT = "14-Dec-2026" } };
+
+            List<clsZipFile> zips = new bllImportExchange(Given.User()).getExpoDemattrans(rows, out string warning);
+
+            Assert.Equal(new[] { "IN0001" }, Given.Unpack<ModDematCDSLTab1>(zips[1], 1).Select(r => r.TC_VALUE));
+        }
+
         // A selected file of the span upload is imported once: one set of contract rows comes
         // back for it.
         [Fact]

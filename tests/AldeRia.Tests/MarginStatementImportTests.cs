@@ -40,5 +40,21 @@ namespace AldeRia.Tests
             Assert.Equal(0, lastChequeNo);
             Assert.NotNull(zip.ZipStream);
         }
+
+        // A city file's code|name lines are inserted into the city import table.
+        [Fact]
+        public void CityFileLinesAreInsertedAsCities()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM CITYMASTERIMPORT", Given.TextTable(new[] { "CITYCODE", "CITYNAME" }));
+            string file = bllBase.getDownloadPath("", false) + "cities.txt";
+            System.IO.File.WriteAllLines(file, new[] { "CODE|NAME", "C01|Pune" });
+
+            clsZipFile zip;
+            new bllImportMarginStatement(Given.User()).getImportPinDtls("cities.txt", "importstatecity", "", out zip);
+
+            OracleRun insert = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("Insert into CITYMASTERIMPORT"));
+            Assert.Equal(new[] { "C01" }, (string[])insert["CITYCODE"]);
+        }
     }
 }

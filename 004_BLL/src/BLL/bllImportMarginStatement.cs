@@ -227,7 +227,7 @@ namespace BLL
                 tcErrorMsg = new DAL.dalImportMarginStatement(CurrUserObj).CopytoServer(tcFilename, tcOptionName, DateTime.Now, lstMarginMasterOptions, string.Empty, string.Empty, string.Empty, 0, bllCommon.filedirectory(CurrUserObj),lcmainfilename);
 
             string errormsg = string.Empty;
-            if (DAL.ErrorHelper.HasError(tcErrorMsg, out errormsg))
+            if (tcErrorMsg != string.Empty && DAL.ErrorHelper.HasError(tcErrorMsg, out errormsg))
                 throw new Exception(errormsg);
 
             // This zip step runs only for ImportLinks results that contain "11675" and carry a

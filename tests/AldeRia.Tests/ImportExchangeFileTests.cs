@@ -104,6 +104,7 @@ namespace AldeRia.Tests
         public void DematExportHandsBackTheCdslInstructionRows()
         {
             Given.Prepare();
+            PlaceZipComponent();
             OracleStandIn.Load("cdslexport", Given.TextTable(new[] { "TC_VALUE" }, new object[] { "IN0001" }, new object[] { "IN0002" }));
             var rows = new List<ExchSpanMarginSC> { new ExchSpanMarginSC { Nselect = true, EXCHCODE = "NSE", GROUPCODE = "N", VALLAN = 1, COOWNCODE = "CDS06", NDIRECTCDSLNSDL = 1, CDEPOSITORY = "CDSL", DEXCUTIONDT = "14-Dec-2026" } };
 

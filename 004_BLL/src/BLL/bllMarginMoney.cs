@@ -238,6 +238,9 @@ namespace BLL
             // Both event handles must be set before the gathered tables are read. Leaving this
             // wait out would let the code below see half-filled data.
             WaitHandle.WaitAll(GetArg);
+            // The CSV loader signals no event; the collected tables are read only once it is done.
+            while (dtthread1.IsBusy)
+                Thread.Sleep(10);
             if (!string.IsNullOrWhiteSpace(Errrors))
             {
                 bllBase.WriteLog("Span Binary Formatter :: globalposmargincalc", "Collecting  Non-Span Part 1 End:" + Errrors + "-" + DateTime.Now, "Exceptions", true, true);

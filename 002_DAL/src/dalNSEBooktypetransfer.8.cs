@@ -314,6 +314,10 @@ namespace DAL
 
                     loLdcommon.moDataadapter = new OracleDataAdapter(tcSQLStatement, loLdcommon.gcConn);
                     loLdcommon.moDataadapter.Fill(tblTrdInfo);
+                    AddMissingTradeColumns(tblTrdInfo, "buysell_indicator", "trade_status", "sl_flag", "settlement_no",
+                        "instrument", "display_expirydate", "strikeprice", "sor_type", "opt_type", "status", "remarks",
+                        "orderno", "setl_ind", "errorcode", "CounterPoatyCpCode", "exchange_timestamp", "connected_trd",
+                        "open_interest", "Close_rate", "Market_lot");
 
                     loStreamReader = File.OpenText(tcAuctionfile);
                     // The first line of each input file is a header and is skipped.
@@ -408,12 +412,12 @@ namespace DAL
                                 string lcTime = Convert.ToString(laLine[30]);
                                 DateTime lddate = new DateTime();
                                 // If the timestamp in column 30 does not parse, lddate keeps its
-                                // default value, so the stored value becomes 00:00:00.
+                                // default value, so the stored value becomes the default date.
                                 var checkdate = DateTime.TryParse(lcTime, out lddate);
 
                                 string parsedTime = lddate.TimeOfDay.ToString();
 
-                                ldrow["date_of_transaction"] = parsedTime;
+                                ldrow["date_of_transaction"] = lddate;
                                 ldrow["Trade_number"] = laLine[10];
                                 ldrow["buysell_indicator"] = laLine[11];
                                 ldrow["tuser_code"] = "";
@@ -575,6 +579,8 @@ namespace DAL
                     tcSQLStatement = tcSQLStatement + "  AND TRD.PART_TRADED_QTY <> 0 ";
                     loLdcommon.moDataadapter = new OracleDataAdapter(tcSQLStatement, loLdcommon.gcConn);
                     loLdcommon.moDataadapter.Fill(ldbTrd);
+                    AddMissingTradeColumns(ldbTrd, "Trade_number", "buysell_indicator", "Rate", "Qty", "UDIValue",
+                        "Stt", "Sttamount", "connected_trade", "StPercentage", "Errorremarks");
 
 
               
@@ -627,6 +633,7 @@ namespace DAL
                                         else
                                         {
                                             ldrow["Errorremarks"] = "Invalid UDI value";
+                                            ldrow["UDIValue"] = 0;
                                         }
                                         if (double.TryParse(laLine[6], out lnValue))
                                         {
@@ -635,6 +642,7 @@ namespace DAL
                                         else
                                         {
                                             ldrow["Errorremarks"] = "Invalid STT";
+                                            ldrow["Stt"] = 0;
                                         }
                                         if (double.TryParse(laLine[7], out lnValue))
                                         {
@@ -832,7 +840,7 @@ namespace DAL
                     }
 
                     tcSQLStatement = null;
-                    tblTrdoutput = tblTrdInfo;
+                    tblTrdoutput = tblTrdInfo.Copy();
 
                     tblTrdInfo.Rows.Clear();
                     tblTrdInfo.Dispose();
@@ -892,6 +900,17 @@ namespace DAL
                 }
             }
 
+        }
+
+        private static void AddMissingTradeColumns(DataTable toTable, params string[] taColumns)
+        {
+            foreach (string lcColumn in taColumns)
+            {
+                if (!toTable.Columns.Contains(lcColumn))
+                {
+                    toTable.Columns.Add(lcColumn);
+                }
+            }
         }
 
     }

@@ -164,7 +164,7 @@ namespace DAL
                                         {
                                             blerror = false;
                                             Regex regex = new Regex(@"^[0-9]\d{13}$");
-                                            if (regex.IsMatch(tempItem[3]))
+                                            if (regex.IsMatch(tempItem[4]))
                                             {
                                                 inv1.Add(tempItem[3]);
                                                 inv5.Add(tempItem[4]);
@@ -366,8 +366,13 @@ namespace DAL
                     SQL += ", client_detail.PANSTATUS='Y' ";
                     SQL += "WHERE TRIM(client_detail.UCC)=:UCC ";
                     SQL += "AND client_detail.firm_code='" + loLdcommon.gcFirmnumber + "'";
+                    loCmd.CommandText = SQL;
+                    loCmd.ArrayBindCount = inv5.Count;
+                    loCmd.Parameters.Clear();
+                    loCmd.Parameters.Add(prmFromParty).Value = inv1.ToArray();
+                    loCmd.ExecuteNonQuery();
 
-                    SQL += "UPDATE fillerkyc  SET ";
+                    SQL = "UPDATE fillerkyc  SET ";
 
                     SQL += " fillerkyc.valid='Y' ";
 
@@ -379,7 +384,6 @@ namespace DAL
                     loCmd.ArrayBindCount = inv5.Count;
                     loCmd.Parameters.Clear();
                     loCmd.Parameters.Add(prmFromParty).Value = inv1.ToArray();
-                    loCmd.Parameters.Add(prmFromccparty).Value = inv5.ToArray();
                     int n = loCmd.ExecuteNonQuery();
                 }
 

@@ -166,6 +166,7 @@ namespace DAL
                         lcError = "File Transfered and processed";
 
                     }
+                    tr.Commit();
                     #endregion
                 }
                 else if (OptionName == "IMMEDIATE BOOK TYPE CHANGE")
@@ -270,7 +271,7 @@ namespace DAL
             try
             {
                 //Get the Exchange Operation Code
-                string lcSql = "Select exchopertncode from operativenew where firmnumber = :pc_exch and operativecode = :pc_firm and finyear = 'URL'";
+                string lcSql = "Select exchopertncode from operativenew where operativecode = :pc_exch and firmnumber = :pc_firm and finyear = 'URL'";
                 cmd = database.GetSqlStringCommand(lcSql);
                 database.AddInParameter(cmd, "pc_exch", DbType.String, tcExch);
                 database.AddInParameter(cmd, "pc_firm", DbType.String, _gloUser.FirmNumber);
@@ -403,6 +404,7 @@ namespace DAL
                         something = ex;
                         throw new System.Exception(something.Message);
                     }
+                    otr.Commit();
                     return cityliendetails;
 
                 }
@@ -415,7 +417,7 @@ namespace DAL
                         Match match = Regex.Match(something.StackTrace, "line [0-9]+");
                         if (match.Index > 0)
                         {
-                            errorLocation = Convert.ToInt32(something.StackTrace.Substring(something.StackTrace.IndexOf("line", 0) + 6));
+                            errorLocation = Convert.ToInt32(match.Value.Substring(5));
                         }
                     }
                     _ldclassLibrary.gcErrormessage = "Error Message : " + something.Message + Environment.NewLine + "Method Name : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "Error Location " + errorLocation;
@@ -716,6 +718,7 @@ namespace DAL
                 pexcelsheet.Value = data;
                 OracleParameter dd = cmd2.Parameters.Add(pexcelsheet);
                 int PnotesCount = cmd2.ExecuteNonQuery();
+                objConn.Close();
 
                   result = "File Transfered and processed" + lcMsg;
             }

@@ -46,7 +46,7 @@ namespace DAL
             QString = QString + "Tblhonarration.icnarration1,";
             QString = QString + "Tblhonarration.saveorlive ";
             QString = QString + "from tblFileoptionhistory,Tblhonarration ";
-            QString = QString + "Where Tblhonarration.icFirmNumber= "+this.CurrUserObj.FirmNumber+" ";
+            QString = QString + "Where Tblhonarration.icFirmNumber= '"+this.CurrUserObj.FirmNumber+"' ";
             // Only rows with saveorlive 'S' are listed.
             QString = QString + "And Tblhonarration.saveorlive='S' ";
             return QString;

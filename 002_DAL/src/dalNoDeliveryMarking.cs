@@ -537,8 +537,8 @@ namespace DAL
                 // at the same index.
                 orCmd.ArrayBindCount = Convert.ToInt16(tcScripcode.Count());
 
-                Oracle.ManagedDataAccess.Client.OracleParameter pThavBuyer = new Oracle.ManagedDataAccess.Client.OracleParameter("Tvolatilitypurchmgn", Oracle.ManagedDataAccess.Client.OracleDbType.Double, 25, ParameterDirection.Input);
-                Oracle.ManagedDataAccess.Client.OracleParameter pThavseller = new Oracle.ManagedDataAccess.Client.OracleParameter("Tvolatilitysalesmgn", Oracle.ManagedDataAccess.Client.OracleDbType.Double, 25, ParameterDirection.Input);
+                Oracle.ManagedDataAccess.Client.OracleParameter pThavBuyer = new Oracle.ManagedDataAccess.Client.OracleParameter("Tdailymargin_buyper", Oracle.ManagedDataAccess.Client.OracleDbType.Double, 25, ParameterDirection.Input);
+                Oracle.ManagedDataAccess.Client.OracleParameter pThavseller = new Oracle.ManagedDataAccess.Client.OracleParameter("Tdailymargin_sellper", Oracle.ManagedDataAccess.Client.OracleDbType.Double, 25, ParameterDirection.Input);
                 Oracle.ManagedDataAccess.Client.OracleParameter ptScrip = new Oracle.ManagedDataAccess.Client.OracleParameter("TScripCode", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 25, ParameterDirection.Input);
                 Oracle.ManagedDataAccess.Client.OracleParameter pTExchange = new Oracle.ManagedDataAccess.Client.OracleParameter("TExchange", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 4, ParameterDirection.Input);
                 Oracle.ManagedDataAccess.Client.OracleParameter ptBooktype = new Oracle.ManagedDataAccess.Client.OracleParameter("TBooktype", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 2, ParameterDirection.Input);

@@ -161,7 +161,7 @@ namespace DAL
                 lcSelectQuery += "FROM  " + CurrUserObj.FirmNumber + "V_NORM_FUT_BROKERAGE NORM_BROKERAGE ";
                 lcSelectQuery += "WHERE ";
                 lcSelectQuery += "NORM_BROKERAGE.Tamount <> 0 and NORM_BROKERAGE.Boid IS NOT NULL ";
-                lcSelectQuery += "GROUP BY NORM_BROKERAGE.Client_Id, ";
+                lcSelectQuery += "GROUP BY NORM_BROKERAGE.Client_Id, Client_Name, ";
                 lcSelectQuery += "NORM_BROKERAGE.Dp_Id ";
                 lcSelectQuery += "HAVING (SUM(Normal_Brokerage) <> 0) ";
                 lcSelectQuery += "ORDER by ";
@@ -268,8 +268,7 @@ namespace DAL
                         tcSubString = string.Empty;
                     }
                 }
-                // Client_Name appears in the select list but not in GROUP BY. Oracle rejects that
-                // with ORA-00979, which comes back through gcErrormessage and is thrown.
+                // Client_Name appears in the select list, so it is also listed in GROUP BY.
                 lcSelectQuery = "SELECT NORM_BROKERAGE.Dp_Id || '_' || Client_Id || ' - ' || UPPER(Client_Name) AS Ac, ";
                 lcSelectQuery += "Client_Id   , Dp_Id , ";
                 lcSelectQuery += "NORM_BROKERAGE.Tamount , ";
@@ -287,7 +286,7 @@ namespace DAL
                 lcSelectQuery += "1 = 1 ";
                 lcSelectQuery += "AND NORM_BROKERAGE.Tamount <> 0 and NORM_BROKERAGE.Boid IS NOT NULL ";
                 lcSelectQuery += "And NORM_BROKERAGE.Exchange = 'BSE' ";
-                lcSelectQuery += "GROUP BY NORM_BROKERAGE.Client_Id, ";
+                lcSelectQuery += "GROUP BY NORM_BROKERAGE.Client_Id, Client_Name, ";
                 lcSelectQuery += "NORM_BROKERAGE.Dp_Id ";
                 lcSelectQuery += ", Tamount ";
                 lcSelectQuery += "HAVING (SUM(Normal_Brokerage) <> 0) ";
@@ -402,7 +401,7 @@ namespace DAL
                 lcSelectQuery += "1 = 1 ";
                 lcSelectQuery += "AND NORM_BROKERAGE.Tamount <> 0 and NORM_BROKERAGE.Boid IS NOT NULL ";
                 lcSelectQuery += "And NORM_BROKERAGE.Exchange = '6' ";
-                lcSelectQuery += "GROUP BY NORM_BROKERAGE.Client_Id, ";
+                lcSelectQuery += "GROUP BY NORM_BROKERAGE.Client_Id, Client_Name, ";
                 lcSelectQuery += "NORM_BROKERAGE.Dp_Id ";
                 lcSelectQuery += ", Tamount ";
                 lcSelectQuery += "HAVING (SUM(Normal_Brokerage) <> 0) ";

@@ -144,6 +144,8 @@ namespace DAL
                             oraclCom.Parameters.Add(_NFrom);
                             oraclCom.Parameters.Add(_NTo);
                             oraclCom.Parameters.Add(_NPct);
+                            _Cseg6.Value = lcCseg6.ToArray();
+                            oraclCom.Parameters.Add(_Cseg6);
                             int recAffected = oraclCom.ExecuteNonQuery();
                         }
                         else
@@ -177,6 +179,8 @@ namespace DAL
                             oraclCom.Parameters.Add(_NEventTax);
                             oraclCom.Parameters.Add(_ApplicableDate);
                             oraclCom.Parameters.Add(_ClraweDate);
+                            _Cseg6.Value = lcCseg6.ToArray();
+                            oraclCom.Parameters.Add(_Cseg6);
                             int recAffected = oraclCom.ExecuteNonQuery();
                         }
                     }
@@ -192,9 +196,10 @@ namespace DAL
                         Query = "BEGIN" + " " +
                                 "FOR CUR_REC IN (SELECT ROWNUM FROM DUAL CONNECT BY LEVEL<=-:a9 ) " +
                                 "LOOP " + " " +
-                                "DELETE FROM SLABWISETRN WHERE CSEG3 ='INT' AND NFROM =:a1";
+                                "DELETE FROM SLABWISETRN WHERE CSEG3 ='INT' AND NFROM =:a3";
                         Query = Query + " " + "AND CSEG6 =:a9   ; commit;" + "END LOOP; END;";
                         oraclCom.CommandText = Query;
+                        oraclCom.BindByName = true;
                         // The count comes from the SEG5 list, which has the same length as the
                         // others.
                         oraclCom.ArrayBindCount = Convert.ToInt32(lcCseg5.Count);
@@ -202,7 +207,6 @@ namespace DAL
                         oraclCom.Parameters.Add(_FirmNumber);
                         _Cseg5.Value = lcCseg5.ToArray();
                         _NFrom.Value = lnFrom.ToArray();
-                        oraclCom.Parameters.Add(_Cseg5);
                         oraclCom.Parameters.Add(_NFrom);
                     }
                     else
@@ -215,9 +219,10 @@ namespace DAL
                         Query = "BEGIN" + " " +
                                 "FOR CUR_REC IN (SELECT ROWNUM FROM DUAL CONNECT BY LEVEL<=-:a9 )" +
                                 "LOOP " + " " +
-                                "DELETE FROM SLABWISETRN WHERE CSEG3 ='INT' AND NFROM =:a1 ANd DAPPLICABLE =:a2 ";
+                                "DELETE FROM SLABWISETRN WHERE CSEG3 ='INT' AND NFROM =:a3 ANd DAPPLICABLE =:a7 ";
                         Query = Query + " " + "AND CSEG6 =:a9  ; commit;" + "END LOOP; END;";
                         oraclCom.CommandText = Query;
+                        oraclCom.BindByName = true;
                         oraclCom.ArrayBindCount = Convert.ToInt32(lcCseg5.Count);
                         oraclCom.Parameters.Clear();
                         oraclCom.Parameters.Add(_FirmNumber);
@@ -225,8 +230,9 @@ namespace DAL
                         // This list is filled only for non-SMT rows, which is the only case that
                         // reaches this branch.
                         _ApplicableDate.Value = ldApplicable.ToArray();
-                        oraclCom.Parameters.Add(_Cseg5);
+                        _NFrom.Value = lnFrom.ToArray();
                         oraclCom.Parameters.Add(_ApplicableDate);
+                        oraclCom.Parameters.Add(_NFrom);
                     }
 
                     var recaffected = oraclCom.ExecuteNonQuery();

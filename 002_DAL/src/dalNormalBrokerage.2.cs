@@ -119,9 +119,14 @@ namespace DAL
                 DBHelper.AddCursor(ref vcmd, "Cur_BillID");
                 DBHelper.AddCursor(ref vcmd, "Cur_Cursor");
                 ds = Database.ExecuteDataSet(vcmd);
+                // A search that finds nothing is reported by throwing rather than by returning
+                // empty tables. Only the record table counts, because every code list read below
+                // holds an 'ALL' row. A search for the "ALL" category never throws.
+                if (SearchRecord && lcOownCode != "ALL" && ds.Tables[0].Rows.Count == 0)
+                    throw new Exception("No Records Returned for the Search Criteria");
 
-                // The two branches differ only in which column of row 0 supplies the category when
-                // lcOownCode is empty: column 0 holds RECORDNUMBER and column 1 holds
+                // The two branches differ in which columns of row 0 they read when lcOownCode is
+                // empty: column 0 holds RECORDNUMBER and column 1 holds
                 // DELIVERYBROKRAGECATEGORY. When the first table has no rows, the empty-code path
                 // reads row 0 of that empty table and throws an IndexOutOfRangeException.
                 if (ds.Tables[0].Rows.Count > 0)
@@ -136,8 +141,8 @@ namespace DAL
                     vSql += "to_char(WEF,'dd-Mon-yy') WEF ";
                     vSql += "FROM NORMALDELIVERYBROKERAGEDEVICE ";
                     vSql = vSql + "WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "'";
-                    // Both branches filter RECORDNUMBER on dNrmlBrok, so with an empty code they
-                    // compare against 0.
+                    // With an empty code the record number and category come from row 0 of the
+                    // main result.
                     if (!string.IsNullOrEmpty(lcOownCode))
                     {
                         vSql = vSql + " AND RECORDNUMBER = " + dNrmlBrok.ToString();
@@ -145,8 +150,8 @@ namespace DAL
                     }
                     else
                     {
-                        vSql = vSql + " AND RECORDNUMBER = " + dNrmlBrok.ToString();
-                        vSql = vSql + " AND DELIVERYBROKRAGECATEGORY = '" + QuoteText(ds.Tables[0].Rows[0][0]) + "' GROUP BY WEF ORDER BY countRecord DESC) WHERE rownum = 1";
+                        vSql = vSql + " AND RECORDNUMBER = " + System.Convert.ToDouble(ds.Tables[0].Rows[0][0]).ToString();
+                        vSql = vSql + " AND DELIVERYBROKRAGECATEGORY = '" + QuoteText(ds.Tables[0].Rows[0][1]) + "' GROUP BY WEF ORDER BY countRecord DESC) WHERE rownum = 1";
                     }
                     TP1 = (new dalLDClassLibrary(CurrUserObj)).LD_DataTable(vSql, true);
                     ds.Tables.Add(TP1);
@@ -725,15 +730,6 @@ namespace DAL
                 dsFinal.Tables.Add(dsTemp6.Tables[1].Copy());
                 dsFinal.Tables.Add(dsTemp7.Tables[0].Copy());
                 dsFinal.Tables.Add(dsTemp7.Tables[1].Copy());
-                if (SearchRecord && lcOownCode != "ALL")
-                {
-                    // A search that finds nothing is reported by throwing rather than by returning
-                    // empty tables. It counts rows across all eighteen tables, so any table with a
-                    // row, including an 'ALL' row from a code list, counts as a hit. A search for
-                    // the "ALL" category never throws.
-                    var tablecount = dsFinal.Tables.Cast<DataTable>().Sum(x => x.Rows.Count);
-                    if (tablecount == 0) throw new Exception("No Records Returned for the Search Criteria");
-                }
             }
             finally
             {

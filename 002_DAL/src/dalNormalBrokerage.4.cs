@@ -99,10 +99,9 @@ namespace DAL
                     lcStr += "SELECT account,allowzeroordisabled,allowPOAOption,allowDeletes,isbrokerage";
                     lcStr += " From AcMaster_view";
                     lcStr = lcStr + " Where firmNo='" + lcFirmNo + "' ";
-                    // With no own code, the flags are looked up for the first row's first column,
-                    // EContractNo.
+                    // With no own code, the flags are looked up for the first row's OwnCode.
                     if (string.IsNullOrEmpty(lcOownCode))
-                        lcStr = lcStr + " And account = '" + (ds.Tables[0].Rows[0][0]?.ToString() ?? string.Empty).Replace("'", "''") + "'";
+                        lcStr = lcStr + " And account = '" + (ds.Tables[0].Rows[0]["OwnCode"]?.ToString() ?? string.Empty).Replace("'", "''") + "'";
                     else
                         lcStr = lcStr + " And account = '" + lcCode + "'";
                     dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcStr, true);
@@ -119,7 +118,7 @@ namespace DAL
                     lcSqlString = lcSqlString + " From Cntrl_normalbrkg Where firmNo='" + lcFirmNo + "' ";
                     // This takes the nid of the first row of the first result, so this query
                     // fetches only that single record.
-                    lcSqlString = lcSqlString + "  and nid=" + System.Convert.ToString(ds.Tables[0].Rows[0]["nid"]).Trim() + "";
+                    lcSqlString = lcSqlString + "  and nid=" + (ds.Tables[0].Rows.Count > 0 ? System.Convert.ToString(ds.Tables[0].Rows[0]["nid"]).Trim() : "NULL") + "";
                     lcSqlString = lcSqlString + " Order by nID ";
                 }
                 else
@@ -145,7 +144,7 @@ namespace DAL
                 {
                     lcStr = "";
                     lcStr += "SELECT account,allowzeroordisabled,allowPOAOption,allowDeletes,isbrokerage,'Actual Bank Name' as actualbankname";
-                    lcStr += " From AcMaster_view where account in(Select ownccode  as account From cntrl_normalbrkg";
+                    lcStr += " From AcMaster_view where account in(Select ownccode  as account From cntrl_normalbrkg Where firmNo='" + lcFirmNo + "' and normalbrkg_nid=" + System.Convert.ToString(ds1.Tables[0].Rows[0]["nid"]).Trim();
                     lcStr = lcStr + " Union Select partyccode as account From cntrl_normalbrkg Where firmNo='" + lcFirmNo + "'";
                     lcStr = lcStr + " and normalbrkg_nid=" + System.Convert.ToString(ds1.Tables[0].Rows[0]["nid"]).Trim() + "";
                     lcStr += ")";
@@ -156,11 +155,11 @@ namespace DAL
                 {
                     lcStr = "";
                     lcStr += "SELECT account,allowzeroordisabled,allowPOAOption,allowDeletes,isbrokerage,'Actual Bank Name' as actualbankname";
-                    lcStr += " From AcMaster_view where account in(Select ownccode  as account From cntrl_normalbrkg";
+                    lcStr += " From AcMaster_view where account in(Select ownccode  as account From cntrl_normalbrkg Where firmNo='" + lcFirmNo + "' and normalbrkg_nid=" + (ds.Tables[0].Rows.Count > 0 ? System.Convert.ToString(ds.Tables[0].Rows[0]["nid"]).Trim() : "NULL");
                     lcStr = lcStr + " Union Select partyccode as account From cntrl_normalbrkg Where firmNo='" + lcFirmNo + "'";
                     // When the second query returned nothing, this falls back to the nid of the
-                    // first query's first row.
-                    lcStr = lcStr + " and normalbrkg_nid=" + System.Convert.ToString(ds.Tables[0].Rows[0]["nid"]).Trim() + "";
+                    // first query's first row, or to none when that is empty too.
+                    lcStr = lcStr + " and normalbrkg_nid=" + (ds.Tables[0].Rows.Count > 0 ? System.Convert.ToString(ds.Tables[0].Rows[0]["nid"]).Trim() : "NULL") + "";
                     lcStr += ")";
                     dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcStr, true);
                     ds1.Tables.Add(dt);

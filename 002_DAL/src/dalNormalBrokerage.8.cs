@@ -215,7 +215,7 @@ namespace DAL
                     string[] lcParmWhereClause = tcMainstring.Split(new string[] { " TO " }, StringSplitOptions.None);
                     // The single & evaluates both sides. Both bounds must be non-blank for the
                     // range to be kept.
-                    if (lcParmWhereClause[0].Trim() != string.Empty & lcParmWhereClause[1].Trim() != string.Empty)
+                    if (lcParmWhereClause.Length > 1 && lcParmWhereClause[0].Trim() != string.Empty & lcParmWhereClause[1].Trim() != string.Empty)
                     {
                         // For example, "A001 TO A999" becomes " Between 'A001' And 'A999'". Single
                         // quotes in either bound are doubled.
@@ -254,7 +254,8 @@ namespace DAL
                 lcQuery = lcQuery + "  And oma.CompanyCode='NSEEQ'";
                 // The range compares against the same combined text key as the device view:
                 // display own, then Lowshares, then Highshares.
-                lcQuery = lcQuery + " and oma.displayown || nb.Lowshares || nb.Highshares " + tcMainstring;
+                if (tcMainstring.Trim() != string.Empty)
+                    lcQuery = lcQuery + " and oma.displayown || nb.Lowshares || nb.Highshares " + tcMainstring;
 
 
                 // Ld_Datatable reports failure through gcErrormessage instead of throwing, so the
@@ -289,7 +290,7 @@ namespace DAL
                 if (tcMainstring.Trim() != string.Empty)
                 {
                     string[] lcParmWhereClause = tcMainstring.Split(new string[] { " TO " }, StringSplitOptions.None);
-                    if (lcParmWhereClause[0].Trim() != string.Empty & lcParmWhereClause[1].Trim() != string.Empty)
+                    if (lcParmWhereClause.Length > 1 && lcParmWhereClause[0].Trim() != string.Empty & lcParmWhereClause[1].Trim() != string.Empty)
                     {
                         tcMainstring = " Between '" + lcParmWhereClause[0].Replace("'", "''") + "'" + " And '" + lcParmWhereClause[1].Replace("'", "''") + "'";
                     }
@@ -319,7 +320,8 @@ namespace DAL
                 lcQuery = lcQuery + " LEFT JOIN DeviceAngles AN ON NB.AngleID = AN.AngleID";
                 lcQuery = lcQuery + " WHERE NB.firmno =" + CurrUserObj.FirmNumber + "";
                 lcQuery = lcQuery + "  And oma.CompanyCode='NSEEQ'";
-                lcQuery = lcQuery + " and oma.displayown || nb.Lowshares || nb.Highshares " + tcMainstring + "";
+                if (tcMainstring.Trim() != string.Empty)
+                    lcQuery = lcQuery + " and oma.displayown || nb.Lowshares || nb.Highshares " + tcMainstring + "";
 
                 dtrNormalBrokerage = objDBConn.Ld_Datatable(lcQuery);
                 p_Error = objDBConn.gcErrormessage;
@@ -397,10 +399,12 @@ namespace DAL
                 // Unlike the first query, this one also requires the slab's CompanyCode to equal
                 // the Ownmemasso CompanyCode.
                 lcQuery = lcQuery + " And nb.CompanyCode= oma.CompanyCode And oma.CompanyCode='NSEEQ'";
-                lcQuery = lcQuery + " And oma.displayown||nb.Lowshares||nb.Highshares";
+                if (tcMainstring.Trim() != string.Empty)
+                    lcQuery = lcQuery + " And oma.displayown||nb.Lowshares||nb.Highshares";
 
                 lcQuery = lcQuery + " " + tcMainstring + " ";
-                lcQuery = lcQuery + " " + tcSubString + " ";
+                if (tcSubString.Trim() != string.Empty)
+                    lcQuery = lcQuery + " Order By " + tcSubString + " ";
 
 
                 string cConnection = DBConnection.Initconnection(CurrUserObj, objDBConn, "");

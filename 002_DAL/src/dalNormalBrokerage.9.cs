@@ -53,8 +53,8 @@ namespace DAL
                     sqrystring += " And PATINDEX('%[^0-9]%',Ac_code)=0 And PATINDEX('%[^0-9]%',Ac_main_code)=0 ";
                     sqrystring += "  And Ac_code <> 'BSEGRAMOH' ";
                     sqrystring += "  And Ac_code <> 'NSEGRAMTRD' ";
-                    sqrystring += " And tcPrimaryKey<>'') SR ";
-                    sqrystring += " Where ";
+                    sqrystring += " And tcPrimaryKey<>'' ";
+                    sqrystring += " And ";
                     sqrystring += " ( EXISTS (Select Ac_code from POseries_map  where Charindex(Ac_code,acbranchcode)>0 And FirmNumber = '" + SqlText(CurrUserObj.FirmNumber) + "' ) OR ";
                     sqrystring += " EXISTS (Select Ac_code from POseries_map where Charindex(Ac_code,acSubBrokerCode)>0 And FirmNumber = '" + SqlText(CurrUserObj.FirmNumber) + "' )) ";
                 }
@@ -95,7 +95,7 @@ namespace DAL
                         // unchanged.
                         sqrystring += " ,replace(ac_code,' ','') ";
                         sqrystring += " ,CAST(SettmFor as CHAR(10)) as segment   ";
-                        sqrystring += " 	,case when ";
+                        sqrystring += " 	,case when isnull( ";
                         sqrystring += "  ( 	 ";
                         sqrystring += " 		select acPanNumberPo  ";
                         sqrystring += " 		from   ";
@@ -117,7 +117,7 @@ namespace DAL
                         sqrystring += " 	fetch next 1 rows only 	 ";
                         // When the chosen rate row has an empty PAN, the client's own acPan is
                         // used. Otherwise the PAN comes from the newest rate row.
-                        sqrystring += "  ) = '' then acPan else  ";
+                        sqrystring += "  ) ,'') = '' then acPan else  ";
                         sqrystring += "  ( 	 ";
                         sqrystring += " 		select top 1 acPanNumberPo  ";
                         sqrystring += " 		from dbo.POCOMMRATE where pocommrate.ac_code = v.ac_code and pocommrate.bselcode = 'ALLSERIES' ";
@@ -177,7 +177,7 @@ namespace DAL
                         sqrystring += " 	acTags ";
                         sqrystring += " ,ac_code ";
                         sqrystring += " ,CAST(SettmFor as CHAR(10)) as segment   ";
-                        sqrystring += " 	,case when ";
+                        sqrystring += " 	,case when isnull( ";
                         sqrystring += "  ( 	 ";
                         sqrystring += " 		select acPanNumberPo  ";
                         sqrystring += " 		from   ";
@@ -192,7 +192,7 @@ namespace DAL
                         sqrystring += " 		order by cmDate desc, cmineermasterid desc, cRoundBrokPanPriority, acPanNumberPo ";
                         sqrystring += " 		offset 0 rows  ";
                         sqrystring += " 	fetch next 1 rows only 	 ";
-                        sqrystring += "  ) = '' then acPan else  ";
+                        sqrystring += "  ) ,'') = '' then acPan else  ";
                         sqrystring += "  ( 	 ";
                         sqrystring += " 		select top 1 acPanNumberPo  ";
                         sqrystring += " 		from dbo.POCOMMRATE where pocommrate.ac_code = v.ac_code and pocommrate.bselcode = 'ALLSERIES' ";

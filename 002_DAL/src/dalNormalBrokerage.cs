@@ -66,7 +66,7 @@ namespace DAL
 
                     DataSet loDatasetDetails = new dalNormalBrokerage(CurrUserObj).GetNormalBrokerageOtherDetails();
                     if (loDatasetDetails.Tables[0].Rows.Count > 0)
-                        MaxBrok = Convert.ToInt32(loDatasetDetails.Tables[0].Rows[0][0]);
+                        MaxBrok = Convert.ToDouble(loDatasetDetails.Tables[0].Rows[0][0]);
                 }
                 
                 lcSqlCommand = "Select Cast(normalbrok.icbrokcode As Nvarchar) As icbrokcode ,Cast(normalbrok.icbrokname As Nvarchar) As icbrokname ";
@@ -174,7 +174,7 @@ namespace DAL
 
                     DataSet loDatasetDetails = new dalNormalBrokerage(CurrUserObj).GetNormalBrokerageOtherDetails();
                     if (loDatasetDetails.Tables[0].Rows.Count > 0)
-                        MaxBrok = Convert.ToInt32(loDatasetDetails.Tables[0].Rows[0][0]);
+                        MaxBrok = Convert.ToDouble(loDatasetDetails.Tables[0].Rows[0][0]);
                 }
 
                 lcSqlCommand = "Select normaldevicebrok.icbrokcode AS icbrokcode, normalbrok.icbrokname AS icbrokname ";

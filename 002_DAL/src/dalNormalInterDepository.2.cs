@@ -144,6 +144,16 @@ namespace DAL
         }
 
         /// <summary>
+        /// Adds each named column that the table does not already have.
+        /// </summary>
+        private static void AddMissingColumns(System.Data.DataTable toTable, params string[] tcColumns)
+        {
+            foreach (string lcColumn in tcColumns)
+                if (!toTable.Columns.Contains(lcColumn))
+                    toTable.Columns.Add(lcColumn);
+        }
+
+        /// <summary>
         /// Wraps DematInsert.Notionalpooltopoolconversion with a data session of 0 and an empty
         /// backend. The callee fills tcFiletoimport and loNotional.
         /// </summary>
@@ -475,8 +485,8 @@ namespace DAL
                 if (tcExchangeOperation.Trim() == "ADD")
                 {
                     commondmltxt = "";
-                    commondmltxt = " SELECT iif(sum(di_sharesqty) is null or ";
-                    commondmltxt += " isnull(sum(di_sharesqty)),0,sum(di_sharesqty))";
+                    commondmltxt = " SELECT nvl(sum(di_sharesqty),0)";
+                    commondmltxt += " ";
                     commondmltxt += " As sum_SHARESQTY,DI_ISIN ,di_beneficiaryaccnumber,";
                     commondmltxt += " (SELECT MAX(DI_SERIALNO) from lddematslip where DI_SETTLSTATE=0) as Max_Serialno,DI_DEPOSITORY from lddematslip";
                     commondmltxt += " where di_trversiondleted=0 and di_instructionstatus=1 and di_settlstate=2 and di_sebiformno <>'REVERSAL'";
@@ -519,13 +529,15 @@ namespace DAL
                     commondmltxt += " left outer join lddplistmaster on dy_dpcode = tl_dpid and dy_dpcode = tr_dpid and dy_dpcode = ws_dpid and dy_bankholderaccountno = tl_accountnumber and dy_bankholderaccountno = tr_accountnumber and dy_bankholderaccountno = ws_accountnumber";
                     commondmltxt += " LEFT OUTER JOIN LDCOMPANYMASTER on TL_ISIN = uy_isin";
                     commondmltxt += " LEFT OUTER JOIN LDLIBMASTER  ON LIB_CODE = WS_LIBRARYCD AND LIB_CLASSCD = 'TREXPCODE'";
-                    commondmltxt += " Left outer join bkxrefbook as e2 on e2.xb_bookcode = tr_bookcode";
+                    commondmltxt += " Left outer join bkxrefbook e2 on e2.xb_bookcode = tr_bookcode";
                     commondmltxt += " where ws_instype in ('AT','RO','BC','CS','RM','DM') and tl_morder = 0";
                     commondmltxt += " and  tr_consumedchildoldorderno != 'F' and tr_childoldorderno ='F'";
                     commondmltxt += " ";
                     commondmltxt += " order by DI_DEPOSITORY,DI_ISIN";
                     loLdcommon.moDataadapter = new OracleDataAdapter(commondmltxt, loLdcommon.gcConn);
                     Int32 TradingrowAffected1 = loLdcommon.moDataadapter.Fill(loRawdata);
+                    AddMissingColumns(loRawdata2, "di_DP_id", "di_clientname", "di_dematreason", "di_sebiformno", "di_accounttype", "di_unittype", "di_remarks", "di_extrareferencenumber");
+                    AddMissingColumns(loRawdata, "di_max_srno", "di_DP_id", "ma_name", "di_lastmoddate");
 
                     rcfile = File.OpenText(tcRcbdlfile);
                     while (rcfile.Peek() != -1)
@@ -596,8 +608,8 @@ namespace DAL
                 else
                 {
                     commondmltxt = "";
-                    commondmltxt = " SELECT iif(sum(di_sharesqty) is null or ";
-                    commondmltxt += " isnull(sum(di_sharesqty)),0,sum(di_sharesqty))";
+                    commondmltxt = " SELECT nvl(sum(di_sharesqty),0)";
+                    commondmltxt += " ";
                     commondmltxt += " As sum_SHARESQTY,DI_ISIN ,di_beneficiaryaccnumber,";
                     commondmltxt += " (SELECT MAX(DI_SERIALNO) from lddematslip where DI_SETTLSTATE=0) as Max_Serialno,DI_DEPOSITORY from lddematslip";
                     commondmltxt += " where di_trversiondleted=0 and di_instructionstatus=1 and di_settlstate=1 and di_sebiformno <>'REVERSAL'";
@@ -637,7 +649,7 @@ namespace DAL
                     commondmltxt += " left outer join lddplistmaster on dy_dpcode = tl_dpid and dy_dpcode = tr_dpid and dy_dpcode = ws_dpid and dy_bankholderaccountno = tl_accountnumber and dy_bankholderaccountno = tr_accountnumber and dy_bankholderaccountno = ws_accountnumber";
                     commondmltxt += " LEFT OUTER JOIN LDCOMPANYMASTER on TL_ISIN = uy_isin";
                     commondmltxt += " LEFT OUTER JOIN LDLIBMASTER  ON LIB_CODE = WS_LIBRARYCD AND LIB_CLASSCD = 'TREXPCODE'";
-                    commondmltxt += " Left outer join bkxrefbook as e2 on e2.xb_bookcode = tr_bookcode";
+                    commondmltxt += " Left outer join bkxrefbook e2 on e2.xb_bookcode = tr_bookcode";
                     commondmltxt += " where ws_instype in ('AT','RO','BC','CS','RM','DM') and tl_morder = 0";
                     commondmltxt += " and  tr_consumedchildoldorderno != 'F' and tr_childoldorderno ='F'";
                     commondmltxt += " ";
@@ -1084,7 +1096,7 @@ namespace DAL
                     {
                         cmd.CommandText = "Delete from lddematslip ";
                         cmd.CommandText += "where DI_DEMATSLIPSTATUS      =0   and DI_TRVERSIONDLETED     =0 ";
-                        cmd.CommandText += "and DI_SEBIFORMNO <>'REVERSAL' and DI_SEBIFORMNO      <>'SN/REVERSAL' ";
+                        cmd.CommandText += "and DI_SEBIFORMNO <>'REVERSAL' and DI_SEBIFORMNO      <>'SNREVERSAL' ";
                         cmd.CommandText += "and DI_FIRMNUMBER      =:lnFirmno and DI_EXCHANGE     =:lsExchange and DI_BOOKTYPE =:lsBooktype ";
                         cmd.CommandText += "and DI_SETTLMENTNUMBER     =:inSettlmentnumber ";
                         cmd.Parameters.Clear();
@@ -1111,9 +1123,9 @@ namespace DAL
                         // every bound array must have exactly this length. Convert.ToInt16 throws
                         // above 32767 entries, and the method then returns null.
                         cmd.ArrayBindCount = (Int32)Convert.ToInt16(System.Linq.Enumerable.Count<string>(Global_Isinlist));
-                        // The ISIN is bound as a 10-character fixed field and the beneficiary code
+                        // The ISIN is bound as a 12-character fixed field and the beneficiary code
                         // as a 12-character one.
-                        Oracle.ManagedDataAccess.Client.OracleParameter txtIsin = new Oracle.ManagedDataAccess.Client.OracleParameter(@":sin", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 10, System.Data.ParameterDirection.Input);
+                        Oracle.ManagedDataAccess.Client.OracleParameter txtIsin = new Oracle.ManagedDataAccess.Client.OracleParameter(@":sin", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 12, System.Data.ParameterDirection.Input);
                         Oracle.ManagedDataAccess.Client.OracleParameter txtDematreason = new Oracle.ManagedDataAccess.Client.OracleParameter(@":Folioandbeneficiaryno", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 12, System.Data.ParameterDirection.Input);
                         Oracle.ManagedDataAccess.Client.OracleParameter txtExecqty = new Oracle.ManagedDataAccess.Client.OracleParameter(@":inQuantity", Oracle.ManagedDataAccess.Client.OracleDbType.Double);
                         Oracle.ManagedDataAccess.Client.OracleParameter txtMaxrowno = new Oracle.ManagedDataAccess.Client.OracleParameter(@":lnMaxRow", Oracle.ManagedDataAccess.Client.OracleDbType.NChar);

@@ -67,11 +67,12 @@ namespace DAL
                     if (!RecordNum.HasValue)
                     {
                         qryString += $"INSERT INTO TEMP_NOTEPREFIX " +
-                                    $"select {CurrUserObj.FirmNumber}, '','','','','','','' FROM DUAL;";
+                                    $"select {CurrUserObj.FirmNumber}, '','','','','','','' FROM DUAL";
                         if (!AllRecords)
                         {
                             qryString += " WHERE ROWNUM<=" + 1.ToString();
                         }
+                        qryString += ";";
                         qryString = DBHelper.QueryCreator(new[]{ qryString,
                         $"SELECT * FROM TEMP_NOTEPREFIX WHERE FIRMNO = {CurrUserObj.FirmNumber}" });
                     }
@@ -80,7 +81,9 @@ namespace DAL
                         // DUAL yields a single row, so ROWNUM<=RecordNum inserts at most one row.
                         // RecordNum 5 inserts one row, and 0 inserts none.
                         qryString += $"INSERT INTO TEMP_NOTEPREFIX " +
-                                $"select {CurrUserObj.FirmNumber}, '','','','','','','' FROM DUAL WHERE ROWNUM<=" + RecordNum.ToString();
+                                $"select {CurrUserObj.FirmNumber}, '','','','','','','' FROM DUAL WHERE ROWNUM<=" + RecordNum.ToString() + ";";
+                        qryString = DBHelper.QueryCreator(new[]{ qryString,
+                        $"SELECT * FROM TEMP_NOTEPREFIX WHERE FIRMNO = {CurrUserObj.FirmNumber}" });
                     }
 
                 }

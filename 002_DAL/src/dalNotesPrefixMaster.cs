@@ -103,9 +103,9 @@ namespace DAL
             DataSet DS = new DataSet();
             try
             {
-                // The audit entry is written only for actions other than AddNewRecord, CopyRecord
+                // The audit entry is written only for the actions AddNewRecord, CopyRecord
                 // and Modify.
-                if (!(UserAction == "AddNewRecord" || UserAction == "CopyRecord" || UserAction == "Modify"))
+                if (UserAction == "AddNewRecord" || UserAction == "CopyRecord" || UserAction == "Modify")
                 {
                     icput = "exec notesprefixmaster_sp @icfirmnumber='" + ((UserAction == "AddNewRecord") ? " '':" : (UserAction == "CopyRecord") ? "''," : "User");
                     string stk1 = icput + "@icFinYear='',@icUact ='',@ICExchange ='',@ICBookType='',@ICGroupCode='',@ICSettlement=''";

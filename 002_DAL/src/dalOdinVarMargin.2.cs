@@ -67,12 +67,12 @@ namespace DAL
                 loSql.Append("  ,NVL(ODIN.INVARMARGIN,0) AS INVARMARGIN ");
                 loSql.Append("  ,MAST.Masteruniquenum as LNMASTERUNIQUENUM, ");
                 loSql.Append(" CNFM.curdbfalias as curdbfalias ");
-                loSql.Append(" FROM ODIN_VARMARGIN_MAST MAST LEFT JOIN ODIN_VARMARGIN ODIN ON CNFM.Clientcode = MAST.Icgroupcode WHERE MAST.FIRMNUMBER = '" + Ldcommon.gcFirmnumber + "' ");
+                loSql.Append(" FROM ODIN_VARMARGIN_MAST MAST LEFT JOIN ODIN_VARMARGIN ODIN ON ODIN.ICGROUPCODE = MAST.ICGROUPCODE AND ODIN.FIRMNUMBER = MAST.FIRMNUMBER LEFT JOIN " + Ldcommon.gcFirmnumber + "client_CNFM CNFM ON CNFM.Clientcode = MAST.Icgroupcode WHERE MAST.FIRMNUMBER = '" + Ldcommon.gcFirmnumber + "' ");
                 // Equals(null) is true when the nullable has no value.
                 if (CurrentRecord.Equals(null)) loSql.Append("  ORDER BY CNFM.Shortname ");
                 else if (CurrentRecord.Equals(0)) { loSql.Append("  "); }
                 else
-                    loSql.Append("  ORDER BY CNFM.Shortname  OFFSET " + CurrentRecord);
+                    loSql.Append("  ORDER BY CNFM.Shortname  OFFSET " + CurrentRecord + " ROWS");
                 Ldcommon.moDataadapter = new OracleDataAdapter(loSql.ToString(), Ldcommon.gcConn);
                 var lnCount = Ldcommon.moDataadapter.Fill(loDt);
                 loReturndataset.Tables.Add(loDt);
@@ -80,7 +80,7 @@ namespace DAL
                 // at index 0 and the client codes at index 1.
                 if (AllRecords.Equals(true))
                 {
-                    lcQuery = " SELECT CNFM.Clientcode from " + Ldcommon.gcFirmnumber + "client_CNFM  Clientcode  WHERE CLINOTRADE <> '0' ORDER BY CNFM.shortname";
+                    lcQuery = " SELECT CNFM.Clientcode from " + Ldcommon.gcFirmnumber + "client_CNFM  CNFM  WHERE CLINOTRADE <> '0' ORDER BY CNFM.shortname";
                     Ldcommon.moDataadapter = new OracleDataAdapter(lcQuery, Ldcommon.gcConn);
                     loDt = new DataTable();
                     var lnCount1 = Ldcommon.moDataadapter.Fill(loDt);
@@ -177,8 +177,9 @@ namespace DAL
                     gcQuery += " AND ICGROUPCODE = '" + SqlText(modOdionVarMarginparam.icgroupcode.PadRight(2, ' ')) + "' ";
                     Ldcommon.moDataadapter = new OracleDataAdapter(gcQuery, Ldcommon.gcConn);
                     loDt = new DataTable();
-                    var lnCount1 = Ldcommon.moDataadapter.Fill(loDt);
-                    if (loDt.Rows.Count == 0)
+                    if (Ldcommon.gcConn.State != ConnectionState.Open) Ldcommon.gcConn.Open();
+                    var lnCount1 = Ldcommon.moDataadapter.SelectCommand.ExecuteNonQuery();
+                    if (lnCount1 == 0)
                     {
                         if (Ldcommon.gcConn.State == ConnectionState.Open)
                         {

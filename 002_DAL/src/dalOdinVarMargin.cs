@@ -118,7 +118,7 @@ namespace DAL
                 ds.Tables.Add(dtUserSecurity);
                 if (AllRecords.Equals(true))
                 {
-                    lcSqlStr = "SELECT count(*) AS countrecords FROM srepclis WHERE srepclis.firmnumber = " + loLdClassLibrary.gcFirmnumber + ";";
+                    lcSqlStr = "SELECT count(*) AS countrecords FROM srepclis WHERE srepclis.firmnumber = " + loLdClassLibrary.gcFirmnumber;
                     loLdClassLibrary.moDataadapter = new OracleDataAdapter(lcSqlStr, loLdClassLibrary.gcConn);
                     // The variable now holds the count table, so the empty check and the count
                     // message below refer to it whenever AllRecords is true.

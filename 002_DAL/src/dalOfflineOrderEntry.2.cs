@@ -28,6 +28,11 @@ namespace DAL
             get { return currUserObj; }
             set { currUserObj = value; }
         }
+
+        private static string EscapeSqlLiteral(object value)
+        {
+            return Convert.ToString(value).Replace("'", "''");
+        }
        
 
         public DataTable Closingmarketrate(int a, bool b, int c)
@@ -131,6 +136,7 @@ namespace DAL
             {
                 lcQuery = string.Empty;
                 mySet = null;
+                myconn.Dispose();
                 
                  DBConnection.Kill(loldclasslibrary);
             }
@@ -169,9 +175,9 @@ namespace DAL
                     lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531142) + formParam
                         .TransactionDate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531191)
                         + CurrUserObj.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531252);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + item.ScriptCode + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531308)
-                        + item.clientCode + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531351) + formParam.Exchcode + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531388);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + formParam.BookType + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531421)
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + EscapeSqlLiteral(item.ScriptCode) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531308)
+                        + EscapeSqlLiteral(item.clientCode) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531351) + EscapeSqlLiteral(formParam.Exchcode) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531388);
+                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + EscapeSqlLiteral(formParam.BookType) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531421)
                         + formParam.Settlement.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531456) + item.BS + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531497);
                     lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(408510) + item.Quantity.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531528)
                         + formParam.BatchNumber.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531563) + count.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531592);

@@ -164,6 +164,8 @@ namespace DAL
                 strSql = string.Empty;
                 closingMarketRateDataset = null;
                 DBConnection.Kill(clsldLibrary);
+                if (objtrans != null) objtrans.Dispose();
+                con.Dispose();
             }
         }
         /// <summary>
@@ -190,7 +192,7 @@ namespace DAL
                 cmd.CommandText = strError;
                 // nvl turns an empty table into 0, which is then raised to 1. Example: on an empty
                 // table the first row gets 1 and the second gets 2.
-                int transactno = Convert.ToInt32(cmd.ExecuteScalar());
+                int transactno = Convert.ToInt32(cmd.ExecuteScalar()) + 1;
                 if (transactno == 0)
                 {
                        transactno = 1;
@@ -221,9 +223,8 @@ namespace DAL
                     strError += ":transactno, ";
                     strError += ":price, ";
                     strError += ":ordertype, ";
-                    strError += ":username,";
-                    strError += @"TO_DATE(:prevtransdate, 'DD-MON-YYYY'),";
                     strError += "SYSDATE,";
+                    strError += ":username,";
                     strError += "'',";
                     strError += "'',";
                     strError += "'W',";
@@ -232,7 +233,7 @@ namespace DAL
                     strError += "'',";
                     strError += "'',";
                     strError += "'',";
-                    strError += "'',";
+                    strError += @"TO_DATE(:prevtransdate, 'DD-MON-YYYY'),";
                     strError += "SYSDATE)";
 
                     cmd.CommandText = strError;
@@ -278,6 +279,11 @@ namespace DAL
                 {
                     throw new Exception(ex.Message);
                 }
+            }
+            finally
+            {
+                if (objtrans != null) objtrans.Dispose();
+                con.Dispose();
             }
             return retMessage;
         }

@@ -94,7 +94,8 @@ namespace DAL
                     if (!string.IsNullOrWhiteSpace(param.ClientCode) && param.OptionClicked != "ALL") str = str + " AND A.CCLIENTCODE = '" + EscapeSql(param.ClientCode) + "' ";
 
                     objds = cn.Ld_Datatable(str);
-                    gcErrormessage = objcn.gcErrormessage;
+                    gcErrormessage = cn.gcErrormessage;
+                    DBConnection.Kill(cn);
                 }
                 else
                 {
@@ -251,6 +252,7 @@ namespace DAL
                     }
 
                     insertTransacn.Commit();
+                    insertTransacn = null;
                     cmd1.Dispose();
                     cmd1 = null;
                 }
@@ -337,8 +339,8 @@ namespace DAL
                     // With array binding, one execution inserts one row per XML row. cuserid and
                     // cclientcode come from objcn.gcFirmnumber and param.ClientCode, not from the
                     // file. dcreation takes CDORD and dcdate takes SYSDATE.
-                    cmd1.CommandText = "INSERT INTO clextraholding(cuserid,cclientcode,ccrcode,cisin,cseries,choldingtype,cfirmnumber,cavgrate,nqty,dcreation,dinvoicedate,dcdate) ";
-                    cmd1.CommandText = cmd1.CommandText + "SELECT '" + EscapeSql(objcn.gcFirmnumber) + "','" + EscapeSql(param.ClientCode) + "',:ptCCRCODE,:ptCISIN,:ptCSERIES,:ptCHOLDINGTYPE,";
+                    cmd1.CommandText = "INSERT INTO clextraholding(cuserid,cclientcode,cscripname,ccrcode,cisin,cseries,choldingtype,cfirmnumber,cavgrate,nqty,dcreation,dinvoicedate,dcdate) ";
+                    cmd1.CommandText = cmd1.CommandText + "SELECT '" + EscapeSql(objcn.gcFirmnumber) + "','" + EscapeSql(param.ClientCode) + "',:ptCSCRIPNAME,:ptCCRCODE,:ptCISIN,:ptCSERIES,:ptCHOLDINGTYPE,";
                     cmd1.CommandText += ":ptCFIRMNO,:ptAVGRATE,:ptQTY,";
                     cmd1.CommandText += ":ptDCDATE,:ptDINVOICEDATE,SYSDATE FROM DUAL ";
                     // A row is skipped when QTY is null or not positive, or when the same holding
@@ -364,6 +366,7 @@ namespace DAL
                     cmd1.Parameters.Clear();
                     // :ptCCRCODE and the other names occur twice in the statement; BindByName
                     // makes both occurrences read the same array.
+                    OracleParameter ptCSCRIPNAME = new OracleParameter("ptCSCRIPNAME", OracleDbType.Varchar2, ParameterDirection.Input);
                     OracleParameter ptityCCRCODE = new OracleParameter("ptCCRCODE", OracleDbType.Char, ParameterDirection.Input);
                     OracleParameter ptCISIN = new OracleParameter("ptCISIN", OracleDbType.Char, ParameterDirection.Input);
                     OracleParameter ptCSERIES = new OracleParameter("ptCSERIES", OracleDbType.Char, ParameterDirection.Input);
@@ -373,6 +376,7 @@ namespace DAL
                     OracleParameter ptQTY = new OracleParameter("ptQTY", OracleDbType.Double, ParameterDirection.Input);
                     OracleParameter ptDCDATE = new OracleParameter("ptDCDATE", OracleDbType.Date, ParameterDirection.Input);
                     OracleParameter ptDINVOICEDATE = new OracleParameter("ptDINVOICEDATE", OracleDbType.Date, ParameterDirection.Input);
+                    cmd1.Parameters.Add(ptCSCRIPNAME).Value = lstCSCRIPNAME.ToArray();
                     cmd1.Parameters.Add(ptityCCRCODE).Value = lstCCRCODE.ToArray();//an array representing a column in the insert statement
                     cmd1.Parameters.Add(ptCISIN).Value = lstCISIN.ToArray();
                     cmd1.Parameters.Add(ptCSERIES).Value = lstCSERIES.ToArray();

@@ -224,16 +224,17 @@ namespace DAL
 
                 if (vRecordnumber != null || SearchRecord && !string.IsNullOrWhiteSpace(lcOownCode))
                 {
-                    query = "select udfcode,cexchangecode,exchangename,nstarttrades,nendtrades,nchargeinrs,";
+                    query = "select * from (select udfcode,cexchangecode,exchangename,nstarttrades,nendtrades,nchargeinrs,";
                     query += "nexchangeseg as dgselect ";
                     query += "from russback ";
+                    query += "where icfirmnumber = '" + CurrUserObj.FirmNumber + "' ";
                     query += " union ";
                     query += "select udfcode,cexchangecode,exchangename,nstarttrades,nendtrades,nchargeinrs,nexchangeseg as dgselect ";
                     query += "from rnsebackbk ";
                     query += "where 1 = 1 ";
                     query += " and icfirmnumber = '" + CurrUserObj.FirmNumber + "'";
                     query += " group by udfcode,cexchangecode,exchangename,nstarttrades,nendtrades,nchargeinrs,nexchangeseg";
-                    query += " having 1 = 1";
+                    query += ") where 1 = 1";
 
                     if (vRecordnumber != null)
                         query += " and udfcode = " + vRecordnumber.ToString() + " ";
@@ -244,7 +245,7 @@ namespace DAL
                 }
                 else if (vRecordnumber == null)
                 {
-                    query += " and icfirmnumber = '" + CurrUserObj.FirmNumber + "'";
+                    query += " where icfirmnumber = '" + CurrUserObj.FirmNumber + "'";
                     query += " order by CEXCHANGECODE desc";
 
 
@@ -287,7 +288,7 @@ namespace DAL
                     query += "select udfcode,cexchangecode,exchangename,nstarttrades,nendtrades,nchargeinrs,";
                     query += "nexchangeseg as dgselect ";
                     query += "from russback ";
-                    query += " and icfirmnumber = '" + CurrUserObj.FirmNumber + "'";
+                    query += " where icfirmnumber = '" + CurrUserObj.FirmNumber + "'";
                     query += " and udfcode = '" + dsBSETranBasicDtlsm.Tables[0].Rows[0][0]?.ToString() + "' ";
                     query += " ORDER BY CEXCHANGECODE DESC";
                     dtBSETranBasicDtlsTax = new dalLDClassLibrary(CurrUserObj).LD_DataTable(query, true);
@@ -312,7 +313,7 @@ namespace DAL
                 lcSqlstr += "nexchangeseg as dgselect ";
                 lcSqlstr += "from rnsebackbk ";
                 lcSqlstr += "where icfirmnumber = '" + CurrUserObj.FirmNumber + "'";
-                lcSqlstr += " ORDER BY CEXCHANGECODE DESC;";
+                lcSqlstr += " ORDER BY CEXCHANGECODE DESC";
 
                 dtSysPara = IDManagerObj.Ld_Datatable(lcSqlstr);
                 p_Error = IDManagerObj.gcErrormessage;

@@ -130,16 +130,16 @@ namespace DAL
                 DBHelper.AddCursor(ref cmd, "icCursor1");
                 dsHelper = DB.ExecuteDataSet(cmd);
 
-                // Rules are loaded only when a broker row came back. Column 0 is the computed
-                // RecordNumber of the first row, which is matched against the stored RECORDNUMBER
-                // column. The rules are appended as an extra table after the cursor results.
+                // Rules are loaded only when a broker row came back. The OwnCode of the first row
+                // is matched against the ICBROKCODE column. The rules are appended as an extra
+                // table after the cursor results.
                 if (dsHelper.Tables[0].Rows.Count > 0)
                 {
                     icQuery = "";
                     icQuery = icQuery + "SELECT * from ICBRKRULE ";
                     icQuery = icQuery + "where ICBROKER IN (Select ICBROKCODE";
                     icQuery = icQuery + " FROM ICBROKER WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "'";
-                    icQuery = icQuery + " AND RecordNumber = '" + dsHelper.Tables[0].Rows[0][0] + "'";
+                    icQuery = icQuery + " AND ICBROKCODE = '" + SqlText(Convert.ToString(dsHelper.Tables[0].Rows[0]["OwnCode"])) + "'";
                     icQuery = icQuery + ") order by RULENO";
 
                     Tbl = new dalLDClassLibrary(CurrUserObj).LD_DataTable(icQuery, true);

@@ -126,7 +126,7 @@ namespace DAL
                             // which RecordNum rows come back follows Oracle's read order.
                             // RecordNum 50 returns at most 50 rows.
                             SqlCmd = SqlCmd + " left outer join bankbranch_link bl on bl.OACCTNO = ocuct.oownCODE and" +
-                                " bl.firmnumber = '" + CurrUserObj.FirmNumber + "' where OCUCT.ICUSTOMEROVERRIDE=1 and rownum <= " + RecordNum;
+                                " bl.firmnumber = '" + CurrUserObj.FirmNumber + "' where OCUCT.ICUSTOMEROVERRIDE=1 and OCUCT.FIRM_NO='" + CurrUserObj.FirmNumber + "' and rownum <= " + RecordNum;
                         }
 
                     }
@@ -183,7 +183,7 @@ namespace DAL
                         else
                         {
                             SqlCmd = SqlCmd + " left outer join bankbranch_link bl on bl.OACCTNO = ocuct.oownCODE and" +
-                                 " bl.firmnumber = '" + CurrUserObj.FirmNumber + "' where ocuct.NSEBIDPSTATUS=1 and rownum <= " + RecordNum;
+                                 " bl.firmnumber = '" + CurrUserObj.FirmNumber + "' where ocuct.NSEBIDPSTATUS=1 and OCUCT.FIRM_NO='" + CurrUserObj.FirmNumber + "' and rownum <= " + RecordNum;
                         }
                     }
                 }
@@ -228,6 +228,8 @@ namespace DAL
                     // after ExecuteNonQuery returns without throwing.
                     myTrans = ocCommon.gcConn.BeginTransaction();
                     OracleCommand myOraCmd = ocCommon.gcConn.CreateCommand();
+                    try
+                    {
                     myOraCmd.CommandType = System.Data.CommandType.Text;
                     string strUpdCondition = string.Empty;
                     myOraCmd.Transaction = myTrans;
@@ -284,6 +286,14 @@ namespace DAL
                     myOraCmd.ExecuteNonQuery();
 
                     myTrans.Commit();
+                    }
+                    catch
+                    {
+                        myTrans.Rollback();
+                        myTrans.Dispose();
+                        myOraCmd.Dispose();
+                        throw;
+                    }
 
                     myOraCmd.Dispose(); myOraCmd = null;
                     myTrans.Dispose(); myTrans = null;
@@ -442,7 +452,7 @@ namespace DAL
                         // With RecordNum given, the row cap comes from rownum, with no order by.
                         // Which rows are returned follows Oracle's read order.
                         SqlCmd = SqlCmd + " left outer join bankbranch_link bl on bl.OACCTNO = ocuct.oownCODE and" +
-                            " bl.firmnumber = '" + CurrUserObj.FirmNumber + "' where OCUCT.ICUSTOMEROVERRIDE=1 and rownum <= " + RecordNum;
+                            " bl.firmnumber = '" + CurrUserObj.FirmNumber + "' where OCUCT.ICUSTOMEROVERRIDE=1 and OCUCT.FIRM_NO='" + CurrUserObj.FirmNumber + "' and rownum <= " + RecordNum;
                     }
                 }
 

@@ -52,10 +52,10 @@ namespace DAL
                 // branch. Any other value takes the margin pledge branch with the pledgee details.
                 if (!String.IsNullOrWhiteSpace(tcPledgeeDpcode))
                 {
-                    // On this branch the call's return value is not kept, so lbResult stays false
-                    // and the method returns false. Errors on this path show up only through the
-                    // gcErrormessage check below.
+                    // The call hands back its result text; errors on this path show up only
+                    // through the gcErrormessage check below, so a return is success.
                     lclsasdfghg.UpdatePoatoMarginPledge(mclsAchilles, tcPledgeeDpcode, tcPledgeeDpid, tcPoaxmlfile,tcMachineIP,tcEntryDoneAt, true, tdExecutiondate, 0);
+                    lbResult = true;
                 }
                 else
                 {

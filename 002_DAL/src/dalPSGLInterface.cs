@@ -97,7 +97,7 @@ namespace DAL
                 // other value, including null or empty, filters on the voucher date.
                 if (!(tcDateCheck == "LAGGING PERIOD"))
                 {
-                    lcSQL += "where  SUBSTR(trunc(F.vchdate),0,8) = '" + tdTransactionDate.ToString("dd-MMM-yyyy") + "' ";
+                    lcSQL += "where  trunc(F.vchdate) = '" + tdTransactionDate.ToString("dd-MMM-yyyy") + "' ";
                 }
                 else
                 {

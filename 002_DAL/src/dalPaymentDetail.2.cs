@@ -340,7 +340,7 @@ namespace DAL
 
                 if (tcOptionCalledFor == "Client")
                     new dalLDClassLibrary(gcEntityUser).OptionHistory(AppMessages.AP0001, AppMessages.AP00023,
-                        Convert.ToInt32(tcOptionCalledFor), AppMessages.SystemInfo);
+                        tcTreeNodeSelected, AppMessages.SystemInfo);
                 else
                     new dalLDClassLibrary(gcEntityUser).OptionHistory(AppMessages.AP0023, tcRpt, tcTreeNodeSelected,
                         AppMessages.SystemInfo);

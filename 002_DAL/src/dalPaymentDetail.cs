@@ -197,6 +197,8 @@ namespace DAL
             finally
             {
                 DBConnection.Kill(ldcommonlib);
+                if (ldcommonlibTemp != null)
+                    DBConnection.Kill(ldcommonlibTemp);
             }
         }
         public DataTable GridLoad(DateTime FromDate, DateTime ToDate, string PendingStatus, string tcMainString, Int32 tnEntirerefno, string tcReferencenumber, string tcClientcode)
@@ -240,9 +242,9 @@ namespace DAL
                 /////////////////////Payment Detail
                 StringBuilder lcSql = new StringBuilder();
                 lcSql.AppendLine("Select * from sbt_payment_requests");
-                lcSql.AppendLine("Where firmnumber = {0}");
-                lcSql.AppendLine("and clientCode = '{1}'");
-                lcSql.AppendLine("and entire_refno = {2}");
+                lcSql.AppendLine(string.Format("Where firmnumber = '{0}'", mUser.FirmNumber));
+                lcSql.AppendLine(string.Format("and clientCode = '{0}'", EscapeSqlLiteral(tcClientCode)));
+                lcSql.AppendLine("and entire_refno is not null");
                 lcSql.AppendLine(" and financial_year = '" + mUser.FinancialYear.Substring(0, 4) + "0001'");
                 lcSql.AppendLine("and update_flag = 'N' ");
                 lcSql.AppendLine("and AUTHORISATION_FLAG ='Y' ");

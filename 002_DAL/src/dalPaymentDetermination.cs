@@ -197,7 +197,7 @@ namespace DAL
         }
         /// <summary>
         /// Same paging rules as getPaymentDetermination, but applied to LD_FROMTOBRANCH. The offset
-        /// branch orders by VALIDTILL.
+        /// branch orders by COUNT.
         /// </summary>
         public DataSet getExceptionalDealerBrach(int? RecordNum, bool AllRecords, out int Count)
         {
@@ -237,7 +237,7 @@ namespace DAL
                 }
                 else
                 {
-                    vQryStr = vQryStr + "WHERE ROWNUM <= (select TO_NUMBER(value) from ld_pmt_options(" + CurrUserObj.FirmNumber + ") where optionname= 'SYSTEMROWLIMIT')" + " ORDER BY VALIDTILL" + ", ROWNUM DESC" + " OFFSET " + RecordNum;
+                    vQryStr = vQryStr + "WHERE ROWNUM <= (select TO_NUMBER(value) from ld_pmt_options(" + CurrUserObj.FirmNumber + ") where optionname= 'SYSTEMROWLIMIT')" + " ORDER BY COUNT" + ", ROWNUM DESC" + " OFFSET " + RecordNum;
                 }
                 cmd = Db.GetSqlStringCommand(vQryStr);
                 DBHelper.AddCursor(ref cmd, DBConstants.cCursor);

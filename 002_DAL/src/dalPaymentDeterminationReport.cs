@@ -197,26 +197,34 @@ namespace DAL
                 cmd.CommandType = System.Data.CommandType.Text;
                 loTrans = loLdcommon.gcConn.BeginTransaction();
                 cmd.Transaction = loTrans;
-                lsSql = "Begin ";
+                lsSql = "Declare lc pkgvchtrans.tcstringarr := :p_cashbankcode; ln pkgvchtrans.tcnumberarr := :p_voucherno;";
+                lsSql = lsSql + " ld pkgvchtrans.tcdatearr := :p_voucherdt; lk boolean; ";
+                lsSql = lsSql + "Begin ";
                 // Deletes every pending payment of this firm whose cash/bank code, voucher number
                 // and voucher date together do not appear in the selection file, so only the
                 // selected payments remain pending.
-                lsSql = lsSql + " delete from lbldata" + loLdcommon.gcFirmnumber + ".paypending T where (T.cashbankcode,t.voucherno,t.voucherdt) not in (";
-                lsSql = lsSql + " select cashbankcode, voucherno, voucherdt from table(cast(:p_cashbankcode          as pkgvchtrans.tcstringarr)),";
-                lsSql = lsSql + " table(cast(:p_voucherno             as pkgvchtrans.tcnumberarr)) , ";
-                lsSql = lsSql + " table(cast(:p_voucherdt             as pkgvchtrans.tcdatearr))  ";
-                lsSql = lsSql + " ); end; ";
+                lsSql = lsSql + " for r in (select rowid rid, cashbankcode, voucherno, voucherdt from lbldata" + loLdcommon.gcFirmnumber + ".paypending) loop lk := false;";
+                lsSql = lsSql + " for i in 1 .. lc.count loop if lc(i) = r.cashbankcode and ln(i) = r.voucherno and ld(i) = r.voucherdt then lk := true; exit; end if; end loop;";
+                lsSql = lsSql + " if not lk then delete from lbldata" + loLdcommon.gcFirmnumber + ".paypending T where T.rowid = r.rid; end if;";
+                lsSql = lsSql + " end loop; end; ";
                 cmd.CommandText = lsSql;
                 cmd.CommandType = System.Data.CommandType.Text;
                 // Parameters are matched by their names in the block rather than by the order they
                 // are added.
                 cmd.BindByName = true;
-                // Array binding: each of the three parameters carries one array holding one entry
+                // Each of the three parameters carries one PL/SQL array holding one entry
                 // per selected row, and all three must have this same length.
-                cmd.ArrayBindCount = Convert.ToInt32(tccashbankcode.Count());
+                int lnCount = Convert.ToInt32(tccashbankcode.Count());
                 Oracle.ManagedDataAccess.Client.OracleParameter p_cashbankcode = new Oracle.ManagedDataAccess.Client.OracleParameter("p_cashbankcode", Oracle.ManagedDataAccess.Client.OracleDbType.Char, 10, System.Data.ParameterDirection.Input);
-                Oracle.ManagedDataAccess.Client.OracleParameter p_voucherno = new Oracle.ManagedDataAccess.Client.OracleParameter("p_voucherno", Oracle.ManagedDataAccess.Client.OracleDbType.NChar, System.Data.ParameterDirection.Input);
+                Oracle.ManagedDataAccess.Client.OracleParameter p_voucherno = new Oracle.ManagedDataAccess.Client.OracleParameter("p_voucherno", Oracle.ManagedDataAccess.Client.OracleDbType.Decimal, System.Data.ParameterDirection.Input);
                 Oracle.ManagedDataAccess.Client.OracleParameter p_voucherdt = new Oracle.ManagedDataAccess.Client.OracleParameter("p_voucherdt", Oracle.ManagedDataAccess.Client.OracleDbType.Date);
+                p_cashbankcode.CollectionType = Oracle.ManagedDataAccess.Client.OracleCollectionType.PLSQLAssociativeArray;
+                p_voucherno.CollectionType = Oracle.ManagedDataAccess.Client.OracleCollectionType.PLSQLAssociativeArray;
+                p_voucherdt.CollectionType = Oracle.ManagedDataAccess.Client.OracleCollectionType.PLSQLAssociativeArray;
+                p_cashbankcode.Size = lnCount;
+                p_voucherno.Size = lnCount;
+                p_voucherdt.Size = lnCount;
+                p_cashbankcode.ArrayBindSize = Enumerable.Repeat(10, lnCount).ToArray();
                 p_cashbankcode.Value = tccashbankcode.ToArray();
                 p_voucherno.Value = tnvoucherno.ToArray();
                 p_voucherdt.Value = tdvoucherdt.ToArray();

@@ -429,6 +429,7 @@ namespace DAL
 
                 if (string.IsNullOrWhiteSpace(lcQry))
                 {
+                    ldTbl.Rows[0][0] = lnBatch;
                     lcQry = "UPDATE CHQBATCHREINIT_SP SET BATCHNO=" + lnBatch + " ";
                     lcQry += "WHERE TRAN_DATE=TO_DATE('" + tdTransactiondate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY') ";
                     lcQry += "AND COMP_CODE=" + loLdlib.gcFirmnumber + " ";

@@ -84,6 +84,10 @@ namespace DAL
                                     break;
                                 }
                             }
+                            else
+                            {
+                                lcBranchcodeqry = lcBranchcodeqry + ")";
+                            }
                         }
 
                         if (!(loLdcommon.gnFamilyfilter != 1 && loLdcommon.gnSubFamilyfilter != 1 && loLdcommon.gnDealerfilter != 1 && loLdcommon.gnTeamleaderfilter != 1 && loLdcommon.gnIntroducerfilter != 1 && loLdcommon.gnRelationshipfilter != 1) || loLdcommon.gnCurDealerfilter == 1)
@@ -121,6 +125,10 @@ namespace DAL
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranchcodeqry = lcBranchcodeqry + ")";
+                                }
                             }
                         }
                     }
@@ -143,9 +151,9 @@ namespace DAL
                         lcSelQry = lcSelQry + "b.effective_mf_coll_amt as collectionmutualfundvalue,";
                         lcSelQry = lcSelQry + "b.effective_ncsecvalue as noncashsecurityvalue,";
                         lcSelQry = lcSelQry + "b.cline_free_bal_amt as overalbalance,";
-                        lcSelQry = lcSelQry + " case when ((( (coalesce(c.cline_ledger_bal_amt,0) +coalesce(d.amt,0) + coalesce(c.cline_unclear_chq_amt,0))-";
+                        lcSelQry = lcSelQry + " case when ((( (coalesce(b.cline_ledger_bal_amt,0) +coalesce(d.amt,0) + coalesce(b.cline_unclear_chq_amt,0))-";
                         lcSelQry = lcSelQry + "  nvl(b.effective_total_coll,0) - nvl(g.amt,0)) - nvl(rmosm.ALLOCATED_MARGINVALUE,0) - nvl(f.amt,0)) > 0 then ";
-                        lcSelQry = lcSelQry + " (( (coalesce(c.cline_ledger_bal_amt,0)+coalesce(d.amt,0)+coalesce(c.cline_unclear_chq_amt,0))-";
+                        lcSelQry = lcSelQry + " (( (coalesce(b.cline_ledger_bal_amt,0)+coalesce(d.amt,0)+coalesce(b.cline_unclear_chq_amt,0))-";
                         lcSelQry = lcSelQry + "  nvl(b.effective_total_coll,0)- nvl(g.amt,0)) - nvl(rmosm.ALLOCATED_MARGINVALUE,0) -nvl(f.amt,0)) else ";
                         lcSelQry = lcSelQry + "  0 end as dpvalue ,b.effective_funds_avl as utilisedfunds,b.effective_total_coll as utilisedsecurities,";
                         lcSelQry = lcSelQry + "(b.cline_opbal_amt-b.effective_total_coll) as shortageamount,            ";
@@ -185,7 +193,7 @@ namespace DAL
                         lcSelQry = lcSelQry + "sum(case when a.rateval > 0 and ( a.rategroup is not null or a.rategroup in (17,18,20)) and case when (nvl(a.isinno,'NA') in (select distinct isinno from securitymapping_qd where FUNDTAGGING = 'Y')) then 'EQUITY' else m.equity_flag end = 'Y' then nvl(a.value1,0)  else 0 end )  OTHER_EQ_VALUE,";
                         lcSelQry = lcSelQry + "sum(case when nvl(a.rateval,0) > 0 and ((a.rategroup is not null and (a.rategroup not in (17,18,20))) or nvl(a.rategroup,'NA') = 'NA')  then nvl(a.value1,0)  else 0 end )  OTHER_NONEQ_VALUE";
                         lcSelQry = lcSelQry + "from cmumsp_inputload a,software_master_file_view m where a.isinno = m.isinno and a.Trans_Date = (select max(Trans_Date) from cmumsp_inputload) group by a.Party_Code ";
-                        lcSelQry = lcSelQry + ") b on a.clicode = b.Party_Code ";
+                        lcSelQry = lcSelQry + ") oth on a.clicode = oth.Party_Code ";
                         lcSelQry = lcSelQry + " left join ( ";
                         lcSelQry = lcSelQry + " SELECT a.PartyCode,a.PledgeeID,a.PledgeeCode,sum(a.AllocatedMarginValue) ALLOCATED_MARGINVALUE,";
                         lcSelQry = lcSelQry + " sum(a.allocatedcollateralvalue) allocatedcollateralvalue,sum(a.allocatedcashvalue) allocatedcashvalue";
@@ -244,13 +252,13 @@ namespace DAL
                         {
                             lcSelQry = lcSelQry + " and (" + tcScripfilter.Replace("x.", "scrip.") + ")";
                         }
-                        lcSelQry = lcSelQry + " and (nvl(b.cline_free_bal_amt,0) + coalesce(d.amt,0) > 0 or nvl(c.cline_ledger_bal_amt,0) + coalesce(d.amt,0) > 0 or nvl(b.cline_free_bal_amt,0) > 0 or nvl(c.cline_ledger_bal_amt,0) > 0 or nvl(b.cline_ncfree_bal_amt,0) > 0 or nvl(c.cline_ledger_ncbal_amt,0) > 0 )";
+                        lcSelQry = lcSelQry + " and (nvl(b.cline_free_bal_amt,0) + coalesce(d.amt,0) > 0 or nvl(b.cline_ledger_bal_amt,0) + coalesce(d.amt,0) > 0 or nvl(b.cline_free_bal_amt,0) > 0 or nvl(b.cline_ledger_bal_amt,0) > 0 or nvl(b.cline_ncfree_bal_amt,0) > 0 or nvl(b.cline_ledger_ncbal_amt,0) > 0 )";
                         lcSelQry = lcSelQry + " order by overalbalance desc";
                         break;
                     case 2:
                         lcSelQry = "Select hdr.posttranbatch,hdr.refno,hdr.internaldocno,hdr.cp IS_PLEDGEE_CP,hdr.nsdlcltid,";
                         lcSelQry = lcSelQry + "hdr.nsdldpid, hdr.partycode, hdr.firstname,hdr.clitype,hdr.segmentstatus, hdr.PledgeOrUnpledgeType,";
-                        lcSelQry = lcSelQry + "hdr.PostedFlag,hdr.AllocateMarginValue,hdr.pendingmarginvalue,hdr.blockmarginvalue,hdr.validatedmarginvalue,hdr.self_sell";
+                        lcSelQry = lcSelQry + "hdr.PostedFlag,hdr.AllocateMarginValue,hdr.pendingmarginvalue,hdr.blockmarginvalue,hdr.validatedmarginvalue,hdr.self_sell ";
                         lcSelQry = lcSelQry + "from (";
                         lcSelQry = lcSelQry + "SELECT a.posttranbatch,a.RefNo, a.internaldocno,(case when rfa.psportcode = 'TP1' then 'Y' when rfa.psportcode = 'TGP' then 'N' else 'Y' end) CP,a.PartyCode, a.PledgeeCode, a.PledgeeID, a.PledgeeName,c.nsdldpid, c.nsdlcltid ,";
                         lcSelQry = lcSelQry + "c.POA_Date, a.SettlementType, c.LegDescription, d.firstname, (case when a.SettlementType = 'Pay In' then 'Pledge' else 'Unpledge' end) as PledgeOrUnpledgeType,";
@@ -273,19 +281,19 @@ namespace DAL
                         lcSelQry = lcSelQry + "From (Select a.internaldocno,a.chequeno,a.TransactionAmount,a.posttranbatch,a.transno,a.refno,a.POAID,a.psportcode,a.masteroid,a.pledgeecode,  ";
                         lcSelQry = lcSelQry + "a.qty,a.bankidentifier,a.transfromdp,b.nsdldpid,b.nsdlcltid,b.poa_date,b.pontifydps,postedflag,(case when a.psportcode in ('TP1','TGP') then 1 else 0 end) cpcount,(case when (a.chequeno ='' or a.chequeno is null) then a.legdescription Else a.chequeno end ) as legdescription ";
                         lcSelQry = lcSelQry + "From transphysical a,poa_master b Where a.poaid = b.poaid(+)";
-                        lcSelQry = lcSelQry + "UNION";
+                        lcSelQry = lcSelQry + " UNION ";
                         lcSelQry = lcSelQry + "Select a.internaldocno,a.chequeno,a.TransactionAmount,a.posttranbatch,a.transno,a.refno,a.POAID,a.psportcode,a.masteroid,a.pledgeecode,a.qty,a.bankidentifier,a.transfromdp,";
                         lcSelQry = lcSelQry + "b.nsdldpid,b.nsdlcltid,b.poa_date,b.pontifydps,postedflag,(case when a.psportcode in ('TP1','TGP') then 1 else 0 end) cpcount,(case when (a.chequeno ='' or a.chequeno is null) then a.legdescription Else a.chequeno end ) as legdescription From transphysicalhs a,poa_master b";
-                        lcSelQry = lcSelQry + "Where a.poaid = b.poaid(+)";
-                        lcSelQry = lcSelQry + "UNION";
+                        lcSelQry = lcSelQry + " Where a.poaid = b.poaid(+)";
+                        lcSelQry = lcSelQry + " UNION ";
                         lcSelQry = lcSelQry + "Select a.internaldocno,a.chequeno,a.TransactionAmount,a.posttranbatch,a.transno,a.refno,a.POAID,a.psportcode,a.masteroid,";
                         lcSelQry = lcSelQry + "a.pledgeecode,a.qty,a.bankidentifier,a.nsdldpid transfromdp,a.nsdldpid,'' as nsdlcltid,a.poa_date,a.pontifydps,postedflag,(case when a.psportcode in ('TP1','TGP') then 1 else 0 end) cpcount,(case when (a.chequeno ='' or a.chequeno is null) then a.legdescription Else a.chequeno end ) as legdescription ";
                         lcSelQry = lcSelQry + "From transphysotheroid a Where a.ptype = 'U'";
-                        lcSelQry = lcSelQry + "UNION";
+                        lcSelQry = lcSelQry + " UNION ";
                         lcSelQry = lcSelQry + "Select a.internaldocno,a.chequeno,a.TransactionAmount,a.posttranbatch,a.transno,a.refno,a.POAID,a.psportcode,a.masteroid,";
                         lcSelQry = lcSelQry + "a.pledgeecode,a.qty,a.bankidentifier,a.nsdldpid transfromdp,a.nsdldpid,'' as nsdlcltid,a.poa_date,a.pontifydps,postedflag,(case when a.psportcode in ('TP1','TGP') then 1 else 0 end) cpcount,(case when (a.chequeno ='' or a.chequeno is null) then a.legdescription Else a.chequeno end ) as legdescription ";
                         lcSelQry = lcSelQry + "From newtransphysotheroid a Where a.ptype = 'U'";
-                        lcSelQry = lcSelQry + "UNION";
+                        lcSelQry = lcSelQry + " UNION ";
                         lcSelQry = lcSelQry + "Select a.internaldocno,a.chequeno,a.TransactionAmount,a.posttranbatch,a.transno,a.refno,a.POAID,a.psportcode,a.masteroid,";
                         lcSelQry = lcSelQry + "a.pledgeecode,a.qty,a.bankidentifier,a.nsdldpid transfromdp,a.nsdldpid,'' as nsdlcltid,a.poa_date,a.pontifydps,postedflag,(case when a.psportcode in ('TP1','TGP') then 1 else 0 end) cpcount,(case when (a.chequeno ='' or a.chequeno is null) then a.legdescription Else a.chequeno end ) as legdescription ";
                         lcSelQry = lcSelQry + "From newtransphysmoneygidpob a Where a.ptype = 'M' ) aa Group By aa.refno,aa.masteroid,aa.poaid,aa.cpcount ";
@@ -316,7 +324,7 @@ namespace DAL
                         lcSelQry = lcSelQry + " ) rmosm2 on (a.clicode = rmosm2.PartyCode and rmosm2.pledgeeId = a.pledgeeid)";
                         lcSelQry = lcSelQry + " left outer join (";
                         lcSelQry = lcSelQry + "select Ref_No, PartyCode, PledgeeCode, PledgeeID, sum(TransactionAmount) as amt";
-                        lcSelQry = lcSelQry + "from POA_MarginRequestDetails where Ref_No like 'A%' and status = 'Pending' group by Ref_No, PartyCode, PledgeeCode, PledgeeID";
+                        lcSelQry = lcSelQry + " from POA_MarginRequestDetails where Ref_No like 'A%' and status = 'Pending' group by Ref_No, PartyCode, PledgeeCode, PledgeeID";
                         lcSelQry = lcSelQry + ") g on a.clicode = g.PartyCode";
                         lcSelQry = lcSelQry + " where a.SendtoPledgee = 1 and a.pledgeecode in (:pFirmnumber)";
                         loParameters.Add(new OracleParameter("pFirmnumber", (object)loLdcommon.gcFirmnumber ?? DBNull.Value));

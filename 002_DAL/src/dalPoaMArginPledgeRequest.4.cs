@@ -159,10 +159,10 @@ namespace DAL
                             ls_prm = new OracleParameter(paramName, OracleDbType.RefCursor);
                             ls_prm.Direction = ParameterDirection.Output;
                             OracleParameter Mainparameter = cmd.Parameters.Add(ls_prm);
-                            int count = cmd.ExecuteNonQuery();
                             DataSet dObj = new DataSet();
                             OracleDataAdapter dAdp = new OracleDataAdapter(cmd);
                             dAdp.Fill(dObj);
+                            oramanagerTran.Commit();
                             // If no result set comes back, copydata stays an empty table.
                             if (dObj != null && dObj.Tables.Count > 0 && dObj.Tables[0] != null) copydata = dObj.Tables[0];
                             if (!string.IsNullOrWhiteSpace(errFilename))

@@ -115,7 +115,7 @@ namespace DAL
                 // fund-release value. On top of that, a BSE row passes when its series maps to
                 // 'XX', and an NSE row passes only with a non-null series whose fund section
                 // equals the master's segment.
-                sql += " and (NVL(MBGROUPNA, ' ') = ' ' OR NVL(MBFUNDRELE, ' ') <> ' ') and ((case  when MAIN.MEFFEXMIC='BSE' and  MSERIES in('BE','ST','BT','SM') then NVL( MSERIES, 'XX')  when MAIN.MEFFEXMIC = 'BSE' and  MSERIES not in('BE','ST','BT','SM') and  MAIN.MFUNDSEC = 'EQ' then MSERIES else 'XX' end ='XX')  or (( case when MAIN.MEFFEXMIC='NSE'  then NVL( MSERIES, 'XX') end <> 'XX') and (MAIN.MFUNDSEC = at2.HCM_DY2SEGMENT))) ";
+                sql += " where (NVL(MBGROUPNA, ' ') = ' ' OR NVL(MBFUNDRELE, ' ') <> ' ') and ((case  when MAIN.MEFFEXMIC='BSE' and  MSERIES in('BE','ST','BT','SM') then NVL( MSERIES, 'XX')  when MAIN.MEFFEXMIC = 'BSE' and  MSERIES not in('BE','ST','BT','SM') and  MAIN.MFUNDSEC = 'EQ' then MSERIES else 'XX' end ='XX')  or (( case when MAIN.MEFFEXMIC='NSE'  then NVL( MSERIES, 'XX') end <> 'XX') and (MAIN.MFUNDSEC = at2.HCM_DY2SEGMENT))) ";
                 // UNION, not UNION ALL, so identical rows produced by both branches appear only
                 // once in dtCollType.
                 sql += " union";
@@ -159,7 +159,7 @@ namespace DAL
                 sql = string.Empty;
                 //Sub broker masters
                 sql = @" SELECT 0 AS CGRIDFNO,NVL(CA.BPCODE,WAL.WAL_WALTACCOUNT) AS CWIDMEMBERCODE,NVL(CA.BPCODE,WAL.WAL_WALTACCOUNT) AS CWIDACCOUNTNO,NVL(CA.UCC_CODE,WAL.WAL_WALTACCOUNT) AS CWIDCLIENTCODE,NVL(CA.UCC_CODE,WAL.WAL_WALTACCOUNT) AS CWIDCMCODE, " +
-                       " '" + loLdcommon.gcFirmnumber + "' AS CWIDDPCMID        FROM ALDERIA.MAPPWALLET WAL         LEFT JOIN CLIENT1 CA ON A.UCC_CODE = WAL.WAL_WALTACCOUNT    AND WAL.WAL_WALTACCOUNT || WAL.WAL_MAKERDATE || WAL.WAL_MAKERTIME " +
+                       " '" + loLdcommon.gcFirmnumber + "' AS CWIDDPCMID        FROM ALDERIA.MAPPWALLET WAL         LEFT JOIN CLIENT1 CA ON CA.UCC_CODE = WAL.WAL_WALTACCOUNT    AND WAL.WAL_WALTACCOUNT || WAL.WAL_MAKERDATE || WAL.WAL_MAKERTIME " +
                        " NOT IN  (SELECT AT.WHL_WALTACCOUNT || AT.WHL_MAKERDATE || WHL_MAKERTIME FROM LMASCLSAVE.LMWHLADINHIS AT         WHERE AT.WHL_WALTACCOUNT = WAL.WAL_WALTACCOUNT         AND AT.WHL_MAKERDATE = WAL.WAL_MAKERDATE         AND AT.WHL_MAKERTIME = WAL.WAL_MAKERTIME) ";
                 loLdcommon.moDataadapter = new OracleDataAdapter(sql, loLdcommon.gcConn);
                 int L = loLdcommon.moDataadapter.Fill(dtSubBroker);

@@ -243,6 +243,8 @@ namespace DAL
 
 
 
+                oratran.Commit();
+
                 // History is logged only after the statement and the error check succeed. A failed
                 // save leaves no history entry.
                 string strOpdesc = "Action:" + UserAction + ",Container:";

@@ -215,10 +215,12 @@ namespace DAL
                     int SockType = 2739;
 
                     new alderia.dal.dalLDClassLibrary(CurrUserObj).OptionHistory(TableName, History, SockType, "", "", "", 0, true);
+                    tr.Commit();
                     return messages;
                 }
                 catch (Exception ex)
                 {
+                    tr.Rollback();
                     messages =  ex.Message;
                 }
                 finally

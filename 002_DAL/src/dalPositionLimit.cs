@@ -93,8 +93,8 @@ namespace DAL
                 oCmd.CommandText = oCmd.CommandText + " pnScripLimit= :pnScripLimit";
                 oCmd.CommandText = oCmd.CommandText + ",pnClientLimit = :pnClientLimit";
                 oCmd.CommandText = oCmd.CommandText + ",pnTMmeberLimit= :pnTMmeberLimit";
-                oCmd.CommandText = oCmd.CommandText + " where tdTrandate = :pcFirmnumber";
-                oCmd.CommandText = oCmd.CommandText + " and pccsymbol = :pccsymbol";
+                oCmd.CommandText = oCmd.CommandText + " where pcFirmnumber = :pcFirmnumber";
+                oCmd.CommandText = oCmd.CommandText + " and pccsymbol = :pcSymbol";
                 oCmd.CommandText = oCmd.CommandText + " and pcExchange= :pcExchange";
                 oCmd.CommandText = oCmd.CommandText + " and pcFirmnumber = :pcFirmnumber";
                 // The trade date is inlined as month-day-year text to match the mm-dd-yyyy mask.

@@ -209,6 +209,7 @@ namespace DAL
                 {
                     Cmd.Dispose();
                 }
+                DBConnection.Kill(objldclasslibrary);
             }
             return strError;
         }
@@ -222,6 +223,7 @@ namespace DAL
         {
             WebRequestput.Serverfileupload("", filePath + @"\" + fileName, fileName, objldclasslibrary);
             lcErrormessage = objldclasslibrary.gcErrormessage;
+            DBConnection.Kill(objldclasslibrary);
             if (ErrorHelper.HasError(lcErrormessage))
                 throw new Exception(lcErrormessage);
             ASCIIEncoding ascii = new ASCIIEncoding();

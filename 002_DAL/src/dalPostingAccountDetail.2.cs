@@ -117,7 +117,7 @@ namespace DAL {
       string lcQry = string.Empty;
       try {
         lcQry = "Select Ld.Curr_number,p.Description,Chargedesc.description,";
-        lcQry = lcQry + "Ld.Primary_Code as ChargeCode,postingaccount.description as desc1,";
+        lcQry = lcQry + "Ld.Primary_Code as ChargeCode,actpostingaccount.description as desc1,";
         // DRCR is 'NA' when the charge has no SSP_YearEnd row in CHARGESTOPOSTING.
         lcQry = lcQry + "Ld.Secondary_code as actPostingAccount,NVL(palset.CLOSINGBALDR_CR, 'NA') as DRCR,";
         lcQry = lcQry + "Ld.credit_debit as Disable ";
@@ -127,7 +127,8 @@ namespace DAL {
         lcQry = lcQry + "(select chargecode, closingbaldr_cr from glsetup.CHARGESTOPOSTING Where procname ='SSP_YearEnd') PalSet where ";
         lcQry = lcQry + "ld.primary_code = Chargedesc.charge_code(+) ";
         lcQry = lcQry + "and ld.secondary_code = p.post_acct_id(+) ";
-        lcQry = lcQry + "and palset.CHARGECODE=Chargedesc.Charge_code(+) ";
+        lcQry = lcQry + "and ld.secondary_code = actpostingaccount.post_acct_id(+) ";
+        lcQry = lcQry + "and Chargedesc.Charge_code = palset.CHARGECODE(+) ";
         // Ordering by Sec_Id keeps the rows in the order they were inserted.
         lcQry = lcQry + "order by ld.sec_id";
         IDbComm = mvarUserDatabase.GetSqlStringCommand(lcQry);

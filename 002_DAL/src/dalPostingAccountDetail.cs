@@ -47,7 +47,7 @@ namespace DAL
                     {
                         QryList += " and rownum <=200 ";
                     }
-                    String[] vQryParamValue ={ QryList, " order by firmnumber" + CurrUserObj.FirmNumber + "'" };
+                    String[] vQryParamValue ={ QryList, " order by firmnumber" };
                     QryList = DBHelper.QueryCreator(vQryParamValue);
                 }
                 else
@@ -91,7 +91,7 @@ namespace DAL
         {
             DataTable dTable = new DataTable();
             DbCommand dbCommand = null;
-            string vCountry = CurrUserObj.Country;
+            string vCountry = CurrUserObj.Country == null ? "IN" : CurrUserObj.Country;
             string StrQry = string.Empty;
 
             try
@@ -109,6 +109,8 @@ namespace DAL
                 StrQry += " EXCESS_CHARGECODE,";
                 StrQry += " EXCESS_BRANCH";
                 StrQry += " from tbbbap";
+                StrQry += " where firmnumber = '" + CurrUserObj.FirmNumber + "'";
+                StrQry += " and  country = '" + vCountry + "'";
 
                 dbCommand = vDatabase.GetSqlStringCommand(StrQry);
 

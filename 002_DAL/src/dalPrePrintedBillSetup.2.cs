@@ -529,10 +529,11 @@ namespace DAL
             catch (Exception ex)
             {
                 string tcError = string.Empty;
-                // As in SaveBillSetup, an exception that ErrorHelper does not recognise leaves the
-                // method returning the success text.
+                // As in SaveBillSetup, an exception that ErrorHelper does not recognise is
+                // rethrown as it is.
                 if (ErrorHelper.HasError(ex.Message, out tcError))
                     throw new Exception(tcError);
+                throw;
 
               
             }

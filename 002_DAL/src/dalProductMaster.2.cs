@@ -206,7 +206,7 @@ namespace DAL
                         strMessage = "Record Not Inserted";
                     }
                 }
-                strMessage = "Successfully Record " + UserAction + "ed";
+                strMessage = strMessage ?? "Successfully Record " + UserAction + "ed";
             }
             catch (Exception ex)
             {

@@ -100,6 +100,8 @@ namespace DAL
 
         LogMsg = "On Loading Dordarix Product Master";
         ds = objDatabase.ExecuteDataSet(DbCommand);
+        if (ds.Tables.Count > 1 && ds.Tables[1].Rows.Count > 0)
+          Count = Convert.ToInt32(ds.Tables[1].Rows[0][0]);
 
       }
       finally
@@ -185,7 +187,10 @@ namespace DAL
         //Run the stored procedure, or the update statement when modifying
         if (UserAction != Library.UpdateMode)
         {
-          int intRet = objDatabase.ExecuteNonQuery(DbCommand);
+          if (UserAction != Library.DeleteMode)
+          {
+            int intRet = objDatabase.ExecuteNonQuery(DbCommand);
+          }
         }
         else
         {

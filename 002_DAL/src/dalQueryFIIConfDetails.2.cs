@@ -154,6 +154,7 @@ namespace DAL
             finally
             {
                 if (_dbCommand != null) _dbCommand.Dispose();
+                DBConnection.Kill(ldlib);
             }
 
             return MasterDataSet;

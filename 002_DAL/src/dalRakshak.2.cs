@@ -344,7 +344,7 @@ BranchCode + "!" + vBranchCode + "!" + vIncludespan.ToString() + "!" + vUseFoQue
                 // changes which value lands in which column. Section VAR is 1 only when table 5
                 // has rows.
                 dsresult.Tables["BSTOT"].Rows.Add(vUCC, vNetValue, vActNetValue, dtVmSection.Rows.Count > 0 ? 1 : 0, vEqtMgnPer, vDebtMgnPer,
-                    vTotalLimit, vLedgerBal, vCashAdj, vCashFID, vCashLien);
+                    vTotalLimit, vNetValue, vVaRCap, vVaRBlock, vCashLien);
             }
             catch (Exception ex)
             {

@@ -332,7 +332,7 @@ namespace DAL
                 DataRowCollection vDataRowCollection = vDataSet.Tables[@"TransactionAlertTable"].Rows;
                 // Values are matched to columns by position, not by name. Reordering either the
                 // columns or this array changes which column receives which value.
-                vDataRowCollection.Add(new object[] { clientcode, vAccuratePosition, vRoughPosition, dtMainTable.Rows.Count > 0 ? 1 : 0, vApplicablePercentageA, vApplicablePercentageT, withholdingpercentage, vFullPositionAvailable, vTrfInDematTotal, vDeliverInDematTotal, vEscrowTotal });
+                vDataRowCollection.Add(new object[] { clientcode, vAccuratePosition, vRoughPosition, dtMainTable.Rows.Count > 0 ? 1 : 0, vApplicablePercentageT, vApplicablePercentageA, withholdingpercentage, vFullPositionAvailable, vTrfInDematTotal, vLockedEscrow, vAvailableTransferPosition });
             }
             catch (Exception ex)
             {

@@ -98,6 +98,7 @@ namespace DAL
                         obj.cremark = Caption.LD334 + Convert.ToString(exc.Message);
                     }
                 }
+                lastra.Commit();
             }
             catch (Exception exc)
             {

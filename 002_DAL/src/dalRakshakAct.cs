@@ -111,6 +111,7 @@ namespace DAL
                     }
 
                 }
+                myTransaction.Commit();
             }
             catch (Exception ex)
             {
@@ -122,7 +123,9 @@ namespace DAL
             }
             finally
             {
-
+                myTransaction.Dispose();
+                objCmd.Dispose();
+                DBConnection.Kill(ldUtil);
             }
             return lstRakshakAct;
         }

@@ -76,9 +76,9 @@ namespace DAL
 
                     ds = db.ExecuteDataSet(_DbCommand);
                     if (ds == null || ds.Tables[0].Rows.Count == 0) throw new Exception("Details not found.");
-                    if (ds.Tables[0].Rows[0][1].ToString() == "T")
+                    if (ds.Tables[0].Columns.Count > 1 && ds.Tables[0].Rows[0][1].ToString() == "T")
                         throw new Exception("Trading Not allowed for this client,kindly contact administrator");
-                    if (ds.Tables[0].Rows[0][2].ToString() == "Y") throw new Exception("Frozen clients cannot do service requests");
+                    if (ds.Tables[0].Columns.Count > 2 && ds.Tables[0].Rows[0][2].ToString() == "Y") throw new Exception("Frozen clients cannot do service requests");
                     PanNo = ds.Tables[0].Rows[0][0].ToString().Trim();
                 }
 
@@ -134,7 +134,7 @@ namespace DAL
                         string.Empty, 0, true);
 
                 string Comment = string.Format("Bulk Edit -- Rec Rem : {0} Image Stat : {1} Image Rem : {2}",
-                            Rec.Remark.Replace("'", "''"), Rec.ImageStatus?.Replace("'", "''"), Rec.ImageRemark?.Replace("'", "''"));
+                            Rec.Remark?.Replace("'", "''"), Rec.ImageStatus?.Replace("'", "''"), Rec.ImageRemark?.Replace("'", "''"));
 
                 if (!String.IsNullOrWhiteSpace(Rec.ImageCheckedBy) && Rec.ImageStatus != GlobalConstants.Pending)
                     Comment += string.Format(" Image checked By : {0}", Rec.ImageCheckedBy.Replace("'", "''"));
@@ -154,6 +154,8 @@ namespace DAL
 
 
                 Ldcommon.ldclasslibrary gcLDLibrary = new ldclasslibrary();
+                try
+                {
                 string gcConString = DBConnection.Initconnection(_User, gcLDLibrary);
 
                 string str = @" Update " + GlobalConstants.DatabaseReceiptRequest + @" Set Status = '" + Convert.ToString(Rec.Status)?.Replace("'", "''") + @"',  
@@ -168,6 +170,11 @@ namespace DAL
                 if (ErrorHelper.HasError(gcLDLibrary.gcErrormessage))
                 {
                     throw new Exception(gcLDLibrary.gcErrormessage);
+                }
+                }
+                finally
+                {
+                    DBConnection.Kill(gcLDLibrary);
                 }
 
             }
@@ -223,6 +230,8 @@ namespace DAL
         {
 
             Ldcommon.ldclasslibrary gcLDLibrary = new ldclasslibrary();
+            try
+            {
             DBConnection.Initconnection(_User, gcLDLibrary);
 
             string strque = @" Update " + GlobalConstants.DatabaseReceiptRequest + @" Set Status = '" + StatusUpdate + @"',  
@@ -242,6 +251,11 @@ namespace DAL
             if (ErrorHelper.HasError(gcLDLibrary.gcErrormessage))
             {
                 throw new Exception(gcLDLibrary.gcErrormessage);
+            }
+            }
+            finally
+            {
+                DBConnection.Kill(gcLDLibrary);
             }
         }
 
@@ -289,7 +303,6 @@ namespace DAL
                 DBConnection.Initconnection(_User, gcLDLibrary);
                 DataTable dt = Rel.Receiptrequest(FrmDate, ToDate, gcLDLibrary, 0,
                                     tcReceiptstatus, tcMainString, tnEntirerefno, tcReferencenumber, _User.FromEmailAddress);
-                DALHelper.DataTableToXml(string.Format("C:\\Temp\\New folder\\{0}.xml", Guid.NewGuid().ToString()), dt);
                 if (!gcLDLibrary.gcErrormessage.Contains("No Data Found") && ErrorHelper.HasError(gcLDLibrary.gcErrormessage))
                 {
                     throw new Exception(gcLDLibrary.gcErrormessage);

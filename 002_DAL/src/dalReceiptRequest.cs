@@ -62,8 +62,8 @@ namespace DAL
                     StringBuilder SbQuery = new StringBuilder();
                     SbQuery.Append("BEGIN ");
                     SbQuery.Append(string.Format("select COALESCE(pan_no,'') as PanNo,(select fn_verify_clnt_pan(pan_no,bank_acc_no,{0})) as PanStatus,", _objModuser.FirmNumber));
-                    SbQuery.Append("(select COALESCE(verified,'N')verified from n_benf_acct_dtls where firm_No='@loginfirm' and clicode='@loginUser' and user_action <> 'D' and rownum = 1 ) as BankStatus");
-                    SbQuery.Append(" from client_mstr where firm_name='@loginfirm'");
+                    SbQuery.Append(string.Format("(select COALESCE(verified,'N')verified from n_benf_acct_dtls where firm_No='{0}' and clicode='{1}' and user_action <> 'D' and rownum = 1 ) as BankStatus", _objModuser.FirmNumber, EscapeSql(ClientCode)));
+                    SbQuery.Append(string.Format(" from client_mstr where firm_name='{0}'", _objModuser.FirmNumber));
                     SbQuery.Append(string.Format(" and cl_code ='{0}'; end;", EscapeSql(ClientCode)));
 
                     objDbCommand = Database.GetSqlStringCommand(SbQuery.ToString());
@@ -150,9 +150,9 @@ namespace DAL
                 foreach (ReceiptRequestEntity items_item in _RecReq)
                 {
                     ReceiptRequestEntity item = items_item;
-                    AddCondition = "and tokenno=" + item.Tokennumber + "'";
+                    AddCondition = " and tokenno=" + item.Tokennumber;
                     if (!item.ImageStatus.Equals("P"))
-                        AddCondition = AddCondition + "and image_status" + StatusCond + "'";
+                        AddCondition = AddCondition + " and image_status='" + StatusCond + "'";
 
                     BulkUpdate(StatusCond, StatusUpdate, FrmDate, ToDate, _RecReq, AddCondition, RemarkUpdate);
                 }
@@ -166,10 +166,10 @@ namespace DAL
             string strErrorMsg = DBConnection.Initconnection(_objModuser, objLdClassLibrary);
 
             string Query = "Update NSE_EODFO.tld_receiptwithdrw_td Set status='" + StatusUpdate + "'" + RemarkUpdate + " where firmno='" + _objModuser.FirmNumber + "'";
-            Query = Query + " and user_action <> 'D' and entry_date between to_date('" + FrmDate.ToString("dd/MMM/yyyy") + "', 'dd/MON/yyyy') and to_date('" + ToDate.ToString("dd/MMM/yyyy") + "'";
+            Query = Query + " and user_action <> 'D' and entry_date between to_date('" + FrmDate.ToString("dd/MMM/yyyy") + "', 'dd/MON/yyyy') and to_date('" + ToDate.ToString("dd/MMM/yyyy") + "', 'dd/MON/yyyy')";
             Query = Query + AddCondition;
-            Query = Query + "' and status='" + StatusCond + "' and firmno='" + _objModuser.FirmNumber + "'";
-            Query = Query + objLdClassLibrary.Loginoperatorfilter("firm_name", "logintocitrus", 1, true) + ")";
+            Query = Query + " and status" + (StatusCond.StartsWith("in ") ? " " + StatusCond : "='" + StatusCond + "'") + " and firmno='" + _objModuser.FirmNumber + "'";
+            Query = Query + objLdClassLibrary.Loginoperatorfilter("firm_name", "logintocitrus", 1, true);
             DataTable dtSearch = objLdClassLibrary.Ld_Datatable(Query);
 
             if (ErrorHelper.HasError(objLdClassLibrary.gcErrormessage)) throw new Exception(objLdClassLibrary.gcErrormessage);
@@ -193,7 +193,7 @@ namespace DAL
                 if (tcReceiptstatus == "OT" || tcReceiptstatus == "C")
                 {
                     string Cond = (tcReceiptstatus == "C") ?
-                        " and record_typ = 'C' AND UNI_ASP_ID = @dallogin.nUniqAspID"
+                        " and record_typ = 'C' AND UNI_ASP_ID = " + nUniqAspID
                         : " and record_typ = 'E'";
                     BulkUpdate("in ('P','O','H','R','N','L','D','V')", "C", FrmDate, ToDate, null, Cond, "");
 

@@ -151,7 +151,7 @@ namespace DAL
                 {
                     _Qry = string.Empty;
                     _Qry = _Qry + "select count(*) as count from misrcpt where tccode = :tccode";
-                    _Qry = _Qry + " and fdesktopid is not null and fappid is not null and  sbu is not null and firmnumber = :firmnumber";
+                    _Qry = _Qry + " and fdesktopid is null and fappid is null and  sbu is null and firmnumber = :firmnumber";
 
                     command.CommandText = _Qry;
                     command.Parameters.Clear();

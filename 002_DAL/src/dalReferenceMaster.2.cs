@@ -173,7 +173,7 @@ namespace DAL
                     vSQL = vSQL + " nvl(STAMP.CCITIZENSHIP, 'India') AS cCitizenship";
                     vSQL = vSQL + "  ,Stamp.CISUBO  cIsUBO";
                     vSQL = vSQL + "  ,Stamp.CUNIENROLID cUniEnrolId, '' as cRelId ";
-                    vSQL = vSQL + " ,ISNULL(Stamp.CREFERENCEID,'') AS CREFERENCEID, ISNULL(Stamp.CSTDISDCODE,'') AS CSTDISDCODE";
+                    vSQL = vSQL + " ,NVL(Stamp.CREFERENCEID,'') AS CREFERENCEID, NVL(Stamp.CSTDISDCODE,'') AS CSTDISDCODE";
                     // Here the main record, the firm and one city table are read locally. The
                     // other tables still go through the financial-year link, so FinancialYear
                     // needs at least four characters in this branch too.

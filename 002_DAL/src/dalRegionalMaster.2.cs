@@ -68,7 +68,7 @@ namespace DAL
                 #region --Audit Trail Start--
                 // Any action other than A or D is labelled CHANGE in the audit text.
                 string msg = ("Code : " + vGetProcRegionalParam.icregioncode + Environment.NewLine +
-                              "Description : " + vGetProcRegionalParam.iczocode + Environment.NewLine +
+                              "Description : " + vGetProcRegionalParam.icregionname + Environment.NewLine +
                               "Act : " + (UserAction == "A" ? "ADD" : (UserAction == "D" ? "D" : "CHANGE")));
 
                 dalLDClassLibrary DALLdobject = new dalLDClassLibrary(CurrUserObj);

@@ -251,9 +251,9 @@ namespace DAL
                 cmd.CommandText = lcSqlstring;
                 cmd.CommandType = CommandType.StoredProcedure;
                 cmd.Parameters.Add(new OracleParameter(pFIRMNO, OracleDbType.Char)).Value = tcFirmnumber;
-                // Formatting and reparsing drops the time of day, so 14:30 becomes midnight of the
-                // same date. This relies on the current culture reading dd/MM/yyyy.
-                cmd.Parameters.Add(new OracleParameter("Adate", OracleDbType.Date)).Value = Convert.ToDateTime(tdStartdate.ToString("dd/MM/yyyy"));
+                // Only the date part is passed, so 14:30 becomes midnight of the
+                // same date.
+                cmd.Parameters.Add(new OracleParameter("Adate", OracleDbType.Date)).Value = tdStartdate.Date;
                 cmd.Parameters.Add(new OracleParameter(pFILENAME, OracleDbType.Char)).Value = tcFilename;
                 cmd.Parameters.Add(new OracleParameter(pDESTINATIONPATH, OracleDbType.Char)).Value = tcOutputlocation.DirPath;
                 // The affected-row count is not checked. Success means only that no exception was

@@ -188,8 +188,7 @@ namespace DAL
                     string.Empty, string.Empty, 0, true);
                 DataSet ds = new DataSet();
                 // The connection is initialised again here because another call on this instance
-                // may already have released it through Kill. This method does not release it on
-                // exit.
+                // may already have released it through Kill. This method releases it on exit.
                 string dbConnection = DBConnection.Initconnection(currUser, cl);
                 riskinfo oDm = new riskinfo();
 
@@ -251,6 +250,7 @@ namespace DAL
             {
                 throw new Exception(ex.Message.Substring(3).ToString());
             }
+            finally { DBConnection.Kill(cl); }
         }
         public DataTable Acceptexport(string tcFirmFilter)
         {

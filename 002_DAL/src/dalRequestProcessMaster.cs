@@ -77,7 +77,7 @@ namespace DAL
                 if (useraction == "INSERT")
                 {
                     strDML = "";
-                    strDML = strDML + " INSERT INTO VMSTREQUESTCHARGELEVEL(FIRMNUMBER,MINLEG,ADDDEBITPER,";
+                    strDML = strDML + " INSERT INTO VMSTREQUESTCHARGELEVEL(CFIRMNUMBER,MINLEG,ADDDEBITPER,";
                     strDML = strDML + " NETMARGIN,NETMARBHAIRCUT,OSSALEPER,ADDTODAYHOLDPER,";
                     strDML = strDML + " ADDSTOCKPER,ADDINTERESTPER)";
                     strDML = strDML + " Values(" + _database.BuildParameterName("PFIRMNUMBER") + ",";

@@ -64,7 +64,7 @@ namespace DAL
                 if (AllRecords)
                 {
                     vQuery = vQuery + "  WHERE c.FIRMNUMBER = " + CurrUserObj.FirmNumber + " ";
-                    vQuery = DBHelper.QueryCreator(vQuery, (" ORDER BY c.RISKPROFILECODE " + CurrUserObj.FirmNumber + ""));
+                    vQuery = DBHelper.QueryCreator(vQuery, (" ORDER BY c.RISKPROFILECODE "));
 
                 }
                 else if (!RecordNum.HasValue)
@@ -72,7 +72,7 @@ namespace DAL
                     vQuery = vQuery + " WHERE c.FIRMNUMBER = " + CurrUserObj.FirmNumber + " ";
                     if (!AllRecords)
                         vQuery += @" AND rownum = " + (1).ToString();
-                    vQuery = DBHelper.QueryCreator(vQuery, (" ORDER BY c.RISKPROFILECODE " + CurrUserObj.FirmNumber + ""));
+                    vQuery = DBHelper.QueryCreator(vQuery, (" ORDER BY c.RISKPROFILECODE "));
 
                 }
                 else

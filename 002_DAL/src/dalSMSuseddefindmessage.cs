@@ -127,7 +127,7 @@ namespace DAL
         }
 
         /// <summary>
-        /// Marks each listed SMS charge for service and group tax in one transaction and returns
+        /// Sets the service and group tax flags of each listed SMS charge in one transaction and returns
         /// ErrorHelper.ER_SVSUCCESS, or the exception text on failure instead of throwing.
         /// </summary>
         public String updateChargesLookup(List<SMSuseddefinedmessageSC> _Charge)
@@ -151,10 +151,10 @@ namespace DAL
                 var paramNSERVICETAXAPPLY = _Charge.Select(x => x.NSERVICETAXAPPLY).ToArray();
                 var paramNGROUPTAXAPPLY = _Charge.Select(x => x.NGROUPTAXAPPLY).ToArray();
                 _strSQL = "UPDATE SMSUSEDNEW ";
-                _strSQL += " SET NSERVICETAXAPPLY = 1 ";
-                _strSQL += ",NGROUPTAXAPPLY = 1 ";
+                _strSQL += " SET NSERVICETAXAPPLY = :Param2 ";
+                _strSQL += ",NGROUPTAXAPPLY = :Param3 ";
                 _strSQL += "WHERE lccode like 'SMS%' ";
-                _strSQL += "AND  CREPORTNAME in(:Param1) and NSERVICETAXAPPLY in(:Param2) and NGROUPTAXAPPLY in(:Param3) ";
+                _strSQL += "AND  CREPORTNAME in(:Param1) ";
 
                 ldbTransCmd.CommandText = _strSQL;
                 ldbTransCmd.CommandType = CommandType.Text;

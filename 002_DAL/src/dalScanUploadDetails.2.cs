@@ -132,6 +132,9 @@ namespace DAL
             DataSet objTMPExlSet = new DataSet();
             adminDB = DBHelper.GetDatabase(CurrUserObj);
             DbCommand cmd = null;
+            // The upload runs before the try, so a rejected path or a failed upload throws to the
+            // caller and the stored procedure is never run.
+            ftpservertransfer.WebRequestput.Serverfileupload("", ResolveUploadPath(bllBase.getDownloadPath(), objGetClientListCrietria.FILENAME), objGetClientListCrietria.FILENAME, objclasslibrary);
             string strConn = DBHelper.GetMyconn(CurrUserObj);
             OracleConnection adminConnection = new OracleConnection(strConn);
             adminConnection.Open();
@@ -145,9 +148,6 @@ namespace DAL
             adminCommand.CommandType = CommandType.StoredProcedure;
             adminCommand.Transaction = TSQL;
 
-            // The upload runs before the try, so a rejected path or a failed upload throws to the
-            // caller and the stored procedure is never run.
-            ftpservertransfer.WebRequestput.Serverfileupload("", ResolveUploadPath(bllBase.getDownloadPath(), objGetClientListCrietria.FILENAME), objGetClientListCrietria.FILENAME, objclasslibrary);
             try
             {
 
@@ -186,6 +186,8 @@ namespace DAL
                 {
                     cmd.Dispose();
                 }
+                TSQL.Dispose();
+                adminConnection.Dispose();
 
             }
             return ErrorMessage;

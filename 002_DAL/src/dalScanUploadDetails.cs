@@ -87,18 +87,18 @@ namespace DAL
                 _QRYScanUploadDetails += "E.LNAME || ' ' || E.FNAMES INACTIVEBY,c.PAN,  C.MEM_NAME, (C.ADDR1 || ' ' || C.ADDR2 || ' ' || C.ADDR3 || ' ' || C.CITY)ADDRESS, ";
                 _QRYScanUploadDetails += "C.EMAIL, C.MOBILE_NO, C.PIN from TBL_DOC_UPLOAD_DTLS a,";
                 _QRYScanUploadDetails += "bkacc_users b,bkacc_users d,bkacc_users e,client_master c ";
-                _QRYScanUploadDetails += "and a.DOWNL_CODE=b.code(+) ";
+                _QRYScanUploadDetails += "where a.DOWNL_CODE=b.code(+) ";
                 // Client joins are inner joins, so an upload with no client_master row for its
                 // code and holder type is dropped.
                 _QRYScanUploadDetails += "and C.CLIENT_CODE=A.CLIENT_CODE ";
                 _QRYScanUploadDetails += "and C.DUMMY2=A.HOLDER_TYPE ";
                 _QRYScanUploadDetails += "and d.code(+)=a.WITHDRAWN_BY  ";
                 _QRYScanUploadDetails += "and e.code(+)=a.INACTIVE_BY ";
+                _QRYScanUploadDetails += "and a.CLIENT_CODE='" + SqlLiteral(objGetClientListCrietria.OOWNCODE) + "' ";
+                _QRYScanUploadDetails += "and C.FIRMCODE='" + SqlLiteral(CurrUserObj.FirmNumber) + "' ";
                 // MIS_DATE is ordered as a parsed date, not as text, because as text '02/01/24'
                 // would sort before '15/12/23'.
                 _QRYScanUploadDetails += "ORDER BY TO_DATE(A.MIS_DATE,'DD/MM/YY') DESC";
-                _QRYScanUploadDetails += "where a.CLIENT_CODE='" + SqlLiteral(objGetClientListCrietria.OOWNCODE) + "' ";
-                _QRYScanUploadDetails += "and C.FIRMCODE='" + SqlLiteral(CurrUserObj.FirmNumber) + "' ";
                 _strQuery = DBHelper.QueryCreator(_QRYScanUploadDetails);
                 _dbCmd = _Database.GetSqlStringCommand(_strQuery);
                 DBHelper.AddCursor(ref _dbCmd, bllBase._strCursorName);
@@ -130,6 +130,9 @@ namespace DAL
             System.Data.Common.DbCommand _dbCmd = null;
             _Database = DBHelper.GetDatabase(CurrUserObj);
             string mconn = DAL.DBHelper.GetMyconn(CurrUserObj);
+            // The file is sent before the save and outside the try, so a failed transfer throws to
+            // the caller and a failed save leaves the file already sent.
+            ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + objGetClientListCrietria.FILENAME, objGetClientListCrietria.FILENAME, objclslib);
             OracleConnection myconn = new OracleConnection(mconn);
             myconn.Open();
             OracleTransaction ts = null;
@@ -140,9 +143,6 @@ namespace DAL
             objOraCommand.Connection = myconn;
             objOraCommand.CommandType = System.Data.CommandType.StoredProcedure;
             objOraCommand.Transaction = ts;
-            // The file is sent before the save and outside the try, so a failed transfer throws to
-            // the caller and a failed save leaves the file already sent.
-            ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + objGetClientListCrietria.FILENAME, objGetClientListCrietria.FILENAME, objclslib);
             try
             {
            
@@ -170,6 +170,8 @@ namespace DAL
                 {
                     _dbCmd.Dispose();
                 }
+                ts.Dispose();
+                myconn.Dispose();
             }
             return msg;
         }

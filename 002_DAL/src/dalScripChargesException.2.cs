@@ -90,7 +90,7 @@ namespace DAL
                           
                             selectQuery += " AND LCD.ICBOOKTYPECODE is NULL ";
 
-                            selectQuery += " AND RecNumber >=  " + vRecordnumber.ToString();
+                            selectQuery += " ) WHERE RecNumber >=  " + vRecordnumber.ToString();
                         }
                     }
                   
@@ -131,7 +131,7 @@ namespace DAL
 
                             selectQuery += " AND LCD.ICBOOKTYPECODE is NULL ";
 
-                            selectQuery += " AND UPPER(LC.ICSCRIPCODE) LIKE '%" + lcScripCode + "'";
+                            selectQuery += " AND UPPER(LC.ICSCRIPCODE) LIKE '%" + (lcScripCode ?? string.Empty).Replace("'", "''") + "'";
                             selectQuery += " AND LC.DSTARTDATE = '" + ldStart_date.ToString("dd-MMM-yyyy") + "'";
 
                         }
@@ -188,8 +188,8 @@ namespace DAL
                             selectQuery += "AND LCD.ICBOOKTYPECODE is NULL ";
 
                             selectQuery += " AND UPPER(LC.ICEXCHCODE) LIKE   '" + lccountry + "'";
-                            selectQuery += " AND UPPER(LC.ICEXCHCODE) LIKE '%" + lcExchCode + "'";
-                            selectQuery += " AND UPPER(LC.ICSCRIPCODE) LIKE '%" + lcScripCode + "'";
+                            selectQuery += " AND UPPER(LC.ICEXCHCODE) LIKE '%" + (lcExchCode ?? string.Empty).Replace("'", "''") + "'";
+                            selectQuery += " AND UPPER(LC.ICSCRIPCODE) LIKE '%" + (lcScripCode ?? string.Empty).Replace("'", "''") + "'";
                             selectQuery += " AND LC.DSTARTDATE = '" + ldStart_date.ToString("dd-MMM-yyyy") + "'";
 
                         }

@@ -46,24 +46,40 @@ namespace DAL
       new dalLDClassLibrary(this.CurrUserObj).OptionHistory("05130051256", vcDescription, 1426, "GV", "", "", 0, true);
       this.lcErrorMsg = string.Empty;
       DataTable dataTable = new DataTable();
-      DataTable client_info_db = this.loscrip.Clispecificvaluation(param.ClientCode, this.loclslib, (int) param.AngleSelcn);
-      this.lcErrorMsg = this.loclslib.gcErrormessage;
-      if (ErrorHelper.HasError(this.lcErrorMsg))
-        throw new System.Exception(this.lcErrorMsg);
-      else
-        return client_info_db;
+      try
+      {
+        DataTable client_info_db = this.loscrip.Clispecificvaluation(param.ClientCode, this.loclslib, (int) param.AngleSelcn);
+        this.lcErrorMsg = this.loclslib.gcErrormessage;
+        if (ErrorHelper.HasError(this.lcErrorMsg))
+          throw new System.Exception(this.lcErrorMsg);
+        else
+          return client_info_db;
+      }
+      finally
+      {
+        DBConnection.Kill(this.loclslib);
+        this.loscrip.Dispose();
+      }
     }
 
     public string Saveclientscripval(string tcXmlfile)
     {
       string str = string.Empty;
       this.lcErrorMsg = string.Empty;
-      string Appz = this.loscrip.Saveclientscripval(this.loclslib, tcXmlfile);
-      this.lcErrorMsg = this.loclslib.gcErrormessage;
-      if (ErrorHelper.HasError(this.lcErrorMsg))
-        return this.lcErrorMsg;
-      else
-        return Appz;
+      try
+      {
+        string Appz = this.loscrip.Saveclientscripval(this.loclslib, tcXmlfile);
+        this.lcErrorMsg = this.loclslib.gcErrormessage;
+        if (ErrorHelper.HasError(this.lcErrorMsg))
+          return this.lcErrorMsg;
+        else
+          return Appz;
+      }
+      finally
+      {
+        DBConnection.Kill(this.loclslib);
+        this.loscrip.Dispose();
+      }
     }
 
     public string ImportScripFile(string filePath, string fileName, GetDirPath tcOutputlocation)

@@ -213,9 +213,9 @@ namespace DAL
 				errMsg = ld.gcErrormessage;
 				if (ErrorHelper.HasError(errMsg))
 					throw new Exception(errMsg);
-				if (dtresult != null && dtresult.Rows.Count > 0)
+				if (dtresult != null && dtresult.Rows.Count > 0 && !String.IsNullOrEmpty(Convert.ToString(dtresult.Rows[0]["EMAIL1"])))
 					return dtresult;
-				else if (String.IsNullOrEmpty((dtresult.Rows[0]["EMAIL1"]).ToString()))
+				else
 				{
 					strMessage = "Email ID is missing";
 					if (ErrorHelper.HasError(strMessage))

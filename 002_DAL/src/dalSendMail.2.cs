@@ -8,6 +8,7 @@ using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;
 using System.IO;
 using System.Data.Common;
+using System.Globalization;
 namespace DAL
 {
     /// <summary>
@@ -19,6 +20,7 @@ namespace DAL
     {
         #region private variable and Credential
         private string strSQL;
+        [ThreadStatic]
         private static Database ObjDatabase;
         private ldclasslibrary objxml = null;
         private modUser userObj = null;
@@ -36,7 +38,7 @@ namespace DAL
 
         #region "Public Property"
         /// <summary>
-        /// Static, so a value set through one instance is what every other instance sees.
+        /// Static per thread, so a value set through one instance is what every other instance on the same thread sees.
         /// </summary>
         public static Database currentDatabase
         {
@@ -161,10 +163,10 @@ namespace DAL
                         ORDBONLINE.Open();
 
                         StringBuilder strbundSql = new StringBuilder("");
-                        // ToShortDateString follows the current culture, so the DD/MM/YYYY mask
-                        // matches only where that culture writes day, then month, then year. All
+                        // The date is written with the invariant culture as day, then month, then
+                        // year, to match the DD/MM/YYYY mask. All
                         // settlements filed on or before currDate are listed.
-                        strbundSql.Append("SELECT DISTINCT SETTNO FROM SETTLEMENTMASTER WHERE FILEDATE <= TO_DATE('" + currDate.ToShortDateString() + "','DD/MM/YYYY') ");
+                        strbundSql.Append("SELECT DISTINCT SETTNO FROM SETTLEMENTMASTER WHERE FILEDATE <= TO_DATE('" + currDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "','DD/MM/YYYY') ");
                         // Settlement categories F, SFO, CMSEKP and CMKP are left out.
                         strbundSql.Append("AND SETTCAT <> 'F' AND SETTCAT <> 'SFO'AND SETTCAT <> 'CMSEKP' AND SETTCAT <> 'CMKP'");
 
@@ -199,8 +201,8 @@ namespace DAL
         {
             DataSet dsData = null;
             StringBuilder strBUILDER = new StringBuilder();
-            // currentDatabase is static and shared by every instance, and each method sets it
-            // again before use.
+            // currentDatabase is static per thread and shared by every instance on that thread,
+            // and each method sets it again before use.
             currentDatabase = DBConnection.GetDatabase(UserName, Password, DataString, "online");
             strBUILDER.Append("SELECT FIRM.FIRMNUMBER,FIRM.FINANCIALYEAR,FIRM.FIRMNAME,FIRM.SEGMENT,FIRM.ADDRESS1,FIRM.ADDRESS2,FIRM.ADDRESS3,FIRM.CITY, ");
             strBUILDER.Append("FIRM.STATE, FIRM.COUNTRY, FIRM.PINCODE, FIRM.STATEALPHACODE, FIRM.CASTE, FIRM.TURNOVERREGIST, FIRM.TURNOVERPSBP, FIRM.PHONE1,FIRM.PHONE2,FIRM.FAX, ");
@@ -229,9 +231,9 @@ namespace DAL
                 currentDatabase.AddInParameter(dbCommand, "pJobName", DbType.String, MailClientParameter.JobName);
                 currentDatabase.AddInParameter(dbCommand, "pJobSenderAddress", DbType.String, MailClientParameter.SenderAddress);
                 currentDatabase.AddInParameter(dbCommand, "pJobStartDate", DbType.DateTime, MailClientParameter.JobStartDate);
-                // The format-and-parse round trip keeps only the calendar date of JobStartTime. A
-                // start of 15:30 is stored as midnight of the same day.
-                MailClientParameter.JobTime = Convert.ToDateTime(string.Format("{0:dd-MMM-yyyy}", Convert.ToDateTime(MailClientParameter.JobStartTime)));
+                // JobStartTime is parsed as is, so both its calendar date and its time of day
+                // are stored.
+                MailClientParameter.JobTime = Convert.ToDateTime(MailClientParameter.JobStartTime);
                 currentDatabase.AddInParameter(dbCommand, "pJobTime", DbType.DateTime, MailClientParameter.JobTime);
                 currentDatabase.AddInParameter(dbCommand, "pJobEndDate", DbType.DateTime, MailClientParameter.JobEndDate);
                 currentDatabase.AddInParameter(dbCommand, "pJobFrequency", DbType.String, MailClientParameter.Frequency);
@@ -440,13 +442,19 @@ namespace DAL
                     strBUILDER.Append("SELECT CLID_HOLIDAY,CLID_REASON FROM CALENDARHOLIDAY WHERE TYPEOFHOLIDAY='EXCHANGE HOLIDAY' AND FIRM_NO=:pFirmNo");
                     
                 }
-                DbCommand dbCommand = currentDatabase.GetSqlStringCommand(Convert.ToString(strBUILDER));
+                DbCommand dbCommand = (strBUILDER.Length > 0) ? currentDatabase.GetSqlStringCommand(Convert.ToString(strBUILDER)) : null;
                 // firmNo is set only in the TRADE and EXCHANGE branches, which are also the only
                 // ones that build a query. The parameter is therefore bound exactly when the text
                 // refers to it.
                 if (strBUILDER.Length > 0)
                     currentDatabase.AddInParameter(dbCommand, "pFirmNo", DbType.String, firmNo);
-                dsData = currentDatabase.ExecuteDataSet(dbCommand);
+                if (strBUILDER.Length > 0)
+                    dsData = currentDatabase.ExecuteDataSet(dbCommand);
+                else
+                {
+                    dsData = new DataSet();
+                    dsData.Tables.Add();
+                }
                 if (dsData != null)
                 {
                     DataTable dtHoliday = dsData.Tables[0];

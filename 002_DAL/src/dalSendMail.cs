@@ -3,6 +3,7 @@
 using System;
 using System.Data;
 using System.Data.Common;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.ServiceModel;
@@ -23,10 +24,11 @@ namespace DAL
         #region Public Constructors
 
         /// <summary>
-        /// Because this field is static, one Database is shared by all instances and threads. Each
+        /// Because this field is thread-static, each thread has its own Database. Each
         /// method sets it just before use, and currentDatabase returns whichever value was set
-        /// last.
+        /// last on the calling thread.
         /// </summary>
+        [ThreadStatic]
         private static Database _database;
         ldclasslibrary _ldClassLibrary = null;
         modUser CurrUser = null;
@@ -69,7 +71,7 @@ namespace DAL
                     OracleDataAdapter daHNews = new OracleDataAdapter();
                     pSQLCOMMAND.Connection = pSQLC;
                     StringBuilder _Query = new StringBuilder();
-                    _Query.Append(@" SELECT 
+                    _Query.Append(@" SELECT DISTINCT
                                     BOOK_TYPE_CODE AS BCODE
                                     ,  BOOK_TYPE_DESCP AS  BTYPE
                                     ,  CDSL_DPID AS DPID
@@ -107,17 +109,6 @@ namespace DAL
                                     AND check_grp.TYPE_GROUP = 'GRHDRM'
                                     AND check_grp.TYPE_CD = 'FAMILY'
                                     AND RECORD_IS_LIVE = FALSE)
-                                    GROUP BY BOOK_TYPE_CODE
-                                    ,  BOOK_TYPE_DESCP
-                                    ,  CDSL_DPID
-                                    , CDSL_CLSID
-                                    , NSDL_DPID
-                                    , NSDL_CLSID
-                                    , NSDL_IN_SLIP
-                                    , NSDL_OUT_SLIP
-                                    , CDSL_IN_SLIP
-                                    , CDSL_OUT_SLIP
-                                ,TYPE_MASTER.*
             ");
                     // OracleCommand binds by position unless BindByName is set, so these four must
                     // be added in the same order that :FirmNumber, :Exchange, :EGroup and :Vallan
@@ -168,14 +159,16 @@ namespace DAL
                         sb.Append(@" select distinct SETT_TYPE, SETT_NO  FROM curr_settlement_master_swap 
                                  where 
                                   sett_type in
-                                (select type_sr from type_master where type_firm_no = '135999' and type_group = 'SETTYPE'
+                                (select type_sr from type_master where type_firm_no = :FirmNumber and type_group = 'SETTYPE'
                                 and (type_cd = 'ON' or type_cd = 'TC' or type_cd = 'TW') and type_cd_desc in ('NSE', 'CDSL', 'NSDL')) ");
-                        sb.Append(@" and fin_year = '01042017' ");
+                        sb.Append(@" and fin_year = :FinancialYear ");
                         sb.Append(string.Format(@" and trunc(sett_from_date) <= to_date('{0}', 'dd/mm/yyyy')
-                        and trunc(sett_till_date) >= to_date('{0}', 'dd/mm/yyyy') ", currDate.ToShortDateString()));
+                        and trunc(sett_till_date) >= to_date('{0}', 'dd/mm/yyyy') ", currDate.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture)));
                         sb.Append(@" order by sett_type, sett_no   ");
 
                         pSQLCOMMAND.CommandType = CommandType.Text;
+                        pSQLCOMMAND.Parameters.Add("FirmNumber", FirmNumber);
+                        pSQLCOMMAND.Parameters.Add("FinancialYear", FinancialYear);
                         pSQLCOMMAND.CommandText = Convert.ToString(sb);
                         sdaHNews.SelectCommand = pSQLCOMMAND;
                         sdaHNews.Fill(retData);
@@ -422,7 +415,7 @@ namespace DAL
                  // Only FNO and SLBM books are kept, and each billing party code appears once.
                  // TranDate is sent as text in Constants.DateFormat.
                  _query = _query.Append(@"SELECT distinct BILLING_PARTY_CODE FROM table(cast(isource.Fecth_Client(:FirmNo, :FinYear, :TranDate) as PT_REPORT_RECORDS))
-                      WHERE BOOK_TYPE_CODE LIKE '%||nvl('',BOOK_TYPE_CODE)||%' AND BOOK_TYPE_CODE IN ('FNO', 'SLBM') AND FAMILY_CODE LIKE '%||nvl('',FAMILY_CODE)||%'");
+                      WHERE BOOK_TYPE_CODE LIKE '%'||nvl('',BOOK_TYPE_CODE)||'%' AND BOOK_TYPE_CODE IN ('FNO', 'SLBM') AND FAMILY_CODE LIKE '%'||nvl('',FAMILY_CODE)||'%'");
                  DbCommand pCOMMAND = _database.GetSqlStringCommand(Convert.ToString(_query));
                  _database.AddInParameter(pCOMMAND, "FirmNo", DbType.String, FirmNo);
                  _database.AddInParameter(pCOMMAND, "FinYear", DbType.String, finYear);

@@ -244,7 +244,7 @@ public class dalSendSMS : DalDispose
 
                             if (StrIndex != -1)
                             {
-                                string lcNAME_UNFILTERED = string.Empty;
+                                string lcNAME_UNFILTERED = bounce.BounceAddress;
                                 string[] emailIds_GETNAME_UNFILTERED = null;
                                 long ln_FILTERED_TRANSACTION_ID = 0;
                                 try
@@ -434,7 +434,7 @@ public class dalSendSMS : DalDispose
             p1.Value = lnNFE_STATUS.ToArray();
             p2.Value = trnsacID.ToArray();
             p4.Value = emailID.ToArray();
-	     p3.Value = deStatus.ToArray();
+	     p3.Value = ipErrCode.ToArray();
             p5.Value = Enumerable.Repeat(Convert.ToString(gobjLD.gcFirmnumber), trnsacID.Count).ToArray();
             p6.Value = Enumerable.Repeat(lcStrfilter, trnsacID.Count).ToArray();
 	  

@@ -142,6 +142,8 @@ SMS_PLUGIN_NAME,SMS_PLUGIN_VERSION,SMS_AUTH.USER_CODE,SMS_AUTH.SMS_PASSWD,SMS_AU
 
             str1 = ConstProcedureName.ReturnCode.ToString();
             string error = objClient.gcErrormessage;
+            if (ErrorHelper.HasError(error))
+                throw new Exception(error);
             string cActionStr = "Insert Send SMS Log";
             short lCode = 5555;
             // This history entry is unconditional, unlike the firm-number check elsewhere. It is

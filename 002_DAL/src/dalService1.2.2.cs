@@ -743,6 +743,7 @@ namespace DAL
                         // same dated name in the download path. The destination is overwritten if
                         // it exists.
                         File.Copy(szDownloadpath + cFileToDownload + ".txt", lcTargetfile, true);
+                        return cFileToDownload;
                     }
                 }
 
@@ -816,6 +817,8 @@ namespace DAL
                         // download never reaches the target directory.
                         File.Copy(szDownloadpath + lcHoldingname, lcHoldingtarget, true);
                         File.Copy(szDownloadpath + lcCollateralname, lcCollateraltarget, true);
+                        cFileToDownload = System.IO.Path.GetFileNameWithoutExtension(lcHoldingname);
+                        return cFileToDownload;
                     }
                 }
 

@@ -24,9 +24,10 @@ namespace DAL
             DataTable dt = new DataTable();
             dt = p_dt;
             // Create the CSV file to which grid data will be exported.
+            StreamWriter sw = null;
             try
                 {
-                StreamWriter sw = new StreamWriter(strFilePath, false);
+                sw = new StreamWriter(strFilePath, false);
                 int iColCount = dt.Rows.Count;
                 // to get the count in first line
                 if (tcRowCount == "")
@@ -147,6 +148,11 @@ namespace DAL
                 }
             catch (Exception ex)
                 {
+                if (sw != null)
+                    {
+                    try { sw.Close(); }
+                    catch (Exception) { }
+                    }
                 returnValue = "Error During ceating CSV file" + ex.Message + returnValue;
                 WriteToErrorLog(System.Reflection.MethodInfo.GetCurrentMethod().Name, ex.StackTrace, returnValue, "", "");
                 return returnValue;

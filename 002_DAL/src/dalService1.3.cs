@@ -20,10 +20,11 @@ namespace DAL
             string lcRetVal = "";
             DataTable lcDt = new DataTable();
             lcDt = p_dt;
+            StreamWriter sw = null;
             try
             {
 
-                StreamWriter sw = new StreamWriter(strFilePath, false);
+                sw = new StreamWriter(strFilePath, false);
                 int rowcount = lcDt.Rows.Count;
                 // The count line is written only when tcRowCount is empty. It counts every row in
                 // the table, deleted ones included.
@@ -154,6 +155,11 @@ namespace DAL
 
                 WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, lcRetVal, "", "");
                 return lcRetVal;
+            }
+            finally
+            {
+                if (sw != null)
+                    sw.Dispose();
             }
         }
     }

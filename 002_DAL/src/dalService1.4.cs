@@ -46,6 +46,10 @@ namespace DAL
                 _sql += "'" + (lcReportName ?? "").Replace("'", "''") + "'" + ");end;";
                 dbCommandWrapper = _database.GetSqlStringCommand(_sql);
                 DBHelper.AddCursor(ref dbCommandWrapper, ":cur1");
+                DBHelper.AddCursor(ref dbCommandWrapper, ":cur2");
+                DBHelper.AddCursor(ref dbCommandWrapper, ":cur3");
+                DBHelper.AddCursor(ref dbCommandWrapper, ":cur4");
+                DBHelper.AddCursor(ref dbCommandWrapper, ":cur5");
                 int _recordAffected = _database.ExecuteNonQuery(dbCommandWrapper);
 
                 return "Report : " + lcReportName + " Successfully deleted";

@@ -43,7 +43,7 @@ namespace DAL
                 string tcVoucherBranchCode1 = string.Empty;
                 if (CurrUserObj.OleClass == true)
                 {
-                    tcVoucherBranchCode1 = Brokcommonlayer.ChkForEnterPrise(CurrUserObj.OleClass) ? " and IT.VOUCHERBRANCHCODE in ('000'," + CurrUserObj.BranchCodeList + ") " : CurrUserObj.BranchFilter;
+                    tcVoucherBranchCode1 = Brokcommonlayer.ChkForEnterPrise(CurrUserObj.OleClass) ? " and IMU.ICBRANCHCODE in ('000'," + CurrUserObj.BranchCodeList + ") " : CurrUserObj.BranchFilter;
                 }
                 string tcBranchFilter = string.Empty;
                 if (tcOptionType == ControlConstraints.UpperCaseLiteral)
@@ -131,8 +131,8 @@ namespace DAL
                     tcSqlStatement = tcSqlStatement + " ,IMUl.P_ICFILTERBY P_ICFILTERBY,IMUl.P_ICFILTERVALUE P_ICFILTERVALUE  ";
                     tcSqlStatement = tcSqlStatement + ",CASE WHEN IMUL.P_ICFILTERBY IN ('1','2') THEN NVL ((SELECT ICTABLENAME FROM INITTABLELINKS WHERE ICFIRMNUMBER = IMUL.ICFIRMNUMBER AND ICTABLECODE = IMUL.P_ICFILTERBY AND ROWNUM < 2),'')  ELSE '' END P_ICFILTERBYNAME";
                     tcSqlStatement = tcSqlStatement + ",IMUl.ISCASHCOSTCENTRE	";
-                    tcSqlStatement = tcSqlStatement + "  from INITMASTERUL IMUl                                       ";
-                    tcSqlStatement = tcSqlStatement + "  left outer join INITMASTERUL_LEAD IMUL                       ";
+                    tcSqlStatement = tcSqlStatement + "  from INITMASTERUL_LEAD IMUl                                  ";
+                    tcSqlStatement = tcSqlStatement + "  left outer join INITMASTERUL IMU                             ";
                     tcSqlStatement = tcSqlStatement + "	on IMUL.ICMAINCLIENTCODE = IMU.ICMAINCLIENTCODE                 ";
                     tcSqlStatement = tcSqlStatement + "	and IMUL.ICBRANCHCODE in ('1','000')                            ";
                     tcSqlStatement = tcSqlStatement + "	and IMUL.Icfirmnumber    =" + CurrUserObj.FirmNumber + Environment.NewLine;
@@ -166,7 +166,7 @@ namespace DAL
                 string tcSqlStatement = string.Empty,
                 tcBranchFilter = "and ICBRANCHCODE = '1'";
                 string[] tcArrString = tcSubString.Split(new string[] { ControlConstraints.LD_SplittingChar }, StringSplitOptions.None);
-                string tcAddBranchCode = "ADDBRANCHCODE,";
+                string tcAddBranchCode = string.Empty;
                 if (tcArrString.Count() > 1)
                 {
                     tcBranchFilter = ",(Select tccommon from tbgeneral where ictablename = 'MULIMASTERVOUCHER' and ictablecode = 'ICVOUCHERBRANCHCODE' and icfirmnumber = " + CurrUserObj.FirmNumber + " and ictablecondition = ic.ICVOUCHERBRANCHCODE) ADDBRANCHCODE";

@@ -201,7 +201,7 @@ namespace DAL
 
                 if (filter.Count() > 1)
                 {
-                    vIcBankColumn = "";
+                    vIcBankColumn = "''";
                 }
 
 

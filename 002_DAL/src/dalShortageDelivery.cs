@@ -274,6 +274,7 @@ namespace DAL
             catch (Exception ex)
             {
                 listmessage = ex.Message;
+                throw;
             }
             finally
             {

@@ -136,6 +136,7 @@ namespace DAL
                 OracleDataAdapter ouradap = new OracleDataAdapter(strStatus, myConnection);
                 int iResult = ouradap.Fill(adsReturnValue);
                 txn.Commit();
+                txn = null;
                 sqlcmd.Dispose();
                 strStatus = "excuted successfully";
                 // The commit has already happened by this point, so an empty result does not undo
@@ -150,8 +151,17 @@ namespace DAL
             catch (Exception exec)
             {
                 strStatus = "excuted fail" + exec.Message;
-                if ((txn != null) || (myConnection.State == ConnectionState.Open))
-                    txn = null;
+                if (txn != null)
+                {
+                    try
+                    {
+                        txn.Rollback();
+                    }
+                    catch (Exception)
+                    {
+                    }
+                    throw;
+                }
             }
             finally
             {

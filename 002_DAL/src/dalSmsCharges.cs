@@ -30,7 +30,7 @@ namespace DAL
 
         /// <summary>
         /// Returns the rows the procedure left in ldmast.tmpproctrn. Failures after the transaction
-        /// starts are swallowed and give an empty table. Errors in getting or opening the
+        /// starts, and an empty result, reach the caller as exceptions. Errors in getting or opening the
         /// connection reach the caller.
         /// </summary>
         public DataTable GenerateSmsCharges(DateTime tdJournaldate, string tcSpecialjv, string tcSeriescode,
@@ -163,8 +163,8 @@ namespace DAL
 
                 result = "Success";
 
-                // The charges are already committed here. This exception only sends the empty
-                // result through the catch, so the caller gets an empty table.
+                // The charges are already committed here. This exception passes through the catch
+                // to the caller.
                 if (dt.Rows.Count <= 0)
                 {
                     throw new Exception("No guaranteed charges are calculated for specified period...Please verify it..!");
@@ -174,11 +174,12 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // The failure text stays in result and is not returned.
+                // The failure is passed on to the caller.
                 result = "Failure " + ex.Message;
 
                 if (transaction != null || myconn.State == System.Data.ConnectionState.Open)
                     transaction = null;
+                throw;
             }
             finally
             {

@@ -163,13 +163,17 @@ namespace DAL
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcFirms += ")";
+                                }
                             }
                         }
                         else
                         {
-                            lcFirms = "select * from firm_mast  " +
+                            lcFirms = "d.user_id in (select user_id from firm_mast  " +
                                       "Where trim(firmcode) = :firmnumber and Trim(user_id) = :userid";
-                            lcFirms = lcFirms + " and nvl(active_status,' ') != 'Y' ";
+                            lcFirms = lcFirms + " and nvl(active_status,' ') != 'Y') ";
                             loFirmparams.Add(new OracleParameter("firmnumber", loLdcommon.gcFirmnumber));
                             loFirmparams.Add(new OracleParameter("userid", loLdcommon.gcUserid));
                         }
@@ -220,9 +224,9 @@ namespace DAL
                 sqlstr += "from fin_mst_vw x,fin_tax_dtl a, client_mst_vw u,fin_det_com_vw n,cal_com_pop_dtl_vw j,firm_mast d,";
                 sqlstr += "bank_mast v,finsetup g,fin_det_com_vw m,exposure_trxn p,fin_det_com_vw k,cal_billing_tax_dtl r ";
                 sqlstr += "where x.firmcode = :firmcode ";
-                // The branch filter text is pasted directly after the financial-year condition. It
+                // The branch filter text is joined with "and" after the financial-year condition. It
                 // is empty unless the branch id starts with "A" and is not "Axix".
-                sqlstr = sqlstr + "and g.fyear = :finyear " + lcFirms + " ";
+                sqlstr = sqlstr + "and g.fyear = :finyear " + (lcFirms != "" ? "and " : "") + lcFirms + " ";
                 sqlstr += "and x.trxn_date >= to_date(:startdate,'dd/mm/yyyy') ";
                 sqlstr += "and x.trxn_date <= to_date(:enddate,'dd/mm/yyyy') ";
                 sqlstr += "and nvl(x.pay_type,' ') <> 'A' ";
@@ -244,6 +248,7 @@ namespace DAL
                 }
                 sqlstr += "group by j.fxchrg,j.fxbrok,nvl(j.fxchrg_1,0),nvl(a.total_brok_gst,0),nvl(j.fxbrok_1,0),";
                 sqlstr += "j.clirt,j.clirt_1,a.int_payable,";
+                sqlstr += "a.brokgst,a.brokcgst,a.brokutgst,a.brokigst,a.mtfigst,a.mtfutgst,a.mtfcgst,a.cblokgst,a.cblokcgst,a.cblokutgst,a.cblokigst,a.cholder,a.tholder,a.uccgst,a.ucutgst,a.ucigst,u.state_code,";
                 sqlstr += "x.trxn_date,x.firmcode,x.trxn_type,x.trxn_no,a.instrument_id,x.boid,x.brokacct,x.cltcode,x.clear_exch,x.clear_seg,x.jv_series,x.jv_tag,j.trd_chrg,m.f_value,m.total_turnover,m.cms_chrg,";
                 sqlstr += "m.earning_by_sales,x.paid_rvrs,v.bank_name,u.demat_name,a.subbranchho,g.fyear,x.vchrnum,x.nett_amt,";
                 sqlstr += "x.trxn_stat,x.trxn_flag,k.f_value,nvl(p.exposureamt,0),nvl(p.exposurerate,0),r.prefnatureofsupply, x.print_settno ";
@@ -737,9 +742,9 @@ namespace DAL
                 // The counter is bound as a string, like the other values in this statement.
                 loAdapter.SelectCommand.Parameters.Add("filecounter", lnFileno.ToString());
                 loLdcommon.moDataadapter = loAdapter;
-                loLdcommon.moDataadapter.Fill(loRangetbl);
+                int lnUpdated = loLdcommon.moDataadapter.SelectCommand.ExecuteNonQuery();
 
-                if (loRangetbl.Rows.Count == 0)
+                if (lnUpdated == 0)
                 {
                     loLdcommon.gcErrormessage = "Financial Year Range not set";
                     if (loLdcommon.gcConn.State == ConnectionState.Open)

@@ -132,6 +132,8 @@ namespace DAL
 
                         Insertstringa = "Delete from " + LD.Constants.ServerDB + "SPMASTER ";
                         Insertstringa = Insertstringa + "Where ccode='" + SqlText(_temp.cChargeCode.Trim()) + "' ";
+                        Insertstringa = Insertstringa + "and Firm_Number='" + CurrUserObj.FirmNumber + "' ";
+                        Insertstringa = Insertstringa + "and EXCHCODE='" + SqlText(_temp.EXCHCODE.Trim()) + "' ";
                     }
 
                     OracleCmd.CommandText = Insertstringa;
@@ -146,10 +148,13 @@ namespace DAL
             catch (Exception ex)
             {
                 retStr = ex.Message;
+                try { oraTrans.Rollback(); } catch { }
+                if (OracleCmd != null) OracleCmd.Dispose();
             }
             finally
             {
                 if (!(dbc == null)) dbc.Dispose();
+                DBConnection.Kill(pobjLD);
             }
             return retStr;
 
@@ -189,7 +194,7 @@ namespace DAL
                     }
                     else
                     {
-                        strBuilder.Append(" AND rownum > " + vRecordnumber);
+                        strBuilder.Append(" AND rowid NOT IN (SELECT rowid FROM " + LD.Constants.ServerDB + "Sp_Master where FIRM_NUMBER='" + CurrUserObj.FirmNumber + "' AND rownum <= " + vRecordnumber + ")");
                         qrystr = strBuilder.ToString();
                     }
                 }

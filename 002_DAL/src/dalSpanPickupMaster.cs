@@ -28,7 +28,7 @@ namespace DAL
         public string SerachChargeCode(string tcmainstring)
         {
             string lcstring = string.Empty;
-            lcstring += " SELECT DISTINCT zc.";
+            lcstring += " SELECT DISTINCT ";
             lcstring += " trim(cChargecode) cChargeCode";
             if (!string.IsNullOrEmpty(tcmainstring))
             {
@@ -133,7 +133,7 @@ namespace DAL
                         locrystring = locrystring + "cChargeCode=:CHARGECODE,";
                         locrystring = locrystring + "ninitialmargin=" + Convert.ToInt16(_initial) + ",";
                         locrystring = locrystring + "nmtmmargin=" + Convert.ToInt16(_MTM) + ",ccode=:OLDCCODE";
-                        locrystring = locrystring + ", drep=sysdate where trim(cexchId)=:EXCHCODE";
+                        locrystring = locrystring + ", drep=sysdate where trim(cexchId)=:EXCHCODE and FIRMNO=:FIRMNO";
 
                         cmd.Parameters.Clear();
                         cmd.Parameters.Add("FIRMNO", (object)CurrUserObj.FirmNumber ?? DBNull.Value);
@@ -144,10 +144,11 @@ namespace DAL
                     else if (UserAction == "Delete")
                     {
                         locrystring = "delete from con_SPANPICKUPMAST";
-                        locrystring = locrystring + " where trim(cChargeCode)=:CHARGECODE";
+                        locrystring = locrystring + " where trim(cChargeCode)=:CHARGECODE and FIRMNO=:FIRMNO";
 
                         cmd.Parameters.Clear();
                         cmd.Parameters.Add("CHARGECODE", Span.cChargeCode.Trim());
+                        cmd.Parameters.Add("FIRMNO", (object)CurrUserObj.FirmNumber ?? DBNull.Value);
                     }
                     cmd.CommandText = locrystring;
                     int isUpdated = cmd.ExecuteNonQuery();
@@ -161,6 +162,7 @@ namespace DAL
             catch (Exception exp)
             {
                 lcResult = exp.Message;
+                transaction.Rollback();
             }
             finally
             {
@@ -168,6 +170,11 @@ namespace DAL
                 {
                     dbcmd.Dispose();
                 }
+                if (cmd != null)
+                {
+                    cmd.Dispose();
+                }
+                transaction.Dispose();
             }
 
             return lcResult;
@@ -189,15 +196,16 @@ namespace DAL
                 if (AllRecords == true)
                 {
                     lcQuery.Append("select * from " + CurrUserObj.FinancialYear.Substring(0, 4) + "vw_spanpickupmast");
-                    lcQuery.Append(" where 1=1");
+                    lcQuery.Append(" where FIRMNO='" + CurrUserObj.FirmNumber + "'");
                     lcQuery.Append(" order by cChargecode desc");
                     lcQryLimit = lcQuery.ToString();
                 }
                 else
                 {
                     lcQuery.Append("select rnum RNO,cExchid,cChargecode,nInitialMargin,nMTMMargin,urep,drep FROM ( ");
-                    lcQuery.Append("SELECT rownum rnum, cExchid,cChargecode,nInitialMargin,nMTMMargin,urep,drep ");
-                    lcQuery.Append("FROM vw_spanpickupmast WHERE FIRMNO='" + CurrUserObj.FirmNumber + "' ORDER BY cChargecode DESC )");
+                    lcQuery.Append("SELECT rownum rnum, cExchid,cChargecode,nInitialMargin,nMTMMargin,urep,drep FROM ( ");
+                    lcQuery.Append("SELECT cExchid,cChargecode,nInitialMargin,nMTMMargin,urep,drep ");
+                    lcQuery.Append("FROM vw_spanpickupmast WHERE FIRMNO='" + CurrUserObj.FirmNumber + "' ORDER BY cChargecode DESC ))");
                     if (vRecordnumber.HasValue)
                     {
                         lcQuery.Append(" WHERE rnum <= " + vRecordnumber);
@@ -274,13 +282,14 @@ namespace DAL
                 lcQuery.Append("select * from " + CurrUserObj.FinancialYear.Substring(0, 4) + "vw_spanpickupmast");
                 lcQuery.Append(" where 1=1");
                 lcQuery.Append(" and cChargecode is not null");
+                lcQuery.Append(" and FIRMNO='" + CurrUserObj.FirmNumber + "'");
 
                 if (cChargeCode != null)
                 {
-                    lcQuery.Append(" and FIRMNO='" + CurrUserObj.FirmNumber + "' and trim(cChargecode)='" + safeChargeCode + "'");
+                    lcQuery.Append(" and trim(cChargecode)='" + safeChargeCode + "'");
                 }
 
-                string[] queryToExecute = new string[] { lcQuery.ToString(), "select count(*) TOTAL from vw_spanpickupmast where FIRMNO='" + CurrUserObj.FirmNumber + "' and trim(cChargecode)='" + safeChargeCode + "'" };
+                string[] queryToExecute = new string[] { lcQuery.ToString(), "select count(*) TOTAL from vw_spanpickupmast where FIRMNO='" + CurrUserObj.FirmNumber + "'" + (cChargeCode != null ? " and trim(cChargecode)='" + safeChargeCode + "'" : "") };
                 string query = DBHelper.QueryCreator(queryToExecute);
                 dbcmd = objdb.GetSqlStringCommand(query);
 

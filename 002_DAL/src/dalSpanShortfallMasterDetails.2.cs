@@ -60,7 +60,7 @@ namespace DAL
                                  WHERE (FIRMNUMBER = '" + mObjlib.gcFirmnumber + "' ";
                 if (!string.IsNullOrEmpty(tcChargecode))
                 {
-                    if (tcChargecode.IndexOf("%") > 0)
+                    if (tcChargecode.IndexOf("%") >= 0)
 
                         lcsql = lcsql + @" AND UPPER(CHARGECODE)  LIKE UPPER('" + SqlText(tcChargecode) + "')";
                     else
@@ -182,9 +182,12 @@ namespace DAL
                     if (lnanotherID > 0)
                     {
                         lnsqlquery = string.Empty;
-                        lnsqlquery = "Select PK_UID FROM TMTSPANSHORTFALLMASTER WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "'";
+                        lnsqlquery = "UPDATE TMTSPANSHORTFALLMASTER SET CASHPERCENT = :CASHPERCENT, COLLATRALPERCENT = :COLLATRALPERCENT, INCLUDEPOASTOCKS = :INCLUDEPOASTOCKS WHERE FIRMNUMBER = '" + CurrUserObj.FirmNumber + "'";
                         lnsqlquery = lnsqlquery + " AND  ChargeCode = '" + SqlText(_List.cChargeCode) + "'";
                         vLoCmd.CommandText = lnsqlquery;
+                        vLoCmd.Parameters.Add("CASHPERCENT", _List.nCashPercent);
+                        vLoCmd.Parameters.Add("COLLATRALPERCENT", _List.nCollatralPercent);
+                        vLoCmd.Parameters.Add("INCLUDEPOASTOCKS", _List.nIncludePOAStock);
                     }
                     Int32 lnanotherID1 = vLoCmd.ExecuteNonQuery();
 

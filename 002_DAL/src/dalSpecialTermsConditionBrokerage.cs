@@ -111,12 +111,15 @@ namespace DAL
         public string SpecialBrokDele(string tcExchcode, string tcBooktypecode, int tnSettlement, string tcClientcode, string tcScripcode, int tnProductcode)
         {
             String strvar = string.Empty;
-            strvar = "select * from specialtermscon WHERE CL_FIRMNO='" + CurrUserObj.FirmNumber + "' ";
+            strvar = "delete from specialtermscon WHERE CL_FIRMNO='" + CurrUserObj.FirmNumber + "' ";
             strvar = strvar + " and cl_bexchange='" + SqlQuote(tcExchcode) + "'  And cl_booktype='" + SqlQuote(tcBooktypecode) + "'";
             strvar = strvar + " and cl_Setno='" + tnSettlement + "' and cl_cltcode='" + SqlQuote(tcClientcode) + "'";
             strvar = strvar + " and cl_scrip='" + SqlQuote(tcScripcode) + "' And cl_product='" + tnProductcode + "'";
             DataTable dtrnarrationdel;
-            dtrnarrationdel = new dalLDClassLibrary(CurrUserObj).LD_DataTable(strvar, true);
+            using (DbCommand delCmd = dtb.GetSqlStringCommand(strvar))
+            {
+                dtb.ExecuteNonQuery(delCmd);
+            }
             return "true";
         }
 

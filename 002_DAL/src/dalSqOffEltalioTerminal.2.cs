@@ -63,8 +63,9 @@ namespace DAL
                 Retstr = Retstr + "  ,CTCLTERM.NPR_CP_TRADES NPR_CP_TRADES ";
                 Retstr = Retstr + "  ,   CTCLTERM.CPR_CP_BOTH_SIDE  CPR_CP_BOTH_SIDE";
                 Retstr = Retstr + " FROM	LDAPL.LDT_CNCLCTCLID FK_CNCLCTCLID ";
-                // The right outer join keeps every row of LDT_SQOFF_ELTALIO. The firm filter sits in
-                // the ON clause rather than in a WHERE, so a terminal with no matching
+                // The right outer join keeps every row of LDT_SQOFF_ELTALIO that the WHERE below
+                // leaves, this firm's. The LDT_CNCLCTCLID firm filter sits in the ON clause rather
+                // than in the WHERE, so a terminal of this firm with no matching
                 // LDT_CNCLCTCLID row still appears, with a null settlement period, instead of
                 // being dropped.
                 Retstr = Retstr + " RIGHT OUTER JOIN LDAPL.LDT_SQOFF_ELTALIO CTCLTERM ON ";
@@ -83,6 +84,7 @@ namespace DAL
                 Retstr = Retstr + " AND FK_CNCLCTCLID.FPR_SETTLEMENT_PERIOD = SQCTCL.FPR_SETTLEMENT_PERIOD";
                 Retstr = Retstr + " AND FK_CNCLCTCLID.CPR_TERMINAL_ID = SQCTCL.CPR_TERMINAL_ID";
                 Retstr = Retstr + " )";
+                Retstr = Retstr + " WHERE CTCLTERM.FPR_FIRM_NUMBER = " + CurrUserObj.FirmNumber + "";
 
                 // Each option logs under the same code its write path in ExProcSqOffTermMast uses:
                 // ESE 2122, Normal 2462, CTCLTURNOVERSLAB 2638, CONTRACTCHARGES 5555.
@@ -97,7 +99,7 @@ namespace DAL
                 Retstr = Retstr + " FROM LDAPL.LDT_SQOFF_ELTALIO_GROUP ELTALIO";
                 // The inner join limits groups to book types listed for this firm and exchange.
                 // DISTINCT stops repeated rows in that list from duplicating a group row.
-                Retstr = Retstr + " JOIN (SELECT  DISTINCT CPR_EXCHANGE,CPR_TRADE_EXCL_BOOK_TYPE FROM LDAPL.LDT_CEXCLMULTIBOOKVALUES WHERE FPR_FIRM_NUMBER = " + CurrUserObj.FirmNumber + ")  CMB";
+                Retstr = Retstr + " JOIN (SELECT  DISTINCT FPR_FIRM_NUMBER,CPR_EXCHANGE,CPR_TRADE_EXCL_BOOK_TYPE FROM LDAPL.LDT_CEXCLMULTIBOOKVALUES WHERE FPR_FIRM_NUMBER = " + CurrUserObj.FirmNumber + ")  CMB";
                 Retstr = Retstr + " ON ELTALIO.CPR_INTERNAL_BOOK_TYPE_CODE = CMB.CPR_TRADE_EXCL_BOOK_TYPE";
                 Retstr = Retstr + " AND ELTALIO.CPR_EXCHANGE = CMB.CPR_EXCHANGE";
                 // This is a left join, so CPR_BOOK_TYPE_NAME is null for a book type missing from
@@ -196,10 +198,10 @@ namespace DAL
                     _cmd.Parameters.Add(BindValue("CEXCHANGE", vGetProcNeatParam.icexchange));
                     _cmd.Parameters.Add(BindValue("CBOOKTYPE", vGetProcNeatParam.CINTERNALBOOKTYPECODE));
 
-                    // For U, the rows matching firm, exchange, book type and the given percentage
+                    // For U or a delete, the rows matching firm, exchange, book type and the given percentage
                     // are deleted. If none match, the command text stays as the count query and
                     // runs again below, changing nothing.
-                    if (vGetProcNeatParam.icuact.Equals("U"))
+                    if (!vGetProcNeatParam.icuact.Equals("I"))
                     {
 
                         strSQL = "SELECT COUNT(*) FROM LDAPL.LDT_SQOFF_ELTALIO_GROUP";
@@ -292,10 +294,11 @@ namespace DAL
                     strSQL = "SELECT COUNT(*) FROM LDAPL.LDT_SQOFF_CONTRACTCHARGESCTL WHERE FPR_FIRM_NUMBER =" + CurrUserObj.FirmNumber + " AND CCR_CHARGECODE = :CCHARGECODE";
                     _cmd.CommandText = strSQL;
                     int n = Convert.ToInt32(_cmd.ExecuteScalar());
-                    if (vGetProcNeatParam.icuact.Equals("U") && n > 0)
+                    if (!vGetProcNeatParam.icuact.Equals("I") && n > 0)
                     {
                         strSQL = "DELETE FROM LDAPL.LDT_SQOFF_CONTRACTCHARGESCTL WHERE FPR_FIRM_NUMBER =" + CurrUserObj.FirmNumber + " AND CCR_CHARGECODE = :CCHARGECODE";
                         _cmd.CommandText = strSQL;
+                        _cmd.ExecuteNonQuery();
                     }
                     // An insert is refused when the charge code already exists, and an update is
                     // refused when it does not. Both cases return before any write runs.
@@ -354,8 +357,8 @@ namespace DAL
                     _cmd.Parameters.Add(BindValue("CGROUPCODE", vGetProcNeatParam.CGROUPCODE));
 
                     // A slab is identified by all five values: exchange, group, from turnover, to
-                    // turnover and percentage. U deletes only an exact match.
-                    if (vGetProcNeatParam.icuact.Equals("U"))
+                    // turnover and percentage. U and a delete remove only an exact match.
+                    if (!vGetProcNeatParam.icuact.Equals("I"))
                     {
                         strSQL = string.Empty;
                         strSQL = "SELECT COUNT(*) FROM LDAPL.LDT_SQOFF_ELTALIO_TURNOVER";
@@ -367,7 +370,7 @@ namespace DAL
                         strSQL = strSQL + " AND FPR_ELTALIO_PERCENTAGE =  " + vGetProcNeatParam.NPERCENTAGE.ToString() + "";
                         _cmd.CommandText = strSQL;
                         int n = Convert.ToInt32(_cmd.ExecuteScalar());
-                        if (vGetProcNeatParam.icuact.Equals("U") && n > 0)
+                        if (!vGetProcNeatParam.icuact.Equals("I") && n > 0)
                         {
                             strSQL = string.Empty;
                             strSQL = strSQL + "DELETE FROM LDAPL.LDT_SQOFF_ELTALIO_TURNOVER";

@@ -321,6 +321,14 @@ namespace DAL
             {
                 // dbCommand is only set in the SEL_ALL branch.
                 if (dbCommand != null) dbCommand.Dispose();
+                // A transaction still open here was not committed, so it is rolled back and released.
+                if (oTransaction != null)
+                {
+                    oTransaction.Rollback();
+                    oTransaction.Dispose();
+                    oTransaction = null;
+                }
+                if (cmd != null) cmd.Dispose();
             }
             return icResult;
         }

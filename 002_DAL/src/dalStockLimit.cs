@@ -131,6 +131,13 @@ namespace DAL
                     // the user object before the reconnect.
                     CurrUserObj.FinancialYear = PreFinancialYear;
                     string lcErrMsg = DBConnection.Initconnection(CurrUserObj, goLdcommon,"");
+                    if (ErrorHelper.HasError(lcErrMsg))
+                    {
+                        CurrUserObj.FinancialYear = lcFinancialyear;
+                        goLdcommon.gcFinancialyear = lcFinancialyear;
+                        DBConnection.Initconnection(CurrUserObj, goLdcommon, "");
+                        throw new Exception(lcErrMsg);
+                    }
 
                 }
                                 
@@ -143,6 +150,8 @@ namespace DAL
                 CurrUserObj.FinancialYear = lcFinancialyear;
                 
                 string lcErrmsg = goLdcommon.gcErrormessage;
+                if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != lcFinancialyear)
+                    DBConnection.Initconnection(CurrUserObj, goLdcommon, "");
                 if (ErrorHelper.HasError(lcErrmsg))
                     throw new Exception(lcErrmsg);
 

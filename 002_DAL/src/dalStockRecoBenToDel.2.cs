@@ -216,6 +216,10 @@ namespace DAL
             {
                 throw new FaultException(ex.Message.Substring(3).ToString());
             }
+            finally
+            {
+                DBConnection.Kill(this.objconnectivity);
+            }
             return ldtbbenholding;
         }
         #endregion

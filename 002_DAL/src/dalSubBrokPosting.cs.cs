@@ -1022,6 +1022,7 @@ namespace DAL
                             cmd.Transaction = moTranact;
                             cmd.BindByName = true;
                             cmd.ArrayBindCount = 1;
+                            cmd.Parameters.Clear();
 
                             int iDeleteCount = cmd.ExecuteNonQuery();
 
@@ -1361,11 +1362,11 @@ namespace DAL
                     }
                 }
                 loldclasslibrary.gcErrormessage = "dalSubBroker-5:"
-                             + xx.ToString() + " : "
+                             + (xx < xxdtsubBrok.Rows.Count ? xx.ToString() + " : "
                              + Convert.ToString(xxdtsubBrok.Rows[xx]["branch_code"]) + "\n"
                              + Convert.ToString(xxdtsubBrok.Rows[xx]["fetch_job_date"]) + "\n"
                              + Convert.ToString(xxdtsubBrok.Rows[xx]["tac_name"]) + "\n"
-                             + Convert.ToInt32(xxdtsubBrok.Rows[xx]["tcl_c_index"]).ToString()
+                             + Convert.ToInt32(xxdtsubBrok.Rows[xx]["tcl_c_index"]).ToString() : "")
                              + Err.Message + System.Environment.NewLine +
                              "Module/Function : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " At Line " + loLinenumber.ToString();
                 loldclasslibrary.WriteToErrorLog(System.Reflection.MethodBase.GetCurrentMethod().Name, Err.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid, "");

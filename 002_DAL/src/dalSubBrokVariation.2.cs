@@ -40,7 +40,7 @@ namespace DAL
                     dtfilter = "and a.cltcode LIKE @cltfilter ";
                     likeFilter = lcFilter;
                 }
-                else if (((lcFilter.Contains("<>") == true)) && !(lcFilter.Contains(">") == true))
+                else if ((lcFilter.Contains("<>") == true))
                     dtfilter = "and " + lcFilter + " ";
             }
             DataTable dtsh = new DataTable();
@@ -93,7 +93,7 @@ namespace DAL
                     dtfilter = " and a.fmcd LIKE @fmcdfilter ";
                     likeFilter = lcFilter;
                 }
-                else if (((lcFilter.Contains("<>") == true)) && !(lcFilter.Contains(">") == true))
+                else if ((lcFilter.Contains("<>") == true))
                     dtfilter = " and " + lcFilter + " ";
             }
             DataTable dtsh = new DataTable();
@@ -109,7 +109,7 @@ namespace DAL
                     " , isnull(e.scripcd,'DEL') DelboingType, isnull(e.jobbingtype,'3') JobbTypIn, isnull(b.segtype,'%') SegmentType " +
                     " FROM client3 a INNER JOIN client5 b ON a.cltcode=b.cltcode INNER JOIN CLIENT2 e ON a.party_code=e.party_code" +
                     " LEFT JOIN ncdexratect c ON b.ncdexcode=c.ncdexode LEFT JOIN mcxswaptemp d ON b.mcxcode=d.mcxcode " +
-                    " where (SUBSTRING(a.branch_cd, 1, 1) <> 'ZZZ') " +
+                    " where (SUBSTRING(a.branch_cd, 1, 1) <> 'Z') " +
                     " and a.firmname = @firmname";
                 if (!string.IsNullOrWhiteSpace(cbranchcode)) sqProc = sqProc + " AND a.branch_cd=@branch_cd";
                 sqProc += dtfilter;
@@ -273,7 +273,7 @@ namespace DAL
                 db.AddInParameter(dbCmd, "@in_opt_futuresrate12", DbType.String, vUccParam.Futuresrate12);
                 db.AddInParameter(dbCmd, "@in_opt_futuresrate13", DbType.String, vUccParam.Futuresrate13);
                 db.AddInParameter(dbCmd, "@in_opt_futuresrate14", DbType.String, vUccParam.Futuresrate14);
-                db.AddInParameter(dbCmd, "@in_opt_futtyp11", DbType.String, vUccParam.Futtype11);
+                dbCmd.Parameters["@in_opt_futtyp11"].Value = vUccParam.Futtype11;
                 db.AddInParameter(dbCmd, "@in_opt_futtyp12", DbType.String, vUccParam.Futtype12);
                 db.AddInParameter(dbCmd, "@in_opt_futtyp13", DbType.String, vUccParam.Futtype13);
                 db.AddInParameter(dbCmd, "@in_opt_futtyp14", DbType.String, vUccParam.Futtype14);
@@ -281,7 +281,7 @@ namespace DAL
                 db.AddInParameter(dbCmd, "@in_opt_optionrate12", DbType.String, vUccParam.Optionrate12);
                 db.AddInParameter(dbCmd, "@in_opt_optionrate13", DbType.String, vUccParam.Optionrate13);
                 db.AddInParameter(dbCmd, "@in_opt_optionrate14", DbType.String, vUccParam.Optionrate14);
-                db.AddInParameter(dbCmd, "@in_opt_opttyp11", DbType.String, vUccParam.Optiontype11);
+                dbCmd.Parameters["@in_opt_opttyp11"].Value = vUccParam.Optiontype11;
                 db.AddInParameter(dbCmd, "@in_opt_opttyp12", DbType.String, vUccParam.Opttype12);
                 db.AddInParameter(dbCmd, "@in_opt_opttyp13", DbType.String, vUccParam.Opttype13);
                 db.AddInParameter(dbCmd, "@in_opt_opttyp14", DbType.String, vUccParam.Opttype14);

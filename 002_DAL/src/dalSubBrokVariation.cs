@@ -79,7 +79,7 @@ namespace DAL
                 {
                     if (lcFilter.Contains("'") && lcFilter.Contains("1=1") == false)
                     {
-                        wherecon = " AND clientcode like @filter";
+                        wherecon = " AND BE.clientcode like @filter";
                         filterValue = "%" + lcFilter + "%";
                     }
                 }
@@ -127,7 +127,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        lnline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnline);
                     }
                 }
                 return null;
@@ -300,10 +300,10 @@ namespace DAL
             DbCommand dbCommand = null;
             try
             {
-                // "N" takes the client path, which logs option 2791 with the client code. Any
+                // "N", null or empty takes the client path, which logs option 2791 with the client code. Any
                 // other value takes the family path and logs option 1240. The history row is
                 // written before the procedure runs, so it stays even if the procedure then fails.
-                if (vUccParam.iccallingfromsplit == "N")
+                if (string.IsNullOrEmpty(vUccParam.iccallingfromsplit) || vUccParam.iccallingfromsplit == "N")
                 {
                     string kwd = "CommNEW";
                     string descr = "Client Code : " + vUccParam.Clientcode;
@@ -387,8 +387,8 @@ namespace DAL
                 db.AddInParameter(dbCommand, "iccallingfromsplit", DbType.String, string.IsNullOrEmpty(vUccParam.iccallingfromsplit) ? "N" : vUccParam.iccallingfromsplit);
                 // Sub-brokerage and base-exchange values are forwarded only on the client path;
                 // otherwise "N" is sent.
-                db.AddInParameter(dbCommand, "icsubbrokerage", DbType.String, vUccParam.iccallingfromsplit == "N" ? vUccParam.icsubbrokerage : "N");
-                db.AddInParameter(dbCommand, "icBaseexchangestring", DbType.String, vUccParam.iccallingfromsplit == "N" ? vUccParam.icBaseexchangestring : "N");
+                db.AddInParameter(dbCommand, "icsubbrokerage", DbType.String, (string.IsNullOrEmpty(vUccParam.iccallingfromsplit) || vUccParam.iccallingfromsplit == "N") ? vUccParam.icsubbrokerage : "N");
+                db.AddInParameter(dbCommand, "icBaseexchangestring", DbType.String, (string.IsNullOrEmpty(vUccParam.iccallingfromsplit) || vUccParam.iccallingfromsplit == "N") ? vUccParam.icBaseexchangestring : "N");
                 db.ExecuteNonQuery(dbCommand);
                 strFinalMsg = "1;Subbroker Variations Proccess Successfully.";
 

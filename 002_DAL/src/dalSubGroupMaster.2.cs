@@ -61,13 +61,13 @@ namespace DAL
                     }
                     else
                     {
-                        lsQuery = lsQuery + "COUNT(CODE) OVER() AS CNTRECORD FROM " + cLDCommon.gcPLMaster + "WHERE FIRMNUMBER =" + CurrUserObj.FirmNumber;
+                        lsQuery = lsQuery + "ROWNUM AS RNUM, COUNT(CODE) OVER() AS CNTRECORD FROM " + cLDCommon.gcPLMaster + "WHERE FIRMNUMBER =" + CurrUserObj.FirmNumber;
                         string lsAccesstFilter = cLDCommon.Loginoperatorfilter("USERID", "OPERATORCODE", 1, true);
-                        // With a record number, only the row whose ROWNUM equals that number is
-                        // returned. For example, 5 gives "AND ROWNUM = 5".
-                        string lsQueryRownum = " AND ROWNUM = ";
+                        // With a record number, only the row whose RNUM equals that number is
+                        // returned. For example, 5 gives "WHERE RNUM = 5".
+                        string lsQueryRownum = "SELECT *   FROM C WHERE RNUM = ";
                         int? lsOrderRecordnumber = vRecordnumber;
-                        lsQuery = lsQuery + lsAccesstFilter + lsQueryRownum + lsOrderRecordnumber.ToString();
+                        lsQuery = DBHelper.QueryCreator(new string[] { lsQuery + lsAccesstFilter + ")", lsQueryRownum + lsOrderRecordnumber.ToString() });
                     }
                 }
                 dbcmd = currDB.GetSqlStringCommand(lsQuery);

@@ -251,9 +251,9 @@ namespace DAL
                     new dalLDClassLibrary(CurrUserObj).OptionHistory("STWMREP", VarModDesc, VarModNo, "", "", "", 0, true);
                 }
 
-                // The procedure status is returned only when all three downloads report "Suc".
-                // Otherwise a fixed message is returned.
-                if (TcErrText.Substring(0, 3) == "Suc" & sErr.Substring(0, 3) == "Suc" & sErr2.Substring(0, 3) == "Suc")
+                // The procedure status is returned when the procedure fails or when all three
+                // downloads report "Suc". Otherwise a fixed message is returned.
+                if (tcErrorFormPLSql.Substring(0, 3) != "Suc" || (TcErrText.StartsWith("Suc") & sErr.StartsWith("Suc") & sErr2.StartsWith("Suc")))
                 {
                     return tcErrorFormPLSql;
                 }
@@ -272,8 +272,9 @@ namespace DAL
         }
 
         /// <summary>
-        /// Looks for a scheduler job named JobName in the current user's schema and drops it if
-        /// found. Returns null on success, or an error message with the method name on failure.
+        /// Looks for a scheduler job named JobName in the current user's schema, drops it if
+        /// found and creates it anew. Returns null on success, or an error message with the method
+        /// name on failure.
         /// </summary>
         public string SetJob(ModSydaliaWmsReport ModWMCReport, string JobName, out string FileName)
         {
@@ -303,6 +304,8 @@ namespace DAL
                 SetJobSql += "DBMS_SCHEDULER.CREATE_JOB (";
                 SetJobSql = SetJobSql + "'" + JobName + "',";
                 SetJobSql += " JOB_TYPE	=> 'PLSQL_BLOCK',	JOB_ACTION => 'DECLARE ErrorOut VARCHAR2(2000); v_clob CLOB; v_filename clob; BEGIN PKGWMSUPLOAD.PRGSTCIWMSJAVELINEREPORT(v_clob, v_filename); end; ', START_DATE	=> SYSDATE, NEVER_EXPIRE	=> FALSE,	ENABLED	=> TRUE ); END;";
+                cmdSetJobSql = new Oracle.ManagedDataAccess.Client.OracleCommand(SetJobSql, this.LD.gcConn);
+                cmdSetJobSql.ExecuteNonQuery();
 
                 //Option executed
                 string VarModDesc = "Job Execution";

@@ -76,12 +76,13 @@ namespace DAL
                             // "Add" is stored as 'A'.
                             CommandString += " AND cchange = 'A'";
                         }
+                        CommandString += ") AS TBL";
                         CommandString = DBHelper.QueryCreator(CommandString, " where CFIRMNUMBER ='" + SqlText(CurrUserObj.FirmNumber) + "'");
                     }
                     else
                     {
                         CommandString += string.Format(" where CFIRMNUMBER = '{0}' and cchange in(Select distinct(cchange) From TEAMLEADERMA where [DD_CHNG] is Not Null and [DD_CHNG] <> '' and CFIRMNUMBER='{0}')", SqlText(CurrUserObj.FirmNumber));
-                        CommandString += string.Format(" and RowNumber = '{0}'", vRecordnumber) + ") AS TBL ";
+                        CommandString += string.Format(") AS TBL where RowNumber = '{0}' ", vRecordnumber);
                     }
                 }
                 objCmd = objdat.GetSqlStringCommand(CommandString);

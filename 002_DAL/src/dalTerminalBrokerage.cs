@@ -94,8 +94,8 @@ namespace DAL
                     mySql = "";
                     mySql += "Select count(1) from ld.terminalbrok ";
                     mySql += "where firmnumber= '" + CurrUserObj.FirmNumber + "'";
-                    mySql += "and brokercode ='" + ldsTerminalBrokerage.Tables[0].Rows[0][0] + "'";
-                    mySql += "and software ='" + ldsTerminalBrokerage.Tables[0].Rows[0][1] + "'";
+                    mySql += "and brokercode ='" + ldsTerminalBrokerage.Tables[0].Rows[0][2] + "'";
+                    mySql += "and software ='" + ldsTerminalBrokerage.Tables[0].Rows[0][3] + "'";
                     mySql += "and rownum=1";
 
                     ldtSetValuation = (DataTable)new dalLDClassLibrary(CurrUserObj).LD_DataTable(mySql, true);
@@ -188,7 +188,7 @@ namespace DAL
 
                 lccmd += "         FROM ";
                 lccmd += "         (SELECT brokercode, software, terminal,";
-                lccmd += "         brokdefault, incontractbrok, brokdetail ";
+                lccmd += "         brokdefault lcbrokdefault, incontractbrok, brokdetail lcbrokdetail ";
                 lccmd += "         FROM ld.terminalbrok ";
 
                 lccmd += "         WHERE firmnumber='" +
@@ -196,8 +196,10 @@ namespace DAL
 
                 lccmd = lccmd + " where 1=1 ";
 
-                lccmd = lccmd + "  AND " + tcMainstring + " ";
-                lccmd = lccmd + " " + tcSubString + " ";
+                if (tcMainstring.Trim() != string.Empty)
+                    lccmd = lccmd + "  AND " + tcMainstring + " ";
+                if (tcSubString.Trim() != string.Empty)
+                    lccmd = lccmd + " ORDER BY " + tcSubString + " ";
 
 
 

@@ -43,7 +43,7 @@ namespace DAL
             strQry = strQry + " SHAREDB.CHECKEXCH C ";
             strQry = strQry + " WHERE E.CINACTIVE='F' ";
             // The firm number is compared as a quoted string literal.
-            strQry = strQry + " AND E.CFIRMNUMBER = (SELECT CORGNETH_UM.CFIRMNUMBER FROM SHAREDB.CUSTOMER_FIRMDETAILS ORGNETH_UM WHERE ORGNETH_UM.CFIRMNUMBER='" + CurrUserObj.FirmNumber + "') ";
+            strQry = strQry + " AND E.CFIRMNUMBER = (SELECT ORGNETH_UM.CFIRMNUMBER FROM SHAREDB.CUSTOMER_FIRMDETAILS ORGNETH_UM WHERE ORGNETH_UM.CFIRMNUMBER='" + CurrUserObj.FirmNumber + "') ";
             strQry = strQry + " AND C.CODE = E.COUTPUTMDBDB ";
 
             new dalLDClassLibrary(CurrUserObj).OptionHistory(Modules.Get.ToString(), "getTradingmemberdetails", 1538, "", "", "", 0, true);

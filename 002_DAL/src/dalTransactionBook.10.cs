@@ -456,10 +456,10 @@ namespace DAL
                 if (ErrorHelper.HasError(gcErrormessage) == true)
                     throw new Exception(gcErrormessage);
 
-                if (File.Exists(bllBase.getDownloadPath() + @"c:\distribution\" + tcInstructionxmlfile))
+                if (File.Exists(bllBase.getDownloadPath() + tcInstructionxmlfile))
                 {
                     string connectivity = DBConnection.Initconnection(CurrUserObj, _objLdcommon, "");
-                    objRegister.UpdateNegativePledge(_objLdcommon, bllBase.getDownloadPath() + @"c:\distribution\" + tcInstructionxmlfile, CurrUserObj.LocalMacIp, tdTransactiondate);
+                    objRegister.UpdateNegativePledge(_objLdcommon, bllBase.getDownloadPath() + tcInstructionxmlfile, CurrUserObj.LocalMacIp, tdTransactiondate);
                     gcErrormessage = _objLdcommon.gcErrormessage;
                     if (ErrorHelper.HasError(gcErrormessage) == true)
                         throw new Exception(gcErrormessage);

@@ -344,8 +344,9 @@ namespace DAL
                 lcStrbuild.AppendLine(" BEGIN");
                 lcStrbuild.AppendLine(" ");
                 lcStrbuild.AppendLine(" DECLARE");
-                lcStrbuild.AppendLine(" ");
+                lcStrbuild.AppendLine(" BEGIN");
                 lcStrbuild.AppendLine("    gdrcur(:in_firm_name);");
+                lcStrbuild.AppendLine(" END;");
                 lcStrbuild.AppendLine(" END;");
 
                 lxcmdOraInset.CommandText = Convert.ToString(lcStrbuild);

@@ -278,7 +278,7 @@ namespace DAL
                 Intersettle.HoldandIntersettle loHoldInter = new Intersettle.HoldandIntersettle();
                 string returnValue = string.Empty;
                 returnValue = loHoldInter.SaveAutointersettleinst(_objLdcommon, tcSummXmlFile, tcBreakXmlFile, tdTransactiondate, tdTrnasferdate, tdDoExecutiondt,
-                                                                  tdPayoutdate, 1, tnCDSLgrosspayin, tnNSDLgrosspayin, tnBeneficiaryTransfer);
+                                                                  tdPayoutdate, tnAutoAllocateqty, tnCDSLgrosspayin, tnNSDLgrosspayin, tnBeneficiaryTransfer);
 
                 loHoldInter.Dispose();
                 loHoldInter = null;
@@ -349,7 +349,7 @@ namespace DAL
                 if (CurrUserObj.DataString.Length == 10)
                     CONNSTR1 = "User Id=" + CurrUserObj.DataString.Substring(3, CurrUserObj.DataString.Length - 3) + ";Password=" + pass + ";Data Source=SESSIONDB";
                 else
-                    CONNSTR1 = "User Id=" + moDataDbase + ";Password=" + username + ";Data Source=" + password + ";Data Source=SESSIONDB";
+                    CONNSTR1 = "User Id=" + username + ";Password=" + password + ";Data Source=" + moDataDbase;
 
                 // Enlist=false keeps this connection out of any ambient System.Transactions
                 // transaction.
@@ -390,7 +390,7 @@ namespace DAL
                     foreach (DataRow row in loDataSet.Rows)
                     {
                         string lcFileName = DocumentFileName(row["FILENAME"]);
-                        FileStream stream = new FileStream(tcFileLocation + "\\" + lcFileName, FileMode.OpenOrCreate, FileAccess.ReadWrite);
+                        FileStream stream = new FileStream(tcFileLocation + "\\" + lcFileName, FileMode.Create, FileAccess.ReadWrite);
                         // A row whose filecontnets is DBNull fails this cast with an
                         // InvalidCastException. No file is written for that row or for any row
                         // after it.

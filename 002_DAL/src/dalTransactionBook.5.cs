@@ -35,42 +35,42 @@ namespace DAL
                 // Order matters here: matching rows are copied to CHARGES_STATUS_BKP first, then
                 // deleted, then the new batch is inserted. Deleting before the copy would lose the
                 // old rows.
-                string _Query = @"INSERT INTO CHARGES_STATUS_BKP SELECT * FROM  CHARGES_STATUS WHERE SETTLEMENT_NO IN (:SETTLEMENT_NO)";
+                string _Query = @"BEGIN INSERT INTO CHARGES_STATUS_BKP SELECT * FROM  CHARGES_STATUS WHERE SETTLEMENT_NO IN (:SETTLEMENT_NO)";
                 _Query += @" and firm_number=:firm_number";
                 _Query += @" and exchange=:exchange and party_code in (:party_code) AND ENTRY_TYPE IN (:ENTRY_TYPE)
                                  AND PAY_RECV IN (:PAY_RECV)";
                 _Query += @" AND EXCHANGE IN (:EXCHANGE)";
-                _Query += @" DELETE CHARGES_STATUS WHERE SETTLEMENT_NO IN (:SETTLEMENT_NO)";
+                _Query += @"; DELETE CHARGES_STATUS WHERE SETTLEMENT_NO IN (:SETTLEMENT_NO)";
                 _Query += @" and firm_number=:firm_number";
                 _Query += @" and exchange=:exchange and party_code in (:party_code) AND ENTRY_TYPE IN (:ENTRY_TYPE)
                                  AND PAY_RECV IN (:PAY_RECV)";
                 _Query += @" AND EXCHANGE IN (:EXCHANGE)";
-                _Query += @" INSERT INTO charges_status 
+                _Query += @"; INSERT INTO charges_status 
                                     (enter_by, exchange, settlement_no, party_code, trade_no, 
                                     trade_dt, entry_type, pay_recv, entry_ref_no, 
                                     ent_dt, mode_of_pay, amount, bank_code, tran_cat, auto_jv_tag) 
                                     VALUES (:enter_by, :exchange, :settlement_no, :party_code, :trade_no, :trade_dt, :entry_type, :pay_recv, :entry_ref_no, 
-                                    :ent_dt, :mode_of_pay, :amount, :bank_code, :tran_cat, :auto_jv_tag)";
+                                    :ent_dt, :mode_of_pay, :amount, :bank_code, :tran_cat, :auto_jv_tag); END;";
                 objCmd.CommandText = _Query;
                 // This is array binding: every bound array must hold exactly this many elements,
                 // one per record. For a list of 3 records, each parameter carries 3 values and the
                 // statement is applied 3 times.
                 objCmd.ArrayBindCount = Convert.ToInt32(_List.Select(W => W.SETTLEMENT_NO).ToArray().Count());
-                OracleParameter param0 = new OracleParameter("param0", OracleDbType.Date, ParameterDirection.Input);
-                OracleParameter param1 = new OracleParameter("param1", OracleDbType.Char, 4, ParameterDirection.Input);
-                OracleParameter param2 = new OracleParameter("param2", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param3 = new OracleParameter("param3", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param4 = new OracleParameter("param4", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param5 = new OracleParameter("param5", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param6 = new OracleParameter("param6", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param7 = new OracleParameter("param7", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param8 = new OracleParameter("param8", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param9 = new OracleParameter("param9", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param10 = new OracleParameter("param10", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param11 = new OracleParameter("param11", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param12 = new OracleParameter("param12", OracleDbType.NChar, 1, ParameterDirection.Input);
-                OracleParameter param13 = new OracleParameter("param13", OracleDbType.NChar, 14, ParameterDirection.Input);
-                OracleParameter param14 = new OracleParameter("param14", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param0 = new OracleParameter("settlement_no", OracleDbType.Varchar2, ParameterDirection.Input);
+                OracleParameter param1 = new OracleParameter("exchange", OracleDbType.Char, 4, ParameterDirection.Input);
+                OracleParameter param2 = new OracleParameter("party_code", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param3 = new OracleParameter("trade_no", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param4 = new OracleParameter("trade_dt", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param5 = new OracleParameter("entry_type", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param6 = new OracleParameter("pay_recv", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param7 = new OracleParameter("entry_ref_no", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param8 = new OracleParameter("ent_dt", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param9 = new OracleParameter("mode_of_pay", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param10 = new OracleParameter("amount", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param11 = new OracleParameter("bank_code", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param12 = new OracleParameter("tran_cat", OracleDbType.NChar, 1, ParameterDirection.Input);
+                OracleParameter param13 = new OracleParameter("auto_jv_tag", OracleDbType.NChar, 14, ParameterDirection.Input);
+                OracleParameter param14 = new OracleParameter("enter_by", OracleDbType.NChar, 14, ParameterDirection.Input);
                 OracleParameter param15 = new OracleParameter("param15", OracleDbType.NChar, 14, ParameterDirection.Input);
                 OracleParameter param16 = new OracleParameter("param16", OracleDbType.NChar, 14, ParameterDirection.Input);
                 OracleParameter param17 = new OracleParameter("param17", OracleDbType.NChar, 14, ParameterDirection.Input);

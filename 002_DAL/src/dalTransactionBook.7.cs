@@ -45,9 +45,9 @@ namespace DAL
                 }
                 else
                 {
-                    _Sqlstring = @"UPDATE allocation_levels SET ";
+                    _Sqlstring = @"BEGIN UPDATE allocation_levels SET ";
                     _Sqlstring += (_Param.tnAutoAllocateqty == 0 ? "tbl_" : _Param.tnAutoAllocateqty == 1 ? "login_" : "clientwise_") + @"arinamount = :Sebiexceamt  WHERE ccbmember_no = :Ccbmemberno ";
-                    _Sqlstring += " AND Firmnumber = :Firmnumber and trade_date=:Trade_date";
+                    _Sqlstring += " AND Firmnumber = :Firmnumber and trade_date=:Trade_date;";
 
                     // Breakup rows are matched on the full trade key: settlement number and type,
                     // scrip, series, order, trade number and buy/sell.
@@ -61,7 +61,7 @@ namespace DAL
                     _Sqlstring += @" and trd_no = :Trd_no";
                     _Sqlstring += @" and buy_sell = :Buy_sell";
                     _Sqlstring += @" AND Firmnumber = :Firmnumber and trade_date=:Trade_date";
-                    _Sqlstring += @" and guidref=:guidref";
+                    _Sqlstring += @" and guidref=:guidref; END;";
                 }
 
                 objCommand.CommandText = _Sqlstring;

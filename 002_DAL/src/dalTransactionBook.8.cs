@@ -351,7 +351,15 @@ namespace DAL
                     { break; }
 
                     if (!string.IsNullOrEmpty(loLdcommon.gcErrormessage) && loLdcommon.gcErrormessage.Substring(0, 2) != modGlobal.M(69689))
-                    { break; }
+                    {
+                        T1?.Join();
+                        T2?.Join();
+                        T3?.Join();
+                        T4?.Join();
+                        T5?.Join();
+                        T6?.Join();
+                        break;
+                    }
 
                     Thread.Sleep(5000);
                    
@@ -383,13 +391,11 @@ namespace DAL
                 lotblTranspass.Dispose();
                 tblGenerateNCDEXFO.Dispose();
                 tblSummary.Dispose();
-                tblFilename.Dispose();
                 tblsetupParameters.Dispose();
 
                 lotblTranspass = null;
                 tblGenerateNCDEXFO = null;
                 tblSummary = null;
-                tblFilename = null;
                 tblsetupParameters = null;
                 lcquery = null;
 

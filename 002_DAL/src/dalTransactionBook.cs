@@ -393,7 +393,7 @@ namespace DAL
                 throw new Exception(mcErrormessage);
             }
 
-            return mcErrormessage;
+            return result;
         }
         public DataTable getOTPPledgeConfitmaton(int tnAngleselection, string tcClientFilter, string tcScripFilter, DateTime tdStartDt, DateTime tdEndDt, string tcRecordType, bool tlIgnoreDate)
         {
@@ -642,8 +642,8 @@ namespace DAL
                 // The firm comes from the current user, so only that firm's holdings are listed.
                 // Rows are ordered by input date, then ISIN.
                 tcSQLQuery2 += @" WHERE CFIRMID= '" + CurrUserObj.FirmNumber + @"' ";
-                tcSQLQuery2 += @" AND to_char(DINPUTDATE,'MM/dd/yyyy') >=to_Date('" + tdStartdate.ToString("MM/dd/yyyy") +@"','MM/dd/yyyy') "; 
-                tcSQLQuery2 += @" AND to_char(DINPUTDATE,'MM/dd/yyyy') <=to_Date('" + tdEnddate.ToString("MM/dd/yyyy") + @"','MM/dd/yyyy') " ;
+                tcSQLQuery2 += @" AND trunc(DINPUTDATE) >=to_Date('" + tdStartdate.ToString("MM/dd/yyyy") +@"','MM/dd/yyyy') "; 
+                tcSQLQuery2 += @" AND trunc(DINPUTDATE) <=to_Date('" + tdEnddate.ToString("MM/dd/yyyy") + @"','MM/dd/yyyy') " ;
                 tcSQLQuery2+= @" order by DINPUTDATE,CISIN";
 
 
@@ -1287,7 +1287,7 @@ namespace DAL
                     fs = null;
                     // Names are collected comma-separated, and the trailing comma is cut off after
                     // the loop.
-                    tcResult += tcFileLocation + dr["cimagename"] + ",";
+                    tcResult += tcFileLocation + @"\" + dr["cimagename"] + ",";
                 }
 
                 if (!string.IsNullOrWhiteSpace(tcResult))

@@ -69,7 +69,7 @@ namespace DAL
       OracleCommand oracleCommand = new OracleCommand();
       oracleTransaction = this.loclslib.gcConn.BeginTransaction();
       oracleCommand.Parameters.Clear();
-      oracleCommand.CommandType = CommandType.StoredProcedure;
+      oracleCommand.CommandType = CommandType.Text;
       oracleCommand.Connection = this.loclslib.gcConn;
       string str1 = string.Empty;
       try
@@ -106,6 +106,7 @@ namespace DAL
           if (num2 == -1)
             this.cAppMessage = "100";
         }
+        oracleTransaction.Commit();
       }
       catch (Exception ex)
       {
@@ -126,7 +127,7 @@ namespace DAL
       OracleCommand oracleCommand = new OracleCommand();
       oracleTransaction = this.loclslib.gcConn.BeginTransaction();
       oracleCommand.Parameters.Clear();
-      oracleCommand.CommandType = CommandType.StoredProcedure;
+      oracleCommand.CommandType = CommandType.Text;
       oracleCommand.Connection = this.loclslib.gcConn;
       string Query = string.Empty;
       try
@@ -142,6 +143,7 @@ namespace DAL
         int num2 = oracleCommand.ExecuteNonQuery();
         if (num2 == -1)
           this.cAppMessage = "Data not found.";
+        oracleTransaction.Commit();
       }
       catch (Exception ex)
       {

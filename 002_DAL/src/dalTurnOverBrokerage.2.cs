@@ -73,11 +73,11 @@ namespace DAL
                 if (vRecordnumber == null)
                 {
                     lcQuery += "insert into LAZY_Lmcbrok select * from Lmcbrok where ic_firmnumber='" + CurrUserObj.FirmNumber + "'";
-                    lcQuery += "\n/";
                     if (!AllRecords)
                     {
-                        lcQuery += "\nwhere rownum < " + ConstantsGen.LDRecord_Count;
+                        lcQuery += "\nand rownum < " + ConstantsGen.LDRecord_Count;
                     }
+                    lcQuery += "\n/";
                     lcQuery = DBHelper.QueryCreator(new string[] { lcQuery, "select * from LAZY_Lmcbrok where ic_firmnumber='" + CurrUserObj.FirmNumber + "';" });
                 }
                 else
@@ -145,7 +145,7 @@ namespace DAL
                     // 'P' comes back as NULL. The alias keeps the column name for the outer
                     // select.
                     lcQuery += "replace(Lmcbrok.Ik_Servicetaxindicable,'P',NULL) IK_Servicetaxindicable,Lmcbrok.Ck_Creditlimit,Lmcbrok.In_Crossbrokapply,Lmcbrok.Ik_Brokslabtype,Lmcbrok.Ik_Brokslabname, ";
-                    lcQuery += "Lmcbrok.Ic_Brokdevicetype,Lmcbrok.Ic_Origsentto,Lmcbrok.Ic_Where,Lmcbrok.Ik_Futmajtran_Period ";
+                    lcQuery += "Lmcbrok.Ic_Brokdevicetype,Lmcbrok.Ic_Origsentto,Lmcbrok.Ic_Where,Lmcbrok.Ik_Futmajtran_Period,Lmcbrok.Rowid Rid ";
                     lcQuery += "FROM Lmcbrok ";
                     // Unlike the device count, this count leaves out rows whose ck_billby is 'N',
                     // 'I', 'Y' or 'X'.
@@ -155,7 +155,7 @@ namespace DAL
                     // owner code, so rows with a lower code are not counted. QuoteEscape keeps a
                     // quote inside the code from ending the literal.
                     lcQuery += " and ic_owncode >= '" + QuoteEscape(ds.Tables[0].Rows[0][0]?.ToString()) + "'";
-                    lcQuery += ") Detail, Lmcbrok Detail2 WHERE  Lmcbrok.rowid=Detail.rowid);";
+                    lcQuery += ") Detail, Lmcbrok WHERE  Lmcbrok.rowid=Detail.Rid);";
 
                     dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcQuery, true);
                     ds.Tables.Add(dt);
@@ -194,11 +194,11 @@ namespace DAL
                 if (vRecordnumber == null)
                 {
                     lcQuery += "insert into LAZY_Lmcbrok select * from Lmcbrok where ic_firmnumber='" + CurrUserObj.FirmNumber + "'";
-                    lcQuery += "\n/";
                     if (!AllRecords)
                     {
-                        lcQuery += "\nwhere rownum < " + ConstantsGen.LDRecord_Count;
+                        lcQuery += "\nand rownum < " + ConstantsGen.LDRecord_Count;
                     }
+                    lcQuery += "\n/";
                     lcQuery = DBHelper.QueryCreator(new string[] { lcQuery, "select * from LAZY_Lmcbrok where ic_firmnumber='" + CurrUserObj.FirmNumber + "';" });
                 }
                 else

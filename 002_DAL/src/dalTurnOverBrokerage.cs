@@ -80,7 +80,7 @@ namespace DAL
                     else
                     {
                         SQLStr += " WHERE icfirmnumber=" + CurrUserObj.FirmNumber + "";
-                        SQLStr += " AND ican NOT IN (SELECT TOP " + vRecordnumber + " ican from TURNOVERMASTER(NOLOCK) ORDER BY icbrokname";
+                        SQLStr += " AND ican NOT IN (SELECT TOP " + vRecordnumber + " ican from TURNOVERMASTER(NOLOCK) ORDER BY icbrokname)";
                     }
                 }
                 cmd = db.GetSqlStringCommand(SQLStr);
@@ -297,7 +297,7 @@ namespace DAL
                     else
                     {
                         SQLStr += " WHERE icfirmnumber=" + CurrUserObj.FirmNumber + "";
-                        SQLStr += " AND ican NOT IN (SELECT TOP " + vRecordnumber + " ican from turnovermaster WITH (NOLOCK) ORDER BY icdevice";
+                        SQLStr += " AND ican NOT IN (SELECT TOP " + vRecordnumber + " ican from turnovermaster WITH (NOLOCK) ORDER BY icdevice)";
                     }
 
                 }
@@ -388,7 +388,7 @@ namespace DAL
 
                     if (lcArrayDatetime.Length > 1 && lcArrayDatetime[0].Trim() != String.Empty && lcArrayDatetime[1].Trim() != String.Empty)
                     {
-                        tcMainstring = "c.icexeontrolentryid between '" + EscapeSql(lcArrayDatetime[0]) + "' And '" + EscapeSql(lcArrayDatetime[1]) + "'";
+                        tcMainstring = "icexeontrolentryid between '" + EscapeSql(lcArrayDatetime[0]) + "' And '" + EscapeSql(lcArrayDatetime[1]) + "'";
                     }
                 }
 
@@ -436,7 +436,7 @@ namespace DAL
                 SQLStr += ",icaddress Address";
                 SQLStr += ",incurrfut CurrFut";
                 SQLStr += " FROM turnovermaster (NOLOCK) where icfirmnumber=" + CurrUserObj.FirmNumber + "";
-                SQLStr += " and " + tcMainstring + " " + tcSubString + " ";
+                SQLStr += (tcMainstring.Trim() != String.Empty ? " and " + tcMainstring : "") + " " + tcSubString + " ";
 
                 dtBrowseFieldsCollection = ObjLdclsLib.Ld_Datatable(SQLStr);
                 p_Error = ObjLdclsLib.gcErrormessage;
@@ -464,7 +464,7 @@ namespace DAL
 
                     if (lcArrayDatetime.Length > 1 && lcArrayDatetime[0].Trim() != String.Empty && lcArrayDatetime[1].Trim() != String.Empty)
                     {
-                        tcMainstring = "a.icexeontrolentryid between '" + EscapeSql(lcArrayDatetime[0]) + "' And '" + EscapeSql(lcArrayDatetime[1]) + "'";
+                        tcMainstring = "icexeontrolentryid between '" + EscapeSql(lcArrayDatetime[0]) + "' And '" + EscapeSql(lcArrayDatetime[1]) + "'";
                     }
                 }
 

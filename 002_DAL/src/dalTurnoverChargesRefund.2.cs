@@ -134,11 +134,10 @@ namespace DAL
                 if (TurnoverChargesParam.tcFileGenerate == "1")
                 {
                     _mResult = fnExecuteProcedure(tcOutputfile, tcOutputlocation, TurnoverChargesParam);
-                    // _mResult must be at least two characters or Substring throws.
                     // fnExecuteProcedure returns either msgSuccess or msgFailure followed by the
-                    // exception text. fnGetJVData is called only when this prefix differs from
+                    // exception text. fnGetJVData is called only when the result equals
                     // msgSuccess.
-                    if (_mResult.Substring(0, 2) != Ld.Messages.msgSuccess)
+                    if (_mResult == Ld.Messages.msgSuccess)
                     {
                         dt_CGSTduties = fnGetJVData();
                     }
@@ -190,6 +189,8 @@ namespace DAL
                 ftpservertransfer.WebRequestput.Serverfileupload("", tcOutputfile, tcOutputfilename, logldclassLib);
 
                 errmsg = logldclassLib.gcErrormessage;
+                if (ErrorHelper.HasError(errmsg))
+                    throw new Exception(errmsg);
 
                 egDatabase = DBConnection.GetDatabase(CurrUserObj);
                 string lcProcedure = string.Empty;
@@ -594,6 +595,8 @@ namespace DAL
                     // same path IsInsideFolder checked.
                     StreamReader srAcctDetails = File.OpenText(outputfile + param.tcXmlFileName);
 
+                    try
+                    {
                     if (param.tcOptionType == "CTCLDEV")
                     {
                         while (!(srAcctDetails.Peek() == -1))
@@ -621,6 +624,11 @@ namespace DAL
                         // into the download folder + "eltalioY.xml". The CTCLDEV call below receives
                         // this full path, whereas the CTCLCON call prefixes the folder itself.
                         param.tcXmlFileName = outputfile + Path.GetFileNameWithoutExtension(param.tcXmlFileName) + "Y.xml";
+                    }
+                    }
+                    finally
+                    {
+                        srAcctDetails.Dispose();
                     }
 
                     if (param.tcOptionType == "CTCLCON")
@@ -1095,13 +1103,14 @@ namespace DAL
                 double lnCgstamt = 0;
                 double lnSgstamt = 0;
                 double lnIgstamt = 0;
+                int lnLastVoucherno = 0;
 
                 for (int I = 0; !(I > dda1.Rows.Count - 1); I++)
                 {
                     // Each lookup returns max(voucharsequenceno) + 1 from JournalArchive<firm> for
                     // the year, series and tag. nvl makes an empty series start at 1. This method
-                    // never writes the archive, so repeated lookups in one run return the same
-                    // number unless other postings land in between.
+                    // never writes the archive, so a voucher whose lookup gives no higher number
+                    // takes the one after the previous voucher of this run.
                     if (I == 0 || Convert.ToDouble(dda1.Rows[I]["fldchargeamt"]) != 0)
                     {
                         dt_52.Clear();
@@ -1134,7 +1143,8 @@ namespace DAL
                             dt_52 = null;
                             return null;
                         }
-                        string lcVoucherno = Convert.ToInt32(dt_52.Rows[0]["fldvoucherno"]).ToString().Trim();
+                        lnLastVoucherno = Math.Max(Convert.ToInt32(dt_52.Rows[0]["fldvoucherno"]), lnLastVoucherno + 1);
+                        string lcVoucherno = lnLastVoucherno.ToString().Trim();
                         // The voucher number is the JV type constant, then the series code
                         // right-padded to 5, then the sequence left-padded with zeros to 7. Series
                         // "AB" with sequence 42 gives the constant + "AB   " + "0000042". A series
@@ -1179,7 +1189,7 @@ namespace DAL
 
                         // The account line carries the charge plus all three net GST amounts. The
                         // offset line carries the bare charge on the opposite side. Each GST leg
-                        // takes its side from its own sign, not from fldDrCr. With charge 100,
+                        // takes its side from its own sign, reversed when fldDrCr is "D". With charge 100,
                         // side "C", CGST 9 and SGST 9: account C 118, offset D 100, CGST D 9, SGST
                         // D 9.
                         ObjFileWrite.WriteLine(lcLinehead + Convert.ToString(dda1.Rows[I]["fldglaccount"]) + "," + Convert.ToString(Math.Abs(lnChargeamt + lnCgstamt + lnSgstamt + lnIgstamt))
@@ -1190,15 +1200,15 @@ namespace DAL
 
                         if (lnCgstamt != 0)
                         {
-                            ObjFileWrite.WriteLine(lcLinehead + tcCgstchargecode + "," + Math.Abs(lnCgstamt).ToString() + "," + (lnCgstamt > 0 ? "D" : "C") + "," + lcLinetail);
+                            ObjFileWrite.WriteLine(lcLinehead + tcCgstchargecode + "," + Math.Abs(lnCgstamt).ToString() + "," + ((lnCgstamt > 0) != (Convert.ToString(dda1.Rows[I]["fldDrCr"]) == "D") ? "D" : "C") + "," + lcLinetail);
                         }
                         if (lnSgstamt != 0)
                         {
-                            ObjFileWrite.WriteLine(lcLinehead + tcSgstchargecode + "," + Math.Abs(lnSgstamt).ToString() + "," + (lnSgstamt > 0 ? "D" : "C") + "," + lcLinetail);
+                            ObjFileWrite.WriteLine(lcLinehead + tcSgstchargecode + "," + Math.Abs(lnSgstamt).ToString() + "," + ((lnSgstamt > 0) != (Convert.ToString(dda1.Rows[I]["fldDrCr"]) == "D") ? "D" : "C") + "," + lcLinetail);
                         }
                         if (lnIgstamt != 0)
                         {
-                            ObjFileWrite.WriteLine(lcLinehead + tcIgstchargecode + "," + Math.Abs(lnIgstamt).ToString() + "," + (lnIgstamt > 0 ? "D" : "C") + "," + lcLinetail);
+                            ObjFileWrite.WriteLine(lcLinehead + tcIgstchargecode + "," + Math.Abs(lnIgstamt).ToString() + "," + ((lnIgstamt > 0) != (Convert.ToString(dda1.Rows[I]["fldDrCr"]) == "D") ? "D" : "C") + "," + lcLinetail);
                         }
                     }
 
@@ -1236,7 +1246,8 @@ namespace DAL
                             dt_52 = null;
                             return null;
                         }
-                        string lcRefundVoucherno = Convert.ToInt32(dt_52.Rows[0]["fldvoucherno"]).ToString().Trim();
+                        lnLastVoucherno = Math.Max(Convert.ToInt32(dt_52.Rows[0]["fldvoucherno"]), lnLastVoucherno + 1);
+                        string lcRefundVoucherno = lnLastVoucherno.ToString().Trim();
                         lcJvnumber = Ld.Constants.cstrVoucherTypeJV + tcSeriescode.PadRight(5, ' ') + lcRefundVoucherno.PadLeft(7, '0');
                         lcBranchcode = Convert.ToString(dda1.Rows[I]["branchcode"]);
 

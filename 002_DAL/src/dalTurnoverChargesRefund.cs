@@ -257,6 +257,8 @@ namespace DAL
                 string errmsg = DBConnection.Initconnection(CurrUserObj, mlddb, "");
                 ftpservertransfer.WebRequestput.Serverfileupload("", tcOutputfile, filename, mlddb);
                 errmsg = mlddb.gcErrormessage;
+                if (ErrorHelper.HasError(errmsg))
+                    throw new Exception(errmsg);
 
                 gcDatabase = DBConnection.GetDatabase(CurrUserObj);
                 string laQuery = "ELTALIO_LEDOUT";

@@ -212,7 +212,7 @@ namespace DAL
                     if (!Directory.Exists(_Param.cFiletyp))
                         Directory.CreateDirectory(_Param.cFiletyp);
                     if (CurrUserObj.FirmNumber == "2001700")
-                        fillocdigitalfirm = _Param.cFiletyp + "\\" + _Param.tdStartdate.ToShortDateString() + ".dat";
+                        fillocdigitalfirm = _Param.cFiletyp + "\\" + _Param.tdStartdate.ToShortDateString().Replace("/", "-") + ".dat";
                     else if (!string.IsNullOrWhiteSpace(DigitalFileName))
                         fillocdigitalfirm = _Param.cFiletyp + "\\" + DigitalFileName + ".dat";
                     else

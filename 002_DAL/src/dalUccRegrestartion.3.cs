@@ -16,7 +16,7 @@ namespace DAL
             string lcSql = string.Empty;
             string impFile = string.Empty;
             DateTime Systemdatetime = DateTime.Now;
-            string lcRepotDate = Convert.ToString(Systemdatetime.ToString("dd/MM/yyyy"));
+            string lcRepotDate = Convert.ToString(Systemdatetime.ToString("ddMMyyyy"));
             string lcStampleCode = string.Empty;
             string lcClientReg = string.Empty;
             string lcTrantypeReg = string.Empty;
@@ -211,7 +211,7 @@ namespace DAL
                 OracleParameter p3 = new OracleParameter("@tcissuetype", OracleDbType.Char, 100);
                 OracleParameter p4 = new OracleParameter("@tcinputpath", OracleDbType.Char, 100);
                 OracleParameter p34 = new OracleParameter("@tnpurposeforupdate", OracleDbType.Char, 9);
-                OracleParameter p5 = new OracleParameter("@tcoutputpath", OracleDbType.Char, 4);
+                OracleParameter p5 = new OracleParameter("@tcoutputpath", OracleDbType.Char);
                 OracleParameter p8 = new OracleParameter("@tcimagefile", OracleDbType.Char, 100);
                 OracleParameter p25 = new OracleParameter("@tnrelexport", OracleDbType.NChar, 1);
                 OracleParameter p28 = new OracleParameter("@tnpan", OracleDbType.NChar, 1);

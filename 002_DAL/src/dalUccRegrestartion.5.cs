@@ -235,7 +235,7 @@ namespace DAL
             Getclientdetails("Caled For MTFTP", "CTCLFIN");
             try
             {
-                lcQry = "Select distinct a.cAccountCode,a.cClientcode from cldbfclient a " +
+                lcQry = "Select distinct a.cAccountCode,a.cClientcode,a.adjusted_cash_deficit,a.nbfUnclearBalance from cldbfclient a " +
                         "where a.bucc='Y' and a.cFirm_No='GBC' " +
                         "and a.cAccountcode not in (select cAccountcode from scripdet) ";
                 moCmd = moDB.GetSqlStringCommand(lcQry);
@@ -268,9 +268,9 @@ namespace DAL
                                 MySqlTransaction myTrans = myConnection.BeginTransaction();
                                 try
                                 {
-                                    myCommand.CommandText = "Insert into Ta0011(FinClientCode,NO_POS) ";
+                                    myCommand.CommandText = "Insert into Ta0011(FinClientCode,CL_BD_POS) ";
                                     myCommand.CommandText += "values (@FinClientCode, @PosValue) ";
-                                    myCommand.CommandText += "on duplicate key update FinClientCode = @FinClientCode, NO_POS = @PosValue";
+                                    myCommand.CommandText += "on duplicate key update FinClientCode = @FinClientCode, CL_BD_POS = @PosValue";
                                     myCommand.Parameters.Clear();
                                     myCommand.Parameters.AddWithValue("@FinClientCode", FinClientCode);
                                     myCommand.Parameters.AddWithValue("@PosValue", ldClBDPOS);

@@ -202,7 +202,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        lnline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnline);
                     }
                 }
                 return null;
@@ -263,7 +263,7 @@ namespace DAL
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        lnline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnline);
                     }
                 }
                 return null;

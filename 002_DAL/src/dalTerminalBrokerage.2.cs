@@ -126,7 +126,7 @@ namespace DAL
                 else
                 {
                     Count = 0;
-                    lcprSQL = " Select Count(brok_code) as Recordcount,max(brok_code) as BrokerageNumber From ld_rallelin.tradebroktransall Where ";
+                    lcprSQL = " Select Count(brok_code) as Recordcount,max(brok_code) as BrokerageNumber,min(brok_code) as MinBrokerageNumber From ld_rallelin.tradebroktransall Where ";
                     lcprSQL += " brok_seqnumber=";
                     lcprSQL += " AND brok_type='T' ";
                     if (!vRecordnumber.HasValue)
@@ -147,8 +147,8 @@ namespace DAL
                             if (strTranNumber[0].Trim() != string.Empty & strTranNumber[1].Trim() != string.Empty)
                             {
                                 lcprSQL = lcprSQL + "  and brok_fnnumber =" + CurrUserObj.FirmNumber + " ";
-                                lcprSQL = lcprSQL + " and brok_trantype<>'00' and brok_lastupdateby <>'BRANCHSTL'  and brok_BrokCode >=" + strTranNumber[0] + StringConstants.SQUOTES;
-                                lcprSQL = lcprSQL + " and brok_BrokCode <=" + strTranNumber[1] + StringConstants.SQUOTES;
+                                lcprSQL = lcprSQL + " and brok_trantype<>'00' and brok_lastupdateby <>'BRANCHSTL'  and brok_BrokCode >=" + SqlQuote(strTranNumber[0]);
+                                lcprSQL = lcprSQL + " and brok_BrokCode <=" + SqlQuote(strTranNumber[1]);
                             }
 
                         }
@@ -165,13 +165,13 @@ namespace DAL
                     DBHelper.AddCursor(ref cmd, ParameterConstants.IO_CURSOR);
                     DBHelper.AddCursor(ref cmd, ParameterConstants.IN_CURSOR);
                     retDataSet = ObjConn.ExecuteDataSet(cmd);
-                    if (retDataSet.Tables[0].Rows.Count > 0)
+                    if (retDataSet.Tables[0].Rows.Count > 0 && retDataSet.Tables[0].Rows[0][1] != DBNull.Value)
                     {
                         lcprSQL = "";
                         lcprSQL += "  SELECT brok_transactionnumber as TranNumber, brok_prefix as DocumentPrefix, brok_clientaccnum as ClientCode, brok_scripcode as ScripCode from ld_rallelin.tradebroktransall";
                         lcprSQL += "  where brok_trantype<>'00'";
                         lcprSQL = lcprSQL + " and brok_fnnumber =" + CurrUserObj.FirmNumber + "";
-                        lcprSQL = lcprSQL + " and  brok_code>=" + retDataSet.Tables[0].Rows[0][0]?.ToString() + "";
+                        lcprSQL = lcprSQL + " and  brok_code>=" + retDataSet.Tables[0].Rows[0][2]?.ToString() + "";
                         lcprSQL = lcprSQL + " and  brok_code<=" + retDataSet.Tables[0].Rows[0][1]?.ToString() + "";
                         lcprSQL += " and brok_type='T' order by brok_code";
                         lcLegTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcprSQL, true);

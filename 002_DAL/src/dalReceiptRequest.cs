@@ -109,7 +109,7 @@ namespace DAL
                     dalLDClassLibrary objldClass = new dalLDClassLibrary(_objModuser);
                     objldClass.OptionHistory("BulkUpdate", "EditSaved." + (nUniqAspID == 2215 ? "Direct" : "In Direct") + " Payment mode " + items_Object.Clientcode + " Token " + Convert.ToString(items_Object.Tokennumber), nUniqAspID, "", "", "");
 
-                    string TcBulkEditSave = string.Format("BulkEditSave", items_Object.Remark.Replace("'", "''''"), items_Object.ImageStatus, items_Object.ImageRemark);
+                    string TcBulkEditSave = string.Format("BulkEditSave", items_Object.Remark?.Replace("'", "''''"), items_Object.ImageStatus, items_Object.ImageRemark);
 
                     if (!string.IsNullOrWhiteSpace(items_Object.ImageCheckedBy) && items_Object.ImageStatus != "N")
                         TcBulkEditSave += string.Format("ImageCheckBy", items_Object.ImageCheckedBy);
@@ -128,6 +128,7 @@ namespace DAL
                     string strErrorMsg = DBConnection.Initconnection(_objModuser, objLdClassLibrary);
                     Query = "Update NSE_EODFO.tld_receiptwithdrw_td Set status='" + EscapeSql(items_Object.Status) + "'" + TcBulkEditSave + " where firmno='" + _objModuser.FirmNumber + "'" + TcConditions;
                     DataTable dtSearch = objLdClassLibrary.Ld_Datatable(Query);
+                    DBConnection.Kill(objLdClassLibrary);
 
                     FilemsgFinal += String.Format("\nQuery is : {0}", Query);
                     if (ErrorHelper.HasError(objLdClassLibrary.gcErrormessage)) throw new Exception(objLdClassLibrary.gcErrormessage);
@@ -171,6 +172,7 @@ namespace DAL
             Query = Query + " and status" + (StatusCond.StartsWith("in ") ? " " + StatusCond : "='" + StatusCond + "'") + " and firmno='" + _objModuser.FirmNumber + "'";
             Query = Query + objLdClassLibrary.Loginoperatorfilter("firm_name", "logintocitrus", 1, true);
             DataTable dtSearch = objLdClassLibrary.Ld_Datatable(Query);
+            DBConnection.Kill(objLdClassLibrary);
 
             if (ErrorHelper.HasError(objLdClassLibrary.gcErrormessage)) throw new Exception(objLdClassLibrary.gcErrormessage);
 
@@ -202,7 +204,6 @@ namespace DAL
 
                 string strErrorMsg = DBConnection.Initconnection(_objModuser, objLdClassLibrary);
                 DataTable dtRecReq = objre.Receiptrequest(FrmDate, ToDate, objLdClassLibrary, 0, tcReceiptstatus, tcMainString, tnEntirerefno, tcReferencenumber, _objModuser.FromEmailAddress);
-                DALHelper.DataTableToXml(string.Format(@"D:\ArchiveTD\F_{0}.xml", Guid.NewGuid().ToString()), dtRecReq);
                 if (!objLdClassLibrary.gcErrormessage.Contains("in <String.Empty> seconds") && ErrorHelper.HasError(objLdClassLibrary.gcErrormessage)) throw new Exception(objLdClassLibrary.gcErrormessage);
                 if (OptionType == "OWN" && Receiptstatus != "ALL" && Receiptstatus != "NE")
                 {

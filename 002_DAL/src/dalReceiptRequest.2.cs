@@ -245,7 +245,7 @@ namespace DAL
             strque += AddCondition;
             strque = strque + " and Status = '" + StatusCond + "' " +
                           " AND FIRMNumber = " + _User.FirmNumber;
-            strque = strque + gcLDLibrary.Loginoperatorfilter(GlobalConstants.Clicode, GlobalConstants.DatabaseReceiptRequest) + ")";
+            strque = strque + gcLDLibrary.Loginoperatorfilter(GlobalConstants.Clicode, GlobalConstants.DatabaseReceiptRequest);
 
             DataTable results = gcLDLibrary.Ld_Datatable(strque);
             if (ErrorHelper.HasError(gcLDLibrary.gcErrormessage))

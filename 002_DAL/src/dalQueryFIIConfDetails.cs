@@ -209,6 +209,7 @@ namespace DAL
             {
                 // Disposed in finally so the command is released even when a lookup query throws.
                 if (gcDBCommand != null) gcDBCommand.Dispose();
+                DBConnection.Kill(objClass);
             }
 
 

@@ -168,6 +168,10 @@ namespace DAL
             {
                 throw new Exception(ex.Message.Substring(3).ToString());
             }
+            finally
+            {
+                DBConnection.Kill(objLdCommon);
+            }
         }
         public DataTable Acceptexport(string tcFirmFilter)
         {

@@ -34,5 +34,16 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "1001", "1002" }, OracleStandIn.Runs.Where(r => r.CommandText == "uspSaveRakshakActSetting").Select(r => Convert.ToString(r["cuserfirmcode"])));
             Assert.All(saved, s => Assert.Equal("Rakshak Act Setting Successfully Saved", s.cremark));
         }
+
+        // The saved settings are committed once every firm's setting is sent.
+        [Fact]
+        public void SavedSettingsAreCommitted()
+        {
+            Given.Prepare();
+
+            new bllRakshakAct(Given.User()).SaveRakshakDetails(new List<RakshakActSC> { new RakshakActSC { cuserfirmcode = "1001", nignorerisktrade = "1" } });
+
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText);
+        }
     }
 }

@@ -291,6 +291,31 @@ namespace AldeRia.Tests
             Assert.Equal("P", Convert.ToString(save["Timgstatus_f"]));
         }
 
+        // A retrieval that finds requests hands them back.
+        [Fact]
+        public void ReceiptRequestRetrievalHandsBackTheRequestsFound()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Receiptrequest", Given.Table(new[] { "QTOKENNO", "STATUS" }, new object[] { "T12", "P" }));
+
+            DataTable found = new dalReceiptRequest(Given.User()).GetReceiptRequest(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), "ALL", "", "", "", 0, "", 2215);
+
+            Assert.Equal("T12", Assert.Single(found.Rows.Cast<DataRow>())["QTOKENNO"]);
+        }
+
+        // Other requests (status OT) are first closed by one update over the open statuses in
+        // the date range.
+        [Fact]
+        public void ReceiptRequestsAskedForAsOtherAreClosedFirst()
+        {
+            Given.Prepare();
+
+            new dalReceiptRequest(Given.User()).GetReceiptRequest(new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), "OT", "", "", "", 0, "", 2215);
+
+            OracleRun close = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("Update NSE_EODFO.tld_receiptwithdrw_td Set status='C'"));
+            Assert.EndsWith("and to_date('30/Apr/2026', 'dd/MON/yyyy') and record_typ = 'E' and status in ('P','O','H','R','N','L','D','V') and firmno='1001'", close.CommandText.TrimEnd());
+        }
+
         // The screen's branch and product flags (strings in its parameters) reach the budget
         // procedure as numbers, the exchange code with its quotes doubled; each budget line comes
         // back with its account, branch, product and amount.

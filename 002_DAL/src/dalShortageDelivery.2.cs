@@ -358,9 +358,9 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // Exceptions are caught and not rethrown. When one occurs, ds keeps no tables and
-                // the return line then fails on Tables[0].
+                // The failure is passed on to the caller with its own message.
                 lcErrorMsg = ex.Message;
+                throw;
             }
             finally
             {

@@ -439,9 +439,16 @@ namespace DAL
             finally
             {
 
-                // Only the stored-procedure command is disposed here. _cmd and MyTran are disposed
-                // inside each branch after its commit.
+                // _cmd and MyTran are disposed inside each branch after its commit. A transaction
+                // still open here was not committed, so it is rolled back and released.
                 if (gcholdsite != null) gcholdsite.Dispose();
+                if (MyTran != null)
+                {
+                    MyTran.Rollback();
+                    MyTran.Dispose();
+                    MyTran = null;
+                }
+                if (_cmd != null) _cmd.Dispose();
 
             }
 

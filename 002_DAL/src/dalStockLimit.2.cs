@@ -83,6 +83,13 @@ namespace DAL
 					// and differs from the current one.
 					CurrUserObj.FinancialYear = PreFinancialYear;
 					string result = DBConnection.Initconnection(CurrUserObj, _ldCommon, "");
+					if (ErrorHelper.HasError(result))
+					{
+						CurrUserObj.FinancialYear = lcFY;
+						_ldCommon.gcFinancialyear = lcFY;
+						DBConnection.Initconnection(CurrUserObj, _ldCommon, "");
+						throw new Exception(result);
+					}
 				}
 				var objInspection = new Inspection.Inspectionofbooksofaccounts();
 				ldt = objInspection.getCashBankRegister(tdStartDate, tdEndDate, _ldCommon);
@@ -91,6 +98,8 @@ namespace DAL
 				_ldCommon.gcFinancialyear = lcFY;
 				CurrUserObj.FinancialYear = lcFY;
 				string exmsg = _ldCommon.gcErrormessage;
+				if (!string.IsNullOrWhiteSpace(PreFinancialYear) && PreFinancialYear != lcFY)
+					DBConnection.Initconnection(CurrUserObj, _ldCommon, "");
 				if (!exmsg.StartsWith("Successfully Completed. Number of Records Retrieved : ") && ErrorHelper.HasError(exmsg))
 					throw new Exception(exmsg);
 				return ldt;

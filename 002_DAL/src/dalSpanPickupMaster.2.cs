@@ -126,6 +126,7 @@ namespace DAL
                         Insertstringa = Insertstringa + "nInitialMargin=" + Convert.ToInt16(Polin).ToString() + ", nMTMMargin=" + Convert.ToInt16(Polmm).ToString() + " ";
                         Insertstringa = Insertstringa + "Where ccode='" + SqlText(oldCCode) + "' ";
                         Insertstringa = Insertstringa + "and EXCHCODE='" + SqlText(_temp.EXCHCODE.Trim()) + "' ";
+                        Insertstringa = Insertstringa + "and Firm_Number='" + CurrUserObj.FirmNumber + "' ";
                     }
                     else if (UserAction == Constants.DELETE_MODE)
                     {
@@ -175,7 +176,7 @@ namespace DAL
                 {
                     strBuilder.Append("SELECT CCODE,CNAME,CSHORTNAME,ACPERTGROUP,ACSPLMARGIN,nInitialMargin, nMTMMargin,nspancategory, FIRM_NUMBER, '" + CurrUserObj.FinancialYear.Substring(0, 4) + "' finYear ");
                     strBuilder.Append("from ");
-                    strBuilder.Append(LD.Constants.ServerDB + "Sp_Master");
+                    strBuilder.Append(LD.Constants.ServerDB + "Sp_Master where FIRM_NUMBER='" + CurrUserObj.FirmNumber + "'");
 
                     qrystr = strBuilder.ToString();
                 }
@@ -234,15 +235,15 @@ namespace DAL
 
                 strBuilder.Append("SELECT CCODE,CNAME,CSHORTNAME,ACPERTGROUP,ACSPLMARGIN,nInitialMargin, nMTMMargin,nspancategory, FIRM_NUMBER, '" + CurrUserObj.FinancialYear.Substring(0, 4) + "' finYear ");
                 strBuilder.Append("from ");
-                strBuilder.Append(LD.Constants.ServerDB + "Sp_Master ");
+                strBuilder.Append(LD.Constants.ServerDB + "Sp_Master where FIRM_NUMBER='" + CurrUserObj.FirmNumber + "'");
 
                 if (cChargeCode != null)
                 {
-                    strBuilder.Append("where FIRM_NUMBER='" + CurrUserObj.FirmNumber + "'" + " and ccode= '" + SqlText(cChargeCode) + "'" + " order by CCODE");
+                    strBuilder.Append(" and ccode= '" + SqlText(cChargeCode) + "'" + " order by CCODE");
                     qrystr = strBuilder.ToString();
                 }
 
-                qrystr = DBHelper.QueryCreator(new string[] { strBuilder.ToString(), "select CCODE,CNAME,CSHORTNAME,ACPERTGROUP,ACSPLMARGIN, nInitialMargin, nMTMMargin, nspancategory, FIRM_NUMBER from " + LD.Constants.ServerDB + "Sp_Master where FIRM_NUMBER='" + CurrUserObj.FirmNumber + "' and ccode='" + SqlText(cChargeCode) + "' order by CCODE" });
+                qrystr = DBHelper.QueryCreator(new string[] { strBuilder.ToString(), "select CCODE,CNAME,CSHORTNAME,ACPERTGROUP,ACSPLMARGIN, nInitialMargin, nMTMMargin, nspancategory, FIRM_NUMBER from " + LD.Constants.ServerDB + "Sp_Master where FIRM_NUMBER='" + CurrUserObj.FirmNumber + "'" + (cChargeCode != null ? " and ccode='" + SqlText(cChargeCode) + "'" : "") + " order by CCODE" });
                 dbc = odb.GetSqlStringCommand(qrystr);
                 DBHelper.AddCursor(ref dbc, "cur1");
                 DBHelper.AddCursor(ref dbc, "cur2");

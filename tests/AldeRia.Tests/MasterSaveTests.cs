@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -47,6 +48,55 @@ namespace AldeRia.Tests
 
             Assert.Equal("", result);
             Assert.Equal("T2", Convert.ToString(Assert.Single(OracleStandIn.Runs, r => r.CommandText == "LDAPL.LDPRC_ESE_SqOffEltalio_INT")["CHANGETERMINALID"]));
+        }
+
+        // Deleting a square-off book-type group removes it and inserts nothing.
+        [Fact]
+        public void SquareOffGroupDeleteRemovesTheGroup()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("SELECT COUNT(*) FROM LDAPL.LDT_SQOFF_ELTALIO_GROUP", Given.Table(new[] { "N" }, new object[] { 1 }));
+
+            new bllSqOffEltalioTerminal(Given.User()).ExProcSqOffTermMast(new SqOffEltalioTerminalParam { icexchange = "NSE", CINTERNALBOOKTYPECODE = "N", NPERCENTAGE = "10", icuact = "D" }, "Normal");
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.StartsWith("DELETE FROM LDAPL.LDT_SQOFF_ELTALIO_GROUP"));
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.Contains("INSERT INTO"));
+        }
+
+        // Deleting a contract charge code removes its row.
+        [Fact]
+        public void ContractChargeDeleteRemovesTheChargeCode()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("SELECT COUNT(*) FROM LDAPL.LDT_SQOFF_CONTRACTCHARGESCTL", Given.Table(new[] { "N" }, new object[] { 1 }));
+
+            new bllSqOffEltalioTerminal(Given.User()).ExProcSqOffTermMast(new SqOffEltalioTerminalParam { CCHARGECODE = "CC1", icuact = "D" }, "CONTRACTCHARGES");
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.StartsWith("DELETE FROM LDAPL.LDT_SQOFF_CONTRACTCHARGESCTL"));
+        }
+
+        // Updating a contract charge code replaces its row: the old one is deleted before the new one goes in.
+        [Fact]
+        public void ContractChargeUpdateReplacesTheOldRow()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("SELECT COUNT(*) FROM LDAPL.LDT_SQOFF_CONTRACTCHARGESCTL", Given.Table(new[] { "N" }, new object[] { 1 }));
+
+            new bllSqOffEltalioTerminal(Given.User()).ExProcSqOffTermMast(new SqOffEltalioTerminalParam { CCHARGECODE = "CC1", CBANKCODE = "B1", icuact = "U" }, "CONTRACTCHARGES");
+
+            Assert.Equal(new[] { "DELETE", "INSERT" }, OracleStandIn.Runs.Select(r => r.CommandText.Split(' ')[0]).Where(w => w == "DELETE" || w == "INSERT"));
+        }
+
+        // Editing a span shortfall charge code stores its new percentages.
+        [Fact]
+        public void SpanShortfallEditUpdatesThePercentages()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Select COUNT(*) FROM TMTSPANSHORTFALLMASTER", Given.Table(new[] { "N" }, new object[] { 1 }));
+
+            new bllSpanShortfallMasterDetails(Given.User()).SetSpanshortper(new ShortFallMasterSC { cChargeCode = "SPN1", nCashPercent = 40, nCollatralPercent = 60, nIncludePOAStock = 1 }, "E");
+
+            Assert.Equal(40d, Convert.ToDouble(Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("UPDATE TMTSPANSHORTFALLMASTER"))["CASHPERCENT"]));
         }
 
         // A new prospective client runs the add procedure and comes back as saved.

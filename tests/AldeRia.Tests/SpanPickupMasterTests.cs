@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using BLL;
 using Model;
@@ -7,7 +8,7 @@ using static AldeRia.Tests.Given;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The SPAN pickup master's page of charge codes and its Excel list, through the screen over the Oracle stand-in.</summary>
+    /// <summary>The SPAN pickup master's page of charge codes, its Excel list and its saves, through the screen over the Oracle stand-in.</summary>
     [Collection("OracleStandIn")]
     public class SpanPickupMasterTests
     {
@@ -28,6 +29,30 @@ namespace AldeRia.Tests
             Assert.Equal(2, count);
             Assert.Equal(new[] { "SP01:1", "SP02:2" }, page.Select(p => p.cChargeCode + ":" + p.NROWNUMBER));
             Assert.Equal(new[] { "NSE SPAN STNDLONE", "BSE STNDLONE SPAN" }, excel.Select(p => p.EXCHCODE + " " + p.cInitialMargin + " " + p.cMTMMargin));
+        }
+
+        // Deleting a charge code removes the current firm's mapping only.
+        [Fact]
+        public void DeleteKeepsOtherFirmsMappings()
+        {
+            Prepare();
+
+            new bllSpanPickupMaster(User()).ModifySpanData(new List<SpanPickup> { new SpanPickup { cChargeCode = "SP01" } }, "Delete", null);
+
+            OracleRun delete = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("delete from con_SPANPICKUPMAST"));
+            Assert.EndsWith("and FIRMNO=:FIRMNO", delete.CommandText);
+            Assert.Equal("1001", delete["FIRMNO"]);
+        }
+
+        // Modifying an exchange's mapping changes the current firm's rows only.
+        [Fact]
+        public void ModifyKeepsOtherFirmsMappings()
+        {
+            Prepare();
+
+            new bllSpanPickupMaster(User()).ModifySpanData(new List<SpanPickup> { new SpanPickup { cChargeCode = "SP01", EXCHCODE = "NSE" } }, "Modify", "SP00");
+
+            Assert.EndsWith("where trim(cexchId)=:EXCHCODE and FIRMNO=:FIRMNO", Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("update con_SPANPICKUPMAST")).CommandText);
         }
     }
 }

@@ -224,6 +224,10 @@ namespace DAL
                 }
                 throw new Exception(e.Message);
             }
+            finally
+            {
+                myconn.Dispose();
+            }
             return resultText;
         }
         

@@ -206,6 +206,8 @@ namespace DAL
                 // The finally block runs whether or not the release call throws, since there is no
                 // catch here; exceptions reach the caller unchanged.
                 DBConnection.Kill(gcLdClassLibrary);
+                if (tcLdClassLibrary != null)
+                    DBConnection.Kill(tcLdClassLibrary);
                 loDalLdClass.Dispose();
                 loDalLdClass = null;
             }

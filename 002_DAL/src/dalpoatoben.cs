@@ -40,10 +40,10 @@ namespace DAL
                 bool isPoatoMargin = string.IsNullOrWhiteSpace(tcPledgeeDpcode);
                 if (!isPoatoMargin)
                 {
-                    // The returned string is discarded and isSuccess stays false on this path.
-                    // Callers get false even after an error-free pledge update; only the absence
-                    // of an exception shows success.
+                    // The call hands back its result text; errors on this path show up only
+                    // through the gcErrormessage check below, so a return is success.
                     string liML = oPoaInstruction.UpdatePoatoMarginPledge(ocommon, tcPledgeeDpcode, tcPledgeeDpid, tcPoaxmlfile, tcMachineIP, tcEntryDoneAt, true);
+                    isSuccess = true;
                 }
                 else
                     isSuccess = oPoaInstruction.setPoastkupdate(tcPoaxmlfile, ocommon, tdPoadate, 2);

@@ -48,5 +48,17 @@ namespace AldeRia.Tests
             string written = bllBase.getDownloadPath("", false) + "UploadedDocs/" + Path.GetFileName(Convert.ToString(run["tcValue"]));
             Assert.Contains("<Clientcode>C001</Clientcode>", File.ReadAllText(written));
         }
+
+        // A client's own payment request upload is saved as well.
+        [Fact]
+        public void ClientPaymentRequestSaveIsSaved()
+        {
+            Given.Prepare();
+            var requests = new List<PaymentRequestEntity> { new PaymentRequestEntity { Token = 1, Clientcode = "C001", MaxPayout = 2500 } };
+            Directory.CreateDirectory(bllBase.getDownloadPath("", false) + "UploadedDocs");
+            File.WriteAllBytes(bllBase.getDownloadPath("", false) + "clientpayreq.excelxml", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(requests)));
+
+            Assert.Equal("OK", new bllPaymentDetail(Given.User()).PaymentReq_Save("clientpayreq.enc", "B", "C001", "N", "Client"));
+        }
     }
 }

@@ -82,7 +82,7 @@ namespace DAL
                     {
                         if (SearchRecord)
                         {
-                            selectQuery += "WHERE LC.ICFIRMNUMBER = '" + CurrUserObj.FirmNumber + "'";
+                            selectQuery += "WHERE LC.ICFIRMNUMBER = '" + CurrUserObj.FirmNumber + "' )";
                         }
                         else
                         {
@@ -132,7 +132,7 @@ namespace DAL
                             selectQuery += " AND LCD.ICBOOKTYPECODE is NULL ";
 
                             selectQuery += " AND UPPER(LC.ICSCRIPCODE) LIKE '%" + (lcScripCode ?? string.Empty).Replace("'", "''") + "'";
-                            selectQuery += " AND LC.DSTARTDATE = '" + ldStart_date.ToString("dd-MMM-yyyy") + "'";
+                            selectQuery += " AND LC.DSTARTDATE = '" + ldStart_date.ToString("dd-MMM-yyyy") + "' )";
 
                         }
                         else
@@ -141,7 +141,7 @@ namespace DAL
 
                             selectQuery += " AND LCD.ICBOOKTYPECODE is NULL ";
 
-                            selectQuery += " AND RecNumber >=  " + vRecordnumber.ToString();
+                            selectQuery += " ) WHERE RecNumber >=  " + vRecordnumber.ToString();
                         }
                     }
                   
@@ -190,7 +190,7 @@ namespace DAL
                             selectQuery += " AND UPPER(LC.ICEXCHCODE) LIKE   '" + lccountry + "'";
                             selectQuery += " AND UPPER(LC.ICEXCHCODE) LIKE '%" + (lcExchCode ?? string.Empty).Replace("'", "''") + "'";
                             selectQuery += " AND UPPER(LC.ICSCRIPCODE) LIKE '%" + (lcScripCode ?? string.Empty).Replace("'", "''") + "'";
-                            selectQuery += " AND LC.DSTARTDATE = '" + ldStart_date.ToString("dd-MMM-yyyy") + "'";
+                            selectQuery += " AND LC.DSTARTDATE = '" + ldStart_date.ToString("dd-MMM-yyyy") + "' )";
 
                         }
                         else
@@ -201,7 +201,7 @@ namespace DAL
 
                             selectQuery += " AND UPPER(LC.ICEXCHCODE) LIKE   '" + lccountry + "'";
 
-                            selectQuery += " AND RecNumber >=  " + vRecordnumber.ToString();
+                            selectQuery += " ) WHERE RecNumber >=  " + vRecordnumber.ToString();
                         }
                     }
                 }

@@ -140,6 +140,7 @@ public class dalSendSMS : DalDispose
             int rows = mDatabase.ExecuteNonQuery(lcmd);
             lcResult = "Saved";
             mErrormsg = gobjLD.gcErrormessage;
+            if (ErrorHelper.HasError(mErrormsg)) throw new Exception(mErrormsg);
             string lcOption = String.Format(@"You have logged in  from  SMS Uploading window  For   Client Sending.");
             string lcModuleName = "Sendsms";
             short lnOption =5555;

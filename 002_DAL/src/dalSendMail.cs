@@ -464,11 +464,13 @@ namespace DAL
                                         AND (SETT_TYPE < '900' OR SETT_TYPE >= 'CNS')
                                        AND firm_no = :FirmNo ");
                 }
-                DbCommand pCOMMAND = _database.GetSqlStringCommand(Convert.ToString(_Query));
+                // Another holiday type reads no holiday list, and only weekends are skipped.
+                DbCommand pCOMMAND = (_Query.Length > 0) ? _database.GetSqlStringCommand(Convert.ToString(_Query)) : null;
                 // The firm number is upper-cased with the invariant culture before it is compared
                 // with FIRM_NO.
-                _database.AddInParameter(pCOMMAND, "FirmNo", DbType.String, currUser.FirmNumber.ToUpperInvariant());
-                retrieveTranReport = _database.ExecuteDataSet(pCOMMAND);
+                if (pCOMMAND != null)
+                    _database.AddInParameter(pCOMMAND, "FirmNo", DbType.String, currUser.FirmNumber.ToUpperInvariant());
+                retrieveTranReport = (pCOMMAND != null) ? _database.ExecuteDataSet(pCOMMAND) : new DataSet { Tables = { new DataTable() } };
                 if (retrieveTranReport != null)
                 {
                     DataTable retData = retrieveTranReport.Tables[0];

@@ -51,5 +51,17 @@ namespace AldeRia.Tests
 
             Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("repeat_interval => 'FREQ=Weekly;BYHOUR=18;BYMINUTE=30'"));
         }
+
+        // The job's start time is saved with its time of day, not as midnight.
+        [Fact]
+        public void ASavedJobKeepsItsStartTime()
+        {
+            Prepare();
+            MailClientParameter job = new MailClientParameter { JobName = "DailyBill", FirmName = "1001", JobStartTime = "2026-04-01 18:30:00", jobType = JobType.EMAILCONTRACT };
+
+            new MailSending(User()).InsertJobMaster(User(), job);
+
+            Assert.Equal(new DateTime(2026, 4, 1, 18, 30, 0), Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PRSENDMAILINSERTDATA")["pJobTime"]);
+        }
     }
 }

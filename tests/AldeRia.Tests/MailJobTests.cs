@@ -63,5 +63,17 @@ namespace AldeRia.Tests
 
             Assert.Equal(new DateTime(2026, 4, 1, 18, 30, 0), Assert.Single(OracleStandIn.Runs, r => r.CommandText == "PRSENDMAILINSERTDATA")["pJobTime"]);
         }
+
+        // The settlements are those filed up to the given day, written day first as the query's
+        // mask reads it.
+        [Fact]
+        public void SettlementsAreListedUpToTheGivenDay()
+        {
+            Prepare();
+
+            new MailSending(User()).getSettelmentMaster("clerk", "pw", "ALDERIA", "1001", "2026", new DateTime(2026, 12, 14));
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.Contains("FILEDATE <= TO_DATE('14/12/2026','DD/MM/YYYY')"));
+        }
     }
 }

@@ -1,0 +1,28 @@
+using System;
+using BLL;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+using static AldeRia.Tests.Given;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The scrip charges exception master: its paged list.</summary>
+    [Collection("OracleStandIn")]
+    public class ScripChargesExceptionTests
+    {
+        // A page of the list is read from the numbered rows of the closed inner query.
+        [Theory]
+        [InlineData("SCRIP")]
+        [InlineData("MobileTrading")]
+        public void APageIsReadFromTheNumberedRows(string option)
+        {
+            Prepare();
+            OracleStandIn.Load("TBLCHARGES_MST", Table(new[] { "NRECORDNO" }));
+            int count;
+
+            new bllScripChargesException(User()).GetScripChgsException(11, false, out count, false, "", "", DateTime.Today, "", option);
+
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.EndsWith(" ) WHERE RecNumber >=  11"));
+        }
+    }
+}

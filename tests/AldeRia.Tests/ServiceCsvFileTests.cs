@@ -6,7 +6,7 @@ using Xunit;
 
 namespace AldeRia.Tests
 {
-    /// <summary>The service's CSV file writer, through bllService1.</summary>
+    /// <summary>The service's CSV file writers, through bllService1 and its data layer.</summary>
     [Collection("OracleStandIn")]
     public class ServiceCsvFileTests
     {
@@ -28,6 +28,21 @@ namespace AldeRia.Tests
 
             Assert.Equal("", status);
             Assert.Equal(new[] { "2", "Code,Name,Date", "C001,\"ASHA\",20261214", "C002,\"RAVI\",20261215" }, File.ReadAllLines(file));
+        }
+
+        // An export that fails on a value leaves its file closed, so the next export to it is written.
+        [Fact]
+        public void AFailedExportLeavesItsFileFreeForTheNext()
+        {
+            Given.Prepare();
+            DataTable codes = new DataTable();
+            codes.Columns.Add("CODE");
+            codes.Rows.Add("C001");
+            string file = bllBase.getDownloadPath() + "codes.csv";
+            DAL.dalService1 service = new DAL.dalService1(Given.User());
+
+            Assert.NotEqual("", service.CreateCSVFile(codes, "", file, "Code|", "CODE|", "3|"));
+            Assert.Equal("", service.CreateCSVFile(codes, "", file, "Code|", "CODE|", "0|"));
         }
     }
 }

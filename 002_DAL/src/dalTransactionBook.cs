@@ -1151,7 +1151,7 @@ namespace DAL
                 Intersettle.HoldandIntersettle HoldInter = new Intersettle.HoldandIntersettle();
                 string result = string.Empty;
                 result = HoldInter.SaveAutointersettleinst( dp, tcSummXmlFile, tcBreakXmlFile, tdTransactiondate,
-              tdTrnasferdate, tdDoExecutiondt, tdPayoutdate, 1, tnCDSLgrosspayin,tnNSDLgrosspayin,
+              tdTrnasferdate, tdDoExecutiondt, tdPayoutdate, tnAutoAllocateqty, tnCDSLgrosspayin,tnNSDLgrosspayin,
               tnBeneficiaryTransfer);
                 mcErrormessage = dp.gcErrormessage;
                 if (ErrorHelper.HasError(mcErrormessage))

@@ -193,8 +193,8 @@ namespace DAL
                 DBConnection.Kill(_objLdcommon);
             }
             // Reached only when HasError did not flag lcErrormessage, so the caller gets the
-            // library's message text, which may be empty. ldrettbl is not returned.
-            return lcErrormessage;
+            // library's result, which may be empty.
+            return ldrettbl;
         }
 
         public string savePledgorRepledgorbal(string tcXmlFile, string tcMachineIP, string tcDoneAt, DateTime tdTransaction, int tnmaxposlimit)

@@ -106,6 +106,7 @@ namespace DAL
 
                     }                
                 }
+                txn.Commit();
               
             }
             catch (Exception ex)
@@ -147,6 +148,7 @@ namespace DAL
                     lcReturnVal = "Unable To Delete Data";
 
                 }
+                txn.Commit();
               
             }
             catch (Exception ex)

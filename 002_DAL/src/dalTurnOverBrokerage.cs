@@ -598,7 +598,7 @@ namespace DAL
       ,[incrossbrokapply]
 	FROM turnovermaster (NOLOCK) ";
                 SQLStr += " where icfirmnumber=" + CurrUserObj.FirmNumber + "";
-                SQLStr += " and " + tcMainstring + " " + tcSubString + " ";
+                SQLStr += (tcMainstring.Trim() != String.Empty ? " and " + tcMainstring : "") + " " + tcSubString + " ";
 
                 dtBrowseFieldsCollection = ObjLdclsLib.Ld_Datatable(SQLStr);
                 p_Error = ObjLdclsLib.gcErrormessage;

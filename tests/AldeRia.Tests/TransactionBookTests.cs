@@ -236,6 +236,44 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { 4 }, OracleStandIn.Runs.Where(r => r.CommandText.StartsWith("Insert into OPTIONHISTORY")).Select(r => Convert.ToInt32(r["aspid"])).Distinct());
         }
 
+        // A SEBI MTF OTP pledge save the library accepts ("@@@...") reads as done.
+        [Fact]
+        public void SaveSebiMtfOtpReportsTheLibrarysAcceptanceAsDone()
+        {
+            Given.Prepare();
+            File.WriteAllBytes(global::BLL.bllBase.getDownloadPath("", false) + "otp.obp",
+                Compressor.GetCompressedByteArray(global::Serialization.Server.Serialize(new List<getSebiMTFOtp> { new getSebiMTFOtp() })));
+            OracleStandIn.Load("UpdateSebimtfotpPledge", TextColumn("RESULT", "@@@Saved"));
+
+            Assert.Equal("S100", new bllTransactionBook(CompanyUser()).saveSEBIMtfOTP("otp.obp", "10.0.0.1", "HO", new ModPledOTSave()));
+        }
+
+        // The pledge reconciliation also updates the negative pledges from its instruction file,
+        // found in the download folder.
+        [Fact]
+        public void PledgeReconciliationUpdatesTheNegativePledgesFromItsFile()
+        {
+            Given.Prepare();
+            string file = global::DAL.bllBase.getDownloadPath() + "pledgereco.xml";
+            File.WriteAllText(file, "<pledges />");
+
+            new dalTransactionBook(Given.User()).Pledgepoarecoadd("pledgereco.xml", new DateTime(2026, 12, 10));
+
+            Assert.Equal(file, OracleStandIn.Runs.Single(r => r.CommandText == "UpdateNegativePledge")["tcValue"]);
+        }
+
+        // The automatic inter-settlement save hands on the auto-allocate choice it is given.
+        [Fact]
+        public void AutoInterSettlementSaveHandsOnTheAutoAllocateChoice()
+        {
+            Given.Prepare();
+            DateTime day = new DateTime(2026, 12, 10);
+
+            new dalTransactionBook(Given.User()).SaveAutointersettleinst("summ.xml", "break.xml", day, day, day, day, 0, 0, 0, 0);
+
+            Assert.Equal(0, Convert.ToInt32(OracleStandIn.Runs.Single(r => r.CommandText == "SaveAutointersettleinst")["tnOption"]));
+        }
+
         // The uploaded own transactions come back as ledger lines, read by column name.
         [Fact]
         public void UploadedOwnTransactionsComeBackAsLedgerLines()

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -25,6 +26,18 @@ namespace AldeRia.Tests
             Assert.Equal("RAVI", client.FIBSACCT);
             Assert.Equal("GRP1", client.TERMINALCODE);
             Assert.Equal("PUNE", client.BRANCHCODE);
+        }
+
+        // Removing a client's start date commits the delete.
+        [Fact]
+        public void RemovingAStartDateCommitsTheDelete()
+        {
+            Given.Prepare();
+
+            new bllTurnOverBrokStartDt(Given.User()).DeleteData("C001");
+
+            List<string> runs = OracleStandIn.Runs.Select(r => r.CommandText).ToList();
+            Assert.Equal("COMMIT", runs[runs.IndexOf("SP_DEL_TURNOVERBROKSTARTDATE") + 1]);
         }
     }
 }

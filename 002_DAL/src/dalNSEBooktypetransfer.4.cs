@@ -1129,7 +1129,7 @@ namespace DAL
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @".cs:line \d+").Index > 0)
                     {
-                        errorposition = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(".cs:line", 0) + 6));
+                        errorposition = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @".cs:line \d+").Value.Substring(9));
                     }
                 }
                 // The message and method name are stored on objcommon so the error log entry

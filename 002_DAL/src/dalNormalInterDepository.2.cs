@@ -656,6 +656,8 @@ namespace DAL
                     commondmltxt += " order by DI_DEPOSITORY,DI_ISIN";
                     loLdcommon.moDataadapter = new OracleDataAdapter(commondmltxt, loLdcommon.gcConn);
                     Int32 TradingrowAffected1 = loLdcommon.moDataadapter.Fill(loRawdata);
+                    AddMissingColumns(loRawdata2, "di_sebiformno", "ma_name", "uy_companyname", "di_executiondate", "di_brokercode", "di_DP_id", "di_dematreason", "di_firmtrno", "DI_MAX_srno");
+                    AddMissingColumns(loRawdata, "di_max_srno", "di_DP_id", "ma_name", "di_lastmoddate");
 
                     // sCompanyTable is compared with the code column of each line. A book type not
                     // listed leaves it empty, so only lines whose code column is blank after

@@ -70,5 +70,27 @@ namespace AldeRia.Tests
             Assert.Single(OracleStandIn.Runs, r => r.CommandText == "UspNSEB_Mar_feedbackgeneration");
             Assert.Equal("7", result.Split('@')[3]);
         }
+
+        // A one-file CKYC import: a client the master knows, with a fourteen-digit reference
+        // number, is marked verified.
+        [Fact]
+        public void CkycFileMarksAKnownClientVerified()
+        {
+            Prepare();
+            OracleStandIn.Load("As CustodianUCC", TextTable(new[] { "CustodianUCC" }, new object[] { "AB12345678" }));
+            OracleStandIn.Load("From IN_CKYC_CG_PERIODIC_RESPONSE Where 1=2", TextTable(new[] { "ClientCode", "CustodianUCC", "CKYCReferenceNo" }));
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ckyc.csv");
+            File.WriteAllText(file, "header\r\n0,1,2,AB12345678,12345678901234,5,6,7,8,9,10,11,12,13,14,15,16\r\n");
+            Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
+            DAL.DBConnection.Initconnection(User(), library);
+
+            System.Data.DataTable rejected;
+            string result = new DAL.dalNSEBooktypetransfer(User()).CkycStatusUpdate(library, file, "", 1, out rejected);
+
+            Assert.Equal("SUCCESS", result);
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("UPDATE client_detail"));
+            Assert.Equal(new[] { "AB12345678" }, update["prem_fromparty"]);
+        }
+
     }
 }

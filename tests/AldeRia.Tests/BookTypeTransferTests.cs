@@ -92,5 +92,30 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "AB12345678" }, update["prem_fromparty"]);
         }
 
+        // The auction conversion reads a report file's sell row into the report table, with the
+        // larger of its UDI value and tax per unit.
+        [Fact]
+        public void AuctionConversionReadsTheReportFilesSellRow()
+        {
+            Prepare();
+            OracleStandIn.Load("from exchangeparameter", TextTable(new[] { "FUTURE_MARKETTYPE" }, new object[] { "FUT" }));
+            OracleStandIn.Load("from settlementmaster", TextTable(new[] { "srm_settlement" }, new object[] { "1" }));
+            OracleStandIn.Load("SELECT UNDERLYING_SYMBOL scripname", TextTable(new[] { "scripname", "instrument", "markettype", "contract_desc" }));
+            string folder = AppDomain.CurrentDomain.BaseDirectory;
+            File.WriteAllText(Path.Combine(folder, "auction.csv"), "header\r\n");
+            File.WriteAllText(Path.Combine(folder, "report.csv"), "header\r\nT1,S,FUT,100,4,900,300,0\r\n");
+            Ldcommon.ldclasslibrary library = new Ldcommon.ldclasslibrary();
+            DAL.DBConnection.Initconnection(User(), library);
+
+            System.Data.DataTable trades;
+            string written;
+            System.Data.DataTable report = new DAL.dalNSEBooktypetransfer(User()).NseAuctionFileconversion(0, "NSE", "F", 1, library,
+                Path.Combine(folder, "auction.csv"), Path.Combine(folder, "report.csv"), new DateTime(2026, 5, 4), folder, "", "F", "FO",
+                new Ldcommon.ldclasslibrary(), 0, 0, 0, 0, 0, out trades, out written, 0, null, 0);
+
+            Assert.NotNull(report);
+            Assert.Equal("T1", report.Rows[0]["Trade_number"]);
+            Assert.Equal(225d, Convert.ToDouble(report.Rows[0]["StPercentage"]));
+        }
     }
 }

@@ -52,5 +52,23 @@ namespace AldeRia.Tests
             Assert.Contains("Total:" + new string('=', 66) + "150.00".PadLeft(12) + " " + "15.00".PadLeft(12) + ">", text);
             Assert.Contains("Total:" + new string('=', 66) + "200.00".PadLeft(12) + " " + "20.00".PadLeft(12) + ">", text);
         }
+
+        // Interest slabs saved from a file are inserted with each slab's second segment.
+        [Fact]
+        public void InterestSlabsAreInsertedWithTheirSecondSegment()
+        {
+            Given.Prepare();
+            System.Data.DataTable slabs = Given.TextTable(new[] { "SEG5", "SEG6", "NFROM", "NTO", "NPCT", "NEVENTTAX", "DAPPLICABLE", "DCLAUSE_DATE" },
+                new object[] { "EQ", "NSE", "0", "1000", "1", "0", "2026-12-01", "2026-12-01" });
+            slabs.TableName = "slab";
+            string file = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "slabs.xml");
+            slabs.WriteXml(file, System.Data.XmlWriteMode.WriteSchema);
+
+            string result = new DAL.dalNormalBrokerage(Given.User()).Updateclientinterestmster(file, "I", "INT");
+
+            Assert.Equal("OK", result);
+            OracleRun insert = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("INTO SLABWISETRN"));
+            Assert.Equal(new[] { "NSE" }, insert[":a2"]);
+        }
     }
 }

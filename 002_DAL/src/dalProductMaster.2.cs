@@ -172,7 +172,6 @@ namespace DAL
                     MyDatabase.AddInParameter(cmdProductMaster, "CFIRMNUMBER", DbType.String, vProductMasterParam.CFIRMNUMBER);
                     MyDatabase.AddInParameter(cmdProductMaster, "CFINANCIALYEAR", DbType.String, vProductMasterParam.CFINANCIALYEAR);
                     MyDatabase.AddInParameter(cmdProductMaster, "NPRODUCTCODE", DbType.String, vProductMasterParam.NPRODUCTCODE);
-                    var responseError = MyDatabase.ExecuteNonQuery(cmdProductMaster);
                     strMessage = "Successfully Record " + UserAction + "ed";
                 }
 

@@ -422,6 +422,7 @@ namespace DAL
                 if (looplength == 1) dsDataSet.Rows[0]["BATCHNUMBER"] = 1;
                 if (string.IsNullOrWhiteSpace(strTables))
                 {
+                    dsDataSet.Rows[0]["BATCHNUMBER"] = looplength;
                     strTables = "UPDATE CASHJOURNALMASTER SET BATCHNUMBER = '" + looplength.ToString() + "' ";
                     strTables = strTables + "WHERE TRANSACTIONDATE = '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "' ";
                     strTables = strTables + "AND COMPANYCODE = '" + moInitClasstwo.gcFirmnumber + "' ";

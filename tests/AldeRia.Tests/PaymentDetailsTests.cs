@@ -60,5 +60,18 @@ namespace AldeRia.Tests
 
             Assert.Equal("OK", new bllPaymentDetail(Given.User()).PaymentReq_Save("clientpayreq.enc", "B", "C001", "N", "Client"));
         }
+
+        // The bank file export's next batch of a day with batch 1 stored is batch 2, as stored.
+        [Fact]
+        public void NextBatchOfTheDayIsTheNumberItStores()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM CASHJOURNALMASTER", Given.Table(new[] { "BATCHNUMBER" }, new object[] { 1m }));
+
+            System.Data.DataTable batch = new DAL.DALPaymentDetails(Given.User()).getBatchreinit(new DateTime(2026, 4, 2));
+
+            Assert.Equal(2, Convert.ToInt32(batch.Rows[0][0]));
+            Assert.Contains(OracleStandIn.Runs, r => r.CommandText.StartsWith("UPDATE CASHJOURNALMASTER SET BATCHNUMBER = '2'"));
+        }
     }
 }

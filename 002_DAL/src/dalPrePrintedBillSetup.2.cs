@@ -271,11 +271,11 @@ namespace DAL
             catch (Exception ex)
             {
                 string tcError = string.Empty;
-                // Only exceptions that ErrorHelper recognises are rethrown, carrying its message
-                // in place of the original. Other exceptions end here, and the method goes on to
-                // return the success text.
+                // Exceptions that ErrorHelper recognises are rethrown, carrying its message
+                // in place of the original. Other exceptions are rethrown as they are.
                 if (ErrorHelper.HasError(ex.Message, out tcError))
                     throw new Exception(tcError);
+                throw;
 
                 
             }

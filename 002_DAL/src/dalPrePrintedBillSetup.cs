@@ -245,6 +245,7 @@ namespace DAL
                 string strErr = string.Empty;
                 if (ErrorHelper.HasError(ex.Message, out strErr) == true)
                     throw new Exception(strErr);
+                throw;
             }
             finally
             {
@@ -460,6 +461,7 @@ namespace DAL
                 string strErr = string.Empty;
                 if (ErrorHelper.HasError(ex.Message, out strErr) == true)
                 throw new Exception(strErr);
+                throw;
             }
             finally
             {

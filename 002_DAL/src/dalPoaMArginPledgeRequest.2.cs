@@ -183,16 +183,16 @@ namespace DAL
                        a.cline_itradeall_amt cline_itradeall_amt_
                         from crm_clientmargin_dtls a where a.tran_date = (select max(tran_date) from tran_summary) ) b on (a.clicode =b.party_code)";
                         lcSelQry = lcSelQry + "left outer join clientmargin_bankanalysis cmb on a.clicode = cmb.party_code";
-                        lcSelQry = lcSelQry + "left outer join (";
+                        lcSelQry = lcSelQry + " left outer join (";
                         lcSelQry = lcSelQry + "select a.party_code,sum(a.dp_holdval) as dp_holdval,sum(a.Total_BalanceUnits * a.rateval) as amt";
-                        lcSelQry = lcSelQry + @"from cmumsp_inputload a where a.trans_date in (select max(trans_date) from cmumsp_inputload)
+                        lcSelQry = lcSelQry + @" from cmumsp_inputload a where a.trans_date in (select max(trans_date) from cmumsp_inputload)
                         group by a.Party_Code ";
                         lcSelQry = lcSelQry + " ) d on (a.clicode = d.party_code)";
                         lcSelQry = lcSelQry + "left outer join (";
                         lcSelQry = lcSelQry + "select a.Party_Code,";
                         lcSelQry = lcSelQry + "sum(case when a.rateval > 0 and ( a.rategroup is not null or a.rategroup in (17,18,20)) and case when (nvl(a.isinno,'NA') in (select distinct isinno from securitymapping_qd where FUNDTAGGING = 'Y')) then 'EQUITY' else m.equity_flag end = 'Y' then nvl(a.value1,0)  else 0 end )  OTHER_EQ_VALUE,";
                         lcSelQry = lcSelQry + "sum(case when nvl(a.rateval,0) > 0 and ((a.rategroup is not null and (a.rategroup not in (17,18,20))) or nvl(a.rategroup,'NA') = 'NA')  then nvl(a.value1,0)  else 0 end )  OTHER_NONEQ_VALUE";
-                        lcSelQry = lcSelQry + "from cmumsp_inputload a,software_master_file_view m where a.isinno = m.isinno and a.Trans_Date = (select max(Trans_Date) from cmumsp_inputload) group by a.Party_Code ";
+                        lcSelQry = lcSelQry + " from cmumsp_inputload a,software_master_file_view m where a.isinno = m.isinno and a.Trans_Date = (select max(Trans_Date) from cmumsp_inputload) group by a.Party_Code ";
                         lcSelQry = lcSelQry + ") oth on a.clicode = oth.Party_Code ";
                         lcSelQry = lcSelQry + " left join ( ";
                         lcSelQry = lcSelQry + " SELECT a.PartyCode,a.PledgeeID,a.PledgeeCode,sum(a.AllocatedMarginValue) ALLOCATED_MARGINVALUE,";
@@ -214,7 +214,7 @@ namespace DAL
                         lcSelQry = lcSelQry + " select Ref_No, PartyCode, PledgeeCode, PledgeeID, sum(TransactionAmount) as amt";
                         lcSelQry = lcSelQry + " from POA_MarginRequestDetails where Ref_No like 'A%' and status = 'Pending' group by Ref_No, PartyCode, PledgeeCode, PledgeeID";
                         lcSelQry = lcSelQry + " ) g on a.clicode = g.PartyCode";
-                        lcSelQry = lcSelQry + "left outer join(";
+                        lcSelQry = lcSelQry + " left outer join(";
                         lcSelQry = lcSelQry + " select req.PartyCode PartyCode,req.PledgeeId PledgeeId,(nvl(sum(case when req.call_type = 'POA' then val.transaction_amount end),0) -";
                         lcSelQry = lcSelQry + " NVL(sum(case when req.call_type = 'POA' and pended.pendingFlag <> 'Y' then nvl(req.transaction_amount,0) end),0)";
                         lcSelQry = lcSelQry + " + nvl(sum(case when req.call_type = 'POA' then nvl(req.transaction_amount,0) end),0) ) utilisedpendingvalue";

@@ -236,18 +236,18 @@ namespace DAL
                         lcretvalue += ",paraold_usrs_fullname => :paraUsrs_fullname ";
                         lcretvalue += ",paraold_usrs_panno=> :paraUsrs_panno ";
                         lcretvalue += " ,paranew_usrs_relationshipmgr => :paraFirmnumber ";
-                        lcretvalue += ",paranew_usrs_type => paraUsrs_type ";
-                        lcretvalue += ",paranew_usrs_fullname => paraUsrs_fullname ";
-                        lcretvalue += ",paranew_usrs_panno => paraUsrs_panno ";
+                        lcretvalue += ",paranew_usrs_type => :paraUsrs_type ";
+                        lcretvalue += ",paranew_usrs_fullname => :paraUsrs_fullname ";
+                        lcretvalue += ",paranew_usrs_panno => :paraUsrs_panno ";
                         lcretvalue += "); ";
                         lcretvalue += " End; ";
                         command.CommandText = lcretvalue;
                         c6f9857c01a7d07aca1c9b7a69f23e024("ProdSql:-" + lcretvalue,"");
                         command.Parameters.Clear();
-                        OracleParameter parBSEActivationDate = command.Parameters.Add("paraUsrs_relationshipmgr", lcBSEActivationDate.ToArray());
-                        OracleParameter parSchemeCode = command.Parameters.Add("paraUsrs_fullname", lcNexttradeDate.ToArray());
+                        OracleParameter parBSEActivationDate = command.Parameters.Add("paraUsrs_relationshipmgr", lcUserid.ToArray());
+                        OracleParameter parSchemeCode = command.Parameters.Add("paraUsrs_fullname", lcBSEActivationDate.ToArray());
                         OracleParameter parNextTradeDate = command.Parameters.Add("paraUploadid", lcUploadid.ToArray());
-                        OracleParameter parUsercode = command.Parameters.Add("paraUsrs_panno", lcUserid.ToArray());
+                        OracleParameter parUsercode = command.Parameters.Add("paraUsrs_panno", lcNexttradeDate.ToArray());
                         OracleParameter parAllocationCode = command.Parameters.Add("paraUsrs_type", lcSchemecode.ToArray());
                         List<string> lcFirmnumbers = new List<string>();
                         // The firm number is repeated once per row so that this array has the same

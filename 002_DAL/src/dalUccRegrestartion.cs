@@ -159,7 +159,7 @@ namespace DAL
                         }
                         // Drops clients whose exchange UCC code is NULL, 'XXX' or '0'.
                         qry += @" AND NVL(UCC_CODE.EXCH_UCC_CODE,'XXX') <> 'XXX' AND NVL(UCC_CODE.EXCH_UCC_CODE,'0') <> '0'";
-                        qry += @" AND NVL(UCC_CODE.EXCH_FIRM_NUMBER,'') <> '' AND NVL(UCC_CODE.EXCH_FIRM_NUMBER,'0') <> '0'";
+                        qry += @" AND UCC_CODE.EXCH_FIRM_NUMBER IS NOT NULL AND NVL(UCC_CODE.EXCH_FIRM_NUMBER,'0') <> '0'";
                         // Only rows whose operation code is NULL or '0' are sent in this branch.
                         qry += @"  AND NVL(UCC_CODE.EXCH_OPERATIONCODE,'0') = '0'";
                     }

@@ -105,8 +105,8 @@ namespace DAL
                     lckranTNTType = Convert.ToString(loDatatable.Rows[0]["TNT_TYPE"]).Trim();
                     lckranTntReciver = Convert.ToString(loDatatable.Rows[0]["FILENO"]).Trim();
                     lcfileName = Convert.ToString(loDatatable.Rows[0]["tnt_recv"]).Trim();
-                    lckranTNTDate = Convert.ToString(loDatatable.Rows[0]["F1"]).Trim();
-                    lckranTNTTime = Convert.ToString(loDatatable.Rows[0]["F2"]).Trim();
+                    lckranTNTDate = loDatatable.Columns.Contains("F1") ? Convert.ToString(loDatatable.Rows[0]["F1"]).Trim() : string.Empty;
+                    lckranTNTTime = loDatatable.Columns.Contains("F2") ? Convert.ToString(loDatatable.Rows[0]["F2"]).Trim() : string.Empty;
                 }
             }
 
@@ -221,9 +221,9 @@ namespace DAL
                     lcProcSp = "Pkg_NseBseKra_Kra1.Fn_UccFatca";
                 }
 
-                // This checks only the export type, not tlKra, so a FATCA call with "Modif" also
-                // takes this list. This is the only list that binds lcFileNo and lcUccCat.
-                if (tcExportType == "Modif")
+                // This applies only to KRA "Modif" runs. This is the only list that binds
+                // lcFileNo and lcUccCat.
+                if (tlKra && tcExportType == "Modif")
                 {
                     lcFirmNumber.Value = moUser.FirmNumber;
                     lcFinancialYear.Value = moUser.FinancialYear;

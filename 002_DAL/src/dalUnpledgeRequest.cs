@@ -160,7 +160,7 @@ namespace DAL
                 }
                 if (!(!Environment.Is64BitOperatingSystem || Environment.Is64BitProcess))
                 {
-                    loLdcommon.gcErrormessage = "Please set platform as x86 in project setting to run this process";
+                    loLdcommon.gcErrormessage = "Please set platform as x64 in project setting to run this process";
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
                         loLdcommon.gcConn.Close();
@@ -254,7 +254,7 @@ namespace DAL
                     loCommand.Parameters.Add(prmctransferdate).Value = lctransferDate.ToArray();
                     loCommand.Parameters.Add(prmDate).Value = lcexDate.ToArray();
                     loCommand.Parameters.Add(prmIsin).Value = lcscrip_cd.ToArray();
-                    loCommand.Parameters.Add(prmcScripcode).Value = lcisin.ToArray();
+                    loCommand.Parameters.Add(prmcScripcode).Value = lcscripname.ToArray();
                     loCommand.Parameters.Add(prmcSecurityType).Value = lcscripname.ToArray();
                     loCommand.Parameters.Add(prmDecQty).Value = lnbalnceQty.ToArray();
                     loCommand.ExecuteNonQuery();
@@ -347,7 +347,7 @@ namespace DAL
                 }
                 if (!(!Environment.Is64BitOperatingSystem || Environment.Is64BitProcess))
                 {
-                    loLdcommon.gcErrormessage = "Please set platform as x86 in project setting to run this process";
+                    loLdcommon.gcErrormessage = "Please set platform as x64 in project setting to run this process";
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
                         loLdcommon.gcConn.Close();
@@ -563,7 +563,7 @@ namespace DAL
                 }
                 if (!(!Environment.Is64BitOperatingSystem || Environment.Is64BitProcess))
                 {
-                    loldclasslibrary.gcErrormessage = "Please set platform as x86 in project setting to run this process";
+                    loldclasslibrary.gcErrormessage = "Please set platform as x64 in project setting to run this process";
                     if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                     {
                         loldclasslibrary.gcConn.Close();
@@ -627,9 +627,9 @@ namespace DAL
                                 // code in a famgrpmaster subquery; the others quote it directly. A
                                 // relationship flag set on its own reaches the final else.
                                 if ((loldclasslibrary.gnFamilyfilter == 1))
-                                    lccond = lccond + " (SELECT cfamilycode from famgrpmaster WHERE cfamilyheadcode = '" + loldclasslibrary.gaSubbranchcode[lnFunI] + "'";
+                                    lccond = lccond + " (SELECT cfamilycode from famgrpmaster WHERE cfamilyheadcode = '" + loldclasslibrary.gaSubbranchcode[lnFunI] + "')";
                                 else if ((loldclasslibrary.gnSubFamilyfilter == 1))
-                                    lccond = lccond + " (SELECT cfamilycode from famgrpmaster WHERE cfamilycatcode='" + loldclasslibrary.gaSubbranchcode[lnFunI] + "'";
+                                    lccond = lccond + " (SELECT cfamilycode from famgrpmaster WHERE cfamilycatcode='" + loldclasslibrary.gaSubbranchcode[lnFunI] + "')";
                                 else if ((loldclasslibrary.gnDealerfilter == 1))
                                     lccond = lccond + "'" + loldclasslibrary.gaSubbranchcode[lnFunI] + "'";
                                 else if ((loldclasslibrary.gnCurDealerfilter == 1))
@@ -848,7 +848,7 @@ namespace DAL
                 }
                 if (!(!Environment.Is64BitOperatingSystem || Environment.Is64BitProcess))
                 {
-                    loldclasslibrary.gcErrormessage = "Please set platform as x86 in project setting to run this process";
+                    loldclasslibrary.gcErrormessage = "Please set platform as x64 in project setting to run this process";
                     if (loldclasslibrary.gcConn.State == ConnectionState.Open)
                     {
                         loldclasslibrary.gcConn.Close();
@@ -985,7 +985,7 @@ namespace DAL
                 }
                 if (!(!Environment.Is64BitOperatingSystem || Environment.Is64BitProcess))
                 {
-                    loLdcommon.gcErrormessage = "Please set platform as x86 in project setting to run this process";
+                    loLdcommon.gcErrormessage = "Please set platform as x64 in project setting to run this process";
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
                         loLdcommon.gcConn.Close();
@@ -1050,9 +1050,9 @@ namespace DAL
                     // server's clock, not any value from the file or the caller.
                     lcSqlrt = lcSqlrt + "UPDATE PLEDOUT_BO_CONFIRMDETAIL SET respondpledgedate = SYSDATE,";
                     lcSqlrt = lcSqlrt + " UPLOADSTATUS = 'CONFIRMED', Respondcsecuritytype =";
-                    // :respondisin appears three times in this statement. With BindByName one
-                    // parameter feeds all three, so the security type, the short name and the ISIN
-                    // all come from the same CISIN value of the row.
+                    // :respondisin appears four times in this statement. With BindByName one
+                    // parameter feeds all four, so the security type, the short name, the ISIN and
+                    // the row match all come from the same CISIN value of the row.
                     lcSqlrt = lcSqlrt + " (SELECT CISINTYPE FROM ISINMASTER WHERE CISIN = :respondisin),";
                     lcSqlrt = lcSqlrt + " Respondcscripcode = (SELECT CSHRTNAME FROM ISINMASTER WHERE CISIN = :respondisin),";
                     lcSqlrt = lcSqlrt + " Respondnqty = :respondqty, Respondcisin = :respondisin, ";
@@ -1068,8 +1068,8 @@ namespace DAL
                     // Each array element matches only rows whose serial equals both the literal
                     // tnPledgeSerialno and that element's PNPLEDGESERIALNO. With tnPledgeSerialno
                     // 12, an XML row carrying serial 12 updates its matches, and a row carrying 13
-                    // updates nothing.
-                    lcSqlrt = lcSqlrt + " and nvl(nserialno,0) = :pnpledgeserial";
+                    // updates nothing. Each element also matches only the rows of its own CISIN.
+                    lcSqlrt = lcSqlrt + " and nvl(nserialno,0) = :pnpledgeserial and cisin = :respondisin";
 
 
                     loCommand.CommandText = lcSqlrt;
@@ -1084,15 +1084,15 @@ namespace DAL
                     int lna = loCommand.ExecuteNonQuery();
                     // This second pass runs in the same transaction. It stamps doctype 'UnPledge'
                     // and writes the respond values again. Its WHERE uses only the firm, the
-                    // serial and the pledge date, with no beneficiary or pledgee test, so it
-                    // reaches every row of the firm with that serial dated on or before
-                    // tdExecutiondate. TRUNC drops the time, so a pledge made on the execution day
-                    // itself still qualifies.
+                    // serial, the pledge date and the element's CISIN, with no beneficiary or
+                    // pledgee test, so it reaches every row of the firm with that serial and ISIN
+                    // dated on or before tdExecutiondate. TRUNC drops the time, so a pledge made on
+                    // the execution day itself still qualifies.
                     lcSqlrt = "UPDATE PLEDOUT_BO_CONFIRMDETAIL SET doctype = 'UnPledge', ";
                     lcSqlrt = lcSqlrt + " respondnqty = :respondqty, respondcisin = :respondisin, respondexdate = :pddate ";
                     lcSqlrt = lcSqlrt + " where ";
                     lcSqlrt = lcSqlrt + " cfirmno='" + SqlText(loLdcommon.gcFirmnumber) + "' and TRUNC(pledgedate) <= TO_DATE('" + tdExecutiondate.ToString("dd-MM-yyyy") + "','DD-MM-YYYY')";
-                    lcSqlrt = lcSqlrt + " and nserialno= " + tnPledgeSerialno + " and nvl(nserialno,0) = :pnpledgeserial";
+                    lcSqlrt = lcSqlrt + " and nserialno= " + tnPledgeSerialno + " and nvl(nserialno,0) = :pnpledgeserial and cisin = :respondisin";
                     loCommand.CommandText = lcSqlrt;
                     loCommand.ArrayBindCount = Convert.ToInt32(lcscrip_cd.Count);
                     // Clear detaches the parameters from the first statement so the same objects

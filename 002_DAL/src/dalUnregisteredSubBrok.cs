@@ -129,7 +129,7 @@ namespace DAL
                 selstr = selstr + " ((iif(BUY_SELL=1,Brokamt,0)) - (iif(BUY_SELL=2,Brokamt,0))) NZBROKAMT, ((contractsettlement.netamt) - (contractsettlement.quantity*contractsettlement.marketrate)) as NZAMT FROM MULTICONTRATCURR contractsettlement left JOIN MULTITRNSCMTINFOCURR cmt_tm_transaction_info ON CONTRACTSETTLEMENT.FIRM_NO = CMT_TM_TRANSACTION_INFO.FIRM_NO AND contractsettlement.voucherno=cmt_tm_transaction_info.voucherno";
                 selstr = selstr + " AND CMT_TM_TRANSACTION_INFO.FIRM_NO ='" + CurrUserObj.FirmNumber + "'";
                 selstr = selstr + " WHERE contractsettlement.FIRM_NO ='" + CurrUserObj.FirmNumber + "'";
-                selstr = selstr + " AND cmt_tm_transaction_info.FIRM_NO ='" + CurrUserObj.FirmNumber + "'";
+                selstr = selstr + " AND ISNULL(cmt_tm_transaction_info.FIRM_NO,'" + CurrUserObj.FirmNumber + "') ='" + CurrUserObj.FirmNumber + "'";
                 selstr = selstr + " AND ISNULL(SUB_PRODUCT_CODE,'') =''";
                 selstr = selstr + " AND contractsettlement.BUY_SELL IN (1,2)";
                 selstr = selstr + " AND ISNULL(cmt_tm_transaction_info.sub_cust_id,'') =''";

@@ -93,7 +93,7 @@ namespace DAL
                 // list holds one value and acts as an equality test. The firm number comes from
                 // the connection, so only rows of the current firm are touched.
                 _strSql = _strSql + @" where owncode in(:oownCode) and firmnumber='" + currConn.gcFirmnumber + "';";
-                _strSql = _strSql + "; " + " END; ";
+                _strSql = _strSql + " END; ";
 
                 OracleCommand dbCmd = currConn.gcConn.CreateCommand();
                 dbCmd.CommandText = _strSql;
@@ -173,7 +173,7 @@ namespace DAL
                 _strSql = _strSql + @" update BROKTRANSACTIONBANKACCOUNTS set WMSFLAG=:wmsflag where owncode=:oownCode ";
                 _strSql = _strSql + @" and BANKCODES=:bankCode and BROKTRANSACTIONNO=:broktransactionno and firmnumber='" + currConn.gcFirmnumber + "';";
 
-                _strSql = _strSql + "; " + " END; ";
+                _strSql = _strSql + " END; ";
 
                 OracleCommand dbCmd = currConn.gcConn.CreateCommand();
                 dbCmd.CommandText = _strSql;
@@ -238,7 +238,7 @@ namespace DAL
                 _strSql = _strSql + @" update TRANSACTIONDPACCOUNTS set WMSFLAG=:wmsflag where code=:code";
                 _strSql = _strSql + @" and owncode=:oownCode and dpcode=:dpCode and dpid=:dpId and dptransactionno=:dptransactionno ";
                 _strSql = _strSql + @" and firmnumber='" + currConn.gcFirmnumber + "';";
-                _strSql = _strSql + "; " + " END; ";
+                _strSql = _strSql + " END; ";
 
 
                 OracleCommand dbCmd = currConn.gcConn.CreateCommand();

@@ -82,6 +82,7 @@ namespace DAL
         {
             string strReturn = Constants.FAILED;
             OracleTransaction objTrans = null;
+            OracleCommand dCmd = null;
             try
             {
                 string strModuleName = Constants.WMS_CLIENT_MASTER_UPDATE;
@@ -105,7 +106,7 @@ namespace DAL
                 
 
                 //Begin transaction
-                OracleCommand dCmd = gobjLDClassLibrary.gcConn.CreateCommand();
+                dCmd = gobjLDClassLibrary.gcConn.CreateCommand();
                 dCmd.CommandText = strCmnSql;
                 dCmd.CommandType = CommandType.Text;
                 objTrans = gobjLDClassLibrary.gcConn.BeginTransaction();
@@ -137,6 +138,13 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                if (objTrans != null)
+                {
+                    try { objTrans.Rollback(); } catch (Exception) { }
+                    objTrans.Dispose();
+                }
+                if (dCmd != null)
+                    dCmd.Dispose();
                 // Callers get a plain Exception that carries only the original message.
                 throw new Exception(ex.Message);
             }
@@ -149,6 +157,7 @@ namespace DAL
         {
             string strReturn = Constants.FAILED;
             OracleTransaction objTrans = null;
+            OracleCommand dCmd = null;
             // Convert.ToInt64 rounds to the nearest whole number, with halves going to the even
             // one: 2.5 becomes 2 and 3.5 becomes 4.
             long[] Longbroktransactionno = new long[broktransactionno.Count() ];
@@ -183,7 +192,7 @@ namespace DAL
                 strNSDLCmnSql += " and trim(Broker_ID)||Trim(Transaction_No) = :C4 ";
 
                 //Begin transaction
-                OracleCommand dCmd = gobjLDClassLibrary.gcConn.CreateCommand();
+                dCmd = gobjLDClassLibrary.gcConn.CreateCommand();
                 dCmd.CommandText = strNSDLCmnSql;
                 dCmd.CommandType = CommandType.Text;
                 objTrans = gobjLDClassLibrary.gcConn.BeginTransaction();
@@ -217,6 +226,13 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                if (objTrans != null)
+                {
+                    try { objTrans.Rollback(); } catch (Exception) { }
+                    objTrans.Dispose();
+                }
+                if (dCmd != null)
+                    dCmd.Dispose();
                 throw new Exception(ex.Message);
             }
             return strReturn;
@@ -238,6 +254,7 @@ namespace DAL
             new dalLDClassLibrary(gobjmodUser).OptionHistory(strMenuName12, strModuleName12, intMenuNo12, "I", String.Empty, String.Empty, 0, true);
             string strReturn = Constants.FAILED;
             OracleTransaction objTrans = null;
+            OracleCommand dCmd = null;
             try
             {
                 string strCmnSql = String.Empty;
@@ -258,7 +275,7 @@ namespace DAL
                 strNSDLCmnSql += " and trim(Broker_ID)||Trim(Transaction_No) = :C6 ";
 
                 //Begin transaction
-                OracleCommand dCmd = gobjLDClassLibrary.gcConn.CreateCommand();
+                dCmd = gobjLDClassLibrary.gcConn.CreateCommand();
                 dCmd.CommandText = strNSDLCmnSql;
                 dCmd.CommandType = CommandType.Text;
                 objTrans = gobjLDClassLibrary.gcConn.BeginTransaction();
@@ -299,6 +316,13 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                if (objTrans != null)
+                {
+                    try { objTrans.Rollback(); } catch (Exception) { }
+                    objTrans.Dispose();
+                }
+                if (dCmd != null)
+                    dCmd.Dispose();
                 throw new Exception(ex.Message);
             }
             return strReturn;

@@ -180,6 +180,7 @@ namespace DAL
                     var resutl = DBHelper.GetCommandStatus(db, cmd);
                     inTokenNumber = Convert.ToInt32(DBHelper.GetParameterValue(db, cmd, "ncnewmaxvno "));
                     lcPreparebyy = Convert.ToString(DBHelper.GetParameterValue(db, cmd, "pserror "));
+                    if (!string.IsNullOrWhiteSpace(lcPreparebyy) && ErrorHelper.HasError(lcPreparebyy)) throw new Exception(lcPreparebyy);
 
                     _list[i].inTokenNumber = inTokenNumber;
                     _list[i].icCheckedExist = null;

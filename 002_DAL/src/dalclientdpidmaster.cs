@@ -83,7 +83,7 @@ namespace DAL
                     lcQry = lcQry + ",lasteditedby ,lastediteddevice ,authorisedon ,reason ,authorisenote ,authorise ";
                     lcQry = lcQry + ",nsdldpid ,nsdlpoaid ,nsdlpoacode,isnsdlpoaacc ,loginlogouttype  ";
                     lcQry = lcQry + " from qry_ClientmstDpmapMster where 1=1 and LoginDMPCODE = '" + CurrUserObj.FirmNumber + "'";
-                    lcQry = lcQry + " and clientcode = '" + EscapeSqlValue(ccliencode) + "'";
+                    lcQry = lcQry + " and clientcode = '" + EscapeSqlValue(ccliencode) + "') t";
                 }
                 objCommand = m_AldeRiaDB.GetSqlStringCommand(lcQry);
                 DBHelper.AddCursor(ref objCommand, Constants.RESULTS_CUR);
@@ -155,8 +155,9 @@ namespace DAL
                 lcQry = lcQry + "isnull(benacno,'') as benacno,isnull(cdslpoaid,'') as cdslpoaid,isnull(cdslpoacode,'') as cdslpoacode,";
                 lcQry = lcQry + "cdsldpid,cdsldpcode,cdslcltaccno,nsdldpid,nsdlpoaid,nsdlpoacode,isnsdlpoaacc";
                 lcQry = lcQry + " from tbldpmaster a ";
-                lcQry = lcQry + " left join Tblspaccts b on a.tmpspacctid = b.tmpspacctno and logindmpcode = '" + EscapeSqlValue(dpid) + "'";
+                lcQry = lcQry + " left join Tblspaccts b on a.tmpspacctid = b.tmpspacctno";
                 lcQry = lcQry + " and logindmpcode = '" + CurrUserObj.FirmNumber + "'";
+                lcQry = lcQry + " where a.dpid = '" + EscapeSqlValue(dpid) + "'";
 
                 objCommand = m_AldeRiaDB.GetSqlStringCommand(lcQry);
                 DBHelper.AddCursor(ref objCommand, Constants.RESULTS_CUR);

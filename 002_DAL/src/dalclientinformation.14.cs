@@ -348,7 +348,7 @@ namespace DAL
 
         /// <summary>
         /// True only when passdetails rows exist for the account and the joined query returns a
-        /// table; false on no rows or any error.
+        /// row; false on no rows or any error.
         /// </summary>
         public bool PassDetails(int Accid)
         {
@@ -367,9 +367,9 @@ namespace DAL
                                    + "on a.accid = w.accid inner join passdetails p on a.accid = p.accid "
                                    + "where w.PWDsupersession = '1' and a.accid ='" + Accid + "'";
                 DataTable dt = objBase.GetDataTable(QueryString);
-                // Only a null table counts as failure; a table with zero rows still returns true,
-                // so the PWDsupersession filter does not change the result.
-                if (dt == null)
+                // A null table or a table with zero rows counts as failure, so the
+                // PWDsupersession filter decides the result.
+                if (dt == null || dt.Rows.Count == 0)
                 {
                     return false;
                 }

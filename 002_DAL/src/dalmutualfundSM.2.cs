@@ -232,7 +232,6 @@ namespace DAL
                     // OracleCommand objects; any other command type throws InvalidCastException.
                     OracleParameter oparam1 = ((OracleCommand)lcDbCommand).Parameters.Add(aa, OracleDbType.RefCursor, ParameterDirection.Output);
 
-                    int recordsaffected = gcDB.ExecuteNonQuery(lcDbCommand);
                     var dslist = gcDB.ExecuteDataSet(lcDbCommand);
                     if (dslist != null && dslist.Tables.Count > 0 && dslist.Tables[0] != null) ldt = dslist.Tables[0];
 
@@ -291,11 +290,10 @@ namespace DAL
             string lcErrorCode = string.Empty;
             FileName = string.Empty;
             // The custom format puts the start time in the name: day, month and year, then a
-            // 12-hour clock time (a 14:07 start reads 02:07), a trailing space and then ".zip". In
-            // .NET custom formats '/' and ':' are replaced by the current culture's separators, so
-            // the exact name sent as as_output and downloaded later depends on the machine's
-            // culture.
-            string FinalOut = "MFANDWIMPM_EXPORTFILE" + Convert.ToString(dtStartTime.ToString("dd/MM/yyyy hh:mm:ss ")) + ".zip";
+            // 12-hour clock time (a 14:07 start reads 0207), a trailing space and then ".zip". The
+            // format has no date or time separators, so the name sent as as_output and downloaded
+            // later holds no slashes or colons.
+            string FinalOut = "MFANDWIMPM_EXPORTFILE" + Convert.ToString(dtStartTime.ToString("ddMMyyyy hhmmss ")) + ".zip";
             // Only bare file names are uploaded and passed as as_filename and as_filename_txn; the
             // paths exactly as given go to the _log parameters. The files uploaded are the ones in
             // the download folder, not the ones in the directories named in CCFile and TMFile.

@@ -109,6 +109,7 @@ public class dalmutualfundSM
                 {
                     throw new Exception(gcErrorMessage);
                 }
+                throw;
             }
             return dt;
         }
@@ -140,6 +141,7 @@ public class dalmutualfundSM
                 {
                     throw new Exception(gcErrorMessage);
                 }
+                throw;
             }
             return dt;
         }
@@ -172,6 +174,7 @@ public class dalmutualfundSM
                 {
                     throw new Exception(gcErrorMessage);
                 }
+                throw;
             }
             return dt;
         }
@@ -270,6 +273,7 @@ public class dalmutualfundSM
                 {
                     throw new Exception(gcErrorMessage);
                 }
+                throw;
             }
             return dt;
         }
@@ -364,6 +368,7 @@ public class dalmutualfundSM
                 {
                     throw new Exception(gcErrorMessage);
                 }
+                throw;
             }
             return dt;
         }

@@ -335,17 +335,14 @@ namespace DAL
                     if (!string.IsNullOrWhiteSpace(vSourceDeliveryBrokerageParam1.icbrokcode) && !string.IsNullOrWhiteSpace(vSourceDeliveryBrokerageParam1.icbrokname) && !string.IsNullOrWhiteSpace(vSourceDeliveryBrokerageParam1.icbrokdetail))
                     {
                             #region Source DELIVERY BROKERAGE ADD 
-                            // The lookup for every delivery slot uses the order source and code of
-                            // the first normal slot, not the delivery slot's own values. All three
-                            // delivery slots therefore see the same row count.
-                            lcSql = BrokSetaQuery(vSourceNormalBrokerageParam1.inOrdersource, vSourceNormalBrokerageParam1.icbrokcode, CurrUserObj.FirmNumber);
+                            // The lookup for every delivery slot uses the delivery slot's own order
+                            // source with the code of the first normal slot.
+                            lcSql = BrokSetaQuery(vSourceDeliveryBrokerageParam1.inordersource, vSourceNormalBrokerageParam1.icbrokcode, CurrUserObj.FirmNumber);
                             ldtbl = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSql, true);
-                            // Save with no row is sent as Add for this delivery slot. The AddNew
-                            // case on the next line sets the action on a normal slot, which has
-                            // already been sent. It therefore does not change what this delivery
-                            // call sends.
+                            // Save with no row is sent as Add for this delivery slot. Add with
+                            // exactly one existing row is sent as AddNew for this delivery slot.
                             if (ldtbl != null && ldtbl.Rows.Count == 0 && UserAction == FormUtilityConstants.SplitAction.Save) vSourceDeliveryBrokerageParam1.icuseraction = FormUtilityConstants.SplitAction.Add;
-                            if (ldtbl != null && ldtbl.Rows.Count == 1 && UserAction == FormUtilityConstants.SplitAction.Add) vSourceNormalBrokerageParam1.icuseraction = FormUtilityConstants.SplitAction.AddNew;
+                            if (ldtbl != null && ldtbl.Rows.Count == 1 && UserAction == FormUtilityConstants.SplitAction.Add) vSourceDeliveryBrokerageParam1.icuseraction = FormUtilityConstants.SplitAction.AddNew;
 
                             dbCommand = DB.GetStoredProcCommand("ALDERIA.PR_U_BROKSETA");
                             DB.AddInParameter(dbCommand, "PIC_FIRMNUMBER", DbType.String, vSourceDeliveryBrokerageParam1.icfirmnumber);
@@ -373,13 +370,12 @@ namespace DAL
                         !string.IsNullOrWhiteSpace(vSourceDeliveryBrokerageParam2.icbrokdetail))
                     {
                             #region Source DELIVERY BROKERAGE ADD 
-                            lcSql = BrokSetaQuery(vSourceNormalBrokerageParam1.inOrdersource, vSourceNormalBrokerageParam1.icbrokcode, CurrUserObj.FirmNumber);
+                            lcSql = BrokSetaQuery(vSourceDeliveryBrokerageParam2.inordersource, vSourceNormalBrokerageParam1.icbrokcode, CurrUserObj.FirmNumber);
                             ldtbl = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSql, true);
-                            // Save with no row is sent as Add for this delivery slot. The AddNew
-                            // rule on the next line sets the action on the second normal slot,
-                            // whose call has already been made.
+                            // Save with no row is sent as Add for this delivery slot. Add with
+                            // exactly one existing row is sent as AddNew for this delivery slot.
                             if (ldtbl != null && ldtbl.Rows.Count == 0 && UserAction == FormUtilityConstants.SplitAction.Save) vSourceDeliveryBrokerageParam2.icuseraction = FormUtilityConstants.SplitAction.Add;
-                            if (ldtbl != null && ldtbl.Rows.Count == 1 && UserAction == FormUtilityConstants.SplitAction.Add) vSourceNormalBrokerageParam2.icuseraction = FormUtilityConstants.SplitAction.AddNew;
+                            if (ldtbl != null && ldtbl.Rows.Count == 1 && UserAction == FormUtilityConstants.SplitAction.Add) vSourceDeliveryBrokerageParam2.icuseraction = FormUtilityConstants.SplitAction.AddNew;
 
                             dbCommand = DB.GetStoredProcCommand("ALDERIA.PR_U_BROKSETA");
                             DB.AddInParameter(dbCommand, "PIC_FIRMNUMBER", DbType.String, vSourceDeliveryBrokerageParam2.icfirmnumber);
@@ -400,13 +396,13 @@ namespace DAL
                         !string.IsNullOrWhiteSpace(vSourceDeliveryBrokerageParam3.icbrokdetail))
                     {
                             #region Source DELIVERY BROKERAGE ADD 
-                            lcSql = BrokSetaQuery(vSourceNormalBrokerageParam1.inOrdersource, vSourceNormalBrokerageParam1.icbrokcode, CurrUserObj.FirmNumber);
+                            lcSql = BrokSetaQuery(vSourceDeliveryBrokerageParam3.inordersource, vSourceNormalBrokerageParam1.icbrokcode, CurrUserObj.FirmNumber);
                             ldtbl = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSql, true);
-                            // The third delivery slot's action, as left by this line, is the one
+                            // The third delivery slot's action, as left by these lines, is the one
                             // the error mapping below tests. This holds even when the failure
                             // happened in an earlier slot.
                             if (ldtbl != null && ldtbl.Rows.Count == 0 && UserAction == FormUtilityConstants.SplitAction.Save) vSourceDeliveryBrokerageParam3.icuseraction = FormUtilityConstants.SplitAction.Add;
-                            if (ldtbl != null && ldtbl.Rows.Count == 1 && UserAction == FormUtilityConstants.SplitAction.Add) vSourceNormalBrokerageParam3.icuseraction = FormUtilityConstants.SplitAction.AddNew;
+                            if (ldtbl != null && ldtbl.Rows.Count == 1 && UserAction == FormUtilityConstants.SplitAction.Add) vSourceDeliveryBrokerageParam3.icuseraction = FormUtilityConstants.SplitAction.AddNew;
 
                             dbCommand = DB.GetStoredProcCommand("ALDERIA.PR_U_BROKSETA");
                             DB.AddInParameter(dbCommand, "PIC_FIRMNUMBER", DbType.String, vSourceDeliveryBrokerageParam3.icfirmnumber);

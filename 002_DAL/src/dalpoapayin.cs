@@ -113,6 +113,8 @@ namespace DAL
         }
         public string setOFSstatusupdate(string tcPoaxmlfile, DateTime tdPoadate, int tnOptionselected, string tcOption)
         {
+            try
+            {
             int optionid = 0;
             string sMessage = string.Empty;
             // Only 1 counts as success; any other value is logged as failed.
@@ -141,6 +143,11 @@ namespace DAL
             // Reached only when HasError found no error, so this returns whatever the message
             // holds, possibly empty.
             return ocommon.gcErrormessage;
+            }
+            finally
+            {
+                DBConnection.Kill(ocommon);
+            }
         }
 
         public DataTable poaExport(int tnDatasessionid, string tcCertificateSubject, string tcDpid, long tnChequeno, int tnLasclients, string tcBackend, int tnHoldingbalance, string tcPoaFile, DateTime tdExecutiondate, int tnSpicePoa, string tcFilepath, int tnMultidp, int tnDirectexport, int tnNsdledpm, int tnSettlementPocket, string tcTransferto, string tcDepository, int tnPrefixformat, int tnReasoncode, string tcReasondesc, int tnPhysicaltransfer, String tcPoadpid, String tcPoadpcode, String tcPrefix, int tnBatchnumber, int tnOfferforbuy, int tnEasiformat, int tnNonpoastocks)

@@ -184,12 +184,12 @@ namespace DAL
                     dr3["PJV_JVDATE"] = (tdJvdate);
                     dr3["PJV_TRANTYPE"] = ("BA");
                     dr3["PJV_CRAMT"] = (Convert.ToDecimal(0));
-                    dr3["PJV_DRAMT"] = ("SUSPENSE");
+                    dr3["PJV_ACCOUNTTYPE"] = ("SUSPENSE");
                     dr3["PJV_NARRATION1"] = ("NONE");
                     dr3["PJV_ACCOUNTNO"] = (Convert.ToString(lcaccName));
                     dr3["PJV_EXCHTAGGING"] = Convert.ToString(row.icclientcode);
-                    dr3["PJV_EXCHCODE"] = (tnAmmount);
-                    dr3["PJV_CONVRATE"] = ("NSE");
+                    dr3["PJV_DRAMT"] = (tnAmmount);
+                    dr3["PJV_EXCHCODE"] = ("NSE");
                     dr3["PJV_NARRATION1"] = row.icnarration1;
                     dr3["PJV_NARRATION2"] = row.icnarration2;
                     dr3["PJV_NARRATION3"] = row.icnarration3;
@@ -206,12 +206,12 @@ namespace DAL
                     dr4["PJV_JVDATE"] = (tdJvdate);
                     dr4["PJV_TRANTYPE"] = ("BA");
                     dr4["PJV_CRAMT"] = (Convert.ToDecimal(0));
-                    dr4["PJV_DRAMT"] = ("SUSPENSE");
+                    dr4["PJV_ACCOUNTTYPE"] = ("SUSPENSE");
                     dr4["PJV_NARRATION1"] = ("NONE");
                     dr4["PJV_ACCOUNTNO"] = (Convert.ToString(lcaccName));
                     dr4["PJV_EXCHTAGGING"] = Convert.ToString(tcDebitac);
-                    dr4["PJV_EXCHCODE"] = (tnAmmount);
-                    dr4["PJV_CONVRATE"] = ("NSE");
+                    dr4["PJV_DRAMT"] = (tnAmmount);
+                    dr4["PJV_EXCHCODE"] = ("NSE");
                     dr4["PJV_NARRATION1"] = row.icnarration1;
                     dr4["PJV_NARRATION2"] = row.icnarration2;
                     dr4["PJV_NARRATION3"] = row.icnarration3;
@@ -255,9 +255,8 @@ namespace DAL
         }
         #region getpaymentmovmententries
         /// <summary>
-        /// An exception is rethrown only when gcErrormessage reports an error, and then as a new
-        /// Exception carrying that message. Otherwise it is dropped and the empty table created
-        /// below is returned.
+        /// When gcErrormessage reports an error, a new Exception carrying that message is thrown.
+        /// Otherwise the original exception is rethrown.
         /// </summary>
         public DataTable getpaymentmovmententries(string tcClientcode, DateTime tdEnddate)
         {
@@ -280,6 +279,7 @@ namespace DAL
             {
                 dsErrormessage = ldobj.gcErrormessage;
                 if (ErrorHelper.HasError(dsErrormessage)) throw new Exception(dsErrormessage);
+                throw;
             }
             finally
             {
@@ -293,7 +293,7 @@ namespace DAL
         #region getdividendreco
         /// <summary>
         /// Same error handling as getpaymentmovmententries. An exception without an error in
-        /// gcErrormessage returns an empty table.
+        /// gcErrormessage is rethrown.
         /// </summary>
         public DataTable getDividendReco(string tcClientcode, DateTime tdUptodate)
         {
@@ -316,6 +316,7 @@ namespace DAL
             {
                 dsErrormessage = ldobj.gcErrormessage;
                 if (ErrorHelper.HasError(dsErrormessage)) throw new Exception(dsErrormessage);
+                throw;
             }
             finally
             {
@@ -329,7 +330,7 @@ namespace DAL
         #region updatepaymentmovmententries
         /// <summary>
         /// Same error handling as getpaymentmovmententries. An exception without an error in
-        /// gcErrormessage returns the empty DataSet created below.
+        /// gcErrormessage is rethrown.
         /// </summary>
         public DataSet updatepaymentmovmententries(string tcxmlfilename, string tcFilepath, string tcJvseriescode, string tcDebitac, string tcNarration1, string tcNarration2, string tcNarration3, string tcNarration4, DateTime tdJvdate, string Receiptseriescode, string tcbankcode, string tcChequenumber)
         {
@@ -352,6 +353,7 @@ namespace DAL
             {
                 dsErrormessage = ldobj.gcErrormessage;
                 if (ErrorHelper.HasError(dsErrormessage)) throw new Exception(dsErrormessage);
+                throw;
             }
             finally
             {

@@ -378,6 +378,10 @@ namespace DAL
                 if (ErrorHelper.HasError(_errmsg))
                     throw new Exception(_errmsg);
             }
+            finally
+            {
+                DBConnection.Kill(_OraHelpLocal);
+            }
             #region "KILL"
             // Reached after a swallowed exception as well. The table is then whatever the business
             // call had returned, or the empty table created at the start.
@@ -419,6 +423,10 @@ namespace DAL
                 _errmsg = _OraHelpLocal.gcErrormessage;
                 if (ErrorHelper.HasError(_errmsg))
                     throw new Exception(_errmsg);
+            }
+            finally
+            {
+                DBConnection.Kill(_OraHelpLocal);
             }
             #region "KILL"
             return loDataTable;
@@ -464,13 +472,19 @@ namespace DAL
             }
             catch (Exception)
             {
-                // Errors without the flag are swallowed. The caller then receives the data set as
-                // it stood, which is empty if the business call never returned.
+                // Errors without the flag are rethrown as they are, so the caller never receives
+                // a data set from a failed update.
                 _errmsg = _OraHelpLocal.gcErrormessage;
                 if (ErrorHelper.HasError(_errmsg))
                     throw new Exception(_errmsg);
+                throw;
             }
-            // This method never passes the helper to DBConnection.Kill.
+            finally
+            {
+                #region "KILL"
+                DBConnection.Kill(_OraHelpLocal);
+                #endregion "KILL"
+            }
             return loDataset;
         }
         /// <summary>

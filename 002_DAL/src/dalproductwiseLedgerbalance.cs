@@ -140,7 +140,7 @@ namespace DAL
                 MYCorporateBenefits cMyCorp = new MYCorporateBenefits();
 
                 //setting the date format in mm/dd/yyyy
-                tdStartdate = DateTime.ParseExact(tdStartdate.ToString("MM/dd/yyyy"), "MM/dd/yyyy", new CultureInfo("es-GT"));
+                tdStartdate = DateTime.ParseExact(tdStartdate.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture), "MM/dd/yyyy", new CultureInfo("es-GT"));
                 // By this point the start date has been through the date-only format, so its time
                 // is midnight. For example, 5 March 14:30 becomes 5 March 00:00. The end date is
                 // passed as received, with its time included.

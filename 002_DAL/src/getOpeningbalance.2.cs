@@ -92,10 +92,13 @@ namespace DAL
                     // gcFinancialyear needs at least four characters, or Substring throws and the
                     // method returns null.
                     AddBindValue(loCommand, "financialyear", loldclasslibrary.gcFinancialyear.Substring(0, 4));
-                    lcStart += " Substr(a.VClientCode,1,Length(:firmnumber)+Length(:branchcode)) = :firmnumber || :branchcode and ";
-                    // AddBindValue ignores a name already bound, so both halves of the union
-                    // filter on the same branch value.
-                    AddBindValue(loCommand, "branchcode", tcBranchcode.PadRight(4, ' '));
+                    if (!string.IsNullOrWhiteSpace(tcBranchcode))
+                    {
+                        lcStart += " Substr(a.VClientCode,1,Length(:firmnumber)+Length(:branchcode)) = :firmnumber || :branchcode and ";
+                        // AddBindValue ignores a name already bound, so both halves of the union
+                        // filter on the same branch value.
+                        AddBindValue(loCommand, "branchcode", tcBranchcode.PadRight(4, ' '));
+                    }
                     // The substring starts at the last character of the trimmed code, so only that
                     // one character is compared. For example, "ABCX" yields "X".
                     lcStart += " Substr(TRIM(a.VClientProductCode),Length(trim(a.VClientProductCode)),Length(:productcode)) = :productcode ";

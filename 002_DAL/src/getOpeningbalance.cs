@@ -82,19 +82,22 @@ namespace DAL
 
                 if (tcBranchcode != string.Empty && tcExchangecode != string.Empty)
                 {
-                    lcSqlstring = lcSqlstring + "   and trim(c.branch_code)='" + EscapeSqlLiteral(tcBranchcode) + "' and trim(c.exchange_code)='" + EscapeSqlLiteral(tcExchangecode) + "'";
+                    lcSqlstring = lcSqlstring + "   and trim(b.branch_code)='" + EscapeSqlLiteral(tcBranchcode) + "' and trim(b.exchange_code)='" + EscapeSqlLiteral(tcExchangecode) + "'";
                 }
                 if (tcBranchcode != string.Empty && tcExchangecode == string.Empty)
                 {
-                    lcSqlstring = lcSqlstring + "   and trim(c.branch_code)='" + EscapeSqlLiteral(tcBranchcode) + "'";
+                    lcSqlstring = lcSqlstring + "   and trim(b.branch_code)='" + EscapeSqlLiteral(tcBranchcode) + "'";
                 }
                 if (tcBranchcode == string.Empty && tcExchangecode != string.Empty)
                 {
-                    lcSqlstring = lcSqlstring + "   and trim(c.exchange_code)='" + EscapeSqlLiteral(tcExchangecode) + "'";
+                    lcSqlstring = lcSqlstring + "   and trim(b.exchange_code)='" + EscapeSqlLiteral(tcExchangecode) + "'";
                 }
                 lcSqlstring += Environment.NewLine;
             }
-            loldclasslibrary.moDataadapter = new OracleDataAdapter(lcSqlstring, loldclasslibrary.gcConn);
+            OracleDataAdapter loAdapter = new OracleDataAdapter(lcSqlstring, loldclasslibrary.gcConn);
+            if (tcMainstring == "@lnMain")
+                loAdapter.SelectCommand.Parameters.Add("tlmain", OracleDbType.RefCursor, ParameterDirection.Output);
+            loldclasslibrary.moDataadapter = loAdapter;
             int lnCount = loldclasslibrary.moDataadapter.Fill(dt1);
             loldclasslibrary.gcErrormessage = "Rows Count:" + dt1.Rows.Count;//Assign Last Error Message here.
             if (loldclasslibrary.gcConn.State == System.Data.ConnectionState.Open)

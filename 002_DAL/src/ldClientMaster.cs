@@ -49,7 +49,7 @@ namespace DAL
             // LIKE wildcards. A null cs_cd is compared as 'N', so a filter of "N" matches such
             // rows.
             if (!string.IsNullOrWhiteSpace(lcFilter))
-                lcsql1 = " and upper(nvl(cs_cd,'N')) like '%' || :filter || '%' and firm_conn = :firm ";
+                lcsql1 = " and upper(nvl(cs_cd,'N')) like '%' || upper(:filter) || '%' and firm_conn = :firm ";
             loviclientgendtl = new DataTable();
 
             try
@@ -96,10 +96,11 @@ namespace DAL
             }
             catch (Exception e)
             {
+                loldclasslibrary.gcErrormessage = e.Message;
                 lnerrorposition = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, @":line \d"))
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line \d").Index > 0)
-                        lnerrorposition = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnerrorposition = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line (\d+)").Groups[1].Value);
                 return null;
             }
         }

@@ -65,6 +65,7 @@ namespace DAL
                 // row, so it ends in "No Rows Selected".
                 strQry = strQry + " Actoption.Subclientcode = Trim(:pClientCode) ";
                 strQry = strQry + " and Actoption.Firmnumber = :pFirmNumber ";
+                strQry = strQry + " and Actoption.OptionSerial = Optioncode.OptionSerial ";
                 Oracle.ManagedDataAccess.Client.OracleCommand cmd = new Oracle.ManagedDataAccess.Client.OracleCommand(strQry, loldclasslibrary.gcConn);
                 // ODP.NET binds by position unless this is set. Named binding lets the SQL and the
                 // Add calls list the parameters in different orders.
@@ -100,6 +101,7 @@ namespace DAL
                         lineNo = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]+").Value.Substring(5));
                     }
                 }
+                loldclasslibrary.gcErrormessage = ex.Message;
                 return null;
             }
         }
@@ -197,6 +199,7 @@ namespace DAL
                         lineNo = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]+").Value.Substring(5));
                     }
                 }
+                loldclasslibrary.gcErrormessage = ex.Message;
                 return null;
             }
         }
@@ -238,7 +241,7 @@ namespace DAL
                 strQry = strQry + "Actoptodtls.clientcode = trim(:pClientCode) ";
                 strQry = strQry + "and actoptodtls.firmnumber = :pFirmNumber ";
                 strQry = strQry + "and actoptodtls.optionserial = optioncode.optionserial";
-                strQry = strQry + " order by Optionserial";
+                strQry = strQry + " order by Optioncode.Optionserial";
                 Oracle.ManagedDataAccess.Client.OracleCommand cmd = new Oracle.ManagedDataAccess.Client.OracleCommand(strQry, loldclasslibrary.gcConn);
                 cmd.BindByName = true;
                 cmd.Parameters.Add("pClientCode", (object)tcClientCode ?? System.DBNull.Value);
@@ -267,6 +270,7 @@ namespace DAL
                         lineNo = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]+").Value.Substring(5));
                     }
                 }
+                loldclasslibrary.gcErrormessage = ex.Message;
                 return null;
             }
         }

@@ -102,6 +102,7 @@ namespace DAL
 
             catch (Exception lcex)
             {
+                loldclasslibrary.gcErrormessage = lcex.Message;
                 int lcline = 0;
                 if (Regex.IsMatch(lcex.StackTrace, "line"))
                 {
@@ -158,8 +159,8 @@ namespace DAL
                 loCommand.BindByName = true;
                 // Only the first character is used: "Sharma" becomes "S%". LIKE here is
                 // case-sensitive, so "sharma" gives "s%" and matches other codes. An empty or null
-                // name throws at this point and ends in the catch, which returns null without
-                // setting a message.
+                // name throws at this point and ends in the catch, which returns null with the
+                // exception message in gcErrormessage.
                 loCommand.Parameters.Add(new OracleParameter("pPartyCode", tcClientName.Substring(0, 1) + "%"));
                 // The adapter is kept on the shared library object and replaced on every call.
                 loldclasslibrary.moDataadapter = new OracleDataAdapter(loCommand);
@@ -184,6 +185,7 @@ namespace DAL
 
             catch (Exception lcex)
             {
+                loldclasslibrary.gcErrormessage = lcex.Message;
                 int lcline = 0;
                 if (Regex.IsMatch(lcex.StackTrace, "line"))
                 {
@@ -265,6 +267,7 @@ namespace DAL
 
             catch (Exception lcex)
             {
+                loldclasslibrary.gcErrormessage = lcex.Message;
                 int lcline = 0;
                 if (Regex.IsMatch(lcex.StackTrace, "line"))
                 {

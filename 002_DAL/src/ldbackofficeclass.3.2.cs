@@ -91,8 +91,8 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // The exception path does not set gcErrormessage, so it keeps whatever value it
-                // held before the call.
+                // The exception path puts the exception message in gcErrormessage.
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnLineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
@@ -161,6 +161,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnLineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
@@ -238,6 +239,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnLineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
@@ -302,6 +304,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnLineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
@@ -372,6 +375,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int lnLineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {

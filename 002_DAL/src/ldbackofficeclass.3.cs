@@ -149,6 +149,8 @@ namespace DAL
                 }
 
 
+                loldclasslibrary.gcErrormessage = e.Message;
+
                 return null;
 
             }
@@ -270,6 +272,8 @@ namespace DAL
                 }
 
 
+                loldclasslibrary.gcErrormessage = e.Message;
+
                 return null;
 
             }
@@ -390,6 +394,8 @@ namespace DAL
                 }
 
 
+                loldclasslibrary.gcErrormessage = e.Message;
+
                 return null;
 
             }
@@ -503,6 +509,8 @@ namespace DAL
                     }
                 }
 
+
+                loldclasslibrary.gcErrormessage = e.Message;
 
                 return null;
 
@@ -653,6 +661,8 @@ namespace DAL
                     }
                 }
 
+
+                loldclasslibrary.gcErrormessage = e.Message;
 
                 return null;
 

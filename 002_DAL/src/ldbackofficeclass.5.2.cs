@@ -11,7 +11,7 @@ namespace DAL
         /// <summary>
         /// Returns the joint-holder, bank and depository columns for one client within the current
         /// firm. The result is either a table with at least one row or null; it is never an empty
-        /// table. gcErrormessage says which case occurred, except after an exception.
+        /// table. gcErrormessage says which case occurred.
         /// </summary>
         public DataTable getJointHolder(string tcClientCode,ldclasslibrary loldclasslibrary)
         {
@@ -81,8 +81,8 @@ namespace DAL
             }
             catch (Exception loERR)
             {
-                // Every exception ends in null, and gcErrormessage is not set on this path. The
-                // message therefore still holds whatever an earlier step or call left in it.
+                // Every exception ends in null, and gcErrormessage carries the exception message.
+                loldclasslibrary.gcErrormessage = loERR.Message;
                 int lnI = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loERR.StackTrace, @":line (\d+)$"))
                 {
@@ -159,7 +159,8 @@ namespace DAL
             }
             catch (Exception loERR)
             {
-                // Exceptions return null without updating gcErrormessage.
+                // Exceptions return null with gcErrormessage set to the exception message.
+                loldclasslibrary.gcErrormessage = loERR.Message;
                 int lnI = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loERR.StackTrace, @":line (\d+)$"))
                 {
@@ -225,7 +226,8 @@ namespace DAL
             }
             catch (Exception loERR)
             {
-                // Exceptions return null without updating gcErrormessage.
+                // Exceptions return null with gcErrormessage set to the exception message.
+                loldclasslibrary.gcErrormessage = loERR.Message;
                 int lnI = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loERR.StackTrace, @":line (\d+)$"))
                 {

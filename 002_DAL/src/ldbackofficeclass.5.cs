@@ -95,6 +95,7 @@ namespace DAL
             }
             catch (System.Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 lcErrorCode = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "xddd.cs"))
                 {
@@ -190,6 +191,7 @@ namespace DAL
             }
             catch (System.Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 lcErrorCode = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "xddd.cs"))
                 {
@@ -276,6 +278,7 @@ namespace DAL
             }
             catch (System.Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 lcErrorCode = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "xddd.cs"))
                 {

@@ -103,14 +103,15 @@ namespace DAL
                 }
                 catch (Exception ex)
                 {
-                    // Every exception ends in a null return. gcErrormessage is not set here and
-                    // the connection is left as it was.
+                    // Every exception ends in a null return. gcErrormessage carries the exception
+                    // message and the connection is left as it was.
+                    loldclasslibrary.gcErrormessage = ex.Message;
                     Int32 lnlinenumber = 0;
-                    if (Regex.IsMatch(ex.StackTrace, "line"))
+                    if (ex.StackTrace != null && Regex.IsMatch(ex.StackTrace, "line"))
                     {
                         if (Regex.Match(ex.StackTrace, "line").Index > 0)
                         {
-                            lnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line") + 5));
+                            Int32.TryParse(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnlinenumber);
                         }
                     }
                     
@@ -192,12 +193,13 @@ namespace DAL
                 }
                 catch (Exception ex)
                 {
+                    loldclasslibrary.gcErrormessage = ex.Message;
                     Int32 lnlinenumber = 0;
-                    if (Regex.IsMatch(ex.StackTrace, "line"))
+                    if (ex.StackTrace != null && Regex.IsMatch(ex.StackTrace, "line"))
                     {
                         if (Regex.Match(ex.StackTrace, "line").Index > 0)
                         {
-                            lnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line") + 5));
+                            Int32.TryParse(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnlinenumber);
                         }
                     }
                     return null;
@@ -284,12 +286,13 @@ namespace DAL
                 }
                 catch (Exception ex)
                 {
+                    loldclasslibrary.gcErrormessage = ex.Message;
                     Int32 lnlinenumber = 0;
-                    if (Regex.IsMatch(ex.StackTrace, "line"))
+                    if (ex.StackTrace != null && Regex.IsMatch(ex.StackTrace, "line"))
                     {
                         if (Regex.Match(ex.StackTrace, "line").Index > 0)
                         {
-                            lnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line") + 5));
+                            Int32.TryParse(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnlinenumber);
                         }
                     }
                     return null;

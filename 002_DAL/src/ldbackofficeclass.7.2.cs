@@ -127,6 +127,7 @@ public partial class ldbackofficeclass : DalDispose
 		}
 		catch (Exception ex)
 		{
+			loldclasslibrary.gcErrormessage = ex.Message;
 			int num2 = 0;
 			if (Regex.IsMatch(ex.StackTrace, gencls.GetString(10378)) && Regex.Match(ex.StackTrace, gencls.GetString(10378)).Index > 0)
 			{
@@ -243,6 +244,7 @@ public partial class ldbackofficeclass : DalDispose
 		}
 		catch (Exception ex)
 		{
+			loldclasslibrary.gcErrormessage = ex.Message;
 			int num2 = 0;
 			if (Regex.IsMatch(ex.StackTrace, gencls.GetString(10378)) && Regex.Match(ex.StackTrace, gencls.GetString(10378)).Index > 0)
 			{
@@ -297,6 +299,7 @@ public partial class ldbackofficeclass : DalDispose
 		}
 		catch (Exception ex)
 		{
+			loldclasslibrary.gcErrormessage = ex.Message;
 			int num2 = 0;
 			if (Regex.IsMatch(ex.StackTrace, gencls.GetString(10378)) && Regex.Match(ex.StackTrace, gencls.GetString(10378)).Index > 0)
 			{

@@ -256,7 +256,7 @@ namespace DAL
                 lcSql += "AND trim(CLIMAST.C2) = :FirmNumber";
                 lcSql += ") SUBQRY,";
                 lcSql += "(	SELECT	CLIMAST.C1 HT_NO,";
-                lcSql += "TRIM(CONCAT(CONCAT(CONCAT(CONCAT(CONCAT(CONCAT(CONCAT(	CASE WHEN NVL(CLIMAST.C279,' ') !=' ' THEN CLIMAST.C278||',' ELSE ' ' END, CASE WHEN NVL(CLIMAST.C279,' ') !=' ' THEN CLIMAST.C279||',' ELSE ' ' END),";
+                lcSql += "TRIM(CONCAT(CONCAT(CONCAT(CONCAT(CONCAT(CONCAT(CONCAT(	CASE WHEN NVL(CLIMAST.C278,' ') !=' ' THEN CLIMAST.C278||',' ELSE ' ' END, CASE WHEN NVL(CLIMAST.C279,' ') !=' ' THEN CLIMAST.C279||',' ELSE ' ' END),";
                 lcSql += "CASE WHEN NVL(CLIMAST.C280,' ') !=' ' THEN CLIMAST.C280||',' ELSE ' ' END),";
                 lcSql += "CASE WHEN NVL(CLIMAST.C281,' ') !=' ' THEN CLIMAST.C281||',' ELSE ' ' END),";
                 lcSql += "CASE WHEN NVL(CLIMAST.C282,' ') !=' ' THEN CLIMAST.C282||',' ELSE ' ' END),";

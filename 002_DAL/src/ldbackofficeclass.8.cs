@@ -182,8 +182,7 @@ namespace DAL
 
          /// <summary>
          /// Returns the general options, back-office flags and a message date in one row set. The
-         /// general options are limited to gcFirmnumber, while the back-office rows are filtered
-         /// only by LValidFlag.
+         /// general options and the valid back-office rows are both limited to gcFirmnumber.
          /// </summary>
          public DataTable getGenOptionVI(string tcClientCode,ldclasslibrary loldclasslibrary)
 		{
@@ -240,6 +239,7 @@ namespace DAL
                 // no rows at all. LDBACKOFFICEUSERS only gates the result on the client code.
                 lcQuery = lcQuery + "FROM LDFIRMGENOPT A,LDBACKOPTION B,LDBACKOFFICEUSERS C,LDINVOICEMESSAGES D WHERE B.LValidFlag=1";
 				lcQuery=lcQuery+" AND TRIM(A.FirmNumber)=:pFirmNumber";
+				lcQuery=lcQuery+" AND TRIM(B.FirmNumber)=:pFirmNumber";
 				lcQuery=lcQuery+" AND Trim(C.LClientCode)=:pClientCode";
 				loldclasslibrary.moDataadapter=new OracleDataAdapter(lcQuery,loldclasslibrary.gcConn);
 				loldclasslibrary.moDataadapter.SelectCommand.BindByName=true;

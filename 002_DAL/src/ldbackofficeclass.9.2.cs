@@ -41,8 +41,8 @@ qry += " NVL(p.mobilenumber, '') as MOBILENUMBER, NVL(p.emailid, '') as EMAILID,
 qry += " NVL(p.introducedby, '') as INTRODUCEDBY, NVL(p.independentfdlr, '') as INDEPENDENTFDLR, ";
 qry += " NVL(p.taxnumber, '') as TAXNUMBER, NVL(p.gstnumber, '') as GSTNUMBER, ";
 qry += " NVL(p.remarks, '') as REMARKS, NVL(p.oemail, '') as OEMAIL, NVL(p.SHORTNAME, '') as SHORTNAME ";
-qry += "  FROM genoption p  WHERE p.ldcode = :firmnumber";
-qry += " AND p.firmnumber= :clientcode";
+qry += "  FROM genoption p  WHERE p.ldcode = :clientcode";
+qry += " AND p.firmnumber= :firmnumber";
 qry += " ORDER BY to_number(ldcode) ";
 OracleDataAdapter loAdapter = new OracleDataAdapter(qry, loldclasslibrary.gcConn);
 // With BindByName the :name placeholders are matched by name, so the order of Parameters.Add does

@@ -117,8 +117,8 @@ namespace DAL
             }
             catch (Exception e)
             {
-                // Any failure returns null without setting gcErrormessage, so the message keeps
-                // whatever it held before the call.
+                // Any failure returns null with the exception message in gcErrormessage.
+                loldclasslibrary.gcErrormessage = e.Message;
                 lnerrorposition = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, @":line \d"))
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line \d").Index > 0)
@@ -253,6 +253,7 @@ namespace DAL
             }
             catch (Exception e)
             {
+                loldclasslibrary.gcErrormessage = e.Message;
                 lnerrorposition = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, @":line \d"))
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line \d").Index > 0)

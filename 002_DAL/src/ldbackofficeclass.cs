@@ -101,9 +101,9 @@ namespace DAL
                 lspString += "          AND cm.boid=ddm.boid(+)";
                 lspString += "          AND cm.firm_cd=ddm.firm_cd(+)";
                 lspString += "          AND dp.dpm_dpid(+)=ddm.dpm_dpid";
-                lspString += "          AND cm.firm_cd=dp.firm_cd";
+                lspString += "          AND cm.firm_cd=dp.firm_cd(+)";
                 lspString += "          AND cm.boid=nm.boid(+)";
-                lspString += "          AND cm.firm_cd=nm.firm_cd";
+                lspString += "          AND cm.firm_cd=nm.firm_cd(+)";
                 lspString += "          AND nm.nmrelid=nmadd.nmrelid(+)";
                 lspString += "          AND cm.firm_cd=nmadd.firm_cd(+)";
                 lspString += "          AND cm.boid=cad.boid(+)";
@@ -194,7 +194,7 @@ namespace DAL
                 lspString += "     WHERE cm.boid=ddm.boid(+)";
                 lspString += "          AND cm.firm_cd=ddm.firm_cd(+)";
                 lspString += "          AND dp.dpm_dpid(+)=ddm.dpm_dpid";
-                lspString += "          AND cm.firm_cd=dp.firm_cd";
+                lspString += "          AND cm.firm_cd=dp.firm_cd(+)";
                 // This is an inner join, so only clients that have at least one remarks_reason row
                 // are listed.
                 lspString += "          AND cm.boid=rd.boid";
@@ -303,9 +303,9 @@ namespace DAL
                 lspString += "          AND cm.boid=ddm.boid(+)";
                 lspString += "          AND cm.firm_cd=ddm.firm_cd(+)";
                 lspString += "          AND dp.dpm_dpid(+)=ddm.dpm_dpid";
-                lspString += "          AND cm.firm_cd=dp.firm_cd";
+                lspString += "          AND cm.firm_cd=dp.firm_cd(+)";
                 lspString += "          AND cm.boid=nm.boid(+)";
-                lspString += "          AND cm.firm_cd=nm.firm_cd";
+                lspString += "          AND cm.firm_cd=nm.firm_cd(+)";
                 lspString += "          AND nm.nmrelid=nmadd.nmrelid(+)";
                 lspString += "          AND cm.firm_cd=nmadd.firm_cd(+)";
                 // This is an inner join on remarks_reason. A client with no remarks row gives

@@ -129,6 +129,7 @@ namespace DAL
             }
             catch (Exception scap)
             {
+                loldclasslibrary.gcErrormessage = scap.Message;
                 int lcLine = 0;
                 if (Regex.IsMatch(scap.StackTrace, "([0-9]:line [0-9]*)"))
                 {
@@ -214,6 +215,7 @@ namespace DAL
             }
             catch (Exception scap)
             {
+                loldclasslibrary.gcErrormessage = scap.Message;
                 int lcLine = 0;
                 if (Regex.IsMatch(scap.StackTrace, "([0-9]:line [0-9]*)"))
                 {
@@ -297,6 +299,7 @@ namespace DAL
             }
             catch (Exception scap)
             {
+                loldclasslibrary.gcErrormessage = scap.Message;
                 int lcLine = 0;
                 if (Regex.IsMatch(scap.StackTrace, "([0-9]:line [0-9]*)"))
                 {
@@ -371,6 +374,7 @@ namespace DAL
             }
             catch (Exception scap)
             {
+                loldclasslibrary.gcErrormessage = scap.Message;
                 int lcLine = 0;
                 if (Regex.IsMatch(scap.StackTrace, "([0-9]:line [0-9]*)"))
                 {

@@ -80,13 +80,14 @@ namespace DAL
 				loCommand.Parameters.Add(new OracleParameter("firmnumber", Convert.ToString(loldclasslibrary.gcFirmnumber)));
 				loldclasslibrary.moDataadapter = new OracleDataAdapter(loCommand);
 				Int16 lnReccount = (Int16)loldclasslibrary.moDataadapter.Fill(loDatatable);
-				// The status message is set only on success. The null returns from the catch block
-				// leave the previous message unchanged.
+				// The status message is set here on success; the catch block sets it to the
+				// exception's message before returning null.
 				loldclasslibrary.gcErrormessage = "Record count: " + loDatatable.Rows.Count.ToString();
 				return loDatatable;
 			}
 			catch (Exception Ex)
 			{
+				loldclasslibrary.gcErrormessage = Ex.Message;
 				Int32 lnOraErrorCode = 0;
 				if (Regex.IsMatch(Ex.StackTrace, "ORA") == true)
 				{
@@ -145,6 +146,7 @@ namespace DAL
 			}
 			catch (Exception Ex)
 			{
+				loldclasslibrary.gcErrormessage = Ex.Message;
 				Int32 lnOraErrorCode = 0;
 				if (Regex.IsMatch(Ex.StackTrace, "ORA") == true)
 				{
@@ -202,6 +204,7 @@ namespace DAL
 			}
 			catch (Exception Ex)
 			{
+				loldclasslibrary.gcErrormessage = Ex.Message;
 				Int32 lnOraErrorCode = 0;
 				if (Regex.IsMatch(Ex.StackTrace, "ORA") == true)
 				{
@@ -261,6 +264,7 @@ namespace DAL
 			}
 			catch (Exception Ex)
 			{
+				loldclasslibrary.gcErrormessage = Ex.Message;
 				Int32 lnOraErrorCode = 0;
 				if (Regex.IsMatch(Ex.StackTrace, "ORA") == true)
 				{

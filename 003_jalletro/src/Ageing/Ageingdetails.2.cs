@@ -75,7 +75,7 @@ namespace Ageing
                             int lnI = 1;
                             if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
                             {
-                                lcCustmaster += "(custbranchid IN (''";
+                                lcCustmaster += @" AND (custbranchid IN (''";
                                 lnI = 0;
                                 for (lnI = 0; lnI <= loLdcommon.gaSubbranchho.Length - 1; lnI++)
                                 {
@@ -84,21 +84,25 @@ namespace Ageing
                                     {
                                         if (!String.IsNullOrEmpty(loLdcommon.gaSubbranchho[lnI + 1].Trim()))
                                         {
-                                            lcCustmaster = lcCustmaster + ",";
+                                            continue;
                                         }
                                         else
                                         {
-                                            lcCustmaster = lcCustmaster + ")";
+                                            lcCustmaster = lcCustmaster + "))";
                                             break;
                                         }
                                     }
                                 }
+                                if (!lcCustmaster.EndsWith(")"))
+                                {
+                                    lcCustmaster = lcCustmaster + "))";
+                                }
                             }
                             else
                             {
-                                lcCustmaster += @" where (custbranchid IN (''";
+                                lcCustmaster += @" AND (custbranchid IN (''";
                                 lcCustmaster += "," + @"'" + loLdcommon.gcFirmnumber + @"'" + "," + @"'" + loLdcommon.gcUserid + @"'";
-                                lcCustmaster += ")";
+                                lcCustmaster += "))";
                             }
 
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
@@ -143,7 +147,7 @@ namespace Ageing
                                     {
                                         if (!String.IsNullOrEmpty(loLdcommon.gaSubbranchcode[lnI + 1].Trim()))
                                         {
-                                            lcScheme = lcScheme + ",";
+                                            continue;
                                         }
                                         else
                                         {
@@ -152,11 +156,15 @@ namespace Ageing
                                         }
                                     }
                                 }
+                                if (!lcScheme.EndsWith(")"))
+                                {
+                                    lcScheme = lcScheme + ")";
+                                }
                             }
                         }
                         else
                         {
-                            lcCustmaster += @" where (custbranchid IN (''" + "," + @"'" + loLdcommon.gcBranchcode + @"'" + ")";
+                            lcCustmaster += @" AND (custbranchid IN (''" + "," + @"'" + loLdcommon.gcBranchcode + @"'" + "))";
                         }
                     }
                 }

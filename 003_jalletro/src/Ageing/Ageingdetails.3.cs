@@ -133,6 +133,7 @@ namespace Ageing
                                 lcBranchcommasep = lcBranchcommasep + "(select distinct mlogin_branches.branchcode from mlogin_branches where mlogin_branches.firm='" + loLdcommon.gcFirmnumber + "' AND mlogin_branches.userid = '" + loLdcommon.gcUserid + "'" + ",";
                                 lcBranchcommasep += "";
                             }
+                            lcBranchcommasep = lcBranchcommasep.TrimEnd(',') + "))";
 
                             // Only the first filter flag that is set, in this else-if order,
                             // decides which column each code is compared with. Setting several
@@ -187,11 +188,16 @@ namespace Ageing
                                         }
                                     }
                                 }
+                                if (lcParamcommasep.EndsWith(" or "))
+                                {
+                                    lcParamcommasep = lcParamcommasep.Substring(0, lcParamcommasep.Length - 4);
+                                }
+                                lcParamcommasep += ")";
                             }
                         }
                         else
                         {
-                            lcBranchcommasep = "AND (spositions.branchcode ='" + loLdcommon.gcBranchcode + "'" + " ";
+                            lcBranchcommasep = "AND (spositions.branchcode ='" + loLdcommon.gcBranchcode + "'" + ") ";
                         }
                     }
                 }
@@ -744,6 +750,11 @@ namespace Ageing
                 lcsqlString = lcsqlString + "and (transactions.ignorebouncedeal=0 or transactions.ignorebouncedeal=" + tnIgnorebounced;
                 lcsqlString = lcsqlString + ") and spositions.accountperiod='" + loLdcommon.gnFinancialyear + "' ";
                 lcsqlString += "and solution.transflag!='DD' ";
+                lcsqlString = lcsqlString + lcBranchcommasep + " ";
+                if (lcParamcommasep != string.Empty)
+                {
+                    lcsqlString = lcsqlString + "and exists (select 1 from mbranchmaster where mbranchmaster.branchcode = spositions.branchcode " + lcParamcommasep + ") ";
+                }
                 // Zero means all entries. Otherwise only positions whose recodatemain is set to
                 // something other than the 01/JAN/2020 placeholder are kept. A null recodatemain
                 // counts as that placeholder.

@@ -104,7 +104,9 @@ namespace Ageing
                 // ReadXml infers the schema from the file. Amt_used, type_code, apinv_no,
                 // vendor_id and _NA_ must all exist, or row indexing below throws and the outer
                 // catch returns null.
-                System.Data.XmlReadMode lnRetvalxml = loDtxmlrepval.ReadXml(tcXmlfilename);
+                DataSet loDsxmlrepval = new DataSet();
+                System.Data.XmlReadMode lnRetvalxml = loDsxmlrepval.ReadXml(tcXmlfilename);
+                loDtxmlrepval = loDsxmlrepval.Tables[0];
 
                 String lcAmtxmlfname = String.Empty;
                 String lcAmttextfname = String.Empty;
@@ -114,6 +116,7 @@ namespace Ageing
                 // The table's columns come from the procedure's result set, which must include
                 // file_name. Any rows it returns stay in the output ahead of the four added here.
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSpname, loLdcommon.gcConn);
+                loLdcommon.moDataadapter.SelectCommand.CommandType = CommandType.StoredProcedure;
                 loLdcommon.moDataadapter.Fill(loDtFilename);
                 // "hh" is the 12-hour clock, so 02 and 14 o'clock both give "02". Names are only
                 // unique per minute and user, and StreamWriter overwrites an existing file of the
@@ -150,6 +153,7 @@ namespace Ageing
                             // PadRight(7) fixes the record field width, so 1 becomes "1" followed
                             // by six spaces.
                             swt.WriteLine("@amount {" + lnRecord.ToString().PadRight(7, ' ') + @",type " + Convert.ToString(loDtxmlrepval.Rows[lnI]["vendor_id"]) + ", memo " + Convert.ToString(loDtxmlrepval.Rows[lnI]["_NA_"]) + ", amount " + Convert.ToString(loDtxmlrepval.Rows[lnI]["Amt_used"]) + ", person " + Convert.ToString(loDtxmlrepval.Rows[lnI]["apinv_no"]) + " }");
+                            lnRecord++;
 
                         }
 
@@ -193,6 +197,7 @@ namespace Ageing
                         else
                         {
                             swt.WriteLine("@amount {" + lnRecord.ToString().PadRight(7, ' ') + @",type " + Convert.ToString(loDtxmlrepval.Rows[lnI]["vendor_id"]) + ", memo " + Convert.ToString(loDtxmlrepval.Rows[lnI]["_NA_"]) + ", amount " + Convert.ToString(loDtxmlrepval.Rows[lnI]["Amt_used"]) + ", person " + Convert.ToString(loDtxmlrepval.Rows[lnI]["apinv_no"]) + " } Chk");
+                            lnRecord++;
 
                         }
 

@@ -126,7 +126,7 @@ namespace Ageing
 
                 string lcFilename = lcPortstrFilepath + "\\NEW_" + tcBlockcashfile;
                 string lcFilenameDer = lcPortstrFilepath + "\\NEW_" + tcBlockderfile;
-                lcSqlstring = "SELECT ? AS FILENAME, ? AS GENERATED FROM DUAL";
+                lcSqlstring = "SELECT 'X' AS FILENAME, 0 AS GENERATED FROM DUAL WHERE 1 = 0";
                 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstring, loLdcommon.gcConn);
                 int lnReturn = loLdcommon.moDataadapter.Fill(tblFilename);
@@ -153,7 +153,7 @@ namespace Ageing
                    
                     if (lroResult != null)
                     {
-                        if (Convert.ToInt32(lroResult["n_dp_type"]) == 2 || tnIgnoreprovider == 1)
+                        if ((!Convert.IsDBNull(lroResult["n_dp_type"]) && Convert.ToInt32(lroResult["n_dp_type"]) == 2) || tnIgnoreprovider == 1)
                         {
                             if (!string.IsNullOrWhiteSpace(Convert.ToString(tblXmldata.Rows[lnI]["EQ_RAWSIZE"])))
                             {
@@ -216,7 +216,7 @@ namespace Ageing
                    
                     if (lroResult != null)
                     {
-                        if (Convert.ToInt32(lroResult["n_dp_type"]) == 2 || tnIgnoreprovider == 1)
+                        if ((!Convert.IsDBNull(lroResult["n_dp_type"]) && Convert.ToInt32(lroResult["n_dp_type"]) == 2) || tnIgnoreprovider == 1)
                         {
                             if (!string.IsNullOrWhiteSpace(Convert.ToString(tblXmldata.Rows[lnI]["EQ_RAWSIZE"])))
                             {
@@ -279,7 +279,7 @@ namespace Ageing
                     if (lroResult != null)
                     {
 
-                        if (Convert.ToInt32(lroResult["n_dp_type"]) == 5 || tnIgnoreprovider == 1)
+                        if ((!Convert.IsDBNull(lroResult["n_dp_type"]) && Convert.ToInt32(lroResult["n_dp_type"]) == 5) || tnIgnoreprovider == 1)
                         {
                             if (!string.IsNullOrWhiteSpace(Convert.ToString(tblXmldata.Rows[lnI]["EQ_RAWSIZE"])))
                             {
@@ -288,7 +288,6 @@ namespace Ageing
                                     lnTotalrows++;
 
                                     foFilewriter.WriteLine("01" + Convert.ToString(tblXmldata.Rows[lnI]["account_number"]).Trim() + "|False|NSDL|SAME_DAY");
-                                    foFilewriter.WriteLine("01" + Convert.ToString(tblXmldata.Rows[lnI]["account_number"]).Trim() + "|False|NSDL|SAME_DATE");
 
                                 }
                             }
@@ -347,7 +346,7 @@ namespace Ageing
                     if (lroResult != null)
                     {
 
-                        if (Convert.ToInt32(lroResult["n_dp_type"]) == 7 || tnIgnoreprovider == 1)
+                        if ((!Convert.IsDBNull(lroResult["n_dp_type"]) && Convert.ToInt32(lroResult["n_dp_type"]) == 7) || tnIgnoreprovider == 1)
                         {
                             if (!string.IsNullOrWhiteSpace(Convert.ToString(tblXmldata.Rows[lnI]["EQ_RAWSIZE"])))
                             {
@@ -356,7 +355,6 @@ namespace Ageing
                                     lnTotalrows++;
 
                                     foFilewriter.WriteLine("01" + Convert.ToString(tblXmldata.Rows[lnI]["account_number"]).Trim() + "|False|NSDL|SAME_DAY");
-                                    foFilewriter.WriteLine("01" + Convert.ToString(tblXmldata.Rows[lnI]["account_number"]).Trim() + "|False|NSDL|SAME_DATE");
 
                                 }
                             }
@@ -403,7 +401,7 @@ namespace Ageing
                 linno = 0;
                 if (Regex.IsMatch(e.StackTrace, "<.{8}") && Regex.Match(e.StackTrace, "<.{8}").Index > 0)
                 {
-                    linno = Convert.ToInt32((e.StackTrace.Substring((e.StackTrace.IndexOf("<.{8}", 0) + 6))));
+                    int.TryParse(e.StackTrace.Substring(Regex.Match(e.StackTrace, "<.{8}").Index + 6), out linno);
                 }
                 if (foFilewriter != null)
                 {

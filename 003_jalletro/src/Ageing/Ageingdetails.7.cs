@@ -154,6 +154,7 @@ namespace Ageing
                 //----------------------------------------------For blockcash--------------------------
                 lcSetivnumberfilepath = lcFolderpath + "\\" + "Newblockcash" + "\\" + tcBlockcashfile;
                 lcSetprostkvtnumberfilepath = lcFolderpath + "\\" + "Newblockder" + "\\" + tcBlockderfile;
+                Directory.CreateDirectory(Path.GetDirectoryName(lcSetivnumberfilepath)); Directory.CreateDirectory(Path.GetDirectoryName(lcSetprostkvtnumberfilepath));
                 loDrfilename = tblFilename.NewRow(); loDrfilename["lcSetFileName"] = lcSetivnumberfilepath;
                 loDrfilename["lnImportedCount"] = 0; tblFilename.Rows.Add(loDrfilename);
                 loDrfilename = tblFilename.NewRow(); loDrfilename["lcSetFileName"] = lcSetprostkvtnumberfilepath;
@@ -200,6 +201,7 @@ namespace Ageing
                 //--------------isl-------------------------
                 lcSetivnumberfilepath = lcFolderpath + "\\" + "Islblockcash" + "\\" + tcBlockcashfile;
                 lcSetprostkvtnumberfilepath = lcFolderpath + "\\" + "Islblockder" + "\\" + tcBlockderfile;
+                Directory.CreateDirectory(Path.GetDirectoryName(lcSetivnumberfilepath)); Directory.CreateDirectory(Path.GetDirectoryName(lcSetprostkvtnumberfilepath));
                 loDrfilename = tblFilename.NewRow(); loDrfilename["lcSetFileName"] = lcSetivnumberfilepath;
                 loDrfilename["lnImportedCount"] = 0; tblFilename.Rows.Add(loDrfilename);
                 loDrfilename = tblFilename.NewRow(); loDrfilename["lcSetFileName"] = lcSetprostkvtnumberfilepath;
@@ -248,6 +250,7 @@ namespace Ageing
                 //---------------------prospect------------------------------
                 lcSetivnumberfilepath = lcFolderpath + "\\" + "Prospectcash" + "\\" + tcBlockcashfile;
                 lcSetprostkvtnumberfilepath = lcFolderpath + "\\" + "Prospectder" + "\\" + tcBlockderfile;
+                Directory.CreateDirectory(Path.GetDirectoryName(lcSetivnumberfilepath)); Directory.CreateDirectory(Path.GetDirectoryName(lcSetprostkvtnumberfilepath));
                 loDrfilename = tblFilename.NewRow(); loDrfilename["lcSetFileName"] = lcSetivnumberfilepath;
                 loDrfilename["lnImportedCount"] = 0; tblFilename.Rows.Add(loDrfilename);
                 loDrfilename = tblFilename.NewRow(); loDrfilename["lcSetFileName"] = lcSetprostkvtnumberfilepath;

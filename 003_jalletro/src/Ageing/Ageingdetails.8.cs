@@ -74,6 +74,8 @@ namespace Ageing
                                         }
                                     }
                                 }
+                                if (!lcAndBranch.EndsWith(")"))
+                                    lcAndBranch += ")";
 
 /******************************************
  * Family Filter 
@@ -152,6 +154,8 @@ namespace Ageing
                                             }
                                         }
                                     }
+                                    if (!lcAndFilter.EndsWith(")"))
+                                        lcAndFilter += ")";
                                 }
                             }
                             else
@@ -202,7 +206,7 @@ namespace Ageing
                 lcSQL = lcSQL + "WHERE A.ifirm = '" + QuoteSafe(loLdcommon.gcFirmnumber) + "'";
                 // TRUNC compares whole days. With tnAboveage 30, a run on the 31st keeps loans
                 // pawned on the 1st or earlier. A value of 0 keeps everything pawned up to today.
-                lcSQL = lcSQL + " AND TRUNC(A.dpawndate) <= TRUNC(SYSDATE) - " + tnAboveage + " " + lcAndBranch + " ";
+                lcSQL = lcSQL + " AND TRUNC(A.dpawndate) <= TRUNC(SYSDATE) - " + tnAboveage + " " + lcAndBranch + " " + lcAndFilter + " ";
                 // Filtering on J here drops every loan whose branch has no default level-1 region,
                 // even though J is an outer join.
                 lcSQL += "AND J.LDEFAULT = 1 AND A.ISTATUS = 1 ";

@@ -98,6 +98,7 @@ namespace Ageing
                         }
                       }
                     }
+                    if (!lcFpcondition.EndsWith(")")) lcFpcondition += (loLdcommon.gaSubbranchho.Length == 0 ? "NULL" : "") + ")";
                   }
                   else
                   {
@@ -123,7 +124,7 @@ namespace Ageing
 			FirstCashDate    = tdTransactiondate.AddDays(1);
 			// Default boundaries are calendar-day offsets back from the transaction date;
 			// tnTotaldays2 = 5 gives the date five days earlier. In Sebi mode a bucket keeps this
-			// default only when its settlement query returns no row.
+			// default only when its settlement query finds no settlement date.
 			FirstFODate      = tdTransactiondate.AddDays(tnTotaldays1*-1);
 			SecondCashDate   = tdTransactiondate.AddDays(tnTotaldays2*-1);
 			ThirdCashDate    = tdTransactiondate.AddDays(tnTotaldays3*-1);
@@ -165,7 +166,7 @@ namespace Ageing
 				
 				loDataset1 = new DataTable();				
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -192,7 +193,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					FirstFODate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 					// Only the first query sets the FO pay-in date and only the second sets the
@@ -205,7 +206,7 @@ namespace Ageing
 	
 				loString = string.Empty;
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -226,7 +227,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					SecondCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 					tcCashpayindate = SecondCashDate.ToString("yyyy/MM/dd");
@@ -234,7 +235,7 @@ namespace Ageing
 				loDataset1.Clear();
 
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -255,7 +256,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					ThirdCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
@@ -263,7 +264,7 @@ namespace Ageing
 
 				loString = string.Empty;
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -284,14 +285,14 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					FourthCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
 				loDataset1.Clear();
 
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -312,7 +313,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					FifthCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
@@ -320,7 +321,7 @@ namespace Ageing
 
 				loString = string.Empty;
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -341,14 +342,14 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					SixthCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
 				loDataset1.Clear();
 
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -369,7 +370,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					SevenCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
@@ -377,7 +378,7 @@ namespace Ageing
 
 				loString = string.Empty;
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -398,14 +399,14 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					EightCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
 				loDataset1.Clear();
 
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -426,7 +427,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					NineCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
@@ -434,7 +435,7 @@ namespace Ageing
 
 				loString = string.Empty;
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -455,14 +456,14 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					TenCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
 				loDataset1.Clear();
 
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -483,7 +484,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					ElevenCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}
@@ -491,7 +492,7 @@ namespace Ageing
 
 				loString = string.Empty;
 				loString = string.Empty;
-				loString += "Select max(TRD_SETTLEMENTDATE+1) Date1 FROM ";
+				loString += "Select min(TRD_SETTLEMENTDATE+1) Date1 FROM ";
 				loString += "(SELECT TRD_SETTLEMENTDATE FROM ";
 				loString += "(SELECT DISTINCT TRD_SETTLEMENTDATE FROM TRADE ";
 				loString += "WHERE TRD_SETTLEMENTDATE IS NOT NULL ";
@@ -512,7 +513,7 @@ namespace Ageing
 				loLdcommon.moDataadapter = new OracleDataAdapter(loString, loLdcommon.gcConn);
 				loLdcommon.moDataadapter.SelectCommand.Parameters.Add("pFirmcode", OracleDbType.Varchar2).Value = (object)loLdcommon.gcFirmnumber ?? DBNull.Value;
                 loLdcommon.moDataadapter.Fill(loDataset1);
-				if(loDataset1.Rows.Count != 0)
+				if(loDataset1.Rows.Count != 0 && loDataset1.Rows[0]["Date1"] != DBNull.Value)
 				{
 					TwelveCashDate      = Convert.ToDateTime(loDataset1.Rows[0]["Date1"]);
 				}

@@ -178,11 +178,18 @@ namespace Auditreports
                                         loCommand1.CommandType = CommandType.Text;
                                         loCommand1.BindByName = true;
 
-                                        // This batch sets the values but does not execute. The
-                                        // statement text stays on loCommand1 and runs only if a
-                                        // later branch executes that command.
+                                        // This batch sets the values and sends the collected rows
+                                        // in one array-bound execute.
                                         voucherParam.Value = vouchNum.ToArray();
                                         VoucherParam.Value = vouchtype.ToArray();
+                                        if (vouchtype.Count > 0)
+                                        {
+                                            loCommand1.ArrayBindCount = Convert.ToInt32(vouchtype.Count());
+                                            loCommand1.Parameters.Clear();
+                                            loCommand1.Parameters.Add(voucherParam);
+                                            loCommand1.Parameters.Add(VoucherParam);
+                                            int lnupdatepv = loCommand1.ExecuteNonQuery();
+                                        }
 
                                         lbInsert = true;
                                         break;
@@ -838,6 +845,8 @@ namespace Auditreports
                 }
                 // This flushes the final vouchtype group. The loop flushes only on a change of
                 // type, so the rows of the last group are still pending at this point.
+                // The literal inserts below read the last row of the file.
+                lnindex = loDtable.Rows.Count - 1;
                 switch (lcnvoucher.Trim())
                 {
                     case "PV":
@@ -1300,6 +1309,14 @@ namespace Auditreports
 
                 int lnupdate13 = loCommand.ExecuteNonQuery();
 
+                loCommand.CommandText = "alter index PK_LdAuditBranchMis rebuild";
+                loCommand.CommandType = CommandType.Text;
+                loCommand.ExecuteNonQuery();
+
+                loCommand.CommandText = "alter table ldauditbranchmis add constraint PK_LdAuditBranchMis primary key (ldauditbranchmisid)";
+                loCommand.CommandType = CommandType.Text;
+                loCommand.ExecuteNonQuery();
+
                 // Restoring the foreign key checks every detail row. It fails if any
                 // ldauditbranchmisid has no master row.
                 loCommand.CommandText = "alter table ldauditbranchmisdetail add constraint fk_ldauditbranchmisdetail foreign key (ldauditbranchmisid) references ldauditbranchmis(ldauditbranchmisid)";
@@ -1307,8 +1324,8 @@ namespace Auditreports
                 int lnupdate23 = loCommand.ExecuteNonQuery();
 
                 // The index was marked unusable at the start, and rebuilding makes it usable
-                // again. The primary key constraint on ldauditbranchmis dropped earlier is not
-                // added back here.
+                // again. The primary key constraint on ldauditbranchmis dropped earlier is
+                // added back before the foreign key.
                 loCommand.CommandText = "alter index pk_ldauditbranchmisdetail rebuild";
                 loCommand.CommandType = CommandType.Text;
                 int lnupdate24 = loCommand.ExecuteNonQuery();
@@ -1391,8 +1408,10 @@ namespace Auditreports
                     }
                 }
                 // The catch block restores the foreign key, the index and the NOT NULL rules, so
-                // that a failed import still leaves these in place. Any of these statements can
-                // itself throw from inside the catch block.
+                // that a failed import still leaves these in place. A failure in any of these
+                // statements is logged and the remaining ones are skipped.
+                try
+                {
                 loCommand.CommandText = "alter table ldauditbranchmisdetail add constraint fk_ldauditbranchmisdetail foreign key (ldauditbranchmisid) references ldauditbranchmis(ldauditbranchmisid)";
                 loCommand.CommandType = CommandType.Text;
                 int lnupdate15 = loCommand.ExecuteNonQuery();
@@ -1424,6 +1443,11 @@ namespace Auditreports
                 loCommand.CommandText = "alter table ldauditbranchmisdetail modify(tablemaster NOT NULL)";
                 loCommand.CommandType = CommandType.Text;
                 int lnupdate22 = loCommand.ExecuteNonQuery();
+                }
+                catch (Exception loRepairerr)
+                {
+                    loLdcommon.WriteToErrorLog("LdAudit", loRepairerr.StackTrace, loRepairerr.Message, "", "", "");
+                }
 
 
                 // The connection is closed on every exit path, including the early returns, so the

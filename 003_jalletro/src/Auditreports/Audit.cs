@@ -96,8 +96,8 @@ namespace Auditreports {
                             + ("AND LOG_ENTRY_DATE >= to_date(\'" 
                             + (tdDailstarthitdate.ToString("dd/MM/yyyy") + "\', \'dd/mm/yyyy\')")));
                 lcWorkareafilter = (lcWorkareafilter 
-                            + ("AND LOG_ENTRY_DATE <= to_date(\'" 
-                            + (ldEnddate.ToString("dd/MM/yyyy") + "\', \'dd/mm/yyyy\')")));
+                            + ("AND LOG_ENTRY_DATE < to_date(\'" 
+                            + (ldEnddate.ToString("dd/MM/yyyy") + "\', \'dd/mm/yyyy\') + 1 ")));
                 if ((tcFiredfrom.Trim() != "Terminal A \'603\'> = \'603\'")) {
                     lcWorkareafilter = (lcWorkareafilter 
                                 + ("AND LOG_ENTRY_JUNIORMENUGROUP = \'" 
@@ -215,7 +215,7 @@ namespace Auditreports {
                 loVoucherfiling = new System.Data.DataTable();
                 lcSqlStatement = "select substr(LOG_ENTRY_SYSTEMMENU,1,3) || \'6\' || substr(LOG_ENTRY_SYSTEMMENU,5,2)   as MENUNUMBER, ";
                 lcSqlStatement = (lcSqlStatement + " SUM(CASE WHEN LOG_ENTRY_OPERATION = 5 THEN 1 ELSE 0 END ) as C1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 6 THEN 1 ELSE 0 END ) AS M1, ");
-                lcSqlStatement = (lcSqlStatement + (" SUM(CASE WHEN LOG_ENTRY_OPERATION = 0 THEN 1 ELSE 0 END ) AS A1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 7 THEN 1 ELSE 0 END ) AS V1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 8 THEN 1 ELSE 0 END ) AS D1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 1 THEN 1 ELSE 0 END ) AS R1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 3 THEN 1 ELSE 0 END ) AS P1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 4 THEN 1 ELSE 0 END ) AS F1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 9 THEN 1 ELSE 0 END ) AS MAK1 FROM FLEDGERDAILOGENTRY_MASTER WHERE LOG_ENTRY_SYSTEMMENU in (\'616\',\'618\') AND LOG_ENTRY_MENUMODULE = \'" 
+                lcSqlStatement = (lcSqlStatement + (" SUM(CASE WHEN LOG_ENTRY_OPERATION = 0 THEN 1 ELSE 0 END ) AS A1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 7 THEN 1 ELSE 0 END ) AS V1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 8 THEN 1 ELSE 0 END ) AS D1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 1 THEN 1 ELSE 0 END ) AS R1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 3 THEN 1 ELSE 0 END ) AS P1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 4 THEN 1 ELSE 0 END ) AS F1, SUM(CASE WHEN LOG_ENTRY_OPERATION = 9 THEN 1 ELSE 0 END ) AS MAK1 FROM FLEDGERDAILOGENTRY_MASTER WHERE LOG_ENTRY_SYSTEMMENU in (\'616\',\'618\') " + lcWorkareafilter + "AND LOG_ENTRY_MENUMODULE = \'" 
                                 + ((loldclasslibrary.gnCloudcomputing == 0 ? "ATM" : "") + ("\' AND LOG_ENTRY_FINANCIALYEAR = \'" 
                                 + (loldclasslibrary.gnCloudcomputing == 1 ? " TRUNC(LOG_ENTRY_DATE) Group by substr(LOG_ENTRY_SYSTEMMENU,1,3) || \'6\' || substr(LOG_ENTRY_SYSTEMMENU,5,2) order by MENUNUMBER asc" : "" + (loldclasslibrary.gcFinancialyear + "\' GROUP BY substr(LOG_ENTRY_SYSTEMMENU,1,3) || \'6\' || substr(LOG_ENTRY_SYSTEMMENU,5,2) order by MENUNUMBER asc"))))));
                 loldclasslibrary.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSqlStatement, loldclasslibrary.gcConn);

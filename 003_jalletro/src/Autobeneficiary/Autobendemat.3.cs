@@ -324,7 +324,7 @@ namespace Autobeneficiary
                                                 {
                                                     // Pledge rows are added here only when the file
                                                     // row's pledged value is 0. The split branch below
-                                                    // tests pledgeqty instead.
+                                                    // tests the same column.
                                                     if (Convert.ToDouble(loFilerow["pledged"]) == 0)
                                                     {
                                                         // A new pledge number is drawn each time the client
@@ -416,10 +416,9 @@ namespace Autobeneficiary
 
                                                 if (tnPledgetransfer == 1)
                                                 {
-                                                    // This branch tests pledgeqty where the whole-lot
-                                                    // branch tests pledged, so the two branches decide
-                                                    // on different columns.
-                                                    if (Convert.ToDouble(loFilerow["pledgeqty"]) == 0)
+                                                    // This branch tests pledged, as the whole-lot
+                                                    // branch does.
+                                                    if (Convert.ToDouble(loFilerow["pledged"]) == 0)
                                                     {
                                                         if (string.IsNullOrWhiteSpace(lcpledgeclient) || lcpledgeclient != Convert.ToString(loFilerow["client1"]))
                                                         {
@@ -471,14 +470,17 @@ namespace Autobeneficiary
                                                 loListclient1.Add(lcclient1);
                                                 loListvaluedate.Add(Convert.ToDateTime(loBenrow["valuedte"]));
                                                 loListisin.Add(Convert.ToString(loBenrow["isin"]));
+                                                if (string.IsNullOrWhiteSpace(lcactno))
+                                                {
+                                                    lcactno = Convert.ToString(loBenrow["ib1actno"]);
+                                                    lcaccttype = Convert.ToString(loBenrow["accttype"]);
+                                                }
                                                 loListib1actno.Add(lcactno);
                                                 loListib1accttype.Add(lcaccttype);
                                                 loListdescription.Add(Convert.ToString(loBenrow["description"]));
-                                                // Substring(0, 2) throws when lcaccttype is shorter
-                                                // than two characters. That includes the empty
-                                                // string it keeps when no holding row had a
-                                                // different ib1actno.
-                                                loListib1acctcategory.Add(lcaccttype.Substring(0, 2) == "DP" ? "DEMT" : "BANK");
+                                                // An account type starting with DP is a demat
+                                                // account; any other is a bank account.
+                                                loListib1acctcategory.Add(lcaccttype.StartsWith("DP", StringComparison.Ordinal) ? "DEMT" : "BANK");
                                                 loListvaluetype.Add(Convert.ToInt16(loBenrow["valuetype"]));
                                                 loListcertno.Add(Convert.ToString(loBenrow["certno"]));
                                                 loListeffectivedate.Add(Convert.ToDateTime(loBenrow["effectivedate"]));
@@ -532,10 +534,8 @@ namespace Autobeneficiary
                     // take it.
                     myQuery = myQuery + "to_date('" + tdTransactiondate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD'),";
                     myQuery = myQuery + "to_date('" + tdTransactiondate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD'),";
-                    // This relies on DateTime.ToString() under the current culture putting the
-                    // date as dd/MM/yyyy in its first 10 characters. Under another culture the
-                    // to_date conversion fails or gives a different date.
-                    myQuery = myQuery + "to_date('" + myDate.ToString().Substring(0, 10) + "','DD/MM/YYYY'),";
+                    // The closure date is written as dd/MM/yyyy whatever the current culture.
+                    myQuery = myQuery + "to_date('" + myDate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + "','DD/MM/YYYY'),";
                     myQuery = myQuery + ":pc_entrydoneat,:pc_userid,:pc_machineip)";
                     _oInsertCommand.CommandType = CommandType.Text;
                     _oInsertCommand.CommandText = myQuery;
@@ -708,10 +708,9 @@ namespace Autobeneficiary
                 {
                     if (Conversion.Val(Regex.Match(excep.StackTrace, @":line ").Index) > 0)
                     {
-                        // This takes everything after the first ":line " to the end of the trace.
-                        // With more than one stack frame the text carries more lines, and
-                        // Convert.ToInt32 then throws inside this catch.
-                        lnLines = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf(":line ", 0) + 6));
+                        // Only the number right after the first ":line " is read, so the frames
+                        // that follow it in the trace do not matter.
+                        int.TryParse(Regex.Match(excep.StackTrace, @":line (\d+)").Groups[1].Value, out lnLines);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error:-" + excep.Message + Environment.NewLine + "Module Name:- " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line No:-" + lnLines;

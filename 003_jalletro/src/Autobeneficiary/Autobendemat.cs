@@ -306,7 +306,7 @@ namespace Autobeneficiary
                 {
                     if (Regex.Match(loe.StackTrace, @"\.cs:line \d").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(loe.StackTrace.Substring(loe.StackTrace.IndexOf("                ", 0) + 6));
+                        lnLineNo = Convert.ToInt32(Regex.Match(loe.StackTrace, @"\.cs:line (\d+)").Groups[1].Value);
                     } 
                 }
                 loLdcommon.gcErrormessage = "Error in method" + Environment.NewLine + loe.Message + Environment.NewLine + "Stack Trace: " + System.Reflection.MethodInfo.GetCurrentMethod().Name + " Line no-" + lnLineNo;

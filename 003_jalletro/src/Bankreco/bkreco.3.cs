@@ -98,8 +98,8 @@ namespace Bankreco
                                     else
                                     {
                                         // An "Unsupported Filetype" message does not start with
-                                        // "No", so the check after the switch does not stop on it.
-                                        // Processing continues with the routine name still empty.
+                                        // "No", but the routine name stays empty, so the check
+                                        // after the switch stops on it.
                                         loLdcommon.gcErrormessage = "Unsupported Filetype check bank code :" + tcBankcode.Trim();
                                     }
                                     break;
@@ -309,7 +309,7 @@ namespace Bankreco
                                     }
                                     break;
                                 }
-                            // An unmatched file type under BDO sets no error message and leaves
+                            // An unmatched file type under BDO sets an error message and leaves
                             // the routine name empty.
                             case "BDO":
                                 {
@@ -325,6 +325,10 @@ namespace Bankreco
                                     else if (text4 == "EXCELBANK4")
                                     {
                                         text = "dbo.SP_IMPORT_BANKSTMT_BDO";
+                                    }
+                                    else
+                                    {
+                                        loLdcommon.gcErrormessage = "Unsupported Filetype check bank code :" + tcBankcode.Trim();
                                     }
                                     break;
                                 }
@@ -498,7 +502,7 @@ namespace Bankreco
                             case "ROBINSON2":
                                 text = "dbo.SP_IMPORT_BANKSTMT_ROBINSON1";
                                 break;
-                            // An unmatched file type under RIZBANK sets no error message and
+                            // An unmatched file type under RIZBANK sets an error message and
                             // leaves the routine name empty.
                             case "RIZBANK":
                                 {
@@ -510,6 +514,10 @@ namespace Bankreco
                                     else if (text4 == "REGULAR")
                                     {
                                         text = "dbo.SP_IMPORT_BANKSTMT_RIZBANK";
+                                    }
+                                    else
+                                    {
+                                        loLdcommon.gcErrormessage = "Unsupported Filetype check bank code :" + tcBankcode.Trim();
                                     }
                                     break;
                                 }
@@ -533,8 +541,7 @@ namespace Bankreco
                                     break;
                                 }
                             // This is the only message in the switch that begins with "No". The
-                            // prefix test below depends on that wording, so a rewording here
-                            // changes which cases stop before the copy.
+                            // prefix test below matches that wording.
                             default:
                                 loLdcommon.gcErrormessage = string.Concat(new string[]
                                 {
@@ -544,11 +551,11 @@ namespace Bankreco
                                 });
                                 break;
                         }
-                        // This stops only when gcErrormessage starts with "No", which is the
-                        // unknown bank code case. The Length guard keeps Substring from throwing
+                        // This stops when no routine was chosen, or when gcErrormessage starts
+                        // with "No". The Length guard keeps Substring from throwing
                         // on a message shorter than two characters. Text already in the message
                         // before this call also counts toward the test.
-                        if (loLdcommon.gcErrormessage.Length >= 2 && loLdcommon.gcErrormessage.Substring(0, 2) == "No")
+                        if (string.IsNullOrEmpty(text) || (loLdcommon.gcErrormessage.Length >= 2 && loLdcommon.gcErrormessage.Substring(0, 2) == "No"))
                         {
                             if (loLdcommon.gcConn.State == ConnectionState.Open)
                             {
@@ -602,9 +609,9 @@ namespace Bankreco
                     if (Regex.Match(ex.StackTrace, "ライン").Index > 0)
                     {
                         // The number is read from the text that starts six characters past the
-                        // marker's position. Everything from there to the end of the trace must
-                        // parse as an integer.
-                        num2 = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("ライン", 0) + 6));
+                        // marker's position. Only the leading integer there is parsed; if there
+                        // is none, the value stays 0.
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("ライン", 0) + 6), "^\\s*-?\\d+").Value, out num2);
                     }
                 }
                 // The message combines the exception text, this method's name and the parsed line

@@ -99,7 +99,7 @@ namespace Bankreco
                 lcSqlcommand = lcSqlcommand + "a.Series, ";
                 lcSqlcommand = lcSqlcommand + "a.Reference, ";
                 lcSqlcommand = lcSqlcommand + "a.Chequeno, ";
-                lcSqlcommand = lcSqlcommand + "cm.Chequedate, ";
+                lcSqlcommand = lcSqlcommand + "a.Chequedate, ";
                 lcSqlcommand = lcSqlcommand + "a.Amount, ";
                 lcSqlcommand = lcSqlcommand + "'' as Amvouchers, a.cashbankcode|| '-' || cb.CASHBANKNAME as accountname,0 as isbankreco ,a.srno as dummy ,a.bankrecodate2 as bankrecodate4 ";
                 lcSqlcommand = lcSqlcommand + " FROM Vr_cashbank a ";
@@ -108,9 +108,9 @@ namespace Bankreco
                 lcSqlcommand = lcSqlcommand + "on ";
                 lcSqlcommand = lcSqlcommand + "    Upper(Trim(a.Ccode))=Upper(Trim(Cc.Ccode)) ";
                 lcSqlcommand = lcSqlcommand + "left outer join ";
-                // This join is on cheque number alone, so a cheque number shared by several rows
-                // can repeat the outer row once per match.
-                lcSqlcommand = lcSqlcommand + "(Select Chequeno, Chequedate from Vr_cashbank)cm on cm.chequeno=a.chequeno ";
+                // This join is on cheque number alone and is grouped by cheque number, so each
+                // outer row appears once.
+                lcSqlcommand = lcSqlcommand + "(Select Chequeno, max(Chequedate) Chequedate from Vr_cashbank group by Chequeno)cm on cm.chequeno=a.chequeno ";
                 lcSqlcommand = lcSqlcommand + "left outer join (select ccode,ccname||' - '||city as cashbankname from gl_acmast) cb on cb.ccode=a.cashbankcode";
                 lcSqlcommand = lcSqlcommand + " where a.firmcode=:firmnumber ";
                 // Firm and cash/bank code are bound parameters. The direction and date condition
@@ -123,20 +123,20 @@ namespace Bankreco
                 loLdcommon.moDataadapter.SelectCommand.Parameters.Add(new Oracle.ManagedDataAccess.Client.OracleParameter("cashbankcode", tcCashbankcode));
                 loLdcommon.moDataadapter.Fill(loResultstable);
 
-                // The second query uses its own direction filter on the union's amount column, so
-                // the condition is rebuilt here instead of reused.
+                // The second query uses its own direction filter on the union's debit and credit
+                // columns, so the condition is rebuilt here instead of reused.
                 lcDatecondition = string.Empty;
                 switch (tcFilterrecords)
                 {
                     case "Receipts":
                         {
-                            lcDatecondition = " and a.amount > 0 ";
+                            lcDatecondition = " and a.Debit > 0 ";
                             break;
                         }
 
                     case "Payments":
                         {
-                            lcDatecondition = " and a.amount < 0 ";
+                            lcDatecondition = " and a.Credit > 0 ";
                             break;
                         }
 
@@ -221,11 +221,11 @@ namespace Bankreco
                 lcSqlcommand = lcSqlcommand + " and x.id <> 0";
                 // In the amended-row subquery, Receipts map to Debit > 0 and Payments to Credit >
                 // 0.
-                if (tcFilterrecords.Trim() == "Receipts")
+                if ((tcFilterrecords ?? string.Empty).Trim() == "Receipts")
                 {
                     lcSqlcommand = lcSqlcommand + " and x.Debit > 0";
                 }
-                else if (tcFilterrecords.Trim() == "Payments")
+                else if ((tcFilterrecords ?? string.Empty).Trim() == "Payments")
                 {
                     lcSqlcommand = lcSqlcommand + " and x.Credit > 0";
                 }
@@ -562,14 +562,14 @@ namespace Bankreco
                         lcVoucher = RemovingSpeicalCharsAndLeadingZeroes(System.Convert.ToString(loTable2.Rows[loIndex]["Series"]), 1, loLdcommon);
                         lcVoucherb = RemovingSpeicalCharsAndLeadingZeroes(System.Convert.ToString(loTable2.Rows[loIndex]["vouchernumber"]), 1, loLdcommon);
                         lcVoucherc = RemovingSpeicalCharsAndLeadingZeroes(System.Convert.ToString(loTable2.Rows[loIndex]["voucherinitial"]), 1, loLdcommon);
-                        lcVoucherd = RemovingSpeicalCharsAndLeadingZeroes(System.Convert.ToString(loTable2.Rows[loIndex]["voucherno"]), 1, loLdcommon);
+                        lcVoucherd = RemovingSpeicalCharsAndLeadingZeroes(System.Convert.ToString(loTable2.Rows[loIndex]["vrno"]), 1, loLdcommon);
                     }
                     else
                     {
                         lcVoucher = System.Convert.ToString(loTable2.Rows[loIndex]["Series"]);
                         lcVoucherb = System.Convert.ToString(loTable2.Rows[loIndex]["vouchernumber"]);
                         lcVoucherc = System.Convert.ToString(loTable2.Rows[loIndex]["voucherinitial"]);
-                        lcVoucherd = System.Convert.ToString(loTable2.Rows[loIndex]["voucherno"]);
+                        lcVoucherd = System.Convert.ToString(loTable2.Rows[loIndex]["vrno"]);
                     }
                     // Series is overwritten with four slash-separated parts: series, voucher
                     // number, voucher initial, voucher number text. Empty parts still leave their
@@ -580,7 +580,7 @@ namespace Bankreco
                 // reads them. Callers receive the table without them.
                 loTable2.Columns.Remove("vouchernumber");
                 loTable2.Columns.Remove("voucherinitial");
-                loTable2.Columns.Remove("voucherno");
+                loTable2.Columns.Remove("vrno");
                 // On success gcErrormessage holds a row count, not an error, so callers must check
                 // for a null return rather than an empty message.
                 loLdcommon.gcErrormessage = "Records fetched :" + loTable2.Rows.Count.ToString();
@@ -601,7 +601,7 @@ namespace Bankreco
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
-                        DebugLineNum = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6), "^\\s*-?\\d+").Value, out DebugLineNum);
                 }
                 loLdcommon.gcErrormessage = "Error in execution --> " + ex.Message + System.Environment.NewLine + "--Error in " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line #" + DebugLineNum;
                 // The connection is closed on failure too, so the caller never inherits an open

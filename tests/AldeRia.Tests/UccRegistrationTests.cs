@@ -1,5 +1,8 @@
 using System;
 using System.Linq;
+using System.Net;
+using System.Text;
+using System.Threading.Tasks;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -29,6 +32,35 @@ namespace AldeRia.Tests
             Assert.Equal("FF", client.Exchoperation);
             Assert.Equal(new DateTime(2026, 3, 4), client.Openingdate);
             Assert.Equal("NSE", OracleStandIn.Runs.Last(r => r.CommandText == "getUCCclientList")["tcExchcode"]);
+        }
+
+        // The depository's user list updates each user's relationship manager: the old values
+        // are matched by the user's own relationship manager, full name and PAN.
+        [Fact]
+        public void UserUpdateMatchesEachUserByItsOwnDetails()
+        {
+            Given.Prepare();
+            string url = "http://localhost:" + new Random().Next(20000, 40000) + "/cdsl/";
+            OracleStandIn.Load("'BRINOTRO_CDSL_FETCHAPIURL'", Given.TextTable(new[] { "c_key", "c_value", "nSoftwareType" }, new object[] { "brinotro_cdsl_fetchapiurl", url, "1" }));
+            using (HttpListener api = new HttpListener())
+            {
+                api.Prefixes.Add(url);
+                api.Start();
+                Task serve = api.GetContextAsync().ContinueWith(t =>
+                {
+                    byte[] answer = Encoding.UTF8.GetBytes("[{\"ltTransmissionDate\":\"874300\",\"UPLD_ID\":\"7\",\"Usrs_type\":\"DEALER\",\"Usrs_fullname\":\"Asha Rao\",\"Usrs_panno\":\"ABCDE1234F\",\"Usrs_relationshipmgr\":\"RM01\"}]");
+                    t.Result.Response.OutputStream.Write(answer, 0, answer.Length);
+                    t.Result.Response.Close();
+                });
+
+                Assert.Equal("No", new DAL.dalUccRegrestartion(Given.User()).PrideraProductupdation("1001", "2026"));
+                serve.Wait(5000);
+            }
+
+            OracleRun update = OracleStandIn.Runs.Last(r => r.CommandText.Contains("Prc_Update_Userdetails"));
+            Assert.Equal(new[] { "RM01" }, (string[])update["paraUsrs_relationshipmgr"]);
+            Assert.Equal(new[] { "Asha Rao".PadRight(20) }, (string[])update["paraUsrs_fullname"]);
+            Assert.Equal(new[] { "ABCDE1234F".PadRight(16) }, (string[])update["paraUsrs_panno"]);
         }
     }
 }

@@ -132,6 +132,11 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                if (dbTrans != null)
+                {
+                    try { dbTrans.Rollback(); } catch (Exception) { }
+                    dbTrans.Dispose();
+                }
                 // Callers receive a plain Exception carrying only the message. The original type
                 // and stack trace are not passed on.
                 throw new Exception(ex.Message);
@@ -208,6 +213,11 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                if (dbTrans != null)
+                {
+                    try { dbTrans.Rollback(); } catch (Exception) { }
+                    dbTrans.Dispose();
+                }
                 throw new Exception(ex.Message);
             }
 
@@ -282,6 +292,11 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                if (dbTrans != null)
+                {
+                    try { dbTrans.Rollback(); } catch (Exception) { }
+                    dbTrans.Dispose();
+                }
                 throw new Exception(ex.Message);
             }
 

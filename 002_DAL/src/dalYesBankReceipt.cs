@@ -193,6 +193,7 @@ namespace DAL
                     cMasterErrmsg = DBHelper.GetParameterCustom(db, oCmd);
                     nToken = Convert.ToInt32(oCmd.Parameters[oCmd.Parameters.Count - 1].Value); // the output @nToken, not the input of that name
                     cErrmsg = Convert.ToString(DBHelper.GetParameterValue(db, oCmd, "@cErrormsg"));
+                    if (!string.IsNullOrWhiteSpace(cErrmsg) && ErrorHelper.HasError(cErrmsg)) throw new Exception(cErrmsg);
                     // On success the token is stored and any earlier message is cleared.
                     _list[i].inTokenNumber = nToken;
                     _list[i].icCheckedExist = null;

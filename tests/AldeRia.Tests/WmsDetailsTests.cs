@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -44,6 +46,25 @@ namespace AldeRia.Tests
             Assert.Equal("12345678", detail.CCLIDPCODE);
             Assert.Equal("IN300126", detail.CCLIDPID);
             Assert.Equal("I1", detail.CINTERNALCODE);
+        }
+
+        // Each save (DP, bank, general sub-account) runs its update in one PL/SQL block with no
+        // empty statement, which Oracle would refuse to parse.
+        [Theory]
+        [InlineData("UMSU", "update TRANSACTIONDPACCOUNTS")]
+        [InlineData("DAS", "update BROKTRANSACTIONBANKACCOUNTS")]
+        [InlineData("DR", "update webtranplus")]
+        public void SavesRunABlockWithoutAnEmptyStatement(string option, string update)
+        {
+            Given.Prepare();
+            var rows = new List<SydaliaWMSdetSC> { new SydaliaWMSdetSC { CINTERNALCODE = "I1", CCLIENTCODE = "C1", CCLIDPCODE = "12345678", CCLIDPID = "IN300126",
+                NDPTRANSACTIONNO = 7, CWMSFLAG = "Y", CBANKCODE = "HDFC01", C2OR3INONE = "2IN1" } };
+            File.WriteAllBytes(bllBase.getDownloadPath("") + "WMS_SAVE", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(rows)));
+
+            new bllWMSDetails(Given.User()).WMSUpdateData("WMS_SAVE", option);
+
+            OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains(update));
+            Assert.DoesNotMatch(@";\s*;", run.CommandText);
         }
     }
 }

@@ -72,5 +72,22 @@ namespace AldeRia.Tests
             OracleRun token = OracleStandIn.Runs.Single(r => r.CommandText == "SP_INSERT_TOKEN_SCRECEIPTTOKEN");
             Assert.Equal("C001", token.Parameters.Single(p => p.ParameterName == "@cClientCode").Value);
         }
+
+        // A receipt the token procedure refuses through its error output keeps no token and carries the refusal.
+        [Fact]
+        public void ReceiptTheTokenProcedureRefusesCarriesItsError()
+        {
+            Given.Prepare();
+            OracleStandIn.LoadOutput("SP_INSERT_TOKEN_SCRECEIPTTOKEN", "@nToken", 41);
+            OracleStandIn.LoadOutput("SP_INSERT_TOKEN_SCRECEIPTTOKEN", "@cErrormsg", "Cheque 000123 already entered");
+            var receipt = new ScReciptImport { idVoucherDate = new DateTime(2026, 4, 2), icclientcode = "C001", icReChqNum = "000123", inAmount = 2500.5,
+                lcAcBkCode = "YB01", icAccountNumber = "004512345", icBankName = "YES BANK", icVoucherNo = "RC/1",
+                icnarration1 = "", icnarration2 = "", icnarration3 = "", icnarration4 = "Token [TOKENNO]" };
+
+            ScReciptImport row = new bllYesBankReceipt(Given.User()).ExportYesBankAdd(new List<ScReciptImport> { receipt }).Single();
+
+            Assert.Equal("Cheque 000123 already entered", row.icCheckedExist);
+            Assert.Equal(0, row.inTokenNumber);
+        }
     }
 }

@@ -224,6 +224,18 @@ namespace AldeRia.Tests
             Assert.Equal(12.5, save["HOLDINGCOST"]);
         }
 
+        // All of a client's DP ids are read from a derived table whose parenthesis is closed.
+        [Fact]
+        public void AllClientDpIdsAreReadFromAClosedDerivedTable()
+        {
+            OracleStandIn.Clear();
+
+            new dalclientdpidmaster(Given.User()).GetClientDPID(null, true, "C001", out int count);
+
+            string sql = OracleStandIn.Runs.Single(r => r.CommandText.Contains("from qry_ClientmstDpmapMster")).CommandText;
+            Assert.Equal(sql.Count(c => c == '('), sql.Count(c => c == ')'));
+        }
+
         // The third nominee's details: the PAN and mobile are masked unless the user may see them
         // in full; a column the table lacks comes out "NA" (0 for numbers); no table gives null.
         [Fact]

@@ -14,9 +14,9 @@ namespace DAL
     /// Data-access class for the fund, IPO, bank export, register and trade-code screens. Helper
     /// libraries report errors through gcCommon.gcErrormessage rather than by throwing. Methods
     /// that check it turn a message accepted by ErrorHelper.HasError into an Exception carrying
-    /// that text. In methods with a catch block, an exception raised while gcErrormessage holds no
-    /// such message is not rethrown, and the method returns its current result, often the empty
-    /// table created at the start.
+    /// that text. In getpaymentrecpt, setMWPLRisk and getexportupfront, an exception raised while
+    /// gcErrormessage holds no such message is not rethrown, and the method returns its current
+    /// result, often the empty table created at the start.
     /// </summary>
     public partial class dalmutualfundSM : DalDispose
     {
@@ -151,7 +151,7 @@ namespace DAL
             {
                 LcErrorMessage = gcCommon.gcErrormessage;
                 if (ErrorHelper.HasError(LcErrorMessage)) { throw new Exception(LcErrorMessage); }
-                return dt;
+                throw;
             }
             finally
             {
@@ -264,13 +264,13 @@ namespace DAL
                 {
                     LcErrorMessage = gcCommon.gcErrormessage;
                     if (ErrorHelper.HasError(LcErrorMessage)) { throw new Exception(LcErrorMessage); }
+                    throw;
                 }
             }
             finally
             {
                 DBConnection.Kill(gcCommon);
             }
-            return ldt;
         }
 
         /// <summary>
@@ -739,6 +739,7 @@ namespace DAL
             {
                 LcErrorMessage = gcCommon.gcErrormessage;
                 if (ErrorHelper.HasError(LcErrorMessage)) { throw new Exception(LcErrorMessage); }
+                throw;
              }
             finally
             {
@@ -1090,6 +1091,7 @@ namespace DAL
             {
                 LcErrorMessage = LcErrorMessage = gcCommon.gcErrormessage;
                 if (ErrorHelper.HasError(LcErrorMessage)) { throw new Exception(LcErrorMessage); }
+                throw;
             }
             finally
             {

@@ -88,7 +88,7 @@ namespace DAL
                 
                 // The round trip through dd/MM/yyyy text drops the time of day: a start of 14:30
                 // becomes midnight of the same day. tdEnddate keeps its time.
-                tdStartdate = DateTime.ParseExact(tdStartdate.ToString("dd/MM/yyyy"), "dd/MM/yyyy", new System.Globalization.CultureInfo("en-GB"));
+                tdStartdate = DateTime.ParseExact(tdStartdate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture), "dd/MM/yyyy", new System.Globalization.CultureInfo("en-GB"));
 
                 DataTable ledbal = objCommon.SeptProductwiseledgerbalance(_vlib, tdStartdate, tdEnddate, tcClientcode);
 

@@ -372,21 +372,18 @@ namespace DAL
             }
             catch (Exception)
             {
-                // Any exception, including the one thrown above, ends up here. It is rethrown only
-                // when gcErrormessage carries the error flag. Otherwise it is swallowed.
+                // Any exception, including the one thrown above, ends up here. When gcErrormessage
+                // carries the error flag it is thrown with that message; otherwise it is rethrown
+                // as it is.
                 _errmsg = _OraHelpLocal.gcErrormessage;
                 if (ErrorHelper.HasError(_errmsg))
                     throw new Exception(_errmsg);
+                throw;
             }
             finally
             {
                 DBConnection.Kill(_OraHelpLocal);
             }
-            #region "KILL"
-            // Reached after a swallowed exception as well. The table is then whatever the business
-            // call had returned, or the empty table created at the start.
-            return loDataTable;
-            #endregion "KILL"
         }
 
         #endregion
@@ -418,11 +415,12 @@ namespace DAL
             }
             catch (Exception)
             {
-                // As in getpaymentmovmententries, the exception surfaces only if the helper's
-                // message carries the error flag. Otherwise the table is returned as it stands.
+                // As in getpaymentmovmententries, the exception surfaces with the helper's message
+                // when it carries the error flag, and as it is otherwise.
                 _errmsg = _OraHelpLocal.gcErrormessage;
                 if (ErrorHelper.HasError(_errmsg))
                     throw new Exception(_errmsg);
+                throw;
             }
             finally
             {

@@ -29,6 +29,20 @@ namespace AldeRia.Tests
             Assert.Equal(new DateTime(2026, 4, 1), export.Parameters.Single(p => p.ParameterName == "tdStartdate").Value);
         }
 
+        // The physical flag update hands the reply file to the insert procedure once and lists
+        // the rows it answers.
+        [Fact]
+        public void PhysicalFlagUpdateRunsTheInsertOnce()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("SP_MFDPRES_INSERT", Given.TextTable(new[] { "CCODE", "FILENAME" }, new object[] { "C001", "phys.txt" }));
+
+            physicalflag flag = Given.Unpack<physicalflag>(new bllmutualfundSM(Given.User()).physicalflag("phys.txt", "phys.txt")).Single();
+
+            Assert.Equal("C001", flag.Ccode);
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText == "SP_MFDPRES_INSERT");
+        }
+
         // The transfer charge report lists the period's charged trades as the procedure gives them.
         [Fact]
         public void TransferChargeReportListsThePeriodsTrades()

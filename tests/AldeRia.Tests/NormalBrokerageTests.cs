@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -31,6 +32,30 @@ namespace AldeRia.Tests
             Assert.Equal("Add", Convert.ToString(save["PIC_USERACTION"]));
             Assert.Equal("SCH1", Convert.ToString(save["PIC_CODE"]));
             Assert.Equal("Retail", Convert.ToString(save["PIC_BROKNAME"]));
+        }
+
+        // A delivery slot is looked up under its own order source: on a save, the delivery
+        // source the firm does not hold yet is added even though the normal source exists.
+        [Fact]
+        public void DeliverySourceNotHeldYetIsAdded()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("ICORDERSOURCE = 1 AND", Given.Table(new[] { "ICBROKCODE" }, new object[] { "SCH1" }));
+            SourceNormalBrokerageParam scheme = new SourceNormalBrokerageParam
+            {
+                icbrokcode = "SCH1", icbrokname = "Retail", icbrokdetail = "D", inOrdersource = 1, icuseraction = "Save", icfirmnumber = "1001"
+            };
+            SourceDeliveryBrokerageParam delivery = new SourceDeliveryBrokerageParam
+            {
+                icbrokcode = "SCH1", icbrokname = "Retail", icbrokdetail = "D", inordersource = 2, icuseraction = "Save", icfirmnumber = "1001"
+            };
+
+            string result = new bllNormalBrokerage(Given.User()).GetSourceNormalDeliveryBrokerageUpdate(scheme, delivery,
+                new SourceNormalBrokerageParam(), new SourceDeliveryBrokerageParam(), new SourceNormalBrokerageParam(), new SourceDeliveryBrokerageParam(),
+                new SourceNormalBrokerageParam(), new SourceNormalBrokerageParam(), new SourceNormalBrokerageParam(), "Save", "");
+
+            Assert.Equal("Saved Successfully...", result);
+            Assert.Equal(new[] { "Save", "Add" }, OracleStandIn.Runs.Where(r => r.CommandText == "ALDERIA.PR_U_BROKSETA").Select(r => Convert.ToString(r["PIC_USERACTION"])));
         }
 
         // The periodical layout closes each product with the sums of its amounts, the last

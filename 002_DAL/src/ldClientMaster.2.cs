@@ -104,9 +104,10 @@ return null;
 loldclasslibrary.gcErrormessage = "Data Retrieved Successfully. " + loDatatable.Rows.Count.ToString();
 return loDatatable;
 }
-catch (Exception)
+catch (Exception e)
 {
-// Any exception returns null, leaves the connection open and does not change gcErrormessage.
+// Any exception returns null with its message in gcErrormessage, and leaves the connection open.
+loldclasslibrary.gcErrormessage = e.Message;
 return null;
 }
 }

@@ -1,6 +1,7 @@
 using System.IO;
 using System.Linq;
 using BLL;
+using Oracle.ManagedDataAccess.Client;
 using Xunit;
 
 namespace AldeRia.Tests
@@ -23,6 +24,20 @@ namespace AldeRia.Tests
 
             string[] lines = File.ReadAllLines(bllBase.getDownloadPath("") + "openingbalance_copies.dos");
             Assert.Equal(2, lines.Count(l => l.EndsWith("     Total  :              " + "100.00".PadLeft(47) + "50.00".PadLeft(17))));
+        }
+
+        // For all branches (a blank branch), neither half of the balance, the net positions or the
+        // manual bookings, is filtered on a branch.
+        [Fact]
+        public void OpeningBalanceOfAllBranchesFiltersNoBranch()
+        {
+            Given.Prepare();
+            Ldcommon.ldclasslibrary session = new Ldcommon.ldclasslibrary();
+            DAL.DBConnection.Initconnection(Given.User(), session);
+
+            Assert.NotNull(new DAL.getOpeningbalance().getOpeningBalances(1, 0, "", "019999", "", "", "", "NSE", "", session));
+
+            Assert.DoesNotContain(":branchcode", Assert.Single(OracleStandIn.Runs).CommandText);
         }
     }
 }

@@ -98,13 +98,14 @@ namespace DAL
             catch (Exception excep)
             {
 
-                // An exception returns null without setting gcErrormessage or closing the
-                // connection. The message still holds whatever an earlier call left there.
+                // An exception returns null with its message in gcErrormessage, and leaves the
+                // connection open.
+                loldclasslibrary.gcErrormessage = excep.Message;
                 Int32 lnLineNo = 0;
                 if (Regex.IsMatch(excep.StackTrace, @":line (\d+)$"))
                 {
                     if (Regex.Match(excep.StackTrace, @":line (\d+)$").Index > 0)
-                        lnLineNo = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0) + 6));
+                        lnLineNo = Convert.ToInt32(Regex.Match(excep.StackTrace, @":line (\d+)$").Groups[1].Value);
                 }
                 return null;
             }
@@ -172,11 +173,12 @@ namespace DAL
             catch (Exception excep)
             {
 
+                loldclasslibrary.gcErrormessage = excep.Message;
                 Int32 lnLineNo = 0;
                 if (Regex.IsMatch(excep.StackTrace, @":line (\d+)$"))
                 {
                     if (Regex.Match(excep.StackTrace, @":line (\d+)$").Index > 0)
-                        lnLineNo = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0) + 6));
+                        lnLineNo = Convert.ToInt32(Regex.Match(excep.StackTrace, @":line (\d+)$").Groups[1].Value);
                 }
                 return null;
             }
@@ -309,11 +311,12 @@ namespace DAL
             catch (Exception excep)
             {
 
+                loldclasslibrary.gcErrormessage = excep.Message;
                 Int32 lnLineNo = 0;
                 if (Regex.IsMatch(excep.StackTrace, @":line (\d+)$"))
                 {
                     if (Regex.Match(excep.StackTrace, @":line (\d+)$").Index > 0)
-                        lnLineNo = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0) + 6));
+                        lnLineNo = Convert.ToInt32(Regex.Match(excep.StackTrace, @":line (\d+)$").Groups[1].Value);
                 }
                 return null;
             }
@@ -394,11 +397,12 @@ namespace DAL
             catch (Exception excep)
             {
 
+                loldclasslibrary.gcErrormessage = excep.Message;
                 Int32 lnLineNo = 0;
                 if (Regex.IsMatch(excep.StackTrace, @":line (\d+)$"))
                 {
                     if (Regex.Match(excep.StackTrace, @":line (\d+)$").Index > 0)
-                        lnLineNo = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0) + 6));
+                        lnLineNo = Convert.ToInt32(Regex.Match(excep.StackTrace, @":line (\d+)$").Groups[1].Value);
                 }
                 return null;
             }

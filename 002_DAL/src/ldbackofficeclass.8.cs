@@ -89,16 +89,17 @@ namespace DAL
 			}
 			catch(Exception loException)
 			{
+				loldclasslibrary.gcErrormessage=loException.Message;
 				laErrorNo=0;
 				if(Regex.IsMatch(loException.StackTrace,@":line (\d+)$"))
 				{
 					if(Regex.Match(loException.StackTrace,@":line (\d+)$").Index>0)
 					{
-						laErrorNo=Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line ",0)+6));
+						laErrorNo=Convert.ToInt32(Regex.Match(loException.StackTrace,@":line (\d+)$").Groups[1].Value);
 					}
 				}
-				// Any failure while building or running the query returns null and leaves
-				// gcErrormessage as it was.
+				// Any failure while building or running the query returns null with its message
+				// in gcErrormessage.
 				return null;
 			}
 		}
@@ -168,12 +169,13 @@ namespace DAL
 			}
 			catch(Exception loException)
 			{
+				loldclasslibrary.gcErrormessage=loException.Message;
 				laErrorNo=0;
 				if(Regex.IsMatch(loException.StackTrace,@":line (\d+)$"))
 				{
 					if(Regex.Match(loException.StackTrace,@":line (\d+)$").Index>0)
 					{
-						laErrorNo=Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line ",0)+6));
+						laErrorNo=Convert.ToInt32(Regex.Match(loException.StackTrace,@":line (\d+)$").Groups[1].Value);
 					}
 				}
 				return null;
@@ -260,12 +262,13 @@ namespace DAL
 			}
 			catch(Exception loException)
 			{
+				loldclasslibrary.gcErrormessage=loException.Message;
 				laErrorNo=0;
 				if(Regex.IsMatch(loException.StackTrace,@":line (\d+)$"))
 				{
 					if(Regex.Match(loException.StackTrace,@":line (\d+)$").Index>0)
 					{
-						laErrorNo=Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line ",0)+6));
+						laErrorNo=Convert.ToInt32(Regex.Match(loException.StackTrace,@":line (\d+)$").Groups[1].Value);
 					}
 				}
 				return null;
@@ -335,12 +338,13 @@ namespace DAL
 			}
 			catch(Exception loException)
 			{
+				loldclasslibrary.gcErrormessage=loException.Message;
 				laErrorNo=0;
 				if(Regex.IsMatch(loException.StackTrace,@":line (\d+)$"))
 				{
 					if(Regex.Match(loException.StackTrace,@":line (\d+)$").Index>0)
 					{
-						laErrorNo=Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line ",0)+6));
+						laErrorNo=Convert.ToInt32(Regex.Match(loException.StackTrace,@":line (\d+)$").Groups[1].Value);
 					}
 				}
 				return null;

@@ -138,13 +138,13 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // Any exception returns null without touching gcErrormessage, so the caller sees
-                // the message left by an earlier call.
+                // Any exception returns null with its message in gcErrormessage.
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int ERROR_LINE_NUMBER = 0;
                 if (Regex.IsMatch(ex.StackTrace, @"line \d+"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line \d+").Index > 0)
-                        ERROR_LINE_NUMBER = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line ", 0) + 6));
+                        ERROR_LINE_NUMBER = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value);
                 }
                 return null;
             }
@@ -223,11 +223,12 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int ERROR_LINE_NUMBER = 0;
                 if (Regex.IsMatch(ex.StackTrace, @"line \d+"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line \d+").Index > 0)
-                        ERROR_LINE_NUMBER = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line ", 0) + 6));
+                        ERROR_LINE_NUMBER = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value);
                 }
                 return null;
             }
@@ -335,11 +336,12 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int ERROR_LINE_NUMBER = 0;
                 if (Regex.IsMatch(ex.StackTrace, @"line \d+"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line \d+").Index > 0)
-                        ERROR_LINE_NUMBER = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line ", 0) + 6));
+                        ERROR_LINE_NUMBER = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value);
                 }
                 return null;
             }

@@ -108,7 +108,7 @@ namespace DAL
                 {
                     if (Regex.Match(lcex.StackTrace, "line").Index > 0)
                     {
-                        lcline = Convert.ToInt32(lcex.StackTrace.Substring(lcex.StackTrace.IndexOf("line", 0) + 6));
+                        Int32.TryParse(Regex.Match(lcex.StackTrace, @"line (\d+)").Groups[1].Value, out lcline);
                     }
                 }
                 return null;
@@ -191,7 +191,7 @@ namespace DAL
                 {
                     if (Regex.Match(lcex.StackTrace, "line").Index > 0)
                     {
-                        lcline = Convert.ToInt32(lcex.StackTrace.Substring(lcex.StackTrace.IndexOf("line", 0) + 6));
+                        Int32.TryParse(Regex.Match(lcex.StackTrace, @"line (\d+)").Groups[1].Value, out lcline);
                     }
                 }
                 return null;
@@ -273,7 +273,7 @@ namespace DAL
                 {
                     if (Regex.Match(lcex.StackTrace, "line").Index > 0)
                     {
-                        lcline = Convert.ToInt32(lcex.StackTrace.Substring(lcex.StackTrace.IndexOf("line", 0) + 6));
+                        Int32.TryParse(Regex.Match(lcex.StackTrace, @"line (\d+)").Groups[1].Value, out lcline);
                     }
                 }
                 return null;

@@ -96,10 +96,9 @@ namespace DAL
                 int lnLineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
-                    // ":line" is five characters and a space follows it, so +6 starts at the
-                    // number; for "...cs:line 42" the substring is "42".
+                    // The number after the first ":line" is read; for "...cs:line 42" it is 42.
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line").Index > 0)
-                        lnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":" + "line", 0) + 6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineNo);
                 }
                 return null;
             }
@@ -166,7 +165,7 @@ namespace DAL
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line").Index > 0)
-                        lnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":" + "line", 0) + 6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineNo);
                 }
                 return null;
             }
@@ -244,7 +243,7 @@ namespace DAL
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line").Index > 0)
-                        lnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":" + "line", 0) + 6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineNo);
                 }
                 return null;
             }
@@ -309,7 +308,7 @@ namespace DAL
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line").Index > 0)
-                        lnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":" + "line", 0) + 6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineNo);
                 }
                 return null;
             }
@@ -380,7 +379,7 @@ namespace DAL
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line").Index > 0)
-                        lnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":" + "line", 0) + 6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineNo);
                 }
                 return null;
             }

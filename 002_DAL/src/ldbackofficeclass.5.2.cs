@@ -88,7 +88,7 @@ namespace DAL
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loERR.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        lnI = Convert.ToInt32(loERR.StackTrace.Substring(loERR.StackTrace.IndexOf(":line") + 0).Replace(":line", ""));
+                        lnI = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loERR.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 return null;
@@ -166,7 +166,7 @@ namespace DAL
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loERR.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        lnI = Convert.ToInt32(loERR.StackTrace.Substring(loERR.StackTrace.IndexOf(":line") + 0).Replace(":line", ""));
+                        lnI = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loERR.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 return null;
@@ -233,7 +233,7 @@ namespace DAL
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loERR.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        lnI = Convert.ToInt32(loERR.StackTrace.Substring(loERR.StackTrace.IndexOf(":line") + 0).Replace(":line", ""));
+                        lnI = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loERR.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 return null;

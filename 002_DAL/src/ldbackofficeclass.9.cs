@@ -122,7 +122,7 @@ namespace DAL
                 lnerrorposition = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, @":line \d"))
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line \d").Index > 0)
-                        lnerrorposition = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnerrorposition = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line (\d+)").Groups[1].Value);
                 return null;
             }
         }
@@ -257,7 +257,7 @@ namespace DAL
                 lnerrorposition = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, @":line \d"))
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line \d").Index > 0)
-                        lnerrorposition = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnerrorposition = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line (\d+)").Groups[1].Value);
                 return null;
             }
         }

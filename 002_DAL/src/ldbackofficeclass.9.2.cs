@@ -71,10 +71,10 @@ return null;
 loldclasslibrary.gcErrormessage = "Data Retrieved Successfully. " + loDatatable.Rows.Count.ToString();
 return loDatatable;
 }
-catch (Exception)
+catch (Exception ex)
 {
-// Any exception yields null, leaves the connection open and keeps whatever gcErrormessage held
-// before.
+// Any exception yields null, leaves the connection open and puts its message in gcErrormessage.
+loldclasslibrary.gcErrormessage = ex.Message;
 return null;
 }
 } //End of Function
@@ -143,8 +143,9 @@ return null;
 loldclasslibrary.gcErrormessage = "Data Retrieved Successfully. " + loDatatable.Rows.Count.ToString();
 return loDatatable;
 }
-catch (Exception)
+catch (Exception ex)
 {
+loldclasslibrary.gcErrormessage = ex.Message;
 return null;
 }
 } //End of Function

@@ -76,6 +76,7 @@ namespace DAL
             }
             catch (Exception tiex_Err)
             {
+                loldclasslibrary.gcErrormessage = tiex_Err.Message;
                 int ll_ErrorLineNumber = 0;
                 //error line number
                 if (Regex.IsMatch(tiex_Err.StackTrace, @"line \d+"))
@@ -83,8 +84,7 @@ namespace DAL
                     if (Regex.Match(tiex_Err.StackTrace, @"line \d+").Index > 0)
                         ll_ErrorLineNumber = Convert.ToInt32(Regex.Match(tiex_Err.StackTrace, @"line \d+").Value.Substring(5));
                 }
-                // gcErrormessage is not set here, so it keeps whatever the previous call left in
-                // it. The connection stays open.
+                // gcErrormessage carries the exception message. The connection stays open.
                 return null;
             }
         }
@@ -156,6 +156,7 @@ namespace DAL
             }
             catch (Exception tiex_Err)
             {
+                loldclasslibrary.gcErrormessage = tiex_Err.Message;
                 int ll_ErrorLineNumber = 0;
                 //error line number
                 if (Regex.IsMatch(tiex_Err.StackTrace, @"line \d+"))
@@ -239,6 +240,7 @@ namespace DAL
             }
             catch (Exception tiex_Err)
             {
+                loldclasslibrary.gcErrormessage = tiex_Err.Message;
                 int ll_ErrorLineNumber = 0;
                 //error line number
                 if (Regex.IsMatch(tiex_Err.StackTrace, @"line \d+"))

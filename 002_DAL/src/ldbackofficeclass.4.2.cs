@@ -70,6 +70,7 @@ namespace DAL
 			}
 			catch (Exception ex)
 			{
+				loldclasslibrary.gcErrormessage = ex.Message;
 				int num = 0;
 				if (Regex.IsMatch(ex.StackTrace, CommonConstants.REGEXPR1) && Regex.Match(ex.StackTrace, CommonConstants.REGEXPR1).Index > 0)
 				{
@@ -157,6 +158,7 @@ namespace DAL
 			}
 			catch (Exception ex)
 			{
+				loldclasslibrary.gcErrormessage = ex.Message;
 				int num = 0;
 				if (Regex.IsMatch(ex.StackTrace, CommonConstants.REGEXPR1) && Regex.Match(ex.StackTrace, CommonConstants.REGEXPR1).Index > 0)
 				{
@@ -227,6 +229,7 @@ namespace DAL
 			}
 			catch (Exception ex)
 			{
+				loldclasslibrary.gcErrormessage = ex.Message;
 				int num = 0;
 				if (Regex.IsMatch(ex.StackTrace, CommonConstants.REGEXPR1) && Regex.Match(ex.StackTrace, CommonConstants.REGEXPR1).Index > 0)
 				{

@@ -139,6 +139,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int iErrLine = 0;
 
                 if (Regex.IsMatch(ex.StackTrace, "Line"))
@@ -258,6 +259,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int iErrLine = 0;
 
                 if (Regex.IsMatch(ex.StackTrace, "Line"))
@@ -371,6 +373,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int iErrLine = 0;
 
                 if (Regex.IsMatch(ex.StackTrace, "Line"))
@@ -490,6 +493,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 int iErrLine = 0;
 
                 if (Regex.IsMatch(ex.StackTrace, "Line"))

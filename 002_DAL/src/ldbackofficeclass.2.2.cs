@@ -10,7 +10,7 @@ namespace DAL
         /// <summary>
         /// Returns the trade rows for one client of the current firm, or null. Null comes back when
         /// the connection is not open, when the process is 32-bit on a 64-bit OS, when no rows
-        /// match, or when the query throws. The first three cases set gcErrormessage. The
+        /// match, or when the query throws. Each case sets gcErrormessage. The
         /// connection is closed on the bitness and empty-result paths, but left open when rows are
         /// returned.
         /// </summary>
@@ -130,8 +130,9 @@ namespace DAL
             }
             catch (Exception loexc)
             {
-                // gcErrormessage is not set on this path, so it keeps whatever value it had before
-                // the call. The connection is also left in whatever state the failure left it.
+                // gcErrormessage carries the exception message. The connection is left in whatever
+                // state the failure left it.
+                loldclasslibrary.gcErrormessage = loexc.Message;
                 int lnLineNumber = 0;
                 if(System.Text.RegularExpressions.Regex.IsMatch(loexc.StackTrace, ErrorMessage.getLDErrormsg(10378)) ==true)
                 {
@@ -219,6 +220,7 @@ namespace DAL
             }
             catch (Exception loexc)
             {
+                loldclasslibrary.gcErrormessage = loexc.Message;
                 int lnLineNumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loexc.StackTrace, ErrorMessage.getLDErrormsg(10378)) == true)
                 {
@@ -298,6 +300,7 @@ namespace DAL
             }
             catch (Exception loexc)
             {
+                loldclasslibrary.gcErrormessage = loexc.Message;
                 int lnLineNumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loexc.StackTrace, ErrorMessage.getLDErrormsg(10378)) == true)
                 {
@@ -383,6 +386,7 @@ namespace DAL
             }
             catch (Exception loexc)
             {
+                loldclasslibrary.gcErrormessage = loexc.Message;
                 int lnLineNumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loexc.StackTrace, ErrorMessage.getLDErrormsg(10378)) == true)
                 {

@@ -87,8 +87,9 @@ namespace DAL
             }
             catch (Exception ex)
             {
-                // The exception is swallowed: null is returned, gcErrormessage keeps its earlier
-                // text and the connection stays as it was.
+                // The exception is swallowed: null is returned, gcErrormessage carries its message
+                // and the connection stays as it was.
+                loldclasslibrary.gcErrormessage = ex.Message;
                 linenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @"(-(\\d)+)"))
                 {
@@ -166,6 +167,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 linenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @"(-(\\d)+)"))
                 {
@@ -235,6 +237,7 @@ namespace DAL
             }
             catch (Exception ex)
             {
+                loldclasslibrary.gcErrormessage = ex.Message;
                 linenumber = 0;
                 if (Regex.IsMatch(ex.StackTrace, @"(-(\\d)+)"))
                 {

@@ -325,5 +325,22 @@ namespace AldeRia.Tests
             OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("TCUSTOMUSERDEN"));
             Assert.Contains("CUSERCODE='O''NEIL'", run.CommandText);
         }
+
+        // The back office's reference grid of option VI finds the client by its code and the
+        // firm by its number.
+        [Fact]
+        public void GenOptionReferenceGridMatchesTheClientCodeAndTheFirm()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("FROM genoption p", Given.TextTable(new[] { "LDNAME" }, new object[] { "ASHA RAO" }));
+
+            DataTable rows = new dalBackOffice(Given.User()).LDGenOptionVIGridII("C01");
+
+            Assert.Equal("ASHA RAO", Assert.Single(rows.Rows.Cast<DataRow>())["LDNAME"]);
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("FROM genoption p"));
+            Assert.Contains("p.ldcode = :clientcode", run.CommandText);
+            Assert.Contains("p.firmnumber= :firmnumber", run.CommandText);
+            Assert.Equal("C01", run["clientcode"]);
+        }
     }
 }

@@ -342,5 +342,19 @@ namespace AldeRia.Tests
             Assert.Contains("p.firmnumber= :firmnumber", run.CommandText);
             Assert.Equal("C01", run["clientcode"]);
         }
+
+        // The back office's address of option VI keeps a home address's first line when the
+        // second line is blank.
+        [Fact]
+        public void GenOptionAddressKeepsTheHomeFirstLine()
+        {
+            Given.Prepare();
+
+            new dalBackOffice(Given.User()).LDGenOptionVI("C01");
+
+            OracleRun run = OracleStandIn.Runs.Single(r => r.CommandText.Contains("HT_ADR"));
+            Assert.DoesNotContain("NVL(CLIMAST.C279,' ') !=' ' THEN CLIMAST.C278", run.CommandText);
+            Assert.Contains("NVL(CLIMAST.C278,' ') !=' ' THEN CLIMAST.C278", run.CommandText);
+        }
     }
 }

@@ -70,8 +70,9 @@ namespace Ageing
                     return;
                 }
 
-                DataTable tblXmldata = new DataTable();
-                tblXmldata.ReadXml(tcAgeingfile);
+                DataSet loDsxmldata = new DataSet();
+                loDsxmldata.ReadXml(tcAgeingfile);
+                DataTable tblXmldata = loDsxmldata.Tables[0];
 
                 DataTable tblclientinfo = new DataTable();
                 lcSqlstring = "SELECT dpcounts.c_acct_no,meacct.c_contact_type,dpcounts.n_dpid_counts,dpcounts.n_demat_counts,dpcounts.n_trdbincounts,dpinfo.n_dp_type FROM ("+

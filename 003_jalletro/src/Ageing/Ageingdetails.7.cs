@@ -65,8 +65,9 @@ namespace Ageing
                     if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open) loLdcommon.gcConn.Close();
                     return;
                 }
-                loDt1 = new DataTable();
-                loDt1.ReadXml(tcAgeingfile);
+                DataSet loDs1 = new DataSet();
+                loDs1.ReadXml(tcAgeingfile);
+                loDt1 = loDs1.Tables[0];
 
                 loDt2 = new DataTable();
                 lcSql = "select a.icno,a.name1,a.invtype,b.status from msajag.client1 a inner join msajag.client2 b on a.acno=b.acno " + tcFirmfilter.Replace("inner join msajag.client2 b using (acno)", "") + " where b.balshare>0 and ";

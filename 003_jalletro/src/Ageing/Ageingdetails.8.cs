@@ -315,9 +315,14 @@ namespace Ageing
                 loSettings.DtdProcessing = DtdProcessing.Ignore;
                 loSettings.XmlResolver = null;
                 System.Data.XmlReadMode lXmlReadMode;
+                DataSet loDataset = new DataSet();
                 using (XmlReader loReader = XmlReader.Create(tcXmlfile, loSettings))
                 {
-                    lXmlReadMode = lodata.ReadXml(loReader);
+                    lXmlReadMode = loDataset.ReadXml(loReader);
+                }
+                if (loDataset.Tables.Count > 0)
+                {
+                    lodata = loDataset.Tables[0];
                 }
 
                 // A file without data rows is treated as an error, unlike a file whose rows are

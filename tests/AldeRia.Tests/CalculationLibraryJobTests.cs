@@ -181,6 +181,135 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void AgeingOfASubHeadOfficeClosesItsBranchListAndKeepsTheDealersLoans()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchid = "1B01";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            session.gnDealerfilter = 1;
+            session.gaSubbranchcode = new[] { "4" };
+            OracleStandIn.Load("FROM SM$PAWN A", Given.Table(new[] { "PBRANCHNUMBER", "LOANTICKETNUMBER" }, new object[] { "B02", "L200" }));
+
+            Assert.NotNull(new Ageing.Ageingdetails().AgeViolation(session, 90));
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("SM$PAWN")).CommandText;
+            Assert.Contains("AND A.pbranchnumber IN (  'B01',  'B02') AND A.pbranchnumber IN ( '10-4') AND J.LDEFAULT", sql);
+        }
+
+        [Fact]
+        public void DebtorAgeingOfASubHeadOfficeListsItsBranchesInValidSql()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            OracleStandIn.Load("FROM V_CUSTBRANCHWISEAGEINGOSOB", Given.Table(new[] { "MAINSTRING" }));
+            string sebiDate;
+
+            new Ageing.Ageingdetails().Debtcredanalysis(0, new DateTime(2019, 6, 3), "D", 30, 60, 90, "", 1, 0, "", 0, "", "", 120, 150, 180, "", session, out sebiDate);
+
+            string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("V_CUSTBRANCHWISEAGEINGOSOB")).CommandText;
+            Assert.Contains("FINANCIALYEAR <= 2019  AND (custbranchid IN ('','B01','B02'))  AND LEDGERTYPE", sql);
+        }
+
+        [Fact]
+        public void MalpracticeAgeingOfASubHeadOfficeReadsOnlyItsBranchesPositions()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchid = "B01";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            OracleStandIn.Load("select reportformat", Given.Table(new[] { "reportformat" }, new object[] { 2m }));
+            string sebiDate, cashDate, foDate;
+            DataTable picks;
+
+            new Ageing.Ageingdetails().Malphodo(1, 1, "", "", new DateTime(2019, 6, 3), session, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 0,
+                out sebiDate, out cashDate, out foDate, "", "", new DateTime(2019, 6, 3), out picks, false, 0);
+
+            string sql = OracleStandIn.Runs.First(r => r.CommandText.StartsWith("with mypositions")).CommandText;
+            Assert.Contains("and solution.transflag!='DD' AND (spositions.branchcode IN ('B01','B02')) ", sql);
+        }
+
+        [Fact]
+        public void SebiAgeingOfAFirmWithoutSettlementsKeepsTheCalendarBoundaries()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("FROM Ssettlementtype", Given.Table(new[] { "I_SettlementCycle" }, new object[] { 2m }));
+            OracleStandIn.Load("Date1 FROM", Given.Table(new[] { "Date1" }, new object[] { null }));
+            OracleStandIn.Load("FROM COMPANY CP", Given.Table(new[] { "PAYINMETHOD" }, new object[] { 0m }));
+            string sebiDates, cashDate, foDate;
+            DataTable picks;
+
+            DataTable rows = new Ageing.Ageingdetails().Malphododefault(1, 1, "", "", new DateTime(2019, 6, 3), session, 0, 1, 2, 3, 4, 5, 6, 7, 8, 9, 10, 11, 12, 1,
+                out sebiDates, out cashDate, out foDate, "", "", new DateTime(2019, 6, 3), out picks);
+
+            Assert.True(rows != null, session.gcErrormessage);
+            Assert.StartsWith("2019/06/02;2019/06/01;2019/05/31;", sebiDates);
+        }
+
+        [Fact]
+        public void MalpracticeExportReadsAPlainXmlFileAndNumbersItsRecords()
+        {
+            ldclasslibrary session = ClearedSession();
+            string folder = TempFolder();
+            string xml = Path.Combine(folder, "ageing.xml");
+            File.WriteAllText(xml, "<NewDataSet><Row><Amt_used>10</Amt_used><type_code></type_code><vendor_id>V1</vendor_id><_NA_>M1</_NA_><apinv_no>P1</apinv_no></Row>"
+                + "<Row><Amt_used>20</Amt_used><type_code></type_code><vendor_id>V2</vendor_id><_NA_>M2</_NA_><apinv_no>P2</apinv_no></Row></NewDataSet>");
+            OracleStandIn.Load("usp_ld_File_Name", Given.Table(new[] { "file_name" }));
+            try
+            {
+                DataTable files = new Ageing.Ageingdetails().Malphodoexport(session, xml, folder);
+
+                Assert.True(files != null, session.gcErrormessage);
+                Assert.Equal(CommandType.StoredProcedure, OracleStandIn.Runs.Single(r => r.CommandText == "usp_ld_File_Name").CommandType);
+                Assert.Equal(new[] { "@amount {1      ,type V1, memo M1, amount 10, person P1 }", "@amount {2      ,type V2, memo M2, amount 20, person P2 }" },
+                    File.ReadAllLines((string)files.Rows[1]["file_name"]));
+                Assert.Equal(new[] { "1", "2" }, File.ReadAllLines((string)files.Rows[3]["file_name"]).Select(l => l.Substring(9, 7).Trim()));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+
+        [Fact]
+        public void OldAgeingWritesEachBlockFileIntoItsOwnFolder()
+        {
+            ldclasslibrary session = ClearedSession();
+            string folder = TempFolder();
+            string ageing = Path.Combine(folder, "ageing.xml");
+            File.WriteAllText(ageing, "<NewDataSet><Row><icno>C1</icno><shareholder>S1</shareholder><stkvalue>10</stkvalue><dervalue>0</dervalue></Row></NewDataSet>");
+            OracleStandIn.Load("from msajag.client1", Given.Table(new[] { "ICNO", "NAME1", "INVTYPE", "STATUS" }, new object[] { "C1", "ASHA", 2m, "A" }));
+            OracleStandIn.Load("from dual where 1=2", Given.Table(new[] { "lcSetFileName", "lnImportedCount" }));
+            try
+            {
+                DataTable files;
+                new Ageing.Ageingdetails().Sebiblocknewpurchase_oldAgeing("", folder, out files, session, ageing, "cash.txt", "der.txt", 0, new DateTime(2019, 6, 3));
+
+                Assert.Equal("smscddcproj_VB_808-Success", session.gcErrormessage);
+                Assert.Equal(8, files.Rows.Count);
+                Assert.Equal(new[] { "'ASHA','S1','ICICLICARM','n'" }, File.ReadAllLines((string)files.Rows[2]["lcSetFileName"]));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+
+        [Fact]
+        public void BlockFilesKeepAClientWithoutAProviderTypeWhenTheProviderIsIgnored()
+        {
+            ldclasslibrary session = ClearedSession();
+            string folder = TempFolder();
+            string ageing = Path.Combine(folder, "ageing.xml");
+            File.WriteAllText(ageing, "<NewDataSet><Row><c_acct_no>A1</c_acct_no><account_number>A1</account_number><EQ_RAWSIZE>5</EQ_RAWSIZE><EQ_DERIZED>0</EQ_DERIZED></Row></NewDataSet>");
+            OracleStandIn.Load("FROM MSDELORD MSD", Given.TextTable(new[] { "c_acct_no", "c_contact_type", "n_dp_type" }, new object[] { "A1", "", DBNull.Value }));
+            OracleStandIn.Load("AS FILENAME", Given.TextTable(new[] { "FILENAME", "GENERATED" }));
+            try
+            {
+                DataTable files;
+                new Ageing.Ageingdetails().Sebiblocknewpurchase("", folder, out files, session, ageing, "cash.txt", "der.txt", 1, new DateTime(2019, 6, 3));
+
+                Assert.Equal("Successful", session.gcErrormessage);
+                Assert.Equal(new[] { "01A1|False|NSDL|SAME_DAY" }, File.ReadAllLines((string)files.Rows[4]["FILENAME"]));
+            }
+            finally { Directory.Delete(folder, true); }
+        }
+
+        [Fact]
         public void LienExportWritesReceiptsAndDebitsAndRecordsThemInHtrnstart()
         {
             OracleStandIn.Clear();

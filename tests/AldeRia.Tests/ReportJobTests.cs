@@ -80,7 +80,7 @@ namespace AldeRia.Tests
             Assert.Equal(2, hits.Tables["Firing"].Rows.Count);
             Assert.Equal("DataSet return ! Table row count : 2", session.gcErrormessage);
             string sql = OracleStandIn.Runs.First().CommandText;
-            Assert.Contains("AND LOG_ENTRY_DATE >= to_date('01/06/2019', 'dd/mm/yyyy')AND LOG_ENTRY_DATE <= to_date('03/06/2019', 'dd/mm/yyyy')", sql);
+            Assert.Contains("AND LOG_ENTRY_DATE >= to_date('01/06/2019', 'dd/mm/yyyy')AND LOG_ENTRY_DATE < to_date('03/06/2019', 'dd/mm/yyyy') + 1 ", sql);
             Assert.Contains("AND LOG_ENTRY_JUNIORMENUGROUP = '8' AND LOG_ENTRY_OPERATOR = 'O''NEIL' ", sql);
             Assert.Equal(6, OracleStandIn.Runs.Count);
             Assert.Equal(ConnectionState.Closed, session.gcConn.State);

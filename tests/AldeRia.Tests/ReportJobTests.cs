@@ -91,6 +91,19 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void DailyHitVoucherFilingCountsOnlyTheChosenPeriodMenuAndOperator()
+        {
+            ldclasslibrary session = LoggedOnSession();
+
+            DataSet hits = new Auditreports.Audit().getDailhit(session, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "Main Menu ('100')", 0, "616", 0, "OPER1");
+
+            Assert.True(hits != null, session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("select substr(LOG_ENTRY_SYSTEMMENU,1,3) || '6'")).CommandText;
+            Assert.Contains("WHERE LOG_ENTRY_SYSTEMMENU in ('616','618') AND LOG_ENTRY_DATE >= to_date('01/06/2019', 'dd/mm/yyyy')", sql);
+            Assert.Contains("AND LOG_ENTRY_SYSTEMMENU = '616' AND LOG_ENTRY_OPERATOR = 'OPER1' AND LOG_ENTRY_MENUMODULE = 'ATM'", sql);
+        }
+
+        [Fact]
         public void MarginPledgeRegisterListsTheSoldPledgesOfTheChosenScripsClientsAndBranch()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -104,6 +104,22 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void BranchMismatchImportWritesAVoucherGroupFollowedByAnotherTypeToTheMaster()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcFirmname = "FIRMA";
+            string file = XmlFile(Given.Table(new[] { "vouchtype", "vouchnum", "linenumber", "lgmf_lmfid", "phead_lmfid", "transvoucher", "voucher_no" },
+                new object[] { "JV", "1", 1, "L1", "P1", "JV", "JV0001" },
+                new object[] { "PV", "2", 1, "L2", "P2", "PV", "PV0002" }), "AUDIT");
+
+            Assert.True(new Auditreports.Audit().AuditBranchmismatchsave(file, session), session.gcErrormessage);
+
+            OracleRun[] masters = OracleStandIn.Runs.Where(r => r.CommandText == "Insert into FIRMA.ldauditbranchmis(vouchtype,vouchnum)Values(:vtn,:vcn)").ToArray();
+            Assert.Equal(2, masters.Length);
+            Assert.Equal(new[] { "JV0001" }, (string[])masters[0]["vcn"]);
+        }
+
+        [Fact]
         public void MarginPledgeRegisterListsTheSoldPledgesOfTheChosenScripsClientsAndBranch()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -120,6 +120,24 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void AutoReconciliationLabelsEachVoucherAndFiltersTheDirectionOnDebitOrCredit()
+        {
+            DataTable entries = Given.Table(new[] { "chequeno", "dummy", "series", "vouchernumber", "voucherinitial", "vrno" },
+                new object[] { "000123", 0, "S1", "12", "1-L1", "L1-9" });
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from tran311 a", entries);
+
+            DataSet reconciled = new Bankreco.bkreco().Autobankreco("BANK1", session, new DateTime(2019, 6, 3), "Receipts", 0, 0, 0, 0, 0);
+
+            Assert.True(reconciled != null, session.gcErrormessage);
+            Assert.Equal("S1/12/1-L1/L1-9", reconciled.Tables[0].Rows[0]["series"]);
+            Assert.Contains(" and a.Debit > 0 ", OracleStandIn.Runs.Last().CommandText);
+            session = LoggedOnSession();
+            OracleStandIn.Load("from tran311 a", entries);
+            Assert.True(new Bankreco.bkreco().Autobankreco("BANK1", session, new DateTime(2019, 6, 3), null, 0, 0, 0, 0, 0) != null, session.gcErrormessage);
+        }
+
+        [Fact]
         public void MarginPledgeRegisterListsTheSoldPledgesOfTheChosenScripsClientsAndBranch()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -45,6 +46,21 @@ namespace AldeRia.Tests
 
             Assert.Equal(new[] { "ICIC01", "HDFC01" }, accounts.Select(a => a.OOWNCODE).ToArray());
             Assert.Equal(new[] { "BANKNAME", "HDFC Bank" }, accounts.Select(a => a.CBANKNAME).ToArray());
+        }
+
+        // A bank whose routines are chosen by file type stops on a file type it has none for,
+        // with that reason, before the file is copied to the server.
+        [Fact]
+        public void ImportStopsOnAFileTypeTheBankHasNoRoutineFor()
+        {
+            Given.Prepare();
+            File.WriteAllText(bllBase.getDownloadPath("") + "bdo_stmt.xls", "");
+            string error;
+
+            new bllBankRecoImport(Given.User()).Bankstmtimpo(new List<BankRecoImportSC> { new BankRecoImportSC { OOWNCODE = "BDO01", CBANKNAME = "BDO",
+                NEWFILENAME = "bdo_stmt.xls", CACCOUNTNO = "123", DBANKRECOIMPORTDATE = new DateTime(2026, 4, 30), CMSFlag = "N" } }, out error);
+
+            Assert.Equal("Imported FileBDO01 - Unsupported Filetype check bank code :BDO", error);
         }
     }
 }

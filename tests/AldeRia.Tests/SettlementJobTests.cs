@@ -1,7 +1,9 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
@@ -222,6 +224,40 @@ namespace AldeRia.Tests
             Assert.Null(new Autobeneficiary.Autobendemat().Autobenformula(1, 1, day, day.AddDays(1), day, 0, "", "", 0, 0, 0, "", 0, "", session, "", 0, "",
                 session, 0, 1, items, 0, 0, day, 0, day, 0, 0, 0, 0, day, 0, 0, 0, 0, 0));
             Assert.Equal("EFFECTIVEDATE SHOULD NOT BE GREATER THAN FINUPTO", session.gcErrormessage);
+        }
+
+        [Fact]
+        public void BeneficiaryTransferSplitsAPartLotAndPledgesThePartThatMoves()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            DateTime day = new DateTime(2019, 6, 3);
+            OracleStandIn.Load("from bendemat where", Given.Table(new[] { "firmname", "scode", "firmnumber", "exchangebook", "client1", "valuetype", "ib1actno", "accttype",
+                "certno", "qty", "rights_no", "valuedte", "isin", "description", "effectivedate", "status", "python_curr", "srno", "orderno", "pledgerefno" },
+                new object[] { "F1", "S1", 1, "NSE-CM", "C001", 1, "A1", "DPSAV", "", 100d, "", day, "INE1", "", day, "NORMAL", "", 1, 7L, 0L }));
+            OracleStandIn.Load("pledgeno_seq.nextval", Given.Table(new[] { "nextno" }, new object[] { 5L }));
+            string file = XmlFile(Given.Table(new[] { "transfertype", "accttype", "pledgedpactno", "pledgedpname", "transferqty", "pledgeqty", "freeqty", "pledged", "firmname",
+                "scode", "firmnumber", "exchangebook", "client1", "valuetype", "isin", "ib1actno", "ib1accttype", "ib1acctcategory", "ib1dpid" },
+                new object[] { "EXTERNAL", "DP", "PD1", "PLEDGEE", 30d, 30d, 0d, 0d, "F1", "S1", 1, "NSE-CM", "C001", 1, "INE1", "A1", "DPSAV", "DEMT", "IN30" }), "TRANSFER");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            string saved;
+            try
+            {
+                saved = new Autobeneficiary.Autobendemat().SaveAutobentransfer(session, file, day, "'NSE-CM'", 1, "BO", "10.0.0.1");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.True(saved != null, session.gcErrormessage);
+            OracleRun pledge = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("insert into pld_pledge"));
+            Assert.Equal(new[] { 30d }, (double[])pledge["pn_pledgeqty"]);
+            Assert.Contains("to_date('25/10/2016','DD/MM/YYYY')", pledge.CommandText);
+            OracleRun scrips = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("insert into scrip2"));
+            Assert.Equal(new[] { 30d, 70d }, (double[])scrips["pn_qty"]);
+            Assert.Equal(new[] { "A1", "A1" }, (string[])scrips["pc_ib1actno"]);
+            Assert.Equal(new[] { "DEMT", "DEMT" }, (string[])scrips["pc_ib1acctcategory"]);
         }
     }
 }

@@ -701,7 +701,7 @@ namespace Autobeneficiary
                 {
                     if (Regex.Match(ex.StackTrace.ToString(), @":line \d+$").Index > 0)
                     {
-                        intLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        intLineNo = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "WARNING! ERROR: " + ex.Message + System.Environment.NewLine + "METHOD: " + MethodBase.GetCurrentMethod().Name + ", LINE: " + intLineNo;

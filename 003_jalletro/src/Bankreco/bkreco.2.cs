@@ -84,7 +84,7 @@ namespace Bankreco
                 {
                     if (Regex.Match(ex.StackTrace, "line\\s+\\d+").Index > 0)
                     {
-                        lineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        lineNumber = Convert.ToInt32(Regex.Match(ex.StackTrace, "line\\s+(\\d+)").Groups[1].Value);
                     }
                 }
 

@@ -616,7 +616,7 @@ namespace Bankreco
                 {
                     if (Regex.Match(oLastEx.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnCC = Convert.ToInt32(oLastEx.StackTrace.Substring(oLastEx.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnCC = Convert.ToInt32(Regex.Match(oLastEx.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error Description : " + oLastEx.Message + Environment.NewLine + "CallStack :" + MethodBase.GetCurrentMethod().Name + "Line Number:" + lnCC;

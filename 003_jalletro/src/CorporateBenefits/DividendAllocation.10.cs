@@ -172,9 +172,7 @@ namespace CorporateBenefits
                         cmd.CommandText = cmd.CommandText + " and substr(clientbenid,9,8)=:2";
                         cmd.CommandText = cmd.CommandText + " and dpid is null and clientid is null";
                         cmd.CommandType = CommandType.Text;
-                        // The transaction is begun here, but the code shown neither commits nor
-                        // rolls it back. Closing the connection at exit ends it with whatever
-                        // outcome the provider applies.
+                        // The transaction is begun here and committed once the update has run.
                         tran = loLdcommon.gcConn.BeginTransaction();
                         cmd.Transaction = tran;
                         cmd.BindByName = true;
@@ -190,6 +188,7 @@ namespace CorporateBenefits
                         p2.Value = lcBenCl.ToArray();
                         cmd.Parameters.Add(p2);
                         int liRowAffected = cmd.ExecuteNonQuery();
+                        tran.Commit();
 
 
                     }
@@ -246,10 +245,9 @@ namespace CorporateBenefits
                     {
                         if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [0-9]+$").Index > 0)
                         {
-                            // IndexOf finds the first ":line" in the trace. If the trace holds
-                            // more than one frame with line info, this substring is not purely
-                            // numeric and Convert throws from inside the handler.
-                            lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                            // LastIndexOf finds the last ":line" in the trace, so the substring
+                            // holds only the trailing line number.
+                            lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.LastIndexOf(":line") + 6));
                         }
                     }
                     loLdcommon.gcErrormessage = "Exception:" + ex.Message + Environment.NewLine + "Procedure: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number:" + Convert.ToString(lnLinenumber);

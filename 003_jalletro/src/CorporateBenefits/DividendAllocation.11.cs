@@ -270,7 +270,7 @@ namespace CorporateBenefits
 				sqlstring = "\n " + "select mclientid,";
 				// The DECODE chain joins the name, address and location parts with single spaces
 				// and leaves out the parts that are null or blank.
-				sqlstring = sqlstring + "\n " + "decode(trim(mclientname2),null,trim(mclientname1),'')||decode(trim(mclientname3),null,'',' '||trim(mclientname3))||decode(trim(mtname1),null,'',' '||trim(mtname1))||decode(trim(mtname2),null,'',' '||trim(mtname2))||decode(trim(mtname3),null,'',' '||trim(mtname3))||decode(trim(mtaddress1),null,'',' '||trim(mtaddress1))||decode(trim(mtaddress2),null,'',' '||trim(mtaddress2))||decode(trim(mtaddress3),null,'',' '||trim(mtaddress3))||decode(trim(mtcity),null,'',' '||trim(mtcity))||decode(trim(mtstate),null,'',' '||trim(mtstate))||decode(trim(mtcountry),null,'',' '||trim(mtcountry))||decode(trim(mtpincode),null,'',' '||trim(mtpincode)) as  benecifiryname,";
+				sqlstring = sqlstring + "\n " + "trim(mclientname1)||decode(trim(mclientname2),null,'',' '||trim(mclientname2))||decode(trim(mclientname3),null,'',' '||trim(mclientname3))||decode(trim(mtname1),null,'',' '||trim(mtname1))||decode(trim(mtname2),null,'',' '||trim(mtname2))||decode(trim(mtname3),null,'',' '||trim(mtname3))||decode(trim(mtaddress1),null,'',' '||trim(mtaddress1))||decode(trim(mtaddress2),null,'',' '||trim(mtaddress2))||decode(trim(mtaddress3),null,'',' '||trim(mtaddress3))||decode(trim(mtcity),null,'',' '||trim(mtcity))||decode(trim(mtstate),null,'',' '||trim(mtstate))||decode(trim(mtcountry),null,'',' '||trim(mtcountry))||decode(trim(mtpincode),null,'',' '||trim(mtpincode)) as  benecifiryname,";
 				sqlstring = sqlstring + "\n " + "mdpid,maccountno,Taxstatus as taxflagstatus,mholdername1,mholdername2,mholdername3,";
 				sqlstring = sqlstring + "\n " + "mfolionumber,mclientname1,mclientname2,mclientname3,mtname1,mtname2,";
 				sqlstring = sqlstring + "\n " + "mtname3,mtaddress1,mtaddress2,mtaddress3,mtcity,mtstate,mtcountry,";
@@ -295,10 +295,10 @@ namespace CorporateBenefits
 						rows = loDyntable.Select("mclientid='" + Convert.ToString(loComtable.Rows[l]["clidtemp"]).Substring(0, 8).PadRight(10, ' ') +  "' and maccountno='" + Convert.ToString(loComtable.Rows[l]["clidtemp"]).Substring(8, 8).PadRight(10, ' ') + "'");
 						if (rows.Length > 0)
 						{
-							loComtable.Rows[l]["benclientname"] = Convert.ToString(rows[0]["benclientname"]);
-							loComtable.Rows[l]["dpidtemp"] = Convert.ToString(rows[0]["dpidtemp"]);
-							loComtable.Rows[l]["holderidtemp"] = Convert.ToString(rows[0]["holderidtemp"]);
-							loComtable.Rows[l]["taxflagstatustemp"] = Convert.ToString(rows[0]["dpidtemp"]);
+							loComtable.Rows[l]["benclientname"] = Convert.ToString(rows[0]["benecifiryname"]);
+							loComtable.Rows[l]["dpidtemp"] = Convert.ToString(rows[0]["mdpid"]);
+							loComtable.Rows[l]["holderidtemp"] = Convert.ToString(rows[0]["maccountno"]);
+							loComtable.Rows[l]["taxflagstatustemp"] = Convert.ToString(rows[0]["taxflagstatus"]);
 						}
 					}
 				}
@@ -325,7 +325,8 @@ namespace CorporateBenefits
 				{
 					if (System.Text.RegularExpressions.Regex.Match(lxErr.StackTrace, "line").Index > 0)
 					{
-						l = Convert.ToInt32(lxErr.StackTrace.Substring(lxErr.StackTrace.IndexOf("line",0)+6));
+						var lxLine = System.Text.RegularExpressions.Regex.Match(lxErr.StackTrace, @"line\s+(\d+)");
+						if (lxLine.Success) { int.TryParse(lxLine.Groups[1].Value, out l); }
 					}
 				}
 				loLdcommon.gcErrormessage = "Error! ..." + lxErr.Message + Environment.NewLine + "Location:" + System.Reflection.MethodBase.GetCurrentMethod().Name + " "+"Line No:" + l;

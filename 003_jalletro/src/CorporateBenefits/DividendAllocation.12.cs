@@ -315,10 +315,10 @@ namespace CorporateBenefits
                     loParamkeyfld1.Value = laDpid.ToArray();
 
                     OracleParameter loParamacno1 = loDatacommand.Parameters.Add(loParamacno);
-                    loParamacno1.Value = laQty.ToArray();
+                    loParamacno1.Value = laAppno.ToArray();
 
                     OracleParameter loParamisin1 = loDatacommand.Parameters.Add(loParamisin);
-                    loParamisin1.Value = laAppno.ToArray();
+                    loParamisin1.Value = laQty.ToArray();
 
                     OracleParameter loParamslipno1 = loDatacommand.Parameters.Add(loParamslipno);
                     loParamslipno1.Value = laSlipno.ToArray();
@@ -506,7 +506,7 @@ namespace CorporateBenefits
                     {
                         // iErrorLine stays 0 when the stack trace does not end in ":line N", for
                         // example when line information is not available for the assembly.
-                        iErrorLine = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("ine", 0) + 6));
+                        iErrorLine = Convert.ToInt32(Regex.Match(e.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 // The message names this method and the extracted line. It is also passed to

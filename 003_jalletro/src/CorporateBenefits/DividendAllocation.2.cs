@@ -101,19 +101,18 @@ namespace CorporateBenefits
 
                     if (tlAllocateasperqty == false)
                     {
-                        lcsql = "SELECT RECORDTYPE, CLIENT_CODE, CLIENT_NAME, ECLIENT_ID, BOID, DEBIT_BALANCE_QTY, CREDIT_BALANCE_QTY,";
-                        lcsql = lcsql + " ENTITLEMENT_QTY, SHARE_QTY, CATEG_CODE, CONTACT_NUMBERS, EMAIL, PAN_NO, ADDRESS1, ADDRESS2, ADDRESS3, CITY, PINCODE,";
+                        lcsql = "SELECT RECORDTYPE, c.CLIENT_CODE, CLIENT_NAME, c.ECLIENT_ID, c.BOID, DEBIT_BALANCE_QTY, CREDIT_BALANCE_QTY,";
+                        lcsql = lcsql + " ENTITLEMENT_QTY, SHARE_QTY, CATEG_CODE, CONTACT_NUMBERS, EMAIL, c.PAN_NO, ADDRESS1, ADDRESS2, ADDRESS3, CITY, PINCODE,";
                         lcsql = lcsql + " EXEMPTION_STATUS, EXEMPTION_FLAG, TIN_NO,";
-                        lcsql = lcsql + " Round(((" + tnRatepershare + "*SHARE_QTY)+(case when (" + tnRatepershare + "*SHARE_QTY) % 1 BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
+                        lcsql = lcsql + " Round(((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
                         lcsql = lcsql + " 0 AS INTEREST_AMT, 0 AS NET_IT_AMT, 0 AS CESS_AMT, 0 AS HEDUCATION_CESS_AMT,";
                         lcsql = lcsql + " 0 AS SECONDARY_HCESS_AMT, 0 AS SURCHARGE_AMT, 0 AS TAXONEXEMPTSURCHG_AMT,";
-                        lcsql = lcsql + " Round((" + tnRatepershare + "*SHARE_QTY)+(case when (" + tnRatepershare + "*SHARE_QTY) % 1 BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT, RATE AS TAX_RATE,";
+                        lcsql = lcsql + " Round((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT, RATE AS TAX_RATE,";
                         lcsql = lcsql + " OTHERBANK_BANK_NAME, OTHERBANK_BRANCH, IFSC_CODE, MICR_CODE, OTHERBANK_CUSTOMER_ID,OTHERBANK_ACNO AS OTHERBANK_ACCOUNTNO, OTHERBANK_ACTYPE,";
                         lcsql = lcsql + " CSDBANK_BANK_NAME, CSDBANK_BRANCH_NAME, CSDBANKACCTNO AS CSDBANK_ACCOUNTNO, CSDBANK_ACTYPE,CSDBANK_CUSTOMER_ID,";
                         lcsql = lcsql + " PANREPLCONFIRMREF AS CONFIRMREFNO,'' AS mp_name, '' AS log_no,";
                         lcsql = lcsql + " '' AS NRI_ADD1, '' AS NRI_ADD2, '' AS NRI_ADD3, '' AS NRI_CITY, '' AS NRI_ZIP,";
-                        lcsql = lcsql + " '' AS NRI_STATE, '' AS NRI_COUNTRY ,'' AS CONTRACTNO,'' AS TRANSACTIONTYPE_SLB_CF,'' AS BROKERCODE_SLB_COUNTER_PARTY,CURRENTPROCESS_ID from (";
-                        lcsql = lcsql + "with Ang2 as (";
+                        lcsql = lcsql + " '' AS NRI_STATE, '' AS NRI_COUNTRY ,'' AS CONTRACTNO,'' AS TRANSACTIONTYPE_SLB_CF,'' AS BROKERCODE_SLB_COUNTER_PARTY," + (tnAngleselection == 1 ? "CURRENTPROCESS_ID" : "NULL AS CURRENTPROCESS_ID") + " from (";
                         lcsql = lcsql + "with Ang1 as (";
                         lcsql = lcsql + "SELECT a.RECORDTYPE, a.CLIENT_CODE, a.CLIENT_NAME, a.ECLIENT_ID, a.BOID, a.DEBIT_BALANCE_QTY,a.CREDIT_BALANCE_QTY, ";
                         lcsql = lcsql + "case when((a.CREDIT_BALANCE_QTY - (a.DEBIT_BALANCE_QTY + " + tnDebitqtyforDiv + ")) < 0) then ";
@@ -125,9 +124,9 @@ namespace CorporateBenefits
                         lcsql = lcsql + " a.ADDRESS1, a.ADDRESS2, a.ADDRESS3, a.CITY, a.PINCODE, a.EXEMPTION_STATUS,a.EXEMPTION_FLAG,a.TIN_NO ";
                         lcsql = lcsql + "),Ang2 as (";
                         lcsql = lcsql + "SELECT c1.*,case when((a.CREDIT_BALANCE_QTY - (a.DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + ")) < 0) then(CREDIT_BALANCE_QTY + (DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + "))ELSE (CREDIT_BALANCE_QTY - (DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + ")) END AS ENTITLEMENT_QTY1, ";
-                        lcsql = lcsql + " a.ENTITLEMENT_QTY AS SHARE_QTY FROM Ang1 c1 ";
+                        lcsql = lcsql + " a.ENTITLEMENT_QTY AS SHARE_QTY, a.GROUP_ID, a.Firmno FROM Ang1 c1 ";
                         lcsql = lcsql + " INNER JOIN tbl_divangle_eclearingshareholding a ON a.CLIENT_CODE = c1.CLIENT_CODE AND a.GROUP_ID =0 AND a.Firmno = '" + loldclasslibrary.gcFirmnumber + "' AND a.RECORDTYPE <> 'I3' ";
-                        lcsql = lcsql + " Group By c1.RECORDTYPE, c1.CLIENT_CODE, c1.CLIENT_NAME, c1.ECLIENT_ID, c1.BOID, c1.DEBIT_BALANCE_QTY, c1.CREDIT_BALANCE_QTY, c1.ENTITLEMENT_QTY, c1.CATEG_CODE, c1.CONTACT_NUMBERS,c1.EMAIL, c1.PAN_NO, c1.ADDRESS1, c1.ADDRESS2, c1.ADDRESS3, c1.CITY, c1.PINCODE, c1.EXEMPTION_STATUS,c1.EXEMPTION_FLAG,c1.TIN_NO,a.ENTITLEMENT_QTY";
+                        lcsql = lcsql + " Group By c1.RECORDTYPE, c1.CLIENT_CODE, c1.CLIENT_NAME, c1.ECLIENT_ID, c1.BOID, c1.DEBIT_BALANCE_QTY, c1.CREDIT_BALANCE_QTY, c1.ENTITLEMENT_QTY, c1.CATEG_CODE, c1.CONTACT_NUMBERS,c1.EMAIL, c1.PAN_NO, c1.ADDRESS1, c1.ADDRESS2, c1.ADDRESS3, c1.CITY, c1.PINCODE, c1.EXEMPTION_STATUS,c1.EXEMPTION_FLAG,c1.TIN_NO,a.ENTITLEMENT_QTY,a.GROUP_ID,a.Firmno";
                         lcsql = lcsql + ") Select a.RECORDTYPE, a.CLIENT_CODE, a.CLIENT_NAME, a.ECLIENT_ID,a.BOID,a.DEBIT_BALANCE_QTY,a.CREDIT_BALANCE_QTY,ENTITLEMENT_QTY1 AS ENTITLEMENT_QTY,SHARE_QTY,a.CATEG_CODE,a.CONTACT_NUMBERS,a.EMAIL,a.PAN_NO, ";
                         lcsql = lcsql + " a.ADDRESS1, a.ADDRESS2, a.ADDRESS3, a.CITY, a.PINCODE, a.EXEMPTION_STATUS, a.EXEMPTION_FLAG,TIN_NO FROM  Ang2 a ";
                         lcsql = lcsql + " WHERE a.GROUP_ID =0 AND a.Firmno = '" + loldclasslibrary.gcFirmnumber + "' ";
@@ -154,29 +153,29 @@ namespace CorporateBenefits
                             lcsql = lcsql + " inner join (Select CLIENT_CODE,ECLIENT_ID,Share_qty,CURRENTPROCESS_ID from CSDProjectbo.tbl_Client_dividend_angle_Selection_hdr where firmno = '" + loldclasslibrary.gcFirmnumber + "') e on  (c.CLIENT_CODE=e.CLIENT_CODE and c.ECLIENT_ID=e.ECLIENT_ID) ";
 
                         }
-                        lcsql = lcsql + " WHERE ((case when (" + tnRatepershare + "*SHARE_QTY) % 1 Between .001 And .4999 then .4999 else 0 end) + (" + tnRatepershare + "*SHARE_QTY) > 0) ";
+                        lcsql = lcsql + " WHERE ((case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) Between .001 And .4999 then .4999 else 0 end) + (" + tnRatepershare + "*SHARE_QTY) > 0) ";
                         lcsql = lcsql + " order by c.CLIENT_CODE,c.ECLIENT_ID,c.BOID";
                     }
                     else
                     {
-                        lcsql = "SELECT RECORDTYPE,CLIENT_CODE,CLIENT_NAME,ECLIENT_ID,BOID,DEBIT_BALANCE_QTY,CREDIT_BALANCE_QTY,";
-                        lcsql = lcsql + " ENTITLEMENT_QTY,SHARE_QTY,CATEG_CODE,CONTACT_NUMBERS,EMAIL,PAN_NO,ADDRESS1,ADDRESS2,ADDRESS3,CITY,PINCODE,";
-                        lcsql = lcsql + " EXEMPTION_STATUS,EXEMPTION_FLAG, TIN_NO,Round(((" + tnRatepershare + "*SHARE_QTY)+(case when (" + tnRatepershare + "*SHARE_QTY) % 1 BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
+                        lcsql = "SELECT RECORDTYPE,c.CLIENT_CODE,CLIENT_NAME,c.ECLIENT_ID,c.BOID,DEBIT_BALANCE_QTY,CREDIT_BALANCE_QTY,";
+                        lcsql = lcsql + " ENTITLEMENT_QTY,SHARE_QTY,CATEG_CODE,CONTACT_NUMBERS,EMAIL,c.PAN_NO,ADDRESS1,ADDRESS2,ADDRESS3,CITY,PINCODE,";
+                        lcsql = lcsql + " EXEMPTION_STATUS,EXEMPTION_FLAG, TIN_NO,Round(((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
                         lcsql = lcsql + " 0 AS INTEREST_AMT,0 AS NET_IT_AMT,0 AS CESS_AMT,0 AS HEDUCATION_CESS_AMT,";
                         lcsql = lcsql + " 0 AS SECONDARY_HCESS_AMT,0 AS SURCHARGE_AMT,0 AS TAXONEXEMPTSURCHG_AMT,";
-                        lcsql = lcsql + " Round((" + tnRatepershare + "*SHARE_QTY)+(case when (" + tnRatepershare + "*SHARE_QTY) % 1 BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT,RATE AS TAX_RATE,";
+                        lcsql = lcsql + " Round((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT,RATE AS TAX_RATE,";
                         lcsql = lcsql + " OTHERBANK_BANK_NAME,OTHERBANK_BRANCH,IFSC_CODE,MICR_CODE,OTHERBANK_CUSTOMER_ID,OTHERBANK_ACNO AS OTHERBANK_ACCOUNTNO,OTHERBANK_ACTYPE,";
                         lcsql = lcsql + " CSDBANK_BANK_NAME,CSDBANK_BRANCH_NAME,CSDBANKACCTNO AS CSDBANK_ACCOUNTNO,CSDBANK_ACTYPE,CSDBANK_CUSTOMER_ID,'' AS BOARD_NO,";
                         lcsql = lcsql + " PANREPLCONFIRMREF AS CONFIRMREFNO,'' AS mp_name,'' AS log_no,";
                         lcsql = lcsql + " '' AS NRI_ADD1,'' AS NRI_ADD2,'' AS NRI_ADD3,'' AS NRI_CITY,'' AS NRI_ZIP,";
-                        lcsql = lcsql + " '' AS NRI_STATE,'' AS NRI_COUNTRY ,'' AS CONTRACTNO,'' AS TRANSACTIONTYPE_SLB_CF,'' AS BROKERCODE_SLB_COUNTER_PARTY,CURRENTPROCESS_ID FROM ";
-                        lcsql = lcsql + "(Select case when((CREDIT_BALANCE_QTY-(DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + ")) < 0) then (CREDIT_BALANCE_QTY+(DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + "))ELSE (CREDIT_BALANCE_QTY-(DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + ")) END AS ENTITLEMENT_QTY,* FROM ";
+                        lcsql = lcsql + " '' AS NRI_STATE,'' AS NRI_COUNTRY ,'' AS CONTRACTNO,'' AS TRANSACTIONTYPE_SLB_CF,'' AS BROKERCODE_SLB_COUNTER_PARTY," + (tnAngleselection == 1 ? "CURRENTPROCESS_ID" : "NULL AS CURRENTPROCESS_ID") + " FROM ";
+                        lcsql = lcsql + "(Select case when((CREDIT_BALANCE_QTY-(DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + ")) < 0) then (CREDIT_BALANCE_QTY+(DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + "))ELSE (CREDIT_BALANCE_QTY-(DEBIT_BALANCE_QTY+" + tnDebitqtyforDiv + ")) END AS ENTITLEMENT_QTY,x.* FROM ";
                         lcsql = lcsql + "(SELECT a.RECORDTYPE, a.CLIENT_CODE, a.CLIENT_NAME, a.ECLIENT_ID, a.BOID, a.DEBIT_BALANCE_QTY, a.CREDIT_BALANCE_QTY, a.ENTITLEMENT_QTY, a.CATEG_CODE, a.CONTACT_NUMBERS,a.EMAIL, a.PAN_NO, ";
                         lcsql = lcsql + " a.ADDRESS1, a.ADDRESS2, a.ADDRESS3, a.CITY, a.PINCODE, a.EXEMPTION_STATUS,a.EXEMPTION_FLAG FROM tbl_divangle_eclearingshareholding a ";
                         lcsql = lcsql + " WHERE a.GROUP_ID = 0 AND a.Firmno = '" + loldclasslibrary.gcFirmnumber + "' ";
                         lcsql = lcsql + " group By a.RECORDTYPE, a.CLIENT_CODE, a.CLIENT_NAME, a.ECLIENT_ID, a.BOID, a.DEBIT_BALANCE_QTY, a.CREDIT_BALANCE_QTY, a.ENTITLEMENT_QTY, a.CATEG_CODE, ";
                         lcsql = lcsql + " a.CONTACT_NUMBERS,a.EMAIL, a.PAN_NO, a.ADDRESS1, a.ADDRESS2, a.ADDRESS3, a.CITY, a.PINCODE, a.EXEMPTION_STATUS,a.EXEMPTION_FLAG ";
-                        lcsql = lcsql + ")c ";
+                        lcsql = lcsql + ")x)c ";
                         lcsql = lcsql + "left join ";
                         lcsql = lcsql + "( ";
                         lcsql = lcsql + " Select CLIENT_CODE,ECLIENT_ID,BOID,MEMBERID AS PAN_NO,OTHERBANK_CUSTOMER_ID,OTHERBANK_ACNO,OTHERBANK_ACTYPE,IFSC_CODE,MICR_CODE,OTHERBANK_BANK_NAME,OTHERBANK_BRANCH  ";
@@ -195,9 +194,9 @@ namespace CorporateBenefits
 
                         if (tnAngleselection == 1)
                         {
-                            lcsql = lcsql + " inner join (Select CLIENT_CODE,ECLIENT_ID,Share_qty,CURRENTPROCESS_ID from CSDProjectbo.tbl_Client_dividend_angle_Selection_hdr where firmno = '" + loldclasslibrary.gcFirmnumber + "') e on  (c.CLIENT_CODE=e.CLIENT_CODE and c.ECLIENT_ID=e.ECLIENT_ID and c.BOID=e.BOID) ";
+                            lcsql = lcsql + " inner join (Select CLIENT_CODE,ECLIENT_ID,Share_qty,CURRENTPROCESS_ID from CSDProjectbo.tbl_Client_dividend_angle_Selection_hdr where firmno = '" + loldclasslibrary.gcFirmnumber + "') e on  (c.CLIENT_CODE=e.CLIENT_CODE and c.ECLIENT_ID=e.ECLIENT_ID) ";
                         }
-                        lcsql = lcsql + " WHERE ((CASE WHEN (" + tnRatepershare + "*SHARE_QTY)%1 BETWEEN .001 AND .4999 THEN .4999 ELSE 0 END) + (" + tnRatepershare + "*SHARE_QTY)>0) ";
+                        lcsql = lcsql + " WHERE ((CASE WHEN MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 AND .4999 THEN .4999 ELSE 0 END) + (" + tnRatepershare + "*SHARE_QTY)>0) ";
                         lcsql = lcsql + " ORDER BY c.CLIENT_CODE,c.ECLIENT_ID,c.BOID";
                        
                     }

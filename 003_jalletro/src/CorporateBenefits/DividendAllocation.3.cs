@@ -50,11 +50,11 @@ namespace CorporateBenefits
                 lcSql += "A.Pers_Optfld_25 AFSA_Indc , A.Pers_Optfld_26 AFSA_Type, A.Pers_Optfld_16 FBO_Account_No, A.Pers_Optfld_21 Non_Participant_Id, E.Dtcc_Account_Type Account_Type, ";
                 lcSql += "Currency_Code Gross_Curr, A.Pers_Optfld_28 Tax_Elect, B.Amount Gross_Div, ";
                 // Netdiv is the rate times the shares held, e.g. 0.25 * 400 = 100.
-                lcSql = lcSql + "(" + tnRatepershare + " * Shrs_Owned_Bal) Netdiv, ";
+                lcSql = lcSql + "(" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + " * Shrs_Owned_Bal) Netdiv, ";
                 // This column is always NULL.
                 lcSql += "NULL Netdiv_2, ";
                 // Pers_Optfld_3 is taken as a percent, e.g. Netdiv 100 with 15 gives Tax_Amt 15.
-                lcSql = lcSql + "((" + tnRatepershare + " * Shrs_Owned_Bal) * A.Pers_Optfld_3 / 100) Tax_Amt ";
+                lcSql = lcSql + "((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + " * Shrs_Owned_Bal) * A.Pers_Optfld_3 / 100) Tax_Amt ";
                 lcSql += "From ActHolders A, GenLedger B, ActHolders D, Poa E, ActHolders F, Poa_Addr G ";
                 lcSql += "Where A.Firm_Number = :firmnumber ";
                 lcSql += "And B.Scrip_Code = :scripcode ";

@@ -213,8 +213,8 @@ namespace CorporateBenefits
                         pFolio15.Value = Folio;
                         cmd.Parameters.Add(pFolio15);
 
-                        // The ratio is bound as OracleDbType.Long from an array of Int64 values.
-                        OracleParameter pAllotratio = new OracleParameter(ReadStringResource.WriteToResourceFile(6404469), OracleDbType.Long, 14, ParameterDirection.Input);
+                        // The ratio is bound as OracleDbType.Int64 from an array of Int64 values.
+                        OracleParameter pAllotratio = new OracleParameter(ReadStringResource.WriteToResourceFile(6404469), OracleDbType.Int64, 14, ParameterDirection.Input);
                         pAllotratio.Value = Ratio;
                         cmd.Parameters.Add(pAllotratio);
 

@@ -127,8 +127,8 @@ namespace CorporateBenefits
                 lnqty = new OracleParameter("lnqty", OracleDbType.NChar, 20, ParameterDirection.Input);
                 lnborateqty = new OracleParameter("lnborateqty", OracleDbType.Double, 20, ParameterDirection.Input);
                 lcint_ref_no = new OracleParameter("lcint_ref_no", OracleDbType.Double, 20, ParameterDirection.Input);
-                ldprevious_date = new OracleParameter("ldprevious_date", OracleDbType.Char, 10, ParameterDirection.Input);
-                lcbatch_std_flag = new OracleParameter("lcbatch_std_flag", OracleDbType.NChar, 2, ParameterDirection.Input);
+                ldprevious_date = new OracleParameter("ldprevious_date", OracleDbType.Char, ParameterDirection.Input);
+                lcbatch_std_flag = new OracleParameter("lcbatch_std_flag", OracleDbType.Int32, ParameterDirection.Input);
 
                 // A single transaction covers the staging delete and all inserts. It is committed
                 // only after every step succeeds.
@@ -493,7 +493,7 @@ namespace CorporateBenefits
                 if (Regex.IsMatch(Ex.StackTrace, "(?i)line"))
                 {
                     if (Conversion.Val(Regex.Match(Ex.StackTrace, "(?i)line").Index) > 0)
-                        lnerrorline = Convert.ToInt32(Ex.StackTrace.Substring(Ex.StackTrace.IndexOf("line", 0) + 6));
+                        lnerrorline = (int)Conversion.Val(Regex.Match(Ex.StackTrace, @"(?i)line\s+(\d+)").Groups[1].Value);
                 }
                 loldclasslibrary.gcErrormessage = "E_SYSERR : " + Ex.Message + Environment.NewLine + "\t" + MethodBase.GetCurrentMethod().Name + " MODULENAME : CorporateBenefits ERRORLINE : " + lnerrorline;
                 if (loldclasslibrary.gcConn.State == ConnectionState.Open)

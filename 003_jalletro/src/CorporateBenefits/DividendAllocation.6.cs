@@ -179,6 +179,7 @@ namespace CorporateBenefits
                 // the data is sorted first and the sorted copy replaces the original table.
                 loSharedata.DefaultView.Sort = ("SHARECERTNO ASC");
                 loSharedata = loSharedata.DefaultView.ToTable();
+                int lnLastrow = loSharedata.Rows.Count - 1;
 
                 for (int lnrow = 0; lnrow <= loSharedata.Rows.Count - 1; lnrow++)
                 {
@@ -188,10 +189,10 @@ namespace CorporateBenefits
                         // throws for values outside the Int16 range.
                         if (Convert.ToInt16(loSharedata.Rows[lnrow]["SHAREWARDAMT"]).Equals(0))
                         {
-                            // While the certificate number matches the previous NEW row, amounts
-                            // are summed into one group. When it changes, the group is closed
-                            // using the previous row (lnrow - 1), and the total restarts with the
-                            // current row's amount.
+                            // While the certificate number matches the previous zero-award NEW row,
+                            // amounts are summed into one group. When it changes, the group is closed
+                            // using the last row that added to it (lnLastrow), and the total restarts
+                            // with the current row's amount.
                             if (string.IsNullOrWhiteSpace(restex) || restex.Equals(Convert.ToString(loSharedata.Rows[lnrow]["SHARECERTNO"])))
                             {
                                 carrigeamount = carrigeamount + Convert.ToDouble(loSharedata.Rows[lnrow]["CARRIGEAMT"]);
@@ -204,44 +205,44 @@ namespace CorporateBenefits
                                 lcQuery = string.Empty;
 
                                 // Nothing is inserted into TINWARD in this loop, so every group
-                                // reads the same next number.
+                                // reads the same next number and adds the number of groups
+                                // already closed.
                                 lcQuery = "SELECT MAX(INWARDNUMERIC) + 1 INWARDNUMERIC  FROM TINWARD";
                                 loldclasslibrary.moDataadapter = new OracleDataAdapter(lcQuery, loldclasslibrary.gcConn);
                                 int rtn = loldclasslibrary.moDataadapter.Fill(loInwarddetails);
 
 
-                                newRow["INWARDNUMERIC"] = Convert.ToInt32(loInwarddetails.Rows[0]["INWARDNUMERIC"]);
-                                newRow["SHTRFMSFLG"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["SHTRFMSFLG"]);
-                                newRow["UIDNO"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["SHTRFMSFLG"]);
-                                newRow["SHARECERTNO"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["SHARECERTNO"]);
-                                newRow["TOFOLIO"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["ISINNO"]);
-                                newRow["SHARECERTRANGE"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["SHARECERTRANGE"]);
-                                newRow["DISTINCTIVENO"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["DISTINCTIVENO"]);
-                                newRow["STT"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["STT"]);
-                                newRow["FROMRANGE"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["FROMRANGE"]);
-                                newRow["FOLIONUMERIC"] = Convert.ToInt32(loSharedata.Rows[lnrow - 1]["FOLIONUMERIC"]);
+                                newRow["INWARDNUMERIC"] = Convert.ToInt32(loInwarddetails.Rows[0]["INWARDNUMERIC"]) + loDemandsharedetails.Rows.Count;
+                                newRow["SHTRFMSFLG"] = Convert.ToString(loSharedata.Rows[lnLastrow]["SHTRFMSFLG"]);
+                                newRow["UIDNO"] = Convert.ToString(loSharedata.Rows[lnLastrow]["UIDNO"]);
+                                newRow["SHARECERTNO"] = Convert.ToString(loSharedata.Rows[lnLastrow]["SHARECERTNO"]);
+                                newRow["TOFOLIO"] = Convert.ToString(loSharedata.Rows[lnLastrow]["ISINNO"]);
+                                newRow["SHARECERTRANGE"] = Convert.ToString(loSharedata.Rows[lnLastrow]["SHARECERTRANGE"]);
+                                newRow["DISTINCTIVENO"] = Convert.ToString(loSharedata.Rows[lnLastrow]["DISTINCTIVENO"]);
+                                newRow["STT"] = Convert.ToString(loSharedata.Rows[lnLastrow]["STT"]);
+                                newRow["FROMRANGE"] = Convert.ToString(loSharedata.Rows[lnLastrow]["FROMRANGE"]);
+                                newRow["FOLIONUMERIC"] = Convert.ToInt32(loSharedata.Rows[lnLastrow]["FOLIONUMERIC"]);
                                 newRow["CARRIGEAMT"] = carrigeamount;
-                                newRow["SERVICECOST"] = Convert.ToString(loSharedata.Rows[lnrow - 1]["SERVICECOST"]);
+                                newRow["SERVICECOST"] = Convert.ToString(loSharedata.Rows[lnLastrow]["SERVICECOST"]);
 
                                 loDemandsharedetails.Rows.Add(newRow);
                                 carrigeamount = Convert.ToDouble(loSharedata.Rows[lnrow]["CARRIGEAMT"]);
                             }
 
+                            // Set only for rows that add to a group, so a row with a non-zero award
+                            // amount never joins amounts of two certificates.
+                            restex = Convert.ToString(loSharedata.Rows[lnrow]["SHARECERTNO"]);
+                            lnLastrow = lnrow;
                         }
-                        // Set for every NEW row, including rows with a non-zero award amount. Such
-                        // rows do not add to the total, but they do end the current group.
-                        restex = Convert.ToString(loSharedata.Rows[lnrow]["SHARECERTNO"]);
                     }
                 }
 
                 // The last group is never closed inside the loop, so it is closed here from the
-                // final sorted row. That row's amount is added to the running total once more. For
-                // example, final amounts 5 and 3 give 8 in the loop and 11 here.
+                // final sorted row. The running total already holds that group's amounts.
                 if (carrigeamount > 0 || !string.IsNullOrWhiteSpace(restex))
                 {
                     int x = loSharedata.Rows.Count - 1;
                     DataRow newRow1 = loDemandsharedetails.NewRow();
-                    carrigeamount = carrigeamount + Convert.ToDouble(loSharedata.Rows[x]["CARRIGEAMT"]);
 
                     loInwarddetails.Clear();
                     lcQuery = string.Empty;
@@ -250,9 +251,9 @@ namespace CorporateBenefits
                     loldclasslibrary.moDataadapter = new OracleDataAdapter(lcQuery, loldclasslibrary.gcConn);
                     loldclasslibrary.moDataadapter.Fill(loInwarddetails);
 
-                    newRow1["INWARDNUMERIC"] = Convert.ToInt32(loInwarddetails.Rows[0]["INWARDNUMERIC"]);
+                    newRow1["INWARDNUMERIC"] = Convert.ToInt32(loInwarddetails.Rows[0]["INWARDNUMERIC"]) + loDemandsharedetails.Rows.Count;
                     newRow1["SHTRFMSFLG"] = Convert.ToString(loSharedata.Rows[x]["SHTRFMSFLG"]);
-                    newRow1["UIDNO"] = Convert.ToString(loSharedata.Rows[x]["SHTRFMSFLG"]);
+                    newRow1["UIDNO"] = Convert.ToString(loSharedata.Rows[x]["UIDNO"]);
                     newRow1["SHARECERTNO"] = Convert.ToString(loSharedata.Rows[x]["SHARECERTNO"]);
                     newRow1["TOFOLIO"] = Convert.ToString(loSharedata.Rows[x]["ISINNO"]);
                     newRow1["SHARECERTRANGE"] = Convert.ToString(loSharedata.Rows[x]["SHARECERTRANGE"]);

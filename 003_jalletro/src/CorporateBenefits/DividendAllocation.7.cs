@@ -147,15 +147,15 @@ namespace CorporateBenefits
 
                 loDttemp.ReadXml(tcXmlFile);
                 llStock = false;
-                // One STOCK row anywhere in the file forces the POA settlement lookup, even when
-                // tlPOAStock is false.
+                // A STOCK row anywhere in the file, or any row of another type, forces the POA
+                // settlement lookup, even when tlPOAStock is false.
                 loDrc = loDttemp.Select("DATATYPE='STOCK'");
                 if (loDrc.Length > 0)
                 {
                     llStock = true;
                 }
 
-                if (tlPOAStock == true || llStock == true)
+                if (tlPOAStock == true || llStock == true || loDrc.Length < loDttemp.Rows.Count)
                 {
                     // The lookup uses the POA book type and replaces the earlier result. Its first
                     // row supplies the POA exchange, book and the number used as the clearing
@@ -431,7 +431,7 @@ namespace CorporateBenefits
 
                 OracleParameter lncontransatevalue = new OracleParameter("ldcon_transate", OracleDbType.Long, 17, ParameterDirection.Input);
                 OracleParameter lncurracc = new OracleParameter("ldcon_curracc", OracleDbType.NChar, 10, ParameterDirection.Input);
-                OracleParameter lnPosting = new OracleParameter("ldinscont_postin", OracleDbType.Char, 4, ParameterDirection.Input);
+                OracleParameter lnPosting = new OracleParameter("ldinscont_postin", OracleDbType.Char, ParameterDirection.Input);
                 OracleParameter lTranType = new OracleParameter("ldcor_trantype", OracleDbType.NChar, 2, ParameterDirection.Input);
                 OracleParameter lchplace = new OracleParameter("ldcon_chplace", OracleDbType.Char, 10, ParameterDirection.Input);
                 OracleParameter lnpoint = new OracleParameter("ldcon_conporsa", OracleDbType.Char, 10, ParameterDirection.Input);
@@ -480,8 +480,8 @@ namespace CorporateBenefits
                     loOraCmd.Parameters.Add(lchplace).Value = lcisincode.ToArray();
                     loOraCmd.Parameters.Add(lnPosting).Value = lcPostref.ToArray();
                     // Holder ids are bound to a parameter declared as NChar of size 2, and posting
-                    // references to Char of size 4. The declared sizes limit the values that can
-                    // be passed.
+                    // references to Char with no declared size. The declared size limits the
+                    // values that can be passed.
                     loOraCmd.Parameters.Add(lTranType).Value = lcHolderid.ToArray();
                     AddArrayParameter(loOraCmd, "ldcust_code", Convert.ToString(loldclasslibrary.gcFirmnumber));
                     AddArrayParameter(loOraCmd, "ldexch_code", tcExchcode);
@@ -597,7 +597,7 @@ namespace CorporateBenefits
                     loOraCmd.ExecuteNonQuery();
 
                     loOraCmd.Parameters.Clear();
-                    lcSqlstmt = "UPDATE sett_bonusposting SET ";
+                    lcSqlstmt = "UPDATE NSDL_FLOW_POA SET ";
                     lcSqlstmt += "N_RATEPERSHARE = :ldcon_transate, X_ISINCODE = :ldcon_chplace, ";
                     lcSqlstmt += "X_ACCNO = :ldcon_conporsa, N_QUANTITY = :ldinscont_postin, ";
                     lcSqlstmt += "N_HOLDERID = :ldcor_trantype, N_STATUS = '0', ";
@@ -800,9 +800,9 @@ namespace CorporateBenefits
                         lnLineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("alderia_bonusdivallocate.cs", 0) + 6));
                     }
                 }
-                // The message begins with "OK", so callers that test only the first two characters
-                // treat this failure like a success.
-                loldclasslibrary.gcErrormessage = "OK Error occured : " + ex.Message + Environment.NewLine + "Error Method : " + MethodBase.GetCurrentMethod().Name + ", Line No : " + lnLineno;
+                // The message does not begin with "OK", so callers that test only the first two
+                // characters treat this as a failure.
+                loldclasslibrary.gcErrormessage = "Error occured : " + ex.Message + Environment.NewLine + "Error Method : " + MethodBase.GetCurrentMethod().Name + ", Line No : " + lnLineno;
                 loldclasslibrary.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loldclasslibrary.gcErrormessage,
                     loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid, "");
 

@@ -2,6 +2,7 @@ using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 using System;
 using System.Data;
+using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Microsoft.VisualBasic;
@@ -155,10 +156,10 @@ namespace CorporateBenefits
                     lcSqlstatement += "Case When Nvl(Dm_Ason,0) = 0 Then 0 Else Round(Nvl(Dm_Ason,0) * 1/(" + tnStartratio + ") * " + tnEndratio + ",0) End As ason_holding ";
                     lcSqlstatement += "From Dmat_Bal, Scrip_Mast, Depo_Mast, Bank_Mast, Bank_Accts, Aaal_Accounts ";
                     lcSqlstatement += "Where Dm_Firmnumber = :Firmnumber ";
-                    // In a .NET custom format, "/" is the current culture's date separator. The
-                    // literal is then compared to Dm_Tradedt as text, so its conversion depends on
-                    // the session's date settings.
-                    lcSqlstatement += "And Sm_Scripcode = :Scripcode And Dm_Tradedt = '" + tdUptodt.ToString("MM/dd/yyyy") + "'   ";
+                    // The date is formatted with the invariant culture and converted with an
+                    // explicit To_Date mask, so it does not depend on the culture or the
+                    // session's date settings.
+                    lcSqlstatement += "And Sm_Scripcode = :Scripcode And Dm_Tradedt = To_Date('" + tdUptodt.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "', 'MM/DD/YYYY')   ";
                     lcSqlstatement += "And Sm_Id = Dm_Scripcode And Sm_Isin = Aaal_Accountnumber  ";
                     lcSqlstatement += "And Dm_Id = Dm_Id And Dm_Dptype = Dm_Dptype And Dm_Dpid = Dm_Dpid And Dm_Clientid = Dm_Clientid And Dm_Tradedt = Dm_Tradedt ";
                     lcSqlstatement += "And Dm_Clientid = Aah_Clientid And Dm_Dpid = Aah_Dpid And Dm_Id = Ah_Crdeletioncode And Aah_Bankcode = Bm_Bankcode (+) ";
@@ -180,7 +181,7 @@ namespace CorporateBenefits
                     lcSqlstatement += "Case When Nvl(Dm_Ason,0) = 0 Then 0 Else Round((Nvl(Dm_Ason,0) * 1/(" + tnStartratio + "))  * " + tnEndratio + ",0) End As ason_holding ";
                     lcSqlstatement += "From Dmat_Bal, Scrip_Mast, Depo_Mast, Bank_Mast, Bank_Accts, Aaal_Accounts ";
                     lcSqlstatement += "Where Dm_Firmnumber = :Firmnumber ";
-                    lcSqlstatement += "And Sm_Scripcode = :Scripcode And Dm_Tradedt = '" + tdUptodt.ToString("MM/dd/yyyy") + "'   ";
+                    lcSqlstatement += "And Sm_Scripcode = :Scripcode And Dm_Tradedt = To_Date('" + tdUptodt.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "', 'MM/DD/YYYY')   ";
                     lcSqlstatement += "And Sm_Id = Dm_Scripcode And Sm_Isin = Aaal_Accountnumber  ";
                     lcSqlstatement += "And Dm_Id = Dm_Id And Dm_Dptype = Dm_Dptype And Dm_Dpid = Dm_Dpid And Dm_Clientid = Dm_Clientid And Dm_Tradedt = Dm_Tradedt ";
                     lcSqlstatement += "And Dm_Clientid = Aah_Clientid And Dm_Dpid = Aah_Dpid And Dm_Id = Ah_Crdeletioncode And Aah_Bankcode = Bm_Bankcode (+) ";
@@ -205,7 +206,7 @@ namespace CorporateBenefits
                     lcSqlstatement += "Case When Nvl(Ds_Cumbal,0) = 0 Then 0 Else Round(Nvl(Ds_Cumbal,0) * 1/(" + tnStartratio + ")  * " + tnEndratio + ",0) End As ason_holding ";
                     lcSqlstatement += "From Dmat_Bal, Scrip_Mast, Depo_Mast, Bank_Mast, Bank_Accts, Aaal_Accounts, Dmat_Susp ";
                     lcSqlstatement += "Where Dm_Firmnumber = :Firmnumber ";
-                    lcSqlstatement += "And Sm_Scripcode = :Scripcode And Dm_Tradedt = '" + tdUptodt.ToString("MM/dd/yyyy") + "'   ";
+                    lcSqlstatement += "And Sm_Scripcode = :Scripcode And Dm_Tradedt = To_Date('" + tdUptodt.ToString("MM/dd/yyyy", CultureInfo.InvariantCulture) + "', 'MM/DD/YYYY')   ";
                     lcSqlstatement += "And Sm_Id = Dm_Scripcode And Sm_Isin = Aaal_Accountnumber  ";
                     // The (+) marks make Dmat_Susp an outer join. Rows with no match get NULL in
                     // every Ds_ column. Comparisons and arithmetic with NULL are never true, so

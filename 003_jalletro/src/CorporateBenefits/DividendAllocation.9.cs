@@ -541,7 +541,7 @@ namespace CorporateBenefits
                 OracleParameter objexdividend = new OracleParameter(":LCEXDIVIDEND", OracleDbType.Char);
                 OracleParameter objexchange = new OracleParameter(":LCEXCHANGE", OracleDbType.Char, 4, ParameterDirection.Input);
                 OracleParameter objsettlementno = new OracleParameter(":LNSETTLEMENTNO", OracleDbType.Int32, 1, ParameterDirection.Input);
-                OracleParameter objbooktypecode = new OracleParameter(":LCBOOKTYPECODE", OracleDbType.Char, 2, ParameterDirection.Input);
+                OracleParameter objbooktypecode = new OracleParameter(":LCBOOKTYPECODE", OracleDbType.Char, 4, ParameterDirection.Input);
 
                 if (lnactcode.Count > 0)
                 {
@@ -603,7 +603,7 @@ namespace CorporateBenefits
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCFIRMNO0", loldclasslibrary.gcFirmnumber, lnactcode3.Count));
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCEXCHANGE0", tcExchange, lnactcode3.Count));
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCBOOKTYPE0", tcTrnfBooktypecode, lnactcode3.Count));
-                    objslipno.Value = lnslipno.ToArray();
+                    objslipno.Value = lnslipno.Where((x, i) => i % 2 == 0).ToArray();
                     lcbulkCommit.Parameters.Add(objslipno);
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCEXCHANGE1", tcExchange, lnactcode3.Count));
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCBOOKTYPE1", tcTrnfBooktypecode, lnactcode3.Count));
@@ -652,7 +652,7 @@ namespace CorporateBenefits
 
                     lcsql = "UPDATE SECURITYDET SET MARKERSLIPNO = :LNACTCODE WHERE FIRMNO = :LCFIRMNO0 AND EXCHANGE = :LCEXCHANGE0";
                     lcsql += " AND BOOKTYPECODE = :LCBOOKTYPE0 AND SETTLEMENT_NO = " + tnSettlement + " AND TOSETTLEMENT_NO = " + tnSettlement + " AND BENSLIPNO = :LNSLIPNO";
-                    lcsql += " AND TRANSCODE IN (SELECT TRANSCODE FROM BOOKTYPE WHERE EXCHANGE = :LCEXCHANGE1 AND BOOKTYPECODE = :LCBOOKTYPE1 AND SETTLEMENT_NO = " + lnJointholder + ")";
+                    lcsql += " AND TRANSCODE IN (SELECT TRANSCODE FROM BOOKTYPE WHERE EXCHANGE = :LCEXCHANGE1 AND BOOKTYPECODE = :LCBOOKTYPE1 AND SETTLEMENT_NO = " + tnSettlement + ")";
 
                     lcbulkCommit.CommandType = CommandType.Text;
                     lcbulkCommit.CommandText = lcsql;
@@ -663,10 +663,10 @@ namespace CorporateBenefits
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCFIRMNO0", loldclasslibrary.gcFirmnumber, lnactcode8.Count));
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCEXCHANGE0", tcExchange, lnactcode8.Count));
                     lcbulkCommit.Parameters.Add(udfRepeatparam(":LCBOOKTYPE0", tcPOABooktypecode, lnactcode8.Count));
-                    objslipno6.Value = lnslipno6.ToArray();
+                    objslipno6.Value = lnslipno6.Where((x, i) => i % 2 == 0).ToArray();
                     lcbulkCommit.Parameters.Add(objslipno6);
-                    lcbulkCommit.Parameters.Add(udfRepeatparam(":LCEXCHANGE1", lcPOASubbooktypecode, lnactcode8.Count));
-                    lcbulkCommit.Parameters.Add(udfRepeatparam(":LCBOOKTYPE1", lcHolderno, lnactcode8.Count));
+                    lcbulkCommit.Parameters.Add(udfRepeatparam(":LCEXCHANGE1", tcExchange, lnactcode8.Count));
+                    lcbulkCommit.Parameters.Add(udfRepeatparam(":LCBOOKTYPE1", tcPOABooktypecode, lnactcode8.Count));
                     lcbulkCommit.ExecuteNonQuery();
                 }
 
@@ -766,7 +766,7 @@ namespace CorporateBenefits
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, ".cs:line").Index > 0)
                     {
-                        Linenumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(new string(e.StackTrace.Substring(e.StackTrace.IndexOf(":line", 0) + 6).TakeWhile(char.IsDigit).ToArray()), out Linenumber);
                     }
                 }
                 //Error in Execution. So return Error Message

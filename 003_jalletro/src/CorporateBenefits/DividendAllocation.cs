@@ -160,8 +160,8 @@ namespace CorporateBenefits
                 for (lnI = 0; lnI <= laccpetrow.Rows.Count - 1; lnI++)
                 {
                     // A fresh voucher number is fetched for every voucher, and the number is kept
-                    // for that voucher's two legs. A failed fetch returns null here without
-                    // closing the writer or the connection, and the partly written file stays on
+                    // for that voucher's two legs. A failed fetch closes the writer and the
+                    // connection and returns null here, and the partly written file stays on
                     // disk.
                     lcLastvouchernumber = getLastvouchernumber(loldclasslibrary, tcSeriescode, tcSeriestag);
                     // Success is judged by the first two characters of gcErrormessage, so the
@@ -170,6 +170,11 @@ namespace CorporateBenefits
                     if (loldclasslibrary.gcErrormessage.Substring(0, 2) != Convert.ToChar(21467) + "")
                     {
                         loldclasslibrary.gcErrormessage = loldclasslibrary.gcErrormessage + "" + Convert.ToChar(3995044) + "";
+                        sw.Close();
+                        if ((int)(loldclasslibrary.gcConn.State) == (int)System.Data.ConnectionState.Open)
+                        {
+                            loldclasslibrary.gcConn.Close();
+                        }
                         return null;
                     }
                     LSTVOUCHERNUMBER.Add(lcLastvouchernumber);
@@ -242,6 +247,11 @@ namespace CorporateBenefits
                         if (loldclasslibrary.gcErrormessage.Substring(0, 2) != Convert.ToChar(21467) + "")
                         {
                             loldclasslibrary.gcErrormessage = loldclasslibrary.gcErrormessage + "" + Convert.ToChar(3995044) + "";
+                            sw.Close();
+                            if ((int)(loldclasslibrary.gcConn.State) == (int)System.Data.ConnectionState.Open)
+                            {
+                                loldclasslibrary.gcConn.Close();
+                            }
                             return null;
                         }
                         LSTVOUCHERNUMBER.Add(lcLastvouchernumber);
@@ -333,15 +343,14 @@ namespace CorporateBenefits
             catch (Exception e1)
             {
                 // The catch block tries to pull a line number out of the stack trace for the log.
-                // IndexOf searches for the literal text "\d+", not the regex, so it usually
-                // returns -1. Substring then starts at 5, and Convert.ToInt32 on that text can
-                // itself throw from inside the catch block.
+                // It takes the digits after the first ":line " in the trace, and logs 0 when the
+                // trace carries no line numbers.
                 int lnexactlinenumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(e1.StackTrace, "\\d+"))
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(e1.StackTrace, "\\d+").Index) > 0)
                     {
-                        lnexactlinenumber = Convert.ToInt32(e1.StackTrace.Substring(e1.StackTrace.IndexOf("\\d+") + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(e1.StackTrace, ":line (\\d+)").Groups[1].Value, out lnexactlinenumber);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "" + Convert.ToChar(23276) + "" + e1.Message + "" + Environment.NewLine + "" + Convert.ToChar(23323) + "" + System.Reflection.MethodBase.GetCurrentMethod().Name + "" + Convert.ToChar(218294) + "" + lnexactlinenumber + "";

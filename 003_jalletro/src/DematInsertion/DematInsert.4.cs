@@ -209,7 +209,8 @@ namespace DematInsertion
                             {
                                 if (lnSno == Convert.ToInt64(loDataTable.Rows[lnPass]["Trxseq"]))
                                 {
-                                    lnTotalqty = lnTotalqty + Convert.ToDouble(loDataTable.Rows[lnPass]["dpquantity"]);
+                                    if (Convert.ToInt32(loDataTable.Rows[lnPass]["demattrn"]) == 0)
+                                        lnTotalqty = lnTotalqty + Convert.ToDouble(loDataTable.Rows[lnPass]["dpquantity"]);
                                 }
                                 else
                                 {
@@ -371,15 +372,15 @@ namespace DematInsertion
                 int lnError;
                 lnError = 0;
                 // This takes the number following "line " in the stack trace text. The conversion
-                // expects only digits to follow the first "line" in the trace.
+                // reads only the digits that follow the first "line " in the trace.
                 if (Regex.IsMatch(loException.StackTrace, "line "))
                 {
                     if (Regex.Match(loException.StackTrace, "line ").Index > 0)
                     {
                         string s = loException.StackTrace;
                         string findString = loException.StackTrace;
-                        int pos = findString.IndexOf("line", 0);
-                        lnError = Convert.ToInt32(s.Substring(pos + 6));
+                        int pos = findString.IndexOf("line ", 0);
+                        int.TryParse(Regex.Match(s.Substring(pos + 5), "^\\d+").Value, out lnError);
                     }
                 }
                 loLdcommon.gcErrormessage = "Catch exception- " + loException.Message + Environment.NewLine + "in Function: " + System.Reflection.MethodBase.GetCurrentMethod().Name + ", line no " + lnError;

@@ -49,8 +49,8 @@ namespace DematInsertion
            
 
             OracleTransaction loTxn = default(OracleTransaction);
-            // The stored procedure runs inside this transaction. The transaction is never
-            // committed in this method, and the later paths only close the connection.
+            // The stored procedure runs inside this transaction. The transaction is committed
+            // as soon as the procedure returns, before the later paths close the connection.
             loTxn = loLdcommon.gcConn.BeginTransaction();
 
             OracleCommand cmd = new OracleCommand();
@@ -129,6 +129,7 @@ namespace DematInsertion
             // This call sits outside the try block, so a database error here propagates to the
             // caller without the logging below and without closing the connection.
             int Result = cmd.ExecuteNonQuery();
+            loTxn.Commit();
 
             DataTable dtMessage = new DataTable();
             DataTable dtSettlementmaster = new DataTable();
@@ -245,15 +246,13 @@ namespace DematInsertion
             catch (Exception ex)
             {
                 int nlineno = 0;
-                // This pulls the line number out of the stack trace text. It reads from six
-                // characters past the first "line" to the end of the trace. If more than digits
-                // follow, such as a later frame, Convert.ToInt32 throws FormatException from
-                // inside the catch block itself.
+                // This pulls the line number out of the stack trace text. It reads the digits
+                // that follow the first "line"; if none can be read, the line number stays 0.
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        nlineno = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line\s+(\d+)").Groups[1].Value, out nlineno);
                     }
                 }
                 loLdcommon.gcErrormessage = "1~" + ex.Message + System.Environment.NewLine + "Procedure : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line : " + nlineno;

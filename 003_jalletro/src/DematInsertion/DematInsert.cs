@@ -87,6 +87,8 @@ namespace DematInsertion
 
             // The stored procedure chosen above loads the named file into a staging table inside
             // the transaction begun above; it takes no row data from this process.
+            try
+            {
             int lnresult = loinsrtCom.ExecuteNonQuery();
 
             // CHANGING COMMAND TEXT AFTER CALLING INSERTING PROCEDURE
@@ -100,6 +102,14 @@ namespace DematInsertion
             // count are cleared first so the statement carries nothing left over from the
             // procedure call.
             loinsrtCom.ExecuteNonQuery();
+            }
+            catch (Exception loError)
+            {
+                loLdcommon.gcErrormessage = @"1026: " + loError.Message + System.Environment.NewLine + " Error in " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Method";
+                if (loLdcommon.gcConn.State == ConnectionState.Open)
+                { lotransaction.Rollback(); loLdcommon.gcConn.Close(); }
+                return null;
+            }
 
 
             #endregion
@@ -240,7 +250,7 @@ namespace DematInsertion
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace, @":line \d+$"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line \d+$").Index > 0)
-                    { lnLinenumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6)); }
+                    { lnLinenumber = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.LastIndexOf(":line") + 6)); }
                 }
                 loLdcommon.gcErrormessage = @"1026: " + loError.Message + System.Environment.NewLine + " Error in " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Method,please refer error log for stack trace details Line No.=> "+lnLinenumber;
                 // The SQL text is logged with the error, so a failure in the fill can be traced to

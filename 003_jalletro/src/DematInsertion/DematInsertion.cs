@@ -173,6 +173,9 @@ namespace DematInsertion
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, (OracleConnection)loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loSettlementReceiptDetail);
+                loSettlementReceiptDetail.Columns.Add("sled_sharetype");
+                loSettlementReceiptDetail.Columns.Add("sl_company");
+                loSettlementReceiptDetail.Columns.Add("sled_slipseqno", typeof(int));
 
                 // The ISIN master is fetched for both depositories at once, so one symbol lookup
                 // serves records of either company.
@@ -187,7 +190,7 @@ namespace DematInsertion
                 }
 
                 // This table is filled only for its column layout; valid payout records are
-                // appended after the rows read from the database.
+                // appended to it.
                 DataTable loSlipdetails = new DataTable();
                 lcQuery = string.Empty;
 
@@ -197,10 +200,14 @@ namespace DematInsertion
                 lcQuery += " from sett_delslip,sett_delslipdet where  ";
                 lcQuery += "sl_filenmbr = sled_filenmbr and sl_seqno = sled_seqno and  ";
                 lcQuery += "sled_slipseqno =  sled_scripseqno ";
-                lcQuery += "and sl_boidtype = 'D' order by sled_seqnmbr";
+                lcQuery += "and sl_boidtype = 'D' and 1 = 2 order by sled_seqnmbr";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, (OracleConnection)loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loSlipdetails);
+                foreach (string lcColumn in new string[] { "setd_dpid", "setd_settno", "setd_scripname", "setd_boom", "setd_exhcange", "setd_boseries", "setd_closeoutloss", "setd_closeoutprofit", "setd_seriesdays", "sl_company" })
+                {
+                    loSlipdetails.Columns.Add(lcColumn);
+                }
 
                 #region CDSL dematfile
                 // "hh" is the 12-hour clock, so runs twelve hours apart in the same second would
@@ -331,7 +338,7 @@ namespace DematInsertion
                         // comes from the eleventh field, which is stored in setd_seqno.
                         if (tcFiletype == "CD82")
                         {
-                            dr["setd_amount"] = "Select";
+                            dr["setd_amount"] = 0;
                             dr["setd_seqno"] = 0;
                         }
                         else

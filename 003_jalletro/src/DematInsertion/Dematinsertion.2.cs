@@ -108,7 +108,7 @@ namespace DematInsertion
                 string lcExcode = tcExchangecode;
                 string lcBkcode = tcBooktypecode;
                 int lnSettl = tnSettlement;
-                DateTime ldTrdate = DateTime.Now;
+                DateTime ldTrdate = tdTransactiondate;
                 dtSettlement = loAldeRia.getSettlementmaster(lnDatasessionid,lntransType,lcExcode,lcBkcode,lnSettl,ldTrdate,loLdcommon);
 
 
@@ -259,9 +259,8 @@ namespace DematInsertion
 
                         var element5 = ",";
 
-                        // In this first line the isin column goes through Int32. A value above
-                        // int.MaxValue throws here, even though the Int64 read above succeeded.
-                        var element6 = Convert.ToString(Convert.ToInt32(dtSeldemat.Rows[0]["isin"]));
+                        // In this first line the isin column reuses the Int64 value read above.
+                        var element6 = Convert.ToString(tranno);
 
                         var element7 = ",";
 

@@ -131,6 +131,13 @@ namespace Derposprofitloss
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lccHierfilter += ") ";
+                                    lccHierfilter1 += ") ";
+                                    lccFamfilter += ") ";
+                                    lcHierfilter += ") ";
+                                }
                             }
 
                             if ((loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1))
@@ -221,7 +228,8 @@ namespace Derposprofitloss
                 lcSql = " SELECT TT.SANUM EXCHTRADENO, TT.ACCODE, TT.ACCOUNTTYPE, TT.STRANSDATE, TT.STTYPE, TT.IQTY, TT.NRATE, TT.NNETRATE, TT.STSCRIPCODE, TT.NBROKAPPLIED, TT.NPOSTNO FROM ( SELECT * FROM ALDERIA.PFTRMAST XX";
                 lcSql += " WHERE XX.FINYR = :FINYR";
                 lcSql += " AND XX.FIRMNUMBER = :FIRMNUMBER";
-                lcSql = lcSql + " AND XX.SBRANCHCODE " + lccHierfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lccHierfilter)) lcSql = lcSql + " AND XX.SBRANCHCODE " + lccHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND XX.SCLIENTGROUP " + lcClisbb;
                 lcSql = lcSql + " AND XX.STRANSDATE >= '" + tdFinancedate.ToString("dd/MMM/yyyy") + "'";
                 lcSql += " AND XX.SEQUENCE_IGNORE = 0";
                 if (tnOnlyfofa == 1)
@@ -303,7 +311,7 @@ namespace Derposprofitloss
                         lcSql += " AND TT.ILLQPICK = 1";
                     }
                 }
-                lcSql += " AND Z.FIRMNUMBER = :FIRMNUMBER";
+                lcSql += " AND T.FIRMNUMBER = :FIRMNUMBER";
                 if (!string.IsNullOrEmpty(lcClisbb))
                 {
                     lcSql += " AND T.CLIENTGROUP IS NOT NULL";
@@ -664,7 +672,7 @@ namespace Derposprofitloss
                 if (Regex.IsMatch(ex.StackTrace, @":line ?(\d+)"))
                 {
                     if (Regex.Match(ex.StackTrace, @":line ?(\d+)").Index > 0)
-                        lnLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        lnLine = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line ?(\d+)").Groups[1].Value);
                 }
                 loLdcommon.gcErrormessage = "ErrNo: " + ex.Message + Environment.NewLine + "Function:" + MethodBase.GetCurrentMethod().Name + ",line" + lnLine;
                 loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, lcSql);

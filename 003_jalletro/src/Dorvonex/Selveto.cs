@@ -91,14 +91,14 @@ namespace Dorvonex
                 lcClientsql = lcClientsql + ", (select BENEF_NAME CLIENT_NAME from ldbenef@gt where client_code = itrec1.client_code and firmnumber = itrec1.grp_code";
                 lcClientsql = lcClientsql + "  and (FY_CODE is null or FY_CODE between period_from and period_to)";
                 lcClientsql = lcClientsql + "  and benef_name is not null";
-                lcClientsql = lcClientsql + "  and rownum <= 1";
-                lcClientsql = lcClientsql + "  offset 1";
+                lcClientsql = lcClientsql + "  offset 1 rows";
+                lcClientsql = lcClientsql + "  fetch next 1 rows only";
                 lcClientsql = lcClientsql + "  ) SECANA2";
                 lcClientsql = lcClientsql + ", (select BENEF_NAME CLIENT_NAME from ldbenef@gt where client_code = itrec1.client_code and firmnumber = itrec1.grp_code";
                 lcClientsql = lcClientsql + "  and (FY_CODE is null or FY_CODE between period_from and period_to)";
                 lcClientsql = lcClientsql + "  and benef_name is not null";
-                lcClientsql = lcClientsql + "  and rownum <= 1";
-                lcClientsql = lcClientsql + "  offset 2";
+                lcClientsql = lcClientsql + "  offset 2 rows";
+                lcClientsql = lcClientsql + "  fetch next 1 rows only";
                 lcClientsql = lcClientsql + "  ) THIRDANA";
                 lcClientsql = lcClientsql + ", '" + loLdcommon.gnFinancialyear + "' FINYEAR";
                 lcClientsql = lcClientsql + ", GRP_CODE";
@@ -246,8 +246,8 @@ namespace Dorvonex
                 {
                     if (string.IsNullOrWhiteSpace(tcclientFilter))
                     {
-                        lcClientsql = lcClientsql + " and client_code >= :startcode ";
-                        lcClientsql = lcClientsql + "and client_code <= :endcode";
+                        lcClientsql = lcClientsql + " and A.client_code >= :startcode ";
+                        lcClientsql = lcClientsql + "and A.client_code <= :endcode";
                     }
                 }
 
@@ -718,7 +718,7 @@ namespace Dorvonex
                 {
                     if (Regex.Match(loErr.StackTrace, @":line ").Index > 0)
                     {
-                        iRowno = Convert.ToInt32(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(@":line ") + 6));
+                        iRowno = Convert.ToInt32(Regex.Match(loErr.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
 

@@ -187,11 +187,10 @@ namespace Inspection
                         else
                         {
                             String lcString;
-                            // In this fallback the opening quote before MACROPLACEHOLD is never
-                            // closed, and a second quote opens RECORDTYPE, so the quoting is
-                            // different from the BTB and DTDC lines.
+                            // In this fallback MACROPLACEHOLD is always wrapped in double quotes,
+                            // so the quoting is different from the BTB and DTDC lines.
                             lcString = "\"" + Convert.ToString(dtCommon.Rows[i]["MACROPLACEHOLD"]).Trim();
-                            lcString += ",\"" + Convert.ToString(dtCommon.Rows[i]["RECORDTYPE"]).Trim();
+                            lcString += "\"," + Convert.ToString(dtCommon.Rows[i]["RECORDTYPE"]).Trim();
                             lcString += "," + Convert.ToString(dtCommon.Rows[i]["AUTOBEINTEREST"]).Trim();
                             lcString += "," + Convert.ToString(dtCommon.Rows[i]["SWITCHONADVNCENTRY"]).Trim();
                             lcString += "," + Convert.ToString(dtCommon.Rows[i]["INITIALPROFILEOFDATA"]).Trim();
@@ -344,11 +343,9 @@ namespace Inspection
                     if (Regex.Match(Ex.StackTrace, @":line \d+$").Index > 0)
                     {
                         // The line number is the digits after ":line " on the last stack frame.
-                        // The $ anchor only matches at the very end of the trace. IndexOf finds
-                        // the first ":line", so for a trace with several frames that text still
-                        // holds more of the trace, Convert.ToInt32 throws, and that exception
-                        // escapes the catch block.
-                        lnLinenumber = Convert.ToInt32((Ex.StackTrace.Substring(Ex.StackTrace.IndexOf(":line", 0, System.StringComparison.Ordinal) + 6)));
+                        // The $ anchor only matches at the very end of the trace. LastIndexOf
+                        // finds the last ":line", so only the digits of that frame are read.
+                        lnLinenumber = Convert.ToInt32((Ex.StackTrace.Substring(Ex.StackTrace.LastIndexOf(":line", System.StringComparison.Ordinal) + 6)));
                     }
                 }
                 // The caller gets null, and the reason is stored in gcErrormessage. The error is

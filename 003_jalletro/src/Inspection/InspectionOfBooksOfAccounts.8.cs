@@ -166,10 +166,9 @@ namespace Inspection
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        // Takes everything after the first "line" plus six characters and parses
-                        // it as the line number. If more text follows the number, ToInt32 throws
-                        // inside the catch block and that exception escapes the method.
-                        lnErrorline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        // Takes the digits after the first "line " as the line number. If no
+                        // digits follow, the line number stays 0.
+                        int.TryParse(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnErrorline);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error-" + ex.Message + Environment.NewLine + "Clientside-" + MethodBase.GetCurrentMethod().Name + "-Linenumber " + lnErrorline;
@@ -281,7 +280,7 @@ namespace Inspection
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        lnErrorline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnErrorline);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error-" + ex.Message + Environment.NewLine + "Clientside-" + MethodBase.GetCurrentMethod().Name + "-Linenumber " + lnErrorline;

@@ -77,7 +77,7 @@ mov.MOV_DATE as DATA,";
                     lcSql += "mov.MOV_CODE || mov.MOV_NUM as NUMERORIGA," + "\r\n";
                     lcSql += "mov.MOV_NUM as NUMERO," + "\r\n";
                     lcSql += "mov.MOV_DESCR as DESCRIZIONE," + "\r\n";
-                    lcSql += "to_number(mov.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO," + "\r\n";
+                    lcSql += "case mov.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(mov.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO," + "\r\n";
                     lcSql += "case when mov.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO," + "\r\n";
                     lcSql += "mov.MOV_VALPOS ," + "\r\n";
                     lcSql += "case when mov.MOV_FLAG_MASVAL IS NULL OR LENGTH(mov.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO," +  "\r\n";
@@ -99,7 +99,7 @@ mov.MOV_DATE as DATA,";
 mov.MOV_CODE || mov.MOV_NUM AS NUMERORIGA,
 (select mof_tipcf from gamof where mov.mov_conto=mof_conto) as NUMERO,
 mov.MOV_DESCR as DESCRIZIONE,
-to_number(mov.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO,
+case mov.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(mov.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO,
 case when mov.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO,
 mov.MOV_VALPOS ,
 case when mov.MOV_FLAG_MASVAL is null or length(mov.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO,
@@ -123,7 +123,7 @@ WHERE MOV.MOV_CLICOD=CLICO.CLICOD
 mov.MOV_CODE || mov.MOV_NUM AS NUMERORIGA,
 (select mof_tipcf from gamof where mov.mov_conto=mof_conto) as NUMERO,
 mov.MOV_DESCR as DESCRIZIONE,
-to_number(mov.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO,
+case mov.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(mov.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO,
 case when mov.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO,
 mov.MOV_VALPOS ,
 case when mov.MOV_FLAG_MASVAL is null or length(mov.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO,
@@ -147,7 +147,7 @@ WHERE MOV.MOV_CLICOD=CLICO.CLICOD
 mov.MOV_CODE || mov.MOV_NUM AS NUMERORIGA,
 (select mof_tipcf from gamof where mov.mov_conto=mof_conto) as NUMERO,
 mov.MOV_DESCR as DESCRIZIONE,
-to_number(mov.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO,
+case mov.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(mov.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO,
 case when mov.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO,
 mov.MOV_VALPOS ,
 case when mov.MOV_FLAG_MASVAL is null or length(mov.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO,
@@ -171,7 +171,7 @@ WHERE MOV.MOV_CLICOD=CLIVIR.CLI_CODE
 mov.MOV_CODE || mov.MOV_NUM AS NUMERORIGA,
 (select mof_tipcf from gamof where mov.mov_conto=mof_conto) as NUMERO,
 mov.MOV_DESCR as DESCRIZIONE,
-to_number(mov.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO,
+case mov.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(mov.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO,
 case when mov.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO,
 mov.MOV_VALPOS ,
 case when mov.MOV_FLAG_MASVAL is null or length(mov.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO,
@@ -195,7 +195,7 @@ WHERE MOV.MOV_CLICOD=CLIVIR.CLI_CODE
                     lcSql += @"mov.MOV_CODE || mov.MOV_NUM as NUMERORIGA,
 mov.MOV_NUM as NUMERO,
 mov.MOV_DESCR as DESCRIZIONE,
-to_number(mov.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO,
+case mov.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(mov.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO,
 case when mov.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO,
 mov.MOV_VALPOS ,
 case when mov.MOV_FLAG_MASVAL IS NULL OR LENGTH(mov.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO,
@@ -216,7 +216,7 @@ WHERE MOV.MOV_CLICOD=CLICO.CLICOD(+)
 movb.MOV_CODE || movb.MOV_NUM as NUMERORIGA,
 movb.MOV_NUM as NUMERO,
 movb.MOV_DESCR as DESCRIZIONE,
-to_number(movb.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO,
+case movb.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(movb.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO,
 case when movb.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO,
 movb.MOV_VALPOS ,
 case when movb.MOV_FLAG_MASVAL IS NULL OR LENGTH(movb.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO,
@@ -239,7 +239,7 @@ WHERE MOVB.MOV_CLICOD=CLICO.CLICOD(+)
                     lcSql += @"movb.MOV_CODE || movb.MOV_NUM as NUMERORIGA,
 movb.MOV_NUM as NUMERO,
 movb.MOV_DESCR as DESCRIZIONE,
-to_number(movb.MOV_FLAG_DRCR) as FLAG_ACCREDITODEBITO,
+case movb.MOV_FLAG_DRCR when '+' then 1 when '-' then 0 else to_number(movb.MOV_FLAG_DRCR) end as FLAG_ACCREDITODEBITO,
 case when movb.MOV_FLAG_STO IN('S','Y','YES') THEN 'Y' ELSE 'N' END as FLAG_STORNO,
 movb.MOV_VALPOS ,
 case when movb.MOV_FLAG_MASVAL IS NULL OR LENGTH(movb.MOV_FLAG_MASVAL)=0 THEN 1 ELSE 0 END as FLAG_MONOCONTO,

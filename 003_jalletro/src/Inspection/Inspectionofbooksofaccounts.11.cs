@@ -79,7 +79,7 @@ namespace Inspection
                               + ldDay3.ToString("ddMMyyyy") + ","
                               + ldDay2.ToString("ddMMyyyy") + ","
                               + ldDay1.ToString("ddMMyyyy") + ","
-                              + ldDate.ToString("ddMMyyyy") + "\"");
+                              + ldDate.ToString("ddMMyyyy"));
 
                 for (i = 0; i <= oTable.Rows.Count - 1; i++)
                 {
@@ -92,10 +92,10 @@ namespace Inspection
                     else { lcType = "OTHER"; }
 
                     oSw.WriteLine("\"" + Convert.ToString(oTable.Rows[i]["VISDATAID"]).Trim() + "\","
-                                  + "\"" + Convert.ToString(oTable.Rows[i]["VISNAME"]).Trim() + ","
+                                  + "\"" + Convert.ToString(oTable.Rows[i]["VISNAME"]).Trim() + "\","
                                   + lcType + ",\"" + Convert.ToDouble(oTable.Rows[i]["VD5BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD4BALANCE"]).ToString().Trim() + "\",\""
                                   + Convert.ToDouble(oTable.Rows[i]["VD3BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD2BALANCE"]).ToString().Trim() + "\",\""
-                                  + Convert.ToDouble(oTable.Rows[i]["VD1BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VBALANCE"]).ToString().Trim());
+                                  + Convert.ToDouble(oTable.Rows[i]["VD1BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VBALANCE"]).ToString().Trim() + "\"");
                 }
                 // The first writer must be closed before oSw is reused; otherwise its buffered
                 // rows are never flushed and the file handle stays open.
@@ -108,13 +108,13 @@ namespace Inspection
                                 + loLdcommon.gcUserid.Trim() + @" - "
                                 + System.DateTime.Now.ToString("ddMMyyyyHHmmss") + ".txt";
                 oSw = new StreamWriter(lcBseFile);
-                oSw.WriteLine("Account ID,"
+                oSw.WriteLine("Account ID,\""
                                + ldDay5.ToString("ddMMyyyy") + "\",\""
                                + ldDay4.ToString("ddMMyyyy") + "\",\""
                                + ldDay3.ToString("ddMMyyyy") + "\",\""
                                + ldDay2.ToString("ddMMyyyy") + "\",\""
                                + ldDay1.ToString("ddMMyyyy") + "\",\""
-                               + ldDate.ToString("ddMMyyyy"));
+                               + ldDate.ToString("ddMMyyyy") + "\"");
                 for (i = 0; i <= oTable.Rows.Count - 1; i++)
                 {
                     lcType = String.Empty;
@@ -125,7 +125,7 @@ namespace Inspection
                     else if (Convert.ToString(oTable.Rows[i]["VISDATA_T"]).Trim() == "PAYCASH") { lcType = "PAYABLE"; }
                     else { lcType = "OTHER"; }
 
-                    oSw.WriteLine("\"" + Convert.ToString(oTable.Rows[i]["VISDATAID"]).Trim() + ",\"" + Convert.ToString(oTable.Rows[i]["VISNAME"]).Trim() + "\",\""
+                    oSw.WriteLine("\"" + Convert.ToString(oTable.Rows[i]["VISDATAID"]).Trim() + "\",\"" + Convert.ToString(oTable.Rows[i]["VISNAME"]).Trim() + "\",\""
                     + lcType + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD5BALANCE"]).ToString().Trim() + "\",\""
                     + Convert.ToDouble(oTable.Rows[i]["VD4BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD3BALANCE"]).ToString().Trim() + "\",\""
                     + Convert.ToDouble(oTable.Rows[i]["VD2BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD1BALANCE"]).ToString().Trim() + "\",\""

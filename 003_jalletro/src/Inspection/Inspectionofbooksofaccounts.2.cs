@@ -147,6 +147,11 @@ using System.Resources;
                                                 }
 
                                             }
+                                            if (!lcDealercodeFilter.EndsWith(")"))
+                                            {
+                                                lcDealercodeFilter = lcDealercodeFilter + ")";
+                                            }
+                                            lcBranchcodeFilter = lcBranchcodeFilter + " " + lcDealercodeFilter;
 
                                         }
                                     }
@@ -399,7 +404,7 @@ using System.Resources;
                             lcCommand += "NULL AS TRANSCHARGES,NULL AS EXCHANGETURNOVERTAX,NULL AS SECURITIESTRANSACTIONTAX,";
                             lcCommand += "NULL AS BROKERAGESERVICETAX,NULL AS INTREST,NULL AS OTHEXCHANGECHARGE,NULL AS OTHSTTESI,NULL AS PARTICIPANTCHARGES,";
                             lcCommand += "NULL AS STOCKEXPENCE,NULL AS CLEARINGEXPENCE,NULL AS NETAMT,";
-                            lcCommand += "NULL AS INTRODUCERCOMMISION,NULL AS INTRODUCERSERVICETAX,NULL AS TRANCHARGES,NULL AS REVERSALCHARGES" ;
+                            lcCommand += "NULL AS INTRODUCERCOMMISION,NULL AS INTRODUCERSERVICETAX,NULL AS TRANCHARGES,NULL AS REVERSALCHARGES  " ;
                             lcCommand += "FROM CLIENTSERVICETAX,CLIENTS,DEALERS,BRANCH,CUSTOMERS ";
                             lcCommand += "WHERE TRUNC(CLIENTSERVICETAX.SCRIPDATE) >= TO_DATE('" + tdStartdate.ToString("dd/MMM/yyyy") + "') ";
                             lcCommand += "AND TRUNC(CLIENTSERVICETAX.SCRIPDATE) <= TO_DATE('" + tdEnddate.ToString("dd/MMM/yyyy") + "') ";

@@ -82,6 +82,10 @@ namespace Inspection
                                     }
                                 }
                             }
+                            if (!lcTemp1.EndsWith(")"))
+                            {
+                                lcTemp1 = lcTemp1 + ")";
+                            }
                         }
                         else
                         {
@@ -93,14 +97,14 @@ namespace Inspection
                 //borrowers
                 lcQuery += " select firstname || ' ' || mname || ' ' || lastname as Borrowername, mobile, boe.boevill, 'Borrower' as type from ";
                 lcQuery = lcQuery + "(select clientcode,dateapplication,fieldofficer,loanapplicationnumber from trn_integration union all select b.clientcode,b.dateapplication,b.fieldofficer,b.loanapplicationnumber from trn_integration b where transferstatus=1)bank ";
-                // These joins and the matching filter are added only when no group number is
+                lcQuery += " inner join sownprocs.efirm efirm on efirm.firmnumber = bank.clientcode inner join sownprocs.eborrower eb on eb.clientcode = efirm.firmnumber ";
+                lcQuery += " left join sownprocs.boe boe on boe.borrowercode = eb.clientcode and boe.boevillcode = efirm.villcode ";
+                // The e95 join and its matching condition are added only when no group number is
                 // requested.
                 if (string.IsNullOrEmpty(tcClientcode))
                 {
-                    lcQuery += " inner join sownprocs.efirm efirm on efirm.firmnumber = bank.clientcode inner join sownprocs.eborrower eb on eb.clientcode = efirm.firmnumber ";
-                    lcQuery += " left join sownprocs.boe boe on boe.borrowercode = eb.clientcode and boe.boevillcode = efirm.villcode ";
                     lcQuery = lcQuery + " left join (select loanapplicationnumber,clientcode,dateapplication,fieldofficer from (select loanapplicationnumber,clientcode,dateapplication,fieldofficer from sownprocs.eloanapplication union all select loanapplicationnumber,clientcode,dateapplication,fieldofficer from sownprocs.elacapplication from_elac))e95 ";
-                    lcQuery = lcQuery + "  where e95.loanapplicationnumber = bank.loanapplicationnumber and e95.clientcode = bank.clientcode and e95.dateapplication = bank.dateapplication and e95.fieldofficer = bank.fieldofficer ";
+                    lcQuery = lcQuery + "  on e95.loanapplicationnumber = bank.loanapplicationnumber and e95.clientcode = bank.clientcode and e95.dateapplication = bank.dateapplication and e95.fieldofficer = bank.fieldofficer ";
                 }
 
                 lcQuery += " union all ";
@@ -132,6 +136,10 @@ namespace Inspection
                     // e95.branchcode is null keeps only groups with no loan or LAC application,
                     // because the left join finds no match.
                     lcQuery += " where (mobilenumber<>' ' and mobilenumber is not null and eg.status=0 and e95.branchcode is null)";
+                }
+                else
+                {
+                    lcQuery += " where 1=1";
                 }
                 lcQuery = lcQuery + " and egp.firmnumber ='" + loLdcommon.gcFirmnumber + "'";
                 // The month abbreviation follows the current thread culture.

@@ -191,7 +191,7 @@ namespace Inspection
                     strSqlquery = strSqlquery + ") and NVL(TRD_DELETED_IND, 0) = 0 ";
                     strSqlquery = strSqlquery + " and ( CASE WHEN CONTRACTDATE <= ";
                     strSqlquery = strSqlquery + "to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY') and CONTRACTDATE >= ";
-                    strSqlquery = strSqlquery + "to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY') THEN 1 ELSE 0 END ) = 1 and ";
+                    strSqlquery = strSqlquery + "to_date('" + tdTransactiondate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY') THEN 1 ELSE 0 END ) = 1 and ";
                     if (tcExchangeOperation == "1")
                     {
                         strSqlquery = strSqlquery + "  (transactiontypecode in (9,10,25,26,33,35) OR (transactiontypecode in (66) and NETAMOUNT<0 ) ) ";

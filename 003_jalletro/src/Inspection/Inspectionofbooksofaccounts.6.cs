@@ -61,7 +61,7 @@ namespace Inspection
 
                 // The statement is built by appending strings, so each fragment must begin with a
                 // space or comma where the previous one does not end with one.
-                lcSqlStatement = "SELECT ACT_NAME ";
+                lcSqlStatement = "SELECT RTRIM (ACT_NAME) AS ACT_NAME ";
                 // Companies 10 and 18 always get an empty COMPANY_NAME; every other company gets
                 // its name from the mapping table.
                 lcSqlStatement = lcSqlStatement + ", M_ACCESS_SUBLEDGER.SMU_UNAME Client, CLIENT_MAPPING.ACT_COMPANY, CASE WHEN CLIENT_MAPPING.ACT_COMPANY IN (10, 18) THEN '' ELSE CLIENT_MAPPING_COMPANY.COMPANY END AS COMPANY_NAME ";
@@ -132,7 +132,7 @@ namespace Inspection
                 lcSqlStatement = lcSqlStatement + "(SELECT SUM (AXN_AMTFC) FROM T_ACCOUNTDETAIL  WHERE AXN_TYPE = 'CR')";
                 lcSqlStatement = lcSqlStatement + "     AND AXN_ACCOUNTDETAILID ";
                 lcSqlStatement = lcSqlStatement + "             = (SELECT SM_CODE ";
-                lcSqlStatement = lcSqlStatement + "                  FROM M_ACCESS_SUBLEDGER WHERE SMU_UNAME = M_ACCESS_SUBLEDGER.SMU_UNAME) ";
+                lcSqlStatement = lcSqlStatement + "                  FROM M_ACCESS_SUBLEDGER SUBL WHERE SUBL.SMU_UNAME = M_ACCESS_SUBLEDGER.SMU_UNAME) ";
                 lcSqlStatement = lcSqlStatement + "     AND NOT EXISTS ";
                 lcSqlStatement = lcSqlStatement + "             (SELECT 'x' ";
                 lcSqlStatement = lcSqlStatement + "                FROM T_ACCOUNTDETAIL, T_BANKRECONCILE ";
@@ -166,8 +166,8 @@ namespace Inspection
                 lcSqlStatement = lcSqlStatement + ", NR_RECEIPTNO ";
                 // Rows come out grouped by company first, then match date, sub-ledger and entry
                 // code.
-                lcSqlStatement = lcSqlStatement + " ORDER BY CLIENT_MAPPING_COMPANY.ACT_COMPANY";
-                lcSqlStatement = lcSqlStatement + ", AXN_MATCHDATE, M_ACCESS_SUBLEDGER.SMU_UNAME, AXN_CODE";
+                lcSqlStatement = lcSqlStatement + " ORDER BY CLIENT_MAPPING.ACT_COMPANY";
+                lcSqlStatement = lcSqlStatement + ", MIN (AXN_MATCHDATE), M_ACCESS_SUBLEDGER.SMU_UNAME, AXN_CODE";
 
                 OracleDataAdapter loDataadapter = new OracleDataAdapter(lcSqlStatement, loLdcommon.gcConn);
                 // :FIRMNO and :YEARNO each appear many times in the statement. With binding by
@@ -187,9 +187,9 @@ namespace Inspection
                 // built by the query.
                 for (tnbar = 0; tnbar <= loDataTable.Rows.Count - 1; tnbar++)
                 {
-                    // ACT_COMPANY comes from an outer join. A null there makes this conversion
-                    // throw, and then the whole method returns null instead of a partial table.
-                    if (Convert.ToInt16(loDataTable.Rows[tnbar]["ACT_COMPANY"]) == 1)
+                    // ACT_COMPANY comes from an outer join. A null there is skipped and the row
+                    // keeps the text built by the query.
+                    if (loDataTable.Rows[tnbar]["ACT_COMPANY"] != DBNull.Value && Convert.ToInt16(loDataTable.Rows[tnbar]["ACT_COMPANY"]) == 1)
                     {
                         tccomperesingextarac = ConvertLLName(Convert.ToString(loDataTable.Rows[tnbar]["VOUCHERNO"]), 1, loLdcommon);
                         loDataTable.Rows[tnbar]["VOUCHERNO"] = tccomperesingextarac;

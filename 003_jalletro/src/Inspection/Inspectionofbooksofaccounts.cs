@@ -55,7 +55,7 @@ namespace Inspection
 
                         {
                             int lnSubbranchho;
-                            lcBranchhofilter = "and mho.firmnumber in (";
+                            lcBranchhofilter = "and trd.firmnumber in (";
                             for (lnSubbranchho = 0; lnSubbranchho <= loLdcommon.gaSubbranchho.Length - 1; lnSubbranchho += 1)
                             {
                                 lcBranchhofilter += ":ho" + laBranchhovalues.Count;
@@ -74,6 +74,10 @@ namespace Inspection
                                     }
                                 }
                             } // end fo ho filter
+                            if (!lcBranchhofilter.EndsWith(")"))
+                            {
+                                lcBranchhofilter += ")";
+                            }
 
                             if (loLdcommon.gnFamilyfilter == 1
                                     || loLdcommon.gnSubFamilyfilter == 1
@@ -148,7 +152,7 @@ namespace Inspection
 
                         else
                         {
-                            lcBranchhofilter = "and mho.firmnumber in (:ho" + laBranchhovalues.Count + ")";
+                            lcBranchhofilter = "and trd.firmnumber in (:ho" + laBranchhovalues.Count + ")";
                             laBranchhovalues.Add(loLdcommon.gcBranchcode);
                         }
                     }
@@ -278,7 +282,7 @@ namespace Inspection
                 {
                     if (Conversion.Val(Regex.Match(loErrmsg.StackTrace, "ldcommon.vb").Index) > 0)
                     {
-                        lnErrorno = Convert.ToInt32(loErrmsg.StackTrace.Substring(loErrmsg.StackTrace.IndexOf("ldcommon.vb") + 6));
+                        lnErrorno = (int)Conversion.Val(loErrmsg.StackTrace.Substring(loErrmsg.StackTrace.IndexOf("ldcommon.vb") + 6));
                     }
                 }
                 loLdcommon.gcErrormessage = "Error====> " + loErrmsg.Message + System.Environment.NewLine + "MethodName===>" + System.Reflection.MethodBase.GetCurrentMethod().Name + " ,Errorhandler===>" + lnErrorno;

@@ -86,7 +86,7 @@ namespace Inspection
                 lcsqlstatement = string.Empty;
                  lcsqlstatement += "SELECT  u.cacc_accname AS cAccname, u.cTypedesc AS cTypedesc,t.cBeneficiaryname as cBeneficiaryname,  t.cbranchname as cbranchname, t.cBanknumber as cBanknumber, "; 
                 lcsqlstatement += "t.cApptypename as cApptypename, t.cMobility_id as cMobility_id  , t.batch_anceis as batch_anceis , t.batch_3 as batch_3 , "; 
-                  lcsqlstatement += "t.batch_2 as batch_2 , t.batch_1 as batch_1 ,t.batch_cur as batch_cur , t.nTotal, t.c("; 
+                  lcsqlstatement += "t.batch_2 as batch_2 , t.batch_1 as batch_1 ,t.batch_cur as batch_cur , t.nTotal, ("; 
                   lcsqlstatement += "SELECT  acc2.cacc_accname FROM atmacc acc2 WHERE acc2.cacc_firmnumber = :firmnumber AND acc2.nacc_year = :financialyear "; 
                   // This scalar subquery must return at most one level-1 account name for the row.
                   // Oracle raises an error when a scalar subquery yields more than one row, and
@@ -242,7 +242,7 @@ namespace Inspection
                   lcsqlstatement += "    INNER JOIN atmhrefiles hr ON f.cfir_firmherenumber = hr.chr_herenumber ";
                   lcsqlstatement += "    WHERE f.cfir_firmnumber = :firmnumber AND hr.nhr_year = :financialyear) H ON ac.cacc_firmnumber = h.cfir_firmnumber ";
                   lcsqlstatement += "WHERE ac.cacc_firmnumber = :firmnumber AND ac.nacc_year = :financialyear ";
-                  lcsqlstatement += "         AND nacc_postingtype = 1 AND cond.nacc_isactive = 1 AND acc.nacc_level = 3 AND ms.cmobilityservice_servicekey = 10 Aand ac.nacc_postype = 1";
+                  lcsqlstatement += "         AND nacc_postingtype = 1 AND cond.nacc_isactive = 1 AND acc.nacc_level = 3 AND ms.cmobilityservice_servicekey = 10 AND ac.nacc_postype = 1";
                   lcsqlstatement += "         AND acc.cacc_acctype||bk.cbank_code||bk.cbk_branchcode||bk.cbk_accountnumber||NVL(bk.cbk_bankfileno,0)||NVL(bk.cbk_bankyear,0) IN ";
                   lcsqlstatement += "(SELECT  acc.cacc_acctype||bk.cbank_code||bk.cbk_branchcode||bk.cbk_accountnumber||max(NVL(bk.cbk_bankfileno,0))||max(NVL(bk.cbk_bankyear,0))  ";
                   lcsqlstatement += "FROM atmbankfiles bk WHERE   bk.cbk_firmnumber = acc.cacc_firmnumber AND bk.cbk_isactive = 'Y' Group By acc.cacc_acctype||bk.cbank_code||bk.cbk_branchcode||bk.cbk_accountnumber) ";

@@ -70,7 +70,7 @@ namespace Intellect
                             lcStrclisubquery2 = "";
                             for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                             {
-                                lcStrclisubquery2 = lcStrclisubquery2 + "  and d.clm_brn_id_ho ='" + loLdcommon.gaSubbranchho[i] + "'";
+                                lcStrclisubquery2 = lcStrclisubquery2 + (i == 0 ? "  and (d.clm_brn_id_ho ='" : " or d.clm_brn_id_ho ='") + loLdcommon.gaSubbranchho[i] + "'";
 
                                 if (i+1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
@@ -85,6 +85,8 @@ namespace Intellect
                                     }
                                 }
                             }
+                            if (lcStrclisubquery2 != "")
+                                lcStrclisubquery2 = lcStrclisubquery2 + ")";
                         }
                         else
                         {
@@ -123,7 +125,7 @@ namespace Intellect
                 Boolean llGenFileYN = tlGeneratefile;
                 if (llGenFileYN == true)
                 {
-                    lcExportfile = lcFilename + "_" + loLdcommon.gcUserid.Trim() + "_" + DateTime.Now.ToString("ddMMyyHHmmss") + ".txt";
+                    lcExportfile = Path.Combine(lcFilename, "_" + loLdcommon.gcUserid.Trim() + "_" + DateTime.Now.ToString("ddMMyyHHmmss") + ".txt");
                 }
 
                 if (!string.IsNullOrEmpty(tcClientlike))

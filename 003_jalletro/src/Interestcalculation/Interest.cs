@@ -29,7 +29,7 @@ namespace Interestcalculation
                 }
                 if (Environment.Is64BitOperatingSystem == true && Environment.Is64BitProcess == false)
                 {
-                    loLdcommon.gcErrormessage = "Please check Connection String Property of AldeRiaCalc, Platform Target must be X86";
+                    loLdcommon.gcErrormessage = "Please check Connection String Property of AldeRiaCalc, Platform Target must not be X86";
 
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {
@@ -89,6 +89,10 @@ namespace Interestcalculation
 
                                 }
                             }
+                            if (!tcBranchcode.EndsWith(" ) "))
+                            {
+                                tcBranchcode += " ) ";
+                            }
 
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1
                                 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1
@@ -140,6 +144,10 @@ namespace Interestcalculation
                                         }
 
                                     }
+                                }
+                                if (!tcSubbranchcode.EndsWith(" ) "))
+                                {
+                                    tcSubbranchcode += " ) ";
                                 }
                             }
 
@@ -377,7 +385,7 @@ namespace Interestcalculation
                         sqlstring = sqlstring + "\n ";
                     }
                     sqlstring = sqlstring + "\n AND A.ASONDATE <= to_Date('" + tdIntenddate.ToString("dd-MMM-yyyy") + "' ,'DD-MON-YYYY') ";
-                    sqlstring = sqlstring + " and A.branchcode in ( select branchcode from branchmst where folder_name = '" + lcFirmnumber + "')) ";
+                    sqlstring = sqlstring + " and A.branchcode in ( select branchcode from branchmst where folder_name = '" + lcFirmnumber + "') ";
                     sqlstring = sqlstring + "\n AND A.ZYEAR = " + loLdcommon.gnFinancialyear + "";
                     if (tnIgnoremutualfund == 1)
                     {

@@ -167,8 +167,8 @@ namespace Intersettle
                     // With array binding, the PL/SQL block runs once per element. Element i of
                     // each parameter array is used in the same run.
                     lcmd_Command.ArrayBindCount = Convert.ToInt32(lnInstid.Count());
-                    lcInstid.Value = lnEntryno.ToArray();
-                    lcEntryno.Value = lnInstid.ToArray();
+                    lcInstid.Value = lnInstid.ToArray();
+                    lcEntryno.Value = lnEntryno.ToArray();
                     // The command object is reused, so parameters from an earlier execution must
                     // be cleared first.
                     lcmd_Command.Parameters.Clear();
@@ -226,9 +226,12 @@ namespace Intersettle
                 {
                     if (Convert.ToDouble(Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, "line").Index)) > 0)
                     {
-                        // Takes everything from six characters past the first "line" to the end of
-                        // the trace as the number.
-                        lnLineno = System.Convert.ToInt32(Ex.StackTrace.Substring((Ex.StackTrace.IndexOf("line", 0) + 6), Ex.StackTrace.Count() - (Ex.StackTrace.IndexOf("line", 0) + 6)));
+                        // Takes the digits that follow the first "line " in the trace as the number.
+                        System.Text.RegularExpressions.Match lmLine = System.Text.RegularExpressions.Regex.Match(Ex.StackTrace, @"line (\d+)");
+                        if (lmLine.Success)
+                        {
+                            int.TryParse(lmLine.Groups[1].Value, out lnLineno);
+                        }
                     }
                 }
 

@@ -55,6 +55,7 @@ namespace Intersettle
             int tnHoldidOld = 0;
             string tcPendingTransferAccounts = string.Empty;
             DataTable tblDataset1 = new DataTable();
+            long lnNextSeqNumber = 0;
             try
             {
                 // The caller must pass an open connection. This first check leaves the connection
@@ -292,17 +293,18 @@ namespace Intersettle
                                         // The new holdposition for the remainder row is
                                         // MAX(sequencenumber)+1 from stocktransfer, or 1 when the
                                         // table is empty. Nothing is inserted until the loop ends,
-                                        // so every split in this call reads the same maximum and
-                                        // gets the same number.
+                                        // so each later split in this call takes the number after
+                                        // the one given before it.
                                         tblDataset1 = new DataTable();
                                         lcSqlstatement = "select Decode(Max(sequencenumber),Null,1,Max(sequencenumber)+1) SeqNumber From stocktransfer";
                                         loldclasslibrary.moDataadapter = new OracleDataAdapter(lcSqlstatement, loldclasslibrary.gcConn);
                                         loldclasslibrary.moDataadapter.Fill(tblDataset1);
+                                        lnNextSeqNumber = Math.Max(lnNextSeqNumber + 1, Convert.ToInt64(tblDataset1.Rows[0]["SeqNumber"]));
                                         // The remainder row adds one value to every list, so all
                                         // the lists stay the same length. The batch insert binds
                                         // them by index and needs equal counts.
                                         stockposition.Add(Convert.ToInt32(objRows[ln]["stockposition"]));
-                                        holdposition.Add(Convert.ToInt32(tblDataset1.Rows[0]["SeqNumber"]));
+                                        holdposition.Add(lnNextSeqNumber);
                                         customerid.Add(Convert.ToString(dtDataset.Rows[lncount1]["holduseraccount"]));
                                         dealnumber.Add(Convert.ToString(dtDataset.Rows[lncount1]["holdaccttype"]));
                                         holdid.Add(Convert.ToInt32(dtDataset.Rows[lncount1]["holdid"]));
@@ -539,12 +541,11 @@ namespace Intersettle
                 int tiErrorLine = 0;
                 // The line number is read from the six characters after the first "Line" in the
                 // stack trace. It is 0 when the trace has no "Line" or when "Line" is at the very
-                // start. A trace with text after the digits makes Convert.ToInt32 throw inside
-                // this handler.
+                // start. Only the leading digits are read, and text after them is ignored.
                 if (Regex.IsMatch(ex.StackTrace, "Line"))
                 {
                     if (Regex.Match(ex.StackTrace, "Line").Index > 0)
-                        tiErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("Line", 0) + 6));
+                        tiErrorLine = Convert.ToInt32("0" + Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf("Line", 0) + 6), @"^\d{1,9}").Value);
                 }
                 loldclasslibrary.gcErrormessage = LDMessage.LDGetMessage.GetMessage(23276) + ex.Message + Environment.NewLine + LDMessage.LDGetMessage.GetMessage(23323) + MethodBase.GetCurrentMethod().Name + ", Line " + tiErrorLine;
                 // A rollback runs only when a transaction was started and still has its

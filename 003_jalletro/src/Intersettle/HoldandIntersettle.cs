@@ -127,6 +127,10 @@ namespace Intersettle {
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranches = lcBranches + ")";
+                                }
                             }
                             // Only one column is used for every code. The first flag set, in the
                             // order checked below, decides which. If only the relationship filter
@@ -172,13 +176,17 @@ namespace Intersettle {
                                     {
                                         if (loLdcommon.gaSubbranchcode[I + 1].Trim() != string.Empty)
                                         {
-                                            lcBranches = lcBranches + ",";
+                                            lcBranches = lcBranches + " or";
                                         }
                                         else
                                         {
                                             lcBranches = lcBranches + ")";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranches = lcBranches + ")";
                                     }
 
                                 }
@@ -243,7 +251,7 @@ namespace Intersettle {
                 lcSql = lcSql + " where";
                 lcSql = lcSql + " actiontype like '200' and";
                 lcSql = lcSql + " holdingcode like 'PLEDGENSD' and";
-                lcSql = lcSql + " assetcode=:pfirm" + lcBranches + " and";
+                lcSql = lcSql + " assetcode=:pfirm" + (lcBranches != string.Empty ? " and" + lcBranches : string.Empty) + " and";
                 lcSql = lcSql + " valuedate = to_date('" + tdOldExecutiondate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD')" + " and" ;
                 // Only NSD and SAEBL add a depository condition. Points469 passes the check above
                 // but gets no extra filter. The comparison here is untrimmed, so a padded value
@@ -315,7 +323,7 @@ namespace Intersettle {
                 lcSql = lcSql + " where";
                 lcSql = lcSql + " actiontype like '200' and";
                 lcSql = lcSql + " holdingcode like 'FREEZE' and";
-                lcSql = lcSql + " assetcode=:pfirm" + lcBranches + " and";
+                lcSql = lcSql + " assetcode=:pfirm" + (lcBranches != string.Empty ? " and" + lcBranches : string.Empty) + " and";
                 lcSql = lcSql + " executiondate = to_date('" + tdOldExecutiondate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD')";
                 lcSql = lcSql + " and";
                 if (tcDepository == "NSD")
@@ -374,7 +382,7 @@ namespace Intersettle {
                 {
                     if (System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line\s\d*").Index > 0)
                     {
-                        lnError = Convert.ToInt32(exc.StackTrace.Substring(exc.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(exc.StackTrace, @":line\s(\d+)").Groups[1].Value, out lnError);
                     }
 
                 }

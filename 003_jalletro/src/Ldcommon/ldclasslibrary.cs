@@ -436,9 +436,9 @@ case "66":
 				break;
 			}
 
-			// This empties the caller's first table, because laDt still refers to the same object
-			// as toDbfalias. After any successful call, toDbfalias has no rows left. A caller that
-			// reuses that table must refill it first.
+			// laDt is pointed at a new table before clearing, so the caller's first table keeps
+			// its rows.
+			laDt = new DataTable();
 			laDt.Clear();
 			//Call to CHANGE_DBFALIAS function
 			laDt = toChgDbfalias;

@@ -288,7 +288,7 @@ namespace Manualdemat
                 lcSqlstring = lcSqlstring + loldclasslibrary.Getstring(7739603);
                 lcSqlstring = lcSqlstring + loldclasslibrary.Getstring(7739829);
                 lcSqlstring = lcSqlstring + loldclasslibrary.Getstring(1360518) + loldclasslibrary.gcFirmnumber + loldclasslibrary.Getstring(8864) + tcDematsettlementfilter.Replace("'", "''");
-                lcSqlstring = lcSqlstring + loldclasslibrary.Getstring(5262) + lcScripcode + loldclasslibrary.Getstring(5262) + lcClientcode;
+                lcSqlstring = lcSqlstring + loldclasslibrary.Getstring(5262) + lcScripcode + loldclasslibrary.Getstring(5262) + lcClientcode + lcSlipcode + lcBranchorsubcode;
                 lcSqlstring = lcSqlstring + loldclasslibrary.Getstring(7732127) + tdStartdate.ToString(loldclasslibrary.Getstring(1989)) + loldclasslibrary.Getstring(27717);
                 lcSqlstring = lcSqlstring + loldclasslibrary.Getstring(7732190) + tdEnddate.ToString(loldclasslibrary.Getstring(1989)) + loldclasslibrary.Getstring(27717);
                 if (tnAngleselection == 1)

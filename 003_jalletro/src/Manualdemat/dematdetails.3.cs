@@ -326,10 +326,10 @@ namespace Manualdemat
 									// Every field, including the last, ends with "|||", so each
 									// line ends with the separator.
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
+									sw.WriteLine(gcWriteXML);
 								}
 
 								TBisU = true;
-								sw.WriteLine(gcWriteXML);
 							}
  
 							break;
@@ -1038,6 +1038,11 @@ namespace Manualdemat
 					TBcopied = CopyFiletoServer(gcProcessFilename, gcSqlldrInpFile, loldclasslibrary);
 					if (TBcopied == false)
 					{
+						oTrans.Rollback();
+						if (loldclasslibrary.gcConn.State == ConnectionState.Open)
+						{
+							loldclasslibrary.gcConn.Close();
+						}
 						return false;
 					}
 					 

@@ -646,10 +646,10 @@ namespace Prisavex
                         drmargin[""] = Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) > 0 ? Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) : 0d;
                         // The amount follows the same rule as the file. When the lot size is zero
                         // it is quantity * rate, otherwise it is the rounded margin. Here the
-                        // quantity is the converted footstkpren, not lnQuantity.
-                        drmargin[""] = Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) > 0 ? (Convert.ToDouble(dttemposition.Rows[lnRowindex]["LOTSIZE"]) == 0 ? Math.Round(Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) * lnMargin, 2) : Math.Round(lnMargin, 2)) : 0d;
+                        // quantity is lnQuantity, as in the file.
+                        drmargin[""] = Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) > 0 ? (Convert.ToDouble(dttemposition.Rows[lnRowindex]["LOTSIZE"]) == 0 ? Math.Round(lnQuantity * lnMargin, 2) : Math.Round(lnMargin, 2)) : 0d;
                         drmargin[""] = Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) < 0 ? Math.Abs(Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"])) : 0d;
-                        drmargin[""] = Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) < 0 ? (Convert.ToDouble(dttemposition.Rows[lnRowindex]["LOTSIZE"]) == 0 ? Math.Round(Math.Abs(Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"])) * lnMargin, 2) : Math.Round(lnMargin, 2)) : 0d;
+                        drmargin[""] = Convert.ToDouble(dttemposition.Rows[lnRowindex]["footstkpren"]) < 0 ? (Convert.ToDouble(dttemposition.Rows[lnRowindex]["LOTSIZE"]) == 0 ? Math.Round(Math.Abs(lnQuantity) * lnMargin, 2) : Math.Round(lnMargin, 2)) : 0d;
                         drmargin[""] = "";
                         drmargin[""] = 0;
                         dttempmargin.Rows.Add(drmargin);
@@ -691,7 +691,7 @@ namespace Prisavex
                 {
                     if (Regex.Match(ex.StackTrace, @":line").Index > 0)
                     {
-                        lnstackint = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6));
+                        Int32.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line", 0) + 6), @"^\d+").Value, out lnstackint);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error occured in process of " + ex.Message + System.Environment.NewLine + "in Method : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " - Line no:" + lnstackint;

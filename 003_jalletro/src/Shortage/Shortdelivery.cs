@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -183,6 +184,7 @@ namespace Shortage
                 lcQuery = "Select machip from setup.machsec";
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loDatatablereturn);
+                loDatatablereturn.Columns.Add("attach_path", typeof(string));
                 loDataconfig = new DataTable();
                 loDataconfig.ReadXml(tcXmlFileName);
                 loDataconfig.DefaultView.Sort = "Pcode_1,Orderno_1";
@@ -363,7 +365,7 @@ namespace Shortage
                 {
                     lcQuery = string.Empty;
                     dt = new DataTable();
-                    lcQuery = "Select generate_shortage_delivery_reccontrolno() ";
+                    lcQuery = "Select generate_shortage_delivery_reccontrolno() Cpid from dual";
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
                     loLdcommon.moDataadapter.Fill(dt);
                     In_cpcnt = Convert.ToInt32(dt.Rows[0]["Cpid"]);
@@ -426,7 +428,7 @@ namespace Shortage
                                 lv_remark = Convert.ToString(loRow["speciyn"]);
                                 lcQuery = string.Empty;
                                 dt = new DataTable();
-                                lcQuery = "Select generate_shortage_delivery_reccontrolno() ";
+                                lcQuery = "Select generate_shortage_delivery_reccontrolno() Cpid from dual";
                                 loLdcommon.moDataadapter = new OracleDataAdapter(lcQuery, loLdcommon.gcConn);
                                 loLdcommon.moDataadapter.Fill(dt);
                                 In_cpcnt = Convert.ToInt32(dt.Rows[0]["Cpid"]);
@@ -659,7 +661,7 @@ namespace Shortage
                             if (!string.IsNullOrEmpty(lcPartydlcode) && lcPartydlcode != Convert.ToString(loRow["speciyn"]) || (ln_partycode != Convert.ToInt16(loRow["pcode"]) || lcPartyacbody != Convert.ToString(loRow["sctlid"])))
                             {
                                 lnAmount = ln_totval * 1000d;
-                                lcTotalamount = lnAmount.ToString().Trim();
+                                lcTotalamount = lnAmount.ToString("0", CultureInfo.InvariantCulture).Trim();
                                 lcTotalamount = lcTotalamount.PadLeft(18, '0');
                                 lsw.WriteLine(ln_his_serial_num.ToString().Trim().PadLeft(8, '0') + "" + "".PadLeft(36, '0') + "".PadLeft(15, ' ') + "".PadLeft(126, '0') + lcTotalamount + "".PadLeft(144, '0') + "".PadRight(90, '0') + "".PadLeft(30, ' ') + lcTotalamount);
                                 if (lsw != null)
@@ -731,7 +733,7 @@ namespace Shortage
                             }
 
                             lnAmount = Convert.ToDouble(loRow["qty"]) * 1000d;
-                            lcTotalamount = lnAmount.ToString().Trim();
+                            lcTotalamount = lnAmount.ToString("0", CultureInfo.InvariantCulture).Trim();
                             lcTotalamount = lcTotalamount.PadLeft(18, '0');
                             lsw.WriteLine(ln_his_serial_num.ToString().Trim().PadLeft(8, '0')
                                 + ""
@@ -764,7 +766,7 @@ namespace Shortage
                     }
 
                     lnAmount = ln_totval * 1000d;
-                    lcTotalamount = lnAmount.ToString().Trim();
+                    lcTotalamount = lnAmount.ToString("0", CultureInfo.InvariantCulture).Trim();
                     lcTotalamount = lcTotalamount.PadLeft(18, '0');
                     lsw.WriteLine(ln_his_serial_num.ToString().Trim().PadLeft(8, '0') + "" + "".PadLeft(36, '0') + "".PadLeft(15, ' ') + "".PadLeft(126, '0') + lcTotalamount + "".PadLeft(144, '0') + "".PadRight(90, '0') + "".PadLeft(30, ' ') + lcTotalamount);
                     if (lsw != null)

@@ -106,7 +106,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 		        lcWhereclauseReceipts=lcWhereclauseReceipts+" AND ("+ tcFirmfilter.Replace("firmname","buyfirmname")+")";
 				lcWhereclauseReceiptsWA = lcWhereclauseReceiptsWA+" AND ("+ tcFirmfilter.Replace("firmname","buyfirmname")+")";
 				lcWhereclauseReceiptsWP = lcWhereclauseReceiptsWP+" AND ("+ tcFirmfilter.Replace("firmname","firmname")+")";
-		        lcWhereclauseReceiptsWF = lcWhereclauseReceiptsWF+" and ("+tcFirmfilter.Replace("firmname","saverco companies.firmname")+")";
+		        lcWhereclauseReceiptsWF = lcWhereclauseReceiptsWF+" and ("+tcFirmfilter.Replace("firmname","b.saverco")+")";
 		        lcWhereclauseReceiptsWL = lcWhereclauseReceiptsWL+" and ("+tcFirmfilter.Replace("firmname","companies.firmname")+")";
                 lcFirmfilterP= lcFirmfilterP+" AND obligations.firm_no IN (SELECT firm_no FROM acc_firmdetails WHERE " +  tcFirmfilter.Replace("firmname","saverco")+")";
 				lcWhereclauseReceiptsWQ = lcWhereclauseReceiptsWQ+" where ("+  tcFirmfilter.Replace("firmname","buyfirmname")+")";
@@ -244,7 +244,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
                 }
             }
 
-            if(System.Convert.ToDouble(curgetstock.Rows[0]["stockbalance"])!=0d)
+            if(curgetstock.Rows[0]["stockbalance"] != DBNull.Value && System.Convert.ToDouble(curgetstock.Rows[0]["stockbalance"])!=0d)
 			{
 			lcStockquery = lcStockquery + " UNION ALL";
 			lcStockquery = lcStockquery + " SELECT b.tradeday, b.party, b.eltalio clientglobalunq, b.clgcode, b.symbol, replace(b.series,'BZ' ,' ' ) series, az.isin,";
@@ -260,7 +260,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 			lcStockquery = lcStockquery + lcWhereclauseReceiptsWA + ") b,";
 			lcStockquery = lcStockquery + " (select * from acc_firmdetails) c,";
 			lcStockquery = lcStockquery + " (select * from receipts where instype = 'EQEN' AND LOCK = 0 and segment = 'EQUITY') az";
-			lcStockquery = lcStockquery + " WHERE b.firmcode = c.firm_no and b.symbol = az.symbol(+) and b.series = az.series(+) " + lcAgedstocks;
+			lcStockquery = lcStockquery + " WHERE b.firmcode = c.firm_no and b.symbol = az.symbol(+) and b.series = az.series(+) " + (lcAgedstocks.Trim() != _AB.Empty ? " and (" + lcAgedstocks.Replace("buyfirmname", "b.buyfirmname") + ")" : "");
 			lcStockquery = lcStockquery + " and (b.openbuyqty <> 0 or b.opensaleqty <> 0 or b.buyqty <> 0 or b.selqty <> 0)";
 			}
 
@@ -309,7 +309,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 			}
 			cmd2 = cmd2 + " union all select a.tradeday, a.party, a.eltalio, a.clgcode, a.symbol, a.series, a.isin, a.buyqty, a.selqty, a.closedqty, a.crossqty, a.openbuyqty, a.opensaleqty,";
 			cmd2 = cmd2 + " a.creditforsale, a.xtradingperiod, a.pripolqty, a.segment, a.holddays, a.firm_no from stockdetails a, saverco where a.firm_no = saverco.firm_no" + lcWhereclauseReceipts;
-			cmd2 = cmd2 + " and a.tradeday = TO_DATE('" + tdPoadate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY') and " + exchanges1;
+			cmd2 = cmd2 + " and a.tradeday = TO_DATE('" + tdPoadate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY')" + (exchanges1.Trim() != _AB.Empty ? " and (" + exchanges1.Replace("firm_no", "a.firm_no") + ")" : "");
 			if (tnDeducttodayqty == 0)
 			{
 			    cmd2 = cmd2 + " and a.tradeday <> trunc(sysdate)";
@@ -333,13 +333,13 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 			    cmd2 = cmd2 + " and a.symbol <> ' '";
 			}
 			cmd2 = cmd2 + " union all select a.tradeday, a.party, a.eltalio, a.clgcode, a.symbol, a.series, a.isin, a.buyqty, a.selqty, a.closedqty, a.crossqty, a.openbuyqty, a.opensaleqty,";
-			cmd2 = cmd2 + " a.creditforsale, a.xtradingperiod, a.pripolqty, a.segment, a.holddays, a.firm_no from receipts a where lock = 0" + lcWhereclauseReceipts + ")";
+			cmd2 = cmd2 + " a.creditforsale, a.xtradingperiod, a.pripolqty, a.segment, a.holddays, a.firm_no from receipts a where lock = 0" + lcWhereclauseReceipts;
 			if (tnIgnoreofferforbuy == 1)
 			{
 			    cmd2 = cmd2 + " and a.instype <> 'OFFER'";
 			}
-			cmd2 = cmd2 + " and a.tradeday <= TO_DATE('" + tdPoadate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY'))";
-			cmd2 = cmd2 + "" + exchanges1 + tblBranch + lcWhereclause;
+			cmd2 = cmd2 + " and a.tradeday <= TO_DATE('" + tdPoadate.ToString("dd/MM/yyyy") + "','DD/MM/YYYY')";
+			cmd2 = cmd2 + "" + (exchanges1.Trim() != _AB.Empty ? " and (" + exchanges1 + ")" : "") + (tblBranch.Trim() != _AB.Empty ? " and a.firm_no in (" + tblBranch + ")" : "") + (lcWhereclause.Trim() != _AB.Empty ? " and a.firm_no in (" + lcWhereclause + ")" : "");
 			if (tnProductenabled == 1)
 			{
 			    cmd2 = cmd2 + " and a.firm_no in (select firm_no from firmproduct)";
@@ -393,7 +393,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 			    cmd2 = cmd2 + " and a.instype <> 'OFFER'";
 			}
 			cmd2 = cmd2 + " and a.lock = 0";
-			cmd2 = cmd2 + " and a.firm_no in " + lcScriptfilter + lcWhereclause + tblBranch;
+			cmd2 = cmd2 + (lcScriptfilter.Trim() != _AB.Empty ? " and (a.firm_no" + lcScriptfilter + ")" : "") + (lcWhereclause.Trim() != _AB.Empty ? " and a.firm_no in (" + lcWhereclause + ")" : "") + (tblBranch.Trim() != _AB.Empty ? " and a.firm_no in (" + tblBranch + ")" : "");
 			if (tnProductenabled == 1)
 			{
 			    cmd2 = cmd2 + " and a.firm_no in (select firm_no from firmproduct)";
@@ -634,7 +634,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 		        bool lbProcess = false;
 		        if (tcExportdatafor == "0" && lcDealerchange == false || (tcExportdatafor == "1" || (tcExportdatafor == "0" && lcDealerchange != false)))
 		        {
-		            if (System.Convert.ToInt32(loRow2["segment"]) == 2 && tnSoftwareprovider==2) { lbProcess = true; }
+		            if (System.Convert.ToString(loRow2["segment"]).Trim() == "2" && tnSoftwareprovider==2) { lbProcess = true; }
 		        }
 		        if (!lbProcess && tnSoftwareprovider != -1 && tnIgnoreprovider != 1)
 		            continue;
@@ -681,7 +681,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 		                }
 		                else
 		                {
-		                    loRow = getdealerbooktypewise.Rows.Find(new object[] { lnStockbalance });
+		                    loRow = getdealerbooktypewise.PrimaryKey.Length > 0 ? getdealerbooktypewise.Rows.Find(new object[] { lnStockbalance }) : null;
 		                    if (loRow != null)
 		                    {
 		                        lnBuycreditmargin = System.Convert.ToDouble(loRow["scffourteenday"]);
@@ -713,7 +713,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 		                }
 		                else
 		                {
-		                    loRow1 = getdealerbooktypewise.Rows.Find(new object[] { lnStockbalance });
+		                    loRow1 = getdealerbooktypewise.PrimaryKey.Length > 0 ? getdealerbooktypewise.Rows.Find(new object[] { lnStockbalance }) : null;
 		                    if (loRow1 != null)
 		                    {
 		                        lnSalecreditmargin = System.Convert.ToDouble(loRow1["scffourteendaypumo"]);
@@ -892,8 +892,8 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
                                 var withBlock = System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line");
                                 if (withBlock.Index > 0)
                                 {
-                                    string strTemp = ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6);
-                                    line = System.Convert.ToInt32(strTemp);
+                                    string strTemp = System.Text.RegularExpressions.Regex.Match(ex.StackTrace.Substring(withBlock.Index), @"\d+").Value;
+                                    int.TryParse(strTemp, out line);
                                 }
                             }
                         }

@@ -105,6 +105,7 @@ namespace Veldevio
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(tcSQLStmt, loLdcommon.gcConn);
                 tnDummy = loLdcommon.moDataadapter.Fill(tblFilename);
+                tblFilename.Columns.Add("EC_FILECOUNT", typeof(int));
 
                 tcFilter = string.IsNullOrEmpty(tcFirmfilter) ? "and ECFIRM = :tcFirmnumber" : "and " + tcFirmfilter.Replace("ECFIRM", "REMITID.ECFIRM");
 
@@ -124,11 +125,11 @@ namespace Veldevio
                 if (string.IsNullOrEmpty(tcFirmfilter))
                     tcSQLStmt += "from fthpcust where ECFIRM = :tcFirmnumber ";
                 else
-                    tcSQLStmt += "from fthpcust where " + tcFirmfilter.Replace("ECFIRM", "REMITID.ECFIRM");
+                    tcSQLStmt += "from fthpcust where " + tcFirmfilter + " ";
 
                 tcSQLStmt += "and EFEDATE >= '" + tdStartdate.ToString("yyyy-MM-dd") + "' ";
                 tcSQLStmt += "and EFEDATE <= '" + tdEnddate.ToString("yyyy-MM-dd") + "' ";
-                tcSQLStmt += string.Format("AND nvl(ECDSTCLR,0) <= {0} ) ", tnOnlymodified);
+                tcSQLStmt += string.Format("AND nvl(ECDSTCLR,0) <= {0} ", tnOnlymodified);
                 tcSQLStmt += "and ECBACCACT = '01' and ECBACCT <> 0 ";
                 tcSQLStmt += "UNION ";
                 tcSQLStmt += "SELECT DISTINCT 0 as ECENTCLIENTS,ECFIRM, ECCUST, ECRACCT as ECBANKACCT, 'REMITTANCE' as ECBANKCODE,'REMITADV' as ECPMTMETH,'' as ECODINRESPON ";
@@ -136,31 +137,32 @@ namespace Veldevio
                 if (string.IsNullOrEmpty(tcFirmfilter))
                     tcSQLStmt += "from fthpcust where ECFIRM = :tcFirmnumber ";
                 else
-                    tcSQLStmt += "from fthpcust where " + tcFirmfilter.Replace("ECFIRM", "REMITID.ECFIRM");
+                    tcSQLStmt += "from fthpcust where " + tcFirmfilter + " ";
 
                 tcSQLStmt += "and EFEDATE >= '" + tdStartdate.ToString("yyyy-MM-dd") + "' ";
                 tcSQLStmt += "and EFEDATE <= '" + tdEnddate.ToString("yyyy-MM-dd") + "' ";
-                tcSQLStmt += string.Format("and nvl(ECDSTCLR,0) <= {0} ) ", tnOnlymodified);
+                tcSQLStmt += string.Format("and nvl(ECDSTCLR,0) <= {0} ", tnOnlymodified);
                 tcSQLStmt += "and ECBACCACT = '01' and ECRACCT <> 0 ";
                 tcSQLStmt += "UNION ";
                 tcSQLStmt += "SELECT DISTINCT 0 as ECENTCLIENTS,ECFIRM, ECCUST, EC1099ACC as ECBANKACCT, 'PAYABLE' as ECBANKCODE,'CREDIT' as ECPMTMETH,'' as ECODINRESPON ";
                 tcSQLStmt += ",0 as ECREMNAMOUNT,0 as ECCRHISTAMT,0 as ECUSEFLAG  ";
+                tcSQLStmt += "from fthpcust where " + (string.IsNullOrEmpty(tcFirmfilter) ? "ECFIRM = :tcFirmnumber " : tcFirmfilter + " ");
                 tcSQLStmt += "and ECBACCACT = '01' and EC1099ACC <> 0  ";
-                tcSQLStmt += ") REMITID ";
+                tcSQLStmt += ") REMITID where 1 = 1 ";
 
                 if (tnEntireclients == 0)
                 {
-                    tcSQLStmt += "where REMITID.ECCUST = :tcClientcode ";
+                    tcSQLStmt += "and REMITID.ECCUST = :tcClientcode ";
                 }
 
                 if (tnIncludedormant == 1)
                 {
-                    tcSQLStmt += " and FTHPCUST.ECCUST in (select codeacct FROM acctcode where nvl(CODESTS,' ')  in ('INA') or nvl(CODEACCTGP,' ') in ('50000') or nvl(CODEADD1,' ') <> ' ')";
+                    tcSQLStmt += " and REMITID.ECCUST in (select codeacct FROM acctcode where nvl(CODESTS,' ')  in ('INA') or nvl(CODEACCTGP,' ') in ('50000') or nvl(CODEADD1,' ') <> ' ') ";
                 }
 
                 if (tnOnlymodified == 1)
                 {
-                    tcSQLStmt += "and (TRIM(EFERSN) = 'MODIFY' AND TRIM(EFEOTYPE) ='RCA' ";
+                    tcSQLStmt += "and (TRIM(EFERSN) = 'MODIFY' AND TRIM(EFEOTYPE) ='RCA') ";
                 }
 
                 tcSQLStmt += tcFilter;
@@ -186,6 +188,9 @@ namespace Veldevio
                 }
 
                 // Compare tblBankdetails to prevent duplicated bank account.  
+                tblClientList.Columns.Add("ECDSTCLR", typeof(string));
+                tblClientList.Columns.Add("ECODINCONDITION", typeof(int));
+                tblClientList.Columns.Add("ECAUTOID", typeof(int));
                 tblBankdetails = tblClientList.Clone();
                 tblBankdetails.PrimaryKey = new DataColumn[] { tblBankdetails.Columns["ECFIRM"], tblBankdetails.Columns["ECBANKACCT"], tblBankdetails.Columns["ECODINRESPON"], tblBankdetails.Columns["ECUSEFLAG"], tblBankdetails.Columns["ECCUST"], tblBankdetails.Columns["ECDSTCLR"] };
 
@@ -326,7 +331,7 @@ namespace Veldevio
                 {
                     if (Regex.Match(e.StackTrace, "line ").Index > 0)
                     {
-                        tnLen = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line ", 0) + 6));
+                        Int32.TryParse(Regex.Match(e.StackTrace, @"line (\d+)").Groups[1].Value, out tnLen);
                     }
                 }
 

@@ -478,9 +478,9 @@ namespace Veldevio
                   // Only the minimum is rewritten, left-padded to seven digits, and it is placed
                   // directly after P3_MC. Any fractional result makes the field longer than seven
                   // characters. In mode 1 the added column is carried over; in every other mode it
-                  // is written as seven zeros. All other columns are copied as read, so
-                  // fixed-width positions only hold when the input columns had their full width.
-                  sr.WriteLine(Convert.ToString(mdt.Rows[i]["SIZEKEY"]).Trim().PadLeft(5, '0') + Convert.ToString(mdt.Rows[i]["W_CODE"]).Trim().PadRight(6, ' ') + Convert.ToString(mdt.Rows[i]["P4_LOCATION"])+ Convert.ToString(mdt.Rows[i]["P3_MC"]) + Convert.ToString(xx).Trim().PadLeft(7, '0') + Convert.ToString(mdt.Rows[i]["MAX_QTY"]) + Convert.ToString(mdt.Rows[i]["MIN_DAY"]) + Convert.ToString(mdt.Rows[i]["MAX_DAY"]) + Convert.ToString(mdt.Rows[i]["SAFETY_MC"]) + (tnAddVartocurrent == 1 ? Convert.ToString(mdt.Rows[i]["ADDED_MC"]).Trim().PadLeft(7, '0') : "".PadLeft(7,'0')) + Convert.ToString(mdt.Rows[i]["AVG_OUTGO"]) + Convert.ToString(mdt.Rows[i]["AVG_CYCLE"]));
+                  // is written as seven zeros. All other columns are copied as read, with numeric
+                  // columns left-padded with zeros back to their input width.
+                  sr.WriteLine(Convert.ToString(mdt.Rows[i]["SIZEKEY"]).Trim().PadLeft(5, '0') + Convert.ToString(mdt.Rows[i]["W_CODE"]).Trim().PadRight(6, ' ') + Convert.ToString(mdt.Rows[i]["P4_LOCATION"])+ Convert.ToString(mdt.Rows[i]["P3_MC"]) + Convert.ToString(xx).Trim().PadLeft(7, '0') + Convert.ToString(mdt.Rows[i]["MAX_QTY"]).PadLeft(7, '0') + Convert.ToString(mdt.Rows[i]["MIN_DAY"]).PadLeft(8, '0') + Convert.ToString(mdt.Rows[i]["MAX_DAY"]).PadLeft(8, '0') + Convert.ToString(mdt.Rows[i]["SAFETY_MC"]).PadLeft(7, '0') + (tnAddVartocurrent == 1 ? Convert.ToString(mdt.Rows[i]["ADDED_MC"]).Trim().PadLeft(7, '0') : "".PadLeft(7,'0')) + Convert.ToString(mdt.Rows[i]["AVG_OUTGO"]).PadLeft(7, '0') + Convert.ToString(mdt.Rows[i]["AVG_CYCLE"]).PadLeft(7, '0'));
                   totexport++;
                }
                if (sr != null)

@@ -183,7 +183,7 @@ namespace Veldevio
                 cQryWebContact = cQryWebContact + ",:blankmobile";
                 // The date of birth is compared against clientcode as a formatted text literal, so
                 // it forms one more member of the IN list next to the two blank-value binds.
-                cQryWebContact = cQryWebContact + ",'" + tdDateofbirth.ToString("dd-MMM-yyyy") + "' )";
+                cQryWebContact = cQryWebContact + ",'" + tdDateofbirth.ToString("dd-MMM-yyyy") + "' ))";
 
                 loldclasslibrary.moDataadapter = new OracleDataAdapter(cQryWebContact, loldclasslibrary.gcConn);
                 // BindByName is required because :firmnumber appears in both selects and the binds
@@ -218,14 +218,19 @@ namespace Veldevio
 
                 DataTable dtinputfile = new DataTable();
                 cQryWebContact = string.Empty;
-                // This query returns one row per column name, and that result becomes a table with
-                // a single column_name column, with no rows added to it here. The CSV rows are
-                // then added to that same table by index, so it needs at least five columns for
-                // the assignments below.
+                // This query returns one row per column name, and each name becomes a column of
+                // the input table. The CSV rows are then added to that table by index, so it
+                // needs at least five columns for the assignments below.
                 cQryWebContact = "select column_name from user_tab_columns where table_name='D_CLIENT_DETAIL_ADDONS'";
 
                 loldclasslibrary.moDataadapter = new OracleDataAdapter(cQryWebContact, loldclasslibrary.gcConn);
                 loldclasslibrary.moDataadapter.Fill(dtinputfile);
+                DataTable dtcolumnnames = dtinputfile;
+                dtinputfile = new DataTable();
+                foreach (DataRow drcolumn in dtcolumnnames.Rows)
+                {
+                    dtinputfile.Columns.Add(Convert.ToString(drcolumn[0]));
+                }
 
                 clntStreamReadr = File.OpenText(tcContactfile);
                 // The first line is read and discarded as the header row.

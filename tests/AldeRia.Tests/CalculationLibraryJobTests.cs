@@ -391,7 +391,7 @@ namespace AldeRia.Tests
             Assert.True(clients != null, session.gcErrormessage);
             Assert.Equal(new[] { "C001", "C002" }, clients.Rows.Cast<DataRow>().Select(r => (string)r["CONTACTCONSENTNUMBER"]));
             string sql = OracleStandIn.Runs.Single().CommandText;
-            Assert.Contains("AND A.FIRMNUMBER like 'FIRM''01'", sql);
+            Assert.Contains("AND T_CLIENTS.FIRMNUMBER like 'FIRM''01'", sql);
             Assert.Contains("exportbaseid = 12 AND CASE WHEN 100 IN (100,105,90)", sql);
             Assert.DoesNotContain("PROCESS_DATE", sql);
 

@@ -62,7 +62,7 @@ namespace Veldevio
 
                 if (!string.IsNullOrWhiteSpace(tcFirmnumber))
                 {
-                    lcWhereClientgrp = " AND A.FIRMNUMBER like \'" + tcFirmnumber.Replace("'", "''") + "\' ";
+                    lcWhereClientgrp = " AND T_CLIENTS.FIRMNUMBER like \'" + tcFirmnumber.Replace("'", "''") + "\' ";
                 }
 
                 lcQuery = " SELECT T_CLIENTS.clientnumber AS ContactConsentNumber" ;

@@ -268,6 +268,10 @@ namespace Veldevio
                     // The same :firmno or :firmfilterN names appear in every part of the union.
                     // With BindByName each name is bound once and fills every occurrence.
                     lcActiveFilter = String.IsNullOrEmpty(tcFirmfilter) ? "and cliemast.firm_no = :firmno" : "and cliemast.firm_no in " + FirmfilterInlist(laFirmfilter.Length);
+                    if (tnEntireclients == 0)
+                    {
+                        lcActiveFilter = lcActiveFilter + " and cliemast.clientcode = :clientcode";
+                    }
                  
                     lcSql = "  SELECT DISTINCT deale_info.dealercode, DECODE(cliemast.mail_country, 'USA', (CASE WHEN instr(cliemast.mail_add1,chr(10)) > 0 THEN 'Please print to open clients file, not to 1040' ELSE cliemast.mail_add1 END),(CASE WHEN instr(cliemast.mail_foreignadd1,chr(10)) > 0 THEN 'Please print to open clients file, not to 1040' ELSE cliemast.mail_foreignadd1 END)) as mail_add1, ";
                     lcSql = lcSql + " cliemast.remote as remote,";

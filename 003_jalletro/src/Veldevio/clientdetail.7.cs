@@ -123,7 +123,7 @@ namespace Veldevio
                 // myFilenameo is filled from this query and then reused as the table of generated
                 // file names; rows added below expect a "Filename" column to exist in it.
                 lsSQl = string.Empty;
-                lsSQl = " Select Branch.Branchcode, subbranch.subbranchcode, Customer.myname, Customer.custaccount, "; //LD0537870
+                lsSQl = " Select Branch.Branchcode, subbranch.subbranchcode, Customer.myname, Customer.custaccount, ' ' Filename from Branch, Subbranch, Customer where 1 = 0 "; //LD0537870
                 loLdcommon.moDataadapter = new OracleDataAdapter(lsSQl, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(myFilenameo);
 
@@ -223,7 +223,7 @@ namespace Veldevio
                 lsSQl = lsSQl + "AND Ftposition.Firmnumber = Customer.Firmnumber ";//LD0579311
                 lsSQl = lsSQl + "AND Ftposition.Branchno = Customer.Branchno ";
                 lsSQl = lsSQl + "AND Ftposition.Custref = Customer.Custaccount ";//LD0579449
-                lsSQl = lsSQl + "and ftposition.exchangeoperation <> 'EX' " + lsBranchcode; //LD0579518
+                lsSQl = lsSQl + "and ftposition.exchangeoperation <> 'EX' " + lsBranchcode + lsTeamleadercode; //LD0579518
                 // Dates are sent as dd-MMM-yyyy text, so the comparison depends on the session's
                 // date language and format accepting that form.
                 lsSQl = lsSQl + "and ftposition.Transactiondate = '" + tdTransactiondate.ToString("dd-MMM-yyyy") + "' ";
@@ -729,15 +729,14 @@ namespace Veldevio
 
             catch (Exception e)
             {
-                // The line number is parsed from the text 6 characters after ".cs:line", so it
-                // keeps the "line" prefix, and Convert.ToInt32 throws inside the catch when that
-                // prefix is there.
+                // The line number is parsed from the digits that follow ".cs:line"; if none can be
+                // read it stays 0.
                 int liLinenoexd = 0;
                 if (Regex.IsMatch(e.StackTrace, "(.cs:line)"))
                 {
                     if (Regex.Match(e.StackTrace, "(.cs:line)").Index > 0)
                     {
-                        liLinenoexd = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(".cs:line", 0) + 6));
+                        int.TryParse(Regex.Match(e.StackTrace, @"\.cs:line\s*(\d+)").Groups[1].Value, out liLinenoexd);
                     }
                 }
 

@@ -177,7 +177,7 @@ public class Yetrf
 			loSelect.Parameters.Add("pSettlement", tnTrfsettlement);
 			loLdcommon.moDataadapter = new OracleDataAdapter(loSelect);
 			res = loLdcommon.moDataadapter.Fill(loResults);
-			if (Convert.ToDouble(loResults.Rows[0]["invBalance"]) != 0)
+			if (loResults.Rows.Count != 0)
 			{
 				loLdcommon.gcErrormessage = "Fayre: There is not a balance or closing balance for this financial year!";
 				// -- It's neccesary close because this probably  was opened 
@@ -785,9 +785,8 @@ public class Yetrf
 						cmd.Parameters.Add(Ymtmcode);
 						res = cmd.ExecuteNonQuery();
 					}
-					// The commit is reached only inside this branch.
-					transaction.Commit();
 				}
+				transaction.Commit();
 
 				// -- It's neccesary close because this probably  was opened 
 				if (loLdcommon.gcConn.State == ConnectionState.Open)
@@ -843,7 +842,7 @@ public class Yetrf
 			if (System.Text.RegularExpressions.Regex.IsMatch(e.StackTrace, "line [0-9]"))
 			{
 				if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, "line [0-9]").Index > 0)
-					x = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line ", 0) + 6));
+					x = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, "line ([0-9]+)").Groups[1].Value);
 			}
 
 			loLdcommon.gcErrormessage = "ERROR:" + e.Message + System.Environment.NewLine + "INTERNAL MESSAGE " + System.Reflection.MethodBase.GetCurrentMethod().Name + " LINE:" + x;

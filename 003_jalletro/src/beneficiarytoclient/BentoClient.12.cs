@@ -303,7 +303,7 @@ namespace beneficiarytoclient
                 string lcBranchfilter = string.Empty;
                 if (!String.IsNullOrEmpty(tcBranchFilter))
                 {
-                    lcBranchfilter = "  and x.miBranchcode in (" + tcBranchFilter.Replace("'", "''") + ") ";
+                    lcBranchfilter = "  and x.miBranchcode in (" + Quotedlist(tcBranchFilter) + ") ";
                 }
 
 
@@ -328,10 +328,10 @@ namespace beneficiarytoclient
 
                             for (j = 0; j <= loLdcommon.gaSubbranchho.Length - 1; j++)
                             {
-                                lcsqlhobranchandBranchmaster += "'" + loLdcommon.gaSubbranchho[j] + "',";
-                                branchSql += "'" + loLdcommon.gaSubbranchho[j] + "',";
-                                customeridList += "'" + loLdcommon.gaSubbranchho[j] + "',";
-                                firmbranchlist += "'" + loLdcommon.gaSubbranchho[j] + "',";
+                                lcsqlhobranchandBranchmaster += "'" + loLdcommon.gaSubbranchho[j] + "'";
+                                branchSql += "'" + loLdcommon.gaSubbranchho[j] + "'";
+                                customeridList += "'" + loLdcommon.gaSubbranchho[j] + "'";
+                                firmbranchlist += "'" + loLdcommon.gaSubbranchho[j] + "'";
 
                                 if (j + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
@@ -351,6 +351,13 @@ namespace beneficiarytoclient
                                         break;
                                     }
                                 }
+                            }
+                            if (j == loLdcommon.gaSubbranchho.Length)
+                            {
+                                lcsqlhobranchandBranchmaster += ") ";
+                                branchSql += ")) ";
+                                customeridList += "))) ";
+                                firmbranchlist += ") ";
                             }
 
                             //Filter with Family
@@ -425,7 +432,7 @@ namespace beneficiarytoclient
 
                 if (!String.IsNullOrEmpty(tcBranchFilter))
                 {
-                    lcTbranchfilter = " and {%t.miBranchcode%} in (" + tcBranchFilter.Replace("'", "''") + ")";
+                    lcTbranchfilter = " and miBranchcode in (" + Quotedlist(tcBranchFilter) + ")";
                 }
 
 
@@ -439,7 +446,7 @@ namespace beneficiarytoclient
                     }
                     else
                     {
-                        lcfirmfilter = " and miFirmnumber in (" + tcFirmfilter.Replace("'", "''") + ") ";
+                        lcfirmfilter = " and miFirmnumber in (" + Quotedlist(tcFirmfilter) + ") ";
                     }
 
                 }
@@ -451,7 +458,7 @@ namespace beneficiarytoclient
                     }
                     else
                     {
-                        lcfirmfilter = " and miFirmnumber in (" + tcFirmfilter.Replace("'", "''") + ") ";
+                        lcfirmfilter = " and miFirmnumber in (" + Quotedlist(tcFirmfilter) + ") ";
                     }
                     if (tnTransfermodeclearance == 0)
                     {
@@ -516,13 +523,13 @@ namespace beneficiarytoclient
 
                 if (!String.IsNullOrEmpty(tcBranchFilter))
                 {
-                    lcBranchfilter = " or (b0.miBenbranchcode in (" + tcBranchFilter.Replace("'", "''") + "))";
+                    lcBranchfilter = " or (b0.miBenbranchcode in (" + Quotedlist(tcBranchFilter) + "))";
                 }
 
                 DateTime ldPayoutfrom = tdPayoutdate;
                 DateTime ldPayoutto = tdPayoutdate.AddDays(7);
 
-                lcSqlcommand = lcSqlcommand + " left outer join (select miPartycode miBenpartycode, miNomineenumber, miLdgbalancetimestamp, miLdmargintimestamp, miBranchcode miBenbranchcode, miFirmnumber miBenfirmnumber, mdBenrepledgestdate";
+                lcSqlcommand = lcSqlcommand + " left outer join (select miDpid, miScripcode, miPartycode, miPartycode miBenpartycode, miNomineenumber, miLdgbalancetimestamp, miLdmargintimestamp, miBranchcode, miBranchcode miBenbranchcode, miFirmnumber, miFirmnumber miBenfirmnumber, mdBenrepledgestdate";
                 lcSqlcommand = lcSqlcommand + " from MD073 b0 ";
                 lcSqlcommand = lcSqlcommand + " where";
                 lcSqlcommand = lcSqlcommand + " 1 = 1";
@@ -531,7 +538,7 @@ namespace beneficiarytoclient
                 lcSqlcommand = lcSqlcommand + " and not (miFirmnumber != " + loLdcommon.gcFirmnumber + " )";
                 lcSqlcommand = lcSqlcommand + " and mdBenrepledgestdate >= '" + ldPayoutfrom.ToString("dd-MMM-yyyy") + "'";
                 lcSqlcommand = lcSqlcommand + " and mdBenrepledgestdate <= '" + ldPayoutto.ToString("dd-MMM-yyyy") + "'";
-                lcSqlcommand = lcSqlcommand + " and 1 = 1 " + lcBranchfilter + "" + lcsqlhobranchandBranchmaster;
+                lcSqlcommand = lcSqlcommand + " and 1 = 1 " + lcBranchfilter + "" + (lcsqlhobranchandBranchmaster == string.Empty ? "" : " and miBranchcode " + lcsqlhobranchandBranchmaster);
                 lcSqlcommand = lcSqlcommand + ") b0 on MD002.MiDpid = b0.MiDpid and MD002.MiClientid = b0.miPartycode and MD002.miScripcode = b0.miScripcode ";
 
                 if (tnDonotSquareoff == 1)
@@ -548,11 +555,11 @@ namespace beneficiarytoclient
 
                 if (!String.IsNullOrEmpty(tcBranchFilter))
                 {
-                    lcBranchfilter = " and (mtm.miBrabranchcode in (" + tcBranchFilter.Replace("'", "''") + "))";
+                    lcBranchfilter = " and (mtm.miBrabranchcode in (" + Quotedlist(tcBranchFilter) + "))";
                 }
 
                 lcSqlcommand = lcSqlcommand + " left outer join ";
-                lcSqlcommand = lcSqlcommand + " (SELECT mtm.*,md026.mqDpcode";
+                lcSqlcommand = lcSqlcommand + " (SELECT mtm.*,mtm.mqDpcode";
                 lcSqlcommand = lcSqlcommand + " FROM MD026  mtm,md002 mastatements";
                 lcSqlcommand = lcSqlcommand + " where mastatements.miDpid = mtm.miBrabrokerdpid (+)";
                 lcSqlcommand = lcSqlcommand + " and mtm.miFirmnumber = " + loLdcommon.gcFirmnumber + "";
@@ -646,7 +653,7 @@ namespace beneficiarytoclient
                 {
                     for (int i = dtHeader.Rows.Count - 1; i >= 0; i += -1)
                     {
-                        var loRowcheck = loMargingrossholdingdetails.Select("miDpid = " + Convert.ToString(dtHeader.Rows[i]["miDpid"]) + " and miClientid = " + Convert.ToString(dtHeader.Rows[i]["miClientid"]) + " and miScripcode = " + Convert.ToString(dtHeader.Rows[i]["miScripcode"]) + " and mqIsin = " + Convert.ToString(dtHeader.Rows[i]["mqIsin"]) + " ");
+                        var loRowcheck = loMargingrossholdingdetails.Select("miDpid = '" + Convert.ToString(dtHeader.Rows[i]["miDpid"]).Replace("'", "''") + "' and miClientid = '" + Convert.ToString(dtHeader.Rows[i]["miClientid"]).Replace("'", "''") + "' and miScripcode = '" + Convert.ToString(dtHeader.Rows[i]["miScripcode"]).Replace("'", "''") + "' and mqIsin = '" + Convert.ToString(dtHeader.Rows[i]["mqIsin"]).Replace("'", "''") + "' ");
                         if (loRowcheck.Length == 0)
                         {
                             dtHeader.Rows[i].Delete();
@@ -696,6 +703,11 @@ namespace beneficiarytoclient
                 }
                 return null;
             }
+        }
+
+        private static string Quotedlist(string tcList)
+        {
+            return string.Join(",", tcList.Split(',').Select(lcItem => "'" + lcItem.Trim().Trim('\'').Replace("'", "''") + "'"));
         }
     }
 }

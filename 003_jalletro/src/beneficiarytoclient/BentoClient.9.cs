@@ -342,7 +342,7 @@ namespace beneficiarytoclient
                         {
                             // Find returns null when no row matches. The entity then keeps the
                             // zero set earlier rather than failing.
-                            loDr = loTab.Rows.Find(new object[] { loEntity.Rows[lnRow]["favourof"], loEntity.Rows[lnRow]["iin"] });
+                            loDr = loTab.Rows.Find(new object[] { loEntity.Rows[lnRow]["iin"], loEntity.Rows[lnRow]["dp"] });
                             if (loDr != null)
                             {
                                 loEntity.Rows[lnRow]["nofholders"] = loDr["balqty"];
@@ -372,7 +372,7 @@ namespace beneficiarytoclient
                 // needs debug symbols. Otherwise it stays 0.
                 if (Regex.IsMatch(e.StackTrace, @":line (\d+)$"))
                     if (Regex.Match(e.StackTrace, @":line (\d+)$").Index > 0)
-                        lnErrornumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnErrornumber = Convert.ToInt32(Regex.Match(e.StackTrace, @":line (\d+)$").Groups[1].Value);
                 {
                     var cnf = new ConfigReader();
                     loLdcommon.gcErrormessage = cnf.GetValue("ADDONUNHANDLEDEXCEPTIONERROR", loLdcommon.gcBranchcode) + e.Message + System.Environment.NewLine + cnf.GetValue("METHOD", loLdcommon.gcBranchcode) + MethodInfo.GetCurrentMethod().Name + cnf.GetValue("LINENUMBER", loLdcommon.gcBranchcode) + lnErrornumber;

@@ -322,7 +322,7 @@ namespace beneficiarytoclient
                     {
                         if (!string.IsNullOrEmpty(Convert.ToString(loBentoxml.Rows[i]["dpcode"])))
                         {
-                            drow = loBentoclient.Rows.Find(new object[] { loBentoxml.Rows[i]["securitiescode"], loBentoxml.Rows[i]["clicode1"] });
+                            drow = loBentoclient.Rows.Find(new object[] { loBentoxml.Rows[i]["securitiescode"], loBentoxml.Rows[i]["dpcode"] });
                             
                             if (drow != null)
                             {

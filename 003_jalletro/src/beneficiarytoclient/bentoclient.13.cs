@@ -105,10 +105,10 @@ namespace beneficiarytoclient
                         // For example, 3 XML rows give ArrayBindCount 3 and a single round trip
                         // that inserts 3 rows.
                         lcSqlcmd.ArrayBindCount = Convert.ToInt32(lsVarnumber.Count());
-                        lnVarnumberparam.Value = lsVarnumber.ToArray();
-                        lnVarBranchcodeparam.Value = lsVarBranchid.ToArray();                       
-                        lnVarBenifeciaryclparam.Value = lsVarClientid.ToArray();
-                        lnVarClientIdparam.Value = lsVarBranchcode.ToArray();                        
+                        lnVarnumberparam.Value = lsVarBranchid.ToArray();
+                        lnVarBranchcodeparam.Value = lsVarBranchcode.ToArray();                       
+                        lnVarBenifeciaryclparam.Value = lsVarnumber.ToArray();
+                        lnVarClientIdparam.Value = lsVarClientid.ToArray();                        
                         lnVarnoofmembers.Value = lsNoofmembers.ToArray();
                         // Clears the collection so no earlier parameters on this command are sent
                         // along with the five array parameters.
@@ -274,7 +274,7 @@ namespace beneficiarytoclient
                         lcSqlStatement += " (select max(to_date(customerstartdate,'yyyy-mm-dd')) from clientmaster where date_deleted is null) as cmreftodate,";
                         lcSqlStatement += " '' as BRNSTMSGFROM,";
                         lcSqlStatement += " OPMST.printemail as Firmprintemail,";
-                        lcSqlStatement += " '' as Branchprintemail FROM OPMST where OPMST.sharebrok=for342.nextval and OPMST.firmnumber = :firmnumber";
+                        lcSqlStatement += " '' as Branchprintemail FROM OPMST where OPMST.firmnumber = :firmnumber";
                         OracleCommand loSelectcmd = loLdcommon.gcConn.CreateCommand();
                         loSelectcmd.CommandText = lcSqlStatement;
                         loSelectcmd.CommandType = CommandType.Text;
@@ -352,7 +352,7 @@ namespace beneficiarytoclient
                 {
                     if (Regex.Match(e.StackTrace, @"\d+").Index > 0)
                     {
-                        lnLineNumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(e.StackTrace, @"line (\d+)").Groups[1].Value, out lnLineNumber);
                     }
                 }
                 loLdcommon.gcErrormessage = "Msource:  -" + e.Message + Environment.NewLine + "File Name:" + MethodBase.GetCurrentMethod().Name + ".dll" + " on line " + lnLineNumber;

@@ -148,11 +148,9 @@ namespace beneficiarytoclient
                     lcCommand += " :pnCurrentDue, :pdCommdate, ";
                     lcCommand += " :pcTransactionNo, :pcTransactionType, ";
                     lcCommand += " :pcRepaymentMode, :pnIsRepaymentIsDerived, ";
-                    // Only the first 10 characters of the date's string form are used. That works
-                    // only where the current culture formats the date as dd/MM/yyyy with leading
-                    // zeros; under other cultures the text no longer matches the 'dd/mm/yyyy' mask
-                    // given to to_date.
-                    lcCommand = lcCommand + " to_date('" + date.ToString().Substring(0, 10) + "','dd/mm/yyyy'), ";
+                    // The date is formatted as dd/MM/yyyy with the invariant culture, so the text
+                    // always matches the 'dd/mm/yyyy' mask given to to_date.
+                    lcCommand = lcCommand + " to_date('" + date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "','dd/mm/yyyy'), ";
                     lcCommand += " :pcUserId, :pcMachineId)";
                     loSaveCommand.CommandType = CommandType.Text;
                     loSaveCommand.CommandText = lcCommand;
@@ -261,7 +259,7 @@ namespace beneficiarytoclient
                     lcCommand += " :pnCurrentDue, :pdCommdate, ";
                     lcCommand += " :pcTransactionNo, :pcTransactionType, ";
                     lcCommand += " :pcRepaymentMode, :pnIsRepaymentIsDerived, ";
-                    lcCommand = lcCommand + " to_date('" + date.ToString().Substring(0, 10) + "','dd/mm/yyyy'), ";
+                    lcCommand = lcCommand + " to_date('" + date.ToString("dd/MM/yyyy", CultureInfo.InvariantCulture) + "','dd/mm/yyyy'), ";
                     lcCommand += " :pnCreditInstallmentNo, :pnOldprogrammasterid, :pnProgramMasterID, ";
                     lcCommand += " :pcUserId, :pcMachineId)";
                     loSaveCommand.CommandType = CommandType.Text;
@@ -393,15 +391,13 @@ namespace beneficiarytoclient
             }
             catch (Exception loEx)
             {
-                // The line number is taken from the text after the first "line" in the stack
-                // trace, skipping 6 characters. The conversion expects digits only from there to
-                // the end, so for a multi-frame trace it can throw inside this catch block. If no
-                // "line" appears, 0 is reported.
+                // The line number is taken from the digits after the first "line " in the stack
+                // trace. If no such number appears, 0 is reported.
                 int llnErrorLineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loEx.StackTrace, "line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(loEx.StackTrace, "line").Index > 0)
-                        llnErrorLineNo = Convert.ToInt32(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(loEx.StackTrace, @"line (\d+)").Groups[1].Value, out llnErrorLineNo);
                 }
                 loLdcommon.gcErrormessage = "<strong>" + "Message : " + loEx.Message + Environment.NewLine +
                                                                             "<strong>" + "Exception Occured in : " + MethodBase.GetCurrentMethod().Name + "<strong>" + " Line No : " + llnErrorLineNo.ToString();

@@ -310,7 +310,7 @@ namespace beneficiarytoclient {
                 }
                 lcBranchhocon = string.Empty;
                 if (!string.IsNullOrEmpty(tcBranchFilter)) {
-                    lcBranchhocon = "and bomaster.subbranchcode in ('" + tcBranchFilter.Replace("'", "') and bomaster.subbranchcode in('") + "') ";
+                    lcBranchhocon = "and bomaster.subbranchcode in ('" + tcBranchFilter.Replace("'", "','") + "') ";
                 }
                 lcBranchcodecon = string.Empty;
                 lcFamilycon = string.Empty;
@@ -654,10 +654,10 @@ namespace beneficiarytoclient {
                 lcCmdtext = lcCmdtext + "and bencoll.modifdate <= to_date('" + ldDate2.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') ";
                 lcCmdtext = lcCmdtext + "group by bomaster.subbranchcode ,bomaster.describe , bomaster.subbranchho,bomaster.subbranchho_des, ";
                 lcCmdtext = lcCmdtext + "bomaster.effectivefrom, bomaster.enddate , ";
-                lcCmdtext = lcCmdtext + "having sum(bencoll.holdqty) > 0 ";
                 lcCmdtext = lcCmdtext + "frombotwise_master.subbranchcode,dpmaster.dpcode,bencoll.pan, ";
                 lcCmdtext = lcCmdtext + "bencoll.frombotcode,bengine.bsecode,bencoll.settlementtype,bencoll.settlementno, ";
                 lcCmdtext = lcCmdtext + "bomaster.donotsquareoff ,bomaster.shortageacrossproduct ";
+                lcCmdtext = lcCmdtext + "having sum(bencoll.holdqty) > 0 ";
                 if (!string.IsNullOrEmpty(tcBranchFilter)) {
                     lcBranchhocon = "and bomaster.subbranchcode in ('" + tcBranchFilter.Replace("'", "','") + "') ";
                 }
@@ -672,13 +672,13 @@ namespace beneficiarytoclient {
                 lcCmdtext = lcCmdtext + "0 as filenos,dpgeneral.frombotcode frombotcode,'' dpremarks,dpgeneral.matname matname,'' scripname, ";
                 lcCmdtext = lcCmdtext + "0 dpamount,sum(dpgeneral.holdqty) holdqty,0 amount,0 openpayamt, ";
                 lcCmdtext = lcCmdtext + "'' settlementtype,'' settlementno, ";
-                lcCmdtext = lcCmdtext + "bomaster.firmnumber = '" + loLdcommon.gcFirmnumber + "' ";
                 lcCmdtext = lcCmdtext + "to_date('01-jan-1980','dd-mon-yyyy') bookclosedate,to_date('01-jan-1980','dd-mon-yyyy') exdate, ";
                 lcCmdtext = lcCmdtext + "bomaster.shortageacrossproduct as shortageacrossproduct, ";
                 lcCmdtext = lcCmdtext + "6 as marginsetting,6 as subsetting,'0' left_dp_holding,0 totalamount, ";
                 lcCmdtext = lcCmdtext + "bomaster.donotsquareoff as donotsquareoff,dpgeneral.matname benname ";
                 lcCmdtext = lcCmdtext + "from bomaster,frombotwise_master,exclsubbroker,dpgeneral,bengine,dpmaster ";
                 lcCmdtext = lcCmdtext + "where frombotwise_master.subbranchcode = bomaster.subbranchcode and bomaster.describe is not null ";
+                lcCmdtext = lcCmdtext + "and bomaster.firmnumber = '" + loLdcommon.gcFirmnumber + "' ";
                 lcCmdtext = lcCmdtext + "and frombotwise_master.subbranchcode = exclsubbroker.subbranchcode ";
                 lcCmdtext = lcCmdtext + "and dpgeneral.firmnumber = frombotwise_master.firmnumber and dpgeneral.dpcode = frombotwise_master.dpcode ";
                 lcCmdtext = lcCmdtext + "and dpgeneral.bsecode = bengine.bsecode and dpgeneral.firmnumber = bengine.firmnumber ";
@@ -908,6 +908,7 @@ namespace beneficiarytoclient {
                 }
                 lnRetvalue = loLdcommon.moDataadapter.Fill(loTempdt);
                 if (tnProcessrequest == 1) {
+                    loDT.Columns.Add("marginamount", loTempdt.Columns["tqty"].DataType);
                     for (lnIndex = loDT.Rows.Count - 1; lnIndex >= 0; lnIndex--) {
                         lrow = loTempdt.Select("pan1 = '" + loDT.Rows[lnIndex]["pan1"] + "' and korder = '" + loDT.Rows[lnIndex]["korder"]
                             + "' and subbranchcode1 = '" + loDT.Rows[lnIndex]["subbranchcode1"] + "' and bsecode = '" + loDT.Rows[lnIndex]["bsecode"] + "'");

@@ -146,7 +146,7 @@ namespace beneficiarytoclient
 
                 // One DELETE runs per list entry through Oracle array binding; ArrayBindCount has
                 // to equal the length of the bound array.
-                OracleParameter p3 = new OracleParameter("X", OracleDbType.Char, 10, ParameterDirection.Input);
+                OracleParameter p3 = new OracleParameter("X", OracleDbType.Char, 12, ParameterDirection.Input);
                 lcSqlstatement = "DELETE FROM REQ_ISIN WHERE ISINCODE = :X";
                 loCommand.CommandText = lcSqlstatement;
                 loCommand.CommandType = CommandType.Text;
@@ -279,6 +279,10 @@ namespace beneficiarytoclient
                         }
                     }
                 }
+                // An unscoped user has no branch or family list; "(null)" keeps the SQL valid and
+                // matches no account in the scope predicates.
+                if (popwhereclause == string.Empty) popwhereclause = "(null)";
+                if (familyalias == string.Empty) familyalias = "(null)";
                 // The select list is kept in sqlstr so all three UNION parts share the same
                 // columns, which UNION requires.
                 lcSqlstatement = "SELECT prod_Popenjt.franchise_id,branch_Id,branch_id acc_branch_code,";
@@ -399,7 +403,7 @@ namespace beneficiarytoclient
                     lcSqlstatement = lcSqlstatement + " and crm_relation_mn.rm_branch_code not in " + popwhereclause + ") or (prod_popenjt.channel_code not in ('GECO','HNIC')) )";
                 
                 // ORDER BY after the last part sorts the whole union, not just the third part.
-                lcSqlstatement += " order by branch_id,rm_branch_code,openenjtfield13,committedcode,rm_sub_broker_code,familyheadshortname,familyheadlongname,";
+                lcSqlstatement += " order by branch_id,rm_branch_code,koycode,committedcode,familyheadid,familyheadshortname,familyheadlongname,";
                 lcSqlstatement += " rm_relation_code,cust_account_no,acjointholding,acjointfirstname,acjointsecondname";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstatement, loLdcommon.gcConn);
@@ -665,6 +669,7 @@ namespace beneficiarytoclient
                 double lnTotalholding = 0;
                 double lnClearholding = 0;
                 DataRow lrdataRowMisp = null;
+                Dictionary<string, double> loUsedholding = new Dictionary<string, double>();
                 for (int i = 0; i <= larsDatatable1.Rows.Count - 1; i++)
                 {
                     // Rows without a GCMID or demat number are not allocated and report GREQUIRED
@@ -673,12 +678,13 @@ namespace beneficiarytoclient
                     {
                         if (!String.IsNullOrEmpty(Convert.ToString(larsDatatable1.Rows[i]["GDEMATNUMBER"])))
                         {
-                            // The budget is reset whenever GISINCODE differs from the previous
+                            // The budget is reloaded whenever GISINCODE differs from the previous
                             // row. The sort above orders by angle, valuation factor and rate, not
-                            // by ISIN, so an ISIN that comes back after a different one starts
-                            // again with its full CLEARHOLD.
+                            // by ISIN, so the value already used for each ISIN is kept in
+                            // loUsedholding and restored when that ISIN comes back.
                             if (lcClientid != Convert.ToString(larsDatatable1.Rows[i]["GISINCODE"]) )
                             {
+                                loUsedholding[lcClientid] = lnClearholding;
                                 lcClientid = Convert.ToString(larsDatatable1.Rows[i]["GISINCODE"]);
                                 // Looked up by ISIN against the key set on mIspdatatable; no match
                                 // gives a budget of 0, so every row of that ISIN goes to the
@@ -693,7 +699,7 @@ namespace beneficiarytoclient
                                 {
                                     lnTotalholding = 0;
                                 }
-                                lnClearholding = 0;
+                                lnClearholding = loUsedholding.ContainsKey(lcClientid) ? loUsedholding[lcClientid] : 0;
                             }
                             // The requested and non-requested paths apply the same rules; a change
                             // to one needs the same change in the other.
@@ -847,7 +853,7 @@ namespace beneficiarytoclient
                                                 else if (lcRequired > 0 && Convert.ToDouble(larsDatatable1.Rows[i]["GPENDINGQTY"]) - Convert.ToDouble(larsDatatable1.Rows[i]["COLLATERAL"]) > lcRequired)
                                                 {
                                                     larsDatatable1.Rows[i]["GREQUIRED"] = lcRequired;
-                                                    if (Convert.ToDouble(larsDatatable1.Rows[i]["GREQUIRED"]) > lcAllotee1)
+                                                    if (lcAllotee1 > 0 && Convert.ToDouble(larsDatatable1.Rows[i]["GREQUIRED"]) > lcAllotee1)
                                                     {
                                                         larsDatatable1.Rows[i]["GREQUIRED"] = lcAllotee1;
                                                     }
@@ -1008,7 +1014,7 @@ namespace beneficiarytoclient
                                                 else if (lcRequired > 0 && Convert.ToDouble(larsDatatable1.Rows[i]["GPENDINGQTY"]) - Convert.ToDouble(larsDatatable1.Rows[i]["COLLATERAL"]) > lcRequired)
                                                 {
                                                     larsDatatable1.Rows[i]["GREQUIRED"] = lcRequired;
-                                                    if (Convert.ToDouble(larsDatatable1.Rows[i]["GREQUIRED"]) > lcAllotee1)
+                                                    if (lcAllotee1 > 0 && Convert.ToDouble(larsDatatable1.Rows[i]["GREQUIRED"]) > lcAllotee1)
                                                     {
                                                         larsDatatable1.Rows[i]["GREQUIRED"] = lcAllotee1;
                                                     }

@@ -87,11 +87,10 @@ namespace beneficiarytoclient
 
                 try
                 {
-                    // The request table is keyed on PD_CODE plus QTY. Duplicate pairs or missing
-                    // columns make this throw, which is reported as its own error. Later Find
-                    // calls pass PD_CODE and holding_type, so holding_type is matched against the
-                    // QTY key column.
-                    ldtbl_reqxml.PrimaryKey = new DataColumn[] { ldtbl_reqxml.Columns["PD_CODE"], ldtbl_reqxml.Columns["QTY"] };
+                    // The request table is keyed on PD_CODE plus holding_type. Duplicate pairs or
+                    // missing columns make this throw, which is reported as its own error. Later
+                    // Find calls pass PD_CODE and holding_type in the same order.
+                    ldtbl_reqxml.PrimaryKey = new DataColumn[] { ldtbl_reqxml.Columns["PD_CODE"], ldtbl_reqxml.Columns["holding_type"] };
                 }
                 catch (Exception loex)
                 {

@@ -1,5 +1,6 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.Reflection;
 using System.Text.RegularExpressions;
 using Oracle.ManagedDataAccess.Client;
@@ -43,17 +44,17 @@ namespace beneficiarytoclient
                         if (loLdcommon.gnSubho == 1)
                         {
                             int lnI;
-                            lcSubbranchcode = "('";
-                            lcSubbranchcodefami = "('";
-                            lcSubbranchcodesub = "('";
-                            lcSubbranchho = "('";
+                            lcSubbranchcode = "(";
+                            lcSubbranchcodefami = "(";
+                            lcSubbranchcodesub = "(";
+                            lcSubbranchho = "(";
                             lnI = 0;
                             for (lnI = 0; lnI <= loLdcommon.gaSubbranchho.Length - 1; lnI++)
                             {
-                                lcSubbranchcode = lcSubbranchcode + "'" + loLdcommon.gaSubbranchho[lnI] + "',";
-                                lcSubbranchcodefami = lcSubbranchcodefami + "'" + loLdcommon.gaSubbranchho[lnI] + "',";
-                                lcSubbranchcodesub = lcSubbranchcodesub + "'" + loLdcommon.gaSubbranchho[lnI] + "',";
-                                lcSubbranchho = lcSubbranchho + "'" + loLdcommon.gaSubbranchho[lnI] + "',";
+                                lcSubbranchcode = lcSubbranchcode + "'" + loLdcommon.gaSubbranchho[lnI] + "'";
+                                lcSubbranchcodefami = lcSubbranchcodefami + "'" + loLdcommon.gaSubbranchho[lnI] + "'";
+                                lcSubbranchcodesub = lcSubbranchcodesub + "'" + loLdcommon.gaSubbranchho[lnI] + "'";
+                                lcSubbranchho = lcSubbranchho + "'" + loLdcommon.gaSubbranchho[lnI] + "'";
                                 if (lnI + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     if (loLdcommon.gaSubbranchho[lnI + 1].Trim() != string.Empty)
@@ -72,6 +73,13 @@ namespace beneficiarytoclient
                                         break;
                                     }
                                 }
+                            }
+                            if (!lcSubbranchcode.EndsWith(")"))
+                            {
+                                lcSubbranchcode = lcSubbranchcode + ")";
+                                lcSubbranchcodefami = lcSubbranchcodefami + ")";
+                                lcSubbranchcodesub = lcSubbranchcodesub + ")";
+                                lcSubbranchho = lcSubbranchho + ")";
                             }
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                             {
@@ -169,7 +177,7 @@ namespace beneficiarytoclient
 
                 if (tnSebimtfcredit == 1)
                 {
-                    lcSqlstring = lcSqlstring + " and to_char(finuptodate,'dd-mon-yyyy') = '" + tdFinupto.ToString("dd-MMM-yyyy") + "'";
+                    lcSqlstring = lcSqlstring + " and to_char(finuptodate,'dd-mm-yyyy') = '" + tdFinupto.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + "'";
                     lcSqlstring = lcSqlstring + " and fyear = " + loLdcommon.gnFinancialyear + "";
                     lcSqlstring = lcSqlstring + " and finymd <=" + lcSubbranchcode;
                     lcSqlstring = lcSqlstring + " and (nvl(curbal,0) <= 0 and nvl(excur,0) <= 0";
@@ -189,11 +197,11 @@ namespace beneficiarytoclient
                 }
 
                 lcSqlstring = lcSqlstring + " and Firmnumber =" + loLdcommon.gcFirmnumber + "";
-                lcSqlstring = lcSqlstring + " and to_char(holkingdatepara,'dd-mon-yyyy') = '" + tdHoldingdate.ToString("dd-MMM-yyyy") + "'";
+                lcSqlstring = lcSqlstring + " and to_char(holkingdatepara,'dd-mm-yyyy') = '" + tdHoldingdate.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + "'";
                 lcSqlstring = lcSqlstring + tcBeneficiaryfromfilter;
                 lcSqlstring = lcSqlstring + " and Entityname not in ('CDSL SETTLEMENT ACCOUNT')";
                 lcSqlstring = lcSqlstring + " and firmnumber =" + loLdcommon.gcFirmnumber + "";
-                lcSqlstring = lcSqlstring + " and to_char(poadate,'dd-mon-yyyy') = '" + tdPoadate.ToString("dd-MMM-yyyy") + "'";
+                lcSqlstring = lcSqlstring + " and to_char(poadate,'dd-mm-yyyy') = '" + tdPoadate.ToString("dd-MM-yyyy", CultureInfo.InvariantCulture) + "'";
                 lcSqlstring = lcSqlstring + " and Firmnumber =" + loLdcommon.gcFirmnumber + "";
                 lcSqlstring = lcSqlstring + " and Firmnumber =" + loLdcommon.gcFirmnumber + "";
                 lcSqlstring = lcSqlstring + " and Firmnumber =" + loLdcommon.gcFirmnumber + "";

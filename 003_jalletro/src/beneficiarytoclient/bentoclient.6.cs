@@ -225,7 +225,7 @@ namespace beneficiarytoclient
 				int lnLinenumber = 0;
 				if (System.Text.RegularExpressions.Regex.IsMatch(loEx.StackTrace, "(\\.cs:line (\\d)+)"))
 				{
-					if (System.Text.RegularExpressions.Regex.Match(loEx.StackTrace, "(\\.cs:line (\\d)+)").Index > 0) lnLinenumber = System.Convert.ToInt32(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(".cs:line", 0) + 6));
+					if (System.Text.RegularExpressions.Regex.Match(loEx.StackTrace, "(\\.cs:line (\\d)+)").Index > 0) lnLinenumber = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loEx.StackTrace, "\\.cs:line (\\d+)").Groups[1].Value);
 				}
 				loLdcommon.gcErrormessage = "Error: " + loEx.Message + System.Environment.NewLine + "Method: " + MethodBase.GetCurrentMethod().Name +" Line number " + lnLinenumber; loLdcommon.WriteToErrorLog("Bentobensebi2mbankformula",loEx.StackTrace,loLdcommon.gcErrormessage,loLdcommon.gcFirmnumber,loLdcommon.gcUserid,lcSelstmt);;
 				if (loLdcommon.gcConn.State == System.Data.ConnectionState.Open){loLdcommon.gcConn.Close();}

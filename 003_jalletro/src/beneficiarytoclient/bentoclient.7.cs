@@ -73,6 +73,7 @@ namespace beneficiarytoclient
                                             }
                                         }
                                     }
+                                    lcBranchfilter = lcBranchfilter.TrimEnd(')', ',', ' ') + ")";
                                     // filter can be by family or individual dealer or integrated dealer
                                     if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1
                                         || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1
@@ -135,6 +136,7 @@ namespace beneficiarytoclient
 
                                         }
 
+                                        lcSubbranchfilter = lcSubbranchfilter.TrimEnd(')', ',', ' ') + ")";
                                     }
                                 }
                                 else
@@ -196,11 +198,11 @@ firsticareclients.DEMOGRAPHY_TYPE   AS DEMOGRAPHY_TYPE,  firsticareclients.SEGME
                 {
                     lcSql += @" left join a.securitylevel l2  on a.firmnumber = l2.firmnumber  
 and l2.dataset ='CLIENT'  and (a.rowperm is not null and a.rowperm= l2.seclevelnumber) left join a.userlogin l1  
-on a.firmnumber = l1.firmnumber  and l1.dataset ='CLIENT' and l1.firmnumber ='" + loLdcommon.gcFirmnumber + "' and l1.userid = '" + loLdcommon.gcUserid + "' where " + " (l1.seclevelnumber + l2.seclevelnumber > 0 or optimizesec = 1) and  firsticareclients.clientid< case when l2.seclevelnumber is null or instr(l2.otherprivate,'CLIENTID')>0 " +
+on a.firmnumber = l1.firmnumber  and l1.dataset ='CLIENT' and l1.firmnumber ='" + loLdcommon.gcFirmnumber + "' and l1.userid = '" + loLdcommon.gcUserid + "' where " + " ((l1.seclevelnumber + l2.seclevelnumber > 0 or optimizesec = 1) and  firsticareclients.clientid< case when l2.seclevelnumber is null or instr(l2.otherprivate,'CLIENTID')>0 " +
                                                 "  then '1000' else firsticareclients.clientid ||'Z' end";
                 }
 
-                lcSql = lcSql + @" where firsticareclients.firmnumber ='" + loLdcommon.gcFirmnumber + "' and to_date(subbranchclients.mtfdate,'YYYY-MM-DD HH:MI:SS')  >= to_date('" + tdStartdate.ToString("yyyy-MM-dd") + @" 00:00:00','yyyy-MM-dd HH:MI:SS') and to_date(subbranchclients.mtfdate,'YYYY-MM-DD HH:MI:SS')  <= to_date('" + tdEnddate.ToString("yyyy-MM-dd") + " 23:59:59','yyyy-MM-dd HH:MI:SS') "
+                lcSql = lcSql + (loLdcommon.glEnablesecurity ? " and" : " where") + @" firsticareclients.firmnumber ='" + loLdcommon.gcFirmnumber + "' and to_date(subbranchclients.mtfdate,'YYYY-MM-DD HH:MI:SS')  >= to_date('" + tdStartdate.ToString("yyyy-MM-dd") + @" 00:00:00','yyyy-MM-dd HH:MI:SS') and to_date(subbranchclients.mtfdate,'YYYY-MM-DD HH:MI:SS')  <= to_date('" + tdEnddate.ToString("yyyy-MM-dd") + " 23:59:59','yyyy-MM-dd HH:MI:SS') "
                     + "" + lcBranchfilter
                     + "" + lcSubbranchfilter
                     + lcFiltercondition

@@ -214,12 +214,11 @@ namespace bentopooltransfer
                                 }
                                 cnt = 1;
                             }
-                            // Defaults used when chg_flg is not y, Y or 1: the scheme becomes "90"
-                            // and the entity number becomes 13 spaces. sprefix is not reset, so a
-                            // row that matches no case reuses the prefix left by an earlier row,
-                            // or an empty string if no earlier row set one.
+                            // Defaults used when chg_flg is not y, Y or 1: the scheme becomes "90",
+                            // the entity number becomes 13 spaces and the prefix becomes empty.
                             string lcScheme = "90";
                             string santityno = ("".PadLeft(13, ' '));
+                            sprefix = string.Empty;
 
                             // The match is case-sensitive: "y" builds the prefix from the
                             // financial year plus three digits of chg_untqty, while "Y" and "1"
@@ -228,10 +227,10 @@ namespace bentopooltransfer
                             {
                                 case "y":
                                     string satity = string.Empty;
-                                    // For quantities of six or more digits, Substring(4, 3) takes
-                                    // digits 5 to 7. A quantity of exactly six digits has only two
-                                    // characters from index 4, so Substring throws.
-                                    if (Convert.ToInt32(tblbentopool.Rows[rowno]["chg_untqty"]).ToString().Trim().Length >= 6)
+                                    // For quantities of seven or more digits, Substring(4, 3) takes
+                                    // digits 5 to 7. A quantity of six digits or fewer goes to the
+                                    // branch below.
+                                    if (Convert.ToInt32(tblbentopool.Rows[rowno]["chg_untqty"]).ToString().Trim().Length > 6)
                                     {
                                         satity = Convert.ToInt32(tblbentopool.Rows[rowno]["chg_untqty"]).ToString().Trim().Substring(4, 3);
                                         // gcFinancialyear must be at least 9 characters long,
@@ -243,8 +242,8 @@ namespace bentopooltransfer
                                     else
                                     {
                                         satity = Convert.ToInt32(tblbentopool.Rows[rowno]["chg_untqty"]).ToString().Trim();
-                                        // Quantities shorter than six digits are zero-padded to
-                                        // three. Example: 7 becomes "007". A four- or five-digit
+                                        // Quantities of six digits or fewer are zero-padded to
+                                        // three. Example: 7 becomes "007". A four- to six-digit
                                         // quantity is kept whole, so the prefix gets longer.
                                         satity = satity.PadLeft(3, '0');
                                         sprefix = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + satity;
@@ -827,14 +826,13 @@ namespace bentopooltransfer
             catch (Exception ex)
             {
                 // Pulls the line number from the end of the stack trace when it ends in ":line N".
-                // IndexOf finds the first ":line " in the trace. In a trace with several frames
-                // that carry line numbers, the text after that point is not a single number and
-                // the conversion throws inside this catch block.
+                // LastIndexOf finds the last ":line " in the trace, so only the final frame's
+                // number is read.
                 int lnLineNumber = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line \d+$"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
-                        lnLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(@":line ", 0) + 6));
+                        lnLineNumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.LastIndexOf(@":line ") + 6));
                 }
                 loLdcommon.gcErrormessage = "NSDL transfer export error - " + ex.Message + Environment.NewLine + "Method: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "; Line: " + lnLineNumber;
                 // The error is logged before the writer and connection are closed, so the log

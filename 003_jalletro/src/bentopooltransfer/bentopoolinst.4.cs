@@ -233,10 +233,10 @@ namespace bentopooltransfer
                         if (lcReason == "SRT")
                         {
                             string lctmpBENTOPOOLTRANSFERNO = string.Empty;
-                            // Transfer numbers of six or more digits are read as a four-digit year
+                            // Transfer numbers of seven or more digits are read as a four-digit year
                             // followed by a serial. For example, 2024123 gives year 2024 and
                             // serial "123". Substring(4, 3) needs at least seven digits.
-                            if (Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 6)
+                            if (Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 7)
                             {
                                 lctmpBENTOPOOLTRANSFERNO = Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Substring(4, 3);
                                 // When the year part equals gnFinancialyear, the number is rebuilt
@@ -275,7 +275,7 @@ namespace bentopooltransfer
                         }
                         string tempqty = string.Empty;
                         string lcQty = string.Empty;
-                        if (Convert.ToString(tblbentopool.Rows[i]["TRANSFERREASON"]) != "SRT")
+                        if (Convert.ToString(tblbentopool.Rows[i]["TRANSFERREASON"]).Trim() != "SRT")
                         {
                             // Fixed width of 13 integer digits and 3 decimals: a HOLDING of 1234.5
                             // gives "0000000001234.500". lcQty holds HOLDING times FACEVALUE with
@@ -760,7 +760,7 @@ namespace bentopooltransfer
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0)
-                        lnLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnLine);
                 }
 
                 // The message records the exception text, method name and parsed line. It is also

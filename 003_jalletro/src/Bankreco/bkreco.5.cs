@@ -549,7 +549,7 @@ namespace Bankreco
                         loDatatable.Clear();
                         lcSqlcommand = string.Empty;
                         lcSqlcommand += " Select ";
-                        lcSqlcommand += "     sum(";
+                        lcSqlcommand += "     sum(case when ";
                         lcSqlcommand += "      (case when charindex('-', replicate('0', 13 - len(TranSeqNo)) + rtrim(ltrim(str(TranSeqNo, 13)))) = 0 then colpayvoucher ";
                         lcSqlcommand += "       else Replicate(' ', 14 - Len(colpayvoucher)) + colpayvoucher end) ";
                         lcSqlcommand += "     = :tmpfirmnumber ";

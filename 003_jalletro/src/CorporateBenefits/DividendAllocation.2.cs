@@ -104,10 +104,10 @@ namespace CorporateBenefits
                         lcsql = "SELECT RECORDTYPE, c.CLIENT_CODE, CLIENT_NAME, c.ECLIENT_ID, c.BOID, DEBIT_BALANCE_QTY, CREDIT_BALANCE_QTY,";
                         lcsql = lcsql + " ENTITLEMENT_QTY, SHARE_QTY, CATEG_CODE, CONTACT_NUMBERS, EMAIL, c.PAN_NO, ADDRESS1, ADDRESS2, ADDRESS3, CITY, PINCODE,";
                         lcsql = lcsql + " EXEMPTION_STATUS, EXEMPTION_FLAG, TIN_NO,";
-                        lcsql = lcsql + " Round(((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
+                        lcsql = lcsql + " Round(((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY)+(case when MOD((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
                         lcsql = lcsql + " 0 AS INTEREST_AMT, 0 AS NET_IT_AMT, 0 AS CESS_AMT, 0 AS HEDUCATION_CESS_AMT,";
                         lcsql = lcsql + " 0 AS SECONDARY_HCESS_AMT, 0 AS SURCHARGE_AMT, 0 AS TAXONEXEMPTSURCHG_AMT,";
-                        lcsql = lcsql + " Round((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT, RATE AS TAX_RATE,";
+                        lcsql = lcsql + " Round((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY)+(case when MOD((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT, RATE AS TAX_RATE,";
                         lcsql = lcsql + " OTHERBANK_BANK_NAME, OTHERBANK_BRANCH, IFSC_CODE, MICR_CODE, OTHERBANK_CUSTOMER_ID,OTHERBANK_ACNO AS OTHERBANK_ACCOUNTNO, OTHERBANK_ACTYPE,";
                         lcsql = lcsql + " CSDBANK_BANK_NAME, CSDBANK_BRANCH_NAME, CSDBANKACCTNO AS CSDBANK_ACCOUNTNO, CSDBANK_ACTYPE,CSDBANK_CUSTOMER_ID,";
                         lcsql = lcsql + " PANREPLCONFIRMREF AS CONFIRMREFNO,'' AS mp_name, '' AS log_no,";
@@ -153,17 +153,17 @@ namespace CorporateBenefits
                             lcsql = lcsql + " inner join (Select CLIENT_CODE,ECLIENT_ID,Share_qty,CURRENTPROCESS_ID from CSDProjectbo.tbl_Client_dividend_angle_Selection_hdr where firmno = '" + loldclasslibrary.gcFirmnumber + "') e on  (c.CLIENT_CODE=e.CLIENT_CODE and c.ECLIENT_ID=e.ECLIENT_ID) ";
 
                         }
-                        lcsql = lcsql + " WHERE ((case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) Between .001 And .4999 then .4999 else 0 end) + (" + tnRatepershare + "*SHARE_QTY) > 0) ";
+                        lcsql = lcsql + " WHERE ((case when MOD((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY), 1) Between .001 And .4999 then .4999 else 0 end) + (" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY) > 0) ";
                         lcsql = lcsql + " order by c.CLIENT_CODE,c.ECLIENT_ID,c.BOID";
                     }
                     else
                     {
                         lcsql = "SELECT RECORDTYPE,c.CLIENT_CODE,CLIENT_NAME,c.ECLIENT_ID,c.BOID,DEBIT_BALANCE_QTY,CREDIT_BALANCE_QTY,";
                         lcsql = lcsql + " ENTITLEMENT_QTY,SHARE_QTY,CATEG_CODE,CONTACT_NUMBERS,EMAIL,c.PAN_NO,ADDRESS1,ADDRESS2,ADDRESS3,CITY,PINCODE,";
-                        lcsql = lcsql + " EXEMPTION_STATUS,EXEMPTION_FLAG, TIN_NO,Round(((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
+                        lcsql = lcsql + " EXEMPTION_STATUS,EXEMPTION_FLAG, TIN_NO,Round(((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY)+(case when MOD((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,";
                         lcsql = lcsql + " 0 AS INTEREST_AMT,0 AS NET_IT_AMT,0 AS CESS_AMT,0 AS HEDUCATION_CESS_AMT,";
                         lcsql = lcsql + " 0 AS SECONDARY_HCESS_AMT,0 AS SURCHARGE_AMT,0 AS TAXONEXEMPTSURCHG_AMT,";
-                        lcsql = lcsql + " Round((" + tnRatepershare + "*SHARE_QTY)+(case when MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT,RATE AS TAX_RATE,";
+                        lcsql = lcsql + " Round((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY)+(case when MOD((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end) ) AS NET_DIV_AMT,RATE AS TAX_RATE,";
                         lcsql = lcsql + " OTHERBANK_BANK_NAME,OTHERBANK_BRANCH,IFSC_CODE,MICR_CODE,OTHERBANK_CUSTOMER_ID,OTHERBANK_ACNO AS OTHERBANK_ACCOUNTNO,OTHERBANK_ACTYPE,";
                         lcsql = lcsql + " CSDBANK_BANK_NAME,CSDBANK_BRANCH_NAME,CSDBANKACCTNO AS CSDBANK_ACCOUNTNO,CSDBANK_ACTYPE,CSDBANK_CUSTOMER_ID,'' AS BOARD_NO,";
                         lcsql = lcsql + " PANREPLCONFIRMREF AS CONFIRMREFNO,'' AS mp_name,'' AS log_no,";
@@ -196,7 +196,7 @@ namespace CorporateBenefits
                         {
                             lcsql = lcsql + " inner join (Select CLIENT_CODE,ECLIENT_ID,Share_qty,CURRENTPROCESS_ID from CSDProjectbo.tbl_Client_dividend_angle_Selection_hdr where firmno = '" + loldclasslibrary.gcFirmnumber + "') e on  (c.CLIENT_CODE=e.CLIENT_CODE and c.ECLIENT_ID=e.ECLIENT_ID) ";
                         }
-                        lcsql = lcsql + " WHERE ((CASE WHEN MOD((" + tnRatepershare + "*SHARE_QTY), 1) BETWEEN .001 AND .4999 THEN .4999 ELSE 0 END) + (" + tnRatepershare + "*SHARE_QTY)>0) ";
+                        lcsql = lcsql + " WHERE ((CASE WHEN MOD((" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY), 1) BETWEEN .001 AND .4999 THEN .4999 ELSE 0 END) + (" + tnRatepershare.ToString(System.Globalization.CultureInfo.InvariantCulture) + "*SHARE_QTY)>0) ";
                         lcsql = lcsql + " ORDER BY c.CLIENT_CODE,c.ECLIENT_ID,c.BOID";
                        
                     }
@@ -225,7 +225,7 @@ namespace CorporateBenefits
                     {
                         if (Conversion.Val(Regex.Match(excep.StackTrace, "line").Index) > 0)
                         {
-                            errLine = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0) + 6));
+                            errLine = (int)Conversion.Val(Regex.Match(excep.StackTrace, @":line (\d+)").Groups[1].Value);
                         }
                     }
                     loldclasslibrary.gcErrormessage = "(DA) " + excep.Message + Environment.NewLine + " Method Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "    Line: " + errLine;

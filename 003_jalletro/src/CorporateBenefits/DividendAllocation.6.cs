@@ -238,10 +238,10 @@ namespace CorporateBenefits
                 }
 
                 // The last group is never closed inside the loop, so it is closed here from the
-                // final sorted row. The running total already holds that group's amounts.
+                // last row that added to it. The running total already holds that group's amounts.
                 if (carrigeamount > 0 || !string.IsNullOrWhiteSpace(restex))
                 {
-                    int x = loSharedata.Rows.Count - 1;
+                    int x = lnLastrow;
                     DataRow newRow1 = loDemandsharedetails.NewRow();
 
                     loInwarddetails.Clear();
@@ -286,7 +286,8 @@ namespace CorporateBenefits
                     loInwarddetails.Clear();
                     lcQuery = string.Empty;
                     // Both values are read fresh for each line, but the inserts run only after the
-                    // loop, so every line reads the same INWARDNUMERIC and UNITUID.
+                    // loop, so every line reads the same UNITUID. The line takes its group's
+                    // INWARDNUMERIC, the SETMSTUID that the inserts below store.
                     lcQuery = "SELECT (SELECT MAX(INWARDNUMERIC) + 1 FROM TINWARD) INWARDNUMERIC, MAX(UNITUID) + 1 UNITUID FROM NSECLASSICSHARESTAKE";
                     loldclasslibrary.moDataadapter = new OracleDataAdapter(lcQuery, loldclasslibrary.gcConn);
                     int cnt = loldclasslibrary.moDataadapter.Fill(loInwarddetails);
@@ -294,7 +295,7 @@ namespace CorporateBenefits
                     // The NA checks look at loSharedata row i, not at the grouped row i.
                     // Substring(0, 2) throws if UIDNO has fewer than two characters. The long run
                     // of trailing pipes pads the record with empty fields.
-                    loStreamWriter.WriteLine(tcExchcode + "|" + tcTranBooktypecode + "|" + tnSettlement + "|" + Convert.ToString(Convert.ToInt32(loInwarddetails.Rows[0]["INWARDNUMERIC"])) + "|" + Convert.ToString(Convert.ToInt32(loInwarddetails.Rows[0]["UNITUID"])) + "|" + Transactiondate.ToString("dd-MMM-yyyy") + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["SHARECERTRANGE"]) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["SHARECERTNO"]) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["FROMRANGE"]) + "|" + Convert.ToString(Convert.ToDouble(loDemandsharedetails.Rows[i]["CARRIGEAMT"])) + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : Convert.ToString(loDemandsharedetails.Rows[i]["SHTRFMSFLG"])) + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : Convert.ToString(loDemandsharedetails.Rows[i]["UIDNO"])) + "|" + lcNseclearingcenter + "|" + tdTransactiondt.ToString("dd-MMM-yyyy") + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : (Convert.ToString(loDemandsharedetails.Rows[i]["UIDNO"]).Substring(0, 2) == "IN" ? "NA" : "IN")) + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : (Convert.ToString(loDemandsharedetails.Rows[i]["UIDNO"]).Substring(0, 2) == "IN" ? "NA" : "IN")) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["SHARECERTNO"]) + "|ALLOCATE|" + Convert.ToString(batchserialno) + "|ALLOCATE|" + Convert.ToString(loDemandsharedetails.Rows[i]["FOLIONUMERIC"]) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["STT"]) + "||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||");
+                    loStreamWriter.WriteLine(tcExchcode + "|" + tcTranBooktypecode + "|" + tnSettlement + "|" + Convert.ToString(Convert.ToInt32(loDemandsharedetails.Rows[i]["INWARDNUMERIC"])) + "|" + Convert.ToString(Convert.ToInt32(loInwarddetails.Rows[0]["UNITUID"])) + "|" + Transactiondate.ToString("dd-MMM-yyyy") + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["SHARECERTRANGE"]) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["SHARECERTNO"]) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["FROMRANGE"]) + "|" + Convert.ToString(Convert.ToDouble(loDemandsharedetails.Rows[i]["CARRIGEAMT"])) + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : Convert.ToString(loDemandsharedetails.Rows[i]["SHTRFMSFLG"])) + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : Convert.ToString(loDemandsharedetails.Rows[i]["UIDNO"])) + "|" + lcNseclearingcenter + "|" + tdTransactiondt.ToString("dd-MMM-yyyy") + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : (Convert.ToString(loDemandsharedetails.Rows[i]["UIDNO"]).Substring(0, 2) == "IN" ? "NA" : "IN")) + "|" + (Convert.ToString(loSharedata.Rows[i]["SHARECERTNO"]).Trim() == "" ? "NA" : (Convert.ToString(loDemandsharedetails.Rows[i]["UIDNO"]).Substring(0, 2) == "IN" ? "NA" : "IN")) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["SHARECERTNO"]) + "|ALLOCATE|" + Convert.ToString(batchserialno) + "|ALLOCATE|" + Convert.ToString(loDemandsharedetails.Rows[i]["FOLIONUMERIC"]) + "|" + Convert.ToString(loDemandsharedetails.Rows[i]["STT"]) + "||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||||");
                 }
 
                 // The file is closed before the database work, so a complete file exists even if
@@ -339,7 +340,7 @@ namespace CorporateBenefits
                     lcQuery += " AND BOOKTYPE = :booktype AND DOMINSTDATE <= '" + Transactiondate.ToString("dd-MMM-yyyy") + "' ";
                     // The 0.0001 threshold filters out zero and negative quantities. Elements that
                     // fail it insert no row, and no error is raised.
-                    lcQuery += " AND :sharequantity >= " + lnBalance + " AND ABS(:sharequantity) >= " + lnBalance + " ";
+                    lcQuery += " AND :sharequantity >= " + lnBalance.ToString(System.Globalization.CultureInfo.InvariantCulture) + " AND ABS(:sharequantity) >= " + lnBalance.ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
                     // ROWNUM = 1 caps each bound element at one inserted row, even if several
                     // settlement master rows match.
                     lcQuery += " AND ROWNUM = 1 ";
@@ -380,7 +381,7 @@ namespace CorporateBenefits
                     lcQuery += " FROM NSETTLEMENTMASTER ";
                     lcQuery += " WHERE FIRMNUMBER = :firmnumber AND EXCHCODE = :exchcode AND SETTNO = " + tnSettlement + " ";
                     lcQuery += " AND BOOKTYPE = :booktype AND DOMINSTDATE <= '" + tdTransactiondt.ToString("dd-MMM-yyyy") + "' ";
-                    lcQuery += " AND :sharequantity > " + lnBalance + " AND ABS(:sharequantity) >= " + lnBalance + " ";
+                    lcQuery += " AND :sharequantity > " + lnBalance.ToString(System.Globalization.CultureInfo.InvariantCulture) + " AND ABS(:sharequantity) >= " + lnBalance.ToString(System.Globalization.CultureInfo.InvariantCulture) + " ";
                     lcQuery += " AND ROWNUM = 1 ";
                     lcQuery += " AND CLEAREXCHCODE = :clearexchcode ";
                     lcQuery += " AND CLEARBOOKTYPE = :clearbooktype AND CLEARSETTNO = " + tnClearSettlement + " ";

@@ -112,6 +112,40 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void LiquidbeesAllocationGivesEachCertificateItsOwnInwardNumberUidAndQuantity()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string root = TempFolder();
+            string folder = Path.Combine(root, "alloc");
+            session.gcOracledmpdir = Path.Combine(root, "srv");
+            Directory.CreateDirectory(Path.Combine(session.gcOracledmpdir, "alloc"));
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("FROM TINWARD WHERE 1 = 2", Given.Table(new[] { "INWARDNUMERIC", "SHARECERTRANGE", "SHARECERTNO", "SHTRFMSFLG", "UIDNO", "TOFOLIO",
+                "DISTINCTIVENO", "STT", "FROMRANGE", "FOLIONUMERIC", "CARRIGEAMT", "SERVICECOST" }));
+            OracleStandIn.Load("SELECT MAX(INWARDNUMERIC) + 1 INWARDNUMERIC", Given.Table(new[] { "INWARDNUMERIC" }, new object[] { 501m }));
+            OracleStandIn.Load("FROM NSECLASSICSHARESTAKE", Given.Table(new[] { "INWARDNUMERIC", "UNITUID" }, new object[] { 501m, 71m }));
+            string[] columns = { "SHARECERTTYPE", "SHAREWARDAMT", "SHARECERTNO", "CARRIGEAMT", "SHTRFMSFLG", "UIDNO", "ISINNO", "SHARECERTRANGE", "DISTINCTIVENO",
+                "STT", "FROMRANGE", "FOLIONUMERIC", "SERVICECOST", "EVENTDATE" };
+            string file = XmlFile(Given.Table(columns,
+                new object[] { "NEW", 0, "C1", 5d, "N", "IN300001", "F1", "R1", "D1", "S1", "1", 11, "0", new DateTime(2019, 6, 3) },
+                new object[] { "NEW", 0, "C2", 3d, "N", "IN300002", "F2", "R2", "D2", "S2", "1", 12, "0", new DateTime(2019, 6, 3) },
+                new object[] { "OLD", 0, "C3", 9d, "N", "IN300003", "F3", "R3", "D3", "S3", "1", 13, "0", new DateTime(2019, 6, 3) }), "SHARES");
+
+            Assert.Equal("OK", new CorporateBenefits.DividendAllocation().SaveLiquidbeesallocation(session, "NSE", "CL", 19101, "LIQUIDBEES", file, folder, "CL",
+                new DateTime(2019, 6, 3), new ldclasslibrary(), "NSE", "CL", 19101));
+
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO NSETCLASSICDATA"));
+            Assert.Equal(new[] { 501L, 502L }, (long[])insert["setmstuidList"]);
+            Assert.Equal(new[] { 5d, 3d }, (double[])insert["sharequantity"]);
+            string[] lines = File.ReadAllLines(Directory.GetFiles(folder).Single());
+            Assert.Equal(2, lines.Length);
+            Assert.StartsWith("NSE|CL|19101|501|71|", lines[0]);
+            Assert.Contains("|R1|C1|1|5|N|IN300001|444|", lines[0]);
+            Assert.StartsWith("NSE|CL|19101|502|71|", lines[1]);
+            Assert.Contains("|R2|C2|1|3|N|IN300002|444|", lines[1]);
+        }
+
+        [Fact]
         public void MarginPledgeMovesEachRequestedHoldingToItsPledgeeInOneTransaction()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -1,7 +1,9 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
@@ -196,6 +198,31 @@ namespace AldeRia.Tests
             session = LoggedOnSession();
             Assert.Null(new CorporateBenefits.DividendAllocation().getPoaDivAllocation(session, "INFY", DateTime.Today, 2.5, DateTime.Today));
             Assert.Equal("No Data to build correct allocation information }", session.gcErrormessage);
+        }
+
+        // A server whose culture writes decimals with a comma still sends the rate per share to
+        // the database with a point.
+        [Fact]
+        public void DividendAllocationsWriteTheRatePerShareWithAPointUnderAnyCulture()
+        {
+            string poa, beneficiary;
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                new CorporateBenefits.DividendAllocation().getPoaDivAllocation(LoggedOnSession(), "INFY", new DateTime(2019, 5, 31), 2.5, new DateTime(2019, 6, 3));
+                poa = OracleStandIn.Runs.Single().CommandText;
+                new CorporateBenefits.DividendAllocation().getBeneficiaryDivAllocation(LoggedOnSession(), "INFY", new DateTime(2019, 5, 31), 2.5, 0, "", false, 0);
+                beneficiary = OracleStandIn.Runs.Single().CommandText;
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.Contains("(2.5 * Shrs_Owned_Bal) Netdiv, NULL Netdiv_2, ((2.5 * Shrs_Owned_Bal) * A.Pers_Optfld_3 / 100) Tax_Amt ", poa);
+            Assert.Contains("Round(((2.5*SHARE_QTY)+(case when MOD((2.5*SHARE_QTY), 1) BETWEEN .001 And .4999 then .4999 else 0 end))) AS DIV_AMT,", beneficiary);
+            Assert.DoesNotContain("2,5", beneficiary);
         }
 
         [Fact]

@@ -263,6 +263,7 @@ namespace CorporateBenefits
 					OracleParameter pname2 = new OracleParameter("ACCOUNT_ID", OracleDbType.Char, 10, ParameterDirection.Input);
 					cmd.Parameters.Add(pname2).Value = lcaccno.ToArray();
 					cmd.ExecuteNonQuery();
+					txn.Commit();
 				}
 
 

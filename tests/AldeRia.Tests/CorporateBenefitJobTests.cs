@@ -1,0 +1,42 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using Ldcommon;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+using static AldeRia.Tests.JalletroJob;
+
+namespace AldeRia.Tests
+{
+    /// <summary>
+    /// Corporate benefit jobs of the 003 library (CorporateBenefits.DividendAllocation: IPO files,
+    /// IPO, bonus and demerger allocations), run on a logged-on session over the Oracle stand-in.
+    /// </summary>
+    [Collection("OracleStandIn")]
+    public class CorporateBenefitJobTests
+    {
+        [Fact]
+        public void IpoCdslAllotmentFileStampsItsHoldersAndCommitsTheStamps()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("dp29s_data d where 1=2", Given.TextTable(new[] { "clientbenid", "transactionid", "boholdertype", "win", "boid", "dpclientid",
+                "boname", "npppouttxn", "isin", "stepcode", "buybenupd", "nppppostedflg", "slipprnflg", "hostatus" }));
+            OracleStandIn.Load("from isinmaster", Given.Table(new[] { "bkisin", "rdbkshrtname", "rdbkpayinupd" }, new object[] { "INE001A01036", "IPO1", "Y" }));
+            OracleStandIn.Load("where d.firmnumber", Given.Table(new[] { "dpid", "clientid", "nppppostedflg", "slipprnflg", "hostatus" },
+                new object[] { "12010900  ", "00001234  ", "Y", "N", "N" }));
+            string file = Path.Combine(TempFolder(), "DP29.txt");
+            File.WriteAllLines(file, new[] { "INE001A01036~IPO", "1201090000001234~T1~1~31~B1~1234~ASHA RAO~N" });
+
+            DataTable holders = new CorporateBenefits.DividendAllocation().IpoCdsldp29fileconversion(0, "NSE", "N", 19101, session, file,
+                new DateTime(2019, 6, 3), TempFolder(), "N", "N", "", session, session);
+
+            Assert.True(holders != null, session.gcErrormessage);
+            Assert.Equal("Y", holders.Rows.Cast<DataRow>().Single()["nppppostedflg"]);
+            string[] runs = OracleStandIn.Runs.Select(r => r.CommandText).ToArray();
+            int update = Array.FindIndex(runs, t => t.StartsWith("Update t2ksettbal.dp29s_data"));
+            Assert.Equal("COMMIT", runs[update + 1]);
+        }
+    }
+}

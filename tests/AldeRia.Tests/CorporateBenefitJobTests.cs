@@ -38,5 +38,30 @@ namespace AldeRia.Tests
             int update = Array.FindIndex(runs, t => t.StartsWith("Update t2ksettbal.dp29s_data"));
             Assert.Equal("COMMIT", runs[update + 1]);
         }
+
+        [Fact]
+        public void IpoNsdlBenposFileTakesEachHoldersNameAndTaxStatusAndCommitsTheQuantities()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("from DEMATDPOSITION where 1=2", Given.TextTable(new[] { "clidtemp", "accidtemp", "poaidtemp", "poassidtemp", "draka",
+                "reqqtytemp", "fillqtytemp", "isincode", "dpmicrnumber", "facedecidtemp", "benclientname", "dpidtemp", "holderidtemp", "taxflagstatustemp" }));
+            OracleStandIn.Load("from isinmaster", Given.Table(new[] { "isin", "dpmicrnumber", "facevalue" }, new object[] { "INE001A01036 ", "M1", "10" }));
+            OracleStandIn.Load("from companybenposmaster", Given.Table(new[] { "mclientid", "benecifiryname", "mdpid", "maccountno", "taxflagstatus" },
+                new object[] { "IN300001  ", "ASHA RAO", "IN300001", "10000001  ", "RES" }));
+            string file = Path.Combine(TempFolder(), "BENPOS.txt");
+            File.WriteAllLines(file, new[] { "01IN300001", new string(' ', 17) + "10000001" + "01" + "INE001A01036 " + "P" + "000000000000012500" });
+
+            DataTable holders = new CorporateBenefits.DividendAllocation().IpoNsdlbenfileconversion(0, "NSE", "M", 19101, session, file,
+                new DateTime(2019, 6, 3), TempFolder(), "N", "M", "", session, session);
+
+            Assert.True(holders != null, session.gcErrormessage);
+            DataRow holder = holders.Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "ASHA RAO", "IN300001", "RES" }, new[] { "benclientname", "dpidtemp", "taxflagstatustemp" }.Select(c => holder[c]));
+            string[] runs = OracleStandIn.Runs.Select(r => r.CommandText).ToArray();
+            Assert.Contains("trim(mclientname1)||decode(trim(mclientname2),null,'',' '||trim(mclientname2))||", runs.Last(t => t.Contains("from companybenposmaster")));
+            int update = Array.FindIndex(runs, t => t.StartsWith("Update DEMATDPOSITION"));
+            Assert.Equal("COMMIT", runs[update + 1]);
+        }
     }
 }

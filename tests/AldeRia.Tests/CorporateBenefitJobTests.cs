@@ -63,5 +63,22 @@ namespace AldeRia.Tests
             int update = Array.FindIndex(runs, t => t.StartsWith("Update DEMATDPOSITION"));
             Assert.Equal("COMMIT", runs[update + 1]);
         }
+
+        [Fact]
+        public void IpoAllocationStoresEachAccountWithItsOwnQuantity()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("from dpmast where iclosedt is null", Given.Table(new[] { "iacno" }, new object[] { 5001m }));
+            string file = XmlFile(Given.Table(new[] { "SCRIPCODE", "QTY", "BONUSQTY", "SBUSERID", "BENFID" },
+                new object[] { "INE009A01021", 100.0, 10.0, "U1", "B1" }), "IPOALLOT");
+
+            Assert.Equal("SUCCESS", new CorporateBenefits.DividendAllocation().SaveIpoallocation(session, "NSE", "N", 19101, "INFY", file,
+                new DateTime(2019, 6, 3), session, 105.5));
+
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO dp0007"));
+            Assert.Equal(new[] { 5001L }, (long[])insert["acno"]);
+            Assert.Equal(new[] { 90.0 }, (double[])insert["isin"]);
+        }
     }
 }

@@ -80,5 +80,30 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { 5001L }, (long[])insert["acno"]);
             Assert.Equal(new[] { 90.0 }, (double[])insert["isin"]);
         }
+
+        [Fact]
+        public void BonusAllocationOfPoaRowsUpdatesThePoaFlowUnderThePoaSettlement()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcOracledmpdir = TempFolder();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "CPOAEXCH", "CPOABOOK", "NUSERID" }, new object[] { "NSEP", "PB", 7m }));
+            OracleStandIn.Load("NUSERID.NEXTVAL", Given.Table(new[] { "NEXTVAL" }, new object[] { 501m }));
+            string[] columns = { "DATATYPE", "POSTFLAG", "RATEPERSHARE", "QUANTITY", "CUSTACCNO", "ISINCODE", "POSTINGNO", "HOLDERID" };
+            string file = XmlFile(Given.Table(columns, new object[] { "POA", 0, 2.5, "12500", "C1", "INE001A01036", "P1", 1 }), "BONUS");
+            string folder = TempFolder() + Path.DirectorySeparatorChar;
+
+            Assert.Equal("OK", new CorporateBenefits.DividendAllocation().SaveBonusallocation(session, "NSE", "N", 19101, "INFY", new DateTime(2019, 6, 3),
+                "PU", folder, file, 2.5, false, session, false, true, false, "PO", "NSE", "N", 19101, new DateTime(2019, 6, 3)));
+
+            OracleRun flow = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("UPDATE NSDL_FLOW_POA") && r.CommandText.Contains("N_CONTRA_RATE"));
+            Assert.Equal(new[] { "12500" }, (string[])flow["ldinscont_postin"]);
+            Assert.Equal(new[] { "NSEP" }, (string[])flow["ldclear_exch"]);
+            Assert.EndsWith("N_CLEAR_SETTNO = 7 AND N_STATUS = '0'", flow.CommandText);
+
+            file = XmlFile(Given.Table(columns.Where(c => c != "POSTFLAG").ToArray(), new object[] { "POA", 2.5, "12500", "C1", "INE001A01036", "P1", 1 }), "BONUS");
+            Assert.Null(new CorporateBenefits.DividendAllocation().SaveBonusallocation(session, "NSE", "N", 19101, "INFY", new DateTime(2019, 6, 3),
+                "PU", folder, file, 2.5, false, session, false, true, false, "PO", "NSE", "N", 19101, new DateTime(2019, 6, 3)));
+            Assert.StartsWith("Error occured : ", session.gcErrormessage);
+        }
     }
 }

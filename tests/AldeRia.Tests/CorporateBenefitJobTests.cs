@@ -105,5 +105,29 @@ namespace AldeRia.Tests
                 "PU", folder, file, 2.5, false, session, false, true, false, "PO", "NSE", "N", 19101, new DateTime(2019, 6, 3)));
             Assert.StartsWith("Error occured : ", session.gcErrormessage);
         }
+
+        [Fact]
+        public void ScripDemergerMarksEachPoaHoldingWithItsOwnSlipUnderTheSettlement()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcOracledmpdir = TempFolder();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SUBBOOKTYPECODE", "HOLDERNO", "JOINTHOLDER", "SETTLEMENTDATE" },
+                new object[] { "S1", "H1", 2m, new DateTime(2019, 6, 3) }));
+            OracleStandIn.Load("FROM DUAL", Given.Table(new[] { "SECACTCODE", "TRANSCODE" }, new object[] { 11m, 21m }));
+            string[] columns = { "ISIN", "DEP_BALANCE_LD", "BAL_QTSN", "SCRIPCODE", "QTY", "BENHOLDERNO", "JOINTHOLDERNO", "CLN_ID" };
+            string demerge = XmlFile(Given.Table(columns, new object[] { "INE001A01036", "N", 0, "NEWCO", 40.0, "B1", 1, "C1" },
+                new object[] { "INE001A01036", "N", 0, "NEWCO", 60.0, "B2", 1, "C2" }), "DEMERGE");
+            string newscrip = XmlFile(Given.Table(new[] { "NEWISIN", "RATIO" }, new object[] { "NEWCO", 1.0 }), "NEWSCRIP");
+            string sauda = XmlFile(Given.Table(new[] { "ISINCODE", "TRANSCODE" }, new object[] { "INE001A01036", 1m }), "SAUDA");
+
+            Assert.Equal("CN-000000", new CorporateBenefits.DividendAllocation().SaveScripdemerge(session, new DateTime(2019, 6, 3), "NSE", "N", "5027", 19101,
+                "OLDCO", TempFolder() + Path.DirectorySeparatorChar, demerge, 0, session, "PO", true, new DateTime(2019, 6, 3), newscrip, sauda, "INE002A01018"));
+
+            OracleRun marker = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("UPDATE SECURITYDET SET MARKERSLIPNO"));
+            Assert.Equal(new[] { 1, 2 }, (int[])marker[":LNSLIPNO"]);
+            Assert.Equal(new[] { "NSE", "NSE" }, (string[])marker[":LCEXCHANGE1"]);
+            Assert.Equal(new[] { "PO", "PO" }, (string[])marker[":LCBOOKTYPE1"]);
+            Assert.EndsWith("BOOKTYPECODE = :LCBOOKTYPE1 AND SETTLEMENT_NO = 19101)", marker.CommandText);
+        }
     }
 }

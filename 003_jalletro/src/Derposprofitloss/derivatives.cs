@@ -166,6 +166,10 @@ namespace Derposprofitloss
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcClisbb += ") ";
+                                    }
                                 }
                             }
                         }
@@ -240,7 +244,8 @@ namespace Derposprofitloss
                 lcSql += " AND T.FIRMNUMBER = :FIRMNUMBER";
                 lcSql = lcSql + " AND TT.STRANSDATE <= '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "'";
                 lcSql += " AND TT.TRMAST_EXCHCODE = :EXCHCODE3";
-                lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lcHierfilter)) lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND T.CLIENTGROUP " + lcClisbb;
 
                 lcSql += " UNION ALL SELECT TT.SANUM EXCHTRADENO, TT.ACCODE, TT.ACCOUNTTYPE, TT.STRANSDATE, TT.STTYPE, TT.IQTY, TT.NRATE, TT.NNETRATE, TT.STSCRIPCODE, TT.NBROKAPPLIED, TT.NPOSTNO FROM ( SELECT * FROM ALDERIA.PFTRMAST XX WHERE XX.STRADEITEMPLUGIN IN ('AND','AOF')";
                 if (tnIlliquidpickup == 1)
@@ -274,7 +279,8 @@ namespace Derposprofitloss
                 }
                 lcSql += " AND T.FIRMNUMBER = :FIRMNUMBER";
                 lcSql += " AND TT.TRMAST_EXCHCODE = :EXCHCODE3";
-                lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lcHierfilter)) lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND T.CLIENTGROUP " + lcClisbb;
                 lcSql += " AND TT.SEQUENCE_IGNORE = 0";
                 lcSql = lcSql + " AND TT.STRANSDATE <= '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "'";
 
@@ -317,7 +323,8 @@ namespace Derposprofitloss
                     lcSql += " AND T.CLIENTGROUP IS NOT NULL";
                 }
                 lcSql += " AND TT.FIRMNUMBER = :FIRMNUMBER";
-                lcSql = lcSql + " AND T.FAMILYCODE " + lccFamfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lccFamfilter)) lcSql = lcSql + " AND T.FAMILYCODE " + lccFamfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND T.CLIENTGROUP " + lcClisbb;
                 lcSql = lcSql + " AND TT.STRANSDATE <= '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "'";
                 lcSql += " AND TT.STRADEITEMPLUGIN IN ('AND','AOF')";
                 if (tnFoStocks == 1)
@@ -384,7 +391,8 @@ namespace Derposprofitloss
                     lcSql += " AND T.CLIENTGROUP IS NOT NULL";
                 }
                 lcSql += " AND TT.FIRMNUMBER = :FIRMNUMBER";
-                lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lcHierfilter)) lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND T.CLIENTGROUP " + lcClisbb;
                 lcSql = lcSql + " AND TT.STRANSDATE <= '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "'";
                 lcSql = lcSql + " AND TT.FOSTOCKS = '" + tnFoStocks + "'";
 
@@ -439,7 +447,8 @@ namespace Derposprofitloss
                     lcSql += " AND T.CLIENTGROUP IS NOT NULL";
                 }
                 lcSql += " AND TT.FIRMNUMBER = :FIRMNUMBER";
-                lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lcHierfilter)) lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND T.CLIENTGROUP " + lcClisbb;
                 lcSql = lcSql + " AND TT.STRANSDATE <= '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "'";
                 lcSql = lcSql + " AND TT.FOSTOCKS = '" + tnFoStocks + "'";
 
@@ -486,7 +495,8 @@ namespace Derposprofitloss
                     }
                 }
                 lcSql += " AND TT.ACCOUNTTYPE = T.ACCOUNTTYPE";
-                lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lcHierfilter)) lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND T.CLIENTGROUP " + lcClisbb;
                 lcSql += " AND TT.FIRMNUMBER = :FIRMNUMBER";
                 lcSql = lcSql + " AND TT.STRANSDATE <= '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "'";
                 lcSql += " AND TT.TRMAST_EXCHCODE = :EXCHCODE3";
@@ -507,8 +517,8 @@ namespace Derposprofitloss
                     lcSql += " AND TRD.ACCODE IN ( SELECT ACCOUNTCODE FROM LDENTITY.ACCOUNTS WHERE CLIENTGROUP IS NOT NULL )";
                 }
                 lcSql = lcSql + " AND TRD.FIRMNUMBER = :FIRMNUMBER AND TRIM(TRD.NPOSTNO) " + tcSettlementfilter;
-                lcSql = lcSql + " AND TRD.SBRANCHCODE " + lccHierfilter1;
-                lcSql = lcSql + " AND TRD.SCLIENTGROUP " + lcClisbb;
+                if (!string.IsNullOrEmpty(lccHierfilter1)) lcSql = lcSql + " AND TRD.SBRANCHCODE " + lccHierfilter1;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND TRD.SCLIENTGROUP " + lcClisbb;
                 lcSql = lcSql + " AND TRD.STRANSDATE <= '" + tdTransactiondate.ToString("dd/MMM/yyyy") + "'";
                 lcSql += " GROUP BY TRD.ACCODE, TRD.ACCOUNTTYPE, TRD.STSCRIPCODE";
 
@@ -516,7 +526,8 @@ namespace Derposprofitloss
                 lcSql += " SELECT 1 FROM ALDERIA.PFTRMAST BS WHERE BS.ACCODE = POS.ACCODE";
                 lcSql += " AND BS.FIRMNUMBER = :FIRMNUMBER";
                 lcSql += " AND BS.FINYR = :FINYR";
-                lcSql = lcSql + " AND BS.SBRANCHCODE " + lccHierfilter + lcClisbb;
+                if (!string.IsNullOrEmpty(lccHierfilter)) lcSql = lcSql + " AND BS.SBRANCHCODE " + lccHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND BS.SCLIENTGROUP " + lcClisbb;
                 if (tnOnlyfofa == 1)
                 {
                     lcSql += " AND BS.NBROKAPPLIED != :EXCHCODE3";
@@ -539,8 +550,8 @@ namespace Derposprofitloss
                     lcSql += " AND CLT.ACCODE IN ( SELECT XX.ACCODE FROM ALDERIA.PFTRMAST XX";
                     lcSql = lcSql + " WHERE XX.FIRMNUMBER = :FIRMNUMBER AND TRIM(XX.NPOSTNO) " + tcSettlementfilter;
                     lcSql += " AND XX.SEQUENCE_IGNORE = 0";
-                    lcSql = lcSql + " AND XX.SCLIENTGROUP " + lcClisbb;
-                    lcSql = lcSql + " AND XX.SBRANCHCODE " + lccHierfilter1;
+                    if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND XX.SCLIENTGROUP " + lcClisbb;
+                    if (!string.IsNullOrEmpty(lccHierfilter1)) lcSql = lcSql + " AND XX.SBRANCHCODE " + lccHierfilter1;
                     lcSql += " )";
                 }
                 else
@@ -562,7 +573,9 @@ namespace Derposprofitloss
                 lcSql = lcSql + " AND T.ACCOUNTTYPE IN ( SELECT ACCOUNTTYPE FROM LDENTITY.ACCOUNTS WHERE FIRMNUMBER = :FIRMNUMBER )";
                 lcSql = lcSql + " AND T.ACCOUNTCODE IN ( SELECT CLIENTCODE FROM LDINVDATA.RISKDETAIL WHERE FIRMNUMBER = :FIRMNUMBER )";
                 lcSql = lcSql + " AND ( " + tnIgnoresubbroker + " = 0 OR " + tnIgnoresubbroker + " = 1 AND T.SUBBROKER IS NULL )";
-                lcSql = lcSql + " AND ( " + tnClienttrades + " = 0 OR " + tnClienttrades + " = 1 ) AND T.BRANCHCODE " + lcHierfilter + lcClisbb;
+                lcSql = lcSql + " AND ( " + tnClienttrades + " = 0 OR " + tnClienttrades + " = 1 )";
+                if (!string.IsNullOrEmpty(lcHierfilter)) lcSql = lcSql + " AND T.BRANCHCODE " + lcHierfilter;
+                if (!string.IsNullOrEmpty(lcClisbb)) lcSql = lcSql + " AND T.CLIENTGROUP " + lcClisbb;
                 lcSql += " GROUP BY CLT.ACCODE, T.ACCOUNTNAME, OTH.BRKUP";
                 lcSql += " ) R";
                 if (tnOnlyviolation == 1)

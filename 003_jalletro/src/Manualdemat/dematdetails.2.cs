@@ -135,6 +135,10 @@ namespace Manualdemat
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcSlipcode = lcSlipcode + " ) ";
+                                }
 
                             }
                             if ((loldclasslibrary.gnFamilyfilter == 1) || (loldclasslibrary.gnSubFamilyfilter == 1) || (loldclasslibrary.gnDealerfilter == 1) || (loldclasslibrary.gnTeamleaderfilter == 1) || (loldclasslibrary.gnIntroducerfilter == 1) || (loldclasslibrary.gnRelationshipfilter == 1) || (loldclasslibrary.gnCurDealerfilter == 1))
@@ -182,6 +186,10 @@ namespace Manualdemat
                                             lcBranchorsubcode = lcBranchorsubcode + " ) ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchorsubcode = lcBranchorsubcode + " ) ";
                                     }
 
                                 }

@@ -133,6 +133,10 @@ namespace Manualdemat
                                     break;
                                 }
                             }
+                            else
+                            {
+                                lcFilter1 = lcFilter1 + ")";
+                            }
                         }
                         if ((loldclasslibrary.gnFamilyfilter == 1 || loldclasslibrary.gnSubFamilyfilter == 1 || loldclasslibrary.gnDealerfilter == 1 || loldclasslibrary.gnTeamleaderfilter == 1 || loldclasslibrary.gnIntroducerfilter == 1 || loldclasslibrary.gnRelationshipfilter == 1 || loldclasslibrary.gnCurDealerfilter == 1))
                         {
@@ -178,6 +182,10 @@ namespace Manualdemat
                                         lcFilter2 = lcFilter2 + ")";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcFilter2 = lcFilter2 + ")";
                                 }
                             }
                         }

@@ -394,9 +394,9 @@ namespace Manualdemat
 									gcWriteXML = gcWriteXML + Convert.ToString(dt.Rows[i]["LCFUNMODKEY"]) + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
+									sw.WriteLine(gcWriteXML);
 								}
 								TBisU = true;
-								sw.WriteLine(gcWriteXML);
 							}
 
 							break;
@@ -475,10 +475,10 @@ namespace Manualdemat
 									gcWriteXML = gcWriteXML + Convert.ToString(dt.Rows[i]["LCFUNMODKEY"]) + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
+									sw.WriteLine(gcWriteXML);
 								}
 
 								TBisU = true;
-								sw.WriteLine(gcWriteXML);
 							}
 
 							break;
@@ -545,10 +545,10 @@ namespace Manualdemat
 									gcWriteXML = gcWriteXML + Convert.ToString(dt.Rows[i]["LCFUNMODKEY"]) + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
+									sw.WriteLine(gcWriteXML);
 								}
 
 								TBisU = true;
-								sw.WriteLine(gcWriteXML);
 							}
 							break;
 						case "ISINSCSCHANGE":
@@ -645,11 +645,11 @@ namespace Manualdemat
 									gcWriteXML = gcWriteXML + Convert.ToString(gcWriteXML2) + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
 									gcWriteXML = gcWriteXML + Convert.ToString("") + "|||";
+									sw.WriteLine(gcWriteXML);
 
 								}
 
 								TBisU = true;
-								sw.WriteLine(gcWriteXML);
 							}
 							break;
 						

@@ -483,7 +483,7 @@ namespace DematInsertion
                 {
                     if (Regex.Match(loEx.StackTrace, @"\b:line \d+$").Index > 0)
                     {
-                        lnexceptionLinenumber = Convert.ToInt32(loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(":line") + 6));
+                        lnexceptionLinenumber = Convert.ToInt32(loEx.StackTrace.Substring(loEx.StackTrace.LastIndexOf(":line") + 6));
                     }
                 }
 

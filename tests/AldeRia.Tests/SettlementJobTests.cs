@@ -80,6 +80,35 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void DerivativePositionSummaryFiltersOnlyTheBranchesTheUserIsKeptTo()
+        {
+            string headOffice = DerivativePositionQuery("HOKD");
+            Assert.DoesNotContain("BRANCHCODE", headOffice);
+            Assert.DoesNotContain("Z.FIRMNUMBER", headOffice);
+
+            string subBranches = DerivativePositionQuery("H1B0001", "B01", "B02");
+            Assert.Contains("AND T.BRANCHCODE IN ('B01', 'B02')  AND", subBranches);
+        }
+
+        private static string DerivativePositionQuery(string branchId, params string[] subBranches)
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = branchId;
+            session.gnSubho = subBranches.Length > 0 ? 1 : 0;
+            session.gaSubbranchho = subBranches;
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "DFIRSTDAY", "DLASTDAY" },
+                new object[] { new DateTime(2019, 6, 1), new DateTime(2019, 6, 7) }));
+            OracleStandIn.Load("ACT_VIOLATION_FROM_EMAIL_DESC FROM", Given.Table(new[] { "ACT_VIOLATION_FROM_EMAIL_DESC" }, new object[] { "RISK-DESK" }));
+            OracleStandIn.Load("LDINVDATA.CONFIGDBTABLE", Given.Table(new[] { "NVALUE", "BODYCONTENT" }, new object[] { 5m, "" }));
+
+            new Derposprofitloss.derivatives().derpossummary(1, "NSEFO", "FO", 19101, new DateTime(2019, 6, 3), "", 1, "", 0,
+                new DateTime(2019, 4, 1), 0, false, 0, 0, "", 0, 0, 0, 0, session, " = '19101'", session, 0, DateTime.Today, 0, 0, 0, new DateTime(2019, 6, 3));
+
+            Assert.Equal("No Records found with the specified filters", session.gcErrormessage);
+            return OracleStandIn.Runs.Last().CommandText;
+        }
+
+        [Fact]
         public void DirectPayoutReleasesEachClientsHoldingsUpToItsCreditAndPartlyTheLastOne()
         {
             ldclasslibrary session = LoggedOnSession();

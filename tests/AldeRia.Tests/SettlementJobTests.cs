@@ -259,6 +259,29 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void PayoutUploadTotalsOnlyTheRowsItWritesForTheirTransaction()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            session.gcOracledmpdir = TempFolder();
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("FROM demattrn WHERE drcr = 'C'", Given.Table(new[] { "dprefno", "sno" }, new object[] { 71m, 1m }));
+            string[] columns = { "demattrn", "Trxseq", "dpquantity", "Settlor", "sh_scripcode", "exchangecode", "isin", "poolaccount", "series", "bono",
+                "dpid", "clientid", "depository", "pooldpid", "poolclientid", "pooldepository", "clientcode", "remarks", "trxno", "settno" };
+            string payout = XmlFile(Given.Table(columns,
+                new object[] { 0, 5L, 100d, "S1", "INFY", 1, "INE009A01021", "P1", "EQ", "B1", "IN301", "1001", "NSDL", "", "", "", "C001", "", "T1", "19101" },
+                new object[] { 1, 5L, 50d, "S1", "INFY", 1, "INE009A01021", "P1", "EQ", "B1", "IN301", "1002", "NSDL", "", "", "", "C002", "", "T2", "19101" }), "PAYOUT");
+
+            Assert.NotNull(new DematInsertion.DematInsert().SavePayoutupload(1, "", session, "", "NSE", "N", 19101, "NSDL", new DateTime(2019, 6, 3),
+                payout, folder + Path.DirectorySeparatorChar, 0, session, new DateTime(2019, 6, 4), true));
+
+            string[] lines = File.ReadAllLines(Directory.GetFiles(folder, "PAYOUT*.TXT").Single());
+            Assert.Equal(2, lines.Length);
+            Assert.Equal("100", lines[0].Split('|')[11]);
+            Assert.Equal("100", lines[1].Split('|')[12]);
+        }
+
+        [Fact]
         public void AutoBeneficiaryDeliversEachAccountsScripsUpToItsOpenPositionAndPartlyTheLastOne()
         {
             ldclasslibrary session = LoggedOnSession();

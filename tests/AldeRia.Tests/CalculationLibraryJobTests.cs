@@ -380,6 +380,25 @@ namespace AldeRia.Tests
         }
 
             [Fact]
+        public void DematTradesForEditAreKeptToTheSlipsOfTheUsersBranches()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchid = "*B01";
+            session.gcBranchcode = "B01";
+            Assert.NotNull(new Manualdemat.dematdetails().getDemattradesforedit(1, " AND tr.tr_sett_no=2019101", session,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "", "", "ALL", "Delivery", "NSDL"));
+            Assert.Contains(" and genmst.Slipcode like 'B01%'", OracleStandIn.Runs.Single().CommandText);
+
+            session = ClearedSession();
+            session.gcBranchid = "*B01";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            Assert.NotNull(new Manualdemat.dematdetails().getDemattradesforedit(1, " AND tr.tr_sett_no=2019101", session,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "", "", "ALL", "Delivery", "NSDL"));
+            Assert.Contains(" or genmst.Slipcode like 'B02%' ) ", OracleStandIn.Runs.Single().CommandText);
+        }
+
+            [Fact]
         public void TwoFactorExportListsTheActiveClientsOfTheFirm()
         {
             OracleStandIn.Clear();

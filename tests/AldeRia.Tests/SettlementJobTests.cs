@@ -282,6 +282,27 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void DematPrnConversionTakesInThePayoutRecordsOfTheBookTypesExchange()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            string prn = Path.Combine(folder, "payout.prn");
+            File.WriteAllLines(prn, new[] { "header", "1201,BSE,19101,IN301,1001,EQ,INFY,100,CDSL,0,100", "1202,NSE,19101,IN301,1002,EQ,TCS,50,NSDL,0,50" });
+            OracleStandIn.Load("from settlementmaster", Given.Table(new[] { "SETTLEMENTNO" }, new object[] { 19101m }));
+            OracleStandIn.Load("from isinmaster", Given.Table(new[] { "isin_symbol" }, new object[] { "INFY" }));
+            OracleStandIn.Load("from trn_settrecdtl", Given.Table(new[] { "setd_acccode", "acc_dpid", "acc_benfid", "setd_dpid", "setd_benfid",
+                "setd_scripname", "setd_netqty", "setd_amount", "setd_orderno", "setd_seqno", "setd_sharetype" }));
+            string cdsl, nsdl;
+
+            DataTable records = new DematInsertion.DematInsert().dematprnconversion(1, "BSE", "SB", 19101, session, prn, new DateTime(2019, 6, 3), folder,
+                "", "SB", "BSE", out cdsl, out nsdl, 0, "N1", "C1", "CD81", session, session, new DateTime(2019, 6, 4));
+
+            Assert.True(records != null, session.gcErrormessage);
+            Assert.Equal("Record found 1", session.gcErrormessage);
+            Assert.Equal(new object[] { "1201", "EQ", "CDSL", 19102 }, new[] { "setd_benfid", "sled_sharetype", "sl_company", "sled_slipseqno" }.Select(c => records.Rows[0][c]));
+        }
+
+        [Fact]
         public void AutoBeneficiaryDeliversEachAccountsScripsUpToItsOpenPositionAndPartlyTheLastOne()
         {
             ldclasslibrary session = LoggedOnSession();

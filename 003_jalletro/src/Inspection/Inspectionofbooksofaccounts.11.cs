@@ -129,7 +129,7 @@ namespace Inspection
                     + lcType + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD5BALANCE"]).ToString().Trim() + "\",\""
                     + Convert.ToDouble(oTable.Rows[i]["VD4BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD3BALANCE"]).ToString().Trim() + "\",\""
                     + Convert.ToDouble(oTable.Rows[i]["VD2BALANCE"]).ToString().Trim() + "\",\"" + Convert.ToDouble(oTable.Rows[i]["VD1BALANCE"]).ToString().Trim() + "\",\""
-                    + Convert.ToDouble(oTable.Rows[i]["VBALANCE"]).ToString().Trim());
+                    + Convert.ToDouble(oTable.Rows[i]["VBALANCE"]).ToString().Trim() + "\"");
                 }
                 if (oSw != null) { oSw.Close(); }
 

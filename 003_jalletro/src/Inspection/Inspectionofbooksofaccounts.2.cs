@@ -70,8 +70,8 @@ using System.Resources;
                                         // while it is not blank. For {"B1","B2",""} the filter
                                         // becomes "AND BRANCH.BRANCHCODE IN
                                         // (:BRANCHCODE0,:BRANCHCODE1)". The closing bracket is
-                                        // written only on reaching a blank entry, so gaSubbranchho
-                                        // must hold one after the last code.
+                                        // written on reaching a blank entry, or after the last
+                                        // code when there is none.
                                         int i = 0;
                                         lcBranchcodeFilter = "AND BRANCH.BRANCHCODE IN (";
                                         for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
@@ -91,6 +91,10 @@ using System.Resources;
                                                 }
                                             }
 
+                                        }
+                                        if (!lcBranchcodeFilter.EndsWith(")"))
+                                        {
+                                            lcBranchcodeFilter = lcBranchcodeFilter + ")";
                                         }
 
                                         // Every filter flag appends the same quoted dealer code,

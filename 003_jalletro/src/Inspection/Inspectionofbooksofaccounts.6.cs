@@ -211,7 +211,7 @@ namespace Inspection
                 if (Regex.IsMatch(ex.StackTrace, "line \\d"))
                 {
                     if (Regex.Match(ex.StackTrace, "line \\d").Index > 0)
-                        tnIndex = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line ", 0) + 6));
+                        tnIndex = Convert.ToInt32(Regex.Match(ex.StackTrace, "line (\\d+)").Groups[1].Value);
                 }
                 loLdcommon.gcErrormessage = "Error at " + ex.Message + Environment.NewLine + "Error at " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line " + tnIndex;
                 // Every failure closes the shared connection, so callers must reopen it before the
@@ -300,7 +300,7 @@ namespace Inspection
                 if (Regex.IsMatch(ex.StackTrace, "line \\d"))
                 {
                     if (Regex.Match(ex.StackTrace, "line \\d").Index > 0)
-                        tnIndex = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line ", 0) + 6));
+                        tnIndex = Convert.ToInt32(Regex.Match(ex.StackTrace, "line (\\d+)").Groups[1].Value);
                 }
                 loLdcommon.gcErrormessage = "Error at " + ex.Message + Environment.NewLine + "Error at " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line " + tnIndex;
                 // This closes the connection shared with getCashBankRegister, whose loop then

@@ -186,7 +186,7 @@ namespace Inspection
                 {
                     if (Microsoft.VisualBasic.Conversion.Val(Regex.Match(ex.StackTrace, "Ldadmin.bin.Debug").Index) > 0)
                     {
-                        lnLineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineno);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error: " + ex.Message + Environment.NewLine + " in Procedure: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at Line: " + lnLineno;

@@ -39,6 +39,20 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void CashBankRegisterKeepsTheSubLedgersThatHaveNoClientMapping()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("LEFT OUTER JOIN CLIENT_MAPPING_COMPANY", Given.Table(new[] { "ACT_NAME", "ACT_COMPANY", "VOUCHERNO" },
+                new object[] { "BANK A", 2m, "R1-I1" },
+                new object[] { "CASH", DBNull.Value, "R2-I2" }));
+
+            DataTable register = new Inspection.Inspectionofbooksofaccounts().getCashBankRegister(new DateTime(2019, 4, 1), new DateTime(2019, 6, 3), session);
+
+            Assert.True(register != null, session.gcErrormessage);
+            Assert.Equal(new[] { "R1-I1", "R2-I2" }, register.Rows.Cast<DataRow>().Select(r => (string)r["VOUCHERNO"]));
+        }
+
+        [Fact]
         public void ClientTradeTransferInsertsTheDailyTransactionsWithBrokerageTurnedIntoQuantityAndRefreshesTheTotals()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -411,11 +411,11 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 			cmd2 = cmd2 + "" + lcWhereclauseReceiptsWQ;
 			if (tnIgnorePoabenefitflag == 0)
 			{
-			    cmd2 = cmd2 + " and a.poabenefit = 1 " + tblBranch + lcWhereclause;
+			    cmd2 = cmd2 + " and a.poabenefit = 1 " + (tblBranch.Trim() != _AB.Empty ? " and a.firm_no in (" + tblBranch + ")" : "") + (lcWhereclause.Trim() != _AB.Empty ? " and a.firm_no in (" + lcWhereclause + ")" : "");
 			}
 			else
 			{
-			    cmd2 = cmd2 + " " + tblBranch + lcWhereclause;
+			    cmd2 = cmd2 + " " + (tblBranch.Trim() != _AB.Empty ? " and a.firm_no in (" + tblBranch + ")" : "") + (lcWhereclause.Trim() != _AB.Empty ? " and a.firm_no in (" + lcWhereclause + ")" : "");
 			}
 			cmd2 = cmd2 + " union all select a.tradeday, a.party, a.eltalio, a.clgcode, a.symbol, a.series, a.isin, a.buyqty, a.selqty, 0, 0, 0, 0, 0, 0, 0, a.segment, 0, a.firm_no from saverco a";
 			if (tnSoftwareprovider == 9 || tnIgnoreprovider == 1)
@@ -430,11 +430,11 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 			cmd2 = cmd2 + "" + lcWhereclauseReceiptsClear;
 			if (tnIgnorePoabenefitflag == 0)
 			{
-			    cmd2 = cmd2 + " and a.poabenefit = 1 " + tblBranch + lcWhereclause;
+			    cmd2 = cmd2 + " and a.poabenefit = 1 " + (tblBranch.Trim() != _AB.Empty ? " and a.firm_no in (" + tblBranch + ")" : "") + (lcWhereclause.Trim() != _AB.Empty ? " and a.firm_no in (" + lcWhereclause + ")" : "");
 			}
 			else
 			{
-			    cmd2 = cmd2 + " " + tblBranch + lcWhereclause;
+			    cmd2 = cmd2 + " " + (tblBranch.Trim() != _AB.Empty ? " and a.firm_no in (" + tblBranch + ")" : "") + (lcWhereclause.Trim() != _AB.Empty ? " and a.firm_no in (" + lcWhereclause + ")" : "");
 			}
 			cmd2 = cmd2 + " union all select a.tradeday, a.party, 'S'||substr(a.eltalio,2,7) eltalio, a.clgcode, a.symbol, a.series, a.isin, 0, 0, a.closedqty, 0, 0, 0, 0, a.xtradingperiod, 0, a.segment, a.holddays, a.firm_no";
 			if (tnSoftwareprovider == 9 || tnIgnoreprovider == 1)
@@ -445,7 +445,7 @@ DataRow loRow = default(DataRow), loRow1 = default(DataRow), loRow2 = default(Da
 			{
 			    cmd2 = cmd2 + " from saudibhav_stockrecon_XXX a, acc_firmdetails b where a.firm_no = b.firm_no";
 			}
-			cmd2 = cmd2 + " and (a.buyqty<>0 or a.selqty<>0 or a.closedqty<>0 or a.crossqty<>0)" + lcWhereclauseReceiptsWF + tblBranch + "" + lcWhereclause;
+			cmd2 = cmd2 + " and (a.buyqty<>0 or a.selqty<>0 or a.closedqty<>0 or a.crossqty<>0)" + lcWhereclauseReceiptsWF + (tblBranch.Trim() != _AB.Empty ? " and a.firm_no in (" + tblBranch + ")" : "") + (lcWhereclause.Trim() != _AB.Empty ? " and a.firm_no in (" + lcWhereclause + ")" : "");
 			cmd2 = cmd2 + ") sd";
 			if (tnDealermaster == 1)
 			{

@@ -46,6 +46,23 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void ExecutionDateChangeUpdatesEachInstructionAndItsSubInstructionByTheirOwnEntryNumbers()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from setupparameters", Given.Table(new[] { "sf_minexecutedate", "sf_maxexecutedate" },
+                new object[] { new DateTime(2019, 6, 1), new DateTime(2019, 6, 30) }));
+            string file = XmlFile(Given.Table(new[] { "al_actioncode", "im_entryno", "sm_entryno" },
+                new object[] { 1, 501L, 9001L }, new object[] { 1, 502L, 9002L }), "INSTRUCTIONS");
+
+            Assert.True(new Intersettle.HoldandIntersettle().Changeexecutionadd(session, file, new DateTime(2019, 6, 10), 0), session.gcErrormessage);
+
+            OracleRun update = OracleStandIn.Runs.Single(r => r.CommandText.Contains("idda_instructionmaster"));
+            Assert.Equal(new[] { 501L, 502L }, (long[])update["instidparm"]);
+            Assert.Equal(new[] { 9001L, 9002L }, (long[])update["entrynoparm"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+        }
+
+        [Fact]
         public void DerivativePositionSummaryWritesTheViolationMailOfEachClientInDebit()
         {
             ldclasslibrary session = LoggedOnSession();

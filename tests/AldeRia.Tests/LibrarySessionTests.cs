@@ -59,6 +59,7 @@ namespace AldeRia.Tests
             DataTable changed = Given.Table(new[] { "DBFALIAS", "DESCRIP" });
             DataTable master = Given.Table(new[] { "LONGNAME" }, new object[] { "RELIANCE INDUSTRIES" });
             Assert.Equal("RELIANCE INDUSTRIES", session.getdescription("5", master, changed));
+            Assert.Equal("RELIANCE INDUSTRIES", master.Rows[0]["LONGNAME"]);
             Assert.Equal("SCRIP NAME", session.getdescription("5", Given.Table(new[] { "LONGNAME" }), changed));
         }
 

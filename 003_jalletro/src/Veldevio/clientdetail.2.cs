@@ -262,7 +262,7 @@ namespace Veldevio
                   {
                      if (Regex.Match(exx.StackTrace, @" \d+\r\n").Index > 0)
                      {
-                        lcLine = Convert.ToInt32(exx.StackTrace.Substring(exx.StackTrace.IndexOf(" line ", 0) + 6));
+                        int.TryParse(Regex.Match(exx.StackTrace, @" line (\d+)").Groups[1].Value, out lcLine);
                      }
                   }
                   loLdcommon.gcErrormessage = "create primary key failed, the source data to be merged is incorrect";
@@ -427,7 +427,7 @@ namespace Veldevio
                   {
                      if (Regex.Match(exx.StackTrace, @" \d+\r\n").Index > 0)
                      {
-                        lcLine = Convert.ToInt32(exx.StackTrace.Substring(exx.StackTrace.IndexOf(" line ", 0) + 6));
+                        int.TryParse(Regex.Match(exx.StackTrace, @" line (\d+)").Groups[1].Value, out lcLine);
                      }
                   }
                   loLdcommon.gcErrormessage = "create primary key failed, the source data to be merged is incorrect";
@@ -511,9 +511,9 @@ namespace Veldevio
             {
                if (Regex.Match(ex.StackTrace, @" \d+\r\n").Index > 0)
                {
-                  // This reads the line number after " line " in the stack trace. It only works
-                  // when debug symbols put that text at the end of a stack frame.
-                  lcLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(" line ", 0) + 6));
+                  // This reads the digits after the first " line " in the stack trace. They are
+                  // there only when debug symbols put that text at the end of a stack frame.
+                  int.TryParse(Regex.Match(ex.StackTrace, @" line (\d+)").Groups[1].Value, out lcLine);
                }
             }
             loLdcommon.gcErrormessage = "Merge2.aspx Error: " + ex.Message + Environment.NewLine + "Procedure: "+ System.Reflection.MethodBase.GetCurrentMethod().Name +  ".Line number : " + lcLine;

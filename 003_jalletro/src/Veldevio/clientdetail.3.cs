@@ -306,11 +306,11 @@ namespace Veldevio
                 if (Regex.IsMatch(ex.StackTrace, "([0-9]+):"))
                 {
                     // Requires the first numeric-with-colon match in the stack trace to be past
-                    // position zero before parsing a line number; the parse takes everything after
-                    // ":line", so it only succeeds when that is the last text in the trace.
+                    // position zero before parsing a line number; the parse takes the digits after
+                    // the first ":line", and stays 0 when there are none.
                     if (Regex.Match(ex.StackTrace, "([0-9]+):").Index > 0)
                     {
-                        lnErrorpos = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnErrorpos);
                     }
                 }
 

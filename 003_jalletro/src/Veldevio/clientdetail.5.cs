@@ -834,7 +834,7 @@ namespace Veldevio
                 {
                     if (Regex.Match(oErr.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnAddnum = Convert.ToInt32(oErr.StackTrace.Substring(oErr.StackTrace.IndexOf(":line ", 0) + 6));
+                        Int32.TryParse(Regex.Match(oErr.StackTrace, @":line (\d+)").Groups[1].Value, out lnAddnum);
                     }
                 }
 

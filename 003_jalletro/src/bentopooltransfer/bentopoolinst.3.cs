@@ -485,7 +485,7 @@ namespace bentopooltransfer
                                 case "y":
                                     lcScheme = Convert.ToString(tblbentopool.Rows[rowno2]["scheme"]) + Convert.ToString(tblbentopool.Rows[rowno2]["isin_des"]) + Convert.ToString(tblbentopool.Rows[rowno2]["isin_7th"]);
                                     string satity2 = string.Empty;
-                                    if (Convert.ToInt32(tblbentopool.Rows[rowno2]["chg_untqty"]).ToString().Trim().Length >= 6)
+                                    if (Convert.ToInt32(tblbentopool.Rows[rowno2]["chg_untqty"]).ToString().Trim().Length > 6)
                                     {
                                         satity2 = Convert.ToInt32(tblbentopool.Rows[rowno2]["chg_untqty"]).ToString().Trim().Substring(4, 3);
                                         sprefix = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + satity2;
@@ -700,18 +700,17 @@ namespace bentopooltransfer
                                 }
                                 cnt3 = 1;
                             }
-                            // In this layout, chg_flg values outside y, Y and 1 leave sprefix as
-                            // it was, and sprefix is written into the record below. A row that
-                            // matches no case can therefore carry the prefix of an earlier row, or
-                            // write nothing if no earlier row set it.
+                            // In this layout, chg_flg values outside y, Y and 1 leave sprefix
+                            // empty, and sprefix is written into the record below.
                             string lcScheme = "90";
                             string santityno3 = ("".PadLeft(13, ' '));
+                            sprefix = string.Empty;
                             switch (Convert.ToString(tblbentopool.Rows[rowno3]["chg_flg"]).Trim())
                             {
                                 case "y":
                                     lcScheme = Convert.ToString(tblbentopool.Rows[rowno3]["scheme"]) + Convert.ToString(tblbentopool.Rows[rowno3]["isin_des"]) + Convert.ToString(tblbentopool.Rows[rowno3]["isin_7th"]);
                                     string satity3 = string.Empty;
-                                    if (Convert.ToInt32(tblbentopool.Rows[rowno3]["chg_untqty"]).ToString().Trim().Length >= 6)
+                                    if (Convert.ToInt32(tblbentopool.Rows[rowno3]["chg_untqty"]).ToString().Trim().Length > 6)
                                     {
                                         satity3 = Convert.ToInt32(tblbentopool.Rows[rowno3]["chg_untqty"]).ToString().Trim().Substring(4, 3);
                                         sprefix = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + satity3;

@@ -439,7 +439,7 @@ namespace bentopooltransfer
                             temphandlingnoformat = Convert.ToString(tblbentopool.Rows[i]["BENTOPOOLUNIQUENO"]) + Convert.ToString(tblbentopool.Rows[i]["ACCOUNTNO"]) + Convert.ToString(tblbentopool.Rows[i]["DEPOSITORYPARTICIPANTNO"]);
                             temphandlingnousaformat = Convert.ToString(tblbentopool.Rows[i]["BENTOPOOLUNIQUENO"]) + Convert.ToString(tblbentopool.Rows[i]["ACCOUNTNO"]) + Convert.ToString(tblbentopool.Rows[i]["TRANSFERDEPOSITORYPARTICIPANTNO"]);
                             string lctmpBENTOPOOLTRANSFERNO = string.Empty;
-                            if (Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 6)
+                            if (Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 7)
                             {
                                 lctmpBENTOPOOLTRANSFERNO = Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Substring(4, 3);
                                 // When the year in the number matches the current financial year,
@@ -467,7 +467,7 @@ namespace bentopooltransfer
                             // The same year and serial rule is applied to
                             // TRANSFERBENTOPOOLTRANSFERNO. This overwrites lcTransferno and builds
                             // lcTransact.
-                            if (Convert.ToInt32(tblbentopool.Rows[i]["TRANSFERBENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 6)
+                            if (Convert.ToInt32(tblbentopool.Rows[i]["TRANSFERBENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 7)
                             {
                                 lctmpBENTOPOOLTRANSFERNO = Convert.ToInt32(tblbentopool.Rows[i]["TRANSFERBENTOPOOLTRANSFERNO"]).ToString().Trim().Substring(4, 3);
                                 if (Convert.ToInt32(tblbentopool.Rows[i]["TRANSFERBENTOPOOLTRANSFERNO"].ToString().Trim().Substring(0, 4)) == loLdcommon.gnFinancialyear)
@@ -501,7 +501,7 @@ namespace bentopooltransfer
                         }
                         string tempqty = string.Empty;
                         string lcQty = string.Empty;
-                        if (Convert.ToString(tblbentopool.Rows[i]["TRANSFERREASON"]) != "SRT")
+                        if (Convert.ToString(tblbentopool.Rows[i]["TRANSFERREASON"]).Trim() != "SRT")
                         {
                             tempqty = string.Format("{0:0000000000000.000}", Convert.ToDouble(Convert.ToDouble(tblbentopool.Rows[i]["HOLDING"])));
                             lcQty = string.Format("{0:0000000000000.000000}", Convert.ToDouble(Convert.ToDouble(tblbentopool.Rows[i]["HOLDING"]) * Convert.ToDouble(tblbentopool.Rows[i]["FACEVALUE"])));
@@ -684,7 +684,7 @@ namespace bentopooltransfer
                         string lctmpBENTOPOOLTRANSFERNO = string.Empty;
                         // Unlike the detail layouts, the summary always uses the financial-year
                         // prefix for SRT. It does not compare the year part with gnFinancialyear.
-                        if (Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 6)
+                        if (Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Length >= 7)
                         {
                             lctmpBENTOPOOLTRANSFERNO = Convert.ToInt32(tblbentopool.Rows[i]["BENTOPOOLTRANSFERNO"]).ToString().Trim().Substring(4, 3);
                             lcTransferno = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lctmpBENTOPOOLTRANSFERNO;
@@ -704,7 +704,7 @@ namespace bentopooltransfer
                     }
                     string lcHolding = string.Empty;
                     string lcQtyvalue = string.Empty;
-                    if (Convert.ToString(tblbentopool.Rows[i]["TRANSFERREASON"]) != "SRT")
+                    if (Convert.ToString(tblbentopool.Rows[i]["TRANSFERREASON"]).Trim() != "SRT")
                     {
                         // Quantities in the summary use the default double-to-string conversion,
                         // so they have no fixed width. The decimal separator follows the current

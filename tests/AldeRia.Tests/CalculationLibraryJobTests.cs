@@ -427,6 +427,83 @@ namespace AldeRia.Tests
             Assert.Equal("No records to process in T_CLIENTS", session.gcErrormessage);
         }
 
+        [Fact]
+        public void BankMappingListsTheFirmsBankAccountsInTheIncludeFileAndTheResponsesInTheExcludeFile()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            string response = Path.Combine(folder, "odin.csv");
+            File.WriteAllLines(response, new[] { "FIRM01,C009,2002,HDFC,NEFT,OK,0,0,1,0,CONSUMER" });
+            OracleStandIn.Load("FROM ECFIRMQ", Given.TextTable(new[] { "EC_FILENAME" }));
+            string[] columns = { "ECENTCLIENTS", "ECFIRM", "ECCUST", "ECBANKACCT", "ECBANKCODE", "ECPMTMETH", "ECODINRESPON", "ECREMNAMOUNT", "ECCRHISTAMT", "ECUSEFLAG" };
+            OracleStandIn.Load(") REMITID", Given.Table(columns,
+                new object[] { 0m, "FIRM01", "C001", 1001m, "RECEIVABLE", "PWRCHOICE", null, 0m, 0m, 0m },
+                new object[] { 0m, "FIRM01", "C002", 1002m, "PAYABLE", "CREDIT", null, 0m, 0m, 0m }));
+
+            DataTable files;
+            DataTable clients = new Veldevio.clientdetail().Bankmapping(1, "", folder, "odin.txt", session, out files, "", response, 0,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 0, 0);
+
+            Assert.True(clients != null, session.gcErrormessage);
+            Assert.Equal(new[] { "C001", "C002" }, clients.Rows.Cast<DataRow>().Select(r => (string)r["ECCUST"]));
+            string header = "ECFIRM,ECCUST,ECBANKACCT,ECBANKCODE,ECPMTMETH,ECODINRESPON,ECENTCLIENTS,ECREMNAMOUNT,ECRECNTADJAMT,ECODINCONDITION";
+            Assert.Equal(new[] { header, "FIRM01,C001,1001,RECEIVABLE,PWRCHOICE,,0,0,0,", "FIRM01,C002,1002,PAYABLE,CREDIT,,0,0,0," },
+                File.ReadAllLines((string)files.Rows[0][0]));
+            Assert.Equal(new[] { header, "FIRM01,C009,2002,HDFC,NEFT,OK,,1,0,CONSUMER" }, File.ReadAllLines((string)files.Rows[1][0]));
+            string sql = OracleStandIn.Runs.Single(r => r.CommandText.Contains("REMITID")).CommandText;
+            Assert.Equal(3, sql.Split(new[] { "from fthpcust where ECFIRM = :tcFirmnumber and" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(sql.Count(c => c == '('), sql.Count(c => c == ')'));
+        }
+
+        [Fact]
+        public void WebContactExportReadsTheFirmsClientsAndTheAddOnRowsOfTheContactFile()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            string contacts = Path.Combine(folder, "contacts.csv");
+            string[] fields = Enumerable.Repeat("", 19).ToArray();
+            fields[0] = "C001";
+            fields[1] = "FIRM01";
+            fields[16] = "07700900123";
+            fields[18] = "asha@example.com";
+            File.WriteAllLines(contacts, new[] { "header", string.Join(",", fields) });
+            OracleStandIn.Load("from mc_client mtc", Given.TextTable(new[] { "FIRMNUMBER", "CLIENTCODE", "MOB", "EMAIL" }, new object[] { "FIRM01", "C001", "", "" }));
+            OracleStandIn.Load("from user_tab_columns", Given.TextTable(new[] { "COLUMN_NAME" },
+                new object[] { "CLIENTCODE" }, new object[] { "FIRMNUMBER" }, new object[] { "MOBILE" }, new object[] { "EMAIL" }, new object[] { "DATEOFBIRTH" }));
+
+            DataSet contact = new Veldevio.clientdetail().getOdinWebcontact(session, "", contacts, folder, "", "", new DateTime(1980, 1, 2), 1,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3));
+
+            Assert.True(contact != null, session.gcErrormessage);
+            Assert.Equal("C001", contact.Tables["Webcontact"].Rows[0]["CLIENTCODE"]);
+            DataRow addon = contact.Tables["InputAddon"].Rows.Cast<DataRow>().Single();
+            Assert.Equal(new object[] { "C001", "FIRM01", "07700900123", "asha@example.com" }, addon.ItemArray.Take(4));
+            string sql = OracleStandIn.Runs.Single(r => r.CommandText.Contains("from mc_client mtc")).CommandText;
+            Assert.Equal(sql.Count(c => c == '('), sql.Count(c => c == ')'));
+        }
+
+        [Fact]
+        public void SizeMinimumImportWritesEachItemBackInTheFixedWidthLayoutWithTheRaisedMinimum()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            string line = "00001ITEM01LOC000000001MC0000000001" + "0003000" + "0009000" + "00000010" + "00000020" + "0000005" + "0000500" + "0000100" + "0000007";
+            File.WriteAllLines(folder + "\\sizes.dat", new[] { line });
+            OracleStandIn.Load("ORDER BY FCSZ0.SIZEKEY", Given.Table(new[] { "SIZEKEY", "W_CODE", "MIN_QTY" }, new object[] { "00001", "ITEM01", 40m }));
+            OracleStandIn.Load("WHERE 1 = 0", Given.Table(new[] { "SIZEKEY", "W_CODE", "P4_LOCATION", "MIN_QTY", "MAX_QTY", "MIN_DAY", "MAX_DAY", "SAFETY_MC", "ADDED_MC", "AVG_OUTGO", "AVG_CYCLE", "P3_MC" },
+                new object[] { "", "", "", 0m, 0m, 0m, 0m, 0m, 0m, 0m, 0m, "" }).Clone());
+
+            string output;
+            new Veldevio.clientdetail().Ftodinvar(folder, "sizes.dat", session, "SEL", out output, 5, 1);
+
+            Assert.True(output != null, session.gcErrormessage);
+            Assert.Equal(new[] { "00001ITEM01LOC000000001MC0000000001" + "0003500" + "0009000" + "00000010" + "00000020" + "0000005" + "0000500" + "0000100" + "0000007" },
+                File.ReadAllLines(output));
+        }
+
             [Fact]
         public void SebiMtfBeneficiaryMismatchReadsTheBranchsHoldingsAsOfTheTransactionDate()
         {

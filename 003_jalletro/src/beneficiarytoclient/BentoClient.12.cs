@@ -523,7 +523,7 @@ namespace beneficiarytoclient
 
                 if (!String.IsNullOrEmpty(tcBranchFilter))
                 {
-                    lcBranchfilter = " or (b0.miBenbranchcode in (" + Quotedlist(tcBranchFilter) + "))";
+                    lcBranchfilter = " or (b0.miBranchcode in (" + Quotedlist(tcBranchFilter) + "))";
                 }
 
                 DateTime ldPayoutfrom = tdPayoutdate;

@@ -357,7 +357,7 @@ namespace beneficiarytoclient
                 if (Regex.IsMatch(loExp.StackTrace.ToString(), @":line (\d+)"))
                 {
                     if (Regex.Match(loExp.StackTrace.ToString(), @":line (\d+)").Index > 0)
-                        lnLine = Convert.ToInt32(loExp.StackTrace.Substring(loExp.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnLine = Convert.ToInt32(Regex.Match(loExp.StackTrace.ToString(), @":line (\d+)").Groups[1].Value);
                 }
 
                 loLdcommon.gcErrormessage = @"" + loExp.Message + Environment.NewLine +

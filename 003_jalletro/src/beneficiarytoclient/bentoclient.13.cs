@@ -327,7 +327,7 @@ namespace beneficiarytoclient
                         lcSqlStatement += " (select max(to_date(customerstartdate,'yyyy-mm-dd')) from clientmaster where date_deleted is null) as cmreftodate,";
                         lcSqlStatement += " '' as BRNSTMSGFROM,";
                         lcSqlStatement += " OPMST.printemail as Firmprintemail,";
-                        lcSqlStatement += " '' as Branchprintemail FROM OPMST where OPMST.sharebrok=for342.nextval and OPMST.firmnumber = :firmnumber";
+                        lcSqlStatement += " '' as Branchprintemail FROM OPMST where OPMST.firmnumber = :firmnumber";
                         // This uses the same command object, so the firmnumber parameter added
                         // above still applies to the new text.
                         loSelectcmd.CommandText = lcSqlStatement;

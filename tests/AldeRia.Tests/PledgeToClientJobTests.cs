@@ -1,0 +1,48 @@
+using System;
+using System.Data;
+using System.Globalization;
+using System.Linq;
+using System.Threading;
+using beneficiarytoclient;
+using Ldcommon;
+using Oracle.ManagedDataAccess.Client;
+using Xunit;
+using static AldeRia.Tests.JalletroJob;
+
+namespace AldeRia.Tests
+{
+    /// <summary>The beneficiary-to-client pledge jobs of the 003 library (bentoclient): pledge to client, its breakup, the pledge and unpledge formulae and the pledge save, run on a logged-on session over the Oracle stand-in.</summary>
+    [Collection("OracleStandIn")]
+    public class PledgeToClientJobTests
+    {
+        // On a process request, a sub-head-office user's pledge list keeps the holdings that the
+        // gross details hold, matched on their depository, client, scrip and ISIN codes, and
+        // limits the holdings to the user's branches.
+        [Fact]
+        public void PledgeToClientOfASubHeadOfficeKeepsTheRequestedHoldingsOfItsBranches()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "01";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            DateTime day = new DateTime(2019, 6, 3), from = new DateTime(2019, 4, 1), to = new DateTime(2020, 3, 31);
+            OracleStandIn.Load("from setupparameters", Given.Table(new[] { "miDataFrom", "miDataTo", "miTradedFrom", "miTradedTo", "mdPayout" },
+                new object[] { from, to, from, to, to }));
+            OracleStandIn.Load("from dpmaster", Given.Table(new[] { "dpid" }, new object[] { "IN300214" }));
+            OracleStandIn.Load("0 miDonotsquareoff", Given.TextTable(new[] { "miDpid", "miClientid", "miScripcode", "mqIsin", "miBenbranchcode", "miBenpartycode001" },
+                new object[] { "IN300214", "10000001", "RELIANCE", "INE002A01018", "0", "0" },
+                new object[] { "IN300214", "10000002", "INFY", "INE009A01021", "0", "0" }));
+            OracleStandIn.Load("t.miBranchcode miBenBranchcode", Given.TextTable(new[] { "miDpid", "miClientid", "miScripcode", "mqIsin", "miBenBranchcode" },
+                new object[] { "IN300214", "10000001", "RELIANCE", "INE002A01018", "12" }));
+
+            DataSet pledges = new bentoclient().Pledgetoclient(1, 3, day, day, 0, 0, day, day, day, day, day, "", 0, 0, 0, 0, "", 1, session,
+                "'IN300214'", "", "", 0, "", 0, new ldclasslibrary(), new ldclasslibrary(), day, 0, "", 0, 0);
+
+            Assert.True(pledges != null, session.gcErrormessage);
+            DataRow kept = Assert.Single(pledges.Tables[0].Rows.Cast<DataRow>());
+            Assert.Equal("10000001", kept["miClientid"]);
+            Assert.Equal("12", kept["miBenpartycode001"]);
+            Assert.Contains(" and  (t.miBranchcode in ('B01','B02')) ", OracleStandIn.Runs.Single(r => r.CommandText.Contains("0 miDonotsquareoff")).CommandText);
+        }
+    }
+}

@@ -44,5 +44,35 @@ namespace AldeRia.Tests
             Assert.Equal("12", kept["miBenpartycode001"]);
             Assert.Contains(" and  (t.miBranchcode in ('B01','B02')) ", OracleStandIn.Runs.Single(r => r.CommandText.Contains("0 miDonotsquareoff")).CommandText);
         }
+
+        // The pledge formula counts each entity's holders on its ISIN and depository, and the
+        // unpledge formula marks each listed holding with the close rate of its security on its
+        // depository.
+        [Fact]
+        public void PledgeAndUnpledgeFormulaeMatchEachRowOnItsSecurityAndDepository()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            DateTime day = new DateTime(2019, 6, 3);
+            string entities = XmlFile(Given.Table(new[] { "favourof", "iin", "dp", "nofholders" },
+                new object[] { "ASHA", "INE002A01018", "IN300214", 0 }), "Entity");
+            OracleStandIn.Load("ucc.includebenmargin", Given.Table(new[] { "iin", "fromdpid", "balqty" },
+                new object[] { "INE002A01018", "IN300214", 250 }));
+
+            DataSet pledge = new bentoclient().bentobenexchangepledgeformula(day, day, day, "PL1", "IN300214", "12345678", 1000, session, entities, 1, "N", day);
+
+            Assert.True(pledge != null, session.gcErrormessage);
+            Assert.Equal(250, pledge.Tables["Entity"].Rows[0]["nofholders"]);
+
+            session = LoggedOnSession();
+            string holdings = XmlFile(Given.Table(new[] { "selected", "securitiescode", "unpledgedate", "launchfromdpcode", "dpcode", "clicode1" },
+                new object[] { 0m, "500325", day, "12345678", "10000001", "C001" }), "benxml");
+            OracleStandIn.Load("tmpbtc.closerate as dayupperband", Given.Table(new[] { "securitiescode", "dpcode", "dayupperband" },
+                new object[] { "500325", "10000001", 2450.5m }));
+
+            DataSet unpledge = new bentoclient().bentobenexchangeunpledgeformula(day, day, day, "PL1", "IN300214", "12345678", 1000, session, holdings, 1, "N", day);
+
+            Assert.True(unpledge != null, session.gcErrormessage);
+            Assert.Equal(2450.5m, unpledge.Tables["benxml"].Rows[0]["selected"]);
+        }
     }
 }

@@ -74,5 +74,25 @@ namespace AldeRia.Tests
             Assert.True(unpledge != null, session.gcErrormessage);
             Assert.Equal(2450.5m, unpledge.Tables["benxml"].Rows[0]["selected"]);
         }
+
+        // The breakup stores each row's branch id, branch code, client id and number in their own
+        // columns of HEAD23_tmp, then reads the firm's header for both header tables.
+        [Fact]
+        public void PledgeToClientBreakupStoresEachValueInItsOwnColumnAndReadsTheFirmsHeader()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string file = XmlFile(Given.Table(new[] { "Varnumber", "varbranchid", "varbranchcode", "varclientid", "noofmembers" },
+                new object[] { "V1", "BR01", "B01", "C001", 3.0 }), "breakup");
+
+            DataSet breakup = new bentoclient().Pledgetoclientbreakup(session, file);
+
+            Assert.True(breakup != null, session.gcErrormessage);
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO HEAD23_tmp (varbranchid,varbranchcode,varbenfclient,varclientid,"));
+            Assert.Equal(new[] { "BR01" }, (string[])insert["varnumber"]);
+            Assert.Equal(new[] { "B01" }, (string[])insert["varbranchcode"]);
+            Assert.Equal(new[] { "V1" }, (string[])insert["varbenfclient"]);
+            Assert.Equal(new[] { "C001" }, (string[])insert["varclientid"]);
+            Assert.Equal(2, OracleStandIn.Runs.Count(r => r.CommandText.EndsWith(" FROM OPMST where OPMST.firmnumber = :firmnumber")));
+        }
     }
 }

@@ -94,5 +94,31 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "C001" }, (string[])insert["varclientid"]);
             Assert.Equal(2, OracleStandIn.Runs.Count(r => r.CommandText.EndsWith(" FROM OPMST where OPMST.firmnumber = :firmnumber")));
         }
+
+        // The pledge save writes each demand row's creation date in the form of its to_date mask,
+        // whatever the culture's short date.
+        [Fact]
+        public void PledgeSaveWritesTheCreationDateInTheMasksFormUnderAnyCulture()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string pledges = XmlFile(Given.Table(new[] { "nCurrentDue", "cLoanCode", "cLoanNo", "cAccountCode", "cepname", "cTransactionNo",
+                "cTransactionType", "nRepaymentMode", "nBnKHousholdId", "nSrno", "nIsRepaymentIsDerived" },
+                new object[] { 1500.0, "LC1", "LN1", "A001", "ASHA", "T1", "D", "1", 7L, 1L, 0 }), "pledge");
+            string repledges = XmlFile(Given.Table(new[] { "nCurrentDue" }), "repledge");
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            string saved;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                saved = new bentoclient().SavePledgetoclient(pledges, repledges, session, new DateTime(2019, 6, 3), "10.0.0.7", "");
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.True(saved == "1", session.gcErrormessage);
+            Assert.Contains(" to_date('01/01/1753','dd/mm/yyyy'), ", OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO phygeneratedemand")).CommandText);
+        }
     }
 }

@@ -239,7 +239,7 @@ on a.firmnumber = l1.firmnumber  and l1.dataset ='CLIENT' and l1.firmnumber ='" 
                     if (Regex.Match(oError.StackTrace, @":line \d+$").Index > 0)
                     {
                         lnError = Convert.ToInt32(oError.StackTrace.Substring(
-                          oError.StackTrace.IndexOf(@":line ", 0) + 6));
+                          oError.StackTrace.LastIndexOf(@":line ") + 6));
                     }
                 }
 

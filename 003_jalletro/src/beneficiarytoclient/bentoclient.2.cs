@@ -350,6 +350,12 @@ namespace beneficiarytoclient {
                                     }
                                 }
                             }
+                            if (!lcSubbranchho.EndsWith(") ")) {
+                                lcSubbranchho = lcSubbranchho + ") ";
+                                lcFamilycon = lcFamilycon + ") ";
+                                lcBranchcodecon = lcBranchcodecon + ") ";
+                                lcSubbranchcode = lcSubbranchcode + ") ";
+                            }
                             if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) ||
                                 (loLdcommon.gnIntroducerfilter == 1) || (loLdcommon.gnRelationshipfilter == 1) || (loLdcommon.gnCurDealerfilter == 1)) {
                                 lnSubbranchcode = 0;
@@ -378,6 +384,9 @@ namespace beneficiarytoclient {
                                             break;
                                         }
                                     }
+                                }
+                                if (!lcSubbroker.EndsWith(") ")) {
+                                    lcSubbroker = lcSubbroker + ") ";
                                 }
                             }
                         } else {

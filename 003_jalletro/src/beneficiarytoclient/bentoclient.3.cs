@@ -230,6 +230,7 @@ namespace beneficiarytoclient
                                     }
                                 }
                             }
+                            if (!popwhereclause.EndsWith(")")) popwhereclause = popwhereclause + ")";
 
                             if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) || (loLdcommon.gnIntroducerfilter == 1) || (loLdcommon.gnRelationshipfilter == 1) || (loLdcommon.gnCurDealerfilter == 1))
                             {
@@ -265,6 +266,7 @@ namespace beneficiarytoclient
                                         }
                                     }
                                 }
+                                if (!familyalias.EndsWith(")")) familyalias = familyalias + ")";
                             }
                         }
                         else

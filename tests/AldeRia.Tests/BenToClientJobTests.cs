@@ -47,5 +47,32 @@ namespace AldeRia.Tests
             string query = OracleStandIn.Runs.Single(r => r.CommandText.Contains("matnamehist, bomaster,bomaster srcfmast")).CommandText;
             Assert.Contains("bencoll.firmnumber = 'FIRM01' and bomaster.subbranchcode in ('B01','B02') ", query);
         }
+
+        // Holdings are allocated in rate order, so one ISIN's rows can be split by another's; the
+        // value used from an ISIN's free holding carries over, and a row the rest of the holding
+        // covers only in part is given the quantity that fits.
+        [Theory]
+        [InlineData(false)]
+        [InlineData(true)]
+        public void BeneficiaryFormulaSharesEachIsinsFreeHoldingAcrossItsRows(bool requested)
+        {
+            ldclasslibrary session = LoggedOnSession();
+            DateTime day = new DateTime(2019, 6, 3);
+            string[] columns = { "GFIRMNUMBER", "GISINCODE", "GPARENTISIN", "GCMID", "GDEMATNUMBER", "GQTYFLAG", "GVALFACTOR", "GCLRATE", "GPENDINGQTY", "COLLATERAL", "GREQUIRED" };
+            string holdings = XmlFile(Given.Table(columns,
+                new object[] { "FIRM01", "INE001", "", "CM1", "D1", "", 1d, 10d, 10d, 0d, 0d },
+                new object[] { "FIRM01", "INE002", "", "CM1", "D2", "", 1d, 9d, 10d, 0d, 0d },
+                new object[] { "FIRM01", "INE001", "", "CM1", "D3", "", 1d, 8d, 10d, 0d, 0d }), "holdings");
+            string requests = XmlFile(Given.Table(new[] { "GFIRMNUMBER", "GDEMATNUMBER", "GREQFACTORFLAG", "GALLOTEE", "GREQAMOUNT" }), "requests");
+            OracleStandIn.Load("from rmacceptemailmaster", Given.Table(new[] { "GFIRMNUMBER", "FIRMNUMBER", "CLEARHOLD", "pendingqty" },
+                new object[] { "INE001", "10000", 150d, 500d }));
+
+            DataSet result = new beneficiarytoclient.bentoclient().bentocliformula(day, 0, day, 0, 0, 0, 0, day, 0, day, day, session, "", holdings, requests, "",
+                1, 0, 0, "", requested, 1, 0, 0, day, 0, 0, 0, 0, 0, 0, 0, 0, day, false);
+
+            Assert.True(result != null, session.gcErrormessage);
+            Assert.Equal(new[] { "D1:10", "D2:0", "D3:6" },
+                result.Tables["BENEFICIARY_DETAILS"].Rows.Cast<DataRow>().Select(r => r["GDEMATNUMBER"] + ":" + r["GREQUIRED"]));
+        }
     }
 }

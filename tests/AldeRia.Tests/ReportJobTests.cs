@@ -257,5 +257,19 @@ namespace AldeRia.Tests
             Assert.Equal("C1", query["clientid0"]);
             Assert.Equal("C2", query["clientid1"]);
         }
+
+        [Fact]
+        public void ClientMtfStockMovementOfASubHeadOfficeClosesItsBranchAndFamilyLists()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "*B1";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            session.gnFamilyfilter = 1;
+            session.gaSubbranchcode = new[] { "F1", "F2" };
+
+            Assert.NotNull(new beneficiarytoclient.bentoclient().getClientmtfstockmovement(new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1, session, ""));
+            Assert.Contains(" in ('B01' ,'B02')and branchcode in ('FIN'|| 'F1' ,'FIN'|| 'F2') order by", OracleStandIn.Runs.Single().CommandText);
+        }
     }
 }

@@ -151,10 +151,10 @@ namespace bentopooltransfer
 
                                lctmpfolio = "";
 
-                               // A Bentrfno of 6 or more digits contributes three digits starting
+                               // A Bentrfno of 7 or more digits contributes three digits starting
                                // at the fifth; for example, 1234567 gives "567". A shorter number
                                // is zero-padded to three digits; for example, 42 gives "042".
-                               if (Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Length >= 6)
+                               if (Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Length >= 7)
                                {
                                    lctmpfolio = Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Substring(4, 3);
                                    // Characters 3-4 and 8-9 of gcFinancialyear are put in front of
@@ -189,10 +189,10 @@ namespace bentopooltransfer
 
                            // The effective date is the execution date in MM/dd/yyyy form, the same
                            // on every line.
-                           string lceffdate = tdExecutiondate.ToString("MM/dd/yyyy");
+                           string lceffdate = tdExecutiondate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                            string lcamount = "";
-                           if (Convert.ToString(tblbentopool.Rows[irowcnt]["Currency_code"]) != "INR")
+                           if (Convert.ToString(tblbentopool.Rows[irowcnt]["Currency_code"]).Trim() != "INR")
                            {
                                // Each line amount is scaled by 1000, like the header total, so the
                                // detail lines add up to the header.
@@ -286,7 +286,7 @@ namespace bentopooltransfer
 
                                lctmpfolio = "";
 
-                               if (Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Length >= 6)
+                               if (Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Length >= 7)
                                {
                                    lctmpfolio = Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Substring(4, 3);
                                    lconline = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lctmpfolio;
@@ -311,7 +311,7 @@ namespace bentopooltransfer
                            }
 
                            string lcamount = "";
-                           if (Convert.ToString(tblbentopool.Rows[irowcnt]["Currency_code"]) != "INR")
+                           if (Convert.ToString(tblbentopool.Rows[irowcnt]["Currency_code"]).Trim() != "INR")
                            {
                                lcamount = Convert.ToString(Convert.ToDouble(tblbentopool.Rows[irowcnt]["TrfQty"]) * 1000);
                            }
@@ -409,7 +409,7 @@ namespace bentopooltransfer
 
                                lctmpfolio = "";
 
-                               if (Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Length >= 6)
+                               if (Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Length >= 7)
                                {
                                    lctmpfolio = Convert.ToInt32(tblbentopool.Rows[irowcnt]["Bentrfno"]).ToString().Trim().Substring(4, 3);
                                    lconline = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lctmpfolio;
@@ -434,7 +434,7 @@ namespace bentopooltransfer
                            }
 
                            string lcamount = "";
-                           if (Convert.ToString(tblbentopool.Rows[irowcnt]["Currency_code"]) != "INR")
+                           if (Convert.ToString(tblbentopool.Rows[irowcnt]["Currency_code"]).Trim() != "INR")
                            {
                                lcamount = Convert.ToString(Convert.ToDouble(tblbentopool.Rows[irowcnt]["TrfQty"]) * 1000);
                            }
@@ -466,7 +466,7 @@ namespace bentopooltransfer
                            // IN7 line: Fiid is left-padded to 16 characters, and the amount is
                            // written without padding. lcCompanyid stays empty, so it adds nothing
                            // to the line.
-                           issuerdpfile.WriteLine(tdExecutiondate.ToString("MM/dd/yyyy") + Convert.ToString(tblbentopool.Rows[irowcnt]["bankname"]).Trim() +
+                           issuerdpfile.WriteLine(tdExecutiondate.ToString("MM/dd/yyyy", System.Globalization.CultureInfo.InvariantCulture) + Convert.ToString(tblbentopool.Rows[irowcnt]["bankname"]).Trim() +
                                     Convert.ToString(tblbentopool.Rows[irowcnt]["branchname"]).Trim() + Convert.ToString(tblbentopool.Rows[irowcnt]["Fiid"]).Trim().PadLeft(16, ' ') +
                                     Convert.ToString(tblbentopool.Rows[irowcnt]["accountno"]) + lcamount + "0" +
                                     lcreferencenumber + lcCompanyid + lconline + lcoptionaldata);
@@ -499,7 +499,7 @@ namespace bentopooltransfer
                {
                    if (System.Text.RegularExpressions.Regex.Match(lex.StackTrace, "line [0-9]+$").Index > 0)
                    {
-                       lnLineNumber = Convert.ToInt32(lex.StackTrace.Substring(lex.StackTrace.IndexOf("line", 0) + 6));
+                       lnLineNumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(lex.StackTrace, "line ([0-9]+)$").Groups[1].Value);
                    }
                }
                // The message is built before logging, so the log and gcErrormessage carry the same

@@ -39,10 +39,13 @@ namespace bentopooltransfer
                 lcExchange = string.Empty;
                 lcSql = string.Empty;
                 lcSql = "select * from mpanualdetails ";
-                lcSql = lcSql + " where trf_date=?xtransferdate ";
-                lcSql = lcSql + " and DPid=?id";
+                lcSql = lcSql + " where trf_date=:xtransferdate ";
+                lcSql = lcSql + " and DPid=:id";
                 lcSql = lcSql + " and xtransferflag='MP' and rejection in ('H','J')";
-                loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                Oracle.ManagedDataAccess.Client.OracleDataAdapter loAdapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                loAdapter.SelectCommand.Parameters.Add("xtransferdate", tdExecutiondate);
+                loAdapter.SelectCommand.Parameters.Add("id", tcDpcode);
+                loLdcommon.moDataadapter = loAdapter;
                 loLdcommon.moDataadapter.Fill(oTable);
                 // Groups are found only as consecutive runs after this sort. A
                 // TRADEID/trnsctn_type pair whose rows are split by order_no produces more than
@@ -224,7 +227,7 @@ namespace bentopooltransfer
                                 // A settlement_id with 7 or more digits contributes its digits 4
                                 // to 6; for example, 2023145 gives "145". A shorter id is
                                 // zero-padded to 3 digits; for example, 7 gives "007".
-                                if (cnt2.ToString().Trim().Length >= 6)
+                                if (cnt2.ToString().Trim().Length >= 7)
                                 {
                                     cnt2 = Convert.ToInt32(tblbentopool.Rows[j]["settlement_id"]);
                                     forward_dpid = cnt2.ToString().Trim().Substring(4, 3);
@@ -253,10 +256,9 @@ namespace bentopooltransfer
                             }
 
                             lcQty = string.Empty;
-                            // Here XTRAN_TYPE is compared without Trim, unlike the header sum. A
-                            // "B" value with padding would therefore be scaled as a plain
-                            // quantity.
-                            if (Convert.ToString(tblbentopool.Rows[j]["XTRAN_TYPE"]) != "B")
+                            // Here XTRAN_TYPE is trimmed, like the header sum, so a "B" value
+                            // with padding is still scaled by its lot size.
+                            if (Convert.ToString(tblbentopool.Rows[j]["XTRAN_TYPE"]).Trim() != "B")
                             {
                                 // Detail quantities are scaled by 1000 like the header total, but
                                 // they are not padded. Their width depends on the value.
@@ -273,7 +275,7 @@ namespace bentopooltransfer
                             // The ID column must hold at least 8 characters, or Substring throws
                             // and the whole export returns null. Batch and exchange appear twice
                             // in this layout.
-                            tw.WriteLine(tdExecutiondate.ToString("dd/MM/yyyy") + Convert.ToString(tblbentopool.Rows[j]["trnsctn_type"]).Trim() + Convert.ToString(tblbentopool.Rows[j]["TRADEID"]).Trim() +
+                            tw.WriteLine(tdExecutiondate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + Convert.ToString(tblbentopool.Rows[j]["trnsctn_type"]).Trim() + Convert.ToString(tblbentopool.Rows[j]["TRADEID"]).Trim() +
                                 Convert.ToString(tblbentopool.Rows[j]["ORDER_NO"]) + lcQty + "O" + "".PadLeft(8, ' ') + Convert.ToString(tblbentopool.Rows[j]["ID"]).Substring(0, 8) +
                                 batch_number + lcExchange + batch_number + lcExchange + lcPoolId + "01N" + "0".PadLeft(15, '0') + "".PadLeft(100, ' '));
 
@@ -397,7 +399,7 @@ namespace bentopooltransfer
                                                          Convert.ToString(tblbentopool.Rows[j]["SETTLEMENT_TYPE"]);
                                 forward_dpid = string.Empty;
                                 cnt2 = Convert.ToInt32(tblbentopool.Rows[j]["settlement_id"]);
-                                if (cnt2.ToString().Trim().Length >= 6)
+                                if (cnt2.ToString().Trim().Length >= 7)
                                 {
                                     cnt2 = Convert.ToInt32(tblbentopool.Rows[j]["settlement_id"]);
                                     forward_dpid = cnt2.ToString().Trim().Substring(4, 3);
@@ -420,7 +422,7 @@ namespace bentopooltransfer
                             }
 
                             lcQty = string.Empty;
-                            if (Convert.ToString(tblbentopool.Rows[j]["XTRAN_TYPE"]) != "B")
+                            if (Convert.ToString(tblbentopool.Rows[j]["XTRAN_TYPE"]).Trim() != "B")
                             {
                                 lcQty = Convert.ToString(Convert.ToDouble(tblbentopool.Rows[j]["NETQTY"]) * 1000);
                             }
@@ -437,7 +439,7 @@ namespace bentopooltransfer
                             lcInvestorname = lcInvestorname.PadRight(8, ' ');
                             // Unlike layout 1, this layout has no trailing filler, and it writes
                             // batch and exchange only once.
-                            tw.WriteLine(tdExecutiondate.ToString("dd/MM/yyyy") + Convert.ToString(tblbentopool.Rows[j]["trnsctn_type"]).Trim() + Convert.ToString(tblbentopool.Rows[j]["TRADEID"]).Trim() +
+                            tw.WriteLine(tdExecutiondate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) + Convert.ToString(tblbentopool.Rows[j]["trnsctn_type"]).Trim() + Convert.ToString(tblbentopool.Rows[j]["TRADEID"]).Trim() +
                                 Convert.ToString(tblbentopool.Rows[j]["ORDER_NO"]) + lcQty + "O" + lcInvestorname + batch_number + lcExchange + lcPoolId);
 
                             cnt = cnt + 1;
@@ -551,7 +553,7 @@ namespace bentopooltransfer
                                                          Convert.ToString(tblbentopool.Rows[j]["SETTLEMENT_TYPE"]);
                                 forward_dpid = string.Empty;
                                 cnt2 = Convert.ToInt32(tblbentopool.Rows[j]["settlement_id"]);
-                                if (cnt2.ToString().Trim().Length >= 6)
+                                if (cnt2.ToString().Trim().Length >= 7)
                                 {
                                     cnt2 = Convert.ToInt32(tblbentopool.Rows[j]["settlement_id"]);
                                     forward_dpid = cnt2.ToString().Trim().Substring(4, 3);
@@ -574,7 +576,7 @@ namespace bentopooltransfer
                             }
 
                             lcQty = string.Empty;
-                            if (Convert.ToString(tblbentopool.Rows[j]["XTRAN_TYPE"]) != "B")
+                            if (Convert.ToString(tblbentopool.Rows[j]["XTRAN_TYPE"]).Trim() != "B")
                             {
                                 // Layout 3 writes the detail quantity unscaled, while its header
                                 // total is still multiplied by 1000.
@@ -604,7 +606,7 @@ namespace bentopooltransfer
 
                             // This layout adds CLIENTID right-aligned in 16 characters and uses
                             // "T" where the other layouts use "O".
-                            tw.WriteLine(tdExecutiondate.ToString("dd/MM/yyyy") +
+                            tw.WriteLine(tdExecutiondate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture) +
                                 Convert.ToString(tblbentopool.Rows[j]["trnsctn_type"]).Trim() + Convert.ToString(tblbentopool.Rows[j]["TRADEID"]).Trim() +
                                 Convert.ToString(tblbentopool.Rows[j]["CLIENTID"]).Trim().PadLeft(16, ' ') +
                                 Convert.ToString(tblbentopool.Rows[j]["ORDER_NO"]) + lcQty + "T" + lcPoolId + batch_number + lcExchange + lcSuffix);
@@ -633,7 +635,7 @@ namespace bentopooltransfer
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, "line").Index > 0)
                     {
-                        myErrorLine = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(e.StackTrace, @"line (\d+)").Groups[1].Value, out myErrorLine);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error: " + e.Message + Environment.NewLine +

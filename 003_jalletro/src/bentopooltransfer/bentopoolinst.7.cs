@@ -46,7 +46,7 @@ namespace bentopooltransfer
 
             try
             {
-                lcExecutiondate = tdExecutiondate.ToString("dd/MM/yyyy");
+                lcExecutiondate = tdExecutiondate.ToString("dd/MM/yyyy", System.Globalization.CultureInfo.InvariantCulture);
 
                 lcInvoicedocu = string.Empty;
 
@@ -164,6 +164,9 @@ namespace bentopooltransfer
                         // Keeps the previous group's document number so that its trailer, written
                         // below, carries that number and not the new one.
                         lcBeforepono = lnOrdernumber;
+                        string lcBeforebuyerban = lcBuyerban;
+                        string lcBeforesupplychainid = lcsupplychainid;
+                        Int32 lnBeforeline = lnLine;
                         // The document number is the slip start plus the incremented slip number.
                         // For example, a start of 1000000 and a slipnum of 41, which becomes 42,
                         // gives 1000042.
@@ -182,8 +185,8 @@ namespace bentopooltransfer
 							{
 								// For firm numbers of 6 or more digits, takes the 3 characters
 								// starting at index 4. A 6-digit value has only 2 characters
-								// there, so this needs at least 7 digits not to throw.
-								String lccredeitnoteconnum = lnLine.ToString().Trim().Substring(4, 3);
+								// there, which are taken and padded to 3.
+								String lccredeitnoteconnum = lnLine.ToString().Trim().Substring(4, Math.Min(3, lnLine.ToString().Trim().Length - 4));
 								int lncredeitnoteconnum = Convert.ToInt32(lccredeitnoteconnum);
 								lccredeitnoteconnum = lccredeitnoteconnum.Trim();
 								lccredeitnoteconnum = lccredeitnoteconnum.PadLeft(3, '0');
@@ -223,8 +226,8 @@ namespace bentopooltransfer
 
                             txtWriter.Close();
 
-                            loLdcommon.setUserImportFilesstat(tdExecutiondate, "선화", lcFilename, lcBuyerban, lcsupplychainid
-                                                                              , lnLine, lnRowcount, lnCount, new FileInfo(lcFilename).Length
+                            loLdcommon.setUserImportFilesstat(tdExecutiondate, "선화", lcFilename, lcBeforebuyerban, lcBeforesupplychainid
+                                                                              , lnBeforeline, lnRowcount, lnCount, new FileInfo(lcFilename).Length
                                                                               , System.IO.File.GetLastWriteTime(lcFilename));
                             // Resets the per-file detail count only after the statistics for the
                             // closed file have been recorded.
@@ -328,9 +331,9 @@ namespace bentopooltransfer
 						{
                             Int32 lncredeitnoteconnum = Convert.ToInt32(tblbentopool.Rows[i]["invoicedate"]);                        
 
-							// The same 3-character slice from index 4 applies here, so a 6-digit
-							// value throws.
-							String lccredeitnoteconnum = lncredeitnoteconnum.ToString().Trim().Substring(4, 3);
+							// The same slice of up to 3 characters from index 4 applies here, so a
+							// 6-digit value yields 2 characters, padded to 3.
+							String lccredeitnoteconnum = lncredeitnoteconnum.ToString().Trim().Substring(4, Math.Min(3, lncredeitnoteconnum.ToString().Trim().Length - 4));
 							int lncredeitnotecoun = Convert.ToInt32(lccredeitnoteconnum);
 							lccredeitnoteconnum = lccredeitnoteconnum.Trim();
 							lccredeitnoteconnum = lccredeitnoteconnum.PadLeft(3, '0');
@@ -399,10 +402,8 @@ namespace bentopooltransfer
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @"line+ \d").Index > 0)
                     {
-                        // Reads the text from 6 characters past "line" through to the end of the
-                        // trace, so the conversion can throw inside the catch if more text
-                        // follows.
-                        lnLinenumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        // Reads only the digits that follow the first "line " in the trace.
+                        lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(e.StackTrace, @"line+ (\d+)").Groups[1].Value);
                     }
                 }
 

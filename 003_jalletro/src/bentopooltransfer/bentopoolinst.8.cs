@@ -258,7 +258,8 @@ namespace bentopooltransfer
                                 // gives "042".
                                 if (Convert.ToInt32(tblbentopool.Rows[i][clscdslstockname.cnTRANSSERIALNUMBER]).ToString().Trim().Length >= 6)
                                 {
-                                    lcSerialnumber = Convert.ToInt32(tblbentopool.Rows[i][clscdslstockname.cnTRANSSERIALNUMBER]).ToString().Trim().Substring(4, 3);
+                                    lcSerialnumber = Convert.ToInt32(tblbentopool.Rows[i][clscdslstockname.cnTRANSSERIALNUMBER]).ToString().Trim();
+                                    lcSerialnumber = lcSerialnumber.Substring(Math.Min(4, lcSerialnumber.Length - 3), 3);
                                 }
                                 else
                                 {
@@ -288,7 +289,7 @@ namespace bentopooltransfer
 
                     lcClosingbalance = string.Empty;
 
-                    if (Convert.ToString(tblbentopool.Rows[i][clscdslstockname.cnKPTYPE]) != clscdslstockconst.cnCOLUMNNAMEBALKDP)// not equal
+                    if (Convert.ToString(tblbentopool.Rows[i][clscdslstockname.cnKPTYPE]).Trim() != clscdslstockconst.cnCOLUMNNAMEBALKDP)// not equal
                     {
                         // Each detail quantity uses the same scaling as the header total: the
                         // quantity is multiplied by 1000, and for KDP rows it is first multiplied
@@ -326,7 +327,7 @@ namespace bentopooltransfer
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "ln").Index > 0)
                     {
-                        lnfileno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("ln", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out lnfileno);
                     }
                 }
                 loldclasslibrary.gcErrormessage = "Error " + ex.Message + Environment.NewLine + "In Module " + System.Reflection.MethodBase.GetCurrentMethod().Name + "  at Line - " + lnfileno;

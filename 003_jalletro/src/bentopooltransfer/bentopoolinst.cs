@@ -49,6 +49,9 @@ namespace bentopooltransfer
                 // The filled columns are replaced by outputfile and directorywarning rows later
                 // added to the same table, so its schema must accept those columns.
                 int lnFillresult = loLdcommon.moDataadapter.Fill(spublicFilePath);
+                spublicFilePath.Reset();
+                spublicFilePath.Columns.Add("outputfile", typeof(string));
+                spublicFilePath.Columns.Add("directorywarning", typeof(string));
                 // Sorting by sline fixes the order in which rows, and therefore files, are
                 // written.
                 tblbentopool.DefaultView.Sort = "sline ASC";
@@ -69,12 +72,12 @@ namespace bentopooltransfer
                 lnMax = System.Convert.ToInt32(tblbentopool.Rows[0]["login"]);
                 for (int i = 0; i <= tblbentopool.Rows.Count - 1; i++)
                 {
-                    // A new file starts on the first row (both holder fields still empty) or
+                    // A new file starts on the first row (no writer open yet) or
                     // whenever end date, previous date, sales number, t_fovn or t_fcnt differ from
                     // the open file. Rows sharing these keys must be adjacent after the sort, or
                     // one key set is split across several files and the later one overwrites the
                     // earlier.
-                    if ((string.IsNullOrEmpty(lcSpublic) && string.IsNullOrEmpty(lcContact)) || lcEddate != System.Convert.ToString(tblbentopool.Rows[i]["EDDATE"]) || lcPreddate != System.Convert.ToString(tblbentopool.Rows[i]["PREDATE"]) || lnSalesno != System.Convert.ToInt32(tblbentopool.Rows[i]["panr"]) || lcSpublic != System.Convert.ToString(tblbentopool.Rows[i]["t_fovn"]) || lcContact != System.Convert.ToString(tblbentopool.Rows[i]["t_fcnt"]))
+                    if (oWrite == null || lcEddate != System.Convert.ToString(tblbentopool.Rows[i]["EDDATE"]) || lcPreddate != System.Convert.ToString(tblbentopool.Rows[i]["PREDATE"]) || lnSalesno != System.Convert.ToInt32(tblbentopool.Rows[i]["panr"]) || lcSpublic != System.Convert.ToString(tblbentopool.Rows[i]["t_fovn"]) || lcContact != System.Convert.ToString(tblbentopool.Rows[i]["t_fcnt"]))
                     {
                         if (oWrite != null)
                         {
@@ -94,11 +97,11 @@ namespace bentopooltransfer
                         if (System.Convert.ToString(tblbentopool.Rows[i]["t_cpac"]).Trim() == "ML")
                         {
                             // Sales numbers of six or more digits keep only the three characters
-                            // from index 4; a six-digit value has just two there, so Substring
-                            // throws. Shorter values are padded to three, e.g. 42 gives "042".
+                            // from index 4; a six-digit value has just two there, which are
+                            // padded to three. Shorter values are padded to three, e.g. 42 gives "042".
                             if (lnSalesno.ToString().Trim().Length >= 6)
                             {
-                                lcFilenodetl = lnSalesno.ToString().Trim().Substring(4, 3);
+                                lcFilenodetl = lnSalesno.ToString().Trim().Substring(4, Math.Min(3, lnSalesno.ToString().Trim().Length - 4));
                                 int nfilenodetl = System.Convert.ToInt32(lcFilenodetl);
                                 lcFilenodetl = lcFilenodetl.Trim();
                                 lcFilenodetl = lcFilenodetl.PadLeft(3, '0');
@@ -122,11 +125,10 @@ namespace bentopooltransfer
                         }
                         DataTable dt = tblbentopool;
                         // foundRows counts every row with this key set, so the header total is
-                        // known before any transaction line is written. Values are quoted straight
-                        // into the filter, so a single quote in t_fovn or t_fcnt breaks the
-                        // expression and sends the run to the error path.
-                        foundRows = dt.Select("t_fovn = '" + lcSpublic + "' AND t_fcnt = '" + lcContact + "' AND EDDATE = '" + lcEddate +
-                            "' AND PREDATE = '" + lcPreddate + "' AND panr = " + lnSalesno.ToString());
+                        // known before any transaction line is written. Single quotes in the
+                        // values are doubled before they are quoted into the filter.
+                        foundRows = dt.Select("t_fovn = '" + lcSpublic.Replace("'", "''") + "' AND t_fcnt = '" + lcContact.Replace("'", "''") + "' AND EDDATE = '" + lcEddate.Replace("'", "''") +
+                            "' AND PREDATE = '" + lcPreddate.Replace("'", "''") + "' AND panr = " + lnSalesno.ToString());
                         lnRowcurrent = foundRows.Length;
 
                         lcWrittenfiles = string.Empty;
@@ -165,6 +167,7 @@ namespace bentopooltransfer
                         drWriteRow["directorywarning"] = "";
                         spublicFilePath.Rows.Add(drWriteRow);
 
+                        Directory.CreateDirectory(Path.GetDirectoryName(lcFullpath));
                         oWrite = new StreamWriter(lcFullpath);
 
                         // Header record: the row count appears twice, padded to 8, around 32
@@ -182,18 +185,18 @@ namespace bentopooltransfer
                     lcAmount = string.Empty;
                     // Amounts are scaled by 1000 (12.5 becomes "12500", padded to 15). For NGN the
                     // rate is applied too and the field pads to 18, so the record width differs by
-                    // currency. Decimals left after scaling print with a separator and culture
-                    // formatting.
+                    // currency. Decimals left after scaling the NGN amount print after a dot, in
+                    // any culture.
                     if (System.Convert.ToString(tblbentopool.Rows[i]["t_cpac"]) != "NGN")
                     {
                         double dAmount = System.Convert.ToDouble(tblbentopool.Rows[i]["t_amnt"]) * 1000;
-                        lcAmount = dAmount.ToString().Trim();
+                        lcAmount = dAmount.ToString("0", System.Globalization.CultureInfo.InvariantCulture).Trim();
                         lcAmount = lcAmount.PadLeft(15, '0');
                     }
                     else
                     {
                         double dAmount2 = (System.Convert.ToDouble(tblbentopool.Rows[i]["t_amnt"]) * 1000) * System.Convert.ToDouble(tblbentopool.Rows[i]["rate"]);
-                        lcAmount = dAmount2.ToString().Trim();
+                        lcAmount = dAmount2.ToString(System.Globalization.CultureInfo.InvariantCulture).Trim();
                         lcAmount = lcAmount.PadLeft(18, '0');
                     }
                     lcDocdate = System.Convert.ToString(tblbentopool.Rows[i]["docdate"]);
@@ -204,7 +207,7 @@ namespace bentopooltransfer
                         if (nkey.ToString().Trim().Length >= 6)
                         {
                             int lnTopfour = System.Convert.ToInt32(tblbentopool.Rows[i]["t_fxac"]);
-                            lcAccountpart = lnTopfour.ToString().Trim().Substring(4, 3);
+                            lcAccountpart = lnTopfour.ToString().Trim().Substring(4, Math.Min(3, lnTopfour.ToString().Trim().Length - 4));
                             int finfy = System.Convert.ToInt32(lcAccountpart);
                             lcAccountpart = lcAccountpart.Trim();
                             lcAccountpart = lcAccountpart.PadLeft(3, '0');
@@ -269,7 +272,7 @@ namespace bentopooltransfer
                     Match match = Regex.Match(oErr.StackTrace, @":line (.*)");
                     if (match.Index > 0)
                     {
-                        errorCode = System.Convert.ToInt32(oErr.StackTrace.Substring(oErr.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(Regex.Match(oErr.StackTrace, @":line (\d+)").Groups[1].Value, out errorCode);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error:" + oErr.Message + Environment.NewLine + "Error code:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "Errorline" + errorCode;

@@ -29,7 +29,7 @@ namespace AldeRia.Tests
             Assert.True(counts != null, session.gcErrormessage);
             Assert.Equal(7m, counts.Rows.Cast<DataRow>().Single()[0]);
             OracleRun query = OracleStandIn.Runs.Last();
-            Assert.Contains("registered_on = to_date('03/06/2019','dd/mm/yyyy')where cgw_ref_no1 in (:firmfilter0,:firmfilter1)", query.CommandText);
+            Assert.Contains("registered_on = to_date('03/06/2019','dd/mm/yyyy') and cgw_ref_no1 in (:firmfilter0,:firmfilter1)", query.CommandText);
             Assert.Equal("F1", query["firmfilter0"]);
             Assert.Equal("F2", query["firmfilter1"]);
 

@@ -55,10 +55,10 @@ namespace bitools
                         if (loLdcommon.gnSubho == 1)
                         {
                             lnI = 0;
-                            lcSubhoin = " '";
+                            lcSubhoin = "";
                             for (lnI = 0; lnI <= loLdcommon.gaSubbranchho.Length - 1; ++lnI)   //subho loop
                             {
-                                lcSubhoin += "'" + loLdcommon.gaSubbranchho[lnI] + "',";
+                                lcSubhoin += "'" + loLdcommon.gaSubbranchho[lnI] + "'";
                                 if ((lnI + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
                                 {
                                     if ((loLdcommon.gaSubbranchho[lnI + 1].Trim() != string.Empty))
@@ -67,7 +67,7 @@ namespace bitools
                                     }
                                     else
                                     {
-                                        lcSubhoin = lcSubhoin +"'" ;
+                                        lcSubhoin = lcSubhoin.TrimEnd() ;
                                         break;
                                     }
                                 }
@@ -137,11 +137,11 @@ namespace bitools
                 }
 
                 loItems = new DataTable();
-                lcSqlcommand = "select addon_prod_metadata from ld_master@ldref where txn_status = 1 and " +
+                lcSqlcommand = "select addon_prod_metadata from ld_master@ldref where txn_status = 1 and (" +
                                 "trunc(last_updated_on) between to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " +
                                 " or trunc(updated_on) between to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " +
                                 " or trunc(created_on) between to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " +
-                                " or trunc(entered_on) between to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') " +
+                                " or trunc(entered_on) between to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')) " +
                                 "group by addon_prod_metadata";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcommand, loLdcommon.gcConn);
@@ -175,11 +175,11 @@ namespace bitools
 
                         if (tnIgnorefirmnumber == 0)
                         {
-                            lcSqlcommand = lcSqlcommand + "where cgw_ref_no1 = :firmno ";
+                            lcSqlcommand = lcSqlcommand + " and cgw_ref_no1 = :firmno ";
                         }
                         else
                         {
-                            lcSqlcommand = lcSqlcommand + "where cgw_ref_no1 in " + lcFirmfilterin + "";                //filterfirmnumber in clause bound as parameters
+                            lcSqlcommand = lcSqlcommand + " and cgw_ref_no1 in " + lcFirmfilterin + "";                //filterfirmnumber in clause bound as parameters
                         }
 
                         lcSqlcommand += ")";
@@ -191,8 +191,8 @@ namespace bitools
                         lcSqlcommand += ")";
   
             lcSqlcommand += "union select distinct '0' noofaccountdeactivatedtoday, '0' noofaccountpendingtoday,count(1) numofaccountcompletedfromyesterday,'0' noofaccounttobecommencetoday, '0' noofaccountcommenced,'0' noofaccountscompletedtodaypendingcompletion  from ffc_owner where ";
-            lcSqlcommand += "installation_complete_date s  between to_date('01/01/1999','dd/mm/yyyy'/,mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')";
-            lcSqlcommand = lcSqlcommand + "and fx.branch_code in (" + lcSubhoin + ")";
+            lcSqlcommand += "installation_complete_date between to_date('01/01/1999','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')";
+            lcSqlcommand = lcSqlcommand + " and branch_code in (" + lcSubhoin + ")";
 
             if (tnIgnorefirmnumber == 0)
             {
@@ -218,7 +218,7 @@ namespace bitools
             }
 
 
-            lcSqlcommand = lcSqlcommand + " union select distinct '0' noofaccountdeactivatedtoday, '0' noofaccountpendingtoday,'0' numofaccountcompletedfromyesterday, '0' noofaccounttobecommencetoday,count(1) noofaccountcommenced,'0' noofaccountscompletedtodaypendingcompletion from (select customer_no,firm_number,account_number,addon_prod_metadata   from ld_master@ldref where ";
+            lcSqlcommand = lcSqlcommand + " union select distinct '0' noofaccountdeactivatedtoday, '0' noofaccountpendingtoday,'0' numofaccountcompletedfromyesterday, '0' noofaccounttobecommencetoday,count(1) noofaccountcommenced,'0' noofaccountscompletedtodaypendingcompletion from (select customer_no,firm_number,account_number,addon_prod_metadata from (select customer_no,firm_number,account_number,addon_prod_metadata,first_value(firm_number) over(partition by addon_prod_metadata,customer_no,account_number order by actual_plan_end_date  desc) last_firm_number   from ld_master@ldref where ";
             lcSqlcommand = lcSqlcommand + "branch_code in (" + lcSubhoin + ") and txn_status not in (0)  " + "and application_intro_source in " + lcCommencementwhere;
 
             lcSqlcommand = lcSqlcommand + "and plan_code not in(select tcode from codefile@ldref where tname in ('AKBANKJOINERSCHARGEPROMO'))";
@@ -236,7 +236,7 @@ namespace bitools
             lcSqlcommand = lcSqlcommand + "( " ;
             lcSqlcommand = lcSqlcommand + "select 1 from recontrol where  upper(rectrl_name)  like upper('%'||project_code||'%')  and record_disabled = 'T' " ;
             lcSqlcommand = lcSqlcommand + ")";
-            lcSqlcommand = lcSqlcommand + " and first_value(firm_number) over(partition by addon_prod_metadata,customer_no,account_number order by actual_plan_end_date  desc)=firm_number ";   //should be added lastly
+            lcSqlcommand = lcSqlcommand + " ) where last_firm_number=firm_number ";   //should be added lastly
             lcSqlcommand = lcSqlcommand + ")new_comm";
             lcSqlcommand = lcSqlcommand + "  Left join codefile@ldref on upper(tname)=upper(new_comm.addon_prod_metadata)";
             
@@ -249,7 +249,7 @@ namespace bitools
                             lcSqlcommand += "select count(distinct customer_no||'-'||first_firm_number||'-'||account_number)  accountsregisteredtoday from ";
                             lcSqlcommand += "(";
 
-                            if (tnAngleselection == 1)
+                            if (tnAngleselection == 3)
                             {
                                 lcSqlcommand = lcSqlcommand + "select registered_on from ffc_owner where registered_on = to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy')";
                             }
@@ -261,11 +261,11 @@ namespace bitools
 
                             if (tnIgnorefirmnumber == 0)
                             {
-                                lcSqlcommand = lcSqlcommand + "where cgw_ref_no1 = :firmno ";
+                                lcSqlcommand = lcSqlcommand + " and cgw_ref_no1 = :firmno ";
                             }
                             else
                             {
-                                lcSqlcommand = lcSqlcommand + "where cgw_ref_no1 in " + lcFirmfilterin + "";                //filterfirmnumber in clause bound as parameters
+                                lcSqlcommand = lcSqlcommand + " and cgw_ref_no1 in " + lcFirmfilterin + "";                //filterfirmnumber in clause bound as parameters
                             }
                             
 
@@ -353,7 +353,7 @@ namespace bitools
             lcSqlcommand = lcSqlcommand + "select 1 from recontrol where  upper(rectrl_name)  like upper('%'||project_code||'%')  and record_disabled = 'T' ";
             lcSqlcommand = lcSqlcommand + ")";
             lcSqlcommand = lcSqlcommand + ") cmmenced  " ;
-            lcSqlcommand = lcSqlcommand + " union select '0'  noofaccountdeactivatedtoday,'0' noofaccountpendingtoday,'0'  numofaccountcompletedfromyesterday, '0' noofaccounttobecommencetoday,'0' noofaccountcommenced,count(1)  noofaccountscompletedtodaypendingcompletion    from ( select customer_no,firm_number,account_number      from ld_master@live where txn_code = 'IX' " ;
+            lcSqlcommand = lcSqlcommand + " union select '0'  noofaccountdeactivatedtoday,'0' noofaccountpendingtoday,'0'  numofaccountcompletedfromyesterday, '0' noofaccounttobecommencetoday,'0' noofaccountcommenced,count(1)  noofaccountscompletedtodaypendingcompletion    from ( select customer_no,firm_number,account_number      from ld_master@live xact where txn_code = 'IX' " ;
             lcSqlcommand = lcSqlcommand + "  and branch_code in (" + lcSubhoin + ")";
             lcSqlcommand = lcSqlcommand + " and actual_plan_end_date between to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') ";
 
@@ -373,7 +373,7 @@ namespace bitools
             lcSqlcommand = lcSqlcommand + " ) ";
            
             //query for billing starts
-            lcSqlcommand = lcSqlcommand + " union  select '0'  noofaccountdeactivatedtoday,'0' noofaccountpendingtoday,'0'  numofaccountcompletedfromyesterday, '0' noofaccounttobecommencetoday,'0' noofaccountcommenced,count(1)  noofaccountscompletedtodaypendingcompletion     from (   SELECT   *   addon_prod_metadata FROM ld_master@live where txn_status = '" +"A"+"'  ";
+            lcSqlcommand = lcSqlcommand + " union  select '0'  noofaccountdeactivatedtoday,'0' noofaccountpendingtoday,'0'  numofaccountcompletedfromyesterday, '0' noofaccounttobecommencetoday,'0' noofaccountcommenced,count(1)  noofaccountscompletedtodaypendingcompletion     from (   SELECT   customer_no,firm_number,account_number,addon_prod_metadata FROM ld_master@live where txn_status = '" +"A"+"'  ";
             lcSqlcommand += "and (trunc(app_executed_on) between to_date('" + Convert.ToDateTime(loItems.Rows[0]["INSTALLATIONSTARTDATE"]).ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') or trunc(timestamp) between to_date('" + Convert.ToDateTime(loItems.Rows[0]["INSTALLATIONSTARTDATE"]).ToString("dd/MM/yyyy") + "','dd/mm/yyyy') and to_date('" + tdTodaydate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy'))";
 
             lcSqlcommand = lcSqlcommand + "and branch_code in (" + lcSubhoin + ") and timestamp=designated_value(timestamp) over(partition by customer_no,account_number order by timestamp desc)";
@@ -391,7 +391,7 @@ namespace bitools
             
             lcSqlcommand = lcSqlcommand + "('AB','AA')";
 
-            lcSqlcommand = lcSqlcommand + " union all   select customer_no,firm_number,account_number      from ld_master@live where txn_status = " + "A" + "  ";
+            lcSqlcommand = lcSqlcommand + " union all   select customer_no,firm_number,account_number,addon_prod_metadata      from ld_master@live xact where txn_status = '" + "A" + "'  ";
             lcSqlcommand = lcSqlcommand + "and branch_code in (" + lcSubhoin + ") and timestamp=designated_value(timestamp) over(partition by customer_no,account_number order by timestamp desc)";
 
             if (tnIgnorefirmnumber == 0)

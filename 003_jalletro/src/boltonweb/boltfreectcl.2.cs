@@ -90,10 +90,10 @@ namespace boltonweb
                 }
                 #endregion
 
-                lcmysql = "declare";
-                lcmysql += " lnCnt Integer := 0; ";
-                lcmysql += " Begin ";
-                lcmysql += " OPEN :mycur1 FOR ";
+                lcmysql = "select";
+                lcmysql += " ' ' cFilename, 0 nfilecnt";
+                lcmysql += " from dual";
+                lcmysql += " where 1 = 0";
 
                 loldclasslibrary.moDataadapter = new OracleDataAdapter(lcmysql, loldclasslibrary.gcConn);
                 lncntr = loldclasslibrary.moDataadapter.Fill(tblFilename);
@@ -138,15 +138,15 @@ namespace boltonweb
                     }
 
                     lcmysql += "  where 1 =1 and line_of_business = 'PersonalLines'";
-                    lcmysql += " and acps.vctrmnid not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vctrmnid <> Null and length(trim(efx_prov.vctrmnid)) <> 0)";
-                    lcmysql += " and acps.vcfinstn not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vcfinstn <> Null and length(trim(efx_prov.vcfinstn)) <> 0)";
+                    lcmysql += " and acps.vctrmnid not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vctrmnid is not Null and length(trim(efx_prov.vctrmnid)) <> 0)";
+                    lcmysql += " and acps.vcfinstn not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vcfinstn is not Null and length(trim(efx_prov.vcfinstn)) <> 0)";
 
                     if (tnIgnoreprovider == 0)
                     {
                         lcmysql += " and acps.grecid not in (select efx_prov.grecid from boltactiveprof efx_prov where efx_prov.gldlrpfx in (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove')))";
                     }
 
-                    lcmysql += " and init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "TEST";
+                    lcmysql += " and init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "'TEST'";
                     lcmysql += " and acps.lactive = 1";
                     lcmysql += " and  trunc(acps.gdltssdt)  <=  trunc(sysdate)";
                     lcmysql += " and trunc(acps.gdltsedt) >=   trunc(sysdate)";
@@ -263,10 +263,10 @@ namespace boltonweb
 
                     if (tnIgnoreprovider == 0)
                     {
-                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cproviderstatus from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cproviderstatus <> Null and length(trim(efx_prov.cproviderstatus)) <> 0 and efx_prov.ldeleted = 1)";
+                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cproviderstatus from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cproviderstatus is not Null and length(trim(efx_prov.cproviderstatus)) <> 0 and efx_prov.ldeleted = 1)";
                     }
 
-                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "TEST";
+                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "'TEST'";
                     lcmysql += " and init.Clicode_c = " + "'CAE'";
                     lcmysql += " and init.Dealerfirm_c = " + "'CAEFirm'";
                     lcmysql += " and init.Env_C = 'Test')";
@@ -326,10 +326,10 @@ namespace boltonweb
 
                     if (tnIgnoreprovider == 0)
                     {
-                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cprovider_code_new from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cprovider_code_new <> Null and length(trim(efx_prov.cprovider_code_new)) <> 0 and efx_prov.ldeleted = 1)";
+                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cprovider_code_new from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cprovider_code_new is not Null and length(trim(efx_prov.cprovider_code_new)) <> 0 and efx_prov.ldeleted = 1)";
                     }
 
-                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "TEST";
+                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "'TEST'";
                     lcmysql += " and init.Clicode_c = " + "'CAE'";
                     lcmysql += " and init.Dealerfirm_c = " + "'CAEFirm'";
                     lcmysql += " and init.Env_C = 'Test')";
@@ -392,10 +392,10 @@ namespace boltonweb
 
                     if (tnIgnoreprovider == 0)
                     {
-                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cprovider_code_new from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cprovider_code_new <> Null and length(trim(efx_prov.cprovider_code_new)) <> 0 and efx_prov.ldeleted = 1)";
+                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cprovider_code_new from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cprovider_code_new is not Null and length(trim(efx_prov.cprovider_code_new)) <> 0 and efx_prov.ldeleted = 1)";
                     }
 
-                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "TEST";
+                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "'TEST'";
                     lcmysql += " and init.Clicode_c = " + "'CAE'";
                     lcmysql += " and init.Dealerfirm_c = " + "'CAEFirm'";
                     lcmysql += " and init.Env_C = 'Test')";
@@ -458,10 +458,10 @@ namespace boltonweb
 
                     if (tnIgnoreprovider == 0)
                     {
-                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cprovider_code_new from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cprovider_code_new <> Null and length(trim(efx_prov.cprovider_code_new)) <> 0 and efx_prov.ldeleted = 1)";
+                        lcmysql += " and acps.VCFINSTN not In (select efx_prov.cprovider_code_new from efx_provider_mapping efx_prov where efx_prov.clicommon in ('Exclude' ,'Remove') and efx_prov.cprovider_code_new is not Null and length(trim(efx_prov.cprovider_code_new)) <> 0 and efx_prov.ldeleted = 1)";
                     }
 
-                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "TEST";
+                    lcmysql += " and (init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "'TEST'";
                     lcmysql += " and init.Clicode_c = " + "'CAE'";
                     lcmysql += " and init.Dealerfirm_c = " + "'CAEFirm'";
                     lcmysql += " and init.Env_C = 'Test')";
@@ -495,10 +495,9 @@ namespace boltonweb
 
                     lcmysql += " PR2.cDealername gldlrnme_Name, ";
                     lcmysql += " PR3.cDealercode vcfinstn_after,";
-                    lcmysql += " PR3.CDEALERNAME VCFINSTN_Name,";
-                    lcmysql += " mapping.firm_id ";
+                    lcmysql += " PR3.CDEALERNAME VCFINSTN_Name";
                     lcmysql += ", firm.lMapclient, firm.cFileexportname, mapping.cNewclientcode, ";
-                    lcmysql += "  acps.vcEmail,acps.vcPhoneno, acps.ldlupdt, acps.dLICpaidto, acps.vCBolt805, acps.vcIMEI,  ";
+                    lcmysql += "  acps.vcEmail,acps.vcPhoneno, To_Char(acps.ldlupdt,'DD:MM:YYYY') ldlupdt, To_Char(acps.dLICpaidto,'DD:MM:YYYY') dLICpaidto, acps.vCBolt805, acps.vcIMEI,  ";
                     lcmysql += " acps.vMac, acps.vadminpw , acps.dcLicexp, acps.dPwexpdt";
                     lcmysql += " From";
                     lcmysql += " boltactiveprof acps";
@@ -521,15 +520,15 @@ namespace boltonweb
                     }
 
                     lcmysql += "  where 1 =1 and line_of_business = 'PersonalLines'";
-                    lcmysql += " and acps.vctrmnid not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vctrmnid <> Null and length(trim(efx_prov.vctrmnid)) <> 0)";
-                    lcmysql += " and acps.vcfinstn not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vcfinstn <> Null and length(trim(efx_prov.vcfinstn)) <> 0)";
+                    lcmysql += " and acps.vctrmnid not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vctrmnid is not Null and length(trim(efx_prov.vctrmnid)) <> 0)";
+                    lcmysql += " and acps.vcfinstn not in (select efx_prov.grecid from boltactiveprof EFX_prov where EFX_prov.gldlrpfx In (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove') ) and efx_prov.vcfinstn is not Null and length(trim(efx_prov.vcfinstn)) <> 0)";
 
                     if (tnIgnoreprovider == 0)
                     {
                         lcmysql += " and acps.grecid not in (select efx_prov.grecid from boltactiveprof efx_prov where efx_prov.gldlrpfx in (select cprovider_code_new,cdealer_name from efx_provider_mapping where ldeleted = 1 and clicommon in ('Exclude','Remove')))";
                     }
 
-                    lcmysql += " and init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "TEST";
+                    lcmysql += " and init.lifecodecaefirm = 1 and init.lfreeforlife = 0" + " and init.companycode_c = " + "'TEST'";
                     lcmysql += " and acps.lactive = 1";
                     lcmysql += " and  trunc(acps.gdltssdt)  <=  trunc(sysdate)";
                     lcmysql += " and trunc(acps.gdltsedt) >=   trunc(sysdate)";
@@ -657,14 +656,14 @@ namespace boltonweb
 
                     if (!string.IsNullOrEmpty(Convert.ToString(lsTable.Rows[lncntr]["vcPhoneno"]).Trim()))
                     {
-                        lswriter.WriteLine(lsTable.Rows[lncntr]["vcsvcprv_after"].ToString().Trim() + "<chr(254)" + lsTable.Rows[lncntr]["vcPhoneno"].ToString().Trim());
+                        lswriter.WriteLine(lsTable.Rows[lncntr]["vcsvcprv_after"].ToString().Trim() + (char)254 + lsTable.Rows[lncntr]["vcPhoneno"].ToString().Trim());
                     }
 
                     if (Convert.ToString(lsTable.Rows[lncntr]["vcPhoneno"]).Trim() != Convert.ToString(lsTable.Rows[lncntr]["vcoffphoneno"]).Trim())
                     {
-                        if (!string.IsNullOrEmpty(Convert.ToString(lsTable.Rows[lncntr]["vcPhoneno"])))
+                        if (!string.IsNullOrEmpty(Convert.ToString(lsTable.Rows[lncntr]["vcoffphoneno"]).Trim()))
                         {
-                            lswriter.WriteLine(lsTable.Rows[lncntr]["vcsvcprv_after"].ToString().Trim() + "<chr(254)" + lsTable.Rows[lncntr]["vcoffphoneno"].ToString().Trim());
+                            lswriter.WriteLine(lsTable.Rows[lncntr]["vcsvcprv_after"].ToString().Trim() + (char)254 + lsTable.Rows[lncntr]["vcoffphoneno"].ToString().Trim());
                         }
                     }
                 }

@@ -216,7 +216,7 @@ namespace boltonweb
                     llIsRDM = (System.Convert.ToString(lotempsetup.Rows[0]["bolt55"]) == "S" ? true : false);
 
                     DataTable lotemp = new DataTable();
-                    MYSQLR = @"select to_char(versionseed,'YYYYMMDDHH24MISS') versiondate from seed_table";
+                    MYSQLR = @"select versionseed versiondate from seed_table";
                     loLdcommon.moDataadapter = new OracleDataAdapter(MYSQLR, loLdcommon.gcConn);
                     int rows = loLdcommon.moDataadapter.Fill(lotemp);
 
@@ -338,15 +338,15 @@ namespace boltonweb
 
                     MYSQLR += ")";
 
-                    MYSQLR += " left outer join dealingmvvmvholdfamily dealingmvvmvholdcategory on dealingmvvmvholdcategory.clientcode=bdppm_boid and dealingmvvmvholdcategory.familystartdate<=last_day(add_months(to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy'),-1)) AND DEALINGMVVMVHOLDCATEGORY.FAMILYENDDATE >= to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy')";
+                    MYSQLR += " left outer join dealingmvvmvholdfamily dealingmvvmvholdfamily2 on dealingmvvmvholdfamily2.clientcode=bdppm_boid and dealingmvvmvholdfamily2.familystartdate<=last_day(add_months(to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy'),-1)) AND DEALINGMVVMVHOLDFAMILY2.FAMILYENDDATE >= to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy')";
 
-                    MYSQLR += " left outer join dealingmvvmvcategory dealingmvvmvholdcategory on dealingmvvmvholdcategory.membertype='F' and dealingmvvmvholdcategory.filtertype='C' and dealingmvvmvholdcategory.clientcode=dealingmvvmvholdfamily.dealercode";
+                    MYSQLR += " left outer join dealingmvvmvcategory dealingmvvmvholdcategory on dealingmvvmvholdcategory.membertype='F' and dealingmvvmvholdcategory.filtertype='C' and dealingmvvmvholdcategory.clientcode=dealingmvvmvholdfamily2.dealercode";
                     MYSQLR += " and  dealingmvvmvholdcategory.startdate<=last_day(add_months(to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy'),-1))";
                     MYSQLR += " and  dealingmvvmvholdcategory.enddate>=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy')";
 
-                    MYSQLR += " left outer join dealingmvvmvholdfamily on dealingmvvmvholdfamily.clientcode=bdppm_boid and familystartdate<=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ") and familyenddate>=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy') ";
+                    MYSQLR += " left outer join dealingmvvmvholdfamily on dealingmvvmvholdfamily.clientcode=bdppm_boid and familystartdate<=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy') and familyenddate>=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy') ";
 
-                    MYSQLR += " left outer join dealingmvvmvholdsubfamily on dealingmvvmvholdsubfamily.clientcode=bdppm_boid and subfamilystartdate<=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ") and subfamilyenddate>=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy') ";
+                    MYSQLR += " left outer join dealingmvvmvholdsubfamily on dealingmvvmvholdsubfamily.clientcode=bdppm_boid and subfamilystartdate<=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy') and subfamilyenddate>=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy') ";
 
                     MYSQLR += " left outer join dealingmvvmvholddealer on dealingmvvmvholddealer.clientcode=bdppm_boid and familystartdate<=last_day(add_months(to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy'),-1)) and familyenddate>=to_date(" + BOLDUserInfo.DatabaseDelimiter + ldclasslibrary.SQLDateFormat(tdFinancialupto) + BOLDUserInfo.DatabaseDelimiter + ",'dd-mm-yyyy') ";
 
@@ -422,7 +422,7 @@ namespace boltonweb
                     MYSQLR += " and  dealingmvvmvdealercategory.enddate>=to_date('" + ldclasslibrary.SQLDateFormat(tdFinancialupto) + "','dd-mm-yyyy')";
 
                     MYSQLR += " left outer join atmaster atmaster2";
-                    MYSQLR += " on (" + ldclasslibrary.TableJoinString(loLdcommon.gcHoid, "atmaster2.hoid") + "atmaster2.hoid and atmaster3.firmnumber=atmaster2.firmnumber and atmaster2.levelname='SUBBRLEDGER' and dealingmvvmvdealer3.dealercode=atmaster2.dealercode)";
+                    MYSQLR += " on (" + ldclasslibrary.TableJoinString(loLdcommon.gcHoid, "atmaster2.hoid") + "atmaster2.hoid and dealingmvvmvsubbranch3.firmnumber=atmaster2.firmnumber and atmaster2.levelname='SUBBRLEDGER' and dealingmvvmvsubbranch3.dealercode=atmaster2.dealercode)";
                     MYSQLR += " left outer join atmaster atmaster3";
                     MYSQLR += " on (" + ldclasslibrary.TableJoinString(loLdcommon.gcHoid, "atmaster3.hoid") + "atmaster3.hoid and atmaster3.firmnumber='" + loLdcommon.gcFirmnumber + "' and atmaster3.levelname='ACCOUNTINGGROUP' and atmaster3.code=client_clientmaster.acctgroup)";
                     MYSQLR += " left outer join dealingmvvmvcurdealer";
@@ -434,7 +434,7 @@ namespace boltonweb
 
                     MYSQLR += " left outer join client_branchmaster";
                     MYSQLR += " on (" + ldclasslibrary.TableJoinString(loLdcommon.gcHoid, "client_branchmaster.hoid") + "client_branchmaster.hoid and client_clientmaster.clientbranch=client_branchmaster.branchcode and client_clientmaster.firmnumber=client_branchmaster.firmnumber";
-                    MYSQLR += " client_branchmaster.firmnumber=" + BOLDUserInfo.DatabaseDelimiter + loLdcommon.gcFirmnumber + BOLDUserInfo.DatabaseDelimiter + ")";
+                    MYSQLR += " and client_branchmaster.firmnumber=" + BOLDUserInfo.DatabaseDelimiter + loLdcommon.gcFirmnumber + BOLDUserInfo.DatabaseDelimiter + ")";
                     MYSQLR += " left outer join prodmasters";
                     MYSQLR += " on " + ldclasslibrary.TableJoinString(loLdcommon.gcHoid, "prodmasters.hoid") + "prodmasters.hoid and case when bstk_tran.bs='D' then '8' else '10' end=prodmasters.prodcode";
 
@@ -488,7 +488,7 @@ namespace boltonweb
                     MYSQLR += ",scripmaster_sebiscripcode,realisedvalue,bdppm_entryperiodfrom,bdppm_entryperiodto,bstk_tran.boagno,clientcattype,c_designation";
                     MYSQLR += ",LEDGERBROKERAGE as BROKERAGE,STTAMT,SERVICETAX,STAMPCHRG,bstk_tran.TRANNO";
                     MYSQLR += ",bstk_hc as rate";
-                    MYSQLR += " from a bstk_tran where ledgerbrokerage > 0 ";
+                    MYSQLR += " from bstk_tran where ledgerbrokerage > 0 ";
 
                      
 
@@ -500,10 +500,10 @@ namespace boltonweb
                     if (tnLoginfirm == 0)
                         MYSQLR += " or employeeaccount='Y'";
                     if (tnExcludeSuspendedscrip == 1)
-                        MYSQLR += " or securities.active='A'";
+                        MYSQLR += ") and (securities.active='A'";
                     MYSQLR += ")";
                     
-                    MYSQLR += " and (bstk_tran.bdppm_entryperiodfrom-bstk_tran.tdt)>=" + Convert.ToInt64(lniDays) + ") securitybalance on securitybalance.firmnumber='" + loLdcommon.gcFirmnumber +
+                    MYSQLR += " and (bstk_tran.bdppm_entryperiodfrom-bstk_tran.tdt)>=" + Convert.ToInt64(lniDays) + ") securitybalance on securitybalance.boid=a.acctno and securitybalance.scrip_cd=a.scrip_cd and securitybalance.firmnumber='" + loLdcommon.gcFirmnumber +
                     "' and securitybalance.marketvalue>=0";
 
                     MYSQLR += " and (securitybalance.bdppm_entryperiodfrom-securitybalance.tdt)>=" + Convert.ToInt64(lniDays);

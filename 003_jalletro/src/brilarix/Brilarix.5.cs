@@ -83,7 +83,9 @@ namespace brilarix
                 lcSqlstmt += " where 1 = 1 ";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstmt, loLdcommon.gcConn);
-                int nrowscount = loLdcommon.moDataadapter.Fill(tblFilename);
+                int nrowscount = loLdcommon.moDataadapter.Fill(new DataTable());
+                tblFilename.Columns.Add("Filename", typeof(string));
+                tblFilename.Columns.Add("Count", typeof(Int64));
 
 
 
@@ -109,7 +111,7 @@ namespace brilarix
                 lcSqlstmt += "  , 'Beneficiary Address 3'     as Beneficiary_Addr3 ";
                 lcSqlstmt += "  , 'Beneficiary email ID'      as Beneficiary_email_id ";
                 lcSqlstmt += "  , 'Phone Number'              as Beneficiary_phone ";
-                lcSqlstmt += "  from xclients2 where 1=1  ";
+                lcSqlstmt += "  from xclients2 where rownum = 1  ";
                 if (tnEntireclients == 0)
                 {
                     lcSqlstmt += "  and cclientcode = :tcClientcode ";
@@ -158,7 +160,7 @@ namespace brilarix
                 lcSqlstmt += "    and xreceiptmap.cpaymtmode in ('Others')  ";
                 lcSqlstmt += "    and xreceiptmap.cstatus in ('Pending','P')  ";
                 lcSqlstmt += "    and xclients2.faddon like '%%NEFT%%' ";
-                lcSqlstmt += "    and xclients2.cpancardno is not null  and xclients2.caccstatus = 'O' and xclients2.cactive = 'Y'  ";
+                lcSqlstmt += "    and xclients2.cpancardno is not null  and xclients2.caccstatus " + (tnIncludedormant == 1 ? "in ('O','X')" : "= 'O'") + " and xclients2.cactive = 'Y'  ";
                 lcSqlstmt += "    and xreceiptmap.cifsccode is not null   order by xclients2.cclientcode";
 
                 OracleCommand loCommand = new OracleCommand(lcSqlstmt, loLdcommon.gcConn);

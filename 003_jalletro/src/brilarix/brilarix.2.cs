@@ -145,6 +145,8 @@ namespace brilarix
 									}
 								}
 							}
+							if (!lcSubbranchfilter.EndsWith(")"))
+								lcSubbranchfilter = lcSubbranchfilter + ")";
 						}
 					}
 					else
@@ -180,6 +182,7 @@ namespace brilarix
 				if (tlGeneratefile == true)
 				{
 					lcFilename = lcFolderpath + @"\" + "ledgerposition" + @"\" + loLdcommon.gcUserid.Trim() + "_" + DateTime.Now.ToString("yyyyMMddHHmmss") + ".csv";
+					Directory.CreateDirectory(Path.GetDirectoryName(lcFilename));
 				}
 
 				// normal financial
@@ -221,7 +224,7 @@ namespace brilarix
 				if (!string.IsNullOrEmpty(tcExchangecode))
 					lcSqlStatement = lcSqlStatement + " and hld_exchange_code in (" + lcExchangelist + ") ";
 				if (tnIgnoreprovider == 0)
-					lcSqlStatement += " and nvl(hld_voucher_cancelled,'') <> '1' ";
+					lcSqlStatement += " and nvl(hld_voucher_cancelled,'0') <> '1' ";
 				lcSqlStatement = lcSqlStatement + " and art_ledger_code <> " + liLogvsn;
 				if (string.IsNullOrEmpty(tcFirmFilter))
 					lcSqlStatement = lcSqlStatement + " and clb_firm_number = " + loLdcommon.gcFirmnumber + "";
@@ -267,7 +270,7 @@ namespace brilarix
 				else
 					lcSqlStatement = lcSqlStatement + " and clb_firm_number in (" + lcFirmlist + ") ";
 				if (tnIgnoreprovider == 0)
-					lcSqlStatement += " and nvl(hld_voucher_cancelled,'') <> '1' ";
+					lcSqlStatement += " and nvl(hld_voucher_cancelled,'0') <> '1' ";
 				if (!string.IsNullOrEmpty(tcExchangecode))
 					lcSqlStatement = lcSqlStatement + " and hld_exchange_code in (" + lcExchangelist + ") ";
 				if (!string.IsNullOrEmpty(tcClientlike))
@@ -295,7 +298,6 @@ namespace brilarix
 				lcSqlStatement += "        hld_isin_code isincode , ";
 				lcSqlStatement += "        hld_last_date voucherdate , ";
 				lcSqlStatement += "        clb_h_close_bal hclosebal , ";
-				lcSqlStatement += "        clb_h_close_bal hclosebal , ";
 				lcSqlStatement += "        clb_close_bal closebal ";
 				lcSqlStatement += " from closingbalances inner join holdings on clb_firm_number = hld_firm_number and clb_party_code  = hld_party_code and clb_isin_code = hld_isin_code ";
 				if (tnClearbalance == 1)
@@ -315,7 +317,7 @@ namespace brilarix
 				else
 					lcSqlStatement = lcSqlStatement + " and clb_firm_number in (" + lcFirmlist + ") ";
 				if (tnIgnoreprovider == 0)
-					lcSqlStatement += " and nvl(hld_voucher_cancelled,'') <> '1' ";
+					lcSqlStatement += " and nvl(hld_voucher_cancelled,'0') <> '1' ";
 				if (!string.IsNullOrEmpty(tcExchangecode))
 					lcSqlStatement = lcSqlStatement + " and hld_exchange_code in (" + lcExchangelist + ") ";
 				if (tnProductcode == 1)
@@ -341,14 +343,21 @@ namespace brilarix
 				lcSqlStatement += " from closingbalances ";
 				lcSqlStatement += " inner join clients on clb_firm_number = cln_firm_number and  clb_party_code = cln_client_code ";
 				lcSqlStatement += " left join branches on clb_firm_number = brn_firm_number and clb_branch_code = brn_branch_code ";
-				lcSqlStatement += " left join accounts on clb_firm_number = art_firm_number and clb_party_code = art_account_code ";
+				lcSqlStatement = lcSqlStatement + " left join accounts on clb_firm_number = art_firm_number and clb_party_code = art_account_code and art_financial_year = " + loLdcommon.gnFinancialyear + " ";
 				lcSqlStatement += " where not exists (select 1 from holdings where hld_firm_number = clb_firm_number ";
 				lcSqlStatement += "                     and hld_party_code = clb_party_code ";
 				lcSqlStatement += "                     and hld_isin_code = clb_isin_code ";
 				lcSqlStatement += "                     and hld_exchange_code = clb_exchange_code) ";
 				lcSqlStatement += " and nvl(clb_close_bal,0) <> 0 ";
 				lcSqlStatement += " and clb_segment_ycode  = 'E' ";
-				lcSqlStatement = lcSqlStatement + " and clb_firm_number = " + loLdcommon.gcFirmnumber + "";
+				if (string.IsNullOrEmpty(tcFirmFilter))
+					lcSqlStatement = lcSqlStatement + " and clb_firm_number = " + loLdcommon.gcFirmnumber + "";
+				else
+					lcSqlStatement = lcSqlStatement + " and clb_firm_number in (" + lcFirmlist + ") ";
+				if (!string.IsNullOrEmpty(tcClientlike))
+					lcSqlStatement = lcSqlStatement + " and clb_party_code like '" + tcClientlike.Replace("'", "''") + "%'";
+				if (!string.IsNullOrEmpty(tcExchangecode))
+					lcSqlStatement = lcSqlStatement + " and clb_exchange_code in (" + lcExchangelist + ") ";
 				lcSqlStatement += " and nvl(cln_status,'0') <> '9' ";
 				lcSqlStatement = lcSqlStatement + " " + lcSubbranchfilter;
 				if (tnOnlyactiveclient == 1)

@@ -74,12 +74,23 @@ namespace brilarix
                 string lcProfitSql;
                 if (tcFirmfilter.Trim() != string.Empty)
                 {
+                    if (!Regex.IsMatch(tcFirmfilter, @"^\s*(?:'[^']*'|\w+)\s*(?:[;,]\s*(?:'[^']*'|\w+)\s*)*$"))
+                    {
+                        loLdcommon.gcErrormessage = "Invalid firm filter";
+                        tblErrorlog = null;
+                        tblFilename = null;
+                        if (loLdcommon.gcConn.State == ConnectionState.Open)
+                        {
+                            loLdcommon.gcConn.Close();
+                        }
+                        return;
+                    }
                     lcAccountFirm = lcAccountFirm + " AND CLIENT_ACCOUNTINFO.FIRM_NUMBER IN (" + tcFirmfilter.Replace(";", ",") + ")";
                     lcAccountHisFirm = lcAccountHisFirm + " AND client_accountinfo_his.firm_number IN (" + tcFirmfilter.Replace(";", ",") + ")";
                     lcBalanceFirm = lcBalanceFirm + " AND CLIENT_BALANCE.FIRM_NUMBER IN (" + tcFirmfilter.Replace(";", ",") + ")";
                     lcBalanceHisFirm = lcBalanceHisFirm + " AND client_balance_his.firm_number IN (" + tcFirmfilter.Replace(";", ",") + ")";
                     lcHoldingFirm = lcHoldingFirm + " AND HOLDING_APPROVAL.FIRM_NUMBER IN (" + tcFirmfilter.Replace(";", ",") + ")";
-                    lcContractFirm = lcContractFirm + " AND CONTRACTS_" + tcFirmfilter.Replace(";", " AND CONTRACTS_") + ")";
+                    lcContractFirm = lcContractFirm + " AND CONTRACTS_SEGMENT.FIRM_NUMBER IN (" + tcFirmfilter.Replace(";", ",") + ")";
                     if (tnLoginFirm == 1)
                     {
                         lcHoldingFilter = lcHoldingFilter + " AND DP_HOLDING.FIRM_NUMBER = '" + loLdcommon.gcFirmnumber + "'";
@@ -156,7 +167,7 @@ namespace brilarix
                 lcSql = lcSql + lcBalanceHisFirm;
                 lcSql += ") GROUP BY ACCOUNT_CODE) BALANCE, SCRIPMASTER WHERE HOLDING.ACCOUNT_CODE = BALANCE.ACCOUNT_CODE(+) AND SCRIPMASTER.ISIN = HOLDING.ISIN";
                 lcSql = lcSql + " AND SCRIPMASTER.VALID_FROM <= '" + tdPoadate.ToString("dd-MMM-yyyy") + "'";
-                lcSql = lcSql + " AND SCRIPMASTER.SEGMENT_VALUE IN (SELECT SEGMENT_VALUE FROM CONTRACTS_SEGMENT WHERE 1 = 1" + lcContractFirm;
+                lcSql = lcSql + " AND SCRIPMASTER.SEGMENT_VALUE IN (SELECT SEGMENT_VALUE FROM CONTRACTS_SEGMENT WHERE 1 = 1" + lcContractFirm + ")";
                 lcSql += " AND EXISTS (SELECT 1 FROM HOLDING_APPROVAL WHERE HOLDING_APPROVAL.ISIN = HOLDING.ISIN AND HOLDING_APPROVAL.APPROVED = 'Y'";
                 lcSql = lcSql + lcHoldingFirm;
                 lcSql += ")";
@@ -294,7 +305,7 @@ namespace brilarix
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        lnLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLine);
                     }
                 }
                 if (writer != null)

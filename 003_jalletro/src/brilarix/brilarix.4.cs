@@ -102,7 +102,7 @@ namespace brilarix
                 tcCommand = tcCommand + " and UPPER(tcname)  not like '%MODULE%'";
                 tcCommand = tcCommand + " and UPPER(tcname)  not like '%BILLING%'";
                 tcCommand = tcCommand + " and UPPER(tcname)  not like '%GLL%'";
-                if (tcFirmfilter == string.Empty)
+                if (string.IsNullOrEmpty(tcFirmfilter))
                 {
                     tcCommand = tcCommand + " AND tnSubscrbid = " + loLdcommon.gcFirmnumber + "";
                 }

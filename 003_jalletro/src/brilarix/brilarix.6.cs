@@ -203,13 +203,13 @@ namespace brilarix
                 lcSqlstr = lcSqlstr + "  and pol.policy_status not like 'C%'";
                 lcSqlstr = lcSqlstr + " and pol.policy_status not in ('OX')";
 
-                // Only when changes alone are requested: adds the policy ids found in the
+                // Only when changes alone are requested: keeps only the policy ids found in the
                 // alteration, cancellation, endorsement, travel, travel-log and release-5000
                 // sources. Each source gets the same firm filter and, when tnTimeselection is 1,
                 // the same date window.
                 if (tnOnlymodified == 1)
                 {
-                    lcSqlstr = lcSqlstr + " union ";
+                    lcSqlstr = lcSqlstr + " and pol.policyid in ( ";
                     lcSqlstr = lcSqlstr + " select  endorsementid as polid";
                     lcSqlstr = lcSqlstr + " from polalog";
                     lcSqlstr = lcSqlstr + " where action = 'ALTERED'";
@@ -306,9 +306,9 @@ namespace brilarix
 
 
 
-                    // Ends the change-log selects with a union, so that the deleted-policy select
-                    // below attaches to them.
-                    lcSqlstr = lcSqlstr + " union ";
+                    // Closes the change-log list and adds a union, so that the deleted-policy
+                    // select below attaches to the live one.
+                    lcSqlstr = lcSqlstr + " ) union ";
 
 
 
@@ -377,7 +377,7 @@ namespace brilarix
                 // The travel-end window is appended only here, so it narrows the deleted-policy
                 // branch and not the live one. When tnTimeselection is not 1 the string is empty
                 // and nothing is added.
-                lcSqlstr = lcSqlstr + lcdtfiler1;
+                lcSqlstr = lcSqlstr + lcdtfiler1.Replace("a.travelend", "range.travelend");
 
                 // When tnEntireclient is 0, only clients matching the pattern are exported. The
                 // value is bound as a LIKE pattern, so % and _ keep their wildcard meaning.
@@ -409,10 +409,10 @@ namespace brilarix
                 {
                     lcSqlstr = lcSqlstr + (@" and tablename in ('policy','taxrange','travel','country')");
                 }
-                // Rows are sorted by polid and then by the shifted start date, using the same
-                // expression as Datefrom. A policy's travellers therefore come out together, in
+                // Rows are sorted by the policy reference ourref and then by the Datefrom
+                // result column. A policy's travellers therefore come out together, in
                 // date order, in both the table and the file.
-                lcSqlstr = lcSqlstr + (@" order by polid,ADD_MONTHS(CAST( range.traveldatavalue AS date),(CASE range.taxpaidto WHEN 58 THEN (select count(travel1.countryid)  from travel travel1 left JOIN country ON travel1.countryid = country.countryid where ISNULL(country.taxtype,'X') = 'S' and travel1.policyid = pol.policyid ) ELSE 0 END))");
+                lcSqlstr = lcSqlstr + (@" order by ourref, Datefrom");
 
                 loCommand.CommandText = lcSqlstr;
                 loCommand.Connection = loldclasslibrary.gcConn;

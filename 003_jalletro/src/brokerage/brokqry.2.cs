@@ -46,6 +46,11 @@ namespace brokerage
 					}
 				}
 
+				tcExchangecode=tcExchangecode?.Replace("'","''");
+				tcZonefilter=tcZonefilter?.Replace("'","''");
+				tcRegionfilter=tcRegionfilter?.Replace("'","''");
+				tcBranchfilter=tcBranchfilter?.Replace("'","''");
+				tcProductfilter=tcProductfilter?.Replace("'","''");
 				lcExchange=string.Empty;
 				lcBooktype=string.Empty;
 				lcSettlement=string.Empty;
@@ -924,7 +929,7 @@ namespace brokerage
 					lcBooktype=(tnEntireexchange==0 && tnEntirebooktype==0) ? SqlText.Get(2739323)+tcBooktypecode.Replace(",",SqlText.Get(1103))+"')":"";
 				}
 				lcSettlement="";
-				if(tnEntireexchange==0 && tnEntirebooktype==0)
+				if(tnEntireexchange==0 && tnEntirebooktype==0 && !(tnStartsettlement==0 && tnEndSettlement==0))
 				{
 					if (tnStartsettlement==tnEndSettlement)
 					{
@@ -1441,7 +1446,7 @@ namespace brokerage
 				{
 					if(Regex.Match(ex.StackTrace, @"\d:line \d").Index>0)
 					{
-						lnErrline=Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0)+6));
+						lnErrline=Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
 					}
 				}
 				loLdcommon.gcErrormessage = "#Error: "+ex.Message+System.Environment.NewLine+"Function: "+System.Reflection.MethodBase.GetCurrentMethod().Name+", Line: "+lnErrline;

@@ -166,7 +166,7 @@ namespace brokerage
                 }
 
                 // The sale file must be closed before the summary writer reuses loFile, or its
-                // buffered lines are lost. On an exception this close never runs.
+                // buffered lines are lost. On an exception the catch block closes it.
                 if(loFile != null)
                     loFile.Close();
 
@@ -212,15 +212,17 @@ namespace brokerage
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
                     {
-                        // IndexOf finds the first ":line" marker. With several frames the
-                        // substring also holds later frames, and ToInt32 throws inside the catch
-                        // block.
-                        lnStackline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        // Only the digits after the first ":line" marker are read, so later
+                        // frames do not reach ToInt32.
+                        lnStackline = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                     }
                 }
 
                 loLdcommon.gcErrormessage = "Alderia- Error: " + ex.Message + Environment.NewLine + "Error Source: " + System.Reflection.MethodInfo.GetCurrentMethod().Name + " Stackframe Line No: " + lnStackline;
                 loLdcommon.WriteToErrorLog("performance", ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, "0", "0");
+
+                if (loFile != null)
+                    loFile.Close();
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {

@@ -79,6 +79,10 @@ namespace brokerage
                                     break;
                                 }
                             }
+                            else
+                            {
+                                lcBranchid = lcBranchid + " ) )";
+                            }
 
                         }
 
@@ -137,13 +141,17 @@ namespace brokerage
                                 {
                                     if (loLdcommon.gaSubbranchcode[lnSubho + 1].Trim() != string.Empty)
                                     {
-                                        lcDealerSubbq = lcDealerSubbq + ", ";
+                                        lcDealerSubbq = lcDealerSubbq + " or ";
                                     }
                                     else
                                     {
-                                        lcDealerSubbq = lcDealerSubbq + ", '') )";
+                                        lcDealerSubbq = lcDealerSubbq + " )";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcDealerSubbq = lcDealerSubbq + " )";
                                 }
 
                             }
@@ -234,13 +242,15 @@ namespace brokerage
                 cSqlcmd += " left join DRABEREN_CDS_STOCKMASTER19980001 n on (a.firmnumber = n.firmnumber and replace(a.stkcode,'-R') = n.stkcode)";
                 cSqlcmd += " , acctmasterforcast a3, ACCTTYPE z";
                 cSqlcmd = cSqlcmd + " where a.firmnumber = '" + SqlLiteral(loLdcommon.gcFirmnumber) + "'";
-                cSqlcmd = cSqlcmd + " and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE" + lcDealerSubbq + " ";
+                cSqlcmd = cSqlcmd + " and a3.FIRMNUMBER = a.FIRMNUMBER and a3.acctno = a.CLTCODE and z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE" + (lcDealerSubbq != string.Empty ? lcDealerSubbq : " " + lcBranchid.Replace(" and ( ", " and (a.BRANCHID in (")) + " ";
                 // Drops closed trades whose stock code is missing from the firm's stock master.
                 cSqlcmd += " and a.stkcode in (select m.stkcode from DRABEREN_CDS_STOCKMASTER19980001 m";
                 cSqlcmd = cSqlcmd + " where m.firmnumber = '" + SqlLiteral(loLdcommon.gcFirmnumber) + "'";
                 cSqlcmd += " )";
                 cSqlcmd += " and a.ENTRYTYPE is not null";
                 cSqlcmd += " and a.STKCODE is not null";
+                cSqlcmd = cSqlcmd + " and a.TRADEDATE >= to_date('" + tdStartdate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') ";
+                cSqlcmd = cSqlcmd + " and a.TRADEDATE <= to_date('" + tdEnddate.ToString("dd/MM/yyyy") + "','dd/mm/yyyy') ";
                 cSqlcmd += " and a3.acctno is not null";
                 // The ORDER BY applies to the whole union.
                 cSqlcmd += " order by";
@@ -262,7 +272,7 @@ namespace brokerage
                 {
                     if (Regex.Match(e.StackTrace, "line [0-9][0-9]*").Index > 0)
                     {
-                        nLen = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf("line", 0) + 6));
+                        nLen = Convert.ToInt32(Regex.Match(e.StackTrace, "line [0-9][0-9]*").Value.Substring(5));
                     }
                 }
 

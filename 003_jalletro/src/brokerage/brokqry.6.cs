@@ -75,6 +75,10 @@ namespace brokerage
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcWherecondition = lcWherecondition + ") ";
+                                }
                             }
                             // This is built only when some hierarchy flag is set. Only mode 2 uses
                             // it, as an extra join condition on clientmaster.
@@ -104,7 +108,7 @@ namespace brokerage
                                     }
                                     else if (loLdcommon.gnCrossdealerfilter == 1)
                                     {
-                                        lcSubBrokerFirmnumber = lcSubBrokerFirmnumber + "custcd='" + QuoteSqlValue(loLdcommon.gaSubbranchcode[j]) + "' or custcd in attributes('" + QuoteSqlValue(loLdcommon.gaSubbranchcode[j]) + "' ";
+                                        lcSubBrokerFirmnumber = lcSubBrokerFirmnumber + "custcd='" + QuoteSqlValue(loLdcommon.gaSubbranchcode[j]) + "' or custcd in attributes('" + QuoteSqlValue(loLdcommon.gaSubbranchcode[j]) + "') ";
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
@@ -130,6 +134,10 @@ namespace brokerage
                                             lcSubBrokerFirmnumber = lcSubBrokerFirmnumber + ") ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcSubBrokerFirmnumber = lcSubBrokerFirmnumber + ") ";
                                     }
                                 }
                             }
@@ -167,7 +175,7 @@ namespace brokerage
                         // null, and they group together into one row.
                         lcSqlstatement = lcSqlstatement + "From famisc A Left join famastnew B on (A.EXCHCD=B.EXCHCD and A.BillbookID=B.billbookcode) ";
                         lcSqlstatement = lcSqlstatement + "where A.firmnumber = '" + QuoteSqlValue(loLdcommon.gcFirmnumber) + "' ";
-                        lcSqlstatement = lcSqlstatement + "and " + lcWherecondition;
+                        lcSqlstatement = lcSqlstatement + (lcWherecondition != string.Empty ? "and " + lcWherecondition : "");
                         // The date is written and parsed with matching day-month-year masks, and
                         // the time of day is dropped.
                         lcSqlstatement = lcSqlstatement + "and A.SAUDA_DATE >= to_date('" + tdStartdate.ToString("dd-MM-yyyy") + "','dd-mm-yyyy') ";
@@ -203,7 +211,7 @@ namespace brokerage
                         lcSqlstatement = lcSqlstatement + "where A.FIRMNUMBER = '" + QuoteSqlValue(loLdcommon.gcFirmnumber) + "' ";
                         // Only the single-branch form contains "branchid", so the branchho list
                         // passes through unchanged. The replace is case-sensitive.
-                        lcSqlstatement = lcSqlstatement + "and A.EXCHANGECD = 'NSE' and " + lcWherecondition.Replace("branchid", "branchcode");
+                        lcSqlstatement = lcSqlstatement + "and A.EXCHANGECD = 'NSE' " + (lcWherecondition != string.Empty ? "and " + lcWherecondition.Replace("branchid", "branchcode") : "");
                         lcSqlstatement = lcSqlstatement + "and A.SAUDA_DATE >= TO_DATE('" + tdStartdate.ToString("dd-MM-yyyy") + "','dd-mm-yyyy') ";
                         lcSqlstatement = lcSqlstatement + "and A.SAUDA_DATE <= TO_DATE('" + tdEnddate.ToString("dd-MM-yyyy") + "','dd-mm-yyyy') ";
                         lcSqlstatement = lcSqlstatement + "and A.INSTTYPE = '1' ";
@@ -243,9 +251,9 @@ namespace brokerage
                         // than to the WHERE clause.
                         lcSqlstatement = lcSqlstatement + "inner join clientmaster C on (A.CLIENTCD = C.CLIENTCD) ";
                         lcSqlstatement = lcSqlstatement + "and C.firmnumber = '" + QuoteSqlValue(loLdcommon.gcFirmnumber) + "' ";
-                        lcSqlstatement = lcSqlstatement + "and " + lcSubBrokerFirmnumber + "";
+                        lcSqlstatement = lcSqlstatement + (lcSubBrokerFirmnumber != string.Empty ? "and " + lcSubBrokerFirmnumber : "");
                         lcSqlstatement = lcSqlstatement + "where A.firmnumber = '" + QuoteSqlValue(loLdcommon.gcFirmnumber) + "' ";
-                        lcSqlstatement = lcSqlstatement + "and " + lcWherecondition;
+                        lcSqlstatement = lcSqlstatement + (lcWherecondition != string.Empty ? "and " + lcWherecondition : "");
                         lcSqlstatement = lcSqlstatement + "and A.SAUDA_DATE >= to_date('" + tdStartdate.ToString("dd-MM-yyyy") + "','dd-mm-yyyy') ";
                         lcSqlstatement = lcSqlstatement + "and A.SAUDA_DATE <= to_date('" + tdEnddate.ToString("dd-MM-yyyy") + "','dd-mm-yyyy') ";
                         lcSqlstatement = lcSqlstatement + "and A.INSTTYPE <> '1' ";
@@ -270,9 +278,9 @@ namespace brokerage
                         lcSqlstatement = lcSqlstatement + "From famisc A ";
                         lcSqlstatement = lcSqlstatement + "inner join clientmaster C on (A.CLIENTCD = C.CLIENTCD) ";
                         lcSqlstatement = lcSqlstatement + "and C.firmnumber = '" + QuoteSqlValue(loLdcommon.gcFirmnumber) + "' ";
-                        lcSqlstatement = lcSqlstatement + " and " + lcSubBrokerFirmnumber + "";
+                        lcSqlstatement = lcSqlstatement + (lcSubBrokerFirmnumber != string.Empty ? " and " + lcSubBrokerFirmnumber : "");
                         lcSqlstatement = lcSqlstatement + "where A.FIRMNUMBER = '" + QuoteSqlValue(loLdcommon.gcFirmnumber) + "' ";
-                        lcSqlstatement = lcSqlstatement + "and A.EXCHANGECD = 'NSE' and " + lcWherecondition.Replace("branchid", "branchcode");
+                        lcSqlstatement = lcSqlstatement + "and A.EXCHANGECD = 'NSE' " + (lcWherecondition != string.Empty ? "and " + lcWherecondition.Replace("branchid", "branchcode") : "");
                         lcSqlstatement = lcSqlstatement + "and A.SAUDA_DATE >= TO_DATE('" + tdStartdate.ToString("dd-MM-yyyy") + "','dd-mm-yyyy') ";
                         lcSqlstatement = lcSqlstatement + "and A.SAUDA_DATE <= TO_DATE('" + tdEnddate.ToString("dd-MM-yyyy") + "','dd-mm-yyyy') ";
                         lcSqlstatement = lcSqlstatement + "and A.INSTTYPE = '1' ";
@@ -303,7 +311,7 @@ namespace brokerage
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line [\d]*"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line [\d]*").Index > 0)
-                        gnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out gnLineNo);
                 }   
                 // GetCurrentMethod names this method, so the log records where the error happened.
                 loLdcommon.gcErrormessage = "Error Occured in getTurnoverbreakup, Message :" + ex.Message + Environment.NewLine + "Function Name :" + System.Reflection.MethodBase.GetCurrentMethod().Name + ".Line No-" + gnLineNo;

@@ -93,6 +93,10 @@ namespace cashandjournal
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcSubbranchrestrictionclause = lcSubbranchrestrictionclause + ")";
+                                }
                             };
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCrossdealerfilter == 1)
                             {
@@ -143,6 +147,10 @@ namespace cashandjournal
                                             lcSubbranchrestrictionclause = lcSubbranchrestrictionclause + ")";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcSubbranchrestrictionclause = lcSubbranchrestrictionclause + ")";
                                     }
                                 };
                             }
@@ -293,7 +301,7 @@ namespace cashandjournal
                 lcSqlstring = "select a.trans_dt,b.EXCHANGE_CD,b.SEGMENT_CD, c.description vouchertypedesc, decode(b.vouchertype,null,'NA',to_char(b.vouchertype)) ";
                 lcSqlstring = lcSqlstring + "vouchertype, decode(b.voucherno,null,'NA',b.voucherno) voucherno, decode(f.trans_no,null,'NA',to_char(f.trans_no)) calckey,e.netbalance, ";
                 lcSqlstring = lcSqlstring + "br.brokerage,r.tax,p.party_cd, b.voucherlineno,f.slno vouchlineno,f.taxonheadpos ";
-                lcSqlstring = lcSqlstring + tcDbfalias + "reconview r " + lcCrlf;
+                lcSqlstring = lcSqlstring + "from " + tcDbfalias + "reconview r " + lcCrlf;
                 lcSqlstring = lcSqlstring + "," + tcBackend + "voucherdetails f " + lcCrlf;
                 lcSqlstring = lcSqlstring + "," + tcBackend + "acvouchers b " + lcCrlf;
                 lcSqlstring = lcSqlstring + "," + tcBackend + "acvoucharfin e " + lcCrlf;

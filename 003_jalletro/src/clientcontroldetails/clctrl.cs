@@ -343,11 +343,11 @@ namespace clientcontroldetails
 
                 lcSql += " Union All";
                 lcSql += " Select a.rights, a.segment1, a.product, a.productname";
-                lcSql += " from clientright a";
+                lcSql += " from clientright a where 1 = 1";
 
                 if (tnProductgroup == 1)
                 {
-                    lcSql += " where a.exchangecode = a.exchangecode";
+                    lcSql += " and a.exchangecode = a.exchangecode";
                 }
 
                 lcSql += " and a.rights = 0";
@@ -1289,13 +1289,13 @@ namespace clientcontroldetails
 
                 if (tnProductgroup == 1)
                 {
-                    lcSql += " and a.exchangecode = pm.exchangecode";
+                    lcSql += " ,a.exchangecode";
                 }
 
                 lcSql += " ,product";
                 lcSql += " ,securityid";
                 lcSql += " ,a.datasource";
-                lcSql += " from usercontrol.anglesmaster";
+                lcSql += " from usercontrol.anglesmaster a";
                 lcSql += " where 1 = 1";
                 lcSql = lcSql + " and processdate = '" + tdSpandate.ToString("dd/MM/yyyy") + "'" + lcNselectfield5;
                 lcSql = lcSql + " and clientcode = '" + tcClientcode + "'";

@@ -61,6 +61,7 @@ namespace clientdashboard
                                         lcSubhoquery = lcSubhoquery + "  or";
                                     else { lcSubhoquery = lcSubhoquery + " )"; break; }
                                 }
+                                else lcSubhoquery = lcSubhoquery + " )";
                             }
                         }
                         else

@@ -306,7 +306,7 @@ namespace clientdashboard
 				int lnLinenumber=0;
 			    if (System.Text.RegularExpressions.Regex.IsMatch(excep.StackTrace, "line \\d+"))
                     if (System.Text.RegularExpressions.Regex.Match(excep.StackTrace, "line \\d+").Index > 0)
-				    lnLinenumber = Convert.ToInt32(excep.StackTrace.Substring(excep.StackTrace.IndexOf("line", 0)+6));
+				    lnLinenumber = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(excep.StackTrace, "line (\\d+)").Groups[1].Value);
 
                 loLdcommon.gcErrormessage = "Error :-" + excep.Message + Environment.NewLine + "Procedure name :-" + System.Reflection.MethodBase.GetCurrentMethod().Name + " line number - " + lnLinenumber;
 
@@ -381,6 +381,7 @@ namespace clientdashboard
                                     }
                                 }
                             }
+                            qcBranchfilter = qcBranchfilter + ") ";
                         }
                         else
                         {
@@ -390,7 +391,7 @@ namespace clientdashboard
               			// Ho Login selection condition for to exclude team members
               			if ((loLdcommon.gnFamilyfilter == 1)||(loLdcommon.gnSubFamilyfilter == 1)||(loLdcommon.gnDealerfilter == 1)||(loLdcommon.gnTeamleaderfilter == 1)||(loLdcommon.gnIntroducerfilter == 1)||(loLdcommon.gnRelationshipfilter == 1)||(loLdcommon.gnCurDealerfilter == 1)||(loLdcommon.gnCrossdealerfilter == 1))
               			{
-							qcBranchfilter1 = qcBranchfilter1 + "AND CMBM_BRANCH_CD IN ( ";
+							qcBranchfilter1 = qcBranchfilter1 + " ";
               				for (int lnCount = 0; lnCount <= loLdcommon.gaSubbranchcode.Length - 1; lnCount++)
               				{
 								if (loLdcommon.gnFamilyfilter == 1)
@@ -402,7 +403,7 @@ namespace clientdashboard
                         		else if(loLdcommon.gnCurDealerfilter == 1)
                         			qcBranchfilter1 = qcBranchfilter1 + "AND CMBM_SUB_BROKER != '" + loLdcommon.gaSubbranchcode[lnCount] + "'";
                         		else if(loLdcommon.gnCrossdealerfilter == 1)
-                        			qcBranchfilter1 = qcBranchfilter1 + "AND CMBM_SUB_BROKER != '" + loLdcommon.gaSubbranchcode[lnCount] + "' or CMBM_SB_CD_TURNOVER != '" + loLdcommon.gaSubbranchcode[lnCount] + "'"; 
+                        			qcBranchfilter1 = qcBranchfilter1 + "AND (CMBM_SUB_BROKER != '" + loLdcommon.gaSubbranchcode[lnCount] + "' or CMBM_SB_CD_TURNOVER != '" + loLdcommon.gaSubbranchcode[lnCount] + "')"; 
                         		else if(loLdcommon.gnTeamleaderfilter == 1)
                         			qcBranchfilter1 = qcBranchfilter1 + "AND CMBM_SUB_BROKER != '" + loLdcommon.gaSubbranchcode[lnCount] + "'";
                         		else if(loLdcommon.gnIntroducerfilter == 1)
@@ -414,7 +415,7 @@ namespace clientdashboard
                     			{
                     			    if (loLdcommon.gaSubbranchcode[lnCount + 1].Trim() != string.Empty)
                     			    {
-                    			        qcBranchfilter1 = qcBranchfilter1 + ",";
+                    			        qcBranchfilter1 = qcBranchfilter1 + " ";
                     			    }
                     			    else
                     			    {

@@ -86,18 +86,18 @@ namespace commonregister
                         if (loLdcommon.gnSubho == 1)
                         {
                             Int32 lnloop;
-                            lcsubsql = " ( ";
+                            lcsubsql = " AND ( ";
                             // The entries are joined as an OR chain inside one opening
                             // parenthesis. The first blank or whitespace-only entry ends the list:
                             // the closing ") " is appended and the loop stops. For example, {
-                            // "B1", "B2", "" } gives "( Branch_Code = 'B1' OR Branch_Code = 'B2' )
+                            // "B1", "B2", "" } gives "AND ( Branch_Code = 'B1' OR Branch_Code = 'B2' )
                             // ".
                             for (lnloop = 0; lnloop <= (loLdcommon.gaSubbranchho.Length - 1); lnloop++)
                             {
                                 lcsubsql = lcsubsql + " client_list_debit.Branch_Code = '" + loLdcommon.gaSubbranchho[lnloop] + "' ";
                                 // Look ahead one slot: " OR" is added only when the next entry
                                 // exists and is not blank. The last entry of the array gets
-                                // neither " OR" nor ")".
+                                // the closing ")".
                                 if ((lnloop + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
                                 {
                                     if (loLdcommon.gaSubbranchho[(lnloop + 1)].Trim() != string.Empty)
@@ -109,6 +109,10 @@ namespace commonregister
                                         lcsubsql = lcsubsql + " ) ";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcsubsql = lcsubsql + " ) ";
                                 }
                             }
 
@@ -122,7 +126,7 @@ namespace commonregister
                             if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) || (loLdcommon.gnIntroducerfilter == 1) || (loLdcommon.gnRelationshipfilter == 1) || (loLdcommon.gnCurDealerfilter == 1) || (loLdcommon.gnCrossdealerfilter == 1))
                             {
                                 lnloop = 0;
-                                lcsubholdings = " ( ";
+                                lcsubholdings = " AND ( ";
                                 // Same termination rule as the branch loop: a blank next entry
                                 // closes the parenthesis and stops. The chosen column is fixed for
                                 // the whole list, so every code in gaSubbranchcode is compared
@@ -177,6 +181,10 @@ namespace commonregister
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcsubholdings = lcsubholdings + " ) ";
+                                    }
                                 }
                             }
 
@@ -187,7 +195,7 @@ namespace commonregister
                             // The single-branch path opens a parenthesis around one comparison.
                             // Any change here has to keep the parentheses balanced with the rest
                             // of the WHERE clause.
-                            lcsubsql = " ( client_list_debit.Branch_Code = '" + loLdcommon.gcBranchcode + "' ";
+                            lcsubsql = " AND ( client_list_debit.Branch_Code = '" + loLdcommon.gcBranchcode + "' ) ";
                         }
                     }
                 }
@@ -356,7 +364,7 @@ namespace commonregister
 
                 lcsqlstring = lcsqlstring + "femfeeprop.PARTY_CODE , 'FILE' AS SCRIP_GROUP ,  ";
 
-                lcsqlstring = lcsqlstring + "debfndb.debit 'DEBIT_VALUE', debfndb.market_value 'MARKET_VALUE' , securities.face_value 'Face_Value',  ";
+                lcsqlstring = lcsqlstring + "debfndb.debit AS DEBIT_VALUE, debfndb.market_value AS MARKET_VALUE , securities.face_value AS Face_Value,  ";
 
                 lcsqlstring = lcsqlstring + "ourtransactionremark.cltransactionremark as OUR_cltransactionremark ";
 
@@ -530,7 +538,7 @@ namespace commonregister
                 lcsqlstring = lcsqlstring + " TRUNC( movement.MSGDTIME ) >= TO_DATE('" + tdStartdate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD') and TRUNC( movement.MSGDTIME )<= TO_DATE('" + tdEnddate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD') ";
 
                 // The optional filters go in this order. The sub-branch and sub-holding chains
-                // begin with "(" and carry no leading AND, so they are attached directly after the
+                // begin with " AND (", so they are attached directly after the
                 // preceding conditions.
                 lcsqlstring = lcsqlstring + lcsqlfirm + lcbranchCondition + lcclientcodecondition + lcDpCondition + lcdpidCondition + lcsubsql + lcsubholdings + "";
 
@@ -559,13 +567,13 @@ namespace commonregister
                 {
                     lcsqlstring = lcsqlstring + " and ((instr(upper(ReasonCode), 'CO')) > 0 or ReasonCode is null or ReasonCode = '' ";
 
-                    lcsqlstring = lcsqlstring + " or (instr(upper(cltransactionremark), 'CO')) > 0 or cltransactionremark is null or cltransactionremark = '') ";
+                    lcsqlstring = lcsqlstring + " or (instr(upper(OUR_cltransactionremark), 'CO')) > 0 or OUR_cltransactionremark is null or OUR_cltransactionremark = '') ";
                 }
                 else
                 {
                     lcsqlstring = lcsqlstring + " and ((instr(upper(ReasonCode), 'CO')) = 0 ";
 
-                    lcsqlstring = lcsqlstring + " and (instr(upper(cltransactionremark), 'CO')) = 0 ) ";
+                    lcsqlstring = lcsqlstring + " and (instr(upper(OUR_cltransactionremark), 'CO')) = 0 ) ";
                 }
 
                 lcsqlstring = lcsqlstring + " and ( upper(BILLGROUP) LIKE '%' or BILLGROUP is null or BILLGROUP = '' ) ";
@@ -667,7 +675,7 @@ namespace commonregister
 
                 lcsqlstring = lcsqlstring + "femfeeprop.PARTY_CODE , 'FILE' AS SCRIP_GROUP ,  ";
 
-                lcsqlstring = lcsqlstring + "debfndb.debit 'DEBIT_VALUE', debfndb.market_value 'MARKET_VALUE' , securities.face_value 'Face_Value',  ";
+                lcsqlstring = lcsqlstring + "debfndb.debit AS DEBIT_VALUE, debfndb.market_value AS MARKET_VALUE , securities.face_value AS Face_Value,  ";
 
                 lcsqlstring = lcsqlstring + "ourtransactionremark.cltransactionremark as OUR_cltransactionremark ";
 
@@ -946,7 +954,7 @@ namespace commonregister
 
                 lcsqlstring = lcsqlstring + "femfeeprop.PARTY_CODE , 'FILE' AS SCRIP_GROUP ,  ";
 
-                lcsqlstring = lcsqlstring + "debclearfnd.debit 'DEBIT_VALUE', debclearfnd.market_value 'MARKET_VALUE' , securities.face_value 'Face_Value',  ";
+                lcsqlstring = lcsqlstring + "debclearfnd.debit AS DEBIT_VALUE, debclearfnd.market_value AS MARKET_VALUE , securities.face_value AS Face_Value,  ";
 
                 lcsqlstring = lcsqlstring + "ourtransactionremark.cltransactionremark as OUR_cltransactionremark ";
 

@@ -69,7 +69,7 @@ namespace commonregister
                     if (loLdcommon.gnSubho == 1)
                     {
                         lnLoop = 1;
-                        lcBranchfilter = " or l.subbroker in ( ";
+                        lcBranchfilter = " and l.subbroker in ( ";
                         // Adds one bind per sub-branch. A comma is written only when the next
                         // entry is non-blank, and the first blank entry closes the list and ends
                         // the loop, so any trailing blank slots in the array are ignored.
@@ -88,6 +88,10 @@ namespace commonregister
                                     break;
                                 }
                             }
+                        }
+                        if (!lcBranchfilter.EndsWith(") "))
+                        {
+                            lcBranchfilter = lcBranchfilter + ") ";
                         }
                         // The party filter is built only when at least one of these hierarchy
                         // flags is set. The else-if chain means only the first set flag decides

@@ -262,9 +262,9 @@ namespace commonregister
                             lcSqlcmd = lcSqlcmd + " and drparamsetup.brparid=Drparamsetupmain.Drparid and drparamsetupmain.type='CB'";
                             lcSqlcmd = lcSqlcmd + " and Clibasic.Clibasiccd=Clicont.Clicd "; 
                             // For debit rows this condition is true only when Balcashareg is 0. A
-                            // non-zero balance makes the first test 1 = 1 but the second test 'Dr'
+                            // non-zero balance makes the first test 1 = 2 and the second test 'Dr'
                             // <> 'Dr'. Rows that are not debit rows pass through the else branch.
-                            lcSqlcmd = lcSqlcmd + " and case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg<>0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End ";  
+                            lcSqlcmd = lcSqlcmd + " and case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg=0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End ";  
                             lcSqlcmd = lcSqlcmd + " else 1 = 1 end ";
                             lcSqlcmd = lcSqlcmd + "and Sborser.Branchcd = clibasic.Branchcd And Sborser.Div_Id = clibasic.Div_Id ";
                             lcSqlcmd = lcSqlcmd + " and (Curbask.Acno = Clidtl.Drclicd) and curbask.effectiveto='31/dec/2099' ";
@@ -333,7 +333,7 @@ namespace commonregister
                                     lcSqlcmd = lcSqlcmd + "Sborser.Deleted<>'*' and Clibasic.Deleted<>'*' and Clibasic.Clibasiccd=Clibasic.Firmnumber and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Type='CB' and Drparamsetup.Brparid=0 and drparamsetup.Deleted='' and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Authorise='1' and Clicont.Drcr='Dr' and Curbask.Acno=Clicont.C_Ac_code ";
-                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg<>0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
+                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg=0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
                                     lcSqlcmd = lcSqlcmd + "and Clicont.Clicd = Clibasic.Clibasiccd and Clibasic.Clibasiccd = Firm.Firmnumber and Branchhoadd.BOID=drparamsetupmain.BOID and branchhoadd.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and clidtl.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and drparamsetup.boid = drparamsetupmain.boid and drparamsetup.company_slno = drparamsetupmain.company_slno ";
@@ -366,7 +366,7 @@ namespace commonregister
                                     lcSqlcmd = lcSqlcmd + "Sborser.Deleted<>'*' and Clibasic.Deleted<>'*' and Clibasic.Clibasiccd=Clibasic.Firmnumber and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Type='CB' and Drparamsetup.Brparid=0 and drparamsetup.Deleted='' and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Authorise='1' and Clicont.Drcr='Dr' ";
-                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg<>0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
+                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg=0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
                                     lcSqlcmd = lcSqlcmd + "and Clicont.Clicd = Clibasic.Clibasiccd and Clibasic.Clibasiccd = Firm.Firmnumber and Branchhoadd.BOID=drparamsetupmain.BOID and branchhoadd.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and clidtl.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and drparamsetup.boid = drparamsetupmain.boid and drparamsetup.company_slno = drparamsetupmain.company_slno ";
@@ -395,7 +395,7 @@ namespace commonregister
                                     lcSqlcmd = lcSqlcmd + "Sborser.Deleted<>'*' and Clibasic.Deleted<>'*' and Clibasic.Clibasiccd=Clibasic.Firmnumber and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Type='CB' and Drparamsetup.Brparid=0 and drparamsetup.Deleted='' and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Authorise='1' and Clicont.Drcr='Dr' ";
-                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg<>0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
+                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg=0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
                                     lcSqlcmd = lcSqlcmd + "and Clicont.Clicd = Clibasic.Clibasiccd and Clibasic.Clibasiccd = Firm.Firmnumber and Branchhoadd.BOID=drparamsetupmain.BOID and branchhoadd.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and clidtl.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and drparamsetup.boid = drparamsetupmain.boid and drparamsetup.company_slno = drparamsetupmain.company_slno ";
@@ -424,7 +424,7 @@ namespace commonregister
                                     lcSqlcmd = lcSqlcmd + "Sborser.Deleted<>'*' and Clibasic.Deleted<>'*' and Clibasic.Clibasiccd=Clibasic.Firmnumber and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Type='CB' and Drparamsetup.Brparid=0 and drparamsetup.Deleted='' and ";
                                     lcSqlcmd = lcSqlcmd + "Drparamsetupmain.Authorise='1' and Clicont.Drcr='Dr' ";
-                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg<>0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
+                                    lcSqlcmd = lcSqlcmd + "and curbask.effectiveto='31/dec/2099' and (case when clicont.drcr='Dr'  Then 1 = case when clicont.Balcashareg=0 then 1 else 2 end And  'Dr'<> Case When clicont.drcr = 'Dr' and Clicont.Balcashareg <> 0 Then 'Dr' Else '' End else 1 = 1 end) ";
                                     lcSqlcmd = lcSqlcmd + "and Clicont.Clicd = Clibasic.Clibasiccd and Clibasic.Clibasiccd = Firm.Firmnumber and Branchhoadd.BOID=drparamsetupmain.BOID and branchhoadd.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and clidtl.company_slno = drparamsetupmain.company_slno ";
                                     lcSqlcmd = lcSqlcmd + "and drparamsetup.boid = drparamsetupmain.boid and drparamsetup.company_slno = drparamsetupmain.company_slno ";

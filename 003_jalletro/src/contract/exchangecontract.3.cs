@@ -62,7 +62,7 @@ namespace contract
                 loldclasslibrary.moDataadapter.Fill(affecteddata);
 
                 string[] larexchangecode = tcExchangecode.Split(',');
-                string[] larbooktype = tcBooktypecode.Split(',');
+                string[] larbooktype = tcBooktype.Split(',');
                 string[] larbooktypecode = tcBooktypecode.Split(',');
                 string[] larvallan = tnVallan.Split(',');
                 string[] larbooktranstype = tcTransactionfilter.Split(',');
@@ -211,9 +211,9 @@ namespace contract
                                             loUpdcommand.CommandText += "   and division = 'DB'  ";
                                             loUpdcommand.Parameters.Clear();
                                             OracleParameter loParatrans = loUpdcommand.Parameters.Add("transperderrorcode", "00");
-                                            OracleParameter loParamdrams = loUpdcommand.Parameters.Add("dramount", System.Convert.ToDouble(loldatatable.Rows[i]["Taxamt"]));
+                                            OracleParameter loParamdrams = loUpdcommand.Parameters.Add("dramount", System.Convert.ToDouble(loldatatable.Rows[i]["dramt"]));
                                             loUpdcommand.Parameters.Add("firmnumber", loldclasslibrary.gcFirmnumber);
-                                            OracleParameter loParascro = loUpdcommand.Parameters.Add("client_code", System.Convert.ToDouble(loldatatable.Rows[i]["client_id"]));
+                                            OracleParameter loParascro = loUpdcommand.Parameters.Add("client_code", System.Convert.ToString(loldatatable.Rows[i]["client_id"]));
 
                                             int tmp = loUpdcommand.ExecuteNonQuery();
                                             #endregion
@@ -222,11 +222,12 @@ namespace contract
                                             loUpdcommand.CommandText = "update dmi_client_extdet set transperdattempcnt = nvl(transperdattempcnt,0) + 1  ";
                                             loUpdcommand.CommandText += " where "
                                                     + " transperderrorcode = :transperderrorcode and dramount = :dramount and firmnumber = :firmnumber ";
-                                            loUpdcommand.CommandText += "   and division = 'DB'  and transtype in ( 'NSDLBANK', 'NSDLSTT', 'NSDLTXC', 'NSDLSEC', 'STHKMARJN', 'NONPAY', 'F&O' ) ";
+                                            loUpdcommand.CommandText += "   and division = 'DB'  and transtype in ( 'NSDLBANK', 'NSDLSTT', 'NSDLTXC', 'NSDLSEC', 'STHKMARJN', 'NONPAY', 'F&O' ) and client_code = :client_code ";
                                             loUpdcommand.Parameters.Clear();
                                             loUpdcommand.Parameters.Add("transperderrorcode", "00");
-                                            loParamdrams = loUpdcommand.Parameters.Add("dramount", System.Convert.ToDouble(loldatatable.Rows[i]["Taxamt"]));
+                                            loParamdrams = loUpdcommand.Parameters.Add("dramount", System.Convert.ToDouble(loldatatable.Rows[i]["dramt"]));
                                             OracleParameter loParafirm = loUpdcommand.Parameters.Add("firmnumber", loldclasslibrary.gcFirmnumber);
+                                            loUpdcommand.Parameters.Add("client_code", System.Convert.ToString(loldatatable.Rows[i]["client_id"]));
 
                                             tmp = loUpdcommand.ExecuteNonQuery();
                                             #endregion
@@ -234,12 +235,13 @@ namespace contract
                                             #region transperddone
                                             loUpdcommand.CommandText = "update dmi_client_extdet set  transperddone = 'NSDLDONE'  where  transperderrorcode = :transperderrorcode  ";
                                             loUpdcommand.CommandText += " and dramount = :dramount and firmnumber = :firmnumber ";
-                                            loUpdcommand.CommandText += "  and transtype in ( 'NSDLBANK', 'NSDLSTT', 'NSDLTXC', 'NSDLSEC', 'STHKMARJN', 'NONPAY', 'F&O' )";
+                                            loUpdcommand.CommandText += "  and transtype in ( 'NSDLBANK', 'NSDLSTT', 'NSDLTXC', 'NSDLSEC', 'STHKMARJN', 'NONPAY', 'F&O' ) and client_code = :client_code ";
 
                                             loUpdcommand.Parameters.Clear();
                                             loUpdcommand.Parameters.Add("transperderrorcode", "00");
-                                            loParamdrams = loUpdcommand.Parameters.Add("dramount", System.Convert.ToDouble(loldatatable.Rows[i]["Taxamt"]));
+                                            loParamdrams = loUpdcommand.Parameters.Add("dramount", System.Convert.ToDouble(loldatatable.Rows[i]["dramt"]));
                                             loUpdcommand.Parameters.Add("firmnumber", loldclasslibrary.gcFirmnumber);
+                                            loUpdcommand.Parameters.Add("client_code", System.Convert.ToString(loldatatable.Rows[i]["client_id"]));
                                             loUpdcommand.ExecuteNonQuery();
                                             #endregion
                                         }

@@ -74,8 +74,8 @@ namespace AldeRia.Tests
             Assert.Equal(2, charges.Rows.Count);
             Assert.Equal("2", session.gcErrormessage);
             string sql = OracleStandIn.Runs.Last(r => r.CommandText.Contains("from interest")).CommandText;
-            Assert.Contains("Date('2019-05-01')", sql);
-            Assert.Contains("Date('2018-05-01')", sql);
+            Assert.Contains("TO_DATE('2019-05-01','YYYY-MM-DD')", sql);
+            Assert.Contains("TO_DATE('2018-05-01','YYYY-MM-DD')", sql);
             Assert.Contains("union all", sql);
 
             session = ClearedSession();

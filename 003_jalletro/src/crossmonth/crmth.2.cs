@@ -51,7 +51,7 @@ namespace crossmonth
 
                 if (tnEntirebranch == 0)
                 {
-                    lcbranchcondition = lcbranchcondition + " and lead.branch in (" + tcBranchfilter.Replace("'", "$") + ")";
+                    lcbranchcondition = lcbranchcondition + " and lead.branch in (" + tcBranchfilter.Replace("'", "'") + ")";
                 }
                 if (!string.IsNullOrEmpty(tcProductFilter.Trim()))
                 {
@@ -60,7 +60,7 @@ namespace crossmonth
                 lczone = string.Empty; lcregion = string.Empty;
                 if (tnEntireZone == 0)
                 {
-                    lczone = " and zonemaster.zonecode in (" + tcZonefilter.Replace("'", "@") + ")";
+                    lczone = " and zonemaster.zonecode in (" + tcZonefilter.Replace("'", "'") + ")";
                 }
                 if (tnEntireregion == 0)
                 {
@@ -70,10 +70,10 @@ namespace crossmonth
                 lcbranch = string.Empty;
                 if (tnEntirebranch == 0)
                 {
-                    lcbranch = lcbranch + " and branchcode in (" + tcBranchfilter.Replace("'", "@") + ")";
+                    lcbranch = lcbranch + " and branchcode in (" + tcBranchfilter.Replace("'", "'") + ")";
                 }
 
-                lcexchange = (tnEntireexchange == 0) ? " and exchangecode in (" + tcExchangecode.Replace("'", "$") + ")" : "";
+                lcexchange = (tnEntireexchange == 0) ? " and exchangecode in (" + tcExchangecode.Replace("'", "'") + ")" : "";
 
                 lcSubbranches = ""; lcSubbrcondn = "";
 
@@ -105,11 +105,15 @@ namespace crossmonth
                                         }
                                     }
                                 }
+                                if (!lcSubbranches.TrimEnd().EndsWith(")"))
+                                {
+                                    lcSubbranches += " )";
+                                }
                             }
                             else
                             {
-                                lcSubbranches = "select refcode from ddreference where rfcode='HO' and custcode1 ='" + loLdcommon.gcFirmnumber.Replace("'", "''") + "' and custcode2 ='" + loLdcommon.gcUserid.Replace("'", "''") + "' ";
-                                lcSubbranches += " and refcode!=areacode order by custcode9 ";
+                                lcSubbranches = " and branch.areacode in (select refcode from (select refcode from ddreference where rfcode='HO' and custcode1 ='" + loLdcommon.gcFirmnumber.Replace("'", "''") + "' and custcode2 ='" + loLdcommon.gcUserid.Replace("'", "''") + "' ";
+                                lcSubbranches += " and refcode!=areacode order by custcode9)) ";
                             }
 
                             if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) ||
@@ -164,6 +168,10 @@ namespace crossmonth
                                         }
                                     }
                                 }
+                                if (!lcSubbrcondn.TrimEnd().EndsWith(")"))
+                                {
+                                    lcSubbrcondn += " )";
+                                }
                             }
                         }
                         else
@@ -174,10 +182,10 @@ namespace crossmonth
                 }
 
                 lcMainSql += "Select ";
-                lcMainSql = lcMainSql + "firm.firmname as `Firm Name`, ";
-                lcMainSql = lcMainSql + "branch.areaname as `Branch Name`, ";
-                lcMainSql = lcMainSql + "customer.custcode as `Client Code`, ";
-                lcMainSql = lcMainSql + "customer.custname as `Client Name`, ";
+                lcMainSql = lcMainSql + "firm.firmname as \"Firm Name\", ";
+                lcMainSql = lcMainSql + "branch.areaname as \"Branch Name\", ";
+                lcMainSql = lcMainSql + "customer.custcode as \"Client Code\", ";
+                lcMainSql = lcMainSql + "customer.custname as \"Client Name\", ";
                 lcMainSql = lcMainSql + "lead.lacref as chequenumber, ";
                 if (tnAngleselection == 1)
                 {
@@ -193,8 +201,8 @@ namespace crossmonth
                 lcMainSql = lcMainSql + "auxsetdtls.auxcode as auxcode1, ";
                 lcMainSql = lcMainSql + "principal as Charges, simplelateinterest as interest, penalinterest as penalty ";
                 lcMainSql = lcMainSql + " from interest ";
-                lcMainSql = lcMainSql + " Where interest.intdate >= Date('" + tdStartdate.ToString("yyyy-MM-dd") + "') ";
-                lcMainSql = lcMainSql + " and interest.intdate <= Date('" + tdEnddate.ToString("yyyy-MM-dd") + "') " + lcfirmcondition + " ";
+                lcMainSql = lcMainSql + " Where interest.intdate >= TO_DATE('" + tdStartdate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD') ";
+                lcMainSql = lcMainSql + " and interest.intdate <= TO_DATE('" + tdEnddate.ToString("yyyy-MM-dd") + "','YYYY-MM-DD') " + lcfirmcondition + " ";
                 lcMainSql += " and interest.cledgbal = 0 ";
                 lcMainSql += " And lead.finyear = " + loLdcommon.gnFinancialyear + " ";
                 lcMainSql += " and inttype = 'D' ";
@@ -208,10 +216,10 @@ namespace crossmonth
 
                 //'Crossmonth Query
                 lcMainSql += " union all Select ";
-                lcMainSql = lcMainSql + "firm.firmname as `Firm Name`, ";
-                lcMainSql = lcMainSql + "branch.areaname as `Branch Name`, ";
-                lcMainSql = lcMainSql + "customer.custcode as `Client Code`, ";
-                lcMainSql = lcMainSql + "customer.custname as `Client Name`, ";
+                lcMainSql = lcMainSql + "firm.firmname as \"Firm Name\", ";
+                lcMainSql = lcMainSql + "branch.areaname as \"Branch Name\", ";
+                lcMainSql = lcMainSql + "customer.custcode as \"Client Code\", ";
+                lcMainSql = lcMainSql + "customer.custname as \"Client Name\", ";
                 lcMainSql = lcMainSql + "lead.lacref as chequenumber, ";
                 if (tnAngleselection == 1)
                 {
@@ -227,8 +235,8 @@ namespace crossmonth
                 lcMainSql = lcMainSql + "auxsetdtls.auxcode as auxcode1, ";
                 lcMainSql = lcMainSql + "principal as Charges, simplelateinterest as interest, penalinterest as penalty ";
                 lcMainSql = lcMainSql + " from interest ";
-                lcMainSql = lcMainSql + " Where interest.intdate >= Date('" + tdStartdate.AddMonths(-12).ToString("yyyy-MM-dd") + "') ";
-                lcMainSql = lcMainSql + " and interest.intdate <= Date('" + tdEnddate.AddMonths(-12).ToString("yyyy-MM-dd") + "') " + lcfirmcondition + " ";
+                lcMainSql = lcMainSql + " Where interest.intdate >= TO_DATE('" + tdStartdate.AddMonths(-12).ToString("yyyy-MM-dd") + "','YYYY-MM-DD') ";
+                lcMainSql = lcMainSql + " and interest.intdate <= TO_DATE('" + tdEnddate.AddMonths(-12).ToString("yyyy-MM-dd") + "','YYYY-MM-DD') " + lcfirmcondition + " ";
                 lcMainSql += " And lead.finyear = " + (loLdcommon.gnFinancialyear - 1) + " ";
                 lcMainSql += " and interest.cledgbal = 0 ";
                 lcMainSql = lcMainSql + " " + lcbranchcondition + lcproductcondition + " ";
@@ -243,9 +251,9 @@ namespace crossmonth
                 lcMainSql = lcMainSql + "   and lead.custcode in (select lead.custcode ";
                 lcMainSql = lcMainSql + "   from lead ";
                 lcMainSql = lcMainSql + "   where lead.branch=lead.branch ";
-                lcMainSql = lcMainSql + " and lead.pmcode not in ('W020','W017') " + lczone + lcregion + lcbranch + lcSubbrcondn;
+                lcMainSql = lcMainSql + " and lead.pmcode not in ('W020','W017') " + lczone + lcregion + lcbranch + lcSubbrcondn + lcfirmfilter;
                 lcMainSql = lcMainSql + "   group by custcode ";
-                lcMainSql = lcMainSql + "   having sum(COALESCE(lead.lloa,0))=0 " + lcfirmfilter + lcSubbrcondn;
+                lcMainSql = lcMainSql + "   having sum(COALESCE(lead.lloa,0))=0 ";
                 lcMainSql = lcMainSql + ") ";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcMainSql, loLdcommon.gcConn);
@@ -265,7 +273,7 @@ namespace crossmonth
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
                     {
-                        lnloop = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("lib", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @"line\s+(\d+)").Groups[1].Value, out lnloop);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error in function ddgenerateDelayCharges " + ex.Message + Environment.NewLine + "  Error occured in function  : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "  Line in Function  : " + lnloop + "";

@@ -67,15 +67,15 @@ namespace dalvezo
                         {
                             int i = 0;
 
-                            lcSubBranches = " inner join calmm on calmm.firmnumber=:firmnumber" +
-                                            " and calmm.cal_code=trxcalcul.cal_code and (";
+                            lcSubBranches = " inner join calmm calmmb on calmmb.firmnumber=:firmnumber" +
+                                            " and calmmb.cal_code=trxcalcul.cal_code and (";
 
                             // Each sub-branch is matched as a contains pattern with its own
                             // numbered parameter. The list ends at the first blank entry that
                             // follows: " ) " closes the group and the loop stops there.
                             for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++)
                             {
-                                lcSubBranches = lcSubBranches + "calmm.sub_branchho like :subbranchho" + i;
+                                lcSubBranches = lcSubBranches + "calmmb.sub_branchho like :subbranchho" + i;
                                 loParameters.Add(new OracleParameter("subbranchho" + i, "%" + loLdcommon.gaSubbranchho[i] + "%"));
                                 if ((i + 1) <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
@@ -88,6 +88,10 @@ namespace dalvezo
                                         lcSubBranches += " ) ";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcSubBranches += " ) ";
                                 }
                             }
 
@@ -154,6 +158,10 @@ namespace dalvezo
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcStaffCriteria += " ) ";
+                                    }
                                 }
                             }
 
@@ -163,8 +171,8 @@ namespace dalvezo
                         {
                             // Without sub-HO access, the branch code is a single contains match.
                             // For example, "12" binds as "%12%", which also matches "112".
-                            lcSubBranches = " inner join calmm on calmm.firmnumber=:firmnumber" +
-                                              " and calmm.cal_code=trxcalcul.cal_code and(calmm.sub_branchho like :branchcode) ";
+                            lcSubBranches = " inner join calmm calmmb on calmmb.firmnumber=:firmnumber" +
+                                              " and calmmb.cal_code=trxcalcul.cal_code and(calmmb.sub_branchho like :branchcode) ";
                             loParameters.Add(new OracleParameter("branchcode", "%" + loLdcommon.gcBranchcode + "%"));
                         }
                     }
@@ -212,9 +220,10 @@ namespace dalvezo
                 lcSql = lcSql + "left outer join cmm_mast cmm4 on cmm4.firmnumber=:firmnumber and cmm4.maincl_code=cmm1.cursbcode ";
 
                 lcSql = lcSql + "left outer join cmm_mast cmm5 on cmm5.firmnumber=:firmnumber and cmm5.maincl_code=cmm1.brokcode ";
-                lcSql = lcSql + "AND trxcalcul.membercode=cmm1.branchcode) ";
+                lcSql = lcSql + ") ";
 
                 lcSql = lcSql + "on trxcalcul.firmnumber=:firmnumber ";
+                lcSql = lcSql + "AND trxcalcul.membercode=cmm1.branchcode ";
                 lcSql = lcSql + "and trxcalcul.firmnumber=a_networks.firmnumber ";
                 lcSql = lcSql + "and trxcalcul.gst_state_code=a_networks.state_code ";
                 lcSql = lcSql + "and (trxcalcul.membertype<>'A' and trxcalcul.membertype<>'B') ";
@@ -238,7 +247,7 @@ namespace dalvezo
                 lcSql += "and cmm1.cnt_rycode=bnkmm.cnt_rycode and cmm1.state_code=bnkmm.state_code and cmm1.city_code=bnkmm.citm_code ";
                 lcSql += "and cmm1.dbrok_bank=bnkmm.bank_code and cmm1.dbrok_branch=bnkmm.bran_code ";
                 lcSql += "inner join (select * from calmm)calmm on trxcalcul.firmnumber=:firmnumber ";
-                lcSql += "and calmm.firmnumber=:firmnumber " + lcSubBranches + lcStaffCriteria + " ";
+                lcSql += "and calmm.firmnumber=:firmnumber and calmm.cal_code=trxcalcul.cal_code " + lcSubBranches + lcStaffCriteria + " ";
 
                 // Only schemes flagged Outsource2017 or Outsource2014 qualify. A scheme is in
                 // force when from_date <= date < to_date, so a scheme ending on the transaction

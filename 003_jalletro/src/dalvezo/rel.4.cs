@@ -179,9 +179,9 @@ namespace dalvezo
                                 laParts[1] = Encoding.UTF8.GetString(Convert.FromBase64String("IGFuZCBmaW5hbmNpYWxfeWVhciA9ICc="));
                                 laParts[2] = loLdcommon.gcFinancialyear;
                                 laParts[3] = Encoding.UTF8.GetString(Convert.FromBase64String("JyBhbmQgc2VyaWVzY29kZSA9ICc="));
-                                laParts[4] = tcSeriescode;
+                                laParts[4] = tcSeriescode.Replace("'", "''");
                                 laParts[5] = Encoding.UTF8.GetString(Convert.FromBase64String("JyBhbmQgc2VyaWVzY29kZSA9ICc="));
-                                laParts[6] = tcSeriestag;
+                                laParts[6] = tcSeriestag.Replace("'", "''");
                                 laParts[7] = Encoding.UTF8.GetString(Convert.FromBase64String("Jw=="));
                                 lcSql = string.Concat(laParts);
                                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(
@@ -481,9 +481,9 @@ namespace dalvezo
                         laQuery[1] = Encoding.UTF8.GetString(Convert.FromBase64String("IGFuZCBmaW5hbmNpYWxfeWVhciA9ICc="));
                         laQuery[2] = loLdcommon.gcFinancialyear;
                         laQuery[3] = Encoding.UTF8.GetString(Convert.FromBase64String("JyBhbmQgc2VyaWVzY29kZSA9ICc="));
-                        laQuery[4] = tcSeriescode;
+                        laQuery[4] = tcSeriescode.Replace("'", "''");
                         laQuery[5] = Encoding.UTF8.GetString(Convert.FromBase64String("JyBhbmQgc2VyaWVzY29kZSA9ICc="));
-                        laQuery[6] = tcSeriestag;
+                        laQuery[6] = tcSeriestag.Replace("'", "''");
                         laQuery[7] = Encoding.UTF8.GetString(Convert.FromBase64String("Jw=="));
                         lcSql = string.Concat(laQuery);
                         loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(

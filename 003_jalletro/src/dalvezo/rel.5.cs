@@ -93,6 +93,10 @@ namespace dalvezo
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcAllowbranchesho += " )";
+                                    }
                                 }
 
                                 if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1 || loLdcommon.gnCrossdealerfilter == 1)
@@ -146,19 +150,16 @@ namespace dalvezo
 
                                         }
 
-                                        if ((i + 1) <= loLdcommon.gaSubbranchcode.Length - 1)
+                                        if ((i + 1) <= loLdcommon.gaSubbranchcode.Length - 1 && loLdcommon.gaSubbranchcode[i + 1].Trim() != string.Empty)
                                         {
-                                            if (loLdcommon.gaSubbranchcode[i + 1].Trim() != string.Empty)
-                                            {
-                                                lcAllowbranchescode += " OR";
-                                            }
-                                            else
-                                            {
-                                                lcAllowbranchescode = lcAllowbranchescode + " OR Crossfilter = 9008 OR Crossbranch = 9008 AND ccd.usercode = :username)";
-                                                loParameters.Add(new OracleParameter("username", (object)tcUserName ?? DBNull.Value));
+                                            lcAllowbranchescode += " OR";
+                                        }
+                                        else
+                                        {
+                                            lcAllowbranchescode = lcAllowbranchescode + " OR Crossfilter = 9008 OR Crossbranch = 9008 AND ccd.usercode = :username)";
+                                            loParameters.Add(new OracleParameter("username", (object)tcUserName ?? DBNull.Value));
 
-                                                break;
-                                            }
+                                            break;
                                         }
 
                                     }
@@ -168,7 +169,7 @@ namespace dalvezo
                             }
                             else
                             {
-                                lcAllowbranchesho = " Branch in (" + loLdcommon.gcBranchcode + ")";
+                                lcAllowbranchesho = " AND Branch in (" + loLdcommon.gcBranchcode + ")";
                             }
                         }
                     }
@@ -200,7 +201,7 @@ namespace dalvezo
                 lcSqlstring = lcSqlstring + " INNER JOIN ADDRESSMASTER ADM ON PM.CLIENTCODE = ADM.ADD1_DEALER_PARTICIPANT_CODE AND PM.BRANCHCODE = ADM.ADD3_SUBBROKER_BRANCH ";
                 lcSqlstring = lcSqlstring + " AND ADM.ADD1_ADDRESSTYPE = '" + ldconstants.gc_adr_com + "' ";
                 lcSqlstring = lcSqlstring + " AND ADM.DFLAG <> 'D' ";
-                lcSqlstring = lcSqlstring + " AND adm.trnid = (select max(trnid) from addressmaster ADM2  WHERE ADM2.ADD1_DEALER_PARTICIPANT_CODE = ADM.ADD1_DEALER_PARTICIPANT_CODE AND ADM2.ADD3_SUBBROKER_BRANCH = ADM.ADD3_SUBBROKER_BRANCH AND upper(ADM2.FIRMNUMBER) = upper(adm.FIRMNUMBER) AND upper(ADM2.ADD1_ADDRESSTYPE) = upper(ldconstants.gc_adr_com) and DFLAG <> 'D' AND ADM2.DATE_TIME = (SELECT MAX(ADM3.DATE_TIME) FROM ADDRESSMASTER ADM3 WHERE upper(ADM2.ADD1_DEALER_PARTICIPANT_CODE) = upper(ADM3.ADD1_DEALER_PARTICIPANT_CODE) and upper(ADM2.ADD3_SUBBROKER_BRANCH) = upper(ADM3.ADD3_SUBBROKER_BRANCH) AND upper(ADM2.ADD1_ADDRESSTYPE) = upper(ADM3.ADD1_ADDRESSTYPE) and DFLAG <> 'D' AND ADM2.FIRMNUMBER = ADM3.FIRMNUMBER)) ";
+                lcSqlstring = lcSqlstring + " AND adm.trnid = (select max(trnid) from addressmaster ADM2  WHERE ADM2.ADD1_DEALER_PARTICIPANT_CODE = ADM.ADD1_DEALER_PARTICIPANT_CODE AND ADM2.ADD3_SUBBROKER_BRANCH = ADM.ADD3_SUBBROKER_BRANCH AND upper(ADM2.FIRMNUMBER) = upper(adm.FIRMNUMBER) AND upper(ADM2.ADD1_ADDRESSTYPE) = upper('" + ldconstants.gc_adr_com + "') and DFLAG <> 'D' AND ADM2.DATE_TIME = (SELECT MAX(ADM3.DATE_TIME) FROM ADDRESSMASTER ADM3 WHERE upper(ADM2.ADD1_DEALER_PARTICIPANT_CODE) = upper(ADM3.ADD1_DEALER_PARTICIPANT_CODE) and upper(ADM2.ADD3_SUBBROKER_BRANCH) = upper(ADM3.ADD3_SUBBROKER_BRANCH) AND upper(ADM2.ADD1_ADDRESSTYPE) = upper(ADM3.ADD1_ADDRESSTYPE) and DFLAG <> 'D' AND ADM2.FIRMNUMBER = ADM3.FIRMNUMBER)) ";
                 lcSqlstring = lcSqlstring + " INNER JOIN SUBBRANCH SBT ON PM.BRANCHCODE = SBT.SBT_BRCODE AND (SBT.SBT_LASTDOWNLOADDATE > ADM.DATE_TIME OR SBT.SBT_CREATEDATE > ADM.DATE_TIME )";
                 lcSqlstring = lcSqlstring + "Where PM.paymentreqno NOT IN ( SELECT VALUE currpaymentrequestno FROM codemaster WHERE ptable_codeid = '4216' AND ptable_code = '4216' ) AND ";
                 lcSqlstring = lcSqlstring + " PM.FIRMNUMBER = :firmnumber ";

@@ -242,7 +242,7 @@ namespace dalvezo
                 {
                     if (match.Index > 0)
                     {
-                        lnline = Convert.ToInt32(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf(".cs:line", 0) + 6));
+                        lnline = Convert.ToInt32(Regex.Match(loErr.StackTrace, @"\.cs:line (\d+)").Groups[1].Value);
                     }
                 }
 

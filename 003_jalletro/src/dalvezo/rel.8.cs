@@ -88,8 +88,9 @@ namespace dalvezo
                     return null;
                 }
 
-                DataTable lodata = new DataTable();
-                lodata.ReadXml(tcYesbankXmlfile);
+                DataSet lodataset = new DataSet();
+                lodataset.ReadXml(tcYesbankXmlfile);
+                DataTable lodata = lodataset.Tables[0];
                 DataTable lodata1 = new DataTable();
                 string lcFilepath = string.Empty;
                 if (tcFilepath.Trim() == "")
@@ -110,6 +111,13 @@ namespace dalvezo
                 int lnrowinserted = 0;
                 int lnrow = 0;
                 int lnsrno = 1;
+                foreach (string lccolumn in new string[] { "SRNO", "YBVDATE", "SOCCODEBVCODE", "YBVNARRATION", "BENACCOUNTNO", "BenBankName", "AMOUNT", "FLAG", "DESC1", "ChqNumber", "DESC2", "NARRATION1", "NARRATION2", "NARRATION3", "NARRATION4", "NARRATION5", "PayerBnkAcNo", "CUSTOMERREFNO", "ChqDate", "TYPEOFSIP", "BENIFSC", "PYRID", "ChqAMount", "TAXAMOUNT", "PYRNARRATION", "RESERVE1", "COMPANYID", "RESERVE2", "BENEMAILID", "ENVIRONMENT", "TRFONETAG" })
+                {
+                    if (lodatatable.Columns.Contains(lccolumn) == false)
+                    {
+                        lodatatable.Columns.Add(lccolumn, typeof(object));
+                    }
+                }
                 // Records with an empty or missing INSTR_ID are skipped. They count in lnrowtotal
                 // but not in lnrowinserted, and the import log records both.
                 while (lnrow <= lodata.Rows.Count - 1)
@@ -143,9 +151,8 @@ namespace dalvezo
                             return null;
                         }
                         // SRNO is read again for every record but never written back here, so each
-                        // record in one run gets the same next number. Distinct instruction
-                        // numbers depend on the series row changing between reads.
-                        lnsrno = Convert.ToInt32(lodata1.Rows[0]["SRNO"]);
+                        // record is offset by the number of records already built in this run.
+                        lnsrno = Convert.ToInt32(lodata1.Rows[0]["SRNO"]) + lnrowinserted;
 
                         string lcsrnostr = (lnsrno + 1).ToString().Trim();
                         // Builds the number as "NEFT", the series code padded to 5 characters,
@@ -177,11 +184,8 @@ namespace dalvezo
                         // when the CAMA account number is 0 (NVL maps null to 0) and an active
                         // BENE master exists for the same code.
                         string lcbeneficiaryname = tcExchangecode;
-                        // Converts the account number to Int16, so any stored number above 32767
-                        // throws and the whole import fails into the catch. The indexer also
-                        // assumes the CAMA query returned a row, so an INSTR_ID with no active
-                        // CAMA master throws here as well.
-                        if (Convert.ToInt16(lodata2.Rows[0]["BANKACCOUNTNUMBER"]) == 0)
+                        // A missing active CAMA master is treated like an account number of 0.
+                        if (lodata2.Rows.Count == 0 || Convert.ToDecimal(lodata2.Rows[0]["BANKACCOUNTNUMBER"]) == 0)
                         {
                             lodata2.Clear();
                             lcSqlstring = "Select beneficiaryname , bankaccountnumber from imaster where masterType = 'BENE' ";
@@ -279,15 +283,13 @@ namespace dalvezo
             }
             catch (Exception ex)
             {
-                // Reads the line number from the text after the first ":line" in the stack trace.
-                // Trace text that follows that number makes Convert.ToInt32 throw inside this
-                // handler.
+                // Reads the line number from the digits after the first ":line" in the stack trace.
                 int lintLinenum = 0;
                 if (Regex.IsMatch(ex.StackTrace, ":line"))
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        lintLinenum = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lintLinenum);
                     }
                 }
                 if (!(loSW == null))

@@ -78,15 +78,15 @@ namespace dalvezo
                             {
                                 if( loLdcommon.gaSubbranchho[lnCount + 1].Trim() != string.Empty)
                                 {
-                                    loFirmbranch += " or ";
-                                    loFirmbranch2 += " or ";
-                                    loFirmbranch3 += " or ";
+                                    loFirmbranch += " ";
+                                    loFirmbranch2 += " ";
+                                    loFirmbranch3 += " ";
                                 }
                                 else
                                 {
-                                    loFirmbranch += '\'' + " ";
-                                    loFirmbranch2 += '\'' + " ";
-                                    loFirmbranch3 += '\'' + " ";
+                                    loFirmbranch += " ";
+                                    loFirmbranch2 += " ";
+                                    loFirmbranch3 += " ";
                                     break;
                                 }
 
@@ -141,11 +141,11 @@ namespace dalvezo
                                 {
                                     if( loLdcommon.gaSubbranchcode[lnCount + 1].Trim() != string.Empty)
                                     {
-                                        loFirmbranch1 += " or ";
+                                        loFirmbranch1 += " ";
                                     }
                                     else
                                     {
-                                        loFirmbranch1 += '\'' + " ";
+                                        loFirmbranch1 += " ";
                                         break;
                                     }
 

@@ -657,8 +657,8 @@ namespace dematInstructions
                     if (Conversion.Val(Regex.Match(err.StackTrace, ld_dbAccess.LINE).Index) > 0)
                     {
                         // The offset of 6 skips the marker text held in ld_dbAccess.LINE, and the
-                        // rest of the trace is parsed as the line number.
-                        lnErrorline = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf(ld_dbAccess.LINE, 0) + 6));
+                        // digits that follow are parsed as the line number.
+                        int.TryParse(Regex.Match(err.StackTrace.Substring(err.StackTrace.IndexOf(ld_dbAccess.LINE, 0) + 6), @"^\s*\d+").Value, out lnErrorline);
                     }
                 }
 

@@ -236,7 +236,7 @@ namespace dematInstructions
                 lcSql = lcSql + " and depositoryname='" + lcDepository + "'";
                 lcSql = lcSql + " and charcode='" + lcSlipcharcode + "'" + lcSlipfilter;
                 lcSql = lcSql + " and transfertype=" + x + "";
-                lcSql = lcSql + " and seriestype=0" + lcBranchfilter;
+                lcSql = lcSql + " and seriestype=0" + lcBranchfilter.Replace("@", "'");
                 lcSql += " and nvl(jvno,0)=0";
                 // Instructions whose slipserial already appears in instruction_confirm for DP_code
                 // '69' are left out. A null slipserial counts as 0 there.
@@ -387,12 +387,13 @@ namespace dematInstructions
             {
                 x = 0;
                 // The line number is taken from the text that follows ":line " in the stack trace.
-                // If that text is missing or is not a plain number, Convert throws again here.
+                // If that text is missing or is not a plain number, the line number stays 0.
                 if (Regex.IsMatch(ex.StackTrace, ".cs"))
                 {
                     if (Conversion.Val(Regex.Match(ex.StackTrace, ".cs").Index) > 0)
                     {
-                        x = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        Match lmLine = Regex.Match(ex.StackTrace, ":line (\\d+)");
+                        if (lmLine.Success) int.TryParse(lmLine.Groups[1].Value, out x);
                     }
                 }
                 loLdcommon.gcErrormessage = "ERROR OCCURRED :" + ex.Message + System.Environment.NewLine + " Error in method: " + MethodBase.GetCurrentMethod().Name + "-" + x;

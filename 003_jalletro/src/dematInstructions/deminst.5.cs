@@ -51,7 +51,7 @@ namespace dematInstructions
                 tblPoatonbfcben.DefaultView.Sort = "PODELBKNM ASC";
                 tblPoatonbfcben = tblPoatonbfcben.DefaultView.ToTable();
                 lnTotalquantity = 0;
-                lnTotalrecordcount = 0;
+                lnTotalrecordcount = tblPoatonbfcben.Rows.Count;
                 for (lnStart = 0; lnStart <= tblPoatonbfcben.Rows.Count - 1; lnStart++)
                 {
                     lnTotalquantity = lnTotalquantity + Convert.ToDouble(tblPoatonbfcben.Rows[lnStart]["POQUANTITY"]);
@@ -128,13 +128,13 @@ namespace dematInstructions
                             lcCertificatenumber = "";
                             int lnBencertno = Convert.ToInt32(tblPoatonbfcben.Rows[lnI]["PODELBKNM"]);
                             // For six or more digits, characters five to seven are kept, e.g.
-                            // 1234567 gives "567". Substring(4, 3) needs at least seven digits.
+                            // 1234567 gives "567", and a six-digit number keeps its last three.
                             // gcFinancialyear must have at least nine characters for the two year
                             // slices.
                             if (lnBencertno.ToString().Trim().Length >= 6)
                             {
                                 lnBencertno = Convert.ToInt32(tblPoatonbfcben.Rows[lnI]["PODELBKNM"]);
-                                lcCertificatenumber = lnBencertno.ToString().Trim().Substring(4, 3);
+                                lcCertificatenumber = lnBencertno.ToString().Trim().Substring(Math.Min(4, lnBencertno.ToString().Trim().Length - 3), 3);
                                 lotbCertificatenumber = new StringBuilder();
                                 lotbCertificatenumber.Append(loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lcCertificatenumber);
                                 lcCertificatenumber = lotbCertificatenumber.ToString();
@@ -195,6 +195,7 @@ namespace dematInstructions
                                     lcTransactionType = "431";
                                     break;
                             }
+                            lcCertificatenumber = Convert.ToString(Convert.ToInt32(tblPoatonbfcben.Rows[lnI]["PODELBKNM"])).Trim();
                             break;
                     }
                     lcQty = String.Empty;

@@ -146,10 +146,9 @@ namespace dematInstructions
                         string isin = Convert.ToInt32(tblPoatonbfcben.Rows[i][GlobalResources.ObjectQueryStore.ReadString(23093)]).ToString().Trim();//"ScripNo"
                         if (isin.Length >= 6)
                         {
-                            // Substring(4, 3) needs at least seven digits; a six-digit scrip
-                            // number passes the Length >= 6 test and then throws, sending the
-                            // whole export to the catch with no file finished.
-                            lcScripsuffix = Convert.ToInt32(tblPoatonbfcben.Rows[i][GlobalResources.ObjectQueryStore.ReadString(23093)]).ToString().Trim().Substring(4, 3); //"ScripNo"
+                            // The suffix is three digits from position 4, or the last three
+                            // digits of a six-digit scrip number.
+                            lcScripsuffix = Convert.ToInt32(tblPoatonbfcben.Rows[i][GlobalResources.ObjectQueryStore.ReadString(23093)]).ToString().Trim().Substring(Math.Min(4, isin.Length - 3), 3); //"ScripNo"
                             // gcFinancialyear must be at least nine characters, since characters
                             // 2-3 and 7-8 are taken. For a year string of nine characters, those
                             // two pairs plus the three-digit suffix give a seven-character log id.
@@ -359,11 +358,10 @@ namespace dematInstructions
                     // trace leaves lnLineno at 0 even though IsMatch succeeded.
                     if (oMatch.Index > 0)
                     {
-                        // The digit offset is measured from the first occurrence of the second
-                        // pattern in the whole trace, not from oMatch. Whatever follows that point
-                        // must parse as an integer, or Convert.ToInt32 throws inside this catch
-                        // and nothing after it runs.
-                        lnLineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(GlobalResources.ObjectQueryStore.ReadString(23263), 0) + 6));
+                        // The digits are read from the first occurrence of the second pattern in
+                        // the whole trace, not from oMatch. The first number after that point is
+                        // the line number; without one it stays 0.
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(GlobalResources.ObjectQueryStore.ReadString(23263), 0)), @"\d+").Value, out lnLineno);
                     }
                 }
                 loLdcommon.gcErrormessage = GlobalResources.ObjectQueryStore.ReadString(23276) + ex.Message + Environment.NewLine + GlobalResources.ObjectQueryStore.ReadString(23323) + System.Reflection.MethodBase.GetCurrentMethod().Name + GlobalResources.ObjectQueryStore.ReadString(218294) + lnLineno;

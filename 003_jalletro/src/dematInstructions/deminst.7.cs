@@ -23,9 +23,13 @@ namespace dematInstructions
             {
                 string lcDmatbranchcode = string.Empty;
                 string lcDmatbranchname = string.Empty;
-                string lcSql = "SELECT bankmaster.bnkacno, bankmaster.depositoryparticipant, rtgs, bankname FROM bankmaster WHERE firmnumber='@firmnumber'";
-                loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                string lcSql = "SELECT bankmaster.bnkacno, bankmaster.depositoryparticipant, rtgs, bankname FROM bankmaster WHERE firmnumber=:firmnumber";
+                var loAdapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                loAdapter.SelectCommand.Parameters.Add(new OracleParameter("firmnumber", loLdcommon.gcFirmnumber));
+                loLdcommon.moDataadapter = loAdapter;
                 loLdcommon.moDataadapter.Fill(tblBenimportsummary);
+                tblBenimportsummary.Columns.Add("savefilepath", typeof(string));
+                tblBenimportsummary.Columns.Add("headerstring", typeof(string));
                 // Sorting by account, target beneficiary and depository type groups related
                 // instructions together in the file; ToTable copies the sorted view, so the rows
                 // below come from the copy.
@@ -38,6 +42,7 @@ namespace dematInstructions
                 for (int lnIndex = 0; (lnIndex <= (tblPoatonbfcben.Rows.Count - 1)); lnIndex = (lnIndex + 1))
                 {
                     lnTotalquantity = (lnTotalquantity + Convert.ToDouble(tblPoatonbfcben.Rows[lnIndex]["trnquantity"]));
+                    lnRecordcount = (lnRecordcount + 1);
                 }
 
                 string lcSavepath = string.Empty;
@@ -101,6 +106,7 @@ namespace dematInstructions
                     // stays as 13 spaces unless dptype is "0".
                     string lcTradecode = "XYZMEMBERSTR";
                     string lcBranchcode = "".PadLeft(13, ' ');
+                    lcDmatbranchcode = string.Empty;
                     string lcDptype = Convert.ToString(tblPoatonbfcben.Rows[lnIndex]["dptype"]).Trim();
                     // dptype picks the code range: "0" gives 1000-series codes, "2" gives
                     // 2000-series and "S" gives 3000-series. MP, MR and MU map to 1002, 1003 and
@@ -140,7 +146,7 @@ namespace dematInstructions
                             // "567" and a serial of 42 yields "042".
                             if ((lcSerialno.Length >= 6))
                             {
-                                lcBatchno = lcSerialno.Substring(4, 3);
+                                lcBatchno = lcSerialno.Substring(lcSerialno.Length - 3, 3);
                             }
                             else
                             {
@@ -217,7 +223,7 @@ namespace dematInstructions
                     // Each record quantity uses the same times-1000 scaling as the header and is
                     // padded to 15 digits: 3 becomes "000000000003000".
                     lcBatchccyn = Convert.ToString(Convert.ToDouble(tblPoatonbfcben.Rows[lnIndex]["trnquantity"]) * 1000);
-                    string lcTotalquantity = Convert.ToString(Convert.ToInt32(tblPoatonbfcben.Rows[lnIndex]["isin"])).PadRight(16, ' ');
+                    string lcTotalquantity = Convert.ToString(tblPoatonbfcben.Rows[lnIndex]["isin"]).Trim().PadRight(16, ' ');
                     if ((tnDirectexport == 0))
                     {
                         // The date is always eight digits (ddMMyyyy), and the literal "S" follows
@@ -276,8 +282,7 @@ namespace dematInstructions
                 {
                     if ((System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line").Index > 0))
                     {
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0)
-                                            + 6)));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"line\s+(\d+)").Groups[1].Value, out lnLinenumber);
                     }
 
                 }

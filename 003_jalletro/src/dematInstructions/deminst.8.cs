@@ -132,7 +132,7 @@ namespace dematInstructions
                 string lcSeqno = (lnSeqout.ToString()).Trim().PadLeft(5, '0');
 
                 //Create output file
-                string lcoutfile = lcinpath + @"\3468_" + (Convert.ToString(tblPoatonbfcben.Rows[0]["mbenfclioent"])).Trim() + "_" + DateTime.Now.ToString("ddmmyyhhmmss") + "_" + lcSeqno;
+                string lcoutfile = lcinpath + @"\3468_" + (Convert.ToString(tblPoatonbfcben.Rows[0]["mbenfclioent"])).Trim() + "_" + DateTime.Now.ToString("ddMMyyHHmmss") + "_" + lcSeqno;
 
                 try
                 {
@@ -147,6 +147,7 @@ namespace dematInstructions
                 }
 
                 loOutput = new StreamWriter(lcoutfile);
+                lblexecute.Columns.Add("EXPORTFILENAME", typeof(string));
                 DataRow ldrExport = lblexecute.NewRow();
                 ldrExport["EXPORTFILENAME"] = lcoutfile;
                 lblexecute.Rows.Add(ldrExport);
@@ -157,12 +158,12 @@ namespace dematInstructions
                 if (tnDirectexport == 0)
                 {
                     loOutput.WriteLine((Convert.ToString(tblPoatonbfcben.Rows[0]["mbenfclioent"])).Trim().Substring(2, 6) + "01" +
-                        lcSeqnoraw + lcSeqno + DateTime.Now.ToString("ddmmyyhhmmss"));
+                        lcSeqnoraw + lcSeqno + DateTime.Now.ToString("ddMMyyHHmmss"));
                 }
                 else
                 {
                     loOutput.Write((Convert.ToString(tblPoatonbfcben.Rows[0]["mbenfclioent"])).Trim().Substring(2, 6) + "01" +
-                        lcSeqnoraw + lcSeqno + DateTime.Now.ToString("ddmmyyhhmmss") + '\n');
+                        lcSeqnoraw + lcSeqno + DateTime.Now.ToString("ddMMyyHHmmss") + '\n');
                 }
 
 
@@ -187,7 +188,7 @@ namespace dematInstructions
                         "00" + Convert.ToString(tblPoatonbfcben.Rows[j]["rowno"]) + "00" +
                         lcQuantity + "00" + Convert.ToString(tblPoatonbfcben.Rows[j]["benfdpid"]) +
                         "00" + Convert.ToString(tblPoatonbfcben.Rows[j]["verifieracctno"]).Trim() +
-                        "00C" + tdExecutiondate.ToString("ddmmyyhhmmss") +
+                        "00C" + tdExecutiondate.ToString("ddMMyyhhmmss") +
                         "003" + "11111111111111" + DateTime.Now.ToString("yyyyMMdd") + "000000000000000000000000000000000000000000000000000000000000000");
                     }
                     else
@@ -201,7 +202,7 @@ namespace dematInstructions
                         "00" + Convert.ToString(tblPoatonbfcben.Rows[j]["rowno"]) + "00" +
                         lcQuantity + "00" + Convert.ToString(tblPoatonbfcben.Rows[j]["benfdpid"]) +
                         "00" + Convert.ToString(tblPoatonbfcben.Rows[j]["verifieracctno"]).Trim() +
-                        "00C" + tdExecutiondate.ToString("ddmmyyhhmmss") +
+                        "00C" + tdExecutiondate.ToString("ddMMyyhhmmss") +
                         "003" + "11111111111111" + DateTime.Now.ToString("yyyyMMdd") + "000000000000000000000000000000000000000000000000000000000000000" + '\n');
                     }
                     lnRownumber += 1;
@@ -228,7 +229,7 @@ namespace dematInstructions
                 {
                     if (Regex.Match(err.StackTrace, @"line \d+").Index > 0)
                     {
-                        lnerrorline = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf("line", 0) + 6));
+                        lnerrorline = Convert.ToInt32(Regex.Match(err.StackTrace, @"line (\d+)").Groups[1].Value);
                     }
                 }
 

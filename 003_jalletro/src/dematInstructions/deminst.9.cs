@@ -874,6 +874,7 @@ namespace dematInstructions
                 {
                     // This loop simply counts all delivery rows, so the header count equals
                     // Rows.Count.
+                    lnSpeedeSequence = 0;
                     lox = 0;
                     while (lox <= loDeliveryTrans.Rows.Count - 1)
                     {
@@ -1338,7 +1339,7 @@ namespace dematInstructions
                 if (Regex.IsMatch(Err.StackTrace, ldAppResource._23252))
                 {
                     if (Regex.Match(Err.StackTrace, ldAppResource._23252).Index > 0)
-                        err_line = System.Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(ldAppResource._23263, 0) + 6));
+                        int.TryParse(Regex.Match(Err.StackTrace.Substring(Err.StackTrace.IndexOf(ldAppResource._23263, 0)), @"\d+").Value, out err_line);
                 }
                 loLdcommon.gcErrormessage = ldAppResource._23276 + Err.Message + System.Environment.NewLine
                     + ldAppResource._23323 + MethodBase.GetCurrentMethod().Name + ldAppResource._218294 + err_line;

@@ -168,18 +168,18 @@ namespace directpayout
                             ii = 0;
                             for (; ii <= loLdcommon.gaSubbranchho.Length - 1; ii++)
                             {
-                                Tfjsubbrancode = Tfjsubbrancode + "'" + loLdcommon.gaSubbranchho[ii] + "')";
-                                Ldgsubbrancode = Ldgsubbrancode + "'" + loLdcommon.gaSubbranchho[ii] + "')";
-                                Ldbsubbrancode = Ldbsubbrancode + "'" + loLdcommon.gaSubbranchho[ii] + "')";
-                                Tfjsubbracnhsubpnl = Tfjsubbracnhsubpnl + "'" + loLdcommon.gaSubbranchho[ii] + "')";
+                                Tfjsubbrancode = Tfjsubbrancode + "'" + loLdcommon.gaSubbranchho[ii] + "'";
+                                Ldgsubbrancode = Ldgsubbrancode + "'" + loLdcommon.gaSubbranchho[ii] + "'";
+                                Ldbsubbrancode = Ldbsubbrancode + "'" + loLdcommon.gaSubbranchho[ii] + "'";
+                                Tfjsubbracnhsubpnl = Tfjsubbracnhsubpnl + "'" + loLdcommon.gaSubbranchho[ii] + "'";
                                 if ((ii + 1) <= (loLdcommon.gaSubbranchho.Length - 1))
                                 {
                                     if (loLdcommon.gaSubbranchho[ii + 1].Trim() != string.Empty)
                                     {
-                                        Tfjsubbrancode += "'";
-                                        Ldgsubbrancode += "'";
-                                        Ldbsubbrancode += "'";
-                                        Tfjsubbracnhsubpnl += "'";
+                                        Tfjsubbrancode += ",";
+                                        Ldgsubbrancode += ",";
+                                        Ldbsubbrancode += ",";
+                                        Tfjsubbracnhsubpnl += ",";
                                     }
                                     else
                                     {
@@ -191,6 +191,13 @@ namespace directpayout
                                     }
                                 }
                             }
+                            if (!Tfjsubbracnhsubpnl.EndsWith(")"))
+                            {
+                                Tfjsubbrancode += ")";
+                                Ldgsubbrancode += ")";
+                                Ldbsubbrancode += ")";
+                                Tfjsubbracnhsubpnl += ")";
+                            }
                            
 
                             if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) || (loLdcommon.gnIntroducerfilter == 1) || (loLdcommon.gnRelationshipfilter == 1) || (loLdcommon.gnCurDealerfilter == 1))
@@ -201,38 +208,38 @@ namespace directpayout
                                 {
                                     if (loLdcommon.gnFamilyfilter == 1)
                                     {
-                                        subbrancode = subbrancode + "'MHO" + loLdcommon.gaSubbranchcode[ii] + "')";
+                                        subbrancode = subbrancode + "'MHO" + loLdcommon.gaSubbranchcode[ii] + "'";
                                     }
                                     else if (loLdcommon.gnSubFamilyfilter == 1)
                                     {
-                                        subbrancode = subbrancode + "'SHO" + loLdcommon.gaSubbranchcode[ii] + "')";
+                                        subbrancode = subbrancode + "'SHO" + loLdcommon.gaSubbranchcode[ii] + "'";
                                     }
                                     else if (loLdcommon.gnDealerfilter == 1)
                                     {
-                                        subbrancode = subbrancode + "'AGN" + loLdcommon.gaSubbranchcode[ii] + "')";
+                                        subbrancode = subbrancode + "'AGN" + loLdcommon.gaSubbranchcode[ii] + "'";
                                     }
                                     else if (loLdcommon.gnCurDealerfilter == 1)
                                     {
-                                        subbrancode = subbrancode + "'NEWAGN" + loLdcommon.gaSubbranchcode[ii] + "')";
+                                        subbrancode = subbrancode + "'NEWAGN" + loLdcommon.gaSubbranchcode[ii] + "'";
                                     }
                                     else if (loLdcommon.gnTeamleaderfilter == 1)
                                     {
-                                        subbrancode = subbrancode + "'TLN" + loLdcommon.gaSubbranchcode[ii] + "')";
+                                        subbrancode = subbrancode + "'TLN" + loLdcommon.gaSubbranchcode[ii] + "'";
                                     }
                                     else if (loLdcommon.gnIntroducerfilter == 1)
                                     {
-                                        subbrancode = subbrancode + "'RMR" + loLdcommon.gaSubbranchcode[ii] + "')";
+                                        subbrancode = subbrancode + "'RMR" + loLdcommon.gaSubbranchcode[ii] + "'";
                                     }
                                     else
                                     {
-                                        subbrancode = subbrancode + "'RLN" + loLdcommon.gaSubbranchcode[ii] + "')";
+                                        subbrancode = subbrancode + "'RLN" + loLdcommon.gaSubbranchcode[ii] + "'";
                                     }
 
                                     if ((ii + 1) <= (loLdcommon.gaSubbranchcode.Length - 1))
                                     {
                                         if (loLdcommon.gaSubbranchcode[ii + 1].Trim() != string.Empty)
                                         {
-                                            subbrancode += "'";
+                                            subbrancode += ",";
                                         }
                                         else
                                         {
@@ -240,6 +247,10 @@ namespace directpayout
                                             break;
                                         }
                                     }
+                                }
+                                if (!subbrancode.EndsWith(")"))
+                                {
+                                    subbrancode += ")";
                                 }
                             }
                         }
@@ -312,7 +323,7 @@ namespace directpayout
                 }
                 if (tnIgnorefirmnumber == 0)
                 {
-                    lcCommandtxt = lcCommandtxt + " AND  (" + loLdcommon.gcFirmnumber + "')" + Tfjsubbracnhsubpnl;
+                    lcCommandtxt = lcCommandtxt + " AND TRMASTER.FIRMNUMBER IN ('" + loLdcommon.gcFirmnumber + "')" + Tfjsubbracnhsubpnl;
                 }
                 else
                 {
@@ -323,7 +334,7 @@ namespace directpayout
                 lcCommandtxt = lcCommandtxt + " AND PARTYCODE NOT IN (SELECT PARTYCODE FROM ST_GENERAL A WHERE A.typeofdoc='PLST' AND A.FIRMNUMBER IN ('" + loLdcommon.gcFirmnumber + "')";
                 lcCommandtxt = lcCommandtxt + " AND A.ENTRYDATE<='" + tdEffectivedate.ToString("dd-MMM-yyyy") + "'";
                 lcCommandtxt = lcCommandtxt + ") AND PARTYCODE IN (SELECT PARTYCODE FROM TFJBALANCE WHERE FIRMNUMBER IN ('" + loLdcommon.gcFirmnumber + "')";
-                lcCommandtxt = lcCommandtxt + " AND FOBFLAG=" + tnIncludefobal + ",";
+                lcCommandtxt = lcCommandtxt + " AND FOBFLAG=" + tnIncludefobal;
                 lcCommandtxt = lcCommandtxt + " AND ENTRYDATE<='" + tdEffectivedate.ToString("dd-MMM-yyyy") + "'";
                 lcCommandtxt = lcCommandtxt + ") ORDER BY PARTYCODE";
                 lcCommandtxt = lcCommandtxt + " ,SUM(LEDGERBALANCE)*(100-" + tnHaircut + ")/100";

@@ -129,16 +129,16 @@ namespace exportdemat
                 lcSql += " and a.isin=g.isinnumber(+)";
                 lcSql += " and a.exchangecode=h.exchangecode(+)";
                 // The first branch filters on the requested exchange operation. The second branch
-                // of the UNION ALL has no operation filter, so rows can appear in both.
+                // of the UNION ALL takes only the other operations, so no row appears in both.
                 lcSql += " and a.exchangeoperation=:exchangeoperation";
                 lcSql += " and d.exchangesent=0";
                 // Rows whose ISIN has no scrip code are excluded from the export.
-                lcSql += " and nvl(g.scripcode,'')!=''";
+                lcSql += " and g.scripcode is not null";
                 lcSql += " and d.exchangecode=h.exchangecode(+)";
                 lcSql += " and j.exchangecode(+)=d.exchangecode";
                 lcSql += " and j.isin(+)=d.isin";
                 lcSql += " and d.execdate=f.vdt";
-                lcSql += " and d.finyear=" + loLdcommon.gcFirmnumber + "";
+                lcSql += " and d.finyear=" + loLdcommon.gcFinancialyear + "";
                 // Only instructions that are still unsent, and whose execution date matches
                 // tdExecutiondate, are selected.
                 lcSql += " and d.execdate=to_date('" + tdExecutiondate.ToString("dd-MMM-yyyy") + "','dd-MM-yyyy')";
@@ -171,13 +171,14 @@ namespace exportdemat
                 lcSql += " and d.clientid=f.clientid";
                 lcSql += " and a.isin=g.isinnumber(+)";
                 lcSql += " and a.exchangecode=h.exchangecode(+)";
+                lcSql += " and (a.exchangeoperation is null or a.exchangeoperation!=:exchangeoperation)";
                 lcSql += " and d.exchangesent=0";
-                lcSql += " and nvl(g.scripcode,'')!=''";
+                lcSql += " and g.scripcode is not null";
                 lcSql += " and d.exchangecode=h.exchangecode(+)";
                 lcSql += " and j.exchangecode(+)=d.exchangecode";
                 lcSql += " and j.isin(+)=d.isin";
                 lcSql += " and d.execdate=f.vdt";
-                lcSql += " and d.finyear=" + loLdcommon.gcFirmnumber + "";
+                lcSql += " and d.finyear=" + loLdcommon.gcFinancialyear + "";
                 lcSql += " and d.execdate=to_date('" + tdExecutiondate.ToString("dd-MMM-yyyy") + "','dd-MM-yyyy')";
                 lcSql += " and d.cmbpid=:pledgordpid";
                 if (tnEntireseries != 1)
@@ -271,16 +272,18 @@ namespace exportdemat
                     OracleParameter oraparafirmnumber = oCmd.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                     OracleParameter oraparaapcode = oCmd.Parameters.Add("apcode", stmslipbookmst.Rows[0]["apcode"]);
                     oCmd.Parameters.Add("cmbpid", stmslipbookmst.Rows[0]["cmbpid"]);
-                    OracleParameter oranncdsl = oCmd.Parameters.Add("nsdlcdsl", stmslipbookmst.Rows[0]["nsdlcdsl"]);
-                    oCmd.Parameters.Add("exchcode", stmslipbookmst.Rows[0]["exchcode"]);
+                    OracleParameter oranncdsl = new OracleParameter("nsdlcdsl", stmslipbookmst.Rows[0]["nsdlcdsl"]);
+                    OracleParameter oraparaexchcode = new OracleParameter("exchcode", stmslipbookmst.Rows[0]["exchcode"]);
                     int upd4 = oCmd.ExecuteNonQuery();
 
                     oTrnsact.Commit();
+                    oTrnsact = null;
 
                     // Each file gets a random name under a folder named after the exchange code.
                     // Collisions are unlikely, but any stale file with the same name is removed
                     // first.
                     string tmpfileloc1 = tmpfileloc + @"\" + tcExchangecode.Trim() + @"\" + Path.GetRandomFileName() + ".fil";
+                    System.IO.Directory.CreateDirectory(tmpfileloc + @"\" + tcExchangecode.Trim());
 
                     try
                     {
@@ -298,7 +301,7 @@ namespace exportdemat
                     sw = new StreamWriter(tmpfileloc1);
 
                     winrow = tmpbackendpath1.NewRow();
-                    winrow["filepath"] = tmpfileloc1;
+                    winrow["fullpath"] = tmpfileloc1;
                     tmpbackendpath1.Rows.Add(winrow);
 
                     Int32 reccnt;
@@ -368,12 +371,12 @@ namespace exportdemat
                             sw = new StreamWriter(tmpfileloc1);
 
                             winrow = tmpbackendpath1.NewRow();
-                            winrow["filepath"] = tmpfileloc1;
+                            winrow["fullpath"] = tmpfileloc1;
                             tmpbackendpath1.Rows.Add(winrow);
 
                             if (lnpvtclt != Convert.ToInt16(stkccmgldspldgre.Rows[loop]["privateclient"]))
                             {
-                                prow = Convert.ToInt32(stkccmgldspldgre.Rows[loop]["cmbpidrequest"]);
+                                prow = stkccmgldspldgre.Rows.Count - loop;
                             }
                             else
                             {
@@ -410,11 +413,12 @@ namespace exportdemat
                             OracleParameter oraparafirmnumber1 = oCmd.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                             oCmd.Parameters.Add("apcode", stmslipbookmst.Rows[0]["apcode"]);
                             OracleParameter oraparacmbpid = oCmd.Parameters.Add("cmbpid", stmslipbookmst.Rows[0]["cmbpid"]);
-                            OracleParameter oranncdsl1 = oCmd.Parameters.Add("nsdlcdsl", stmslipbookmst.Rows[0]["nsdlcdsl"]);
-                            OracleParameter oraparaexchcode1 = oCmd.Parameters.Add("exchcode", stmslipbookmst.Rows[0]["exchcode"]);
+                            OracleParameter oranncdsl1 = new OracleParameter("nsdlcdsl", stmslipbookmst.Rows[0]["nsdlcdsl"]);
+                            OracleParameter oraparaexchcode1 = new OracleParameter("exchcode", stmslipbookmst.Rows[0]["exchcode"]);
                             int upd31 = oCmd.ExecuteNonQuery();
 
                             oTrnsact.Commit();
+                            oTrnsact = null;
 
                             // The header for the new file is built like the first one but takes
                             // its flags from the current row.
@@ -485,7 +489,7 @@ namespace exportdemat
                     lcSql = "";
                     lcSql += "update clientadjustmenthdr set ";
                     lcSql += "exchangesent=1,sentby='" + loLdcommon.gcUserid + "',senton=sysdate where ";
-                    lcSql += " clientadjustmentid=:ph and exchangesent=0 and finyear=" + loLdcommon.gcFirmnumber + "";
+                    lcSql += " clientadjustmentid=:ph and exchangesent=0 and finyear=" + loLdcommon.gcFinancialyear + "";
 
                     oCmd.CommandText = lcSql;
 
@@ -493,16 +497,16 @@ namespace exportdemat
                     // bound lists have one entry per exported row, so their counts match ou_pk.
                     oCmd.ArrayBindCount = Convert.ToInt32(ou_pk.Count);
                     oCmd.Parameters.Clear();
-                    oCmd.Parameters.Add(oraparaslip).Value = ou_seqno.ToArray();
+                    oraparaslip.Value = ou_seqno.ToArray();
                     oCmd.Parameters.Add(oraparaph).Value = ou_pk.ToArray();
-                    oCmd.Parameters.Add(oraparacph).Value = ou_clientadjustid.ToArray();
+                    oraparacph.Value = ou_clientadjustid.ToArray();
 
                     int upd = oCmd.ExecuteNonQuery();
 
                     lcSql = "";
                     lcSql += "update clientadjustment set ";
                     lcSql += "exchangesent=1,sentby='" + loLdcommon.gcUserid + "',senton=sysdate where ";
-                    lcSql += " clientadjustmentid=:cph and exchanstatus='P' and exchangesent=0 and finyear=" + loLdcommon.gcFirmnumber + "";
+                    lcSql += " clientadjustmentid=:ph and exchanstatus='P' and exchangesent=0 and finyear=" + loLdcommon.gcFinancialyear + "";
 
                     oCmd.CommandText = lcSql;
 
@@ -511,9 +515,9 @@ namespace exportdemat
                     // status 'P' that are still unsent.
                     oCmd.ArrayBindCount = Convert.ToInt32(ou_pk.Count);
                     oCmd.Parameters.Clear();
-                    oCmd.Parameters.Add(oraparaslip).Value = ou_seqno.ToArray();
+                    oraparaslip.Value = ou_seqno.ToArray();
                     oCmd.Parameters.Add(oraparaph).Value = ou_pk.ToArray();
-                    oCmd.Parameters.Add(oraparacph).Value = ou_clientadjustid.ToArray();
+                    oraparacph.Value = ou_clientadjustid.ToArray();
 
                     int upd1 = oCmd.ExecuteNonQuery();
                 }
@@ -535,7 +539,7 @@ namespace exportdemat
                 if (Regex.IsMatch(ex.StackTrace, "line"))
                 {
                     if (Regex.Match(ex.StackTrace, "line").Index > 0)
-                    { currLineNo = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 6))); }
+                    { int.TryParse(Regex.Match(ex.StackTrace, @"line (\d+)").Groups[1].Value, out currLineNo); }
                 }
                 loLdcommon.gcErrormessage = "Error : " + ex.Message + Environment.NewLine + "000:Method :" + MethodBase.GetCurrentMethod().Name + ":Line#:" + currLineNo;
                 loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, lctmpfolder);

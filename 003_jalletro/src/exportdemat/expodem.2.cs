@@ -332,11 +332,11 @@ namespace exportdemat
 
                 if (tcExchangeoperation.Trim() == "F")
                 {
-                    // For operation "F", a vallan of six or more digits keeps only its last 3
+                    // For operation "F", a vallan of three or more digits keeps only its last 3
                     // digits. Shorter values are left-padded to 3 digits. The result is prefixed
                     // with characters 2-3 and 7-8 of the financial year. For example, with year
                     // "2023-2024", vallan 123456 gives "2324456" and vallan 42 gives "2324042".
-                    if (tnVallan.ToString().Trim().Length >= 6)
+                    if (tnVallan.ToString().Trim().Length >= 3)
                     {
                         lcVariable = tnVallan.ToString().Trim().Substring(tnVallan.ToString().Trim().Length - 3, 3);
                         lcTerminalid = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lcVariable.Trim().PadLeft(3, '0');
@@ -440,7 +440,7 @@ namespace exportdemat
                         {
                             if (tcExchangeoperation.Trim() == "F")
                             {
-                                if (Convert.ToString(tmpTable2.Rows[lnRow]["vallan"]).Trim().Length >= 6)
+                                if (Convert.ToString(tmpTable2.Rows[lnRow]["vallan"]).Trim().Length >= 3)
                                 {
                                     lcVariable = tmpTable2.Rows[lnRow]["vallan"].ToString().Trim().Substring(tmpTable2.Rows[lnRow]["vallan"].ToString().Trim().Length - 3, 3);
                                     lcSplit = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lcVariable.Trim().PadLeft(3, '0');
@@ -554,6 +554,7 @@ namespace exportdemat
                 lnLastnumber = Convert.ToInt32(tmpTable7.Rows[0]["bkusedcount"]);
                 for (lnFiletype = 1; lnFiletype <= 3; lnFiletype++)
                 {
+                    tmpTable1.Rows.Clear();
                     switch (lnFiletype)
                     {
                         case 1:
@@ -611,14 +612,14 @@ namespace exportdemat
                             {
                                 case 1:
                                     loRow1 = tmpTable1.NewRow();
-                                    loRow1["CA-codeTransactionsubid"] = Convert.ToString(tmpTable3.Rows[0]["cmbp_id"]).Trim().PadLeft(8, '0') + Convert.ToString(tmpTable4.Rows[lnDataRow]["instrument"]).Trim().PadRight(12, ' ') + Convert.ToString(tmpTable4.Rows[lnDataRow]["lotquantity"]).Trim().PadLeft(12, '0') + "G70" + Convert.ToString(tmpTable4.Rows[lnDataRow]["booktypecount"]).Trim() + Convert.ToString(tmpTable4.Rows[lnDataRow]["terminalid"]).Trim() + tdExecutiondate.ToString() + lcCacbenid;
+                                    loRow1["CA-codeTransactionsubid"] = Convert.ToString(tmpTable3.Rows[0]["cmbp_id"]).Trim().PadLeft(8, '0') + Convert.ToString(tmpTable4.Rows[lnDataRow]["instrument"]).Trim().PadRight(12, ' ') + Convert.ToString(tmpTable4.Rows[lnDataRow]["lotquantity"]).Trim().PadLeft(12, '0') + "G70" + Convert.ToString(tmpTable4.Rows[lnDataRow]["booktypecount"]).Trim() + Convert.ToString(tmpTable4.Rows[lnDataRow]["terminalid"]).Trim() + tdExecutiondate.ToString("yyyyMMdd") + lcCacbenid;
                                     tmpTable1.Rows.Add(loRow1);
                                     break;
                                 case 2:
                                     loRow1 = tmpTable1.NewRow();
                                     // Substring(0, 25) relies on the query's RPAD(username, 25) to
                                     // guarantee the length.
-                                    loRow1["CA-codeTransactionsubid"] = Convert.ToString(tmpTable3.Rows[0]["cmbp_id"]).Trim().PadLeft(8, '0') + Convert.ToString(tmpTable4.Rows[lnDataRow]["bankserialnumber"]).Trim().PadLeft(8, '0') + Convert.ToString(tmpTable4.Rows[lnDataRow]["username"]).Substring(0, 25) + Convert.ToString(tmpTable4.Rows[lnDataRow]["cmbp_id"]) + Convert.ToString(tmpTable4.Rows[lnDataRow]["instrument"]).Trim().PadRight(12, ' ') + Convert.ToString(tmpTable4.Rows[lnDataRow]["lotquantity"]).Trim().PadLeft(12, '0') + "G70" + Convert.ToString(tmpTable4.Rows[lnDataRow]["booktypecount"]).Trim() + Convert.ToString(tmpTable4.Rows[lnDataRow]["terminalid"]).Trim() + tdExecutiondate.ToString() + new string(' ', 8) + lcCacbenid;
+                                    loRow1["CA-codeTransactionsubid"] = Convert.ToString(tmpTable3.Rows[0]["cmbp_id"]).Trim().PadLeft(8, '0') + Convert.ToString(tmpTable4.Rows[lnDataRow]["bankserialnumber"]).Trim().PadLeft(8, '0') + Convert.ToString(tmpTable4.Rows[lnDataRow]["username"]).Substring(0, 25) + Convert.ToString(tmpTable4.Rows[lnDataRow]["cmbp_id"]) + Convert.ToString(tmpTable4.Rows[lnDataRow]["instrument"]).Trim().PadRight(12, ' ') + Convert.ToString(tmpTable4.Rows[lnDataRow]["lotquantity"]).Trim().PadLeft(12, '0') + "G70" + Convert.ToString(tmpTable4.Rows[lnDataRow]["booktypecount"]).Trim() + Convert.ToString(tmpTable4.Rows[lnDataRow]["terminalid"]).Trim() + tdExecutiondate.ToString("yyyyMMdd") + new string(' ', 8) + lcCacbenid;
                                     tmpTable1.Rows.Add(loRow1);
                                     break;
                                 case 3:
@@ -721,8 +722,8 @@ namespace exportdemat
                 // The caller receives the raw selected slips, two further tables and the list of
                 // written file paths.
                 loDSet.Tables.Add(tmpTable2);
-                loDSet.Tables.Add(tmpTable5);
-                loDSet.Tables.Add(tmpTable6);
+                loDSet.Tables.Add(tmpTable5 ?? new DataTable());
+                loDSet.Tables.Add(tmpTable6 ?? new DataTable());
                 loDSet.Tables.Add(tmpTable8);
 
                 return loDSet;

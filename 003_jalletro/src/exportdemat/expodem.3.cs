@@ -230,7 +230,7 @@ namespace exportdemat
                 // characters long.
                 if (tcExchangeoperation.Trim() == "2")
                 {
-                    if (tnVallan.ToString().Trim().Length >= 6)
+                    if (tnVallan.ToString().Trim().Length >= 3)
                     {
                         lcValLan = tnVallan.ToString().Trim().Substring(tnVallan.ToString().Trim().Length - 3, 3);
                         lcSettnum = loVelmera.gcFinancialyear.Substring(2, 2) + loVelmera.gcFinancialyear.Substring(7, 2) + lcValLan.Trim().PadLeft(3, '0');
@@ -474,6 +474,7 @@ namespace exportdemat
                     txtnetposition = 0;
                     l_newsecurity = false;
                     lnSerial = lnSerial + 1;
+                    lc_dt_txt.Rows.Clear();
 
                     switch (lnCounter)
                     {
@@ -561,9 +562,12 @@ namespace exportdemat
                             f_write = new StreamWriter(Filename);
                             drnew = dt_txtstatutoryfile.NewRow();
                             drnew["file_name"] = Filename;
-                            dt_txtstatutoryfile.Rows.Add(drnew);
+                            if (!dt_txtstatutoryfile.Rows.Cast<DataRow>().Any(r => Convert.ToString(r["file_name"]) == Filename))
+                            {
+                                dt_txtstatutoryfile.Rows.Add(drnew);
+                            }
 
-                            for (liLine = 0; liLine < lc_dt_txt.Rows.Count - 1; liLine++)
+                            for (liLine = 0; liLine <= lc_dt_txt.Rows.Count - 1; liLine++)
                             {
                                 f_write.WriteLine(Convert.ToString(lc_dt_txt.Rows[liLine]["line_text"]));
                                 f_write.WriteLine("");
@@ -721,7 +725,10 @@ namespace exportdemat
                         drnew["file_name"] = Filename;
                         // Every file written is recorded, so the caller receives the list of
                         // outputs.
-                        dt_txtstatutoryfile.Rows.Add(drnew);
+                        if (!dt_txtstatutoryfile.Rows.Cast<DataRow>().Any(r => Convert.ToString(r["file_name"]) == Filename))
+                        {
+                            dt_txtstatutoryfile.Rows.Add(drnew);
+                        }
 
                         // Each stored line is followed by an empty line in the file.
                         for (liLine = 0; liLine <= lc_dt_txt.Rows.Count - 1; liLine++)

@@ -141,6 +141,7 @@ namespace exportdemat
                 lcSql = "select stexche_bdplid from stockexchangeconstants";
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(loExchdetail);
+                loExchdetail.Clear();
 
 				lcStockexchangecode = loLdcommon.getStockexchangecode(tcExchangeoperation.Trim());
                 lcExchflag = "";
@@ -238,11 +239,11 @@ namespace exportdemat
 
                 if (tcExchangeoperation.Trim() == "DEMAT")
                 {
-                    if (tnVallan.ToString().Trim().Length >= 6)
+                    if (tnVallan.ToString().Trim().Length >= 3)
                     {
                         // In DEMAT mode the number is two digits from each half of the
                         // financial-year string followed by three digits of the valuation. Values
-                        // of 6 or more digits keep only their last three digits, and shorter ones
+                        // of 3 or more digits keep only their last three digits, and shorter ones
                         // are left-padded to 3. For example, a value of 7 gives "007" after the
                         // year digits. This relies on gcFinancialyear being at least 9 characters
                         // long.

@@ -127,6 +127,7 @@ namespace exportdemat
                 lcSqlcommand = "select NSDL_EXCHNG_SEG from Exchnmst where exchng_cd='" + SqlText(tcExchangecode.Trim()) + "'";
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlcommand, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(exportfile);
+                exportfile.Columns.Add("Filename", typeof(string));
 
                 lcExchangeseg = loLdcommon.getStockexchangecode(tcExchangeoperation.Trim());
                 // Every query filters on this fixed settlor number.
@@ -134,14 +135,14 @@ namespace exportdemat
                 lcSerialnoex = "";
                 if (tnEntireseries == 0)
                 {
-                    lcSerialnoex = " And  Instr_Seq_No<=" + tnStartserialno + "  and Instr_Seq_No>=" + tnEndserialno + " ";
+                    lcSerialnoex = " And  Instr_Seq_No>=" + tnStartserialno + "  and Instr_Seq_No<=" + tnEndserialno + " ";
                 }
 
                 nAccflag = tnDirectexport;
                 loDt = new DataTable();
 
                 lcSqlcommand = "";
-                lcSqlcommand +=  " Select Rmstrns.Cert_Dist_No,(exec_qty/nsdl_qty_factor) as exec_qty,instr_iss_name,dpid,cltid,";
+                lcSqlcommand +=  " Select Rmstrns.Cert_Dist_No,(exec_qty/nvl(nsdl_qty_factor,1)) as exec_qty,instr_iss_name,dpid,cltid,";
                 lcSqlcommand +=  " instrid ,instr_iss_reg_off_add_1,instr_iss_reg_off_add_2,";
                 lcSqlcommand +=  " instr_iss_reg_off_add_3,instr_iss_reg_off_add_4,instr_iss_reg_off_add_5,";
                 if (tcExchangeoperation.Trim() == "A")
@@ -153,7 +154,7 @@ namespace exportdemat
                     lcSqlcommand += " Rmstrns.SETTLMNT_NO as NSDL_SETTLMNT_NO,";
                 }
                 // nsdl_qty_factor is returned as nvl(...,1), so a null factor reads as 1 in C#.
-                // The exec_qty division in the same select still uses the raw column.
+                // The exec_qty division in the same select applies the same default.
                 lcSqlcommand +=  " instr_type_sh_name,exchng_inv_id,trans_no,from_ser_no,to_ser_no,trd_rep_no,nvl(nsdl_qty_factor,1) as nsdl_qty_factor,";
                 lcSqlcommand +=  " to_char(trans_date,'dd/mm/yyyy') as trans_date,Rmstrns.exchng_cd,sett_type,Stocksrl,Rmstrns.SETTLMNT_NO from RMSTRNS";
                 lcSqlcommand +=  " left outer join demsrl on demsrl.exchng_inv_id = rmstrns.ndm_normal_transno ";
@@ -191,15 +192,15 @@ namespace exportdemat
                     switch (tcExchangeoperation.Trim())
                     {
                         case "D":
-                            // A settlement number of six or more digits contributes only its
-                            // characters from index 4 to 6. Shorter numbers are zero-padded to
+                            // A settlement number of three or more digits, zero-padded to seven,
+                            // contributes only its characters from index 4 to 6. Shorter numbers are zero-padded to
                             // three. Either way the reference is four financial-year characters
                             // plus three digits. For example, with a financial year string
                             // "2023-2024" and settlement 1234567, the reference is "2024" + "567"
                             // = "2024567".
-                            if (tnVallan.ToString().Trim().Length >= 6)
+                            if (tnVallan.ToString().Trim().Length >= 3)
                             {
-                                lcShortref = tnVallan.ToString().Trim().Substring(4, 3);
+                                lcShortref = tnVallan.ToString().Trim().PadLeft(7, '0').Substring(4, 3);
                                 // The financial-year string must be at least 9 characters long.
                                 // Characters 2–3 and 7–8 are taken, so "2023-2024" gives "23" +
                                 // "24" = "2324".
@@ -241,8 +242,8 @@ namespace exportdemat
                         loLdcommon.gcWarningmessage = "The file " + lcFilename + " is in Use Delete First";
                     }
                     outputFile = new StreamWriter(lcFilename);                    
-                    // exportfile was filled from Exchnmst and has no Filename column of its own.
-                    // The indexer assignment relies on the column being present in that table.
+                    // exportfile was filled from Exchnmst; its Filename column is added right
+                    // after that fill.
                     loDr = exportfile.NewRow();
                     loDr["Filename"] = lcFilename;
                     exportfile.Rows.Add(loDr);
@@ -338,7 +339,7 @@ namespace exportdemat
                 lcSqlcommand +=  " and SETTLMNT_NO='" + (tnVallan) + "'";
                 lcSqlcommand +=  " and settlor_no='" + SqlText(lcSettlorno) + "'";
                 lcSqlcommand +=  " and depository='" + SqlText(tcDepository) + "')";
-                lcSqlcommand +=  " Select Rmstrns.Cert_Dist_No,(exec_qty/nsdl_qty_factor) as exec_qty,instr_iss_name,Rmstrns.dpid,Rmstrns.cltid,";
+                lcSqlcommand +=  " Select Rmstrns.Cert_Dist_No,(exec_qty/nvl(nsdl_qty_factor,1)) as exec_qty,instr_iss_name,Rmstrns.dpid,Rmstrns.cltid,";
                 lcSqlcommand +=  " instrid ,instr_iss_reg_off_add_1,instr_iss_reg_off_add_2,";
                 lcSqlcommand +=  " instr_iss_reg_off_add_3,instr_iss_reg_off_add_4,instr_iss_reg_off_add_5,";
                 if (tcExchangeoperation.Trim() == "A")
@@ -581,7 +582,7 @@ namespace exportdemat
                 lcSqlcommand +=  " and SETTLMNT_NO='" + (tnVallan) + "'";
                 lcSqlcommand +=  " and settlor_no='" + SqlText(lcSettlorno) + "'";
                 lcSqlcommand +=  " and depository='" + SqlText(tcDepository) + "')";
-                lcSqlcommand +=  " Select Rmstrns.Cert_Dist_No,(exec_qty/nsdl_qty_factor) as exec_qty,instr_iss_name,Rmstrns.dpid,Rmstrns.cltid,";
+                lcSqlcommand +=  " Select Rmstrns.Cert_Dist_No,(exec_qty/nvl(nsdl_qty_factor,1)) as exec_qty,instr_iss_name,Rmstrns.dpid,Rmstrns.cltid,";
                 lcSqlcommand +=  " instrid ,instr_iss_reg_off_add_1,instr_iss_reg_off_add_2,";
                 lcSqlcommand +=  " instr_iss_reg_off_add_3,instr_iss_reg_off_add_4,instr_iss_reg_off_add_5,";
                 if (tcExchangeoperation.Trim() == "A")

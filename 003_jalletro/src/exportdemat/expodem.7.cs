@@ -256,7 +256,7 @@ namespace exportdemat
 
                 if (tcExchangeoperation.Trim() == "transfer")
                 {
-                    if (tnVallan.ToString().Trim().Length >= 6)
+                    if (tnVallan.ToString().Trim().Length >= 3)
                     {
                         lcExtention = tnVallan.ToString().Trim();
                         lcExtention = lcExtention.Substring(lcExtention.Length - 3, 3);
@@ -334,7 +334,7 @@ namespace exportdemat
                             string lcTargetvallan = loTrnp.Rows[lnRow]["targetvallan"].ToString().Trim();
                             if (tcExchangeoperation.Trim() == "transfer")
                             {
-                                if (lcTargetvallan.Length >= 6)
+                                if (lcTargetvallan.Length >= 3)
                                 {
                                     lcExtention = lcTargetvallan.Substring(lcTargetvallan.Length - 3, 3);
                                     // Same settlement-number rule as the file header, applied to
@@ -753,7 +753,7 @@ namespace exportdemat
                 lnRecordcount = 0;
                 // Counts distinct consecutive combinations of instruction, member, ISIN, account,
                 // name, DP and client, to give the header record count when quantities are
-                // clubbed. Without clubbing the count stays 0. The key variables start from the
+                // clubbed. Without clubbing the count is the number of beneficiary rows. The key variables start from the
                 // slip number of the last classified instruction and empty strings.
                 if (tnClubisin == 1)
                 {
@@ -779,6 +779,8 @@ namespace exportdemat
                         lnRecordcount = lnRecordcount + 1;
                     }
                 }
+                else
+                    lnRecordcount = loBenp.Rows.Count;
 
                 #region "beneficiary file"
                 lcFiletemp = lcFilepath + "\\" + Path.GetRandomFileName() + ".txt";

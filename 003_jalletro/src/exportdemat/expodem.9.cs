@@ -96,7 +96,7 @@ namespace exportdemat
                 lcSql = string.Empty;
                 lcSql += " Select substr(feanaltbit,1,5) , H.Reqid, H.Featuretype ,H.Feanaltbit, H.Reqdtfrom,H.Reqdtto, H.Reqduration, H.Dptid, H.Exgcode,";
                 lcSql = lcSql + " '" + lcSafeExchangeoperation + "' Exchangeoperation,";
-                lcSql += " h.Pledgmode, h.cltdpid, h.Pledgrtype, case when H.Opertype like 'BP%' then h.CMBPID else h.Cltdpid end Cltdpid, h.Clientid, H.Clsbal, H.Execdt, H.Filename, H.Filedate, ";
+                lcSql += " h.Pledgmode, case when H.Opertype like 'BP%' then h.CMBPID else h.Cltdpid end Cltdpid, h.cltdpid, h.Pledgrtype, h.Clientid, H.Clsbal, H.Execdt, H.Filename, H.Filedate, ";
                 lcSql += " H.Nsdlexecid, H.Nsdlsettexecdate,h.filler,h.depmarid,h.depfeapledgorcmbpid, h.exrdpid cmbpid,h.plgrcmbpid, H.execbroid,H.create_by, H.CREATE_DT, H.Lst_Upd_By, H.Lst_Upd_Dt , H.Opertype, H.Qty, H.Ethque, H.Rejreascode, ";
                 lcSql += " h.Reasondescription, H.Pledgorcmbpid, H.Plgcmbpid, H.Plgdpid, h.Segval,H.Opertype Imp_Opertype, a.Shareholderid from gntbanal H left join mvbenbalance a on a.clientid = h.Clientid inner join dptbdp c on h.Dptid = c.Dptid";
                 lcSql = lcSql + " where H.Firmnumber = '" + lcSafeFirmnumber + "'";
@@ -112,7 +112,7 @@ namespace exportdemat
                 lcSql += " Union all ";
                 lcSql += " Select substr(feanaltbit,1,5) , H.Reqid, H.Featuretype ,H.Feanaltbit, H.Reqdtfrom,H.Reqdtto, H.Reqduration, H.Dptid, H.Exgcode,";
                 lcSql = lcSql + " '" + lcSafeExchangeoperation + "' Exchangeoperation,";
-                lcSql += " h.Pledgmode, h.cltdpid, h.Pledgrtype, case when H.Opertype like 'BP%' then h.CMBPID else h.Cltdpid end Cltdpid, h.Clientid, H.Clsbal, H.Execdt, H.Filename, H.Filedate, ";
+                lcSql += " h.Pledgmode, case when H.Opertype like 'BP%' then h.CMBPID else h.Cltdpid end Cltdpid, h.cltdpid, h.Pledgrtype, h.Clientid, H.Clsbal, H.Execdt, H.Filename, H.Filedate, ";
                 lcSql += " H.Nsdlexecid, H.Nsdlsettexecdate,h.filler,h.depmarid,h.depfeapledgorcmbpid, h.exrdpid cmbpid,h.plgrcmbpid, H.execbroid,H.create_by, H.CREATE_DT, H.Lst_Upd_By, H.Lst_Upd_Dt , H.Opertype, H.Qty, H.Ethque, H.Rejreascode, ";
                 lcSql += " h.Reasondescription, H.Pledgorcmbpid, H.Plgcmbpid, H.Plgdpid, h.Segval,H.Opertype Imp_Opertype, a.Shareholderid from dpmcd.gntbanal H left join dpmcd.mvbenbalance a on a.clientid = h.Clientid join dpmcd.dptbdp c on h.Dptid = c.Dptid";
                 lcSql = lcSql + " where H.Firmnumber = '" + lcSafeFirmnumber + "'";
@@ -312,7 +312,12 @@ namespace exportdemat
                     lcSql = @lcSql + " and a.Shareholderid between " + tnStartserialno + " and " + tnEndserialno + " ";
                 lcSql += " and H.Pledgrtype != 0";
                 lcSql += " Union all Select substr(feanaltbit,1,5) , h.*, h.exrdpid cmbpid from dpmcd.gntbanal H left join dpmcd.mvbenbalance a on a.clientid = h.Clientid inner join dpmcd.dptbdp c on h.Dptid = c.Dptid";
-                lcSql += " where H.Pledgrtype != 0 order by Feanaltbit";
+                lcSql += " where H.Firmnumber = '" + lcSafeFirmnumber + "'";
+                lcSql = lcSql + " and H.Reqdtfrom = '" + tdExecutiondate.ToString("yyyyMMdd") + "' ";
+                lcSql = lcSql + " and H.reqid = '" + lcSafePledgordpid + "'";
+                if (tnEntireseries != 1)
+                    lcSql = @lcSql + " and a.Shareholderid between " + tnStartserialno + " and " + tnEndserialno + " ";
+                lcSql += " and H.Pledgrtype != 0 order by Feanaltbit";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
                 int lnOthelawe = loLdcommon.moDataadapter.Fill(dtbPledgorconfim);
@@ -376,7 +381,12 @@ namespace exportdemat
                     lcSql = @lcSql + " and a.Shareholderid between " + tnStartserialno + " and " + tnEndserialno + " ";
                 lcSql += " and H.Pledgrtype != 0";
                 lcSql += " Union all Select substr(feanaltbit,1,5) , h.*, h.plgrcmbpid cmbpid from dpmcd.gntbanal H left join dpmcd.mvbenbalance a on a.clientid = h.Clientid inner join dpmcd.dptbdp c on h.Dptid = c.Dptid";
-                lcSql += " where H.Pledgrtype != 0 order by Feanaltbit, Reqid";
+                lcSql += " where H.Firmnumber = '" + lcSafeFirmnumber + "'";
+                lcSql = lcSql + " and H.Reqdtfrom = '" + tdExecutiondate.ToString("yyyyMMdd") + "' ";
+                lcSql = lcSql + " and H.reqid = '" + lcSafePledgordpid + "'";
+                if (tnEntireseries != 1)
+                    lcSql = @lcSql + " and a.Shareholderid between " + tnStartserialno + " and " + tnEndserialno + " ";
+                lcSql += " and H.Pledgrtype != 0 order by Feanaltbit, Reqid";
 
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
                 lnOthelawe = loLdcommon.moDataadapter.Fill(dtbPledgorconfim);
@@ -486,13 +496,12 @@ namespace exportdemat
             }
             catch (Exception loError)
             {
-                // The line number is taken from the text after the first ":line " in the stack
-                // trace. This works only when the trace ends right after that number. Otherwise
-                // Convert.ToInt32 throws inside the catch block.
+                // The line number is taken from the digits after the first ":line " in the stack
+                // trace.
                 int lnlineNo = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loError.StackTrace, @":line \d+"))
                     if (System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line \d+").Index > 0)
-                        lnlineNo = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(":line", 0) + 6));
+                        lnlineNo = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @":line \d+").Value.Substring(6));
                 loLdcommon.gcErrormessage = "Error " + loError.Message + System.Environment.NewLine + " In function " + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line number " + lnlineNo;
                 loLdcommon.WriteToErrorLog("CdslUnPledgeExport", loError.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, remoteFilePath);
                 // Rolling back undoes only the database log step. Files already written stay on

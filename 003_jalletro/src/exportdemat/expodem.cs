@@ -290,7 +290,7 @@ namespace exportdemat
                         // financial year of "2023-2024" and tnVallan 123456, this gives "23" +
                         // "24" + "456" = "2324456". gcFinancialyear must hold at least nine
                         // characters.
-                        if (tnVallan.ToString().Trim().Length >= 6)
+                        if (tnVallan.ToString().Trim().Length >= 3)
                         {
                             lcSettno3 = tnVallan.ToString().Trim().Substring(tnVallan.ToString().Trim().Length - 3, 3);
                             lcSettlementno = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lcSettno3.PadLeft(3, '0');
@@ -393,13 +393,13 @@ namespace exportdemat
                         // The CMBP id is right-aligned in 8 characters so the fixed-width columns
                         // after it line up.
                         lcBenbankname = Convert.ToString(loDatatablefinal.Rows[0]["CMBP_ID"]).PadLeft(8, ' ');
-                        // Thousands separators are stripped so the quantity field holds digits
-                        // only before padding to 15.
-                        lcQuantity = lcClosingbalance1.ToString().Trim().Replace(",", "");
+                        // The quantity is formatted with three decimals and the point removed, as
+                        // in the other two files, so it is in thousandths like the header total.
+                        lcQuantity = string.Format("{0:0.000}", lcClosingbalance1).Replace(",", "");
                         lnPosition = lcQuantity.IndexOf('.');
                         if (lnPosition > 0)
                         {
-                            lcQuantity = lcQuantity.Substring(0, lnPosition - 1) + lcQuantity.Substring(lnPosition, 3);
+                            lcQuantity = lcQuantity.Substring(0, lnPosition) + lcQuantity.Substring(lnPosition + 1, 3);
                         }
                         lcQuantity = lcQuantity.PadLeft(15, '0');
                         // The ISIN is left-padded with zeros to 15 characters to fill its

@@ -64,6 +64,10 @@ namespace fundssecuritiesflush
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcStrBranchCodeH += ")";
+                                }
                             }
                             // The sub-branch list is built only when at least one of these filters
                             // is set to 1. Every branch below appends the same quoted code, so the
@@ -116,6 +120,10 @@ namespace fundssecuritiesflush
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcStrSubBranchCode += ")";
+                                    }
                                 }
                             }
                         }
@@ -123,7 +131,7 @@ namespace fundssecuritiesflush
                         {
                             // Without sub-HO rights, the list holds only the user's own branch
                             // code.
-                            lcStrBranchCodeH = "('" + loLdcommon.gcBranchcode + "'";
+                            lcStrBranchCodeH = "('" + loLdcommon.gcBranchcode + "')";
                         }
                     }
                 }
@@ -216,6 +224,16 @@ namespace fundssecuritiesflush
                     // Only the batch path limits bank rows to CRDRFLAG 'D'. The single-client
                     // query has no such filter.
                     lcSql += " AND C.CRDRFLAG='D'";
+                    lcSql = lcSql + " AND A.FIRMNUMBER = :pFirmnumber" + lcparameters;
+                    // -1 skips the batch filter.
+                    if (tnBatchnumber != -1)
+                    {
+                        lcSql = lcSql + " AND BATCHNUMBER = " + tnBatchnumber + " ";
+                    }
+                    // Payments with status 6 and reason DELETION are excluded, as are ledger rows
+                    // with status 6.
+                    lcSql += " AND NOT(B.STATUS=6 AND B.UNCLEREASON='DELETION')";
+                    lcSql += " AND A.STATUS != 6";
                     lcSql += " GROUP BY";
                     lcSql += " A.FIRMNUMBER,";
                     lcSql += " A.BRANCHCODE,";
@@ -269,16 +287,6 @@ namespace fundssecuritiesflush
                     lcSql += " C.BANKSTMTDRNOHO,";
                     lcSql += " C.BANKSTMTCRNOUSEDHO,";
                     lcSql += " C.BANKSTMTDRNOUSEDHO";
-                    lcSql = lcSql + " AND A.FIRMNUMBER = :pFirmnumber" + lcparameters;
-                    // -1 skips the batch filter.
-                    if (tnBatchnumber != -1)
-                    {
-                        lcSql = lcSql + " AND BATCHNUMBER = " + tnBatchnumber + " ";
-                    }
-                    // Payments with status 6 and reason DELETION are excluded, as are ledger rows
-                    // with status 6.
-                    lcSql += " AND NOT(B.STATUS=6 AND B.UNCLEREASON='DELETION')";
-                    lcSql += " AND A.STATUS != 6";
                 }
                 else
                 {
@@ -376,7 +384,7 @@ namespace fundssecuritiesflush
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"(:line )(\d+)$").Index > 0)
                     {
-                        lnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                        lnLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.LastIndexOf(":line ") + 6));
                     }
                 }
                 loLdcommon.gcErrormessage = "Exception : " + ex.Message + Environment.NewLine + "Method : " + System.Reflection.MethodBase.GetCurrentMethod().Name + "\n" + "Line : " + lnLineNo;

@@ -84,6 +84,10 @@ namespace fundssecuritiesflush
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lsHeadbranchlist = lsHeadbranchlist + ")";
+                                }
                             }
 
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
@@ -194,7 +198,8 @@ namespace fundssecuritiesflush
                         lcSqlStrnew += " and client_category_1 not in ('I-Insurance')";
 
                         lcSqlStrnew += " and clr_acct_cd_cl <> '" + loLdcommon.gcFirmnumber + "'";  //Exclude the house account values
-                        lcSqlStrnew += " group by client_category_1 order by  client_category_1 ";
+                        lcSqlStrnew = lcSqlStrnew + " " + lsHeadbranchlist;
+                        lcSqlStrnew += " group by client_category_1 ";
                         // This second query gives one 'J-6-TOTAL' row over all categories. union
                         // removes duplicate rows, so its columns must match the category query in
                         // number and order.
@@ -222,9 +227,10 @@ namespace fundssecuritiesflush
 
                         lcSqlStrnew += " and clr_acct_cd_cl <> '" + loLdcommon.gcFirmnumber + "'"; //Exclude the house account values
                         // lsHeadbranchlist starts with "and", so it has to follow the where
-                        // clause. It is empty when no branch restriction applies, and here it is
-                        // added only to the total query.
+                        // clause. It is empty when no branch restriction applies, and it is
+                        // added to both the category and the total query.
                         lcSqlStrnew = lcSqlStrnew + " " + lsHeadbranchlist;
+                        lcSqlStrnew += " order by 1";
 
                         break;
                     case 2://Conrtact note settlement
@@ -254,7 +260,8 @@ namespace fundssecuritiesflush
                         lcSqlStrnew += " and client_category_1 not in ('I-Insurance')";
 
                         lcSqlStrnew += " and clr_acct_cd_cl <> '" + loLdcommon.gcFirmnumber + "'";  //Exclude the house account values
-                        lcSqlStrnew += " group by client_category_1 order by client_category_1 ";
+                        lcSqlStrnew = lcSqlStrnew + " " + lsHeadbranchlist;
+                        lcSqlStrnew += " group by client_category_1 ";
 
                         lcSqlStrnew += " union select 'J-6-TOTAL',";
                         lcSqlStrnew += " sum(qp_active21_cnt)+sum(qp_active7_cnt)+sum(dep_actwthrel7td1_cnt) Trdclntcnt,";//Traded client count
@@ -278,6 +285,7 @@ namespace fundssecuritiesflush
 
                         lcSqlStrnew += " and clr_acct_cd_cl <> '" + loLdcommon.gcFirmnumber + "'";//Exclude the house account values
                         lcSqlStrnew = lcSqlStrnew + " " + lsHeadbranchlist;
+                        lcSqlStrnew += " order by 1";
                         break;
                 }//end of select oracle query
 
@@ -303,8 +311,7 @@ namespace fundssecuritiesflush
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, "line.*"))
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line.*").Index > 0)
-                        lnError = Convert.ToInt32(ex.StackTrace.Substring(
-                                    ex.StackTrace.IndexOf("line", 0) + 6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnError);
                 }
                 loLdcommon.gcErrormessage = "Error: " + ex.Message + Environment.NewLine + "Form Name: fundssecurities Function Name: " + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line No:" + lnError;
 

@@ -1359,7 +1359,7 @@ namespace fundssecuritiesflush
                 ldt3.TableName = ProtectedStrings.Get(8837264);
                 lds.Tables.Add(ldt3);
 
-                loLdcommon.gcErrormessage = "fetched " + (lds.Tables[ProtectedStrings.Get(8837102)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837119)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837136)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837153)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837168)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837187)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837283)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837243)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837264)].Rows.Count).ToString();
+                loLdcommon.gcErrormessage = "fetched " + (lds.Tables[ProtectedStrings.Get(8837102)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837119)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837136)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837153)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837168)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837187)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837212)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837243)].Rows.Count + lds.Tables[ProtectedStrings.Get(8837264)].Rows.Count).ToString();
                 if (loLdcommon.gcConn.State == ConnectionState.Open)
                 {
                     loLdcommon.gcConn.Close();

@@ -104,18 +104,18 @@ namespace fundssecuritiesflush
                     {
                         lcSQL = "with combined as ";
                         lcSQL += " (select fc.firm_no,fc.financial_year, fc.custcode, fc.dpanno, fc.nsdlcode, fc.nsdlafcode, fc.cdslcode, ";
-                        lcSQL += " fc.cdslafcode FROM accounting.fundscertificatesgenparam fc ";
+                        lcSQL += " fc.cdslafcode, fc.payindate, fc.transactiondate, fc.batchnumber, fc.annexurepaid, fc.productcode FROM accounting.fundscertificatesgenparam fc ";
                         lcSQL += " inner join accounting.s_fundsecuritiesflush fs on fc.custcode = fs.custcode ";
                         // Rows count as pending when annexurepaid is 'N'. The dematfailurepaid
                         // test adds no rows beyond that condition.
                         lcSQL += " where ((fc.dematfailurepaid='N' and fc.annexurepaid='N') or fc.annexurepaid='N') ";
                         // Plain UNION removes duplicate rows between the current and history
                         // tables. The margin-account branch uses UNION ALL and keeps them.
-                        lcSQL += " union select fc1.firm_no,fc1.financial_year, fc1.custcode, fc1.dpanno, fc1.nsdlcode, fc1.nsdlafcode, fc1.cdslcode, fc1.cdslafcode";
+                        lcSQL += " union select fc1.firm_no,fc1.financial_year, fc1.custcode, fc1.dpanno, fc1.nsdlcode, fc1.nsdlafcode, fc1.cdslcode, fc1.cdslafcode, fc1.payindate, fc1.transactiondate, fc1.batchnumber, fc1.annexurepaid, fc1.productcode";
                         lcSQL += " FROM accounting.fundscertificatesgenparamh fc1 ";
                         lcSQL += " inner join accounting.s_fundsecuritiesflush fs1 on fc1.custcode = fs1.custcode ";
                         lcSQL += " where ((fc1.dematfailurepaid='N' and fc1.annexurepaid='N') or fc1.annexurepaid='N')) ";
-                        lcSQL += " select firm_no||financial_year||custcode as annexureid, firm_no||financial_year||custcode as annexuretypeid, dpanno as iacode, " + lcSortcriteria + " as custcode";
+                        lcSQL += " select firm_no||financial_year||custcode as annexureid, firm_no||financial_year||custcode as annexuretypeid, dpanno as iacode, custcode";
                         // Both dates are rendered as dd-MMM-yyyy, for example 05-Apr-2024, and
                         // parsed back with dd-MON-yyyy. The month abbreviation therefore has to
                         // match between the .NET culture and the Oracle session language.
@@ -133,16 +133,16 @@ namespace fundssecuritiesflush
                         {
                             lcSQL += " AND productcode NOT IN (SELECT PRODUCT_CODE FROM accounting.B_PRODUCTS WHERE SEBI_PRODUCT_CODE = 'SEBITFOT5020001')";
                         }
-                        lcSQL += " ORDER  BY " + lcSortcriteria;
+                        lcSQL += " " + lcSortcriteria;
                     }
                     else
                     {
                         lcSQL = "with combined as ";
                         lcSQL += " (select fc.firm_no,fc.financial_year, fc.custcode, fc.dpanno, fc.nsdlcode, fc.nsdlafcode, fc.cdslcode, ";
-                        lcSQL += " fc.cdslafcode FROM accounting.fundscertificatesgenparam fc ";
+                        lcSQL += " fc.cdslafcode, fc.payindate, fc.transactiondate, fc.batchnumber, fc.annexurepaid, fc.productcode FROM accounting.fundscertificatesgenparam fc ";
                         lcSQL += " inner join accounting.s_fundsecuritiesflush fs on fc.custcode = fs.custcode ";
                         lcSQL += " where ((dematfailurepaid='N' and annexurepaid='N') or annexurepaid='N') ";
-                        lcSQL += " union all select fc1.firm_no,fc1.financial_year, fc1.custcode, fc1.dpanno, fc1.nsdlcode, fc1.nsdlafcode, fc1.cdslcode, fc1.cdslafcode ";
+                        lcSQL += " union all select fc1.firm_no,fc1.financial_year, fc1.custcode, fc1.dpanno, fc1.nsdlcode, fc1.nsdlafcode, fc1.cdslcode, fc1.cdslafcode, fc1.payindate, fc1.transactiondate, fc1.batchnumber, fc1.annexurepaid, fc1.productcode ";
                         lcSQL += " FROM accounting.fundscertificatesgenparamh fc1 ";
                         lcSQL += " inner join accounting.s_fundsecuritiesflush fs1 on fc1.custcode = fs1.custcode ";
                         lcSQL += " where ((fc1.dematfailurepaid='N' and fc1.annexurepaid='N') or fc1.annexurepaid='N')) ";
@@ -207,9 +207,9 @@ namespace fundssecuritiesflush
                         lcSQL += " FROM accounting.fundscertificatesgenparamh fc1 ";
                         lcSQL += " inner join accounting.s_fundsecuritiesflush fs1 on fc1.custcode = fs1.custcode ";
                         lcSQL += " where ((fc1.dematfailurepaid='N' and fc1.annexurepaid='N') or fc1.annexurepaid='N')) ";
-                        lcSQL += " select firm_no||financial_year||custcode as annexureid, firm_no||financial_year||custcode as annexuretypeid, dpanno as iacode, " + lcSortcriteria + " as custcode";
+                        lcSQL += " select firm_no||financial_year||custcode as annexureid, firm_no||financial_year||custcode as annexuretypeid, dpanno as iacode, custcode";
                         lcSQL += " from combined ) ";
-                        lcSQL += " ORDER  BY " + lcSortcriteria;
+                        lcSQL += " ORDER  BY " + lcSortcriteria.TrimEnd(',');
                     }
                     else
                     {
@@ -306,7 +306,7 @@ namespace fundssecuritiesflush
                 loldataTable.Columns.Remove("annexureid");
                 loldataTable.Columns.Remove("annexuretypeid");
                 loldataTable.Columns.Remove("iacode");
-                loldataTable.Columns.Remove("productcode");
+                if (loldataTable.Columns.Contains("productcode")) loldataTable.Columns.Remove("productcode");
                 loldstemp = new DataTable();
                 loldstemp = loldclasslibrary.getsetupparameters(1, 1);
                 // getsetupparameters reports its result through gcErrormessage, and a result that
@@ -348,7 +348,7 @@ namespace fundssecuritiesflush
                 // The line number is taken from the stack trace only when it mentions this module.
                 // Otherwise ieln stays 0.
                 if (System.Text.RegularExpressions.Regex.IsMatch(err.StackTrace,"alderia_fundssecurities"))         
-                { if ((Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, "alderia_fundssecurities").Index)) > 0) { ieln = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf(".cs:line", 0) + 6)); } }
+                { if ((Microsoft.VisualBasic.Conversion.Val(System.Text.RegularExpressions.Regex.Match(err.StackTrace, "alderia_fundssecurities").Index)) > 0) { Int32.TryParse(System.Text.RegularExpressions.Regex.Match(err.StackTrace, @"\.cs:line (\d+)").Groups[1].Value, out ieln); } }
 
                     loldclasslibrary.gcErrormessage = "  ~  Exception - Error >> " + err.Message + System.Environment.NewLine + " >> @ >> " + System.Reflection.MethodBase.GetCurrentMethod().Name + ".CS @ line No : " + ieln;
                 if (loldclasslibrary.gcConn.State == System.Data.ConnectionState.Open) { loldclasslibrary.gcConn.Close(); }

@@ -113,7 +113,7 @@ namespace fundssecuritiesflush
                 lcQuery += "SELECT 1 FROM sett_mst_vw_blockadjustment adj";
                 lcQuery += " WHERE adj.lcBenefitiaryaccountnumber=t.lcBenefitiaryaccountnumber";
                 lcQuery += " AND adj.lcNnsebeneficiarydpcode=t.lcNnsebeneficiarydpcode";
-                lcQuery += " AND adj.lcSebiinstrumenttype=t.lcBenefitiaryaccountnumber";
+                lcQuery += " AND adj.lcSebiinstrumenttype=t.lcnnseinstrumenttype";
                 lcQuery += " AND adj.lcnseisincode=t.lcnseisincode";
                 lcQuery += " AND adj.lcNszalrifenpartyfirmid=t.lcNsepartymemberdpcode";
                 lcQuery += " AND adj.lcSebibrokerpartyfirmid=t.lcsecondnpartymemberdpcode";
@@ -214,7 +214,7 @@ namespace fundssecuritiesflush
                 {
                     if (Regex.Match(loEx.StackTrace, @":line \d+$").Index > 0)
                     {
-                        lnErrorLineNumber = Convert.ToInt32((loEx.StackTrace.Substring(loEx.StackTrace.IndexOf(":line", 0) + 6)));
+                        lnErrorLineNumber = Convert.ToInt32((loEx.StackTrace.Substring(loEx.StackTrace.LastIndexOf(":line") + 6)));
                     }
                 }
                 loldclasslibrary.gcErrormessage = @"Error: -" + loEx.Message + System.Environment.NewLine + " <" + MethodBase.GetCurrentMethod().Name + "> at Error Line Number : " + lnErrorLineNumber;           

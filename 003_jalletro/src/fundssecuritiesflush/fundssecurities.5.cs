@@ -123,7 +123,7 @@ namespace fundssecuritiesflush
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstring, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(ltblFindetails);
 
-                if (Convert.ToDouble(ltblFindetails.Rows[0]["Findetails"]) != 0)
+                if (!string.IsNullOrEmpty(Convert.ToString(ltblFindetails.Rows[0]["Findetails"])))
                 {
                     // The statements built here are not run on their own. They are spliced into
                     // the large batch further down, after the holding insert and before the second
@@ -544,7 +544,7 @@ namespace fundssecuritiesflush
                 lcSqlstring += " WHERE COL_VARCHAR_30 LIKE 'F-%' ";
                 lcSqlstring = lcSqlstring + " AND ROWOWNERFIRMNUMBER = '" + lcFirmnumber + "'";
                 lcSqlstring = lcSqlstring + " AND COL_DATE_4 <= TO_DATE('" + tdTodaydate.ToString("yyyyMMdd") + "','yyyymmdd') ";
-                lcSqlstring += " ;       ";
+                lcSqlstring += " ";
                 lcSqlstring += ") ; ";
                 // illiquid takes the values 1, 2 or 3 by first match: 1 for custbank S/P rows up
                 // to the market date, 2 for rows on or before the illiquid date, 3 for rows
@@ -602,7 +602,7 @@ namespace fundssecuritiesflush
                 lcSqlstring += " ";
                 lcSqlstring += " ";
                 lcSqlstring += " ";
-                lcSqlstring += "SELECT COL_VARCHAR_30, ";
+                lcSqlstring += " ";
                 lcSqlstring += " ";
                 lcSqlstring += " ";
                 lcSqlstring += " order by 1";
@@ -912,7 +912,6 @@ namespace fundssecuritiesflush
                 {
                     lcSqlstring += " AND GETID5='2' ";
                 }
-                lcSqlstring += " ;       ";
                 lcSqlstring += " ";
                 lcSqlstring += " ";
                 lcSqlstring += " ";
@@ -920,7 +919,8 @@ namespace fundssecuritiesflush
                 lcSqlstring += " ";
                 lcSqlstring += " ";
                 lcSqlstring += " ";
-                lcSqlstring += " UNION ALL ";
+                lcSqlstring += " ";
+                lcSqlstring += " ";
                 lcSqlstring += " ";
                 lcSqlstring += " ";
                 lcSqlstring += " order by 1 ";
@@ -956,15 +956,13 @@ namespace fundssecuritiesflush
                 int errlinenum;
                 errlinenum = 0;
 
-                // The line number is parsed from the text after the first ":line" in the stack
-                // trace. A trace carrying more text after the number makes Convert.ToInt32 throw
-                // inside this catch block.
+                // The line number is the one of the first ":line" in the stack trace.
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line\s\d+"))
 
                 {
                     if (Conversion.Val((System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line\s\d+")).Index) > 0)
                     {
-                        errlinenum = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line")+6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line\s(\d+)").Groups[1].Value, out errlinenum);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error in processing To Get Data in:" + ex.Message + Environment.NewLine + " in function :" + System.Reflection.MethodBase.GetCurrentMethod().Name + " at line no " + errlinenum;

@@ -133,7 +133,7 @@ namespace fundssecuritiesflush
                 lcSql += Sqltext.Get(1203887);
                 lcSql += Sqltext.Get(8915904);
                 lcSql += Sqltext.Get(1509558);
-                lcSql += Sqltext.Get(8916034) + tcExchangecode + Sqltext.Get(542781);
+                lcSql += Sqltext.Get(8916034) + tcExchangecode.Replace("'", "''") + Sqltext.Get(542781);
                 lcSql += Sqltext.Get(8916125);
                 lcSql += Sqltext.Get(577417);
                 lcSql += Sqltext.Get(8916125);
@@ -168,7 +168,7 @@ namespace fundssecuritiesflush
                 lcSql += Sqltext.Get(8918787);
                 lcSql += Sqltext.Get(8915904);
                 lcSql += Sqltext.Get(1509558);
-                lcSql += Sqltext.Get(8916034) + tcExchangecode + Sqltext.Get(542781);
+                lcSql += Sqltext.Get(8916034) + tcExchangecode.Replace("'", "''") + Sqltext.Get(542781);
                 lcSql += Sqltext.Get(8916125);
                 lcSql += Sqltext.Get(577417);
                 lcSql += Sqltext.Get(8916125);

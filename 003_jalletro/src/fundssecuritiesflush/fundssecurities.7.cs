@@ -670,7 +670,7 @@ namespace fundssecuritiesflush
     {
      if (Conversion.Val(System.Text.RegularExpressions.Regex.Match(loException.StackTrace, "tnBatchnumber").Index) > 0)
      {
-      lnStack = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf("tnBatchnumber", 0) + 6));
+      int.TryParse(loException.StackTrace.Substring(loException.StackTrace.IndexOf("tnBatchnumber", 0) + 6), out lnStack);
      }
     }
     {

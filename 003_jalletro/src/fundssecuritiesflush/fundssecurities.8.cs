@@ -53,9 +53,9 @@ namespace fundssecuritiesflush
                             int lnI;
                             fcTradeFilter = " and T.REMISIERAC in ( ";
 
-                            // The closing ")" is added only when a blank entry follows a code, so
-                            // the array is expected to end with a blank. For example, {"A","B",""}
-                            // gives " and T.REMISIERAC in (  'A' , 'B' )".
+                            // The closing ")" follows the last code, or the code before the first
+                            // blank entry. For example, {"A","B",""} and {"A","B"} both give
+                            // " and T.REMISIERAC in (  'A' , 'B' )".
                             for (lnI = 0; lnI <= loLdcommon.gaSubbranchho.Length - 1; lnI++)
                             {
                                 fcTradeFilter = fcTradeFilter + " '" + EscapeSql(loLdcommon.gaSubbranchho[lnI]) + "' ";
@@ -70,6 +70,10 @@ namespace fundssecuritiesflush
                                         fcTradeFilter = fcTradeFilter + ")";
                                         break;  // Quit the loop if next branch code is blank
                                     }
+                                }
+                                else
+                                {
+                                    fcTradeFilter = fcTradeFilter + ")";
                                 }
                             }
                             // Every flag branch below appends the same quoted code, so any one
@@ -121,6 +125,10 @@ namespace fundssecuritiesflush
                                             break;  // Quit the loop if next branch code is blank
                                         }
                                     }
+                                    else
+                                    {
+                                        fcFirmClientfilter = fcFirmClientfilter + ")";
+                                    }
                                 }
                             }
                         }
@@ -166,7 +174,7 @@ namespace fundssecuritiesflush
                     tcsql = tcsql + " From Isett_Trades T ";
                     tcsql = tcsql + " Inner Join Client_Characteristics Cc On Cc.Client_Cd = t.Client_Cd ";
                     tcsql = tcsql + " Inner Join Fmc_Cli_Rel Fc On Fc.Fmclient_Cd = Cc.Fmclient_Cd ";
-                    tcsql = tcsql + " ) m , ";
+                    tcsql = tcsql + " where 1=1 " + fcTradeFilter + fcFirmClientfilter + " ) m , ";
                     tcsql = tcsql + " brinfo b where  m.sett_no = b.sett_no and m.sett_type =b.sett_type  and b.process_group = 'EOD' ";
                     tcsql = tcsql + " and b.process_desc = 'Funds Obligation Process' ";
                     tcsql = tcsql + " and b.firmnumber = '" + EscapeSql(loLdcommon.gcFirmnumber) + "' " + lcFilter;
@@ -175,7 +183,6 @@ namespace fundssecuritiesflush
                         // -1 means no batch filter.
                         tcsql = tcsql + " and Flgbatchno = " + tnBatchnumber;
                     }
-                    tcsql = tcsql + fcTradeFilter + fcFirmClientfilter ;
 
                 }
 
@@ -201,11 +208,10 @@ namespace fundssecuritiesflush
                     tcsql = tcsql + " From Isett_Trades T ";
                     tcsql = tcsql + " Inner Join Client_Characteristics Cc On Cc.Client_Cd = t.Client_Cd ";
                     tcsql = tcsql + " Inner Join Fmc_Cli_Rel Fc On Fc.Fmclient_Cd = Cc.Fmclient_Cd ";
-                    tcsql = tcsql + " ) m , ";
+                    tcsql = tcsql + " where 1=1 " + fcTradeFilter + fcFirmClientfilter + " ) m , ";
                     tcsql = tcsql + " brinfo b where  m.sett_no = b.sett_no and m.sett_type =b.sett_type  and b.process_group = 'EOD' ";
                     tcsql = tcsql + " and b.process_desc = 'Funds Obligation Process' ";
                     tcsql = tcsql + " and b.firmnumber = '" + EscapeSql(loLdcommon.gcFirmnumber) + "' " + lcFilter;
-                    tcsql = tcsql + fcTradeFilter + fcFirmClientfilter;
                 }
 
 
@@ -252,7 +258,7 @@ namespace fundssecuritiesflush
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line\s\s*[0-9]+").Index > 0)
                     {
-                        lnLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line\s\s*([0-9]+)").Groups[1].Value, out lnLine);
                     }
                 }
 

@@ -63,7 +63,7 @@ namespace fundssecuritiesflush
                         if (loLdcommon.gnSubho == 1)
                         {
                             int lnloop;
-                            lcCursubbranchcond = "( ";
+                            lcCursubbranchcond = "( 1 = 0 ";
                             //with the help of array subbranch we are fetching record against header and sub header branch
                             for (lnloop = 0; lnloop <= loLdcommon.gaSubbranchho.Length - 1; lnloop++)
                             {
@@ -83,10 +83,14 @@ namespace fundssecuritiesflush
                                     {
                                         //exits the loop when empty value is there in the  branch hierarchy array
                                         lcCursubbranchcond = lcCursubbranchcond + " ) ";
-                                        // The closing parenthesis is appended only here, when a
-                                        // blank entry follows.
+                                        // The closing parenthesis is appended here when a blank
+                                        // entry follows, or after the last entry.
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcCursubbranchcond = lcCursubbranchcond + " ) ";
                                 }
                             }
                             // The column comes from the first flag set, in the order tested below,
@@ -95,7 +99,7 @@ namespace fundssecuritiesflush
                             if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) || (loLdcommon.gnIntroducerfilter == 1) || (loLdcommon.gnRelationshipfilter == 1) || (loLdcommon.gnCurDealerfilter == 1))
                             {
                                 lnloop = 0;
-                                lcCursubcond = lcCursubcond + "( ";
+                                lcCursubcond = lcCursubcond + "( 1 = 0 ";
                                 //with the help of array subbranch we are fetching record against header and sub header branch
                                 for (lnloop = 0; lnloop <= loLdcommon.gaSubbranchcode.Length - 1; lnloop++)
                                 {
@@ -147,6 +151,10 @@ namespace fundssecuritiesflush
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcCursubcond = lcCursubcond + " ) ";
+                                    }
                                 }
                             }
                         }
@@ -195,7 +203,7 @@ namespace fundssecuritiesflush
                     // make pledge 15.
                     lcselect = lcselect + " DECODE(RETTYPE,'PLEDGE',Qty,'PLEDGEI',-1 * qty,0) pledge,0 Security_Block,0 DematTransfer,0 as hld_corpaction,0 as pld_corpaction,0 as Security_earmark,0 as E_release_stock";
                     lcselect = lcselect + " FROM bsesettlement.security_balance )";
-                    lcselect = lcselect + " GROUP BY refno,branchcode,rmcd, rmcd2, rel_manager,clientcode,";
+                    lcselect = lcselect + " GROUP BY refno,branchcode,rmcd, rmcd2, rel_manager,clientcode";
                     // Only a positive net balance is kept, so zero and negative clients drop out.
                     // The corporate-action and earmark columns are 0 in the inner select, so with
                     // the example above the net is 70 - 15 = 55.
@@ -203,14 +211,14 @@ namespace fundssecuritiesflush
                     lcselect = lcselect + " ) client2 ";
                     lcselect = lcselect + " WHERE client1.clientcode = client2.clientcode and CLIENT_STATUS = 'A' ";
                     // The firm number is bound, never inlined.
-                    lcselect = lcselect + " AND SHAREBL_DAY.REFNO(+) = " + AddBindParameter(loParameters, loLdcommon.gcFirmnumber) + "')" + lcFromdate;
+                    lcselect = lcselect + " AND SHAREBL_DAY.REFNO(+) = " + AddBindParameter(loParameters, loLdcommon.gcFirmnumber) + lcFromdate;
                     // A value of -1 means no batch filter. The batch number is an int, so it is
                     // written into the text as a number.
                     if (tnBatchnumber != -1)
                     {
                         lcselect = lcselect + " AND B.BATCHNUMBER = " + tnBatchnumber + " ";
                     }
-                    lcselect = lcselect + "" + lcCursubbranchcond + lcCursubcond;
+                    lcselect = lcselect + (lcCursubbranchcond != string.Empty ? " AND " + lcCursubbranchcond : "") + (lcCursubcond != string.Empty ? " AND " + lcCursubcond : "");
                     // A NULL classification counts as 0, so those rows are included.
                     lcselect = lcselect + " and nvl(SubbrokerSebiclassification,0) in (0,2,3)";
                     lcselect = lcselect + "";
@@ -260,8 +268,8 @@ namespace fundssecuritiesflush
                     lcselect = lcselect + " having (sum(holding) - sum(pledge)-sum(nvl(demattransfer,0)) - sum(securityblock) + sum(nvl(hld_corpaction,0)) - sum(nvl(pld_corpaction,0)) - sum(nvl(E_release_stock,0)) - sum(nvl(Security_earmark,0))) > 0 ";
                     lcselect = lcselect + " ) CLIENT2 ";
                     lcselect = lcselect + " WHERE CLIENT1.CLIENTCODE = CLIENT2.CLIENTCODE ";
-                    lcselect = lcselect + " AND SHAREBL_DAY.REFNO(+) = " + AddBindParameter(loParameters, loLdcommon.gcFirmnumber) + "')" + lcFromdate;
-                    lcselect = lcselect + "" + lcCursubbranchcond + lcCursubcond;
+                    lcselect = lcselect + " AND SHAREBL_DAY.REFNO(+) = " + AddBindParameter(loParameters, loLdcommon.gcFirmnumber) + lcFromdate;
+                    lcselect = lcselect + (lcCursubbranchcond != string.Empty ? " AND " + lcCursubbranchcond : "") + (lcCursubcond != string.Empty ? " AND " + lcCursubcond : "");
                     // Quotes are doubled so the client code stays one literal, e.g. A'B becomes
                     // 'A''B'.
                     lcselect = lcselect + " AND CLTCODE = '" + tcClientcode.Replace("'", "''") + "')";
@@ -306,9 +314,8 @@ namespace fundssecuritiesflush
                     System.Text.RegularExpressions.Match lnQuote = System.Text.RegularExpressions.Regex.Match(processerr.StackTrace, @"line \d+");
                     if (lnQuote.Index > 0)
                     {
-                        // The number is read from the text that starts 6 characters after "line",
-                        // which skips "line " and one more character.
-                        lnStacktrace = Convert.ToInt32(processerr.StackTrace.Substring(processerr.StackTrace.IndexOf(@"line", 0) + 6));
+                        // The number of the first ":line N" is read; a trace without one keeps 0.
+                        Int32.TryParse(System.Text.RegularExpressions.Regex.Match(processerr.StackTrace, @":line (\d+)").Groups[1].Value, out lnStacktrace);
                     }
                 }
 

@@ -158,6 +158,21 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void BankMappingWritesTheNeftFileAndListsItInTheFileTable()
+        {
+            ldclasslibrary session = ClearedSession();
+            string folder = TempFolder();
+            OracleStandIn.Load("from source.xreceiptmap", Given.Table(new[] { "srn", "beneficiary_id_1", "IFSC_Code", "Bank_Name" },
+                new object[] { "1", "C001", "IFSC0001", "BANK A" }));
+            DataTable files;
+
+            DataTable rows = new brilarix.brilarix().Bankmapping(1, "", folder, "neft.txt", session, out files, "", 0);
+
+            Assert.True(rows != null, session.gcErrormessage);
+            Assert.Equal(new[] { "1,1,C001,IFSC0001,BANK A," }, File.ReadAllLines((string)files.Rows.Cast<DataRow>().Single()["Filename"]));
+        }
+
+        [Fact]
         public void AgeingListsTheBranchsLoansHeldBeyondTheAge()
         {
             ldclasslibrary session = ClearedSession();

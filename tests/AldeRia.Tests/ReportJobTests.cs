@@ -175,6 +175,21 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void MarginPledgeRegisterOfASubHeadOfficeKeepsToItsSubBranches()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "2001";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+
+            Assert.NotNull(new commonregister.Register().getMarginPledgeregister(1, session, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), "", "", false, " sold "));
+
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains("ref_flag = 'OS'  and l.subbroker in (  :subbranch1 , :subbranch2 ) ", query.CommandText);
+            Assert.Equal(new object[] { "B01", "B02" }, new[] { "subbranch1", "subbranch2" }.Select(p => query[p]));
+        }
+
+        [Fact]
         public void DeliveryTurnoverReadsTheBranchsTradesOfThePeriodWithTheirCommission()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -208,6 +208,19 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void DeliveryTurnoverTakesTheBranchsClosedTradesOfThePeriodOnly()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "B01";
+
+            Assert.NotNull(new brokerage.brokqry().getCommdelturnover(new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), session, 1));
+
+            string closed = OracleStandIn.Runs.Single().CommandText.Split(new[] { "from DRABEREN_CLOSE_DELTURNOVER a" }, StringSplitOptions.None)[1];
+            Assert.Contains("z.ACCTTYPE(+) = a3.CLTCODEACCTTYPE  and a.BRANCHID = 'B01'  and a.stkcode in", closed);
+            Assert.Contains(" and a.TRADEDATE >= to_date('01/06/2019','dd/mm/yyyy')  and a.TRADEDATE <= to_date('03/06/2019','dd/mm/yyyy') ", closed);
+        }
+
+        [Fact]
         public void PoaDividendAllocationWorksOutEachHoldersNetDividendAndTaxAtTheRate()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -221,6 +221,22 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void GstTaxExportKeepsTheSaleLinesWrittenBeforeAMissingJournalFile()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            string sales = XmlFile(Given.Table(new[] { "invno", "gstin", "invdate", "invvalue", "basicValue", "assessablevalue", "grossvalue", "itemvalue",
+                "detothchargeval", "cenvalue", "statevalue", "ugstvalue", "igstvalue", "cessvalue", "othervalue", "vouno" },
+                new object[] { "INV1", "GST1", new DateTime(2019, 6, 3), 1180m, 0m, 0m, 0m, 1000m, 50m, 45m, 45m, 0m, 0m, 0m, 0m, "V1" }), "sales");
+
+            Assert.Null(new brokerage.brokqry().Gsttaxexport(session, sales, out string saleFile, folder, 1, Path.Combine(folder, "journal.xml"),
+                Path.Combine(folder, "b2c.xml"), out string b2cFile));
+
+            Assert.Equal(new[] { "bill_no|bill_date|invoice_amount|invoice_no|invoice_value|bill_type", "INV1|GST1|2019-06-03|1140|V1|1180|1050|" },
+                File.ReadAllLines(Path.Combine(folder, "LS_OUT_SALE_" + DateTime.Now.ToString("yyyyMMdd") + ".txt")));
+        }
+
+        [Fact]
         public void PoaDividendAllocationWorksOutEachHoldersNetDividendAndTaxAtTheRate()
         {
             ldclasslibrary session = LoggedOnSession();

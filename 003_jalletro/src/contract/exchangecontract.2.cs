@@ -248,6 +248,12 @@ namespace contract
                                         }
                                     }
                                 }
+                                if (!lcSubbranchho.EndsWith(")"))
+                                {
+                                    lcSubbranchho += " 1=2 )";
+                                    lcSubbranchho1 += " 1=2 )";
+                                    lcSubbranchho2 += " 1=2 )";
+                                }
                             }
                             else
                             {

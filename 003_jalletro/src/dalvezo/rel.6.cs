@@ -361,7 +361,7 @@ namespace dalvezo
                 {
                     if (Regex.Match(loException.StackTrace, ":line").Index > 0)
                     {
-                        lnLineno = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(":line ", 0) + 6));
+                        int.TryParse(Regex.Match(loException.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineno);
                     }
                 }
                 // Readers and writers are closed here because the early returns inside try do not

@@ -610,7 +610,7 @@ namespace dalvezo
                         {
                             if (Regex.Match(ex.StackTrace, @":line (\d)+$").Index > 0)
                             {
-                                lnlineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line ", 0) + 6));
+                                lnlineNo = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value);
                             }
                         }
                         // Unlike the Oracle handler, this one replaces the message, so the row

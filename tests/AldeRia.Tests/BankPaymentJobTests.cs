@@ -41,5 +41,17 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "NEFTAB   0000042", "NEFTAB   0000043" }, result.Rows.Cast<DataRow>().Select(r => Convert.ToString(r["SRNO"])));
         }
 
+        // A bank account number of the usual length does not stop the batch.
+        [Fact]
+        public void AtomExportPaysFromAMasterWithALongBankAccountNumber()
+        {
+            ldclasslibrary session = LoggedOnSession();
+
+            DataTable result = AtomExport(session, 50100234567891m, new object[] { "P1", "111", 1500.5, "C001", "ANU", "IFSC0001", "a@x.in" });
+
+            Assert.True(result != null, session.gcErrormessage);
+            DataRow payment = result.Rows.Cast<DataRow>().Single();
+            Assert.Equal("NSE", payment["YBVNARRATION"]);
+        }
     }
 }

@@ -207,7 +207,7 @@ namespace dematInstructions
                 {
                     if (Regex.Match(ex.StackTrace, loldclasslibrary.GetResfValue(23252)).Index > 0)
                     {
-                        lnLinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(loldclasslibrary.GetResfValue(23263), 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace.Substring(ex.StackTrace.IndexOf(loldclasslibrary.GetResfValue(23263), 0)), @"\d+").Value, out lnLinenumber);
                     }
                 }
                 loldclasslibrary.gcErrormessage = loldclasslibrary.GetResfValue(23276) + ex.Message + Environment.NewLine + loldclasslibrary.GetResfValue(23323) + System.Reflection.MethodBase.GetCurrentMethod().Name + loldclasslibrary.GetResfValue(218294) + lnLinenumber;

@@ -36,5 +36,24 @@ namespace AldeRia.Tests
             Assert.Contains("INE002A01018", lines[1]);
             Assert.Contains("INE009A01021", lines[2]);
         }
+
+        // The pledge export names the file it wrote and gives each instruction record the
+        // execution date with its month.
+        [Fact]
+        public void PledgeExportNamesItsFileAndDatesEachInstructionWithTheExecutionMonth()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("from CL_DPINFO_VW", Given.Table(new[] { "dpseqno", "dpcode", "DPNAME" }, new object[] { 1, "12034500", "PLEDGEDP" }));
+            OracleStandIn.Load("from poatonbfcben", Given.Table(new[] { "SEQNO" }, new object[] { 7 }));
+            string[] columns = { "mdpcode", "mbenfclioent", "transactiondate", "VERIFIERACCTNO", "benfdpid", "SLIPNO", "isin", "rowno", "TRANSACTIONDP" };
+            DataTable rows = Given.Table(columns,
+                new object[] { "12034500", "1203450000001234", "03062019", "1203450000005678", "12034500", "991", "INE002A01018", "1", 25d });
+
+            DataTable result = new dematInstructions.deminst().cdslpledge("CDSL", rows, new DateTime(2019, 6, 3), TempFolder(), "12034500", session, 1, new ldclasslibrary());
+
+            Assert.True(result != null, session.gcErrormessage);
+            string file = Convert.ToString(result.Rows.Cast<DataRow>().Single()["EXPORTFILENAME"]);
+            Assert.Contains("00C030619", File.ReadAllText(file).Split('\n')[1]);
+        }
     }
 }

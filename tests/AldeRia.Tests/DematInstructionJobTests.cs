@@ -55,5 +55,29 @@ namespace AldeRia.Tests
             string file = Convert.ToString(result.Rows.Cast<DataRow>().Single()["EXPORTFILENAME"]);
             Assert.Contains("00C030619", File.ReadAllText(file).Split('\n')[1]);
         }
+
+        // The depository export counts its records in the header and gives each record its own
+        // certificate number; a six-digit one keeps its last three digits after the year.
+        [Fact]
+        public void DepositoryExportCountsItsRecordsAndWritesEachRowsOwnCertificateNumber()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcFinancialyear = "2019-2020";
+            OracleStandIn.Load("select * from", Given.Table(new[] { "POEXPORLOC", "POMSG", "CTLDESENO" }, new object[] { "", "", 42 }));
+            string[] columns = { "CTLDESTYP", "PODELTYPE", "PODELBKNM", "POQUANTITY", "POISSUERMULTIPLIER", "PODPFolio", "CUSTODIANCODE", "PODELBKQ1", "PODELBKQ2", "POISCCDCSETLID", "PODPID", "ISECODE" };
+            DataTable rows = Given.Table(columns,
+                new object[] { "CR", "D", 123456, 4d, 1d, 301, "C1", "Q1", "Q2", "S1", "P1", "002A01018" },
+                new object[] { "DK", "X", 11, 5d, 1d, 302, "C1", "Q1", "Q2", "S1", "P1", "002A01018" },
+                new object[] { "DF", "X", 22, 6d, 1d, 303, "C1", "Q1", "Q2", "S1", "P1", "002A01018" });
+
+            DataTable result = new dematInstructions.deminst().cdslexport("CDSL", rows, new DateTime(2019, 6, 3), 1, "", TempFolder(), "IN301234", session, 0, "", "", 0);
+
+            Assert.True(result != null, session.gcErrormessage);
+            string[] lines = File.ReadAllText(Convert.ToString(result.Rows[result.Rows.Count - 1]["POEXPORLOC"])).Split('\n');
+            Assert.Equal("301234400001000003" + "00042" + "20190603", lines[0]);
+            Assert.EndsWith("43011", lines[1]);
+            Assert.EndsWith("43122", lines[2]);
+            Assert.EndsWith("4011920456", lines[3]);
+        }
     }
 }

@@ -355,12 +355,12 @@ namespace exportdemat
 
                 // For the "TST" operation the settlement number is built from the financial year
                 // plus a three-digit number. If gcFinancialyear is "2023-2024", characters 2-3 and
-                // 7-8 give "2324". A tnVallan of 2023145 has at least 6 digits, so its last three
+                // 7-8 give "2324". A tnVallan of 2023145 has at least 3 digits, so its last three
                 // are kept, giving "2324145". A tnVallan of 45 is left-padded, giving "2324045".
                 // gcFinancialyear must be at least 9 characters long.
                 if (tcExchangeoperation.Trim() == "TST")
                 {
-                    if (tnVallan.ToString().Trim().Length >= 6)
+                    if (tnVallan.ToString().Trim().Length >= 3)
                     {
                         lcSettlementno = tnVallan.ToString().Trim().Substring(tnVallan.ToString().Trim().Length - 3, 3);
                         lcYear = loLdcommon.gcFinancialyear.Substring(2, 2) + loLdcommon.gcFinancialyear.Substring(7, 2) + lcSettlementno.ToString().Trim().PadLeft(3, '0');

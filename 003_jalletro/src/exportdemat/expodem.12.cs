@@ -259,25 +259,21 @@ namespace exportdemat
                     oCmd.CommandText = "Update user_accounts.ebankslipwork ";
                     oCmd.CommandText += "Set Currenttransmission = :CurrentTransmission Where Sequenceno = 0 And Invalidtime = 0 ";
                     oCmd.CommandText += "And exchangecode = :Exchangecode";
-                    // Oracle binds by position by default, so only the first two parameters, the
-                    // counter and the firm number, line up with the two placeholders. The
-                    // remaining parameters are extra.
+                    // Oracle binds by position by default, so only the counter and the exchange
+                    // code are added, in the order of the two placeholders.
                     OracleParameter Updatetransmission = oCmd.Parameters.Add("CurrentTransmission", Convert.ToInt32(rstSender.Rows[0]["CURRENTTRANSMISSION"]));
-                    OracleParameter updatefirmnumber = oCmd.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
-                    OracleParameter updatebackend = oCmd.Parameters.Add("backend", rstSender.Rows[0]["backend"]);
-                    OracleParameter updatecannonwork = oCmd.Parameters.Add("cannonwork", rstSender.Rows[0]["cannonwork"]);
-                    oCmd.Parameters.Add("sequenceno", rstSender.Rows[0]["sequenceno"]);
                     OracleParameter updateexchangecode = oCmd.Parameters.Add("exchangecode", rstSender.Rows[0]["exchangecode"]);
 
                     int rows = oCmd.ExecuteNonQuery();
                     ohTran.Commit();
+                    ohTran = null;
                     //writing the file
 
                     string sFile;
                     // A random file name makes a name clash unlikely, so the delete below seldom
-                    // has anything to remove. The exchange-code subfolder is not created here;
-                    // only tcPath is.
+                    // has anything to remove. The exchange-code subfolder is created if missing.
                     sFile = tcPath + @"\" + tcExchangecode.Trim() + @"\PLE_" + System.IO.Path.GetRandomFileName() + ".tmp";
+                    System.IO.Directory.CreateDirectory(tcPath + @"\" + tcExchangecode.Trim());
 
                     //delete file
                     try
@@ -377,14 +373,11 @@ namespace exportdemat
                             // remain and the Add calls would duplicate them.
                             oCmd.Parameters.Clear();
                             OracleParameter transmission = oCmd.Parameters.Add("CurrentTransmission", Convert.ToInt32(rstSender.Rows[0]["CURRENTTRANSMISSION"]));
-                            OracleParameter firmnumber = oCmd.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
-                            OracleParameter backend = oCmd.Parameters.Add("backend", rstSender.Rows[0]["backend"]);
-                            OracleParameter cannonwork = oCmd.Parameters.Add("cannonwork", rstSender.Rows[0]["cannonwork"]);
-                            OracleParameter sequenceno = oCmd.Parameters.Add("sequenceno", rstSender.Rows[0]["sequenceno"]);
                             OracleParameter exchangecode = oCmd.Parameters.Add("exchangecode", rstSender.Rows[0]["exchangecode"]);
 
                             int rows1 = oCmd.ExecuteNonQuery();
                             ohTran.Commit();
+                            ohTran = null;
 
                             //writing the file
 
@@ -538,8 +531,8 @@ namespace exportdemat
                     var rowsudated1 = oCmd.ExecuteNonQuery();
                 }
 
-                // ohTran is the update transaction here, or the last committed counter transaction
-                // if no rows were marked.
+                // ohTran is the update transaction here, or null if no rows were marked (each
+                // counter transaction is set to null once committed).
                 if (ohTran != null)
                 {
                     ohTran.Commit();
@@ -561,7 +554,7 @@ namespace exportdemat
                 {
                     if (Regex.Match(ex.StackTrace, @":line \d+$").Index > 0)
                     {
-                        ErrorLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out ErrorLineNo);
                     }
 
                 }

@@ -468,7 +468,7 @@ namespace exportdemat
                 {
                     if (Regex.Match(x.StackTrace, @":line [0-9]+$").Index > 0)
                     {
-                        lnErrLine = Convert.ToInt32(x.StackTrace.Substring(x.StackTrace.IndexOf(":line ", 0) + 6));
+                        int.TryParse(Regex.Match(x.StackTrace, @":line (\d+)").Groups[1].Value, out lnErrLine);
                     }
                 }
                 loLdcommon.gcErrormessage = "Oops! Something is wrong !!" + x.Message + System.Environment.NewLine + " Execution Failed " + System.Reflection.MethodBase.GetCurrentMethod().Name + ": ERLINE " + lnErrLine;

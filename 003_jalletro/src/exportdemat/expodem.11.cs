@@ -961,11 +961,10 @@ namespace exportdemat
                 int lnline = 0;
                 if (System.Text.RegularExpressions.Regex.IsMatch(loErr.StackTrace, "line"))
                 {
-                    // Convert.ToInt32 on the text after "line" only succeeds when the line number
-                    // ends the stack trace. Otherwise this parse throws inside the catch block
-                    // itself.
+                    // Only the digits after the first "line " are parsed, so further frames do not
+                    // make the parse throw inside the catch block.
                     if (System.Text.RegularExpressions.Regex.Match(loErr.StackTrace, "line").Index > 0)
-                        lnline = Convert.ToInt32(loErr.StackTrace.Substring(loErr.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(System.Text.RegularExpressions.Regex.Match(loErr.StackTrace, @"line (\d+)").Groups[1].Value, out lnline);
                 }
                 loLdcommon.gcErrormessage = "E0: " + loErr.Message + Environment.NewLine +
                            "in " + System.Reflection.MethodBase.GetCurrentMethod().Name + "' at line " + lnline;

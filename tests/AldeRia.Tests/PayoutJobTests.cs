@@ -59,6 +59,36 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void NsdlPledgeExportWritesTheSlipFileUnderANewExchangeFolderAndMarksTheAdjustmentsSent()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            OracleStandIn.Load("from nsdl_exchangemst where", Given.Table(new[] { "NSDLEXCHTYPE", "EXCSMASDPIDINT", "EXCSMASDPID", "NSDLDPID", "HOSTNAME", "TRAMCDSL", "STAFFCODE" },
+                new object[] { "P", 0, "EXDP0001", "NSDP0001", "HOST0001", "1", "STAFF001" }));
+            OracleStandIn.Load("from alldp_system", Given.Table(new[] { "FULLPATH", "HOSTNAME" }));
+            OracleStandIn.Load("from slipbook", Given.Table(new[] { "SLIPNO", "LASTSLIPUSED", "APCODE", "CMBPID", "NSDLCDSL", "EXCHCODE" }, new object[] { 1000, 4, "AP1", "CM01", "N", "NSE" }));
+            string[] columns = { "CLIENTADJUSTMENTID", "LDCLIENT_ID", "TRANSQTY", "AUTOALLOCRELEASETRANSFER", "PRIVATECLIENT", "CMBPIDREQUEST", "PARENTDEPOSITORY", "OBLIGATION",
+                "BECCID", "ISINNUMBER", "NSDLEXCHTYPE", "BOID", "EXCH_BROKERID", "SYSTEMBRANCH", "EMPCODE", "ACTIVITYSTATUS" };
+            OracleStandIn.Load("from clientadjustment a,", Given.Table(columns,
+                new object[] { 31L, 501L, 150d, 0, 0, "CM01", "PD01", "OB1", "", "INE001A01036", "P", "BO1", "BR1", "SB1", "E1", "1" },
+                new object[] { 32L, 502L, 12.5, 0, 0, "CM01", "PD01", "OB1", "", "INE002A01018", "P", "BO2", "BR1", "SB1", "E1", "1" }));
+            DataTable pledges;
+
+            DataTable files = new exportdemat.expodem().NsdlPledgeExport(1, 0, 0, 0, session, folder, new DateTime(2019, 6, 3), 0, "NSE", "CA-PLDG-CREATE", "", session, "CM01", out pledges);
+
+            Assert.True(files != null, session.gcErrormessage);
+            string[] lines = File.ReadAllLines(Convert.ToString(files.Rows.Cast<DataRow>().Single()["FULLPATH"]));
+            Assert.Equal(4, lines.Length);
+            Assert.StartsWith("0000100401IN301814CM01000002", lines[0]);
+            Assert.StartsWith("0000100403000001IN300850", lines[1]);
+            Assert.StartsWith("0000100403000002IN300850", lines[2]);
+            Assert.EndsWith("000000000000162500", lines[3]);
+            OracleRun sent = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("update clientadjustment set"));
+            Assert.Equal(new[] { 31L, 32L }, (long[])sent.Parameters.Single().Value);
+            Assert.Equal(2, pledges.Rows.Count);
+        }
+
+        [Fact]
         public void PaymentReleaseListsTheClientsToPayWithTheExchangesLedgersAndLeavesOutTheUnselectedBranches()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -89,6 +89,30 @@ namespace AldeRia.Tests
         }
 
         [Fact]
+        public void CenExportWritesEachKindsFileWithOnlyThatKindsLines()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            OracleStandIn.Load("from exchangemembercode", Given.Table(new[] { "MEMBERCODE" }, new object[] { "NEX" }));
+            OracleStandIn.Load("from exchangeparameter", Given.Table(new[] { "CMBP_ID", "FORACID", "ACCOUNTTYPE" }, new object[] { "CM01", "77", "POOLACCT" }));
+            OracleStandIn.Load("from slipbook", Given.Table(new[] { "SLIP_FROM", "SLIP_USED" }, new object[] { 1000, 5 }));
+            string[] columns = { "SECURITY_NUMBER", "RECORD_TYPE", "CLIENT1", "REFERENCE5", "VALFIL5", "FORACID", "ACCOUNTTYPE", "ISIN", "QTY", "SLIPNO", "BENTRANSITION_QTY", "CLIENTACID" };
+            OracleStandIn.Load("table(df_export_dm_master(", Given.Table(columns,
+                new object[] { 1, "C", "NEX", "A", "B", "", "", "INE001A01036", 100d, "S1", "0", "C1" },
+                new object[] { 1, "C", "X", "R", "R", "12", "SAVINGS1", "INE001A01036", 40d, "S2", "0", "C2" }));
+
+            DataSet result = new exportdemat.expodem().cenexport(1, 0, 0, 0, new DateTime(2019, 6, 3), "NSE", "1", 0, "N", 101, "NSDL", new DateTime(2019, 6, 3), "I", "", "IN300001", 0, folder, session, session, 0, 0, 0);
+
+            Assert.True(result != null, session.gcErrormessage);
+            string[] files = result.Tables[1].Rows.Cast<DataRow>().Select(r => Convert.ToString(r["file_name"])).ToArray();
+            Assert.Equal(new[] { Path.Combine(folder, "NE_03062019.txt"), Path.Combine(folder, "RS_03062019.txt") }, files);
+            string[] restricted = File.ReadAllLines(files[1]).Where(l => l != "").ToArray();
+            Assert.Equal(2, restricted.Length);
+            Assert.StartsWith("001007RS77", restricted[0]);
+            Assert.StartsWith("SAVINGS100000012INE001A01036000000000040000", restricted[1]);
+        }
+
+        [Fact]
         public void PaymentReleaseListsTheClientsToPayWithTheExchangesLedgersAndLeavesOutTheUnselectedBranches()
         {
             ldclasslibrary session = LoggedOnSession();

@@ -698,5 +698,21 @@ namespace AldeRia.Tests
             Assert.Null(new fundssecuritiesflush.fundssecurities().demattransaction(session, "PAYALL", DateTime.Today, DateTime.Today, 0, 3, 0));
             Assert.StartsWith("Parameters not valid", session.gcErrormessage);
         }
+
+        [Fact]
+        public void StockReportOfASubHeadOfficeClosesAndJoinsItsBranchAndFamilyConditions()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            session.gnFamilyfilter = 1;
+            session.gaSubbranchcode = new[] { "F1", "F2" };
+
+            Assert.True(new fundssecuritiesflush.fundssecurities().SebiClientStockReport(session, new DateTime(2019, 6, 3), -1, "", new DateTime(2019, 6, 5)) != null, session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single();
+            Assert.Contains(" AND ( 1 = 0  or (Branchho = :p0) or (Branchho = :p1) )  AND ( 1 = 0  or (CLIENT1.BRANCHCODE = :p2) or (CLIENT1.BRANCHCODE = :p3) )  and nvl(", query.CommandText);
+            Assert.Equal("B02", query["p1"]);
+            Assert.Equal("F2", query["p3"]);
+        }
     }
 }

@@ -714,5 +714,20 @@ namespace AldeRia.Tests
             Assert.Equal("B02", query["p1"]);
             Assert.Equal("F2", query["p3"]);
         }
+
+        [Fact]
+        public void InspectionReportOfASubHeadOfficeCountsOnlyItsBranchesInEveryCategory()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchid = "Y01";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+
+            Assert.True(new fundssecuritiesflush.fundssecurities().SebiInspectionqtrReport(session, new DateTime(2019, 4, 1), new DateTime(2019, 6, 30),
+                new DateTime(2019, 4, 1), new DateTime(2019, 6, 30), 1, 10) != null, session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Single().CommandText;
+            Assert.Contains(" and def_branch_code_rt in ( 'B01', 'B02') group by client_category_1  union select 'J-6-TOTAL',", sql);
+            Assert.EndsWith(" and def_branch_code_rt in ( 'B01', 'B02') order by 1", sql);
+        }
     }
 }

@@ -278,7 +278,7 @@ namespace bentopooltransfer
                             // checks that these digits are numeric and throws if they are not.
                             if (currentparent.ToString().Trim().Length >= 6)
                             {
-                                string lcTmpcontrano = currentparent.ToString().Trim().Substring(4, 3);
+                                string lcTmpcontrano = currentparent.ToString().Trim().Substring(4, Math.Min(3, currentparent.ToString().Trim().Length - 4));
                                 Convert.ToInt32(lcTmpcontrano);
 
                                 lcTmpcontrano = lcTmpcontrano.Trim();
@@ -484,7 +484,7 @@ namespace bentopooltransfer
                         if (lnDocumentnumber.ToString().Trim().Length >= 6)
                         {
                             lnDocumentnumber = Convert.ToInt32(tblbentopool.Rows[j]["ndocumentnumber"]);
-                            string vcTempdocnbr = lnDocumentnumber.ToString().Trim().Substring(4, 3);
+                            string vcTempdocnbr = lnDocumentnumber.ToString().Trim().Substring(4, Math.Min(3, lnDocumentnumber.ToString().Trim().Length - 4));
                             Convert.ToInt32(vcTempdocnbr);
 
                             vcTempdocnbr = vcTempdocnbr.Trim();
@@ -1253,7 +1253,7 @@ namespace bentopooltransfer
                 if (Regex.IsMatch(ex.StackTrace, @"line \d+$"))
                 {
                     if (Regex.Match(ex.StackTrace, @"line \d+$").Index > 0)
-                        vnlinenumber = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 6));
+                        vnlinenumber = Convert.ToInt32(Regex.Match(ex.StackTrace, @"line (\d+)$").Groups[1].Value);
                 }
 
                 loLdcommon.gcErrormessage = "Nsdlexport Error for " + ex.Message + Environment.NewLine + "Error : " + MethodBase.GetCurrentMethod().Name + " in Line Number " + vnlinenumber;

@@ -307,7 +307,7 @@ namespace genericfunctions
                         // value Branchcd is null.
                         lcsqlstring = lcsqlstring + (" decode(a.p_s,'P',:firmnumber) as Branchcd,issummarycontract,");
                         lcsqlstring = lcsqlstring + " p_s, party_code, sett_mode, current_mode_deli, dr_cr, ";
-                        lcsqlstring = lcsqlstring + " val_perc, holding_days, Sum(sebi_tax),sum(brokerage)*-1  as p_brokamt,sum(0) as p_sebiamt,sum(0) as p_otheramt, ";
+                        lcsqlstring = lcsqlstring + " val_perc, holding_days, sum(brokerage)*-1  as p_brokamt,sum(0) as p_sebiamt,sum(0) as p_otheramt, ";
                         lcsqlstring = lcsqlstring + " 0 as s_brokamt, 0 as s_sebiamt, 0 as s_otheramt,serialno,serialno2,Exmremark ";
                         lcsqlstring = lcsqlstring + " from Multiclient a where a.exchange=:exchange and ";
                         lcsqlstring = lcsqlstring + "a.sett_no=:settno and a.trdate>=To_date(:fromdate,'dd/mm/yyyy') and a.booktype=:booktype ";
@@ -326,7 +326,7 @@ namespace genericfunctions
                         lcsqlstring = lcsqlstring + (" decode(a.p_s,'P',:firmnumber) as Branchcd,issummarycontract,");
                         lcsqlstring = lcsqlstring + " p_s, party_code, sett_mode, current_mode_deli, dr_cr, ";
                         lcsqlstring = lcsqlstring + " val_perc, holding_days, 0 as p_brokamt, 0 as p_sebiamt, 0 as p_otheramt, ";
-                        lcsqlstring = lcsqlstring + " Sum(sebiturn_tax)*1  as s_sebiamt,Sum(brokerage)*1 as s_brokamt,sum(Other_chrg) as s_otheramt,serialno,serialno2,Exmremark ";
+                        lcsqlstring = lcsqlstring + " Sum(brokerage)*1 as s_brokamt,Sum(sebiturn_tax)*1  as s_sebiamt,sum(Other_chrg) as s_otheramt,serialno,serialno2,Exmremark ";
                         lcsqlstring = lcsqlstring + " from Multiclient  a where a.exchange=:exchange and ";
                         lcsqlstring = lcsqlstring + "a.sett_no=:settno and a.trdate>=To_date(:fromdate,'dd/mm/yyyy') and a.booktype=:booktype ";
                         lcsqlstring = lcsqlstring + " and a.vallan=:vallan and a.party_code not like 'BB%'";
@@ -393,7 +393,7 @@ namespace genericfunctions
                         lcsqlstring = lcsqlstring + "'00000000' AS UPLDREFNO4";
                         lcsqlstring = lcsqlstring + lcPayoutdate;
 
-                        lcsqlstring = lcsqlstring + ' ' + " as Issummarycontract";
+                        lcsqlstring = lcsqlstring + ",' ' as Issummarycontract";
                         lcsqlstring = lcsqlstring + " From Multiclient a,securities d";
                         lcsqlstring = lcsqlstring + " Where a.Exchange=:exchange";
                         lcsqlstring = lcsqlstring + " And a.Scripcd=d.Scrip_cd";
@@ -433,7 +433,7 @@ namespace genericfunctions
                         }
                         lcsqlstring = lcsqlstring + "'00000000' AS UPLDREFNO4";
                         lcsqlstring = lcsqlstring + lcPayoutdate;
-                        lcsqlstring = lcsqlstring + ' ' + " as Issummarycontract";
+                        lcsqlstring = lcsqlstring + ",' ' as Issummarycontract";
                         lcsqlstring = lcsqlstring + " From Multiclient a,securities d";
                         lcsqlstring = lcsqlstring + " Where a.Exchange=:exchange";
                         lcsqlstring = lcsqlstring + " And a.Scripcd=d.Scrip_cd";
@@ -471,7 +471,7 @@ namespace genericfunctions
                         }
                         lcsqlstring = lcsqlstring + "'00000000' AS UPLDREFNO4";
                         lcsqlstring = lcsqlstring + lcPayoutdate;
-                        lcsqlstring = lcsqlstring + ' ' + " as Issummarycontract";
+                        lcsqlstring = lcsqlstring + ",' ' as Issummarycontract";
                         lcsqlstring = lcsqlstring + " From Multiclient a,securities d";
                         lcsqlstring = lcsqlstring + " Where a.Exchange=:exchange";
                         lcsqlstring = lcsqlstring + " And a.Scripcd=d.Scrip_cd";
@@ -480,9 +480,9 @@ namespace genericfunctions
                         lcsqlstring = lcsqlstring + "a.sett_no=:settno and a.trdate>=To_date(:fromdate,'dd/mm/yyyy') ";
                         lcsqlstring = lcsqlstring + " and a.vallan=:aucvallan and a.party_code not like 'BB%'";
                         // Only the auction block also requires exmremark to equal the internal
-                        // code, with both sides defaulting to empty, and excludes remark 'A'. This
+                        // code, with both sides defaulting to a single space, and excludes remark 'A'. This
                         // is why :internalcode is always bound in this case.
-                        lcsqlstring = lcsqlstring + " and nvl(exmremark,'')=nvl(:internalcode,'') and nvl(exmremark,'')!='A'";
+                        lcsqlstring = lcsqlstring + " and nvl(exmremark,' ')=nvl(:internalcode,' ') and nvl(exmremark,' ')!='A'";
                         lcsqlstring = lcsqlstring + Environment.NewLine;
                         lcsqlstring = lcsqlstring + lcExportopttype + Environment.NewLine;
                         lcsqlstring = lcsqlstring + ")";
@@ -513,7 +513,7 @@ namespace genericfunctions
                         }
                         lcsqlstring = lcsqlstring + "'00000000' AS UPLDREFNO4";
                         lcsqlstring = lcsqlstring + lcPayoutdate;
-                        lcsqlstring = lcsqlstring + ' ' + " as Issummarycontract";
+                        lcsqlstring = lcsqlstring + ",' ' as Issummarycontract";
                         lcsqlstring = lcsqlstring + " From Multiclient a,securities d";
                         lcsqlstring = lcsqlstring + " Where a.Exchange=:exchange";
                         lcsqlstring = lcsqlstring + " And a.Scripcd=d.Scrip_cd";

@@ -81,8 +81,8 @@ namespace jalletro
               int I = 0;
               if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1)
               {
-                lccompsubbranchsegment = " and comp.branchcode in ('";
-                lccompsubbranchsegment1 = " and firm.branchcode in ('";
+                lccompsubbranchsegment = " and comp.branchcode in (";
+                lccompsubbranchsegment1 = " and firm.branchcode in (";
                 I = 0;
                 for (I = 0; I <= loLdcommon.gaSubbranchho.Length - 1; I++)
                 {
@@ -106,6 +106,11 @@ namespace jalletro
                       lccompsubbranchsegment1 = lccompsubbranchsegment1 + ")";
                       break;
                     }
+                  }
+                  else
+                  {
+                    lccompsubbranchsegment = lccompsubbranchsegment + ")";
+                    lccompsubbranchsegment1 = lccompsubbranchsegment1 + ")";
                   }
                 }
               }
@@ -257,13 +262,13 @@ namespace jalletro
         lcFieldvalue10 = "";
         if (tdStartdate == tdEnddate)
         {
-          lcFieldvalue9 = lcFieldname1 + ".sauda_date " + "='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "'";
-          lcFieldvalue10 = lcFieldname2 + ".sauda_date " + "='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "'";
+          lcFieldvalue9 = "and " + lcFieldname1 + ".sauda_date " + "='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "'";
+          lcFieldvalue10 = "and " + lcFieldname2 + ".sauda_date " + "='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "'";
         }
         else
         {
-          lcFieldvalue9 = lcFieldname1 + ".sauda_date " + ">='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "' and " + lcFieldname1 + ".sauda_date " + "<'" + System.Convert.ToDateTime(tdEnddate).ToString("dd/MMM/yyyy") + "'";
-          lcFieldvalue10 = lcFieldname2 + ".sauda_date " + ">='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "' and " + lcFieldname2 + ".sauda_date " + "<'" + System.Convert.ToDateTime(tdEnddate).ToString("dd/MMM/yyyy") + "'";
+          lcFieldvalue9 = "and " + lcFieldname1 + ".sauda_date " + ">='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "' and " + lcFieldname1 + ".sauda_date " + "<'" + System.Convert.ToDateTime(tdEnddate).ToString("dd/MMM/yyyy") + "'";
+          lcFieldvalue10 = "and " + lcFieldname2 + ".sauda_date " + ">='" + System.Convert.ToDateTime(tdStartdate).ToString("dd/MMM/yyyy") + "' and " + lcFieldname2 + ".sauda_date " + "<'" + System.Convert.ToDateTime(tdEnddate).ToString("dd/MMM/yyyy") + "'";
         }
 
         switch (System.Math.Abs(tnAngleselection))
@@ -290,7 +295,7 @@ namespace jalletro
         {
           projection = projection + " INNER JOIN Tfirmmaster firm ON cash1.firm_number=firm.firm_number";
         }
-        projection = projection + " and cash1.series ='EQ' and cash1.server_status<>'2' AND cash1.autocontrolflag<>'X' ";
+        projection = projection + (lnlogindetailsforfilter == true ? " and" : " where") + " cash1.series ='EQ' and cash1.server_status<>'2' AND cash1.autocontrolflag<>'X' ";
         if (lnlogindetailsforfilter == true)
         {
           projection = projection + " left outer join Tfirmmaster comp on cash1.firm_number=comp.firm_number ";
@@ -314,8 +319,6 @@ namespace jalletro
         projection = projection + lcSubsegment;
         projection = projection + lcClientsegment;
 
-        projection = projection + " order by cash1.scrip_cd,cash1.series,cash1.party_code,cash1.trade_no,cash1.sell_buy";
-
         projection1 = "union all SELECT distinct cash1.scrip_cd,cash1.series,cash1.party_code,cash1.trade_no AS trdno,'' AS trd2tr,(-1*cash1.tradingvalue),cash1.vardate vtype ,cash1.termareference exchangesettno,cash1.sell_buy,cash1.SETT_NO,(-1*cash1.qty),cash1.reflect_counter,(-1*cash1.charges)charges,cash1.firmnature,cash1.ShareCode ,cash1.ShareCategory";
         projection2 = "";
         projection3 = "";
@@ -329,7 +332,7 @@ namespace jalletro
         {
           projection2 = projection2 + " INNER JOIN Tfirmmaster firm ON cash1.firm_number=firm.firm_number";
         }
-        projection2 = projection2 + " and cash1.series ='EQ' and cash1.server_status<>'2' AND cash1.autocontrolflag<>'X'";
+        projection2 = projection2 + (lnlogindetailsforfilter == true ? " and" : " where") + " cash1.series ='EQ' and cash1.server_status<>'2' AND cash1.autocontrolflag<>'X'";
         if (lnlogindetailsforfilter == true)
         {
           projection2 = projection2 + " left outer join Tfirmmaster comp on cash1.firm_number=comp.firm_number ";
@@ -351,9 +354,8 @@ namespace jalletro
         projection2 = projection2 + lcMainsegement1;
         projection2 = projection2 + lcSubsegment1;
         projection2 = projection2 + lcClientsegment;
-        projection2 = projection2 + " order by scrip_cd,series,party_code";
 
-        projection3 = projection3 + " and cash1.series ='EQ' and cash1.server_status<>'2' AND cash1.autocontrolflag<>'X' ";
+        projection3 = projection3 + (lnlogindetailsforfilter == true ? " and" : " where") + " cash1.series ='EQ' and cash1.server_status<>'2' AND cash1.autocontrolflag<>'X' ";
         projection3 = projection3 + " and firm.branchcode in (select a.branchcode from ledgermaster lm inner join accountsmaster am";
         projection3 = projection3 + " on lm.ldgrcode = am.ldgrcode inner join accountssettings a on am.prefix = a.prefix and am.acctcode = a.acctcode";
         projection3 = projection3 + " inner join masters.sebi_bd_details b on a.firm_number = b.firmnumber";
@@ -467,7 +469,7 @@ namespace jalletro
               projection = projection + "SELECT BL_DATE vtype,bl_settno as exchangesettno,bl_settno as SETT_NO,bl_termno as reflect_counter, cash2.scrip_cd,cash2.series,cash2.party_code,0 trdno,0 trd2tr,(cash2.trd_inter_qty*cash2.trd_int_rate)tradingvalue,decode(cash2.bl_sell_buy,'1','S','2','B','S') sell_buy,(cash2.trd_inter_qty)qty,cash2.charges,";
 
               projection = projection + " (select case when SOURCE_CODE='OSG' then source_code else firmnature end  from " + lcFieldname2 + " c where cash2.trade_no=c.trade_no AND cash2.order_no=c.order_no AND rownum<=1)firmnature,";
-              projection = projection + " (select case when bl_exchange_source='OSG' then decode(bl_exchange_source,'OSG','!GOSGBN',:ShareCode) else shareCode end  from " + lcSynonym + " b ,cash2  where cash2.exchange=b.exchange and cash2.scrip_cd=b.scrip_cd and cash2.series=b.series AND cash2.party_code=b.party_code and vdt<=cash2.bl_date AND cdt>cash2.bl_date AND cash2.exchange='IP' AND cash2.order_no=b.order_no AND cash2.trade_no=b.trade_no AND cash2.table_no=b.table_no and rownum<=1)ShareCode,";
+              projection = projection + " (select case when bl_exchange_source='OSG' then decode(bl_exchange_source,'OSG','!GOSGBN',shareCode) else shareCode end  from " + lcSynonym + " b ,cash2  where cash2.exchange=b.exchange and cash2.scrip_cd=b.scrip_cd and cash2.series=b.series AND cash2.party_code=b.party_code and vdt<=cash2.bl_date AND cdt>cash2.bl_date AND cash2.exchange='IP' AND cash2.order_no=b.order_no AND cash2.trade_no=b.trade_no AND cash2.table_no=b.table_no and rownum<=1)ShareCode,";
 
               projection = projection + " (select case when bl_exchange_source in('BDT','NGBONDBDT') then ShareCategory else (case when settlor is not null then '#'||settlor||'#' else '##' end) end ";
               projection = projection + " from " + lcSynonym + " b where cash2.exchange=b.exchange and cash2.scrip_cd=b.scrip_cd and cash2.series=b.series AND cash2.party_code=b.party_code and vdt<=cash2.bl_date AND cdt>cash2.bl_date AND cash2.exchange='IP' AND cash2.order_no=b.order_no AND cash2.trade_no=b.trade_no AND cash2.table_no=b.table_no and rownum<=1)ShareCategory from " + lcFieldname2;
@@ -503,6 +505,7 @@ namespace jalletro
         projection = projection + projection3;
         projection = projection + projection4;
         projection = projection + projection5;
+        projection = projection + " order by scrip_cd,series,party_code,trdno,sell_buy";
 
         lcCommand = projection;
         loLdcommon.moDataadapter = new OracleDataAdapter(projection, loLdcommon.gcConn);
@@ -632,8 +635,8 @@ namespace jalletro
         }
         switch (System.Math.Abs(tnAngleselection))
         {
-          case 1: { projection = projection + " ORDER BY scrip_cd,series,party_code,trdno"; break; }
-          case 2: case 3: { projection = projection + " AND CASH1.EXCHANGE LIKE 'I%' ORDER BY scrip_cd,series,party_code,trdno"; break; }
+          case 1: { break; }
+          case 2: case 3: { projection = projection + " AND CASH1.EXCHANGE LIKE 'I%'"; break; }
         }
 
         projection1 = "";
@@ -706,7 +709,7 @@ namespace jalletro
               projection2 = projection2 + lcFieldvalue6;
               projection2 = projection2 + lcFieldvalue8;
               projection2 = projection2 + lcFieldvalue10;
-              projection2 = projection2 + " and cash2.booktype like 'I%' ORDER BY scrip_cd,series,party_code";
+              projection2 = projection2 + " and cash2.booktype like 'I%'";
               break;
             }
           case 2: case 3:
@@ -820,6 +823,7 @@ namespace jalletro
               projection = projection + projection3;
               projection = projection + projection4;
               projection = projection + projection5;
+              projection = projection + " ORDER BY scrip_cd,series,party_code,trdno";
               break;
             }
           case 2: case 3:
@@ -876,7 +880,7 @@ namespace jalletro
               projection = projection + " (case when TNA.bl_sell_buy=1 then 1 else -1 end)*decode(TNA.BL_MARKET_VALUE,0,round(cash2.qty*abs(cash2.conversionfactor)*cash2.rate*SIGN(TNA.charge_percent*cash2.conversionfactor),2),round(TNA.BL_MARKET_VALUE*SIGN(TNA.charge_percent*cash2.CONVERSIONFACTOR),2)) END) IS NULL THEN 0 ELSE (case when (case when cash2.bl_sett_type ='N' THEN (case when cash2.bl_sell_buy=1 THEN round(((convert_sebi_exrate(cash2.rate,cash2.PAYCURRENCY,TNA.BL_DATE)-cash2.position_close_rate)*cash2.qty*abs(cash2.conversionfactor)*SIGN(TNA.charge_percent*cash2.conversionfactor)),2) else round(((cash2.position_close_rate-convert_sebi_exrate(cash2.rate,cash2.PAYCURRENCY,TNA.BL_DATE))*cash2.qty*abs(cash2.conversionfactor)*SIGN(TNA.charge_percent*cash2.conversionfactor)),2) END) ELSE (case when TNA.bl_sell_buy=1 then 1 else -1 end)*decode(TNA.BL_MARKET_VALUE,0,round(cash2.qty*abs(cash2.conversionfactor)*cash2.rate*SIGN(TNA.charge_percent*cash2.conversionfactor),2),round(TNA.BL_MARKET_VALUE*SIGN(TNA.charge_percent*cash2.CONVERSIONFACTOR),2)) END) END";
               projection = projection + " tradingvalue,";
 
-              projection = projection + "(CASE WHEN cash2.exchange='IP'  AND source_code in ('G','OSG','S','GBOND','A') THEN (select sum(CASE WHEN TNA.BL_MARKET_VALUE IS NULL THEN decode(t.SOURCE_CODE,'OSG',cash2.TRD_CPTRADE_QTY,WHERE cash2.table_no=T.table_no and (";
+              projection = projection + "CASE WHEN (CASE WHEN cash2.exchange='IP'  AND source_code in ('G','OSG','S','GBOND','A') THEN (select sum(CASE WHEN TNA.BL_MARKET_VALUE IS NULL THEN decode(t.SOURCE_CODE,'OSG',cash2.TRD_CPTRADE_QTY,T.QTY) ELSE BL_MARKET_VALUE END) FROM " + loLdcommon.gcFinancialmasterpath + "TRADEQUOTE_PARTI_" + loLdcommon.gcFinanceType + " T WHERE cash2.table_no=T.table_no and (";
               projection = projection + " case";
               projection = projection + " when cash2.src='ELC' THEN ";
               projection = projection + " case";
@@ -895,7 +899,7 @@ namespace jalletro
               projection = projection + " AND";
               projection = projection + " T.ORDER_NO=cash2.bl_no and cash2.exchange='IP' AND";
               projection = projection + " (VDT<=cash2.bl_date OR VDT<=VARDATE)";
-              projection = projection + " AND (CDT>cash2.bl_date OR CDT>VARDATE)) else (decode(TNA.BL_MARKET_VALUE,0,round(cash2.qty*abs(cash2.conversionfactor)*cash2.rate*SIGN(TNA.charge_percent*cash2.conversionfactor),2),round(TNA.BL_MARKET_VALUE*SIGN(TNA.charge_percent*cash2.CONVERSIONFACTOR),2))) END)== 0 THEN 0 ELSE (case when TNA.bl_sell_buy = '2' THEN -CASH2.QTY ELSE CASH2.QTY END) END Qty, vtype1,cash2.termareference exchangesettno,decode(TNA.BL_MARKET_VALUE,0,0,TNA.BL_MARKET_VALUE),cash2.sell_buy,cash2.SETT_NO,cash2.reflect_counter,TNA.CHARGE_PERCENT charges,cash2.firmnature,cash2.ShareCode,cash2.ShareCategory";
+              projection = projection + " AND (CDT>cash2.bl_date OR CDT>VARDATE)) else (decode(TNA.BL_MARKET_VALUE,0,round(cash2.qty*abs(cash2.conversionfactor)*cash2.rate*SIGN(TNA.charge_percent*cash2.conversionfactor),2),round(TNA.BL_MARKET_VALUE*SIGN(TNA.charge_percent*cash2.CONVERSIONFACTOR),2))) END) = 0 THEN 0 ELSE (case when TNA.bl_sell_buy = '2' THEN -CASH2.QTY ELSE CASH2.QTY END) END Qty, vtype1,cash2.termareference exchangesettno,decode(TNA.BL_MARKET_VALUE,0,0,TNA.BL_MARKET_VALUE),cash2.sell_buy,cash2.SETT_NO,cash2.reflect_counter,TNA.CHARGE_PERCENT charges,cash2.firmnature,cash2.ShareCode,cash2.ShareCategory";
               if (lnlogindetailsforfilter == true)
               {
                 projection = projection + ",5 branchcode,5 subcode,78 branchcode,6 subcode";

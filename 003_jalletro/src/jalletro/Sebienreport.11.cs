@@ -81,6 +81,11 @@ namespace jalletro
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcBranch = lcBranch + ")";
+                                        lcBranchho = lcBranchho + ")";
+                                    }
                                 }
                             }
                             else
@@ -362,6 +367,7 @@ namespace jalletro
                             lcExtraquery = lcExtraquery + tcMainstring + tcSubstring + lcBroughtforwardfilter1 + lcClientfilterinfilter + lcSymbolfilter_1 + " ";
                             lcExtraquery += " and particulars not in ('BFA','BFS','PBF','PBS','MGD','CGD','MGI','CGI','DDN') ";
                             lcExtraquery += " and nvl(qty, 0) <> 0 ";
+                            lcExtraquery = lcExtraquery + " " + loLdcommon.Loginoperatorfilter("cifnumber", "branch_code", 1, true);
                             if (!string.IsNullOrEmpty(tcStartclientname))
                             {
                                 if (!string.IsNullOrEmpty(tcEndclientname))
@@ -375,6 +381,7 @@ namespace jalletro
                                 lcExtraquery = lcExtraquery + " and b.cifnumber >= '" + lcStartclientcodesql + "' ";
                                 lcExtraquery = lcExtraquery + " and b.cifnumber <= '" + lcEndclientcodesql + "' ";
                             }
+                            lcExtraquery = lcExtraquery + " " + tcMainfilter;
                         }
                         lcSqlQuery7 += "select distinct x.head_branch, x.branchname, f.DAP_Links, f.mca, f.DP_REGRATI_NO, f.isprocessed, f.mseatsemail, f.nselocation from (";
                         lcSqlQuery7 += " select head_branch, branchname";
@@ -503,7 +510,7 @@ namespace jalletro
                     loDatarow["Isprocessed"] = loTransds.Rows[loI]["isprocessed"];
                     loDatarow["email"] = loTransds.Rows[loI]["mseatsemail"];
                     loDatarow["nselocation"] = loTransds.Rows[loI]["nselocation"];
-                    if (System.IO.File.Exists(lcFilesname))
+                    if (System.IO.Directory.Exists(lcFilesname))
                     {
                         loDatarow["Fileexists"] = "Yes";
                     }

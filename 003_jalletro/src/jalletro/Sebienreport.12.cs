@@ -55,9 +55,9 @@ namespace jalletro
 						if(loLdcommon.gnSubho == 1)
 						{
 							int lnIndex=1;
-							lcBranchcoderange= "(";
+							lcBranchcoderange= "AND A.BRANCHCODE IN (";
 							// Codes are appended until the next entry is blank. The closing
-							// parenthesis is added only when such a blank entry follows.
+							// parenthesis is added once the list ends.
 							for(lnIndex=0; lnIndex <= loLdcommon.gaSubbranchho.Length-1;lnIndex++)
 							{
 
@@ -76,6 +76,7 @@ namespace jalletro
 									}
 								}
 							}
+							lcBranchcoderange = lcBranchcoderange.TrimEnd(' ', ')', ',') + ") ";
 
 							// Only one column is filtered per call, checked in the order family,
 							// sub-family, dealer, current dealer, team leader, introducer. Branch
@@ -129,6 +130,9 @@ namespace jalletro
 										}
 									}
 								}
+								lcSubheadrange = lcSubheadrange.TrimEnd(' ', ')');
+								if (lcSubheadrange.EndsWith(" OR")) lcSubheadrange = lcSubheadrange.Substring(0, lcSubheadrange.Length - 3);
+								lcSubheadrange += ") ";
 							}
 						}
 						else
@@ -175,6 +179,9 @@ namespace jalletro
 				lcSql +="               AND TRN_DATE<='" + lnTransdate + "' ";
 				lcSql +="               AND A.SUBHEADHO=FUN_GET_PREVIOUS_HEADHO() ";
 				lcSql +="               AND A.REPORT_NAME=0 ";
+				lcSql += tnExcludebill == 0 ? "          AND CUSTOMERTYPECODE IN (1,2,3,4," + tnIncludemarginaccount + ",5) " : "          AND CUSTOMERTYPECODE IN (1,2," + tnIncludemarginaccount + ",4,5) ";
+				lcSql += "               AND A.TRANDATE<=TO_DATE('" + tdTransactiondate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
+				lcSql += "               " + lcBranchcoderange + lcSubheadrange;
 
                 // UNION, together with DISTINCT in both halves, drops rows that are identical in
                 // every selected column.
@@ -211,9 +218,9 @@ namespace jalletro
                 lcSql +="               AND A.SUBHEADHO=FUN_GET_PREVIOUS_HEADHO() ";
                 lcSql +="               AND A.REPORT_NAME=0 ";
 
-                // These filters follow the opening-balance SELECT's WHERE, so they restrict only
-                // that half of the union. The transaction half is limited only by the shared
-                // conditions and by the outer WHERE.
+                // These filters follow the opening-balance SELECT's WHERE. The transaction half
+                // repeats the customer type, date and branch limits and is otherwise limited by
+                // the shared conditions and by the outer WHERE.
                 if (tnExcludebill == 0)
 				{
 				    // tnIncludemarginaccount is inserted as a number into the customer-type list,
@@ -231,7 +238,7 @@ namespace jalletro
                 // must accept it under DD-MON-YYYY, or TO_DATE raises an error and the method
                 // returns null.
                 lcSql += "               AND A.TRANDATE<=TO_DATE('" + tdTransactiondate.ToString("dd-MMM-yyyy") + "','DD-MON-YYYY') ";
-                lcSql += "               " + lcBranchcoderange;
+                lcSql += "               " + lcBranchcoderange + lcSubheadrange;
 
 				// This closes the inline view, so the outer WHERE and ORDER BY apply to both
 				// halves.
@@ -260,7 +267,7 @@ namespace jalletro
 				{
 					if (System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @"line \d+$").Index > 0)
 					{
-						lnline = System.Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(@"line", 0) + 6));
+						lnline = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loError.StackTrace, @"line (\d+)$").Groups[1].Value);
 					}
 				}
 

@@ -56,7 +56,7 @@ namespace jalletro
 				int lnTransactiondate = Convert.ToInt32(ldTransactiondate.ToString("yyyyMMdd"));
 
 				lcScripttext = string.Empty;
-				lcScripttext += "SELECT a.*, aacct, b.*, prop_date ";
+				lcScripttext += "SELECT a.*, aacct, b.acctbal, prop_date ";
 				lcScripttext += "FROM money a LEFT JOIN factfin b "; 
 				lcScripttext += " ON (a.master = b.master  ";
 				// The financial figures joined to each row are the latest factfin entries in the
@@ -71,16 +71,15 @@ namespace jalletro
 				lcScripttext += " FROM factfin where master=b.master  ";
 				lcScripttext += " AND tran_date > to_date('" + lnTransactiondate + "','yyyyMMdd')-100 ";
 				lcScripttext += " AND tran_date <= to_date('" + lnTransactiondate + "','yyyyMMdd')))  ";
-				// Because AND binds tighter than OR, the date, year, account, restricted and firm
-				// filters below apply only to the third branch, which covers MAC credits of at
-				// most 5000 with a blank bankrec. The first two branches are limited only by their
-				// own conditions.
-				lcScripttext += " WHERE  (a.tamt<0 AND a.tdesc != 'BILL PAYMENT' AND a.account = 'CHQ' )  ";
+				// The three branches are grouped, so the date, year, account, restricted and firm
+				// filters below apply to all of them. The third branch covers MAC credits of at
+				// most 5000 with a blank bankrec.
+				lcScripttext += " WHERE  ((a.tamt<0 AND a.tdesc != 'BILL PAYMENT' AND a.account = 'CHQ' )  ";
 				lcScripttext += " OR (((a.tamt>0 or a.tamt=0)  ";
 				lcScripttext += " AND (a.tdesc like 'RET%' OR a.tdesc = 'BILL PAYMENT' OR a.tdesc = 'CUSTODIAN FEE' OR a.tdesc ='CORRECTION TO AF'))  ";
 				lcScripttext += " AND (a.account = 'CHQ' OR a.account = 'SAV'))  ";
 				lcScripttext += " OR (a.tamt>0 AND (a.tdesc like 'RET%' OR a.tdesc = 'BILL PAYMENT' OR a.tdesc = 'CUSTODIAN FEE' OR a.tdesc = 'CORRECTION TO AF')  ";
-				lcScripttext += " AND a.account = 'MAC' AND a.bankrec=' ' AND a.tamt < 5001)  ";
+				lcScripttext += " AND a.account = 'MAC' AND a.bankrec=' ' AND a.tamt < 5001))  ";
 				lcScripttext += " AND a.tran_date <= to_date('" + tdTransactiondate.ToString("yyyyMMdd") + "','yyyyMMdd')  ";
 				lcScripttext += " AND (a.fin_year IS NULL OR a.fin_year = '" + loLdcommon.gnFinancialyear + "') ";
 				lcScripttext += " AND (a.account='CHQ' OR a.account='SAV'  ";

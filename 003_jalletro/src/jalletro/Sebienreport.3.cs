@@ -145,6 +145,7 @@ namespace jalletro
                 loOraclecommand.CommandText = @" update slipbook set lastslipno =:lastslipno";
                 loOraclecommand.CommandText = loOraclecommand.CommandText + @" where firmnumber=:firmnumber and slipbookid=:slipbookid and slipbooksino=:slipbooksino ";
                 loOraclecommand.CommandText = loOraclecommand.CommandText + @" and slipbooktype=:slipbooktype";
+                loOraclecommand.BindByName = true;
                 OracleParameter loFinyear = loOraclecommand.Parameters.Add("lastslipno", System.Convert.ToInt32(loSlipbook.Rows[0]["lastslipno"]));
                 OracleParameter loFirmnumber = loOraclecommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                 OracleParameter loSlipbookid = loOraclecommand.Parameters.Add("slipbookid", (loSlipbook.Rows[0]["slipbookid"]));
@@ -152,6 +153,7 @@ namespace jalletro
                 // The SQL text has no :financialyear placeholder, so this value does not narrow
                 // the update. The update matches on firm, book id, book serial and book type only.
                 OracleParameter loFinancialyear = loOraclecommand.Parameters.Add("financialyear", (loSlipbook.Rows[0]["financialyear"]));
+                loOraclecommand.Parameters.Remove(loFinancialyear);
                 OracleParameter loSlipbookserialno = loOraclecommand.Parameters.Add("slipbooksino", (loSlipbook.Rows[0]["slipbookno"]));
                 int lnExceutenonqueryres = loOraclecommand.ExecuteNonQuery();
                 // The counter is committed before any file is written. If writing the file fails
@@ -288,11 +290,13 @@ namespace jalletro
                   loOraclecommand.CommandText = @" update slipbook set lastslipno =:lastslipno";
                   loOraclecommand.CommandText = loOraclecommand.CommandText + @" where firmnumber=:firmnumber and slipbookid=:slipbookid and slipbooksino=:slipbooksino ";
                   loOraclecommand.CommandText = loOraclecommand.CommandText + @" and slipbooktype=:slipbooktype";
+                   loOraclecommand.BindByName = true;
                    loFinyear = loOraclecommand.Parameters.Add("lastslipno", System.Convert.ToInt32(loSlipbook.Rows[0]["lastslipno"]));
                    loFirmnumber = loOraclecommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                    loSlipbookid = loOraclecommand.Parameters.Add("slipbookid", (loSlipbook.Rows[0]["slipbookid"]));
                    loSlipbooktype = loOraclecommand.Parameters.Add("slipbooktype", (loSlipbook.Rows[0]["slipbooktype"]));
                    loFinancialyear = loOraclecommand.Parameters.Add("financialyear", (loSlipbook.Rows[0]["financialyear"]));
+                   loOraclecommand.Parameters.Remove(loFinancialyear);
                    loSlipbookserialno = loOraclecommand.Parameters.Add("slipbooksino", (loSlipbook.Rows[0]["slipbookno"]));
                     lnExceutenonqueryres = loOraclecommand.ExecuteNonQuery();
                   loOracleTransaction.Commit();
@@ -345,6 +349,7 @@ namespace jalletro
                               // first row returned. If it returns no rows, Rows[0] throws.
                               lcSql =@"select slipbookno from enkcvtrans where slipbooktype=(select othslipbooktype from owners where firmnumber=:firmnumber)" ;
                               loLdcommon.moDataadapter= new OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                              loLdcommon.moDataadapter.SelectCommand.Parameters.Add("firmnumber", loLdcommon.gcFirmnumber);
                                int lnSlipdtfill = loLdcommon.moDataadapter.Fill(loSlipdt);
                               // The second file uses this simpler layout with fixed "00000000"
                               // separators and the raw, unscaled quantity. Its line counter is
@@ -386,13 +391,13 @@ namespace jalletro
             {
                 int lnErrorLine = 0;
                 // The line number is taken only when the stack trace ends in ":line N" from debug
-                // symbols. Otherwise it stays 0. With several frames, the text after the first
-                // ":line " may not parse, and ToInt32 throws inside the catch.
+                // symbols. Otherwise it stays 0. With several frames, the number of the last
+                // frame is taken.
                 if (System.Text.RegularExpressions.Regex.IsMatch(loException.StackTrace, @":line\s+[0-9]+$"))
                 {
                     if (Regex.Match(loException.StackTrace, @":line\s+[0-9]+$").Index > 0)
                     {
-                        lnErrorLine = System.Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf(@":line ", 0) + 6));
+                        lnErrorLine = System.Convert.ToInt32(Regex.Match(loException.StackTrace, @":line\s+([0-9]+)$").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error: " + loException.Message + System.Environment.NewLine +

@@ -353,7 +353,7 @@ namespace jalletro
                     {
                         if (Regex.Match(tException.StackTrace, @":line [0-9]+").Index > 0)
                         {
-                            tnLineno = (Convert.ToInt32(tException.StackTrace.Substring(tException.StackTrace.IndexOf(":line", 0) + 6)));
+                            tnLineno = (Convert.ToInt32(Regex.Match(tException.StackTrace, @":line [0-9]+").Value.Substring(6)));
                         }
                     }
                     loLdcommon.gcErrormessage = "ERROR: " + tException.Message + Environment.NewLine + "METHOD: " + (MethodBase.GetCurrentMethod()).Name + "LINE :" + tnLineno;

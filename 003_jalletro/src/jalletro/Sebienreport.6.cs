@@ -1376,7 +1376,7 @@ namespace jalletro
 				{
 					if (Regex.Match(loError.StackTrace, Conversions.ToString(23252)).Index > 0)
 					{
-						lnLine = Convert.ToInt32(loError.StackTrace.Substring(loError.StackTrace.IndexOf(Conversions.ToString(23263), 0) + 6));
+						int.TryParse(Regex.Match(loError.StackTrace.Substring(loError.StackTrace.IndexOf(Conversions.ToString(23263), 0) + 6), "^\\d+").Value, out lnLine);
 					}
 				}
 

@@ -41,7 +41,7 @@ namespace jalletro
                             lcSpfilterby = lcSpfilterby + " inner join OWNER.BRANCH on branch.BRANCH=conllhomaster.CLIENTBRANCH";
                             for (lnCnt = 0; lnCnt <= (loLdcommon.gaSubbranchho.Length - 1); lnCnt++)
                             {
-                                lcSpfilterby = lcSpfilterby + " or " + (loLdcommon.gaSubbranchho[lnCnt] ?? string.Empty).Replace("'", "''") + "'";
+                                lcSpfilterby = lcSpfilterby + " or branch.BRANCH='" + (loLdcommon.gaSubbranchho[lnCnt] ?? string.Empty).Replace("'", "''") + "'";
                                 if (lnCnt + 1 <= (loLdcommon.gaSubbranchho.Length - 1))
                                 {
                                     if (loLdcommon.gaSubbranchho[lnCnt + 1].Trim() != string.Empty)
@@ -752,7 +752,7 @@ namespace jalletro
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "owner.conll.firmnumber=";
-                            lcSpselect = lcSpselect + " and owner.conll.branchcode=owner.conll.branchcode) as angle ,";
+                            lcSpselect = lcSpselect + " and owner.conll.branchcode=branch.branchcode) as angle ,";
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "";
@@ -997,7 +997,7 @@ namespace jalletro
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "owner.conll.firmnumber=";
-                            lcSpselect = lcSpselect + " and owner.conll.branchcode=owner.conll.branchcode) as angle ,";
+                            lcSpselect = lcSpselect + " and owner.conll.branchcode=branch.branchcode) as angle ,";
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "";
                             lcSpselect = lcSpselect + "";

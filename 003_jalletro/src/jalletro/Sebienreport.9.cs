@@ -86,9 +86,9 @@ namespace jalletro
                     {
                         //HO access
                         lcBranch = "(";
-                        // Builds "(t2.branchcode='A'  or t2.branchcode='B' )" from {"A","B",""}.
-                        // The first blank entry after index 0 closes the parenthesis and ends the
-                        // loop, and entries after it are ignored.
+                        // Builds "(t2.branchcode='A'  or t2.branchcode='B' )" from {"A","B"} or
+                        // {"A","B",""}. The first blank entry after index 0, or the end of the
+                        // list, closes the parenthesis; entries after a blank one are ignored.
                         for (lnXr = 0; lnXr <= loLdcommon.gaSubbranchho.Length - 1; lnXr++)
                         {
                             lcBranch = lcBranch + "t2.branchcode='" + EscapeSqlLiteral(loLdcommon.gaSubbranchho[lnXr]) + "'" + " ";
@@ -103,6 +103,10 @@ namespace jalletro
                                     lcBranch = lcBranch + ")";
                                     break;
                                 }
+                            }
+                            else
+                            {
+                                lcBranch = lcBranch + ")";
                             }
                         }
 
@@ -159,6 +163,10 @@ namespace jalletro
                                         lcsubbranch = lcsubbranch + ")";
                                         break;
                                     }
+                                }
+                                else
+                                {
+                                    lcsubbranch = lcsubbranch + ")";
                                 }
                             }
                         }
@@ -243,7 +251,7 @@ namespace jalletro
                             " and ((case when t2.branchcode like 'S-%' then 1 else t2.branchstatus end) = 1)" +
                             " and t2.firmnumber = '" + lcFirmnumber + "' " +
                             " and t3.clientcode in (select clientcode from t1)" +
-                            " " + lcBranch + " " + lcsubbranch +
+                            " " + (string.IsNullOrEmpty(lcBranch) ? string.Empty : " and " + lcBranch) + " " + (string.IsNullOrEmpty(lcsubbranch) ? string.Empty : " and " + lcsubbranch) +
                             ")," +
                             " t8 as (select t1.*, t9.branchcode, t9.branchname, t9.dealercode, s1.bsosbalance from t1, t9, s1" +
                             " where t1.clientcode = t9.clientcode and s1.clientcode(+) = t1.clientcode and s1.exchgcode(+) = t1.stockexchg and s1.stockcode(+) = t1.stockcode" +
@@ -268,7 +276,7 @@ namespace jalletro
                             " and stockexchg = '" + lcFirmnumber + "' " +
                             " and tradedate <= '" + tdTransactiondate.ToString("yyyyMMdd") + "' " +
                             " group by stockexchg, stockcode) y2 where y1.stockexchg = y2.stockexchg and y1.stockcode = y2.stockcode and y1.tradedate = y2.tradedate) t13" +
-                            " where t13.stockexchg(+) = t11.stockexchg and t13.stockcode(+) = t11.stockcode " + lcBranch.Replace("t2.", "t11.") +
+                            " where t13.stockexchg(+) = t11.stockexchg and t13.stockcode(+) = t11.stockcode " + (string.IsNullOrEmpty(lcBranch) ? string.Empty : " and " + lcBranch.Replace("t2.", "t11.")) +
                             " and t11.clientcode is not null and nvl(t11.bsosbalance, 0) >= 0 and t11.event is not null" +
                             ")" +
                             ",";
@@ -293,7 +301,7 @@ namespace jalletro
                                 " and not exists (select 1 from cstms_commodity_bentopool x4 where x4.clientcode = x1.clientcode and x4.scripcode = x1.scripcode and x4.exchgcode = x1.exchgcode and x4.bentopool = 0" +
                                 " and x4.effectivedate <= to_date('" + tdTransactiondate.ToString("yyyyMMdd") + "','YYYYMMDD')" +
                                 ")) t13" +
-                                " where t13.stockexchg(+) = t11.stockexchg and t13.stockcode(+) = t11.stockcode " + lcBranch.Replace("t2.", "t11.") +
+                                " where t13.stockexchg(+) = t11.stockexchg and t13.stockcode(+) = t11.stockcode " + (string.IsNullOrEmpty(lcBranch) ? string.Empty : " and " + lcBranch.Replace("t2.", "t11.")) +
                                 " and t11.clientcode is not null and nvl(t11.bsosbalance, 0) >= 0 and t11.event is not null" +
                                 ")" +
                                 ",";

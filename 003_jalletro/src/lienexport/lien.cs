@@ -129,9 +129,8 @@ namespace lienexport
                                 {
                                     BranchCode = BranchCode + "'" + loLdcommon.gaSubbranchho[i] + "'";
 
-                                    // The ")" is added only when a blank entry follows. If the
-                                    // array is full to the end, the list is left without its
-                                    // closing bracket.
+                                    // The ")" is added when a blank entry follows, or after the
+                                    // loop when the array is full to the end.
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
@@ -145,6 +144,7 @@ namespace lienexport
                                         }
                                     }
                                 }
+                                if (!BranchCode.EndsWith(")")) { BranchCode = BranchCode + ")"; }
 
                                 // Any one of the listed filter flags turns on the dealer list.
                                 // Every branch of the if/else chain below appends the same quoted
@@ -186,6 +186,7 @@ namespace lienexport
                                         }
 
                                     }
+                                    if (!nodealerclause.EndsWith(")")) { nodealerclause = nodealerclause + ")"; }
                                 }
                         }
                         else
@@ -209,9 +210,9 @@ namespace lienexport
                         // column in the "DT" record.
                         Segmentheader = "Houses".PadRight(15,' ');
 
-                        // The updates and the select are joined into one text batch that the data
-                        // adapter runs as a single command.
-                        lcSql = lcSql + " BEGIN TRANSACTION;";
+                        // The updates run first as one PL/SQL block, and the select is then built
+                        // on its own for the data adapter.
+                        lcSql = lcSql + " BEGIN";
                         // The first pass sets CHARGELIEN for paid rows to market value × shares /
                         // nos, rounded to 2 places. For example, 10.5 × 30 / 4 gives 78.75.
                         lcSql = lcSql + " update HSUBDET set CHARGELIEN=round(((mktvalue * shares) / nos)";
@@ -232,7 +233,10 @@ namespace lienexport
                         lcSql = lcSql + " and finyear='" + loLdcommon.gnFinancialyear;
                         lcSql = lcSql + "';";
 
-                        lcSql = lcSql + " commit;";
+                        lcSql = lcSql + " commit; END;";
+                        loCmd.CommandText = lcSql;
+                        loCmd.ExecuteNonQuery();
+                        lcSql = "";
 
                         //begin houses
                         lcSql = lcSql + " SELECT a.custid,a.sltype,to_char(a.sldate,'dd/mm/yyyy') sldate,min(a.cashcode) cashcode,";
@@ -244,24 +248,24 @@ namespace lienexport
                         lcSql = lcSql + " and (nvl(a.added, 0) - nvl(a.amtpaid, 0) > 0) and a.cashcode > 0 and a.chargelien>0";
                         lcSql = lcSql + " and a.sldate<=to_date('" + tdTodaydate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and a.finyear = " + loLdcommon.gnFinancialyear;
                         lcSql = lcSql + " and b.branchcode = c.branch  and b.billAccId = c.accid and b.billnumber = c.billnumber and a.firmnumber = c.firmnumber and b.schemecode = c.schemecode and b.finyear = c.finyear and a.custid = b.custid";
-                        lcSql = lcSql + " and a.firmnumber = b.firmnumber and a.schemecode = b.schemecode and a.finyear = b.finyear";
+                        lcSql = lcSql + " and a.firmnumber = b.firmnumber and a.schemecode = b.schemecode and a.finyear = b.finyear" + BranchCode + nodealerclause;
                         lcSql = lcSql + " and e.firmnumber = a.firmnumber and e.cashcode = a.cashcode  group by a.custid,a.sltype,a.sldate,a.added,a.amtpaid,a.firmnumber,e.name ";
 
-                        // UNION ALL keeps duplicates, so a row matched by both selects appears
-                        // twice and is exported twice.
+                        // The second select leaves out the current financial year, whose rows
+                        // the first select already returns, so no row is exported twice.
                         lcSql = lcSql + " UNION ALL";
 
                         lcSql = lcSql + " SELECT a.custid,a.sltype,to_char(a.sldate,'dd/mm/yyyy') sldate,min(a.cashcode) cashcode,";
                         lcSql = lcSql + " nvl(a.added,0)-nvl(a.amtpaid,0) solamount,a.firmnumber,e.name";
                         lcSql = lcSql + " FROM HSCHEMEDET a,HCDCLIENT b,HLEDGACC e,";
                         lcSql = lcSql + "HBILLING c WHERE a.firmnumber = '"+loLdcommon.gcFirmnumber+"'";
-                        lcSql = lcSql + " and  (nvl(a.added, 0) - nvl(a.amtpaid, 0) > 0)  and a.cashcode > 0  and a.chargelien>0 and a.sldate<=to_date('" + tdTodaydate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy')";
+                        lcSql = lcSql + " and  (nvl(a.added, 0) - nvl(a.amtpaid, 0) > 0)  and a.cashcode > 0  and a.chargelien>0 and a.sldate<=to_date('" + tdTodaydate.ToString("dd-MMM-yyyy") + "','dd-mon-yyyy') and a.finyear <> " + loLdcommon.gnFinancialyear;
                         lcSql = lcSql + " and b.branchcode = c.branch  and b.billAccId = c.accid and b.billnumber = c.billnumber and a.firmnumber = c.firmnumber ";
                         lcSql = lcSql + " and b.schemecode = c.schemecode and b.finyear = c.finyear and a.custid = b.custid and a.firmnumber = b.firmnumber";
-                        lcSql = lcSql + " and a.schemecode = b.schemecode and a.finyear = b.finyear";
+                        lcSql = lcSql + " and a.schemecode = b.schemecode and a.finyear = b.finyear" + BranchCode + nodealerclause;
                         lcSql = lcSql + " and e.firmnumber = a.firmnumber and e.cashcode = a.cashcode";
-                        // The second select adds only the dated limit from hsubid. Unlike the
-                        // first, it has no finyear filter on a.finyear.
+                        // The second select adds the dated limit from hsubid for the rows of
+                        // the other financial years.
                         lcSql = lcSql + " and a.sldate<=(select max(itenddate) from hsubid where firmnumber = '"+loLdcommon.gcFirmnumber+"'";
                         lcSql = lcSql + " and subsid=a.subsid and HO=b.branchho";
                         lcSql = lcSql + " and stype=4 and sltype='B' and custid in (select custid from hnomineeinv where firmnumber = '"+loLdcommon.gcFirmnumber+"'))";
@@ -269,7 +273,7 @@ namespace lienexport
                         break;
                     case "BOND":
                     case "FUND":
-                        lcSql = lcSql + " BEGIN TRANSACTION;";
+                        lcSql = lcSql + " BEGIN";
                         // For bonds and funds only the cap pass runs. There is no market-value
                         // recalculation here.
                         lcSql = lcSql + " update HSUBDET set CHARGELIEN=(case when nvl(lien,0) >amtpaid then amtpaid else nvl(lien,0) end)";
@@ -291,7 +295,10 @@ namespace lienexport
                         // This clause completes whichever sltype-restricted update was chosen just
                         // above, so it must stay directly after the if/else.
                         lcSql = lcSql + " and firmnumber='"+loLdcommon.gcFirmnumber+"' and trnsdate<='" + tdTodaydate.ToString("dd-MMM-yyyy") + "';";
-                        lcSql = lcSql + " commit;";
+                        lcSql = lcSql + " commit; END;";
+                        loCmd.CommandText = lcSql;
+                        loCmd.ExecuteNonQuery();
+                        lcSql = "";
 
                         lcSql = lcSql + " SELECT a.custid,a.sltype,to_char(a.sldate,'dd/mm/yyyy') sldate,min(a.cashcode) cashcode,";
                         lcSql = lcSql + " nvl(a.added,0)-nvl(a.amtpaid,0) solamount,a.firmnumber,e.name";
@@ -310,7 +317,7 @@ namespace lienexport
                         }
 
                         lcSql = lcSql + " and b.branchcode = c.branch  and b.billAccId = c.accid and b.billnumber = c.billnumber and a.firmnumber = c.firmnumber and b.schemecode = c.schemecode ";
-                        lcSql = lcSql + " and b.finyear = c.finyear and a.custid = b.custid and a.firmnumber = b.firmnumber and a.schemecode = b.schemecode and a.finyear = b.finyear";
+                        lcSql = lcSql + " and b.finyear = c.finyear and a.custid = b.custid and a.firmnumber = b.firmnumber and a.schemecode = b.schemecode and a.finyear = b.finyear" + BranchCode + nodealerclause;
                         lcSql = lcSql + " and e.firmnumber = a.firmnumber and e.cashcode = a.cashcode";
                         lcSql = lcSql + " group by a.custid,a.sltype,a.sldate,a.added,a.amtpaid,a.firmnumber,e.name ";
                         break;

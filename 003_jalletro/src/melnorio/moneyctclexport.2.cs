@@ -305,7 +305,12 @@ namespace melnorio
 						}
 					}
 				}
-				dataFile.WriteLine(Convert.ToString(tblStockdetails.Rows[intCounter]["DPACCOUNTNO"]).Trim() + "," + Convert.ToString(tblStockdetails.Rows[intCounter]["ISIN"]).Trim() + "," + Convert.ToString(Math.Floor(Convert.ToDouble(tblStockdetails.Rows[intCounter]["ACTQTY"])) + Convert.ToDouble(tblStockdetails.Rows[intCounter]["FINALQUANTITY"])).Trim() + "," + Convert.ToString(Math.Floor(Convert.ToDouble(tblStockdetails.Rows[intCounter]["ACTQTY"])) + Convert.ToDouble(tblStockdetails.Rows[intCounter]["FINALQUANTITY"])).Trim() + "," + (Convert.ToDouble(tblStockdetails.Rows[intCounter]["VOLUME_DISCOUNT"]) * 100).ToString() + ",1,'NA'");
+				string lcLine = Convert.ToString(tblStockdetails.Rows[intCounter]["DPACCOUNTNO"]).Trim() + "," + Convert.ToString(tblStockdetails.Rows[intCounter]["ISIN"]).Trim() + "," + Convert.ToString(Math.Floor(Convert.ToDouble(tblStockdetails.Rows[intCounter]["ACTQTY"])) + Convert.ToDouble(tblStockdetails.Rows[intCounter]["FINALQUANTITY"])).Trim() + "," + Convert.ToString(Math.Floor(Convert.ToDouble(tblStockdetails.Rows[intCounter]["ACTQTY"])) + Convert.ToDouble(tblStockdetails.Rows[intCounter]["FINALQUANTITY"])).Trim() + "," + (Convert.ToDouble(tblStockdetails.Rows[intCounter]["VOLUME_DISCOUNT"]) * 100).ToString() + ",1,'NA'";
+				dataFile.WriteLine(lcLine);
+				if (holdingsFile != null)
+				{
+					holdingsFile.WriteLine(lcLine);
+				}
 			}
 			if (dataFile != null)
 			{

@@ -129,7 +129,7 @@ namespace nowprideren
 
                     if (tnEntireDealer == 1)
                     {
-                        lcSqlstatement = lcSqlstatement + "  ,'' ";
+                        lcSqlstatement = lcSqlstatement + "  ,'' as PRIDEREN_DEALERID ";
                     }
                     else
                     {
@@ -139,7 +139,7 @@ namespace nowprideren
                     lcSqlstatement = lcSqlstatement + "  FROM lddealers LEFT JOIN  ldcustomersmaster ";
                     lcSqlstatement = lcSqlstatement + "   on lddealers.CUSTOMERMNEMONIC=ldcustomersmaster.CUSTOMERMNEMONIC";
 
-                    if (tnEntireDealer == 1)
+                    if (tnEntireDealer != 1)
                     {
                         lcSqlstatement = lcSqlstatement + "  LEFT JOIN lddealers Deali On lddealers.DEALERMNEMONIC=Deali.DEALERMNEMONIC ";
                     }
@@ -151,7 +151,7 @@ namespace nowprideren
                         // older approvals do not qualify a customer.
                         lcSqlstatement = lcSqlstatement + "   and Exists  (Select 1 from LDCUSTOMERMODTRACK b";
                         lcSqlstatement = lcSqlstatement + " Inner join (SELECT MAX(APPROVEATE) as APPROVEATE  ,CUSTOMERMNEMONIC FROM  LDCUSTOMERMODTRACK   WHERE Approved='X'  ";
-                        lcSqlstatement = lcSqlstatement + "   AND NVL(DELETED,'') <>'*'  GROUP BY CUSTOMERMNEMONIC) A on b.CUSTOMERMNEMONIC=A.CUSTOMERMNEMONIC AND B.APPROVEATE=A.APPROVEATE ";
+                        lcSqlstatement = lcSqlstatement + "   AND NVL(DELETED,' ') <>'*'  GROUP BY CUSTOMERMNEMONIC) A on b.CUSTOMERMNEMONIC=A.CUSTOMERMNEMONIC AND B.APPROVEATE=A.APPROVEATE ";
 
                         #region
 
@@ -180,6 +180,7 @@ namespace nowprideren
                             lcSqlstatement = lcSqlstatement + "  a.APPROVEATE >='" + tdStartdate.ToString("dd-MMM-yyyy") + "'";
                             lcSqlstatement = lcSqlstatement + "   and a.APPROVEATE <='" + tdEnddate.ToString("dd-MMM-yyyy") + "'";
                         }
+                        lcSqlstatement = lcSqlstatement + (tnEntiredate.Equals(0) ? " AND " : "") + " b.CUSTOMERMNEMONIC=ldcustomersmaster.CUSTOMERMNEMONIC) ";
                         #endregion
 
 
@@ -187,7 +188,7 @@ namespace nowprideren
 
                     #region
 
-                    if (tlPriderenfile == true)
+                    if (tlPriderenfile == true || tnIgnoreprovider != 0)
                     {
                         lcSqlstatement = lcSqlstatement + " WHERE ";
                     }
@@ -233,14 +234,14 @@ namespace nowprideren
                         if (tnOnlymodified.Equals(0))
                         {
                             lcSqlstatement = lcSqlstatement + "  lddealers.STARTDATE >='" + tdStartdate.ToString("dd-MMM-yyyy") + "'";
-                            lcSqlstatement = lcSqlstatement + "   AND lddealers.STARTDATE <='" + tdEnddate.ToString("dd-MMM-yyyy") + "'";
+                            lcSqlstatement = lcSqlstatement + "   AND lddealers.STARTDATE <='" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND ";
                         }
                     }
                     #endregion
 
                     // Customers with no covered flag or with flag 'C' are kept. NVL maps a missing
-                    // flag to the empty value first.
-                    lcSqlstatement = lcSqlstatement + " AND  NVL(ldcustomersmaster.COVEREDFLAG,'')  IN ('','C')";
+                    // flag to a single space first.
+                    lcSqlstatement = lcSqlstatement + "   NVL(ldcustomersmaster.COVEREDFLAG,' ')  IN (' ','C')";
                     lcSqlstatement = lcSqlstatement + " ORDER BY lddealers.DEALERMNEMONIC";
                 }
 
@@ -261,7 +262,7 @@ namespace nowprideren
 
                     // The user-defined column is picked by number. A value of 3 selects
                     // ldDealers.userdefined3.
-                    lcSqlstatement = lcSqlstatement + ",ldDealers.userdefined" + tnUserdefinedfield1 + ",";
+                    lcSqlstatement = lcSqlstatement + ",ldDealers.userdefined" + tnUserdefinedfield1 + " as PRIDEREN_DEALERID";
                     lcSqlstatement = lcSqlstatement + "  FROM lddealers LEFT JOIN  ldcustomersmaster ";
                     lcSqlstatement = lcSqlstatement + "   on lddealers.CUSTOMERMNEMONIC=ldcustomersmaster.CUSTOMERMNEMONIC";
 
@@ -271,7 +272,7 @@ namespace nowprideren
                     {
                         lcSqlstatement = lcSqlstatement + "   and Exists  (Select 1 from LDCUSTOMERMODTRACK b";
                         lcSqlstatement = lcSqlstatement + " Inner join (SELECT MAX(APPROVEATE) as APPROVEATE  ,CUSTOMERMNEMONIC FROM  LDCUSTOMERMODTRACK   WHERE Approved='X'  ";
-                        lcSqlstatement = lcSqlstatement + "   AND NVL(DELETED,'') <>'*'  GROUP BY CUSTOMERMNEMONIC) A on b.CUSTOMERMNEMONIC=A.CUSTOMERMNEMONIC AND B.APPROVEATE=A.APPROVEATE ";
+                        lcSqlstatement = lcSqlstatement + "   AND NVL(DELETED,' ') <>'*'  GROUP BY CUSTOMERMNEMONIC) A on b.CUSTOMERMNEMONIC=A.CUSTOMERMNEMONIC AND B.APPROVEATE=A.APPROVEATE ";
 
                         #region
 
@@ -293,13 +294,14 @@ namespace nowprideren
                             lcSqlstatement = lcSqlstatement + "  a.APPROVEATE >='" + tdStartdate.ToString("dd-MMM-yyyy") + "'";
                             lcSqlstatement = lcSqlstatement + "   and a.APPROVEATE <='" + tdEnddate.ToString("dd-MMM-yyyy") + "'";
                         }
+                        lcSqlstatement = lcSqlstatement + (tnEntiredate.Equals(0) ? " AND " : "") + " b.CUSTOMERMNEMONIC=ldcustomersmaster.CUSTOMERMNEMONIC) ";
                         #endregion
 
                     }
 
                     #region
 
-                    if (tlPriderenfile == true)
+                    if (tlPriderenfile == true || tnIgnoreprovider != 0)
                     {
                         lcSqlstatement = lcSqlstatement + " WHERE ";
                     }
@@ -338,9 +340,9 @@ namespace nowprideren
                     if (tnEntiredate.Equals(0))
                     {
                         lcSqlstatement = lcSqlstatement + "  lddealers.STARTDATE >='" + tdStartdate.ToString("dd-MMM-yyyy") + "'";
-                        lcSqlstatement = lcSqlstatement + "   AND lddealers.STARTDATE <='" + tdEnddate.ToString("dd-MMM-yyyy") + "'";
+                        lcSqlstatement = lcSqlstatement + "   AND lddealers.STARTDATE <='" + tdEnddate.ToString("dd-MMM-yyyy") + "' AND ";
                     }
-                    lcSqlstatement = lcSqlstatement + " AND  NVL(ldcustomersmaster.COVEREDFLAG,'')  IN ('','C')";
+                    lcSqlstatement = lcSqlstatement + "   NVL(ldcustomersmaster.COVEREDFLAG,' ')  IN (' ','C')";
                     #region
 
                     lcSqlstatement = lcSqlstatement + " ORDER BY lddealers.DEALERMNEMONIC";
@@ -450,7 +452,7 @@ namespace nowprideren
 
                 if (Regex.IsMatch(ex.StackTrace, "line") && Regex.Match(ex.StackTrace, "line").Index > 0)
                 {
-                    ProcLineNo = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("now_prideren_ctclexport.cs", 0) + 6));
+                    int.TryParse(Regex.Match(ex.StackTrace, @"now_prideren_ctclexport\.2\.cs:line (\d+)").Groups[1].Value, out ProcLineNo);
                 }
 
 

@@ -108,7 +108,7 @@ namespace nowprideren
                             // Builds one bound "(select :pSubhoN ...)" per entry, joined with
                             // Union. The loop stops at the first blank entry that follows.
                             // Example: ["A","B",""] yields :pSubho0 Union :pSubho1.
-                            lcSubbranchho = "and ( c_clientcode in ";
+                            lcSubbranchho = "and ( G_LINKDOC_VW.c_clientcode in ( ";
 
                             lnCounter = 0;
                             for (lnCounter = 0; lnCounter <= loLdcommon.gaSubbranchho.Length - 1; lnCounter++)
@@ -117,10 +117,11 @@ namespace nowprideren
                                 loSubbranchparams.Add(new OracleParameter("pSubho" + lnCounter, loLdcommon.gaSubbranchho[lnCounter]));
                                 if (lnCounter + 1 <= loLdcommon.gaSubbranchho.Length - 1) { if (loLdcommon.gaSubbranchho[lnCounter + 1].Trim() != String.Empty) { lcSubbranchho += " Union "; } else { lcSubbranchho += ""; break; } }
                             }
+                            lcSubbranchho += " ) ) ";
                         }
                         else
                         {
-                            lcSubbranchho = lcSubbranchho + "and ( G_LINKDOC_VW.c_branchcode = :pBranchcode ";
+                            lcSubbranchho = lcSubbranchho + "and ( G_LINKDOC_VW.c_branchcode = :pBranchcode ) ";
                             loSubbranchparams.Add(new OracleParameter("pBranchcode", loLdcommon.gcBranchcode));
                         }
                     }
@@ -252,7 +253,7 @@ namespace nowprideren
                 lcExportfilepath = string.Empty;
                 // The file name is the folder, a backslash, the trimmed exchange code and the
                 // formatted date. StreamWriter replaces any existing file with the same name.
-                lcExportfilepath = string.Concat(lypath, "\\", tcExchangecode.Trim(), "", tdTransactiondate.ToString("ddmmyyyy"), ".txt");
+                lcExportfilepath = string.Concat(lypath, "\\", tcExchangecode.Trim(), "", tdTransactiondate.ToString("ddMMyyyy"), ".txt");
                 loWriter = new StreamWriter(lcExportfilepath);
                 loEachrow = loFilehistorytable.NewRow();
                 loEachrow["exportpath"] = lcExportfilepath;
@@ -320,7 +321,7 @@ namespace nowprideren
                 if (System.Text.RegularExpressions.Regex.IsMatch(ex.StackTrace, @":line \d+"))
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+").Index > 0)
                     {
-                        lnLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line") + 6));
+                        lnLine = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line \d+").Value.Substring(6));
                     }
                 loLdcommon.gcErrormessage = "Error : " + ex.Message + Environment.NewLine + "Method : " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line : " + lnLine;
                 loLdcommon.WriteToErrorLog("alderia.ctclexport", ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, lcSql);

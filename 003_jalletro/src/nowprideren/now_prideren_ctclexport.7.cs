@@ -170,7 +170,7 @@ namespace nowprideren
                 // it here too.
                 lcCmd = lcCmd + "  group by cd.temeditorderlmt, cd.texchcd, cd.tissuercd, cd.tisuernmadded, cd.tsecnm, cd.tcurrcd, cd.tunitcd , m.texchcd , m.tsecno, m.tcurrcd , substr(s.tcontrolacctcd,1,3), ";
                 lcCmd = lcCmd + "  m.talltaccthnosiperunit , m.tuserno, m.tfirmno, m.tacctno, m.tsubacctno,  m.tbranchcode,  m.tsessiono, ttrecuraccumnetexp ";
-                lcCmd = lcCmd + "  ,chandisc, branchcode, fm.tcompno, isu.tisuercd, isu.tregstrcustid ";
+                lcCmd = lcCmd + "  ,chandisc, branchcode, fm.tcompno, isu.tisuercd, isu.tregstrcustid, cd.tsecno ";
 
                 loLdcommon.moDataadapter = new Oracle.ManagedDataAccess.Client.OracleDataAdapter(lcCmd, loLdcommon.gcConn);
                 System.Int32 lnRow = loLdcommon.moDataadapter.Fill(RMSlimitscombinedlimitsDataTable);
@@ -280,7 +280,7 @@ namespace nowprideren
                 {
                     if (System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]{1,}").Index > 0)
                     {
-                        errline = System.Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf("line", 0) + 5));
+                        errline = System.Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, "line [0-9]{1,}").Value.Substring(5));
                     }
                 }
                 loLdcommon.gcErrormessage = "Method: " + ex.Message + System.Environment.NewLine + "Source: " + System.Reflection.MethodBase.GetCurrentMethod().Name + " Line: " + errline;

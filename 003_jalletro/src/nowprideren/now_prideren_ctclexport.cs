@@ -407,14 +407,14 @@ namespace nowprideren
 				// The client filter is lowercased on the column side only. The caller must pass
 				// tcClientlike already in lower case and with its own % wildcards.
 				if (tnEntireclient == 0){
-					lcSql = lcSql + "      AND LOWER(cs.subs_subname) LIKE :clientlike";
+					lcSql = lcSql + "      AND LOWER(cs.subs_subname) LIKE :clientlike ";
 				}
 				// With no firm list, the user's own firm is used. Otherwise one bind name is made
 				// per comma-separated item. Example: "12,34" gives IN (:firmfilter0,:firmfilter1).
 				// Items are not trimmed.
 				if (tcFirmfilter == string.Empty){
 					lcSql += "      AND floor(cs.subs_repsegment / 10000) = ";
-					lcSql += ":firmnumber";
+					lcSql += ":firmnumber ";
 				}else{
 					string[] laFirms = tcFirmfilter.Split(',');
 					string lcFirmlist = string.Empty;
@@ -507,8 +507,8 @@ namespace nowprideren
 				DataTable loIcrt = new DataTable();
 				// Loaded only when tnIncludeipo is 1, and used only as a lookup by drec_ldid for
 				// IPO and FPO rows. REPLACE strips "-0-0" from the id, so the lookup matches only
-				// main-query ids that carry no such suffix. This query also refers to
-				// product_master, which is defined only inside the main query's WITH clause.
+				// main-query ids that carry no such suffix. This query reads csprdrecords2
+				// directly, with the same status filter that product_master applies.
 				if (tnIncludeipo == 1){
 					lcSql = string.Empty;
 					lcSql = "SELECT ";
@@ -546,7 +546,7 @@ namespace nowprideren
 					lcSql = lcSql + " JOIN cspsegprodsites2 ss on ss.psgp_rcno = cd.drec_sitesrowid ";
 					lcSql = lcSql + " JOIN cspsegprodex ss2 on ss2.psgpex_rowid = cd.drec_sitesexrowid ";
 					lcSql = lcSql + " JOIN csprdrecords cp on cp.cprd_rowid = cd.drec_prodrowid ";
-					lcSql = lcSql + " LEFT OUTER JOIN product_master cp2 on cp2.cprd_rcno = cp.cprd_rowid ";
+					lcSql = lcSql + " LEFT OUTER JOIN csprdrecords2 cp2 on cp2.cprd_rcno = cp.cprd_rowid AND NOT cp2.cprd_statcode IN ('I', 'T') ";
 					lcSql = lcSql + " LEFT OUTER JOIN cspsegprodcodes2 pseg on pseg.cpsg_rowid = cps.spgp_rowid2 ";
 					lcSql = lcSql + " LEFT OUTER JOIN isnosubsections ON ss2.psgpex_isno = isno_isno AND isno_subset = 1 AND isno_section = 0 ";
 					lcSql = lcSql + " LEFT OUTER JOIN csprodlines ON cp2.cprd_prodLine  = cprl_prodLine ";
@@ -589,10 +589,9 @@ namespace nowprideren
 							// line is written with "---" before the record code. That gives it
 							// extra empty fields compared with the header.
 							if (System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["subtype"]).Trim() == "IPO" || System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["subtype"]).Trim() == "FPO"){
-								// The id is placed unquoted into a DataTable filter expression, so
-								// it must parse as a literal or expression there. A value
-								// containing a dash is read as subtraction.
-								loRows = loIcrt.Select("drec_ldid = " + System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["drec_ldid"]) + " ");
+								// The id is placed as a quoted string literal into a DataTable
+								// filter expression.
+								loRows = loIcrt.Select("drec_ldid = '" + System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["drec_ldid"]) + "' ");
 								if (loRows.Count() > 0){
 									loWriter.WriteLine(System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["drec_ldid"]).Trim() + "-" + System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["drec_ldid"]).Trim() + "-" + System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["subtype"]).Trim() + "---" + System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["recordcode"]).Trim() + "-" + lcLastdate + "-" + System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["amount"]).Trim() + "-" + System.Convert.ToString(loData.Rows[System.Convert.ToInt32(lnRecord)]["usepadef"]).Trim());
 								}

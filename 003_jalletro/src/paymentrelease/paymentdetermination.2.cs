@@ -219,13 +219,11 @@ namespace paymentrelease
                     loCommand.Parameters.Add(loProdcode);
                     int li_rows = loCommand.ExecuteNonQuery();
 
-                    // Clears the command after the array bind. The second ExecuteNonQuery runs
-                    // with empty command text.
+                    // Clears the command after the array bind.
                     loCommand.CommandText = "";
                     loCommand.Parameters.Clear();
                     loCommand.ArrayBindCount = 0;
                     loCommand.CommandType = CommandType.Text;
-                    int li_returnrow = loCommand.ExecuteNonQuery();
                 }
                 // With auto bank pickup, two bank XML files must both exist. The payment file must
                 // hold exactly two rows, and its first row supplies the NEFT bank code, series
@@ -344,6 +342,7 @@ namespace paymentrelease
                     List<string> loPaymodes = new List<string>();
                     for (int lnJ = 0; lnJ <= loDtclitransfer.Rows.Count - 1; lnJ++)
                     {
+                        llMismatch = false;
                         // The reference, bank code and IFSC from the file must all match one
                         // cust002 row for the firm. The values are inserted into the filter text,
                         // so a quote in the file breaks the filter expression.
@@ -380,8 +379,8 @@ namespace paymentrelease
                             loDtclitransfer.Rows[lnJ]["REMARKS"] = "BANK DETAILS NOT FOUND";
                             llMismatch = true;
                         }
-                        // llMismatch is never reset inside this loop. After the first bad line, no
-                        // later line is added to the update lists.
+                        // llMismatch is reset for each line, so only a bad line is kept out of
+                        // the update lists.
                         if (llMismatch == false)
                         {
                             loCustomercodes.Add(Convert.ToString(loDtclitransfer.Rows[lnJ]["TRANSREFERENCENUMBER"]));
@@ -831,13 +830,12 @@ namespace paymentrelease
             {
                 int line = 0;
                 // This extracts the line number from the stack trace when a frame with line info
-                // exists. Substring reads to the end of the trace, so a trace with any text after
-                // the number makes Convert.ToInt32 throw inside the catch.
+                // exists. The number is taken from the matched digits only.
                 if (Regex.IsMatch(ex.StackTrace, @"(at )[^&&.][^:]+line (\d+)"))
                 {
                     if (Regex.Match(ex.StackTrace, @"(at )[^&&.][^:]+line (\d+)").Index > 0)
                     {
-                        line = Convert.ToInt32(ex.StackTrace.Substring((ex.StackTrace.IndexOf("line", 0) + 6)));
+                        line = Convert.ToInt32(Regex.Match(ex.StackTrace, @"(at )[^&&.][^:]+line (\d+)").Groups[2].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "LDI-" + ex.Message + Environment.NewLine + "Event:- " + MethodBase.GetCurrentMethod().Name + " Line : " + line;

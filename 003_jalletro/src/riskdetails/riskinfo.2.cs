@@ -107,7 +107,7 @@ namespace riskdetails
 
 
                 DataTable dsBankmaster = new DataTable();
-                dsBankmaster = loLdmasters.getBankmaster(1, 1, "Select bankcode , bankname, bankpayformat ,bankrdformat, BankOVerdraftaccYN  from bankmaster WHERE bankcode = IFNULL(bankcode,'0') ", "0", "0", 1, loLdcommon);
+                dsBankmaster = loLdmasters.getBankmaster(1, 1, "Select bankcode , bankname, bankpayformat ,bankrdformat, BankOVerdraftaccYN, lun  from bankmaster WHERE bankcode = IFNULL(bankcode,'0') ", "0", "0", 1, loLdcommon);
                 dsBankmaster.PrimaryKey = new[] { dsBankmaster.Columns["bankcode"] };
 
                 DataTable dsDebitBankpayformula = new DataTable();

@@ -95,9 +95,9 @@ namespace riskdetails
                 if (!string.IsNullOrEmpty(tcPeriodicityselected))
                 {
                     // Doubling single quotes keeps the text inside the literal, and each comma
-                    // becomes ',' so "M,Q" yields = 'M','Q'; a null or empty value adds no period
+                    // becomes ',' so "M,Q" yields in ('M','Q'); a null or empty value adds no period
                     // condition at all.
-                    periodSelectCondition = " and ldmast.period_of_surveillance  = '" + tcPeriodicityselected.Replace("'", "''").Replace(",", "','") + "' ";
+                    periodSelectCondition = " and ldmast.period_of_surveillance in ('" + tcPeriodicityselected.Replace("'", "''").Replace(",", "','") + "') ";
                 }
                 resultData = new DataTable();
                 selectQuery = string.Empty;
@@ -165,7 +165,7 @@ namespace riskdetails
                 selectQuery += "                                                     FROM TRLCLIENTRISKRATING LdClassnTR_2ND ";
                 selectQuery += "                                                     WHERE LdClassnTR_1ST.CLIENT_CODE = LdClassnTR_2ND.CLIENT_CODE ";
                 selectQuery += "                                                     AND LdClassnTR_1ST.firmnumber = LdClassnTR_2ND.firmnumber ";
-                selectQuery += "                                                     group by LdClassnTR_2ND.CLIENT_CODE, LdClassnTR_2ND.firmnumber, LdClassnTR_2ND.d_created)) a, ";
+                selectQuery += "                                                     group by LdClassnTR_2ND.CLIENT_CODE, LdClassnTR_2ND.firmnumber)) a, ";
                 selectQuery += "         FDLR.TBOCLIENTRISKRATING b ";
                 selectQuery += "     WHERE a.client_code = b.fact_cli_code(+) ";
                 selectQuery += "         AND a.firmnumber = b.firmnumber(+) ";

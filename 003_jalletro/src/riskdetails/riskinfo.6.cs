@@ -275,6 +275,10 @@ namespace riskdetails
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranchwisesql = lcBranchwisesql + " ) ";
+                                }
                             }
                             // Only the first active filter flag is used, in the order of the
                             // else-if chain. The last fallback compares an 8-character branch
@@ -319,8 +323,8 @@ namespace riskdetails
                                     }
 
                                     // OR-joins the codes and closes the bracket when the next code
-                                    // is blank. This works the same way as the sub-branch list
-                                    // above.
+                                    // is blank or the last code is reached. This works the same
+                                    // way as the sub-branch list above.
                                     if (i + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
                                     {
                                         if (loLdcommon.gaSubbranchcode[i + 1].Trim() != String.Empty)
@@ -332,6 +336,10 @@ namespace riskdetails
                                             lcBranchwisesql = lcBranchwisesql + " ) ";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranchwisesql = lcBranchwisesql + " ) ";
                                     }
                                 }
                             }
@@ -610,7 +618,7 @@ namespace riskdetails
                             else
                             {
                                 loCreatetable.Rows[ln]["scripamount"] = Convert.ToDouble(loCreatetable.Rows[ln]["marginpaid"]) - Convert.ToDouble(loCreatetable.Rows[ln]["scriptypematrg"])
-                                    - Convert.ToDouble(loCreatetable.Rows[ln]["spanpremiumpaid"]) - Convert.ToDouble(loCreatetable.Rows[ln]["scripcharge"]) + Math.Abs(Convert.ToDouble(loCreatetable.Rows[ln]["loss"]) + Convert.ToDouble(loCreatetable.Rows[ln]["scripcharge"]) * -1);
+                                    - Convert.ToDouble(loCreatetable.Rows[ln]["spanpremiumpaid"]) - Convert.ToDouble(loCreatetable.Rows[ln]["scripcharge"]) + Math.Abs(Convert.ToDouble(loCreatetable.Rows[ln]["loss"]) + Convert.ToDouble(loCreatetable.Rows[ln]["HOLDINGQTY"]) * -1);
                             }
                             loCreatetable.Rows[ln]["prcnt"] = Convert.ToString(loCreatetable.Rows[ln]["prcnt"]).Trim() + " NS ";
                         }
@@ -1014,6 +1022,7 @@ namespace riskdetails
                                     lcCalcparameter = "LOSS-PROF-IF";
                                     lnSpreadper = Convert.ToDouble(toPeriodicity.Rows[i]["lnspreadper"]);
                                     lcGexpcal = Convert.ToString(toPeriodicity.Rows[i]["gexpcal"]);
+                                    lnFundlid = Math.Round(Convert.ToDouble(toPeriodicity.Rows[i]["psv15"]), 2);
                                     if (loRow4 != null)
                                     {
                                         loRow4["param1val"] = lnParam1;

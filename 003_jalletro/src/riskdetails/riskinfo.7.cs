@@ -2,6 +2,7 @@ using System;
 using System.Data;
 using Oracle.ManagedDataAccess.Client;
 using System.Text.RegularExpressions;
+using System.Globalization;
 using Ldcommon;
 
 namespace riskdetails
@@ -118,11 +119,11 @@ namespace riskdetails
                                 {
                                     if (loLdcommon.gaSubbranchho[lnI + 1].Trim() != "")
                                     {
-                                        lcZeroclient = lcZeroclient + ",";
-                                        lcBranchFilterMarg = lcBranchFilterMarg + ",";
-                                        lcBranchFilter = lcBranchFilter + ",";
-                                        lcBranchFilterFD = lcBranchFilterFD + ",";
-                                        lcBranchFilterLps = lcBranchFilterLps + ",";
+                                        lcZeroclient = lcZeroclient + "";
+                                        lcBranchFilterMarg = lcBranchFilterMarg + "";
+                                        lcBranchFilter = lcBranchFilter + "";
+                                        lcBranchFilterFD = lcBranchFilterFD + "";
+                                        lcBranchFilterLps = lcBranchFilterLps + "";
                                     }
                                     else
                                     {
@@ -181,7 +182,7 @@ namespace riskdetails
                                     {
                                         if (loLdcommon.gaSubbranchcode[lnI + 1].Trim() != "")
                                         {
-                                            lcClntSettings = lcClntSettings + ",";
+                                            lcClntSettings = lcClntSettings + "";
                                         }
                                         else
                                         {
@@ -235,18 +236,18 @@ namespace riskdetails
                 // The Payment Terms subquery is added only when CPARAVALUE and TPARAVALUE are both
                 // non-blank and the server time falls within the 12 hours starting at TPARAVALUE.
                 // For example, with TPARAVALUE 10:00, a server time of 21:59 includes it, while
-                // 22:01 or 09:59 leaves lcPaystring empty. Both values are parsed with the current
-                // culture's date format.
+                // 22:01 or 09:59 leaves lcPaystring empty. TPARAVALUE is parsed with the current
+                // culture's date format, and the server time in the day-first form it is read in.
                 if (!string.IsNullOrEmpty(Convert.ToString(ldtsetup.Rows[0]["CPARAVALUE"]).Trim()))
                 {
                     if (!string.IsNullOrEmpty(Convert.ToString(ldtsetup.Rows[0]["TPARAVALUE"]).Trim()))
                     {
-                        if (Convert.ToDateTime(ldtsetup.Rows[0]["TPARAVALUE"]) <= Convert.ToDateTime(ldtOracledatetable.Rows[0]["RESULT"]))
+                        if (Convert.ToDateTime(ldtsetup.Rows[0]["TPARAVALUE"]) <= DateTime.ParseExact(Convert.ToString(ldtOracledatetable.Rows[0]["RESULT"]), "dd/MM/yy HH:mm:ss", CultureInfo.InvariantCulture))
                         {
                             DateTime ldTpravalue = Convert.ToDateTime(ldtsetup.Rows[0]["TPARAVALUE"]);
-                            if (ldTpravalue.AddHours(12) >= Convert.ToDateTime(ldtOracledatetable.Rows[0]["RESULT"]))
+                            if (ldTpravalue.AddHours(12) >= DateTime.ParseExact(Convert.ToString(ldtOracledatetable.Rows[0]["RESULT"]), "dd/MM/yy HH:mm:ss", CultureInfo.InvariantCulture))
                             {
-                                DateTime ldDateTime = Convert.ToDateTime(ldtOracledatetable.Rows[0]["RESULT"]);
+                                DateTime ldDateTime = DateTime.ParseExact(Convert.ToString(ldtOracledatetable.Rows[0]["RESULT"]), "dd/MM/yy HH:mm:ss", CultureInfo.InvariantCulture);
                                 // Yields cparavalue when the row's tstamp is later than the server
                                 // time just read, and csupervalue otherwise.
                                 lcPaystring = "select DECODE((case when tstamp > to_date('" + ldDateTime.ToString("dd/MM/yyyy HH:mm:ss") + "'," + "'dd/mm/yyyy hh24:mi:ss') then 'Y' else 'N' end),'Y',cparavalue,csupervalue) OUT " + "from clientmanager.setup where cparaname = 'Payment Terms' and SSEGMENTCODE = 'MAIN'";

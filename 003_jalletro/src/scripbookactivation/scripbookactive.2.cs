@@ -164,10 +164,10 @@ namespace scripbookactivation
                 loldclasslibrary.moDataadapter.SelectCommand.Parameters.Add("v_exchange", OracleDbType.Varchar2).Value = tcExchange;
                 loldclasslibrary.moDataadapter.SelectCommand.Parameters.Add("v_firmnumber", OracleDbType.Varchar2).Value = loldclasslibrary.gcFirmnumber;
                 loldclasslibrary.moDataadapter.Fill(lotable);
-                // This composite key makes Fill's data constrained. If two stored rows share all
-                // four values, setting the key throws and the whole method fails through the catch
-                // block.
-                lotable.PrimaryKey = new DataColumn[] { lotable.Columns["SCRIP_CODE"], lotable.Columns["FO_UNDERLYING"], lotable.Columns["FO_EXP_DATE"], lotable.Columns["FO_OPTION_TYPE"] };
+                // This composite unique constraint makes Fill's data constrained. If two stored
+                // rows share all four values, adding the constraint throws and the whole method
+                // fails through the catch block.
+                lotable.Constraints.Add(new UniqueConstraint(new DataColumn[] { lotable.Columns["SCRIP_CODE"], lotable.Columns["FO_UNDERLYING"], lotable.Columns["FO_EXP_DATE"], lotable.Columns["FO_OPTION_TYPE"] }));
 
                 ldReadFile = null;
 
@@ -901,13 +901,17 @@ namespace scripbookactivation
 
                                             lCommand.CommandType = CommandType.Text;
                                             lCommand.BindByName = true;
-                                            // If no file row carried a name, this count is zero.
+                                            // If no file row carried a name, this count is zero
+                                            // and the update is skipped.
                                             lCommand.ArrayBindCount = lstscrip_cdfo.Count();
                                             lCommand.Parameters.Clear();
                                             lCommand.Parameters.Add(olecscrip_cd).Value = lstscrip_cdfo.ToArray();
                                             lCommand.Parameters.Add(olecscrip_code).Value = lstscrip_namefo.ToArray();
                                             lCommand.Parameters.Add("v_firmnumber", OracleDbType.Varchar2).Value = Enumerable.Repeat(loldclasslibrary.gcFirmnumber, lCommand.ArrayBindCount).ToArray();
-                                            lCommand.ExecuteNonQuery();
+                                            if (lstscrip_cdfo.Count > 0)
+                                            {
+                                                lCommand.ExecuteNonQuery();
+                                            }
                                         }
                                     }
                                 }

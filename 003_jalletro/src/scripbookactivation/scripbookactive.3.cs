@@ -562,8 +562,8 @@ namespace scripbookactivation
                                     lcIsinnew.Add(Convert.ToString(drat[Dataaccess.Errormessages(2121841)]));
                                     lcSname.Add(Convert.ToString(drat[Dataaccess.Errormessages(7751890)]));
                                     lcRemark.Add(Dataaccess.Errormessages(621399));
-                                    lnQty.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167327)]));
-                                    lnMrgnMul.Add(Convert.ToInt32(drat[Dataaccess.Errormessages(14167762)]));
+                                    lnQty.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167762)]));
+                                    lnMrgnMul.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167327)]));
                                     // Each matching NSE row adds one series entry under the new
                                     // code. It is skipped when that symbol and series pair is
                                     // already mapped, so a re-run does not duplicate series rows.
@@ -622,8 +622,8 @@ namespace scripbookactivation
                                 lcIsinnew.Add(Convert.ToString(drat[Dataaccess.Errormessages(2121841)]));
                                 lcSname.Add(Convert.ToString(drat[Dataaccess.Errormessages(7751890)]));
                                 lcRemark.Add(Dataaccess.Errormessages(621399));
-                                lnQty.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167327)]));
-                                lnMrgnMul.Add(Convert.ToInt32(drat[Dataaccess.Errormessages(14167762)]));
+                                lnQty.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167762)]));
+                                lnMrgnMul.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167327)]));
                                 if (Enumerable.Count(lrloctree) > 0)
                                 {
                                     for (int lnNse = 0; Enumerable.Count(lrloctree) > lnNse; lnNse++)
@@ -687,8 +687,8 @@ namespace scripbookactivation
                             lcIsinnew.Add(Convert.ToString(drat[Dataaccess.Errormessages(2121841)]));
                             lcSname.Add(Convert.ToString(drat[Dataaccess.Errormessages(7751890)]));
                             lcRemark.Add(Dataaccess.Errormessages(621399));
-                            lnQty.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167327)]));
-                            lnMrgnMul.Add(Convert.ToInt32(drat[Dataaccess.Errormessages(14167762)]));
+                            lnQty.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167762)]));
+                            lnMrgnMul.Add(Convert.ToInt64(drat[Dataaccess.Errormessages(14167327)]));
                         }
                     }
                 }
@@ -722,9 +722,8 @@ namespace scripbookactivation
                                 else
                                 { lcSeries = Dataaccess.Errormessages(7137531); lcMarket = Dataaccess.Errormessages(2126661); }
 
-                                // The symbol lookup cuts to 10 characters after padding. It also
-                                // removes "IN" from the symbol, in the same way as for ISINs.
-                                lrlNsemap = scriptaipinglist.Select(Dataaccess.Errormessages(14218537) + Convert.ToString(drat[Dataaccess.Errormessages(14217701)]).Replace("IN", "").Trim().PadRight(10, ' ').Substring(0, 10) + "'");
+                                // The symbol lookup cuts to 10 characters after padding.
+                                lrlNsemap = scriptaipinglist.Select(Dataaccess.Errormessages(14218537) + Convert.ToString(drat[Dataaccess.Errormessages(14217701)]).Trim().PadRight(10, ' ').Substring(0, 10) + "'");
                                 if (Enumerable.Count(lrlNsemap) == 0)
                                 {
                                     lrlScript1 = scriptaipinglist.Select(Dataaccess.Errormessages(14217980) + Convert.ToString(drat[Dataaccess.Errormessages(2121841)]).Replace("IN", "").Trim().PadRight(20, ' ').Substring(0, 20) + "'");

@@ -62,8 +62,8 @@ namespace scripbookactivation
                 lcSqlstring += SearchNValidate.GetResourceValue(14157805) + loLdcommon.gcFirmnumber + SearchNValidate.GetResourceValue(8864);
                 lcSqlstring += SearchNValidate.GetResourceValue(14157872);
                 lcSqlstring += SearchNValidate.GetResourceValue(14157977);
-                lcSqlstring += SearchNValidate.GetResourceValue(14158072) + tcExchangecode + SearchNValidate.GetResourceValue(8864);
-                lcSqlstring += SearchNValidate.GetResourceValue(14158135) + tcBooktypecode + SearchNValidate.GetResourceValue(8864);
+                lcSqlstring += SearchNValidate.GetResourceValue(14158072) + (tcExchangecode ?? string.Empty).Replace("'", "''") + SearchNValidate.GetResourceValue(8864);
+                lcSqlstring += SearchNValidate.GetResourceValue(14158135) + (tcBooktypecode ?? string.Empty).Replace("'", "''") + SearchNValidate.GetResourceValue(8864);
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcSqlstring, loLdcommon.gcConn);
                 loLdcommon.moDataadapter.Fill(dtPrimary);
                 if (dtPrimary.Rows.Count == 0)

@@ -79,7 +79,7 @@ namespace sebimtf
                     {
                         if (loLdcommon.gnSubho == 1)
                         {
-                            lcBranchcode = " And Client.Broker=( ";
+                            lcBranchcode = " And Client.Broker IN ( ";
                             // A blank (after Trim) entry acts as a terminator: once the next entry
                             // is blank the list is closed and the loop stops, so later entries are
                             // ignored.
@@ -90,15 +90,11 @@ namespace sebimtf
                                 {
                                     if (loLdcommon.gaSubbranchho[(i + 1)].Trim() == string.Empty)
                                     {
-                                        lcBranchcode = lcBranchcode + "''" + " ) ";
                                         break;
-                                    }
-                                    else
-                                    {
-                                        lcBranchcode = lcBranchcode + "'',";
                                     }
                                 }
                             }
+                            lcBranchcode = lcBranchcode.TrimEnd(',') + " ) ";
                             // Precedence when several flags are set: family, sub-family, dealer,
                             // current dealer, team leader, introducer, and relationship last. This
                             // differs from the order of the test here. The team filters apply only
@@ -146,15 +142,11 @@ namespace sebimtf
                                     {
                                         if (loLdcommon.gaSubbranchcode[(i + 1)].Trim() == string.Empty)
                                         {
-                                            lcSubbranchcode = lcSubbranchcode + "'')";
                                             break;
-                                        }
-                                        else
-                                        {
-                                            lcSubbranchcode = lcSubbranchcode + "'',";
                                         }
                                     }
                                 }
+                                lcSubbranchcode = lcSubbranchcode + " 1=0 )";
                             }
                         }
                         else
@@ -330,7 +322,7 @@ namespace sebimtf
                 {
                     if (Microsoft.VisualBasic.Conversion.Val((System.Text.RegularExpressions.Regex.Match(loException.StackTrace, "line [0-9]")).Index) > 0)
                     {
-                        lnLinno = Convert.ToInt32(loException.StackTrace.Substring(loException.StackTrace.IndexOf("line ", 0) + 6));
+                        lnLinno = Convert.ToInt32(System.Text.RegularExpressions.Regex.Match(loException.StackTrace, "line ([0-9]+)").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error: " + loException.Message + System.Environment.NewLine + "Error in Prog:" + MethodBase.GetCurrentMethod().Name + " At Line No." + lnLinno;

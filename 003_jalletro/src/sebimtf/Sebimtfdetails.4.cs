@@ -584,7 +584,7 @@ namespace sebimtf
                     lcSqlstring = lcSqlstring + " TRIM(BuyorSell)  BuyorSell , ";
                     // Both parts must keep the same number of selected columns; an extra or
                     // dropped entry here breaks the UNION ALL.
-                    lcSqlstring = lcSqlstring + " ABS(SUM(qty))1  qty , ";
+                    lcSqlstring = lcSqlstring + " ABS(SUM(qty))  qty , ";
                     lcSqlstring = lcSqlstring + " Rate,  ";
 
                     lcSqlstring = lcSqlstring + " sum(decode(settlementno,'" + EscapeSql(tcBooktypecode) + "',qrytradeqty,0)) squareoffqty, ";
@@ -593,7 +593,7 @@ namespace sebimtf
                     // Nonbursebranchcode with the same ibtrxid in this firm. Min yields NULL when
                     // no row matches, so bursebranchcode can be null here but never in the first
                     // part.
-                    lcSqlstring = lcSqlstring + " (Select Min(Trim(Nonbursebranchcode)) .Nonbursebranchcode FROM  nse_Trx_nonits_tbl   ";
+                    lcSqlstring = lcSqlstring + " (Select Min(Trim(Nonbursebranchcode)) Nonbursebranchcode FROM  nse_Trx_nonits_tbl   ";
                     lcSqlstring = lcSqlstring + " WHERE ibtrxid = qrypflpostion2.ibtrxid   ";
                     lcSqlstring = lcSqlstring + " AND Firmnumber = " + "'" + EscapeSql(loLdcommon.gcFirmnumber) + "'";
                     lcSqlstring = lcSqlstring + " ) bursebranchcode  ,firmnumber,exchangecode,'" + EscapeSql(tcSqExchangecode) + "'  SqExchangeCode, ";

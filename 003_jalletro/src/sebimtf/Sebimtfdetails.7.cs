@@ -118,7 +118,7 @@ namespace sebimtf
                 {
                     if (!string.IsNullOrEmpty(tcClientfilter))
                     {
-                        lcClientfilter = " and Bounced.Idmast IN ( SELECT COLUMN_VALUE " + " from table(fn_parse_group(" + tcClientfilter.Replace("'", "''") + ")))";
+                        lcClientfilter = " and Bounced.Idmast IN ( SELECT COLUMN_VALUE " + " from table(fn_parse_group('" + tcClientfilter.Replace("'", "''") + "')))";
                     }
 
                     lcSelectfilter = lcSelectfilter + loLdcommon.gcFirmnumber + "'";
@@ -133,7 +133,7 @@ namespace sebimtf
                 {
                     if (!string.IsNullOrEmpty(tcClientfilter))
                     {
-                        lcClientfilter = " and Bounced.Idmast IN ( SELECT COLUMN_VALUE " + " from table(fn_parse_group(" + tcClientfilter.Replace("'", "''") + ")))";
+                        lcClientfilter = " and Bounced.Idmast IN ( SELECT COLUMN_VALUE " + " from table(fn_parse_group('" + tcClientfilter.Replace("'", "''") + "')))";
                     }
 
                     lcSelectfilter = lcSelectfilter + loLdcommon.gcFirmnumber + "'";

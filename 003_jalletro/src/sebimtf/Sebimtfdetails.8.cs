@@ -105,6 +105,10 @@ namespace sebimtf
                                         break;
                                     }
                                 }
+                                else
+                                {
+                                    lcBranch = lcBranch + "'')";
+                                }
                             }
 
                             // This client-level filter goes into lcBranch1, which only the second
@@ -126,7 +130,11 @@ namespace sebimtf
                                 // the enclosing if guarantees at least one flag is set.
                                 for (lnI1 = 0; lnI1 <= loLdcommon.gaSubbranchcode.Length - 1; lnI1++)
                                 {
-                                    if (loLdcommon.gnFamilyfilter == 1)
+                                    if (lnI1 > 0)
+                                    {
+                                        lcBranch1 = lcBranch1 + ":subbranchcode" + lnI1 + ",";
+                                    }
+                                    else if (loLdcommon.gnFamilyfilter == 1)
                                     {
                                         lcBranch1 = lcBranch1 + "LDI_FAMILYCODE in(:subbranchcode" + lnI1 + ",";
                                     }
@@ -166,9 +174,13 @@ namespace sebimtf
                                         }
                                         else
                                         {
-                                            lcBranch1 = lcBranch1 + "'')";
+                                            lcBranch1 = lcBranch1 + "''))";
                                             break;
                                         }
+                                    }
+                                    else
+                                    {
+                                        lcBranch1 = lcBranch1 + "''))";
                                     }
                                 }
                             }
@@ -236,7 +248,7 @@ namespace sebimtf
                 lcSql += "account.LDM_OLDPRODUCTCODE,LDT_DOCUMENTTYPECODE,LDT_DOCUMENTNUMBER,LDT_DOCUMENTSUFFIX,LDT_ACCOUNTCODE,LDT_ACCOUNTSUFFIX,";
                 lcSql += "LDI_REFERENCE,LDT_PRODUCTCODE,LDT_TRANSACTIONDATE,LDT_CREDITQUANTITY,LDT_DEBITQUANTITY,GAM_OLDSMARTCODE,cpm_sba_no,";
                 lcSql += " 'NA','NA',gen_custtype.cpm_sba_no ,";
-                lcSql += "exm.EXM_COUNTRYCODE,l3.LDM_PRODUCTCODE";
+                lcSql += "exm.EXM_COUNTRYCODE,l3.LDM_PRODUCTCODE,sam.PAM_Participant_CODE";
 
                 // UNION ALL keeps duplicates. A position that satisfies both the branch filter and
                 // the client filter appears twice in the table and in the file.
@@ -262,7 +274,7 @@ namespace sebimtf
                 lcSql += "exm.exm_productcode = ldt_productcode and exm_financialsettlementcode = :exchangeoperation ";
                 lcSql += "left join EXCHANGEMASTER on exm_exchangecode=pig_exchangecode ";
                 lcSql += "left Join ALDERIA_PRODUCTRIGHTISSUEMAST l3 on l3.LDM_NEWPRODUCTCODE=ldt_productcode";
-                lcSql += " where ldt_firmnumber= :firmnumber" + lcBranch1;
+                lcSql += " where ldt_firmnumber= :firmnumber" + (lcBranch1 == string.Empty ? " and 1=0" : lcBranch1);
                 lcSql = lcSql + " and ldt_exchangecode=:exchangecode ";
                 lcSql = lcSql + " and ldt_producttype =:producttype ";
                 lcSql = lcSql + " and LDT_ProductCode = " + tnProductcode + "";
@@ -275,7 +287,7 @@ namespace sebimtf
                 lcSql += "account.LDM_OLDPRODUCTCODE,LDT_DOCUMENTTYPECODE,LDT_DOCUMENTNUMBER,LDT_DOCUMENTSUFFIX,LDT_ACCOUNTCODE,LDT_ACCOUNTSUFFIX,";
                 lcSql += "LDI_REFERENCE,LDT_PRODUCTCODE,LDT_TRANSACTIONDATE,LDT_CREDITQUANTITY,LDT_DEBITQUANTITY,GAM_OLDSMARTCODE,cpm_sba_no,";
                 lcSql += " 'NA','NA',gen_custtype.cpm_sba_no ,";
-                lcSql += "exm.EXM_COUNTRYCODE,l3.LDM_PRODUCTCODE";
+                lcSql += "exm.EXM_COUNTRYCODE,l3.LDM_PRODUCTCODE,sam.PAM_Participant_CODE";
 
                 loCommand.CommandText = lcSql;
                 loCommand.Connection = loLdcommon.gcConn;

@@ -121,6 +121,7 @@ namespace sebimtf
                 // each exported file.
                 loLdcommon.moDataadapter = new OracleDataAdapter(lcCmdtext, loLdcommon.gcConn);
                 int inRowaffect = loLdcommon.moDataadapter.Fill(ldTempdata);
+                ldTempdata.Columns.Add("actionreport_path", typeof(string));
 
                 XmlReadMode mode1;
                 // The lender file supplies symbol and current_trade_value per lender. The deal
@@ -169,12 +170,12 @@ namespace sebimtf
 
                 objOraclecmd.CommandType = CommandType.Text;
                 // The delete and the bulk insert share one transaction. Re-running the same firm,
-                // exchange and date therefore replaces that day's trades instead of duplicating
-                // them.
+                // exchange and date therefore replaces the trades this export stored for that day
+                // instead of duplicating them.
                 objOracletranaction = loLdcommon.gcConn.BeginTransaction();
                 objOraclecmd.Transaction = objOracletranaction;
                 objOraclecmd.CommandText = "delete from tblbm_trade where firm_number=:pcFirm and exchange_code=:pcExchange ";
-                objOraclecmd.CommandText = objOraclecmd.CommandText + "and tblmarketdate=:pdMarketdate";
+                objOraclecmd.CommandText = objOraclecmd.CommandText + "and tblmarketdate=:pdMarketdate and trade_source='PD' and instrument_class_type='IC' and settlement_action='D' and mkt_type='W'";
                 objOraclecmd.Parameters.Clear();
                 objOraclecmd.Parameters.Add("pcFirm", loLdcommon.gcFirmnumber);
                 // The exchange code is padded to 4 characters to match the fixed-width CHAR(4)
@@ -207,8 +208,8 @@ namespace sebimtf
                 var pcExchange = new OracleParameter("pcExchange", OracleDbType.Char, 4, ParameterDirection.Input);
                 var pdDate = new OracleParameter("pdDate", OracleDbType.Date);
 
-                var pcIsin = new OracleParameter("pcIsin", OracleDbType.Char, 10, ParameterDirection.Input);
-                var pcInst = new OracleParameter("pcInst", OracleDbType.Char, 10, ParameterDirection.Input);
+                var pcIsin = new OracleParameter("pcIsin", OracleDbType.Char, 12, ParameterDirection.Input);
+                var pcInst = new OracleParameter("pcInst", OracleDbType.Char, 12, ParameterDirection.Input);
                 var pnInitialvalue = new OracleParameter("pnInitialvalue", OracleDbType.Double);
                 var pnLoanamount = new OracleParameter("pnLoanamount", OracleDbType.Double);
                 var pnYield = new OracleParameter("pnYield", OracleDbType.Double);
@@ -232,8 +233,8 @@ namespace sebimtf
                 pnYield.Value = lnYield.ToArray();
                 pnCovered.Value = lnCovered.ToArray();
                 pnPostedcollat.Value = lnPostedcollat.ToArray();
-                pnRecallcollat.Value = lnBrokerage.ToArray();
-                pnBrokerage.Value = lnRecallcollat.ToArray();
+                pnRecallcollat.Value = lnRecallcollat.ToArray();
+                pnBrokerage.Value = lnBrokerage.ToArray();
                 pnInterestcollected.Value = lnInterestcollected.ToArray();
                 pnInterestloan.Value = lnInterestloan.ToArray();
 
@@ -264,6 +265,7 @@ namespace sebimtf
                 objOracletranaction.Commit();
 
                 double lnTotalCollateralValue = 0;
+                decimal lnTotalCollateralDecimal = 0;
 
                 // Every lender row needs a non-empty symbol and a non-negative
                 // current_trade_value. The first bad row stops the whole export.
@@ -290,14 +292,14 @@ namespace sebimtf
                     }
 
                     lnTotalCollateralValue += Convert.ToDouble(ldLdtemp.Rows[lnRow]["current_trade_value"]);
+                    lnTotalCollateralDecimal += Convert.ToDecimal(ldLdtemp.Rows[lnRow]["current_trade_value"]);
                 }
 
 
 
-                // The lender values must add up exactly to the funds required. The comparison has
-                // no tolerance. For example, 100000.10 + 50000.20 must equal the value passed in,
-                // down to the last bit of the double.
-                if (lnTotalCollateralValue != tnTotalfundsrequired)
+                // The lender values must add up exactly to the funds required. They are summed as
+                // decimals, so for example 100000.10 + 50000.20 matches 150000.30 passed in.
+                if (lnTotalCollateralDecimal != Convert.ToDecimal(tnTotalfundsrequired))
                 {
                     loLdcommon.gcErrormessage = "Exchange trade value and total funds required not matching.So it's unable to update the risk Order.";
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
@@ -375,12 +377,20 @@ namespace sebimtf
 
                 if (lcSebiscriptorLoanno.Count != 0)
                 {
-                    var pcIsin1 = new OracleParameter("pcIsin", OracleDbType.Char, 10, ParameterDirection.Input);
+                    var pcIsin1 = new OracleParameter("pcIsin", OracleDbType.Char, 12, ParameterDirection.Input);
+                    objOraclecmd.CommandText = "update tblbm_master set dummy_instrument_scripno=declconc_no where firm_number=:pcFirm";
+                    objOraclecmd.Parameters.Clear();
+                    objOraclecmd.Parameters.Add("pcFirm", loLdcommon.gcFirmnumber);
+                    // ArrayBindCount is reset to 0 so this plain update runs once. It copies
+                    // declconc_no into every row of tblbm_master for the firm.
+                    objOraclecmd.ArrayBindCount = 0;
+                    objOraclecmd.CommandType = CommandType.Text;
+                    objOraclecmd.ExecuteNonQuery();
                     lcCmdtext = "update tblbm_master t1 set t1.dummy_instrument_scripno=' ' where t1.instrument_code_leg1=:pcIsin";
                     objOraclecmd.CommandText = lcCmdtext;
                     objOraclecmd.CommandType = CommandType.Text;
                     objOraclecmd.BindByName = true;
-                    // The first statement runs once per distinct symbol and blanks
+                    // The second statement runs once per distinct symbol and blanks
                     // dummy_instrument_scripno for it.
                     objOraclecmd.ArrayBindCount = Convert.ToInt32(lcSebiscriptorLoanno.Count());
 
@@ -392,13 +402,6 @@ namespace sebimtf
                     objOraclecmd.Parameters.Add(pcIsin1);
 
                     lnExnonquery = objOraclecmd.ExecuteNonQuery();
-                    objOraclecmd.CommandText = "update tblbm_master set dummy_instrument_scripno=declconc_no";
-                    objOraclecmd.Parameters.Clear();
-                    // ArrayBindCount is reset to 0 so this plain update runs once. It has no where
-                    // clause and copies declconc_no into every row of tblbm_master.
-                    objOraclecmd.ArrayBindCount = 0;
-                    objOraclecmd.CommandType = CommandType.Text;
-                    objOraclecmd.ExecuteNonQuery();
                 }
 
                 //  **   collateral trades of the day

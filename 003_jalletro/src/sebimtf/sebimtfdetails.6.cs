@@ -47,7 +47,7 @@ namespace sebimtf
                         if (loLdcommon.gnSubho == 1) {
                             i = 0;
                             if (loLdcommon.gaSubbranchho.Length <= 75 || loLdcommon.gnIndividuallogin == 1) {
-                                lcSubbranchho = "(";
+                                lcSubbranchho = "substr(cursorsetby ,instr(cursorsetby,'-',-1)+1,length(cursorsetby)) in (";
                                 for (i = 0; i <= loLdcommon.gaSubbranchho.Length - 1; i++) {
                                     lcSubbranchho = lcSubbranchho + "'" + EscapeQuotes(loLdcommon.gaSubbranchho[i]) + "'";
                                     if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1) {
@@ -55,9 +55,11 @@ namespace sebimtf
                                             lcSubbranchho += ",";
                                         } else {
                                             //the last in the array should not have the comma
-                                            lcSubbranchho += ")";
+                                            lcSubbranchho += "))";
                                             break;
                                         }
+                                    } else {
+                                        lcSubbranchho += "))";
                                     }
                                 }
                             } else {
@@ -98,6 +100,8 @@ namespace sebimtf
                                             lcSubbranchcode += ")";
                                             break;
                                         }
+                                    } else {
+                                        lcSubbranchcode += ")";
                                     }
                                 }
                             }
@@ -150,7 +154,7 @@ namespace sebimtf
                         lcBounced += "and (NULLIF(b.currentstatement_address1,' ') is not null and NULLIF(b.currentstatement_address2,' ') is not null and NULLIF(b.currentstatement_address3,' ') is not null and NULLIF(b.currentstatement_townorcity,' ') is not null and NULLIF(b.currentstatement_country,' ') is not null or NULLIF(b.address1,' ') is not null and NULLIF(b.address2,' ') is not null and NULLIF(b.address3,' ') is not null and NULLIF(b.townorcity,' ') is not null and NULLIF(b.country,' ') is not null )";
                         lcBounced += " and trim(c.clientname) <> ''";
                         lcBounced += " and c.firmnumber = b.firmnumber";
-                        lcBounced += "union all ";
+                        lcBounced += " union all ";
                         lcBounced += "select distinct ";
                         lcBounced += "b.clientnumber as client_number, b.dateofbirth as dob, trim(b.accountname) as client_name, a.mcjno as reference, 'post' as delivery_method, 'Bounced' as remarks, '' as concentmail_flag, '' as firmclient ";
                         lcBounced += "from sofdoc2 a inner join client b on trim(substr(clientitem,1,location('*',clientitem,1)-1)) = b.clientnumber inner join client c on clientname = b.accountname ";
@@ -194,7 +198,7 @@ namespace sebimtf
                 if (string.IsNullOrEmpty(tcFirmFilter)) {
                     lcFirmString = " AND FIRMFILTER = '" + EscapeQuotes(loLdcommon.gcFirmnumber) + "'";
                 } else {
-                    lcFirmString = " AND FIRMFILTER IN (" + EscapeQuotes(tcFirmFilter).Replace(INIT.config_mci.vsDollar, "") +
+                    lcFirmString = " AND FIRMFILTER IN (" + tcFirmFilter.Replace(INIT.config_mci.vsDollar, "") +
                                    ")";
                 }
 
@@ -209,7 +213,7 @@ namespace sebimtf
                             lcSqlstring += "'' as remarks, '' as concentmail_flag, '' as firmclient ";
                             lcSqlstring += "from affirmations a inner join client c on trim(a.clientitem) = trim(c.clientnumber) ";
                             lcSqlstring += "where a.mci = 'T'";
-                            lcSqlstring = lcSqlstring + " " + lcFirmString.Replace("FIRMFILTER", "trim(a.firmfilter)") + " " + lcSubbranchho;
+                            lcSqlstring = lcSqlstring + " " + lcFirmString.Replace("FIRMFILTER", "trim(a.firmfilter)") + " " + (lcSubbranchho == string.Empty ? "" : "and (" + lcSubbranchho);
                             lcSqlstring += " union all ";
                             lcSqlstring += "select distinct ";
                             lcSqlstring += "c.clientnumber as client_number, ";

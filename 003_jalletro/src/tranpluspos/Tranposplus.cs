@@ -48,8 +48,8 @@ namespace tranpluspos
                         return loConftransposfile;
                     }
 
-                if (string.IsNullOrEmpty(tcCashsettlementfilter)) tcCashsettlementfilter = " and db_sys.tcash <> '' ";
-                if (string.IsNullOrEmpty(tcFosettlementfilter)) tcFosettlementfilter = " and db_sys.tfos  <> '' ";
+                if (string.IsNullOrEmpty(tcCashsettlementfilter)) tcCashsettlementfilter = " and db_sys.tcash is not null ";
+                if (string.IsNullOrEmpty(tcFosettlementfilter)) tcFosettlementfilter = " and db_sys.tfos  is not null ";
                 loTranpos = new DataTable();
 
                 var lcSubbranchcode = string.Empty;
@@ -64,12 +64,12 @@ namespace tranpluspos
                         for (var liLoop = 0; liLoop <= loLdcommon.gaSubbranchho.Length - 1; liLoop++)
                         {
                             lcSubbranchcode = lcSubbranchcode + " '" + loLdcommon.gaSubbranchho[liLoop] + "',";
-                            lcSubbranchcode2 = lcSubbranchcode2 + " or cClientid like '" +
+                            lcSubbranchcode2 = lcSubbranchcode2 + (liLoop == 0 ? " and (" : " or ") + "cClientid like '" +
                                                loLdcommon.gaSubbranchho[liLoop] + "%'";
-                            lcSubbranchho = lcSubbranchho + " or cClientid like '" + loLdcommon.gaSubbranchho[liLoop] +
+                            lcSubbranchho = lcSubbranchho + (liLoop == 0 ? " and (" : " or ") + "cClientid like '" + loLdcommon.gaSubbranchho[liLoop] +
                                             "%'";
-                            if (liLoop + 1 <= loLdcommon.gaSubbranchho.Length - 1)
-                                if (loLdcommon.gaSubbranchho[liLoop + 1].Trim() != string.Empty)
+                            if (liLoop + 1 <= loLdcommon.gaSubbranchho.Length - 1 &&
+                                loLdcommon.gaSubbranchho[liLoop + 1].Trim() != string.Empty)
                                 {
                                     lcSubbranchcode = lcSubbranchcode + ",";
                                     lcSubbranchcode2 = lcSubbranchcode2 + " ";
@@ -78,8 +78,8 @@ namespace tranpluspos
                                 else
                                 {
                                     lcSubbranchcode = lcSubbranchcode + " ";
-                                    lcSubbranchcode2 = lcSubbranchcode2 + " ";
-                                    lcSubbranchho = lcSubbranchho + " ";
+                                    lcSubbranchcode2 = lcSubbranchcode2 + " )";
+                                    lcSubbranchho = lcSubbranchho + " )";
                                     break;
                                 }
                         }
@@ -136,8 +136,8 @@ namespace tranpluspos
                                 }
 
 
-                                if (liLoop + 1 <= loLdcommon.gaSubbranchcode.Length - 1)
-                                    if (loLdcommon.gaSubbranchcode[liLoop + 1].Trim() != string.Empty)
+                                if (liLoop + 1 <= loLdcommon.gaSubbranchcode.Length - 1 &&
+                                    loLdcommon.gaSubbranchcode[liLoop + 1].Trim() != string.Empty)
                                     {
                                         lcSubbranchcode3 = lcSubbranchcode3 + " or ";
                                     }
@@ -185,7 +185,7 @@ namespace tranpluspos
                     lcSqlcommand = lcSqlcommand + "cType as cUserflag,";
                     lcSqlcommand = lcSqlcommand + "'' as cSectorcode,";
                     lcSqlcommand = lcSqlcommand + "cOrgtbrokercode,";
-                    lcSqlcommand = lcSqlcommand + lcFilepath + " as cBranchcode,";
+                    lcSqlcommand = lcSqlcommand + "trnsumm.cBranchcode as cBranchcode,";
                     lcSqlcommand = lcSqlcommand + "case when nMethod = 0 then null else nMethod end as nExday,";
                     lcSqlcommand = lcSqlcommand + "case when nbrokamt = 0 then null else nBrokamt end as nBrokamt,";
                     lcSqlcommand = lcSqlcommand + "cHolder,";
@@ -213,7 +213,7 @@ namespace tranpluspos
                     lcSqlcommand = lcSqlcommand + "cReff1Type,cReff1,cReff2,cReff3,cReff4,cAuthcode,nContractId ";
                     lcSqlcommand = lcSqlcommand + "from btstdata ";
                     lcSqlcommand = lcSqlcommand + "left join trfdata on btstdata.cbatchno = trfdata.cbatchno ";
-                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno <> '' ";
+                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno is not null ";
                     lcSqlcommand = lcSqlcommand + "and dreceived = to_date('" +
                                    tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
                     lcSqlcommand = lcSqlcommand + "and isended = 'T' ";
@@ -232,7 +232,7 @@ namespace tranpluspos
                     lcSqlcommand = lcSqlcommand + "from btstdata ";
                     lcSqlcommand = lcSqlcommand + "left join trfdata ";
                     lcSqlcommand = lcSqlcommand + "on btstdata.cbatchno = trfdata.cbatchno ";
-                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno <> '' ";
+                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno is not null ";
                     lcSqlcommand = lcSqlcommand + "and dreceived = to_date('" +
                                    tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
                     lcSqlcommand = lcSqlcommand + "and isended = 'T' ";
@@ -270,7 +270,7 @@ namespace tranpluspos
                     lcSqlcommand = lcSqlcommand + "cType as cUserflag,";
                     lcSqlcommand = lcSqlcommand + "'' as cSectorcode,";
                     lcSqlcommand = lcSqlcommand + "cOrgtbrokercode,";
-                    lcSqlcommand = lcSqlcommand + lcFilepath + " as cBranchcode,";
+                    lcSqlcommand = lcSqlcommand + "trnsumm.cBranchcode as cBranchcode,";
                     lcSqlcommand = lcSqlcommand + "case when nMethod = 0 then null else nMethod end as nExday,";
                     lcSqlcommand = lcSqlcommand + "case when nbrokamt = 0 then null else nBrokamt end as nBrokamt,";
                     lcSqlcommand = lcSqlcommand + "cHolder,";
@@ -298,7 +298,7 @@ namespace tranpluspos
                     lcSqlcommand = lcSqlcommand + "cReff1Type,cReff1,cReff2,cReff3,cReff4,cAuthcode,nContractId ";
                     lcSqlcommand = lcSqlcommand + "from btstdata ";
                     lcSqlcommand = lcSqlcommand + "left join trfdata on btstdata.cbatchno = trfdata.cbatchno ";
-                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno <> '' ";
+                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno is not null ";
                     lcSqlcommand = lcSqlcommand + "and dreceived = to_date('" +
                                    tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
                     lcSqlcommand = lcSqlcommand + "and isended = 'T' ";
@@ -318,7 +318,7 @@ namespace tranpluspos
                     lcSqlcommand = lcSqlcommand + "from btstdata ";
                     lcSqlcommand = lcSqlcommand + "left join trfdata ";
                     lcSqlcommand = lcSqlcommand + "on btstdata.cbatchno = trfdata.cbatchno ";
-                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno <> '' ";
+                    lcSqlcommand = lcSqlcommand + "where btstdata.cbatchno is not null ";
                     lcSqlcommand = lcSqlcommand + "and dreceived = to_date('" +
                                    tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
                     lcSqlcommand = lcSqlcommand + "and isended = 'T' ";
@@ -367,7 +367,7 @@ namespace tranpluspos
                             lcSqlcommand = lcSqlcommand + "cType as cUserflag,";
                             lcSqlcommand = lcSqlcommand + "'' as cSectorcode,";
                             lcSqlcommand = lcSqlcommand + "cOrgtbrokercode,";
-                            lcSqlcommand = lcSqlcommand + lcFilepath + " as cBranchcode,";
+                            lcSqlcommand = lcSqlcommand + "trnsumm.cBranchcode as cBranchcode,";
                             lcSqlcommand = lcSqlcommand +
                                            "case when nMethod = 0 then null else nMethod end as nExday,";
                             lcSqlcommand = lcSqlcommand +
@@ -403,7 +403,7 @@ namespace tranpluspos
                             lcSqlcommand = lcSqlcommand +
                                            "and trnsumm.cbranchcode=cli.cbranchcode ";
                             lcSqlcommand = lcSqlcommand + "and trnsumm.caccount=cli.cclicode ";
-                            lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno <> '' ";
+                            lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno is not null ";
                             lcSqlcommand = lcSqlcommand + "and trnsumm.cfirmcode = '" + loLdcommon.gcFirmnumber + "' ";
                             lcSqlcommand = lcSqlcommand + " and dreceived =to_date('" +
                                            tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
@@ -471,7 +471,7 @@ namespace tranpluspos
                             lcSqlcommand = lcSqlcommand + "cType as cUserflag,";
                             lcSqlcommand = lcSqlcommand + "'' as cSectorcode,";
                             lcSqlcommand = lcSqlcommand + "cOrgtbrokercode,";
-                            lcSqlcommand = lcSqlcommand + lcFilepath + " as cBranchcode,";
+                            lcSqlcommand = lcSqlcommand + "trnsumm.cBranchcode as cBranchcode,";
                             lcSqlcommand = lcSqlcommand +
                                            "case when nMethod = 0 then null else nMethod end as nExday,";
                             lcSqlcommand = lcSqlcommand +
@@ -509,7 +509,7 @@ namespace tranpluspos
                             lcSqlcommand = lcSqlcommand +
                                            "and trnsumm.cbranchcode=cli.cbranchcode ";
                             lcSqlcommand = lcSqlcommand + "and trnsumm.caccount=cli.cclicode ";
-                            lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno <> '' ";
+                            lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno is not null ";
                             lcSqlcommand = lcSqlcommand + "and trnsumm.cfirmcode = '" + loLdcommon.gcFirmnumber + "' ";
                             lcSqlcommand = lcSqlcommand + " and dreceived =to_date('" +
                                            tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
@@ -525,7 +525,7 @@ namespace tranpluspos
                             lcSqlcommand = lcSqlcommand + " " + lcSubbranchcode3;
                             lcSqlcommand = lcSqlcommand + " " + tcFosettlementfilter;
                             lcSqlcommand = lcSqlcommand + " " + lcSubbranchcode;
-                            lcSqlcommand = lcSqlcommand + " ) AS trnsumm ";
+                            lcSqlcommand = lcSqlcommand + " ) trnsumm ";
                             lcSqlcommand = lcSqlcommand + " left join clclient clc ";
                             lcSqlcommand = lcSqlcommand + " on trnsumm.cbenefclid=clc.csearch ";
                             lcSqlcommand = lcSqlcommand + " and clc.idtdoc in (";
@@ -583,7 +583,7 @@ namespace tranpluspos
                         lcSqlcommand = lcSqlcommand + "cType as cUserflag,";
                         lcSqlcommand = lcSqlcommand + "'' as cSectorcode,";
                         lcSqlcommand = lcSqlcommand + "cOrgtbrokercode,";
-                        lcSqlcommand = lcSqlcommand + lcFilepath + " as cBranchcode,";
+                        lcSqlcommand = lcSqlcommand + "trnsumm.cBranchcode as cBranchcode,";
                         lcSqlcommand = lcSqlcommand + "case when nMethod = 0 then null else nMethod end as nExday,";
                         lcSqlcommand = lcSqlcommand +
                                        "case when nbrokamt = 0 then null else nBrokamt end as nBrokamt,";
@@ -617,7 +617,7 @@ namespace tranpluspos
                         lcSqlcommand = lcSqlcommand + "on trnsumm.cfirmcode=cli.cfirmcode ";
                         lcSqlcommand = lcSqlcommand + "and trnsumm.cbranchcode=cli.cbranchcode ";
                         lcSqlcommand = lcSqlcommand + "and trnsumm.caccount=cli.cclicode ";
-                        lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno <> '' ";
+                        lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno is not null ";
                         lcSqlcommand = lcSqlcommand + "and trnsumm.cfirmcode = '" + loLdcommon.gcFirmnumber + "' ";
                         lcSqlcommand = lcSqlcommand + " and dreceived =to_date('" +
                                        tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
@@ -634,7 +634,7 @@ namespace tranpluspos
                         lcSqlcommand = lcSqlcommand + " " + tcFosettlementfilter;
                         lcSqlcommand = lcSqlcommand + " " + lcSubbranchcode;
                         lcSqlcommand = lcSqlcommand + " " + tcContractselfilter;
-                        lcSqlcommand = lcSqlcommand + " ) AS trnsumm ";
+                        lcSqlcommand = lcSqlcommand + " ) trnsumm ";
                         lcSqlcommand = lcSqlcommand + "left join contcons ";
                         lcSqlcommand = lcSqlcommand + "on trnsumm.cfirmcode=contcons.cfirmcode ";
                         lcSqlcommand = lcSqlcommand + "and trnsumm.cfincyear=contcons.cfincyear ";
@@ -684,7 +684,7 @@ namespace tranpluspos
                         lcSqlcommand = lcSqlcommand + "cType as cUserflag,";
                         lcSqlcommand = lcSqlcommand + "'' as cSectorcode,";
                         lcSqlcommand = lcSqlcommand + "cOrgtbrokercode,";
-                        lcSqlcommand = lcSqlcommand + lcFilepath + " as cBranchcode,";
+                        lcSqlcommand = lcSqlcommand + "trnsumm.cBranchcode as cBranchcode,";
                         lcSqlcommand = lcSqlcommand + "case when nMethod = 0 then null else nMethod end as nExday,";
                         lcSqlcommand = lcSqlcommand +
                                        "case when nbrokamt = 0 then null else nBrokamt end as nBrokamt,";
@@ -720,7 +720,7 @@ namespace tranpluspos
                         lcSqlcommand = lcSqlcommand + "on trnsumm.cfirmcode=cli.cfirmcode ";
                         lcSqlcommand = lcSqlcommand + "and trnsumm.cbranchcode=cli.cbranchcode ";
                         lcSqlcommand = lcSqlcommand + "and trnsumm.caccount=cli.cclicode ";
-                        lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno <> '' ";
+                        lcSqlcommand = lcSqlcommand + "where trnsumm.cbatchno is not null ";
                         lcSqlcommand = lcSqlcommand + "and trnsumm.cfirmcode = '" + loLdcommon.gcFirmnumber + "' ";
                         lcSqlcommand = lcSqlcommand + " and dreceived =to_date('" +
                                        tdTransactiondate.ToString("dd-MMM-yyyy") + "') ";
@@ -736,7 +736,7 @@ namespace tranpluspos
                         lcSqlcommand = lcSqlcommand + " " + lcSubbranchcode3;
                         lcSqlcommand = lcSqlcommand + " " + tcFosettlementfilter;
                         lcSqlcommand = lcSqlcommand + " " + lcSubbranchcode;
-                        lcSqlcommand = lcSqlcommand + " ) AS trnsumm ";
+                        lcSqlcommand = lcSqlcommand + " ) trnsumm ";
                         lcSqlcommand = lcSqlcommand + "left join clclient clc ";
                         lcSqlcommand = lcSqlcommand + "on trnsumm.cbenefclid=clc.csearch ";
                         lcSqlcommand = lcSqlcommand + "and clc.idtdoc in (";
@@ -855,7 +855,6 @@ namespace tranpluspos
                 lcSqlcommand = lcSqlcommand + "20240627155638203,";
                 lcSqlcommand = lcSqlcommand + "20240527131224363,";
                 lcSqlcommand = lcSqlcommand + "20240627154807250))";
-                lcSqlcommand = lcSqlcommand + ") ";
                 if (tnIgnoreeconfirm == 1)
                     lcSqlcommand = lcSqlcommand + "and nAETconf = '1' ";
                 if (tnIgnoreeconfirm == 2) lcSqlcommand = lcSqlcommand + "and nAETconf = '0' ";
@@ -867,6 +866,7 @@ namespace tranpluspos
                     lcSqlcommand = lcSqlcommand + "and nContract >='" + tnStartcontractno + "'";
                     lcSqlcommand = lcSqlcommand + "and nContract <='" + tnEndcontractno + "'";
                 }
+                lcSqlcommand = lcSqlcommand + ") ";
 
                 if (tnMergecontract == 1) lcSqlcommand = lcSqlcommand + " group by ccontract,ctrantype";
                 lcSqlcommand = lcSqlcommand + " order by ccontract";
@@ -1032,13 +1032,13 @@ namespace tranpluspos
                     {
                         loConftransposfilerow["cRemark"] = "";
                         loConftransposfilerow["cRemark4"] = "";
-                        loConftransposfilerow["cQuantity"] = 0; // removing the value to 0
+                        loConftransposfilerow["nQuantity"] = 0; // removing the value to 0
                     }
                     else
                     {
                         loConftransposfilerow["cRemark"] = loTranpos.Rows[liLoopcnt]["cLedgercode"];
                         loConftransposfilerow["cRemark4"] = loTranpos.Rows[liLoopcnt]["cRemark4"];
-                        loConftransposfilerow["cQuantity"] = loTranpos.Rows[liLoopcnt]["cQuantity"];
+                        loConftransposfilerow["nQuantity"] = loTranpos.Rows[liLoopcnt]["nQuantity"];
                     }
 
                     loConftransposfilerow["cFilepath"] = lcFilename;
@@ -1049,12 +1049,12 @@ namespace tranpluspos
                     loConftransposfilerow["cRemark2"] = loTranpos.Rows[liLoopcnt]["cRemark"];
                     loConftransposfilerow["cRemark3"] = loTranpos.Rows[liLoopcnt]["cRemark3"];
                     loConftransposfilerow["nUserfield"] = 0;
-                    loConftransposfilerow["cContractno"] = loTranpos.Rows[liLoopcnt]["contractnum"];
-                    loConftransposfilerow["cContractname"] = loTranpos.Rows[liLoopcnt]["contractname"];
+                    loConftransposfilerow["cContractno"] = loTranpos.Rows[liLoopcnt]["nContract"];
+                    loConftransposfilerow["cContractname"] = loTranpos.Rows[liLoopcnt]["cConsname"];
                     loConftransposfilerow["cContractsel"] = loTranpos.Rows[liLoopcnt]["cAllocated"];
 
 
-                    if (File.Exists(lcFilename))
+                    if (File.Exists(Path.Combine(tcFilepath ?? string.Empty, lcFilename)))
                         loConftransposfilerow["cFileexist"] = "Yes";
                     else
                         loConftransposfilerow["cFileexist"] = "No";

@@ -85,6 +85,10 @@ namespace tranpluspos
                                             break;
                                         }
                                     }
+                                    else
+                                    {
+                                        lcwherelocation = lcwherelocation + ")";
+                                    }
                                 }
                                 if ((loLdcommon.gnFamilyfilter == 1) || (loLdcommon.gnSubFamilyfilter == 1) || (loLdcommon.gnDealerfilter == 1) || (loLdcommon.gnTeamleaderfilter == 1) ||
                                     (loLdcommon.gnIntroducerfilter == 1)
@@ -150,6 +154,10 @@ namespace tranpluspos
                                                 break;
                                             }
                                         }
+                                        else
+                                        {
+                                            lcsubwherelocation = lcsubwherelocation + ")";
+                                        }
                                     }
 
 
@@ -161,7 +169,7 @@ namespace tranpluspos
                             {
                                 // A user without sub-branch HO access is limited to the single
                                 // branch code, bound by name.
-                                lcwherelocation = " AND (correspondingfirm=:branchcode";
+                                lcwherelocation = " AND (correspondingfirm=:branchcode)";
                                 laParameters.Add(new OracleParameter("branchcode", loLdcommon.gcBranchcode));
                             }
 
@@ -216,13 +224,13 @@ namespace tranpluspos
                 lcsqlstring = lcsqlstring + "[descript1],[effdate],[utired],[undivided],[exchcode2],";
                 lcsqlstring = lcsqlstring + "[maxundivided],[maxutired],[marginrate],[wam],[create_by],";
                 lcsqlstring = lcsqlstring + "[create_date],[create_time],[modify_by],[modify_date],[modify_time],";
-                lcsqlstring = lcsqlstring + "[maker_mac],[revision_no],[tag]";
+                lcsqlstring = lcsqlstring + "[maker_mac],[revision_no],[tag],[bs_ind],[origqty],[settlesw]";
                 // The date is written into the SQL as a yyyy-MM-dd literal, and the settlement
                 // cycle as an integer. Rows whose origface is 0 or 1 are left out, and the branch
                 // clause built above is appended last.
                 lcsqlstring = lcsqlstring + " from  [Pluspos].[PS03] where closeoutdate= TO_DATE('" + tdCloseoutdate.ToString("yyyy-MM-dd") + "' , 'yyyy-mm-dd')" +
                     " and settlesw =" + tnSettlement + "" +
-                    "  and upper(origface) <> 0 and upper(origface) <> 1" + lcwherelocation;
+                    "  and upper(origface) <> 0 and upper(origface) <> 1" + lcwherelocation + lcsubwherelocation;
 
                 // The literal "** All **" is the marker for no filter. Any other value, including
                 // an empty string, filters on an exact match.
@@ -270,7 +278,7 @@ namespace tranpluspos
                 // The file name is derived from the inputs. Exchange "XA", book type "BK" and
                 // settlement 2 give "<folder>\XA_BK_2s.p". An existing file of that name is
                 // deleted first, so the file holds only this run's lines.
-                lctempfilename = filePath + "\\" + tcExchangecode.Trim() + "_" + tcBooktypecode.Trim() + "_" + tnSettlement.ToString() + "s" + ".p";
+                lctempfilename = filePath + "\\" + tcExchangecode.Replace("*", "").Trim() + "_" + tcBooktypecode.Replace("*", "").Trim() + "_" + tnSettlement.ToString() + "s" + ".p";
                 if (File.Exists(lctempfilename))
                 {
                     File.Delete(lctempfilename);

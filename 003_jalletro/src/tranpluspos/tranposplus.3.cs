@@ -125,9 +125,16 @@ namespace tranpluspos
 
                 // Filling the table gives it the open-position column schema, which the file rows
                 // below are added into. The columns are created even when no rows come back.
-                loLdcommon.moDataadapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                OracleDataAdapter loAdapter = new OracleDataAdapter(lcSql, loLdcommon.gcConn);
+                loAdapter.SelectCommand.Parameters.Add("lcBooktypecode", OracleDbType.Char).Value = tcBooktypecode;
+                loAdapter.SelectCommand.Parameters.Add("lnSettlement", OracleDbType.Int32).Value = tnSettlement;
+                loLdcommon.moDataadapter = loAdapter;
 
                 int lnCount = loLdcommon.moDataadapter.Fill(loDt);
+                loDt.Columns.Add("Ln_HstSettlementprice", typeof(double));
+                loDt.Columns.Add("Ln_HstPrevsettlement", typeof(double));
+                loDt.Columns.Add("Ln_HstIndexvalue", typeof(double));
+                loDt.Columns.Add(new DataColumn("Ln_Avgbuyprice", typeof(double)) { DefaultValue = 0.0 });
 
 
                 mrowNew = null;
@@ -175,7 +182,7 @@ namespace tranpluspos
                     }
                     // File fields map to columns purely by position, 0 through 21, so the file's
                     // column order must match this list.
-                    mrowNew["Ld_Transactiondate"] = lcData[0];
+                    mrowNew["Ld_Tradedate"] = lcData[0];
                     mrowNew["Ln_AccountNo"] = lcData[1];
                     mrowNew["Lc_Exchangecode"] = lcData[2];
                     mrowNew["Ln_ScriptToken"] = lcData[3];
@@ -418,6 +425,7 @@ namespace tranpluspos
                 cmd1.Parameters.Add(lc10);
 
                 int lnRes = cmd1.ExecuteNonQuery();
+                lotransaction.Commit();
 
                     loldclasslibrary.gcErrormessage = "Successfully Position changed " ;
 

@@ -67,7 +67,7 @@ namespace tranpluspos
                             		lcscripfilter = " AND SNO.subbranchho_cde IN ( ";
                             		for(i=0;i<=loLdcommon.gaSubbranchho.Length-1;i++)
                             		{
-                                		lcscripfilter = lcscripfilter + "'"+loLdcommon.gaSubbranchho[i] + "'"  + ",";     
+                                		lcscripfilter = lcscripfilter + "'"+loLdcommon.gaSubbranchho[i] + "'";
                                 		if(i+1<=loLdcommon.gaSubbranchho.Length-1)
                                 		{
                                     		if(loLdcommon.gaSubbranchho[i+1].Trim()!=string.Empty)
@@ -76,9 +76,13 @@ namespace tranpluspos
                             	    		}
                                     		else
                                     		{
-                                        		lcscripfilter = lcscripfilter + "'X')";
+                                        		lcscripfilter = lcscripfilter + ",'X')";
                                         		break;
                                     		}
+                                		}
+                                		else
+                                		{
+                                    		lcscripfilter = lcscripfilter + ")";
                                 		}
                             		}
                             		if(loLdcommon.gnFamilyfilter==1 || loLdcommon.gnSubFamilyfilter==1 ||loLdcommon.gnDealerfilter==1 || loLdcommon.gnTeamleaderfilter==1 || loLdcommon.gnIntroducerfilter==1 || loLdcommon.gnRelationshipfilter==1 || loLdcommon.gnCurDealerfilter==1 || loLdcommon.gnCrossdealerfilter==1)
@@ -218,10 +222,11 @@ namespace tranpluspos
 							lcsql = lcsql + "SNO.AC_NAME,";
 							lcsql = lcsql + "SNO.ACC_TYP,";
 							// The rate is taken only when iscurr(insid) returns 1, otherwise 0,
-							// and it is summed over every lot in the group. For example, three
-							// lots each at rate 100 give 300.
-							lcsql = lcsql + "sum(decode(iscurr(sscrip.insid),1,(SELECT " + lcPriceconcat + " from P2LTP WHERE mkt_cde=sscrip.exchange AND p2ltp_typ='COMM' and p2ltp_rcd=sscrip.p2ltp_rcd),0)) closeoutprice,";
-							lcsql = lcsql + "sum(decode(iscurr(sscrip.insid),1,(SELECT " + lcPayoutconcat + " from P2LTP WHERE mkt_cde=sscrip.exchange AND p2ltp_typ='COMM' and p2ltp_rcd=sscrip.p2ltp_rcd),0)) payoutamt,";
+							// and it is taken once per group, not summed over its lots. For
+							// example, three lots each at rate 100 give 100. A missing rate
+							// row gives a close-out price of 0.
+							lcsql = lcsql + "nvl(max(decode(iscurr(sscrip.insid),1,(SELECT " + lcPriceconcat + " from P2LTP WHERE mkt_cde=sscrip.exchange AND p2ltp_typ='COMM' and p2ltp_rcd=sscrip.p2ltp_rcd),0)),0) closeoutprice,";
+							lcsql = lcsql + "max(decode(iscurr(sscrip.insid),1,(SELECT " + lcPayoutconcat + " from P2LTP WHERE mkt_cde=sscrip.exchange AND p2ltp_typ='COMM' and p2ltp_rcd=sscrip.p2ltp_rcd),0)) payoutamt,";
 							lcsql = lcsql + "sum(sscrip.qty) QTY";
 							lcsql = lcsql + " FROM SSCRIP,SCRIP,LDB99,DIVCO,SNO,BRANCH,SUBBRANCH,SUBBRANCH FAMINST,SUBBRANCH SUBINST";
 							lcsql = lcsql + " WHERE SSCRIP.SYM_CDE = SCRIP.SYM_CDE";
@@ -481,7 +486,7 @@ namespace tranpluspos
 						{
 							if(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @"\d+").Index>0)
 							{
-								lnErrorLine = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":",0)+6));
+								int.TryParse(System.Text.RegularExpressions.Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnErrorLine);
 							}
 						}
 				    	loLdcommon.gcErrormessage = "Error in closeout " + ex.Message +Environment.NewLine+"--Error raised at offset :"+System.Reflection.MethodBase.GetCurrentMethod().Name+"--Error line: "+lnErrorLine;

@@ -251,7 +251,7 @@ namespace tranpluspos
 
                     }
 
-                    if (lnNetamt == Convert.ToDouble(loDataTable.Rows[lnCount][RALNONOCommon.acslabelcaptions.LABEL_CAPTION_MANUAL_NET]))
+                    if (!double.IsNaN(lnNetamt) && !double.IsInfinity(lnNetamt) && Convert.ToDecimal(lnNetamt) == Convert.ToDecimal(Convert.ToDouble(loDataTable.Rows[lnCount][RALNONOCommon.acslabelcaptions.LABEL_CAPTION_MANUAL_NET])))
                     {
                         loDataTable.Rows[lnCount].Delete();
                     }

@@ -26,9 +26,6 @@ namespace tranpluspos
             String lc_storedproc = string.Empty;
             OracleTransaction loTrans = null;
             OracleCommand cmd = loLdcommon.gcConn.CreateCommand();
-            // The transaction is begun before the open-state check below. Every command on gcConn
-            // runs inside it.
-            loTrans = loLdcommon.gcConn.BeginTransaction();
             DataTable ldt_xml;
             List<Int64> listgames;
             List<Int64> listplays;
@@ -73,6 +70,10 @@ namespace tranpluspos
                     }
                 }
 
+
+                // The transaction is begun only after the open-state check above. Every command
+                // on gcConn runs inside it.
+                loTrans = loLdcommon.gcConn.BeginTransaction();
 
                 if (!(File.Exists(tcXmlfile)))
                 {

@@ -61,7 +61,7 @@ using Reports;
                     else
                     {
                         lnPlineno = 0;
-                        lcPageno = lcPageno + 1.ToString();
+                        lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : int.Parse(lcPageno)) + 1).ToString();
                     }
                     PrintHeader(bpcreportinfo, CommRep, dc);
                     WritetoFile(1, new string(' ', 0));

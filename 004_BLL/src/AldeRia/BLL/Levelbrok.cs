@@ -82,6 +82,8 @@ namespace AldeRia.bll
 
                     lnTotppy = 0;
 
+                    lnTotbypy = lnTotbppy = lnTotpm = lnTotpdol = lnTotbym = lnTotbdol = lnTotppm = lnTotpddol = lnTotbppm = lnTotbpdol = lnTotfeepm = lnTotfeedol = 0;
+
                     tnPageskip = 0;
 
                     // 179 is the report width. It is used for every rule line and is passed to the

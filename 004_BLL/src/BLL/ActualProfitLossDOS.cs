@@ -99,22 +99,22 @@ namespace BLL
                         // A zero value prints as a blank column instead of 0.00. These formats use
                         // the current culture, unlike the "R" branch, so decimal and group
                         // separators follow the machine running the report.
-                        if ((Convert.ToDouble(dr["CurPnL"]) == 0))
+                        if ((Convert.ToDouble(dr["PriorQty"]) == 0))
                             shortvalue = " ";
                         else
-                            shortvalue = Convert.ToString(string.Format("{0:###0.00}", dr["CurPnL"]));
+                            shortvalue = Convert.ToString(string.Format("{0:###0.00}", dr["PriorQty"]));
 
 
-                        if ((Convert.ToDouble(dr["PlRealised"]) == 0))
+                        if ((Convert.ToDouble(dr["PriorValue"]) == 0))
                             shortpercentage = " ";
                         else
-                            shortpercentage = Convert.ToString(string.Format("{0:####,###,###,##0.00}", dr["PlRealised"]));
+                            shortpercentage = Convert.ToString(string.Format("{0:####,###,###,##0.00}", dr["PriorValue"]));
 
 
                         if ((Convert.ToDouble(dr["CurPnL"]) == 0))
                             shortvalue1 = " ";
                         else
-                            shortvalue1 = Convert.ToString(string.Format("{0:###0.00}", dr["CurPnL"]));
+                            shortvalue1 = " ";
 
 
                         if ((Convert.ToDouble(dr["CurBuy"]) == 0))
@@ -126,7 +126,7 @@ namespace BLL
                         if ((Convert.ToDouble(dr["PriorQty"]) == 0))
                             shortvalue2 = " ";
                         else
-                            shortvalue2 = Convert.ToString(string.Format("{0:###0.00}", dr["PriorQty"]));
+                            shortvalue2 = " ";
 
 
                         if ((Convert.ToDouble(dr["CurSell"]) == 0))
@@ -138,7 +138,7 @@ namespace BLL
                         if ((Convert.ToDouble(dr["PriorValue"]) == 0))
                             shortvalue3 = " ";
                         else
-                            shortvalue3 = Convert.ToString(string.Format("{0:###0.00}", dr["PriorValue"]));
+                            shortvalue3 = " ";
 
 
                         if ((Convert.ToDouble(dr["CurPnL"]) == 0))
@@ -156,7 +156,7 @@ namespace BLL
                         if ((Convert.ToDouble(dr["CurPnL"]) == 0))
                             shortpercentage4 = " ";
                         else
-                            shortpercentage4 = Convert.ToString(string.Format("{0:###0.00}", dr["CurPnL"]));
+                            shortpercentage4 = " ";
 
 
                         if ((Convert.ToDouble(dr["PriceChange"]) == 0))
@@ -177,10 +177,10 @@ namespace BLL
                             shortpercentage6 = Convert.ToString(string.Format("{0:####,###,###,##0.00}", dr["Fx"]));
 
 
-                        if ((Convert.ToDouble(dr["CurPnL"]) == 0))
+                        if ((Convert.ToDouble(dr["PlFx"]) == 0))
                             shortvalue6 = " ";
                         else
-                            shortvalue6 = Convert.ToString(string.Format("{0:####,###,###,##0.00}", dr["CurPnL"]));
+                            shortvalue6 = Convert.ToString(string.Format("{0:####,###,###,##0.00}", dr["PlFx"]));
 
                         // Fields print in a fixed order with fixed widths; Substring after PadLeft
                         // keeps every column exactly its width, so longer values lose their

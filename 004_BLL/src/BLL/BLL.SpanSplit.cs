@@ -53,13 +53,9 @@ namespace BLL
                         this.moSpreadThread_BSE_StreamWriter.WriteLine(str);
                     }
                 }
-                // Index 3 is this worker's completion signal. It is set on both the success and
-                // failure paths, so waiting threads are released either way.
-                this._doneEvent[3].Set();
             }
             catch (Exception exception)
             {
-                this._doneEvent[3].Set();
                 int num = 0;
                 dynamic trace = new StackTrace(exception, true);
                 // In an exception's stack trace, the last frame is the outermost one, which is
@@ -71,8 +67,17 @@ namespace BLL
             {
                 // The finally block always writes the closing line and closes the writer, even
                 // after an exception. Every output file therefore ends with the closing line.
-                this.moSpreadThread_BSE_StreamWriter.WriteLine(StringTable.GetString(34794));
-                this.moSpreadThread_BSE_StreamWriter.Close();
+                try
+                {
+                    this.moSpreadThread_BSE_StreamWriter.WriteLine(StringTable.GetString(34794));
+                    this.moSpreadThread_BSE_StreamWriter.Close();
+                }
+                finally
+                {
+                    // Index 3 is this worker's completion signal. It is set after the writer is
+                    // closed on both the success and failure paths, so waiting threads are released either way.
+                    this._doneEvent[3].Set();
+                }
             }
         }
 
@@ -127,21 +132,26 @@ namespace BLL
                         this.moFUTPFThread_MCXD_StreamWriter.WriteLine(input);
                     }
                 }
-                // Index 0 is this worker's completion signal. It is set here and in the catch
-                // block, so waiters are never left blocked by a failure.
-                this._doneEvent[0].Set();
             }
             catch (Exception exception)
             {
-                bool flag = this._doneEvent[0].Set();
                 int num2 = 0;
                 StackTrace trace = new StackTrace(exception, true);
                 num2 = trace.GetFrame(trace.FrameCount - 1).GetFileLineNumber();
             }
             finally
             {
-                this.moFUTPFThread_MCXD_StreamWriter.WriteLine(StringTable.GetString(34794));
-                this.moFUTPFThread_MCXD_StreamWriter.Close();
+                try
+                {
+                    this.moFUTPFThread_MCXD_StreamWriter.WriteLine(StringTable.GetString(34794));
+                    this.moFUTPFThread_MCXD_StreamWriter.Close();
+                }
+                finally
+                {
+                    // Index 0 is this worker's completion signal. It is set after the writer is
+                    // closed, so waiters are never left blocked by a failure.
+                    this._doneEvent[0].Set();
+                }
             }
         }
     }

@@ -72,9 +72,10 @@ namespace BLL
             string lcFileName = @"ClientList_";
             // The zip name uses a compact date with no separators, for example
             // ClientList_240305.zip, unlike the list name built in getActInactClient.
-            var fileName = lcFileName + DateTime.Today.ToString("yyMMdd.zip");
+            // createZip adds the ".zip" itself, so it is given the name without it.
+            var fileName = lcFileName + DateTime.Today.ToString("yyMMdd");
             var obj = Compressor.createZip(fileName, lstFileName.ToArray());
-            return fileName;
+            return fileName + ".zip";
         }
     }
 }

@@ -161,7 +161,8 @@ namespace BLL
                     DataTable = DalClientDematConfObj.getClientlisttable(1, string.Empty, "");
                     DalClientDematConfObj = new DALClientDematConf(CurrUserObj);
                     DataTable1 = DalClientDematConfObj.demattransaction(tcDatacriteria, tdStartdate, tdEnddate, tnIncludebeneficiary, string.Empty, tnEntireexchange, tcExchangecode, "", "", "", "", 0);
-                    DataTable1.Columns.Add("CDIRECTCLIENTCODE", typeof(string));
+                    if (!DataTable1.Columns.Contains("CDIRECTCLIENTCODE"))
+                        DataTable1.Columns.Add("CDIRECTCLIENTCODE", typeof(string));
                     DalClientDematConfObj = new DALClientDematConf(CurrUserObj);
                     dtabeneficiary = DalClientDematConfObj.beneficiaryholding(tdStartdate, tdEnddate, string.Empty, 0, true);
                     dttable = new dalLDClassLibrary(CurrUserObj).getExchangeparameter(1, 0, "", "", "CSEBIREGISTRATIONNUMBER", "", tcExchangecode, "");
@@ -193,7 +194,7 @@ namespace BLL
                     dttable = new dalLDClassLibrary(CurrUserObj).getExchangeparameter(1, 0, "", "", "CSEBIREGISTRATIONNUMBER", "", tnEntireexchange == 0 ? "" : tcExchangecode, "");
                 }
             }
-            List<ClientDematDetails> lListClientDematDetails = FillDemattransactionSC(DataTable1);
+            List<ClientDematDetails> lListClientDematDetails = DataTable1 == null ? null : FillDemattransactionSC(DataTable1);
             if (dtabeneficiary != null)
             {
                 lListbeneficiaryholding = FillbeneficiaryholdingSC(dtabeneficiary);
@@ -292,7 +293,7 @@ namespace BLL
                         DataView view = new DataView(DataTable);
                         DataTable dt = view.ToTable(true, new string[] { "CPRODUCTCODE", "CCLIENTCODE", "CEXCHCODE", "CBOOKTYPECODE", "TXNDATE", "NAMOUNT", "CINWARDNSDLNUMBER"
                                                 , "CFOLIOSERIES", "CLOCATIONNAME", "CAUTHORISEDBY"
-                                                , "CMESSAGETEXT", "CSCANINWARDNSDLNUMBER", "CSLIPNUMBERS", "CTICKSERIES", "CINSTISSUER", "CCLIENTNAME", "CTXNTYPENAME", "ITXNTITLE" });
+                                                , "CMESSAGETEXT", "CSCANINWARDNSDLNUMBER", "CSLIPNUMBERS", "CTICKSERIES", "CINSTISSUER", "CCLIENTNAME", "CTXNTYPENAME", "ITXNTITLE" }).AsEnumerable().GroupBy(r => r.Field<string>("CCLIENTCODE")).Select(g => g.First()).CopyToDataTable();
                         vDataSet.Tables.Add(dt.Copy());
 
                         vDataSet.Tables[0].TableName = "PrintLayout";
@@ -386,7 +387,7 @@ namespace BLL
 
                         if (DataTable1 != null && DataTable1.Rows.Count > 0)
                         {
-                            beneDitailsrelation = new DataRelation("BeneDetails", vDataSet.Tables[0].Columns["CCLIENTName"], vDataSet.Tables[4].Columns["CCLIENTOCODE"]);
+                            beneDitailsrelation = new DataRelation("BeneDetails", vDataSet.Tables[0].Columns["CCLIENTName"], vDataSet.Tables[4].Columns["CCLIENTOCODE"], false);
                             vDataSet.Relations.Add(beneDitailsrelation);
                         }
 
@@ -706,10 +707,10 @@ namespace BLL
 
                     if (ctxtAlphaSelFrom.Contains('%'))
                     {
-                        lcfrmbrmatcode = string.Format(" AND LTRIM(RTRIM(trim(CLTC.BRANCH_CD))||trim(CLTC.SUB_BROKER)||trim(CLTC.TRADER)||trim(CLTC.FAMILY)||TRIM(CLTC.GroupCode)||trim(CLTC.SubFamily)||trim(CLTC.DEALER)||TRIM(CLTC.CINTRODUCERCODE)||TRIM(CLTC.CRELATIONSHIPCODE)) LIKE '{0}'", ctxtAlphaSelFrom);
+                        lcfrmbrmatcode = string.Format(" AND LTRIM(RTRIM(trim(CLTC.BRANCH_CD))||trim(CLTC.SUB_BROKER)||trim(CLTC.TRADER)||trim(CLTC.FAMILY)||TRIM(CLTC.GroupCode)||trim(CLTC.SubFamily)||trim(CLTC.DEALER)||TRIM(CLTC.CINTRODUCERCODE)||TRIM(CLTC.CRELATIONSHIPCODE)) LIKE '{0}'", ctxtAlphaSelFrom.Replace("'", "''"));
                         lcfrmbrmatcodemain1 = "";
-                        lcfrmbrmatcode1 = string.Format(" AND (CASE WHEN bitrim_Length= 1 THEN TRIM(CLTC.BRANCH_CD) WHEN sbtrim_Length= 1 THEN TRIM(CLTC.SUB_BROKER) WHEN tdtrim_Length= 1 THEN TRIM(CLTC.TRADER) WHEN fytrim_Length= 1 THEN TRIM(CLTC.FAMILY) WHEN grtrim_Length= 1 THEN trim(CLTC.GroupCode) WHEN sftrim_Length= 1 THEN TRIM(CLTC.Subfamily) WHEN dltrim_Length= 1 THEN TRIM(CLTC.Dealer) WHEN ictrim_Length= 1 THEN TRIM(CLTC.CINTRODUCERCODE) WHEN rctrim_Length= 1 THEN TRIM(CLTC.CRELATIONSHIPCODE) ELSE TRIM(CLTC.CINTRODUCERCODE) END) LIKE '{0}'", ctxtAlphaSelFrom);
-                        lcfrmbrmatcodeco = string.Format(" AND LTRIM(RTRIM(TRIM(CLTC.COMPCODE))) LIKE '{0}'", ctxtAlphaSelFrom);
+                        lcfrmbrmatcode1 = string.Format(" AND (CASE WHEN bitrim_Length= 1 THEN TRIM(CLTC.BRANCH_CD) WHEN sbtrim_Length= 1 THEN TRIM(CLTC.SUB_BROKER) WHEN tdtrim_Length= 1 THEN TRIM(CLTC.TRADER) WHEN fytrim_Length= 1 THEN TRIM(CLTC.FAMILY) WHEN grtrim_Length= 1 THEN trim(CLTC.GroupCode) WHEN sftrim_Length= 1 THEN TRIM(CLTC.Subfamily) WHEN dltrim_Length= 1 THEN TRIM(CLTC.Dealer) WHEN ictrim_Length= 1 THEN TRIM(CLTC.CINTRODUCERCODE) WHEN rctrim_Length= 1 THEN TRIM(CLTC.CRELATIONSHIPCODE) ELSE TRIM(CLTC.CINTRODUCERCODE) END) LIKE '{0}'", ctxtAlphaSelFrom.Replace("'", "''"));
+                        lcfrmbrmatcodeco = string.Format(" AND LTRIM(RTRIM(TRIM(CLTC.COMPCODE))) LIKE '{0}'", ctxtAlphaSelFrom.Replace("'", "''"));
                     }
                     DalClientDematConfObj = new DALClientDematConf(CurrUserObj);
                     Clientsqry = DalClientDematConfObj.getClientlisttable(1, lcfrmbrmatcode, "");
@@ -723,7 +724,7 @@ namespace BLL
                 {
 
                     DalClientDematConfObj = new DALClientDematConf(CurrUserObj);
-                    Clientsqry = DalClientDematConfObj.getClientlisttable(1, " AND LTRIM(RTRIM((CLTC.LONG_NAME))) >= '" + ctxtCompNamFrom + "" + "' AND LTRIM(RTRIM((CLTC.LONG_NAME))) <= '" + ctxtCompNamTo + "' ", "");
+                    Clientsqry = DalClientDematConfObj.getClientlisttable(1, " AND LTRIM(RTRIM((CLTC.LONG_NAME))) >= '" + ctxtCompNamFrom.Replace("'", "''") + "" + "' AND LTRIM(RTRIM((CLTC.LONG_NAME))) <= '" + ctxtCompNamTo.Replace("'", "''") + "' ", "");
                     DalClientDematConfObj = new DALClientDematConf(CurrUserObj);
                     DataTable = DalClientDematConfObj.demattransaction(tcDatacriteria, tdStartdate, tdEnddate, tnIncludebeneficiary, string.Empty, tnEntireexchange, tcExchangecode, ctxtCompNamFrom, ctxtCompNamTo, "", "", 0);
                     DalClientDematConfObj = new DALClientDematConf(CurrUserObj);
@@ -834,7 +835,7 @@ namespace BLL
                             foreach (DataRow row in vDataSet.Tables[1].Rows)
                             {
                                 var parentClientCode = parentClientdetails
-                                                          .Where(r => r.Field<string>("CCLIENTCODE") == row.Field<string>("CCLIENTCODE"))
+                                                          .Where(r => r.Field<string>("CCLIENTName") == row.Field<string>("CCLIENTCODE"))
                                                           .FirstOrDefault();
                                 if (parentClientCode == null)
                                 {
@@ -848,7 +849,7 @@ namespace BLL
                                 foreach (DataRow row in vDataSet.Tables[4].Rows)
                                 {
                                     var parentClientCode = parentClientdetails
-                                                              .Where(r => r.Field<string>("CCLIENTCODE") == row.Field<string>("CCLIENTOCODE"))
+                                                              .Where(r => r.Field<string>("CCLIENTName") == row.Field<string>("CCLIENTOCODE"))
                                                               .FirstOrDefault();
                                     if (parentClientCode == null)
                                     {
@@ -1037,7 +1038,7 @@ namespace BLL
                     NCORRPINCODE = !vDataTable.Columns.Contains("NCORRPINCODE") ? 0 : bllBase.Int64(itRow["NCORRPINCODE"]),
                     CCORRCOUNTRY = !vDataTable.Columns.Contains("CCORRCOUNTRY") ? "" : bllBase.String(itRow["CCORRCOUNTRY"], true),
                     CCORRSTATE = !vDataTable.Columns.Contains("CCORRSTATE") ? "" : bllBase.String(itRow["CCORRSTATE"], true)
-                }).OrderBy(cdSort => cdSort.DTRANSFERDATE.ToString() + cdSort.CCLIENTCODE + cdSort.NDEMATTYPE.ToString()).ToList();
+                }).OrderBy(cdSort => cdSort.DTRANSFERDATE).ThenBy(cdSort => cdSort.CCLIENTCODE + cdSort.NDEMATTYPE.ToString()).ToList();
             }
             finally
             {

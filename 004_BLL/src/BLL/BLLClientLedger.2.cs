@@ -413,7 +413,7 @@ namespace BLL
             DataTable dtDemat = new DataTable();
             // The firm number is placed into the query text, and the financial year id is fixed at
             // 1.
-            string sSqlqry1 = "SELECT art_dematsubstatement From tblCollateralsubstatemntemailformat where i_firm_num = " + CurrUserObj.FirmNumber + " and i_fin_year_id = 1;";
+            string sSqlqry1 = "SELECT art_dematsubstatement From tblCollateralsubstatemntemailformat where i_firm_num = '" + Convert.ToString(CurrUserObj.FirmNumber).Replace("'", "''") + "' and i_fin_year_id = 1;";
             dtDemat = new DAL.dalLDClassLibrary(CurrUserObj).LD_DataTable(sSqlqry1, true);
 
             // messageBody stays empty when no row is found. It becomes null when the column does

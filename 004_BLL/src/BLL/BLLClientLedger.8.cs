@@ -136,7 +136,7 @@ namespace BLL
                     cCorrAddress1 = bllBase.String(ClientLedgerDataRnw["CA1"], true),
                     cCorrAddress2 = bllBase.String(ClientLedgerDataRnw["CA2"], true),
                     cCorrAddress3 = bllBase.String(ClientLedgerDataRnw["CA3"], true),
-                    CorrCity = bllBase.String(ClientLedgerDataRnw["PCITY"], true),
+                    CorrCity = bllBase.String(ClientLedgerDataRnw["CCITY"], true),
                     nCorrPincode = bllBase.String(ClientLedgerDataRnw["CPINCODE"], true),
                     cCorrCountry = bllBase.String(ClientLedgerDataRnw["CCOUNTRY"], true),
                     cCorrstate = bllBase.String(ClientLedgerDataRnw["CSTATE"], true),

@@ -38,7 +38,7 @@ namespace AldeRia.Tests
         }
 
         // The SEBI annexure rounds each obligation to 2 places and drops its sign, stamps the
-        // period's dates, adds 100 to the margin read from the table, and hands the screen's
+        // period's dates, reads the client's margin from its row, and hands the screen's
         // filters to its procedure.
         [Fact]
         public void SebiAnnexureRoundsTheFiguresAndStampsThePeriod()
@@ -60,7 +60,7 @@ namespace AldeRia.Tests
             Assert.Equal(1234.57, client.NNSEOSOBL);
             Assert.Equal(1234.57, client.NFUTURESETTLE);
             Assert.Equal(-250d, client.NCURBALANCE);
-            Assert.Equal(105d, client.NMARGIN);
+            Assert.Equal(5d, client.NMARGIN);
             Assert.Equal("01/12/2026", client.transactionDate);
             Assert.Equal("03/12/2026", client.SettPayout);
             OracleRun annexure = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "getSebiAnnexure");

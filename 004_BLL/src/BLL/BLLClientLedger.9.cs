@@ -19,9 +19,6 @@ namespace BLL
         public List<Model.SebiAnnexure> getSebiAnnexure(DateTime Dt1, DateTime Dt2, string cBranchCode, int nGroup, bool lCons, string ClientCode)
         {
             DataTable dt = new DAL.DALClientLedger(CurrUserObj).getSebiAnnexure(Dt1, Dt2, cBranchCode, nGroup, lCons, ClientCode);
-            // This value is read once from the whole table and added into every row's NMARGIN, so
-            // all rows get the same margin.
-            double nMarginBase = BLLConverter.GetDouble(dt, "AMOUNT");
             List<Model.SebiAnnexure> lDObj;
             // Each obligation, balance, span and turnover column is rounded to 2 places before the
             // sign is dropped. For example, -1234.567 becomes 1234.57. The columns read through
@@ -63,7 +60,7 @@ namespace BLL
                          NTOTALSTOCKPAYIN = BLLConverter.GetDouble(DtRow, "NTOTALSTOCKPAYIN"),
                          NTOTAL50SPAN = BLLConverter.GetDouble(DtRow, "NTOTAL50SPAN"),
                          NTOTALSPAN = BLLConverter.GetDouble(DtRow, "NTOTALSPAN"),
-                         NMARGIN = nMarginBase + 100
+                         NMARGIN = BLLConverter.GetDouble(DtRow, "AMOUNT")
 
                      }).ToList();
             // An empty table gives an empty list, not null.

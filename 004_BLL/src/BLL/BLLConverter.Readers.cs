@@ -55,12 +55,6 @@ namespace BLL
             return bllBase.String(vDataRow[vColumnName]);
         }
 
-        /// <summary>A table's column read once, from its first row, as a number; no rows or no such column gives 0.</summary>
-        public static double GetDouble(System.Data.DataTable vDataTable, string vColumnName)
-        {
-            return vDataTable != null && vDataTable.Rows.Count > 0 ? vDataTable.Rows[0].GetDouble(vColumnName) : 0;
-        }
-
         /// <summary>
         /// The result column a Model field is read from: the field's name, as the query names it
         /// in quotes (the quotes keep its case and are not part of the column's name).

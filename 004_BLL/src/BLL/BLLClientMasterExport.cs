@@ -377,8 +377,7 @@ namespace BLL
 
         /// <summary>
         /// Writes the active/inactive client files. The DAL returns two file names through out
-        /// parameters, but only tcActivefile is cut down to a bare name; tcInactiveclient is passed
-        /// back as the DAL gave it.
+        /// parameters, and both tcActivefile and tcInactiveclient are cut down to bare names.
         /// </summary>
         public Model.clsZipFile Nowinactiveclient(string tcFilepath, int tnIgnorefirm, int tnEntiredate, DateTime tdStartdate, DateTime tdEnddate, bool tlPriderenfile, out string tcActivefile, out string tcInactiveclient)
         {
@@ -403,6 +402,7 @@ namespace BLL
             List<Model.modParticipantDetails> rinactiveclient = getinactiveclientData(rTable);
 
             tcActivefile = System.IO.Path.GetFileName(tcActivefile); 
+            tcInactiveclient = System.IO.Path.GetFileName(tcInactiveclient);
             return Compressor.Execute(rinactiveclient, true, false);
         }
 

@@ -185,10 +185,9 @@ namespace BLL
                         mbo = true;
                     }
                     List<getClientBrokerage> yus = new List<getClientBrokerage>();
-                    // This ledger takes typed objects rather than the sorted table. The list is
-                    // built from the DataTable's own row order, so the DefaultView sort set above
-                    // does not reach it.
-                    yus = FillGrossRefund(ngd);
+                    // This ledger takes typed objects rather than a table. The list is built from
+                    // the sorted view, so the DefaultView sort set above carries through to it.
+                    yus = FillGrossRefund(ngd.DefaultView.ToTable());
                     classes.PrintBody(yus,mbo);
 
                     return ServerZip.fnZipData(classes.tcOutputfile);
@@ -570,7 +569,7 @@ namespace BLL
                        CREFUND=row.Field<String>("cBookType"),
                        STerminal = row.Field<string>("STerminal"),
                        PBARCODE_REQD = row.Field<bool>("pBarcode_Reqd"),
-                       UNREALISED = row.Field<Double>("unrealised"),
+                       UNREALISED = row.Table.Columns.Contains("unrealised") ? row.Field<Double>("unrealised") : 0,
                        REALISED = row.Field<Double>("realised"),
                        CREF_NARR =row.Field<string>("CREF_NARR"),
                        REF_DOC_NO =row.Field<Double>("REF_DOC_NO")

@@ -22,11 +22,11 @@ namespace BLL
                 if (Precision == 3)
                 {
                     // Truncate rounds toward zero, so -1.239 gives -1.23 and 1.239 gives 1.23.
-                    return Math.Truncate(100 * Amount) / 100;
+                    return (double)(Math.Truncate(100 * (decimal)Amount) / 100);
                 }
                 // Floor rounds toward negative infinity, so -1.239 gives -1.24 while 1.239 gives
                 // 1.23. Callers in this class pass 2, so they take this path.
-                return Math.Floor(100 * Amount) / 100;
+                return (double)(Math.Floor(100 * (decimal)Amount) / 100);
             }
             return 0.0;
         }

@@ -50,6 +50,7 @@ namespace BLL
                     objCommand.Parameters.Add(pstrParamValue1);
                     strSQL = "Sp_ClientBrokerage";
                     objCommand.CommandText = strSQL;
+                    objCommand.CommandType = CommandType.StoredProcedure;
                 }
 
 
@@ -191,6 +192,7 @@ namespace BLL
                 {
                     
                     objCommand.CommandText = "Sp_ClientBrokerage";
+                    objCommand.CommandType = CommandType.StoredProcedure;
                     SqlParameter pintSegment1 = new SqlParameter("@pintSegment", pintSegment);
                     objCommand.Parameters.Add(pintSegment1);
                     SqlParameter pstrParamValue1 = new SqlParameter("@pstrParamValue", pstrParamValue);

@@ -774,7 +774,7 @@ namespace paymentrelease
                 {
                     if (Regex.Match(ex.StackTrace, ":line").Index > 0)
                     {
-                        lnErrorline = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnErrorline);
                     }
                 }
 

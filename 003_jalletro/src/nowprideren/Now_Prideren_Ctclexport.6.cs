@@ -193,7 +193,7 @@ namespace nowprideren
                 {
                     if (Regex.Match(loError1.StackTrace, "line").Index > 0)
                     {
-                        lnIndex = Convert.ToInt32(loError1.StackTrace.Substring(loError1.StackTrace.IndexOf("line", 0) + 6));
+                        int.TryParse(Regex.Match(loError1.StackTrace, @"line (\d+)").Groups[1].Value, out lnIndex);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error in execution: " + loError1.Message + Environment.NewLine +

@@ -805,7 +805,7 @@ namespace nowprideren
                 {
                     if (System.Text.RegularExpressions.Regex.Match(e.StackTrace, @":line ([0-9]+)$").Index > 0)
                     {
-                        lineNumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(":line", 0) + 6));
+                        lineNumber = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.LastIndexOf(":line") + 6));
                     }
                 }
                 loLdcommon.gcErrormessage = "ERROR444004 : Error : " + e.Message + Environment.NewLine + "ERROR Code : " + MethodBase.GetCurrentMethod().Name +

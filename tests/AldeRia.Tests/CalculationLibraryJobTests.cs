@@ -364,6 +364,34 @@ namespace AldeRia.Tests
             Assert.Equal(ConnectionState.Closed, session.gcConn.State);
         }
 
+        [Fact]
+        public void LienExportOfASubHeadOfficeUserReadsOnlyTheRowsOfItsBranches()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "C01";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B01", "B02" };
+            string root = TempFolder();
+            session.gcOracledmpdir = Path.Combine(root, "srv");
+            Directory.CreateDirectory(Path.Combine(session.gcOracledmpdir, "lien"));
+            string[] columns = { "CUSTID", "SLTYPE", "SLDATE", "CASHCODE", "SOLAMOUNT", "FIRMNUMBER", "NAME", "STYPE", "SUBID", "BRANCH", "DEALER", "MINGLE" };
+            OracleStandIn.Load("FROM HSCHEMEDET", Given.Table(columns,
+                new object[] { "C001", "B", "31/05/2019", 7m, 78.75m, "FIRM01", "HDFC BANK", 2m, "S1", "B01", "D1", "M1" }));
+            OracleStandIn.Load("max(voucherno)", Given.Table(new[] { "VOUCHERNO" }, new object[] { 41m }));
+            OracleStandIn.Load("fn_get_receiptno", Given.Table(new[] { "RECEIPTNO" }, new object[] { 124m }));
+
+            string receiptFile, debitFile;
+            DataTable outLien;
+            DataTable result = new lienexport.lien().Hrrtlien("HRRT", new DateTime(2019, 5, 31), session, Path.Combine(root, "lien"), new DateTime(2019, 6, 3), "NSE",
+                new DateTime(2019, 6, 3), "BANK1", "Lien receipt", "", "", "", "SR1", out receiptFile, out debitFile, out outLien, new DateTime(2019, 6, 1), 2);
+
+            Assert.True(result != null, session.gcErrormessage);
+            string sql = OracleStandIn.Runs.Single(r => r.CommandText.Contains("FROM HSCHEMEDET")).CommandText;
+            Assert.Contains(" and a.finyear = b.finyear   and b.branchho IN ('B01','B02') and e.firmnumber = a.firmnumber and e.cashcode = a.cashcode  group by", sql);
+            Assert.Contains(" and a.finyear = b.finyear   and b.branchho IN ('B01','B02') and e.firmnumber = a.firmnumber and e.cashcode = a.cashcode and a.sldate<=(select", sql);
+        }
+
             [Fact]
         public void DematTradesForDeleteReadsThePendingTradesOfTheChosenMethodAndDepository()
         {

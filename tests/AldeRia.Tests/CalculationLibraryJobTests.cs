@@ -677,6 +677,26 @@ namespace AldeRia.Tests
             Assert.Equal("FIRM01", query["firm0"]);
         }
 
+        [Fact]
+        public void FuturesPositionExportNamesItsFileByTheDayMonthAndYearOfTrade()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchcode = "B01";
+            string folder = TempFolder();
+            OracleStandIn.Load("exportpath from dual", Given.Table(new[] { "exportpath" }));
+            string[] columns = { "DateField", "ifsccode", "Title_ID", "BankAC", "s_Searchcode", "MIcrcode", "Total_LOTS", "Maturity_Date", "Multiplier" };
+            OracleStandIn.Load("from G_TRANSACTION_VW", Given.Table(columns,
+                new object[] { "06032019", "NIFTYFUT", "S1", "INE1", 100m, "NIFTY", 4m, "06272019", 50m }));
+
+            DataSet export = new nowprideren.now_prideren_ctclexport().Nowomnemtfposition(1, folder, "", session, 1, new DateTime(2019, 6, 3), "NSE", "FO", "", "V1", "",
+                session, true, 0);
+
+            Assert.True(export != null, session.gcErrormessage);
+            string file = (string)export.Tables[0].Rows[0]["exportpath"];
+            Assert.Equal(folder + @"\NSE03062019.txt", file);
+            Assert.Equal(new[] { "PCNSE", "NIFTYFUT&S1&INE1&100&NIFTY&Binary_10" }, File.ReadAllLines(file));
+        }
+
             [Fact]
         public void BankPledgeWarningListsTheClientsNotYetWarnedForTheDay()
         {

@@ -697,6 +697,24 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "PCNSE", "NIFTYFUT&S1&INE1&100&NIFTY&Binary_10" }, File.ReadAllLines(file));
         }
 
+        [Fact]
+        public void ProductExportWithIposAddsTheIpoLineOfAClientWhoseIdHoldsDashes()
+        {
+            ldclasslibrary session = ClearedSession();
+            string folder = TempFolder() + Path.DirectorySeparatorChar;
+            OracleStandIn.Load("FROM csubscribers cs", Given.Table(new[] { "drec_ldid", "subtype", "recordcode", "amount", "usepadef" },
+                new object[] { "4711-2", "IPO", "R1", 500m, "N" }));
+            OracleStandIn.Load("FROM csuscudesub csub", Given.Table(new[] { "drec_ldid" }, new object[] { "4711-2" }));
+            string file;
+
+            DataTable rows = new nowprideren.now_prideren_ctclexport().Invclientsegmentenabled(folder, session, 1, "", 0, "", out file, "V1", true, 0,
+                new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 0, 0, 1);
+
+            Assert.True(rows != null, session.gcErrormessage);
+            Assert.Equal(new[] { "LDID-LDID-SUBTYPE-RECORDCODE-LASTDATE-AMOUNT-USEPADEF", "4711-2-4711-2-IPO-R1-01/01/1999 00:00:00-500-N",
+                "4711-2-4711-2-IPO---R1-01/01/1999 00:00:00-500-N" }, File.ReadAllLines(file));
+        }
+
             [Fact]
         public void BankPledgeWarningListsTheClientsNotYetWarnedForTheDay()
         {

@@ -58,7 +58,7 @@ namespace jalletro
                                 if (i + 1 <= loLdcommon.gaSubbranchho.Length - 1)
                                 {
                                     // A blank entry ends the list: the closing bracket is added
-                                    // there and later entries are not read.
+                                    // there, or after the last entry, and later entries are not read.
                                     if (loLdcommon.gaSubbranchho[i + 1].Trim() != string.Empty)
                                         lcHo = lcHo + ",";
                                     else
@@ -67,6 +67,8 @@ namespace jalletro
                                         break;
                                     }
                                 }
+                                else
+                                    lcHo = lcHo + ")";
                             }
 
                             // Every flag leads to the same IN list built from gaSubbranchcode.
@@ -100,6 +102,8 @@ namespace jalletro
                                             break;
                                         }
                                     }
+                                    else
+                                        lcBranch = lcBranch + ")";
                                 }
                             }
                         }
@@ -181,7 +185,7 @@ namespace jalletro
                 {
                     if (Regex.Match(ex.StackTrace, @":line (\d+)$").Index > 0)
                     {
-                        line = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":line", 0) + 6));
+                        line = Convert.ToInt32(Regex.Match(ex.StackTrace, @":line (\d+)$").Groups[1].Value);
                     }
                 }
                 loLdcommon.gcErrormessage = "Error:" + ex.Message + Environment.NewLine + "Error at:" + System.Reflection.MethodBase.GetCurrentMethod().Name + "Line No:" + line;

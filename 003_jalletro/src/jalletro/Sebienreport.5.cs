@@ -102,6 +102,7 @@ namespace jalletro
                                 }
 
                             }
+                            lcBranchclause = lcBranchclause.TrimEnd(')', ',') + ")";
 
                             if (loLdcommon.gnFamilyfilter == 1 || loLdcommon.gnSubFamilyfilter == 1 || loLdcommon.gnDealerfilter == 1 || loLdcommon.gnTeamleaderfilter == 1 || loLdcommon.gnIntroducerfilter == 1 || loLdcommon.gnRelationshipfilter == 1 || loLdcommon.gnCurDealerfilter == 1)
                             {
@@ -162,6 +163,7 @@ namespace jalletro
                                     }
 
                                 }
+                                lcBranchclause1 = lcBranchclause1.TrimEnd(')', ',') + ")";
 
                             }
                         }
@@ -380,7 +382,7 @@ namespace jalletro
                 {
                     if (Regex.Match(ex.StackTrace, @"\d+").Index > 0)
                     {
-                        lnLineno = Convert.ToInt32(ex.StackTrace.Substring(ex.StackTrace.IndexOf(":", 0) + 6));
+                        int.TryParse(Regex.Match(ex.StackTrace, @":line (\d+)").Groups[1].Value, out lnLineno);
                     }
                 }
 

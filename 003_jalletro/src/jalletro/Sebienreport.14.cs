@@ -232,7 +232,7 @@ namespace jalletro
                 {
                     if (Regex.Match(e.StackTrace, loLdcommon.getsyserrmsg(23252)).Index > 0)
                     {
-                        lcCurrentline = Convert.ToInt32(e.StackTrace.Substring(e.StackTrace.IndexOf(loLdcommon.getsyserrmsg(23263), 0) + 6));
+                        int.TryParse(Regex.Match(e.StackTrace.Substring(e.StackTrace.IndexOf(loLdcommon.getsyserrmsg(23263), 0) + 6), "^\\d+").Value, out lcCurrentline);
                     }
                 }
 

@@ -315,5 +315,24 @@ namespace AldeRia.Tests
             Assert.NotNull(new beneficiarytoclient.bentoclient().getClientmtfstockmovement(new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 1, session, ""));
             Assert.Contains(" in ('B01' ,'B02')and branchcode in ('FIN'|| 'F1' ,'FIN'|| 'F2') order by", OracleStandIn.Runs.Single().CommandText);
         }
+
+        [Fact]
+        public void DigitalDocumentListMarksTheBranchesWhoseHardCopyFolderIsThere()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            string folder = TempFolder();
+            Directory.CreateDirectory(Path.Combine(folder, "Hard_Copy_CMR", "B01"));
+            OracleStandIn.Load("from agtsdigital_transport a", Given.Table(new[] { "head_branch", "branchname", "DAP_Links", "mca", "DP_REGRATI_NO", "isprocessed", "mseatsemail", "nselocation" },
+                new object[] { "B01", "CITY", "L1", "M1", "D1", 0m, "b01@firm", "MUM" }, new object[] { "B02", "TOWN", "L2", "M2", "D2", 0m, "b02@firm", "DEL" }));
+            OracleStandIn.Load("from digital_document_log", Given.TextTable(new[] { "Firm_Number", "Financial_Year", "head_branch", "BranchName", "Document_Type",
+                "Statementperiod", "Accountheadcode", "Accountheadname", "annualturnover", "File_Path", "mbranchaddress", "mregaddress", "DAP_Links", "mca_no",
+                "DP_REGRATI_NO", "AG_ID", "Isprocessed", "email", "nselocation", "Fileexists" }));
+
+            DataTable documents = new jalletro.Sebienreport().Agtsdigitalclifilter(1, "", 1, "", 0, 0, new DateTime(2019, 6, 1), new DateTime(2019, 6, 3), 0,
+                1, 1, "", "", "", 0, "", "", false, "", 1, 0, new DateTime(2019, 6, 3), "", session, "", "", null, 0, "", "", "", "", "", "", folder);
+
+            Assert.True(documents != null, session.gcErrormessage);
+            Assert.Equal(new[] { "B01:Yes", "B02:No" }, documents.Rows.Cast<DataRow>().Select(r => r["head_branch"] + ":" + r["Fileexists"]));
+        }
     }
 }

@@ -334,5 +334,19 @@ namespace AldeRia.Tests
             Assert.True(documents != null, session.gcErrormessage);
             Assert.Equal(new[] { "B01:Yes", "B02:No" }, documents.Rows.Cast<DataRow>().Select(r => r["head_branch"] + ":" + r["Fileexists"]));
         }
+
+        [Fact]
+        public void DebtorCreditorBalanceOfABranchUserKeepsTheTransactionsToItsBranch()
+        {
+            ldclasslibrary session = LoggedOnSession();
+            session.gcBranchid = "1B01";
+
+            Assert.NotNull(new jalletro.Sebienreport().DebtorCreditorLedgerbalance(new DateTime(2019, 6, 3), session, 1, 6, 0));
+
+            string transactions = OracleStandIn.Runs.Single().CommandText.Split(new[] { "union " }, StringSplitOptions.None)[0];
+            Assert.Contains("FROM SEBIEN_REPORT_TRANSDATA A,", transactions);
+            Assert.Contains("AND CUSTOMERTYPECODE IN (1,2,3,4,6,5) ", transactions);
+            Assert.Contains("AND A.BRANCHCODE='B01' ", transactions);
+        }
     }
 }

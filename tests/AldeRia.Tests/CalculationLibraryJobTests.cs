@@ -646,6 +646,30 @@ namespace AldeRia.Tests
             Assert.Equal("COMPLETED SUCCESSFULLY RECORD PROCESSED ARE 2", session.gcErrormessage);
         }
 
+        [Fact]
+        public void ScripActivationMarksTheFilesScripsAmongStoredInstrumentsWithoutExpiryOrOptionType()
+        {
+            OracleStandIn.Clear();
+            ldclasslibrary session = LoggedOnSession();
+            OracleStandIn.Load("FROM SCRIPINFO", Given.TextTable(new[] { "SCRIP_CODE", "ISIN", "FO_CODE", "FO_UNDERLYING", "FO_EXP_DATE", "FO_OPTION_TYPE", "SECONDARY_SYMBOL", "scrip_cd" },
+                new object[] { "500010", "INE001A01036", "", "HDFC", null, null, "HDFC", "500010" },
+                new object[] { "500020", "INE002A01018", "", "RELIANCE", null, null, "RELIANCE", "500020" }));
+            OracleStandIn.Load("FROM SCRIPMASTER", Given.TextTable(new[] { "cscrip_cd", "last_scrip_cd", "isin", "scrip_type", "scrip_stockstatus", "scrip_instrument",
+                "scrip_group", "fo_instrument", "scrip_name", "fo_code", "fo_underlying", "fo_exp_date", "fo_instrument_type", "fo_option_type", "fo_strike_offset",
+                "fo_spread_number", "issue_date", "scrippartition", "sectionname", "market_lot", "tradelevel", "face_value", "denomination", "corporate_action", "ticker1" }));
+            string file = Path.Combine(TempFolder(), "scrips.csv");
+            File.WriteAllText(file, "500010,500010,INE001A01036,Issuer Call,A,EQ,A,EQ,HDFC,,HDFC,,,,0,,,,,1,1,10,1,N,T1" + Environment.NewLine);
+            DataTable instruments;
+
+            string result = new scripbookactivation.scripbookactive().exbooktypeforscrips(file, "NSE", "S", 0, session, out instruments);
+
+            Assert.True(result == "S", session.gcErrormessage);
+            OracleRun update = OracleStandIn.Runs.First(r => r.CommandText.StartsWith("update SCRIPINFO set eq_tln"));
+            Assert.Equal(new[] { "500010" }, (string[])update["v_nquantity"]);
+            Assert.Single(OracleStandIn.Runs, r => string.Equals(r.CommandText, "COMMIT", StringComparison.OrdinalIgnoreCase));
+            Assert.Equal(2, instruments.Rows.Count);
+        }
+
             [Fact]
         public void InvestorBranchChangeWritesTheMovedInvestorsOfTheChosenFirms()
         {

@@ -1,7 +1,9 @@
 using System;
 using System.Data;
+using System.Globalization;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using Ldcommon;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
@@ -668,6 +670,31 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "500010" }, (string[])update["v_nquantity"]);
             Assert.Single(OracleStandIn.Runs, r => string.Equals(r.CommandText, "COMMIT", StringComparison.OrdinalIgnoreCase));
             Assert.Equal(2, instruments.Rows.Count);
+        }
+
+        [Fact]
+        public void RiskReportOfADayAfterTheTwelfthTakesThePaymentTermsWithinTheirWindowUnderAMonthFirstCulture()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("from setupparameters", Given.Table(new[] { "CPARAVALUE", "TPARAVALUE" }, new object[] { "Y", new DateTime(2019, 6, 25, 10, 0, 0) }));
+            OracleStandIn.Load("to_char(sysdate", Given.TextTable(new[] { "RESULT" }, new object[] { "25/06/19 15:30:00" }));
+            DateTime day = new DateTime(2019, 6, 25);
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            DataTable risk;
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            try
+            {
+                risk = new riskdetails.riskinfo().Riskfactor("", 1, "", 0, day, 0, 0, 0, day, day, "", "", 0, "", 0, session, 0, 0, day, 0);
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
+            }
+
+            Assert.True(risk != null, session.gcErrormessage);
+            string query = OracleStandIn.Runs.Last().CommandText;
+            Assert.Contains("case when tstamp > to_date('25/06/2019 15:30:00','dd/mm/yyyy hh24:mi:ss') then 'Y' else 'N' end", query);
+            Assert.Contains("where cparaname = 'Payment Terms'", query);
         }
 
             [Fact]

@@ -697,6 +697,20 @@ namespace AldeRia.Tests
             Assert.Contains("where cparaname = 'Payment Terms'", query);
         }
 
+        [Fact]
+        public void ClientMasterFetchReadsTheClientsOfEveryChosenPeriodOfSurveillance()
+        {
+            ldclasslibrary session = ClearedSession();
+            OracleStandIn.Load("FROM fmast.tclientmaster ldmast", Given.TextTable(new[] { "FACT_CLICODE", "cli_status" }, new object[] { "C001", "Suspended" }));
+            riskdetails.riskinfo risk = new riskdetails.riskinfo();
+
+            risk.Odclientmaster("", session, new DateTime(2019, 6, 3), "M,Q", 0, 0, 0);
+
+            Assert.StartsWith("300", session.gcErrormessage);
+            Assert.Equal("C001", risk.dtClientmaster.Rows[0]["FACT_CLICODE"]);
+            Assert.Contains(" and ldmast.period_of_surveillance in ('M','Q') ", OracleStandIn.Runs.Single().CommandText);
+        }
+
             [Fact]
         public void InvestorBranchChangeWritesTheMovedInvestorsOfTheChosenFirms()
         {

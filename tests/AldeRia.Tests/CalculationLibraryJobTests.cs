@@ -572,6 +572,29 @@ namespace AldeRia.Tests
             Assert.StartsWith("Transactiondate(", session.gcErrormessage);
         }
 
+        // The day's deal is stored for the export, its recalled collateral and its brokerage
+        // each in its own column.
+        [Fact]
+        public void SebiMtfExportStoresTheRecalledCollateralAndTheBrokerageOfEachTrade()
+        {
+            ldclasslibrary session = ClearedSession();
+            DateTime day = new DateTime(2019, 6, 3);
+            string lenders = JalletroJob.XmlFile(Given.Table(new[] { "symbol", "current_trade_value" }, new object[] { "INE002A01018", 150000d }), "SEBIMTFLENDERS");
+            string[] columns = { "ISIN", "Symbol", "Quantity", "Bid_Price", "Tradeterm", "original_trade_value", "post_collateral_value", "Collateral_Recalled",
+                "Brokerage_amount", "Collateral_Accrued_interest", "Loan_Accrued_Interest" };
+            string deals = JalletroJob.XmlFile(Given.Table(columns,
+                new object[] { "INE002A01018", "INE002A01018", 100d, 1500d, 30d, 150000d, 160000d, 25d, 12.5d, 4d, 3d }), "SEBIMTFDEALS");
+            DataTable collateral, finance, deposits;
+
+            new sebimtf.Sebimtfdetails().Sebimtfexport(session, 7, "LD", day, "LD", lenders, deals, 150000d, "NSE ", "NC", 1, TempFolder() + Path.DirectorySeparatorChar,
+                session, day, 0, 0, day, out collateral, out finance, out deposits, day);
+
+            OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO tblbm_trade"));
+            Assert.Equal(new[] { 25d }, (double[])insert["pnRecallcollat"]);
+            Assert.Equal(new[] { 12.5d }, (double[])insert["pnBrokerage"]);
+            Assert.Equal(new[] { 160000d }, (double[])insert["pnPostedcollat"]);
+        }
+
             [Fact]
         public void PayPendingUpdateMarksEveryPolicyOfTheFileInOneTransaction()
         {

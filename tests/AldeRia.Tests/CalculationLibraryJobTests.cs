@@ -595,6 +595,25 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { 160000d }, (double[])insert["pnPostedcollat"]);
         }
 
+        // A branch user's non-eligible positions are read for its own branch only, in both parts
+        // of the query.
+        [Fact]
+        public void SebiMtfNonEligiblePositionsOfABranchUserAreOnlyItsBranchs()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchcode = "B01";
+            OracleStandIn.Load("from ALDERIA_TRANSACTION", Given.Table(new[] { "CLOSINGQTY", "DPM_DPID", "GAM_ISIN" }, new object[] { 25d, "IN300001", "4606415000000" }));
+            string file;
+
+            DataTable positions = new sebimtf.Sebimtfdetails().Sebimtfnoneligibleposition(session, 7, "EQ", new DateTime(2019, 6, 3), "NSE", "N", "%%", 1, "OUT", TempFolder(), out file, 0);
+
+            Assert.True(positions != null, session.gcErrormessage);
+            OracleRun query = OracleStandIn.Runs.Single(r => r.CommandText.Contains("from ALDERIA_TRANSACTION"));
+            Assert.Contains(" where ldt_firmnumber= :firmnumber and LDT_USERBRANCH in(:branchcode) and ldt_exchangecode=", query.CommandText);
+            Assert.DoesNotContain(" where ldt_firmnumber= :firmnumber and ldt_exchangecode=", query.CommandText);
+            Assert.Equal("B01", query["branchcode"]);
+        }
+
             [Fact]
         public void PayPendingUpdateMarksEveryPolicyOfTheFileInOneTransaction()
         {

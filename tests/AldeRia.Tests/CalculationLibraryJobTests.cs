@@ -614,6 +614,22 @@ namespace AldeRia.Tests
             Assert.Equal("B01", query["branchcode"]);
         }
 
+        // A sub-head-office user's holdings are read for each of its brokers and families.
+        [Fact]
+        public void SebiMtfBeneficiaryMismatchOfASubHeadOfficeReadsEachOfItsBrokersAndFamilies()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcBranchid = "1B";
+            session.gnSubho = 1;
+            session.gaSubbranchho = new[] { "B1", "B2" };
+            session.gnFamilyfilter = 1;
+            session.gaSubbranchcode = new[] { "F1", "F2" };
+            OracleStandIn.Load("mf.amccontractmaster@nsdlmf", Given.Table(new[] { "CLIENTID", "ISINNO" }, new object[] { "C001", "INE002A01018" }));
+
+            Assert.True(new sebimtf.Sebimtfdetails().Sebimtfbenmistmatchposition(session, new DateTime(2019, 6, 3), new DateTime(2019, 6, 5)) != null, session.gcErrormessage);
+            Assert.Contains(" And Client.Broker IN ( 'B1','B2' )  And(  OrgBranch ='F1' OR OrgBranch ='F2' OR 1=0 ) order by", OracleStandIn.Runs.Single().CommandText);
+        }
+
             [Fact]
         public void PayPendingUpdateMarksEveryPolicyOfTheFileInOneTransaction()
         {

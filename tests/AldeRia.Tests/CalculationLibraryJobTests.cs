@@ -680,6 +680,21 @@ namespace AldeRia.Tests
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
         }
 
+        // A posting handed a closed connection is refused with the reason instead of failing on
+        // the transaction it would begin.
+        [Fact]
+        public void LotTransactionSaveOnAClosedConnectionReportsItNotOpen()
+        {
+            ldclasslibrary session = ClearedSession();
+            session.gcConn.Close();
+            string file = Path.Combine(TempFolder(), "lots.xml");
+
+            Assert.Null(new tranpluspos.tranposplus().savelottransaction(1, session, file));
+
+            Assert.EndsWith("Database Connection Not Open", session.gcErrormessage);
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.Contains("update tally"));
+        }
+
             [Fact]
         public void ScripBookAddNumbersTheBooksOfEachBrokerAndSavesThemInOneTransaction()
         {

@@ -695,6 +695,34 @@ namespace AldeRia.Tests
             Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.Contains("update tally"));
         }
 
+        // The adjusted position file is read against the open positions of the book type and
+        // settlement, its average price goes to Prc_Optionsmodification, and the change is committed.
+        [Fact]
+        public void AutoStrikeModificationCommitsThePositionChangeAtTheFilesAveragePrice()
+        {
+            ldclasslibrary session = ClearedSession();
+            DateTime day = new DateTime(2019, 6, 3);
+            string[] columns = { "LD_TRADEDATE", "LN_ACCOUNTNO", "LC_EXCHANGECODE", "LN_SCRIPTTOKEN", "LC_SYMBOL", "LN_STRIKEPRICE", "LC_OPTIONTYPE", "LC_BUYSELL",
+                "LK_CLIENTREFNO", "LN_TRADEQUANTITY", "LN_BUYQTY", "LN_BUYPRICE", "LN_SELLQTY", "LN_SELLPRICE", "LN_SETTLEMENTQTY", "LN_SETTLEMENTPRICE",
+                "LN_PREVSETTLEMENT", "LN_MTM", "Lk_Firmnumber", "Lc_Booktype", "Ln_Settlement", "Ln_Entitlement", "Ln_Indexvalue" };
+            OracleStandIn.Load("FROM TRANSOPENPOSITION", Given.Table(columns));
+            string file = Path.Combine(TempFolder(), "adjusted.txt");
+            File.WriteAllLines(file, new[] { "2019-06-03,1001,NFO,35001,NIFTY,11500,CE,B,C001,100,100,10050,0,0,100,10100,10000,0,FIRM01,FO,12,0" });
+
+            DataTable positions;
+            Assert.True(new tranpluspos.tranposplus().AutoStrikemodification(session, day, file, new ldclasslibrary(), "NIFTY", "NFO", "FO", 12, out positions),
+                session.gcErrormessage);
+
+            Assert.Equal("Records Found : 1", session.gcErrormessage);
+            Assert.Equal("NIFTY", positions.Rows.Cast<DataRow>().Single()["LC_SYMBOL"]);
+            OracleRun open = OracleStandIn.Runs.Single(r => r.CommandText.Contains("FROM TRANSOPENPOSITION"));
+            Assert.Equal("FO", open["lcBooktypecode"]);
+            Assert.Equal(12, open["lnSettlement"]);
+            OracleRun change = OracleStandIn.Runs.Single(r => r.CommandText == "Prc_Optionsmodification");
+            Assert.Equal(101d, change["Ln_AdjustFactor"]);
+            Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
+        }
+
             [Fact]
         public void ScripBookAddNumbersTheBooksOfEachBrokerAndSavesThemInOneTransaction()
         {

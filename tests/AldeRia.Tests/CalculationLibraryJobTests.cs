@@ -723,6 +723,21 @@ namespace AldeRia.Tests
             Assert.Equal("COMMIT", OracleStandIn.Runs.Last().CommandText, ignoreCase: true);
         }
 
+        // The digital contract query closes its second member after that member's own filters,
+        // so the confirmation, family and contract range conditions stay inside it.
+        [Fact]
+        public void DigitalClientContractQueryKeepsTheFiltersInsideItsSecondPart()
+        {
+            ldclasslibrary session = ClearedSession();
+
+            Assert.Null(new tranpluspos.tranposplus().Confdigitalclientfilter(new DateTime(2019, 6, 3), session, 1, 0, "", "", "MBMCF", TempFolder(), 0, 0,
+                new ldclasslibrary(), "", "", 1, 1, 0, 0, 1, 9, "", 0));
+
+            Assert.Equal("No Transposing records found...", session.gcErrormessage);
+            string query = OracleStandIn.Runs.Single(r => r.CommandText.Contains("dbfuncw_transposemarketfeed_trnsumm trnsumm")).CommandText;
+            Assert.EndsWith("and nAETconf = '1' and nFamily = '0' and cthirdcsv = '0' and nContract >='1'and nContract <='9')  order by ccontract", query);
+        }
+
             [Fact]
         public void ScripBookAddNumbersTheBooksOfEachBrokerAndSavesThemInOneTransaction()
         {

@@ -738,6 +738,21 @@ namespace AldeRia.Tests
             Assert.EndsWith("and nAETconf = '1' and nFamily = '0' and cthirdcsv = '0' and nContract >='1'and nContract <='9')  order by ccontract", query);
         }
 
+        // A scrip held in several lots is closed out at its rate once, not at the rate times the
+        // number of lots.
+        [Fact]
+        public void FoCashSettleTakesTheCloseOutRateOncePerScripOfAnAccount()
+        {
+            ldclasslibrary session = ClearedSession();
+
+            Assert.Null(new tranpluspos.tranposplus().focashsettle(1, "", "", new DateTime(2019, 6, 3), "", "NFO", "FO", 12, TempFolder(), session, 0, "NSE"));
+
+            Assert.Equal("No data exists!!", session.gcErrormessage);
+            string query = OracleStandIn.Runs.Single(r => r.CommandText.Contains("FROM SSCRIP,SCRIP")).CommandText;
+            Assert.Contains("nvl(max(decode(iscurr(sscrip.insid),1,(SELECT p2ltp_rate from P2LTP WHERE mkt_cde=sscrip.exchange AND p2ltp_typ='COMM' and p2ltp_rcd=sscrip.p2ltp_rcd),0)),0) closeoutprice,", query);
+            Assert.Contains("sum(sscrip.qty) QTY", query);
+        }
+
             [Fact]
         public void ScripBookAddNumbersTheBooksOfEachBrokerAndSavesThemInOneTransaction()
         {

@@ -234,7 +234,7 @@ public partial class Ledger : DosPrinting
                 }
                 lnPlineno = 0;
                 WriteContractBlock(loDataTable, rTrCday,dataSet);
-                lcPageno = lcPageno + 1;
+                lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : int.Parse(lcPageno)) + 1).ToString();
               }
 
               // IsPrinted is set only after a new contract section, so this header line is written

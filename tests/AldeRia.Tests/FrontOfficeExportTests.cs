@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using BLL;
@@ -52,6 +53,21 @@ namespace AldeRia.Tests
             OracleRun files = Assert.Single(OracleStandIn.Runs, r => r.CommandText == "stp_CreatefilePosition");
             Assert.Equal(new[] { "DN_DP_05-03-2024.txt", "DN_NSE_05-03-2024.txt", "NSE_POA_05-03-2024.txt" },
                 new[] { "tcfirstposfilename", "tcsecposfilename", "tcpoafilename" }.Select(p => Convert.ToString(files[p]).Trim()));
+        }
+
+        // The stock bifurcation export fills each row's power of attorney and client DP id from
+        // their own columns, apart from the MTF eligibility.
+        [Fact]
+        public void StockBifurcationExportFillsThePowerOfAttorneyAndClientDpIdFromTheirColumns()
+        {
+            Given.Prepare();
+
+            clsZipFile export = new bllFTPositionFileExport().LD_StkBifurcation(Given.Table(
+                new[] { "CCLIENTCODE", "CMTFELIGIBLE", "CPOWEROFATTORNEY", "CCLIENTDPID" },
+                new object[] { "C001", "Y", "P", "12033200" }));
+
+            StockBifurcation row = Assert.Single(Given.UnpackAs<List<StockBifurcation>>(Given.UnpackAs<List<clsZipFile>>(export)[0]));
+            Assert.Equal(new[] { "C001", "Y", "P", "12033200" }, new[] { row.CCLIENTCODE, row.cMtfeligible, row.cPowerofAttorney, row.cClientdpid });
         }
 
         // The export commits what the position procedures wrote before it fetches their files,

@@ -183,16 +183,9 @@ namespace BLL
                         moFUTPFThread_NSE_StreamWriter.WriteLine(_scOutputLine);
                     }
                 }
-                // Each conversion owns one slot of _doneEvent: FUTPF uses 0, OOPPF uses 1 and
-                // CCDEF uses 2. The slot is set on success and again in the catch, so a waiting
-                // caller is released even when a record fails.
-                _doneEvent[0].Set();
             }
             catch (Exception e)
             {
-                // Set before anything else in the handler, so the waiter is not held by error
-                // handling.
-                _doneEvent[0].Set();
                 int lineNumber = 0;
                 StackTrace st = new StackTrace(e, true);
                 lineNumber = st.GetFrame(st.FrameCount - 1).GetFileLineNumber();
@@ -204,6 +197,10 @@ namespace BLL
                 // reused for a second run.
                 moFUTPFThread_NSE_StreamWriter.WriteLine("'");
                 moFUTPFThread_NSE_StreamWriter.Close();
+                // Each conversion owns one slot of _doneEvent: FUTPF uses 0, OOPPF uses 1 and
+                // CCDEF uses 2. The slot is set only once the file is closed, on success and
+                // failure alike, so a waiting caller never reads an unfinished file.
+                _doneEvent[0].Set();
             }
         }
 
@@ -290,11 +287,9 @@ namespace BLL
                         }
                     }
                 }
-                _doneEvent[1].Set();
             }
             catch (Exception)
             {
-                _doneEvent[1].Set();
                 try
                 {
                     // The log is shared with the other conversion threads, so appends are
@@ -318,6 +313,7 @@ namespace BLL
                 // thread alone.
                 moOOPPFThread_NSE_StreamWriter.WriteLine("'");
                 moOOPPFThread_NSE_StreamWriter.Close();
+                _doneEvent[1].Set();
             }
         }
 
@@ -381,11 +377,9 @@ namespace BLL
                         moCCDEFThread_NSE_StreamWriter.WriteLine(_scOutputLine);
                     }
                 }
-                _doneEvent[2].Set();
             }
             catch (Exception e)
             {
-                _doneEvent[2].Set();
                 int lineNumber = 0;
                 StackTrace st = new StackTrace(e, true);
                 lineNumber = st.GetFrame(st.FrameCount - 1).GetFileLineNumber();
@@ -396,6 +390,7 @@ namespace BLL
                 // the file.
                 moCCDEFThread_NSE_StreamWriter.WriteLine("'");
                 moCCDEFThread_NSE_StreamWriter.Close();
+                _doneEvent[2].Set();
             }
         }
     }

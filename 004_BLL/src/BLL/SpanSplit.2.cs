@@ -55,17 +55,9 @@ namespace BLL
 						moSpreadThread_NSE_StreamWriter.WriteLine(lcConcatLastTradePrice);
 					}
 				}
-				// Slot 3 belongs to this routine and slot 0 to the NCDX one. The coordinator waits
-				// on these, so signalling here and in catch keeps it from blocking forever.
-				_doneEvent[3].Set();
-				 // indicate that thread is done
 			}
 			catch (Exception ex)
 			{
-				// Set before any other handling so that a failure while reading the stack trace
-				// cannot leave the coordinator waiting.
-				_doneEvent[3].Set();
-				// indicate that thread is done
 				int Line;
 				object loStackTrace = new StackTrace(ex, true);
 				// Gets a line number from the last stack frame through reflection. The value is
@@ -78,6 +70,9 @@ namespace BLL
 				// Closing here means the writer cannot be reused for a second call.
 				moSpreadThread_NSE_StreamWriter.WriteLine(Reports.StringTable.Get(34794));
 				moSpreadThread_NSE_StreamWriter.Close();
+				// Slot 3 belongs to this routine and slot 0 to the NCDX one. The coordinator waits
+				// on these, so it is signalled here, once the file is closed, on success and failure.
+				_doneEvent[3].Set();
 			}
 		}
 		
@@ -142,14 +137,9 @@ namespace BLL
 						moFUTPFThread_NCDX_StreamWriter.WriteLine(lcField);
 					}
 				}
-				
-				// The return value of Set is kept but not checked.
-				bool ubRetVal = _doneEvent[0].Set();
 			}
 			catch (Exception ex)
 			{
-				_doneEvent[0].Set();
-				// indicate that thread is done
 				int Line;
 				StackTrace loStackTrace = new StackTrace(ex, true);
 				Line = loStackTrace.GetFrame(loStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -158,6 +148,7 @@ namespace BLL
 			{
 				moFUTPFThread_NCDX_StreamWriter.WriteLine(Reports.StringTable.Get(34794));
 				moFUTPFThread_NCDX_StreamWriter.Close();
+				_doneEvent[0].Set();
 			}
 		}
 		

@@ -151,10 +151,6 @@ namespace BLL
 							disposable4.Dispose();
 						}
 					}
-					// The done event is set before the finally block writes the closing line and
-					// closes the file, so a thread waiting on _doneEvent[1] can wake while this
-					// file is still open.
-					bool flag = _doneEvent[1].Set();
 				}
 			}
 			catch (Exception ex)
@@ -162,9 +158,6 @@ namespace BLL
 				Exception p = ex;
 				checked
 				{
-					// The event is also set on failure, so a waiting thread is never left blocked.
-					// The file still gets its closing line and is closed in the finally block.
-					bool flag2 = _doneEvent[1].Set();
 					int endLine = 0;
 					StackTrace stackTrace = new StackTrace(p, fNeedFileInfo: true);
 					endLine = stackTrace.GetFrame(stackTrace.FrameCount - 1).GetFileLineNumber();
@@ -176,6 +169,9 @@ namespace BLL
 				// closing line being present.
 				moOOPPFThread_NCDX_StreamWriter.WriteLine(StringTable.Get(34794));
 				moOOPPFThread_NCDX_StreamWriter.Close();
+				// The done event is set only once the file is closed, on success and failure
+				// alike, so a thread waiting on _doneEvent[1] never finds it unfinished.
+				_doneEvent[1].Set();
 			}
 		}
 
@@ -233,16 +229,12 @@ namespace BLL
 						disposable2.Dispose();
 					}
 				}
-				// The done event is set before the finally block writes the closing line and
-				// closes the file.
-				bool flag = _doneEvent[2].Set();
 			}
 			catch (Exception ex)
 			{
 				Exception p = ex;
 				checked
 				{
-					bool flag2 = _doneEvent[2].Set();
 					int endLine = 0;
 					StackTrace stackTrace = new StackTrace(p, fNeedFileInfo: true);
 					endLine = stackTrace.GetFrame(stackTrace.FrameCount - 1).GetFileLineNumber();
@@ -252,6 +244,7 @@ namespace BLL
 			{
 				moCCDEFThread_NCDX_StreamWriter.WriteLine(StringTable.Get(34794));
 				moCCDEFThread_NCDX_StreamWriter.Close();
+				_doneEvent[2].Set();
 			}
 		}
 
@@ -417,9 +410,6 @@ namespace BLL
 							disposable5.Dispose();
 						}
 					}
-					// The done event is set before the finally block writes the closing line and
-					// closes the file.
-					bool flag = _doneEvent[3].Set();
 				}
 			}
 			catch (Exception ex)
@@ -427,7 +417,6 @@ namespace BLL
 				Exception p = ex;
 				checked
 				{
-					bool flag2 = _doneEvent[3].Set();
 					int endLine = 0;
 					StackTrace stackTrace = new StackTrace(p, fNeedFileInfo: true);
 					endLine = stackTrace.GetFrame(stackTrace.FrameCount - 1).GetFileLineNumber();
@@ -437,6 +426,7 @@ namespace BLL
 			{
 				moSpreadThread_NCDX_StreamWriter.WriteLine(StringTable.Get(34794));
 				moSpreadThread_NCDX_StreamWriter.Close();
+				_doneEvent[3].Set();
 			}
 		}
 	}

@@ -64,15 +64,10 @@ namespace BLL
 
                     }
                 }
-                // The event is set before the finally block runs, so a waiter can wake before the
-                // trailing line is written and the file is closed.
-                _doneEvent[4].Set();
             }
             catch (Exception ex)
             {
-                // The event is also set here, so a failing job cannot leave its waiter blocked.
                 // The line number taken below is never used and the exception is not rethrown.
-                _doneEvent[4].Set();
                 int vnLineNo = 0;
                 StackTrace moStackTrace = new StackTrace(ex, true);
                 vnLineNo = moStackTrace.GetFrame(moStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -81,6 +76,9 @@ namespace BLL
             {
                 moSpreadThread_NCDX_StreamWriter.WriteLine(",");
                 moSpreadThread_NCDX_StreamWriter.Close();
+                // The event is set only once the trailing line is written and the file is closed,
+                // on success and failure alike, so a waiter is never left blocked.
+                _doneEvent[4].Set();
             }
         }
 
@@ -151,12 +149,9 @@ namespace BLL
                         moFUTPFThread_MCX_StreamWriter.WriteLine(vcOut);
                     }
                 }
-
-                _doneEvent[0].Set();
             }
             catch (Exception ex)
             {
-                _doneEvent[0].Set();
                 int vnLineNo = 0;
                 StackTrace moStackTrace = new StackTrace(ex, true);
                 vnLineNo = moStackTrace.GetFrame(moStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -165,6 +160,7 @@ namespace BLL
             {
                 moFUTPFThread_MCX_StreamWriter.WriteLine(",");
                 moFUTPFThread_MCX_StreamWriter.Close();
+                _doneEvent[0].Set();
             }
         }
 
@@ -256,11 +252,9 @@ namespace BLL
                         }
                     }
                 }
-                _doneEvent[1].Set();
             }
             catch (Exception ex)
             {
-                _doneEvent[1].Set();
                 int vnLineNo = 0;
                 StackTrace moStackTrace = new StackTrace(ex, true);
                 vnLineNo = moStackTrace.GetFrame(moStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -269,6 +263,7 @@ namespace BLL
             {
                 moOOPPFThread_MCX_StreamWriter.WriteLine(",");
                 moOOPPFThread_MCX_StreamWriter.Close();
+                _doneEvent[1].Set();
             }
         }
     }

@@ -68,17 +68,11 @@ namespace BLL
 					}
 				}
 
-				// Signalled before the finally block closes the writer, so a waiter may resume
-				// while the final line is still being written.
-				_doneEvent[0].Set();
-
 			}
 
 			catch (System.Exception oException)
 			{
-				// Also signalled on failure so a waiting thread is not blocked forever; the line
-				// number computed below is not used further.
-				_doneEvent[0].Set();
+				// The line number computed below is not used further.
 				int liLineNo = 0;
 				var ost = new System.Diagnostics.StackTrace(oException, true);
 				liLineNo = ost.GetFrame(ost.FrameCount - 1).GetFileLineNumber();
@@ -88,6 +82,9 @@ namespace BLL
 			{
 				moFUTPFThread_NSEC_StreamWriter.WriteLine(StringTable.Get(34794));
 				moFUTPFThread_NSEC_StreamWriter.Close();
+				// Signalled once the writer is closed, on success and failure alike, so a waiter
+				// neither resumes before the final line is written nor is blocked forever.
+				_doneEvent[0].Set();
 			}
 
 		}

@@ -102,14 +102,10 @@ namespace BLL
                         }
                     }
                 }
-                _doneEvent[1].Set();
             }
             catch (Exception Ex)
             {
-                // The completion event is set on failure too, so a thread waiting on all events is
-                // never left blocked; the rows written before the failure stay in the file.
-                bool Dummy = _doneEvent[1].Set();
-
+                // The rows written before the failure stay in the file.
                 Int32 LineNo = 0;
                 StackTrace stackTrace = new StackTrace(Ex, true);
                 LineNo = stackTrace.GetFrame(stackTrace.FrameCount - 1).GetFileLineNumber();
@@ -120,6 +116,9 @@ namespace BLL
                 // writer is closed here, so this method can only run once per writer.
                 moOOPPFThread_NSEC_StreamWriter.WriteLine("-");
                 moOOPPFThread_NSEC_StreamWriter.Close();
+                // The completion event is set once the file is closed, on failure too, so a
+                // thread waiting on all events is never left blocked nor reads an open file.
+                _doneEvent[1].Set();
             }
         }
 
@@ -155,12 +154,9 @@ namespace BLL
                         moCCDEFThread_NSEC_StreamWriter.WriteLine(ffField);
                     }
                 }
-                _doneEvent[2].Set();
             }
             catch (Exception Ex)
             {
-                bool Dummy = _doneEvent[2].Set();
-
                 Int32 LineNo = 0;
                 dynamic stackTrace = new StackTrace(Ex, true);
                 LineNo = stackTrace.GetFrame(stackTrace.FrameCount - 1).GetFileLineNumber();
@@ -169,6 +165,7 @@ namespace BLL
             {
                 moCCDEFThread_NSEC_StreamWriter.WriteLine("-");
                 moCCDEFThread_NSEC_StreamWriter.Close();
+                _doneEvent[2].Set();
             }
         }
     }

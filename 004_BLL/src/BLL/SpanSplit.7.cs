@@ -63,15 +63,9 @@ namespace BLL
                         moSpreadThread_NSEC_StreamWriter.WriteLine(lcValue);
                     }
                 }
-
-                _doneEvent[3].Set();
             }
             catch (Exception loEx)
             {
-                // The event is set before the line number is read, so a failure inside that lookup
-                // cannot leave a waiter blocked.
-                bool lReturn = _doneEvent[3].Set();
-
                 int lnLine = 0;
                 dynamic loStackTrace = new System.Diagnostics.StackTrace(loEx, true);
                 lnLine = loStackTrace.GetFrame(loStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -82,6 +76,9 @@ namespace BLL
                 // writer, so this method can run only once per writer.
                 moSpreadThread_NSEC_StreamWriter.WriteLine(Conversions.ToString(" "));
                 moSpreadThread_NSEC_StreamWriter.Close();
+                // The event is set here, after the close, so a failure inside the line number
+                // lookup cannot leave a waiter blocked and no waiter reads an open file.
+                _doneEvent[3].Set();
             }
         }
 
@@ -160,15 +157,9 @@ namespace BLL
                         moFUTPFThread_BSE_StreamWriter.WriteLine(lcValue);
                     }
                 }
-
-                // Set only after every contract is written; the catch sets it too, so waiters are
-                // released either way.
-                _doneEvent[0].Set();
             }
             catch (Exception loEx)
             {
-                bool lReturn = _doneEvent[0].Set();
-
                 int lnLine = 0;
                 System.Diagnostics.StackTrace loStackTrace = new System.Diagnostics.StackTrace(loEx, true);
                 lnLine = loStackTrace.GetFrame(loStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -177,6 +168,9 @@ namespace BLL
             {
                 moFUTPFThread_BSE_StreamWriter.WriteLine(Conversions.ToString(" "));
                 moFUTPFThread_BSE_StreamWriter.Close();
+                // Set only once the file is closed, on success and failure, so waiters are
+                // released either way.
+                _doneEvent[0].Set();
             }
         }
 

@@ -107,17 +107,9 @@ namespace BLL
                         }
                     }
                 }
-                //
-                //Signale Done For Reply.
-                //
-                Boolean lbFlag = false;
-                lbFlag = _doneEvent[1].Set();
             }
             catch (Exception e)
             {
-                // The event is signalled on failure too, so a waiter is not blocked. It is set
-                // before finally writes the end marker and closes the writer.
-                _doneEvent[1].Set();
                 int iLineNumber = 0;
                 StackTrace st = new StackTrace(e, true);
                 iLineNumber = st.GetFrame(st.FrameCount - 1).GetFileLineNumber();
@@ -127,6 +119,9 @@ namespace BLL
                 // The end marker is written on success and on failure.
                 moOOPPFThread_BSE_StreamWriter.WriteLine("<INSTRUMENTIDENTIFIER>");
                 moOOPPFThread_BSE_StreamWriter.Close();
+                // The event is signalled after the end marker is written and the writer closed,
+                // on failure too, so a waiter is not blocked.
+                _doneEvent[1].Set();
             }
         }
 
@@ -196,19 +191,9 @@ namespace BLL
                         moCCDEFThread_BSE_StreamWriter.WriteLine(lcCPCode_Temp);
                     }
                 }
-                //
-                //Signale Done For Reply.
-                //
-                Boolean lbFlag = false;
-                lbFlag = _doneEvent[2].Set();
             }
             catch (Exception e)
             {
-                //
-                //Signale Done For Reply.
-                //
-                Boolean lbFlag = false;
-                lbFlag = _doneEvent[2].Set();
                 int iLineNumber = 0;
                 StackTrace st = new StackTrace(e, true);
                 iLineNumber = st.GetFrame(st.FrameCount - 1).GetFileLineNumber();
@@ -218,6 +203,10 @@ namespace BLL
                 // The end marker is always written before close, even after an exception.
                 moCCDEFThread_BSE_StreamWriter.WriteLine("<INSTRUMENTIDENTIFIER>");
                 moCCDEFThread_BSE_StreamWriter.Close();
+                //
+                //Signale Done For Reply.
+                //
+                _doneEvent[2].Set();
             }
         }
     }

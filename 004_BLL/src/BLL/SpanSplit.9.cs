@@ -87,16 +87,9 @@ namespace BLL
                             }
                         }
                     }
-                    // Set on success and in the catch, so a waiting thread is released either way.
-                    // It is set before the finally block writes the closing line and closes the
-                    // file.
-                    _doneEvent[1].Set();
                 }
                 catch (Exception ex)
                 {
-                    // Set first, so the waiter is released even if the stack-trace lookup below
-                    // throws.
-                    _doneEvent[1].Set();
                     Trace.TraceError(ex.ToString());
                     int pnLineNumber_FLEI;
                     pnLineNumber_FLEI = 0;
@@ -110,6 +103,10 @@ namespace BLL
                 // its writer is closed. The writer cannot be used again after this method.
                 moOOPPFThread_MCXD_StreamWriter.WriteLine(",");
                 moOOPPFThread_MCXD_StreamWriter.Close();
+                // Set here, after the closing line is written and the file closed, so a waiting
+                // thread is released on success and failure alike, even if the stack-trace lookup
+                // throws.
+                _doneEvent[1].Set();
             }
         }
 
@@ -150,11 +147,9 @@ namespace BLL
                             moCCDEFThread_MCXD_StreamWriter.WriteLine(loDetails_MCXD);
                         }
                     }
-                    _doneEvent[2].Set();
                 }
                 catch (Exception ex)
                 {
-                    _doneEvent[2].Set();
                     int pnLineNumber_FLEI;
                     pnLineNumber_FLEI = 0;
                     var st = new StackTrace(ex, true);
@@ -165,6 +160,7 @@ namespace BLL
             {
                 moCCDEFThread_MCXD_StreamWriter.WriteLine(",");
                 moCCDEFThread_MCXD_StreamWriter.Close();
+                _doneEvent[2].Set();
             }
         }
 
@@ -224,11 +220,9 @@ namespace BLL
                             moSpreadThread_MCXD_StreamWriter.WriteLine(loDetails_MCXD);
                         }
                     }
-                    _doneEvent[3].Set();
                 }
                 catch (Exception ex)
                 {
-                    _doneEvent[3].Set();
                     int pnLineNumber_FLEI;
                     pnLineNumber_FLEI = 0;
                     var st = new StackTrace(ex, true);
@@ -239,6 +233,7 @@ namespace BLL
             {
                 moSpreadThread_MCXD_StreamWriter.WriteLine(",");
                 moSpreadThread_MCXD_StreamWriter.Close();
+                _doneEvent[3].Set();
             }
         }
     }

@@ -93,5 +93,46 @@ namespace AldeRia.Tests
             Assert.Contains("'G',,OPT,GOLD,S,P,20261201,'','',,'','',,1,A,,,,,''''''", lines);
             Assert.Contains("'G',,OPT,SILVER,S,P,20261201,'','',,'','',,1,B,,,,,''''''", lines);
         }
+
+        // The BSE spread split tells the scheduler it is done only once its file is closed, so the
+        // scheduler, which reads the file as soon as it is told, finds the file whole.
+        [Fact]
+        public void BseSpreadSplitSignalsDoneOnlyOnceItsFileIsClosed()
+        {
+            Given.Prepare();
+            string file = global::BLL.bllBase.getDownloadPath("") + "iequateschedulertests_spread_bse.txt";
+            XmlDocument document = new XmlDocument();
+            document.LoadXml("<ROOT></ROOT>");
+            ManualResetEvent done = new ManualResetEvent(false);
+            WriterSeeingDone writer = new WriterSeeingDone(file, done);
+
+            new SpanSplit { moXmlDocument_BSE = document, moSpreadThread_BSE_StreamWriter = writer,
+                _doneEvent = new[] { new ManualResetEvent(false), new ManualResetEvent(false), new ManualResetEvent(false), done } }.SpreadThread_BSE();
+
+            Assert.True(writer.Closed);
+            Assert.False(writer.DoneBeforeClosed);
+            Assert.True(done.WaitOne(0));
+        }
+
+        // A split's file that notes whether the split had already said it was done when the file
+        // was closed.
+        private class WriterSeeingDone : StreamWriter
+        {
+            private readonly ManualResetEvent done;
+            public bool Closed;
+            public bool DoneBeforeClosed;
+
+            public WriterSeeingDone(string path, ManualResetEvent done) : base(path)
+            {
+                this.done = done;
+            }
+
+            public override void Close()
+            {
+                DoneBeforeClosed = done.WaitOne(0);
+                base.Close();
+                Closed = true;
+            }
+        }
     }
 }

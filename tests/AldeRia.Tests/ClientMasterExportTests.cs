@@ -33,5 +33,23 @@ namespace AldeRia.Tests
             OracleRun export = OracleStandIn.Runs.Last(r => r.CommandText == "Cuspabalance");
             Assert.Equal(new DateTime(2026, 4, 30), export.Parameters.Single(p => p.ParameterName == "tdEnddate").Value);
         }
+
+        // The active/inactive export writes the active and the inactive clients each to its own
+        // file in the download folder and reports both files by their bare names.
+        [Fact]
+        public void ActiveInactiveExportReportsBothFilesByTheirBareNames()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("Nowinactiveclient", Given.TextTable(new[] { "CCLIENTCODE", "CTERMCODE", "CINVCLIENTS" }, new object[] { "C001", "T01", "Y" }),
+                Given.TextTable(new[] { "CCLIENTCODE" }, new object[] { "C002" }));
+            string activeFile;
+            string inactiveFile;
+
+            new BLLClientMasterExport(Given.User()).Nowinactiveclient("", 0, 1, new DateTime(2026, 4, 1), new DateTime(2026, 4, 30), true, out activeFile, out inactiveFile);
+
+            Assert.Equal("Nowactiveclient.txt", activeFile);
+            Assert.Equal("Nowinactiveclient.txt", inactiveFile);
+            Assert.Equal(new[] { "CCLIENTCODE", "C002" }, File.ReadAllLines(global::BLL.bllBase.getDownloadPath("") + inactiveFile));
+        }
     }
 }

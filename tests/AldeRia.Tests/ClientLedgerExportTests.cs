@@ -67,5 +67,29 @@ namespace AldeRia.Tests
             Assert.Equal("BR1", Convert.ToString(annexure["cBranchCode"]));
             Assert.Equal(1, Convert.ToInt32(annexure["lCons"]));
         }
+
+        // Each client of the SEBI annexure keeps the margin of its own row.
+        [Fact]
+        public void SebiAnnexureGivesEachClientItsOwnMargin()
+        {
+            Given.Prepare();
+            string[] figures = { "NNSEOSOBL", "NNSEFOSOBL", "NNSECUROSOBL", "NOTHEROSOBL", "NNSET1BAL", "NNSEFT1BAL", "NNSECURT1BAL", "NOTHERT1BAL",
+                "NNSESPAN", "NNSEFSPAN", "NNSECURSPAN", "NOTHERSPAN", "NNSETURN", "NNSEFTURN", "NSECURTURN", "NOTHERTURN", "NFUTURESETTLE" };
+            List<string> columns = new List<string> { "BRANCH_CD", "AMOUNT" };
+            columns.AddRange(figures);
+            List<object> first = new List<object> { "C001", 5d };
+            List<object> second = new List<object> { "C002", 80d };
+            foreach (string figure in figures)
+            {
+                first.Add(10d);
+                second.Add(20d);
+            }
+            OracleStandIn.Load("getSebiAnnexure", Given.Table(columns.ToArray(), first.ToArray(), second.ToArray()));
+
+            List<SebiAnnexure> rows = new BLLClientLedger(Given.User()).getSebiAnnexure(new DateTime(2026, 12, 1), new DateTime(2026, 12, 3), "BR1", 2, true, "");
+
+            Assert.Equal(new[] { "C001", "C002" }, rows.ConvertAll(r => r.ClientCode));
+            Assert.Equal(new[] { 5d, 80d }, rows.ConvertAll(r => r.NMARGIN));
+        }
     }
 }

@@ -379,7 +379,7 @@ namespace DAL
 
                 DataTable dt_Firmparam = loLdcommon.CompanyForExchange_Booktype(tcExchangecode, tcBooktypecode,
                     0, "", 1, 1, "", 13);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

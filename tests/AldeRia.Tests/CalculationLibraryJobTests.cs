@@ -573,7 +573,7 @@ namespace AldeRia.Tests
         }
 
         // The day's deal is stored for the export, its recalled collateral and its brokerage
-        // each in its own column.
+        // each in its own column, and the export runs through to its files.
         [Fact]
         public void SebiMtfExportStoresTheRecalledCollateralAndTheBrokerageOfEachTrade()
         {
@@ -581,13 +581,16 @@ namespace AldeRia.Tests
             DateTime day = new DateTime(2019, 6, 3);
             string lenders = JalletroJob.XmlFile(Given.Table(new[] { "symbol", "current_trade_value" }, new object[] { "INE002A01018", 150000d }), "SEBIMTFLENDERS");
             string[] columns = { "ISIN", "Symbol", "Quantity", "Bid_Price", "Tradeterm", "original_trade_value", "post_collateral_value", "Collateral_Recalled",
-                "Brokerage_amount", "Collateral_Accrued_interest", "Loan_Accrued_Interest" };
+                "Brokerage_amount", "Collateral_Accrued_interest", "Loan_Accrued_Interest", "Client_code", "NA_percentage", "PER_110", "scripno", "lending_date" };
             string deals = JalletroJob.XmlFile(Given.Table(columns,
-                new object[] { "INE002A01018", "INE002A01018", 100d, 1500d, 30d, 150000d, 160000d, 25d, 12.5d, 4d, 3d }), "SEBIMTFDEALS");
+                new object[] { "INE002A01018", "INE002A01018", 100d, 1500d, 30d, 150000d, 160000d, 25d, 12.5d, 4d, 3d, "C001", 0d, 10d, "1", day }), "SEBIMTFDEALS");
             DataTable collateral, finance, deposits;
+            OracleStandIn.Load("from exchangeparameter", Given.Table(new[] { "Entity_code" }, new object[] { "ENT01" }));
+            OracleStandIn.Load("from companyexchange", Given.Table(new[] { "Isin", "Comp_code", "Instrid", "Batch_number" }, new object[] { "INE002A01018", "500325", "11", "B1" }));
 
-            new sebimtf.Sebimtfdetails().Sebimtfexport(session, 7, "LD", day, "LD", lenders, deals, 150000d, "NSE ", "NC", 1, TempFolder() + Path.DirectorySeparatorChar,
+            DataTable files = new sebimtf.Sebimtfdetails().Sebimtfexport(session, 7, "LD", day, "LD", lenders, deals, 150000d, "NSE ", "NC", 1, TempFolder() + Path.DirectorySeparatorChar,
                 session, day, 0, 0, day, out collateral, out finance, out deposits, day);
+            Assert.True(files != null, session.gcErrormessage);
 
             OracleRun insert = OracleStandIn.Runs.Single(r => r.CommandText.StartsWith("INSERT INTO tblbm_trade"));
             Assert.Equal(new[] { 25d }, (double[])insert["pnRecallcollat"]);

@@ -313,8 +313,8 @@ namespace sebimtf
 
                 DataTable ldAlderia;
                 ldAlderia = new DataTable();
-                // Each helper below signals success by leaving gcErrormessage starting with "OK".
-                // Any other prefix ends the export.
+                // getExchangeparameter signals success by leaving gcErrormessage starting with "OK",
+                // CompanyForExchange_Booktype with "00". Any other prefix ends the export.
                 ldAlderia = loAldeRia.getExchangeparameter(1, 0, string.Empty, string.Empty, "SEBIMTF", string.Empty, tcBuyExchangecode, tcOperation, loLdcommon);
                 if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
                 {
@@ -331,7 +331,7 @@ namespace sebimtf
                 // For operation "LD", only rows with a trade month are requested, and the last
                 // argument is 19 instead of 16.
                 ldAlderia1 = loLdcommon.CompanyForExchange_Booktype(tcBuyExchangecode, "", 0, string.Empty, 1, 1, (tcOperation.Trim() == "LD" ? " and trade_month is not null " : ""), (tcOperation.Trim() == "LD" ? 19 : 16));
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != "OK")
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != "00")
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open)
                     {

@@ -219,7 +219,7 @@ public partial class CommonContractDosLorvoliaPrint
                                 lnPlineno = 0;
                                 WriteContractDetail(loDataTable, dprV, dataSet);
                                 // This is string concatenation, not addition: "1" becomes "11".
-                                lcPageno = lcPageno + (1).ToString();
+                                lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : int.Parse(lcPageno)) + 1).ToString();
                             }
 
                             // Set when a new block starts, so the exchange, book, settlement and

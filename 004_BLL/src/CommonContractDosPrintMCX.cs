@@ -165,7 +165,7 @@ public class CommonContractDosPrintMCX
 							lnPageno = 0;
 							lnPlineno = 0;
 							print_bodyheader(row, headerTable);
-							lcPageno += 1.ToString();
+							lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : int.Parse(lcPageno)) + 1).ToString();
 						}
 						// The full client header is printed only at the very top of the first
 						// page. Later pages get their header through print_bodyheader.
@@ -591,7 +591,7 @@ public class CommonContractDosPrintMCX
 				else
 				{
 					lnPlineno = 0;
-					lcPageno += 1.ToString();
+					lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : int.Parse(lcPageno)) + 1).ToString();
 				}
 				DumpHeader(loDataRow, boDataTable);
 				WritetoFile(1, new string(' ', 0));

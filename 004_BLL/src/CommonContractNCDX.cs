@@ -187,7 +187,7 @@ public class CommonContractNCDX
                             lnPlineno = 0;
 
                             printReport(drControl, dtPayThroughDetail);
-                            lcPageno = lcPageno + 1.ToString();
+                            lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : int.Parse(lcPageno)) + 1).ToString();
                         }
                         // The header is printed only at the very top of the first page; later
                         // headers come from printReport after a page is closed.
@@ -319,7 +319,7 @@ public class CommonContractNCDX
                 lnPlineno = 0;
                 // This appends the digit "1" to the page text rather than adding one; for example
                 // "1" becomes "11".
-                lcPageno = lcPageno + 1.ToString();
+                lcPageno = ((string.IsNullOrEmpty(lcPageno) ? 0 : int.Parse(lcPageno)) + 1).ToString();
             }
 
             ReportTop(dr, dtTerms);

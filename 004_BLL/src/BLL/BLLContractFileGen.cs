@@ -74,8 +74,8 @@ namespace BLL
             for (int i = 0; i < lstSettle.Count; i++)
             {
                 string separator = i == lstSettle.Count - 1 ? string.Empty : " , ";
-                cmdescode = cmdescode + "'" + SqlText(lstSettle[i].EXCHCODE) + "'" + separator;
-                operation = operation + "'" + SqlText(lstSettle[i].GROUPCODE) + "'" + separator;
+                cmdescode = cmdescode + "'" + SqlText(lstSettle[i].EXCHCODE + lstSettle[i].GROUPCODE) + "'" + separator;
+                operation = operation + "'" + SqlText(lstSettle[i].EXCHCODE + lstSettle[i].OPERATION) + "'" + separator;
             }
             settleCon = " And (lnCommodity, lnDerSettNo) In (Select Distinct lnCommodity, lnSettNo From LSETTLEMENT  " +
                                     " Where (tcExchange + tcScripGroup)  In  (" + cmdescode + ") And (tcExchange + " +
@@ -280,8 +280,8 @@ namespace BLL
                             exchangegroup2_ = Reports.StringTable.Get(54035) + exchangegroup2_.Substring(0, exchangegroup2_.Length - 3) + Reports.StringTable.Get(206976);
                         if (!string.IsNullOrWhiteSpace(exchangegroup_) && exchangegroup_.Length > 3)
                             exchangegroup_ = Reports.StringTable.Get(54035) + exchangegroup_.Substring(0, exchangegroup_.Length - 3) + Reports.StringTable.Get(206976);
-                        exchangecodelist = exchangecodelist.Substring(0, exchangecodelist.Length - 1);
-                        operationlist = operationlist.Substring(0, operationlist.Length - 1);
+                        exchangecodelist = exchangecodelist.Length >= 3 ? exchangecodelist.Substring(0, exchangecodelist.Length - 3) : exchangecodelist;
+                        operationlist = operationlist.Length >= 3 ? operationlist.Substring(0, operationlist.Length - 3) : operationlist;
                         ExchangeCode = exchangegroup2_;
                         BseExchangeCode = exchangegroup_.Replace(Reports.StringTable.Get(201273), Reports.StringTable.Get(365695));
                         exchangegroup = testlist.Replace(Reports.StringTable.Get(201273), Reports.StringTable.Get(365710)).Replace(Reports.StringTable.Get(365723), Reports.StringTable.Get(365736));
@@ -473,8 +473,8 @@ namespace BLL
                             exchangegroup2_ = Reports.StringTable.Get(54035) + exchangegroup2_.Substring(0, exchangegroup2_.Length - 3) + Reports.StringTable.Get(206976);
                         if (!string.IsNullOrWhiteSpace(exchangegroup_) && exchangegroup_.Length > 3)
                             exchangegroup_ = Reports.StringTable.Get(54035) + exchangegroup_.Substring(0, exchangegroup_.Length - 3) + Reports.StringTable.Get(206976);
-                        exchangecodelist = exchangecodelist.Substring(0, exchangecodelist.Length - 1);
-                        operationlist = operationlist.Substring(0, operationlist.Length - 1);
+                        exchangecodelist = exchangecodelist.Length >= 3 ? exchangecodelist.Substring(0, exchangecodelist.Length - 3) : exchangecodelist;
+                        operationlist = operationlist.Length >= 3 ? operationlist.Substring(0, operationlist.Length - 3) : operationlist;
                         ExchangeCode = exchangegroup2_;
                         BseExchangeCode = exchangegroup_.Replace(Reports.StringTable.Get(201273), Reports.StringTable.Get(365695));
                         exchangegroup = testlist.Replace(Reports.StringTable.Get(201273), Reports.StringTable.Get(365710)).Replace(Reports.StringTable.Get(365723), Reports.StringTable.Get(365736));

@@ -419,6 +419,7 @@ namespace BLL
                     annxDt.TableName = "AnnexureFix";
                     annxDt.WriteXml(veranxPath, XmlWriteMode.WriteSchema);
                     VFilePaths.Add(veranxPath);
+                    clscontainer = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(goclientContractmaster, "") });
                 }
                 else
                     clscontainer = Compressor.AddCollection(new byte[][] { Compressor.ExeByte(goclientContractmaster, "") });

@@ -309,7 +309,7 @@ namespace BLL
                     {
                         // The image is read from ms while ms is still open; the save must stay
                         // inside this using block.
-                        System.Drawing.Image returnImage = System.Drawing.Image.FromStream(ms);
+                        using (System.Drawing.Image returnImage = System.Drawing.Image.FromStream(ms))
                         using (MemoryStream outputStream = new MemoryStream())
                         {
                             returnImage.Save(outputStream, imgFormat);

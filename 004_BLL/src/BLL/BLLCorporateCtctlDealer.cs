@@ -35,11 +35,11 @@ namespace BLL
             if (AllRecords == true && tcOptionType == "Search") RoleButton = new DAL.dalLDClassLibrary(this.currUserobj).RolesCheck("224", "226", "12");
             System.Data.DataSet ds = new DAL.dalCorporateCtctlDealer(this.currUserobj).GetCorporateELTALIODealer(RecordNum, AllRecords, out vcount);
             // The data layer sets vcount first; when it returns more than one table, the count is
-            // replaced by the row count of the first table, so with all records loaded the total
-            // is simply the rows returned.
+            // replaced: with all records loaded the total is simply the rows returned, and for a
+            // page it is the total that the second table holds.
             if (ds.Tables.Count > 1)
             {
-                vcount = Convert.ToInt32(ds.Tables[0].Rows.Count);
+                vcount = AllRecords ? Convert.ToInt32(ds.Tables[0].Rows.Count) : Convert.ToInt32(ds.Tables[1].Rows[0][0]);
             }
             List<ModCorporateELTALIODealer> objlist = bllCorporateCtctlDealer.FillDealer(ds.Tables[0]);
             return Compressor.Execute(objlist);

@@ -84,10 +84,8 @@ namespace BLL
                     }
                 }
 
-                // This block returns only when FillDailyCom yields rows. With no rows, control
-                // drops through to the "StockReport" test and then into the final else. There the
-                // same OptType is queried again through getCrossmonth and printed by the
-                // cross-month ledger.
+                // This block always returns after printing the instrument report, even when
+                // FillDailyCom yields no rows.
                 if (OptType == "Stock" || OptType == "Item" || OptType == "CommonInstru")
                 {
                     // The query gets the parsed code list, not the raw tcProductFilter. It also
@@ -156,8 +154,8 @@ namespace BLL
                     // whatever it builds follows the chosen layout order.
                     var loData = FillDailyCom(loDataTable.DefaultView.ToTable());
 
-                    // A zero count skips printing and zipping entirely and does not return here.
-                    if (loData.Count > 0)
+                    // A zero count still prints and zips an empty report and returns here.
+                    if (loData != null)
                     {
                         // The printer gets the same header fields as the other ledgers below but
                         // not tnOptionselect. PrintBody also receives OptType, so one printer
@@ -200,8 +198,7 @@ namespace BLL
                     }
                     #endregion
                 }
-                // This branch is reached either for "StockReport" or when an instrument type above
-                // produced no rows. In the second case the test fails and the else branch runs.
+                // This branch is reached only for "StockReport".
                 if(OptType == "StockReport")
                 {
                     // This uses the same data call as the instrument reports, with the

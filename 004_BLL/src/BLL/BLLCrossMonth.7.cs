@@ -42,7 +42,7 @@ namespace BLL
                 CZONAME = ds.Tables[0].Columns.Contains("CZONAME") ? String(getFamilyCrossMonth["CZONAME"], true) ?? "" : "",
                 NBRANCHCLIENTS = ds.Tables[0].Columns.Contains("NBRANCHCLIENTS") ? Double(getFamilyCrossMonth["NBRANCHCLIENTS"]) : 0.0,
                 CEXCHLEVEL = ds.Tables[0].Columns.Contains("CEXCHLEVEL") ? String(getFamilyCrossMonth["CEXCHLEVEL"], true) ?? "" : "",
-                CPREVIOUSYEAR = ds.Tables[0].Columns.Contains("CPREVIOUSYEAR") ? String(getFamilyCrossMonth["CPREVIOUSYEAR"], true).Contains("Y") ? "PREVIOUS" : "CURRENT" : "",
+                CPREVIOUSYEAR = ds.Tables[0].Columns.Contains("CPREVIOUSYEAR") ? (String(getFamilyCrossMonth["CPREVIOUSYEAR"], true) ?? "").Contains("Y") ? "PREVIOUS" : "CURRENT" : "",
                 NAPRNORMALBROK = ds.Tables[0].Columns.Contains("NAPRNORMALBROK") ? Double(getFamilyCrossMonth["NAPRNORMALBROK"]) : 0.0,
                 NAPRNORMALTURNOVER = ds.Tables[0].Columns.Contains("NAPRNORMALTURNOVER") ? Double(getFamilyCrossMonth["NAPRNORMALTURNOVER"]) : 0.0,
                 NAPRNORMALREFUND = ds.Tables[0].Columns.Contains("NAPRNORMALREFUND") ? Double(getFamilyCrossMonth["NAPRNORMALREFUND"]) : 0.0,

@@ -87,8 +87,8 @@ namespace BLL
                         tcXMLFileNameRef = lcXmlFileName = FileDate;
                         return
                             Compressor.FiletoClszip(bllBase.getDownloadPath() +
-                                                    lcXmlFileName +
-                                                    DVEncrypt3);
+                                                    @"\downloadfiles\" + lcXmlFileName +
+                                                    DVEncrypt5);
                     }
                     int lnOptions = 0;
                     if ((tcMainString == "ESR" || tcMainString == "ESG") && String.IsNullOrWhiteSpace(tcClientfilter) && String.IsNullOrWhiteSpace(tcStartclientcode) &&
@@ -172,7 +172,7 @@ namespace BLL
 
                         List<ClientAGTSReportSC> ClientAGTSReportSC = FillClAGTSReport(GetDs[0].Tables[0]);
                         byte[] fileBytess = Compressor.ExeByte(ClientAGTSReportSC);
-                        string _LcXmlFileName = @"\downloadfiles\" + lcXmlFileName + DVEncrypt5;
+                        string _LcXmlFileName = @"\downloadfiles\" + Path.GetFileName(lcXmlFileName) + DVEncrypt5;
                         File.WriteAllBytes(bllBase.getDownloadPath() + _LcXmlFileName, fileBytess);
                         lcXmlFileName = lcXmlFileName + DetailedVersion1 + _LcXmlFileName;
                         return ServerZip.fnZipData(lcXmlFileName);

@@ -54,12 +54,10 @@ namespace BLL
                 objDebitCreditNote.Dispose();
                 objDebitCreditNote = null;
 
-                if (Batch.Filter.Email == "114588" || Batch.Filter.Email == "513256")
                 {
                     bllBase.WriteLog("Demo size" + Seq.ToString(),
                         string.Format("[{0}]Before Iterrate And Add Row{1}", DateTime.Now.ToLongTimeString(), Environment.NewLine), "114588", true, true);
-                    if (Batch.Filter.Email.Equals("114588") || Batch.Filter.Email.Equals("513256"))
-                        Batch.LogGroups[Seq] = Batch.Filter.Owner.fnEmailStatus(Batch.DataSets[Seq].Tables[1]);
+                    Batch.LogGroups[Seq] = Batch.Filter.Owner.fnEmailStatus(Batch.DataSets[Seq].Tables[1]);
 
                     // Seq and Sender keep slice files apart, e.g. slice 3 gives
                     // "BookingVoucher_3_" plus the sender plus ".bin".

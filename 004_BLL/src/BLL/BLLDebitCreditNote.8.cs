@@ -85,12 +85,14 @@ namespace BLL
             string cXmlFenrofenFileName = string.Empty;
             cXmlFenrofenFileName = bll._DebitPledgeStatement(cXmlFenrofenFileName1, cXmlFenrofenFileName2, "", "NSE", "NSE", "", false);
 
-            // The table names DataTable1 and DataTable2 are set before each write and appear in
+            // The table names DataTable1 and DataTable2 are set before the write and appear in
             // the XML.
             rdtDebitPledge.TableName = "DataTable1";
-            rdtDebitPledge.WriteXml(getDownloadPath("", false) + cXmlFenrofenFileName, XmlWriteMode.WriteSchema);
             rdtTTriDebit.TableName = "DataTable2";
-            rdtTTriDebit.WriteXml(getDownloadPath("", false) + cXmlFenrofenFileName, XmlWriteMode.WriteSchema);
+            DataSet dsDebitPledge = new DataSet();
+            dsDebitPledge.Tables.Add(rdtDebitPledge.Copy());
+            dsDebitPledge.Tables.Add(rdtTTriDebit.Copy());
+            dsDebitPledge.WriteXml(getDownloadPath("", false) + cXmlFenrofenFileName, XmlWriteMode.WriteSchema);
         }
     }
 }

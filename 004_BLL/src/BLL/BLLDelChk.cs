@@ -128,7 +128,7 @@ namespace BLL
                 List<ModMarginMoneySC> vresultAdd = Serialization.Server.Deserialize(vInputBytes) as List<ModMarginMoneySC>;
                 foreach (var item in vresultAdd)
                 {
-                    string lcSqlstmt = "update cloud_hk_clientmaster set cAddress1 ='" + PositiveValue(item.CADDRESS1) + "',cAddress2 ='" + PositiveValue(item.CADDRESS2) + "',cAddress3 ='" + PositiveValue(item.CADDRESS3)
+                    string lcSqlstmt = "update cloud_hk_clientmaster set cAddress1 ='" + SqlText(item.CADDRESS1) + "',cAddress2 ='" + SqlText(item.CADDRESS2) + "',cAddress3 ='" + SqlText(item.CADDRESS3)
                         + "',cCity ='" + SqlText(stringCheck(item, "BSE")) + "',cCountry ='" + SqlText(item.CCOUNTRY) + "',nPinCode ='" + item.NPINCODE + "',cState ='" + SqlText(stringCheck(item, "NSDL"))
                         + "' where  Firmno = '" + CurrUserObj.FirmNumber + "' and ccode = '" + SqlText(item.CCLIENTCODE) + "'";
 
@@ -146,8 +146,8 @@ namespace BLL
                         + "',Fax = '" + PositiveValue(item.FAX) + "',Mobile = '" + PositiveValue(item.MOBILE) + "',Pager = '" + PositiveValue(item.PAGER)
                         + "',Referred = '" + PositiveValue(item.REFERRED) + "',cStdno = '" + PositiveValue(item.CSTDNO)
                         + "',cCorrAddress1 = '" + PositiveValue(item.CCORRADDRESS1) + "',cCorrAddress2 = '" + PositiveValue(item.CCORRADDRESS2) + "',cCorrAddress3 = '" + PositiveValue(item.CCORRADDRESS3)
-                        + "',cCorrState = '" + SqlText(stringCheckCorrAdd(item, "BSE")) + "',nCorrPinCode = '" + item.NCORRPINCODE + "',cCorrCountry = '" + PositiveValue(item.CCORRCOUNTRY)
-                        + "',cCorrCity = '" + SqlText(stringCheckCorrAdd(item, "NSDL")) + "' where  Firmno = '" + CurrUserObj.FirmNumber + "' and ccode = '" + SqlText(item.CCLIENTCODE) + "'";
+                        + "',cCorrState = '" + SqlText(stringCheckCorrAdd(item, "NSDL")) + "',nCorrPinCode = '" + item.NCORRPINCODE + "',cCorrCountry = '" + PositiveValue(item.CCORRCOUNTRY)
+                        + "',cCorrCity = '" + SqlText(stringCheckCorrAdd(item, "BSE")) + "' where  Firmno = '" + CurrUserObj.FirmNumber + "' and ccode = '" + SqlText(item.CCLIENTCODE) + "'";
 
                     DataTable ds = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSqlstmt);
                 }
@@ -170,7 +170,7 @@ namespace BLL
                     {
                         queryText = "exec LD_CLIENTMASTER_DormantCharges";
                         queryText = queryText + "'" + SqlText(item.ChargeCode) + "','" + item.dvalidupto.ToString("yyyy-MM-dd") + "','" + CurrUserObj.FirmNumber + "','" + CurrUserObj.FirmNumber + "','";
-                        queryText = queryText + SqlText(item.CCLIENTCODE) + "','" + SqlText(item.CEXCHCODE) + "','" + SqlText(item.CBOOKTYPECODE) + "'," + item.nbroktranno + ")";
+                        queryText = queryText + SqlText(item.CCLIENTCODE) + "','" + SqlText(item.CEXCHCODE) + "','" + SqlText(item.CBOOKTYPECODE) + "'," + item.nbroktranno;
                     }
 
                     tbl = new dalLDClassLibrary(CurrUserObj).LD_DataTable(queryText);
@@ -185,7 +185,7 @@ namespace BLL
                     DataTable tbl = null;
                     if (item.Active)
                     {
-                        queryText = "exec LD_DELCHK_ACTIVEFLAG_CLOUD('" + CurrUserObj.FirmNumber + "')";
+                        queryText = "exec LD_DELCHK_ACTIVEFLAG_CLOUD '" + CurrUserObj.FirmNumber + "'";
                         queryText = queryText + " execute ODELCHK_ACTIVEFLAG_CLOUD '" + SqlText(item.OOWNCODE) + "'";
                         tbl = new dalLDClassLibrary(CurrUserObj).LD_DataTable(queryText);
 

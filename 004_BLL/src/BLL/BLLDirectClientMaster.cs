@@ -165,7 +165,7 @@ namespace BLL
                     }
                     if (chkEntAcc == 0 && chkAlphaSel == 1 && redRange == 0 && redUds == 1 && !string.IsNullOrEmpty(UDSstr))
                     {
-                        x = x + Reports.StringTable.GetString(653883) + CurrUserObj.FirmNumber + Reports.StringTable.GetString(654100) + UDSstr + Reports.StringTable.GetString(197663);
+                        x = x + Reports.StringTable.GetString(653883) + CurrUserObj.FirmNumber + Reports.StringTable.GetString(654100) + SqlText(UDSstr) + Reports.StringTable.GetString(197663);
                         x += Reports.StringTable.GetString(653435);
                         dataTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(x, true);
                     }
@@ -192,7 +192,7 @@ namespace BLL
                     }
                     if (chkEntAcc == 0 && chkAlphaSel == 1 && redRange == 0 && redUds == 1 && !string.IsNullOrEmpty(UDSstr))
                     {
-                        x = x + Reports.StringTable.GetString(653883) + CurrUserObj.FirmNumber + Reports.StringTable.GetString(654100) + UDSstr + Reports.StringTable.GetString(482309);
+                        x = x + Reports.StringTable.GetString(653883) + CurrUserObj.FirmNumber + Reports.StringTable.GetString(654100) + SqlText(UDSstr) + Reports.StringTable.GetString(482309);
                         x += Reports.StringTable.GetString(654167);
                         dataTable = new dalLDClassLibrary(CurrUserObj).LD_DataTable(x, true);
                     }

@@ -78,7 +78,7 @@ namespace BLL
                     // A client is texted only when it has a mobile number, a send flag of exactly
                     // "YES" and a message. The checks compare against the empty string, so a null
                     // field is not excluded by them.
-                    List<SMSSEND> smsList = list.Where(x => x.CMOBILE != "" && x.CSENDSMS == "YES" && x.CMESSAGE != "").Select(x => new SMSSEND
+                    List<SMSSEND> smsList = lienFundSCList.Where(x => x.CMOBILE != "" && x.CSENDSMS == "YES" && x.CMESSAGE != "").Select(x => new SMSSEND
                     {
                         CCLIENTCODE = x.CLIENTCODE,
                         CCLIENTNAME = x.CLIENTNAME,

@@ -274,7 +274,7 @@ namespace BLL
                         KKCESSIGSTU = bllBase.Double(row["KKCESSIGSTU"]),
                         CESSIGSTU = bllBase.Double(row["CESSIGSTU"]),
                         STOTALGSTAMT = bllBase.Double(row["STOTALGSTAMT"]),
-                        CESSTOTALGSTAMTII = bllBase.Double(row["CESSTOTALGSTAMT"]),
+                        CESSTOTALGSTAMTII = bllBase.Double(row["CESSTOTALGSTAMTII"]),
                         CESSTOTALGSTAMT = bllBase.Double(row["CESSTOTALGSTAMT"]),
                         STOTALGSTAMTII = bllBase.Double(row["STOTALGSTAMTII"]),
                         CESSTOTALGSTAMTIGST = bllBase.Double(row["CESSTOTALGSTAMTIGST"]),

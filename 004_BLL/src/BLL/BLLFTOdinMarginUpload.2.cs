@@ -46,10 +46,9 @@ namespace BLL
         /// </summary>
         private List<ModelRelRiskFact> ConvertToRelRiskFacts(DataTable DT)
         {
-            // The date is parsed with the en-IN culture so the result does not depend on the
-            // machine's regional settings. The "yyyy-MM-dd" pattern must match the literal
-            // exactly, or ParseExact throws FormatException.
-            DateTime dtFact = DateTime.ParseExact("2019-04-15", "yyyy-MM-dd", new System.Globalization.CultureInfo("en-IN"));
+            // The fact date is the local date of the conversion, the same day that strDate
+            // carries.
+            DateTime dtFact = System.DateTime.Now.Date;
 
             // The list stays null only if the query throws, in which case the exception propagates
             // and this null is never returned.

@@ -98,12 +98,12 @@ namespace BLL
                                                             where x.ClientCode == entity.ClientCode && (x.DDTOFTRAN == entity.EntryDate || x.EntryDate == entity.EntryDate)
                                                             select x).ToList<FinancialStatementEntity>();
 
+                    entity.DrRunning = bllBase.Double(entity.DrRunning + entity.CrRunning);
                     foreach (FinancialStatementEntity current2 in list3)
                     {
                         // Inserts at most one O/B row, just before the first movement whose
                         // voucher is numerically greater than the seed voucher. Once O/B is added,
-                        // the seed voucher itself is not rewritten, so the loop re-evaluates on
-                        // each later movement.
+                        // the seed voucher is set to O/B, so no later movement adds another.
                         while (entity.Voucher != "O/B")
                         {
                             if (bllBase.Double(entity.Voucher) < bllBase.Double(current2.CVOUCHER))
@@ -117,18 +117,20 @@ namespace BLL
                                 item.Description = "O/B";
                                 item.DrAmt = 0.0;
                                 item.CrAmt = 0.0;
-                                // The opening row carries the seed's running balance on the debit
-                                // side only. CrRunning is always 0 here, even when the seed had a
-                                // negative balance.
+                                // The opening row carries the seed's net opening balance on the
+                                // debit side only. CrRunning is always 0 here, even when the seed
+                                // had a negative balance.
                                 item.DrRunning = entity.DrRunning;
                                 item.CrRunning = 0.0;
                                 list.Add(item);
+                                entity.Voucher = "O/B";
                                 break;
                             }
                             if (bllBase.Double(entity.Voucher) == bllBase.Double(current2.CVOUCHER))
                             {
                                 break;
                             }
+                            break;
                         }
                         FinancialStatementEntity item2 = new FinancialStatementEntity();
                         item2.ClientCode = current2.CCLIENTCODE;

@@ -148,7 +148,7 @@ namespace BLL
                     }
                     FillBranchwiseSC = FillBranchwiseTurnOver(dtTurnover);
                 }
-                if (OptType == "byFamilyWise ")
+                if (OptType == "byFamilyWise" || OptType == "byFamilyWise ")
                 {
                     dtTurnover = new DAL.DALTurnOver(CurrUserObj).GetTurnover(tnEntireexchange, tcExchangecode, tnEntirebooktype, tcBooktypecode, tnStartsettlement, tnEndSettlement, tdStartdate, tdEnddate, tnIgnorefirmnumber, tnAngleselection, tnDatasessionid, tcBackend, tcMainstring
                      , tcSubstring, tnIgnoreexchange, tnSebiturnover, tnAdjustrefund, tcFirmFilter, tnEntireZone, tcZonefilter, tnEntireregion, tcRegionfilter, tnEntirebranch, tcBranchFilter, tnEntrieProduct

@@ -135,7 +135,7 @@ namespace BLL
                     dsTab.Columns["PARENT"].ColumnName = "Clientcode";
                     dsTab.Columns["tcValue"].ColumnName = "tcValue";
                 }
-                else if (OptType == "STATEMENT-2" || OptType == "STATEMENT-3")
+                else if (OptType == "STATEMENT-2")
                 {
                     dsTab.Columns["tnparty"].ColumnName = "Clientcode";
                     dsTab.Columns["tnSHARETransaction_VALUE"].ColumnName = "tcValue";
@@ -199,6 +199,8 @@ namespace BLL
                 }
                 else if (OptType == "STATEMENT-3")
                 {
+                    dsTab.Columns["tnparty"].ColumnName = "Clientcode";
+                    dsTab.Columns["tnSHARETransaction_VALUE"].ColumnName = "tcValue";
                     if (tnReportOutput == "CLIENT-BRANCH-SUB-BROKER")
                         dsTab.DefaultView.Sort = "instrument";
                     else if (tnReportOutput == "CLIENT-BRANCH-SUB-BROKER-WO_SUMMARY")

@@ -62,7 +62,6 @@ namespace BLL
                 DalHoldingStatementObj.Dispose();
                 DalHoldingStatementObj = null;
 
-                XmlFileWriter.DataTableToXml(ldt, "D:\\Testing\\ldt.xml", true);
                 // The option text chooses the row mapper. Any value that is neither the
                 // custody-register option nor the POA-reconciliation option falls through to the
                 // MT 50:50 mapping.

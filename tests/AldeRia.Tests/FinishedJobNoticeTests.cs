@@ -12,14 +12,15 @@ namespace AldeRia.Tests
     public class FinishedJobNoticeTests
     {
         // A finished job is logged, and its notice settings are read for the option its display
-        // name stands for; the notice mail goes out through the host's mail server (absent here),
-        // and the SMS step, asked for a number, reads the SMS setup.
+        // name stands for, whose email notice is on; the notice mail goes out through the host's
+        // mail server (absent here), and the SMS step, asked for a number, reads the SMS setup.
         [Fact]
         public void FinishedJobIsLoggedAndItsNoticeSettingsReadForItsOption()
         {
             Given.Prepare();
             OracleStandIn.Load("lm_tnotificationsettings", Given.TextTable(new[] { "fromemailid", "ccemailid", "mobileno", "cemailsmssendon" },
                 new object[] { "desk@example.com", "ops@example.com", "", "S" }));
+            OracleStandIn.Load("m_tmasteroption", Given.TextTable(new[] { "ccode" }, new object[] { "FWI" }));
             IequateFinishJobLog job = new IequateFinishJobLog
             {
                 JobName = "Trigger Overdue Jobs1001", Status = "Completed", JobRemarks = "Done", Exchange = "NSE",
@@ -30,8 +31,9 @@ namespace AldeRia.Tests
 
             OracleRun log = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("INSERT ALL INTO CMVLCS.CSID_JOBSLOGRPT"));
             Assert.Equal("Trigger Overdue Jobs1001", Convert.ToString(log["JOB"]));
-            OracleRun notice = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("lm_tnotificationsettings"));
-            Assert.Contains("call_option_code = 'TriggerOverduejobs'", notice.CommandText);
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("lm_tnotificationsettings"));
+            OracleRun option = Assert.Single(OracleStandIn.Runs, r => r.CommandText.Contains("m_tmasteroption"));
+            Assert.Contains("call_option_code = 'TriggerOverduejobs'", option.CommandText);
             Assert.Equal("TriggerOverduejobs", job.OptionNamenew);
             Assert.Equal("ops@example.com", job.ctoemailid);
         }

@@ -109,16 +109,21 @@ namespace BLL
             // CLM_ApproachingMaturities and CLM_ApproachingMaturitiesQC. For those, the code
             // picked depends on dictionary enumeration order.
             KeyValuePair<string, string> FinishJob = JobCodenew.Where(s => s.Value == param.JobName).FirstOrDefault();
-            // AppendLine adds to the shared builder, so both statements are sent together as one
-            // batch.
+            // The settings statement uses the shared builder. The option check uses its own
+            // builder and is run as a separate query.
             StringBuilder ssql = SQL.AppendLine("SELECT cemailid fromemailid,ccc_emailid ccemailid,cmobile_number mobileno, cemailsmssendon from lm_tnotificationsettings");
             // FinishJob.Key is placed directly inside the quoted literal. A null Key turns this
             // into an empty string, so the filter matches an empty option code.
-            StringBuilder ssq2 = SQL.AppendLine("select ccode from m_tmasteroption where cmaster_code = 'FWI' and call_option_code = '" + FinishJob.Key + "' and cemailid='Y' and cactivestatus = 'Y'");
+            StringBuilder ssq2 = new StringBuilder().AppendLine("select ccode from m_tmasteroption where cmaster_code = 'FWI' and call_option_code = '" + FinishJob.Key + "' and cemailid='Y' and cactivestatus = 'Y'");
 
             // The rows read below come from the returned DataTable, and only its first row is
             // used.
             DataTable dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable( SQL.ToString(), true);
+
+            // No notification is sent unless the job's option has email notification enabled.
+            DataTable dtOption = new dalLDClassLibrary(CurrUserObj).LD_DataTable(ssq2.ToString(), true);
+            if (dtOption.Rows.Count == 0)
+                return result;
 
             // With no rows, the param fields keep whatever the caller set. The send checks below
             // still run against those values.

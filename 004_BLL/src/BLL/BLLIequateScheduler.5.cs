@@ -456,11 +456,12 @@ namespace BLL
                                     }
                                     else
                                     {
-                                        // A reply shorter than 32 characters makes Substring throw
-                                        // here. The whole reply must also parse as an integer,
-                                        // because it becomes the status code.
-                                        strProViderStatus = "Send Error:" + strResponse.Substring(0, 32);
-                                        mintStatus = Convert.ToInt32(strResponse);
+                                        // The reply is cut to at most 32 characters. A reply that
+                                        // parses as an integer becomes the status code; any other
+                                        // reply gives the failure code 1.
+                                        strProViderStatus = "Send Error:" + (strResponse.Length > 32 ? strResponse.Substring(0, 32) : strResponse);
+                                        if (!int.TryParse(strResponse, out mintStatus))
+                                            mintStatus = 1;
                                     }
                                     break;
                             }

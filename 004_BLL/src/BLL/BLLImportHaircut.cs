@@ -221,7 +221,7 @@ namespace BLL
                        NVALFACTOR = BLLConverter.GetDouble(row, "nvalfactor"),
                        NHAIRCUT = BLLConverter.GetDouble(row, "nhaircut"),
                        CRECORDFOUND = BLLConverter.GetString(row, "cRecordFound"),
-                       CSTKCODE = BLLConverter.GetString(row, "nvalfactor"),
+                       CSTKCODE = BLLConverter.GetString(row, "cHaircutCode"),
                        nElmrate = BLLConverter.GetDouble(row, "nelmrate"),
                    }).ToList();
             return lst;

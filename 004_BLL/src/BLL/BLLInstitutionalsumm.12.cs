@@ -120,7 +120,7 @@ namespace BLL
                            inFinalrate       = bllBase.Double(x["inFinalrate"]),
                            inTotbrok         = bllBase.Double(x["inTotbrok"]),
                            _RowState         = "Insert",
-                           nLotquantity      = oDataTable.Columns.Contains("nLotquantity") ? Convert.ToDouble(x["nLotquantity"]) : 0,
+                           nLotquantity      = oDataTable.Columns.Contains("nLotquantity") ? bllBase.Double(x["nLotquantity"]) : 0,
                            icBrok2dig        = bllBase.String(x["icBrok2dig"], true),
 
                            nRevisedNetrate   = bllBase.Double(x["nRevisedNetrate"]),

@@ -473,7 +473,7 @@ namespace BLL
                         vFileDetail = bllCommon.getZipData(lcBlockName, vouchergenerationpath, A.AY.d32);
                         _Containeradd.Add(new ListContainer
                         {
-                            ListItem = Compressor.ConvertFileToByteArr(string.Concat(bllBase.getDownloadPath("", false), tcBlockOmgeo))
+                            ListItem = Compressor.ConvertFileToByteArr(string.Concat(vouchergenerationpath, tcBlockOmgeo.Replace(vouchergenerationpath, "")))
                         });
                     }
 

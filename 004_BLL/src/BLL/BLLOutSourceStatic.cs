@@ -182,7 +182,7 @@ namespace BLL
 
             lDataTable = new DAL.DALOutSourceStatic(CurrUserObj).getOutSourceStaticwithnewformat(tcfirmnumber, tdfromdate, tdtodate, tcsegment, tncommodity, tcImportClientList, tnBounceContract, FileFormat);
 
-            return Compressor.Execute(BLLOutSourceStatic.GetOutSourceStaticnewform(lDataTable, tncommodity, tnBounceContract));
+            return Compressor.Execute(BLLOutSourceStatic.GetOutSourceStaticnewform(lDataTable, tncommodity, tnBounceContract, FileFormat));
         }
         public static List<OutSourceStaticnewformat> GetOutSourceStaticnewform(DataTable vDataTable, int tncommodity, int tnBounceContract, string tcFileFormat = "")
         {

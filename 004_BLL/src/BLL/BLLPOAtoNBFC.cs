@@ -67,10 +67,10 @@ namespace BLL
 			// goes straight to the XML writer.
 			var Result = Serialization.Server.Deserialize(bytDecompress) as List<POAtoNBFCSC>;
 			string tcDate, tcFilename, tcPath, tcSaveResult;
-			// The time stamp has second resolution, so two saves within the same second produce
-			// the same file name.
+			// The time stamp has second resolution, so a unique suffix keeps saves made within the
+			// same second under separate file names.
 			tcDate = DateTime.Now.ToString("dd-MM-yyyy HH-mm-ss");
-			tcFilename = "POAto_NBFC_Instruction_" + tcDate;
+			tcFilename = "POAto_NBFC_Instruction_" + tcDate + "_" + Guid.NewGuid().ToString("N");
 			XmlFileWriter.ListToXml(Result, tcFilename);
 			tcPath = bllBase.getDownloadPath();
 			// The XML writer places its output in the download folder with an ".xml" suffix.

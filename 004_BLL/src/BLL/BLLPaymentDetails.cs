@@ -36,6 +36,11 @@ namespace BLL
                 lcSqlCommand += "   CAST(STARTDATE AS Date) AS StartDate,                                                                 ";
                 lcSqlCommand += "   CAST(ENDDATE AS Date) AS EndDate,                                                                     ";
                 lcSqlCommand += "   NExportType AS ExportCriteria                                                                         ";
+                lcSqlCommand += "  , getcustrefdesc('" + SqlText(CurrUserObj.FirmNumber) + "'";
+                lcSqlCommand += ",'DOINR',cashbankcode,'PAYMENT',nbatchnumber,ooowncode) as mainbankname ";
+                lcSqlCommand += "  ,TRANSACTIONDATE ";
+                lcSqlCommand += "  ,                                                                                                     ";
+                lcSqlCommand += "                     aacode as accountcode,cpaymentmethod as accepted_mode ," + " 1" + "  as Nleinumber";
                 lcSqlCommand += "   FROM                                                                                                  ";
                 lcSqlCommand += "   LDMaster.ZA_CHEQUE_EXPORT_PARAM                                                                       ";
 
@@ -46,12 +51,6 @@ namespace BLL
                 lcSqlCommand += "   OOWNCODE,                                                                                             ";
                 lcSqlCommand += "   CACCEPTEDMODE,                                                                                        ";
                 lcSqlCommand += "   Cast(ChequeStartNo AS int)                                                                                                 ";
-                lcSqlCommand += "  , getcustrefdesc('" + SqlText(CurrUserObj.FirmNumber) + "'";
-                lcSqlCommand += ",'DOINR',cashbankcode,'PAYMENT',nbatchnumber,ooowncode) as mainbankname ";
-                lcSqlCommand += "  ,TRANSACTIONDATE ";
-                lcSqlCommand += "  ,                                                                                                     ";
-                lcSqlCommand += "                     aacode as accountcode,cpaymentmethod as accepted_mode ," + " 1" + "  as Nleinumber";
-                lcSqlCommand += "  ,                                                                                                     ";
                 dtDetails = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSqlCommand, true);
             }
             else
@@ -77,22 +76,22 @@ namespace BLL
             {
                 case TransTable.T:
                     if (CurrUserObj.FirmNumber == TransTable._9999 || CurrUserObj.FirmNumber == TransTable._8888)
-                        fname = string.Format("PAY_VYAPAR_HSTD_{0}_{1}.txt", System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                        fname = string.Format("PAY_VYAPAR_HSTD_{0}_{1}.txt", System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
 
                     if (CurrUserObj.FirmNumber == TransTable.HDFSTE || CurrUserObj.FirmNumber == "HDFTEST")
 
-                        fname = string.Format(TransTable.PAY_VYAPAR_HTST_, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                        fname = string.Format(TransTable.PAY_VYAPAR_HTST_, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
                     break;
                 case "PAY_VYAPAR":
                 case TransTable.RTGS_modbank:
                     if (CurrUserObj.lcLicVal == TransTable.ICICI)
                     {
-                        fname = string.Format(TransTable.ICIC_PAY_VYAPAR_T, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                        fname = string.Format(TransTable.ICIC_PAY_VYAPAR_T, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
                     }
                     else if (ctxtStartChequeno == TransTable.RTGS_modbank && CurrUserObj.FirmNumber == "4888" && lcRtgsFormat.Trim().ToUpper() == "TEXTDELIMITERNEW")
                     {
                         var cnt = 1;
-                        fname = string.Format("IPAYT_PAY_VYAPAR_T_{0}_{1}{2}", System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS), System.DateTime.Today.ToString(TransTable.SsFormat) + cnt.ToString().PadLeft(2, '0'));
+                        fname = string.Format("IPAYT_PAY_VYAPAR_T_{0}_{1}{2}", System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS), System.DateTime.Now.ToString(TransTable.SsFormat) + cnt.ToString().PadLeft(2, '0'));
                         if (!String.IsNullOrWhiteSpace(bllBase.WebConfigVal(CurrUserObj, "FILEUPLOADPATH_NEW")) && Directory.Exists(System.Convert.ToString(bllBase.WebConfigVal(CurrUserObj, "FILEUPLOADPATH_NEW"))))
                         {
                             while (cnt <= 99)
@@ -100,7 +99,7 @@ namespace BLL
                                 if (File.Exists(Path.Combine(bllBase.WebConfigVal(CurrUserObj, "FILEUPLOADPATH_NEW"), fname)))
                                 {
                                     cnt += 1;
-                                    fname = string.Format("IPAYT_PAY_VYAPAR_T_{0}_{1}{2}", System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS), System.DateTime.Today.ToString(TransTable.SsFormat) + cnt.ToString().PadLeft(2, '0'));
+                                    fname = string.Format("IPAYT_PAY_VYAPAR_T_{0}_{1}{2}", System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS), System.DateTime.Now.ToString(TransTable.SsFormat) + cnt.ToString().PadLeft(2, '0'));
                                 }
                                 else
                                 {
@@ -113,28 +112,34 @@ namespace BLL
                     if (CurrUserObj.FirmNumber == "HDFTEST" || CurrUserObj.FirmNumber == TransTable._8888)
                     {
                         if (lcOOwnCode.Trim() == "QCHO")
-                            fname = string.Format(TransTable.Z_ONECANCEL_TEMP_PAY_VYAPAR_9999_CH, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                            fname = string.Format(TransTable.Z_ONECANCEL_TEMP_PAY_VYAPAR_9999_CH, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
                         else if (lcOOwnCode.Trim() == TransTable.NEFT_modbank)
-                            fname = string.Format(TransTable.Z_ONECANCEL_PAY_VYAPAR_T_9999_NEFT_SS, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                            fname = string.Format(TransTable.Z_ONECANCEL_PAY_VYAPAR_T_9999_NEFT_SS, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
                         else
-                            fname = string.Format(TransTable.T_ONECANCEL_PAY_VYAPAR_T_9999_RTGS_SS, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                            fname = string.Format(TransTable.T_ONECANCEL_PAY_VYAPAR_T_9999_RTGS_SS, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
                     }
                     if (CurrUserObj.FirmNumber == TransTable._9999)
-                        fname = string.Format(TransTable.PAY_VYAPAR_T_, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                        fname = string.Format(TransTable.PAY_VYAPAR_T_, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
                     if (CurrUserObj.FirmNumber == TransTable.HDFSTE)
-                        fname = string.Format(TransTable.PAY_VYAPAR_HSTE_, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Today.ToString(TransTable.HhmmssS));
+                        fname = string.Format(TransTable.PAY_VYAPAR_HSTE_, System.DateTime.Today.ToString(TransTable.DdmmyyyyIss), System.DateTime.Now.ToString(TransTable.HhmmssS));
                     break;
                 default:
                     break;
             }
             if (!String.IsNullOrWhiteSpace(fname))
             {
+                int lnCopy = 0;
+                string lcBaseName = fname;
                 while (File.Exists(bllBase.getDownloadPath("") + fname))
                 {
                     string versionNo = Path.GetExtension(bllBase.getDownloadPath("") + fname).Replace(TransTable.Dot, "");
                     if (string.IsNullOrWhiteSpace(versionNo))
                         break;
-                    fname = Path.GetFileNameWithoutExtension(bllBase.getDownloadPath("") + fname) + "." + (Convert.ToInt16(versionNo) + 1).ToString();
+                    short lnVersion;
+                    if (short.TryParse(versionNo, out lnVersion))
+                        fname = Path.GetFileNameWithoutExtension(bllBase.getDownloadPath("") + fname) + "." + (lnVersion + 1).ToString();
+                    else
+                        fname = Path.GetFileNameWithoutExtension(lcBaseName) + "_" + (++lnCopy).ToString() + Path.GetExtension(lcBaseName);
                 }
                 File.Move(exportFilename, bllBase.getDownloadPath("") + fname);
                 exportFilename = bllBase.getDownloadPath("") + fname;

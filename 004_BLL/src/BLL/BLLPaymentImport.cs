@@ -43,7 +43,7 @@ namespace BLL
             {
                 string lcFileNameImport = bllBase.getDownloadPath("", false) + "" + bllBase.getFileName();
                 DataTable loImportResult = new DAL.DALPaymentImport(CurrUserObj).CopytoServer(tcFileName, bllCommon.filedirectory(CurrUserObj), OptionName, out nBatchNo, DownLoadFile, loFilteredLst, paymentType, tcPayxmlFile, lcFileNameImport);
-                if (File.Exists(lcFileNameImport))
+                if (File.Exists(lcFileNameImport + ".txt"))
                     return "Result: - " + File.ReadAllText(lcFileNameImport + ".txt");
                 if (loImportResult != null && loImportResult.Rows.Count > 0 && loImportResult.Columns.Contains("CERROR"))
                 {
@@ -204,7 +204,8 @@ namespace BLL
                 if (!string.IsNullOrWhiteSpace(ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString()) && ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString().Contains("|") && ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString().Split('|').Length>1 && !string.IsNullOrWhiteSpace(ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString().Split('|')[1]))
                {
                     Fnames.Add(bllBase.getDownloadPath("", false) + ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString().Split('|')[1]);
-                    Fnames.Add(bllBase.getDownloadPath("", false) + ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString().Split('|')[3]);
+                    if (ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString().Split('|').Length > 3)
+                        Fnames.Add(bllBase.getDownloadPath("", false) + ldtImportResult.Rows[0]["CVOUCHERNUMBER"].ToString().Split('|')[3]);
                 }
                 if (Fnames != null && Fnames.Count > 0)
                 {
@@ -240,7 +241,7 @@ namespace BLL
             System.IO.FileStream loFileStr;
             System.IO.StreamWriter loStreamwrite;
             lcFileName = System.DateTime.Now.ToString("ddMMyyyyhhmmss") + ".dat";
-            loFileStr = new System.IO.FileStream(bllBase.getDownloadPath("", false) + lcFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+            loFileStr = new System.IO.FileStream(bllBase.getDownloadPath("", false) + lcFileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
             loStreamwrite = new System.IO.StreamWriter(loFileStr);
             loStreamwrite.WriteLine(exportStr);
             loStreamwrite.Close();
@@ -258,7 +259,7 @@ namespace BLL
             System.IO.FileStream loFileStr;
             System.IO.StreamWriter loStreamwrite;
             lcFileName = System.DateTime.Now.ToString("ddMMyyyyhhmmss") + ".dat";
-            loFileStr = new System.IO.FileStream(bllBase.getDownloadPath("", false) + lcFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+            loFileStr = new System.IO.FileStream(bllBase.getDownloadPath("", false) + lcFileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
             loStreamwrite = new System.IO.StreamWriter(loFileStr);
             loStreamwrite.WriteLine(exportStr);
             loStreamwrite.Close();
@@ -272,11 +273,11 @@ namespace BLL
             string spacelap = System.Environment.NewLine;
             exportStr = string.Join(spacelap, loRecpImport.Where(x => x.inSelected == 1).ToList().Select(p =>
             p.icVoucherNo + "," + p.idVoucherDate.ToString(@"yyyyMMdd") + "," + p.icBankCode + "," + p.icExchange + "," + p.icBranchCode + "," + p.icFiller + "," + p.inAmount + "," + p.icdrcrindicator + "," + p.icContraEntry + "," + p.icclientcode + "," + p.inDepositamount + "," + p.iccrdrindicator + "," + p.icnarration1 + "," + p.icnarration2 + "," + p.icnarration3 + "," + p.icnarration4 + "," + p.inBankReco + "," + p.icFiller2 + "," + p.lcAcBkCode + "," + p.icFiller3 + "," + p.icAccountNumber + "," + p.icReChqNum + "," + p.inChqBounStatus + "," + p.inFiller4 + ","
-            + p.inProdCode + "," + p.inEntryIndicator + "," + p.inEntryUID + ",'" + (!p.isCms ?(p.AtomBankupdate?"P":(string.IsNullOrWhiteSpace(p.ModeofTransfer)?"OTHERS": p.ModeofTransfer + ",")): "S") + p.cUtrnumber + "," + p.nPurposecode + ",").ToArray());
+            + p.inProdCode + "," + p.inEntryIndicator + "," + p.inEntryUID + "," + (!p.isCms ?(p.AtomBankupdate?"P":(string.IsNullOrWhiteSpace(p.ModeofTransfer)?"OTHERS": p.ModeofTransfer)): "S") + "," + p.cUtrnumber + "," + p.nPurposecode + ",").ToArray());
             System.IO.FileStream loFileStr;
             System.IO.StreamWriter loStreamwrite;
             lcFileName = System.DateTime.Now.ToString("ddMMyyyyhhmmss") + ".dat";
-            loFileStr = new System.IO.FileStream(bllBase.getDownloadPath("", false) + lcFileName, System.IO.FileMode.OpenOrCreate, System.IO.FileAccess.ReadWrite);
+            loFileStr = new System.IO.FileStream(bllBase.getDownloadPath("", false) + lcFileName, System.IO.FileMode.Create, System.IO.FileAccess.ReadWrite);
             loStreamwrite = new System.IO.StreamWriter(loFileStr);
             loStreamwrite.WriteLine(exportStr);
             loStreamwrite.Close();
@@ -355,7 +356,7 @@ namespace BLL
                 list = dataTable.AsEnumerable().Select(dataRow => new ModrecrequestImpSC
                 {
                     NTOKENNUMBER = dataTable.Columns.Contains("NTOKENNUMBER") ? (long)bllBase.Int64(dataRow["NTOKENNUMBER"]) : 0,
-                    DREQUESTDATE = bllBase.DateTime(dataRow["DREQUESTDATE"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DREQUESTDATE"]),
+                    DREQUESTDATE = !dataTable.Columns.Contains("DREQUESTDATE") || bllBase.DateTime(dataRow["DREQUESTDATE"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DREQUESTDATE"]),
                     CCLIENTCODE = dataTable.Columns.Contains("CCLIENTCODE") ? (string)bllBase.String(dataRow["CCLIENTCODE"], true) : string.Empty,
                     NREQCODE = dataTable.Columns.Contains("NREQCODE") ? (int)bllBase.Int32(dataRow["NREQCODE"]) : 0,
                     CDEPOSITMODE = dataTable.Columns.Contains("CDEPOSITMODE") ? (string)bllBase.String(dataRow["CDEPOSITMODE"], true) : string.Empty,
@@ -367,10 +368,10 @@ namespace BLL
                     CSTATUS = dataTable.Columns.Contains("CSTATUS") ? (string)bllBase.String(dataRow["CSTATUS"], true) : string.Empty,
                     CMAKERCHEQUER = dataTable.Columns.Contains("CMAKERCHEQUER") ? (string)bllBase.String(dataRow["CMAKERCHEQUER"], true) : string.Empty,
                     CENTRYDONEBY = dataTable.Columns.Contains("CENTRYDONEBY") ? (string)bllBase.String(dataRow["CENTRYDONEBY"], true) : string.Empty,
-                    DENTRYDONEON = bllBase.DateTime(dataRow["DENTRYDONEON"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DENTRYDONEON"]),
+                    DENTRYDONEON = !dataTable.Columns.Contains("DENTRYDONEON") || bllBase.DateTime(dataRow["DENTRYDONEON"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DENTRYDONEON"]),
                     CENTRYMACHINEIP = dataTable.Columns.Contains("CENTRYMACHINEIP") ? (string)bllBase.String(dataRow["CENTRYMACHINEIP"], true) : string.Empty,
                     CCHECKEDBY = dataTable.Columns.Contains("CCHECKEDBY") ? (string)bllBase.String(dataRow["CCHECKEDBY"], true) : string.Empty,
-                    DCHECKEDON = bllBase.DateTime(dataRow["DCHECKEDON"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DCHECKEDON"]),
+                    DCHECKEDON = !dataTable.Columns.Contains("DCHECKEDON") || bllBase.DateTime(dataRow["DCHECKEDON"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DCHECKEDON"]),
                     CCHECKEDMACHINEIP = dataTable.Columns.Contains("CCHECKEDMACHINEIP") ? (string)bllBase.String(dataRow["CCHECKEDMACHINEIP"], true) : string.Empty,
                     CBANKACCOUNTNUMBER = dataTable.Columns.Contains("CBANKACCOUNTNUMBER") ? (string)bllBase.String(dataRow["CBANKACCOUNTNUMBER"], true) : string.Empty,
                     NBANKRECO = dataTable.Columns.Contains("NBANKRECO") ? (int)bllBase.Int32(dataRow["NBANKRECO"]) : 0,
@@ -379,7 +380,7 @@ namespace BLL
                     CVOUCHER = dataTable.Columns.Contains("CVOUCHER") ? (string)bllBase.String(dataRow["CVOUCHER"], true) : string.Empty,
                     CREJECTREASON = dataTable.Columns.Contains("CREJECTREASON") ? (string)bllBase.String(dataRow["CREJECTREASON"], true) : string.Empty,
                     CIMAGECHECKEDBY = dataTable.Columns.Contains("CIMAGECHECKEDBY") ? (string)bllBase.String(dataRow["CIMAGECHECKEDBY"], true) : string.Empty,
-                    DIMAGECHECKEDON = bllBase.DateTime(dataRow["DIMAGECHECKEDON"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DIMAGECHECKEDON"]),
+                    DIMAGECHECKEDON = !dataTable.Columns.Contains("DIMAGECHECKEDON") || bllBase.DateTime(dataRow["DIMAGECHECKEDON"]) == Convert.ToDateTime("01-01-0001 00:00:00") ? (DateTime?)null : Convert.ToDateTime(dataRow["DIMAGECHECKEDON"]),
                     CENTRYDONEAT = dataTable.Columns.Contains("CENTRYDONEAT") ? (string)bllBase.String(dataRow["CENTRYDONEAT"], true) : string.Empty,
                     CREALIZATIONSTATUS = dataTable.Columns.Contains("CREALIZATIONSTATUS") ? (string)bllBase.String(dataRow["CREALIZATIONSTATUS"], true) : string.Empty,
                     CCLIENTNAME = dataTable.Columns.Contains("CCLIENTNAME") ? (string)bllBase.String(dataRow["CCLIENTNAME"], true) : string.Empty,

@@ -250,7 +250,7 @@ namespace BLL
                          NDOUBLE_11 = BLLConverter.GetDouble(eT, "TotalMargin1"),
                          NDOUBLE_12 = BLLConverter.GetDouble(eT, "MtmValue"),
                          NDOUBLE_13 = BLLConverter.GetDouble(eT, "Total_FO_Margin"),
-                         NDOUBLE_14 = (BLLConverter.GetDouble(eT, "Cash_Count") + BLLConverter.GetDouble(eT, "Curr") + BLLConverter.GetDouble(eT, "Dp")),
+                         NDOUBLE_14 = (BLLConverter.GetDouble(eT, "Cash") + BLLConverter.GetDouble(eT, "Curr") + BLLConverter.GetDouble(eT, "Dp")),
                          CSTRING_5 = (BLLConverter.GetNullableDateTime(eT, "STATUSDATE2") == null ? "" : string.Format("{0:dd/MM/yyyy}", BLLConverter.GetNullableDateTime(eT, "STATUSDATE2")))
                      }).ToList();
 

@@ -82,7 +82,7 @@ namespace BLL
                        CZONAME = dtthirdpartychequedetails.Columns.Contains("czoname") ? (bllBase.String(row["czoname"], true) ?? "") : "",
                        CDEALERCODE= bllBase.String(row["cdealercode"], true),
                        CSUBCODE= bllBase.String(row["csubcode"], true),
-                       CBRANCHCODE = dtthirdpartychequedetails.Columns.Contains("cbranchname") ? (bllBase.String(row["cbranchname"], true) ?? "") : "",
+                       CBRANCHCODE = dtthirdpartychequedetails.Columns.Contains("cbranchcode") ? (bllBase.String(row["cbranchcode"], true) ?? "") : "",
                        CBRANCHNAME = dtthirdpartychequedetails.Columns.Contains("cbranchname") ? (bllBase.String(row["cbranchname"], true) ?? "") : "",
                        CFAMILY = dtthirdpartychequedetails.Columns.Contains("cfamilyname") ? (bllBase.String(row["cfamilyname"], true) ?? "") : "",
                        CSUBFAMILYNAME = dtthirdpartychequedetails.Columns.Contains("csubfamilyname") ? (bllBase.String(row["csubfamilyname"], true) ?? "") : "",

@@ -262,7 +262,8 @@ namespace BLL
                                     {
                                     for (int i = 0; i <= lstFilename.Count() - 1; i++)
                                     {
-                                        dt = CallUccUrl(lstFilename, lodrExchlist.Exchcode, lodrExchlist.Exchoperation);
+                                        dt = CallUccUrl(new List<string> { lstFilename[i] }, lodrExchlist.Exchcode, lodrExchlist.Exchoperation);
+                                        lstUccResponcedata = new List<Model.UrlUccResponce>();
                                         if (dt != null && dt.Rows.Count > 0)
                                         {
                                             lstUccResponcedata = FillUrlresponce(dt, lodrExchlist.Exchcode);
@@ -281,6 +282,7 @@ namespace BLL
                                 else if (lodrExchlist.Exchoperation == Reports.StringTable.Get(207291) || lodrExchlist.Exchoperation == Reports.StringTable.Get(853235) || lodrExchlist.Exchoperation == Reports.StringTable.Get(725570))
                                 {  
                                     dt = CallUccUrl(lstFilename, lodrExchlist.Exchcode, lodrExchlist.Exchoperation);
+                                    lstUccResponcedata = new List<Model.UrlUccResponce>();
                                     if (dt != null && dt.Rows.Count > 0)
                                     { lstUccResponcedata = FillUrlresponce(dt, lodrExchlist.Exchcode); }                                    
                                     if (lstUccResponcedata.Count > 0)
@@ -470,7 +472,7 @@ namespace BLL
             {
                 try
                 {
-                    rsa.FromXmlString(publicKeyString.ToString());
+                    rsa.FromXmlString(string.IsNullOrWhiteSpace(publicKey) ? publicKeyString.ToString() : publicKey);
                     var encryptedData = rsa.Encrypt(bytesToEncrypt, false);
                     var base64Encrypted = Convert.ToBase64String(encryptedData);
                     return base64Encrypted;
@@ -512,7 +514,8 @@ namespace BLL
             {
                 using (System.IO.Compression.GZipStream gzip = new System.IO.Compression.GZipStream(new MemoryStream(savedFile), System.IO.Compression.CompressionMode.Decompress))
                 {
-                    string sourcestring = System.Text.Encoding.UTF8.GetString(savedFile);
+                    gzip.CopyTo(resultStream);
+                    string sourcestring = System.Text.Encoding.UTF8.GetString(resultStream.ToArray());
                     return sourcestring;
                 }
             }

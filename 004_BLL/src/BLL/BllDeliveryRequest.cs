@@ -155,7 +155,7 @@ namespace BLL
             }
             // Both branches below compress the same value, so the result does not depend on
             // whether the list has entries.
-            List<ClientListEntity> tList1 = FillClientMasterDRSC(DT);
+            List<ClientListEntity> tList1 = DT == null ? null : FillClientMasterDRSC(DT);
             if (tList1 != null && tList1.Count > 0)
                 return Compressor.Execute<List<ClientListEntity>>(tList1, true, false, "");
             else
@@ -179,9 +179,8 @@ namespace BLL
 
             dalDeliveryRequest Obj = new dalDeliveryRequest(CurrUserObj);
             DataTable Data = Obj.getDPCodes(ClientCode);
-            // With &&, this throws only when Data is non-null and empty, and a null Data reaches
-            // the Count access first.
-            if (Data == null && Data.Rows.Count == 0)
+            // Throws when Data is null or has no rows.
+            if (Data == null || Data.Rows.Count == 0)
                 throw new Exception("Save/Print Data Not Found !");
 
             List = FillDPDR(Data);
@@ -235,14 +234,15 @@ namespace BLL
 
             // Each call writes its result set to a new file with a GUID name and the schema
             // included, so concurrent calls never overwrite each other's file.
-            DS.WriteXml(bllBase.getDownloadPath("", false) + "XMLQRYDATA_" + Guid.NewGuid().ToString() + ".xml", XmlWriteMode.WriteSchema);
+            var tXmlPath = bllBase.getDownloadPath("", false) + "XMLQRYDATA_" + Guid.NewGuid().ToString() + ".xml";
+            DS.WriteXml(tXmlPath, XmlWriteMode.WriteSchema);
 
-            // If a fixed-name XMLQRYDATA.xml exists in the download path, it replaces the query
-            // result. DTD processing and external resolution are turned off for that read.
-            if (File.Exists(bllBase.getDownloadPath("", false) + "XMLQRYDATA.xml"))
+            // The result set is read back from the file written above. DTD processing and
+            // external resolution are turned off for that read.
+            if (File.Exists(tXmlPath))
             {
                 DS = new DataSet();
-                using (XmlReader tReader = XmlReader.Create(bllBase.getDownloadPath("", false) + "XMLQRYDATA.xml", new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
+                using (XmlReader tReader = XmlReader.Create(tXmlPath, new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
                     DS.ReadXml(tReader);
             }
 
@@ -271,11 +271,11 @@ namespace BLL
                 }
 
                 var DefaultCLDPID = string.Empty;
-                // SingleOrDefault throws when more than one account is flagged as default. When
+                // The first account flagged as default is used. When
                 // none is flagged, the first account is used. DefaultCLDPID is computed but not
                 // part of the returned payload.
                 if (dPEntity.Where(p => p.IsDefault).ToList().Count > 0)
-                    DefaultCLDPID = dPEntity.Where(p => p.IsDefault).SingleOrDefault().CLDPID;
+                    DefaultCLDPID = dPEntity.Where(p => p.IsDefault).FirstOrDefault().CLDPID;
                 else
                     DefaultCLDPID = dPEntity[0].CLDPID;
 

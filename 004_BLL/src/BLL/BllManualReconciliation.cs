@@ -48,9 +48,10 @@ namespace BLL
                 System.Data.DataTable pDtable = new DAL.dalLDClassLibrary(UserSetting).getClientSecurity(0, 1, "Manual Reconciliation", 1, string.Empty, true, 6, "SELECT ISNULL(CADDCONFIRMATION,0) CADDCONFIRMATION,ISNULL(CEDITCONFIRMATION,0) CEDITCONFIRMATION,ISNULL(CDELETECONFIRMATION,0) CDELETECONFIRMATION,ISNULL(CVIEWCONFIRMATION,0) CVIEWCONFIRMATION FROM tblThirdParty WHERE CCONFIRMATION='" + (tcBankcode ?? string.Empty).Replace("'", "''") + "'");
                 if (pDtable != null && pDtable.Rows.Count > 0)
                 {
-                    // Viewing is refused only when the flag reads exactly "FALSE". Any other
+                    // Viewing is refused when the flag reads "FALSE" in any case, or "0". Any other
                     // value, or no security row at all, lets the load go on.
-                    if (pDtable.Rows[0]["CVIEWCONFIRMATION"].ToString() == "FALSE")
+                    string lcViewFlag = pDtable.Rows[0]["CVIEWCONFIRMATION"].ToString().Trim();
+                    if (string.Equals(lcViewFlag, "FALSE", StringComparison.OrdinalIgnoreCase) || lcViewFlag == "0")
                         throw new Exception("You don't have rights to view");
                 }
                 DataSet _ds = new DAL.DALManualReconciliation(UserSetting).GetMannualRecoDetails(MannualBankParam);

@@ -35,6 +35,7 @@ namespace BLL
                 lnPageno = 1;
                 tnPageskip = 0;
                 PrintHeader(strDM);
+                lcPrint = string.Empty;
                 WritetoFile(1, lcPrint);
                 // "D" selects the detailed layout with the cheque column; any other value,
                 // including null, falls through to the condensed layout.

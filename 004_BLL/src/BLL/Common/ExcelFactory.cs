@@ -340,7 +340,7 @@ namespace BLL.Common
         {
             // {0} is the cell text, {1} the named style and {2} the ss:Type. FormatField("5",
             // "Number", "Number") gives a Number cell named Number holding 5.
-            return string.Format("<Cell><Data ss:Type=\"{2}\">{0}</Data><NamedCell ss:Name=\"{1}\"/></Cell>", data, Style, Type);
+            return string.Format("<Cell><Data ss:Type=\"{2}\">{0}</Data><NamedCell ss:Name=\"{1}\"/></Cell>", System.Security.SecurityElement.Escape(data), Style, Type);
         }
 
         /// <summary>
@@ -362,7 +362,7 @@ namespace BLL.Common
             }
             else
             {
-                strBuilder.AppendLine("<Row ss:Index=\"2\">");
+                strBuilder.AppendLine("<Row>");
             }
 
             // Fields are joined by newlines inside one Row element, one Cell per entry, in list

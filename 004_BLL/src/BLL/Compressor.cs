@@ -466,6 +466,7 @@ namespace BLL {
                 BinaryReader br = new BinaryReader(fs);
                 byte[] bytes = br.ReadBytes((Int32)fs.Length);
                 mResultStream = new clsZipFile() { ZipName = Path.GetFileName(mZipFileLocation).Replace(".fw", ".zip"), ZipStream = bytes };
+                fs.Close();
             }
 
             return mResultStream;

@@ -37,14 +37,21 @@ namespace BLL
                     fs.WriteLine(string.Join(Seperator, columnNames));
                 foreach (DataRow dr in dataTable.Rows)
                 {
-                    // Values are written without quoting, so a field containing the separator or a
-                    // line break shifts the columns of that row.
-                    IEnumerable<string> fields = dr.ItemArray.Select(field => field.ToString()).ToList();
+                    // Values containing the separator, a quote or a line break are quoted so the
+                    // columns of that row stay aligned.
+                    IEnumerable<string> fields = dr.ItemArray.Select(field => CsvField(field.ToString(), Seperator)).ToList();
                     fs.WriteLine(string.Join(Seperator, fields));
                 }
             }
 
             return fileName;
+        }
+
+        private static string CsvField(string value, string separator)
+        {
+            if (!string.IsNullOrEmpty(separator) && (value.Contains(separator) || value.IndexOfAny(new[] { '"', '\r', '\n' }) >= 0))
+                return "\"" + value.Replace("\"", "\"\"") + "\"";
+            return value;
         }
 
         public static string XlsToCsv(string fileName)
@@ -78,9 +85,8 @@ namespace BLL
             dtSchema = new System.Data.DataTable();
 
             da.Fill(dtSchema);
-            // Replace hits every ".xls", so "data.xlsx" becomes "data.csvx", and a path with no
-            // ".xls" would overwrite the workbook itself.
-            StreamWriter streamWriter = new StreamWriter(string.Format("{0}", fileName.Replace(".xls",".csv")));
+            // The output keeps the workbook's name with its extension changed to ".csv".
+            StreamWriter streamWriter = new StreamWriter(string.Format("{0}", Path.ChangeExtension(fileName, ".csv")));
             string str = "";
             for (int col = 0; col <= dtSchema.Columns.Count - 1; col++)
             {
@@ -107,7 +113,7 @@ namespace BLL
             }
             con.Close();
             streamWriter.Close();
-           return fileName.Replace(".xls", ".csv");
+           return Path.ChangeExtension(fileName, ".csv");
         }
     }
 }

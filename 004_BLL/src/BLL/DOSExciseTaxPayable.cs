@@ -34,6 +34,7 @@ namespace BLL
                 double NSTAXAPPLICABLE = 0;
                 double NSTAXPAYABLE = 0;
                 double NEXCISEPAYABLE = 0;
+                int lnRowno = 0;
                 foreach (ExciseTaxPayableSC exciseTaxPayableSC in lstExcise)
                 {
                     // tnPageskip is set to 0 before the loop and not changed here, so this reset
@@ -73,18 +74,18 @@ namespace BLL
                     NEXCISEPAYABLE += exciseTaxPayableSC.NEXCISEPAYABLE;
                     WritetoFile(lnSameLine, str);
                     lnPlineno = lnPlineno + 1;
-                    // Once the page is within two lines of lnPgbreak, a running subtotal is
-                    // written and all accumulators reset, so each "Total RD" line covers only the
-                    // rows since the previous one.
-                    if (lnPlineno > lnPgbreak - 2)
+                    lnRowno = lnRowno + 1;
+                    // Once the page is within two lines of lnPgbreak, or after the last row, a
+                    // running subtotal is written and all accumulators reset, so each "Total RD"
+                    // line covers only the rows since the previous one.
+                    if (lnPlineno > lnPgbreak - 2 || lnRowno == lstExcise.Count)
                     {
                         str = PrintLine("-", 225) + Environment.NewLine;
                         // The subtotal has no service tax or excise column, so the wide
                         // PadLeft(43) on NSTAXPAYABLE skips over those positions to keep the later
                         // totals under their headings.
                         str = str + "Total RD".PadRight(11) + NBROKERAGE.ToString("#########0.00;(#########0.00)").PadLeft(20) + NINCLSTAX.ToString("#######0.00;(#######0.00)").PadLeft(15) + NINCLSTAMP.ToString("#######0.00;(#######0.00)").PadLeft(15) + NINCLOTHER.ToString("#######0.00;(#######0.00)").PadLeft(15) + NINCLSTT.ToString("#######0.00;(#######0.00)").PadLeft(15) + NNETBROK.ToString("#########0.00;(#########0.00)").PadLeft(19) + NPROFEE.ToString("#######0.00;(#######0.00)").PadLeft(13) + NOTHERCHARGES.ToString("#######0.00;(#######0.00)").PadLeft(15) + NSTAXAPPLICABLE.ToString("########0.00;(########0.00)").PadLeft(17) + NSTAXPAYABLE.ToString("#######0.00;(#######0.00)").PadLeft(43) + NEXCISEPAYABLE.ToString("#########0.00;(#########0.00)").PadLeft(19) + Environment.NewLine;
-                        // Resetting here means the rows after the last subtotal are never totalled
-                        // unless the page fills again.
+                        // Resetting here starts the next subtotal from the following row.
                         NBROKERAGE = NINCLSTAX = NINCLSTAMP = NINCLOTHER = NINCLSTT = NNETBROK = NPROFEE = NOTHERCHARGES = NSTAXAPPLICABLE = NSTAXPAYABLE = NEXCISEPAYABLE = 0.0;
                         WritetoFile(lnSameLine, str);
                         lnPlineno = lnPlineno + 1;
@@ -110,7 +111,7 @@ namespace BLL
             lcReportnumber = "NSE005";
             lcReportHeading = "NSE EXCISE TAX PAYABLE " + pdDatefrom.PadRight(20) + " TO " + pdDateto + Environment.NewLine;
             lcReportHeading = lcReportHeading + "SUNDRY CREDITORS RECONCILIATION";
-            lcDataHeading = "TRADE DATE|BROKERAGE      |   CESS    |   STAMP   |   SEBI    |    STT    |        NET|   PROFEE|     OTHERS|     TAXABLE|     SERVICE| EXCISE|          CGST|           SGST|        CGST|         SGST|          IGST|  EXCISE PAYABLE";
+            lcDataHeading = "|" + "TRADE DATE".PadRight(11) + "|" + "BROKERAGE".PadLeft(18) + "|" + "CESS".PadLeft(14) + "|" + "STAMP".PadLeft(14) + "|" + "SEBI".PadLeft(14) + "|" + "STT".PadLeft(14) + "|" + "NET".PadLeft(18) + "|" + "PROFEE".PadLeft(12) + "|" + "OTHERS".PadLeft(14) + "|" + "TAXABLE".PadLeft(16) + "|" + "SERVICE".PadLeft(14) + "|" + "EXCISE".PadLeft(12) + "|" + "STAX PAYABLE".PadLeft(14) + "|" + "EXCISE PAYABLE".PadLeft(18);
             lcDateFrom = null;
             // Only the exact value "A" turns on the run date or run time in the heading; any other
             // text turns it off.

@@ -180,14 +180,15 @@ namespace BLL
                 else
                 {
                     string str6 = string.Empty;
+                    // The file is opened once, before the copies, as in the other reports; the run
+                    // date is fetched again for every copy.
+                    base.GetOptionSelect(false, "");
                     for (int i = 0; i <= (base.tnTotcopies - 1); i++)
                     {
-                        // This branch starts counting lines at 0, not 10. It also fetches the
-                        // option selection and run date again for every copy.
+                        // This branch starts counting lines at 0, not 10.
                         base.lnPlineno = 0;
                         base.lnPageno = 1;
                         base.tnPageskip = 0;
-                        base.GetOptionSelect(false, "");
                         base.GetRundate(this.CurrUserObj);
                         this.PrintBFileHeading();
                         if (base.tnPageskip == 1)
@@ -231,13 +232,12 @@ namespace BLL
                                 columns[8] = row["CACCTYPE"].ToString().PadRight(11).Substring(0, 11);
                                 double value = System.Convert.ToDouble(row["NCVALUE"]);
                                 // Group separators and up to two decimals come from the invariant
-                                // culture. The result is then forced to exactly 10 characters,
-                                // keeping the leftmost ones. For example, 1234567.5 gives
-                                // "1,234,567.5", which is 11 characters, and prints as
-                                // "1,234,567.".
-                                columns[9] = value.ToString("###,###,###,##0.##", CultureInfo.InvariantCulture).PadLeft(10).Substring(0, 10);
+                                // culture. The result is padded to at least 10 characters. A longer
+                                // amount is printed whole, so 1234567.5 prints as "1,234,567.5",
+                                // which is 11 characters.
+                                columns[9] = value.ToString("###,###,###,##0.##", CultureInfo.InvariantCulture).PadLeft(10);
                                 value = System.Convert.ToDouble(row["NFVALUE"]);
-                                columns[10] = value.ToString("###,###,###,##0.##", CultureInfo.InvariantCulture).PadLeft(10).Substring(0, 10);
+                                columns[10] = value.ToString("###,###,###,##0.##", CultureInfo.InvariantCulture).PadLeft(10);
                                 columns[11] = "";
                                 columns[12] = row["SDEPNAME"].ToString().PadRight(15).Substring(0, 15);
                                 columns[13] = "\r\n";
@@ -257,12 +257,13 @@ namespace BLL
                         base.WritetoFile(base.lnSameLine, new string('-', 0xab));
                         // The label is padded to 133 characters, followed by 13 characters for C/F
                         // and 10 for F/F. The totals use default double formatting, without the
-                        // grouping used in the rows. Totals are cleared only in
-                        // PrintTotalAndNewPage, so anything accumulated after the last page break
-                        // carries into the next copy.
+                        // grouping used in the rows. Totals are cleared after each page total and
+                        // after each copy's final total.
                         str4 = "TOTAL                                                                                                                              ".PadRight(133) + this.totalCValue.ToString().PadLeft(13) + this.totalFValue.ToString().PadLeft(10) + "\r\n";
                         base.WritetoFile(base.lnSameLine, str4);
                         base.WritetoFile(base.lnSameLine, new string('-', 0xab));
+                        this.totalFValue = 0.0;
+                        this.totalCValue = 0.0;
                     }
                 }
             }

@@ -222,7 +222,7 @@ namespace Reports
                     tcdata = tcdata + new string(' ', 180) + "\n";
                     WritetoFile(lnSameLine, tcdata);
                     lnPlineno = lnPlineno + 3;
-                    // SrNo is incremented here and for each row, but it is never printed.
+                    // SrNo is incremented here and for each row, and each row prints it first.
                     SrNo = SrNo + 1;
                     foreach (var dr in item.lst)
                     {
@@ -262,7 +262,8 @@ namespace Reports
                             WritetoFile(lnSameLine, tcdata);
                         }
 
-                        tcdata = Convert.ToString(dr.cClientcode).Trim().PadRight(13).Substring(0, 13)
+                        tcdata = Convert.ToString(SrNo).Trim().PadRight(7).Substring(0, 7)
+                            + Convert.ToString(dr.cClientcode).Trim().PadRight(13).Substring(0, 13)
                             + Convert.ToString(dr.cClientname).Trim().PadRight(30).Substring(0, 30)
                             + Convert.ToString(dr.cReportcode).Trim().PadRight(12).Substring(0, 12)
                             + Convert.ToString(dr.cReportname).Trim().PadRight(30).Substring(0, 30)

@@ -391,11 +391,10 @@ namespace BLL
             // characters wide.
             GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 156, true, true, false, false);
 
-            // From page two on, PrintHeading clears every accumulator, so each footer and the
-            // closing grand total cover only the rows since the last page break, not the whole
-            // report. The first heading leaves the totals alone, because PrintBody has already
-            // zeroed them for each copy.
-            if (lnPageno >= 2)
+            // Only the first heading clears the accumulators, so each footer and the closing
+            // grand total cover every row printed so far in the report. PrintBody has also
+            // zeroed them for each copy before this first heading.
+            if (lnPageno < 2)
             {
                 tnPurammount = 0;
                 tnSalesamount = 0;

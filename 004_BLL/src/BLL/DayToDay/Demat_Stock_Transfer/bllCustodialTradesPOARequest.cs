@@ -375,9 +375,11 @@ namespace BLL.DayToDay.Demat_Stock_Transfer
                 {
                     Item.cIsincode = cIsinCode;
                     // Items are saved one at a time; each item's status holds the log text
-                    // returned for it. A failure message in StrErrorMessage is overwritten by the
-                    // next item and never raised.
+                    // returned for it. A failure message in StrErrorMessage stops the batch and is
+                    // raised.
                     tcCustodiallog = new DAL.DayToDay.Demat_Stock_Transfer.dalCustodialTradesPOARequest(CurrUserObj).setOfferForSaleRequest(tdPoadate, vExchangeCode, Item, out StrErrorMessage);
+                    if (!string.IsNullOrWhiteSpace(StrErrorMessage) && DAL.ErrorHelper.HasError(StrErrorMessage, out StrErrorMessage))
+                        throw new Exception(StrErrorMessage);
                     Item.cStatus = tcCustodiallog;
                 }
             }

@@ -182,7 +182,7 @@ namespace BLL.DayToDay.General_Deductions
             // VideoMode 1 embeds the video bytes in each record; 0 writes the video to the
             // download folder and returns a link instead. A non-numeric setting leaves it at 0.
             int VideoMode = 0;
-            if (Convert.ToString(bllBase.WebConfigVal(CurrUserObj, "UrlTempVal")).All(char.IsDigit))
+            if (!string.IsNullOrEmpty(Convert.ToString(bllBase.WebConfigVal(CurrUserObj, "UrlTempVal"))) && Convert.ToString(bllBase.WebConfigVal(CurrUserObj, "UrlTempVal")).All(char.IsDigit))
                 VideoMode = Convert.ToInt16(bllBase.WebConfigVal(CurrUserObj, "UrlTempVal"));
 
             List<modIpvDetails> list = null;

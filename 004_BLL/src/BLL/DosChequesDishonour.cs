@@ -62,11 +62,11 @@ namespace BLL
 
                     if (OptionName == "Cheque Dishonour Summary")
                     {
-                        // The date is padded to 13 and cut to 10, which keeps "dd-MMM-yyyy" at ten
-                        // characters only when the month name is three letters long. Substring
+                        // The date is padded to 13 and cut to 11, which keeps "dd-MMM-yyyy" whole
+                        // only when the month name is three letters long. Substring
                         // throws if a value is shorter than its cut length, so each Substring
                         // follows a PadRight at least that wide.
-                        lcBody = c.DTRANSACTIONDATE.ToString("dd-MMM-yyyy").PadRight(13).Substring(0, 10)
+                        lcBody = c.DTRANSACTIONDATE.ToString("dd-MMM-yyyy").PadRight(13).Substring(0, 11)
                             + " "
                             + c.CEXCHCODE.ToString().PadRight(4)
                             + " "
@@ -85,7 +85,7 @@ namespace BLL
                     }
                     else
                     {
-                        lcBody = c.DVOUCHERDATE.ToString("dd-MMM-yyyy").PadRight(13).Substring(0, 10)
+                        lcBody = c.DVOUCHERDATE.ToString("dd-MMM-yyyy").PadRight(13).Substring(0, 11)
                             + " "
                             + c.CVOUCHERNUMBER.ToString().PadRight(18)
                             + " "

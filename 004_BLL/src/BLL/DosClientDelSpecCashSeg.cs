@@ -154,10 +154,10 @@ namespace BLL
                         }
 
                         llBottomconfirmation = false;
-                        if (Option == "02:B->B")
+                        if (Option == "01:B2C")
                         {                          
 
-                            // Inside this branch Option is always "02:B->B", so the "01:B2C" side
+                            // Inside this branch Option is always "01:B2C", so the other side
                             // of each ternary is never used here. Fields are padded and then cut
                             // to fixed widths; for example, a code of "AB" becomes "AB" followed
                             // by 8 spaces.
@@ -179,7 +179,7 @@ namespace BLL
                         else
                         {
 
-                            // This layout serves B2C and by-area. In by-area mode the code and
+                            // This layout serves B->B and by-area. In by-area mode the code and
                             // name columns come from CROCODE and CRONAME, even though the heading
                             // labels them BRCODE and BRNAME.
                             lcPrintdata1 = lcCpi12 + lcCondensemode + (Option == "01:B2C" ? sdata.CBRANCHCODE.Trim().PadRight(10).Substring(0, 10) : sdata.CROCODE.Trim().PadRight(10).Substring(0, 10)) + " " +
@@ -205,7 +205,7 @@ namespace BLL
                         // The totals accumulate only the value columns, never the quantities.
                         // Which six fields are summed depends on the layout, so lnValue22 to
                         // lnValue27 mean different things per option.
-                        if (Option == "02:B->B")
+                        if (Option == "01:B2C")
                         {
                             lnValue22 += sdata.CVALUE;
                             lnValue23 += sdata.DVALUE;

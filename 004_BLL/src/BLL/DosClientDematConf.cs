@@ -262,11 +262,11 @@ namespace BLL
                     }
                 }
                 lcDateFrom = lcDateFrom + Environment.NewLine;
-                // The label "Client Code" is followed by lcClientName and "Client Name" by
-                // lcClientCode. The PadRight(10) applies only to the empty literal, so it adds ten
-                // spaces rather than padding the name.
-                lcDateFrom = lcDateFrom + "" + Bold_On + "Client Code   " + lcClientName + ""
-                           .PadRight(10, ' ') + "Client Name    " + lcClientCode + Bold_Off + Environment.NewLine;
+                // The label "Client Code" is followed by lcClientCode and "Client Name" by
+                // lcClientName. The PadRight(10) applies only to the empty literal, so it adds ten
+                // spaces rather than padding the code.
+                lcDateFrom = lcDateFrom + "" + Bold_On + "Client Code   " + lcClientCode + ""
+                           .PadRight(10, ' ') + "Client Name    " + lcClientName + Bold_Off + Environment.NewLine;
                 lcDateFrom = lcDateFrom + lcBrokerCode + Environment.NewLine;
                 lcDateFrom = lcDateFrom + "" + Environment.NewLine;
                 lcDateFrom = lcDateFrom + "";

@@ -38,6 +38,10 @@ namespace BLL
             // SW, one after another.
             for (int lnCopyno = 0; lnCopyno <= tnTotcopies - 1; lnCopyno++)
             {
+                if (lnCopyno > 0)
+                {
+                    fPrintendingline();
+                }
                 this.lnPlineno = 0;
                 this.lnPageno = 1;
                 this.tnPageskip = 0;

@@ -63,7 +63,7 @@ namespace BLL
                     var vpoapainselect = _poapain.Where(lbvpoapainselect => lbvpoapainselect.SERIAL.Equals(gpoapain.SERIAL)).ToList();
 
 
-                    PrintHeading(gpoapain.SERIAL, (gpoapain.CFROMDPCODE + "- " + gpoapain.CFROMDPID), gpoapain.CPREFIX);
+                    PrintHeading(gpoapain.SERIAL, (gpoapain.CFROMDPCODE + "~" + gpoapain.CFROMDPID), gpoapain.CPREFIX);
 
                     // The sequence number restarts for each slip, and the slip footer reports it
                     // as the entry count.
@@ -162,7 +162,7 @@ namespace BLL
                         {
                             PrintFooter(1);
                             lnPageno = lnPageno + 1;
-                            PrintHeading(gpoapain.SERIAL, gpoapain.CFROMDPCODE + "- " + gpoapain.CFROMDPID, gpoapain.CPREFIX);
+                            PrintHeading(gpoapain.SERIAL, gpoapain.CFROMDPCODE + "~" + gpoapain.CFROMDPID, gpoapain.CPREFIX);
                         }
                     }
 

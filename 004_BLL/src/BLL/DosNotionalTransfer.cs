@@ -69,18 +69,19 @@ namespace BLL
 
 
 
-                // One header and one TOTAL block is printed per row, not per distinct serial, and
-                // each block lists every row of the file. Three rows sharing one serial print
-                // three identical blocks of three rows.
-                foreach (var items in nttype)
+                // One header and one TOTAL block is printed per distinct serial, and each block
+                // lists only the rows of that serial.
+                foreach (var items in nttype.GroupBy(x => x.NSERIAL).Select(g => g.First()))
                 {
                     var collection = nttype.Where(x => x.NSERIAL == items.NSERIAL).ToList();
                     PrintHeader(tcDepository, Convert.ToInt32(collection[0].NSERIAL), tdExecutionDate, tcExchange, tcBookType, tnSettlement, tcFinancialYear, tcAddress, tcCMBPID, Convert.ToString(collection[0].CPREFIX), tcDpName, tccdslpoolac);
 
-                    // seriallno is not reset between outer rows, so numbering keeps running across
-                    // blocks: with 2 rows the second block shows 3 and 4.
+                    // seriallno is not reset between serial blocks, so numbering keeps running
+                    // across blocks.
                     for (int tnXcount = 0; tnXcount < nttype.Count; tnXcount++)
                     {
+                        if (nttype[tnXcount].NSERIAL != items.NSERIAL)
+                            continue;
                         // Convert.ToInt32 throws on a quantity above Int32.MaxValue, even though
                         // the total is kept as Int64.
                         int tnAmount = Convert.ToInt32(nttype[tnXcount].NQUANTITY);

@@ -72,8 +72,8 @@ namespace BLL
                     {
                         PrintBottom();
                         lnPageno = lnPageno + 1;
-                        PrintHeader();
                         lnPlineno = 0;
+                        PrintHeader();
                     }
 
                     llBottomconfirmation = false;
@@ -96,9 +96,13 @@ namespace BLL
                     zumItem = zumItem + lcCondensemode + new string('-', 156) + NLChar;
 
                     WritetoFile(lnSameLine, zumItem);
-                    // A row counts as two lines, the data line and the dashed rule, even when the
-                    // confirmation line adds a third.
+                    // A row counts as two lines, the data line and the dashed rule, plus one more
+                    // when the confirmation line adds a third.
                     lnPlineno = lnPlineno + 2;
+                    if (tnConfirmation == 1)
+                    {
+                        lnPlineno = lnPlineno + 1;
+                    }
 
                     lnTotalNet = lnTotalNet + CurritemData.NSTKPICKUP;
                     lnNoofTrans = lnNoofTrans + 1;

@@ -53,14 +53,24 @@ namespace BLL
 
             GetRundate(CurrUserObj);//get the system date
 
-            // Each copy restarts line and page numbering. The running totals are fields that are
-            // never cleared in this method, so whatever they hold when a copy starts is added on.
+            // Each copy restarts line and page numbering, and the running totals are cleared at
+            // the start of each copy.
             for (int JJ = 0; JJ <= tnTotcopies - 1; JJ++)
             {
                 lnPlineno = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
                 llBottomconfirmation = false;
+                lnTotCashAmt_C = 0;
+                lnTotBroker_der = 0;
+                lnTotBrkComm = 0;
+                lnTotCurrseriveAmt = 0;
+                lnTotDerBroker = 0;
+                lnTotCashAmt_CP = 0;
+                lnTotBroker_derP = 0;
+                lnTotBrkComm_P = 0;
+                lnTotCurrseriveAmt_P = 0;
+                lnTotDerBroker_P = 0;
                 if (tnPageskip == 1)
                 {
                     lnPlineno = 0;
@@ -79,8 +89,8 @@ namespace BLL
                         // brought-forward totals line, which appears only from page 2 on.
                         PageBreak();
                         lnPageno = lnPageno + 1;
-                        PrintHeader();
                         lnPlineno = 0;
+                        PrintHeader();
 
                     }//
 

@@ -175,6 +175,7 @@ namespace BLL.DosReports
 				WritetoFile(1, new string('-', 180));
 				WritetoFile(1, lcPrintLine);
 				WritetoFile(1, new string('-', 180));
+				lnPlineno = lnPlineno + 3;
 
 				// The totals are cleared so that the next client starts from zero. The Sum calls
 				// above already overwrite them, so this is a guard only.

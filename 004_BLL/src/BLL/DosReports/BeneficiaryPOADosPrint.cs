@@ -122,11 +122,13 @@ namespace BLL.DosReports
                                 }
                                 #endregion
                             }
-                            // The WU detail total is padded to 137 characters so it lines up under
-                            // the WU DTL column. The cost total is cut to 16 characters like its
+                            // The WU detail total is padded to 129 characters after the 8-character
+                            // label so it lines up under the WU DTL column, and the commission
+                            // column is left blank. The cost total is cut to 16 characters like its
                             // row cells. Changing any column width above means changing these pads
                             // too.
-                            string loCLine = "Total : " + Convert.ToString(String.Format("{0:0}", ldbTot)).PadLeft(137) + " | "
+                            string loCLine = "Total : " + Convert.ToString(String.Format("{0:0}", ldbTot)).PadLeft(129) + " | "
+                                            + "".PadLeft(12) + " | "
                                             + Convert.ToString(String.Format("{0:0}", lndRefundTot)).PadLeft(16).Substring(0, 16) + " | ||";
                             WritetoFile(lnSameLine, loCLine);
                             lnPlineno = lnPlineno + 1;

@@ -357,9 +357,18 @@ namespace BLL.DosReports
                             SummaryTotalPerExchSeg(SameClientList, true);
 
                         SummaryTotalPerClient(SameClientList);
-                        // With PageSkipPerClient set to 1, each client ends with a page break.
+                        // With PageSkipPerClient set to 1, each client ends with a page break,
+                        // and the next client's page starts with a heading.
                         if (_objNotionalPrfLossFilterCriteria.PageSkipPerClient == 1)
+                        {
                             PageBreakCustom();
+                            if (!item.Equals(EachClientTotalList.Last()))
+                            {
+                                lnPageno = lnPageno + 1;
+                                GetHeadingDetails(_objNotionalPrfLossFilterCriteria);
+                                lnPlineno = 16;
+                            }
+                        }
                     }
 
                     // Each copy ends with a full-width rule.

@@ -464,6 +464,7 @@ namespace BLL.DosReports
                 gndMktRateTotGrossExp = 0.00;
                 gndMktValTotGrossExp = 0.00;
                 gndOverallTotGrossExp = 0.00;
+                gndPorLostTotGrossExp = 0.00;
 
             }
             /// <summary>
@@ -536,6 +537,11 @@ namespace BLL.DosReports
                 gndSaleQtyTotGrossExp = 0.00;
                 gndSaleValTotGrossExp = 0.00;
                 gndSaleAvgTotGrossExp = 0.00;
+                gndPorLostTotGrossExp = 0.00;
+                gndOverallTotGrossExp = 0.00;
+                gndCloseSTockTotGrossExp = 0.00;
+                gndCloseStockValTotGrossExp = 0.00;
+                gndCloseStockAvgTotGrossExp = 0.00;
                 gndOpenStockTotGrossExp = 0.00;
                 gndOpenStockValTotGrossExp = 0.00;
                 gndOpenStockAvgTotGrossExp = 0.00;

@@ -189,7 +189,7 @@ namespace BLL.DosReports
                         {
                             // Segment 752357 differs from its siblings only in the sales-average
                             // source: NSALESAVG here, NSAVERAGE in the else branch. The subtotal
-                            // still adds NSAVERAGE for this segment.
+                            // adds NSALESAVG for this segment.
                             sCurrentRow = lcCpi12 + lcCondensemode + sCName
                                   + Convert.ToDouble(s.NPURCHQTY).ToString("#.#########", CultureInfo.InvariantCulture).PadLeft(12)
                                   + Convert.ToDouble(s.NPURCHVALUE).ToString("#,##,##0.00", CultureInfo.InvariantCulture).PadLeft(14)
@@ -264,9 +264,15 @@ namespace BLL.DosReports
                     // The average columns are summed rather than averaged, so each total is a
                     // plain sum of per-row averages. This choice must match the column source
                     // picked at 103.
-                    if (lcSegment == "FU")
+                    if (lcSegment == "FU" || lcSegment == Reports.StringTable.Get(752403) || lcSegment == Reports.StringTable.Get(752426)
+                        || lcSegment == Reports.StringTable.Get(752451))
                     {
                         Subtotal3 = Subtotal3 + Convert.ToDouble(s.NPURCHAVG);
+                        Subtotal6 = Subtotal6 + Convert.ToDouble(s.NSALESAVG);
+                    }
+                    else if (lcSegment == Reports.StringTable.Get(752357))
+                    {
+                        Subtotal3 = Subtotal3 + Convert.ToDouble(s.NPAVERAGE);
                         Subtotal6 = Subtotal6 + Convert.ToDouble(s.NSALESAVG);
                     }
                     else

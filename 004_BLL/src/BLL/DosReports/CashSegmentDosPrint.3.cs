@@ -10,6 +10,7 @@ namespace BLL.DosReports
             void PrintSegmentSection(string lcuserID, string ldSystemDate, string lcBranch, string prmLocation)
             {
                 var lcClientCode = string.Empty;
+                lcPrintLine = string.Empty;
                 foreach (CashTransactionSegSC CashTransaction in FilteredBills)
                 {
                     // The page break is checked before the line is written, so a new page starts
@@ -46,7 +47,8 @@ namespace BLL.DosReports
                         // stay in the same columns. Substring cannot throw here, because the
                         // padding already guarantees the length. Zero amounts print as blanks, not
                         // "0".
-                        lcdetailLine = Convert.ToString(CashTransaction.CEXCHCODE).PadRight(4) + "│" +
+                        lcdetailLine = lcClientCode + "│" +
+                                            Convert.ToString(CashTransaction.CEXCHCODE).PadRight(4) + "│" +
                                             Convert.ToString(CashTransaction.CBOOKTYPE).PadRight(15).Substring(0, 15) + "│" +
                                             Convert.ToString(CashTransaction.NVALLAN).PadLeft(7) + "│" +
                                             Convert.ToString(CashTransaction.CBILLNUMBER).PadRight(15).Substring(0, 15) + "│" +
@@ -71,9 +73,11 @@ namespace BLL.DosReports
                     lnPlineno = lnPlineno + 1;
 
                     // The total line is rebuilt after every bill, but only the value left after
-                    // the last bill is printed below. Widths 68+13+13+13 give 107 characters. If
-                    // there are no bills, whatever lcPrintLine already held is printed.
-                    lcPrintLine = Convert.ToString(Subtotal1 == 0 ? "" : Convert.ToString(string.Format(TableConstants.MoneyToIndianMoneyFormat, Subtotal1))).Trim().PadLeft(68).Substring(0, 68) +
+                    // the last bill is printed below. Widths 68+13+13+13 give 107 characters, led
+                    // by blanks as wide as the client columns when the rows start with them. If
+                    // there are no bills, an empty total line is printed.
+                    lcPrintLine = (lcClientCode.Length > 0 ? "".PadLeft(lcClientCode.Length + 1) : "") +
+                                     Convert.ToString(Subtotal1 == 0 ? "" : Convert.ToString(string.Format(TableConstants.MoneyToIndianMoneyFormat, Subtotal1))).Trim().PadLeft(68).Substring(0, 68) +
                                      Convert.ToString(Subtotal2 == 0 ? "" : Convert.ToString(string.Format(TableConstants.MoneyToIndianMoneyFormat, Subtotal2))).Trim().PadLeft(13).Substring(0, 13) +
                                      Convert.ToString(Subtotal3 == 0 ? "" : Convert.ToString(string.Format(TableConstants.MoneyToIndianMoneyFormat, Subtotal3))).Trim().PadLeft(13).Substring(0, 13) +
                                      Convert.ToString(Subtotal4 == 0 ? "" : Convert.ToString(string.Format(TableConstants.MoneyToIndianMoneyFormat, Subtotal4))).Trim().PadLeft(13).Substring(0, 13);

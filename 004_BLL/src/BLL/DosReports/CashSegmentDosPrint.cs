@@ -207,10 +207,11 @@ namespace BLL.DosReports
                         });
                         foreach (var item in LstReport)
                         {
-                            // Groups here are split by exchange, book type and settlement, but
-                            // rows are matched on client code only. Each settlement heading for a
-                            // client therefore gets all of that client's rows.
-                            matchingBills = DosBillSumm.Where(p => p.CCLIENTCODE == item.CCLIENTCODE).ToList();
+                            // Groups here are split by exchange, book type and settlement, and
+                            // rows are matched on every grouped field, so each settlement heading
+                            // gets only its own rows.
+                            matchingBills = DosBillSumm.Where(p => p.CCLIENTCODE == item.CCLIENTCODE && p.CCLIENTNAME == item.CCLIENTNAME
+                                && p.CEXCHCODE == item.CEXCHCODE && p.CBOOKTYPE == item.CBOOKTYPE && p.NSETTLEMENT == item.NSETTLEMENT).ToList();
                             // These three options print the FIBS account and own code from the
                             // client list instead of the grouped client fields.
                             if (objCashSegCriteria.OptionType == TransactionDosReportOptions.RPTLEDGEROPTFIBSENTERED
@@ -252,9 +253,10 @@ namespace BLL.DosReports
 
                         foreach (var item in LstReport)
                         {
-                            // Rows are matched on scrip code only, so every exchange, book type
-                            // and settlement heading for a scrip repeats all of that scrip's rows.
-                            matchingBills = DosBillSumm.Where(p => p.CSCRIPCODE == item.CSCRIPCODE).ToList();
+                            // Rows are matched on every grouped field, so each exchange, book type
+                            // and settlement heading for a scrip gets only its own rows.
+                            matchingBills = DosBillSumm.Where(p => p.CSCRIPCODE == item.CSCRIPCODE && p.CSCRIPNAME == item.CSCRIPNAME
+                                && p.CEXCHCODE == item.CEXCHCODE && p.CBOOKTYPE == item.CBOOKTYPE && p.NSETTLEMENT == item.NSETTLEMENT).ToList();
                             string lcLineContent = string.Format(
                                       "Clien : {0} Name : {1} Exchange : {2} Book Type : {3} Settlement : {4} "
                                  , item.CSCRIPCODE, item.CSCRIPNAME, item.CEXCHCODE, item.CBOOKTYPE, item.NSETTLEMENT);

@@ -173,10 +173,9 @@ namespace BLL.DosReports
                 // still holds the copy for the next header.
                 lcPrintLine = string.Empty;
 
-                // With two different values on the right, at least one inequality is always true,
-                // so the twelve running totals are cleared on every page break whatever the
-                // segment.
-                if (tcSegment != StringTable.Defreport(752403) || tcSegment != StringTable.Defreport(752426))
+                // The twelve running totals are cleared on a page break for every segment except
+                // the two that carry their line across pages.
+                if (tcSegment != StringTable.Defreport(752403) && tcSegment != StringTable.Defreport(752426))
                 {
                     Subtotal1 = 0;
                     Subtotal2 = 0;
@@ -226,8 +225,8 @@ namespace BLL.DosReports
                     tnPageskip = 0;
 
                     // Groups are keyed on code, name and branch, so a client that appears under
-                    // two branches gives two sections. Each of those sections still receives all
-                    // of that client's bills, because the filter below matches on code only.
+                    // two branches gives two sections. Each of those sections receives only the
+                    // bills of its own branch, because the filter below matches on code and branch.
                     var ClientGrp = DosBillSumm.GroupBy(s => new { s.CCLIENTCODE, s.CCLIENAME, s.CBRCODE }).Select((s) =>
                     {
                         return new
@@ -252,7 +251,7 @@ namespace BLL.DosReports
                         foreach (var items in ClientGrp)
                         {
                             FilteredBills = DosBillSumm
-                                .Where(s => s.CCLIENTCODE == items.CCLIENTCODE).ToList();
+                                .Where(s => s.CCLIENTCODE == items.CCLIENTCODE && s.CBRCODE == items.CBRCODE).ToList();
 
                             var lcHeading1 = Bold_On +
                                              string.Format(StringTable.Defreport(1479071), items.CCLIENTCODE,

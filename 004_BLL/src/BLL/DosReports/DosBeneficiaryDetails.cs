@@ -46,8 +46,8 @@ namespace BLL.DosReports
                         llBottomconfirmation = false;
                         if (lnPlineno >= lnPgbreak)
                         {
-                            // The short layout reprints the full heading at a page break, while
-                            // the wide layout only draws a closing rule before the new headings.
+                            // Each layout draws a closing rule of its own width before the new
+                            // headings.
                             PrintFirstLevelBreak(ldrcurrent["cI_fwdseries"].ToString(), ldrcurrent["cE_fwdbranchname"].ToString(), "", this.tcOptionType);
                             lnPageno = lnPageno + 1;
                             GetReportHeadings(ldrcurrent["cI_fwdseries"].ToString(), ldrcurrent["cE_fwdbranchname"].ToString(), "", this.tcOptionType);
@@ -203,11 +203,11 @@ namespace BLL.DosReports
 
             private void PrintFirstLevelBreak(string c_optionselectname, string c_Beneficiaryname, string c_Beneficiarybranchname, string tcOptionType)
             {
-                // Short option "0" repeats the full page heading; any other option writes a
+                // Short option "0" writes a 107-column rule; any other option writes a
                 // 179-column rule instead.
                 if (tcOptionType == "0")
                 {
-                    GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 107);
+                    WritetoFile(1, new string('-', 107) + nC14);
                 }
                 else
                 {

@@ -97,10 +97,10 @@ namespace BLL.DosReports
 
                         lcValuationClassWiseLine += "";
 
-                        // Givqty is summed into the first total and Recqty into the second, while
-                        // the detail line shows Recqty before Givqty.
-                        dbtotQty_Icici_sec_cover += Convert.ToDouble(mod.Givqty);
-                        dbtotQty_Sc_holding_sec_cover += Convert.ToDouble(mod.Recqty);
+                        // Recqty is summed into the first total and Givqty into the second, in
+                        // the same order as the detail line shows them.
+                        dbtotQty_Icici_sec_cover += Convert.ToDouble(mod.Recqty);
+                        dbtotQty_Sc_holding_sec_cover += Convert.ToDouble(mod.Givqty);
 
                         WritetoFile((int)lnSameLine, lcValuationClassWiseLine);
 

@@ -1106,7 +1106,7 @@ namespace BLL.DosReports
 
                                 // Single quotes in the code are doubled before the value is placed
                                 // in the filter text.
-                                string lcNewWhere1 = string.Format("OOWNCODE = {0}", (Convert.ToString(_ClientMaster[i].OOWNCODE) ?? string.Empty).Replace("'", "''"));
+                                string lcNewWhere1 = string.Format("OOWNCODE = '{0}'", (Convert.ToString(_ClientMaster[i].OOWNCODE) ?? string.Empty).Replace("'", "''"));
                                 DataTable dtOpening = new bllFinanceScreen(CurrUserObj).getOpeningBalance(lcNewWhere1, _FinanceFilterCriteria.IncludeMargin, _ClientMaster[i].OOWNCODE, _FinancialGridFilter.strMain, _FinancialGridFilter.StartDate);
 
                                 if (dtOpening.Rows.Count > 0)
@@ -1264,9 +1264,12 @@ namespace BLL.DosReports
                         if (exToClientParam != null)
                             lst_ExcSetupParm = new BLLClientDematConf(CurrUserObj).FillExcWiseSetupParam(exToClientParam);
 
-                        // PrintBody2 runs its own copies loop inside each copy of this one, and it
-                        // resets the page and line counters.
+                        // PrintBody2 runs its own copies loop, so it is given a single copy inside
+                        // each copy of this one, and it resets the page and line counters.
+                        var lnSavedCopies = tnTotcopies;
+                        tnTotcopies = 1;
                         PrintBody2(lst_SHoldingDetails, lst_beneficiary, lst_ExcSetupParm);
+                        tnTotcopies = lnSavedCopies;
                     }
 
                     Printfooter();
@@ -1447,13 +1450,13 @@ namespace BLL.DosReports
 
                     string plcCpi12 = "";
 
-                    // A positive amount is labelled CR and a zero or negative one DR. The same
-                    // rule decides between opening credit and opening debit in the carried-forward
+                    // A positive amount is labelled DR and a zero or negative one CR. The same
+                    // rule decides between opening debit and opening credit in the carried-forward
                     // line.
                     if (FinalTotal)
-                        plcCpi12 = Amount > 0 ? "Net Credit Balance (CR)" : "Net Credit Balance (DR)";
+                        plcCpi12 = Amount > 0 ? "Net Debit Balance (DR)" : "Net Credit Balance (CR)";
                     else
-                        plcCpi12 = Amount > 0 ? "Opening Credit Balance : " : "Opening Debit Balance : ";
+                        plcCpi12 = Amount > 0 ? "Opening Debit Balance : " : "Opening Credit Balance : ";
 
                     // A negative amount prints as its absolute value, right-aligned in 29
                     // characters. A zero or positive one uses 46 characters, which places it 17
@@ -1524,7 +1527,7 @@ namespace BLL.DosReports
                             lcSQL = lcSQL + "2,3 - Exchange-wise Segment Funding Status" + "\n";
                             foreach (DataRow Row1 in SegDtl.Rows)
                             {
-                                lcSQL = lcSQL + string.Format("EX - {0}   {1}   {2}", Convert.ToString(Row1["CExchangeCode"]).PadRight(9).Substring(0, 9), Convert.ToString(Row1["APPLIED"]).PadRight(25).Substring(0, 25), Convert.ToString(Row1["CAGREEMENTNO"]).PadRight(4).Substring(0, 4));
+                                lcSQL = lcSQL + string.Format("EX - {0}   {1}   {2}\n", Convert.ToString(Row1["CExchangeCode"]).PadRight(9).Substring(0, 9), Convert.ToString(Row1["APPLIED"]).PadRight(25).Substring(0, 25), Convert.ToString(Row1["CAGREEMENTNO"]).PadRight(4).Substring(0, 4));
                             }
                         }
 
@@ -1765,7 +1768,7 @@ namespace BLL.DosReports
                                 lnPlineno = lnPlineno + 2;
 
                                 PrintCpHeadDP(loExchSetupParm);
-                                foreach (var Item3 in loDataTable1)
+                                foreach (var Item3 in loDataTable1.Where(e => e.CLIENTOCODE == ClientGroup.CCLIENTCODE))
                                 {
                                     var BeneDet = Item3;
                                     PrintCpHeadDP(loExchSetupParm);

@@ -13,7 +13,7 @@ namespace BLL.DosReports.MISReport
     {
         private Model.modUser CurrUserObj { get; set; }
         /// <summary>
-        /// Running group totals. They are overwritten after each group rather than accumulated.
+        /// Running totals. Each printed row's amounts are added to them; they restart for each copy.
         /// </summary>
         System.Nullable<double> mturnoverTotal = 0;
         System.Nullable<double> mBrokTotal = 0;
@@ -38,6 +38,8 @@ namespace BLL.DosReports.MISReport
                 lnPlineno = 0;
                 lnPageno = 1;
                 tnPageskip = 0;
+                mBrokTotal = 0;
+                mturnoverTotal = 0;
                 if (tnPageskip == 1)
                 {
                     lnPlineno = 0;
@@ -72,14 +74,14 @@ namespace BLL.DosReports.MISReport
                     records += 1;
                     foreach (var item in sortbyRptType.w)
                     {
-                        // After a page break the heading sets the line counter, but the next line
-                        // resets it to 0. The page then fills from zero up to the page-break line.
+                        // After a page break the line counter is reset to 0, and the heading then
+                        // sets it so that the heading lines are counted.
                         if (lnPlineno >= lnPgbreak)
                         {
                             LedPageBreak();
                             lnPageno += 1;
-                            Ledgerheading(vClientBrokerageSlabDetailParamSC);
                             lnPlineno = 0;
+                            Ledgerheading(vClientBrokerageSlabDetailParamSC);
                         }
                         // Fixed-width columns: 12 code, 30 name, four numeric fields of 17, a
                         // 12-character date plus 2 spaces, then 15 for the slab code. Each value
@@ -100,12 +102,11 @@ namespace BLL.DosReports.MISReport
                         WritetoFile(lnSameLine, lcstr);
                         lnPlineno += 1;
                         records += 1;
+                        // A null amount adds nothing, so every footer shows the sums of the rows
+                        // printed before it.
+                        mBrokTotal += item.NJOBBBROK ?? 0;
+                        mturnoverTotal += item.NJOBBTURN ?? 0;
                     }
-                    // Sum over nullable doubles skips nulls and yields 0 for an all-null group.
-                    // Only the last group's totals survive to the final footer.
-                    mBrokTotal = sortbyRptType.w.Sum<ClientBrokerageSlabDetailSC>(x => x.NJOBBBROK);
-                    mturnoverTotal = sortbyRptType.w.Sum<ClientBrokerageSlabDetailSC>(x => x.NJOBBTURN);
-
                 }
                 // The final page footer, with its totals line, is written once per copy.
                 LedPageBreak();
@@ -114,14 +115,14 @@ namespace BLL.DosReports.MISReport
             this.SW.Close();
         }
         /// <summary>
-        /// Brokerage total is right-aligned in 47 columns and turnover in 17, after an 11-column
+        /// Turnover total is right-aligned in 47 columns and brokerage in 17, after an 11-column
         /// label. A value longer than its width is cut from the right.
         /// </summary>
         private void TotalRecords(System.Nullable<double> mBrokTotal, System.Nullable<double> mturnoverTotal)
         {
             string lcstr = string.Empty;
             lcstr += string.Format("Total:  ".PadRight(11).Substring(0, 11) +
-                        mBrokTotal.ToString().PadLeft(47).Substring(0, 47) + mturnoverTotal.ToString().PadLeft(17).Substring(0, 17)) + "\r\n";
+                        mturnoverTotal.ToString().PadLeft(47).Substring(0, 47) + mBrokTotal.ToString().PadLeft(17).Substring(0, 17)) + "\r\n";
             lcstr += new string('-', 180) + "\r\n";
             // Accounts for three footer lines: the totals line, the rule, and the base footer.
             lnPlineno += 3;

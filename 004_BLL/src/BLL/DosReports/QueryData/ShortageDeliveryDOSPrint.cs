@@ -97,7 +97,7 @@ namespace BLL.DosReports.QueryData
                                 }
                             case "Scrip Code":
                                 {
-                                    probable = probable.OrderBy(x => x.ClientCode).ThenBy(x => x.ScripName).ToList();
+                                    probable = probable.OrderBy(x => x.ScripCode).ThenBy(x => x.ScripName).ToList();
                                     break;
                                 }
                         }
@@ -207,7 +207,7 @@ namespace BLL.DosReports.QueryData
                                 }
                             case "Scrip Code":
                                 {
-                                    probable = probable.OrderBy(x => x.CCLIENTCODE).ThenBy(x => x.CSCRIPNAME).ToList();
+                                    probable = probable.OrderBy(x => x.CSCRIPCODE).ThenBy(x => x.CSCRIPNAME).ToList();
                                     break;
                                 }
                         }

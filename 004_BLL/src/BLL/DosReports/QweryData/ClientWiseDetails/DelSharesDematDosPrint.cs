@@ -255,17 +255,17 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                         + "|" + current.BookType.Trim().PadRight(7).Substring(0, 6)
                                         + "|" + current.Settlement.ToString().PadLeft(11)
                                         + "|" + current.ProductCode.ToString().PadLeft(5)
-                                        + "|" + Convert.ToString(current.DelQty == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DelQty))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.DelValue == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DelValue))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.PInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.PInward))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.DInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DInward))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.TotalInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.TotalInward))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.ActInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.ActInward))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.POutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.POutward))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.DOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DOutward))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.TotalOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.TotalOutward))).Trim().PadLeft(8).Substring(0, 7)
-                                        + "|" + Convert.ToString(current.ActOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.ActOutward))).Trim().PadLeft(11).Substring(0, 10)
-                                        + "|" + Convert.ToString(current.Mismatch == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.Mismatch))).Trim().PadLeft(11).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.DelQty == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DelQty))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.DelValue == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DelValue))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.PInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.PInward))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.DInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DInward))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.TotalInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.TotalInward))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.ActInward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.ActInward))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.POutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.POutward))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.DOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.DOutward))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.TotalOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.TotalOutward))).Trim().PadLeft(7).Substring(0, 7)
+                                        + "|" + Convert.ToString(current.ActOutward == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.ActOutward))).Trim().PadLeft(10).Substring(0, 10)
+                                        + "|" + Convert.ToString(current.Mismatch == 0 ? "" : Convert.ToString(string.Format("{0:##,##0.00}", current.Mismatch))).Trim().PadLeft(10).Substring(0, 10)
                                         + "|";
 
                                     // Each row carries its own CRLF, and the line counter is
@@ -326,17 +326,17 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                                 this.lnPlineno = 17;
                             }
                         }
-                    }
-                    // The page skip is suppressed once the group counter reaches the number of
-                    // groups, which avoids ejecting a blank trailing page.
-                    if (eventlast < this.linnumber)
-                    {
-                        if (_DelSharesDematCriteria.PageSkipPerClient == 1)
+                        // The page skip is suppressed once the group counter reaches the number of
+                        // groups, which avoids ejecting a blank trailing page.
+                        if (eventlast < this.linnumber)
                         {
-                            this.lnTotalRows();
-                            this.lnPageno = this.lnPageno + 1;
-                            this.PrintHeading(_DelSharesDematCriteria);
-                            this.lnPlineno = 17;
+                            if (_DelSharesDematCriteria.PageSkipPerClient == 1)
+                            {
+                                this.lnTotalRows();
+                                this.lnPageno = this.lnPageno + 1;
+                                this.PrintHeading(_DelSharesDematCriteria);
+                                this.lnPlineno = 17;
+                            }
                         }
                     }
                 }

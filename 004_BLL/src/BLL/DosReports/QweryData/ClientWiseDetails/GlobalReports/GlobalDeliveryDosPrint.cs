@@ -154,9 +154,10 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
 
                                 // Each cell is padded and then cut to a fixed width so the columns
                                 // line up under the heading. A zero value prints as blank. Where
-                                // the cut is shorter than the pad, the last character is dropped.
+                                // the cut is shorter than the pad, text drops its last character
+                                // and a number drops its first (blank) character.
                                 // For example, a PInward of 12345 becomes "      12345" after
-                                // PadLeft(11), then "      1234" after Substring(0, 10).
+                                // PadLeft(11), then "     12345" after Substring(1, 10).
                                 var lineItem = (tcReportselect != "VIEW" ? lcCpi12 + lcCondensemode : "") +
                                     item.ScripCode.Trim().PadRight(11).Substring(0, 10) + "  " +
                                     item.ScripName.Trim().PadRight(20).Substring(0, 20) + "  " +
@@ -165,15 +166,15 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
                                     (Convert.ToString(item.Settlement == 0 ? "" : string.Format("{0:0}", item.Settlement))).PadLeft(11) + "  " +
                                     (Convert.ToString(item.DelQty == 0 ? "" : string.Format("{0:0}", item.DelQty))).PadLeft(10).Substring(0, 10) + "  " +
                                     (Convert.ToString(item.DelValue == 0 ? "" : string.Format("{0:0}", item.DelValue))).PadLeft(12).Substring(0, 12) + "  " +
-                                    (Convert.ToString(item.PInward == 0 ? "" : string.Format("{0:0}", item.PInward))).PadLeft(11).Substring(0, 10) +
-                                    (Convert.ToString(item.DInward == 0 ? "" : string.Format("{0:0}", item.DInward))).PadLeft(11).Substring(0, 10) +
-                                    (Convert.ToString(item.TotalInward == 0 ? "" : string.Format("{0:0}", item.TotalInward))).PadLeft(11).Substring(0, 10) +
-                                    (Convert.ToString(item.ActInward == 0 ? "" : string.Format("{0:0}", item.ActInward))).PadLeft(11).Substring(0, 10) +
-                                    (Convert.ToString(item.POutward == 0 ? "" : string.Format("{0:0}", item.POutward))).PadLeft(11).Substring(0, 10) +
-                                    (Convert.ToString(item.DOutward == 0 ? "" : string.Format("{0:0}", item.DOutward))).PadLeft(11).Substring(0, 10) +
-                                    (Convert.ToString(item.TotalOutward == 0 ? "" : string.Format("{0:0}", item.TotalOutward))).PadLeft(8).Substring(0, 7) +
-                                    (Convert.ToString(item.ActOutward == 0 ? "" : string.Format("{0:0}", item.ActOutward))).PadLeft(11).Substring(0, 10) +
-                                    (Convert.ToString(item.Mismatch == 0 ? "" : string.Format("{0:0}", item.Mismatch))).PadLeft(11).Substring(0, 10);
+                                    (Convert.ToString(item.PInward == 0 ? "" : string.Format("{0:0}", item.PInward))).PadLeft(11).Substring(1, 10) +
+                                    (Convert.ToString(item.DInward == 0 ? "" : string.Format("{0:0}", item.DInward))).PadLeft(11).Substring(1, 10) +
+                                    (Convert.ToString(item.TotalInward == 0 ? "" : string.Format("{0:0}", item.TotalInward))).PadLeft(11).Substring(1, 10) +
+                                    (Convert.ToString(item.ActInward == 0 ? "" : string.Format("{0:0}", item.ActInward))).PadLeft(11).Substring(1, 10) +
+                                    (Convert.ToString(item.POutward == 0 ? "" : string.Format("{0:0}", item.POutward))).PadLeft(11).Substring(1, 10) +
+                                    (Convert.ToString(item.DOutward == 0 ? "" : string.Format("{0:0}", item.DOutward))).PadLeft(11).Substring(1, 10) +
+                                    (Convert.ToString(item.TotalOutward == 0 ? "" : string.Format("{0:0}", item.TotalOutward))).PadLeft(8).Substring(1, 7) +
+                                    (Convert.ToString(item.ActOutward == 0 ? "" : string.Format("{0:0}", item.ActOutward))).PadLeft(11).Substring(1, 10) +
+                                    (Convert.ToString(item.Mismatch == 0 ? "" : string.Format("{0:0}", item.Mismatch))).PadLeft(11).Substring(1, 10);
 
                                 lineItem += "  ";
 
@@ -308,18 +309,18 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
                                     item.ClientName.Trim().PadRight(18).Substring(0, 16) +
                                     item.ExchangeName.Trim().PadRight(6).Substring(0, 6) + "  " +
                                     item.BookType.Trim().PadRight(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.Settlement == 0 ? "" : string.Format("{0:0}", item.Settlement))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.DelQty == 0 ? "" : string.Format("{0:0}", item.DelQty))).PadLeft(12).Substring(0, 11) + "  " +
-                                    (Convert.ToString(item.DelValue == 0 ? "" : string.Format("{0:0}", item.DelValue))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.PInward == 0 ? "" : string.Format("{0:0}", item.PInward))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.DInward == 0 ? "" : string.Format("{0:0}", item.DInward))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.TotalInward == 0 ? "" : string.Format("{0:0}", item.TotalInward))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.ActInward == 0 ? "" : string.Format("{0:0}", item.ActInward))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.POutward == 0 ? "" : string.Format("{0:0}", item.POutward))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.DOutward == 0 ? "" : string.Format("{0:0}", item.DOutward))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.TotalOutward == 0 ? "" : string.Format("{0:0}", item.TotalOutward))).PadLeft(8).Substring(0, 7) + "  " +
-                                    (Convert.ToString(item.ActOutward == 0 ? "" : string.Format("{0:0}", item.ActOutward))).PadLeft(11).Substring(0, 10) + "  " +
-                                    (Convert.ToString(item.Mismatch == 0 ? "" : string.Format("{0:0}", item.Mismatch))).PadLeft(11).Substring(0, 10) + "  ";
+                                    (Convert.ToString(item.Settlement == 0 ? "" : string.Format("{0:0}", item.Settlement))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.DelQty == 0 ? "" : string.Format("{0:0}", item.DelQty))).PadLeft(12).Substring(1, 11) + "  " +
+                                    (Convert.ToString(item.DelValue == 0 ? "" : string.Format("{0:0}", item.DelValue))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.PInward == 0 ? "" : string.Format("{0:0}", item.PInward))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.DInward == 0 ? "" : string.Format("{0:0}", item.DInward))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.TotalInward == 0 ? "" : string.Format("{0:0}", item.TotalInward))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.ActInward == 0 ? "" : string.Format("{0:0}", item.ActInward))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.POutward == 0 ? "" : string.Format("{0:0}", item.POutward))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.DOutward == 0 ? "" : string.Format("{0:0}", item.DOutward))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.TotalOutward == 0 ? "" : string.Format("{0:0}", item.TotalOutward))).PadLeft(8).Substring(1, 7) + "  " +
+                                    (Convert.ToString(item.ActOutward == 0 ? "" : string.Format("{0:0}", item.ActOutward))).PadLeft(11).Substring(1, 10) + "  " +
+                                    (Convert.ToString(item.Mismatch == 0 ? "" : string.Format("{0:0}", item.Mismatch))).PadLeft(11).Substring(1, 10) + "  ";
 
                                 lineItem += "  ";
 

@@ -189,7 +189,7 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.GlobalReports
                                              Convert.ToString(_Obj.PoaQty == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.PoaQty))).Trim().PadLeft(12).Substring(0, 12) +
                                              Convert.ToString(_Obj.NetStock == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.NetStock))).Trim().PadLeft(10).Substring(0, 10) +
                                              Convert.ToString(_Obj.MarketRate == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.MarketRate))).Trim().PadLeft(12).Substring(0, 12) +
-                                             Convert.ToString(_Obj.NetStockVal == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.NetStockBVal))).Trim().PadLeft(15).Substring(0, 15);
+                                             Convert.ToString(_Obj.NetStockVal == 0 ? "" : Convert.ToString(string.Format("{0:0.00}", _Obj.NetStockVal))).Trim().PadLeft(15).Substring(0, 15);
 
                                 SingleLine += lcCrlf;
                                 this.WritetoFile(this.lnSameLine, SingleLine);

@@ -155,9 +155,9 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
 					foreach (var clientgroup in _listRunningBalEntity.GroupBy(s => new { s.CCLIENTCODE, s.FIBSACCT }).Select(
 													g => g.Key))
 					{
-						// Rows are picked by client code alone, so every account of that client
-						// falls into this group's rows.
-						var listRunningBalEntityDet = _listRunningBalEntity.Where(vp => vp.CCLIENTCODE.Equals(Convert.ToString(clientgroup.CCLIENTCODE))).ToList();
+						// Rows are picked by client code and account, so each group holds only
+						// the rows of its own account.
+						var listRunningBalEntityDet = _listRunningBalEntity.Where(vp => vp.CCLIENTCODE.Equals(Convert.ToString(clientgroup.CCLIENTCODE)) && vp.FIBSACCT == clientgroup.FIBSACCT).ToList();
 
 						// Groups come from the same list, so this only guards the loop; it skips a
 						// group without raising count.
@@ -558,11 +558,11 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
 				// double-struck.
 				lcPrintline = lcPrintline + lcDoubstrikestart + "Total";
 				// A total of zero prints as blanks, as in the rows.
-				lcPrintline += (Convert.ToString((crtotalInt == 0) ? string.Empty : Convert.ToString(string.Format(Global.DosAmtFormat, crtotalInt))).Trim().PadLeft(16).Substring(0, 15));
-				lcPrintline += (Convert.ToString((totdramt == 0) ? string.Empty : Convert.ToString(string.Format(Global.DosAmtFormat, totdramt))).Trim().PadLeft(17).Substring(0, 16));
+				lcPrintline += (Convert.ToString((crtotalInt == 0) ? string.Empty : Convert.ToString(string.Format(Global.DosAmtFormat, crtotalInt))).Trim().PadLeft(15).Substring(0, 15));
+				lcPrintline += (Convert.ToString((totdramt == 0) ? string.Empty : Convert.ToString(string.Format(Global.DosAmtFormat, totdramt))).Trim().PadLeft(16).Substring(0, 16));
 				// Eight spaces of filler come before the interest total.
 				lcPrintline += "        ";
-				lcPrintline = lcPrintline + (Convert.ToString((drtotalInt == 0) ? string.Empty : Convert.ToString(string.Format(Global.DosAmtFormat, drtotalInt))).Trim().PadLeft(16).Substring(0, 15)) + lcDoubstrikeend + "\r\n";
+				lcPrintline = lcPrintline + (Convert.ToString((drtotalInt == 0) ? string.Empty : Convert.ToString(string.Format(Global.DosAmtFormat, drtotalInt))).Trim().PadLeft(15).Substring(0, 15)) + lcDoubstrikeend + "\r\n";
 				WritetoFile(lnSameLine, lcPrintline);
 				WritetoFile(1, new string('-', 108));
 			}

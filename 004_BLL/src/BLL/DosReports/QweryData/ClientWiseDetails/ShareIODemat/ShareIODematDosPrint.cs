@@ -29,6 +29,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.ShareIODemat
 
             int tnExchcnt = 0;
 
+            string lcBaseHeading;
+
 
             /// <summary>
             /// Prints one block per client, with one sub-block per endpoint, each followed by its
@@ -441,8 +443,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.ShareIODemat
 
             /// <summary>
             /// Builds the report heading and column headings, then prints them through GetHeading
-            /// at a width of 179. The heading text is reset only for REG55DETAIL and REG55SUM. For
-            /// other form types the period text is appended to the current value.
+            /// at a width of 179. The heading text is set for REG55DETAIL and REG55SUM. For other
+            /// form types the period text is appended to the heading held at the first call.
             /// </summary>
             void getHeader(NotionalPrfLossFilterCriteria _objNotionalPrfLossFilterCriteria)
             {
@@ -452,6 +454,11 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.ShareIODemat
                     lcReportHeading = "Regulation 55 - Detail";
                 else if (_objNotionalPrfLossFilterCriteria.FormType == FormTypeName.REG55SUM)
                     lcReportHeading = "Regulation 55 - Summary";
+                else
+                {
+                    lcBaseHeading = lcBaseHeading ?? lcReportHeading ?? "";
+                    lcReportHeading = lcBaseHeading;
+                }
 
                 // The heading shows the period, the rate source ("LTP" when Pickltp is true,
                 // otherwise "CR"), the Ex. date and the financial year.
@@ -530,11 +537,11 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.ShareIODemat
                     // total. Changing either width moves this figure away from its heading column.
                     lcData = lcData + Convert.ToString(dMarValue2 == 0 ? "" : CurrUserObj.IgnoreDecimal ? Convert.ToString(Math.Round(dMarValue2)).PadLeft(62).Substring(0, 62) : string.Format("{0:0.00}", dMarValue2)).PadLeft(62).Substring(0, 62) + "|";
 
-                    // The two total lines are built into one string and written once, but they are
-                    // counted as two lines of page space.
+                    // The two total lines are built into one string, split by a line break, and
+                    // written once, so they are counted as two lines of page space.
                     lnPlineno++;
 
-                    lcData = lcData + lcDoubstrikestart + "Total Difference Value ->";
+                    lcData = lcData + "\r\n" + lcDoubstrikestart + "Total Difference Value ->";
                     lcData = lcData + Convert.ToString(nettvalue == 0 ? "" : CurrUserObj.IgnoreDecimal ? Convert.ToString(Math.Round(nettvalue)).PadLeft(144).Substring(0, 144) : string.Format("{0:0.00}", nettvalue)).PadLeft(144).Substring(0, 144) + "|";
 
                     lnPlineno++;

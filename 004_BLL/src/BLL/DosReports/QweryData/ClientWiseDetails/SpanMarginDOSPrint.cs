@@ -59,7 +59,8 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                 if (_ClientSpanMarginCriteria.FormType == FormTypeName.FormAstandard) lcDataHeading = "SCRIP CODE / NAME           PREV SPAN         CURR SPAN       SPAN DIFFER        PREV MVM        CURR MVM          MVM DIFFER           TOTAL.PREV      TOTAL.CURR       TOTAL DIFF";
                 else if (_ClientSpanMarginCriteria.FormType == FormTypeName.FormDstandard) lcDataHeading = "CLIENT CODE  / NAME                   PREV SPAN       CURR SPAN      SPAN DIFF.        PREV MVM       CURR MVM        MVM DIFF.        TOTAL PREV      TOTAL CURR    TOT. DIFF";
 
-                if (tcReportselect != "NORMAL") lcDataHeading = lcDataHeading + lcCpi12 + lcCondensemode;
+                if (tcReportselect != "NORMAL") lcDataHeading = lcCpi12 + lcCondensemode;
+                else lcDataHeading = string.Empty;
 
                 if (_ClientSpanMarginCriteria.FormType == FormTypeName.FormAstandard) lcDataHeading += "SCRIP CODE / NAME           PREV SPAN         CURR SPAN       SPAN DIFFER        PREV MVM        CURR MVM          MVM DIFFER           TOTAL.PREV      TOTAL.CURR       TOTAL DIFF";
                 else if (_ClientSpanMarginCriteria.FormType == FormTypeName.FormDstandard) lcDataHeading += "CLIENT CODE  / NAME                   PREV SPAN       CURR SPAN      SPAN DIFF.        PREV MVM       CURR MVM        MVM DIFF.        TOTAL PREV      TOTAL CURR    TOT. DIFF";
@@ -90,6 +91,7 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                     lnPlineno = 0;
                     lnPageno = 1;
                     tnPageskip = 0;
+                    x = 0;
 
                     PrintHead(_ClientSpanMarginCriteria);
 
@@ -267,6 +269,7 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails
                     lnPlineno = 0;
                     lnPageno = 1;
                     tnPageskip = 0;
+                    x = 0;
                     PrintHead(_ClientSpanMarginCriteria);
 
                     var ObjListENQClientEntity = _listClientSpanMarginEntity.

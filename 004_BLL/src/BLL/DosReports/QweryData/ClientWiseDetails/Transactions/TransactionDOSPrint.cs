@@ -111,11 +111,10 @@ namespace BLL.DosReports.QweryData.ClientWiseDetails.Transactions
                      this.TotalExchPerClient = queryTransactionEntity.Count();
                      foreach (var itemTransactionEntity in queryTransactionEntity)
                      {
-                        // This filter matches exchange, book type and settlement but not product.
-                        // If two groups differ only by product, each group's rows and its
-                        // profit/loss include the other's trades. The scrip-wise version at line
+                        // This filter matches exchange, book type, settlement and product, so
+                        // each group holds only its own trades. The scrip-wise version at line
                         // 256 also matches product.
-                        List<TransactionEntity> queryClientWiseTransactionEntity = listClientWiseTransactionEntity.Where(p => p.ExchangeName.Equals(itemTransactionEntity.Exchange) && p.BookType.Equals(itemTransactionEntity.BookType) && p.Settlement.Equals(itemTransactionEntity.Sett)).ToList();
+                        List<TransactionEntity> queryClientWiseTransactionEntity = listClientWiseTransactionEntity.Where(p => p.ExchangeName.Equals(itemTransactionEntity.Exchange) && p.BookType.Equals(itemTransactionEntity.BookType) && p.Settlement.Equals(itemTransactionEntity.Sett) && p.ProductCode.Equals(itemTransactionEntity.Product)).ToList();
                         string lcClientScripGrp = "";
                         if (_objNotionalPrfLossFilterCriteria.FormType == FormTypeName.normal)
                         {

@@ -109,7 +109,7 @@ namespace BLL.DosReports
 
 
                     lcData = "Terminal_Code Client_Code" + System.Environment.NewLine;
-                    lcData += _listLetter1[j].CLIENTCODE + " " + _listLetter1[j].TERMINALCODE + System.Environment.NewLine;
+                    lcData += _listLetter1[j].TERMINALCODE + " " + _listLetter1[j].CLIENTCODE + System.Environment.NewLine;
 
                     WritetoFile(lnSameLine, lcData);
 
@@ -202,8 +202,8 @@ namespace BLL.DosReports
                             lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NDSQRS)) ? "".PadRight(10) : eachObj.NDSQRS.PadRight(10);
                             lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQUARE)) ? "".PadRight(10) : eachObj.NVSQUARE.PadRight(10);
                             lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQRS)) ? "".PadRight(10) : eachObj.NVSQRS.PadRight(10);
-                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQUARE)) ? "".PadRight(10) : eachObj.NVSQUARE.PadRight(10);
-                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQRS)) ? "".PadRight(10) : eachObj.NVSQRS.PadRight(10);
+                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NDBROKRATE)) ? "".PadRight(10) : eachObj.NDBROKRATE.PadRight(10);
+                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NDBROKRS)) ? "".PadRight(10) : eachObj.NDBROKRS.PadRight(10);
                             lcData += "" + System.Environment.NewLine;
 
                             WritetoFile(lnSameLine, lcData);
@@ -265,8 +265,8 @@ namespace BLL.DosReports
                             lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NDSQRS)) ? "".PadRight(10) : eachObj.NDSQRS.PadRight(10);
                             lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQUARE)) ? "".PadRight(10) : eachObj.NVSQUARE.PadRight(10);
                             lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQRS)) ? "".PadRight(10) : eachObj.NVSQRS.PadRight(10);
-                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQUARE)) ? "".PadRight(10) : eachObj.NVSQUARE.PadRight(10);
-                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NVSQRS)) ? "".PadRight(10) : eachObj.NVSQRS.PadRight(10);
+                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NDBROKRATE)) ? "".PadRight(10) : eachObj.NDBROKRATE.PadRight(10);
+                            lcData += string.IsNullOrWhiteSpace(Convert.ToString(eachObj.NDBROKRS)) ? "".PadRight(10) : eachObj.NDBROKRS.PadRight(10);
                             lcData += "" + System.Environment.NewLine;
 
                             WritetoFile(lnSameLine, lcData);

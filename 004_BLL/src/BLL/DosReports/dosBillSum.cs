@@ -86,8 +86,8 @@ namespace BLL.DosReports
                             if (lnPlineno >= lnPgbreak)
                             {
                                 // A break inside a group passes lcPrintLine to the footer.
-                                // lcPrintLine holds the previous group's total, or whatever it
-                                // held before the first group.
+                                // lcPrintLine is first set to this group's running total so far.
+                                lcPrintLine = mdblBILLDAMOUNT.ToString("0.00", CultureInfo.InvariantCulture).PadLeft(75) + mdblBILLCAMOUNT.ToString("0.00", CultureInfo.InvariantCulture).PadLeft(12) + mdblDRMARGIN.ToString("0.00", CultureInfo.InvariantCulture).PadLeft(12) + mdblCRMARGIN.ToString("0.00", CultureInfo.InvariantCulture).PadLeft(12) + mdblNFINVALUE.ToString("0.00", CultureInfo.InvariantCulture).PadLeft(18) + mdblNLEDBALANCE.ToString("0.00", CultureInfo.InvariantCulture).PadLeft(18);
                                 LedPageBreak();
                                 lnPageno = lnPageno + 1;
                                 Ledgerheading(TransactionDate, LedgerDate, tcBrCode);

@@ -73,10 +73,17 @@ namespace BLL.DosReports
                                                                                 p.CBOOKTYPE.Equals(_ExchBookSettle.CBOOKTYPE) &
                                                                                 p.NSETTLEMENT.Equals(_ExchBookSettle.NSETTLEMENT)).ToList<SCDelChk>();
 
-                        // The group title is followed by two newlines but counts as one line.
+                        if (lnPlineno + 2 > lnPgbreak)
+                        {
+                            lnPageno += 1;
+                            LedPageBreak();
+                            Ledgerheading(tcClientcode, tcClientName, tcTransactionDate);
+                            lnPlineno = 20;
+                        }
+                        // The group title is followed by two newlines and counts as two lines.
                         lcstr = lcHeaderstart + string.Format("Exchange: {0}  BookType: {1}  Settlement: {2} \r\n\r\n", _ExchBookSettle.CEXCHCODE, _ExchBookSettle.CBOOKTYPE, _ExchBookSettle.NSETTLEMENT);
                         WritetoFile(lnSameLine, lcstr);
-                        lnPlineno += 1;
+                        lnPlineno += 2;
 
                         foreach (SCDelChk w in listDelBroDetail)
                         {
@@ -130,8 +137,9 @@ namespace BLL.DosReports
                             WritetoFile(lnSameLine, lcstr);
                             lnPlineno += 1;
                         }
-                        // A blank line separates groups but is not counted in the line counter.
+                        // A blank line separates groups and is counted in the line counter.
                         WritetoFile(lnSameLine, "\r\n");
+                        lnPlineno += 1;
                     }
                     // A closing rule and form feed end each copy.
                     WritetoFile(1, new string('-', 142) + '\f');

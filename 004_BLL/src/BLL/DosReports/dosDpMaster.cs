@@ -171,7 +171,7 @@ namespace BLL.DosReports
             else
                 lcReportHeading = lcReportHeading + string.Empty;
 
-            lcDataHeading = "     DPACCT_NUMBER         |             CUCC        |CCLIENTNAME                |  CCMBPCODE  |    DPACCT_NUMBER    |CCLIENTCODE|";
+            lcDataHeading = "BRANCHCODE".PadRight(11) + "DPACCT_NUMBER".PadRight(25) + Seperator + "CUCC".PadRight(5) + "CCMBPNAME".PadRight(25) + Seperator + "CCLIENTNAME".PadRight(25) + Seperator + "CDPPIN".PadRight(16) + "STATUS".PadRight(8) + "DTRADREGDT".PadRight(16) + "CMLOGIN".PadRight(10) + "CBLOGIN".PadRight(11) + "CCTRBRCH".PadRight(11) + "|";
             if (tcReportselect != "Excel")
                 lcDataHeading = lcDataHeading + lcCpi12 + lcCondensemode;
             

@@ -99,10 +99,9 @@ namespace BLL.DosReports
                         WritetoFile(lnSameLine, lcLine);
                         lnPlineno++;
                     }
-
+                    LedPageBreak();
                 }
-                // Only one closing rule and form feed follow all copies, and the totals of the
-                // last page are never printed.
+                // Only one closing rule and form feed follow all copies.
                 WritetoFile(1, new string('-', 175) + '\f');
                 SW.Flush();
                 // Closing SW here means PrintBody can run only once per instance.

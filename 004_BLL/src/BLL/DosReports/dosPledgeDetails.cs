@@ -65,9 +65,9 @@ namespace BLL.DosReports
                         }
 
                         // The group key is "branch|party", and both branches of the condition
-                        // build the same key. Substring(0, 2) throws when the trimmed branch code
-                        // is shorter than two characters.
-                        string brclient = (dr["Brcode"].ToString().Trim().Substring(0, 2).Equals("SB")) ? dr["Brcode"].ToString().Trim() + "|" + dr["cParty"].ToString().Trim() : dr["Brcode"].ToString().Trim() + "|" + dr["cParty"].ToString().Trim();
+                        // build the same key. A trimmed branch code shorter than two characters
+                        // simply does not match the "SB" prefix.
+                        string brclient = (dr["Brcode"].ToString().Trim().StartsWith("SB", StringComparison.Ordinal)) ? dr["Brcode"].ToString().Trim() + "|" + dr["cParty"].ToString().Trim() : dr["Brcode"].ToString().Trim() + "|" + dr["cParty"].ToString().Trim();
 
 
 

@@ -68,9 +68,9 @@ namespace BLL
                 }
 
                 IEnumerable<Model.CashSegmentCostPriceSC> arrdelspec = new List<Model.CashSegmentCostPriceSC>();
-                if (lnoption.Equals("1"))
+                if (lnoption.Equals("1") || lnoption.Equals("5"))
                 {
-                    // Option "1" takes one representative row per script code, and every other
+                    // Options "1" and "5" take one representative row per script code, and every other
                     // option takes one per client code. GroupBy keeps the order in which each key
                     // first appears, and each group has at least one row, so FirstOrDefault never
                     // yields null here.
@@ -87,8 +87,8 @@ namespace BLL
                 foreach (var item in arrdelspec)
                 {
                     // Selects all rows sharing the representative's client code. For options "1"
-                    // and "5" this subset is used only to find script codes; the detail rows are
-                    // then taken again from the full list.
+                    // and "5" this subset is not used; the detail rows are taken by script code
+                    // from the full list.
                     List<Model.CashSegmentCostPriceSC> tarrdelspec = _DelSpec.Where(c => c.CCLIENTCODE.Equals(item.CCLIENTCODE)).ToList();
 
                     if (lnoption.Equals("3") || lnoption.Equals("4"))
@@ -362,7 +362,7 @@ namespace BLL
                         // On page 1 the heading is printed before the first script. Later pages
                         // get their heading from the page-break path, so it is not repeated per
                         // group.
-                        if ((lnPageno == 1))
+                        if ((lnPageno == 1) && lnPlineno == 0)
                         { GetDisplayHeading(); }
                         Header = lcHeaderstart + "Script Code : " + item.CSCRIPNAME + " Script Name : " + item.CSCRIPCODE + lcHeaderend + lcCondensemode + "";
 
@@ -374,9 +374,8 @@ namespace BLL
                         // "5" shows the running total for the current script only.
                         lnStrikePriceTotal = lnPurchaseQtyTotal = lnPurchaseValueTotal = lnPurchaseAvgTotal = lnSaleQtyTotal = lnSaleValueTotal = lnSaleAvgTotal = lnProfitLossTotal = 0;
 
-                        // One representative row per script held by this client, in first-seen
-                        // order.
-                        var data = tarrdelspec.GroupBy(x => x.CSCRIPCODE).Select(x => x.FirstOrDefault());
+                        // One representative row for the script of this group.
+                        var data = _DelSpec.Where(x => x.CSCRIPCODE.Equals(item.CSCRIPCODE)).GroupBy(x => x.CSCRIPCODE).Select(x => x.FirstOrDefault());
 
                         foreach (var item2 in data)
                         {

@@ -25,7 +25,7 @@ namespace BLL
             {
                 string downloadpath = @String.Format(@"{0}\{1}", bllBase.getDownloadPath(""), fileName);
                 WebClient client = new WebClient();
-                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12 | SecurityProtocolType.Ssl3;
+                ServicePointManager.SecurityProtocol = SecurityProtocolType.Tls | SecurityProtocolType.Tls11 | SecurityProtocolType.Tls12;
                 client.DownloadFile(@String.Format(@"{0}\{1}", url, fileName), downloadpath);
                 return downloadpath;
 
@@ -57,11 +57,16 @@ namespace BLL
                         objNSC.debuglog = true;
                         bool Result = objNSC.downloadfile(downloadpath, ftpUrl, userID, password, fileName,"");
                         bllBase.WriteLog("Move File Dowload", objNSC.dllerrormessage, "", true, true);
+                        if (!Result)
+                        {
+                            throw new Exception("Download failed : " + objNSC.dllerrormessage);
+                        }
                         downloadpath += fileName;
                     }
                     catch (Exception ex)
                     {
                         bllBase.WriteLog("NSC MOC", "Download : Exception : " + ex.Message + "  :  " + ex.StackTrace, "", true, true);
+                        throw;
                     }
 
 
@@ -125,7 +130,7 @@ namespace BLL
             var filenameFoundTag = "";
             foreach (Match match in regex.Matches(VTDOWNLOAD))
             {
-                urlfoundInTag = match.Groups[1].Value;
+                urlfoundInTag = match.Value;
                 filenameFoundTag = urlfoundInTag.Substring(urlfoundInTag.LastIndexOf(@"/") + 1);
                 urlfoundInTag = urlfoundInTag.Remove(urlfoundInTag.LastIndexOf(@"/") + 1);
 

@@ -42,10 +42,10 @@ namespace BLL.Helpers
                 object _xValue = _propertyinfo.GetValue(x, null);
                 object _yValue = _propertyinfo.GetValue(y, null);
                 // Once a property differs, areEqual stays false for the remaining ones.
-                areEqual = _xValue != null ? areEqual ? _xValue.Equals(_yValue) : false : _yValue == null;
+                areEqual = areEqual && (_xValue != null ? _xValue.Equals(_yValue) : _yValue == null);
                 // A null value on x ends the loop at once, so later properties are not compared.
                 if (_xValue == null)
-                    return _yValue == null ? true : false;
+                    return areEqual;
             }//foreach
             return areEqual;
         }//Equals

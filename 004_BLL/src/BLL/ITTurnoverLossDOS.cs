@@ -32,7 +32,6 @@ namespace BLL
             {
                 lnPlineno = 0;
                 lnPageno = 1;
-                tnPageskip = 0;
                 PrintPageHeader(OptionType);
                 WritetoFile(1, lcFirstLine);
                 int totcount = 0;
@@ -100,10 +99,9 @@ namespace BLL
                         WritetoFile(lnSameLine, sLine);
                         lnPlineno = lnPlineno + 1;
 
-                        // CADDRESS2 is dereferenced before the whitespace test, so this line
-                        // requires it to be non-null; the second address row is skipped when it is
+                        // The second address row is skipped when CADDRESS2 is null or
                         // blank.
-                        if (!string.IsNullOrWhiteSpace(_itturnover.CADDRESS2.ToString().Trim()))
+                        if (!string.IsNullOrWhiteSpace(_itturnover.CADDRESS2))
                         {
                             // The 32-character lead aligns continuation address lines under the
                             // address column that follows the 30-character name and separators.

@@ -12,10 +12,12 @@ namespace BLL
 
         public static byte[] getResizeImageInBytes(byte[] oImage, int Width, int Height)
         {
-            Image img = byteArrayToImage(oImage);
-            Image imgOut = getResizeImage(img, Width, Height);
-            byte[] bytes = imageToByteArray(imgOut);
-            return bytes;
+            using (Image img = byteArrayToImage(oImage))
+            using (Image imgOut = getResizeImage(img, Width, Height))
+            {
+                byte[] bytes = imageToByteArray(imgOut);
+                return bytes;
+            }
         }
         public static System.Drawing.Image getResizeImage(System.Drawing.Image imgToResize, int newWidth, int newHeight)
         {

@@ -509,15 +509,15 @@ namespace BLL
             // March gives 9 February.
             if(System.DateTime.Now.Date.Day >= issueDate.Day)
             {
-                // The DateTime constructor throws when the issue day does not exist in the target
-                // month, for example day 31 in a 30-day month or day 30 in February.
-                issueDate = new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, issueDate.Day).AddDays(-1);
+                // When the issue day does not exist in the target month, for example day 31 in a
+                // 30-day month or day 30 in February, the last day of that month is used.
+                issueDate = new DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month, Math.Min(issueDate.Day, DateTime.DaysInMonth(System.DateTime.Now.Year, System.DateTime.Now.Month))).AddDays(-1);
             }
             else
             {
                 // The previous month's year is taken from AddMonths(-1) as well, so running in
                 // January gives December of the prior year.
-                issueDate = new DateTime(System.DateTime.Now.AddMonths(-1).Year, System.DateTime.Now.AddMonths(-1).Month, issueDate.Day).AddDays(-1);
+                issueDate = new DateTime(System.DateTime.Now.AddMonths(-1).Year, System.DateTime.Now.AddMonths(-1).Month, Math.Min(issueDate.Day, DateTime.DaysInMonth(System.DateTime.Now.AddMonths(-1).Year, System.DateTime.Now.AddMonths(-1).Month))).AddDays(-1);
             }
             DateTime LastTradedate;
             // Frequency is matched case-sensitively against these exact spellings, "Quaterly"

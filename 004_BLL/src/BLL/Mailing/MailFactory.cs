@@ -149,12 +149,11 @@ namespace BLL.Mailing
                     }
                     else
                     {
-                        // The zip is always named mail.zip in the download folder, and createZip
-                        // deletes any earlier one first. Two sends running at once share this one
-                        // file.
-                        var zippath = createZip(Attachments, "mail");
+                        // The zip is named after the transaction ID in the download folder and is
+                        // attached as mail.zip, so each send builds its own file.
+                        var zippath = createZip(Attachments, "mail" + emailLog.TransactionID);
                         File.AppendAllText(string.Format(@"{0}\MailLog.txt", bllBase.getDownloadPath()), "Attach File : " + zippath + "\n");
-                        emailMessage.Attachments.Add(new Attachment(zippath));
+                        emailMessage.Attachments.Add(new Attachment(zippath) { Name = "mail.zip" });
                     }
                     emailMessage.DeliveryNotificationOptions = DeliveryNotificationOptions.OnFailure;
 
@@ -306,6 +305,8 @@ namespace BLL.Mailing
                         // released before the zip is deleted or rebuilt.
                         GC.Collect();
                         GC.WaitForPendingFinalizers();
+                        if (File.Exists(string.Format(@"{0}\mail{1}.zip", getDownloadPath(), emailLog.TransactionID)))
+                            File.Delete(string.Format(@"{0}\mail{1}.zip", getDownloadPath(), emailLog.TransactionID));
                     }
 
                 }
@@ -414,9 +415,9 @@ namespace BLL.Mailing
                         }
                         else
                         {
-                            var zippath = createZip(Attachments, "mail");
+                            var zippath = createZip(Attachments, "mail" + emailLog.TransactionID);
                             File.AppendAllText(string.Format(@"{0}\MailLog.txt", bllBase.getDownloadPath()), "Attach File : " + zippath + "\n");
-                            emailMessage.Attachments.Add(new Attachment(zippath));
+                            emailMessage.Attachments.Add(new Attachment(zippath) { Name = "mail.zip" });
                         }
                         emailMessage.DeliveryNotificationOptions = DeliveryNotificationOptions.OnFailure;
 
@@ -561,6 +562,8 @@ namespace BLL.Mailing
                                 File.Delete(dataname);
                             GC.Collect();
                             GC.WaitForPendingFinalizers();
+                            if (File.Exists(string.Format(@"{0}\mail{1}.zip", getDownloadPath(), emailLog.TransactionID)))
+                                File.Delete(string.Format(@"{0}\mail{1}.zip", getDownloadPath(), emailLog.TransactionID));
                         }
 
                     }
@@ -722,16 +725,16 @@ namespace BLL.Mailing
                 fs.Close();
                 bool AddFileStatus = Convert.ToBoolean(ObjLibUtils.GetType().GetMethod("AddThumbPrintReg").Invoke(ObjLibUtils, new object[] { dataname }));
 
-                // The thread is started and not joined. The finally block below may delete the
-                // .eml file while the thread is still using it.
+                // The thread is joined before the finally block below deletes the .eml file.
                 Thread oThread = new Thread(new ThreadStart(delegate ()
                 {
 
-                    object retrivedStatus = objCertificateUtils.GetType().GetMethod("retrivemail").Invoke(ObjLibUtils, new object[] { ObjLibUtils });
-                    object retrivedStatus2 = objCertificateUtils.GetType().GetMethod("ReleaseObj").Invoke(ObjLibUtils, new object[] { });
+                    object retrivedStatus = objCertificateUtils.GetType().GetMethod("retrivemail").Invoke(objCertificateUtils, new object[] { ObjLibUtils });
+                    object retrivedStatus2 = objCertificateUtils.GetType().GetMethod("ReleaseObj").Invoke(objCertificateUtils, new object[] { });
                 }));
                 oThread.Priority = ThreadPriority.Normal;
                 oThread.Start();
+                oThread.Join();
 
 
                 if (!AddFileStatus)

@@ -187,10 +187,10 @@ namespace BLL.Mailing
                         string MailStatus = (string)(Array.Find(MailInformationMethodObj, FindDataDelegator => FindDataDelegator.Name == "StatusInfoToString").Invoke(MailInformationfObj, new object[0]));
                         // LoadInfo must succeed before EmailBouncedReason and FailedTo are read
                         // from popServerObj, because those properties are read per message after
-                        // this call. A false result ends the whole run at once, and Dispose and
-                        // Close are not called.
+                        // this call. A false result stops the loop at once, and Dispose and
+                        // Close still run.
                         IsSuccess = (bool)(Array.Find(popMethodObj, FindDataDelegator => FindDataDelegator.Name == "LoadInfo").Invoke(popServerObj, new object[] { MailInformationfObj }));
-                        if (!IsSuccess) { return; }
+                        if (!IsSuccess) { break; }
                         System.IO.File.AppendAllText(string.Format(@"{0}{1}", bllBase.getDownloadPath("", false), "ReadAllMailContent.Txt"), "== MAILSTATUS :  " + MailStatus);
                         // The status text is split on '~' with empty pieces dropped. Piece 1 holds
                         // the transaction and piece 3 the subject, each as "key:value". For

@@ -485,9 +485,9 @@ namespace BLL.Mailing
                             }
                         }
 
-                        // Tables[0] is read without a count check. When every split above yields
-                        // no tables, NewdsResult has none and this indexing throws.
-                        if (NewdsResult.Tables[0].Rows.Count > 0)
+                        // Tables[0] is read only after a count check. When every split above
+                        // yields no tables, nothing is written.
+                        if (NewdsResult.Tables.Count > 0 && NewdsResult.Tables[0].Rows.Count > 0)
                         {
                             //Get Extra User Defined Field
                             int AssignedDecimals = 0;
@@ -504,12 +504,10 @@ namespace BLL.Mailing
                                     if (IsSaperateFile)
                                     {
                                       
-                                        // The array has four fixed slots, which is enough for at
-                                        // most Buy and Sell, or a small set of exchange sheets. A
-                                        // fifth table would throw IndexOutOfRangeException. Copy()
-                                        // is used because a table cannot be added to a second
-                                        // DataSet.
-                                        DataSet[] dsResults = new DataSet[] { new DataSet(), new DataSet(), new DataSet(), new DataSet() };
+                                        // The array has one slot for each table in NewdsResult.
+                                        // Copy() is used because a table cannot be added to a
+                                        // second DataSet.
+                                        DataSet[] dsResults = NewdsResult.Tables.Cast<DataTable>().Select(t => new DataSet()).ToArray();
                                         for (int i = 0; i < NewdsResult.Tables.Count; i++)
                                         {
                                             dsResults[i].Tables.Add(NewdsResult.Tables[i].Copy());

@@ -34,13 +34,13 @@ namespace BLL
                 number = number.Substring(number.Length - 13, 13);
             }
             // Left-padding to 13 keeps every Substring offset below valid; 1234567 becomes
-            // 0000001234567, giving lakh "12", shata "3", lastTwo "67" and hajar "00".
+            // 0000001234567, giving lakh "12", hajar "34", shata "5" and lastTwo "67".
             if (number.Length < 13) number = number.PadLeft(13, '0');
             dmon = number.Substring(0, 2);
             mon = number.Substring(2, 2);
             taka = number.Substring(4, 2);
-            hajar = number.Substring(6, 2);
-            lakh = number.Substring(8, 2);
+            lakh = number.Substring(6, 2);
+            hajar = number.Substring(8, 2);
             shata = number.Substring(10, 1);
             lastTwo = number.Substring(11, 2);
             // The fraction comes from the N2 text of the amount, rounded to two places before the
@@ -62,11 +62,11 @@ namespace BLL
             x = Convert.ToInt16(taka);
             if (x > 0) words = words + GetDigitInWords(x) + (x > 1 ? " UvKvi " : " UvKvi ");
 
-            x = Convert.ToInt16(hajar);
-            if (x > 0) words = words + GetDigitInWords(x) + (x > 1 ? " nvRbvi " : " nvRbvi ");
-
             x = Convert.ToInt16(lakh);
             if (x > 0) words = words + GetDigitInWords(x) + (x > 1 ? " jv¤K " : " jv¤K ");
+
+            x = Convert.ToInt16(hajar);
+            if (x > 0) words = words + GetDigitInWords(x) + (x > 1 ? " nvRbvi " : " nvRbvi ");
 
             x = Convert.ToInt16(shata);
             if (x > 0) words = words + GetDigitInWords(x) + (x > 1 ? " kZvãgk " : " kZvãgk ");

@@ -52,9 +52,9 @@ namespace BLL
                     var pagebreak= FillNotional.Where(X => X.CEXCHCODE.Equals(loRow.CEXCHCODE) && X.CBOOKTYPE.Equals(loRow.CBOOKTYPE) && X.NSETTLEMENT.Equals(loRow.NSETTLEMENT)).ToList();
                         string groupHeader = lcHeaderstart + string.Format("SETTLEMENT NO-{2}" + CSTConstant.VbCr + " EXCHANGE CODE-{0}" + CSTConstant.VbCr + " BOOK TYPE-{1}" + CSTConstant.VbCr + "  " + CSTConstant.VbCr, loRow.CEXCHCODE, loRow.CBOOKTYPE, loRow.NSETTLEMENT);
                         WritetoFile(1, groupHeader);
-                        // The group header spans several printed lines but adds only one to the
+                        // The group header spans four printed lines, and each is added to the
                         // line count.
-                        lnPlineno = lnPlineno + 1;
+                        lnPlineno = lnPlineno + 4;
                     foreach (var rows in pagebreak)
                     {
                         // Page breaks happen only between detail rows, so a group header can land
@@ -82,8 +82,9 @@ namespace BLL
                         lnPlineno = lnPlineno + 1;
                     }
 
-                        // Blank line after each group, not counted in lnPlineno.
+                        // Blank line after each group, counted in lnPlineno.
                         WritetoFile(lnSameLine, CSTConstant.VbCr);
+                        lnPlineno = lnPlineno + 1;
                     
                 }
                 WritetoFile(1, new string('-', 77));

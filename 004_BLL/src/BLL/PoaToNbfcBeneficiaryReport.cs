@@ -47,7 +47,8 @@ namespace BLL
                 foreach (var itemHolder in holderGroup)
                 {
                     var lstPoaTransactions = lstPoaToNbfcBen.Where(x => x.CCLIENTNAME.Equals(itemHolder.CCLIENTNAME)).ToList();
-                    lnPlineno = 15;
+                    if (iRecordCriteriaGroup == 1)
+                        lnPlineno = 15;
                     iLineCount = 0;
                     Int32 iRecord = 1;
                     // The header is printed only before the first client group; later groups
@@ -105,9 +106,9 @@ namespace BLL
 
                 }
                 lnPlineno = lnPlineno + 1;
-                // optAll still holds the last row written, so that row is prepended to the total
-                // block before it is written again.
-                optAll = optAll + ("Total Quantity" + "                    " +  Convert.ToString(count) + "             " + PoaToNbfcBeneficiaryReport.DOUBLELINE);
+                // optAll still holds the last row written, so it is replaced by the total block
+                // rather than appended to.
+                optAll = ("Total Quantity" + "                    " +  Convert.ToString(count) + "             " + PoaToNbfcBeneficiaryReport.DOUBLELINE);
                 lnPlineno = lnPlineno + 5;
 
                 optAll = optAll + ("For " + FirmName + "                            " + "PREPARED BY         AUTHORISED SIGNATORY");

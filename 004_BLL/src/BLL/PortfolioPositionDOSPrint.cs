@@ -260,10 +260,9 @@ namespace BLL
                                     lnPlineno++;
                                 }
 
-                                // The criteria test binds only to NDELPURQTY. A non-zero
-                                // NDELSELLQTY or NNETDELQTY prints this delivery row under any
-                                // tcCriteria value.
-                                if (((tcCriteria == AllShares || tcCriteria == OnlyNetDel) && item.NDELPURQTY != 0) || item.NDELSELLQTY != 0 || item.NNETDELQTY != 0)
+                                // The delivery row prints only for AllShares or OnlyNetDel, when
+                                // any of the three delivery quantities is non-zero.
+                                if ((tcCriteria == AllShares || tcCriteria == OnlyNetDel) && (item.NDELPURQTY != 0 || item.NDELSELLQTY != 0 || item.NNETDELQTY != 0))
                                 {
                                     string loadCPrintLine1 = CReportselect + FormatYesNo.Substring(72, 8) +
                                                              (Convert.ToString(item.NDELPURQTY == 0 ? String.Empty : Convert.ToString(String.Format("{0:0.00}", item.NDELPURQTY))).Trim().PadLeft(8)).Substring(0, 8) +
@@ -363,24 +362,24 @@ namespace BLL
                                             ldTDiffAmt += Convert.ToDouble(item.NACTPROFITLOSS);
                                         }
                                     }
+                                }
 
-                                    if (tcCriteria == OnlySpeculativePos)
+                                if (tcCriteria == OnlySpeculativePos)
+                                {
+                                    if (lnPlineno != 1)
                                     {
-                                        if (lnPlineno != 1)
-                                        {
-                                            string loadCPrintLine1 = string.Empty;
-                                            loadCPrintLine1 += FormatYesNo.Substring(80, 12);
-                                            double ldSpecTotal = Convert.ToDouble(item.NNDSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
-                                            loadCPrintLine1 = loadCPrintLine1 + (Convert.ToString(ldSpecTotal == 0 ? String.Empty : Convert.ToString(string.Format("{0:0.00}", ldSpecTotal))).Trim().PadLeft(86)).Substring(0, 86) + SkipLine(1);
-                                            WritetoFile(lnSameLine, loadCPrintLine1);
-                                        }
-                                        lnPlineno++;
+                                        string loadCPrintLine1 = string.Empty;
+                                        loadCPrintLine1 += FormatYesNo.Substring(80, 12);
+                                        double ldSpecTotal = Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
+                                        loadCPrintLine1 = loadCPrintLine1 + (Convert.ToString(ldSpecTotal == 0 ? String.Empty : Convert.ToString(string.Format("{0:0.00}", ldSpecTotal))).Trim().PadLeft(86)).Substring(0, 86) + SkipLine(1);
+                                        WritetoFile(lnSameLine, loadCPrintLine1);
+                                    }
+                                    lnPlineno++;
 
-                                        ldOverallAmt = ldTotalAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNSPECACTPL);
-                                        if (Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNSPECACTPL) < 0)
-                                        {
-                                            ldTDiffAmt = ldTDiffAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNSPECACTPL);
-                                        }
+                                    ldOverallAmt = ldTotalAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
+                                    if (Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL) < 0)
+                                    {
+                                        ldTDiffAmt = ldTDiffAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
                                     }
                                 }
                             }
@@ -585,7 +584,7 @@ namespace BLL
                                     lnPlineno++;
                                 }
 
-                                if (((tcCriteria == AllShares || tcCriteria == OnlyNetDel) && item.NDELPURQTY != 0) || item.NDELSELLQTY != 0 || item.NNETDELQTY != 0)
+                                if ((tcCriteria == AllShares || tcCriteria == OnlyNetDel) && (item.NDELPURQTY != 0 || item.NDELSELLQTY != 0 || item.NNETDELQTY != 0))
                                 {
                                     string loadCPrintLine1 = CReportselect + FormatYesNo.Substring(72, 8) +
                                                                             (Convert.ToString(item.NDELPURQTY == 0 ? String.Empty : Convert.ToString(string.Format("{0:0.00}", item.NDELPURQTY))).Trim().PadLeft(8)).Substring(0, 8) +
@@ -674,26 +673,26 @@ namespace BLL
                                             ldTDiffAmt += Convert.ToDouble(item.NACTPROFITLOSS);
                                         }
                                     }
+                                }
 
-                                    if (tcCriteria == OnlySpeculativePos)
+                                if (tcCriteria == OnlySpeculativePos)
+                                {
+                                    if (lnPlineno != 1)
                                     {
-                                        if (lnPlineno != 1)
-                                        {
-                                            string loadCPrintLine1 = string.Empty;
-                                            // This total line is bolded in the scrip-wise layout
-                                            // only.
-                                            loadCPrintLine1 += Bold_On + FormatYesNo.Substring(80, 12) + Bold_Off;
-                                            double ldSpecTotal = Convert.ToDouble(item.NNDSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
-                                            loadCPrintLine1 += Bold_On + (Convert.ToString(ldSpecTotal == 0 ? String.Empty : Convert.ToString(string.Format("{0:0.00}", ldSpecTotal))).Trim().PadLeft(86)).Substring(0, 86) + Bold_Off + SkipLine(1);
-                                            WritetoFile(lnSameLine, loadCPrintLine1);
-                                        }
-                                        lnPlineno++;
+                                        string loadCPrintLine1 = string.Empty;
+                                        // This total line is bolded in the scrip-wise layout
+                                        // only.
+                                        loadCPrintLine1 += Bold_On + FormatYesNo.Substring(80, 12) + Bold_Off;
+                                        double ldSpecTotal = Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
+                                        loadCPrintLine1 += Bold_On + (Convert.ToString(ldSpecTotal == 0 ? String.Empty : Convert.ToString(string.Format("{0:0.00}", ldSpecTotal))).Trim().PadLeft(86)).Substring(0, 86) + Bold_Off + SkipLine(1);
+                                        WritetoFile(lnSameLine, loadCPrintLine1);
+                                    }
+                                    lnPlineno++;
 
-                                        ldOverallAmt = ldTotalAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNSPECACTPL);
-                                        if (Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNSPECACTPL) < 0)
-                                        {
-                                            ldTDiffAmt = ldTDiffAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNSPECACTPL);
-                                        }
+                                    ldOverallAmt = ldTotalAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
+                                    if (Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL) < 0)
+                                    {
+                                        ldTDiffAmt = ldTDiffAmt + Convert.ToDouble(item.NNSPECACTPL) + Convert.ToDouble(item.NNDSPECACTPL);
                                     }
                                 }
                             }

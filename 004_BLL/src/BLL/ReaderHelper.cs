@@ -91,7 +91,7 @@ namespace BLL
         public static T Single<T>(this DbDataReader reader, Func<DbDataRecord, T> projection)
         {
             T returnResult = default(T);
-            foreach (DbDataRecord record in reader.ExceuteReaderUsingParallel())
+            foreach (DbDataRecord record in reader)
             {
                 return projection(record);
             }
@@ -214,7 +214,7 @@ namespace BLL
         
         public static string GetStringWithoutTrim(this DbDataRecord vDbDataRecord, int vColumnName)
         {
-            return vDbDataRecord.GetString(vColumnName).StringWithoutTrim();
+            return vDbDataRecord[vColumnName].StringWithoutTrim();
         }
 
         public static string GetStringWithoutTrim(this DbDataRecord vDbDataRecord, string vColumnName)
@@ -293,7 +293,7 @@ namespace BLL
                     return Convert.ToString(vDbDataRecord[vColumnName]).NullableDateTime();
                 }
 
-                return vDbDataRecord[vColumnName].DateTime();
+                return vDbDataRecord[vColumnName].NullableDateTime();
             }
 
             return null;

@@ -302,7 +302,7 @@ namespace BLL.Report.Helper
 
                 // Cuts the slice by position in the sorted rows, using the row numbers found
                 // above.
-                var res = Enumerable.Take(Enumerable.Skip(rows, firstIndex), lastIndex - firstIndex + 1);
+                var res = Enumerable.Take(Enumerable.Skip(rows, firstIndex - 1), lastIndex - firstIndex + 1);
 
                 DataTable dt = new DataTable();
 
@@ -488,6 +488,16 @@ namespace BLL.Report.Helper
                     // contract rows gives 0.
                     var firstIndex = rows.Where(x => x.Field<string>(31232.getTranslation()) == rowStartCode).Select(x => x.Field<int>(900183.getTranslation())).FirstOrDefault();
                     var lastIndex = rows.Where(x => x.Field<string>(31232.getTranslation()) == rowEndCode).Select(x => x.Field<int>(900183.getTranslation())).LastOrDefault();
+                    for (int s = rowStartIndex + 1; i > 0 && firstIndex == 0 && s <= rowEndIndex; s++)
+                    {
+                        string lcCode = dtContMaster.Rows[s][31232.getTranslation()].ToString();
+                        firstIndex = rows.Where(x => x.Field<string>(31232.getTranslation()) == lcCode).Select(x => x.Field<int>(900183.getTranslation())).FirstOrDefault();
+                    }
+                    for (int e = rowEndIndex - 1; lastIndex == 0 && e >= rowStartIndex; e--)
+                    {
+                        string lcCode = dtContMaster.Rows[e][31232.getTranslation()].ToString();
+                        lastIndex = rows.Where(x => x.Field<string>(31232.getTranslation()) == lcCode).Select(x => x.Field<int>(900183.getTranslation())).LastOrDefault();
+                    }
 
                     bllBase.WriteLog(900350.getTranslation(), rowStartCode + 12217.getTranslation() + rowEndCode + 900377.getTranslation() + totalRecords.ToString() + 900394.getTranslation() + (lastIndex - firstIndex + 1).ToString() + 31481.getTranslation() + firstIndex.ToString() + 12217.getTranslation() + lastIndex.ToString(), 14588.getTranslation(), true, true);
 
@@ -656,9 +666,9 @@ namespace BLL.Report.Helper
                     // of lnChunk rows. rowEndIndex is the closed end used for the detail lookups.
                     // With 3500 rows and lnChunk 1500 the last window is [3000, 3500) with closed
                     // end 3499.
-                    rowEndIndex = i + lnChunk;
+                    rowEndIndex = i + lnChunk - 1;
                     rowStartIndex_1 = rowStartIndex;
-                    rowEndIndex_1 = rowEndIndex;
+                    rowEndIndex_1 = i + lnChunk;
                     if (rowEndIndex > rowCount - 1)
                     {
                         rowEndIndex_1 = rowCount;
@@ -789,6 +799,7 @@ namespace BLL.Report.Helper
                 bllBase.WriteLog(900715.getTranslation(), dtContMaster.Rows[i][lcClientLabel].ToString().Trim() + 12217.getTranslation() + ex.Message + 12217.getTranslation() + ex.StackTrace, 14588.getTranslation(), true, true);
 
                 XmlFileWriter.DataTableToXml(DataTableExtensions.CopyToDataTable(rows), 900736.getTranslation(), true);
+                throw;
 
             }
 

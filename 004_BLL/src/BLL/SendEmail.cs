@@ -32,10 +32,9 @@ namespace BLL
                 message.From = new MailAddress(from);
                 message.Body = messageBody;
                 Boolean ret26And587 = false;
-                if (settings.Network.Port == 465 || settings.Network.Port == 587)
+                if (smtpclient.Port == 465 || smtpclient.Port == 587)
                 {
-                    System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Ssl3 |
-                                              System.Net.SecurityProtocolType.Tls |
+                    System.Net.ServicePointManager.SecurityProtocol = System.Net.SecurityProtocolType.Tls |
                                               System.Net.SecurityProtocolType.Tls11 |
                                               System.Net.SecurityProtocolType.Tls12;
                     ret26And587 = true;
@@ -53,10 +52,12 @@ namespace BLL
 
         public void SendSingleEmail(string SMTPID, string from, string to, string subject, string messageBody, bool html = false, string tcAttachedFile = null, string tcAttachedFileWithPath = null, string BCCEmail = "", string CCCEmail = "", string lcHeader = "", string tcClientCode = "", Int32 tnBouncedStatus = 0, string TranDate = "", string lcReportName = "MarginStmt")
         {
+            SmtpClient smtpclient = null;
+            System.Net.Mail.MailMessage message = null;
             try
             {
-                SmtpClient smtpclient = SMTPDetails();
-                System.Net.Mail.MailMessage message = new System.Net.Mail.MailMessage();
+                smtpclient = SMTPDetails();
+                message = new System.Net.Mail.MailMessage();
                 message.IsBodyHtml = html;
 
                 foreach (string Address in to.Split(Data.Comma1, StringSplitOptions.RemoveEmptyEntries))
@@ -110,6 +111,11 @@ namespace BLL
             catch (Exception Ex)
             {
                 WriteNotFoundEmailsToFile(Ex.Message + Data.SingleSpace + Ex.StackTrace);
+            }
+            finally
+            {
+                if (message != null) message.Dispose();
+                if (smtpclient != null) smtpclient.Dispose();
             }
         }
 

@@ -331,11 +331,9 @@ namespace BLL
 															// document order. For example, dates A, B and C that
 															// are all in range give (A,B,1), (A,C,2) and
 															// (B,C,3).
-															while (true)
+															while (num2 < arrayList.Count)
 															{
-																// arrayList[0] is read before the count is checked.
-																// An empty list throws here, and the catch block
-																// then ends the whole thread.
+																// An empty list writes no pairs for this node.
 																text7 = arrayList[num2].ToString();
 																int num4 = num2 + 1;
 																while (num4 <= arrayList.Count - 1)

@@ -140,13 +140,13 @@ namespace BLL
                 List<ModMarginMoneySC> vresultAdd = Serialization.Server.Deserialize(vInputBytes) as List<ModMarginMoneySC>;
                 foreach (var item in vresultAdd)
                 {
-                    string lcSqlstmt = "update cloud_hk_clientmaster set cAddress1 ='" + PositiveValue(item.CADDRESS1) + "',cAddress2 ='" + PositiveValue(item.CADDRESS2) + "',cAddress3 ='" + PositiveValue(item.CADDRESS3)
+                    string lcSqlstmt = "update cloud_hk_clientmaster set cAddress1 ='" + SqlText(item.CADDRESS1) + "',cAddress2 ='" + SqlText(item.CADDRESS2) + "',cAddress3 ='" + SqlText(item.CADDRESS3)
                         + "',cCity ='" + SqlText(stringCheck(item, "BSE")) + "',cCountry ='" + SqlText(item.CCOUNTRY) + "',nPinCode ='" + item.NPINCODE + "',cState ='" + SqlText(stringCheck(item, "NSDL"))
-                        + "',Tel1 = '" + PositiveValue(item.TEL1) + "',Tel2 = '" + PositiveValue(item.TEL2) + "',Tel3 = '" + PositiveValue(item.TEL3)
-                        + "',Fax = '" + PositiveValue(item.FAX) + "',Mobile = '" + PositiveValue(item.MOBILE) + "',Pager = '" + PositiveValue(item.PAGER)
-                        + "',Referred = '" + PositiveValue(item.REFERRED) + "',cStdno = '" + PositiveValue(item.CSTDNO)
-                        + "',cCorrAddress1 = '" + PositiveValue(item.CCORRADDRESS1) + "',cCorrAddress2 = '" + PositiveValue(item.CCORRADDRESS2) + "',cCorrAddress3 = '" + PositiveValue(item.CCORRADDRESS3)
-                        + "',cCorrState = '" + SqlText(stringCheckCorrAdd(item, "NSDL")) + "',nCorrPinCode = '" + item.NCORRPINCODE + "',cCorrCountry = '" + PositiveValue(item.CCORRCOUNTRY)
+                        + "',Tel1 = '" + SqlText(item.TEL1) + "',Tel2 = '" + SqlText(item.TEL2) + "',Tel3 = '" + SqlText(item.TEL3)
+                        + "',Fax = '" + SqlText(item.FAX) + "',Mobile = '" + SqlText(item.MOBILE) + "',Pager = '" + SqlText(item.PAGER)
+                        + "',Referred = '" + PositiveValue(item.REFERRED) + "',cStdno = '" + SqlText(item.CSTDNO)
+                        + "',cCorrAddress1 = '" + SqlText(item.CCORRADDRESS1) + "',cCorrAddress2 = '" + SqlText(item.CCORRADDRESS2) + "',cCorrAddress3 = '" + SqlText(item.CCORRADDRESS3)
+                        + "',cCorrState = '" + SqlText(stringCheckCorrAdd(item, "NSDL")) + "',nCorrPinCode = '" + item.NCORRPINCODE + "',cCorrCountry = '" + SqlText(item.CCORRCOUNTRY)
                         + "',cCorrCity = '" + SqlText(stringCheckCorrAdd(item, "BSE")) + "' where  Firmno = '" + CurrUserObj.FirmNumber + "' and ccode = '" + SqlText(item.CCLIENTCODE) + "'";
 
                     DataTable ds = new dalLDClassLibrary(CurrUserObj).LD_DataTable(lcSqlstmt);

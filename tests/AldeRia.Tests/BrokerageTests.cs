@@ -120,6 +120,33 @@ namespace AldeRia.Tests
             Assert.Equal("remi.txt", Convert.ToString(upload["ICFILENAME"]));
         }
 
+        // The client screens hand their edits to the save as a zipped list in the download folder.
+        private static string SaveFile(string name, List<ModMarginMoneySC> clients)
+        {
+            File.WriteAllBytes(global::BLL.bllBase.getDownloadPath("") + name, Compressor.GetCompressedByteArray(Serialization.Server.Serialize(clients)));
+            return name;
+        }
+
+        // A full address save stores the correspondence city in the city column and the state in
+        // the state column.
+        [Fact]
+        public void FullAddressSaveStoresTheCorrespondenceCityAndStateInTheirColumns()
+        {
+            Given.Prepare();
+            ModMarginMoneySC client = new ModMarginMoneySC
+            {
+                CCLIENTCODE = "C001", CADDRESS1 = "12 Hill Road", CADDRESS2 = "Bandra", CADDRESS3 = "", CCITY = "Mumbai", CSTATE = "Maharashtra", CCOUNTRY = "INDIA",
+                TEL1 = "", TEL2 = "", TEL3 = "", FAX = "", MOBILE = "9820012345", PAGER = "", REFERRED = "", CSTDNO = "022",
+                CCORRADDRESS1 = "4 Lake View", CCORRADDRESS2 = "Baner", CCORRADDRESS3 = "", CCORRCITY = "Pune", CCORRSTATE = "Maharashtra", CCORRCOUNTRY = "INDIA"
+            };
+
+            new BLLDelChk(Given.User()).SaveActiveflag(SaveFile("ClientFull_address", new List<ModMarginMoneySC> { client }));
+
+            OracleRun update = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("update cloud_hk_clientmaster"));
+            Assert.Contains("cCorrState = 'Maharashtra'", update.CommandText);
+            Assert.Contains("cCorrCity = 'Pune'", update.CommandText);
+        }
+
         [Fact]
         public void NilBrokerageForTheYearRunsTheYearProcedureWithoutDays()
         {

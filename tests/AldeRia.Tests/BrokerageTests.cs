@@ -147,6 +147,22 @@ namespace AldeRia.Tests
             Assert.Contains("cCorrCity = 'Pune'", update.CommandText);
         }
 
+        // An address save stores the address lines as typed, hyphens and all.
+        [Fact]
+        public void AddressSaveKeepsTheHyphensOfTheAddressLines()
+        {
+            Given.Prepare();
+            ModMarginMoneySC client = new ModMarginMoneySC
+            {
+                CCLIENTCODE = "C001", CADDRESS1 = "Flat 12-B", CADDRESS2 = "Sector 17-C", CADDRESS3 = "", CCITY = "Chandigarh", CSTATE = "Punjab", CCOUNTRY = "INDIA"
+            };
+
+            new BLLDelChk(Given.User()).SaveActiveflag(SaveFile("ClientAdd_address", new List<ModMarginMoneySC> { client }));
+
+            OracleRun update = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("update cloud_hk_clientmaster"));
+            Assert.Contains("cAddress1 ='Flat 12-B',cAddress2 ='Sector 17-C',", update.CommandText);
+        }
+
         [Fact]
         public void NilBrokerageForTheYearRunsTheYearProcedureWithoutDays()
         {

@@ -163,6 +163,23 @@ namespace AldeRia.Tests
             Assert.Contains("cAddress1 ='Flat 12-B',cAddress2 ='Sector 17-C',", update.CommandText);
         }
 
+        // A dormant client with a brokerage transaction number gets its charge saved by one
+        // well-formed call of the dormant charges procedure.
+        [Fact]
+        public void DormantChargeSaveCallsTheChargesProcedureWithItsArguments()
+        {
+            Given.Prepare();
+            ModMarginMoneySC client = new ModMarginMoneySC
+            {
+                CCLIENTCODE = "C001", CEXCHCODE = "NSE", CBOOKTYPECODE = "N", ChargeCode = "DRM", dvalidupto = new DateTime(2026, 12, 31), nbroktranno = 7
+            };
+
+            new BLLDelChk(Given.User()).SaveActiveflag(SaveFile("ClientDormant_charges", new List<ModMarginMoneySC> { client }));
+
+            OracleRun save = Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("exec LD_CLIENTMASTER_DormantCharges"));
+            Assert.Equal("exec LD_CLIENTMASTER_DormantCharges'DRM','2026-12-31','1001','1001','C001','NSE','N',7", save.CommandText);
+        }
+
         [Fact]
         public void NilBrokerageForTheYearRunsTheYearProcedureWithoutDays()
         {

@@ -23,5 +23,21 @@ namespace AldeRia.Tests
             Assert.Equal(new[] { "D101", "D101", "D101", "D101" },
                 new[] { dealer.ELTALIODealerCode, dealer.ELTALIOCurrDealerCode, dealer.DealerCode, dealer.CURRDealerCode });
         }
+
+        // A page of the dealer list reports the total that the data layer's second table holds,
+        // not the number of rows on the page.
+        [Fact]
+        public void DealerListPageReportsTheTotalCount()
+        {
+            Prepare();
+            OracleStandIn.Load("select co.ccodeoncltcrmjv", Table(new[] { "cgroupcode", "ccodeoncltse", "ccodeoncltcurr" }, new object[] { "G1", "D01", "CD01" }),
+                Table(new[] { "NTOTAL" }, new object[] { 25 }));
+
+            int count; string[] roles;
+            clsZipFile zip = new bllCorporateCtctlDealer(User()).GetCorporateELTALIODealer(10, false, "V", out count, out roles);
+
+            Assert.Single(Unpack<ModCorporateELTALIODealer>(zip));
+            Assert.Equal(25, count);
+        }
     }
 }

@@ -147,7 +147,7 @@ namespace BLL
 					nClearvallan = ResultTable.Columns.Contains(StringTable.Get(1108639)) ? Convert.ToInt32(row[StringTable.Get(1108639)]) : 0,
 					cClearexchoperation = ResultTable.Columns.Contains(StringTable.Get(1108313)) ? Convert.ToString(row[StringTable.Get(1108313)]) : "",
 					cClearbooktype = ResultTable.Columns.Contains(StringTable.Get(1097407)) ? Convert.ToString(row[StringTable.Get(1097407)]) : "",
-					nLotquantity = ResultTable.Columns.Contains(StringTable.Get(1101042)) ? Convert.ToDouble(row[StringTable.Get(1101042)]) : 0d,
+					nLotquantity = ResultTable.Columns.Contains(StringTable.Get(1101042)) ? bllBase.Double(row[StringTable.Get(1101042)]) : 0d,
 					cOptcontractbroke = ResultTable.Columns.Contains(StringTable.Get(1108672)) ? Convert.ToString(row[StringTable.Get(1108672)]) : "",
 					cFutcontractbrok = ResultTable.Columns.Contains(StringTable.Get(1108723)) ? Convert.ToString(row[StringTable.Get(1108723)]) : "",
 					icBrok2dig = bllBase.String(row[ "icBrok2dig" ],true),

@@ -32,5 +32,25 @@ namespace AldeRia.Tests
             Assert.Equal(500.0, row.N50PERSPANMARGIN);
             Assert.Equal(1800.0, row.NTOTALVALUE);
         }
+
+        // The demat holding reconciliation maps each scrip's own and beneficiary quantities, and
+        // the report runs without any folder outside the download folder.
+        [Fact]
+        public void DematHoldingReconciliationMapsEachScripsQuantities()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("DematholdingReconciliation", Given.Table(
+                new[] { "cDespID", "cDespCode", "dTranDate", "cSCriptCode", "cSCripName", "csinCode", "NB1Quantity", "NB2QUantity", "NErrorQty", "nFreequantity", "nPledgequantity" },
+                new object[] { "IN300001", "10000001", new DateTime(2026, 12, 11), "INFY", "INFOSYS", "INE009A01021", 100.0, 90.0, 10.0, 90.0, 0.0 }));
+
+            var zip = new bllHoldingStatement(Given.User()).GetHoldingStatementDetails(
+                new DateTime(2026, 12, 11), new DateTime(2026, 12, 11), "", "", 0, 1, "", 0, "Demat Holding");
+
+            var row = Assert.Single(Given.Unpack<HoldingStatementSC>(zip, 0));
+            Assert.Equal("INFY", row.SCRIPCODE);
+            Assert.Equal(100.0, row.OURQUANTITY);
+            Assert.Equal(90.0, row.BENQUANTITY);
+            Assert.Equal(10.0, row.ERRORQTY);
+        }
     }
 }

@@ -37,5 +37,41 @@ namespace AldeRia.Tests
             Assert.Equal(2, OracleStandIn.Runs.Single(r => r.CommandText == "Gsttaxpayable")["tnAngleselection"]);
             Assert.StartsWith("Jv", jvXml);
         }
+
+        // The full report's rows (angle 1) keep the two cess totals apart: the second series'
+        // total comes from its own column.
+        [Fact]
+        public void FullTaxPayableKeepsTheSecondSeriesCessTotal()
+        {
+            Given.Prepare();
+            DataTable rows = new DataTable();
+            foreach (string column in new[] {
+                "DTRDATE", "SALES_TYPE", "COB", "CCLIENTCODE", "CCLIENTNAME", "CBILLNO", "CSERIESCODE", "CADDR", "CADDR1", "CADDR2", "CADDR3",
+                "CPIN", "CGSTNO", "CCITY", "CSTATECODE", "CSTATENAME", "NBASIC", "NSCRIPTOT", "DACDATE", "CCLCODE", "CCLNAME", "NNETAMT",
+                "NEXCHG", "NEXCHGSTAX", "NKKEXCHG", "NKKEXCHGTAX", "NINCLSTT", "NSTT", "NINCLUTT", "NUTT", "NINCLINT", "NINT", "NINCLGST",
+                "NCGST", "NSGST", "NIGST", "NSTAMPDUTY", "NINCLSTAMPDUTY", "NINCLTXNCHG", "NTXNCHG", "NINCLTXNCHGGST", "NTXNCHGGST",
+                "NINCLTXNCHGGSTIGST", "NTXNCHGGSTIGST", "NINCLTXNCHGII", "NTXNCHGII", "NINCLTXNCHGGSTII", "NTXNCHGGSTII", "NINCLTXNCHGGSTIGSTII",
+                "NTXNCHGGSTIGSTII", "NINCLOTHER", "NOTHERCHG", "NSLFEE", "NINCLIPFFEE", "NIPFFEE", "NINCLBYDOLFEE", "NDOLLARRATE", "NGYENRATE",
+                "NEUROPEAN", "NNETTAX", "NTDSSGST", "NTDSCGST", "NTDSIGST", "NTDSIGSTCHG", "NTDSCGSTCHG", "NTDSSGSTCHG", "NTDSIGSTII",
+                "NTDSIGSTCHGII", "NTDSCGSTII", "NTDSCGSTCHGII", "NTDSSGSTII", "NTDSSGSTCHGII", "NTOTNET", "NINCLSERTAX", "NBRKAMTT",
+                "NSERVICETAX", "CCODE", "SBCESS", "INCLSBCESS", "KKCESS", "CESS", "SBCESSIGST", "INCLSBCESSIGST", "KKCESSIGST", "CESSIGST",
+                "SBCESSU", "INCLSBCESSU", "KKCESSU", "CESSU", "SBCESSIGSTU", "INCLSBCESSIGSTU", "KKCESSIGSTU", "CESSIGSTU", "STOTALGSTAMT",
+                "CESSTOTALGSTAMTII", "CESSTOTALGSTAMT", "STOTALGSTAMTII", "CESSTOTALGSTAMTIGST", "CESSTOTALGSTAMTIIIGST", "CTRANS", "STAXCODE",
+                "TDSONEXPENSE", "B2CGST", "B2CCGST", "B2CIGST" })
+                rows.Columns.Add(column).DefaultValue = "0";
+            DataRow row = rows.NewRow();
+            row["DTRDATE"] = "2026-11-30";
+            row["CCLIENTCODE"] = "C001";
+            row["CBILLNO"] = "GB/77";
+            row["CESSTOTALGSTAMT"] = "18";
+            row["CESSTOTALGSTAMTII"] = "9";
+            rows.Rows.Add(row);
+
+            GSTPayableSC bill = new BLLExciseTaxPayable(Given.User()).FillGST(rows).Single();
+            Assert.Equal("GB/77", bill.CBILLNO);
+            Assert.Equal(18, bill.CESSTOTALGSTAMT);
+            Assert.Equal(9, bill.CESSTOTALGSTAMTII);
+        }
+
     }
 }

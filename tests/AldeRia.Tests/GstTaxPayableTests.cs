@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Data;
+using System.IO;
 using System.Linq;
 using BLL;
 using Model;
@@ -73,5 +74,29 @@ namespace AldeRia.Tests
             Assert.Equal(9, bill.CESSTOTALGSTAMTII);
         }
 
+        // The excise tax payable print closes with a subtotal of the rows printed since the last
+        // one, even when the page is not full.
+        [Fact]
+        public void ExcisePrintTotalsTheRowsOfAPartPage()
+        {
+            Given.Prepare();
+            string file = "excise_tax_payable.txt";
+            Directory.CreateDirectory(bllBase.getDownloadPath(""));
+            var print = new DOSExciseTaxPayable(Given.User());
+            print.tcOutputfile = file;
+            print.tnTotcopies = 1;
+            print.gcFirmname = "ALDERIA SECURITIES";
+            var rows = new List<ExciseTaxPayableSC>
+            {
+                new ExciseTaxPayableSC { TRDATE = new DateTime(2026, 11, 2), NBROKERAGE = 100.50, NEXCISEPAYABLE = 12 },
+                new ExciseTaxPayableSC { TRDATE = new DateTime(2026, 11, 3), NBROKERAGE = 200.25, NEXCISEPAYABLE = 24 }
+            };
+
+            print.PrintExciseTaxBody(rows, "", "", "01/11/2026", "30/11/2026");
+
+            string text = File.ReadAllText(bllBase.getDownloadPath("") + file);
+            Assert.Contains("Total RD".PadRight(11) + "300.75".PadLeft(20), text);
+            Assert.Contains("0.00".PadLeft(43) + "36.00".PadLeft(19), text);
+        }
     }
 }

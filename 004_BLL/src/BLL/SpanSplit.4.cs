@@ -42,22 +42,27 @@ namespace BLL
                         XmlNodeList moShortOptionNode = null;
 
                         vcOut = vcFutInstrument + "," + vcExpiryDate;
+                        int vnBaseLength = vcOut.Length;
                         moShortOptionNode = moXmlNode.SelectNodes("OptionRiskArrayDetails/ElementDetails_New/ContractArray");
                         foreach (XmlNode moSpreadXmlNode in moShortOptionNode)
                         {
                             // The test is a plain text search over the whole option node's markup,
                             // so the first node whose markup holds that text anywhere wins. Its
-                            // fields are then read as direct children, which throws if the text
-                            // sits only deeper in the node.
+                            // symbol is then read from its ContractID child and its expiry as a
+                            // direct child, which throws if either is missing.
                             if (moSpreadXmlNode.OuterXml.IndexOf("(ContractID)") >= 0)
                             {
-                                vcOut += "," + moSpreadXmlNode["(ContractID)"].InnerText;
+                                vcOut += "," + moSpreadXmlNode["ContractID"]["Symbol"].InnerText;
                                 vcOut += "," + moSpreadXmlNode["ExpiryDate"].InnerText;
                                 break;
                             }
                         }
-                        // When no option node matches, nothing is added for the option symbol and
-                        // expiry, so the row has two fewer columns than a matched one.
+                        // When no option node matches, empty option symbol and expiry columns are
+                        // added, so the row has the same columns as a matched one.
+                        if (vcOut.Length == vnBaseLength)
+                        {
+                            vcOut += ",,";
+                        }
                         vcOut += "," + moContaractArrayXmlNode["ResultArray"].InnerText;
                         vcOut += ",";
                         moSpreadThread_NCDX_StreamWriter.WriteLine(vcOut);
@@ -67,7 +72,9 @@ namespace BLL
             }
             catch (Exception ex)
             {
-                // The line number taken below is never used and the exception is not rethrown.
+                // The failure is traced, as the worker runs on its own thread; the line number
+                // taken below is never used.
+                Trace.TraceError(ex.ToString());
                 int vnLineNo = 0;
                 StackTrace moStackTrace = new StackTrace(ex, true);
                 vnLineNo = moStackTrace.GetFrame(moStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -152,6 +159,7 @@ namespace BLL
             }
             catch (Exception ex)
             {
+                Trace.TraceError(ex.ToString());
                 int vnLineNo = 0;
                 StackTrace moStackTrace = new StackTrace(ex, true);
                 vnLineNo = moStackTrace.GetFrame(moStackTrace.FrameCount - 1).GetFileLineNumber();
@@ -231,6 +239,7 @@ namespace BLL
                             // The whole NSE document is searched again for every option row, so
                             // the time taken grows with options times OptionRate nodes.
                             voValidOptionsXmlNodeList = moXmlDocument_NSE.SelectNodes("/SpanRiskParameterFile/ProductRiskParameter/ContractRiskParameter/OptionRiskParameter/OptionRate");
+                            int vnVolaLength = vcOut.Length;
                             foreach (XmlNode moVolas in voValidOptionsXmlNodeList)
                             {
                                 // Both sides carry the leading comma, so the comparison is on the
@@ -240,10 +249,14 @@ namespace BLL
                                 {
                                     // Takes the third child of VolatilityOnOffset. This throws if
                                     // fewer than three children exist, and if no product matches,
-                                    // the volatility column is left out entirely.
+                                    // the volatility column is left empty.
                                     vcOut = vcOut + moVolas["VolatilityOnOffset"].ChildNodes.Item(2).InnerText + ",";
                                     break;
                                 }
+                            }
+                            if (vcOut.Length == vnVolaLength)
+                            {
+                                vcOut += ",";
                             }
                             // The delta ratio comes from the parent contract, not from the option
                             // node.
@@ -255,6 +268,7 @@ namespace BLL
             }
             catch (Exception ex)
             {
+                Trace.TraceError(ex.ToString());
                 int vnLineNo = 0;
                 StackTrace moStackTrace = new StackTrace(ex, true);
                 vnLineNo = moStackTrace.GetFrame(moStackTrace.FrameCount - 1).GetFileLineNumber();

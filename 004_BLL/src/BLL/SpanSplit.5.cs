@@ -48,7 +48,7 @@ namespace BLL
 						sLine += StringTable.Get(720655);
 						sLine += StringTable.Get(720655);
 						sLine += StringTable.Get(720655);
-						var roxmlnode_NSEC = oStrike2.SelectNodes(StringTable.Get(720670));
+						var roxmlnode_NSEC = oStrike2.SelectSingleNode(StringTable.Get(720670));
 
 						sLine += StringTable.Get(34794);
 						// Loop starts at index 0 but skips it, so the first attribute is never

@@ -58,10 +58,11 @@ namespace BLL
 			}
 			catch (Exception ex)
 			{
+				Trace.TraceError(ex.ToString());
 				int Line;
 				object loStackTrace = new StackTrace(ex, true);
 				// Gets a line number from the last stack frame through reflection. The value is
-				// not used after this, so the exception is swallowed.
+				// not used after this, and the exception is not rethrown.
 				Line = Convert.ToInt32(InvokeMemberByName(InvokeMemberByName(loStackTrace, Reports.StringTable.Get(721393), Convert.ToInt32(GetMemberValue(loStackTrace, Reports.StringTable.Get(721410))) - 1), Reports.StringTable.Get(721358)));
 			}
 			finally
@@ -140,6 +141,7 @@ namespace BLL
 			}
 			catch (Exception ex)
 			{
+				Trace.TraceError(ex.ToString());
 				int Line;
 				StackTrace loStackTrace = new StackTrace(ex, true);
 				Line = loStackTrace.GetFrame(loStackTrace.FrameCount - 1).GetFileLineNumber();

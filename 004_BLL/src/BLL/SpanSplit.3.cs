@@ -155,6 +155,7 @@ namespace BLL
 			}
 			catch (Exception ex)
 			{
+				Trace.TraceError(ex.ToString());
 				Exception p = ex;
 				checked
 				{
@@ -232,6 +233,7 @@ namespace BLL
 			}
 			catch (Exception ex)
 			{
+				Trace.TraceError(ex.ToString());
 				Exception p = ex;
 				checked
 				{
@@ -412,6 +414,7 @@ namespace BLL
 			}
 			catch (Exception ex)
 			{
+				Trace.TraceError(ex.ToString());
 				Exception p = ex;
 				checked
 				{

@@ -72,6 +72,7 @@ namespace BLL
 
 			catch (System.Exception oException)
 			{
+				System.Diagnostics.Trace.TraceError(oException.ToString());
 				// The line number computed below is not used further.
 				int liLineNo = 0;
 				var ost = new System.Diagnostics.StackTrace(oException, true);

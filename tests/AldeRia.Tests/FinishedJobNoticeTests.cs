@@ -37,5 +37,25 @@ namespace AldeRia.Tests
             Assert.Equal("TriggerOverduejobs", job.OptionNamenew);
             Assert.Equal("ops@example.com", job.ctoemailid);
         }
+
+        // A finished job whose option does not have its email notice turned on is logged, but no
+        // notice goes out: the SMS step, asked for a number, never reads the SMS setup.
+        [Fact]
+        public void FinishedJobWhoseOptionHasNoNoticeSendsNone()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("lm_tnotificationsettings", Given.TextTable(new[] { "fromemailid", "ccemailid", "mobileno", "cemailsmssendon" },
+                new object[] { "desk@example.com", "ops@example.com", "9845012345", "S" }));
+            IequateFinishJobLog job = new IequateFinishJobLog
+            {
+                JobName = "Trigger Overdue Jobs1001", Status = "Completed", JobRemarks = "Done", Exchange = "NSE",
+                StartDate = new DateTime(2026, 12, 14), StartTime = "18:30"
+            };
+
+            new BLLIequateScheduler(Given.User()).InsertFinishedJobDetails(job);
+
+            Assert.Single(OracleStandIn.Runs, r => r.CommandText.StartsWith("INSERT ALL INTO CMVLCS.CSID_JOBSLOGRPT"));
+            Assert.DoesNotContain(OracleStandIn.Runs, r => r.CommandText.Contains("setupparameters"));
+        }
     }
 }

@@ -94,6 +94,24 @@ namespace AldeRia.Tests
             Assert.Contains("'G',,OPT,SILVER,S,P,20261201,'','',,'','',,1,B,,,,,''''''", lines);
         }
 
+        // The new spread split writes a futures contract that no option is paired with under the
+        // same columns as a paired one, the option symbol and expiry left empty.
+        [Fact]
+        public void NewSpreadSplitKeepsTheColumnsOfAContractWithNoOption()
+        {
+            Given.Prepare();
+            string file = global::BLL.bllBase.getDownloadPath("") + "iequateschedulertests_spread_new.txt";
+            XmlDocument document = new XmlDocument();
+            document.LoadXml("<AddonRiskParameterFile><AddonRiskParameterFileDetails><RiskArrayDetails><DelRiskArrayDetails><ElementDetails_New><ContractArray>"
+                + "<ContractID><DevLotSize>100</DevLotSize><Symbol>GOLD</Symbol><ExpiryDate>05-Feb-2027</ExpiryDate></ContractID><ResultArray>12.5</ResultArray>"
+                + "</ContractArray></ElementDetails_New></DelRiskArrayDetails></RiskArrayDetails></AddonRiskParameterFileDetails></AddonRiskParameterFile>");
+
+            new SpanSplit { moXmlDocument_NCDX = document, moSpreadThread_NCDX_StreamWriter = new StreamWriter(file),
+                _doneEvent = new[] { new ManualResetEvent(false), new ManualResetEvent(false), new ManualResetEvent(false), new ManualResetEvent(false), new ManualResetEvent(false) } }.SpreadThread_NCDX_New();
+
+            Assert.Contains("GOLD,05-Feb-2027,,,12.5,", File.ReadAllLines(file));
+        }
+
         // The BSE spread split tells the scheduler it is done only once its file is closed, so the
         // scheduler, which reads the file as soon as it is told, finds the file whole.
         [Fact]

@@ -31,6 +31,9 @@ namespace BLL
             // numbering restarts at page 1 for every copy.
             for (int iCopies = 0; iCopies <= tnTotcopies - 1; iCopies++)
             {
+                // Each copy after the first starts on a new page.
+                if (iCopies > 0)
+                    WritetoFile(1, "\f");
                 lnPlineno = 0;
                 lnPageno = 1;
                 tnPageskip = 0;

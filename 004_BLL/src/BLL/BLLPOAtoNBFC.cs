@@ -251,7 +251,7 @@ namespace BLL
 			var Result = Serialization.Server.Deserialize(bytDecompress) as List<POAtoNBFCSC>;
 			string tcDate, tcFilename, tcPath;
 			tcDate = DateTime.Now.ToString("dd-MM-yyyy HH-mm-ss");
-			tcFilename = "POA_OFF_To_Benneficiary_NBFC_" + tcDate;
+			tcFilename = "POA_OFF_To_Benneficiary_NBFC_" + tcDate + "_" + Guid.NewGuid().ToString("N");
 			XmlFileWriter.ListToXml(Result, tcFilename);
 			tcPath = bllBase.getDownloadPath();
 			return new DAL.DALPOAtoNBFC(_CurrUser).poaofftonbfcUpdation(tcPath + tcFilename + ".xml", tcExchCode, tcBookType, tnVallan, tcTransferType, tdTranDate, tcBendpid, tcBendpcode, tnToBeHold, tcSecuritiesFirm);

@@ -32,5 +32,37 @@ namespace AldeRia.Tests
             Assert.EndsWith(",M,INV7,20260305,", text);
             Assert.DoesNotContain("JV2", text);
         }
+
+        // The payment upload file is named by the time on a 12-hour clock, so a longer file of an
+        // earlier run can already stand under that name: the new file replaces it whole.
+        [Fact]
+        public void PaymentUploadFileReplacesAnEarlierFileOfTheSameName()
+        {
+            Prepare();
+            string folder = bllBase.getDownloadPath("", false);
+            string earlier = string.Join(Environment.NewLine, System.Linq.Enumerable.Repeat("OLD1,20260101,BANK,NSE,HO,,99999,D,,C999,", 20));
+            var names = new List<string>();
+            DateTime now = DateTime.Now;
+            for (int second = 0; second < 3; second++)
+                names.Add(now.AddSeconds(second).ToString("ddMMyyyyhhmmss") + ".dat");
+            names.ForEach(name => File.WriteAllText(folder + name, earlier));
+            var rows = new List<SCPaymentImport>
+            {
+                new SCPaymentImport { inSelected = 1, icvoucherno = "PV1", idvoucherdate = new DateTime(2026, 3, 2), icclientcode = "C001", inamount = 1500 },
+            };
+
+            try
+            {
+                string file = new BLLPaymentImport(User()).GenerateDAT(rows);
+
+                string text = File.ReadAllText(folder + file).Trim();
+                Assert.StartsWith("PV1,20260302,", text);
+                Assert.DoesNotContain("OLD1", text);
+            }
+            finally
+            {
+                names.ForEach(name => File.Delete(folder + name));
+            }
+        }
     }
 }

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using BLL;
 using Model;
 using Oracle.ManagedDataAccess.Client;
@@ -25,6 +26,26 @@ namespace AldeRia.Tests
 
             OracleRun run = Assert.Single(OracleStandIn.Runs, r => r.CommandText.EndsWith("poatonbfcUpdation"));
             Assert.Contains("<CEXCHCODE>NSE</CEXCHCODE>", File.ReadAllText(Convert.ToString(run["tcXmlFileName"])));
+        }
+
+        // Two users saving POA to NBFC instructions one right after the other each hand the
+        // procedure their own XML file, holding their own rows.
+        [Fact]
+        public void PoaToNbfcSavesInTheSameSecondKeepTheirOwnFiles()
+        {
+            Given.Prepare();
+            File.WriteAllBytes(bllBase.getDownloadPath() + "poaupload1.zip", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(
+                new List<POAtoNBFCSC> { new POAtoNBFCSC { CEXCHCODE = "NSE", CCLIENTCODE = "C001" } })));
+            File.WriteAllBytes(bllBase.getDownloadPath() + "poaupload2.zip", Compressor.GetCompressedByteArray(Serialization.Server.Serialize(
+                new List<POAtoNBFCSC> { new POAtoNBFCSC { CEXCHCODE = "NSE", CCLIENTCODE = "C002" } })));
+
+            new BLLPOAtoNBFC(Given.User()).poatonbfcUpdation("poaupload1.zip", "N", new DateTime(2026, 12, 1), "NSE", "N1", 1, new DateTime(2026, 12, 1), "IN300001", "C001", 0, "1001", "T", "R");
+            new BLLPOAtoNBFC(Given.User()).poatonbfcUpdation("poaupload2.zip", "N", new DateTime(2026, 12, 1), "NSE", "N1", 1, new DateTime(2026, 12, 1), "IN300001", "C001", 0, "1001", "T", "R");
+
+            List<OracleRun> runs = OracleStandIn.Runs.Where(r => r.CommandText.EndsWith("poatonbfcUpdation")).ToList();
+            Assert.Equal(2, runs.Count);
+            Assert.Contains("<CCLIENTCODE>C001</CCLIENTCODE>", File.ReadAllText(Convert.ToString(runs[0]["tcXmlFileName"])));
+            Assert.Contains("<CCLIENTCODE>C002</CCLIENTCODE>", File.ReadAllText(Convert.ToString(runs[1]["tcXmlFileName"])));
         }
 
         // The used and unused cheques report printed to a file comes back zipped, through the

@@ -105,7 +105,7 @@ namespace BLL
                     {
                         str += ",";
                     }
-                    str += o.ToString();
+                    str += CsvField(o.ToString(), ",");
                     first = false;
                 }
                

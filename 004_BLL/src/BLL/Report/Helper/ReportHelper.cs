@@ -387,12 +387,12 @@ namespace BLL.Report.Helper
             if (lnNxtWinRowCount > Enumerable.Count(_Client) - 1) lnNxtWinRowCount = Enumerable.Count(_Client) - 1;
 
             lastIndex = Enumerable.LastOrDefault(Enumerable.Select(Enumerable.Where(rows, x => x.Field<string>(Mastertbl).Trim() == _Client[lnNxtWinRowCount].ClientCode.Trim()), x => x.Field<int>(496175.getTranslation())));
-            if (lnWinIndex != 0 && lastIndex == 0)
+            if (lastIndex == 0)
                 lastIndex = LogicLastSplitDT(lnWin2Prev, lnNxtWinRowCount, chunksize, rows, _Client, Mastertbl, cli);
 
             XmlFileWriter.FileWrite(900092.getTranslation(), string.Format(496286.getTranslation(), new object[] { _Client[lnWin2Prev].ClientCode, _Client[lnNxtWinRowCount].ClientCode, firstIndex, lastIndex, DateTime.Now, lnWinIndex }));
 
-            var res = Enumerable.Take(Enumerable.Skip(rows, firstIndex), lastIndex - firstIndex + 1);
+            var res = Enumerable.Take(Enumerable.Skip(rows, firstIndex - 1), lastIndex - firstIndex + 1);
 
             DataTable dt = new DataTable();
 

@@ -105,6 +105,22 @@ namespace AldeRia.Tests
             Assert.Equal("clerk", Convert.ToString(run["cusername"]));
         }
 
+        // The address request's new details carry the net worth the client submitted, not the
+        // one on record.
+        [Fact]
+        public void AddressRequestGivesTheNewlySubmittedNetWorth()
+        {
+            Given.Prepare();
+            DataTable old = Given.Table(new[] { "oldNetworth" }, new object[] { 100000 });
+            DataTable requested = Given.Table(new[] { "oldNetworth", "newNetworth" }, new object[] { 100000, 250000 });
+            OracleStandIn.Load("rekyc_clientmaster rk left outer join client_details ck", old, requested);
+
+            clsZipFile zip = new EkycService(Given.User()).getEkycAddressDetails(new REkycSC { CCLIENTCODE = "C001", NEKYCDOUCMENTNO = 77 }, "");
+
+            Assert.Equal(100000, Given.Unpack<FormDetails>(zip, 0).Single().OLDNETWORTH);
+            Assert.Equal(250000, Given.Unpack<EkycAddressFatcaDetails>(zip, 1).Single().NEWNETWORTH);
+        }
+
         // The client's KYC image is written to the KYC folder and the screen gets its bytes back.
         [Fact]
         public void KycImageComesBackAsStored()

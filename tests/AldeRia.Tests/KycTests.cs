@@ -26,6 +26,26 @@ namespace AldeRia.Tests
             Assert.Equal("No records found", error.Message);
         }
 
+        // With no video setting the IPV documents come back as links, not as a conversion
+        // error.
+        [Fact]
+        public void IpvDocumentsWithoutAVideoSettingComeBack()
+        {
+            Given.Prepare();
+            DataTable docs = new DataTable();
+            docs.Columns.Add("CCLIENTCODE");
+            docs.Columns.Add("CDOCTYPE");
+            docs.Columns.Add("CVIDEOPATHNAME", typeof(byte[]));
+            docs.Rows.Add("C001", "PAN", DBNull.Value);
+            OracleStandIn.Load("FROM DMAT.IPV_DOCUMENTS", docs);
+
+            clsZipFile zip = new bllIpvDetails(Given.User()).GetIpvDocumentDetails(new DateTime(2026, 12, 1), "C001", "9800000001", "PAN", "PENDING");
+
+            modIpvDetails document = Assert.Single(Given.Unpack<modIpvDetails>(zip));
+            Assert.Equal("C001", document.cClientCode);
+            Assert.Equal("PAN", document.cDocumentType);
+        }
+
         // The review list reads the pending requests with the screen's filters as parameters and
         // hands back each request, read-only, with its document number, birth date and photo.
         [Fact]

@@ -519,7 +519,15 @@ namespace BLL.DosReports
 
                         SummaryTotalPerClient(SameClientList);
                         if (_objNotionalPrfLossFilterCriteria.PageSkipPerClient == 1)
+                        {
                             PageBreakCustom();
+                            if (!item.Equals(EachClientTotalList.Last()))
+                            {
+                                lnPageno = lnPageno + 1;
+                                GetHeadingDetails(_objNotionalPrfLossFilterCriteria);
+                                lnPlineno = 16;
+                            }
+                        }
                     }
                     // Each copy ends with a page break rather than a rule.
                     PageBreakCustom();

@@ -298,9 +298,15 @@ namespace BLL.DosReports
                     pendingAmount = pendingAmount + Convert.ToDouble(s.NMARKETVALUE);
                     adjustmentAmount = adjustmentAmount + Convert.ToDouble(s.NPROLOSS);
 
-                    if (lcSegment == "FU")
+                    if (lcSegment == "FU" || lcSegment == Reports.StringTable.Get(752403) || lcSegment == Reports.StringTable.Get(752426)
+                        || lcSegment == Reports.StringTable.Get(752451))
                     {
                         netAmount = netAmount + Convert.ToDouble(s.NPURCHAVG);
+                        interestAmount = interestAmount + Convert.ToDouble(s.NSALESAVG);
+                    }
+                    else if (lcSegment == Reports.StringTable.Get(752357))
+                    {
+                        netAmount = netAmount + Convert.ToDouble(s.NPAVERAGE);
                         interestAmount = interestAmount + Convert.ToDouble(s.NSALESAVG);
                     }
                     else

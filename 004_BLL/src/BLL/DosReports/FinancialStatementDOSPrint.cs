@@ -1145,6 +1145,8 @@ namespace BLL.DosReports
                                         _newrow.CrAmt = 0;
 
                                     }
+                                    if (_newrow.FinalAmt > 0)
+                                        _newrow.Description = "Opening Debit Balance : ";
 
                                     lst_Opening.Add(_newrow);
 

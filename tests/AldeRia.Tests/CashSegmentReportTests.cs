@@ -28,5 +28,25 @@ namespace AldeRia.Tests
             string[] lines = File.ReadAllLines(bllBase.getDownloadPath("") + "cashsegmentbook.txt");
             Assert.Contains("3000.50".PadLeft(68) + "500.00".PadLeft(13) + "10.00".PadLeft(13) + "5.00".PadLeft(13), lines);
         }
+
+        // A client with bills under two branches gets a section a branch, each totalling only the
+        // bills of its own branch.
+        [Fact]
+        public void SegmentCashBookTotalsEachBranchOnlyOverItsOwnBills()
+        {
+            Given.Prepare();
+            var report = new CashSegmentDosPrint.Ledger(Given.User()) { tcOutputfile = "cashsegmentbook_branches.txt", tnTotcopies = 1 };
+
+            report.PrintBodyBill(new List<CashTransactionSegSC> {
+                    new CashTransactionSegSC { CCLIENTCODE = "C1", CCLIENAME = "ALPHA", CBRCODE = "B1", NBILLDAMOUNT = 1000.25 },
+                    new CashTransactionSegSC { CCLIENTCODE = "C1", CCLIENAME = "ALPHA", CBRCODE = "B2", NBILLDAMOUNT = 2000.25 } },
+                new CashSegmentClientEntitySC { OptionType = "", BrCode = "B1", SelectedExchange = "NSE", SelectedBookType = "NORMAL", SelectedSettlement = "2026101" },
+                "", new List<getClientlisttable>());
+
+            string[] lines = File.ReadAllLines(bllBase.getDownloadPath("") + "cashsegmentbook_branches.txt");
+            Assert.Contains("1000.25".PadLeft(68) + "".PadLeft(39), lines);
+            Assert.Contains("2000.25".PadLeft(68) + "".PadLeft(39), lines);
+            Assert.DoesNotContain(lines, l => l.Contains("3000.50"));
+        }
     }
 }

@@ -1,6 +1,10 @@
 using System;
+using System.Collections.Generic;
+using System.Data;
+using System.IO;
 using System.Linq;
 using BLL;
+using BLL.DosReports;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
@@ -25,6 +29,28 @@ namespace AldeRia.Tests
 
             FinancialStatementEntity row = Given.Unpack<FinancialStatementEntity>(zip).Single();
             Assert.Equal("02/04/2026 Bill 1,250.50(-) 1,250.50(-)", $"{row.DATE} {row.PARTICULAR} {row.AMOUNT} {row.BALANCE}");
+        }
+
+        // The DOS print of a client without transactions: a positive opening balance is a debit,
+        // and both its opening row and its closing balance say so.
+        [Fact]
+        public void DosPrintLabelsAPositiveBalanceAsADebit()
+        {
+            Given.Prepare();
+            OracleStandIn.Load("GLTRAN1", Given.Table(new[] { "TOTALNET" }, new object[] { 800.0 }));
+            modUser user = Given.User();
+            user.CompanyName = "ALDERIA SECURITIES";
+            var period = new FinancialGridFilter { StartDate = new DateTime(2026, 4, 1), EndDate = new DateTime(2026, 4, 30), strMain = "", strSub = "", ExchangeName = "NSE" };
+            var criteria = new FinanceFilterCriteria { PrintWithoutTxn = 1, EntireExchange = 1, EntireOperation = 1, EntireSegment = 1 };
+            var report = new FinancialStatementDOSPrint.Ledger(new List<getClientlisttable> { new getClientlisttable { OOWNCODE = "A1", FIBSACCT = "ALPHA", CTERMCODE = "T1" } },
+                period, user, criteria) { tcOutputfile = "finstatement_opening.lst" };
+
+            report.PrintBody(new DataTable(), "");
+
+            string[] lines = File.ReadAllLines(bllBase.getDownloadPath("") + "finstatement_opening.lst");
+            Assert.Contains(lines, l => l.Contains("Opening Debit Balance :") && l.Contains("800.00"));
+            Assert.Contains(lines, l => l.Contains("Net Debit Balance (DR)"));
+            Assert.DoesNotContain(lines, l => l.Contains("Credit Balance"));
         }
     }
 }

@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using BLL;
+using BLL.DosReports.QweryData.ClientWiseDetails.Transactions;
 using Model;
 using Oracle.ManagedDataAccess.Client;
 using Xunit;
@@ -46,6 +48,33 @@ namespace AldeRia.Tests
             List<ConfirmStatementEntity> second = screen.getConfirmation(1, "KV01", "", "", "", "", "", "NSE~2026001", "", 0);
 
             Assert.Equal("KV01", Assert.Single(second).ClientCode);
+        }
+
+        // The client-wise transaction print: trades of one settlement under two products print
+        // each under its own product, once.
+        [Fact]
+        public void TransactionPrintShowsEachTradeOnceUnderItsOwnProduct()
+        {
+            Given.Prepare();
+            TransactionDOSPrint.Ledger report = new TransactionDOSPrint.Ledger(Given.User()) { tcOutputfile = "clienttransaction_products.txt" };
+
+            report.PrintBodyByClient(new List<TransactionEntity> { Trade("T0001", 1, 10d, 1000d), Trade("T0002", 2, -5d, -600d) },
+                new NotionalPrfLossFilterCriteria { FormType = FormTypeName.normal }, "KV01");
+
+            string text = File.ReadAllText(bllBase.getDownloadPath("") + "clienttransaction_products.txt");
+            Assert.Equal(1, text.Split(new[] { "T0001" }, StringSplitOptions.None).Length - 1);
+            Assert.Equal(1, text.Split(new[] { "T0002" }, StringSplitOptions.None).Length - 1);
+        }
+
+        private static TransactionEntity Trade(string tradeNumber, int product, double quantity, double amount)
+        {
+            return new TransactionEntity
+            {
+                ClientCode = "KV01", ClientName = "KAVYA", ScripCode = "RELIANCE", ScripName = "RELIANCE IND", ExchangeName = "NSE", BookType = "N",
+                Settlement = 2026001, ProductCode = product, Optiontype = "", Saudatype = "", OrderNumber = "ORD" + product, TradeNumber = tradeNumber,
+                TradeTime = "10:00:00", Quantity = quantity, Amount = amount,
+                BQuantity = quantity > 0 ? quantity : 0, BAmount = amount > 0 ? amount : 0, SQuantity = quantity < 0 ? -quantity : 0, SAmount = amount < 0 ? -amount : 0
+            };
         }
     }
 }

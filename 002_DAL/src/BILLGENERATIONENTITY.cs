@@ -2,7 +2,7 @@ namespace DAL
 {
     /// <summary>
     /// Constants whose values no file shows, only the members the built files use
-    /// (dalBillDataGeneration.10): the contract-number procedures' parameter names (the bill's
+    /// (dalBillDataGeneration.ContractNumberIntradayZero): the contract-number procedures' parameter names (the bill's
     /// exchange, group, settlement and dates). Names: each holds its own member name.
     /// </summary>
     public static class BILLGENERATIONENTITY

@@ -9,7 +9,7 @@ namespace DAL
     /// gccmManualPosting, MAKERMODULECODE) and operation kinds (MAKERFORMTYPE, API) the history
     /// entries are written under, and the user actions a screen hands its save as text and that
     /// are compared for equality (ADDMODE, UPDATEMODE, DELETEMODE); the sub-broker posting
-    /// procedure's parameter names (PARA_*, dalBillDataGeneration.7).
+    /// procedure's parameter names (PARA_*, dalBillDataGeneration.SelectSeries).
     /// Message texts shown to the user, whose text no file shows, hold no text: the history texts'
     /// labels Exchangecode, CState, CAssetcode. SUCCESSFULSAVE is the save's status, which its caller
     /// hands to ErrorHelper.HasError: it holds "00", the data layer's own success status

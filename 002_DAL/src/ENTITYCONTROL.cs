@@ -2,7 +2,7 @@ namespace DAL
 {
     /// <summary>
     /// Constants whose values no file shows, only the members the built files use
-    /// (dalBillDataGeneration.10): the contract-number procedures' parameter names (the firm,
+    /// (dalBillDataGeneration.ContractNumberIntradayZero): the contract-number procedures' parameter names (the firm,
     /// year and control settings). Names: each holds its own member name.
     /// </summary>
     public static class ENTITYCONTROL

@@ -3,7 +3,7 @@ using System.Configuration;
 namespace DAL
 {
     /// <summary>
-    /// Stored procedure names the exchange-file imports run (dalImportExchange.7). No file gives
+    /// Stored procedure names the exchange-file imports run (dalImportExchange.BenPoolTransactions). No file gives
     /// their values, so each name stands for itself: its value is its own member name, as the
     /// build's other name constants (Literal, DbAction) do.
     /// </summary>

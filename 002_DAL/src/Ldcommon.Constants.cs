@@ -1,7 +1,7 @@
 namespace Ldcommon
 {
     /// <summary>
-    /// The session library's constants that dalGroupMenuRoleUser.10 uses and whose values no file
+    /// The session library's constants that dalGroupMenuRoleUser.LoginDetails uses and whose values no file
     /// shows, only the members the built files use.
     /// Names, which hold their own member name: the procedure's parameter names strReturn,
     /// s_User_Name and s_FirmName (read back under the same name), and s_RecordIsSkipped, the

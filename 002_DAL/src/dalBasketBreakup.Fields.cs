@@ -1,4 +1,4 @@
-// The fields and constructor of DalBasketBreakup.cs, copied unchanged: that file stays out
+// The fields and constructor of dalBasketBreakup.OtherVersion.cs, copied unchanged: that file stays out
 // (constants no file shows, and the Arbitrage engine no file holds). When it comes in, this piece
 // goes.
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -4,7 +4,7 @@ using System.Data;
 namespace DAL
 {
     /// <summary>
-    /// The 25-argument Cpdeals and DVPTrades of dalClientIdModification.2.cs, whose deal library
+    /// The 25-argument Cpdeals and DVPTrades of dalClientIdModification.CpDealsOtherVersion.cs, whose deal library
     /// (Bse6a7a_Otr_cpdeals) no file holds: written as the DAL members written from their callers
     /// are, each running the stored procedure of its name on the session with the caller's values
     /// as parameters, and handing back its table, its output values and its error as that piece does.

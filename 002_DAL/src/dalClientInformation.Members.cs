@@ -34,7 +34,7 @@ namespace DAL
     // parameters. The procedure names are this build's; they are not in the source.
     public partial class dalClientInformation
     {
-        /// <summary>The error text of the last look-up, as dalClientInformation.5.cs's PAN verification codes read it.</summary>
+        /// <summary>The error text of the last look-up, as dalClientInformation.PanAndBrokerageRows.cs's PAN verification codes read it.</summary>
         private string gcErrormessage;
 
         public DataTable NPProof()

@@ -1,4 +1,4 @@
-// The fields and constructor of dalClientUpdationMaster.2.cs, copied unchanged: that file stays out (it
+// The fields and constructor of dalClientUpdationMaster.NewerVersion.cs, copied unchanged: that file stays out (it
 // needs BRAVORIA.Constants, a constant class whose values no file shows). When it comes in, this piece goes.
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;

@@ -1,8 +1,8 @@
-// src/dalImportExchange.6.cs names three of dalImportExchange's fields by obfuscated names that no file
-// declares; its older and newer siblings (dalImportExchange.5.cs beside .5.2.cs) show they are the fields
+// src/dalImportExchange.SettleMastExposureMargin.cs names three of dalImportExchange's fields by obfuscated names that no file
+// declares; its older and newer siblings (dalImportExchange.IlliquidNavImportOtherVersion.cs beside .5.2.cs) show they are the fields
 // that src/dalImportExchange.10.cs declares: the database DB, the session m_DALInitconnection and the
 // message lcErrormessage. These three names point at those fields, and so do the names the older
-// src/dalImportExchange.7.cs gives them (lDatabase, ldLibrary, lcErrormsg), which no file declares.
+// src/dalImportExchange.BenPoolTransactions.cs gives them (lDatabase, ldLibrary, lcErrormsg), which no file declares.
 using Microsoft.Practices.EnterpriseLibrary.Data;
 
 namespace DAL

@@ -1,4 +1,4 @@
-// The fields and constructor of dalImportHairCut.4.cs, copied unchanged: that file stays out
+// The fields and constructor of dalImportHairCut.EkycOtherVersion.cs, copied unchanged: that file stays out
 // (constants no file shows, and DebugLog, which no file holds). When it comes in, this piece goes.
 using Microsoft.Practices.EnterpriseLibrary.Data;
 using Ldcommon;

@@ -499,7 +499,7 @@ namespace DAL
             }
         }
 
-        // getMemberShipCode and EscapeSqlLiteral of dalImportHairCut.3.cs (out: a library no file holds),
+        // getMemberShipCode and EscapeSqlLiteral of dalImportHairCut.FileConversionsOtherVersion.cs (out: a library no file holds),
         // copied with that piece's session fields (gcUser, gcServer) named as this class's fields are.
         public DataTable getMemberShipCode(string tcExchange, ref string p_Error)
         {

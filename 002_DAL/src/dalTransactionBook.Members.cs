@@ -7,7 +7,7 @@ namespace DAL
     {
         /// <summary>
         /// The DAL's own cash-equivalent export, which getExportCashequivalent takes when it
-        /// re-routes: its body in src/dalTransactionBook.8.cs can't compile (it needs
+        /// re-routes: its body in src/dalTransactionBook.CashEquivalentExport.cs can't compile (it needs
         /// dtbcash_equivalent_common, which no file holds), so this hands on to the library's
         /// export of the same form. Drop it when that file comes in.
         /// </summary>

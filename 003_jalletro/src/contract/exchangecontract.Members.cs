@@ -10,7 +10,7 @@ namespace contract
         public DataTable goContractdata;
 
         // The exchangecontract jobs the older copy of the institutional summary's DAL
-        // (dalInstitutionalsummary.7.cs) runs in the forms it calls them, which no file holds: as in
+        // (dalInstitutionalsummary.RestoreMarket.cs) runs in the forms it calls them, which no file holds: as in
         // exchangecontract.Procedures.cs, each hands its values to the database procedure of its own
         // name through the session (ldclasslibrary.Ld_Procedure) and gives back what it answers.
         public DataTable bse6a7a(ldclasslibrary loLdcommon, string tcExchangecode, string tcBooktypecode,

@@ -11,7 +11,7 @@ using Ldcommon;
 
 namespace DAL
 {
-    //* File Name  ; DALSEBIMTFPos.cs
+    //* File Name  ; DALSEBIMTFPos.OtherVersion.cs
     //* Create Date; 12/07/2019
     //* Description; Contain methods of Database call for SEBIMTFPos
     public class DALSEBIMTFPos

@@ -12,7 +12,7 @@ namespace DAL
     /// <summary>
     /// Version            : 1.0.0.0
     /// Abstraction        : Contains methods to export Milesoftware Files
-    /// <cite>AldeRia DAL:dalMilesSoftwareExport.cs</cite>
+    /// <cite>AldeRia DAL:dalMilesSoftwareExport.OtherVersion.cs</cite>
     /// </summary>
     public class dalMilesSoftwareExport
     {

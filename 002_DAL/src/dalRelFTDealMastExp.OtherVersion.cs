@@ -9,7 +9,7 @@ namespace DAL
     /// Version            :  ver 3.0.0.0
     /// Description        :  This File is all calls for FTS Excel from Software to Excel Angle
     /// </summary>
-    /// <cite>dalRelFTDealMastExp.cs</cite>
+    /// <cite>dalRelFTDealMastExp.OtherVersion.cs</cite>
     public class dalRelFTDealMastExp
     {
         /// <summary>

@@ -1,4 +1,4 @@
-// showcash of dalLDClassLibrary.3.cs, kept apart from that piece: it waits on
+// showcash of dalLDClassLibrary.BankSettlementMasters.cs, kept apart from that piece: it waits on
 // cashbankdetails.cashbank.showcash (003), which no library holds yet.
 using System;
 

@@ -88,7 +88,7 @@ namespace Model
         public string SplitTyp { get; set; }
         public int PqOffLot { get; set; }
         public string slNo { get; set; }
-        // What bllNormalBrokerage.6.cs's BrokerageRowMapper sets: the brokerage rates of each of the seven levels.
+        // What bllNormalBrokerage.BrokerageRowMapper.cs's BrokerageRowMapper sets: the brokerage rates of each of the seven levels.
         public string BROKCODE { get; set; }
         public string BROKNAME { get; set; }
         public string BROKNAME1 { get; set; }

@@ -29,7 +29,7 @@ namespace DAL
         }
     }
 
-    // The client master's save and the look-ups bllClientInformation.11.cs calls, which no file
+    // The client master's save and the look-ups bllClientInformation.MasterLookups.cs calls, which no file
     // holds the body of: each runs the stored procedure of its name, with the caller's values as
     // parameters. The procedure names are this build's; they are not in the source.
     public partial class dalClientInformation

@@ -1,7 +1,7 @@
 namespace BLL
 {
     /// <summary>
-    /// Column names of the third nominee's details (bllClientInformation.22), a table that comes
+    /// Column names of the third nominee's details (bllClientInformation.ThirdNominee), a table that comes
     /// from the database: each holds its own member name (the build's rule for names whose values
     /// no file shows).
     /// </summary>

@@ -32,7 +32,7 @@ namespace BLL
             }
             return result;
         }
-        // BLLClientLedger.3.cs reads its rows through BLLConverter's readers by their plain names
+        // BLLClientLedger.AnnexureAndStockPickup.cs reads its rows through BLLConverter's readers by their plain names
         // (`using static` does not bring extension methods in as plain names): these hand on to them.
         private static string GetString(DataRow dr, string column) => BLLConverter.GetString(dr, column);
         private static double GetDouble(DataRow dr, string column) => BLLConverter.GetDouble(dr, column);
@@ -46,7 +46,7 @@ namespace BLL
         {
             return fundSettled > 0 ? fundRetain : Math.Min(Math.Abs(amount), fundRetain);
         }
-            // The readers of BLLClientLedger.2.cs and the decompiled piece that no file holds, written from their callers.
+            // The readers of BLLClientLedger.LetterTheme.cs and the decompiled piece that no file holds, written from their callers.
         /// <summary>The mail-merge client list, one ClientDetails a row, through MapClientDetails.</summary>
         private List<ClientDetails> FillgetCleintDetails(DataTable vDataTable)
         {

@@ -1,4 +1,4 @@
-// The decoded values BLLDebitCreditNote.3.cs reads (file extensions, formats, column names and
+// The decoded values BLLDebitCreditNote.ClientAgtsReport.cs reads (file extensions, formats, column names and
 // filters of the AGTS reports), which the program keeps encoded and decodes with a key of the host's.
 // That key is not in the source, so none is written here (as Model.Encryption.EncryptionAlgorithm):
 // every value read fails as a decoding with a wrong key does.

@@ -1,4 +1,4 @@
-// The user and constructor of BLLFTOdinMarginUpload.cs, which stays out (another version),
+// The user and constructor of BLLFTOdinMarginUpload.OtherVersion.cs, which stays out (another version),
 // copied unchanged so the screen is made as its siblings are; when that file comes in, this piece goes.
 namespace BLL
 {

@@ -4,7 +4,7 @@ namespace BLL
 {
     /// <summary>
     /// The signed-in user the scheduler's pieces read and the constructor its callers use
-    /// (bllImportExchange.3), which no piece declares.
+    /// (bllImportExchange.ExchangeFileImport), which no piece declares.
     /// </summary>
     public partial class BLLIequateScheduler
     {

@@ -6,7 +6,7 @@ using System.Reflection;
 namespace BLL
 {
     /// <summary>
-    /// The table-to-list reader bllImportExchange.8 calls and no file holds, written from its
+    /// The table-to-list reader bllImportExchange.NavAndSettlementImport calls and no file holds, written from its
     /// caller: one T a row, each public writable property set from the column of its name.
     /// </summary>
     public static class CommonMethods

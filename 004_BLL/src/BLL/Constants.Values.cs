@@ -26,7 +26,7 @@ namespace BLL
         public const string PaymentUploadXML = ".xml";
         public const string Yes = "Y";
 
-        // The exchange import's upload options (bllImportExchange.7): names, each holding its own name.
+        // The exchange import's upload options (bllImportExchange.IlliquidAndBenImport): names, each holding its own name.
         public const string UploadExchange = "UploadExchange";
         public const string FinalizeImportExchange = "FinalizeImportExchange";
         public const string CreateBOCheckForUploadBSDAPayOut = "CreateBOCheckForUploadBSDAPayOut";
@@ -35,7 +35,7 @@ namespace BLL
         public const string MaintainSheetCreation_FOBGREFUND = "MaintainSheetCreation_FOBGREFUND";
         public const string UploadIlliquid = "UploadIlliquid";
 
-        // The NSE book type transfer's exchange and depository file options (bllNSEBooktypetransfer.2): names, each holding its own name; the pledgee code of the warehouse receipt file likewise.
+        // The NSE book type transfer's exchange and depository file options (bllNSEBooktypetransfer.CitiBankLien): names, each holding its own name; the pledgee code of the warehouse receipt file likewise.
         public const string CITIBANK = "CITIBANK";
         public const string CITIBANKDIGITALLIEN = "CITIBANKDIGITALLIEN";
         public const string NSEINTERESTMASTER = "NSEINTERESTMASTER";
@@ -93,7 +93,7 @@ namespace BLL
         public const string EMP_ALLOCENT_CNF_ISSUE = "Allocation setting missing in configuration";
 
 
-        // The span scheduler's exchange identifiers (BLLIequateScheduler.2), compared with the participant code DALIequateScheduler.getExchangeCode reads: each holds its own name.
+        // The span scheduler's exchange identifiers (BLLIequateScheduler.ScheduledDownloads), compared with the participant code DALIequateScheduler.getExchangeCode reads: each holds its own name.
         public const string C_NSEODIN = "NSEODIN";
         public const string C_NCDXFut = "NCDXFut";
         public const string C_NCDXOPT = "NCDXOPT";

@@ -13,7 +13,7 @@ namespace BLL
         public const string app_Name = "app_Name";
         public const string cSuccess = "";
 
-        // The second nominee's column names (bllClientInformation.21), a table that comes from the
+        // The second nominee's column names (bllClientInformation.SecondNomineeMapper), a table that comes from the
         // database: each holds its own member name. EmptyString is "", as its name says.
         public const string EmptyString = "";
         public const string EmailidColumn = "EmailidColumn";
@@ -41,7 +41,7 @@ namespace BLL
         public const string UnitidColumn = "UnitidColumn";
 
         // Column names of the segment-collateral export and retained-amount rows
-        // (bllBankRecoSummary.14), tables that come from the database: each holds its own member name.
+        // (bllBankRecoSummary.SegCollRetainedMappers), tables that come from the database: each holds its own member name.
         public const string CBPCODEcolumn = "CBPCODEcolumn";
         public const string CBRANCHCODEColumn = "CBRANCHCODEColumn";
         public const string CBRANCHNAMEColumn = "CBRANCHNAMEColumn";

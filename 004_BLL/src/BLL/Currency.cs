@@ -4,7 +4,7 @@ namespace BLL
 {
     /// <summary>
     /// Values not in the source, written for this build: the contract notes' amount-in-words and
-    /// charge texts (bllContracts.9). Codes and words hold what their names say; the flag Y holds
+    /// charge texts (bllContracts.AmountText). Codes and words hold what their names say; the flag Y holds
     /// "Y", the value the given SQL compares its yes flags with; the derivative segment is "FO", the
     /// contract code the contract jobs compare for derivatives; column and document names hold their
     /// own names; charge lines use the "0.00" amount format the given code uses elsewhere; the suffix

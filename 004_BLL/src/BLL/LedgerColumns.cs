@@ -1,7 +1,7 @@
 namespace BLL
 {
     /// <summary>
-    /// Column names of the client ledger rows (BLLClientLedger.7), a table that comes from the
+    /// Column names of the client ledger rows (BLLClientLedger.LedgerRowMapper), a table that comes from the
     /// database: each holds its own member name (the build's rule for names whose values no file
     /// shows).
     /// </summary>

@@ -1,6 +1,6 @@
 namespace BLL
 {
-    // The column names the cash-segment mapper (bllCashSegmentCumulative.14.cs) reads: not in the source, written for this build; each holds its own name (a trailing 1 marks a second constant of the same column).
+    // The column names the cash-segment mapper (bllCashSegmentCumulative.SegmentRowMapper.cs) reads: not in the source, written for this build; each holds its own name (a trailing 1 marks a second constant of the same column).
     public static class MainBllIDataRow
     {
         public const string CBOOKTYPE = "CBOOKTYPE";

@@ -12,7 +12,7 @@ namespace BLL
 {
     // The states and workers of the reconciliation summary's exports that no piece declares, written
     // for this build from their users (getBankrecoSummaryDetails, BuildBankRecoZip and the workers of
-    // bllBankRecoSummary.21.cs and .22.cs): the fields those read and set.
+    // bllBankRecoSummary.ExportWorkers.cs and .22.cs): the fields those read and set.
     public partial class bllBankRecoSummary
     {
         /// <summary>The request, the screen and the file names that travel to the export workers.</summary>
@@ -63,8 +63,8 @@ namespace BLL
 
 namespace BLL
 {
-    // The row mappers of the segregation lists (bllBankRecoSummary.11.cs) and of the clearing summary
-    // (bllBankRecoSummary.10.cs), and the ELTALIO flag update of .7, that no piece holds, written
+    // The row mappers of the segregation lists (bllBankRecoSummary.SegregationAllocationLists.cs) and of the clearing summary
+    // (bllBankRecoSummary.BankAccBalExport.cs), and the ELTALIO flag update of .7, that no piece holds, written
     // for this build from their callers: each mapper fills its record from the columns named after its
     // properties, as CommonMethods.ColToList reads a table.
     public partial class bllBankRecoSummary

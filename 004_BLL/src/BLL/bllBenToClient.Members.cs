@@ -2,7 +2,7 @@ using DAL;
 namespace BLL
 {
     // The user and constructor every piece of bllBenToClient uses and no piece declares, and the
-    // report export that the contexts of bllBenToClient.5.cs call.
+    // report export that the contexts of bllBenToClient.MappersAndWorkers.cs call.
     public partial class bllBenToClient
     {
         public bllBenToClient(Model.modUser vCurrUserObj)
@@ -24,7 +24,7 @@ namespace BLL
         }
 
         /// <summary>
-        /// The report export the background save and export contexts of bllBenToClient.5.cs run:
+        /// The report export the background save and export contexts of bllBenToClient.MappersAndWorkers.cs run:
         /// writes the data set, with its schema, to the download folder as reportName.xml, as the
         /// screen's other exports write theirs (XmlFileWriter). No file shows what the mode and the
         /// two further numbers its callers pass (always 0) select, so the file is the same for each.

@@ -1,7 +1,7 @@
 // Members of bllBeneficiaryHolding that its pieces call and no file holds, written from their callers.
 // Its values are not in the source and were written for this build: the log extension the log
 // writer's own default, the upload's form field and content type the plain ones, the client
-// instruction columns those the other version's mapping (bllBeneficiaryHolding.6.cs) reads;
+// instruction columns those the other version's mapping (bllBeneficiaryHolding.HoldingQueriesOtherVersion.cs) reads;
 // getBSEApiCall's address the host's setting under its own name.
 using System;
 using System.Collections.Generic;

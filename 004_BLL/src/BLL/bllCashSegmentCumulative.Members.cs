@@ -6,7 +6,7 @@ using Model;
 
 namespace BLL
 {
-    // The two helpers that pieces .13 to .17 call, taken out of bllCashSegmentCumulative.6.cs
+    // The two helpers that pieces .13 to .17 call, taken out of bllCashSegmentCumulative.TransApiAndFillers.cs
     // when it waited on DAL.dalCashSegmentCumulative, so one copy of each is built; and the
     // state of .14's mapper.
     public partial class bllCashSegmentCumulative
@@ -36,9 +36,9 @@ namespace BLL
             return bllBase.Double(value.ToString("n" + Digit));
         }
 
-        // The state the row mapper of bllCashSegmentCumulative.14.cs reads, which no piece
+        // The state the row mapper of bllCashSegmentCumulative.SegmentRowMapper.cs reads, which no piece
         // declares: the table its rows come from and the screen whose helpers it calls, as
-        // CashSegmentInclContext (bllCashSegmentCumulative.13.cs) holds them.
+        // CashSegmentInclContext (bllCashSegmentCumulative.InclRowMapper.cs) holds them.
         private sealed partial class CashSegmentContext
         {
             public bllCashSegmentCumulative Owner;

@@ -36,7 +36,7 @@ namespace BLL
             return false;
         }
 
-        // The state BillDetailsMapper (bllClientInformation.31.cs) reads, declared as its sibling
+        // The state BillDetailsMapper (bllClientInformation.BillDetailsMapper.cs) reads, declared as its sibling
         // contexts declare theirs (BankDetailsContext, RemissierDetailRowContext): no piece holds it.
         private sealed partial class BillDetailsMapper
         {
@@ -48,7 +48,7 @@ namespace BLL
             /// <summary>When true, the related PANs are given as read; when false, masked.</summary>
             public bool IsSet;
         }
-        // The state ClientLoadContext (bllClientInformation.35.cs) reads; no piece holds it.
+        // The state ClientLoadContext (bllClientInformation.ExtraDetailsBuilders.cs) reads; no piece holds it.
         private sealed partial class ClientLoadContext
         {
             /// <summary>The table the row comes from; column presence is checked on it.</summary>
@@ -57,7 +57,7 @@ namespace BLL
             /// <summary>The date given when a date column is missing or empty.</summary>
             public DateTime? DefaultDate;
         }
-        // The state ClientDetailsMapper (bllClientInformation.16.cs) reads; no piece holds it.
+        // The state ClientDetailsMapper (bllClientInformation.KraDetailsMapper.cs) reads; no piece holds it.
         private sealed partial class ClientDetailsMapper
         {
             /// <summary>The table the row comes from; column presence is checked on it.</summary>
@@ -66,7 +66,7 @@ namespace BLL
             public DateTime? LastUpdated;
         }
 
-        // The table MapGroupMaster (bllClientInformation.47.cs) checks its columns against, which
+        // The table MapGroupMaster (bllClientInformation.GroupMasterMapper.cs) checks its columns against, which
         // no piece declares; as NomineeDetailsMapper holds its DetailsTable (bllClientInformation.ls.cs).
         private sealed partial class DataTableScope
         {
@@ -100,7 +100,7 @@ namespace BLL
         }
 
         /// <summary>
-        /// The data layer that bllClientInformation.11.cs's look-ups call by this name, for the
+        /// The data layer that bllClientInformation.MasterLookups.cs's look-ups call by this name, for the
         /// signed-in user: a new one each call, as the other pieces create theirs.
         /// </summary>
         private DAL.dalClientInformation dalClientInformation

@@ -5,9 +5,9 @@ using Model;
 
 namespace BLL
 {
-    // The state of the control-sheet mapper of bllContractRegister.10.cs, which no piece declares:
+    // The state of the control-sheet mapper of bllContractRegister.Workers.cs, which no piece declares:
     // the table its rows come from, and the amount a zero reads as (none, so the field shows
-    // empty), as the contract register's other mapper (bllContractRegister.8.cs) holds it.
+    // empty), as the contract register's other mapper (bllContractRegister.BrokerDateMapper.cs) holds it.
     public partial class bllContractRegister
     {
         private sealed partial class ContractLoadState
@@ -18,7 +18,7 @@ namespace BLL
         }
 
         // The list makers bllContractRegister.cs and .5 call: each hands the table's rows to the
-        // mapper the pieces hold for that sheet. bllContractRegister.4.cs held other copies that
+        // mapper the pieces hold for that sheet. bllContractRegister.ReversalsAndAuction.cs held other copies that
         // mapped only the record id; these, the fullest, are the ones built, as the sheets' lists
         // and prints read every column.
         private List<ModbrokdatecompareSC> ToBrokerDateCompareList(DataTable dt)

@@ -4,9 +4,9 @@ using System.Data;
 
 namespace BLL
 {
-    // The state of the DP confirmation batch loader of bllFinanceScreen.15.cs, which no piece
+    // The state of the DP confirmation batch loader of bllFinanceScreen.ReportChunkLoader.cs, which no piece
     // declares, taken from its use there: the screen's filter (the FilterContext of
-    // bllFinanceScreen.14.cs: owner, criteria, grid filter), the table slots each batch fills,
+    // bllFinanceScreen.ClientFiltersAndReport.cs: owner, criteria, grid filter), the table slots each batch fills,
     // the two tables every batch copies, the files written and the output keys gathered.
     public partial class bllFinanceScreen
     {
@@ -42,8 +42,8 @@ namespace BLL
         private const string tcBranchDPIDColumn = "ClientCode";
 
         // The work of one segment of the finance demat report (GetFinanceDematReport of
-        // BLLFinanceScreen.6.cs), which no piece holds: the segment's batch of the DP confirmation
-        // loader of bllFinanceScreen.15.cs, which builds the same lettered segments (A, D, G ...,
+        // bllFinanceScreen.DematReport.cs), which no piece holds: the segment's batch of the DP confirmation
+        // loader of bllFinanceScreen.ReportChunkLoader.cs, which builds the same lettered segments (A, D, G ...,
         // nine at most) over the state the report sets before its parallel loop.
         private ReportLoadContext segmentLoad;
 
@@ -52,7 +52,7 @@ namespace BLL
             segmentLoad.ProcessChunk(segment);
         }
 
-        // The background write of WriteDataSetInBackground (bllFinanceScreen.7.cs): the data set
+        // The background write of WriteDataSetInBackground (bllFinanceScreen.WeeklyLedger.cs): the data set
         // and the file it goes to, written with its schema.
         private sealed class DataSetWriteState
         {

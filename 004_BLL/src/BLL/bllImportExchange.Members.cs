@@ -6,8 +6,8 @@ namespace BLL
 {
     /// <summary>
     /// What the exchange import's pieces call and no piece declares: the per-record import the
-    /// parallel path of ImportExchange (bllImportExchange.3) starts, joined to ImportContext's
-    /// ProcessRecord (bllImportExchange.12) over the context ImportExchange sets up, with the
+    /// parallel path of ImportExchange (bllImportExchange.ExchangeFileImport) starts, joined to ImportContext's
+    /// ProcessRecord (bllImportExchange.DematRowMappers) over the context ImportExchange sets up, with the
     /// context's fields; and the filter the pledge messages use.
     /// </summary>
     public partial class bllImportExchange

@@ -502,7 +502,7 @@ namespace BLL
             }
         }
 
-        // getsplitvalue and getsplitdate of bllNSEBooktypetransfer.3.cs, copied unchanged (its
+        // getsplitvalue and getsplitdate of bllNSEBooktypetransfer.ParsersOtherVersion.cs, copied unchanged (its
         // StringTable named as Reports.StringTable, which .3 imports): .3 stays out (another
         // version's mappers) and the PAN mappers of .9 call these two readers. When .3 comes in,
         // these copies go.

@@ -2,8 +2,8 @@ namespace BLL
 {
     public partial class bllService1
     {
-        // The state ExportRowContext (bllService1.9.cs) reads, declared as its sibling contexts
-        // declare theirs (ExportContext, ExportWorkerState in bllService1.10.cs): no piece holds it.
+        // The state ExportRowContext (bllService1.ExportRowContext.cs) reads, declared as its sibling contexts
+        // declare theirs (ExportContext, ExportWorkerState in bllService1.RiskMonitorExport.cs): no piece holds it.
         private sealed partial class ExportRowContext
         {
             /// <summary>The result table the rows come from; optional columns are checked on it.</summary>
@@ -18,7 +18,7 @@ namespace BLL
         }
 
         /// <summary>
-        /// Matches the licence entries (FindMatchingEntry, bllService1.3.cs) against the values of
+        /// Matches the licence entries (FindMatchingEntry, bllService1.FirmRights.cs) against the values of
         /// the firm number: an entry matches when one of the values is its Str2. No piece holds it.
         /// </summary>
         private sealed class EntryMatcher

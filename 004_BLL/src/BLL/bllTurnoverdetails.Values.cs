@@ -1,6 +1,6 @@
 namespace BLL
 {
-    // The values of bllTurnoverdetails.2.cs: those the main file's copy of the same jobs shows are taken from there (the option history's type and captions, the client filters, the SEBI MTF report's tables); the rest are not in the source and were written for this build: names (columns of the built export table, captions, log and table names, report selections) hold their own name, files are named after the member, the client list's columns are those the SQL and mapper beside it use (clientcode, firmnumber), dates are formatted dd/MM/yyyy, and message texts hold no text.
+    // The values of bllTurnoverdetails.DosClientTurnover.cs: those the main file's copy of the same jobs shows are taken from there (the option history's type and captions, the client filters, the SEBI MTF report's tables); the rest are not in the source and were written for this build: names (columns of the built export table, captions, log and table names, report selections) hold their own name, files are named after the member, the client list's columns are those the SQL and mapper beside it use (clientcode, firmnumber), dates are formatted dd/MM/yyyy, and message texts hold no text.
     public partial class bllTurnoverdetails
     {
         private static class G

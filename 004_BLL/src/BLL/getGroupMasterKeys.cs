@@ -1,7 +1,7 @@
 namespace BLL
 {
     /// <summary>
-    /// Column keys of the group master rows (bllClientInformation.47), a table that comes from the
+    /// Column keys of the group master rows (bllClientInformation.GroupMasterMapper), a table that comes from the
     /// database: each holds its own member name (the build's rule for names whose values no file
     /// shows).
     /// </summary>

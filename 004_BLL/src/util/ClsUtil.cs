@@ -4,7 +4,7 @@ using System;
 
 namespace util
 {
-    /// <summary>The exchange import's date text (bllImportExchange.7): a date cell as text, empty when it holds none.</summary>
+    /// <summary>The exchange import's date text (bllImportExchange.IlliquidAndBenImport): a date cell as text, empty when it holds none.</summary>
     public static class ClsUtil
     {
         public static string DateToString(object vValue)

@@ -1,6 +1,6 @@
 namespace BLL.Common
 {
-    // Values not in the source, written for this build: the exchange import's option names (bllImportExchange.12), each holding its own name.
+    // Values not in the source, written for this build: the exchange import's option names (bllImportExchange.DematRowMappers), each holding its own name.
     public static class ClsAccessRights
     {
         public const string ConstExchangeOperSpanUpload = "ConstExchangeOperSpanUpload";

@@ -1,6 +1,6 @@
 namespace Model
 {
-    // Its values are not in the source and were written for this build: the weekly-ledger product codes as the finance data layer compares them (Dalfinancescreen.2.cs), the one it never names next in line, and the exchange code as the given calls name it ("BSECM", "NSECM").
+    // Its values are not in the source and were written for this build: the weekly-ledger product codes as the finance data layer compares them (dalFinanceScreen.cs), the one it never names next in line, and the exchange code as the given calls name it ("BSECM", "NSECM").
     public static class Constant
     {
         public const string FINANCE_WEEKLY_Exchange = "10007";

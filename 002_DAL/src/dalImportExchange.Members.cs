@@ -1,6 +1,6 @@
 // src/dalImportExchange.SettleMastExposureMargin.cs names three of dalImportExchange's fields by obfuscated names that no file
 // declares; its older and newer siblings (dalImportExchange.IlliquidNavImportOtherVersion.cs beside .5.2.cs) show they are the fields
-// that src/dalImportExchange.10.cs declares: the database DB, the session m_DALInitconnection and the
+// that src/dalImportExchange.cs declares: the database DB, the session m_DALInitconnection and the
 // message lcErrormessage. These three names point at those fields, and so do the names the older
 // src/dalImportExchange.BenPoolTransactions.cs gives them (lDatabase, ldLibrary, lcErrormsg), which no file declares.
 using Microsoft.Practices.EnterpriseLibrary.Data;

@@ -1,6 +1,6 @@
 /// <summary>
 /// Its values are not in the source and were written for this build. Where the twin contract
-/// print (CommonContractDosLorvoliaPrint .2 to .4) writes the same line, its value is taken: the
+/// print (CommonContractDosLorvoliaPrint.Body.cs, .Totals.cs and .PageHeader.cs) writes the same line, its value is taken: the
 /// setup flags it compares the same setup rows with ("Yes"), the captions it prints there as plain
 /// text, the order-number mode it cuts to 8 characters ("FO") and its progress file ("Ledger.rtf").
 /// The total, round-off, in-words and branch captions are hidden strings there: they hold no text.

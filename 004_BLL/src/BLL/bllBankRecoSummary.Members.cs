@@ -64,7 +64,7 @@ namespace BLL
 namespace BLL
 {
     // The row mappers of the segregation lists (bllBankRecoSummary.SegregationAllocationLists.cs) and of the clearing summary
-    // (bllBankRecoSummary.BankAccBalExport.cs), and the ELTALIO flag update of .7, that no piece holds, written
+    // (bllBankRecoSummary.BankAccBalExport.cs), and the ELTALIO flag update of bllBankRecoSummary.SegAllocProcessing.cs, that no piece holds, written
     // for this build from their callers: each mapper fills its record from the columns named after its
     // properties, as CommonMethods.ColToList reads a table.
     public partial class bllBankRecoSummary

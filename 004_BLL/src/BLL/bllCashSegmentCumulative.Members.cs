@@ -6,9 +6,9 @@ using Model;
 
 namespace BLL
 {
-    // The two helpers that pieces .13 to .17 call, taken out of bllCashSegmentCumulative.TransApiAndFillers.cs
+    // The two helpers that the pieces from bllCashSegmentCumulative.InclRowMapper.cs to bllCashSegmentCumulative.TransactionSegList.cs call, taken out of bllCashSegmentCumulative.TransApiAndFillers.cs
     // when it waited on DAL.dalCashSegmentCumulative, so one copy of each is built; and the
-    // state of .14's mapper.
+    // state of bllCashSegmentCumulative.SegmentRowMapper.cs's mapper.
     public partial class bllCashSegmentCumulative
     {
         // The file, under the download folder, getCashPlustTransDetails_Api logs its parameters to,

@@ -74,7 +74,7 @@ namespace BLL
         }
 
         /// <summary>
-        /// A flag column as the client information's readers of .8 keep it: "Y" when the value is
+        /// A flag column as the client information's readers of bllClientInformation.MasterAndKycConverters.cs keep it: "Y" when the value is
         /// Y, 1 or true, else "N".
         /// </summary>
         private static string bln(object vValue)
@@ -83,14 +83,14 @@ namespace BLL
             return bllBase.BooltoString(lcValue == "Y" || lcValue == "1" || lcValue == "TRUE");
         }
 
-        /// <summary>A PAN as the readers of .8 show it to a user without the unmask right, masked as bllBase.MaskPANNumber masks.</summary>
+        /// <summary>A PAN as the readers of bllClientInformation.MasterAndKycConverters.cs show it to a user without the unmask right, masked as bllBase.MaskPANNumber masks.</summary>
         private static string MaskValue(string vValue)
         {
             return bllBase.MaskPANNumber(vValue);
         }
 
         /// <summary>
-        /// A date column's text as .9's turnover reader keeps it, "dd/MM/yyyy" as the screens print
+        /// A date column's text as bllClientInformation.BrokerageAndOtherConverters.cs's turnover reader keeps it, "dd/MM/yyyy" as the screens print
         /// dates; a text that is no date comes back as it is.
         /// </summary>
         private static string ConvertToDateTime(string vText)

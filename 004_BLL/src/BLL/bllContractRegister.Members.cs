@@ -17,7 +17,7 @@ namespace BLL
             public double? NullAmount;
         }
 
-        // The list makers bllContractRegister.cs and .5 call: each hands the table's rows to the
+        // The list makers bllContractRegister.cs and bllContractRegister.BrokDateAndControlSheet.cs call: each hands the table's rows to the
         // mapper the pieces hold for that sheet. bllContractRegister.ReversalsAndAuction.cs held other copies that
         // mapped only the record id; these, the fullest, are the ones built, as the sheets' lists
         // and prints read every column.

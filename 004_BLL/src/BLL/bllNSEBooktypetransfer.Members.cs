@@ -503,8 +503,8 @@ namespace BLL
         }
 
         // getsplitvalue and getsplitdate of bllNSEBooktypetransfer.ParsersOtherVersion.cs, copied unchanged (its
-        // StringTable named as Reports.StringTable, which .3 imports): .3 stays out (another
-        // version's mappers) and the PAN mappers of .9 call these two readers. When .3 comes in,
+        // StringTable named as Reports.StringTable, which that file imports): it stays out (another
+        // version's mappers) and the PAN mappers of bllNSEBooktypetransfer.TableConverters.cs call these two readers. When it comes in,
         // these copies go.
         /// <summary>
         /// Returns one '~'-separated part of cDescription, chosen by which column name is asked

@@ -4,7 +4,7 @@ using System.Linq;
 namespace BLL
 {
     /// <summary>
-    /// What the risk-factor pieces (.2, .3) use of the class and no file holds, written from their
+    /// What the risk-factor pieces (bllRelRiskFact.RowMappers.cs, bllRelRiskFact.DateTableHolder.cs) use of the class and no file holds, written from their
     /// callers: the net-stock mapper's source table, and the two stages its background worker
     /// runs. The first stage keeps the risk table and its breakup, the second the rows between the
     /// two indexes of the risk table, each as XML in the download folder under the name given.

@@ -23,7 +23,7 @@ namespace DAL
         {
             FTApiCall.FTApiCallCls ObjFt = new FTApiCall.FTApiCallCls();
             ObjFt.loConnection = llbDatabase.gcConn;
-            return ObjFt.ClientMasterExp(bllBase.WebConfigVal(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136761)), bllBase.WebConfigVal(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136780)), bllBase.WebConfigVal(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136807)), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136824), dt);
+            return ObjFt.ClientMasterExp(bllBase.WebConfigVal(A.StringTable.Get(2136761)), bllBase.WebConfigVal(A.StringTable.Get(2136780)), bllBase.WebConfigVal(A.StringTable.Get(2136807)), A.StringTable.Get(2136824), dt);
         }
 
 

@@ -43,8 +43,8 @@ namespace DAL
                 {
                     throw new Exception(error);
                 }
-                string lcstr = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3892767);
-                new dalLDClassLibrary(currentUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2269049), lcstr, 2072, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                string lcstr = A.StringTable.Get(3892767);
+                new dalLDClassLibrary(currentUser).OptionHistory(A.StringTable.Get(2269049), lcstr, 2072, A.StringTable.Get(13356), "", "", 0, true, 1);
             }
             catch (Exception e)
             {

@@ -31,8 +31,8 @@ namespace DAL
             Prisavex.Dravano Dravano = new Prisavex.Dravano();
             try
             {
-                string lcstr = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3893277) + tdTransactionDate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3893376) + tcSegmenttype + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(343891);
-                new dalLDClassLibrary(currUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2020949), lcstr, 2554, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                string lcstr = A.StringTable.Get(3893277) + tdTransactionDate.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(3893376) + tcSegmenttype + A.StringTable.Get(343891);
+                new dalLDClassLibrary(currUser).OptionHistory(A.StringTable.Get(2020949), lcstr, 2554, A.StringTable.Get(13356), "", "", 0, true, 1);
                 string error = DBConnection.Initconnection(currUser, ldcomm, "");
                 ldtbl = Dravano.getHrrtLienfile(ldcomm, tdTransactionDate, tdFinancialDate, tcFilepath, out tcOutputfile, tcSegmenttype, tnIgnoresuffix);
 

@@ -86,7 +86,7 @@ namespace DAL
                 if (string.IsNullOrEmpty(tcPaymentRequestXmlFile))
                 {
 #pragma warning disable CA1303 // Do not pass literals as localized parameters
-                    Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2222980);
+                    Lc.gcErrormessage = A.StringTable.Get(2222980);
 #pragma warning restore CA1303 // Do not pass literals as localized parameters
                     if (Lc.gcConn.State == ConnectionState.Open) Lc.gcConn.Close();
 
@@ -96,7 +96,7 @@ namespace DAL
                 if (!File.Exists(tcPaymentRequestXmlFile))
                 {
 #pragma warning disable CA1303 // Do not pass literals as localized parameters
-                    Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223083) + tcPaymentRequestXmlFile.Trim() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(536456);
+                    Lc.gcErrormessage = A.StringTable.Get(2223083) + tcPaymentRequestXmlFile.Trim() + A.StringTable.Get(536456);
 #pragma warning restore CA1303 // Do not pass literals as localized parameters
                     if (Lc.gcConn.State == ConnectionState.Open) Lc.gcConn.Close();
                     return false;
@@ -110,7 +110,7 @@ namespace DAL
                 if (LcPayReqFromXml.Rows.Count == 0)
                 {
 #pragma warning disable CA1303 // Do not pass literals as localized parameters
-                    Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223134);
+                    Lc.gcErrormessage = A.StringTable.Get(2223134);
 #pragma warning restore CA1303 // Do not pass literals as localized parameters
                     if (Lc.gcConn.State == ConnectionState.Open) Lc.gcConn.Close();
                     return false;
@@ -137,13 +137,13 @@ namespace DAL
                 txn = Lc.gcConn.BeginTransaction();
                 lcm.Transaction = txn;
                 DataTable DT = new DataTable();
-                lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223235);
+                lcScript = A.StringTable.Get(2223235);
 
                 Lc.moDataadapter = new OracleDataAdapter(lcScript, Lc.gcConn);
                 Lc.moDataadapter.Fill(DT);
                 // One batch number is read before the loop and written into the script text for
                 // every row. Each row gets its own token from the query inside the loop.
-                nBatchNo = Convert.ToInt32(DT.Rows[0][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223362)]);
+                nBatchNo = Convert.ToInt32(DT.Rows[0][A.StringTable.Get(2223362)]);
 
                 for (int row = 0; row <= LcPayReqFromXml.Rows.Count - 1; row++)
                 {
@@ -153,73 +153,73 @@ namespace DAL
                         // import with false and the connection closed, without reaching the outer
                         // catch.
                         DT = new DataTable();
-                        lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223379);
+                        lcScript = A.StringTable.Get(2223379);
                         Lc.moDataadapter = new OracleDataAdapter(lcScript, Lc.gcConn);
                         int gfDT = Lc.moDataadapter.Fill(DT);
-                        ntoken.Add(Convert.ToInt32(DT.Rows[0][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223504)]));
+                        ntoken.Add(Convert.ToInt32(DT.Rows[0][A.StringTable.Get(2223504)]));
                     }
                     catch (Exception)
                     {
 #pragma warning disable CA1303 // Do not pass literals as localized parameters
-                        Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223521);
+                        Lc.gcErrormessage = A.StringTable.Get(2223521);
 #pragma warning restore CA1303 // Do not pass literals as localized parameters
                         if (Lc.gcConn.State == ConnectionState.Open) Lc.gcConn.Close();
                         return false;
                     }
-                    ca.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223606)]));
-                    csrce.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1330347)]));
-                    actreqbl.Add(Convert.ToDouble(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223627)]));
-                    cnnctac.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1331372)]));
+                    ca.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(2223606)]));
+                    csrce.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(1330347)]));
+                    actreqbl.Add(Convert.ToDouble(LcPayReqFromXml.Rows[row][A.StringTable.Get(2223627)]));
+                    cnnctac.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(1331372)]));
                     // An empty value is replaced by a fixed default, so this array never carries
                     // an empty string from the file.
-                    crmsr.Add((!string.IsNullOrEmpty(Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223644)]))) ? Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223644)]) : A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223673));
+                    crmsr.Add((!string.IsNullOrEmpty(Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(2223644)]))) ? Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(2223644)]) : A.StringTable.Get(2223673));
                     // PadRight pads to 25 characters without truncating. A 6-character code
                     // becomes the code plus 19 spaces, while a 30-character code stays 30 long.
-                    cbscde.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223680)]).PadRight(25));
+                    cbscde.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(2223680)]).PadRight(25));
                     // Every row binds 0 in this column.
                     nrl.Add(0);
-                    lattct.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223701)]));
-                    CpaymntDate.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223724)]));
+                    lattct.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(2223701)]));
+                    CpaymntDate.Add(Convert.ToString(LcPayReqFromXml.Rows[row][A.StringTable.Get(2223724)]));
                 }
                 lcm.CommandType = CommandType.Text;
                 // Parameters are matched by name, so the Add order below need not follow the
                 // placeholder order in the script.
                 lcm.BindByName = true;
-                OracleParameter batch_no = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223741), OracleDbType.NChar, 10, ParameterDirection.Input);
-                OracleParameter bankaccount_no = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223758), OracleDbType.NChar, 10, ParameterDirection.Input);
-                OracleParameter amount = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223779), OracleDbType.Char, 10, ParameterDirection.Input);
-                OracleParameter to_sourcecode = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(514251), OracleDbType.Char, ParameterDirection.Input);
-                OracleParameter beneficaryacc_no = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223802), OracleDbType.NChar, ParameterDirection.Input);
-                OracleParameter payment_toid = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223839), OracleDbType.Char, ParameterDirection.Input);
-                OracleParameter IFSC_bankcode = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223862), OracleDbType.Char, ParameterDirection.Input);
-                OracleParameter client_code = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223883), OracleDbType.Char, ParameterDirection.Input);
-                OracleParameter online_scr = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223914), OracleDbType.NChar, ParameterDirection.Input);
-                OracleParameter enable_All = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223937), OracleDbType.Char, ParameterDirection.Input);
-                OracleParameter isFromAUTOUPLOADED = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223970), OracleDbType.Char, ParameterDirection.Input);
+                OracleParameter batch_no = new OracleParameter(A.StringTable.Get(2223741), OracleDbType.NChar, 10, ParameterDirection.Input);
+                OracleParameter bankaccount_no = new OracleParameter(A.StringTable.Get(2223758), OracleDbType.NChar, 10, ParameterDirection.Input);
+                OracleParameter amount = new OracleParameter(A.StringTable.Get(2223779), OracleDbType.Char, 10, ParameterDirection.Input);
+                OracleParameter to_sourcecode = new OracleParameter(A.StringTable.Get(514251), OracleDbType.Char, ParameterDirection.Input);
+                OracleParameter beneficaryacc_no = new OracleParameter(A.StringTable.Get(2223802), OracleDbType.NChar, ParameterDirection.Input);
+                OracleParameter payment_toid = new OracleParameter(A.StringTable.Get(2223839), OracleDbType.Char, ParameterDirection.Input);
+                OracleParameter IFSC_bankcode = new OracleParameter(A.StringTable.Get(2223862), OracleDbType.Char, ParameterDirection.Input);
+                OracleParameter client_code = new OracleParameter(A.StringTable.Get(2223883), OracleDbType.Char, ParameterDirection.Input);
+                OracleParameter online_scr = new OracleParameter(A.StringTable.Get(2223914), OracleDbType.NChar, ParameterDirection.Input);
+                OracleParameter enable_All = new OracleParameter(A.StringTable.Get(2223937), OracleDbType.Char, ParameterDirection.Input);
+                OracleParameter isFromAUTOUPLOADED = new OracleParameter(A.StringTable.Get(2223970), OracleDbType.Char, ParameterDirection.Input);
 
                 // The date is taken once so that both statements stamp the same date, even if the
                 // import runs past midnight.
                 DateTime dateTime = DateTime.Today;
                 lcScript = string.Empty;
-                lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223993);
+                lcScript = A.StringTable.Get(2223993);
 
-                lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224076) + Lc.gcFirmnumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224119);
-                lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224196) + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224239);
+                lcScript = lcScript + A.StringTable.Get(2224076) + Lc.gcFirmnumber + A.StringTable.Get(2224119);
+                lcScript = lcScript + A.StringTable.Get(2224196) + dateTime.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(2224239);
                 // Single quotes in the user id and entry method are doubled for the literal SQL,
                 // and a null entry method becomes an empty string. tnProductCode and nBatchNo are
                 // integers and need no quoting.
-                lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(517912) + tnProductCode.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224433) + Convert.ToString(Lc.gcUserid).Replace("'", "''") + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224470) + (tcEntryMethod ?? string.Empty).Replace("'", "''") + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224511) + nBatchNo.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224669);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224726);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2224924);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2225136);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2225197);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2225435);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2225492);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2225529);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2225775);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2226059);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2226094);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2226354);
+                lcScript = lcScript + A.StringTable.Get(517912) + tnProductCode.ToString() + A.StringTable.Get(2224433) + Convert.ToString(Lc.gcUserid).Replace("'", "''") + A.StringTable.Get(2224470) + (tcEntryMethod ?? string.Empty).Replace("'", "''") + A.StringTable.Get(2224511) + nBatchNo.ToString() + A.StringTable.Get(2224669);
+                lcScript += A.StringTable.Get(2224726);
+                lcScript += A.StringTable.Get(2224924);
+                lcScript += A.StringTable.Get(2225136);
+                lcScript += A.StringTable.Get(2225197);
+                lcScript += A.StringTable.Get(2225435);
+                lcScript += A.StringTable.Get(2225492);
+                lcScript += A.StringTable.Get(2225529);
+                lcScript += A.StringTable.Get(2225775);
+                lcScript += A.StringTable.Get(2226059);
+                lcScript += A.StringTable.Get(2226094);
+                lcScript += A.StringTable.Get(2226354);
 
                 lcm.CommandText = lcScript;
                 // Parameters are cleared before each statement because the same OracleParameter
@@ -235,24 +235,24 @@ namespace DAL
                 // execution per XML row.
                 lcm.ArrayBindCount = ntoken.Count();
                 int lnRowsAffected = lcm.ExecuteNonQuery();
-                lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2226594);
-                lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2040340) + Lc.gcFirmnumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2226675) + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2226772);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2226833);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227261);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227314);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227514);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227577);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227670);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227743);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227816);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2227960);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(489335);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228059);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228090);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228234);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228436);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228467);
-                lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228625);
+                lcScript = A.StringTable.Get(2226594);
+                lcScript = lcScript + A.StringTable.Get(2040340) + Lc.gcFirmnumber + A.StringTable.Get(2226675) + dateTime.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(2226772);
+                lcScript += A.StringTable.Get(2226833);
+                lcScript += A.StringTable.Get(2227261);
+                lcScript += A.StringTable.Get(2227314);
+                lcScript += A.StringTable.Get(2227514);
+                lcScript += A.StringTable.Get(2227577);
+                lcScript += A.StringTable.Get(2227670);
+                lcScript += A.StringTable.Get(2227743);
+                lcScript += A.StringTable.Get(2227816);
+                lcScript += A.StringTable.Get(2227960);
+                lcScript += A.StringTable.Get(489335);
+                lcScript += A.StringTable.Get(2228059);
+                lcScript += A.StringTable.Get(2228090);
+                lcScript += A.StringTable.Get(2228234);
+                lcScript += A.StringTable.Get(2228436);
+                lcScript += A.StringTable.Get(2228467);
+                lcScript += A.StringTable.Get(2228625);
 
                 lcm.CommandText = lcScript;
                 // batch_no, to_sourcecode and beneficaryacc_no are bound again with the same
@@ -279,14 +279,14 @@ namespace DAL
                 // errlnno stays 0 unless the pattern is found past the start of the stack trace.
                 // The number is then read starting 6 characters after the marker.
                 int errlnno = 0;
-                if (Regex.IsMatch(err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)))
+                if (Regex.IsMatch(err.StackTrace, A.StringTable.Get(10378)))
                 {
-                    if (Regex.Match(err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)).Index > 0)
+                    if (Regex.Match(err.StackTrace, A.StringTable.Get(10378)).Index > 0)
                     {
-                        errlnno = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10389), 0) + 6));
+                        errlnno = Convert.ToInt32(err.StackTrace.Substring(err.StackTrace.IndexOf(A.StringTable.Get(10389), 0) + 6));
                     }
                 }
-                Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10402) + err.Message + Environment.NewLine + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10449) + MethodBase.GetCurrentMethod().Name + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15719) + errlnno.ToString();
+                Lc.gcErrormessage = A.StringTable.Get(10402) + err.Message + Environment.NewLine + A.StringTable.Get(10449) + MethodBase.GetCurrentMethod().Name + A.StringTable.Get(15719) + errlnno.ToString();
 
                 // Rollback comes before Close because the transaction needs the open connection.
                 // The error is then logged with the script that was being built or run.
@@ -295,7 +295,7 @@ namespace DAL
                 {
                     Lc.gcConn.Close();
                 }
-                Lc.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228831) + MethodBase.GetCurrentMethod().Name, err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, lcScript);
+                Lc.WriteToErrorLog(A.StringTable.Get(2228831) + MethodBase.GetCurrentMethod().Name, err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, lcScript);
                 return false;
             }
         }
@@ -326,14 +326,14 @@ namespace DAL
                         // series. A line with fewer than ten fields throws and the whole update is
                         // rolled back. When several lines carry the same client code, the last one
                         // wins.
-                        string[] tcPayImpDat = tcPayImpData.Split(new string[] { A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13764) }, StringSplitOptions.None);
+                        string[] tcPayImpDat = tcPayImpData.Split(new string[] { A.StringTable.Get(13764) }, StringSplitOptions.None);
                         mList.Where(c => c.CCLIENTCODE.Trim() == tcPayImpDat[9].Trim()).ToList().ForEach(c => c.CVOUCHERSERIES = tcPayImpDat[0]);
                     }
                     srReader.Close();
                 }
                 // Items left with a null or whitespace series get a fixed default, so no empty
                 // series is bound.
-                mList.Where(c => string.IsNullOrWhiteSpace(c.CVOUCHERSERIES)).ToList().ForEach(c => c.CVOUCHERSERIES = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(291954));
+                mList.Where(c => string.IsNullOrWhiteSpace(c.CVOUCHERSERIES)).ToList().ForEach(c => c.CVOUCHERSERIES = A.StringTable.Get(291954));
 
                 // All four arrays come from the same list in the same order, so they share the
                 // length set as ArrayBindCount.
@@ -341,20 +341,20 @@ namespace DAL
                 List<string> ctrfr = mList.Select(o => o.CACCEPTEDMODE).ToList();
                 List<string> actnmr = mList.Select(o => o.CACCOUNTNUMBER).ToList();
                 List<string> vocherseries = mList.Select(o => o.CVOUCHERSERIES).ToList();
-                lcmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228862);
-                lcmd.CommandText = lcmd.CommandText + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228981) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714);
-                lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229022);
-                lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229085);
-                lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229148);
+                lcmd.CommandText = A.StringTable.Get(2228862);
+                lcmd.CommandText = lcmd.CommandText + A.StringTable.Get(2228981) + prefix.FirmNumber + A.StringTable.Get(15714);
+                lcmd.CommandText += A.StringTable.Get(2229022);
+                lcmd.CommandText += A.StringTable.Get(2229085);
+                lcmd.CommandText += A.StringTable.Get(2229148);
                 lcmd.CommandType = CommandType.Text;
                 // Parameters are bound by name, so the Add order below does not have to follow the
                 // script.
                 lcmd.BindByName = true;
                 lcmd.ArrayBindCount = Convert.ToInt32(acnctc.Count);
-                OracleParameter CCLIENTCODE = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(514251), OracleDbType.Char, 10);
-                OracleParameter accountnumber = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229251), OracleDbType.Char);
-                OracleParameter accptedmod = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229284), OracleDbType.Char);
-                OracleParameter CACCOUNTNUMBER = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229311), OracleDbType.Char);
+                OracleParameter CCLIENTCODE = new OracleParameter(A.StringTable.Get(514251), OracleDbType.Char, 10);
+                OracleParameter accountnumber = new OracleParameter(A.StringTable.Get(2229251), OracleDbType.Char);
+                OracleParameter accptedmod = new OracleParameter(A.StringTable.Get(2229284), OracleDbType.Char);
+                OracleParameter CACCOUNTNUMBER = new OracleParameter(A.StringTable.Get(2229311), OracleDbType.Char);
                 CCLIENTCODE.Value = acnctc.ToArray();
                 accountnumber.Value = vocherseries.ToArray();
                 accptedmod.Value = ctrfr.ToArray();
@@ -372,20 +372,20 @@ namespace DAL
             catch (Exception Err)
             {
                 int errlnno = 0;
-                if (Regex.IsMatch(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)))
+                if (Regex.IsMatch(Err.StackTrace, A.StringTable.Get(10378)))
                 {
-                    if (Regex.Match(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)).Index > 0)
+                    if (Regex.Match(Err.StackTrace, A.StringTable.Get(10378)).Index > 0)
                     {
-                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10389), 0) + 6));
+                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.StringTable.Get(10389), 0) + 6));
                     }
                 }
-                Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10402) + Err.Message + Environment.NewLine + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10449) + MethodBase.GetCurrentMethod().Name + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15719) + errlnno.ToString();
+                Lc.gcErrormessage = A.StringTable.Get(10402) + Err.Message + Environment.NewLine + A.StringTable.Get(10449) + MethodBase.GetCurrentMethod().Name + A.StringTable.Get(15719) + errlnno.ToString();
                 if (txn != null) txn.Rollback();
                 if (Lc.gcConn.State == ConnectionState.Open)
                 {
                     Lc.gcConn.Close();
                 }
-                Lc.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229332) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, lcScript);
+                Lc.WriteToErrorLog(A.StringTable.Get(2229332) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, lcScript);
                 // Only the message is passed on. The stack trace is kept in the error log written
                 // just above.
                 throw new Exception(Err.Message);
@@ -407,38 +407,38 @@ namespace DAL
                 lcmd.Transaction = txn;
                 // Every item is first set to a fixed series, so items missing from the file still
                 // get a value. Lines in the file then override it by client code.
-                mList.ForEach(c => c.CVOUCHERSERIES = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10546));
+                mList.ForEach(c => c.CVOUCHERSERIES = A.StringTable.Get(10546));
                 if (File.Exists(tcPayImportDataXml))
                 {
                     StreamReader srReader = new StreamReader(tcPayImportDataXml);
                     string tcPayImpData = string.Empty;
                     while ((tcPayImpData = srReader.ReadLine()) != null)
                     {
-                        string[] tcPayImpDat = tcPayImpData.Split(new string[] { A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13764) }, StringSplitOptions.None);
+                        string[] tcPayImpDat = tcPayImpData.Split(new string[] { A.StringTable.Get(13764) }, StringSplitOptions.None);
                         mList.Where(c => c.CCLIENTCODE.Trim() == tcPayImpDat[9].Trim()).ToList().ForEach(c => c.CVOUCHERSERIES = tcPayImpDat[0]);
                     }
                     srReader.Close();
                 }
                 // Only when the path equals this fixed literal is the short update run. Any other
                 // path takes the insert branch.
-                if (tcPayImportDataXml == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229381))
+                if (tcPayImportDataXml == A.StringTable.Get(2229381))
                 {
                     List<String> vocherseries = mList.Select(o => o.CVOUCHERSERIES).ToList();
                     List<String> acnctc = mList.Select(o => o.CCLIENTCODE).ToList();
                     List<String> ctrfr = mList.Select(o => o.CACCEPTEDMODE).ToList();
                     List<String> acntnmbr = mList.Select(o => o.CACCOUNTNUMBER).ToList();
-                    lcmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228862);
-                    lcmd.CommandText = lcmd.CommandText + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228981) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714);
-                    lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229022);
-                    lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229085);
-                    lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229412);
+                    lcmd.CommandText = A.StringTable.Get(2228862);
+                    lcmd.CommandText = lcmd.CommandText + A.StringTable.Get(2228981) + prefix.FirmNumber + A.StringTable.Get(15714);
+                    lcmd.CommandText += A.StringTable.Get(2229022);
+                    lcmd.CommandText += A.StringTable.Get(2229085);
+                    lcmd.CommandText += A.StringTable.Get(2229412);
                     lcmd.CommandType = CommandType.Text;
                     lcmd.BindByName = true;
                     lcmd.ArrayBindCount = Convert.ToInt32(acnctc.Count);
-                    OracleParameter CCLIENTCODE = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(514251), OracleDbType.Char, 10);
-                    OracleParameter accountnumber = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229251), OracleDbType.Char);
-                    OracleParameter accptedmod = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229284), OracleDbType.Char);
-                    OracleParameter CACCOUNTNUMBER = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229311), OracleDbType.Char);
+                    OracleParameter CCLIENTCODE = new OracleParameter(A.StringTable.Get(514251), OracleDbType.Char, 10);
+                    OracleParameter accountnumber = new OracleParameter(A.StringTable.Get(2229251), OracleDbType.Char);
+                    OracleParameter accptedmod = new OracleParameter(A.StringTable.Get(2229284), OracleDbType.Char);
+                    OracleParameter CACCOUNTNUMBER = new OracleParameter(A.StringTable.Get(2229311), OracleDbType.Char);
                     CCLIENTCODE.Value = acnctc.ToArray();
                     accountnumber.Value = vocherseries.ToArray();
                     accptedmod.Value = ctrfr.ToArray();
@@ -474,31 +474,31 @@ namespace DAL
                     List<String> accountnumber_unlckrst = mList.Where(c => c.NTRANSFERAMOUNT > 0).Select(o => o.CTRANSFERBANK).ToList();
                     // The user name and batch number are placed directly into the script text
                     // rather than bound.
-                    lcmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229471) + prefix.UserName + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229743) + batchnumber.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(488030);
-                    lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229774);
-                    lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229990);
-                    lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230242);
-                    lcmd.CommandText = lcmd.CommandText + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1334862) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714);
-                    lcmd.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230436);
+                    lcmd.CommandText = A.StringTable.Get(2229471) + prefix.UserName + A.StringTable.Get(2229743) + batchnumber.ToString() + A.StringTable.Get(488030);
+                    lcmd.CommandText += A.StringTable.Get(2229774);
+                    lcmd.CommandText += A.StringTable.Get(2229990);
+                    lcmd.CommandText += A.StringTable.Get(2230242);
+                    lcmd.CommandText = lcmd.CommandText + A.StringTable.Get(1334862) + prefix.FirmNumber + A.StringTable.Get(15714);
+                    lcmd.CommandText += A.StringTable.Get(2230436);
                     lcmd.CommandType = CommandType.Text;
                     lcmd.BindByName = true;
                     // ArrayBindCount covers all of mList, and every array bound below is projected
                     // from the whole list, so they all share this length.
                     lcmd.ArrayBindCount = Convert.ToInt32(NTOKENNUMBER.Count);
-                    OracleParameter CCLIENTCODEMST = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(554937), OracleDbType.Double);
-                    OracleParameter CCLIENTCODE_p = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(514251), OracleDbType.Char, 10);
-                    OracleParameter accountnumber = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230563), OracleDbType.Char, 10);
-                    OracleParameter accountnumber_listkvar = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229251), OracleDbType.Char, 14);
-                    OracleParameter accountnumber_listkconst = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230582), OracleDbType.Char, 2000);
-                    OracleParameter NTRANSAMT = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230607), OracleDbType.Double);
-                    OracleParameter NNETMARGIN_para = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230650), OracleDbType.Double);
-                    OracleParameter NGROSSEXPORESURE = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230685), OracleDbType.Double);
-                    OracleParameter NPERMARGIN_para = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230718), OracleDbType.Double);
-                    OracleParameter NTODAYDRCR_para = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230759), OracleDbType.Double);
-                    OracleParameter NFORTHDRCR_para = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230784), OracleDbType.Double);
-                    OracleParameter NLOWPOSSIBLE_para = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230809), OracleDbType.Double);
-                    OracleParameter NREMPER_para = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230846), OracleDbType.Double);
-                    OracleParameter NTOKENNUMBER_para = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230875), OracleDbType.Double);
+                    OracleParameter CCLIENTCODEMST = new OracleParameter(A.StringTable.Get(554937), OracleDbType.Double);
+                    OracleParameter CCLIENTCODE_p = new OracleParameter(A.StringTable.Get(514251), OracleDbType.Char, 10);
+                    OracleParameter accountnumber = new OracleParameter(A.StringTable.Get(2230563), OracleDbType.Char, 10);
+                    OracleParameter accountnumber_listkvar = new OracleParameter(A.StringTable.Get(2229251), OracleDbType.Char, 14);
+                    OracleParameter accountnumber_listkconst = new OracleParameter(A.StringTable.Get(2230582), OracleDbType.Char, 2000);
+                    OracleParameter NTRANSAMT = new OracleParameter(A.StringTable.Get(2230607), OracleDbType.Double);
+                    OracleParameter NNETMARGIN_para = new OracleParameter(A.StringTable.Get(2230650), OracleDbType.Double);
+                    OracleParameter NGROSSEXPORESURE = new OracleParameter(A.StringTable.Get(2230685), OracleDbType.Double);
+                    OracleParameter NPERMARGIN_para = new OracleParameter(A.StringTable.Get(2230718), OracleDbType.Double);
+                    OracleParameter NTODAYDRCR_para = new OracleParameter(A.StringTable.Get(2230759), OracleDbType.Double);
+                    OracleParameter NFORTHDRCR_para = new OracleParameter(A.StringTable.Get(2230784), OracleDbType.Double);
+                    OracleParameter NLOWPOSSIBLE_para = new OracleParameter(A.StringTable.Get(2230809), OracleDbType.Double);
+                    OracleParameter NREMPER_para = new OracleParameter(A.StringTable.Get(2230846), OracleDbType.Double);
+                    OracleParameter NTOKENNUMBER_para = new OracleParameter(A.StringTable.Get(2230875), OracleDbType.Double);
                     CCLIENTCODEMST.Value = NTOKENNUMBER.ToArray();
                     CCLIENTCODE_p.Value = CCLIENTCODE.ToArray();
                     accountnumber.Value = CSTATUS.ToArray();
@@ -533,17 +533,17 @@ namespace DAL
                     // update commit or roll back together.
                     lcmda.CommandType = CommandType.Text;
                     lcmda.Transaction = txn;
-                    lcmda.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2230902);
-                    lcmda.CommandText = lcmda.CommandText + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2228981) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714);
-                    lcmda.CommandText += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231058);
+                    lcmda.CommandText = A.StringTable.Get(2230902);
+                    lcmda.CommandText = lcmda.CommandText + A.StringTable.Get(2228981) + prefix.FirmNumber + A.StringTable.Get(15714);
+                    lcmda.CommandText += A.StringTable.Get(2231058);
                     lcmda.CommandType = CommandType.Text;
                     lcmda.BindByName = true;
                     // This count is separate from the insert's, because only the filtered rows are
                     // sent.
                     lcmda.ArrayBindCount = Convert.ToInt32(NTOKENNUMBER_lckrst.Count);
-                    OracleParameter NTOKENNUMBER_ = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231127), OracleDbType.Double);
-                    OracleParameter CSTATUS_ = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231158), OracleDbType.Char, 8);
-                    OracleParameter CCLIENTCODE_ = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2223839), OracleDbType.Char, 10);
+                    OracleParameter NTOKENNUMBER_ = new OracleParameter(A.StringTable.Get(2231127), OracleDbType.Double);
+                    OracleParameter CSTATUS_ = new OracleParameter(A.StringTable.Get(2231158), OracleDbType.Char, 8);
+                    OracleParameter CCLIENTCODE_ = new OracleParameter(A.StringTable.Get(2223839), OracleDbType.Char, 10);
                     NTOKENNUMBER_.Value = NTOKENNUMBER_lckrst.ToArray();
                     CSTATUS_.Value = ctrfr_lckrst.ToArray();
                     CCLIENTCODE_.Value = accountnumber_unlckrst.ToArray();
@@ -558,20 +558,20 @@ namespace DAL
             catch (Exception Err)
             {
                 int errlnno = 0;
-                if (Regex.IsMatch(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)))
+                if (Regex.IsMatch(Err.StackTrace, A.StringTable.Get(10378)))
                 {
-                    if (Regex.Match(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)).Index > 0)
+                    if (Regex.Match(Err.StackTrace, A.StringTable.Get(10378)).Index > 0)
                     {
-                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10389), 0) + 6));
+                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.StringTable.Get(10389), 0) + 6));
                     }
                 }
-                Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10402) + Err.Message + Environment.NewLine + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10449) + MethodBase.GetCurrentMethod().Name + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15719) + errlnno.ToString();
+                Lc.gcErrormessage = A.StringTable.Get(10402) + Err.Message + Environment.NewLine + A.StringTable.Get(10449) + MethodBase.GetCurrentMethod().Name + A.StringTable.Get(15719) + errlnno.ToString();
                 if (txn != null) txn.Rollback();
                 if (Lc.gcConn.State == ConnectionState.Open)
                 {
                     Lc.gcConn.Close();
                 }
-                Lc.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2229332) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, lcScript);
+                Lc.WriteToErrorLog(A.StringTable.Get(2229332) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, lcScript);
                 throw new Exception(Err.Message);
             }
 
@@ -600,60 +600,60 @@ namespace DAL
                 string documenttype = string.Empty;
                 string fivedocument = string.Empty;
                 StringBuilder lcScstring = new StringBuilder();
-                string WhereClause = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(329288);
+                string WhereClause = A.StringTable.Get(329288);
 
                 // Three option names pick the document type, and only the third changes the where
                 // clause. Any other name keeps an empty document type and the default where
                 // clause.
-                if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231189))
+                if (OptionName == A.StringTable.Get(2231189))
                 {
-                    documenttype = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231276);
+                    documenttype = A.StringTable.Get(2231276);
                 }
-                else if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231218))
+                else if (OptionName == A.StringTable.Get(2231218))
                 {
-                    documenttype = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231333);
+                    documenttype = A.StringTable.Get(2231333);
                 }
-                else if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231247))
+                else if (OptionName == A.StringTable.Get(2231247))
                 {
-                    documenttype = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231390);
-                    WhereClause = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231447);
+                    documenttype = A.StringTable.Get(2231390);
+                    WhereClause = A.StringTable.Get(2231447);
                 }
 
-                lcScstring.Append(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346065));
-                lcScstring.Append(string.Format(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346148), prefix.UserName));
-                lcScstring.Append(string.Format(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346209), documenttype.ToUpper(), fivedocument));
+                lcScstring.Append(A.StringTable.Get(1346065));
+                lcScstring.Append(string.Format(A.StringTable.Get(1346148), prefix.UserName));
+                lcScstring.Append(string.Format(A.StringTable.Get(1346209), documenttype.ToUpper(), fivedocument));
 
                 // The first option uses its own script. Every other option uses the second script,
                 // which ends with WhereClause.
-                if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231189))
+                if (OptionName == A.StringTable.Get(2231189))
                 {
-                    lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231450);
+                    lcScript = A.StringTable.Get(2231450);
                     // FinancialYear must have at least four characters. Substring(0, 4) throws on
                     // a shorter value, and the catch below reports it.
-                    lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231531) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231564) + prefix.FinancialYear.Substring(0, 4) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231597);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231694);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231743);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231981);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232020);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232119);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232166);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232187);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232343);
-                    lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1380561) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351419) + prefix.FinancialYear.Substring(0, 4) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232364);
+                    lcScript = lcScript + A.StringTable.Get(2231531) + prefix.FirmNumber + A.StringTable.Get(2231564) + prefix.FinancialYear.Substring(0, 4) + A.StringTable.Get(2231597);
+                    lcScript += A.StringTable.Get(2231694);
+                    lcScript += A.StringTable.Get(2231743);
+                    lcScript += A.StringTable.Get(2231981);
+                    lcScript += A.StringTable.Get(2232020);
+                    lcScript += A.StringTable.Get(2232119);
+                    lcScript += A.StringTable.Get(2232166);
+                    lcScript += A.StringTable.Get(2232187);
+                    lcScript += A.StringTable.Get(2232343);
+                    lcScript = lcScript + A.StringTable.Get(1380561) + prefix.FirmNumber + A.StringTable.Get(351419) + prefix.FinancialYear.Substring(0, 4) + A.StringTable.Get(2232364);
                 }
                 else
                 {
-                    lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232427);
-                    lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231531) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232492) + prefix.FinancialYear.Substring(0, 4) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231597);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231694);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232527);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2231981);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232020);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232119);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232166);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232769);
-                    lcScript += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232343);
-                    lcScript = lcScript + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1380561) + prefix.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351419) + prefix.FinancialYear.Substring(0, 4) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2232947) + WhereClause + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2286);
+                    lcScript = A.StringTable.Get(2232427);
+                    lcScript = lcScript + A.StringTable.Get(2231531) + prefix.FirmNumber + A.StringTable.Get(2232492) + prefix.FinancialYear.Substring(0, 4) + A.StringTable.Get(2231597);
+                    lcScript += A.StringTable.Get(2231694);
+                    lcScript += A.StringTable.Get(2232527);
+                    lcScript += A.StringTable.Get(2231981);
+                    lcScript += A.StringTable.Get(2232020);
+                    lcScript += A.StringTable.Get(2232119);
+                    lcScript += A.StringTable.Get(2232166);
+                    lcScript += A.StringTable.Get(2232769);
+                    lcScript += A.StringTable.Get(2232343);
+                    lcScript = lcScript + A.StringTable.Get(1380561) + prefix.FirmNumber + A.StringTable.Get(351419) + prefix.FinancialYear.Substring(0, 4) + A.StringTable.Get(2232947) + WhereClause + A.StringTable.Get(2286);
                 }
 
                 OracleCommand lcm = Lc.gcConn.CreateCommand();
@@ -664,8 +664,8 @@ namespace DAL
                 lcm.ArrayBindCount = VOUCHERNOS.Count();
                 // Binding is by position, since BindByName is left false. The Add order below has
                 // to match the placeholder order in the script.
-                OracleParameter VOUCHERNOs = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(471428), OracleDbType.Char);
-                OracleParameter loImagesPara = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233010), OracleDbType.Blob);
+                OracleParameter VOUCHERNOs = new OracleParameter(A.StringTable.Get(471428), OracleDbType.Char);
+                OracleParameter loImagesPara = new OracleParameter(A.StringTable.Get(2233010), OracleDbType.Blob);
                 lcm.CommandText = lcScript;
                 lcm.Parameters.Clear();
                 VOUCHERNOs.Value = VOUCHERNOS.ToArray();
@@ -675,27 +675,27 @@ namespace DAL
                 int lnRowsAffected = lcm.ExecuteNonQuery();
 
                 txn.Commit();
-                return A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10371);
+                return A.StringTable.Get(10371);
             }
             catch (Exception Err)
             {
                 int errlnno = 0;
-                if (Regex.IsMatch(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)))
+                if (Regex.IsMatch(Err.StackTrace, A.StringTable.Get(10378)))
                 {
-                    if (Regex.Match(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)).Index > 0)
+                    if (Regex.Match(Err.StackTrace, A.StringTable.Get(10378)).Index > 0)
                     {
-                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10389), 0) + 6));
+                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.StringTable.Get(10389), 0) + 6));
                     }
                 }
                 // Unlike the other handlers, this message also carries the script text.
-                Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10402) + Err.Message + Environment.NewLine + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10449) + MethodBase.GetCurrentMethod().Name + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15719) + errlnno.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(342093) + lcScript;
+                Lc.gcErrormessage = A.StringTable.Get(10402) + Err.Message + Environment.NewLine + A.StringTable.Get(10449) + MethodBase.GetCurrentMethod().Name + A.StringTable.Get(15719) + errlnno.ToString() + A.StringTable.Get(342093) + lcScript;
 
                 if (txn != null) txn.Rollback();
                 if (Lc.gcConn.State == ConnectionState.Open)
                 {
                     Lc.gcConn.Close();
                 }
-                Lc.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233041) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, "");
+                Lc.WriteToErrorLog(A.StringTable.Get(2233041) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, "");
                 throw new Exception(Err.Message);
             }
         }
@@ -716,7 +716,7 @@ namespace DAL
             // one.
             if (string.IsNullOrWhiteSpace(tcmainfilename)) tcmainfilename = tcFilename;
             DataSet dsscriptmst = new DataSet();
-            string optname = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233074);
+            string optname = A.StringTable.Get(2233074);
             short sftptype = 0;
             OracleParameter ascOutParam = new OracleParameter();
             OracleParameter anIntOutparam = new OracleParameter();
@@ -725,7 +725,7 @@ namespace DAL
             string lcpayoutreturn = string.Empty;
             int lnretcntrec = 0;
             bool retryonce = false;
-            bllBase.FileWrite(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233142) + DateTime.Now.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233169)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(467824));
+            bllBase.FileWrite(A.StringTable.Get(2233121), A.StringTable.Get(2233142) + DateTime.Now.ToString(A.StringTable.Get(2233169)) + A.StringTable.Get(467824));
 
             DataTable DTProc = new DataTable();
             StringBuilder lcScstring = new StringBuilder();
@@ -735,31 +735,31 @@ namespace DAL
             OracleCommand lcSftpMST = Lc.gcConn.CreateCommand();
             string proname = string.Empty;
             string uploadmode = string.Empty;
-            string procedurestring = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(363388);
+            string procedurestring = A.StringTable.Get(363388);
             string responsereport = string.Empty;
             short programtype = 0;
             // Each of the three option groups selects the procedure name looked up below. The last
             // name listed in each group is also one of the three options that skip the file upload
             // and run a procedure with values from mList2.
-            if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233198) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233225) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233254) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233271) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233314))
+            if (tcOptionName == A.StringTable.Get(2233198) || tcOptionName == A.StringTable.Get(2233225) || tcOptionName == A.StringTable.Get(2233254) || tcOptionName == A.StringTable.Get(2233271) || tcOptionName == A.StringTable.Get(2233314))
             {
-                proname = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233619);
-                uploadmode = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233646);
+                proname = A.StringTable.Get(2233619);
+                uploadmode = A.StringTable.Get(2233646);
             }
-            else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233347) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233374) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233413) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233450))
+            else if (tcOptionName == A.StringTable.Get(2233347) || tcOptionName == A.StringTable.Get(2233374) || tcOptionName == A.StringTable.Get(2233413) || tcOptionName == A.StringTable.Get(2233450))
             {
-                proname = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233679);
-                uploadmode = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233706);
+                proname = A.StringTable.Get(2233679);
+                uploadmode = A.StringTable.Get(2233706);
             }
-            else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233483) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233510) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233543) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233586))
+            else if (tcOptionName == A.StringTable.Get(2233483) || tcOptionName == A.StringTable.Get(2233510) || tcOptionName == A.StringTable.Get(2233543) || tcOptionName == A.StringTable.Get(2233586))
             {
-                proname = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233739);
-                uploadmode = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233766);
+                proname = A.StringTable.Get(2233739);
+                uploadmode = A.StringTable.Get(2233766);
             }
 
-            lcScstring.Append(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346065));
-            lcScstring.Append(string.Format(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346148), prefix.UserName));
-            lcScstring.Append(string.Format(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346209), proname.ToUpper(), procedurestring));
+            lcScstring.Append(A.StringTable.Get(1346065));
+            lcScstring.Append(string.Format(A.StringTable.Get(1346148), prefix.UserName));
+            lcScstring.Append(string.Format(A.StringTable.Get(1346209), proname.ToUpper(), procedurestring));
             DataTable dtDetails = new dalLDClassLibrary(prefix).LD_DataTable(lcScstring.ToString(), false);
             lcErrmsg = Lc.gcErrormessage;
             valRes = Lc.gcErrormessage;
@@ -768,7 +768,7 @@ namespace DAL
             if (ErrorHelper.HasError(lcErrmsg)) { txn.Rollback(); DBConnection.Kill(Lc); throw new Exception(lcErrmsg); }
             else if (dtDetails.Rows.Count == 0)
             {
-                lcErrmsg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346339) + proname + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1346418);
+                lcErrmsg = A.StringTable.Get(1346339) + proname + A.StringTable.Get(1346418);
                 txn.Rollback(); DBConnection.Kill(Lc);
                 throw new Exception(lcErrmsg);
             }
@@ -776,7 +776,7 @@ namespace DAL
             string Path = bllBase.getDownloadPath() + tcFilename;
             // The three mList2-driven options send no file, so only the other options upload
             // first. An upload error recorded in Lc.gcErrormessage stops the method here.
-            if (tcOptionName != A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233450) && tcOptionName != A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233586) && tcOptionName != A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233314))
+            if (tcOptionName != A.StringTable.Get(2233450) && tcOptionName != A.StringTable.Get(2233586) && tcOptionName != A.StringTable.Get(2233314))
             {
                 WebRequestput.Serverfileupload("", Path, tcFilename, Lc);
                 valRes = Lc.gcErrormessage;
@@ -788,105 +788,105 @@ namespace DAL
             {
                 try
                 {
-                    if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233450) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233586) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233314))
+                    if (tcOptionName == A.StringTable.Get(2233450) || tcOptionName == A.StringTable.Get(2233586) || tcOptionName == A.StringTable.Get(2233314))
                     {
-                        if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233450))
+                        if (tcOptionName == A.StringTable.Get(2233450))
                         {
                             programtype = 3059;
-                            responsereport = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233799);
-                            lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233870);
+                            responsereport = A.StringTable.Get(2233799);
+                            lcSftpMST.CommandText = A.StringTable.Get(2233870);
                         }
-                        else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233586))
+                        else if (tcOptionName == A.StringTable.Get(2233586))
                         {
                             programtype = 3062;
-                            responsereport = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233959);
-                            lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234040);
+                            responsereport = A.StringTable.Get(2233959);
+                            lcSftpMST.CommandText = A.StringTable.Get(2234040);
                         }
-                        else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233314))
+                        else if (tcOptionName == A.StringTable.Get(2233314))
                         {
                             programtype = 3063;
-                            responsereport = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234129);
-                            lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234210);
+                            responsereport = A.StringTable.Get(2234129);
+                            lcSftpMST.CommandText = A.StringTable.Get(2234210);
                         }
 
                         lcSftpMST.CommandType = CommandType.StoredProcedure;
                         lcSftpMST.Transaction = txn;
-                        var FirmCodeP = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10783), OracleDbType.Char, 10);
+                        var FirmCodeP = new OracleParameter(A.StringTable.Get(10783), OracleDbType.Char, 10);
                         lcSftpMST.Parameters.Add(FirmCodeP).Value = Lc.gcFirmnumber;
 
-                        var FinParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10808), OracleDbType.Char, 9);
+                        var FinParam = new OracleParameter(A.StringTable.Get(10808), OracleDbType.Char, 9);
                         lcSftpMST.Parameters.Add(FinParam).Value = Lc.gcFinancialyear;
-                        if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233450))
+                        if (tcOptionName == A.StringTable.Get(2233450))
                         {
                             // These options need mList2 with at least one item. Only its first
                             // item is read.
-                            lcSftpMST.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234299), OracleDbType.Char)).Value = mList2[0].CVOUCHERSERIES;
-                            lcSftpMST.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798664), OracleDbType.Char)).Value = mList2[0].CTRANSFERMODE;
-                            lcSftpMST.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798697), OracleDbType.Char)).Value = mList2[0].CACCEPTEDMODE;
-                            lcSftpMST.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798730), OracleDbType.Char)).Value = mList2[0].CTRANSFERBANK;
-                            lcSftpMST.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798763), OracleDbType.Char)).Value = mList2[0].CTRANSFERTOBANK;
-                            lcSftpMST.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234330), OracleDbType.NChar)).Value = mList2[0].NPRODUCTCODE;
+                            lcSftpMST.Parameters.Add(new OracleParameter(A.StringTable.Get(2234299), OracleDbType.Char)).Value = mList2[0].CVOUCHERSERIES;
+                            lcSftpMST.Parameters.Add(new OracleParameter(A.StringTable.Get(1798664), OracleDbType.Char)).Value = mList2[0].CTRANSFERMODE;
+                            lcSftpMST.Parameters.Add(new OracleParameter(A.StringTable.Get(1798697), OracleDbType.Char)).Value = mList2[0].CACCEPTEDMODE;
+                            lcSftpMST.Parameters.Add(new OracleParameter(A.StringTable.Get(1798730), OracleDbType.Char)).Value = mList2[0].CTRANSFERBANK;
+                            lcSftpMST.Parameters.Add(new OracleParameter(A.StringTable.Get(1798763), OracleDbType.Char)).Value = mList2[0].CTRANSFERTOBANK;
+                            lcSftpMST.Parameters.Add(new OracleParameter(A.StringTable.Get(2234330), OracleDbType.NChar)).Value = mList2[0].NPRODUCTCODE;
                         }
-                        else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233586) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233314))
-                            lcSftpMST.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(481327), OracleDbType.Char)).Value = mList2[0].CVOUCHERSERIES;
+                        else if (tcOptionName == A.StringTable.Get(2233586) || tcOptionName == A.StringTable.Get(2233314))
+                            lcSftpMST.Parameters.Add(new OracleParameter(A.StringTable.Get(481327), OracleDbType.Char)).Value = mList2[0].CVOUCHERSERIES;
                         int lnResult = lcSftpMST.ExecuteNonQuery();
                         // Clearing mList2 sends these options past the batch block below, straight
                         // to the plain commit at the end.
                         mList2 = null;
                     }
-                    else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233198) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233225) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233254) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233271))
+                    else if (tcOptionName == A.StringTable.Get(2233198) || tcOptionName == A.StringTable.Get(2233225) || tcOptionName == A.StringTable.Get(2233254) || tcOptionName == A.StringTable.Get(2233271))
                     {
                         programtype = 2071;
-                        responsereport = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234357);
+                        responsereport = A.StringTable.Get(2234357);
                         sftptype = Convert.ToInt16(0);
                         // sftptype comes from the first row of this lookup. With no row it stays
                         // 0.
-                        DataTable ldtchksrpststus = new dalLDClassLibrary(prefix).LD_DataTable(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798181) + Lc.gcFirmnumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(56015), true);
+                        DataTable ldtchksrpststus = new dalLDClassLibrary(prefix).LD_DataTable(A.StringTable.Get(1798181) + Lc.gcFirmnumber + A.StringTable.Get(56015), true);
                         if (ldtchksrpststus != null && ldtchksrpststus.Rows.Count > 0)
                         {
-                            sftptype = Convert.ToInt16(ldtchksrpststus.Rows[0][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798467)]);
-                            if (sftptype == 0) lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234422);
-                            else lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234499);
+                            sftptype = Convert.ToInt16(ldtchksrpststus.Rows[0][A.StringTable.Get(1798467)]);
+                            if (sftptype == 0) lcSftpMST.CommandText = A.StringTable.Get(2234422);
+                            else lcSftpMST.CommandText = A.StringTable.Get(2234499);
                         }
 
                         lcSftpMST.CommandType = CommandType.StoredProcedure;
                         lcSftpMST.Transaction = txn;
 
-                        var FirmCodeP = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10783), OracleDbType.Char, 10);
+                        var FirmCodeP = new OracleParameter(A.StringTable.Get(10783), OracleDbType.Char, 10);
                         lcSftpMST.Parameters.Add(FirmCodeP).Value = Lc.gcFirmnumber;
-                        var FinParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10808), OracleDbType.Char, 9);
+                        var FinParam = new OracleParameter(A.StringTable.Get(10808), OracleDbType.Char, 9);
                         lcSftpMST.Parameters.Add(FinParam).Value = Lc.gcFinancialyear;
 
-                        var lcsInParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13540), OracleDbType.Char, 100);
+                        var lcsInParam = new OracleParameter(A.StringTable.Get(13540), OracleDbType.Char, 100);
                         lcSftpMST.Parameters.Add(lcsInParam).Value = tcFilename;
-                        var lcsInParam1 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798796), OracleDbType.Char, 200);
+                        var lcsInParam1 = new OracleParameter(A.StringTable.Get(1798796), OracleDbType.Char, 200);
                         lcSftpMST.Parameters.Add(lcsInParam1).Value = tcmainfilename;
-                        var lcsInParam11 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11049), OracleDbType.Char, 100);
+                        var lcsInParam11 = new OracleParameter(A.StringTable.Get(11049), OracleDbType.Char, 100);
                         lcSftpMST.Parameters.Add(lcsInParam11).Value = lc_outputDir;
-                        bllBase.FileWrite(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234582));
+                        bllBase.FileWrite(A.StringTable.Get(2233121), A.StringTable.Get(2234582));
                         lcSftpMST.ExecuteNonQuery();
-                        bllBase.FileWrite(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234647) + DateTime.Now.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233169)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(467824));
+                        bllBase.FileWrite(A.StringTable.Get(2233121), A.StringTable.Get(2234647) + DateTime.Now.ToString(A.StringTable.Get(2233169)) + A.StringTable.Get(467824));
                     }
-                    else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233347) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233374) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233413))
+                    else if (tcOptionName == A.StringTable.Get(2233347) || tcOptionName == A.StringTable.Get(2233374) || tcOptionName == A.StringTable.Get(2233413))
                     {
                         programtype = 742;
-                        responsereport = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234706);
+                        responsereport = A.StringTable.Get(2234706);
 
-                        DataTable ldtchksrpststus = new dalLDClassLibrary(prefix).LD_DataTable(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798181) + Lc.gcFirmnumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(56015), true);
+                        DataTable ldtchksrpststus = new dalLDClassLibrary(prefix).LD_DataTable(A.StringTable.Get(1798181) + Lc.gcFirmnumber + A.StringTable.Get(56015), true);
                         if (ldtchksrpststus != null && ldtchksrpststus.Rows.Count > 0)
                         {
-                            sftptype = Convert.ToInt16(ldtchksrpststus.Rows[0][A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798467)]);
-                            if (sftptype == 0) lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234771);
-                            else lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234848);
+                            sftptype = Convert.ToInt16(ldtchksrpststus.Rows[0][A.StringTable.Get(1798467)]);
+                            if (sftptype == 0) lcSftpMST.CommandText = A.StringTable.Get(2234771);
+                            else lcSftpMST.CommandText = A.StringTable.Get(2234848);
                         }
 
                         lcSftpMST.CommandType = CommandType.StoredProcedure;
                         lcSftpMST.Transaction = txn;
 
 
-                        var FirmCodeP = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10783), OracleDbType.Char, 10);
+                        var FirmCodeP = new OracleParameter(A.StringTable.Get(10783), OracleDbType.Char, 10);
                         lcSftpMST.Parameters.Add(FirmCodeP).Value = Lc.gcFirmnumber;
-                        var FinParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10808), OracleDbType.Char, 9);
+                        var FinParam = new OracleParameter(A.StringTable.Get(10808), OracleDbType.Char, 9);
                         lcSftpMST.Parameters.Add(FinParam).Value = Lc.gcFinancialyear;
 
                         // Binding is by position, since BindByName is left false. For sftptype 1
@@ -894,33 +894,33 @@ namespace DAL
                         // name, and the three outputs must come last.
                         if (sftptype == 1)
                         {
-                            var lcListkvarParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234931), OracleDbType.Char, 100);
+                            var lcListkvarParam = new OracleParameter(A.StringTable.Get(2234931), OracleDbType.Char, 100);
                             lcSftpMST.Parameters.Add(lcListkvarParam).Value = string.Empty;
-                            var lcListkconst1Param = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234964), OracleDbType.Char, 100);
+                            var lcListkconst1Param = new OracleParameter(A.StringTable.Get(2234964), OracleDbType.Char, 100);
                             lcSftpMST.Parameters.Add(lcListkconst1Param).Value = string.Empty;
-                            var lcListkopaParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2234997), OracleDbType.Char, 100);
+                            var lcListkopaParam = new OracleParameter(A.StringTable.Get(2234997), OracleDbType.Char, 100);
                             lcSftpMST.Parameters.Add(lcListkopaParam).Value = string.Empty;
-                            var lcListkoparaParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235030), OracleDbType.Char, 100);
+                            var lcListkoparaParam = new OracleParameter(A.StringTable.Get(2235030), OracleDbType.Char, 100);
                             lcSftpMST.Parameters.Add(lcListkoparaParam).Value = string.Empty;
                         }
 
-                        var lcsOutParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13540), OracleDbType.Char, 100);
+                        var lcsOutParam = new OracleParameter(A.StringTable.Get(13540), OracleDbType.Char, 100);
                         lcSftpMST.Parameters.Add(lcsOutParam).Value = tcFilename;
-                        var lcsOutParam1 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798796), OracleDbType.Char, 200);
+                        var lcsOutParam1 = new OracleParameter(A.StringTable.Get(1798796), OracleDbType.Char, 200);
                         lcSftpMST.Parameters.Add(lcsOutParam1).Value = tcmainfilename;
-                        var lcsOutParam11 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11049), OracleDbType.Char, 100);
+                        var lcsOutParam11 = new OracleParameter(A.StringTable.Get(11049), OracleDbType.Char, 100);
                         lcSftpMST.Parameters.Add(lcsOutParam11).Value = lc_outputDir;
-                        var lcsOutParam12 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798825), OracleDbType.Char, 100);
+                        var lcsOutParam12 = new OracleParameter(A.StringTable.Get(1798825), OracleDbType.Char, 100);
                         lcSftpMST.Parameters.Add(lcsOutParam12).Value = 0;
                         if (sftptype == 1)
                         {
-                            ascOutParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13679), OracleDbType.Char, 2000);
+                            ascOutParam = new OracleParameter(A.StringTable.Get(13679), OracleDbType.Char, 2000);
                             ascOutParam.Direction = ParameterDirection.Output;
                             var ascParam = lcSftpMST.Parameters.Add(ascOutParam);
-                            anIntOutparam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1962360), OracleDbType.Int32, 2000);
+                            anIntOutparam = new OracleParameter(A.StringTable.Get(1962360), OracleDbType.Int32, 2000);
                             anIntOutparam.Direction = ParameterDirection.Output;
                             var anIntParam = lcSftpMST.Parameters.Add(anIntOutparam);
-                            ascOutParamReturn = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13696), OracleDbType.Char, 2000);
+                            ascOutParamReturn = new OracleParameter(A.StringTable.Get(13696), OracleDbType.Char, 2000);
                             ascOutParamReturn.Direction = ParameterDirection.Output;
                             var ascParam1 = lcSftpMST.Parameters.Add(ascOutParamReturn);
                         }
@@ -940,7 +940,7 @@ namespace DAL
                                 // Otherwise lcpayoutfile is cleared, so no result row is added
                                 // below. A non-blank result shorter than two characters throws at
                                 // Substring.
-                                if (!string.IsNullOrWhiteSpace(valRes) && valRes.Substring(0, 2) == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1763) && System.IO.File.Exists(bllBase.getDownloadPath() + lcpayoutfile))
+                                if (!string.IsNullOrWhiteSpace(valRes) && valRes.Substring(0, 2) == A.StringTable.Get(1763) && System.IO.File.Exists(bllBase.getDownloadPath() + lcpayoutfile))
                                 {
                                     valRes = new dalLDClassLibrary(prefix).DowenloadDataServer(lcpayoutreturn, bllBase.getDownloadPath() + lcpayoutreturn, false);
                                     if (ErrorHelper.HasError(valRes)) throw new Exception(valRes);
@@ -949,54 +949,54 @@ namespace DAL
                                 // This resets the message so that the copy into valRes further
                                 // down picks up this literal, the one this class returns after a
                                 // successful commit, rather than an earlier message.
-                                Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10371);
+                                Lc.gcErrormessage = A.StringTable.Get(10371);
                             }
                         }
                     }
-                    else if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233483) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233510) || tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233543))
+                    else if (tcOptionName == A.StringTable.Get(2233483) || tcOptionName == A.StringTable.Get(2233510) || tcOptionName == A.StringTable.Get(2233543))
                     {
                         programtype = 744;
-                        responsereport = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235063);
+                        responsereport = A.StringTable.Get(2235063);
 
-                        lcSftpMST.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235128);
+                        lcSftpMST.CommandText = A.StringTable.Get(2235128);
 
                         lcSftpMST.CommandType = CommandType.StoredProcedure;
                         lcSftpMST.Transaction = txn;
 
 
-                        var FirmCodeP = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10783), OracleDbType.Char, 10);
+                        var FirmCodeP = new OracleParameter(A.StringTable.Get(10783), OracleDbType.Char, 10);
                         lcSftpMST.Parameters.Add(FirmCodeP).Value = Lc.gcFirmnumber;
 
-                        var FinParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10808), OracleDbType.Char, 9);
+                        var FinParam = new OracleParameter(A.StringTable.Get(10808), OracleDbType.Char, 9);
                         lcSftpMST.Parameters.Add(FinParam).Value = Lc.gcFinancialyear;
 
-                        var lcsOutParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13540), OracleDbType.Char, 100);
+                        var lcsOutParam = new OracleParameter(A.StringTable.Get(13540), OracleDbType.Char, 100);
                         lcSftpMST.Parameters.Add(lcsOutParam).Value = tcFilename;
-                        var lcsOutParam1 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1798796), OracleDbType.Char, 200);
+                        var lcsOutParam1 = new OracleParameter(A.StringTable.Get(1798796), OracleDbType.Char, 200);
                         lcSftpMST.Parameters.Add(lcsOutParam1).Value = tcmainfilename;
-                        var lcsOutParam11 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11049), OracleDbType.Char, 100);
+                        var lcsOutParam11 = new OracleParameter(A.StringTable.Get(11049), OracleDbType.Char, 100);
                         lcSftpMST.Parameters.Add(lcsOutParam11).Value = lc_outputDir;
                         lcSftpMST.ExecuteNonQuery();
                     }
 
-                    string dForm1 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121);
-                    string sForm1 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235205);
-                    bllBase.FileWrite(dForm1, sForm1 + DateTime.Now.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233169)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(467824));
+                    string dForm1 = A.StringTable.Get(2233121);
+                    string sForm1 = A.StringTable.Get(2235205);
+                    bllBase.FileWrite(dForm1, sForm1 + DateTime.Now.ToString(A.StringTable.Get(2233169)) + A.StringTable.Get(467824));
                     valRes = string.Empty;
                     procedurestring = string.Empty;
-                    procedurestring = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(473201) + optname + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235260);
-                    procedurestring = procedurestring + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10546) + optname + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235331) + optname + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235392) + optname + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235445);
-                    procedurestring = procedurestring + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235500) + optname + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10546) + optname;
+                    procedurestring = A.StringTable.Get(473201) + optname + A.StringTable.Get(2235260);
+                    procedurestring = procedurestring + A.StringTable.Get(10546) + optname + A.StringTable.Get(2235331) + optname + A.StringTable.Get(2235392) + optname + A.StringTable.Get(2235445);
+                    procedurestring = procedurestring + A.StringTable.Get(2235500) + optname + A.StringTable.Get(10546) + optname;
                     Lc.moDataadapter = new OracleDataAdapter(procedurestring, Lc.gcConn);
                     int noofRecs = Lc.moDataadapter.Fill(DTProc);
-                    string dForm2 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121);
-                    string sForm2 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235513);
-                    bllBase.FileWrite(dForm2, sForm2 + DateTime.Now.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233169)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(467824));
-                    bllBase.FileWrite(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121), procedurestring);
+                    string dForm2 = A.StringTable.Get(2233121);
+                    string sForm2 = A.StringTable.Get(2235513);
+                    bllBase.FileWrite(dForm2, sForm2 + DateTime.Now.ToString(A.StringTable.Get(2233169)) + A.StringTable.Get(467824));
+                    bllBase.FileWrite(A.StringTable.Get(2233121), procedurestring);
 
                     if (DTProc != null && DTProc.Rows.Count > 0)
                     {
-                        bllBase.FileWrite(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235570) + DTProc.Rows.Count.ToString());
+                        bllBase.FileWrite(A.StringTable.Get(2233121), A.StringTable.Get(2235570) + DTProc.Rows.Count.ToString());
                     }
 
                     // This adds one extra row whose only set column joins the payout file name,
@@ -1005,16 +1005,16 @@ namespace DAL
                     // separator + return file.
                     if (sftptype == 1 && !string.IsNullOrWhiteSpace(lcpayoutfile))
                     {
-                        valRes = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1961385) + lcpayoutfile + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13764) + lnretcntrec.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13764) + lcpayoutreturn;
-                        var rfile = DTProc.Columns.Add(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235591));
+                        valRes = A.StringTable.Get(1961385) + lcpayoutfile + A.StringTable.Get(13764) + lnretcntrec.ToString() + A.StringTable.Get(13764) + lcpayoutreturn;
+                        var rfile = DTProc.Columns.Add(A.StringTable.Get(2235591));
                         DataRow drow = DTProc.NewRow();
-                        drow[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235591)] = valRes;
+                        drow[A.StringTable.Get(2235591)] = valRes;
                         DTProc.Rows.Add(drow);
                     }
                     else valRes = Lc.gcErrormessage;
                     // The status rows are written to XML before the error check, so they are kept
                     // even when the next line throws.
-                    XmlFileWriter.DataTableToXml(DTProc, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235610) + bllBase.getFileName(), true);
+                    XmlFileWriter.DataTableToXml(DTProc, A.StringTable.Get(2235610) + bllBase.getFileName(), true);
                     if (ErrorHelper.HasError(valRes)) throw new Exception(valRes);
 
                     if (mList2 != null)
@@ -1022,14 +1022,14 @@ namespace DAL
                         // Rows whose status column is 0 count as errors. The query is deferred and
                         // runs again on each Count.
                         var cnt = from myRow in DTProc.AsEnumerable()
-                                  where myRow.Field<Int16>(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5251812)) == 0
+                                  where myRow.Field<Int16>(A.StringTable.Get(5251812)) == 0
                                   select myRow;
                         int error_cnt = cnt.Count();
                         // The inner Where repeats the filter that built cnt, so this holds exactly
                         // when mList2 has items and error_cnt is 0.
-                        if (mList2 != null && mList2.Count > 0 && cnt.Where(c => c.Field<Int16>(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5251812)) == 0).Count() == 0)
+                        if (mList2 != null && mList2.Count > 0 && cnt.Where(c => c.Field<Int16>(A.StringTable.Get(5251812)) == 0).Count() == 0)
                         {
-                            if (tcOptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233413))
+                            if (tcOptionName == A.StringTable.Get(2233413))
                             {
                                 // Both helpers commit txn themselves. On failure they roll it back
                                 // and rethrow into the catch below.
@@ -1037,7 +1037,7 @@ namespace DAL
                             }
                             else
                             {
-                                procedurestring = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235625);
+                                procedurestring = A.StringTable.Get(2235625);
                                 DataTable DT = new DataTable();
                                 Lc.moDataadapter = new OracleDataAdapter(procedurestring, Lc.gcConn);
                                 Lc.moDataadapter.Fill(DT);
@@ -1060,7 +1060,7 @@ namespace DAL
                             // ScanPay_Auto or pay_insrt_coll_transactionwith_lockedrest has
                             // already finished.
                             if (txn != null && txn.Connection != null) txn.Rollback();
-                            lcErrmsg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235728);
+                            lcErrmsg = A.StringTable.Get(2235728);
                             if (!string.IsNullOrWhiteSpace(ErrResponseFile))
                                 XmlFileWriter.DataTableToXml(DTProc, ErrResponseFile, true);
                         }
@@ -1068,11 +1068,11 @@ namespace DAL
                         {
                             // Only the Commit is inside the if. The lcErrmsg assignment after it
                             // on the same line always runs.
-                            if (txn != null && txn.Connection != null) txn.Commit(); lcErrmsg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235821);
+                            if (txn != null && txn.Connection != null) txn.Commit(); lcErrmsg = A.StringTable.Get(2235821);
                         }
                         // Payrequestreinitialize runs after the commit or rollback above, on the
                         // request XML in tcPayxmlfile.
-                        if (lcAddOpt == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1802346))
+                        if (lcAddOpt == A.StringTable.Get(1802346))
                         {
                             schilcustomization.dalderia lcschCust = new schilcustomization.dalderia();
                             lcschCust.Payrequestreinitialize(Lc, tcPayxmlfile);
@@ -1081,23 +1081,23 @@ namespace DAL
                         }
 
                         DataTable dtsel = new DataTable();
-                        procedurestring = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235908);
+                        procedurestring = A.StringTable.Get(2235908);
                         Lc.moDataadapter = new OracleDataAdapter(procedurestring, Lc.gcConn);
                         int dtselcnt = Lc.moDataadapter.Fill(dtsel);
                         valRes = Lc.gcErrormessage;
                         if (ErrorHelper.HasError(valRes)) throw new Exception(valRes);
                         // When this fixed file exists, its XML rows are read into DTProc, so the
                         // caller receives them along with the status rows.
-                        if (System.IO.File.Exists(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235979)))
+                        if (System.IO.File.Exists(A.StringTable.Get(2235979)))
                         {
-                            lcErrmsg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235821);
-                            var yu = DTProc.ReadXml(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2235979));
+                            lcErrmsg = A.StringTable.Get(2235821);
+                            var yu = DTProc.ReadXml(A.StringTable.Get(2235979));
                         }
-                        string message = responsereport + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236135);
+                        string message = responsereport + A.StringTable.Get(2236135);
                         // The history entry records programtype, which the option branch above
                         // sets.
-                        new dalLDClassLibrary(prefix).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236158), message, programtype, "", "", "", 0, false, 1);
-                        DALHelper.DataTableToXml(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236171) + Guid.NewGuid().ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(344098), DTProc);
+                        new dalLDClassLibrary(prefix).OptionHistory(A.StringTable.Get(2236158), message, programtype, "", "", "", 0, false, 1);
+                        DALHelper.DataTableToXml(A.StringTable.Get(2236171) + Guid.NewGuid().ToString() + A.StringTable.Get(344098), DTProc);
                     }
                     else
                     {
@@ -1108,13 +1108,13 @@ namespace DAL
                 }
                 catch (Exception Err)
                 {
-                    bllBase.FileWrite(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121), Err.Message + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(14040) + Err.StackTrace);
+                    bllBase.FileWrite(A.StringTable.Get(2233121), Err.Message + A.StringTable.Get(14040) + Err.StackTrace);
                     // One retry is allowed for a message containing this text. The finally runs
                     // before continue, so the second pass starts after DBConnection.Kill(Lc) has
                     // already run.
-                    if (!retryonce && Err.Message.Contains(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236192)))
+                    if (!retryonce && Err.Message.Contains(A.StringTable.Get(2236192)))
                     {
-                        bllBase.FileWrite(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233121), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236245));
+                        bllBase.FileWrite(A.StringTable.Get(2233121), A.StringTable.Get(2236245));
                         retryonce = true; continue;
                     }
                     // When ErrorHelper.HasError yields a lock-user text, that text is thrown
@@ -1151,21 +1151,21 @@ namespace DAL
                         // marker at 13 give Substring(7, 6). A missing end marker, or one before
                         // the start, gives a negative length and throws. Items without the marker
                         // still add an empty quoted token.
-                        if (data.icnarration4.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(523609)) > 0)
-                            strTokennoToBeUpdated = data.icnarration4.Substring(data.icnarration4.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(523609)) + 2, data.icnarration4.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(468072)) - data.icnarration4.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(523609)) - 2);
+                        if (data.icnarration4.IndexOf(A.StringTable.Get(523609)) > 0)
+                            strTokennoToBeUpdated = data.icnarration4.Substring(data.icnarration4.IndexOf(A.StringTable.Get(523609)) + 2, data.icnarration4.IndexOf(A.StringTable.Get(468072)) - data.icnarration4.IndexOf(A.StringTable.Get(523609)) - 2);
 
                         // The first token gets one leading literal and every later token another,
                         // so the list builds up in item order. Quotes inside a token are doubled.
-                        accountupdate = accountupdate + (string.IsNullOrEmpty(accountupdate) ? A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236297) : A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236292)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236304) + strTokennoToBeUpdated.Replace("'", "''") + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2286);
+                        accountupdate = accountupdate + (string.IsNullOrEmpty(accountupdate) ? A.StringTable.Get(2236297) : A.StringTable.Get(2236292)) + A.StringTable.Get(2236304) + strTokennoToBeUpdated.Replace("'", "''") + A.StringTable.Get(2286);
                     }
 
                     if (!string.IsNullOrEmpty(accountupdate))
                     {
-                        accountupdate += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1972382);
+                        accountupdate += A.StringTable.Get(1972382);
 
                         // accountupdate is concatenated into both statements rather than bound.
                         // The two statements run in one transaction and commit together.
-                        lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236357) + accountupdate + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(95167);
+                        lcScript = A.StringTable.Get(2236357) + accountupdate + A.StringTable.Get(95167);
                         OracleCommand lcm = Lc.gcConn.CreateCommand();
                         txn = Lc.gcConn.BeginTransaction();
                         lcm.CommandType = CommandType.Text;
@@ -1174,13 +1174,13 @@ namespace DAL
                         lcm.CommandText = lcScript;
                         lcm.Parameters.Clear();
                         lcm.ExecuteNonQuery();
-                        lcScript = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236677) + accountupdate;
+                        lcScript = A.StringTable.Get(2236677) + accountupdate;
                         lcm.ArrayBindCount = 1;
                         lcm.CommandText = lcScript;
                         lcm.Parameters.Clear();
                         lcm.ExecuteNonQuery();
                         txn.Commit();
-                        lcErrmsg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10371);
+                        lcErrmsg = A.StringTable.Get(10371);
                     }
                 }
                 return lcErrmsg;
@@ -1188,14 +1188,14 @@ namespace DAL
             catch (Exception Err)
             {
                 int errlnno = 0;
-                if (Regex.IsMatch(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)))
+                if (Regex.IsMatch(Err.StackTrace, A.StringTable.Get(10378)))
                 {
-                    if (Regex.Match(Err.StackTrace, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)).Index > 0)
+                    if (Regex.Match(Err.StackTrace, A.StringTable.Get(10378)).Index > 0)
                     {
-                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10389), 0) + 6));
+                        errlnno = Convert.ToInt32(Err.StackTrace.Substring(Err.StackTrace.IndexOf(A.StringTable.Get(10389), 0) + 6));
                     }
                 }
-                Lc.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10402) + Err.Message + Environment.NewLine + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10449) + MethodBase.GetCurrentMethod().Name + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15719) + errlnno.ToString();
+                Lc.gcErrormessage = A.StringTable.Get(10402) + Err.Message + Environment.NewLine + A.StringTable.Get(10449) + MethodBase.GetCurrentMethod().Name + A.StringTable.Get(15719) + errlnno.ToString();
                 // txn is still null when the failure happened before BeginTransaction, for example
                 // during token extraction.
                 if (txn != null)
@@ -1206,7 +1206,7 @@ namespace DAL
                 {
                     Lc.gcConn.Close();
                 }
-                Lc.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2233041) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, "");
+                Lc.WriteToErrorLog(A.StringTable.Get(2233041) + MethodBase.GetCurrentMethod().Name, Err.StackTrace, Lc.gcErrormessage, Lc.gcFirmnumber, Lc.gcUserid + Lc.gcLoginipaddress, "");
                 throw new Exception(Err.Message);
             }
         }

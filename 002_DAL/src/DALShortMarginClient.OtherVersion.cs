@@ -39,15 +39,15 @@ namespace DAL
                 
                 int lnSMenuid = 2386;
                
-                string tcStatus = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403335);
-                new dalLDClassLibrary(msCurrUser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(292947), tcStatus, lnSMenuid, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2738), "", "", 0, true);
+                string tcStatus = A.StringTable.Get(403335);
+                new dalLDClassLibrary(msCurrUser).OptionHistory(A.StringTable.Get(292947), tcStatus, lnSMenuid, A.StringTable.Get(2738), "", "", 0, true);
                                
 
-                sQry = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403460);
-                sQry += A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403583);
-                sQry = sQry + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403628) + msCurrUser.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5040);
-                sQry = sQry + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403669) + ldStartDate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403718)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5040);
-                sQry = sQry + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403743) + ldEndDate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(403718)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5040);
+                sQry = A.StringTable.Get(403460);
+                sQry += A.StringTable.Get(403583);
+                sQry = sQry + A.StringTable.Get(403628) + msCurrUser.FirmNumber + A.StringTable.Get(5040);
+                sQry = sQry + A.StringTable.Get(403669) + ldStartDate.ToString(A.StringTable.Get(403718)) + A.StringTable.Get(5040);
+                sQry = sQry + A.StringTable.Get(403743) + ldEndDate.ToString(A.StringTable.Get(403718)) + A.StringTable.Get(5040);
 
                 dbCommand = db.GetSqlStringCommand(sQry);
 

@@ -68,7 +68,7 @@ namespace DAL
 
                     string lcStatus = cls_strumentalvalue.cDocumentViewed;
 
-                    new dalLDClassLibrary(CurrUserObj).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13321), lcStatus, 2870, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                    new dalLDClassLibrary(CurrUserObj).OptionHistory(A.StringTable.Get(13321), lcStatus, 2870, A.StringTable.Get(13356), "", "", 0, true, 1);
 
                     Inspection.Inspectionofbooksofaccounts Lobj = new Inspection.Inspectionofbooksofaccounts();
 

@@ -49,12 +49,12 @@ namespace DAL
             string lcSqlStrmain = string.Empty;
             try
             {
-                lcSqlStrmain = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3954396);
+                lcSqlStrmain = A.StringTable.Get(3954396);
 
                 cmd = database.GetSqlStringCommand(lcSqlStrmain);
                 // The statement returns its rows through this cursor parameter. Without it,
                 // ExecuteDataSet gets no result set from Oracle.
-                DBHelper.AddCursor(ref cmd, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(360888));
+                DBHelper.AddCursor(ref cmd, A.StringTable.Get(360888));
 
                 ds = database.ExecuteDataSet(cmd);
             }
@@ -84,7 +84,7 @@ namespace DAL
             {
                 // The GST route writes no table into dt, so the caller gets back an empty
                 // DataTable and only tcOutputfile carries the result.
-                if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3954626))
+                if (OptionName == A.StringTable.Get(3954626))
                 {
                     // The payable data is fetched and exported to XML before the voucher is built,
                     // because the voucher call reads that file from the download path.
@@ -104,7 +104,7 @@ namespace DAL
                                                 tcExchcode, tcExchangeoperation, tcNarrationline1,
                                                 tcNarrationline2, tcNarrationline3, tcNarrationline4,
                                                 tdJournaldate, out tcOutputfile, tnAngleselection,
-                                                tnBondstampcharges, tnIncludeauction, bllBase.getDownloadPath() + FileName1 + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(344098));
+                                                tnBondstampcharges, tnIncludeauction, bllBase.getDownloadPath() + FileName1 + A.StringTable.Get(344098));
 
                     gcErrormsg = objLd.gcErrormessage;
                     if (ErrorHelper.HasError(gcErrormsg)) throw new Exception(gcErrormsg);
@@ -147,34 +147,34 @@ namespace DAL
             Stampcharges.stampcharge objStateStampCharges = new Stampcharges.stampcharge();
             try
             {
-                if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3954659))
+                if (OptionName == A.StringTable.Get(3954659))
                 {
                     // The exchange list is rewritten into the form the engine expects before the
                     // call. Replace already leaves the string unchanged when the token is absent,
                     // so the Contains test changes nothing. A null tcExchange throws here.
-                    if (tcExchange.Contains(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236))) tcExchange = tcExchange.Replace(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2468));
+                    if (tcExchange.Contains(A.StringTable.Get(2236))) tcExchange = tcExchange.Replace(A.StringTable.Get(2236), A.StringTable.Get(2468));
                     dt = objStateStampCharges.Stampcharges(nAngleSelection, tnEntireExchange, tcExchange, tcStateselection, StartDate, EndDate, objLd, tnBondstampcharges, tnIncludeauction);
                 }
-                else if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1415264))
+                else if (OptionName == A.StringTable.Get(1415264))
                 {
                     // This branch does the same rewrite into a local copy and leaves tcExchange
                     // unchanged.
-                    string lcExchange = tcExchange.Replace(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2468));
+                    string lcExchange = tcExchange.Replace(A.StringTable.Get(2236), A.StringTable.Get(2468));
                     dt = objStateStampCharges.Stampcharges(nAngleSelection, tnEntireExchange, lcExchange, tcStateselection, StartDate, EndDate, objLd, tnBondstampcharges, tnIncludeauction);
                 }
-                else if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3954690))
+                else if (OptionName == A.StringTable.Get(3954690))
                 {
-                    if (tcExchange.Contains(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236))) tcExchange = tcExchange.Replace(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2468));
+                    if (tcExchange.Contains(A.StringTable.Get(2236))) tcExchange = tcExchange.Replace(A.StringTable.Get(2236), A.StringTable.Get(2468));
                     dt = objStateStampCharges.Stampcharges(nAngleSelection, tnEntireExchange, tcExchange, tcStateselection, StartDate, EndDate, objLd, tnBondstampcharges, tnIncludeauction);
                 }
-                else if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3954723))
+                else if (OptionName == A.StringTable.Get(3954723))
                 {
-                    if (tcExchange.Contains(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236))) tcExchange = tcExchange.Replace(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2468));
+                    if (tcExchange.Contains(A.StringTable.Get(2236))) tcExchange = tcExchange.Replace(A.StringTable.Get(2236), A.StringTable.Get(2468));
                     dt = objStateStampCharges.Stampcharges(nAngleSelection, tnEntireExchange, tcExchange, tcStateselection, StartDate, EndDate, objLd, tnBondstampcharges, tnIncludeauction);
                 }
-                else if (OptionName == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3954756))
+                else if (OptionName == A.StringTable.Get(3954756))
                 {
-                    if (tcExchange.Contains(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236))) tcExchange = tcExchange.Replace(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2236), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2468));
+                    if (tcExchange.Contains(A.StringTable.Get(2236))) tcExchange = tcExchange.Replace(A.StringTable.Get(2236), A.StringTable.Get(2468));
                     dt = objStateStampCharges.Stampcharges(nAngleSelection, tnEntireExchange, tcExchange, tcStateselection, StartDate, EndDate, objLd, tnBondstampcharges, tnIncludeauction);
                 }
                 // One check covers every branch, because the engine leaves its message on the

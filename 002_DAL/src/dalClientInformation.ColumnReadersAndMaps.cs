@@ -4,7 +4,7 @@ namespace DAL {
             // The integer is never a column name or position itself; whatever this call returns
             // indexes the row. If it names a column the row's table lacks, the DataRow indexer
             // throws, so every key below must match a column in the query's result.
-            return row[A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(columnKey)];
+            return row[A.StringTable.Get(columnKey)];
         }
 
         /// <summary>

@@ -34,7 +34,7 @@ namespace DAL
                     // it executes.
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245237);
+                    cmd.CommandText = A.StringTable.Get(5245237);
                     // The parameter is cloned because an OracleParameter can belong to only one
                     // command's parameter collection at a time. Adding the shared instance
                     // directly to a second step's command would throw, so every step adds its own
@@ -46,11 +46,11 @@ namespace DAL
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
                     // The start entry is written before execution, so a log with a start entry and
                     // no end entry shows a step that was interrupted or failed.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245284));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245284));
                     cmd.ExecuteNonQuery();
                     // This end entry is reached only when ExecuteNonQuery returns without
                     // throwing.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245335));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245335));
                 }
                 catch (Exception e)
                 {
@@ -58,11 +58,11 @@ namespace DAL
                     // same separator between them. When there is no inner exception, the
                     // null-conditional yields null, and string.Concat treats null as empty, so the
                     // separators still appear with nothing between them.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245380), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245380), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
                     // The failure is recorded on the shared state rather than thrown, so the later
                     // steps can still be called after this one fails. A successful run leaves the
                     // status untouched, so its value then is whatever it was set to beforehand.
-                    c9f91649760cd720e926cdcac8e662abe.Step1Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Step1Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -78,7 +78,7 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245403);
+                    cmd.CommandText = A.StringTable.Get(5245403);
                     // Each step takes its own clones, so a value set on one command's parameters
                     // is never seen by the shared originals or by another step.
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
@@ -89,10 +89,10 @@ namespace DAL
                 {
                     // The failure entry has the same layout as in the other steps; only the
                     // step-specific label differs.
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245456), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245456), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
                     // Only Step2Status is marked here. The other step statuses and the transaction
                     // itself are left for the caller to examine.
-                    c9f91649760cd720e926cdcac8e662abe.Step2Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Step2Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -108,17 +108,17 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245505);
+                    cmd.CommandText = A.StringTable.Get(5245505);
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245552));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245552));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245623));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245623));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245674), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step3Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245674), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Step3Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -133,17 +133,17 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245717);
+                    cmd.CommandText = A.StringTable.Get(5245717);
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245764));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245764));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245835));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245835));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245886), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step4Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5245886), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Step4Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -158,17 +158,17 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245929);
+                    cmd.CommandText = A.StringTable.Get(5245929);
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5245978));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5245978));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246037));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246037));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246104), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step5Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246104), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Step5Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -183,17 +183,17 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246149);
+                    cmd.CommandText = A.StringTable.Get(5246149);
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246198));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246198));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246271));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246271));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246338), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step6Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246338), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Step6Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -208,17 +208,17 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246383);
+                    cmd.CommandText = A.StringTable.Get(5246383);
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246424));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246424));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246489));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246489));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246548), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step7Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246548), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Step7Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -233,17 +233,17 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246585);
+                    cmd.CommandText = A.StringTable.Get(5246585);
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246632));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246632));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246703));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246703));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246768), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step8Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5246768), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Step8Status = A.StringTable.Get(335131);
                 }
             }
 
@@ -260,17 +260,17 @@ namespace DAL
                     cmd.Connection = c9f91649760cd720e926cdcac8e662abe.Owner.dbConnection.gcConn;
                     cmd.Transaction = c9f91649760cd720e926cdcac8e662abe.Transaction;
                     cmd.CommandType = CommandType.StoredProcedure;
-                    cmd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246811);
+                    cmd.CommandText = A.StringTable.Get(5246811);
                     cmd.Parameters.Add(c3d7dd33f8bfbdef9505e098c8cc74ba2.Clone());
                     cmd.Parameters.Add(c57c66042689f05d18acefda2954a7396.Clone());
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246864));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246864));
                     cmd.ExecuteNonQuery();
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5246941));
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(c9f91649760cd720e926cdcac8e662abe.LogPrefix + A.StringTable.Get(5246941));
                 }
                 catch (Exception e)
                 {
-                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(5247012), e.Message, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.InnerException?.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(334269), e.StackTrace }));
-                    c9f91649760cd720e926cdcac8e662abe.Step9Status = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(335131);
+                    c9f91649760cd720e926cdcac8e662abe.Owner.WriteLog(string.Concat(new string[] { c9f91649760cd720e926cdcac8e662abe.LogPrefix, A.StringTable.Get(5247012), e.Message, A.StringTable.Get(334269), e.InnerException?.ToString(), A.StringTable.Get(334269), e.StackTrace }));
+                    c9f91649760cd720e926cdcac8e662abe.Step9Status = A.StringTable.Get(335131);
                 }
             }
         }

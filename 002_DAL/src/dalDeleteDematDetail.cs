@@ -56,18 +56,18 @@ namespace DAL
             System.Data.Common.DbCommand cmd = null;
             try
             {
-                cmd = databs.GetStoredProcCommand(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136227));
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(235), DbType.String, vDelDemaEntyExParm.icfirmnumber);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(291), DbType.String, vDelDemaEntyExParm.icexchcode);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(312), DbType.String, vDelDemaEntyExParm.icbooktype);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(333), DbType.String, vDelDemaEntyExParm.icbooktypecode);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(362), DbType.Int32, vDelDemaEntyExParm.insettlement);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(545372), DbType.String, vDelDemaEntyExParm.idstartdate);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(545395), DbType.String, vDelDemaEntyExParm.idenddate);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136159), DbType.String, vDelDemaEntyExParm.ictransactiontype);
+                cmd = databs.GetStoredProcCommand(Src.StringTable.Get(2136227));
+                databs.AddInParameter(cmd, Src.StringTable.Get(235), DbType.String, vDelDemaEntyExParm.icfirmnumber);
+                databs.AddInParameter(cmd, Src.StringTable.Get(291), DbType.String, vDelDemaEntyExParm.icexchcode);
+                databs.AddInParameter(cmd, Src.StringTable.Get(312), DbType.String, vDelDemaEntyExParm.icbooktype);
+                databs.AddInParameter(cmd, Src.StringTable.Get(333), DbType.String, vDelDemaEntyExParm.icbooktypecode);
+                databs.AddInParameter(cmd, Src.StringTable.Get(362), DbType.Int32, vDelDemaEntyExParm.insettlement);
+                databs.AddInParameter(cmd, Src.StringTable.Get(545372), DbType.String, vDelDemaEntyExParm.idstartdate);
+                databs.AddInParameter(cmd, Src.StringTable.Get(545395), DbType.String, vDelDemaEntyExParm.idenddate);
+                databs.AddInParameter(cmd, Src.StringTable.Get(2136159), DbType.String, vDelDemaEntyExParm.ictransactiontype);
                 int success = databs.ExecuteNonQuery(cmd);
                 int sucrs = databs.ExecuteNonQuery(cmd);
-                mReturn = Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1898);
+                mReturn = Src.StringTable.Get(1898);
             }
             catch (Exception err)
             {
@@ -96,34 +96,34 @@ namespace DAL
             System.Data.Common.DbCommand cmd = null;
             try
             {
-                if(OptionName.Equals(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136266)))
-                    cmd = databs.GetStoredProcCommand(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136297));
-                else if(OptionName.Equals(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136334)))
-                    cmd = databs.GetStoredProcCommand(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136365));
-                else if(OptionName.Equals(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136402)))
-                    cmd = databs.GetStoredProcCommand(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136435));
+                if(OptionName.Equals(Src.StringTable.Get(2136266)))
+                    cmd = databs.GetStoredProcCommand(Src.StringTable.Get(2136297));
+                else if(OptionName.Equals(Src.StringTable.Get(2136334)))
+                    cmd = databs.GetStoredProcCommand(Src.StringTable.Get(2136365));
+                else if(OptionName.Equals(Src.StringTable.Get(2136402)))
+                    cmd = databs.GetStoredProcCommand(Src.StringTable.Get(2136435));
 
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(235), DbType.String, (CurrUserObj.FirmNumber));
+                databs.AddInParameter(cmd, Src.StringTable.Get(235), DbType.String, (CurrUserObj.FirmNumber));
                 // Only the first four characters of FinancialYear are passed. A value shorter than
                 // four characters or null throws, and that message is returned to the caller.
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(260), DbType.String, (CurrUserObj.FinancialYear.Substring(0, 4)));
+                databs.AddInParameter(cmd, Src.StringTable.Get(260), DbType.String, (CurrUserObj.FinancialYear.Substring(0, 4)));
 
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1201), DbType.String, vDelDemaEntyExParm.EXCHCODE);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(312), DbType.String, vDelDemaEntyExParm.GROUPNAME);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(333), DbType.String, vDelDemaEntyExParm.GROUPCODE);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(362), DbType.Int32, vDelDemaEntyExParm.VALLAN);
+                databs.AddInParameter(cmd, Src.StringTable.Get(1201), DbType.String, vDelDemaEntyExParm.EXCHCODE);
+                databs.AddInParameter(cmd, Src.StringTable.Get(312), DbType.String, vDelDemaEntyExParm.GROUPNAME);
+                databs.AddInParameter(cmd, Src.StringTable.Get(333), DbType.String, vDelDemaEntyExParm.GROUPCODE);
+                databs.AddInParameter(cmd, Src.StringTable.Get(362), DbType.Int32, vDelDemaEntyExParm.VALLAN);
                 // The first option gets only the six common parameters. The second and third also
                 // get DOPDATE, and the inner test gives SETTLEVALLAN to the second option only.
                 // Parameters must stay in step with each procedure's signature.
-                if(OptionName.Equals(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136334)) || OptionName.Equals(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136402)))
+                if(OptionName.Equals(Src.StringTable.Get(2136334)) || OptionName.Equals(Src.StringTable.Get(2136402)))
                 {
-                    if(OptionName.Equals(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136402)) == false) 
-                    databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136474), DbType.Int32, vDelDemaEntyExParm.SETTLEVALLAN);
-                    databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(387), DbType.DateTime, (vDelDemaEntyExParm.DOPDATE));
+                    if(OptionName.Equals(Src.StringTable.Get(2136402)) == false) 
+                    databs.AddInParameter(cmd, Src.StringTable.Get(2136474), DbType.Int32, vDelDemaEntyExParm.SETTLEVALLAN);
+                    databs.AddInParameter(cmd, Src.StringTable.Get(387), DbType.DateTime, (vDelDemaEntyExParm.DOPDATE));
                 }
                 success = databs.ExecuteNonQuery(cmd);
                 int sucrs = databs.ExecuteNonQuery(cmd);
-                mReturn = Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1898);
+                mReturn = Src.StringTable.Get(1898);
             }
             catch (Exception err)
             {
@@ -151,12 +151,12 @@ namespace DAL
             try
             {
 
-                cmd = databs.GetStoredProcCommand(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136507));
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(235), DbType.String, CurrUserObj.FirmNumber);
-                databs.AddInParameter(cmd, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(260), DbType.String, (CurrUserObj.FinancialYear.Substring(0, 4)));
+                cmd = databs.GetStoredProcCommand(Src.StringTable.Get(2136507));
+                databs.AddInParameter(cmd, Src.StringTable.Get(235), DbType.String, CurrUserObj.FirmNumber);
+                databs.AddInParameter(cmd, Src.StringTable.Get(260), DbType.String, (CurrUserObj.FinancialYear.Substring(0, 4)));
                 int success = databs.ExecuteNonQuery(cmd);
                 int sucrs = databs.ExecuteNonQuery(cmd);
-                mReturn = Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1898);
+                mReturn = Src.StringTable.Get(1898);
             }
             catch (Exception err)
             {
@@ -184,10 +184,10 @@ namespace DAL
                 DataTable dt = new DataTable();
                 dalLDClassLibrary LDClassLibDal = new dalLDClassLibrary(CurrUserObj);
 
-                string logact = Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136550) + tdFrom.ToString(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(248484)) + Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136647) + tdTo.ToString(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(248484));
+                string logact = Src.StringTable.Get(2136550) + tdFrom.ToString(Src.StringTable.Get(248484)) + Src.StringTable.Get(2136647) + tdTo.ToString(Src.StringTable.Get(248484));
                 // The history entry is written before the read, so it is recorded even when the
                 // read then fails.
-                LDClassLibDal.OptionHistory(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469327), logact, 634, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2738), "", "", 0, true);
+                LDClassLibDal.OptionHistory(Src.StringTable.Get(469327), logact, 634, Src.StringTable.Get(2738), "", "", 0, true);
 
                 lockunlockdetails.lockunlock polLt = new lockunlockdetails.lockunlock();
                 dt = polLt.getlockunlockDetails(Ldcommon, tdFrom,tdTo);
@@ -215,9 +215,9 @@ namespace DAL
             {
                 dalLDClassLibrary LDClassLibDal = new dalLDClassLibrary(CurrUserObj);
                
-                string logact = Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136666) + dtCBRec.ToString(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(248484)) + Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2136647) + dtCBPay.ToString(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(248484)); 
+                string logact = Src.StringTable.Get(2136666) + dtCBRec.ToString(Src.StringTable.Get(248484)) + Src.StringTable.Get(2136647) + dtCBPay.ToString(Src.StringTable.Get(248484)); 
                 
-                LDClassLibDal.OptionHistory(Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(438316), logact, 634, Src.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2738), "", "", 0, true);
+                LDClassLibDal.OptionHistory(Src.StringTable.Get(438316), logact, 634, Src.StringTable.Get(2738), "", "", 0, true);
 
                 lockunlockdetails.lockunlock polLt = new lockunlockdetails.lockunlock();
                 strret = polLt.updateLockUnlock(Ldcommon,tcxmlFilename,chkDinCrit,dtCBRec,dtCBPay, DtJouEntry);

@@ -53,7 +53,7 @@ namespace DAL
                 // has to be read right after the call and turned into an exception.
                 if (ErrorHelper.HasError(gcMessage)) throw new Exception(gcMessage);
 
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351495), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3765880), 51, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.StringTable.Get(351495), A.StringTable.Get(3765880), 51, A.StringTable.Get(13356), "", "", 0, true, 1);
 
                 return odtbl;
 
@@ -89,7 +89,7 @@ namespace DAL
                 if (ErrorHelper.HasError(gcMessage))
                     throw new Exception(gcMessage);
 
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351495), "HSN Details Loaded.", 2312, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.StringTable.Get(351495), "HSN Details Loaded.", 2312, A.StringTable.Get(13356), "", "", 0, true, 1);
 
                 return odtbl;
 
@@ -122,7 +122,7 @@ namespace DAL
                 if (ErrorHelper.HasError(gcMessage))
                     throw new Exception(gcMessage);
 
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351495), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3766428), 2312, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.StringTable.Get(351495), A.StringTable.Get(3766428), 2312, A.StringTable.Get(13356), "", "", 0, true, 1);
 
                 return odtbl;
 
@@ -160,18 +160,18 @@ namespace DAL
 
 
                 ///-- Inserting into Log
-                string ncommand = "HSNSAC : " + nHSNCode.ToString().Trim() + ",Action: " + (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211612) ? A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2834420) : UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785) ? A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2835526) : A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2844474)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2844489);
-                string cvers = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(332915);
+                string ncommand = "HSNSAC : " + nHSNCode.ToString().Trim() + ",Action: " + (UserAction == A.StringTable.Get(211612) ? A.StringTable.Get(2834420) : UserAction == A.StringTable.Get(211785) ? A.StringTable.Get(2835526) : A.StringTable.Get(2844474)) + A.StringTable.Get(2844489);
+                string cvers = A.StringTable.Get(332915);
                 int nmodule = 2312;
                 // This history entry is written before any branch runs, so an entry is made even
                 // when the action then throws.
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(cvers, ncommand, nmodule, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(cvers, ncommand, nmodule, A.StringTable.Get(13356), "", "", 0, true, 1);
 
 
 
 
 
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211612))
+                if (UserAction == A.StringTable.Get(211612))
                 {
 
                     //check if exists.
@@ -211,7 +211,7 @@ namespace DAL
                 }
 
 
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785))
+                if (UserAction == A.StringTable.Get(211785))
                 {
 
 
@@ -249,7 +249,7 @@ namespace DAL
 
                 }
 
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211788))
+                if (UserAction == A.StringTable.Get(211788))
                 {
 
 
@@ -294,18 +294,18 @@ namespace DAL
                 CMD = null;
 
                 //Log
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351495), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3766428), 2312, UserAction.Substring(0, 1), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.StringTable.Get(351495), A.StringTable.Get(3766428), 2312, UserAction.Substring(0, 1), "", "", 0, true, 1);
 
 
 
                 //send proper message.
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211612) || UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785))
+                if (UserAction == A.StringTable.Get(211612) || UserAction == A.StringTable.Get(211785))
                 {
-                    result = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3694576);
+                    result = A.StringTable.Get(3694576);
                 }
                 else
                 {
-                    result = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3694629);
+                    result = A.StringTable.Get(3694629);
                 }
 
             }
@@ -352,16 +352,16 @@ namespace DAL
 
 
                 ///-- Inserting into Log
-                string ncommand = "CBOXSERIES : " + cboxseries + ",Action: " + (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211612) ? A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2834420) : UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785) ? A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2835526) : A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2844474)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2844489);
-                string cvers = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(332915);
+                string ncommand = "CBOXSERIES : " + cboxseries + ",Action: " + (UserAction == A.StringTable.Get(211612) ? A.StringTable.Get(2834420) : UserAction == A.StringTable.Get(211785) ? A.StringTable.Get(2835526) : A.StringTable.Get(2844474)) + A.StringTable.Get(2844489);
+                string cvers = A.StringTable.Get(332915);
                 int nmodule = 2312;
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(cvers, ncommand, nmodule, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(cvers, ncommand, nmodule, A.StringTable.Get(13356), "", "", 0, true, 1);
 
 
 
 
 
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211612))
+                if (UserAction == A.StringTable.Get(211612))
                 {
 
                     //check if exists.
@@ -407,7 +407,7 @@ namespace DAL
                 }
 
 
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785))
+                if (UserAction == A.StringTable.Get(211785))
                 {
 
 
@@ -441,7 +441,7 @@ namespace DAL
 
                 }
 
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211788))
+                if (UserAction == A.StringTable.Get(211788))
                 {
 
 
@@ -486,18 +486,18 @@ namespace DAL
                 CMD = null;
 
                 //Log
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351495), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3766428), 2312, UserAction.Substring(0, 1), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.StringTable.Get(351495), A.StringTable.Get(3766428), 2312, UserAction.Substring(0, 1), "", "", 0, true, 1);
 
 
 
                 //send proper message.
-                if (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211612) || UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785))
+                if (UserAction == A.StringTable.Get(211612) || UserAction == A.StringTable.Get(211785))
                 {
-                    result = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3694576);
+                    result = A.StringTable.Get(3694576);
                 }
                 else
                 {
-                    result = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3694629);
+                    result = A.StringTable.Get(3694629);
                 }
 
             }
@@ -546,26 +546,26 @@ namespace DAL
 
                 // This log entry is built from UserAction, but the procedure receives icuact. The
                 // two values are not compared with each other.
-                string ncommand = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3768460) + (UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290664) ? A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2834420) : UserAction == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(288351) ? A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2835526) : A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2844474)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(2844489);
-                string cvers = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(332915);
+                string ncommand = A.StringTable.Get(3768460) + (UserAction == A.StringTable.Get(290664) ? A.StringTable.Get(2834420) : UserAction == A.StringTable.Get(288351) ? A.StringTable.Get(2835526) : A.StringTable.Get(2844474)) + A.StringTable.Get(2844489);
+                string cvers = A.StringTable.Get(332915);
                 int nmodule = 2286;
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(cvers, ncommand, nmodule, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(cvers, ncommand, nmodule, A.StringTable.Get(13356), "", "", 0, true, 1);
 
-                cmd = objDatabase.GetStoredProcCommand(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3768559));
+                cmd = objDatabase.GetStoredProcCommand(A.StringTable.Get(3768559));
 
-                objDatabase.AddInParameter(cmd, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10783), DbType.String, vGetProcsInstruMastParam.icFirmnumber);
-                objDatabase.AddInParameter(cmd, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3768610), DbType.String, vGetProcsInstruMastParam.icInstrument);
-                objDatabase.AddInParameter(cmd, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3768635), DbType.String, vGetProcsInstruMastParam.icExpiryday);
-                objDatabase.AddInParameter(cmd, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3768658), DbType.String, vGetProcsInstruMastParam.icShortvalue);
+                objDatabase.AddInParameter(cmd, A.StringTable.Get(10783), DbType.String, vGetProcsInstruMastParam.icFirmnumber);
+                objDatabase.AddInParameter(cmd, A.StringTable.Get(3768610), DbType.String, vGetProcsInstruMastParam.icInstrument);
+                objDatabase.AddInParameter(cmd, A.StringTable.Get(3768635), DbType.String, vGetProcsInstruMastParam.icExpiryday);
+                objDatabase.AddInParameter(cmd, A.StringTable.Get(3768658), DbType.String, vGetProcsInstruMastParam.icShortvalue);
 
-                objDatabase.AddInParameter(cmd, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3442747), DbType.String, vGetProcsInstruMastParam.icuact);
+                objDatabase.AddInParameter(cmd, A.StringTable.Get(3442747), DbType.String, vGetProcsInstruMastParam.icuact);
                 int nRowEffected = objDatabase.ExecuteNonQuery(cmd);
 
-                result = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10371);
+                result = A.StringTable.Get(10371);
                 // The first character of icuact is logged as the action code, so icuact must be
                 // non-empty. An exception thrown here becomes the returned result, even though the
                 // procedure has already run.
-                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(351495), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(3765880), 51, vGetProcsInstruMastParam.icuact.Substring(0, 1), "", "", 0, true, 1);
+                new dalLDClassLibrary(CurrUserObj).OptionHistory(A.StringTable.Get(351495), A.StringTable.Get(3765880), 51, vGetProcsInstruMastParam.icuact.Substring(0, 1), "", "", 0, true, 1);
 
 
             }

@@ -47,7 +47,7 @@ namespace DAL
             try
             {
 
-                ds = loldparameterload.getJournalcheckermaker(param.tdStartdate, param.tdEnddate, 1, 0, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11384), "", "", "", param.tnParticularexchange, param.tcExchangecode, param.tnEntirebranch, param.tcBranchcode, param.tnProductcode, Convert.ToString(param.tcProductfilter), loldclasslibrary, param.tnOnlySpecialjv, param.tnVoucherfilter, param.tcStartjvnumber, param.tcEndjvnumber, param.tcFiltercriteria);
+                ds = loldparameterload.getJournalcheckermaker(param.tdStartdate, param.tdEnddate, 1, 0, A.StringTable.Get(11384), "", "", "", param.tnParticularexchange, param.tcExchangecode, param.tnEntirebranch, param.tcBranchcode, param.tnProductcode, Convert.ToString(param.tcProductfilter), loldclasslibrary, param.tnOnlySpecialjv, param.tnVoucherfilter, param.tcStartjvnumber, param.tcEndjvnumber, param.tcFiltercriteria);
                 gcErrormessage = loldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasErrorNoDet(gcErrormessage))
                 {
@@ -77,19 +77,19 @@ namespace DAL
             try
             {
                 currDatabase = DBConnection.GetDatabase(currUserObj);
-                lcSpName = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529109);
+                lcSpName = A.StringTable.Get(529109);
                 InsertCommand = currDatabase.GetStoredProcCommand(lcSpName);
 
 
-                currDatabase.AddInParameter(InsertCommand, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10783), DbType.String, currUserObj.FirmNumber.Trim());
+                currDatabase.AddInParameter(InsertCommand, A.StringTable.Get(10783), DbType.String, currUserObj.FirmNumber.Trim());
 
 
-                currDatabase.AddInParameter(InsertCommand, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10808), DbType.String, currUserObj.FinancialYear.Remove(4));
-                currDatabase.AddInParameter(InsertCommand, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529144), DbType.String, indeleteanswer);
-                currDatabase.AddInParameter(InsertCommand, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529173), DbType.String, icjvdetail);
+                currDatabase.AddInParameter(InsertCommand, A.StringTable.Get(10808), DbType.String, currUserObj.FinancialYear.Remove(4));
+                currDatabase.AddInParameter(InsertCommand, A.StringTable.Get(529144), DbType.String, indeleteanswer);
+                currDatabase.AddInParameter(InsertCommand, A.StringTable.Get(529173), DbType.String, icjvdetail);
 
                 int res = currDatabase.ExecuteNonQuery(InsertCommand);
-                lnRowreturn = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529194);
+                lnRowreturn = A.StringTable.Get(529194);
                 lcInsertMakerChecker = lnRowreturn.ToString();
                 return lcInsertMakerChecker;
             }

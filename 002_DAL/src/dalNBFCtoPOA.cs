@@ -60,29 +60,29 @@ namespace DAL
 			pledge pledge = new pledge();
 			try
 			{
-				if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336737))
+				if (param.tcoption == A.StringTable.Get(1336737))
 				{
 					dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
-					string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-					string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336770);
+					string tcFormnm = A.StringTable.Get(469058);
+					string tcKeys = A.StringTable.Get(1336770);
 					// Convert.ToDateTime returns DateTime.MinValue for a null object, so a missing
 					// Trasdt logs the minimum date rather than throwing.
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 2893, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+					dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2893, A.StringTable.Get(13356), "", "", 0, true, 1);
 				}
-				if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336918))
+				if (param.tcoption == A.StringTable.Get(1336918))
 				{
 					dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
-					string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-					string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336951);
+					string tcFormnm = A.StringTable.Get(469058);
+					string tcKeys = A.StringTable.Get(1336951);
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 2889, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+					dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2889, A.StringTable.Get(13356), "", "", 0, true, 1);
 				}
 				// Both exchange pledge options share one markup call. The options differ only in
 				// the history entry above and in the segment override below.
-				if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336918) || param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336737))
+				if (param.tcoption == A.StringTable.Get(1336918) || param.tcoption == A.StringTable.Get(1336737))
 				{
-					if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336737))
+					if (param.tcoption == A.StringTable.Get(1336737))
 					{
 						// This option always works on segment 1, whatever segment the caller sent.
 						param.tnSegmentid = 1;
@@ -92,13 +92,13 @@ namespace DAL
 				else
 				{
 					dalLDClassLibrary dalLDClassLibrary3 = new dalLDClassLibrary(CurrUserObj);
-					string tcFormnm2 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-					string tcKeys2 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337087);
+					string tcFormnm2 = A.StringTable.Get(469058);
+					string tcKeys2 = A.StringTable.Get(1337087);
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary3.OptionHistory(tcFormnm2, tcKeys2 + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 1445, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+					dalLDClassLibrary3.OptionHistory(tcFormnm2, tcKeys2 + dateTime.ToString(A.StringTable.Get(470694)), 1445, A.StringTable.Get(13356), "", "", 0, true, 1);
 					Ldcommon.ldclasslibrary lapldcom = new Ldcommon.ldclasslibrary();
 					Nbfccontrolsheet.Nbfc nbfc = new Nbfccontrolsheet.Nbfc();
-					dataTable = nbfc.NbfctoPoa(1, 1, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lapldcom, Convert.ToDateTime(param.Transferdt), Convert.ToDateTime(param.Execdt), param.FirmCode, Convert.ToDateTime(param.PoaHldgdt), Convert.ToInt32(param.nPoawithnbfc), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter);
+					dataTable = nbfc.NbfctoPoa(1, 1, A.StringTable.Get(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lapldcom, Convert.ToDateTime(param.Transferdt), Convert.ToDateTime(param.Execdt), param.FirmCode, Convert.ToDateTime(param.PoaHldgdt), Convert.ToInt32(param.nPoawithnbfc), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter);
 				}
 				lcErrormessage = objclsLdClasslib.gcErrormessage;
 				// This check runs for both branches, so a message left by either library call
@@ -126,21 +126,21 @@ namespace DAL
 		/// </summary>
 		public string SaveNBFCtoPOA(string tcXmlFile, modNBFCtoPOAparam param)
 		{
-			if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336737))
+			if (param.tcoption == A.StringTable.Get(1336737))
 			{
 				dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
-				string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-				string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337233);
+				string tcFormnm = A.StringTable.Get(469058);
+				string tcKeys = A.StringTable.Get(1337233);
 				DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 2893, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2893, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
-			if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336918))
+			if (param.tcoption == A.StringTable.Get(1336918))
 			{
 				dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
-				string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-				string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336951);
+				string tcFormnm = A.StringTable.Get(469058);
+				string tcKeys = A.StringTable.Get(1336951);
 				DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 2889, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2889, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			string text = string.Empty;
 			pledge pledge = new pledge();
@@ -149,7 +149,7 @@ namespace DAL
 				bool flag;
 				Ldcommon.ldclasslibrary lapldcommon = new Ldcommon.ldclasslibrary();
 				System.Data.DataTable lapdt = new System.Data.DataTable();
-				if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336918) || param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1336737))
+				if (param.tcoption == A.StringTable.Get(1336918) || param.tcoption == A.StringTable.Get(1336737))
 				{
 					// tnOnlyunpledge is used only here and has no part in the detail query.
 					text = pledge.UpdateExchangeMarginPledge(objclsLdClasslib, tcXmlFile, param.tcMachinIP, param.tcEntryDoneAt, param.tcFromdpid, param.tcFromdpcode, param.tcToPledgeedpid, param.tcToPledgeedpcode, param.tnSegmentid, param.tnExchangepledge, param.tnSebimtfmarkup, param.tnReversemarkup, param.tnOnlyunpledge, param.tnToSegmentid);
@@ -157,10 +157,10 @@ namespace DAL
 				else
 				{
 					dalLDClassLibrary dalLDClassLibrary3 = new dalLDClassLibrary(CurrUserObj);
-					string tcFormnm2 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-					string tcKeys2 = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337375);
+					string tcFormnm2 = A.StringTable.Get(469058);
+					string tcKeys2 = A.StringTable.Get(1337375);
 					DateTime dateTime = Convert.ToDateTime(param.Trasdt);
-					dalLDClassLibrary3.OptionHistory(tcFormnm2, tcKeys2 + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 1445, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+					dalLDClassLibrary3.OptionHistory(tcFormnm2, tcKeys2 + dateTime.ToString(A.StringTable.Get(470694)), 1445, A.StringTable.Get(13356), "", "", 0, true, 1);
 					Nbfccontrolsheet.Nbfc nbfc = new Nbfccontrolsheet.Nbfc();
 					// SelectedBseEXchItem must be set for this path, or the call throws before the
 					// library runs.
@@ -187,21 +187,21 @@ namespace DAL
 		/// </summary>
 		public DataTable getBentoBendetails(string tcBranchxmlfile, modNBFCtoPOAparam param)
 		{
-			if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337513))
+			if (param.tcoption == A.StringTable.Get(1337513))
 			{
 				dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
-				string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-				string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337524);
+				string tcFormnm = A.StringTable.Get(469058);
+				string tcKeys = A.StringTable.Get(1337524);
 				DateTime dateTime = Convert.ToDateTime(param.Transferdt);
-				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 2744, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2744, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			else
 			{
 				dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
-				string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-				string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337674);
+				string tcFormnm = A.StringTable.Get(469058);
+				string tcKeys = A.StringTable.Get(1337674);
 				DateTime dateTime = Convert.ToDateTime(param.Poadate);
-				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 1417, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1417, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			bentoclient bentoclient = new bentoclient();
 			DataTable dataTable = new DataTable();
@@ -212,10 +212,10 @@ namespace DAL
 				{
 					// One specific status value means no filter, so it is passed as an empty
 					// string.
-					string tcStatusfilter = (param.tcStatusfilter == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(363417)) ? "" : param.tcStatusfilter;
+					string tcStatusfilter = (param.tcStatusfilter == A.StringTable.Get(363417)) ? "" : param.tcStatusfilter;
 					// Trasdt.Value throws InvalidOperationException when Trasdt is null, so
 					// callers must always supply it here.
-					dataTable = bentoclient.BentoBentransfer(1, 1, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lpldcommon, Convert.ToDateTime(param.PoaHldgdt), Convert.ToDateTime(param.Execdt), Convert.ToDateTime(param.Poadate), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter, Convert.ToInt32(param.tnNbfceligiblescrips), tcStatusfilter, param.tcBentransfertofilter, Convert.ToInt32(param.tnProductshortage), param.tnNormalTransfer, tcBranchxmlfile, param.Trasdt.Value, param.tnSebimtfshortage, param.tnSebimtfcredit, param.tdFinupto, param.tnSebimtfdisapprovedscrips, param.tnIgnoreelm, param.Marketdt, param.Vardt, param.tdPledgedate, param.tnDonotSquareoff);
+					dataTable = bentoclient.BentoBentransfer(1, 1, A.StringTable.Get(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lpldcommon, Convert.ToDateTime(param.PoaHldgdt), Convert.ToDateTime(param.Execdt), Convert.ToDateTime(param.Poadate), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter, Convert.ToInt32(param.tnNbfceligiblescrips), tcStatusfilter, param.tcBentransfertofilter, Convert.ToInt32(param.tnProductshortage), param.tnNormalTransfer, tcBranchxmlfile, param.Trasdt.Value, param.tnSebimtfshortage, param.tnSebimtfcredit, param.tdFinupto, param.tnSebimtfdisapprovedscrips, param.tnIgnoreelm, param.Marketdt, param.Vardt, param.tdPledgedate, param.tnDonotSquareoff);
 					lcErrormessage = objclsLdClasslib.gcErrormessage;
 					if (ErrorHelper.HasError(lcErrormessage))
 					{
@@ -223,7 +223,7 @@ namespace DAL
 					}
 					// The GUID suffix gives every run its own file name, so concurrent runs do not
 					// overwrite each other's intermediate XML.
-					string text = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337836) + Guid.NewGuid().ToString();
+					string text = A.StringTable.Get(1337836) + Guid.NewGuid().ToString();
 					XmlFileWriter.DataTableToXml(dataTable, text, true);
 					// The connection is initialised again before the second library call, on the
 					// same objclsLdClasslib.
@@ -231,7 +231,7 @@ namespace DAL
 					// The formula reads the rows back from disk. The path is getDownloadPath plus
 					// the same name plus a fixed suffix, so it must match where DataTableToXml
 					// wrote the file.
-					dataTable = bentoclient.Bentobensebimtfmovementformula(bllBase.getDownloadPath() + text + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(344098), objclsLdClasslib, param.Trasdt.Value, param.tnAdditionalpercentage, param.tnReverseTransfer);
+					dataTable = bentoclient.Bentobensebimtfmovementformula(bllBase.getDownloadPath() + text + A.StringTable.Get(344098), objclsLdClasslib, param.Trasdt.Value, param.tnAdditionalpercentage, param.tnReverseTransfer);
 					lcErrormessage = objclsLdClasslib.gcErrormessage;
 					if (ErrorHelper.HasError(lcErrormessage))
 					{
@@ -240,8 +240,8 @@ namespace DAL
 				}
 				else
 				{
-					string tcStatusfilter = (param.tcStatusfilter == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(363417)) ? "" : param.tcStatusfilter;
-					dataTable = bentoclient.BentoBentransfer(1, 1, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lpldcommon, Convert.ToDateTime(param.PoaHldgdt), Convert.ToDateTime(param.Execdt), Convert.ToDateTime(param.Poadate), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter, Convert.ToInt32(param.tnNbfceligiblescrips), tcStatusfilter, param.tcBentransfertofilter, Convert.ToInt32(param.tnProductshortage), param.tnNormalTransfer, tcBranchxmlfile, param.Trasdt.Value, param.tnSebimtfshortage, param.tnSebimtfcredit, param.tdFinupto, param.tnSebimtfdisapprovedscrips, param.tnIgnoreelm, param.Marketdt, param.Vardt, param.tdPledgedate, param.tnDonotSquareoff);
+					string tcStatusfilter = (param.tcStatusfilter == A.StringTable.Get(363417)) ? "" : param.tcStatusfilter;
+					dataTable = bentoclient.BentoBentransfer(1, 1, A.StringTable.Get(11384), "", "", param.tcNodelfilter, param.tcPhysicalfilter, param.tcDematfilter, objclsLdClasslib, param.tcSettlementfilter, lpldcommon, Convert.ToDateTime(param.PoaHldgdt), Convert.ToDateTime(param.Execdt), Convert.ToDateTime(param.Poadate), Convert.ToInt32(param.nIncludeExpectpayout), param.tcBeneficiaryfilter, Convert.ToInt32(param.tnNbfceligiblescrips), tcStatusfilter, param.tcBentransfertofilter, Convert.ToInt32(param.tnProductshortage), param.tnNormalTransfer, tcBranchxmlfile, param.Trasdt.Value, param.tnSebimtfshortage, param.tnSebimtfcredit, param.tdFinupto, param.tnSebimtfdisapprovedscrips, param.tnIgnoreelm, param.Marketdt, param.Vardt, param.tdPledgedate, param.tnDonotSquareoff);
 					lcErrormessage = objclsLdClasslib.gcErrormessage;
 					if (ErrorHelper.HasError(lcErrormessage))
 					{
@@ -269,21 +269,21 @@ namespace DAL
 		/// </summary>
 		public string SaveBentoBen(string tcXmlFile, modNBFCtoPOAparam param, bool tlProductwiseentry)
 		{
-			if (param.tcoption == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337513))
+			if (param.tcoption == A.StringTable.Get(1337513))
 			{
 				dalLDClassLibrary dalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
-				string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-				string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337524);
+				string tcFormnm = A.StringTable.Get(469058);
+				string tcKeys = A.StringTable.Get(1337524);
 				DateTime dateTime = Convert.ToDateTime(param.Transferdt);
-				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 2744, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+				dalLDClassLibrary.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 2744, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			else
 			{
 				dalLDClassLibrary dalLDClassLibrary2 = new dalLDClassLibrary(CurrUserObj);
-				string tcFormnm = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058);
-				string tcKeys = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1337875);
+				string tcFormnm = A.StringTable.Get(469058);
+				string tcKeys = A.StringTable.Get(1337875);
 				DateTime dateTime = Convert.ToDateTime(param.Transferdt);
-				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(470694)), 1417, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+				dalLDClassLibrary2.OptionHistory(tcFormnm, tcKeys + dateTime.ToString(A.StringTable.Get(470694)), 1417, A.StringTable.Get(13356), "", "", 0, true, 1);
 			}
 			bentoclient bentoclient = new bentoclient();
 			bool flag = false;
@@ -317,22 +317,22 @@ namespace DAL
 			{
 				// dt is written to a GUID-named file first because every formula takes its input
 				// by file path, not as a table.
-				string text = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1338037) + Guid.NewGuid().ToString();
+				string text = A.StringTable.Get(1338037) + Guid.NewGuid().ToString();
 				XmlFileWriter.DataTableToXml(dt, text, true);
 				bentoclient bentoclient = new bentoclient();
 				if (param.Formula == 1)
 				{
 					// Startdt and Enddt must both have values, or .Value throws before the library
 					// is called.
-					dataSet = bentoclient.bentobenformula(param.Startdt.Value, param.Enddt.Value, param.tnIncludemargin, param.tnClearbalance, param.tdSpandate, param.tnIncludecashvar, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(344098), param.tdFinupto, param.tnMinimumamount, param.tnIncludebenmargin, param.tcIncludesebimtf);
+					dataSet = bentoclient.bentobenformula(param.Startdt.Value, param.Enddt.Value, param.tnIncludemargin, param.tnClearbalance, param.tdSpandate, param.tnIncludecashvar, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.StringTable.Get(344098), param.tdFinupto, param.tnMinimumamount, param.tnIncludebenmargin, param.tcIncludesebimtf);
 				}
 				else if (param.Formula == 2)
 				{
-					dataSet = bentoclient.bentobenexchangepledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
+					dataSet = bentoclient.bentobenexchangepledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.StringTable.Get(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
 				}
 				else if (param.Formula == 3)
 				{
-					dataSet = bentoclient.bentobenexchangeunpledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
+					dataSet = bentoclient.bentobenexchangeunpledgeformula(param.Startdt.Value, param.Enddt.Value, param.Marketdt, param.tcPledgeecode, param.tcFromdpid, param.tcFromdpcode, param.tnPledgeamount, objclsLdClasslib, bllBase.getDownloadPath() + text + A.StringTable.Get(344098), param.tnIncludebenmargin, param.tcIncludesebimtf, param.tdPledgedate);
 				}
 				lcErrormessage = objclsLdClasslib.gcErrormessage;
 				if (ErrorHelper.HasError(lcErrormessage))

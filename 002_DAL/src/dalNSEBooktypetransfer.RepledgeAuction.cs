@@ -43,18 +43,18 @@ namespace DAL
             catch (Exception ex)
             {
                 int lnerrorline = 0;
-                if (Regex.IsMatch(ex.StackTrace.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)))
+                if (Regex.IsMatch(ex.StackTrace.ToString(), A.StringTable.Get(10378)))
                 {
-                    if (Regex.Match(ex.StackTrace.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)).Index > 0)
+                    if (Regex.Match(ex.StackTrace.ToString(), A.StringTable.Get(10378)).Index > 0)
                     {
                         // IndexOf returns -1 when the marker is absent, so the substring then
                         // starts at index 5 (-1 + 6) rather than after the marker. The remaining
                         // text must parse as an integer for the line number.
-                        lnerrorline = Convert.ToInt32(ex.StackTrace.ToString().Substring(ex.StackTrace.ToString().IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10389), 0) + 6));
+                        lnerrorline = Convert.ToInt32(ex.StackTrace.ToString().Substring(ex.StackTrace.ToString().IndexOf(A.StringTable.Get(10389), 0) + 6));
                     }
                 }
 
-                goloadfile.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10402) + (ex.Message + (Environment.NewLine + (A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10449) + (System.Reflection.MethodBase.GetCurrentMethod().Name + (A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15719) + lnerrorline.ToString())))));
+                goloadfile.gcErrormessage = A.StringTable.Get(10402) + (ex.Message + (Environment.NewLine + (A.StringTable.Get(10449) + (System.Reflection.MethodBase.GetCurrentMethod().Name + (A.StringTable.Get(15719) + lnerrorline.ToString())))));
                 goloadfile.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, "", goloadfile.gcErrormessage, goloadfile.gcFirmnumber, lccomma);
                 // A transaction that has already been committed or rolled back has a null
                 // Connection in ODP.NET. This check therefore skips Rollback on a finished
@@ -91,7 +91,7 @@ namespace DAL
             string errmsg = string.Empty;
             try
             {
-                commands = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1978630);
+                commands = A.StringTable.Get(1978630);
                 goloadfile.moDataadapter = new OracleDataAdapter(commands, goloadfile.gcConn);
                 goloadfile.moDataadapter.Fill(loDataTable);
                 // Errors can also be signalled through the shared gcErrormessage, so it is checked
@@ -119,30 +119,30 @@ namespace DAL
             try
             {
 
-                commands = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1978784);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(635250);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1978829);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1978924);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979009);
+                commands = A.StringTable.Get(1978784);
+                commands = commands + A.StringTable.Get(635250);
+                commands = commands + A.StringTable.Get(1978829);
+                commands = commands + A.StringTable.Get(1978924);
+                commands = commands + A.StringTable.Get(1979009);
                 // The firm number is concatenated into the query text. The same value is used
                 // again further down, so both filters apply to one firm.
-                commands = commands + (A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979044) + (muser.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714)));
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979115);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979140);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979185);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979266);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979343);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979448);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979541);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979636);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979749);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979784);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979857);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1979950);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980029);
-                commands = commands + (A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980130) + (muser.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714)));
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980193);
-                commands = commands + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980262);
+                commands = commands + (A.StringTable.Get(1979044) + (muser.FirmNumber + A.StringTable.Get(15714)));
+                commands = commands + A.StringTable.Get(1979115);
+                commands = commands + A.StringTable.Get(1979140);
+                commands = commands + A.StringTable.Get(1979185);
+                commands = commands + A.StringTable.Get(1979266);
+                commands = commands + A.StringTable.Get(1979343);
+                commands = commands + A.StringTable.Get(1979448);
+                commands = commands + A.StringTable.Get(1979541);
+                commands = commands + A.StringTable.Get(1979636);
+                commands = commands + A.StringTable.Get(1979749);
+                commands = commands + A.StringTable.Get(1979784);
+                commands = commands + A.StringTable.Get(1979857);
+                commands = commands + A.StringTable.Get(1979950);
+                commands = commands + A.StringTable.Get(1980029);
+                commands = commands + (A.StringTable.Get(1980130) + (muser.FirmNumber + A.StringTable.Get(15714)));
+                commands = commands + A.StringTable.Get(1980193);
+                commands = commands + A.StringTable.Get(1980262);
 
                 goloadfile.moDataadapter = new OracleDataAdapter(commands, goloadfile.gcConn);
                 int lnrecords = goloadfile.moDataadapter.Fill(loDataTable);
@@ -170,10 +170,10 @@ namespace DAL
             tranpluspos.tranposplus loServices = new tranpluspos.tranposplus();
             try
             {
-                string lccriteria = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980323) + (tdTransactiondate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980471));
+                string lccriteria = A.StringTable.Get(1980323) + (tdTransactiondate.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(1980471));
                 // The option history entry is recorded before the upload, so it is written even
                 // when the upload later fails.
-                new dalLDClassLibrary(muser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13321), lccriteria, 21783, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785), "", "", 0, true, 1);
+                new dalLDClassLibrary(muser).OptionHistory(A.StringTable.Get(13321), lccriteria, 21783, A.StringTable.Get(211785), "", "", 0, true, 1);
                 string lcErrormsg = string.Empty;
                 Ldcommon.ldclasslibrary loComm = new Ldcommon.ldclasslibrary();
 
@@ -224,19 +224,19 @@ namespace DAL
                 // A random name keeps concurrent uploads from overwriting one another on the
                 // server. The same name is passed to the procedure below, so both steps refer to
                 // one file.
-                string lcServerfile = System.IO.Path.GetRandomFileName() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(343004);
+                string lcServerfile = System.IO.Path.GetRandomFileName() + A.StringTable.Get(343004);
                 ftpservertransfer.WebRequestput.Serverfileupload("", tcFilename, lcServerfile, loldclasslibrary);
                 // The upload reports its outcome through gcErrormessage. Only a message whose
                 // first two characters equal the expected status leads on to the procedure.
                 // Otherwise the method returns false before any transaction exists, leaving the
                 // upload's message in gcErrormessage for the caller to read.
-                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1763))
+                if (loldclasslibrary.gcErrormessage.Substring(0, 2) != A.StringTable.Get(1763))
                 {
                     return false;
                 }
 
                 OracleCommand loCommd = new OracleCommand();
-                loCommd.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980486);
+                loCommd.CommandText = A.StringTable.Get(1980486);
                 loCommd.CommandType = CommandType.StoredProcedure;
                 loCommd.Connection = loldclasslibrary.gcConn;
                 lotransaction = loldclasslibrary.gcConn.BeginTransaction();
@@ -244,36 +244,36 @@ namespace DAL
                 // ODP.NET binds parameters by position unless BindByName is set, so the order of
                 // these Add calls must match the procedure's parameter list. Renaming a parameter
                 // has no effect, but reordering or inserting one shifts every later value.
-                OracleParameter loParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10783), OracleDbType.Char, 10);
+                OracleParameter loParam = new OracleParameter(A.StringTable.Get(10783), OracleDbType.Char, 10);
                 loParam.Value = loldclasslibrary.gcFirmnumber;
                 loCommd.Parameters.Add(loParam);
-                OracleParameter loParam1 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10808), OracleDbType.Char, 9);
+                OracleParameter loParam1 = new OracleParameter(A.StringTable.Get(10808), OracleDbType.Char, 9);
                 loParam1.Value = loldclasslibrary.gcFinancialyear;
                 loCommd.Parameters.Add(loParam1);
-                OracleParameter loParam2 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1959943), OracleDbType.Char, 4);
+                OracleParameter loParam2 = new OracleParameter(A.StringTable.Get(1959943), OracleDbType.Char, 4);
                 loParam2.Value = tcExchangecode;
                 loCommd.Parameters.Add(loParam2);
-                OracleParameter loParam3 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(450961), OracleDbType.Char, 2);
+                OracleParameter loParam3 = new OracleParameter(A.StringTable.Get(450961), OracleDbType.Char, 2);
                 loParam3.Value = tcBooktypecode;
                 loCommd.Parameters.Add(loParam3);
-                OracleParameter loParam4 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980527), OracleDbType.Int32, 4);
+                OracleParameter loParam4 = new OracleParameter(A.StringTable.Get(1980527), OracleDbType.Int32, 4);
                 loParam4.Value = tnVallan;
                 loCommd.Parameters.Add(loParam4);
-                OracleParameter loParam5 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1449420), OracleDbType.Char);
+                OracleParameter loParam5 = new OracleParameter(A.StringTable.Get(1449420), OracleDbType.Char);
                 // The date is formatted with the same format used for the history criteria and
                 // sent as Char text, so the procedure receives a string rather than a date.
-                loParam5.Value = tdTransactiondate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632));
+                loParam5.Value = tdTransactiondate.ToString(A.StringTable.Get(290632));
                 loCommd.Parameters.Add(loParam5);
-                OracleParameter loParam6 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(462348), OracleDbType.Char);
+                OracleParameter loParam6 = new OracleParameter(A.StringTable.Get(462348), OracleDbType.Char);
                 loParam6.Value = System.IO.Path.GetFileName(lcServerfile);
                 loCommd.Parameters.Add(loParam6);
-                OracleParameter loParam7 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11049), OracleDbType.Char, 100);
+                OracleParameter loParam7 = new OracleParameter(A.StringTable.Get(11049), OracleDbType.Char, 100);
                 loParam7.Value = loldclasslibrary.gcOracledmpdir;
                 loCommd.Parameters.Add(loParam7);
-                OracleParameter loParam8 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980564), OracleDbType.Char, 10);
+                OracleParameter loParam8 = new OracleParameter(A.StringTable.Get(1980564), OracleDbType.Char, 10);
                 loParam8.Value = tcParentbroker;
                 loCommd.Parameters.Add(loParam8);
-                OracleParameter loParam9 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980593), OracleDbType.Int32, 1);
+                OracleParameter loParam9 = new OracleParameter(A.StringTable.Get(1980593), OracleDbType.Int32, 1);
                 loParam9.Value = tnMethodtype;
                 loCommd.Parameters.Add(loParam9);
                 loCommd.ExecuteNonQuery();
@@ -281,13 +281,13 @@ namespace DAL
                 // Callers read gcErrormessage after this call to decide success. Overwriting it
                 // here replaces the upload's status, so GetAutoStrikemodification's HasError check
                 // sees this value on success.
-                loldclasslibrary.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980618);
+                loldclasslibrary.gcErrormessage = A.StringTable.Get(1980618);
 
                 return true;
             }
             catch (OracleException oraex)
             {
-                string lcErrmsg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980665) + (oraex.ErrorCode.ToString() + (A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980678) + oraex.Message));
+                string lcErrmsg = A.StringTable.Get(1980665) + (oraex.ErrorCode.ToString() + (A.StringTable.Get(1980678) + oraex.Message));
                 if (lotransaction != null)
                 {
                     // Rollback comes before Close because the transaction needs an open connection
@@ -301,23 +301,23 @@ namespace DAL
                 Ldcommon.ldclasslibrary loCommon = new Ldcommon.ldclasslibrary();
                 // For Oracle errors, the error code and message go into the last log argument. The
                 // general catch below passes an empty string there.
-                loldclasslibrary.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980699), oraex.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid + loldclasslibrary.gcLoginipaddress, lcErrmsg);
+                loldclasslibrary.WriteToErrorLog(A.StringTable.Get(1980699), oraex.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, loldclasslibrary.gcUserid + loldclasslibrary.gcLoginipaddress, lcErrmsg);
                 return false;
 
             }
             catch (Exception ex)
             {
                 string lcErrmsg = String.Empty;
-                if (Regex.IsMatch(ex.StackTrace.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)))
+                if (Regex.IsMatch(ex.StackTrace.ToString(), A.StringTable.Get(10378)))
                 {
                     // Index > 0 ignores a match at the very start of the stack trace. In that case
                     // lcErrmsg stays empty.
-                    if (Regex.Match(ex.StackTrace.ToString(), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10378)).Index > 0)
+                    if (Regex.Match(ex.StackTrace.ToString(), A.StringTable.Get(10378)).Index > 0)
                     {
-                        lcErrmsg = Convert.ToString(ex.StackTrace.ToString().Substring(ex.StackTrace.ToString().IndexOf(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10389), 0) + 6));
+                        lcErrmsg = Convert.ToString(ex.StackTrace.ToString().Substring(ex.StackTrace.ToString().IndexOf(A.StringTable.Get(10389), 0) + 6));
                     }
                 }
-                loldclasslibrary.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10402) + (ex.Message + (Environment.NewLine + (A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10449) + (System.Reflection.MethodBase.GetCurrentMethod().Name + (A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10468) + lcErrmsg)))));
+                loldclasslibrary.gcErrormessage = A.StringTable.Get(10402) + (ex.Message + (Environment.NewLine + (A.StringTable.Get(10449) + (System.Reflection.MethodBase.GetCurrentMethod().Name + (A.StringTable.Get(10468) + lcErrmsg)))));
 
                 if (lotransaction != null)
                 {
@@ -327,7 +327,7 @@ namespace DAL
                 {
                     loldclasslibrary.gcConn.Close();
                 }
-                loldclasslibrary.WriteToErrorLog(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980699), ex.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, (loldclasslibrary.gcUserid + loldclasslibrary.gcLoginipaddress), "");
+                loldclasslibrary.WriteToErrorLog(A.StringTable.Get(1980699), ex.StackTrace, loldclasslibrary.gcErrormessage, loldclasslibrary.gcFirmnumber, (loldclasslibrary.gcUserid + loldclasslibrary.gcLoginipaddress), "");
                 return false;
             }
         }
@@ -349,8 +349,8 @@ namespace DAL
 
                 int lncolor = 0;
                 string BackupDir = string.Empty;
-                string lccriteria = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980790) + (tdTransactiondate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(343688));
-                new dalLDClassLibrary(muser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13321), lccriteria, 21783, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(211785), "", "", 0, true, 1);
+                string lccriteria = A.StringTable.Get(1980790) + (tdTransactiondate.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(343688));
+                new dalLDClassLibrary(muser).OptionHistory(A.StringTable.Get(13321), lccriteria, 21783, A.StringTable.Get(211785), "", "", 0, true, 1);
                 BackupDir = bllBase.getDownloadPath();
                 lcErrormsg = (bllBase.getDownloadPath());
 
@@ -362,15 +362,15 @@ namespace DAL
                 if (!string.IsNullOrWhiteSpace(tcFobgfile)) tcFobgfile = lcErrormsg + tcFobgfile;
                 DematInsertion.DematInsert loCommon = new DematInsertion.DematInsert();
 
-                loDataTable = loCommon.NseAuctionFileconversion(lncolor, tcExchangecode, tcBooktypecode, tnSettlement, goloadfile, tcAuctionfile, tcReportfile, tdTransactiondate, BackupDir, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(11384), tcBooktype, tcExchangeOperation, loldclasslibrary, tnCreditcloseout, tnPenaltyamount, tnCsvfile, tnFtpfileselection, tnSttcharges, out loDataTablee, out tcFilename, tnAddDollar, tcFobgfile, tnCommonfileformat);
+                loDataTable = loCommon.NseAuctionFileconversion(lncolor, tcExchangecode, tcBooktypecode, tnSettlement, goloadfile, tcAuctionfile, tcReportfile, tdTransactiondate, BackupDir, A.StringTable.Get(11384), tcBooktype, tcExchangeOperation, loldclasslibrary, tnCreditcloseout, tnPenaltyamount, tnCsvfile, tnFtpfileselection, tnSttcharges, out loDataTablee, out tcFilename, tnAddDollar, tcFobgfile, tnCommonfileformat);
                 lcErrmsg = goloadfile.gcErrormessage;
                 // The conversion reports failure through goloadfile.gcErrormessage, so the tables
                 // are added only after this check.
                 if (ErrorHelper.HasError(lcErrmsg)) throw new Exception(lcErrmsg);
                 dsNSEList.Tables.Add(loDataTable);
-                loDataTable.TableName = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980940);
+                loDataTable.TableName = A.StringTable.Get(1980940);
                 dsNSEList.Tables.Add(loDataTablee);
-                loDataTablee.TableName = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980961);
+                loDataTablee.TableName = A.StringTable.Get(1980961);
                 return dsNSEList;
 
 
@@ -393,7 +393,7 @@ namespace DAL
             DataTable loDataTable = new DataTable();
             try
             {
-                new dalLDClassLibrary(muser).OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980978), A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1980999), 3110, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                new dalLDClassLibrary(muser).OptionHistory(A.StringTable.Get(1980978), A.StringTable.Get(1980999), 3110, A.StringTable.Get(13356), "", "", 0, true, 1);
                 // The file is uploaded under its own name. The procedure below receives that same
                 // name, not the local path.
                 ftpservertransfer.WebRequestput.Serverfileupload("", bllBase.getDownloadPath() + tcAuctionfile, tcAuctionfile, goloadfile);
@@ -408,19 +408,19 @@ namespace DAL
 
                 loTrans = goloadfile.gcConn.BeginTransaction();
                 loCommand = goloadfile.gcConn.CreateCommand();
-                loCommand.CommandText = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1981084);
+                loCommand.CommandText = A.StringTable.Get(1981084);
                 loCommand.CommandType = CommandType.StoredProcedure;
                 loCommand.Transaction = loTrans;
-                loCommand.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10808), OracleDbType.Char, 100)).Value = muser.FinancialYear;
-                loCommand.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(372638), OracleDbType.Char, 100)).Value = tcAuctionfile;
-                loCommand.Parameters.Add(new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(372663), OracleDbType.Char, 100)).Value = tcOutputlocation.DirPath;
-                OracleParameter loParam = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(481402), OracleDbType.Char, 2000);
+                loCommand.Parameters.Add(new OracleParameter(A.StringTable.Get(10808), OracleDbType.Char, 100)).Value = muser.FinancialYear;
+                loCommand.Parameters.Add(new OracleParameter(A.StringTable.Get(372638), OracleDbType.Char, 100)).Value = tcAuctionfile;
+                loCommand.Parameters.Add(new OracleParameter(A.StringTable.Get(372663), OracleDbType.Char, 100)).Value = tcOutputlocation.DirPath;
+                OracleParameter loParam = new OracleParameter(A.StringTable.Get(481402), OracleDbType.Char, 2000);
                 loParam.Direction = ParameterDirection.Output;
                 loCommand.Parameters.Add(loParam);
-                OracleParameter loParam1 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(481419), OracleDbType.Int32, 2000);
+                OracleParameter loParam1 = new OracleParameter(A.StringTable.Get(481419), OracleDbType.Int32, 2000);
                 loParam1.Direction = ParameterDirection.Output;
                 OracleParameter loParam2 = loCommand.Parameters.Add(loParam1);
-                OracleParameter loParam3 = new OracleParameter(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(481448), OracleDbType.Char, 2000);
+                OracleParameter loParam3 = new OracleParameter(A.StringTable.Get(481448), OracleDbType.Char, 2000);
                 loParam3.Direction = ParameterDirection.Output;
                 loCommand.Parameters.Add(loParam3);
                 int lnnooftranserecords = loCommand.ExecuteNonQuery();
@@ -437,7 +437,7 @@ namespace DAL
                     // The blank check keeps Substring(0, 2) from running on an empty message. The
                     // error file named by the procedure is fetched only when the response download
                     // reported the expected status; otherwise the response name is cleared.
-                    if (!string.IsNullOrWhiteSpace(lcErrmessage) && lcErrmessage.Substring(0, 2) == A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(1763))
+                    if (!string.IsNullOrWhiteSpace(lcErrmessage) && lcErrmessage.Substring(0, 2) == A.StringTable.Get(1763))
                     {
                         lcErrmessage = new dalLDClassLibrary(muser).DowenloadDataServer(lcerrmsg);
                         if (ErrorHelper.HasError(lcErrmessage)) throw new Exception(lcErrmessage);
@@ -446,7 +446,7 @@ namespace DAL
                     // This runs on both branches. It resets the shared message so that a status
                     // left by the downloads does not trip the HasError check after
                     // loServices.ItrAis.
-                    goloadfile.gcErrormessage = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(10371);
+                    goloadfile.gcErrormessage = A.StringTable.Get(10371);
                 }
                 genericfunctions.genfunction loServices = new genericfunctions.genfunction();
                 loDataTable = loServices.ItrAis(tdStartdate, tdEnddate, goloadfile, tcClientcode);

@@ -41,15 +41,15 @@ namespace DAL
             try
             {
                 ldt = loldclasslibrary.Closingmarketrate(0, true, 0);
-                string fgfg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529263);
+                string fgfg = A.StringTable.Get(529263);
                 int vg = 81;
                 dalLDClassLibrary oDalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
-                oDalLDClassLibrary.OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058), fgfg, vg, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                oDalLDClassLibrary.OptionHistory(A.StringTable.Get(469058), fgfg, vg, A.StringTable.Get(13356), "", "", 0, true, 1);
                 gcErrormessage = loldclasslibrary.gcErrormessage;
                 if (ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
                 if (ldt == null || ldt.Rows.Count <= 0)
-                    throw new Exception(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529346));
+                    throw new Exception(A.StringTable.Get(529346));
                 return ldt;
             }
             catch (Exception ex)
@@ -69,14 +69,14 @@ namespace DAL
             {
                 ldt = loldclasslibrary.CompanyForExchange_Booktype(tcExchangecode, tcBooktypecode, tnFullstkcode, tcDbfalias, tnIndexorder, tnDatasessionid, tcMainstring, tnAngleselection);
                 gcErrormessage = loldclasslibrary.gcErrormessage;
-                string fgfg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529367);
+                string fgfg = A.StringTable.Get(529367);
                 int vg = 81;
                 dalLDClassLibrary oDalLDClassLibrary = new dalLDClassLibrary(CurrUserObj);
-                oDalLDClassLibrary.OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058), fgfg, vg, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                oDalLDClassLibrary.OptionHistory(A.StringTable.Get(469058), fgfg, vg, A.StringTable.Get(13356), "", "", 0, true, 1);
                 if (ErrorHelper.HasError(gcErrormessage))
                     throw new Exception(gcErrormessage);
                 if (ldt == null || ldt.Rows.Count <= 0)
-                    throw new Exception(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(521834));
+                    throw new Exception(A.StringTable.Get(521834));
                 return ldt;
             }
             catch (Exception ex)
@@ -108,20 +108,20 @@ namespace DAL
                 OracleCommand myCommand = myconn.CreateCommand();
                 lcQuery = string.Empty;
 
-                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529438);
-                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(529722);
-                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530014);
-                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530290) + CurrUserObj.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(15714);
-                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530518) + previousdate.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530589) + CurrUserObj.FirmNumber +
-                    A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530646) + CurrUserObj.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(56015);
-                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530705);
+                lcQuery = lcQuery + A.StringTable.Get(529438);
+                lcQuery = lcQuery + A.StringTable.Get(529722);
+                lcQuery = lcQuery + A.StringTable.Get(530014);
+                lcQuery = lcQuery + A.StringTable.Get(530290) + CurrUserObj.FirmNumber + A.StringTable.Get(15714);
+                lcQuery = lcQuery + A.StringTable.Get(530518) + previousdate.ToString() + A.StringTable.Get(530589) + CurrUserObj.FirmNumber +
+                    A.StringTable.Get(530646) + CurrUserObj.FirmNumber + A.StringTable.Get(56015);
+                lcQuery = lcQuery + A.StringTable.Get(530705);
 
                 loldclasslibrary.moDataadapter = new OracleDataAdapter(lcQuery, myconn);
                 int myFillResult = loldclasslibrary.moDataadapter.Fill(mdt);
-                string llogfgfg = A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530917);
+                string llogfgfg = A.StringTable.Get(530917);
                 int vgvgvg = 81;
                 dalLDClassLibrary odallog = new dalLDClassLibrary(CurrUserObj);
-                odallog.OptionHistory(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(469058), llogfgfg, vgvgvg, A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(13356), "", "", 0, true, 1);
+                odallog.OptionHistory(A.StringTable.Get(469058), llogfgfg, vgvgvg, A.StringTable.Get(13356), "", "", 0, true, 1);
 
 
                 return mdt;
@@ -159,7 +159,7 @@ namespace DAL
                 transaction = myconn.BeginTransaction();
                 OracleCommand myCommand = myconn.CreateCommand();
                 
-                lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(530976);
+                lcQuery = lcQuery + A.StringTable.Get(530976);
                 myCommand.CommandText = lcQuery;
                 int count =Convert.ToInt32(myCommand.ExecuteScalar());
                 if (count == 0) 
@@ -171,38 +171,38 @@ namespace DAL
                 myCommand.Connection = myconn;
                 foreach (Model.ModOfflineOrderEntryGrid item in gridParam)
                 {
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531083);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531142) + formParam
-                        .TransactionDate.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531191)
-                        + CurrUserObj.FirmNumber + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531252);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + EscapeSqlLiteral(item.ScriptCode) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531308)
-                        + EscapeSqlLiteral(item.clientCode) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531351) + EscapeSqlLiteral(formParam.Exchcode) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531388);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + EscapeSqlLiteral(formParam.BookType) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531421)
-                        + formParam.Settlement.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531456) + item.BS + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531497);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(408510) + item.Quantity.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531528)
-                        + formParam.BatchNumber.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531563) + count.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531592);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + item.Price.ToString() + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531629)
-                        + item.OT + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531658);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531289) + CurrUserObj.UserName + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531695)
-                        + formParam.PreviousTransactionDtae.ToString(A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(290632)) + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531748);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531845);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(531854);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532000);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532037);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532076);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532169);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532258);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532343);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532438);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532519);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532610);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532709);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532754);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(532779);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533083);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533355);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533380);
-                    lcQuery = lcQuery + A.c93c9090fce146c51ea49e0e5f6e5008f.ccd1c3805b5781de7957985d36787f8bd(533712);
+                    lcQuery = lcQuery + A.StringTable.Get(531083);
+                    lcQuery = lcQuery + A.StringTable.Get(531142) + formParam
+                        .TransactionDate.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(531191)
+                        + CurrUserObj.FirmNumber + A.StringTable.Get(531252);
+                    lcQuery = lcQuery + A.StringTable.Get(531289) + EscapeSqlLiteral(item.ScriptCode) + A.StringTable.Get(531308)
+                        + EscapeSqlLiteral(item.clientCode) + A.StringTable.Get(531351) + EscapeSqlLiteral(formParam.Exchcode) + A.StringTable.Get(531388);
+                    lcQuery = lcQuery + A.StringTable.Get(531289) + EscapeSqlLiteral(formParam.BookType) + A.StringTable.Get(531421)
+                        + formParam.Settlement.ToString() + A.StringTable.Get(531456) + item.BS + A.StringTable.Get(531497);
+                    lcQuery = lcQuery + A.StringTable.Get(408510) + item.Quantity.ToString() + A.StringTable.Get(531528)
+                        + formParam.BatchNumber.ToString() + A.StringTable.Get(531563) + count.ToString() + A.StringTable.Get(531592);
+                    lcQuery = lcQuery + A.StringTable.Get(531289) + item.Price.ToString() + A.StringTable.Get(531629)
+                        + item.OT + A.StringTable.Get(531658);
+                    lcQuery = lcQuery + A.StringTable.Get(531289) + CurrUserObj.UserName + A.StringTable.Get(531695)
+                        + formParam.PreviousTransactionDtae.ToString(A.StringTable.Get(290632)) + A.StringTable.Get(531748);
+                    lcQuery = lcQuery + A.StringTable.Get(531845);
+                    lcQuery = lcQuery + A.StringTable.Get(531854);
+                    lcQuery = lcQuery + A.StringTable.Get(532000);
+                    lcQuery = lcQuery + A.StringTable.Get(532037);
+                    lcQuery = lcQuery + A.StringTable.Get(532076);
+                    lcQuery = lcQuery + A.StringTable.Get(532169);
+                    lcQuery = lcQuery + A.StringTable.Get(532258);
+                    lcQuery = lcQuery + A.StringTable.Get(532343);
+                    lcQuery = lcQuery + A.StringTable.Get(532438);
+                    lcQuery = lcQuery + A.StringTable.Get(532519);
+                    lcQuery = lcQuery + A.StringTable.Get(532610);
+                    lcQuery = lcQuery + A.StringTable.Get(532709);
+                    lcQuery = lcQuery + A.StringTable.Get(532754);
+                    lcQuery = lcQuery + A.StringTable.Get(532779);
+                    lcQuery = lcQuery + A.StringTable.Get(533083);
+                    lcQuery = lcQuery + A.StringTable.Get(533355);
+                    lcQuery = lcQuery + A.StringTable.Get(533380);
+                    lcQuery = lcQuery + A.StringTable.Get(533712);
                     myCommand.CommandText = lcQuery;
                     int abc = myCommand.ExecuteNonQuery();
                     count++;

@@ -9,7 +9,7 @@ public partial class CommonContractDosLorvoliaPrint
     {
         private void WriteContractDetail(DataTable dtContract, Model.MainReport.CpmmonContractEntity item,DataSet dsSchedule)
         {
-            if (headerCode == StringTable.ccd1c3805b5781de7957985d36787f8bd(14870))
+            if (headerCode == StringTable.Get(14870))
             {
                 if (!tlOlereports)
                 {
@@ -44,21 +44,21 @@ public partial class CommonContractDosLorvoliaPrint
                 }
             }
  
-            if (bodyCode == StringTable.ccd1c3805b5781de7957985d36787f8bd(14870))
+            if (bodyCode == StringTable.Get(14870))
             {
-                WritetoFile(lnSameLine, StringTable.ccd1c3805b5781de7957985d36787f8bd(8730).PadLeft(45) + item.ContractNumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(109889));
+                WritetoFile(lnSameLine, StringTable.Get(8730).PadLeft(45) + item.ContractNumber + StringTable.Get(109889));
                 WritetoFile(lnSameLine, tdStartdate.ToShortDateString());
                 WritetoFile(lnSameLine, new string(' ', 0));
 
                 WritetoFile(lnSameLine, new string(' ', 0));
 
-                WritetoFile(lnSameLine, StringTable.ccd1c3805b5781de7957985d36787f8bd(8730).PadLeft(85) + item.ClientName + StringTable.ccd1c3805b5781de7957985d36787f8bd(109889));
+                WritetoFile(lnSameLine, StringTable.Get(8730).PadLeft(85) + item.ClientName + StringTable.Get(109889));
             }
 
 
             if (!flagValue03)
             {
-                WritetoFile(lnPlineno, new string(' ', 0) + StringTable.ccd1c3805b5781de7957985d36787f8bd(8880));
+                WritetoFile(lnPlineno, new string(' ', 0) + StringTable.Get(8880));
 
                 // The page is finished here, so the line counter restarts at 0 before the next
                 // page's heading.
@@ -91,7 +91,7 @@ public partial class CommonContractDosLorvoliaPrint
             }
             else
             {
-                WritetoFile(1, new string(' ', 0) + StringTable.ccd1c3805b5781de7957985d36787f8bd(8880));
+                WritetoFile(1, new string(' ', 0) + StringTable.Get(8880));
             }
         }
     }

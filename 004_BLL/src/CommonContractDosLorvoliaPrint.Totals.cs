@@ -31,7 +31,7 @@ public partial class CommonContractDosLorvoliaPrint
                   itemText.PadLeft(Nine) + "".PadLeft(Eight) + "".PadLeft(Seven) + "".PadLeft(Six) + new string('-', 12).PadLeft(Three);
             WritetoFile(1, mcDescrition);
 
-            string mcDescrition1 = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930498).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
+            string mcDescrition1 = "".PadLeft(countValue01) + StringTable.Get(930498).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
                   ("" == string.Empty ? "" : "") + "" + "".PadLeft(Four) +
                   itemText.PadLeft(Nine) + "".PadLeft(Eight) + "".PadLeft(Seven) + "".PadLeft(Six) + firstAmountText.PadLeft(Three);
             WritetoFile(1, mcDescrition1);
@@ -40,7 +40,7 @@ public partial class CommonContractDosLorvoliaPrint
             // next row. The same check follows each later block of output.
             if (tlOlereports && lnPlineno >= countValue21) WriteContractDetail(cDataTable, null, ds);
 
-            string mcDescrition2 = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930517).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
+            string mcDescrition2 = "".PadLeft(countValue01) + StringTable.Get(930517).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
                     ("" == string.Empty ? "" : "") + "" + "".PadLeft(Four) +
                     itemText.PadLeft(Nine) + "".PadLeft(Eight) + "".PadLeft(Seven) + "".PadLeft(Six) + secondAmountText.PadLeft(Three);
             WritetoFile(1, mcDescrition2);
@@ -75,10 +75,10 @@ public partial class CommonContractDosLorvoliaPrint
                 if (ldroundoff != 0)
                 {
                     int num = 0;
-                    num = countValue14 - StringTable.ccd1c3805b5781de7957985d36787f8bd(930635).Length - countValue01 + 7;
-                    lineBuffer = ("".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930635) + lcroundoff.PadLeft(num) + lcDoubstrikeend);
-                    if (CurrUserObj.FirmNumber.ToString() == StringTable.ccd1c3805b5781de7957985d36787f8bd(929678))
-                        WritetoFile(1, "".PadLeft(Convert.ToInt32(amountValue22) + 3) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930635) + "".PadLeft((CurrUserObj.FirmNumber.ToString() == StringTable.ccd1c3805b5781de7957985d36787f8bd(929678) ? 188 : 173) - (Convert.ToInt32(amountValue22) + 3) - 22 - lcroundoff.Length - 8) + lcroundoff + lcDoubstrikeend);
+                    num = countValue14 - StringTable.Get(930635).Length - countValue01 + 7;
+                    lineBuffer = ("".PadLeft(countValue01) + StringTable.Get(930635) + lcroundoff.PadLeft(num) + lcDoubstrikeend);
+                    if (CurrUserObj.FirmNumber.ToString() == StringTable.Get(929678))
+                        WritetoFile(1, "".PadLeft(Convert.ToInt32(amountValue22) + 3) + StringTable.Get(930635) + "".PadLeft((CurrUserObj.FirmNumber.ToString() == StringTable.Get(929678) ? 188 : 173) - (Convert.ToInt32(amountValue22) + 3) - 22 - lcroundoff.Length - 8) + lcroundoff + lcDoubstrikeend);
                     else
                         WritetoFile(1, lineBuffer.PadLeft(countValue01));
                 }
@@ -94,21 +94,21 @@ public partial class CommonContractDosLorvoliaPrint
             {
                 // Which label the net amount gets depends on whether amountText contains the
                 // marker string. Exactly one branch applies.
-                if (!amountText.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(12217)))
+                if (!amountText.Contains(StringTable.Get(12217)))
                 {
-                    num2 = countValue14 - StringTable.ccd1c3805b5781de7957985d36787f8bd(930670).Length - countValue01 + 7;
-                    if (CurrUserObj.FirmNumber.ToString() == StringTable.ccd1c3805b5781de7957985d36787f8bd(929678))
-                        lineBuffer = StringTable.ccd1c3805b5781de7957985d36787f8bd(930670) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                    num2 = countValue14 - StringTable.Get(930670).Length - countValue01 + 7;
+                    if (CurrUserObj.FirmNumber.ToString() == StringTable.Get(929678))
+                        lineBuffer = StringTable.Get(930670) + amountText.PadLeft(num2) + lcDoubstrikeend;
                     else
-                        lineBuffer = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930670) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                        lineBuffer = "".PadLeft(countValue01) + StringTable.Get(930670) + amountText.PadLeft(num2) + lcDoubstrikeend;
                 }
-                else if (amountText.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(12217)))
+                else if (amountText.Contains(StringTable.Get(12217)))
                 {
-                    num2 = countValue14 - StringTable.ccd1c3805b5781de7957985d36787f8bd(930689).Length - countValue01 + 7;
-                    if (CurrUserObj.FirmNumber.ToString() == StringTable.ccd1c3805b5781de7957985d36787f8bd(929678))
-                        lineBuffer = "".PadLeft(Convert.ToInt32(amountValue22) + 3) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930689) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                    num2 = countValue14 - StringTable.Get(930689).Length - countValue01 + 7;
+                    if (CurrUserObj.FirmNumber.ToString() == StringTable.Get(929678))
+                        lineBuffer = "".PadLeft(Convert.ToInt32(amountValue22) + 3) + StringTable.Get(930689) + amountText.PadLeft(num2) + lcDoubstrikeend;
                     else
-                        lineBuffer = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930689) + amountText.PadLeft(num2) + lcDoubstrikeend;
+                        lineBuffer = "".PadLeft(countValue01) + StringTable.Get(930689) + amountText.PadLeft(num2) + lcDoubstrikeend;
                 }
                 WritetoFile(1, lineBuffer);
             }
@@ -122,14 +122,14 @@ public partial class CommonContractDosLorvoliaPrint
                 // label.
                 if (ldbal > ldAmt)
                 {
-                    string mcprxroundoff = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930670).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
+                    string mcprxroundoff = "".PadLeft(countValue01) + StringTable.Get(930670).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
                         ("" == string.Empty ? "" : "") + "" + "".PadLeft(Four) +
                         itemText.PadLeft(Nine) + "".PadLeft(Eight) + "".PadLeft(Seven) + "".PadLeft(Six) + amountText.PadLeft(Three);
                     WritetoFile(1, mcprxroundoff);
                 }
                 else
                 {
-                    string mcprxroundoff = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930689).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
+                    string mcprxroundoff = "".PadLeft(countValue01) + StringTable.Get(930689).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
                                 ("" == string.Empty ? "" : "") + "" + "".PadLeft(Four) +
                                 itemText.PadLeft(Nine) + "".PadLeft(Eight) + "".PadLeft(Seven) + "".PadLeft(Six) + amountText.PadLeft(Three);
                     WritetoFile(1, mcprxroundoff);
@@ -141,7 +141,7 @@ public partial class CommonContractDosLorvoliaPrint
             {
                 double ldAdditionalDisc = Convert.ToDouble(extraAmountText);
                 extraAmountText = ldAdditionalDisc.ToString("0.00", System.Globalization.CultureInfo.InvariantCulture).ToString();
-                string mcadditionalDisc = "".PadLeft(countValue01) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930710).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
+                string mcadditionalDisc = "".PadLeft(countValue01) + StringTable.Get(930710).PadRight(30, ' ').Substring(0, 30) + "".PadRight(Five) +
                         ("" == string.Empty ? "" : "") + "" + "".PadLeft(Four) +
                         itemText.PadLeft(Nine) + "".PadLeft(Eight) + "".PadLeft(Seven) + "".PadLeft(Six) + extraAmountText.PadLeft(Three);
                 WritetoFile(1, mcadditionalDisc);
@@ -155,7 +155,7 @@ public partial class CommonContractDosLorvoliaPrint
 
             if (!string.IsNullOrWhiteSpace(amountText))
             {
-                amountInWordsLine = "".PadLeft(24) + StringTable.ccd1c3805b5781de7957985d36787f8bd(930825) + GetNoInWords(Convert.ToDouble(amountText));
+                amountInWordsLine = "".PadLeft(24) + StringTable.Get(930825) + GetNoInWords(Convert.ToDouble(amountText));
                 WritetoFile(1, amountInWordsLine.PadLeft(countValue01));
 
                 if (tlOlereports && lnPlineno >= countValue21) WriteContractDetail(cDataTable, null, ds);
@@ -166,8 +166,8 @@ public partial class CommonContractDosLorvoliaPrint
             System.IO.File.AppendAllText(BLL.bllBase.getDownloadPath("") + "Ledger.rtf", "");
             if (flagValue01)
             {
-                string digsig = StringTable.ccd1c3805b5781de7957985d36787f8bd(930877);
-                if (CurrUserObj.FirmNumber.ToString() == StringTable.ccd1c3805b5781de7957985d36787f8bd(929678))
+                string digsig = StringTable.Get(930877);
+                if (CurrUserObj.FirmNumber.ToString() == StringTable.Get(929678))
                     WritetoFile(1, "".PadLeft(24) + digsig);
                 else
                     WritetoFile(1, digsig);

@@ -24,7 +24,7 @@ public class CommonContractNCDX
         private modUser CurrUserObj;
 
         public DateTime tdContractDate = System.DateTime.Now.Date;
-        private string Line110chrs = StringTable.ccd1c3805b5781de7957985d36787f8bd(109889);
+        private string Line110chrs = StringTable.Get(109889);
         int lnPlines2 = 0;
         int lnPlines4 = 0;
         int lnPlines7 = 0;
@@ -349,27 +349,27 @@ public class CommonContractNCDX
                 lcTrTotBalText = string.Empty;
                 // Every per-row field is read with Field<T>; a DBNull in a value column throws,
                 // and a null string throws on Trim.
-                string lcRef1 = loRrow.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(206114)).Trim();
-                string lcRef2 = loRrow.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(213756)).Trim();
-                string lcRef3 = loRrow.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(292494)).Trim();
-                decimal lnDrQty = loRrow.Field<decimal>(StringTable.ccd1c3805b5781de7957985d36787f8bd(292561));
-                short lnLotNo = loRrow.Field<short>(StringTable.ccd1c3805b5781de7957985d36787f8bd(935070));
-                string lcLotType = loRrow.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(935089)).Trim();
-                decimal lnDrRate = loRrow.Field<decimal>(StringTable.ccd1c3805b5781de7957985d36787f8bd(10466));
-                decimal lnPrice = loRrow.Field<decimal>(StringTable.ccd1c3805b5781de7957985d36787f8bd(935126));
+                string lcRef1 = loRrow.Field<string>(StringTable.Get(206114)).Trim();
+                string lcRef2 = loRrow.Field<string>(StringTable.Get(213756)).Trim();
+                string lcRef3 = loRrow.Field<string>(StringTable.Get(292494)).Trim();
+                decimal lnDrQty = loRrow.Field<decimal>(StringTable.Get(292561));
+                short lnLotNo = loRrow.Field<short>(StringTable.Get(935070));
+                string lcLotType = loRrow.Field<string>(StringTable.Get(935089)).Trim();
+                decimal lnDrRate = loRrow.Field<decimal>(StringTable.Get(10466));
+                decimal lnPrice = loRrow.Field<decimal>(StringTable.Get(935126));
                 string lcPrice = lnPrice.ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).Trim();
-                decimal lnAmount = loRrow.Field<decimal>(StringTable.ccd1c3805b5781de7957985d36787f8bd(935159));
-                string lcDrCr = loRrow[StringTable.ccd1c3805b5781de7957985d36787f8bd(205829)].ToString().Trim();
-                decimal lnCrQty = loRrow.Field<decimal>(StringTable.ccd1c3805b5781de7957985d36787f8bd(292615));
-                decimal lnCrRate = loRrow.Field<decimal>(StringTable.ccd1c3805b5781de7957985d36787f8bd(10533));
+                decimal lnAmount = loRrow.Field<decimal>(StringTable.Get(935159));
+                string lcDrCr = loRrow[StringTable.Get(205829)].ToString().Trim();
+                decimal lnCrQty = loRrow.Field<decimal>(StringTable.Get(292615));
+                decimal lnCrRate = loRrow.Field<decimal>(StringTable.Get(10533));
                 string lcInvoiceNo = loRrow.Field<string>("InvoiceNo").Trim();
-                decimal lnCharges = loRrow.Field<decimal>(StringTable.ccd1c3805b5781de7957985d36787f8bd(204274));
-                string lcLot = string.Concat(lnLotNo.ToString(), StringTable.ccd1c3805b5781de7957985d36787f8bd(60705), lcLotType);
+                decimal lnCharges = loRrow.Field<decimal>(StringTable.Get(204274));
+                string lcLot = string.Concat(lnLotNo.ToString(), StringTable.Get(60705), lcLotType);
 
-                if (lcTlrept == StringTable.ccd1c3805b5781de7957985d36787f8bd(32440))
-                    lcRef1 = loRrow.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(206114)).Trim().Substring(8);
-                if (lcTlboldstart == StringTable.ccd1c3805b5781de7957985d36787f8bd(32440))
-                    lcRef2 = loRrow.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(213756)).Trim().Substring(8);
+                if (lcTlrept == StringTable.Get(32440))
+                    lcRef1 = loRrow.Field<string>(StringTable.Get(206114)).Trim().Substring(8);
+                if (lcTlboldstart == StringTable.Get(32440))
+                    lcRef2 = loRrow.Field<string>(StringTable.Get(213756)).Trim().Substring(8);
 
                 // Lot column width is fixed at 10 for both sides and the invoice column at 25
                 // characters.
@@ -395,13 +395,13 @@ public class CommonContractNCDX
                 lnPlines93 = lnPlines39 - lnPlines36;
                 lnPlines94 = lnPlines42 - lnPlines39;
 
-                string lcDebit = StringTable.ccd1c3805b5781de7957985d36787f8bd(207291);
+                string lcDebit = StringTable.Get(207291);
                 // Each row is formatted on the side given by its own debit or credit mark.
                 if (lcDrCr == lcDebit)
                 {
                     // Quantity is printed as an absolute value; the sign is carried only by which
                     // side the line appears on.
-                    lcSubTrTotBalText = Math.Abs(Convert.ToDouble(lnDrQty)).ToString(StringTable.ccd1c3805b5781de7957985d36787f8bd(9230), System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines83) +
+                    lcSubTrTotBalText = Math.Abs(Convert.ToDouble(lnDrQty)).ToString(StringTable.Get(9230), System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines83) +
                                         Convert.ToDouble(lnCharges).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines85) +
                                         lcLot.Trim().PadLeft(lnPlines106) +
                                         Convert.ToDouble(lnDrRate).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines86) +
@@ -421,12 +421,12 @@ public class CommonContractNCDX
                     }
                 }
 
-                string lcCredit = StringTable.ccd1c3805b5781de7957985d36787f8bd(220993);
+                string lcCredit = StringTable.Get(220993);
                 if (lcDrCr == lcCredit)
                 {
                     // The credit side mirrors the debit side with the credit quantity, rate and
                     // widths.
-                    lcTrTotBalText = Math.Abs(Convert.ToDouble(lnCrQty)).ToString(StringTable.ccd1c3805b5781de7957985d36787f8bd(9230), System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines90) +
+                    lcTrTotBalText = Math.Abs(Convert.ToDouble(lnCrQty)).ToString(StringTable.Get(9230), System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines90) +
                                      Convert.ToDouble(lnCharges).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines91) +
                                      lcLot.Trim().PadLeft(lnPlines95) +
                                      Convert.ToDouble(lnCrRate).ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture).PadLeft(lnPlines92) +
@@ -459,7 +459,7 @@ public class CommonContractNCDX
                             "".PadLeft(lnPlines89) +
                             lcInvoiceNo.PadRight(lnInvLen, ' ').Substring(0, lnInvLen) +
                             lcTrTotBalText +
-                            StringTable.ccd1c3805b5781de7957985d36787f8bd(286482);
+                            StringTable.Get(286482);
 
                 WritetoFile(lnPlineno, lnVarline);
                 lnPlineno = lnPlineno + 1;
@@ -491,13 +491,13 @@ public class CommonContractNCDX
             WritetoFile(1, new string('-', 12).PadLeft(lnAmtPad));
 
             string tscTrline1 = lcTldrtot.PadLeft(lnAmtPad) +
-                               "".PadLeft(lnPlines89) + StringTable.ccd1c3805b5781de7957985d36787f8bd(935246).PadRight(lnPlines27 - lnPlines30);
+                               "".PadLeft(lnPlines89) + StringTable.Get(935246).PadRight(lnPlines27 - lnPlines30);
             WritetoFile(1, tscTrline1);
             if (lnPlineno >= lnPlines49)
                 printReport(dr, dtComp);
 
             string tscTrline2 = lcTlcrtot.PadLeft(lnAmtPad) +
-              "".PadLeft(lnPlines89) + StringTable.ccd1c3805b5781de7957985d36787f8bd(935269).PadRight(lnPlines27 - lnPlines30);
+              "".PadLeft(lnPlines89) + StringTable.Get(935269).PadRight(lnPlines27 - lnPlines30);
             WritetoFile(1, tscTrline2);
             if (lnPlineno >= lnPlines49)
                 printReport(dr, dtComp);
@@ -507,7 +507,7 @@ public class CommonContractNCDX
             double lnDiff = lnNoTotBal - lnNoTrTotBal;
             string tscTltheline = (lnDiff.ToString("###########0.00", System.Globalization.CultureInfo.InvariantCulture)).PadLeft(lnAmtPad) +
                                   "".PadLeft(lnPlines89) +
-                                  StringTable.ccd1c3805b5781de7957985d36787f8bd(935294).PadRight(lnPlines27 - lnPlines30);
+                                  StringTable.Get(935294).PadRight(lnPlines27 - lnPlines30);
             WritetoFile(1, tscTltheline);
             WritetoFile(1, new string('=', 12).PadLeft(lnAmtPad));
             if (lnPlineno >= lnPlines49)
@@ -545,7 +545,7 @@ public class CommonContractNCDX
 
                 WritetoFile(lnPlineno, tscTlprintdt);
 
-                string tscTluline = "".PadLeft(lnTllinelen) + dr.Field<string>("UserCode") + StringTable.ccd1c3805b5781de7957985d36787f8bd(109889);
+                string tscTluline = "".PadLeft(lnTllinelen) + dr.Field<string>("UserCode") + StringTable.Get(109889);
 
                 WritetoFile(lnPlineno, tscTluline);
                 string tscTlcust = "".PadLeft(lnTllinelen) + "      PAGE-ID" + "".PadLeft(0);
@@ -553,14 +553,14 @@ public class CommonContractNCDX
                 WritetoFile(lnPlineno, tscTlcust);
             }
 
-            var lcRepName = (tlOlereports ? ("PAGE: " + lnPageno.ToString()) : ("PAGE: " + lnPageno.ToString())) + StringTable.ccd1c3805b5781de7957985d36787f8bd(932364);
+            var lcRepName = (tlOlereports ? ("PAGE: " + lnPageno.ToString()) : ("PAGE: " + lnPageno.ToString())) + StringTable.Get(932364);
             string[] lcReport = new string[4];
             // lnPlines52 and lnPlines54 are used as slots in a four-element array; values outside
             // 0 to 3 throw.
             lcReport[lnPlines52] = ltRow.Field<string>("ReceiptNo") + ltRow.Field<long>("TransNo").ToString();
             lcReport[lnPlines54] = ltRow.Field<DateTime>("CreateDate").ToString("dd/MMM/yyyy");
             var trans = dr.Field<string>("Description");
-            var lcFrom = StringTable.ccd1c3805b5781de7957985d36787f8bd(932276) + dr.Field<string>("ControlNo");
+            var lcFrom = StringTable.Get(932276) + dr.Field<string>("ControlNo");
             var lcLocalRef = dr.Field<string>("LocalRef");
             var lcReceiveName = dr.Field<string>("ReceiveName");
             // The padding before the date is what remains of the row width after the text parts
@@ -570,14 +570,14 @@ public class CommonContractNCDX
             if (lnPlines52 == 2)
                 transpad = transpad - 9;
             var tscTlleft = "".PadLeft(lnPlines72) + 
-                            StringTable.ccd1c3805b5781de7957985d36787f8bd(8692) + trans + 
+                            StringTable.Get(8692) + trans + 
                             lcReceiveName +
                             "".PadLeft(lnPlines72) + 
                             lcFrom +
                             "".PadLeft(lnPlines72) + 
                             lcLocalRef +
-                            string.Concat(StringTable.ccd1c3805b5781de7957985d36787f8bd(8692), Convert.ToString(lcReport[1])).PadLeft(transpad) +
-                            (lcTlcondoff == "Y" ? StringTable.ccd1c3805b5781de7957985d36787f8bd(109889) : "");
+                            string.Concat(StringTable.Get(8692), Convert.ToString(lcReport[1])).PadLeft(transpad) +
+                            (lcTlcondoff == "Y" ? StringTable.Get(109889) : "");
             WritetoFile(lnPlineno, tscTlleft);
 
             string lcPhone = dr.Field<string>("Phone") ?? string.Empty;
@@ -603,8 +603,8 @@ public class CommonContractNCDX
                               lcPhone + 
                               "".PadLeft(lnPhoneLen) + 
                               lcRepName + 
-                              (StringTable.ccd1c3805b5781de7957985d36787f8bd(8692) + lcReport[2]).PadLeft(lnPadNo) + 
-                              StringTable.ccd1c3805b5781de7957985d36787f8bd(109889);
+                              (StringTable.Get(8692) + lcReport[2]).PadLeft(lnPadNo) + 
+                              StringTable.Get(109889);
             WritetoFile(lnPlineno, tscTlright);
             string lcPtype = dr.Field<string>("PrintName");
             // An empty print name gives lnPlines75 + 60 spaces; otherwise the padding is the name
@@ -613,18 +613,18 @@ public class CommonContractNCDX
             string tscTlanother = "".PadLeft(lnPlines75) + 
                                    lcPtype +
                                    "".PadLeft(lnPTypeLen) + 
-                                   StringTable.ccd1c3805b5781de7957985d36787f8bd(932430) + 
+                                   StringTable.Get(932430) + 
                                    dr.Field<string>("BankBranch") +
-                                   StringTable.ccd1c3805b5781de7957985d36787f8bd(109889);
+                                   StringTable.Get(109889);
             WritetoFile(lnPlineno, tscTlanother);
-            string tscTlummm = "".PadLeft(lnPlines75) + dr.Field<string>("Fax") + StringTable.ccd1c3805b5781de7957985d36787f8bd(109889);
+            string tscTlummm = "".PadLeft(lnPlines75) + dr.Field<string>("Fax") + StringTable.Get(109889);
             WritetoFile(lnPlineno, tscTlummm);
 
             string tscTllaaa = "".PadLeft(lnPlines75) + 
-                                dr.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(278138)) +
-                                dr.Field<int>(StringTable.ccd1c3805b5781de7957985d36787f8bd(278149)).ToString() +
-                                dr.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(278166)) +
-                                StringTable.ccd1c3805b5781de7957985d36787f8bd(109889);
+                                dr.Field<string>(StringTable.Get(278138)) +
+                                dr.Field<int>(StringTable.Get(278149)).ToString() +
+                                dr.Field<string>(StringTable.Get(278166)) +
+                                StringTable.Get(109889);
             WritetoFile(lnPlineno, tscTllaaa);
 
             // The gap between the two company fields is lnPlines75 minus lnPlines65 and must not
@@ -632,11 +632,11 @@ public class CommonContractNCDX
             int lnComLen = lnPlines75 - lnPlines65;
 
             string tscTxxx = "".PadLeft(lnPlines75) +
-                             StringTable.ccd1c3805b5781de7957985d36787f8bd(935376) +
-                             dr.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(467482)) +
+                             StringTable.Get(935376) +
+                             dr.Field<string>(StringTable.Get(467482)) +
                              "".PadLeft(lnComLen) +
-                             StringTable.ccd1c3805b5781de7957985d36787f8bd(935411) +
-                             dr.Field<string>(StringTable.ccd1c3805b5781de7957985d36787f8bd(481243));
+                             StringTable.Get(935411) +
+                             dr.Field<string>(StringTable.Get(481243));
             WritetoFile(lnPlineno, tscTxxx);
 
             if (lnPlines46 != 0)

@@ -25,7 +25,7 @@ namespace DematInsertion
             {
                 if (!Environment.Is64BitProcess)
                 {
-                    loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(205);
+                    loLdcommon.gcErrormessage = StringTable.Get(205);
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
@@ -33,7 +33,7 @@ namespace DematInsertion
 
             if (loLdcommon.gcConn.State != ConnectionState.Open)
             {
-                loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1);
+                loLdcommon.gcErrormessage = StringTable.Get(1);
                 return null;
             }
 
@@ -47,36 +47,36 @@ namespace DematInsertion
             {
                 DataTable lotbl = new DataTable();
                 lotbl = loLdcommon.getsetupparameters(1, 1);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21467))
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != StringTable.Get(21467))
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
 
-                if (tcDepository.Trim() != c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1335884))
+                if (tcDepository.Trim() != StringTable.Get(1335884))
                 {
                     loLdcommon.gcErrormessage =
-                        c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7137893) +
+                        StringTable.Get(7137893) +
                         tcDepository.Trim();
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
 
                 if (tdExecutiondate <
-                        (Convert.ToDateTime(lotbl.Rows[0][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1445558)])) ||
+                        (Convert.ToDateTime(lotbl.Rows[0][StringTable.Get(1445558)])) ||
                     tdExecutiondate >
-                    (Convert.ToDateTime(lotbl.Rows[0][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1445581)])))
+                    (Convert.ToDateTime(lotbl.Rows[0][StringTable.Get(1445581)])))
                 {
-                    loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138006);
+                    loLdcommon.gcErrormessage = StringTable.Get(7138006);
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
 
-                if (tcExchangeOperation.Trim() != c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(3637))
+                if (tcExchangeOperation.Trim() != StringTable.Get(3637))
                 {
-                    if (tcExchangeOperation.Trim() != c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21625))
+                    if (tcExchangeOperation.Trim() != StringTable.Get(21625))
                     {
-                        loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138127);
+                        loLdcommon.gcErrormessage = StringTable.Get(7138127);
                         if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                         return null;
                     }
@@ -84,15 +84,15 @@ namespace DematInsertion
 
                 if (string.IsNullOrEmpty(tcRcbdlfile))
                 {
-                    loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132288);
+                    loLdcommon.gcErrormessage = StringTable.Get(7132288);
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
 
                 if (File.Exists(tcRcbdlfile) == false)
                 {
-                    loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132504) + tcRcbdlfile +
-                                                c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(443029);
+                    loLdcommon.gcErrormessage = StringTable.Get(7132504) + tcRcbdlfile +
+                                                StringTable.Get(443029);
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
@@ -102,7 +102,7 @@ namespace DematInsertion
                 var lotblsettlement = loAldeRia.getSettlementmaster(tnDatasessionid, lnSlipbookno, tcExchangecode, tcBooktypecode,
                     tnSettlement, DateTime.Now, loLdcommon);
 
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21467))
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != StringTable.Get(21467))
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
@@ -110,7 +110,7 @@ namespace DematInsertion
 
                 if (lotblsettlement.Rows.Count == 0)
                 {
-                    loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1172145);
+                    loLdcommon.gcErrormessage = StringTable.Get(1172145);
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
@@ -130,52 +130,52 @@ namespace DematInsertion
                     if (llcreatedir == false) return null;
                 }
 
-                lotblprc = loAldeRia.getcompanylisttable(8, 1, c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2126206), c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(619801), "", "",
+                lotblprc = loAldeRia.getcompanylisttable(8, 1, StringTable.Get(2126206), StringTable.Get(619801), "", "",
                     loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21467))
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != StringTable.Get(21467))
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
 
-                lotblprc.PrimaryKey = new[] {lotblprc.Columns[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(619801)]};
+                lotblprc.PrimaryKey = new[] {lotblprc.Columns[StringTable.Get(619801)]};
 
                 lotblisinf = loLdmasters.getIsinmaster(1, 1,
-                    c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6496322), c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262), c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262), tcBackend, 1, loLdcommon);
-                if (loLdcommon.gcErrormessage.Substring(0, 2) != c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21467))
+                    StringTable.Get(6496322), StringTable.Get(5262), StringTable.Get(5262), tcBackend, 1, loLdcommon);
+                if (loLdcommon.gcErrormessage.Substring(0, 2) != StringTable.Get(21467))
                 {
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
                 }
 
-                if (tcExchangeOperation.Trim() == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(3637))
+                if (tcExchangeOperation.Trim() == StringTable.Get(3637))
                 {
                     lcsql = string.Empty;
-                    lcsql = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132588);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2120676);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2120552);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132657);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1592319);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132722);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132785);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132842);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132907);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444607);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537808);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537829);
+                    lcsql = StringTable.Get(7132588);
+                    lcsql = lcsql + StringTable.Get(2120676);
+                    lcsql = lcsql + StringTable.Get(2120552);
+                    lcsql = lcsql + StringTable.Get(7132657);
+                    lcsql = lcsql + StringTable.Get(1592319);
+                    lcsql = lcsql + StringTable.Get(7132722);
+                    lcsql = lcsql + StringTable.Get(7132785);
+                    lcsql = lcsql + StringTable.Get(7132842);
+                    lcsql = lcsql + StringTable.Get(7132907);
+                    lcsql = lcsql + StringTable.Get(1444607);
+                    lcsql = lcsql + StringTable.Get(537808);
+                    lcsql = lcsql + StringTable.Get(537829);
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcsql, loLdcommon.gcConn);
                     loLdcommon.moDataadapter.Fill(lotblnotpl);
 
                     lcsql = string.Empty;
-                    lcsql = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132966);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138220);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133194);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138265);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(546439);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5093061);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138338);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537808);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537829);
+                    lcsql = StringTable.Get(7132966);
+                    lcsql = lcsql + StringTable.Get(7138220);
+                    lcsql = lcsql + StringTable.Get(7133194);
+                    lcsql = lcsql + StringTable.Get(7138265);
+                    lcsql = lcsql + StringTable.Get(546439);
+                    lcsql = lcsql + StringTable.Get(5093061);
+                    lcsql = lcsql + StringTable.Get(7138338);
+                    lcsql = lcsql + StringTable.Get(537808);
+                    lcsql = lcsql + StringTable.Get(537829);
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcsql, loLdcommon.gcConn);
                     loLdcommon.moDataadapter.Fill(lotblsety);
 
@@ -191,24 +191,24 @@ namespace DematInsertion
                         if (string.IsNullOrEmpty(lcline.Substring(108, 16).Trim()) == false) continue;
 
                         var lotrow = lotblnotpl.NewRow();
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(533213)] = lcline.Substring(0, 7);
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)] = lcline.Substring(7, 12);
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(3930441)] = lcline.Substring(19, 41);
+                        lotrow[StringTable.Get(533213)] = lcline.Substring(0, 7);
+                        lotrow[StringTable.Get(576044)] = lcline.Substring(7, 12);
+                        lotrow[StringTable.Get(3930441)] = lcline.Substring(19, 41);
 
                         if (Double.TryParse(lcline.Substring(60, 12), out lnbalance) == true)
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576063)] = Convert.ToDouble(lcline.Substring(60, 12));
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
+                            lotrow[StringTable.Get(576063)] = Convert.ToDouble(lcline.Substring(60, 12));
+                            lotrow[StringTable.Get(1444701)] = StringTable.Get(5262);
                         }
                         else
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576063)] = 0;
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133784);
+                            lotrow[StringTable.Get(576063)] = 0;
+                            lotrow[StringTable.Get(1444701)] = StringTable.Get(7133784);
                         }
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133873)] = lcline.Substring(72, 2);
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133890)] = lcline.Substring(74, 4);
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133901)] = lcline.Substring(78, 30);
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6496442)] = lcline.Substring(108, 16);
+                        lotrow[StringTable.Get(7133873)] = lcline.Substring(72, 2);
+                        lotrow[StringTable.Get(7133890)] = lcline.Substring(74, 4);
+                        lotrow[StringTable.Get(7133901)] = lcline.Substring(78, 30);
+                        lotrow[StringTable.Get(6496442)] = lcline.Substring(108, 16);
                         lotblnotpl.Rows.Add(lotrow);
                     }
 
@@ -217,28 +217,28 @@ namespace DematInsertion
                     {
 
                         var lotrowsProvair =
-                            lotblisinf.Select(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6496343) + lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)] +
-                                              c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(8864));
+                            lotblisinf.Select(StringTable.Get(6496343) + lotblnotpl.Rows[iEachRowIt][StringTable.Get(576044)] +
+                                              StringTable.Get(8864));
 
                         if (lotrowsProvair.Length > 0)
                         {
-                            var oLrowCompany = lotblprc.Rows.Find(lotrowsProvair[0][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(619801)]);
+                            var oLrowCompany = lotblprc.Rows.Find(lotrowsProvair[0][StringTable.Get(619801)]);
 
                             if (oLrowCompany != null)
                             {
                                 var lorowtoadd = lotblsety.NewRow();
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133918)] = iEachRowIt;
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)] = lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)];
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(533213)] = lotrowsProvair[0][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(619801)];
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121841)] = oLrowCompany[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2738125)];
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576063)] = lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576063)];
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121748)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
+                                lorowtoadd[StringTable.Get(7133918)] = iEachRowIt;
+                                lorowtoadd[StringTable.Get(576044)] = lotblnotpl.Rows[iEachRowIt][StringTable.Get(576044)];
+                                lorowtoadd[StringTable.Get(533213)] = lotrowsProvair[0][StringTable.Get(619801)];
+                                lorowtoadd[StringTable.Get(2121841)] = oLrowCompany[StringTable.Get(2738125)];
+                                lorowtoadd[StringTable.Get(576063)] = lotblnotpl.Rows[iEachRowIt][StringTable.Get(576063)];
+                                lorowtoadd[StringTable.Get(2121748)] = StringTable.Get(5262);
                                 lotblsety.Rows.Add(lorowtoadd);
                             }
                             else
                             {
-                                lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] =
-                                    lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)].ToString().Trim() + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134205);
+                                lotblnotpl.Rows[iEachRowIt][StringTable.Get(1444701)] =
+                                    lotblnotpl.Rows[iEachRowIt][StringTable.Get(1444701)].ToString().Trim() + StringTable.Get(7134205);
                             }
                         }
                         iCount++;
@@ -247,36 +247,36 @@ namespace DematInsertion
                 else
                 {
                     lcsql = string.Empty;
-                    lcsql = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6361188);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134530);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134595);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134636);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537321);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6360154);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2120676);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2120552);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134701);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134750);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134807);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134880);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7131871);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444607);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537808);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537829);
+                    lcsql = StringTable.Get(6361188);
+                    lcsql = lcsql + StringTable.Get(7134530);
+                    lcsql = lcsql + StringTable.Get(7134595);
+                    lcsql = lcsql + StringTable.Get(7134636);
+                    lcsql = lcsql + StringTable.Get(537321);
+                    lcsql = lcsql + StringTable.Get(6360154);
+                    lcsql = lcsql + StringTable.Get(2120676);
+                    lcsql = lcsql + StringTable.Get(2120552);
+                    lcsql = lcsql + StringTable.Get(7134701);
+                    lcsql = lcsql + StringTable.Get(7134750);
+                    lcsql = lcsql + StringTable.Get(7134807);
+                    lcsql = lcsql + StringTable.Get(7134880);
+                    lcsql = lcsql + StringTable.Get(7131871);
+                    lcsql = lcsql + StringTable.Get(1444607);
+                    lcsql = lcsql + StringTable.Get(537808);
+                    lcsql = lcsql + StringTable.Get(537829);
 
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcsql, loLdcommon.gcConn);
                     loLdcommon.moDataadapter.Fill(lotblnotpl);
 
                     lcsql = string.Empty;
-                    lcsql = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132966);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138220);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133194);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138265);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(546439);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5093061);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138338);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537808);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(537829);
+                    lcsql = StringTable.Get(7132966);
+                    lcsql = lcsql + StringTable.Get(7138220);
+                    lcsql = lcsql + StringTable.Get(7133194);
+                    lcsql = lcsql + StringTable.Get(7138265);
+                    lcsql = lcsql + StringTable.Get(546439);
+                    lcsql = lcsql + StringTable.Get(5093061);
+                    lcsql = lcsql + StringTable.Get(7138338);
+                    lcsql = lcsql + StringTable.Get(537808);
+                    lcsql = lcsql + StringTable.Get(537829);
                     loLdcommon.moDataadapter = new OracleDataAdapter(lcsql, loLdcommon.gcConn);
                     loLdcommon.moDataadapter.Fill(lotblsety);
 
@@ -284,34 +284,34 @@ namespace DematInsertion
                     var lcnotionalpooltype = string.Empty;
 
                     var lcbooktypecode = tcBooktypecode.Trim();
-                    if (lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6132426) ||
-                        lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6132431))
+                    if (lcbooktypecode == StringTable.Get(6132426) ||
+                        lcbooktypecode == StringTable.Get(6132431))
                     {
-                        lcnotionalpooltype = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21625);
+                        lcnotionalpooltype = StringTable.Get(21625);
                     }
-                    else if (lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2126661))
+                    else if (lcbooktypecode == StringTable.Get(2126661))
                     {
-                        lcnotionalpooltype = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2126666);
+                        lcnotionalpooltype = StringTable.Get(2126666);
                     }
-                    else if (lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135085))
+                    else if (lcbooktypecode == StringTable.Get(7135085))
                     {
-                        lcnotionalpooltype = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(998947);
+                        lcnotionalpooltype = StringTable.Get(998947);
                     }
-                    else if (lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(529799))
+                    else if (lcbooktypecode == StringTable.Get(529799))
                     {
-                        lcnotionalpooltype = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138401);
+                        lcnotionalpooltype = StringTable.Get(7138401);
                     }
-                    else if (lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(529804))
+                    else if (lcbooktypecode == StringTable.Get(529804))
                     {
-                        lcnotionalpooltype = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2355394);
+                        lcnotionalpooltype = StringTable.Get(2355394);
                     }
-                    else if (lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(529809))
+                    else if (lcbooktypecode == StringTable.Get(529809))
                     {
-                        lcnotionalpooltype = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135105);
+                        lcnotionalpooltype = StringTable.Get(7135105);
                     }
-                    else if (lcbooktypecode == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2355809))
+                    else if (lcbooktypecode == StringTable.Get(2355809))
                     {
-                        lcnotionalpooltype = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2355361);
+                        lcnotionalpooltype = StringTable.Get(2355361);
                     }
                     else
                     {
@@ -331,7 +331,7 @@ namespace DematInsertion
                         if (Convert.ToString(strAll[8]).Trim() != tcDepository) continue;
                         if (Convert.ToInt32(strAll[2]) != tnSettlement) continue;
 
-                        if (tcFiletype == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135359))
+                        if (tcFiletype == StringTable.Get(7135359))
                         {
                             if (!Double.TryParse(strAll[7], out lnbalance)) continue;
                         }
@@ -341,62 +341,62 @@ namespace DematInsertion
                         }
 
                         var lotrow = lotblnotpl.NewRow();
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121841)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6361312)] = strAll[0];
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21543)] = strAll[1];
+                        lotrow[StringTable.Get(1444701)] = StringTable.Get(5262);
+                        lotrow[StringTable.Get(2121841)] = StringTable.Get(5262);
+                        lotrow[StringTable.Get(6361312)] = strAll[0];
+                        lotrow[StringTable.Get(21543)] = strAll[1];
 
                         if (Double.TryParse(strAll[2], out lnbalance))
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23093)] = strAll[2];
+                            lotrow[StringTable.Get(23093)] = strAll[2];
                             if (Convert.ToInt32(strAll[2]) != tnSettlement)
                             {
-                                lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135110);
+                                lotrow[StringTable.Get(1444701)] = StringTable.Get(7135110);
                             }
                         }
                         else
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23093)] = 0;
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135177);
+                            lotrow[StringTable.Get(23093)] = 0;
+                            lotrow[StringTable.Get(1444701)] = StringTable.Get(7135177);
                         }
 
 
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5906399)] = strAll[3];
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(443551)] = strAll[4];
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(443566)] = strAll[5];
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)] = strAll[6];
+                        lotrow[StringTable.Get(5906399)] = strAll[3];
+                        lotrow[StringTable.Get(443551)] = strAll[4];
+                        lotrow[StringTable.Get(443566)] = strAll[5];
+                        lotrow[StringTable.Get(576044)] = strAll[6];
 
                         if (Double.TryParse(strAll[7], out lnbalance))
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135254)] = strAll[7];
+                            lotrow[StringTable.Get(7135254)] = strAll[7];
                         }
                         else
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135254)] = 0;
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135277);
+                            lotrow[StringTable.Get(7135254)] = 0;
+                            lotrow[StringTable.Get(1444701)] = StringTable.Get(7135277);
                         }
 
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135348)] = strAll[8];
-                        if (tcFiletype == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135359))
+                        lotrow[StringTable.Get(7135348)] = strAll[8];
+                        if (tcFiletype == StringTable.Get(7135359))
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135368)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135393)] = 0;
+                            lotrow[StringTable.Get(7135368)] = StringTable.Get(5262);
+                            lotrow[StringTable.Get(7135393)] = 0;
                         }
                         else
                         {
-                            lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135368)] = strAll[9];
+                            lotrow[StringTable.Get(7135368)] = strAll[9];
                             if (Double.TryParse(strAll[10], out lnbalance))
                             {
-                                lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135393)] = strAll[10];
+                                lotrow[StringTable.Get(7135393)] = strAll[10];
                             }
                             else
                             {
-                                lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135393)] = 0;
-                                lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135408);
+                                lotrow[StringTable.Get(7135393)] = 0;
+                                lotrow[StringTable.Get(1444701)] = StringTable.Get(7135408);
                             }
                         }
 
-                        lotrow[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7132154)] = tnSettlement + iCount;
+                        lotrow[StringTable.Get(7132154)] = tnSettlement + iCount;
                         lotblnotpl.Rows.Add(lotrow);
                         iCount = iCount + 1;
                     }
@@ -405,39 +405,39 @@ namespace DematInsertion
                     for (var iEachRowIt = 0; iEachRowIt <= lotblnotpl.Rows.Count - 1; iEachRowIt++)
                     {
                         var lotrowsProvair =
-                            lotblisinf.Select(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(6496343) + lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)] +
-                                              c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(8864));
+                            lotblisinf.Select(StringTable.Get(6496343) + lotblnotpl.Rows[iEachRowIt][StringTable.Get(576044)] +
+                                              StringTable.Get(8864));
 
                         if (lotrowsProvair.Length > 0)
                         {
-                            var oLrowCompany = lotblprc.Rows.Find(lotrowsProvair[0][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(619801)]);
+                            var oLrowCompany = lotblprc.Rows.Find(lotrowsProvair[0][StringTable.Get(619801)]);
 
                             if (oLrowCompany != null)
                             {
-                                lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121841)] = oLrowCompany[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2738125)];
+                                lotblnotpl.Rows[iEachRowIt][StringTable.Get(2121841)] = oLrowCompany[StringTable.Get(2738125)];
 
                                 var lorowtoadd = lotblsety.NewRow();
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7133918)] = iEachRowIt;
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)] = lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)];
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(533213)] = lotrowsProvair[0][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(619801)];
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121841)] = oLrowCompany[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2738125)];
+                                lorowtoadd[StringTable.Get(7133918)] = iEachRowIt;
+                                lorowtoadd[StringTable.Get(576044)] = lotblnotpl.Rows[iEachRowIt][StringTable.Get(576044)];
+                                lorowtoadd[StringTable.Get(533213)] = lotrowsProvair[0][StringTable.Get(619801)];
+                                lorowtoadd[StringTable.Get(2121841)] = oLrowCompany[StringTable.Get(2738125)];
 
-                                if (tcFiletype == c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135359))
+                                if (tcFiletype == StringTable.Get(7135359))
                                 {
-                                    lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576063)] = lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135254)];
+                                    lorowtoadd[StringTable.Get(576063)] = lotblnotpl.Rows[iEachRowIt][StringTable.Get(7135254)];
                                 }
                                 else
                                 {
-                                    lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576063)] = lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7135393)];
+                                    lorowtoadd[StringTable.Get(576063)] = lotblnotpl.Rows[iEachRowIt][StringTable.Get(7135393)];
                                 }
 
-                                lorowtoadd[c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121748)] = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
+                                lorowtoadd[StringTable.Get(2121748)] = StringTable.Get(5262);
                                 lotblsety.Rows.Add(lorowtoadd);
                             }
                             else
                             {
-                                lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)] =
-                                    lotblnotpl.Rows[iEachRowIt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1444701)].ToString().Trim() + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7134205);
+                                lotblnotpl.Rows[iEachRowIt][StringTable.Get(1444701)] =
+                                    lotblnotpl.Rows[iEachRowIt][StringTable.Get(1444701)].ToString().Trim() + StringTable.Get(7134205);
                             }
                         }
                         iCount = iCount + 1;
@@ -452,57 +452,57 @@ namespace DematInsertion
                 var lccommand = loLdcommon.gcConn.CreateCommand();
                 OracleTransaction lctransaction = null;
 
-                var oCExchangeBook = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138406);
+                var oCExchangeBook = StringTable.Get(7138406);
                 var lnlastslipno = 0;
                 var lnrequiredslipnos = 0;
                 var lclastslipalphakey = string.Empty;
                 var lbslipnoupdated = false;
 
                 lotrows =
-                    lotSlipBookfmt.Select(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138411) + tcDepository + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138434) +
-                                          oCExchangeBook + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125115) + tcExchangecode +
-                                          c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(8864));
+                    lotSlipBookfmt.Select(StringTable.Get(7138411) + tcDepository + StringTable.Get(7138434) +
+                                          oCExchangeBook + StringTable.Get(2125115) + tcExchangecode +
+                                          StringTable.Get(8864));
 
                 for (var icnt = 0; icnt <= lotrows.Length - 1; icnt++)
                 {
-                    if (Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]) +
-                        Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2127215)]) <= Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138469)]))
+                    if (Convert.ToInt32(lotrows[icnt][StringTable.Get(2124558)]) +
+                        Convert.ToInt32(lotrows[icnt][StringTable.Get(2127215)]) <= Convert.ToInt32(lotrows[icnt][StringTable.Get(7138469)]))
                     {
-                        lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)] = Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]) + 1;
-                        lnrequiredslipnos = Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138498)]);
+                        lotrows[icnt][StringTable.Get(2124558)] = Convert.ToInt32(lotrows[icnt][StringTable.Get(2124558)]) + 1;
+                        lnrequiredslipnos = Convert.ToInt32(lotrows[icnt][StringTable.Get(7138498)]);
 
                         lccommand.CommandType = CommandType.Text;
                         lctransaction = null;
                         lctransaction = loLdcommon.gcConn.BeginTransaction();
                         lccommand.Transaction = lctransaction;
-                        lccommand.CommandText = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124569);
-                        lccommand.CommandText += c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124727);
-                        lccommand.CommandText += c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124881);
+                        lccommand.CommandText = StringTable.Get(2124569);
+                        lccommand.CommandText += StringTable.Get(2124727);
+                        lccommand.CommandText += StringTable.Get(2124881);
 
                         lccommand.Parameters.Clear();
-                        lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1593930), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]);
-                        lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532319), loLdcommon.gcFirmnumber);
-                        lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532338), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21543)]);
-                        lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532357), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125029)]);
-                        lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532376), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125052)]);
-                        lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125071), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21448)]);
+                        lccommand.Parameters.Add(StringTable.Get(1593930), lotrows[icnt][StringTable.Get(2124558)]);
+                        lccommand.Parameters.Add(StringTable.Get(532319), loLdcommon.gcFirmnumber);
+                        lccommand.Parameters.Add(StringTable.Get(532338), lotrows[icnt][StringTable.Get(21543)]);
+                        lccommand.Parameters.Add(StringTable.Get(532357), lotrows[icnt][StringTable.Get(2125029)]);
+                        lccommand.Parameters.Add(StringTable.Get(532376), lotrows[icnt][StringTable.Get(2125052)]);
+                        lccommand.Parameters.Add(StringTable.Get(2125071), lotrows[icnt][StringTable.Get(21448)]);
 
                         lbslipnoupdated = true;
                         lccommand.ExecuteNonQuery();
                         lctransaction.Commit();
 
-                        lnlastslipno = Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2127215)]) +
-                                       Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]);
-                        lclastslipalphakey = Convert.ToString(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121748)]);
+                        lnlastslipno = Convert.ToInt32(lotrows[icnt][StringTable.Get(2127215)]) +
+                                       Convert.ToInt32(lotrows[icnt][StringTable.Get(2124558)]);
+                        lclastslipalphakey = Convert.ToString(lotrows[icnt][StringTable.Get(2121748)]);
                         break;
                     }
                 }
 
                 if (lbslipnoupdated == false)
                 {
-                    loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138529) + tcDepository +
-                                                c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138626) + oCExchangeBook + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138655) +
-                                                tcExchangecode + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
+                    loLdcommon.gcErrormessage = StringTable.Get(7138529) + tcDepository +
+                                                StringTable.Get(7138626) + oCExchangeBook + StringTable.Get(7138655) +
+                                                tcExchangecode + StringTable.Get(5262);
 
                     if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                     return null;
@@ -517,12 +517,12 @@ namespace DematInsertion
                 var slilpcounter = 0;
                 for (var i = 0; i <= lotblsety.Rows.Count - 1; i++)
                 {
-                    lotblsety.Rows[i][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138684)] = lnlastslipno;
-                    lotblsety.Rows[i][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121748)] = lclastslipalphakey;
+                    lotblsety.Rows[i][StringTable.Get(7138684)] = lnlastslipno;
+                    lotblsety.Rows[i][StringTable.Get(2121748)] = lclastslipalphakey;
 
-                    lslipArrayinstno.Add(Convert.ToString(lotblsety.Rows[i][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(533213)]));
-                    lsquantityArray.Add(Convert.ToDouble(lotblsety.Rows[i][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576063)]));
-                    lstransactiontypearray.Add(Convert.ToString(lotblsety.Rows[i][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(576044)]));
+                    lslipArrayinstno.Add(Convert.ToString(lotblsety.Rows[i][StringTable.Get(533213)]));
+                    lsquantityArray.Add(Convert.ToDouble(lotblsety.Rows[i][StringTable.Get(576063)]));
+                    lstransactiontypearray.Add(Convert.ToString(lotblsety.Rows[i][StringTable.Get(576044)]));
                     lslipnoarray.Add(Convert.ToInt32(lnlastslipno));
                     lsslipalphaarray.Add(Convert.ToString(lclastslipalphakey));
 
@@ -531,47 +531,47 @@ namespace DematInsertion
                     {
                         lbslipnoupdated = false;
                         lotrows =
-                            lotSlipBookfmt.Select(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138411) + tcDepository + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138434) +
-                                                  oCExchangeBook + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125115) + tcExchangecode + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(8864));
+                            lotSlipBookfmt.Select(StringTable.Get(7138411) + tcDepository + StringTable.Get(7138434) +
+                                                  oCExchangeBook + StringTable.Get(2125115) + tcExchangecode + StringTable.Get(8864));
                         for (var icnt = 0; icnt <= lotrows.Length - 1; icnt++)
                         {
-                            if (Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]) + 
-                                    Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2127215)]) <= Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138469)]))
+                            if (Convert.ToInt32(lotrows[icnt][StringTable.Get(2124558)]) + 
+                                    Convert.ToInt32(lotrows[icnt][StringTable.Get(2127215)]) <= Convert.ToInt32(lotrows[icnt][StringTable.Get(7138469)]))
                             {
-                                lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)] = Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]) + 1;
-                                lnrequiredslipnos = Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138498)]);
+                                lotrows[icnt][StringTable.Get(2124558)] = Convert.ToInt32(lotrows[icnt][StringTable.Get(2124558)]) + 1;
+                                lnrequiredslipnos = Convert.ToInt32(lotrows[icnt][StringTable.Get(7138498)]);
 
                                 lccommand.CommandType = CommandType.Text;
                                 lctransaction = null;
                                 lctransaction = loLdcommon.gcConn.BeginTransaction();
                                 lccommand.Transaction = lctransaction;
-                                lccommand.CommandText = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124569);
-                                lccommand.CommandText += c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124727);
-                                lccommand.CommandText += c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124881);
+                                lccommand.CommandText = StringTable.Get(2124569);
+                                lccommand.CommandText += StringTable.Get(2124727);
+                                lccommand.CommandText += StringTable.Get(2124881);
 
                                 lccommand.Parameters.Clear();
-                                lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1593930), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]);
-                                lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532319), loLdcommon.gcFirmnumber);
-                                lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532338), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21543)]);
-                                lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532357), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125029)]);
-                                lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532376), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125052)]);
-                                lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2125071), lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(21448)]);
+                                lccommand.Parameters.Add(StringTable.Get(1593930), lotrows[icnt][StringTable.Get(2124558)]);
+                                lccommand.Parameters.Add(StringTable.Get(532319), loLdcommon.gcFirmnumber);
+                                lccommand.Parameters.Add(StringTable.Get(532338), lotrows[icnt][StringTable.Get(21543)]);
+                                lccommand.Parameters.Add(StringTable.Get(532357), lotrows[icnt][StringTable.Get(2125029)]);
+                                lccommand.Parameters.Add(StringTable.Get(532376), lotrows[icnt][StringTable.Get(2125052)]);
+                                lccommand.Parameters.Add(StringTable.Get(2125071), lotrows[icnt][StringTable.Get(21448)]);
 
                                 lbslipnoupdated = true;
                                 lccommand.ExecuteNonQuery();
                                 lctransaction.Commit();
 
-                                lnlastslipno = Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2127215)]) +
-                                               Convert.ToInt32(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2124558)]);
-                                lclastslipalphakey = Convert.ToString(lotrows[icnt][c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(2121748)]);
+                                lnlastslipno = Convert.ToInt32(lotrows[icnt][StringTable.Get(2127215)]) +
+                                               Convert.ToInt32(lotrows[icnt][StringTable.Get(2124558)]);
+                                lclastslipalphakey = Convert.ToString(lotrows[icnt][StringTable.Get(2121748)]);
                                 break;
                             }
                         }
                         if (lbslipnoupdated == false)
                         {
-                            loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138529) + tcDepository +
-                                                        c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138626) + oCExchangeBook + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138655) +
-                                                        tcExchangecode + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(5262);
+                            loLdcommon.gcErrormessage = StringTable.Get(7138529) + tcDepository +
+                                                        StringTable.Get(7138626) + oCExchangeBook + StringTable.Get(7138655) +
+                                                        tcExchangecode + StringTable.Get(5262);
 
                             if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                             return null;
@@ -585,32 +585,32 @@ namespace DematInsertion
 
                 if (lslipArrayinstno.Count > 0)
                 {
-                    lccommand.CommandText = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138699);
-                    lccommand.CommandText += c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138847);
-                    lccommand.CommandText += c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7138989);
+                    lccommand.CommandText = StringTable.Get(7138699);
+                    lccommand.CommandText += StringTable.Get(7138847);
+                    lccommand.CommandText += StringTable.Get(7138989);
 
                     lccommand.Parameters.Clear();
-                    lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532319), loLdcommon.gcFirmnumber);
-                    lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532338), tcExchangecode);
-                    lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532357), tcBooktypecode);
-                    lccommand.Parameters.Add(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(532376), tnSettlement);
+                    lccommand.Parameters.Add(StringTable.Get(532319), loLdcommon.gcFirmnumber);
+                    lccommand.Parameters.Add(StringTable.Get(532338), tcExchangecode);
+                    lccommand.Parameters.Add(StringTable.Get(532357), tcBooktypecode);
+                    lccommand.Parameters.Add(StringTable.Get(532376), tnSettlement);
                     lccommand.ExecuteNonQuery();
 
                     lcsql = string.Empty;
-                    lcsql = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139068);
-                    lcsql = lcsql + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139242) +
-                            c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139343) + loLdcommon.gcFirmnumber +
-                            c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(620744) + tcExchangecode + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(620744) + tcBooktypecode + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(620739) + tnSettlement + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139362) + tdExecutiondate.ToString(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(1989)) + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(4332958) + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139383);
+                    lcsql = StringTable.Get(7139068);
+                    lcsql = lcsql + StringTable.Get(7139242) +
+                            StringTable.Get(7139343) + loLdcommon.gcFirmnumber +
+                            StringTable.Get(620744) + tcExchangecode + StringTable.Get(620744) + tcBooktypecode + StringTable.Get(620739) + tnSettlement + StringTable.Get(7139362) + tdExecutiondate.ToString(StringTable.Get(1989)) + StringTable.Get(4332958) + StringTable.Get(7139383);
                     lccommand.CommandText = lcsql;
                     lccommand.CommandType = CommandType.Text;
                     lccommand.BindByName = true;
                     lccommand.ArrayBindCount = Convert.ToInt16(lslipArrayinstno.Count());
 
-                    var param1In = new OracleParameter(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139500), OracleDbType.Char, 10, ParameterDirection.Input);
-                    var param2In = new OracleParameter(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139525), OracleDbType.Char, 12, ParameterDirection.Input);
-                    var param3In = new OracleParameter(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139548), OracleDbType.Double);
-                    var param4In = new OracleParameter(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139571), OracleDbType.NChar);
-                    var param5In = new OracleParameter(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(7139590), OracleDbType.Char);
+                    var param1In = new OracleParameter(StringTable.Get(7139500), OracleDbType.Char, 10, ParameterDirection.Input);
+                    var param2In = new OracleParameter(StringTable.Get(7139525), OracleDbType.Char, 12, ParameterDirection.Input);
+                    var param3In = new OracleParameter(StringTable.Get(7139548), OracleDbType.Double);
+                    var param4In = new OracleParameter(StringTable.Get(7139571), OracleDbType.NChar);
+                    var param5In = new OracleParameter(StringTable.Get(7139590), OracleDbType.Char);
 
                     param1In.Value = lslipArrayinstno.ToArray();
                     param2In.Value = lstransactiontypearray.ToArray();
@@ -632,7 +632,7 @@ namespace DematInsertion
                 if (lorealDataReader != null) lorealDataReader.Close();
 
                 loLdcommon.gcErrormessage =
-                    c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23245) + lotblnotpl.Rows.Count;
+                    StringTable.Get(23245) + lotblnotpl.Rows.Count;
 
                 if (loLdcommon.gcConn.State == ConnectionState.Open) loLdcommon.gcConn.Close();
                 tblNotpltopl = lotblsety;
@@ -641,14 +641,14 @@ namespace DematInsertion
             catch (Exception ex)
             {
                 var iLineNumber = 0;
-                if (Regex.IsMatch(ex.StackTrace, c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23252)))
+                if (Regex.IsMatch(ex.StackTrace, StringTable.Get(23252)))
                 {
-                    if (Regex.Match(ex.StackTrace, c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23252)).Index > 0)
+                    if (Regex.Match(ex.StackTrace, StringTable.Get(23252)).Index > 0)
                         iLineNumber = Convert.ToInt32(
-                            ex.StackTrace.Substring(ex.StackTrace.IndexOf(c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23263), 0) + 6));
+                            ex.StackTrace.Substring(ex.StackTrace.IndexOf(StringTable.Get(23263), 0) + 6));
                 }
-                loLdcommon.gcErrormessage = c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23276) + ex.Message + Environment.NewLine + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(23323) +
-                                            MethodBase.GetCurrentMethod().Name + c5017699bd238949a5e6169185bb7bd00.cefacc22d6b4f97f3e9b910add22e9b3f(218294) + iLineNumber;
+                loLdcommon.gcErrormessage = StringTable.Get(23276) + ex.Message + Environment.NewLine + StringTable.Get(23323) +
+                                            MethodBase.GetCurrentMethod().Name + StringTable.Get(218294) + iLineNumber;
 
                 loLdcommon.WriteToErrorLog(MethodBase.GetCurrentMethod().Name, ex.StackTrace, loLdcommon.gcErrormessage, loLdcommon.gcFirmnumber, loLdcommon.gcUserid, lcsql);
 

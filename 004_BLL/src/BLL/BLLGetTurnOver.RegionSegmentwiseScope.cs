@@ -124,7 +124,7 @@ namespace BLL
             /// </summary>
             private static string Text(int key)
             {
-                return global::Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(key);
+                return global::Reports.StringTable.Get(key);
             }
         }
 

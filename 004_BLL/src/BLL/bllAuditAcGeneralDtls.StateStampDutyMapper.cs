@@ -88,7 +88,7 @@ namespace BLL
             {
                 // Every Read helper goes through here, so every column lookup depends on this
                 // table.
-                return Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(id);
+                return Reports.StringTable.Get(id);
             }
 
             /// <summary>

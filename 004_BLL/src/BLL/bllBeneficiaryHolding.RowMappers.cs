@@ -16,7 +16,7 @@ namespace BLL
             /// </summary>
             private static string Column(int key)
             {
-                return Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(key);
+                return Reports.StringTable.Get(key);
             }
 
             /// <summary>
@@ -156,7 +156,7 @@ namespace BLL
 
             private static string Column(int key)
             {
-                return Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(key);
+                return Reports.StringTable.Get(key);
             }
 
             /// <summary>

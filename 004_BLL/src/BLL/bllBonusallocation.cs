@@ -273,7 +273,7 @@ namespace BLL
                             }
                             catch (Exception ex)
                             {
-                                File.WriteAllText(string.Format(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1113715), bllBase.getDownloadPath("", false), lnTaskno, bllBase.getFileName()), string.Format(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(456194), lnTaskno, ex.Message));
+                                File.WriteAllText(string.Format(Reports.StringTable.Get(1113715), bllBase.getDownloadPath("", false), lnTaskno, bllBase.getFileName()), string.Format(Reports.StringTable.Get(456194), lnTaskno, ex.Message));
                                 // The task's own failure is written to a per-task file first. The
                                 // rethrow then marks the task as faulted so that WaitAll reports
                                 // it.
@@ -297,7 +297,7 @@ namespace BLL
                     {
                         mcErrorMsg += exc.Message + "," + exc.StackTrace;
                     }
-                    bllBase.WriteLog(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(216982), "getBonusallcdet --> " + mcErrorMsg + System.DateTime.Now.ToString(), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(14588), true, true);
+                    bllBase.WriteLog(Reports.StringTable.Get(216982), "getBonusallcdet --> " + mcErrorMsg + System.DateTime.Now.ToString(), Reports.StringTable.Get(14588), true, true);
                     // The messages and stack traces of every failed task are joined into a single
                     // exception, so the caller sees all the failures together, not just the first.
                     throw new Exception(mcErrorMsg);
@@ -650,7 +650,7 @@ namespace BLL
                                             DataTable loMergertable = new DataTable();
                                             foreach (modCombinecorporateaction loAction in lmMergerdemerger)
                                             {
-                                                if (loAction.cInternalpurpose == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(207291))
+                                                if (loAction.cInternalpurpose == Reports.StringTable.Get(207291))
                                                 {
                                                     // Actions already marked as processed are skipped
                                                     // and only get the status text, so a rerun does not
@@ -669,8 +669,8 @@ namespace BLL
                                                             loMergertable.TableName = "SaveData";
                                                             lcMergerfile = bllBase.getDownloadPath("", false) + "XmlBonallocation" + Guid.NewGuid();
                                                             loMergertable.WriteXml(lcMergerfile, XmlWriteMode.WriteSchema);
-                                                            lcresult1 = new DAL.dalBonusallocation(CurrUserObj).GetBonusallocationsaved(tcExchcode, tcBooktypecode, tnSettlement, tdUpdate, vcxmlldlocation, lcMergerfile, loAction.cScripcode, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114628), tdTransactiondate, tdDematdate,
-                                                                tcNewScripcode, tcNewScripname, tcNewIsincode, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114633), 0d, false, true, true, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(10618), lcClearingExchCode, lcClearingBookType, lcClearingSettlon,
+                                                            lcresult1 = new DAL.dalBonusallocation(CurrUserObj).GetBonusallocationsaved(tcExchcode, tcBooktypecode, tnSettlement, tdUpdate, vcxmlldlocation, lcMergerfile, loAction.cScripcode, Reports.StringTable.Get(1114628), tdTransactiondate, tdDematdate,
+                                                                tcNewScripcode, tcNewScripname, tcNewIsincode, Reports.StringTable.Get(1114633), 0d, false, true, true, Reports.StringTable.Get(10618), lcClearingExchCode, lcClearingBookType, lcClearingSettlon,
                                                                 tdTransactiondate, Convert.ToInt16(loAction.nStartratio), Convert.ToInt16(loAction.nEndratio), tnAvoidfraction, tnSettlement, tdPOADate, tnFundedstock, tcFundedstockExch, tcFundedstockBooktype, tnFundedstockVallan);
                                                             // Any result containing "S" counts as success and
                                                             // marks the action as processed. Otherwise the
@@ -688,7 +688,7 @@ namespace BLL
                                                         }
                                                     }
                                                     else
-                                                        loAction.cSuccess = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114676);
+                                                        loAction.cSuccess = Reports.StringTable.Get(1114676);
                                                 }
                                             }
                                         }
@@ -699,7 +699,7 @@ namespace BLL
                                             DataTable loDemergertable = new DataTable();
                                             foreach (modCombinecorporateaction loAction in lmMergerdemerger)
                                             {
-                                                if (loAction.cInternalpurpose == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12657))
+                                                if (loAction.cInternalpurpose == Reports.StringTable.Get(12657))
                                                 {
                                                     if (loAction.nProcessed != 1)
                                                     {
@@ -707,15 +707,15 @@ namespace BLL
                                                         {
                                                             List<BonusallocationSC> loScripdata = loDivdatabase.Where(x => x.CSCRIPCODE.ToString() == loAction.cScripcode).ToList();
                                                             loDemergertable = XmlFileWriter.ListToDataTable(loScripdata);
-                                                            loDemergertable.TableName = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114703);
-                                                            lcDemergerfile = bllBase.getDownloadPath("", false) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(900092) + Guid.NewGuid();
+                                                            loDemergertable.TableName = Reports.StringTable.Get(1114703);
+                                                            lcDemergerfile = bllBase.getDownloadPath("", false) + Reports.StringTable.Get(900092) + Guid.NewGuid();
                                                             loDemergertable.WriteXml(lcDemergerfile, XmlWriteMode.WriteSchema);
                                                             // A demerger saves against the action's own new
                                                             // scrip code, name and ISIN. It also passes
                                                             // tnSettlement + 1 as the open settlement, where a
                                                             // merger passes tnSettlement.
-                                                            lcresult1 = new DAL.dalBonusallocation(CurrUserObj).GetBonusallocationsaved(tcExchcode, tcBooktypecode, tnSettlement, tdUpdate, vcxmlldlocation, lcDemergerfile, loAction.cScripcode, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114720), tdTransactiondate, tdDematdate,
-                                                                loAction.cNewscripcode, loAction.cNewscripname, loAction.cNewisincode, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114725), tnBonusRate, false, true, true, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(10618), lcClearingExchCode, lcClearingBookType, lcClearingSettlon,
+                                                            lcresult1 = new DAL.dalBonusallocation(CurrUserObj).GetBonusallocationsaved(tcExchcode, tcBooktypecode, tnSettlement, tdUpdate, vcxmlldlocation, lcDemergerfile, loAction.cScripcode, Reports.StringTable.Get(1114720), tdTransactiondate, tdDematdate,
+                                                                loAction.cNewscripcode, loAction.cNewscripname, loAction.cNewisincode, Reports.StringTable.Get(1114725), tnBonusRate, false, true, true, Reports.StringTable.Get(10618), lcClearingExchCode, lcClearingBookType, lcClearingSettlon,
                                                                 tdTransactiondate, Convert.ToInt16(loAction.nStartratio), Convert.ToInt16(loAction.nEndratio), tnAvoidfraction, tnSettlement + 1, tdPOADate, tnFundedstock, tcFundedstockExch, tcFundedstockBooktype, tnFundedstockVallan);
                                                             if (lcresult1.Contains("S"))
                                                             {
@@ -729,7 +729,7 @@ namespace BLL
                                                         }
                                                     }
                                                     else
-                                                        loAction.cSuccess = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114768);
+                                                        loAction.cSuccess = Reports.StringTable.Get(1114768);
                                                 }
                                             }
                                         }
@@ -744,13 +744,13 @@ namespace BLL
                                             if (lomsavePOA != null && lomsavePOA.Count > 0)
                                             {
                                                 loPOAtable = XmlFileWriter.ListToDataTable(lomsavePOA);
-                                                loPOAtable.TableName = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(219566);
-                                                lcPOAfile = bllBase.getDownloadPath("", false) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114793) + Guid.NewGuid();
+                                                loPOAtable.TableName = Reports.StringTable.Get(219566);
+                                                lcPOAfile = bllBase.getDownloadPath("", false) + Reports.StringTable.Get(1114793) + Guid.NewGuid();
                                                 loPOAtable.WriteXml(lcPOAfile, XmlWriteMode.WriteSchema);
                                                 lcresult1 = new DAL.dalBeneficiarydivallocation(CurrUserObj).SavePOAAllocation(lcPOAfile, tdPOADate, true);
                                                 foreach (modCombinecorporateaction loAction in lmMergerdemerger)
                                                 {
-                                                    if (loAction.cInternalpurpose == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(30429))
+                                                    if (loAction.cInternalpurpose == Reports.StringTable.Get(30429))
                                                     {
                                                         if (lcresult1.Contains("S"))
                                                         {
@@ -770,7 +770,7 @@ namespace BLL
                             }
                             catch (Exception ex)
                             {
-                                File.WriteAllText(string.Format(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114800), bllBase.getDownloadPath("", false), lnTaskno, bllBase.getFileName()), string.Format(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(456194), lnTaskno, ex.Message));
+                                File.WriteAllText(string.Format(Reports.StringTable.Get(1114800), bllBase.getDownloadPath("", false), lnTaskno, bllBase.getFileName()), string.Format(Reports.StringTable.Get(456194), lnTaskno, ex.Message));
                                 throw ex;
                             }
                         }, lnTask));
@@ -788,7 +788,7 @@ namespace BLL
                     {
                         mcErrorMsg += exc.Message + "," + exc.StackTrace;
                     }
-                    bllBase.WriteLog(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(217979), "genBonusallocatesaved --> " + mcErrorMsg + System.DateTime.Now.ToString(), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(14588), true, true);
+                    bllBase.WriteLog(Reports.StringTable.Get(217979), "genBonusallocatesaved --> " + mcErrorMsg + System.DateTime.Now.ToString(), Reports.StringTable.Get(14588), true, true);
                     throw new Exception(mcErrorMsg);
                 }
 
@@ -970,9 +970,9 @@ namespace BLL
                     NPRODUCTCODE = bllBase.Int32(c["NPRODUCTCODE"]),
                     CSTKADJUSTBRCODE = bllBase.String(c["CSTKADJUSTBRCODE"]),
                     NHOLDINGQTY = bllBase.Double(c["NHOLDINGQTY"]),
-                    NCLALLOCATEDSHARES = Convert.ToDouble(bllBase.Int64(c[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114865)])),
+                    NCLALLOCATEDSHARES = Convert.ToDouble(bllBase.Int64(c[Reports.StringTable.Get(1114865)])),
                     NMARGINAC = vDatatable.Columns.Contains("NMARGINAC") ? bllBase.Int32(c["NMARGINAC"]) : 0,
-                    CALLOCATIONFOR = bllBase.String(c[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114902)]),
+                    CALLOCATIONFOR = bllBase.String(c[Reports.StringTable.Get(1114902)]),
                 }).ToList();
             }
             finally { }
@@ -1055,15 +1055,15 @@ namespace BLL
                     CINTRODUCER = bllBase.String(c["CINTRODUCER"]),
                     CRELATIONSHIP = bllBase.String(c["CRELATIONSHIP"]),
                     CSUBFAMILY = bllBase.String(c["CSUBFAMILY"]),
-                    NDPALLOCATEDSHARES = bllBase.Double(c[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114931)]),
+                    NDPALLOCATEDSHARES = bllBase.Double(c[Reports.StringTable.Get(1114931)]),
                     NPRODUCTCODE = bllBase.Int32(c["NPRODUCTCODE"]),
-                    NACTHOLDINGQTY = bllBase.Double(c[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114948)]),
-                    NRATE = bllBase.Double(c[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114977)]),
+                    NACTHOLDINGQTY = bllBase.Double(c[Reports.StringTable.Get(1114948)]),
+                    NRATE = bllBase.Double(c[Reports.StringTable.Get(1114977)]),
                     NMARGINAC = vDatatable.Columns.Contains("NMARGINAC") ? bllBase.Int32(c["NMARGINAC"]) : 0,
                     CSTKADJUSTBRCODE = bllBase.String(c["CSTKADJUSTBRCODE"]),
-                    NCLALLOCATEDSHARES = bllBase.Double(c[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114988)]),
+                    NCLALLOCATEDSHARES = bllBase.Double(c[Reports.StringTable.Get(1114988)]),
                     CALLOCATIONFOR = bllBase.String(c["CALLOCATIONFOR"]),
-                    dDivdate = bllBase.DateTime(c[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1115011)]),
+                    dDivdate = bllBase.DateTime(c[Reports.StringTable.Get(1115011)]),
                 }).ToList();
             }
             finally { }

@@ -120,7 +120,7 @@ namespace BLL
             // The list is written back to XML under the same file name, and the data layer reads
             // that path plus a suffix. The write must therefore come first.
             XmlFileWriter.ListToXml<ModDematRevrseSC>(loModelCollection, tcXmlFilename);
-            lcRetMessage = loDAL.SaveDematreversal(lcFilePath + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(14615),  tdTransactiondate, tcInternalcode,  tcRevExchange,  tcReverseBooktype,  tnRevSettlement);
+            lcRetMessage = loDAL.SaveDematreversal(lcFilePath + Reports.StringTable.Get(14615),  tdTransactiondate, tcInternalcode,  tcRevExchange,  tcReverseBooktype,  tnRevSettlement);
             
             ((DAL.DalDispose)loDAL).Dispose();
             loDAL = null;
@@ -144,11 +144,11 @@ namespace BLL
             // One option value sends the upload to the contract register save, whatever the book
             // type. Otherwise the reversal book type picks between contract cancel and the
             // provisional auction save.
-            if (tcOption == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(283467))
+            if (tcOption == Reports.StringTable.Get(283467))
             {
                 List<ModContractRegSC> loModelCollection = Serialization.Server.Deserialize(loDecompressInbyte) as List<ModContractRegSC>;
                 XmlFileWriter.ListToXml<ModContractRegSC>(loModelCollection, tcXmlFilename);
-                lcRetMessage = loDAL.saveContractregister(lcFilePath + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(14615));
+                lcRetMessage = loDAL.saveContractregister(lcFilePath + Reports.StringTable.Get(14615));
                                 
                 ((DAL.DalDispose)loDAL).Dispose();
                 loDAL = null;
@@ -157,7 +157,7 @@ namespace BLL
             {
                 // This book type is saved as a contract cancel straight from the list, without
                 // writing XML or checking the date.
-                if (tcReversalbooktype.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(527657)))
+                if (tcReversalbooktype.Equals(Reports.StringTable.Get(527657)))
                 {
                     List<ModContractRegSC> loModelCollection = Serialization.Server.Deserialize(loDecompressInbyte) as List<ModContractRegSC>;
                     lcRetMessage = loDAL.SaveContractCancel(loModelCollection, tcReversalbooktype, tnRevStockexchange, tdReversalDate);
@@ -182,7 +182,7 @@ namespace BLL
 
                     // A fresh data-layer object is used here and is not disposed. The one made
                     // above stays open on this path.
-                    lcRetMessage = new DAL.dalContractRegister(CurrUserObj).SaveProvauctiondr(lcFilePath + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(14615), tcReversalbooktype, tnRevStockexchange, tdReversalDate, ldErrordate, tcOption);
+                    lcRetMessage = new DAL.dalContractRegister(CurrUserObj).SaveProvauctiondr(lcFilePath + Reports.StringTable.Get(14615), tcReversalbooktype, tnRevStockexchange, tdReversalDate, ldErrordate, tcOption);
                 }
             }
 
@@ -210,19 +210,19 @@ namespace BLL
             foreach (var item in loModelCollection)
             {
 
-                lcSQLStr = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(527690);
-                lcSQLStr += Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(527836);
-                lcSQLStr = lcSQLStr + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(527879) + SqlText(CurrUserObj.FirmNumber) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(34207);
-                lcSQLStr = lcSQLStr + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(527936) + SqlText(item.CEXCHCODE) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(34207);
-                lcSQLStr = lcSQLStr + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(527989) + SqlText(tcReversalbooktype) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(34207);
+                lcSQLStr = Reports.StringTable.Get(527690);
+                lcSQLStr += Reports.StringTable.Get(527836);
+                lcSQLStr = lcSQLStr + Reports.StringTable.Get(527879) + SqlText(CurrUserObj.FirmNumber) + Reports.StringTable.Get(34207);
+                lcSQLStr = lcSQLStr + Reports.StringTable.Get(527936) + SqlText(item.CEXCHCODE) + Reports.StringTable.Get(34207);
+                lcSQLStr = lcSQLStr + Reports.StringTable.Get(527989) + SqlText(tcReversalbooktype) + Reports.StringTable.Get(34207);
                 // NSETTLEMENT is an int and is appended as is, so it needs no quoting.
-                lcSQLStr = lcSQLStr + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528044) + item.NSETTLEMENT.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730);
+                lcSQLStr = lcSQLStr + Reports.StringTable.Get(528044) + item.NSETTLEMENT.ToString() + Reports.StringTable.Get(8730);
 
                 loDataSourceExch = new evviLorClassLibrary(CurrUserObj).LD_DataTable(lcSQLStr);
                 loAllExch.Merge(loDataSourceExch);
                 // Each distinct settlement must find a row for this firm, exchange and reversal
                 // book type, or the whole save stops before anything is written.
-                if (!(loDataSourceExch.Rows.Count > 0)) throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528091) + item.CEXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + tcReversalbooktype + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + item.NSETTLEMENT.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730));
+                if (!(loDataSourceExch.Rows.Count > 0)) throw new Exception(Reports.StringTable.Get(528091) + item.CEXCHCODE + Reports.StringTable.Get(12217) + tcReversalbooktype + Reports.StringTable.Get(12217) + item.NSETTLEMENT.ToString() + Reports.StringTable.Get(8730));
 
 
                 lcSQLStr = string.Empty;
@@ -230,16 +230,16 @@ namespace BLL
 
                 // The second lookup uses the item's own book type, not the reversal book type, yet
                 // its error text reports the reversal book type.
-                lcSQLStr = lcSQLStr + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528168) + SqlText(CurrUserObj.FirmNumber) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(34207);
-                lcSQLStr = lcSQLStr + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528350) + SqlText(item.CEXCHCODE) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528393) + SqlText(item.CBOOKTYPECODE) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(34207);
+                lcSQLStr = lcSQLStr + Reports.StringTable.Get(528168) + SqlText(CurrUserObj.FirmNumber) + Reports.StringTable.Get(34207);
+                lcSQLStr = lcSQLStr + Reports.StringTable.Get(528350) + SqlText(item.CEXCHCODE) + Reports.StringTable.Get(528393) + SqlText(item.CBOOKTYPECODE) + Reports.StringTable.Get(34207);
 
 
                 loExchAdapter = new evviLorClassLibrary(CurrUserObj).LD_DataTable(lcSQLStr);
-                if (!(loExchAdapter.Rows.Count > 0)) throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528448) + item.CEXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + tcReversalbooktype + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + item.NSETTLEMENT.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730));
+                if (!(loExchAdapter.Rows.Count > 0)) throw new Exception(Reports.StringTable.Get(528448) + item.CEXCHCODE + Reports.StringTable.Get(12217) + tcReversalbooktype + Reports.StringTable.Get(12217) + item.NSETTLEMENT.ToString() + Reports.StringTable.Get(8730));
 
                 // A history entry is written for each settlement that passed both lookups. Entries
                 // already written stay if a later settlement fails.
-                new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(131635), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528580), 1148, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(220993), item.CEXCHCODE, item.CBOOKTYPECODE, item.NSETTLEMENT, true, 1);
+                new DAL.dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(131635), Reports.StringTable.Get(528580), 1148, Reports.StringTable.Get(220993), item.CEXCHCODE, item.CBOOKTYPECODE, item.NSETTLEMENT, true, 1);
             }
 
             // The rows of every settlement are grouped, so the from-dates come from all of them.
@@ -248,10 +248,10 @@ namespace BLL
             DataTable lbDistTable = loAllExch.AsEnumerable().GroupBy(row => row.Field<DateTime>("DFROM_DATE")).Select(d => d.First()).CopyToDataTable();
             // More than one distinct from-date means the settlements do not share one trade date,
             // so the save is refused.
-            if (lbDistTable.Rows.Count > 1) throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528679));
+            if (lbDistTable.Rows.Count > 1) throw new Exception(Reports.StringTable.Get(528679));
 
             // One row is left here, so its date becomes the reversal date used for the save.
-            ldTransactiondate = lbDistTable.Rows[0].Field<DateTime>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528768));
+            ldTransactiondate = lbDistTable.Rows[0].Field<DateTime>(Reports.StringTable.Get(528768));
 
             return ldTransactiondate;
         }
@@ -492,18 +492,18 @@ namespace BLL
         public Model.clsZipFile getDosContractregister(DateTime tdStartdate, DateTime tdEnddate, int tnFileType, int tncopies, string tcfilename, int OrderBy, out string p_OutputType,bool tlOntheflycalculation,bool tlInteroperability)
         {
             DataTable loTable = new DataTable();
-            loTable = new DAL.dalContractRegister(CurrUserObj).Contractregister(tdStartdate, tdEnddate, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(283467),tlOntheflycalculation,tlInteroperability);
+            loTable = new DAL.dalContractRegister(CurrUserObj).Contractregister(tdStartdate, tdEnddate, Reports.StringTable.Get(283467),tlOntheflycalculation,tlInteroperability);
 
             // An empty result throws. A null table passes this check and then fails on the sort
             // below.
-            if ((loTable != null && loTable.Rows.Count == 0)) throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(10623));
+            if ((loTable != null && loTable.Rows.Count == 0)) throw new Exception(Reports.StringTable.Get(10623));
 
             // The sort acts only on the default view. Later steps must read
             // loTable.DefaultView.ToTable() to get the ordered rows.
             if (OrderBy == 1)
-                loTable.DefaultView.Sort = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528783);
+                loTable.DefaultView.Sort = Reports.StringTable.Get(528783);
             else
-                loTable.DefaultView.Sort = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(496242);
+                loTable.DefaultView.Sort = Reports.StringTable.Get(496242);
 
             // This is always true after the empty check, so the null return below is reached only
             // if the rows change in between.
@@ -531,13 +531,13 @@ namespace BLL
                     switch (tnFileType)
                     {
                         case 0:
-                            lcReportselect = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(191490);
+                            lcReportselect = Reports.StringTable.Get(191490);
                             break;
                         case 1:
-                            lcReportselect = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(191481);
+                            lcReportselect = Reports.StringTable.Get(191481);
                             break;
                         case 3:
-                            lcReportselect = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(191466);
+                            lcReportselect = Reports.StringTable.Get(191466);
                             break;
                     }
                     loRpt.tcReportselect = lcReportselect;
@@ -545,12 +545,12 @@ namespace BLL
                     loRpt.gcFinancialyear = CurrUserObj.FinancialYear;
                     // An empty file name falls back to a fixed output name. Otherwise a suffix is
                     // added to the name given.
-                    loRpt.tcOutputfile = tcfilename == string.Empty ? Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(528814) : (tcfilename + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8733));
+                    loRpt.tcOutputfile = tcfilename == string.Empty ? Reports.StringTable.Get(528814) : (tcfilename + Reports.StringTable.Get(8733));
                     loRpt.tnTotcopies = tncopies;
                     loRpt.gcFirmname = CurrUserObj.CompanyName;
                     // The report is printed to its output file before that same file is zipped, so
                     // the order must stay.
-                    loRpt.PrintBody(loModelCollection, null, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(283467));
+                    loRpt.PrintBody(loModelCollection, null, Reports.StringTable.Get(283467));
                     p_OutputType = string.Empty;
                     return ServerZip.fnZipData(loRpt.tcOutputfile);
                 }

@@ -18,23 +18,23 @@ namespace BLL
             /// </summary>
             internal ModSebiShortSave MapShortSave(DataRow row) => new ModSebiShortSave()
             {
-                CCLIENTCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(31232)),
-                CCLIENTNAME = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(31255)),
-                CBRANCHCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(107871)),
-                CFAMILY = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(257063)),
-                CTERMCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193189)),
-                CSUBFAMILY = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193492)),
-                CDEALERCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193145)),
-                CTEAMLEADER = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193513)),
-                CINTRODUCERCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193536)),
-                CRELATIONSHIPCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193567)),
-                CSCRIPCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204161)),
-                CSCRIPNAME = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204140)),
-                NNETQTY = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1110828)),
-                NNETVALUE = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(10277)),
-                NRUNVALUE = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1033413)),
-                NSQOFFVALUE = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1111409)),
-                SQOFFQTY = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1207812))
+                CCLIENTCODE = BLLConverter.GetString(row, StringTable.Get(31232)),
+                CCLIENTNAME = BLLConverter.GetString(row, StringTable.Get(31255)),
+                CBRANCHCODE = BLLConverter.GetString(row, StringTable.Get(107871)),
+                CFAMILY = BLLConverter.GetString(row, StringTable.Get(257063)),
+                CTERMCODE = BLLConverter.GetString(row, StringTable.Get(193189)),
+                CSUBFAMILY = BLLConverter.GetString(row, StringTable.Get(193492)),
+                CDEALERCODE = BLLConverter.GetString(row, StringTable.Get(193145)),
+                CTEAMLEADER = BLLConverter.GetString(row, StringTable.Get(193513)),
+                CINTRODUCERCODE = BLLConverter.GetString(row, StringTable.Get(193536)),
+                CRELATIONSHIPCODE = BLLConverter.GetString(row, StringTable.Get(193567)),
+                CSCRIPCODE = BLLConverter.GetString(row, StringTable.Get(204161)),
+                CSCRIPNAME = BLLConverter.GetString(row, StringTable.Get(204140)),
+                NNETQTY = BLLConverter.GetDouble(row, StringTable.Get(1110828)),
+                NNETVALUE = BLLConverter.GetDouble(row, StringTable.Get(10277)),
+                NRUNVALUE = BLLConverter.GetDouble(row, StringTable.Get(1033413)),
+                NSQOFFVALUE = BLLConverter.GetDouble(row, StringTable.Get(1111409)),
+                SQOFFQTY = BLLConverter.GetDouble(row, StringTable.Get(1207812))
             };
 
             /// <summary>
@@ -46,25 +46,25 @@ namespace BLL
             /// </summary>
             internal ModContractRegSC MapContractRegister(DataRow row) => new ModContractRegSC()
             {
-                CCLIENTCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(31232)),
-                CCLIENTNAME = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(31255)),
-                CSCRIPNAME = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204140)),
-                NCONTRACT = BLLConverter.GetInt32(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1110489)),
-                DCONTRACTDATE = BLLConverter.GetDateTime(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1116866)),
-                NCONTRACTACKNOWLEDGE = BLLConverter.GetInt32(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(525556)),
-                DACKNOWLEDGEMENTDATE = BLLConverter.GetDateTime(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1207829)),
-                NCANCELLED = BLLConverter.GetInt32(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1207870)),
-                CREASONFORREJECTION = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1207891)),
-                CDIPDISNUMBER = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1207930)),
-                DDIPDISDATE = BLLConverter.GetDateTime(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1207957)),
-                NOMGEOACKNOWLEDGE = BLLConverter.GetInt32(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1207980)),
-                NEXPORTSTP = BLLConverter.GetInt32(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1208015)),
-                NINSTITUTIONALMARKER = BLLConverter.GetInt32(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204551)),
-                CSCRIPCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204161)),
-                CEXCHCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204031)),
-                CBOOKTYPE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204071)),
-                NVALLAN = BLLConverter.GetInt32(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(205014)),
-                CBOOKTYPECODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204090))
+                CCLIENTCODE = BLLConverter.GetString(row, StringTable.Get(31232)),
+                CCLIENTNAME = BLLConverter.GetString(row, StringTable.Get(31255)),
+                CSCRIPNAME = BLLConverter.GetString(row, StringTable.Get(204140)),
+                NCONTRACT = BLLConverter.GetInt32(row, StringTable.Get(1110489)),
+                DCONTRACTDATE = BLLConverter.GetDateTime(row, StringTable.Get(1116866)),
+                NCONTRACTACKNOWLEDGE = BLLConverter.GetInt32(row, StringTable.Get(525556)),
+                DACKNOWLEDGEMENTDATE = BLLConverter.GetDateTime(row, StringTable.Get(1207829)),
+                NCANCELLED = BLLConverter.GetInt32(row, StringTable.Get(1207870)),
+                CREASONFORREJECTION = BLLConverter.GetString(row, StringTable.Get(1207891)),
+                CDIPDISNUMBER = BLLConverter.GetString(row, StringTable.Get(1207930)),
+                DDIPDISDATE = BLLConverter.GetDateTime(row, StringTable.Get(1207957)),
+                NOMGEOACKNOWLEDGE = BLLConverter.GetInt32(row, StringTable.Get(1207980)),
+                NEXPORTSTP = BLLConverter.GetInt32(row, StringTable.Get(1208015)),
+                NINSTITUTIONALMARKER = BLLConverter.GetInt32(row, StringTable.Get(204551)),
+                CSCRIPCODE = BLLConverter.GetString(row, StringTable.Get(204161)),
+                CEXCHCODE = BLLConverter.GetString(row, StringTable.Get(204031)),
+                CBOOKTYPE = BLLConverter.GetString(row, StringTable.Get(204071)),
+                NVALLAN = BLLConverter.GetInt32(row, StringTable.Get(205014)),
+                CBOOKTYPECODE = BLLConverter.GetString(row, StringTable.Get(204090))
             };
 
             /// <summary>
@@ -76,27 +76,27 @@ namespace BLL
             /// </summary>
             internal modSebiMtfSqrOff MapMtfSqrOff(DataRow row) => new modSebiMtfSqrOff()
             {
-                CCLIENTCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(31232)),
-                CCLIENTNAME = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(31255)),
-                CFAMILY = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(257063)),
-                CTERMCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193189)),
-                CBRCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(131578)),
-                CSUBCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(480464)),
-                CFAMILY1 = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1208036)),
-                CSUBFAMILY = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193492)),
-                CDEALERCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193145)),
-                CTEAMLEADER = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193513)),
-                CINTRODUCERCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193536)),
-                CRELATIONSHIPCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(193567)),
-                CSCRIPCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204161)),
-                CSCRIPNAME = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(204140)),
-                CSTKCODE = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(293129)),
-                CSYMBOL = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1033432)),
-                CSERIES = BLLConverter.GetString(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1033447)),
-                NNETQTY = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(1110828)),
-                NMARKETRATE = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(290186)),
-                NNETVALUE = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(10277)),
-                NSELLQTY = BLLConverter.GetDouble(row, StringTable.ccd1c3805b5781de7957985d36787f8bd(10516))
+                CCLIENTCODE = BLLConverter.GetString(row, StringTable.Get(31232)),
+                CCLIENTNAME = BLLConverter.GetString(row, StringTable.Get(31255)),
+                CFAMILY = BLLConverter.GetString(row, StringTable.Get(257063)),
+                CTERMCODE = BLLConverter.GetString(row, StringTable.Get(193189)),
+                CBRCODE = BLLConverter.GetString(row, StringTable.Get(131578)),
+                CSUBCODE = BLLConverter.GetString(row, StringTable.Get(480464)),
+                CFAMILY1 = BLLConverter.GetString(row, StringTable.Get(1208036)),
+                CSUBFAMILY = BLLConverter.GetString(row, StringTable.Get(193492)),
+                CDEALERCODE = BLLConverter.GetString(row, StringTable.Get(193145)),
+                CTEAMLEADER = BLLConverter.GetString(row, StringTable.Get(193513)),
+                CINTRODUCERCODE = BLLConverter.GetString(row, StringTable.Get(193536)),
+                CRELATIONSHIPCODE = BLLConverter.GetString(row, StringTable.Get(193567)),
+                CSCRIPCODE = BLLConverter.GetString(row, StringTable.Get(204161)),
+                CSCRIPNAME = BLLConverter.GetString(row, StringTable.Get(204140)),
+                CSTKCODE = BLLConverter.GetString(row, StringTable.Get(293129)),
+                CSYMBOL = BLLConverter.GetString(row, StringTable.Get(1033432)),
+                CSERIES = BLLConverter.GetString(row, StringTable.Get(1033447)),
+                NNETQTY = BLLConverter.GetDouble(row, StringTable.Get(1110828)),
+                NMARKETRATE = BLLConverter.GetDouble(row, StringTable.Get(290186)),
+                NNETVALUE = BLLConverter.GetDouble(row, StringTable.Get(10277)),
+                NSELLQTY = BLLConverter.GetDouble(row, StringTable.Get(10516))
             };
         }
 

@@ -120,24 +120,24 @@ namespace BLL
         // Two of the options keep only settlements whose CSEGMENTPERMITTED matches one fixed
         // value. The other options each have their own filter, and any option not listed gets the
         // unfiltered list.
-        if (Option.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797472)) || Option.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797505)))
-            sc = FillSpanExch(settlementTable, Option).Where(margin => margin.CSEGMENTPERMITTED == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(30429)).ToList();
-        else if (Option.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(505118)))
-            sc = FillSpanExch(settlementTable, Option).Where(margin => margin.OPERATION == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(207291) || margin.GROUPCODE == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(109945)).ToList();
-        else if (Option.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797538)))
-            sc = FillSpanExch(settlementTable, Option).Where(margin => margin.GROUPCODE == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(221797) || margin.GROUPCODE == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(774580) || margin.GROUPCODE == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424497)).ToList();
+        if (Option.Equals(Reports.StringTable.Get(797472)) || Option.Equals(Reports.StringTable.Get(797505)))
+            sc = FillSpanExch(settlementTable, Option).Where(margin => margin.CSEGMENTPERMITTED == Reports.StringTable.Get(30429)).ToList();
+        else if (Option.Equals(Reports.StringTable.Get(505118)))
+            sc = FillSpanExch(settlementTable, Option).Where(margin => margin.OPERATION == Reports.StringTable.Get(207291) || margin.GROUPCODE == Reports.StringTable.Get(109945)).ToList();
+        else if (Option.Equals(Reports.StringTable.Get(797538)))
+            sc = FillSpanExch(settlementTable, Option).Where(margin => margin.GROUPCODE == Reports.StringTable.Get(221797) || margin.GROUPCODE == Reports.StringTable.Get(774580) || margin.GROUPCODE == Reports.StringTable.Get(1424497)).ToList();
         else
             sc = FillSpanExch(settlementTable, Option);
 
         // For this option four file-name lookups for the date are run once, before the loop. Each
         // settlement then takes the file name from the first row whose exchange code matches once
         // both sides are trimmed. If no row matches, the value set by FillSpanExch stays in place.
-        if (Option.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797472)))
+        if (Option.Equals(Reports.StringTable.Get(797472)))
         {
-            var exchFileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797571), "", "", "", 0);
-            var exchFileTable2 = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797602), "", "", "", 0);
-            var specialFileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797633), "", "", "", 0);
-            var mg17FileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797664), "", "", "", 0);
+            var exchFileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.Get(797571), "", "", "", 0);
+            var exchFileTable2 = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.Get(797602), "", "", "", 0);
+            var specialFileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.Get(797633), "", "", "", 0);
+            var mg17FileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.Get(797664), "", "", "", 0);
 
             foreach (var currentItem in sc)
             {
@@ -145,30 +145,30 @@ namespace BLL
                 {
                     // A null exchange-code cell would throw on Trim here, and so would a null
                     // EXCHCODE on the item.
-                    var exchFileRow = exchFileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
+                    var exchFileRow = exchFileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.Get(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
                     if (exchFileRow != null)
-                        currentItem.TCEXCHMARGINFILE = exchFileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797683));
+                        currentItem.TCEXCHMARGINFILE = exchFileRow.Field<string>(Reports.StringTable.Get(797683));
                 }
 
                 if (exchFileTable2 != null && exchFileTable2.Rows.Count > 0)
                 {
-                    var exchFileRow2 = exchFileTable2.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
+                    var exchFileRow2 = exchFileTable2.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.Get(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
                     if (exchFileRow2 != null)
-                        currentItem.tcExchmarginfile2 = exchFileRow2.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797683));
+                        currentItem.tcExchmarginfile2 = exchFileRow2.Field<string>(Reports.StringTable.Get(797683));
                 }
 
                 if (specialFileTable != null && specialFileTable.Rows.Count > 0)
                 {
-                    var specialFileRow = specialFileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
+                    var specialFileRow = specialFileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.Get(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
                     if (specialFileRow != null)
-                        currentItem.tcSpecialfile = specialFileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797683));
+                        currentItem.tcSpecialfile = specialFileRow.Field<string>(Reports.StringTable.Get(797683));
                 }
 
                 if (mg17FileTable != null && mg17FileTable.Rows.Count > 0)
                 {
-                    var mg17FileRow = mg17FileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
+                    var mg17FileRow = mg17FileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.Get(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
                     if (mg17FileRow != null)
-                        currentItem.tcMg17File = mg17FileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797683));
+                        currentItem.tcMg17File = mg17FileRow.Field<string>(Reports.StringTable.Get(797683));
                 }
 
             }
@@ -176,16 +176,16 @@ namespace BLL
 
         // The exposure option reuses one of the four lookups above and writes its result into
         // TCEXCHMARGINFILE, not into tcMg17File.
-        if (Option.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797505)))
+        if (Option.Equals(Reports.StringTable.Get(797505)))
         {
-            var exposureFileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797664), "", "", "", 0);
+            var exposureFileTable = new DAL.dalMarginMoney(CurrUserObj).getExchfilename("", tdTransactiondate, Reports.StringTable.Get(797664), "", "", "", 0);
             foreach (var currentItem in sc)
             {
                 if (exposureFileTable != null && exposureFileTable.Rows.Count > 0)
                 {
-                    var exposureFileRow = exposureFileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
+                    var exposureFileRow = exposureFileTable.AsEnumerable().Where(fileRow => fileRow.Field<string>(Reports.StringTable.Get(204031)).Trim() == currentItem.EXCHCODE.Trim()).FirstOrDefault();
                     if (exposureFileRow != null)
-                        currentItem.TCEXCHMARGINFILE = exposureFileRow.Field<string>(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797683));
+                        currentItem.TCEXCHMARGINFILE = exposureFileRow.Field<string>(Reports.StringTable.Get(797683));
                 }
             }
         }
@@ -210,19 +210,19 @@ namespace BLL
                             // The option is stamped on every row because Importspanexchangemargin
                             // later picks its import path from item.tcOption.
                             tcOption = Option,
-                            EXCHCODE = bllBase.StringWithoutTrim(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(477256)], true),
-                            GROUPCODE = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(477273)], true),
-                            VALLAN = bllBase.Int32(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(477292)]),
-                            OPERATION = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(132565)], true),
-                            GROUPNAME = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(942340)], true),
-                            CSEGMENTPERMITTED = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(193076)], true),
-                            TCEXCHMARGINFILE = vDataTable.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424782)) ? bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424782)], true) : string.Empty,
-                            TNAPPLYREVERSEMARGIN = vDataTable.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424815)) ? bllBase.Int32(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424815)]) : 0,
-                            TNBENMARGINCREDIT = vDataTable.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424856)) ? bllBase.Int32(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424856)]) : 0,
-                            TNMCXCURPREMIUM = vDataTable.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424891)) ? bllBase.Int32(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424891)]) : 0,
-                            TNSCRIPVARMARGIN = vDataTable.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424922)) ? bllBase.Int32(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424922)]) : 0,
-                            TNINCLUDEMTMMARGIN = vDataTable.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424955)) ? bllBase.Int32(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424955)]) : 0,
-                            TNEXTRAMARGIN = vDataTable.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424992)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424992)]) : 0,
+                            EXCHCODE = bllBase.StringWithoutTrim(row[Reports.StringTable.Get(477256)], true),
+                            GROUPCODE = bllBase.String(row[Reports.StringTable.Get(477273)], true),
+                            VALLAN = bllBase.Int32(row[Reports.StringTable.Get(477292)]),
+                            OPERATION = bllBase.String(row[Reports.StringTable.Get(132565)], true),
+                            GROUPNAME = bllBase.String(row[Reports.StringTable.Get(942340)], true),
+                            CSEGMENTPERMITTED = bllBase.String(row[Reports.StringTable.Get(193076)], true),
+                            TCEXCHMARGINFILE = vDataTable.Columns.Contains(Reports.StringTable.Get(1424782)) ? bllBase.String(row[Reports.StringTable.Get(1424782)], true) : string.Empty,
+                            TNAPPLYREVERSEMARGIN = vDataTable.Columns.Contains(Reports.StringTable.Get(1424815)) ? bllBase.Int32(row[Reports.StringTable.Get(1424815)]) : 0,
+                            TNBENMARGINCREDIT = vDataTable.Columns.Contains(Reports.StringTable.Get(1424856)) ? bllBase.Int32(row[Reports.StringTable.Get(1424856)]) : 0,
+                            TNMCXCURPREMIUM = vDataTable.Columns.Contains(Reports.StringTable.Get(1424891)) ? bllBase.Int32(row[Reports.StringTable.Get(1424891)]) : 0,
+                            TNSCRIPVARMARGIN = vDataTable.Columns.Contains(Reports.StringTable.Get(1424922)) ? bllBase.Int32(row[Reports.StringTable.Get(1424922)]) : 0,
+                            TNINCLUDEMTMMARGIN = vDataTable.Columns.Contains(Reports.StringTable.Get(1424955)) ? bllBase.Int32(row[Reports.StringTable.Get(1424955)]) : 0,
+                            TNEXTRAMARGIN = vDataTable.Columns.Contains(Reports.StringTable.Get(1424992)) ? bllBase.Double(row[Reports.StringTable.Get(1424992)]) : 0,
                             tnIgnoreSebimtfstock = 1
                         }).ToList();
                        
@@ -238,7 +238,7 @@ namespace BLL
            
             // The run is logged once before any settlement is processed, whether or not the
             // settlements later succeed.
-            new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797714), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797745), 1141, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(11423), "", "", 0, true, 1);
+            new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(797714), Reports.StringTable.Get(797745), 1141, Reports.StringTable.Get(11423), "", "", 0, true, 1);
             // Each settlement catches its own errors, so one failure does not stop the batch. The
             // error is written to Settle.ErrorFlag and added as an entry in the results.
             foreach (getSettlementMaster Settle in ListParam)
@@ -272,7 +272,7 @@ namespace BLL
                 if (vDataTableOut != null && vDataTableOut.Rows.Count > 0)
                     oddLotList = FillRecord(vDataTableOut);
                 else
-                    throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(41868));
+                    throw new Exception(Reports.StringTable.Get(41868));
                 mainContainerList.Add(new ListContainer
                 {
                     ListItem = Compressor.ExeByte(oddLotList, "")
@@ -285,7 +285,7 @@ namespace BLL
                 oddLotList = new List<ModODDLotConv>();
                 oddLotList.Add(new ModODDLotConv
                 {
-                    ErrorFlag = Settle.EXCHCODE  + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12527) + Settle.GROUPCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12527) + Settle.VALLAN.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
+                    ErrorFlag = Settle.EXCHCODE  + Reports.StringTable.Get(12527) + Settle.GROUPCODE + Reports.StringTable.Get(12527) + Settle.VALLAN.ToString() + Reports.StringTable.Get(8730) + Ex.Message
                 });
 
                 mainContainerList.Add(new ListContainer
@@ -308,13 +308,13 @@ namespace BLL
                 list = (from DataRow row in table.Rows
                         select new ModODDLotConv
                         {
-                            CDATE = DateTime.ParseExact(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(468051)].ToString(), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(169920), new CultureInfo(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(13389))),
-                            CBUYSELL = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(205829)], true),
-                            CSCRIPCODE = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204161)], true),
-                            CSCRIPNAME = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204140)], true),
-                            CSHORTNAME = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(914191)], true),
-                            NQUANTITY = bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(10432)]),
-                            NRATE = bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1137946)])
+                            CDATE = DateTime.ParseExact(row[Reports.StringTable.Get(468051)].ToString(), Reports.StringTable.Get(169920), new CultureInfo(Reports.StringTable.Get(13389))),
+                            CBUYSELL = bllBase.String(row[Reports.StringTable.Get(205829)], true),
+                            CSCRIPCODE = bllBase.String(row[Reports.StringTable.Get(204161)], true),
+                            CSCRIPNAME = bllBase.String(row[Reports.StringTable.Get(204140)], true),
+                            CSHORTNAME = bllBase.String(row[Reports.StringTable.Get(914191)], true),
+                            NQUANTITY = bllBase.Double(row[Reports.StringTable.Get(10432)]),
+                            NRATE = bllBase.Double(row[Reports.StringTable.Get(1137946)])
                         }).ToList();
             }
             catch (Exception Ex)
@@ -341,14 +341,14 @@ namespace BLL
 
             foreach (getSettlementMaster Settle in SaveParam)
             {
-                SaveOddlotROW(Settle, FileName + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(14615));
+                SaveOddlotROW(Settle, FileName + Reports.StringTable.Get(14615));
             }
             // Redemption files produced by the rows are zipped together. When no row produced one,
             // a placeholder zip is added so that the package still contains two entries.
             if (redmFileList.Count > 0)
                 zipFileList.Add(Compressor.createZip(bllBase.getFileName(), redmFileList.ToArray()));
             else
-                zipFileList.Add(Compressor.createZip(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(10623)));
+                zipFileList.Add(Compressor.createZip(Reports.StringTable.Get(10623)));
 
             List<ListContainer> containers = new List<ListContainer>();
             // The second entry carries the save errors together with SaveParam, which now has
@@ -371,7 +371,7 @@ namespace BLL
             string redmFile = string.Empty;
             try
             {
-                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797714), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797856), 1141, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(368550), settle.EXCHCODE, settle.GROUPCODE, bllBase.Double(settle.VALLAN), true, 1);
+                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(797714), Reports.StringTable.Get(797856), 1141, Reports.StringTable.Get(368550), settle.EXCHCODE, settle.GROUPCODE, bllBase.Double(settle.VALLAN), true, 1);
 
                 result = new dalExchangeSpanMargin((modUser)CurrUserObj).SaveOddlotconversion(DownloadFilePath(fileName), settle.EXCHCODE, settle.GROUPCODE, bllBase.Int32(settle.VALLAN), bllBase.getDownloadPath("", false), settle.SELECTOPDATE, out redmFile);
                 // The data layer reports failure through the returned string, not by throwing, so
@@ -387,7 +387,7 @@ namespace BLL
             }
             catch (Exception Ex)
             {
-                saveErrorList.Add(settle.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + settle.GROUPCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12217) + settle.VALLAN.ToString() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(105637) + Ex.Message);
+                saveErrorList.Add(settle.EXCHCODE + Reports.StringTable.Get(12217) + settle.GROUPCODE + Reports.StringTable.Get(12217) + settle.VALLAN.ToString() + Reports.StringTable.Get(105637) + Ex.Message);
             }
         }
 
@@ -405,7 +405,7 @@ namespace BLL
             {
                 // Three of the options take the full span import path. Every other option,
                 // exposure included, takes the MG17 import path.
-                if (item.tcOption.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797472)) || item.tcOption.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797538)) || item.tcOption.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797949)))
+                if (item.tcOption.Equals(Reports.StringTable.Get(797472)) || item.tcOption.Equals(Reports.StringTable.Get(797538)) || item.tcOption.Equals(Reports.StringTable.Get(797949)))
                     SpanexchangemarginFunctio(item, tdTransactiondate);
                 else
                 {
@@ -449,14 +449,14 @@ namespace BLL
                 int settlementType = 1;
                 imported = new dalExchangeSpanMargin(CurrUserObj).ImportMg17spanexchangemargin(item.EXCHCODE, item.GROUPCODE, (int)item.VALLAN, item.OPERATION, tdTransactiondate, DownloadFilePath(item.NEWFILENAME), settlementType, item.TNAPPLYREVERSEMARGIN, out marginTable, item.tcMainFilename);
 
-                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(795916), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797982), 2701, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
+                new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(797982), 2701, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
 
                 // An import that yields no margin rows is treated as a failure, and its error
                 // entry is added to the margin list.
                 if (marginTable != null && marginTable.Rows.Count > 0)
                     exspanMarginList = FillRecordSpan(marginTable, item.EXCHCODE);
                 else
-                    throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(795960));
+                    throw new Exception(Reports.StringTable.Get(795960));
                 marginContainerList.Add(new ListContainer
                 {
                     ListItem = Compressor.ExeByte(exspanMarginList, "")
@@ -465,11 +465,11 @@ namespace BLL
             }
             catch (Exception Ex)
             {
-                item.ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message;
+                item.ErrorFlag = Reports.StringTable.Get(798073) + item.EXCHCODE + Reports.StringTable.Get(8730) + Ex.Message;
                 exspanMarginList = new List<tblExspanmarginSC>();
                 exspanMarginList.Add(new tblExspanmarginSC
                 {
-                    ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
+                    ErrorFlag = Reports.StringTable.Get(798073) + item.EXCHCODE + Reports.StringTable.Get(8730) + Ex.Message
                 });
                 marginContainerList.Add(new ListContainer
                 {
@@ -509,15 +509,15 @@ namespace BLL
 
                 // Both branches log the same kind of history entry but with a different
                 // description and a different number, chosen by the option.
-                if (item.tcOption.Equals(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(797949)))
-                    new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(795916), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798102), 3053, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
+                if (item.tcOption.Equals(Reports.StringTable.Get(797949)))
+                    new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(798102), 3053, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
                 else
-                    new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(795916), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798225), 2330, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
+                    new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(795916), Reports.StringTable.Get(798225), 2330, Reports.StringTable.Get(368550), item.EXCHCODE, item.GROUPCODE, item.VALLAN, true, 1);
 
 
                 // The extra-output table is written to XML before any row checks, so it is written
                 // even when the import produced no margin rows.
-                XmlFileWriter.DataTableToXml(vDataTableOut1, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798348), true);
+                XmlFileWriter.DataTableToXml(vDataTableOut1, Reports.StringTable.Get(798348), true);
 
                 // If there are no collateral rows, collateralList is replaced with an empty list
                 // for this item. The same is true of extraCollateralList.
@@ -530,7 +530,7 @@ namespace BLL
                 if (vDataTableMargin != null && vDataTableMargin.Rows.Count > 0)
                     exspanMarginList = FillRecordSpan(vDataTableMargin, item.EXCHCODE);
                 else
-                    throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(795960));
+                    throw new Exception(Reports.StringTable.Get(795960));
 
                 if (vDataTableOut1 != null && vDataTableOut1.Rows.Count > 0)
                     extraCollateralList = FillRecord(vDataTableOut1, item.EXCHCODE);
@@ -557,23 +557,23 @@ namespace BLL
             }
             catch (Exception Ex)
             {
-                item.ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message;
+                item.ErrorFlag = Reports.StringTable.Get(798073) + item.EXCHCODE + Reports.StringTable.Get(8730) + Ex.Message;
                 collateralList = new List<tblCollateralSC>();
                 collateralList.Add(new tblCollateralSC
                 {
-                    ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
+                    ErrorFlag = Reports.StringTable.Get(798073) + item.EXCHCODE + Reports.StringTable.Get(8730) + Ex.Message
                 });
 
                 exspanMarginList = new List<tblExspanmarginSC>();
                 exspanMarginList.Add(new tblExspanmarginSC
                 {
-                    ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
+                    ErrorFlag = Reports.StringTable.Get(798073) + item.EXCHCODE + Reports.StringTable.Get(8730) + Ex.Message
                 });
 
                 extraCollateralList = new List<tblCollateralSC>();
                 extraCollateralList.Add(new tblCollateralSC
                 {
-                    ErrorFlag = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798073) + item.EXCHCODE + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) + Ex.Message
+                    ErrorFlag = Reports.StringTable.Get(798073) + item.EXCHCODE + Reports.StringTable.Get(8730) + Ex.Message
                 });
 
                 mainContainerList.Add(new ListContainer
@@ -608,26 +608,26 @@ namespace BLL
                             select new tblCollateralSC
                             {
                                 EXCHCODE = exchCode,
-                                cClientcode = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(103447)),
-                                cClientname = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(203136)),
-                                cScripcode = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(202699)),
-                                cScripname = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(796489)),
-                                cDealercode = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(796620)),
-                                cFamilycode = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(205729)),
-                                cIntroducercode = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(796566)),
-                                cRelationshipcode = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(796531)),
-                                cSubFamily = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1080603)),
-                                cSubgroup = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424519)),
-                                cTeamleader = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(796597)),
-                                cTermcode = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(466646)),
-                                nTotalcollateral = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424538)),
-                                nTotalcashvalue = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424571)),
-                                nTotalnoncashvalue = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424602)),
-                                nAllocation = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1114988)),
-                                nQuantity = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(211417)),
-                                nMtfquantity = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424639)),
-                                nMarketrate = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(211013)),
-                                nBenfactor = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424664))
+                                cClientcode = BLLConverter.GetString(row, Reports.StringTable.Get(103447)),
+                                cClientname = BLLConverter.GetString(row, Reports.StringTable.Get(203136)),
+                                cScripcode = BLLConverter.GetString(row, Reports.StringTable.Get(202699)),
+                                cScripname = BLLConverter.GetString(row, Reports.StringTable.Get(796489)),
+                                cDealercode = BLLConverter.GetString(row, Reports.StringTable.Get(796620)),
+                                cFamilycode = BLLConverter.GetString(row, Reports.StringTable.Get(205729)),
+                                cIntroducercode = BLLConverter.GetString(row, Reports.StringTable.Get(796566)),
+                                cRelationshipcode = BLLConverter.GetString(row, Reports.StringTable.Get(796531)),
+                                cSubFamily = BLLConverter.GetString(row, Reports.StringTable.Get(1080603)),
+                                cSubgroup = BLLConverter.GetString(row, Reports.StringTable.Get(1424519)),
+                                cTeamleader = BLLConverter.GetString(row, Reports.StringTable.Get(796597)),
+                                cTermcode = BLLConverter.GetString(row, Reports.StringTable.Get(466646)),
+                                nTotalcollateral = BLLConverter.GetDouble(row, Reports.StringTable.Get(1424538)),
+                                nTotalcashvalue = BLLConverter.GetDouble(row, Reports.StringTable.Get(1424571)),
+                                nTotalnoncashvalue = BLLConverter.GetDouble(row, Reports.StringTable.Get(1424602)),
+                                nAllocation = BLLConverter.GetDouble(row, Reports.StringTable.Get(1114988)),
+                                nQuantity = BLLConverter.GetDouble(row, Reports.StringTable.Get(211417)),
+                                nMtfquantity = BLLConverter.GetDouble(row, Reports.StringTable.Get(1424639)),
+                                nMarketrate = BLLConverter.GetDouble(row, Reports.StringTable.Get(211013)),
+                                nBenfactor = BLLConverter.GetDouble(row, Reports.StringTable.Get(1424664))
                             }).ToList();
              
             }
@@ -647,18 +647,18 @@ namespace BLL
                         select new tblExspanmarginSC
                         {
                             EXCHCODE = exchCode,
-                            cClientcode = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(103447)) ? bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(103447)], true) : string.Empty,
-                            cExchcode = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(852596)) ? bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(852596)], true) : string.Empty,
-                            dDtoftran = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1099664)) ? bllBase.DateTime(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1099664)]) : DateTime.Now,
-                            nActualmvmmargin = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424685)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424685)]) : 0,
-                            nActualspanmargin = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424718)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424718)]) : 0,
-                            nMvmmargin = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1376632)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1376632)]) : 0,
-                            nPremiummargin = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424753)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424753)]) : 0,
-                            nProductcode = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(176359)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(176359)]) : 0,
-                            nSpanmargin = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1115775)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1115775)]) : 0,
-                            NMTMLOSS = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1151729)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1151729)]) : 0,
-                            NDELIVERYMARGIN = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1396887)) ? bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1396887)]) : 0,
-                            CFIRMNUMBER = table.Columns.Contains(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(414841)) ? bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(414841)], true) : string.Empty,
+                            cClientcode = table.Columns.Contains(Reports.StringTable.Get(103447)) ? bllBase.String(row[Reports.StringTable.Get(103447)], true) : string.Empty,
+                            cExchcode = table.Columns.Contains(Reports.StringTable.Get(852596)) ? bllBase.String(row[Reports.StringTable.Get(852596)], true) : string.Empty,
+                            dDtoftran = table.Columns.Contains(Reports.StringTable.Get(1099664)) ? bllBase.DateTime(row[Reports.StringTable.Get(1099664)]) : DateTime.Now,
+                            nActualmvmmargin = table.Columns.Contains(Reports.StringTable.Get(1424685)) ? bllBase.Double(row[Reports.StringTable.Get(1424685)]) : 0,
+                            nActualspanmargin = table.Columns.Contains(Reports.StringTable.Get(1424718)) ? bllBase.Double(row[Reports.StringTable.Get(1424718)]) : 0,
+                            nMvmmargin = table.Columns.Contains(Reports.StringTable.Get(1376632)) ? bllBase.Double(row[Reports.StringTable.Get(1376632)]) : 0,
+                            nPremiummargin = table.Columns.Contains(Reports.StringTable.Get(1424753)) ? bllBase.Double(row[Reports.StringTable.Get(1424753)]) : 0,
+                            nProductcode = table.Columns.Contains(Reports.StringTable.Get(176359)) ? bllBase.Double(row[Reports.StringTable.Get(176359)]) : 0,
+                            nSpanmargin = table.Columns.Contains(Reports.StringTable.Get(1115775)) ? bllBase.Double(row[Reports.StringTable.Get(1115775)]) : 0,
+                            NMTMLOSS = table.Columns.Contains(Reports.StringTable.Get(1151729)) ? bllBase.Double(row[Reports.StringTable.Get(1151729)]) : 0,
+                            NDELIVERYMARGIN = table.Columns.Contains(Reports.StringTable.Get(1396887)) ? bllBase.Double(row[Reports.StringTable.Get(1396887)]) : 0,
+                            CFIRMNUMBER = table.Columns.Contains(Reports.StringTable.Get(414841)) ? bllBase.String(row[Reports.StringTable.Get(414841)], true) : string.Empty,
                         }).ToList();
             }
             catch (Exception Ex)
@@ -682,14 +682,14 @@ namespace BLL
             string downloadPath = bllBase.getDownloadPath("", false);
 
             DataTable vDataTable = new DataTable();
-            new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(387175), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798367) + tdIlliquiddate.ToString(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8791)) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798486), 2587, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(11423), "", "", 0, true, 1);
+            new dalLDClassLibrary(CurrUserObj).OptionHistory(Reports.StringTable.Get(387175), Reports.StringTable.Get(798367) + tdIlliquiddate.ToString(Reports.StringTable.Get(8791)) + Reports.StringTable.Get(798486), 2587, Reports.StringTable.Get(11423), "", "", 0, true, 1);
             vDataTableOut = new dalExchangeSpanMargin((modUser)CurrUserObj).FrrNowVarmargin(tdIlliquiddate, DownloadFilePath(tcScripmasterfile), DownloadFilePath(csvfile[0]), DownloadFilePath(csvfile[1]), out vDataTable, downloadPath);
 
             // The output files listed in the second table are zipped. When there are none, an
             // empty clsZipFile is passed, and its ZipStream is passed along as it stands.
             if (vDataTable != null && vDataTable.Rows.Count > 0)
             {
-                string[] glist = (vDataTable.AsEnumerable().Select(row => (string)row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(65798)])).ToArray();
+                string[] glist = (vDataTable.AsEnumerable().Select(row => (string)row[Reports.StringTable.Get(65798)])).ToArray();
                 zipFile = Compressor.createZip(bllBase.getFileName(), glist);
             }
             List<ModExchActSC> o = FillExchAct(vDataTableOut);
@@ -708,7 +708,7 @@ namespace BLL
         public string SaveFrrNowVarmargin(DateTime tdTransct, string tcSaveFile)
         {
             string lcReturnMessage = string.Empty;
-            new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(387175), Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798367) + tdTransct.ToString(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8791)) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(798505), 2587, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(11423), "", "", 0, true, 1);
+            new dalLDClassLibrary((modUser)CurrUserObj).OptionHistory(Reports.StringTable.Get(387175), Reports.StringTable.Get(798367) + tdTransct.ToString(Reports.StringTable.Get(8791)) + Reports.StringTable.Get(798505), 2587, Reports.StringTable.Get(11423), "", "", 0, true, 1);
 
 
             byte[] FileBytes = Compressor.ConvertFileToByteArr(DownloadFilePath(tcSaveFile));
@@ -721,10 +721,10 @@ namespace BLL
             string returnStr = string.Empty;
             foreach (ModExchActSC obj in ListFRRCA)
             {
-                returnStr = returnStr + System.Convert.ToString(cnt++) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12527) + (obj.CSEARCHCODE == "" ? Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(8730) : obj.CSEARCHCODE) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(12527) + (System.Math.Round(obj.NHAIRCUT, 4, MidpointRounding.AwayFromZero)) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(623473);
+                returnStr = returnStr + System.Convert.ToString(cnt++) + Reports.StringTable.Get(12527) + (obj.CSEARCHCODE == "" ? Reports.StringTable.Get(8730) : obj.CSEARCHCODE) + Reports.StringTable.Get(12527) + (System.Math.Round(obj.NHAIRCUT, 4, MidpointRounding.AwayFromZero)) + Reports.StringTable.Get(623473);
             }
 
-            string tcFileName = bllBase.getFileName() + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(35049);
+            string tcFileName = bllBase.getFileName() + Reports.StringTable.Get(35049);
             string lcFinalFileName = bllBase.getDownloadPath("", false) + tcFileName;
             // StreamWriter writes UTF-8 without a BOM by default. The byte array computed below is
             // never used.
@@ -741,8 +741,8 @@ namespace BLL
             lcReturnMessage = new dalExchangeSpanMargin((modUser)CurrUserObj).SaveCorpappro( tdTransct, tcFileName, bllCommon.filedirectory(CurrUserObj));
             // One specific reply from the data layer is replaced with a different message before
             // the error check runs.
-            if (lcReturnMessage == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(14561))
-                lcReturnMessage = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(704590);
+            if (lcReturnMessage == Reports.StringTable.Get(14561))
+                lcReturnMessage = Reports.StringTable.Get(704590);
 
             string lcerrormsg = string.Empty;
             if (DAL.ErrorHelper.HasError(lcReturnMessage, out lcerrormsg))
@@ -762,10 +762,10 @@ namespace BLL
                 list = (from DataRow row in table.Rows
                         select new ModExchActSC
                         {
-                            CSCRIPID = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1424502)], true),
-                            CSEARCHCODE = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1229307)], true),
-                            CSCRIPNAME = bllBase.String(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(204140)], true),
-                            NHAIRCUT = bllBase.Double(row[Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(914484)])
+                            CSCRIPID = bllBase.String(row[Reports.StringTable.Get(1424502)], true),
+                            CSEARCHCODE = bllBase.String(row[Reports.StringTable.Get(1229307)], true),
+                            CSCRIPNAME = bllBase.String(row[Reports.StringTable.Get(204140)], true),
+                            NHAIRCUT = bllBase.Double(row[Reports.StringTable.Get(914484)])
                         }).ToList();
             }
             catch (Exception Ex)

@@ -460,8 +460,8 @@ namespace BLL
                     // The segment text is built into both the file name and the zip name, with
                     // part of it stripped out. These two lines must stay in step, so that the zip
                     // name matches the file it packs.
-                    lcFilename = $"ANG_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382544), string.Empty) + ".dat";
-                    lcFilename3 = $"ANG_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(382544), string.Empty);
+                    lcFilename = $"ANG_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + Reports.StringTable.Get(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.Get(382544), string.Empty) + ".dat";
+                    lcFilename3 = $"ANG_CLT_MAP_" + Convert.ToDateTime(mMappingParamSC.SystemDate).ToString(lsDatetimeFormat) + Reports.StringTable.Get(382537) + mMappingParamSC.cSegment.Replace(Reports.StringTable.Get(382544), string.Empty);
                     // The file name contains cSegment, which comes from the caller. It is resolved
                     // against the download folder before opAsianClient writes anything, so a
                     // segment value that steps outside that folder stops the export here.
@@ -626,14 +626,14 @@ namespace BLL
                     CCTCLBRANCHCODE = BLLConverter.GetString(row, "CCTCLBRANCHCODE"),
                     CCTCLIPADDRESS = BLLConverter.GetString(row, "CCTCLIPADDRESS"),
                     CTERMCODE = BLLConverter.GetString(row, "CTERMCODE"),
-                    CBRANCHTYPE = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1145611)),
+                    CBRANCHTYPE = BLLConverter.GetString(row, Reports.StringTable.Get(1145611)),
                     CFII = BLLConverter.GetString(row, "CFII"),
                     CINSTITUTE = BLLConverter.GetString(row, "CINSTITUTE"),
                     CWAREHOUSING = BLLConverter.GetString(row, "CWAREHOUSING"),
                     CACTIVE = BLLConverter.GetString(row, "CACTIVE"),
-                    CLASCLIENT = BLLConverter.GetString(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(228185)),
+                    CLASCLIENT = BLLConverter.GetString(row, Reports.StringTable.Get(228185)),
                     NNRICLIENT = BLLConverter.GetDouble(row, "NNRICLIENT"),
-                    NTOTALBANKBALANCE = BLLConverter.GetDouble(row, Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1145634)),
+                    NTOTALBANKBALANCE = BLLConverter.GetDouble(row, Reports.StringTable.Get(1145634)),
                 }).ToList();
             }
             finally

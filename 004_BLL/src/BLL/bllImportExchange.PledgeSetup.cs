@@ -59,7 +59,7 @@ namespace BLL
                     foreach (DataRow row in dt.Rows)
                     {
                         var msg = "Please execute Client Margin Pledge/ Re-pledge for the obligation data as received";
-                        msg = msg + Convert.ToString(row["INSTRUCTING PARTY CM_SPONSOR BO ID"]) + " dated " + Convert.ToDateTime(_listExpDem[0].DEXCUTIONDT).ToString("dd/MM/yyyy") + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(805840);
+                        msg = msg + Convert.ToString(row["INSTRUCTING PARTY CM_SPONSOR BO ID"]) + " dated " + Convert.ToDateTime(_listExpDem[0].DEXCUTIONDT).ToString("dd/MM/yyyy") + Reports.StringTable.Get(805840);
 
                         new bllWhatsapp(CurrUserObj).SendwhatsApp1(System.Convert.ToString(row["ISIN code"]), "", msg, Convert.ToString(row["CLIENT ID"]), Convert.ToDateTime(_listExpDem[0].DEXCUTIONDT), Convert.ToString(row["TYPE OF PLEDGE TM_CM OBLIGATION"]));
                     }
@@ -67,7 +67,7 @@ namespace BLL
                 // This option always ends by throwing, even after every message was sent. It never
                 // reaches the pledge-file code or returns zip files, so callers must treat this
                 // exception as the normal end of the messaging run.
-                throw new Exception(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(806296));
+                throw new Exception(Reports.StringTable.Get(806296));
             }
 
             foreach (ExchSpanMarginSC ExpDem in _listExpDem)
@@ -153,7 +153,7 @@ namespace BLL
                     if (dtPldgee != null && dtPldgee.Rows.Count > 0)
                     {
                         DataTable dtFiltered = new System.Data.DataTable();
-                        if ((CurrUserObj.lcLicVal == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(414006) || CurrUserObj.lcLicVal == "346129MIMETO") && dtPldgee.Columns.Contains("POA CLIENT CODE"))
+                        if ((CurrUserObj.lcLicVal == Reports.StringTable.Get(414006) || CurrUserObj.lcLicVal == "346129MIMETO") && dtPldgee.Columns.Contains("POA CLIENT CODE"))
                         {
                             // Only rows carrying a POA client code go into the sheet and the
                             // letters. If none do, dtFiltered stays an empty table and nothing is
@@ -161,7 +161,7 @@ namespace BLL
                             DataRow[] dtPoa = dtPldgee.Select("[POA CLIENT CODE] IS NOT NULL");
                             if (dtPoa.Length > 0)
                                 dtFiltered = (dtPldgee.Select("[POA CLIENT CODE] IS NOT NULL")).CopyToDataTable();
-                            if (dtFiltered != null && dtFiltered.Rows.Count > 0 && (CurrUserObj.lcLicVal == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(414006) || CurrUserObj.lcLicVal == "346129MIMETO"))
+                            if (dtFiltered != null && dtFiltered.Rows.Count > 0 && (CurrUserObj.lcLicVal == Reports.StringTable.Get(414006) || CurrUserObj.lcLicVal == "346129MIMETO"))
                             {
                                 // The file name is the pledge type, an underscore and the
                                 // execution date as ddMMMyyyy. Both tables share one execution
@@ -196,7 +196,7 @@ namespace BLL
                                     lstPledgees = lstFinalPldgees;
                                 }
 
-                                if (lstPledgees != null && CurrUserObj.lcLicVal == Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(414006))
+                                if (lstPledgees != null && CurrUserObj.lcLicVal == Reports.StringTable.Get(414006))
                                 {
                                     lstPledgees = lstPledgees.Where(x => x.CCLIENTABBR != "FII" && x.CCLIENTABBR != "FPI" && x.CCLIENTABBR != "SCOTT" && x.CCLIENTABBR != "CPU" && x.CCLIENTABBR != "BRK" && x.CCLIENTABBR != "COMP").Select(x => x).ToList();
                                 }

@@ -32,7 +32,7 @@ namespace BLL
 			if (!string.IsNullOrWhiteSpace(tcFilename)) tcFilename = CombineWithinFolder(bllBase.getDownloadPath("", false), tcFilename);
 			// Both branches make the same call, so the form option changes nothing here beyond
 			// what it is passed to.
-			if (tcFormOption == StringTable.ccd1c3805b5781de7957985d36787f8bd(387946))
+			if (tcFormOption == StringTable.Get(387946))
 			{
 				dataTable = new dalImportPhysicalClient(CurrUserObj).Bankmapping(bllBase.getDownloadPath("", false), tcFilename, out dataTable2, tcFirmnumber, tcFilename, tnIncludedormant, tcFormOption, tdStartdate, tdEnddate, tnOnlymodified, tnIgnoreprovider, tnProductwisefile, tnTimeselection, tcClientcode, tnEntireClient, tnIgnoreSuffix);
 			}
@@ -45,7 +45,7 @@ namespace BLL
 			// file paths zipped as a separate package.
 			if (dataTable2 != null && dataTable2.Rows.Count > 0)
 			{
-				List<string> collection = dataTable2.AsEnumerable().Select((DataRow dr) => (string)dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(65798)]).ToList();
+				List<string> collection = dataTable2.AsEnumerable().Select((DataRow dr) => (string)dr[StringTable.Get(65798)]).ToList();
 				// ReportFile and wc7Wrapper are instance fields, so repeated calls on the same
 				// object build on earlier paths and packages. Each call's list also includes the
 				// packages from earlier calls.
@@ -58,7 +58,7 @@ namespace BLL
 				}
 				else
 				{
-					wc7Wrapper.Add(Compressor.createZip(StringTable.ccd1c3805b5781de7957985d36787f8bd(10623), Array.Empty<string>()));
+					wc7Wrapper.Add(Compressor.createZip(StringTable.Get(10623), Array.Empty<string>()));
 				}
 			}
 			List<ListContainer> list = new List<ListContainer>();
@@ -105,22 +105,22 @@ namespace BLL
 			{
 				result = vDatatable.Rows.Cast<DataRow>().Select((DataRow dr) => new ModBankMapDetail
 				{
-					OOWNCODE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(132611)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(132611)) : string.Empty),
-					CTCLBRANCHCODE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1152691)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1152691)) : string.Empty),
-					CCTCLIPADDRESS = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1037165)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1037165)) : string.Empty),
-					CCLIENTNAME = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(31255)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(31255)) : string.Empty),
-					CODINBANKCODE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1152881)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1152881)) : string.Empty),
-					BANKNAME = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(911215)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(911215)) : string.Empty),
-					CITY = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(303488)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(303488)) : string.Empty),
-					BANKACCOUNTNUMBER = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1078193)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1078193)) : string.Empty),
-					CUSTOMERID = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1152908)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1152908)) : string.Empty),
-					BANKACCOUNTTYPE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1078162)) ? BLLConverter.GetInt32(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1078162)) : 0),
-					NDEFAULT = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1152929)) ? BLLConverter.GetInt32(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1152929)) : 0),
-					CPGPRODUCT = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1152946)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1152946)) : string.Empty),
-					NPRESERVE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(1152967)) ? BLLConverter.GetInt32(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(1152967)) : 0),
-					BRCODE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(198031)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(198031)) : string.Empty),
-					IFSCCODE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(467215)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(467215)) : string.Empty),
-					BANKCODE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(492944)) ? BLLConverter.GetString(dr, StringTable.ccd1c3805b5781de7957985d36787f8bd(492944)) : string.Empty)
+					OOWNCODE = (vDatatable.Columns.Contains(StringTable.Get(132611)) ? BLLConverter.GetString(dr, StringTable.Get(132611)) : string.Empty),
+					CTCLBRANCHCODE = (vDatatable.Columns.Contains(StringTable.Get(1152691)) ? BLLConverter.GetString(dr, StringTable.Get(1152691)) : string.Empty),
+					CCTCLIPADDRESS = (vDatatable.Columns.Contains(StringTable.Get(1037165)) ? BLLConverter.GetString(dr, StringTable.Get(1037165)) : string.Empty),
+					CCLIENTNAME = (vDatatable.Columns.Contains(StringTable.Get(31255)) ? BLLConverter.GetString(dr, StringTable.Get(31255)) : string.Empty),
+					CODINBANKCODE = (vDatatable.Columns.Contains(StringTable.Get(1152881)) ? BLLConverter.GetString(dr, StringTable.Get(1152881)) : string.Empty),
+					BANKNAME = (vDatatable.Columns.Contains(StringTable.Get(911215)) ? BLLConverter.GetString(dr, StringTable.Get(911215)) : string.Empty),
+					CITY = (vDatatable.Columns.Contains(StringTable.Get(303488)) ? BLLConverter.GetString(dr, StringTable.Get(303488)) : string.Empty),
+					BANKACCOUNTNUMBER = (vDatatable.Columns.Contains(StringTable.Get(1078193)) ? BLLConverter.GetString(dr, StringTable.Get(1078193)) : string.Empty),
+					CUSTOMERID = (vDatatable.Columns.Contains(StringTable.Get(1152908)) ? BLLConverter.GetString(dr, StringTable.Get(1152908)) : string.Empty),
+					BANKACCOUNTTYPE = (vDatatable.Columns.Contains(StringTable.Get(1078162)) ? BLLConverter.GetInt32(dr, StringTable.Get(1078162)) : 0),
+					NDEFAULT = (vDatatable.Columns.Contains(StringTable.Get(1152929)) ? BLLConverter.GetInt32(dr, StringTable.Get(1152929)) : 0),
+					CPGPRODUCT = (vDatatable.Columns.Contains(StringTable.Get(1152946)) ? BLLConverter.GetString(dr, StringTable.Get(1152946)) : string.Empty),
+					NPRESERVE = (vDatatable.Columns.Contains(StringTable.Get(1152967)) ? BLLConverter.GetInt32(dr, StringTable.Get(1152967)) : 0),
+					BRCODE = (vDatatable.Columns.Contains(StringTable.Get(198031)) ? BLLConverter.GetString(dr, StringTable.Get(198031)) : string.Empty),
+					IFSCCODE = (vDatatable.Columns.Contains(StringTable.Get(467215)) ? BLLConverter.GetString(dr, StringTable.Get(467215)) : string.Empty),
+					BANKCODE = (vDatatable.Columns.Contains(StringTable.Get(492944)) ? BLLConverter.GetString(dr, StringTable.Get(492944)) : string.Empty)
 				}).ToList();
 			}
 			catch (Exception ex)
@@ -158,7 +158,7 @@ namespace BLL
 			DataTable op = new dalImportPhysicalClient(CurrUserObj).getOdin2faexport(tcFirmnumber, tnEntiredate, tdStartdate, tdEnddate, tnVendornumber, tnLoginLevel);
 			// A new GUID in the name keeps concurrent exports from overwriting each other's CSV in
 			// the shared download folder.
-			string text = StringTable.ccd1c3805b5781de7957985d36787f8bd(387973) + Guid.NewGuid().ToString() + StringTable.ccd1c3805b5781de7957985d36787f8bd(35049);
+			string text = StringTable.Get(387973) + Guid.NewGuid().ToString() + StringTable.Get(35049);
 			List<ListContainer> list = new List<ListContainer>();
 			list = Compressor.AddCollection(Compressor.ExeByte(ODIN2FAuploadSc(op), ""), CreateCsvBytes(op, text));
 			return Compressor.Execute(list, true, false, "");
@@ -168,10 +168,10 @@ namespace BLL
 		{
 			string downloadPath = bllBase.getDownloadPath("", false);
 			string path = string.Empty;
-			string csvOption1 = StringTable.ccd1c3805b5781de7957985d36787f8bd(388000);
-			string csvOption2 = StringTable.ccd1c3805b5781de7957985d36787f8bd(388170);
-			string csvOption3 = StringTable.ccd1c3805b5781de7957985d36787f8bd(247390);
-			path = bllCommon.CreateCSVFile(table, "", downloadPath + fileName, csvOption1, csvOption2, csvOption3, StringTable.ccd1c3805b5781de7957985d36787f8bd(153234), StringTable.ccd1c3805b5781de7957985d36787f8bd(102802), true, "", "", "", true, false, "", false);
+			string csvOption1 = StringTable.Get(388000);
+			string csvOption2 = StringTable.Get(388170);
+			string csvOption3 = StringTable.Get(247390);
+			path = bllCommon.CreateCSVFile(table, "", downloadPath + fileName, csvOption1, csvOption2, csvOption3, StringTable.Get(153234), StringTable.Get(102802), true, "", "", "", true, false, "", false);
 			byte[] result = null;
 			// If the CSV was not written, this returns null, which is then passed to
 			// AddCollection.
@@ -192,11 +192,11 @@ namespace BLL
 			DataSet dataSet = new DataSet();
 			// When the cached XML file exists in the download folder, the database call is skipped
 			// completely and the filter arguments have no effect.
-			if (File.Exists(bllBase.getDownloadPath("", false) + StringTable.ccd1c3805b5781de7957985d36787f8bd(388346)))
+			if (File.Exists(bllBase.getDownloadPath("", false) + StringTable.Get(388346)))
 			{
 				// DTD processing is ignored and no resolver is set, so the file cannot pull in
 				// external entities while it is read.
-				using (XmlReader reader = XmlReader.Create(bllBase.getDownloadPath("", false) + StringTable.ccd1c3805b5781de7957985d36787f8bd(388346), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
+				using (XmlReader reader = XmlReader.Create(bllBase.getDownloadPath("", false) + StringTable.Get(388346), new XmlReaderSettings { DtdProcessing = DtdProcessing.Ignore, XmlResolver = null }))
 				{
 					_ = dataSet.ReadXml(reader);
 				}
@@ -217,8 +217,8 @@ namespace BLL
 			// field is empty too.
 			foreach (ODINWebContact item in list3.Where((ODINWebContact contact) => contact.Mobile == "" || contact.Email == ""))
 			{
-				if (string.IsNullOrWhiteSpace(item.Mobile)) item.Mobile = StringTable.ccd1c3805b5781de7957985d36787f8bd(388385);
-				if (string.IsNullOrWhiteSpace(item.Email)) item.Email = StringTable.ccd1c3805b5781de7957985d36787f8bd(388406);
+				if (string.IsNullOrWhiteSpace(item.Mobile)) item.Mobile = StringTable.Get(388385);
+				if (string.IsNullOrWhiteSpace(item.Email)) item.Email = StringTable.Get(388406);
 			}
 			List<ListContainer> list4 = new List<ListContainer>();
 			list4 = Compressor.AddCollection(Compressor.ExeByte(list3, ""));
@@ -234,12 +234,12 @@ namespace BLL
 			List<ODINWebContact> result = null;
 			result = vDatatable.Rows.Cast<DataRow>().Select((DataRow dr) => new ODINWebContact
 			{
-				Clientcode = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(103447)], true),
-				CTERMINALCODE = (vDatatable.Columns.Contains(StringTable.ccd1c3805b5781de7957985d36787f8bd(205875)) ? bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(205875)], true) : ""),
-				Groupcode = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152810)], true),
-				Email = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152841)], true).ToLower(),
-				Mobile = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152860)], true),
-				DDATEOFBIRTH = bllBase.DateTime(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(607970)])
+				Clientcode = bllBase.String(dr[StringTable.Get(103447)], true),
+				CTERMINALCODE = (vDatatable.Columns.Contains(StringTable.Get(205875)) ? bllBase.String(dr[StringTable.Get(205875)], true) : ""),
+				Groupcode = bllBase.String(dr[StringTable.Get(1152810)], true),
+				Email = bllBase.String(dr[StringTable.Get(1152841)], true).ToLower(),
+				Mobile = bllBase.String(dr[StringTable.Get(1152860)], true),
+				DDATEOFBIRTH = bllBase.DateTime(dr[StringTable.Get(607970)])
 			}).ToList();
 			return result;
 		}
@@ -252,13 +252,13 @@ namespace BLL
 			List<ODIN2FAupload> result = null;
 			result = vDatatable.Rows.Cast<DataRow>().Select((DataRow dr) => new ODIN2FAupload
 			{
-				CLIENTCODE = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(562226)], true),
-				CTCLBRANCHCODE = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152691)], true),
-				TOKEN = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(770334)], true),
-				VENDOR = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152720)], true),
-				APPLICATION = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152733)], true),
-				LOGINLEVEL = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152756)], true),
-				TRANSACTIONLEVEL = bllBase.String(dr[StringTable.ccd1c3805b5781de7957985d36787f8bd(1152777)], true),
+				CLIENTCODE = bllBase.String(dr[StringTable.Get(562226)], true),
+				CTCLBRANCHCODE = bllBase.String(dr[StringTable.Get(1152691)], true),
+				TOKEN = bllBase.String(dr[StringTable.Get(770334)], true),
+				VENDOR = bllBase.String(dr[StringTable.Get(1152720)], true),
+				APPLICATION = bllBase.String(dr[StringTable.Get(1152733)], true),
+				LOGINLEVEL = bllBase.String(dr[StringTable.Get(1152756)], true),
+				TRANSACTIONLEVEL = bllBase.String(dr[StringTable.Get(1152777)], true),
 				Status = 1
 			}).ToList();
 			return result;

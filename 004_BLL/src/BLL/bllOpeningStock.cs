@@ -156,14 +156,14 @@ namespace BLL
 						// in the check below.
 						string[] columns = line.Split('|');
 						if (line == null)
-							errormessage += Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(170843);
-						if (line.IndexOf(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(11675)) < 0)
-							errormessage += Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(170892);
+							errormessage += Reports.StringTable.Get(170843);
+						if (line.IndexOf(Reports.StringTable.Get(11675)) < 0)
+							errormessage += Reports.StringTable.Get(170892);
 						// A file code that is absent from the master list leaves CSCRIPCODE empty,
 						// which adds an error and stops the import on that row.
 						os.CSCRIPCODE = listscrack.Where(s => s.CSCRIPCODE == columns[1]).FirstOrDefault() != null ? listscrack.Where(s => s.CSCRIPCODE == columns[1]).FirstOrDefault().CSCRIPCODE : "";
 						if (string.IsNullOrWhiteSpace(os.CSCRIPCODE))
-							errormessage += Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(170935);
+							errormessage += Reports.StringTable.Get(170935);
 						if (!string.IsNullOrEmpty(errormessage))
 							throw new Exception(errormessage);
 						// Columns are read as date, scrip code, quantity, valuation. Conversion
@@ -301,7 +301,7 @@ namespace BLL
 				if (File.Exists(path + filename + ".xml"))
 					res = new dalOpeningStock(CurrUserObj).SavePortfolio(listdeleteditems, path + filename + ".xml", param);
 				else
-					res = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(125825);
+					res = Reports.StringTable.Get(125825);
 			}
 			else
 			{
@@ -323,13 +323,13 @@ namespace BLL
 		{
 			DataTable dt = null;
 			string line = string.Empty;
-			line += Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(171007);
-			line += Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(171215);
-			line = line + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(171429) + CurrUserObj.FirmNumber + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(34207);
+			line += Reports.StringTable.Get(171007);
+			line += Reports.StringTable.Get(171215);
+			line = line + Reports.StringTable.Get(171429) + CurrUserObj.FirmNumber + Reports.StringTable.Get(34207);
 			// Single quotes are doubled because the search text is joined into the SQL string
 			// literal. A null search text is treated as empty.
 			line += (lcSubString ?? string.Empty).Replace("'", "''");
-			line += Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(171492);
+			line += Reports.StringTable.Get(171492);
 			dt = new dalLDClassLibrary(CurrUserObj).LD_DataTable( line, true);
 
 
@@ -358,7 +358,7 @@ namespace BLL
 				if (File.Exists(path + filename + ".xml"))
 					res = new dalOpeningStock(CurrUserObj).saveClextraholding(listdeleteditems, path + filename + ".xml", param);
 				else
-					res = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(125825);
+					res = Reports.StringTable.Get(125825);
 			}
 			else
 			{

@@ -80,32 +80,32 @@ namespace ExtensionMethods
         public static string ClientLogoUrl(string Firmnumber)
         {
             string UrlStr = string.Empty;
-            if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9710)))
-                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9710);
+            if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9710)))
+                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9710);
             return UrlStr;
         }
 
         public static string ClientLogoUrl1(string Firmnumber)
         {
             string UrlStr = string.Empty;
-            if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9719)))
-                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9719);
+            if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9719)))
+                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9719);
             return UrlStr;
         }
 
         public static string ClientLogoUrl2(string Firmnumber)
         {
             string UrlStr = string.Empty;
-            if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9732)))
-                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9732);
+            if (System.IO.File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9732)))
+                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9732);
             return UrlStr;
         }
 
         public static string ClientLogoUrl3(string Firmnumber)
         {
             string UrlStr = string.Empty;
-            if (File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9745)))
-                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9679) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9745);
+            if (File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9745)))
+                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9679) + Firmnumber + StringTable.Get(9745);
             return UrlStr;
         }
 
@@ -115,8 +115,8 @@ namespace ExtensionMethods
         public static string ClientSignUrl3(string Firmnumber)
         {
             string UrlStr = string.Empty;
-            if (File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9758) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9710)))
-                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.ccd1c3805b5781de7957985d36787f8bd(9758) + Firmnumber + StringTable.ccd1c3805b5781de7957985d36787f8bd(9710);
+            if (File.Exists(System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9758) + Firmnumber + StringTable.Get(9710)))
+                UrlStr = System.AppDomain.CurrentDomain.BaseDirectory + StringTable.Get(9758) + Firmnumber + StringTable.Get(9710);
             return UrlStr;
         }
 
@@ -130,7 +130,7 @@ namespace ExtensionMethods
         {
             string Val1 = "";
 
-            foreach (string s in Val.Split(new string[] { StringTable.ccd1c3805b5781de7957985d36787f8bd(9214) }, StringSplitOptions.None))
+            foreach (string s in Val.Split(new string[] { StringTable.Get(9214) }, StringSplitOptions.None))
             {
                 Val1 += s.PadLeft(2, '0');
             }

@@ -15,7 +15,7 @@ namespace MailMessageExtension
         public static void Save(this MailMessage Message, string FileName)
         {
             Assembly _assembly = typeof(SmtpClient).Assembly;
-            Type _mailWriter = _assembly.GetType(StringTable.ccd1c3805b5781de7957985d36787f8bd(9606));
+            Type _mailWriter = _assembly.GetType(StringTable.Get(9606));
 
             // The stream must stay open until the writer has been closed, because closing is what
             // flushes the final content.
@@ -25,12 +25,12 @@ namespace MailMessageExtension
 
                 object _mailWriterInstance = _mailWriterContructor.Invoke(new object[] { _fileStream });
 
-                MethodInfo _sendMethod = typeof(MailMessage).GetMethod(StringTable.ccd1c3805b5781de7957985d36787f8bd(9659), BindingFlags.Instance | BindingFlags.NonPublic);
+                MethodInfo _sendMethod = typeof(MailMessage).GetMethod(StringTable.Get(9659), BindingFlags.Instance | BindingFlags.NonPublic);
 
                 // The two arguments are the writer and a flag passed to the internal send method.
                 _sendMethod.Invoke(Message, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { _mailWriterInstance, true }, null);
 
-                MethodInfo _closeMethod = _mailWriterInstance.GetType().GetMethod(StringTable.ccd1c3805b5781de7957985d36787f8bd(9668), BindingFlags.Instance | BindingFlags.NonPublic);
+                MethodInfo _closeMethod = _mailWriterInstance.GetType().GetMethod(StringTable.Get(9668), BindingFlags.Instance | BindingFlags.NonPublic);
 
                 _closeMethod.Invoke(_mailWriterInstance, BindingFlags.Instance | BindingFlags.NonPublic, null, new object[] { }, null);
             }

@@ -62,11 +62,11 @@ for (var copy = 0; copy <= tnTotcopies - 1; copy++)
         }
         // Each column is trimmed, padded and cut to a fixed width of 12, 66 and 30 characters, so
         // long values are truncated and short or empty ones stay aligned.
-        var line = lcCpi12 + lcCondensemode + row[StringTable.ccd1c3805b5781de7957985d36787f8bd(132611)].ToString().Trim().PadRight(12).Substring(0, 12) + row[StringTable.ccd1c3805b5781de7957985d36787f8bd(107743)].ToString().Trim().PadRight(66).Substring(0, 66) + row[StringTable.ccd1c3805b5781de7957985d36787f8bd(1025034)].ToString().Trim().PadRight(30).Substring(0, 30) + StringTable.ccd1c3805b5781de7957985d36787f8bd(109889);
+        var line = lcCpi12 + lcCondensemode + row[StringTable.Get(132611)].ToString().Trim().PadRight(12).Substring(0, 12) + row[StringTable.Get(107743)].ToString().Trim().PadRight(66).Substring(0, 66) + row[StringTable.Get(1025034)].ToString().Trim().PadRight(30).Substring(0, 30) + StringTable.Get(109889);
         WritetoFile(lnSameLine, line);
         lnPlineno = lnPlineno + 1;
     }
-    WritetoFile(1, lcCpi12 + lcCondensemode + new string('-', 150) + StringTable.ccd1c3805b5781de7957985d36787f8bd(8880));
+    WritetoFile(1, lcCpi12 + lcCondensemode + new string('-', 150) + StringTable.Get(8880));
     WritetoFile(1, lcPrintLine);
 }
 // Flushing before closing pushes buffered lines into the printer file; after Close no further copy
@@ -76,9 +76,9 @@ SW.Close();
 }
 private void PrintHeader()
 {
-lcReportnumber = StringTable.ccd1c3805b5781de7957985d36787f8bd(914501);
-lcReportHeading = lcCpi12 + lcCondensemode + tcFirmCode + StringTable.ccd1c3805b5781de7957985d36787f8bd(1025051);
-lcDataHeading = lcCpi12 + lcCondensemode + StringTable.ccd1c3805b5781de7957985d36787f8bd(1025158);
+lcReportnumber = StringTable.Get(914501);
+lcReportHeading = lcCpi12 + lcCondensemode + tcFirmCode + StringTable.Get(1025051);
+lcDataHeading = lcCpi12 + lcCondensemode + StringTable.Get(1025158);
 GetHeading(lcReportnumber, lcReportHeading, lcDataHeading, lcDateFrom, 156, true, true, false, false);
 // Header output leaves the cursor at line 12 plus lnExtraline, and rows count on from there toward
 // lnPgbreak.

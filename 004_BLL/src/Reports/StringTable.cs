@@ -7,7 +7,6 @@ namespace Reports
         public static string Get(int id) => "";
         public static string GetString(int id) => "";
         public static string GetText(int id) => "";
-        public static string ccd1c3805b5781de7957985d36787f8bd(int id) => "";
         public static string SelectProgdesc(int id) => "";
         public static string Defreport(int id) => "";
         public static string EncryptString(int id) => "";

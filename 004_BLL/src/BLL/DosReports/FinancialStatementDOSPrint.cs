@@ -1342,7 +1342,7 @@ namespace BLL.DosReports
             /// <param name="FromLedger">The <see cref="bool"/></param>
             private void PrintHdr(getClientlisttable clientinfo, bool FromLedger = false)
             {
-                lcReportnumber = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459550);
+                lcReportnumber = Reports.StringTable.Get(1459550);
                 lcReportHeading = "";
 
                 if (_FinanceFilterCriteria.FinConfirmation == 1)
@@ -1351,7 +1351,7 @@ namespace BLL.DosReports
                     lcReportHeading = lcReportHeading + CurrUserObj.CompanyAddress2.ToUpperInvariant() + "\n";
                 }
 
-                lcReportHeading = lcReportHeading + string.Format(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459575),
+                lcReportHeading = lcReportHeading + string.Format(Reports.StringTable.Get(1459575),
                     _FinancialGridFilter.StartDate.ToString("dd/MM/yy"),
                     _FinancialGridFilter.EndDate.ToString("dd/MM/yy"));
 
@@ -1362,7 +1362,7 @@ namespace BLL.DosReports
 
                 if (llFirstConfirmation)
                 {
-                    lcReportHeading = lcReportHeading + string.Format(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1130543),
+                    lcReportHeading = lcReportHeading + string.Format(Reports.StringTable.Get(1130543),
                         string.IsNullOrWhiteSpace(CurrUserObj.ComplianceOfficer) ? string.Empty : CurrUserObj.ComplianceOfficer.Trim(),
                         string.IsNullOrWhiteSpace(CurrUserObj.ComplianceEmail) ? string.Empty : CurrUserObj.ComplianceEmail.Trim(),
                         string.IsNullOrWhiteSpace(CurrUserObj.CompliancePhone) ? string.Empty : CurrUserObj.CompliancePhone.Trim());
@@ -1378,22 +1378,22 @@ namespace BLL.DosReports
                     lcReportHeading = lcReportHeading + GetSegment(_FinanceFilterCriteria);
                 }
 
-                lcDataHeading = Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459678) + clientinfo.FIBSACCT.PadRight(70).Substring(0, 70)
-                    + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459705) + clientinfo.OOWNCODE.PadRight(10).Substring(0, 10)
-                    + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459734) + clientinfo.CTERMCODE.PadRight(10).Substring(0, 10)
-                    + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(286482);
+                lcDataHeading = Reports.StringTable.Get(1459678) + clientinfo.FIBSACCT.PadRight(70).Substring(0, 70)
+                    + Reports.StringTable.Get(1459705) + clientinfo.OOWNCODE.PadRight(10).Substring(0, 10)
+                    + Reports.StringTable.Get(1459734) + clientinfo.CTERMCODE.PadRight(10).Substring(0, 10)
+                    + Reports.StringTable.Get(286482);
 
                 if (llFirstConfirmation)
                 {
                     lcDataHeading = lcDataHeading + (!string.IsNullOrWhiteSpace(clientinfo.Address1) ? clientinfo.Address1.Trim() + "\n" : string.Empty);
                     lcDataHeading = lcDataHeading + (!string.IsNullOrWhiteSpace(clientinfo.Address2) ? clientinfo.Address2.Trim() + "\n" : string.Empty);
                     lcDataHeading = lcDataHeading + (!string.IsNullOrWhiteSpace(clientinfo.Address3) ? clientinfo.Address3.Trim() + "\n" : string.Empty);
-                    lcDataHeading = lcDataHeading + string.Format(Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459763), clientinfo.CityName, clientinfo.PinCode, clientinfo.Country);
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459796);
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459823);
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1459888);
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1460104);
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1460332);
+                    lcDataHeading = lcDataHeading + string.Format(Reports.StringTable.Get(1459763), clientinfo.CityName, clientinfo.PinCode, clientinfo.Country);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1459796);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1459823);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1459888);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1460104);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1460332);
                     // The address and confirmation text block is counted as 11 lines, whatever
                     // number of address lines are actually present.
                     lnPlineno = lnPlineno + 11;
@@ -1403,9 +1403,9 @@ namespace BLL.DosReports
                 // confirmation.
                 if (!FromLedger)
                 {
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1460542);
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1460856);
-                    lcDataHeading = lcDataHeading + Reports.StringTable.ccd1c3805b5781de7957985d36787f8bd(1461172);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1460542);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1460856);
+                    lcDataHeading = lcDataHeading + Reports.StringTable.Get(1461172);
                 }
 
                 lcDateFrom = null;

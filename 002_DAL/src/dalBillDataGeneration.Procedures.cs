@@ -9,7 +9,7 @@ namespace DAL
     /// (ExecuteProcedures, bllValidateBillDataGeneration): each runs the stored procedure of its name
     /// through the data layer's procedure helper, with the settlement's values as parameters, and
     /// reports the batch's success message, or the error's text, as the steps beside it do. Other
-    /// versions of them stand in .5/.7.2 and .6/.8, which stay out: one that comes in replaces them.
+    /// versions of them stand in the ProcessBillData and Posting other and older versions, which stay out: one that comes in replaces them.
     /// </summary>
     public partial class dalBillDataGeneration
     {

@@ -43,31 +43,31 @@ namespace DAL
                 if ((UserAction == Literal.ADD))
                 {
                     objSQLCommand = dbObject.GetStoredProcCommand("USP_INS_REFAUTOPREFIXES");
-                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
-                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
-                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
-                    dbObject.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, (object)Fibsacct);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, (object)Address1);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, (object)Address2);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, (object)Address3);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, (object)City);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, CurrUserObj.FirmNumber);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, CurrUserObj.FinancialYear);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, Oowncode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, Fibsacct);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, Address1);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, Address2);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, Address3);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, City);
 
-                    dbObject.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, (object)Pincode);
-                    dbObject.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, (object)AccountNoLength);
-                    dbObject.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, (object)RTGSBankName);
-                    dbObject.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, (object)PaymentMode);
-                    dbObject.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, (object)CODINBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, Pincode);
+                    dbObject.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, AccountNoLength);
+                    dbObject.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, RTGSBankName);
+                    dbObject.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, PaymentMode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, CODINBANKCODE);
 
-                    dbObject.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, (object)NMAPPING);
-                    dbObject.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, (object)CLIENCODE);
-                    dbObject.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, (object)NDUALMAPPING);
-                    dbObject.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, (object)NATOMBANK);
-                    dbObject.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, (object)CATOMBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, NMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, CLIENCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, NDUALMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, NATOMBANK);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, CATOMBANKCODE);
 
-                    dbObject.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, (object)CCOMMONIFSCCODE);
-                    dbObject.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, (object)CALPHACC);
-                    dbObject.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, (object)CASBABANK);
-                    dbObject.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, (object)nrtgsamount);
+                    dbObject.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, CCOMMONIFSCCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, CALPHACC);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, CASBABANK);
+                    dbObject.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, nrtgsamount);
 
 
 
@@ -76,40 +76,40 @@ namespace DAL
                 {
 
                     objSQLCommand = dbObject.GetStoredProcCommand("USP_UPD_REFAUTOPREFIXES");
-                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
-                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
-                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
-                    dbObject.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, (object)Fibsacct);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, (object)Address1);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, (object)Address2);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, (object)Address3);
-                    dbObject.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, (object)City);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, CurrUserObj.FirmNumber);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, CurrUserObj.FinancialYear);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, Oowncode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_Fibsacct", DbType.String, Fibsacct);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS1", DbType.String, Address1);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS2", DbType.String, Address2);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNADDRESS3", DbType.String, Address3);
+                    dbObject.AddInParameter(objSQLCommand, "pc_OWNCITY", DbType.String, City);
 
-                    dbObject.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, (object)Pincode);
-                    dbObject.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, (object)AccountNoLength);
-                    dbObject.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, (object)RTGSBankName);
-                    dbObject.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, (object)PaymentMode);
-                    dbObject.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, (object)CODINBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_Pin", DbType.Int32, Pincode);
+                    dbObject.AddInParameter(objSQLCommand, "pn_AccountNoLen", DbType.Int32, AccountNoLength);
+                    dbObject.AddInParameter(objSQLCommand, "pc_RTGSBankCode", DbType.String, RTGSBankName);
+                    dbObject.AddInParameter(objSQLCommand, "pc_paymentmode", DbType.String, PaymentMode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_INBANKCODE", DbType.String, CODINBANKCODE);
 
-                    dbObject.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, (object)NMAPPING);
-                    dbObject.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, (object)CLIENCODE);
-                    dbObject.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, (object)NDUALMAPPING);
-                    dbObject.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, (object)NATOMBANK);
-                    dbObject.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, (object)CATOMBANKCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_MAPPING", DbType.Int32, NMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CLIENCODE", DbType.String, CLIENCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pn_DUALMAPPING", DbType.Int32, NDUALMAPPING);
+                    dbObject.AddInParameter(objSQLCommand, "pn_ATOMBANK", DbType.Int32, NATOMBANK);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ATOMBANKCODE", DbType.String, CATOMBANKCODE);
 
-                    dbObject.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, (object)CCOMMONIFSCCODE);
-                    dbObject.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, (object)CALPHACC);
-                    dbObject.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, (object)CASBABANK);
-                    dbObject.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, (object)nrtgsamount);
+                    dbObject.AddInParameter(objSQLCommand, "pc_COMMONIFSCCODE", DbType.String, CCOMMONIFSCCODE);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ALPHACODE", DbType.String, CALPHACC);
+                    dbObject.AddInParameter(objSQLCommand, "pc_ASBABANK", DbType.String, CASBABANK);
+                    dbObject.AddInParameter(objSQLCommand, "pn_RTGSAMOUNT", DbType.Int32, nrtgsamount);
                 }
 
                 else
                 {
                     objSQLCommand = dbObject.GetStoredProcCommand("USP_DEL_REFAUTOPREFIXES");
 
-                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, (object)CurrUserObj.FirmNumber);
-                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, (object)CurrUserObj.FinancialYear);
-                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, (object)Oowncode);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FirmCode", DbType.String, CurrUserObj.FirmNumber);
+                    dbObject.AddInParameter(objSQLCommand, "pc_FinYear", DbType.String, CurrUserObj.FinancialYear);
+                    dbObject.AddInParameter(objSQLCommand, "pc_CownCode", DbType.String, Oowncode);
                 }
 
                 int rowsAffected = dbObject.ExecuteNonQuery(objSQLCommand);

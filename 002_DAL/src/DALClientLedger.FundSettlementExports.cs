@@ -128,14 +128,14 @@ namespace DAL
         public string getQFOPostDigitalDATFile(DataTable tcDATData, DateTime tdStartdate)
         {
             int fleLen = 0;
-            string str2 = string.Empty;
+            string lcLine = string.Empty;
             string lcFileName = bllBase.getDownloadPath() + "QFOPostDigiMailMerge_" + System.Guid.NewGuid().ToString() + ".dat";
             try
             {
                 // With zero rows no file is created, but the path is still returned.
                 for (int count = 0; count <= tcDATData.Rows.Count - 1; count++)
                 {
-                    str2 = "|"
+                    lcLine = "|"
                        + tcDATData.Rows[count]["BOID"].ToString().Trim()
                        + "|"
                        + tcDATData.Rows[count]["ClientCode"].ToString().Trim()
@@ -167,7 +167,7 @@ namespace DAL
                     StreamWriter sw = new StreamWriter(lcFileName, true);
                     using (sw)
                     {
-                        sw.WriteLine(str2);
+                        sw.WriteLine(lcLine);
 
                     }
                 }

@@ -84,17 +84,17 @@ public partial class DALDormantAcc : DalDispose
 	/// </summary>
 	public string UpdateDormantAcc(string tcDormantAccfile, bool tldormant, string tcRemark)
 	{
-		string text = string.Empty;
+		string lcResult = string.Empty;
 		try
 		{
 			using dalvezo.rel rel = new dalvezo.rel();
-			text = rel.Clientmarkdormantsave(tcDormantAccfile, lcLdclass, tldormant, tcRemark);
-			string text2 = lcLdclass.gcErrormessage;
-			if (ErrorHelper.HasError(text2))
+			lcResult = rel.Clientmarkdormantsave(tcDormantAccfile, lcLdclass, tldormant, tcRemark);
+			string lcError = lcLdclass.gcErrormessage;
+			if (ErrorHelper.HasError(lcError))
 			{
-				throw new Exception(text2);
+				throw new Exception(lcError);
 			}
-			return text;
+			return lcResult;
 		}
 		finally
 		{
